@@ -1,0 +1,20 @@
+namespace RentaZo.Languages
+{
+    /// <summary>
+    /// The loader parses these names from JSON "markType" values, so renaming one breaks existing
+    /// data.
+    /// </summary>
+    public enum PunctuationMarkTypes
+    {
+        LeftQuote = 0,
+        LeftBracket = 1,
+        RightQuote = 2,
+        RightBracket = 3,
+        NeutralQuote = 4,
+        Separator = 5,
+        Period = 6,
+        Dash = 7,
+        Hyphen = 8,
+        Ellipsis = 9
+    }
+}

@@ -1,0 +1,12 @@
+namespace RentaZo.Common.LanguageTerminal
+{
+    /// <summary>
+    /// Values are fixed explicitly, so stored numbers keep their meaning.
+    /// </summary>
+    public enum LTProjectActivities
+    {
+        Review1 = 0,
+        Review2 = 1,
+        Translation = 2,
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+
+namespace RentaZo.Security.Client.Login
+{
+	[Serializable]
+	public class AuthTokenClientLoginInfo
+	{
+		/// <summary>
+		/// The token array is kept by reference, and all properties stay settable after
+		/// construction.
+		/// </summary>
+		public AuthTokenClientLoginInfo(byte[] encryptedToken, ClientProduct clientProduct, string uiLangCode)
+		{
+			EncryptedAuthToken = encryptedToken;
+			ClientProduct = clientProduct;
+			UiLangCode = uiLangCode;
+		}
+
+        public byte[] EncryptedAuthToken { get; set; }
+		
+        public ClientProduct ClientProduct { get; set; }
+
+		public string UiLangCode { get; set; }
+	}
+	
+}

@@ -1,0 +1,89 @@
+using System;
+
+namespace RentaZo.Security
+{
+    /// <summary>
+    /// Values are numbered by position, so adding a member anywhere but the end changes the numbers
+    /// sent between client and server.
+    /// </summary>
+    public enum AuthenticationResult
+    {
+        Success,
+        InvalidUsername,
+        InvalidPassword,
+        LogonDisabled,
+        InvalidParams,
+        UnsupportedClientVersion,
+        UnsupportedServerVersion,
+        UnsupportedProduct,
+        GroupMembershipUnsatisfied,
+        SsoAuthInProgress,
+        SsoIsNotEnabled,
+        SsoSamIsNotEnabled,
+        SsoADIsNotEnabled,
+        SsoIsNotEnabledForUser,
+        GuestUserIsNotAllowedForProduct,
+        SsoFailed,
+        InvalidLoginTicket,
+        AccountLocked,
+        ConnectionLimitReached,
+        LTCasLoginFailed,
+        SubvendorUsersAreNotSupportedByClient,
+        LocalCopyIsOpenedWithAnotherUser,
+        UserTypeNotSupportedForClient,
+        NoUserForCertificate,
+        PasswordExpired,
+        OidcAuthInProgress,
+        OidcAuthFailed,
+        NewOidcUserCreated,
+        OidcUserDisabled,
+        OidcUserPending,
+        OidcUserRejected,
+        IcrUserCannotLoginFromDesktop
+    }
+
+    /// <summary>
+    /// A byte-backed enum, which limits it to 256 values.
+    /// </summary>
+    [Serializable]
+    public enum EMailMessageStatus : byte { Pending, Failed, FailedDueToExpiration, FailedDueToMissingEmailAddress, Succeeded };
+
+    public interface IPCR
+    {
+        PermissionWithStringList PermissionList { get; }
+    }
+
+    /// <summary>
+    /// Numbers are written out explicitly, so changing the order does not change the values.
+    /// </summary>
+    public enum PCREnum
+    {
+        TranslationMemory = 0,
+        Termbase = 1,
+        ServerProject = 2,
+        Forum = 3,
+        License = 4,
+        Resource = 5,
+        Corpus = 6,
+        DiscussionTopic = 7,
+        Muse = 8,
+        ServerToServerConnection = 9
+    }
+}
+
+namespace RentaZo.Security.AuthContract
+{
+    /// <summary>
+    /// These are bit flags, so a single value can hold more than one status.
+    /// </summary>
+    [Serializable]
+    [Flags]
+    public enum UserStatus
+    {
+        Active = 1,
+        Disabled = 2,
+        Pending = 4,
+        Deleted = 8,
+        Rejected = 16
+    }
+}

@@ -1,0 +1,32 @@
+using RentaZo.Common;
+
+namespace RentaZo.Security
+{
+	public class MusePCR : PCRBase
+	{
+		/// <summary>
+		/// Same ids as TranslationMemoryPCR: 1 lookup, 2 update, 1000 admin. Only the Perm.Muse
+		/// text keys differ.
+		/// </summary>
+		public enum Permissions
+		{
+			Lookup = 1,
+			Update = 2,
+			Admin = 1000
+		}
+
+		protected override PermissionWithStringList getPermissionWithStringList()
+		{
+			permissionList = new PermissionWithStringList();
+			permissionList.Add(new PermissionWithString((int)Permissions.Lookup,
+				RentaZoResourceManager.Instance.GetString("Perm.Muse.Lookup")));
+			permissionList.Add(new PermissionWithString((int)Permissions.Update,
+				RentaZoResourceManager.Instance.GetString("Perm.Muse.Update")));
+			permissionList.Add(new PermissionWithString((int)Permissions.Admin,
+				RentaZoResourceManager.Instance.GetString("Perm.Common.Admin")));
+			
+			return permissionList;
+		}
+	}
+	
+}

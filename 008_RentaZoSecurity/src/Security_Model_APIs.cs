@@ -1,0 +1,65 @@
+namespace RentaZo.Security
+{
+    /// <summary>
+    /// Each value is an index into RoleHelper's allRoles array, so numbers and order must stay the
+    /// same in both places.
+    /// </summary>
+    public enum Role
+    {
+        Admin = 0,
+        ProjectManager = 1,
+        Translator = 2,
+        Terminologist = 3,
+        MiroNexExternalUser = 4,
+        Everyone = 5,
+        Publisher = 6,
+        GroupPM = 7,
+        InCountryReviewers = 8,
+        CheckOutCrew = 9,
+    }
+}
+
+namespace RentaZo.Security.Client.Login.Oidc
+{
+    /// <summary>
+    /// Explicit numbers mirror the user statuses shown in the names: enabled, none, potential,
+    /// disabled, pending, rejected.
+    /// </summary>
+    public enum OidcAuthenticationStatus
+    {
+        Authenticating = 0,
+        AuthenticationFailed = 1,
+        EnabledRentaZoUserAvailable = 2,
+        NoRentaZoUserAvailable = 3,
+        PotentialRentaZoUserAvailable = 4,
+        DisabledRentaZoUserAvailable = 5,
+        PendingRentaZoUserAvailable = 6,
+        RejectedRentaZoUserAvailable = 7,
+    }
+}
+
+namespace RentaZo.Security.Model
+{
+    public static class PCRConst
+    {
+        public const int SharedAdminPermissionId = 1000;
+    }
+
+    /// <summary>
+    /// These strings are the stored role names. Publishers is the string "Publushers", and
+    /// RoleHelper matches on it exactly.
+    /// </summary>
+    public static class RoleConst
+    {
+        public const string Administrators = "admin";
+        public const string ProjectManagers = "projectmanager";
+        public const string Translators = "Translators";
+        public const string Terminologists = "Terminologists";
+        public const string MiroNexExternalUsers = "MiroNexExternalUsers";
+        public const string Everyone = "Everyone";
+        public const string Publishers = "Publushers";
+        public const string GroupPMs = "GroupPMs";
+        public const string InCountryReviewers = "InCountryReviewers";
+        public const string CheckOutCrew = "CheckOutCrew";
+    }
+}

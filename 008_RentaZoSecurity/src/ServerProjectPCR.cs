@@ -1,0 +1,28 @@
+using RentaZo.Common;
+
+namespace RentaZo.Security
+{
+	public class ServerProjectPCR : PCRBase
+	{
+		/// <summary>
+		/// Only two levels: Connect at 1 and Admin at 1000, which uses the shared admin text.
+		/// </summary>
+		public enum Permissions
+		{
+			Connect = 1,
+			Admin = 1000
+		}
+
+		protected override PermissionWithStringList getPermissionWithStringList()
+		{
+			permissionList = new PermissionWithStringList();
+			permissionList.Add(new PermissionWithString((int)Permissions.Connect,
+				RentaZoResourceManager.Instance.GetString("Perm.SP.Connect")));
+			permissionList.Add(new PermissionWithString((int)Permissions.Admin,
+				RentaZoResourceManager.Instance.GetString("Perm.Common.Admin")));
+
+			return permissionList;
+		}
+	}
+	
+}

@@ -1,0 +1,32 @@
+using RentaZo.Common;
+
+namespace RentaZo.Security
+{
+	public class TranslationMemoryPCR : PCRBase
+	{
+		/// <summary>
+		/// The indexer of PermissionWithStringList looks up these numbers, so they must stay
+		/// distinct. Admin uses the shared Perm.Common.Admin text.
+		/// </summary>
+		public enum Permissions
+		{
+			Lookup = 1,
+			Update = 2,
+			Admin = 1000
+		}
+
+		protected override PermissionWithStringList getPermissionWithStringList()
+		{
+			PermissionWithStringList permissionList = new PermissionWithStringList();
+			permissionList.Add(new PermissionWithString((int)Permissions.Lookup,
+				RentaZoResourceManager.Instance.GetString("Perm.TM.Lookup")));
+			permissionList.Add(new PermissionWithString((int)Permissions.Update,
+				RentaZoResourceManager.Instance.GetString("Perm.TM.Update")));
+			permissionList.Add(new PermissionWithString((int)Permissions.Admin,
+				RentaZoResourceManager.Instance.GetString("Perm.Common.Admin")));
+		    
+			return permissionList;
+		}
+	}
+	
+}

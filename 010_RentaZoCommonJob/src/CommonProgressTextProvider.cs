@@ -1,0 +1,43 @@
+using System;
+
+namespace RentaZo.Common.Job
+{
+	public static class CommonProgressTextProvider
+	{
+		/// <summary>
+		/// Maps each common progress state to a resource key and returns the localized text for it.
+		/// </summary>
+		public static string GetText(CommonProgressTexts t)
+		{
+			string resourceKey;
+			switch (t)
+			{
+				case CommonProgressTexts.InProgress:
+					resourceKey = "Common.InProgress";
+					break;
+				case CommonProgressTexts.Done:
+					resourceKey = "Common.Done";
+					break;
+				case CommonProgressTexts.Cancelling:
+					resourceKey = "Common.Cancelling";
+					break;
+				case CommonProgressTexts.Cancelled:
+					resourceKey = "Common.Cancelled";
+					break;
+				// Suspended uses a key outside the Common group, so renaming job management
+				// resources affects this text.
+				case CommonProgressTexts.Suspended:
+					resourceKey = "JobManagement.JobDescription.Suspended";
+					break;
+				case CommonProgressTexts.Failed:
+					resourceKey = "Common.Failed";
+					break;
+				// Any enum value without a case here throws, so a new CommonProgressTexts value
+				// must be added to this switch.
+				default:
+					throw new ArgumentException("This enum value is not resolved here.");
+			}
+			return RentaZoResourceManager.Instance.GetString(resourceKey);
+		}
+	}
+}

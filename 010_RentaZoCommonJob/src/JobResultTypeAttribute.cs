@@ -1,0 +1,13 @@
+using System;
+
+namespace RentaZo.Common.Job
+{
+	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]
+	public sealed class JobResultTypeAttribute : Attribute
+	{
+		public JobResultTypeAttribute()
+		{
+
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace RentaZo.Security.AuthContract
+{
+    public interface IAuthenticationProviderFactory
+    {
+        IAuthenticationProvider CreateAuthenticationProvider(string serverUrl);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace RentaZo.Security.Client.Login
+{
+    [Serializable]
+    public class GetAuthTokenParam
+    {
+        public readonly byte[] EncryptedSecureKey;
+
+        public GetAuthTokenParam(byte[] encryptedSecureKey)
+        {
+            EncryptedSecureKey = encryptedSecureKey;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace RentaZo.Security.Client.Login
+{
+    using Bridarix.Utils.Configuration.ServiceStack;
+    using RentaZo.Common;
+    using RentaZo.Common.WCFCommunication;
+    using Microsoft.Extensions.DependencyInjection;
+
+    public class LoginClientFactory : ILoginClientFactory
+    {
+        public ILoginClient CreateLoginClient(string url)
+        {
+            var remotingObjectFactory = MSDependencyContainer.Instance.ServiceProvider.GetService<IRemotingObjectFactory>();
+            return new LoginClient(url, remotingObjectFactory);
+        }
+
+        /// <summary>
+        /// For server-side callers that hold the provider directly; no URL is involved.
+        /// </summary>
+        public ILoginClient CreateLoginClient(IAuthenticationProvider authProvider)
+        {
+            return new LoginClient(authProvider);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace RentaZo.Security.Client.Login
+{
+    /// <summary>
+    /// A flags enum: the values are powers of two and may be combined to list several supported
+    /// modes. None is 0, which means no mode.
+    /// </summary>
+    [Flags]
+    public enum LoginMode
+    {
+        None = 0,
+        SSO = 0x01,
+        UserNameWithWinUser = 0x02,
+        UserNameWithRentazoUser = 0x04,
+        LT = 0x08,
+        Oidc = 0x10
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace RentaZo.Security.Client.Login.Oidc
+{
+    [Serializable]
+    public class OidcClientLoginInfo
+    {
+        public string LoginId { get; set; }
+        public EncryptedClientCredential EncryptedClientCredential { get; set; }
+        public ClientProduct ClientProduct { get; set; }
+        public string UILangCode { get; set; }
+        public LoginMode SupportedLoginModes { get; set; }
+    }
+}

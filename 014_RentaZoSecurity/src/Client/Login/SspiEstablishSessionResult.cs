@@ -1,0 +1,11 @@
+using System;
+
+namespace RentaZo.Security.Client.Login
+{
+    [Serializable]
+    public class SspiEstablishSessionResult
+    {
+        public byte[] Response;
+        public SsoLoginResult LoginResult;
+    }
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.Security.Client
+{
+    /// <summary>
+    /// Chooses how the client session manager finds a user session.
+    /// </summary>
+    public enum SessionLookupMode
+    {
+        Legacy,
+        DesktopApi
+    }
+}

@@ -1,0 +1,14 @@
+namespace RentaZo.Common.Remoting
+{
+    /// <summary>
+    /// Controls whether remoting shows UI on errors: always, never, or not for connection errors.
+    /// </summary>
+    public enum RemotingGuiBehavior
+    {
+        Normal,
+
+        NoGuiOnError,
+
+        NoGuiOnConnectError
+    }
+}

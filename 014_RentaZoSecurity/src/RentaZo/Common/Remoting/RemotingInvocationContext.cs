@@ -1,0 +1,30 @@
+using System;
+
+namespace RentaZo.Common.Remoting;
+/// <summary>
+/// Scope object for remoting invocations.
+/// </summary>
+public struct RemotingInvocationContext : System.IDisposable {
+  /// <summary>
+  /// Initializes a new instance of the <see cref="RemotingInvocationContext"/> struct.
+  /// </summary>
+  /// <param name="timeOutEnum">The time out category of the invocation.</param>
+  public RemotingInvocationContext(TimeOutEnum timeOutEnum) {
+  }
+
+  /// <summary>
+  /// Dispose does nothing, and the constructor ignores its timeout category, so the scope has no
+  /// effect.
+  /// </summary>
+  public void Dispose() {
+  }
+
+  /// <summary>
+  /// Enum that dictates the sending context.
+  /// </summary>
+  public enum TimeOutEnum {
+    Short,
+    Normal,
+    Long
+  }
+}

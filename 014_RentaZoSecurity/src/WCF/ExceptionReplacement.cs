@@ -1,0 +1,20 @@
+using System;
+using Bridarix.Utils;
+using RentaZo.Common;
+using System.Data.SqlClient;
+
+namespace RentaZo.Security.WCF
+{
+	[Serializable]
+	public class ExceptionReplacement
+	{
+		public readonly byte[] SerializedException;
+
+		public ExceptionReplacement(byte[] serializedException)
+		{
+			if (serializedException == null)
+				throw new ArgumentNullException("serializedException");
+			this.SerializedException = serializedException;
+		}
+	}
+}

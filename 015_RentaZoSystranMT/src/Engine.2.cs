@@ -1,0 +1,49 @@
+using System;
+using RentaZo.CoreStructures;
+using RentaZo.MTInterfaces;
+using System.Drawing;
+
+namespace RentaZo.SystranMT
+{
+	/// <summary>
+	/// Creates sessions for one fixed language pair; holds no resources, so Dispose does nothing.
+	/// </summary>
+	public class Engine : IEngine, IDisposable
+	{
+		private readonly string srcLangCode;
+		private readonly string trgLangCode;
+
+		internal Engine(string srcLangCode, string trgLangCode)
+		{
+			this.srcLangCode = srcLangCode;
+			this.trgLangCode = trgLangCode;
+		}
+
+		#region IEngine Members
+
+		public bool SupportsFuzzyCorrection
+		{
+			get { return false; }
+		}
+
+		public Image SmallIcon
+		{
+			get { return null; }
+		}
+
+		/// <summary>
+		/// Each session reads the saved options when it is created, so it gets the settings current
+		/// at that moment.
+		/// </summary>
+		public ISession CreateSession()
+		{
+			return new Session(srcLangCode, trgLangCode);
+		}
+
+		#endregion
+
+		public void Dispose()
+		{
+		}
+	}
+}

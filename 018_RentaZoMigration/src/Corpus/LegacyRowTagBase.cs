@@ -1,0 +1,10 @@
+using System;
+
+namespace RentaZo.Migration.Corpus
+{
+    internal class LegacyRowTagBase
+    {
+        public string UserName;
+        public DateTime LastChanged = DateTime.MinValue;
+    }
+}

@@ -1,0 +1,29 @@
+namespace RentaZo.Termbase.Common.Server.CsvImport;
+
+public enum TBImportErrorCode {
+	/// <summary>
+	/// None, zero, means no error; the other codes count up from one.
+	/// </summary>
+	None = 0,
+	/// <summary>
+	/// Appended codes keep the existing values; inserted ones shift every later value.
+	/// </summary>
+	InvalidBooleanValue,
+	InvalidIntValue, // and int vector
+	InvalidIntArrayValue,
+	InvalidFloatValue,
+	InvalidImageValue,
+	InvalidDateTimeValue,
+	InvalidPicklistItem,
+	EntryIdAlreadyUsed,
+	EntryIdAlreadyUsedActionSkip,
+	EntryIdAlreadyUsedActionOverwrite,
+	UnexptectedEntryId,
+	RequiredMetaMissing,
+	FailedToAddEntryToTb,
+	UnexpectedErrorAndImportHalted,
+	LanguageNotAllowed,
+	InvalidNumerOfLanguagesInEntry,
+	LanguageNotMapped, 
+	FieldTooLong
+}

@@ -1,0 +1,10 @@
+namespace RentaZo.Termbase.Common.Server.CsvImport;
+
+public enum TBImportLogLevel {
+	/// <summary>
+	/// None, zero, is the default.
+	/// </summary>
+	None = 0,
+	Error,
+	Warning, 
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace RentaZo.Termbase.Common.Server.CsvImport;
+
+/// <summary>
+/// Which metadata may be specified in a CSV file?
+/// </summary>
+[Serializable]
+public enum TBMetaLevel
+{
+	/// <summary>
+	/// Parallels MetaLevel but uses Lang instead of Language.
+	/// </summary>
+	Entry,
+	Lang,
+	Term
+}

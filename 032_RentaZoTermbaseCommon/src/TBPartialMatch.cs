@@ -1,0 +1,25 @@
+namespace RentaZo.Termbase.Common;
+
+/// <summary>
+/// Specifies which query results are valid above a limit of matched letters 
+/// (relative to complete query length).
+/// </summary>
+public enum TBPartialMatch
+{
+	/// <summary>
+	/// Any percentage of matched letters is valid for retrieval.
+	/// </summary>
+	Any,
+	/// <summary>
+	/// At least 50% of the found letter sequence must match the query.
+	/// </summary>
+	Half,
+	/// <summary>
+	/// Only results, which match the complete query are valid.
+	/// </summary>
+	None,
+	/// <summary>
+	/// A specific percentage of matched letters is valid for retrieval.
+	/// </summary>
+	Custom
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.Termbase.Common.Verification;
+
+public enum DiffKind
+{
+	/// <summary>
+	/// Missing is the default value.
+	/// </summary>
+	Missing,
+	Extra,
+	ValueMismatch
+}

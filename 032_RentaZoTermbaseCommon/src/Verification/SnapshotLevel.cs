@@ -1,0 +1,10 @@
+namespace RentaZo.Termbase.Common.Verification;
+
+public enum SnapshotLevel
+{
+	/// <summary>
+	/// Structural is the default level.
+	/// </summary>
+	Structural,
+	MetadataOnly
+}

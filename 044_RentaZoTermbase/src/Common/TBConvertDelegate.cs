@@ -1,0 +1,19 @@
+using RentaZo.Common;
+using RentaZo.Common.Job;
+using RentaZo.Termbase.Common;
+using RentaZo.TBEngineWrapper;
+
+namespace RentaZo.Termbase.Common
+{
+	/// <summary>
+	/// Use this callback if entries need to be modified while the export is running. If you want to modify entries that are not in 
+	/// progress of the export, you need to use other methods in TermbaseManager.
+	/// </summary>
+	public delegate void EntryImportedHandler(TBEntryEx entry);
+
+	/// <summary>
+	/// Converts a termbase in place. It reports progress by setting the maximum once and then
+	/// stepping toward it.
+	/// </summary>
+	public delegate void TBConvert(TBGlobalInfo tbinfo, SetMaxProgress setMaxProgress, StepProgress stepProgress);
+}

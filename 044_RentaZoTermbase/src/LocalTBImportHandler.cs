@@ -1,0 +1,137 @@
+using System;
+using RentaZo.Common;
+using RentaZo.TBEngineWrapper;
+using RentaZo.Termbase.Common;
+using System.IO.Compression;
+using System.IO;
+using RentaZo.Common.ResFx;
+
+namespace RentaZo.Termbase
+{
+	public class LocalTBImportHandler : LocalDirectEditHandlerBase, ITBImportHandler
+	{
+		BuildSession	buildSession = null;
+		TBGlobalInfo	globalInfoCached;
+		string			userName;
+
+		public LocalTBImportHandler(LocalTB tb, string userName) : base(tb.Info.Guid)
+		{
+			this.globalInfoCached = tb.Info;
+			this.userName = userName;
+			this.buildSession = tb.GetBuildSession();
+		}
+
+		public void AddEntry(TBEntryEx entry)
+		{
+			buildSession.AddEntry(entry);
+		}
+
+		public void AddEntries(TBEntryEx[] entries)
+		{
+			foreach (TBEntryEx e in entries)
+			{
+				buildSession.AddEntry(e);
+			}
+		}
+
+		TBEntryEx[] UnzipEntryList(byte[] zipFile)
+		{
+			using (MemoryStream stm = new MemoryStream(zipFile))
+			{
+				ICSharpCode.SharpZipLib.Zip.ZipInputStream zpstm = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(stm);
+				zpstm.GetNextEntry();
+				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+				return (TBEntryEx[])bf.Deserialize(zpstm);
+			}
+		}
+
+
+		public void AddEntriesZipped(byte[] zipFile)
+		{
+			AddEntries(UnzipEntryList(zipFile));
+		}
+
+		public void UpdateEntry(TBEntryEx entry)
+		{
+			buildSession.UpdateEntry(entry);
+		}
+
+		/// <summary>
+		/// Adds the entry if the ID does not exist or updates it, otherwise.
+		/// </summary>
+		/// <param name="entry">The entry to set.</param>
+		public void SetEntry(TBEntryEx entry)
+		{
+			buildSession.SetEntry(entry);
+		}
+
+		public void Commit()
+		{
+			buildSession.Commit();
+		}
+
+		public void Cancel()
+		{
+			buildSession.CancelCommit();
+		}
+
+		public TBGlobalInfo Info
+		{
+			get	{ return globalInfoCached; }
+			set
+			{
+				try
+				{
+					buildSession.UpdateInfo(value);
+				}
+				finally
+				{
+					globalInfoCached = buildSession.Info;
+					TermbaseManager.RefreshLocalInfo(globalInfoCached);
+				}
+			}
+		}
+
+		public string UserName
+		{ 
+			get { return userName; } 
+		}
+
+		public bool SupportsCustomPrefix
+		{
+			get	{ return true; }
+		}
+
+		protected override void dispose(bool disposing)
+		{
+			Log.WriteVerbose("Disposing LocalTBImportHandler.");
+			if (this.disposed)
+			{
+				return;
+			}
+
+			try
+			{
+				if (disposing)
+				{
+					buildSession.Dispose();
+				}
+
+				Log.WriteVerbose("Disposed LocalTBImportHandler.");
+			}
+			finally
+			{
+				base.dispose(disposing);
+			}
+		}
+
+		#region Infrastructure
+
+		~LocalTBImportHandler()
+		{
+			Log.WriteVerbose("LocalTBImportHandler finalized.");
+		}
+
+		#endregion
+	}
+}

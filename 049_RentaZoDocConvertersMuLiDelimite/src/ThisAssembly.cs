@@ -1,0 +1,40 @@
+#pragma warning disable 1591
+
+/// <summary>
+/// Build-time repository metadata exposed as compile-time constants; every value is a string, so
+/// numeric parts such as Major must be parsed before comparison.
+/// </summary>
+internal class ThisAssembly
+{
+	public static class Git
+	{
+		public const string RepositoryUrl = "https://repo.example/Development/Main.git";
+		public const string Branch = "HEAD";
+		public const string Commit = "e3804a44165";
+		public const string Sha = "e3804a441656f38cd50f6efae6f3dc2d4650e61e";
+		public const string CommitDate = "2026-11-20T14:07:29Z";
+		public const string Commits = "0";
+		public const string Tag = "12.7.22";
+		public const string BaseTag = "12.7.22";
+
+		public static class BaseVersion
+		{
+			public const string Major = "12";
+			public const string Minor = "7";
+			public const string Patch = "22";
+		}
+
+		public static class SemVer
+		{
+			public const string Major = "12";
+			public const string Minor = "7";
+			public const string Patch = "22";
+			/// <summary>
+			/// Empty when the version comes from a tag without a prerelease label.
+			/// </summary>
+			public const string Label = "";
+			public const string DashLabel = "";
+			public const string Source = "Tag";
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace RentaZo.Security
+{
+    [Serializable]
+    [Flags]
+    public enum SsoType : int
+    {
+        None = 0,
+        AD = 1, // Do not change the int value to preserve backward compatibility
+        SAM = 2, // Do not change the int value to preserve backward compatibility
+        /// <summary>
+        /// Flags enum: Both equals 3 and is stored as that integer.
+        /// </summary>
+        Both = AD | SAM
+    }
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.Networking.Common.LanguageTerminal
+{
+	/// <summary>
+	/// Whether a sync covers all data or only changes.
+	/// </summary>
+	public enum SyncType
+	{
+		Full,
+		Incremental
+	}
+}

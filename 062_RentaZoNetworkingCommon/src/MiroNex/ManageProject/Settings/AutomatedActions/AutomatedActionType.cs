@@ -1,0 +1,87 @@
+namespace RentaZo.Networking.Common.MiroNex.ManageProject.Settings.AutomatedActions
+{
+	using System.Runtime.Serialization;
+
+	/// <summary>
+	/// Values are explicit because they travel as numbers between client and server; append new
+	/// actions at the end and never renumber, or stored settings would map to a different action.
+	/// </summary>
+	[DataContract]
+	public enum AutomatedActionType
+	{
+		[EnumMember]
+		Unknown = 0,
+		[EnumMember]
+		CreateAnalysisReport = 1,
+		[EnumMember]
+		PreTranslate = 2,
+		[EnumMember]
+		LockSegments = 3,
+		[EnumMember]
+		CreateSnapshot = 4,
+		[EnumMember]
+		CopySourceToTargetWhereEmpty = 5,
+		[EnumMember]
+		RunPostTranslationAnalysis = 6,
+		[EnumMember]
+		XTranslate = 7,
+		[EnumMember]
+		Export = 8,
+		[EnumMember]
+		ConfirmAndUpdate = 9,
+		[EnumMember]
+		DeleteWorkingTMs = 10,
+		[EnumMember]
+		CreateProgressReport = 11,
+		[EnumMember]
+		AutoAssignUsersToDocuments = 12,
+		[EnumMember]
+		LaunchProject = 13,
+		[EnumMember]
+		ReturnToSource = 14,
+		[EnumMember]
+		PutUpForFirstAccept = 15,
+		[EnumMember]
+		CalculateEditDistance = 16,
+		[EnumMember]
+		CalculateReviewerEditDistance = 17,
+		[EnumMember]
+		SendToAO = 18,
+		[EnumMember]
+		ChangeWorkflowStatus = 19,
+		[EnumMember]
+		ExecuteCustomCode = 20,
+		[EnumMember]
+		SourceDocumentExport = 21,
+		[EnumMember]
+		TargetDocumentExport = 22,
+		[EnumMember]
+		MQXLIFFExport = 23,
+		[EnumMember]
+		TwoColumnRTFExport = 24,
+		[EnumMember]
+		TMExport = 25,
+		[EnumMember]
+		TBExport = 26,
+		[EnumMember]
+		LiveDocsExport = 27,
+		[EnumMember]
+		LTExport = 28,
+		[EnumMember]
+		QAReportExport = 29,
+		[EnumMember]
+		LQAStatisticsExport = 30,
+		[EnumMember]
+		LQAErrorListExport = 31,
+		[EnumMember]
+		ExportChangeTrackedReport = 32,
+		[EnumMember]
+		CreateReviewerChangeReport = 33,
+		[EnumMember]
+		ExportContentToCG = 34,
+		[EnumMember]
+		ExportDeliveredCustomerPortalFiles = 35,
+		[EnumMember]
+		DeliverToCustomerPortal = 36,
+	}
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.Networking.Common.MiroNex.Profile.Settings
+{
+	/// <summary>
+	/// ASC is the zero value and the default direction.
+	/// </summary>
+	public enum TermBaseSortDirection
+	{
+		ASC,
+		DESC
+	}
+}

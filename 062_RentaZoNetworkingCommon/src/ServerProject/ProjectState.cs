@@ -1,0 +1,19 @@
+namespace RentaZo.Networking.Common.ServerProject
+{
+	/// <summary>
+	/// Live is 0, so a default value is Live.
+	/// </summary>
+	public enum ProjectState
+	{
+		/// <summary>
+		/// Project is live, you can do anything with it.
+		/// </summary>
+		Live = 0,
+
+		/// <summary>
+		/// Project is wrapped up, you can't do anything to project documents (in/without package),
+		/// project assignments, or publish project.
+		/// </summary>
+		WrappedUp = 1
+	}
+}

@@ -1,0 +1,18 @@
+namespace RentaZo.Networking.Common.ServerProject
+{
+    /// <summary>
+    /// int-backed with explicit values so stored rows keep their meaning.
+    /// </summary>
+    public enum ServerProjectUserAssignmentType: int
+    {
+        /// <summary>
+        /// Manually applied user invitation.
+        /// </summary>
+        Normal = 0,
+
+        /// <summary>
+        /// Applied by rentaZo because the user group was added or modified.
+        /// </summary>
+        Implicit = 1
+    }
+}

@@ -1,0 +1,14 @@
+namespace RentaZo.Networking.Common.ServerProject
+{
+	/// <summary>
+	/// Set by SetServerProjectViewMode.
+	/// </summary>
+	public enum ServerProjectViewMode
+	{
+		/// <summary>
+		/// Normal is 0, the default.
+		/// </summary>
+		Normal = 0,
+		Autopilot = 1
+	}
+}

@@ -1,0 +1,15 @@
+using System.ServiceModel;
+using System.CodeDom.Compiler;
+using System.Security.Cryptography.X509Certificates;
+
+namespace RentaZo.Networking.Common.Views.Query.Params
+{
+    /// <summary>
+    /// Ascending is the default value, 0.
+    /// </summary>
+    public enum ViewsSortingOrder
+    {
+        Ascending,
+        Descending,
+    }
+}

@@ -1,0 +1,3 @@
+namespace RentaZo.DocConverterConfiguration
+{
+}

@@ -1,0 +1,7 @@
+namespace RentaZo.DocConverterConfiguration
+{
+  /// <summary>
+  /// Raised when the grid contents change.
+  /// </summary>
+  public delegate void GridContentsChangedDelegate();
+}

@@ -1,0 +1,7 @@
+namespace RentaZo.CoreStructures
+{
+    public interface IPreviewPolicyHost
+    {
+        void SetToPreviewSegment(int ix);
+    }
+}

@@ -1,0 +1,14 @@
+namespace RentaZo.CoreStructures
+{
+    /// <summary>
+    /// Explicit values let the state be stored or compared numerically; Filtered sits at 2, between
+    /// Medium and Long.
+    /// </summary>
+    public enum InlineTagShowState
+    {
+        Short = 0,
+        Medium = 1,
+        Filtered = 2,
+        Long = 3,
+    }
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.CoreStructures
+{
+    /// <summary>
+    /// Which position to choose when several qualify.
+    /// </summary>
+    public enum PositionSelectionPolicy
+    {
+        Smallest,
+        Largest
+    }
+}

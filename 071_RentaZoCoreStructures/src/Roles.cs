@@ -1,0 +1,22 @@
+using System;
+
+namespace RentaZo.CoreStructures
+{
+    /// <summary>
+    /// Values are persisted through serialization, so members must keep their numbers; inserting or
+    /// renumbering breaks stored data.
+    /// </summary>
+    [Serializable]
+    public enum Roles
+    {
+        None = 0,
+        Translator = 1,
+        Reviewer1 = 2,
+        Reviewer2 = 3,
+        Invalid = 4,
+        /// <summary>
+        /// Not a real role; it stands for all roles combined for penalty calculation.
+        /// </summary>
+        AllWithPenalties = 5
+    }
+}

@@ -1,0 +1,14 @@
+using RentaZo.CoreStructures.Lookup;
+using RentaZo.CoreStructures.SpellingCheck;
+
+namespace RentaZo.CoreStructures.RowDecorations
+{
+    /// <summary>
+    /// Says whether a segment range belongs to an LQA error or to a comment.
+    /// </summary>
+    public enum SegmentRangeType
+    {
+        LQA,
+        Comment
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace RentaZo.CoreStructures
+{
+    /// <summary>
+    /// Byte-backed and serializable, so the declaration order fixes the stored values: Unambiguous
+    /// is 0, Ambiguous 1, Undefined 2.
+    /// </summary>
+    [Serializable] public enum UnambiguityCheckResult : byte { Unambiguous, Ambiguous, Undefined };
+}

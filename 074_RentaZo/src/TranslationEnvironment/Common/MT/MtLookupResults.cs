@@ -1,0 +1,18 @@
+using RentaZo.Common;
+using RentaZo.TranslationEnvironment.MTProvider;
+using RentaZo.TranslationEnvironment.MTProvider.Data;
+using RentaZo.TranslationEnvironment.MTProvider.Providers;
+
+namespace RentaZo.TranslationEnvironment.Common.MT
+{
+    /// <summary>
+    /// Contains all the results of a Query Machine Translation
+    /// </summary>
+    public class MtLookupResults
+    {
+        /// <summary>
+        /// Machine-translation hits from one query.
+        /// </summary>
+        public MTHitRemote[] Hits { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+using RentaZo.Common;
+
+namespace RentaZo.DocConverterFramework
+{
+	/// <summary>
+	/// Implemented by converters that can reopen the source document to update it.
+	/// </summary>
+	public interface IDocumentConverterSupportsUpdateDoc
+	{
+		void OpenDocumentToGetOriginalData(string docPath);
+		Guid OriginalDocumentGuid {get;}
+
+		DocumentType OriginalDocumentType {get;}
+
+	}
+}

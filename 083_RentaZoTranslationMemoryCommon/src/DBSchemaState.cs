@@ -1,0 +1,43 @@
+namespace RentaZo.TranslationMemory.Common
+{
+	/// <summary>
+	/// Code enumeration for schema state of a TM.
+	/// </summary>
+	public enum DBSchemaState : int
+	{
+		/// <summary>
+		/// Compatible schema.
+		/// </summary>
+		Compatible,
+
+		/// <summary>
+		/// Schema check error.
+		/// </summary>
+		Error,
+
+		/// <summary>
+		/// Not compatible.
+		/// </summary>
+		Incompatible,
+
+		/// <summary>
+		/// Migratable backwards.
+		/// </summary>
+		BackwardMigratable,
+
+		/// <summary>
+		/// Migratable forward.
+		/// </summary>
+		ForwardMigratable,
+
+		/// <summary>
+		/// Has unsaved changes, must be saved before continue.
+		/// </summary>
+		Dirty,
+
+		/// <summary>
+		/// The schema has a higher version.
+		/// </summary>
+		HigherVersion,
+	}
+}

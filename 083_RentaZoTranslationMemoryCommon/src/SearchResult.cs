@@ -1,0 +1,13 @@
+using System;
+
+namespace RentaZo.TranslationMemory.Common
+{
+	[Serializable]
+	public class SearchResult
+	{
+		public int ListPosition;
+		public SearchSideTM FoundSide;
+		public int RangeStart;
+		public int RangeLength;
+	}
+}

@@ -1,0 +1,163 @@
+using RentaZo.CoreStructures;
+using System;
+using System.Xml.Serialization;
+using System.Runtime.Serialization;
+
+namespace RentaZo.TranslationMemory.Common
+{
+    /// <summary>
+    /// A Flags enum, so source | target (3) selects both sides. The XML names are the numeric
+    /// values.
+    /// </summary>
+    [Serializable]
+    [Flags]
+    public enum SearchSideTM
+    {
+        [XmlEnum(Name = "1")]
+        source = 1,
+        [XmlEnum(Name = "2")]
+        target = 2
+    }
+
+    public enum TMPropertyTypes
+    {
+        PlainText,
+        Integer,
+        Date,
+        PickListSingle,
+        PickListMultiple
+    }
+
+    /// <summary>
+    /// Hybrid is -1, so code must not treat the values as a 0-based index.
+    /// </summary>
+    public enum TMEngineType
+    {
+        OldTMEngine = 0,
+        NGTMEngine = 1,
+        HybridTMEngine = -1,
+    }
+
+    [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]
+    public enum TMBatchLookupReason
+    {
+        [EnumMember]
+        Statistics,
+        [EnumMember]
+        Pretranslation,
+        [EnumMember]
+        ProjectFuzzyLookup,
+    };
+
+    [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]
+    public enum TMBatchAddReason
+    {
+        [EnumMember]
+        BatchConfirmSession,
+        [EnumMember]
+        Other,
+    };
+
+    public enum QueryWindowSortDimension
+    {
+        Internal = 0,
+        Source = 1,
+        Target = 2,
+        Modified = 3
+    }
+
+    public enum QueryWindowSortOrder
+    {
+        Ascending = 0,
+        Descending = 1
+    }
+
+    public enum TMStorageModes
+    {
+        Confirm = 0,
+        Import = 1
+    }
+
+    public enum TMStorageChanges
+    {
+        NewEntry = 0,
+        ExistingChanged = 1,
+        ExistingKept = 2
+    }
+
+    /// <summary>
+    /// The values skip 3, so they are not contiguous.
+    /// </summary>
+    public enum TMType
+    {
+        Local = 0,
+        Remote = 1,
+        Offline = 2,
+        LanguageTerminal = 4,
+    }
+
+    public enum TMNewPickListValueBehavior
+    {
+        Expand = 0,
+        Ignore = 1,
+        Fail = 2
+    }
+
+    public enum TMNewPropertyBehavior
+    {
+        Expand = 0,
+        Ignore = 1,
+        Fail = 2
+    }
+
+    public enum TMBadPropertyTypeBehavior
+    {
+        Ignore = 0,
+        Fail = 1
+    }
+
+    public enum TMDumpStatus
+    {
+        Working = 0,
+        FinishedWithSuccess = 1,
+        FinishedWithError = 2
+    }
+
+    public enum TMFilterTypes
+    {
+        Soft = 0,
+        Strict = 1
+    }
+
+    public enum TMFilterOperators
+    {
+        Equals = 0,
+        DoesNotEqual = 1,
+        LessThan = 2,
+        LessThanOrEqualTo = 3,
+        GreaterThan = 4,
+        GreaterThanOrEqualTo = 5,
+        BetweenInclusive = 6,
+        ContainsAny = 7,
+        ContainsAll = 8,
+        DoesNotContainAny = 9,
+        DoesNotContainAll = 10,
+        AnyOf = 11,
+        NoneOf = 12,
+        Contains = 13,
+        DoesNotContain = 14,
+        SameAsInProject = 15,
+        /// <summary>
+        /// The numeric values are explicit, so reordering the members would not change them.
+        /// </summary>
+        DifferentThanInProject = 16,
+    }
+
+    [Serializable]
+    public enum TMITagStrictness
+    {
+        Exact,
+        DifferentAttrvals,
+        DifferentNames
+    }
+}

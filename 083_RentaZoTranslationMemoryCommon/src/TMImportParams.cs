@@ -1,0 +1,10 @@
+using System;
+
+namespace RentaZo.TranslationMemory.Common
+{
+	[Serializable]
+	public class TMImportParams
+	{
+		public TMStorageBehavior TMStorageBehavior;
+	}
+}

@@ -1,0 +1,11 @@
+namespace Bridarix.EditBox
+{
+	using RentaZo.CoreStructures;
+	using RentaZo.CoreStructures.ColorMarkupCollections;
+
+
+	/// <summary>
+	/// Raised without arguments; handlers must read the current state from the control themselves.
+	/// </summary>
+	public delegate void FormatDisplayHandler();
+}

@@ -1,0 +1,11 @@
+namespace Bridarix.EditBox
+{
+	/// <summary>
+	/// Receives spelling and grammar results from the provider once they are ready.
+	/// </summary>
+	public interface IEditSpellingSink
+	{
+		IEditSpellingProvider SpellingProvider { get; set; }
+		void ResultsReady( SpellingResult[] results, GrammarResult grammarResult );
+	}
+}

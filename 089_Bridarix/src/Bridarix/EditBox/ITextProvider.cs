@@ -1,0 +1,13 @@
+namespace Bridarix.EditBox
+{
+    using System;
+
+
+    /// <summary>
+    /// Supplies display strings by key, so the control itself holds no fixed wording.
+    /// </summary>
+    public interface ITextProvider
+    {
+        String GetText(Texts what);
+    }
+}

@@ -1,0 +1,12 @@
+using System.Reflection;
+using System.Resources;
+using RentaZo.DocConverters.OpenXML.Common;
+[assembly: AssemblyConfiguration("")]
+[assembly: AssemblyFileVersion("12.7.22.0")]
+[assembly: AssemblyInformationalVersion("12.7.22+e3804a44165f38cd50f6efae6f3dc2d4650e61e")]
+[assembly: AssemblyGitBranch("HEAD")]
+[assembly: AssemblyProduct("RentaZo.DocConverters.OpenXMLFramework")]
+[assembly: AssemblyTitle("RentaZo.DocConverters.OpenXMLFramework")]
+[assembly: NeutralResourcesLanguage("en-US")]
+[assembly: AssemblyCompliance(false)]
+[assembly: AssemblyVersion("12.7.22.0")]

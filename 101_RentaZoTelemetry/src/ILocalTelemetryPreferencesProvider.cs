@@ -1,0 +1,9 @@
+namespace RentaZo.Telemetry
+{
+    public interface ILocalTelemetryPreferencesProvider
+    {
+        bool IsLocalTelemetryCollectionEnabled { get; }
+        bool IsTelemetryTestMode { get; }
+        bool? IsHistoryEnabled { get; }
+    }
+}

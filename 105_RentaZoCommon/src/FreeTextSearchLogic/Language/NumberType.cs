@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using RentaZo.Common.FreeTextSearchLogic.Parse;
+
+namespace RentaZo.Common.FreeTextSearchLogic.Language
+{
+  /// <summary>
+  /// Accepts any text that parses as a double, then converts it to the property's own numeric type
+  /// when the argument is built.
+  /// </summary>
+  public class NumberType : DataType
+  {
+    public NumberType(FilterOperator defaultOperator, string id)
+      : base(defaultOperator, id)
+    {
+      this.CompatibleTypes.Add(typeof (int));
+      this.CompatibleTypes.Add(typeof (double));
+      this.CompatibleTypes.Add(typeof (float));
+      this.CompatibleTypes.Add(typeof (long));
+      this.CompatibleTypes.Add(typeof (uint));
+      this.CompatibleTypes.Add(typeof (ulong));
+      this.CompatibleTypes.Add(typeof (short));
+      this.CompatibleTypes.Add(typeof (ushort));
+      this.CompatibleTypes.Add(typeof (byte));
+      this.CompatibleTypes.Add(typeof (sbyte));
+      // A priority of 50 puts this between SpecialText at 60 and StringType at 90.
+      this.Priority = 50;
+    }
+
+    public override bool IsMyType(string str)
+    {
+      double result;
+      // Parsing uses the current culture, so the decimal separator depends on the user's locale.
+      return double.TryParse(str, out result);
+    }
+
+    public override object ConvertType(string str, Type type)
+    {
+      if (type == typeof (int))
+        return (object) Convert.ToInt32(str);
+      if (type == typeof (long))
+        return (object) Convert.ToInt64(str);
+      // A float property gets a double value here, not a float.
+      if (type == typeof (float))
+        return (object) Convert.ToDouble(str);
+      if (type == typeof (sbyte))
+        return (object) Convert.ToSByte(str);
+      if (type == typeof (byte))
+        return (object) Convert.ToByte(str);
+      if (type == typeof (ushort))
+        return (object) Convert.ToUInt16(str);
+      if (type == typeof (short))
+        return (object) Convert.ToInt16(str);
+      if (type == typeof (ulong))
+        return (object) Convert.ToUInt64(str);
+      return type == typeof (uint) ? (object) Convert.ToUInt32(str) : (type == typeof (double) ? (object) Convert.ToDouble(str) : (object) Convert.ToDouble(str));
+    }
+
+    public override bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+    {
+      // words[pos] is read without checking bounds, so the caller must make sure pos is in range.
+      if (!IsMyType(words[pos].Text))
+        return false;
+      // In the ArgumentTest phase only a yes or no is wanted, so nothing is converted or stored.
+      if (parseState.Phase == ParsePhase.ArgumentTest)
+        return true;
+      DataExpressionBuilder argument = new DataExpressionBuilder(this.ConvertType(words[pos].Text, parseState.Property.Type));
+      parseState.SetActualArgument(argument);
+      return true;
+    }
+  }
+}

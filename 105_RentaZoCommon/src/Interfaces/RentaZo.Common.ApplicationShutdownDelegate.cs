@@ -1,0 +1,7 @@
+namespace RentaZo.Common.Interfaces
+{
+  /// <summary>
+  /// Raised when the application shuts down.
+  /// </summary>
+  public delegate void ApplicationShutdownDelegate();
+}

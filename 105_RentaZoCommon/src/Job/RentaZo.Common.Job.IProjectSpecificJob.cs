@@ -1,0 +1,13 @@
+using System;
+
+#nullable enable
+namespace RentaZo.Common.Job
+{
+  /// <summary>
+  /// A job bound to a single project.
+  /// </summary>
+  public interface IProjectSpecificJob : IJob, IJobInfoProvider, IDisposable
+  {
+    Guid ProjectGuid { get; }
+  }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace RentaZo.Common.Job
+{
+	public partial class ServerJobManager : MarshalByRefObject, IServerJobManager
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace RentaZo.Common.LanguageTerminal.Client
+{
+    [XmlRoot("LanguageTerminalPricingStrategies")]
+    public class LanguageTerminalPricingStrategies
+    {
+        /// <summary>
+        /// Unknown elements are kept here and written back on save, so newer data survives.
+        /// </summary>
+        [XmlAnyElement]
+        public System.Xml.XmlElement[] __forwardCompatibleElements;
+
+        public List<LTPricingStrategy> PricingStrategies;
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace RentaZo.Common.LanguageTerminal.Client
+{
+    [XmlRoot("LanguageTerminalProjectMetaData")]
+    public class LanguageTerminalProjectMetaData
+    {
+        /// <summary>
+        /// Unknown elements are kept here and written back on save, so newer data survives. Both
+        /// lists may be null after loading.
+        /// </summary>
+        [XmlAnyElement]
+        public System.Xml.XmlElement[] __forwardCompatibleElements;
+
+        public List<LTClient> Clients { get; set; }
+
+        public List<LTSubject> Subjects { get; set; }
+    }
+}

@@ -1,0 +1,773 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading;
+using RentaZo.Activator.Common;
+using RentaZo.Common.DocumentUpdate;
+using RentaZo.Common.Framework.Modules;
+using RentaZo.Common.FreeTextSearchLogic.Language;
+using RentaZo.Common.FreeTextSearchLogic.Parse;
+using RentaZo.Common.Interfaces;
+
+namespace RentaZo.Common
+{
+	/// <summary>
+	/// Member order fixes the numbers Success 0, Warning 1 and Error 2; reordering changes them.
+	/// </summary>
+	[Serializable]
+	public enum ResultStatus
+	{
+		Success,
+		Warning,
+		Error
+	}
+
+	public enum ProjectMemberAutoAssignModes
+	{
+		DistributeEvenly,
+		FirstAccept,
+		GroupSourcing
+	}
+
+	public enum ExpectedFinalTranslationState
+	{
+		NoChange,
+		Confirmed,
+		Proofread,
+		Pretranslated,
+		CopyFromSourceVersion,
+		Reviewer1Confirmed
+	}
+
+	public enum StateToConfirmAndLock
+	{
+		None,
+		ExactMatch,
+		ExactMatchWithContext,
+		ExactMatchWithIceSpiceContext
+	}
+
+	public enum PreTranslateAcceptance
+	{
+		ExactMatch,
+		GoodMatch,
+		AnyMatch,
+		ExactMatchWithContext
+	}
+
+	/// <summary>
+	/// Members line up by position with XTranslateSourceFilter, so a cast between the two maps each
+	/// member to its same-named one.
+	/// </summary>
+	public enum PretranslateSourceFilter
+	{
+		ProofreadOnly,
+		ProofreadOrConfirmed,
+		AllTarget
+	}
+
+	public enum PreTranslateWithAGTFormality
+	{
+		Default,
+		Formal,
+		Informal
+	}
+
+	public enum XTranslateSourceFilter
+	{
+		ProofreadOnly,
+		ProofreadOrConfirmed,
+		AllTarget
+	}
+
+	public enum AIQEProviders
+	{
+		None,
+		Taus,
+		ModelFront,
+		QuavaFen
+	}
+
+	public enum XTranslateScenario
+	{
+		NewRevision,
+		MidProjectUpdate
+	}
+
+	/// <summary>
+	/// None (0) and NoFilter (1) are distinct values.
+	/// </summary>
+	public enum CommonRowFilters
+	{
+		None,
+		NoFilter,
+		NotConfirmedProofread,
+		ConfirmedProofread,
+		PreTranslated,
+		Matchrate,
+		Error,
+		ChangeConflict,
+		Repetition,
+		NonRepetition,
+		Locked,
+		NotLocked
+	}
+
+	public enum LanguageCompareResult
+	{
+		ExactMatch,
+		Major,
+		Different
+	}
+
+	public enum LanguageMode
+	{
+		None,
+		Language,
+		LanguagePair
+	}
+
+	public enum SourceOrTarget
+	{
+		Source,
+		Target
+	}
+
+	public enum SourceOrTargetOrExamples
+	{
+		Source,
+		SourceExample,
+		Target,
+		TargetExample
+	}
+
+	/// <summary>
+	/// None is last (2), so default(SourceOrTargetSide) is SourceSide, not None.
+	/// </summary>
+	public enum SourceOrTargetSide
+	{
+		SourceSide,
+		TargetSide,
+		None
+	}
+
+	/// <summary>
+	/// Likewise None is 4 here, so the default value is SourceSide.
+	/// </summary>
+	public enum SourceOrTargetOrExamplesSide
+	{
+		SourceSide,
+		SourceExampleSide,
+		TargetSide,
+		TargetExampleSide,
+		None
+	}
+
+	/// <summary>
+	/// Stored as a byte with implicit, consecutive values. Distribution to WorkForward are 0 to 3,
+	/// PMDocumentStatusChange to AutomatedActionFailed are 5 to 44, and PackageCreated is 76. The
+	/// values 4 and 45 to 75 have no member. Inserting or reordering a member before
+	/// AutomatedActionFailed shifts every later number, so new members need explicit values.
+	/// </summary>
+	public enum NotificationMessageTypes : byte
+	{
+		Distribution,
+		UserAssignedTo,
+		UserTakenFrom,
+		WorkForward,
+		PMDocumentStatusChange = 5,
+		PMProjectStatusChange,
+		WorkflowStatusChanged,
+		DeadlineChanged,
+		WorkReturn,
+		CPContentModified,
+		CPFailedAutoAssign,
+		CPConnectionDeleted,
+		CPSkippedUncompletedDocsFromReimport,
+		CPDocumentsReimported,
+		CPPollingFailed,
+		BiddingDistribution,
+		BiddingUserAssignedTo,
+		BiddingUserTakenFrom,
+		BiddingWon,
+		BiddingLost,
+		BiddingFailed,
+		BiddingExpired,
+		BiddingExpiredPM,
+		BiddingCancelled,
+		ChaotsourcingDistribution,
+		ChaotsourcingUserAssignedTo,
+		ChaotsourcingUserTakenFrom,
+		ChaotsourcingUserDeliver,
+		AllChaotsourcingUserDeliver,
+		ChaotsourcingWorkReturn,
+		ChaotsourcingWorkflowStatusChanged,
+		SubVendorGroupDistribution,
+		SVDeadlineChanged,
+		SVGroupAssignedTo,
+		SVGroupTakenFrom,
+		DiscussionTopicChanged,
+		CPContentSentBack,
+		CPProgressReport,
+		UpcomingDeadline,
+		MissedDeadline,
+		DistributionInPackageProject,
+		UserAssignedToInPackageProject,
+		PackageContentChanged,
+		AutomatedActionFailed,
+		PackageCreated = 76
+	}
+
+	public interface IIdentifiable
+	{
+		Guid Guid
+		{
+			get;
+		}
+	}
+
+	public interface IIdentifiableWithDescription : IIdentifiable
+	{
+		string GetShortDescription();
+	}
+
+	public interface INGTMCustomConfig
+	{
+		bool SimplifiedSpectreProcessing
+		{
+			get;
+		}
+
+		string NGTMIndexBehaviour
+		{
+			get;
+		}
+	}
+
+	public interface IProjectInfo
+	{
+		string Name
+		{
+			get;
+		}
+
+		string SourceLangCode
+		{
+			get;
+		}
+
+		string ClientID
+		{
+			get;
+			set;
+		}
+
+		string ProjectID
+		{
+			get;
+			set;
+		}
+
+		string Domain
+		{
+			get;
+			set;
+		}
+
+		string Subject
+		{
+			get;
+			set;
+		}
+
+		bool IsPackageProject
+		{
+			get;
+		}
+
+		bool StrictSubLangMatchingTM
+		{
+			get;
+		}
+
+		bool StrictSubLangMatchingLiveDocs
+		{
+			get;
+		}
+	}
+
+	/// <summary>
+	/// Adds a Guid identity alongside the string ProjectID of IProjectInfo.
+	/// </summary>
+	public interface ProjectInfoWithInternalID : IProjectInfo
+	{
+		Guid ProjectGuid { get; }
+	}
+
+	public interface IDirectoryBased
+	{
+		string Directory
+		{
+			get;
+		}
+	}
+
+	public interface ISupportLanguageCode
+	{
+		string LanguageCode
+		{
+			get;
+		}
+	}
+
+	public interface ISupportSourceTargetLanguageCode
+	{
+		string SourceLanguageCode
+		{
+			get;
+		}
+
+		string TargetLanguageCode
+		{
+			get;
+		}
+	}
+
+	public interface ISupportName
+	{
+		string Name
+		{
+			get;
+		}
+	}
+
+	public interface ISelectableCategoryTabPage
+	{
+		void BeforeSelected();
+
+		void AfterSelected();
+
+		void OnUnselected();
+	}
+
+	public enum RentaZoXmlITagType
+	{
+		Open,
+		Close,
+		OpenClose
+	}
+
+	public enum RentaZoXmlReaderStates
+	{
+		sbase,
+		sscript,
+		scomment,
+		scdata,
+		stag,
+		sdtd,
+		sentity,
+		sconditionalcomment
+	}
+}
+
+namespace RentaZo.Common.Application
+{
+	public enum XliffExportCompressOptions
+	{
+		ExportIndividually,
+		CompressInSingleFile
+	}
+}
+
+namespace RentaZo.Common.AsyncWorkUnit
+{
+	/// <summary>
+	/// A mutable static field with no initializer, so it is null until some caller assigns it.
+	/// </summary>
+	public static class AsyncJobStoragePath
+	{
+		public static string StoragePath;
+	}
+
+	public interface IWorkUnitPersistentStorageService
+	{
+		IEnumerable<PersistentWorkUnitInfo> GetNextQueuedWorkUnits(int topN);
+
+		void StoreNewWorkUnit(PersistentWorkUnitInfo wuinfo);
+
+		IEnumerable<PersistentWorkUnitInfo> ListAndFilterWorkUnits(IListWorkUnitsFilter filter);
+
+		void UpdateWorkUnit(PersistentWorkUnitInfo wuinfo);
+
+		IEnumerable<PersistentWorkUnitInfo> ListAndDeleteFinishedWorkUnits(DateTime? finishedBefore);
+
+		PersistentWorkUnitInfo DeleteWorkUnit(Guid id);
+
+		PersistentWorkUnitInfo GetWorkUnit(Guid id);
+	}
+
+	/// <summary>
+	/// Separates a run that changed nothing from one that changed data and one that could not run
+	/// at all.
+	/// </summary>
+	public enum ProcessResult
+	{
+		ExecutedNoChange,
+		ExecutedChanged,
+		CannotExecute
+	}
+
+	public interface IWorkUnitExecutor
+	{
+		bool PrepareForProcessing();
+
+		ProcessResult ProcessWorkUnit(object state);
+	}
+
+	public interface IWorkUnitJob : Job.IJob, Job.IJobInfoProvider, IDisposable
+	{
+		string JobTypeId
+		{
+			get;
+		}
+
+		bool LogExceptionToJobInfo
+		{
+			get;
+			set;
+		}
+	}
+
+	public interface IWorkerThreadsForAsyncJobs
+	{
+		void SetCallback(Action callback);
+
+		void SetNumberOfThreads(int numberOfWorkerThreads);
+
+		void BeginStopAllThreads();
+
+		void WaitForWorkerThreadsStop(CancellationToken cancelGracefulWaiting);
+	}
+
+	public static class WorkUnitTypes
+	{
+		public const string AsiaOnlineMT = "AsiaOnlineMT";
+
+		public const string AutomatedAction = "AutomatedAction";
+
+		public const string ServerJob = "ServerJob";
+
+		/// <summary>
+		/// The id text is "CPAutomation", not the member name; anything matching on the id must use
+		/// that text.
+		/// </summary>
+		public const string CustomerPortalAutomation = "CPAutomation";
+	}
+
+	public interface IWorkUnitModelConverter
+	{
+		object ToModel(object dto);
+	}
+
+	public interface IWorkUnitDtoConverter
+	{
+		object ToDto(object model);
+	}
+
+	public interface IWorkUnitAffinityProvider
+	{
+		string GetAffinity(PersistentWorkUnitInfo wu);
+	}
+
+	public interface IListWorkUnitsFilter
+	{
+		bool IsMatch(PersistentWorkUnitInfo wuinfo);
+
+		bool IsMatch(PersistentWorkUnitMeta wuinfo);
+	}
+
+	/// <summary>
+	/// Decides whether workUnitToRun may start, given the list of work units already live.
+	/// </summary>
+	public interface IWorkUnitSelectionPolicy
+	{
+		bool WorkUnitCanRun(PersistentWorkUnitInfo workUnitToRun, List<PersistentWorkUnitInfo> liveWorkUnits);
+	}
+}
+
+namespace RentaZo.Common.DocumentUpdate
+{
+	public static class RowUpdateConstants
+	{
+		public const string TableRtfTagFormatWarning = "#MQ-TwoColRtf-TagFormatWarning";
+
+		public const string TableDocxTagFormatWarning = "#MQ-TableDocx-TagFormatWarning";
+
+		public const string TableDocxPhoneticGuideWarning = "#MQ-TableDocx-PhoneticGuideWarning";
+
+		public const string TableDocxSourcePhoneticGuideWarning = "#MQ-TableDocx-SourcePhoneticGuideWarning";
+	}
+}
+
+namespace RentaZo.Common.Framework.Modules
+{
+	public interface IUnsignedPluginsApprove
+	{
+		IEnumerable<string> GetAllowedUnsignedPlugins(string[] namesOfUnsignedPlugins);
+	}
+}
+
+namespace RentaZo.Common.FreeTextSearchLogic.Parse
+{
+	public enum ParsePhase
+	{
+		Property,
+		Operator,
+		Arguments,
+		Qualifiers,
+		Completed,
+		Fail,
+		ArgumentTest
+	}
+
+	public enum ParseUnitType
+	{
+		LogicalOperator,
+		FilterExpression,
+		LeftParenthesis,
+		RightParenthesis
+	}
+
+	public enum SuggestionProviderModes
+	{
+		None,
+		Append,
+		Overwrite
+	}
+
+	[Flags]
+	public enum KeywordContext
+	{
+		/// <summary>
+		/// Despite [Flags], None is bit 1, not 0. It combines with the other flags like any of
+		/// them, and the value 0 has no name.
+		/// </summary>
+		None = 1,
+		SearchBox = 2,
+		EditGrid = 4
+	}
+
+	/// <summary>
+	/// These are const, so their values are copied into callers at compile time. The same holds for
+	/// the other const classes here, and changing one needs dependent assemblies rebuilt.
+	/// </summary>
+	public static class EditGridCellTypes
+	{
+		public const ushort Text = 100;
+
+		public const ushort Combo = 200;
+
+		public const ushort Date = 300;
+
+		public const ushort Number = 400;
+	}
+
+	public interface IAnalysisCoordinatorBase
+	{
+		Scope GlobalScope { get; }
+
+		ILexicalAnalyzer LexicalAnalyzer { get; }
+
+		void Init(ICustomConfigurator config, Glossary glossary);
+	}
+
+	public interface IParser
+	{
+		Scope RootScope { get; set; }
+
+		List<ParseUnit> ScanCriteria(System.Linq.Expressions.ParameterExpression paramExpression, List<Word> words);
+	}
+
+	public interface IAnalysisCoordinator<T> : IAnalysisCoordinatorBase
+	{
+		FreeTextSearchParseResult<T> GetParseResult(FreeTextSearchParams searchParams);
+	}
+
+	public interface ICustomConfigurator
+	{
+		bool EFCoreBasedSearch { get; }
+
+		string ResourcePrefix { get; }
+
+		IParser Parser { get; }
+
+		IAnalysisCoordinatorBase AnalysisCoordinator { get; }
+
+		string ShortDatePattern { get; }
+
+		string GetLocalizedText(string key, System.Globalization.CultureInfo cultureInfo);
+
+		void BuildRepo(ElementRepository repo);
+
+		void ConfigureScopes(Scope scope, ElementRepository repo);
+	}
+
+	public interface ILexicalAnalyzer
+	{
+		List<Word> Analyze(string strExpr);
+	}
+
+	public interface ISyntaxAnalyzer
+	{
+		Language.ExpressionBuilder ConstructSyntaxTree(System.Linq.Expressions.ParameterExpression parameterExpression, List<Word> words);
+	}
+}
+
+namespace RentaZo.Common.FreeTextSearchLogic.Language
+{
+	public interface IParse
+	{
+		bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState);
+	}
+
+	/// <summary>
+	/// Levels rise numerically: None 0, OnlySubTree 10, Full 20.
+	/// </summary>
+	public static class LINQProviderSupport
+	{
+		public const byte None = 0;
+
+		public const byte OnlySubTree = 10;
+
+		public const byte Full = 20;
+	}
+
+	public static class LangElementIds
+	{
+		public const string AND = "And";
+
+		public const string OR = "Or";
+
+		public const string NOT = "Not";
+
+		public const string YES = "Yes";
+
+		public const string NO = "No";
+
+		public const string NEXT_WEEK = "Nextweek";
+
+		public const string LAST_WEEK = "Lastweek";
+
+		public const string TODAY = "Today";
+
+		public const string NEXT_MONTH = "Nextmonth";
+
+		public const string LAST_MONTH = "Lastmonth";
+
+		public const string YESTERDAY = "Yesterday";
+
+		public const string TOMORROW = "Tomorrow";
+
+		public const string WEEK = "Week";
+
+		public const string MONTH = "Month";
+
+		public const string YEAR = "Year";
+
+		public const string DAY = "Day";
+
+		public const string CONTAINS = "Contains";
+
+		public const string BEGINS_WITH = "BeginsWith";
+
+		public const string ENDS_WITH = "EndsWith";
+
+		public const string NOT_CONTAINS = "NotContains";
+
+		public const string MATCH = "Match";
+
+		public const string BETWEEN = "Between";
+
+		public const string BEFORE = "Before";
+
+		public const string AFTER = "After";
+
+		public const string DAY_EQUALS = "Dayequals";
+
+		public const string ONDAY = "OnDay";
+
+		public const string WITHIN = "Within";
+
+		public const string ONE_OF = "OneOf";
+
+		public const string EQUALS = "Equals";
+
+		public const string NOT_EQUALS = "NotEquals";
+
+		public const string GREATER_THAN = ">";
+
+		public const string LESS_THAN = "<";
+
+		/// <summary>
+		/// NOT_GREATER_THAN is the "&lt;=" symbol and NOT_LESS_THAN is "&gt;=": each negated
+		/// comparison maps to the equivalent inclusive operator.
+		/// </summary>
+		public const string NOT_GREATER_THAN = "<=";
+
+		public const string NOT_LESS_THAN = ">=";
+
+		public const string TYPE_STRING = "string";
+
+		public const string TYPE_NUMBER = "number";
+
+		public const string TYPE_DATE = "date";
+
+		public const string TYPE_OBJECT = "object";
+	}
+}
+
+namespace RentaZo.Common.Interfaces
+{
+	/// <summary>
+	/// Success is 0, so an unset InitResult reads as success.
+	/// </summary>
+	public enum InitResult
+	{
+		Success,
+		WordApiError,
+		WordNoDictionary,
+		HunspellNoDictionary,
+		HunspellSomeDictionariesFailed,
+		HunspellAllDictionariesFailed
+	}
+
+	public interface ISpeller
+	{
+		InitResult Initialize(string lang);
+
+		bool CheckNextWord(string word);
+
+		/// <summary>
+		/// GetSuggestions takes no word, so its result can only come from state the speller keeps
+		/// from earlier calls such as CheckNextWord.
+		/// </summary>
+		List<string> GetSuggestions();
+
+		void UnInitialize(bool disposing);
+	}
+
+	public interface ILightResourceCompatibilityHandler : IDataWithTimestamp
+	{
+		IDataWithTimestamp GetCompatibleFormat(RentaZoVersion targetVersion);
+
+		bool ValidateSave(RentaZoVersion targetVersion, RentaZoVersion editedVersion, IDataWithTimestamp originalData);
+	}
+
+	public interface ISupportChangeSet : IDataWithTimestamp
+	{
+		object ChangeSet { get; }
+
+		bool DataIsOnServerSide { get; set; }
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+
+namespace RentaZo.Common
+{
+   [Serializable]
+   public abstract class ProjectInfo_notused
+   {
+      /// <summary>
+      /// Runtime-only state; every field inside is excluded from both binary and XML serialization.
+      /// </summary>
+      public RuntimeInfo RTI;
+     
+      public class RuntimeInfo
+      {
+         [NonSerialized]
+         [System.Xml.Serialization.XmlIgnore]
+         public DateTime TimeOfLastAccess;
+
+         [NonSerialized]
+         [System.Xml.Serialization.XmlIgnore]
+         public NamedSystemLock NamedSystemLock;
+								 
+         [NonSerialized]
+         [System.Xml.Serialization.XmlIgnore]
+         public int UseCount;
+
+         [NonSerialized]
+         [System.Xml.Serialization.XmlIgnore]
+         public Exception ExceptionObject;
+								 
+         [NonSerialized]
+         [System.Xml.Serialization.XmlIgnore]
+         public bool PartOfProject = true;
+      }
+   }
+}

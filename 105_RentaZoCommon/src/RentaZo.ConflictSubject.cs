@@ -1,0 +1,11 @@
+namespace RentaZo.Common
+{
+  /// <summary>
+  /// What an edit conflict concerns.
+  /// </summary>
+  public enum ConflictSubject
+  {
+    Entry,
+    Data,
+  }
+}

@@ -1,0 +1,69 @@
+namespace RentaZo.Common.ResFx.Heavy
+{
+    /// <summary>
+    /// Tags identifying kinds of resources whose lifecycle is being managed
+    /// </summary>
+    /// <remarks>The tag is to identify a certain kind of resources, not actually
+    ///          to identify a particular resource like that of <seealso cref="ResourceType" />
+    ///          enum.
+    /// </remarks>
+    public enum LifecycleManagedResourceTag
+    {
+        /// <summary>
+        /// Zero is the enum default, so an unset tag reads as Unknown.
+        /// </summary>
+        Unknown = 0,
+
+        //Loaded Tm object
+        LoadedTMObject,
+
+        //Loaded Tb object
+        LoadedTBObject,
+
+        //Loaded Copus object
+        LoadedCopusObject,
+
+        // Broadly categorize resources as so:
+
+        //  For TM
+        TMBatchQueryStatistics,
+        /// <summary>
+        /// Values after Unknown are implicit and follow declaration order, so inserting a member
+        /// renumbers every later tag; new tags go at the end.
+        /// </summary>
+        TMBatchQueryPretranslation,
+        TMBatchQueryExport,
+        /// <summary>
+        /// The misspelled member names are part of the contract; renaming them breaks callers that
+        /// reference them.
+        /// </summary>
+        TMBacthQueryOther,
+        TMEditSession,
+        TMBatchAddImport,
+        TMBatchAddConfirm,
+        TMBatchAddOther,
+
+        //  For TB
+        TBBatchAddImport,
+        TBBatchAddOrUpdateOther,
+        TBBatchQueryOther,
+        TBExport,
+        TBEditSession,
+
+        //  For RD
+        RDEdit,
+        RDStatisticsSession,
+        RDPretranslationSession,
+        RDBatchQueryOther,
+
+        // New tags for various level of lock on TM edit
+
+        //  For TM
+        TMEditCommit,
+
+        // For TB Moderated Dictionary
+        TBModeratedQuery,
+        TBModeratedDelete,
+        TBModeratedApprove
+    }
+}

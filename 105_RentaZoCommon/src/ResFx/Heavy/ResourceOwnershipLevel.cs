@@ -1,0 +1,17 @@
+namespace RentaZo.Common.ResFx.Heavy
+{
+    public enum ResourceOwnershipLevel
+    {
+        /// <summary>
+        /// Zero and Batch differ: Batch equals Two, not Zero.
+        /// </summary>
+        Zero,   // never have a chance to meddle with resource
+        One,    // resource is natively owned by object
+        Two,    // resource is remotely owned by other app
+        /// <summary>
+        /// Batch has the same value as Two, so a switch cannot hold a separate case for each, and
+        /// ToString may print either name.
+        /// </summary>
+        Batch = 2  // instance is never registered and owns batch resources[like copus-]
+    }
+}

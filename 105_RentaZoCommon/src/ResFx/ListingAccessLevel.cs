@@ -1,0 +1,11 @@
+namespace RentaZo.Common.ResFx
+{
+    /// <summary>
+    /// ListOnly lets a caller see resources; Management also lets it change them.
+    /// </summary>
+    public enum ListingAccessLevel
+    {
+        ListOnly,
+        Management
+    }
+}

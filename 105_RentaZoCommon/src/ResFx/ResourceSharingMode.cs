@@ -1,0 +1,24 @@
+using System;
+
+namespace RentaZo.Common.ResFx
+{
+    [Serializable]
+    public enum ResourceSharingMode
+    {
+        /// <summary>
+        /// Atomic exports and imports in a single file.
+        /// </summary>
+        Atomic,  // export/import happens in one piece, one file; implementations already available (presentation layer)
+
+        /// <summary>
+        /// Incremental needs the handler to support deltas, with items marked by
+        /// IIncrementalResourceDataItem.
+        /// </summary>
+        Incremental, // export/import happens in a series of smaller deltas and can be incremental; for this, we need special IF-implementations
+
+        /// <summary>
+        /// Custom uses a mechanism already implemented for the document itself.
+        /// </summary>
+        Custom // this is an ending state; export/import mechanism is already implemented for this document
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Xml.Serialization;
+using RentaZo.Activator.Common;
+using RentaZo.Common.Security;
+
+namespace RentaZo.Common.ResFx
+{
+	/// <summary>
+	/// Static description of a resource type; the constructor fills in ResourceInfoType and
+	/// InstalledDefaultSelector from the language mode when they are not given.
+	/// </summary>
+	public class ResourceTypeInfo
+	{
+		public readonly string Name;
+		public readonly LanguageMode LanguageMode;
+		public readonly ResourceSharingMode ResourceSharingMode;
+		public readonly ResourceAssociationType AssociationType;
+		public readonly ResourceAssociationMultiplicity AssociationMultiplicity;
+		public readonly bool ProjectSpecific;
+		public readonly bool HasDefaultsInstalled;
+		public readonly Func<string, Predicate<ResourceInfo>> InstalledDefaultSelector;
+		public Predicate<string> MustHaveDefaultForObject;
+
+		public readonly Type ResourceInfoType;
+		public readonly RentaZoVersion DataVersion = new RentaZoVersion("1.0");
+		public readonly bool SupportsCreateNew;
+		public readonly byte NumericId;
+
+		public readonly string PropertyFormHelpId;
+
+		public ResourceTypeInfo(string name, ResourceSharingMode resourceSharingMode, LanguageMode languageMode, Type resourceInfoType, string propertyFormHelpId,
+			bool supportsCreateNew, ResourceAssociationType projectAssociation, ResourceAssociationMultiplicity associationMultiplicity, bool projectSpecific,
+			bool hasDefaultsInstalled, Func<string, Predicate<ResourceInfo>> installedDefaultSelector, string dataVersion, byte numericId)
+		{
+			if (name == null) throw new ArgumentNullException("name");
+			// A given info type must derive from ResourceInfo; ResourceInfo itself is rejected
+			// because IsSubclassOf is false for the same type.
+			if (resourceInfoType != null && !resourceInfoType.IsSubclassOf(typeof(ResourceInfo)))
+				throw new ArgumentException("resourceInfoType has to be a subclass of ResourceInfo");
+
+			this.Name = name;
+			this.ResourceSharingMode = resourceSharingMode;
+			this.LanguageMode = languageMode;
+			this.AssociationType = projectAssociation;
+			this.AssociationMultiplicity = associationMultiplicity;
+			this.ProjectSpecific = projectSpecific;
+			this.HasDefaultsInstalled = hasDefaultsInstalled;
+			this.NumericId = numericId;
+
+			this.ResourceInfoType = resourceInfoType;
+			// Replaces the field initializer's "1.0" with the passed data version.
+			this.DataVersion = new RentaZoVersion(dataVersion);
+
+			switch (languageMode)
+			{
+				case LanguageMode.None:
+					this.ResourceInfoType = this.ResourceInfoType ?? typeof(ResourceInfo);
+					// With no languages, the default selector returns a null predicate for every
+					// key.
+					this.InstalledDefaultSelector = installedDefaultSelector ?? (resKey => null);
+					break;
+				case LanguageMode.Language:
+					this.ResourceInfoType = this.ResourceInfoType ?? typeof(ResourceInfoWithLang);
+					// Default selector matches a resource whose language code equals the key; it
+					// casts, so the resources must be ResourceInfoWithLang.
+					this.InstalledDefaultSelector = installedDefaultSelector ??
+						(resKey => (ResourceInfo resInfo) => ((ResourceInfoWithLang)resInfo).LanguageCode == resKey);
+					break;
+				case LanguageMode.LanguagePair:
+					this.ResourceInfoType = this.ResourceInfoType ?? typeof(ResourceInfoWithLangPair);
+
+					// Language pairs have no default selector, so installed defaults require one
+					// to be supplied.
+					if (hasDefaultsInstalled && installedDefaultSelector == null)
+						throw new ArgumentException();
+					else
+						this.InstalledDefaultSelector = installedDefaultSelector;
+
+					break;
+				default:
+					throw new ArgumentOutOfRangeException("languageMode");
+			}
+
+			// inconveniently, this can't be a static resource in rentaZoClientCommon
+			// because the constructor is invoked during static init, which can cause
+			// *all* form inits to fail
+			this.PropertyFormHelpId = propertyFormHelpId ?? String.Empty;
+
+			this.SupportsCreateNew = supportsCreateNew;
+		}
+
+		public void SetGuiInfos(Type resourceInfoGuiType)
+		{
+		}
+
+		public override string ToString()
+		{
+			return String.Format("Name: {0}, LanguageMode: {1}, ResourceSharingMode: {2}, ResourceInfoType: {3}, PropertyFormHelpId: {4}",
+				Name, LanguageMode, ResourceSharingMode, ResourceInfoType, PropertyFormHelpId);
+		}
+
+		public static readonly string DefaultDataVersion = "1.0";
+	}
+}

@@ -1,0 +1,17 @@
+namespace RentaZo.Networking.Common.MiroNex.ManageProject.History.InfoDetails {
+
+    using System;
+    using System.Xml.Serialization;
+
+    using EnumsAssembly = RentaZo.Networking.Common.MiroNex.ManageProject.History.Enums;
+
+    /// <summary>
+    /// Records a document being returned to source; no extra fields.
+    /// </summary>
+    [Serializable]
+    public class DocumentReturnedToSourceHistoryInfoDetail : HistoryInfoDetailBase {
+
+        public override EnumsAssembly.HistoryInfoType HistoryInfoType { get; protected set; } =
+            EnumsAssembly.HistoryInfoType.DocumentReturnedToSource;
+    }
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.Project
+{
+	/// <summary>
+	/// Phase of a batch check run: gathering information or processing.
+	/// </summary>
+	public enum BatchCheckType
+	{
+		InfoCollecting, 
+		Processing
+	}
+}

@@ -1,0 +1,507 @@
+using System;
+using System.Collections.Generic;
+using RentaZo.Common;
+using RentaZo.Common.Utils;
+using RentaZo.Activator.Common;
+using RentaZo.Translation;
+using RentaZo.TranslationEnvironment;
+using RentaZo.TranslationEnvironment.SegmentationRules;
+using RentaZo.DocConverterFramework;
+using RentaZo.DocConverters.MSWord;
+using RentaZo.DocConverters.MSWord.TwoColumnRTFHelper;
+using RentaZo.ApplicationFramework;
+using System.IO;
+
+namespace RentaZo.Project.LogicAndData.BilingualImportExport {
+  public class TwoColumnRtfImporterUpdater : BilingualImporterSupportsUpdateBase {
+    public const int TwoColumnRtfWarningProviderId = 5;
+
+    private int documentIndex = -1;
+    string fileName;
+    IProgressListener progressListener;
+    IProjectInfo2 projectInfo;
+    List<DocumentDataInTwoColumnRTF> documentData;
+    TwoColumnRtfUpdateReportItem currentReport;
+    bool hasMoreFiles;
+    TranslationDocInfo translationDocInfo;
+    bool skipCurrentDoc;
+
+    public List<Guid> DocumentGuids = new List<Guid>();
+    public List<Guid> DocumentGuidsToSkip = new List<Guid>();
+    public bool TagsMustBeMqInternal { get; set; }
+    public bool UpdateTargetEvenIfSourceDifferent { get; set; }
+    public bool InvalidRtf { get; private set; }
+    TwoColumnRtfWarningRegistry warningReg = new TwoColumnRtfWarningRegistry();
+
+    public TwoColumnRtfImporterUpdater(string fileName, IProgressListener progressListener,
+        IProjectInfo2 projectInfo) {
+      this.fileName = fileName;
+      this.progressListener = progressListener;
+      this.projectInfo = projectInfo;
+      this.hasMoreFiles = true;
+
+      warningReg.AddProblemName((int)TwoColumnRtfWarningsTypes.SuspiciousTagTextWithoutProperFormatting,
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.SuspiciousTagTextWithoutProperFormatting.Name"),
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.SuspiciousTagTextWithoutProperFormatting.Text"));
+      warningReg.AddProblemName((int)TwoColumnRtfWarningsTypes.InvalidTagContent,
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.InvalidTagContent.Name"),
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.InvalidTagContent.Text"));
+      warningReg.AddProblemName((int)TwoColumnRtfWarningsTypes.SegmentLocked,
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.SegmentLocked.Name"),
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.SegmentLocked.Text"));
+      warningReg.AddProblemName((int)TwoColumnRtfWarningsTypes.OriginalTargetMismatch,
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.OriginalTargetMismatch.Name"),
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.OriginalTargetMismatch.Text"));
+      warningReg.AddProblemName((int)TwoColumnRtfWarningsTypes.SourceMismatch,
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.SourceMismatch.Name"),
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.SourceMismatch.Text"));
+      warningReg.AddProblemName((int)TwoColumnRtfWarningsTypes.ExtraTag,
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.ExtraTag.Name"),
+          RentaZoResourceManager.Instance.GetTrickyString("BilingualImport.TwoColumnRtf.Warnings.ExtraTag.Text"));
+    }
+
+    /// <summary>
+    /// Required to call before import/merge
+    /// </summary>
+    public override void Prepare() {
+      // Clears the previous data so that a failed conversion leaves Import and UpdateDocument
+      // refusing to run.
+      documentData = null;
+      hasMoreFiles = true;
+      MSWordConverter converter;
+      try {
+        converter = (MSWordConverter)new DocumentConverterFactory().GetConverterByFilterName(
+            "RentaZo.DocConverters.MSWord.MSWordConverter");
+
+        // The file is converted as two-column RTF. Melting and unifying groups are turned off, and
+        // default source segmentation rules are used.
+        converter.Type = MSWordConverter.RTFType.TwoColumnRTF;
+        converter.DontCreateMRD = true;
+        converter.Configuration.MeltGroups = false;
+        converter.Configuration.UnifyGroups = false;
+        ConvertController ctrl = new ConvertController(fileName, converter, null, null, false, false, false);
+        SegmentationRules.SegmentationHandler segmentationHandler = new SegmentationRules.SegmentationHandler();
+        segmentationHandler.SetSourceSegmentationRuleData(SegmentationRulesData.CreateDefault());
+        ctrl.Configure(IOHelper.GetTempPathC(), Path.GetFileNameWithoutExtension(fileName),
+          new LanguagePair(projectInfo.SourceLangCode, ImportLang), segmentationHandler, progressListener,
+          false);
+        SegmentCollection workSegmentCollection = new SegmentCollection();
+        ctrl.ImportDocument(fileName, workSegmentCollection, true);
+        // Post-processing fills DocumentData and CreatorMQVersion, and these are read right after
+        // this call.
+        converter.TwoColumnRTFHelper.PostProcessDocument(workSegmentCollection);
+        documentData = converter.TwoColumnRTFHelper.DocumentData;
+        creatorToolVersion = converter.TwoColumnRTFHelper.CreatorMQVersion;
+      } catch (RentaZo.DocConverters.MSWord.TwoColumnRTFHelper.TwoColumnRtfInvalidFileException) {
+        this.InvalidRtf = true;
+        this.translationDocInfo = null;
+        currentReport = new TwoColumnRtfUpdateReportItem();
+        currentReport.FileName = fileName;
+      }
+    }
+
+    public override void Import() {
+      if (documentData == null)
+        throw new InvalidOperationException("Must call Prepare() first.");
+      if (InvalidRtf)
+        throw new InvalidOperationException("This RTF is invalid two-column RTF file, Import should not be called.");
+      // Import advances to the next document in the file on every call. Calling it after
+      // HasMoreFiles is false runs past the end of the list.
+      DocumentDataInTwoColumnRTF document = documentData[++documentIndex];
+      if (DocumentGuidsToSkip.Contains(document.DocumentGuid)) {
+        this.skipCurrentDoc = true;
+        this.translationDocInfo = null;
+        currentReport = new TwoColumnRtfUpdateReportItem();
+        currentReport.FileName = fileName;
+        currentReport.DocumentGuid = document.DocumentGuid;
+      } else {
+        this.translationDocInfo = TranslationDocInfo.CreateNew(document.DocumentGuid);
+        translationDocInfo.Name = document.DocumentName;
+        translationDocInfo.LastChanged = new TimeStamp(DateTime.Now.ToUniversalTime());
+        translationDocInfo.Document = new TranslationDocument(this.ImportLang);
+        this.skipCurrentDoc = false;
+        currentReport = new TwoColumnRtfUpdateReportItem();
+        currentReport.FileName = fileName;
+        currentReport.DocumentGuid = document.DocumentGuid;
+      }
+      // HasMoreFiles is false once the last document has been taken.
+      this.hasMoreFiles = (documentIndex + 1) < documentData.Count;
+    }
+
+    public override bool UpdateDocument(RentaZo.Translation.TranslationDocument documentToUpdate) {
+      if (documentData == null)
+        throw new InvalidOperationException("Must call Prepare() first.");
+      if (InvalidRtf)
+        throw new InvalidOperationException("Invalid rtf file, this function is not valid.");
+      if (DocumentGuidsToSkip.Contains(documentToUpdate.DocumentGuid))
+        throw new InvalidOperationException("The current document should be skipped.");
+      // The update looks rows up by raw index, which would be wrong with a filtered or sorted
+      // view.
+      if (documentToUpdate.Accessor.IsFilteredSorted)
+        throw new InvalidOperationException(
+            "Cannot use update mechanism when document's accessor is filtered or sorted");
+      this.currentReport.DocumentName = documentToUpdate.Name;
+      this.currentReport.TargetLanguage = documentToUpdate.TargetLangCode;
+      this.currentReport.FileName = fileName;
+      // This uses the document selected by the last Import() call, so Import must run before each
+      // UpdateDocument.
+      DocumentDataInTwoColumnRTF doc = documentData[documentIndex];
+      for (int i = 0; i < doc.Content.Count; i++) {
+        Guid id = doc.Content[i].SegmentGuid;
+        Segment source = doc.Content[i].Source;
+        Segment target = doc.Content[i].Target;
+        Segment originalTarget = doc.Content[i].OriginalTarget;
+        // Normalizes all file segments before any comparison, so that equality checks are not
+        // thrown off by formatting or Jamo differences.
+        source.NormalizeCharFormats();
+        source.NormalizeJamoCharacters();
+        target.NormalizeCharFormats();
+        target.NormalizeJamoCharacters();
+        if (originalTarget != null) {
+          originalTarget.NormalizeCharFormats();
+          originalTarget.NormalizeJamoCharacters();
+        }
+        // the ids can be Guid.Empty
+        bool mismatchingGuids = false;
+        bool invalidTagContent = false;
+        bool extraTags = false;
+        // Rows whose id is Guid.Empty are never matched, so each one counts as a mismatching guid.
+        if (id != Guid.Empty) {
+          for (int j = 0; j < documentToUpdate.Accessor.RowCount; j++) {
+            Segment src = documentToUpdate.Accessor._GetSourceDirectly(j);
+            if (src.Id == id) {
+              mismatchingGuids = true;
+              SegmentInfoCollection docWarnings = new SegmentInfoCollection();
+              SegmentInfoCollection newWarnings = new SegmentInfoCollection();
+              TwoColumRtfErrorWarningRecorder errorWarningRecorder = new TwoColumRtfErrorWarningRecorder(TwoColumnRtfWarningProviderId, docWarnings, newWarnings, warningReg);
+
+              invalidTagContent = invalidTagContent | fixUpSegment(source, src, ref extraTags);
+              // The target is written only when the source in the file matches the project's
+              // source, unless UpdateTargetEvenIfSourceDifferent is set. fixUpSegment on the file
+              // source is called before this comparison so that its tags are resolved against src.
+              if (this.UpdateTargetEvenIfSourceDifferent || Segment.EqualWithOptions(src, source, true, true, true, true)) {
+                Segment t = documentToUpdate.Accessor.GetTarget(j);
+                invalidTagContent = invalidTagContent | fixUpSegment(target, src, ref extraTags);
+                if (originalTarget != null) {
+                  invalidTagContent = invalidTagContent | fixUpSegment(originalTarget, src, ref extraTags);
+                }
+                // With an original-target column, the project target must still equal the exported
+                // original. Otherwise the project was edited after export, and the row is reported
+                // as a mismatch instead of being overwritten.
+                if (originalTarget == null || Segment.EqualWithOptions(t, originalTarget, true, true, true, true)) {
+                  bool updatedTarget = false;
+                  bool updatedComment = false;
+                  if (!Segment.EqualWithOptions(t, target, true, true, true, true)) {
+                    if (!documentToUpdate.Accessor.GetLocked(j)) {
+                      // HasFollowingObject is saved here because resetText and the steps around it
+                      // can change it. It is restored afterwards.
+                      bool hasFollowingObject = t.HasFollowingObject;
+                      t.CharFormats = target.CharFormats;
+                      t.RightToLeftRuns = target.RightToLeftRuns;
+                      t.SpellingErrors = null;
+                      t.Tags = target.Tags;
+                      t.ClearTagBuffers();
+                      t.resetText(target.Text);
+                      t.HasFollowingObject = hasFollowingObject;
+                      t.BuildWords();
+                      t.UpdateHash();
+                      documentToUpdate.Accessor.SetTarget(j, t);
+                      // An imported translation is marked as confirmed by the user.
+                      documentToUpdate.Accessor.SetTranslationStateNotConfirmed(j, TranslationState.ConfirmedByUser);
+                      updatedTarget = true;
+
+                      //Update warnings
+                      //PRoblems: 
+                      //      InvalidTagContent (if extratags - add extratag warning too)
+                      //      SuspiciousTagTextWithoutProperFormatting
+                      bool hasWarnings = false;
+                      if (TagsMustBeMqInternal && doc.Content[i].SuspiciousTagTextWithoutProperFormatting) {
+                        errorWarningRecorder.AddWarning(new SegmentInfo(
+                          TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
+                          (int)TwoColumnRtfWarningsTypes.SuspiciousTagTextWithoutProperFormatting,
+                          warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.SuspiciousTagTextWithoutProperFormatting),
+                          false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                        hasWarnings = true;
+                      }
+                      if (invalidTagContent) {
+                        errorWarningRecorder.AddWarning(new SegmentInfo(
+                          TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
+                          (int)TwoColumnRtfWarningsTypes.InvalidTagContent,
+                          warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.InvalidTagContent),
+                          false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                        hasWarnings = true;
+                      }
+                      if (extraTags) {
+                        errorWarningRecorder.AddWarning(new SegmentInfo(
+                          TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
+                          (int)TwoColumnRtfWarningsTypes.ExtraTag,
+                          warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.ExtraTag),
+                          false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                        hasWarnings = true;
+                      }
+                      // Also flags a warning when the new target has an inline tag that is not
+                      // present in the project source.
+                      foreach (Tag tag in t.Tags)
+                        if (tag is ITag) {
+                          bool b = false;
+                          foreach (Tag tag2 in src.Tags)
+                            if (tag2 is ITag && ((ITag)tag).Equals(tag2 as ITag, true)) {
+                              b = true;
+                              break;
+                            }
+                          if (!b) {
+                            hasWarnings = true;
+                            break;
+                          }
+                        }
+                      if (hasWarnings)
+                        currentReport.WarningTagProblems++;
+                    } else {
+                      //locked, no tag updated.
+                      errorWarningRecorder.AddWarning(new SegmentInfo(
+                        TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
+                        (int)TwoColumnRtfWarningsTypes.SegmentLocked,
+                        warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.SegmentLocked),
+                        false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                      currentReport.WarningSegmentLocked += 1;
+
+                    }
+                  }
+
+                  // Comments are compared with null treated as "". They are updated only if the
+                  // file had a comment column, and even when the target was unchanged or locked.
+                  if (doc.HadCommentColumn)
+                    if ((documentToUpdate.Accessor.GetComment(j) ?? "") != doc.Content[i].Comment) {
+                      documentToUpdate.Accessor.SetComment(j, doc.Content[i].Comment);
+                      updatedComment = true;
+                    }
+                  // Each row counts in at most one of the three updated buckets. A row where
+                  // nothing changed counts in none.
+                  if (updatedTarget && updatedComment != false)
+                    currentReport.UpdatedTargetAndComment++;
+                  else if (updatedTarget && !updatedComment)
+                    currentReport.UpdatedTargetOnly++;
+                  else if (updatedComment && !updatedTarget)
+                    currentReport.UpdatedCommentOnly++;
+                } else {
+                  //Mismatching target
+
+                  errorWarningRecorder.AddWarning(new SegmentInfo(
+                    TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
+                    (int)TwoColumnRtfWarningsTypes.OriginalTargetMismatch,
+                    warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.OriginalTargetMismatch),
+                    false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                  currentReport.WarningMismatchingTarget++;
+                }
+              } else {
+                //mismatching source
+                errorWarningRecorder.AddWarning(new SegmentInfo(
+                    TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
+                    (int)TwoColumnRtfWarningsTypes.SourceMismatch,
+                    warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.SourceMismatch),
+                    false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+
+                currentReport.WarningMismatchingSource++;
+              }
+              // Merges the new warnings over the existing ones, replacing only those from this
+              // provider id.
+              documentToUpdate.Accessor.SetWarnings(j, SegmentInfoCollection.Merge(
+                documentToUpdate.Accessor.GetWarnings(j), newWarnings,
+                new List<int>(new int[] { TwoColumnRtfWarningProviderId })));
+              // Stops at the first project row whose id matches.
+              break;
+            }
+          }
+        }
+        // Despite its name, mismatchingGuids is true when a matching row was found. This line
+        // counts the rows that found no match.
+        if (!mismatchingGuids)
+          currentReport.WarningMismatchingGuids++;
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// Rebuilds seg's tag list from the placeholder tags the RTF converter produced. SegPart
+    /// placeholders become SegmentPart objects, "num" placeholders take a clone of the original
+    /// segment's inline tag, and "text" placeholders are parsed as XML inline tags.
+    /// tagIndexDuplicated is only ever set to true, never cleared, so callers can share one flag
+    /// across several segments. The return value is true when a num tag's type differs from the
+    /// original or some text tag could not be resolved.
+    /// </summary>
+    private bool fixUpSegment(Segment seg, Segment original, ref bool tagIndexDuplicated) {
+      List<Tag> tagCopy = new List<Tag>(seg.Tags);
+      seg.Tags.Clear();
+      List<ITag> extra = new List<ITag>();
+      bool changed = false;
+      List<int> tagOrder = new List<int>();
+      foreach (Tag tag in tagCopy) {
+        if (tag is ITag) {
+          ITag tag2 = tag as ITag;
+          if (tag2.Name == "MQTwoColumnRtf#SegPart") {
+            SegmentPart part = new SegmentPart();
+            part.pos = tag.pos;
+            part.HasFollowingObject = true;
+            seg.AddTag(part);
+          } else if (tag2.Name == "MQTwoColumnRtf#ITag") {
+            if (tag2.Attributes[0].Name == "num") {
+              //num="3"
+              if (original != null) {
+                int tagIndex;
+                // The num attribute is one-based, so num="3" maps to original.ITags[2]. int.Parse
+                // throws on a value that is not a number.
+                tagIndex = int.Parse(tag2.Attributes[0].Value) - 1;
+                // An index outside the original's tags, for example num="9" when the original has
+                // 4 tags, becomes a placeholder tag named "*9*". It does not count as a change.
+                if (tagIndex > -1 && tagIndex < original.ITags.Length) {
+                  ITag itag = original.ITags[tagIndex].Clone();
+                  itag.pos = tag.pos;
+                  seg.AddTag(itag);
+                  // The same tag number used twice in one segment is reported as an extra tag.
+                  if (tagOrder.Contains(tagIndex))
+                    tagIndexDuplicated = true;
+                  tagOrder.Add(tagIndex);
+
+                  if (tag2.Type != itag.Type)
+                    changed = true;
+                } else {
+                  ITag tag3 = new ITag(tag2.Type, tag.pos);
+                  tag3.Name = String.Format("*{0}*", (tagIndex + 1));
+                  seg.AddTag(tag3);
+                }
+              } else {
+                ITag tag3 = new ITag(tag2.Type, tag.pos);
+                tag3.Name = tag2.Attributes[0].Value;
+                seg.AddTag(tag3);
+              }
+            } else if (tag2.Attributes[0].Name == "text") {
+              //text="&lt;36&gt;"
+              string text = "";
+              if (tag2.Type == ITagType.Close)
+                text += "</";
+              else text += "<";
+              text += tag2.Attributes[0].Value;
+              if (tag2.Type == ITagType.STag)
+                text += "/>";
+              else text += ">";
+
+              RentaZo.TranslationMemory.Common.SegmentXml segXml = new RentaZo.TranslationMemory.Common.SegmentXml();
+              ITag itag = segXml.ResolveInline(text);
+              if (itag != null) {
+                foreach (Attr a in itag.Attributes)
+                  a.TextHolderSegment = -1;
+                itag.pos = tag.pos;
+                seg.AddTag(itag);
+              } else
+                extra.Add(tag2);
+            }
+          }
+        } else seg.AddTag(tag);
+      }
+      // Sorts by descending position. The reverse loop below therefore inserts at the lowest
+      // position first.
+      extra.Sort(delegate(ITag a, ITag b) { return -a.pos.CompareTo(b.pos); });
+
+      // Unresolvable text tags are written back into the text as literal markers: Open gives
+      // "[x}", Close gives "{x]", others give "[x]".
+      for (int i = extra.Count - 1; i >= 0; i--) {
+        string ins;
+        if (extra[i].Type == ITagType.Close)
+          ins = "{";
+        else ins = "[";
+        ins += extra[i].Attributes[0].Value;
+        if (extra[i].Type == ITagType.Open)
+          ins += "}";
+        else ins += "]";
+        seg.InsertString(extra[i].pos, ins, false, false, false);
+      }
+      return changed || extra.Count > 0;
+
+    }
+
+    /// <summary>
+    /// Builds a new document from the current file document's rows. Every source and target gets a
+    /// fresh id, and every row is marked as confirmed by the user, with the row's comment as its
+    /// note.
+    /// </summary>
+    public override void FinishImportAfterNewDoc() {
+      // reset all the segment ids which will be used
+      DocumentDataInTwoColumnRTF document = documentData[documentIndex];
+      translationDocInfo.AllSegmentCount = document.Content.Count;
+      translationDocInfo.DocumentGuid = document.DocumentGuid;
+      translationDocInfo.IsAbstractDocument = true;
+      translationDocInfo.SourceFilePath = fileName;
+      translationDocInfo.IsAbstractDocument = true;
+      translationDocInfo.Document.TargetLangCode = ImportLang;
+      translationDocInfo.Document._data._source = new SegmentCollection();
+      translationDocInfo.Document._data._target = new SegmentCollection();
+      translationDocInfo.Document._data._translationStatusCollection = new TranslationStatusCollection();
+      bool tagIndexDup = false;
+      foreach (TwoColumnRTFRowContent segments in document.Content) {
+        Segment source = segments.Source;
+        source.Id = Guid.NewGuid();
+        // With no original segment, num tags keep their number as the tag name. The duplicate flag
+        // is not used here.
+        fixUpSegment(source, null, ref tagIndexDup);
+        translationDocInfo.Document._data._source.Add(source);
+
+        Segment target = segments.Target;
+        target.Id = Guid.NewGuid();
+        fixUpSegment(target, null, ref tagIndexDup);
+        translationDocInfo.Document._data._target.Add(target);
+
+        TranslationSegmentStatus tranStatus = new TranslationSegmentStatus();
+        tranStatus.Note = segments.Comment;
+        tranStatus.TranslationState = TranslationState.ConfirmedByUser;
+        translationDocInfo.Document._data._translationStatusCollection.Add(tranStatus);
+      }
+      currentReport.DocumentName = translationDocInfo.Name;
+      currentReport.TargetLanguage = ImportLang;
+      currentReport.FileName = fileName;
+    }
+
+    /// <returns>List of key-value pairs: key is the document id, value is the document name.</returns>
+    public List<KeyValuePair<Guid, string>> GetDocumentGuidNames() {
+      if (documentData == null)
+        throw new InvalidOperationException("Must call Prepare() first.");
+      List<KeyValuePair<Guid, string>> result = new List<KeyValuePair<Guid, string>>();
+      foreach (DocumentDataInTwoColumnRTF data in documentData)
+        result.Add(new KeyValuePair<Guid, string>(data.DocumentGuid, data.DocumentName));
+      return result;
+    }
+
+    #region properties:
+
+    public override Dialogs.BiLingImportExport.BilingualImportUpdateReportItem CreateReport() {
+      return currentReport;
+    }
+
+    public override Guid DocumentGuid {
+      get;
+      set;
+    }
+
+    public override string ImportLang {
+      get;
+      set;
+    }
+
+    public override RentaZoVersion CreatorToolVersion {
+      get { return creatorToolVersion; }
+    }
+
+    public override bool HasMoreFiles {
+      get { return hasMoreFiles; }
+    }
+
+    public override TranslationDocInfo TranslationDocInfo {
+      get { return translationDocInfo; }
+    }
+
+    public override bool SkipCurrentDoc {
+      get { return skipCurrentDoc; }
+    }
+
+    #endregion
+  }
+}

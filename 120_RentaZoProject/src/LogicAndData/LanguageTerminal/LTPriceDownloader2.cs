@@ -1,0 +1,25 @@
+using System.Threading.Tasks;
+using RentaZo.Common.LanguageTerminal;
+using RentaZo.Common.LanguageTerminal.Data;
+using RentaZo.Project.ServerProject.Finances.PeopleAndPrices;
+
+namespace RentaZo.Project.LogicAndData.LanguageTerminal
+{
+    /// <summary>
+    /// Downloads project data from the marketplace; GetCachedData returns the last result without a
+    /// network call.
+    /// </summary>
+    public interface ILTProjectDataDownloader
+    {
+        Task<LTProjectData> Download();
+
+        LTProjectData GetCachedData();
+    }
+
+    internal enum GetProfileUrlResultCodes
+    {
+        Success,
+        InvalidSession,
+        Unknown
+    }
+}

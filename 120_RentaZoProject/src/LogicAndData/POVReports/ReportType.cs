@@ -1,0 +1,14 @@
+using System;
+
+namespace RentaZo.Project.LogicAndData.POVReports
+{
+    /// <summary>
+    /// The kinds of report.
+    /// </summary>
+    public enum ReportType
+    {
+        Progress,
+        Analysis,
+        PostTransAnalysis
+    }
+}

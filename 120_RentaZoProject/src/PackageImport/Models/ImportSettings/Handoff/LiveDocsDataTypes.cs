@@ -1,0 +1,16 @@
+using RentaZo.Common.Model.Enumerations.LiveDocs;
+using RentaZo.CoreStructures.LanguageHandling;
+using RentaZo.ReferenceDocuments.Common.Model;
+
+namespace RentaZo.Project.PackageImport.Models.ImportSettings.Handoff
+{
+    /// <summary>
+    /// Storage form of reference corpus data in a package; None means the package has no such data.
+    /// </summary>
+    public enum LiveDocsDataTypes
+    {
+        None,
+        Binary,
+        Zipped
+    }
+}

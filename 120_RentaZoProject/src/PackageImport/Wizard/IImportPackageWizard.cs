@@ -1,0 +1,13 @@
+using RentaZo.Common.Job;
+using RentaZo.Common.Job.ExecutionContext;
+
+namespace RentaZo.Project.PackageImport.Wizard
+{
+    /// <summary>
+    /// Lets the wizard view model close the wizard with its final state.
+    /// </summary>
+    internal interface IImportPackageWizard
+    {
+        void CloseWithResult(WizardState result);
+    }
+}

@@ -1,0 +1,199 @@
+#region Using
+
+using System;
+using System.IO;
+using System.ComponentModel;
+using System.Reflection;
+using System.Text;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+
+using RentaZo.Common;
+using RentaZo.Common.Interfaces;
+using RentaZo.Common.Data;
+using RentaZo.Controls;
+using RentaZo.Common.Remoting;
+using RentaZo.DocConverterConfiguration;
+using RentaZo.TranslationMemory.Common;
+using RentaZo.TranslationMemory;
+using RentaZo.Termbase.Common;
+using RentaZo.Networking.Common;
+using RentaZo.Networking.Common.ServerDocument;
+using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Networking.Client.ServerProject;
+using RentaZo.Security;
+using RentaZo.Translation;
+using RentaZo.SharedData;
+
+#endregion
+
+namespace RentaZo.Project
+{
+	public static class ServerProjectDocOperationsHandler
+	{
+		public static void ServerProjectChangeExportPathHandler(BindingList<IExportableDocumentInfo> documents,
+            IProjectInfo projectInfo)
+		{
+			ChangeExportPathForm frm = new ChangeExportPathForm(documents, projectInfo);
+			frm.ShowDialog();
+		}
+
+		public static void ServerProjectSetExportPathHandler(IProjectInfo projectInfo)
+		{
+			ProjectExportPathRulesForm frm = new ProjectExportPathRulesForm(projectInfo);
+			frm.ShowDialog();
+		}
+
+        public static void ServerProjectImportFolderStructureHandler(ExportPathRule projectFolderExportPathRule, out SortableBindingList<ImportableFile> importableFiles, 
+            out ExportPathRule selectedExportPathRule, out string selectedFolder, out bool cancelled)
+        {
+            // The out values start as cancelled and empty, so callers get a defined result when
+            // the dialog is closed without OK.
+            importableFiles = null;
+            selectedExportPathRule = null;
+            selectedFolder = null;
+            cancelled = true;
+            
+            ImportFolderStructureForm frm = new ImportFolderStructureForm(projectFolderExportPathRule);
+            if (frm.ShowDialog() == DialogResult.OK)
+            {
+                importableFiles = frm.ImportableFiles;
+                selectedExportPathRule = frm.SelectedExportPathRule;
+                selectedFolder = frm.SelectedFolder;
+                cancelled = false;
+            }
+            
+        }
+
+		public static void ServerProjectStatisticsHandler(Form ownerForm, ServerProjectDetailedInfo spdi, List<ServerProjectTranslationDocInfo> documents, string serverAddress)
+		{
+			// From this server version on, statistics are computed by a dedicated controller; the
+			// code below builds a temporary local project instead.
+			if (ClientSessionManager.Instance.IsServerVersionMinimum(SPModificationController.onlineDocumentStorageV2, serverAddress))
+			{
+				StatisticsControllerForServerProject.ExecuteStatistics(ownerForm, spdi, documents, serverAddress);
+				return;
+			}
+			// The running project's TM settings are saved here because the temporary project
+			// replaces them globally; the finally block restores them even if statistics fail.
+			TMProjectInfoCollection tmPrjInfosBackup = TranslationMemoryManager.Instance.GetProjectInfos(true);
+			try
+			{
+				ProjectDocument prjdoc = new ProjectDocument(TranslationMemoryManager.Instance);
+				// The temporary project is never saved, so its name is only a placeholder.
+				prjdoc.Name = "dummyserverprojectstat"; // Name won't even be used because we are not writing to the project document.
+				prjdoc.InheritGlobalSettings();
+				prjdoc.LanguagePair = spdi.ServerProjectInfo.LanguagePair;
+
+				ServerProjectTranslationDocInfoCollection spTrDocInfos = new ServerProjectTranslationDocInfoCollection();
+				foreach (ServerProjectTranslationDocInfo item in documents)
+					spTrDocInfos.Add(item);
+
+				List<TranslationDocInfo> docInfos = ServerProjectDocOperations.GetDocumentInfosFromSPDocs(spTrDocInfos, serverAddress, spdi.ServerProjectInfo.Guid, null);
+				foreach (TranslationDocInfo item in docInfos)
+					prjdoc.TranslationInfos.Add(item);
+
+                IServerTranslationMemoryManager serverTMManager =
+                    (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager), 
+                        serverAddress, "ServerTranslationMemoryManager");
+				bool tmMissing;
+				// Missing TMs only produce a warning, and statistics continue with the TMs that
+				// are still registered.
+				TMGlobalInfoCollection globalTMInfos = serverTMManager.GetGlobalInfos(spdi.ServerProjectTMs.GetGuids(), out tmMissing);
+				if (tmMissing)
+					MessageBox.Show(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.TMNoLongerRegisteredOnServer"));
+				foreach (TMGlobalInfo ginfo in globalTMInfos)
+				{
+					// Global TMs are pointed at the server address so that lookups go to the
+					// server.
+					ginfo.Url = serverAddress;
+					ginfo.TMType = TMType.TransMem;
+					TMProjectInfo newTMPI = TMProjectInfo.CreateNewBasedOnGlobalInfo(string.Empty, string.Empty, ginfo);
+					prjdoc.TMProjectInfos.Add(newTMPI);
+				}
+				
+				// The first TM is made primary; EnsureHasPrimary then handles a list that is still
+				// empty or has no primary.
+				if (prjdoc.TMProjectInfos.Count > 0)
+					prjdoc.TMProjectInfos[0].IsPrimary = true;
+				TranslationMemoryManager.EnsureHasPrimary(prjdoc.TMProjectInfos);
+
+				// The false flag is used because global TMs have no field data to load.
+				TranslationMemoryManager.Instance.SetProjectInfos(prjdoc.TMProjectInfos, false); //no TM field data for global tms
+
+				StatisticsController.ExecuteStatistics(ownerForm, TranslationMemoryManager.Instance, prjdoc);
+				prjdoc = null;
+			}
+			finally
+			{
+				// Restore running projects
+				TranslationMemoryManager.Instance.SetProjectInfos(tmPrjInfosBackup, false);
+			}		
+		}
+
+
+        public static void ServerProjectExportDocumentsHandler(Form ownerForm, ServerProjectTranslationDocInfoCollection documents, ServerProjectDetailedInfo spdi, ExportModeEnumSP exportMode, ExportPathModeSP exportPathMode)
+        {
+            BiLingualExportOption bilingualExportOption = null;
+            TranslationDocExportController.ExportModeEnum exportModeCPP;
+            switch (exportMode)
+            {
+                case ExportModeEnumSP.Normal:
+                    exportModeCPP = TranslationDocExportController.ExportModeEnum.Normal;
+                    break;
+                case ExportModeEnumSP.Bilingual:
+                    // Determine whther suggest Word Autoinsert at bilingual.
+                    bool hasNonWordTables = false;
+                    // The Word auto-insert option is offered only when every document is an .rtf
+                    // or .doc file; the first other extension stops the search.
+                    foreach (ServerProjectTranslationDocInfo tdi in documents)
+                    {
+                        string docExt = Path.GetExtension(tdi.OriginalPath).ToLower(); ;
+                        if ((docExt != ".rtf") && (docExt != ".doc"))
+                        {
+                            hasNonWordTables = true;
+                            break;
+                        }
+                    }
+                    // The first argument tells the form whether more than one document is being
+                    // exported.
+                    BiLingualExportOptionForm frm = new BiLingualExportOptionForm(documents.Count > 1, false, hasNonWordTables);
+                    { 
+                        // Cancelling the options dialog ends the export before anything is
+                        // written.
+                        if (frm.ShowDialog() != DialogResult.OK)
+                            return;
+                        exportModeCPP = frm.Options.ExportMode;
+                        bilingualExportOption = frm.Options;
+                    }
+                    break;
+                default:
+                    // Only the normal and bilingual modes can be mapped; any other value throws.
+                    throw new NotSupportedException();
+            }
+            TranslationDocExportController.ExportPathMode exportPathModeCPP;
+            switch (exportPathMode)
+            {
+                case ExportPathModeSP.StoredPath:
+                    exportPathModeCPP = TranslationDocExportController.ExportPathMode.StoredPath;
+                    break;
+                case ExportPathModeSP.Dialog:
+                    exportPathModeCPP = TranslationDocExportController.ExportPathMode.Dialog;
+                    break;
+                default:
+                    throw new NotSupportedException();
+            }
+
+            // The user is always asked for the file name, whatever path mode is chosen.
+            ServerProjectTranslationDocExportController.Export(ownerForm, documents, spdi.ServerProjectInfo, spdi.ServerName, exportModeCPP,
+                exportPathModeCPP, TranslationDocExportController.AskFileNameBegavior.Always, bilingualExportOption);
+        }
+
+
+        public static void ServerProjectImportDocumentHandler(Form ownerForm, SPTranslationDocImportController.ImportModeEnumSP importMode, ServerProjectDetailedInfo projectDetailedInfo)
+        {
+            ServerProjectTranslationDocImportContoller.Execute(ownerForm, importMode, projectDetailedInfo);
+        }
+	}
+}

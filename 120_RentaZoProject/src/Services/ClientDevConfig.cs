@@ -1,0 +1,96 @@
+using System.Security.Cryptography;
+using System.Web;
+
+using RentaZo.Common.Remoting;
+using RentaZo.Controls;
+using RentaZo.Networking;
+using RentaZo.Networking.ApplicationApi;
+using RentaZo.Networking.ApplicationApi.VersionApi;
+using RentaZo.Networking.BaseServer;
+using RentaZo.Networking.TEServer;
+using RentaZo.PluginFramework.GUI;
+
+using Bridarix.Utils;
+using RentaZo.Common.Exceptions;
+using RentaZo.Common.Exceptions.Server;
+using RentaZo.Common.Activation;
+using RentaZo.Controls.Telemetry;
+using RentaZo.Networking.BaseServer.Telemetry;
+using RentaZo.Common.Activation.Settings;
+using RentaZo.Common.Activation.License;
+using RentaZo.Common.Defines;
+using RentaZo.Activator.Common;
+using RentaZo.Networking.ApplicationApi.Subscription;
+using System.ServiceModel.Configuration;
+using System.ServiceModel.Security;
+using System.ServiceModel;
+using RentaZo.Common.DependencyInjection;
+using RentaZo.Common.Interfaces;
+
+namespace RentaZo.Project.Services
+{
+    /// <summary>
+    /// This class serves for changing the rentaZo's settings, which are not
+    /// configurable via GUI, for the development purposes.
+    /// 
+    /// This class is specific for the rentaZo.
+    /// </summary>
+    public class ClientDevConfig : 
+        ConfigBase<ClientDevConfig>,
+        IClientDevConfig // By inheriting this interface we can get this config class injected in the Common project
+    {
+        /// <summary>
+        /// Every development switch starts off. DiagnosticMeasurementResultCount is the only one
+        /// that starts with a non-default value, 3.
+        /// </summary>
+        public ClientDevConfig()
+        {
+            NoCertRevocationCheck = false;
+            NoCertChecks = false;
+            ShowDashboardTestFunctions = false;
+            DiagnosticMeasurementIsEnabled = false;
+            DiagnosticMeasurementResultCount = 3;
+            LoadUnsignedPlugins = false;
+            TelemetryTestMode = false;
+            TestHeyRentaZoWithWebSocketClient = false;
+        }
+
+        /// <summary>
+        /// IsColoringEnabled and the string settings are not set here, so they keep the type
+        /// defaults: false and null.
+        /// </summary>
+        public bool IsColoringEnabled { get; set; }
+
+        public bool NoCertRevocationCheck { get; set; }
+
+        public bool NoCertChecks { get; set; }
+
+        public bool ShowDashboardTestFunctions { get; set; }
+
+        public bool DiagnosticMeasurementIsEnabled { get; set; }
+
+        public ushort DiagnosticMeasurementResultCount { get; set; }
+
+        public bool LoadUnsignedPlugins { get; set; }
+        
+        public string RigiViewerPath { get; set; }
+
+        public bool TelemetryTestMode { get; set; }
+
+        public string ClientVersionForPMCrossCompatibilityCheck { get; set; }
+
+        public string ServerVersionForPMCrossCompatibilityCheck { get; set; }
+
+        public bool TestHeyRentaZoWithWebSocketClient { get; set; }
+
+        /// <summary>
+        /// This method should be used only for testing
+        /// </summary>
+        internal static void SetInstanceForTesting(ClientDevConfig testConfig)
+        {
+            // Replaces the shared config instance for every later reader, so a test that sets it
+            // affects all code that runs after it.
+            ConfigBase<ClientDevConfig>.instance = testConfig;
+        }
+    }
+}

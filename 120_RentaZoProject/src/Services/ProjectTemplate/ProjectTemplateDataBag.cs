@@ -1,0 +1,57 @@
+using System.Xml.Serialization;
+
+using Bridarix.Utils;
+using RentaZo.Common;
+using RentaZo.Controls;
+using RentaZo.Controls.WPF.ProjectTemplate;
+using RentaZo.CoreStructures;
+using RentaZo.Linguistics.OpenExchange.XLIFF;
+using RentaZo.Networking;
+using RentaZo.ReferenceDocuments;
+using RentaZo.Security;
+using RentaZo.TranslationMemory.Common;
+using RentaZo.Common.MSDependencyInjection;
+using Microsoft.Extensions.DependencyInjection;
+using RentaZo.TranslationMemory.GUI.Configuration;
+using RentaZo.Application;
+using RentaZo.Common.Interfaces.ApplicationApi.Server;
+using RentaZo.Common.Plugins.MT.MTCredential;
+using RentaZo.ApplicationFramework.PluginManagement;
+using RentaZo.Common.Resources;
+using RentaZo.Common.Plugins.MT.MTParameter;
+using RentaZo.Common.Exceptions.Plugins;
+using RentaZo.Common.Plugins.MT.MTProvider;
+using RentaZo.Common.Plugins;
+using RentaZo.Common.Plugins.Filter;
+using RentaZo.Common.Interfaces;
+
+namespace RentaZo.Project.Services.ProjectTemplate
+{
+    /// <summary>
+    /// Carries the settings and resource choices of a project template between the template UI and
+    /// project creation.
+    /// </summary>
+    public class ProjectTemplateDataBag
+    {
+        /// <summary>
+        /// Resources, which are selected for the project.
+        /// </summary>
+        public ResourceSelectorContentInfo ContentInfo { get; set; }
+
+        /// <summary>
+        /// Project settings of project template.
+        /// </summary>
+        public TemplateMetaDataSettings TemplateMetaDataSettings { get; set; }
+
+        /// <summary>
+        /// Defines <see cref="TMOptions"/> of current project template.
+        /// </summary>
+        public TMOptions TMOptions { get; set; }
+
+        /// <summary>
+        /// If at least one resource of project was updated in new language version of rentaZo,
+        /// then publishing of new project template version is required.
+        /// </summary>
+        public bool IsResourceUpdated { get; set; }
+    }
+}

@@ -1,0 +1,109 @@
+using System.IO;
+using System.Threading;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Drawing;
+using RentaZo.Common.Localizer;
+
+namespace RentaZo.Project
+{
+	/// <summary>
+	/// Splash screen shown on its own thread during startup.
+	/// </summary>
+	public class Splash : System.Windows.Forms.Form
+	{
+
+        private System.ComponentModel.Container components = null;
+		private static Thread SplashThread;
+		private static Splash SplashForm = null;
+		public Splash()
+		{
+			InitializeComponent();
+
+            ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+
+			Assembly assembly;
+			Stream imStream;
+			assembly= Assembly.GetExecutingAssembly();
+			// This name must match the embedded resource path exactly, or the stream is null and
+			// the Bitmap constructor throws.
+			imStream = assembly.GetManifestResourceStream("RentaZo.Project.MiscResources.splash.gif");
+			Bitmap bitmap = new Bitmap(imStream);
+			this.BackgroundImage=bitmap;
+		}
+		private static void DoSplash()
+		{
+			SplashForm=new Splash();
+			// ShowDialog runs a message loop on the splash thread, so the splash keeps painting
+			// while startup occupies the main thread.
+			SplashForm.ShowDialog();
+		}
+
+		/// <summary>
+		/// A static method to create the thread and
+		/// launch the SplashScreen.
+		/// </summary>
+		static public void StartSplash()
+		{
+			if (SplashForm==null)
+			{
+				SplashThread=new Thread(new ThreadStart(Splash.DoSplash));
+				SplashThread.Start();
+			}
+		}
+
+        static public void StopSplash(Form f)
+        {
+            if (SplashForm != null)
+            {
+                // Synchronized invocation of close method
+                SplashForm.Invoke(new SipmleDelegate(SplashForm.Close));
+
+                SplashForm = null;
+                // Focus is handed back to the given form once the splash window from the other
+                // thread closes.
+                if (f != null)
+                   f.Activate();
+            }
+        }
+
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				if(components != null)
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+		#region Component Designer generated code
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.SuspendLayout();
+			// 
+			// Splash
+			// 
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+			this.BackColor = System.Drawing.SystemColors.Control;
+			this.ClientSize = new System.Drawing.Size(400, 300);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.MaximumSize = new System.Drawing.Size(400, 300);
+			this.MinimumSize = new System.Drawing.Size(400, 300);
+			this.Name = "Splash";
+			this.ShowInTaskbar = false;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+			this.Text = "Splash";
+			this.TransparencyKey = System.Drawing.Color.Transparent;
+			this.ResumeLayout(false);
+
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,13 @@
+using RentaZo.ApplicationFramework;
+using System.Linq;
+
+namespace RentaZo.Project
+{
+  public class TProDashboardDocument : RentaZo.Project.TabDocuments.Dashboard.DashboardDocument
+  {
+    /// <summary>
+    /// The status bar gets a snapshot of the shared dashboard status items.
+    /// </summary>
+    public TProDashboardDocument() => this.SetStatusStripItems(DashboardStatusBarHandler.Instance.StatusBarItems.ToArray());
+  }
+}

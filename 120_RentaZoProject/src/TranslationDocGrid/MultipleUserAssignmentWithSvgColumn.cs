@@ -1,0 +1,28 @@
+using System;
+using System.Windows.Forms;
+
+namespace RentaZo.Project.TranslationDocGrid
+{
+    /// <summary>
+    /// Replaces the base template set by the parent constructor, which runs first.
+    /// </summary>
+    public class MultipleUserAssignmentWithSvgColumn : MultipleUserAssignmentColumn
+    {
+        public MultipleUserAssignmentWithSvgColumn()
+        {
+            base.CellTemplate = new MultipleUserAssignmentWithSvgCell();
+        }
+
+        public override DataGridViewCell CellTemplate
+        {
+            get { return base.CellTemplate; }
+            set
+            {
+                // Narrows the base rule to the Svg cell type; null still passes.
+                if (value != null && !typeof(MultipleUserAssignmentWithSvgCell).IsAssignableFrom(value.GetType()))
+                    throw new InvalidCastException("Must be MultipleUserAssignmentWithSvgCell");
+                base.CellTemplate = value;
+            }
+        }
+    }
+}

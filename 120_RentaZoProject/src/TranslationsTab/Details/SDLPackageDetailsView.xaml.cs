@@ -1,0 +1,21 @@
+using System.Reflection;
+using System.Windows.Controls;
+
+using RentaZo.Controls;
+
+namespace RentaZo.Project.TranslationsTab.Details {
+    public partial class SDLPackageDetailsView : UserControl {
+        /// <summary>
+        /// In the designer the localizer is skipped so the view can render without resources.
+        /// </summary>
+        public SDLPackageDetailsView() {
+            InitializeComponent();
+
+            if (WPFDesignHelper.IsDesigning()) {
+                return;
+            }
+
+            ControlLocalizer.Instance.SetAllWPFTexts(Assembly.GetExecutingAssembly(), this);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+
+using RentaZo.Common.FreeTextSearchLogic.Language;
+using RentaZo.Common.FreeTextSearchLogic.Parse;
+
+namespace RentaZo.Project.TranslationsTab
+{
+    /// <summary>
+    /// Grouped translation document search constructor
+    /// </summary>
+    internal abstract class GroupedTranslationDocumentSearchConfigurator : TranslationDocumentSearchConfiguratorBase
+    {
+        /// <summary>
+        /// Configures the same operators as the simple configurator, minus assignee, status,
+        /// deadline and qualified-name keywords.
+        /// </summary>
+        protected void ConfigureGroupedScopes(Scope scope, ElementRepository repo)
+        {
+            ConfigureLogicalOperators(scope);
+            ConfigureNameProperty(scope, repo);
+            ConfigureProgressProperties(scope, repo);
+            ConfigureSizeProperty(scope, repo);
+            ConfigureTypeProperty(scope, repo);
+            ConfigurePackageNameProperty(scope, repo);
+        }
+
+        /// <summary>
+        /// Every element fetched here must already be in repo, so the Build methods have to run
+        /// first.
+        /// </summary>
+        private void ConfigureNameProperty(Scope scope, ElementRepository repo)
+        {
+            Property nameProperty = repo.GetElement<Property>(NameProperty);
+            scope.AddPropertyKeyword(nameProperty, 100, KeywordContext.Search);
+            nameProperty.Scope.AddKeywords(new List<string> { "Equals", "NotEquals", "BeginsWith", "EndsWith", "Contains", "NotContains" }, KeywordContext.Search);
+        }
+    }
+}

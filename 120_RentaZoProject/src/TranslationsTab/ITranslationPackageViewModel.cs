@@ -1,0 +1,14 @@
+using System;
+using RentaZo.Project.TabDocuments.Dashboard.TranslationPackages;
+using RentaZo.Project.ProjectList;
+
+namespace RentaZo.Project.TranslationsTab
+{
+    /// <summary>
+    /// A translation package item, found by its id.
+    /// </summary>
+    internal interface ITranslationPackageViewModel
+    {
+        Guid PackageId { get; }
+    }
+}

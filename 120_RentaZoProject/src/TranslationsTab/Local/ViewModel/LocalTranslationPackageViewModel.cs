@@ -1,0 +1,103 @@
+using System;
+using RentaZo.Common;
+using RentaZo.Controls.Application.UserSettings;
+using RentaZo.Controls.WPF;
+using RentaZo.CoreStructures;
+using RentaZo.Project.LogicAndData.Package;
+
+namespace RentaZo.Project.TranslationsTab.Local.ViewModel
+{
+    /// <summary>
+    /// Package node in the local translation tree, also used for a "not from package" group with an
+    /// empty PackageId.
+    /// </summary>
+    internal class LocalTranslationPackageViewModel : LocalTranslationItemViewModelBase, ITranslationPackageViewModel
+    {
+        /// <summary>
+        /// Resolved once per process, so the label keeps the culture active when the type is first
+        /// used.
+        /// </summary>
+        private static readonly string NotFromPackageName = RentaZoResourceManager.Instance.GetTrickyString("NodeTypes.NotFromPackage.Text");
+
+        public Guid PackageId { get; } = Guid.Empty;
+
+        /// <summary>
+        /// Builds the pseudo-package with a null model, so Details is null for it.
+        /// </summary>
+        public LocalTranslationPackageViewModel(): base(NotFromPackageName, NotFromPackageName, false, NodeTypeEnum.Package, null, "")
+        {
+        }
+
+        public LocalTranslationPackageViewModel(ProjectPackageDetails details)
+            : base(details.PackageName, details.PackageName, false, NodeTypeEnum.Package, details, "")
+        {
+            PackageId = details.PackageId;
+        }
+
+        /// <summary>
+        /// Returns a new instance on each read, so two reads are never the same object.
+        /// </summary>
+        public static LocalTranslationPackageViewModel NotFromPackage
+        {
+           get
+            {
+                return new LocalTranslationPackageViewModel();
+            }
+        }
+
+        /// <summary>
+        /// Null for the not-from-package node or for any model that is not ProjectPackageDetails.
+        /// </summary>
+        public ProjectPackageDetails Details => model as ProjectPackageDetails;
+
+        public override bool BindDocumentSizeColumn
+        {
+            get { return true; }
+        }
+        public override bool BindProgressColumn
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// Segments, words, or characters for any other mode, with weighted word and character
+        /// counts when weighting is on.
+        /// </summary>
+        public override string DocumentSizeTooltip
+        {
+            get
+            {
+                if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.SegmentNumber)
+                {
+                    return string.Format(RentaZoResourceManager.Instance.GetTrickyString("SegmentNumber.Package.Tooltip"), GetSegmentNumber());
+                }
+                else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.WordNumber)
+                {
+                    if (UserApplicationData.Instance.UseWeightedCounts)
+                    {
+                        WeightedCountsAccumulator weightedCounts = GetWeightedCounts();
+                        // A missing weight shows "?"; otherwise the value is rounded, e.g. 1234.6
+                        // shows as 1235.
+                        return string.Format(RentaZoResourceManager.Instance.GetTrickyString("WeightedWordNumber.Package.Tooltip"), weightedCounts.HasMissingValue ? "?" : weightedCounts.WeightedWords.ToString("0"));
+                    }
+                    else
+                    {
+                        return string.Format(RentaZoResourceManager.Instance.GetTrickyString("WordNumber.Package.Tooltip"), GetWordNumber());
+                    }
+                }
+                else
+                {
+                    if (UserApplicationData.Instance.UseWeightedCounts)
+                    {
+                        WeightedCountsAccumulator weightedCounts = GetWeightedCounts();
+                        return string.Format(RentaZoResourceManager.Instance.GetTrickyString("WeightedCharacterNumber.Package.Tooltip"), weightedCounts.HasMissingValue ? "?" : weightedCounts.WeightedChars.ToString("0"));
+                    }
+                    else
+                    {
+                        return string.Format(RentaZoResourceManager.Instance.GetTrickyString("CharacterNumber.Package.Tooltip"), GetCharacterNumber());
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using RentaZo.DocConverterFramework.Sdk;
+using Word = Microsoft.Office.Interop.Word;
+
+namespace RentaZo.DocConverters.WordInteropWrappers;
+
+public class WordApplicationPool : OfficeApplicationPool
+{
+    /// <summary>
+    /// Lazy creation without a lock, so two threads reaching it first at once can each build a
+    /// pool.
+    /// </summary>
+    private static WordApplicationPool _instance;
+
+    public static WordApplicationPool Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new WordApplicationPool();
+            }
+            return _instance;
+        }
+    }
+
+    /// <summary>
+    /// "winword" is handed to the base pool to identify the application it manages.
+    /// </summary>
+    private WordApplicationPool() : base("winword") { }
+
+    /// <summary>
+    /// Returns the wrapper typed as object; callers cast it back to ApplicationClassWrapper.
+    /// </summary>
+    protected override object createOfficeApplicationClass()
+    {
+        return new ApplicationClassWrapper(new Word.ApplicationClass());
+    }
+}

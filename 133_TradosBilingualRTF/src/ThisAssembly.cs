@@ -1,0 +1,39 @@
+/// <summary>
+/// Build metadata for this assembly, held as string constants. Every value, including counts and
+/// version parts, is text and needs parsing before any numeric use.
+/// </summary>
+class ThisAssembly
+{
+    public static class Git
+    {
+        public const string RepositoryUrl = "https://git.example/product/main.git";
+        public const string Branch = "HEAD";
+        public const string Commit = "e3804a44165";
+        public const string Sha = "e3804a441656f38cd50f6efae6f3dc2d4650e61e";
+        public const string CommitDate = "2026-11-20T14:07:29Z";
+        public const string Commits = "0";
+        public const string Tag = "12.7.22";
+        public const string BaseTag = "12.7.22";
+        /// <summary>
+        /// Version parts taken from the base tag, split into major, minor and patch.
+        /// </summary>
+        public static class BaseVersion
+        {
+            public const string Major = "12";
+            public const string Minor = "7";
+            public const string Patch = "22";
+        }
+        /// <summary>
+        /// Semantic version parts, where an empty Label means a plain release with no suffix.
+        /// </summary>
+        public static class SemVer
+        {
+            public const string Major = "12";
+            public const string Minor = "7";
+            public const string Patch = "22";
+            public const string Label = "";
+            public const string DashLabel = "";
+            public const string Source = "Tag";
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace RentaZo.TranslationMemory.GUI
+{
+
+    /// <summary>
+    /// Callback that opens direct editing with the given parameters.
+    /// </summary>
+    public delegate void ShowTMDirectEdit(DirectEditOpenParam par);
+}

@@ -1,0 +1,19 @@
+using System.Windows.Controls;
+using RentaZo.Controls;
+
+namespace RentaZo.ClientBackup.Wizard.Backup
+{
+    partial class BackupProgressView : UserControl
+    {
+        public BackupProgressView()
+        {
+            InitializeComponent();
+
+            // Localizing is skipped in the designer, where the resource lookup cannot run.
+            if (!WPFDesignHelper.IsDesigning())
+            {
+                ControlLocalizer.Instance.SetAllWPFTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            }
+        }
+    }
+}

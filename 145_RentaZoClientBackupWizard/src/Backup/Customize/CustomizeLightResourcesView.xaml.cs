@@ -1,0 +1,18 @@
+using System.CodeDom.Compiler;
+using System.Windows;
+using System.Windows.Controls;
+using RentaZo.Utils.Gui;
+
+namespace RentaZo.ClientBackup.Wizard.Backup.Customize;
+
+[NonLocalized]
+internal partial class CustomizeLightResourcesView : UserControl, System.Windows.Markup.IComponentConnector
+{
+	/// <summary>
+	/// List of light resources the user can pick from; its view model supplies the items.
+	/// </summary>
+	public CustomizeLightResourcesView()
+	{
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,67 @@
+namespace RentaZo.Controls.Application.UserSettings
+{
+    /// <summary>
+    /// Controls where the active row may sit in the grid view.
+    /// </summary>
+    public enum ActiveRowBehaviors
+    {
+        Anywhere,
+        MiddleLeftRight,
+        MiddleHorizontal
+    }
+
+    public enum HitOrderEnum
+    {
+        TM,
+        TB,
+        ForbiddenTerm,
+        VeldeViklation,
+        FragAssMT,
+        LSC
+    }
+
+    /// <summary>
+    /// Values are spaced by 100, which leaves room to insert new kinds between existing ones
+    /// without renumbering stored values.
+    /// </summary>
+    public enum HitOrderEnumEx
+    {
+        TM = 100,
+        TB = 200,
+        NonTranslatable = 300,
+        VeldeViklation = 400,
+        FragAss = 500,
+        LSC = 600,
+        MT = 700,
+        ManualMT = 800
+    }
+
+    public enum PreferredLanguagesMode
+    {
+        RecentlyUsed,
+        UserDefined
+    }
+
+    /// <summary>
+    /// Selects whether progress counts segments, words or characters.
+    /// </summary>
+    public enum ProgressCalculationMode
+    {
+        BaseOnSegments,
+        BasedOnWords,
+        BasedOnChars
+    }
+
+    public enum TrackChangesExportType
+    {
+        Accept,
+        Reject,
+        Export
+    }
+
+    public enum UIColorScheme
+    {
+        Default,
+        Inverted
+    }
+}

@@ -1,0 +1,7 @@
+namespace RentaZo.Controls
+{
+    /// <summary>
+    /// Receives the name of the command to run.
+    /// </summary>
+    public delegate void CommandHandler(string commandName);
+}

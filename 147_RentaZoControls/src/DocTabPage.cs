@@ -1,0 +1,24 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+using RentaZo.Controls;
+
+namespace RentaZo.Controls
+{
+    /// <summary>
+    /// Plain holder for one tab: its control, title and an optional icon, which stays null unless
+    /// set.
+    /// </summary>
+    internal class DocTabPage
+    {
+        public Control Control;
+        public string Title;
+        public Image Image;
+
+        public DocTabPage(Control control, string title)
+        {
+            this.Control = control;
+            this.Title = title;
+        }
+    }
+}

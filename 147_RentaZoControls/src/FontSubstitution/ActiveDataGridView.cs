@@ -1,0 +1,11 @@
+namespace RentaZo.Controls.FontSubstitution
+{
+    /// <summary>
+    /// Names which of the two grids currently has focus.
+    /// </summary>
+    public enum ActiveDataGridView
+    {
+        MainScriptDgv,
+        OtherScriptDgv
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Windows;
+
+namespace RentaZo.Controls.GUIChangeTracking
+{
+    /// <summary>
+    /// Subscribe goes through WeakEventManager, so subscribers do not keep a handler's target
+    /// alive. This matters because the sources are static and live for the whole process.
+    /// </summary>
+    public class GuiEventSource<T> where T : EventArgs
+    {
+        public event EventHandler<T> Event;
+
+        public void Raise(T args)
+        {
+            // Raises to handlers attached directly to Event as well as to those added through
+            // Subscribe.
+            this.Event?.Invoke(this, args);
+        }
+
+        public void Subscribe(EventHandler<T> handler)
+        {
+            WeakEventManager<GuiEventSource<T>, T>.AddHandler(this, nameof(this.Event), handler);
+        }
+
+        public void Unsubscribe(EventHandler<T> handler)
+        {
+            WeakEventManager<GuiEventSource<T>, T>.RemoveHandler(this, nameof(this.Event), handler);
+        }
+    }
+    /// <summary>
+    /// Process-wide event sources for changes in the GUI's visible state.
+    /// </summary>
+    public class GuiEventSources
+    {
+        public static readonly GuiEventSource<ConcordanceFormVisibleChangedEventArgs> ConcordanceFormVisibleChanged =
+            new GuiEventSource<ConcordanceFormVisibleChangedEventArgs>();
+
+        public static readonly GuiEventSource<ConcordanceHitSelectionChangedEventArgs> ConcordanceHitSelectionChanged =
+            new GuiEventSource<ConcordanceHitSelectionChangedEventArgs>();
+    }
+
+    public class ConcordanceFormVisibleChangedEventArgs : EventArgs
+    {
+        public readonly bool IsVisible;
+
+        public ConcordanceFormVisibleChangedEventArgs(bool isVisible)
+        {
+            this.IsVisible = isVisible;
+        }
+    }
+
+    public class ConcordanceHitSelectionChangedEventArgs : EventArgs
+    {
+        public readonly bool IsSelected;
+
+        public ConcordanceHitSelectionChangedEventArgs(bool isSelected)
+        {
+            this.IsSelected = isSelected;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System.Diagnostics;
+using System.Windows.Forms;
+using RentaZo.Activator.Common;
+using RentaZo.CommonControls;
+using Bridarix.Utils;
+using RentaZo.Common;
+using RentaZo.Common.Application;
+using RentaZo.Common.Activation;
+using RentaZo.Controls.Application.UserSettings;
+
+namespace RentaZo.Controls {
+	/// <summary>
+	/// A helper class of Help pages
+	/// </summary>
+	public class HelpHelper : HelpHelperService, IHelpHelper {
+		/// <summary>
+		/// The relative path of current help
+		/// </summary>
+		public static string AdHocHelpTopic;
+		/// <summary>
+		/// Standard (default) private constructor
+		/// </summary>
+		private HelpHelper() {
+		}
+
+		/// <summary>
+		/// Complete help file path of the current culture
+		/// </summary>
+		public static string HelpFilePath {
+			get {
+				return helpFilePath;
+			}
+		}
+
+		/// <summary>
+		/// Init function to configure the help object
+		/// </summary>
+		public static void Init() {
+			RentaZoVersion rentaZoVersion = ActivationHandler.GetMainProductVersion();
+
+			// A single instance is passed to Initialize and to the dependency registry, so both
+			// share the same helper.
+			HelpHelper helper = new HelpHelper();
+			// The version, install directory and current UI language are read once at this point.
+			// The language can change later, and ShowWebHelp then reads it again.
+			Initialize(helper,
+				rentaZoVersion.Major, rentaZoVersion.Minor,
+					InstallationDirectory.Get(),
+					UserApplicationData.Instance.CurrentUILanguage);
+			// Code that resolves IHelpHelper gets this same instance, and its ShowHelp goes to the
+			// static web help.
+			DependencyCollector.SetDependency<IHelpHelper>("HelpHelper", () => { return helper; });
+		}
+
+		/// <summary>
+		/// Show the Help by an instance of the HelpHelper
+		/// </summary>
+		/// <param name="parent">Parent of the window</param>
+		/// <param name="page">The relative url of the required page</param>
+		public static void ShowHelp(Control parent, string page) {
+			// The parent control is not used, because help opens in the default browser.
+			ShowWebHelp(page);
+		}
+
+		/// <summary>
+		/// Show help page without a parent
+		/// </summary>
+		/// <param name="page">The relative url of the required page</param>
+		public static void ShowHelp(string page) {
+			ShowWebHelp(page);
+		}
+
+		public static void ShowHelp(string page, string topic = "Workspace") {
+			ShowWebHelp(page, topic);
+		}
+
+		/// <summary>
+		/// Show WebHelp page
+		/// </summary>
+		/// <param name="page">The page relative url</param>
+		public static void ShowWebHelp(string page, string topic = "Workspace") {
+			// When helpLangString is null or empty, "en" is used; otherwise the current UI
+			// language is used.
+			string helpCulture = string.IsNullOrEmpty(helpLangString) ? "en" : UserApplicationData.Instance.CurrentUILanguage;
+			
+			string url = GetWebHelpUrl(helpCulture, page, topic);
+			// The URL is handed to the shell, which opens it in the default browser.
+			Process.Start(url);
+		}
+
+		/// <summary>
+		/// Show AdHoc help with the actual topic
+		/// </summary>
+		public static void ShowAdHocHelp() {
+			// AdHocHelpTopic is passed as the page, with the default "Workspace" topic.
+			ShowWebHelp(AdHocHelpTopic);
+		}
+		protected override void showHelp(string t) {
+			ShowWebHelp(t);
+		}
+
+		void IHelpHelper.ShowHelp(string page) {
+			ShowHelp(page);
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using DevExpress.XtraBars.Ribbon;
+using RentaZo.Common;
+using RentaZo.Common.Model;
+using RentaZo.Common.ResFx;
+using RentaZo.Common.ResFx._Reconsider_;
+using RentaZo.Common.WCFCommunication.LocalServiceClient;
+using RentaZo.CommonControls;
+using RentaZo.Controls;
+using RentaZo.Controls._AppFx_.Command;
+using RentaZo.Controls.Application.GlobalSettings;
+using RentaZo.Controls.Application.MainWindow;
+
+namespace RentaZo.ApplicationFramework
+{
+    /// <summary>
+    /// Application-level services: command routing, the main tab control, ribbon and window
+    /// manager.
+    /// </summary>
+    public interface IAppModel
+    {
+        ICommandHandler AppLevelCommandHandler { get; }
+        CommandManager CommandManager { get; }
+        MainTabControl MainTabCtrl { get; }
+        RibbonControl RibbonControl { get; }
+        IMainWindowManager WindowManager { get; }
+    }
+}

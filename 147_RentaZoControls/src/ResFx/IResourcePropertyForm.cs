@@ -1,0 +1,28 @@
+using System;
+
+namespace RentaZo.Controls.ResFx
+{
+    /// <summary>
+    /// Covariant so a form for a derived info type can be used where a base one is expected.
+    /// </summary>
+    public interface IResourcePropertyForm<out TResourceInfo> : IDisposable
+    {
+        TResourceInfo ResourceInfo { get; }
+        string ServerUrl { get; }
+
+        /// <summary>
+        /// Returns true when the user confirmed the dialog.
+        /// </summary>
+        bool ShowDialog();
+        ShowModeEnum ShowMode { get; }
+    }
+
+    public enum ShowModeEnum
+    {
+        New,
+        Update,
+        Clone,
+        Readonly,
+        Import
+    }
+}

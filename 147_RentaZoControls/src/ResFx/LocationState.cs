@@ -1,0 +1,13 @@
+namespace RentaZo.Controls.ResFx
+{
+    /// <summary>
+    /// Local is on this machine, RemoteServer on a server, Offline a local copy of a server
+    /// resource.
+    /// </summary>
+    public enum LocationState
+    {
+        Local,
+        Offline,
+        RemoteServer
+    }
+}

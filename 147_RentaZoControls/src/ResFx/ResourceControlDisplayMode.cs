@@ -1,0 +1,15 @@
+namespace RentaZo.Controls.ResFx
+{
+    /// <summary>
+    /// The numbers are fixed explicitly, so existing values must not be renumbered.
+    /// </summary>
+    public enum ResourceControlDisplayMode
+    {
+        Global = 0,
+        Project = 1,
+        ServerProject = 2,
+        Minimal = 3,
+        LocalDefaults = 4,
+        ServerDefaults = 5
+    }
+}

@@ -1,0 +1,21 @@
+namespace RentaZo.DocConverterFramework.Sdk
+{
+    /// <summary>
+    /// Visibility level and transformation of filter properties in telemetry
+    /// </summary>
+    public enum DocConverterTelemetryAttributeAction
+    {
+        /// <summary>
+        /// Property and its any value will be visible in telemetry
+        /// </summary>
+        IncludeWithFullValue,
+        /// <summary>
+        /// Property will be visible in telemetry without a value
+        /// </summary>
+        IncludeWithoutValue,
+        /// <summary>
+        /// Property and its value won't be visible in telemetry
+        /// </summary>
+        Exclude
+    }
+}

@@ -1,0 +1,101 @@
+namespace RentaZo.DocConverterFramework.Sdk
+{
+    /// <summary>
+    /// Type of char-based formatation
+    /// </summary>
+    public enum ExCharFormatType
+    {
+        /// <summary>
+        /// Bolded
+        /// </summary>
+        Bold = 0,
+        /// <summary>
+        /// Italic
+        /// </summary>
+        Italics,
+        /// <summary>
+        /// Underlined
+        /// </summary>
+        Underline,
+        /// <summary>
+        /// Super scripted
+        /// </summary>
+        Superscript,
+        /// <summary>
+        /// Sub scripted
+        /// </summary>
+        Subscript
+    }
+
+    /// <summary>
+    /// Type of inline tag
+    /// </summary>
+    public enum ExITagType
+    {
+        /// <summary>
+        /// Open tag, e.g. {1}, needs a closing char
+        /// </summary>
+        Open = 0,
+
+        /// <summary>
+        /// Close tag, ex. {/1}, needs an open char
+        /// </summary>
+        Close,
+
+        /// <summary>
+        /// Open and close tag in one, e.g. {1/}
+        /// </summary>
+        OpenClose
+    }
+
+    /// <summary>
+    /// Translation state of the segment.
+    /// </summary>
+    public enum ExTranslationState
+    {
+        /// <summary>
+        /// Not started.
+        /// </summary>
+        NotStarted = 0,
+
+        /// <summary>
+        /// Pre-translated
+        /// </summary>
+        PreTranslated,
+
+        /// <summary>
+        /// Partially edited.
+        /// </summary>
+        PartiallyEdited,
+
+        /// <summary>
+        /// Manually confirmed.
+        /// </summary>
+        ManuallyConfirmed,
+
+        /// <summary>
+        /// The target was assembled from fragments.
+        /// </summary>
+        AssembledFromFragments,
+
+        /// <summary>
+        /// The segment was joined automatically.
+        /// </summary>
+        AutoJoined,
+
+        /// <summary>
+        /// The segment was split automatically.
+        /// </summary>
+        AutoSplit,
+
+        /// <summary>
+        /// The segment was split automatically and left empty.
+        /// </summary>
+        AutoSplitAndEmpty,
+
+        /// <summary>
+        /// Confirmed by the first reviewer
+        /// </summary>
+        Reviewer1Confirmed
+    }
+}

@@ -1,0 +1,14 @@
+namespace RentaZo.DocConverterFramework.Sdk
+{
+    /// <summary> Metadata type </summary>
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1717:OnlyFlagsEnumsShouldHavePluralNames", Justification = "Qualified outside of assembly.")]
+    public enum MetaDataType
+    {
+        /// <summary>
+        /// The explicit values suggest these numbers are stored, so they should not be renumbered.
+        /// </summary>
+        Default = 0,
+        Custom = 1,
+        Stored = 2
+    }
+}

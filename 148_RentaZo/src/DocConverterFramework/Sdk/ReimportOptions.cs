@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace RentaZo.DocConverterFramework.Sdk
+{
+    public class ReimportOptions
+    {
+        public readonly List<DocumentReimportInfo> DocumentReimportInfo;
+
+        public ReimportOptions(List<DocumentReimportInfo> documentReimportInfo)
+        {
+            DocumentReimportInfo = documentReimportInfo;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace RentaZo.DocConverterFramework.Sdk
+{
+    /// <summary>
+    /// Segmentation modes of sections.
+    /// </summary>    
+    public enum SectionSegmentationMode
+    {
+        /// <summary>Source is not segmented at all.</summary>
+        NoSegmentation,
+        /// <summary>The source is segmented.</summary>
+        SegmentSource,
+        /// <summary>Every unit is one segment, and no further segmentation.</summary>
+        UseSegmentationMarkersExclusivelyFromUnit,
+        /// <summary>Segmentation markers of the unit are used together with regular-expression based rules.</summary>
+        UseSegmentationMarkersFromUnitAndRegexBasedRules,
+        /// <summary>Use configuration that is applicable to all paragraph based filters</summary>
+        Default,
+    }
+}

@@ -1,0 +1,17 @@
+namespace RentaZo.DocConverterFramework.Sdk
+{
+    /// <summary>
+    /// Constants regarding the splitting and joining capabilities
+    /// </summary>
+    public enum SectionSplitJoinMode
+    {
+        /// <summary>
+        /// Anything may be split or joined.
+        /// </summary>
+        EverythingGoes,
+        NoJoinNext,//no joining with the next one
+        NoJoinPrevNext,//no joining with the previous or the next one
+        NothingAllowed,//totally locked
+        Default//Use configuration that is applicable to all paragraph based filters               
+    }
+}

@@ -1,0 +1,13 @@
+using RentaZo.ClientBackup.Logic.Common.Models;
+
+namespace RentaZo.ClientBackup.Logic.Restore
+{
+    /// <summary>
+    /// Says which copy is kept when an item from the backup conflicts with one already in place.
+    /// </summary>
+    public enum ConflictResolution
+    {
+        Backup,
+        RentaZo
+    }
+}

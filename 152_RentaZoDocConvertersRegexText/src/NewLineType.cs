@@ -1,0 +1,10 @@
+namespace RentaZo.DocConverters.RegexText
+{
+    public enum NewLineType
+    {
+        Any,
+        CRLF,
+        LF,
+        CR
+    }
+}

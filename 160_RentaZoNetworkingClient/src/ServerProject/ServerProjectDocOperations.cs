@@ -1,0 +1,214 @@
+using Belikov.GenuineChannels.GenuineExceptions;
+
+using RentaZo.Activator.Common;
+using RentaZo.Common;
+using RentaZo.Common.Data;
+using RentaZo.Common.Interfaces;
+using RentaZo.Common.Remoting;
+using RentaZo.DocConverterConfiguration;
+using RentaZo.Networking.Common.ServerDocument;
+using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Security;
+using RentaZo.Translation;
+
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+
+namespace RentaZo.Networking.Client.ServerProject
+{
+	[Serializable]
+	public class ServerProjectDocOperations
+	{
+		public delegate void ServerProjectChangeExportPathDelegate(BindingList<IExportableDocumentInfo> documents, IProjectInfo projectInfo);
+		public delegate void ServerProjectSetExportPathDelegate(IProjectInfo projectInfo);
+		public delegate void ServerProjectImportFolderStructureDelegate(ExportPathRule projectFolderExportPathRule, out SortableBindingList<ImportableFile> importableFiles, out ExportPathRule selectedExportPathRule, out string selectedFolder, out bool cancelled);
+		public delegate void ServerProjectStatisticsDelegate(Form ownerForm, ServerProjectDetailedInfo spdi, List<ServerProjectTranslationDocInfo> documents, string serverAddress);
+		public delegate void ServerProjectExportDocumentsDelegate(Form ownerForm, ServerProjectTranslationDocInfoCollection documents, ServerProjectDetailedInfo spdi, ExportModeEnumSP exportMode, ExportPathModeSP exportPathMode);
+		public delegate void ServerProjectImportDocumentDelegate(Form ownerForm, SPTranslationDocImportController.ImportModeEnumSP importMode, ServerProjectDetailedInfo projectDetailedInfo);
+
+		private static ServerProjectDocOperations __instance = null;
+		public static ServerProjectDocOperations Instance
+		{
+			get
+			{
+				if (ServerProjectDocOperations.__instance == null)
+					ServerProjectDocOperations.__instance = new ServerProjectDocOperations();
+
+				return ServerProjectDocOperations.__instance;
+			}
+		}
+
+		private ServerProjectDocOperations()
+		{
+		}
+
+		#region Events
+
+		public event ServerProjectChangeExportPathDelegate ServerProjectChangeExportPath;
+		public event ServerProjectSetExportPathDelegate ServerProjectSetExportPath;
+		public event ServerProjectImportFolderStructureDelegate ServerProjectImportFolderStructure;
+
+		public event ServerProjectStatisticsDelegate ServerProjectStatistics;
+		public event ServerProjectExportDocumentsDelegate ServerProjectExportDocuments;
+		public event ServerProjectImportDocumentDelegate ServerProjectImportDocument;
+
+		#endregion
+    	
+		public void raiseServerProjectChangeExportPath(BindingList<IExportableDocumentInfo> documents, IProjectInfo projectInfo)
+		{
+			if (this.ServerProjectChangeExportPath != null)
+				this.ServerProjectChangeExportPath(documents, projectInfo);
+		}
+		
+		public void raiseServerProjectSetExportPath(IProjectInfo projectInfo)
+		{
+			if (this.ServerProjectSetExportPath != null)
+				this.ServerProjectSetExportPath(projectInfo);
+		}
+
+		public void raiseServerProjectImportFolderStructure(ExportPathRule projectFolderExportPathRule, out SortableBindingList<ImportableFile> importableFiles, out ExportPathRule selectedExportPathRule, out string selectedFolder, out bool cancelled)
+		{
+			importableFiles = null;
+			selectedExportPathRule = null;
+			selectedFolder = null;
+			cancelled = true;
+			if (this.ServerProjectImportFolderStructure != null)
+				this.ServerProjectImportFolderStructure(projectFolderExportPathRule, out importableFiles, out selectedExportPathRule, out selectedFolder, out cancelled );
+		}
+
+		public void raiseServerProjectStatistics(Form ownerForm, ServerProjectDetailedInfo spdi, List<ServerProjectTranslationDocInfo> documents, String serverAddress)
+		{
+			if (this.ServerProjectStatistics != null)
+				this.ServerProjectStatistics(ownerForm, spdi, documents, serverAddress);
+
+		}
+
+		public void raiseServerProjectExportDocuments(Form ownerForm, ServerProjectTranslationDocInfoCollection documents, ServerProjectDetailedInfo spdi, ExportModeEnumSP exportMode, ExportPathModeSP exportPathMode)
+		{
+            if (this.ServerProjectExportDocuments != null)
+                this.ServerProjectExportDocuments(ownerForm, documents, spdi, exportMode, exportPathMode);
+		}
+
+		public static List<TranslationDocInfo> GetDocumentInfosFromSPDocs(ServerProjectTranslationDocInfoCollection documents, String serverAddress, Guid serverProjectGuid, TranslationDocument[] clientVersionDocuments)
+		{
+			List<TranslationDocInfo> returnValue = new List<TranslationDocInfo>();
+			IServerDocumentManager serverDocumentHandler = ((IServerDocumentManager) RemotingClientHelper.Instance.GetObject(typeof(IServerDocumentManager), serverAddress, "ServerDocumentManager"));
+			for (int i = 0; i < documents.Count; i++)
+			{
+				ServerProjectTranslationDocInfo docInfo = documents[i];
+				if (docInfo.InfoState == InfoState.New || docInfo.InfoState == InfoState.Loaded)
+				{
+					TranslationDocInfo transDocInfo = TranslationDocInfo.CreateNew();
+					transDocInfo.Name = docInfo.Name;
+					TranslationDocData translationData = DownloadTranslationDocData(serverDocumentHandler, serverProjectGuid, docInfo.Name, serverAddress);
+					if ((clientVersionDocuments == null) || (clientVersionDocuments[i] == null))
+					{
+						transDocInfo.Document = new TranslationDocument();
+						transDocInfo.Document.Data = translationData;
+					}
+					else
+					{
+						transDocInfo.Document = clientVersionDocuments[i];
+						clientVersionDocuments[i].Data.source = translationData.source;
+						clientVersionDocuments[i].Data.target = translationData.target;
+						clientVersionDocuments[i].Data.translationStatusCollection = translationData.translationStatusCollection;
+						clientVersionDocuments[i].Data.LastImportedTime = translationData.LastImportedTime;
+						clientVersionDocuments[i].Data.LastModifiedInServerDB = translationData.LastModifiedInServerDB;
+					}
+					transDocInfo.Document.Name = docInfo.Name;
+					transDocInfo.ExportPath = docInfo.ExportPath;
+					transDocInfo.SourceFilePath = docInfo.OriginalPath;
+					transDocInfo.AllSegmentCount = transDocInfo.Document.Source.Count;
+					transDocInfo.Valid = true;
+					returnValue.Add(transDocInfo);
+				}
+			}
+			return returnValue;
+		}
+
+		public void raiseServerProjectImportDocument(Form ownerForm, SPTranslationDocImportController.ImportModeEnumSP importMode, ServerProjectDetailedInfo projectDetailedInfo)
+		{
+			if (this.ServerProjectImportDocument != null)
+				this.ServerProjectImportDocument(ownerForm, importMode, projectDetailedInfo);
+		}
+
+		public static TranslationDocData DownloadTranslationDocData(IServerDocumentManager serverDocManager, Guid projectId, String documentName, String serverUrl)
+		{
+			TranslationDocData translationData;
+			if (ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 10), serverUrl))
+			{
+				using (RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.ServerDocLongTransfer))
+				{
+					long length;
+					serverDocManager.BeginGetTranslationDocumentData(projectId, documentName, out length);
+					MemoryStream data = new MemoryStream((int) length);
+					int chunkLength = 0;
+					int numberOfRetries = 3;
+					long offset = 0;
+					do
+					{
+						try
+						{
+							byte[] chunk;
+							chunkLength = serverDocManager.GetTranslationDocumentDataChunk(16*1024, out chunk, offset);
+							if (chunkLength > 0)
+							{
+								data.Write(chunk, 0, chunkLength);
+								offset += chunkLength;
+							}
+							numberOfRetries = 3;
+						}
+						catch (ServerDidNotReply)
+						{
+							if (--numberOfRetries <= 0) throw;
+							chunkLength = 1;
+						}
+					} while (chunkLength > 0);
+					data.Seek(0, SeekOrigin.Begin);
+					translationData = (TranslationDocData) SerializationHelper.DeserializeFromMemory(data);
+				}
+			}
+
+			else if (ClientSessionManager.Instance.IsServerVersionMinimum(SPModificationController.onlineDocumentStorageV2, serverUrl))
+			{
+				RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.ServerDocLongTransfer);
+				try
+				{
+					long length;
+					serverDocManager.BeginGetTranslationDocumentData(projectId, documentName, out length);
+					MemoryStream data = new MemoryStream((int) length);
+					for (; ; )
+					{
+						byte[] chunk;
+						int chunkLength = serverDocManager.GetTranslationDocumentDataChunk(16*1024, out chunk);
+						if (chunkLength <= 0) break;
+						data.Write(chunk, 0, chunkLength);
+					}
+					data.Seek(0, SeekOrigin.Begin);
+					translationData = (TranslationDocData) SerializationHelper.DeserializeFromMemory(data);
+				}
+				finally
+				{
+					invocationContext.Dispose();
+				}
+			}
+			else
+			{
+				RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.ServerDocLongTransfer);
+				try
+				{
+					translationData = serverDocManager.GetTranslationDocumentData(projectId, documentName);
+				}
+				finally
+				{
+					invocationContext.Dispose();
+				}
+			}
+			return translationData;
+		}
+
+	}
+}

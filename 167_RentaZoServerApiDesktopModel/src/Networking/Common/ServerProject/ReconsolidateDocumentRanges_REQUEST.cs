@@ -1,0 +1,12 @@
+using System;
+
+namespace RentaZo.Server.Api.Desktop.Model.Networking.Common.ServerProject
+{
+    public record ReconsolidateDocumentRanges_REQUEST(Guid serverProjectGuid, Guid documentGuid)
+    {
+        /// <summary>
+        /// Parameterless constructor for serializers; both GUIDs default to Guid.Empty.
+        /// </summary>
+        public ReconsolidateDocumentRanges_REQUEST() : this(default, default) { }
+    }
+}

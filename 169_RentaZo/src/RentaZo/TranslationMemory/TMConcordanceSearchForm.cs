@@ -1,0 +1,11 @@
+namespace RentaZo.TranslationMemory
+{
+	using System.Windows.Forms;
+
+	using MQCO = RentaZo.Common.Localizer.ControlLocalizer;
+	using RentaZo.Common;
+	using RentaZo.Common.Settings;
+	using RentaZo.TranslationMemory.Common;
+	using RentaZo.TranslationMemory.Common.Searching;
+	using RentaZo.TMEngineWrapper;
+}

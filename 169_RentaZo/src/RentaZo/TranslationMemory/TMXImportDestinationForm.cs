@@ -1,0 +1,9 @@
+namespace RentaZo.TranslationMemory
+{
+	using System.Windows.Forms;
+
+	using MQCO = RentaZo.Common.Localizer.ControlLocalizer;
+	using RentaZo.Common;
+	using RentaZo.Common.Settings;
+	using RentaZo.TranslationMemory.Common;
+}

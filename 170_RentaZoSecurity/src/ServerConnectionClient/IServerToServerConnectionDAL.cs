@@ -1,0 +1,11 @@
+using System;
+using Excp = RentaZo.Common.Exceptions;
+
+namespace RentaZo.Security.ServerConnectionClient
+{
+    public interface IServerToServerConnectionDAL
+    {
+        /// <exception cref="RentaZo.Common.Exceptions.FieldNonexistenceError">if the guid passed in was not found</exception>
+        string GetMasterServerForProject(Guid projectGuid);
+    }
+}

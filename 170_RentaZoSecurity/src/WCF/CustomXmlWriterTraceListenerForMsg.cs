@@ -1,0 +1,9 @@
+namespace RentaZo.Security.WCF
+{
+	public class CustomXmlWriterTraceListenerForMsg : CustomXmlWriterTraceListener<CustomXmlWriterTraceListenerForMsg>
+	{
+		public CustomXmlWriterTraceListenerForMsg()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace RentaZo.Security.WCF
+{
+	public class CustomXmlWriterTraceListenerForTrace : CustomXmlWriterTraceListener<CustomXmlWriterTraceListenerForTrace>
+	{
+
+	}
+}

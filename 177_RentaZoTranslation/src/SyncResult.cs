@@ -1,0 +1,22 @@
+namespace RentaZo.Translation
+{
+    /// <summary>
+    /// Shows which sync scope actually ran, so callers can tell a skipped sync from one that was
+    /// done.
+    /// </summary>
+    public enum SyncResult
+    {
+        /// <summary>
+        /// No sync action was performed because it wasn't: 
+        /// * needed (no sync for offline/local projects, minor saves, etc.),
+        /// * possible (document errors, client not connected, etc.), or 
+        /// * allowed (project archived/no transfer rights, etc.)
+        /// </summary>
+        Nop,
+        QuickDocument,
+        FullDocument,
+        FullProject,
+        Close,
+        Offline
+    }
+}

@@ -1,0 +1,17 @@
+namespace RentaZo.TranslationEnvironment.MT
+{
+    /// <summary>
+    /// The allowed sets of users in Adaptive MT.
+    /// Keep in sync with EF.
+    /// </summary>
+    public enum AdaptiveMTPermissions
+    {
+        /// <summary>
+        /// The numeric values are persisted, so do not renumber them.
+        /// </summary>
+        AnyUser = 0,
+        AnyReviewer = 1,
+        Reviewer2 = 2,
+        SelectedGroups = 3,
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using RentaZo.MTInterfaces.MainInterfaces.Core;
+using RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.AutomatedActions.Html;
+
+namespace RentaZo.TranslationEnvironment.ProjectTemplate
+{
+    /// <summary>
+    /// Configuration of an automatic action.
+    /// </summary>
+    [Serializable]
+    public class ServerTwoColumnRTFExportActionInfo : AutomatedActionInfo
+    {
+        /// <summary>
+        /// An empty action info.
+        /// </summary>
+        public ServerTwoColumnRTFExportActionInfo() { }
+
+        /// <summary>
+        /// Document export automatic action.
+        /// </summary>
+        /// <param name="actionId">ID of the action.</param>
+        /// <param name="settings">Settings.</param>
+        public ServerTwoColumnRTFExportActionInfo(Guid actionId, ServerTwoColumnRTFExportSettings settings) : base(actionId, settings) { }
+
+        /// <summary>
+        /// Render info to HTML.
+        /// </summary>
+        /// <param name="renderingParameters">Parameters.</param>
+        /// <param name="renderingContext">Context.</param>
+        /// <returns>HTML.</returns>
+        public override string GetSettingsAsHtml(AutomatedActionHtmlRenderingParameters renderingParameters, AutomatedActionHtmlRenderingContext renderingContext)
+        {
+            // Rendering is delegated to the settings object. The rendered HTML depends entirely on
+            // ServerTwoColumnRTFExportSettings.
+            return (this.Settings as ServerTwoColumnRTFExportSettings).GetSettingsAsHtml(renderingParameters, renderingContext);
+        }
+
+        /// <summary>
+        /// Type of the automatic action.
+        /// </summary>
+        public override AutomatedActionTypes Type { get { return AutomatedActionTypes.ServerTwoColumnRTFExport; } }
+
+        /// <summary>
+        /// Clone this automation action information.
+        /// </summary>
+        /// <returns>Copy of this action info.</returns>
+        public override AutomatedActionInfo Clone()
+        {
+            // The settings are cloned so that the new info owns its own settings.
+            return new ServerTwoColumnRTFExportActionInfo(ActionId, Settings.Clone() as ServerTwoColumnRTFExportSettings);
+        }
+    }
+}

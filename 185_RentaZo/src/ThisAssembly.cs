@@ -1,0 +1,34 @@
+using RentaZo.TSConfiguration;
+/// <summary>
+/// Build version data. Const values are copied into any assembly that reads them at compile time,
+/// so those assemblies keep their old values until they are rebuilt.
+/// </summary>
+class ThisAssembly {
+    public static class Git {
+        public static class BaseVersion {
+            public const string Major = "12";
+            public const string Minor = "7";
+            public const string Patch = "22";
+        }
+        public static class SemVer {
+            public const string Major = "12";
+            public const string Minor = "7";
+            public const string Patch = "22";
+            public const string Label = "";
+            public const string DashLabel = "";
+            public const string Source = "Tag";
+        }
+        /// <summary>
+        /// Label and DashLabel are empty, so the full version is just Major.Minor.Patch, which
+        /// matches Tag.
+        /// </summary>
+        public const string RepositoryUrl = "https://repo.example/product-dev/product.main.git";
+        public const string Branch = "HEAD";
+        public const string Commit = "e3804a44165";
+        public const string Sha = "e3804a441656f38cd50f6efae6f3dc2d4650e61e";
+        public const string CommitDate = "2026-11-20T14:07:29Z";
+        public const string Commits = "0";
+        public const string Tag = "12.7.22";
+        public const string BaseTag = "12.7.22";
+    }
+}

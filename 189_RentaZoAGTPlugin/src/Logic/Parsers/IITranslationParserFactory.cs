@@ -1,0 +1,10 @@
+namespace RentaZo.AGTPlugin.Logic.Parsers
+{
+    /// <summary>
+    /// Makes a fresh parser for each use.
+    /// </summary>
+    interface IITranslationParserFactory
+    {
+        ITranslationParser CreateTranslationParser();
+    }
+}

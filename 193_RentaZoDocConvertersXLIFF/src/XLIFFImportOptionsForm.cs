@@ -1,0 +1,27 @@
+namespace RentaZo.DocConverters.XLIFF
+{
+    /// <summary>
+    /// This enum contains the options for context import.
+    /// </summary>
+    public enum ContextOptions	{ NoContext, ResnameAsContext, IdAsContext };
+	/// <summary>
+	/// This enum contains the options for exact matches.
+	/// </summary>
+	public enum ExactMatchOptions {DontChange, TranslatorConfirmed, Reviewer1Confirmed, Reviewer2Confirmed};
+    /// <summary>
+    /// This enum contains the options for segmentation after conversion.
+    /// </summary>
+	public enum SegmentationOptions {Default, SegmentSourceIfNoSegsource, ImportSegmentedContentInsideMrk};
+	/// <summary>
+	/// This enum contains the options for native code masking.
+	/// </summary>
+	public enum NativeCodeImportOptions	{ Interpret, Mask };
+	/// <summary>
+	/// This enum contains the options for the languages import.
+	/// </summary>
+	public enum LanguageImportOptions {ExactLanguageMatch, MainLanguageMatch, AnyLanguage};
+	/// <summary>
+	/// This enum contains the modes for segmentation of the extracted content.
+	/// </summary>
+	public enum Xliff1SegmentationMode {IfThereIsNoTarget, WheneverSameNumberOfSegments, DifferentNumberOfSegments};
+}

@@ -1,0 +1,9 @@
+namespace RentaZo.ReferenceDocuments.Common
+{
+    public enum AlignmentLinkType
+	{
+		Auto,
+		Confirmed,
+		CrossLink
+	};
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.ReferenceDocuments.Common
+{
+	public enum CorpusIndexState
+	{
+		Corrupt,
+		Paused,
+		BeingUpdated,
+		PendingUpdate,
+		UpToDate,
+	}
+}

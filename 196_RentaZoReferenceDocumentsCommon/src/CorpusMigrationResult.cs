@@ -1,0 +1,10 @@
+namespace RentaZo.ReferenceDocuments.Common
+{
+    public enum CorpusMigrationResult
+    {
+	    Success,
+	    PartialSuccess,
+        Failed,
+        Cancelled
+    }
+}

@@ -1,0 +1,4 @@
+namespace RentaZo.ReferenceDocuments.Common
+{
+	public delegate void EditSessionTimeoutDelegate();
+}

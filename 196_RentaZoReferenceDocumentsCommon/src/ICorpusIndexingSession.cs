@@ -1,0 +1,10 @@
+using System;
+
+namespace RentaZo.ReferenceDocuments.Common
+{
+	public interface ICorpusIndexingSession : IDisposable
+    {
+		void ProcessBunch(SegmentToIndex[] segmentsToIndex);
+        void Commit();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace RentaZo.ReferenceDocuments.Common
+{
+	public interface IIndexIterator : IDisposable
+    {
+		SegmentToIndex[] GetNextBunch(int howMany);
+        void BatchFinished();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace RentaZo.ReferenceDocuments.Common
+{
+	public interface ISessionLifetimeNotifier
+	{
+		void SessionDisposed(Object whichSession);
+	}
+}

@@ -1,0 +1,7 @@
+namespace RentaZo.ReferenceDocuments.Common
+{
+    public interface IUserNameProvider
+    {
+        string UserName { get; }
+    }
+}

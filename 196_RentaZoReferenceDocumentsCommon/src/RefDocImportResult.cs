@@ -1,0 +1,11 @@
+using System;
+
+namespace RentaZo.ReferenceDocuments.Common
+{
+	public struct RefDocImportResult
+	{
+		public bool Success;
+		public RefDocInfo RefDocInfo;
+		public Exception Exception;
+	}
+}

@@ -1,0 +1,9 @@
+namespace RentaZo.ReferenceDocuments.Common
+{
+    public enum UserNameStorageModeEnum
+    {
+        ActualUser,
+        UserFromDocument,
+        Other
+    }
+}

@@ -1,0 +1,6 @@
+using System.CodeDom.Compiler;
+
+namespace RentaZo.EuroTermBank.ETBWebService;
+
+[GeneratedCode("System.Web.Services", "4.6.1038.0")]
+public delegate void get_conceptCompletedEventHandler(object sender, get_conceptCompletedEventArgs e);

@@ -1,0 +1,19 @@
+namespace RentaZo.DocConverters.XML
+{
+    /// <summary>
+    /// Kind of XML input; docx switches track-change tags to self-closing markers.
+    /// </summary>
+    public enum XmlType
+    {
+        normal=0,
+        mif=1,
+        inx=2,
+        html=3,
+        pptx=4,
+        docx=5,
+        idml=6,
+        odt=7,
+        xlsx=8,
+        imageloca=9,
+    }
+}

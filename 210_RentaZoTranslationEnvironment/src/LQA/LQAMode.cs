@@ -1,0 +1,13 @@
+namespace RentaZo.TranslationEnvironment.LQA
+{
+    /// <summary>
+    /// How quality reviews score errors.
+    /// </summary>
+    public enum LQAMode
+    {
+        NoPenaltyPointsNoSeverityLevels,
+        OnlyPenaltyPoints,
+        OnlySeverityLevels,
+        PenaltyPointsAndSeverityLevels
+    }
+}

@@ -1,0 +1,28 @@
+using RentaZo.CoreStructures;
+using RentaZo.Project.VersionManager;
+using RentaZo.QAInternals.ConsistencyDataClasses;
+using RentaZo.QAInternals.VersionSupport;
+
+namespace RentaZo.Project
+{
+	/// <summary>
+	/// How to calculate analysis. 
+	/// </summary>
+	public enum CalculationBase
+	{
+		/// <summary>
+		/// Base word-matches on word counts.
+		/// </summary>
+		Word,
+
+		/// <summary>
+		/// Base word-matches on segments.
+		/// </summary>
+		Segment,
+
+		/// <summary>
+		/// Base word-matches on character counts.
+		/// </summary>
+		Character
+	}
+}

@@ -1,0 +1,24 @@
+#pragma warning disable 1591
+
+namespace RentaZo.Project.ContentService {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1064.2")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://bridarix.com/memoqcpservices/v1")]
+    public enum ResultStatus {
+        
+        /// <remarks/>
+        Success,
+        
+        /// <remarks/>
+        Warning,
+        
+        /// <remarks/>
+        Error,
+    }
+}
+
+#pragma warning restore 1591

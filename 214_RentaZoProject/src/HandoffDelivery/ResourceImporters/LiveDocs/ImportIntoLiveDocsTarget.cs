@@ -1,0 +1,3 @@
+namespace RentaZo.Project.HandoffDelivery.ResourceImporters.LiveDocs;
+
+public record ImportIntoLiveDocsTarget(Guid Guid);

@@ -1,0 +1,27 @@
+using System.Xml.Serialization;
+
+namespace RentaZo.Project.POVReports
+{
+    /// <summary>
+    /// Records where a report was created from.
+    /// </summary>
+    public enum ReportCreationMethod
+    {
+        [XmlEnum("ReportCreationMethodFromManual")]
+        Manual,
+
+        [XmlEnum("ReportCreationMethodFromContentProvider")]
+        ContentProvider,
+
+        [XmlEnum("ReportCreationMethodFromAutomatedAction")]
+        AutomatedAction,
+
+        [XmlEnum("ReportCreationMethodFromWSAPI")]
+        WSAPI,
+
+        /// <summary>
+        /// Unknown has no XmlEnum attribute, so it serializes as its member name.
+        /// </summary>
+        Unknown
+    }
+}

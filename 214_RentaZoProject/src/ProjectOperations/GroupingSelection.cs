@@ -1,0 +1,14 @@
+namespace RentaZo.Project.ProjectOperations
+{
+    /// <summary>
+    /// How LQA results are grouped in a report.
+    /// </summary>
+    public enum GroupingSelection
+    {
+        FullDetails,
+
+        SeveritiesOnly,
+
+        CategoriesAndSeverities
+    }
+}

@@ -1,0 +1,22 @@
+using RentaZo.Common;
+using RentaZo.CoreStructures;
+
+namespace RentaZo.Project.ProjectOperations.LQAStatistics
+{
+	internal static class LQALocalizationHelper
+	{
+		public static string GetScoreLabel( CriteriaDefinitionType criteriaDefinitionType )
+		{
+			switch ( criteriaDefinitionType )
+			{
+				case CriteriaDefinitionType.Relative:
+					return RentaZoResourceManager.Instance.GetString( "Project.LQAStatistics.LabelRelativeScore" );
+				case CriteriaDefinitionType.Normalized:
+					return RentaZoResourceManager.Instance.GetString( "Project.LQAStatistics.LabelNormalizedScore" );
+				// Any type other than Relative falls back to the normalized label.
+				default:
+					return RentaZoResourceManager.Instance.GetString( "Project.LQAStatistics.LabelNormalizedScore" );
+			}
+		}
+	}
+}

@@ -1,0 +1,190 @@
+using System;
+
+namespace RentaZo.Common.ResFx
+{
+	public static class ResourceUI
+	{
+		static ResourceUI()
+		{
+		}
+
+		/// <summary>
+		/// Builds the key "&lt;uiElement&gt;.&lt;stringID&gt;.&lt;resTypeName&gt;", for example
+		/// "Grid.Title.TM".
+		/// </summary>
+		public static string GetUIString(string uiElement, string stringID, string resTypeName)
+		{
+			string key = uiElement + "." + stringID + "." + resTypeName;
+			return RentaZoResourceManager.Instance.GetResFxString(key);
+		}
+
+		public static string GetResourceItemName(string resourceTypeName)
+		{
+			return RentaZoResourceManager.Instance.GetResFxString("ResourceItem." + resourceTypeName);
+		}
+
+		public static string GetResourceCategoryName(string resourceTypeName)
+		{
+			return RentaZoResourceManager.Instance.GetResFxString("ResourceCategory." + resourceTypeName);
+		}
+
+		/// <summary>
+		/// Values are resource key parts. GetMessageIdRT uses the enum name as text, so renaming a
+		/// member breaks its resource key. The {n} notes list the format arguments the localized
+		/// text expects.
+		/// </summary>
+		public enum Msgs
+		{
+			ResourceAlreadyExists,
+			ResourceAlreadyExistsGUID,
+
+			/// <summary>
+			/// {0}(Confirm Delete)
+			/// </summary>
+			ConfirmDeleteCaption,
+
+			/// <summary>
+			/// {0}(#ConfirmDeleteCaption#), {1}(Type), {2}(Name)
+			/// </summary>
+			ConfirmDeleteLightResource,
+
+			/// <summary>
+			/// {0}(#ConfirmDeleteCaption#), {1}(Name)
+			/// </summary>
+			ConfirmDeleteBatch,
+
+			/// <summary>
+			/// {0}(#ConfirmDeleteCaption#), {1}(Type), {2}(Name)
+			/// </summary>
+			ConfirmDeleteLocalHeavy,
+
+			/// <summary>
+			/// {0}(#ConfirmDeleteCaption#), {1}(Type), {2}(Name), {3}(Local Path)
+			/// </summary>
+			ConfirmDeleteOfflineHeavy,
+
+			/// <summary>
+			/// {0}(#ConfirmDeleteCaption#), {1}(Type), {2}(Name), {3}(Local Path)
+			/// </summary>
+			ConfirmDeleteRemoteHeavy,
+
+			/// <summary>
+			/// {0}(#ConfirmDeleteCaption#), {1}(Type), {2}(Name), {3}(Server)
+			/// </summary>
+			ConfirmDeleteRemoteUsedHeavy,
+
+			/// <summary>
+			/// {0}(#ConfirmDeleteCaption#), {1}(Type), {2}(Name), {3}(Server)
+			/// </summary>
+			ConfirmDeleteRemoteUsedAHeavy,
+
+			/// <summary>
+			/// {0}(Cannot Delete), {1}(Type), {2}(Name)
+			/// </summary>
+			CannotDeleteUsedHeavy,
+
+			ConfirmUnpinCaption,
+			ConfirmUnpinRemote,
+			ConfirmUnpinLocal,
+			ConfirmUnpublishCaption,
+			ConfirmUnpublishHeavy,
+			ConfirmUnpublishHeavyUsed,
+			ConfirmUnpublishHeavyUsedA,
+			ConfirmUnpublishLight,
+			ConfirmUnpublishLightUsed,
+
+			Exclusion,
+			ResourceNotFound,
+
+			DataFileIsDifferent,
+			AlreadyPublished,
+			NotPublished,
+
+			NotOpen,
+
+			ResourceCorrupt,
+
+			RemoteResourceNotFound,
+
+			ResourceMissing,
+			ResourceInfoMissing,
+			RemoteResourceMissing,
+
+			ResourceBusy,
+
+			ReadOnly,
+
+			/// <summary>
+			/// {0}(Lock owner application name)
+			/// </summary>
+			ReadOnlyWithName,
+
+			DeployedDefaultsCanNotBeUnpublished,
+
+			/// <summary>
+			/// {0}(Affected resource type name)
+			/// </summary>
+			ChangesSavedDataModifiedByOthers,
+
+			/// <summary>
+			/// {0}(Resource type name); {1}(Resource name); {2}(First user);
+			/// </summary>
+			ResourceUseErrorCaption,
+
+			ResourceUseErrorCaptionNoName,
+
+			ResourceDuplicateGuidRemoved,
+
+			NoLongerRegistered,
+
+			LookupError,
+
+			/// <summary>
+			/// {0}(Batch operation to be executed)
+			/// </summary>
+			BatchOperationErrorCaption,
+
+			BatchOperationPermission,
+
+			/// <summary>
+			/// {0}(The batch operation name)
+			/// </summary>
+			PermisssionToDelteAny,
+
+			DeleteButtonTooltip,
+			MultiExportButtonTooltip
+		}
+
+		public static string GetMessageRT(Msgs msg, string resourceTypeName)
+		{
+			return RentaZoResourceManager.Instance.GetResFxString(GetMessageIdRT(msg, resourceTypeName));
+		}
+
+		public static string GetMessageIdRT(Msgs msg, string resourceTypeName)
+		{
+			// For example, ConfirmDeleteBatch with "TM" gives "Message.ConfirmDeleteBatch.TM".
+			return "Message." + msg.ToString() +"." + resourceTypeName;
+		}
+
+		public static string GetNameForDefault()
+		{
+			return RentaZoResourceManager.Instance.GetResFxString("Default.Name.AllResources");
+		}
+
+		public static string GetDescriptionForDefault()
+		{
+			return RentaZoResourceManager.Instance.GetResFxString("Default.Description.AllResources");
+		}
+
+		/// <summary>
+		/// Clone.NewName must contain {0}, which takes the original name.
+		/// </summary>
+		public static string GetCopyName(string origName)
+		{
+            var newName = RentaZoResourceManager.Instance.GetResFxString("Clone.NewName");
+            newName = string.Format(newName, origName);
+
+            return newName;
+		}
+	}
+}

@@ -1,0 +1,27 @@
+namespace RentaZo.QA.Checkers.NumberFormatting
+{
+    using RentaZo.TranslationEnvironment.Common;
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>
+    /// Compares two date hits by the numbers they contain, not by their order.
+    /// </summary>
+    internal class DateComparer
+    {
+        public static bool DatesAreTheSame(NumberHit first, NumberHit second)
+        {
+            // Both arguments must be non-null date hits; anything else throws ArgumentException.
+            if (((first == null) || (first.NumberStructure.OriginalGroupType != NumberHit.NumberType.Date)) || ((second == null) || (second.NumberStructure.OriginalGroupType != NumberHit.NumberType.Date)))
+            {
+                throw new ArgumentException("The provided NumberHits must be a Date type.");
+            }
+            List<int> firstNumbers = DateHitExtractor.GetNumbersFromDate(first);
+            List<int> secondNumbers = DateHitExtractor.GetNumbersFromDate(second);
+            // The counts must match, and each list must contain every number of the other, so
+            // order is ignored. For example, 3, 4, 2020 equals 4, 3, 2020.
+            return ((firstNumbers.Count<int>() == secondNumbers.Count<int>()) && ((!firstNumbers.Except<int>(secondNumbers).Any<int>() && !secondNumbers.Except<int>(firstNumbers).Any<int>())));
+        }
+    }
+}

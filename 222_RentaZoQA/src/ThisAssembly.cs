@@ -1,0 +1,34 @@
+internal class ThisAssembly
+{
+    /// <summary>
+    /// Every value here is a string constant, including the version parts. Compare them as text.
+    /// Being const, they are copied into any assembly that references them.
+    /// </summary>
+    public static class Git
+    {
+        public const string Branch = "HEAD";
+        public const string Commit = "e3804a44165";
+        public const string CommitDate = "2026-11-20T14:07:29Z";
+        public const string Commits = "0";
+        public const string RepositoryUrl = "https://git.example/dev-org/main-repo.git";
+        public const string Sha = "e3804a441656f38cd50f6efae6f3dc2d4650e61e";
+        public const string Tag = "12.7.22";
+        public const string BaseTag = "12.7.22";
+
+        public static class SemVer
+        {
+            public const string Label = "";
+            public const string DashLabel = "";
+            public const string Major = "12";
+            public const string Minor = "7";
+            public const string Patch = "22";
+            public const string Source = "Tag";
+        }
+        public static class BaseVersion
+        {
+            public const string Major = "12";
+            public const string Minor = "7";
+            public const string Patch = "22";
+        }
+    }
+}

@@ -1,0 +1,395 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using RentaZo.Project;
+using RentaZo.TranslationMemory;
+using RentaZo.TranslationMemory.Common;
+using RentaZo.TMEngineWrapper;
+using RentaZo.Common;
+using RentaZo.Common.ResFx.Heavy;
+using RentaZo.CoreStructures;
+using RentaZo.Common.Job;
+using RentaZo.Translation;
+using Bridarix.Utils;
+using Bridarix.Utils.Application;
+using Bridarix.Utils.Application.ErrorHandling;
+using RentaZo.ReferenceDocuments.Common;
+using RentaZo.Termbase.Common;
+using RentaZo.TranslationEnvironment.Common;
+
+namespace RentaZo.ClientService.Implementation
+{
+    /// <summary>
+    /// Runs pre-translation or analysis over in-memory documents using only the TMs in tmHandler;
+    /// term base, corpus, MT, number and QA lookups all return empty.
+    /// </summary>
+    class PreTranslateAndStatisticsController : PreTranslateAndStatisticsJob<INoGuiContext>
+    {
+        private List<QuerySession> activeBatchQuerySessions = new List<QuerySession>();
+
+        private TranslationDocument currentDoc = null;
+
+        private readonly TranslationDocument[] documents = null;
+
+        private readonly TMHandler tmHandler = null;
+
+        /// <summary>
+        /// The project language is taken from the first document, so documents must be non-empty
+        /// and are assumed to share that source language.
+        /// </summary>
+        public PreTranslateAndStatisticsController(TranslationDocument[] documents, TMHandler tmHandler, PreTranslateOptions options) : base(new DummyProjectInfo(documents.First().SourceLangCode), getPreTransOptions(options))
+        {            
+            this.tmHandler = tmHandler;
+            this.documents = documents;
+        }
+
+        public PreTranslateAndStatisticsController(TranslationDocument[] documents, TMHandler tmHandler, AnalysisOptions options) : base(new DummyProjectInfo(documents.First().SourceLangCode), getStatisticsOptions(options))
+        {            
+            this.documents = documents;
+            this.tmHandler = tmHandler;
+        }
+
+        protected override void doDispose()
+        {
+            endBatchLookup();
+            base.doDispose();
+        }
+        
+        public string GetStatisticsResultAsCSV()
+        {
+            var statHandler = new StatisticsResultHandler();
+
+            statHandler.setSeparator(true);
+
+            // Result is cast through object to StatInfo; this only works when the job ran in
+            // statistics mode, via the AnalysisOptions constructor.
+            statHandler.SetStatInfo((StatisticsResult.StatInfo)(object)Result);
+
+            return statHandler.GetCSVAsString(StatisticsResultHandler.SaveFormat.XLS);
+        }
+
+        /// <summary>
+        /// Row i of the result matches the i-th TM in tmHandler, which relies on sessions having
+        /// been opened in the same order by onTargetLanguageOfProcessedDocumentsChanged.
+        /// </summary>
+        protected override TMHit[,][] doTMBatchLookupBest(BatchLookupBestItem[] lookupItems, int matchThreshold, LanguagePair languagePair)
+        {
+            int i = 0;
+            var tmResults = new TMHit[activeBatchQuerySessions.Count, lookupItems.Length][];
+
+            foreach (var tm in tmHandler)
+            {
+                var queryInfo = new TMQueryInfo();
+                queryInfo.SetFromSettings(tm.Settings);
+                // The threshold is fixed at 50 here and ignores matchThreshold; hits below the
+                // real threshold are filtered later in checkIfHitIsBetter.
+                queryInfo.MatchThreshold = (byte)50;
+                // Reverse lookup is used when the TM's source language does not match the
+                // documents' source, so a TM stored the other way round still answers.
+                queryInfo.ReverseLookup = !Language.Similar(tm.Info.LangCodePair.SourceLangCode, languagePair.Source.LangCode);
+
+                int languagePairPenalty = 0;
+
+                if (queryInfo.TMPenalties != null)
+                {
+                    languagePairPenalty = queryInfo.TMPenalties.Where(p => p.TMName == tm.Info.Name).Sum(p => p.Penalty);
+                }
+
+                for (int j = 0; j < lookupItems.Length; j++)
+                {
+                    TMHit[] curHits;
+                    try
+                    {
+                        curHits = activeBatchQuerySessions[i].LookupSegmentBest(lookupItems[j].Segment, queryInfo, queryInfo.ReverseLookup, lookupItems[j].ContextId, lookupItems[j].PrecedingSegment, lookupItems[j].FollowingSegment);
+                        // The penalty is subtracted from each hit, so a 95 hit with a penalty of
+                        // 10 becomes 85.
+                        if (languagePairPenalty > 0 && curHits != null)
+                        {
+                            foreach (var hit in curHits)
+                                hit.MatchRate -= languagePairPenalty;
+                        }
+                        tmResults[i, j] = curHits;
+                    }
+                    catch (TMException te)
+                    {
+                        ContinueMode suppressMode;
+                        ErrorSeverity montrosErrorSeverity = ExceptionHandlerHelper.CheckIfHasCritical(te, null, out suppressMode);
+                        // Only critical TM errors stop the job; any other TMException leaves that
+                        // TM with no hits for this segment.
+                        if (montrosErrorSeverity == ErrorSeverity.Critical)
+                            throw;
+                        tmResults[i, j] = new TMHit[0];
+                    }
+                }
+                i++;
+            }
+            return tmResults;
+        }
+
+        protected override void endBatchLookup()
+        {
+            // Sessions are disposed and cleared so a language change or dispose never leaves stale
+            // sessions indexed by TM.
+            foreach (var session in activeBatchQuerySessions)
+                session.TryDispose();
+            activeBatchQuerySessions.Clear();
+        }
+
+        protected override void initializeScopeManager()
+        {
+            // currentDoc is set on each document start because doTMLookup reads its source
+            // language.
+            scopeManager = new DocumentsIterator(documents, true, doc =>
+                {
+                    onDocumentStart(doc, doc.DocumentInfo.AllSegmentCount,doc);
+                    this.currentDoc = doc;
+                },
+                    doc => onDocumentEnd(doc, doc.DocumentInfo.AllSegmentCount, null))
+                {
+                    TargetLanguageChangedCallback = onTargetLanguageOfProcessedDocumentsChanged
+                };
+        }
+        
+        protected override TMHit[] doTMLookup(Segment sourceseg, string context, Segment precedingseg, Segment followingseg, bool bestOnly)
+        {
+            int cnt = 0;
+            var result = new List<TMHit>();
+            foreach (var tm in tmHandler)
+            {
+                var queryInfo = new TMQueryInfo();
+                queryInfo.SetFromSettings(tm.Settings);
+                // Unlike the batch path, single lookups use the configured pre-translation
+                // threshold.
+                queryInfo.MatchThreshold = (byte)this.pretransOptions.MatchThreshold;
+                queryInfo.ReverseLookup = !Language.Similar(tm.Info.LangCodePair.SourceLangCode, currentDoc.SourceLangCode);
+                int languagePairPenalty = 0;
+                if (queryInfo.TMPenalties != null)
+                {
+                    languagePairPenalty = queryInfo.TMPenalties.Where(p => p.TMName == tm.Info.Name).Sum(p => p.Penalty);
+                }
+                var tmResult = TMOperationsHelper.Lookup(tm.TMObject, sourceseg, context, queryInfo, bestOnly, precedingseg, followingseg,
+                    tm.Settings.AllWithPenalties);
+                if (tmResult != null)
+                {
+                    if (languagePairPenalty > 0)
+                    {
+                        foreach (var hit in tmResult)
+                            hit.MatchRate -= languagePairPenalty;
+                    }
+                    result.AddRange(tmResult);
+                    ++cnt;
+                }
+            }
+            return result.ToArray();
+        }
+
+        private static RentaZo.Project.PreTranslateOptions getPreTransOptions(PreTranslateOptions options)
+        {
+            RentaZo.Project.PreTranslateOptions preTranslateOptions = new RentaZo.Project.PreTranslateOptions();
+            preTranslateOptions.MatchThreshold = options.MatchThreshold;
+            preTranslateOptions.OnlyUnambiguousMatches = options.OnlyUnambiguousMatches;
+            preTranslateOptions.Acceptance = PreTranslateAcceptance.All;
+            preTranslateOptions.AutoSplitJoin = false;
+
+            // Conditions 1 to 6 come in pairs: odd values also restrict confirm and lock to
+            // unambiguous matches. For example, 3 means Good matches, unambiguous only.
+            if (options.ConfirmLockCondition != 0)
+            {
+                switch (options.ConfirmLockCondition)
+                {
+                    case 1:
+                    case 2:
+                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.Perfect;
+                        break;
+                    case 3:
+                    case 4:
+                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.Good;
+                        break;
+                    case 5:
+                    case 6:
+                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.PerfectAndGood;
+                        break;
+                }
+
+                preTranslateOptions.ConfirmLockUnambiguousMatchesOnly = options.ConfirmLockCondition == 1 || options.ConfirmLockCondition == 3 ||
+                                          options.ConfirmLockCondition == 5;
+
+                // ConfirmLockResult is a bit set: bit 1 locks; bits 2, 4 and 8 choose the final
+                // state, lowest set bit first, for example 6 gives Confirmed.
+                preTranslateOptions.LockPretranslated = (options.ConfirmLockResult & 1) != 0;
+
+                if ((options.ConfirmLockResult & 2) != 0)
+                {
+                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.Confirmed;
+                }
+                else if ((options.ConfirmLockResult & 4) != 0)
+                {
+                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.Edited;
+                }
+                else if ((options.ConfirmLockResult & 8) != 0)
+                {
+                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.PretranslatedUnambiguous;
+                }
+                else
+                {
+                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.MachineTranslated;
+                }
+            }
+            else
+            {
+                preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.None;
+            }
+            return preTranslateOptions;
+        }
+
+        private static StatisticsOptions getStatisticsOptions(AnalysisOptions options)
+        {
+            var sOptions = new StatisticsOptions();
+            sOptions.Analysis = true;
+            sOptions.AnalysisBySource = false;
+            sOptions.CalculatePerUserProgress = false;
+            sOptions.CalculatePostTranslation = false;
+            sOptions.CountTarget = false;
+            sOptions.Format = StatisticsOptions.SaveFormat.XLS;
+            sOptions.Homogeneity = options.Homogeneity;
+            sOptions.IncludeLockedRows = options.IncludeLockedRows;
+            sOptions.IncludeWhitespaceCharCounts = options.CountSpaces;
+            sOptions.ResultsPerDocument = true;
+            sOptions.ShowCounts = false;
+            sOptions.StatusReport = false;
+            sOptions.TagCharWeight = options.TagCharacterWeight;
+            sOptions.TagWordWeight = options.TagWordWeight;
+            // Word count mode 2 is chosen for Trados-style counting, 1 otherwise.
+            sOptions.WordCountMode = options.TradosWordCount ? (short)2 : (short)1;
+            return sOptions;
+        }
+
+        protected override string getCurrentUsername()
+        {
+            return "rentaZo";
+        }
+
+        protected override int getAnyMatchRate(RentaZo.CoreStructures.IFuzzyHit hit)
+        {
+            // First throws if a hit comes from a TM not in tmHandler.
+            TMHandler.TM tm = tmHandler.First(t => t.Info.Guid == hit.SourceResourceGuid);
+            if (tm.Settings != null)
+                return tm.Settings.MatchThreshold;
+            return 0;
+        }
+
+        protected override int getGoodMatchRate(int defaultGoodMatchRate, IFuzzyHit hit)
+        {
+            TMHandler.TM tm = tmHandler.First(t => t.Info.Guid == hit.SourceResourceGuid);
+            if (tm.Settings != null)
+                return tm.Settings.GoodMatchThreshold;
+            return defaultGoodMatchRate;
+        }
+
+        protected override bool copySourceToTargetIfNeededInsteadOfPreTranslate(RentaZo.Translation.IDocumentAccessor document, int rowIdx)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// A hit wins only at or above the threshold; equal rates go to the more recently modified
+        /// hit.
+        /// </summary>
+        protected override bool checkIfHitIsBetter(IFuzzyHit bestHit, IFuzzyHit nextHit, int matchThreshold)
+        {
+            if (nextHit == null)
+                return false;
+            if (nextHit.MatchRate < matchThreshold)
+                return false;
+            if (bestHit == null)
+                return true;
+            if (nextHit.MatchRate > bestHit.MatchRate)
+                return true;
+            if (nextHit.MatchRate == bestHit.MatchRate && nextHit.LastModified > bestHit.LastModified)
+                return true;
+            return false;
+        }
+
+        protected override bool differentHitTypes(RentaZo.CoreStructures.IFuzzyHit hit1, RentaZo.CoreStructures.IFuzzyHit hit2)
+        {
+            return false;
+        }
+
+        protected override Dictionary<Guid, string> getResourceList()
+        {
+            Dictionary<Guid, string> result = new Dictionary<Guid, string>();
+            foreach (var tm in tmHandler)
+            {
+                result.Add(tm.Info.Guid, tm.Info.Name);
+            }
+            return result;
+        }
+
+        protected override List<VeldeViklatableHit> doVeldeViklationLookup(RentaZo.CoreStructures.TranslationRow translationRow)
+        {
+            return new List<VeldeViklatableHit>();
+        }
+
+        protected override CorpusHit[,][] doCorpusBatchLookupBest(Segment[] segments, Segment[] precedingSegments, Segment[] followingSegments, string[] contextIDs, CorpusLookupSettings options)
+        {
+            return new CorpusHit[segments.Length, 0][];
+        }
+
+        protected override CorpusHit[] doCorpusLookup(RentaZo.CoreStructures.Segment sourceseg, RentaZo.CoreStructures.Segment precedingseg, RentaZo.CoreStructures.Segment followingseg, string contextID, CorpusLookupSettings lookupSettings)
+        {
+            return new CorpusHit[] { };
+        }
+
+        protected override MachineTranslatableHit[] doMTLookup(Segment[] segm, Segment[] tmSource, Segment[] tmTarget)
+        {
+            return new MachineTranslatableHit[0];
+        }
+
+        protected override NonTranslatableHit[] doNonTranslatableLookup(TranslationRow translationRow)
+        {
+            return new NonTranslatableHit[] { };
+        }
+
+        protected override NumberHit[] doNumberLookup(Segment sourceSegment)
+        {
+            return new NumberHit[] { };
+        }
+
+        protected override TBHit[] doTBLookup(Segment sourceseg)
+        {
+            return new TBHit[] { };
+        }
+
+        protected override bool initPretranslate()
+        {
+            return true;
+        }
+
+        protected override bool isLangSupportedByMT(LanguagePair lp)
+        {
+            return false;
+        }
+
+        protected override void runQAOnRow(int segmentIndexInDocument)
+        {
+            // won't need this
+            return;
+        }
+
+        /// <summary>
+        /// Called when the target language changes: old sessions are closed, then one new session
+        /// is opened per TM in tmHandler order.
+        /// </summary>
+        protected void onTargetLanguageOfProcessedDocumentsChanged(LanguagePair newLangPair)
+        {
+            endBatchLookup();
+
+            foreach (var tm in tmHandler)
+            {
+                this.activeBatchQuerySessions.Add(tm.TMObject.GetQuerySession(true, false,tm.Settings.TMFilter.TMFilters, 
+                    tm.Settings.TMFilter.SoftFiltersAddUpPenalty,tm.Settings.AllWithPenalties, LifecycleManagedResourceTag.NoTag));
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using RentaZo.Common;
+
+public class ActivationValidator : ActivationValidatorBase
+{
+	public override bool IsActivated()
+	{           
+		// Reports activation only when both checks pass.
+		return ActivationHandler.GetAuthCode(5000) == 1 && isLocalizationDLLInstalled();
+	}
+
+
+	private bool isLocalizationDLLInstalled()
+	{
+		return true;
+	}
+}

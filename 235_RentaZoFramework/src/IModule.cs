@@ -1,0 +1,9 @@
+namespace RentaZo.Framework
+{
+    public interface IModule
+    {
+        bool IsActivated {get;}
+        void Initialize();
+        void Cleanup();
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Data.SqlClient;
+using System.Transactions;
+using RentaZo.Common.Data;
+
+namespace RentaZo.Networking.DAL
+{
+  public class TransactionAndConnectionScope : ITransactionAndConnectionScope, IDisposable
+  {
+    private bool disposed;
+    private TransactionScope transactionScope;
+
+    public TransactionAndConnectionScope()
+    {
+      transactionScope = new TransactionScope();
+      DBConnectionManager.OpenConnection();
+    }
+
+    /// <summary>
+    /// Takes the given scope, which this object then disposes; completing it is still left to
+    /// CompleteTran.
+    /// </summary>
+    public TransactionAndConnectionScope(TransactionScope transactionScope)
+    {
+      this.transactionScope = transactionScope;
+      DBConnectionManager.OpenConnection();
+    }
+
+    public void Dispose()
+    {
+      if (disposed)
+        return;
+
+      disposed = true;
+
+      // Disposing first ends the ambient transaction, so the close below sees no active
+      // transaction and closes the connection.
+      transactionScope.Dispose();
+
+      DBConnectionManager.CloseConnectionIfNotInTran();
+    }
+
+    /// <summary>
+    /// Without this call before Dispose, the transaction rolls back.
+    /// </summary>
+    public void CompleteTran()
+    {
+      transactionScope.Complete();
+    }
+
+    public System.Data.SqlClient.SqlConnection Connection
+    {
+      get { return DBConnectionManager.GetOpenedConnection(); }
+    }
+  }
+}

@@ -1,0 +1,52 @@
+using RentaZo.Common;
+
+namespace RentaZo.Translation
+{
+	/// <summary>
+	/// Numeric values may be stored, so append new options rather than renumbering.
+	/// </summary>
+	public enum DocumentSortingOptions
+	{
+		NoSorting = 0,
+		AlphabeticBySource_Ascending = 1,
+		AlphabeticBySource_Descending = 2,
+		AlphabeticByTarget_Ascending = 3,
+		AlphabeticByTarget_Descending = 4,
+		SourceTextLength_Ascending = 5,
+		SourceTextLength_Descending = 6,
+		TargetTextLength_Ascending = 7,
+		TargetTextLength_Descending = 8,
+		MatchRate_Ascending = 9,
+		MatchRate_Descending = 10,
+		Frequency_Ascending = 11,
+		Frequency_Descending = 12,
+	}
+
+	public interface IConstRowPredicate
+	{
+		void Visit(TranslationRowData trd);
+	}
+
+	/// <summary>
+	/// Returns whether the row passes the filter.
+	/// </summary>
+	public interface IFilterPredicate
+	{
+		bool Visit(TranslationRowData trd);
+	}
+
+	/// <summary>
+	/// Follows the usual comparer sign convention: negative, zero or positive.
+	/// </summary>
+	public interface ISortPredicate
+	{
+		int Compare(TranslationRowData rX, TranslationRowData rY);
+	}
+
+	public enum InfoProvisionType
+	{
+		None = 0,
+		OnlyFast = 1,
+		FastAndSlow = 2,
+	}
+}

@@ -1,0 +1,11 @@
+namespace RentaZo.DocConverters.XML
+{
+    /// <summary>
+    /// Pairs a namespace URI with its prefix.
+    /// </summary>
+    internal class NamespaceAbbrevAssignment
+    {
+        public string URI { get; set; }
+        public string Abbrev { get; set; }
+    }
+}
