@@ -111,7 +111,7 @@ namespace Bridarix.Utils
 					char leh = text[i + 1];
 					char neh = text[i + 2];
 
-					if (Extensions.IsHexDigit(leh) && Extensions.IsHexDigit(neh)) {
+					if (Uri.IsHexDigit(leh) && Uri.IsHexDigit(neh)) {
 						string hexDigit = leh.ToString() + neh.ToString();
 						i += 2;
 						// Two hex digits give one byte used directly as a char, e.g. "%20" becomes

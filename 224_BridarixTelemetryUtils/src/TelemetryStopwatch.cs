@@ -1,4 +1,4 @@
-using Bridarix.Telemetry.Measurements;
+using RentaZo.Telemetry.Measurements;
 using System;
 using System.Diagnostics;
 

@@ -8,7 +8,7 @@ namespace Bridarix.Utils.Utils
 		public static bool CheckFrameworkVersion(double version,
 												 int? servicePack)
 		{
-			using (RegistryKey rootKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP")) {
+			using (RegistryKey rootKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP")) {
 				string[] versionNames = rootKey.GetSubKeyNames();
 				foreach (string versionName in versionNames) {
 					if (versionName.StartsWith("v")) {

@@ -10,7 +10,7 @@ namespace RentaZo.Backup.ArchiveLib.Extensions
         /// </summary>
         public static void SetLevel(this ZipOutputStream zipOutputStream, CompressionSettings compressionSettings)
         {
-            if (compressionSettings.Type == CompressionType.Zip)
+            if (compressionSettings.Type == Models.CompressionType.Deflate)
             {
                 zipOutputStream.SetLevel(compressionSettings.Level);
             }

@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Reflection;
 
-using Bridarix.Utils.GUI.Toolbox;
-using Bridarix.Utils.GUI.TableItems;
-using Bridarix.Utils.GUI.Controls;
 
 using Bridarix.Utils.Net.Proxy;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Xml;
-using Bridarix.Utils.WCF.Shared;
 
 namespace Bridarix.Utils.WCF.Client
 {

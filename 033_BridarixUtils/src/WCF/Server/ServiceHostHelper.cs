@@ -8,7 +8,6 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
 using System.Xml;
-using Bridarix.Utils.WCF.Shared;
 
 namespace Bridarix.Utils.WCF.Server
 {

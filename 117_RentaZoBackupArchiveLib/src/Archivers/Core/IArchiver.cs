@@ -2,6 +2,7 @@ using Microsoft.Extensions.DependencyInjection;
 using RentaZo.Backup.ArchiveLib.Archivers.Core.RuleResolvers;
 using RentaZo.Backup.ArchiveLib.Models;
 using ICSharpCode.SharpZipLib.Zip;
+using ArchiveRequest = RentaZo.Backup.ArchiveLib.Models.ArchiveRequest;
 
 namespace RentaZo.Backup.ArchiveLib.Archivers.Core
 {

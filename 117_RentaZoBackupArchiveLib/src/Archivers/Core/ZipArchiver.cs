@@ -7,6 +7,7 @@ using RentaZo.Backup.ArchiveLib.Archivers.Core.RuleResolvers;
 using RentaZo.Backup.ArchiveLib.Extensions;
 using RentaZo.Backup.ArchiveLib.Models;
 using ICSharpCode.SharpZipLib.Zip;
+using ArchiveRequest = RentaZo.Backup.ArchiveLib.Models.ArchiveRequest;
 using K4os.Compression.LZ4;
 using K4os.Compression.LZ4.Streams;
 

@@ -1,7 +1,7 @@
 using RentaZo.Backup.Tool.ArchiveLib.Archivers.Core.RuleResolvers;
 using RentaZo.Backup.Tool.ArchiveLib.Models;
 using System.IO.Abstractions;
-using static RentaZo.Backup.Tool.ArchiveLib.Models.ArchiveRequest;
+using RentaZo.Backup.Tool.ArchiveLib.Models.ArchiveRequest;
 using ZipLib = ICSharpCode.SharpZipLib.Zip;
 
 namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Core

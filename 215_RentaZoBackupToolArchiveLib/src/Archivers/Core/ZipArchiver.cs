@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO.Abstractions;
 using ICSharpCode.SharpZipLib.Zip;
+using ArchiveRequest = RentaZo.Backup.Tool.ArchiveLib.Models.ArchiveRequest;
 using K4os.Compression.LZ4;
 using K4os.Compression.LZ4.Streams;
 using RentaZo.Backup.Tool.ArchiveLib.Archivers.Core.Events;
@@ -161,7 +162,7 @@ internal class ZipArchiver : Archiver
             leaveOpen: true
         );
         
-        using Stream fileStream = FileSystem.FileStream.Create(filePath, FileMode.Open, FileAccess.Read);
+        using Stream fileStream = FileSystem.FileStream.New(filePath, FileMode.Open, FileAccess.Read);
         // PutNextEntry must come before any bytes are written; the encoder writes nothing until
         // data is copied, so creating it earlier is harmless.
         zipOutputStream.PutNextEntry(zipEntry);
@@ -170,7 +171,7 @@ internal class ZipArchiver : Archiver
 
     private void AddFileToZipStream(string filePath, ZipOutputStream zipOutputStream, ZipEntry zipEntry)
     {
-        using Stream fileStream = FileSystem.FileStream.Create(filePath, FileMode.Open, FileAccess.Read);
+        using Stream fileStream = FileSystem.FileStream.New(filePath, FileMode.Open, FileAccess.Read);
         zipOutputStream.PutNextEntry(zipEntry);
         fileStream.CopyTo(zipOutputStream);
     }

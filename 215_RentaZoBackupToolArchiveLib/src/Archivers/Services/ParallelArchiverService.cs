@@ -99,7 +99,7 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services
             // GetDirectoryName returns the parent folder, so nested destinations are created
             // before the file is opened.
             FileSystem.Directory.CreateDirectory(FileSystem.Path.GetDirectoryName(archive.Destination));
-            using Stream outputStream = FileSystem.FileStream.Create(archive.Destination, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
+            using Stream outputStream = FileSystem.FileStream.New(archive.Destination, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
             using ZipOutputStream zipOutputStream = new ZipOutputStream(outputStream);
             // This must run before any entry is written so that the zip level applies to every
             // entry.
@@ -157,7 +157,7 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services
 
         private void StartUnarchiving(Archive archive)
         {
-            using Stream inputStream = FileSystem.FileStream.Create(archive.Source, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+            using Stream inputStream = FileSystem.FileStream.New(archive.Source, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             using ZipInputStream zipInputStream = new ZipInputStream(inputStream);
             var resolver = new Core.RuleResolvers.ParallelArchiveRuleResolver(archive);
             ArchiverFactory.Create(FileSystem).Unarchive(zipInputStream, resolver);

@@ -42,7 +42,7 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services
         private void Archive(IEnumerable<Archive> archives, string destinationZipPath, CompressionSettings compressionSettings)
         {
             var archiver = ArchiverFactory.Create(FileSystem);
-            using Stream stream = FileSystem.FileStream.Create(destinationZipPath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
+            using Stream stream = FileSystem.FileStream.New(destinationZipPath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
             using ZipOutputStream zipOutputStream = new ZipOutputStream(stream);
             ArchiverServiceUtils.SetCompressionLevel(zipOutputStream, compressionSettings);
             foreach (var archive in archives)
@@ -117,7 +117,7 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services
                 {
                     return;
                 }
-                using Stream inputStream = FileSystem.FileStream.Create(sourceZipFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                using Stream inputStream = FileSystem.FileStream.New(sourceZipFile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 using ZipInputStream zipInputStream = new ZipInputStream(inputStream);
                 // The resolver receives the whole list, since one input stream holds the entries
                 // of every archive.

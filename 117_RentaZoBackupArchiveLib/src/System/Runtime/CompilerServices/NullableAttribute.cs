@@ -21,6 +21,8 @@ namespace System.Runtime.CompilerServices
         Inherited = false)]
     internal sealed partial class NullableAttribute : System.Attribute
     {
+        public readonly byte[] NullableFlags;
+
         /// <summary>
         /// A single flag is kept as a one-element array, so readers always see the same shape.
         /// </summary>

@@ -12,7 +12,7 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services.Utils
         /// </summary>
         internal static void SetCompressionLevel(ZipOutputStream zipOutputStream, CompressionSettings compressionSettings)
         {
-            if (compressionSettings.Type == CompressionType.Zip)
+            if (compressionSettings.Type == CompressionType.Deflate)
             {
                 zipOutputStream.SetLevel(compressionSettings.Level);
             }

@@ -1,5 +1,4 @@
 using RentaZo.Backup.Tool.ArchiveLib.Archivers.Core.RuleResolvers;
-using RentaZo.Backup.Tool.ArchiveLib.Capacities.Processors;
 using RentaZo.Backup.Tool.ArchiveLib.Models;
 using RentaZo.Backup.Tool.ArchiveLib.Utils;
 

@@ -1,4 +1,5 @@
 using RentaZo.Backup.Tool.ArchiveLib.Models;
+using ArchiveRequest = RentaZo.Backup.Tool.ArchiveLib.Models.ArchiveRequest;
 using RentaZo.Backup.Tool.Common.Operations.Abstractions;
 using Microsoft.Extensions.DependencyInjection;
 using System.IO;

@@ -51,7 +51,7 @@ namespace RentaZo.Backup.Tool.ArchiveLib.Pipelines.Archive.Operations.PreArchive
                 {
                     // A single file source counts as one file of its own length.
                     archive.SourceFileNumber = 1;
-                    archive.SourceSize = fileSystem.FileInfo.FromFileName(archive.Source).Length;
+                    archive.SourceSize = fileSystem.FileInfo.New(archive.Source).Length;
                 }
                 else
                 {

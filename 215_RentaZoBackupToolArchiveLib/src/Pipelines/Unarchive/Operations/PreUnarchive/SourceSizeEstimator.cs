@@ -28,7 +28,7 @@ internal class SourceSizeEstimator : IOperation<UnarchiveContext>
                 foreach (var archive in archiveRequest.Archives)
                 {
                     var ruleResolver = new ParallelArchiveRuleResolver(archive);
-                    using var fsIn = fileSystem.FileStream.Create(archive.Source, System.IO.FileMode.Open,
+                    using var fsIn = fileSystem.FileStream.New(archive.Source, System.IO.FileMode.Open,
                         System.IO.FileAccess.Read);
                     using var zipStream = new ZipInputStream(fsIn);
 
@@ -50,7 +50,7 @@ internal class SourceSizeEstimator : IOperation<UnarchiveContext>
             }
             case ArchiveMode.Sequential:
             {
-                using var fsIn = fileSystem.FileStream.Create(archiveRequest.Path, System.IO.FileMode.Open,
+                using var fsIn = fileSystem.FileStream.New(archiveRequest.Path, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read);
                 using var zipStream = new ZipInputStream(fsIn);
                 // In Sequential mode one zip at the request Path holds every source, and the

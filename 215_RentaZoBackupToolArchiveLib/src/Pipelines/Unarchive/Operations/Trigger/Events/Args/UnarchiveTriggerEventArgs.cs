@@ -1,6 +1,7 @@
 using System;
 using RentaZo.Backup.Tool.ArchiveLib.Arguments;
 using RentaZo.Backup.Tool.ArchiveLib.Options.Core;
+using RentaZo.Backup.Tool.ArchiveLib.Models.UnarchiveRequest;
 
 namespace RentaZo.Backup.Tool.ArchiveLib.Pipelines.Unarchive.Operations.Trigger.Events.Args
 {

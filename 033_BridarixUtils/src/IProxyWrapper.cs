@@ -1,0 +1,10 @@
+namespace Bridarix.Utils
+{
+	/// <summary>
+	/// A client proxy that a connection manager can describe, abort and close when idle.
+	/// </summary>
+	public interface IProxyWrapper : ILifecycleManaged, ISupportAbort
+	{
+		string GetDescription();
+	}
+}

@@ -1,0 +1,7 @@
+namespace Bridarix.Utils
+{
+	public interface ISupportAbort
+	{
+		void Abort();
+	}
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Diagnostics;
+
+namespace Bridarix.Utils
+{
+	/// <summary>
+	/// Process-wide log. Entries at or above the severity set in TraceLevel go to the Trace
+	/// listeners and to the LogWrite subscribers; Flush asks the subscribers to release their
+	/// targets.
+	/// </summary>
+	public static class Log
+	{
+		public delegate void LogWriteEventHandler(LogEntry entry);
+
+		public static event LogWriteEventHandler LogWrite;
+		public static event Action LogFlush;
+
+		public static TraceLevel TraceLevel { get; set; } = TraceLevel.Info;
+
+		public class LogEntry
+		{
+			public readonly DateTime Time = DateTime.Now;
+			public readonly TraceLevel TraceLevel;
+			public readonly string Message;
+			public readonly Exception Exception;
+			public readonly string Sender;
+			public readonly string UserName;
+
+			public LogEntry(TraceLevel traceLevel, string message, Exception exception, string sender, string userName)
+			{
+				TraceLevel = traceLevel;
+				Message = message;
+				Exception = exception;
+				Sender = sender;
+				UserName = userName;
+			}
+
+			public override string ToString()
+			{
+				return string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} {1} [{2}] {3}{4}", Time, TraceLevel, Sender ?? "-", Message,
+					Exception == null ? "" : Environment.NewLine + Exception);
+			}
+		}
+
+		public static void Write(string message) => write(TraceLevel.Info, message, null, null, null);
+
+		public static void WriteError(string message, Exception exception = null, string sender = null, string userName = null)
+			=> write(TraceLevel.Error, message, exception, sender, userName);
+
+		public static void WriteError(string message, string sender, string userName) => write(TraceLevel.Error, message, null, sender, userName);
+
+		public static void WriteWarning(string message) => write(TraceLevel.Warning, message, null, null, null);
+
+		public static void WriteInfo(string message) => write(TraceLevel.Info, message, null, null, null);
+
+		public static void WriteVerbose(string message) => write(TraceLevel.Verbose, message, null, null, null);
+
+		public static void Flush()
+		{
+			Trace.Flush();
+			LogFlush?.Invoke();
+		}
+
+		private static void write(TraceLevel level, string message, Exception exception, string sender, string userName)
+		{
+			if (level > TraceLevel)
+				return;
+			var entry = new LogEntry(level, message, exception, sender, userName);
+			Trace.WriteLine(entry.ToString());
+			LogWrite?.Invoke(entry);
+		}
+	}
+}

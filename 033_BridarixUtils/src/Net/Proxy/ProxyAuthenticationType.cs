@@ -1,0 +1,9 @@
+namespace Bridarix.Utils.Net.Proxy
+{
+	public enum ProxyAuthenticationType
+	{
+		NoAuth,
+		IntegregatedAuth,
+		BasicAuth
+	}
+}

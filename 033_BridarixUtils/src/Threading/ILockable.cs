@@ -1,0 +1,9 @@
+namespace Bridarix.Utils.Threading
+{
+	public interface ILockable
+	{
+		void WaitEnterLock();
+
+		void ReleaseLock();
+	}
+}

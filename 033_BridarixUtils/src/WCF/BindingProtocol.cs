@@ -1,0 +1,14 @@
+namespace Bridarix.Utils.WCF
+{
+	/// <summary>
+	/// The transports a client can talk to a server over.
+	/// </summary>
+	public enum BindingProtocol
+	{
+		Tcp,
+		SecureTcp,
+		Http,
+		Https,
+		SecureWebSocket
+	}
+}

@@ -1,0 +1,12 @@
+namespace Bridarix.Utils.WCF.Server
+{
+	/// <summary>
+	/// On which endpoints a contract is published, by whether the protocol supports duplex.
+	/// </summary>
+	public enum EndpointPublishCondition
+	{
+		Both,
+		DuplexOnly,
+		NonduplexOnly
+	}
+}

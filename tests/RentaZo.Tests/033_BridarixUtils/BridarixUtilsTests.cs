@@ -1,0 +1,43 @@
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Bridarix.Utils;
+using Bridarix.Utils.Security;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+	public class BridarixUtilsTests
+	{
+		[Fact]
+		public void PasswordAndDataSurviveEncryptionRoundTrip()
+		{
+			using (var rsa = new RSACryptoServiceProvider(1024))
+			{
+				var provider = new PasswordPrivacyProvider(rsa);
+				var back = provider.DecryptPwd(provider.EncryptPwd(new PasswordWithRndId("pässwörd", new byte[] { 1, 2, 3 })));
+				Assert.Equal("pässwörd", back.Password);
+				Assert.Equal(new byte[] { 1, 2, 3 }, back.RndId);
+			}
+
+			using (var aes = Aes.Create())
+			{
+				byte[] data = Encoding.UTF8.GetBytes("some text to keep");
+				byte[] plain = CryptographyHelper.Decrypt(CryptographyHelper.Encrypt(data, aes.CreateEncryptor()), aes.CreateDecryptor());
+				// The result keeps the cipher's length; the tail past the data is zeros.
+				Assert.Equal(data, plain.Take(data.Length));
+				Assert.All(plain.Skip(data.Length), b => Assert.Equal(0, b));
+			}
+		}
+
+		[Fact]
+		public void LanguageCodesMapAndClassify()
+		{
+			Assert.Equal("ger", LanguageCodeMapper.GetIsoCode3LetterFromHunspell("de_AT"));
+			Assert.Equal("en", LanguageCodeMapper.GetIsoCode2LetterFromIsoCode3Letter("ENG"));
+			Assert.True(LanguageCodes.IsRTL(new Language("ara")));
+			Assert.False(LanguageCodes.IsRTL("eng"));
+			Assert.True(LanguageCodes.IsValidTargetLang("GER"));
+		}
+	}
+}
