@@ -354,11 +354,12 @@ namespace RentaZo.CP.Connectors.Git.GitClient
             var credentialsProvider = credentialsFactory.GetCredentialsProvider();
             var options = new CloneOptions
                           {
+                              FetchOptions = {
                               CredentialsProvider = (url, user, cred) => credentialsProvider.GetCredentials(),
                               OnProgress = ProgressHandler,
                               OnTransferProgress = TransferProgressHandler,
+                              OnUpdateTips = UpdateTipsHandler },
                               OnCheckoutProgress = CheckoutProgressHandler,
-                              OnUpdateTips = UpdateTipsHandler,
                               Checkout = false
                           };
 

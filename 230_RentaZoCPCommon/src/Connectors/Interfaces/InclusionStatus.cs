@@ -1,0 +1,11 @@
+namespace RentaZo.CP.Connectors.Interfaces
+{
+    /// <summary>
+    /// Whether a content object is to be translated.
+    /// </summary>
+    public enum InclusionStatus
+    {
+        Include,
+        Exclude
+    }
+}

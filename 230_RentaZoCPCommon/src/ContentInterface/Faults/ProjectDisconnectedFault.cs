@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace RentaZo.CP.Common.ContentInterface.Faults
+{
+	/// <summary>
+	/// Typed fault: the project is disconnected. Carries no data; the type alone tells the client.
+	/// </summary>
+	[DataContract( Namespace = "http://contentprovider.example/memoqcpservices/v1" )]
+	public class ProjectDisconnectedFault
+	{
+	}
+}

@@ -1,0 +1,24 @@
+using System.Runtime.Serialization;
+
+namespace RentaZo.CP.Common.MgtInterface
+{
+    /// <summary>
+    /// Severity of a log entry; the filter asks for entries of a minimum severity.
+    /// </summary>
+    [DataContract(Namespace = "http://vendor.example/memoqcpservices/v1")]
+    public enum CPLogSeverity
+    {
+        [EnumMember]
+        Debug,
+        [EnumMember]
+        Info,
+        [EnumMember]
+        Normal,
+        [EnumMember]
+        Warning,
+        [EnumMember]
+        Error,
+        [EnumMember]
+        Critical
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace RentaZo.CP.Common.MgtInterface
+{
+    /// <summary>
+    /// A content object listed for a connection. No caller in the code reads its members yet.
+    /// </summary>
+    [DataContract(Namespace = "http://vendor.example/memoqcpservices/v1")]
+    public class ContentObjectInfoEx
+    {
+    }
+}
