@@ -157,7 +157,7 @@ namespace RentaZo.Server.Api.DocConverters.Model.Xlsx
         public override string ToString() => 0 switch
         {
             _ when Offset == 0 => "0",
-            _ when VerticalDirection == VerticalDirection.Up => $"{-Offset}",
+            _ when VerticalDirection == VerticalDirection.Above => $"{-Offset}",
             _ => $"{Offset}",
         };
     }

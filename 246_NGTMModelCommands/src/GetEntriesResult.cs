@@ -1,0 +1,9 @@
+namespace NGTM.Model.Commands
+{
+    /// <summary>
+    /// Answer to GetEntries.
+    /// </summary>
+    public class GetEntriesResult
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace NGTM.Model.Commands
+{
+    /// <summary>
+    /// Outcome of GetEntry.
+    /// </summary>
+    public enum GetEntryResultType
+    {
+        Success
+    }
+}

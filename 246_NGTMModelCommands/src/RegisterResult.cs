@@ -1,0 +1,9 @@
+namespace NGTM.Model.Commands
+{
+    /// <summary>
+    /// Answer to Register.
+    /// </summary>
+    public class RegisterResult
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace NGTM.Model.Commands
+{
+    /// <summary>
+    /// Opens an editing scope over a translation memory.
+    /// Its members take the engine model's entry, property and settings types, which come in with
+    /// the part that calls them.
+    /// </summary>
+    public class TMEStart
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace NGTM.Model.Commands
+{
+    /// <summary>
+    /// Answer to TMEWindow: one result for each asked scope index.
+    /// </summary>
+    public class TMEWindowResult
+    {
+        [JsonProperty("results")]
+        public List<Result> Results { get; private set; }
+
+        public class Result
+        {
+            [JsonProperty("scopeIndex")]
+            public int ScopeIndex { get; private set; }
+        }
+    }
+}
