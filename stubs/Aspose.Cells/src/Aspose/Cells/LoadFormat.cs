@@ -1,0 +1,8 @@
+// Stand-in for Aspose.Cells (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Cells
+{
+    public enum LoadFormat
+    {
+        CSV,
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Aspose.Cells (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Cells
+{
+    public class LoadOptions
+    {
+        public LoadOptions(LoadFormat loadFormat)
+        {
+            LoadFormat = loadFormat;
+        }
+
+        public LoadFormat LoadFormat { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Aspose.Cells (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Cells
+{
+    public enum OoxmlCompliance
+    {
+        Ecma376,
+        Iso29500_2008_Strict,
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Aspose.Cells (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Cells
+{
+    public enum SaveFormat
+    {
+        Unknown,
+        CSV,
+        Xlsx,
+        Xlsm,
+        Xltx,
+        Xltm,
+        Xlsb,
+        Excel97To2003,
+    }
+}

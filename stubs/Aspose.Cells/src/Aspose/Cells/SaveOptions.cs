@@ -1,0 +1,13 @@
+// Stand-in for Aspose.Cells (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Cells
+{
+    public abstract class SaveOptions
+    {
+        protected SaveOptions(SaveFormat saveFormat)
+        {
+            SaveFormat = saveFormat;
+        }
+
+        public SaveFormat SaveFormat { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Aspose.Cells (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Cells
+{
+    public enum TextAlignmentType
+    {
+        General,
+        Center,
+        Top,
+    }
+}

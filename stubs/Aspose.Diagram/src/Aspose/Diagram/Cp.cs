@@ -1,0 +1,14 @@
+// Stand-in for Aspose.Diagram (not used: its package needs a paid licence key): only the members the program's files call.
+using System.Globalization;
+
+namespace Aspose.Diagram
+{
+    /// <summary>Marks where the text starts using the Character row with the given IX.</summary>
+    public class Cp : FormatTxt
+    {
+        public Cp(int index)
+        {
+            Value = index.ToString(CultureInfo.InvariantCulture);
+        }
+    }
+}

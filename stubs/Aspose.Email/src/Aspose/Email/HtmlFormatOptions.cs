@@ -1,0 +1,11 @@
+// Stand-in for Aspose.Email (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Email
+{
+    [System.Flags]
+    public enum HtmlFormatOptions
+    {
+        None = 0,
+        WriteHeader = 1,
+        RenderCalendarEvent = 2,
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Aspose.Email (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Email.Mapi
+{
+    public enum BodyContentType
+    {
+        PlainText,
+        Html,
+        Rtf,
+    }
+}
