@@ -1,4 +1,6 @@
 // Stand-in for CefSharp (embedded Chromium browser): no browser engine runs here.
+using System.Collections.Generic;
+
 namespace CefSharp
 {
     /// <summary>Settings the browser engine starts with.</summary>
@@ -6,5 +8,7 @@ namespace CefSharp
     {
         public string BrowserSubprocessPath { get; set; }
         public string CachePath { get; set; }
+        public int RemoteDebuggingPort { get; set; }
+        public IDictionary<string, string> CefCommandLineArgs { get; } = new Dictionary<string, string>();
     }
 }

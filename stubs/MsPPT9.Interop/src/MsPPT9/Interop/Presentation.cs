@@ -4,12 +4,11 @@ using Office;
 namespace MsPPT9.Interop
 {
     /// <summary>One open presentation.</summary>
-    public interface Presentation
+    public interface Presentation : _Presentation
     {
         Master SlideMaster { get; }
         Slides Slides { get; }
         MsoTriState Saved { get; }
         void SaveAs(string fileName, PpSaveAsFileType fileFormat, MsoTriState embedTrueTypeFonts);
-        void Close();
     }
 }

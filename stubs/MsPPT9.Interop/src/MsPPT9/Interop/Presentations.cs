@@ -8,6 +8,7 @@ namespace MsPPT9.Interop
     {
         int Count { get; }
         Presentation Item(int index);
+        Presentation Item(object index);
         Presentation Open(string fileName, MsoTriState readOnly, MsoTriState untitled, MsoTriState withWindow);
     }
 }
