@@ -1,0 +1,13 @@
+// Stand-in for Aspose.Words (not used: its package needs a paid licence key): only the members the program's files call.
+namespace Aspose.Words
+{
+    /// <summary>Kinds of tracked changes.</summary>
+    public enum RevisionType
+    {
+        Insertion,
+        Deletion,
+        FormatChange,
+        StyleDefinitionChange,
+        Moving
+    }
+}
