@@ -51,6 +51,8 @@ namespace Bridarix.Utils
 
 		public static void WriteWarning(string message) => write(TraceLevel.Warning, message, null, null, null);
 
+		public static void WriteWarning(string message, Exception exception) => write(TraceLevel.Warning, message, exception, null, null);
+
 		public static void WriteInfo(string message) => write(TraceLevel.Info, message, null, null, null);
 
 		public static void WriteVerbose(string message) => write(TraceLevel.Verbose, message, null, null, null);

@@ -1,0 +1,36 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Bridarix.Utils.Security
+{
+  /// <summary>
+  /// Encrypts and decrypts strings with the data protection API; the result is Base64 text.
+  /// </summary>
+  public static class DPAPIHelper
+  {
+    /// <summary>
+    /// Whose keys protect the data.
+    /// </summary>
+    public enum Store
+    {
+      CURRENT_USER,
+      LOCAL_MACHINE
+    }
+
+    public static string Encrypt(string value, Store store)
+    {
+      return Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, getScope(store)));
+    }
+
+    public static string Decrypt(string data, Store store)
+    {
+      return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(data), null, getScope(store)));
+    }
+
+    private static DataProtectionScope getScope(Store store)
+    {
+      return store == Store.LOCAL_MACHINE ? DataProtectionScope.LocalMachine : DataProtectionScope.CurrentUser;
+    }
+  }
+}
