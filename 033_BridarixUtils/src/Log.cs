@@ -17,6 +17,20 @@ namespace Bridarix.Utils
 
 		public static TraceLevel TraceLevel { get; set; } = TraceLevel.Info;
 
+		public static bool IsInitialized { get; private set; }
+
+		private static string defaultSender;
+
+		/// <summary>
+		/// Marks the log as set up for this program; entries written without a sender carry
+		/// defaultSender.
+		/// </summary>
+		public static void Initialize(string defaultSender, string appNameForEventLoggingOnly)
+		{
+			Log.defaultSender = defaultSender;
+			IsInitialized = true;
+		}
+
 		public class LogEntry
 		{
 			public readonly DateTime Time = DateTime.Now;
@@ -67,7 +81,7 @@ namespace Bridarix.Utils
 		{
 			if (level > TraceLevel)
 				return;
-			var entry = new LogEntry(level, message, exception, sender, userName);
+			var entry = new LogEntry(level, message, exception, sender ?? defaultSender, userName);
 			Trace.WriteLine(entry.ToString());
 			LogWrite?.Invoke(entry);
 		}

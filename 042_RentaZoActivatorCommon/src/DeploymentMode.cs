@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using LibSelnetecCopyProtect;
 using Microsoft.Win32;
 
 namespace RentaZo.Activator.Common

@@ -1,5 +1,4 @@
 using System;
-using Selnetec;
 
 namespace RentaZo.Activator.Common
 {

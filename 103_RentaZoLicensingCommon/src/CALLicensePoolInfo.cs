@@ -1,6 +1,6 @@
 using System;
 using RentaZo.Activator.Common;
-using RentaZo.Activator.Common.Edition;
+using static RentaZo.Activator.Common.Edition;
 
 namespace RentaZo.Licensing.Common
 {

@@ -15,15 +15,16 @@ namespace Bridarix.Utils.Security
     public enum Store
     {
       CURRENT_USER,
-      LOCAL_MACHINE
+      LOCAL_MACHINE,
+      User = CURRENT_USER
     }
 
-    public static string Encrypt(string value, Store store)
+    public static string Encrypt(string value, Store store = Store.LOCAL_MACHINE)
     {
       return Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, getScope(store)));
     }
 
-    public static string Decrypt(string data, Store store)
+    public static string Decrypt(string data, Store store = Store.LOCAL_MACHINE)
     {
       return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(data), null, getScope(store)));
     }

@@ -29,5 +29,20 @@ namespace Bridarix.Utils.Net.Proxy
 				proxy.Credentials = new NetworkCredential(auth.UserName, auth.Password);
 			return proxy;
 		}
+
+		/// <summary>
+		/// One log line naming the request and the proxy it goes through.
+		/// </summary>
+		public static string GetLogForWebRequest(WebRequest request)
+		{
+			var proxy = request.Proxy;
+			string via = proxy == null || proxy.IsBypassed(request.RequestUri) ? "direct" : "proxy " + proxy.GetProxy(request.RequestUri);
+			return "Web request " + request.Method + " " + request.RequestUri + " (" + via + ")";
+		}
+
+		public static string GetLogForWebRequestError(WebRequest request, WebException exception)
+		{
+			return GetLogForWebRequest(request) + " failed: " + exception.Status + ", " + exception.Message;
+		}
 	}
 }

@@ -1,0 +1,7 @@
+namespace Bridarix.Utils.Delegates
+{
+    /// <summary>
+    /// A callback without arguments or result.
+    /// </summary>
+    public delegate void SimpleDelegate();
+}
