@@ -16,5 +16,14 @@ namespace Bridarix.Utils
 		{
 			get { return langCode; }
 		}
+
+		/// <summary>
+		/// Throws an ArgumentException if the code is not one of LanguageCodes.Languages (exact match).
+		/// </summary>
+		public static void Validate(string langCode)
+		{
+			if (System.Array.IndexOf(LanguageCodes.Languages, langCode) < 0)
+				throw new System.ArgumentException(string.Format("Language '{0}' is not a valid language code.", langCode));
+		}
 	}
 }

@@ -144,7 +144,7 @@ namespace RentaZo.Common.Telemetry
         {
             var connectionStringProvider = new TelemetryConnectionStringSource();
             string telemetryConnectionString =
-                await connectionStringProvider.GetConnectionStringAsync(connectionDataFile, connectionStringConfigKey);
+                await connectionStringProvider.GetConnectionStringAsync(connectionDataFile);
             return telemetryConnectionString;
         }
 

@@ -1,4 +1,4 @@
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 using System.Security.Principal;
 
 namespace RentaZo.Common.Telemetry

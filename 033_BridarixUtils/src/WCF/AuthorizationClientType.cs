@@ -8,6 +8,8 @@ namespace Bridarix.Utils.WCF
 	[Flags]
 	public enum AuthorizationClientType
 	{
-		UnauthorizedClients = 1
+		UnauthorizedClients = 1,
+		Login = 2,
+		MiroNexClient = 4
 	}
 }

@@ -1,7 +1,7 @@
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
 using System;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 
 namespace RentaZo.Common.Telemetry.Measurements
 {
@@ -28,7 +28,7 @@ namespace RentaZo.Common.Telemetry.Measurements
             return TelemetryCollector.SetTrackingIdsInCurrentContext(
               new AddProjectTargetLanguageMeasurement(TelemetryCollector.Instance)
               {
-                  ProjectIdHash = HashHelper.ComputeHash(projectGuid, isClientSide: false),
+                  ProjectIdHash = HashHelper.ComputeHash(projectGuid, allowEmpty: false),
                   SourceLanguage = sourceLanguage,
                   TargetLanguage = targetLanguage
               });

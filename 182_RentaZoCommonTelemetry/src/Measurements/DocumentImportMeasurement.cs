@@ -1,6 +1,6 @@
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 using System;
 
 namespace RentaZo.Common.Telemetry.Measurements
@@ -66,7 +66,7 @@ namespace RentaZo.Common.Telemetry.Measurements
                     IsReimport = isReimport,
                     IsLocalProject = isLocalProject,
                     ImportSource = importSource ?? "unknown",
-                    ProjectIdHash = HashHelper.ComputeHash(projectGuid, isClientSide: false),
+                    ProjectIdHash = HashHelper.ComputeHash(projectGuid, allowEmpty: false),
                     SourceLanguage = sourceLanguage,
                     TargetLanguage = targetLanguage
                 });

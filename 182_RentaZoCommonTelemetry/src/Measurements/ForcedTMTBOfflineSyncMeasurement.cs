@@ -1,7 +1,7 @@
 using RentaZo.Activator.Common;
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 using System;
 
 namespace RentaZo.Common.Telemetry.Measurements

@@ -1,6 +1,6 @@
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 using System;
 
 namespace RentaZo.Common.Telemetry.Measurements
@@ -26,7 +26,7 @@ namespace RentaZo.Common.Telemetry.Measurements
             {
 
                 HasChanges = hasChanges,
-                ProjectIdHash = HashHelper.ComputeHash(projectGuid, isClientSide: false),
+                ProjectIdHash = HashHelper.ComputeHash(projectGuid, allowEmpty: false),
                 ProjectIsLocal = projectIsLocal
             });
         }

@@ -1,6 +1,6 @@
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 using System;
 
 namespace RentaZo.Common.Telemetry.Measurements
@@ -24,7 +24,7 @@ namespace RentaZo.Common.Telemetry.Measurements
             {
                 PreviewToolId = previewToolId,
                 PreviewToolName = previewToolName,
-                DocumentIdHash = HashHelper.ComputeHash(documentId, isClientSide: false)
+                DocumentIdHash = HashHelper.ComputeHash(documentId, allowEmpty: false)
             });
         }
     }

@@ -1,6 +1,6 @@
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 using System;
 
 namespace RentaZo.Common.Telemetry.Measurements
@@ -33,7 +33,7 @@ namespace RentaZo.Common.Telemetry.Measurements
             return TelemetryCollector.SetTrackingIdsInCurrentContext(
               new ProjectCreateMeasurement(TelemetryCollector.Instance)
               {
-                  ProjectIdHash = HashHelper.ComputeHash(projectGuid, isClientSide: false),
+                  ProjectIdHash = HashHelper.ComputeHash(projectGuid, allowEmpty: false),
                   SourceLanguage = sourceLanguage,
                   TargetLanguage = targetLanguage
               });

@@ -1,7 +1,7 @@
 using System;
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 
 namespace RentaZo.Common.Telemetry.Measurements
 {

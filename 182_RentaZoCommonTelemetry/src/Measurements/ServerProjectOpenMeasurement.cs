@@ -2,7 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using RentaZo.Telemetry;
 using RentaZo.Telemetry.Measurements;
-using RentaZo.Telemetry.Utils;
+using Bridarix.Telemetry.Utils;
 
 namespace RentaZo.Common.Telemetry.Measurements
 {
