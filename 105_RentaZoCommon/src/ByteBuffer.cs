@@ -3,16 +3,12 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Text;
-using RentaZo.Framework;
-using RentaZo.Framework.Requests;
-using RentaZo.Framework.Profile;
-using RentaZo.Framework.EventsAndArguments;
 using RentaZo.Activator.Common;
 using System.Collections;
 using RentaZo.Common;
 using System.Collections.Generic;
 
-namespace RentaZo.Common
+namespace Bridarix.Utils.Serialization
 {
 	/// <summary>
 	/// Compact little-endian binary serializer over an in-memory array; subclasses redirect the

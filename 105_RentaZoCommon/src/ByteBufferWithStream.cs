@@ -1,3 +1,4 @@
+using Bridarix.Utils.Serialization;
 using System.IO;
 using System;
 namespace RentaZo.Common

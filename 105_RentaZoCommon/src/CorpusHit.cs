@@ -1,3 +1,4 @@
+using Bridarix.Utils.Serialization;
 namespace RentaZo.Common
 {
 	using System;

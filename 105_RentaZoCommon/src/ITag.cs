@@ -1,3 +1,4 @@
+using Bridarix.Utils.Serialization;
 using System;
 using Bridarix.Utils.CrossMachineSync;
 using RentaZo.Common.Remoting;

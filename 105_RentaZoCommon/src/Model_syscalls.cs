@@ -475,11 +475,6 @@ namespace RentaZo.Common.AsyncWorkUnit
 		object ToDto(object model);
 	}
 
-	public interface IWorkUnitAffinityProvider
-	{
-		string GetAffinity(PersistentWorkUnitInfo wu);
-	}
-
 	public interface IListWorkUnitsFilter
 	{
 		bool IsMatch(PersistentWorkUnitInfo wuinfo);

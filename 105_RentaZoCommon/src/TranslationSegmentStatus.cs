@@ -1,3 +1,4 @@
+using Bridarix.Utils.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

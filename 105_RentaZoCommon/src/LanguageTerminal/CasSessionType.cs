@@ -1,4 +1,3 @@
-using Bridarix.Utils.Serialization;
 
 using System.ServiceModel;
 

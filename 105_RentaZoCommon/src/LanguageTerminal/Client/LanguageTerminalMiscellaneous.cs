@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using RentaZo.Common.LanguageTerminal.Data;
 
 namespace RentaZo.Common.LanguageTerminal.Client
 {

@@ -1,5 +1,6 @@
 using System.IO;
 using Bridarix.Utils;
+using RentaZo.Common.LanguageTerminal.Data;
 
 namespace RentaZo.Common.LanguageTerminal.Client
 {

@@ -1,0 +1,7 @@
+namespace RentaZo.Common.LanguageTerminal
+{
+   internal class JSONNumber : JSONValue
+   {
+      public double Number;
+   }
+}
