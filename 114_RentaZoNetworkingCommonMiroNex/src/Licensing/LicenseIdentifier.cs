@@ -1,4 +1,4 @@
-using RentaZo.Activator.Common.Edition;
+using static RentaZo.Activator.Common.Edition;
 
 namespace RentaZo.Networking.Common.MiroNex.Licensing {
 	using System;

@@ -1,7 +1,7 @@
 namespace RentaZo.Networking.Common.MiroNex.Licensing {
 	using System.Runtime.Serialization;
 	using System.Collections.Generic;
-	using RentaZo.Activator.Common.Edition;
+	using static RentaZo.Activator.Common.Edition;
 
 	/// <summary>
 	/// Holds one LicenseInfo per license; its validity is reported through IsValid.

@@ -2,7 +2,7 @@ namespace RentaZo.Networking.Common.MiroNex.Licensing {
 	using System;
 	using System.Runtime.Serialization;
 
-	using RentaZo.Activator.Common.Edition;
+	using static RentaZo.Activator.Common.Edition;
 
 
 	/// <summary>

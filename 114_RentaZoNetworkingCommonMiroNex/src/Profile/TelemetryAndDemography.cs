@@ -1,7 +1,7 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Threading.Tasks;
-using RentaZo.Common.KnownTypeHelpers.JsonDataContractResolver;
+using UserPrivileges = RentaZo.Networking.Common.MiroNex.Admin.Users.UserPrivileges;
 using RentaZo.Networking.Common.MiroNex.Profile.Details;
 using RentaZo.Networking.Common.MiroNex.Profile.Settings;
 using RentaZo.Networking.Common.MiroNex.Profile.Languages;

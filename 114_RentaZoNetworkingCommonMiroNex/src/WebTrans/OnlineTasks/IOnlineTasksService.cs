@@ -1,6 +1,5 @@
 using System.ServiceModel;
 using System.Threading.Tasks;
-using RentaZo.Networking.Common.MiroNex.WebTrans.OnlineTasks.DocumentDelivery; 
 
 namespace RentaZo.Networking.Common.MiroNex.WebTrans.OnlineTasks
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using RentaZo.Networking.Common.MiroNex.ManageProject.GuiEnums;
 
 namespace RentaZo.Networking.Common.MiroNex.ManageProject.Settings.Template
 {

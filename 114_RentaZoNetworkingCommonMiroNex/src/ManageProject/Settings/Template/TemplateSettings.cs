@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using RentaZo.Networking.Common.MiroNex.Common.Gui;
 
 namespace RentaZo.Networking.Common.MiroNex.ManageProject.Settings.Template
 {

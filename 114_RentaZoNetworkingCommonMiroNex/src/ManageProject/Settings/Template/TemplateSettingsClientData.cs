@@ -1,9 +1,7 @@
 using System.Runtime.Serialization;
 using RentaZo.Networking.Common.MiroNex.Common.Enums;
-using RentaZo.Networking.Common.MiroNex.Common.Gui;
 using RentaZo.Networking.Common.MiroNex.ManageProject;
 using RentaZo.Networking.Common.MiroNex.ManageProject.Enums;
-using RentaZo.Networking.Common.MiroNex.ManageProject.GuiEnums;
 using RentaZo.Networking.Common.MiroNex.ManageProject.Settings.General;
 using RentaZo.Networking.Common.MiroNex.ManageProject.Settings.Options;
 using RentaZo.Networking.Common.MiroNex.ManageProject.Settings.Template.Enums;
