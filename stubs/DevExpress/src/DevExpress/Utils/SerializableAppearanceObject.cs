@@ -1,0 +1,4 @@
+// Stand-in for DevExpress Utils (not served by any registry): only the members the program's files call.
+namespace DevExpress.Utils;
+
+public class SerializableAppearanceObject : AppearanceObject { }

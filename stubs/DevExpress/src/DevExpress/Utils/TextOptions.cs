@@ -1,0 +1,8 @@
+// Stand-in for DevExpress Utils (not served by any registry): only the members the program's files call.
+namespace DevExpress.Utils;
+
+public class TextOptions
+{
+	public HorzAlignment HAlignment { get; set; }
+	public Trimming Trimming { get; set; }
+}

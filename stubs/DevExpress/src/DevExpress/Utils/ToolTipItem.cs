@@ -1,0 +1,7 @@
+// Stand-in for DevExpress Utils (not served by any registry): only the members the program's files call.
+namespace DevExpress.Utils;
+
+public class ToolTipItem
+{
+	public string Text { get; set; }
+}

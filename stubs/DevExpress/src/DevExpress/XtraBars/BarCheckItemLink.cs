@@ -1,0 +1,7 @@
+// Stand-in for DevExpress XtraBars (not served by any registry): only the members the program's files call.
+namespace DevExpress.XtraBars;
+
+public class BarCheckItemLink : BarItemLink
+{
+	internal BarCheckItemLink(BarItem item, BarItemLinkCollection owner) : base(item, owner) { }
+}

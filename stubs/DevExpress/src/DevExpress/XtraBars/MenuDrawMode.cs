@@ -1,0 +1,4 @@
+// Stand-in for DevExpress XtraBars (not served by any registry): only the members the program's files call.
+namespace DevExpress.XtraBars;
+
+public enum MenuDrawMode { Default, LargeImagesText, LargeImagesTextDescription, SmallImagesText, Text }

@@ -1,0 +1,9 @@
+// Stand-in for DevExpress XtraBars Ribbon Accessible (not served by any registry): only the members the program's files call.
+using DevExpress.Accessibility;
+
+namespace DevExpress.XtraBars.Ribbon.Accessible;
+
+public class AccessibleApplicationButton : BaseAccessible
+{
+	public AccessibleApplicationButton(AccessibleRibbon ribbon) { }
+}

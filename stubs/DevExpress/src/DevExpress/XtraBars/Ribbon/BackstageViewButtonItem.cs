@@ -1,0 +1,4 @@
+// Stand-in for DevExpress XtraBars Ribbon (not served by any registry): only the members the program's files call.
+namespace DevExpress.XtraBars.Ribbon;
+
+public class BackstageViewButtonItem : BackstageViewItem { }
