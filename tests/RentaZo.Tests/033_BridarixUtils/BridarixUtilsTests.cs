@@ -33,6 +33,7 @@ namespace RentaZo.Tests
 		[Fact]
 		public void LanguageCodesMapAndClassify()
 		{
+			ProgramStart.Resources();
 			Assert.Equal("ger", LanguageCodeMapper.GetIsoCode3LetterFromHunspell("de_AT"));
 			Assert.Equal("en", LanguageCodeMapper.GetIsoCode2LetterFromIsoCode3Letter("ENG"));
 			Assert.True(LanguageCodes.IsRTL(new Language("ara")));

@@ -8,6 +8,7 @@ namespace RentaZo.Tests
         [Fact]
         public void StringsComeFromRentaZoResourcesAndMissingKeysGiveTheirName()
         {
+            ProgramStart.Resources();
             var rm = RentaZoResourceManager.Instance;
             Assert.Equal("Yes", rm.GetYesNo(true));
             Assert.Equal("The field 'Local' is empty.", rm.GetFieldEmptyString("Common.Local"));

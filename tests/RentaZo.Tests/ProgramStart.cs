@@ -1,0 +1,11 @@
+namespace RentaZo.Tests
+{
+    /// <summary>
+    /// The program installs its resource manager before anything reads a string; tests that read
+    /// strings (directly or through Bridarix.Utils) start the same way, whatever runs first.
+    /// </summary>
+    internal static class ProgramStart
+    {
+        internal static void Resources() => RentaZo.Common.RentaZoResourceManager.InitForNonFixLangMode();
+    }
+}
