@@ -10,6 +10,46 @@ namespace Bridarix.Utils
     {
         private const int BufferSize = 65536;
 
+        /// <summary>
+        /// Deletes the file, trying again a few times while another process holds it.
+        /// </summary>
+        public static void DeleteFileRetry(string filePath)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    BridarixUtilsFileSystem.Default.File.Delete(filePath);
+                    return;
+                }
+                catch (IOException) when (attempt < 5)
+                {
+                    System.Threading.Thread.Sleep(100 * attempt);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes a new sub folder with a random name under the parent folder; the name is chosen
+        /// so that no folder of that name with any of the postfixes exists either. Returns the
+        /// name (not the path).
+        /// </summary>
+        public static string GetUniqueRandomSubFolder(string parentDirectory, string[] postfixes)
+        {
+            while (true)
+            {
+                string name = System.Guid.NewGuid().ToString("N").Substring(0, 12);
+                string path = Path.Combine(parentDirectory, name);
+                if (BridarixUtilsFileSystem.Default.Directory.Exists(path)) continue;
+                bool taken = false;
+                foreach (string postfix in postfixes ?? new string[0])
+                    taken |= BridarixUtilsFileSystem.Default.Directory.Exists(path + postfix);
+                if (taken) continue;
+                BridarixUtilsFileSystem.Default.Directory.CreateDirectory(path);
+                return name;
+            }
+        }
+
         public static void EnsureDirExists(string directoryPath)
         {
             if (!BridarixUtilsFileSystem.Default.Directory.Exists(directoryPath))

@@ -65,7 +65,10 @@ namespace Bridarix.Utils
 
 		public static void WriteWarning(string message) => write(TraceLevel.Warning, message, null, null, null);
 
-		public static void WriteWarning(string message, Exception exception) => write(TraceLevel.Warning, message, exception, null, null);
+		public static void WriteWarning(string message, string sender, string userName) => write(TraceLevel.Warning, message, null, sender, userName);
+
+		public static void WriteWarning(string message, Exception exception, string sender = null, string userName = null)
+			=> write(TraceLevel.Warning, message, exception, sender, userName);
 
 		public static void WriteInfo(string message) => write(TraceLevel.Info, message, null, null, null);
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Xml.Serialization;
+using Bridarix.Utils.Serialization;
 
 namespace Bridarix.Utils
 {
@@ -13,6 +15,29 @@ namespace Bridarix.Utils
     {
       using (var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
         new XmlSerializer(o.GetType()).Serialize(stream, o);
+    }
+
+    public static T DeserializeXML<T>(string filePath)
+    {
+      using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+        return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+    }
+
+    /// <summary>
+    /// Loads the compact bytes stored under the name, when there are any; false when the name is
+    /// not in the info, and target is left as it was.
+    /// </summary>
+    public static bool TryDeserializeByName<T>(SerializationInfo info, string name, Func<ByteBuffer, T> creator, ref T target)
+    {
+      foreach (SerializationEntry entry in info)
+      {
+        if (entry.Name == name)
+        {
+          target = creator(new ByteBuffer((byte[])entry.Value));
+          return true;
+        }
+      }
+      return false;
     }
 
     /// <summary>

@@ -19,6 +19,29 @@ namespace Bridarix.Utils
       return new TempFolderScope(tempFolderPath);
     }
 
+    /// <summary>
+    /// A new file name (the file is not made) under <paramref name="baseFolder"/> (the system temp
+    /// folder when null), with the extension when given; disposing the result deletes the file.
+    /// </summary>
+    public static IDisposable GetTempFileForScope(out string tempFilePath, string baseFolder = null, string extension = null)
+    {
+      tempFilePath = Path.Combine(baseFolder ?? Path.GetTempPath(), Guid.NewGuid().ToString("N") + (extension ?? ".tmp"));
+      return new TempFileScope(tempFilePath);
+    }
+
+    private sealed class TempFileScope : IDisposable
+    {
+      private readonly string path;
+
+      public TempFileScope(string path) => this.path = path;
+
+      public void Dispose()
+      {
+        if (File.Exists(path))
+          IOHelper.DeleteFileRetry(path);
+      }
+    }
+
     private sealed class TempFolderScope : IDisposable
     {
       private readonly string path;

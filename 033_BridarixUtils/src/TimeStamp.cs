@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.Serialization;
 
 namespace Bridarix.Utils
 {
@@ -7,7 +8,7 @@ namespace Bridarix.Utils
     /// which is how it is stored and sent. Compared by value; 0 is the smallest (MinValue).
     /// </summary>
     [Serializable]
-    public class TimeStamp : IComparable<TimeStamp>, IComparable
+    public class TimeStamp : IComparable<TimeStamp>, IComparable, ICompactSerializable
     {
         private static readonly DateTime zeroPoint = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -57,6 +58,24 @@ namespace Bridarix.Utils
                 time = uint.MaxValue;
             else
                 time = (uint)seconds;
+        }
+
+        /// <summary>
+        /// Reads what CompactSave wrote: the seconds in 4 bytes.
+        /// </summary>
+        public TimeStamp(ByteBuffer buf)
+        {
+            time = buf.ReadUint();
+        }
+
+        public void CompactSave(ByteBuffer buf)
+        {
+            buf.WriteUint(time);
+        }
+
+        public DateTime AsLocalDateTime()
+        {
+            return ToLocalTime();
         }
 
         public DateTime AsUtcDateTime()

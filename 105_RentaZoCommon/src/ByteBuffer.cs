@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Text;
-using RentaZo.Activator.Common;
 using System.Collections;
 using RentaZo.Common;
 using System.Collections.Generic;
@@ -16,7 +15,7 @@ namespace Bridarix.Utils.Serialization
 	/// same order and width as the matching WriteX, since no type tags or lengths are stored except
 	/// where a method writes them itself.
 	/// </summary>
-	public class ByteBuffer
+	public partial class ByteBuffer
 	{
         public const int COMPACT_SERIALIZATION_BUFF_SIZE = 84987;
 
@@ -938,7 +937,7 @@ namespace Bridarix.Utils.Serialization
         /// buffer, e.g. delegate (ByteBuffer b) { string newItem = new string(); newItem.CompactLoad(b); return newItem; }</param>
         /// <returns>Tömbbel tér vissza.</returns>
         public static ItemType[] CreateAndCompactLoadArray<ItemType>(ByteBuffer buff, bool itemsCanBeNull,
-            StoreLenInBytes storeLenInBytes, bool assertIfNotEndOfBuff, MQFunc<ByteBuffer,ItemType> compactLoadAction)
+            StoreLenInBytes storeLenInBytes, bool assertIfNotEndOfBuff, Func<ByteBuffer,ItemType> compactLoadAction)
         {
             if (buff == null)
             {

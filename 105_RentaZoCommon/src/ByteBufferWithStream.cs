@@ -1,14 +1,14 @@
-using Bridarix.Utils.Serialization;
 using System.IO;
 using System;
-namespace RentaZo.Common
+using RentaZo.Common;
+namespace Bridarix.Utils.Serialization
 {
     /// <summary>
     /// You can use this class to store and load structures on any network stream. CompactSave() must be called with buf=null,
     /// no external buffer is available. Note that the serializer is optimized to memory and NOT TO SPEED. This is
     /// absolutely ok for WAN connections.
     /// </summary>
-    public class ByteBufferWithStream : ByteBuffer
+    public partial class ByteBufferWithStream : ByteBuffer
 	{
 		/// <summary>
 		/// A stream-backed variant: reads and writes go straight to the stream, and the in-memory

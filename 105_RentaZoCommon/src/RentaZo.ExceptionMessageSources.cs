@@ -8,5 +8,11 @@ namespace RentaZo.Common
     ManualDialogTexts,
     Tricky,
     ResFx,
+    // Names the job log and UserException callers use for the same three sources.
+    Strings = ManualDialogTexts,
+    TrickyStrings = Tricky,
+    Resources = ResFx,
+    FromResources = ManualDialogTexts,
+    FromResFxLocalization = ResFx,
   }
 }

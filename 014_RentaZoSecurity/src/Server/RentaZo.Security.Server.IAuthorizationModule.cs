@@ -1,6 +1,5 @@
 namespace RentaZo.Security.Server
 {
-    using Bridarix.Utils.Authentication;
     using RentaZo.Common;
     using System;
 

@@ -10,6 +10,7 @@ namespace Bridarix.Utils.WCF
 	{
 		UnauthorizedClients = 1,
 		Login = 2,
-		MiroNexClient = 4
+		MiroNexClient = 4,
+		All = UnauthorizedClients | Login | MiroNexClient
 	}
 }

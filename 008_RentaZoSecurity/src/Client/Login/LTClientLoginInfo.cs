@@ -1,4 +1,3 @@
-using RentaZo.CommunicationModel;
 using RentaZo.Security.Client.Login;
 using System;
 

@@ -1,4 +1,3 @@
-using RentaZo.Security.Client.Login.Oidc.Common;
 
 namespace RentaZo.Security.Client.Login.Oidc
 {

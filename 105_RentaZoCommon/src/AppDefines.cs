@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+
+namespace RentaZo.Common
+{
+	/// <summary>
+	/// The program's names and folders (Bridarix.Utils.AppDefines is initialized from AppName and
+	/// ClientAppDirName).
+	/// </summary>
+	public static class AppDefines
+	{
+		public static readonly string AppName = "rentaZo";
+		/// <summary> Folder name under the user's and the machine's application data folders. </summary>
+		public static readonly string ClientAppDirName = "rentaZo";
+		public static readonly string ServerAppDirName = "rentaZo Server";
+		public static readonly string RentaZoServerIsRunningMutexName_WithoutGlobalPrefix = "RentaZoServerIsRunningMutex";
+
+		/// <summary> Machine-wide data folder of the client. </summary>
+		public static readonly string AppDataBasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ClientAppDirName);
+
+		/// <summary> The folder the program runs from. </summary>
+		public static string InstallationDirectory
+		{
+			get { return AppDomain.CurrentDomain.BaseDirectory; }
+		}
+
+		public static string TempDirForUser
+		{
+			get
+			{
+				string dir = Path.Combine(Path.GetTempPath(), ClientAppDirName);
+				Directory.CreateDirectory(dir);
+				return dir;
+			}
+		}
+
+		/// <summary> True in a service or other process with no user to answer dialogs. </summary>
+		public static bool RunningInNonInteractiveEnvironment
+		{
+			get { return !Environment.UserInteractive; }
+		}
+	}
+}

@@ -1,0 +1,61 @@
+namespace RentaZo.Common.LightResources.KeyboardShortcuts
+{
+    /// <summary>
+    /// Key codes and modifier flags of keyboard shortcuts, with the values of Windows Forms' Keys (the
+    /// shortcut files store these numbers).
+    /// </summary>
+    [System.Flags]
+    public enum Keys
+    {
+        None = System.Windows.Forms.Keys.None,
+        Control = System.Windows.Forms.Keys.Control,
+        Shift = System.Windows.Forms.Keys.Shift,
+        Alt = System.Windows.Forms.Keys.Alt,
+        Modifiers = System.Windows.Forms.Keys.Modifiers,
+        KeyCode = System.Windows.Forms.Keys.KeyCode,
+        LButton = System.Windows.Forms.Keys.LButton,
+        RButton = System.Windows.Forms.Keys.RButton,
+        MButton = System.Windows.Forms.Keys.MButton,
+        Back = System.Windows.Forms.Keys.Back,
+        Return = System.Windows.Forms.Keys.Return,
+        Enter = System.Windows.Forms.Keys.Enter,
+        ShiftKey = System.Windows.Forms.Keys.ShiftKey,
+        Escape = System.Windows.Forms.Keys.Escape,
+        Space = System.Windows.Forms.Keys.Space,
+        Prior = System.Windows.Forms.Keys.Prior,
+        Next = System.Windows.Forms.Keys.Next,
+        Left = System.Windows.Forms.Keys.Left,
+        Up = System.Windows.Forms.Keys.Up,
+        Right = System.Windows.Forms.Keys.Right,
+        Down = System.Windows.Forms.Keys.Down,
+        Insert = System.Windows.Forms.Keys.Insert,
+        D0 = System.Windows.Forms.Keys.D0,
+        D1 = System.Windows.Forms.Keys.D1,
+        D8 = System.Windows.Forms.Keys.D8,
+        D9 = System.Windows.Forms.Keys.D9,
+        A = System.Windows.Forms.Keys.A,
+        C = System.Windows.Forms.Keys.C,
+        F = System.Windows.Forms.Keys.F,
+        H = System.Windows.Forms.Keys.H,
+        L = System.Windows.Forms.Keys.L,
+        S = System.Windows.Forms.Keys.S,
+        V = System.Windows.Forms.Keys.V,
+        X = System.Windows.Forms.Keys.X,
+        LWin = System.Windows.Forms.Keys.LWin,
+        RWin = System.Windows.Forms.Keys.RWin,
+        NumPad0 = System.Windows.Forms.Keys.NumPad0,
+        NumPad1 = System.Windows.Forms.Keys.NumPad1,
+        NumPad2 = System.Windows.Forms.Keys.NumPad2,
+        NumPad3 = System.Windows.Forms.Keys.NumPad3,
+        NumPad4 = System.Windows.Forms.Keys.NumPad4,
+        NumPad5 = System.Windows.Forms.Keys.NumPad5,
+        NumPad6 = System.Windows.Forms.Keys.NumPad6,
+        NumPad7 = System.Windows.Forms.Keys.NumPad7,
+        NumPad8 = System.Windows.Forms.Keys.NumPad8,
+        NumPad9 = System.Windows.Forms.Keys.NumPad9,
+        F1 = System.Windows.Forms.Keys.F1,
+        F5 = System.Windows.Forms.Keys.F5,
+        F10 = System.Windows.Forms.Keys.F10,
+        F12 = System.Windows.Forms.Keys.F12,
+    }
+}
