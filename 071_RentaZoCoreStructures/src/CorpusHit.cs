@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Bridarix.Languages;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
-using RentaZo.CoreStructures.Segmentation;
 
 namespace RentaZo.CoreStructures
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Bridarix.Languages;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 
@@ -128,7 +127,7 @@ namespace RentaZo.CoreStructures
             if (hitSource != CorpusHitSources.AlignmentCross)
                 buff.WriteByte((byte)this.hitSource);
             else
-                buff.WriteByte((byte)CorpusHitSources.Document);
+                buff.WriteByte((byte)CorpusHitSources.MonoLing);
             buff.WriteDateTime(this.lastModified);
             if (this.userName != null)
                 buff.WriteString(this.userName);

@@ -19,6 +19,11 @@ namespace RentaZo.CoreStructures
         public const byte FMT_BIT_SUB = 16;
         public const byte FMT_BIT_MARKER = 32;
 
+        public const char STRUCTURAL_TAG_CHAR = '\uFFFC';
+
+        public static class CharFormat { public static readonly byte Bold = FMT_BIT_BOLD, Italics = FMT_BIT_ITALIC, Underlined = FMT_BIT_UNDERLINE, Superscript = FMT_BIT_SUPER, Subscript = FMT_BIT_SUB; }
+        public enum EnumFlags : byte { Bold = FMT_BIT_BOLD, Italics = FMT_BIT_ITALIC, Underline = FMT_BIT_UNDERLINE, SupScript = FMT_BIT_SUPER, SubScript = FMT_BIT_SUB }
+
         /// <summary>
         /// The marker bit is left out, so the mask covers only visible formatting.
         /// </summary>

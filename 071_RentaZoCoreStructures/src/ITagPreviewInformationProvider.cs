@@ -229,9 +229,9 @@ namespace RentaZo.CoreStructures
 
             string t;
             if (rowb.Target.IsEmpty)
-                t = rowb.Source.PlainText;
+                t = rowb.Source.FinalPlainText;
             else
-                t = rowb.Target.PlainText;
+                t = rowb.Target.FinalPlainText;
             return t;
         }
 

@@ -90,7 +90,7 @@ public class InlineTag : ICompactSerializable, ISerializable
 	/// <summary>
 	/// A null attrs array is stored as the shared empty array. A null or empty name throws.
 	/// </summary>
-	public InlineTag(InlineTagTypes tagType, string name, AttrValPair[] attrs)
+	public InlineTag(InlineTagTypes tagType, string name, params AttrValPair[] attrs)
 	{
 		if (string.IsNullOrEmpty(name))
 		{
@@ -276,7 +276,7 @@ public class InlineTag : ICompactSerializable, ISerializable
 	/// </summary>
 	public void CompactSave(ByteBuffer buf)
 	{
-		CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, withSkipping: false, debug: false);
+		CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 		byte b = (byte)TagType;
 		if ((b & 1) != 0)
 		{
@@ -294,7 +294,7 @@ public class InlineTag : ICompactSerializable, ISerializable
 		buf.WriteString(Name);
 		if (attrs.Length != 0)
 		{
-			buf.CompactSaveArray(attrs, publicOnly: false);
+			buf.CompactSaveArray(attrs, false);
 		}
 	}
 
@@ -319,7 +319,7 @@ public class InlineTag : ICompactSerializable, ISerializable
 		name = buf.ReadString();
 		if (compactSerializationHelper.IsFlagSet(3))
 		{
-			attrs = buf.CreateAndCompactLoadArray(publicOnly: false, (ByteBuffer b) => new AttrValPair(b));
+			attrs = buf.CreateAndCompactLoadArray(false, (ByteBuffer b) => new AttrValPair(b));
 		}
 		else
 		{

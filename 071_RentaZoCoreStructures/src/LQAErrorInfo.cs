@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 
 using Bridarix.Utils.Serialization;
-using Bridarix.Utils.Extensions;
 
 using CategoryKey = System.String;
 

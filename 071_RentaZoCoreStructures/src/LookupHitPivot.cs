@@ -38,7 +38,7 @@ namespace RentaZo.CoreStructures
         /// </summary>
         public void CompactSave(ByteBuffer buf)
         {
-            var h = new CompactSerializationHelper(buf, allowSkipBit: false);
+            var h = new CompactSerializationHelper(buf, false);
 
             if (Target != null) h.SetFlag(1);
             // A zero confidence is not written and reads back as 0 when its flag is clear.
@@ -198,7 +198,7 @@ namespace RentaZo.CoreStructures
         /// </summary>
         public void CompactSave(ByteBuffer buf)
         {
-            var h = new CompactSerializationHelper(buf, allowSkipBit: false);
+            var h = new CompactSerializationHelper(buf, false);
 
             if (ShowShortFragments) h.SetFlag(1);
             if (ShowRareFragments) h.SetFlag(2);

@@ -91,7 +91,7 @@ namespace RentaZo.CoreStructures
                 var result = new List<ITagPreviewInfo>();
                 using (var s = BridarixUtilsFileSystem.Default.File.OpenRead(fileFullPath))
                 {
-                    var buf = new ByteBufferWithStream(s, ByteBufferWithStream.Mode.Reading);
+                    var buf = new ByteBufferWithStream(s, ByteBufferWithStream.Mode.Read);
                     var fileCount = buf.ReadCompactNumber();
                     for (var i = 0; i < fileCount; i++)
                     {

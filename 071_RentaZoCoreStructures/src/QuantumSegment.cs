@@ -212,7 +212,7 @@ namespace RentaZo.CoreStructures
 		/// <summary>
 		/// Explicit constructor with the integer value.
 		/// </summary>
-		public static explicit operator CharIndex(int i)
+		public static implicit operator CharIndex(int i)
 		{
 			return new CharIndex(i);
 		}

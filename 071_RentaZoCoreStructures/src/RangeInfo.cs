@@ -42,7 +42,7 @@ namespace RentaZo.CoreStructures
         /// </summary>
         public void CompactSave(ByteBuffer buf)
         {
-            CompactSerializationHelper chelp = new CompactSerializationHelper(buf, allowSkipBit: false);
+            CompactSerializationHelper chelp = new CompactSerializationHelper(buf, false);
 
             chelp.SaveFlags();
 

@@ -21,6 +21,15 @@ public class Segment : ICompactSerializable, ISerializable, SegmentFinalView
 
 	internal static readonly ChangeTrackRange[] EmptyTrackChangeRangeArray = new ChangeTrackRange[0];
 
+	public const byte FMT_BIT_BOLD = FormattedChar.FMT_BIT_BOLD;
+	public const byte FMT_BIT_ITALIC = FormattedChar.FMT_BIT_ITALIC;
+	public const byte FMT_BIT_UNDERLINE = FormattedChar.FMT_BIT_UNDERLINE;
+	public const byte FMT_BIT_SUPERSCRIPT = FormattedChar.FMT_BIT_SUPER;
+	public const byte FMT_BIT_SUBSCRIPT = FormattedChar.FMT_BIT_SUB;
+	public const byte FMT_BIT_STRIKE = FormattedChar.FMT_BIT_MARKER;
+	public const char INLINETAG_CHAR = '\uFFFD';
+	public const char STRUCTURALTAG_CHAR = FormattedChar.STRUCTURAL_TAG_CHAR;
+
 	private readonly FormattedString text;
 
 	private readonly InlineTag[] iTags;
@@ -37,7 +46,7 @@ public class Segment : ICompactSerializable, ISerializable, SegmentFinalView
 
 	public static Segment Empty => empty;
 
-	public SegmentText Text => text;
+	public FormattedString Text => text;
 
 	public SegmentText ChangeTrackedText => Text;
 
@@ -684,7 +693,7 @@ public class Segment : ICompactSerializable, ISerializable, SegmentFinalView
 	/// </summary>
 	public void CompactSave(ByteBuffer buf)
 	{
-		CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, withSkipping: true, debug: false);
+		CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, true, false);
 		if (FinalITags != null && FinalITags.Length != 0)
 		{
 			compactSerializationHelper.SetFlag(1);
@@ -697,7 +706,7 @@ public class Segment : ICompactSerializable, ISerializable, SegmentFinalView
 		FinalText.CompactSave(buf);
 		if (compactSerializationHelper.IsFlagSet(1))
 		{
-			buf.CompactSaveArray(FinalITags, publicOnly: false);
+			buf.CompactSaveArray(FinalITags, false);
 		}
 		compactSerializationHelper.StartSkipBytesRegion();
 		if (compactSerializationHelper.IsFlagSet(2))
@@ -722,7 +731,7 @@ public class Segment : ICompactSerializable, ISerializable, SegmentFinalView
 		text = new FormattedString(buf);
 		if (compactSerializationHelper.IsFlagSet(1))
 		{
-			iTags = buf.CreateAndCompactLoadArray(publicOnly: false, (ByteBuffer b) => new InlineTag(b));
+			iTags = buf.CreateAndCompactLoadArray(false, (ByteBuffer b) => new InlineTag(b));
 		}
 		else
 		{

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using Bridarix.Utils;
-using Bridarix.Utils.Structures;
 using RentaZo.CoreStructures.DocElements;
 
 namespace RentaZo.CoreStructures
@@ -468,7 +467,7 @@ namespace RentaZo.CoreStructures
 
         private static byte clearMarkerFlag(byte flag)
         {
-            var mask = (byte)~FormattedChar.FMT_BIT_MARKER;
+            var mask = unchecked((byte)~FormattedChar.FMT_BIT_MARKER);
             var flag2 = (byte)(flag & mask);
             return flag2;
         }

@@ -106,7 +106,7 @@ namespace RentaZo.CoreStructures
 
             // If all flags are ok, use the fast storedtext + itags comparison (don't compare tags attributes)
 			if (!_finalView && _withITags && _caseSensitive && string.IsNullOrEmpty(_langCode) && _attributeComparisonLevel == InlineTag.AttributeComparisonLevel.NameValueLocationComparison 
-                && _changeTrackRangeComparer.Mode == ChangeTrackRangeComparer.EqualityMode.TrackDataToo
+                && _changeTrackRangeComparer.Mode == ChangeTrackRangeComparer.EqualityMode.FullContent
                 && _withFormatting && !_SkipTagFormatting )
 				return Segment.Equals(x, y);
 
@@ -136,7 +136,7 @@ namespace RentaZo.CoreStructures
         {
             // The full hash is allowed only with FullContent track mode and a nonzero attribute
             // level; formatting and language options are not checked here.
-            return !_finalView && _withITags && _caseSensitive && _attributeComparisonLevel != InlineTag.AttributeComparisonLevel.None
+            return !_finalView && _withITags && _caseSensitive && _attributeComparisonLevel != InlineTag.AttributeComparisonLevel.NoComparison
                     && _changeTrackRangeComparer.Mode == ChangeTrackRangeComparer.EqualityMode.FullContent;
         }
 

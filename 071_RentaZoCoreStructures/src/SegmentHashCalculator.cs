@@ -54,7 +54,7 @@ namespace RentaZo.CoreStructures
 
             // Author and timestamp only count in this mode; in any other mode two ranges at the
             // same place with different authors hash equal.
-            if (mode == ChangeTrackRangeComparer.EqualityMode.TimestampAndAuthor)
+            if (mode == ChangeTrackRangeComparer.EqualityMode.FullContent)
             {
                 result = result * 31 + StringHasher.GetHash(ctRange.Author);
                 // Example: Start 2 and Length 3 give 2 * 31 + 3 = 65 before author and timestamp

@@ -11,7 +11,6 @@ namespace RentaZo.CoreStructures
 
     using RentaZo.CoreStructures.DocElements;
 
-    using RentaZo.CoreStructures.DocumentProcessing;
 
     using RentaZo.Languages;
     using Bridarix.Utils.Serialization;

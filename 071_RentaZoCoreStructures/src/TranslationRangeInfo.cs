@@ -44,7 +44,7 @@ namespace RentaZo.CoreStructures
         /// </summary>
         public void CompactSave(ByteBuffer buf)
         {
-            CompactSerializationHelper chelp = new CompactSerializationHelper(buf, useSimpleCompactSave: true, allowSkipBit: false);
+            CompactSerializationHelper chelp = new CompactSerializationHelper(buf, true, false);
 
             chelp.SaveFlags();
 

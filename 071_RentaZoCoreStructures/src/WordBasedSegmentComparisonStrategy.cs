@@ -36,8 +36,8 @@ namespace RentaZo.CoreStructures
             // One deletion info and one insertion info are reused for the whole run, and later
             // code tells insertion from deletion by reference equality against these two fields,
             // so they must not be rebuilt per word.
-            this.tcDeletionInfo = new SegmentBuilder.ChangeTrackInfo(DummyModifierUser, now, isDeletion: true, previousInfo: null);
-            this.tcInsertionInfo = new SegmentBuilder.ChangeTrackInfo(DummyModifierUser, now, isDeletion: false, previousInfo: null);
+            this.tcDeletionInfo = new SegmentBuilder.ChangeTrackInfo(DummyModifierUser, now, isDeletion: true, embeddedDeletion: null);
+            this.tcInsertionInfo = new SegmentBuilder.ChangeTrackInfo(DummyModifierUser, now, isDeletion: false, embeddedDeletion: null);
 
             calculateDiff();
 

@@ -1,7 +1,6 @@
 using System;
 
 using Bridarix.Utils;
-using Bridarix.Utils.Parameters;
 
 namespace RentaZo.CoreStructures
 {

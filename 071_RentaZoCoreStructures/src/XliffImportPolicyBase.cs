@@ -312,7 +312,7 @@ namespace RentaZo.CoreStructures
                                                     // The format is applied only when the bpt balanced
                                                     // without error, so a stray or malformed bpt leaves
                                                     // bold, italic and the rest unchanged.
-                                                    if (tagHandler.GetLastBptTag().TagErrors == TagBalanceErrors.NoError)
+                                                    if (tagHandler.GetLastBptTag().TagErrors == TagHandler.PossibleTagErrors.None)
                                                     {
                                                         fmtHandler.SetFormat(tagHandler.GetLastBptTag().Attributes["ctype"]);
                                                     }

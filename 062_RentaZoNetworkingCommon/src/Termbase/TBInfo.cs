@@ -68,7 +68,7 @@ namespace RentaZo.Networking.Common.Termbase
         /// <summary>
         /// Only the Guid is compared. The cast throws if rhs is not a TBInfo.
         /// </summary>
-        protected override bool keyEquals(InfoBase rhs)
+        protected internal override bool keyEquals(InfoBase rhs)
         {
             TBInfo other = (TBInfo)rhs;
             return this.guid == other.guid;

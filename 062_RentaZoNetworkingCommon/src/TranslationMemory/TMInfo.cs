@@ -67,7 +67,7 @@ namespace RentaZo.Networking.Common.TranslationMemory
         /// <summary>
         /// Only the Guid is compared. The cast throws if rhs is not a TMInfo.
         /// </summary>
-        protected override bool keyEquals(InfoBase rhs)
+        protected internal override bool keyEquals(InfoBase rhs)
         {
             TMInfo other = (TMInfo)rhs;
             return this.guid == other.guid;

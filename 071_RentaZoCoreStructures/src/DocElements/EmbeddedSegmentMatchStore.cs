@@ -40,7 +40,7 @@ namespace RentaZo.CoreStructures.DocElements
 					using (var catalogFileStream = new FileStream(catalogFilePath,
 						FileMode.Open, FileAccess.Read, FileShare.Read))
 					{
-						var byteBuffer = new ByteBufferWithStream(catalogFileStream, ByteBufferWithStream.Mode.READING);
+						var byteBuffer = new ByteBufferWithStream(catalogFileStream, ByteBufferWithStream.Mode.Read);
 						var pairs = byteBuffer.CreateAndCompactLoadArray(false,
 						(ByteBuffer o)=> new KeyValuePair<Guid, long>(o.ReadGUID(), o.ReadLong()));
 						foreach (KeyValuePair<Guid, long> pair in pairs)
@@ -74,7 +74,7 @@ namespace RentaZo.CoreStructures.DocElements
 				// The catalog position points at the row's match count, which is where Add started
 				// writing for that row.
 				embeddedMatchFileStream.Seek(embeddedMatchFilePosition, SeekOrigin.Begin);
-				var byteBuffer = new ByteBufferWithStream(embeddedMatchFileStream, ByteBufferWithStream.Mode.READING);
+				var byteBuffer = new ByteBufferWithStream(embeddedMatchFileStream, ByteBufferWithStream.Mode.Read);
 
 				var result = new List<EmbeddedSegmentMatch>();
 				var embeddedMatchCount = byteBuffer.ReadCompactNumber();
@@ -128,7 +128,7 @@ namespace RentaZo.CoreStructures.DocElements
 				IOHelper.EnsureDirExists(this.documentSkeletonDir);
 				storeFileStream = BridarixUtilsFileSystem.Default.FileStream.New(Path.Combine(documentSkeletonDir, StorageFileName),
 					FileMode.Create, FileAccess.Write, FileShare.None);
-				storeByteBuffer = new ByteBufferWithStream(storeFileStream, ByteBufferWithStream.Mode.WRITING);
+				storeByteBuffer = new ByteBufferWithStream(storeFileStream, ByteBufferWithStream.Mode.Write);
 			}
 			
 			public void Add(Guid rowId, IEnumerable<EmbeddedSegmentMatch> matches)
@@ -189,7 +189,7 @@ namespace RentaZo.CoreStructures.DocElements
 					using (var catalogFileStream = BridarixUtilsFileSystem.Default.FileStream.New(Path.Combine(documentSkeletonDir, CatalogFileName),
 						FileMode.Create, FileAccess.Write, FileShare.None))
 					{
-						var catalogByteBuffer = new ByteBufferWithStream(catalogFileStream, ByteBufferWithStream.Mode.WRITING);
+						var catalogByteBuffer = new ByteBufferWithStream(catalogFileStream, ByteBufferWithStream.Mode.Write);
 						catalogByteBuffer.CompactSaveArray(positionCatalog.ToList(), false,
 							delegate(KeyValuePair<Guid, long> pair, ByteBuffer o)
 							{

@@ -1,5 +1,4 @@
 using Bridarix.Utils;
-using RentaZo.CoreStructures.Visuals;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using RentaZo.CoreStructures.Lookup;
-using RentaZo.CoreStructures.SpellingCheck;
 
 namespace RentaZo.CoreStructures.RowDecorations
 {

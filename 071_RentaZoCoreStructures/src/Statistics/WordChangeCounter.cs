@@ -1,8 +1,6 @@
-using RentaZo.CoreStructures.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RentaZo.Localization;
 using Bridarix.Utils;
 
 namespace RentaZo.CoreStructures.Statistics

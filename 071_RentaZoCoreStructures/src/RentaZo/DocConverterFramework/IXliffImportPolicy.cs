@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.Versioning;
-using RentaZo.CoreStructures.VersioningAspect;
+using static RentaZo.CoreStructures.VersioningAspect;
 
 namespace RentaZo.DocConverterFramework
 {

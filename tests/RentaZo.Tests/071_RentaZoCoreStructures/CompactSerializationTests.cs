@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using Bridarix.Utils.Serialization;
+using RentaZo.CoreStructures;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class CompactSerializationTests
+    {
+        [Fact]
+        public void SegmentWithInlineTagsRoundTripsThroughByteBuffer()
+        {
+            var sb = new SegmentBuilder();
+            sb.AppendString("Press ");
+            sb.AppendInlineTag(new InlineTag(InlineTagTypes.Open, "b", new AttrValPair("class", "key")), true, false, false, false, false);
+            sb.AppendString("Enter");
+            sb.AppendInlineTag(new InlineTag(InlineTagTypes.Close, "b"), true, false, false, false, false);
+            sb.AppendStructuralTag();
+            sb.AppendString(" now");
+            Segment segment = sb.ToSegment();
+
+            var buf = new ByteBuffer(16);
+            segment.CompactSave(buf);
+            buf.WriteCompactNumber(4711);
+
+            var read = new ByteBuffer(buf.GetRawBufferCopy());
+            Segment loaded = new Segment(read);
+            Assert.Equal(4711, read.ReadCompactNumber());
+            read.AssertIfNotEndOfBuff("trailing bytes");
+            Assert.True(Segment.Equals(segment, loaded));
+            Assert.Equal(2, loaded.ITags.Length);
+            Assert.Equal("key", loaded.ITags[0].Attributes.Single().ValueString);
+        }
+
+        // 7 bits a byte, low first, high bit = more; the fourth byte takes 8 bits, so 0..2^29-1.
+        [Theory]
+        [InlineData(0, "00")]
+        [InlineData(127, "7F")]
+        [InlineData(128, "80-01")]
+        [InlineData(300, "AC-02")]
+        [InlineData((1 << 21) - 1, "FF-FF-7F")]
+        [InlineData(1 << 21, "80-80-80-01")]
+        [InlineData((1 << 29) - 1, "FF-FF-FF-FF")]
+        public void CompactNumberEncodingAtItsBoundaries(int value, string bytes)
+        {
+            var buf = new ByteBuffer(4);
+            buf.WriteCompactNumber(value);
+            byte[] written = buf.GetRawBufferCopy();
+            Assert.Equal(bytes, BitConverter.ToString(written));
+            Assert.Equal(value, new ByteBuffer(written).ReadCompactNumber());
+            Assert.True(ByteBuffer.IsCompactNumber(value));
+        }
+
+        [Theory]
+        [InlineData(-1)]
+        [InlineData(1 << 29)]
+        public void NumbersOutsideTheCompactRangeAreRejected(int value)
+        {
+            Assert.False(ByteBuffer.IsCompactNumber(value));
+            Assert.ThrowsAny<Exception>(() => new ByteBuffer(4).WriteCompactNumber(value));
+        }
+    }
+}
