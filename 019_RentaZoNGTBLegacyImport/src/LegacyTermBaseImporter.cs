@@ -132,11 +132,11 @@ public static class LegacyTermBaseImporter
                         storedId = bulk.AddEntryAt(legacyEntryId, entry);
                         pinnedEntryId = storedId;
                     }
-                    else if (source.PendingState == PendingState.AddedNew)
+                    else if (source.PendingState == PendingState.NewBorn)
                     {
                         storedId = engineSession.AddPendingVersionAt(
                             legacyEntryId,
-                            entry with { NeedsModeration = true, PendingState = PendingState.AddedNew },
+                            entry with { NeedsModeration = true, PendingState = PendingState.NewBorn },
                             source.Modifier ?? string.Empty,
                             null);
                         pinnedEntryId = storedId;
@@ -420,7 +420,7 @@ public static class LegacyTermBaseImporter
                 target = new ChangeTarget.Term(lang ?? string.Empty, termId, termText, null);
                 break;
             case LegacyChangeType.TermEdited:
-                action = ChangeAction.Edit;
+                action = ChangeAction.Update;
                 target = new ChangeTarget.Term(lang ?? string.Empty, termId, legacy.OldValueText, legacy.Value);
                 break;
             case LegacyChangeType.MetaAdded:
@@ -429,7 +429,7 @@ public static class LegacyTermBaseImporter
                 break;
             case LegacyChangeType.MetaDeleted:
             case LegacyChangeType.MetaEdited:
-                action = legacy.ChangeType == LegacyChangeType.MetaEdited ? ChangeAction.Edit : ChangeAction.Delete;
+                action = legacy.ChangeType == LegacyChangeType.MetaEdited ? ChangeAction.Update : ChangeAction.Delete;
                 target = BuildMetaTarget(metaScope, metaName, lang, termId, legacy, metaDef);
                 break;
             default:

@@ -198,7 +198,7 @@ namespace RentaZo.NGTB.OfflineSync
             int langIdx = FindLang(e.Languages, t.Lang);
             switch (action)
             {
-                case ChangeAction.Updated:
+                case ChangeAction.Update:
                 {
                     if (langIdx < 0) { conflict = true; return e; }
                     var lang = e.Languages[langIdx];
@@ -219,7 +219,7 @@ namespace RentaZo.NGTB.OfflineSync
                         conflict = true;
                     return e;
                 }
-                case ChangeAction.Added:
+                case ChangeAction.Add:
                 {
                     // A term added on the master under a language the offline copy lacks is
                     // dropped; a later Language Added record brings it in with the master's full
@@ -242,7 +242,7 @@ namespace RentaZo.NGTB.OfflineSync
                         Terms = lang.Terms.Add(masterTerm),
                     });
                 }
-                case ChangeAction.Deleted:
+                case ChangeAction.Delete:
                 {
                     if (langIdx < 0) return e;
                     var lang = e.Languages[langIdx];
@@ -275,7 +275,7 @@ namespace RentaZo.NGTB.OfflineSync
             int langIdx = FindLang(e.Languages, l.Lang);
             switch (action)
             {
-                case ChangeAction.Added:
+                case ChangeAction.Add:
                 {
                     // A language already present offline is kept with its offline content; the
                     // master's version never overwrites it.
@@ -287,7 +287,7 @@ namespace RentaZo.NGTB.OfflineSync
                         Languages = e.Languages.Add(masterCurrent.Languages[masterIdx]),
                     };
                 }
-                case ChangeAction.Deleted:
+                case ChangeAction.Delete:
                 {
                     // Deletion removes the language even if the offline copy edited its terms, and
                     // no conflict is raised.

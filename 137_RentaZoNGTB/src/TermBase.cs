@@ -138,7 +138,7 @@ public sealed class TermBase : ITermBase, IDisposable, IOfflineBaselineStore
         var token = _exclusion.AcquireWrite();
         var conn = _pool.Rent();
         var session = new Sessions.InteractiveEditSession(_entryStore, _changeLogStore, _relationshipStore, _indexCache, conn, ReleaseSessionConnection, token, _info.IsLogged, () => _info, user,
-            metaDefinitions: _metaDefStore.LoadAll(conn));
+            metaDefs: _metaDefStore.LoadAll(conn));
         OpenTermBaseRegistry.Register(_path);
         return session;
     }
@@ -151,7 +151,7 @@ public sealed class TermBase : ITermBase, IDisposable, IOfflineBaselineStore
         var token = _exclusion.AcquireExclusive();
         var conn = _pool.Rent();
         var session = new Sessions.BulkImportSession(_entryStore, _indexCache, conn, ReleaseSessionConnection, token, PreloadCachesOnConn,
-            metaDefinitions: _metaDefStore.LoadAll(conn));
+            metaDefs: _metaDefStore.LoadAll(conn));
         OpenTermBaseRegistry.Register(_path);
         return session;
     }
@@ -166,7 +166,7 @@ public sealed class TermBase : ITermBase, IDisposable, IOfflineBaselineStore
         // so the TermBase handle reflects committed changes.
         var session = new Sessions.BulkEditSession(_entryStore, _changeLogStore, _infoStore, _relationshipStore,
             _indexCache, conn, ReleaseSessionConnection, token, _info.IsLogged, newInfo => _info = newInfo,
-            PreloadCachesOnConn, metaDefinitions: _metaDefStore.LoadAll(conn), isQTerm: _info.IsQTerm);
+            PreloadCachesOnConn, metaDefs: _metaDefStore.LoadAll(conn), isQTerm: _info.IsQTerm);
         OpenTermBaseRegistry.Register(_path);
         return session;
     }

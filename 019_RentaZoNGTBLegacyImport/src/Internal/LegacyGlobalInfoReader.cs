@@ -229,7 +229,7 @@ namespace RentaZo.NGTB.LegacyImport.Internal
                     Required: src.Required,
                     DefaultValue: src.DefaultValueText,
                     AllowedValues: System.Collections.Immutable.ImmutableArray.CreateRange(src.AllowedValues),
-                    Ordinal: i
+                    DeclarationId: i
                 ));
             }
             return result;
@@ -244,7 +244,7 @@ namespace RentaZo.NGTB.LegacyImport.Internal
             0 /* SCOPE_TERM */        => RentaZo.NGTB.Model.MetaScope.Term,
             1 /* SCOPE_LANGUAGE */    => RentaZo.NGTB.Model.MetaScope.Language,
             2 /* SCOPE_ENTRY */       => RentaZo.NGTB.Model.MetaScope.Entry,
-            3 /* SCOPE_MULTI_LANG */  => RentaZo.NGTB.Model.MetaScope.Termbase,
+            3 /* SCOPE_MULTI_LANG */  => RentaZo.NGTB.Model.MetaScope.Global,
             _ => throw new ArgumentOutOfRangeException(nameof(legacyScope), legacyScope, "Unknown legacy meta scope value.")
         };
 
@@ -253,17 +253,17 @@ namespace RentaZo.NGTB.LegacyImport.Internal
         /// </summary>
         private static RentaZo.NGTB.Model.MetaKind MapKind(uint legacyManagedType) => legacyManagedType switch
         {
-            0 /* TYPE_STRING   */ => RentaZo.NGTB.Model.MetaKind.Text,
+            0 /* TYPE_STRING   */ => RentaZo.NGTB.Model.MetaKind.String,
             1 /* TYPE_TIME     */ => RentaZo.NGTB.Model.MetaKind.DateTime,
             2 /* TYPE_INT      */ => RentaZo.NGTB.Model.MetaKind.Integer,
-            3 /* TYPE_FLOAT    */ => RentaZo.NGTB.Model.MetaKind.Real,
+            3 /* TYPE_FLOAT    */ => RentaZo.NGTB.Model.MetaKind.Float,
             4 /* TYPE_VALUE_SET*/ => RentaZo.NGTB.Model.MetaKind.ValueSet,
             5 /* TYPE_CASE_SENSE*/ => RentaZo.NGTB.Model.MetaKind.CaseSense,
-            6 /* TYPE_USER_LIST*/ => RentaZo.NGTB.Model.MetaKind.UserList,
+            6 /* TYPE_USER_LIST*/ => RentaZo.NGTB.Model.MetaKind.String,
             7 /* TYPE_BOOL     */ => RentaZo.NGTB.Model.MetaKind.Bool,
             8 /* TYPE_PARTIAL_MATCH */ => RentaZo.NGTB.Model.MetaKind.PartialMatch,
-            9 /* TYPE_INT_VECTOR*/ => RentaZo.NGTB.Model.MetaKind.IntVector,
-            _ => RentaZo.NGTB.Model.MetaKind.Text
+            9 /* TYPE_INT_VECTOR*/ => RentaZo.NGTB.Model.MetaKind.IntegerVector,
+            _ => RentaZo.NGTB.Model.MetaKind.String
         };
     }
 }

@@ -300,7 +300,7 @@ namespace RentaZo.NGTB.LegacyImport.Internal
         private static RentaZo.NGTB.Model.CaseSensitivity MapCaseSense(int v) => v switch
         {
             0 /* CASE_SENSITIVE */    => RentaZo.NGTB.Model.CaseSensitivity.Strict,
-            1 /* CASE_NEAR_SENSITIVE*/ => RentaZo.NGTB.Model.CaseSensitivity.Near,
+            1 /* CASE_NEAR_SENSITIVE*/ => RentaZo.NGTB.Model.CaseSensitivity.Asymmetric,
             2 /* CASE_INSENSITIVE */  => RentaZo.NGTB.Model.CaseSensitivity.Insensitive,
             _ => RentaZo.NGTB.Model.CaseSensitivity.Insensitive
         };

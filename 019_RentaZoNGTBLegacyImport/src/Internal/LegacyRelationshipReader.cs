@@ -26,7 +26,7 @@ namespace RentaZo.NGTB.LegacyImport.Internal
 
             LegacyFormatReader.ReadGuidField(reader);
             // The 45-byte guid field is padded to a 4-byte boundary before the version.
-            LegacyFormatReader.SkipStructPadding(reader, guidLength: 45, alignment: 4);
+            LegacyFormatReader.SkipStructPadding(reader, currentFieldEndOffset: 45, nextFieldAlignment: 4);
 
             uint version = reader.ReadUInt32();
             if (version != 1)

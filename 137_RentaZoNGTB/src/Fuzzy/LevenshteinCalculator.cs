@@ -157,6 +157,28 @@ namespace RentaZo.NGTB.Fuzzy
             }
         }
         /// <summary>
+        /// Cheap upper bound on the rate <see cref="FindSubstringMatches(ReadOnlySpan{char}, ReadOnlySpan{char}, LevenshteinSettings, SellersWorkspace, System.Span{FuzzyHit})"/>
+        /// can give: each term char the segment lacks (counted as a multiset) costs at least the
+        /// reduced weight.
+        /// </summary>
+        public static int ScreenMatchRate(
+            ReadOnlySpan<char> segment,
+            ReadOnlySpan<char> term,
+            LevenshteinSettings settings)
+        {
+            if (term.Length == 0 || segment.Length == 0) return 0;
+            var available = new Dictionary<char, int>();
+            foreach (var c in segment)
+                available[c] = available.TryGetValue(c, out var n) ? n + 1 : 1;
+            int missing = 0;
+            foreach (var c in term)
+            {
+                if (available.TryGetValue(c, out var n) && n > 0) available[c] = n - 1;
+                else missing++;
+            }
+            return CalculateMatchRateFromCost(missing * MisspellPrefixSuffixEase, term.Length);
+        }
+        /// <summary>
         /// Finds all substring matches of a search term within a segment.
         /// </summary>
         /// <param name="segment">The segment string (already char-mapped and case-folded if needed).</param>

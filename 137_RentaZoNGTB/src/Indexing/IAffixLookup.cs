@@ -13,5 +13,5 @@ internal interface IAffixLookup
     /// Writes the prefixes of <paramref name="word"/> into <paramref name="output"/>;
     /// returns how many there are and whether they all fit.
     /// </summary>
-    (int count, bool fitsIntoArray) GetPrefixes(ReadOnlySpan<char> word, Span<int> output);
+    (int count, bool overflowed) GetPrefixes(ReadOnlySpan<char> word, Span<int> output);
 }

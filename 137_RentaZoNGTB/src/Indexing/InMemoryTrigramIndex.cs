@@ -130,5 +130,25 @@ namespace RentaZo.NGTB.Indexing
 
         /// <summary>True when at least one term is present in the dense structures.</summary>
         public bool HasData => _denseTermIds.Length > 0;
+
+        public List<(long TermId, int Score)> ScoreCandidates(HashSet<Trigram> segmentTrigrams, int maxCandidates = 500)
+        {
+            var scores = new int[_denseTermIds.Length];
+            foreach (var trigram in segmentTrigrams)
+            {
+                var postings = LookupTrigramDense(trigram);
+                if (postings == null) continue;
+                foreach (var di in postings) scores[di]++;
+            }
+            var result = new List<(long TermId, int Score)>();
+            for (int i = 0; i < scores.Length; i++)
+            {
+                if (scores[i] > 0) result.Add((_denseTermIds[i], scores[i]));
+            }
+            // Best score first; equal scores keep term-id order.
+            result.Sort((a, b) => a.Score != b.Score ? b.Score.CompareTo(a.Score) : a.TermId.CompareTo(b.TermId));
+            if (result.Count > maxCandidates) result.RemoveRange(maxCandidates, result.Count - maxCandidates);
+            return result;
+        }
     }
 }

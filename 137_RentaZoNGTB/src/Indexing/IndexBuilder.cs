@@ -27,7 +27,7 @@ namespace RentaZo.NGTB.Indexing
         public static string ComputeFuzzyNormalized(string? text, string? lang)
         {
             var opts = LevenshteinOptions.ForLanguage(GetMainLang(lang));
-            return opts.NormalizeString(text ?? string.Empty, resizeArrays: true, out _);
+            return opts.NormalizeString(text ?? string.Empty, collateSpaces: true, out _);
         }
 
         /// <summary>

@@ -177,14 +177,14 @@ namespace RentaZo.NGTB.Indexing
                 var normalizedTexts = _store.LoadNormalizedTermTexts(conn, mainLang);
                 IndexBuilder.BuildAffixTries(normalizedTexts, prefixTrie, suffixTrie);
 
-                foreach (var (_, _, _, normalizedText, _, partialMatchIndex, _, custom) in termInfos)
+                foreach (var (_, _, _, normalizedText, _, partialMatchIndex, _, _, _, prefixBoundaries) in termInfos)
                 {
                     // Only terms with custom partial matching and at least one boundary add stems
                     // to the prefix trie, mirroring the extra rows IndexTerm writes.
-                    if (partialMatchIndex != (int)PartialMatch.Custom || custom.PrefixBoundaries.IsDefaultOrEmpty)
+                    if (partialMatchIndex != (int)PartialMatch.Custom || prefixBoundaries.IsDefaultOrEmpty)
                         continue;
 
-                    foreach (var stem in IndexBuilder.ComputeStems(normalizedText, mainLang, custom.PrefixBoundaries))
+                    foreach (var stem in IndexBuilder.ComputeStems(normalizedText, mainLang, prefixBoundaries))
                     {
                         prefixTrie.AddWord(stem.AsSpan());
                     }

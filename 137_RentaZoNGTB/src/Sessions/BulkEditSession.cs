@@ -75,13 +75,13 @@ internal sealed class BulkEditSession : IBulkEditSession, IDisposable
         // New entries start their term and langitem unique ids from 0, as no earlier ids exist for
         // them.
         entry = UniqueIdAssigner.Assign(entry, 0);
-        _entries.InsertEntry(_conn, entry, forcedId: id.Value);
+        _entries.InsertEntry(_conn, entry, pinnedId: id.Value);
         if (_isLogged)
         {
             // A MinValue timestamp stands for an unset time, so the log records the current UTC
             // time in its place.
             _changeLog.Append(_conn, new ChangeRecord(
-                Seq: 0,
+                Sequence: 0,
                 EntryId: id,
                 ModifTimeUtc: entry.LastModifiedUtc == DateTime.MinValue ? DateTime.UtcNow : entry.LastModifiedUtc,
                 Modifier: entry.Modifier ?? string.Empty,
@@ -108,7 +108,7 @@ internal sealed class BulkEditSession : IBulkEditSession, IDisposable
         if (_isLogged)
         {
             _changeLog.Append(_conn, new ChangeRecord(
-                Seq: 0,
+                Sequence: 0,
                 EntryId: newId,
                 ModifTimeUtc: entry.LastModifiedUtc == DateTime.MinValue ? DateTime.UtcNow : entry.LastModifiedUtc,
                 Modifier: entry.Modifier ?? string.Empty,
@@ -223,7 +223,7 @@ internal sealed class BulkEditSession : IBulkEditSession, IDisposable
         _committed = true;
         // Cached indexes for all languages are dropped, because the committed writes may have
         // touched any language.
-        _indexCache.Invalidate(lang: null);
+        _indexCache.Invalidate(languages: null);
         if (_pendingInfo is not null)
         {
             _onInfoCommitted?.Invoke(_pendingInfo);
@@ -293,7 +293,7 @@ internal sealed class BulkEditSession : IBulkEditSession, IDisposable
 
     /// <summary>As <see cref="AddPendingVersion"/> but at a fixed id.</summary>
     internal EntryId AddPendingVersionAt(EntryId id, Entry pending, string owner, long? supersedesId)
-        => _entries.InsertPendingEntry(_conn, ConformForPending(pending), owner, supersedesId, forcedId: id.Value);
+        => _entries.InsertPendingEntry(_conn, ConformForPending(pending), owner, supersedesId, pinnedId: id.Value);
 
     /// <summary>Shared prologue for the pending-version inserts: guard, check the session is still
     /// writable, and conform the overlay exactly as <see cref="AddEntry(Entry)"/> does before it is stored.</summary>

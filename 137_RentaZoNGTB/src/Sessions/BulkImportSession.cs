@@ -72,7 +72,7 @@ internal sealed class BulkImportSession : IBulkImportSession, IDisposable
         _tx.Dispose();
         _tx = null;
         _committed = true;
-        _indexCache.Invalidate(lang: null);
+        _indexCache.Invalidate(languages: null);
         _onAfterCommit?.Invoke(_conn);
     }
 

@@ -88,7 +88,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         EnsureTx();
         var conformed = MetaConformer.Conform(entry, _metaDefs);
         var withMod = ModerationPolicy.ApplyAddModeration(conformed, _infoProvider(), _user);
-        var withIds = UniqueIdAssigner.Assign(withMod, uniqueIdOverride: 0);
+        var withIds = UniqueIdAssigner.Assign(withMod, priorNextUniqueId: 0);
         MarkEntryLangsTouched(withIds);
         var id = withIds.PendingState == PendingState.NewBorn
             ? _entries.InsertPendingEntry(_conn, withIds, withIds.Modifier, null, null)
@@ -125,11 +125,11 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
             var pendingInfo = _entries.GetPendingInfo(_conn, conformed.Id);
             // A NewBorn row is updated in place rather than overlaid, since it has no canonical to
             // overlay onto.
-            if (pendingInfo.PendingState == PendingState.NewBorn)
+            if (pendingInfo.State == PendingState.NewBorn)
             {
                 // This canonical IS a first-touch pending row (RefCanonId is null). Refuse if the
                 // caller is not the owner; do NOT hide foreign pending rows behind a fresh staged id.
-                if (!string.Equals(pendingInfo.Modifier ?? string.Empty, ownerName,
+                if (!string.Equals(pendingInfo.Owner ?? string.Empty, ownerName,
                         StringComparison.OrdinalIgnoreCase))
                     throw new EntryAccessDeniedException(
                         "Entry is pending and not visible to this user.");
@@ -159,15 +159,15 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
             if (overlayRow is not null)
             {
                 var endEntry = UniqueIdAssigner.Assign(
-                    stagedEntry with { Id = overlayRow.Value.Id },
-                    _entries.GetNextUniqueId(_conn, overlayRow.Value.Id));
+                    stagedEntry with { Id = overlayRow.Value.PendingId },
+                    _entries.GetNextUniqueId(_conn, overlayRow.Value.PendingId));
                 _entries.UpdateEntry(_conn, endEntry);
                 return;
             }
 
             {
                 var assignedModify = UniqueIdAssigner.Assign(stagedEntry, _entries.GetNextUniqueId(_conn, conformed.Id));
-                _entries.InsertPendingEntry(_conn, assignedModify, ownerName, canonicalId: canonicalValueForOverlay);
+                _entries.InsertPendingEntry(_conn, assignedModify, ownerName, supersedesId: canonicalValueForOverlay);
             }
             return;
         }
@@ -232,7 +232,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         // rather than adding a second row.
         if (existing is not null)
         {
-            _entries.SetModeration(_conn, existing.Value.Id, needsModeration: true, pendingState: PendingState.Deleted);
+            _entries.SetModeration(_conn, existing.Value.PendingId, needsModeration: true, pendingState: PendingState.Deleted);
             return;
         }
 
@@ -242,7 +242,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
             NeedsModeration = true,
             PendingState = PendingState.Deleted
         };
-        _entries.InsertPendingEntry(_conn, toDelete, ownerName, canonicalId: id.Value);
+        _entries.InsertPendingEntry(_conn, toDelete, ownerName, supersedesId: id.Value);
     }
 
     private void HardDeleteWithPending(EntryId id)
@@ -252,7 +252,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         // Overlays go first so none is left pointing at a removed canonical; the whole sequence
         // shares the session transaction.
         foreach (var pending in _entries.LoadPendingForCanonical(_conn, id.Value))
-            _entries.DeleteEntry(_conn, pending.Id);
+            _entries.DeleteEntry(_conn, pending.PendingId);
         _entries.DeleteEntry(_conn, id);
         EmitDeleteHistory(prior, _user?.Name ?? string.Empty);
     }
@@ -296,8 +296,8 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         // Approve always forces a full invalidate on commit.
         _fullInvalidate = true;
         var pendingInfo = _entries.GetPendingInfo(_conn, id);
-        if (pendingInfo.Modifier != null && pendingInfo.RefCanonId == null
-            && pendingInfo.PendingState == PendingState.NewBorn)
+        if (pendingInfo.Owner != null && pendingInfo.SupersedesId == null
+            && pendingInfo.State == PendingState.NewBorn)
         {
             _entries.ClearPending(_conn, id);
             return;
@@ -311,7 +311,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         // every overlay are removed.
         foreach (var row in pendingRows)
         {
-            if (row.PendingState == PendingState.Deleted)
+            if (row.State == PendingState.Deleted)
             {
                 hasDeletion = true;
                 break;
@@ -322,7 +322,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         {
             var prior = _isLogged ? _entries.GetEntry(_conn, id) : null;
             foreach (var row in pendingRows)
-                _entries.DeleteEntry(_conn, row.Id);
+                _entries.DeleteEntry(_conn, row.PendingId);
             _entries.DeleteEntry(_conn, id);
             EmitDeleteHistory(prior, _user?.Name ?? string.Empty);
             return;
@@ -346,7 +346,7 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
 
         // Overlays applied (or there were none); drop them now that the canonical reflects them.
         foreach (var row in pendingRows)
-            _entries.DeleteEntry(_conn, row.Id);
+            _entries.DeleteEntry(_conn, row.PendingId);
     }
 
     public void RevertEntry(EntryId id)
@@ -359,15 +359,15 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         _fullInvalidate = true;
         var pendingInfo = _entries.GetPendingInfo(_conn, id);
         // A first-touch NewBorn row has no canonical, so reverting it removes the entry itself.
-        if (pendingInfo.Modifier != null && pendingInfo.RefCanonId == null
-            && pendingInfo.PendingState == PendingState.NewBorn)
+        if (pendingInfo.Owner != null && pendingInfo.SupersedesId == null
+            && pendingInfo.State == PendingState.NewBorn)
         {
             _entries.DeleteEntry(_conn, id);
             return;
         }
         var pendingRows = _entries.LoadPendingForCanonical(_conn, id.Value);
         foreach (var row in pendingRows)
-            _entries.DeleteEntry(_conn, row.Id);
+            _entries.DeleteEntry(_conn, row.PendingId);
     }
 
     public void Commit()
@@ -440,11 +440,11 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
         // Records are written entry first, then each language followed by its terms and metas,
         // then entry metas; Seq 0 leaves numbering to the store.
         _changeLog.Append(_conn, new ChangeRecord(
-            Seq: 0,
+            Sequence: 0,
             EntryId: entry.Id,
-            TimestampUtc: timestamp,
+            ModifTimeUtc: timestamp,
             Modifier: modifier,
-            ActionType: ChangeAction.Add,
+            Action: ChangeAction.Add,
             Target: new ChangeTarget.Entry()));
 
         if (!entry.Languages.IsDefaultOrEmpty)
@@ -452,11 +452,11 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
             foreach (var lang in entry.Languages)
             {
                 _changeLog.Append(_conn, new ChangeRecord(
-                    Seq: 0,
+                    Sequence: 0,
                     EntryId: entry.Id,
-                    TimestampUtc: timestamp,
+                    ModifTimeUtc: timestamp,
                     Modifier: modifier,
-                    ActionType: ChangeAction.Add,
+                    Action: ChangeAction.Add,
                     Target: new ChangeTarget.Language(lang.Lang)));
 
                 if (!lang.Terms.IsDefaultOrEmpty)
@@ -464,11 +464,11 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
                     foreach (var t in lang.Terms)
                     {
                         _changeLog.Append(_conn, new ChangeRecord(
-                            Seq: 0,
+                            Sequence: 0,
                             EntryId: entry.Id,
-                            TimestampUtc: timestamp,
+                            ModifTimeUtc: timestamp,
                             Modifier: modifier,
-                            ActionType: ChangeAction.Add,
+                            Action: ChangeAction.Add,
                             Target: new ChangeTarget.Term(lang.Lang, t.Id, OldText: null, NewText: t.Text)));
                     }
                 }
@@ -478,11 +478,11 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
                     foreach (var cm in lang.CustomMetas)
                     {
                         _changeLog.Append(_conn, new ChangeRecord(
-                            Seq: 0,
+                            Sequence: 0,
                             EntryId: entry.Id,
-                            TimestampUtc: timestamp,
+                            ModifTimeUtc: timestamp,
                             Modifier: modifier,
-                            ActionType: ChangeAction.Add,
+                            Action: ChangeAction.Add,
                             Target: new ChangeTarget.LanguageMeta(lang.Lang, cm.Name, OldValue: null, NewValue: cm)));
                     }
                 }
@@ -494,11 +494,11 @@ internal sealed class InteractiveEditSession : IInteractiveEditSession
             foreach (var cm in entry.CustomMetas)
             {
                 _changeLog.Append(_conn, new ChangeRecord(
-                    Seq: 0,
+                    Sequence: 0,
                     EntryId: entry.Id,
-                    TimestampUtc: timestamp,
+                    ModifTimeUtc: timestamp,
                     Modifier: modifier,
-                    ActionType: ChangeAction.Add,
+                    Action: ChangeAction.Add,
                     Target: new ChangeTarget.EntryMeta(cm.Name, OldValue: null, NewValue: cm)));
             }
         }

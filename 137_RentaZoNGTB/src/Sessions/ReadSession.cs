@@ -8,6 +8,7 @@ using RentaZo.NGTB.Indexing;
 using RentaZo.NGTB.Model;
 using RentaZo.NGTB.Storage;
 using RentaZo.NGTB.Tokenization;
+using SortKey = RentaZo.NGTB.Model.SortKey;
 
 // The session owns a pooled connection and the path-level lock; both are
 // released on Dispose. Queries route through Queries / EntryStore /
@@ -528,7 +529,7 @@ internal sealed class ReadSession : IReadSession, IDisposable
         Token tok,
         ReadOnlySpan<char> normalizedSpan)
     {
-        var caseRel = TokenizerFactory.ToCaseRelation(ti.CaseSense, forSource: true);
+        var caseRel = TokenizerFactory.ToCaseRelation(ti.CaseSense, isSegmentLookup: true);
         // Terms with the default case sense compare the segment surface with
         // the term text; all others compare normalized forms.
         var src = ti.CaseSense == default
@@ -558,7 +559,7 @@ internal sealed class ReadSession : IReadSession, IDisposable
             _                 => 0,
         };
         int oUnMatchRate = unMatchRate;
-        if (ti.PartialMatch == PartialMatch.Any || ti.PartialMatch == PartialMatch.Variable)
+        if (ti.PartialMatch == PartialMatch.Any)
         {
             return tokenizer.Match(src, dst, caseRel, MatchAlignment.Whole, out _);
         }
@@ -872,7 +873,7 @@ internal sealed class ReadSession : IReadSession, IDisposable
                         SourceTerm: sourceTerm,
                         SourceTermId: sourceTermId,
                         TargetLang: li.Lang,
-                        TargetTermTexts: termTexts.ToImmutable(),
+                        TargetTerms: termTexts.ToImmutable(),
                         MatchPositionInSegment: matchStart,
                         MatchLengthInSegment: matchLength,
                         MatchRate: matchRate));
@@ -888,7 +889,7 @@ internal sealed class ReadSession : IReadSession, IDisposable
                 SourceTerm: sourceTerm,
                 SourceTermId: sourceTermId,
                 TargetLang: null,
-                TargetTermTexts: ImmutableArray<string>.Empty,
+                TargetTerms: ImmutableArray<string>.Empty,
                 MatchPositionInSegment: matchStart,
                 MatchLengthInSegment: matchLength,
                 MatchRate: matchRate));
@@ -969,7 +970,7 @@ internal sealed class ReadSession : IReadSession, IDisposable
                     patternNormCache[srcLang] = pn;
                 }
                 if (!TextLikeMatcher.TryMatch(pn.Tokenizer, pn.PatternTok, normPattern,
-                        ignoreCase: true, allowArbitraryPartial: true, out matchStart, out matchLength))
+                        allowPrefix: true, allowSuffix: true, out matchStart, out matchLength))
                 {
                     continue;
                 }
@@ -1185,10 +1186,10 @@ internal sealed class ReadSession : IReadSession, IDisposable
                 rows.Add(new TermExtract(
                     EntryId: new EntryId(r.GetInt64(2)),
                     TermId: new TermId(r.GetInt64(0)),
-                    TermText: r.GetStringOrEmpty(3),
-                    Language: r.GetStringOrEmpty(1),
-                    IsForbidden: r.GetInt32(4) != 0,
-                    LastModifiedUtc: ParseUtc(r.GetStringOrEmpty(5)),
+                    Text: r.GetStringOrEmpty(3),
+                    Lang: r.GetStringOrEmpty(1),
+                    Forbidden: r.GetInt32(4) != 0,
+                    EntryLastModifiedUtc: ParseUtc(r.GetStringOrEmpty(5)),
                     TranslationTexts: ImmutableArray<string>.Empty));
             }
         }

@@ -25,8 +25,8 @@ internal static class TextLikeMatcher
                 // A single-token pattern folds the prefix and suffix options into one alignment,
                 // so one Match call settles each start position.
                 var a1 = allowPrefix
-                    ? (allowSuffix ? MatchAlignment.WholeOrAffix : MatchAlignment.WholeOrPrefix)
-                    : (allowSuffix ? MatchAlignment.WholeOrSuffix : MatchAlignment.WholeOnly);
+                    ? (allowSuffix ? MatchAlignment.Anywhere : MatchAlignment.Prefix)
+                    : (allowSuffix ? MatchAlignment.Suffix : MatchAlignment.Whole);
                 if (tk.Match(Norm(vTok, start), Norm(pTok, 0), CaseRelation.Indifferent, a1, out _)) return true;
             }
             else
@@ -94,8 +94,8 @@ internal static class TextLikeMatcher
             if (n == 1)
             {
                 var a1 = allowPrefix
-                    ? (allowSuffix ? MatchAlignment.WholeOrAffix : MatchAlignment.WholeOrPrefix)
-                    : (allowSuffix ? MatchAlignment.WholeOrSuffix : MatchAlignment.WholeOnly);
+                    ? (allowSuffix ? MatchAlignment.Anywhere : MatchAlignment.Prefix)
+                    : (allowSuffix ? MatchAlignment.Suffix : MatchAlignment.Whole);
                 if (tk.Match(Surf(vTok, start), Surf(pTok, 0), CaseRelation.Indifferent, a1, out var r1))
                 {
                     // The tokenizer reports a position within the token; adding the token's

@@ -804,7 +804,7 @@ internal sealed class EntryStore
 
     /// <summary>Find a pending row for a user targeting a given canonical entry. Returns the pending
     /// row's id and state, or null if none exists.</summary>
-    public (EntryId, PendingState)? FindPendingForCanonicalByOwner(DbConnection conn, long canonicalId, string owner)
+    public (EntryId PendingId, PendingState State)? FindPendingForCanonicalByOwner(DbConnection conn, long canonicalId, string owner)
     {
         using var cmd = conn.CreateCommand();
         cmd.CommandText = _q.SelectPendingForCanonicalByOwner;

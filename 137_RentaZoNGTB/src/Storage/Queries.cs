@@ -190,6 +190,8 @@ FROM Term t INNER JOIN LangItem li ON li.id = t.langitem_id";
         this.UpdateTermFuzzyNormalized = "UPDATE Term SET text_fuzzy_normalized = @fuzz WHERE id = @tid";
 
         this.SelectSchemaVersion = "SELECT MAX(version) FROM SchemaVersion";
+
+        this.SetSchemaVersion = "INSERT OR IGNORE INTO SchemaVersion (version) VALUES (@v)";
         
         this.SelectWordIndexByLang = @"
 SELECT term_id, word_hash, word_position, is_first_word, word_count
@@ -540,6 +542,12 @@ ON CONFLICT(name, scope) DO UPDATE SET
 
     /// <summary>Database schema version.</summary>
     public string SelectSchemaVersion
+    {
+        get;
+    }
+
+    /// <summary>Records a schema version (@v) reached by a migration.</summary>
+    public string SetSchemaVersion
     {
         get;
     }
