@@ -21,6 +21,7 @@ namespace RentaZo.MTInterfaces
 		/// </summary>
 		public double  Confidence;
 		public string  Info;
+		public string  ConfidenceProviderName;
 		/// <summary>
 		/// Decide whether a result exists from Translation, not Exception, since both may be set
 		/// together.
