@@ -559,7 +559,9 @@ namespace RentaZo.Common.Job
         Cancelling,
         Cancelled,
         Suspended,
-        Failed
+        Failed,
+        CancelledJob = Cancelled,
+        CanceledTogether = Cancelling
     }
     #endregion Client-server notifications
 
@@ -572,7 +574,9 @@ namespace RentaZo.Common.Job
         /// <summary>
         /// Default is an alias for Black, so both have the same underlying value and compare equal.
         /// </summary>
-        Default = Black
+        Default = Black,
+        Error = Red,
+        None = Black
     }
 }
 

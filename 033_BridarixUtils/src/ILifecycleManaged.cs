@@ -3,14 +3,12 @@ using System;
 namespace Bridarix.Utils
 {
 	/// <summary>
-	/// An object that a lifecycle manager may close when it has been idle long enough.
+	/// A heavy resource or session whose idle time a lifecycle manager watches: Touch records an access.
 	/// </summary>
 	public interface ILifecycleManaged
 	{
-		bool IsLifecycleManaged();
+		void Touch();
 
 		DateTime LastAccessed { get; }
-
-		void TryClose();
 	}
 }

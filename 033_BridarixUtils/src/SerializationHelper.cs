@@ -23,6 +23,12 @@ namespace Bridarix.Utils
         return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
     }
 
+    public static object DeserializeXML(Type type, string filePath)
+    {
+      using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+        return new XmlSerializer(type).Deserialize(stream);
+    }
+
     /// <summary>
     /// Loads the compact bytes stored under the name, when there are any; false when the name is
     /// not in the info, and target is left as it was.
@@ -57,6 +63,22 @@ namespace Bridarix.Utils
         Log.WriteWarning("Xml deserialization of " + filePath + " failed.", e);
         return null;
       }
+    }
+
+    /// <summary>
+    /// The object in the binary (BinaryFormatter) form that old clients and files hold.
+    /// </summary>
+    public static MemoryStream SerializeToMemory(object o)
+    {
+      var stream = new MemoryStream();
+      new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, o);
+      stream.Position = 0;
+      return stream;
+    }
+
+    public static object DeserializeFromMemory(Stream stream)
+    {
+      return new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream);
     }
   }
 }

@@ -1,6 +1,7 @@
 using System;
 using Bridarix.Utils;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Common
 {

@@ -9,6 +9,9 @@ namespace Bridarix.Utils.WCF
 		SecureTcp,
 		Http,
 		Https,
-		SecureWebSocket
+		SecureWebSocket,
+		// The security client's protocol set (MqWCFPolicy: BasicHttp, WSHttp, NetTcp; NetTcp runs over TLS).
+		BasicHttp,
+		NetTcp
 	}
 }

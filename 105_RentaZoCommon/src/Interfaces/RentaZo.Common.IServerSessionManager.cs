@@ -19,5 +19,7 @@ namespace RentaZo.Common.Interfaces
     ISession GetCurrentSession();
 
     void SetConnectedProjectGuidForCurrentThread(Guid projectGuid);
+
+    void RegisterForUserSessionRemoved(string registeringComponentName, Action<Guid> onSessionRemoved);
   }
 }

@@ -1,5 +1,6 @@
 using RentaZo.Activator.Common;
 using System;
+using System.Globalization;
 using System.Security.Principal;
 
 #nullable enable
@@ -37,5 +38,13 @@ namespace RentaZo.Common.Interfaces
     /// Null when the client version is unknown.
     /// </summary>
     RentaZoVersion? ClientVersion { get; }
+
+    string WebNextSignalRConnectionId { get; }
+
+    bool IsChildServerConnectionSession { get; }
+
+    CultureInfo CurrentUICulture { get; }
+
+    void UpdateUICulture(string uiCultureName);
   }
 }

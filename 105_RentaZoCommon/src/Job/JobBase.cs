@@ -1,6 +1,7 @@
 using RentaZo.Common.Application;
 using RentaZo.Common.AsyncWorkUnit;
 using System;
+using System.Diagnostics;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using Bridarix.Utils.Application.ErrorHandling;
@@ -81,7 +82,7 @@ namespace RentaZo.Common.Job
 				{
 					// Server jobs run with the caller's session on this thread; the session check
 					// and datestamp write are skipped.
-					GlobalServiceManager.Instance.BaseServices.ServerSessionManager.SetSessionContext( SessionKey, checkSessionKey: false, skipWritingSessionDatestampInDatabase: true );
+					GlobalServiceManager.Instance.BaseServices.ServerSessionManager.SetSessionContext( SessionKey, throwIfNoSessionFound: false, updateSessionExpiration: false );
 					IProjectSpecificJob projectSpecificJob = this as IProjectSpecificJob;
 					if ( projectSpecificJob != null )
 					{
@@ -124,7 +125,7 @@ namespace RentaZo.Common.Job
                         Log.WriteVerbose($"Execution of job {jobInfo.JobId} ({ToString()}/{this.JobInfo.Description ?? ""}) is finished successfully.");
                     }
 
-                    if ((int)Log.TraceLevel >= (int)TraceLevel.Performance)
+                    if ((int)Log.TraceLevel > (int)TraceLevel.Verbose /* the performance level, above Verbose */)
 					{
 						jobInfo.ProgressLog.Append(string.Format("T = {0:F3} s", (DateTime.Now - timeAtStartOfExecution).TotalSeconds));
 					}

@@ -86,7 +86,7 @@ namespace RentaZo.Common.ResFx
 		{
 			// SQLBased and Offline resources are both local; Remote is the only remote type
 			// checked, and other types count as neither.
-			return Type == ResourceType.SQLBased || Type == ResourceType.Offline;
+			return Type == ResourceType.Local || Type == ResourceType.Offline;
 		}
 
 		public bool IsRemote()

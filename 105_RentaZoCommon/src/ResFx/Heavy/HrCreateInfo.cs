@@ -59,7 +59,7 @@ namespace RentaZo.Common.ResFx.Heavy
 			{
 				throw new Exception("Name can not be null or empty");
 			}
-			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, lazyUpdate: false, overWritingState: false);
+			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 			// The flag numbers 1 to 8 must match the ones the reader checks. The flags are written
 			// first so the reader knows which optional strings follow.
 			compactSerializationHelper.SetFlag_Bool(IsReadOnly, 1);

@@ -82,7 +82,7 @@ namespace RentaZo.Common.ResFx.Heavy
 
 		public void CompactSave(ByteBuffer buf)
 		{
-			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, lazyUpdate: false, overWritingState: false);
+			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 			// Flags 1 to 9 here must match the reader below. Flag 2 holds IsIntact, so every
 			// string flag sits one higher than in HrCreateInfo.
 			compactSerializationHelper.SetFlag_Bool(IsReadOnly, 1);

@@ -43,7 +43,7 @@ namespace RentaZo.Common.ResFx.Heavy
 			{
 				throw new Exception("Name can not be null or empty");
 			}
-			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, lazyUpdate: false, overWritingState: false);
+			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 			// Flag numbers 1 to 6 must match the reader in the buffer constructor.
 			compactSerializationHelper.SetFlag_Bool(IsReadOnly, 1);
 			compactSerializationHelper.SetFlag_StringIsNotNullOrEmpty(Description, 2);

@@ -1,0 +1,11 @@
+namespace Bridarix.Utils.Application
+{
+	/// <summary>
+	/// Whether work may go on after an error: the rest of a batch, and the single operation that failed.
+	/// </summary>
+	public struct ContinueMode
+	{
+		public bool ContinueBatch;
+		public bool ContinueSingle;
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using Bridarix.Utils.Application.ErrorHandling;
+
+namespace Bridarix.Utils.Application
+{
+	/// <summary>
+	/// The process-wide handler of exceptions that nobody up the call chain handles: logs them and tells
+	/// whether the work may go on.
+	/// </summary>
+	public class ExceptionHandler
+	{
+		public static ExceptionHandler Instance { get; } = new ExceptionHandler();
+
+		public ContinueMode ProcessException(Exception exception, string message)
+		{
+			ContinueMode continueMode = new ContinueMode();
+			ExceptionHandlerHelper.CheckIfHasCritical(exception, message, ref continueMode);
+			Log.WriteError(message, exception);
+			return continueMode;
+		}
+
+		/// <summary>
+		/// userFriendly: the message shown is the exception's own text.
+		/// </summary>
+		public ContinueMode ProcessException(Exception exception, bool userFriendly)
+		{
+			return ProcessException(exception, exception.Message);
+		}
+	}
+}
