@@ -14,6 +14,20 @@ namespace RentaZo.Tests
     public class ActivatorCommonTests
     {
         [Fact]
+        public void MissingConfigIsWrittenWithDefaultsAndAnExistingOneIsRead()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string path = Path.Combine(Directory.CreateDirectory(dir).FullName, "DevActivatorConfig.xml");
+            ConfigBase<DevActivatorConfig>.Init("DevActivatorConfig.xml", true, dir);
+            Assert.Null(DevActivatorConfig.Instance.ActivatorServerUrl);
+            Assert.Contains("<DevActivatorConfig", File.ReadAllText(path));
+            File.WriteAllText(path, "<DevActivatorConfig><ActivatorServerUrl>http://127.0.0.1:1/</ActivatorServerUrl></DevActivatorConfig>");
+            ConfigBase<DevActivatorConfig>.Init("DevActivatorConfig.xml", true, dir);
+            Directory.Delete(dir, true);
+            Assert.Equal("http://127.0.0.1:1/activate", DefaultUrls.DefaultActivatorUrl);
+        }
+
+        [Fact]
         public async Task RefusingLicenceServerActivatesNothing()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
