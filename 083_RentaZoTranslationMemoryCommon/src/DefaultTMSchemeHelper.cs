@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using RentaZo.Common;
+using Bridarix.Utils;
 
 namespace RentaZo.TranslationMemory.Common
 {

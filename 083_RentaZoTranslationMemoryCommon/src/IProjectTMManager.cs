@@ -4,6 +4,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.CoreStructures;
 using System;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 
 namespace RentaZo.TranslationMemory.Common
 {

@@ -1,5 +1,6 @@
 using System;
 using RentaZo.Common;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.TranslationMemory.Common
 {

@@ -218,7 +218,7 @@ namespace RentaZo.TranslationMemory.Common
             return settings;
         }
 
-        public SerializableDictionary<Guid, TMQueryFilterSettings> AllFilterSettings = new SerializableDictionary<Guid, TMQueryFilterSettings>();
+        public RentaZo.Common.SerializableDictionary<Guid, TMQueryFilterSettings> AllFilterSettings = new RentaZo.Common.SerializableDictionary<Guid, TMQueryFilterSettings>();
 
         public TMAllQueryFilterSettings()
         {
@@ -227,7 +227,7 @@ namespace RentaZo.TranslationMemory.Common
         private static TMAllQueryFilterSettings load()
         {
             // Designer sessions never touch the user's file.
-            if (DesignHelper.IsDesigning())
+            if (RentaZo.Common.DesignHelper.IsDesigning())
             {
                 return new TMAllQueryFilterSettings();
             }

@@ -10,6 +10,7 @@ using Bridarix.Utils.Serialization;
 using RentaZo.Common;
 using RentaZo.Common.Model;
 using RentaZo.Common.ResFx;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 using RentaZo.TranslationMemory.Common.TMRepository;
 
 namespace RentaZo.TranslationMemory.Common
@@ -59,8 +60,8 @@ namespace RentaZo.TranslationMemory.Common
         {
             // Implicit conversions between TMType and ResourceType do the work. Changing either
             // enum can silently change this mapping.
-            get => TMType;
-            set => TMType = value;
+            get => (ResourceType)TMType;
+            set => TMType = (TMType)value;
         }
 
 		/// <summary>
@@ -218,14 +219,14 @@ namespace RentaZo.TranslationMemory.Common
 		{
             switch(Type)
             {
-                case ResourceType.LocalTM:
-                    return (this.Status == GlobalInfo.StatusEnum.Idle) && this.Valid;
+                case ResourceType.Local:
+                    return (this.Status == GlobalInfo.StatusEnum.Normal) && this.Valid;
 
-                case ResourceType.Server_TM:
-                    return (this.Status == GlobalInfo.StatusEnum.Idle);
+                case ResourceType.Remote:
+                    return (this.Status == GlobalInfo.StatusEnum.Normal);
 
-                case ResourceType.OfflineSyncTM:
-                    return (this.Status == GlobalInfo.StatusEnum.Idle) && this.Valid;
+                case ResourceType.Offline:
+                    return (this.Status == GlobalInfo.StatusEnum.Normal) && this.Valid;
 
                 default:
                     return false;
@@ -252,15 +253,15 @@ namespace RentaZo.TranslationMemory.Common
             
             switch(Type)
             {
-                case ResourceType.LocalTM:
+                case ResourceType.Local:
                     sRet += "Directory: " + Directory + "\r\n";
                     break;
 
-                case ResourceType.Server_TM:
+                case ResourceType.Remote:
                     sRet += "URL: " + Url + "\r\n";
                     break;
 
-                case ResourceType.OfflineSyncTM:
+                case ResourceType.Offline:
                     sRet += "URL: " + Url + "\r\n";
                     sRet += "Directory: " + Directory + "\r\n";
                     break;
@@ -272,7 +273,7 @@ namespace RentaZo.TranslationMemory.Common
 				"Default subject: " + DefaultSubject + "\r\n" +
 			   $"Use context: {UseContext}\r\n" +
 			   $"Guid: {Guid}\r\n" +
-                ((Type == ResourceType.OfflineSyncTM) ? $"Original Guid: {OriginalGuid}\r\n" : "") +
+                ((Type == ResourceType.Offline) ? $"Original Guid: {OriginalGuid}\r\n" : "") +
 			   $"Allow for multiple translation: {AllowMultipleTranslations}\r\n" +
                 "Readonly:" + RentaZoResourceManager.Instance.GetString("Common." + ReadOnly.ToString()) + "\r\n" +
 				$"Store document name: {StoreDocumentName}\r\n" +

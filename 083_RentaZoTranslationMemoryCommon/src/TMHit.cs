@@ -450,7 +450,7 @@ namespace RentaZo.TranslationMemory.Common
         /// </summary>
         public void SetAmbiguous()
         {
-            unambiguity = UnambiguityCheckResult.TooSmall;
+            unambiguity = UnambiguityCheckResult.Ambiguous;
         }
 
         /// <summary>
@@ -529,7 +529,7 @@ namespace RentaZo.TranslationMemory.Common
                 helper.SetFlag( 7 );
             }
 
-            if ( this.unambiguity == UnambiguityCheckResult.TooSmall )
+            if ( this.unambiguity == UnambiguityCheckResult.Ambiguous )
             {
                 helper.SetFlag (8);
             }
@@ -575,7 +575,7 @@ namespace RentaZo.TranslationMemory.Common
             isHitForOriginalSegementVersion = helper.IsFlagSet(6);
 
             // Default when neither flag 7 nor 8 was written.
-            this.unambiguity = UnambiguityCheckResult.NotChecked;
+            this.unambiguity = UnambiguityCheckResult.Undefined;
 
             if ( helper.IsFlagSet (7) )
             {
@@ -583,7 +583,7 @@ namespace RentaZo.TranslationMemory.Common
             }
             if ( helper.IsFlagSet (8) )
             {
-                this.unambiguity = UnambiguityCheckResult.TooSmall;
+                this.unambiguity = UnambiguityCheckResult.Ambiguous;
             }
 
             this.tmGuid = buf.ReadGUID();

@@ -15,12 +15,7 @@ using Bridarix.Utils.Serialization;
 using RentaZo.Common;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.Common.Model;
-using RentaZo.Common.Framework.Authorization;
-using RentaZo.Common.Exception;
-using RentaZo.Common.Framework.RoleManagement;
 using RentaZo.CoreStructures;
-using RentaZo.Common.Framework.Common;
-using RentaZo.Common.Framework.Caching;
 using RentaZo.Common.Resources;
 
 namespace RentaZo.TranslationMemory.Common

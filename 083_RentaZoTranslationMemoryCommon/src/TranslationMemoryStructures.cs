@@ -9,10 +9,11 @@ using Bridarix.Utils.Serialization;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Resources;
 using System.Runtime.Serialization;
 using RentaZo.Languages;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.TranslationMemory.Common
 {
