@@ -30,6 +30,55 @@ namespace Bridarix.Utils
         }
 
         /// <summary>
+        /// Whether the name can be used as a file name: not empty and free of characters a file name can't hold.
+        /// </summary>
+        public static bool IsFilenameValid(string name)
+        {
+            return !string.IsNullOrEmpty(name) && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && name.IndexOfAny(new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }) < 0;
+        }
+
+        /// <summary>
+        /// Deletes the folder (with its content when recursive), trying again a few times while another
+        /// process holds a file in it.
+        /// </summary>
+        public static void DeleteDirectoryRetry(string directoryPath, bool recursive = false)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    BridarixUtilsFileSystem.Default.Directory.Delete(directoryPath, recursive);
+                    return;
+                }
+                catch (IOException) when (attempt < 5)
+                {
+                    System.Threading.Thread.Sleep(100 * attempt);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Copies the files and sub folders of the source folder into the target folder (made when missing),
+        /// overwriting files of the same name. A missing source folder copies nothing; the target folder is
+        /// then made only when makeDirIfSrcMissing is set.
+        /// </summary>
+        public static void CopyContentOfFolder(string sourceFolder, string targetFolder, bool makeDirIfSrcMissing = false)
+        {
+            var fs = BridarixUtilsFileSystem.Default;
+            if (!fs.Directory.Exists(sourceFolder))
+            {
+                if (makeDirIfSrcMissing)
+                    fs.Directory.CreateDirectory(targetFolder);
+                return;
+            }
+            fs.Directory.CreateDirectory(targetFolder);
+            foreach (string file in fs.Directory.GetFiles(sourceFolder))
+                fs.File.Copy(file, Path.Combine(targetFolder, Path.GetFileName(file)), true);
+            foreach (string dir in fs.Directory.GetDirectories(sourceFolder))
+                CopyContentOfFolder(dir, Path.Combine(targetFolder, Path.GetFileName(dir)), true);
+        }
+
+        /// <summary>
         /// Makes a new sub folder with a random name under the parent folder; the name is chosen
         /// so that no folder of that name with any of the postfixes exists either. Returns the
         /// name (not the path).

@@ -74,6 +74,31 @@ namespace Bridarix.Utils
 
 		public static void WriteVerbose(string message) => write(TraceLevel.Verbose, message, null, null, null);
 
+		/// <summary>
+		/// Writes an entry of the given severity; before Initialize it throws InvalidOperationException when
+		/// throwsInvalidOE is set (else it writes anyway). addCallStack appends the caller's stack to the message.
+		/// </summary>
+		public static void Write(TraceLevel level, string message, string sender = null, string username = null, bool throwsInvalidOE = true, Exception exception = null, bool addCallStack = false)
+		{
+			if (!IsInitialized && throwsInvalidOE)
+				throw new InvalidOperationException("The log is not initialized.");
+			write(level, addCallStack ? message + Environment.NewLine + Environment.StackTrace : message, exception, sender, username);
+		}
+
+		public static void Write(string message, string sender, string userName) => write(TraceLevel.Info, message, null, sender, userName);
+
+		public static void WriteErrorWithCallStack(string message) => write(TraceLevel.Error, message + Environment.NewLine + Environment.StackTrace, null, null, null);
+
+		public static void WriteInfo(string message, Exception exception, string sender = null, string userName = null)
+			=> write(TraceLevel.Info, message, exception, sender, userName);
+
+		public static void WriteInfo(string message, string sender, string userName) => write(TraceLevel.Info, message, null, sender, userName);
+
+		public static void WriteVerbose(string message, Exception exception, string sender = null, string userName = null)
+			=> write(TraceLevel.Verbose, message, exception, sender, userName);
+
+		public static void WriteVerbose(string message, string sender, string userName) => write(TraceLevel.Verbose, message, null, sender, userName);
+
 		public static void Flush()
 		{
 			Trace.Flush();

@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Bridarix.Utils.Serialization;
+using Bridarix.Utils.Utils;
 
 namespace Bridarix.Utils
 {
@@ -74,6 +75,51 @@ namespace Bridarix.Utils
       new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, o);
       stream.Position = 0;
       return stream;
+    }
+
+    /// <summary>
+    /// The object in XML form in a memory stream (at its end; callers rewind it).
+    /// </summary>
+    public static MemoryStream SerializeXMLToMemory(object o)
+    {
+      var stream = new MemoryStream();
+      new XmlSerializer(o.GetType()).Serialize(stream, o);
+      return stream;
+    }
+
+    public static object DeserializeXMLFromMemory(Type type, Stream stream)
+    {
+      return new XmlSerializer(type).Deserialize(stream);
+    }
+
+    /// <summary>
+    /// Writes the object in binary form to the file with the formatter (a new BinaryFormatter when null)
+    /// and, when given, the binder.
+    /// </summary>
+    public static void SerializeBinary(object o, string filePath, SerializationBinder binder = null, IFormatter formatter = null)
+    {
+      formatter = formatter ?? new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+      if (binder != null)
+        formatter.Binder = binder;
+      using (Stream stream = BridarixUtilsFileSystem.Default.File.Create(filePath))
+        formatter.Serialize(stream, o);
+    }
+
+    /// <summary>
+    /// Reads back an object SerializeBinary wrote to the file (type: the type expected there).
+    /// </summary>
+    public static object DeserializeBinary(Type type, string filePath, SerializationBinder binder = null, IFormatter formatter = null)
+    {
+      using (Stream stream = BridarixUtilsFileSystem.Default.File.OpenRead(filePath))
+        return DeserializeFromStream(stream, binder, formatter);
+    }
+
+    public static object DeserializeFromStream(Stream stream, SerializationBinder binder = null, IFormatter formatter = null)
+    {
+      formatter = formatter ?? new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+      if (binder != null)
+        formatter.Binder = binder;
+      return formatter.Deserialize(stream);
     }
 
     public static object DeserializeFromMemory(Stream stream)

@@ -12,7 +12,7 @@ namespace Bridarix.Utils
     /// Creates a new folder under <paramref name="baseFolder"/> (the system temp folder when null);
     /// disposing the result deletes it with its content.
     /// </summary>
-    public static IDisposable GetTempFolderForScope(out string tempFolderPath, string baseFolder)
+    public static IDisposable GetTempFolderForScope(out string tempFolderPath, string baseFolder = null)
     {
       tempFolderPath = Path.Combine(baseFolder ?? Path.GetTempPath(), Guid.NewGuid().ToString("N"));
       Directory.CreateDirectory(tempFolderPath);
@@ -27,6 +27,22 @@ namespace Bridarix.Utils
     {
       tempFilePath = Path.Combine(baseFolder ?? Path.GetTempPath(), Guid.NewGuid().ToString("N") + (extension ?? ".tmp"));
       return new TempFileScope(tempFilePath);
+    }
+
+    /// <summary>
+    /// The folder for the program's temporary files (the system temp folder).
+    /// </summary>
+    public static string GetTempPathC()
+    {
+      return Path.GetTempPath();
+    }
+
+    /// <summary>
+    /// A new file name (the file is not made) in GetTempPathC(), with the extension (dot included) when given.
+    /// </summary>
+    public static string GetTempFileNameC(string extension = null)
+    {
+      return Path.Combine(GetTempPathC(), Guid.NewGuid().ToString("N") + (extension ?? ".tmp"));
     }
 
     private sealed class TempFileScope : IDisposable

@@ -44,5 +44,45 @@ namespace RentaZo.CoreStructures
 			UnicodeCategory category = char.GetUnicodeCategory(c);
 			return category == UnicodeCategory.OtherNumber || category == UnicodeCategory.LetterNumber;
 		}
+
+		/// <summary>
+		/// Punctuation that stands before a word: opening brackets and quotes, the straight
+		/// quotes and the inverted marks that open Spanish questions and exclamations.
+		/// </summary>
+		public static bool IsPrePunctuation(char c)
+		{
+			UnicodeCategory category = char.GetUnicodeCategory(c);
+			return category == UnicodeCategory.OpenPunctuation || category == UnicodeCategory.InitialQuotePunctuation
+				|| c == '"' || c == '\'' || c == '\u00BF' || c == '\u00A1';
+		}
+
+		/// <summary>
+		/// Punctuation that stands after a word: closing brackets and quotes, and the other
+		/// marks (period, comma, colon, ...) but not those that open a word.
+		/// </summary>
+		public static bool IsPostPunctuation(char c)
+		{
+			UnicodeCategory category = char.GetUnicodeCategory(c);
+			return category == UnicodeCategory.ClosePunctuation || category == UnicodeCategory.FinalQuotePunctuation
+				|| (category == UnicodeCategory.OtherPunctuation && c != '\u00BF' && c != '\u00A1');
+		}
+
+		public static bool IsWhitespaceOrPrePunctuation(char c)
+		{
+			return IsWhiteSpace(c) || IsPrePunctuation(c);
+		}
+
+		public static bool IsWhitespaceOrPostPunctuation(char c)
+		{
+			return IsWhiteSpace(c) || IsPostPunctuation(c);
+		}
+
+		/// <summary>
+		/// Characters that join two words into one token: dashes and slashes.
+		/// </summary>
+		public static bool IsWordDelimiter(char c)
+		{
+			return char.GetUnicodeCategory(c) == UnicodeCategory.DashPunctuation || c == '/' || c == '\\';
+		}
 	}
 }

@@ -1,6 +1,5 @@
 using Bridarix.Utils.Serialization;
 using System;
-using Bridarix.Utils.CrossMachineSync;
 using RentaZo.Common.Remoting;
 
 namespace RentaZo.Common {

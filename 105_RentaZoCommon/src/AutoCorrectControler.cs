@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Collections.Specialized;
+using Bridarix.Utils;
 
 namespace RentaZo.Common
 {

@@ -1,5 +1,4 @@
 using System;
-using Bridarix.Utils.CrossMachineSync;
 using RentaZo.Common.Remoting;
 
 namespace RentaZo.Common {

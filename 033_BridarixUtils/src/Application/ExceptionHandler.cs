@@ -26,5 +26,18 @@ namespace Bridarix.Utils.Application
 		{
 			return ProcessException(exception, exception.Message);
 		}
+
+		public ContinueMode ProcessException(Exception exception, string message, bool userFriendly)
+		{
+			return ProcessException(exception, message);
+		}
+
+		/// <summary>
+		/// The message is the product's string of the given resource id.
+		/// </summary>
+		public ContinueMode ProcessExceptionWithResId(Exception exception, string resId, bool userFriendly)
+		{
+			return ProcessException(exception, ResourceMgr.Instance.GetStringFromDefaultSource(resId));
+		}
 	}
 }

@@ -16,7 +16,8 @@ namespace Bridarix.Utils.Security
     {
       CURRENT_USER,
       LOCAL_MACHINE,
-      User = CURRENT_USER
+      User = CURRENT_USER,
+      CurrentUser = CURRENT_USER
     }
 
     public static string Encrypt(string value, Store store = Store.LOCAL_MACHINE)

@@ -13,5 +13,14 @@ namespace Bridarix.Utils.Utils
 			HashSet<T> toRemove = new HashSet<T>(items);
 			return list.RemoveAll(toRemove.Contains);
 		}
+
+		/// <summary>
+		/// Adds the items one by one (a set keeps only the ones it lacks).
+		/// </summary>
+		public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+		{
+			foreach (T item in items)
+				collection.Add(item);
+		}
 	}
 }

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using RentaZo.Common;
-using RentaZo.Common.Serialization;
 
 namespace RentaZo.Common.Application {
     /// <summary>

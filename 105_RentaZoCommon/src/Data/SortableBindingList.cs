@@ -436,7 +436,7 @@ namespace RentaZo.Common.Data
 				// the parameterless constructor.
 				const BindingFlags bindingFlags = BindingFlags.CreateInstance | BindingFlags.Instance | BindingFlags.Public;
 
-				return Activator.CreateInstance(type, bindingFlags, null, null, null);
+				return System.Activator.CreateInstance(type, bindingFlags, null, null, null);
 			}
 
 			/// <summary>Get type by enumerating instead of indexing. This is a bit harder as we can't modify the IEnumerable to reset things etc. so instead we

@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using Bridarix.Utils;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Common.ResFx
 {

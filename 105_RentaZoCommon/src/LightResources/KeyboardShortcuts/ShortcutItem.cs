@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Common.TagHandling;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 

@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Common.TagHandling;
 using System.Xml.Linq;
 using RentaZo.Activator.Common;
 

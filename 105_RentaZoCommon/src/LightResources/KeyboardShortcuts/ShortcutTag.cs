@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Common.TagHandling;
 
 namespace RentaZo.Common.LightResources.KeyboardShortcuts
 {

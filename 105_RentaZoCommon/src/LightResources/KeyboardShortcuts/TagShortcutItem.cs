@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Common.TagHandling;
 using RentaZo.Common;
 
 namespace RentaZo.Common.LightResources.KeyboardShortcuts

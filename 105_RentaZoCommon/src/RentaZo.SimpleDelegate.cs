@@ -1,0 +1,7 @@
+namespace RentaZo
+{
+    /// <summary>
+    /// A callback without arguments or result.
+    /// </summary>
+    public delegate void SimpleDelegate();
+}
