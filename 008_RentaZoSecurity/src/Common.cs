@@ -39,7 +39,30 @@ namespace RentaZo.Security
         OidcUserDisabled,
         OidcUserPending,
         OidcUserRejected,
-        IcrUserCannotLoginFromDesktop
+        IcrUserCannotLoginFromDesktop,
+        // The names the client's login code (LoginClient, ClientSessionManagerLogic) uses: where it means a result
+        // the server sends, it is that value; the rest are results the client reports itself.
+        Failure,
+        NtlmLogonMode,
+        FailedAnyway,
+        SsoPrincipalNameInvalid,
+        SsoFailure = SsoFailed,
+        SsoNotAuthenticatedSuccessfully = SsoFailed,
+        SsoPrincipalNameNotEnabled = SsoIsNotEnabledForUser,
+        InvalidUsernameOrPassword = InvalidPassword,
+        InvalidUserType = LocalCopyIsOpenedWithAnotherUser,
+        LocalCopyIsOpenedWithAnotherUserAccount = LocalCopyIsOpenedWithAnotherUser,
+        ClientVersionIndexOutOfDate = UnsupportedClientVersion,
+        ClientVersionNotSupported = UnsupportedClientVersion,
+        ServerVersionTooOld = UnsupportedServerVersion,
+        ServerVersionNotSupported = UnsupportedServerVersion,
+        LoginAccountLocked = AccountLocked,
+        LoginConnectionLimitReached = ConnectionLimitReached,
+        OidcAuthenticationFailed = OidcAuthFailed,
+        NewOidcUserSuccessfullyCreated = NewOidcUserCreated,
+        OidcUserIsDisabled = OidcUserDisabled,
+        OidcUserIsPending = OidcUserPending,
+        OidcUserIsRejected = OidcUserRejected
     }
 
     /// <summary>

@@ -6,12 +6,18 @@ namespace RentaZo.Security
     /// Only Local has a fixed number; the others follow by position, Oidc being 5.
     /// </summary>
     [Serializable]
-    public enum OriginType { Local = 0, AD, SAM, LT, Desktop, Oidc };
+    public enum OriginType { Local = 0, AD, SAM, LT, Desktop, Oidc,
+        // The names the client's login code (LoginClient, ClientSessionManagerLogic, ServerInfo) uses.
+        Cloud,
+        Ntlm = AD, LDAP = AD, Ldap = AD, Project = Local, OidcIdp = Oidc, LightweightPm = Desktop };
 
     public enum SubVendorType
     {
         None = 0,
         Manager = 1,
-        User = 2
+        User = 2,
+        // The names ClientSessionManagerLogic uses.
+        NotSupported = None,
+        SubVendorManager = Manager
     }
 }

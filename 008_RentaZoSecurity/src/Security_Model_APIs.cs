@@ -16,6 +16,9 @@ namespace RentaZo.Security
         GroupPM = 7,
         InCountryReviewers = 8,
         CheckOutCrew = 9,
+        // The names ClientSessionManagerLogic uses.
+        Projectmanager = ProjectManager,
+        ProjectmanagerGroup = GroupPM,
     }
 }
 

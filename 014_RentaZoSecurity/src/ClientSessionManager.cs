@@ -1,4 +1,3 @@
-using RentaZo.Common.Exception;
 using RentaZo.Common.WCFCommunication;
 using System;
 

@@ -15,6 +15,7 @@ using RentaZo.Common.Framework;
 using RentaZo.Security.Client;
 using RentaZo.Security.Client.Login;
 using RentaZo.Security.Client.Login.Oidc;
+using RentaZo.Security.Server;
 using Bridarix.Utils.Application;
 
 

@@ -8,7 +8,6 @@ using RentaZo.Activator.Common.ELM;
 using RentaZo.Common;
 using RentaZo.Security.Client.Login;
 using RentaZo.Security.Model.WCF;
-using RentaZo.Security.Model.DataModel;
 using RentaZo.Common.Model;
 
 namespace RentaZo.Security.Client

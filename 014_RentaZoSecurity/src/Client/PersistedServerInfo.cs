@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Bridarix.Utils;
 using RentaZo.Security.Client.Login;
-using RentaZo.Security.Model.DataModel;
 
 namespace RentaZo.Security.Client
 {

@@ -1,6 +1,5 @@
 namespace RentaZo.Security.Client
 {
-    using Bridarix.Utils.NHibernateExtension;
     using RentaZo.Activator.Common;
     using RentaZo.Common.Remoting;
     using System.Runtime.Remoting;

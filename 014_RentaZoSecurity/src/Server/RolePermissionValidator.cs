@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Security.Principal;
 using System.Threading;
 using System.Security.Permissions;
 using RentaZo.Common;
@@ -16,6 +18,10 @@ namespace RentaZo.Security.Server {
 		/// </summary>
 		public static bool IsInRole(Role role) {
 			return Thread.CurrentPrincipal.IsInRole(RoleHelper.RoleToString(role));
+		}
+
+		public static bool IsInAnyRole(IPrincipal principal, params Role[] roles) {
+			return roles.Any(role => principal.IsInRole(RoleHelper.RoleToString(role)));
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace RentaZo.Security.Sspi
 		private const byte StatusContinueNeeded = 1;
 		private const byte StatusEstablished = 3;
 
-		private readonly NegotiateContext _context = new NegotiateContext(isServer: false);
+		private readonly NegotiateContext _context = new NegotiateContext(server: false);
 
 		/// <summary>
 		/// Returns true if the session is established, i.e. client and server finished their negotiation.

@@ -12,6 +12,9 @@ namespace RentaZo.Security
         /// <summary>
         /// Flags enum: Both equals 3 and is stored as that integer.
         /// </summary>
-        Both = AD | SAM
+        Both = AD | SAM,
+        // The names the login client uses: SSO for local (SAM) and for domain (AD) Windows accounts.
+        LocalOnly = SAM,
+        DomainOnly = AD
     }
 }

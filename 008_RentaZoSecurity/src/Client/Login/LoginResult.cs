@@ -6,7 +6,7 @@ namespace RentaZo.Security.Client.Login
 {
 	public class LoginResult
 	{
-		public LoginResult(AuthenticationResult authResult, SecurityUserInfo userInfo, LoginMode loginMode, RentaZoVersion serverVersion, RentaZoVersion minClientVersion, bool isCloudServer, RSAParameters? serverPublicKey)
+		public LoginResult(AuthenticationResult authResult, SecurityUserInfo userInfo, LoginMode loginMode, RentaZoVersion serverVersion, RentaZoVersion minClientVersion, bool isCloudServer, RSAParameters? serverPublicKey = null)
 		{
 		    AuthResult = authResult;
 			UserInfo = userInfo;

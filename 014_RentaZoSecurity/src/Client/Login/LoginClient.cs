@@ -5,14 +5,12 @@ namespace RentaZo.Security.Client.Login
     using RentaZo.Common.Remoting;
     using System;
     using System.Linq;
-    using Bridarix.Utils.Authentication.Ntlm;
     using Bridarix.Utils.WCF;
     using Bridarix.Utils.Application;
     using Bridarix.Utils.DirectoryServices;
     using System.Runtime;
     using RentaZo.Common.WCFCommunication;
     using System.IO;
-    using Bridarix.Utils.Logging;
     using RentaZo.Security.Sspi;
     using RentaZo.Security.Client.DesktopApi;
     using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 namespace RentaZo.Security.Client.Login
 {
-    using Bridarix.Utils.Configuration.ServiceStack;
     using RentaZo.Common;
     using RentaZo.Common.WCFCommunication;
     using Microsoft.Extensions.DependencyInjection;

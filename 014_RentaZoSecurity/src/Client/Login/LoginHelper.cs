@@ -4,15 +4,11 @@ namespace RentaZo.Security.Client.Login
     using RentaZo.Common.Remoting;
     using RentaZo.Common;
     using System.Linq;
-    using Bridarix.Utils.Exception;
-    using Bridarix.Utils.Authentication.Ntlm;
     using Bridarix.Utils.WCF;
-    using Bridarix.Utils.Authentication;
     using Bridarix.Utils.Application;
     using Bridarix.Utils.DirectoryServices;
     using Microsoft.Win32;
     using RentaZo.Common.WCFCommunication;
-    using Bridarix.Utils.Logging;
     using System.Threading.Tasks;
     using RentaZo.Common.Framework;
     using System.Security.Claims;
@@ -165,7 +161,7 @@ namespace RentaZo.Security.Client.Login
                 GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.IsLocalCopyProject &&
                  serverKey == serverKeyProvider.GetServerKey(GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ServerURLForServerProject))
             {
-                localCopyData = GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.GetLocalCopyCreator();
+                localCopyData = (IForcedLoginUserData)GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.GetLocalCopyCreator();
             }
 
             return localCopyData;

@@ -14,6 +14,22 @@ namespace RentaZo.Security.Client.Login
         UserNameWithWinUser = 0x02,
         UserNameWithRentazoUser = 0x04,
         LT = 0x08,
-        Oidc = 0x10
+        Oidc = 0x10,
+        // The names the client's login code (LoginClient, LoginHelper, ClientSessionManagerLogic, ServerInfo,
+        // login dialog settings) uses: Windows-account login is SSO, user name and password is either a Windows
+        // account's (Ntlm) or a rentaZo user's.
+        NotSpecified = None,
+        Auto = None,
+        Sso = SSO,
+        Windows = SSO,
+        SessionKey = SSO,
+        ExternalIdP = SSO,
+        Ntlm = UserNameWithWinUser,
+        GeneralUsernamePassword = UserNameWithWinUser,
+        UserName = UserNameWithRentazoUser,
+        LocalUsernamePassword = UserNameWithRentazoUser,
+        ManagedLogin = UserNameWithRentazoUser,
+        Normal = UserNameWithWinUser | UserNameWithRentazoUser,
+        ManagedOidc = Oidc
     }
 }

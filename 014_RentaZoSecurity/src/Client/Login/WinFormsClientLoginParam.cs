@@ -1,5 +1,6 @@
 using Bridarix.Utils.Application;
 using RentaZo.Common;
+using RentaZo.Common.Activation;
 
 namespace RentaZo.Security.Client.Login
 {
@@ -9,7 +10,7 @@ namespace RentaZo.Security.Client.Login
             : base(userName, password, isPasswordHashed, supportedLoginModes)
         {
             ClientProduct = GetClientProduct();
-            this.UILangCode = ((ResourceMgr)RentaZoResourceManager.Instance).FixedLangModeData.ResLanguage;
+            this.UILangCode = ((ResourceMgr)RentaZoResourceManager.Instance).ResLanguage;
         }
 
         public static ClientProduct GetClientProduct()
