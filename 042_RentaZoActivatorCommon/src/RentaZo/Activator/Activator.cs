@@ -84,8 +84,10 @@ namespace RentaZo.Activator
 
         public RentaZoVersion GetMainProductVersion()
         {
-            Assembly main = Assembly.GetEntryAssembly();
-            return main == null ? null : new RentaZoVersion(main.GetName().Version);
+            // Hosted without an entry assembly (e.g. in another process's domain), the product is
+            // the build this activator belongs to.
+            Assembly main = Assembly.GetEntryAssembly() ?? typeof(Activator).Assembly;
+            return new RentaZoVersion(main.GetName().Version);
         }
 
         public string GetMainProductName()
