@@ -17,7 +17,8 @@ namespace ProjectServer
     public class AuthenticationProvider : IAuthenticationProvider
     {
         private static readonly RentaZoVersion serverVersion = new RentaZoVersion("9.0");
-        private static readonly RentaZoVersion minClientVersion = new RentaZoVersion("6.5");
+        // The build stamps no assembly version (0.0), so the stand-in sets no minimum client version.
+        private static readonly RentaZoVersion minClientVersion = new RentaZoVersion("0.0");
 
         private readonly IDictionary<string, string> users;
         private readonly RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(2048);
