@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 
 using RentaZo.Activator.Common;
 using RentaZo.Common;
-using RentaZo.MStar;
 
 namespace RentaZo.Termbase.Common 
 {

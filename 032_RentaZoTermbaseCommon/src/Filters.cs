@@ -739,13 +739,11 @@ namespace RentaZo.Termbase.Common {
 				// Both string fields share one multi-valued, nullable string definition built from
 				// the field name and the current scope.
 				return new TBStringMetaDefinition(fieldName, TBFilterContext.AsMetaScope<Context>(),
-					multi: true, searchable: true, descriptor: "", editable: true, nullable: true, defaultValue: null,
-					isBuiltIn: false);
+					builtIn: false, readOnly: false, description: "", unique: false, required: false, defaultValue: null);
 			}
             if (fieldName == "LastModified") {
                 return new TBDateTimeMetaDefinition(fieldName, TBFilterContext.AsMetaScope<Context>(),
-                    multi: true, searchable: true, descriptor: "", editable: true, nullable: true, defaultValue: null,
-                    isBuiltIn: false);
+                    builtIn: false, readOnly: false, description: "", unique: false, required: false, defaultValue: null);
             }
             // Only "Text", "Modifier" and "LastModified" get a pseudo definition; "IsStarred"
             // passes validateFieldName and is offered by GetPossibleSubjects for entries, yet

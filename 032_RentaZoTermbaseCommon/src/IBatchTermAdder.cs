@@ -1,5 +1,4 @@
 using System;
-using RentaZo.MemoDataLayer;
 
 namespace RentaZo.Termbase.Common
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.ResFx.Concrete;
 using RentaZo.CoreStructures;
 using Bridarix.Utils;
 

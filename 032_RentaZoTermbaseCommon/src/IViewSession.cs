@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.Exceptions;
 
 namespace RentaZo.Termbase.Common;
 

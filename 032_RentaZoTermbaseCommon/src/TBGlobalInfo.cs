@@ -8,7 +8,6 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using System.Collections.Specialized;
 using RentaZo.Common.Model;
-using RentaZo.Common.Exception;
 
 using RentaZo.Languages;
 using Bridarix.Utils.Serialization;
@@ -18,7 +17,7 @@ using System.Linq;
 namespace RentaZo.Termbase.Common
 {
   [Serializable]
-  public class TBGlobalInfo : GlobalInfo, ICompactSerializable, ICloneable<TBGlobalInfo>
+  public class TBGlobalInfo : RentaZo.Common.ResFx.GlobalInfo, ICompactSerializable, ICloneable<TBGlobalInfo>, ICloneable
   {
     #region attributes
     public TBType TBType;
@@ -61,8 +60,8 @@ namespace RentaZo.Termbase.Common
     [XmlIgnore]
     public override ResourceType Type
     {
-      get { return this.TBType; }
-      set { this.TBType = value; }
+      get { return (ResourceType)this.TBType; }
+      set { this.TBType = (TBType)value; }
     }
 
     public override bool MatchesCurrentVersion()
@@ -184,7 +183,7 @@ namespace RentaZo.Termbase.Common
     /// </summary>
     public static TBGlobalInfo CreateFromTBCreateInfo(TBCreateInfo i)
     {
-      TBGlobalInfo result = new TBGlobalInfo(ResourceType.Internal, i.Name, i.Directory,
+      TBGlobalInfo result = new TBGlobalInfo(ResourceType.Local, i.Name, i.Directory,
        null, i.DefaultDomain, i.DefaultSubject, i.Description, i.AuthorInfo,
        i.ClientID, i.ProjectID, i.IsReadOnly, i.IsModerated, i.ModLateDisclosure, i.IsLogged);
 
@@ -247,14 +246,14 @@ namespace RentaZo.Termbase.Common
       // neither.
       switch (Type)
       {
-        case ResourceType.Internal:
+        case ResourceType.Local:
           result += "Directory: " + Directory + "\r\n";
           break;
-        case ResourceType.External:
+        case ResourceType.Remote:
           result += "URL: " + Url + "\n\r";
           result += "Directory: " + Directory + "\r\n";
           break;
-        case ResourceType.ExternalPhysical:
+        case ResourceType.Offline:
           result += "URL: " + Url + "\n\r";
           break;
       }
@@ -264,7 +263,7 @@ namespace RentaZo.Termbase.Common
       result += "Default domain: " + DefaultDomain + "\n\r";
       result += "Default subject: " + DefaultSubject + "\n\r";
       result += "Guid: " + Guid.ToString() + "\n\r";
-      result += (Type == ResourceType.External ? "Original Guid: " + OriginalGuid.ToString() + "\n\r" : "");
+      result += (Type == ResourceType.Remote ? "Original Guid: " + OriginalGuid.ToString() + "\n\r" : "");
       result += "Readonly: " + RentaZoResourceManager.Instance.GetString("Common." + ReadOnly.ToString()) + "\n\r";
       result += "IsQTerm: " + RentaZoResourceManager.Instance.GetString("Common." + IsQTerm.ToString()) + "\n\r";
       result += "EditAccessURL: " + EditAccessURL;
@@ -317,7 +316,7 @@ namespace RentaZo.Termbase.Common
         // Each stored code is cut to its main language code, or kept whole for Chinese, before it
         // is compared. The lang argument must already be in that reduced form, because it is
         // compared unchanged.
-        string code = LangCodeHelper.GetMainLangCodeOrFullCodeForChinese((new Language(value)).LangCode);
+        string code = LangCodeHelper.GetMainLangCodeOrFullCodeForChinese((new RentaZo.Languages.Language(value)).LangCode);
 
         if (lang == code)
           return true;

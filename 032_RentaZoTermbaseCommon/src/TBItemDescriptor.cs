@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 
 using RentaZo.Activator.Common;
-using RentaZo.MStar;
 using RentaZo.Termbase.Common;
-using RentaZo.Security.AuthContract;
 
 namespace RentaZo.Termbase.Common
 {

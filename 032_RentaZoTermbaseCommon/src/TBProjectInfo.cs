@@ -57,7 +57,7 @@ namespace RentaZo.Termbase.Common
         /// serialized.
         /// </summary>
         [XmlIgnore]
-        public override GlobalInfo GenericGlobalInfo
+        public override RentaZo.Common.ResFx.GlobalInfo GenericGlobalInfo
         {
             get { return tbGlobalInfo; }
         }

@@ -355,7 +355,7 @@ namespace RentaZo.Termbase.Common
 
 						foreach ( string projLang in this[ nTBase ].GlobalInfo.Languages )
 						{
-							if ( Language.Similar( rqLang, projLang ) )
+							if ( RentaZo.Languages.Language.Similar( rqLang, projLang ) )
 							{
 								result.Add( this[ nTBase ] );
 								found = true;

@@ -71,7 +71,7 @@ namespace RentaZo.Termbase.Common
             {
                 var assembly = System.Reflection.Assembly.Load("RentaZo.Termbase");
                 var type = assembly.GetType("RentaZo.Termbase.LegacyTermBaseFactory", throwOnError: true);
-                return (ITermBaseFactory)Activator.CreateInstance(type);
+                return (ITermBaseFactory)System.Activator.CreateInstance(type);
             }
             catch (Exception ex)
             {

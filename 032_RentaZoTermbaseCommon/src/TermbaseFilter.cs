@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using RentaZo.MStar;
 using RentaZo.Termbase.Common;
 
 namespace RentaZo.Termbase.Common

@@ -153,6 +153,47 @@ internal sealed class BuildSessionAdapter :
         _pendingGlobalMetas = value;
     }
 
+    // ---- Entries -----------------------------------------------------------------------
+
+    /// <summary>The entry's ID is ignored; the term base assigns a new one.</summary>
+    public void AddEntry(TBEntry entry)
+    {
+        ThrowIfDisposed();
+        EnsureWritable();
+        SatelliteBridge.Store(entry, _edit.StoreSatellite);
+        _edit.AddEntry(Conversion.ToV2Entry(entry, entry.Modifier, MetaSchema()) with { Id = EntryId.None });
+    }
+
+    public void UpdateEntry(TBEntry entry)
+    {
+        ThrowIfDisposed();
+        EnsureWritable();
+        SatelliteBridge.Store(entry, _edit.StoreSatellite);
+        _edit.UpdateEntry(Conversion.ToV2Entry(entry, entry.Modifier, MetaSchema()));
+    }
+
+    /// <summary>Updates the entry when its ID is stored already, otherwise adds it under its own ID.</summary>
+    public void SetEntry(TBEntry entry)
+    {
+        ThrowIfDisposed();
+        EnsureWritable();
+        SatelliteBridge.Store(entry, _edit.StoreSatellite);
+        Entry v2 = Conversion.ToV2Entry(entry, entry.Modifier, MetaSchema());
+        if (v2.Id == EntryId.None) _edit.AddEntry(v2);
+        else if (_edit.GetEntry(v2.Id) != null) _edit.UpdateEntry(v2);
+        else _edit.AddEntryAt(v2.Id, v2);
+    }
+
+    public TBEntry GetEntry(int entryId, string user, bool loadImage)
+    {
+        ThrowIfDisposed();
+        Entry? v2 = _edit.GetEntry(new EntryId(entryId));
+        if (v2 == null) return null!;
+        TBEntry entry = Conversion.ToTbEntry(v2, MetaSchema());
+        if (loadImage) SatelliteBridge.Load(entry, _edit.GetSatellite);
+        return entry;
+    }
+
     // ---- Offline / sync ----------------------------------------------------------------
 
     public void GetOfflineConstructData(string fileName, string userName, int userRights)

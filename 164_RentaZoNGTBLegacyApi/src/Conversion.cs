@@ -30,8 +30,8 @@ namespace RentaZo.NGTB.LegacyApi
             {
                 TBValueSetMetaDefinition => MetaKind.ValueSet,
                 TBIntegerMetaDefinition => MetaKind.Integer,
-                TBFloatingPointMetaDefinition => MetaKind.FloatingPoint,
-                TBBooleanMetaDefinition => MetaKind.Boolean,
+                TBFloatingPointMetaDefinition => MetaKind.Float,
+                TBBooleanMetaDefinition => MetaKind.Bool,
                 TBDateTimeMetaDefinition => MetaKind.DateTime,
                 TBImageMetaDefinition => MetaKind.Image,
                 TBCaseSenseMetaDefinition => MetaKind.CaseSense,
@@ -47,16 +47,16 @@ namespace RentaZo.NGTB.LegacyApi
                 allowedValues = ImmutableArray.CreateRange(vs.AllowedValues);
 
             return new RentaZo.NGTB.Model.MetaDefinition(
-                name: def.Name ?? string.Empty,
-                scope: def.Scope,
-                kind: kind,
-                description: def.Description ?? string.Empty,
-                readOnly: def.ReadOnly,
-                unique: def.Unique,
-                required: def.Required,
-                polymorphicValue: null,
-                allowedValues: allowedValues,
-                declarationId: (def.Id > 0 ? def.Id : 0));
+                Name: def.Name ?? string.Empty,
+                Scope: (MetaScope)def.Scope,
+                Kind: kind,
+                Description: def.Description ?? string.Empty,
+                ReadOnly: def.ReadOnly,
+                Unique: def.Unique,
+                Required: def.Required,
+                DefaultValue: null,
+                AllowedValues: allowedValues,
+                DeclarationId: (def.Id > 0 ? def.Id : 0));
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace RentaZo.NGTB.LegacyApi
         /// </summary>
         public static RentaZo.Termbase.Common.TBMetaDefinition ToTbMetaDef(RentaZo.NGTB.Model.MetaDefinition d)
         {
-            var scope = d.Scope;
+            var scope = (TBMetaScope)d.Scope;
             var name = d.Name ?? string.Empty;
             var desc = d.Description ?? string.Empty;
             // This mirrors ToV2MetaDef: an unknown kind becomes a string definition. Value sets
@@ -73,40 +73,39 @@ namespace RentaZo.NGTB.LegacyApi
             RentaZo.Termbase.Common.TBMetaDefinition def = d.Kind switch
             {
                 MetaKind.ValueSet => new TBValueSetMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
                     unique: d.Unique, required: d.Required,
-                    polymorphicValue: null,
+                    defaultValue: null,
                     allowedValues: d.AllowedValues.IsDefaultOrEmpty
                         ? new List<string>()
-                        : new List<string>(d.AllowedValues),
-                    isVectorMeta: false),
+                        : new List<string>(d.AllowedValues)),
                 MetaKind.Integer => new TBIntegerMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
-                MetaKind.FloatingPoint => new TBFloatingPointMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
-                MetaKind.Boolean => new TBBooleanMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
+                MetaKind.Float => new TBFloatingPointMetaDefinition(
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
+                MetaKind.Bool => new TBBooleanMetaDefinition(
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
                 MetaKind.DateTime => new TBDateTimeMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
                 MetaKind.Image => new TBImageMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
                 MetaKind.CaseSense => new TBCaseSenseMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
                 MetaKind.PartialMatch => new TBPartialMatchMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
                 MetaKind.IntegerVector => new TBIntegerVectorMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required),
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null),
                 _ => new TBStringMetaDefinition(
-                    name, scope, readOnly: d.ReadOnly, description: desc,
-                    unique: d.Unique, required: d.Required)
+                    name, scope, builtIn: false, readOnly: d.ReadOnly, description: desc,
+                    unique: d.Unique, required: d.Required, defaultValue: null)
             };
 
             // Only a positive ID is copied, so the legacy object keeps whatever Id its constructor
@@ -137,23 +136,22 @@ namespace RentaZo.NGTB.LegacyApi
             // EntryId.None. Null strings become empty because the v2 model is built with non-null
             // text.
             var entry = new RentaZo.NGTB.Model.Entry(
-                id: (tb.ID >= 0 ? new EntryId(tb.ID) : RentaZo.NGTB.Model.EntryId.None),
-                creator: tb.Creator ?? string.Empty,
-                createdUtc: tb.Created,
-                modifier: string.IsNullOrEmpty(tb.Modifier) ? modifier ?? string.Empty : tb.Modifier,
-                lastModifiedUtc: tb.LastModified,
-                domain: tb.Domain ?? string.Empty,
-                subject: tb.Subject ?? string.Empty,
-                clientId: tb.ClientID ?? string.Empty,
-                projectId: tb.ProjectID ?? string.Empty,
-                note: tb.Note ?? string.Empty,
-                imageCaption: tb.ImageCaption ?? string.Empty,
-                image: (tb.Image is null ? (RentaZo.NGTB.Model.SatelliteRef?)null : new RentaZo.NGTB.Model.SatelliteRef(tb.Image.ID)),
-                languages: ToV2Languages(tb, schema),
-                customMetas: MetaConversion.ToV2(tb.CustomMetas?.MetaInfos, schema?.Entry),
-                needsModeration: tb.NeedsModeration,
-                pendingState: RentaZo.NGTB.Model.PendingState.None,
-                pendingSessionId: 0);
+                Id: (tb.ID >= 0 ? new EntryId(tb.ID) : RentaZo.NGTB.Model.EntryId.None),
+                Creator: tb.Creator ?? string.Empty,
+                CreatedUtc: tb.Created,
+                Modifier: string.IsNullOrEmpty(tb.Modifier) ? modifier ?? string.Empty : tb.Modifier,
+                LastModifiedUtc: tb.LastModified,
+                Domain: tb.Domain ?? string.Empty,
+                Subject: tb.Subject ?? string.Empty,
+                ClientId: tb.ClientID ?? string.Empty,
+                ProjectId: tb.ProjectID ?? string.Empty,
+                Note: tb.Note ?? string.Empty,
+                ImageCaption: tb.ImageCaption ?? string.Empty,
+                Image: (tb.Image is null ? (RentaZo.NGTB.Model.SatelliteRef?)null : new RentaZo.NGTB.Model.SatelliteRef(tb.Image.ID)),
+                Languages: ToV2Languages(tb, schema),
+                CustomMetas: MetaConversion.ToV2(tb.CustomMetas?.MetaInfos, schema?.Entry),
+                NeedsModeration: tb.NeedsModeration,
+                PendingState: RentaZo.NGTB.Model.PendingState.None);
 
             return entry;
         }
@@ -242,7 +240,7 @@ namespace RentaZo.NGTB.LegacyApi
                     needsModeration: false,
                     language: item.Lang,
                     definition: item.Definition,
-                    customMetas: MetaConversion.ToLegacy(item.CustomMetas, TBMetaScope.Language, schema?.Language));
+                    customMetaInfos: MetaConversion.ToLegacy(item.CustomMetas, TBMetaScope.Language, schema?.Language));
                 if (!item.Terms.IsDefaultOrEmpty)
                 {
                     foreach (var t in item.Terms)
@@ -269,9 +267,9 @@ namespace RentaZo.NGTB.LegacyApi
                     Forbidden = t.IsForbidden,
                     Example = t.Example ?? string.Empty,
                     Grammar = new RentaZo.NGTB.Model.Grammar(
-                         gender: t.GrammarGender ?? string.Empty,
-                         number: t.GrammarNumber ?? string.Empty,
-                         partOfSpeech: t.GrammarPartOfSpeech ?? string.Empty),
+                         Gender: t.GrammarGender ?? string.Empty,
+                         Number: t.GrammarNumber ?? string.Empty,
+                         PartOfSpeech: t.GrammarPartOfSpeech ?? string.Empty),
                     PrefixBoundaries = (t.PrefixBoundaries is null
                          ? ImmutableArray<int>.Empty
                          : ImmutableArray.Create(t.PrefixBoundaries)),
@@ -418,20 +416,20 @@ namespace RentaZo.NGTB.LegacyApi
                 langs = ImmutableArray.CreateRange(info.LanguagesAsArray);
 
             return new RentaZo.NGTB.Model.TermBaseInfo(
-                name: info.Name ?? string.Empty,
-                id: info.Guid,
-                languages: langs,
-                description: info.Description ?? string.Empty,
-                author: info.AuthorInfo ?? string.Empty,
-                defaultDomain: info.DefaultDomain ?? string.Empty,
-                defaultSubject: info.DefaultSubject ?? string.Empty,
-                defaultClient: info.ClientID ?? string.Empty,
-                defaultProject: info.ProjectID ?? string.Empty,
-                readOnly: info.ReadOnly,
-                isModerated: info.IsModerated,
-                moderationLateDisclosure: info.ModLateDisclosure,
-                isLogged: info.IsLogged,
-                isQTerm: info.IsQTerm);
+                Name: info.Name ?? string.Empty,
+                Id: info.Guid,
+                Languages: langs,
+                Description: info.Description ?? string.Empty,
+                Author: info.AuthorInfo ?? string.Empty,
+                DefaultDomain: info.DefaultDomain ?? string.Empty,
+                DefaultSubject: info.DefaultSubject ?? string.Empty,
+                DefaultClient: info.ClientID ?? string.Empty,
+                DefaultProject: info.ProjectID ?? string.Empty,
+                ReadOnly: info.ReadOnly,
+                IsModerated: info.IsModerated,
+                ModerationLateDisclosure: info.ModLateDisclosure,
+                IsLogged: info.IsLogged,
+                IsQTerm: info.IsQTerm);
         }
 
         #endregion
@@ -444,10 +442,10 @@ namespace RentaZo.NGTB.LegacyApi
         /// </summary>
         public static RentaZo.NGTB.Model.CaseSensitivity ToV2CaseSense(RentaZo.Termbase.Common.TBCaseSense cs) => cs switch
         {
-            TBCaseSense.Ignore => RentaZo.NGTB.Model.CaseSensitivity.Ignore,
-            TBCaseSense.Sensitive => RentaZo.NGTB.Model.CaseSensitivity.Sensitive,
+            TBCaseSense.Strict => RentaZo.NGTB.Model.CaseSensitivity.Strict,
+            TBCaseSense.Near => RentaZo.NGTB.Model.CaseSensitivity.Asymmetric,
             TBCaseSense.Insensitive => RentaZo.NGTB.Model.CaseSensitivity.Insensitive,
-            _ => RentaZo.NGTB.Model.CaseSensitivity.Sensitive
+            _ => RentaZo.NGTB.Model.CaseSensitivity.Strict
         };
 
         /// <summary>
@@ -456,10 +454,10 @@ namespace RentaZo.NGTB.LegacyApi
         /// </summary>
         public static RentaZo.Termbase.Common.TBCaseSense ToTbCaseSense(RentaZo.NGTB.Model.CaseSensitivity cs) => cs switch
         {
-            RentaZo.NGTB.Model.CaseSensitivity.Ignore => TBCaseSense.Ignore,
-            RentaZo.NGTB.Model.CaseSensitivity.Sensitive => TBCaseSense.Sensitive,
+            RentaZo.NGTB.Model.CaseSensitivity.Strict => TBCaseSense.Strict,
+            RentaZo.NGTB.Model.CaseSensitivity.Asymmetric => TBCaseSense.Near,
             RentaZo.NGTB.Model.CaseSensitivity.Insensitive => TBCaseSense.Insensitive,
-            _ => TBCaseSense.Sensitive
+            _ => TBCaseSense.Strict
         };
 
         /// <summary>
@@ -468,11 +466,11 @@ namespace RentaZo.NGTB.LegacyApi
         /// </summary>
         public static RentaZo.NGTB.Model.PartialMatch ToV2PartialMatch(RentaZo.Termbase.Common.TBPartialMatch pm) => pm switch
         {
-            TBPartialMatch.Never => RentaZo.NGTB.Model.PartialMatch.Never,
-            TBPartialMatch.Allow => RentaZo.NGTB.Model.PartialMatch.Allow,
-            TBPartialMatch.Always => RentaZo.NGTB.Model.PartialMatch.Always,
-            TBPartialMatch.Split => RentaZo.NGTB.Model.PartialMatch.Split,
-            _ => RentaZo.NGTB.Model.PartialMatch.Allow
+            TBPartialMatch.None => RentaZo.NGTB.Model.PartialMatch.None,
+            TBPartialMatch.Half => RentaZo.NGTB.Model.PartialMatch.Half,
+            TBPartialMatch.Any => RentaZo.NGTB.Model.PartialMatch.Any,
+            TBPartialMatch.Custom => RentaZo.NGTB.Model.PartialMatch.Custom,
+            _ => RentaZo.NGTB.Model.PartialMatch.Half
         };
 
         /// <summary>
@@ -481,11 +479,11 @@ namespace RentaZo.NGTB.LegacyApi
         /// </summary>
         public static RentaZo.Termbase.Common.TBPartialMatch ToTbPartialMatch(RentaZo.NGTB.Model.PartialMatch pm) => pm switch
         {
-            RentaZo.NGTB.Model.PartialMatch.Never => TBPartialMatch.Never,
-            RentaZo.NGTB.Model.PartialMatch.Allow => TBPartialMatch.Allow,
-            RentaZo.NGTB.Model.PartialMatch.Always => TBPartialMatch.Always,
-            RentaZo.NGTB.Model.PartialMatch.Split => TBPartialMatch.Split,
-            _ => TBPartialMatch.Allow
+            RentaZo.NGTB.Model.PartialMatch.None => TBPartialMatch.None,
+            RentaZo.NGTB.Model.PartialMatch.Half => TBPartialMatch.Half,
+            RentaZo.NGTB.Model.PartialMatch.Any => TBPartialMatch.Any,
+            RentaZo.NGTB.Model.PartialMatch.Custom => TBPartialMatch.Custom,
+            _ => TBPartialMatch.Half
         };
 
         #endregion

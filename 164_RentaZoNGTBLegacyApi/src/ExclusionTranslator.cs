@@ -12,8 +12,8 @@ namespace RentaZo.NGTB.LegacyApi
         {
             // The read-only exception always carries -1, whatever exclusionCode is given.
             try { return factory(); }
-            catch (SessionExclusionException ex) { throw new Termbase.TBExclusionException(ex.Message, exclusionCode); }
-            catch (ReadOnlyException ex) { throw new Termbase.TBReadOnlyException(ex.Message, -1); }
+            catch (SessionExclusionException ex) { throw new Termbase.Common.TBExclusionException(ex.Message, exclusionCode); }
+            catch (ReadOnlyException ex) { throw new Termbase.Common.TBReadOnlyException(ex.Message, -1); }
         }
     }
 }

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
 using RentaZo.CoreStructures;
-using RentaZo.NGTB.LegacyApi.Internal.MetaConversion;
-using RentaZo.NGTB.LegacyImport.Background;
+using static RentaZo.NGTB.LegacyApi.Internal.MetaConversion;
 using RentaZo.NGTB.Model;
 using RentaZo.NGTB.Sessions;
 using RentaZo.Termbase.Common;
@@ -74,7 +73,7 @@ internal sealed class QuerySessionAdapter : IQuerySession
             ownsSession = true;
             // A null user becomes an empty user name rather than falling back to this session, so
             // moderation is still applied under that name.
-            return _tb.ReadSession(new SessionUser(user ?? string.Empty, isOpenUser: false));
+            return _tb.ReadSession(new SessionUser(user ?? string.Empty, IsModerator: false));
         }
         ownsSession = false;
         return _read;
@@ -93,7 +92,7 @@ internal sealed class QuerySessionAdapter : IQuerySession
         try
         {
             // An empty pattern is passed as null, so "" and null both list every term.
-            var list = read.GetTermList(primaryLanguage, secondaryLanguage: secondaryLanguage, pattern: string.IsNullOrEmpty(pattern) ? null : pattern);
+            var list = read.GetTermList(primaryLanguage, secondaryLang: secondaryLanguage, prefixFilter: string.IsNullOrEmpty(pattern) ? null : pattern);
             var extracts = new List<TBTermExtract>(list.Count);
             // The cache exists only when a filter is given, so a null cache also means "no filter"
             // in the loop below.
@@ -132,6 +131,24 @@ internal sealed class QuerySessionAdapter : IQuerySession
         pass = entry is not null && CriterionEvaluator.MatchesCriterion(Conversion.ToTbEntry(entry, MetaSchema()), filter);
         cache[id.Value] = pass;
         return pass;
+    }
+
+    public TBEntry GetEntry(int entryId, string user, bool loadImage)
+    {
+        var read = OpenLookupSession(user, out bool owns);
+        try
+        {
+            var v2 = read.GetEntry(new RentaZo.NGTB.Model.EntryId(entryId));
+            if (v2 is null) return null!;
+            TBEntry entry = Conversion.ToTbEntry(v2, MetaSchema());
+            if (loadImage) LegacyApi.Internal.SatelliteBridge.Load(entry, read.GetSatellite);
+            return entry;
+        }
+        finally
+        {
+            if (owns)
+                read.Dispose();
+        }
     }
 
     public ITBSatelliteResource GetSatelliteResource(Guid guid)
@@ -188,7 +205,7 @@ internal sealed class QuerySessionAdapter : IQuerySession
         {
             // trgLang is not passed to the V2 manual lookup; it only reaches the caller through
             // the expanded hits.
-            var hits = read.LookupManual(term ?? string.Empty, srcLang, onlyExact: onlyExact, filter: v2Filter, lazy: lazy, allowAsterisk: allowAsterisk);
+            var hits = read.LookupManual(term ?? string.Empty, srcLang, exactOnly: onlyExact, filter: v2Filter, lazy: lazy, allowAsterisk: allowAsterisk);
             return ExpandHits(read, hits, filter);
         }
         finally
@@ -284,7 +301,7 @@ internal sealed class QuerySessionAdapter : IQuerySession
             var partner = _read.GetEntry(partnerId);
             if (partner is null)
                 continue;
-            result.Add(new TBEntryRelationshipInfo(r.Type, Conversion.ToTbEntry(partner, MetaSchema())));
+            result.Add(new TBEntryRelationshipInfo((TBEntryRelationshipType)(int)r.Type, Conversion.ToTbEntry(partner, MetaSchema())));
         }
         return result;
     }

@@ -312,12 +312,12 @@ namespace RentaZo.NGTB.LegacyApi
             {
                 case LegacyFormatState.V2:
                     return Open(path);
-                case LegacyFormatState.Legacy:
+                case LegacyFormatState.V0:
                     MigrateInPlace(path, progress);
                     return Open(path);
                 // A half-finished conversion is refused instead of converted again, so staged
                 // files are never mixed with a fresh run.
-                case LegacyFormatState.PartialInProgress:
+                case LegacyFormatState.InProgressOrFailed:
                     throw new TBException(
                         "Term base at '" + path + "' has a leftover '.partial/' directory from a crashed " +
                         "conversion. Delete the '.partial/' folder and reopen, or run " +
@@ -347,11 +347,11 @@ namespace RentaZo.NGTB.LegacyApi
                 {
                     return;
                 }
-                if (fmt == LegacyFormatState.PartialInProgress)
+                if (fmt == LegacyFormatState.InProgressOrFailed)
                     throw new TBException(
                         "Term base at '" + path + "' has a leftover '.partial/' directory from a crashed " +
                         "conversion. Delete the '.partial/' folder and reopen.");
-                if (fmt != LegacyFormatState.Legacy)
+                if (fmt != LegacyFormatState.V0)
                     throw new TBException("Not a rentaZo term base: '" + path + "'.");
 
                 // Conversion output is staged in .partial under the term base directory. The
@@ -372,7 +372,7 @@ namespace RentaZo.NGTB.LegacyApi
                         seen = n;
                         progress?.Report(new MigrationProgress(n, "Importing entries"));
                     });
-                    LegacyTermBaseImporter.Convert(path, partialDir, entryProgress, statusProgress: null);
+                    LegacyTermBaseImporter.Convert(path, partialDir, entryProgress, warnings: null);
                     progress?.Report(new MigrationProgress(seen, "Finalizing"));
                     // The commit runs inside the try, so a failure while moving files is logged
                     // and rolled back like an import failure. Files already moved into the base
@@ -478,9 +478,9 @@ namespace RentaZo.NGTB.LegacyApi
             switch (LegacyFormat.Detect(path))
             {
                 case LegacyFormatState.V2:
-                case LegacyFormatState.Legacy:
+                case LegacyFormatState.V0:
                     return;
-                case LegacyFormatState.PartialInProgress:
+                case LegacyFormatState.InProgressOrFailed:
                     throw new TBException(
                         "Term base at '" + path + "' has a leftover '.partial/' from a crashed conversion.");
                 default:
@@ -544,7 +544,7 @@ namespace RentaZo.NGTB.LegacyApi
         /// </summary>
         private static void EnsureV2(string path)
         {
-            if (LegacyFormat.Detect(path) == LegacyFormatState.Legacy)
+            if (LegacyFormat.Detect(path) == LegacyFormatState.V0)
                 MigrateInPlace(path);
         }
 

@@ -155,7 +155,7 @@ namespace RentaZo.NGTB.LegacyApi
             return new ItemDescriptor(
                 entry: Conversion.ToTbEntry(entry, MetaSchema()),
                 needsModeration: entry.NeedsModeration,
-                changeLog: changeLog);
+                changes: changeLog);
         }
 
         /// <summary>
@@ -572,14 +572,14 @@ namespace RentaZo.NGTB.LegacyApi
             // Any matching policy other than Exact or Boundary falls back to substring matching.
             FindMatchType matchType = options.MatchType switch
             {
-                TBManualMatchingPolicy.Exact => FindMatchType.Exact,
-                TBManualMatchingPolicy.Boundary => FindMatchType.Boundary,
+                TBManualMatchingPolicy.ExactOnly => FindMatchType.ExactOnly,
+                TBManualMatchingPolicy.WholeWordsOnly => FindMatchType.WholeWordsOnly,
                 _ => FindMatchType.Substring,
             };
             // Anything other than explicit case-insensitive matching is treated as case-sensitive.
-            FindCase caseMatch = options.CaseMatch == TBCaseMatchingPolicy.CaseInsensitive
-                ? FindCase.CaseInsensitive
-                : FindCase.CaseSensitive;
+            FindCase caseMatch = options.CaseMatch == TBCaseMatchingPolicy.IgnoreCase
+                ? FindCase.Insensitive
+                : FindCase.Sensitive;
             return new FindPattern(text, matchType, caseMatch);
         }
 
@@ -876,7 +876,7 @@ namespace RentaZo.NGTB.LegacyApi
             if (filter is null) return false;
             if (filter.CustomCriterion != null) return true;
             if (filter.TextCriteria != null && filter.TextCriteria.Length > 0) return true;
-            if (filter.NoteFilterMode != TBNoteFilterMode.NoFilter) return true;
+            if (filter.NoteFilterMode != TBNoteFilterMode.All) return true;
             // DateTime.MinValue and MaxValue mean the bound is unset; any other value requires the
             // in-memory filter pass.
             if (filter.ModifiedAfter != DateTime.MinValue) return true;
@@ -902,10 +902,10 @@ namespace RentaZo.NGTB.LegacyApi
 
             q = _sortDim switch
             {
-                TBSortDimension.Creation => q with { SortKey = V2SortKey.CreationDate },
-                TBSortDimension.ModificationDate => q with { SortKey = V2SortKey.ModificationDate },
-                TBSortDimension.UsageCounter => q with { SortKey = V2SortKey.UsageCounter },
-                TBSortDimension.Hits => q with { SortKey = V2SortKey.Hits },
+                TBSortDimension.Modifier => q with { SortKey = V2SortKey.Modifier },
+                TBSortDimension.LastModified => q with { SortKey = V2SortKey.LastModified },
+                TBSortDimension.Domain => q with { SortKey = V2SortKey.Domain },
+                TBSortDimension.Subject => q with { SortKey = V2SortKey.Subject },
                 TBSortDimension.Source => q with { SortKey = V2SortKey.SourceTerm, SortLang = _sourceLang },
                 TBSortDimension.Target => q with { SortKey = V2SortKey.TargetTerm, SortLang = _targetLang },
                 _ => q,

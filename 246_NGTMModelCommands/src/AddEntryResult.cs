@@ -10,6 +10,9 @@ namespace NGTM.Model.Commands
         [JsonProperty("result")]
         public ResultObject Result { get; private set; }
 
+        /// <summary>Whether the outcome is one of the Error values.</summary>
+        public bool IsError => Result != null && Result.ResultType >= AddEntryResultType.ErrorUnknown;
+
         public class ResultObject
         {
             [JsonProperty("resultType")]

@@ -14,6 +14,8 @@ namespace NGTM.Model.Commands
         {
             [JsonProperty("getResult")]
             public GetEntryResultType GetResult { get; private set; }
+            [JsonProperty("entry")]
+            public Entry Entry { get; private set; }
         }
     }
 }

@@ -5,6 +5,7 @@ namespace NGTM.Model.Commands
     /// </summary>
     public enum GetEntryResultType
     {
-        Success
+        Success,
+        NotFound
     }
 }

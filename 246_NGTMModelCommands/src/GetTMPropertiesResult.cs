@@ -1,11 +1,13 @@
+using Newtonsoft.Json;
+
 namespace NGTM.Model.Commands
 {
     /// <summary>
     /// Answer to GetProperties.
-    /// Its members take the engine model's entry, property and settings types, which come in with
-    /// the part that calls them.
     /// </summary>
     public class GetTMPropertiesResult
     {
+        [JsonProperty("result")]
+        public TMProperties Result { get; private set; }
     }
 }

@@ -14,6 +14,53 @@ namespace NGTM.Model.Commands
 
         public class Result
         {
+            [JsonProperty("hits")]
+            public List<Hit> Hits { get; private set; }
+            [JsonProperty("lscHits")]
+            public List<LSCHit> LSCHits { get; private set; }
+
+            /// <summary>
+            /// A stored entry that matches a query, with its match rate (percent, 100 or more for an
+            /// exact match).
+            /// </summary>
+            public class Hit : Entry
+            {
+                [JsonProperty("score")]
+                public uint Score { get; private set; }
+                [JsonProperty("fragmentHit")]
+                public bool FragmentHit { get; private set; }
+                [JsonProperty("fragmentRanges")]
+                public List<RangeInfo> FragmentRanges { get; private set; }
+                [JsonProperty("luToDestTags")]
+                public List<int> LuToDestTags { get; private set; }
+                [JsonProperty("unambiguity")]
+                public UnambiguityCheckResult Unambiguity { get; private set; }
+
+                public Hit(Segment source, Segment target, string previousSegmentContext, string followingSegmentContext, string doubleContext, Dictionary<string, MetaItem> metaMap, ulong? rootID)
+                    : base(source, target, previousSegmentContext, followingSegmentContext, doubleContext, metaMap, rootID)
+                {
+                }
+
+                public enum UnambiguityCheckResult
+                {
+                    Skipped,
+                    Passed,
+                    NotPassed
+                }
+            }
+
+            /// <summary>
+            /// A fragment of the query that the memory holds a translation for.
+            /// </summary>
+            public class LSCHit
+            {
+                [JsonProperty("range")]
+                public RangeInfo Range { get; private set; }
+                [JsonProperty("hitCount")]
+                public int HitCount { get; private set; }
+                [JsonProperty("target")]
+                public string Target { get; private set; }
+            }
         }
     }
 }

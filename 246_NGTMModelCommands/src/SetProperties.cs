@@ -1,11 +1,24 @@
+using Newtonsoft.Json;
+
 namespace NGTM.Model.Commands
 {
     /// <summary>
-    /// Sets the properties of a translation memory.
-    /// Its members take the engine model's entry, property and settings types, which come in with
-    /// the part that calls them.
+    /// Changes a memory's properties: the members left null are kept.
     /// </summary>
     public class SetProperties
     {
+        [JsonProperty("name")]
+        public string CommandName { get; private set; }
+        [JsonProperty("TM")]
+        public string TranslationMemoryName { get; private set; }
+        [JsonProperty("properties")]
+        public CoreTMProperties Properties { get; private set; }
+
+        public SetProperties(string tmName, CoreTMProperties properties)
+        {
+            CommandName = "SetProperties";
+            TranslationMemoryName = tmName;
+            Properties = properties;
+        }
     }
 }

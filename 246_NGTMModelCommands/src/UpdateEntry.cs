@@ -1,11 +1,24 @@
+using Newtonsoft.Json;
+
 namespace NGTM.Model.Commands
 {
     /// <summary>
-    /// Updates an entry of a translation memory.
-    /// Its members take the engine model's entry, property and settings types, which come in with
-    /// the part that calls them.
+    /// Replaces the entry with the same RootID in a translation memory.
     /// </summary>
     public class UpdateEntry
     {
+        [JsonProperty("name")]
+        public string CommandName { get; private set; }
+        [JsonProperty("TM")]
+        public string TranslationMemoryName { get; private set; }
+        [JsonProperty("entry")]
+        public Entry Entry { get; private set; }
+
+        public UpdateEntry(string tmName, Entry entry)
+        {
+            CommandName = "UpdateEntry";
+            TranslationMemoryName = tmName;
+            Entry = entry;
+        }
     }
 }

@@ -1,3 +1,7 @@
+// The parts keep process-wide state (resource manager, telemetry collector, dependency container),
+// as the program does: test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RentaZo.Tests
 {
     /// <summary>

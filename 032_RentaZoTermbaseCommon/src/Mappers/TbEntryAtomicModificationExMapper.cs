@@ -11,6 +11,7 @@ public static partial class TbEntryAtomicModificationExMapper
 {
     public static partial TbEntryAtomicModificationExDto ToDto(this TBEntryAtomicModificationEx model);
 
+    [MapProperty(nameof(TbEntryAtomicModificationExDto.Conflict), "inConflict")]
     public static partial TBEntryAtomicModificationEx ToModel(this TbEntryAtomicModificationExDto dto);
 
     /// <summary>

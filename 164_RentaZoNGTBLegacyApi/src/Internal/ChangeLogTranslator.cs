@@ -87,13 +87,13 @@ internal static class ChangeLogTranslator
                     // stored before the timeline is updated.
                     result[i] = t.OldText ?? string.Empty;
 
-                    if (rec.Action == Model.ChangeAction.Change)
+                    if (rec.Action == Model.ChangeAction.Update)
                     {
                         // A rename with empty new text leaves the previous text in place.
                         if (!t.TermId.IsNone && !string.IsNullOrEmpty(t.NewText!))
                             birthByGuid[t.TermId] = t.NewText!;
                     }
-                    else if (rec.Action == Model.ChangeAction.Remove)
+                    else if (rec.Action == Model.ChangeAction.Delete)
                     {
                         if (t.TermId.IsNone)
                             continue;
@@ -129,7 +129,7 @@ internal static class ChangeLogTranslator
             rec.ModifTimeUtc,
             ToTbTarget(rec.Target),
             ToTbAction(rec.Action),
-            valueIsListItemEvenForTextModif: false);
+            inConflict: false);
 
         switch (rec.Target)
         {
@@ -226,9 +226,9 @@ internal static class ChangeLogTranslator
             case Model.ChangeTarget.Entry:        return TBModifTarget.Entry;
             case Model.ChangeTarget.Language:     return TBModifTarget.Language;
             case Model.ChangeTarget.Term:         return TBModifTarget.Term;
-            case Model.ChangeTarget.EntryMeta:    return TBModifTarget.EntryMetaProperty;
-            case Model.ChangeTarget.LanguageMeta: return TBModifTarget.LanguageMetaProperty;
-            case Model.ChangeTarget.TermMeta:     return TBModifTarget.TermMetaProperty;
+            case Model.ChangeTarget.EntryMeta:    return TBModifTarget.EntryMeta;
+            case Model.ChangeTarget.LanguageMeta: return TBModifTarget.LanguageMeta;
+            case Model.ChangeTarget.TermMeta:     return TBModifTarget.TermMeta;
             // Target kinds not listed here fall back to Entry.
             default:                              return TBModifTarget.Entry;
         }
@@ -238,9 +238,9 @@ internal static class ChangeLogTranslator
     {
         switch (action)
         {
-            case Model.ChangeAction.Add:    return TBModifAction.Add;
-            case Model.ChangeAction.Change: return TBModifAction.Modify;
-            case Model.ChangeAction.Remove: return TBModifAction.Delete;
+            case Model.ChangeAction.Add:    return TBModifAction.Create;
+            case Model.ChangeAction.Update: return TBModifAction.Modify;
+            case Model.ChangeAction.Delete: return TBModifAction.Delete;
             // Action kinds not listed here fall back to Modify.
             default:                        return TBModifAction.Modify;
         }

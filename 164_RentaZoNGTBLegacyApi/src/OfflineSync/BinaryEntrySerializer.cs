@@ -55,7 +55,7 @@ internal static class BinaryEntrySerializer
         w.Write((uint)entry.Languages.Count);
         for (int i = 0; i < entry.Languages.Count; ++i)
         {
-            var lang = entry.Languages[i];
+            var lang = System.Linq.Enumerable.ElementAt(entry.Languages.WhereLanguage(_ => true), i).Value;
             w.Write((uint)lang.ID);                       // unique language ID
             w.Write(metaTankLayout.LangFirstMetaPos[i]);
             w.Write(langTankIndex[i]);

@@ -5,7 +5,7 @@ using System.IO;
 using Bridarix.Utils;
 using RentaZo.NGTB;
 using RentaZo.NGTB.LegacyApi;
-using RentaZo.NGTB.LegacyApi.Internal.MetaConversion;
+using static RentaZo.NGTB.LegacyApi.Internal.MetaConversion;
 using RentaZo.NGTB.Model;
 using RentaZo.NGTB.OfflineSync;
 using RentaZo.Termbase.Common;
@@ -184,8 +184,8 @@ public sealed class LegacyOfflineSyncSerializer : IOfflineSyncSerializer
                 ancestorsOut,
                 deletedOut,
                 info.CheckoutServerTime,
-                masterGuid: "",
-                firstNewEntryId: 0);
+                MasterGuid: "",
+                FirstNewEntryId: 0);
         }
         finally { TryDelete(tempFile); }
     }

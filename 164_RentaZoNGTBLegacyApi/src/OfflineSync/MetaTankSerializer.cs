@@ -207,8 +207,8 @@ namespace RentaZo.NGTB.LegacyApi.OfflineSync
         {
             // These defaults apply when a term has no record for a field. Case sense defaults to
             // WholeWordCaseInsensitive and partial match to T50Exclusive.
-            TBCaseSense caseSense = TBCaseSense.WholeWordCaseInsensitive;
-            TBPartialMatch partialMatch = TBPartialMatch.T50Exclusive;
+            TBCaseSense caseSense = TBCaseSense.Near;
+            TBPartialMatch partialMatch = TBPartialMatch.Half;
             bool isForbidden = false;
             string example = string.Empty;
             string gender = string.Empty;
@@ -581,12 +581,12 @@ namespace RentaZo.NGTB.LegacyApi.OfflineSync
         {
             switch (pm)
             {
-                case TBPartialMatch.NoPartialMatch: return 0;
-                case TBPartialMatch.T50Exclusive: return 50;
-                case TBPartialMatch.T100: return 100;
+                case TBPartialMatch.Any: return 0;
+                case TBPartialMatch.Half: return 50;
+                case TBPartialMatch.None: return 100;
                 // SubphraseDetected is stored as -1. Any other unlisted value is written as 0 and
                 // reads back as NoPartialMatch.
-                case TBPartialMatch.SubphraseDetected: return -1;
+                case TBPartialMatch.Custom: return -1;
                 default: return 0;
             }
         }
@@ -595,11 +595,11 @@ namespace RentaZo.NGTB.LegacyApi.OfflineSync
         {
             switch (v)
             {
-                case 0: return TBPartialMatch.NoPartialMatch;
-                case 50: return TBPartialMatch.T50Exclusive;
-                case 100: return TBPartialMatch.T100;
-                case -1: return TBPartialMatch.SubphraseDetected;
-                default: return TBPartialMatch.NoPartialMatch;
+                case 0: return TBPartialMatch.Any;
+                case 50: return TBPartialMatch.Half;
+                case 100: return TBPartialMatch.None;
+                case -1: return TBPartialMatch.Custom;
+                default: return TBPartialMatch.Any;
             }
         }
 
@@ -607,10 +607,10 @@ namespace RentaZo.NGTB.LegacyApi.OfflineSync
         {
             switch (v)
             {
-                case 0: return TBCaseSense.CaseInsensitive;
-                case 1: return TBCaseSense.WholeWordCaseInsensitive;
-                case 2: return TBCaseSense.WholeWordLocked;
-                default: return TBCaseSense.WholeWordLocked;
+                case 0: return TBCaseSense.Insensitive;
+                case 1: return TBCaseSense.Near;
+                case 2: return TBCaseSense.Strict;
+                default: return TBCaseSense.Strict;
             }
         }
     }

@@ -7,6 +7,9 @@ namespace NGTM.Model
     /// </summary>
     public class Tag
     {
+        /// <summary>The character that stands for a tag in segment text.</summary>
+        public const char Placeholder = '\uFFFC';
+
         [JsonProperty("text")]
         public string Text { get; private set; }
         [JsonProperty("type")]

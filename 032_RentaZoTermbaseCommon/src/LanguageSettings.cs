@@ -1,0 +1,37 @@
+using System;
+using Bridarix.Utils.Serialization;
+
+namespace RentaZo.Termbase.Common
+{
+	/// <summary>
+	/// The case sensitivity and prefix matching that new terms of a language get by default.
+	/// </summary>
+	[Serializable]
+	public class LanguageSettings : ICompactSerializable
+	{
+		public string languageID;
+		public TBCaseSense CaseSensitivity;
+		public TBPartialMatch PrefixMatching;
+
+		public LanguageSettings(string languageID, TBCaseSense caseSensitivity, TBPartialMatch prefixMatching)
+		{
+			this.languageID = languageID;
+			CaseSensitivity = caseSensitivity;
+			PrefixMatching = prefixMatching;
+		}
+
+		public LanguageSettings(ByteBuffer buf)
+		{
+			languageID = buf.ReadString();
+			CaseSensitivity = (TBCaseSense)buf.ReadCompactNumber();
+			PrefixMatching = (TBPartialMatch)buf.ReadCompactNumber();
+		}
+
+		public void CompactSave(ByteBuffer buf)
+		{
+			buf.WriteString(languageID);
+			buf.WriteCompactNumber((int)CaseSensitivity);
+			buf.WriteCompactNumber((int)PrefixMatching);
+		}
+	}
+}
