@@ -1,5 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Common.Job;
+using CommonProgressTexts = RentaZo.Common.Job.CommonProgressTexts;
 using Bridarix.Utils;
 
 namespace RentaZo.DocConverterFramework

@@ -6,7 +6,7 @@ namespace RentaZo.Server.Api.Desktop.Model
     public static partial class ProtoBufExtensions
     {
         // NEVER CHANGE THESE NUMBERS, THEY ARE KEYS OF THE WIRE FORMAT
-        private static void RegisterServerProjectDetailedInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectDetailedInfo), false).AddField(1, "ServerProjectInfo").AddField(2, "SourceConnectionInfo").AddField(3, "Users").AddField(4, "Documents").AddField(5, "DeletedDocuments").AddField(6, "TMs").AddField(7, "TBs").AddField(8, "RDs").AddField(9, "Resources").AddField(10, "TMMetaDefaultValues").AddField(11, "ResourceLastChangedTimestamp").AddField(12, "ChangeTrackingSettings"); }
+        private static void RegisterServerProjectDetailedInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectDetailedInfo), false).Add(1, "ServerProjectInfo").Add(2, "SourceConnectionInfo").Add(3, "Users").Add(4, "Documents").Add(5, "DeletedDocuments").Add(6, "TMs").Add(7, "TBs").Add(8, "RDs").Add(9, "Resources").Add(10, "TMMetaDefaultValues").Add(11, "ResourceLastChangedTimestamp").Add(12, "ChangeTrackingSettings"); }
         /// <summary>
         /// Carries only DocumentInfo under key 1, the same key that
         /// ServerProjectTranslationDocInfo2 uses for its DocumentInfo.
@@ -16,31 +16,31 @@ namespace RentaZo.Server.Api.Desktop.Model
         /// Keys 1-3 line up with the same fields on DocDivisionInfo2; keep them in step when adding
         /// fields to either type.
         /// </summary>
-        private static void RegisterDocumentInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentInfo), false).AddField(1, "StaticInfo").AddField(2, "DynamicInfo").AddField(3, "SegmentStatistics").AddField(4, "DocumentComments").AddField(5, "ImageInfo").AddField(6, "AnalyzedSize").AddField(7, "DBDocumentID").AddField(8, "StorageClusterSize"); }
+        private static void RegisterDocumentInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentInfo), false).Add(1, "StaticInfo").Add(2, "DynamicInfo").Add(3, "SegmentStatistics").Add(4, "DocumentComments").Add(5, "ImageInfo").Add(6, "AnalyzedSize").Add(7, "DBDocumentID").Add(8, "StorageClusterSize"); }
         /// <summary>
         /// Fields named "&lt;Name&gt;k__BackingField" are the compiler-made stores behind
         /// auto-properties. Renaming such a property, or turning it into a property with a
         /// hand-written field, changes that name, and the field then goes unregistered for its key.
         /// </summary>
-        private static void RegisterDocumentStaticInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentStaticInfo), false).AddField(1, "TargetLangCode").AddField(2, "DocumentGuid").AddField(3, "BirthId").AddField(4, "StorageDirectoryName").AddField(5, "LangIndependentGroupId").AddField(6, "MultiDocGroupId").AddField(7, "ParentDocumentBirthId").AddField(8, "ParentDocumentImportPath").AddField(9, "<ViewInfo>k__BackingField").AddField(10, "OriginalFile").AddField(11, "FilterName").AddField(12, "FilterConfigName").AddField(13, "DocumentType").AddField(14, "ExternalToolDocumentId").AddField(15, "ImportedAt").AddField(16, "PackageId").AddField(17, "<Dirty>k__BackingField").AddField(18, "_skeletonFilesExistAndAreAvailableInProject").AddField(19, "_skeletonFilesExistButShouldBeDownloadedFromServer"); }
+        private static void RegisterDocumentStaticInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentStaticInfo), false).Add(1, "TargetLangCode").Add(2, "DocumentGuid").Add(3, "BirthId").Add(4, "StorageDirectoryName").Add(5, "LangIndependentGroupId").Add(6, "MultiDocGroupId").Add(7, "ParentDocumentBirthId").Add(8, "ParentDocumentImportPath").Add(9, "<ViewInfo>k__BackingField").Add(10, "OriginalFile").Add(11, "FilterName").Add(12, "FilterConfigName").Add(13, "DocumentType").Add(14, "ExternalToolDocumentId").Add(15, "ImportedAt").Add(16, "PackageId").Add(17, "<Dirty>k__BackingField").Add(18, "_skeletonFilesExistAndAreAvailableInProject").Add(19, "_skeletonFilesExistButShouldBeDownloadedFromServer"); }
         /// <summary>
         /// Keys follow declaration order. A new field must take the next free number (17) and not
         /// be slotted into the middle, or older peers read values into the wrong members.
         /// </summary>
-        private static void RegisterDocumentDynamicInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentDynamicInfo), false).AddField(1, "<Dirty>k__BackingField").AddField(2, "documentName").AddField(3, "noSplitJoin").AddField(4, "sourceEditingDisabled").AddField(5, "currentSegmentIndex").AddField(6, "synchronizationInProgress").AddField(7, "majorVersion").AddField(8, "minorVersion").AddField(9, "lastSaved").AddField(10, "lastSplitJoin").AddField(11, "serverLastSplitJoinTimeStamp").AddField(12, "lqaModelLastChangedTimeStamp").AddField(13, "localCopyHasPendingChanges").AddField(14, "isQuickSynchPossible").AddField(15, "exportPath").AddField(16, "changeTrackingEnabledStates"); }
+        private static void RegisterDocumentDynamicInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentDynamicInfo), false).Add(1, "<Dirty>k__BackingField").Add(2, "documentName").Add(3, "noSplitJoin").Add(4, "sourceEditingDisabled").Add(5, "currentSegmentIndex").Add(6, "synchronizationInProgress").Add(7, "majorVersion").Add(8, "minorVersion").Add(9, "lastSaved").Add(10, "lastSplitJoin").Add(11, "serverLastSplitJoinTimeStamp").Add(12, "lqaModelLastChangedTimeStamp").Add(13, "localCopyHasPendingChanges").Add(14, "isQuickSynchPossible").Add(15, "exportPath").Add(16, "changeTrackingEnabledStates"); }
         /// <summary>
         /// Member names here are matched as strings, so a rename in the class breaks this
         /// registration with no compile error.
         /// </summary>
-        private static void RegisterDocumentComments(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentComments), false).AddField(1, "<Dirty>k__BackingField").AddField(2, "localCopyChanged").AddField(3, "serverTimeStamp").AddField(4, "comments"); }
-        private static void RegisterImageDocumentInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.ImageDocumentInfo), false).AddField(1, "<DirtyImageProperties>k__BackingField").AddField(2, "<DirtyLocalizedImage>k__BackingField").AddField(3, "locked").AddField(4, "instructions").AddField(5, "transcript").AddField(6, "sourceFileHash").AddField(7, "localizedImageFileName").AddField(8, "status").AddField(9, "localCopyChangedImageProperties").AddField(10, "localCopyChangedLocalizedImageFile").AddField(11, "imagePropertiesServerTimestamp").AddField(12, "localizedImageFileServerTimestamp"); }
-        private static void RegisterDocumentAnalyzedSize(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentAnalyzedSize), false).AddField(1, "WeightedCounts").AddField(2, "AnalysisVectors").AddField(3, "PTAVectors"); }
+        private static void RegisterDocumentComments(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentComments), false).Add(1, "<Dirty>k__BackingField").Add(2, "localCopyChanged").Add(3, "serverTimeStamp").Add(4, "comments"); }
+        private static void RegisterImageDocumentInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.ImageDocumentInfo), false).Add(1, "<DirtyImageProperties>k__BackingField").Add(2, "<DirtyLocalizedImage>k__BackingField").Add(3, "locked").Add(4, "instructions").Add(5, "transcript").Add(6, "sourceFileHash").Add(7, "localizedImageFileName").Add(8, "status").Add(9, "localCopyChangedImageProperties").Add(10, "localCopyChangedLocalizedImageFile").Add(11, "imagePropertiesServerTimestamp").Add(12, "localizedImageFileServerTimestamp"); }
+        private static void RegisterDocumentAnalyzedSize(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentAnalyzedSize), false).Add(1, "WeightedCounts").Add(2, "AnalysisVectors").Add(3, "PTAVectors"); }
         /// <summary>
         /// The capitalized third name is matched by exact case like the lowercase ones before it.
         /// </summary>
-        private static void RegisterViewSource(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.ViewSource), false).AddField(1, "memberDocuments").AddField(2, "rowInfos").AddField(3, "ContainsAllRowsOfMemberDocuments"); }
-        private static void RegisterComment(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.Comment), false).AddField(1, "CommentID").AddField(2, "AppliesTo").AddField(3, "Text").AddField(4, "CreatorUser").AddField(5, "CreationTime").AddField(6, "IsDeleted").AddField(7, "Category").AddField(8, "Origin"); }
-        private static void RegisterWeightedCounts(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.WeightedCounts), false).AddField(1, "Words").AddField(2, "Chars").AddField(3, "ReportID").AddField(4, "CountsAvailable"); }
+        private static void RegisterViewSource(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.ViewSource), false).Add(1, "memberDocuments").Add(2, "rowInfos").Add(3, "ContainsAllRowsOfMemberDocuments"); }
+        private static void RegisterComment(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.Comment), false).Add(1, "CommentID").Add(2, "AppliesTo").Add(3, "Text").Add(4, "CreatorUser").Add(5, "CreationTime").Add(6, "IsDeleted").Add(7, "Category").Add(8, "Origin"); }
+        private static void RegisterWeightedCounts(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.WeightedCounts), false).Add(1, "Words").Add(2, "Chars").Add(3, "ReportID").Add(4, "CountsAvailable"); }
         /// <summary>
         /// Key 1 belongs to the derived type and sits inside the subtype message, so it does not
         /// clash with key 1 ("Words") on AnalysisVectorsBase.
@@ -51,18 +51,18 @@ namespace RentaZo.Server.Api.Desktop.Model
         /// so this registration only makes the type known to the model.
         /// </summary>
         private static void RegisterPostTranslationAnalysisVectors(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.PostTranslationAnalysisVectors), false); }
-        private static void RegisterRowOrigin(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.RowOrigin), false).AddField(1, "DocumentIndex").AddField(2, "RowIndex"); }
+        private static void RegisterRowOrigin(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.RowOrigin), false).Add(1, "DocumentIndex").Add(2, "RowIndex"); }
         /// <summary>
         /// Keys 1-4 hold the shared base fields; keys 5 and 6 pick the derived type, so
         /// AnalysisVectors and PostTranslationAnalysisVectors arrive as the right class. Base keys
         /// and subtype keys share one number space here and must never collide.
         /// </summary>
-        private static void RegisterAnalysisVectorsBase(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.AnalysisVectorsBase), false).AddField(1, "Words").AddField(2, "Chars").AddField(3, "ReportID").AddField(4, "VectorsAvailable").AddSubType(5, typeof(RentaZo.CoreStructures.AnalysisVectors)).AddSubType(6, typeof(RentaZo.CoreStructures.PostTranslationAnalysisVectors)); }
+        private static void RegisterAnalysisVectorsBase(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.AnalysisVectorsBase), false).Add(1, "Words").Add(2, "Chars").Add(3, "ReportID").Add(4, "VectorsAvailable").AddSubType(5, typeof(RentaZo.CoreStructures.AnalysisVectors)).AddSubType(6, typeof(RentaZo.CoreStructures.PostTranslationAnalysisVectors)); }
         /// <summary>
         /// Key 10 stores the private total alongside the per-band counts, so a reader gets the
         /// stored total and does not rebuild it from keys 1-9.
         /// </summary>
-        private static void RegisterDocumentAnalysisVector(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentAnalysisVector), false).AddField(1, "XTranslated").AddField(2, "Match101").AddField(3, "Repetition").AddField(4, "Match100").AddField(5, "Match9599").AddField(6, "Match8594").AddField(7, "Match7584").AddField(8, "Match5074").AddField(9, "NoMatch").AddField(10, "_totalCount"); }
+        private static void RegisterDocumentAnalysisVector(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.CoreStructures.DocumentAnalysisVector), false).Add(1, "XTranslated").Add(2, "Match101").Add(3, "Repetition").Add(4, "Match100").Add(5, "Match9599").Add(6, "Match8594").Add(7, "Match7584").Add(8, "Match5074").Add(9, "NoMatch").Add(10, "_totalCount"); }
         /// <summary>
         /// Registered with no fields, so only the collection type itself is made known to the model
         /// here.
@@ -73,52 +73,52 @@ namespace RentaZo.Server.Api.Desktop.Model
         /// ("Muses" here, "Resources" there) the numbers mean different fields, so the two types
         /// can never be read as each other.
         /// </summary>
-        private static void RegisterServerProjectDataForManagement(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectDataForManagement), false).AddField(1, "ServerProjectInfo").AddField(2, "ContentSourceConnectionInfo").AddField(3, "Users").AddField(4, "Documents").AddField(5, "DeletedDocuments").AddField(6, "TMs").AddField(7, "TBs").AddField(8, "RDs").AddField(9, "Muses").AddField(10, "Resources").AddField(11, "TMMetaDefaultValues").AddField(12, "NotificationSettings").AddField(13, "PackageHubSettings").AddField(14, "MasterProjectInfo").AddField(15, "AutoAssignInfo").AddField(16, "TimeZoneInfo").AddField(17, "AutomationInfo").AddField(18, "WebServiceCallbackSettings").AddField(19, "ProjectWeightConfig").AddField(20, "ChangeTrackingSettings").AddField(21, "PreTransResourceFilter").AddField(22, "PreTransSelectedMTPlugins").AddField(23, "PreTransSelectedAIQEProviders").AddField(24, "PackageDetails"); }
+        private static void RegisterServerProjectDataForManagement(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectDataForManagement), false).Add(1, "ServerProjectInfo").Add(2, "ContentSourceConnectionInfo").Add(3, "Users").Add(4, "Documents").Add(5, "DeletedDocuments").Add(6, "TMs").Add(7, "TBs").Add(8, "RDs").Add(9, "Muses").Add(10, "Resources").Add(11, "TMMetaDefaultValues").Add(12, "NotificationSettings").Add(13, "PackageHubSettings").Add(14, "MasterProjectInfo").Add(15, "AutoAssignInfo").Add(16, "TimeZoneInfo").Add(17, "AutomationInfo").Add(18, "WebServiceCallbackSettings").Add(19, "ProjectWeightConfig").Add(20, "ChangeTrackingSettings").Add(21, "PreTransResourceFilter").Add(22, "PreTransSelectedMTPlugins").Add(23, "PreTransSelectedAIQEProviders").Add(24, "PackageDetails"); }
         /// <summary>
         /// Key 1 matches the layout of OldServerProjectTranslationDocInfo, so a reader of the old
         /// type sees DocumentInfo in both; keys 2-4 are skipped as unknown there.
         /// </summary>
-        private static void RegisterServerProjectTranslationDocInfo2(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2), false).AddField(1, "DocumentInfo").AddField(2, "WorkflowInfo").AddField(3, "Divisions").AddField(4, "TranslationJobId"); }
-        private static void RegisterMasterProjectInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.PackageHub.MasterProjectInfo), false).AddField(1, "MasterProjectGuid").AddField(2, "MasterProjectName").AddField(3, "HandoffStoryId").AddField(4, "HandoffVersion").AddField(5, "HandoffUserId").AddField(6, "HandoffUserName").AddField(7, "DeliverySequence").AddField(8, "DocGuidMappings").AddField(9, "SupportsServerConnections"); }
-        private static void RegisterServerProjectAutomationInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectAutomationInfo), false).AddField(1, "TurnedOff").AddField(2, "HasExportAction"); }
-        private static void RegisterWebServiceCallbackSettings(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.WebServiceCallbackSettings), false).AddField(1, "Enabled").AddField(2, "CallbackUrl"); }
+        private static void RegisterServerProjectTranslationDocInfo2(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2), false).Add(1, "DocumentInfo").Add(2, "WorkflowInfo").Add(3, "Divisions").Add(4, "TranslationJobId"); }
+        private static void RegisterMasterProjectInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.PackageHub.MasterProjectInfo), false).Add(1, "MasterProjectGuid").Add(2, "MasterProjectName").Add(3, "HandoffStoryId").Add(4, "HandoffVersion").Add(5, "HandoffUserId").Add(6, "HandoffUserName").Add(7, "DeliverySequence").Add(8, "DocGuidMappings").Add(9, "SupportsServerConnections"); }
+        private static void RegisterServerProjectAutomationInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ServerProjectAutomationInfo), false).Add(1, "TurnedOff").Add(2, "HasExportAction"); }
+        private static void RegisterWebServiceCallbackSettings(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.WebServiceCallbackSettings), false).Add(1, "Enabled").Add(2, "CallbackUrl"); }
         /// <summary>
         /// Key 2 is a plain field placed between two auto-property fields; its key must stay 2 even
         /// if the declaration order changes.
         /// </summary>
-        private static void RegisterPreTransFilter(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.PreTransFilter), false).AddField(1, "<TMs>k__BackingField").AddField(2, "tmFilter").AddField(3, "<Corpora>k__BackingField"); }
+        private static void RegisterPreTransFilter(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.PreTransFilter), false).Add(1, "<TMs>k__BackingField").Add(2, "tmFilter").Add(3, "<Corpora>k__BackingField"); }
         private static void RegisterPreTransSelectedMTPlugins(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.PreTransSelectedMTPlugins), false).AddField(1, "<Plugins>k__BackingField"); }
         private static void RegisterPreTransSelectedAIQEProviders(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.PreTransSelectedAIQEProviders), false).AddField(1, "<Providers>k__BackingField"); }
-        private static void RegisterDocumentWorkflowInfo2(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DocumentWorkflowInfo2), false).AddField(1, "<WorkflowStatus>k__BackingField").AddField(2, "Assignments").AddField(3, "SubvendorTasks"); }
+        private static void RegisterDocumentWorkflowInfo2(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DocumentWorkflowInfo2), false).Add(1, "<WorkflowStatus>k__BackingField").Add(2, "Assignments").Add(3, "SubvendorTasks"); }
         /// <summary>
         /// Keys 1-3 and 5 match the fields of the same name on DocumentInfo, which lets division
         /// and document parts be read the same way; key 4 takes the place DocumentInfo gives to
         /// comments.
         /// </summary>
-        private static void RegisterDocDivisionInfo2(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DocDivisionInfo2), false).AddField(1, "StaticInfo").AddField(2, "DynamicInfo").AddField(3, "SegmentStatistics").AddField(4, "WorkflowInfo").AddField(5, "AnalyzedSize"); }
-        private static void RegisterTMLanguageFilter(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.TMLanguageFilter), false).AddField(1, "<TMGuid>k__BackingField").AddField(2, "<TargetLangCode>k__BackingField"); }
-        private static void RegisterCorpusFilter(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.CorpusFilter), false).AddField(1, "<CorpusGuid>k__BackingField").AddField(2, "<TargetLangCode>k__BackingField"); }
-        private static void RegisterMTPluginLanguagePair(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.MTPluginLanguagePair), false).AddField(1, "<PluginId>k__BackingField").AddField(2, "<TargetLangCode>k__BackingField"); }
-        private static void RegisterAIQEProviderLanguagePair(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.AIQEProviderLanguagePair), false).AddField(1, "<Provider>k__BackingField").AddField(2, "<TargetLangCode>k__BackingField"); }
+        private static void RegisterDocDivisionInfo2(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DocDivisionInfo2), false).Add(1, "StaticInfo").Add(2, "DynamicInfo").Add(3, "SegmentStatistics").Add(4, "WorkflowInfo").Add(5, "AnalyzedSize"); }
+        private static void RegisterTMLanguageFilter(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.TMLanguageFilter), false).Add(1, "<TMGuid>k__BackingField").Add(2, "<TargetLangCode>k__BackingField"); }
+        private static void RegisterCorpusFilter(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.CorpusFilter), false).Add(1, "<CorpusGuid>k__BackingField").Add(2, "<TargetLangCode>k__BackingField"); }
+        private static void RegisterMTPluginLanguagePair(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.MTPluginLanguagePair), false).Add(1, "<PluginId>k__BackingField").Add(2, "<TargetLangCode>k__BackingField"); }
+        private static void RegisterAIQEProviderLanguagePair(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Common.Project.AIQEProviderLanguagePair), false).Add(1, "<Provider>k__BackingField").Add(2, "<TargetLangCode>k__BackingField"); }
         private static void RegisterDocumentAssignmentInfoCollection2(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DocumentAssignmentInfoCollection2), false).AddField(1, "documentAssignments"); }
-        private static void RegisterSubvendorTaskCollection(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.SubvendorTaskCollection), false).AddField(1, "isOpenSubvendorWorkflow").AddField(2, "tasks"); }
-        private static void RegisterDivisionStaticInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DivisionStaticInfo), false).AddField(1, "DivisionGuid").AddField(2, "FirstRowGuid").AddField(3, "LastRowGuid"); }
+        private static void RegisterSubvendorTaskCollection(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.SubvendorTaskCollection), false).Add(1, "isOpenSubvendorWorkflow").Add(2, "tasks"); }
+        private static void RegisterDivisionStaticInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DivisionStaticInfo), false).Add(1, "DivisionGuid").Add(2, "FirstRowGuid").Add(3, "LastRowGuid"); }
         /// <summary>
         /// Index fields are sent as stored and kept apart from the row GUIDs in DivisionStaticInfo
         /// under their own keys.
         /// </summary>
-        private static void RegisterDivisionDynamicInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DivisionDynamicInfo), false).AddField(1, "<Dirty>k__BackingField").AddField(2, "firstRowIndex").AddField(3, "lastRowIndex"); }
-        private static void RegisterSubvendorTask(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.SubvendorTask), false).AddField(1, "Role").AddField(2, "Deadline"); }
+        private static void RegisterDivisionDynamicInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.DivisionDynamicInfo), false).Add(1, "<Dirty>k__BackingField").Add(2, "firstRowIndex").Add(3, "lastRowIndex"); }
+        private static void RegisterSubvendorTask(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.SubvendorTask), false).Add(1, "Role").Add(2, "Deadline"); }
         /// <summary>
         /// Mixes a single "user" and a list "biddingUsers" under separate keys, so a value under
         /// one key never lands in the other.
         /// </summary>
-        private static void RegisterBiddingDocumentAssignmentDetailsInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.BiddingDocumentAssignmentDetailsInfo), false).AddField(1, "biddingGuid").AddField(2, "biddingStatus").AddField(3, "biddingDeadline").AddField(4, "user").AddField(5, "biddingUsers"); }
+        private static void RegisterBiddingDocumentAssignmentDetailsInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.BiddingDocumentAssignmentDetailsInfo), false).Add(1, "biddingGuid").Add(2, "biddingStatus").Add(3, "biddingDeadline").Add(4, "user").Add(5, "biddingUsers"); }
         /// <summary>
         /// Lowercase "userGuids" and capitalized "Users" are two distinct members with their own
         /// keys; the name matching is case-sensitive.
         /// </summary>
-        private static void RegisterChaotsourcingDocumentAssignmentDetailsInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ChaotsourcingDocumentAssignmentDetailsInfo), false).AddField(1, "userGuids").AddField(2, "Users"); }
+        private static void RegisterChaotsourcingDocumentAssignmentDetailsInfo(this RuntimeTypeModel model) { model.Add(typeof(RentaZo.Networking.Common.ServerProject.ChaotsourcingDocumentAssignmentDetailsInfo), false).Add(1, "userGuids").Add(2, "Users"); }
         /// <summary>
         /// No fields: an instance carries only its type, so it rebuilds with default member values.
         /// </summary>

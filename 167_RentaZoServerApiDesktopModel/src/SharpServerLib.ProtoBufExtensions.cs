@@ -23,7 +23,7 @@ namespace RentaZo.Server.Api.Desktop.Model
 	/// Both sides of the connection must register the same numbers for the same members, or values
 	/// land in the wrong member or are dropped.
 	/// </summary>
-	public static class ProtoBufExtensions
+	public static partial class ProtoBufExtensions
 	{
 		/// <summary>
 		/// Field numbers are the wire identity. Renumbering or reusing a number breaks messages

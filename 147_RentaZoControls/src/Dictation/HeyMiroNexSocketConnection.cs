@@ -236,7 +236,7 @@ namespace RentaZo.Controls.Dictation
       {
         try
         {
-          webSocket.Dispose();
+          ((IDisposable)webSocket).Dispose();
           webSocket = null;
         }
         catch { }

@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Common.Localization;
 
 
 namespace RentaZo.TranslationEnvironment.SegmentationRules

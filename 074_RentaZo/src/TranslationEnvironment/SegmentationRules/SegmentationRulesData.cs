@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Common.Localization;
 using System.Xml.Serialization;
 using RentaZo.Common;
 using System.Text.RegularExpressions;

@@ -105,42 +105,42 @@ namespace RentaZo.DocConverterFramework.Sdk
 		/// </summary>
 		public void PptxSpanTag(RentaZoXmlITagType type)
 		{
-			if (type == RentaZoXmlITagType.Start)
+			if (type == RentaZoXmlITagType.Open)
 				insidePptxSpanTagCounter++;
-			else if (type == RentaZoXmlITagType.End && insidePptxSpanTagCounter > 0)
+			else if (type == RentaZoXmlITagType.Close && insidePptxSpanTagCounter > 0)
 				insidePptxSpanTagCounter--;
 		}
 		public void PptxLinkTag(RentaZoXmlITagType type)
 		{
-			if (type == RentaZoXmlITagType.Start)
+			if (type == RentaZoXmlITagType.Open)
 				insidePptxLinkTagCounter++;
-			else if (type == RentaZoXmlITagType.End && insidePptxLinkTagCounter > 0)
+			else if (type == RentaZoXmlITagType.Close && insidePptxLinkTagCounter > 0)
 				insidePptxLinkTagCounter--;
 		}
 		public void ScriptTag(RentaZoXmlITagType type)
 		{
-			if (type == RentaZoXmlITagType.Start)
+			if (type == RentaZoXmlITagType.Open)
 				insideScriptTagCounter++;
-			else if (type == RentaZoXmlITagType.End && insideScriptTagCounter > 0)
+			else if (type == RentaZoXmlITagType.Close && insideScriptTagCounter > 0)
 				insideScriptTagCounter--;
 		}
 		public void RemovableSpanTag(RentaZoXmlITagType type)
 		{
-			if (type == RentaZoXmlITagType.Start)
+			if (type == RentaZoXmlITagType.Open)
 				insideRemovableSpanTagCounter++;
-			else if (type == RentaZoXmlITagType.End && insideRemovableSpanTagCounter > 0)
+			else if (type == RentaZoXmlITagType.Close && insideRemovableSpanTagCounter > 0)
 				insideRemovableSpanTagCounter--;
 		}
 		public void XlsxVisibleTag(RentaZoXmlITag tag)
 		{
-			if (tag.Type == RentaZoXmlITagType.Start)
+			if (tag.Type == RentaZoXmlITagType.Open)
 			{
 				insideXlsxVisibleTagCounter++;
 				// Only the most recent start tag is kept; it is not restored when a nested tag
 				// ends.
 				xlsxVisibleInlineTag = tag;
 			}
-			else if (tag.Type == RentaZoXmlITagType.End && insideXlsxVisibleTagCounter > 0)
+			else if (tag.Type == RentaZoXmlITagType.Close && insideXlsxVisibleTagCounter > 0)
 				insideXlsxVisibleTagCounter--;
 		}
 		private RentaZoXmlITag xlsxVisibleInlineTag;
@@ -153,9 +153,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 
 		public void PptxSvgTag(RentaZoXmlITagType type)
 		{
-			if (type == RentaZoXmlITagType.Start)
+			if (type == RentaZoXmlITagType.Open)
 				insidePptxSvgTagCounter++;
-			else if (type == RentaZoXmlITagType.End && insidePptxSvgTagCounter > 0)
+			else if (type == RentaZoXmlITagType.Close && insidePptxSvgTagCounter > 0)
 				insidePptxSvgTagCounter--;
 		}
 	}

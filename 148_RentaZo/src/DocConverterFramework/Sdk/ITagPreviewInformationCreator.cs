@@ -40,7 +40,7 @@ namespace RentaZo.DocConverterFramework.Sdk
             iTagPreviewInfos.Add(iTagPreviewInfos.Count.ToString(), info);
 
             ExSegment segment = new ExSegment();
-            segment.InsertString(0, s.Text + info.StartDelimiter + info.EndDelimiter);
+            segment.InsertString(0, s.Text + info.StartDelimiter + info.EndDelimiter, false, false, false);
 
             // The last tag is left out of the loop because it is the closing part, which is moved
             // after the new tag.
@@ -81,7 +81,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         public void ProcessTransformedFile(string transPath, string cleanedPath)
         {
             IFileSystem fileSystem = DocConverterFileSystem.Default;
-            PreviewInlineTagStack ioPreviewInlineTagStack = new PreviewInlineTagStack(iTagPreviewInfos);
+            PreviewInlineTagStack ioPreviewInlineTagStack = new PreviewInlineTagStack(iTagPreviewInfos, null);
 
             using (var fs = fileSystem.File.Create(cleanedPath))
             {

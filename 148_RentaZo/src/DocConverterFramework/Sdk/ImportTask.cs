@@ -6,6 +6,7 @@ using System.Data.SqlTypes;
 using System.Text;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
+using CpPathHelper = RentaZo.CoreStructures.CpPathHelper;
 using Bridarix.Utils;
 using System.IO.Abstractions;
 
@@ -568,7 +569,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 			RentaZo.CoreStructures.RowMeta rowmeta = new RentaZo.CoreStructures.RowMeta(
 				Guid.NewGuid(), containingRowMeta.ContextId,
 				containingRowMeta.StructuralPosition, prewhitespsb.ToSegment().FinalText,
-				postwhitespsb.ToSegment().FinalText);
+				postwhitespsb.ToSegment().FinalText, -1, -1);
 
 			RentaZo.CoreStructures.RowDecorationImpl rowdecoration = new RentaZo.CoreStructures.RowDecorationImpl();
 
@@ -579,7 +580,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 			// It is only a column value. Do not open the column value editor in rentaZo when double clicking the row.
 			rowdecoration.AddNoSplitJoinReason(new RentaZo.CoreStructures.NoSplitJoinReason(
 				"DocConverterFramework.TranslatableAttributeSplitJoin",
-				RentaZo.CoreStructures.NoSplitJoinReason.Kind.ColumnValue));
+				RentaZo.CoreStructures.NoSplitJoinReason.Kind.SplitJoin));
 
 			// The target starts empty; only the trimmed attribute value becomes the source.
 			RentaZo.CoreStructures.TranslationRowImpl toadd = new RentaZo.CoreStructures.TranslationRowImpl(

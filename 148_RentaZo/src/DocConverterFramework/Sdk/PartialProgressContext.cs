@@ -1,6 +1,7 @@
 using System;
 using RentaZo.Common;
 using RentaZo.Common.Job;
+using CommonProgressTexts = RentaZo.Common.Job.CommonProgressTexts;
 
 namespace RentaZo.DocConverterFramework.Sdk
 {

@@ -30,13 +30,13 @@ namespace RentaZo.DocConverterFramework.Sdk
 
         public void TitleTag(RentaZoXmlITagType type)
         {
-            if (type == RentaZoXmlITagType.OpenTag)
+            if (type == RentaZoXmlITagType.Open)
             {
                 insideTitleTagCounter++;
                 return;
             }
 
-            if (type == RentaZoXmlITagType.CloseTag && insideTitleTagCounter > 0)
+            if (type == RentaZoXmlITagType.Close && insideTitleTagCounter > 0)
             {
                 insideTitleTagCounter--;
             }

@@ -1,5 +1,5 @@
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.SegmentBuilder;
+using static RentaZo.CoreStructures.SegmentBuilder;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -370,7 +370,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                 {
                     // Only selection comments on the target are shifted or dropped. All other
                     // comments are copied as they stand.
-                    if (cmt.AppliesTo == CommentAppliesTo.SelectionTarget)
+                    if (cmt.AppliesTo == CommentAppliesTo.TargetRange)
                     {
                         int startPositionDecrease, lengthDecrease;
                         calculateStartPositionAndLengthDecreaseValue(cmt.StartPosition.Value, cmt.Length, removedRangesFromSegmentRelatedDataViewNotcorrespondsToSegmentDataView, out startPositionDecrease, out lengthDecrease);

@@ -8,7 +8,6 @@ namespace RentaZo.DocConverters.XML
 
   using RentaZo.Common;
   using RentaZo.CoreStructures;
-  using RentaZo.CoreStructures.Tokens;
   using RentaZo.DocConverterFramework.Sdk;
 
   [Serializable]
@@ -887,7 +886,7 @@ namespace RentaZo.DocConverters.XML
           }
         }
 
-        if (att.NonTransType != AttributeNontranslatebleTypeForTag.Translatable)
+        if (att.NonTransType != AttributeNontranslatebleTypeForTag.None)
         {
           // An attribute missing from the tag still takes part unless its handling treats the
           // missing value as not part of the list.

@@ -1,6 +1,6 @@
 using System;
 using RentaZo.TranslationMemory.Common;
-using static RentaZo.TranslationMemory.Common.TMRepository;
+using RentaZo.TranslationMemory.Common.TMRepository;
 
 #nullable disable
 

@@ -67,7 +67,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
         /// <param name="isclose">Is it a closing element?</param>
         /// <param name="isSimpleToken">Is it a simple token element?</param>
         /// <param name="type">Type of the element.</param>
-        public TransUnitElement(string name, string namespaceURI, bool isempty, bool isclose, bool isSimpleToken, string type)
+        public TransUnitElement(string name, string namespaceURI, bool isempty, bool isclose, bool isSimpleToken, string type = null)
         {
             this.name = name;
             this.namespaceURI = namespaceURI;
