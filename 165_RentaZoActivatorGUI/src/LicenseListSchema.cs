@@ -1,4 +1,4 @@
-using RentaZo.Activator.Common;
+using LicenseColumnKey = RentaZo.Activator.Common.LicenseColumnKey;
 using static RentaZo.Activator.Common.LicenseColumnKey;
 
 namespace RentaZo.ActivatorGUI

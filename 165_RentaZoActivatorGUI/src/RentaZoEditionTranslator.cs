@@ -16,23 +16,23 @@ namespace RentaZo.ActivatorGUI
 			{
 				return Common.RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.None");
 			}
-			if (ed.EditionType == Edition.EditionTypes.Unknown)
+			if (ed.EditionType == Edition.EditionTypes.edUnknown)
 			{
 				return Common.RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.Unknown");
 			}
-			if (ed.EditionType == Edition.EditionTypes.Demo)
+			if (ed.EditionType == Edition.EditionTypes.edRentaZoDemo)
 			{
 				return Common.RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.Demo");
 			}
-			if (ed.EditionType == Edition.EditionTypes.Corporate)
+			if (ed.EditionType == Edition.EditionTypes.edRentaZoCorporate)
 			{
 				return Common.RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.Corporate");
 			}
-			if (ed.EditionType == Edition.EditionTypes.Freelance)
+			if (ed.EditionType == Edition.EditionTypes.edRentaZoFreelance)
 			{
 				return Common.RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.Freelance");
 			}
-			if (ed.EditionType == Edition.EditionTypes.Network)
+			if (ed.EditionType == Edition.EditionTypes.edRentaZoNetwork)
 			{
 				return Common.RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.Network");
 			}
