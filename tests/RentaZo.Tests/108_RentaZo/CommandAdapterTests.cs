@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+using RentaZo.ApplicationFramework;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class CommandAdapterTests
+    {
+        // The ribbon adapters (CommandAdapter.2.cs) wait for AppModel; the menu adapter is bound the same way.
+        [Fact]
+        public void ClickingBoundMenuItemRunsCommand()
+        {
+            string ran = null;
+            var command = new Command("Save", (id, p) => { ran = id; return true; }, "File", "Save");
+            var item = new MenuItem("Save");
+            MenuItemCommandAdapter.Connect(item, command);
+
+            item.PerformClick();
+            Assert.Equal("Save", ran);
+
+            command.IsEnabled = false;
+            Assert.False(item.Enabled);
+        }
+    }
+}
