@@ -624,7 +624,7 @@ namespace RentaZo.CoreStructures
 
         public RowMeta(Guid rowId, string contextId, 
             string structuralPosition, FormattedString startingWhitespaces, FormattedString endingWhiteSpaces, 
-            int firstStructuralLabel, int lastStructuralLabel)
+            int firstStructuralLabel = -1, int lastStructuralLabel = -1)
         {
             // The order check runs before -1 is normalized. For example, (5, -1) throws here,
             // while (-1, 5) turns into (-1, -1).

@@ -58,6 +58,14 @@ namespace RentaZo.CoreStructures
 		}
 
 		/// <summary>
+		/// A copy under a new id; deleted only with isDeleted.
+		/// </summary>
+		public Comment WithNewId(bool isDeleted = false)
+		{
+			return new Comment(Guid.NewGuid(), Text, CreatorUser, CreationTime, Category, AppliesTo, Origin, isDeleted);
+		}
+
+		/// <summary>
 		/// Of all but the id, for telling whether two lists hold the same comments.
 		/// </summary>
 		public int GetHashCodeWithoutId()

@@ -8,5 +8,7 @@ namespace RentaZo.CoreStructures
         Open = 0,
         Close = 1,
         Empty = 2,
+        // The names the NGTM conversions use for the same kinds.
+        Start = Open, End = Close, Virtual = Empty,
     }
 }

@@ -17,6 +17,10 @@ namespace RentaZo.CoreStructures
         /// <summary>
         /// Not a real role; it stands for all roles combined for penalty calculation.
         /// </summary>
-        AllWithPenalties = 5
+        AllWithPenalties = 5,
+        /// <summary>
+        /// The name the NGTM conversions give to no known role.
+        /// </summary>
+        Unknown = None
     }
 }

@@ -6,5 +6,7 @@ namespace RentaZo.CoreStructures
     /// Byte-backed and serializable, so the declaration order fixes the stored values: Unambiguous
     /// is 0, Ambiguous 1, Undefined 2.
     /// </summary>
-    [Serializable] public enum UnambiguityCheckResult : byte { Unambiguous, Ambiguous, Undefined };
+    [Serializable] public enum UnambiguityCheckResult : byte { Unambiguous, Ambiguous, Undefined,
+        // The names the NGTM engine gives to the same results.
+        Passed = Unambiguous, NotPassed = Ambiguous, Skipped = Undefined };
 }

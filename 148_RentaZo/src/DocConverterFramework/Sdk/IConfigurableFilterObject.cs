@@ -21,5 +21,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// here, and implementers must match it.
         /// </summary>
         ChainingInformation ChaningInformation { get; }
+
+        string ConverterName { get; }
     }
 }

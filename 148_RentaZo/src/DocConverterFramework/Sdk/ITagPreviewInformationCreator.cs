@@ -99,7 +99,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 
                                     ioPreviewInlineTagStack.FullValue = mmqr.FullValue;
 
-                                    if (mmqr.State == RentaZoXmlReaderStates.Value)
+                                    if (mmqr.State == RentaZoXmlReaderStates.sbase)
                                     {
                                         bool processingFailed = false;
                                         // Each value is scanned for start and end markers, taking

@@ -87,7 +87,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                     while (!xmlr.EOF)
                     {
                         xmlr.Read();
-                        if (xmlr.State == RentaZoXmlReaderStates.Tag)
+                        if (xmlr.State == RentaZoXmlReaderStates.stag)
                         {
                             RentaZoXmlITag tag = xmlr.Tag;
                             string tagName = tag.Name.ToLowerInvariant();
@@ -132,12 +132,12 @@ namespace RentaZo.DocConverterFramework.Sdk
                                 // because currentResultTag is still zero.
                                 if (!iSegPartIdFound && currentResultTag > 0)
                                 {
-                                    if (tag.Type == RentaZoXmlITagType.ITag)
+                                    if (tag.Type == RentaZoXmlITagType.Open)
                                     {
                                         ++currentResultTag;
                                         continue;
                                     }
-                                    if (tag.Type == RentaZoXmlITagType.OTag)
+                                    if (tag.Type == RentaZoXmlITagType.Close)
                                     {
                                         --currentResultTag;
                                         continue;
@@ -262,7 +262,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                     xmlr.Read();
                     bool filteredHere = false;
                     string fullValue = xmlr.FullValue;
-                    if (xmlr.State == RentaZoXmlReaderStates.Text)
+                    if (xmlr.State == RentaZoXmlReaderStates.sbase)
                     {
                         if (!stack.InsideScriptTag)
                         {
@@ -309,7 +309,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                     }
                     else
                     {
-                        if (xmlr.State == RentaZoXmlReaderStates.Tag)
+                        if (xmlr.State == RentaZoXmlReaderStates.stag)
                         {
                             // The processing instruction is emitted once, just before the first
                             // tag of the document.
@@ -358,8 +358,8 @@ namespace RentaZo.DocConverterFramework.Sdk
             using (var dst = fileSystem.File.Create(destFilename)) // string must be translated to 8 bit utf-8
             using (var sw = new StreamWriter(dst, Encoding.UTF8))
             using (var xmlr = (encoding != null)
-                    ? new RentaZoXmlReader(new StreamReader(fileSystem.File.OpenRead(srcFilename), encoding, false), null, false, true)
-                    : new RentaZoXmlReader(new StreamReader(fileSystem.File.OpenRead(srcFilename), true), null, false, true))
+                    ? new RentaZoXmlReader(new StreamReader(fileSystem.File.OpenRead(srcFilename), encoding, false), new StreamReader(fileSystem.File.OpenRead(srcFilename), encoding, false), null, false, true)
+                    : new RentaZoXmlReader(new StreamReader(fileSystem.File.OpenRead(srcFilename), true), new StreamReader(fileSystem.File.OpenRead(srcFilename), true), null, false, true))
             {
                 // -- read it as a text
                 while (!xmlr.EOF)
@@ -368,7 +368,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                     bool filteredHere = false;
                     removeTextLengthAttribute = false;
                     string fullValue = xmlr.FullValue;
-                    if (xmlr.State == RentaZoXmlReaderStates.Text)
+                    if (xmlr.State == RentaZoXmlReaderStates.sbase)
                     {
                         if (stack.InsideScriptTag || stack.InsideRemovableSpanTag)
                         {
@@ -425,7 +425,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                             continue;
                         }
                     }
-                    else if (xmlr.State == RentaZoXmlReaderStates.Tag)
+                    else if (xmlr.State == RentaZoXmlReaderStates.stag)
                     {
                         RentaZoXmlITag tag = xmlr.Tag;
                         if (tag.Name.ToLowerInvariant() == "span")
@@ -434,7 +434,7 @@ namespace RentaZo.DocConverterFramework.Sdk
                             // content; the stack tracks them so their own close tag is dropped
                             // too.
                             if (tag.Attributes.Count(a => a.Name.ToLowerInvariant() == "style" && a.Value.Contains("display:none")) > 0 ||
-                                (stack.InsideRemovableSpanTag && tag.Type == RentaZoXmlITagType.OTag))
+                                (stack.InsideRemovableSpanTag && tag.Type == RentaZoXmlITagType.Close))
                             {
                                 stack.RemovableSpanTag(tag.Type);
                                 continue;
@@ -497,7 +497,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 
         private static void handlePptOrPptxContent(StreamWriter sw, RentaZoXmlReader xmlr, HtmlpStack stack, string fullValue, CharacterBasedConverterBase.SourceType sourceType, string fileSubDirname, Dictionary<string, ExITagPreviewInfo> iTagPreviewInfos, bool removeTextLengthAttribute = false)
         {
-            if (xmlr.State == RentaZoXmlReaderStates.Tag)
+            if (xmlr.State == RentaZoXmlReaderStates.stag)
             {
                 RentaZoXmlITag tag = xmlr.Tag;
                 string s;
@@ -528,7 +528,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 
                         // Open span, tspan and a tags are buffered rather than written, so a label
                         // spread over several of them can be rejoined before output.
-                        if (tag.Type == RentaZoXmlITagType.OTag)
+                        if (tag.Type == RentaZoXmlITagType.Close)
                         {
                             s = createOpenXmlContent(tag.ToString(), null, sourceType);
                             stack.AddPptxSpanBlock(s);
@@ -569,7 +569,7 @@ namespace RentaZo.DocConverterFramework.Sdk
             }
             else if (!stack.InsideScriptTag)
             {
-                if (xmlr.State == RentaZoXmlReaderStates.Text)
+                if (xmlr.State == RentaZoXmlReaderStates.sbase)
                 {
                     if (stack.MayJoinPptxSpans)
                     {
@@ -616,7 +616,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 
         private static bool handleXlsOrXlsxContent(StreamWriter sw, RentaZoXmlReader xmlr, HtmlpStack stack, string fullValue, CharacterBasedConverterBase.SourceType sourceType, string fileSubDirname)
         {
-            if (xmlr.State == RentaZoXmlReaderStates.Tag)
+            if (xmlr.State == RentaZoXmlReaderStates.stag)
             {
                 RentaZoXmlITag tag = xmlr.Tag;
                 if (tag.Name.ToLowerInvariant() == "script")
@@ -670,7 +670,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 
         private static void handleRtfOrDocxContent(StreamWriter sw, RentaZoXmlReader xmlr, string fullValue, CharacterBasedConverterBase.SourceType sourceType, string fileSubDirname)
         {
-            if (xmlr.State == RentaZoXmlReaderStates.Tag)
+            if (xmlr.State == RentaZoXmlReaderStates.stag)
             {
                 RentaZoXmlITag tag = xmlr.Tag;
                 string[] atts = { "onmouseover", "onmouseout" };
@@ -682,7 +682,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 
                 writeTagWithoutSomeAttributes(sw, xmlr, tag, atts, fileSubDirname, sourceType);
             }
-            else if ((xmlr.State != RentaZoXmlReaderStates.Comment) && (xmlr.State != RentaZoXmlReaderStates.PI))
+            else if ((xmlr.State != RentaZoXmlReaderStates.scomment) && (xmlr.State != RentaZoXmlReaderStates.sscript))
             {
                 sw.Write(fullValue);
             }
