@@ -455,7 +455,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             var tag = ch.ITag;
             if (tag != null
                 && tag.Name == "x"
-                && tag.TagType == SectionTag.Types.Atomic)
+                && tag.TagType == SectionTag.Types.Empty)
             {
                 // Only atomic x tags whose id starts with "locked" get a new id. The counter
                 // increments even on the first occurrence of an xid.

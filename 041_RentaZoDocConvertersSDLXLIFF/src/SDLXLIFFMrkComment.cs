@@ -25,9 +25,9 @@ namespace RentaZo.DocConverters.SDLXLIFF
         if (IsSegmentComment)
         {
           if (originatesFromSource)
-            return CommentAppliesTo.SourceSegment;
+            return CommentAppliesTo.Source;
           else
-            return CommentAppliesTo.TargetSegment;
+            return CommentAppliesTo.Target;
         }
         else
         {

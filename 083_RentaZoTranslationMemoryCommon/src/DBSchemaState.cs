@@ -39,5 +39,17 @@ namespace RentaZo.TranslationMemory.Common
 		/// The schema has a higher version.
 		/// </summary>
 		HigherVersion,
+
+		/// <summary>
+		/// The states the NGTM engine reports for a memory.
+		/// </summary>
+		Unknown,
+		NewInMemory,
+		NewConnecting,
+		NewWaitingForUserInput,
+		UpgradeStarted,
+		UpgradeInProgress,
+		UpgradeCompleted,
+		NgtmReady,
 	}
 }

@@ -26,6 +26,12 @@ namespace RentaZo.TranslationMemory.Common
         Date,
         PickListSingle,
         PickListMultiple
+        // Names the NGTM conversions use for the same types.
+        , Text = PlainText, SinglePickList = PickListSingle, MultiPickList = PickListMultiple,
+        StringType = PlainText, String = PlainText, NumberType = Integer, Int = Integer, DateType = Date, DateTime = Date,
+        PickListType = PickListSingle, MultiPickListType = PickListMultiple,
+        // Engine meta types with no core property type of their own.
+        Bool = 5, Long = 6
     }
 
     /// <summary>
@@ -36,6 +42,8 @@ namespace RentaZo.TranslationMemory.Common
         OldTMEngine = 0,
         NGTMEngine = 1,
         HybridTMEngine = -1,
+        // Names the engine collection uses.
+        ClassicTM = OldTMEngine, NGTM = NGTMEngine,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]
@@ -63,7 +71,11 @@ namespace RentaZo.TranslationMemory.Common
         Internal = 0,
         Source = 1,
         Target = 2,
-        Modified = 3
+        Modified = 3,
+        // Names the NGTM engine code uses: entry ID is the internal order, date the modification date.
+        EntryId = Internal, Date = Modified,
+        Relevance = 4,
+        CreationDate = 5
     }
 
     public enum QueryWindowSortOrder
@@ -82,7 +94,9 @@ namespace RentaZo.TranslationMemory.Common
     {
         NewEntry = 0,
         ExistingChanged = 1,
-        ExistingKept = 2
+        ExistingKept = 2,
+        // Names the NGTM conversions use for the same changes.
+        Add = NewEntry, Modify = ExistingChanged, None = ExistingKept
     }
 
     /// <summary>
@@ -127,6 +141,8 @@ namespace RentaZo.TranslationMemory.Common
     {
         Soft = 0,
         Strict = 1
+        // Names the NGTM conversions use.
+        , SoftFilter = Soft, HardFilter = Strict
     }
 
     public enum TMFilterOperators
@@ -151,6 +167,13 @@ namespace RentaZo.TranslationMemory.Common
         /// The numeric values are explicit, so reordering the members would not change them.
         /// </summary>
         DifferentThanInProject = 16,
+        // Names the NGTM conversions use: the same operators, and the two text operators they add.
+        StartsWith = 17,
+        EndsWith = 18,
+        Equal = Equals, NotEqual = DoesNotEqual, Less = LessThan, LessOrEqual = LessThanOrEqualTo,
+        Greater = GreaterThan, GreaterOrEqual = GreaterThanOrEqualTo, Between = BetweenInclusive,
+        Is = AnyOf, IsNot = NoneOf, IncludesAll = ContainsAll, IncludesAny = ContainsAny,
+        IncludesNone = DoesNotContainAny, DoesNotInclude = DoesNotContainAll,
     }
 
     [Serializable]
@@ -159,5 +182,8 @@ namespace RentaZo.TranslationMemory.Common
         Exact,
         DifferentAttrvals,
         DifferentNames
+        // Names the NGTM conversions use for the same three levels.
+        , StrictAll = Exact, StrictInlineOnly = DifferentAttrvals, StrictNone = DifferentNames,
+        PlaceholderIf = DifferentAttrvals, Loose = DifferentNames, DefaultStrict = Exact
     }
 }

@@ -8,7 +8,6 @@ using System.Linq;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverters.XML.Properties;
 using System.Text;
 
 

@@ -1136,6 +1136,11 @@ namespace RentaZo.DocConverters.XML
 		{
 			return new List<string>();
 		}
+
+		public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+		{
+			throw new NotSupportedException();
+		}
 		#endregion
 		#endregion
 	}

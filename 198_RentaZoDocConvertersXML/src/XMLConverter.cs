@@ -29,7 +29,6 @@ namespace RentaZo.DocConverters.XML
 
         public override string ExtensionDescriptionRaw => ExtensionDescriptionConst;
 
-        public delegate void TagReadEventHandler(RentaZoXmlReader reader, ref bool segmentTagReplacement);
         /// <summary>
         /// Occurs, when read a tag, therewith the user can change it.
         /// </summary>

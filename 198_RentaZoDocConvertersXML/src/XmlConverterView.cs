@@ -1,7 +1,6 @@
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverters.XML.Resources;
 using RentaZo.Utils.Zip;
 using System;
 using System.Collections;

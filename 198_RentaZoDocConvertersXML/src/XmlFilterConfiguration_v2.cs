@@ -11,13 +11,11 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
 using RentaZo.Common;
-using RentaZo.Common.Containers;
 using RentaZo.Common.Job;
 using RentaZo.Common.Resources;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.XmlUtils;
-using RentaZo.DocConverters.XML.EntityGroups;
 using Bridarix.Utils;
 using RentaZo.Utils.Zip;
 

@@ -1,4 +1,5 @@
 using RentaZo.Common;
+using RentaZo.Common.Activation;
 
 public class ActivationValidator : ActivationValidatorBase
 {

@@ -33,12 +33,29 @@ namespace NGTM.Model.Commands
                 public List<RangeInfo> FragmentRanges { get; private set; }
                 [JsonProperty("luToDestTags")]
                 public List<int> LuToDestTags { get; private set; }
+                [JsonProperty("freckles")]
+                public FreckleTypes Freckles { get; private set; }
                 [JsonProperty("unambiguity")]
                 public UnambiguityCheckResult Unambiguity { get; private set; }
 
                 public Hit(Segment source, Segment target, string previousSegmentContext, string followingSegmentContext, string doubleContext, Dictionary<string, MetaItem> metaMap, ulong? rootID)
                     : base(source, target, previousSegmentContext, followingSegmentContext, doubleContext, metaMap, rootID)
                 {
+                }
+
+                /// <summary>
+                /// Near-exact differences of a hit, one bit each (bit 0 space up to bit 5 tags).
+                /// </summary>
+                [System.Flags]
+                public enum FreckleTypes
+                {
+                    None = 0,
+                    Space = 1,
+                    Punctuation = 2,
+                    Case = 4,
+                    Format = 8,
+                    Entity = 16,
+                    Tags = 32
                 }
 
                 public enum UnambiguityCheckResult

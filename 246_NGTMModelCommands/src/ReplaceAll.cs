@@ -43,7 +43,10 @@ namespace NGTM.Model.Commands
         {
             Target = 0x00,
             Source = 0x01,
-            Both = 0x02
+            Both = 0x02,
+            ReplaceInTarget = Target,
+            ReplaceInSource = Source,
+            ReplaceInBoth = Both
         }
     }
 

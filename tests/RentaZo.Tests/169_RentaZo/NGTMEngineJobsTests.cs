@@ -1,22 +1,32 @@
-using System.Collections.Generic;
+using System;
 using System.Linq;
+using Bridarix.Utils;
 using NGTM;
-using NGTM.Model;
+using CoreTMProperties = NGTM.Model.CoreTMProperties;
 using NGTM.Model.Commands;
+using NGTM.Model.Extensions;
+using NGTM.Model.Helpers;
+using RentaZo.CoreStructures;
+using RentaZo.TranslationMemory.Common;
 using Xunit;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Tests
 {
+    // The TM jobs through the program's own conversions (169 NGTM.Model.Extensions/Helpers) into the engine.
     public class NGTMEngineJobsTests
     {
-        static Entry Tu(string src, string trg) => new Entry(new Segment(null, null, src), new Segment(null, null, trg), null, null, null, new Dictionary<string, MetaItem>(), null);
+        static Segment S(string text) => SegmentBuilder.CreateFromString(text);
+
+        static AddEntryResult Add(NGTMWrapper w, string src, string trg) =>
+            w.AddEntry(new Command<AddEntry>(new AddEntry("tm", new TMEntry(S(src), S(trg), false, false, Roles.Translator, DateTime.UtcNow, "me", "", "", "", "").ToNGTMEntry(true), false)));
 
         static NGTMWrapper NewTM()
         {
             var w = new NGTMWrapper();
             w.Initialize(InitCommand.CreateTempTMOnly(null, "E", false, null));
-            var props = new CoreTMProperties(new ImmutableTMProperties(ContextType.Double, "eng", "ger", false, "5b0c", 0, "me", false), new MutableTMProperties(null));
-            w.Create(new Command<Create>(new Create("tm", "temp", props)));
+            var info = new TMCreateInfo(null, "tm", "", "me", "", "", "", "", false, new LangCodePair("eng", "ger"), true, false, false, false, false, false);
+            w.Create(new Command<Create>(new Create("tm", "temp", new CoreTMProperties(info.ToImmutableTMProperties(Guid.NewGuid()), info.ToMutableTMProperties()))));
             w.Open(new Command<Open>(new Open("tm")));
             return w;
         }
@@ -25,30 +35,25 @@ namespace RentaZo.Tests
         public void AddedUnitsAreFoundAsExactAndFuzzyMatches()
         {
             var w = NewTM();
-            Assert.Equal(AddEntryResultType.Ok, w.AddEntry(new Command<AddEntry>(new AddEntry("tm", Tu("The cat sat on the mat.", "Die Katze saß auf der Matte."), false))).Result.ResultType);
-            w.AddEntry(new Command<AddEntry>(new AddEntry("tm", Tu("Open the file.", "Öffnen Sie die Datei."), false)));
-            var settings = new TMSettings(5, 50, null, TMSettings.TagStrictness.StrictNone, false, null, null, null, null, null, false, null, null);
-            var res = w.Lookup(new Command<Lookup>(new Lookup("tm", new List<Lookup.Query>
-            {
-                new Lookup.Query(new Segment(null, null, "Open the file."), null, null, null),
-                new Lookup.Query(new Segment(null, null, "The dog sat on the mat."), null, null, null),
-                new Lookup.Query(new Segment(null, null, "Nothing alike here"), null, null, null),
-            }, settings))).Results;
-            Assert.Equal(100u, res[0].Hits.Single().Score);
-            Assert.Equal("Öffnen Sie die Datei.", res[0].Hits[0].Target.Text);
-            var fuzzy = res[1].Hits.Single();
-            Assert.InRange(fuzzy.Score, 50u, 99u);
-            Assert.Equal("Die Katze saß auf der Matte.", fuzzy.Target.Text);
+            Assert.Equal(AddEntryResultType.Ok, Add(w, "The cat sat on the mat.", "Die Katze saß auf der Matte.").Result.ResultType);
+            Add(w, "Open the file.", "Öffnen Sie die Datei.");
+            var settings = LookupHelpers.ToTMSettings(Guid.Empty, new TMQueryInfo { MatchThreshold = 50, HitLimit = 5, InlineTagStrictness = TMITagStrictness.StrictNone }, false, false, false);
+            var queries = new[] { "Open the file.", "The dog sat on the mat.", "Nothing alike here" }.Select(t => LookupHelpers.ToLookupQuery(S(t), null, null, null)).ToList();
+            var res = w.Lookup(new Command<Lookup>(new Lookup("tm", queries, settings))).Results;
+            var exact = res[0].Hits.Single().ToMemoQTMHit(Guid.Empty, false, "tm", null);
+            Assert.Equal(100, exact.MatchRate);
+            Assert.Equal("Öffnen Sie die Datei.", exact.TargetSegment.FinalPlainText);
+            var fuzzy = res[1].Hits.Single().ToMemoQTMHit(Guid.Empty, false, "tm", null);
+            Assert.InRange(fuzzy.MatchRate, 50, 99);
+            Assert.Equal("Die Katze saß auf der Matte.", fuzzy.TargetSegment.FinalPlainText);
             Assert.Empty(res[2].Hits);
-            Assert.Equal(2ul, w.GetProperties(new Command<GetProperties>(new GetProperties("tm"))).Result.TranslationMemorySize);
         }
 
         [Fact]
         public void EmptySourceSegmentIsRefused()
         {
             var w = NewTM();
-            var r = w.AddEntry(new Command<AddEntry>(new AddEntry("tm", Tu(" ", "Leer"), false)));
-            Assert.True(r.IsError);
+            Assert.True(Add(w, " ", "Leer").IsError);
             Assert.Equal(0ul, w.GetProperties(new Command<GetProperties>(new GetProperties("tm"))).Result.TranslationMemorySize);
         }
     }

@@ -1,10 +1,10 @@
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
-using NGTMWrapper.Model;
+using NGTM;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TemporaryTM;
+using static RentaZo.TranslationMemory.TemporaryTM;
 using RentaZo.TMEngineWrapper;
 using Bridarix.Utils;
 
@@ -97,13 +97,13 @@ namespace RentaZo.TranslationMemory
 
         IQuerySession GetQuerySession(Guid tmGuid, string tmName, TranslationMemory tm, bool batchQuery, bool fragmentSearch,
             List<TMFilter> filters, bool sumSoftPenalties, UInt64 roleMaskNPenalties, 
-            RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag tag = RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag.None);
+            RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag tag = RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag.Unknown);
 
         IQuerySession GetQuerySessionForPackageCreation(Guid tmGuid, string tmName, TranslationMemory tm, bool fragmentSearch, 
             List<TMFilter> filters, bool sumSoftPenalties, ulong roleMaskNPenalties,
             RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag tag);
 
-        (IQuerySession, IQueryWindow) CreateQueryWindow(TMInfo tmInfo,
+        (IQuerySession querySession, IQueryWindow queryWindow) CreateQueryWindow(TMInfo tmInfo,
             uint windowSize = 0,
             QueryWindowSortDimension sortDimension = QueryWindowSortDimension.Relevance,
             QueryWindowSortOrder sortOrder = QueryWindowSortOrder.Descending,
@@ -129,6 +129,6 @@ namespace RentaZo.TranslationMemory
         /// Reverse of SwitchToBuild: hands a build session back and returns a query session.
         /// </summary>
         IQuerySession SwitchToQuery(Guid tmGuid, string tmName, TranslationMemory tm, IBuildSession buildSession, ulong roleMaskNPenalties, 
-            RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag tag = RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag.None);
+            RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag tag = RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag.Unknown);
     }
 }

@@ -1,14 +1,14 @@
 using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Common.Diagnostics;
-using RentaZo.Common.Exception;
-using RentaZo.Common.Expr.Concordance;
+// using RentaZo.Common.Exception; (no part holds this namespace)
+// using RentaZo.Common.Expr.Concordance; (no part holds this namespace)
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Helpers;
+// using RentaZo.CoreStructures.Helpers; (no part holds this namespace)
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Common.Helpers;
+// using RentaZo.TranslationMemory.Common.Helpers; (no part holds this namespace)
 using Microsoft.Extensions.DependencyInjection;
 using NGTM;
 using NGTM.Exceptions;
@@ -23,10 +23,14 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Schema;
-using TemporaryTM;
+using static RentaZo.TranslationMemory.TemporaryTM;
 using ConcordanceResult = RentaZo.CoreStructures.ConcordanceResult;
 using DBSchemaState = RentaZo.TranslationMemory.Common.DBSchemaState;
 using Segment = RentaZo.CoreStructures.Segment;
+using TMSettings = NGTM.Model.TMSettings;
+using TMException = RentaZo.TranslationMemory.Common.TMException;
+using TMReadOnlyException = RentaZo.TranslationMemory.Common.TMReadOnlyException;
+using TMExclusionException = RentaZo.TranslationMemory.Common.TMExclusionException;
 
 namespace RentaZo.TranslationMemory
 {
@@ -377,7 +381,7 @@ namespace RentaZo.TranslationMemory
         {
             // Filter settings come from lookupParams. No LSC settings are sent for a single
             // lookup.
-            var tmSettings = LookupHelpers.ToTMSettings(tmGuid, queryInfo, lookupParams.BestOnly, lookupParams.UnambiguityCheck, SimplifiedSpectreProcessing: CustomConfig.Instance.SimplifiedSpectreProcessing, filterSettings: lookupParams, lscSettings: null);
+            var tmSettings = LookupHelpers.ToTMSettings(tmGuid, queryInfo, lookupParams.BestOnly, lookupParams.UnambiguityCheck, simplifiedSpectreProcessing: CustomConfig.Instance.SimplifiedSpectreProcessing, lookupParams: lookupParams, lscOptions: null);
 
             var query = LookupHelpers.ToLookupQuery(lookupParams.Segment, lookupParams.PrecedingSegment, lookupParams.FollowingSegment, lookupParams.ContextId);
             var queries = new List<Lookup.Query>() { query };
@@ -454,7 +458,7 @@ namespace RentaZo.TranslationMemory
                 stopwatch = Stopwatch.StartNew();
             }
             // Unlike the single lookup, no filter settings are passed here, but LSC options are.
-            var tmSettings = LookupHelpers.ToTMSettings(tmGuid, queryInfo, bestOnly, unambiguityCheck, SimplifiedSpectreProcessing: CustomConfig.Instance.SimplifiedSpectreProcessing, lscSettings: lscOptions);
+            var tmSettings = LookupHelpers.ToTMSettings(tmGuid, queryInfo, bestOnly, unambiguityCheck, simplifiedSpectreProcessing: CustomConfig.Instance.SimplifiedSpectreProcessing, lscOptions: lscOptions);
 
             // All items go to the engine in one Lookup command. Results are matched back to items
             // by position.
@@ -852,7 +856,7 @@ namespace RentaZo.TranslationMemory
             // With no result or no hit the score is 0.
             var currentScore = res.Results.Any() && res.Results.First().Hits.Any()  ? res.Results.First().Hits.First().Score : 0;
 
-            var tmHit = new TemporaryMemoryHit(currentScore, false);
+            var tmHit = new TemporaryMemoryHit((int)currentScore, false);
 
             return tmHit;
         }

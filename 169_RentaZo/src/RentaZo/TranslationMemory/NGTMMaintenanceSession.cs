@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.CoreStructures;
-using RentaZo.Common.Exception;
+// using RentaZo.Common.Exception; (no part holds this namespace)
 using RentaZo.Common.Job;
 using NGTM;
 	using NGTM.Model;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using RentaZo.CoreStructures;
-using RentaZo.Common.Exception;
+// using RentaZo.Common.Exception; (no part holds this namespace)
 using RentaZo.Common.Job;
 using NGTM;
 	using NGTM.Model;
@@ -12,6 +12,7 @@ using NGTM;
 	using Bridarix.Utils;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.TranslationMemory.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory
 {

@@ -1,7 +1,7 @@
 using System;
 
 using RentaZo.CoreStructures;
-using RentaZo.Common.Exception;
+// using RentaZo.Common.Exception; (no part holds this namespace)
 using RentaZo.Common.Job;
 using NGTM;
 using NGTM.Model;

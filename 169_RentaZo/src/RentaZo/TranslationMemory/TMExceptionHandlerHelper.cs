@@ -1,7 +1,9 @@
 using RentaZo.TranslationMemory.Common;
+using Bridarix.Utils.Application;
 using Bridarix.Utils.Application.ErrorHandling;
 using System;
 using RentaZo.TMEngineWrapper;
+using TMException = RentaZo.TranslationMemory.Common.TMException;
 
 namespace RentaZo.TranslationMemory
 {

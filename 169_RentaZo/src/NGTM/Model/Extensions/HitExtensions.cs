@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using NGTM.Model.Commands.LookupResult.Result;
+using static NGTM.Model.Commands.LookupResult.Result;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
 
@@ -40,7 +40,7 @@ namespace NGTM.Model.Extensions
                 reverseLookup,
                 tmName,
                 entry,
-                hit.Score,
+                (int)hit.Score,
                 false,
                 hit.Freckles.ToRentaZoFreckles(),
                 unambiguityCheckResult,

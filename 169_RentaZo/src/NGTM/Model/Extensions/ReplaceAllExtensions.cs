@@ -10,11 +10,11 @@ namespace NGTM.Model.Extensions
         {
             Commands.ReplaceAll.ReplaceAllType replaceAllType = Commands.ReplaceAll.ReplaceAllType.ReplaceInBoth;
 
-            if (replaceAllTypeOld == RentaZo.TranslationMemory.Common.SearchSideTM.Source)
+            if (replaceAllTypeOld == RentaZo.TranslationMemory.Common.SearchSideTM.source)
                 replaceAllType = Commands.ReplaceAll.ReplaceAllType.ReplaceInSource;
-            else if (replaceAllTypeOld == RentaZo.TranslationMemory.Common.SearchSideTM.Target)
+            else if (replaceAllTypeOld == RentaZo.TranslationMemory.Common.SearchSideTM.target)
                 replaceAllType = Commands.ReplaceAll.ReplaceAllType.ReplaceInTarget;
-            else if (replaceAllTypeOld == RentaZo.TranslationMemory.Common.SearchSideTM.Both)
+            else if (replaceAllTypeOld == (RentaZo.TranslationMemory.Common.SearchSideTM.source | RentaZo.TranslationMemory.Common.SearchSideTM.target))
                 replaceAllType = Commands.ReplaceAll.ReplaceAllType.ReplaceInBoth;
 
             return replaceAllType;

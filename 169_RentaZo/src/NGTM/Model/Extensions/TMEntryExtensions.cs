@@ -179,7 +179,7 @@ namespace NGTM.Model.Extensions
                 if (customProperty != null)
                 {
                     // Custom names repeating within one entry throw.
-                    metadata.Add(customProperty, throwOnDuplicate: true);
+                    metadata.Add(customProperty, checkBuiltInFields: true);
                 }
             }
 

@@ -129,8 +129,8 @@ namespace NGTM.Model.Extensions
             // Only these three roles are considered. A hidden role gets a soft filter with zero
             // penalty, and a visible role with a nonzero penalty gets a hard filter carrying that
             // penalty.
-            Roles[] roles = new Roles[] { Roles.Added, Roles.Changed, Roles.Imported };
-            foreach (Roles role in roles)
+            RentaZo.CoreStructures.Roles[] roles = new RentaZo.CoreStructures.Roles[] { RentaZo.CoreStructures.Roles.Translator, RentaZo.CoreStructures.Roles.Reviewer1, RentaZo.CoreStructures.Roles.Reviewer2 };
+            foreach (RentaZo.CoreStructures.Roles role in roles)
             {
                 if (!RoleMask.IsRoleVisible(nRoleMaskAndPenalties, role))
                 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
-using NGTM.Model.Commands.Lookup;
+using static NGTM.Model.Commands.Lookup;
 using NGTM.Model.Extensions;
 
 namespace NGTM.Model.Helpers

@@ -12,7 +12,7 @@ namespace NGTM.Model.Helpers
         /// Only the listed built-in names are renamed; any other name, such as a custom field,
         /// passes through unchanged.
         /// </summary>
-        public static string ToNGTMMetaName(string rentaZoMetaName)
+        public static string ToNGTMMetaName(this string rentaZoMetaName)
         {
             switch (rentaZoMetaName)
             {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Xml;
 
 using RentaZo.Common;
-using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverters.RESX
 {

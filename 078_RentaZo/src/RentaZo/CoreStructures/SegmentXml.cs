@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
+
+namespace RentaZo.CoreStructures
+{
+    /// <summary>
+    /// Converts a segment to the XML markup the TM engine stores (and writes into TMX seg elements) and back.
+    /// Text is escaped; an inline tag becomes bpt (open), ept (close) or ph (empty) holding the tag's own markup.
+    /// Structural tags and formatting are not kept.
+    /// </summary>
+    public class SegmentXml
+    {
+        public string Segment2Xml(Segment segment)
+        {
+            var sb = new StringBuilder();
+            SegmentText text = segment.Text;
+            for (CharIndex i = new CharIndex(0); i.Value < text.Length; i += 1)
+            {
+                FormattedChar c = text[i];
+                if (c.IsInlineTag)
+                {
+                    InlineTag tag = segment.ITags[text.GetInlineTagIndex(i)];
+                    string attrs = string.Concat(tag.Attributes.Select(a => " " + a.Name + "=\"" + System.Security.SecurityElement.Escape(a.ValueString) + "\""));
+                    string element = tag.TagType == InlineTagTypes.Open ? "bpt" : tag.TagType == InlineTagTypes.Close ? "ept" : "ph";
+                    string markup = tag.TagType == InlineTagTypes.Close ? "</" + tag.Name + ">"
+                        : "<" + tag.Name + attrs + (tag.TagType == InlineTagTypes.Empty ? "/>" : ">");
+                    sb.Append("<" + element + ">" + escape(markup) + "</" + element + ">");
+                }
+                else if (!c.IsStructuralTag)
+                {
+                    sb.Append(escape(c.CharValue.ToString()));
+                }
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Throws XmlException when the text is not such markup.
+        /// </summary>
+        public Segment Xml2Segment(string xml)
+        {
+            var sb = new SegmentBuilder();
+            using (var reader = XmlReader.Create(new StringReader("<seg>" + xml + "</seg>")))
+            {
+                reader.ReadStartElement("seg");
+                while (reader.NodeType != XmlNodeType.EndElement)
+                {
+                    if (reader.NodeType == XmlNodeType.Element)
+                    {
+                        string element = reader.LocalName;
+                        InlineTagTypes type = element == "bpt" ? InlineTagTypes.Open : element == "ept" ? InlineTagTypes.Close : InlineTagTypes.Empty;
+                        sb.AppendInlineTag(parseTag(type, reader.ReadElementContentAsString()));
+                    }
+                    else if (reader.NodeType == XmlNodeType.Text || reader.NodeType == XmlNodeType.Whitespace || reader.NodeType == XmlNodeType.SignificantWhitespace)
+                    {
+                        sb.AppendString(reader.Value);
+                        reader.Read();
+                    }
+                    else
+                    {
+                        reader.Read();
+                    }
+                }
+            }
+            return sb.ToSegment();
+        }
+
+        private static InlineTag parseTag(InlineTagTypes type, string markup)
+        {
+            if (type == InlineTagTypes.Close)
+            {
+                return new InlineTag(type, markup.Trim('<', '/', '>', ' '));
+            }
+            // The tag's markup is itself an element: read its name and attributes.
+            using (var reader = XmlReader.Create(new StringReader(type == InlineTagTypes.Open ? markup.TrimEnd('>') + "/>" : markup)))
+            {
+                reader.MoveToContent();
+                var attrs = new List<AttrValPair>();
+                string name = reader.Name;
+                while (reader.MoveToNextAttribute())
+                {
+                    attrs.Add(new AttrValPair(reader.Name, reader.Value));
+                }
+                return new InlineTag(type, name, attrs.ToArray());
+            }
+        }
+
+        private static string escape(string s)
+        {
+            return s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
+        }
+    }
+}

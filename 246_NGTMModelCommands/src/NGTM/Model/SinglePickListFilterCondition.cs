@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+namespace NGTM.Model
+{
+    public class SinglePickListFilterCondition : FilterCondition
+    {
+        [JsonProperty("value")]
+        public List<string> Value { get; private set; }
+        [JsonProperty("operator")]
+        public SinglePickListOperatorType Operator { get; private set; }
+
+        public SinglePickListFilterCondition(string metaName, List<string> value, SinglePickListOperatorType op) : base(metaName, FilterMetaType.SinglePickList)
+        {
+            Value = value;
+            Operator = op;
+        }
+
+        public enum SinglePickListOperatorType
+        {
+            Is, IsNot
+        }
+    }
+}
