@@ -67,6 +67,23 @@ namespace Bridarix.Utils
     }
 
     /// <summary>
+    /// Loads the file; an unreadable file gives a new default object (logged when logError is set).
+    /// </summary>
+    public static T DeserializeXMLFallbackToDefaultOnError<T>(string filePath, bool logError) where T : class
+    {
+      try
+      {
+        return DeserializeXML<T>(filePath);
+      }
+      catch (Exception e)
+      {
+        if (logError)
+          Log.WriteWarning("Xml deserialization of " + filePath + " failed; defaults are used.", e);
+        return (T)Activator.CreateInstance(typeof(T), true);
+      }
+    }
+
+    /// <summary>
     /// The object in the binary (BinaryFormatter) form that old clients and files hold.
     /// </summary>
     public static MemoryStream SerializeToMemory(object o)

@@ -8,7 +8,8 @@ namespace RentaZo.Activator.Common
 		prgRentaZo,
 		prgRentaZoServer,
 		prgRentaZoStandaloneCAL,
-		prgContentProvider
+		prgContentProvider,
+		Collector
 	}
 
 	/// <summary>

@@ -17,6 +17,12 @@ namespace RentaZo.Common
 			ResourceGuid = resourceGuid;
 		}
 
+		public ResourceNotFoundException(Guid resourceGuid, ExceptionMessageSources messageSource, string stringID, string[] arguments, Exception innerException)
+			: base(messageSource, stringID, arguments, innerException)
+		{
+			ResourceGuid = resourceGuid;
+		}
+
 		protected ResourceNotFoundException(SerializationInfo info, StreamingContext context)
 			: base(info, context)
 		{

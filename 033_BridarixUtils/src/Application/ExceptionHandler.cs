@@ -33,6 +33,24 @@ namespace Bridarix.Utils.Application
 		}
 
 		/// <summary>
+		/// source: where the exception was caught (module, class or operation), logged with the message.
+		/// </summary>
+		public ContinueMode ProcessException(Exception exception, string message, string source)
+		{
+			return ProcessException(exception, message, source, null, false);
+		}
+
+		public ContinueMode ProcessException(Exception exception, string source, string userName, bool userFriendly)
+		{
+			return ProcessException(exception, exception.Message, source, userName, userFriendly);
+		}
+
+		public ContinueMode ProcessException(Exception exception, string message, string source, string userName, bool userFriendly)
+		{
+			return ProcessException(exception, string.IsNullOrEmpty(source) ? message : source + ": " + message);
+		}
+
+		/// <summary>
 		/// The message is the product's string of the given resource id.
 		/// </summary>
 		public ContinueMode ProcessExceptionWithResId(Exception exception, string resId, bool userFriendly)

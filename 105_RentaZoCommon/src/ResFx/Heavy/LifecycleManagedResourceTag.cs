@@ -64,6 +64,12 @@ namespace RentaZo.Common.ResFx.Heavy
         // For TB Moderated Dictionary
         TBModeratedQuery,
         TBModeratedDelete,
-        TBModeratedApprove
+        TBModeratedApprove,
+
+        // No particular kind (the default of callers that pass no tag)
+        None,
+
+        // TM query sessions
+        QuerySession
     }
 }
