@@ -25,7 +25,7 @@ namespace RentaZo.TSAutoUpdate
             {
                 // Checked first: the update steps below assume the Terminal Server deployment with
                 // shared named locks and events. Any other mode stops before anything is started.
-                if (DeploymentMode.MultiUserDeploymentMode != MultiUserDeploymentModes.TerminalServer)
+                if (DeploymentMode.MultiUserDeploymentMode != MultiUserDeploymentModes.MultiUser)
                 {
                     EventLog eventLog = new EventLog();
                     eventLog.Source = "rentaZo";

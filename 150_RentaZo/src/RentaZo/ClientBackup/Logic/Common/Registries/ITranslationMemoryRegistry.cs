@@ -1,5 +1,5 @@
 using RentaZo.TranslationMemory.Common;
-using NGTM.Model.Commands.ListResult.ResultObject;
+using static NGTM.Model.Commands.ListResult.ResultObject;
 using System.Collections.Generic;
 
 namespace RentaZo.ClientBackup.Logic.Common.Registries
