@@ -38,6 +38,8 @@ namespace System.Runtime.CompilerServices
 #pragma warning restore CA1813 // Avoid unsealed attributes
 #pragma warning restore CA1018 // Mark attributes with AttributeUsageAttribute
     {
+        public readonly int Version;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="RefSafetyRulesAttribute"/> class.
         /// </summary>
