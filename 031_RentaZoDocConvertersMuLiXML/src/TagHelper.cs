@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using System.IO.Abstractions;
 using Bridarix.Utils;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using Wmhelp.XPath2;
 using System.Xml.XPath;
 using RentaZo.DocConverters.XML;

@@ -6,7 +6,7 @@ namespace Bridarix.Utils
     /// <summary>
     /// File and stream helpers; file access goes through BridarixUtilsFileSystem.Default.
     /// </summary>
-    public static class IOHelper
+    public static partial class IOHelper
     {
         private const int BufferSize = 65536;
 

@@ -3,7 +3,7 @@ namespace Bridarix.Utils
 	/// <summary>
 	/// A run of positions given by its start and length.
 	/// </summary>
-	public struct IntRange
+	public partial struct IntRange
 	{
 		public readonly int Start;
 		public readonly int Length;

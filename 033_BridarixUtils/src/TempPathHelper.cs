@@ -6,7 +6,7 @@ namespace Bridarix.Utils
   /// <summary>
   /// Temporary folders that are deleted when their scope ends.
   /// </summary>
-  public static class TempPathHelper
+  public static partial class TempPathHelper
   {
     /// <summary>
     /// Creates a new folder under <paramref name="baseFolder"/> (the system temp folder when null);

@@ -27,6 +27,10 @@ namespace RentaZo.CoreStructures
             /// Tag needs to be in the target document, but the translators may move it inside the text.
             /// </summary>
             Required = 2,
+            /// <summary>
+            /// An empty (unary) tag, as the chained converter defines for Word's tw:it.
+            /// </summary>
+            Unary = 3,
         } 
 
         private readonly string name;

@@ -1,6 +1,7 @@
 using RentaZo.DocConverters.MSWord;
 using System;
 using Bridarix.Utils;
+using Word = Microsoft.Office.Interop.Word;
 
 
 namespace RentaZo.DocConverters.DOCX

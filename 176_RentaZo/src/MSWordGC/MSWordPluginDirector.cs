@@ -158,7 +158,7 @@ namespace RentaZo.MSWordGC
             {
                 // Starts a separate Word process only to prove the COM class can be created, then
                 // quits it.
-                var word = (Word.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                var word = (Word.Application)System.Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
                 Word.Application wordApp = (Word.Application)word;
                 wordApp.Quit(); //Otherwise we have a suspended WINWORD.EXE in the background...
                 wordApp = null;
@@ -182,7 +182,7 @@ namespace RentaZo.MSWordGC
             {
                 if (word == null && isWordAvailable)
                 {
-                    word = (Word.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                    word = (Word.Application)System.Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
                     word.Visible = false;
                     word.WindowState = Word.WdWindowState.wdWindowStateNormal;
                     // Moves the window far off-screen so it stays out of sight even if Word shows

@@ -45,7 +45,12 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <summary>
         /// Open and close tag in one, e.g. {1/}
         /// </summary>
-        OpenClose
+        OpenClose,
+
+        /// <summary>
+        /// A placeholder standing for a tag pair (the chained converter's mq:gap)
+        /// </summary>
+        PairedTag
     }
 
     /// <summary>

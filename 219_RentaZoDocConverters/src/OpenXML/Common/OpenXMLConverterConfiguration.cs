@@ -1,8 +1,6 @@
 using System;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.CoreScripting;
-using RentaZo.CoreStructures.DIAPI;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.XML;
 

@@ -53,7 +53,7 @@ namespace RentaZo.DocConverters.ChainedConverter
                     {
                         // A converter without a configuration gets a fresh instance of the stored
                         // type, so that CopyData has a target.
-                        converter.Configuration = Activator.CreateInstance(conf.GetType()) as DocumentConverterConfigurationBase;
+                        converter.Configuration = System.Activator.CreateInstance(conf.GetType()) as DocumentConverterConfigurationBase;
                     }
                     var conversionOfConversion = converter.Configuration;
                     // The data is copied into the converter's own configuration object and

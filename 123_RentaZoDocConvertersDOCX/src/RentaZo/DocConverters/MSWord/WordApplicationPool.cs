@@ -1,5 +1,5 @@
-using Word;
-using RentaZo.DocConverterFramework;
+using Microsoft.Office.Interop.Word;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverters.MSWord
 {
