@@ -1,9 +1,7 @@
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
-using Bridarix.Utils.Collections;
 using Bridarix.Utils.Serialization;
 using RentaZo.Common;
-using RentaZo.CoreStructures.Linguistics;
 using RentaZo.Muse.Common;
 
 namespace RentaZo.Muse.Engine

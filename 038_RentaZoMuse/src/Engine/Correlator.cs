@@ -4,11 +4,8 @@ using System.IO;
 using System.Linq;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
-using Bridarix.Utils.Collections;
-using Bridarix.Utils.Language;
 using Bridarix.Utils.Serialization;
 using RentaZo.Common;
-using RentaZo.CoreStructures.Linguistics;
 using RentaZo.Muse.Common;
 
 

@@ -415,7 +415,7 @@ namespace RentaZo.Muse.Engine
         {
             using (FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.Write))
             {
-                ByteBufferWithStream buf = new ByteBufferWithStream(fs, ByteBufferWithStream.Mode.Writing);
+                ByteBufferWithStream buf = new ByteBufferWithStream(fs, ByteBufferWithStream.Mode.Write);
                 buf.WriteByte((byte)engineVersion);
                 this.srcWords.CompactSave(buf);
                 CompactSave(buf, this.myDataBase);
@@ -426,7 +426,7 @@ namespace RentaZo.Muse.Engine
         {
             using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
-                ByteBufferWithStream buf = new ByteBufferWithStream(fs, ByteBufferWithStream.Mode.Reading);
+                ByteBufferWithStream buf = new ByteBufferWithStream(fs, ByteBufferWithStream.Mode.Read);
 
                 // Any mismatch is rejected, older and newer versions alike.
                 if (buf.ReadByte() != engineVersion)

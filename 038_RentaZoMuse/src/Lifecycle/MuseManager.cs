@@ -389,7 +389,7 @@ namespace RentaZo.Muse.Lifecycle
                     // Complete; FileShare.None keeps other writers and readers out meanwhile.
                     using (var stream = SafeSaveLoadFileStream.CreateForWriting(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
                     {
-                        var helper = new ByteBufferWithStream(stream, ByteBufferWithStream.Mode.Writing);
+                        var helper = new ByteBufferWithStream(stream, ByteBufferWithStream.Mode.Write);
                         var serializationHelper = new CompactSerializationHelper(helper, false, false);
                         serializationHelper.SaveFlags();
                         helper.CompactSaveArray(GetResourceList().ToList(), false);
@@ -410,7 +410,7 @@ namespace RentaZo.Muse.Lifecycle
 
                 using (var stream = SafeSaveLoadFileStream.CreateForReading(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    ByteBufferWithStream buffer = new ByteBufferWithStream(stream, ByteBufferWithStream.Mode.Reading);
+                    ByteBufferWithStream buffer = new ByteBufferWithStream(stream, ByteBufferWithStream.Mode.Read);
                     var serializationHelper = new CompactSerializationHelper(buffer);
 
                     results.AddRange(buffer.CreateAndCompactLoadArray(false, b => new MuseInfo(b, null)));

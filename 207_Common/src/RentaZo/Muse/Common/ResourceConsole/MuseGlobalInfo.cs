@@ -79,7 +79,7 @@ namespace RentaZo.Muse.Common.ResourceConsole
 
 	#region Global Info
 
-	public class MuseGlobalInfo : GlobalInfo
+	public class MuseGlobalInfo : RentaZo.Common.ResFx.GlobalInfo
 	{
 		public readonly LangCodePair LangCodePair;
 		public readonly MuseInfo.TrainingSource[] TrainingSources;

@@ -41,7 +41,7 @@ namespace RentaZo.Muse.Common.Retrain
 			// scratch.
 			using (var targetFile = new FileStream(targetPath, FileMode.Create, FileAccess.Write))
 			{
-				ByteBufferWithStream buf = new ByteBufferWithStream(targetFile, ByteBufferWithStream.Mode.Saving);
+				ByteBufferWithStream buf = new ByteBufferWithStream(targetFile, ByteBufferWithStream.Mode.Write);
 				collectFromTMs(buf);
 				// A cancelled job returns inside the using block, so the file is still closed but
 				// holds only the pairs written so far.
