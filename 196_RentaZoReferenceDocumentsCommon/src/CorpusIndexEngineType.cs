@@ -8,6 +8,8 @@ namespace RentaZo.ReferenceDocuments.Common
         /// <summary>
         /// Legacy engine
         /// </summary>
-        Legacy
+        Legacy,
+        Lucene,
+        OneFolderPerIndex
     }
 }

@@ -59,7 +59,7 @@ namespace RentaZo.ReferenceDocuments.Common
 		}
 
 		public CorpusRegisteredInfo(Guid guid, int version, string directory, string name, string description, string clientId, string projectId, string defaultDomain, string defaultSubject, bool isReadOnly, IEnumerable<string> languages, int indexedEntryCount, DateTime lastUsed, DateTime lastModified, bool enableIndexing = true, bool enablePriorityIndexing = true, DateTime? indexingNextScheduleTime = null, bool indexOnlyIfProjectOrPublished = true, UpdateFrequency indexUpdateFrequency = UpdateFrequency.Weekly, bool scheduledIndexUpdate = false, bool suspendIndexingUntilNextScheduleEvent = false)
-			: base(guid, version, directory, name, description, "", clientId, projectId, defaultDomain, defaultSubject, isReadOnly, saveLongCheckInterval: true)
+			: base(guid, version, directory, name, description, "", clientId, projectId, defaultDomain, defaultSubject, isReadOnly, true)
 		{
 			// Copies the languages into a new list, so later changes to the caller's sequence do
 			// not show through this read-only view.
@@ -134,7 +134,7 @@ namespace RentaZo.ReferenceDocuments.Common
 		/// </summary>
 		protected override void CompactSaveMembers(ByteBuffer buf)
 		{
-			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, multalloc: true, trackSaveAndLoadOperations: false);
+			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, true, false);
 			if (EnableIndexing)
 			{
 				compactSerializationHelper.SetFlag(1);

@@ -27,7 +27,7 @@ namespace RentaZo.ReferenceDocuments.Common
 		/// </summary>
 		public void CompactSave(ByteBuffer buf)
 		{
-			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, multalloc: false, trackSaveAndLoadOperations: false);
+			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 			if (CorpusHits != null)
 			{
 				compactSerializationHelper.SetFlag(1);
@@ -55,11 +55,11 @@ namespace RentaZo.ReferenceDocuments.Common
 			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf);
 			if (compactSerializationHelper.IsFlagSet(1))
 			{
-				CorpusHits = buf.CreateAndCompactLoadArray(multalloc: false, (ByteBuffer b) => new CorpusHit(b));
+				CorpusHits = buf.CreateAndCompactLoadArray(false, (ByteBuffer b) => new CorpusHit(b));
 			}
 			if (compactSerializationHelper.IsFlagSet(2))
 			{
-				LSCHits = buf.CreateAndCompactLoadArray(multalloc: false, (ByteBuffer b) => new LSCHit(b));
+				LSCHits = buf.CreateAndCompactLoadArray(false, (ByteBuffer b) => new LSCHit(b));
 			}
 			// Skips any trailing region that newer writers may add, leaving the buffer positioned
 			// after this object.

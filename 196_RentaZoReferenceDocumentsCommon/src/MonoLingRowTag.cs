@@ -130,7 +130,7 @@ namespace RentaZo.ReferenceDocuments.Common
     /// </summary>
     public override void CompactSave(ByteBuffer buf)
     {
-      var csHelper = new CompactSerializationHelper(buf, skipBytes: true, groupWriteSkipLength: false);
+      var csHelper = new CompactSerializationHelper(buf, true, false);
 
       if (Comment != null) csHelper.SetFlag(Flag_Comment);
       if (!FormattedString.Equals(StartingWhitespaces, null)) csHelper.SetFlag(Flag_StWhitespaces);

@@ -151,7 +151,7 @@ namespace RentaZo.ReferenceDocuments.Common
       // buffer is left untouched.
       throwExceptionIfTrackChangedDataFound();
 
-      var csHelper = new CompactSerializationHelper(buf, skipBytes: false, groupWriteSkipLength: false);
+      var csHelper = new CompactSerializationHelper(buf, false, false);
 
       if (SourceSegment != null) 
       {
@@ -328,7 +328,7 @@ namespace RentaZo.ReferenceDocuments.Common
     /// </summary>
     public void CompactSave(ByteBuffer buf)
     {
-      var b = new CompactSerializationHelper(buf,skipBytes:false,groupWriteSkipLength:false);
+      var b = new CompactSerializationHelper(buf, false, false);
 
       if (SrcContextHashes != null) b.SetFlag(SCXT);
       if (TrgContextHashes != null) b.SetFlag(TCXT);
@@ -359,7 +359,7 @@ namespace RentaZo.ReferenceDocuments.Common
       Length = buf.ReadUint();
       // Each row is read through DocumentRow's deserialization constructor, so rows with tracked
       // changes make this constructor throw.
-      NewRows = buf.CreateAndCompactLoadArray(skipBytes: false, creatorFunc: rowBuf => new DocumentRow(rowBuf));
+      NewRows = buf.CreateAndCompactLoadArray(false, skipBytes: false, creatorFunc: rowBuf => new DocumentRow(rowBuf));
 
       if (b.IsFlagSet(SCXT)) SrcContextHashes = buf.CreateAndCompactLoadArrayUInt();
       if (b.IsFlagSet(TCXT)) TrgContextHashes = buf.CreateAndCompactLoadArrayUInt();

@@ -8,6 +8,8 @@ namespace RentaZo.ReferenceDocuments.Common
 		Each8Hour,
 		Each12Hour,
 		Daily,
-		Weekly
+		Weekly,
+		Monthly,
+		Never
 	}
 }
