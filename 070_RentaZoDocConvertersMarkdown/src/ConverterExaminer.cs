@@ -6,7 +6,7 @@ using RentaZo.DocConverterFramework.Sdk;
 using Markdig;
 using Markdig.Extensions.AutoIdentifiers;
 using Markdig.Extensions.CustomContainers;
-using Markdig.Extensions.EmojiAndSmiley;
+using Markdig.Extensions.Emoji;
 using Markdig.Extensions.Mathematics;
 using Markdig.Extensions.Tables;
 using Markdig.Extensions.TaskLists;

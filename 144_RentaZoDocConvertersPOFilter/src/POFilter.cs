@@ -651,7 +651,7 @@ namespace RentaZo.DocConverters.POFilter
             IFileSystem fsys = DocConverterFileSystem.Default;
             using (FileSystemStream fsw = fsys.File.Create(Path.Combine(path, "POPreview.css")))
             using (StreamWriter sw = new StreamWriter(fsw)) {
-                sw.Write(Resources.POPreview);
+                sw.Write(Properties.Resources.POPreview);
             }
         }
 

@@ -59,7 +59,7 @@ namespace RentaZo.DocConverters.POFilter
             }
         }
 
-        public void GetEncoding(string filepath)
+        public System.Text.Encoding GetEncoding(string filepath)
         {
             string encoding;
             using (FileSystemStream stream = this.fileSystem.File.OpenRead(filepath))
@@ -81,6 +81,7 @@ namespace RentaZo.DocConverters.POFilter
                 readStreamForDetection.Close();
                 this.setEncodingWithoutBOM(detectedEncoding);
             }
+            return this.fileEncoding;
         }
 
         private void setEncodingWithoutBOM(System.Text.Encoding encoding)
