@@ -44,8 +44,8 @@ namespace RentaZo.MicrosoftMTEx
 			/// </summary>
 			public string DecryptedSubscriptionKey
 			{
-				get { return SubscriptionKey == null ? null : DPAPIHelper.Decrypt(SubscriptionKey, DPAPIHelper.Store.LocalMachine); }
-				set { SubscriptionKey = DPAPIHelper.Encrypt(value, DPAPIHelper.Store.LocalMachine); }
+				get { return SubscriptionKey == null ? null : DPAPIHelper.Decrypt(SubscriptionKey, DPAPIHelper.Store.Machine); }
+				set { SubscriptionKey = DPAPIHelper.Encrypt(value, DPAPIHelper.Store.Machine); }
 			}
 
 			public string CategoryId;

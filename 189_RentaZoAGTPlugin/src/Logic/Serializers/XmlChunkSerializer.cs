@@ -149,7 +149,7 @@ namespace RentaZo.AGTPlugin.Logic.Serializers
 
             // An end tag gets a leading slash and an empty tag a trailing one; an opening tag gets
             // neither.
-            if (tag.TagType == InlineTagTypes.TagEnd)
+            if (tag.TagType == InlineTagTypes.Close)
             {
                 builder.Append('/');
             }

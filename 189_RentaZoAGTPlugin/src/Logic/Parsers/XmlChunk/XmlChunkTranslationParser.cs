@@ -243,11 +243,11 @@ namespace RentaZo.AGTPlugin.Logic.Parsers.XmlChunk
         /// </summary>
         private void SetFormatingFlags(string tagName, InlineTagTypes tagType)
         {
-            if (tagName == "mq:i") isItalic = tagType == InlineTagTypes.Start;
-            else if (tagName == "mq:b") isBold = tagType == InlineTagTypes.Start;
-            else if (tagName == "mq:u") isUnderline = tagType == InlineTagTypes.Start;
-            else if (tagName == "mq:sub") isSubscript = tagType == InlineTagTypes.Start;
-            else if (tagName == "mq:sup") isSuperscript = tagType == InlineTagTypes.Start;
+            if (tagName == "mq:i") isItalic = tagType == InlineTagTypes.Open;
+            else if (tagName == "mq:b") isBold = tagType == InlineTagTypes.Open;
+            else if (tagName == "mq:u") isUnderline = tagType == InlineTagTypes.Open;
+            else if (tagName == "mq:sub") isSubscript = tagType == InlineTagTypes.Open;
+            else if (tagName == "mq:sup") isSuperscript = tagType == InlineTagTypes.Open;
         }
 
         private void Base()
@@ -283,12 +283,12 @@ namespace RentaZo.AGTPlugin.Logic.Parsers.XmlChunk
 
             if (currentChar == '/')
             {
-                currentTag.Type = InlineTagTypes.End;
+                currentTag.Type = InlineTagTypes.Close;
                 stateHandler = TagNameStart;
             }
             else if (CharExtensions.IsNameFirst(currentChar))
             {
-                currentTag.Type = InlineTagTypes.Start;
+                currentTag.Type = InlineTagTypes.Open;
                 currentTag.AppendToName(currentChar);
 
                 stateHandler = InsideTagName;
