@@ -6,7 +6,7 @@ namespace RentaZo.CP.Common.MgtInterface
     /// <summary>
     /// One entry of the server's event log.
     /// </summary>
-    [DataContract(Namespace = "http://vendor.example/memoqcpservices/v1")]
+    [DataContract(Namespace = RentaZo.CP.Common.CPServiceNamespaces.Mgt)]
     public class CPLogEntry
     {
         [DataMember]

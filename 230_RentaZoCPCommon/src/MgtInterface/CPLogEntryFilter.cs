@@ -6,7 +6,7 @@ namespace RentaZo.CP.Common.MgtInterface
     /// <summary>
     /// Which log entries to return: null limits are not applied, Severity is the minimum.
     /// </summary>
-    [DataContract(Namespace = "http://vendor.example/memoqcpservices/v1")]
+    [DataContract(Namespace = RentaZo.CP.Common.CPServiceNamespaces.Mgt)]
     public class CPLogEntryFilter
     {
         [DataMember]

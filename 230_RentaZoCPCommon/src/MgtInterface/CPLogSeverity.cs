@@ -5,7 +5,7 @@ namespace RentaZo.CP.Common.MgtInterface
     /// <summary>
     /// Severity of a log entry; the filter asks for entries of a minimum severity.
     /// </summary>
-    [DataContract(Namespace = "http://vendor.example/memoqcpservices/v1")]
+    [DataContract(Namespace = RentaZo.CP.Common.CPServiceNamespaces.Mgt)]
     public enum CPLogSeverity
     {
         [EnumMember]

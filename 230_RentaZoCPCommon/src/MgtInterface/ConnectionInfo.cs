@@ -7,7 +7,7 @@ namespace RentaZo.CP.Common.MgtInterface
     /// A connection as the management service stores it: which connector it uses and with which
     /// parameters.
     /// </summary>
-    [DataContract(Namespace = "http://vendor.example/memoqcpservices/v1")]
+    [DataContract(Namespace = RentaZo.CP.Common.CPServiceNamespaces.Mgt)]
     public class ConnectionInfo
     {
         [DataMember]

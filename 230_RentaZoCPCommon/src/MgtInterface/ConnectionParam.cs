@@ -5,7 +5,7 @@ namespace RentaZo.CP.Common.MgtInterface
     /// <summary>
     /// One connector setting as a key and its text value.
     /// </summary>
-    [DataContract(Namespace = "http://vendor.example/memoqcpservices/v1")]
+    [DataContract(Namespace = RentaZo.CP.Common.CPServiceNamespaces.Mgt)]
     public class ConnectionParam
     {
         [DataMember]

@@ -5,7 +5,7 @@ namespace RentaZo.CP.Common.ContentInterface.Faults
 	/// <summary>
 	/// Typed fault for any other failure; the text goes in the fault reason.
 	/// </summary>
-	[DataContract( Namespace = "http://contentprovider.example/memoqcpservices/v1" )]
+	[DataContract( Namespace = RentaZo.CP.Common.CPServiceNamespaces.Content )]
 	public class GenericFault
 	{
 		/// <summary>

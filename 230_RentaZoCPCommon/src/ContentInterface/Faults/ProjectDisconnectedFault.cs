@@ -5,7 +5,7 @@ namespace RentaZo.CP.Common.ContentInterface.Faults
 	/// <summary>
 	/// Typed fault: the project is disconnected. Carries no data; the type alone tells the client.
 	/// </summary>
-	[DataContract( Namespace = "http://contentprovider.example/memoqcpservices/v1" )]
+	[DataContract( Namespace = RentaZo.CP.Common.CPServiceNamespaces.Content )]
 	public class ProjectDisconnectedFault
 	{
 	}
