@@ -27,6 +27,11 @@ namespace RentaZo.MTInterfaces
         /// shows as a modal child of the host window.
         /// </summary>
         public abstract PluginSettings EditOptions(IWin32Window parentForm, PluginSettings settings);
+        /// <summary>Hosts offering a custom control factory call this; by default the factory is unused.</summary>
+        public virtual PluginSettings EditOptions(IWin32Window parentForm, PluginSettings settings, Func<string, string, Control> customControlFactory)
+            => EditOptions(parentForm, settings);
         public abstract bool IsLanguagePairSupported(LanguagePairSupportedParams args);
+        public virtual bool SupportFuzzyForwarding => false;
+        public virtual bool HasCapability(string what) => false;
 	}
 }
