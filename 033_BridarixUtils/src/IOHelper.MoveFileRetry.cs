@@ -1,4 +1,3 @@
-using System.IO;
 using Bridarix.Utils.Utils;
 
 namespace Bridarix.Utils
@@ -11,18 +10,7 @@ namespace Bridarix.Utils
         /// </summary>
         public static void MoveFileRetry(string sourcePath, string targetPath)
         {
-            for (int attempt = 1; ; attempt++)
-            {
-                try
-                {
-                    BridarixUtilsFileSystem.Default.File.Move(sourcePath, targetPath);
-                    return;
-                }
-                catch (IOException) when (attempt < 5)
-                {
-                    System.Threading.Thread.Sleep(100 * attempt);
-                }
-            }
+            retryWhileHeld(() => BridarixUtilsFileSystem.Default.File.Move(sourcePath, targetPath));
         }
     }
 }

@@ -11,15 +11,16 @@ namespace Bridarix.Utils
         private const int BufferSize = 65536;
 
         /// <summary>
-        /// Deletes the file, trying again a few times while another process holds it.
+        /// Runs the file operation, trying again (up to five times in all, waiting a little longer
+        /// each time) while another process holds the file.
         /// </summary>
-        public static void DeleteFileRetry(string filePath)
+        private static void retryWhileHeld(System.Action operation)
         {
             for (int attempt = 1; ; attempt++)
             {
                 try
                 {
-                    BridarixUtilsFileSystem.Default.File.Delete(filePath);
+                    operation();
                     return;
                 }
                 catch (IOException) when (attempt < 5)
@@ -27,6 +28,14 @@ namespace Bridarix.Utils
                     System.Threading.Thread.Sleep(100 * attempt);
                 }
             }
+        }
+
+        /// <summary>
+        /// Deletes the file, trying again a few times while another process holds it.
+        /// </summary>
+        public static void DeleteFileRetry(string filePath)
+        {
+            retryWhileHeld(() => BridarixUtilsFileSystem.Default.File.Delete(filePath));
         }
 
         /// <summary>
@@ -43,18 +52,7 @@ namespace Bridarix.Utils
         /// </summary>
         public static void DeleteDirectoryRetry(string directoryPath, bool recursive = false)
         {
-            for (int attempt = 1; ; attempt++)
-            {
-                try
-                {
-                    BridarixUtilsFileSystem.Default.Directory.Delete(directoryPath, recursive);
-                    return;
-                }
-                catch (IOException) when (attempt < 5)
-                {
-                    System.Threading.Thread.Sleep(100 * attempt);
-                }
-            }
+            retryWhileHeld(() => BridarixUtilsFileSystem.Default.Directory.Delete(directoryPath, recursive));
         }
 
         /// <summary>

@@ -20,8 +20,7 @@ namespace Bridarix.Utils
 
     public static T DeserializeXML<T>(string filePath)
     {
-      using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
-        return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+      return (T)DeserializeXML(typeof(T), filePath);
     }
 
     public static object DeserializeXML(Type type, string filePath)
@@ -56,8 +55,7 @@ namespace Bridarix.Utils
         return null;
       try
       {
-        using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
-          return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+        return DeserializeXML<T>(filePath);
       }
       catch (Exception e)
       {
@@ -141,7 +139,7 @@ namespace Bridarix.Utils
 
     public static object DeserializeFromMemory(Stream stream)
     {
-      return new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream);
+      return DeserializeFromStream(stream);
     }
   }
 }
