@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.Security.Client;

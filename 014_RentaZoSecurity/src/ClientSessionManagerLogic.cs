@@ -7,6 +7,7 @@ using Bridarix.Utils;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Application;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.Job;
 using Microsoft.Extensions.DependencyInjection;

@@ -8,7 +8,7 @@ using U=Bridarix.Utils.Misc;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using RentaZo.DocConverterFramework;
 using Bridarix.Utils;
 using RentaZo.Common;

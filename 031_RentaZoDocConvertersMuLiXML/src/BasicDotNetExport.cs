@@ -512,7 +512,7 @@ namespace RentaZo.DocConverters.MuLiXML
                     writer.WriteAttributeString(attr.Name, attr.Value);
                 }
 
-                if (tag.TagType == SectionTag.Types.Standalone)
+                if (tag.TagType == SectionTag.Types.Empty)
                 {
                     writer.WriteEndElement();
                 }

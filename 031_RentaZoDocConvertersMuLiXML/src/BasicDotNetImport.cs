@@ -414,7 +414,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 {
                     return config.DefaultWhitespaceHandling;
                 }
-                else if (tag.WSHandling != WSHandlingType.Unspecified)
+                else if (tag.WSHandling != WSHandlingType.Inherit)
                 {
                     return tag.WSHandling;
                 }

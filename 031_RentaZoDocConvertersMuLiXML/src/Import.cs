@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Resources;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
@@ -176,8 +175,8 @@ namespace RentaZo.DocConverters.MuLiXML
                 return;
             }
 
-            string displayNameA = new Language(langCodeA).DisplayName;
-            string displayNameB = new Language(langCodeB).DisplayName;
+            string displayNameA = new RentaZo.Languages.Language(langCodeA).DisplayName;
+            string displayNameB = new RentaZo.Languages.Language(langCodeB).DisplayName;
 
             foreach (int a in inAnotinB)
             {

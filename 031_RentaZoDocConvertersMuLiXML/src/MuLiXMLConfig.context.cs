@@ -3,6 +3,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.XmlUtils;
+using EntityGroups = RentaZo.DocConverterFramework.Sdk.XmlUtils.EntityGroups;
 using RentaZo.DocConverters.MuLiXML.ConfigPopulation;
 using RentaZo.DocConverters.XML;
 using System;
@@ -142,7 +143,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 /**
                  * Each time the version is changed, code must be written to fix the upgradation.
                  */
-                return XmlTag_v2.XmlConfigVersion.v1;
+                return XmlTag_v2.XmlConfigVersion.V2;
             }
         }
 
@@ -298,7 +299,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 // code.
                 if (ver == val_currentversion)
                 {
-                    xcv = XmlTag_v2.XmlConfigVersion.v1;
+                    xcv = XmlTag_v2.XmlConfigVersion.V2;
 
                     // The current target language is optional on load because SaveDataContent
                     // writes it only when it is non-empty.
@@ -633,14 +634,14 @@ namespace RentaZo.DocConverters.MuLiXML
                     for (int j = 0; j < xmltag.AttributeCount; j++)
                     {
                         XmlAttribute_v2 xa = xmltag.GetAttribute(attnames[j]);
-                        attrs.Add(new RentaZo.CoreStructures.TagDefinitionAttribute(xa.Name, false, xa.Required, xa.Translatable == AttributeTranslatabilityType.NotTranslatable, true));
+                        attrs.Add(new RentaZo.CoreStructures.TagDefinitionAttribute(xa.Name, false, xa.Required, xa.Translatable == AttributeTranslatabilityType.no, true));
                     }
                     result.Add(new RentaZo.CoreStructures.TagDefinitionElement(xmltag.Name, xmltag.Required, attrs));
                 }
             }
 
             // the mq:ch must also be present
-            result.Add(new TagDefinitionElement("mq:ch", TagDefinitionElement.RequiredType.DontCare, new List<TagDefinitionAttribute> { new TagDefinitionAttribute("val", false, false, false, true) }));
+            result.Add(new TagDefinitionElement("mq:ch", TagDefinitionElement.RequiredType.Optional, new List<TagDefinitionAttribute> { new TagDefinitionAttribute("val", false, false, false, true) }));
 
             return result;
         }
@@ -832,7 +833,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 cht.Inline = true;
                 cht.IsContextID = false;
                 cht.NonTranslated = false;
-                cht.WSHandling = WSHandlingType.Default;
+                cht.WSHandling = WSHandlingType.Inherit;
                 cht.AddAttribute(new XmlAttribute_v2("val"));
                 filterHandledTags.Add(cht);
 
@@ -841,7 +842,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 cht.Inline = true;
                 cht.IsContextID = false;
                 cht.NonTranslated = false;
-                cht.WSHandling = WSHandlingType.Default;
+                cht.WSHandling = WSHandlingType.Inherit;
                 cht.AddAttribute(new XmlAttribute_v2("val"));
                 filterHandledTags.Add(cht);
 
@@ -856,7 +857,7 @@ namespace RentaZo.DocConverters.MuLiXML
             return EmptyOpenTags.Contains(tagname.ToLower(System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.UrlHash)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string SampleDTDPath
         {
             get
@@ -876,7 +877,7 @@ namespace RentaZo.DocConverters.MuLiXML
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.UrlHash)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string SampleXSDPath
         {
             get

@@ -241,8 +241,8 @@ namespace RentaZo.DocConverters.MuLiXML
                 neocom.ImportOptions.SetTargetLanguages(new System.Collections.ObjectModel.ReadOnlyCollection<string>(new string[] { langCode }), new List<string>() { langCode });
                 neocom.ImportOptions.SetImportConfigAndMetaData(input.ImportOptions.ImportConfig.Clone(), input.ImportOptions.ImportMetaData, true);
 
-                if (input.ImportOptions.ImportConfig is DocumentConverterFramework.Sdk.IChainedConfig)
-                    ((MuLiXMLConfig)((DocumentConverterFramework.Sdk.IChainedConfig)neocom.ImportOptions.ImportConfig).GetFirstFilterConfiguration()).CurrentTargetLanguage = langCode;
+                if (input.ImportOptions.ImportConfig is IChainedConfig)
+                    ((MuLiXMLConfig)((IChainedConfig)neocom.ImportOptions.ImportConfig).GetFirstFilterConfiguration()).CurrentTargetLanguage = langCode;
                 else
                     ((MuLiXMLConfig)neocom.ImportOptions.ImportConfig).CurrentTargetLanguage = langCode;
 
@@ -269,6 +269,16 @@ namespace RentaZo.DocConverters.MuLiXML
         public List<string> GetEmbeddedFilesRelativePathList(string originalPath)
         {
             return new List<string>();
+        }
+
+        /// <summary>
+        /// True when ExamineAfterUserConfigurations finds no target language: no configured language code
+        /// is requested and in-place translation is not configured.
+        /// </summary>
+        public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+        {
+            MuLiXMLConfig config = (MuLiXMLConfig)(input.ImportOptions.ImportConfig is IChainedConfig chained ? chained.GetFirstFilterConfiguration() : input.ImportOptions.ImportConfig);
+            return !config.LanguageCodes.Contains("InPlaceTranslation") && !config.LanguageCodes.Intersect(input.ImportOptions.TargetLangCodes).Any();
         }
     }
 }

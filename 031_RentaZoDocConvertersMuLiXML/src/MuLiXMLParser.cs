@@ -344,7 +344,7 @@ namespace RentaZo.DocConverters.MuLiXML
             switch (type)
             {
                 case WSHandlingType.Preserve:
-                case WSHandlingType.Squeeze:
+                case WSHandlingType.Normalize:
                     e.type = type;
                     break;
                 case WSHandlingType.Inherit:
@@ -599,7 +599,7 @@ namespace RentaZo.DocConverters.MuLiXML
             switch (wstype)
             {
                 case WSHandlingType.Preserve:
-                case WSHandlingType.Squeeze:
+                case WSHandlingType.Normalize:
                     se.StructuralWSHandling = wstype;
                     break;
                 case WSHandlingType.Inherit:

@@ -221,7 +221,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 var tagDefAttribute = new TagDefinitionAttribute(attribute.Name, isFiltered, isRequired, false, true);
                 tagDefinitionAttributes.Add(tagDefAttribute);
             }
-            var requiredType = tag == null ? TagDefinitionElement.RequiredType.False : tag.Required;
+            var requiredType = tag == null ? TagDefinitionElement.RequiredType.Normal : tag.Required;
             var tagDefinitionTag = new TagDefinitionElement(sectionElement.Name, requiredType, tagDefinitionAttributes);
             tagdefinitionElements.Add(tagDefinitionTag);
         }
@@ -254,7 +254,7 @@ namespace RentaZo.DocConverters.MuLiXML
         private List<XmlAttribute_v2> getTranslatableAttributesOfElement(XmlReader reader)
         {
             XmlTag_v2 currentTag = filterConfiguration.GetTag(reader);
-            return currentTag == null ? new List<XmlAttribute_v2>() : currentTag.GetAllAttributes().Where(a => a.Translatable == AttributeTranslatabilityType.True).ToList();
+            return currentTag == null ? new List<XmlAttribute_v2>() : currentTag.GetAllAttributes().Where(a => a.Translatable == AttributeTranslatabilityType.yes).ToList();
         }
 
         private void handleEndElementInBaseState(XmlReader reader)
@@ -363,7 +363,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 return;
             }
 
-            var tag = new SectionTag(SectionTag.Types.Start, "mq:ch");
+            var tag = new SectionTag(SectionTag.Types.Open, "mq:ch");
             tag.Attributes.Add(new SectionAttribute("val", wrappable));
             currentSection.AppendITag(tag);
         }
@@ -403,7 +403,7 @@ namespace RentaZo.DocConverters.MuLiXML
 
         private SectionTag createMqPiTag(XmlReader reader)
         {
-            var tag = new SectionTag(SectionTag.Types.Start, "mq:pi");
+            var tag = new SectionTag(SectionTag.Types.Open, "mq:pi");
             // The "instruction" value has the shape "?name value?", for example "?xml-stylesheet
             // href=x?".
             var inst = String.Format("?{0} {1}?", reader.Name, reader.Value);
@@ -426,7 +426,7 @@ namespace RentaZo.DocConverters.MuLiXML
                     new TagDefinitionAttribute("name", false, false, false, true),
                     new TagDefinitionAttribute("value", false, false, false, true)
                 };
-            return new TagDefinitionElement("mq:pi", TagDefinitionElement.RequiredType.False, attributes);
+            return new TagDefinitionElement("mq:pi", TagDefinitionElement.RequiredType.Normal, attributes);
         }
 
         private void appendRawStringToSkeleton(string content)
@@ -528,7 +528,7 @@ namespace RentaZo.DocConverters.MuLiXML
             // If the non-translatable element was empty, no mq:nt tag is created.
             if (inlineNonTransValueBuilder.Length > 0)
             {
-                var tag = new SectionTag(SectionTag.Types.Start, "mq:nt");
+                var tag = new SectionTag(SectionTag.Types.Open, "mq:nt");
                 tag.Attributes.Add(new SectionAttribute("val", inlineNonTransValueBuilder.ToString()));
                 currentSection.AppendITag(tag);
                 inlineNonTransValueBuilder.Clear();
@@ -551,7 +551,7 @@ namespace RentaZo.DocConverters.MuLiXML
             var valAttribute = new TagDefinitionAttribute("val", false, true, false, true);
             var attributes = new List<TagDefinitionAttribute> { valAttribute };
 
-            return new TagDefinitionElement("mq:nt", TagDefinitionElement.RequiredType.True, attributes);
+            return new TagDefinitionElement("mq:nt", TagDefinitionElement.RequiredType.Required, attributes);
         }
 
         #endregion

@@ -21,7 +21,7 @@ namespace RentaZo.DocConverters.MuLiXML
 
 		/// <summary>
 		/// Never throws. Any failure is returned through previewCreationError, with
-		/// PreviewState.Unavailable, and pages already written are left on disk.
+		/// PreviewState.Failed, and pages already written are left on disk.
 		/// </summary>
 		public static PreviewState CreatePreview(Dictionary<string, Dictionary<int, TranslationUnit>> units,
 																			string outputPathChunk, string source, string target,
@@ -35,12 +35,12 @@ namespace RentaZo.DocConverters.MuLiXML
 				createPreview(units, outputPathChunk, source, target, fileSystem);
 
 				previewCreationError = null;
-				result = PreviewState.Full;
+				result = PreviewState.Succeeded;
 			}
 			catch (Exception ex)
 			{
 				previewCreationError = ex;
-				result = PreviewState.Unavailable;
+				result = PreviewState.Failed;
 			}
 			return result;
 		}

@@ -52,10 +52,10 @@ namespace RentaZo.DocConverters.MuLiXML
 				// comparison above is what makes their counts line up.
 				TranslatableSection section = new TranslatableSection(
 						sourceSection, targetSections == null ? null : targetSections[index],
-						SectionSegmentationMode.DoNotSegment, SectionSplitJoinMode.JoinAllowed, true);
+						SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.EverythingGoes, true);
 
-				var meta = section.CreateNewMeta(false, -1, -1, SectionSegmentationMode.Unknown,
-					SectionSplitJoinMode.Unknown);
+				var meta = section.CreateNewMeta(false, -1, -1, SectionSegmentationMode.Default,
+					SectionSplitJoinMode.Default);
 				meta.Context = sourceTu.ContextId;
 
 				meta.AddSourceHighlights(createHighlights(section.Source));
@@ -79,7 +79,7 @@ namespace RentaZo.DocConverters.MuLiXML
 						var commentAuthor = RentaZoResourceManager.Instance.GetString("DocConverters.Multilingual XML filter");
 						// Every comment gets a fresh timestamp in UTC and the filter's name as its
 						// author.
-						var comment = new Comment(commentText, commentAuthor, new Bridarix.Utils.TimeStamp(DateTime.Now.ToUniversalTime()), serializableComment.Category, CommentOrigin.Table, CommentAppliesTo.TranslUnit);
+						var comment = new Comment(commentText, commentAuthor, new Bridarix.Utils.TimeStamp(DateTime.Now.ToUniversalTime()), serializableComment.Category, CommentOrigin.SourceFile, CommentAppliesTo.Row);
 
 						meta.AddComment(comment, true, null);
 					}
@@ -125,19 +125,19 @@ namespace RentaZo.DocConverters.MuLiXML
 				if (c.ITag == null)
 					continue;
 				var tag = c.ITag;
-				if (tag.TagType == SectionTag.Types.SelfClosing)
+				if (tag.TagType == SectionTag.Types.Empty)
 					continue;
 				var tagDefinition = config.GetTag(tag.Name);
-				if (tagDefinition == null || !tagDefinition.Inline || tagDefinition.Highlight == HighlightType.Normal)
+				if (tagDefinition == null || !tagDefinition.Inline || tagDefinition.Highlight == HighlightType.NoHighlight)
 					continue;
 
-				if (tag.TagType == SectionTag.Types.Start)
+				if (tag.TagType == SectionTag.Types.Open)
 				{
 					// The stored type is shifted down by one from the configured highlight value.
 					// A start tag at index 4 gives Start 5.
 					stack.Push(new HighlightStackEntry() { Start = charIndex + 1, Name = tag.Name, Type = (byte)(tagDefinition.Highlight - 1) });
 				}
-				else if (tag.TagType == SectionTag.Types.End)
+				else if (tag.TagType == SectionTag.Types.Close)
 				{
 					// Assumes every qualifying end tag has a matching start tag. An unmatched end
 					// tag makes Pop throw.

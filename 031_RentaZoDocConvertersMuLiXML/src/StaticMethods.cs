@@ -94,7 +94,7 @@ namespace RentaZo.DocConverters.MuLiXML
             if (stag.TagType != SectionTag.Types.Close)
                 foreach (SectionAttribute attr in stag.Attributes)
                     sb.AppendFormat(" {0}=\"{1}\"", attr.Name, attr.Value);
-            if (stag.TagType == SectionTag.Types.OpenClose)
+            if (stag.TagType == SectionTag.Types.Empty)
                 sb.Append(" /");
             sb.Append(">");
 
@@ -174,7 +174,7 @@ namespace RentaZo.DocConverters.MuLiXML
             if (reader.NodeType != XmlNodeType.Element)
                 throw new ArgumentException("This function should only be called when the reader is on an Element node");
 
-            SectionTag.Types type = reader.IsEmptyElement ? SectionTag.Types.OpenClose : SectionTag.Types.Open;
+            SectionTag.Types type = reader.IsEmptyElement ? SectionTag.Types.Empty : SectionTag.Types.Open;
             SectionTag sTag = new SectionTag(type, reader.Name);
             while (reader.MoveToNextAttribute())
             {
@@ -233,7 +233,7 @@ namespace RentaZo.DocConverters.MuLiXML
             if (reader.NodeType == XmlNodeType.Element)
             {
                 if (reader.IsEmptyElement)
-                    result.Type = ExITagType.Empty;
+                    result.Type = ExITagType.OpenClose;
                 else
                     result.Type = ExITagType.Open;
             }
@@ -298,9 +298,9 @@ namespace RentaZo.DocConverters.MuLiXML
                 throw new InvalidOperationException("Can't convert xml:space=\"none\" to whitespace handling.");
 
             if (xmlSpace == XmlSpace.Preserve || !normalizeByDefault)
-                return WSHandlingType.WSKeep;
+                return WSHandlingType.Preserve;
 
-            return WSHandlingType.WSNormalize;
+            return WSHandlingType.Normalize;
         }
     }
 }

@@ -231,7 +231,7 @@ namespace RentaZo.DocConverters.MuLiXML
 				var attributeDefinition = tagDefinition.GetAttribute(attributeName);
 
 				if (attributeDefinition != null
-						&& attributeDefinition.Translatable == AttributeTranslatabilityType.Translatable)
+						&& attributeDefinition.Translatable == AttributeTranslatabilityType.yes)
 				{
 					result.Add(attributeName);
 				}

@@ -18,7 +18,7 @@ namespace RentaZo.DocConverters.MuLiXML
     {
         public static bool IsTranslatableAttribute(XmlAttribute_v2 attributeDefinition)
         {
-            return (attributeDefinition != null) && (attributeDefinition.Translatable == AttributeTranslatabilityType.Translatable);
+            return (attributeDefinition != null) && (attributeDefinition.Translatable == AttributeTranslatabilityType.yes);
         }
     }
 

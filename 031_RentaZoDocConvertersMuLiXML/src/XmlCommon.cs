@@ -177,7 +177,7 @@ namespace RentaZo.DocConverters.MuLiXML
 						
 						XmlR.Read();
 
-						if (XmlR.State == RentaZo.Common.RentaZoXmlReaderStates.UnparsedEntity)
+						if (XmlR.State == RentaZo.Common.RentaZoXmlReaderStates.sentity)
 						{
 							// Both builders start with the same text. An unchanged result after
 							// resolving means the entity is neither predefined nor a character
@@ -232,9 +232,9 @@ namespace RentaZo.DocConverters.MuLiXML
 			if (filecharset == null)
 				filecharset = defenc.BodyName;
 
-			RentaZoXmlReaderStates LastState = RentaZoXmlReaderStates.Element;
+			RentaZoXmlReaderStates LastState = RentaZoXmlReaderStates.stag;
 			string LastTextValue = null;
-			RentaZoXmlITagType LastTagType = RentaZoXmlITagType.StartElement;
+			RentaZoXmlITagType LastTagType = RentaZoXmlITagType.Open;
 			XmlTag_v2 added = null;
 			try
 			{
@@ -256,12 +256,12 @@ namespace RentaZo.DocConverters.MuLiXML
 
 						XmlR.Read();
 
-						if (XmlR.State == RentaZoXmlReaderStates.Element)
+						if (XmlR.State == RentaZoXmlReaderStates.stag)
 						{
 							RentaZoXmlITag tag = XmlR.Tag;
 							switch (tag.Type)
 							{
-								case RentaZoXmlITagType.Special:
+								case RentaZoXmlITagType.OpenClose:
 									{
 										string[] attnames = new string[tag.Attributes.Length];
 										for (int i = 0; i < tag.Attributes.Length; ++i)
@@ -271,7 +271,7 @@ namespace RentaZo.DocConverters.MuLiXML
 																	   XmlR.Line, ShouldBeInline(LastState, LastTextValue));
 									}
 									break;
-								case RentaZoXmlITagType.StartElement:
+								case RentaZoXmlITagType.Open:
 									{
 										string[] attnames = new string[tag.Attributes.Length];
 										for (int i = 0; i < tag.Attributes.Length; ++i)
@@ -282,7 +282,7 @@ namespace RentaZo.DocConverters.MuLiXML
 										stack.Add(new StackEntry(tag.Name, XmlR.TagBeginningLine, XmlR.TagBeginningColumn));
 									}
 									break; // Start element
-								case RentaZoXmlITagType.EndElement:
+								case RentaZoXmlITagType.Close:
 									// Entries left unclosed above the matching name are closed at
 									// the line where this end tag begins.
 									while (stack.Count > 0 && stack[stack.Count - 1].Name != tag.Name)
@@ -303,14 +303,14 @@ namespace RentaZo.DocConverters.MuLiXML
 						// Set inline flags
 						if (added != null)
 						{
-							if (LastTagType == RentaZoXmlITagType.EndElement || LastTagType == RentaZoXmlITagType.Special)
+							if (LastTagType == RentaZoXmlITagType.Close || LastTagType == RentaZoXmlITagType.OpenClose)
 								if (ShouldBeInline(XmlR.State, XmlR.FullValue))
 									added.Inline = true;
 						}
 
 						// added is cleared by any non-element node, so only directly adjacent text
 						// can set the flag.
-						if (XmlR.State != RentaZoXmlReaderStates.Element)
+						if (XmlR.State != RentaZoXmlReaderStates.stag)
 							added = null;
 					}
 
@@ -359,16 +359,16 @@ namespace RentaZo.DocConverters.MuLiXML
 				using (RentaZoXmlReader XmlR = new RentaZoXmlReader((Encoding.GetEncoding(filecharset) != null) ? new StreamReader(s, Encoding.GetEncoding(filecharset), false) : new StreamReader(s, true), null, false))
 				{
 					int LastStartOfElementLine = 0, LastStartOfElementColumn = 0;
-					while (!XmlR.EOF && XmlR.State != RentaZoXmlReaderStates.Element)
+					while (!XmlR.EOF && XmlR.State != RentaZoXmlReaderStates.stag)
 					{
-						if (XmlR.State == RentaZoXmlReaderStates.DocType)
+						if (XmlR.State == RentaZoXmlReaderStates.sdtd)
 							break;
 						LastStartOfElementLine = XmlR.Line;
 						LastStartOfElementColumn = XmlR.Column;
 						XmlR.Read();
 					}
 					
-					if (XmlR.State != RentaZoXmlReaderStates.DocType)
+					if (XmlR.State != RentaZoXmlReaderStates.sdtd)
 					{
 						res = resError;
 					}
@@ -393,7 +393,7 @@ namespace RentaZo.DocConverters.MuLiXML
 		/// </summary>
 		private static bool ShouldBeInline(RentaZoXmlReaderStates beforeState, string beforeFullValue)
 		{
-			if (beforeState != RentaZoXmlReaderStates.Text)
+			if (beforeState != RentaZoXmlReaderStates.sbase)
 				return false;
 			if (beforeFullValue == null || beforeFullValue.Length == 0)
 				return false;

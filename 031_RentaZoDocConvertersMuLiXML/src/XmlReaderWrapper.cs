@@ -78,7 +78,7 @@ namespace RentaZo.DocConverters.MuLiXML
                 return filterConfiguration.DefaultWhitespaceHandling;
             }
 
-            if (tag.WSHandling == WSHandlingType.None)
+            if (tag.WSHandling == WSHandlingType.Inherit)
             {
                 // None means inherit, so the enclosing element's rule is reused; the stack is
                 // never empty here because the base rule stays beneath it.

@@ -41,7 +41,7 @@ namespace RentaZo.Termbase.Common
 		/// Returns false when the text cannot be parsed; cleanText and prefixBoundaries are only
 		/// meaningful on true.
 		/// </summary>
-		bool TryParseCPMWildCards(string wildText, string langCode, out string cleanText, out int[] prefixBoundaries);
+		bool TryParseCPMWildCards(string wildText, string langCode, ref string cleanText, ref int[] prefixBoundaries);
 		bool IsCustomPrefixAvailable(string langCode);
 
 		/// <summary>

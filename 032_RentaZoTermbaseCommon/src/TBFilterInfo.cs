@@ -6,8 +6,6 @@ using RentaZo.Common.Model;
 using System.ServiceModel;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
-using RentaZo.Security.TermbasePCR;
-using RentaZo.Security;
 using RentaZo.Common;
 using RentaZo.Termbase.Common;
 namespace RentaZo.Termbase.Common

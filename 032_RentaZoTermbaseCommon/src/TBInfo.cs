@@ -32,6 +32,8 @@ namespace RentaZo.Termbase.Common
 		public int NumberOfEntries;
 		public int Version;
 
+		public bool ContainsLanguage(string language) => Languages.Contains(language);
+
 		public TBInfo()
 		{
 		}

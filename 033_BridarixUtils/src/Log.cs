@@ -17,6 +17,8 @@ namespace Bridarix.Utils
 
 		public static TraceLevel TraceLevel { get; set; } = TraceLevel.Info;
 
+		public const TraceLevel LevelVerbose = TraceLevel.Verbose;
+
 		public static bool IsInitialized { get; private set; }
 
 		private static string defaultSender;
@@ -96,6 +98,14 @@ namespace Bridarix.Utils
 
 		public static void WriteVerbose(string message, Exception exception, string sender = null, string userName = null)
 			=> write(TraceLevel.Verbose, message, exception, sender, userName);
+
+		public static void WriteError(string message, string sender) => write(TraceLevel.Error, message, null, sender, null);
+
+		public static void WriteWarning(string message, string sender) => write(TraceLevel.Warning, message, null, sender, null);
+
+		public static void WriteInfo(string message, string sender) => write(TraceLevel.Info, message, null, sender, null);
+
+		public static void WriteVerbose(string message, string sender) => write(TraceLevel.Verbose, message, null, sender, null);
 
 		public static void WriteVerbose(string message, string sender, string userName) => write(TraceLevel.Verbose, message, null, sender, userName);
 

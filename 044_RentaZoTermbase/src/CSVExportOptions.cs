@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using RentaZo.Common;
 using RentaZo.Languages;
 using RentaZo.Termbase.Common;
-using Bridarix.Utils;
 
 namespace RentaZo.Termbase
 {
@@ -459,9 +458,9 @@ namespace RentaZo.Termbase
 		{
 			SerializableDictionary<NamedString, string> caseMappings = new SerializableDictionary<NamedString, string>()
 				{
-					{new NamedString("Yes", TBCaseSense.Yes.ToString()), "CaseSense"},
-					{new NamedString("No", TBCaseSense.No.ToString()), "CaseInsense"},
-					{new NamedString("Permissive", TBCaseSense.Allowed.ToString()), "CasePermissive"},
+					{new NamedString("Yes", TBCaseSense.Strict.ToString()), "CaseSense"},
+					{new NamedString("No", TBCaseSense.Insensitive.ToString()), "CaseInsense"},
+					{new NamedString("Permissive", TBCaseSense.Near.ToString()), "CasePermissive"},
 				};
 
 			SerializableDictionary<NamedString, string> forbiddenMappings = new SerializableDictionary<NamedString, string>()
@@ -472,9 +471,9 @@ namespace RentaZo.Termbase
 
 			SerializableDictionary<NamedString, string> prefixMappings = new SerializableDictionary<NamedString, string>()
 				{
-					{new NamedString("Yes", TBPartialMatch.FullPrefix.ToString()), "Prefix"},
-					{new NamedString("50% minimum", TBPartialMatch.HalfWordPrefix.ToString()), "HalfPrefix"},
-					{new NamedString("No", TBPartialMatch.NoPrefix.ToString()), "NoPrefix"},
+					{new NamedString("Yes", TBPartialMatch.Any.ToString()), "Prefix"},
+					{new NamedString("50% minimum", TBPartialMatch.Half.ToString()), "HalfPrefix"},
+					{new NamedString("No", TBPartialMatch.None.ToString()), "NoPrefix"},
 					{new NamedString("Custom", TBPartialMatch.Custom.ToString()), "Custom"},
 				};
 

@@ -21,6 +21,10 @@ namespace RentaZo.CoreStructures
         /// <summary>
         /// The name the NGTM conversions give to no known role.
         /// </summary>
-        Unknown = None
+        Unknown = None,
+        // Roles the TMX exporter writes as mq-role.
+        Translation = 6,
+        ProofRead = 7,
+        Difference = 8
     }
 }

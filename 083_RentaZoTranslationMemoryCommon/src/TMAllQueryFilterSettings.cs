@@ -3,6 +3,7 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Resources;
 using Bridarix.Utils.Application;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -31,7 +31,9 @@ namespace RentaZo.TranslationMemory.Common
         StringType = PlainText, String = PlainText, NumberType = Integer, Int = Integer, DateType = Date, DateTime = Date,
         PickListType = PickListSingle, MultiPickListType = PickListMultiple,
         // Engine meta types with no core property type of their own.
-        Bool = 5, Long = 6
+        Bool = 5, Long = 6,
+        // Names the TMX exporter uses.
+        Number = Integer, List = PickListMultiple, OpaqueRentaZo = 7
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ namespace RentaZo.Common {
                             } else {
                                 // Only these reader states get the text-align swap; other non-tag
                                 // tokens pass through untouched.
-                                if ((reader.State == RentaZoXmlReaderStates.init) || (reader.State == RentaZoXmlReaderStates.scdata) || (reader.State == RentaZoXmlReaderStates.sscript)) {
+                                if ((reader.State == RentaZoXmlReaderStates.sbase) || (reader.State == RentaZoXmlReaderStates.scdata) || (reader.State == RentaZoXmlReaderStates.sscript)) {
                                     if (sourceRTL && !targetRTL) {
                                         // Plain substring match: "text-align: right" with a space,
                                         // or other casing, is not rewritten.

@@ -48,7 +48,7 @@ namespace RentaZo.Common
 
         public virtual void CompactSave(ByteBuffer buf)
         {
-            CompactSerializationHelper header = new CompactSerializationHelper(buf, skipBytes: false, saveHeader: false);
+            CompactSerializationHelper header = new CompactSerializationHelper(buf, false, false);
             // skipBytes=false, saveHeader=false
             header.SetFlag(1);
             header.SaveFlags();
@@ -108,7 +108,7 @@ namespace RentaZo.Common
             base.CompactSave(buf);
             // Each subclass writes its own flag header after the base data; its reading
             // constructor reads one back at the same point.
-            CompactSerializationHelper header = new CompactSerializationHelper(buf, skipBytes: false, saveHeader: false);
+            CompactSerializationHelper header = new CompactSerializationHelper(buf, false, false);
             header.SaveFlags();
         }
 
@@ -141,7 +141,7 @@ namespace RentaZo.Common
         public override void CompactSave(ByteBuffer buf)
         {
             base.CompactSave(buf);
-            CompactSerializationHelper header = new CompactSerializationHelper(buf, skipBytes: false, saveHeader: false);
+            CompactSerializationHelper header = new CompactSerializationHelper(buf, false, false);
             header.SaveFlags();
             // Written after the subclass header, matching the read order in the ByteBuffer
             // constructor.
@@ -174,7 +174,7 @@ namespace RentaZo.Common
         public override void CompactSave(ByteBuffer buf)
         {
             base.CompactSave(buf);
-            CompactSerializationHelper header = new CompactSerializationHelper(buf, skipBytes: false, saveHeader: false);
+            CompactSerializationHelper header = new CompactSerializationHelper(buf, false, false);
             header.SaveFlags();
         }
 

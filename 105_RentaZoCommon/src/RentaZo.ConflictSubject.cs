@@ -7,5 +7,6 @@ namespace RentaZo.Common
   {
     Entry,
     Data,
+    RemoteData, Resource, PropertyChange, DataChange,
   }
 }

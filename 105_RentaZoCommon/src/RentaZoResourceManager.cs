@@ -170,6 +170,10 @@ namespace RentaZo.Common {
 
         public string GetString(string stringName) { return GetString(stringName, null); }
         /// <summary>
+        /// The strings of every assembly are in the main resource set, so the calling assembly does not change the lookup.
+        /// </summary>
+        public string GetString(Assembly callingAssembly, string stringName) { return GetString(stringName, null); }
+        /// <summary>
         /// If cultureInfo is null, resolution is left to getString, which by the doc below means
         /// the current thread culture.
         /// </summary>

@@ -6,6 +6,7 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using Bridarix.Utils.GUI.CommonControls;
 
 namespace RentaZo.Common
 {

@@ -127,7 +127,7 @@ namespace RentaZo.DocConverters.XmlFloodBase
             this.xmlConverter.SetProgressListener(this.ProgressListener);
             this.xmlConverter.LanguagePair = this.languagePair;
             this.xmlConverter.Configuration = this.xmlconfiguration;
-            this.xmlConverter.FileType = XmlType.XML;
+            this.xmlConverter.FileType = XmlType.normal;
             this.xmlConverter.OpenDocument(filePath, importTask);
             // Max progress is read after opening, once the inner converter has measured the
             // document.
@@ -141,7 +141,7 @@ namespace RentaZo.DocConverters.XmlFloodBase
             this.xmlConverter.SetProgressListener(this.ProgressListener);
             this.xmlConverter.Configuration = this.xmlconfiguration;
             // Forcing plain XML makes the inner converter treat the dialect as ordinary XML.
-            this.xmlConverter.FileType = XmlType.XML;
+            this.xmlConverter.FileType = XmlType.normal;
             this.xmlConverter.ExportDocument(segmentedText, status, targetPath, documentExportInfo, rows);
         }
 

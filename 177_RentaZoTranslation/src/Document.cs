@@ -7,7 +7,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using RentaZo.CoreStructures;
 using System.Text;
-using RentaZo.CoreStructures.Utils;
 using RentaZo.Common.Utils;
 using RentaZo.Common.Model;
 

@@ -1,8 +1,8 @@
 using System;
 using System.Xml.Serialization;
+using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
-using RentaZo.Common.Tokenizer;
 
 namespace RentaZo.Translation
 {
@@ -204,7 +204,7 @@ namespace RentaZo.Translation
             int completedSegmentCount, 
             int proofreadSegmentCount, 
             int lockedSegmentCount,
-            RentaZo.Common.TimeStamp documentLastChangedTime)
+            TimeStamp documentLastChangedTime)
         {
             if (statusPercent != newPercent)
             {

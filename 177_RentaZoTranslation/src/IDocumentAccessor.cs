@@ -1,7 +1,6 @@
 using Bridarix.Utils;
 
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Locking;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.Common;
 using RentaZo.Security.Model;

@@ -1,9 +1,8 @@
 using RentaZo.CoreStructures;
-using RentaZo.Activator.Common.Edition;
+using static RentaZo.Activator.Common.Edition;
 using RentaZo.Translation.Storage;
 using System;
 using System.Collections.Generic;
-using RentaZo.CoreStructures.Synchronization;
 using RentaZo.CoreStructures.Versioning;
 
 namespace RentaZo.Translation

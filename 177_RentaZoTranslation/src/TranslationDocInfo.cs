@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.Common.Doc;
-using RentaZo.Common.Tokenizer;
 
 namespace RentaZo.Translation
 {

@@ -8,6 +8,7 @@ namespace RentaZo.Translation {
 
     using Bridarix.Utils;
     using Bridarix.Utils.Serialization;
+    using RentaZo.Common;
     using RentaZo.CoreStructures;
     using RentaZo.CoreStructures.RowDecorations;
     using RentaZo.CoreStructures.Versioning;

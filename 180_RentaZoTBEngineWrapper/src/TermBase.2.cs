@@ -14,7 +14,6 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.EngineWrapper;
 using RentaZo.Common.ResFx.Heavy.Lifecycle;
-using RentaZo.Termbase.WorkingCopyLogService;
 
 namespace RentaZo.TBEngineWrapper
 {
@@ -39,7 +38,7 @@ namespace RentaZo.TBEngineWrapper
         public virtual bool TryDispose()
         {
             bool result = false;
-            if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TermBase_Main, ref result))
+            if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TB, out result))
             {
                 // Keeps this object reachable until here, so the finalizer cannot free the native
                 // session in the middle of a call that still uses it.
@@ -283,7 +282,7 @@ namespace RentaZo.TBEngineWrapper
         public virtual bool TryDispose()
         {
             bool result = false;
-            if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TermBase_Main, ref result))
+            if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TB, out result))
             {
                 GC.KeepAlive(this);
                 return result;

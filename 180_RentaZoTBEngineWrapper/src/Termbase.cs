@@ -19,7 +19,7 @@ namespace RentaZo.TBEngineWrapper
 			// When the lifecycle manager knows this Guid, it performs the disposal and reports the
 			// outcome in disposed. Only when it returns false does the session dispose itself
 			// directly.
-			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.HRT_TransientMemory, ref disposed))
+			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TB, out disposed))
 			{
 				// Keeps this object reachable until the call returns, so a finalizer cannot run
 				// while the native state is still in use.
@@ -177,14 +177,14 @@ namespace RentaZo.TBEngineWrapper
 			Guid guid = (m_Guid = Guid.NewGuid());
 			// TryDispose passes the same Guid and HRT_TransientMemory type, so both must stay in
 			// step with this registration.
-			GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.ROL_ResourceOwnera, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.HRT_TransientMemory);
+			GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.One, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.TB);
 			System.GC.KeepAlive(this);
 		}
 
 		public virtual bool TryDispose()
 		{
 			bool disposed = false;
-			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.HRT_TransientMemory, ref disposed))
+			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TB, out disposed))
 			{
 				GC.KeepAlive(this);
 				return disposed;
@@ -243,7 +243,7 @@ namespace RentaZo.TBEngineWrapper
 
 namespace RentaZo.TBEngineWrapper
 {
-	public class Migrater : IDisposable
+	public partial class Migrater : IDisposable
 	{
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
@@ -302,7 +302,7 @@ namespace RentaZo.TBEngineWrapper
 		public virtual bool TryDispose()
 		{
 			bool disposed = false;
-			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.HRT_TransientMemory, ref disposed))
+			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TB, out disposed))
 			{
 				GC.KeepAlive(this);
 				return disposed;
@@ -372,7 +372,7 @@ namespace RentaZo.TBEngineWrapper
 		public virtual bool TryDispose()
 		{
 			bool disposed = false;
-			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.HRT_TransientMemory, ref disposed))
+			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TB, out disposed))
 			{
 				GC.KeepAlive(this);
 				return disposed;

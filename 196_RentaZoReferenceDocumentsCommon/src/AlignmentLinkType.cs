@@ -4,6 +4,10 @@ namespace RentaZo.ReferenceDocuments.Common
 	{
 		Auto,
 		Confirmed,
-		CrossLink
+		CrossLink,
+		// The names the aligner (016) was written with: the same kinds of link.
+		Automatic = Auto,
+		KeepOrderUser = Confirmed,
+		CrossingUser = CrossLink
 	};
 }

@@ -63,7 +63,7 @@ namespace RentaZo.DocConverters.XML
 							XmlEntity_v2 entity = filterConfig.GetEntity( subRes.ToString() );
 							// A resolvable character reference wins unless the configured entity
 							// is of type Code, which takes the switch below.
-							if ( charValue > 0 && entity.Type != EntityRepresentationType.Code )
+							if ( charValue > 0 && entity.Type != EntityRepresentationType.Character )
 							{
                                 // Numeric references are recorded only when the filter is set to
                                 // save them back as entities.
@@ -89,7 +89,7 @@ namespace RentaZo.DocConverters.XML
 								// and add nothing, so the reference disappears from the output.
 								switch ( entity.Type )
 								{
-									case EntityRepresentationType.Code:
+									case EntityRepresentationType.Character:
 										// should not be here - this entity is found
 										filterConfig.ImportedEntities.Add( entity.Character, subRes.ToString(), filterConfig.GetCustomEntityNames() );
 										if ( !insertHtmlPreviewDecoration )
@@ -103,8 +103,8 @@ namespace RentaZo.DocConverters.XML
 											res.AppendLine( ";</span>" );
 										}
 										break;
-									case EntityRepresentationType.Name:
-									case EntityRepresentationType.NameAndCode:
+									case EntityRepresentationType.RentaZoTag:
+									case EntityRepresentationType.InlineTag:
 										// this entity is not known, let it be there
 										if ( !insertHtmlPreviewDecoration )
 										{

@@ -106,7 +106,7 @@ namespace RentaZo.DocConverters.XML
 
 						while ( !this.reader.EOF )
 						{
-							if ( this.reader.State == RentaZoXmlReaderStates.EndTag )
+							if ( this.reader.State == RentaZoXmlReaderStates.stag )
 							{
 								this.AddLeverageInfoToBlock( writer );
 							}
@@ -152,19 +152,19 @@ namespace RentaZo.DocConverters.XML
 
 				// We read until we reach the end tag once more
 				// Or until the end of file
-				while ( this.reader.State != RentaZoXmlReaderStates.EndTag
-					|| this.reader.Tag.Type != RentaZoXmlITagType.OnlyEnd
+				while ( this.reader.State != RentaZoXmlReaderStates.stag
+					|| this.reader.Tag.Type != RentaZoXmlITagType.Close
 					)
 				{
-					if ( this.reader.State == RentaZoXmlReaderStates.EndTag )
+					if ( this.reader.State == RentaZoXmlReaderStates.stag )
 					{
 						switch ( this.reader.Tag.Type )
 						{
-							case RentaZoXmlITagType.StartWithContent:
+							case RentaZoXmlITagType.OpenClose:
 								// using recursion to handle nested blocks
 								this.AddLeverageInfoToBlock( memoryWriter );
 								break;
-							case RentaZoXmlITagType.OnlyStart:
+							case RentaZoXmlITagType.Open:
 								// copy the tag
 								this.CopyNode( this.reader, memoryWriter );
 								break;
@@ -172,7 +172,7 @@ namespace RentaZo.DocConverters.XML
 								throw new Exception( "This should be unreachable code." );
 						}
 					}
-					else if ( this.reader.State == RentaZoXmlReaderStates.Content && this.reader.FullValue.Trim().Length > 0 )
+					else if ( this.reader.State == RentaZoXmlReaderStates.sbase && this.reader.FullValue.Trim().Length > 0 )
 					{
 						var text = this.reader.FullValue;
 						if ( this.IsLabelsText( text ) )
@@ -453,7 +453,7 @@ namespace RentaZo.DocConverters.XML
 							reader.Read();
 
 							var current = reader.FullValue;
-							if ( reader.State == RentaZoXmlReaderStates.ProcessingInstruction )
+							if ( reader.State == RentaZoXmlReaderStates.sscript )
 							{
 								current = this.GetExportScriptValue( current );
 							}
@@ -496,7 +496,7 @@ namespace RentaZo.DocConverters.XML
 
 		private bool IsProcessingInstuction( RentaZoXmlReader reader )
 		{
-			if ( reader.State != RentaZoXmlReaderStates.ProcessingInstruction )
+			if ( reader.State != RentaZoXmlReaderStates.sscript )
 			{
 				return false;
 			}
@@ -604,7 +604,7 @@ namespace RentaZo.DocConverters.XML
 							{
 								reader.Read();
 
-								if ( reader.State != RentaZoXmlReaderStates.ProcessingInstruction
+								if ( reader.State != RentaZoXmlReaderStates.sscript
 									|| !IsLeveragePI( reader.FullValue )
 									)
 								{

@@ -133,7 +133,7 @@ namespace RentaZo.DocConverters.XML
                         // on a new line; any others are dropped by CloneWithoutComments.
                         decorationClone.AddComment(new Comment((row.Decoration.Comments.Any() ? row.Decoration.Comments[0].Text + Environment.NewLine + precedingExtraInfo.Comment : precedingExtraInfo.Comment),
                             RentaZoResourceManager.Instance.GetString("DocConverters." + converterName), new TimeStamp(DateTime.Now.ToUniversalTime()),
-                                                   0, CommentOrigin.Document, CommentAppliesTo.Target));
+                                                   0, CommentOrigin.SourceFile, CommentAppliesTo.Target));
                         hadDuplicatedContexts = true;
                     }
 

@@ -172,7 +172,7 @@ namespace RentaZo.DocConverters.XML
         internal List<string> GetTagNames()
         {
             List<string> names = new List<string>();
-            foreach (var tag in tags)
+            foreach (XmlTag_v2 tag in tags)
             {
                 if (!names.Contains(tag.Name))
                 {
@@ -186,7 +186,7 @@ namespace RentaZo.DocConverters.XML
         /// </summary>
         internal List<string> GetTagAttributes(string name)
         {
-            foreach (var tag in tags)
+            foreach (XmlTag_v2 tag in tags)
             {
                 if (tag.Name == name)
                 {
@@ -197,7 +197,7 @@ namespace RentaZo.DocConverters.XML
         }
         internal int GetTagOccurenceCount(string tagname)
         {
-            foreach (var tag in tags)
+            foreach (XmlTag_v2 tag in tags)
             {
                 if (tag.Name == tagname)
                 {
@@ -208,7 +208,7 @@ namespace RentaZo.DocConverters.XML
         }
         internal string GetTagOccurence(string tagname, int idx)
         {
-            foreach (var tag in tags)
+            foreach (XmlTag_v2 tag in tags)
             {
                 if (tag.Name == tagname)
                 {
@@ -228,7 +228,7 @@ namespace RentaZo.DocConverters.XML
         }
         internal int GetSameOccurenceCount(string tagname, int idx)
         {
-            foreach (var tag in tags)
+            foreach (XmlTag_v2 tag in tags)
             {
                 if (tag.Name == tagname)
                 {
@@ -271,7 +271,7 @@ namespace RentaZo.DocConverters.XML
 
         internal bool GetInlineHeuristiForTag(string tagname)
         {
-            foreach (var tag in tags)
+            foreach (XmlTag_v2 tag in tags)
             {
                 if (tag.Name == tagname)
                 {

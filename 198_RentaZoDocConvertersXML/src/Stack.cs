@@ -370,7 +370,7 @@ namespace RentaZo.DocConverters.XML
 			// Inherit is resolved when the element is pushed: to Preserve when normalization is
 			// off, to the base handling at the root, and otherwise to the parent's structural
 			// handling.
-			if (wstype == WSHandlingType.Preserve || wstype == WSHandlingType.Default)
+			if (wstype == WSHandlingType.Preserve || wstype == WSHandlingType.Normalize)
 			{
 				se.StructuralWSHandling = wstype;
 			}

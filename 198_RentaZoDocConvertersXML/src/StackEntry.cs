@@ -128,11 +128,11 @@ namespace RentaZo.DocConverters.XML
             switch(type)
             {
                 case WSHandlingType.Preserve:
-                case WSHandlingType.PreserveLikeXmlSpacePreserve:
                     entry.type = type;
                     break;
                 // Normalize inherits: from the structural state when the stack is empty, otherwise
                 // also from structuralWSHandling, not the innermost inline entry.
+                case WSHandlingType.Inherit:
                 case WSHandlingType.Normalize:
                     if (inlineStack.Count == 0)
                     {

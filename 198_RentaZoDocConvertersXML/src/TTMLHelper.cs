@@ -23,7 +23,7 @@ namespace RentaZo.DocConverters.XML
 		{
 			// Only an opening tt tag with exactly the TTML namespace as its default xmlns marks
 			// the file as TTML. Prefixed namespace declarations are not considered.
-			if (tag.Name == "tt" && tag.Type == ExITagType.OpenTag)
+			if (tag.Name == "tt" && tag.Type == ExITagType.Open)
 			{
 				// We look for an attribute named "xmlns"
 				var xmlnsAttr = tag.Attributes.FirstOrDefault(item => item.Name == "xmlns");
@@ -39,7 +39,7 @@ namespace RentaZo.DocConverters.XML
 		/// </summary>
 		private static bool ShouldCreateVideoPreviewId(ExITag tag, XmlFilterConfiguration_v2 filterconfig)
 		{
-			return IsTTML && tag.Type == ExITagType.OpenTag && tag.Name == "p" && !filterconfig.HasExternalPreviewSettings;
+			return IsTTML && tag.Type == ExITagType.Open && tag.Name == "p" && !filterconfig.HasExternalPreviewSettings;
 		}
 		
 		public static void AddPreviewIdIfNeeded(ExITag tag, Stack stack, XmlFilterConfiguration_v2 filterconfig)

@@ -25,26 +25,26 @@ namespace RentaZo.DocConverters.XML
 			{
 				case WSHandlingType.Inherit:
 					throw new Exception("Inherit as a wshandlingtype is not valid");
-				case WSHandlingType.Verbatim:
+				case WSHandlingType.Preserve:
 					h = new WSHandledText(text);
 					h.HandledText = text;
 					break;
-				case WSHandlingType.Remove:
+				case WSHandlingType.Normalize:
 					StringBuilder newtxt = new StringBuilder(text);
 					StringBuilder structStartingChars = new StringBuilder();
 					StringBuilder structEndingChars = new StringBuilder();
 					// Leading whitespace is split off only when the previous node is not an inline
 					// tag's character data or a document boundary or DTD part. Inline neighbours
 					// keep their whitespace as text.
-					if ((origFile.LastState != RentaZoXmlReaderStates.CharacterData || !filterconfig.IsInlineTag(origFile.LastTagName, this.HandleNamesCaseInsensitive))
-						&& origFile.LastState != RentaZoXmlReaderStates.EndDocument
-						&& origFile.LastState != RentaZoXmlReaderStates.DTD_DOCTYPE
-						&& origFile.LastState != RentaZoXmlReaderStates.DTD_ATTLIST
-						&& origFile.LastState != RentaZoXmlReaderStates.BOF)
+					if ((origFile.LastState != RentaZoXmlReaderStates.stag || !filterconfig.IsInlineTag(origFile.LastTagName, this.HandleNamesCaseInsensitive))
+						&& origFile.LastState != RentaZoXmlReaderStates.sdtd
+						&& origFile.LastState != RentaZoXmlReaderStates.sdtd
+						&& origFile.LastState != RentaZoXmlReaderStates.sdtd
+						&& origFile.LastState != RentaZoXmlReaderStates.sdtd)
 					{
 						// A comment before the text counts as structure only when comments are
 						// handled transparently.
-						if (origFile.LastState != RentaZoXmlReaderStates.Comment || filterconfig.CommentHandling == CommentHandlingEnum.Transparent)
+						if (origFile.LastState != RentaZoXmlReaderStates.scomment || filterconfig.CommentHandling == CommentHandlingTypes.InlineTag)
 						{
 							// The counter steps back and forward again, so it stays at 0 and each
 							// pass checks the current first character while that character is
@@ -60,14 +60,14 @@ namespace RentaZo.DocConverters.XML
 							}
 						}
 					}
-					if ((origFile.NextState != RentaZoXmlReaderStates.CharacterData || !filterconfig.IsInlineTag(origFile.NextTagName, this.HandleNamesCaseInsensitive))
-						&& origFile.NextState != RentaZoXmlReaderStates.EndDocument
-						&& origFile.NextState != RentaZoXmlReaderStates.DTD_DOCTYPE
-						&& origFile.NextState != RentaZoXmlReaderStates.DTD_ATTLIST
-						&& origFile.NextState != RentaZoXmlReaderStates.BOF
+					if ((origFile.NextState != RentaZoXmlReaderStates.stag || !filterconfig.IsInlineTag(origFile.NextTagName, this.HandleNamesCaseInsensitive))
+						&& origFile.NextState != RentaZoXmlReaderStates.sdtd
+						&& origFile.NextState != RentaZoXmlReaderStates.sdtd
+						&& origFile.NextState != RentaZoXmlReaderStates.sdtd
+						&& origFile.NextState != RentaZoXmlReaderStates.sdtd
 						)
 					{
-						if (origFile.NextState != RentaZoXmlReaderStates.Comment || filterconfig.CommentHandling == CommentHandlingEnum.Transparent)
+						if (origFile.NextState != RentaZoXmlReaderStates.scomment || filterconfig.CommentHandling == CommentHandlingTypes.InlineTag)
 						{
 							for (int i = newtxt.Length - 1; i >= 0; i--)
 							{
@@ -228,7 +228,7 @@ namespace RentaZo.DocConverters.XML
 				this.createPreveiwFile = false;
 				return;
 			}
-			bool standAlone = (type == ExITagType.Standalone);
+			bool standAlone = (type == ExITagType.OpenClose);
 
 			if (!openedParagraph)
 			{

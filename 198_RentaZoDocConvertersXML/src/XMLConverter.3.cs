@@ -102,7 +102,7 @@ namespace RentaZo.DocConverters.XML
 					    precedingExtraInfoManager.IsAtAttribute = false; // this is reset for each state read from file
 						switch (origFile.State)
 						{
-							case RentaZoXmlReaderStates.CData:
+							case RentaZoXmlReaderStates.scdata:
 							{
 							    if (stack.InNontranslatableEnvironment)
 							    {
@@ -140,7 +140,7 @@ namespace RentaZo.DocConverters.XML
 							    break;
 							}
 
-							case RentaZoXmlReaderStates.Comment:
+							case RentaZoXmlReaderStates.scomment:
 							{
 							    if (stack.InNontranslatableEnvironment)
 							    {
@@ -171,7 +171,7 @@ namespace RentaZo.DocConverters.XML
 								break;
 							}
 
-							case RentaZoXmlReaderStates.DocumentType:
+							case RentaZoXmlReaderStates.sdtd:
 							{
 							    if (stack.InNontranslatableEnvironment)
 							    {
@@ -186,7 +186,7 @@ namespace RentaZo.DocConverters.XML
                                 break;
 							}
 
-                            case RentaZoXmlReaderStates.EntityReference:
+                            case RentaZoXmlReaderStates.sentity:
 							{
 							    if (stack.InNontranslatableEnvironment)
 							    {
@@ -201,7 +201,7 @@ namespace RentaZo.DocConverters.XML
 								break;
 							}
 
-							case RentaZoXmlReaderStates.ProcessingInstruction:
+							case RentaZoXmlReaderStates.sscript:
 							{
 							    if (stack.InNontranslatableEnvironment)
 							    {
@@ -222,7 +222,7 @@ namespace RentaZo.DocConverters.XML
 							            {
 							                Name = "mq:pi",
 							                PlaceHolder = true,
-							                Type = ExITagType.Placeholder
+							                Type = ExITagType.OpenClose
 							            };
 							            var piName = GetNameOfPI(origFile.FullValue);
 							            var piValue = GetValueOfPI(origFile.FullValue);
@@ -272,7 +272,7 @@ namespace RentaZo.DocConverters.XML
 								break;
 							}
 
-							case RentaZoXmlReaderStates.Tag:
+							case RentaZoXmlReaderStates.stag:
 							{
 							    var newTag = new ExITag(origFile.Tag);
 							    if (newTag.Name == "iframe" && !iframeFound && filetype == XmlType.html)
@@ -335,7 +335,7 @@ namespace RentaZo.DocConverters.XML
 								break;
 							}
 
-                            case RentaZoXmlReaderStates.Text:
+                            case RentaZoXmlReaderStates.sbase:
 							{
 							    if (stack.InNontranslatableEnvironment)
 							    {
@@ -487,7 +487,7 @@ namespace RentaZo.DocConverters.XML
             }
 
             // Collectors are reset only when a real open tag starts, not for placeholder tags.
-            if (newTag.Type != ExITagType.Placeholder)
+            if (newTag.Type != ExITagType.OpenClose)
             {
                 ResetExtraTagInfos(tagConfig);
             }
@@ -502,7 +502,7 @@ namespace RentaZo.DocConverters.XML
                 // An inline tag in translatable text becomes an inline tag. This also applies when
                 // the tag itself begins an inline non-translatable stretch.
                 if (envState == Stack.TranslatabilityState.Translatable
-                    && (envChange == Stack.TranslatabilityEnvironmentChangeType.NoChange
+                    && (envChange == Stack.TranslatabilityEnvironmentChangeType.None
                         || envChange == Stack.TranslatabilityEnvironmentChangeType.Translatable2InlineNonTranslatable))
                 {
                     HandleInlineTagInTranslatableEnvironment(newTag, tagConfig, envState);
@@ -510,7 +510,7 @@ namespace RentaZo.DocConverters.XML
                 }
 
                 if (envState == Stack.TranslatabilityState.StructuralNonTranslatable
-                    || (envState == Stack.TranslatabilityState.InlineNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.NoChange)
+                    || (envState == Stack.TranslatabilityState.InlineNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.None)
                     || envChange == Stack.TranslatabilityEnvironmentChangeType.InlineNonTranslatable2Translatable)
                 {
                     HandleNonTranslatableContent(origFile.FullValue);
@@ -697,7 +697,7 @@ namespace RentaZo.DocConverters.XML
             }
             else
             {
-                if (newTag.Type == ExITagType.Placeholder)
+                if (newTag.Type == ExITagType.OpenClose)
                 {
                     buffer.AddNonTransData(cumulatedNonTranslatablePart, " /");
                 }
@@ -706,7 +706,7 @@ namespace RentaZo.DocConverters.XML
 
             if (createPreveiwFile)
             {
-                if (newTag.Type == ExITagType.Placeholder)
+                if (newTag.Type == ExITagType.OpenClose)
                 {
                     xmlPreveiwFile.Append(" /");
                 }
@@ -729,9 +729,9 @@ namespace RentaZo.DocConverters.XML
             if ((tagConfig == null || !tagConfig.Inline) && !filterconfig.TreatOpenTagAsEmpty(newTag.Name))
             {
                 if (tagConfig != null
-                    && (tagConfig.CommentSiblingsAs == SiblingsAsType.Preceding
-                        || tagConfig.ContextSiblingsAs == SiblingsAsType.Preceding
-                        || tagConfig.PreviewIdSiblingsAs == SiblingsAsType.Preceding))
+                    && (tagConfig.CommentSiblingsAs == SiblingsAsType.PrecedingAndFollowing
+                        || tagConfig.ContextSiblingsAs == SiblingsAsType.PrecedingAndFollowing
+                        || tagConfig.PreviewIdSiblingsAs == SiblingsAsType.PrecedingAndFollowing))
                 {
                     if (tagComment.HasContent || tagContext.HasContent || tagPreviewId.HasContent)
                     {
@@ -752,8 +752,8 @@ namespace RentaZo.DocConverters.XML
                 // accumulated as non-translatable content.
                 if (envChange == Stack.TranslatabilityEnvironmentChangeType.Translatable2InlineNonTranslatable
                     || envChange == Stack.TranslatabilityEnvironmentChangeType.Translatable2StructuralNonTranslatable
-                    || (envState == Stack.TranslatabilityState.StructuralNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.NoChange)
-                    || (envState == Stack.TranslatabilityState.InlineNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.NoChange))
+                    || (envState == Stack.TranslatabilityState.StructuralNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.None)
+                    || (envState == Stack.TranslatabilityState.InlineNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.None))
                 {
                     HandleNonTranslatableContent(origFile.FullValue);
                     return false;
@@ -766,7 +766,7 @@ namespace RentaZo.DocConverters.XML
                 }
 
                 if (envChange == Stack.TranslatabilityEnvironmentChangeType.InlineNonTranslatable2Translatable
-                    || (envState == Stack.TranslatabilityState.Translatable && envChange == Stack.TranslatabilityEnvironmentChangeType.NoChange)
+                    || (envState == Stack.TranslatabilityState.Translatable && envChange == Stack.TranslatabilityEnvironmentChangeType.None)
                     || envChange == Stack.TranslatabilityEnvironmentChangeType.Translatable2StructuralNonTranslatable)
                 {
                     if (envState == Stack.TranslatabilityState.InlineNonTranslatable)
@@ -809,7 +809,7 @@ namespace RentaZo.DocConverters.XML
             // For structural closing tags, every change except staying structural non-translatable
             // writes the tag and a segment break.
             var writesClosingTag =
-                (envState == Stack.TranslatabilityState.Translatable && envChange == Stack.TranslatabilityEnvironmentChangeType.NoChange)
+                (envState == Stack.TranslatabilityState.Translatable && envChange == Stack.TranslatabilityEnvironmentChangeType.None)
                 || envChange == Stack.TranslatabilityEnvironmentChangeType.StructuralNonTranslatable2Translatable
                 || envChange == Stack.TranslatabilityEnvironmentChangeType.InlineNonTranslatable2Translatable
                 || envChange == Stack.TranslatabilityEnvironmentChangeType.InlineNonTranslatable2StructuralNonTranslatable
@@ -831,7 +831,7 @@ namespace RentaZo.DocConverters.XML
                 return true;
             }
 
-            if (envState == Stack.TranslatabilityState.StructuralNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.NoChange)
+            if (envState == Stack.TranslatabilityState.StructuralNonTranslatable && envChange == Stack.TranslatabilityEnvironmentChangeType.None)
             {
                 HandleNonTranslatableContent(origFile.FullValue);
                 return false;
@@ -857,7 +857,7 @@ namespace RentaZo.DocConverters.XML
             {
                 Name = "mq:cmt",
                 PlaceHolder = false,
-                Type = ExITagType.Placeholder
+                Type = ExITagType.OpenClose
             };
             ExAttr[] extraAttrs;
             // With comment import, the comment text is the value of the tag. Otherwise, the
@@ -986,7 +986,7 @@ namespace RentaZo.DocConverters.XML
                         {
                             // In raw mode, flushed content is left out of the preview when the
                             // current tag is mmqphpcode.
-                            if (origFile.State == RentaZoXmlReaderStates.Tag && origFile.Name == "mmqphpcode")
+                            if (origFile.State == RentaZoXmlReaderStates.stag && origFile.Name == "mmqphpcode")
                             {
                                 break;
                             }
@@ -1012,7 +1012,7 @@ namespace RentaZo.DocConverters.XML
                     {
                         Name = "mq:nt",
                         PlaceHolder = true,
-                        Type = ExITagType.Placeholder
+                        Type = ExITagType.OpenClose
                     };
                     var extraAttrs = new ExAttr[1];
                     extraAttrs[0] = new ExAttr

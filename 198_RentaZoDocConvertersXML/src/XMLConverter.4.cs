@@ -32,7 +32,7 @@ namespace RentaZo.DocConverters.XML
 
             emptyTagExtraInfo = null;
 
-            if (tag.Type == ExITagType.EmptyTag)
+            if (tag.Type == ExITagType.OpenClose)
             {
                 // The extra-info holder exists only for empty tags. Every write to
                 // emptyTagExtraInfo below is guarded by an EmptyTagExtraInfo check, because for
@@ -83,10 +83,10 @@ namespace RentaZo.DocConverters.XML
 
                     switch (akttagattr.ContextType)
                     {
-                        case AttributeContextCommentType.ThisTag:
+                        case AttributeContextCommentType.Content:
                             // If this is an empty tag, that is, it looks like <tag optionA="valueA" ... optionN="valueN"/name, just remember
                             // it, we'll consume it at the end.
-                            if (tag.Type == ExITagType.EmptyTag)
+                            if (tag.Type == ExITagType.OpenClose)
                             {
                                 // An empty tag has no content of its own. The value is held in the
                                 // out parameter and applied later, when the empty tag is consumed.
@@ -100,10 +100,10 @@ namespace RentaZo.DocConverters.XML
 
                             break;
 
-                        case AttributeContextCommentType.ThisTagAndItsSiblings:
+                        case AttributeContextCommentType.ContentAndSibling:
                         case AttributeContextCommentType.AttributeOnly:
                             // If this is an empty tag, the context applies to the current content only.
-                            if (tag.Type == ExITagType.EmptyTag)
+                            if (tag.Type == ExITagType.OpenClose)
                             {
                                 // For an empty tag, the sibling and attribute-only context
                                 // collapses to the current content, because the tag has no
@@ -133,8 +133,8 @@ namespace RentaZo.DocConverters.XML
 
                     switch (akttagattr.CommentType)
                     {
-                        case AttributeContextCommentType.ThisTag:
-                            if (tag.Type == ExITagType.EmptyTag)
+                        case AttributeContextCommentType.Content:
+                            if (tag.Type == ExITagType.OpenClose)
                             {
                                 emptyTagExtraInfo.Comment = val;
                             }
@@ -145,9 +145,9 @@ namespace RentaZo.DocConverters.XML
 
                             break;
 
-                        case AttributeContextCommentType.ThisTagAndItsSiblings:
+                        case AttributeContextCommentType.ContentAndSibling:
                         case AttributeContextCommentType.AttributeOnly:
-                            if (tag.Type == ExITagType.EmptyTag)
+                            if (tag.Type == ExITagType.OpenClose)
                             {
                                 this.stack.AddCommentForContent(val);
                             }
@@ -164,11 +164,11 @@ namespace RentaZo.DocConverters.XML
 
                     switch (akttagattr.StructContextType)
                     {
-                        case AttributeContextCommentType.ThisTag:
+                        case AttributeContextCommentType.Content:
                             // The test here is the reverse of the other switches (not empty), but
                             // it gives the same split: open tags go to the stack and empty tags go
                             // to the out parameter.
-                            if (tag.Type != ExITagType.EmptyTag)
+                            if (tag.Type != ExITagType.OpenClose)
                             {
                                 this.stack.SetStructContextForContent(structval);
                             }
@@ -181,8 +181,8 @@ namespace RentaZo.DocConverters.XML
 
                         // AttributeOnly is not handled for structural context, so such attributes
                         // leave the structural context untouched.
-                        case AttributeContextCommentType.ThisTagAndItsSiblings:
-                            if (tag.Type == ExITagType.EmptyTag)
+                        case AttributeContextCommentType.ContentAndSibling:
+                            if (tag.Type == ExITagType.OpenClose)
                             {
                                 this.stack.SetStructContextForContent(structval);
                             }
@@ -224,8 +224,8 @@ namespace RentaZo.DocConverters.XML
 
                     switch (akttagattr.PreviewIdType)
                     {
-                        case AttributeContextCommentType.ThisTag:
-                            if (tag.Type != ExITagType.EmptyTag)
+                        case AttributeContextCommentType.Content:
+                            if (tag.Type != ExITagType.OpenClose)
                             {
                                 this.stack.AddPreviewIdForContent(previewVal);
                             }
@@ -236,9 +236,9 @@ namespace RentaZo.DocConverters.XML
 
                             break;
 
-                        case AttributeContextCommentType.ThisTagAndItsSiblings:
+                        case AttributeContextCommentType.ContentAndSibling:
                         case AttributeContextCommentType.AttributeOnly:
-                            if (tag.Type == ExITagType.EmptyTag)
+                            if (tag.Type == ExITagType.OpenClose)
                             {
                                 this.stack.AddPreviewIdForContent(previewVal);
                             }
@@ -390,7 +390,7 @@ namespace RentaZo.DocConverters.XML
                     this.buffer.AddTransData(ConverterControlChars.InlineTag.ToString());
                 }
 
-                if (tag.Type == ExITagType.EmptyTag)
+                if (tag.Type == ExITagType.OpenClose)
                 {
                     // Empty tags use the single inline marker. Start tags use the start-inline
                     // marker and need a matching end elsewhere.
@@ -424,13 +424,13 @@ namespace RentaZo.DocConverters.XML
 
             // Tags that the configuration treats as empty never change translatability, even
             // though they arrive as start or end tags.
-            if (tag.Type == ExITagType.StartTag && !this.filterconfig.TreatOpenTagAsEmpty(tag.Name))
+            if (tag.Type == ExITagType.Open && !this.filterconfig.TreatOpenTagAsEmpty(tag.Name))
             {
                 // A missing configuration entry is handled as a block (non-inline) tag. The akttag
                 // != null test inside the parentheses is redundant with the one before it.
                 envChange = this.stack.DetermineTranslatabilityChange(akttag == null || (akttag != null && akttag.Inline == false), this.CalculateTranslatability(tag, akttag, false));
             }
-            else if (tag.Type == ExITagType.EndTag && !this.filterconfig.TreatOpenTagAsEmpty(tag.Name))
+            else if (tag.Type == ExITagType.Close && !this.filterconfig.TreatOpenTagAsEmpty(tag.Name))
             {
                 // End tags are matched by name on the stack; no translatability is calculated for
                 // them.
@@ -470,7 +470,7 @@ namespace RentaZo.DocConverters.XML
                             attrs.Remove(attr);
                             tag.Attributes = attrs.ToArray();
                             // Any tagtype value other than "o" turns the tag into an end tag.
-                            tag.Type = (val == "o" ? ExITagType.StartTag : ExITagType.EndTag);
+                            tag.Type = (val == "o" ? ExITagType.Open : ExITagType.Close);
                         }
                     }
                 }
@@ -484,19 +484,19 @@ namespace RentaZo.DocConverters.XML
                 switch (this.origFile.Name)
                 {
                     case "b":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndBoldTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartBoldTagInIdml);
                         break;
                     case "i":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndItalicTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartItalicTagInIdml);
                         break;
                     case "u":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndUnderlineTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartUnderlineTagInIdml);
@@ -516,7 +516,7 @@ namespace RentaZo.DocConverters.XML
                 {
                     // An end rtl tag emits the left-to-right start marker, so closing a
                     // right-to-left run restores left-to-right.
-                    if (tag.Type == ExITagType.EndTag)
+                    if (tag.Type == ExITagType.Close)
                     {
                         this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.FormattingLeftToRightStart);
                     }
@@ -531,19 +531,19 @@ namespace RentaZo.DocConverters.XML
                 switch (this.origFile.Name)
                 {
                     case "b":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndBoldTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartBoldTagInIdml);
                         break;
                     case "i":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndItalicTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartItalicTagInIdml);
                         break;
                     case "u":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndUnderlineTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartUnderlineTagInIdml);
@@ -563,19 +563,19 @@ namespace RentaZo.DocConverters.XML
                 switch (this.origFile.Name)
                 {
                     case "bold":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndBoldTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartBoldTagInIdml);
                         break;
                     case "italic":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndItalicTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartItalicTagInIdml);
                         break;
                     case "underline":
-                        if (tag.Type == ExITagType.EndTag)
+                        if (tag.Type == ExITagType.Close)
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndUnderlineTagInIdml);
                         else
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartUnderlineTagInIdml);
@@ -660,19 +660,19 @@ namespace RentaZo.DocConverters.XML
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.FormattingLeftToRightStart);
                             break;
                         case "b":
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndBoldTagInIdml);
                             else
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartBoldTagInIdml);
                             break;
                         case "i":
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndItalicTagInIdml);
                             else
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartItalicTagInIdml);
                             break;
                         case "underline-sng":
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndUnderlineTagInIdml);
                             else
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartUnderlineTagInIdml);
@@ -682,13 +682,13 @@ namespace RentaZo.DocConverters.XML
                             this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndUnderlineTagInIdml);
                             break;
                         case "vertAlign-sub":
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndSubTagInIdml);
                             else
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartSubTagInIdml);
                             break;
                         case "vertAlign-super":
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndSuperTagInIdml);
                             else
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartSuperTagInIdml);
@@ -735,33 +735,33 @@ namespace RentaZo.DocConverters.XML
                         case "b":
                             // Empty tags match neither branch and emit nothing, though they are
                             // still reported as inline.
-                            if (tag.Type == ExITagType.StartTag)
+                            if (tag.Type == ExITagType.Open)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartBoldTagInIdml);
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndBoldTagInIdml);
                             break;
                         case "i":
-                            if (tag.Type == ExITagType.StartTag)
+                            if (tag.Type == ExITagType.Open)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartItalicTagInIdml);
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndItalicTagInIdml);
                             break;
                         case "u":
-                            if (tag.Type == ExITagType.StartTag)
+                            if (tag.Type == ExITagType.Open)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartUnderlineTagInIdml);
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndUnderlineTagInIdml);
                             break;
                         case "sub":
-                            if (tag.Type == ExITagType.StartTag)
+                            if (tag.Type == ExITagType.Open)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartSubTagInIdml);
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndSubTagInIdml);
                             break;
                         case "super":
-                            if (tag.Type == ExITagType.StartTag)
+                            if (tag.Type == ExITagType.Open)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.StartSuperTagInIdml);
-                            if (tag.Type == ExITagType.EndTag)
+                            if (tag.Type == ExITagType.Close)
                                 this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.EndSuperTagInIdml);
                             break;
                         default:
@@ -786,9 +786,9 @@ namespace RentaZo.DocConverters.XML
                 // This lookup overwrites any akttag set earlier for docx. Empty tags are excluded
                 // from track-change handling.
                 akttag = this.filterconfig.GetTag(this.origFile.Name, this.handleNamesCaseInsensitive);
-                if (akttag != null && akttag.TrackChangeSource != TrackChangeSource.NotDefined && tag.Type != ExITagType.EmptyTag)
+                if (akttag != null && akttag.TrackChangeSource != TrackChangeSource.None && tag.Type != ExITagType.OpenClose)
                 {
-                    if (ExITagType.EndTag == tag.Type)
+                    if (ExITagType.Close == tag.Type)
                     {
                         this.AddConvertControlerControlCharToStringBuffer(ConverterControlChars.TrackChangeEndTag);
                         // End tags pop the track-change stack by name, and start tags push onto
@@ -832,20 +832,20 @@ namespace RentaZo.DocConverters.XML
                     if (tag.Name == "struct-idx")
                     {
                         // struct-idx always becomes an empty tag, whatever the transform value.
-                        tag.Type = ExITagType.EmptyTag;
+                        tag.Type = ExITagType.OpenClose;
                     }
                     else
                     {
                         switch (transformType)
                         {
                             case "open":
-                                tag.Type = ExITagType.StartTag;
+                                tag.Type = ExITagType.Open;
                                 break;
                             case "close":
-                                tag.Type = ExITagType.EndTag;
+                                tag.Type = ExITagType.Close;
                                 break;
                             case "openclose":
-                                tag.Type = ExITagType.EmptyTag;
+                                tag.Type = ExITagType.OpenClose;
                                 break;
                             default:
                                 // Any transform value other than open, close or openclose aborts
@@ -879,10 +879,10 @@ namespace RentaZo.DocConverters.XML
                 switch (transformType)
                 {
                     case "o":
-                        tag.Type = ExITagType.StartTag;
+                        tag.Type = ExITagType.Open;
                         break;
                     case "c":
-                        tag.Type = ExITagType.EndTag;
+                        tag.Type = ExITagType.Close;
                         break;
                     default:
                         // Only "o" and "c" are accepted; any other value aborts. A missing

@@ -60,7 +60,7 @@ namespace RentaZo.DocConverters.XML
                         }
                     case EntityRepresentationType.InlineTag:
                         {
-                            CheckExtraTagInfoConditions(RentaZoXmlReaderStates.tagStart);
+                            CheckExtraTagInfoConditions(RentaZoXmlReaderStates.stag);
                             // The preview position is only kept when a preview is built; otherwise
                             // -1 marks the unit as having no preview location.
                             if (createPreveiwFile)
@@ -74,7 +74,7 @@ namespace RentaZo.DocConverters.XML
                             {
                                 Name = "mq:ch",
                                 PlaceHolder = false,
-                                Type = ExITagType.POSTAG
+                                Type = ExITagType.OpenClose
                             };
 
                             ExAttr[] atts = new ExAttr[1];
@@ -356,7 +356,7 @@ namespace RentaZo.DocConverters.XML
         {
             ExChangeTrackInfo chtrinfo = new ExChangeTrackInfo
             {
-                IsDeletion = (akttag.TrackChangeSource == TrackChangeSource.Deletion)
+                IsDeletion = (akttag.TrackChangeSource == TrackChangeSource.Delete)
             };
             foreach (XmlAttribute_v2 attr in akttag.GetAllAttributes())
             {
@@ -366,7 +366,7 @@ namespace RentaZo.DocConverters.XML
                     // attribute gives a null author.
                     chtrinfo.Author = tag.Attributes.FirstOrDefault(a => a.Name == attr.Name)?.Value; // NOTE: the names should be equal, but better be sure
                 }
-                else if (attr.TrackChangeDataType == TrackChangeDataType.DateTime)
+                else if (attr.TrackChangeDataType == TrackChangeDataType.Timestamp)
                 {
                     DateTime timestamp;
 
@@ -531,7 +531,7 @@ namespace RentaZo.DocConverters.XML
                 }
                 else
                 {
-                    HtmlPrintTagBegin("/" + origFile.Name, ExITagType.EPTAG, (akttag != null && akttag.NonTranslated));
+                    HtmlPrintTagBegin("/" + origFile.Name, ExITagType.Close, (akttag != null && akttag.NonTranslated));
                     HtmlPrintTagEnd();
                 }
             }
@@ -606,7 +606,7 @@ namespace RentaZo.DocConverters.XML
                 }
 
                 // POSTAG is written as a self-closing tag.
-                if (tag.Type == ExITagType.POSTAG)
+                if (tag.Type == ExITagType.OpenClose)
                 {
                     buffer.AddNonTransData(cumulatedNonTranslatablePart, " /");
                 }
@@ -659,7 +659,7 @@ namespace RentaZo.DocConverters.XML
                         else
                             HtmlPrintAttr(taga.Name, LanguageData.GetIsoCode2LetterFromIsoCode3Letter(this.languagePair.Target.LangCode), false);
                     }
-                    if (tag.Type == ExITagType.POSTAG)
+                    if (tag.Type == ExITagType.OpenClose)
                     {
                         xmlPreveiwFile.Append(" /");
                     }
@@ -688,7 +688,7 @@ namespace RentaZo.DocConverters.XML
                                             (changeLangAtt) && (this.filterconfig.ChangeLangAtExport);
             if (filetype == XmlType.html && targetLanguageMarkAdded)
             {
-                Language langinattribute = new Language(LanguageData.GetIsoCode3LetterFromIsoCode2Letter(att.Value));
+                RentaZo.Languages.Language langinattribute = new RentaZo.Languages.Language(LanguageData.GetIsoCode3LetterFromIsoCode2Letter(att.Value));
                 if (langinattribute.MajorLang != this.languagePair.Source.LangCode)
                 {
                     targetLanguageMarkAdded = false;
@@ -742,7 +742,7 @@ namespace RentaZo.DocConverters.XML
                 // A line separator breaks the segment when the config says to, or when the element
                 // preserves whitespace and asks for breaks at newlines.
                 bool fullwsDecissionFlag = (
-                     IsLineSeparator(curStr[i]) && (this.filterconfig.TreatNewLineAsSegmentBreak || (this.stack.WSHandlingType == WSHandlingType.preserve && this.stack.BreakSegmentAtNewLineIfTagIsWsPreserve))
+                     IsLineSeparator(curStr[i]) && (this.filterconfig.TreatNewLineAsSegmentBreak || (this.stack.WSHandlingType == WSHandlingType.Preserve && this.stack.BreakSegmentAtNewLineIfTagIsWsPreserve))
                     );
 
                 // The non-short-circuit '|' evaluates both sides; since both are plain bools the
@@ -756,7 +756,7 @@ namespace RentaZo.DocConverters.XML
 
                     this.buffer.AddNonTransData(this.cumulatedNonTranslatablePart, curStr[i].ToString());
 
-                    if (this.stack.WSHandlingType == WSHandlingType.preserve && this.createPreveiwFile)
+                    if (this.stack.WSHandlingType == WSHandlingType.Preserve && this.createPreveiwFile)
                     {
                         if (rawHTMLmode)
                         {

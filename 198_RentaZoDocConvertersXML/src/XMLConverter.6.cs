@@ -213,7 +213,7 @@ namespace RentaZo.DocConverters.XML
                         {
                             // In odt, a hyperlink element cannot sit inside open b/i/u runs. Any
                             // open formatting is closed before the link tag and reopened after it.
-                            if(tag.Name == "hlink" && tag.Type == ExITagType.open)
+                            if(tag.Name == "hlink" && tag.Type == ExITagType.Open)
                             {
                                 bool addslashu = false;
                                 bool addslashi = false;
@@ -223,7 +223,7 @@ namespace RentaZo.DocConverters.XML
                                 for(int i = indices.SegmentPartListIdx + 1; i< segmentedText[indices.SegmentedTextIdx].Tags.Count; i++)
                                 {
                                     ExITag secondtag = segmentedText[indices.SegmentedTextIdx].Tags[i] as ExITag;
-                                    if(secondtag != null && secondtag.Name == "hlink" && secondtag.Type == ExITagType.close)
+                                    if(secondtag != null && secondtag.Name == "hlink" && secondtag.Type == ExITagType.Close)
                                     {
                                         closetag = secondtag;
                                         break;
@@ -308,7 +308,7 @@ namespace RentaZo.DocConverters.XML
                                     ret.Append("<u>");
                                 }
                             }
-                            else if(tag.Name == "hlink" && tag.Type == ExITagType.close)
+                            else if(tag.Name == "hlink" && tag.Type == ExITagType.Close)
                             {
                                 bool addslashu = false;
                                 bool addslashi = false;
@@ -318,7 +318,7 @@ namespace RentaZo.DocConverters.XML
                                 for(int i = indices.SegmentPartListIdx - 1; i > -1; i--)
                                 {
                                     ExITag secondtag = segmentedText[indices.SegmentedTextIdx].Tags[i] as ExITag;
-                                    if(secondtag != null && secondtag.Name == "hlink" && secondtag.Type == ExITagType.open)
+                                    if(secondtag != null && secondtag.Name == "hlink" && secondtag.Type == ExITagType.Open)
                                     {
                                         opentag = secondtag;
                                         break;
@@ -633,7 +633,7 @@ namespace RentaZo.DocConverters.XML
                                     }
                                     else
                                     {
-                                        ret.Append(ReplaceIllegalChars(str[i].ToString(), s, cpdetector));
+                                        ret.Append(ReplaceIllegalChars(str[i].ToString(), s, cpdetector, '"'));
                                     }
                                 }
                             }
@@ -654,7 +654,7 @@ namespace RentaZo.DocConverters.XML
                 case XmlType.html:
                 case XmlType.idml:
                     {
-                        return ReplaceIllegalChars(str, s, cpdetector);
+                        return ReplaceIllegalChars(str, s, cpdetector, '"');
                     }
                 default:
                     throw new Exception("Unexpected use of Xml Filter!");
@@ -673,7 +673,7 @@ namespace RentaZo.DocConverters.XML
             ExRightToLeftRun[] rtlruns,
             bool starttoken, bool endtoken, XmlConverterStates s)
         {
-            if (s != XmlConverterStates.normal) return;
+            if (s != XmlConverterStates.sbase) return;
 
             bool openBold, openItalic, openUnderline, openSuperscript, openSubscript, openRTL;
             bool closeBold, closeItalic, closeUnderline, closeSuperscript, closeSubscript, closeRTL;
@@ -691,7 +691,7 @@ namespace RentaZo.DocConverters.XML
                             case ExCharFormatType.Bold:
                                 openBold = true;
                                 break;
-                            case ExCharFormatType.Italic:
+                            case ExCharFormatType.Italics:
                                 openItalic = true;
                                 break;
                             case ExCharFormatType.Underline:
@@ -715,7 +715,7 @@ namespace RentaZo.DocConverters.XML
                             case ExCharFormatType.Bold:
                                 closeBold = true;
                                 break;
-                            case ExCharFormatType.Italic:
+                            case ExCharFormatType.Italics:
                                 closeItalic = true;
                                 break;
                             case ExCharFormatType.Underline:

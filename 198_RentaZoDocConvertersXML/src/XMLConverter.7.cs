@@ -452,7 +452,7 @@ namespace RentaZo.DocConverters.XML
 
 			switch (decision.SeverityType)
 			{
-				case TranslationTypeSeverityType.Weak:
+				case TranslationTypeSeverityType.Week:
 					return StackEntry.TranslatabilityLevel.WeeklyTranslatable;
 				case TranslationTypeSeverityType.Strong:
 					return StackEntry.TranslatabilityLevel.StronglyTranslatable;
@@ -1037,7 +1037,7 @@ namespace RentaZo.DocConverters.XML
 		{
 			get
 			{
-				if ((this.origFile == null) || (this.origFile.State != RentaZoXmlReaderStates.msttag))
+				if ((this.origFile == null) || (this.origFile.State != RentaZoXmlReaderStates.stag))
 				{
 					return null;
 				}

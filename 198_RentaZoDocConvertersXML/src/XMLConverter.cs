@@ -204,7 +204,7 @@ namespace RentaZo.DocConverters.XML
 
                 this.commentDictionary = new CommentDictionary();
                 this.stringIDBasedContext = filterconfig.HasContextOrCommentSettings;
-                this.stack = new Stack(WSHandlingType.Default, this.filterconfig.NormalizeWhiteSpaceByDef);
+                this.stack = new Stack(WSHandlingType.Normalize, this.filterconfig.NormalizeWhiteSpaceByDef);
                 SetMaxProgress(origFile.Length);
                 base.ProgressN = 0;
 
@@ -402,7 +402,7 @@ namespace RentaZo.DocConverters.XML
             String exportedFilePath = Path.Combine(Path.Combine(pvDir.FullName, this.filterconfig.FinalTransformationLocation), "exported_totransform.xml");
             String exportedFilePath2 = Path.Combine(Path.Combine(pvDir.FullName, this.filterconfig.FinalTransformationLocation), "exported_totransform2.xml");
 
-            DocumentExportInfo dei = new DocumentExportInfo("dummyDocName", Guid.Empty, Guid.Empty, this.languagePair, new DocumentExportInfo.ExportAdditionalInfo(FontSubstitution.FontSubstitutionData.CreateEmptyData(), DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.DocumentWithTrackChangesExport), false);
+            DocumentExportInfo dei = new DocumentExportInfo("dummyDocName", Guid.Empty, Guid.Empty, this.languagePair, new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(), DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Export), false);
             // This flag is set only around this ExportDocument call, so the export path can tell
             // the preview export from a real one.
             inXSLTPreviewCreationExport = true;
@@ -624,14 +624,14 @@ namespace RentaZo.DocConverters.XML
                     {
                         using (var inr = new StreamReader(source))
                         {
-                            using (RentaZoXmlReader xmlr = new RentaZoXmlReader(inr, null))
+                            using (RentaZoXmlReader xmlr = new RentaZoXmlReader(inr))
                             {
                                 while (!xmlr.EOF)
                                 {
                                     xmlr.Read();
                                     // Only the first text node gets the PI. Every node is written
                                     // through unchanged via FullValue.
-                                    if (xmlr.State == RentaZoXmlReaderStates.Text && !set)
+                                    if (xmlr.State == RentaZoXmlReaderStates.sbase && !set)
                                     {
                                         sr.WriteLine("<?mmqpreviewsetting allowexternalcontentload?>");
                                         set = true;
@@ -658,7 +658,7 @@ namespace RentaZo.DocConverters.XML
                 bool read = false;
                 using (var sr = this.FileSystem.File.OpenRead(path))
                 {
-                    using (RentaZoXmlReader xmlr = new RentaZoXmlReader(enc != null ? new StreamReader(sr, enc, false) : new StreamReader(sr, true), null))
+                    using (RentaZoXmlReader xmlr = new RentaZoXmlReader(enc != null ? new StreamReader(sr, enc, false) : new StreamReader(sr, true)))
                     {
                         using (var target = this.FileSystem.File.Create(newPath))
                         {
@@ -672,15 +672,15 @@ namespace RentaZo.DocConverters.XML
                                     if (read) { textWriter.WriteRaw(xmlr.FullValue); continue; }
                                     switch (xmlr.State)
                                     {
-                                        case RentaZoXmlReaderStates.Nothing:
+                                        case RentaZoXmlReaderStates.sconditionalcomment:
                                             break;
 
-                                        case RentaZoXmlReaderStates.Text:
+                                        case RentaZoXmlReaderStates.sbase:
                                             read = true;
                                             textWriter.WriteRaw(xmlr.FullValue);
                                             break;
 
-                                        case RentaZoXmlReaderStates.ProcessingInstruction:
+                                        case RentaZoXmlReaderStates.sscript:
                                             // Before that point, only the XML declaration among
                                             // PIs is kept. Other PIs are dropped.
                                             if (xmlr.IsXmlDeclaration)
@@ -715,7 +715,7 @@ namespace RentaZo.DocConverters.XML
             {
                 using (var sr = new StreamReader(htmlpFile))
                 {
-                    using (RentaZoXmlReader xmlr = new RentaZoXmlReader(sr, null))
+                    using (RentaZoXmlReader xmlr = new RentaZoXmlReader(sr))
                     {
                         while (!xmlr.EOF)
                         {
@@ -785,14 +785,14 @@ namespace RentaZo.DocConverters.XML
                             case "preserve":
                                 return WSHandlingType.Preserve;
                             case "default":
-                                return WSHandlingType.Default;
+                                return WSHandlingType.Normalize;
                         }
                     }
                 }
             }
 
             // With no tag configuration, Unspecified is returned.
-            return (akttag == null) ? WSHandlingType.Unspecified : akttag.WSHandling;
+            return (akttag == null) ? WSHandlingType.Inherit : akttag.WSHandling;
         }
 
         public bool AddBodyTagToHTMLPreview

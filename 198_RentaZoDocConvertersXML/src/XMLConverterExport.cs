@@ -73,20 +73,20 @@ namespace RentaZo.DocConverters.XML
 			ExAttr tagtype = new ExAttr { Name = "tagtype", TextHolderSegment = -1 };
 			switch (tag.Type)
 			{
-				case ExITagType.closetag:
+				case ExITagType.Close:
 					tagtype.Value = "c";
 					break;
 
-				case ExITagType.opentag:
+				case ExITagType.Open:
 					tagtype.Value = "o";
 					break;
 
-				case ExITagType.standalonetag:
+				case ExITagType.OpenClose:
 					tagtype.Value = "oc";
 					break;
 			}
 			tagattrs[tag.Attributes.Length] = tagtype;
-			tag.Type = ExITagType.standalonetag;
+			tag.Type = ExITagType.OpenClose;
 			tag.Attributes = tagattrs;
 			// The colon in these names is replaced with a hyphen. As a result, the generic "mq:ch"
 			// and "mq:nt" handling in TagToString does not apply to docx and xlsx tags.
@@ -161,20 +161,20 @@ namespace RentaZo.DocConverters.XML
 			ExAttr tagtype = new ExAttr { Name = "tagtype", TextHolderSegment = -1 };
 			switch (tag.Type)
 			{
-				case ExITagType.closetag:
+				case ExITagType.Close:
 					tagtype.Value = "c";
 					break;
 
-				case ExITagType.opentag:
+				case ExITagType.Open:
 					tagtype.Value = "o";
 					break;
 
-				case ExITagType.standalonetag:
+				case ExITagType.OpenClose:
 					tagtype.Value = "oc";
 					break;
 			}
 			tagattrs[tag.Attributes.Length] = tagtype;
-			tag.Type = ExITagType.standalonetag;
+			tag.Type = ExITagType.OpenClose;
 			tag.Attributes = tagattrs;
 		}
 
@@ -198,17 +198,17 @@ namespace RentaZo.DocConverters.XML
 			{
 				// mq:uf's are always standalone tags when exported to rentaZo format
 				if (tag.Name == "uf")
-					tag.Type = ExITagType.standalonetag;
+					tag.Type = ExITagType.OpenClose;
 
 				// and mq:cs's (character styles.. they have to be empty? probably because thought they are "empty" tags)
 				// see ticket #1208
 				// and XSLT generator expect this tag to be standalone (for export)
 				if (tag.Name == "cs")
-					tag.Type = ExITagType.standalonetag;
+					tag.Type = ExITagType.OpenClose;
 
 				// Hyperlinks are both "uf" and "cs"
 				if (tag.Name == "hlink")
-					tag.Type = ExITagType.standalonetag;
+					tag.Type = ExITagType.OpenClose;
 
                 // In idml, a non-breaking-space entity tag is written as the character itself
                 // rather than as a tag or entity.
@@ -221,7 +221,7 @@ namespace RentaZo.DocConverters.XML
 			else if (filetype == XmlType.odt)
 			{
 				if (tag.Name == "uf")
-					tag.Type = ExITagType.standalonetag;
+					tag.Type = ExITagType.OpenClose;
 				if (tag.Name == "index")
 				{
 					// create tag type attribute for export
@@ -231,9 +231,9 @@ namespace RentaZo.DocConverters.XML
 						tagattrs[i] = tag.Attributes[i];
 
 					// Any type other than opentag is recorded as "c".
-					ExAttr tagtype = new ExAttr { Name = "tagtype", TextHolderSegment = -1, Value = tag.Type == ExITagType.opentag ? "o" : "c" };
+					ExAttr tagtype = new ExAttr { Name = "tagtype", TextHolderSegment = -1, Value = tag.Type == ExITagType.Open ? "o" : "c" };
 					tagattrs[tag.Attributes.Length] = tagtype;
-					tag.Type = ExITagType.standalonetag;
+					tag.Type = ExITagType.OpenClose;
 					tag.Attributes = tagattrs;
 				}
 			}
@@ -242,10 +242,10 @@ namespace RentaZo.DocConverters.XML
 				switch (tag.Name)
 				{
 					case ("uf"):
-						tag.Type = ExITagType.standalonetag;
+						tag.Type = ExITagType.OpenClose;
 						break;
 					case ("fs"):
-						tag.Type = ExITagType.standalonetag;
+						tag.Type = ExITagType.OpenClose;
 						break;
 				}
 			}
@@ -264,20 +264,20 @@ namespace RentaZo.DocConverters.XML
 							ExAttr tagtype = new ExAttr { Name = "tagtype", TextHolderSegment = -1 };
 							switch (tag.Type)
 							{
-								case ExITagType.closetag:
+								case ExITagType.Close:
 									tagtype.Value = "c";
 									break;
 
-								case ExITagType.opentag:
+								case ExITagType.Open:
 									tagtype.Value = "o";
 									break;
 
-								case ExITagType.standalonetag:
+								case ExITagType.OpenClose:
 									tagtype.Value = "oc";
 									break;
 							}
 							tagattrs[tag.Attributes.Length] = tagtype;
-							tag.Type = ExITagType.standalonetag;
+							tag.Type = ExITagType.OpenClose;
 							tag.Attributes = tagattrs;
 							break;
 						}
@@ -352,7 +352,7 @@ namespace RentaZo.DocConverters.XML
 			outp = "";
 			switch (tag.Type)
 			{
-				case ExITagType.closetag:
+				case ExITagType.Close:
 					outp += "</";
 					break;
 				default:
@@ -373,7 +373,7 @@ namespace RentaZo.DocConverters.XML
 					// ugly part: html codes lang attribute as var2, one as 3 letter- and 1 2-letter code is enabled; rentaZo is using 2-letter
 					// in file description, but 3-letter is used when exporting translations. This makes sure the output has always 2-letter codes in html
 					// lang attributes. BTW, if we plan to enhance this in the future, it has to stay 2-letter code in the file descriptions.
-					Language attLocal = new Language(LanguageData.GetIsoCode3LetterFromIsoCode2Letter(tag.Attributes[i].Value));
+					RentaZo.Languages.Language attLocal = new RentaZo.Languages.Language(LanguageData.GetIsoCode3LetterFromIsoCode2Letter(tag.Attributes[i].Value));
 					if (attLocal.LangCode == languagePair.Source.LangCode)
 						attvalue = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(languagePair.Target.LangCode);
 					else
@@ -446,12 +446,12 @@ namespace RentaZo.DocConverters.XML
 			filtertag = filterconfig.GetTag(tag.Name);
 			// Adds the target language as xml:lang on opening and standalone tags, but only when
 			// the filter configuration declares that attribute for the tag.
-			if (documentExportInfo != null && filtertag != null && tag.Type != ExITagType.closetag && filtertag.GetAttribute("xml:lang") != null)
+			if (documentExportInfo != null && filtertag != null && tag.Type != ExITagType.Close && filtertag.GetAttribute("xml:lang") != null)
 				outp += " xml:lang=\"" + LanguageData.GetIsoCode2LetterFromIsoCode3Letter(documentExportInfo.LanguagePair.Target.LangCode) + "\"";
 
 			switch (tag.Type)
 			{
-				case ExITagType.standalonetag:
+				case ExITagType.OpenClose:
 					outp += "/>";
 					break;
 				default:

@@ -332,8 +332,8 @@ namespace RentaZo.DocConverters.XML
                 return null;
             }
 
-            var deletionTagNames = GetTrackChangesTagName(TrackChangeSource.Deletion, tagList);
-            var insertionTagNames = GetTrackChangesTagName(TrackChangeSource.Insertion, tagList);
+            var deletionTagNames = GetTrackChangesTagName(TrackChangeSource.Delete, tagList);
+            var insertionTagNames = GetTrackChangesTagName(TrackChangeSource.Insert, tagList);
             // Both a deletion and an insertion tag must be defined; one alone gives null.
             if (deletionTagNames == null || insertionTagNames == null)
             {

@@ -198,7 +198,7 @@ namespace RentaZo.DocConverters.XML
 
 							reader.Read();
 
-							if (reader.State == RentaZoXmlReaderStates.Entity)
+							if (reader.State == RentaZoXmlReaderStates.sentity)
 							{
 								StringBuilder oldEntity = new StringBuilder("&" + reader.Name + ";");
 								StringBuilder newEntity = new StringBuilder("&" + reader.Name + ";");
@@ -265,8 +265,8 @@ namespace RentaZo.DocConverters.XML
 				encoding = defenc.BodyName;
 
 			string beforeFullValue = null;
-			RentaZoXmlReaderStates beforeState = RentaZoXmlReaderStates.Tag;
-			RentaZoXmlITagType beforeTag = RentaZoXmlITagType.BeginTagPair;
+			RentaZoXmlReaderStates beforeState = RentaZoXmlReaderStates.stag;
+			RentaZoXmlITagType beforeTag = RentaZoXmlITagType.Open;
 			XmlTag_v2 nt = null;
 			long tupProgress = tupfController.GetCurrentProgress();
 			try
@@ -289,13 +289,13 @@ namespace RentaZo.DocConverters.XML
 
 							reader.Read();
 
-							if (reader.State == RentaZoXmlReaderStates.Tag)
+							if (reader.State == RentaZoXmlReaderStates.stag)
 							{
 								RentaZoXmlITag itag = reader.Tag;
 
 								switch (itag.Type)
 								{
-									case RentaZoXmlITagType.SingleTag:
+									case RentaZoXmlITagType.OpenClose:
 										{
 											string[] attr = new string[itag.Attributes.Length];
 											for (int i = 0; i < itag.Attributes.Length; i++)
@@ -304,7 +304,7 @@ namespace RentaZo.DocConverters.XML
 											nt = taglist.AddTag(itag.Name, attr, reader.TagBeginningLine, reader.Line, ShouldBeInline(beforeState, beforeFullValue));
 											break;
 										}
-									case RentaZoXmlITagType.BeginTagPair:
+									case RentaZoXmlITagType.Open:
 										{
 											string[] attr = new string[itag.Attributes.Length];
 											for (int i = 0; i < itag.Attributes.Length; i++)
@@ -314,7 +314,7 @@ namespace RentaZo.DocConverters.XML
 											fsl.Add(new StackEntry(itag.Name, reader.TagBeginningLine, reader.TagBeginningColumn));
 											break;
 										}
-									case RentaZoXmlITagType.EndTagPair:
+									case RentaZoXmlITagType.Close:
 										{
 											// Open tags above the matching one are taken as
 											// implicitly closed at the line where this end tag
@@ -344,12 +344,12 @@ namespace RentaZo.DocConverters.XML
 								// After a single or end tag, a tag recorded in an earlier pass is
 								// marked inline when non-blank content follows it directly. nt is
 								// cleared below as soon as a non-tag item is read.
-								if (beforeTag == RentaZoXmlITagType.SingleTag || beforeTag == RentaZoXmlITagType.EndTagPair)
+								if (beforeTag == RentaZoXmlITagType.OpenClose || beforeTag == RentaZoXmlITagType.Close)
 									if (ShouldBeInline(reader.State, reader.FullValue))
 										nt.Inline = true;
 							}
 
-							if (reader.State != RentaZoXmlReaderStates.Tag)
+							if (reader.State != RentaZoXmlReaderStates.stag)
 								nt = null;
 
 						}
@@ -380,7 +380,7 @@ namespace RentaZo.DocConverters.XML
 		{
 			// Only non-blank text content counts; whitespace between tags never makes a tag
 			// inline.
-			if (beforeState != RentaZoXmlReaderStates.Content)
+			if (beforeState != RentaZoXmlReaderStates.sbase)
 				return false;
 			if (string.IsNullOrEmpty(beforeFullValue))
 				return false;

@@ -94,12 +94,12 @@ namespace RentaZo.DocConverters.XML
 			{
 				return;
 			}
-			if (origState == RentaZoXmlReaderStates.Tagspace
-				|| origState == RentaZoXmlReaderStates.Startdoc
-				|| origState == RentaZoXmlReaderStates.Attval
-				|| origState == RentaZoXmlReaderStates.Attname_before
-				|| origState == RentaZoXmlReaderStates.Attname_after
-				|| origState == RentaZoXmlReaderStates.Sdata)
+			if (origState == RentaZoXmlReaderStates.sentity
+				|| origState == RentaZoXmlReaderStates.sdtd
+				|| origState == RentaZoXmlReaderStates.sentity
+				|| origState == RentaZoXmlReaderStates.sentity
+				|| origState == RentaZoXmlReaderStates.sentity
+				|| origState == RentaZoXmlReaderStates.sdtd)
 			{
 				ThrowExtraTagViolationException(line, column);
 			}
@@ -196,13 +196,13 @@ namespace RentaZo.DocConverters.XML
 			{
 				return;
 			}
-			if (origState == RentaZoXmlReaderStates.ElementContent)
+			if (origState == RentaZoXmlReaderStates.sbase)
 			{
 				AppendExtraTagInfo(value);
 			}
 			// Text inside tag space is accepted only when it resolves, after entity processing, to
 			// a single character.
-			if (origState == RentaZoXmlReaderStates.Tagspace)
+			if (origState == RentaZoXmlReaderStates.sentity)
 			{
 				string t = HelperMethods.ProcessEntities(filterConfig, value, false);
 				if (t.Length == 1)

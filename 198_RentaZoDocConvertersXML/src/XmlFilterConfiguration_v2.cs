@@ -453,7 +453,7 @@ namespace RentaZo.DocConverters.XML
                 for (var j = 0; j < t.AttributeCount; j++)
                 {
                     var attr = t.GetAttribute(attnames[j]);
-                    attributes.Add(new TagDefinitionAttribute(attr.Name, false, attr.Required, attr.Translatable == AttributeTranslatabilityType.Translatable, true));
+                    attributes.Add(new TagDefinitionAttribute(attr.Name, false, attr.Required, attr.Translatable == AttributeTranslatabilityType.yes, true));
                 }
                 inlinetags.Add(new TagDefinitionElement(t.Name, t.Required, attributes));
             }
@@ -463,7 +463,7 @@ namespace RentaZo.DocConverters.XML
             };
             // The entity pseudo tag is always appended so inline entity markers are accepted even
             // when no handled tag is inline.
-            inlinetags.Add(new TagDefinitionElement(EntityTagName, TagDefinitionElement.RequiredType.AlwaysNeeded, commentatts));
+            inlinetags.Add(new TagDefinitionElement(EntityTagName, TagDefinitionElement.RequiredType.Required, commentatts));
             return inlinetags;
         }
 
@@ -930,7 +930,7 @@ namespace RentaZo.DocConverters.XML
 			}
             if (xsdproc == null && !string.IsNullOrEmpty(sampleXSDPath) && fileSystem.File.Exists(sampleXSDPath))
             {
-                xsdproc = new XsdPreprocessor(sampleXSDPath);
+                xsdproc = new XsdPreprocessor(sampleXSDPath, new string[0]);
             }
 		}
 
@@ -2162,24 +2162,24 @@ namespace RentaZo.DocConverters.XML
 			    // The entity, non-translatable, comment and processing-instruction pseudo tags are
 			    // appended each time, so callers always see them even though they are not stored
 			    // in handledTags.
-			    var ent = new XmlTag_v2(EntityTagName) {Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.DefaultForInline};
+			    var ent = new XmlTag_v2(EntityTagName) {Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.Inherit};
 			    ent.AddAttribute(new XmlAttribute_v2(EntityAttributeName));
                 rtn.Add(ent);
                 //We have to add an inline non translated tag to the tag list
                 // because otherwise the 'mq:nt' tags won't be serialized to xml preview and rtf
-			    var nt = new XmlTag_v2(InlineNonTransTagName) { Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.DefaultForInline };
+			    var nt = new XmlTag_v2(InlineNonTransTagName) { Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.Inherit };
 			    nt.AddAttribute(new XmlAttribute_v2(InlineNonTransAttributeName));
 			    rtn.Add(nt);
 
-			    var cmmnt = new XmlTag_v2(CommentTagName) {Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.DefaultForInline};
+			    var cmmnt = new XmlTag_v2(CommentTagName) {Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.Inherit};
 			    // The comment value is translatable only while comment import is on; this follows
 			    // importComments at the time of the call.
-			    cmmnt.AddAttribute(new XmlAttribute_v2(CommentTranslatableValueAttribute) { Translatable = importComments ? AttributeTranslatabilityType.Translatable : AttributeTranslatabilityType.NonTranslatable});
+			    cmmnt.AddAttribute(new XmlAttribute_v2(CommentTranslatableValueAttribute) { Translatable = importComments ? AttributeTranslatabilityType.yes : AttributeTranslatabilityType.no});
 			    cmmnt.AddAttribute(new XmlAttribute_v2(CommentPreviewValueAttribute));
 			    cmmnt.AddAttribute(new XmlAttribute_v2(CommentCatalogIdAttribute) { Filtered = true });
 			    rtn.Add(cmmnt);
 
-			    var pi = new XmlTag_v2(ProcessingInstructionTagName) { Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.DefaultForInline };
+			    var pi = new XmlTag_v2(ProcessingInstructionTagName) { Inline = true, IsContextID = false, NonTranslated = false, WSHandling = WSHandlingType.Inherit };
 			    pi.AddAttribute(new XmlAttribute_v2(ProcessinInstructionAttributeName));
 			    rtn.Add(pi);
 
@@ -2240,7 +2240,7 @@ namespace RentaZo.DocConverters.XML
             }
             if (xsdproc == null && !string.IsNullOrEmpty(sampleXSDPath))
             {
-                xsdproc = new XsdPreprocessor(sampleXSDPath);
+                xsdproc = new XsdPreprocessor(sampleXSDPath, new string[0]);
             }
 		}
 

@@ -15,5 +15,8 @@ namespace RentaZo.DocConverters.XML
         odt=7,
         xlsx=8,
         imageloca=9,
+        // The converter tests for these two; nothing sets them yet.
+        autodetect=10,
+        open_open=11,
     }
 }

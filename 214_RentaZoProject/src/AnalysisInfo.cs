@@ -212,6 +212,26 @@ namespace RentaZo.Project
 
 		#endregion
 
+		// Called by AnalysisInfoByTM.Clone (AnalysisInfo.2.cs): copies every band (percents reset, as the entries' Clone does).
+		public AnalysisInfo Clone()
+		{
+			AnalysisInfo res = new AnalysisInfo();
+			res.TMCorpusGuid = this.TMCorpusGuid;
+			res.Name = this.Name;
+			res.TMAll = this.TMAll.Clone();
+			res.TMNoHits = this.TMNoHits.Clone();
+			res.TMHits50_74 = this.TMHits50_74.Clone();
+			res.TMHits75_84 = this.TMHits75_84.Clone();
+			res.TMHits85_94 = this.TMHits85_94.Clone();
+			res.TMHits95_99 = this.TMHits95_99.Clone();
+			res.TMHits100 = this.TMHits100.Clone();
+			res.TMHits101 = this.TMHits101.Clone();
+			res.TMRepetition = this.TMRepetition.Clone();
+			res.XTranslated = this.XTranslated.Clone();
+			res.MachineTranslated = this.MachineTranslated.Clone();
+			return res;
+		}
+
 		/// <summary>
 		/// int.MaxValue marks a machine translated segment. It is checked before every other band.
 		/// </summary>

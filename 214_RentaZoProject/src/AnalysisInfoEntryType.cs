@@ -1,9 +1,6 @@
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Project;
-using RentaZo.Project.VersionManager;
-using RentaZo.QAInternals.ConsistencyDataClasses;
-using RentaZo.QAInternals.VersionSupport;
 
 namespace RentaZo.Project
 {

@@ -3,13 +3,11 @@ using RentaZo.CoreStructures;
 using RentaZo.Common.Job;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.StringFunctions;
 using System;
 using System.Linq;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Termbase.Common;
-using RentaZo.DocumentDataAccess.Common;
 
 namespace RentaZo.Project
 {

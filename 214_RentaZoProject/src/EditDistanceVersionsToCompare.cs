@@ -1,7 +1,4 @@
 using RentaZo.CoreStructures;
-using RentaZo.Project.VersionManager;
-using RentaZo.QAInternals.ConsistencyDataClasses;
-using RentaZo.QAInternals.VersionSupport;
 
 namespace RentaZo.Project
 {

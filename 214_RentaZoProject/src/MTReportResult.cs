@@ -4,7 +4,6 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
 using RentaZo.MTInterfaces;
-using RentaZo.Project.FilterWizard;
 using RentaZo.Translation;
 using RentaZo.Translation.Data.LockSegment;
 using RentaZo.TranslationEnvironment;

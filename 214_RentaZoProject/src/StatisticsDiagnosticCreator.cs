@@ -97,7 +97,7 @@ namespace RentaZo.Project
 			// An explicit TM name takes precedence over the generic source type.
 			string source = tmName == string.Empty ? sourceType.ToString() : tmName;
 			// A no-match row has no source, so the column is left empty.
-			if (entryType == AnalysisInfoEntryType.NoMatch)
+			if (entryType == AnalysisInfoEntryType.NoHit)
 			{
 				source = string.Empty;
 			}
@@ -244,7 +244,7 @@ namespace RentaZo.Project
 			{
 				return "50%-74%";
 			}
-			else if (entryType == AnalysisInfoEntryType.NoMatch)
+			else if (entryType == AnalysisInfoEntryType.NoHit)
 			{
 				return "No match";
 			}

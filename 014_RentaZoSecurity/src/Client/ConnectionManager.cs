@@ -1,7 +1,5 @@
 using RentaZo.Common;
-using RentaZo.Common.DotNet;
 using RentaZo.Common.Interfaces;
-using RentaZo.Common.Log;
 using RentaZo.Common.Remoting;
 using RentaZo.Framework;
 using System.Runtime.Remoting;

@@ -6,6 +6,8 @@ namespace RentaZo.Security.Client
     public enum SessionLookupMode
     {
         Legacy,
-        DesktopApi
+        DesktopApi,
+        AllowGuest = DesktopApi,
+        FindAll = Legacy
     }
 }

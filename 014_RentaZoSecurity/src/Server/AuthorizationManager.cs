@@ -1,4 +1,3 @@
-using RentaZo.Collections;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Licensing.Common;

@@ -13,7 +13,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace RentaZo.Security.Server
 {
     [Serializable]
-    public class SessionCollection : Dictionary<Common.Interfaces.ISessionKey, Session>
+    public class SessionCollection : Dictionary<RentaZo.Common.Interfaces.ISessionKey, Session>
     {
         public SessionCollection()
         { }

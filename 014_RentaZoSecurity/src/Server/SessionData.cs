@@ -7,7 +7,6 @@ using RentaZo.Licensing.Common;
 using RentaZo.Security.Login;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Resources;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Framework;
 
 

@@ -9,11 +9,9 @@ using System.Runtime.Remoting.Services;
 using System.Threading;
 
 using Bridarix.Utils;
-using Bridarix.Utils.RPC;
 
 using RentaZo.Common.Interfaces;
 
-using RentaZo.Security.Client.Protocol;
 using RentaZo.Security.Server;
 using RentaZo.Security.Server.WCF;
 using System.ServiceModel;
@@ -207,7 +205,7 @@ namespace RentaZo.Security.Server.WCF
 
 			var currentUserName = SessionManager.Instance.CurrentUserName;
 
-			if( Bridarix.Utils.Log.TraceLevel >= Bridarix.Utils.Log.VerbosityLevel.Verbose )
+			if( Bridarix.Utils.Log.TraceLevel >= Bridarix.Utils.Log.LevelVerbose )
 			{
 				var threadid = Thread.CurrentThread.ManagedThreadId;
 				Log.WriteVerbose( soapActionShort, String.Format( "[{0}:{1}] {2} {{{3}}}", endpointProperty.Address, endpointProperty.Port, dll, threadid ), currentUserName );

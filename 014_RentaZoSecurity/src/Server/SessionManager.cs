@@ -147,7 +147,7 @@ namespace RentaZo.Security.Server {
                     // The check and the Add share one lock, so concurrent logins cannot both pass
                     // the limit. With a limit of 5 and 4 sessions open, only one of two
                     // simultaneous callers succeeds.
-                    newSession = new Session(createSessionParams.User, createSessionParams.ClientAppName, createSessionParams.ClientVersion, userSession: true, nonUserSession: false, sessionExpirationTimeSpan, Session.DefaultBatchExpirationTimeSpan, createSessionParams.ClientUILangCultureCode, timeProvider);
+                    newSession = new Session(createSessionParams.User, createSessionParams.ClientAppName, createSessionParams.ClientVersion, isUserSession: true, removeSessionOnBatchExpiration: false, sessionExpirationTimeSpan, Session.DefaultBatchExpirationTimeSpan, createSessionParams.ClientUILangCultureCode, timeProvider);
                     sessions.Add(newSession.SessionKey, newSession);
                     sessionKey = newSession.SessionKey;
                 } // lock
@@ -167,7 +167,7 @@ namespace RentaZo.Security.Server {
             // Non-user sessions skip the concurrency limit, expire after one hour, use "en" as UI
             // language and raise no created event.
             Log.WriteInfo("Creating new nonuser session.");
-            Session newSession = new Session(new MQSessionUser("None", null, Guid.Empty, (SubVendorType) 0, null), "", null, userSession: false, nonUserSession: true,
+            Session newSession = new Session(new MQSessionUser("None", null, Guid.Empty, (SubVendorType) 0, null), "", null, isUserSession: false, removeSessionOnBatchExpiration: true,
                 sessionExpirationTimeSpan: TimeSpan.FromHours(1),
                 batchExpirationTimeSpan: nonUserSessionBatchExpirationTimeProvider.NonUserSessionBatchExpirationTimeSpan, "en", timeProvider);
             lock (syncObject) {

@@ -14,7 +14,7 @@ namespace RentaZo.Security.Server {
 
 		public bool HasSessionState {
 			get {
-				return this.session.HasSessionState;
+				return this.session.HasSessionState();
 			}
 		}
 

@@ -1,6 +1,7 @@
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
 using Bridarix.Utils;
+using RentaZo.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;

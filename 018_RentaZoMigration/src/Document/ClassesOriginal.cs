@@ -8,6 +8,7 @@ namespace RentaZo.Migration.Document
 	/// Members take implicit values from zero upward, and serialized data stores those numbers, so
 	/// reordering or inserting members would change how old records read.
 	/// </summary>
+#if OLDER_STATE_COPY // an older copy: LegacyTranslationSegmentStatus.cs holds the LegacyTranslationState its callers use
 	[Serializable]
 	internal enum LegacyTranslationState
 	{
@@ -20,6 +21,7 @@ namespace RentaZo.Migration.Document
 		AutoSplit,
 		AutoSplitAndEmpty
 	}
+#endif
 
 	/// <summary>
 	/// Binary serialization matches fields by name and type, so renaming, retyping or removing a

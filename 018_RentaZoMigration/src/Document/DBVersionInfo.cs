@@ -1,4 +1,3 @@
-using RentaZo.Migration.DocModel;
 
 namespace RentaZo.Migration.Document
 {

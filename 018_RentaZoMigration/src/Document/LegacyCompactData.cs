@@ -9,7 +9,6 @@ using RentaZo.CoreStructures;
 using RentaZo.Common;
 
 using Bridarix.Utils;
-using RentaZo.Migration.DocModel;
 using RentaZo.Common.Resources;
 
 namespace RentaZo.Migration.Document

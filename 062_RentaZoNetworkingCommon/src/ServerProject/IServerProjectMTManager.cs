@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using RentaZo.Common;
-using RentaZo.TranslationEnvironment.MT.MTSettingsData;
+using static RentaZo.TranslationEnvironment.MT.MTSettingsData;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;

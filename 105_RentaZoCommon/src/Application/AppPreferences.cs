@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using Bridarix.Utils;
+using Bridarix.Utils.Threading;
 using RentaZo.Common.Utils;
 
 namespace RentaZo.Common.Application

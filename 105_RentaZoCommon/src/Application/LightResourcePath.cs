@@ -1,6 +1,8 @@
 using System;
 using System.Xml.Serialization;
 using System.IO;
+using Bridarix.Utils;
+using Bridarix.Utils.Threading;
 
 namespace RentaZo.Common.Application
 {
@@ -138,7 +140,7 @@ namespace RentaZo.Common.Application
 			{
 				// The default folder is stored as null, so a later change to the default is
 				// followed automatically.
-				value = Utils.IOHelper.RemoveEndPathSeparator(value);
+				value = IOHelper.RemoveEndPathSeparator(value);
 				localResourcePath = value == RentaZo.Common.ResFx.ResourceStorage.LocalResourcesRootFolderDefault ? null : value; 
 			}
 		}

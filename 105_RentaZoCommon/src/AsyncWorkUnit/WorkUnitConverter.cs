@@ -5,7 +5,7 @@ namespace RentaZo.Common.AsyncWorkUnit
     /// throws InvalidCastException.
     /// </summary>
     public abstract class WorkUnitConverter<TModel, TDto>
-                        : IWorkUnitModelConverter<TDto>, IWorkUnitDtoConverter<TModel>
+                        : IWorkUnitModelConverter, IWorkUnitDtoConverter
         where TDto : WorkUnitResultDtoBase
     {
         public abstract TModel ToModel(TDto dto);

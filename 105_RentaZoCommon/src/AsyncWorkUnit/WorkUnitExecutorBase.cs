@@ -1,5 +1,4 @@
 using RentaZo.Common.Application;
-using RentaZo.Common.Helpers.RentaZoFileHandling;
 
 namespace RentaZo.Common.AsyncWorkUnit
 {

@@ -8,6 +8,7 @@ using Bridarix.Utils.Application.ErrorHandling;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Interfaces;
 using ExceptionHandlerHelper = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 namespace RentaZo.Common.Job
 {

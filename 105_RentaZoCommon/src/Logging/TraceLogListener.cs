@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils;
 
 namespace RentaZo.Common.Logging
 {

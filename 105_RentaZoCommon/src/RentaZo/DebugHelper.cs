@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils;
 using System.Diagnostics;
 using System.Text;
 using System.IO;

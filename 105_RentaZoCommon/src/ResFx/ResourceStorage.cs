@@ -58,6 +58,11 @@ namespace RentaZo.Common.ResFx
 			}
 		}
 
+		/// <summary>
+		/// The local folder the installation uses when none is set: "Local" below the root.
+		/// </summary>
+		public static string LocalResourcesRootFolderDefault => Path.Combine(instance._resourcesRootFolder, "Local");
+
 		public static string RemoteResourcesRootFolder
 		{
 			get

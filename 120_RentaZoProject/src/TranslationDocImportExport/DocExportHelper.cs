@@ -1,7 +1,6 @@
 using RentaZo.Addins.Common.Framework;
 using RentaZo.Project.Logic;
 using RentaZo.Addins.Common.DataStructures;
-using RentaZo.Addins.Common.DocConverterAPI;
 using RentaZo.Common;
 
 namespace RentaZo.Project.TranslationDocImportExport

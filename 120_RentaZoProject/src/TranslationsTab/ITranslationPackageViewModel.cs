@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Project.TabDocuments.Dashboard.TranslationPackages;
 using RentaZo.Project.ProjectList;
 
 namespace RentaZo.Project.TranslationsTab

@@ -24,6 +24,11 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services {
         /// </summary>
         private ICompatibilityService<IServerCommon> z;
 
+        public AuthenticationProviderService(ILogger<AuthenticationProviderService> logger, IApiClient client, ICompatibilityServiceAwaiter awaiter,
+            ICompatibilityService<IServerCommon> z) : base(logger, client, awaiter, new ICompatibilityService[] { z }) {
+            this.z = z;
+        }
+
         /// <summary>
         /// Returns null because calls go to the HTTP API by route and not to a contract endpoint
         /// address.

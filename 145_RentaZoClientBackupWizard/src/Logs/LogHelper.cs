@@ -49,7 +49,7 @@ namespace RentaZo.ClientBackup.Wizard.Logs
         private static JobStates GetStatus(HistoryItem item)
         {
             if (item.HasError) return JobStates.Failed;
-            if (item.HasWarnings) return JobStates.Warnings;
+            if (item.HasWarnings) return JobStates.Warning;
             if (item.IsCanceled) return JobStates.Canceled;
             return JobStates.Success;
         }

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.ServiceModel;
 using Bridarix.Utils;
 using Bridarix.Utils.WCF;
-using Excp = RentaZo.Common.Exceptions;
 
 namespace RentaZo.Security.Common
 {

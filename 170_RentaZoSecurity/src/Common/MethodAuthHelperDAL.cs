@@ -3,7 +3,6 @@ using Bridarix.Utils.WCF;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 
-using Excp = RentaZo.Common.Exceptions;
 
 namespace RentaZo.Security.Common
 {

@@ -1,5 +1,4 @@
 using System;
-using Excp = RentaZo.Common.Exceptions;
 
 namespace RentaZo.Security.ServerConnectionClient
 {

@@ -13,7 +13,7 @@ namespace RentaZo.Translation.Storage
 		/// <summary>
 		/// SQL database columns
 		/// </summary>
-		protected const string DbColumnName_AnalyzedSize = nameof(CounterVector.WeightedCounts);
+		protected const string DbColumnName_AnalyzedSize = nameof(DocumentAnalyzedSize.WeightedCounts);
 
 		#region Fields
 

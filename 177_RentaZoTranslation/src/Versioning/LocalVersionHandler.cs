@@ -4,13 +4,10 @@ using System.IO;
 using System.Linq;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
-using rentaZo.MemoLib;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.DocumentInfoHandling;
 using RentaZo.CoreStructures.Versioning;
-using RentaZo.CoreStructures.VersioningAspect;
-using RentaZo.Utils.DotNet;
+using static RentaZo.CoreStructures.VersioningAspect;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace RentaZo.Translation.Versioning;

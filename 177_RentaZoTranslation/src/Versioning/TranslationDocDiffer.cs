@@ -131,7 +131,7 @@ namespace RentaZo.Translation.Versioning
                     for (int i = 0; i < diffOutput.Length; i++)
                     {
                         // copy diff output for external export
-                        DocumentRowDiffRange curRange;
+                        DocumentRowDiffRange curRange = default;
                         // StartA is an index into oldRows, so each range is anchored at its
                         // position in the old document.
                         curRange.RowIdxInOriginal = (uint)diffOutput[i].StartA;
@@ -383,7 +383,7 @@ namespace RentaZo.Translation.Versioning
                         // rows.
                         if (diffRangeStart != -1)
                         {
-                            DocumentRowDiffRange curRange;
+                            DocumentRowDiffRange curRange = default;
                             curRange.RowIdxInOriginal = (uint)diffRangeStart;
                             curRange.OldRows = diffOldRows.ToArray();
                             curRange.NewRows = diffNewRows.ToArray();
@@ -402,7 +402,7 @@ namespace RentaZo.Translation.Versioning
             // Flushes a range still open when both documents end inside it.
             if (diffRangeStart != -1)
             {
-                DocumentRowDiffRange curRange;
+                DocumentRowDiffRange curRange = default;
                 curRange.RowIdxInOriginal = (uint)diffRangeStart;
                 curRange.OldRows = diffOldRows.ToArray();
                 curRange.NewRows = diffNewRows.ToArray();

@@ -4,6 +4,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 using Bridarix.Utils;
 using RentaZo.Common.Resources;
 

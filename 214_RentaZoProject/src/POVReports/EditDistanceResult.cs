@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Linq;
 using System.Globalization;
-using RentaZo.Addins.Common.DocumentInterfaces;
 
 namespace RentaZo.Project.POVReports
 {

@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
-using RentaZo.Project.MachineTranslation;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
 using RentaZo.Common.Job;
 using RentaZo.Common;
-using RentaZo.Project.Document;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.Project.ProjectOperations
 {

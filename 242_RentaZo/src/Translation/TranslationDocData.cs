@@ -7,17 +7,15 @@ using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using Bridarix.Utils;
+using Bridarix.Utils.Serialization;
 using RentaZo.Common;
-using RentaZo.Common.Languages;
 using RentaZo.Common.Doc;
 using RentaZo.Common.Utils;
-using RentaZo.Common.Tags;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverters.XML;
 using RentaZo.DocConverters.RESX;
-using RentaZo.Common.XML;
 using RentaZo.Activator.Common;
-using RentaZo.DocConverterFramework.XMLSchemas;
 using System.IO.Compression;
 
 namespace RentaZo.Translation

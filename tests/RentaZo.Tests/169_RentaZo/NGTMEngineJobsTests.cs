@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Bridarix.Utils;
 using NGTM;
@@ -8,6 +9,8 @@ using NGTM.Model.Extensions;
 using NGTM.Model.Helpers;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.TranslationMemory.Export;
+using RentaZo.TranslationMemory.Import;
 using Xunit;
 using Segment = RentaZo.CoreStructures.Segment;
 
@@ -55,6 +58,49 @@ namespace RentaZo.Tests
             var w = NewTM();
             Assert.True(Add(w, " ", "Leer").IsError);
             Assert.Equal(0ul, w.GetProperties(new Command<GetProperties>(new GetProperties("tm"))).Result.TranslationMemorySize);
+        }
+
+        static readonly TMGlobalInfo Info = new TMGlobalInfo { Name = "tm", LangCodePair = new LangCodePair("eng", "ger") };
+
+        static TMTmxParser Tmx(string body)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, body.StartsWith("<?xml") ? body : "<?xml version=\"1.0\"?><tmx version=\"1.4\"><header srclang=\"en-US\" creationtool=\"t\"/><body>" + body + "</body></tmx>");
+            return new TMTmxParser(Info, new TMMetaScheme(), path, false) { ImportResult = new TMImportResult() };
+        }
+
+        [Fact]
+        public void TmxIsImportedIntoTheTMAndExportedBack()
+        {
+            var w = NewTM();
+            var p = Tmx("<tu changedate=\"20240102T030405Z\" changeid=\"ann\"><tuv xml:lang=\"en-US\"><seg>Open the <bpt i=\"1\">&lt;b&gt;</bpt>file<ept i=\"1\">&lt;/b&gt;</ept>.</seg></tuv><tuv xml:lang=\"de-DE\"><seg>Öffnen Sie die Datei.</seg></tuv></tu>"
+                + "<tu><tuv xml:lang=\"en-US\"><seg>Only French</seg></tuv><tuv xml:lang=\"fr-FR\"><seg>Seulement</seg></tuv></tu>");
+            p.EntryImported += (s, e, pos) => w.AddEntry(new Command<AddEntry>(new AddEntry("tm", e.ToNGTMEntry(true), false)));
+            Assert.True(p.Init());
+            p.Import();
+            Assert.Equal(1, p.LogCountSkippedBadLang);
+            var settings = LookupHelpers.ToTMSettings(Guid.Empty, new TMQueryInfo { MatchThreshold = 50, HitLimit = 5, InlineTagStrictness = TMITagStrictness.StrictNone }, false, false, false);
+            var hit = w.Lookup(new Command<Lookup>(new Lookup("tm", new[] { LookupHelpers.ToLookupQuery(S("Open the file."), null, null, null) }.ToList(), settings))).Results[0].Hits.Single();
+            Assert.Equal("Öffnen Sie die Datei.", hit.ToMemoQTMHit(Guid.Empty, false, "tm", null).TargetSegment.FinalPlainText);
+
+            RentaZo.Common.Activation.ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.prgRentaZo));
+            string outPath = Path.GetTempFileName();
+            using (var sw = new StreamWriter(outPath))
+                new TMXExporterFromAlignmentLinks(new[] { hit.ToRentaZoEntry() }, Info, sw).DoJob();
+            var back = Tmx(File.ReadAllText(outPath));
+            TMEntry read = null;
+            back.EntryImported += (s, e, pos) => read = e;
+            Assert.True(back.Init());
+            back.Import();
+            Assert.Equal("Öffnen Sie die Datei.", read.TargetSegment.FinalPlainText);
+            Assert.Equal(2, read.SourceSegment.FinalITags.Length);
+            Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), read.Modified);
+        }
+
+        [Fact]
+        public void TmxWithoutTheTMsLanguagePairIsRefused()
+        {
+            Assert.False(Tmx("<tu><tuv xml:lang=\"en-US\"><seg>Hello</seg></tuv><tuv xml:lang=\"fr-FR\"><seg>Bonjour</seg></tuv></tu>").Init());
         }
     }
 }

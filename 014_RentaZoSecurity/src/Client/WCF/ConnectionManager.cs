@@ -143,7 +143,7 @@ namespace RentaZo.Security.Client.WCF
                         proxiesToClose = proxies.Values.SelectMany(p => p).Where(p => p.LastAccessed < minLastAccessedForClose).ToArray();
                     }
 
-                    if (Log.TraceLevel >= LogTraceLevel.Verbose)
+                    if (Log.TraceLevel >= Log.LevelVerbose)
                     {
                         string s = string.Join(", ", proxiesToClose.Select(p => p.GetDescription()).ToArray());
                         Log.WriteVerbose("ConnectionManager.maintenenceTimerCallback called, closing proxies: " + s);

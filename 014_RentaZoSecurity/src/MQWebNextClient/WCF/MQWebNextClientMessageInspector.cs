@@ -5,7 +5,6 @@ using RentaZo.Security.WCF;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using RentaZo.Security.Client.WCF;
-using RentaZo.Security.Models;
 using Bridarix.Utils.WCF;
 
 namespace RentaZo.Security.MQWebNextClient.WCF {

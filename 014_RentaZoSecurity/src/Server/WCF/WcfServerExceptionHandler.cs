@@ -5,6 +5,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using Bridarix.Utils.Application;
+using ExceptionHandler = Bridarix.Utils.Application.ExceptionHandler;
 using RentaZo.Security.WCF;
 using System.Runtime.Serialization;
 

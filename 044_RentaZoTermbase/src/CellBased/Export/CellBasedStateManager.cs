@@ -18,7 +18,7 @@ namespace RentaZo.Termbase.CellBased.Export
 
         public void CheckConfigure()
         {
-            if (state != WriteStates.Export)
+            if (state != WriteStates.UnInitialized)
                 ThrowIncorrectState();
             state = WriteStates.Header;
         }
@@ -35,7 +35,7 @@ namespace RentaZo.Termbase.CellBased.Export
             // must call EndHeaderRow first.
             if (state != WriteStates.Content)
                 ThrowIncorrectState();
-            state = WriteStates.Finished;
+            state = WriteStates.Done;
         }
 
         public void CheckEndHeaderRow()

@@ -1,5 +1,4 @@
 using RentaZo.Termbase.CellBased.Import.Csv.Generic.Parsers;
-using RentaZo.General.Server.Clm.MTAPI;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.Common.Server.CsvImport;
 

@@ -8,6 +8,7 @@ namespace RentaZo.Networking.Common.LanguageTerminal.UC3
 		Any,
 		Review1,
 		Review2,
-		Translation
+		Translation,
+		ProjectOverride
 	}
 }

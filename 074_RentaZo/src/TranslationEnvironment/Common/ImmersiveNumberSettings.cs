@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
 using Bridarix.Utils.Application;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 using RentaZo.Common.Application;
 using RentaZo.Common.Framework;
 using RentaZo.Languages;

@@ -15,14 +15,26 @@ namespace RentaZo.CoreStructures
     {
         public string Segment2Xml(Segment segment)
         {
+            return toXml(segment.Text, segment.ITags);
+        }
+
+        /// <summary>
+        /// The TMX seg element of the segment's final text (what the TMX exporter writes into a tuv).
+        /// </summary>
+        public string Segment2Xml(SegmentFinalView segment)
+        {
+            return "<seg>" + toXml(segment.Text, segment.ITags) + "</seg>";
+        }
+
+        private static string toXml(SegmentText text, InlineTag[] tags)
+        {
             var sb = new StringBuilder();
-            SegmentText text = segment.Text;
             for (CharIndex i = new CharIndex(0); i.Value < text.Length; i += 1)
             {
                 FormattedChar c = text[i];
                 if (c.IsInlineTag)
                 {
-                    InlineTag tag = segment.ITags[text.GetInlineTagIndex(i)];
+                    InlineTag tag = tags[text.GetInlineTagIndex(i)];
                     string attrs = string.Concat(tag.Attributes.Select(a => " " + a.Name + "=\"" + System.Security.SecurityElement.Escape(a.ValueString) + "\""));
                     string element = tag.TagType == InlineTagTypes.Open ? "bpt" : tag.TagType == InlineTagTypes.Close ? "ept" : "ph";
                     string markup = tag.TagType == InlineTagTypes.Close ? "</" + tag.Name + ">"
@@ -43,6 +55,10 @@ namespace RentaZo.CoreStructures
         public Segment Xml2Segment(string xml)
         {
             var sb = new SegmentBuilder();
+            if (xml.StartsWith("<seg>") && xml.EndsWith("</seg>"))
+            {
+                xml = xml.Substring(5, xml.Length - 11);
+            }
             using (var reader = XmlReader.Create(new StringReader("<seg>" + xml + "</seg>")))
             {
                 reader.ReadStartElement("seg");

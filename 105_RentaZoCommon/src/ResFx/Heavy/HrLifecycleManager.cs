@@ -10,7 +10,6 @@ using Bridarix.Utils.Threading;
 using RentaZo.Common.Diagnostics;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Interfaces;
-using RentaZo.Common.Properties;
 using RentaZo.Common.ResFx.Heavy.Lifecycle;
 
 namespace RentaZo.Common.ResFx.Heavy

@@ -1,10 +1,8 @@
 using System;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Networking.Common.ReportManager;
 using RentaZo.Common.Remoting;
 using Timer = System.Threading.Timer;
 using TimerCallback = System.Threading.TimerCallback;
-using RentaZo.Networking.Common.ReportManager.Interfaces;
 using Belikov.GenuineChannels.GenuineExceptions;
 
 namespace RentaZo.Project.LogicAndData.POVReports

@@ -1,8 +1,6 @@
 using System;
 using RentaZo.Common.Remoting;
-using RentaZo.Activator.AbstractGUI;
 using RentaZo.Networking.Common;
-using RentaZo.Networking.Client.ServerTM;
 using RentaZo.Security;
 using RentaZo.Common.Job;
 using RentaZo.Controls.Job;

@@ -1,7 +1,6 @@
 using System;
 using DevExpress.XtraBars.Ribbon;
 using System.Windows.Forms;
-using RentaZo.CommonControls;
 using Bridarix.Utils;
 
 namespace RentaZo.ApplicationFramework

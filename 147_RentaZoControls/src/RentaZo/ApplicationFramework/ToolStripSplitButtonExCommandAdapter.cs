@@ -51,6 +51,6 @@ namespace RentaZo.ApplicationFramework
 
     public static void Connect(ToolStripSplitButtonEx button, Command command) => new ToolStripSplitButtonExCommandAdapter(button, command);
 
-    protected override void asyncInvokeOnUIElement(Action action) => this.asyncInvokeOnToolbarItem((Control) this.button, action);
+    protected override void asyncInvokeOnUIElement(Action action) => this.asyncInvokeOnToolbarItem(this.button, action);
   }
 }

@@ -16,6 +16,10 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <summary>
         /// Property and its value won't be visible in telemetry
         /// </summary>
-        Exclude
+        Exclude,
+        /// <summary>
+        /// Property is a flag: visible in telemetry with its true/false value
+        /// </summary>
+        BoolFlag
     }
 }

@@ -60,6 +60,7 @@ namespace RentaZo.DocConverters.XML
         Content,
         ContentAndSibling,
         ContentAndPrecedingAndFollowingSiblings,
+        AttributeOnly,
     }
 
     public enum TagRequiredType

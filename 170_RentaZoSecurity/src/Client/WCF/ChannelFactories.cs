@@ -2,7 +2,6 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using RentaZo.Common.WCFCommunication;
-using Bridarix.Utils.Logging;
 using RentaZo.Security.WCF;
 using ClientGeneric = Bridarix.Utils.WCF.Client;
 

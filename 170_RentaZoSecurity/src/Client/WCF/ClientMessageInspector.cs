@@ -5,12 +5,10 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Dispatcher;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.Security.WCF;
 using Microsoft.Extensions.DependencyInjection;
-using Bridarix.Utils.Logging;
 namespace RentaZo.Security.Client.WCF
 {
     internal class ClientMessageInspector : ClientMessageInspectorBase

@@ -1,4 +1,3 @@
-using Bridarix.Utils.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +6,6 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using Bridarix.Utils.WCF;
 using Bridarix.Utils.WCF.ProtocolDetection;
-using RentaZo.Common.Model.BuildInfo;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.Security.WCF;
 using ClientGeneric = Bridarix.Utils.WCF.Client;

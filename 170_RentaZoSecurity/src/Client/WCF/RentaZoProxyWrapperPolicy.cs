@@ -1,4 +1,3 @@
-using Bridarix.Utils.Logging;
 using ClientGeneric = Bridarix.Utils.WCF.Client;
 namespace RentaZo.Security.Client.WCF
 {

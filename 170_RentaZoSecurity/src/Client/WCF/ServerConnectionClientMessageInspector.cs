@@ -6,7 +6,6 @@ using System.ServiceModel.Dispatcher;
 using System.Security;
 
 using RentaZo.Common;
-using RentaZo.Security.Base64;
 using RentaZo.Security.MQBenchmarkClient;
 using RentaZo.Security.ServerConnectionClient;
 using RentaZo.Security.WCF;
@@ -18,7 +17,7 @@ namespace RentaZo.Security.Client.WCF
 	/// Authenticates server-to-server calls using a session keyed by the project guid on the slave
 	/// server.
 	/// </summary>
-	internal class ServerConnectionClientMessageInspector : Client.ClientMessageInspectorBase
+	internal class ServerConnectionClientMessageInspector : ClientMessageInspectorBase
 	{
         private readonly Guid? serverProjectGuidOnSlave;
         private readonly Guid? serverProjectGuidOnMaster;

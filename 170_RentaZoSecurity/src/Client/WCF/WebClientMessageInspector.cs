@@ -6,7 +6,6 @@ using System.ServiceModel.Dispatcher;
 using System.Security;
 
 using RentaZo.Common;
-using RentaZo.Security.Base64;
 using RentaZo.Security.WebClient;
 using RentaZo.Security.WCF;
 using RentaZo.Security.ServerConnectionClient;
@@ -14,7 +13,7 @@ using RentaZo.Common.Remoting;
 
 namespace RentaZo.Security.Client.WCF
 {
-	class WebClientMessageInspector : Client.ClientMessageInspectorBase
+	class WebClientMessageInspector : ClientMessageInspectorBase
 	{
         public WebClientMessageInspector(HashSet<string> anonymMethods) : base(anonymMethods)
         {}

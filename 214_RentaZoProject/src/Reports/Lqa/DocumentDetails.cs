@@ -1,6 +1,5 @@
 using System;
 using RentaZo.CoreStructures;
-using RentaZo.Project.Report;
 using RentaZo.Project.Reports.QA;
 
 namespace RentaZo.Project.Reports.Lqa

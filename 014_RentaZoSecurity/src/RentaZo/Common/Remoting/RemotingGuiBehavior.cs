@@ -6,8 +6,10 @@ namespace RentaZo.Common.Remoting
     public enum RemotingGuiBehavior
     {
         Normal,
+        Default = Normal,
 
         NoGuiOnError,
+        Nose = NoGuiOnError,
 
         NoGuiOnConnectError
     }

@@ -81,7 +81,7 @@ namespace RentaZo.Common.ResFx.Heavy.Manager
         }
 
         #region Delegates
-        public event SimpleDelegate GlobalInfoListChanged;
+        public event Bridarix.Utils.Delegates.SimpleDelegate GlobalInfoListChanged;
         #endregion
 
         #region IClientHrRegistry<TInfoType> Members

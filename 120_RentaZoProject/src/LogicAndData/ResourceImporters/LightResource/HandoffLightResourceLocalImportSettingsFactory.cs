@@ -1,5 +1,4 @@
 using RentaZo.Common.ResFx;
-using RentaZo.Project.HandoffDelivery.Async;
 using RentaZo.Project.HandoffDelivery.ResourceImporters;
 using RentaZo.Project.PackageImport.Models.ImportSettings.Handoff;
 using System.Linq;

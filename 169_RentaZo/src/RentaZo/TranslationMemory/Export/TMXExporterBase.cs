@@ -12,6 +12,7 @@ using RentaZo.Common.Job;
 using RentaZo.Common.Activation;
 using RentaZo.Activator.Common;
 using RentaZo.Languages;
+using CommonProgressTexts = RentaZo.Common.Job.CommonProgressTexts;
 
 namespace RentaZo.TranslationMemory.Export
 {

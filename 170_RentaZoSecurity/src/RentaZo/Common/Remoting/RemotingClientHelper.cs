@@ -1,3 +1,5 @@
+using System;
+using Microsoft.Extensions.DependencyInjection;
 using RentaZo.Common.Activation;
 using RentaZo.Common.WCFCommunication;
 
@@ -47,6 +49,18 @@ namespace RentaZo.Common.Remoting
 			}
 
 			return defaultPort;
+		}
+
+		public T GetObject<T>(string serverUrl, string serverObjectName, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Normal)
+		{
+			return MSDependencyContainer.Instance.ServiceProvider.GetRequiredService<RentaZo.Security.Client.IRemotingObjectFactory>()
+				.GetRemoteObject<T>(serverUrl, serverObjectName, guiBehavior);
+		}
+
+		public object GetObject(Type contractType, string serverUrl, string serverObjectName)
+		{
+			return GetType().GetMethod("GetObject", new[] { typeof(string), typeof(string), typeof(RemotingGuiBehavior) })
+				.MakeGenericMethod(contractType).Invoke(this, new object[] { serverUrl, serverObjectName, RemotingGuiBehavior.Normal });
 		}
 	}
 }

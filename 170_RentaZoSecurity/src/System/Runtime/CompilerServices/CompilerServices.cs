@@ -8,6 +8,7 @@ namespace System.Runtime.CompilerServices
         /// The constructor only records the given number in Version and does no range check.
         /// </summary>
         public RefSafetyRulesAttribute(int e){this.Version = e;}
+        public readonly int Version;
 #pragma warning restore IDE1006 // Naming Styles
     }
 }

@@ -267,7 +267,7 @@ namespace RentaZo.TSConfiguration.AutoUpdate
 			AskUserToConfirmLeavingPageIfChanged = true;
 			AlwaysInitMode = true;
 
-			DesignHelper.IsDesigning();
+			RentaZo.Common.DesignHelper.IsDesigning();
 		}
 
 		#region Required overrides
@@ -345,7 +345,7 @@ namespace RentaZo.TSConfiguration.AutoUpdate
 				emailConfigControl.Value = TSAutoUpdateConfig.Instance.EmailNotificationSettings;
 			}
 
-			if (TSAutoUpdateConfig.Instance.UpdateMode == TSAutoUpdateConfig.AutoUpdateModes.AutoInstall)
+			if (TSAutoUpdateConfig.Instance.UpdateMode == TSAutoUpdateConfig.AutoUpdateModes.AutoUpdate)
 			{
 				rbAutoInstall.Checked = true;
 			}
@@ -445,13 +445,13 @@ namespace RentaZo.TSConfiguration.AutoUpdate
 							// WeekOnDays index 0 is Monday and 6 is Sunday. For example, {0, 4}
 							// gives Monday | Friday.
 							DaysOfTheWeek dayFlags = 0;
-							if (s.WeekOnDays.Contains(0)) dayFlags |= DaysOfTheWeek.Monday;
-							if (s.WeekOnDays.Contains(1)) dayFlags |= DaysOfTheWeek.Tuesday;
-							if (s.WeekOnDays.Contains(2)) dayFlags |= DaysOfTheWeek.Wednesday;
-							if (s.WeekOnDays.Contains(3)) dayFlags |= DaysOfTheWeek.Thursday;
-							if (s.WeekOnDays.Contains(4)) dayFlags |= DaysOfTheWeek.Friday;
-							if (s.WeekOnDays.Contains(5)) dayFlags |= DaysOfTheWeek.Saturday;
-							if (s.WeekOnDays.Contains(6)) dayFlags |= DaysOfTheWeek.Sunday;
+							if (s.WeekOnDays.Contains((byte)0)) dayFlags |= DaysOfTheWeek.Monday;
+							if (s.WeekOnDays.Contains((byte)1)) dayFlags |= DaysOfTheWeek.Tuesday;
+							if (s.WeekOnDays.Contains((byte)2)) dayFlags |= DaysOfTheWeek.Wednesday;
+							if (s.WeekOnDays.Contains((byte)3)) dayFlags |= DaysOfTheWeek.Thursday;
+							if (s.WeekOnDays.Contains((byte)4)) dayFlags |= DaysOfTheWeek.Friday;
+							if (s.WeekOnDays.Contains((byte)5)) dayFlags |= DaysOfTheWeek.Saturday;
+							if (s.WeekOnDays.Contains((byte)6)) dayFlags |= DaysOfTheWeek.Sunday;
 
 							taskDefinition.Triggers.Add
 							(
@@ -518,7 +518,7 @@ namespace RentaZo.TSConfiguration.AutoUpdate
 			TSAutoUpdateConfig.Instance.EmailNotificationSettings = emailConfigControl.Value;
 			TSAutoUpdateConfig.Instance.EmailAddress = tbNotifEmailAddress.Text;
 			TSAutoUpdateConfig.Instance.UpdateMode = rbAutoInstall.Checked ?
-				TSAutoUpdateConfig.AutoUpdateModes.AutoInstall : TSAutoUpdateConfig.AutoUpdateModes.SendEmail;
+				TSAutoUpdateConfig.AutoUpdateModes.AutoUpdate : TSAutoUpdateConfig.AutoUpdateModes.EmailNotification;
 			TSAutoUpdateConfig.Instance.Save();
 
 			// This is shown after saving, and only when manual scheduling was chosen during an

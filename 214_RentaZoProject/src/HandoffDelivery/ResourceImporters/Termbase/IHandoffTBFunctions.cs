@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using SysAbstractions;
 using RentaZo.Common.Job;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment.Common;

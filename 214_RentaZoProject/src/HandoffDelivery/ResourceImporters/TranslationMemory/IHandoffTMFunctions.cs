@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using SysAbstractions;
 using RentaZo.Common.Job;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory.Common;

@@ -152,7 +152,8 @@ namespace RentaZo.Common.ResFx
 			PermisssionToDelteAny,
 
 			DeleteButtonTooltip,
-			MultiExportButtonTooltip
+			MultiExportButtonTooltip,
+			resourceNotFoundType
 		}
 
 		public static string GetMessageRT(Msgs msg, string resourceTypeName)

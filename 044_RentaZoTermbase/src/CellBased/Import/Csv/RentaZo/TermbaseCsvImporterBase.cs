@@ -32,9 +32,9 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 			{
 				TermInfoPartialImporter.Create("CaseSense", new Dictionary<string, object>()
 					{
-						{ "CaseSense", TBCaseSense.Sensitive },
+						{ "CaseSense", TBCaseSense.Strict },
 						{ "CaseInsense", TBCaseSense.Insensitive },
-						{ "CasePermissive", TBCaseSense.Permissive },
+						{ "CasePermissive", TBCaseSense.Near },
 					}),
 				TermInfoPartialImporter.Create("IsForbidden", new Dictionary<string, object>()
 					{
@@ -42,10 +42,10 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 					}),
 				TermInfoPartialImporter.Create("PartialMatch", new Dictionary<string, object>()
 					{
-						{ "Prefix", TBPartialMatch.SmartCustomPrefix },
-						{ "HalfPrefix", TBPartialMatch.MaybeCustomPrefix },
+						{ "Prefix", TBPartialMatch.Any },
+						{ "HalfPrefix", TBPartialMatch.Half },
 						{ "NoPrefix", TBPartialMatch.None },
-						{ "Custom", TBPartialMatch.CustomPrefix },
+						{ "Custom", TBPartialMatch.Custom },
 					}),
 				TermInfoPartialImporter.Create("GrammarPartOfSpeech", new Dictionary<string, object>()
 					{
@@ -100,15 +100,15 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 			LogMessage?.Invoke(this, errorSummaryMessage);
 		}
 
-		public event ImportStartedEventHandler ImportStarted;
-		public event ImportFinishedEventHandler ImportFinished;
-		public event EntryImportedEventHandler EntryImported;
-		public event SectionProcessedEventHandler SectionProcessed;
-		public event PhaseStartedEventHandler PhaseStarted;
-		public event PhaseFinishedEventHandler PhaseFinished;
-		public event FinalMessageEventHandler FinalMessage;
-		public event LogMessageEventHandler LogMessage;
-		public event LogWarningEventHandler LogWarning;
+		public event General.Import.ImportStartedEventHandler ImportStarted;
+		public event General.Import.ImportFinishedEventHandler ImportFinished;
+		public event General.Import.EntryImportedEventHandler EntryImported;
+		public event General.Import.SectionProcessedEventHandler SectionProcessed;
+		public event General.Import.PhaseStartedEventHandler PhaseStarted;
+		public event General.Import.PhaseFinishedEventHandler PhaseFinished;
+		public event General.Import.FinalMessageEventHandler FinalMessage;
+		public event General.Import.LogMessageEventHandler LogMessage;
+		public event General.Import.LogWarningEventHandler LogWarning;
 
 
 		public int Phases => 1;
@@ -124,6 +124,16 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 		}
 
 		public bool PreProcessingFinished => true;
+
+		public virtual void FillState(ITermbaseImporterJobState state)
+		{
+			throw new NotSupportedException();
+		}
+
+		public virtual void InitForResume(ITermbaseImporterJobState config)
+		{
+			throw new NotSupportedException();
+		}
 
 
 		public void Import()
@@ -424,23 +434,23 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 										{
 											if (term.PrefixBoundaries != null && term.PrefixBoundaries.Length > 0)
 											{
-												term.PartialMatch = TBPartialMatch.CustomPrefix;
+												term.PartialMatch = TBPartialMatch.Custom;
 											}
-											else if (term.PartialMatch == TBPartialMatch.CustomPrefix)
+											else if (term.PartialMatch == TBPartialMatch.Custom)
 											{
 												if (!CustomPrefixMatchingHelper.TryParseWildcards(term.Text, lastLang, out string normal, out int[] pfxBound))
 													// that was for #4452: really allow wildcards for non-simple possibly wildcards including terms
 												{
-													term.PartialMatch = TBPartialMatch.MaybeCustomPrefix;
+													term.PartialMatch = TBPartialMatch.Half;
 												}
 											}
 										}
 
-										if (!configuration.AlwaysParseWildcards && term.PartialMatch == TBPartialMatch.CustomPrefix)
+										if (!configuration.AlwaysParseWildcards && term.PartialMatch == TBPartialMatch.Custom)
 										{
 											if (!handler.SupportsCustomPrefix)
 											{
-												term.PartialMatch = TBPartialMatch.SmartCustomPrefix;
+												term.PartialMatch = TBPartialMatch.Any;
 												ReportError(ImportError.WildcardsNotSupported, linesRead - 1, fieldType.ColumnIdx, header[fieldType.ColumnIdx], term.Text);
 											}
 											else
@@ -452,7 +462,7 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 												}
 												else
 												{
-													term.PartialMatch = TBPartialMatch.MaybeCustomPrefix;
+													term.PartialMatch = TBPartialMatch.Half;
 													ReportError(ImportError.WildcardsInvalid, linesRead - 1, fieldType.ColumnIdx, header[fieldType.ColumnIdx], term.Text);
 												}
 											}
@@ -503,7 +513,7 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 									lastTerms.Clear();
 
 									lastLang = fieldType.Lang;
-									TBLangOptions langNewDefault = null;
+									TBLanguageNewDefault langNewDefault = null;
 									if (tbInfo != null && tbInfo.LanguageNewDefaults != null)
 									{
 										langNewDefault = tbInfo.LanguageNewDefaults.FirstOrDefault((u) => u.Language == lastLang);
@@ -538,15 +548,15 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 													{
 														newImportedTerm.Text = normal;
 														newImportedTerm.PrefixBoundaries = pfxBound;
-														newImportedTerm.PartialMatch = TBPartialMatch.CustomPrefix;
+														newImportedTerm.PartialMatch = TBPartialMatch.Custom;
 													}
 												}
 											}
 											else
 											{
-												if (newImportedTerm.PartialMatch == TBPartialMatch.CustomPrefix)
+												if (newImportedTerm.PartialMatch == TBPartialMatch.Custom)
 												{
-													newImportedTerm.PartialMatch = TBPartialMatch.MaybeCustomPrefix;
+													newImportedTerm.PartialMatch = TBPartialMatch.Half;
 												}
 												ReportError(ImportError.WildcardsInvalid, linesRead - 1, fieldType.ColumnIdx, header[fieldType.ColumnIdx], newImportedTerm.Text);
 											}
@@ -707,7 +717,7 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 							{
 								// ezzel a felismeréssel egyenrangú lenne azt mondani, hogy isocode
 								// --- a rentazoName-ből azok csak véletlenül egyeznek meg majd-nem.
-								string rentazoName = Language.GetLongName(rentazoIsoCode, "en");
+								string rentazoName = global::RentaZo.Languages.Language.GetLongName(rentazoIsoCode, "en");
 
 								if (rentazoName == lang || rentazoName == modLang)
 								{

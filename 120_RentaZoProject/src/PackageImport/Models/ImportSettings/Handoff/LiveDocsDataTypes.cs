@@ -1,6 +1,3 @@
-using RentaZo.Common.Model.Enumerations.LiveDocs;
-using RentaZo.CoreStructures.LanguageHandling;
-using RentaZo.ReferenceDocuments.Common.Model;
 
 namespace RentaZo.Project.PackageImport.Models.ImportSettings.Handoff
 {

@@ -1,4 +1,3 @@
-using Bridarix.Golem.Mvc.Wpf.View;
 
 namespace RentaZo.Project.PackageImport.Wizard.TranslationMemories.ImportDialog
 {

@@ -1,0 +1,8 @@
+// The filter's registration: DocumentConverterFactory (082) finds filters by this attribute on the RentaZo.DocConverters.*.dll
+// files beside it, and a configuration's ConverterName reads it; the part's assembly attributes are not in the first commit.
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverters.MuLiXML;
+
+[assembly: Converter(MuLiXMLConverter.ExtensionDescriptionConst, ClassName = "RentaZo.DocConverters.MuLiXML.MuLiXMLConverter",
+    SupportedFiles = "*.mulix", IsBilingual = MuLiXMLConverter.IsBilingualConst, IsMultilingual = MuLiXMLConverter.IsMultilingualConst,
+    FilterConfigType = typeof(MuLiXMLConfig))]

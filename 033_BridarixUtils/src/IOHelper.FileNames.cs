@@ -1,0 +1,52 @@
+using System.IO;
+using System.Text;
+
+namespace Bridarix.Utils
+{
+    public static partial class IOHelper
+    {
+        /// <summary>
+        /// Makes a file name of any text (e.g. a server URL): '%' and every character not allowed in
+        /// file names become %XX (UTF-8 bytes); FileNameDecode gives the text back.
+        /// </summary>
+        public static string FileNameEncode(string text)
+        {
+            StringBuilder sb = new StringBuilder();
+            char[] invalid = Path.GetInvalidFileNameChars();
+            foreach (char c in text)
+            {
+                if (c == '%' || c == '\\' || c == '/' || c == ':' || c == '*' || c == '?' || c == '"' || c == '<' || c == '>' || c == '|' || System.Array.IndexOf(invalid, c) >= 0)
+                    foreach (byte b in Encoding.UTF8.GetBytes(c.ToString()))
+                        sb.Append('%').Append(b.ToString("X2"));
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
+        public static string FileNameDecode(string fileName)
+        {
+            return System.Uri.UnescapeDataString(fileName);
+        }
+
+        /// <summary>
+        /// The path without trailing directory separators.
+        /// </summary>
+        public static string RemoveEndPathSeparator(string path)
+        {
+            return path == null ? null : path.TrimEnd('\\', '/');
+        }
+
+        /// <summary>
+        /// The path itself if no file is there, else the first free "name (n).ext" beside it.
+        /// </summary>
+        public static string GetUniqueFileNameQuick(string filePath)
+        {
+            string dir = Path.GetDirectoryName(filePath), name = Path.GetFileNameWithoutExtension(filePath), ext = Path.GetExtension(filePath);
+            string candidate = filePath;
+            for (int i = 1; File.Exists(candidate); i++)
+                candidate = Path.Combine(dir, name + " (" + i + ")" + ext);
+            return candidate;
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Windows.Forms;
+
+namespace Bridarix.Utils
+{
+	/// <summary>
+	/// Runs work on the thread that owns a control (or a WPF dispatcher): at once when the caller is
+	/// already on it, else marshalled there. The Sync methods answer false when the control is gone.
+	/// SyncInvoke and AsyncInvoke are also called as extensions of a control (form.SyncInvoke(...)).
+	/// </summary>
+	public static class InvokeHelper
+	{
+		public static bool SyncInvoke(this Control control, Action action)
+		{
+			return SyncInvoke(control, (Delegate)action);
+		}
+
+		public static bool SyncInvoke(Control control, Delegate method)
+		{
+			if (control != null && control.InvokeRequired)
+			{
+				if (control.IsDisposed || control.Disposing)
+					return false;
+				control.Invoke(method);
+			}
+			else if (method is Action action)
+				action();
+			else if (method is MethodInvoker invoker)
+				invoker();
+			else
+				method.DynamicInvoke();
+			return true;
+		}
+
+		/// <summary>
+		/// Off the control's thread: runs action there and answers true. On it: answers false, and the
+		/// caller goes on itself.
+		/// </summary>
+		public static bool SyncInvokeIfRequiredAndReturnTrueIfDone(Control control, Action action)
+		{
+			if (control == null || !control.InvokeRequired)
+				return false;
+			SyncInvoke(control, action);
+			return true;
+		}
+
+		/// <summary>Queues action on the control's thread; without a window handle it runs at once.</summary>
+		public static void AsyncInvoke(this Control control, Action action)
+		{
+			if (control == null || !control.IsHandleCreated)
+				action();
+			else if (!control.IsDisposed && !control.Disposing)
+				control.BeginInvoke(action);
+		}
+
+		// The WPF dispatcher (System.Windows.Threading.Dispatcher) is reached through reflection: this
+		// assembly does not reference WindowsBase.
+		public static bool SyncInvokeWPF(object dispatcher, Action action)
+		{
+			if (dispatcher == null || (bool)callDispatcher(dispatcher, "CheckAccess"))
+				action();
+			else if ((bool)dispatcher.GetType().GetProperty("HasShutdownStarted").GetValue(dispatcher))
+				return false;
+			else
+				callDispatcher(dispatcher, "Invoke", action, new object[0]);
+			return true;
+		}
+
+		public static void AsyncInvokeWPF(object dispatcher, Action action)
+		{
+			if (dispatcher == null)
+				action();
+			else
+				callDispatcher(dispatcher, "BeginInvoke", action, new object[0]);
+		}
+
+		private static object callDispatcher(object dispatcher, string name, params object[] args)
+		{
+			var types = args.Length == 0 ? Type.EmptyTypes : new[] { typeof(Delegate), typeof(object[]) };
+			return dispatcher.GetType().GetMethod(name, types).Invoke(dispatcher, args);
+		}
+	}
+}

@@ -1,0 +1,87 @@
+using System;
+using RentaZo.Common;
+using RentaZo.CoreStructures;
+
+namespace RentaZo.Networking.Common.ServerProject
+{
+    /// <summary>
+    /// General data of a server project as listed and checked out by the client. The member names
+    /// are the ones the protobuf registration names; the yes/no settings are bits of flags/flags2.
+    /// </summary>
+    [Serializable]
+    public class ServerProjectInfo : InfoBase
+    {
+        private string description, subject, domain, client, project, customerPortalQuoteID;
+        private DateTime deadline, timeClosed;
+        private Guid forumGuid;
+        private bool enableComm, isDistributed;
+        private int flags, flags2, version;
+
+        public Guid Guid { get; set; }
+        public string Name { get; set; }
+        public DateTime CreationTime { get; set; }
+        public string SourceLangCode { get; set; }
+        public string[] TargetLangCodes { get; set; }
+        public string CreatorUser { get; set; }
+        public Guid LocalProjectGuid { get; set; }
+        public string ParentTemplateName { get; set; }
+        public ProjectState ProjectState { get; set; }
+        public ServerProjectViewMode ViewMode { get; set; }
+        public WeightedCounts WeightedCounts { get; set; }
+        public DateTime LastChanged { get; set; }
+        /// <summary>Client-side only: where the checked-out copy lives.</summary>
+        public string ProjectDirectory { get; set; }
+        public LanguagePair LanguagePair { get; set; }
+
+        public string Description { get => description; set { description = value; setPropertyChanged(nameof(Description)); } }
+        public string Subject { get => subject; set { subject = value; setPropertyChanged(nameof(Subject)); } }
+        public string Domain { get => domain; set { domain = value; setPropertyChanged(nameof(Domain)); } }
+        public string ClientID { get => client; set { client = value; setPropertyChanged(nameof(ClientID)); } }
+        public string ProjectID { get => project; set { project = value; setPropertyChanged(nameof(ProjectID)); } }
+        public DateTime Deadline { get => deadline; set { deadline = value; setPropertyChanged(nameof(Deadline)); } }
+        public Guid ForumGuid { get => forumGuid; set => forumGuid = value; }
+        public bool EnableComm { get => enableComm; set { enableComm = value; setPropertyChanged(nameof(EnableComm)); } }
+        public bool IsDistributed { get => isDistributed; set => isDistributed = value; }
+
+        private bool bit(int f, int b) => (f & (1 << b)) != 0;
+        private void set(ref int f, int b, bool on, string name) { f = on ? f | (1 << b) : f & ~(1 << b); setPropertyChanged(name); }
+
+        public bool StrictSubLangMatching { get => bit(flags, 0); set => set(ref flags, 0, value, nameof(StrictSubLangMatching)); }
+        public bool StrictSubLangMatchingTM { get => bit(flags, 1); set => set(ref flags, 1, value, nameof(StrictSubLangMatchingTM)); }
+        public bool StrictSubLangMatchingLiveDocs { get => bit(flags, 2); set => set(ref flags, 2, value, nameof(StrictSubLangMatchingLiveDocs)); }
+        public bool IsOnlineDocumentProject { get => bit(flags, 3); set => set(ref flags, 3, value, nameof(IsOnlineDocumentProject)); }
+        public bool AllowPackageCreation { get => bit(flags, 4); set => set(ref flags, 4, value, nameof(AllowPackageCreation)); }
+        public bool CreatedFromHandoffPackage { get => bit(flags, 5); set => set(ref flags, 5, value, nameof(CreatedFromHandoffPackage)); }
+        public bool RecordDocumentVersionHistory { get => bit(flags, 6); set => set(ref flags, 6, value, nameof(RecordDocumentVersionHistory)); }
+        public bool TMPluginsDisabled { get => bit(flags, 7); set => set(ref flags, 7, value, nameof(TMPluginsDisabled)); }
+        public bool TBPluginsDisabled { get => bit(flags, 8); set => set(ref flags, 8, value, nameof(TBPluginsDisabled)); }
+        public bool MTPluginsDisabled { get => bit(flags, 9); set => set(ref flags, 9, value, nameof(MTPluginsDisabled)); }
+        public bool SDLStudioPackageProject { get => bit(flags, 10); set => set(ref flags, 10, value, nameof(SDLStudioPackageProject)); }
+        public bool TransitPackageProject { get => bit(flags, 11); set => set(ref flags, 11, value, nameof(TransitPackageProject)); }
+        public bool CreateOfflineTMTBCopies { get => bit(flags, 12); set => set(ref flags, 12, value, nameof(CreateOfflineTMTBCopies)); }
+        public bool LiveDocsProject { get => bit(flags, 13); set => set(ref flags, 13, value, nameof(LiveDocsProject)); }
+        public bool DisableLocalCopyMTChange { get => bit(flags, 14); set => set(ref flags, 14, value, nameof(DisableLocalCopyMTChange)); }
+        public bool SourceTextEditingIsAllowed { get => bit(flags, 15); set => set(ref flags, 15, value, nameof(SourceTextEditingIsAllowed)); }
+        public bool SegmentLockingAllowed { get => bit(flags, 16); set => set(ref flags, 16, value, nameof(SegmentLockingAllowed)); }
+        public bool PreventDeliveryOnQAError { get => bit(flags, 17); set => set(ref flags, 17, value, nameof(PreventDeliveryOnQAError)); }
+        public bool OmitHitsWithNoTargetTerm { get => bit(flags, 18); set => set(ref flags, 18, value, nameof(OmitHitsWithNoTargetTerm)); }
+        public bool NotifyPMOnProjectStatusChange { get => bit(flags, 19); set => set(ref flags, 19, value, nameof(NotifyPMOnProjectStatusChange)); }
+        public bool NotifyPMOnDocumentStatusChange { get => bit(flags, 20); set => set(ref flags, 20, value, nameof(NotifyPMOnDocumentStatusChange)); }
+        public bool CheckoutIsDisabled { get => bit(flags, 21); set => set(ref flags, 21, value, nameof(CheckoutIsDisabled)); }
+        public bool CanSplitJoin { get => bit(flags, 22); set => set(ref flags, 22, value, nameof(CanSplitJoin)); }
+        public bool AllowOverlappingWorkflow { get => bit(flags2, 0); set => set(ref flags2, 0, value, nameof(AllowOverlappingWorkflow)); }
+        public bool IsContentConnected { get => bit(flags2, 1); set => set(ref flags2, 1, value, nameof(IsContentConnected)); }
+        public bool IsServerToServerConnected { get => bit(flags2, 2); set => set(ref flags2, 2, value, nameof(IsServerToServerConnected)); }
+
+        /// <summary>A copy of this project's data under another identity (rename/clone).</summary>
+        public ServerProjectInfo CloneWithGuidAndNameAndCreationTimeAndProjectState(Guid guid, string name, DateTime creationTime, ProjectState projectState)
+        {
+            var copy = (ServerProjectInfo)MemberwiseClone();
+            copy.Guid = guid; copy.Name = name; copy.CreationTime = creationTime; copy.ProjectState = projectState;
+            copy.SetNew();
+            return copy;
+        }
+
+        protected internal override bool keyEquals(InfoBase rhs) => rhs is ServerProjectInfo other && other.Guid == Guid;
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using RentaZo.Networking.Common.Security;
+
+namespace RentaZo.Networking.Common.ServerProject
+{
+    /// <summary>A user of a server project with the project roles granted to that user.</summary>
+    [Serializable]
+    public class ServerProjectUserInfo : InfoBase
+    {
+        private Sid userSid;
+        private ServerProjectRoles projectRoles;
+        private string userName, userFullName;
+        private bool permForLicense, disabled;
+        private ServerProjectUserAssignmentType assignmentType;
+        private UserPackageWorkflowType packageWorkflowType;
+
+        public ServerProjectUserInfo() { }
+
+        public ServerProjectUserInfo(Sid userSid, ServerProjectRoles projectRoles, bool permForLicense)
+        {
+            this.userSid = userSid; this.projectRoles = projectRoles; this.permForLicense = permForLicense;
+        }
+
+        public ServerProjectUserInfo(Sid userSid, string userName, string userFullName, bool disabled, int projectRoles)
+        {
+            this.userSid = userSid; this.userName = userName; this.userFullName = userFullName; this.disabled = disabled;
+            this.projectRoles = (ServerProjectRoles)projectRoles;
+        }
+
+        public Sid UserSid { get => userSid; set => userSid = value; }
+        public string UserName { get => userName; set => userName = value; }
+        public string FullName { get => userFullName; set => userFullName = value; }
+        public bool Disabled { get => disabled; set => disabled = value; }
+        public ServerProjectRoles ProjectRoles { get => projectRoles; set { projectRoles = value; setPropertyChanged(nameof(ProjectRoles)); } }
+        public bool PermForLicense { get => permForLicense; set { permForLicense = value; setPropertyChanged(nameof(PermForLicense)); } }
+        public ServerProjectUserAssignmentType AssignmentType { get => assignmentType; set => assignmentType = value; }
+        public UserPackageWorkflowType PackageWorkflowType { get => packageWorkflowType; set => packageWorkflowType = value; }
+
+        protected internal override bool keyEquals(InfoBase rhs) => rhs is ServerProjectUserInfo other && Equals(other.userSid, userSid);
+    }
+}

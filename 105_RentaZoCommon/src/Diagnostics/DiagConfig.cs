@@ -1,0 +1,29 @@
+using System.Configuration;
+
+namespace RentaZo.Common.Diagnostics
+{
+	/// <summary>
+	/// Diagnostic switches, read once from the application's appSettings
+	/// ("Diag.LockMonitorEnabled", "Diag.CaptureServerProjectSaveStack"); off when not set.
+	/// </summary>
+	public class DiagConfig
+	{
+		public static readonly DiagConfig Instance = new DiagConfig();
+
+		private DiagConfig()
+		{
+			LockMonitorEnabled_Effective = read("Diag.LockMonitorEnabled");
+			CaptureServerProjectSaveStack_Effective = read("Diag.CaptureServerProjectSaveStack");
+		}
+
+		public bool LockMonitorEnabled_Effective { get; set; }
+
+		public bool CaptureServerProjectSaveStack_Effective { get; set; }
+
+		private static bool read(string key)
+		{
+			bool value;
+			return bool.TryParse(ConfigurationManager.AppSettings[key], out value) && value;
+		}
+	}
+}
