@@ -3,7 +3,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverters.Visio;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System.Reflection;
 using System.Windows.Forms;
 namespace RentaZo.DocConverters.Visio {

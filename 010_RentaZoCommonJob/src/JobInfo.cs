@@ -176,6 +176,19 @@ namespace RentaZo.Common.Job
 			}
 		}
 
+		public bool IsSuspended
+		{
+			get { return isSuspended; }
+			set
+			{
+				if (isSuspended != value)
+				{
+					isSuspended = value;
+					onJobStatusChanged();
+				}
+			}
+		}
+
 		private int maxProgress;
 		public int MaxProgress
 		{

@@ -576,7 +576,8 @@ namespace RentaZo.Common.Job
         /// </summary>
         Default = Black,
         Error = Red,
-        None = Black
+        None = Black,
+        Warning = Blue
     }
 }
 

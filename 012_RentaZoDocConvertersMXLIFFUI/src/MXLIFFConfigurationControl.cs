@@ -35,7 +35,7 @@ namespace RentaZo.DocConverters.MXLIFF.UI
 		{
 			InitializeComponent();
 
-			RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
 				System.Reflection.Assembly.GetExecutingAssembly(), this
 			);
 		}

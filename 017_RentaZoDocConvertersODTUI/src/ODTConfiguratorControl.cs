@@ -1,4 +1,5 @@
 using RentaZo.DocConverterFramework.Sdk.UI;
+using Bridarix.Utils.GUI;
 using RentaZo.Utils.Gui;
 using RentaZo.Common;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using RentaZo.CoreStructures.DocElements;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Comments;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 using Bridarix.Utils;
 
 namespace RentaZo.Translation;
@@ -37,7 +36,7 @@ public class ActiveCommentsControl : UserControl
     public ActiveCommentsControl(CommentActionHandler handleCommentAction)
     {
         InitializeComponent();
-        ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+        Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
         // In the designer the method returns here, so the view model, the WPF pane and the handler
         // stay null and every public method that reads viewModel would throw.

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.TranslationEnvironment.GrammarChecker;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using Bridarix.Utils;
 
 namespace RentaZo.Translation
@@ -21,7 +21,7 @@ namespace RentaZo.Translation
             if (DesignHelper.IsDesigning())
                 return;
             
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             // A change on either child page marks this whole page as changed.
             this.spellingOptionsControl.SettingsChanged += new Action(this.setChanged);
             this.grammarOptionsControl.SettingsChanged += new Action(this.setChanged);

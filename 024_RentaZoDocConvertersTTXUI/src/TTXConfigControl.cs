@@ -24,7 +24,7 @@ namespace RentaZo.DocConverters.TTX.UI
             //
             InitializeComponent();
 
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts( Assembly.GetExecutingAssembly(), this );
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts( Assembly.GetExecutingAssembly(), this );
 
             // Localizing texts must not leave the panel marked as changed before any configuration
             // is loaded.

@@ -11,7 +11,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Utils.Gui.CommonControls;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.DocConverters.MuLiXML
 {

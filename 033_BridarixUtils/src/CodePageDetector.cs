@@ -35,6 +35,21 @@ namespace Bridarix.Utils
             }
         }
 
+        /// <summary>The detector of the encoding of that name; not Valid when the name is not known.</summary>
+        public static CodePageDetector GetDetector(string encodingName)
+        {
+            int codePage;
+            try
+            {
+                codePage = Encoding.GetEncoding(encodingName).CodePage;
+            }
+            catch (System.Exception)
+            {
+                codePage = -1;
+            }
+            return GetDetector(codePage);
+        }
+
         /// <summary>False when the code page is not known here.</summary>
         public bool Valid
         {

@@ -60,5 +60,27 @@ namespace Bridarix.Utils
             }
             return items.ToArray();
         }
+
+        /// <summary>
+        /// The changes turning array a into array b, elements compared with their Equals.
+        /// </summary>
+        public static Item[] DiffArrays<T>(T[] a, T[] b)
+        {
+            return DiffDiffable(new ArrayDiffable<T>(a), new ArrayDiffable<T>(b));
+        }
+
+        private class ArrayDiffable<T> : IDiffable
+        {
+            private readonly T[] items;
+
+            public ArrayDiffable(T[] items) { this.items = items; }
+
+            public int Length => items.Length;
+
+            public bool DEqual(int ix, IDiffable other, int otherIX)
+            {
+                return EqualityComparer<T>.Default.Equals(items[ix], ((ArrayDiffable<T>)other).items[otherIX]);
+            }
+        }
     }
 }

@@ -30,6 +30,16 @@ namespace Bridarix.Utils
         }
 
         /// <summary>
+        /// The directory part of a path with '\\' or '/' separators on any platform ("C:\\" for "C:\\a.txt"),
+        /// an empty string when the path has none.
+        /// </summary>
+        public static string GetDirectoryName(string path)
+        {
+            int i = path.LastIndexOfAny(new[] { '\\', '/' });
+            return i < 0 ? string.Empty : path.Substring(0, i == 2 && path[1] == ':' ? 3 : i);
+        }
+
+        /// <summary>
         /// The path without trailing directory separators.
         /// </summary>
         public static string RemoveEndPathSeparator(string path)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using System.Windows.Threading;
 
 namespace Bridarix.Utils
 {
@@ -53,31 +54,23 @@ namespace Bridarix.Utils
 				control.BeginInvoke(action);
 		}
 
-		// The WPF dispatcher (System.Windows.Threading.Dispatcher) is reached through reflection: this
-		// assembly does not reference WindowsBase.
-		public static bool SyncInvokeWPF(object dispatcher, Action action)
+		public static bool SyncInvokeWPF(Dispatcher dispatcher, Action action)
 		{
-			if (dispatcher == null || (bool)callDispatcher(dispatcher, "CheckAccess"))
+			if (dispatcher == null || dispatcher.CheckAccess())
 				action();
-			else if ((bool)dispatcher.GetType().GetProperty("HasShutdownStarted").GetValue(dispatcher))
+			else if (dispatcher.HasShutdownStarted)
 				return false;
 			else
-				callDispatcher(dispatcher, "Invoke", action, new object[0]);
+				dispatcher.Invoke(action);
 			return true;
 		}
 
-		public static void AsyncInvokeWPF(object dispatcher, Action action)
+		public static void AsyncInvokeWPF(Dispatcher dispatcher, Action action)
 		{
 			if (dispatcher == null)
 				action();
 			else
-				callDispatcher(dispatcher, "BeginInvoke", action, new object[0]);
-		}
-
-		private static object callDispatcher(object dispatcher, string name, params object[] args)
-		{
-			var types = args.Length == 0 ? Type.EmptyTypes : new[] { typeof(Delegate), typeof(object[]) };
-			return dispatcher.GetType().GetMethod(name, types).Invoke(dispatcher, args);
+				dispatcher.BeginInvoke(action);
 		}
 	}
 }

@@ -86,8 +86,19 @@ namespace Bridarix.Utils
     /// </summary>
     public static MemoryStream SerializeToMemory(object o)
     {
+      return SerializeToMemory(o, null);
+    }
+
+    /// <summary>
+    /// As SerializeToMemory(object), with the formatter (a new BinaryFormatter when null) and, when given, the binder.
+    /// </summary>
+    public static MemoryStream SerializeToMemory(this object o, SerializationBinder binder, IFormatter formatter = null)
+    {
+      formatter = formatter ?? new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+      if (binder != null)
+        formatter.Binder = binder;
       var stream = new MemoryStream();
-      new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, o);
+      formatter.Serialize(stream, o);
       stream.Position = 0;
       return stream;
     }
@@ -140,6 +151,11 @@ namespace Bridarix.Utils
     public static object DeserializeFromMemory(Stream stream)
     {
       return DeserializeFromStream(stream);
+    }
+
+    public static object DeserializeFromMemory(this Stream stream, SerializationBinder binder, IFormatter formatter = null)
+    {
+      return DeserializeFromStream(stream, binder, formatter);
     }
   }
 }

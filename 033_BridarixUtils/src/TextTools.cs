@@ -17,5 +17,18 @@ namespace Bridarix.Utils
 		{
 			return new string(text.Where(c => c == Path.DirectorySeparatorChar || !ExcludedCharsFromPath.Contains(c)).ToArray());
 		}
+
+		/// <summary>
+		/// Drops the characters not allowed in a file or folder name.
+		/// </summary>
+		public static string RemoveInvalidChars(string text)
+		{
+			return new string(text.Where(c => !ExcludedCharsFromPath.Contains(c)).ToArray());
+		}
+
+		public static int CountOccurencesOfChar(string text, char c)
+		{
+			return text == null ? 0 : text.Count(x => x == c);
+		}
 	}
 }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Reflection;
 using Microsoft.Win32;
 using Bridarix.Utils;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;

@@ -87,7 +87,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 
             // Texts are localized after InitializeComponent, so the designer strings are
             // overwritten.
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
             // The link area is widened to cover the whole text. The localized text can differ in
             // length from the fixed area set in the designer.

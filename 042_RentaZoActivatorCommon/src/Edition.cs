@@ -40,7 +40,42 @@ namespace RentaZo.Activator.Common
             edCPSubVersionStandard,
             edCPSubVersionEnterprise,
             edCPGitStandard,
-            edCPGitEnterprise
+            edCPGitEnterprise,
+            // Editions the activation texts (ELMFunctions) name: each shows the Standard text.
+            WGS_DESKTOP,
+            WGS_MULTI,
+            WGS_SERVER,
+            CONCORDANCESERVER,
+            CONCORDANCESERVER_NAMED,
+            CONCORDANCESERVER_NAMED_NO_DESKTOP,
+            WGSVIEW,
+            WGSDELIVER,
+            WGSFORMATCONV,
+            WGSVIEW_WINDOWS,
+            ID_TLS,
+            ADM_CLIENT,
+            ADM_SRV,
+            API,
+            TERM_SRV,
+            WGSFORMATCONV_WEBSERVICE,
+            DELIVER_API,
+            API_ADD_ON,
+            PROJECTTERM,
+            ARTIFICIALINTELLIGENCE,
+            // The translator edition of 147's perpetual-licence check.
+            Translator,
+            // Other names the edition texts (ELMFunctions, RentaZoEditionTranslator) give the editions above:
+            // they show the same Unknown, Demo, Corporate, Freelance and Network texts.
+            Unknown = edUnknown,
+            UNKNOWN = edUnknown,
+            Demo = edRentaZoDemo,
+            DEMO = edRentaZoDemo,
+            FULL_CORPORATE = edRentaZoCorporate,
+            WebIntegration = edRentaZoCorporate,
+            Freelance = edRentaZoFreelance,
+            FULL_FREELANCE = edRentaZoFreelance,
+            Network = edRentaZoNetwork,
+            FULL_NETWORK = edRentaZoNetwork
         };
 
 		public EditionTypes EditionType;

@@ -137,7 +137,12 @@ namespace RentaZo.Activator.Common
 			prWordpressIntegration = 21,
 			prCPFileSystem = 22,
 			prCPSubVersion = 23,
-			prCPGit = 24
+			prCPGit = 24,
+			// The concordance server product; its PROJECTTERM edition shows under the customer portal name (ELMFunctions).
+			CONCORDANCESERVER = 25,
+			// Names callers give the desktop and server products (telemetry edition, server edition checks).
+			ProCollab = prRentaZo,
+			Server = prRentaZoServer
 		}
 
 		#endregion

@@ -9,7 +9,9 @@ namespace RentaZo.Activator.Common
 		prgRentaZoServer,
 		prgRentaZoStandaloneCAL,
 		prgContentProvider,
-		Collector
+		Collector,
+		// The desktop client's product group (050's and 150's activator).
+		Client = prgRentaZo
 	}
 
 	/// <summary>
@@ -19,6 +21,13 @@ namespace RentaZo.Activator.Common
 	public enum MultiUserDeploymentModes
 	{
 		Regular,
-		MultiUser
+		MultiUser,
+		// Other names callers give MultiUser (the per-user, client/server deployment): DeploymentMode reads only 0 and 1.
+		ClientServerMode = MultiUser,
+		OneServer = MultiUser,
+		// Names 050, 147 and others give the two values DeploymentMode reads.
+		Normal = Regular,
+		TerminalServer = MultiUser,
+		MultiUserTeamServerDeploymentMode = MultiUser
 	}
 }

@@ -6,7 +6,7 @@ namespace RentaZo
 	/// <summary>
 	/// Color Table for rentaZo color scheme management
 	/// </summary>
-	public class RentaZoToolStripColorTable
+	public partial class RentaZoToolStripColorTable
 	{
         public bool IsCustomScheme { get; set; }
 

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace RentaZo
 {
-	public class RentaZoToolStripColorTable : ProfessionalColorTable
+	public partial class RentaZoToolStripColorTable : ProfessionalColorTable
 	{
 		/// <summary>
 		/// One shared instance is created once when the type is first used; renderers can reuse it.

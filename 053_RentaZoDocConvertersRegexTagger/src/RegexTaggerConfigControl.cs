@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 using Bridarix.Utils;
 using RentaZo.DocConverterFramework;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.CoreStructures;
 
 using RentaZo.CommonControls.RegexAssistant;

@@ -45,7 +45,7 @@ namespace RentaZo.CoreStructures
 		Source,
 		Target,
 		SourceRange,
-		TargetRange
+		TargetRange, SourceSegment
 	}
 
 	public enum CommentCategory

@@ -15,8 +15,10 @@ public class InlineTag : ICompactSerializable, ISerializable
 	{
 		NoComparison,
 		NameValueComparison,
-		NameValueLocationComparison
+		NameValueLocationComparison, Content, TagSignature, TagCount
 	}
+
+	public enum StandardAttributeFlags { All = (int)AttributeComparisonLevel.NameValueLocationComparison }
 
 	/// <summary>
 	/// One shared empty array, so a tag built with null attributes keeps AttrCount at 0 and can be

@@ -9,7 +9,7 @@ namespace RentaZo.CoreStructures
 		{
 			JoinPrevious,
 			JoinNext,
-			SplitJoin
+			SplitJoin, LockedRow, NextRow, PrevRow, CannotSplit, CannotJoin
 		}
 
 		public string Reason { get; private set; }

@@ -235,7 +235,7 @@ namespace RentaZo.CoreStructures
 		public enum EqualityMode
 		{
 			FullContent,
-			WithoutAuthorAndTime
+			WithoutAuthorAndTime, SameStartEnd, References
 		}
 
 		private readonly EqualityMode _mode;

@@ -900,7 +900,7 @@ namespace RentaZo.CoreStructures
         {
             Source,
             Target,
-            OrigSource
+            OrigSource, AUTOSENSITIVE, AUTOINSENSITIVE, EXPLICIT
         };
 
         private SegmentRange[] sourceSegmentRanges = null;

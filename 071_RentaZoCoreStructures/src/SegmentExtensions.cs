@@ -827,7 +827,7 @@ namespace RentaZo.CoreStructures
 		#endregion
 
 		#region TranslationRow extensions
-		public static TranslationRowImpl GetJoinedRows(ReadOnlyRowCollection rows, int start, int len)
+		public static TranslationRowImpl GetJoinedRows(this ReadOnlyRowCollection rows, int start, int len)
 		{
 			// A + B + C => A B C
 
@@ -1143,7 +1143,7 @@ namespace RentaZo.CoreStructures
 		/// Comment headers that are actually at the split position are moved to
 		/// the beginning of the second part of the splitting.
 		/// </summary>
-		public static TranslationRowImpl[] GetSplitRows(TranslationRowImpl row, CharIndex sourceSplitPos, CharIndex targetSplitPos, bool allowEmptySourceSegments = false)
+		public static TranslationRowImpl[] GetSplitRows(this TranslationRowImpl row, CharIndex sourceSplitPos, CharIndex targetSplitPos, bool allowEmptySourceSegments = false)
 		{
 			Segment targetSegment = row.Target;
 

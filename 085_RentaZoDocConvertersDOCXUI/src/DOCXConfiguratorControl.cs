@@ -3,7 +3,7 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.OpenXML.Common;
 using RentaZo.DocConverters.OpenXML.Framework;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -49,7 +49,7 @@ namespace RentaZo.DocConverters.ZipFilter.UI
             InitializeComponent();
 
             //lokalizacio
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
                 System.Reflection.Assembly.GetExecutingAssembly(), this);
 
             // Clear any change flag raised while the designer and localizer set up the controls.

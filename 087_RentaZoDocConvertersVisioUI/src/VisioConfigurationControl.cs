@@ -7,7 +7,7 @@ using RentaZo.CoreStructures;
 using RentaZo.DocConverters.Visio;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Common;
 
 namespace RentaZo.DocConverters.Visio.UI

@@ -4,7 +4,7 @@ using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.DOCX.UI;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

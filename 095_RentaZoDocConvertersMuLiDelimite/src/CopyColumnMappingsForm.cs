@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 #pragma warning disable CS8618
 #pragma warning disable CS0108
@@ -30,7 +30,7 @@ namespace RentaZo.DocConverters.MuLiDelimited.UI
         public CopyColumnMappingsForm(int maxSheetNum, int deniedNum)
         {
             this.InitializeComponent();
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
             //In order to use sheet number in interface:
             deniedNum++;

@@ -1,4 +1,5 @@
 using RentaZo.Common.Job;
+using Bridarix.Utils.GUI;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.Utils.Gui;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System.Reflection;
 
 namespace RentaZo.DocConverters.Json.UI

@@ -1,4 +1,4 @@
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -104,7 +104,7 @@ namespace RentaZo.DocConverters.MSExcel
 		public MSExcelConfiguratorControl(MSExcelFilterConfiguration configuration)
 		{
 			InitializeComponent();
-			RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
 				System.Reflection.Assembly.GetExecutingAssembly(), this);
 			myConverter=(MSExcelConverter)DocumentConverterFactoryProvider.Instance.GetConverterForConfiguration(configuration);
 			myConverter.Configuration=configuration;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.MicrosoftVisioCharts;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 namespace RentaZo.DocConverters.MicrosoftVisioCharts.UI
 {
   [Control(typeof (MicrosoftVisioChartsConfig))]

@@ -14,6 +14,20 @@ namespace RentaZo.Common
 		public static readonly string ClientAppDirName = "rentaZo";
 		public static readonly string ServerAppDirName = "rentaZo Server";
 		public static readonly string RentaZoServerIsRunningMutexName_WithoutGlobalPrefix = "RentaZoServerIsRunningMutex";
+		/// <summary> Name of the Task Scheduler task that runs the auto-update of a terminal server installation. </summary>
+		public static readonly string TSAutoUpdateScheduledTaskName = AppName + " TS AutoUpdate";
+
+		/// <summary> Who administers server projects: set by the appSettings key ServerProjectAdminSecurityMode, else Default. </summary>
+		public enum ServerProjectAdminSecurityModeEnum { Default, BC2008, ProjectBasedSecurity, UnrestrictedForAdmin }
+
+		public static ServerProjectAdminSecurityModeEnum ServerProjectAdminSecurityMode
+		{
+			get
+			{
+				ServerProjectAdminSecurityModeEnum mode;
+				return Enum.TryParse(System.Configuration.ConfigurationManager.AppSettings["ServerProjectAdminSecurityMode"], out mode) ? mode : ServerProjectAdminSecurityModeEnum.Default;
+			}
+		}
 
 		/// <summary> Machine-wide data folder of the client. </summary>
 		public static readonly string AppDataBasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ClientAppDirName);

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Threading;
 using RentaZo.Common.Job;
 using RentaZo.FormTools;
+using Bridarix.Utils;
 
 namespace RentaZo.Common
 {

@@ -13,6 +13,14 @@ namespace RentaZo.Common
 	/// </summary>
 	internal class ProgressDelta
 	{
+		// RentaZo.Common.Job.JobProgressLogLine now holds a ProgressLogColor; the lines here keep the drawing colour.
+		private class JobProgressLogLine
+		{
+			public readonly string Text;
+			public readonly Color Color;
+			public JobProgressLogLine(string text, Color color) { Text = text; Color = color; }
+		}
+
 		private object syncObject = new object();
 		private bool changeLastLineInRtb = false;
 		private int lastLineStartPosInRtb = 0;

@@ -845,7 +845,7 @@ namespace RentaZo.Common
 							// case the view is kept at the bottom after appending; otherwise the
 							// caret position is restored so the user's place is not lost.
 							bool scrollBottom = (pos == rtbMain.TextLength);
-							log.AppendToRtb (rtbMain);
+							GUI.JobProgressLogHelper.AppendToRtb (log, rtbMain);
 							if (scrollBottom)
 								SendMessage(new HandleRef(this.rtbMain, this.rtbMain.Handle), 0x115, 7, 0);
 							else

@@ -7,7 +7,7 @@ namespace RentaZo.Common {
 	public class ResourceReadonlyException : UserException {
 		public readonly Guid ResourceGuid;
 
-		public ResourceReadonlyException(Guid resourceGuid, ExceptionMessageSources messageSource, string stringID, string[] arguments):
+		public ResourceReadonlyException(Guid resourceGuid, ExceptionMessageSources messageSource, string stringID, params string[] arguments):
 			base(messageSource, stringID, arguments) {
 				ResourceGuid = resourceGuid;
 		}

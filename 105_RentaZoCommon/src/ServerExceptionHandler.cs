@@ -30,5 +30,16 @@ namespace RentaZo.Common
         return new Exception(e.Message);
       }
     }
+
+    /// <summary>
+    /// Logs an exception caught on the server (source: where, userName: whose request) and tells
+    /// whether a batch may go on; the server shows nothing, so only the plain handler's logging is used.
+    /// </summary>
+    public Bridarix.Utils.Application.ContinueMode Process(Exception e, string source, bool userFriendly, string userName)
+    {
+      return plainHandler.ProcessException(e, null, source, userName, userFriendly);
+    }
+
+    private readonly Bridarix.Utils.Application.ExceptionHandler plainHandler = new Bridarix.Utils.Application.ExceptionHandler();
   }
 }

@@ -8,7 +8,7 @@ using System.Globalization;
 using System.Reflection;
 
 using Bridarix.Utils;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.DocConverters.HTML.UI
 {

@@ -5,7 +5,7 @@ using System.Reflection;
 
 
 using RentaZo.DocConverterFramework.Sdk.UI;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.DocConverters.HTML.UI
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Reflection;
 
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.DocConverters.HTML.UI
 {

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using RentaZo.Addins.Common.Utils;
 using RentaZo.Common;
 using Bridarix.Utils;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.PseudoMT
 {

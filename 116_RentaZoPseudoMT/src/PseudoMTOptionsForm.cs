@@ -11,7 +11,7 @@ using RentaZo.Addins.Common.Utils;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.MarkupInformation;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Utils.Gui.ImportExport;
 using Bridarix.Utils;
 

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using Bridarix.Utils;
 using RentaZo.Common;
 
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.PseudoMT
 {

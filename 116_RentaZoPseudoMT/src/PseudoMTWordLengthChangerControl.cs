@@ -6,7 +6,7 @@ using System.Reflection;
 using Bridarix.Utils;
 using RentaZo.Common;
 
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.PseudoMT
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Controls;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 
 namespace RentaZo.Project
 {
@@ -34,7 +33,7 @@ namespace RentaZo.Project
 			if (DesignHelper.IsDesigning())
 				return;
 
-			ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
 			this.settings = settings;
 			updateControls();

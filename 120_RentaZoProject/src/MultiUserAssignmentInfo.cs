@@ -19,14 +19,14 @@ namespace RentaZo.Project
 
 		public bool UserCanBid { get => userCanBid; set => userCanBid = value; }
 
-		public ServerProject.BiddingStatus BiddingStatus { get => biddingStatus; set => biddingStatus = value; }
+		public Networking.Common.ServerProject.BiddingStatus BiddingStatus { get => biddingStatus; set => biddingStatus = value; }
 
 		public bool BiddingRejected { get => biddingRejected; set => biddingRejected = value; }
 
 		private ushort role;
 		private List<string> assignedUserNames;
 		private bool userCanBid;
-		private ServerProject.BiddingStatus biddingStatus;
+		private Networking.Common.ServerProject.BiddingStatus biddingStatus;
 		private bool biddingRejected;
 
 		public MultiUserAssignmentInfo()
@@ -72,7 +72,7 @@ namespace RentaZo.Project
 			{
 				role = (ushort)buf.ReadNByteUint(2);
 				assignedUserNames = buf.CreateAndCompactLoadArrayString().ToList();
-				biddingStatus = unchecked((ServerProject.BiddingStatus)buf.ReadByte());
+				biddingStatus = unchecked((Networking.Common.ServerProject.BiddingStatus)buf.ReadByte());
 				// Jumps to the region's end so any extra bytes written inside it are skipped
 				// rather than read as the next field.
 				helper.SkipToEndOfSkipRegion();

@@ -41,7 +41,7 @@ namespace RentaZo.Project
 			if (DesignHelper.IsDesigning())
 				return;
 
-			((RentaZo.Utils.Gui.ControlLocalizerBase)ControlLocalizer.Instance).SetAllTexts(Assembly.GetExecutingAssembly(), this);
+			((Bridarix.Utils.GUI.ControlLocalizerBase)ControlLocalizer.Instance).SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
 			// Local control...
 			this.documentSelector = new NpftDocumentSelectorControl();

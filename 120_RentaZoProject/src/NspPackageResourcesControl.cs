@@ -4,7 +4,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Controls.Grids;
 using RentaZo.Controls.Wizard;
 using RentaZo.Project.HandoffDelivery;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using RentaZo.Project.HandoffDelivery;
 using RentaZo.Project.HandoffDelivery.ResourceImporters;
 using RentaZo.Project.LogicAndData.HandoffDelivery;
 using RentaZo.Project.ServerProject.PackageHub;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 
 namespace RentaZo.Project
 {
@@ -21,7 +20,7 @@ namespace RentaZo.Project
         {
             InitializeComponent();
 
-            ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ namespace RentaZo.Project
 		/// Returns 0xFF when there is no entry for the role, including when the array is null or
 		/// empty.
 		/// </summary>
-		public ServerProject.BiddingStatus GetBiddingStatus(ushort role)
+		public Networking.Common.ServerProject.BiddingStatus GetBiddingStatus(ushort role)
 		{
 			if (multiUserAssignmentInfo != null)
 			{
@@ -179,8 +179,8 @@ namespace RentaZo.Project
 			}
 			//  if biddingStatus is missing (null or has no records) because the server has doesn't support bids
 			//  then the XliffMetaData should not sent anyway
-			//  In every case ServerProject.BiddingStatus.UserNotAsgined is OK
-			return (ServerProject.BiddingStatus)0xFF;
+			//  In every case Networking.Common.ServerProject.BiddingStatus.UserNotAsgined is OK
+			return (Networking.Common.ServerProject.BiddingStatus)0xFF;
 		}
 		
 		/// <summary>

@@ -12,7 +12,7 @@ namespace RentaZo.DocConverters.DOCX
     /// ProcessFile on the same parts with the same root names, and only processingPhase differs
     /// between them, so the phase must be set before each group of calls.
     /// </summary>
-    public class DOCXConverter : CharacterBasedConverterBase, IOpenXMLConverter, IDocumentExaminer
+    public partial class DOCXConverter : CharacterBasedConverterBase, IOpenXMLConverter, IDocumentExaminer
     {
         private void ProcessFiles()
         {

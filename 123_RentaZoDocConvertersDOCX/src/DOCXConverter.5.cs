@@ -10,7 +10,6 @@ using RentaZo.DocConverters.OpenXML.Common;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using System.Diagnostics.CodeAnalysis;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.DocConverters.DOCX
 {

@@ -23,7 +23,6 @@ using RentaZo.Common.Model;
 using DocConverterFramework;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Resources;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.DocConverters.DOCX
 {

@@ -1,4 +1,5 @@
 using Microsoft.Win32;
+using Bridarix.Utils.GUI;
 using System;
 using System.Collections;
 using System.ComponentModel;

@@ -45,7 +45,7 @@ namespace RentaZo.DocConverters.INX.UI {
 
         public InxConfiguratorControl() {
             this.InitializeComponent();
-            global::RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            global::Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             // Both colours are captured right after InitializeComponent, before any list is
             // disabled, so re-enabling a list restores its original background. The inactive
             // colour comes from a checkbox, which matches the surrounding panel.
@@ -61,7 +61,7 @@ namespace RentaZo.DocConverters.INX.UI {
 
         public InxConfiguratorControl(InxConverterConfiguration config) {
             this.InitializeComponent();
-            global::RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            global::Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             this.activeBackColor = this.checkedListInvisibleMasters.BackColor;
             this.inactiveBackColor = this.cbImportInvisibleMasters.BackColor;
             this.config = config;

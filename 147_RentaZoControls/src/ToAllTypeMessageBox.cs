@@ -73,7 +73,7 @@ namespace RentaZo.Controls
 		public ToAllTypeMessageBox()
 		{
 			InitializeComponent();
-			ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+			ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 			IntPtr[] array = new IntPtr[1];
 			try
 			{

@@ -30,7 +30,7 @@ namespace RentaZo.DocConverters.StarTransit.UI
 			InitializeComponent();
 			innerConfig = configuration;
 
-			RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts( System.Reflection.Assembly.GetExecutingAssembly(), this );
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts( System.Reflection.Assembly.GetExecutingAssembly(), this );
 
 			// Item order must match the index mapping in onChanged and update: 0 is spell checked,
 			// 1 is checked 1, 2 is checked 2.

@@ -6,7 +6,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 	using System.Windows.Forms;
 	using Bridarix.Utils;
 	using Common;
-	using RentaZo.Utils.Gui.ControlLocalizerBase;
+	using static Bridarix.Utils.GUI.ControlLocalizerBase;
 	using RentaZo.Utils.Gui.CommonControls;
 
 	public class AddRangeThroughExcelForm : Form

@@ -2,7 +2,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Utils.Scripting;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using System.IO; 
 using RentaZo.DocConverters.XLSX;
 using RentaZo.Common;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using System.Threading;

@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.DocConverters.Yaml.UI
 {

@@ -4,7 +4,7 @@ using System.Resources;
 using System.Windows.Forms;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.DocConverters.PSD;
 
 namespace RentaZo.DocConverters.PSD.UI {

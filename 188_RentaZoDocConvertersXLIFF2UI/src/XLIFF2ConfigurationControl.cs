@@ -42,7 +42,7 @@ namespace RentaZo.DocConverters.XLIFF2.UI
 
             // Runs after all items and bindings are in place, so localized texts apply to the
             // finished control.
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
         }
         #endregion
 

@@ -65,7 +65,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                     if (xligTag.LocalName == "mrk")
                     {
-                        if (xligTag.Type == ExITagType.etEnd)
+                        if (xligTag.Type == ExITagType.Close)
                         {
                             if (protectedMrkDepth == 0)//we are the endtag of the mrk[mtype=protected]
                             {
@@ -73,7 +73,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                                 // The stored start tag becomes start-end so the whole protected
                                 // span is one tag in the row.
-                                protectedMrkTag.Type = ExITagType.etStartEnd;
+                                protectedMrkTag.Type = ExITagType.OpenClose;
                                 finalizeProtectedMrkProtectedTextAtribure();
                                 insideProtectedMrk = false;
                                 return true;
@@ -83,7 +83,7 @@ namespace RentaZo.DocConverters.XLIFF
                             // lowered.
                             protectedMrkDepth--;
                         }
-                        else if (xligTag.Type == ExITagType.etStart)
+                        else if (xligTag.Type == ExITagType.Open)
                         {
                             protectedMrkDepth++;
                         }
@@ -108,7 +108,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                     if (xligTag.LocalName == "mrk")
                     {
-                        if (xligTag.Type == ExITagType.etStart || xligTag.Type == ExITagType.etStartEnd)
+                        if (xligTag.Type == ExITagType.Open || xligTag.Type == ExITagType.OpenClose)
                         {
                             foreach (XLIFFAtt att in xligTag.Attributes)
                             {
@@ -118,7 +118,7 @@ namespace RentaZo.DocConverters.XLIFF
                                 {
                                     // A self-closing protected mrk has no content to collect, so
                                     // it is finalized at once and the state stays outside.
-                                    if (xligTag.Type == ExITagType.etStart)
+                                    if (xligTag.Type == ExITagType.Open)
                                     {
                                         insideProtectedMrk = true;
                                     }
@@ -126,7 +126,7 @@ namespace RentaZo.DocConverters.XLIFF
                                     List<string> loggedSegments = new List<string>();
                                     protectedMrkTag = xligTag.GetITagForm(currentTransUnitID, loggedSegments);
 
-                                    if (xligTag.Type == ExITagType.etStartEnd)
+                                    if (xligTag.Type == ExITagType.OpenClose)
                                     {
                                         finalizeProtectedMrkProtectedTextAtribure();
                                     }

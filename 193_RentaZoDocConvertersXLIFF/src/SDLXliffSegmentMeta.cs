@@ -47,7 +47,7 @@ namespace RentaZo.DocConverters.XLIFF
                 {
                     XLIFFTag xliffTag = rest as XLIFFTag;
 
-                    if (inSegDefs && xliffTag.LocalName.Equals("seg") && xliffTag.Type != ExITagType.etEnd)
+                    if (inSegDefs && xliffTag.LocalName.Equals("seg") && xliffTag.Type != ExITagType.Close)
                     {
                         SDLXliffSegmentMeta segMeta = new SDLXliffSegmentMeta();
                         // Single throws when a seg has no id or more than one, so such input
@@ -84,7 +84,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                     if (xliffTag.LocalName.Equals("seg-defs"))
                     {
-                        if (xliffTag.Type == ExITagType.etStart)
+                        if (xliffTag.Type == ExITagType.Open)
                         {
                             inSegDefs = true;
                         }
@@ -310,7 +310,7 @@ namespace RentaZo.DocConverters.XLIFF
 
             switch (exTransState)
             {
-                case ExTranslationState.etNotStarted:
+                case ExTranslationState.NotStarted:
                     mapping = mappings.SingleOrDefault(f => f.RentaZoStateEnum == TranslationStatusWrapper.TranslationState.NotStarted);
                     // A mapping to "(not specified)" is treated as if no mapping existed, and the
                     // built-in pair is used instead.
@@ -325,7 +325,7 @@ namespace RentaZo.DocConverters.XLIFF
                         return new string[] { "", "" };
                     }
 
-                case ExTranslationState.etPreTranslated:
+                case ExTranslationState.PreTranslated:
                     mapping = mappings.SingleOrDefault(f => f.RentaZoStateEnum == TranslationStatusWrapper.TranslationState.PreTranslated);
                     if (mapping != null && !mapping.XliffState.Equals(@"(not specified)"))
                     {
@@ -338,7 +338,7 @@ namespace RentaZo.DocConverters.XLIFF
                         return new string[] { "Draft", "tm" };
                     }
 
-                case ExTranslationState.etPartiallyEdited:
+                case ExTranslationState.PartiallyEdited:
                     mapping = mappings.SingleOrDefault(f => f.RentaZoStateEnum == TranslationStatusWrapper.TranslationState.PartiallyEdited);
                     if (mapping != null && !mapping.XliffState.Equals(@"(not specified)"))
                     {
@@ -351,7 +351,7 @@ namespace RentaZo.DocConverters.XLIFF
                         return new string[] { "Draft", "interactive" };
                     }
 
-                case ExTranslationState.etManuallyConfirmed:
+                case ExTranslationState.ManuallyConfirmed:
                     mapping = mappings.SingleOrDefault(f => f.RentaZoStateEnum == TranslationStatusWrapper.TranslationState.ManuallyConfirmed);
                     if (mapping != null && !mapping.XliffState.Equals(@"(not specified)"))
                     {
@@ -364,7 +364,7 @@ namespace RentaZo.DocConverters.XLIFF
                         return new string[] { "Translated", "interactive"};
                     }
 
-                case ExTranslationState.etAssembledFromFragments:
+                case ExTranslationState.AssembledFromFragments:
                     // Assembled-from-fragments segments export mt origin when machine translated,
                     // else interactive.
                     string origin;
@@ -491,7 +491,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                     if (tag.Name.Equals("mrk"))
                     {
-                        if (tag.Type == ExITagType.etStart || tag.Type == ExITagType.etStartEnd)
+                        if (tag.Type == ExITagType.Open || tag.Type == ExITagType.OpenClose)
                         {
                             if (tag.HasAttribute("mtype") && tag.GetAttributeValue("mtype").Equals("seg"))
                             {

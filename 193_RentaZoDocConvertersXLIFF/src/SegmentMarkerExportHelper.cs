@@ -101,7 +101,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                     // Only opening mrk tags with mtype="seg" count; any other mtype and all
                     // closing tags are skipped.
-                    if (tag.LocalName == "mrk" && tag.Type == ExITagType.Begin)
+                    if (tag.LocalName == "mrk" && tag.Type == ExITagType.Open)
                     {
                         foreach (XLIFFAtt att in tag.Attributes)
                         {

@@ -129,7 +129,7 @@ namespace RentaZo.DocConverters.XLIFF
                             switch (tag.Type)
                             {
                                 // open tag - push it to the stack
-                                case ExITagType.Begin:
+                                case ExITagType.Open:
                                     // Every counted tag is recorded, so a failing group drops all
                                     // of its paired tags, not only the one at fault.
                                     failedTagPairings.AddTag(segId, tagId);
@@ -206,7 +206,7 @@ namespace RentaZo.DocConverters.XLIFF
                         // checked.
                         break;
 
-                case NativeCodeImportOptions.Disable:
+                case NativeCodeImportOptions.Interpret:
                     switch (localName)
                     {
                         case "x":

@@ -87,7 +87,7 @@ namespace RentaZo.DocConverters.XLIFF
 
             switch (xliffFlavor)
             {
-                case XLIFFConverter.XLIFFFlavors.Legacy: // this is the case till Mozilla
+                case XLIFFConverter.XLIFFFlavors.Vanilla: // this is the case till Mozilla
                     if (XLIFFConverter.MoveToProcessinSpecificAttribute(spaceStack.XmlReader, "id"))
                     {
                         this.id = spaceStack.XmlReader.Value;
@@ -115,7 +115,7 @@ namespace RentaZo.DocConverters.XLIFF
                             throw new ArgumentOutOfRangeException("co");
                     }
                     break;
-                case XLIFFConverter.XLIFFFlavors.XLIFF12_V1:
+                case XLIFFConverter.XLIFFFlavors.WorldServer:
                 case XLIFFConverter.XLIFFFlavors.SdlXliff:
                     context = null;
                     break;
@@ -206,7 +206,7 @@ namespace RentaZo.DocConverters.XLIFF
                     {
                         if (xlfe is XLIFFTag
                             && (xlfe as XLIFFTag).Name == "mrk"
-                            && (xlfe as XLIFFTag).Type == ExITagType.OpeningOrIsolated
+                            && (xlfe as XLIFFTag).Type == ExITagType.Open
                             && ((xlfe as XLIFFTag).GetAttributeValue("mtype") == "x-sdl-added"
                                 || (xlfe as XLIFFTag).GetAttributeValue("mtype") == "x-sdl-deleted"))
                         {
@@ -222,9 +222,9 @@ namespace RentaZo.DocConverters.XLIFF
                         if (xlfe is XLIFFTag)
                         {
                             XLIFFTag tag = xlfe as XLIFFTag;
-                            if (tag.Name == "mrk" && tag.Type == ExITagType.Closed)
+                            if (tag.Name == "mrk" && tag.Type == ExITagType.Close)
                                 mrkDelAddStack.Pop();
-                            else if (tag.Name == "mrk" && tag.Type == ExITagType.OpeningOrIsolated)
+                            else if (tag.Name == "mrk" && tag.Type == ExITagType.Open)
                                 mrkDelAddStack.Push(tag);
                         }
 
@@ -285,7 +285,7 @@ namespace RentaZo.DocConverters.XLIFF
                 if (xe is XLIFFTag)
                 {
                     XLIFFTag xt = xe as XLIFFTag;
-                    if (xt.Type == ExITagType.OpeningOrIsolated && xt.LocalName == "note")
+                    if (xt.Type == ExITagType.Open && xt.LocalName == "note")
                     {
                         // Notes after the first are separated by CRLF. The comment has no leading
                         // separator.
@@ -294,15 +294,15 @@ namespace RentaZo.DocConverters.XLIFF
                         doAppend = true;
                     }
 
-                    if (xt.Type == ExITagType.OpeningOrIsolated && xt.LocalName == "context" && xt.HasAttribute("context-type"))
+                    if (xt.Type == ExITagType.Open && xt.LocalName == "context" && xt.HasAttribute("context-type"))
                     {
                         doAppendSdlContext = xt.GetAttributeValue("context-type") == "x-rigi";
                     }
 
-                    if (xt.Type == ExITagType.Closed && xt.LocalName == "note")
+                    if (xt.Type == ExITagType.Close && xt.LocalName == "note")
                         doAppend = false;
 
-                    if (xt.Type == ExITagType.Closed && xt.LocalName == "context")
+                    if (xt.Type == ExITagType.Close && xt.LocalName == "context")
                         doAppendSdlContext = false;
 
                 }
@@ -540,7 +540,7 @@ namespace RentaZo.DocConverters.XLIFF
                                 // isInAltTrans follows the most recent alt-trans tag seen in this
                                 // list, so nested alt-trans is not tracked.
                                 if (xe is XLIFFTag && ((xe as XLIFFTag).LocalName.Equals("alt-trans")))
-                                    isInAltTrans = ((xe as XLIFFTag).Type == RentaZo.DocConverterFramework.Sdk.ExITagType.OpeningOrIsolated);
+                                    isInAltTrans = ((xe as XLIFFTag).Type == RentaZo.DocConverterFramework.Sdk.ExITagType.Open);
 
                                 // The marker goes just before the first non-XLIFF tag outside
                                 // alt-trans after the target. If there is no such tag, it is
@@ -654,7 +654,7 @@ namespace RentaZo.DocConverters.XLIFF
                 if (firstMatchBegin < 0)                // if no opening tag is found yet
                     if (rest[i] is XLIFFTag)            // if current element is a tag-
                         if ((rest[i] as XLIFFTag).LocalName == "alt-trans")	        // - and it's an alt-trans -
-                            if ((rest[i] as XLIFFTag).Type == ExITagType.OpeningOrIsolated)	// - opening one
+                            if ((rest[i] as XLIFFTag).Type == ExITagType.Open)	// - opening one
                             {
                                 XLIFFTag act = rest[i] as XLIFFTag;
                                 firstMatchBegin = i;
@@ -668,7 +668,7 @@ namespace RentaZo.DocConverters.XLIFF
                     if (firstMatchEnd < 0)				// and no closing tag was found yet
                         if (rest[i] is XLIFFTag)        // if current element is a tag-
                             if ((rest[i] as XLIFFTag).LocalName == "alt-trans")      // - and it's an alt-trans -
-                                if ((rest[i] as XLIFFTag).Type == ExITagType.Closed) // - closing one
+                                if ((rest[i] as XLIFFTag).Type == ExITagType.Close) // - closing one
                                     firstMatchEnd = i;  // remember it's position
 
                 // if both opening and closing tags are found, we can search for a target tag child-element
@@ -683,7 +683,7 @@ namespace RentaZo.DocConverters.XLIFF
                         if (targetpos < rest.Count)
                             if (rest[targetpos] is XLIFFTag)
                                 if ((rest[targetpos] as XLIFFTag).LocalName == "target")
-                                    if ((rest[targetpos] as XLIFFTag).Type == ExITagType.OpeningOrIsolated)	// - opening one
+                                    if ((rest[targetpos] as XLIFFTag).Type == ExITagType.Open)	// - opening one
                                         break; // if we find a target opening tag, we'll go with what we have
                     }
 
@@ -708,7 +708,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                             if (rest[targetpos] is XLIFFTag)
                                 if ((rest[targetpos] as XLIFFTag).LocalName == "target")
-                                    if ((rest[targetpos] as XLIFFTag).Type == ExITagType.Closed) // - until closing one
+                                    if ((rest[targetpos] as XLIFFTag).Type == ExITagType.Close) // - until closing one
                                         break;
 
                             // Only text is gathered. Inline markup adds only its inner text value.
@@ -760,7 +760,7 @@ namespace RentaZo.DocConverters.XLIFF
                 if (firstMatchBegin < 0)               
                     if (rest[i] is XLIFFTag)           
                         if ((rest[i] as XLIFFTag).LocalName == "note")	      
-                            if ((rest[i] as XLIFFTag).Type == ExITagType.OpeningOrIsolated)
+                            if ((rest[i] as XLIFFTag).Type == ExITagType.Open)
                             {
                                 firstMatchBegin = i;
                             }
@@ -769,7 +769,7 @@ namespace RentaZo.DocConverters.XLIFF
                     if (firstMatchEnd < 0)				 // and no closing tag was found yet
                         if (rest[i] is XLIFFTag)         // if current element is a tag-
                             if ((rest[i] as XLIFFTag).LocalName == "note")      // - and it's an note -
-                                if ((rest[i] as XLIFFTag).Type == ExITagType.Closed) // - closing one
+                                if ((rest[i] as XLIFFTag).Type == ExITagType.Close) // - closing one
                                     firstMatchEnd = i;   // remember it's position
 
                 // if both opening and closing tags are found, we can clear segment
@@ -795,7 +795,7 @@ namespace RentaZo.DocConverters.XLIFF
 
                         // Even if there were more than one note share of a target segment, we'll only put one marking element to the exported XLIFF,
                         // and we'll remember its place, no matter that it could have been originally more than one.
-                        rest.Insert(i, new XLIFFTag("mmq-notelocation", RentaZo.DocConverterFramework.Sdk.ExITagType.Isolated));
+                        rest.Insert(i, new XLIFFTag("mmq-notelocation", RentaZo.DocConverterFramework.Sdk.ExITagType.OpenClose));
 
                         NoteOriginallyPresentInTransUnit = true;
 
@@ -845,7 +845,7 @@ namespace RentaZo.DocConverters.XLIFF
                     //IWS status element can only be directly in trans-unit (like <wst-tag:Status>), but not in alt-trans (<doc.wst-wst-tag:Status>)
                     //so skip if it's in alt-trans tag
                     if (xt.Name.Equals("alt-trans"))
-                        isInAlt_trans = (xt.Type == RentaZo.DocConverterFramework.Sdk.ExITagType.OpeningOrIsolated);
+                        isInAlt_trans = (xt.Type == RentaZo.DocConverterFramework.Sdk.ExITagType.Open);
 
                     // The tag name must match the prefixed form exactly, so the namespace prefix
                     // passed in must be the one used in the file.
@@ -861,7 +861,7 @@ namespace RentaZo.DocConverters.XLIFF
 
         private void WriteNoteLocationToStream(CloseTagValidatingXmlTextWriter dest)
         {
-            XLIFFTag emptyNoteLocationTag = new XLIFFTag("mmq-notelocation", RentaZo.DocConverterFramework.Sdk.ExITagType.Isolated);
+            XLIFFTag emptyNoteLocationTag = new XLIFFTag("mmq-notelocation", RentaZo.DocConverterFramework.Sdk.ExITagType.OpenClose);
             emptyNoteLocationTag.WriteToXmlStream(dest);
             MinRequiredVersion = ServerMinVersions.XLIFF1_ExportNotesAtSpecificLocation_MinReqVersion;
         }
@@ -884,7 +884,7 @@ namespace RentaZo.DocConverters.XLIFF
 
             // An empty element has no content or end tag to read. It is marked empty unless the
             // file already carries the attribute.
-            if (this.Type == ExITagType.Isolated)
+            if (this.Type == ExITagType.OpenClose)
             {
                 if (!HasAttribute("onlyCDATAorEmpty")) //don't overwrite 'onlyCDATAorEmpty' attribute for XLIFF v2
                 {
@@ -980,14 +980,14 @@ namespace RentaZo.DocConverters.XLIFF
                     {
                         var firstNeighbourTag = firstNeighbour as XLIFFTag;
                         var secondNeighbourTag = secondNeighbour as XLIFFTag;
-                        if (firstNeighbourTag.Name == "mrk" && firstNeighbourTag.Type == ExITagType.OpeningOrIsolated &&
+                        if (firstNeighbourTag.Name == "mrk" && firstNeighbourTag.Type == ExITagType.Open &&
                             firstNeighbourTag.Attributes.Any(p => p.Name == "mtype" && p.Value == "seg") &&
-                            secondNeighbourTag.Name == "mrk" && secondNeighbourTag.Type == ExITagType.Closed)
+                            secondNeighbourTag.Name == "mrk" && secondNeighbourTag.Type == ExITagType.Close)
                         {
                             var elemText = elem as XLIFFText;
                             if (elemText.Value.Trim().Length == 0)
                             {
-                                XLIFFTag newWsPlaceHolderForRentaZo = new XLIFFTag("x", ExITagType.Isolated);
+                                XLIFFTag newWsPlaceHolderForRentaZo = new XLIFFTag("x", ExITagType.OpenClose);
                                 newWsPlaceHolderForRentaZo.Attributes.Add(new XLIFFAtt("id", "x-mmq-ws"));
                                 newWsPlaceHolderForRentaZo.Attributes.Add(new XLIFFAtt("equiv-text", elemText.Value));
 
@@ -1006,7 +1006,7 @@ namespace RentaZo.DocConverters.XLIFF
             TransUnitPart ret = new TransUnitPart()
                 {
                     name = "target",
-                    type = ExITagType.OpeningOrIsolated,
+                    type = ExITagType.Open,
                     atts = new List<XLIFFAtt>(),
                     parts = new List<XLIFFElement>()
                 };

@@ -452,9 +452,6 @@ namespace RentaZo.DocConverters.XLIFF
                 // These four pre-translation kinds all share the pre-translated mapping. They are
                 // the only states that get a state-qualifier from the match rate.
                 case ExTranslationState.PreTranslated:
-                case ExTranslationState.AssembledFromFuzzyMatches:
-                case ExTranslationState.TranslatedByTM:
-                case ExTranslationState.TranslatedWithTMMT:
                     mappedStateValue = GetMappedXliffState(TranslationState.PreTranslated, mappings);
                     doFirstSectionOfStateQualifierLogic = true;
                     break;

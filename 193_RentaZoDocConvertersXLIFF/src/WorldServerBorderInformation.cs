@@ -138,15 +138,15 @@ namespace RentaZo.DocConverters.XLIFF
 					if (rest[i] is XLIFFTag)
 					{
 						var t = rest[i] as XLIFFTag;
-						if (t.Type == ExITagType.begin)
+						if (t.Type == ExITagType.Open)
 							++level;
-						if (t.Type == ExITagType.end)
+						if (t.Type == ExITagType.Close)
 							--level;
 						if (t.Name == name)
 						{
-							if (((t.Type == ExITagType.begin) && (level == 1)) ||
-								((t.Type == ExITagType.end) && (level == 0)) ||
-								((t.Type == ExITagType.standalone) && (level == 0)))
+							if (((t.Type == ExITagType.Open) && (level == 1)) ||
+								((t.Type == ExITagType.Close) && (level == 0)) ||
+								((t.Type == ExITagType.OpenClose) && (level == 0)))
 							{
 								// Only the first matching top-level tag that actually carries the
 								// attribute is returned. If none carries it, the result is null.
@@ -176,18 +176,18 @@ namespace RentaZo.DocConverters.XLIFF
 					if (rest[i] is XLIFFTag)
 					{
 						var t = rest[i] as XLIFFTag;
-						if (t.Type == ExITagType.begin)
+						if (t.Type == ExITagType.Open)
 							++lvl;
-						if (t.Type == ExITagType.end)
+						if (t.Type == ExITagType.Close)
 							--lvl;
 						if (t.Name == name)
 						{
-							if (((t.Type == ExITagType.begin) && (lvl == 1)) ||
-								((t.Type == ExITagType.end) && (lvl == 0)))
+							if (((t.Type == ExITagType.Open) && (lvl == 1)) ||
+								((t.Type == ExITagType.Close) && (lvl == 0)))
 							{
 								// The boundary tags themselves are left out of the sublist.
 								// Everything between them, including nested tags, is kept.
-								open = (t.Type == ExITagType.begin);
+								open = (t.Type == ExITagType.Open);
 								continue;
 							}
 						}
@@ -216,7 +216,7 @@ namespace RentaZo.DocConverters.XLIFF
 				// Each top-level alt-trans begin starts a scan that runs to the matching alt-trans
 				// end. The outer index i is advanced inside the scan, so a scanned branch is never
 				// revisited.
-				if ((rest[i] is XLIFFTag) && ((rest[i] as XLIFFTag).Name == "alt-trans") && ((rest[i] as XLIFFTag).Type == ExITagType.begin))
+				if ((rest[i] is XLIFFTag) && ((rest[i] as XLIFFTag).Name == "alt-trans") && ((rest[i] as XLIFFTag).Type == ExITagType.Open))
 				{
 					var altTransUnit = new List<XLIFFElement>();
 					altTransUnit.Add(rest[i]);
@@ -248,8 +248,8 @@ namespace RentaZo.DocConverters.XLIFF
 
 								foreach (var tag in masked_tags)
 								{
-									var type = tag.Type == ExITagType.begin ? InlineTagTypes.SegmentBegin :
-										(tag.Type == ExITagType.end ? InlineTagTypes.SegmentEnd : InlineTagTypes.Standalone);
+									var type = tag.Type == ExITagType.Open ? InlineTagTypes.Open :
+										(tag.Type == ExITagType.Close ? InlineTagTypes.Close : InlineTagTypes.Empty);
 									var atts = new List<AttrValPair>();
 									foreach (var att in tag.Attributes)
 									{
@@ -264,7 +264,7 @@ namespace RentaZo.DocConverters.XLIFF
 										target.AppendInlineTag(new InlineTag(type, tag.Name, atts.ToArray()));
 								}
 							}
-							else if (nativeCodeImportOptions == NativeCodeImportOptions.PreserveOriginal)
+							else if (nativeCodeImportOptions == NativeCodeImportOptions.Interpret)
 							{
 								// This option should not reach this piece of code, check XlifConverter-import
 								throw new Exception("Native code import options should be set to mask composite markup. Please contact support!");
@@ -277,11 +277,11 @@ namespace RentaZo.DocConverters.XLIFF
 							{
 								case "source":
 									{
-										if (xliffTag.Type == ExITagType.begin)
+										if (xliffTag.Type == ExITagType.Open)
 										{
 											in_source = true;
 										}
-										else if (xliffTag.Type == ExITagType.end)
+										else if (xliffTag.Type == ExITagType.Close)
 										{
 											in_source = false;
 										}
@@ -290,11 +290,11 @@ namespace RentaZo.DocConverters.XLIFF
 									}
 								case "target":
 									{
-										if (xliffTag.Type == ExITagType.begin)
+										if (xliffTag.Type == ExITagType.Open)
 										{
 											in_target = true;
 										}
-										else if (xliffTag.Type == ExITagType.end)
+										else if (xliffTag.Type == ExITagType.Close)
 										{
 											in_target = false;
 										}
@@ -303,7 +303,7 @@ namespace RentaZo.DocConverters.XLIFF
 									}
 								case "attribute":
 									{
-										if (xliffTag.Type == ExITagType.begin)
+										if (xliffTag.Type == ExITagType.Open)
 										{
 											// Only the _tm_modified_by and _tm_modified_date
 											// attribute elements are captured. Any attribute end
@@ -314,7 +314,7 @@ namespace RentaZo.DocConverters.XLIFF
 												in_modified_date = true;
 										}
 
-										if (xliffTag.Type == ExITagType.end)
+										if (xliffTag.Type == ExITagType.Close)
 										{
 											in_modified_by = false;
 											in_modified_date = false;
@@ -365,7 +365,7 @@ namespace RentaZo.DocConverters.XLIFF
 						}
 						++i;
 						altTransUnit.Add(rest[i]);
-						if ((rest[i] is XLIFFTag) && ((rest[i] as XLIFFTag).Name == "alt-trans") && ((rest[i] as XLIFFTag).Type == ExITagType.end))
+						if ((rest[i] is XLIFFTag) && ((rest[i] as XLIFFTag).Name == "alt-trans") && ((rest[i] as XLIFFTag).Type == ExITagType.Close))
 						{
 							break;
 						}
@@ -401,7 +401,7 @@ namespace RentaZo.DocConverters.XLIFF
 			{
 				if (text.Value[i] == '\t')
 				{
-					var tag = new InlineTag(InlineTagTypes.Standalone, "mq:ch", new[] { new AttrValPair("val", "\t", false) });
+					var tag = new InlineTag(InlineTagTypes.Empty, "mq:ch", new[] { new AttrValPair("val", "\t", false) });
 					segment.AppendInlineTag(tag);
 					continue;
 				}
@@ -412,7 +412,7 @@ namespace RentaZo.DocConverters.XLIFF
 					if (text.Value[i] == '\r' && i < text.Value.Length - 1 && text.Value[i + 1] == '\n')
 						count = 2;
 
-					var tag = new InlineTag(InlineTagTypes.Standalone, "mq:ch", new[] { new AttrValPair("val", text.Value.Substring(i, count), false) });
+					var tag = new InlineTag(InlineTagTypes.Empty, "mq:ch", new[] { new AttrValPair("val", text.Value.Substring(i, count), false) });
 					segment.AppendInlineTag(tag);
 
 					// This skips the LF already placed in the CR LF tag.
@@ -430,9 +430,9 @@ namespace RentaZo.DocConverters.XLIFF
 		{
 			// End tags carry no attributes. Attributes are copied only for begin and standalone
 			// tags.
-			if (tag.Type == ExITagType.end)
+			if (tag.Type == ExITagType.Close)
 			{
-				return new InlineTag(InlineTagTypes.SegmentEnd, tag.Name, null);
+				return new InlineTag(InlineTagTypes.Close, tag.Name, null);
 			}
 
 			var attrs = new List<AttrValPair>();
@@ -441,7 +441,7 @@ namespace RentaZo.DocConverters.XLIFF
 				attrs.Add(new AttrValPair(attr.Name, attr.Value, false));
 			}
 
-			return new InlineTag(tag.Type == ExITagType.standalone ? InlineTagTypes.Standalone : InlineTagTypes.SegmentBegin, tag.Name, attrs.ToArray());
+			return new InlineTag(tag.Type == ExITagType.OpenClose ? InlineTagTypes.Empty : InlineTagTypes.Open, tag.Name, attrs.ToArray());
 		}
 
 		/// <summary>

@@ -270,7 +270,7 @@ namespace RentaZo.DocConverters.XLIFF
                     else
                         mappedStateValue = GetMappedXliffState(TranslationState.PartiallyEdited, mappings);
                     break;
-                case ExTranslationState.Proofread:
+                case ExTranslationState.ManuallyConfirmed:
                     // Proofread state without the ProofRead flag is exported as ManuallyConfirmed.
                     if (statusOfFirstSegment.ProofRead)
                         mappedStateValue = GetMappedXliffState(TranslationState.Proofread, mappings);
@@ -280,10 +280,7 @@ namespace RentaZo.DocConverters.XLIFF
                 case ExTranslationState.AssembledFromFragments:
                     mappedStateValue = GetMappedXliffState(TranslationState.AssembledFromFragments, mappings);
                     break;
-                case ExTranslationState.MachineTranslated:
-                case ExTranslationState.res2:
                 case ExTranslationState.PreTranslated:
-                case ExTranslationState.res1:
                     mappedStateValue = GetMappedXliffState(TranslationState.PreTranslated, mappings);
                     setQualifier = true;
                     break;

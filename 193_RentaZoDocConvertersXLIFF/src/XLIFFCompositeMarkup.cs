@@ -23,7 +23,7 @@ namespace RentaZo.DocConverters.XLIFF
             // completely.
             spaceStack.Read();
 
-            if (Type == ExITagType.Empty)
+            if (Type == ExITagType.OpenClose)
                 return;
 
             // Ends at the element's own end tag, so nested sub elements must be consumed by
@@ -95,7 +95,7 @@ namespace RentaZo.DocConverters.XLIFF
                     tag.Type = ExITagType.Close;
                     break;
                 case "ph":
-                    tag.Type = ExITagType.Empty;
+                    tag.Type = ExITagType.OpenClose;
                     break;
                 case "it":
                     string pos = null;
@@ -150,13 +150,13 @@ namespace RentaZo.DocConverters.XLIFF
 
                     // Each sub with plain non-empty text gets an mmq-sub placeholder, numbered in
                     // the same order as the sub@n markers from GetAttributeForm.
-                    if (y.Type != ExITagType.Empty && !y.ContainsOtherThanText && !String.IsNullOrEmpty(y.Value))
+                    if (y.Type != ExITagType.OpenClose && !y.ContainsOtherThanText && !String.IsNullOrEmpty(y.Value))
                     {
                         //sub tags
                         tag = new ExITag();
                         tag.Name = "mmq-sub";
                         tag.PlaceHolder = false;
-                        tag.Type = ExITagType.Empty;
+                        tag.Type = ExITagType.OpenClose;
                         tag.Attributes = new ExAttr[1];
                         tag.Attributes[0] = new ExAttr();
                         tag.Attributes[0].Name = "val";
@@ -198,7 +198,7 @@ namespace RentaZo.DocConverters.XLIFF
                         b.Append("\"");
                     }
 
-                    if (xs.Type != ExITagType.Empty)
+                    if (xs.Type != ExITagType.OpenClose)
                     {
                         b.Append(">");
                         if (xs.ContainsOtherThanText)

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
 using RentaZo.CoreStructures;
@@ -333,7 +332,7 @@ namespace RentaZo.DocConverters.XLIFF
                             // catch makes a missing entry skip that row silently.
                             if (sdlXliffSegmentMetas[i - segstart].Percent > 0)
                             {
-                                rows[i].__Decoration.InsertedMatch = new InsertedMatch(0, null, null, null, sdlXliffSegmentMetas[i - segstart].Percent);
+                                rows[i].__Decoration.InsertedMatch = new InsertedMatch(0, null, null, null, sdlXliffSegmentMetas[i - segstart].Percent, 0, false, false);
                             }
                             rows[i].__Decoration.Locked = sdlXliffSegmentMetas[i - segstart].Locked;
                         }
@@ -657,7 +656,7 @@ namespace RentaZo.DocConverters.XLIFF
                         }
                     }
                     break;
-                case NativeCodeImportOptions.Omit :
+                case NativeCodeImportOptions.Interpret :
                     break;
                 default:
                     throw new Exception("Unexpected type");

@@ -88,7 +88,7 @@ namespace RentaZo.DocConverters.XLIFF
 				}
 
 				// tmp files
-				using ( TempPathHelper.GetTempFileForScope( ref tagsSerializationDestinationPath ) )
+				using ( TempPathHelper.GetTempFileForScope( out tagsSerializationDestinationPath ) )
 				{
 					bool insideSegSource = false;
 					bool insideAltTrans = false;
@@ -514,7 +514,7 @@ namespace RentaZo.DocConverters.XLIFF
 							this.worldServerTransUnitChangeDetectionHelper.DetectChanges( rows );
 						}
 						
-						using ( TempPathHelper.GetTempFileForScope( ref tmpExportPath ) )
+						using ( TempPathHelper.GetTempFileForScope( out tmpExportPath ) )
 						{
 							// create file
 							using ( var fs = FileSystem.File.Create( tmpExportPath ) )
@@ -694,7 +694,7 @@ namespace RentaZo.DocConverters.XLIFF
 				// no normalization => nothing to do
 				return segments;
 			}
-			else if ( normalizationDirection == NormalizationDirection.RemoveSpaceOnTagGreaterEmptyLine  )
+			else if ( normalizationDirection == NormalizationDirection.FromNonJC2JC  )
 			{
 				// OUT direction
 				ExSegmentCollection newSegments = new ExSegmentCollection();
@@ -718,7 +718,7 @@ namespace RentaZo.DocConverters.XLIFF
 				}
 				return segments;
 			}
-			else if ( normalizationDirection == NormalizationDirection.AddSpaceOnTagGreaterEmptyLine  )
+			else if ( normalizationDirection == NormalizationDirection.FromJC2NonJC  )
 			{
 				// not changing segment text (TT) on IN transformation (import)
 				return segments;

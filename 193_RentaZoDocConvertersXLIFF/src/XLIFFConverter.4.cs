@@ -33,15 +33,15 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 			ProtectedMarkTagHandler.WriteProtectedMrkTag(iTag, mmqlabelwriterbuffer);
 			return;
 		}
-		if (configuration.NativeCodeImportOption == NativeCodeImportOptions.LCTAG)
+		if (configuration.NativeCodeImportOption == NativeCodeImportOptions.Interpret)
 		{
 			switch (iTag.Name)
 			{
 			case "xliff:m":
 				// Paired m tags become standalone bx/ex markers because the writer validates close
 				// tags and these pairs may not nest.
-				iTag.Name = ((iTag.Type == ExITagType.Opening) ? "bx" : "ex");
-				iTag.Type = ExITagType.Standalone;
+				iTag.Name = ((iTag.Type == ExITagType.Open) ? "bx" : "ex");
+				iTag.Type = ExITagType.OpenClose;
 				WriteSimpleITag(iTag, 0, mmqlabelwriterbuffer);
 				break;
 			case "xliff:x":
@@ -94,7 +94,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 				}
 				StringBuilder lct = new StringBuilder();
 				lct.Append("<");
-				if (iTag.Type == ExITagType.Closing)
+				if (iTag.Type == ExITagType.Close)
 				{
 					lct.Append("/");
 				}
@@ -121,7 +121,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 					}
 					lct.Append("\"");
 				}
-				if (iTag.Type == ExITagType.Standalone)
+				if (iTag.Type == ExITagType.OpenClose)
 				{
 					lct.Append("/");
 				}
@@ -147,8 +147,8 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 		switch (tagNameWithoutNamespace)
 		{
 		case "m":
-			iTag.Name = ((iTag.Type == ExITagType.Opening) ? "bx" : "ex");
-			iTag.Type = ExITagType.Standalone;
+			iTag.Name = ((iTag.Type == ExITagType.Open) ? "bx" : "ex");
+			iTag.Type = ExITagType.OpenClose;
 			WriteSimpleITag(iTag, 0, mmqlabelwriterbuffer);
 			return;
 		case "g":
@@ -179,7 +179,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 		{
 			if (iTag.Name == "pt")
 			{
-				iTag.Name = ((iTag.Type == ExITagType.Opening) ? "bpt" : "ept");
+				iTag.Name = ((iTag.Type == ExITagType.Open) ? "bpt" : "ept");
 			}
 			mmqlabelwriterbuffer.SetDefaultNameSpaceListValues();
 			mmqlabelwriterbuffer.WriteStartElement(iTag.Name);
@@ -238,7 +238,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 					mrkSubContent = mrkSubContent.Remove(subStartIdx2, subsIdxEnd2 + "</sub>".Length - subStartIdx2);
 					RentaZoXmlReader subContentReader2 = createRentaZoXmlReaderFromContent(subContent2);
 					subContentReader2.Read();
-					if (!subContentReader2.Valid || subContentReader2.Error.Length != 0 || subContentReader2.State != RentaZoXmlReaderStates.OK)
+					if (!subContentReader2.Valid || subContentReader2.Error.Length != 0 || subContentReader2.State != RentaZoXmlReaderStates.sbase)
 					{
 						throw new Exception("Sub element failed to be interpreted!");
 					}
@@ -261,7 +261,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 					mrkSubContent = mrkSubContent.Remove(singleSubMatch.Index, singleSubMatch.Length);
 					RentaZoXmlReader subContentReader3 = createRentaZoXmlReaderFromContent(subContent3);
 					subContentReader3.Read();
-					if (!subContentReader3.Valid || subContentReader3.Error.Length != 0 || subContentReader3.State != RentaZoXmlReaderStates.OK)
+					if (!subContentReader3.Valid || subContentReader3.Error.Length != 0 || subContentReader3.State != RentaZoXmlReaderStates.sbase)
 					{
 						throw new Exception("Sub element failed to be interpreted!");
 					}
@@ -277,7 +277,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 					mrkSubContent = mrkSubContent.Remove(translatableSubMatch.Index, translatableSubMatch.Length);
 					RentaZoXmlReader subContentReader4 = createRentaZoXmlReaderFromContent(subContent4);
 					subContentReader4.Read();
-					if (!subContentReader4.Valid || subContentReader4.Error.Length != 0 || subContentReader4.State != RentaZoXmlReaderStates.OK)
+					if (!subContentReader4.Valid || subContentReader4.Error.Length != 0 || subContentReader4.State != RentaZoXmlReaderStates.sbase)
 					{
 						throw new Exception("Sub element failed to be interpreted!");
 					}
@@ -310,7 +310,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 					mmqlabelwriterbuffer.WriteString(mrkSubContent.Substring(childrenList[i - 1], childrenList[i] - childrenList[i - 1]));
 				}
 				WriteSimpleITag(subelemList[i], 0, mmqlabelwriterbuffer);
-				if (subelemTag.Type != ExITagType.Standalone)
+				if (subelemTag.Type != ExITagType.OpenClose)
 				{
 					mmqlabelwriterbuffer.WriteString(transAttrValueList[i]);
 					if (footerContentList[i].Length != 0)
@@ -417,7 +417,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 	/// </summary>
 	private void WriteSimpleITag(ExITag tag, int startattribute, CloseTagValidatingXmlTextWriter mmqlabelwriterbuffer)
 	{
-		if (tag.Type == ExITagType.Closing)
+		if (tag.Type == ExITagType.Close)
 		{
 			mmqlabelwriterbuffer.WriteFullEndElement(tag.Name);
 			return;
@@ -428,7 +428,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 		{
 			mmqlabelwriterbuffer.WriteAttributeString(tag.Attributes[i].Name, tag.Attributes[i].Value);
 		}
-		if (tag.Type == ExITagType.Standalone)
+		if (tag.Type == ExITagType.OpenClose)
 		{
 			mmqlabelwriterbuffer.WriteEndElement(tag.Name);
 		}
@@ -601,14 +601,14 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 				// Detection order matters: the XliffDoc and WPML checks run before the XLIFF 2
 				// namespace check, and a match sends the file to that filter with its default
 				// settings.
-				importTask.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.XliffDoc.XliffDocConverter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), selected: true);
+				importTask.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.XliffDoc.XliffDocConverter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), true);
 				importTask.DetectedSourceLanguage = sourceLang;
 				importTask.DetectedTargetLanguages = [targetLang];
 				return [importTask];
 			}
 			if (checkWPMLBasedOnToolName(importTask.ImportOptions.OriginalPath) || checkWPMLBasedOnPhases(importTask.ImportOptions.OriginalPath))
 			{
-				importTask.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.WPMLXLIFF.WPMLXLIFFConverter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), selected: true);
+				importTask.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.WPMLXLIFF.WPMLXLIFFConverter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), true);
 				importTask.DetectedSourceLanguage = sourceLang;
 				importTask.DetectedTargetLanguages = [targetLang];
 				return [importTask];
@@ -628,7 +628,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 				// 1.
 				if (!xmlReader.EOF&& CheckIfXliff2(xmlReader))
 				{
-					importTask.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.XLIFF2.XLIFF2Converter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), selected: true);
+					importTask.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.XLIFF2.XLIFF2Converter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), true);
 					SetDefaultTargetLanguagesForXliff2Configuration(importTask, xmlReader);
 					return [importTask];
 				}

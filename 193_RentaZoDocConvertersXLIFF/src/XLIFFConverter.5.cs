@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
 using RentaZo.Common.Resources;

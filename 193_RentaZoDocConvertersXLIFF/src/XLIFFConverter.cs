@@ -165,15 +165,15 @@ namespace RentaZo.DocConverters.XLIFF
 			{
 				segstart=new ExITag();
 				segstart.Name = "segstart";
-				segstart.Type = ExITagType.Start;
+				segstart.Type = ExITagType.Open;
 
 				segbord =new ExITag();
 				segbord.Name = "segbord";
-				segbord.Type = ExITagType.Standalone;
+				segbord.Type = ExITagType.OpenClose;
 
 				segend =new ExITag();
 				segend.Name = "segend";
-				segend.Type = ExITagType.End;
+				segend.Type = ExITagType.Close;
 			}
 		}
 
@@ -679,7 +679,7 @@ namespace RentaZo.DocConverters.XLIFF
 														}
 
 														int matchRate = 0;
-														if( info.XliffFlavor == XLIFFFlavors.Unknown
+														if( info.XliffFlavor == XLIFFFlavors.Vanilla
 															&& configuration.ImportMatchRate
 															&& !string.IsNullOrEmpty( configuration.MatchRateAttribute ) )
 														{

@@ -473,7 +473,7 @@ namespace RentaZo.DocConverters.XLIFF
         /// the OutputEncodingKey getter relies on it being non-null.
         /// </summary>
         [OptionalField]
-        private int? outputEncodingKey = DocumentConverterConfigurationBase.NotSpecifiedEncodingKey;
+        private int? outputEncodingKey = -1;
 
         private ExactMatchOptions iceMatchOption;
         private bool iceMatchLocked = false;

@@ -132,7 +132,7 @@ namespace RentaZo.DocConverters.XLIFF
         /// </summary>
         public void UpdateXliffFlavor(XmlTextReader orig)
         {
-            if (XliffFlavor == XLIFFConverter.XLIFFFlavors.Normal)
+            if (XliffFlavor == XLIFFConverter.XLIFFFlavors.Vanilla)
             {
                 IDictionary<string, string> namespaces = orig.GetNamespacesInScope(XmlNamespaceScope.All);
                 if (namespaces.Values.Contains(WorldServerNamespace))

@@ -46,7 +46,7 @@ namespace RentaZo.DocConverters.XLIFF
             {
                 //the XML reader normalizes EmptyElement tags
                 if (reader.IsEmptyElement)
-                    type = ExITagType.Empty;
+                    type = ExITagType.OpenClose;
                 else
                     type = ExITagType.Open;
             }
@@ -126,7 +126,7 @@ namespace RentaZo.DocConverters.XLIFF
 
             // Open tags are left unclosed here; a separate Close tag instance writes the end
             // element later.
-            if (Type == ExITagType.Empty)
+            if (Type == ExITagType.OpenClose)
                 dest.WriteEndElement(Name);
         }
 
@@ -198,7 +198,7 @@ namespace RentaZo.DocConverters.XLIFF
             foreach (XLIFFAtt att in atts)
                 tag += " " + att.Name + "=\"" + att.Value + "\"";
 
-            if (type == ExITagType.Empty)
+            if (type == ExITagType.OpenClose)
                 tag += "/";
 
             tag += ">";

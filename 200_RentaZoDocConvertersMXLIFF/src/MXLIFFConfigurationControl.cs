@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using RentaZo.DocConverterFramework;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System.Reflection;
 
 namespace RentaZo.DocConverters.MXLIFF

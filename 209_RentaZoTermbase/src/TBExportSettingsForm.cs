@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.GUI;
 using System.IO;
 using System.Reflection;
 using System.Text;

@@ -1,4 +1,5 @@
 using RentaZo.CoreStructures;
+using RowDecorations = RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Translation;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;

@@ -342,7 +342,7 @@ namespace RentaZo.QA
 						string errorMessage = null;
 						string detailedErrorMessage = null;
 						System.Exception tbEx = null;
-						ExceptionHandler.Instance.GetMessageAndDetailedMessage(ex, ref errorMessage, ref detailedErrorMessage, ref tbEx);
+						ExceptionHandler.Instance.GetMessageAndDetailedMessage(ex, out errorMessage, out detailedErrorMessage, out tbEx);
 						IgnorableErrorForm.Display(errorMessage, url);
                         return;
                     }
@@ -444,7 +444,7 @@ namespace RentaZo.QA
 						string errorMessage = null;
 						string detailedErrorMessage = null;
 						System.Exception tbEx = null;
-						ExceptionHandler.Instance.GetMessageAndDetailedMessage(ex, ref errorMessage, ref detailedErrorMessage, ref tbEx);
+						ExceptionHandler.Instance.GetMessageAndDetailedMessage(ex, out errorMessage, out detailedErrorMessage, out tbEx);
 						IgnorableErrorForm.Display(errorMessage, url);
 
 						return;

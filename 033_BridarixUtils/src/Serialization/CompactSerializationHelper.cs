@@ -45,13 +45,21 @@ namespace Bridarix.Utils.Serialization
 
 		/// <summary>
 		/// For saving: createSkipBytesFlag when the object will write a skip region,
-		/// useExtendedFlags when it will call SaveExtendedFlags.
+		/// useExtendedFlags when it will call SaveExtendedFlags. Some callers name the skip region
+		/// isExtensible, saveByteCount or willSaveStructureSize (its byte count is saved). useStringIndex and useShortSizedArrays ask for encodings ByteBuffer
+		/// does not have (its strings and arrays have one form); the callers pass false.
 		/// </summary>
-		public CompactSerializationHelper(ByteBuffer buf, bool createSkipBytesFlag, bool useExtendedFlags = false)
+		public CompactSerializationHelper(ByteBuffer buf, bool createSkipBytesFlag, bool useExtendedFlags)
 		{
 			this.buf = buf;
 			if (createSkipBytesFlag) flags |= skipRegionBit;
 			if (useExtendedFlags) flags |= extendedFlagsBit;
+		}
+
+		public CompactSerializationHelper(ByteBuffer buf, bool isExtensible = false, bool saveByteCount = false, bool willSaveStructureSize = false,
+			bool useStringIndex = false, bool useShortSizedArrays = false)
+			: this(buf, isExtensible || saveByteCount || willSaveStructureSize, false)
+		{
 		}
 
 		private static int bitOf(int flag)

@@ -56,6 +56,39 @@ namespace Bridarix.Utils.Threading
 		}
 
 		/// <summary>
+		/// Takes the lock without waiting; when another holder has it, ExclusionException is thrown
+		/// with exclusionMessage.
+		/// </summary>
+		public static NamedSystemLock AcquireLock(string name, string exclusionMessage)
+		{
+			Mutex mutex = new Mutex(false, GetSyncObjectNameWithGlobalPrefix(name));
+			bool acquired;
+			try
+			{
+				acquired = mutex.WaitOne(0);
+			}
+			catch (AbandonedMutexException)
+			{
+				// The previous holder ended without releasing; the lock is ours now.
+				acquired = true;
+			}
+			if (!acquired)
+			{
+				mutex.Dispose();
+				throw new ExclusionException(exclusionMessage);
+			}
+			return new NamedSystemLock(mutex, true);
+		}
+
+		/// <summary>
+		/// Releases the lock and closes it.
+		/// </summary>
+		public void FreeLock()
+		{
+			Dispose();
+		}
+
+		/// <summary>
 		/// Whether some process holds a lock (or mutex) of this name.
 		/// </summary>
 		public static bool ExistsWithName(string name)

@@ -8,7 +8,8 @@ namespace Bridarix.Utils.WCF
 	[Flags]
 	public enum AuthorizationClientType
 	{
-		UnauthorizedClients = 1,
+		/// <summary>Includes the desktop client: it gets its CAL before login (IServerCALManager).</summary>
+		UnauthorizedClients = 1 | rentaZo,
 		Login = 2,
 		MiroNexClient = 4,
 		All = UnauthorizedClients | Login | MiroNexClient,
@@ -18,6 +19,20 @@ namespace Bridarix.Utils.WCF
 		/// <summary>Any client may call the method without a session.</summary>
 		AnonymMethodFlag = 64,
 		/// <summary>The method is part of the login itself, so it runs before a session exists.</summary>
-		LoginMethodFlag = 128
+		LoginMethodFlag = 128,
+		/// <summary>The desktop client; its anonymous set also depends on the deployment mode (MethodAuthHelper.GetAnonymMethodsForMqClient).</summary>
+		rentaZo = 256,
+		/// <summary>The same client: the inspector inserters send MqClient (and DravolioWebClient) where MethodAuthHelper expects rentaZo.</summary>
+		MqClient = rentaZo,
+		DravolioWebClient = rentaZo,
+		Web = 512,
+		MQBenchmark = 1024,
+		Server2ServerConnection = 2048,
+		/// <summary>The same client: the server-to-server login provider marks its methods ServerClient for the Server2ServerConnection policy.</summary>
+		ServerClient = Server2ServerConnection,
+		QuaroRexToServer = 4096,
+		WebServer = 8192,
+		/// <summary>Every client type.</summary>
+		Any = ~0
 	}
 }

@@ -12,6 +12,9 @@ namespace Bridarix.Utils.WCF
 		SecureWebSocket,
 		// The security client's protocol set (MqWCFPolicy: BasicHttp, WSHttp, NetTcp; NetTcp runs over TLS).
 		BasicHttp,
-		NetTcp
+		NetTcp,
+		WSHttp,
+		// NetTcp with several channels multiplexed over one connection (CALWCFPolicy's supported protocols).
+		NetTcpSmux
 	}
 }

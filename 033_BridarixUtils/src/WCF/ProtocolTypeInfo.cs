@@ -27,6 +27,7 @@ namespace Bridarix.Utils.WCF
 			{
 				case BindingProtocol.Http:
 				case BindingProtocol.BasicHttp:
+				case BindingProtocol.WSHttp:
 					return new ProtocolTypeInfo(false, Uri.UriSchemeHttp, 80);
 				case BindingProtocol.Https:
 					return new ProtocolTypeInfo(false, Uri.UriSchemeHttps, 443);

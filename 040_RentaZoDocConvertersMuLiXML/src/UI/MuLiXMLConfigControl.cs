@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.GUI;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;

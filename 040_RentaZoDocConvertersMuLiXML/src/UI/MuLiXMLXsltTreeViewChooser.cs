@@ -37,7 +37,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
             this.InitializeComponent();
 
             // Runs after InitializeComponent, so the controls whose texts it sets already exist.
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this); 
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this); 
 
             // Kept in a field so the same handler is attached and detached around the filtered
             // ExpandAll.

@@ -100,7 +100,7 @@ namespace RentaZo.Networking.Common.Security
         /// Callable without authentication because the user who forgot the password cannot log in.
         /// </summary>
         [OperationContract]
-        [AnonymMethod(AuthorizationClientType.All)]
+        [AnonymMethod(AuthorizationClientType.Any)]
         void ForgotMyPassword(string username);
 
         /// <summary>
@@ -108,11 +108,11 @@ namespace RentaZo.Networking.Common.Security
         /// holds.
         /// </summary>
         [OperationContract]
-        [AnonymMethod(AuthorizationClientType.All)]
+        [AnonymMethod(AuthorizationClientType.Any)]
         PasswordResetTokenInformation GetTokenInformation(string token);
 
         [OperationContract]
-        [AnonymMethod(AuthorizationClientType.All)]
+        [AnonymMethod(AuthorizationClientType.Any)]
         void SetNewPasswordWithToken(TokenWithNewPassword newPassword);
 
         [OperationContract]
@@ -225,7 +225,7 @@ namespace RentaZo.Networking.Common.Security
         /// Anonymous, so a client can fetch the key before it authenticates.
         /// </summary>
         [OperationContract]
-        [AnonymMethod(AuthorizationClientType.All)]
+        [AnonymMethod(AuthorizationClientType.Any)]
         ServerPublicKey GetServerPublicKey();
 
         [OperationContract]

@@ -83,7 +83,7 @@ namespace RentaZo.Networking.Common.ServerConfig
         /// compatibility before logging in.
         /// </summary>
         [OperationContract]
-        [AnonymMethod(AuthorizationClientType.All)] // needed by old client lib version for version check which just use this function to detech server compatibility
+        [AnonymMethod(AuthorizationClientType.Any)] // needed by old client lib version for version check which just use this function to detech server compatibility
         AppServerInfo GetServerInfo();
 
         [OperationContract]

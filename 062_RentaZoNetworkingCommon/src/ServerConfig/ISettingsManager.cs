@@ -24,7 +24,7 @@ namespace RentaZo.Networking.Common.ServerConfig
         /// Anonymous, so only global settings are reachable without login.
         /// </summary>
         [OperationContract]
-        [AnonymMethod(AuthorizationClientType.All)]
+        [AnonymMethod(AuthorizationClientType.Any)]
         string GetGlobalSetting(string key);
 
         [OperationContract]

@@ -39,5 +39,6 @@ namespace RentaZo.CoreStructures.Versioning
         AfterUpdateFromHandoff,
         BeforeMonolingualUpdate, //Before update from monolingual content (a document file in any supported format)
         AfterMonolingualUpdate, //After updatefrom monolingual content (a document file in any supported format)
+        CreateVersion, AddRows, RevertVersion, PostRevertDummy,
     }
 }

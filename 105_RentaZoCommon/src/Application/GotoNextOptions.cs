@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using RentaZo.Common.Utils;
+using Bridarix.Utils;
 
 namespace RentaZo.Common.Application
 {

@@ -74,7 +74,7 @@ namespace RentaZo.Common.GUI
 				IAsyncResult ar = dlgt.BeginInvoke(null, null);
 				do
 				{
-					Application.DoEvents();
+					System.Windows.Forms.Application.DoEvents();
 					Thread.Sleep(300);
 				}
 				while (!ar.IsCompleted);

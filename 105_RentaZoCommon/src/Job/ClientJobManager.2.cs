@@ -927,6 +927,11 @@ namespace RentaZo.Common.Job
 			catch (Exception ex)
 			{ Log.WriteError("ClientJobManager.JobsChanged resulted in error.", ex); }
 		}
+
+		void IJobChangedCallback.JobsChanged2(JobChangesInfo changes)
+		{
+			((IJobChangedCallback)this).JobsChanged(changes);
+		}
 		#endregion
 
 		#region job summary - JobsSummaryChanged event

@@ -26,6 +26,10 @@ namespace RentaZo.Common.Job
 		/// </summary>
 		protected abstract ResumableJobStateBase createJobState();
 
+		ResumableJobStateBase IResumableJob.CreateJobState() { return createJobState(); }
+
+		public ResumableContext ResumableContext { get; set; }
+
 		public override void Cancel() 
 		{
 			base.Cancel();

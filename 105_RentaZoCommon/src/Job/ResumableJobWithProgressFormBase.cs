@@ -99,6 +99,10 @@ namespace RentaZo.Common.Job
 		/// </summary>
 		protected abstract ResumableJobStateBase createJobState ();
 
+		ResumableJobStateBase IResumableJob.CreateJobState() { return createJobState(); }
+
+		public ResumableContext ResumableContext { get; set; }
+
 		/// <summary>
 		/// Cancels the job. It also publishes the state of the job as a resumable job state.
 		/// </summary>
@@ -135,7 +139,7 @@ namespace RentaZo.Common.Job
 				string msg, msgDetailed;
 				Exception innerEx;
 				Application.ExceptionHandler.Instance.GetMessageAndDetailedMessage( ex, out msg, out msgDetailed, out innerEx );
-				jobInfo.ProgressLog.Append( msg + "\n", System.Drawing.Color.Red );
+				jobInfo.ProgressLog.Append( msg + "\n", ProgressLogColor.Red );
 			}
 			else
 			{

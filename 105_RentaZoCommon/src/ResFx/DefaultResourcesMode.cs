@@ -15,5 +15,7 @@ namespace RentaZo.Common.ResFx
         /// In this mode, default resources are deployed on server and updated when server clients update them next time!
         /// </summary>
         ServerDefaultResources = 1,
+        Client = ClientDefaultResources,
+        Server = ServerDefaultResources,
     }
 }

@@ -9,6 +9,9 @@ namespace RentaZo.Common.ResFx
         TM,
         TB,
         Corpus,
-        Muse
+        Muse,
+        RegExpDictionary,
+        TranslationMemory = TM,
+        Termbase = TB
     }
 }

@@ -41,7 +41,7 @@ namespace RentaZo.Common.ResFx
                     return this.Guid.ToString();
                 else
                 {
-                    if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.Client)
+                    if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
                     {
                         string sid = WindowsIdentity.GetCurrent().User.Value;
                         // In client deployment mode the current user's SID is appended, so each
@@ -293,7 +293,7 @@ namespace RentaZo.Common.ResFx
             {
                 if (dataInfo.CachedData != null)
                 {
-                    if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+                    if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                         Log.WriteVerbose(String.Format("GetCachedDataDirect: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "true"), sourceForLog, String.Empty);
                     dataInfo.CachedData.Timestamp = dataInfo.TimeStamp;
                     return dataInfo.CachedData;
@@ -309,13 +309,13 @@ namespace RentaZo.Common.ResFx
                 // the read lock and taking the write lock.
                 if (dataInfo.CachedData != null)
                 {
-                    if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+                    if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                         Log.WriteVerbose(String.Format("GetCachedDataDirect: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "true*"), sourceForLog, String.Empty);
                     dataInfo.CachedData.Timestamp = dataInfo.TimeStamp;
                     return dataInfo.CachedData;
                 }
 
-                if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+                if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                     Log.WriteVerbose(String.Format("GetCachedDataDirect: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "false"), sourceForLog, String.Empty);
                 dataInfo.CachedData = ResourceManager.Instance.GetDataHelper(resourceTypeName, resourceInfo, resType.ResourceHandler, false);
                 // The returned data always carries the stored timestamp, so a caller that later
@@ -348,7 +348,7 @@ namespace RentaZo.Common.ResFx
             {
                 if (dataInfo.CachedData != null)
                 {
-                    if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+                    if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                         Log.WriteVerbose(String.Format("GetCachedDataDirect: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "true"), sourceForLog, String.Empty);
                     dataInfo.CachedData.Timestamp = dataInfo.TimeStamp;
                     return dataInfo.CachedData;
@@ -360,13 +360,13 @@ namespace RentaZo.Common.ResFx
             {
                 if (dataInfo.CachedData != null)
                 {
-                    if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+                    if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                         Log.WriteVerbose(String.Format("GetCachedDataDirect: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "true*"), sourceForLog, String.Empty);
                     dataInfo.CachedData.Timestamp = dataInfo.TimeStamp;
                     return dataInfo.CachedData;
                 }
 
-                if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+                if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                     Log.WriteVerbose(String.Format("GetCachedDataDirect: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "false"), sourceForLog, String.Empty);
                 dataInfo.CachedData = ResourceManager.Instance.GetDataHelper(resourceTypeName, resourceInfo, resType.ResourceHandler, false);
                 dataInfo.CachedData.Timestamp = dataInfo.TimeStamp;
@@ -394,13 +394,13 @@ namespace RentaZo.Common.ResFx
 
             if (dataInfo.CachedData != null)
             {
-                if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+                if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                     Log.WriteVerbose(String.Format("GetCachedDataNoLock: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "true"), sourceForLog, String.Empty);
                 dataInfo.CachedData.Timestamp = dataInfo.TimeStamp;
                 return dataInfo.CachedData;
             }
 
-            if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+            if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                 Log.WriteVerbose(String.Format("GetCachedDataNoLock: {0} {1} IsServedFromCache:{2}", resourceTypeName, resourceGuid, "false"), sourceForLog, String.Empty);
             dataInfo.CachedData = ResourceManager.Instance.GetDataHelper(resourceTypeName, resourceInfo, resourceHandler, false);
             dataInfo.CachedData.Timestamp = dataInfo.TimeStamp;
@@ -512,7 +512,7 @@ namespace RentaZo.Common.ResFx
 
         private static void logLock(IIdentifiableWithDescription identifiable, bool isSuccess)
         {
-            if (Log.TraceLevel >= LogSeverityEnum.GeneralEvents)
+            if (Log.TraceLevel >= System.Diagnostics.TraceLevel.Verbose)
                 Log.WriteVerbose(
                     String.Format("{0} resource open lock: Guid: {1} Description: {2}",
                         isSuccess ? "Successfully acquired " : "Failed to acquire ",

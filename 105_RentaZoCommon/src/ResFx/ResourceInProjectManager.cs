@@ -327,7 +327,7 @@ namespace RentaZo.Common.ResFx
 					// and {1} is ResourceTypeString.
 					subj = string.Format(subj, resourceRef.Name, ResourceTypeString);
 					string msg = ex.Message;
-					GlobalServiceManager.Instance.BaseServices.MailBox.AddNewMessage(subj, msg);
+					GlobalServiceManager.Instance.BaseServices.MailBox.AddNewMessage(subj + Environment.NewLine + msg);
 				}
 				
 				// Add message to the resource errors list, so that it can be tried

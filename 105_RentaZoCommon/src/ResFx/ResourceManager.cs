@@ -724,7 +724,7 @@ namespace RentaZo.Common.ResFx
 
         public bool CloseResource(Guid resourceGuid)
         {
-            return resourceDataManager.CloseResource(resourceGuid);
+            return resourceDataManager.CloseResource(resourceGuid, null);
         }
 
         public IDataWithTimestamp GetData(string resourceTypeName, Guid resourceGuid)

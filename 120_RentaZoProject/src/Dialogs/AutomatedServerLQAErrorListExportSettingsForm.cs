@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.GUI;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;

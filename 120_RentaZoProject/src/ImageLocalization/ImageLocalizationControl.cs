@@ -20,7 +20,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
 using RentaZo.Controls.Shortcuts;
 using RentaZo.Project.ImageLocalization;
-using ControlLocalizer = RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.Project.ImageLocalization
 {

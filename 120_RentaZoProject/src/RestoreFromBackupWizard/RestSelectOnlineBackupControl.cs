@@ -1,4 +1,5 @@
 using Bridarix.Utils;
+using Bridarix.Utils.GUI;
 using Bridarix.Utils.Data;
 using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoBackupService;
 using RentaZo.Controls.LanguageTerminal;

@@ -182,7 +182,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             //
             InitializeComponent();
 
-            ((RentaZo.Utils.Gui.ControlLocalizerBase)ControlLocalizer.Instance).SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            ((Bridarix.Utils.GUI.ControlLocalizerBase)ControlLocalizer.Instance).SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
             // Wired here, not in the designer code, so the date pickers are enabled only while
             // their box is checked.

@@ -9,6 +9,8 @@ using RentaZo.Common.Application;
 using RentaZo.Common;
 using RentaZo.Languages;
 using RentaZo.Security.Model.WCF;
+using Language = RentaZo.Languages.Language;
+using ExceptionHandler = Bridarix.Utils.Application.ExceptionHandler;
 
 namespace RentaZo
 {

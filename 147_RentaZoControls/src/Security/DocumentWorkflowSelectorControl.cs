@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Security
 {

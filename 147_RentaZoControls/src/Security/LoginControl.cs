@@ -43,7 +43,7 @@ namespace RentaZo.Controls.Security
         public LoginControl()
         {
             InitializeComponent();
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             // At design time the constructor stops here, so credentialsOrigTop stays 0.
             if (DesignHelper.IsDesigning()) return;
             pbProgress.Image = ImageProviderProxy.GetImage(ImageName.AsyncCircleProgress32);

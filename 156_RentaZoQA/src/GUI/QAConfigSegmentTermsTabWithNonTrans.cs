@@ -60,7 +60,7 @@ namespace RentaZo.QA.GUI
 			InitializeComponent();
 			// This has to run after InitializeComponent, because it walks the controls that method
 			// creates and replaces their texts.
-			RentaZo.Utils.Gui.ControlLocalizerBase controlLocalizer = RentaZo.Controls.ControlLocalizer.Instance;
+			Bridarix.Utils.GUI.ControlLocalizerBase controlLocalizer = RentaZo.Controls.ControlLocalizer.Instance;
 			controlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 		}
 

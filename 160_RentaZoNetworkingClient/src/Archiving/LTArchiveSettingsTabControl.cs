@@ -1,5 +1,6 @@
 namespace RentaZo.Networking.Client.Archiving;
 using System;
+using Bridarix.Utils.GUI;
 using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;

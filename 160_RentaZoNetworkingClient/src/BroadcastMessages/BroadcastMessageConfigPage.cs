@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Networking.Common.BroadcastMessages;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 using RentaZo.Common;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Controls.Async;
@@ -56,7 +55,7 @@ namespace RentaZo.Networking.Client.BroadcastMessages
                 return;
             }
 
-            ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             pbSendBroadcast.Image = ImageProviderProxy.GetImage(ImageName.Spinner);
             pbSave.Image = ImageProviderProxy.GetImage(ImageName.Spinner);
         }

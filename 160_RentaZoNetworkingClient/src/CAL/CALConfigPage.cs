@@ -8,7 +8,6 @@ using RentaZo.Networking.Common.CAL;
 using RentaZo.Security;
 using RentaZo.Common;
 using RentaZo.Common.Remoting;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 
 namespace RentaZo.Networking.Client.CAL
 {
@@ -44,7 +43,7 @@ namespace RentaZo.Networking.Client.CAL
 			if (Bridarix.Utils.DesignHelper.IsDesigning())
 				return;
 
-			ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 		}
 
 		protected override bool onInit()

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using RentaZo.Controls.Async;
 using RentaZo.Licensing.Common;
 using RentaZo.Networking.Common.CAL;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using Bridarix.Utils;
 
 namespace RentaZo.Networking.Client.CAL

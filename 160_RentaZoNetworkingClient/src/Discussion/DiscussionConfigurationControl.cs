@@ -9,7 +9,6 @@ using RentaZo.Common.Security;
 using RentaZo.Networking.Common.Discussion;
 using RentaZo.Security;
 using RentaZo.Utils.Gui;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 using Bridarix.Utils;
 
 namespace RentaZo.Networking.Client.Discussion
@@ -29,7 +28,7 @@ namespace RentaZo.Networking.Client.Discussion
                 return;
             }
 
-            ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
             AskUserToConfirmLeavingPageIfChanged = true;
         }
 

@@ -1,4 +1,5 @@
 using RentaZo.Common;
+using Bridarix.Utils.GUI;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
 using RentaZo.Controls;

@@ -2,7 +2,6 @@ using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerConfig;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 using Bridarix.Utils;
 using System;
 using System.Reflection;
@@ -25,7 +24,7 @@ namespace RentaZo.Networking.Client.ServerConfig
 			if ( DesignHelper.IsDesigning() )
 				return;
 
-			ControlLocalizer.SetAllTexts( Assembly.GetExecutingAssembly(), this );
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts( Assembly.GetExecutingAssembly(), this );
 		}
 
 		private void onChanged( object sender, EventArgs e )

@@ -7,7 +7,7 @@ using Bridarix.Utils.Net;
 using Bridarix.Utils.WsApi;
 using Bridarix.Utils.Utils;
 using Bridarix.Utils;
-using ControlLocalizer = RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Common;
 
 namespace RentaZo.Networking.Client.ServerConfig

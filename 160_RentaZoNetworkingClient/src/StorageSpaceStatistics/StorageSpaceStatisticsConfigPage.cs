@@ -1,4 +1,5 @@
 using RentaZo.Controls;
+using Bridarix.Utils.GUI;
 using RentaZo.Security;
 using System.ComponentModel;
 using System.Drawing;

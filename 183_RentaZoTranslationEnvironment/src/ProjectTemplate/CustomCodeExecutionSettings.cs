@@ -1,5 +1,6 @@
 using Bridarix.Utils;
 using RentaZo.CoreStructures;
+using WorkflowStatus = RentaZo.CoreStructures.WorkflowStatuses;
 using RentaZo.Utils.Zip;
 using System;
 using System.Collections.Generic;

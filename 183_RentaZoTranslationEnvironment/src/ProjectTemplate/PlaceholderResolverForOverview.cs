@@ -1,3 +1,4 @@
+using RentaZo.Common.Utils.PlaceholderResolver;
 using System;
 using System.Collections.Generic;
 using Bridarix.Utils;
@@ -47,7 +48,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 
             if (!string.IsNullOrEmpty(tempProjLanguages.SourceLanguage))
             {
-                this.replacements.Add(ProjectTemplatePlaceholderType.SrcLangIso2, Bridarix.Utils.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(tempProjLanguages.SourceLanguage));
+                this.replacements.Add(ProjectTemplatePlaceholderType.SrcLangIso2, RentaZo.Languages.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(tempProjLanguages.SourceLanguage));
                 this.replacements.Add(ProjectTemplatePlaceholderType.SrcLangIso3, tempProjLanguages.SourceLanguage);
             }
 
@@ -55,9 +56,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             // targets with '-', for example "de-fr".
             if (tempProjLanguages.TargetLanguages != null && tempProjLanguages.TargetLanguages.Count() > 0)
             {
-                this.replacements.Add(ProjectTemplatePlaceholderType.TrgLangIso2, Bridarix.Utils.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(tempProjLanguages.TargetLanguages[0]));
+                this.replacements.Add(ProjectTemplatePlaceholderType.TrgLangIso2, RentaZo.Languages.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(tempProjLanguages.TargetLanguages[0]));
                 this.replacements.Add(ProjectTemplatePlaceholderType.TrgLangIso3, tempProjLanguages.TargetLanguages[0]);
-                this.replacements.Add(ProjectTemplatePlaceholderType.TrgLangListIso2, String.Join("-", tempProjLanguages.TargetLanguages.Select(l => { return Bridarix.Utils.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(l); }).ToArray()));
+                this.replacements.Add(ProjectTemplatePlaceholderType.TrgLangListIso2, String.Join("-", tempProjLanguages.TargetLanguages.Select(l => { return RentaZo.Languages.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(l); }).ToArray()));
                 this.replacements.Add(ProjectTemplatePlaceholderType.TrgLangListIso3, String.Join("-", tempProjLanguages.TargetLanguages.ToArray()));
             }        
         }

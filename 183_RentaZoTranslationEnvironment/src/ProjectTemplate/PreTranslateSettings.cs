@@ -86,7 +86,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
         {
             // Defaults accept exact matches only, with all translation memories and corpora
             // enabled and machine translation off.
-            this.Acceptance = PreTranslateAcceptance.ExactOnly;
+            this.Acceptance = PreTranslateAcceptance.ExactMatch;
             this.UseWorkingTM = true;
             this.UseMasterTM = true;
             this.UseReferenceTMs = true;
@@ -107,7 +107,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             this.JoinThird = false;
             this.MaxNumberOfSegmentsToJoin = 2;
             this.MinMatchImprovement = 10;
-            this.ConfirmLockPreTranslated = RentaZo.Common.StateToConfirmAndLock.DoNothing;
+            this.ConfirmLockPreTranslated = RentaZo.Common.StateToConfirmAndLock.None;
             this.ConfirmLockUnambiguousMatchesOnly = false;
             this.FinalTranslationState = ExpectedFinalTranslationState.Confirmed;
             this.LockPreTranslated = false;
@@ -282,7 +282,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             this.IncludeNum = true;
             this.IncludeNT = true;
             this.IncludeFrag = true;
-            this.CoverageType = MatchCoverageType.MinCoveredSpaceSoucetPercent;
+            this.CoverageType = MatchCoverageType.NotFull;
             this.MinCoverage = 50;
             this.ExcludeSource = false;
             this.ChangeCase = true;

@@ -31,7 +31,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
         public PreTranslateWithAiSettings(AutomatedActionScopes scope)
             : base(scope)
         {
-            Formality = PreTranslateWithAGTFormality.DoNothing;
+            Formality = PreTranslateWithAGTFormality.Default;
             FuzzyLookupThreshold = 60;
             MaxFuzzyHitCountToSend = 5;
             OverwriteSegmentMatchRateThreshold = 80;

@@ -1,9 +1,5 @@
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
-using RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActions;
-using RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActions.Html;
-using RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActions.Server;
-using RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActions.Server.Html;
 using RentaZo.TranslationEnvironment.ProjectTemplate.HeavyResources;
 using RentaZo.TranslationEnvironment.ProjectTemplate.HeavyResources.Html;
 using Bridarix.Utils;
@@ -16,8 +12,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using RentaZo.TMInterfaces.Server.API;
 using System.Web;
+using HttpUtility = System.Web.HttpUtility;
 using RentaZo.GCInterfaces;
 using System.Xml;
 using System.Xml.Serialization;
@@ -335,7 +331,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 
 			// Outside an interactive session only already-assigned resources are used, so no
 			// dialog can open. Interactive runs use dialog mode.
-			List<ResourceListForObject> assignedResources = ProjectResourceRegistry.LoadDefaultResourcesConfig(resourceType, AppDefines.RunningInNonInteractiveEnvironment ? DefaultResourcesMode.NonInteractiveUseAssignedResources : DefaultResourcesMode.InteractiveDialog, objectIds).GetAsResourceListForObject(objectIds);
+			List<ResourceListForObject> assignedResources = ProjectResourceRegistry.LoadDefaultResourcesConfig(resourceType, DefaultResourcesMode.ClientDefaultResources, objectIds).GetAsResourceListForObject(objectIds);
 
 			if (assignedResources == null || assignedResources.Count != 1 || assignedResources[0].Resources == null || assignedResources[0].Resources.Count != 1)
 			{
@@ -352,7 +348,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// </summary>
 		public string SaveAsStaticHTML(string resourceName, ProjectTemplateViewModes viewMode, bool addCss, bool packageResourcesIndependently = true, bool showIcrSettings = true)
 		{
-			PlaceholderResolver phResolver = new PlaceholderResolver(ProjectLanguages.SourceLanguage, ProjectLanguages.TargetLanguages);
+			PlaceholderResolver phResolver = new PlaceholderResolver(ProjectLanguages.SourceLanguage, ProjectLanguages.TargetLanguages, true);
 			phResolver[ProjectTemplatePlaceholderType.Template] = resourceName;
 
 			if (!string.IsNullOrEmpty(GenericProjectMeta.Client))
@@ -387,7 +383,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 			// Workflow, checkout and communication sections are skipped for the AsRentaZo6 view,
 			// and online content-source options are hidden there too.
 			StringBuilder workflowOptions = null;
-			if (viewMode != ProjectTemplateViewModes.AsRentaZo6)
+			if (viewMode != ProjectTemplateViewModes.Local)
 			{
 				workflowOptions = GetHTMLForOnlineSettings(packageResourcesIndependently, showIcrSettings);
 			}
@@ -398,7 +394,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 
 			StringBuilder lightResourcesOptions = GetHTMLForLightResources();
 
-			StringBuilder contentSourceSettings = GetHTMLForContentSourceConnection(viewMode != ProjectTemplateViewModes.AsRentaZo6);
+			StringBuilder contentSourceSettings = GetHTMLForContentSourceConnection(viewMode != ProjectTemplateViewModes.Local);
 
 			StringBuilder automatedActions = GetHTMLForAutomatedActions(phResolver, false, viewMode);
 
@@ -408,7 +404,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 			allHTML.Append(header);
 			allHTML.Append(nameAndMetaInformation);
 
-			if (viewMode != ProjectTemplateViewModes.AsRentaZo6)
+			if (viewMode != ProjectTemplateViewModes.Local)
 			{
 				allHTML.Append(workflowOptions);
 			}
@@ -430,7 +426,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// </summary>
 		public string SaveAsStaticHTMLForAutopilot(ProjectSpecificValueContainer projectSpecificValues)
 		{
-			PlaceholderResolver phResolver = new PlaceholderResolver(projectSpecificValues.SourceLanguageCode, projectSpecificValues.TargetLanguageCodes);
+			PlaceholderResolver phResolver = new PlaceholderResolver(projectSpecificValues.SourceLanguageCode, projectSpecificValues.TargetLanguageCodes, true);
 			phResolver[ProjectTemplatePlaceholderType.Template] = projectSpecificValues.TemplateResourceName;
 
 			if (!string.IsNullOrEmpty(GenericProjectMeta.Client))
@@ -496,7 +492,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// </summary>
 		public string SaveAutomatedActionsAsStaticHTML(ProjectSpecificValueContainer projectSpecificValues)
 		{
-			PlaceholderResolver phResolver = new PlaceholderResolver(projectSpecificValues.SourceLanguageCode, projectSpecificValues.TargetLanguageCodes);
+			PlaceholderResolver phResolver = new PlaceholderResolver(projectSpecificValues.SourceLanguageCode, projectSpecificValues.TargetLanguageCodes, true);
 			phResolver[ProjectTemplatePlaceholderType.Template] = projectSpecificValues.TemplateResourceName;
 
 			if (!string.IsNullOrEmpty(GenericProjectMeta.Client))
@@ -1191,7 +1187,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 			// branches always raises the value, so the result is never NotSpecified from this
 			// method.
 			if (this.Users?.Subvendors?.Any() == true || 
-				this.Users?.AutoAssignInfo?.Any(a => a.AutoAssignMode == ProjectMemberAutoAssignModes.GroupPreferredExclusive) == true)
+				this.Users?.AutoAssignInfo?.Any(a => a.AutoAssignMode == ProjectMemberAutoAssignModes.GroupSourcing) == true)
 			{
 				minRequiredVersion = minRequiredVersion.IncreaseToAtLeast(ServerMinVersions.RentaZo81);
 			}

@@ -1,5 +1,4 @@
 using System;
-using RentaZo.MTInterfaces.MainInterfaces.Core;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 
 namespace RentaZo.TranslationEnvironment.ProjectTemplate

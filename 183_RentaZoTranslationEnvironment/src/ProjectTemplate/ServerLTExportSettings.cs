@@ -1,6 +1,5 @@
 using System;
 using RentaZo.Common;
-using RentaZo.TranslationEnvironment.Common.LanguageTerminal;
 using RentaZo.MTInterfaces;
 
 namespace RentaZo.TranslationEnvironment.ProjectTemplate

@@ -1,5 +1,4 @@
 using System;
-using RentaZo.MTInterfaces.MainInterfaces.Core;
 using RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.AutomatedActions.Html;
 
 namespace RentaZo.TranslationEnvironment.ProjectTemplate

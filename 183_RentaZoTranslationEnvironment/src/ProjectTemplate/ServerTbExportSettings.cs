@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.MTInterfaces.TranslationMemory;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -231,8 +231,8 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             // after-translation triggers.
             this.customCodeExecutionSettings = new SerializableDictionary<int, List<CustomCodeExecutionSettings>> 
             {
-                { (int)AutomatedActionTriggers.BeforeTranslation, new List<CustomCodeExecutionSettings>() },
-                { (int)AutomatedActionTriggers.AfterTranslation, new List<CustomCodeExecutionSettings>() },
+                { (int)CustomCodeExecutionTriggers.BeforeImport, new List<CustomCodeExecutionSettings>() },
+                { (int)CustomCodeExecutionTriggers.AfterExport, new List<CustomCodeExecutionSettings>() },
             };
         }
     }

@@ -1,4 +1,3 @@
-using RentaZo.Common.Exception;
 using RentaZo.TranslationMemory.Common;
 using System;
 using System.Collections.Generic;

@@ -122,14 +122,14 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
         {
             // The getter also writes back. NotSet, or an undefined value that came in through
             // WorkingTMContextTypeAsInt, is stored as SimpleContext the first time it is read.
-            get { if (this.workingTMContextType == TMContextType.NotSet || !Enum.IsDefined(typeof(TMContextType), this.workingTMContextType)) this.workingTMContextType = TMContextType.SimpleContext; return this.workingTMContextType; }
+            get { if (this.workingTMContextType == TMContextType.Undefined || !Enum.IsDefined(typeof(TMContextType), this.workingTMContextType)) this.workingTMContextType = TMContextType.SimpleContext; return this.workingTMContextType; }
             set {this.workingTMContextType = value; }
         }
 
         [XmlIgnore]
         public TMContextType MasterTMContextType
         {
-            get { if (this.masterTMContextType == TMContextType.NotSet || !Enum.IsDefined(typeof(TMContextType), this.masterTMContextType)) this.masterTMContextType = TMContextType.SimpleContext; return this.masterTMContextType; }
+            get { if (this.masterTMContextType == TMContextType.Undefined || !Enum.IsDefined(typeof(TMContextType), this.masterTMContextType)) this.masterTMContextType = TMContextType.SimpleContext; return this.masterTMContextType; }
             set { this.masterTMContextType = value; }
         }
 

@@ -30,11 +30,11 @@ public class XTranslateSettings : AutomatedActionSettingsBase
     /// </summary>
     public XTranslateSettings( AutomatedActionScopes scope ) : base(scope)
     {
-        XTranslateScenario = XTranslateScenario.SourceSide;
+        XTranslateScenario = XTranslateScenario.NewRevision;
         WorkWithContextIds = false;
-        SelectedSourceType = XTranslateSourceFilter.AllXliff;
+        SelectedSourceType = XTranslateSourceFilter.AllTarget;
         InsertEmptyTanslations = false;
-        ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.CalculatedCorrection;
+        ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.CopyFromSourceVersion;
         AutoLock = true;
     }
 

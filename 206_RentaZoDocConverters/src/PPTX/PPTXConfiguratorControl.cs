@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using RentaZo.DocConverters.OpenXML.Framework;
 using RentaZo.DocConverterFramework;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.DocConverters.MSPowerPoint;
 
 

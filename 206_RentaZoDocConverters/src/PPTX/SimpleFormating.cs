@@ -67,6 +67,17 @@ namespace RentaZo.DocConverters.PPTX
             }
         }
 
+        internal void OverwriteAll(TextListStyle overwriter)
+        {
+            this.defPPr = new SimpleFormating();
+            this.defPPr.OverwriteWithDetermined(overwriter.defPPr);
+            for (int i = 0; i < 19; i++)
+            {
+                this.lvlXpPrs[i] = new SimpleFormating();
+                this.lvlXpPrs[i].OverwriteWithDetermined(overwriter.lvlXpPrs[i]);
+            }
+        }
+
         internal SimpleFormating GetFormatingForNestingLevel(int lvl)
         {
             // The lvl argument is 0-based, so the valid range is 0 to 18, which matches the array
@@ -149,9 +160,9 @@ namespace RentaZo.DocConverters.PPTX
                         {
                             // Any value other than "sng" or "none" is treated as double underline.
                             this.underlined =
-                                (att.Value == "sng") ? UnderlineType.SingleUnderlined :
-                                (att.Value == "none") ? UnderlineType.NoUnderline :
-                                UnderlineType.DoubleUnderlined;
+                                (att.Value == "sng") ? UnderlineType.Single :
+                                (att.Value == "none") ? UnderlineType.None :
+                                UnderlineType.Other;
                             break;
                         }
                     case "algn":

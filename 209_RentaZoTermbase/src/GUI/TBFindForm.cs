@@ -50,7 +50,7 @@ namespace RentaZo.Termbase.GUI
         public TBFindForm(int mode)
         {
             InitializeComponent();
-            ((RentaZo.Utils.Gui.ControlLocalizerBase)RentaZo.Controls.ControlLocalizer.Instance).SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), (Control)this);
+            ((Bridarix.Utils.GUI.ControlLocalizerBase)RentaZo.Controls.ControlLocalizer.Instance).SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), (Control)this);
 
             var userAppData = UserApplicationData.Instance;
             RecentFindTexts = LoadRecentTexts(cmbFind, userAppData.FindTermRecentFindTexts);

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Bridarix.Utils;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
+using RowDecorations = RentaZo.CoreStructures.RowDecorations;
 
 namespace RentaZo.QA.Checkers
 {

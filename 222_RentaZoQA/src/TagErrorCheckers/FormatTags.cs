@@ -30,9 +30,9 @@ namespace RentaZo.QA.TagErrorCheckers
 			// Code 1 means the target has more structural tags than the source, code 2 fewer;
 			// equal counts record nothing.
 			if (sSrc.FinalView.NumberOfStructuralTags < sTgt.FinalView.NumberOfStructuralTags)
-				ewr.Add(1, (int)MQString.ProblemContext.Tag);
+				ewr.Add(1, (int)MQString.ProblemContext.Tag, null, false);
 			else if (sSrc.FinalView.NumberOfStructuralTags > sTgt.FinalView.NumberOfStructuralTags)
-				ewr.Add(2, (int)MQString.ProblemContext.Tag);
+				ewr.Add(2, (int)MQString.ProblemContext.Tag, null, false);
 		}
 	}
 }

@@ -68,5 +68,14 @@ namespace RentaZo.Tests
             Assert.Equal("Project.ActivationForm.ActivationDenied (5)\n\nProject.ActivationForm.ActivationDeniedNoLic", message);
             Assert.False(updated);
         }
+
+        [Fact]
+        public void EditionNamesOfTheLicenceListAreParsed()
+        {
+            // The licence list names editions in either spelling; unknown names give edUnknown.
+            Assert.Equal(Edition.EditionTypes.edRentaZoCorporate, new LicenseInfo("prRentaZo", "FULL_CORPORATE", 1, 0, 0, "", null, null, null).LicEdition.EditionType);
+            Assert.Equal(Edition.EditionTypes.WGS_DESKTOP, new LicenseInfo("prRentaZo", "wgs_desktop", 1, 0, 0, "", null, null, null).LicEdition.EditionType);
+            Assert.Equal(Edition.EditionTypes.edUnknown, new LicenseInfo("prRentaZo", "nonesuch", 1, 0, 0, "", null, null, null).LicEdition.EditionType);
+        }
     }
 }

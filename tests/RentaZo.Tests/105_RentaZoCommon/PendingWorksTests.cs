@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using System.Threading.Tasks;
 using RentaZo.Common.AsyncWorkUnit;
 using Xunit;
 
@@ -25,6 +24,16 @@ namespace RentaZo.Tests
 
 		private static WorkUnitTask Task(string affinity) => new WorkUnitTask(new Unit { Affinity = affinity, WorkUnitId = Guid.NewGuid() });
 
+		// On a thread of its own (a task's Result may run the task inline on the asking thread).
+		private static WorkUnitTask OnOtherThread(Func<WorkUnitTask> ask)
+		{
+			WorkUnitTask got = null;
+			var thread = new Thread(() => got = ask());
+			thread.Start();
+			thread.Join();
+			return got;
+		}
+
 		[Fact]
 		public void UnitsOfOneAffinityNeverRunTogetherAndCancelledOnesAreSkipped()
 		{
@@ -38,8 +47,8 @@ namespace RentaZo.Tests
 
 			Assert.Same(a1, works.GetNextWorkForCurrentThread(CancellationToken.None, 0));
 			// Another worker may not take a2 while this thread holds "a".
-			Assert.Same(b, System.Threading.Tasks.Task.Run(() => works.GetNextWorkForCurrentThread(CancellationToken.None, 0)).Result);
-			Assert.Null(System.Threading.Tasks.Task.Run(() => works.GetNextWorkForCurrentThread(CancellationToken.None, 50)).Result);
+			Assert.Same(b, OnOtherThread(() => works.GetNextWorkForCurrentThread(CancellationToken.None, 0)));
+			Assert.Null(OnOtherThread(() => works.GetNextWorkForCurrentThread(CancellationToken.None, 50)));
 			// Asking again frees "a" for this thread.
 			Assert.Same(a2, works.GetNextWorkForCurrentThread(CancellationToken.None, 0));
 		}

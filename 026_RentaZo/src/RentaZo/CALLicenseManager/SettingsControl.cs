@@ -4,7 +4,7 @@ using RentaZo.Licensing.Common;
 using Bridarix.Utils;
 using RentaZo.Controls.Async;
 using System.Threading;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System.Reflection;
 
 namespace RentaZo.CALLicenseManager

@@ -29,7 +29,7 @@ namespace RentaZo.Networking.Common.ServerProject.OnlineProjectFilesystem
 		public void CompactSave(ByteBuffer buf)
 		{
 			new CompactSerializationHelper(buf, saveByteCount: false, willSaveStructureSize: false).SaveFlags();
-			buf.CompactSaveArraySafeWithDummies((IList<ProjectFilesystemId>)Filesystems, saveCount: false);
+			buf.CompactSaveArraySafeWithDummies((IList<ProjectFilesystemId>)Filesystems, itemsCanBeNull: false);
 		}
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace RentaZo.Networking.Common.ServerProject.OnlineProjectFilesystem
 		public ProjectFilesystemsList(ByteBuffer buf)
 		{
 			CompactSerializationHelper compactSerializationHelper = new CompactSerializationHelper(buf);
-			Filesystems = buf.CreateAndCompactLoadArray(saveCount: false, (ByteBuffer b) => new ProjectFilesystemId(b));
+			Filesystems = buf.CreateAndCompactLoadArray(itemsCanBeNull: false, (ByteBuffer b) => new ProjectFilesystemId(b));
 			if (compactSerializationHelper.GetSkipBytes())
 			{
 				compactSerializationHelper.SkipToEndOfSkipRegion();

@@ -130,24 +130,24 @@ namespace RentaZo.TranslationEnvironment.Common
 		}
 		
 		public NumberHit(			
-			Segment sourceSubSegment, Segment targetSubSegment,
-			string srcNumberPart, string trgNumberPart, 
+			Segment textInSource, Segment textInTarget,
+			string rewrittenTextInSource, string rewrittenTextInTarget, 
 			CharIndex startPosInSegment, int lengthInSegment,
-			INumberStructure structure  )
+			INumberStructure numberStructure  )
 		{
 			//we expect that the sentence being looked up has done segmentation markup finalization
-			this.getText1 = sourceSubSegment.GetFinalSegmentMarkup();
-			this.getText2 = targetSubSegment.GetFinalSegmentMarkup();
+			this.getText1 = textInSource.GetFinalSegmentMarkup();
+			this.getText2 = textInTarget.GetFinalSegmentMarkup();
 
-			this.sourceText  = sourceSubSegment.FinalText;
-			this.targetText = targetSubSegment.FinalText;
+			this.sourceText  = textInSource.FinalText;
+			this.targetText = textInTarget.FinalText;
 
 			this.startPosInSegment = startPosInSegment;
 			this.lengthInSegment = lengthInSegment;
 
-			this.numberStructure = structure;
-			this.sourceNumberPart = srcNumberPart;
-			this.targetNumberPart = trgNumberPart;
+			this.numberStructure = numberStructure;
+			this.sourceNumberPart = rewrittenTextInSource;
+			this.targetNumberPart = rewrittenTextInTarget;
 		}
 
 		#region old properties

@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using RentaZo.CoreStructures.Lookup;
+using RentaZo.Languages;
+using RentaZo.TranslationEnvironment.Common.Numbers;
 
 namespace RentaZo.TranslationEnvironment.Common
 {

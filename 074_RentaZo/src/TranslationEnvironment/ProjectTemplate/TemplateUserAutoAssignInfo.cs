@@ -57,7 +57,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
     [Serializable]
     public class TemplateUserDistributeEvenlyAutoAssignInfo : TemplateUserAutoAssignInfoForRoleAndLang
     {
-        public override ProjectMemberAutoAssignModes AutoAssignMode => ProjectMemberAutoAssignModes.distributeEvenly;
+        public override ProjectMemberAutoAssignModes AutoAssignMode => ProjectMemberAutoAssignModes.DistributeEvenly;
         public override TemplateUserAutoAssignInfoForRoleAndLang Clone()
         {
             TemplateUserDistributeEvenlyAutoAssignInfo retval = new TemplateUserDistributeEvenlyAutoAssignInfo();
@@ -73,7 +73,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
         private UInt16 deadlineInHours;
         public UInt16 DeadlineInHours { get => deadlineInHours; set => deadlineInHours = value; }
         [XmlIgnore]
-        public override ProjectMemberAutoAssignModes AutoAssignMode => ProjectMemberAutoAssignModes.firstAccept;
+        public override ProjectMemberAutoAssignModes AutoAssignMode => ProjectMemberAutoAssignModes.FirstAccept;
         public override TemplateUserAutoAssignInfoForRoleAndLang Clone()
         {
             TemplateUserFirstAcceptAutoAssignInfo retval = new TemplateUserFirstAcceptAutoAssignInfo();
@@ -97,7 +97,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
     [Serializable]
     public class TemplateUserGroupSourcingAutoAssignInfo : TemplateUserAutoAssignInfoForRoleAndLang
     {
-        public override ProjectMemberAutoAssignModes AutoAssignMode => ProjectMemberAutoAssignModes.groupSourcing;
+        public override ProjectMemberAutoAssignModes AutoAssignMode => ProjectMemberAutoAssignModes.GroupSourcing;
         public override TemplateUserAutoAssignInfoForRoleAndLang Clone()
         {
             TemplateUserGroupSourcingAutoAssignInfo retval = new TemplateUserGroupSourcingAutoAssignInfo();

@@ -15,6 +15,7 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
 using RentaZo.Utils.Zip;
 using Bridarix.Utils;
+using ImportOptions = RentaZo.DocConverterFramework.Sdk.ImportOptions;
 
 namespace RentaZo.TranslationEnvironment
 {
@@ -124,11 +125,11 @@ namespace RentaZo.TranslationEnvironment
 					versioningAspect.CurrentRowHistory = policy.RowHistory;
 					importTask.ImportOptions.SetAspect(versioningAspect);
 				}
-				importTask.Status = ImportTask.ImportStatus.Succeed;
+				importTask.Status = ImportTask.ImportStatus.Successful;
 			}
 			catch (Exception importError)
 			{
-				importTask.Status = ImportTask.ImportStatus.Failed;
+				importTask.Status = ImportTask.ImportStatus.Error;
 				importTask.ImportError = importError;
 			}
 		}
@@ -166,7 +167,7 @@ namespace RentaZo.TranslationEnvironment
 			importTask.SourceLangCode = policy.SourceLangCode;
 			// After a target language mismatch the target codes the project chose are kept;
 			// otherwise they are replaced by the document's target language.
-			if (importTask.KnownProblem != ImportTask.KnownIssues.TargetLangMismatch)
+			if (importTask.KnownProblem != ImportTask.KnownIssues.LangMismatchError)
 			{
 				importTask.ImportOptions.TargetLangCodes.Clear();
 				importTask.ImportOptions.TargetLangCodes.Add(policy.TargetLangCode);
@@ -287,7 +288,7 @@ namespace RentaZo.TranslationEnvironment
 			switch (bilingXliffOrigin)
 			{
 			case BilingXliffOrigin.RentaZoBiling:
-				importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.RentaZo;
+				importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.XLIFF;
 				importTask.ImportOptions.ParsedDocumentBirthId = infoFromDoc.BirthId;
 				importTask.DetectedSourceLanguage = infoFromDoc.SourceLang;
 				importTask.DetectedTargetLanguages = new string[1] { infoFromDoc.TargetLang };
@@ -309,9 +310,9 @@ namespace RentaZo.TranslationEnvironment
 				// detachment aspect is set so a later import can still go ahead with new IDs.
 				if (importTask.SourceLangCode != infoFromDoc.SourceLang || !targetLangMatches)
 				{
-					importTask.Status = ImportTask.ImportStatus.Failed;
+					importTask.Status = ImportTask.ImportStatus.Error;
 					importTask.ImportError = new ApplicationException("Project language mismatch.");
-					importTask.KnownProblem = ImportTask.KnownIssues.LangMismatch;
+					importTask.KnownProblem = ImportTask.KnownIssues.LangMismatchError;
 					importTask.KnownProblemLangMismatchDocSourceLang = infoFromDoc.SourceLang;
 					importTask.KnownProblemLangMismatchDocTargetLang = infoFromDoc.TargetLang;
 					importTask.ImportOptions.SetAspect(new DocumentIDDetachmentAspect());
@@ -340,13 +341,13 @@ namespace RentaZo.TranslationEnvironment
 			{
 				if (!infoFromDoc.MinRequiredContentVersion.IsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion))
 				{
-					importTask.ImportError = new MinRequiredVersionNotMetException(infoFromDoc.MinRequiredContentVersion, MinRequiredVersion.CheckReason.RentaZoVersion);
-					importTask.KnownProblem = ImportTask.KnownIssues.MinContentVersionNotMet;
+					importTask.ImportError = new MinRequiredVersionNotMetException(infoFromDoc.MinRequiredContentVersion, MinRequiredVersion.CheckReason.Document);
+					importTask.KnownProblem = ImportTask.KnownIssues.MinRequiredContentNotMetError;
 				}
 				else if (!infoFromDoc.MinRequiredContentVersion.IsRecommendedBuildMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion))
 				{
-					importTask.ImportError = new Exception(MinRequiredVersion.GetLocalizedWarningRecommendedBuildMessageString(MinRequiredVersion.CheckReason.RentaZoVersion, infoFromDoc.MinRequiredContentVersion));
-					importTask.KnownProblem = ImportTask.KnownIssues.RecommendedContentVersionNotMet;
+					importTask.ImportError = new Exception(MinRequiredVersion.GetLocalizedWarningRecommendedBuildMessageString(MinRequiredVersion.CheckReason.Document, infoFromDoc.MinRequiredContentVersion));
+					importTask.KnownProblem = ImportTask.KnownIssues.MinRecommendedContentNotMetWarning;
 				}
 			}
 		}

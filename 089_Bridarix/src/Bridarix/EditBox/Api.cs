@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using RentaZo.CoreStructures;
+using RentaZo.Controls.EditBox;
 
 namespace Bridarix.EditBox
 {

@@ -1,7 +1,6 @@
 namespace Bridarix.EditBox
 {
 	using RentaZo.CoreStructures;
-	using RentaZo.CoreStructures.ColorMarkupCollections;
 
 
 	/// <summary>

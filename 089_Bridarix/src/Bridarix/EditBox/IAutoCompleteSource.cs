@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using RentaZo.Controls.EditBox;
 
 namespace Bridarix.EditBox
 {

@@ -4,6 +4,7 @@ namespace Bridarix.EditBox
     using System.Windows.Forms;
     using Bridarix.Utils;
     using RentaZo.CoreStructures;
+    using RentaZo.Controls.EditBox;
 
 
     /// <summary>

@@ -1,3 +1,4 @@
+using RentaZo.Controls.EditBox;
 namespace Bridarix.EditBox
 {
 	/// <summary>

@@ -1,6 +1,7 @@
 namespace Bridarix.EditBox
 {
     using System;
+    using RentaZo.Controls.EditBox;
 
 
     /// <summary>

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using RentaZo.CoreStructures;
+using RentaZo.Controls.EditBox;
 
 
 namespace Bridarix.EditBox

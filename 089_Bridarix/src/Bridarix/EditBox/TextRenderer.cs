@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
 
-using RentaZo.Common;
+using RentaZo.CoreStructures;
 using Uniscribe;
 
 namespace Bridarix.EditBox

@@ -3,6 +3,7 @@ namespace Bridarix.EditBox
   using System;
   using System.Drawing;
   using RentaZo.CoreStructures;
+  using RentaZo.Controls.EditBox;
 
   public class AutoPickItem
   {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils.Delegates;
 using Bridarix.Utils.Utils;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.Controls.MailBox
 {

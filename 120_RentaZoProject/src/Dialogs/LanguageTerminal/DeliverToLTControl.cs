@@ -1,4 +1,5 @@
 using RentaZo.Utils.Gui;
+using Bridarix.Utils.GUI;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;

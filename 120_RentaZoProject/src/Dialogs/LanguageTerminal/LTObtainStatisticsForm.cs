@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using RentaZo.Controls;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 using System.Reflection;
 
 
@@ -54,7 +53,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
 		public LTObtainStatisticsForm()
 		{
 			InitializeComponent();
-			ControlLocalizer.SetAllTexts( Assembly.GetExecutingAssembly(), this );
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts( Assembly.GetExecutingAssembly(), this );
 			// Neither radio button starts checked, so the option groups start disabled.
 			setFullAnalysisControlsEnabledState();
 		}

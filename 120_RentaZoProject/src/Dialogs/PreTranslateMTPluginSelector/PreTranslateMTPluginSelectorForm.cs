@@ -14,7 +14,7 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
         {
             InitializeComponent();
 
-            ((RentaZo.Utils.Gui.ControlLocalizerBase)ControlLocalizer.Instance).SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            ((Bridarix.Utils.GUI.ControlLocalizerBase)ControlLocalizer.Instance).SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
             // Set after the bulk SetAllTexts so this title overrides it.
             this.Text = RentaZoResourceManager.Instance.GetString("PreTranslateMTPluginSelectorFormAIQE");
             // The control and its view model read this through parentForm.

@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.GUI;
 using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.Networking.Common.ServerProject;

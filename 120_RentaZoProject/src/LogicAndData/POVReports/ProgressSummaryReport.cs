@@ -1,4 +1,5 @@
 using System;
+using RentaZo.Project.POVReports;
 
 namespace RentaZo.Project.LogicAndData.POVReports
 {

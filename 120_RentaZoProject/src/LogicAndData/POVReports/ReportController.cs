@@ -12,6 +12,7 @@ using RentaZo.Common;
 using RentaZo.TranslationEnvironment.Common.JobsAndForms;
 using RentaZo.Common.Utils;
 using RentaZo.Common.Job;
+using RentaZo.Project.POVReports;
 
 namespace RentaZo.Project.LogicAndData.POVReports
 {

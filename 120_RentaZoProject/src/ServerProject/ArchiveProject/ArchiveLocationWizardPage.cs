@@ -9,7 +9,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Networking.Common.ServerConfig.AutoArchiveProject;
 using RentaZo.Networking.Common.ServerProject.ArchiveProject;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
 
 
 namespace RentaZo.Project.ServerProject.ArchiveProject
@@ -23,7 +22,7 @@ namespace RentaZo.Project.ServerProject.ArchiveProject
 		public ArchiveLocationWizardPage(ArchiveProjectSettings config)
 		{
 			this.InitializeComponent();
-			ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
 			this.setConfiguration(config);
 		}

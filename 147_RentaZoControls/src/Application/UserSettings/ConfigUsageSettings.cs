@@ -6,6 +6,7 @@ using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using RentaZo.Common;
 using RentaZo.Controls.Application.UserSettings;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Application.UserSettings;
 
@@ -18,7 +19,7 @@ public class ConfigUsageSettings
 
 	private static readonly object syncRoot = new object();
 
-	public SerializableDictionary<Guid, ConfigUsageHolder> ConfigUsageList = new SerializableDictionary<Guid, ConfigUsageHolder>();
+	public RentaZo.Common.SerializableDictionary<Guid, ConfigUsageHolder> ConfigUsageList = new RentaZo.Common.SerializableDictionary<Guid, ConfigUsageHolder>();
 
 	[XmlAnyElement]
 	public System.Xml.XmlElement[] __forwardCompatibleElements;

@@ -11,6 +11,7 @@ using RentaZo.TranslationMemory.Common;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using Microsoft.Extensions.DependencyInjection;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Application.UserSettings
 {
@@ -1021,11 +1022,11 @@ namespace RentaZo.Controls.Application.UserSettings
 
 		#region Manage corpus window
 
-		private SerializableDictionary<Guid, int> tmLastActiveRows = new SerializableDictionary<Guid, int>();
+		private RentaZo.Common.SerializableDictionary<Guid, int> tmLastActiveRows = new RentaZo.Common.SerializableDictionary<Guid, int>();
 		/// <summary>
 		/// Saved list of the rows we had active per TM/Corpus (to open it the next time right away).
 		/// </summary>
-		public SerializableDictionary<Guid, int> TMLastActiveRows
+		public RentaZo.Common.SerializableDictionary<Guid, int> TMLastActiveRows
 		{
 			get { return tmLastActiveRows; }
 			set { tmLastActiveRows = value; }

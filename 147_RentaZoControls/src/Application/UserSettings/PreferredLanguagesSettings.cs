@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Application.UserSettings
 {

@@ -99,7 +99,7 @@ namespace RentaZo.Controls.Application.UserSettings
         /// both start as NotDecidedYet.
         /// </summary>
         public string EnabledState = TelemetryCollectionEnabledStateHelper.Serialize(TelemetryCollectionEnabledState.NotDecidedYet);
-        public string DemographicDataState = DemographicTelemetryDataExtensions.Serialize(DemographicTelemetryState.NotDecidedYet);
+        public string DemographicDataState = DemographicTelemetryHelper.Serialize(DemographicTelemetryState.NotDecidedYet);
 
         public DemographicTelemetryData DemographicData = DemographicTelemetryData.CreateDefault();
 

@@ -6,6 +6,7 @@ using RentaZo.Common.Application;
 using Bridarix.Utils.Application;
 using Bridarix.Utils;
 using RentaZo.TranslationEnvironment.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 
 namespace RentaZo.Controls.Application.UserSettings

@@ -21,6 +21,7 @@ using RentaZo.Controls.AutoErrorReporting;
 using RentaZo.Controls.Ribbon;
 using RentaZo.Controls.WPF;
 using RentaZo.CoreStructures;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Application.UserSettings
 {
@@ -142,7 +143,7 @@ namespace RentaZo.Controls.Application.UserSettings
 		private int minMatchImprovement = 10;
 		private int maxNumberOfSegmentsToJoin = 2;
 		private bool performStatistics = true;
-		private SerializableDictionary<Guid, PreTransFilter> preTransResourceFilter;
+		private RentaZo.Common.SerializableDictionary<Guid, PreTransFilter> preTransResourceFilter;
 		private bool segmentsWithMultipleNumbers = true;
 		private bool segmentsWithNonAlfaExtra = true;
 		private bool unconfirmedRowsWithText;
@@ -244,7 +245,7 @@ namespace RentaZo.Controls.Application.UserSettings
 		private int zenBackgroundVolume = 100;
 		private int zenTypingVolume = 100;
 		private bool ribbonShowLinks;
-		private SerializableDictionary<string, Size> controlSizes = new SerializableDictionary<string, Size>();
+		private RentaZo.Common.SerializableDictionary<string, Size> controlSizes = new RentaZo.Common.SerializableDictionary<string, Size>();
 		private WeightConfig weightConfig = WeightConfig.Default;
 
 		private bool filteringHighlightAll = true;
@@ -1012,7 +1013,7 @@ namespace RentaZo.Controls.Application.UserSettings
 			set { performStatistics = value; }
 		}
 
-		public SerializableDictionary<Guid, PreTransFilter> PreTransResourceFilter
+		public RentaZo.Common.SerializableDictionary<Guid, PreTransFilter> PreTransResourceFilter
 		{
 			get { return preTransResourceFilter; }
 			set { preTransResourceFilter = value; }
@@ -1442,14 +1443,14 @@ namespace RentaZo.Controls.Application.UserSettings
 				// An empty stored value reads as null, not as an empty string.
 				if (!String.IsNullOrEmpty(lastUsedContentProviderAuthId))
 				{
-					return DPAPIHelper.Decrypt(lastUsedContentProviderAuthId, DPAPIHelper.Store.LocalComputer);
+					return DPAPIHelper.Decrypt(lastUsedContentProviderAuthId, DPAPIHelper.Store.LOCAL_MACHINE);
 				}
 
 				return null;
 			}
 			// The field holds only the output of DPAPIHelper.Encrypt with LocalComputer scope, so
 			// decrypting needs the same machine.
-			set { lastUsedContentProviderAuthId = DPAPIHelper.Encrypt(value, DPAPIHelper.Store.LocalComputer); }
+			set { lastUsedContentProviderAuthId = DPAPIHelper.Encrypt(value, DPAPIHelper.Store.LOCAL_MACHINE); }
 		}
 
 		public bool IncludeLockedRowsinQA
@@ -1659,7 +1660,7 @@ namespace RentaZo.Controls.Application.UserSettings
 			get { return true; }
 		}
 
-		public SerializableDictionary<string, Size> ControlSizes
+		public RentaZo.Common.SerializableDictionary<string, Size> ControlSizes
 		{
 			get { return controlSizes; }
 			set { controlSizes = value; }

@@ -1,6 +1,7 @@
 using Bridarix.Utils;
 using RentaZo.Languages;
 using System.Linq;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Controls.Dictation.Entities
 {

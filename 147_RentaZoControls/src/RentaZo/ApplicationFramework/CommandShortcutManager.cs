@@ -1211,7 +1211,7 @@ namespace RentaZo.ApplicationFramework
 			RentaZo.Controls.ResFx.CommitPropertyChangesDelegate<ResourceInfo> handleCommit,
 			RentaZo.Controls.ResFx.ShowModeEnum showMode,
 			string urlOfServer,
-			ShareRemoveModes shareRemoveMode)
+			RentaZo.Controls.ShareRemoveModes shareRemoveMode)
 		{
 			var form = new RentaZo.Controls.ResFx.BasicResourcePropertyForm(
 				"KeyboardShortcuts2",
@@ -1327,7 +1327,7 @@ namespace RentaZo.ApplicationFramework
 				commitResourceClone,
 				ShowModeEnum.Clone,
 				copy.Url,
-				ShareRemoveModes.None))
+				RentaZo.Controls.ShareRemoveModes.None))
 			{
 				if (!f.ShowDialog())
 				{

@@ -3,12 +3,9 @@ using RentaZo.Common;
 using RentaZo.Common.Model;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx._Reconsider_;
-using RentaZo.Common.WCFCommunication.LocalServiceClient;
-using RentaZo.CommonControls;
 using RentaZo.Controls;
 using RentaZo.Controls._AppFx_.Command;
 using RentaZo.Controls.Application.GlobalSettings;
-using RentaZo.Controls.Application.MainWindow;
 
 namespace RentaZo.ApplicationFramework
 {

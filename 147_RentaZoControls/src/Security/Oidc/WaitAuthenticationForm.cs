@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.GUI;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Utils.Gui;

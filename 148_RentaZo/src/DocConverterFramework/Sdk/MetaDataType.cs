@@ -9,6 +9,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// </summary>
         Default = 0,
         Custom = 1,
+        None = 3,
         Stored = 2
     }
 }

@@ -53,7 +53,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.Html
 
                     // Offline, only types that run locally are shown. Online, only
                     // server-supported types are shown.
-                    if (viewMode == ProjectTemplateViewModes.Offline && !info.Type.SupportedLocally())
+                    if (viewMode == ProjectTemplateViewModes.Local && !info.Type.SupportedLocally())
                     {
                         continue;
                     }
@@ -79,7 +79,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.Html
                 // trigger's header is dropped.
                 if (options.Count != 0)
                 {
-                    result.Add(TemplateOptionGroup.WithAutomatedActionTrigger(keyValuePair.Key, options));
+                    result.Add(TemplateOptionGroup.WithAutomatedActionTrigger((AutomatedActionTriggers)keyValuePair.Key, options));
                 }
             }
 
@@ -102,7 +102,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.Html
                             HttpUtility.HtmlEncode(info.ScriptName), info.GetOptionsAsHtml(renderingParameters)));
                 }
 
-                result.Add(TemplateOptionGroup.WithAutomatedActionTrigger(keyValuePair.Key, options));
+                result.Add(TemplateOptionGroup.WithAutomatedActionTrigger((AutomatedActionTriggers)keyValuePair.Key, options));
             }
 
             return result;

@@ -115,7 +115,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.Html
 			TemplateUserAutoAssignInfoForRoleAndLang foundInfo = autoAssignInfos.FirstOrDefault(u => u.LanguageCode == langKey && u.RoleId == roleId);
 			if (foundInfo != null)
 			{
-				if (foundInfo.AutoAssignMode == ProjectMemberAutoAssignModes.SelfDescription)
+				if (foundInfo.AutoAssignMode == ProjectMemberAutoAssignModes.FirstAccept)
 				{
 					return " (" + autoAssignSelfDescLabel + ")";
 				}

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using RentaZo.Addins.Common.Utils;
 using RentaZo.Common.CodePage;
 using RentaZo.Termbase.Common;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using Bridarix.Utils;
 using RentaZo.CommonControls.DataGridView;
 using RentaZo.Terminology;

@@ -59,7 +59,7 @@ namespace RentaZo.Termbase.GUI.Export
                 return;
             }
 
-            RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
             fixHighDPI();
         }

@@ -1,6 +1,7 @@
 namespace RentaZo.Termbase.GUI.Export;
 
 using Bridarix.Utils;
+using Bridarix.Utils.GUI;
 using RentaZo.Common;
 using RentaZo.Termbase.CellBased.Common;
 using RentaZo.Termbase.Common;

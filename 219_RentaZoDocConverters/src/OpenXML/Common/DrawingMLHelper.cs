@@ -9,7 +9,8 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.FontSubstitution;
 using RentaZo.DocConverters;
 using RentaZo.Languages;
-using Shape = RentaZo.DocConverters.Shape;
+using Shape = RentaZo.DocConverters.OpenXML.Common.Shape;
+using RentaZo.DocConverters.PPTX;
 
 namespace RentaZo.DocConverters.OpenXML.Common
 {

@@ -5,7 +5,6 @@ using System.Xml;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverters.XML;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.CoreStructures.Preview;
 using RentaZo.Languages;
 using System.IO;
 

@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
 using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverters.PPTX;
 
 namespace RentaZo.DocConverters.OpenXML.Common
 {

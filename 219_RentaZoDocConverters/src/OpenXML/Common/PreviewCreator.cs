@@ -130,7 +130,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
             if (transUnitElement.IsClose)
               tag.Type = ExITagType.Close;
             if (transUnitElement.IsEmpty)
-              tag.Type = ExITagType.Standalone;
+              tag.Type = ExITagType.OpenClose;
           }
           tag.Name = transUnitElement.Name;
           List<ExAttr> exAttrList = new List<ExAttr>();

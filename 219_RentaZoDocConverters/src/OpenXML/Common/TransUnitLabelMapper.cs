@@ -33,7 +33,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                     while (!stream.EOF)
                     {
                         stream.Read();
-                        if ((stream.State == RentaZoXmlReaderStates.Tag) && (stream.Tag.Name == "trans-unit"))
+                        if ((stream.State == RentaZoXmlReaderStates.stag) && (stream.Tag.Name == "trans-unit"))
                         {
                             string id = null;
                             foreach (RentaZoXmlAttr attr in stream.Tag.Attributes)
@@ -53,16 +53,16 @@ namespace RentaZo.DocConverters.OpenXML.Common
                             var labels = new List<string>();
                             // A self-closing trans-unit has no content, so it is stored with an
                             // empty label list.
-                            if (stream.Tag.Type != RentaZoXmlITagType.ETag)
+                            if (stream.Tag.Type != RentaZoXmlITagType.OpenClose)
                             {
                                 stream.Read();
                                 // Labels are collected until the next trans-unit start tag, so
                                 // text after a closing tag still counts for the preceding unit.
                                 // The loop relies on a later trans-unit existing; for the last
                                 // unit it keeps reading at end of file.
-                                while (!(stream.State == RentaZoXmlReaderStates.Tag && stream.Tag.Type == RentaZoXmlITagType.STag && stream.Tag.Name == "trans-unit"))
+                                while (!(stream.State == RentaZoXmlReaderStates.stag && stream.Tag.Type == RentaZoXmlITagType.Open && stream.Tag.Name == "trans-unit"))
                                 {
-                                    if (stream.State == RentaZoXmlReaderStates.Text)
+                                    if (stream.State == RentaZoXmlReaderStates.sbase)
                                     {
                                         MatchCollection _matches = _rx.Matches(stream.Value);
                                         foreach (Match _match in _matches)
@@ -72,7 +72,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                                         }
 
                                     }
-                                    if (stream.State == RentaZoXmlReaderStates.Tag)
+                                    if (stream.State == RentaZoXmlReaderStates.stag)
                                     {
                                         RentaZoXmlITag tag = stream.Tag;
                                         foreach (RentaZoXmlAttr attr in tag.Attributes)

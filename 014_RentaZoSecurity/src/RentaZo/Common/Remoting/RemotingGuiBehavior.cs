@@ -10,6 +10,7 @@ namespace RentaZo.Common.Remoting
 
         NoGuiOnError,
         Nose = NoGuiOnError,
+        None = NoGuiOnError,
 
         NoGuiOnConnectError
     }

@@ -5,7 +5,7 @@ using RentaZo.DocConverters.DOCX;
 using RentaZo.DocConverterFramework;
 using System;
 using System.Globalization;
-using RentaZo.Utils.Gui.ControlLocalizerBase;
+using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
 namespace RentaZo.DocConverters.PDFPlainText {
 	/// <summary>

@@ -69,7 +69,7 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
             return numberPatterns;
         }
 
-        public static NumberLookupPattern BuildEngZeroFractionRegex(string measurementRegex)
+        public static NumberLookupPattern BuildEngZeroFractionRegex(string measurementRegex = null)
         {
             if (measurementRegex == null)
             {

@@ -290,12 +290,12 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
                     int lengthOfSource = nextChar - tagOffset;
 
                     NumberStructure xNumberStructure = new NumberStructure(
-                        targetText: xNumber.FinalText,
-                        startTag: FormattedString.Empty,
-                        date: null,
-                        time: null,
-                        endTag: FormattedString.Empty,
-                        type: NumberHit.NumberType.XNumber);
+                        xNumber.FinalText,
+                        FormattedString.Empty,
+                        null,
+                        null,
+                        FormattedString.Empty,
+                        NumberHit.NumberType.XNumber);
 
                     var sourceSubsegment = source.Subsegment(tagOffset, lengthOfSource);
 

@@ -5,6 +5,7 @@ using System.Text;
 using Bridarix.Utils;
 using RentaZo.Languages;
 using Uniscribe;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Controls.EditBox
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Bridarix.Utils;
+using Bridarix.EditBox;
 using System.Threading.Tasks;
 
 namespace RentaZo.Controls.EditBox

@@ -39,7 +39,9 @@ namespace RentaZo.Controls.EditBox
         ITagBorder, ITagBackground, ITagText,
         SpecialITagBorder, SpecialITagBackground, SpecialITagText,
         UseBackColor,
-        Invalid, InvalidSelected
+        Invalid, InvalidSelected,
+        TrackedInsertionText1 = InsertionText1, TrackedInsertionText2, TrackedInsertionText3, TrackedInsertionText4, TrackedInsertionText5, TrackedInsertionText6, TrackedInsertionText7,
+        TrackedDeletionText1 = DeletionText1, TrackedDeletionText2, TrackedDeletionText3, TrackedDeletionText4, TrackedDeletionText5, TrackedDeletionText6, TrackedDeletionText7
     }
 
     [Flags]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Controls;
+using Bridarix.EditBox;
 
 namespace RentaZo.Controls.EditBox
 {

@@ -7,6 +7,7 @@ using Uniscribe;
 using Bridarix.Utils;
 using RentaZo.CoreStructures;
 using RentaZo.Languages;
+using RowDecorations = RentaZo.CoreStructures.RowDecorations;
 
 namespace RentaZo.Controls.EditBox
 {

@@ -23,7 +23,7 @@ namespace RentaZo.DocConverters.TradosBilingualRTF
 			//
 			InitializeComponent();
 			// Runs after InitializeComponent, since the texts go onto the controls it creates.
-			RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(
 				System.Reflection.Assembly.GetExecutingAssembly(), this );
 
             //we want to hide the docx import options because we are always legacy now. I don't want to undo all the GUI code by commenting it out.

@@ -49,7 +49,7 @@ namespace RentaZo.DocConverters.MSExcel
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 			// Attach Code Blocks Localizer
-			RentaZo.Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
 			myRanges = new ArrayList();
 			lastSelected = -2;

@@ -53,7 +53,7 @@ public class CreateAnalysisReportWithMtSettings : CreateAnalysisReportSettings
     public CreateAnalysisReportWithMtSettings( AutomatedActionScopes scope )
         : base( scope )
     {
-        Acceptance = PreTranslateAcceptance.AcceptAll;
+        Acceptance = PreTranslateAcceptance.AnyMatch;
         OnlyUnambiguousMatches = false;
     }
 

@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.GUI;
 using System.Windows.Forms;
 using System.Net.Mail;
 using System.Linq;

@@ -25,7 +25,7 @@ namespace RentaZo.DocConverters.MSPowerPoint
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
-			Utils.Gui.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
 			// The nested PPTX control shares the PPTXConfiguration object, so its edits land in
 			// this configuration directly.

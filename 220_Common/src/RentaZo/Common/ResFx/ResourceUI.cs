@@ -153,7 +153,17 @@ namespace RentaZo.Common.ResFx
 
 			DeleteButtonTooltip,
 			MultiExportButtonTooltip,
-			resourceNotFoundType
+			resourceNotFoundType,
+			_20_S_is_open,
+			_25_S_not_open,
+			_2113_Could_not_find_the_resource_r0_more_information_is_available_in_the_event_log,
+			_2120_Could_not_create_resource_r0_already_exists,
+			ResDialog_FileIsNotWithCompatibleWithResource,
+			Message_ResourceAlreadyExists_NamedResourceKindResourceWithGuid_AlreadyExists_AllResources,
+			Message_ResourceIsCorrupt_NamedResourceKindResource_CanNotBeLoaded_ForeverLost_AllResources,
+			Message_ResourceIsReadonly_ActionCanNotBeCompletedWillBeCanceled_ResourceKind_AllResources,
+			Message_ResourceIsReadonly_NamedResourceKindResource_CanNotSaveResourceSettings_AllResources,
+			Message_ResourceKind_ResourceFileIsNotFoundTheResourceIsRemovedFromYourDirectory_AllResources
 		}
 
 		public static string GetMessageRT(Msgs msg, string resourceTypeName)

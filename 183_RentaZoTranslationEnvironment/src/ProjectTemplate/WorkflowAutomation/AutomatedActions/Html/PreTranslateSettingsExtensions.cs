@@ -57,7 +57,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
                         renderingParameters));
 
                 // A coverage type outside these three cases adds no "suggest only" line at all.
-                if (settings.FragmentAssemblySettings.CoverageType == MatchCoverageType.TerminologyHit)
+                if (settings.FragmentAssemblySettings.CoverageType == MatchCoverageType.FullSingleHit)
                 {
                     options.Add(
                         AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml(
@@ -65,7 +65,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
                             "AutomatedActionSettings.PreTranslate.SuggestOnlyValue.FullSingleHit",
                             renderingParameters));
                 }
-                else if (settings.FragmentAssemblySettings.CoverageType == MatchCoverageType.MoreTerminologyHits)
+                else if (settings.FragmentAssemblySettings.CoverageType == MatchCoverageType.FullMultipleHits)
                 {
                     options.Add(
                         AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml(
@@ -73,7 +73,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
                             "AutomatedActionSettings.PreTranslate.SuggestOnlyValue.FullMultipleHits",
                             renderingParameters));
                 }
-                else if (settings.FragmentAssemblySettings.CoverageType == MatchCoverageType.Free)
+                else if (settings.FragmentAssemblySettings.CoverageType == MatchCoverageType.NotFull)
                 {
                     // Only the free coverage mode carries a number: MinCoverage is formatted into
                     // the localized value template.

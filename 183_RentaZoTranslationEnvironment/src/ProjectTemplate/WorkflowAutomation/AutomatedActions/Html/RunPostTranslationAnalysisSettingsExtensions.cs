@@ -28,7 +28,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
 
                 AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml(
                     "AutomatedActionSettings.RunPostTranslationAnalysis.WordCountModeOption",
-                    settings.WordCountMode == WordCountMode.RentaZo
+                    settings.WordCountMode == 1
                         ? "AutomatedActionSettings.RunPostTranslationAnalysis.WordCountModeValue.RentaZo"
                         : "AutomatedActionSettings.RunPostTranslationAnalysis.WordCountModeValue.Trados",
                     renderingParameters),
@@ -46,7 +46,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
             };
 
             // In server view the export-to-file options are left out entirely.
-            if (renderingContext.ViewMode != AutomatedActionHtmlViewMode.Server)
+            if (renderingContext.ViewMode != ProjectTemplateViewModes.Online)
             {
                 options.Add(
                     AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml(
@@ -77,7 +77,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
                     options.Add(
                         AutomatedActionHtmlRenderingHelper.GetOptionAsHtml(
                             "AutomatedActionSettings.ExportableReports.ExportFormat",
-                            settings.ExportFormat == ExportFormat.CSV ? "CSV" : "HTML",
+                            settings.ExportFormat == 0 ? "CSV" : "HTML",
                             renderingParameters));
                 }
             }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using RentaZo.TranslationEnvironment.Workflow.Common;
 
 namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.AutomatedActions.Html
 {

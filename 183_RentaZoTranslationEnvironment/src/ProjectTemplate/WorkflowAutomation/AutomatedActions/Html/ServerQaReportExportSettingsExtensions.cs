@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using RentaZo.TranslationEnvironment.Workflow.Common;
 
 namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.AutomatedActions.Html
 {

@@ -14,7 +14,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
         {
             List<string> options = new List<string>() {
                 AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml("AutomatedActionSettings.XTranslation.SourceOfTranslationsOption", "AutomatedActionSettings.XTranslation.SourceOfTranslationsValue", renderingParameters),
-                AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml("AutomatedActionSettings.XTranslation.ScenarioOption", (settings.XTranslateScenario == XTranslateScenario.MidProjctUpdate) ? "AutomatedActionSettings.XTranslation.ScenarioValue.MidProjctUpdate" : "AutomatedActionSettings.XTranslation.ScenarioValue.NewRevision", renderingParameters),
+                AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml("AutomatedActionSettings.XTranslation.ScenarioOption", (settings.XTranslateScenario == XTranslateScenario.MidProjectUpdate) ? "AutomatedActionSettings.XTranslation.ScenarioValue.MidProjctUpdate" : "AutomatedActionSettings.XTranslation.ScenarioValue.NewRevision", renderingParameters),
                 AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml("AutomatedActionSettings.XTranslation.BasedOnContextIdsOption", settings.WorkWithContextIds, renderingParameters)
             };
 
@@ -26,7 +26,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
                 options.Add(AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml("AutomatedActionSettings.XTranslation.NewStatusOption", GetStatus(settings.ExpectedStateAfterXtranslate), renderingParameters));
                 // Locking is offered only when the new status is set explicitly; keeping the
                 // previous status or Edited leaves the lock option out.
-                if (settings.ExpectedStateAfterXtranslate != ExpectedFinalTranslationState.SameAsInPreviousVersion && settings.ExpectedStateAfterXtranslate != ExpectedFinalTranslationState.Edited)
+                if (settings.ExpectedStateAfterXtranslate != ExpectedFinalTranslationState.CopyFromSourceVersion && settings.ExpectedStateAfterXtranslate != ExpectedFinalTranslationState.NoChange)
                 {
                     options.Add(AutomatedActionHtmlRenderingHelper.GetLocalizedOptionAsHtml("AutomatedActionSettings.XTranslation.LockRowsOption", settings.AutoLock, renderingParameters));
                 }
@@ -43,7 +43,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
         {
             switch (settings.SelectedSourceType)
             {
-                case XTranslateSourceFilter.OnlyProofread:
+                case XTranslateSourceFilter.ProofreadOnly:
                     return "AutomatedActionSettings.XTranslation.TranslationsToUseValue.ProofreadOnly";
                 case XTranslateSourceFilter.ProofreadOrConfirmed:
                     return "AutomatedActionSettings.XTranslation.TranslationsToUseValue.ProofreadOrConfirmed";
@@ -60,7 +60,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.Auto
         {
             switch (state)
             {
-                case ExpectedFinalTranslationState.PreTranslated:
+                case ExpectedFinalTranslationState.Pretranslated:
                     return "AutomatedActionSettings.XTranslation.NewStatusValue.PreTranslated";
                 case ExpectedFinalTranslationState.Confirmed:
                     return "AutomatedActionSettings.XTranslation.NewStatusValue.Confirmed";

@@ -1,0 +1,33 @@
+namespace Bridarix.Utils.WCF.Client;
+
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+
+/// <summary>
+/// The request/reply counterpart of DuplexChannelFactoryEx: policies derive from it to adjust the endpoint description.
+/// </summary>
+public class ChannelFactoryEx<T> : ChannelFactory<T>
+{
+    public ChannelFactoryEx(Binding binding, EndpointAddress remoteAddress)
+        : base(binding, remoteAddress)
+    {}
+
+    protected override ServiceEndpoint CreateDescription()
+    {
+        var se = base.CreateDescription();
+
+        foreach (var operation in se.Contract.Operations)
+        {
+            var serializer = operation.Behaviors.Find<DataContractSerializerOperationBehavior>();
+
+            if (serializer != null)
+            {
+                // Same limit as on duplex clients, so large replies are not rejected.
+                serializer.MaxItemsInObjectGraph = int.MaxValue;
+            }
+        }
+
+        return se;
+    }
+}

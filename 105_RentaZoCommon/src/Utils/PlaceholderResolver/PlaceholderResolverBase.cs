@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+namespace RentaZo.Common.Utils.PlaceholderResolver
+{
+	/// <summary>
+	/// Replaces the placeholders of a placeholder enum (written "{Name}") with the values set for them.
+	/// </summary>
+	public abstract class PlaceholderResolverBase<T> : IPlaceholderResolver where T : struct
+	{
+		protected Dictionary<T, string> replacementDictionary;
+
+		protected PlaceholderResolverBase()
+		{
+			replacementDictionary = new Dictionary<T, string>();
+		}
+
+		protected PlaceholderResolverBase(IDictionary<T, string> other)
+		{
+			replacementDictionary = new Dictionary<T, string>(other);
+		}
+
+		public string this[T placeholderType]
+		{
+			get { string value; return replacementDictionary.TryGetValue(placeholderType, out value) ? value : null; }
+			set { replacementDictionary[placeholderType] = value; }
+		}
+
+		public string GetReplacedString(string textWithPlaceholders)
+		{
+			if (string.IsNullOrEmpty(textWithPlaceholders))
+				return textWithPlaceholders;
+			foreach (var replacement in replacementDictionary)
+				textWithPlaceholders = textWithPlaceholders.Replace(replacement.Key.GetPlaceholderString<T>(), replacement.Value ?? string.Empty);
+			return textWithPlaceholders;
+		}
+	}
+}

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using Bridarix.Utils;
+using RentaZo.CoreStructures;
+
+namespace RentaZo.Project
+{
+	/// <summary>
+	/// A translation document (or view) of a local project: the document's own info together with
+	/// its workflow info (assignment, deadlines, handoff states, divisions).
+	/// </summary>
+	public class ProjectTranslationDocumentInfo
+	{
+		public const ushort ROLE_TRANSLATOR = DocumentAssignmentRoles.Translator;
+		public const ushort ROLE_REVIEWER1 = DocumentAssignmentRoles.Reviewer1;
+		public const ushort ROLE_REVIEWER2 = DocumentAssignmentRoles.Reviewer2;
+
+		public static readonly Lazy<IEqualityComparer<ProjectTranslationDocumentInfo>> EqualityComparerByGuid =
+			new Lazy<IEqualityComparer<ProjectTranslationDocumentInfo>>(() => new GuidComparer());
+
+		public DocumentInfo DocumentInfo;
+		public WorkflowInfo WorkflowInfo;
+
+		public ProjectTranslationDocumentInfo(DocumentInfo documentInfo, WorkflowInfo workflowInfo)
+		{
+			DocumentInfo = documentInfo;
+			WorkflowInfo = workflowInfo;
+		}
+
+		public Guid DocumentGuid { get { return DocumentInfo.DocumentGuid; } }
+		public string TargetLangCode { get { return DocumentInfo.TargetLangCode; } }
+		public string Name { get { return DocumentInfo.Name; } }
+		public string DisplayName { get { return DocumentInfo.DisplayName; } }
+		public string SourceFilePath { get { return DocumentInfo.SourceFilePath; } }
+		public string FullPath { get { return DocumentInfo.FullPath; } }
+		public string ExportPath { get { return DocumentInfo.ExportPath; } }
+		public bool IsView { get { return DocumentInfo.IsView; } }
+		public bool IsImage { get { return DocumentInfo.IsImage; } }
+		public bool HasSkeleton { get { return DocumentInfo.HasSkeleton; } }
+		public byte TranslationDocumentType { get { return DocumentInfo.TranslationDocumentType; } }
+		public ViewSource ViewInfo { get { return DocumentInfo.ViewInfo; } }
+		public DocumentComments DocumentComments { get { return DocumentInfo.DocumentComments; } }
+		public Guid? PackageId { get { return DocumentInfo.StaticInfo.PackageId; } }
+		public bool IsSDLPackageDocument { get { return DocumentInfo.StaticInfo.IsSDLPackageDocument; } }
+		public bool IsTIPPPackageDocument { get { return DocumentInfo.StaticInfo.IsTIPPPackageDocument; } }
+		public bool IsTransitDocument { get { return DocumentInfo.StaticInfo.IsTransitDocument; } }
+		public bool IsIdiomWorldserverPackageDocument { get { return DocumentInfo.StaticInfo.IsIdiomWorldserverPackageDocument; } }
+		public int MajorVersion { get { return DocumentInfo.MajorVersion; } }
+		public int MinorVersion { get { return DocumentInfo.MinorVersion; } }
+		public TimeStamp LastChanged { get { return DocumentInfo.LastChanged; } }
+
+		public int AllSegmentCount { get { return DocumentInfo.AllSegmentCount; } }
+		public int AllWordCount { get { return DocumentInfo.AllWordCount; } }
+		public int AllCharCount { get { return DocumentInfo.AllCharCount; } }
+		public int ConfirmedSegmentCount { get { return DocumentInfo.ConfirmedSegmentCount; } }
+		public int ConfirmedWordCount { get { return DocumentInfo.ConfirmedWordCount; } }
+		public int ConfirmedCharCount { get { return DocumentInfo.ConfirmedCharCount; } }
+		public int ProofreadSegmentCount { get { return DocumentInfo.ProofreadSegmentCount; } }
+		public int ProofreadWordCount { get { return DocumentInfo.ProofreadWordCount; } }
+		public int ProofreadCharCount { get { return DocumentInfo.ProofreadCharCount; } }
+		public int Reviewer1ConfirmedSegmentCount { get { return DocumentInfo.Reviewer1ConfirmedSegmentCount; } }
+		public int Reviewer1ConfirmedWordCount { get { return DocumentInfo.Reviewer1ConfirmedWordCount; } }
+		public int Reviewer1ConfirmedCharCount { get { return DocumentInfo.Reviewer1ConfirmedCharCount; } }
+		public int LockedSegmentCount { get { return DocumentInfo.LockedSegmentCount; } }
+		public int LockedWordCount { get { return DocumentInfo.LockedWordCount; } }
+		public int LockedCharCount { get { return DocumentInfo.LockedCharCount; } }
+
+		public ushort WorkflowStatus
+		{
+			get { return WorkflowInfo.WorkFlowStatus; }
+			set { WorkflowInfo.WorkFlowStatus = value; }
+		}
+		public TimeStamp Deadline
+		{
+			get { return WorkflowInfo.Deadline; }
+			set { WorkflowInfo.Deadline = value; }
+		}
+		public bool IsDeadlineApplicable { get { return WorkflowInfo.IsDeadlineApplicable; } }
+		public bool UnderBidding { get { return WorkflowInfo.UserCanBidInCurrentWorkflowPhase(); } }
+
+		public DocDivisionInfo[] AssignedDivisions
+		{
+			get { return WorkflowInfo.AssignedDivisions; }
+			set { WorkflowInfo.AssignedDivisions = value; }
+		}
+		public bool HasAssignedDivisions { get { return AssignedDivisions != null && AssignedDivisions.Length > 0; } }
+
+		public string TranslatorName
+		{
+			get { return WorkflowInfo.BasicWorkflowInfo.TranslatorName; }
+			set { WorkflowInfo.BasicWorkflowInfo.TranslatorName = value; }
+		}
+		public string Reviewer1Name
+		{
+			get { return WorkflowInfo.BasicWorkflowInfo.Reviewer1Name; }
+			set { WorkflowInfo.BasicWorkflowInfo.Reviewer1Name = value; }
+		}
+		public string Reviewer2Name
+		{
+			get { return WorkflowInfo.BasicWorkflowInfo.Reviewer2Name; }
+			set { WorkflowInfo.BasicWorkflowInfo.Reviewer2Name = value; }
+		}
+		public TimeStamp TranslatorDeadline
+		{
+			get { return WorkflowInfo.BasicWorkflowInfo.TranslatorDeadline; }
+			set { WorkflowInfo.BasicWorkflowInfo.TranslatorDeadline = value; }
+		}
+		public TimeStamp Reviewer1Deadline
+		{
+			get { return WorkflowInfo.BasicWorkflowInfo.Reviewer1Deadline; }
+			set { WorkflowInfo.BasicWorkflowInfo.Reviewer1Deadline = value; }
+		}
+		public TimeStamp Reviewer2Deadline
+		{
+			get { return WorkflowInfo.BasicWorkflowInfo.Reviewer2Deadline; }
+			set { WorkflowInfo.BasicWorkflowInfo.Reviewer2Deadline = value; }
+		}
+		public bool IsTranslatorAssigned { get { return WorkflowInfo.BasicWorkflowInfo.IsTranslatorAssigned; } }
+		public bool IsReviewer1Assigned { get { return WorkflowInfo.BasicWorkflowInfo.IsReviewer1Assigned; } }
+		public bool IsReviewer2Assigned { get { return WorkflowInfo.BasicWorkflowInfo.IsReviewer2Assigned; } }
+
+		public byte TranslatorHandoffStatus
+		{
+			get { return WorkflowInfo.TranslatorHandoffStatus; }
+			set { WorkflowInfo.TranslatorHandoffStatus = value; }
+		}
+		public byte Reviewer1HandoffStatus
+		{
+			get { return WorkflowInfo.Reviewer1HandoffStatus; }
+			set { WorkflowInfo.Reviewer1HandoffStatus = value; }
+		}
+		public byte Reviewer2HandoffStatus
+		{
+			get { return WorkflowInfo.Reviewer2HandoffStatus; }
+			set { WorkflowInfo.Reviewer2HandoffStatus = value; }
+		}
+
+		public void SetHandoffStatusForRole(ushort role, byte status)
+		{
+			switch (role)
+			{
+				case ROLE_TRANSLATOR: TranslatorHandoffStatus = status; break;
+				case ROLE_REVIEWER1: Reviewer1HandoffStatus = status; break;
+				case ROLE_REVIEWER2: Reviewer2HandoffStatus = status; break;
+				default: throw new ArgumentException();
+			}
+		}
+
+		private class GuidComparer : IEqualityComparer<ProjectTranslationDocumentInfo>
+		{
+			public bool Equals(ProjectTranslationDocumentInfo x, ProjectTranslationDocumentInfo y)
+			{
+				if (x == null || y == null) return x == y;
+				return x.DocumentGuid == y.DocumentGuid;
+			}
+
+			public int GetHashCode(ProjectTranslationDocumentInfo obj)
+			{
+				return obj.DocumentGuid.GetHashCode();
+			}
+		}
+	}
+}
