@@ -1040,7 +1040,7 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// Returns the users of all the listed projects together.
 		/// </summary>
 		[OperationContract]
-		UserInfo[] ListUsersOfProjects(Guid[] projectGuids);
+		ReplaceUser.UserInfo[] ListUsersOfProjects(Guid[] projectGuids);
 
 		/// <summary>
 		/// Lists the projects of a user as a job.
