@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Utils.Gui.CommonControls;
 
 namespace RentaZo.Controls.ScheduledTask
@@ -145,14 +146,14 @@ namespace RentaZo.Controls.ScheduledTask
                 blockChangedEvent = true;
                 // Each branch sets its inputs before its radio button. Checking the radio button
                 // swaps the visible panel, and onChanged stays blocked.
-                if (value.Repeat == Schedule.Period.Day)
+                if (value.Repeat == Schedule.Period.Daily)
                 {
                     dtDayStart.Value = value.Start;
                     // NumericUpDown throws if the value is outside its Minimum..Maximum.
                     nmDayRecur.Value = value.DayRecurFrequency;
                     rbDaily.Checked = true;
                 }
-                else if (value.Repeat == Schedule.Period.Week)
+                else if (value.Repeat == Schedule.Period.Weekly)
                 {
                     dtWeekStart.Value = value.Start;
                     nmWeekRecur.Value = value.WeekRecurFrequency;
@@ -165,7 +166,7 @@ namespace RentaZo.Controls.ScheduledTask
                     
                     rbWeekly.Checked = true;
                 }
-                else if (value.Repeat == Schedule.Period.Month)
+                else if (value.Repeat == Schedule.Period.Monthly)
                 {
                     dtMonthStart.Value = value.Start;
                     for (int i = 0; i < chkcbMontlyDays.Items.Count; i++)
