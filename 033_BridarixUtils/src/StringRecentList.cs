@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
 
 namespace Bridarix.Utils
 {
@@ -8,67 +9,36 @@ namespace Bridarix.Utils
 	/// is first, and the list keeps at most MaxItems. XML-serializable for the user settings.
 	/// </summary>
 	[Serializable]
-	public class StringRecentList
+	public class StringRecentList : RecentList<string>
 	{
-		private List<string> strings = new List<string>();
-		private int maxItems;
-
 		/// <summary>
 		/// For the XML serializer; the loader sets MaxItems afterwards.
 		/// </summary>
 		public StringRecentList()
-			: this(10)
 		{
 		}
 
 		public StringRecentList(int maxItems)
+			: base(maxItems)
 		{
-			this.maxItems = maxItems;
 		}
 
+		/// <summary>
+		/// The texts, most recent first: the list that Items holds.
+		/// </summary>
+		[XmlIgnore]
 		public List<string> Strings
 		{
-			get { return strings; }
-			set { strings = value ?? new List<string>(); }
+			get { return Items; }
+			set { Items = value; }
 		}
 
 		/// <summary>
-		/// Lowering it drops the oldest entries above the limit.
+		/// Any text, null too, is kept as an entry.
 		/// </summary>
-		public int MaxItems
+		protected override bool isNullOrEmpty(string item)
 		{
-			get { return maxItems; }
-			set
-			{
-				maxItems = value;
-				trim();
-			}
-		}
-
-		public int Count
-		{
-			get { return strings.Count; }
-		}
-
-		/// <summary>
-		/// Makes the text the most recent one: it moves (or is added) to the front.
-		/// </summary>
-		public void AddAndSetLast(string text)
-		{
-			strings.Remove(text);
-			strings.Insert(0, text);
-			trim();
-		}
-
-		public bool Remove(string text)
-		{
-			return strings.Remove(text);
-		}
-
-		private void trim()
-		{
-			if (maxItems >= 0 && strings.Count > maxItems)
-				strings.RemoveRange(maxItems, strings.Count - maxItems);
+			return false;
 		}
 	}
 }
