@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -14,12 +18,34 @@ namespace Bridarix.Utils
 		public static string HashPassword(string password)
 		{
 			using (var sha = SHA256.Create())
+				return HashBytesToString(sha.ComputeHash(Encoding.UTF8.GetBytes(password)));
+		}
+
+		public static List<string> SortFilePathsForHashing(IEnumerable<string> filePaths)
+		{
+			return filePaths.OrderBy(p => p, StringComparer.OrdinalIgnoreCase).ToList();
+		}
+
+		/// <summary>
+		/// One hash over the contents of the files, in the given order.
+		/// </summary>
+		public static byte[] HashFiles(HashAlgorithm hashAlgorithm, IEnumerable<string> filePaths)
+		{
+			foreach (string path in filePaths)
 			{
-				var sb = new StringBuilder();
-				foreach (byte b in sha.ComputeHash(Encoding.UTF8.GetBytes(password)))
-					sb.Append(b.ToString("X2"));
-				return sb.ToString();
+				byte[] bytes = File.ReadAllBytes(path);
+				hashAlgorithm.TransformBlock(bytes, 0, bytes.Length, null, 0);
 			}
+			hashAlgorithm.TransformFinalBlock(new byte[0], 0, 0);
+			return hashAlgorithm.Hash;
+		}
+
+		/// <summary>
+		/// The hash as upper-case hex text.
+		/// </summary>
+		public static string HashBytesToString(byte[] hash)
+		{
+			return BitConverter.ToString(hash).Replace("-", string.Empty);
 		}
 	}
 }
