@@ -15,6 +15,22 @@ namespace RentaZo.Languages
         Period = 6,
         Dash = 7,
         Hyphen = 8,
-        Ellipsis = 9
+        Ellipsis = 9,
+        // Mark types the newer QA checkers (quotation marks and brackets, ending and multiple punctuation) test for.
+        OpenSingle,
+        OpenDouble,
+        CloseSingle,
+        CloseDouble,
+        Neutral,
+        Bullet,
+        Punctuation,
+        PrePunctuation,
+        Ignored,
+        Symbol,
+        Any,
+        EndOfSentence,
+        LeftQuestionMark,
+        RightQuestionMark,
+        NeutralQuestionMark
     }
 }

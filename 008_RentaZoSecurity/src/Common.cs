@@ -62,7 +62,9 @@ namespace RentaZo.Security
         NewOidcUserSuccessfullyCreated = NewOidcUserCreated,
         OidcUserIsDisabled = OidcUserDisabled,
         OidcUserIsPending = OidcUserPending,
-        OidcUserIsRejected = OidcUserRejected
+        OidcUserIsRejected = OidcUserRejected,
+        // 170's ServerConnectionClientSessionManager: no user found with the certificate's details
+        NoUserFoundWithCertificate = NoUserForCertificate
     }
 
     /// <summary>

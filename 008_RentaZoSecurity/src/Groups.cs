@@ -9,7 +9,10 @@ namespace RentaZo.Security
     public enum OriginType { Local = 0, AD, SAM, LT, Desktop, Oidc,
         // The names the client's login code (LoginClient, ClientSessionManagerLogic, ServerInfo) uses.
         Cloud,
-        Ntlm = AD, LDAP = AD, Ldap = AD, Project = Local, OidcIdp = Oidc, LightweightPm = Desktop };
+        Ntlm = AD, LDAP = AD, Ldap = AD, Project = Local, OidcIdp = Oidc, LightweightPm = Desktop,
+        // 147's LoginControl: the program's own users, Windows (local account) users, identity-provider users, and an origin not known
+        Internal = Local, WindowsOS = SAM, OpenIdConnect = Oidc,
+        Unknown = 7 };
 
     public enum SubVendorType
     {

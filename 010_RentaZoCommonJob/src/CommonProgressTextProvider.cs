@@ -32,6 +32,9 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.Failed:
 					resourceKey = "Common.Failed";
 					break;
+				case CommonProgressTexts.Resuming:
+					resourceKey = "JobManagement.JobDescription.Resuming";
+					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value
 				// must be added to this switch.
 				default:

@@ -550,6 +550,9 @@ namespace RentaZo.Common.Job
         /// Special usage only, currently for TM repository monitoring. If there are multiple notifications for the same job, only the changed subset is passed instead of the full job info collection.
         /// </summary>
         NoChange,
+        // The names 147's ClientJobInfo gives the modes it asks for: no subscriber left, or changes and finish alike.
+        None = NoNotification,
+        Both = AnyChange,
     }
 
     public enum CommonProgressTexts
@@ -560,6 +563,7 @@ namespace RentaZo.Common.Job
         Cancelled,
         Suspended,
         Failed,
+        Resuming,
         CancelledJob = Cancelled,
         CanceledTogether = Cancelling
     }

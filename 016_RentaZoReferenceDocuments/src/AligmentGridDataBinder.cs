@@ -42,7 +42,7 @@ namespace RentaZo.ReferenceDocuments {
         /// Gets the actual row number from a grid row index.
         /// </summary>
         /// <param name="row">Grid row.</param>
-        public int GetDisplayedRowNumber(int row) {
+        public int GetOriginalRowNumber(int row) {
             return row + 1;
         }
 

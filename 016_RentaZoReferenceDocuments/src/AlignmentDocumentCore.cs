@@ -356,7 +356,7 @@ namespace RentaZo.ReferenceDocuments
                 if (link.SourceIndex != -1 && link.TargetIndex != -1)
                 {
                     // A non-reference pair becomes one row that holds both segments.
-                    if (link.Type != AlignmentLinkType.ReferenceLink)
+                    if (link.Type != AlignmentLinkType.CrossLink)
                     {
                         SourceRowInfo ori = null;
                         if (this.origRowInfo != null && alignedDoc.SourceAlignerUnits[link.SourceIndex].Meta != null && this.origRowInfo.ContainsKey(alignedDoc.SourceAlignerUnits[link.SourceIndex].Meta.RowID))

@@ -48,7 +48,7 @@ namespace RentaZo.ReferenceDocuments {
         /// Gets the actual row number from a grid row index.
         /// </summary>
         /// <param name="row">Grid row.</param>
-        public int GetDisplayedRowNumber(int row) {
+        public int GetOriginalRowNumber(int row) {
             // Grid index 0 is shown as row 1.
             return row + 1;
         }

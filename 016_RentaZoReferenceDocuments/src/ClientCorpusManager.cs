@@ -22,6 +22,7 @@ namespace RentaZo.ReferenceDocuments
 	using RentaZo.Common.ActivationHandler;
 
 	using Log = RentaZo.Common.Log;
+	using ExclusionException = Bridarix.Utils.Threading.ExclusionException;
     using RentaZo.Activator.Common;
     using RentaZo.TranslationEnvironment;
     using System.Diagnostics;

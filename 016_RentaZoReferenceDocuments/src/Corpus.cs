@@ -19,6 +19,7 @@ using RentaZo.Common.ResFx.Heavy.Lifecycle;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.Lookup;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.Storage;
 
@@ -403,7 +404,7 @@ namespace RentaZo.ReferenceDocuments
 				string newPath = Path.Combine(Path.GetDirectoryName(directory), newName);
 				if (Directory.Exists(newPath))
 				{
-					string messageID = ResourceUI.GetMessageIdRT(ResourceUI.Msgs.DL_STANDARD_ERROR_RESOURCE_ALREADY_EXISTS, "RD");
+					string messageID = ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ResourceAlreadyExists, "RD");
 					throw new ResouceAlreadyExistsException(ExceptionMessageSources.ResourceUI, messageID, null);
 				}
 				Directory.Move(directory, newPath);
@@ -432,7 +433,7 @@ namespace RentaZo.ReferenceDocuments
 			// before anything is overwritten.
 			if (File.Exists(fullDBFileName) || File.Exists(fullLockFileName))
 			{
-				string messageID = ResourceUI.GetMessageIdRT(ResourceUI.Msgs.DL_STANDARD_ERROR_RESOURCE_ALREADY_EXISTS, "RD");
+				string messageID = ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ResourceAlreadyExists, "RD");
 				throw new ResouceAlreadyExistsException(ExceptionMessageSources.ResourceUI, messageID, null);
 			}
 
@@ -827,7 +828,7 @@ namespace RentaZo.ReferenceDocuments
 		{
 			get
 			{
-				return ResourceLifecycleLogResType.Corpus;
+				return ResourceLifecycleLogResType.LiveDocs;
 			}
 		}
 
@@ -3360,7 +3361,7 @@ namespace RentaZo.ReferenceDocuments
 					// Later callers see Loading and wait on their own event, which doLoadIndex
 					// sets.
 					if (regElm.IndexerStatus == IndexInfo.IndexStatuses.NotLoaded)
-						regElm.IndexerStatus = IndexInfo.IndexStatuses.Loading;
+						regElm.IndexerStatus = IndexInfo.IndexStatuses.BeingLoaded;
 					// Every caller registers an event, including a caller that does the load
 					// itself. doLoadIndex sets and clears the whole list.
 					regElm.StatusChangedEvents.Add(touchMe);
@@ -3375,7 +3376,7 @@ namespace RentaZo.ReferenceDocuments
 					return true;
 				}
 
-				if (st == IndexInfo.IndexStatuses.Loading)
+				if (st == IndexInfo.IndexStatuses.BeingLoaded)
 				{
 					// A timed-out wait is only logged. The status check below still decides
 					// between success and FailedToLoadIndexException.
@@ -3390,7 +3391,7 @@ namespace RentaZo.ReferenceDocuments
 					return true;
 				}
 
-				if (st == IndexInfo.IndexStatuses.Unloading)
+				if (st == IndexInfo.IndexStatuses.BeingUnloaded)
 				{
 					// While an index is being unloaded, the caller waits once and then re-reads
 					// the status. A tray found in Unloading again fails instead of waiting a
@@ -3411,16 +3412,16 @@ namespace RentaZo.ReferenceDocuments
 
 						if (regElm.IndexerStatus == IndexInfo.IndexStatuses.NotLoaded)
 						{
-							regElm.IndexerStatus = IndexInfo.IndexStatuses.Loading;
+							regElm.IndexerStatus = IndexInfo.IndexStatuses.BeingLoaded;
 							regElm.StatusChangedEvents.Add(touchMe2);
 						}
 						else if (regElm.IndexerStatus == IndexInfo.IndexStatuses.Corrupt)
 							throw new IndexCorruptException(this.corpus.Name, combinedCode);
-						else if (regElm.IndexerStatus == IndexInfo.IndexStatuses.Loading)
+						else if (regElm.IndexerStatus == IndexInfo.IndexStatuses.BeingLoaded)
 						{
 							regElm.StatusChangedEvents.Add(touchMe2);
 						}
-						else if (regElm.IndexerStatus == IndexInfo.IndexStatuses.Unloading)
+						else if (regElm.IndexerStatus == IndexInfo.IndexStatuses.BeingUnloaded)
 							throw new FailedToLoadIndexException( this.corpus.Name, combinedCode );
 						else
 							throw new InvalidProgramException("Unhandled scenario (something terrible has happened) / reloading index being unloaded");
@@ -5792,19 +5793,19 @@ namespace RentaZo.ReferenceDocuments
 					string rowInfoToken = null;
 					switch (rowInfo.Status)
 					{
-						case BiLingRowStatusValues.Unconfirmed:
+						case BiLingRowStatusValues.NotConfirmed:
 							rowInfoToken = "UnconfirmedBilingual";
-							row.SourceInfo.HitSource = CorpusHitSources.UnconfirmedBilingual;
+							row.SourceInfo.HitSource = CorpusHitSources.BiLingUnconfirmed;
 							(row.SourceInfo as LookupSourceInfoBiLing).RowStatus = LookupSourceInfoBiLing.RowStatuses.NotConfirmed;
 							break;
 						case BiLingRowStatusValues.Confirmed:
 							rowInfoToken = "ConfirmedBilingual";
-							row.SourceInfo.HitSource = CorpusHitSources.ConfirmedBilingual;
+							row.SourceInfo.HitSource = CorpusHitSources.BiLingConfirmed;
 							(row.SourceInfo as LookupSourceInfoBiLing).RowStatus = LookupSourceInfoBiLing.RowStatuses.Confirmed;
 							break;
 						case BiLingRowStatusValues.Proofread:
 							rowInfoToken = "ProofreadBilingual";
-							row.SourceInfo.HitSource = CorpusHitSources.ProofreadBilingual;
+							row.SourceInfo.HitSource = CorpusHitSources.BiLingProofread;
 							(row.SourceInfo as LookupSourceInfoBiLing).RowStatus = LookupSourceInfoBiLing.RowStatuses.Proofread;
 							break;
 					}
@@ -5852,7 +5853,7 @@ namespace RentaZo.ReferenceDocuments
 				else if (row.SourceInfo is LookupSourceInfoMonoLing)
 				{
 					// Monoligual source and target info's are totally equal by definition.
-					row.SourceInfo.HitSource = CorpusHitSources.MonolingualDocument;
+					row.SourceInfo.HitSource = CorpusHitSources.MonoLing;
 
 					ByteBuffer srcRowBlobBuf =
 						new ByteBuffer(sourceSegBlobData.RawData, sourceSegBlobData.RawData.Length);
@@ -5880,19 +5881,19 @@ namespace RentaZo.ReferenceDocuments
 
 					// For column info
 					string rowInfoToken;
-					if (rowInfo.Type == AlignmentLinkType.AutoLink)
+					if (rowInfo.Type == AlignmentLinkType.Auto)
 					{
-						row.SourceInfo.HitSource = CorpusHitSources.MachineAlignment;
+						row.SourceInfo.HitSource = CorpusHitSources.AlignmentAuto;
 						rowInfoToken = "AutoLinkAlignment";
 					}
-					else if (rowInfo.Type == AlignmentLinkType.ManualLink)
+					else if (rowInfo.Type == AlignmentLinkType.Confirmed)
 					{
-						row.SourceInfo.HitSource = CorpusHitSources.ManuallyAlignedBilingual;
+						row.SourceInfo.HitSource = CorpusHitSources.AlignmentManual;
 						rowInfoToken = "ManualLinkAlignment";
 					}
 					else if (rowInfo.Type == AlignmentLinkType.CrossLink)
 					{
-						row.SourceInfo.HitSource = CorpusHitSources.CrossLinkedAlignment;
+						row.SourceInfo.HitSource = CorpusHitSources.AlignmentCross;
 						rowInfoToken = "ManualLinkAlignment";
 					}
 					else // AutoCrossLink

@@ -20,7 +20,7 @@ namespace RentaZo.ReferenceDocuments
 			{
 				text = "CorpusMigration.StepMigrateDocument";
 			}
-			if (step == CorpusMigrationStep.UpdateIndexes)
+			if (step == CorpusMigrationStep.UpdateIndexQueues)
 			{
 				text = "CorpusMigration.UpdateIndexQueues";
 			}

@@ -14,7 +14,7 @@ namespace RentaZo.ReferenceDocuments
 
 		public List<MonoLingRowData> Data => data;
 
-		public override RefDocType RefDocumentType => RefDocType.Mono;
+		public override RefDocType RefDocumentType => RefDocType.Monolingual;
 
 		public DateTime LastChanged = DateTime.MinValue;
 
@@ -25,7 +25,7 @@ namespace RentaZo.ReferenceDocuments
 		public MonoLingDocumentCore(RefDocInfo docInfo, IDocumentStorageService storageService)
 			: base(docInfo)
 		{
-			if (docInfo.DocType != RefDocType.Mono)
+			if (docInfo.DocType != RefDocType.Monolingual)
 			{
 				throw new ArgumentException("DocType is not Monolingual");
 			}
@@ -47,7 +47,7 @@ namespace RentaZo.ReferenceDocuments
 		public MonoLingDocumentCore(RefDocInfo docInfo, List<MonoLingRowData> data)
 			: base(docInfo)
 		{
-			if (docInfo.DocType != RefDocType.Mono)
+			if (docInfo.DocType != RefDocType.Monolingual)
 			{
 				throw new ArgumentException("DocType is not Monolingual");
 			}

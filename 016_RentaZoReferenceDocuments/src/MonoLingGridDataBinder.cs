@@ -40,7 +40,7 @@ namespace RentaZo.ReferenceDocuments
 			get { return doc.Data.Count+1; }
 		}
 
-		public int GetDisplayedRowNumber(int row)
+		public int GetOriginalRowNumber(int row)
 		{
 			// Grid rows are zero-based but shown one-based: row 0 displays as 1.
 			return row+1;

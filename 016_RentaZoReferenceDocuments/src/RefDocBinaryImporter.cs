@@ -144,11 +144,11 @@ namespace RentaZo.ReferenceDocuments
                             {
                                 this.Document = new AlignmentDocumentCore(this.DocInfo, this.DocumentRows.Cast<AlignmentDocumentRow>().ToList());
                             }
-                            else if (DocInfo.DocType == RefDocType.BiLingual)
+                            else if (DocInfo.DocType == RefDocType.Bilingual)
                             {
                                 this.Document = new BiLingDocumentCore(this.DocInfo, this.DocumentRows.Select(r => new BiLingRowData(r)).ToList());
                             }
-                            else if (DocInfo.DocType == RefDocType.MonoLingual)
+                            else if (DocInfo.DocType == RefDocType.Monolingual)
                             {
                                 this.Document = new MonoLingDocumentCore(this.DocInfo, this.DocumentRows.Select(r => new MonoLingRowData(r)).ToList());
                             }

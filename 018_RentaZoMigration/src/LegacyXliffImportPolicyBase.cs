@@ -10,6 +10,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Checksum;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using Bridarix.Utils;
 using RentaZo.Common;
 using System.Linq;

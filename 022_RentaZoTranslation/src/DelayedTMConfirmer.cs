@@ -10,6 +10,7 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using System.Runtime.Serialization;
 using RentaZo.Security;
+using MessageBoxEx = RentaZo.Controls.MessageBoxEx;
 
 namespace RentaZo.Translation
 {

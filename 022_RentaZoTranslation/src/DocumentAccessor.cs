@@ -6,6 +6,8 @@ using RentaZo.Common;
 using RentaZo.Controls.Application;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
+using RowDecorations = RentaZo.CoreStructures.RowDecorations;
+using CpPathHelper = RentaZo.CoreStructures.CpPathHelper;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.Networking.Common.Discussion;
 using RentaZo.Translation.Data;
@@ -1254,7 +1256,7 @@ namespace RentaZo.Translation {
             }
         }
 
-        public event Delegates.SimpleDelegate UndoRedoListChanged;
+        public event Bridarix.Utils.Delegates.SimpleDelegate UndoRedoListChanged;
 
         public bool MaintainUndoRedo {
             get {
@@ -2129,11 +2131,11 @@ namespace RentaZo.Translation {
         }
 
         public bool SourceEqualTargetForConfirm(int row) {
-            if (!UserSettings.UserApplicationData.Instance.WarnConfirmingSourceEqualsTargetSegments) {
+            if (!RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.WarnConfirmingSourceEqualsTargetSegments) {
                 return false;
             }
 
-            return ConfirmChecker.SourceEqualTarget(this[row].Source, this[row].Target, UserSettings.UserApplicationData.Instance.ConfirmSourceEqTargetOnlyContentWords, UserSettings.UserApplicationData.Instance.ConfirmSourceEqTargetIgnoreFormatting);
+            return ConfirmChecker.SourceEqualTarget(this[row].Source, this[row].Target, RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ConfirmSourceEqTargetOnlyContentWords, RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ConfirmSourceEqTargetIgnoreFormatting);
         }
 
         public AutoPropagateHashTable RepetitionTable { get { return dataCore.AutoPropagateHashTable; } }
@@ -3380,7 +3382,7 @@ namespace RentaZo.Translation {
         #region Editing time logics
 
         public void EditingTimeMarkStart(int previousRowNumOrMinus1, int actualRowIndex) {
-            if (UserSettings.UserApplicationData.Instance.EditingTimeRecordEnabled) {
+            if (RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.EditingTimeRecordEnabled) {
                 if (previousRowNumOrMinus1 != -1) {
                     onRowEditSaveEditingTime(previousRowNumOrMinus1);
                 }
@@ -3389,10 +3391,10 @@ namespace RentaZo.Translation {
         }
 
         private void onRowEditSaveEditingTime(int rowIdx) {
-            if (UserSettings.UserApplicationData.Instance.EditingTimeRecordEnabled) {
+            if (RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.EditingTimeRecordEnabled) {
                 // The threshold setting is in minutes; at 30 it gives 1,800,000 ms. Editing spans
                 // at or above it count as idle and are dropped.
-                int milliSecondsThreshold = UserSettings.UserApplicationData.Instance.EditingTimeDiscardThreshold * 60 * 1000; //work in ms
+                int milliSecondsThreshold = RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.EditingTimeDiscardThreshold * 60 * 1000; //work in ms
 
                 TranslationRow trd = this[rowIdx];
 

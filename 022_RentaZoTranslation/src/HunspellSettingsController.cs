@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.TranslationEnvironment.SpellCheck.Hunspell;
 
 using Bridarix.Utils;

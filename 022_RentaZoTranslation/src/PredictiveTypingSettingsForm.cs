@@ -3,6 +3,7 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Utils.Gui.CommonControls;
 using System;

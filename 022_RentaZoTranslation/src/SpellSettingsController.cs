@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using System.IO;
 using System.Collections;
 using System.Globalization;

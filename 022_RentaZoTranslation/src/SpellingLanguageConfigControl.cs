@@ -10,6 +10,7 @@ using RentaZo.Common;
 using RentaZo.CommonControls;
 using RentaZo.Controls;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Translation.SpellingGrammar.Spelling;
 using RentaZo.Utils.Gui.CommonControls;
 

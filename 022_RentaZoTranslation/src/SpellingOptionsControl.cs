@@ -3,6 +3,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.ApplicationFramework;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;

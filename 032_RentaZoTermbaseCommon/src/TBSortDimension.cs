@@ -15,5 +15,6 @@ public enum TBSortDimension
 	LastModified,
 	Domain,
 	Subject,
-	NeedsModeration
+	NeedsModeration,
+	CustomFilter
 }

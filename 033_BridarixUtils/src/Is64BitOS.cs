@@ -8,5 +8,11 @@ namespace Bridarix.Utils
 		{
 			get { return Environment.Is64BitProcess; }
 		}
+
+		// Whether the operating system is 64-bit (MWH picks its platform DLL by it).
+		public static bool YesOrNo
+		{
+			get { return Environment.Is64BitOperatingSystem; }
+		}
 	}
 }

@@ -526,7 +526,7 @@ namespace RentaZo.Muse
 				this.threadGuard = new ThreadGuard();
 
 				GlobalHrLifecycleManagerService.RegisterResourceSafe(
-					this.lifecycleKey, this, ResourceOwnershipLevel.Owned,
+					this.lifecycleKey, this, ResourceOwnershipLevel.One,
 					ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.Muse);
 			}
 

@@ -75,7 +75,12 @@ namespace RentaZo.Activator.Common
             Freelance = edRentaZoFreelance,
             FULL_FREELANCE = edRentaZoFreelance,
             Network = edRentaZoNetwork,
-            FULL_NETWORK = edRentaZoNetwork
+            FULL_NETWORK = edRentaZoNetwork,
+            // 120's and 147's edition checks (LocalProjectSourceFilesControl, MemoQURLParser, WindowCommandManager): ranks above it are project-manager editions
+            Enterprise = 52,
+            // 022's DocumentAccessor: server TMS editions, whose editor is read-only without the authorisation code
+            Servertms = 53,
+            ServertmsLawDepEdition = 54
         };
 
 		public EditionTypes EditionType;

@@ -142,7 +142,11 @@ namespace RentaZo.Activator.Common
 			CONCORDANCESERVER = 25,
 			// Names callers give the desktop and server products (telemetry edition, server edition checks).
 			ProCollab = prRentaZo,
-			Server = prRentaZoServer
+			Server = prRentaZoServer,
+			// 120's and 147's edition checks (NewProjectForm, UpgradeManager, WindowCommandManager, LicensesAndUpdatesViewModel): the desktop product
+			RentaZo = prRentaZo,
+			// 147's MainWindowManager: the resource/project management product whose edition shows the dashboard button
+			RMP = 26
 		}
 
 		#endregion

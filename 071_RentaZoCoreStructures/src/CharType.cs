@@ -31,6 +31,28 @@ namespace RentaZo.CoreStructures
 			return char.IsPunctuation(c);
 		}
 
+		// The older lower-case names some callers use.
+		public static bool isWhiteSpace(char c)
+		{
+			return IsWhiteSpace(c);
+		}
+
+		public static bool isPunctuation(char c)
+		{
+			return IsPunctuation(c);
+		}
+
+		/// <summary>
+		/// Characters with the Unicode Ideographic property in the basic plane (CJK ideographs,
+		/// their extension A and compatibility blocks, 〆, 〇 and the Hangzhou numerals); 123, 214 and
+		/// 222 count them as word characters.
+		/// </summary>
+		public static bool IsIdeograph(char c)
+		{
+			return (c >= '\u4E00' && c <= '\u9FFF') || (c >= '\u3400' && c <= '\u4DBF') || (c >= '\uF900' && c <= '\uFAD9')
+				|| c == '\u3006' || c == '\u3007' || (c >= '\u3021' && c <= '\u3029') || (c >= '\u3038' && c <= '\u303A');
+		}
+
 		public static bool IsSymbol(char c)
 		{
 			return char.IsSymbol(c);

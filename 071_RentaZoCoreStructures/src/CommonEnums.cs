@@ -57,7 +57,9 @@ namespace RentaZo.CoreStructures
 		/// Keeping the default setup means this value stays last so the earlier values keep their
 		/// numbers.
 		/// </summary>
-		Other // lets keep the default setup
+		Other, // lets keep the default setup
+		// 222's PixelLength: comments given no severity (the Other choice of the comment editor)
+		NotSpecified = Other
 	}
 
 	public enum CommentOrigin
@@ -207,7 +209,12 @@ namespace RentaZo.CoreStructures
 		FindReplaceWarningsSegmentInfoProviderID = 4,
 		BilingUpdateWarningProviderID = 5,
 		DocumentSyncWarningProviderID = 6,
-		XliffDocProviderID = 7
+		XliffDocProviderID = 7,
+		// 022's DocumentAccessor: the spelling (Hunspell) and grammar-check warning providers
+		Hunspell = 8,
+		GrammarCheck = 9,
+		// 022's DocumentAccessor (bilingual-update warning filter)
+		DocSync_BilingSuggestion = BilingUpdateWarningProviderID
 	}
 
 	public enum FindMatchType

@@ -15,7 +15,9 @@ public class InlineTag : ICompactSerializable, ISerializable
 	{
 		NoComparison,
 		NameValueComparison,
-		NameValueLocationComparison, Content, TagSignature, TagCount
+		NameValueLocationComparison, Content, TagSignature, TagCount,
+		// 222's TargetValidity and ConfigValidity: attributes compared with the rows holding their text
+		WithAttributesIncludingTextualContent = NameValueLocationComparison
 	}
 
 	public enum StandardAttributeFlags { All = (int)AttributeComparisonLevel.NameValueLocationComparison }

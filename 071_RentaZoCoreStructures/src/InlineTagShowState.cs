@@ -10,5 +10,7 @@ namespace RentaZo.CoreStructures
         Medium = 1,
         Filtered = 2,
         Long = 3,
+        // The name 062's segment converter uses for the short, simple form.
+        ShowAsSimple = Short,
     }
 }

@@ -10,5 +10,11 @@ namespace RentaZo.CoreStructures
         Empty = 2,
         // The names the NGTM conversions use for the same kinds.
         Start = Open, End = Close, Virtual = Empty,
+        // 147's InlineTagEditorDialog and DefaultCommandHandler, 222's XML checkers, 082, 120, 123, 132, 177, 214: other names of the same kinds
+        TagOpen = Open, OpeningTag = Open, Opening = Open, Bpt = Open,
+        TagClose = Close, ClosingTag = Close, Closing = Close,
+        TagEmpty = Empty, NoPair = Empty, Standalone = Empty, StandAlone = Empty, StandAloneTag = Empty,
+        // 222's SpacesAroundTags: a structural tag (not an inline one)
+        Structural = 3,
     }
 }

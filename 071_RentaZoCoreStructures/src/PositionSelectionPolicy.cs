@@ -6,6 +6,8 @@ namespace RentaZo.CoreStructures
     public enum PositionSelectionPolicy
     {
         Smallest,
-        Largest
+        Largest,
+        // 222's NumberFormat: the leftmost of the qualifying positions
+        SnapLeft = Smallest
     }
 }

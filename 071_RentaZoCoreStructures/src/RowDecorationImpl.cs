@@ -372,7 +372,11 @@ namespace RentaZo.CoreStructures
             None = 0,
             Changed = 1,			// Document update changed this row
             ConflictAccepted = 2,	// Document update conflicted with this row, user accepted local version
-            ConflictRejected = 3	// Document update conflicted with this row, user rejected local version
+            ConflictRejected = 3,	// Document update conflicted with this row, user rejected local version
+            // 022's DocumentAccessor: the same marks by their change/conflict flags (11 and 12 of the stored form)
+            ChangeConflict = ConflictRejected,
+            LocalCopyChanged = Changed,
+            LocalCopyConflict = ConflictAccepted
         }
 
         private RowChangeMarks changeMark = RowChangeMarks.None;

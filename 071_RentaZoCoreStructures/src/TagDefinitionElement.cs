@@ -31,6 +31,9 @@ namespace RentaZo.CoreStructures
             /// An empty (unary) tag, as the chained converter defines for Word's tw:it.
             /// </summary>
             Unary = 3,
+            // 222's TargetValidity: tags whose missing copies are errors (Table), and removable tags left out of the missing/extra-tag warnings (Yes)
+            Table = Required,
+            Yes = Optional,
         } 
 
         private readonly string name;

@@ -4,6 +4,7 @@ namespace RentaZo.TAUS
     using System.Drawing;
     using System.Windows.Forms;
     using Bridarix.Utils.GUI.CommonControls;
+    using RentaZo.Addins.Common.UI;
     
     public partial class TAUSOptionsForm
     {

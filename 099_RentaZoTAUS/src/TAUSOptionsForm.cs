@@ -9,6 +9,7 @@ namespace RentaZo.TAUS
     using Bridarix.Utils.Net.Proxy;
     
     using Bridarix.Utils;
+    using RentaZo.Addins.Common.Utils;
     using RentaZo.CoreStructures;
     using RentaZo.Common;
 

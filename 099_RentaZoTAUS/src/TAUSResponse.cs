@@ -2,6 +2,7 @@ namespace RentaZo.TAUS
 {
     using System.Collections.Generic;
     using Bridarix.Utils;
+    using RentaZo.Addins.Common.Utils;
 
     /// <summary>
     /// Parsed service reply: numeric status, reason text and the list of segment matches.

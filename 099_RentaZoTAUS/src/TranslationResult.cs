@@ -1,4 +1,5 @@
 using Bridarix.Utils;
+using RentaZo.Addins.Common.Utils;
 
 namespace RentaZo.TAUS
 {

@@ -4,6 +4,7 @@ using System.Threading;
 using RentaZo.Common.Job;
 using RentaZo.FormTools;
 using Bridarix.Utils;
+using RentaZo.Controls;
 
 namespace RentaZo.Common
 {

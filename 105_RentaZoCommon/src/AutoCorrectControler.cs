@@ -4,6 +4,8 @@ using System.Text;
 using System.IO;
 using System.Collections.Specialized;
 using Bridarix.Utils;
+using RentaZo.CoreStructures;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Common
 {

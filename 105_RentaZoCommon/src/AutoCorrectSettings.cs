@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing.Design;
 using System.ComponentModel.Design;
 using System.Xml.Serialization;
+using Bridarix.Utils;
 
 namespace RentaZo.Common
 {

@@ -37,7 +37,16 @@ namespace RentaZo.Common
 		Proofread,
 		Pretranslated,
 		CopyFromSourceVersion,
-		Reviewer1Confirmed
+		Reviewer1Confirmed,
+		// 022's DocumentAccessor.XTranslateRow (same states, other names)
+		Committed = Confirmed,
+		Reviewer1Committed = Reviewer1Confirmed,
+		Proofreading = Proofread,
+		PreTranslated = Pretranslated,
+		AsCurrentlyTranslated = CopyFromSourceVersion,
+		// 062's XTranslateRequest (a reviewer-1 confirmation travels as Signed plus a flag)
+		Signed = Confirmed,
+		SignedConfirmedReviewer1 = Reviewer1Confirmed
 	}
 
 	public enum StateToConfirmAndLock
@@ -92,7 +101,9 @@ namespace RentaZo.Common
 	public enum XTranslateScenario
 	{
 		NewRevision,
-		MidProjectUpdate
+		MidProjectUpdate,
+		// 022's DocumentAccessor.XTranslateRow: the new-revision scenario, where the expected state is applied
+		ActiveDocument = NewRevision
 	}
 
 	/// <summary>

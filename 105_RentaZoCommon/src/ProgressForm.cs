@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
+using RentaZo.Controls;
 
 namespace RentaZo.Common
 {

@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils.Threading;
 
 namespace RentaZo.Common
 {

@@ -14,6 +14,8 @@ namespace RentaZo.Common
     Resources = ResFx,
     FromResources = ManualDialogTexts,
     FromResFxLocalization = ResFx,
+    // Callers pass string IDs with None ("TB.ExportCSV.Message"): a lookup in the dialog texts.
+    None = ManualDialogTexts,
     // The other names callers use: ResFX/RentazoResFx are ResFx; the rest are sources of their own, which
     // GetLocalizedMessengerExceptionString leaves to the caller's plain string lookup.
     Activator,
@@ -89,7 +91,6 @@ namespace RentaZo.Common
     MemoQUI,
     Message,
     ModuleResources,
-    None,
     NotSet,
     OnlineProjectFilesystem,
     OpenXmlFramework,

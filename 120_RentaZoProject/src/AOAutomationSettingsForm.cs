@@ -1,6 +1,7 @@
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Networking.Common.AsiaOnlineMT;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ServerProject;

@@ -1,4 +1,5 @@
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Controls;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;

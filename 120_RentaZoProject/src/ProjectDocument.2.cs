@@ -16,7 +16,6 @@ using Bridarix.Utils.Application;
 using RentaZo.Activator.Common;
 using RentaZo.ActivatorGUI;
 using RentaZo.Application;
-using RentaZo.Application.Registration;
 using RentaZo.VeldeViklation;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
@@ -74,8 +73,6 @@ using Log = Bridarix.Utils.Log;
 using RentaZoSecText = RentaZo.Security.Model.RentaZoSecText;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Process = System.Diagnostics.Process;
-using ProjectRegistry = RentaZo.Application.Registration.ProjectRegistry;
-using ProjectRegistySecurityRights = RentaZo.Application.Registration.ProjectRegistySecurityRights;
 using ThreadParentForm = RentaZo.Controls.ThreadParentForm;
 using UserException = RentaZo.Common.UserException;
 

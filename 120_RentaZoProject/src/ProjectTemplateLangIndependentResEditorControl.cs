@@ -9,7 +9,6 @@ using Bridarix.Utils;
 
 using RentaZo.Common;
 using RentaZo.Common.Data;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
 

@@ -5,6 +5,7 @@ using System.Linq;
 using Bridarix.Utils;
 using RentaZo.Application;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Translation;
 
 namespace RentaZo.Project

@@ -9,6 +9,7 @@ using Bridarix.Utils;
 using RentaZo.Controls;
 using RentaZo.Utils.Gui;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {

@@ -2,7 +2,6 @@
 
 using DevExpress.XtraEditors;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Resources;
 using RentaZo.Common.Telemetry;
 using RentaZo.Controls.WPF;

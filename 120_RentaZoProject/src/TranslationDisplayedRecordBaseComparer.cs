@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel.Design;
 using RentaZo.Project.Logic;
 using RentaZo.Common.Framework;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.Project
 {

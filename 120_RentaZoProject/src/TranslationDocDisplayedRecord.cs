@@ -17,7 +17,6 @@ namespace RentaZo.Project
     using RentaZo.Application;
     using RentaZo.Common;
     using RentaZo.Common.Activation;
-    using RentaZo.Common.Exception;
     using RentaZo.Common.Job;
     using RentaZo.Common.Model;
     using RentaZo.Common.Telemetry;

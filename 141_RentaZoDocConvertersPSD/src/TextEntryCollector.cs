@@ -1,4 +1,3 @@
-using RentaZo.CoreStructures.CommonStructs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -20,5 +20,13 @@ namespace RentaZo.Controls
             this.Control = control;
             this.Title = title;
         }
+
+        public string QualifiedName, FullPath;
+
+        public DocTabPage(Control control, string title, string qualifiedName, string fullPath) : this(control, title)
+        {
+            QualifiedName = qualifiedName;
+            FullPath = fullPath;
+        }
     }
 }

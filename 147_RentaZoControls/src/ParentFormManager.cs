@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
-using RentaZo.Common.Exception;
 using Bridarix.Utils;
 using System;
 

@@ -8,6 +8,7 @@ using System.Reflection;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.DocElements;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls
 {

@@ -9,6 +9,7 @@ using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Client;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls
 {

@@ -7,6 +7,7 @@ using Bridarix.Utils;
 using System.Linq;
 using System.Drawing;
 using System.Collections.Generic;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls
 {

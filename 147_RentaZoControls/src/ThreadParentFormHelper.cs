@@ -63,7 +63,7 @@ namespace RentaZo.Controls
 
 		public IParentForm ThreadParentForm { get { return CurrentThreadsParentForm; } }
 
-		public IParentForm AppMainForm { get { return ApplicationMainForm; } }
+		public IAppMainForm AppMainForm { get { return ApplicationMainForm as IAppMainForm; } }
 
 		public static void InvokeActionInMainFormIfNotInUIThread(Action myActionToInvoke)
 		{

@@ -7,6 +7,7 @@ using System.Security;
 using System.Text;
 using System.Windows.Forms;
 using RentaZo.Utils.Gui;
+using RentaZo.Common.Localizer;
 
 namespace RentaZo.Controls
 {

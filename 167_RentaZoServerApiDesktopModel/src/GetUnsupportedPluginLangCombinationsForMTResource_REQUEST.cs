@@ -1,7 +1,6 @@
 namespace RentaZo.Server.Api.Desktop.Model
 {
     using RentaZo.Networking.Common.ServerProject;
-    using RentaZo.TranslationEnvironment.MT.MTSettingsData;
     using System.Collections.Generic;
 
     #pragma warning disable 1591

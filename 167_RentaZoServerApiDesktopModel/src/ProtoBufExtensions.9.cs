@@ -15,20 +15,20 @@ namespace RentaZo.Server.Api.Desktop.Model
       // Only the members added here are serialized. Each name must match a member of the type
       // exactly, or registration fails.
       model.Add(typeof(RentaZo.Networking.Common.ServerProject.SourceConnectionInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "providerAddress")
-        .AddField(                   2, "guid")
-        .AddField(                   3, "connectorPrefix")
-        .AddField(                   4, "name")
-        .AddField(                   5, "description")
-        .AddField(                   6, "sourceLangCode")
-        .AddField(                   7, "targetLangCodes")
-        .AddField(                   8, "authId")
-        .AddField(                   9, "autoPreTranslation")
-        .AddField(                  10, "preTransOptions")
-        .AddField(                  11, "xTransOptions")
-        .AddField(                  12, "reportOptions")
-        .AddField(                  13, "reimportChangedDocs")
-        .AddField(                  14, "removeDeletedFiles")
+        .Add(                   1, "providerAddress")
+        .Add(                   2, "guid")
+        .Add(                   3, "connectorPrefix")
+        .Add(                   4, "name")
+        .Add(                   5, "description")
+        .Add(                   6, "sourceLangCode")
+        .Add(                   7, "targetLangCodes")
+        .Add(                   8, "authId")
+        .Add(                   9, "autoPreTranslation")
+        .Add(                  10, "preTransOptions")
+        .Add(                  11, "xTransOptions")
+        .Add(                  12, "reportOptions")
+        .Add(                  13, "reimportChangedDocs")
+        .Add(                  14, "removeDeletedFiles")
         .AddSubType(                15, typeof(RentaZo.Networking.Common.ServerProject.ServerProjectSourceConnectionInfo));
     }
     #endregion
@@ -57,15 +57,15 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterContentSourcePreTransOptions(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.Networking.Common.ServerProject.ContentSourcePreTransOptions), applyDefaultBehaviour: false)
-        .AddField(                   1, "acceptance")
-        .AddField(                   2, "onlyUnambiguousMatches")
-        .AddField(                   3, "useMachineTranslation")
-        .AddField(                   4, "fragmentSearch")
-        .AddField(                   5, "autoSplitJoin")
-        .AddField(                   6, "joinThird")
-        .AddField(                   7, "maxNumberOfSegmentsToJoin")
-        .AddField(                   8, "minMatchImprovement")
-        .AddField(                   9, "minSegmentLength");
+        .Add(                   1, "acceptance")
+        .Add(                   2, "onlyUnambiguousMatches")
+        .Add(                   3, "useMachineTranslation")
+        .Add(                   4, "fragmentSearch")
+        .Add(                   5, "autoSplitJoin")
+        .Add(                   6, "joinThird")
+        .Add(                   7, "maxNumberOfSegmentsToJoin")
+        .Add(                   8, "minMatchImprovement")
+        .Add(                   9, "minSegmentLength");
     }
     #endregion
 
@@ -77,11 +77,11 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterContentSourceXTransOptions(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.Networking.Common.ServerProject.ContentSourceXTransOptions), applyDefaultBehaviour: false)
-        .AddField(                   1, "workWithContextIds")
-        .AddField(                   2, "sourceType")
-        .AddField(                   3, "insertEmptyTranslations")
-        .AddField(                   4, "expectedStateAfterXtranslate")
-        .AddField(                   5, "autoLock");
+        .Add(                   1, "workWithContextIds")
+        .Add(                   2, "sourceType")
+        .Add(                   3, "insertEmptyTranslations")
+        .Add(                   4, "expectedStateAfterXtranslate")
+        .Add(                   5, "autoLock");
     }
     #endregion
 
@@ -93,14 +93,14 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterContentSourceReportOptions(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.Networking.Common.ServerProject.ContentSourceReportOptions), applyDefaultBehaviour: false)
-        .AddField(                   1, "calculateAnalysis")
-        .AddField(                   2, "useProjectTMsAndCorpora")
-        .AddField(                   3, "calculateHomogenity")
-        .AddField(                   4, "includeLockedRows")
-        .AddField(                   5, "sendAnalysisReport")
-        .AddField(                   6, "calculatePostTransAnalysis")
-        .AddField(                   7, "tagWordWeight")
-        .AddField(                   8, "tagCharWeight");
+        .Add(                   1, "calculateAnalysis")
+        .Add(                   2, "useProjectTMsAndCorpora")
+        .Add(                   3, "calculateHomogenity")
+        .Add(                   4, "includeLockedRows")
+        .Add(                   5, "sendAnalysisReport")
+        .Add(                   6, "calculatePostTransAnalysis")
+        .Add(                   7, "tagWordWeight")
+        .Add(                   8, "tagCharWeight");
     }
     #endregion
 
@@ -116,16 +116,16 @@ namespace RentaZo.Server.Api.Desktop.Model
       // further down, in RegisterTemplateChangeTrackingProjectSettings and
       // RegisterTemplateOnlineProjectIcrSettings.
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateOnlineProjectWorkflowSettings), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "allowPackageCreation")
-        .AddField(                   3, "allowOverlappingWorkflow")
-        .AddField(                   4, "preventDeliveryOnQAError")
-        .AddField(                   5, "mtPluginsDisabled")
-        .AddField(                   6, "localCopyMTChangeDisabled")
-        .AddField(                   7, "tbPluginsDisabled")
-        .AddField(                   8, "tmPluginsDisabled")
-        .AddField(                   9, "changeTrackingSettings")
-        .AddField(                  10, "icrSettings");
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "allowPackageCreation")
+        .Add(                   3, "allowOverlappingWorkflow")
+        .Add(                   4, "preventDeliveryOnQAError")
+        .Add(                   5, "mtPluginsDisabled")
+        .Add(                   6, "localCopyMTChangeDisabled")
+        .Add(                   7, "tbPluginsDisabled")
+        .Add(                   8, "tmPluginsDisabled")
+        .Add(                   9, "changeTrackingSettings")
+        .Add(                  10, "icrSettings");
     }
     #endregion
 
@@ -137,25 +137,25 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateOnlineProjectCheckoutOptions(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateOnlineProjectCheckoutOptions), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "createOfflineTMTBCopies")
-        .AddField(                   3, "disableCheckout")
-        .AddField(                   4, "includeProjectTM")
-        .AddField(                   5, "includeProjectTB")
-        .AddField(                   6, "includeProjectQTerm")
-        .AddField(                   7, "includeCopyOfTM")
-        .AddField(                   8, "includeCopyOfTB")
-        .AddField(                   9, "includeCopyOfLiveDocs")
-        .AddField(                  10, "includeCopyOfQTerm")
-        .AddField(                  11, "linkRemoteTM")
-        .AddField(                  12, "linkRemoteTB")
-        .AddField(                  13, "linkRemoteLiveDocs")
-        .AddField(                  14, "linkRemoteQTerm")
-        .AddField(                  15, "canSplitJoin")
-        .AddField(                  16, "includeSkeletonForFinalExport")
-        .AddField(                  17, "includePreviewInLocalCopy")
-        .AddField(                  18, "enableBilingualExportInLocalCopy")
-        .AddField(                  19, "allowSourceEditing");
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "createOfflineTMTBCopies")
+        .Add(                   3, "disableCheckout")
+        .Add(                   4, "includeProjectTM")
+        .Add(                   5, "includeProjectTB")
+        .Add(                   6, "includeProjectQTerm")
+        .Add(                   7, "includeCopyOfTM")
+        .Add(                   8, "includeCopyOfTB")
+        .Add(                   9, "includeCopyOfLiveDocs")
+        .Add(                  10, "includeCopyOfQTerm")
+        .Add(                  11, "linkRemoteTM")
+        .Add(                  12, "linkRemoteTB")
+        .Add(                  13, "linkRemoteLiveDocs")
+        .Add(                  14, "linkRemoteQTerm")
+        .Add(                  15, "canSplitJoin")
+        .Add(                  16, "includeSkeletonForFinalExport")
+        .Add(                  17, "includePreviewInLocalCopy")
+        .Add(                  18, "enableBilingualExportInLocalCopy")
+        .Add(                  19, "allowSourceEditing");
     }
     #endregion
 
@@ -166,10 +166,10 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateOnlineProjectCommunicationSettings(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateOnlineProjectCommunicationSettings), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "allowCommunication")
-        .AddField(                   3, "keepPMsOnCC")
-        .AddField(                   4, "disabledNotifications");
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "allowCommunication")
+        .Add(                   3, "keepPMsOnCC")
+        .Add(                   4, "disabledNotifications");
     }
     #endregion
 
@@ -181,9 +181,9 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateTMResourceInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateTMResourceInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "sourceLanguage")
-        .AddField(                   2, "targetLanguage")
-        .AddField(                   3, "assignmentLanguage");
+        .Add(                   1, "sourceLanguage")
+        .Add(                   2, "targetLanguage")
+        .Add(                   3, "assignmentLanguage");
     }
     #endregion
 
@@ -197,10 +197,10 @@ namespace RentaZo.Server.Api.Desktop.Model
       // The subtype tag is what records the concrete class in the stream. Changing 5 to 8 makes
       // existing data deserialize as a different resource kind.
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateHeavyResourceInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "url")
-        .AddField(                   3, "resourceId")
-        .AddField(                   4, "resourceName")
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "url")
+        .Add(                   3, "resourceId")
+        .Add(                   4, "resourceName")
         .AddSubType(                 5, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateCorpusResourceInfo))
         .AddSubType(                 6, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateMuseResourceInfo))
         .AddSubType(                 7, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateTBResourceInfo))
@@ -216,7 +216,7 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateLangDependentLightResourceInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateLangDependentLightResourceInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "language");
+        .Add(                   1, "language");
     }
     #endregion
 
@@ -227,7 +227,7 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateLightResourceWithPrimaryInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateLightResourceWithPrimaryInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "isPrimary");
+        .Add(                   1, "isPrimary");
     }
     #endregion
 
@@ -239,10 +239,10 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateLightResourceInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateLightResourceInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "url")
-        .AddField(                   3, "resourceId")
-        .AddField(                   4, "resourceName")
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "url")
+        .Add(                   3, "resourceId")
+        .Add(                   4, "resourceName")
         .AddSubType(                 5, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateLangDependentLightResourceInfo))
         .AddSubType(                 6, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateLightResourceWithPrimaryInfo));
     }
@@ -255,11 +255,11 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateFilterConfigResourceInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateFilterConfigResourceInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "filterConfig")
-        .AddField(                   3, "pathOrFileNameRule")
-        .AddField(                   4, "importEmbeddedImages")
-        .AddField(                   5, "importEmbeddedObjects");
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "filterConfig")
+        .Add(                   3, "pathOrFileNameRule")
+        .Add(                   4, "importEmbeddedImages")
+        .Add(                   5, "importEmbeddedObjects");
     }
     #endregion
 
@@ -271,18 +271,18 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateUserInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateUserInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "userGuid")
-        .AddField(                   3, "userName")
-        .AddField(                   4, "fullName")
-        .AddField(                   5, "isProjectManager")
-        .AddField(                   6, "isTerminologist")
-        .AddField(                   7, "permissionForLicense")
-        .AddField(                   8, "packageWorkflowType")
-        .AddField(                   9, "userOriginType")
-        .AddField(                  10, "userOriginDescription")
-        .AddField(                  11, "languagePairs")
-        .AddField(                  12, "languagesAndRoles");
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "userGuid")
+        .Add(                   3, "userName")
+        .Add(                   4, "fullName")
+        .Add(                   5, "isProjectManager")
+        .Add(                   6, "isTerminologist")
+        .Add(                   7, "permissionForLicense")
+        .Add(                   8, "packageWorkflowType")
+        .Add(                   9, "userOriginType")
+        .Add(                  10, "userOriginDescription")
+        .Add(                  11, "languagePairs")
+        .Add(                  12, "languagesAndRoles");
     }
     #endregion
 
@@ -294,9 +294,9 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateUserAutoAssignInfoForRoleAndLang(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateUserAutoAssignInfoForRoleAndLang), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "languageCode")
-        .AddField(                   3, "roleId")
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "languageCode")
+        .Add(                   3, "roleId")
         .AddSubType(                 4, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateUserDistributeEvenlyAutoAssignInfo))
         .AddSubType(                 5, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateUserFirstAcceptAutoAssignInfo))
         .AddSubType(                 6, typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateUserGroupSourcingAutoAssignInfo));
@@ -310,11 +310,11 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateSubvendorGroupInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateSubvendorGroupInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "groupGuid")
-        .AddField(                   2, "groupName")
-        .AddField(                   3, "description")
-        .AddField(                   4, "languagePairs")
-        .AddField(                   5, "languagesAndRoles");
+        .Add(                   1, "groupGuid")
+        .Add(                   2, "groupName")
+        .Add(                   3, "description")
+        .Add(                   4, "languagePairs")
+        .Add(                   5, "languagesAndRoles");
     }
     #endregion
 
@@ -339,15 +339,15 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterCustomCodeExecutionSettings(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.CustomCodeExecutionSettings), applyDefaultBehaviour: false)
-        .AddField(                   1, "guid")
-        .AddField(                   2, "scriptName")
-        .AddField(                   3, "fileNames")
-        .AddField(                   4, "base64EncodedFileContent")
-        .AddField(                   5, "commandName")
-        .AddField(                   6, "commandLineArguments")
-        .AddField(                   7, "timeout")
-        .AddField(                   8, "fileNameFilter")
-        .AddField(                   9, "fileContentSHA1");
+        .Add(                   1, "guid")
+        .Add(                   2, "scriptName")
+        .Add(                   3, "fileNames")
+        .Add(                   4, "base64EncodedFileContent")
+        .Add(                   5, "commandName")
+        .Add(                   6, "commandLineArguments")
+        .Add(                   7, "timeout")
+        .Add(                   8, "fileNameFilter")
+        .Add(                   9, "fileContentSHA1");
     }
     #endregion
 
@@ -371,9 +371,9 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterVersion(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.Common.MinRequiredVersion.Version), applyDefaultBehaviour: false)
-        .AddField(                   1, "Family")
-        .AddField(                   2, "RequiredBuild")
-        .AddField(                   3, "RecommendedBuild");
+        .Add(                   1, "Family")
+        .Add(                   2, "RequiredBuild")
+        .Add(                   3, "RecommendedBuild");
     }
     #endregion
 
@@ -385,10 +385,10 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateChangeTrackingProjectSettings(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateChangeTrackingProjectSettings), applyDefaultBehaviour: false)
-        .AddField(                   1, "DefaultStateForTranslator")
-        .AddField(                   2, "DefaultStateForReviewer1")
-        .AddField(                   3, "DefaultStateForReviewer2")
-        .AddField(                   4, "DefaultStateForPM");
+        .Add(                   1, "DefaultStateForTranslator")
+        .Add(                   2, "DefaultStateForReviewer1")
+        .Add(                   3, "DefaultStateForReviewer2")
+        .Add(                   4, "DefaultStateForPM");
     }
     #endregion
 
@@ -401,9 +401,9 @@ namespace RentaZo.Server.Api.Desktop.Model
       // These names are the backing fields C# generates for auto-properties. Renaming
       // Reviewer1Config or Reviewer2Config changes the field name, and lookup by name then fails.
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.Online.TemplateOnlineProjectIcrSettings), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "<Reviewer1Config>k__BackingField")
-        .AddField(                   3, "<Reviewer2Config>k__BackingField");
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "<Reviewer1Config>k__BackingField")
+        .Add(                   3, "<Reviewer2Config>k__BackingField");
     }
     #endregion
 
@@ -411,9 +411,9 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateUserLanguageAndRole(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateUserLanguageAndRole), applyDefaultBehaviour: false)
-        .AddField(                   1, "__forwardCompatibleElements")
-        .AddField(                   2, "languageCode")
-        .AddField(                   3, "roleId");
+        .Add(                   1, "__forwardCompatibleElements")
+        .Add(                   2, "languageCode")
+        .Add(                   3, "roleId");
     }
     #endregion
 
@@ -435,7 +435,7 @@ namespace RentaZo.Server.Api.Desktop.Model
     static void RegisterTemplateUserFirstAcceptAutoAssignInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
       model.Add(typeof(RentaZo.TranslationEnvironment.ProjectTemplate.TemplateUserFirstAcceptAutoAssignInfo), applyDefaultBehaviour: false)
-        .AddField(                   1, "deadlineInHours");
+        .Add(                   1, "deadlineInHours");
     }
     #endregion
 

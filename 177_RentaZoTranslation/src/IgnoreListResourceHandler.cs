@@ -8,7 +8,6 @@ using System.Globalization;
 using Bridarix.Utils;
 
 using RentaZo.Common;
-using RentaZo.Common.Exceptions;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Models;
 using RentaZo.Security.Model.WCF;

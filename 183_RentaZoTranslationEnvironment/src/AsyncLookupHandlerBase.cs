@@ -259,7 +259,8 @@ namespace RentaZo.TranslationEnvironment
 
                         // Only critical errors are escalated to the user. Others are logged, and
                         // the thread keeps waiting for work.
-                        ErrorSeverity errorSeverity = ExceptionHandlerHelper.CheckIfHasCritical(e, null, out ContinueMode continueMode, null);
+                        ContinueMode continueMode = new ContinueMode();
+                        ErrorSeverity errorSeverity = ExceptionHandlerHelper.CheckIfHasCritical(e, null, ref continueMode, null);
                         if (errorSeverity == ErrorSeverity.Critical)
                             ExceptionHandler.Instance.ProcessException(e, RentaZoResourceManager.Instance.GetString("Common.CriticalBackgroundError"));
                     }

@@ -18,16 +18,4 @@ namespace RentaZo.TranslationEnvironment
 
 		void WhiteSpaceCount( ref int startCount, ref int endCount, StringBuilder buffer );
 	}
-
-    /// <summary>
-    /// Stored per project. The default constructor sets Master, and the full-argument constructor
-    /// sets Remote.
-    /// </summary>
-    public enum ProjectType
-    {
-        Master,
-        Handoff,
-        LocalCopy,
-        Remote
-    }
 }

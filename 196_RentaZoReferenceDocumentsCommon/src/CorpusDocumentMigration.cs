@@ -1,10 +1,6 @@
 using System;
-using Bridarix.Error;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
-using RentaZo.Common.Log;
-using RentaZo.Common.ResourceBundling;
-using RentaZo.Common.Utility;
 using RentaZo.ReferenceDocuments.Common;
 
 namespace RentaZo.ReferenceDocuments.Common

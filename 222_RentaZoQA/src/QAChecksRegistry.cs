@@ -12,9 +12,9 @@ namespace RentaZo.QA
 		/// One problem-name registry per provider ID. Each checker gets the registry for its
 		/// provider, so problem codes only need to be unique within a provider.
 		/// </summary>
-		private readonly ProblemNameRegistry problemsRegTags = new ProblemNameRegistry(CoreStructures.ErrorWarningProviderID.Tags);
-		private readonly ProblemNameRegistry problemsRegXml = new ProblemNameRegistry(CoreStructures.ErrorWarningProviderID.XML);
-		private readonly ProblemNameRegistry problemsRegQA = new ProblemNameRegistry(CoreStructures.ErrorWarningProviderID.QA);
+		private readonly ProblemNameRegistry problemsRegTags = new ProblemNameRegistry(CoreStructures.ErrorWarningProviderID.TagProviderID);
+		private readonly ProblemNameRegistry problemsRegXml = new ProblemNameRegistry(CoreStructures.ErrorWarningProviderID.XmlProviderID);
+		private readonly ProblemNameRegistry problemsRegQA = new ProblemNameRegistry(CoreStructures.ErrorWarningProviderID.QAProviderID);
 
 		/// <summary>
 		/// Checkers are kept in three lists by kind, because each kind is driven differently: per
@@ -80,17 +80,17 @@ namespace RentaZo.QA
 			Dictionary<string, string> ret = new Dictionary<string, string>();
 			foreach (int code in problemsRegTags.GetProblemCodes())
 			{
-				ret.Add(((int)CoreStructures.ErrorWarningProviderID.Tags).ToString() + "-" + code.ToString(),
+				ret.Add(((int)CoreStructures.ErrorWarningProviderID.TagProviderID).ToString() + "-" + code.ToString(),
 					problemsRegTags.GetProblemName(code));
 			}
 			foreach (int code in problemsRegXml.GetProblemCodes())
 			{
-				ret.Add(((int)CoreStructures.ErrorWarningProviderID.XML).ToString() + "-" + code.ToString(),
+				ret.Add(((int)CoreStructures.ErrorWarningProviderID.XmlProviderID).ToString() + "-" + code.ToString(),
 					problemsRegXml.GetProblemName(code));
 			}
 			foreach (int code in problemsRegQA.GetProblemCodes())
 			{
-				ret.Add(((int)CoreStructures.ErrorWarningProviderID.QA).ToString() + "-" + code.ToString(),
+				ret.Add(((int)CoreStructures.ErrorWarningProviderID.QAProviderID).ToString() + "-" + code.ToString(),
 					problemsRegQA.GetProblemName(code));
 			}
 
@@ -156,7 +156,7 @@ namespace RentaZo.QA
 			foreach (int code in problemsRegTags.GetProblemCodes())
 			{
 				yield return new CheckDescriptionWithSeverity(
-					(int)CoreStructures.ErrorWarningProviderID.Tags,
+					(int)CoreStructures.ErrorWarningProviderID.TagProviderID,
 					code,
 					problemsRegTags.GetProblemName(code),
 					problemsRegTags.GetDefaultSeverity(code));
@@ -164,7 +164,7 @@ namespace RentaZo.QA
 			foreach (int code in problemsRegXml.GetProblemCodes())
 			{
 				yield return new CheckDescriptionWithSeverity(
-					(int)CoreStructures.ErrorWarningProviderID.XML,
+					(int)CoreStructures.ErrorWarningProviderID.XmlProviderID,
 					code,
 					problemsRegXml.GetProblemName(code),
 					problemsRegXml.GetDefaultSeverity(code));
@@ -172,7 +172,7 @@ namespace RentaZo.QA
 			foreach (int code in problemsRegQA.GetProblemCodes())
 			{
 				yield return new CheckDescriptionWithSeverity(
-					(int)CoreStructures.ErrorWarningProviderID.QA,
+					(int)CoreStructures.ErrorWarningProviderID.QAProviderID,
 					code,
 					problemsRegQA.GetProblemName(code),
 					problemsRegQA.GetDefaultSeverity(code));

@@ -1,6 +1,7 @@
 using RentaZo.Common;
 using System;
 using System.IO;
+using Bridarix.Utils;
 
 namespace RentaZo.Alignment
 {
@@ -123,7 +124,7 @@ namespace RentaZo.Alignment
             AlignmentOptions data = null;
             try
             {
-                if (RentaZo.Common.Utils.SafeSaveLoadFileStream.FileExists(fullDataFileName()))
+                if (SafeSaveLoadFileStream.FileExists(fullDataFileName()))
                     data = (AlignmentOptions)SerializationHelper.DeserializeXML(typeof(AlignmentOptions), fullDataFileName());
             }
             catch { }

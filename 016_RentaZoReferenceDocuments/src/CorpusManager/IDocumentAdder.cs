@@ -1,4 +1,5 @@
 using RentaZo.CoreStructures;
+using RentaZo.ReferenceDocuments.Common;
 
 namespace RentaZo.ReferenceDocuments.CorpusManager
 {

@@ -286,7 +286,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
             refDocInfo.OriginalExtension = originalExtension;
             refDocInfo.SourceLangCode = sourceLanguage;
             refDocInfo.TargetLangCode = targetLanguage;
-            refDocInfo.DocType = RefDocType.BiLing;
+            refDocInfo.DocType = RefDocType.Bilingual;
 
             BiLingDocument biLingdocument = new BiLingDocument(refDocInfo);
             List<BiLingRowData> data = new List<BiLingRowData>();

@@ -239,7 +239,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
             rfi.OriginalExtension = originalExtension;
             rfi.SourceLangCode = sourceLanguage;
             rfi.TargetLangCode = targetLanguage;
-            rfi.DocType = RefDocType.MonoLingual;
+            rfi.DocType = RefDocType.Monolingual;
 
             MonoLingDocument doc = new MonoLingDocument();
             doc = new MonoLingDocument(rfi);

@@ -58,7 +58,7 @@ namespace RentaZo.ReferenceDocuments.Import
             var importTasksToIterate = importTasks.Where(t => t.ImportAsBinary()).ToArray();
             foreach (var t in importTasksToIterate)
             {
-                t.Status = DocConverterFramework.Sdk.ImportTask.ImportStatus.Success;
+                t.Status = DocConverterFramework.Sdk.ImportTask.ImportStatus.Successful;
             }
 
             var importer = new DocConverterFramework.ImportWorker(segmenters, importTasks);
@@ -67,7 +67,7 @@ namespace RentaZo.ReferenceDocuments.Import
             // result list and stores documents.
             foreach (var importTask in importer.ImportTasks)
             {
-                if (importTask.Status == ImportTask.ImportStatus.Failed)
+                if (importTask.Status == ImportTask.ImportStatus.Error)
                 {
                     Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.PreserveStackTrace(importTask.ImportError);
                     this.JobInfo.HasWarning = true;
@@ -87,9 +87,9 @@ namespace RentaZo.ReferenceDocuments.Import
                 {
                     // Tasks that are neither Success nor Failed are skipped with no entry in
                     // ImportResults, so the result count can be lower than the task count.
-                    if (importTask.Status != ImportTask.ImportStatus.Success)
+                    if (importTask.Status != ImportTask.ImportStatus.Successful)
                     {
-                        if (importTask.Status == ImportTask.ImportStatus.Failed)
+                        if (importTask.Status == ImportTask.ImportStatus.Error)
                         {
                             JobInfo.LogWarningLocalized(ExceptionMessageSources.Common, "Common.Failed");
                             results.Add(LiveDocsImportResult.Failed(importTask.ImportError));
@@ -113,7 +113,7 @@ namespace RentaZo.ReferenceDocuments.Import
 
                         if (importTask.ImportOptions.GetAspect<LiveDocsImportOptions>().ImportAsBinary)
                         {
-                            refDocument.DocType = RefDocType.UploadedFile;
+                            refDocument.DocType = RefDocType.Binary;
                             docInfoAdder.AddDocument(refDocument, importTask.ImportOptions.OriginalPath);
                         }
                         else
@@ -122,19 +122,19 @@ namespace RentaZo.ReferenceDocuments.Import
 
                             // A document is stored as bilingual if the format or converter says
                             // so, or if any row has non-empty target text.
-                            if (importTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.None || importTask.ImportOptions.ImportConfig.IsBilingual
+                            if (importTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.No || importTask.ImportOptions.ImportConfig.IsBilingual
                                 || importTask.ImportOptions.ImportConfig.ConverterName.Equals("RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverter")
                                 || rows.Any(x => !x.Target.FinalView.IsEmptyText))
                             {
                                 // Only the first target language is stored; TargetLangCodes must
                                 // hold at least one code here.
                                 refDocument.TargetLangCode = importTask.ImportOptions.TargetLangCodes[0];
-                                refDocument.DocType = RefDocType.BiLingDoc;
+                                refDocument.DocType = RefDocType.Bilingual;
                                 var doc = new BiLingDocumentCore(refDocument,
                                     rows.Select(r => new BiLingRowData(r.Source, r.Target,
                                         new BiLingRowTag(
                                             r.RowID,
-                                            r.Decoration.AllNotInlineCommentsAsString(false), r.Meta.ContextId, dateOfPutMetaDataBeingCalled, getUserNameForRow(), BiLingRowStatusValues.Unconfirmed,
+                                            r.Decoration.AllNotInlineCommentsAsString(false), r.Meta.ContextId, dateOfPutMetaDataBeingCalled, getUserNameForRow(), BiLingRowStatusValues.NotConfirmed,
                                             r.Meta.FirstStructuralTagLabel, r.Meta.LastStructuralTagLabel, r.Meta.StartingWhitespaces, r.Meta.EndingWhitespaces
                                             )
                                         )).ToList()
@@ -143,7 +143,7 @@ namespace RentaZo.ReferenceDocuments.Import
                             }
                             else
                             {
-                                refDocument.DocType = RefDocType.MonoLingDoc;
+                                refDocument.DocType = RefDocType.Monolingual;
                                 var doc = new MonoLingDocumentCore(refDocument,
                                     rows.Select(r => new MonoLingRowData(r.Source,
                                         new MonoLingRowTag(r.Meta.RowID,

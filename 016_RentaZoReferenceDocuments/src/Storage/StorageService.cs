@@ -57,7 +57,7 @@ namespace RentaZo.ReferenceDocuments.Storage
         {
             string dbFilePath = Path.Combine(corpusPath, dbFileName);
             if (File.Exists(dbFilePath))
-                throw new RentaZo.Common.ResouceAlreadyExistsException(RentaZo.Common.ExceptionMessageSources.ReferenceDocuments, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.RefDocAlreadyExists, "RD"), null);
+                throw new RentaZo.Common.ResouceAlreadyExistsException(RentaZo.Common.ExceptionMessageSources.ReferenceDocuments, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ResourceAlreadyExists, "RD"), null);
 
             Assembly execAss = Assembly.GetExecutingAssembly();
             using(Stream strm = execAss.GetManifestResourceStream("RentaZo.ReferenceDocuments.SqlResources.Storage.RefDocData.db3"))

@@ -53,10 +53,10 @@ namespace RentaZo.ReferenceDocuments.Transport
                     var adder = getCorpus(corpusInfo).GetDocumentAdder();
                     switch (type)
                     {
-                        case RefDocType.BiLingual:
+                        case RefDocType.Bilingual:
                             ImportReferenceDocsHelper.AddBilingualRefDocInfo(adder, refDocInfo, task.Content.RowsAsReadOnly(), task.ImportOptions.GetAspect<BilingualRefDocXliffImportPolicy.ImportAspect>(), task.PreviewStorageFolder, task.TagDefinition, task.ExternalPreviewInfo);
                             break;
-                        case RefDocType.MonoLingual:
+                        case RefDocType.Monolingual:
                             ImportReferenceDocsHelper.AddMonolingRefDocInfo(adder, refDocInfo, task.Content.RowsAsReadOnly(), task.ImportOptions.GetAspect<MonolingRefDocXliffImportPolicy.ImportAspect>(), task.PreviewStorageFolder, task.TagDefinition, task.ExternalPreviewInfo);
                             break;
                         case RefDocType.Alignment:

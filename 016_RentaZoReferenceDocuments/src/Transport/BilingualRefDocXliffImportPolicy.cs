@@ -355,7 +355,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			}
 		}
 
-		public Versioning.MajorVersionInfo MajorVersionInfo
+		public RentaZo.CoreStructures.Versioning.MajorVersionInfo MajorVersionInfo
 		{
 			get { return null; }
 		}

@@ -205,7 +205,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			return true;
 		}
 
-		public Versioning.MajorVersionInfo MajorVersionInfo
+		public RentaZo.CoreStructures.Versioning.MajorVersionInfo MajorVersionInfo
 		{
 			get { return null; }
 		}

@@ -102,7 +102,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 		/// <param name="corpusDirectory">The directory where this corpus resides.</param>
 		/// <param name="streamToWriteTo">The stream to write to.</param>
 		public CorpusBinaryExporterToZip(Guid corpusGuid, string corpusDirectory, Stream streamToWriteTo) 
-			: this (corpusGuid, corpusDirectory, null)
+			: this (corpusGuid, corpusDirectory, (IJobInfoProvider)null)
 		{
 			// The stream constructor leaves filePathToExportTo null, so cleanup on disposal has no
 			// file to delete.

@@ -76,10 +76,10 @@ namespace RentaZo.ReferenceDocuments.Transport
 							case RefDocType.Bilingual:
 								refDocInfoWrapper.RefDocInfo = ImportReferenceDocsHelper.CreateBilingualRefDocInfo(this.corpusInfo, task.ImportOptions.GetAspect<BilingualRefDocXliffImportPolicy.ImportAspect>());
 								break;
-							case RefDocType.Monoling:
+							case RefDocType.Monolingual:
 								refDocInfoWrapper.RefDocInfo = ImportReferenceDocsHelper.CreateMonolingRefDocInfo(this.corpusInfo, task.ImportOptions.GetAspect<MonolingRefDocXliffImportPolicy.ImportAspect>());
 								break;
-							case RefDocType.Aligned:
+							case RefDocType.Alignment:
 								refDocInfoWrapper.RefDocInfo = ImportReferenceDocsHelper.CreateAlignmentRefDocInfo(this.corpusInfo, task.ImportOptions.GetAspect<AlignmentRefDocXliffImportPolicy.ImportAspect>());
 								break;
 							case RefDocType.Binary:

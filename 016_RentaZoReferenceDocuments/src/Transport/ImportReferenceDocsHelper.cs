@@ -81,7 +81,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 									}
 									if (xm.Value == "MQXliff-MonoLingRefDoc")
 									{
-										doctype = RefDocType.Monoling;
+										doctype = RefDocType.Monolingual;
 										return true;
 									}
 									if (xm.Value == "MQXliff-AlignmentRefDoc")
@@ -177,7 +177,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			rdi.OriginalExtension = importAspect.OriginalExtension;
 			rdi.SourceLangCode = importAspect.SourceLangCode;
 			rdi.TargetLangCode = null; // monoling refdoc has no target language, whatever might be specified in the mqxliff file.
-			rdi.DocType = RefDocType.Monoling;
+			rdi.DocType = RefDocType.Monolingual;
 			rdi.Description = importAspect.Description;
 			return rdi;
 		}

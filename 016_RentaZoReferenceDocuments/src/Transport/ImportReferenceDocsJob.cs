@@ -86,11 +86,11 @@ namespace RentaZo.ReferenceDocuments.Transport
                         RefDocType doctype = DetermineDocType(files[currFileIdx]);
                         switch (doctype)
                         {
-                            case RefDocType.BilingReferenceDoc:
+                            case RefDocType.Bilingual:
                                 if (BiLingXliffImporter.ImportDocument(files[currFileIdx], corpusInfo, getCorpus(corpusInfo)))
                                     numDocsImportedFromFile++;
                                 break;
-                            case RefDocType.MonoLingReferenceDoc:
+                            case RefDocType.Monolingual:
                                 if (MonoLingXliffImporter.ImportDocument(files[currFileIdx], corpusInfo, getCorpus(corpusInfo)))
                                     numDocsImportedFromFile++;
                                 break;
@@ -200,9 +200,9 @@ namespace RentaZo.ReferenceDocuments.Transport
 						if (orig.NamespaceURI == "http://www.w3.org/2000/xmlns/")
 						{
 							if (orig.Value == "MQXliff-BiLingRefDoc")
-								return RefDocType.BilingReferenceDoc;
+								return RefDocType.Bilingual;
 							else if (orig.Value == "MQXliff-MonoLingRefDoc")
-								return RefDocType.MonoLingReferenceDoc;
+								return RefDocType.Monolingual;
 							else if (orig.Value == "MQXliff-AlignmentRefDoc")
 								return RefDocType.Alignment;
 						}

@@ -247,7 +247,7 @@ public class MonolingRefDocXliffImportPolicy : XliffImportPolicyBase, IXliffImpo
 		}
 	}
 
-	public Versioning.MajorVersionInfo MajorVersionInfo {
+	public RentaZo.CoreStructures.Versioning.MajorVersionInfo MajorVersionInfo {
 		get { return null; }
 	}
 

@@ -9,6 +9,7 @@ using RentaZo.CoreStructures;
 using RentaZo.Common;
 
 using Bridarix.Utils;
+using LanguageData = RentaZo.Languages.LanguageData;
 using RentaZo.Common.Resources;
 
 namespace RentaZo.Migration.Document

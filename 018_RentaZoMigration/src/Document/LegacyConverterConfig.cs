@@ -6,6 +6,7 @@ using System.IO.Compression;
 using RentaZo.Translation;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.CoreStructures;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.DocConverters.XML;

@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using RentaZo.Activator.Common;
 using RentaZo.CoreStructures;
 using Bridarix.Utils;
+using LanguageData = RentaZo.Languages.LanguageData;
 
 namespace RentaZo.Migration.Document
 {

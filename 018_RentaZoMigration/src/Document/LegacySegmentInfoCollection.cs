@@ -25,7 +25,7 @@ namespace RentaZo.Migration.Document
                 if (Count == 0) return 0;
                 int r = 0;
                 foreach (LegacySegmentInfo si in Items)
-                    if (!si.Ignore && si.GeneratorId != LegacySegmentInfo.GEN_FINDANDREPLACE && si.GeneratorId != LegacySegmentInfo.GEN_DOCSYNCMARK)
+                    if (!si.Ignore && si.GeneratorId != LegacySegmentInfo.FindReplaceWarningsSegmentInfoProviderId && si.GeneratorId != LegacySegmentInfo.DocumentSyncMarkProviderId)
                         r++;
                 return r;
             }
@@ -38,7 +38,7 @@ namespace RentaZo.Migration.Document
                 if (Count == 0) return 0;
                 int r = 0;
                 foreach (LegacySegmentInfo si in Items)
-                    if (si.GeneratorId != LegacySegmentInfo.GEN_FINDANDREPLACE && si.GeneratorId != LegacySegmentInfo.GEN_DOCSYNCMARK)
+                    if (si.GeneratorId != LegacySegmentInfo.FindReplaceWarningsSegmentInfoProviderId && si.GeneratorId != LegacySegmentInfo.DocumentSyncMarkProviderId)
                         r++;
                 return r;
             }
@@ -51,7 +51,7 @@ namespace RentaZo.Migration.Document
                 if (Count == 0) return 0;
                 int r = 0;
                 foreach (LegacySegmentInfo si in Items)
-                    if (si.GeneratorId == LegacySegmentInfo.GEN_FINDANDREPLACE) r++;
+                    if (si.GeneratorId == LegacySegmentInfo.FindReplaceWarningsSegmentInfoProviderId) r++;
                 return r;
             }
         }
@@ -64,7 +64,7 @@ namespace RentaZo.Migration.Document
             if (Count == 0) return 0;
             int r = 0;
             foreach (LegacySegmentInfo si in Items)
-                if (si.GeneratorId == LegacySegmentInfo.GEN_DOCSYNCMARK
+                if (si.GeneratorId == LegacySegmentInfo.DocumentSyncMarkProviderId
                     && si.Code == code) r++;
             return r;
         }
@@ -131,7 +131,7 @@ namespace RentaZo.Migration.Document
             // item into slot i.
             for (int i = 0; i < Count; )
             {
-                if (this[i].GeneratorId == LegacySegmentInfo.GEN_DOCSYNCMARK)
+                if (this[i].GeneratorId == LegacySegmentInfo.DocumentSyncMarkProviderId)
                 {
 					this.RemoveAt(i);
                     changed = true;

@@ -15,6 +15,7 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Migration.Document;
 
 namespace RentaZo.Migration.Document

@@ -8,8 +8,10 @@ using System.Xml;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using Bridarix.Utils;
+using LanguageData = RentaZo.Languages.LanguageData;
 
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Translation;
 using RentaZo.Activator.Common;
 

@@ -8,6 +8,8 @@ namespace RentaZo.Termbase.Common.CellBased
         public enum CellContentFlags
         {
             ContainsForbiddenTerm,
+            Forbidden,
+            IsTranslated,
         }
 
         public string Content { get; private set; }

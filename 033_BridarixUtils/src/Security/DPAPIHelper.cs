@@ -17,7 +17,10 @@ namespace Bridarix.Utils.Security
       CURRENT_USER,
       LOCAL_MACHINE,
       User = CURRENT_USER,
-      CurrentUser = CURRENT_USER
+      CurrentUser = CURRENT_USER,
+      // 062's EmailConfig and EncryptedApiKeyConfig: the machine's keys
+      MACHINE = LOCAL_MACHINE,
+      Machine = LOCAL_MACHINE
     }
 
     public static string Encrypt(string value, Store store = Store.LOCAL_MACHINE)

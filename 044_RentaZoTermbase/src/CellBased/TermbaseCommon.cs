@@ -110,8 +110,6 @@ namespace RentaZo.Termbase.CellBased.Export
 {
     using RentaZo.Termbase;
     using RentaZo.Termbase.Common.CellBased;
-    using Common.Server.Project;
-    using TemplateFields;
 
     /// <summary>
     /// Receives the export provider, settings and factory parameters before any export work.

@@ -1,15 +1,10 @@
 using RentaZo.Common;
-using RentaZo.Common.GlobalStorage;
 using RentaZo.Common.Job;
-using RentaZo.Common.Properties;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.MTInterfaces;
 using RentaZo.Networking.Common.CMSGateway.Events;
-using RentaZo.Networking.Common.CMSGateway.Events.Data;
 using RentaZo.Networking.Common.HeavyResources.TermBases;
-using RentaZo.Networking.Common.Job;
 using RentaZo.Networking.Common.TranslationMemory;
-using Microsoft.Data.SqlClient;
 using System.ServiceModel;
 
 namespace RentaZo.Networking.Common.CMSGateway

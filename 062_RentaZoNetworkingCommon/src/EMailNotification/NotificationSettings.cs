@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 
 namespace RentaZo.Networking.Common.EMailNotification
 {
+  using RentaZo.Common; // first-commit SerializableDictionary, ahead of Bridarix.Utils' copy
   /// <summary>
   /// Per-message-type on/off switches plus global notification options.
   /// </summary>

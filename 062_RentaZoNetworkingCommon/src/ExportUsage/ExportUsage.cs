@@ -1,6 +1,5 @@
 using RentaZo.Common;
 using System.ServiceModel;
-using RentaZo.Networking.Common.Processes.ExportUsage;
 
 namespace RentaZo.Networking.Common.ExportUsage
 {

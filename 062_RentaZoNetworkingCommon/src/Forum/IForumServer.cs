@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.Networking.Common.RentaZoServer.Data.Metadata;
 using System.Collections.Generic;
 using System.ServiceModel;
 

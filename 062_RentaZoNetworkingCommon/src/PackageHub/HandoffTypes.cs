@@ -26,7 +26,9 @@ namespace RentaZo.Networking.Common.PackageHub
 		/// Package cannot be imported, because some documents are missing; should be used only if the delivery is
 		/// committed and it is not compensable
 		/// </summary>
-		FailedPartialDelivery
+		FailedPartialDelivery,
+		// ServerDeliveryContent.2.cs names Success this way
+		OK = Success
 	}
 
 	/// <summary>

@@ -1,14 +1,6 @@
-using RentaZo.Common.DocGuid;
-using RentaZo.Common.FileSystem;
 using RentaZo.Common.Job;
-using RentaZo.Common.ResourceType;
-using RentaZo.Common.Visitor;
-using RentaZo.Networking.Common.HandoffStory;
-using RentaZo.Networking.Common.Interface;
-using RentaZo.Networking.Common.Message;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.Package;
-using Protocol;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

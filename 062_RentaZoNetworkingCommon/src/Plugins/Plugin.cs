@@ -5,8 +5,6 @@ namespace RentaZo.Networking.Common.Plugins
 	using System.IO;
 	using System.Runtime.Serialization;
 	using System.Xml.Serialization;
-	using RentaZo.Common.Network.WCFCommunication;
-    using RentaZo.Common.NumberUtils;
 
     /// <summary>
     /// Describes a machine translation plugin. The icon is kept as a byte array so that this type

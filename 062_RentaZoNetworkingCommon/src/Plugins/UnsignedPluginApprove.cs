@@ -2,9 +2,7 @@ namespace RentaZo.Networking.Common.Plugins
 {
 	using System;
 	using System.Collections.Generic;
-	using Bridarix.Utils.Shortcuts;
 	using RentaZo.Common.Framework.Modules;
-    using RentaZo.Common.StringUtils;
 
     /// <summary>
     /// Decides which unsigned plugins may load, using the names the user has approved.

@@ -10,7 +10,6 @@ using RentaZo.Networking.Common.AsiaOnlineMT;
 using RentaZo.Networking.Common.CMSGateway;
 using RentaZo.Networking.Common.CustomerPortal;
 using RentaZo.Networking.Common.EMailNotification;
-using RentaZo.Networking.Common.Fileshare;
 using RentaZo.Networking.Common.PackageHub;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerProject.ArchiveProject;
@@ -24,9 +23,7 @@ using RentaZo.Networking.Common.ServerProject.ProjectSync;
 using RentaZo.Networking.Common.ServerProject.ReplaceUser;
 using RentaZo.Networking.Common.ServerProject.UserAssignment;
 using RentaZo.Networking.Common.WebPM;
-using RentaZo.Networking.Common.WebPMMT;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
-using RentaZo.Common.ContentProvider;
 using RentaZo.Networking.Common.ServerProject.ContentProvider;
 using RentaZo.Termbase.Common;
 

@@ -1,10 +1,8 @@
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Tag;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.Muse.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.Telemetry;
-using RentaZo.Networking.Common.ServerProject.DataContracts;
 using RentaZo.TranslationMemory.Common;
 using System;
 using System.Collections;
@@ -16,13 +14,11 @@ using System.ServiceModel.Description;
 
 using RentaZo.Common;
 using RentaZo.Addins.Common;
-using RentaZo.Addins.Common.Extensions;
 using RentaZo.Addins.Common.Framework;
 using RentaZo.Addins.Common.Utils;
 using RentaZo.Licensing.Common;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.MTInterfaces;
-using RentaZo.MTInterfaces.ProviderCredentials;
 using RentaZo.Security.Server;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
@@ -35,7 +31,6 @@ using RentaZo.Termbase.Common;
 using RentaZo.Networking.Common.EMailNotification;
 using RentaZo.Common.WCFCommunication;
 using Microsoft.Extensions.DependencyInjection;
-using RentaZo.Networking.Common.ServerProject.Service.ServiceContract;
 
 namespace RentaZo.Networking.Common.ServerProject
 {
@@ -143,7 +138,7 @@ namespace RentaZo.Networking.Common.ServerProject
         #region ICompactSerializable Members
         public void CompactSave(ByteBuffer buf)
         {
-            var compactSerializationHelper = new CompactSerializationHelper(buf, throwExceptionIfSkipRegionIsFull: false, handleSkipRegionAutomatically: false);
+            var compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 
             if (ServerFileId != Guid.Empty) compactSerializationHelper.SetFlag(0x01);
             if (History != null) compactSerializationHelper.SetFlag(0x02);
@@ -185,7 +180,7 @@ namespace RentaZo.Networking.Common.ServerProject
         #region ICompactSerializable members
         public void CompactSave(ByteBuffer buf)
         {
-            new CompactSerializationHelper(buf, throwExceptionIfSkipRegionIsFull: false, handleSkipRegionAutomatically: false).SaveFlags();
+            new CompactSerializationHelper(buf, false, false).SaveFlags();
 
             buf.WriteCompactNumber(EmailHistory.Length);
             foreach (var item in EmailHistory)
@@ -271,7 +266,7 @@ namespace RentaZo.Networking.Common.ServerProject
         #region ICompactSerializable members
         public void CompactSave(ByteBuffer buf)
         {
-            var compactSerializationHelper = new CompactSerializationHelper(buf, throwExceptionIfSkipRegionIsFull: false, handleSkipRegionAutomatically: false);
+            var compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 
             if (ServerFileId != Guid.Empty) compactSerializationHelper.SetFlag(0x01);
             if (ArchivedHistory != null) compactSerializationHelper.SetFlag(0x02);
@@ -855,7 +850,7 @@ namespace RentaZo.Networking.Common.ServerProject
         #region ICompactSerializable members
         public void CompactSave(ByteBuffer buf)
         {
-            var compactSerializationHelper = new CompactSerializationHelper(buf, throwExceptionIfSkipRegionIsFull: false, handleSkipRegionAutomatically: false);
+            var compactSerializationHelper = new CompactSerializationHelper(buf, false, false);
 
             if (ServerFileId != Guid.Empty) compactSerializationHelper.SetFlag(0x01);
             if (DeletedDocuments != null) compactSerializationHelper.SetFlag(0x02);

@@ -677,7 +677,12 @@ namespace RentaZo.QA
         {
             Characters,
             Words,
-            CharactersWords
+            CharactersWords,
+            // Names the newer checker and settings tab use for the same modes.
+            CharactersAndWords = CharactersWords,
+            CheckCharacters = Characters,
+            CheckWords = Words,
+            CheckCharactersWords = CharactersWords
         }
 
         private CheckLengthMode targetSegmentLengthCheckMode = CheckLengthMode.Characters;

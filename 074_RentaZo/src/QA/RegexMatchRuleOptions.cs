@@ -23,7 +23,16 @@ namespace RentaZo.QA {
 
       CountsOfReplacementDiffer,
 
-      ForbiddenMatchInTarget
+      ForbiddenMatchInTarget,
+
+      // Names the newer RegexMatch checker uses for the same rule types.
+      Forbidden_OneMatchingSourcePlainTextPattern = ForbiddenRegex,
+      Required_OneMatchingSourcePlainTextPattern = MissingRegex,
+      EqualNoOfOccurrences_BetweenSourceAndTargetPlainTextPatterns = CountsOfRegexDiffer,
+      Required_OneMatchingTargetPlainTextPatternWithReplacement = MissingReplacement,
+      Forbidden_OneMatchingTargetPlainTextPatternWithReplacement = ForbiddenReplacement,
+      EqualNoOfOccurrences_BetweenSourcePlainTextPatternAndTargetPlainTextPatternWithReplacement = CountsOfReplacementDiffer,
+      Forbidden_OneMatchingTargetPlainTextPattern = ForbiddenMatchInTarget
     }
 
     private RegexMatchType warningType;

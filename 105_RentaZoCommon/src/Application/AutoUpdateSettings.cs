@@ -307,7 +307,7 @@ namespace RentaZo.Common.Application
 
             if (autoupdateClientFI.Exists && stgs.UpdateAvailable)
             {
-                if (stgs.AutoUpdateAutoInstall || RentaZo.Common.UserApplicationData.Instance.RunUpdateOnExit)
+                if (stgs.AutoUpdateAutoInstall || RentaZo.Common.Application.UserApplicationData.Instance.RunUpdateOnExit)
                 {
                     // The flag is cleared and saved before the updater starts, so a later call
                     // won't start it a second time for the same update.

@@ -45,6 +45,27 @@ namespace RentaZo.Common.Application
 			_instance = instance;
 		}
 		
+		// 147's and 229's HelpHelper: the help root (installation directory), the UI language and version given to Initialize
+		protected static string helpFilePath;
+		protected static string helpLangString;
+		protected static int helpMajorVersion, helpMinorVersion;
+
+		// 147's and 229's HelpHelper: registers the service with the product version, installation directory and help language
+		protected static void Initialize(HelpHelperService instance, int major, int minor, string installDir, string lang)
+		{
+			Initialize(instance);
+			helpMajorVersion = major;
+			helpMinorVersion = minor;
+			helpFilePath = installDir;
+			helpLangString = lang;
+		}
+
+		// 147's and 229's HelpHelper: address of a help page of a topic in a culture, below the help root
+		protected static string GetWebHelpUrl(string culture, string page, string topic)
+		{
+			return new System.Uri(System.IO.Path.Combine(System.IO.Path.GetFullPath(string.IsNullOrEmpty(helpFilePath) ? "." : helpFilePath), culture, topic, page)).AbsoluteUri;
+		}
+
 		/// <summary>
 		/// Show an HTML file in some sort of a modal bowser
 		/// </summary>		

@@ -9,12 +9,14 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using Microsoft.Win32;
 
-using RentaZo.ActivationHandler.Common;
+using RentaZo.Common.Activation;
 using RentaZo.Common.Data;
 using RentaZo.Common.Utils;
-using RentaZo.Common.Xml;
-using RentaZo.ActivationHandler.Common.Application;
 using RentaZo.Common.Resources;
+using Bridarix.Utils;
+using RentaZo.Controls.Application.UserSettings;
+using RentaZo.Controls.Grids;
+using LSCOptions = RentaZo.CoreStructures.LSCOptions;
 
 namespace RentaZo.Common.Application
 {
@@ -480,7 +482,7 @@ namespace RentaZo.Common.Application
                 const string msg = "Failed to load Preferences.xml from your user's application data folder.\r\n" +
                               "Please make sure the file is not open in another application.";
 
-                MessageBoxEx.ShowInvokeMainForm(msg, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(msg, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Environment.Exit(1);
             }
 
@@ -877,12 +879,12 @@ namespace RentaZo.Common.Application
                 return lang;
 
             // With no serial stored, Japanese is allowed.
-            if (!ActivationHandler.Activator.IsSerialStored(true))
+            if (!ActivationHandler.IsSerialStored())
                 return "ja";
 
             // With a serial stored, Japanese is kept only if authorization code 1 is returned for
             // id 200. Otherwise the interface falls back to "en".
-            if (ActivationHandler.Activator.GetAuthCode(JPN_ID) == 1)
+            if (ActivationHandler.GetAuthCode(JPN_ID) == 1)
                 return "ja";
 
             return "en";

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using RentaZo.Common.Remoting;
+using RentaZo.Controls.Job;
 
 namespace RentaZo.Common.Job
 {

@@ -3,6 +3,8 @@ namespace RentaZo.Common.Job
 	using System;
 	using System.IO;
 	using RentaZo.Common.Remoting;
+	using RentaZo.Controls.Job;
+	using Bridarix.Utils;
 	using System.Threading;
 	using System.Collections;
 	using System.Collections.Generic;
@@ -71,7 +73,7 @@ namespace RentaZo.Common.Job
 			lock (this.jobs.SyncRoot)
 				foreach (ClientJobInfosForServer serverInfo in this.jobs)
 					foreach (KeyValuePair<Guid, ClientJobInfo> remotejobInfo in serverInfo.Jobs)
-						if (remotejobInfo.Value.JobInfo.IsExecutionFinished && !remotejobInfo.Value.IncludeInListing)
+						if (remotejobInfo.Value.JobInfo.IsExecutionFinished && !remotejobInfo.Value.ShowInTaskTracker)
 							if (	remotejobInfo.Value.JobInfo.UnattendedJob
 								|| (	remotejobInfo.Value.FinishedOn != DateTime.MinValue
 									&& DateTime.Now - remotejobInfo.Value.FinishedOn > new TimeSpan(1, 0, 0) // 1 hour
@@ -124,7 +126,7 @@ namespace RentaZo.Common.Job
 						if (localJobInfo.JobStatusChanged)
 						{
 							changedJobs.Add(serverRegisteredJobInfo);
-							if (serverRegisteredJobInfo.IncludeInListing)
+							if (serverRegisteredJobInfo.ShowInTaskTracker)
 							{
 								changedJobInfosVisibleInListing.Add(localJobInfo.JobInfo);
 								changedJobIDsVisibleInListing.Add(localJobInfo.JobInfo.JobId);
@@ -241,7 +243,7 @@ namespace RentaZo.Common.Job
 					// The file is deleted before the job is registered. The resumed job writes a
 					// new one on its next state change.
 					File.Delete(fi.FullName);
-					job.JobInfo.LogInfo(JobInfo.CommonTexts.Resuming);
+					job.JobInfo.LogInfo(CommonProgressTexts.Resuming);
 					// Registering queues the job on the thread pool, so it runs right away.
 					ClientJobManager.Instance.RegisterLocalJob((IJob)job);
 				}
@@ -322,7 +324,7 @@ namespace RentaZo.Common.Job
 						// Marked suspended before cancelling. The cancel then keeps the state
 						// file, and maintenance does not remove the job.
 						info.JobInfo.IsSuspended = true;
-						info.JobInfo.LogInfo(JobInfo.CommonTexts.Suspended);
+						info.JobInfo.LogInfo(CommonProgressTexts.Suspended);
 
 						//and cancel them
 						info.Job.Cancel();
@@ -404,7 +406,7 @@ namespace RentaZo.Common.Job
 			{
 				// Resumable jobs persist every state change, and their state file is cleaned up
 				// once they finish.
-				resumableJob.ResumableJobStateChanged += this.resumableJob_ResumableJobStateChanged;
+				resumableJob.ResumableContext.ResumableJobStateChanged += this.resumableJob_ResumableJobStateChanged;
 				this.SubsribeToJobChange(job.JobInfo.JobId, this.onLocalResumableJobFinishedCancelledHadException);
 			}
 
@@ -419,7 +421,7 @@ namespace RentaZo.Common.Job
 			}
 
 			// start the job async
-			ThreadPool.QueueUserWorkItem(job.Execute, new JobStartInfo(false));
+			ThreadPool.QueueUserWorkItem(o => job.Execute(o), new JobStartInfo(false));
 
 			if (this.anyJobChangedDelegates != null)
 				this.anyJobChangedDelegates(new JobChangesInfo
@@ -441,7 +443,7 @@ namespace RentaZo.Common.Job
 				throw new InvalidOperationException("Only suspended job can be resumed.");
 
 			if (serverInfo.IsLocalJobs)
-				ThreadPool.QueueUserWorkItem(this.localJobs[jobId].Job.Execute, new JobStartInfo(false));
+				ThreadPool.QueueUserWorkItem(o => this.localJobs[jobId].Job.Execute(o), new JobStartInfo(false));
 			else
 				throw new NotImplementedException("Only local job can be suspended and resumed.");
 		}
@@ -629,7 +631,7 @@ namespace RentaZo.Common.Job
 			lock (this.jobs.SyncRoot)
 				foreach (ClientJobInfosForServer sj in this.jobs)
 					foreach (ClientJobInfo job in sj.Jobs.Values)
-						if (job.IncludeInListing && job.SubsribedToChanged(null)) // only set if not set
+						if (job.ShowInTaskTracker && job.SubsribedToChanged(null)) // only set if not set
 							if (!sj.IsLocalJobs)
 								sj.ServerJobManager.SetJobNotificationMode(job.JobId, JobNotificationModeEnum.AnyChange, this);
 		}
@@ -648,7 +650,7 @@ namespace RentaZo.Common.Job
 			lock (this.jobs.SyncRoot)
 				foreach (ClientJobInfosForServer sj in this.jobs)
 					foreach (ClientJobInfo job in sj.Jobs.Values)
-						if (job.IncludeInListing)
+						if (job.ShowInTaskTracker)
 						{
 							JobNotificationModeEnum newSetting = job.UnsunscribedFromChanged(null);
 							// A server call is made only when the required notification mode
@@ -735,7 +737,7 @@ namespace RentaZo.Common.Job
 			lock (this.jobs.SyncRoot)
 				foreach (ClientJobInfosForServer sj in this.jobs)
 					foreach (ClientJobInfo job in sj)
-						if (job.IncludeInListing)
+						if (job.ShowInTaskTracker)
 							ret.Add(job);
 			return ret;
 		}
@@ -912,7 +914,7 @@ namespace RentaZo.Common.Job
 					if (info != null) // should should be, if we take care
 					{
 						info.OnChanged(changes.JobsChanged[i]);
-						if (info.IncludeInListing)
+						if (info.ShowInTaskTracker)
 						{
 							visibleJobIds.Add(changes.IdsOfJobsChanged[i]);
 							visibleJobInfos.Add(changes.JobsChanged[i]);
@@ -931,6 +933,11 @@ namespace RentaZo.Common.Job
 		void IJobChangedCallback.JobsChanged2(JobChangesInfo changes)
 		{
 			((IJobChangedCallback)this).JobsChanged(changes);
+		}
+
+		// No part of the client shows server broadcast messages; they are dropped here.
+		void IJobChangedCallback.PushBroadcastMessage(BroadcastMessage[] messages)
+		{
 		}
 		#endregion
 
@@ -961,7 +968,7 @@ namespace RentaZo.Common.Job
 				jobsRunning = 0;
 				foreach (ClientJobInfosForServer jiForServer in this.jobs)
 					foreach (ClientJobInfo jobInfo in jiForServer)
-						if (jobInfo.IncludeInListing)
+						if (jobInfo.ShowInTaskTracker)
 						{
 							// Only listed jobs are counted. A failed job counts both as an error
 							// and as finished.

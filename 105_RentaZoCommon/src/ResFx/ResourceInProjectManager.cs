@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.Framework;
+using ExclusionException = Bridarix.Utils.Threading.ExclusionException;
 
 namespace RentaZo.Common.ResFx
 {

@@ -32,6 +32,18 @@ namespace RentaZo.Common.ResFx
 				permission = value;
 			}
 		}
+
+		// 032's GeneralTBSessionInfoContainer, 083's QuerySessionContainer, 169, 237: when a session last used the resource (UTC)
+		[NonSerialized, XmlIgnore]
+		private DateTime timeOfLastAccess;
+
+		[XmlIgnore]
+		public DateTime TimeOfLastAccess => timeOfLastAccess;
+
+		public void UpdateTimeOfLastAccess()
+		{
+			timeOfLastAccess = DateTime.UtcNow;
+		}
 	}
 
 	[Serializable]

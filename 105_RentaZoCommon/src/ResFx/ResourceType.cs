@@ -21,6 +21,34 @@ namespace RentaZo.Common.ResFx
         /// correctly.
         /// </summary>
         [Obsolete("Language Terminal is not supported anymore, but keep it for compatibility.")]
-        LanguageTerminal = 4
+        LanguageTerminal = 4,
+
+        /// <summary>
+        /// A resource listed without a location (the server's termbase listings).
+        /// </summary>
+        Undefined = 5,
+
+        // Other names callers give the same locations (aliases): a resource on this computer,
+        // one on a server, and a server resource's copy kept on this computer.
+        LocalTM = Local,
+        LocalTB = Local,
+        LocalMuse = Local,
+        LocalMaster = Local,
+        LocalServerProject = Local,
+        ServerTM = Remote,
+        RemoteTM = Remote,
+        ServerMuse = Remote,
+        RemoteMaster = Remote,
+        RemoteResource = Remote,
+        Server = Remote,
+        ServerSide = Remote,
+        Cloud = Remote,
+        OfflineTM = Offline,
+        RemoteAsLocal = Offline,
+        LocalMirror = Offline,
+        LocalOffline = Offline,
+        LocalTBCache = Offline,
+        SynchronizedOffline = Offline,
+        OfflineSnapshot = Offline,
     }
 }

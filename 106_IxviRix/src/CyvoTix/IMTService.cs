@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.Xml.Serialization;
-using GalnoTro.Storage;
+using static GalnoTro.Storage;
 
 namespace CyvoTix
 {

@@ -14,7 +14,7 @@ using System.Security.Policy;
 using System.Net.Http.Headers;
 using System.ComponentModel.Design;
 using Newtonsoft.Json.Linq;
-using GalnoTro.Storage;
+using static GalnoTro.Storage;
 
 namespace IxviRix
 {

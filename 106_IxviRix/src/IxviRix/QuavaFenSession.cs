@@ -10,7 +10,7 @@ using System.Net.Http;
 using System.Web;
 using System.Xml;
 using RentaZo.Addins.Common.Utils;
-using GalnoTro.Storage;
+using static GalnoTro.Storage;
 
 namespace IxviRix
 {

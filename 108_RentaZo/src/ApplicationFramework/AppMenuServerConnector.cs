@@ -7,6 +7,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using Bridarix.Utils.GUI;
 using RentaZo.Activator.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 
 namespace RentaZo.ApplicationFramework

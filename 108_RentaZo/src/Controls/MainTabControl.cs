@@ -3,11 +3,12 @@ using System.Linq;
 using System.Windows.Forms;
 using Drawing = System.Drawing;
 using RentaZo.ApplicationFramework.Controls.WinForms.Tabs.MainTab;
-using RentaZo.Common.Resources.Images;
+using RentaZo.ApplicationFramework.Images;
 using Bridarix.Utils;
 using RentaZo.ApplicationFramework.Controls.Delayer;
 using RentaZo.Utils.Gui;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using System.Collections.Generic;
 using RentaZo.Common.Framework;
 

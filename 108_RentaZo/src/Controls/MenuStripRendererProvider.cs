@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using Bridarix.Utils.Gui;
 
 namespace RentaZo.Controls
 {

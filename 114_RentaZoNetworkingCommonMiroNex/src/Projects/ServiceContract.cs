@@ -6,7 +6,6 @@ using RentaZo.Common;
 using RentaZo.Networking.Common.MiroNex.Projects.Alert;
 using RentaZo.Networking.Common.MiroNex.Projects.Alert.Enums;
 using RentaZo.Networking.Common.MiroNex.Projects.Enums;
-using RentaZo.Networking.Common.MiroNex.Settings.Behaviors.Enums;
 
 namespace RentaZo.Networking.Common.MiroNex.Projects
 {

@@ -17,6 +17,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.FontSubstitution;
 using RentaZo.Controls.ResFx;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Networking.Client.DefaultResources;
 using RentaZo.Project;
 using RentaZo.Project.Dialogs.ExportPath;

@@ -18,7 +18,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Application;
 using RentaZo.Project.LogicAndData.RecycleBin;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Resources;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;

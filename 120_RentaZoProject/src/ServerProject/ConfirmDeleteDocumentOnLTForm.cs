@@ -1,5 +1,6 @@
 using Bridarix.Utils;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Controls;
 using RentaZo.Project.ServerProject;
 using System;

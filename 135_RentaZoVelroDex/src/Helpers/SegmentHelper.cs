@@ -167,19 +167,19 @@ namespace RentaZo.VelroDex.Helpers
                     switch (attrib)
                     {
                         case "b":
-                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), isBold: true);
+                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), bold: true);
                             break;
                         case "i":
-                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), isItalic: true);
+                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), italic: true);
                             break;
                         case "u":
-                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), isUnderline: true);
+                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), underline: true);
                             break;
                         case "super":
-                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), isSuper: true);
+                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), superscript: true);
                             break;
                         case "sub":
-                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), isSub: true);
+                            segmentBuilder.SetFormatting(startIndex, (endIndex - startIndex), subscript: true);
                             break;
                     }
                 }

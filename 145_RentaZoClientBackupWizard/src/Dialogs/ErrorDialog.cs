@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using RentaZo.ClientBackup.Logic.Common.Polling;
 
 using System.Reflection;
 using RentaZo.Controls;

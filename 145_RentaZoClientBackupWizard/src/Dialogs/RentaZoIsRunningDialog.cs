@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using System.Windows;
-using RentaZo.Controls.Dialogs;
 using RentaZo.Utils.Gui;
 using ModernWpf.Controls;
 using RentaZo.Controls;

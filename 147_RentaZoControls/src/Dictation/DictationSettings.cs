@@ -4,6 +4,7 @@ using RentaZo.Common;
 using System;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Dictation
 {

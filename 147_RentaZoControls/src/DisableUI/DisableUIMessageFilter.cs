@@ -33,12 +33,12 @@ namespace RentaZo.Controls.DisableUI
 		/// </summary>
 		public static void RegisterCurrentThread()
 		{
-			Application.AddMessageFilter(instance);
+			System.Windows.Forms.Application.AddMessageFilter(instance);
 		}
 
 		public static void UnRegisterCurrentThread()
 		{
-			Application.RemoveMessageFilter(instance);
+			System.Windows.Forms.Application.RemoveMessageFilter(instance);
 		}
 
 		/// <summary>

@@ -1,5 +1,5 @@
 using RentaZo.Activator.Common;
-using RentaZo.Activator.Common.Edition;
+using static RentaZo.Activator.Common.Edition;
 using RentaZo.Controls.Application.UserSettings;
 using System;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
+using RentaZo.Common;
 using RentaZo.Common.Job;
 
 namespace RentaZo.Controls.Job

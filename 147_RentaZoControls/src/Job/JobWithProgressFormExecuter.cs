@@ -1,4 +1,5 @@
 using Bridarix.Utils;
+using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Controls.Application.UserSettings;
 using System;

@@ -18,7 +18,6 @@ using RentaZo.CoreStructures;
 using Bridarix.Utils.Threading;
 using RentaZo.Common.Job;
 using RentaZo.Common.Activation;
-using RentaZo.Common.Exception;
 using RentaZo.Muse.Common.ResourceConsole.ServerProjectConsole;
 using RentaZo.Utils.Gui;
 using Newtonsoft.Json;

@@ -8,6 +8,7 @@ using RentaZo.Security;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.ResFx
 {

@@ -4,7 +4,6 @@ using RentaZo.Security;
 using RentaZo.Security.Client;
 using RentaZo.Security.Client.Login;
 using Microsoft.Extensions.DependencyInjection;
-using Bridarix.Security;
 using Bridarix.Utils;
 using RentaZo.Utils.Gui;
 using System;
@@ -13,6 +12,7 @@ using System.Windows.Forms;
 using Label = System.Windows.Forms.Label;
 using TextBox = System.Windows.Forms.TextBox;
 using Timer = System.Windows.Forms.Timer;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using System.Threading.Tasks;
 using System.Reflection;
 

@@ -1,4 +1,3 @@
-using RentaZo.General;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;

@@ -19,7 +19,7 @@ namespace RentaZo.Controls._Client_
         {
             _parentControl = parentControl;
             _onFilteredMouseWheelEventAction = onFilteredMouseWheelEventAction;
-            Application.AddMessageFilter(this);
+            System.Windows.Forms.Application.AddMessageFilter(this);
         }
 
         public static ushort HIWORD(IntPtr l)
@@ -71,7 +71,7 @@ namespace RentaZo.Controls._Client_
         {
             _parentControl = null; // Release link for the parent control to allow proper clean-up.
             _onFilteredMouseWheelEventAction = null;
-            Application.RemoveMessageFilter(this);
+            System.Windows.Forms.Application.RemoveMessageFilter(this);
         }
     }
 }

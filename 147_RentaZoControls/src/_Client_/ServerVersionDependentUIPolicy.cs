@@ -1,6 +1,5 @@
 using RentaZo.Activator.Common;
 using RentaZo.Common.Activation;
-using RentaZo.Common.Exception;
 using RentaZo.Common.WCFCommunication;
 using System.ServiceModel;
 

@@ -8,6 +8,7 @@ using RentaZo.Controls;
 using RentaZo.Security;
 using RentaZo.Security.Client;
 using RentaZo.Security.Client.Login;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.ActivatorGUI.ActivationWizard
 {

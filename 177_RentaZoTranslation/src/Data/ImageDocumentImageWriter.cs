@@ -89,7 +89,7 @@ namespace RentaZo.Translation.Data
 
         public string PutLocalizedImage(string imageFilePath)
         {
-            if (imageFilePath.IsNullOrEmpty())
+            if (string.IsNullOrEmpty(imageFilePath))
                 throw new ArgumentNullException(nameof(imageFilePath));
             if (!File.Exists(imageFilePath))
                 throw new FileNotFoundException("Image file not found.", imageFilePath);

@@ -9,15 +9,15 @@ namespace RentaZo.TranslationEnvironment.MT
         // Supported AIQE providers are listed here.
         public static ReadOnlyDictionary<AIQEProviders, string> AIQEProvidersName => new ReadOnlyDictionary<AIQEProviders, string>(new Dictionary<AIQEProviders, string>
         {
-            { AIQEProviders.NONE, "None" },
-            { AIQEProviders.TAUS, "TAUS" },
-            {AIQEProviders.QUAVAFEN, "QuavaFen"}
+            { AIQEProviders.None, "None" },
+            { AIQEProviders.Taus, "TAUS" },
+            {AIQEProviders.QuavaFen, "QuavaFen"}
         });
 
         private static readonly Dictionary<AIQEProviders, string> AIQEProvidersURL = new Dictionary<AIQEProviders, string>
         {
-            { AIQEProviders.TAUS,  "https://api.sandbox.taus.net/2.0/estimate"},
-            { AIQEProviders.QUAVAFEN,  "https://qe.service.console.custom.mt/qe"}
+            { AIQEProviders.Taus,  "https://api.sandbox.taus.net/2.0/estimate"},
+            { AIQEProviders.QuavaFen,  "https://qe.service.console.custom.mt/qe"}
         };
 
         public static string GetAIQEProvidersDefaultURL(AIQEProviders aIQEProvider)

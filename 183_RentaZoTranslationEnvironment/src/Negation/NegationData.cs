@@ -32,7 +32,7 @@ namespace RentaZo.TranslationEnvironment.Negation
 		/// Creates the default data for a language; the lists stay empty.
 		/// </summary>
 		/// <param name="language">The language of the data.</param>
-		public void CreateDefaultData(RentaZo.Common.Language language)
+		public void CreateDefaultData(RentaZo.Languages.Language language)
 		{
 		}
 

@@ -4,6 +4,7 @@ using System.Collections;
 using Hashtable = System.Collections.Hashtable;
 
 using RentaZo.Common;
+using Bridarix.Utils;
 using System.Xml.Serialization;
 namespace RentaZo.TranslationEnvironment.Negation
 {
@@ -13,7 +14,7 @@ namespace RentaZo.TranslationEnvironment.Negation
 	public class NegationHandler
 	{
 		private NegationData negationData;						// Data about negators/Prefixes/Suffixes
-		private RentaZo.Common.Language		negationLanguage;	// Needed for saving
+		private RentaZo.Languages.Language		negationLanguage;	// Needed for saving
 		private string		filePath;							// full path for saving	
 		/// <summary>
 		/// empty constructor: creates empty negationData
@@ -34,7 +35,7 @@ namespace RentaZo.TranslationEnvironment.Negation
 		/// <summary>
 		/// load and deserialize negation data
 		/// </summary>
-		public void LoadNegationData(RentaZo.Common.Language language)
+		public void LoadNegationData(RentaZo.Languages.Language language)
 		{
 			// The language and path are stored so that GlobalSettingsSave later writes to the same
 			// file.

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using RentaZo.CoreStructures;
+using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.Common;
-using RentaZo.Common.Core;
 
 namespace RentaZo.TranslationEnvironment.VeldeViklation
 {
@@ -68,17 +69,18 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
             usingEmptyNonTransHandler = true;
         }
 
-        public event ActiveObjectBase.ProcessingErrorDelegate LookupError;
+        public event AsyncLookupHandlerBase.ProcessingErrorDelegate LookupError;
 
-        public VeldeViklatableHit[] Lookup(Segment segment)
+        public VeldeViklatableHit[] Lookup(Segment segment, out List<Highlight> highlights, NonVeldeVikLookUpOptions nonVeldeVikLookUpOptions)
         {
             lock (lockObject)
             {
+                highlights = new List<Highlight>();
                 List<VeldeViklatableHit> result = new List<VeldeViklatableHit>();
                 foreach (VeldeViklationHandler trans in veldeViklationHandlers)
                 {
-                    VeldeViklatableHit[] hits = trans.Lookup(segment);
-                    if (hits != null && hits.Length > 0)
+                    List<VeldeViklatableHit> hits = trans.Lookup(segment, ref highlights, nonVeldeVikLookUpOptions);
+                    if (hits != null && hits.Count > 0)
                     {
                         result.AddRange(hits);
                     }

@@ -18,7 +18,7 @@ namespace RentaZo.TranslationEnvironment.NonTranslatable {
 		private ProjectResourceRegistry nonTransResources;
 
 		public NonTranslationManager(ProjectResourceRegistry nonTransResources)
-			: base(ResourceType.NonTrans.ToString()) {
+			: base("NonTrans") {
 			whenNoNonTransAreAvailable();
 			this.nonTransResources = nonTransResources;
 		}
@@ -60,7 +60,7 @@ namespace RentaZo.TranslationEnvironment.NonTranslatable {
 		/// So, add an empty non-trans handler to the handler list.
 		/// </summary>
 		private void whenNoNonTransAreAvailable() {
-			var ntd = (NonTranslatableData)ResourceManager.Instance.GetHandler(ResourceType.NonTrans.ToString()).CreateDefaultResourceObject(null);
+			var ntd = (NonTranslatableData)ResourceManager.Instance.GetHandler("NonTrans").CreateDefaultResourceObject(null);
 			nonTranslationHandlers.Add(new NonTranslationHandler(ntd));
 			usingEmptyNonTransHandler = true;
 		}
@@ -111,7 +111,7 @@ namespace RentaZo.TranslationEnvironment.NonTranslatable {
 				foreach (ResourceInUseInfo rii in resources) {
 					if (rii.ResourceRef.Url == nontransRef.Url && rii.ResourceRef.Guid == nontransRef.Guid) {
 						rii.ResourceData.AddNew(nontrans);
-						return GlobalServiceManager.Instance.BaseServices.ClientResourceManager.SaveData(nontransRef.Url, ResourceType.NonTrans.ToString(), nontransRef.Guid, rii.ResourceData);						
+						return GlobalServiceManager.Instance.BaseServices.ClientResourceManager.SaveData(nontransRef.Url, "NonTrans", nontransRef.Guid, rii.ResourceData);						
 					}
 				}
 				foreach (ResourceErrorInfo rei in resourceErrors) {

@@ -1,6 +1,5 @@
 using RentaZo.Common;
 using RentaZo.Common.Diagnostics;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
 using RentaZo.Networking.Common.ServerProject;

@@ -1,9 +1,6 @@
 using RentaZo.Addins.Common.DataStructures;
 using RentaZo.CoreStructures;
 using RentaZo.MTInterfaces;
-using RentaZo.MTInterfaces.DataStructures;
-using RentaZo.Project.Enums;
-using RentaZo.Project.Interface;
 using RentaZo.Project.ProjectOperations;
 using RentaZo.Project.ProjectOperations.AnalysisWithMT;
 using RentaZo.Project.Reports;
@@ -21,7 +18,6 @@ using RentaZo.Common.Job;
 using ObsSecurity = RentaZo.Security.Server.Session;
 using RentaZo.Common.Telemetry.AppInsights;
 using Microsoft.Extensions.DependencyInjection;
-using RentaZo.Project.Reports.Utils;
 using RentaZo.Project.ProjectOperations.LQARejectedSegmentExport;
 using RentaZo.Project.Reports.AnalysisWithMT;
 

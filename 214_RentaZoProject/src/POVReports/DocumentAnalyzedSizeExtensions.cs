@@ -1,7 +1,5 @@
 using RentaZo.Common;
 using RentaZo.CoreStructures;
-using RentaZo.Project.AnalysisReports;
-using RentaZo.Project.ShadowAnalysisReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using RentaZo.Addins.Common.DocumentInterfaces;
 
 namespace RentaZo.Project.POVReports
 {

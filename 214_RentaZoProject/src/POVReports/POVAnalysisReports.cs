@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.Activator.Common;
-using RentaZo.Common.Exception;
 using System.Runtime.Serialization;
 using Bridarix.Utils.Serialization;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Common;
-using LocJobWS.v2;
 using System.Linq;
 using RentaZo.Common.Model;
 using RentaZo.Project.Reports.AnalysisWithMT;

@@ -31,7 +31,7 @@ namespace RentaZo.Project.POVReports
         /// </summary>
         [XmlEnum("ReportTypeEditTime"),
          Description("Editing Time Report (analysis editing)"),
-         Obsolete("Editing Time Report type is deprecated.", true)]
+         Obsolete("Editing Time Report type is deprecated.", false)]
         EditingTime,
 
         [XmlEnum("ReportTypeReviewerChange"),
@@ -40,7 +40,7 @@ namespace RentaZo.Project.POVReports
 
         [XmlEnum("ReportTypeRevisionChange"),
          Description("Change Tracked Document Report (post-translation)"),
-         Obsolete("Revision Change Report type is deprecated.", true)]
+         Obsolete("Revision Change Report type is deprecated.", false)]
         ChangeTrack,
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace RentaZo.Project.POVReports
         /// </summary>
         [XmlEnum("ReportTypeLevenshteinEditDistance"),
          Description("Edit Distance Analysis (two texts) Report"),
-         Obsolete("Replaced by Report types EditDistance and FuzzyEditDistance.", true)]
+         Obsolete("Replaced by Report types EditDistance and FuzzyEditDistance.", false)]
         LevenshteinEditDistance,
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace RentaZo.Project.POVReports
 
         [XmlEnum("ReportTypeLqaStatistics"),
          Description("LQA Statistics Overview Report (post-translation, translation editing, post-editing or desktop)"),
-         Obsolete("LqaStatistics report type is deprecated.", true)]
+         Obsolete("LqaStatistics report type is deprecated.", false)]
         LqaStatistics,
 
         [XmlEnum("ReportTypeLqaStatisticsOverview"),

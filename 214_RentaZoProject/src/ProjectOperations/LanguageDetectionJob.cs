@@ -9,7 +9,6 @@ using RentaZo.Project.ModelDBServer;
 using RentaZo.Project.ImportExport;
 using RentaZo.Common;
 using RentaZo.Common.Job;
-using RentaZo.Common.Exception;
 using RentaZo.QA;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.DocConverterFramework;

@@ -1,9 +1,6 @@
 using Aspose.Cells;
-using Com.Bridarix.Navigation;
 using Bridarix.Utils.Serialization;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Properties;
-using RentaZo.DocModel;
 using RentaZo.Project.ProjectOperations.LQAStatistics;
 using RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult;
 using System;

@@ -119,12 +119,12 @@ namespace RentaZo.QA.Checkers
             {
                 // Different last characters still match when one side is the full-width or
                 // Arabic-script form of the other, e.g. '。' against '.'.
-                if (Bridarix.Utils.CJK.IsCJK(lastSChar) &&
+                if (CJK.IsCJK(lastSChar) &&
                     GetNormalPunctForCJK(lastSChar) == lastTChar)
                 {
                     bIsValidMatch = true;
                 }
-                else if (Bridarix.Utils.CJK.IsCJK(lastTChar) &&
+                else if (CJK.IsCJK(lastTChar) &&
                     GetNormalPunctForCJK(lastTChar) == lastSChar)
                 {
                     bIsValidMatch = true;

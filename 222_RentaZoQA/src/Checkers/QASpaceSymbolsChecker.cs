@@ -6,6 +6,7 @@ using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.GCInterfaces;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.TranslationEnvironment.Common;
 
 namespace RentaZo.QA.Checkers
@@ -320,7 +321,7 @@ namespace RentaZo.QA.Checkers
 			SegmentBuilder segmentBuilder = new SegmentBuilder();
 			for (int j = 0; j < corrected.Length; j++)
 			{
-				segmentBuilder.AppendChar(corrected[j], isBold, isItalic, isUnderline, isSuper: false, isSub: false);
+				segmentBuilder.AppendChar(corrected[j], isBold, isItalic, isUnderline, superscript: false, subscript: false);
 			}
 			int inlineTagIndex = 0;
 			// Starts at 1 on purpose: the first character is what corrected replaces.

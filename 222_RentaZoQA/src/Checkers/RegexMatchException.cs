@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Common.Exception;
 using System.Runtime.Serialization;
 
 namespace RentaZo.QA.Checkers

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RentaZo.CoreStructures;
 using RentaZo.Languages;
-using ErrorWarningRecorderHelper = global::ErrorWarningRecorderHelper;
 
 namespace RentaZo.QA.Checkers
 {

@@ -55,7 +55,7 @@ namespace RentaZo.QA.Checkers
 			// unchanged is not flagged.
 			if (string.Equals(sourceSegment.FinalView.PlainText, targetSegment.FinalView.PlainText, StringComparison.Ordinal) & sameFormatting && containsOnlyAphabeticWord(sourceSegment))
 			{
-				ewr.Add(40, 6, null, isFinalPosition: true, CharIndex.Invalid, 0, 0, logExtra: false, null, isSegmentLevelProblem: false, unknownProblemInSource: false);
+				ewr.Add(40, 6, null, true, CharIndex.Invalid, 0, 0, false, null, false, false);
 			}
 		}
 

@@ -91,11 +91,11 @@ namespace RentaZo.QA.Checkers
 					}
 					if (tooShort)
 					{
-						ewr.Add(81, 6, null, isFinalPosition: true, CharIndex.Invalid, 0, 0, logExtra: false, null, isSegmentLevelProblem: false, unknownProblemInSource: false);
+						ewr.Add(81, 6, null, true, CharIndex.Invalid, 0, 0, false, null, false, false);
 					}
 					if (tooLong)
 					{
-						ewr.Add(82, 6, null, isFinalPosition: true, CharIndex.Invalid, 0, 0, logExtra: false, null, isSegmentLevelProblem: false, unknownProblemInSource: false);
+						ewr.Add(82, 6, null, true, CharIndex.Invalid, 0, 0, false, null, false, false);
 					}
 				}
 				if (config.CheckTargetSegmentLengthAbsolute)
@@ -108,7 +108,7 @@ namespace RentaZo.QA.Checkers
 						{
 							targetLength.ToString(),
 							maxLength.ToString()
-						}, isFinalPosition: true, 0, target.FinalText.Length, target.GetHashCode(), logExtra: false, null, isTargetLength: true, unknownProblemInSource: false);
+						}, true, 0, target.FinalText.Length, target.GetHashCode(), false, null, true, false);
 					}
 				}
 				if (config.CheckTargetSegmentLengthAbsUser)
@@ -120,7 +120,7 @@ namespace RentaZo.QA.Checkers
 						{
 							targetLength.ToString(),
 							targetSegmentLengthMaxCharsAbsUser.ToString()
-						}, isFinalPosition: true, 0, target.FinalText.Length, target.GetHashCode(), logExtra: false, null, isTargetLength: true, unknownProblemInSource: false);
+						}, true, 0, target.FinalText.Length, target.GetHashCode(), false, null, true, false);
 					}
 				}
 			}

@@ -442,7 +442,7 @@ namespace RentaZo.QA.Checkers
                     bool noTarget = hit.GetText2.FinalView.IsEmptyText || hit.Entry.Languages[hit.TargetLanguage].Terms[hit.TargetTermIndex].IsForbidden;
                     bool forbiddenSource = hit.Entry.Languages[hit.SourceLanguage].Terms[hit.SourceTermIndex].IsForbidden;
 
-                    BilingualEntry entry = hit.Entry;
+                    TBEntry entry = hit.Entry;
                     List<TBTerm> synonyms = entry.Languages[hit.SourceLanguage].Terms.FindAll(t => !t.IsForbidden);
                     if (synonyms == null)
                         synonyms = new List<TBTerm>();
@@ -539,11 +539,11 @@ namespace RentaZo.QA.Checkers
                     NonTranslatableHit[] trgNonTrans = m.Lookup(unit.Target, out dummy, langOptionsTarget);
 
                     CheckDirection nonTransDir = qaConfig.CheckForConsistentNonTransDirection;
-                    if (nonTransDir == CheckDirection.Any || nonTransDir == CheckDirection.SourceToTarget)
+                    if (nonTransDir == CheckDirection.Bidirectional || nonTransDir == CheckDirection.SourceToTarget)
                     {
                         CheckNonTrans(srcNonTrans, trgNonTrans, ewr, unit.Source, false);
                     }
-                    if (nonTransDir == CheckDirection.Any || nonTransDir == CheckDirection.TargetToSource)
+                    if (nonTransDir == CheckDirection.Bidirectional || nonTransDir == CheckDirection.TargetToSource)
                     {
                         CheckNonTrans(trgNonTrans, srcNonTrans, ewr, unit.Target, true);
                     }
@@ -576,11 +576,11 @@ namespace RentaZo.QA.Checkers
 
                         CheckDirection terminologyDir = qaConfig.CheckForConsistentTerminologyDirection;
                         bool checkForbidden = qaConfig.CheckForForbiddenTerms;
-                        if (terminologyDir == CheckDirection.Any || terminologyDir == CheckDirection.SourceToTarget)
+                        if (terminologyDir == CheckDirection.Bidirectional || terminologyDir == CheckDirection.SourceToTarget)
                         {
                             CheckTerms(srcTerms, trgTerms, trgForbiddenTerms, ewr, unit, true, checkForbidden);
                         }
-                        if (terminologyDir == CheckDirection.Any || terminologyDir == CheckDirection.TargetToSource)
+                        if (terminologyDir == CheckDirection.Bidirectional || terminologyDir == CheckDirection.TargetToSource)
                         {
                             // The target-to-source pass uses every termbase hit unfiltered,
                             // including forbidden ones and ones with a low match rate. Only the

@@ -43,14 +43,14 @@ namespace RentaZo.QA.Checkers
             if (qaConfig.CheckForConsistentTranslation && !target.FinalView.IsEmptyText)
             {
                 CheckDirection direction = qaConfig.CheckForConsistentTranslationDirection;
-                if ((direction == CheckDirection.SourceToTarget) || (direction == CheckDirection.BothDirections))
+                if ((direction == CheckDirection.SourceToTarget) || (direction == CheckDirection.Bidirectional))
                 {
                     // Source-to-target looks for identical sources with differing targets under
                     // code 100. Target-to-source looks for identical targets with differing
                     // sources under code 0x65.
                     this.DoProcessSegment(source, target, batchInfo.SourceRepetitions, true, 100, ewr, ie, unit.RowId, qaConfig);
                 }
-                if ((direction == CheckDirection.TargetToSource) || (direction == CheckDirection.BothDirections))
+                if ((direction == CheckDirection.TargetToSource) || (direction == CheckDirection.Bidirectional))
                 {
                     this.DoProcessSegment(target, source, batchInfo.TargetRepetitions, false, 0x65, ewr, ie, unit.RowId, qaConfig);
                 }
@@ -149,11 +149,11 @@ namespace RentaZo.QA.Checkers
             if (qaConfig.CheckForConsistentTranslation)
             {
                 CheckDirection direction = qaConfig.CheckForConsistentTranslationDirection;
-                if ((direction == CheckDirection.SourceToTarget) || (direction == CheckDirection.BothDirections))
+                if ((direction == CheckDirection.SourceToTarget) || (direction == CheckDirection.Bidirectional))
                 {
                     this.DoCheckSegmentRepetition(sourceSeg, rowId, documentId, batchInfo.SourceRepetitions, ie);
                 }
-                if ((direction == CheckDirection.TargetToSource) || (direction == CheckDirection.BothDirections))
+                if ((direction == CheckDirection.TargetToSource) || (direction == CheckDirection.Bidirectional))
                 {
                     this.DoCheckSegmentRepetition(targetSeg, rowId, documentId, batchInfo.TargetRepetitions, ie);
                 }

@@ -25,7 +25,7 @@ namespace RentaZo.QA.Checkers
             return qaConfig.CheckVeldeViklatables;
         }
 
-        public override void ProcessSegment(RentaZo.CoreStructures.CheckableUnit unit, QAEnvironment ie, ErrorWarningRecorder ewr)
+        public override void ProcessSegment(CheckableUnit unit, QAEnvironment ie, ErrorWarningRecorder ewr)
         {
             QAConfigurations config = ie.Config;
           
@@ -44,7 +44,7 @@ namespace RentaZo.QA.Checkers
 
             List<Highlight> highlightsToPush;
 
-            TranslationEnvironment.Common.NonVeldeVikLookUpOptions options = new TranslationEnvironment.Common.NonVeldeVikLookUpOptions(false);
+            TranslationEnvironment.Common.NonVeldeVikLookUpOptions options = new TranslationEnvironment.Common.NonVeldeVikLookUpOptions(false, null, null, null);
 
             TranslationEnvironment.Common.VeldeViklatableHit[] veldeVikHits = veldeViklationManager.Lookup(unit.Source, out highlightsToPush, options);
 

@@ -33,7 +33,7 @@ namespace RentaZo.QA.XmlCheckers
             Segment source = unit.Source;
             Segment target = unit.Target;
             
-            Bridarix.Utils.CodePageDetector c = Bridarix.Utils.CodePageDetector.GetDetector(unit.TagDefinition.OutputEncodingId);
+            Bridarix.Utils.CodePageDetector c = unit.TagDefinition.OutputEncodingId == null ? null : Bridarix.Utils.CodePageDetector.GetDetector(unit.TagDefinition.OutputEncodingId.Value);
             // The target hash is taken once and shared by every warning raised for this segment;
             // it stays 0 when no detector exists, and then nothing is reported.
             int hash = 0;

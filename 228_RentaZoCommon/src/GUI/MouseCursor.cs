@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Windows.Forms;
+using POINT = RentaZo.Common.MouseWheelHook.POINT;
 
 namespace RentaZo.Common.GUI
 {

@@ -1,4 +1,5 @@
 using RentaZo.Common;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.Translation
 {
@@ -24,7 +25,7 @@ namespace RentaZo.Translation
 
 	public interface IConstRowPredicate
 	{
-		void Visit(TranslationRowData trd);
+		void Visit(TranslationRow trd);
 	}
 
 	/// <summary>
@@ -32,7 +33,7 @@ namespace RentaZo.Translation
 	/// </summary>
 	public interface IFilterPredicate
 	{
-		bool Visit(TranslationRowData trd);
+		bool Visit(DocumentAccessor acc, int rowIndex);
 	}
 
 	/// <summary>
@@ -40,7 +41,7 @@ namespace RentaZo.Translation
 	/// </summary>
 	public interface ISortPredicate
 	{
-		int Compare(TranslationRowData rX, TranslationRowData rY);
+		int Compare(TranslationRow rX, TranslationRow rY);
 	}
 
 	public enum InfoProvisionType

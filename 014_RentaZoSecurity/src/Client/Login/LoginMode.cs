@@ -30,6 +30,10 @@ namespace RentaZo.Security.Client.Login
         LocalUsernamePassword = UserNameWithRentazoUser,
         ManagedLogin = UserNameWithRentazoUser,
         Normal = UserNameWithWinUser | UserNameWithRentazoUser,
-        ManagedOidc = Oidc
+        ManagedOidc = Oidc,
+        // 147's LoginControl: Windows login, a rentaZo user's password (no origin description), a domain user's (with one)
+        Negotiate = SSO,
+        UsernamePwd = UserNameWithRentazoUser,
+        UsernamePwdHashed = UserNameWithWinUser
     }
 }

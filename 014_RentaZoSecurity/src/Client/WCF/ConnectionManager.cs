@@ -30,7 +30,13 @@ namespace RentaZo.Security.Client.WCF
         readonly Timer maintenanceTimer;
 
         readonly object syncObject = new object();
-        readonly TimeSpan proxyInactivityForCloseTimeSpan = new TimeSpan(0, 4, 0);
+        TimeSpan proxyInactivityForCloseTimeSpan = new TimeSpan(0, 4, 0);
+
+        // 170's WcfClientHelper: a configured idle time after which proxies are closed
+        public void SetInactivityForCloseTimeSpan(TimeSpan timeSpan)
+        {
+            proxyInactivityForCloseTimeSpan = timeSpan;
+        }
 
         public void Cleanup()
         {

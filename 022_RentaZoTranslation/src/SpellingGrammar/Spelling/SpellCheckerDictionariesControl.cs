@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Common;
-using RentaZo.Common.Exceptions;
 using RentaZo.Controls;
 using RentaZo.Languages;
 using RentaZo.Utils.Gui;

@@ -1,4 +1,3 @@
-using RentaZo.Common.Exceptions;
 using RentaZo.Common.Interfaces;
 
 namespace RentaZo.Translation.SpellingGrammar.Spelling

@@ -25,5 +25,9 @@ public enum TBImportErrorCode {
 	LanguageNotAllowed,
 	InvalidNumerOfLanguagesInEntry,
 	LanguageNotMapped, 
-	FieldTooLong
+	FieldTooLong,
+	// Names the older CSV importers of 044 (DummyTBImporter, ExtendingTBImporter) log with (appended).
+	DuplicateIds,
+	EntryIdAlreadyExists,
+	TBEntryCouldNotBeImported
 }

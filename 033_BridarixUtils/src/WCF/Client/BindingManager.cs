@@ -69,7 +69,7 @@ namespace Bridarix.Utils.WCF.Client
                         ReceiveTimeout = receiveTimeout,
                         SendTimeout = sendTimeout,
                         TransactionFlow = false,
-                        TransferMode = TransferMode.Buffered,
+                        TransferMode = bindingInfo.TransferMode,
                         ReaderQuotas = readerQuotas,
                     };
 

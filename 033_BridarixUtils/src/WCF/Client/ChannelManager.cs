@@ -29,7 +29,8 @@ public class ChannelManager<TContract>
         InstanceContext instanceContextIfDuplex = null,
         BindingProtocol? requestedProtocol = null,
         bool useReliableSession = false,
-        bool cacheChannel = true
+        bool cacheChannel = true,
+        TransferMode transferMode = TransferMode.Buffered
     )
     {
         // Leaving requestedProtocol null puts off protocol detection until the first call.
@@ -40,7 +41,8 @@ public class ChannelManager<TContract>
             instanceContextIfDuplex,
             requestedProtocol,
             useReliableSession,
-            cacheChannel);
+            cacheChannel,
+            transferMode: transferMode);
 
         return (TContract)clientProxy.GetTransparentProxy();
     }
@@ -54,7 +56,8 @@ public class ChannelManager<TContract>
         BindingProtocol? requestedProtocol = null,
         bool useReliableSession = false,
         bool cacheChannel = true,
-        SecureClientConnectionContext secureClientConnectionContext = null
+        SecureClientConnectionContext secureClientConnectionContext = null,
+        TransferMode transferMode = TransferMode.Buffered
     )
     {
         return GetClientProxyInternal(serverUrl, serverObjectName,
@@ -65,7 +68,8 @@ public class ChannelManager<TContract>
             requestedProtocol,
             useReliableSession,
             cacheChannel,
-            secureClientConnectionContext);
+            secureClientConnectionContext,
+            transferMode);
     }
 
 	/// <summary>
@@ -87,13 +91,14 @@ public class ChannelManager<TContract>
 		BindingProtocol? requestedProtocol = null,
 		bool? useReliableSession = null,
 		bool cacheChannel = true,
-		SecureClientConnectionContext secureClientConnectionContext = null)
+		SecureClientConnectionContext secureClientConnectionContext = null,
+		TransferMode transferMode = TransferMode.Buffered)
 	{
 		ClientProxy<TContract> retval;
 
 		var preetyMuchCreationData = new ProxyWrapperCreationData<TContract>(serverUrl, serverObjectName,
 			policy,
-			instanceContextIfDuplex);
+			instanceContextIfDuplex) { TransferMode = transferMode };
 
 		if (requestedProtocol != null)
 		{
@@ -123,7 +128,7 @@ public class ChannelManager<TContract>
 		bool cacheChannel,
 		SecureClientConnectionContext secureClientConnectionContext = null)
 	{
-		var bindingInfo = new ConnectionBindingInfo(bindingProtocol: protocol, useReliableSession: useReliableSession);
+		var bindingInfo = new ConnectionBindingInfo(bindingProtocol: protocol, useReliableSession: useReliableSession, transferMode: creationData.TransferMode);
 
 		// Channel cache key matches the factory key fields, so equal keys also share one channel
 		// factory.
@@ -254,7 +259,7 @@ public class ChannelManager<TContract>
 		public ChannelKey CloneForProtocol(BindingProtocol protocol)
 		{
 			var connectionBindingInfo = new ConnectionBindingInfo(
-				protocol, this.ChannelFactoryKey.ConnectionBindingInfo.UseReliableSession);
+				protocol, this.ChannelFactoryKey.ConnectionBindingInfo.UseReliableSession, this.ChannelFactoryKey.ConnectionBindingInfo.TransferMode);
 
 			return new ChannelKey(this.ChannelFactoryKey.ServerUrl, this.ChannelFactoryKey.ServerObjectName,
 				connectionBindingInfo, this.ChannelFactoryKey.AdditionalChannelFactoryData);

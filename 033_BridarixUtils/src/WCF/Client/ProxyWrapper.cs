@@ -31,6 +31,8 @@ namespace Bridarix.Utils.WCF.Client
 		public readonly string ServerObjectName;
 		public readonly IProxyWrapperPolicy Policy;
 		public readonly InstanceContext InstanceContextIfDuplex;
+		// The transfer mode asked of ChannelManager, used once the protocol is detected
+		public TransferMode TransferMode = TransferMode.Buffered;
 
 		public ProxyWrapperCreationData(string serverUrl, string serverObjectName, IProxyWrapperPolicy policy, InstanceContext instanceContextIfDuplex)
 		{

@@ -12,6 +12,7 @@ using System;
 using System.IO;
 using System.Linq;
 using RentaZo.Termbase.CellBased.Export.Csv.FieldExporters;
+using CommonProgressTexts = RentaZo.Common.Job.CommonProgressTexts;
 
 namespace RentaZo.Termbase.CellBased.Export
 {
@@ -69,7 +70,7 @@ namespace RentaZo.Termbase.CellBased.Export
             this.dbPropCriterionEvaluator = dbPropCriterionEvaluator;
 
             JobInfo.LogInfoLocalized(ExceptionMessageSources.None, string.Concat("TB.Export", exportProvider.DialogTextKey, ".Message"));
-            JobInfo.LogInfo(CommonProgressTexts.Started);
+            JobInfo.LogInfo(CommonProgressTexts.InProgress);
 
             SetupHandler();
             SetItemCounts();
@@ -90,7 +91,7 @@ namespace RentaZo.Termbase.CellBased.Export
                 if (Directory.Exists(tempPath) && exportHandler.Info.IsQTerm)
                     Directory.Delete(tempPath, true);
 
-            JobInfo.LogInfo(CommonProgressTexts.Finished);
+            JobInfo.LogInfo(CommonProgressTexts.Done);
             JobInfo.LogInfo(string.Format(RentaZoResourceManager.Instance.GetTrickyString("TaskTracker.ExportedTo"),
                 exportSettings.File));
         }
@@ -109,7 +110,7 @@ namespace RentaZo.Termbase.CellBased.Export
         private void SetupHandler()
         {
             if (exportSettings.Filter != null && exportSettings.Filter.Criterion != null)
-                exportHandler.ChangeFilterSort(TBSortDimension.CustomFilter, TBSortOrder.Normal,
+                exportHandler.ChangeFilterSort(TBSortDimension.CustomFilter, TBSortOrder.Ascending,
                     new TBFilter { CustomCriterion = exportSettings.Filter.Criterion });
             // Images are requested with the entries so ExportImage can write or name them.
             exportHandler.ReturnImages = true;
@@ -124,7 +125,7 @@ namespace RentaZo.Termbase.CellBased.Export
                 // count is kept unfiltered.
                 try
                 {
-                    termCounts = FilterTermCounts(termCounts, exportHandler.Info.Languages);
+                    termCounts = FilterTermCounts(termCounts, exportHandler.Info.Languages.AsReadOnly());
                 }
                 catch (NotImplementedException)
                 {

@@ -2,10 +2,7 @@ using RentaZo.CoreStructures;
 using RentaZo.Networking.Common.HeavyResources.LiveDocs.Models;
 using RentaZo.Networking.Common.HeavyResources.Models;
 using RentaZo.Networking.Common.Model.Segments.Converters;
-using RentaZo.Networking.Common.Models.Primitives;
 using RentaZo.Networking.Common.Models.Segments;
-using RentaZo.Networking.Common.Models.Segments.Translations;
-using RentaZo.Networking.Common.Models.Tags;
 
 namespace RentaZo.Networking.Common.HeavyResources.Converters
 {

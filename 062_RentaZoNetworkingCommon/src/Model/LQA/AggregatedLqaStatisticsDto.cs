@@ -1,4 +1,3 @@
-using RentaZo.Common.Model.Lqa;
 using ProtoBuf;
 using System;
 using System.Collections.Generic;

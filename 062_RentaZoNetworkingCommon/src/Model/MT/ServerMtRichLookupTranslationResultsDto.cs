@@ -1,6 +1,5 @@
 using RentaZo.Networking.Common.Exceptions;
 using RentaZo.Networking.Common.Models.Segments;
-using RentaZo.Networking.Common.Models.Tm;
 using ProtoBuf;
 
 namespace RentaZo.Networking.Common.Model.MT

@@ -1,7 +1,5 @@
-using RentaZo.LanguageServices.Model;
 using RentaZo.Networking.Common.Model;
 using RentaZo.Networking.Common.Model.LQA;
-using RentaZo.Networking.Common.Model.SharedDictionaries;
 using ProtoBuf;
 
 namespace RentaZo.Networking.Common.Model.Reports

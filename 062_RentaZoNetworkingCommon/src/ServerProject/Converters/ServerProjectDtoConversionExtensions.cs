@@ -1,5 +1,6 @@
 using Bridarix.Utils;
 using RentaZo.CoreStructures;
+using RentaZo.Networking.Common.HeavyResources.Converters;
 using RentaZo.Networking.Common.Model.Segments.Converters;
 using RentaZo.Networking.Common.Models.Segments;
 using RentaZo.Networking.Common.ServerProject.Models;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RentaZo.Networking.WCFServices;
 
 namespace RentaZo.Networking.Common.ServerProject.Versioning
 {

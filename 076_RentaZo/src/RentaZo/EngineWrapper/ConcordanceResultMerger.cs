@@ -1,4 +1,3 @@
-using RentaZo.EngineWrapper.ConcordanceModel;
 using RentaZo.CoreStructures;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Common;
@@ -12,5 +11,6 @@ namespace RentaZo.EngineWrapper
     /// </summary>
     public class ConcordanceResultMerger
     {
+        public static ConcordanceItem[] MergeConcordanceResults(System.Collections.Generic.List<ConcordanceItem[]> itemLists, ConcordanceSettings settings, string srcLang, string trgLang) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(System.Linq.Enumerable.SelectMany(itemLists, l => l), settings.Limit));
     }
 }

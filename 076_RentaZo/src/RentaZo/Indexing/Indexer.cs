@@ -10,7 +10,6 @@ using System.Threading;
 using Bridarix.Utils;
 using System.Diagnostics.CodeAnalysis;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.EngineWrapper.ConcordanceModel;
 using RentaZo.EngineWrapper;
 using RentaZo.Common;
 using System.Xml.XPath;
@@ -72,16 +71,17 @@ namespace RentaZo.Indexing
 
                     switch (s.Action)
                     {
-                        case SegmentToIndex.Actions.Add:
-                        case SegmentToIndex.Actions.Update:
+                        case SegmentToIndex.Actions.Index:
+                        case SegmentToIndex.Actions.Unindex:
+                        case SegmentToIndex.Actions.UpdateLastModified:
                             pIndexOne(s);
                             break;
 
-                        case SegmentToIndex.Actions.SetPreContext:
-                        case SegmentToIndex.Actions.SetPostContext:
+                        case SegmentToIndex.Actions.UpdateContextPre:
+                        case SegmentToIndex.Actions.UpdateContextPost:
                             // The pre and post context actions share one path; the action picks
                             // which hash is sent and which side is updated.
-                            bool fSetPre = s.Action == SegmentToIndex.Actions.SetPreContext;
+                            bool fSetPre = s.Action == SegmentToIndex.Actions.UpdateContextPre;
                             uint hash = fSetPre ? s.ContextHashPre : s.ContextHashPost;
                             pUpdateContext(s.SegmentId, hash, fSetPre);
                             break;

@@ -124,4 +124,21 @@ public class CJK
     {
         return brOP.Contains(new string(c, 1));
     }
+
+    // true where text may be split between prev and next (a break next to a CJK character, not after an opening or before a closing mark)
+    public static bool CJKSplit(char prev, char next)
+    {
+        return (CJKBreak(prev) || CJKBreak(next)) && !CJK_OP(prev) && !CJK_CL(next);
+    }
+
+    // 222's TargetSegmentLength: characters of East Asian width Wide or Fullwidth (they take two cells)
+    public static bool IsFullWidth(char c)
+    {
+        return (c >= (char)0x1100 && c <= (char)0x115F) || (c >= (char)0x2E80 && c <= (char)0x303E) ||
+            (c >= (char)0x3041 && c <= (char)0x33FF) || (c >= (char)0x3400 && c <= (char)0x4DBF) ||
+            (c >= (char)0x4E00 && c <= (char)0x9FFF) || (c >= (char)0xA000 && c <= (char)0xA4CF) ||
+            (c >= (char)0xAC00 && c <= (char)0xD7A3) || (c >= (char)0xF900 && c <= (char)0xFAFF) ||
+            (c >= (char)0xFE30 && c <= (char)0xFE4F) || (c >= (char)0xFF00 && c <= (char)0xFF60) ||
+            (c >= (char)0xFFE0 && c <= (char)0xFFE6);
+    }
 }

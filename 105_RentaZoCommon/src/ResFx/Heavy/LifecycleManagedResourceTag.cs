@@ -70,6 +70,8 @@ namespace RentaZo.Common.ResFx.Heavy
         None,
 
         // TM query sessions
-        QuerySession
+        QuerySession,
+        // 209's LocalTBImportHandler: a termbase build session opened for a plug-in's import
+        Plugin
     }
 }

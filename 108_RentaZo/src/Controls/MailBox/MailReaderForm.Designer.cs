@@ -14,7 +14,7 @@ namespace RentaZo.Controls.MailBox
 		private MailBoxPanel pnlMailBox;
 		private Panel panel1;
 		private Timer timerClose;
-		protected Utils.Gui.CommonControls.LinkLabelEx lnkClearAndClose;
+		protected RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkClearAndClose;
 
 		/// <summary>
 		/// Clean up any resources being used.
@@ -33,7 +33,7 @@ namespace RentaZo.Controls.MailBox
 			components = new Container();
 			btnClose = new Button();
 			panel1 = new Panel();
-			lnkClearAndClose = new Utils.Gui.CommonControls.LinkLabelEx();
+			lnkClearAndClose = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
 			pnlMailBox = new MailBoxPanel();
 			timerClose = new Timer(components);
 			mailBoxItemBindingSource = new BindingSource(components);

@@ -1,6 +1,7 @@
 using RentaZo.Languages;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common.Activation;
 using RentaZo.Common.Data;
 using RentaZo.Common.Remoting;

@@ -6,6 +6,7 @@ using RentaZo.Project.POV.HandoffControl;
 
 using Bridarix.Utils;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project.LogicAndData.HandoffDelivery 
 {

@@ -9,6 +9,7 @@ using RentaZo.Controls.ResFx;
 using RentaZo.Controls.Utils;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ModifyProject;

@@ -233,7 +233,7 @@ namespace RentaZo.WordfastCommon
 								if (tagsUsed < inlineTags.Count)
 									resultBuilder.AppendInlineTag(inlineTags[tagsUsed]);
 								else
-									resultBuilder.AppendInlineTag(new InlineTag(InlineTagTypes.Standalone, "???", null));
+									resultBuilder.AppendInlineTag(new InlineTag(InlineTagTypes.Empty, "???", null));
 								tagsUsed++;
 								i += 3;
 								continue;
@@ -260,7 +260,7 @@ namespace RentaZo.WordfastCommon
 								if (tagsUsed < inlineTags.Count)
 									resultBuilder.AppendInlineTag(inlineTags[tagsUsed]);
 								else
-									resultBuilder.AppendInlineTag(new InlineTag(InlineTagTypes.Standalone, "???", null));
+									resultBuilder.AppendInlineTag(new InlineTag(InlineTagTypes.Empty, "???", null));
 								tagsUsed++;
 								// Together with the loop's own increment, this moves past the
 								// closing ";".

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Application.UserSettings
 {

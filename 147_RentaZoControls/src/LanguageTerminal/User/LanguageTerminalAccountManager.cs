@@ -9,7 +9,6 @@ using RentaZo.Controls.LanguageTerminal.Preferences;
 using RentaZo.Common.LanguageTerminal.Cas;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Activation;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.Controls.LanguageTerminal.User
 {

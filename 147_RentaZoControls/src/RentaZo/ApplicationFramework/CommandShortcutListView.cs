@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RentaZo.Common.Data;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
+using Keys = RentaZo.Common.LightResources.KeyboardShortcuts.Keys;
 
 namespace RentaZo.ApplicationFramework
 {

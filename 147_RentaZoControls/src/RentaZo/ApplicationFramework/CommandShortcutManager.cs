@@ -20,7 +20,6 @@ using RentaZo.LightResources.KeyboardShortcuts;
 
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.Commands;
 using RentaZo.Controls.ResFx;
 using RentaZo.Controls.WPF.KeyboardShortcuts;
 using Bridarix.Utils;

@@ -17,7 +17,7 @@ namespace RentaZo.ApplicationFramework
     [NonLocalized]
     public class MainWindowCommandControl : CommandControl
     {
-        protected Controls._Client_.CommandControlMessageFilter messageFilter;
+        protected RentaZo.Controls._Client_.CommandControlMessageFilter messageFilter;
         private List<string> forceHideMenus = new List<string>();
         private List<string> forceHideToolStrips = new List<string>();
 

@@ -6,7 +6,7 @@ namespace RentaZo.Controls.WPF.CategorySelector
     /// <summary>
     /// The main category selector control
     /// </summary>
-    [Utils.Gui.NonLocalized]
+    [RentaZo.Utils.Gui.NonLocalized]
     public partial class MainCatSelectorControl : System.Windows.Forms.UserControl
     {
         public delegate void CategoryChangedHandler(MainCatSelectorCategories previousCategory);

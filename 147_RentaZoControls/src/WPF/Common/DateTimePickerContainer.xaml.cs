@@ -8,7 +8,7 @@ namespace RentaZo.Controls.WPF.Common
     /// <summary>
     /// Chooses a date and time.
     /// </summary>
-    [Utils.Gui.NonLocalized]
+    [RentaZo.Utils.Gui.NonLocalized]
     public partial class DateTimePickerContainer : UserControl
     {
         public DateTimePickerContainer()

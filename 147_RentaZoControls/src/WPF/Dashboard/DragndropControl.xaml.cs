@@ -234,7 +234,7 @@ namespace RentaZo.Controls.WPF.Dashboard
         {
             // Detaches the drag-selection helper set in XAML; call it when the control is
             // discarded.
-            Common.ListBoxDragSelectionHelper.SetIsEnabled(area, false);
+            Common.DragSelectionHelper.SetIsDragSelectionEnabled(area, false);
         }
     }
 

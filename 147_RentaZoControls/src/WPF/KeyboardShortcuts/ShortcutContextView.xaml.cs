@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
 using RentaZo.Controls.WPF.Common;
-using RentaZo.Localization.Framework;
 
 namespace RentaZo.Controls.WPF.KeyboardShortcuts
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.ObjectModel;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
-using RentaZo.Common.WPF.Common;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.LightResources.KeyboardShortcuts;
 

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using RentaZo.Localization.Framework;
 
 namespace RentaZo.Controls.WPF.KeyboardShortcuts
 {

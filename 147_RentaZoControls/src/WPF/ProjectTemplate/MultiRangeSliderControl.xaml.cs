@@ -8,7 +8,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
     /// <summary>
     /// Interaction logic for MultiRangeSliderControl.xaml
     /// </summary>
-    [Utils.Gui.NonLocalized]
+    [RentaZo.Utils.Gui.NonLocalized]
     public partial class MultiRangeSliderControl : UserControl
     {
         private readonly MultiRangeSliderOptions options;

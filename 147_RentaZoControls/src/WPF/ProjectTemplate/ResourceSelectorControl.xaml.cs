@@ -8,7 +8,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
     /// <summary>
     /// Interaction logic for ResourceSelectorControl.xaml
     /// </summary>
-    [Utils.Gui.NonLocalized]
+    [RentaZo.Utils.Gui.NonLocalized]
     public partial class ResourceSelectorControl : UserControl
     {
         private ResourceSelectorViewModel model;

@@ -152,11 +152,11 @@ namespace RentaZo.ReferenceDocuments.GUI
         String userNameValue = null;
         // userNameValue stays null unless "Other" is chosen; then it holds the text box content,
         // which may be empty.
-        if ( this.rbCurrentUser.Checked ) userNameStorageMode = UserNameStorageModeEnum.currentUser;
-        else if ( this.rbStoredUser.Checked ) userNameStorageMode = UserNameStorageModeEnum.storedUser;
+        if ( this.rbCurrentUser.Checked ) userNameStorageMode = UserNameStorageModeEnum.ActualUser;
+        else if ( this.rbStoredUser.Checked ) userNameStorageMode = UserNameStorageModeEnum.UserFromDocument;
         else
         {
-          userNameStorageMode = UserNameStorageModeEnum.userByValue;
+          userNameStorageMode = UserNameStorageModeEnum.Other;
           userNameValue = this.txtUserName.Text;
         }
 

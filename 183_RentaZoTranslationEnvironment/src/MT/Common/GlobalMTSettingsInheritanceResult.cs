@@ -28,7 +28,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
         {
             if (this.languageSupportResultByPlugin.ContainsKey(pluginID))
             {
-                if (languageSupportResultByPlugin[pluginID] == SupportedLanguageQueryResult.ResultStatus.Ok)
+                if (languageSupportResultByPlugin[pluginID] == SupportedLanguageQueryResult.ResultStatus.Success)
                     languageSupportResultByPlugin[pluginID] = result;
             }
             else
@@ -55,7 +55,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
         {
             get
             {
-                return (this.languageSupportResultByPlugin.Values.Any(s => (int)s != (int)SupportedLanguageQueryResult.ResultStatus.Ok)) || (this.unsupportedLanguagesByPlugin.Any());        
+                return (this.languageSupportResultByPlugin.Values.Any(s => (int)s != (int)SupportedLanguageQueryResult.ResultStatus.Success)) || (this.unsupportedLanguagesByPlugin.Any());        
             }
         }
 
@@ -67,7 +67,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
             {
                 String pluginName = kvp.Key;
                 String message = "";
-                if (kvp.Value == SupportedLanguageQueryResult.ResultStatus.Ok)
+                if (kvp.Value == SupportedLanguageQueryResult.ResultStatus.Success)
                 {
                     if (this.unsupportedLanguagesByPlugin.ContainsKey(kvp.Key) && this.unsupportedLanguagesByPlugin[kvp.Key].Count > 0)
                     {

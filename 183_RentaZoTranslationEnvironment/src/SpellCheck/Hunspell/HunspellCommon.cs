@@ -4,6 +4,7 @@ using System.Linq;
 using System.IO;
 using RentaZo.Common;
 using Bridarix.Utils;
+using LanguageData = RentaZo.Languages.LanguageData;
 using Bridarix.Utils.Application;
 
 namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell

@@ -3,7 +3,6 @@ using RentaZo.Common;
 using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Common.Model;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Telemetry;
 
 namespace RentaZo.Termbase.GUI.BatchLookup

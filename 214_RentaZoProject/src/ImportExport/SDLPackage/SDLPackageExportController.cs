@@ -15,7 +15,6 @@ using System.Text;
 using System.Xml;
 using Bridarix.Utils;
 using Bridarix.Utils.Application.ErrorHandling;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.Project.ImportExport.SDLPackage
 {

@@ -1,6 +1,7 @@
 using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

@@ -1,7 +1,7 @@
 using RentaZo.Networking.Common.ServerProject;
 using System;
 using System.Collections.Generic;
-using static RentaZo.Networking.Common.ServerProject.UserAssignment;
+using RentaZo.Networking.Common.ServerProject.UserAssignment;
 
 namespace RentaZo.Project.ProjectOperations.Assignment
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Networking.Common.ServerProject;
-using static RentaZo.Networking.Common.ServerProject.UserAssignment;
+using RentaZo.Networking.Common.ServerProject.UserAssignment;
 
 namespace RentaZo.Project.ProjectOperations.Assignment
 {

@@ -1,6 +1,5 @@
 using System.IO;
 using RentaZo.CoreStructures;
-using RentaZo.Project.Report;
 using RentaZo.Project.Reports.QA;
 using RentaZo.Project.ProjectOperations;
 using System;

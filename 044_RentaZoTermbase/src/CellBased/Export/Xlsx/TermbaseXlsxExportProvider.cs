@@ -66,7 +66,7 @@ namespace RentaZo.Termbase.CellBased.Export.Xlsx
 			ZipIOHelper.ExtractFile(resourceStream, outputFolder);
 			// Copies every template part first, so parts not rewritten here still end up in the
 			// zip; overwrite is off because the target folder starts empty.
-			IOHelper.CopyContentOfFolder(outputFolder, tempExportFolderPath, overwrite: false);
+			IOHelper.CopyContentOfFolder(outputFolder, tempExportFolderPath);
 			sheetReader = XmlReader.Create(Path.Combine(outputFolder, "xl\\worksheets\\sheet1.xml"));
 			sheetWriter = XmlWriter.Create(Path.Combine(tempExportFolderPath, "xl\\worksheets\\sheet1.xml"));
 			sharedStringsReader = XmlReader.Create(Path.Combine(outputFolder, "xl\\sharedStrings.xml"));

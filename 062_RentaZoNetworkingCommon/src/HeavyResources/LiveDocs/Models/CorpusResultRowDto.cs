@@ -3,7 +3,6 @@ using RentaZo.CoreStructures;
 using ProtoBuf;
 using RentaZo.Networking.Common.Model.Segments.Converters;
 using RentaZo.Networking.Common.Models.Segments;
-using RentaZo.Networking.Common.Models.Tags;
 
 namespace RentaZo.Networking.Common.HeavyResources.LiveDocs.Models
 {

@@ -1,6 +1,3 @@
-using RentaZo.Common.Model.Reports.LqaStatisticsOverview;
-using RentaZo.Common.Models.Guid;
-using RentaZo.JsonSerialization.Json;
 using ProtoBuf;
 
 namespace RentaZo.Networking.Common.Model.Reports.LqaStatisticsOverview

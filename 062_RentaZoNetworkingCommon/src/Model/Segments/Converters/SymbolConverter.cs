@@ -109,17 +109,17 @@ namespace RentaZo.Networking.Common.Model.Segments.Converters
 
                 if (formattedChar.IsFmtItalic)
                 {
-                    availableFormatList.Add(FormatTypeDto.Italics);
+                    availableFormatList.Add(FormatTypeDto.Italic);
                 }
 
                 if (formattedChar.IsFmtSub)
                 {
-                    availableFormatList.Add(FormatTypeDto.Subscript);
+                    availableFormatList.Add(FormatTypeDto.Sub);
                 }
 
                 if (formattedChar.IsFmtSuper)
                 {
-                    availableFormatList.Add(FormatTypeDto.Superscript);
+                    availableFormatList.Add(FormatTypeDto.Super);
                 }
 
                 if (formattedChar.IsFmtUnderline)
@@ -145,17 +145,17 @@ namespace RentaZo.Networking.Common.Model.Segments.Converters
                     format |= 1;
                 }
 
-                if (formatTypes.Contains(FormatTypeDto.Italics))
+                if (formatTypes.Contains(FormatTypeDto.Italic))
                 {
                     format |= 2;
                 }
 
-                if (formatTypes.Contains(FormatTypeDto.Subscript))
+                if (formatTypes.Contains(FormatTypeDto.Sub))
                 {
                     format |= 16;
                 }
 
-                if (formatTypes.Contains(FormatTypeDto.Superscript))
+                if (formatTypes.Contains(FormatTypeDto.Super))
                 {
                     format |= 8;
                 }

@@ -43,7 +43,7 @@ namespace RentaZo.Networking.Common.Model.Segments.Converters
             {
                 InlineTagTypes.Open => Models.Segments.Symbols.Tags.InlineTagTypeDto.Open,
                 InlineTagTypes.Close => Models.Segments.Symbols.Tags.InlineTagTypeDto.Close,
-                InlineTagTypes.SelfClosed => Models.Segments.Symbols.Tags.InlineTagTypeDto.SelfClosed,
+                InlineTagTypes.Empty => Models.Segments.Symbols.Tags.InlineTagTypeDto.SelfClosed,
                 _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
             };
 
@@ -69,7 +69,7 @@ namespace RentaZo.Networking.Common.Model.Segments.Converters
             {
                 Models.Segments.Symbols.Tags.InlineTagTypeDto.Close => InlineTagTypes.Close,
                 Models.Segments.Symbols.Tags.InlineTagTypeDto.Open => InlineTagTypes.Open,
-                Models.Segments.Symbols.Tags.InlineTagTypeDto.SelfClosed => InlineTagTypes.SelfClosed,
+                Models.Segments.Symbols.Tags.InlineTagTypeDto.SelfClosed => InlineTagTypes.Empty,
                 _ => throw new ArgumentOutOfRangeException(nameof(inlineTagTypeDto), inlineTagTypeDto, null)
             };
     }

@@ -84,6 +84,13 @@ namespace RentaZo.Controls.EditBox
                 Attrs[i].sub = Attrs[i].super = false;
         }
 
+        /// <summary>
+        /// The inline tag standing at a character offset; null where there is none or the tag is
+        /// structural (147's DefaultCommandHandler).
+        /// </summary>
+        public RentaZo.CoreStructures.InlineTag GetTagAt(int pos) =>
+            (Tags.FirstOrDefault(t => t.Pos == pos) as EbTag)?.TagData;
+
         public object Clone() => new EditContent(Text, (Attr[])Attrs.Clone(),
             Tags.Select(t => (InlineObject)t.Clone()).ToArray(), (HLObject[])HLs.Clone());
     }

@@ -3,13 +3,10 @@ using ProtoBuf;
 using RentaZo.Common.Job;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Telemetry;
-using RentaZo.Common.Exception;
 using RentaZo.Security.Model;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ContentProvider;
-using RentaZo.Networking.Common.ServerProject.WorkflowEngine.Management;
-using RentaZo.Networking.Common.ServerProject.WorkflowEngine.WorkflowInstance;
 
 namespace RentaZo.Server.Api.Desktop.Model.Networking.Common.ServerProject
 {

@@ -2,6 +2,7 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Networking.Common;
 using RentaZo.Termbase.Common;
 using System;

@@ -4,7 +4,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Text;
-using static RentaZo.Project.ProjectOperations.LQARejectedSegmentExport;
+using RentaZo.Project.ProjectOperations.LQARejectedSegmentExport;
 
 namespace RentaZo.Project.Reports.Lqa.ErrorList
 {

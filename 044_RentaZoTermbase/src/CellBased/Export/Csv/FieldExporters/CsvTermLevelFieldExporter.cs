@@ -2,7 +2,6 @@ namespace RentaZo.Termbase.CellBased.Export.Csv.FieldExporters
 {
     using RentaZo.Termbase.CellBased;
     using RentaZo.Termbase.Common;
-    using RentaZo.Termbase.CellBased.Export.TemplateFields;
     using RentaZo.Termbase.Common.CellBased;
     using System;
     using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using RentaZo.Common.AsyncWorkUnit;
-using RentaZo.Common.Model.Reports.Analysis;
 using RentaZo.Common.Models.Date;
 using System;
 using ProtoBuf;

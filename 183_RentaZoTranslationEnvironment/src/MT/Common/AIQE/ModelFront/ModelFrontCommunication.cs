@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using RentaZo.Addins.Common.Utils;
+using RentaZo.Common;
 using Newtonsoft.Json;
 
 namespace RentaZo.TranslationEnvironment.MT.Common.AIQE.ModelFront

@@ -1,0 +1,23 @@
+using System;
+
+namespace RentaZo.Networking.Common.ServerProject
+{
+	/// <summary>
+	/// Clones a server project under a new name; the forum is kept only with communication enabled.
+	/// </summary>
+	[Serializable]
+	public class ServerProjectCloneSettings
+	{
+		private Guid oldServerProjectGuid;
+		private string projectName;
+		private bool enableCommunication;
+		private bool cloneEmailNotifications;
+		private Guid forumGuid;
+
+		public Guid OldServerProjectGuid { get => oldServerProjectGuid; set => oldServerProjectGuid = value; }
+		public string ProjectName { get => projectName; set => projectName = value; }
+		public bool EnableCommunication { get => enableCommunication; set => enableCommunication = value; }
+		public bool CloneEmailNotifications { get => cloneEmailNotifications; set => cloneEmailNotifications = value; }
+		public Guid ForumGuid { get => forumGuid; set => forumGuid = value; }
+	}
+}

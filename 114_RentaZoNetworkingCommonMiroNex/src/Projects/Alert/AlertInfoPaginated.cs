@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace RentaZo.Networking.Common.MiroNex.Projects.Alert
+{
+    /// <summary>Passed through by IProjectService; no caller reads or writes members of it.</summary>
+    [DataContract]
+    public class AlertInfoPaginated
+    {
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using RentaZo.CoreStructures;
+using RentaZo.Indexing;
+using RentaZo.ReferenceDocuments.Common;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class CorpusIndexTests
+    {
+        // The corpus document the index points into: a bilingual document's rows, by segment id.
+        sealed class Doc : IContentRetriever, ISessionLifetimeNotifier
+        {
+            public readonly Segment[] Src = { SegmentBuilder.CreateFromString("The house is red."), SegmentBuilder.CreateFromString("We like it.") };
+            public readonly Segment[] Trg = { SegmentBuilder.CreateFromString("Das Haus ist rot."), SegmentBuilder.CreateFromString("Wir mögen es.") };
+            public string CorpusName => "RefDocs";
+            public Guid CorpusGuid { get; } = Guid.NewGuid();
+            public IndexedRow[] RetrieveIndexedRows(RetrievalInfo[] infos, int threshold) => infos.Select((ri, i) => new IndexedRow(i, Src[ri.SegmentId], "eng", Trg[ri.SegmentId], "ger", 0,
+                new LookupSourceInfoBase { DocumentName = "doc.docx", DocRowIdx = ri.SegmentId })).ToArray();
+            public void SessionDisposed(object s) { }
+            public void Dispose() { }
+        }
+
+        // A document's segments indexed into a new corpus index, which is found again on disk (a broken one beside it is
+        // reported corrupt), reopened and searched:
+        // a fuzzy lookup finds the row and its translation.
+        [Fact]
+        public void DocumentIndexedAndSearched()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var doc = new Doc();
+            using (var ix = Indexer.Create(dir, "eng:ger"))
+            using (var s = ix.GetIndexingSession(doc))
+            {
+                s.ProcessBunch(doc.Src.Select((seg, i) => new SegmentToIndex((uint)i, DateTime.Now, seg, null, 0, 0)).ToArray());
+                s.Commit();
+            }
+            Directory.CreateDirectory(Path.Combine(dir, "eng.files"));
+            File.WriteAllBytes(Path.Combine(dir, "eng.files", "index.dat"), new byte[3]);
+            Indexer.EnumerateIndexes(dir, out var healthy, out var corrupt);
+            Assert.Equal(new[] { "eng:ger" }, healthy);
+            Assert.Equal(new[] { "eng" }, corrupt);
+            Assert.Equal(2, Indexer.GetIndexedEntryCount(dir, "eng:ger"));
+            using (var ix = Indexer.Open(dir, "eng:ger"))
+            using (var ls = ix.GetLookupSession(doc, new CorpusLookupSettings { SrcLangCode = "eng", TrgLangCode = "ger", MatchThreshold = 50 }, doc))
+            {
+                var hit = Assert.Single(ls.LookupOne(SegmentBuilder.CreateFromString("The house is blue."), null, null, null).CorpusHits);
+                Assert.Equal(75, hit.MatchRate);
+                Assert.Equal("Das Haus ist rot.", hit.TargetSegment.ToString());
+            }
+            Directory.Delete(dir, true);
+        }
+    }
+}

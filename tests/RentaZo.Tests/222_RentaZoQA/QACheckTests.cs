@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RentaZo.Common;
+using RentaZo.CoreStructures;
+using RentaZo.QA;
+using RentaZo.QA.Checkers;
+using RentaZo.QA.TagErrorCheckers;
+using RentaZo.Termbase;
+using RentaZo.Termbase.Common;
+using RentaZo.TranslationEnvironment.Common;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class QACheckTests
+    {
+        // The termbase as QA sees it: one entry "cat" = "Katze", found in the side the settings ask for.
+        private class OneEntryTermbase : ITermbaseForQAProvider
+        {
+            public bool HasTermbase => true;
+            public void Dispose() { }
+            public List<TBHit>[] BatchLookup(TBBatchLookupItem[] items, TBLookupSettings settings)
+            {
+                var entry = new TBEntry();
+                foreach (var (l, t) in new[] { ("eng", "cat"), ("deu", "Katze") })
+                {
+                    var item = new TBItem(l);
+                    item.Terms.Add(new TBTerm(t));
+                    entry.Languages.Add(item);
+                }
+                string[] f = settings.SourceTermLookup ? new[] { "eng", "cat", "deu", "Katze" } : new[] { "deu", "Katze", "eng", "cat" };
+                return items.Select(i =>
+                {
+                    int p = i.Segment.ToString().IndexOf(f[1]);
+                    return p < 0 ? new List<TBHit>() : new List<TBHit> { new TBHit(entry, f[0], 0, f[1], f[2], 0, f[3], 100, new CharIndex(p), f[1].Length) };
+                }).ToArray();
+            }
+        }
+
+        private static Segment Seg(string s, bool tag = false)
+        {
+            var sb = new SegmentBuilder();
+            sb.AppendString(s);
+            if (tag) sb.AppendStructuralTag();
+            return sb.ToSegment();
+        }
+
+        private static List<SegmentCheckInfo> Check(string src, string trg, bool tgtTag = false)
+        {
+            if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false); // as the program sets it up at start
+            var config = new QAConfigurations { CheckForConsistentTerminology = true, CheckForConsistentNonTrans = false };
+            var ie = new QAEnvironment(new LanguagePair("eng", "deu"), config, null, null, new OneEntryTermbase(), null, null);
+            var unit = new CheckableUnit(Seg(src), Seg(trg, tgtTag), null, 0, Guid.NewGuid(), null, null, 0, CheckableUnit.UnitSources.Document);
+            var found = new List<SegmentCheckInfo>();
+            var tags = new ProblemNameRegistry(ErrorWarningProviderID.TagProviderID);
+            var qa = new ProblemNameRegistry(ErrorWarningProviderID.QAProviderID);
+            new FormatTags(tags).ProcessSegment(unit, ie, new ErrorWarningRecorder(found, found, tags, config.SeverityConfig));
+            new Terminology(qa).ProcessSegment(unit, ie, new ErrorWarningRecorder(found, found, qa, config.SeverityConfig));
+            return found;
+        }
+
+        [Fact]
+        public void TagAndTermMismatchesAreReportedAndACleanPairIsNot()
+        {
+            Assert.Empty(Check("The cat sleeps.", "Die Katze schläft."));
+            Assert.Equal(ErrorWarningProviderID.TagProviderID, Assert.Single(Check("The cat sleeps.", "Die Katze schläft.", true)).GeneratorId);
+            Assert.Equal(ErrorWarningProviderID.QAProviderID, Assert.Single(Check("The cat sleeps.", "Der Hund schläft.")).GeneratorId);
+        }
+    }
+}
