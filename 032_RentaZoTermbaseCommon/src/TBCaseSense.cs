@@ -7,5 +7,9 @@ public enum TBCaseSense
 	/// </summary>
 	Strict,
 	Near,
-	Insensitive
+	Insensitive,
+	// Other namings in the older CSV importers (044).
+	CaseSense = Strict,
+	CasePermissive = Near,
+	CaseInsense = Insensitive
 }

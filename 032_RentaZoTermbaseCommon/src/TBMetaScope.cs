@@ -11,5 +11,12 @@ public enum TBMetaScope
 	Global,
 	Entry,
 	Language,
-	Term
+	Term,
+	// Other namings in the older CSV stack (044).
+	ms_Entry = Entry,
+	ms_Language = Language,
+	ms_Term = Term,
+	tbmsEntry = Entry,
+	tbmsLang = Language,
+	tbmsTerm = Term
 }

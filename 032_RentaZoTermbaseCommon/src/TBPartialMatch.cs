@@ -21,5 +21,9 @@ public enum TBPartialMatch
 	/// <summary>
 	/// A specific percentage of matched letters is valid for retrieval.
 	/// </summary>
-	Custom
+	Custom,
+	// Other namings in the older CSV importers (044).
+	Prefix = Any,
+	HalfPrefix = Half,
+	NoPrefix = None
 }

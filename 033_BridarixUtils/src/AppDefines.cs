@@ -5,6 +5,9 @@ using System.Runtime.CompilerServices;
 // RentaZo.Common and name RentaZo.Common.AppDefines (105) plainly, which a second public AppDefines would make ambiguous.
 [assembly: InternalsVisibleTo("RentaZo")]
 [assembly: InternalsVisibleTo("RentaZo.DocConverters.PowerPointInteropWrappers")]
+[assembly: InternalsVisibleTo("RentaZo.QA")]
+[assembly: InternalsVisibleTo("RentaZo.Translation")]
+[assembly: InternalsVisibleTo("RentaZo.DocConverters.ExcelInteropWrappers")]
 
 namespace Bridarix.Utils
 {

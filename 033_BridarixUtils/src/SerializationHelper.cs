@@ -30,6 +30,24 @@ namespace Bridarix.Utils
     }
 
     /// <summary>
+    /// Writes the object's compact bytes to the file.
+    /// </summary>
+    public static void SerializeCompact(string path, ICompactSerializable o)
+    {
+      ByteBuffer buff = new ByteBuffer(1024);
+      o.CompactSave(buff);
+      File.WriteAllBytes(path, buff.GetRawBufferCopy());
+    }
+
+    /// <summary>
+    /// Reads the file written by SerializeCompact; the creator builds the object from its bytes.
+    /// </summary>
+    public static T DeserializeCompact<T>(string path, Func<ByteBuffer, T> creator)
+    {
+      return creator(new ByteBuffer(File.ReadAllBytes(path)));
+    }
+
+    /// <summary>
     /// Loads the compact bytes stored under the name, when there are any; false when the name is
     /// not in the info, and target is left as it was.
     /// </summary>

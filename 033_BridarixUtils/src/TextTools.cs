@@ -26,6 +26,20 @@ namespace Bridarix.Utils
 			return new string(text.Where(c => !ExcludedCharsFromPath.Contains(c)).ToArray());
 		}
 
+		// The device names Windows reserves (also with an extension): CON, PRN, AUX, NUL, COM1-9, LPT1-9.
+		private static readonly string[] reservedNames = new[] { "CON", "PRN", "AUX", "NUL" }
+			.Concat(Enumerable.Range(1, 9).SelectMany(i => new[] { "COM" + i, "LPT" + i })).ToArray();
+
+		/// <summary>
+		/// Whether the name can't be a file or folder name: it holds an excluded character or is a
+		/// reserved device name.
+		/// </summary>
+		public static bool HasInvalidCharsOrReservedNames(this string name)
+		{
+			return name.IndexOfAny(ExcludedCharsFromPath) >= 0
+				|| reservedNames.Contains(name.Split('.')[0].Trim().ToUpperInvariant());
+		}
+
 		public static int CountOccurencesOfChar(string text, char c)
 		{
 			return text == null ? 0 : text.Count(x => x == c);

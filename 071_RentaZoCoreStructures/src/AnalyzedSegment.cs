@@ -68,6 +68,50 @@ namespace RentaZo.CoreStructures
 		}
 
 		/// <summary>
+		/// The entity type of each word (same index as Words); NotEntity for plain words. Set by
+		/// BuildWordsForTM only.
+		/// </summary>
+		public EntityWordInfo[] EntityWordInfos { get; private set; }
+
+		/// <summary>
+		/// The words as BuildWords splits them, with each word's entity type: numbers (a four-digit
+		/// number from 1800 to 2100 is a year) and number codes (digits with one letter after them;
+		/// an upper-case letter with upper-case letters and digits).
+		/// </summary>
+		public static AnalyzedSegment BuildWordsForTM(SegmentFinalView segment)
+		{
+			AnalyzedSegment result = new AnalyzedSegment(segment);
+			result.EntityWordInfos = result.Words.Select(w => w.Punctuation || w.Asian ? EntityWordInfo.NotEntity
+				: getEntityWordInfo(result.plainText.Substring(w.Start, w.Length))).ToArray();
+			return result;
+		}
+
+		private static readonly System.Text.RegularExpressions.Regex reDigitsLetter = new System.Text.RegularExpressions.Regex(@"^\d+[a-zA-Z]$");
+		private static readonly System.Text.RegularExpressions.Regex reULettersDigits = new System.Text.RegularExpressions.Regex(@"^[\p{Lu}][\d\p{Lu}]*\d[\d\p{Lu}]*$");
+
+		private static EntityWordInfo getEntityWordInfo(string word)
+		{
+			if (word.All(char.IsDigit))
+			{
+				switch (word.Length)
+				{
+					case 1: return EntityWordInfo.Simple1;
+					case 2: return EntityWordInfo.Simple2;
+					case 3: return EntityWordInfo.Simple3;
+					case 4:
+						int year = (int)word.Aggregate(0.0, (n, c) => n * 10 + char.GetNumericValue(c));
+						return year < 1800 || year > 2100 ? EntityWordInfo.Simple4 : EntityWordInfo.Year;
+					default: return EntityWordInfo.SimpleLong;
+				}
+			}
+			if (reDigitsLetter.IsMatch(word))
+				return EntityWordInfo.DigitsLetter;
+			if (reULettersDigits.IsMatch(word))
+				return EntityWordInfo.ULettersDigits;
+			return EntityWordInfo.NotEntity;
+		}
+
+		/// <summary>
 		/// Hiragana, katakana, CJK ideographs and Hangul.
 		/// </summary>
 		public static bool IsAsianCharacter(char c)

@@ -76,7 +76,7 @@ namespace RentaZo.DocConverterFramework
             {
                 // Detection runs only for tasks that imported successfully and whose source
                 // language has n-gram data available.
-                if (currentImportTask.Status == ImportTask.ImportStatus.Success
+                if (currentImportTask.Status == ImportTask.ImportStatus.Successful
                     && NGramData.Instance.IsKnownLanguage(currentImportTask.SourceLangCode))
                 {
                     var segs = currentImportTask.Content.Rows.Select(r => r.TranslationRow.Source).Where(x => !x.FinalView.IsEmptyText);

@@ -1,6 +1,5 @@
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Model;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
@@ -19,6 +18,8 @@ using System.Security;
 using System.Text;
 using System.Text.RegularExpressions;
 using static RentaZo.CoreStructures.SegmentBuilder;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 
 namespace RentaZo.DocConverterFramework
 {

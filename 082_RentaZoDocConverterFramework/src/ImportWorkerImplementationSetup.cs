@@ -15,6 +15,7 @@ using RentaZo.Common;
 using System.Text;
 using System;
 using System.Runtime.Serialization.Formatters.Binary;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.DocConverterFramework
 {

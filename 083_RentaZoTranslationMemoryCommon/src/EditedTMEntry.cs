@@ -18,7 +18,9 @@ namespace RentaZo.TranslationMemory.Common
             Merge,
             Delete,
             Skip,
-            None
+            None,
+            // Names the duplicate finder (136) uses; an exact duplicate is later marked for deletion or merging.
+            MergeCandidate = Merge, DuplicateToDelete = Delete, ExactDuplicate
         }
         
         /// <summary>

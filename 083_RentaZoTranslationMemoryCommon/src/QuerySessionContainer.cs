@@ -28,7 +28,7 @@ namespace RentaZo.TranslationMemory.Common
 				{
 					if (itemToDispose.QuerySession != null)
 					{
-						itemToDispose.QuerySession.Dispose();
+						itemToDispose.QuerySession.TryDispose();
 					}
 				}				
 			}
@@ -84,7 +84,7 @@ namespace RentaZo.TranslationMemory.Common
 				// BuildSession.Dispose threw.
 				disposed = true;
 				if (this.BuildSession != null)
-					this.BuildSession.Dispose();
+					this.BuildSession.TryDispose();
 			}
 		}
 		#endregion

@@ -33,7 +33,13 @@ namespace RentaZo.TranslationMemory.Common
         // Engine meta types with no core property type of their own.
         Bool = 5, Long = 6,
         // Names the TMX exporter uses.
-        Number = Integer, List = PickListMultiple, OpaqueRentaZo = 7
+        Number = Integer, List = PickListMultiple, OpaqueRentaZo = 7,
+        // Names the custom property values control (136) uses.
+        FreeString = PlainText, Select = PickListSingle, MultiSelect = PickListMultiple, FixedString = 8,
+        // Names the NGTM engine's property check uses: a value from the set, a list of values from it.
+        Predefined = PickListSingle, Dependent = PickListMultiple,
+        // Names the duplicate merger (136) uses.
+        SetValue = PickListMultiple, UnconstrainedString = PlainText
     }
 
     /// <summary>
@@ -45,7 +51,7 @@ namespace RentaZo.TranslationMemory.Common
         NGTMEngine = 1,
         HybridTMEngine = -1,
         // Names the engine collection uses.
-        ClassicTM = OldTMEngine, NGTM = NGTMEngine,
+        ClassicTM = OldTMEngine, Classic = OldTMEngine, NGTM = NGTMEngine, NgtmTMEngine = NGTMEngine,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]
@@ -75,7 +81,7 @@ namespace RentaZo.TranslationMemory.Common
         Target = 2,
         Modified = 3,
         // Names the NGTM engine code uses: entry ID is the internal order, date the modification date.
-        EntryId = Internal, Date = Modified,
+        EntryId = Internal, Date = Modified, Default = Internal,
         Relevance = 4,
         CreationDate = 5
     }
@@ -83,13 +89,16 @@ namespace RentaZo.TranslationMemory.Common
     public enum QueryWindowSortOrder
     {
         Ascending = 0,
-        Descending = 1
+        Descending = 1,
+        Default = Ascending
     }
 
     public enum TMStorageModes
     {
         Confirm = 0,
-        Import = 1
+        Import = 1,
+        // Stores the entry even where it duplicates one (the NGTM build and maintenance sessions).
+        DupesAllowed = 2, Unconditional = DupesAllowed
     }
 
     public enum TMStorageChanges
@@ -116,20 +125,26 @@ namespace RentaZo.TranslationMemory.Common
     {
         Expand = 0,
         Ignore = 1,
-        Fail = 2
+        Fail = 2,
+        // Name the TMX batch import settings (136) use: an entry with a new pick-list value is not stored.
+        Skip = Fail
     }
 
     public enum TMNewPropertyBehavior
     {
         Expand = 0,
         Ignore = 1,
-        Fail = 2
+        Fail = 2,
+        // Name the TMX batch import settings (136) use: an entry with a new property is not stored.
+        Skip = Fail
     }
 
     public enum TMBadPropertyTypeBehavior
     {
         Ignore = 0,
-        Fail = 1
+        Fail = 1,
+        // Name the TMX batch import settings (136) use: an entry with a badly typed property is not stored.
+        Skip = Fail
     }
 
     public enum TMDumpStatus
@@ -186,6 +201,8 @@ namespace RentaZo.TranslationMemory.Common
         DifferentNames
         // Names the NGTM conversions use for the same three levels.
         , StrictAll = Exact, StrictInlineOnly = DifferentAttrvals, StrictNone = DifferentNames,
-        PlaceholderIf = DifferentAttrvals, Loose = DifferentNames, DefaultStrict = Exact
+        PlaceholderIf = DifferentAttrvals, Loose = DifferentNames, DefaultStrict = Exact,
+        // Names the duplicate filter (136) and the temporary TM use.
+        Strict = Exact, Medium = DifferentAttrvals, Permissive = DifferentNames, AllowMissingSourceTags = DifferentNames
     }
 }

@@ -20,7 +20,7 @@ namespace RentaZo.TAUS
             get { return true; }
         }
 
-        public override void Initialize()
+        public override void Initialize(RentaZo.Addins.Common.Framework.IModuleEnvironment env)
         {
             // Must run before anything reads Settings, which stays null until Load. Load replaces
             // a null result with default settings.

@@ -7,7 +7,7 @@ namespace RentaZo.TAUS
     using System.Windows.Forms;
     using Bridarix.Utils.GUI;
     using Bridarix.Utils.Net.Proxy;
-    
+    using RentaZo.Common.Localizer;
     using Bridarix.Utils;
     using RentaZo.Addins.Common.Utils;
     using RentaZo.CoreStructures;

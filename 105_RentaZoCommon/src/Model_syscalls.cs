@@ -27,7 +27,9 @@ namespace RentaZo.Common
 	{
 		DistributeEvenly,
 		FirstAccept,
-		GroupSourcing
+		GroupSourcing,
+		// 062's ServerProjectAutoAssignInfo name for DistributeEvenly.
+		EvenAssignment = DistributeEvenly
 	}
 
 	public enum ExpectedFinalTranslationState
@@ -136,7 +138,10 @@ namespace RentaZo.Common
 	{
 		None,
 		Language,
-		LanguagePair
+		LanguagePair,
+		// Names the resource handlers use: 074's SegmentationHandler (one language's rules), 082's FilterConfigResourceHandler.
+		Single = Language,
+		NotApplicable = None
 	}
 
 	public enum SourceOrTarget
@@ -260,7 +265,49 @@ namespace RentaZo.Common
 		SubVendorAcceptedNotification = 106,
 		SubVendorRejectedNotification = 107,
 		SubVendorRevokedNotification = 108,
-		SubVendorStoppedNotification = 109
+		SubVendorStoppedNotification = 109,
+		// The message types 062's NotificationSettings names.
+		ProgressBarProject = 110,
+		ProgressBarRow = 111,
+		WorkflowManagement = 112,
+		CommentMessages = 113,
+		SegmentReplaces = 114,
+		TranslationBatchFinished_Old = 115,
+		DueDateChange = 116,
+		IterationLimited = 117,
+		LockWarning = 118,
+		FileNotFound = 119,
+		ExternalResource = 120,
+		UpdateCheck = 121,
+		FilesAdded = 122,
+		BadSegmentWarning = 123,
+		TaskList = 124,
+		TMExpansion = 125,
+		TBExpansion = 126,
+		TMTransfer = 127,
+		TMMergeRename = 128,
+		TMTransferAccepted = 129,
+		TMExpansionStarted = 130,
+		TMExpansionFinished = 131,
+		TMTransferAllAccepted = 132,
+		TMTransferRejected = 133,
+		TMWasTransferredFinished = 134,
+		TMCannotExpandDueToInsufficientLicense = 135,
+		TMDocumentStateChanged = 136,
+		TBTransferAll = 137,
+		TBTransferOne = 138,
+		TBTransferFinished = 139,
+		AlignTMStarted = 140,
+		AlignTMFinished = 141,
+		TBTransferAccepted = 142,
+		TBTransferAllAccepted = 143,
+		TBTransferRejected = 144,
+		TBTransferError = 145,
+		TMTransferError = 146,
+		TBImportFinished = 147,
+		TMImportFinished = 148,
+		TranslationBatch = 149,
+		IsoRelationChanged = 150
 	}
 
 	public interface IIdentifiable

@@ -584,7 +584,7 @@ namespace RentaZo.Common
 
 		public void Start()
 		{
-			this.bCancel.Visible = true;
+			this.bCancel.Visible = !this.isCancelBtnHidden;
 			this.bClose.Visible = false;
 
 			this.wizardHeader.PageMessage1 = RentaZoResourceManager.Instance.GetString("Progress.Message1");
@@ -747,6 +747,38 @@ namespace RentaZo.Common
 			this.ensureControlsAreUpdate();
 		}
 
+		/// <summary>
+		/// Finish2 of the job executers: an expected error is shown as an error.
+		/// </summary>
+		public void Finish2(bool hasError, bool hasExpectedError, bool hasWarning, bool summaryMode)
+		{
+			this.Finish2(hasError || hasExpectedError, hasWarning, summaryMode);
+		}
+
+		private bool isCancelBtnHidden;
+
+		/// <summary>
+		/// Hides the Cancel button (also on Start), for jobs that cannot be cancelled.
+		/// </summary>
+		public bool IsCancelBtnHidden
+		{
+			get { return isCancelBtnHidden; }
+			set
+			{
+				isCancelBtnHidden = value;
+				if (value)
+					this.bCancel.Visible = false;
+			}
+		}
+
+		/// <summary>
+		/// Hides the "close on finish" check box.
+		/// </summary>
+		public void HideCloseOnFinish()
+		{
+			this.cbCloseOnFinish.Visible = false;
+		}
+
         public void Cancel()
         {
             cancelled = true;
@@ -856,6 +888,55 @@ namespace RentaZo.Common
 							}
 						}
 				     ));
+		}
+
+		/// <summary>
+		/// Switches the current bar between marquee (indeterminate) and normal display.
+		/// </summary>
+		public void SafeSetIndetProgress(bool indeterminate)
+		{
+			if (this.IsDisposed)
+				return;
+			this.Invoke(new SimpleDelegate(
+				     delegate 
+				          {
+					          this.progressBar.Style = indeterminate ? ProgressBarStyle.Marquee : ProgressBarStyle.Blocks;
+				          }
+				     ));
+		}
+
+		// Progress lines of the job's subtasks, by subtask id; shown in the details label.
+		private readonly System.Collections.Generic.SortedDictionary<int, string> subProgresses = new System.Collections.Generic.SortedDictionary<int, string>();
+
+		/// <summary>
+		/// Shows or updates the progress line of a subtask.
+		/// </summary>
+		public void UpdateProgress(int id, string prefix, int currentProgress, int maxProgress)
+		{
+			lock (subProgresses)
+				subProgresses[id] = String.Format("{0} {1}/{2}", prefix, currentProgress, maxProgress);
+			showSubProgresses();
+		}
+
+		/// <summary>
+		/// Removes the progress line of a finished subtask.
+		/// </summary>
+		public void RemoveProgress(int id)
+		{
+			lock (subProgresses)
+				if (!subProgresses.Remove(id))
+					return;
+			showSubProgresses();
+		}
+
+		private void showSubProgresses()
+		{
+			string text;
+			lock (subProgresses)
+				text = String.Join("; ", subProgresses.Values);
+			if (this.IsDisposed)
+				return;
+			this.Invoke(new SimpleDelegate(delegate { this.labelItem.Text = text; }));
 		}
 
 		public void SafeSetHeaderText(string labelText)

@@ -92,7 +92,7 @@ namespace RentaZo.Project
         [XmlIgnore]
         public TimeStamp Deadline = new TimeStamp(0u);
 
-        public SerializableDictionary<string, ProjectAdminInfoBlock.Counts> CountsByTargetLanguage;
+        public Bridarix.Utils.SerializableDictionary<string, ProjectAdminInfoBlock.Counts> CountsByTargetLanguage;
 
         public bool TemplateBased;
 

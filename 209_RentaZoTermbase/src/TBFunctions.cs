@@ -10,6 +10,8 @@ using RentaZo.Common.Activation;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
+using RentaZo.Common.ResFx.Heavy.Manager;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 using RentaZo.Controls;
 using RentaZo.Security;
 using RentaZo.Termbase.Common;

@@ -19,5 +19,26 @@ namespace Bridarix.Utils.Utils
             string normalized = path.Replace('/', '\\');
             return normalized.StartsWith(folder.Replace('/', '\\'), StringComparison.OrdinalIgnoreCase) ? normalized.Substring(folder.Length) : path;
         }
+
+        /// <summary>
+        /// The deepest folder that holds all the given folders (compared without case); empty when
+        /// there are none or they share no folder.
+        /// </summary>
+        public static string GetLongestCommonDirectory(string[] directories)
+        {
+            if (directories == null || directories.Length == 0)
+                return string.Empty;
+            string[] common = directories[0].TrimEnd('\\', '/').Split('\\', '/');
+            int length = common.Length;
+            foreach (string directory in directories)
+            {
+                string[] parts = directory.TrimEnd('\\', '/').Split('\\', '/');
+                int i = 0;
+                while (i < length && i < parts.Length && string.Equals(parts[i], common[i], StringComparison.OrdinalIgnoreCase))
+                    i++;
+                length = i;
+            }
+            return string.Join("\\", common, 0, length);
+        }
     }
 }

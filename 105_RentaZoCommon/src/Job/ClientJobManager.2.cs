@@ -387,6 +387,13 @@ namespace RentaZo.Common.Job
 		/// </summary>
 		public void RegisterLocalJob(IJob job, bool includeInListing)
 		{
+			RegisterLocalJob(job, includeInListing, null);
+		}
+		/// <summary>
+		/// Register a local job that runs with the given session (null: the system user).
+		/// </summary>
+		public void RegisterLocalJob(IJob job, bool includeInListing, RentaZo.Common.Interfaces.ISessionKey sessionKey)
+		{
 			if (job == null)
 				throw new ArgumentNullException();
 
@@ -421,7 +428,7 @@ namespace RentaZo.Common.Job
 			}
 
 			// start the job async
-			ThreadPool.QueueUserWorkItem(o => job.Execute(o), new JobStartInfo(false));
+			ThreadPool.QueueUserWorkItem(o => job.Execute(o), new JobStartInfo(false, sessionKey));
 
 			if (this.anyJobChangedDelegates != null)
 				this.anyJobChangedDelegates(new JobChangesInfo
@@ -501,6 +508,25 @@ namespace RentaZo.Common.Job
 
 			// Counts are refreshed immediately, though the cancel may not have finished yet.
 			this.UpdateJobsSummary();
+		}
+
+		/// <summary>
+		/// Cancels the job on its server if it is a server job; local jobs are left alone.
+		/// </summary>
+		public void CancelIfServerJob(Guid jobId)
+		{
+			ClientJobInfo info;
+			ClientJobInfosForServer serverInfo;
+			if (this.jobs.TryGetJobByID(jobId, out info, out serverInfo, false) && !serverInfo.IsLocalJobs)
+				serverInfo.ServerJobManager.CancelJob(jobId);
+		}
+
+		/// <summary>
+		/// Shows the job list window with the given job selected.
+		/// </summary>
+		public void ShowTaskTrackerWindow(Guid jobId)
+		{
+			JobsListForm.ShowJobsListForm(jobId);
 		}
 
 		/// <summary>

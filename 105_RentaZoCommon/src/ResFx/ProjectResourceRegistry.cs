@@ -59,7 +59,14 @@ namespace RentaZo.Common.ResFx
       /// <summary>
       /// Resource is set primary.
       /// </summary>
-      NewPrimary
+      NewPrimary,
+      /// <summary>
+      /// The whole list was reloaded; listeners take the resources again.
+      /// </summary>
+      Reset,
+      Modified,
+      RemovedFromList,
+      ReloadedWithDefaultFallback
     }
 
     /// <summary>

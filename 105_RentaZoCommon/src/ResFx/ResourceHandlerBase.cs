@@ -9,9 +9,9 @@ using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Framework;
-using RentaZo.Common.Framework.Serialization.ProtoBuf;
 using RentaZo.Languages;
 using RentaZo.Security.Model.WCF;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Common.ResFx
 {

@@ -19,6 +19,11 @@ namespace RentaZo.Common.ResFx
         /// <summary>
         /// Custom uses a mechanism already implemented for the document itself.
         /// </summary>
-        Custom // this is an ending state; export/import mechanism is already implemented for this document
+        Custom, // this is an ending state; export/import mechanism is already implemented for this document
+
+        // Names the whole-file handlers use for the atomic mode: 074's SegmentationHandler (an AtomicResourceHandlerBase)
+        // and 082's FilterConfigResourceHandler.
+        Global = Atomic,
+        ViaServerToClient = Atomic
     }
 }

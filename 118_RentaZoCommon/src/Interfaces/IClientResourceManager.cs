@@ -15,6 +15,19 @@ namespace RentaZo.Common.Interfaces
 		/// (Azt mondja) mentve van és mások is irkáltak bele meg lementének előtted.
 		/// </summary>
 		SaveOtherUsersAlsoChanged = 1,
+		/// <summary>
+		/// The names the client resource manager's callers (147) use for the two above.
+		/// </summary>
+		Nothing = SavedClean,
+		DataChangedByOthersGetLatestNeeded = SaveOtherUsersAlsoChanged,
+		/// <summary>
+		/// Saved under a new version of the resource.
+		/// </summary>
+		VersionUpDone = 2,
+		/// <summary>
+		/// Others changed the data before this save was committed.
+		/// </summary>
+		ChangedBeforeCommit = 3,
 		}
 
 

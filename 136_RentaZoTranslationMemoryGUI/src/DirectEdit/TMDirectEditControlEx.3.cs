@@ -7,7 +7,6 @@ using System.Security;
 using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.MessageBoxes;
 using RentaZo.Common.Model.Vendors;
 using RentaZo.Common.Resources;

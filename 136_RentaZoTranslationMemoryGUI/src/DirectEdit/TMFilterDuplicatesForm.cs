@@ -14,6 +14,7 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI.DirectEdit.TelemetryEvents;
 using RentaZo.Utils.Gui.CommonControls;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.TranslationMemory.GUI.DirectEdit
 {

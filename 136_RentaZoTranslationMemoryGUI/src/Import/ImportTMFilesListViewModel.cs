@@ -8,7 +8,6 @@ namespace RentaZo.TranslationMemory.GUI.Import
     using RentaZo.Controls.WPF;
     using System.Windows.Forms;
     using RentaZo.TranslationMemory.Import;
-    using RentaZo.Common.Exception;
 
     /// <summary>
     /// View model for the list of translation-memory files queued for import; it rebuilds its tree

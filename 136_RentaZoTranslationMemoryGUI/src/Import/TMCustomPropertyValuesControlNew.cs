@@ -14,6 +14,7 @@ using Bridarix.Utils;
 using System.Reflection;
 using RentaZo.Common;
 using RentaZo.TranslationMemory;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.TranslationMemory.GUI.Import
 {

@@ -8,7 +8,6 @@ using RentaZo.Controls.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.Common.Exception;
 using RentaZo.TranslationMemory.NGTMMigration;
 using RentaZo.Security;
 using RentaZo.Controls.Security;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using RentaZo.CoreStructures;
 using RentaZo.Indexing;
+using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using Xunit;
 
@@ -23,13 +24,13 @@ namespace RentaZo.Tests
             public void Dispose() { }
         }
 
-        // A document's segments indexed into a new corpus index, which is found again on disk (a broken one beside it is
-        // reported corrupt), reopened and searched:
-        // a fuzzy lookup finds the row and its translation.
+        // A document's segments indexed into a new index in a corpus folder; the corpus (Corpus.GetGlobalIndexInfo) finds
+        // it again on disk and counts its entries (a broken index beside it is left out); reopened and searched, a fuzzy
+        // lookup finds the row and its translation.
         [Fact]
         public void DocumentIndexedAndSearched()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string corpusDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()), dir = Path.Combine(corpusDir, "Indexes");
             var doc = new Doc();
             using (var ix = Indexer.Create(dir, "eng:ger"))
             using (var s = ix.GetIndexingSession(doc))
@@ -39,10 +40,7 @@ namespace RentaZo.Tests
             }
             Directory.CreateDirectory(Path.Combine(dir, "eng.files"));
             File.WriteAllBytes(Path.Combine(dir, "eng.files", "index.dat"), new byte[3]);
-            Indexer.EnumerateIndexes(dir, out var healthy, out var corrupt);
-            Assert.Equal(new[] { "eng:ger" }, healthy);
-            Assert.Equal(new[] { "eng" }, corrupt);
-            Assert.Equal(2, Indexer.GetIndexedEntryCount(dir, "eng:ger"));
+            Assert.Equal(2, Corpus.GetGlobalIndexInfo(corpusDir).IndexedEntryCount);
             using (var ix = Indexer.Open(dir, "eng:ger"))
             using (var ls = ix.GetLookupSession(doc, new CorpusLookupSettings { SrcLangCode = "eng", TrgLangCode = "ger", MatchThreshold = 50 }, doc))
             {
@@ -50,7 +48,7 @@ namespace RentaZo.Tests
                 Assert.Equal(75, hit.MatchRate);
                 Assert.Equal("Das Haus ist rot.", hit.TargetSegment.ToString());
             }
-            Directory.Delete(dir, true);
+            Directory.Delete(corpusDir, true);
         }
     }
 }

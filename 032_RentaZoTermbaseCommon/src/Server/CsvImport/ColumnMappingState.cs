@@ -16,5 +16,8 @@ public enum ColumnMappingState
 	/// <summary>
 	/// The column gets skipped for all rows according to the CSV table descriptor.
 	/// </summary>
-	Skipped
+	Skipped,
+	// Other namings in the older CSV stack (044).
+	Mapped = Imported,
+	Enabled = Imported
 }

@@ -32,5 +32,15 @@ public enum ColumnMappingType
 	/// <summary>
 	/// The column contains a value that maps to a TB metadata.
 	/// </summary>
-	Meta
+	Meta,
+	// Other namings of these meanings in the older CSV stack and the cell-based entry builders (044).
+	EntryID = EntryId,
+	TermBoilerplate = Term,
+	OneColumnTermInfo = TermInfo,
+	Definition = LanguageDef,
+	LanguageDefinition = LanguageDef,
+	LanguageBoilerplate = LanguageDef,
+	CustomMeta = Meta,
+	CustomTerbaseMeta = Meta,
+	TextField = Meta
 }

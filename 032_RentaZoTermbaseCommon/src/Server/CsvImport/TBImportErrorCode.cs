@@ -29,5 +29,35 @@ public enum TBImportErrorCode {
 	// Names the older CSV importers of 044 (DummyTBImporter, ExtendingTBImporter) log with (appended).
 	DuplicateIds,
 	EntryIdAlreadyExists,
-	TBEntryCouldNotBeImported
+	TBEntryCouldNotBeImported,
+	// Other namings of these meanings in the older CSV stack and the cell-based entry builders (044).
+	NoError = None,
+	InvalidBooleanFormat = InvalidBooleanValue,
+	BooleanNeeded = InvalidBooleanValue,
+	InvalidIntFormat = InvalidIntValue,
+	InvalidIntegerNumber = InvalidIntValue,
+	NotNumericFormat = InvalidIntArrayValue,
+	MetaInvalidIntVector = InvalidIntArrayValue,
+	InvalidFloatingPointNumber = InvalidFloatValue,
+	FileNotFound = InvalidImageValue,
+	ImageFileNotFoundExc = InvalidImageValue,
+	CouldNotOpenImageFile = InvalidImageValue,
+	InvalidDateTime = InvalidDateTimeValue,
+	InvalidDate = InvalidDateTimeValue,
+	InvalidDateValue = InvalidDateTimeValue,
+	DuplicatedEntryId = EntryIdAlreadyUsed,
+	InvalidNumberOrNumberMissing = UnexptectedEntryId,
+	InvalidEntryIdNumber = UnexptectedEntryId,
+	MissingRequiredMetadata = RequiredMetaMissing,
+	UnknownLangName = LanguageNotMapped,
+	TruncatedAndNotImported = FieldTooLong,
+	// Codes the older CSV stack and the cell-based entry builders (044) log that have no meaning above (appended).
+	EmptyEntry,
+	DuplicateLanguage,
+	UnsupportedTermInfo,
+	InvalidValue,
+	MetaTypeMismatch,
+	InvalidMetaValue,
+	LanguageCouldNotBeAddedBecauseNoLanguageIdCouldBeMatchedForCultureName,
+	LanguageCouldNotBeAddedBecauseHasNoPlatformCultureName
 }

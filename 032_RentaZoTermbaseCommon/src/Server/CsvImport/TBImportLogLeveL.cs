@@ -6,5 +6,7 @@ public enum TBImportLogLevel {
 	/// </summary>
 	None = 0,
 	Error,
-	Warning, 
+	Warning,
+	// Other naming in the older CSV stack (044).
+	ErrorImporting = Error
 }

@@ -5,7 +5,8 @@ using System.Collections.Generic;
 
 namespace RentaZo.Termbase.Common.Server.CsvImport;
 
-public class TBImportReport
+// The parsers take the report as their row counter (RowNum).
+public class TBImportReport : FileRowCounter
 {
 	public class LogEntry
 	{
@@ -17,7 +18,6 @@ public class TBImportReport
 		public int EntryId;
 	}
 
-	public int RowNum;
 	public int EntryNum;
 	public int ImportedEntryNum;
 	public int FailedToImportEntryNum;

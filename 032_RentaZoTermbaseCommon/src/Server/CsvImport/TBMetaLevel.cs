@@ -13,5 +13,10 @@ public enum TBMetaLevel
 	/// </summary>
 	Entry,
 	Lang,
-	Term
+	Term,
+	// Other namings in the older CSV stack and the cell-based entry builders (044).
+	entry = Entry,
+	lang = Lang,
+	Language = Lang,
+	TermLanguage = Lang
 }

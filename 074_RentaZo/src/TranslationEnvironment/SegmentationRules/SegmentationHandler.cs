@@ -13,6 +13,7 @@ using RentaZo.Common;
 using RentaZo.Common.Framework;
 using RentaZo.Common.ResFx;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.TranslationEnvironment.SegmentationRules
 {

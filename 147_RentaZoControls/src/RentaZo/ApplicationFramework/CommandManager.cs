@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils;
+using RentaZo.Controls._AppFx_.Command;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
 using RentaZo.Controls;
 using ParentForm=RentaZo.Controls.ParentForm;

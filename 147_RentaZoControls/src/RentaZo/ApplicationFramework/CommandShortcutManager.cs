@@ -78,7 +78,7 @@ namespace RentaZo.ApplicationFramework
 
 		public bool HandleKeyDown(System.Windows.Forms.Keys keyData)
 		{
-			var key = new ShortcutKey(keyData);
+			var key = new ShortcutKey((RentaZo.Common.LightResources.KeyboardShortcuts.Keys)keyData);
 
 			// Shift alone counts as a typing key because Shift+letter produces a capital letter or
 			// a punctuation mark.
@@ -349,7 +349,7 @@ namespace RentaZo.ApplicationFramework
 						if (reservedShortcut != null)
 						{
 							menuItem.ShortcutKeyDisplayString =
-								(new ShortcutKey(reservedShortcut.Keys).ToString());
+								(new ShortcutKey((RentaZo.Common.LightResources.KeyboardShortcuts.Keys)reservedShortcut.Keys).ToString());
 						}
 					}
 				}
@@ -1324,7 +1324,7 @@ namespace RentaZo.ApplicationFramework
 
 			using (var f = CreatePropertyForm(copy,
 				commitResourceClone,
-				ShowModeEnum.Clone,
+				RentaZo.Controls.ResFx.ShowModeEnum.Clone,
 				copy.Url,
 				RentaZo.Controls.ShareRemoveModes.None))
 			{

@@ -15,6 +15,8 @@ using RentaZo.Controls.Application;
 using Uniscribe;
 using RentaZo.CoreStructures.DocElements.SegmentExpandedFormat;
 using RentaZo.Controls.Application.UserSettings;
+using InlineTagShowState = RentaZo.Controls.InlineTagShowState;
+using Attr = Uniscribe.Attr;
 
 namespace RentaZo.ApplicationFramework
 {
@@ -104,7 +106,7 @@ namespace RentaZo.ApplicationFramework
 		protected virtual bool handleInsertSymbol()
 		{
 			// Activation check.
-			if( Controls.Application.ActivationChecker.NeedsActivation( Controls.Application.ActivationFeature.InsertSymbols, null ) )
+			if( RentaZo.Controls.Application.ActivationChecker.NeedsActivation( RentaZo.Controls.Application.ActivationFeature.InsertSymbols, null ) )
 				return true;
 
 			IEditableControlEx editable = this.sender as IEditableControlEx;
@@ -205,7 +207,7 @@ namespace RentaZo.ApplicationFramework
 		protected virtual bool handleInsertSpecialChar( object codePoint )
 		{
 			// Activation check.
-			if( Controls.Application.ActivationChecker.NeedsActivation( Controls.Application.ActivationFeature.InsertSymbols, null ) )
+			if( RentaZo.Controls.Application.ActivationChecker.NeedsActivation( RentaZo.Controls.Application.ActivationFeature.InsertSymbols, null ) )
 				return true;
 
 			var editable = this.sender as IEditableControlEx;

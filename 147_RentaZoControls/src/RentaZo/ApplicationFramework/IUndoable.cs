@@ -7,7 +7,7 @@ namespace RentaZo.ApplicationFramework
     /// </summary>
     public interface IUndoable
     {
-        event SimpleDelegate UndoRedoListChanged;
+        event Bridarix.Utils.Delegates.SimpleDelegate UndoRedoListChanged;
 
         int UndoListLength { get; }
         IUndoRedoItem GetUndoListItem(int ix);

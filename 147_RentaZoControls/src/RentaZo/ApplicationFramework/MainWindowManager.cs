@@ -842,7 +842,7 @@ namespace RentaZo.ApplicationFramework
 
             // Cleanup runs after DocumentClosed handlers, so they can still reach the document
             // before collection is triggered.
-            UnhookSystemEventUserPreferenceChangedEvent.UnhookObject(null);
+            Bridarix.Utils.GUI.UnhookSystemEventUserPreferenceChangedEvent.UnhookObject(null);
             DelayedGarbageCollector.Trigger();
 
             return true;
@@ -972,6 +972,20 @@ namespace RentaZo.ApplicationFramework
                 }
 
                 CommandManager.Instance.CurrentWindowCommandManager.PurgeMenuSplitters();
+            }
+        }
+
+        private void RefreshWindowRibbonItems()
+        {
+            // 'Opened Docs' ribbon menu: one item a document tab, like the View menu's list
+            if (openedTabsMenu == null)
+                return;
+            openedTabsMenu.ItemLinks.Clear();
+            for (int i = 1; i < mainTabCtrl.TabPageCount; i++)
+            {
+                BarCheckItem item = new BarCheckItem { Caption = mainTabCtrl.GetTabTitle(i), Tag = i, Checked = i == mainTabCtrl.ActiveTabIndex };
+                item.ItemClick += onRibbonWindowMenuClicked;
+                openedTabsMenu.ItemLinks.Add(item);
             }
         }
 

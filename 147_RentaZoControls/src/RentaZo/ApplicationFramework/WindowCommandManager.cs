@@ -61,10 +61,10 @@ namespace RentaZo.ApplicationFramework
 		{
 			bool state;
 
-			if (AppModel.Instance.AppLevelCommandHandler.DispatchCommand(commandId, param, forced, out state))
+			if (AppModel.Instance.AppLevelCommandHandler.CommandDispatcher.DispatchCommand(commandId, param, forced, out state))
 				return true;
 
-			if (commandForm.DispatchCommand(commandId, param, forced, out state))
+			if (commandForm.CommandDispatcher.DispatchCommand(commandId, param, forced, out state))
 				return true;
 
 			return false;
@@ -117,8 +117,8 @@ namespace RentaZo.ApplicationFramework
 					foreach (string commandId in commands)
 					{
 						bool isSupported =
-							AppModel.Instance.AppLevelCommandHandler.HasCommandHandler(commandId)
-							|| commandForm.HasCommandHandler(commandId);
+							AppModel.Instance.AppLevelCommandHandler.CommandDispatcher.HasCommandHandler(commandId)
+							|| commandForm.CommandDispatcher.HasCommandHandler(commandId);
 						if (isSupported)
 						{
 							safeSetEnabled(commandId, true);

@@ -50,7 +50,7 @@ namespace RentaZo.Controls._AppFx_.Command
 
                     // The first child that handles the command ends the loop; later children never
                     // see it.
-                    if (child.DispatchCommand(id, param, forced, out hasHandlerForCommand))
+                    if (child.CommandDispatcher.DispatchCommand(id, param, forced, out hasHandlerForCommand))
                     {
                         handled = true;
                         break;

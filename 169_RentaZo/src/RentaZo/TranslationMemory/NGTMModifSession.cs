@@ -1,7 +1,6 @@
 using System;
 
 using RentaZo.CoreStructures;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using NGTM;
 	using NGTM.Model;

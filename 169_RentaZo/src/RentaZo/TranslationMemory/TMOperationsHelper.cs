@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
@@ -887,7 +886,7 @@ namespace RentaZo.TranslationMemory
             List<TMFilter> filters,
             bool sumSoftPenalties,
             UInt64 roleMaskNPenalties,
-            LifecycleManagedResourceTag tag = LifecycleManagedResourceTag.Init)
+            LifecycleManagedResourceTag tag = LifecycleManagedResourceTag.None)
         {
             return TMEngineCollection.GetTMEngine(tmType).GetQuerySession(tmGuid, tmName, tm, batchQuery, fragmentSearch, filters, sumSoftPenalties, roleMaskNPenalties, tag);
         }
@@ -959,7 +958,7 @@ namespace RentaZo.TranslationMemory
         /// <param name="buildSession">The current build session.</param>
         public static IQuerySession SwitchToQuery(TMEngineType tmType,
             Guid tmGuid, string tmName, TranslationMemory tm, IBuildSession buildSession,
-            UInt64 roleMaskNPenalties, LifecycleManagedResourceTag tag = LifecycleManagedResourceTag.Init)
+            UInt64 roleMaskNPenalties, LifecycleManagedResourceTag tag = LifecycleManagedResourceTag.None)
         {
             return TMEngineCollection.GetTMEngine(tmType).SwitchToQuery(tmGuid, tmName, tm, buildSession, roleMaskNPenalties, tag);
         }

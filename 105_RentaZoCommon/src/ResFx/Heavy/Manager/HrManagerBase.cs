@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using RentaZo.Common.PerformanceCounters;
-using RentaZo.Common.ResourceBase;
+// using RentaZo.Common.ResourceBase; -- no part holds this namespace and the class uses nothing of it
 using Microsoft.Extensions.DependencyInjection;
 using Bridarix.Utils;
 

@@ -163,7 +163,14 @@ namespace RentaZo.Common.ResFx
 			Message_ResourceIsCorrupt_NamedResourceKindResource_CanNotBeLoaded_ForeverLost_AllResources,
 			Message_ResourceIsReadonly_ActionCanNotBeCompletedWillBeCanceled_ResourceKind_AllResources,
 			Message_ResourceIsReadonly_NamedResourceKindResource_CanNotSaveResourceSettings_AllResources,
-			Message_ResourceKind_ResourceFileIsNotFoundTheResourceIsRemovedFromYourDirectory_AllResources
+			Message_ResourceKind_ResourceFileIsNotFoundTheResourceIsRemovedFromYourDirectory_AllResources,
+			ChangedBeforeCommit,
+			EditSaveSuccessButUpdateVersion,
+
+			/// <summary>
+			/// {0}(Corpus name)
+			/// </summary>
+			DL_STANDARD_INFO_CORPUS_BEING_DELETED
 		}
 
 		public static string GetMessageRT(Msgs msg, string resourceTypeName)

@@ -1,6 +1,5 @@
 using Bridarix.Utils;
 using Bridarix.Utils.Threading;
-using RentaZo.ClientBackup.Logic.Report;
 using RentaZo.ClientBackup.Logic.Schedule;
 using RentaZo.ClientBackup.Logic.Utility;
 using Microsoft.Toolkit.Uwp.Notifications;
@@ -89,7 +88,7 @@ namespace RentaZo.ClientBackup.Cli
 
         private static void UpdatePathInRegistry()
         {
-            RegistryHelper.UpdatePathInRegistry();
+            Logic.Utility.RegistryHelper.UpdatePathInRegistry();
         }
     }
 }

@@ -184,7 +184,7 @@ namespace RentaZo.ClientBackup.Logic.Backup
                     Error = !result.HasError ? null : new JobIssue(result.ErrorException.Message, result.ErrorException),
                     Warnings = result.Warnings?.Select(w => new JobIssue(w.Message,
                         w.Item, w.Exception)).ToList(),
-                    JobType = backupSettings.ScheduledBackupId == null ? JobType.Manual : JobType.Scheduled,
+                    JobType = backupSettings.ScheduledBackupId == null ? JobType.Backup : JobType.ScheduledBackup,
                     StartedAt = startTime,
                     Id = backupSettings.ScheduledBackupId,
                     FilePath = backupSettings.BackupFilePath,

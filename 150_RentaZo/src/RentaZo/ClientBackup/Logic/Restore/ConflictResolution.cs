@@ -8,6 +8,11 @@ namespace RentaZo.ClientBackup.Logic.Restore
     public enum ConflictResolution
     {
         Backup,
-        RentaZo
+        RentaZo,
+        // The wizard's (145) names for the same two choices.
+        TakeBackupFile = Backup,
+        KeepRentaZo = RentaZo,
+        UseBackupFile = Backup,
+        UseRentaZo = RentaZo
     }
 }

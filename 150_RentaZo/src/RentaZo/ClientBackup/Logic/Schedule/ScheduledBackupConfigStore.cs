@@ -9,7 +9,6 @@ using Bridarix.Utils;
 using RentaZo.ClientBackup.Logic.Backup;
 using RentaZo.ClientBackup.Logic.Backup.Collectors;
 using RentaZo.ClientBackup.Logic.Common;
-using RentaZo.ClientBackup.Logic.Common.Help;
 using RentaZo.ClientBackup.Logic.Common.History;
 using RentaZo.ClientBackup.Logic.Common.Models;
 using RentaZo.ClientBackup.Logic.Common.Registries;

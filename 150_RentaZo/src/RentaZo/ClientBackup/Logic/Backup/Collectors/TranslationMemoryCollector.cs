@@ -1,13 +1,12 @@
 using RentaZo.ClientBackup.Logic.Common.Models;
 using RentaZo.ClientBackup.Logic.Common.Registries;
 using RentaZo.TranslationMemory.Common;
-using NGTM.Model.Commands.ListResult.ResultObject;
-using NGTMWrapper.Model.Enum;
+using static NGTM.Model.Commands.ListResult.ResultObject;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using X = RentaZo.TranslationMemory.NGTMFacade.ObjectModel.XChange;
+using X = RentaZo.TranslationMemory.Common;
 
 namespace RentaZo.ClientBackup.Logic.Backup.Collectors
 {

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using RentaZo.Activator.Common;
 using RentaZo.Backup.ArchiveLib;
 using RentaZo.Project;
-using RentaZo.Project.Sys;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationMemory.Common;

@@ -1,6 +1,5 @@
 using System;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Serialization;
 using RentaZo.Project.LogicAndData;
 
 namespace RentaZo.ClientBackup.Logic.Common.Models {

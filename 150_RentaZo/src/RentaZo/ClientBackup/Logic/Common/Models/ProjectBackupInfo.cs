@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using RentaZo.Activator.Common;
 using RentaZo.Project;
 using RentaZo.Project.LogicAndData;
-using RentaZo.Project.Sys;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationMemory.Common;
 

@@ -41,7 +41,7 @@ namespace RentaZo.ClientBackup.Logic.Common.Registries
         {
             // Flattens the resources of every listed type, each tagged with its type name so it
             // can be registered again under the same type.
-            return this.resourceTypes.SelectMany(resourceType => ResourceManager.Instance.ListResources(resourceType, null)
+            return this.resourceTypes.SelectMany(resourceType => ResourceManager.Instance.ListResources(resourceType, (ResourceFilterInfo)null)
                 .Select(r => new ResourceInfoWithType(resourceType, r)));
         }
 
@@ -59,7 +59,7 @@ namespace RentaZo.ClientBackup.Logic.Common.Registries
         {
             var resourceIds = new HashSet<Guid>();
 
-            var optionsFilePath = Path.Combine(projectFolderPath, ResourceStorage.GetOptionsFileName(resourceType));
+            var optionsFilePath = Path.Combine(projectFolderPath, ResourceStorage.GetOptionsFileName(resourceType, null));
             if (!File.Exists(optionsFilePath))
             {
                 return Array.Empty<Guid>();
@@ -97,6 +97,6 @@ namespace RentaZo.ClientBackup.Logic.Common.Registries
             ResourceManager.Instance.SaveRegistrationFile(resourceType);
         }
 
-        public void Reload() => ResourceManager.Instance.ReloadAllRegistries();
+        public void Reload() => ResourceManager.Instance.ReloadAllRegistries(false);
     }
 }

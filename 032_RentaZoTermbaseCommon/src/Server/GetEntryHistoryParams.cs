@@ -1,0 +1,11 @@
+// Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
+// operations. No built caller reads its members.
+using System;
+
+namespace RentaZo.Termbase.Common.Server
+{
+    [Serializable]
+    public class GetEntryHistoryParams
+    {
+    }
+}

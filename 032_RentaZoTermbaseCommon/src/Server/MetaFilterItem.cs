@@ -1,0 +1,10 @@
+// Missing from the first commit (no part holds it): an item of the export options' meta filter (ExportToMultitermOptions, QTermMultiTermExportConfig). No built caller reads its members.
+using System;
+
+namespace RentaZo.Termbase.Common.Server
+{
+    [Serializable]
+    public class MetaFilterItem
+    {
+    }
+}
