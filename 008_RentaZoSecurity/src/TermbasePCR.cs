@@ -13,7 +13,18 @@ namespace RentaZo.Security
 			Lookup = 1,
 			Modify = 2,
 			Review = 3,
-			Admin = 1000
+			Admin = 1000,
+			// Other names callers use: 209's TBResourceControl (Read), 147's HeavyResourceControl (view_tb),
+			// 209/239's direct edit (CanEdit), 147's PermissionForm (ADMIN_ACCESS).
+			Read = Lookup,
+			view_tb = Lookup,
+			CanEdit = Modify,
+			ADMIN_ACCESS = Admin,
+			// 209's TBResourceControl and 239's TBDirectEditControl; no text for them in the list below.
+			Offline = 4,
+			ExportImport = 5,
+			SaveAndLoadFiles = 6,
+			EditOtherEntry = 7
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

@@ -12,7 +12,18 @@ namespace RentaZo.Security
 		{
 			Lookup = 1,
 			Update = 2,
-			Admin = 1000
+			Admin = 1000,
+			// Other names callers use: 120's controllers (Read, View), 136's NGTM migration (Translate),
+			// 120's PreTranslateAndStatisticsController (Import), 147's HeavyResourceControl/PermissionForm.
+			Read = Lookup,
+			View = Lookup,
+			Translate = Lookup,
+			view_tm = Lookup,
+			Import = Update,
+			ADMIN_ACCESS = Admin,
+			// 136's RemoteNGTMConverter and 120's LocalCopyHelper; no text for them in the list below.
+			ConvertTMToNGTM = 3,
+			OpenForReadingFullData = 4
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

@@ -35,6 +35,9 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.Resuming:
 					resourceKey = "JobManagement.JobDescription.Resuming";
 					break;
+				case CommonProgressTexts.RetrievingDataFromServer:
+					resourceKey = "Common.RetrievingDataFromServer";
+					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value
 				// must be added to this switch.
 				default:

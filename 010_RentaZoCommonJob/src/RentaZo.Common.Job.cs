@@ -565,7 +565,9 @@ namespace RentaZo.Common.Job
         Failed,
         Resuming,
         CancelledJob = Cancelled,
-        CanceledTogether = Cancelling
+        CanceledTogether = Cancelling,
+        // 044's MultiTermExporter.
+        RetrievingDataFromServer = 7
     }
     #endregion Client-server notifications
 

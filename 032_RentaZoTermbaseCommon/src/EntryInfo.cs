@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using Bridarix.Utils;
-using RentaZo.MStar;
 using System.Xml.Serialization;
 using RentaZo.Security.AuthContract;
 

@@ -1,13 +1,10 @@
 using System;using System.Collections.Generic;using System.ServiceModel;using System.Runtime.Serialization;using System.Text;using System.Xml.Serialization;
-using RentaZo.Automation.Automation;using RentaZo.Common;using RentaZo.CoreStructures;using RentaZo.CoreStructures.Tasks;using RentaZo.Security;using RV4FSecurity = RentaZo.Security.RV4FSecurity;using RentaZo.Security.RV4FSecurity;using RentaZo.Security.TermbasePCR;
-using RentaZo.Common.Job;using RentaZo.Common.Model;using RentaZo.Security.Resources;using RentaZo.Common.ResFx;using RentaZo.Activator;using RentaZo.Common.Security;
+using RentaZo.Common;using RentaZo.CoreStructures;using RentaZo.Security;
+using RentaZo.Common.Job;using RentaZo.Common.Model;using RentaZo.Common.ResFx;using RentaZo.Activator;using RentaZo.Common.Security;
 using Bridarix.Utils.Serialization;using Bridarix.Utils;
 
 using System.Xml;
 using System.Globalization;
-using RentaZo.CoreStructures.TB.Lookup;
-using RentaZo.Common.Job.Status;
-using RentaZo.Common.Exception;
 using System.Linq;
 using RentaZo.TBInterfaces.Taas;
 using RentaZo.Common.WCFCommunication;

@@ -31,6 +31,8 @@ namespace RentaZo.Termbase.Common
 		public DateTime LastUsed;
 		public int NumberOfEntries;
 		public int Version;
+		// 209's TBFunctions/ProjectTBManager: whether the engine found the termbase sound (from the global info).
+		public bool IsIntact = true;
 
 		public bool ContainsLanguage(string language) => Languages.Contains(language);
 
@@ -60,6 +62,7 @@ namespace RentaZo.Termbase.Common
 			LastUsed = info.LastUsed;
 			NumberOfEntries = info.NumberOfEntries;
 			Version = info.Version;
+			IsIntact = info.IsIntact;
 		}
 	}
 }

@@ -10,7 +10,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Security;
 using RentaZo.Termbase.Common;
-using RentaZo.Security.TermbasePCR;
+using static RentaZo.Security.TermbasePCR;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Security;
 using RentaZo.TBInterfaces.Taas;

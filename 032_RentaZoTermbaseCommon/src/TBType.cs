@@ -12,5 +12,9 @@ public enum TBType
 	Remote,
 	Offline,
 	Taas,
-	LanguageTerminal
+	LanguageTerminal,
+	// Other names 209's TBFunctions gives the same kinds (as ResourceType's aliases): the no longer supported
+	// Language Terminal, and a server termbase's local copy opened from disk like a local one (DefaultSafeTbm).
+	Terminal = LanguageTerminal,
+	DefaultSafe = Offline
 }

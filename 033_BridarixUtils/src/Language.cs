@@ -25,5 +25,23 @@ namespace Bridarix.Utils
 			if (System.Array.IndexOf(LanguageCodes.Languages, langCode) < 0)
 				throw new System.ArgumentException(string.Format("Language '{0}' is not a valid language code.", langCode));
 		}
+
+		private static Language[] languages;
+
+		// 044's CSV mappers and exporters: every code of LanguageCodes.Languages, and a code's long name.
+		public static Language[] Languages
+		{
+			get { return languages ?? (languages = System.Array.ConvertAll(LanguageCodes.Languages, c => new Language(c))); }
+		}
+
+		public static string GetLongName(string langCode, System.Globalization.CultureInfo cultureInfo)
+		{
+			return Application.ResourceMgr.Instance.GetLanguageString(langCode, cultureInfo);
+		}
+
+		public static string GetLongName(string langCode, string localeCode)
+		{
+			return GetLongName(langCode, System.Globalization.CultureInfo.GetCultureInfo(localeCode));
+		}
 	}
 }

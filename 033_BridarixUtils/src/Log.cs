@@ -12,6 +12,9 @@ namespace Bridarix.Utils
 	{
 		public delegate void LogWriteEventHandler(LogEntry entry);
 
+		// The user name 105's HrRegistryBase and 038's MuseManager pass to ProcessException when there is none.
+		public const string NullArgument = "null";
+
 		public static event LogWriteEventHandler LogWrite;
 		public static event Action LogFlush;
 

@@ -2,6 +2,7 @@ using Bridarix.Utils.Application;
 using Bridarix.Utils.Application.ErrorHandling;
 using RentaZo.Common.Application;
 using RentaZo.Termbase.Common;
+using ExceptionHandlerHelper = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper;
 
 namespace RentaZo.Termbase
 {
@@ -28,7 +29,7 @@ namespace RentaZo.Termbase
                 tbException = e as TBException;
             }
 
-            if (tbException != null && System.Array.IndexOf(this.nonCriticalErrorCodes, tbException.Code, 0) != -1)
+            if (tbException != null && System.Array.IndexOf(this.nonCriticalErrorCodes, tbException.ExceptionCode, 0) != -1)
             {
                 severity = ErrorSeverity.Info;
                 continueMode.ContinueBatch = true;

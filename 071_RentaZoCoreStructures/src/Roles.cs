@@ -25,6 +25,9 @@ namespace RentaZo.CoreStructures
         // Roles the TMX exporter writes as mq-role.
         Translation = 6,
         ProofRead = 7,
-        Difference = 8
+        Difference = 8,
+        // 136's TMQuerySettingsDialog (check boxes chkRoleNone, chkRoleR1).
+        NonSpecific = None,
+        Proofreader = Reviewer1
     }
 }

@@ -183,6 +183,10 @@ namespace RentaZo.Common {
         public string GetResFxString(string stringName, CultureInfo cultureInfo = null) {
             return getString(resFxResManager, stringName, cultureInfo);
         }
+        // 169's TMGlobalInfoList: a form's own resource set in the resource assembly.
+        public System.Resources.ResourceManager GetFormResource(string formName) {
+            return new System.Resources.ResourceManager("RentaZo.Resources." + formName, resourceAssembly);
+        }
         public string GetQAString(string stringName, CultureInfo cultureInfo = null) {
             return getString(qaResManager, stringName, cultureInfo);
         }

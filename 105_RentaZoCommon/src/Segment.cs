@@ -9,6 +9,8 @@ using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using System.Collections;
 using RentaZo.Activator.Common;
+using Bridarix.Utils;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.Common
 {

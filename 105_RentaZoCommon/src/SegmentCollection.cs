@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using RentaZo.Common;
 using System.Collections.Generic;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.Common
 {

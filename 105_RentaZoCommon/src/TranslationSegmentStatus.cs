@@ -1,5 +1,6 @@
 using Bridarix.Utils.Serialization;
 using System;
+using Bridarix.Utils;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using RentaZo.Common;
@@ -544,7 +545,7 @@ namespace RentaZo.Common {
             }
 
             if (version >= 204) {
-                LastModifiedTime.CompactLoad(buf);
+                LastModifiedTime = new TimeStamp(buf);
             }
 
             ushort flags;

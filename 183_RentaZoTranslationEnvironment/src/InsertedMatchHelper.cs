@@ -150,8 +150,8 @@ namespace RentaZo.TranslationEnvironment
             // Both segments are converted from the plugin's format. The rate is always 0, because
             // this overload never reads a rate from the hit.
             return new InsertedMatch(TMPluginMatchType,
-                                      TranslationEnvironment.Common.AddinAdapters.SegmentConverter.Convert(hit.SourceSegment),
-                                      TranslationEnvironment.Common.AddinAdapters.SegmentConverter.Convert(hit.TargetSegment),
+                                      TranslationEnvironment.Common.AddinAdapters.SegmentConverter.Convert(hit.Entry.SourceSegment),
+                                      TranslationEnvironment.Common.AddinAdapters.SegmentConverter.Convert(hit.Entry.TargetSegment),
                                       hit.PluginName, 0, 0, false, false, false, null, null);
         }
         #endregion

@@ -62,6 +62,12 @@ namespace Bridarix.Utils.Serialization
 		{
 		}
 
+		// 032's TBServerInfos: a collection that saves a skip region.
+		public CompactSerializationHelper(ByteBuffer buf, bool isCollection)
+			: this(buf, isCollection, false)
+		{
+		}
+
 		private static int bitOf(int flag)
 		{
 			if (flag < 1 || flag >= firstExtendedFlag)

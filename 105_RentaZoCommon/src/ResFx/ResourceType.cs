@@ -50,5 +50,7 @@ namespace RentaZo.Common.ResFx
         LocalTBCache = Offline,
         SynchronizedOffline = Offline,
         OfflineSnapshot = Offline,
+        // 209's TBFunctions: a local copy that keeps its server Url and OriginalGuid, deleted locally.
+        DefaultSafeTbm = Offline,
     }
 }

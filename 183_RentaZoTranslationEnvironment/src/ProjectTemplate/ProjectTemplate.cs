@@ -215,7 +215,12 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		Undefined = 0,
 		NoContext,
 		SimpleContext,
-		DoubleContext
+		DoubleContext,
+		// 136's TMPropertiesControl (radio buttons None, Simple, IceSpice; Default when none is set).
+		None = NoContext,
+		Simple = SimpleContext,
+		IceSpice = DoubleContext,
+		Default = Undefined
 	}
 
 	/// <summary>

@@ -21,6 +21,11 @@ namespace RentaZo.TranslationEnvironment.TMPlugin
             get { return uiLang; }
         }
 
+        public void PluginAvailabilityChanged()
+        {
+            // The host's TM plug-in manager (TMPluginManager), which would re-query the plug-ins, is in no part.
+        }
+
         #endregion
     }
 }

@@ -2,7 +2,6 @@ using RentaZo.TBInterfaces;
 using RentaZo.Addins.Common.DataStructures;
 using RentaZo.Common;
 using RentaZo.Addins.Common.Framework;
-using RentaZo.Addins.Common.Framework.QA;
 using RentaZo.CoreStructures;
 
 

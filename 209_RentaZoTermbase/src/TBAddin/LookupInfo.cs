@@ -1,7 +1,6 @@
 using RentaZo.TBInterfaces;
 using RentaZo.Common;
 using RentaZo.Addins.Common.Framework;
-using RentaZo.Addins.Common.Framework.QA;
 using RentaZo.CoreStructures;
 
 

@@ -3,6 +3,8 @@ using RentaZo.Common;
 using RentaZo.Common.Async;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Framework.Modules;
+using IModule = RentaZo.Addins.Common.Framework.IModule;
+using IModuleEx = RentaZo.Addins.Common.Framework.IModuleEx;
 using RentaZo.CoreStructures;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI.TBAddin;
@@ -61,7 +63,7 @@ namespace RentaZo.Termbase.TBAddin {
 
         private TBAddinManager() {
             List<TBAddinInfo> _directors = new List<TBAddinInfo>();
-            foreach(IModule m in ModuleManager.Instance.GetModules(null)) {
+            foreach(RentaZo.Common.Framework.Modules.IModule m in ModuleManager.Instance.GetModules(null)) {
                 IPluginDirector director = m as IPluginDirector;
                 if (director != null) {
                     _directors.Add(new TBAddinInfo(director));
@@ -297,7 +299,7 @@ namespace RentaZo.Termbase.TBAddin {
                 foreach (TBAddinInfo info in this.directors) {
                     if (
 						info.Enabled && 
-						info.Director.IsActivated && 
+						((IModule)info.Director).IsActivated && 
 						((IModuleEx)info.Director).PluginConfigured && 
 						checkLanguageSupport(info.Director, ref src, ref trg)) {
                         IEngine engine;

@@ -345,7 +345,7 @@ namespace RentaZo.TranslationEnvironment.Common
 		{
 			get
 			{
-				UnambiguityCheckResult res = UnambiguityCheckResult.NotVerified;
+				UnambiguityCheckResult res = UnambiguityCheckResult.Undefined;
 				return res;
 			}			
 		}

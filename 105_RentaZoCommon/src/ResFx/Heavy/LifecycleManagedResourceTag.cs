@@ -72,6 +72,8 @@ namespace RentaZo.Common.ResFx.Heavy
         // TM query sessions
         QuerySession,
         // 209's LocalTBImportHandler: a termbase build session opened for a plug-in's import
-        Plugin
+        Plugin,
+        // 209's TBFunctions: the tag of a loaded local termbase.
+        HrTab = LoadedTBObject
     }
 }

@@ -12,6 +12,8 @@ namespace RentaZo.Common.ResFx.Heavy
         /// Batch has the same value as Two, so a switch cannot hold a separate case for each, and
         /// ToString may print either name.
         /// </summary>
-        Batch = 2  // instance is never registered and owns batch resources[like copus-]
+        Batch = 2,  // instance is never registered and owns batch resources[like copus-]
+        // 038's MuseManager and 209's TBFunctions: the loader keeps no ownership, the lifecycle manager disposes it.
+        None = Zero
     }
 }

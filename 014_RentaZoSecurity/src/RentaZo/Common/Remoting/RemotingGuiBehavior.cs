@@ -12,6 +12,8 @@ namespace RentaZo.Common.Remoting
         Nose = NoGuiOnError,
         None = NoGuiOnError,
 
-        NoGuiOnConnectError
+        NoGuiOnConnectError,
+        // 209's TBFunctions.UpdateProperties.
+        Ignore = NoGuiOnError
     }
 }

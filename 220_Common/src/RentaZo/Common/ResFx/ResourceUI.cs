@@ -170,7 +170,13 @@ namespace RentaZo.Common.ResFx
 			/// <summary>
 			/// {0}(Corpus name)
 			/// </summary>
-			DL_STANDARD_INFO_CORPUS_BEING_DELETED
+			DL_STANDARD_INFO_CORPUS_BEING_DELETED,
+
+			// 038's MuseManager and 209's TBFunctions; keys "Message.<name>.<type>" as above.
+			ResourceAlreadyExist,
+			General_ResourceCorrupt,
+			CannotDeleteExclusive,
+			DirectoryAlreadyExists
 		}
 
 		public static string GetMessageRT(Msgs msg, string resourceTypeName)
