@@ -17,7 +17,9 @@ public class InlineTag : ICompactSerializable, ISerializable
 		NameValueComparison,
 		NameValueLocationComparison, Content, TagSignature, TagCount,
 		// 222's TargetValidity and ConfigValidity: attributes compared with the rows holding their text
-		WithAttributesIncludingTextualContent = NameValueLocationComparison
+		WithAttributesIncludingTextualContent = NameValueLocationComparison,
+		// 147's DefaultCommandHandler (tag copy): every attribute compared, as StandardAttributeFlags.All
+		AllAttributes = NameValueLocationComparison
 	}
 
 	public enum StandardAttributeFlags { All = (int)AttributeComparisonLevel.NameValueLocationComparison }

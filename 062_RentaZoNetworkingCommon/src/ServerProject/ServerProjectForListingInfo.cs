@@ -42,6 +42,8 @@ namespace RentaZo.Networking.Common.ServerProject
         public bool IsInQuoting;
         public DateTime LastChanged;
         public bool IsCGConnected;
+        /// <summary>Closed (archived) or not as the server holds it, apart from TimeClosed.</summary>
+        public ServerProjectStatus ClosedStatus;
 
         public ProjectState WrappedUpStatus => IsWrappedUp ? ProjectState.WrappedUp : ProjectState.Live;
 
@@ -66,6 +68,7 @@ namespace RentaZo.Networking.Common.ServerProject
             csh.SetFlag_ObjectIsNotNull(ProgressInfo, 15);
             csh.SetFlag_Bool(WeightedCounts != null && WeightedCounts.CountsAvailable, 16);
             csh.SetFlag_Bool(CustomerPortalQuoteId.HasValue, 17);
+            csh.SetFlag_Bool(ClosedStatus == ServerProjectStatus.Closed, 18);
             csh.SaveFlags();
             buf.WriteGUID(Guid);
             buf.WriteString(Name);
@@ -118,6 +121,7 @@ namespace RentaZo.Networking.Common.ServerProject
             if (csh.IsFlagSet(15)) ProgressInfo = new SegmentCounts(buf);
             if (csh.IsFlagSet(16)) WeightedCounts = new ProjectWeightedCounts(buf);
             if (csh.IsFlagSet(17)) CustomerPortalQuoteId = buf.ReadInt();
+            ClosedStatus = csh.IsFlagSet(18) ? ServerProjectStatus.Closed : ServerProjectStatus.Normal;
             if (csh.GetSkipBytes()) csh.SkipToEndOfSkipRegion();
         }
     }

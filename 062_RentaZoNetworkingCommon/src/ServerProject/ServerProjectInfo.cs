@@ -82,6 +82,45 @@ namespace RentaZo.Networking.Common.ServerProject
             return copy;
         }
 
+        public ServerProjectInfo()
+        {
+        }
+
+        /// <summary>Compact form (strings read back null as ""); the loader below reads in the same order.</summary>
+        public void CompactSave(Bridarix.Utils.Serialization.ByteBuffer buf)
+        {
+            buf.WriteGUID(Guid); buf.WriteString(Name); buf.WriteDateTime(CreationTime); buf.WriteString(SourceLangCode);
+            buf.WriteInt(TargetLangCodes?.Length ?? -1);
+            foreach (string code in TargetLangCodes ?? new string[0]) buf.WriteString(code);
+            buf.WriteString(CreatorUser); buf.WriteGUID(LocalProjectGuid); buf.WriteString(ParentTemplateName);
+            buf.WriteInt((int)ProjectState); buf.WriteInt((int)ViewMode);
+            buf.WriteByte((byte)(WeightedCounts != null && WeightedCounts.CountsAvailable ? 1 : 0));
+            if (WeightedCounts != null && WeightedCounts.CountsAvailable) { buf.WriteFloat(WeightedCounts.Words); buf.WriteFloat(WeightedCounts.Chars); buf.WriteGUID(WeightedCounts.ReportID); }
+            buf.WriteDateTime(LastChanged); buf.WriteString(ProjectDirectory);
+            buf.WriteByte((byte)(LanguagePair != null ? 1 : 0));
+            if (LanguagePair != null) { buf.WriteString(LanguagePair.Source?.LangCode); buf.WriteString(LanguagePair.Target?.LangCode); }
+            buf.WriteString(description); buf.WriteString(subject); buf.WriteString(domain); buf.WriteString(client); buf.WriteString(project);
+            buf.WriteString(customerPortalQuoteID); buf.WriteDateTime(deadline); buf.WriteDateTime(timeClosed); buf.WriteGUID(forumGuid);
+            buf.WriteByte((byte)((enableComm ? 1 : 0) | (isDistributed ? 2 : 0)));
+            buf.WriteInt(flags); buf.WriteInt(flags2); buf.WriteInt(version);
+        }
+
+        public ServerProjectInfo(Bridarix.Utils.Serialization.ByteBuffer buf)
+        {
+            Guid = buf.ReadGUID(); Name = buf.ReadString(); CreationTime = buf.ReadDateTime(); SourceLangCode = buf.ReadString();
+            int n = buf.ReadInt();
+            if (n >= 0) { TargetLangCodes = new string[n]; for (int i = 0; i < n; i++) TargetLangCodes[i] = buf.ReadString(); }
+            CreatorUser = buf.ReadString(); LocalProjectGuid = buf.ReadGUID(); ParentTemplateName = buf.ReadString();
+            ProjectState = (ProjectState)buf.ReadInt(); ViewMode = (ServerProjectViewMode)buf.ReadInt();
+            WeightedCounts = buf.ReadByte() == 1 ? new WeightedCounts(buf.ReadFloat(), buf.ReadFloat(), buf.ReadGUID()) : WeightedCounts.NotAvailable;
+            LastChanged = buf.ReadDateTime(); ProjectDirectory = buf.ReadString();
+            if (buf.ReadByte() == 1) LanguagePair = new LanguagePair(buf.ReadString(), buf.ReadString());
+            description = buf.ReadString(); subject = buf.ReadString(); domain = buf.ReadString(); client = buf.ReadString(); project = buf.ReadString();
+            customerPortalQuoteID = buf.ReadString(); deadline = buf.ReadDateTime(); timeClosed = buf.ReadDateTime(); forumGuid = buf.ReadGUID();
+            byte b = buf.ReadByte(); enableComm = (b & 1) != 0; isDistributed = (b & 2) != 0;
+            flags = buf.ReadInt(); flags2 = buf.ReadInt(); version = buf.ReadInt();
+        }
+
         protected internal override bool keyEquals(InfoBase rhs) => rhs is ServerProjectInfo other && other.Guid == Guid;
     }
 }

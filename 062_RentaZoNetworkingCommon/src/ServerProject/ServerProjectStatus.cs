@@ -10,6 +10,10 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// </summary>
 		Normal,
 
-		Closed
+		Closed,
+
+		// The names the client's callers use for the same two states.
+		Opened = Normal, ServerActive = Normal,
+		Archived = Closed, ServerArchived = Closed
 	}
 }

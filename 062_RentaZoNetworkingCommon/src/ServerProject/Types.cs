@@ -133,6 +133,7 @@ namespace RentaZo.Networking.Common.ServerProject
     public const byte AutomationDocumentDetails = 0;
     public const byte AutomationTMDetails = 1;
     public const byte DocumentImportProblemDetails = 2;
+    public const byte AutomationDocuments = AutomationDocumentDetails, AutomationTMs = AutomationTMDetails, DocumentImportProblem = DocumentImportProblemDetails;
   }
 
   public enum ExportModeEnumSP

@@ -5,7 +5,7 @@ namespace RentaZo.Networking.Common.ServerProject
   using global::System;
   using global::System.Collections.Generic;
   using global::System.Linq;
-  using global::RentaZo.Networking.WCFServices;
+
   
   /// <summary>
   /// Transport type used to return an event log. Derived class defines the event type code.
@@ -195,7 +195,7 @@ namespace RentaZo.Networking.Common.ServerProject.EventLog
   using global::System;
   using global::System.Collections.Generic;
   using global::System.Linq;
-  using global::RentaZo.Networking.WCFServices;
+
   using global::Bridarix.Utils.Serialization;
   using global::RentaZo.Networking.Common.ServerProject;
   
@@ -225,7 +225,7 @@ namespace RentaZo.Networking.Common.ServerProject.EventLog
     {
       // Skip regions are not written, so GetSkipBytes is false for data produced here; the reader
       // still honours them for data written with skip regions.
-      var helper = new global::Bridarix.Utils.Serialization.CompactSerializationHelper(buf, allowSkipBytes:false);
+      var helper = new global::Bridarix.Utils.Serialization.CompactSerializationHelper(buf, isExtensible:false);
       helper.SaveFlags();
       
       // Writes the collection's own flag header and count inside this container's payload.
@@ -255,7 +255,7 @@ namespace RentaZo.Networking.Common.ServerProject.EventLog
   using global::System;
   using global::System.Collections.Generic;
   using global::System.Linq;
-  using global::RentaZo.Networking.WCFServices;
+
   using global::Bridarix.Utils.Serialization;
   using global::RentaZo.Networking.Common.ServerProject;
 
@@ -326,7 +326,7 @@ namespace RentaZo.Networking.Common.ServerProject.EventLog
     {
       // Flag 1 marks a server file id and flag 2 marks an inline log; the reader decides which
       // fields follow from these bits, so write order must stay id first, then log.
-      var helper = new global::Bridarix.Utils.Serialization.CompactSerializationHelper(buf, allowSkipBytes:false);
+      var helper = new global::Bridarix.Utils.Serialization.CompactSerializationHelper(buf, isExtensible:false);
 
       if (ServerFileId != Guid.Empty)
         helper.SetFlag(1);

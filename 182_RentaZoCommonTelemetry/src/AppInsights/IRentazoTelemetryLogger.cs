@@ -6,5 +6,7 @@ namespace RentaZo.Common.Telemetry.AppInsights
     public interface IRentazoTelemetryLogger
     {
         void TrackEvent(ITelemetryEvent telemetryEvent);
+
+        void TrackEvent<T>(T telemetryEvent) where T : ITelemetryEvent;
     }
 }

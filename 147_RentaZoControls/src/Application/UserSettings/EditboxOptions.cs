@@ -9,7 +9,7 @@ using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.DocConv.Implementation;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Application.UserSettings
 {

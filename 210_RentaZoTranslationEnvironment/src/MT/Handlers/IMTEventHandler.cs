@@ -2,7 +2,6 @@ using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.MT.Common;
 using RentaZo.TranslationEnvironment.MT.Managers;
-using RentaZo.TranslationEnvironment.MT.EDD;
 
 namespace RentaZo.TranslationEnvironment.MT.Handlers
 {

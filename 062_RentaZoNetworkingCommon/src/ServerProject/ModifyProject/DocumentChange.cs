@@ -1,0 +1,50 @@
+using System;
+using RentaZo.Common;
+
+namespace RentaZo.Networking.Common.ServerProject.ModifyProject
+{
+	/// <summary>
+	/// One change to a document of a server project in a modification request. Null members
+	/// leave that aspect unchanged.
+	/// </summary>
+	[Serializable]
+	public class DocumentChange
+	{
+		public enum ChangeOperations
+		{
+			Add,
+			Create,
+			Remove,
+			Change,
+			UpdateFromTransport,
+			WorkflowStatusUpd,
+			WorkflowStep
+		}
+
+		/// <summary>
+		/// How an added or updated document is imported on the server.
+		/// </summary>
+		[Serializable]
+		public class DocumentImportOptions
+		{
+			public bool RecordVersionHistory;
+			public bool ReimportDocument;
+			public bool PublishProject;
+			public bool BilingualFile;
+			public DocUpdateOptionsBase UpdateOptions;
+			public byte[] LocalizedImageData;
+		}
+
+		public ChangeOperations Task;
+
+		public Guid DocumentGuid;
+
+		public DocumentImportOptions ImportOptions;
+
+		public ushort? WorkflowStatus;
+
+		public string ExportPath;
+
+		public DocAssignment[] AssignmentChanges;
+	}
+}

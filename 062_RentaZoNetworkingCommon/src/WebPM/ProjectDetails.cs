@@ -1,0 +1,15 @@
+using System;
+
+namespace RentaZo.Networking.Common.WebPM
+{
+	/// <summary>
+	/// A server project with the time zone its dates are shown in (documents, users and people
+	/// matrix wait for their item types).
+	/// </summary>
+	[Serializable]
+	public class ProjectDetails
+	{
+		public ProjectInfo ProjectInfo;
+		public TimeZoneInfo TimeZoneInfo;
+	}
+}

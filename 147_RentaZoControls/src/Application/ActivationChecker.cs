@@ -1,0 +1,34 @@
+using System.Windows.Forms;
+using RentaZo.Common.Activation;
+
+namespace RentaZo.Controls.Application;
+
+/// <summary>
+/// Licence check before a function runs: asks the installed activator (ActivationHandler) for the function's
+/// auth code. Without an activator, or with any code but 1, the function needs activation and the caller refuses.
+/// </summary>
+public static class ActivationChecker
+{
+	/// <summary>True when the function is not licensed (the caller must not go on).</summary>
+	public static bool NeedsActivation(int functionNumber, IWin32Window owner = null)
+	{
+		return !ActivationHandler.IsInitialized || ActivationHandler.GetAuthCode(functionNumber) != 1;
+	}
+
+	public static bool NeedsActivation(ActivationFeature feature, IWin32Window owner)
+	{
+		return NeedsActivation((int)feature, owner);
+	}
+
+	/// <summary>True when a licence server (CAL) is configured for this computer.</summary>
+	public static bool PermanentCALConfigured => ActivationHandler.IsInitialized && !string.IsNullOrEmpty(ActivationHandler.GetCALInfo()?.ServerURL);
+
+	/// <summary>
+	/// Reclaiming a CAL licence needs the licence server's answer, which the activator refuses; so nothing is
+	/// reclaimed and the caller refuses.
+	/// </summary>
+	public static bool ShowReclaimCALLicenseForm()
+	{
+		return false;
+	}
+}
