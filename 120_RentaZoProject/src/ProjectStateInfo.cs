@@ -5,7 +5,6 @@ using RentaZo.Controls.WPF;
 using HierarchicalListViewAppearance = RentaZo.Controls.WPF.HierarchicalListViewAppearance;
 using RentaZo.Controls.Grids;
 
-using RentaZo.Controls.Serialization;
 using RentaZo.Project.LogicAndData.HandoffDelivery;
 using RentaZo.Project.POVReports;
 
@@ -206,7 +205,7 @@ namespace RentaZo.Project
 		/// <summary>
 		/// Calculation option of Overview report
 		/// </summary>
-		private ReportCalculationMode overviewReportCalculationMode= ReportCalculationMode.CountOfWords;
+		private ReportCalculationMode overviewReportCalculationMode= ReportCalculationMode.Words;
 		/// <summary>
 		/// CountOfWords is the default whenever the saved state has no calculation mode element.
 		/// </summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Bridarix.Utils;
-using RentaZo.Application;
 using RentaZo.Languages;
 using Language = RentaZo.Languages.Language;
 using RentaZo.Translation;

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using RentaZo.Activator.Common;
 using RentaZo.Networking.Common.ServerProject;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.TranslationEnvironment
 {

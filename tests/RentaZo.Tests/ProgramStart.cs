@@ -10,6 +10,10 @@ namespace RentaZo.Tests
     /// </summary>
     internal static class ProgramStart
     {
-        internal static void Resources() => RentaZo.Common.RentaZoResourceManager.InitForNonFixLangMode();
+        internal static void Resources()
+        {
+            RentaZo.Common.RentaZoResourceManager.InitForNonFixLangMode();
+            if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
+        }
     }
 }

@@ -1,17 +1,7 @@
 using RentaZo.Common;
-using RentaZo.Common.ApplicationBase.Contract.ModelData;
 using RentaZo.Common.WCFCommunication;
-using RentaZo.Competence.AuthContract;
-using RentaZo.Databases.Common;
 using RentaZo.Networking;
-using RentaZo.Networking.Common.Context;
 using RentaZo.Networking.Common.CustomerPortal;
-using RentaZo.Networking.Common.DecisionSupport;
-using RentaZo.Networking.Common.HeavyResources.Assets;
-using RentaZo.Networking.Common.ModelData;
-using RentaZo.Networking.Common.PreferredResourceTypes;
-using RentaZo.Networking.Common.PrincipalModel;
-using RentaZo.Networking.Common.SharedDictionaries;
 using RentaZo.Networking.Common.TranslationMemory;
 using System.ServiceModel;
 

@@ -1,14 +1,15 @@
 using System;
 using Bridarix.Utils.Serialization;
 using RentaZo.CoreStructures;
+using RentaZo.Networking.Common.CustomerPortal;
 
 namespace RentaZo.Networking.Common.ServerProject
 {
     /// <summary>
     /// One row of the online project list (ProjectSearchResult). The member names are the ones the
     /// protobuf registration names; the compact format writes the yes/no members as flags 1-10 and
-    /// the optional members' presence as flags 14-17. CustomerPortalQuoteStatus (field 27 of the
-    /// protobuf registration) waits for QuoteStatus, whose file (CustomerPortal/CustomerPortal.cs) is still left out.
+    /// the optional members' presence as flags 14-17. CustomerPortalQuoteStatus is field 27 of the
+    /// protobuf registration only.
     /// </summary>
     [Serializable]
     public class ServerProjectForListingInfo : ICompactSerializable
@@ -39,6 +40,7 @@ namespace RentaZo.Networking.Common.ServerProject
         public bool CreatedFromHandoffPackage;
         public bool TransitPackageProject;
         public int? CustomerPortalQuoteId;
+        public QuoteStatus? CustomerPortalQuoteStatus;
         public bool IsInQuoting;
         public DateTime LastChanged;
         public bool IsCGConnected;
