@@ -13,6 +13,8 @@ public enum TBType
 	Offline,
 	Taas,
 	LanguageTerminal,
+	// A full-text-search term base (120 leaves it out of the saved project file).
+	FTS,
 	// Other names 209's TBFunctions gives the same kinds (as ResourceType's aliases): the no longer supported
 	// Language Terminal, and a server termbase's local copy opened from disk like a local one (DefaultSafeTbm).
 	Terminal = LanguageTerminal,

@@ -119,6 +119,8 @@ namespace RentaZo.TranslationMemory.Common
         Remote = 1,
         Offline = 2,
         LanguageTerminal = 4,
+        // A memory put together from others for a project (120 leaves it out of the saved project file).
+        Aggregate = 5,
     }
 
     public enum TMNewPickListValueBehavior

@@ -14,7 +14,6 @@ using RentaZo.Common.Application;
 using RentaZo.Termbase.GUI.BatchLookup;
 using RentaZo.Controls.Application.UserSettings;
 using Bridarix.Utils;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.Termbase
 {

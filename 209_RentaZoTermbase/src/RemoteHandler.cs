@@ -13,11 +13,9 @@ using RentaZo.Activator.Common;
 using RentaZo.Security;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.Common.Server;
-using RentaZo.Termbase.Common.Server.Import;
 using RentaZo.Termbase.GUI;
 using RentaZo.Termbase.GUI.BatchLookup;
 using RentaZo.Termbase.GUI.LookupParams;
-using RentaZo.CoreStructures.SubTechLookUp;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 

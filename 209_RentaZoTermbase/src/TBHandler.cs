@@ -9,11 +9,8 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.Application;
 using RentaZo.TranslationEnvironment;
 using Bridarix.Utils;
-using RentaZo.Common.Exception;
 using RentaZo.Termbase.GUI.BatchLookup;
 using RentaZo.Termbase.GUI.LookupParams;
-using RentaZo.Common.Finance;
-using RentaZo.Memory.Common;
 using RentaZo.Controls.Application.UserSettings;
 
 

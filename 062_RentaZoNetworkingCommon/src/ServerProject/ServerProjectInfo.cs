@@ -69,6 +69,10 @@ namespace RentaZo.Networking.Common.ServerProject
         public bool NotifyPMOnDocumentStatusChange { get => bit(flags, 20); set => set(ref flags, 20, value, nameof(NotifyPMOnDocumentStatusChange)); }
         public bool CheckoutIsDisabled { get => bit(flags, 21); set => set(ref flags, 21, value, nameof(CheckoutIsDisabled)); }
         public bool CanSplitJoin { get => bit(flags, 22); set => set(ref flags, 22, value, nameof(CanSplitJoin)); }
+        public bool IncludeSkeleton { get => bit(flags, 23); set => set(ref flags, 23, value, nameof(IncludeSkeleton)); }
+        public bool ServerDocsProject { get => bit(flags, 24); set => set(ref flags, 24, value, nameof(ServerDocsProject)); }
+        public bool IncludePreview { get => bit(flags, 25); set => set(ref flags, 25, value, nameof(IncludePreview)); }
+        public bool EnableBilingualExportInLocalCopy { get => bit(flags, 26); set => set(ref flags, 26, value, nameof(EnableBilingualExportInLocalCopy)); }
         public bool AllowOverlappingWorkflow { get => bit(flags2, 0); set => set(ref flags2, 0, value, nameof(AllowOverlappingWorkflow)); }
         public bool IsContentConnected { get => bit(flags2, 1); set => set(ref flags2, 1, value, nameof(IsContentConnected)); }
         public bool IsServerToServerConnected { get => bit(flags2, 2); set => set(ref flags2, 2, value, nameof(IsServerToServerConnected)); }
