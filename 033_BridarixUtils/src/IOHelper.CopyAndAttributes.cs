@@ -1,6 +1,7 @@
 // Missing from the first commit: written from its callers (RentaZo.ClientBackup.Logic's RestoreJob,
 // RentaZo.Project, RentaZo.Migration, RentaZo.TranslationMemory, RentaZo.Translation).
 using System.IO;
+using Bridarix.Utils.Utils;
 
 namespace Bridarix.Utils
 {
@@ -8,15 +9,13 @@ namespace Bridarix.Utils
     {
         /// <summary>
         /// Copies the folder with all its files and subfolders into the target folder (created when
-        /// missing); files already there are overwritten.
+        /// missing); files already there are overwritten. A missing source folder throws.
         /// </summary>
         public static void RecursiveCopyDirectory(string sourceFolder, string targetFolder)
         {
-            Directory.CreateDirectory(targetFolder);
-            foreach (var file in Directory.GetFiles(sourceFolder))
-                File.Copy(file, Path.Combine(targetFolder, Path.GetFileName(file)), true);
-            foreach (var dir in Directory.GetDirectories(sourceFolder))
-                RecursiveCopyDirectory(dir, Path.Combine(targetFolder, Path.GetFileName(dir)));
+            if (!BridarixUtilsFileSystem.Default.Directory.Exists(sourceFolder))
+                throw new DirectoryNotFoundException(sourceFolder);
+            CopyContentOfFolder(sourceFolder, targetFolder);
         }
 
         /// <summary>
