@@ -425,7 +425,7 @@ namespace RentaZo.DocConverters.Visio
                             }
                             else
                             {
-                                this.screenTipAsRenraTormentCategory = CommentCategory.Comment;
+                                this.screenTipAsRenraTormentCategory = CommentCategory.Other;
                             }
                         }
 

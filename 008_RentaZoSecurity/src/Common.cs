@@ -92,7 +92,9 @@ namespace RentaZo.Security
         Corpus = 6,
         DiscussionTopic = 7,
         Muse = 8,
-        ServerToServerConnection = 9
+        ServerToServerConnection = 9,
+        // 209's ProjectTBManager: the permission sources it checks are termbases.
+        R = Termbase
     }
 }
 

@@ -38,6 +38,8 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.RetrievingDataFromServer:
 					resourceKey = "Common.RetrievingDataFromServer";
 					break;
+				case CommonProgressTexts.DotEllipsis:
+					return "...";
 				// Any enum value without a case here throws, so a new CommonProgressTexts value
 				// must be added to this switch.
 				default:

@@ -567,7 +567,9 @@ namespace RentaZo.Common.Job
         CancelledJob = Cancelled,
         CanceledTogether = Cancelling,
         // 044's MultiTermExporter.
-        RetrievingDataFromServer = 7
+        RetrievingDataFromServer = 7,
+        // 147's RemoteLightResourceImporter: "..." after a step it logs.
+        DotEllipsis
     }
     #endregion Client-server notifications
 

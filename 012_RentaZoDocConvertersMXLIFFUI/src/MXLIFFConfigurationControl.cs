@@ -87,19 +87,19 @@ namespace RentaZo.DocConverters.MXLIFF.UI
 			// the designer default or the previous choice.
 			switch(this.config.JoinTagOption)
 			{
-				case JoinTagOptions.InlineMqTag:
+				case JoinTagOptions.Inline:
 					this.rbJoinTagsAsInlineTags.Checked = true;
 					break;
-				case JoinTagOptions.StructuralMQTag:
+				case JoinTagOptions.Structural:
 					this.rbJoinTagsAsStructuralTags.Checked = true;
 					break;
 			}
 			switch(this.config.ExportMatchRateOption)
 			{
-				case WriteRentaZoMatchRate.TranslationRentaZoMatchRate:
+				case WriteRentaZoMatchRate.WriteMyMatchRate:
 					this.rbExportMyMatchRate.Checked = true;
 					break;
-				case WriteRentaZoMatchRate.SourceDocRentaZoMatchRate:
+				case WriteRentaZoMatchRate.KeepMatchRateFromSource:
 					this.rbKeepTheMatchRatesFromSource.Checked = true;
 					break;
 			}
@@ -114,7 +114,7 @@ namespace RentaZo.DocConverters.MXLIFF.UI
 		{
 			if(this.rbJoinTagsAsInlineTags.Checked)
 			{
-				this.config.JoinTagOption = JoinTagOptions.InlineMqTag;
+				this.config.JoinTagOption = JoinTagOptions.Inline;
 			}
 			this.OnChanged(sender, e);
 		}
@@ -123,7 +123,7 @@ namespace RentaZo.DocConverters.MXLIFF.UI
 		{
 			if (this.rbJoinTagsAsStructuralTags.Checked)
 			{
-				this.config.JoinTagOption = JoinTagOptions.StructuralMQTag;
+				this.config.JoinTagOption = JoinTagOptions.Structural;
 			}
 			this.OnChanged(sender, e);
 		}
@@ -132,7 +132,7 @@ namespace RentaZo.DocConverters.MXLIFF.UI
 		{
 			if(this.rbExportMyMatchRate.Checked)
 			{
-				this.config.ExportMatchRateOption = WriteRentaZoMatchRate.TranslationRentaZoMatchRate;
+				this.config.ExportMatchRateOption = WriteRentaZoMatchRate.WriteMyMatchRate;
 			}
 			this.OnChanged(sender, e);
 		}
@@ -141,7 +141,7 @@ namespace RentaZo.DocConverters.MXLIFF.UI
 		{
 			if (this.rbKeepTheMatchRatesFromSource.Checked)
 			{
-				this.config.ExportMatchRateOption = WriteRentaZoMatchRate.SourceDocRentaZoMatchRate;
+				this.config.ExportMatchRateOption = WriteRentaZoMatchRate.KeepMatchRateFromSource;
 			}
 			this.OnChanged(sender, e);
 		}

@@ -26,6 +26,8 @@ using RentaZo.ReferenceDocuments.Storage;
 using ICSharpCode.SharpZipLib.Zip;
 
 using Microsoft.Extensions.DependencyInjection;
+using Segment = RentaZo.CoreStructures.Segment;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
 
 namespace RentaZo.ReferenceDocuments

@@ -1,3 +1,4 @@
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using Bridarix.Utils.GUI;
 using RentaZo.Utils.Gui;
@@ -74,25 +75,25 @@ namespace RentaZo.DocConverters.ODT.UI {
 			// Combo indices 0, 1 and 2 must follow the order of the items added in the
 			// constructor; the selection handlers below map them back the same way.
 			switch( configuration.LineBreakHandling ) {
-				case ODTTagImportType.SegmentationBreak:
+				case ODTTagImportType.SegBreak:
 					cmbSoftBreak.SelectedIndex = 0;
 					break;
-				case ODTTagImportType.ImportSegmentationBreak:
+				case ODTTagImportType.InlineTagSegBreakAfter:
 					cmbSoftBreak.SelectedIndex = 1;
 					break;
-				case ODTTagImportType.ImportTag:
+				case ODTTagImportType.InlineTag:
 					cmbSoftBreak.SelectedIndex = 2;
 					break;
 			}
 
 			switch( configuration.TabHandling ) {
-				case ODTTagImportType.SegmentationBreak:
+				case ODTTagImportType.SegBreak:
 					cmbTab.SelectedIndex = 0;
 					break;
-				case ODTTagImportType.ImportSegmentationBreak:
+				case ODTTagImportType.InlineTagSegBreakAfter:
 					cmbTab.SelectedIndex = 1;
 					break;
-				case ODTTagImportType.ImportTag:
+				case ODTTagImportType.InlineTag:
 					cmbTab.SelectedIndex = 2;
 					break;
 			}
@@ -216,13 +217,13 @@ namespace RentaZo.DocConverters.ODT.UI {
 		#region Special chars
 		private void cmbSoftBreak_SelectedIndexChanged( object sender, System.EventArgs e ) {
 			if( cmbSoftBreak.SelectedIndex == 0 ) {
-				configuration.LineBreakHandling = ODTTagImportType.SegmentationBreak;
+				configuration.LineBreakHandling = ODTTagImportType.SegBreak;
 			}
 			else if( cmbSoftBreak.SelectedIndex == 1 ) {
-				configuration.LineBreakHandling = ODTTagImportType.ImportSegmentationBreak;
+				configuration.LineBreakHandling = ODTTagImportType.InlineTagSegBreakAfter;
 			}
 			else if( cmbSoftBreak.SelectedIndex == 2 ) {
-				configuration.LineBreakHandling = ODTTagImportType.ImportTag;
+				configuration.LineBreakHandling = ODTTagImportType.InlineTag;
 			}
 
 			OnChanged( sender, e ); 
@@ -230,13 +231,13 @@ namespace RentaZo.DocConverters.ODT.UI {
 
 		private void cmbTab_SelectedIndexChanged( object sender, System.EventArgs e ) {
 			if( cmbTab.SelectedIndex == 0 ) {
-				configuration.TabHandling = ODTTagImportType.SegmentationBreak;
+				configuration.TabHandling = ODTTagImportType.SegBreak;
 			}
 			else if( cmbTab.SelectedIndex == 1 ) {
-				configuration.TabHandling = ODTTagImportType.ImportSegmentationBreak;
+				configuration.TabHandling = ODTTagImportType.InlineTagSegBreakAfter;
 			}
 			else if( cmbTab.SelectedIndex == 2 ) {
-				configuration.TabHandling = ODTTagImportType.ImportTag;
+				configuration.TabHandling = ODTTagImportType.InlineTag;
 			}
 			OnChanged( sender, e ); 
 		}

@@ -12,6 +12,7 @@ using RentaZo.Common;
 using Bridarix.Utils;
 
 using Microsoft.Extensions.DependencyInjection;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {

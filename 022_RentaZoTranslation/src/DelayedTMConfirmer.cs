@@ -11,6 +11,7 @@ using RentaZo.Controls;
 using System.Runtime.Serialization;
 using RentaZo.Security;
 using MessageBoxEx = RentaZo.Controls.MessageBoxEx;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {

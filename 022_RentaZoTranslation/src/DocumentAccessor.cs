@@ -21,6 +21,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Forms;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation {
     public class DocumentAccessor : IDocumentAccessor, IDocumentEditingUsernamesProvider {

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Text;
 using System.Collections.Generic;
 using Bridarix.Utils;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {

@@ -20,6 +20,7 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Translation.SpellingGrammar;
 using RentaZo.Common;
 using RentaZo.Translation.SpellingGrammar.Spelling;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation {
 	public class SpellingController {

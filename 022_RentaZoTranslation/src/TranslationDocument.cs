@@ -41,6 +41,7 @@ using RentaZo.Utils.Gui;
 using System.Threading;
 using RentaZo.CoreStructures.DocElements;
 using RentaZo.Controls.Application;
+using Segment = RentaZo.CoreStructures.Segment;
 
 // This is the document for translations.
 // It is associated with a file, but not with an opened editor.

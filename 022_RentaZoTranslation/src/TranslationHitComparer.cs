@@ -9,6 +9,8 @@ using RentaZo.TranslationMemory.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using FuzzyHitComparer = RentaZo.TranslationEnvironment.FuzzyHitComparer;
+using Segment = RentaZo.CoreStructures.Segment;
 namespace RentaZo.Translation {
 	internal class TranslationHitCollection : List<ITextPairProvider> {
 		/// <summary>

@@ -168,7 +168,7 @@ namespace RentaZo.Translation
                 else
                     {
                     // this is a final view relative range
-                    IntRange range = source.FormattedRange2FinalPlainTextRange(IntRange.CreateFromStartLength(th.StartPosInSegment, th.LengthInSegment)); // we're sure th was found in the final source view
+                    IntRange range = source.FormattedRange2FinalPlainTextRange(IntRange.CreateFromStartLength(th.StartPosInSegment.Value, th.LengthInSegment)); // we're sure th was found in the final source view
 
                     CharRange range2 = source.FinalPlainTextRange2ChangeTrackedRange(range);
 

@@ -87,6 +87,8 @@ namespace RentaZo.Termbase.Common
 		/// <param name="message">short description about error</param>		
 		/// <param name="code">internal termbase error code.</param>
 		public TBReadOnlyException(string message, int code) : base(message, code) { }
+		// 044's TBOperationsHelper throws it with the message only (code -1, as TBExclusionException).
+		public TBReadOnlyException(string message) : base(message) { }
 		/// <summary>
 		/// Constructor that implements ISerializable. Used by .NET framework to call when the actual object is needed.  
 		/// </summary>
@@ -134,6 +136,7 @@ namespace RentaZo.Termbase.Common
 		/// <param name="message">short description about error</param>		
 		/// <param name="code">internal termbase error code.</param>
 		public TBCorruptIndexException(string message, int code) : base(message, code) { }
+		public TBCorruptIndexException(string message) : base(message) { }
 		/// <summary>
 		/// Constructor that implements ISerializable. Used by .NET framework to call when the actual object is needed.  
 		/// </summary>

@@ -24,7 +24,7 @@ namespace RentaZo.Termbase.Common
 		/// deleted in the meantime).
 		/// </summary>
 		/// <param name="entryId"></param>
-		TBEntry GetEntry(int entryId, string user, bool loadImage);
+		TBEntry GetEntry(int entryId, string user, bool loadImage = false);
 
 		/// <summary>
 		/// Store the properties of an existing item.

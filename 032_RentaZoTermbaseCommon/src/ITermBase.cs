@@ -20,13 +20,13 @@ public interface ITermBase : ITryDisposable, ILifecycleManaged
 	TBMetaData CustomMetas { get; }
 	bool Intact { get; }
 	DateTime LastModified { get; }
-	IQuerySession GetQuerySession(bool batchQuery);
+	IQuerySession GetQuerySession(bool batchQuery = false);
 	IModifSession GetModifSession();
 	/// <summary>
 	/// Build, view and lifecycle tags tie a session to a managed resource so it can be tracked with
 	/// the termbase's own lifecycle.
 	/// </summary>
-	IBuildSession GetBuildSession(LifecycleManagedResourceTag tag);
+	IBuildSession GetBuildSession(LifecycleManagedResourceTag tag = LifecycleManagedResourceTag.Unknown);
 	IViewSession GetViewSession(string user, bool userIsModerator);
 	IViewSession GetViewSession(string user, bool userIsModerator, LifecycleManagedResourceTag tag);
 	/// <summary>

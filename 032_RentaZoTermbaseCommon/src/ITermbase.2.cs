@@ -2,6 +2,7 @@ using System;
 using RentaZo.Common;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
 namespace RentaZo.Termbase.Common

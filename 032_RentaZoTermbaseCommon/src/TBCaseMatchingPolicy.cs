@@ -28,5 +28,8 @@ public enum TBCaseMatchingPolicy
 	/// FOX." Conversely, if the TBCaseType is CamelCase, then "Fox" will match "The Fox" but not
 	/// "FOX".
 	/// </summary>
-	ExactCaseOnly
+	ExactCaseOnly,
+	// 209's TBFindForm names the same policies.
+	CaseSensitive = ExactCaseOnly,
+	CaseInsensitive = IgnoreCase
 }

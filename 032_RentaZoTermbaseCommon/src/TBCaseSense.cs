@@ -11,5 +11,9 @@ public enum TBCaseSense
 	// Other namings in the older CSV importers (044).
 	CaseSense = Strict,
 	CasePermissive = Near,
-	CaseInsense = Insensitive
+	CaseInsense = Insensitive,
+	// 209's EditTBEntryMainMetaControl (its combo box position is the value).
+	CaseSensitive = Strict,
+	CaseSensitivesWordParts = Near,
+	CaseInsensitivesWordParts = Insensitive
 }

@@ -16,5 +16,9 @@ public enum TBManualMatchingPolicy
 	/// <summary>
 	/// The term must be an exact match of the query text.
 	/// </summary>
-	ExactOnly
+	ExactOnly,
+	// 209's TBFindForm names the same policies.
+	SubstringCaseInsensitive = AnywhereInTerm,
+	WholeWordCaseInsensitive = WholeWordsOnly,
+	FullTermCaseInsensitive = ExactOnly
 }

@@ -25,5 +25,8 @@ public enum TBPartialMatch
 	// Other namings in the older CSV importers (044).
 	Prefix = Any,
 	HalfPrefix = Half,
-	NoPrefix = None
+	NoPrefix = None,
+	// 209's EditTBEntryMainMetaControl (its combo box lists Any, Half, None, Custom in this order).
+	HalfWord = Half,
+	Exact = None
 }

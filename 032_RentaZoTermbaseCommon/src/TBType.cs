@@ -18,5 +18,7 @@ public enum TBType
 	// Other names 209's TBFunctions gives the same kinds (as ResourceType's aliases): the no longer supported
 	// Language Terminal, and a server termbase's local copy opened from disk like a local one (DefaultSafeTbm).
 	Terminal = LanguageTerminal,
-	DefaultSafe = Offline
+	DefaultSafe = Offline,
+	// 209's ProjectTBManager: a termbase on a server (grouped with Remote ones by server address).
+	Centralized = Remote
 }

@@ -65,6 +65,14 @@ namespace Bridarix.Utils
         }
 
         /// <summary>
+        /// A strong left-to-right character: a letter that is not right-to-left.
+        /// </summary>
+        public static bool StrongL(char c)
+        {
+            return char.IsLetter(c) && !StrongR(c);
+        }
+
+        /// <summary>
         /// A character with a direction of its own: right-to-left, or a letter of another script.
         /// </summary>
         public static bool Strong(char c)

@@ -12,6 +12,7 @@ using System;
 using System.IO;
 using RentaZo.Common.ResFx;
 using RentaZo.Security;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase
 {

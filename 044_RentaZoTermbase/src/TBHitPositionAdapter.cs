@@ -1,4 +1,5 @@
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Activator.Common;
 using RentaZo.Termbase.Common;
 using RentaZo.Common;

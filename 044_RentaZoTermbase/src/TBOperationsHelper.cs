@@ -44,12 +44,12 @@ namespace RentaZo.Termbase {
             entry.Created = DateTime.MinValue;
 
             // The modification session is disposed on every path, including when AddEntry throws.
-            using (var mSession = termbase.GetModifSession()) {
+            var mSession = termbase.GetModifSession(); try {
 
                 int addedEntry = mSession.AddEntry(entry, ismoderator);
 
                 return addedEntry;
-            }
+            } finally { mSession.TryDispose(); }
         }
 
         /// <summary>
@@ -59,23 +59,23 @@ namespace RentaZo.Termbase {
         /// <param name="id">the id of the entry</param>
         /// <param name="resourcesToLoad">
         /// If set to SatelliteResourceTypes.None, only the main entry data is loaded. 
-        /// If set to SatelliteResourceTypes.Attachments, the main entry data is loaded and the attachments of 
+        /// If set to SatelliteResourceTypes.Image, the main entry data is loaded and the attachments of 
         /// the entry is loaded as well. Since the returned TBEntry instance aggregates the 
         /// Attachments collection, one need not use the resource Guids to retrieve the resources one by one.
         /// </param>
         /// <returns>Returns a clone that is completely detached from the termbase. The caller can free the termbase
         /// immediately after this call even if the entry has attachment resources.</returns>
         public static TBEntry GetEntry(this ITermBase termbase, int id, SatelliteResourceTypes resourcesToLoad, string userName) {
-            using(var qSession = termbase.GetQuerySession()) {
+            var qSession = termbase.GetQuerySession(); try {
 
                 // Only the Attachments flag is tested; any other bits in resourcesToLoad have no
                 // effect on what is loaded.
-                bool loadAttachments = (resourcesToLoad & SatelliteResourceTypes.Attachments) != 0;
+                bool loadAttachments = (resourcesToLoad & SatelliteResourceTypes.Image) != 0;
 
                 var result = qSession.GetEntry(id, userName, loadAttachments);
 
                 return result;
-            }
+            } finally { qSession.TryDispose(); }
         }
 
         /// <summary>
@@ -84,16 +84,16 @@ namespace RentaZo.Termbase {
         /// string.
         /// </summary>
         public static TBEntry[] GetEntries(this ITermBase myTermbase, int[] ids, SatelliteResourceTypes resourcesToLoad) {
-            using(var mSession = myTermbase.GetQuerySession()) {
+            var mSession = myTermbase.GetQuerySession(); try {
                 var result = new TBEntry[ids.Length];
-                bool loadAttachments = (resourcesToLoad & SatelliteResourceTypes.Attachments) != 0;
+                bool loadAttachments = (resourcesToLoad & SatelliteResourceTypes.Image) != 0;
                 for(int i = 0; i < ids.Length; i++) {
                     
                     result[i] = mSession.GetEntry(ids[i], "", loadAttachments);                    
                 }
 
                 return result;
-            }
+            } finally { mSession.TryDispose(); }
         }
 
 
@@ -115,9 +115,9 @@ namespace RentaZo.Termbase {
         public static ITBSatelliteResource GetSatelliteResource(this ITermBase termbase, Guid resourceGuid) {
             // A query session is used here, so the returned resource carries the read-only rights
             // of that session.
-            using(var qSession = termbase.GetQuerySession()) {
+            var qSession = termbase.GetQuerySession(); try {
                 return qSession.GetSatelliteResource(resourceGuid);
-            }
+            } finally { qSession.TryDispose(); }
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace RentaZo.Termbase {
             // concurrency check is made.
             if (myTermbase.Info.ReadOnly) throw new TBReadOnlyException("Trying to delete entry(s) in a readonly termbase");
 
-            using(var mSession = myTermbase.GetModifSession()) {
+            var mSession = myTermbase.GetModifSession(); try {
                 // A null timeStamp skips the conflict check and the delete always goes ahead.
                 if (timeStamp != null){
                     AssertNoConcurrentAccess(mSession, id, user, timeStamp.Value);
@@ -137,7 +137,7 @@ namespace RentaZo.Termbase {
                 // The single ID is wrapped in an array because the session deletes only in
                 // batches.
                 mSession.DeleteEntries(new int[] { id }, user, ismoderator);
-            }
+            } finally { mSession.TryDispose(); }
         }
 
         /// <summary>
@@ -155,12 +155,12 @@ namespace RentaZo.Termbase {
             // passed on.
             try {
                 if (mSession.GetEntry(id, user).LastModified > timeStamp){
-                    throw new OptimisticConcurrencyException(ConflictSubject.TBEntry);
+                    throw new OptimisticConcurrencyException(ConflictSubject.Entry);
                 }
             }
             catch (TBAppException ex){
                 Log.WriteWarning("There is an error getting a TB entry: " + ex);
-                throw new OptimisticConcurrencyException(ConflictSubject.TBEntry);
+                throw new OptimisticConcurrencyException(ConflictSubject.Entry);
             }
         }
 
@@ -174,7 +174,7 @@ namespace RentaZo.Termbase {
             // have already been updated and remain updated.
             if (termbase.Info.ReadOnly) throw new TBReadOnlyException("Trying to update an entry in a readonly termbase");
 
-            using (var mSession = termbase.GetModifSession()){
+            var mSession = termbase.GetModifSession(); try{
                 var timeStamps = new List<DateTime>();
                 foreach (var entry in entries){
                     // The check must run before LastModified is cleared on the next line. Once
@@ -189,7 +189,7 @@ namespace RentaZo.Termbase {
                 }
 
                 return timeStamps;
-            }
+            } finally { mSession.TryDispose(); }
         }
 
         /// <summary>
@@ -199,12 +199,12 @@ namespace RentaZo.Termbase {
         public static DateTime UpdateEntry(this ITermBase termbase, TBEntry entry, bool ismoderator) {
             if (termbase.Info.ReadOnly) throw new TBReadOnlyException("Trying to update an entry in a readonly termbase");
 
-            using (var mSession = termbase.GetModifSession()) {
+            var mSession = termbase.GetModifSession(); try {
                 AssertNoConcurrentAccess(mSession, entry.ID, entry.Modifier, entry.LastModified);
                 entry.LastModified = DateTime.MinValue;
                 mSession.UpdateEntry(entry, ismoderator);
                 return mSession.GetEntry(entry.ID, entry.Modifier).LastModified;
-            }
+            } finally { mSession.TryDispose(); }
         }
 
         /// <summary>
@@ -214,17 +214,17 @@ namespace RentaZo.Termbase {
         /// </summary>
         public static TBEntryRelationshipType GetOppositeOfRelationshipType(TBEntryRelationshipType type) {
             switch (type) {
-                case TBEntryRelationshipType.MissingReciprocal:
-                case TBEntryRelationshipType.MutualExclusion:
-                case TBEntryRelationshipType.OtherSynonymy:
-                case TBEntryRelationshipType.ContainsAnotherConcept:
+                case TBEntryRelationshipType.Synonym:
+                case TBEntryRelationshipType.Antonym:
+                case TBEntryRelationshipType.Homonym:
+                case TBEntryRelationshipType.Cohyponym:
                     return type;
-                case TBEntryRelationshipType.Generic:
-                    return TBEntryRelationshipType.Specific;
-                case TBEntryRelationshipType.Specific:
-                    return TBEntryRelationshipType.Generic;
+                case TBEntryRelationshipType.Hypernym:
+                    return TBEntryRelationshipType.Hyponym;
+                case TBEntryRelationshipType.Hyponym:
+                    return TBEntryRelationshipType.Hypernym;
                 default:
-                    return TBEntryRelationshipType.Undefined;
+                    return TBEntryRelationshipType.None;
             }
         }
 
@@ -238,7 +238,7 @@ namespace RentaZo.Termbase {
         public static void AddRelationship(this ITermBase termbase, int sourceEntryId, int targetEntryID, TBEntryRelationshipType relationshipType) {
 			if (termbase.Info.ReadOnly) throw new TBReadOnlyException("Trying to add a relationship in a readonly termbase");
 
-            using (var mSession = termbase.GetModifSession())
+            var mSession = termbase.GetModifSession(); try
             {
                 // The opposite is computed before writing so that both directions are added in the
                 // same session.
@@ -247,8 +247,8 @@ namespace RentaZo.Termbase {
                 mSession.AddRelationship(sourceEntryId, targetEntryID, relationshipType);
                 // For a Generic link from 5 to 9, this also adds a Specific link from 9 to 5.
                 // Undefined types get a one-way link only.
-                if (opposite != TBEntryRelationshipType.Undefined) mSession.AddRelationship(targetEntryID, sourceEntryId, opposite);
-            }
+                if (opposite != TBEntryRelationshipType.None) mSession.AddRelationship(targetEntryID, sourceEntryId, opposite);
+            } finally { mSession.TryDispose(); }
         }
 
         private static List<EntryRelationship> entryRelationshipRepository = new List<EntryRelationship>();
@@ -278,16 +278,16 @@ namespace RentaZo.Termbase {
         public static void DeleteRelationship(this ITermBase termbase, int[] sourceEntryIds, int[] targetEntryIDs, TBEntryRelationshipType[] relationshipTypes) {
             if (termbase.Info.ReadOnly) throw new TBReadOnlyException("Trying to delete a relationship in a readonly termbase");
 
-            using(var mSession = termbase.GetModifSession()) {
+            var mSession = termbase.GetModifSession(); try {
                 for(int i = 0; i < sourceEntryIds.Length; i++) {
                     TBEntryRelationshipType opposite = GetOppositeOfRelationshipType(relationshipTypes[i]);
 
                     mSession.DeleteRelationship(sourceEntryIds[i], targetEntryIDs[i], relationshipTypes[i]);
                     // This removes the reverse link that AddRelationship created, so both
                     // directions stay consistent.
-                    if (opposite != TBEntryRelationshipType.Undefined) mSession.DeleteRelationship(targetEntryIDs[i], sourceEntryIds[i], opposite);
+                    if (opposite != TBEntryRelationshipType.None) mSession.DeleteRelationship(targetEntryIDs[i], sourceEntryIds[i], opposite);
                 }
-            }
+            } finally { mSession.TryDispose(); }
         }
 
         /// <summary>
@@ -296,10 +296,10 @@ namespace RentaZo.Termbase {
         public static IEnumerable<Tuple<int, List<TBEntryRelationshipInfo>>> ListEntryRelationships(this ITermBase termbase, int[] sourceEntryIds, SatelliteResourceTypes resourcesToLoad) {
             // This is an iterator, so the query session is opened only when enumeration starts and
             // stays open until enumeration ends or the enumerator is disposed.
-            using(var qSession = termbase.GetQuerySession()) {
+            var qSession = termbase.GetQuerySession(); try {
                 foreach (int id in sourceEntryIds)
                     yield return new Tuple<int, List<TBEntryRelationshipInfo>>(id, qSession.ListEntryRelationships(id));
-            }
+            } finally { qSession.TryDispose(); }
         }
 
 
@@ -386,11 +386,11 @@ namespace RentaZo.Termbase {
                 throw new TBAppException("Only the effective target language of the lookup can be null.");
 
             TBHit[] results;
-            using(var qSession = termbase.GetQuerySession()) {
+            var qSession = termbase.GetQuerySession(); try {
                 results = qSession.LookupManual(term, effectiveSourceLang, effectiveTargetLang,
                     queryInfo.FilterCriterion, queryInfo.allowLazyLanguageMatch,
                     queryInfo.exactMatchesOnly, user, queryInfo.allowAsterisk);
-            }
+            } finally { qSession.TryDispose(); }
             // A null result from the session is passed through as null, not as an empty array.
             if (results == null) {
                 return null;
@@ -416,7 +416,7 @@ namespace RentaZo.Termbase {
             var targetLangs = hits.Select(hit => hit.TargetLanguage).Where(lang => lang != null).Distinct().ToList();
             for (int x = 0; x < targetLangs.Count; x++) {
                 for (int y = x + 1; y < targetLangs.Count; y++) {
-                    if (Language.Similar(targetLangs[x], targetLangs[y])) {
+                    if (RentaZo.Languages.Language.Similar(targetLangs[x], targetLangs[y])) {
                         return true;
                     }
                 }
@@ -493,20 +493,20 @@ namespace RentaZo.Termbase {
         /// </summary>
         public static void Create(TBCreateInfo createInfo, List<TBEntry> entries) {
             //setting readonly is done via a property in GlobalInfo
-            using(var tb = TermBaseFactoryProvider.Factory.Create(TBGlobalInfo.CreateFromTBCreateInfo(createInfo),
+            var tb = TermBaseFactoryProvider.Factory.Create(TBGlobalInfo.CreateFromTBCreateInfo(createInfo),
                                                                   createInfo.MetaDefinition,
-                                                                  createInfo.InitialMetaValues)) {
+                                                                  createInfo.InitialMetaValues); try {
                 if (entries != null){
-                    using (var bSession = tb.GetBuildSession(LifecycleManagedResourceTag.CreateTermbaseWithEntries)){
+                    var bSession = tb.GetBuildSession(LifecycleManagedResourceTag.CreateTermbaseWithEntries); try{
                         foreach (var entry in entries){
                             bSession.AddEntry(entry);
                         }
                         // Entries become part of the termbase only through this Commit. If an
                         // AddEntry call throws, Commit is not reached.
                         bSession.Commit();   
-                    }
+                    } finally { bSession.TryDispose(); }
                 }
-            }
+            } finally { tb.TryDispose(); }
         }
 
         [Serializable]
@@ -612,11 +612,10 @@ namespace RentaZo.Termbase {
             if (tbGlobalInfo.Guid == Guid.Empty || tbGlobalInfo.OriginalGuid == Guid.Empty) {
                 Log.WriteWarning("Guid or OriginalGuid for offline TB create was Empty. It should not be.");
             }
-            using (var tb = TermBaseFactoryProvider.Factory.Create(tbGlobalInfo, null, null)) {
+            var tb = TermBaseFactoryProvider.Factory.Create(tbGlobalInfo, null, null); try {
 
-                using (var bSession = tb.GetBuildSession())
-                    bSession.ProcessOfflineConstructData(constructDataFile);
-            }
+                var bSession = tb.GetBuildSession(); try { bSession.ProcessOfflineConstructData(constructDataFile); } finally { bSession.TryDispose(); }
+            } finally { tb.TryDispose(); }
         }
 
 
@@ -636,9 +635,9 @@ namespace RentaZo.Termbase {
             }
 
             bool isDirty = false;
-            using(var bSession = myTermbase.GetBuildSession()) {
+            var bSession = myTermbase.GetBuildSession(); try {
                 isDirty = bSession.IsOfflineCopyDirty();
-            }
+            } finally { bSession.TryDispose(); }
 
             if (isRO) {
                 myTermbase.SetReadOnly(true);
@@ -696,9 +695,9 @@ namespace RentaZo.Termbase {
         public static TBHit[] Lookup(this ITermBase termbase, TBLookupParams lookupParams) {
             /* This function basically represents client side behavior in using TBs. */
 
-            using(var qSession = termbase.GetQuerySession()) {
+            var qSession = termbase.GetQuerySession(); try {
                 return LookupOneItem(qSession, new TBQuerySessionLookupParams(lookupParams));
-            }
+            } finally { qSession.TryDispose(); }
         }
 
         private static void CorrectHitPositions(ref TBHit[] hits, Func<IntRange, CharRange> rangeTransformation)
@@ -712,13 +711,24 @@ namespace RentaZo.Termbase {
         }
 
 
+        /// <summary>
+        /// One lookup through an open query session. The session looks up the final text; unless only the final version
+        /// counts, the hits' positions are mapped back onto the change-tracked segment (CorrectHitPositions).
+        /// </summary>
+        public static TBHit[] LookupOneItem(IQuerySession querySession, TBQuerySessionLookupParams lookupParams) {
+            var hits = LookupOneItemCore(querySession, lookupParams);
+            if (!lookupParams.OnlyConsiderFinalSegmentVersion)
+                CorrectHitPositions(ref hits, lookupParams.Segment.FinalPlainTextRange2ChangeTrackedRange);
+            return hits;
+        }
+
         private static TBHit[] LookupOneItemCore(IQuerySession querySession, TBQuerySessionLookupParams lookupParams) {
             TBHit[] results;
             try {
                 results = querySession.LookupSegment(lookupParams.Segment, lookupParams.LanguageToSearch, lookupParams.LanguageToRetrieve, 
                     lookupParams.Filter, lookupParams.AllowLazyLanguageMatch, lookupParams.UserName);
             }
-            catch (TBException e) when (e.Code == 153)
+            catch (RentaZo.Termbase.Common.TBException e) when (e.Code == 153)
             {
                 return new TBHit[] {};
             }

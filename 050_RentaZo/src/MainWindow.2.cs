@@ -30,6 +30,7 @@ using RentaZo.Dependencies;
 using RentaZo.InvertedColorScheme;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ProjectTemplate;
+using AutoUpdateSettings = RentaZo.Common.Application.AutoUpdateSettings;
 
 namespace RentaZo
 {
@@ -498,7 +499,7 @@ namespace RentaZo
             {
                 // Major version 6 and above are the systems where the process is declared DPI
                 // aware; older ones skip the call.
-                if (os >= 6)
+                if (os >= 6 && Environment.OSVersion.Platform == PlatformID.Win32NT)
                 {
                     SetProcessDPIAware();
                 }

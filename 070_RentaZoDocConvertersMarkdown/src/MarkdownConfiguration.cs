@@ -156,7 +156,7 @@ namespace RentaZo.DocConverters.Markdown
         /// <summary>
         /// Initializes a new instance of the <see cref="MarkdownConfiguration" /> class.
         /// </summary>
-        public MarkdownConfiguration() : base(supportsBreaks: true, supportsDownTags: true, supportsDropDowns: true)
+        public MarkdownConfiguration() : base(true, true, true)
         {
             // These defaults also cover any attribute missing from a loaded V1 file.
             InterpretFormattingAsInlineTag = false;
@@ -173,14 +173,7 @@ namespace RentaZo.DocConverters.Markdown
         /// <summary>
         /// Content chaining information.
         /// </summary>
-        public override ChainingInformation ChainingInformation => new ChainingInformation(
-           canChainViaTtx: true,
-           importsViaTtx: true,
-           canChainViaXlf: true,
-           importsViaXlf: false,
-           canChainViaPrimaryDoc: true,
-           importsViaPrimaryDoc: false,
-           canChainViaBreakDoc: true);
+        public override ChainingInformation ChainingInformation => new ChainingInformation(true, true, true, false, true, false, true);
 
         /// <summary>
         /// Deserializes configuration data.
@@ -421,14 +414,14 @@ namespace RentaZo.DocConverters.Markdown
             // back into a bool.
             return new MarkdownConverterSettingsDto
             {
-                FormattingImportOption = InterpretFormattingAsInlineTag ? FormattingImportOptionDto.InterpretAsInlineTags : FormattingImportOptionDto.DoNotImport,
-                SoftLineBreakOption = SoftLineBreakOptions,
-                HardLineBreakOption = HardLineBreakOptions,
-                CodeBlocksImportOption = CodeBlocksImportOptions,
+                FormattingImportOption = InterpretFormattingAsInlineTag ? FormattingImportOptionDto.InlineTag : FormattingImportOptionDto.FormattedText,
+                SoftLineBreakOption = (SoftLineBreakOptionDto)SoftLineBreakOptions,
+                HardLineBreakOption = (HardLineBreakOptionDto)HardLineBreakOptions,
+                CodeBlocksImportOption = (CodeBlocksImportOptionDto)CodeBlocksImportOptions,
                 ImportKnownTypesAsEmbeddedObjects = ImportKnownTypesAsEmbeddedObjects,
                 ImportTopLevelHtmlComments = ImportTopLevelHtmlComments,
-                EscapeOption = EscapeOptions,
-                YamlFrontmatterImportOption = YamlFrontmatterImportOptions,
+                EscapeOption = (EscapeOptionDto)EscapeOptions,
+                YamlFrontmatterImportOption = YamlFrontmatterImportOptions == YamlFrontmatterImportOptions.DoNotImport ? YamlFrontmatterImportOptionDto.DoNotImport : YamlFrontmatterImportOptionDto.ImportAsTranslatable,
                 ImportYamlFrontmatterAsEmbeddedObject = ImportYamlFrontmatterAsEmbeddedObject,
             };
         }
@@ -444,8 +437,8 @@ namespace RentaZo.DocConverters.Markdown
             // updated.
             InterpretFormattingAsInlineTag = setting.FormattingImportOption switch
             {
-                FormattingImportOptionDto.DoNotImport => false,
-                FormattingImportOptionDto.InterpretAsInlineTags => true,
+                FormattingImportOptionDto.FormattedText => false,
+                FormattingImportOptionDto.InlineTag => true,
                 _ => throw new ArgumentOutOfRangeException(nameof(setting), setting.FormattingImportOption, null),
             };
 

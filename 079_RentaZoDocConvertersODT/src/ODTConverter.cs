@@ -135,17 +135,17 @@ namespace RentaZo.DocConverters.ODT
 
 			tag = config.GetTag("lb");
 			if (config.LineBreakHandling != ODTTagImportType.InlineTag)
-				tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.Paragraph;
+				tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.BreakAfterAnyTag;
 			tag.Inline = (config.LineBreakHandling != ODTTagImportType.SegBreak);
 
 			tag = config.GetTag("pb");
 			if (config.LineBreakHandling != ODTTagImportType.InlineTag)
-				tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.Paragraph;
+				tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.BreakAfterAnyTag;
 			tag.Inline = (config.LineBreakHandling != ODTTagImportType.SegBreak);
 
 			tag = config.GetTag("tab");
 			if (config.TabHandling != ODTTagImportType.InlineTag)
-				tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.Paragraph;
+				tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.BreakAfterAnyTag;
 			tag.Inline = (config.TabHandling != ODTTagImportType.SegBreak);
 
 			foreach (KeyValuePair<string, List<string>> field in config.InformationContainter.Fields)
@@ -165,7 +165,7 @@ namespace RentaZo.DocConverters.ODT
 			this.xmlConverter.SetProgressListener(this.ProgressListener);
 			this.xmlConverter.Configuration = config;
 
-			this.xmlConverter.FileType = XmlType.Odt;
+			this.xmlConverter.FileType = XmlType.odt;
 			this.xmlConverter.OpenDocument(Path.Combine(tmpPath, xmlOutputPath), importTask);
 
 			// *2 because we have both to extract the file and import it to the translators... increase the maximum progress bar!
@@ -200,7 +200,7 @@ namespace RentaZo.DocConverters.ODT
 			this.xmlConverter.WorkingFileName = "paragraphs.xml";
 			this.xmlConverter.SetProgressListener(this.ProgressListener);
 			this.xmlConverter.Configuration = config;
-			this.xmlConverter.FileType = XmlType.Odt;
+			this.xmlConverter.FileType = XmlType.odt;
 			string xmlOutputPath =
 				Path.Combine(
 					Path.Combine(

@@ -16,7 +16,7 @@ namespace RentaZo.DocConverterFramework
         {
             switch (format)
             {
-                case ImportOptions.BilingualFormats.Xliff:
+                case ImportOptions.BilingualFormats.XLIFF:
                     {
                         // Only XLIFF files whose tool-version major is 6 or higher are supported;
                         // older files throw NotSupportedException.
@@ -31,8 +31,8 @@ namespace RentaZo.DocConverterFramework
                             throw new NotSupportedException();
                         }
                     }
-                case ImportOptions.BilingualFormats.RTF:
-                case ImportOptions.BilingualFormats.RTFTable:
+                case ImportOptions.BilingualFormats.BilingRTF:
+                case ImportOptions.BilingualFormats.TableRTF:
                     throw new InvalidOperationException("Bilingual RTF and Table RTF formats should be imported by MSWord filter.");
 
                 default:

@@ -6,6 +6,7 @@ using System.Text;
 using Newtonsoft.Json;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Languages;
 using Bridarix.Utils;
@@ -70,7 +71,7 @@ namespace RentaZo.DocConverterFramework
 		public override void ImportDocument()
 		{
 			// Only an import that has not started runs; later calls do nothing.
-			if (ImportTask.Status != Sdk.ImportTask.ImportStatus.Unstarted)
+			if (ImportTask.Status != Sdk.ImportTask.ImportStatus.NotStarted)
 			{
 				return;
 			}
@@ -219,7 +220,7 @@ namespace RentaZo.DocConverterFramework
 											exTag.Type = Sdk.ExITagType.Open;
 											break;
 										case inlineTagSingle:
-											exTag.Type = Sdk.ExITagType.Single;
+											exTag.Type = Sdk.ExITagType.OpenClose;
 											break;
 										case inlineTagClose:
 											exTag.Type = Sdk.ExITagType.Close;
@@ -283,7 +284,7 @@ namespace RentaZo.DocConverterFramework
 
 				// A null PreviewCreationFailed counts as success; any other value marks the
 				// preview as failed but does not fail the import.
-				ImportTask.PreviewStatus =	documentConverter.PreviewCreationFailed == null ? Sdk.ImportTask.PreviewCreationStatus.Successfull	: Sdk.ImportTask.PreviewCreationStatus.Failed;
+				ImportTask.PreviewStatus =	documentConverter.PreviewCreationFailed == null ? Sdk.ImportTask.PreviewCreationStatus.Successful	: Sdk.ImportTask.PreviewCreationStatus.Failed;
 				if (ImportTask.PreviewStatus == Sdk.ImportTask.PreviewCreationStatus.Failed)
 				{
 					progressListener?.LogWarningLocalized(ExceptionMessageSources.ServerSide, "Import.CreatePreviewFailed", new object[0]);
@@ -336,7 +337,7 @@ namespace RentaZo.DocConverterFramework
 					IOHelper.DeleteDirectoryRetry(previewFolder);
 				}
 
-				ImportTask.Status = Sdk.ImportTask.ImportStatus.Successfull;
+				ImportTask.Status = Sdk.ImportTask.ImportStatus.Successful;
 				ImportTask.Content.FilterLevelVersionRequirements = documentConverter.MinRequiredVersion;
 			}
 			catch (ProcessingCancelledException)
@@ -348,7 +349,7 @@ namespace RentaZo.DocConverterFramework
 			}
 			catch (Exception e)
 			{
-				ImportTask.Status = Sdk.ImportTask.ImportStatus.Failed;
+				ImportTask.Status = Sdk.ImportTask.ImportStatus.Error;
 				ImportTask.ImportError = e;
 				if (documentConverter != null)
 				{
@@ -571,8 +572,8 @@ namespace RentaZo.DocConverterFramework
 				case Sdk.ExITagType.Close:
 					tg = InlineTagTypes.Close;
 					break;
-				case Sdk.ExITagType.Single:
-					tg = InlineTagTypes.Single;
+				case Sdk.ExITagType.OpenClose:
+					tg = InlineTagTypes.Empty;
 					break;
 				default:
 					throw new ArgumentOutOfRangeException();
@@ -837,7 +838,7 @@ namespace RentaZo.DocConverterFramework
 
 				if (segpartInfo != null && !string.IsNullOrEmpty(segpartInfo.comment))
 				{
-					rowDecorations.AddComment(new Comment(segpartInfo.comment, RentaZoResourceManager.Instance.GetString("DocConverters." + documentConverter.ToString()), new TimeStamp(DateTime.Now.ToUniversalTime()), 0, CommentOrigin.Internal, CommentAppliesTo.Segment));
+					rowDecorations.AddComment(new Comment(segpartInfo.comment, RentaZoResourceManager.Instance.GetString("DocConverters." + documentConverter.ToString()), new TimeStamp(DateTime.Now.ToUniversalTime()), 0, CommentOrigin.SourceFile, CommentAppliesTo.Row));
 				}
 
 				if (segpartInfo != null && segpartInfo.maxLengthChars > 0)

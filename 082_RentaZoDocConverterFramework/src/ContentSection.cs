@@ -339,13 +339,13 @@ namespace RentaZo.DocConverterFramework
                         // positions in this string therefore match unit indexes.
                         switch (unit.tag.TagType)
                         {
-                            case InlineTagTypes.Begin:
+                            case InlineTagTypes.Open:
                                 sb.Append('\u25B8');
                                 break;
                             case InlineTagTypes.End:
                                 sb.Append('\u25C2');
                                 break;
-                            case InlineTagTypes.FormattingPlacement:
+                            case InlineTagTypes.Empty:
                                 sb.Append('\u25C6');
                                 break;
                             default:

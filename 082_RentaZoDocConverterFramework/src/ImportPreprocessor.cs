@@ -58,7 +58,7 @@ namespace RentaZo.DocConverterFramework
                 return;
             }
 
-            if (currentImportTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.None)
+            if (currentImportTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.No)
             {
                 // never execute pre-processing for bilingual doc
                 return;
@@ -136,7 +136,7 @@ namespace RentaZo.DocConverterFramework
                     {
                         if (scriptExecutionResult.TimedOut)
                         {
-                            throw new CustomCodeExecutionFailedException(preProcessAction.ScriptName, true);
+                            throw new CustomCodeExecutionFailedException(preProcessAction.ScriptName, true, false, null);
                         }
                         else if (scriptExecutionResult.MissingOutput)
                         {

@@ -402,7 +402,7 @@ namespace RentaZo.DocConverterFramework
                                 {
                                     tp.Read();
                                     var tag = tp.Tag;
-                                    if (tag != null && tag.Type != RentaZoXmlITagType.Standalone && tp.State == RentaZoXmlReaderStates.InstructionInsideTag)
+                                    if (tag != null && tag.Type != RentaZoXmlITagType.OpenClose && tp.State == RentaZoXmlReaderStates.stag)
                                     {
                                         correctLinksInXmlTag(tag, linkCorrector);
                                         tag.WriteToStream(sw);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.DocConverterFramework
 {
@@ -22,7 +23,33 @@ namespace RentaZo.DocConverterFramework
                 .Select(p => segmentPosOfPlain[p]).Distinct().OrderBy(p => p).ToArray();
         }
 
+        /// <summary>
+        /// The same mapping on a section of the character-based import, where each character and each tag is one unit:
+        /// Subsegments are the section's units (as its TextWithInlineTags) cut at the mapped positions.
+        /// </summary>
+        public SegmentBoundaryAdjuster(ContentSection section, int[] plainTextSplitPositions, IProgressContext progressListener)
+        {
+            var unitPosOfPlain = new List<int> { 0 };
+            for (int i = 0; i < section.Length; i++)
+                if (section.UnitAtPosition(i).tag == null)
+                    unitPosOfPlain.Add(i + 1);
+            SplitPositions = plainTextSplitPositions.Where(p => p > 0 && p < unitPosOfPlain.Count)
+                .Select(p => unitPosOfPlain[p]).Distinct().OrderBy(p => p).ToArray();
+            string units = section.TextWithInlineTags;
+            var pieces = new List<string>();
+            int start = 0;
+            foreach (int pos in SplitPositions.Where(p => p < units.Length))
+            {
+                pieces.Add(units.Substring(start, pos - start));
+                start = pos;
+            }
+            pieces.Add(units.Substring(start));
+            Subsegments = pieces.ToArray();
+        }
+
         /// <summary>The split positions in the segment, ascending.</summary>
         public int[] SplitPositions { get; }
+
+        public string[] Subsegments { get; }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.Common
 {

@@ -5,6 +5,7 @@ using RentaZo.Common.WCFCommunication;
 using RentaZo.CoreStructures;
 using System;
 using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.Common
 {

@@ -1,6 +1,7 @@
 using System;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.Common
 {

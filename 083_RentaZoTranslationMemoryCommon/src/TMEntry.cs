@@ -7,6 +7,7 @@ using System.Text;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using RentaZo.Common.Application;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.Common
 {

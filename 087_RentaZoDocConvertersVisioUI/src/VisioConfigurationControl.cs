@@ -127,13 +127,13 @@ namespace RentaZo.DocConverters.Visio.UI
             // is already in config.
             switch (config.ParagraphBreak)
             {
-                case VisioConfiguration.ParagraphBreakHandling.None:
+                case VisioConfiguration.ParagraphBreakHandling.SegmentPartAndSegmentBreak:
                     rbBreak.Checked = true;
                     break;
-                case VisioConfiguration.ParagraphBreakHandling.ConvertToInlineTagAndBreakSegment:
+                case VisioConfiguration.ParagraphBreakHandling.InlineTagAndSegmentBreak:
                     rbConvertBreak.Checked = true;
                     break;
-                case VisioConfiguration.ParagraphBreakHandling.ConvertToInlineTag:
+                case VisioConfiguration.ParagraphBreakHandling.InlineTag:
                     rbConvert.Checked = true;
                     break;
                 default:
@@ -142,13 +142,13 @@ namespace RentaZo.DocConverters.Visio.UI
 
             switch (config.LineBreak)
             {
-                case VisioConfiguration.LineBreakHandling.None:
+                case VisioConfiguration.LineBreakHandling.Ignore:
                     rbIgnoreLB.Checked = true;
                     break;
-                case VisioConfiguration.LineBreakHandling.ConvertToInlineTagAndBreakSegment:
+                case VisioConfiguration.LineBreakHandling.InlineTagAndSegmentBreak:
                     rbConvertBreakLB.Checked = true;
                     break;
-                case VisioConfiguration.LineBreakHandling.ConvertToInlineTag:
+                case VisioConfiguration.LineBreakHandling.InlineTag:
                     rbConvertLB.Checked = true;
                     break;
                 default:
@@ -167,7 +167,7 @@ namespace RentaZo.DocConverters.Visio.UI
                     rbImportScreenTipAsText.Checked = true;
                     cmbScreenTipCommentLevel.Enabled = false;
                     break;
-                case VisioConfiguration.ScreenTipImport.None:
+                case VisioConfiguration.ScreenTipImport.DoNotImport:
                     rbDoNotImportScreenTip.Checked = true;
                     cmbScreenTipCommentLevel.Enabled = false;
                     break;
@@ -182,15 +182,15 @@ namespace RentaZo.DocConverters.Visio.UI
 
             switch (config.CommentImport)
             {
-                case VisioConfiguration.CommentsImport.ImportAsRentazo:
+                case VisioConfiguration.CommentsImport.AsRenraTorment:
                     rbAsRenraTorment.Checked = true;
                     cmbCommentLevel.Enabled = true;
                     break;
-                case VisioConfiguration.CommentsImport.ImportAsTranslatableContent:
+                case VisioConfiguration.CommentsImport.AsTranslatableContent:
                     rbAsTranslatableContent.Checked = true;
                     cmbCommentLevel.Enabled = false;
                     break;
-                case VisioConfiguration.CommentsImport.None:
+                case VisioConfiguration.CommentsImport.DoNotImport:
                     rbDoNotImport.Checked = true;
                     cmbCommentLevel.Enabled = false;
                     break;
@@ -249,7 +249,7 @@ namespace RentaZo.DocConverters.Visio.UI
             // one click reports two changes.
             if ((sender as RadioButton).Checked == true)
             {
-                config.ParagraphBreak = VisioConfiguration.ParagraphBreakHandling.None;
+                config.ParagraphBreak = VisioConfiguration.ParagraphBreakHandling.SegmentPartAndSegmentBreak;
             }
             OnChanged(sender, e);
         }
@@ -261,7 +261,7 @@ namespace RentaZo.DocConverters.Visio.UI
         {
             if ((sender as RadioButton).Checked == true)
             {
-                config.ParagraphBreak = VisioConfiguration.ParagraphBreakHandling.ConvertToInlineTagAndBreakSegment;
+                config.ParagraphBreak = VisioConfiguration.ParagraphBreakHandling.InlineTagAndSegmentBreak;
             }
             OnChanged(sender, e);
         }
@@ -273,7 +273,7 @@ namespace RentaZo.DocConverters.Visio.UI
         {
             if ((sender as RadioButton).Checked == true)
             {
-                config.ParagraphBreak = VisioConfiguration.ParagraphBreakHandling.ConvertToInlineTag;
+                config.ParagraphBreak = VisioConfiguration.ParagraphBreakHandling.InlineTag;
             }
             OnChanged(sender, e);
         }
@@ -291,7 +291,7 @@ namespace RentaZo.DocConverters.Visio.UI
             // LineBreakHandling value, and both the old and new buttons report a change.
             if ((sender as RadioButton).Checked == true)
             {
-                config.LineBreak = VisioConfiguration.LineBreakHandling.None;
+                config.LineBreak = VisioConfiguration.LineBreakHandling.Ignore;
             }
             OnChanged(sender, e);
         }
@@ -304,7 +304,7 @@ namespace RentaZo.DocConverters.Visio.UI
         {
             if ((sender as RadioButton).Checked == true)
             {
-                config.LineBreak = VisioConfiguration.LineBreakHandling.ConvertToInlineTagAndBreakSegment;
+                config.LineBreak = VisioConfiguration.LineBreakHandling.InlineTagAndSegmentBreak;
             }
             OnChanged(sender, e);
         }
@@ -316,7 +316,7 @@ namespace RentaZo.DocConverters.Visio.UI
         {
             if ((sender as RadioButton).Checked == true)
             {
-                config.LineBreak = VisioConfiguration.LineBreakHandling.ConvertToInlineTag;
+                config.LineBreak = VisioConfiguration.LineBreakHandling.InlineTag;
             }
             OnChanged(sender, e);
         }
@@ -335,7 +335,7 @@ namespace RentaZo.DocConverters.Visio.UI
             // events does not matter.
             if ((sender as RadioButton).Checked == true)
             {
-                config.ScreenTipsImport = VisioConfiguration.ScreenTipImport.None;
+                config.ScreenTipsImport = VisioConfiguration.ScreenTipImport.DoNotImport;
                 cmbScreenTipCommentLevel.Enabled = false;
             }
             OnChanged(sender, e);
@@ -395,7 +395,7 @@ namespace RentaZo.DocConverters.Visio.UI
         {
             if ((sender as RadioButton).Checked == true)
             {
-                config.CommentImport = VisioConfiguration.CommentsImport.ImportAsRentazo;
+                config.CommentImport = VisioConfiguration.CommentsImport.AsRenraTorment;
                 cmbCommentLevel.Enabled = true;
                 // The stored category is shown again whenever comment import as rentaZo comments
                 // is turned on. It stays unchanged while the other two modes are selected.
@@ -411,7 +411,7 @@ namespace RentaZo.DocConverters.Visio.UI
         {
             if ((sender as RadioButton).Checked == true)
             {
-                config.CommentImport = VisioConfiguration.CommentsImport.ImportAsTranslatableContent;
+                config.CommentImport = VisioConfiguration.CommentsImport.AsTranslatableContent;
                 cmbCommentLevel.Enabled = false;
             }
             OnChanged(sender, e);
@@ -424,7 +424,7 @@ namespace RentaZo.DocConverters.Visio.UI
         {
             if ((sender as RadioButton).Checked == true)
             {
-                config.CommentImport = VisioConfiguration.CommentsImport.None;
+                config.CommentImport = VisioConfiguration.CommentsImport.DoNotImport;
                 cmbCommentLevel.Enabled = false;
             }
             OnChanged(sender, e);

@@ -82,7 +82,7 @@ namespace RentaZo.DocConverters.POFilter.UI
 			//localizer needs to run AFTER initializeComponent, because InitializeComponent loads the 
 			//default resources, so if this is called before,
 			//they end up overriding the localized resources.
-			if (DesignHelper.IsDesigning()) return;
+			if (RentaZo.Common.DesignHelper.IsDesigning()) return;
 			ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
 			cmbPluralityCount.Items.Add(RentaZoResourceManager.Instance.GetString("POFilter.POConfigControl.PluralityCount.Zero"));
@@ -680,7 +680,7 @@ namespace RentaZo.DocConverters.POFilter.UI
 			// 
 			// bsMemoQPOState
 			// 
-			this.bsMemoQPOState.DataSource = typeof(RentaZo.DocConverters.POFilter.UI.POStateRentaZoStateMapping);
+			this.bsMemoQPOState.DataSource = typeof(RentaZo.DocConverters.POFilter.POStateRentaZoStateMapping);
 			// 
 			// groupBox5
 			// 
@@ -749,7 +749,7 @@ namespace RentaZo.DocConverters.POFilter.UI
 			// 
 			// bsPORentaZoState
 			// 
-			this.bsPORentaZoState.DataSource = typeof(RentaZo.DocConverters.POFilter.UI.POStateRentaZoStateMapping);
+			this.bsPORentaZoState.DataSource = typeof(RentaZo.DocConverters.POFilter.POStateRentaZoStateMapping);
 			// 
 			// tabPage3
 			// 

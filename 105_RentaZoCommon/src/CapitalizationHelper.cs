@@ -46,11 +46,11 @@ namespace RentaZo.Common
                if (w1.Start - 1 >= pos && w1.Start + w1.Length - 2 <= stop) /* word is within the string in question */
                 {
                     if (!Char.IsUpper(segm.Text[w1.Start - 1]) &&
-                        CharType.isAlphabetic(segm.Text[w1.Start - 1])) { candidate = false; break; }
+                        RentaZo.CoreStructures.CharType.IsAlphabetic(segm.Text[w1.Start - 1])) { candidate = false; break; }
                     // The inner break only leaves the for loop. The outer foreach keeps going, but
                     // candidate stays false.
                     for (int i = w1.Start; i < w1.Start + w1.Length -1; i++)
-                        if (!Char.IsLower(segm.Text[i]) && CharType.isAlphabetic(segm.Text[i])) { candidate = false; break; }
+                        if (!Char.IsLower(segm.Text[i]) && RentaZo.CoreStructures.CharType.IsAlphabetic(segm.Text[i])) { candidate = false; break; }
                     
                 }
             }
@@ -65,9 +65,9 @@ namespace RentaZo.Common
             bool smallcaps = true;
             /* is it allcaps or allsmall? */
             foreach (char ch in t)
-                if (!Char.IsUpper(ch) && CharType.isAlphabetic(ch)) { allcaps= false; break; }
+                if (!Char.IsUpper(ch) && RentaZo.CoreStructures.CharType.IsAlphabetic(ch)) { allcaps= false; break; }
             foreach (char ch in t)
-                if (!Char.IsLower(ch) && CharType.isAlphabetic(ch)) { smallcaps = false; break; }
+                if (!Char.IsLower(ch) && RentaZo.CoreStructures.CharType.IsAlphabetic(ch)) { smallcaps = false; break; }
             // Like the span overload, this reports smallcaps before allcaps, so "123" gives
             // smallcaps.
             if (smallcaps) return Capitalization.smallcaps; if (allcaps) return Capitalization.ALLCAPS;
@@ -76,7 +76,7 @@ namespace RentaZo.Common
             bool candidate = Char.IsUpper(t[0]);
             for (int i = 1; i < t.Length; i++)
             {
-                if (!Char.IsLower(t[i]) && CharType.isAlphabetic(t[i])) { candidate = false; break; }                
+                if (!Char.IsLower(t[i]) && RentaZo.CoreStructures.CharType.IsAlphabetic(t[i])) { candidate = false; break; }                
             }
             if (candidate) return Capitalization.First_cap;
 

@@ -131,7 +131,13 @@ namespace RentaZo.Common
 	{
 		ExactMatch,
 		Major,
-		Different
+		Different,
+		// The TM-rank providers (022's TranslationHitComparer, 120) answer Unknown for a TM not in the project.
+		Unknown,
+		// 183's FuzzyHitComparer ranks by these names: exact beats sub-language, which beats different.
+		Perfect = ExactMatch,
+		Reverse = Major,
+		NoMatch = Different
 	}
 
 	public enum LanguageMode
@@ -141,7 +147,14 @@ namespace RentaZo.Common
 		LanguagePair,
 		// Names the resource handlers use: 074's SegmentationHandler (one language's rules), 082's FilterConfigResourceHandler.
 		Single = Language,
-		NotApplicable = None
+		NotApplicable = None,
+		// 183's handlers: MT settings (no languages), AutoCorrect lists and segmentation rules (one language each).
+		Independent = None,
+		SourceUnspecific = Language,
+		Multiple = Language,
+		// 147's BasicResourcePropertyForm: one language, or a source and a target.
+		Monolingual = Language,
+		Bilingual = LanguagePair
 	}
 
 	public enum SourceOrTarget
@@ -159,12 +172,12 @@ namespace RentaZo.Common
 	}
 
 	/// <summary>
-	/// None is last (2), so default(SourceOrTargetSide) is SourceSide, not None.
+	/// None is last (2), so default(SourceOrTargetSide) is Source, not None.
 	/// </summary>
 	public enum SourceOrTargetSide
 	{
-		SourceSide,
-		TargetSide,
+		Source,
+		Target,
 		None
 	}
 
@@ -712,6 +725,8 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
 	public interface IParse
 	{
 		bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState);

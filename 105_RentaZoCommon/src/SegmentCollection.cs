@@ -373,8 +373,8 @@ namespace RentaZo.Common
                 int wsHandling = 0;
                 // A side counts as East Asian only if it is in CCJKLanguages and is not kor or
                 // tha.
-                bool sourceIsCJK = RentaZo.Common.Application.LangInfo.Instance.CCJKLanguages.Contains(lang.Source.ShortName) && lang.Source.ShortName != @"kor" && lang.Source.ShortName != @"tha";
-                bool targetIsCJK = RentaZo.Common.Application.LangInfo.Instance.CCJKLanguages.Contains(lang.Target.ShortName) && lang.Target.ShortName != @"kor" && lang.Target.ShortName != @"tha";
+                bool sourceIsCJK = Bridarix.Utils.LanguageCodes.IsCCJK(lang.Source.LangCode) && lang.Source.LangCode != @"kor" && lang.Source.LangCode != @"tha";
+                bool targetIsCJK = Bridarix.Utils.LanguageCodes.IsCCJK(lang.Target.LangCode) && lang.Target.LangCode != @"kor" && lang.Target.LangCode != @"tha";
                 // The mode is 1 when only the target is East Asian, -1 when only the source is,
                 // and 0 when both or neither are; 0 returns the collection unchanged.
                 if (sourceIsCJK && targetIsCJK)

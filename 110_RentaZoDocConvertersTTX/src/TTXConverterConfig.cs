@@ -49,7 +49,7 @@ namespace RentaZo.DocConverters.TTX
         private bool convertUTsToITags = true;
 
         public TTXConverterConfig()
-        : base(segmentByRuns: true, allowedSpecialCharTypes: true, allowsCustomTags: true)
+        : base(true, true, true)
         {
         }
 
@@ -57,14 +57,7 @@ namespace RentaZo.DocConverters.TTX
         {
             get
             {
-                return new ChainingInformation(
-                    canChainAfter: true,
-                    onlyForBilingual: false,
-                    onlyForMonolingual: false,
-                    canImportToXliff: false,
-                    lockByRepInTargetRuns: true,
-                    lockByRepInSrcRuns: false,
-                    hasBatchTranslationOption: false);
+                return new ChainingInformation(true, false, false, false, true, false, false);
             }  
         }
 

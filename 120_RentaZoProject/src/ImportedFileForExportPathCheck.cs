@@ -7,6 +7,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk.Export;
 using RentaZo.Project.ImportExport.Transit;
+using CpPathHelper = RentaZo.CoreStructures.CpPathHelper;
 
 namespace RentaZo.Project
 {

@@ -375,7 +375,7 @@ namespace RentaZo.Project
         {
             if (CountsByTargetLanguage == null)
             {
-                CountsByTargetLanguage = new SerializableDictionary<string, ProjectAdminInfoBlock.Counts>();
+                CountsByTargetLanguage = new Bridarix.Utils.SerializableDictionary<string, ProjectAdminInfoBlock.Counts>();
             }
             CountsByTargetLanguage[language] = new ProjectAdminInfoBlock.Counts
             {

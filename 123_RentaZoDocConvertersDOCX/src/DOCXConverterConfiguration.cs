@@ -303,7 +303,7 @@ namespace RentaZo.DocConverters.DOCX
 			get { return excludedStyles.ToArray(); }
 		}
 
-		[DocConverterTelemetryAttributeAttribute(DocConverterTelemetryAttributeAction.RedactValueAndSave)]
+		[DocConverterTelemetryAttribute(DocConverterTelemetryAttributeAction.RedactValueAndSave)]
 		internal List<string> NoCommentRefTagIDs
 		{
 			get
@@ -382,7 +382,7 @@ namespace RentaZo.DocConverters.DOCX
 		/// <summary>
 		///  The XML configuration for this filter.
 		/// </summary>
-		[DocConverterTelemetryAttributeAttribute(DocConverterTelemetryAttributeAction.RedactValueAndSave)]
+		[DocConverterTelemetryAttribute(DocConverterTelemetryAttributeAction.RedactValueAndSave)]
 		public XmlFilterConfiguration_v2 XMLConfiguration
 		{
 			get { return xmlconfig; }
@@ -396,7 +396,7 @@ namespace RentaZo.DocConverters.DOCX
 		///  <item>If the imported document is exported again, both branches are written out into the file, no matter which branches are imported for translation.</item>
 		/// </list>
 		/// </summary>
-		[DocConverterTelemetryAttributeAttribute(DocConverterTelemetryAttributeAction.RedactValueAndSave)]
+		[DocConverterTelemetryAttribute(DocConverterTelemetryAttributeAction.RedactValueAndSave)]
 		public bool KeepAndImportOnlyFallbackBranch
 		{
 			get

@@ -121,12 +121,12 @@ namespace RentaZo.DocConverters.Markdown.UI
 
             switch (config.CodeBlocksImportOptions)
             {
-                case CodeBlocksImportOptions.Ignore:
+                case CodeBlocksImportOptions.DoNotImport:
                     rbFencedDoNotImport.Checked = true;
                     cbKnownAsEmbeddedObjects.Enabled = false;
                     cbKnownAsEmbeddedObjects.Checked = false;
                     break;
-                case CodeBlocksImportOptions.Translatable:
+                case CodeBlocksImportOptions.ImportAsTranslatable:
                     rbFencedAsTranslatable.Checked = true;
                     cbKnownAsEmbeddedObjects.Enabled = true;
                     // Setting the checkbox raises its own handler, which writes knownAsEmbedded
@@ -147,7 +147,7 @@ namespace RentaZo.DocConverters.Markdown.UI
                 case EscapeOptions.FineTunedEscape:
                     rbFineTunedEscape.Checked = true;
                     break;
-                case EscapeOptions.AlwaysEscape:
+                case EscapeOptions.ForcedEscape:
                     rbForcedEscape.Checked = true;
                     break;
                 case EscapeOptions.DoNotUnescape:
@@ -166,12 +166,12 @@ namespace RentaZo.DocConverters.Markdown.UI
             // Values outside these two cases leave the frontmatter controls unchanged.
             switch (config.YamlFrontmatterImportOptions)
             {
-                case YamlFrontmatterImportOptions.Ignore:
+                case YamlFrontmatterImportOptions.DoNotImport:
                     rbYamlDoNotImport.Checked = true;
                     cbYamlAsEmbeddedObject.Enabled = false;
                     cbYamlAsEmbeddedObject.Checked = false;
                     break;
-                case YamlFrontmatterImportOptions.Translatable:
+                case YamlFrontmatterImportOptions.ImportAsTranslatable:
                     rbYamlAsTranslatable.Checked = true;
                     cbYamlAsEmbeddedObject.Enabled = true;
                     // Setting the checkbox raises its own handler, which writes yamlAsEmbedded
@@ -281,7 +281,7 @@ namespace RentaZo.DocConverters.Markdown.UI
         /// </summary>
         private void rbFencedDoNotImport_CheckedChanged(object sender, EventArgs e)
         {
-            config.CodeBlocksImportOptions = CodeBlocksImportOptions.Ignore;
+            config.CodeBlocksImportOptions = CodeBlocksImportOptions.DoNotImport;
             // The checkbox is disabled and cleared, and config is cleared too, so a hidden true
             // value is never kept while code blocks are ignored.
             cbKnownAsEmbeddedObjects.Enabled = false;
@@ -292,7 +292,7 @@ namespace RentaZo.DocConverters.Markdown.UI
 
         private void rbFencedAsTranslatable_CheckedChanged(object sender, EventArgs e)
         {
-            config.CodeBlocksImportOptions = CodeBlocksImportOptions.Translatable;
+            config.CodeBlocksImportOptions = CodeBlocksImportOptions.ImportAsTranslatable;
             cbKnownAsEmbeddedObjects.Enabled = true;
             // Switching to translatable always starts with embedded objects off, whatever was set
             // before.
@@ -330,7 +330,7 @@ namespace RentaZo.DocConverters.Markdown.UI
         {
             if (rbForcedEscape.Checked)
             {
-                config.EscapeOptions = EscapeOptions.AlwaysEscape;
+                config.EscapeOptions = EscapeOptions.ForcedEscape;
             }
 
             OnChanged(sender, e);
@@ -351,7 +351,7 @@ namespace RentaZo.DocConverters.Markdown.UI
         /// </summary>
         private void rbYamlAsTranslatable_CheckedChanged(object sender, EventArgs e)
         {
-            config.YamlFrontmatterImportOptions = YamlFrontmatterImportOptions.Translatable;
+            config.YamlFrontmatterImportOptions = YamlFrontmatterImportOptions.ImportAsTranslatable;
             cbYamlAsEmbeddedObject.Enabled = true;
             // Switching to translatable always starts with the embedded object option off,
             // whatever was set before.
@@ -371,7 +371,7 @@ namespace RentaZo.DocConverters.Markdown.UI
 
         private void rbYamlDoNotImport_CheckedChanged(object sender, EventArgs e)
         {
-            config.YamlFrontmatterImportOptions = YamlFrontmatterImportOptions.Ignore;
+            config.YamlFrontmatterImportOptions = YamlFrontmatterImportOptions.DoNotImport;
             // The checkbox is disabled and cleared, and config is cleared too, so a hidden true
             // value is never kept while frontmatter is ignored.
             cbYamlAsEmbeddedObject.Enabled = false;

@@ -68,19 +68,21 @@ namespace RentaZo.Controls
 		/// </summary>
 		/// <param name="category">The comment category from the doc model.</param>
 		/// <returns>An integer corresponding to a TTCore comment category.</returns>
+		// CommentCategory's members now bear the names Information, Warning, Error, Other (in the order of the old ProductOwnerComment,
+		// TranslatorComment, ProjectMessage, AutoQAComment, which the highlight types keep).
 		public static int CommentCategoryToHLType( CommentCategory category )
 		{
 			// Only the four comment categories below have a highlight type; any other category
 			// yields -1, which callers must treat as "no highlight".
 			switch ( category )
 			{
-				case (CommentCategory.ProductOwnerComment):
+				case (CommentCategory.Information):
 					return (int) HighlightType.ProductOwnerComment;
-				case (CommentCategory.TranslatorComment):
+				case (CommentCategory.Warning):
 					return (int) HighlightType.TranslatorComment;
-				case (CommentCategory.ProjectMessage):
+				case (CommentCategory.Error):
                     return (int) HighlightType.ProjectMessage;
-                case ( CommentCategory.AutoQAComment ):
+                case ( CommentCategory.Other ):
                     return (int)HighlightType.AutoQAComment;
 			}
 
@@ -101,18 +103,18 @@ namespace RentaZo.Controls
 			switch ( type )
 			{
 				case ((int) HighlightType.ProductOwnerComment):
-					return CommentCategory.ProductOwnerComment;
+					return CommentCategory.Information;
 				case ((int) HighlightType.TranslatorComment):
-					return CommentCategory.TranslatorComment;
+					return CommentCategory.Warning;
 				case ((int) HighlightType.ProjectMessage):
-					return CommentCategory.ProjectMessage;
+					return CommentCategory.Error;
 				case ((int) HighlightType.AutoQAComment):
-					return CommentCategory.AutoQAComment;
+					return CommentCategory.Other;
 			}
 
 			// Any unknown integer, including -1, falls back to ProductOwnerComment, so a round
 			// trip of an unmapped category does not return the category it started with.
-			return CommentCategory.ProductOwnerComment;
+			return CommentCategory.Information;
 		}		
 	}
 }

@@ -7,6 +7,7 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Activation;
 using RentaZo.Controls.Application.UserSettings;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 
 namespace RentaZo.Controls {
 	/// <summary>

@@ -27,7 +27,7 @@ namespace RentaZo.Controls
     public static Color ToInvertedColor(Color color)
     {
       // If we are on light theme, return original color, otherwise the inverted one.
-      if (UIColorSchemeManager.UIColorScheme == UIColorScheme.Light)
+      if (UIColorSchemeManager.UIColorScheme == Application.UserSettings.UIColorScheme.Default)
       {
         // Both methods return their input unchanged in the Light scheme, so a round trip there is
         // an identity.
@@ -59,7 +59,7 @@ namespace RentaZo.Controls
     public static Color ToNormalColor(Color invertedColor)
     {
       // If we are on light theme, return inverted color, otherwise the normal one.
-      if (UIColorSchemeManager.UIColorScheme == UIColorScheme.Light)
+      if (UIColorSchemeManager.UIColorScheme == Application.UserSettings.UIColorScheme.Default)
       {
         return invertedColor;
       }

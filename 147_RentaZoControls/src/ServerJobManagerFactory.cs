@@ -6,7 +6,7 @@ using RentaZo.Common.Remoting;
 using RentaZo.Common;
 using RentaZo.Common.Utils;
 using RentaZo.Activator.Common;
-using RentaZo.Common.ControlFramework.JobManagerProvider;
+// (a using of RentaZo.Common.ControlFramework.JobManagerProvider stood here: no part holds that namespace and nothing here uses it)
 using Microsoft.Extensions.DependencyInjection;
 using RentaZo.Common.Activation;
 

@@ -137,35 +137,35 @@ namespace RentaZo.DocConverters.StarTransit.UI
             // An index outside 0 to 2, such as -1 when nothing is selected, matches no branch and
             // leaves the config field unchanged; the same holds for each dropdown below.
             if(ddTrDocExp_ExpProofreadAs.SelectedIndex == 0)
-				innerConfig.ExportReviewer2ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.spellChecked;
+				innerConfig.ExportReviewer2ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.SpellChecked;
 			else if(ddTrDocExp_ExpProofreadAs.SelectedIndex == 1)
-				innerConfig.ExportReviewer2ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.checked1;
+				innerConfig.ExportReviewer2ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.Checked1;
 			else if(ddTrDocExp_ExpProofreadAs.SelectedIndex == 2)
-				innerConfig.ExportReviewer2ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.checked2;
+				innerConfig.ExportReviewer2ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.Checked2;
 			if(ddTrDocExp_ExpR1ConfirmedAs.SelectedIndex == 0)
-				innerConfig.ExportReviewer1ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.spellChecked;
+				innerConfig.ExportReviewer1ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.SpellChecked;
 			else if(ddTrDocExp_ExpR1ConfirmedAs.SelectedIndex == 1)
-				innerConfig.ExportReviewer1ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.checked1;
+				innerConfig.ExportReviewer1ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.Checked1;
 			else if(ddTrDocExp_ExpR1ConfirmedAs.SelectedIndex == 2)
-				innerConfig.ExportReviewer1ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.checked2;
+				innerConfig.ExportReviewer1ConfirmedTransitStatus = TransitConverterConfig.TransitSegmentStatus.Checked2;
 			if(ddTrDocImp_SpellCheckedAs.SelectedIndex == 0)
-                innerConfig.ImportSpellCheckedRentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.translatorConfirmed;
+                innerConfig.ImportSpellCheckedRentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.TranslatorConfirmed;
             else if(ddTrDocImp_SpellCheckedAs.SelectedIndex == 1)
-                innerConfig.ImportSpellCheckedRentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.reviewer1Confirmed;
+                innerConfig.ImportSpellCheckedRentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed;
             else if(ddTrDocImp_SpellCheckedAs.SelectedIndex == 2)
-                innerConfig.ImportSpellCheckedRentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.reviewer2Confirmed;
+                innerConfig.ImportSpellCheckedRentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.Reviewer2Confirmed;
             if(ddTrDocImp_Checked1As.SelectedIndex == 0)
-                innerConfig.ImportChecked1RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.translatorConfirmed;
+                innerConfig.ImportChecked1RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.TranslatorConfirmed;
             else if(ddTrDocImp_Checked1As.SelectedIndex == 1)
-                innerConfig.ImportChecked1RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.reviewer1Confirmed;
+                innerConfig.ImportChecked1RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed;
             else if(ddTrDocImp_Checked1As.SelectedIndex == 2)
-                innerConfig.ImportChecked1RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.reviewer2Confirmed;
+                innerConfig.ImportChecked1RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.Reviewer2Confirmed;
 			if(ddTrDocImp_Checked2As.SelectedIndex == 0)
-                innerConfig.ImportChecked2RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.translatorConfirmed;
+                innerConfig.ImportChecked2RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.TranslatorConfirmed;
             else if(ddTrDocImp_Checked2As.SelectedIndex == 1)
-                innerConfig.ImportChecked2RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.reviewer1Confirmed;
+                innerConfig.ImportChecked2RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed;
             else if(ddTrDocImp_Checked2As.SelectedIndex == 2)
-                innerConfig.ImportChecked2RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.reviewer2Confirmed;
+                innerConfig.ImportChecked2RentaZoStatus = TransitConverterConfig.RentaZoSegmentStatus.Reviewer2Confirmed;
             innerConfig.ImportCommentsFromSourceLangFiles = cbTrDocImp_ImportCommentFromSourceLangFiles.Checked;
             innerConfig.ImportTreatMarkupAsXML = cbTrDocImp_TreatMarkupAsXML.Checked;
 
@@ -183,35 +183,35 @@ namespace RentaZo.DocConverters.StarTransit.UI
             cbTrDocExp_ExportContextAs100.Checked = innerConfig.ExportContextAs100Match;
             // A status that matches none of the branches leaves the dropdown on its previous
             // selection; the same holds for each dropdown below.
-            if(innerConfig.ExportReviewer2ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.spellChecked)
+            if(innerConfig.ExportReviewer2ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.SpellChecked)
                 ddTrDocExp_ExpProofreadAs.SelectedIndex = 0;
-            else if(innerConfig.ExportReviewer2ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.checked1)
+            else if(innerConfig.ExportReviewer2ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.Checked1)
                 ddTrDocExp_ExpProofreadAs.SelectedIndex = 1;
-            else if(innerConfig.ExportReviewer2ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.checked2)
+            else if(innerConfig.ExportReviewer2ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.Checked2)
                 ddTrDocExp_ExpProofreadAs.SelectedIndex = 2;
-            if(innerConfig.ExportReviewer1ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.spellChecked)
+            if(innerConfig.ExportReviewer1ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.SpellChecked)
 				ddTrDocExp_ExpR1ConfirmedAs.SelectedIndex = 0;
-            else if(innerConfig.ExportReviewer1ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.checked1)
+            else if(innerConfig.ExportReviewer1ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.Checked1)
 				ddTrDocExp_ExpR1ConfirmedAs.SelectedIndex = 1;
-            else if(innerConfig.ExportReviewer1ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.checked2)
+            else if(innerConfig.ExportReviewer1ConfirmedTransitStatus == TransitConverterConfig.TransitSegmentStatus.Checked2)
 				ddTrDocExp_ExpR1ConfirmedAs.SelectedIndex = 2;
-			if(innerConfig.ImportSpellCheckedRentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.translatorConfirmed)
+			if(innerConfig.ImportSpellCheckedRentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.TranslatorConfirmed)
                 ddTrDocImp_SpellCheckedAs.SelectedIndex = 0;
-			else if(innerConfig.ImportSpellCheckedRentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.reviewer1Confirmed)
+			else if(innerConfig.ImportSpellCheckedRentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed)
                 ddTrDocImp_SpellCheckedAs.SelectedIndex = 1;
-            else if(innerConfig.ImportSpellCheckedRentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.reviewer2Confirmed)
+            else if(innerConfig.ImportSpellCheckedRentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.Reviewer2Confirmed)
                 ddTrDocImp_SpellCheckedAs.SelectedIndex = 2;
-            if(innerConfig.ImportChecked1RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.translatorConfirmed)
+            if(innerConfig.ImportChecked1RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.TranslatorConfirmed)
                 ddTrDocImp_Checked1As.SelectedIndex = 0;
-			else if(innerConfig.ImportChecked1RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.reviewer1Confirmed)
+			else if(innerConfig.ImportChecked1RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed)
                 ddTrDocImp_Checked1As.SelectedIndex = 1;
-            else if(innerConfig.ImportChecked1RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.reviewer2Confirmed)
+            else if(innerConfig.ImportChecked1RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.Reviewer2Confirmed)
                 ddTrDocImp_Checked1As.SelectedIndex = 2;
-            if(innerConfig.ImportChecked2RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.translatorConfirmed)
+            if(innerConfig.ImportChecked2RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.TranslatorConfirmed)
                 ddTrDocImp_Checked2As.SelectedIndex = 0;
-            else if(innerConfig.ImportChecked2RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.reviewer1Confirmed)
+            else if(innerConfig.ImportChecked2RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed)
                 ddTrDocImp_Checked2As.SelectedIndex = 1;
-            else if(innerConfig.ImportChecked2RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.reviewer2Confirmed)
+            else if(innerConfig.ImportChecked2RentaZoStatus == TransitConverterConfig.RentaZoSegmentStatus.Reviewer2Confirmed)
                 ddTrDocImp_Checked2As.SelectedIndex = 2;
             cbTrDocImp_ImportCommentFromSourceLangFiles.Checked = innerConfig.ImportCommentsFromSourceLangFiles;
             cbTrDocImp_TreatMarkupAsXML.Checked = innerConfig.ImportTreatMarkupAsXML;

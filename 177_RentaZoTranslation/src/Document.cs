@@ -9,6 +9,7 @@ using RentaZo.CoreStructures;
 using System.Text;
 using RentaZo.Common.Utils;
 using RentaZo.Common.Model;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {

@@ -10,6 +10,7 @@ using RentaZo.Translation.Storage;
 
 using System;
 using System.Collections.Generic;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {

@@ -15,6 +15,7 @@ namespace RentaZo.Translation {
     using RentaZo.Translation.Data;
     using RentaZo.Translation.Data.LockSegment;
     using RentaZo.Translation.Data.EditSource;
+    using Segment = RentaZo.CoreStructures.Segment;
 
 
     /// <summary>

@@ -88,8 +88,8 @@ namespace RentaZo.DocConverters.MIF.UI
 			// user's last choice of tag or hyphen returns when the check box is ticked again.
 			if (config.ForcedHyphenImportOption != 0)
 			{
-				rbImportAsNormalHyphen.Checked = (config.ForcedHyphenImportOption == MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsNonBreakingHyphen);
-				rbImportAsTag.Checked = (config.ForcedHyphenImportOption == MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsTag);
+				rbImportAsNormalHyphen.Checked = (config.ForcedHyphenImportOption == MifConverterConfiguration.ForcedHyphenImportOptions.AsNormalHyphen);
+				rbImportAsTag.Checked = (config.ForcedHyphenImportOption == MifConverterConfiguration.ForcedHyphenImportOptions.AsTag);
 			}
 
 			rbImportAsTag.Enabled = cbImportForcedHyphens.Checked;
@@ -149,12 +149,12 @@ namespace RentaZo.DocConverters.MIF.UI
 			{
 				// Re-enabling reads the radio button that is still checked; with the designer
 				// default this gives ImportAsTag.
-				config.ForcedHyphenImportOption = rbImportAsTag.Checked ? MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsTag
-										: MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsNonBreakingHyphen;
+				config.ForcedHyphenImportOption = rbImportAsTag.Checked ? MifConverterConfiguration.ForcedHyphenImportOptions.AsTag
+										: MifConverterConfiguration.ForcedHyphenImportOptions.AsNormalHyphen;
 			}
 			else
 			{
-				config.ForcedHyphenImportOption = MifConverterConfiguration.ForcedHyphenImportOptions.Ignore;
+				config.ForcedHyphenImportOption = MifConverterConfiguration.ForcedHyphenImportOptions.none;
 			}
 
 			LoadOptionsFromConfiguration();
@@ -165,16 +165,16 @@ namespace RentaZo.DocConverters.MIF.UI
 		{
 			// Both radio handlers compute the same value, because clearing one button and checking
 			// the other raises two events and either order must end on the checked one.
-			config.ForcedHyphenImportOption = rbImportAsTag.Checked ? MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsTag
-									: MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsNonBreakingHyphen;
+			config.ForcedHyphenImportOption = rbImportAsTag.Checked ? MifConverterConfiguration.ForcedHyphenImportOptions.AsTag
+									: MifConverterConfiguration.ForcedHyphenImportOptions.AsNormalHyphen;
 			LoadOptionsFromConfiguration();
 			OnChanged(sender, e);
 		}
 
 		private void rbImportAsNormalHyphen_CheckedChanged(object sender, EventArgs e)
 		{
-			config.ForcedHyphenImportOption = rbImportAsTag.Checked ? MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsTag
-									: MifConverterConfiguration.ForcedHyphenImportOptions.ImportAsNonBreakingHyphen;
+			config.ForcedHyphenImportOption = rbImportAsTag.Checked ? MifConverterConfiguration.ForcedHyphenImportOptions.AsTag
+									: MifConverterConfiguration.ForcedHyphenImportOptions.AsNormalHyphen;
 			LoadOptionsFromConfiguration();
 			OnChanged(sender, e);
 		}

@@ -5,6 +5,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using Bridarix.Utils.Application;
 using Bridarix.Utils.Application.ErrorHandling;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment
 {

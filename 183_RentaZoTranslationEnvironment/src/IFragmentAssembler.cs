@@ -6,6 +6,7 @@ using RentaZo.Termbase.Common;
 using RentaZo.TranslationMemory.Common;
 using Bridarix.Utils;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment
 {

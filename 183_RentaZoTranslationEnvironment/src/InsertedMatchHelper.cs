@@ -5,6 +5,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.TMInterfaces;
 using RentaZo.Termbase.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment
 {

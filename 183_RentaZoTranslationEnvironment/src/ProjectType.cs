@@ -9,6 +9,10 @@ namespace RentaZo.TranslationEnvironment
         Master,
         Handoff,
         LocalCopy,
-        Remote
+        Remote,
+        // Read from a registry entry whose type name this version does not know.
+        Unknown,
+        // A project listed from the server (not a local one).
+        ServerProject
     }
 }

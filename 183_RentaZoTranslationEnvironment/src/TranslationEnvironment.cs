@@ -9,6 +9,7 @@ using RentaZo.TranslationEnvironment.NonTranslatable;
 using RentaZo.TranslationEnvironment.AutoCorrect;
 using RentaZo.QA;
 using RentaZo.Common.ResFx;
+using EditBox;
 
 namespace RentaZo.TranslationEnvironment
 {

@@ -102,10 +102,10 @@ namespace RentaZo.DocConverters.XLIFF2.UI
                     case XLIFF2Configuration.Xliff2SegmentationMode.Never:
                         rbSegmentNever.Checked = true;
                         break;
-                    case XLIFF2Configuration.Xliff2SegmentationMode.WhenNoTarget:
+                    case XLIFF2Configuration.Xliff2SegmentationMode.IfThereIsNoTarget:
                         rbSegmentIfNoTarget.Checked = true;
                         break;
-                    case XLIFF2Configuration.Xliff2SegmentationMode.WithEqualNumberOfSegments:
+                    case XLIFF2Configuration.Xliff2SegmentationMode.WheneverSameNumberOfSegments:
                         rbSegmentIfSameNumberOfSegments.Checked = true;
                         break;
                     default:
@@ -296,7 +296,7 @@ namespace RentaZo.DocConverters.XLIFF2.UI
         /// </summary>
         void rbSegmentIfNoTarget_CheckedChanged(object sender, EventArgs e)
         {
-            config.SegmentationMode = XLIFF2Configuration.Xliff2SegmentationMode.WhenNoTarget;
+            config.SegmentationMode = XLIFF2Configuration.Xliff2SegmentationMode.IfThereIsNoTarget;
             OnChanged(sender, e);
         }
 
@@ -306,7 +306,7 @@ namespace RentaZo.DocConverters.XLIFF2.UI
         /// </summary>
         void rbSegmentIfSameNumberOfSegments_CheckedChanged(object sender, EventArgs e)
         {
-            config.SegmentationMode = XLIFF2Configuration.Xliff2SegmentationMode.WithEqualNumberOfSegments;
+            config.SegmentationMode = XLIFF2Configuration.Xliff2SegmentationMode.WheneverSameNumberOfSegments;
             OnChanged(sender, e);
         }
 

@@ -204,7 +204,7 @@ namespace RentaZo.DocConverters.MIF
 
                             XmlTag_v2 markertag = GetTag("Marker");
                             XmlAttribute_v2 attribute = markertag.GetAttribute("IText");
-                            attribute.Translatable = ImportIndexMarkers ? AttributeTranslatabilityType.Translatable : AttributeTranslatabilityType.NonTranslatable;
+                            attribute.Translatable = ImportIndexMarkers ? AttributeTranslatabilityType.yes : AttributeTranslatabilityType.no;
                         }
                         break;
                 }
@@ -252,7 +252,7 @@ namespace RentaZo.DocConverters.MIF
         {
             if (!fileSystem.File.Exists(structureCatalogPath))
                 return;
-            StructureCatalog catalog = SerializationHelper.DeserializeBinary<StructureCatalog>(structureCatalogPath);
+            StructureCatalog catalog = (StructureCatalog)SerializationHelper.DeserializeBinary(typeof(StructureCatalog), structureCatalogPath);
             this.structureCatalog.CopyData(catalog);
         }
     }

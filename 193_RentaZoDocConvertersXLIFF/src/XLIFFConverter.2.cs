@@ -13,6 +13,7 @@ using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
 using RentaZo.Utils.Zip;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.DocConverters.XLIFF
 {

@@ -5,6 +5,7 @@ using RentaZo.Addins.Common.DataStructures;
 using RentaZo.Common;
 using RentaZo.EuroTermBank.ETBWebService;
 using RentaZo.TBInterfaces;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
 
 namespace RentaZo.EuroTermBank
 {

@@ -72,7 +72,7 @@ namespace RentaZo.DocConverters.MXLIFF
             this.exportMatchRateOption = WriteRentaZoMatchRate.WriteMyMatchRate;
 		}
 
-        public override ChainingInformation ChainingInformation => new ChainingInformation(importCanBeChained: true, exportCanBeChained: false, needsTagPaired: false, needsTagPlaceholders: false, preferXliffMatchFilterData: true, wantsSkeletonFile: false, supportsPretranslateAlignmentHints: true);
+        public override ChainingInformation ChainingInformation => new ChainingInformation(true, false, false, false, true, false, true);
 
         public override void CopyData(DocumentConverterConfigurationBase config)
         {
@@ -233,8 +233,8 @@ namespace RentaZo.DocConverters.MXLIFF
         /// </summary>
         public MXliffConverterSettingsDto GetDataContent() {
             return new MXliffConverterSettingsDto(){
-                JoinedSegmentsOption = this.JoinTagOption,
-                ExportRentaZoMatchRateOption = this.ExportMatchRateOption
+                JoinedSegmentsOption = (JoinedSegmentsOptionDto)this.JoinTagOption,
+                ExportRentaZoMatchRateOption = (ExportRentaZoMatchRateOptionDto)this.ExportMatchRateOption
             };
         }
 
@@ -260,10 +260,10 @@ namespace RentaZo.DocConverters.MXLIFF
             WriteRentaZoMatchRate matchRateOption;
             switch (setting.ExportRentaZoMatchRateOption)
             {
-                case ExportRentaZoMatchRateOptionDto.WriteMyMatchRate:
+                case ExportRentaZoMatchRateOptionDto.UseFromTranslation:
                     matchRateOption = WriteRentaZoMatchRate.WriteMyMatchRate;
                     break;
-                case ExportRentaZoMatchRateOptionDto.KeepMatchRateFromSource:
+                case ExportRentaZoMatchRateOptionDto.UseFromSourceFile:
                     matchRateOption = WriteRentaZoMatchRate.KeepMatchRateFromSource;
                     break;
                 default:

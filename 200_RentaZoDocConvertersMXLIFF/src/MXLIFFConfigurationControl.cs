@@ -1,3 +1,5 @@
+using RentaZo.DocConverterFramework.Sdk.UI;
+using RentaZo.DocConverterFramework.Sdk;
 using System;
 using System.Windows.Forms;
 using RentaZo.DocConverterFramework;

@@ -18,7 +18,7 @@ namespace RentaZo.Common {
 
 		public RemoteResourceMissingException(Guid resourceGuid, string resourceName, ExceptionMessageSources messageSource,
 			string stringID,
-			string[] arguments)
+			params string[] arguments)
 			: base(messageSource, stringID, arguments) {
 			ResourceGuid = resourceGuid;
 			ResourceName = resourceName;

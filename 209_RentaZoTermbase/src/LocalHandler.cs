@@ -14,6 +14,7 @@ using RentaZo.Common.Application;
 using RentaZo.Termbase.GUI.BatchLookup;
 using RentaZo.Controls.Application.UserSettings;
 using Bridarix.Utils;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase
 {

@@ -26,6 +26,7 @@ using RentaZo.Security.Model;
 using System.IO;
 using RentaZo.Common.Application;
 using RentaZo.Common.Resources;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase
 {

@@ -8,6 +8,7 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 using RentaZo.Activator.Common;
 
 using RentaZo.Security;
@@ -18,6 +19,7 @@ using RentaZo.Termbase.GUI.BatchLookup;
 using RentaZo.Termbase.GUI.LookupParams;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;
 using RentaZo.Common;

@@ -3,7 +3,7 @@ using System;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Muse.Common;
-using Bridarix.RentaZoProperties;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment
 {

@@ -20,6 +20,11 @@ namespace RentaZo.Project
 		/// <summary>
 		/// Base word-matches on character counts.
 		/// </summary>
-		Character
+		Character,
+
+		// The names the document division form uses for the same bases.
+		Words = Word,
+		Segments = Segment,
+		Characters = Character
 	}
 }

@@ -8,6 +8,7 @@ using System.Linq;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Termbase.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

@@ -17,6 +17,10 @@ namespace RentaZo.Project
 		TwoColumnRTF,
 		TableDocx,
 		Normal,
-		PlainText
+		PlainText,
+
+		// The names the export path check and the automated export use: an XLIFF (bilingual) and a clean export.
+		Bilingual = XLIFF,
+		Clean = Normal
 	}
 }

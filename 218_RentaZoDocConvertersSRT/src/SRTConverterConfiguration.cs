@@ -120,10 +120,7 @@ namespace RentaZo.DocConverters.SRT
         /// Creates an instance of the SRTConverterConfiguration class.
         /// </summary>
         public SRTConverterConfiguration()
-            : base(
-                supportRemainingAsUntranslatable: true,
-                supportUnsegmentedTranslationDocs: true,
-                supportUnsegmentedBilingualDocs: false)
+            : base(true, true, false)
         {
         }
 
@@ -198,14 +195,7 @@ namespace RentaZo.DocConverters.SRT
             set { writeBom = value; }
         }
 
-        public override ChainingInformation ChainingInformation => new ChainingInformation(
-            supportExport: true,
-            isSegmentationFilter: true,
-            canFilterHandleImportFilesWithVersionInformation: true,
-            supportsExtractedSegmentationExport: false,
-            supportReverseSegmentationProcess: true,
-            supportPairsSegmentationFilter: false,
-            supportDependantSegmentationExport: true);
+        public override ChainingInformation ChainingInformation => new ChainingInformation(true, true, true, false, true, false, true);
 
         /// <summary>
         /// Loads this configuration's data content.
@@ -435,12 +425,12 @@ namespace RentaZo.DocConverters.SRT
                 InputCodePage = SupportedOrDefaultCodePage(InputEncoding),
                 OutputEncodingSameAsInput = OutputEncodingSameAsInput,
                 OutputCodePage = SupportedOrDefaultCodePage(OutputEncoding),
-                WriteBom = WriteBom,
+                WriteBom = (RentaZo.Server.Api.DocConverters.Model.Common.WriteBomModeDto)WriteBom,
                 CharacterLimitForLineLength = LineLengthLimit,
                 WordsPerMinute = PreviewWpm,
                 CharactersPerSecond = PreviewCps,
-                NewlineHandling = NewlineHandlingMode,
-                RegexBasedSegmentation = RegexBasedSegmentationMode,
+                NewlineHandling = (Api.NewlineHandlingDto)NewlineHandlingMode,
+                RegexBasedSegmentation = (Api.RegexBasedSegmentationDto)RegexBasedSegmentationMode,
             };
         }
 
@@ -461,7 +451,7 @@ namespace RentaZo.DocConverters.SRT
             InputEncoding = setting.InputCodePage;
             OutputEncodingSameAsInput = setting.OutputEncodingSameAsInput;
             OutputEncoding = setting.OutputCodePage;
-            WriteBom = setting.WriteBom;
+            WriteBom = (WriteBomMode)setting.WriteBom;
             // A null limit leaves the current LineLengthLimit unchanged. The preview speeds below
             // are assigned as they are, so null clears them.
             if (setting.CharacterLimitForLineLength is { } characterLimitForLineLength)
@@ -471,8 +461,8 @@ namespace RentaZo.DocConverters.SRT
 
             PreviewWpm = setting.WordsPerMinute;
             PreviewCps = setting.CharactersPerSecond;
-            NewlineHandlingMode = setting.NewlineHandling;
-            RegexBasedSegmentationMode = setting.RegexBasedSegmentation;
+            NewlineHandlingMode = (NewlineHandlingMode)setting.NewlineHandling;
+            RegexBasedSegmentationMode = (RegexBasedSegmentationMode)setting.RegexBasedSegmentation;
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using System;
 using RentaZo.QA.QAAddins;
 using RentaZo.Common;
 using System.Linq;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.QA;
 

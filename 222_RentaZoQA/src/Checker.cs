@@ -5,6 +5,7 @@ using RentaZo.TranslationEnvironment.Common;
 using Bridarix.Utils;
 using System;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.QA
 {

@@ -831,7 +831,7 @@ namespace RentaZo.Alignment
 				}
 				else
 				{
-					Log.WriteError("Error occured during processing: " + e.Message);
+					Bridarix.Utils.Log.WriteError("Error occured during processing: " + e.Message);
 					throw new Exception(e.Message);
 				}
 			}
@@ -881,8 +881,8 @@ namespace RentaZo.Alignment
 			}
 			else
 			{
-				setProgressesAndMaxProgress(Convert.ToInt32(SourceDocSize), 0, realtime: true);
-				setProgressForAll(progressForm.ValueForAll, realtime: true);
+				setProgressesAndMaxProgress(Convert.ToInt32(SourceDocSize), 0, true);
+				setProgressForAll(progressForm.ValueForAll, true);
 			}
 			// Validation must run before building the index arrays, because an index out of range
 			// or used twice would otherwise break the array writes below.
@@ -938,12 +938,12 @@ namespace RentaZo.Alignment
 			}
 			else
 			{
-				stepProgress(realtime: true);
+				stepProgress(true);
 			}
-			stepProgress(realtime: true);
+			stepProgress(true);
 			if (embeddedProgressMode)
 			{
-				setProgressesAndMaxProgress(allSteps, allSteps, realtime: true);
+				setProgressesAndMaxProgress(allSteps, allSteps, true);
 			}
 		}
 
@@ -980,7 +980,7 @@ namespace RentaZo.Alignment
 			long num = embeddedProgressMode ? SourceDocSize / allSteps : 1;
 			for (long i = 0; i < num; i++)
 			{
-				stepProgressValue(realtime: true);
+				stepProgressValue(true);
 			}
 		}
 

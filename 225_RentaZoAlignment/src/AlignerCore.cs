@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using RentaZo.Common;
+using SegmentContent_MQ = RentaZo.Common.Segment; // the older name of the segment class that the casts use
 
 namespace RentaZo.Alignment
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-using RentaZo.Common.Plugins.Common;
+// using RentaZo.Common.Plugins.Common; (no part holds that namespace; this file uses none of it)
 
 namespace RentaZo.Alignment
 {

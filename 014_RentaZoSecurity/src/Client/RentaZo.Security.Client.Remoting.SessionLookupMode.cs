@@ -8,6 +8,8 @@ namespace RentaZo.Security.Client
         Legacy,
         DesktopApi,
         AllowGuest = DesktopApi,
-        FindAll = Legacy
+        FindAll = Legacy,
+        // 147's RemoteResourceUpdater: find the session or log in anew.
+        GetOrNew = Legacy
     }
 }

@@ -53,7 +53,7 @@ namespace RentaZo.Security.Server
 			}
             if(e is ServerToServerConnectionPCR.Permissions)
             {
-                return PCREnum.PCRServerToServerConnection;
+                return PCREnum.ServerToServerConnection;
             }
 
 			// Any enum type not listed here, including ones from unrelated libraries, throws

@@ -327,7 +327,7 @@ namespace RentaZo.Security.Server {
                     throw new InvalidSessionException(GetServerUrl());
                 }
 
-                return session.Principal;
+                return (GenericPrincipal)session.Principal;
             } // lock
         } // GetServerPrincipal
 
@@ -552,7 +552,7 @@ namespace RentaZo.Security.Server {
         /// </summary>
         private void MaintenanceTimerCallback(object state) {
             try {
-                if (Log.TraceLevel >= Log.LogLevel.Verbose) {
+                if (Log.TraceLevel >= Log.LevelVerbose) {
                     Log.WriteInfo($"SessionManager maintenance thread activated {{{Thread.CurrentThread.ManagedThreadId}}}.", SourceForLog);
                 }
 

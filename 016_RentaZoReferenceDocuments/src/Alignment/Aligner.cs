@@ -8,6 +8,10 @@ using RentaZo.CoreStructures;
 using RentaZo.Common.Job;
 using RentaZo.Common;
 using RentaZo.ReferenceDocuments.Common;
+using Segment = RentaZo.CoreStructures.Segment;
+using AlignmentLink = RentaZo.ReferenceDocuments.Common.AlignmentLink;
+using AlignmentLinkCollection = RentaZo.ReferenceDocuments.Common.AlignmentLinkCollection;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
 namespace RentaZo.ReferenceDocuments.Alignment
 {

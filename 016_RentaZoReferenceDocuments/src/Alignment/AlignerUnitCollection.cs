@@ -6,6 +6,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using SubSegmentLookupInfo = RentaZo.CoreStructures.RowDecorations.SubSegmentLookupInfo;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ReferenceDocuments.Alignment
 {

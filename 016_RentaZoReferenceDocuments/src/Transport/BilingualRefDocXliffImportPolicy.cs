@@ -10,6 +10,7 @@ using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.DocConverterFramework;
 using RentaZo.Languages;
 using RentaZo.ReferenceDocuments.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ReferenceDocuments.Transport
 {

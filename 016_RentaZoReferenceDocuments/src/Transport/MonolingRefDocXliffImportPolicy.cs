@@ -9,6 +9,7 @@ using RentaZo.DocConverterFramework;
 using RentaZo.Languages;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Utils.Zip;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ReferenceDocuments.Transport {
 /// <summary>

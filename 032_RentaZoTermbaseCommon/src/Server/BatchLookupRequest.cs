@@ -1,5 +1,5 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
-// operations. No built caller reads its members.
+// operations; members from 209's RemoteHandler and the field names 167's protobuf model registers.
 using System;
 
 namespace RentaZo.Termbase.Common.Server
@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class BatchLookupRequest
     {
+        public RentaZo.CoreStructures.Segment[] Segments;
+        public bool SourceTermLookup;
+        public bool IncludeTBGuid;
     }
 }

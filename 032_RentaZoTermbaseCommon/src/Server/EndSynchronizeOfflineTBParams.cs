@@ -1,5 +1,5 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
-// operations. No built caller reads its members.
+// operations; members from 209's callers and the field names 167's protobuf model registers.
 using System;
 
 namespace RentaZo.Termbase.Common.Server
@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class EndSynchronizeOfflineTBParams
     {
+        public Guid OfflineCopyGuid;
+        // What the client's build session returned after taking in the server's changes.
+        public int TransactionCode;
     }
 }

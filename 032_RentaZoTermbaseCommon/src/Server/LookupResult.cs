@@ -1,5 +1,5 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
-// operations. No built caller reads its members.
+// operations; members from 209's RemoteHandler and the field names 167's protobuf model registers.
 using System;
 
 namespace RentaZo.Termbase.Common.Server
@@ -7,5 +7,11 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class LookupResult
     {
+        // Per termbase asked (in the order of the request's server infos): its hits, and per hit its topics.
+        public TBHit[][] Hits;
+        public TBTopic[][][] Topics;
+        public Exception[] exceptions;
+
+        public Exception[] Exceptions => exceptions;
     }
 }

@@ -1,8 +1,3 @@
-using RentaZo.Competence.AuthContract;
-using RentaZo.Databases.Common;
-using RentaZo.Networking.Common.Context;
-using RentaZo.Networking.Common.ProjectHomeDialog;
-using RentaZo.Projects.Common;
 using System.ServiceModel;
 
 namespace RentaZo.Networking.Common.Greetings

@@ -1,8 +1,3 @@
-using RentaZo.Common.WCFCommunication.CustomSerializer;
-using RentaZo.Competence.AuthContract;
-using RentaZo.Databases.Common;
-using RentaZo.Networking.Common.AsynchronousJobProcessing;
-using RentaZo.Security.ModelData.Applications.Profile;
 using ProtoBuf;
 using System.Collections.Generic;
 using System.Security.Principal;

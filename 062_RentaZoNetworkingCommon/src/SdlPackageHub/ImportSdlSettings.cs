@@ -1,4 +1,3 @@
-using Protocol;
 using Bridarix.Utils;
 using RentaZo.Common.Job;
 using RentaZo.Networking.Common.PackageHub;

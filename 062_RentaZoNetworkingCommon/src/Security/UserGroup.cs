@@ -166,7 +166,7 @@ namespace RentaZo.Networking.Common.Security
     }
 
     public ListUsersAndGroupsTargetTopic(System.Collections.Generic.List<string> topicIdentifiers)
-        : base(PCREnum.searchDocument)
+        : base(PCREnum.DiscussionTopic)
     {
       TopicIdentifiers = topicIdentifiers;
     }

@@ -31,6 +31,7 @@ namespace RentaZo.Networking.Common.ServerProject
         public DateTime LastChanged { get; set; }
         /// <summary>Client-side only: where the checked-out copy lives.</summary>
         public string ProjectDirectory { get; set; }
+        [field: NonSerialized] // a client-side view of the language codes; LanguagePair is not serializable
         public LanguagePair LanguagePair { get; set; }
 
         public string Description { get => description; set { description = value; setPropertyChanged(nameof(Description)); } }

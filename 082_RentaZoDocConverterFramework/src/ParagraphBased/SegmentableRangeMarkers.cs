@@ -1,6 +1,5 @@
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
-using RentaZo.DocConverterFramework.ResD;
 
 namespace RentaZo.DocConverterFramework.ParagraphBased
 {

@@ -26,5 +26,8 @@ namespace RentaZo.Common.Remoting
 				return obj;
 			}
 		}
+
+		// 147's ClientResourceManager names the GUI behavior (RemotingGuiBehavior, 014); the objects fetched here show no GUI.
+		public T GetObject(string serverUrl, Enum guiBehavior) => GetObject(serverUrl);
 	}
 }

@@ -44,7 +44,7 @@ namespace RentaZo.Common.ResFx
 		[OperationContract]
 		DateTime AtomicSave(string resourceTypeName, Guid resourceGuid, IDataWithTimestamp newDataWithTimestamp);
 		[OperationContract]
-		IDataWithTimestamp IncrementalSave(string resourceTypeName, Guid resourceGuid, IDataWithTimestamp changeSetWithTimestamp, out bool isDataChangedByOthers, Guid? projectGuid);
+		IDataWithTimestamp IncrementalSave(string resourceTypeName, Guid resourceGuid, IDataWithTimestamp changeSetWithTimestamp, out bool isDataChangedByOthers, Guid? projectGuid = null);
 		[OperationContract]
 		Guid BeginGetLatest(string resourceTypeName, GuidWithTimestamp resourceGuidWithTs, bool isForced);
 		[OperationContract]

@@ -6,6 +6,8 @@ namespace RentaZo.Common.ResFx
     public enum ListingAccessLevel
     {
         ListOnly,
-        Management
+        Management,
+        // 147's ClientResourceManager: the light listing, for seeing resources.
+        Light = ListOnly
     }
 }

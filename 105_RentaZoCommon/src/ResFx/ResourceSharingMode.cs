@@ -24,6 +24,14 @@ namespace RentaZo.Common.ResFx
         // Names the whole-file handlers use for the atomic mode: 074's SegmentationHandler (an AtomicResourceHandlerBase)
         // and 082's FilterConfigResourceHandler.
         Global = Atomic,
-        ViaServerToClient = Atomic
+        ViaServerToClient = Atomic,
+        // Names 183's handlers use (not saved by name): the atomic ones (LQA, MT settings, segmentation rules, web search)
+        // and the incremental ones (AutoCorrect, non-translatables), each matching its handler's base class.
+        PerProject = Atomic,
+        Server = Atomic,
+        AllLanguageSpecificsInOnePackage = Atomic,
+        RentaZo = Atomic,
+        TMTB = Incremental,
+        SharedByAllDocuments = Incremental
     }
 }

@@ -52,5 +52,10 @@ namespace RentaZo.Common.ResFx
         OfflineSnapshot = Offline,
         // 209's TBFunctions: a local copy that keeps its server Url and OriginalGuid, deleted locally.
         DefaultSafeTbm = Offline,
+        // 209's ProjectTBManager: a server termbase (TBFunctions uses Remote for the same) and a
+        // termbase in a folder on this computer (TEX sessions); TBFunctions.RefreshInfos: plug-in termbases.
+        QTerm = Remote,
+        TermBase = Local,
+        Structured = Plugin,
     }
 }

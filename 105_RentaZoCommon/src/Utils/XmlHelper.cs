@@ -45,6 +45,22 @@ namespace RentaZo.Common.Utils
             reader.MoveToContent();
         }
 
+        /// <summary> The text without the characters XML 1.0 cannot hold (a lone surrogate included); null stays null. </summary>
+        public static string SanitizeString(string text)
+        {
+            if (text == null)
+                return null;
+            var sb = new StringBuilder(text.Length);
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (char.IsHighSurrogate(text[i]) && i + 1 < text.Length && char.IsLowSurrogate(text[i + 1]))
+                    sb.Append(text[i]).Append(text[++i]);
+                else if (XmlConvert.IsXmlChar(text[i]))
+                    sb.Append(text[i]);
+            }
+            return sb.ToString();
+        }
+
         public static void ThrowIfElementNotFound(string context, string name)
         {
             throw new XmlException(string.Format("XML element {0} is expected ({1}).", name, context));

@@ -104,7 +104,7 @@ namespace RentaZo.Project.LogicAndData
                     MuseInfo.TrainingSource.SourceTypes type = MuseInfo.TrainingSource.SourceTypes.TM;
                     if (resourceType == 1)
                     {
-                        type = MuseInfo.TrainingSource.SourceTypes.Resource;
+                        type = MuseInfo.TrainingSource.SourceTypes.LiveDocs;
                     }
                     else if (resourceType != 0)
                     {

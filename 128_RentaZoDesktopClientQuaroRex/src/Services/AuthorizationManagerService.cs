@@ -7,7 +7,6 @@ using Bridarix.Utils.WCF.Server;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
 using RentaZo.Networking.Common;
-using RentaZo.Networking.Common.JobManagement;
 using RentaZo.Security;
 using Microsoft.Extensions.Logging;
 using RentaZo.HttpApiClient.Abstractions;

@@ -75,17 +75,17 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services {
             };
         }
 
-        protected TResponse PostSync<TResponse>(string apiUrl, [CallerMemberName] string callerOperation = null) {
+        protected TResponse PostSync<TResponse>(string apiUrl, [CallerMemberName] string methodName = null) {
             try {
                 // Logger may be null here because of the null-conditional call, but the catch
                 // blocks call it directly, so a null logger turns any failure into a
                 // NullReferenceException.
-                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{callerOperation}'.");
+                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{methodName}'.");
 
                 // The task is built inside the lambda so the awaiter controls when the request
                 // starts.
                 return WaitForTaskAndGetResult(() => {
-                    var t = client.PostAsync<TResponse>(apiUrl, null, null, null, BuildCallerAction(callerOperation));
+                    var t = client.PostAsync<TResponse>(apiUrl, null, null, null, BuildCallerAction(methodName));
                     return t;
                 });
             }
@@ -97,12 +97,12 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services {
             }
         }
 
-        protected TResponse PostSyncWith<TRequest, TResponse>(string apiUrl, TRequest request, [CallerMemberName] string callerOperation = null) {
+        protected TResponse PostSyncWith<TRequest, TResponse>(string apiUrl, TRequest request, [CallerMemberName] string methodName = null) {
             try {
-                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{callerOperation}'.");
+                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{methodName}'.");
 
                 return WaitForTaskAndGetResult(() => {
-                    var t = client.PostAsync<TResponse>(apiUrl, request, null, null, BuildCallerAction(callerOperation));
+                    var t = client.PostAsync<TResponse>(apiUrl, request, null, null, BuildCallerAction(methodName));
                     return t;
                 });
             }
@@ -117,12 +117,12 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services {
         /// Overload for calls that need a body but return nothing; the type argument is inferred
         /// from the request.
         /// </summary>
-        protected void PostSyncWith<TRequest>(string apiUrl, TRequest request, [CallerMemberName] string callerOperation = null) {
+        protected void PostSyncWith<TRequest>(string apiUrl, TRequest request, [CallerMemberName] string methodName = null) {
             try {
-                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{callerOperation}'.");
+                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{methodName}'.");
 
                 WaitForTask(() => {
-                    var t = client.PostAsync(apiUrl, request, null, null, BuildCallerAction(callerOperation));
+                    var t = client.PostAsync(apiUrl, request, null, null, BuildCallerAction(methodName));
                     return t;
                 });
             }
@@ -136,12 +136,12 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services {
         /// <summary>
         /// No body and no result; only success or an exception reaches the caller.
         /// </summary>
-        protected void PostSync(string apiUrl, [CallerMemberName] string callerOperation = null) {
+        protected void PostSync(string apiUrl, [CallerMemberName] string methodName = null) {
             try {
-                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{callerOperation}'.");
+                logger?.LogInformation($"Proxying '{apiUrl}' for caller operation '{methodName}'.");
 
                 WaitForTask(() => {
-                    var t = client.PostAsync(apiUrl, null, null, null, BuildCallerAction(callerOperation));
+                    var t = client.PostAsync(apiUrl, null, null, null, BuildCallerAction(methodName));
                     return t;
                 });
             }

@@ -1,4 +1,3 @@
-using RentaZo.Common.Telemetry.BasicStats;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.HttpApiClient.Abstractions;
 using RentaZo.Networking.Common.ServerProject.ArchiveProject;

@@ -3,7 +3,7 @@ using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.HttpApiClient.Abstractions;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Server.Api.Desktop.Model.Networking.Common.ServerProject;
-using RentaZo.TranslationEnvironment.MT.MTSettingsData;
+using static RentaZo.TranslationEnvironment.MT.MTSettingsData;
 using Microsoft.Extensions.Logging;
 using Bridarix.Utils.WCF.Server;
 using System;
@@ -100,9 +100,9 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         /// body. The tuple's second element is unnamed, so only PluginId carries a name through
         /// serialization.
         /// </summary>
-        public Dictionary<string, List<(string PluginId, string)>> GetUnsupportedPluginLangCombinations(string sourceLangCode, Dictionary<string, Guid> mtResourcesWithTargetLangCodes)
+        public Dictionary<string, List<(string, string)>> GetUnsupportedPluginLangCombinations(string sourceLangCode, Dictionary<string, Guid> mtResourcesWithTargetLangCodes)
         {
-            return PostSyncWith<GetUnsupportedPluginLangCombinations_REQUEST, Dictionary<string, List<(string PluginId, string)>>>($"{apiUrl}/get-unsupported-plugin-lang-combinations", 
+            return PostSyncWith<GetUnsupportedPluginLangCombinations_REQUEST, Dictionary<string, List<(string, string)>>>($"{apiUrl}/get-unsupported-plugin-lang-combinations", 
                 new GetUnsupportedPluginLangCombinations_REQUEST(sourceLangCode, mtResourcesWithTargetLangCodes));
         }
 
@@ -110,10 +110,10 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         /// Same result shape as GetUnsupportedPluginLangCombinations, but it checks explicit target
         /// languages and plugin settings instead of stored MT resources.
         /// </summary>
-        public Dictionary<string, List<(string PluginId, string)>> GetUnsupportedPluginLangCombinationsForMTResource(string sourceLangCode, List<string> targetLangCodes,
+        public Dictionary<string, List<(string, string)>> GetUnsupportedPluginLangCombinationsForMTResource(string sourceLangCode, List<string> targetLangCodes,
             List<MTSetting> pluginSettings)
         {
-            return PostSyncWith<GetUnsupportedPluginLangCombinationsForMTResource_REQUEST, Dictionary<string, List<(string PluginId, string)>>>($"{apiUrl}/get-unsupported-plugin-lang-combinations-for-m-t-resource",
+            return PostSyncWith<GetUnsupportedPluginLangCombinationsForMTResource_REQUEST, Dictionary<string, List<(string, string)>>>($"{apiUrl}/get-unsupported-plugin-lang-combinations-for-m-t-resource",
                 new GetUnsupportedPluginLangCombinationsForMTResource_REQUEST(sourceLangCode, targetLangCodes, pluginSettings));
         }
 

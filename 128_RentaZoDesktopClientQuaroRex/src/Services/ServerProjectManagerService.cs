@@ -50,6 +50,18 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         /// </summary>
         public IServerProjectManager Service => this;
 
+        public ServerProjectManagerService(Microsoft.Extensions.Logging.ILogger<ServerProjectManagerService> logger, RentaZo.HttpApiClient.Abstractions.IApiClient client,
+            ICompatibilityServiceAwaiter awaiter, ICompatibilityService<IWebPMManager> webPMManager,
+            ICompatibilityService<IOnlineProjectFilesystemManager> onlineProjectFileSystemManager, ICompatibilityService<IProjectArchiveManager> projectArchiveManager,
+            ICompatibilityService<IServerProjectMTManager> serverProjectMTManager)
+            : base(logger, client, awaiter, new ICompatibilityService[] { webPMManager, onlineProjectFileSystemManager, projectArchiveManager, serverProjectMTManager })
+        {
+            this.webPMManager = webPMManager;
+            this.onlineProjectFileSystemManager = onlineProjectFileSystemManager;
+            this.projectArchiveManager = projectArchiveManager;
+            this.serverProjectMTManager = serverProjectMTManager;
+        }
+
 
         /// <summary>
         /// Route prefix shared by every endpoint in this class. Each method appends its own
@@ -1493,8 +1505,8 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         bool IServerProjectMTManager.AnyEngineSupportsFuzzyCorrection(byte[] paramBytes) => serverProjectMTManager.Service.AnyEngineSupportsFuzzyCorrection(paramBytes);
         byte[] IServerProjectMTManager.MTLookup(byte[] paramBytes) => serverProjectMTManager.Service.MTLookup(paramBytes);
         byte[] IServerProjectMTManager.StoreMachineTranslationResult(byte[] paramBytes) => serverProjectMTManager.Service.StoreMachineTranslationResult(paramBytes);
-        System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<(string LangPairOriginal, string LangPairLocalized)>> IServerProjectMTManager.GetUnsupportedPluginLangCombinations(string sourceLangCode, System.Collections.Generic.Dictionary<string, System.Guid> mtResourcesWithTargetLangCodes) => serverProjectMTManager.Service.GetUnsupportedPluginLangCombinations(sourceLangCode, mtResourcesWithTargetLangCodes);
-        System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<(string LangPairOriginal, string LangPairLocalized)>> IServerProjectMTManager.GetUnsupportedPluginLangCombinationsForMTResource(string sourceLangCode, System.Collections.Generic.List<string> targetLangCodes, System.Collections.Generic.List<RentaZo.TranslationEnvironment.MT.MTSettingsData.MTSetting> pluginSettings) => serverProjectMTManager.Service.GetUnsupportedPluginLangCombinationsForMTResource(sourceLangCode, targetLangCodes, pluginSettings);
+        System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<(string, string)>> IServerProjectMTManager.GetUnsupportedPluginLangCombinations(string sourceLangCode, System.Collections.Generic.Dictionary<string, System.Guid> mtResourcesWithTargetLangCodes) => serverProjectMTManager.Service.GetUnsupportedPluginLangCombinations(sourceLangCode, mtResourcesWithTargetLangCodes);
+        System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<(string, string)>> IServerProjectMTManager.GetUnsupportedPluginLangCombinationsForMTResource(string sourceLangCode, System.Collections.Generic.List<string> targetLangCodes, System.Collections.Generic.List<RentaZo.TranslationEnvironment.MT.MTSettingsData.MTSetting> pluginSettings) => serverProjectMTManager.Service.GetUnsupportedPluginLangCombinationsForMTResource(sourceLangCode, targetLangCodes, pluginSettings);
         System.Collections.Generic.List<string> IServerProjectMTManager.GetPreTranslationPluginIds(byte[] paramBytes) => serverProjectMTManager.Service.GetPreTranslationPluginIds(paramBytes);
         System.Collections.Generic.List<RentaZo.Common.AIQEProviders> IServerProjectMTManager.GetAIQEProviders(byte[] paramBytes) => serverProjectMTManager.Service.GetAIQEProviders(paramBytes);
         byte[] IServerProjectMTManager.RichLookup(byte[] paramBytes) => serverProjectMTManager.Service.RichLookup(paramBytes);

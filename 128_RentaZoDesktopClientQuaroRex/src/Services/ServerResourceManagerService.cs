@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.ResourceManagement;
 using RentaZo.Common.Security;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.HttpApiClient.Abstractions;

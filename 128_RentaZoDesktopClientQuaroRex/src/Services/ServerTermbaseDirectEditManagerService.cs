@@ -1,7 +1,6 @@
 using Bridarix.Utils.WCF.Server;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.Security.Model;
-using RentaZo.Security.Model.Attributes;
 using RentaZo.Server.Api.Desktop.Model.Termbase.Common;
 using RentaZo.Termbase.Common;
 using System;
@@ -16,6 +15,12 @@ public class ServerTermbaseDirectEditManagerService : CompatibilityServiceBase, 
     /// </summary>
     private const string apiUrl = "server-termbase-direct-edit-manager";
     private ICompatibilityService<IServerTermbaseExportManager> al;
+
+    public ServerTermbaseDirectEditManagerService(Microsoft.Extensions.Logging.ILogger<ServerTermbaseDirectEditManagerService> logger, RentaZo.HttpApiClient.Abstractions.IApiClient client,
+        ICompatibilityServiceAwaiter awaiter, ICompatibilityService<IServerTermbaseExportManager> al) : base(logger, client, awaiter, new ICompatibilityService[] { al })
+    {
+        this.al = al;
+    }
 
     public override ContractWithAddress ContractWithAddress => null;
 

@@ -3,7 +3,6 @@ using Bridarix.Utils.WCF.Server;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.HttpApiClient.Abstractions;
 using RentaZo.Security.Model;
-using RentaZo.Security.Model.Attributes;
 using RentaZo.Server.Api.Desktop.Model.Termbase.Common;
 using RentaZo.Termbase.Common;
 using Microsoft.Extensions.Logging;

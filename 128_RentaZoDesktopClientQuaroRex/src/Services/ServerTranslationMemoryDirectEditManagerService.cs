@@ -4,7 +4,7 @@ using RentaZo.HttpApiClient.Abstractions;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using Box = Bridarix.Utils.WCF.Server.ContractWithAddress;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Common.TMOperation;
+using static RentaZo.TranslationMemory.Common.TMOperation;
 using RentaZo.TranslationMemory.Common.Remoting;
 
 namespace RentaZo.Desktop.Client.QuaroRex.Services

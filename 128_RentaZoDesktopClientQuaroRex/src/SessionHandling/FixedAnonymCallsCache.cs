@@ -10,8 +10,8 @@ internal class FixedAnonymCallsCache : IAnonymCallsCache
     /// <summary>The anonymous actions fixed list.</summary>
     private static readonly HashSet<string> anonymActions = new(StringComparer.OrdinalIgnoreCase)
     {
-        $"{nameof(Remoting.IServerToServerConnectionLoginProvider)}/{nameof(Remoting.IServerToServerConnectionLoginProvider.Login)}",
-        $"{nameof(Remoting.IServerToServerConnectionLoginProvider)}/{nameof(Remoting.IServerToServerConnectionLoginProvider.GetServerLoginInfo)}"
+        $"{nameof(Security.IServerToServerConnectionLoginProvider)}/{nameof(Security.IServerToServerConnectionLoginProvider.Login)}",
+        $"{nameof(Security.IServerToServerConnectionLoginProvider)}/{nameof(Security.IServerToServerConnectionLoginProvider.GetServerLoginInfo)}"
     };
 
     /// <inheritdoc />

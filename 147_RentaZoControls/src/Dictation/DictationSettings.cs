@@ -81,7 +81,7 @@ namespace RentaZo.Controls.Dictation
             string pathToData = ConfigPath;
             if (SafeSaveLoadFileStream.FileExists(pathToData))
             {
-                result = SerializationHelper.DeserializeXMLFallbackToDefaultOnError<DictationSettings>(pathToData);
+                result = SerializationHelper.DeserializeXMLFallbackToDefaultOnError<DictationSettings>(pathToData, true);
             }
 
             justBeingInitialised = false;

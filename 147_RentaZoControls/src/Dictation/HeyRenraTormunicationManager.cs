@@ -245,7 +245,7 @@ namespace RentaZo.Controls.Dictation
         /// </summary>
         private async Task processAppStatusMessage(RentaZoAppStatusParams rentaZoAppStatusParams)
         {
-            if (rentaZoAppStatusParams.Status == RentaZoAppStatuses.Disconnected)
+            if (rentaZoAppStatusParams.Status == RentaZoAppStatuses.Offline)
             {
                 setCurrentStatus(HeyRenraTormunicationStatus.AppOffline, rentaZoAppStatusParams.DeviceName);
                 heyRentaZoCallback.DeviceNameChanged(rentaZoAppStatusParams.DeviceName);

@@ -54,7 +54,7 @@ namespace RentaZo.Controls.FindReplace
             var position = new DocumentEditPosition
             {
                 Row = Range.RowIx,
-                Side = Origin.Side == SourceOrTargetSide.Source ? SourceOrTargetSide.Source : SourceOrTargetSide.Target
+                Side = Origin.Side == SourceOrTargetSide.Source ? DocumentEditPosition.SourceSide : DocumentEditPosition.TargetSide
             };
 
             // Comments and context IDs are not grid text, so the caret goes to the start of the

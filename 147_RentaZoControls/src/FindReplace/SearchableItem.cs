@@ -1,5 +1,6 @@
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Controls.FindReplace
 {

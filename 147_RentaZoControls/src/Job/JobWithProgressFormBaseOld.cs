@@ -4,7 +4,6 @@ using RentaZo.Common.Job;
 
 using Bridarix.Utils;
 using System.Windows.Forms;
-using RentaZo.Common.Trace;
 using RentaZo.Controls.Application;
 using RentaZo.Common;
 using RentaZo.Controls.Application.UserSettings;
@@ -52,7 +51,7 @@ namespace RentaZo.Controls.Job
         /// Constructor of a job with progress form.
         /// </summary>
         /// <param name="ownerForm">The owner of this job.</param>
-        public JobWithProgressFormBaseOld(IParentForm ownerForm, JobInfo jobInfo = null) : base((JobInfo)null)
+        public JobWithProgressFormBaseOld(IParentForm ownerForm, JobInfo jobInfo = null) : base(jobInfo)
         {
             this.ownerForm = ownerForm;
 

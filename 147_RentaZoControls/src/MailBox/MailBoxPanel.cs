@@ -9,7 +9,7 @@ using Bridarix.Utils.Delegates;
 
 namespace RentaZo.Controls.MailBox
 {
-	[RentaZoLocalized]
+	[RentaZo.Common.RentaZoLocalized]
 	public class MailBoxPanel : UserControl
 	{
 		GenericListControl<MailBoxRowControl, MailBoxDisplayedRecord> lstMails;

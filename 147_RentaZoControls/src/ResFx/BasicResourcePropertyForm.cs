@@ -10,6 +10,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Utils.Gui;
 using RentaZo.Languages;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
 
 
 namespace RentaZo.Controls.ResFx

@@ -6,13 +6,11 @@ using System.Xml;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common.Data;
-using Bridarix.Utils.Runtime;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.ServerControl;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Security;
@@ -20,6 +18,7 @@ using RentaZo.Common.ResFx;
 using Bridarix.Utils.Threading;
 
 using RentaZo.Common.Job;
+using CommonProgressTexts = RentaZo.Common.Job.CommonProgressTexts;
 using RentaZo.Controls.Application;
 using RentaZo.Utils.Gui;
 using System.Linq;
@@ -27,7 +26,6 @@ using Microsoft.Extensions.DependencyInjection;
 using System.Threading.Tasks;
 using System.Threading;
 using RentaZo.Common.Async;
-using RentaZo.Common.Startup;
 
 namespace RentaZo.Controls.ResFx
 {
@@ -412,7 +410,7 @@ namespace RentaZo.Controls.ResFx
 		/// <param name="throwIfNotFound">If <c>true</c> a <see cref="ResourceNotFoundException"/> is thrown if the
 		/// requested the resource info is not found in the cached registry.</param>
 		/// <returns>The requested <see cref="ResourceInfo"/> instance or <c>null</c>.</returns>
-		public ResourceInfo GetResourceInfo(string urlOfServer, string resourceTypeName, Guid resourceGuid, bool throwIfNotFound)
+		public ResourceInfo GetResourceInfo(string urlOfServer, string resourceTypeName, Guid resourceGuid, bool throwIfNotFound = false)
 		{
 			if (Defines.IsMyComputerUrl(urlOfServer))
 			{
@@ -1239,7 +1237,7 @@ namespace RentaZo.Controls.ResFx
 						GetLatestAllJob job = new GetLatestAllJob(ThreadParentFormHelper.CurrentThreadsParentForm, urlOfServer, pair.Value);
 						job.BeginExecute();
 						jobCount++;
-						TaskTrackerView.ShowTaskTrackerWindow(job.JobInfo.JobId);
+						ClientJobManager.Instance.ShowTaskTrackerWindow(job.JobInfo.JobId);
 					}
 				}
 				return true;
@@ -1300,7 +1298,7 @@ namespace RentaZo.Controls.ResFx
 
 							// get a list of resources whose data has changed
 							List<Guid> resourceGuidsToUpdate = ServerResourceManager.GetListOfResourcesWithNewerVersion(resourceTypeName,
-								guidsWithTimestamp, ref resourcesNotFound);
+								guidsWithTimestamp, out resourcesNotFound);
 
 							// log not found removed instances
 							if (resourcesNotFound.Count > 0)
@@ -1633,7 +1631,7 @@ namespace RentaZo.Controls.ResFx
 								MemoryStream memoryStream = new MemoryStream();
 								do
 								{
-                                    len = serverJobManager.GetJobResultBytes(otherJobId, ref block, ref maxSize, done);
+                                    len = serverJobManager.GetJobResultBytes(otherJobId, out block, out maxSize, done);
 									if (len > 0)
 									{
 										memoryStream.Write(block, 0, len);

@@ -7,7 +7,6 @@ using RentaZo.Common.ResFx;
 using RentaZo.CommonControls;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Common;
-using RentaZo.Common.Controls;
 
 namespace RentaZo.Controls.ResFx
 {
@@ -82,7 +81,7 @@ namespace RentaZo.Controls.ResFx
     /// </summary>
     protected override void ShowHelp()
     {
-      if (ShowMode == ShowModeEnum.ShowNew)
+      if (ShowMode == ShowModeEnum.New)
       {
         switch (this.ResourceTypeName) 
         {

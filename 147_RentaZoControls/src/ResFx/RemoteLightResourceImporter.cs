@@ -5,6 +5,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using Bridarix.Utils;
 using RentaZo.Common.Job;
+using CommonProgressTexts = RentaZo.Common.Job.CommonProgressTexts;
 using RentaZo.Controls.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls.Utils;

@@ -13,6 +13,7 @@ using RentaZo.Security;
 using RentaZo.Common.Application;
 using RentaZo.Controls.Security;
 using Bridarix.Utils.Application;
+using ExceptionHandler = Bridarix.Utils.Application.ExceptionHandler;
 using RentaZo.Security.Login;
 using RentaZo.Common.Framework;
 

@@ -81,7 +81,7 @@ namespace RentaZo.Security.ServerConnectionClient
         {
             // Throws if the current user lacks the login permission on the project, before any
             // remote contact is made.
-            AuthorizationManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Login);
+            AuthorizationManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
             var masterServerUrl = serverToServerConnectionDAL.GetMasterServerForProject(serverProjectGuid);
             return getSessionForMasterServer(masterServerUrl);
         }
@@ -236,10 +236,9 @@ namespace RentaZo.Security.ServerConnectionClient
             // Requires Initialize to have been called, even though this method is static.
             var context = Instance.serverToServerConnectionContextProvider.CreateContext();
             var authManager = WcfClientHelper.CreateChannelForServerConnection<IServerToServerConnectionLoginProvider>(serverUrl, RemotingObjectFactory.ChildServerConnectionManagerServerObjectName,
-                serverProjectGuid: null,
+                serverProjectGuidOnSlave: null,
                 serverProjectGuidOnMaster: null,
-                customProxyWrapperPolicy: null,
-                securityContext: context);
+                secureClientConnectionContext: context);
             return authManager;
         }
     }

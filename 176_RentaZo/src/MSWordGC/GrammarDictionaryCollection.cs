@@ -44,7 +44,7 @@ namespace RentaZo.MSWordGC
                 if (lang.ActiveGrammarDictionary == null)
                     continue;
 
-                var cultureName = LanguageInfo.ToCultureName(lang.ID.ToWrapper());
+                var cultureName = LanguageInfo.ToCultureName((RentaZo.DocConverterFramework.Sdk.WdLanguageIDWrapper)lang.ID.ToWrapper());
                 // When several Word languages map to one culture name, the first one enumerated
                 // wins.
                 if (!string.IsNullOrEmpty(cultureName) && !availableLanguages.ContainsKey(cultureName))

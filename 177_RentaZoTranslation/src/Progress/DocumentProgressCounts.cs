@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Roles = RentaZo.CoreStructures.DocumentAssignmentRoles;
 
 namespace RentaZo.Translation.Progress
 {

@@ -11,6 +11,7 @@ using System.IO.Abstractions;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation.Versioning
 {

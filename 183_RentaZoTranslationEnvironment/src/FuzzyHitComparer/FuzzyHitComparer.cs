@@ -3,6 +3,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.FuzzyHitComparer
 {

@@ -8,6 +8,7 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Common.Interfaces;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.NonTranslation
 {

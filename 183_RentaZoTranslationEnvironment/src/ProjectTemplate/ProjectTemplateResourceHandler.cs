@@ -200,7 +200,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 					}
 					if (!clientVersion.IsVersionMinimum(ServerMinVersions.SubvendorsAndGroupSourcingInTemplates))
 					{
-						if (oldTemplate.Users.Subvendors.Any() || oldTemplate.Users.AutoAssignInfo.Any(a => a.AutoAssignMode == ProjectMemberAutoAssignModes.GroupSource))
+						if (oldTemplate.Users.Subvendors.Any() || oldTemplate.Users.AutoAssignInfo.Any(a => a.AutoAssignMode == ProjectMemberAutoAssignModes.GroupSourcing))
 							blameVersion = ServerMinVersions.SubvendorsAndGroupSourcingInTemplates;
 					}
 					RentaZoVersion unlistedActionsVersion;
@@ -301,7 +301,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 			// passed.
 			var data = newData.Data as ProjectTemplateData;
 			if (data.AutomatedActions.CustomCodeExecutionSettings == null)
-				data.AutomatedActions.CustomCodeExecutionSettings = new SerializableDictionary<int, System.Collections.Generic.List<CustomCodeExecutionSettings>> { { 0, new System.Collections.Generic.List<CustomCodeExecutionSettings>() }, { 1, new System.Collections.Generic.List<CustomCodeExecutionSettings>() } };
+				data.AutomatedActions.CustomCodeExecutionSettings = new Bridarix.Utils.SerializableDictionary<int, System.Collections.Generic.List<CustomCodeExecutionSettings>> { { 0, new System.Collections.Generic.List<CustomCodeExecutionSettings>() }, { 1, new System.Collections.Generic.List<CustomCodeExecutionSettings>() } };
 			if (data.OnlineProjectSettings.WorkflowSettings.ChangeTrackingSettings == null)
 				data.OnlineProjectSettings.WorkflowSettings.ChangeTrackingSettings = new TemplateChangeTrackingProjectSettings(ChangeTrackingDocumentSettings.Default);
 			if (data.ProjectLightResorces.IgnoreLists == null)
@@ -416,7 +416,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 				if (!targetVersion.IsVersionMinimum(ServerMinVersions.SubvendorsAndGroupSourcingInTemplates))
 				{
 					data.Users.Subvendors.Clear();
-					data.Users.AutoAssignInfo.RemoveAll(a => a.AutoAssignMode == ProjectMemberAutoAssignModes.GroupSource);
+					data.Users.AutoAssignInfo.RemoveAll(a => a.AutoAssignMode == ProjectMemberAutoAssignModes.GroupSourcing);
 				}
 				if (!targetVersion.IsVersionMinimum(ServerMinVersions.MissingTBLangsInTemplates))
 				{

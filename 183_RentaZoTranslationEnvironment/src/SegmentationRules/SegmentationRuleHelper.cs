@@ -4,6 +4,7 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.CoreStructures;
 using RentaZo.Common.Application;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.SegmentationRules
 {

@@ -5,6 +5,7 @@ using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.VeldeViklation
 {

@@ -514,6 +514,9 @@ namespace RentaZo.Common.Application
 		/// <param name="includeNotAuthenticated">Whether the server is considered unavailable if the underlying cause for it is a NotAuhenticatedSecurityException.</param>
 		/// <param name="includeNotAuthorized">Whether the server is considered unavailable if the underlying cause for it is not having access to it.</param>
 		/// <returns></returns>
+		// 147's RemoteResourceUpdater asks with the exception alone: login and access errors do not count.
+		public static bool IsServerCommunicationError(Exception? ex) => IsServerCommunicationError(ex, false);
+
 		public static bool IsServerCommunicationError(Exception? ex, bool includeNotAuthenticated, bool includeNotAuthorized = false)
 		{
 			// A single exception is treated as a one-item list so the same loop covers both cases;

@@ -19,6 +19,7 @@ using RentaZo.Termbase.Common;
 using RentaZo.Termbase.TBAddin;
 using RentaZo.Termbase.GUI.Repair;
 using RentaZo.Termbase.GUI.TBAddin;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 
 namespace RentaZo.Termbase.GUI
 {

@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Termbase.GUI
 {

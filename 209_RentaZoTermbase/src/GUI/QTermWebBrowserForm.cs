@@ -18,6 +18,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using System.Windows.Forms;
+using HttpUtility = System.Web.HttpUtility;
 
 namespace RentaZo.Termbase.GUI
 {

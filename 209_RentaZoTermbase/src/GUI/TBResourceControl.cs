@@ -38,6 +38,7 @@ using RentaZo.Networking.Common;
 using RentaZo.Activator.Common;
 using Bridarix.Utils.Serialization;
 using Microsoft.Extensions.DependencyInjection;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 
 namespace RentaZo.Termbase.GUI
 {

@@ -2,6 +2,7 @@ using RentaZo.TBInterfaces;
 using RentaZo.Common;
 using RentaZo.Addins.Common.Framework;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
 namespace RentaZo.Termbase.TBAddin

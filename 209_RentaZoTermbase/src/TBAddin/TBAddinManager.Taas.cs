@@ -13,6 +13,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase.TBAddin
 {

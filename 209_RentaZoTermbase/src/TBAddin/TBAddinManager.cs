@@ -20,6 +20,7 @@ using System.Threading.Tasks;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Common.Telemetry;
 using System.Linq;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase.TBAddin {
     public partial class TBAddinManager : IDisposable

@@ -10,7 +10,7 @@ using RentaZo.Controls;
 using RentaZo.ApplicationFramework;
 
 using Bridarix.Utils;
-using Bridarix.EditBox;
+using EditBox;
 
 using UserSettingsView = RentaZo.Controls.Application.UserSettings;
 

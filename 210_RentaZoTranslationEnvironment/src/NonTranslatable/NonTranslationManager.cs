@@ -10,6 +10,7 @@ using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Framework;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.NonTranslatable {
 	//The List manager deals between User Assigned Nontranslatable Lists and the NonTransHandler.

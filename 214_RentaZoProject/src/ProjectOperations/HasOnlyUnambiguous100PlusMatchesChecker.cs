@@ -5,6 +5,7 @@ using RentaZo.DocConverterFramework;
 using RentaZo.Common.Job;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.ProjectOperations
 {

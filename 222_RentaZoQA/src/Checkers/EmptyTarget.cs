@@ -4,6 +4,7 @@ using RentaZo.Translation;
 using RentaZo.Languages;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.QA.Checkers
 {

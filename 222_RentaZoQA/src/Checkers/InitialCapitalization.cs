@@ -3,6 +3,7 @@ using RentaZo.QAInterfaces;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.QA.Checkers
 {

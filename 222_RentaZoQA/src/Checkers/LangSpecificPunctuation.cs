@@ -5,6 +5,7 @@ using RentaZo.CoreStructures;
 using RentaZo.Languages;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.QA.Checkers
 {

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using RentaZo.CoreStructures;
 using System.Drawing;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.QA.Checkers
 {

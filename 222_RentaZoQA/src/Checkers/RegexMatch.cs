@@ -8,6 +8,7 @@ using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.DocElements;
 using RentaZo.CoreStructures.DocElements.SegmentExpandedFormat;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.QA.Checkers
 {

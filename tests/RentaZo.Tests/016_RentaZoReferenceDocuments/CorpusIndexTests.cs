@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RentaZo.CoreStructures;
+using RentaZo.CoreStructures.Lookup;
 using RentaZo.Indexing;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
+using RentaZo.TranslationEnvironment.Common;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -49,6 +52,35 @@ namespace RentaZo.Tests
                 Assert.Equal("Das Haus ist rot.", hit.TargetSegment.ToString());
             }
             Directory.Delete(corpusDir, true);
+        }
+
+        // A bilingual document added to a new corpus (storage rows, document record, index queue: the corpus's SQL), the queue
+        // indexed as the corpus manager does, then searched: the hit carries the row's translation and the document's name.
+        [Fact]
+        public void CorpusMadeFromADocumentIsSearched()
+        {
+            ProgramStart.Resources();
+            if (RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider == null) // as the program builds it at start
+                RentaZo.Common.MSDependencyContainer.Instance.BuildContainer(new Microsoft.Extensions.DependencyInjection.ServiceCollection());
+            RentaZo.Common.DependencyCollector.SetDependency<IChangeTrackedLookupExecuter>("ChangeTrackedLookupExecuter", () => ChangeTrackedLookupExecuter.Instance);
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Corpus corpus = Corpus.Create(new CorpusCreateInfo(dir, "RefDocs", "", null, null, null, null, false));
+            var rdi = new RefDocInfo { Name = "doc.docx", SourceLangCode = "eng", TargetLangCode = "ger", DocType = RefDocType.Bilingual, KeyWords = new List<string> { "house" } };
+            var doc = new Doc();
+            var rows = doc.Src.Select((s, i) => new BiLingRowData(s, doc.Trg[i], new BiLingRowTag("", null, DateTime.UtcNow, "me", BiLingRowStatusValues.NotConfirmed, 0, 0, null, null))).ToList();
+            using (var adder = corpus.GetDocumentAdder())
+                adder.AddDocument(new BiLingDocumentCore(rdi, rows), null, null, null);
+            using (var s = corpus.GetIndexingSession("eng", "ger", false))
+                while (s.DoSomeWork()) { }
+            using (var ls = corpus.GetLookupSession(new CorpusLookupSettings { SrcLangCode = "eng", TrgLangCode = "ger", MatchThreshold = 50, Penalties = new CorpusPenaltyBag() }))
+            {
+                var hit = Assert.Single(ls.LookupOne(SegmentBuilder.CreateFromString("The house is blue."), null, null, null).CorpusHits);
+                Assert.Equal("Das Haus ist rot.", hit.TargetSegment.ToString());
+                Assert.Equal("doc.docx", hit.CorpusRow.DocumentName);
+            }
+            Assert.Equal(new[] { "house" }, corpus.ListDocuments().Single().KeyWords);
+            corpus.TryDisposeDirect();
+            Directory.Delete(dir, true);
         }
     }
 }

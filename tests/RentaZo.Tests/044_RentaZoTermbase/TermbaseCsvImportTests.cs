@@ -17,24 +17,8 @@ namespace RentaZo.Tests
 {
     public class TermbaseCsvImportTests
     {
-        // Hands the parsed entries to a build session, as LocalTBImportHandler (209, not built yet) does.
-        private sealed class BuildHandler : ITBImportHandler
-        {
-            public BuildSession Build;
-            public void AddEntry(TBEntry entry) => Build.AddEntry(entry);
-            public void AddEntries(TBEntry[] entries) { foreach (var e in entries) Build.AddEntry(e); }
-            public void SetEntry(TBEntry entry) => Build.SetEntry(entry);
-            public TBEntry GetEntry(int entryId, string user, bool loadImage) => Build.GetEntry(entryId, user, loadImage);
-            public void Commit() => Build.Commit();
-            public void Cancel() => Build.CancelCommit();
-            public string UserName => "anna";
-            public void UpdateTb(TBGlobalInfo info) => Build.UpdateInfo(info);
-            public void AddEntriesZipped(byte[] zipFile) => throw new NotSupportedException();
-            public bool SupportsCustomPrefix => false;
-            public void Dispose() => Build.TryDispose();
-        }
-
-        // CSV import: the importer detects the delimiter and the language columns from the header and builds the entries.
+        // CSV import: the importer detects the delimiter and the language columns from the header and builds the entries
+        // through the program's import handler for a local termbase.
         [Fact]
         public void ImportedCsvRowIsFoundInSentence()
         {
@@ -51,7 +35,7 @@ namespace RentaZo.Tests
                 var parser = new TermbaseCsvImporter(csv, new TBInfo(tb.Info));
                 using (var sample = File.OpenRead(csv))
                     parser.AutoInitConfig(sample, Encoding.UTF8, null, "anna", true);
-                var handler = new BuildHandler { Build = tb.GetBuildSession(LifecycleManagedResourceTag.TBBatchAddImport) };
+                var handler = new LocalTBImportHandler(tb, "anna");
                 parser.TBImportHandler = handler;
                 parser.Import();
                 handler.Commit();

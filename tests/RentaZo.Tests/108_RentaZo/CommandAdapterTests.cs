@@ -6,7 +6,6 @@ namespace RentaZo.Tests
 {
     public class CommandAdapterTests
     {
-        // The ribbon adapters (CommandAdapter.2.cs) wait for AppModel; the menu adapter is bound the same way.
         [Fact]
         public void ClickingBoundMenuItemRunsCommand()
         {

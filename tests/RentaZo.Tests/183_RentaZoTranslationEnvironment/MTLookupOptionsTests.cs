@@ -6,6 +6,7 @@ using RentaZo.CoreStructures;
 using RentaZo.TranslationEnvironment.MT.Common;
 using RentaZo.TranslationEnvironment.MT.DTO;
 using Xunit;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Tests
 {

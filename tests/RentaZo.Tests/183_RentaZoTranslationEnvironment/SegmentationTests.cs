@@ -1,6 +1,4 @@
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationEnvironment.SegmentationRules;
@@ -11,8 +9,8 @@ namespace RentaZo.Tests
 {
     public class SegmentationTests
     {
-        // Rules imported from an SRX file as the segmentation page does, then compiled and applied as
-        // SegmentationHandler.UpdateSourceRegexList/GetSplitPositions do: a break after "came." but not after "Dr.".
+        // Rules imported from an SRX file as the segmentation page does, then handed to the segmentation handler as the
+        // translation environment does (PrepareSegmentationHandlerForSourceOnly): a break after "came." but not after "Dr.".
         [Fact]
         public void ParagraphSplitsByImportedRulesWithTheirExceptions()
         {
@@ -28,10 +26,9 @@ namespace RentaZo.Tests
             SegmentationRulesData data = LanguageRule.ToSegmentationRulesData(
                 SRXImporter.Instance.LanguageRules.GetLanguageRuleByName("Default"), !SRXImporter.Instance.DetailedSRX);
 
-            ListContainer regexes = new RulePreprocesser().CreateRegexList(data.SentenceMatchPatterns, data.RegexExtensionNames, data.CaseSensitiveAbbr, RegexOptions.Compiled);
-            string text = "Dr. Smith came. He left.";
-            var splits = new FullyResolvedSegRule(regexes).MatchPositions(text).Distinct().Where(p => p != 0 && p != text.Length);
-
+            var handler = new SegmentationHandler();
+            handler.SetSourceSegmentationRuleData(data);
+            var splits = handler.GetSplitPositions("Dr. Smith came. He left.", true);
             Assert.Equal(new[] { 15 }, splits);
         }
     }

@@ -10,6 +10,7 @@ using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment.Common;
 using Xunit;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Tests
 {

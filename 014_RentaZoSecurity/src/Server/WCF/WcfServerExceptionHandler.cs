@@ -20,7 +20,7 @@ namespace RentaZo.Security.Server.WCF
 
         public void ProvideFault(Exception error, MessageVersion version, ref Message msg)
         {
-            ExceptionHandler.Instance.ProcessException(error, "<Unknown>", SessionManager.UserNameForThread, true);
+            ExceptionHandler.Instance.ProcessException(error, "<Unknown>", UserNameForThread.Current, true);
             if (error is FaultException)
             {
                 // already FaultException, no need to handle here
@@ -40,7 +40,7 @@ namespace RentaZo.Security.Server.WCF
         public bool HandleError(Exception error)
         {
             if (error.InnerException is SerializationException)
-                ExceptionHandler.Instance.ProcessException(error, "<Unknown>", SessionManager.UserNameForThread, true);
+                ExceptionHandler.Instance.ProcessException(error, "<Unknown>", UserNameForThread.Current, true);
             return false;
         }
 

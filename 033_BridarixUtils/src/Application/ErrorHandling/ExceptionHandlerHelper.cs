@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Reflection;
 using System.Text;
 
 namespace Bridarix.Utils.Application.ErrorHandling
@@ -56,6 +57,14 @@ namespace Bridarix.Utils.Application.ErrorHandling
 					sb.AppendLine(e.StackTrace);
 			}
 			return sb.ToString();
+		}
+
+		/// <summary>
+		/// Keeps the exception's stack trace when it is thrown again (or wrapped and thrown) from another place.
+		/// </summary>
+		public static void PreserveStackTrace(Exception exception)
+		{
+			typeof(Exception).GetMethod("InternalPreserveStackTrace", BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(exception, null);
 		}
 
 		public static bool IsServerTimeoutError(Exception exception)

@@ -5,7 +5,7 @@ namespace Bridarix.Utils.WCF.Client
 	/// <summary>
 	/// Keeps the open proxies per server URL, so all of a server's proxies can be aborted at once.
 	/// </summary>
-	internal class ConnectionManager
+	public class ConnectionManager
 	{
 		public static readonly ConnectionManager Instance = new ConnectionManager();
 

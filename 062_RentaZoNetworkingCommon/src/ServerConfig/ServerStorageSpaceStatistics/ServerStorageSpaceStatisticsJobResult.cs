@@ -6,7 +6,6 @@ using RentaZo.Common.Utils;
 using RentaZo.Languages;
 using System;
 using System.Runtime.Serialization;
-using Protocol;
 using System.Timers;
 using Bridarix.Utils;
 

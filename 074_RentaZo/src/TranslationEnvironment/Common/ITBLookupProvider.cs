@@ -4,6 +4,7 @@ using RentaZo.Common;
 using RentaZo.Common.Project;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.Common
 {

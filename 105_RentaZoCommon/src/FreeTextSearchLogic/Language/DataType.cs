@@ -5,6 +5,8 @@ using System.Linq.Expressions;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
 	/// <summary>
 	/// Base for value types the parser recognises; CompatibleTypes decides which property types a
 	/// parsed literal can be compared with.

@@ -6,6 +6,8 @@ using System.Linq;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
 	/// <summary>
 	/// Parses either a literal date or a relative period such as "3 weeks", counted forward from
 	/// today at midnight.

@@ -7,6 +7,8 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
   /// <summary>
   /// Regex match filter. It takes two arguments, a[0] being the text and a[1] a Regex, and it is
   /// true when there is at least one match.

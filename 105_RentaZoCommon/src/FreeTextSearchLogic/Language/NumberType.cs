@@ -4,6 +4,8 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
   /// <summary>
   /// Accepts any text that parses as a double, then converts it to the property's own numeric type
   /// when the argument is built.

@@ -4,6 +4,8 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
   /// <summary>
   /// Catch-all type. It accepts any CLR type but never claims a word of text, so it can be chosen
   /// by type but never by parsing.

@@ -6,6 +6,8 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
   /// <summary>
   /// Case-insensitive "one of" test. The property value a[0] is lowered, and a[1] is a list that is
   /// looked up with its own Contains method.

@@ -4,6 +4,8 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Common.FreeTextSearchLogic.Language
 {
+	// RentaZo.Common.Word (the older segment model) would hide the query's Word of the using above.
+	using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
   /// <summary>
   /// The fallback for text: it accepts every word. Its priority of 90 puts it after numbers at 50.
   /// </summary>

@@ -73,6 +73,8 @@ namespace RentaZo.Common.ResFx.Heavy
         QuerySession,
         // 209's LocalTBImportHandler: a termbase build session opened for a plug-in's import
         Plugin,
+        // 044's TBOperationsHelper: the build session that fills a new termbase with its first entries
+        CreateTermbaseWithEntries,
         // 209's TBFunctions: the tag of a loaded local termbase.
         HrTab = LoadedTBObject
     }

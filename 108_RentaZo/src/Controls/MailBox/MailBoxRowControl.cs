@@ -23,7 +23,7 @@ namespace RentaZo.Controls.MailBox
 		public MailBoxRowControl(MailBoxDisplayedRecord mail)
 		{
 			this.InitializeComponent();
-			ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+			ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
 			this.Click += ctrl_Action;
 			this.lblMessage.Click += ctrl_Action;

@@ -14,7 +14,7 @@ namespace RentaZo.Controls.MailBox
 		public MailReaderForm()
 		{
 			this.InitializeComponent();
-			ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+			ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 			
 			this.mailList = new SortableBindingList<MailBoxItem>();
 		}

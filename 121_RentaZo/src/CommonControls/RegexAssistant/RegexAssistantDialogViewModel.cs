@@ -8,6 +8,7 @@ using RentaZo.CommonControls.Telemetry;
 using RentaZo.Common;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Collections.Generic;

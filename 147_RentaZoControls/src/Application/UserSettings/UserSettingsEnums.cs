@@ -33,7 +33,10 @@ namespace RentaZo.Controls.Application.UserSettings
         FragAss = 500,
         LSC = 600,
         MT = 700,
-        ManualMT = 800
+        ManualMT = 800,
+        // 209's LocalHandler and RemoteHandler: the termbase hit kind.
+        Terminology = TB,
+        SubTermbaseRule = TB
     }
 
     public enum PreferredLanguagesMode
@@ -49,7 +52,11 @@ namespace RentaZo.Controls.Application.UserSettings
     {
         BaseOnSegments,
         BasedOnWords,
-        BasedOnChars
+        BasedOnChars,
+        // The names most callers use for the same settings.
+        Segments = BaseOnSegments,
+        Words = BasedOnWords,
+        Characters = BasedOnChars
     }
 
     public enum TrackChangesExportType

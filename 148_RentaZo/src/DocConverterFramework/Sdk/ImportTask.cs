@@ -443,7 +443,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 		{
 			this.Content.Clear();
 			this.TagDefinition = null;
-			(this.ImportOptions as IDisposable).Dispose();
+			this.ImportOptions.Dispose();
 
 			// set self as invalid object
 			disposed = true;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 using System.IO;
 using System.Xml;
 

@@ -101,7 +101,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 			foreach (TranslatableSection workingSection in originalSections)
 			{
 				SectionText DummySectionText = createDummySectionText(workingSection.MetaList, workingSection.Source, iTagKeys);
-				var DummySection = new TranslatableSection(workingSection.Source, DummySectionText, workingSection.SegmentationMode, workingSection.SplitJoinMode, preserveStructuralTags: true);
+				var DummySection = new TranslatableSection(workingSection.Source, DummySectionText, workingSection.SegmentationMode, workingSection.SplitJoinMode, true);
 				foreach (var meta in workingSection.MetaList)
 				{
 					var newMeta = DummySection.CreateNewMeta();

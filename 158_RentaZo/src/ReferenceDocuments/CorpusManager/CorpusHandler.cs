@@ -19,6 +19,7 @@ using Bridarix.Utils;
 using RentaZo.Common.ResFx;
 using RentaZo.Activator.LicenseFileManager.Common.Model;
 using RentaZo.Common.Activation;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ReferenceDocuments.CorpusManager
 {

@@ -21,6 +21,7 @@ using RentaZo.Networking.Common.HeavyResources.LiveDocs.Models;
 using RentaZo.ReferenceDocuments.GUI.Converters;
 using RentaZo.Security;
 using RentaZo.ReferenceDocuments.GUI.CorpusManager;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
 namespace RentaZo.ReferenceDocuments.CorpusManager

@@ -24,6 +24,7 @@ using RentaZo.CoreStructures;
 using RentaZo.Languages;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.Alignment;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {

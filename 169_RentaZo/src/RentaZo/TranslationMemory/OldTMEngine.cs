@@ -1,4 +1,5 @@
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using System;

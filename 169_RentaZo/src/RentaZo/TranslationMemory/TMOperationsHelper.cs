@@ -12,6 +12,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Languages;
 using RentaZo.Security; 
 using RentaZo.TranslationMemory.Common;
@@ -229,8 +230,8 @@ namespace RentaZo.TranslationMemory
             // queryInfo.TMEngineType must already be set by the caller.
             TMEngineCollection.GetTMEngine(queryInfo.TMEngineType)    //queryInfo created from ApplicationModelAdapter.CreateTMQueryInfo, which will already define the engineType
                 .BatchLookup(allHits: allHits, lookupItems: lookupItems, querySession: querySession, bestOnly: bestOnly,
-                    unambiguityCheck: unambiguityCheck, queryInfo: queryInfo, lscOptions: lscOptions, tmGuid: guid,
-                    tmName: tmName, tmIndex: tmIndex, strictCaseMatch: true);
+                    unambiguityCheck: unambiguityCheck, queryInfo: queryInfo, lscOptions: lscOptions, guid: guid,
+                    tmName: tmName, tmIndex: tmIndex);
 
             // Penalty is applied after the engine fills this TM's row, without the best-hit
             // trimming done by the segment-based overload.
@@ -268,7 +269,7 @@ namespace RentaZo.TranslationMemory
             tmEngine.BatchLookup(allHits: allHits, segments: segments, precedingSegments: precedingSegments, followingSegments: followingSegments,
                 contextIds: contextIds, querySession: querySession, bestOnly: bestOnly, unambiguityCheck: unambiguityCheck,
                 queryInfo: queryInfo, lscOptions: lscOptions, tmGuid: tmGuid,
-                tmName: tmName, lookupTimes: lookupTimes, tmIndex: tmIndex, strictCaseMatch: true);
+                tmName: tmName, lookupTimes: lookupTimes, tmIndex: tmIndex);
 
             BatchApplyTMPenalty(allHits: allHits, queryInfo: queryInfo, tmName: tmName, tmIndex: tmIndex);
             // After penalties, any segment whose best hit is below 100 keeps only that first hit;
@@ -561,7 +562,7 @@ namespace RentaZo.TranslationMemory
             // A folder with neither indicator file either throws or returns null, depending on
             // throwIfNotFound.
             if(throwIfNotFound)
-                throw new GetPropertiesFailedException(directory);
+                throw new GetPropertiesFailedException(directory, null);
             return null;
         }
 

@@ -7,7 +7,6 @@ using System.ServiceModel.Dispatcher;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Bridarix.Utils;
-using Bridarix.Utils.NetFramework;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Telemetry;
@@ -166,7 +165,7 @@ namespace RentaZo.Security.Server.WCF
             }
 
             var userName = SessionManager.Instance.CurrentUserName;
-            if (Log.TraceLevel >= TraceLevel.Detail)
+            if (Log.TraceLevel >= Log.LevelVerbose)
             {
                 var threadId = Thread.CurrentThread.ManagedThreadId;
                 Log.WriteVerbose(operationName, $@"[{prop.Address}:{prop.Port}] {endPointName} {{{threadId}}}", userName);

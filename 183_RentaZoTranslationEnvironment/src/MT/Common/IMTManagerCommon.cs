@@ -8,6 +8,7 @@ using RentaZo.Common;
 using RentaZo.TranslationEnvironment.MT.DTO;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.MTInterfaces;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.Common
 {

@@ -5,6 +5,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.TranslationEnvironment.MT.DTO;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.Common
 {

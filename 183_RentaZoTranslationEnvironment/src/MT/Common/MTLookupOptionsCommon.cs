@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.Common
 {

@@ -5,6 +5,7 @@ using RentaZo.CoreStructures;
 using RentaZo.TranslationEnvironment.MT.Common;
 using System;
 using System.Collections.Generic;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.DTO
 {

@@ -14,6 +14,7 @@ using RentaZo.Termbase.GUI.BatchLookup;
 using RentaZo.Termbase.GUI.LanguageTerminal;
 using RentaZo.TranslationEnvironment.FilesManager;
 using TBHit = RentaZo.Termbase.Common.TBHit;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase.GUI.LanguageTerminal
 {

@@ -19,6 +19,7 @@ using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Controls.Application.UserSettings;
 using Bridarix.Utils.Application;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.Handlers
 {

@@ -186,7 +186,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
         {
             // Both must be JustDigit hits with a non-null, equal numeric value; two null values
             // never count as equal.
-            if (left.NumberStructure.OriginalGroupType == NumberHit.NumberType.JustDigit && right.NumberStructure.OriginalGroupType == NumberHit.NumberType.JustDigit
+            if (left.NumberStructure.OriginalGroupType == NumberHit.NumberType.JustDigits && right.NumberStructure.OriginalGroupType == NumberHit.NumberType.JustDigits
                 && left.NumericValue != null && right.NumericValue != null && left.NumericValue == right.NumericValue)
             {
                 return true;

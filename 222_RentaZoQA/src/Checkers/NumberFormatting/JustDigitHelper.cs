@@ -95,7 +95,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
         public static NumberHit GetCorrespondingFormattedNumberOfJustDigit(NumberHit justDigit, List<NumberHit> formattedNumbers)
         {
             // Only JustDigit hits may be looked up; other types throw.
-            if (justDigit.NumberStructure.OriginalGroupType != NumberHit.NumberType.JustDigit) throw new ArgumentException();
+            if (justDigit.NumberStructure.OriginalGroupType != NumberHit.NumberType.JustDigits) throw new ArgumentException();
 
             foreach (var number in formattedNumbers)
             {
@@ -203,7 +203,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                                             firstDigit.StartPosInSegment,
                                             lengthInSegment,
                                             new TranslationEnvironment.Common.Numbers.NumberStructure(
-                                                SegmentBuilder.CreateFromString(innerDigits).Text, null, null, null, FormattedString.Empty, NumberHit.NumberType.JustDigit)
+                                                SegmentBuilder.CreateFromString(innerDigits).Text, null, null, null, FormattedString.Empty, NumberHit.NumberType.JustDigits)
             );
 
             // allJustDigits has to be purged from all relevantDigits and the merged hit added instead.

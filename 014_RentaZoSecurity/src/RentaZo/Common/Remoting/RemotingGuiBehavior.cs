@@ -14,6 +14,13 @@ namespace RentaZo.Common.Remoting
 
         NoGuiOnConnectError,
         // 209's TBFunctions.UpdateProperties.
-        Ignore = NoGuiOnError
+        Ignore = NoGuiOnError,
+        // 209's ProjectTBManager: no window at all, or a window for access errors only (none when the server is unreachable).
+        NoGui = NoGuiOnError,
+        AskIfAccessError = NoGuiOnConnectError,
+        // 147's ClientResourceManager, RemoteLightResourceImporter, RemoteResourceUpdater.
+        DefaultGui = Normal,
+        Quiet = NoGuiOnError,
+        QueryAuthentication = Normal
     }
 }

@@ -25,6 +25,11 @@ public struct RemotingInvocationContext : System.IDisposable {
   public enum TimeOutEnum {
     Short,
     Normal,
-    Long
+    Long,
+    // 209's termbase import handlers: a batch of entries sent to the server.
+    TermbaseLengthy = Long,
+    TERMBASE_BATCH = Long,
+    // 147's ClientResourceManager: whole-resource uploads and downloads.
+    SuperSlow = Long
   }
 }

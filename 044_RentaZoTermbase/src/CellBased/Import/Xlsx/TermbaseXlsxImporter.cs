@@ -36,7 +36,7 @@ namespace RentaZo.Termbase.CellBased.Import.Xlsx
 
             foreach (Cell cell in worksheet.Cells)
             {
-                CellInfo cellInfo = new CellInfo(cell);
+                var cellInfo = new Csv.RentaZo.CellInfo(cell);
 
                 // Cells in a forbidden range are flagged before the CSV-based import continues.
                 if (cellInfo.HasForbiddenRange)

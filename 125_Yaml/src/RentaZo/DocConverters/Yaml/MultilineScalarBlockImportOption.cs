@@ -9,6 +9,6 @@ namespace RentaZo.DocConverters.Yaml
         /// Zero value, so it is what a missing field holds.
         /// </summary>
         SeparateSegment,
-        SameSegmentWithZenreNiaTag,
+        SameSegmentWithMmQTag,
     }
 }

@@ -334,7 +334,7 @@ namespace RentaZo.DocConverters.Yaml
             switch (option)
             {
                 case MultilineScalarBlockImportOption.SeparateSegment: return MultilineScalarBlockImportOptionDto.SeparateSegment;
-                case MultilineScalarBlockImportOption.SameSegmentWithZenreNiaTag: return MultilineScalarBlockImportOptionDto.SameSegmentWithZenreNiaTag;
+                case MultilineScalarBlockImportOption.SameSegmentWithMmQTag: return MultilineScalarBlockImportOptionDto.SameSegmentWithMmQTag;
                 // Any value without a mapping is sent as the default, SeparateSegment, instead of
                 // failing.
                 default: return ToDto(DefaultMultilineScalarBlockImportOption);
@@ -346,7 +346,7 @@ namespace RentaZo.DocConverters.Yaml
             switch (option)
             {
                 case MultilineScalarBlockImportOptionDto.SeparateSegment: return MultilineScalarBlockImportOption.SeparateSegment;
-                case MultilineScalarBlockImportOptionDto.SameSegmentWithZenreNiaTag: return MultilineScalarBlockImportOption.SameSegmentWithZenreNiaTag;
+                case MultilineScalarBlockImportOptionDto.SameSegmentWithMmQTag: return MultilineScalarBlockImportOption.SameSegmentWithMmQTag;
                 // Unlike ToDto, an unknown incoming value is rejected rather than replaced with
                 // the default.
                 default: throw new ArgumentOutOfRangeException(nameof(option), option, "Undefined multiline scalar block import option.");

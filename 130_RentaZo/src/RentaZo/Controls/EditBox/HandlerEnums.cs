@@ -41,7 +41,21 @@ namespace RentaZo.Controls.EditBox
         UseBackColor,
         Invalid, InvalidSelected,
         TrackedInsertionText1 = InsertionText1, TrackedInsertionText2, TrackedInsertionText3, TrackedInsertionText4, TrackedInsertionText5, TrackedInsertionText6, TrackedInsertionText7,
-        TrackedDeletionText1 = DeletionText1, TrackedDeletionText2, TrackedDeletionText3, TrackedDeletionText4, TrackedDeletionText5, TrackedDeletionText6, TrackedDeletionText7
+        TrackedDeletionText1 = DeletionText1, TrackedDeletionText2, TrackedDeletionText3, TrackedDeletionText4, TrackedDeletionText5, TrackedDeletionText6, TrackedDeletionText7,
+        // The slots 147's colour tables fill (TranslationGridAppearance, SegmentCompareControlAppearance, TMEditAppearance);
+        // numbered on from the last plain slot, as the Tracked* names above repeat earlier numbers.
+        FgColor = InvalidSelected + 1, Fixed, PassiveSelection, analysisHitColorTM, analysisHitColorTB, analysisHitColorAutoSubst,
+        analysisHitColorLSC, analysisHitColorSubseg, analysisNonTranslatableColorBK, InlineTagTag, InlineTagCisLisTag,
+        ITagTextColor, ITagBackColor, SpecialInlineTagTag, SpecialInlineTagTagText, SpecialInlineTagTagFillColor,
+        TrackChangesDelFg, TrackChangesDelBk, TrackChangesInsFg, TrackChangesInsBk, TrImported, TrTargetDisabled,
+        WarnFg, Confirmed, AdStatHit, InlineTagHitNoTagQA, InlineTagInSourceNotInTarget, SourceLoc, InlineTagMistagged,
+        LoctagHit, MarkupHit, VerificationError, NonTranslatableFG, NonTranslatableBK, TrackChangesTableDeleteFg,
+        TrackChangesStructuralDelete, NullUnavailableText, NullSelect, NullAvailable, AvailableText,
+        TrackChangesTableInsertFg, TrackChangesStructuralInsert, BoundPasteError, BoundPasteOnBoundary,
+        BoundPasteFromOtherEditBox, BoundPasteFromUnknown, TrackChangesTableDeleteBk, TrackChangesStructuralDeleteBK,
+        NullUnavailable, NullSelect2, NullSelect3, Separator, TrackChangesTableInsertBk, TrackChangesStructuralInsertBK,
+        BoundUnpasteable, BoundPasteable, BoundPasteFromThisEditBox, BoundPasteOnBoundaryBK, BoundPasteFromUnknownBK,
+        SuggestionColor, MultipleChoice
     }
 
     [Flags]

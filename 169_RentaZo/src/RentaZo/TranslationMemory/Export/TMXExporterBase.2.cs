@@ -14,6 +14,7 @@ using RentaZo.Common.ResFx.Heavy;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Activator.Common;
 using System.Collections.Generic;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.Export
 {

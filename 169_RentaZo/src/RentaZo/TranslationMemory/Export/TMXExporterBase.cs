@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using Bridarix.Utils;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using System.Collections.Generic;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Common;

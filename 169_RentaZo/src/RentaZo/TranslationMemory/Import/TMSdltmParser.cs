@@ -6,6 +6,7 @@ using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.TranslationMemory.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.Import
 {

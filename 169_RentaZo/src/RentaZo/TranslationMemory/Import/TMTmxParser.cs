@@ -8,6 +8,7 @@ using System.Xml;
 using System.Xml.Linq;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Languages;
 using RentaZo.TranslationMemory.Common;
 

@@ -176,8 +176,20 @@ namespace RentaZo.Common.ResFx
 			ResourceAlreadyExist,
 			General_ResourceCorrupt,
 			CannotDeleteExclusive,
-			DirectoryAlreadyExists
+			DirectoryAlreadyExists,
+			// 044's TBOperationsHelper
+			TypeFormat,
+			MissingFileFormat,
+			// 147's ClientResourceManager and RemoteResourceRegistry
+			ResourceAlreadyInOperation_2S,
+			ResourceMissing_2S,
+			JobMessage_Error_RemoteResourceNotFound
 		}
+
+		/// <summary>
+		/// The type-name part of the keys whose text serves every resource type (as in "Default.Name.AllResources").
+		/// </summary>
+		public const string AllResources = "AllResources";
 
 		public static string GetMessageRT(Msgs msg, string resourceTypeName)
 		{

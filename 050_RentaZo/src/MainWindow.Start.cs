@@ -1,0 +1,151 @@
+// The program's start that Main (MainWindow.2.cs) calls but no first-commit file holds: mainCore, the
+// command-line help, console output and the main window's construction.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+using RentaZo.Application;
+using RentaZo.Common;
+using RentaZo.Common.GUI;
+using RentaZo.Common.Telemetry.AppInsights;
+using RentaZo.Controls;
+using RentaZo.Controls.Application;
+using RentaZo.Controls.DisableUI;
+using RentaZo.Utils.Gui.CommonControls;
+
+namespace RentaZo
+{
+    public partial class MainWindow
+    {
+        /// <summary>Set once Main hooks the splash's assembly-load handler; mainCore unhooks it when the window is up.</summary>
+        private static bool assemblyLoadEventSubscribed;
+
+        /// <summary>
+        /// The messages a second instance broadcasts to the running one (see sendCommandLineArgsToRunningApp):
+        /// registered by name, so every instance gets the same ids; asked for only when sent.
+        /// </summary>
+        private static int WM_MY_MSG => RegisterWindowMessage("RentaZo.WM_MY_MSG");
+        private static int WM_MY_PARAM_MSG => RegisterWindowMessage("RentaZo.WM_MY_PARAM_MSG");
+
+        /// <summary>
+        /// Builds the controls that the application object and the handlers of this window use, and hooks the
+        /// handlers that Dispose unhooks.
+        /// </summary>
+        public MainWindow()
+        {
+            components = new Container();
+            mainTabCtrl = new MainTabControl { Dock = DockStyle.Fill };
+            statusStrip = new StatusStrip();
+            ribbonControl1 = new MainWindowRibbonControl();
+            rlbTemplates = new RecentListBox();
+            rlbPinnedTemplates = new RecentListBox();
+            lblRecentTemplates = new Label();
+            hlPinnedTemplates = new HorizontalLine();
+            dummyTb = new TextBox { Visible = false };
+            Controls.AddRange(new Control[] { mainTabCtrl, statusStrip, ribbonControl1, dummyTb });
+            Text = RentaZo.Common.AppDefines.AppName;
+            SetProgramIcon();
+
+            rlbTemplates.OnCommand1 += rlbTemplates_OnPinItem;
+            rlbTemplates.OnCommand2 += rlbTemplates_OnWholeItemClicked;
+            rlbTemplates.OnCommand3 += rlbTemplates_OnOpenLocalItem;
+            rlbTemplates.OnCommand4 += rlbTemplates_OnOpenOnlineItem;
+            rlbTemplates.OnEmptied += rlbTemplates_OnEmptiedFilled;
+            rlbTemplates.OnFilled += rlbTemplates_OnEmptiedFilled;
+            rlbPinnedTemplates.OnCommand1 += rlbPinnedTemplates_OnUnpinItem;
+            rlbPinnedTemplates.OnCommand2 += rlbPinnedTemplates_OnWholeItemClicked;
+            rlbPinnedTemplates.OnCommand3 += rlbPinnedTemplates_OnOpenLocalItem;
+            rlbPinnedTemplates.OnCommand4 += rlbPinnedTemplates_OnOpenOnlineItem;
+            rlbPinnedTemplates.OnEmptied += rlbTemplates_OnEmptiedFilled;
+            rlbPinnedTemplates.OnFilled += rlbTemplates_OnEmptiedFilled;
+            Activated += MainWindow_Activated;
+            Load += MainWindow_Load;
+        }
+
+        private void rlbPinnedTemplates_OnWholeItemClicked(RecentListBoxItem item)
+        {
+            if (item.IsCommandEnabled(4))
+                rlbPinnedTemplates_OnOpenOnlineItem(item);
+            else
+                rlbPinnedTemplates_OnOpenLocalItem(item);
+        }
+
+        /// <summary>Window bounds as GetWindowRect fills them (the native four-int RECT).</summary>
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        public struct Rect
+        {
+            public int Left, Top, Right, Bottom;
+        }
+
+        /// <summary>The preview asks for a document of the open project: shows it when the project has it.</summary>
+        public bool SetDocumentActive(Guid documentGuid)
+        {
+            var project = RentaZoApp.Instance.CurrentProject;
+            var docInfo = project?.TranslationInfos[documentGuid];
+            return docInfo != null && project.ShowTranslationDocument(docInfo);
+        }
+
+        /// <summary>The program's own icon (the inverted scheme draws over the window, the icon stays).</summary>
+        private void SetProgramIcon()
+        {
+            Icon = Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath);
+        }
+
+        /// <summary>
+        /// Creates the application object on the main window and runs the message loop until the window closes.
+        /// The command-line arguments are processed once the window is shown (RentaZoApp.StartupOrArgs).
+        /// </summary>
+        static void mainCore(string[] args, IRentazoTelemetryLogger bi)
+        {
+            System.Windows.Forms.Application.ThreadException += Application_ThreadException;
+            using (var mainWindow = new MainWindow())
+            {
+                RentaZoApp.InitializeApp(mainWindow, mainWindow.mainTabCtrl, mainWindow.statusStrip, mainWindow.ribbonControl1, null);
+                System.Windows.Forms.Application.AddMessageFilter(mainWindow);
+                DisableUIMessageFilter.RegisterCurrentThread();
+                RegisterIMEStateChanged(mainWindow);
+                UIColorSchemeManager.SetMainWindowPredicate(m => HandleUIColorSchemeChangedMessage(mainWindow, m));
+                mainWindow.Shown += delegate
+                {
+                    if (assemblyLoadEventSubscribed)
+                        AppDomain.CurrentDomain.AssemblyLoad -= CurrentDomain_AssemblyLoad;
+                    assemblyLoadEventSubscribed = false;
+                    Splash.StopSplash(mainWindow);
+                    mainWindow.isAppInitialized = true;
+                    RentaZoApp.InitializeAfterMainFormShownAsync();
+                    RentaZoApp.StartupOrArgs();
+                    System.Threading.Tasks.Task.Run(() => auCheckBg());
+                };
+                System.Windows.Forms.Application.Run(mainWindow);
+                RentaZoApp.Instance.UnInitializeApp();
+            }
+        }
+
+        /// <summary>The switches the program takes (see RentaZoApp.ProcessCmdLineArgs), each with its text.</summary>
+        static void writeCmdLineHelp()
+        {
+            var res = RentaZoResourceManager.Instance;
+            var sb = new StringBuilder();
+            sb.AppendLine();
+            sb.AppendLine(res.GetString("RentaZoApp.CmdLineHelp.Usage"));
+            sb.AppendLine("  rentazo.exe <file> [<file> ...]   " + res.GetString("RentaZoApp.CmdLineHelp.OpenFiles"));
+            sb.AppendLine("  rentazo.exe <URL>   " + res.GetString("RentaZoApp.CmdLineHelp.OpenURL"));
+            sb.AppendLine("  rentazo.exe /p <project guid> /d <document guid> /s <segment guid>   " + res.GetString("RentaZoApp.CmdLineHelp.OpenSegment"));
+            sb.AppendLine("  rentazo.exe /?   " + res.GetString("RentaZoApp.CmdLineHelp.Help"));
+            writeToConsole(sb.ToString());
+        }
+
+        /// <summary>
+        /// A Windows program has no console of its own: the text goes to the console of the process that
+        /// started it (where there is no kernel32, straight to the standard output).
+        /// </summary>
+        static void writeToConsole(string text)
+        {
+            bool attached = false;
+            try { attached = AttachConsole(-1); } catch (Exception) { }
+            Console.Write(text);
+            if (attached) FreeConsole();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace RentaZo.Common
+{
+    /// <summary>
+    /// How an AlignmentLink was made: by the aligner (an ordinary pair, or an insertion with one
+    /// side missing) or kept from the user (KeepOrderUser: both sides set, the aligner cuts the
+    /// documents there).
+    /// </summary>
+    public enum AlignmentLinkType
+    {
+        AutoOrdinary,
+        AutoInsertion,
+        KeepOrderUser
+    }
+}

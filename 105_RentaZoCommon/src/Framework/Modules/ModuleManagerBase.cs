@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using RentaZo.Addins.Common.Framework;
+
+namespace RentaZo.Common.Framework.Modules
+{
+  /// <summary>
+  /// What ModuleManager and ServerModuleManager share: which kind of add-in an assembly holds (by the plug-in director
+  /// interface one of its public types implements), the signature check and the creation of a module.
+  /// </summary>
+  public abstract class ModuleManagerBase
+  {
+    public static bool IsMTAddin(Assembly assembly) => implements(assembly, "RentaZo.MTInterfaces.IPluginDirector");
+
+    public static bool IsQAAddin(Assembly assembly) => implements(assembly, "RentaZo.QAInterfaces.IPluginDirector");
+
+    public static bool IsTMAddin(Assembly assembly) => implements(assembly, "RentaZo.TMInterfaces.IPluginDirector");
+
+    public static bool IsTBAddin(Assembly assembly) => implements(assembly, "RentaZo.TBInterfaces.IPluginDirector");
+
+    private static bool implements(Assembly assembly, string interfaceName)
+    {
+      return assembly.GetExportedTypes().Any(t => t.GetInterface(interfaceName) != null);
+    }
+
+    /// <summary>
+    /// The add-in's client signature file (its name without extension + ".kgsign") must hold a valid signature.
+    /// </summary>
+    public static bool IsAddinSigned(string assemblyPath, Assembly assembly)
+    {
+      return RentaZo.Framework.ModuleManager.IsAddinSigned(assemblyPath, assembly, false);
+    }
+
+    public static IModule CreateModule(ModuleInfo moduleInfo)
+    {
+      if (moduleInfo.Assembly == null)
+        throw new ArgumentException("moduleInfo.Assembly can not be null.");
+      object module = moduleInfo.Assembly.CreateInstance(moduleInfo.ModuleClassName);
+      if (module == null)
+        throw new ApplicationException("The module class could not be created!");
+      IModule created = module as IModule;
+      if (created == null)
+        throw new ApplicationException("The loaded module does not implement the IModule interface.");
+      return created;
+    }
+  }
+
+  /// <summary>
+  /// ModuleManager hands its environment to each module it loads.
+  /// </summary>
+  public static class ModuleEnvironmentExtensions
+  {
+    /// <summary>
+    /// A module that takes an environment (the add-ins' IModule) gets it; another one is initialized without.
+    /// </summary>
+    public static void Initialize(this IModule module, IModuleEnvironment environment)
+    {
+      if (module is RentaZo.Addins.Common.Framework.IModule addin)
+        addin.Initialize(environment);
+      else
+        module.Initialize();
+    }
+  }
+}

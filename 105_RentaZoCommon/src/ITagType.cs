@@ -1,0 +1,9 @@
+namespace RentaZo.Common
+{
+    public enum ITagType
+    {
+        Open,
+        Close,
+        OpenClose
+    }
+}

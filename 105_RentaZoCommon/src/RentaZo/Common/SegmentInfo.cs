@@ -1,0 +1,45 @@
+using Bridarix.Utils.Serialization;
+
+namespace RentaZo.Common
+{
+    /// <summary>
+    /// An error or warning notice on a segment: which info provider made it (GeneratorId), its code,
+    /// and whether the user ignores it. Two notices are equal when provider and code match.
+    /// </summary>
+    public class SegmentInfo : ICompactSerializer
+    {
+        public int GeneratorId;
+        public int Code;
+        public bool Ignore;
+
+        public SegmentInfo Clone()
+        {
+            return (SegmentInfo)MemberwiseClone();
+        }
+
+        public void CompactSave(ByteBuffer buf)
+        {
+            buf.Write3ByteUint(GeneratorId);
+            buf.Write3ByteUint(Code);
+            buf.WriteByte(Ignore ? (byte)1 : (byte)0);
+        }
+
+        public void CompactLoad(ByteBuffer buf)
+        {
+            GeneratorId = (int)buf.Read3ByteUint();
+            Code = (int)buf.Read3ByteUint();
+            Ignore = buf.ReadByte() != 0;
+        }
+
+        public override bool Equals(object obj)
+        {
+            SegmentInfo other = obj as SegmentInfo;
+            return other != null && other.GeneratorId == GeneratorId && other.Code == Code;
+        }
+
+        public override int GetHashCode()
+        {
+            return GeneratorId * 100003 + Code;
+        }
+    }
+}

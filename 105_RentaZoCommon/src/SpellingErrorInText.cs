@@ -1,0 +1,9 @@
+namespace RentaZo.Common
+{
+    /// <summary>
+    /// A spelling error found in a segment's text (Segment keeps them, not serialized).
+    /// </summary>
+    public class SpellingErrorInText
+    {
+    }
+}

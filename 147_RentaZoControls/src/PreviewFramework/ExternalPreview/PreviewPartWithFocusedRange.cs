@@ -1,0 +1,18 @@
+namespace RentaZo.Controls.PreviewFramework.ExternalPreview
+{
+    /// <summary>
+    /// A preview part with the ranges focused in its source and target. Written from its callers.
+    /// </summary>
+    public class PreviewPartWithFocusedRange : PreviewPart
+    {
+        public readonly FocusedRange SourceFocusedRange;
+        public readonly FocusedRange TargetFocusedRange;
+
+        public PreviewPartWithFocusedRange(string previewPartId, string targetLangCode, FocusedRange sourceFocusedRange, FocusedRange targetFocusedRange)
+            : base(previewPartId, targetLangCode)
+        {
+            SourceFocusedRange = sourceFocusedRange;
+            TargetFocusedRange = targetFocusedRange;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using RentaZo.Common.Remoting;
+using RentaZo.Networking.Common.LanguageTerminal;
+using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Networking.Common.ServerProject.OnlineProjectFilesystem;
+using RentaZo.Security;
+using RentaZo.Termbase.Common;
+using RentaZo.TranslationMemory.Common;
+
+namespace RentaZo.Controls
+{
+    /// <summary>
+    /// The client's proxies to the server objects of a server URL, by the object's name (its contract's name without the "I"),
+    /// through the security layer's remoting factory.
+    /// </summary>
+    public static class RemotingObjectFactory
+    {
+        private static readonly RentaZo.Security.Client.RemotingObjectFactory factory = new RentaZo.Security.Client.RemotingObjectFactory();
+
+        private static T get<T>(string serverUrl, RemotingGuiBehavior guiBehavior)
+        {
+            return factory.GetRemoteObject<T>(serverUrl, typeof(T).Name.Substring(1), guiBehavior);
+        }
+
+        public static IAuthorizationManager GetAuthorizationManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => factory.GetAuthorizationManager(serverUrl, guiBehavior);
+
+        public static IServerProjectManager GetServerProjectManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerProjectManager>(serverUrl, guiBehavior);
+
+        public static IServerDocumentManager GetServerDocumentManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerDocumentManager>(serverUrl, guiBehavior);
+
+        public static IOnlineProjectFilesystemManager GetOnlineProjectFilesystemManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IOnlineProjectFilesystemManager>(serverUrl, guiBehavior);
+
+        public static IServerLTManager GetServerLTManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerLTManager>(serverUrl, guiBehavior);
+
+        public static IServerTranslationMemoryManager GetServerTranslationMemoryManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTranslationMemoryManager>(serverUrl, guiBehavior);
+
+        public static IServerTermbaseManager GetServerTermbaseManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTermbaseManager>(serverUrl, guiBehavior);
+
+        public static IServerTermbaseImportManager GetServerTermbaseImportManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTermbaseImportManager>(serverUrl, guiBehavior);
+
+        public static IServerTermbaseExportManager GetServerTermbaseExportManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTermbaseExportManager>(serverUrl, guiBehavior);
+
+        public static RentaZo.Common.Job.IServerJobManager GetServerJobManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Common.Job.IServerJobManager>(serverUrl, guiBehavior);
+
+        // The remoting factory (014) opens plain channels only: no callback channel is opened for the context yet.
+        public static RentaZo.Common.Job.IServerJobManager GetServerJobManagerDuplex(string serverUrl, System.ServiceModel.InstanceContext callbackContext, RemotingGuiBehavior guiBehavior) => get<RentaZo.Common.Job.IServerJobManager>(serverUrl, guiBehavior);
+
+        public static RentaZo.Common.ResFx.IServerResourceManager GetServerServerResourceManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Common.ResFx.IServerResourceManager>(serverUrl, guiBehavior);
+
+        public static IServerTermbaseDirectEditManager GetServerTermbaseDirectEditManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTermbaseDirectEditManager>(serverUrl, guiBehavior);
+    }
+}

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using Bridarix.Utils.Serialization;
+using RentaZo.Common;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+	public class SegmentCompactTests
+	{
+		[Fact]
+		public void SegmentKeepsTextTagsFormatsAndLookupPartsThroughCompactSaveAndLoad()
+		{
+			Segment s = Segment.CreateSegmentWithText("Press the red button");
+			s.Tags.Insert(0, new ITag(ITagType.OpenClose, 6) { Name = "b" });
+			s.CharFormats = new[] { new CharFormat(CharFormatType.Bold, 10, 3) };
+			s.SubSegmentLookupInfos = new List<SubSegmentLookupInfo> { new SubSegmentLookupInfo { StartPos = 14, Length = 6, ID = "TB#main-TB#7" } };
+			var buf = new ByteBuffer(256);
+			s.CompactSave(buf);
+
+			var back = new Segment();
+			back.CompactLoad(new ByteBuffer(buf.GetRawBufferCopy(), buf.Position));
+
+			Assert.Equal("Press the red button", back.Text);
+			Assert.Equal(s.TextWithTags, back.TextWithTags);
+			Assert.Equal(new CharFormat(CharFormatType.Bold, 10, 3), Assert.Single(back.CharFormats));
+			SubSegmentLookupInfo info = Assert.Single(back.SubSegmentLookupInfos);
+			Assert.Equal((14, 6, "TB#main-TB#7"), (info.StartPos, info.Length, info.ID));
+		}
+	}
+}
