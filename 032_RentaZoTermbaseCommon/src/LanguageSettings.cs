@@ -13,6 +13,8 @@ namespace RentaZo.Termbase.Common
 		public TBCaseSense CaseSensitivity;
 		public TBPartialMatch PrefixMatching;
 
+		public LanguageSettings() { }
+
 		public LanguageSettings(string languageID, TBCaseSense caseSensitivity, TBPartialMatch prefixMatching)
 		{
 			this.languageID = languageID;

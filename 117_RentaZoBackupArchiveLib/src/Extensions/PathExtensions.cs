@@ -203,7 +203,7 @@ namespace RentaZo.Backup.ArchiveLib.Extensions
 
         private static bool CheckFullyQualified(string path)
         {
-            bool flag = path.StartsWith("\\\\", StringComparison.Ordinal);
+            bool flag = path.StartsWith("\\\\", StringComparison.Ordinal) || System.IO.Path.DirectorySeparatorChar == '/' && path.StartsWith("/", StringComparison.Ordinal);
 
             // Strings of three characters or fewer are fully qualified only as UNC, so "C:\" alone
             // fails.

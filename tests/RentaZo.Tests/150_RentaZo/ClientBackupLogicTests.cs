@@ -1,13 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using Bridarix.Utils;
+using RentaZo.Backup.ArchiveLib;
+using RentaZo.Backup.ArchiveLib.Models;
+using RentaZo.Backup.ArchiveLib.Models.ArchiveRequest;
 using RentaZo.ClientBackup.Logic.Common.History;
+using RentaZo.ClientBackup.Logic.Common.Models;
+using RentaZo.ClientBackup.Logic.Restore;
 using RentaZo.ClientBackup.Logic.Utility;
+using RentaZo.Project;
 using Xunit;
 
 namespace RentaZo.Tests
 {
-    // BackupJob and RestoreJob wait for RentaZo.Project (120) and the reference documents (196);
-    // these cover what a scheduled run does around them: naming the package and pruning old ones.
+    // BackupJob and RestoreJob wait for the TM engine collection (169) and the resource registries; these cover
+    // what a scheduled run does around them (naming the package, pruning old ones) and the restore reading a package's manifest.
     public class ClientBackupLogicTests
     {
         private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
@@ -43,6 +52,31 @@ namespace RentaZo.Tests
             store.DeleteOldPackages(schedule, 2);
             Assert.False(File.Exists(Path.Combine(dir, "a")));
             Assert.All(new[] { "b", "c", "o" }, n => Assert.True(File.Exists(Path.Combine(dir, n))));
+        }
+
+        [Fact]
+        public void Restore_reads_the_manifest_of_a_backup_package()
+        {
+            var id = Guid.NewGuid();
+            var manifest = Path.Combine(dir, "content.xml");
+            SerializationHelper.SerializeXML(new BackupInfo
+            {
+                Projects = new List<ProjectBackupInfo> { new ProjectBackupInfo { ProjectInfo = new ProjectAdminInfoBlock
+                    { CoreInfo = new ProjectAdminInfoBlock.ProjectRegistryCoreInfo { ID = id, Name = "Manual", TargetLangCodes = new[] { "fre" } } } } },
+                RentaZoOptions = new List<RentaZoOption> { new RentaZoOption(package("Preferences.xml"), RentaZoOptionType.UserSettings) }
+            }, manifest);
+            var file = Path.Combine(dir, "Daily.mqbk");
+            new ArchiveManager(o => o.MaxDegreeOfParallelism = 1).Archive(new ArchiveRequest
+            {
+                Source = new Source { Archives = new List<Archive> { new Archive { Source = manifest, Destination = "./" } } },
+                Destination = new Destination { File = file, IncludeManifest = false }
+            }, CancellationToken.None);
+
+            var info = new BackupInfoExtractor(file).Extract();
+            Assert.Equal(id, info.Projects[0].ProjectInfo.CoreInfo.ID);
+            Assert.Equal("Preferences.xml", info.RentaZoOptions[0].FileName);
+            Assert.True(info.HasContent);
+            Assert.Throws<ArgumentException>(() => new BackupInfoExtractor(Path.ChangeExtension(file, ".zip")));
         }
     }
 }

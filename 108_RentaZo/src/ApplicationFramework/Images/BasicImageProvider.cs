@@ -5,5 +5,10 @@ namespace RentaZo.ApplicationFramework.Images
 	/// </summary>
 	public class BasicImageProvider : ImageProvider
 	{
+		/// <summary>Sets where the image lookups read from (the program passes RentaZo.Controls' resources at start).</summary>
+		public static void Init(AssemblyImageSource source)
+		{
+			imageSource = source;
+		}
 	}
 }

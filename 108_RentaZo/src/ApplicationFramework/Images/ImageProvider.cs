@@ -7,23 +7,24 @@ using System.Windows.Media.Imaging;
 namespace RentaZo.ApplicationFramework.Images
 {
 	/// <summary>
-	/// Images embedded in RentaZo.Controls under RentaZo.Controls.Resources.&lt;folder&gt;.&lt;file&gt;, and a
+	/// Images embedded under &lt;resource namespace&gt;.&lt;folder&gt;.&lt;file&gt; (see AssemblyImageSource), and a
 	/// shared list of named images. A missing image gives null.
 	/// </summary>
 	public class ImageProvider
 	{
-		private const string resourcePrefix = "RentaZo.Controls.Resources.";
+		/// <summary>Set by BasicImageProvider.Init; until then this assembly's RentaZo.Controls.Resources.</summary>
+		protected static AssemblyImageSource imageSource = new AssemblyImageSource(typeof(ImageProvider).Assembly, "RentaZo.Controls.Resources");
 
 		protected static readonly Hashtable ThreadSafeImageList = Hashtable.Synchronized(new Hashtable());
 
 		public static bool IsImageExist(string subFolderName, string resourceName)
 		{
-			return typeof(ImageProvider).Assembly.GetManifestResourceInfo(resourcePrefix + subFolderName + "." + resourceName) != null;
+			return imageSource.Exists(subFolderName, resourceName);
 		}
 
 		public static Image GetImageFromFile(string subFolderName, string resourceName)
 		{
-			Stream stream = typeof(ImageProvider).Assembly.GetManifestResourceStream(resourcePrefix + subFolderName + "." + resourceName);
+			Stream stream = imageSource.GetStream(subFolderName, resourceName);
 			return stream == null ? null : Image.FromStream(stream);
 		}
 

@@ -21,7 +21,7 @@ namespace RentaZo.ClientBackup.Logic.Common.Registries
         /// Removes the registration and deletes the local term base data too, unlike the other
         /// registries' unregister calls.
         /// </summary>
-        public void UnregisterTermBase(TBGlobalInfo tb) => TBFunctions.UnregisterAndDeleteLocal(tb.Guid);
+        public void UnregisterTermBase(TBGlobalInfo tb) => TBFunctions.UnregisterAndDeleteLocal(tb.Guid, true);
 
         public void Reload() => TBFunctions.Registry.InitCollection();
     }
