@@ -64,6 +64,8 @@ namespace RentaZo.Activator.Common
             ARTIFICIALINTELLIGENCE,
             // The translator edition of 147's perpetual-licence check.
             Translator,
+            // The other edition named beside Translator in that check (147's LicenseInfoMessageBuilder); 120's checks rank it below Enterprise.
+            Professional = Translator,
             // Other names the edition texts (ELMFunctions, RentaZoEditionTranslator) give the editions above:
             // they show the same Unknown, Demo, Corporate, Freelance and Network texts.
             Unknown = edUnknown,
@@ -76,6 +78,8 @@ namespace RentaZo.Activator.Common
             FULL_FREELANCE = edRentaZoFreelance,
             Network = edRentaZoNetwork,
             FULL_NETWORK = edRentaZoNetwork,
+            // 147's server selector: remote servers need at least the (local-network) team edition.
+            TeamLocal = edRentaZoNetwork,
             // 120's and 147's edition checks (LocalProjectSourceFilesControl, MemoQURLParser, WindowCommandManager): ranks above it are project-manager editions
             Enterprise = 52,
             // 022's DocumentAccessor: server TMS editions, whose editor is read-only without the authorisation code

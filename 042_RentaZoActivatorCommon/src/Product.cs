@@ -142,6 +142,8 @@ namespace RentaZo.Activator.Common
 			CONCORDANCESERVER = 25,
 			// Names callers give the desktop and server products (telemetry edition, server edition checks).
 			ProCollab = prRentaZo,
+			// The desktop client product (server-selector, TM and backup edition checks).
+			Client = prRentaZo,
 			Server = prRentaZoServer,
 			// 120's and 147's edition checks (NewProjectForm, UpgradeManager, WindowCommandManager, LicensesAndUpdatesViewModel): the desktop product
 			RentaZo = prRentaZo,

@@ -93,6 +93,9 @@ namespace RentaZo.Controls
 			public RecentListBoxCommand Command2;
 
 			public RecentListBoxCommand Command3;
+
+			// Open online (template lists): offered in the context menu only.
+			public RecentListBoxCommand Command4;
 		}
 
 		private struct ImagePosition
@@ -375,6 +378,8 @@ namespace RentaZo.Controls
 		public event OnItemClickDelegate OnCommand2;
 
 		public event OnItemClickDelegate OnCommand3;
+
+		public event OnItemClickDelegate OnCommand4;
 
 		public event OnContentChangeDelegate OnEmptied;
 
@@ -749,6 +754,10 @@ namespace RentaZo.Controls
 			{
 				this.OnCommand3(selectedItemForContextMenu);
 			}
+			if (commands.Command4.Text != null && toolStripMenuItem.Text == commands.Command4.Text && selectedItemForContextMenu.IsCommandEnabled(4) && this.OnCommand4 != null)
+			{
+				this.OnCommand4(selectedItemForContextMenu);
+			}
 			indexOfSelected = -1;
 			selectedItem = null;
 			selectedItemForContextMenu = null;
@@ -1056,6 +1065,10 @@ namespace RentaZo.Controls
 			contextMenu.Items.Add(commands.Command2.Text, null, onContextMenuItemClick);
 			contextMenu.Items.Add(commands.Command3.Text, null, onContextMenuItemClick);
 			contextMenu.Items.Add(commands.Command1.Text, null, onContextMenuItemClick);
+			if (commands.Command4.Text != null)
+			{
+				contextMenu.Items.Add(commands.Command4.Text, null, onContextMenuItemClick);
+			}
 		}
 
 		private void resize()

@@ -7,6 +7,7 @@ using Bridarix.Utils;
 using System.Collections.Specialized;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
+using RentaZo.Common.Activation;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Client;
 using DesignHelper = RentaZo.Common.DesignHelper;
@@ -147,7 +148,7 @@ namespace RentaZo.Controls
 				var verifiedEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.Client));
 				// Any value becomes My Computer if remote use is off, no client edition is
 				// verified, or the edition is below TeamLocal without RemoteEnabledForFreeEdition.
-				if (!this.RemoteEnabled || verifiedEdition == null || (verifiedEdition.EditionType < Edition.Types.TeamLocal && !this.RemoteEnabledForFreeEdition))
+				if (!this.RemoteEnabled || verifiedEdition == null || (verifiedEdition.EditionType < Edition.EditionTypes.TeamLocal && !this.RemoteEnabledForFreeEdition))
 				{
 					this.serverAddress = MY_COMPUTER_STR_LOCALIZED;
 				}
@@ -249,7 +250,7 @@ namespace RentaZo.Controls
 			}
 
 			var verifiedEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.Client));
-			if (!this.RemoteEnabled || verifiedEdition == null || (verifiedEdition.EditionType < Edition.Types.TeamLocal && !this.RemoteEnabledForFreeEdition))
+			if (!this.RemoteEnabled || verifiedEdition == null || (verifiedEdition.EditionType < Edition.EditionTypes.TeamLocal && !this.RemoteEnabledForFreeEdition))
 			{
 				// The edition rule matches the ServerAddress setter. The forced name then passes
 				// the case-insensitive check below.

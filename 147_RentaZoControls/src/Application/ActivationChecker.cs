@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using RentaZo.Activator.Common;
 using RentaZo.Common.Activation;
 
 namespace RentaZo.Controls.Application;
@@ -20,8 +21,16 @@ public static class ActivationChecker
 		return NeedsActivation((int)feature, owner);
 	}
 
+	private static IClientCALManager calManager;
+
+	/// <summary>The program's client licence (CAL) manager; the CAL checks below ask it once set.</summary>
+	public static void SetCALManager(IClientCALManager manager)
+	{
+		calManager = manager;
+	}
+
 	/// <summary>True when a licence server (CAL) is configured for this computer.</summary>
-	public static bool PermanentCALConfigured => ActivationHandler.IsInitialized && !string.IsNullOrEmpty(ActivationHandler.GetCALInfo()?.ServerURL);
+	public static bool PermanentCALConfigured => calManager != null ? calManager.PermanentCALConfigured : ActivationHandler.IsInitialized && !string.IsNullOrEmpty(ActivationHandler.GetCALInfo()?.ServerURL);
 
 	/// <summary>
 	/// Reclaiming a CAL licence needs the licence server's answer, which the activator refuses; so nothing is
@@ -29,6 +38,6 @@ public static class ActivationChecker
 	/// </summary>
 	public static bool ShowReclaimCALLicenseForm()
 	{
-		return false;
+		return calManager != null && calManager.ShowReclaimCALLicenseForm();
 	}
 }

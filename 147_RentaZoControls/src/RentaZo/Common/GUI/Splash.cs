@@ -1,12 +1,9 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Bridarix.ApplicationFramework;
-using Bridarix.Utils.Gui;
 using System.Threading;
 using RentaZo.Controls;
 using Bridarix.Utils;
-using RentaZo.Common.AppServices;
 using System.Reflection;
 using RentaZo.Utils.Gui;
 using RentaZo.Common.Activation;
@@ -129,7 +126,7 @@ namespace RentaZo.Common.GUI
 			//Avoid dead-locking: Activate() is sometimes blocked by a native wait until some Messagebox (PreTranslate warning)
 			while( false == helper.IsCompleted )
 			{
-				Application.DoEvents();
+				System.Windows.Forms.Application.DoEvents();
 			}
 
 			mySplash.EndInvoke( helper );
@@ -156,7 +153,7 @@ namespace RentaZo.Common.GUI
 				//Avoid dead-locking: Close() is sometimes blocked by a native wait until some Messagebox (PreTranslate warning)
 				while( false == helper.IsCompleted )
 				{
-					Application.DoEvents();
+					System.Windows.Forms.Application.DoEvents();
 				}
 				mySplash.EndInvoke( helper );
 			}
