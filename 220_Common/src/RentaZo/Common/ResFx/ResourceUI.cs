@@ -183,7 +183,10 @@ namespace RentaZo.Common.ResFx
 			// 147's ClientResourceManager and RemoteResourceRegistry
 			ResourceAlreadyInOperation_2S,
 			ResourceMissing_2S,
-			JobMessage_Error_RemoteResourceNotFound
+			JobMessage_Error_RemoteResourceNotFound,
+			// 147's ResourceInProjectManager (opening a named resource, or one of a type)
+			s2969_OpeningNamedResource,
+			s2970_OpeningResource
 		}
 
 		/// <summary>
