@@ -51,7 +51,7 @@ namespace RentaZo.DocConverters.XLIFF2
             XLIFF2Configuration other = config as XLIFF2Configuration;
             if (other == null || other == this)
                 return;
-            base.CopyData(config);
+            baseCopyData(config);
             NewLineBreak = other.NewLineBreak;
             ReflectSegmentation = other.ReflectSegmentation;
             ImportWS = other.ImportWS;
