@@ -30,7 +30,7 @@ namespace RentaZo.Controls
 				Clipboard.SetText(text);
 				return true;
 			}
-			return e.Control && (e.KeyCode == Keys.C || e.KeyCode == Keys.Insert || e.KeyCode == Keys.X) || e.Shift && e.KeyCode == Keys.Delete;
+			return Bridarix.Utils.GUI.PathFilter.OnKeyDown(e);
 		}
 
 		/// <summary>

@@ -11,7 +11,6 @@ namespace RentaZo.Controls.PreviewFramework
     public class PreviewManager
     {
         private readonly IPreviewControl previewControl;
-        private IInternalPreviewGuiContext guiContext;
         private IInternalPreviewDataSource previewDataSource;
 
         public PreviewManager(IPreviewControl previewControl)
@@ -21,15 +20,16 @@ namespace RentaZo.Controls.PreviewFramework
 
         public bool PreviewIsShown { get; set; }
 
+        private bool canUpdate => PreviewIsShown && previewControl != null && previewDataSource != null;
+
         public void OnDocumentOpened(IInternalPreviewGuiContext guiContext, IInternalPreviewDataSource previewDataSource)
         {
-            this.guiContext = guiContext;
             this.previewDataSource = previewDataSource;
         }
 
         public void UpdateSegmentRange(int startIndex, int length, int activeRowIndex, bool loadPreviewEnvIfNotLoaded)
         {
-            if (!PreviewIsShown || previewControl == null || previewDataSource == null)
+            if (!canUpdate)
             {
                 return;
             }
@@ -44,7 +44,7 @@ namespace RentaZo.Controls.PreviewFramework
 
         public void UpdateHighlight(int activeRowIndex)
         {
-            if (PreviewIsShown && previewControl != null && previewDataSource != null && activeRowIndex >= 0)
+            if (canUpdate && activeRowIndex >= 0)
             {
                 previewControl.UpdateHighlight(previewDataSource.GetRowForPreview(activeRowIndex));
             }
@@ -53,7 +53,6 @@ namespace RentaZo.Controls.PreviewFramework
         public void OnDocumentClosed()
         {
             previewControl?.Cleanup();
-            guiContext = null;
             previewDataSource = null;
         }
     }

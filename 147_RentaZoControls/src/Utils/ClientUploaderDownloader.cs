@@ -14,11 +14,6 @@ namespace RentaZo.Controls.Utils
     {
         private const int ChunkSize = 1048576;
 
-        private static IServerJobManager getServerJobManager(string serverUrl)
-        {
-            return RentaZo.Controls.RemotingObjectFactory.GetServerJobManager(serverUrl);
-        }
-
         private static void setProgress(JobInfo jobInfo, long done, long total)
         {
             if (jobInfo == null)
@@ -33,7 +28,7 @@ namespace RentaZo.Controls.Utils
         /// </summary>
         public static void DownloadStream(string serverUrl, Guid id, Stream stream, JobInfo jobInfo = null, bool isJobResult = false)
         {
-            IServerJobManager serverJobManager = getServerJobManager(serverUrl);
+            IServerJobManager serverJobManager = RemotingObjectFactory.GetServerJobManager(serverUrl);
             long offset = 0, size;
             do
             {
@@ -64,10 +59,13 @@ namespace RentaZo.Controls.Utils
         /// </summary>
         public static void UploadStream(string serverUrl, Guid id, Stream stream, JobInfo jobInfo = null, bool isJobResult = false)
         {
-            IServerJobManager serverJobManager = getServerJobManager(serverUrl);
+            IServerJobManager serverJobManager = RemotingObjectFactory.GetServerJobManager(serverUrl);
+            long total = -1;
             if (stream.CanSeek)
+            {
                 stream.Position = 0;
-            long total = stream.CanSeek ? stream.Length : -1;
+                total = stream.Length;
+            }
             byte[] buffer = new byte[ChunkSize];
             long offset = 0;
             int read;

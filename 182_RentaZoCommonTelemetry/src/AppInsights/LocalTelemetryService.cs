@@ -17,7 +17,7 @@ namespace RentaZo.Common.Telemetry.AppInsights
     public class LocalTelemetryService : IRentazoTelemetryLifecycle, IRentazoTelemetryLogger
     {
         private readonly object syncRoot = new object();
-        private IDataStoreDALFactory store;
+        private ITelemetryDataStoreDALForInsert insert;
         private Dictionary<string, string> context;
 
         public Task Initialize(ITelemetryConfig config, string connectionStorageFilePath, Dictionary<string, string> contextParams)
@@ -30,10 +30,12 @@ namespace RentaZo.Common.Telemetry.AppInsights
                 Directory.CreateDirectory(folder);
                 var factory = DataStoreDALFactory.Create(folder);
                 factory.Initialize();
+                ITelemetryDataStoreDALForInsert created = factory.CreateForInsert();
                 lock (syncRoot)
                 {
                     context = contextParams;
-                    store = factory;
+                    insert?.Dispose();
+                    insert = created;
                 }
             });
         }
@@ -41,7 +43,10 @@ namespace RentaZo.Common.Telemetry.AppInsights
         public Task ShutDown()
         {
             lock (syncRoot)
-                store = null;
+            {
+                insert?.Dispose();
+                insert = null;
+            }
             return Task.FromResult(0);
         }
 
@@ -49,13 +54,12 @@ namespace RentaZo.Common.Telemetry.AppInsights
         {
             lock (syncRoot)
             {
-                if (store == null)
+                if (insert == null)
                     return;
                 try
                 {
                     string json = JsonConvert.SerializeObject(new { telemetryEvent.EventName, Properties = telemetryEvent.OptionalProperties, Context = context });
-                    using (var dal = store.CreateForInsert())
-                        dal.InsertMeasurement(DateTime.UtcNow, json);
+                    insert.InsertMeasurement(DateTime.UtcNow, json);
                 }
                 catch (Exception e)
                 {

@@ -41,8 +41,9 @@ namespace RentaZo.Controls.WPF.Common.InlinesLocalization
         public static void SetMarkedText(this InlineCollection inlines, string markedText, List<Binding> linkCommandBindings = null)
         {
             inlines.Clear();
+            markedText = markedText ?? string.Empty;
             int pos = 0;
-            foreach (Match m in linkMark.Matches(markedText ?? string.Empty))
+            foreach (Match m in linkMark.Matches(markedText))
             {
                 if (m.Index > pos)
                 {
@@ -64,7 +65,7 @@ namespace RentaZo.Controls.WPF.Common.InlinesLocalization
                 }
                 pos = m.Index + m.Length;
             }
-            if (pos < (markedText ?? string.Empty).Length)
+            if (pos < markedText.Length)
             {
                 inlines.Add(new Run(markedText.Substring(pos)));
             }

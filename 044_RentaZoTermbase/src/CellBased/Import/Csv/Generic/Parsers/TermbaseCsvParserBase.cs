@@ -40,7 +40,7 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.Generic.Parsers
             this.imageDirPath = imageDirPath;
             this.report = report;
             entryBuilder = CreateTBEntryBuilder();
-            report.EntryWithErrorNum = report.RowNum = report.EntryNum = 0;
+            report.EntryWithErrorNum = report.EntryNum = 0;
         }
 
         protected int RowIndex => parser.RowIndex;
