@@ -40,6 +40,12 @@ namespace RentaZo.Common.Job
 					break;
 				case CommonProgressTexts.DotEllipsis:
 					return "...";
+				case CommonProgressTexts.Converting:
+					resourceKey = "Common.Converting";
+					break;
+				case CommonProgressTexts.DoneConverting:
+					resourceKey = "Common.DoneConverting";
+					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value
 				// must be added to this switch.
 				default:

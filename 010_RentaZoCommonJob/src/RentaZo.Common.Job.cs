@@ -569,7 +569,10 @@ namespace RentaZo.Common.Job
         // 044's MultiTermExporter.
         RetrievingDataFromServer = 7,
         // 147's RemoteLightResourceImporter: "..." after a step it logs.
-        DotEllipsis
+        DotEllipsis,
+        // 105's ResourceImporterFromZip: the phase of converting the zipped entries, and its end.
+        Converting,
+        DoneConverting
     }
     #endregion Client-server notifications
 

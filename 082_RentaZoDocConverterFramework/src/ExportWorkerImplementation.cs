@@ -7,6 +7,7 @@ namespace RentaZo.DocConverterFramework
     using Bridarix.Utils;
     using Bridarix.Utils.Application.ErrorHandling;
     using RentaZo.Common;
+    using Segment = RentaZo.CoreStructures.Segment;
     using RentaZo.CoreStructures;
     using RentaZo.CoreStructures.RowDecorations;
     using RentaZo.DocConverterFramework.Sdk;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using Bridarix.Utils;

@@ -1,5 +1,6 @@
 using Bridarix.Utils;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Common.Model;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;

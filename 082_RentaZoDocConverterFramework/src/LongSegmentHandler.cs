@@ -1,4 +1,5 @@
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using Newtonsoft.Json;

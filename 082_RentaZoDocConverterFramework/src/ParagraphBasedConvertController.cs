@@ -8,6 +8,7 @@ using System.Linq;
 using System.IO;
 using Bridarix.Utils;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.DocConverterFramework
 {

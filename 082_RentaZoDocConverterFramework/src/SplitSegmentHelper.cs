@@ -5,6 +5,7 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.DocConverterFramework
 {

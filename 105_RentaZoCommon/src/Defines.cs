@@ -25,5 +25,13 @@ namespace RentaZo.Common
 				(string.IsNullOrEmpty(url)) || 
 				string.Equals(url, MyComputerLocalized, StringComparison.InvariantCultureIgnoreCase);
 		}
+
+		/// <summary>
+		/// The Language Terminal stands in the server lists (147's ServerConnectHelper, 120's dashboard) under this name.
+		/// </summary>
+		public static bool IsLanguageTerminalUrl(string url)
+		{
+			return string.Equals(url, "Language Terminal", StringComparison.InvariantCultureIgnoreCase);
+		}
 	}
 }

@@ -542,7 +542,7 @@ namespace RentaZo.DocConverters.WorldServer
                             {
                                 currentReimportSplitDocumentsOption = ((WorldServerConverterConfiguration)input.ImportOptions.ImportConfig).commonConfig.SplitDocuments;
                             }
-                            if (currentReimportSplitDocumentsOption == DocumentSplitMode.NoSplit)
+                            if (currentReimportSplitDocumentsOption == DocumentSplitMode.DoNotSplit)
                             {
                                 throw new Exception(RentaZoResourceManager.Instance.GetString("WorldServer.Reimport.NonSplitReimporFromSplitOrigImport"));
                             }

@@ -104,7 +104,7 @@ namespace RentaZo.Common.ResFx
                 return base.DeserializeEntries(currentZipEntryUnzippedStream);
             }
             var handler = ResourceManager.Instance.GetHandler(resourceTypeString);
-            return handler.DeserializeList(currentZipEntryUnzippedStream.ToArray());
+            return handler.DeserializeList(currentZipEntryUnzippedStream.ToArray(), false);
         }
     }
 }

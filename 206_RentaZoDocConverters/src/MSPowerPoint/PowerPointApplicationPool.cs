@@ -1,4 +1,4 @@
-using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverters.MSPowerPoint
 {

@@ -64,7 +64,7 @@ namespace RentaZo.Termbase.TBAddin {
 
         private TBAddinManager() {
             List<TBAddinInfo> _directors = new List<TBAddinInfo>();
-            foreach(RentaZo.Common.Framework.Modules.IModule m in ModuleManager.Instance.GetModules(null)) {
+            foreach(IModule m in ModuleManager.Instance.GetModules(null)) {
                 IPluginDirector director = m as IPluginDirector;
                 if (director != null) {
                     _directors.Add(new TBAddinInfo(director));

@@ -43,7 +43,7 @@ public partial class MaintenanceSession : IMaintenanceSession, ITryDisposable
 		// The guid is assigned before registration because TryDispose unregisters by the same
 		// value.
 		Guid guid = (m_Guid = Guid.NewGuid());
-		GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.ApplicationOwned, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.GlobalHeavyResource);
+		GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.One, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.TM);
 		if (m_MyTranslationMemory.m_UseContext)
 		{
 			m_SegmentXml = new SegmentXml();
@@ -67,7 +67,7 @@ public partial class MaintenanceSession : IMaintenanceSession, ITryDisposable
 	{
 		var isDisposFinished = false;
 		// Direct disposal runs only when the lifecycle manager call returns false.
-		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.GlobalHeavyResource, ref isDisposFinished))
+		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TM, out isDisposFinished))
 		{
 			GC.KeepAlive(this);
 			return isDisposFinished;

@@ -70,7 +70,7 @@ public partial class ModifSession : ITryDisposable
 		{
 			m_ParentActivityScope = parentThreadGuard.GetActivityScope();
 			Guid guid = (m_Guid = Guid.NewGuid());
-			GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.ApplicationOwned, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.GlobalHeavyResource);
+			GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.One, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.TM);
 		}
 		GC.KeepAlive(this);
 	}
@@ -98,7 +98,7 @@ public partial class ModifSession : ITryDisposable
 		// lifecycle manager.
 		if (m_ModifSessionImpl != null)
 		{
-			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.GlobalHeavyResource, ref isDisposFinished))
+			if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TM, out isDisposFinished))
 			{
 				GC.KeepAlive(this);
 				return isDisposFinished;

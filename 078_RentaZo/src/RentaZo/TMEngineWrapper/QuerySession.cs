@@ -67,7 +67,7 @@ public partial class QuerySession : IQuerySession
 	public virtual bool TryDispose()
 	{
 		var isDisposFinished = false;
-		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.GlobalHeavyResource, ref isDisposFinished))
+		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TM, out isDisposFinished))
 		{
 			GC.KeepAlive(this);
 			return isDisposFinished;
@@ -141,7 +141,7 @@ public partial class QuerySession : IQuerySession
 		Guid guid = (m_Guid = Guid.NewGuid());
 		// The guid is stored before registration because TryDispose unregisters by this same
 		// value.
-		GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.ApplicationOwned, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.GlobalHeavyResource, tag, memoryName);
+		GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.One, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.TM, tag, memoryName);
 		GC.KeepAlive(this);
 	}
 

@@ -143,7 +143,7 @@ public partial class QueryWindow : IQueryWindow
 		var isDisposFinished = false;
 		// The lifecycle manager is asked first. Direct disposal runs only when that call returns
 		// false.
-		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.GlobalHeavyResource, ref isDisposFinished))
+		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TM, out isDisposFinished))
 		{
 			GC.KeepAlive(this);
 			return isDisposFinished;

@@ -7,7 +7,7 @@ namespace RentaZo.Common.Framework.Modules
   /// Base for add-in modules. Initialize registers services, and Cleanup unregisters them and then
   /// disposes the module.
   /// </summary>
-  public abstract class ModuleBase : IModule, IDisposable
+  public abstract class ModuleBase : RentaZo.Addins.Common.Framework.IModule, IDisposable
   {
     protected bool disposed;
 

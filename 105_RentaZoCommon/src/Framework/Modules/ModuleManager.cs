@@ -9,6 +9,9 @@ using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using RentaZo.Addins.Common.Framework;
 using RentaZo.Common.Async;
+// The add-ins implement RentaZo.Addins.Common's IModule/IModuleEx, which this namespace's older ones would hide.
+using IAddinModule = RentaZo.Addins.Common.Framework.IModule;
+using IAddinModuleEx = RentaZo.Addins.Common.Framework.IModuleEx;
 
 namespace RentaZo.Common.Framework.Modules
 {
@@ -19,7 +22,7 @@ namespace RentaZo.Common.Framework.Modules
   public class ModuleManager : ModuleManagerBase
   {
     private static LazyEx<ModuleManager> _lazyInstance;
-    private List<IModule> modules = new List<IModule>();
+    private List<IAddinModule> modules = new List<IAddinModule>();
     private List<ModuleInfo> moduleInfos = new List<ModuleInfo>();
     private readonly IModuleEnvironment moduleEnvironment;
     private static HashSet<string> KnownAssembliesToSkipWhileLoading = new HashSet<string>();
@@ -57,7 +60,7 @@ namespace RentaZo.Common.Framework.Modules
     /// </summary>
     public static Task EnsureCreatedAsync() => ModuleManager._lazyInstance.EnsureCreatedSafeAsync();
 
-    public List<IModule> Modules => this.modules;
+    public List<IAddinModule> Modules => this.modules;
 
     public List<ModuleInfo> ModuleInfos => this.moduleInfos;
 
@@ -66,9 +69,8 @@ namespace RentaZo.Common.Framework.Modules
       IModuleEnvironment moduleEnvironment)
     {
       this.moduleEnvironment = moduleEnvironment;
-      // CodeBase is a file URI. Removing 6 characters strips the "file:\" prefix that remains
-      // after GetDirectoryName.
-      string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase).Remove(0, 6);
+      // CodeBase is a file URI; its local path is the folder on Windows and under Mono alike.
+      string directoryName = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
       string path = Path.Combine(directoryName, "..", "..", "Addins", "bin");
       List<string> moduleDirs;
       // When an ../../Addins/bin folder exists, both it and the executing directory are scanned.
@@ -142,7 +144,7 @@ namespace RentaZo.Common.Framework.Modules
     {
       // Only modules are cleared. moduleInfos keeps its entries, so the two lists stop lining up
       // index for index.
-      foreach (IModule module in this.modules)
+      foreach (IAddinModule module in this.modules)
         module.Cleanup();
       this.modules.Clear();
     }
@@ -151,15 +153,15 @@ namespace RentaZo.Common.Framework.Modules
     /// Passing null returns every module. This relies on modules[i] and moduleInfos[i] describing
     /// the same module.
     /// </summary>
-    public IEnumerable<IModule> GetModules(string moduleClassName)
+    public IEnumerable<IAddinModule> GetModules(string moduleClassName)
     {
-      List<IModule> modules = new List<IModule>();
+      List<IAddinModule> modules = new List<IAddinModule>();
       for (int index = 0; index < this.modules.Count; ++index)
       {
         if (moduleClassName == null || this.moduleInfos[index].ModuleClassName == moduleClassName)
           modules.Add(this.modules[index]);
       }
-      return (IEnumerable<IModule>) modules;
+      return (IEnumerable<IAddinModule>) modules;
     }
 
     private bool loadAssemblyModules(
@@ -248,10 +250,10 @@ namespace RentaZo.Common.Framework.Modules
       try
       {
         ModuleInfo moduleInfo = new ModuleInfo(moduleAttr.ClassName, assemblyPath, assembly);
-        IModule module = ModuleManager.CreateModule(moduleInfo);
+        IAddinModule module = ModuleManager.CreateModule(moduleInfo);
         // A TM add-in whose class does not implement IModuleEx is dropped without any error being
         // logged.
-        if (isTMAddin && !(module is IModuleEx))
+        if (isTMAddin && !(module is IAddinModuleEx))
           return;
         // Initialize runs before the module is added, so a module that throws is never recorded.
         // The two lists are only added to together.

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using RentaZo.Addins.Common.Framework;
+using IAddinModule = RentaZo.Addins.Common.Framework.IModule;
 
 namespace RentaZo.Common.Framework.Modules
 {
@@ -32,34 +33,17 @@ namespace RentaZo.Common.Framework.Modules
       return RentaZo.Framework.ModuleManager.IsAddinSigned(assemblyPath, assembly, false);
     }
 
-    public static IModule CreateModule(ModuleInfo moduleInfo)
+    public static IAddinModule CreateModule(ModuleInfo moduleInfo)
     {
       if (moduleInfo.Assembly == null)
         throw new ArgumentException("moduleInfo.Assembly can not be null.");
       object module = moduleInfo.Assembly.CreateInstance(moduleInfo.ModuleClassName);
       if (module == null)
         throw new ApplicationException("The module class could not be created!");
-      IModule created = module as IModule;
+      IAddinModule created = module as IAddinModule;
       if (created == null)
         throw new ApplicationException("The loaded module does not implement the IModule interface.");
       return created;
-    }
-  }
-
-  /// <summary>
-  /// ModuleManager hands its environment to each module it loads.
-  /// </summary>
-  public static class ModuleEnvironmentExtensions
-  {
-    /// <summary>
-    /// A module that takes an environment (the add-ins' IModule) gets it; another one is initialized without.
-    /// </summary>
-    public static void Initialize(this IModule module, IModuleEnvironment environment)
-    {
-      if (module is RentaZo.Addins.Common.Framework.IModule addin)
-        addin.Initialize(environment);
-      else
-        module.Initialize();
     }
   }
 }

@@ -8,7 +8,7 @@ using RentaZo.Common.Framework.Modules;
 using RentaZo.MTInterfaces;
 
 using Bridarix.Utils;
-using IModule = RentaZo.Common.Framework.Modules.IModule;
+using IModule = RentaZo.Addins.Common.Framework.IModule;
 
 namespace RentaZo.TranslationEnvironment.MT.Common
 {

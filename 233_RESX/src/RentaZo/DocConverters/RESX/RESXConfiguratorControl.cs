@@ -4,7 +4,10 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using RentaZo.Common;
+using Localizer = RentaZo.Common.Localizer;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 
 namespace RentaZo.DocConverters.RESX
 {

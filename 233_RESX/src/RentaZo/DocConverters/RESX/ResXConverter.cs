@@ -4,7 +4,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.Common;
+using RentaZo.Common.Application;
 
 namespace RentaZo.DocConverters.RESX
 {
@@ -42,7 +45,7 @@ namespace RentaZo.DocConverters.RESX
 			
 		public override void OpenDocument(string filePath)
 		{
-			ActivationHandler.CheckAuthCode(5000);
+			AuthCodeHandler.CheckAuthCode(5000);
 
 			this.Cancelled = false;
 			this.Progress = 0;
@@ -70,7 +73,7 @@ namespace RentaZo.DocConverters.RESX
 
 		public override void ExportDocument(SegmentCollection segmentedText, string targetPath)
 		{
-			ActivationHandler.CheckAuthCode(5000);
+			AuthCodeHandler.CheckAuthCode(5000);
 
 			string resxToWrite;
 			// Writes the diff content only when incremental export is chosen.
@@ -99,14 +102,14 @@ namespace RentaZo.DocConverters.RESX
 
 		protected override SegmentPartInfo ReplaceCurrentSegmentPartWithID(string segmentPartStringID, int length, int offset)
 		{
-			MessageBoxEx.ShowInvokeMainForm("ReplaceCurrentSegmentPartWithID: " + segmentPartStringID + ", " +
+			MessageBox.Show("ReplaceCurrentSegmentPartWithID: " + segmentPartStringID + ", " +
 				length + ", " + offset);
 			return null;
 		}
 
 		public override void ImportFinished()
 		{
-			ActivationHandler.CheckAuthCode(5000);
+			AuthCodeHandler.CheckAuthCode(5000);
 		}
 
 		public override DocumentConverterConfigurationBase Configuration

@@ -155,7 +155,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
         /// When flag is set true it will print full document, skeleton and translated, when only one file is imported.
         /// </summary>
         [OptionalField]
-        DocumentSplitMode splitDocuments = DocumentSplitMode.SplitSource;
+        DocumentSplitMode splitDocuments = DocumentSplitMode.Split;
         public DocumentSplitMode SplitDocuments
         {
             get { return splitDocuments; }
@@ -610,7 +610,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
                 {
                     // Older files without the attribute load as NoSplit, not the field default
                     // SplitSource, so a missing attribute changes behaviour.
-                    this.splitDocuments = DocumentSplitMode.NoSplit;
+                    this.splitDocuments = DocumentSplitMode.DoNotSplit;
                 }
 
 				if (reader.MoveToAttribute(Att_VersionRestrictionNeeded))

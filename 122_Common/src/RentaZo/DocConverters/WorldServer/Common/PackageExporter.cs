@@ -161,7 +161,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
                     // A whole-file replacement is used for unsplit SDLXLIFF, for an empty result,
                     // or for TagNumber 0, which marks a file that was never split. Splicing
                     // happens only when the file was split and the result has content.
-                    if (config.SplitDocuments == DocumentSplitMode.NotSplit || fileIsEmpty || configs[i].FileInfo.TagNumber == 0)
+                    if (config.SplitDocuments == DocumentSplitMode.DoNotSplit || fileIsEmpty || configs[i].FileInfo.TagNumber == 0)
                     {
                         fileSystem.File.Delete(Path.Combine(tmpFolderPath, config.FileInfo.SourceFileName));
                         fileSystem.File.Move(result, Path.Combine(tmpFolderPath, config.FileInfo.SourceFileName));

@@ -61,7 +61,7 @@ namespace RentaZo.DocConverters.WorldServer.Common
             string packageDirPath = Path.Combine(commonStorageFolder, PackageDirName);
             string worldServerDirPath = Path.Combine(commonStorageFolder, WorldServerDirName);
 
-            if (commonConfig.Zipped || commonConfig.SplitDocuments == DocumentSplitMode.ByFile)
+            if (commonConfig.Zipped || commonConfig.SplitDocuments == DocumentSplitMode.Split)
             {
                 // The existence of "pack" is the marker that splitting has already been done, so
                 // later sections of the same package reuse the existing files.

@@ -23,6 +23,7 @@ using RentaZo.Common.Application;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.TranslationMemory;
+using AppPreferences = RentaZo.Controls.Application.GlobalSettings.AppPreferences;
 
 namespace RentaZo.ClientBackup.Logic.Backup
 {

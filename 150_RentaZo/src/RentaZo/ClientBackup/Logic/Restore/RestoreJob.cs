@@ -35,6 +35,9 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using AppPreferences = RentaZo.Controls.Application.GlobalSettings.AppPreferences;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
+using LightResourcePath = RentaZo.Controls.ResFx.LightResourcePath;
 
 namespace RentaZo.ClientBackup.Logic.Restore
 {
