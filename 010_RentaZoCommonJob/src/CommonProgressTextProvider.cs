@@ -46,6 +46,13 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.DoneConverting:
 					resourceKey = "Common.DoneConverting";
 					break;
+				case CommonProgressTexts.TaskStarted:
+				case CommonProgressTexts.PhaseStart:
+				case CommonProgressTexts.PhaseEnd:
+				case CommonProgressTexts.ConfirmedZero:
+				case CommonProgressTexts.Start:
+					resourceKey = "Common." + t;
+					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value
 				// must be added to this switch.
 				default:

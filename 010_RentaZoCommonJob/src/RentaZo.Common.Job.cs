@@ -572,7 +572,14 @@ namespace RentaZo.Common.Job
         DotEllipsis,
         // 105's ResourceImporterFromZip: the phase of converting the zipped entries, and its end.
         Converting,
-        DoneConverting
+        DoneConverting,
+        // 169's TM importer: the task and each phase started, a phase ended, nothing confirmed.
+        TaskStarted,
+        PhaseStart,
+        PhaseEnd,
+        ConfirmedZero,
+        // 169's local TMX exporter: the export started.
+        Start
     }
     #endregion Client-server notifications
 

@@ -14,6 +14,7 @@ using RentaZo.Muse.Common;
 using RentaZo.Muse.Engine;
 using RentaZo.Muse.Lifecycle;
 using RentaZo.Utils.Zip;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Muse
 {

@@ -1,4 +1,3 @@
-using RentaZo.MTInterfaces.Common;
 using RentaZo.Networking.Common.Discussion;
 using RentaZo.Networking.Common.ServerConfig;
 using System;

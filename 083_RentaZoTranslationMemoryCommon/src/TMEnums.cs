@@ -39,7 +39,9 @@ namespace RentaZo.TranslationMemory.Common
         // Names the NGTM engine's property check uses: a value from the set, a list of values from it.
         Predefined = PickListSingle, Dependent = PickListMultiple,
         // Names the duplicate merger (136) uses.
-        SetValue = PickListMultiple, UnconstrainedString = PlainText
+        SetValue = PickListMultiple, UnconstrainedString = PlainText,
+        // The NGTM engine's fixed-choice field (no value list of its own here).
+        FinalChoice = 9
     }
 
     /// <summary>
@@ -52,6 +54,8 @@ namespace RentaZo.TranslationMemory.Common
         HybridTMEngine = -1,
         // Names the engine collection uses.
         ClassicTM = OldTMEngine, Classic = OldTMEngine, NGTM = NGTMEngine, NgtmTMEngine = NGTMEngine,
+        // A TM of no known engine (150's restore skips it).
+        Invalid = -2,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]

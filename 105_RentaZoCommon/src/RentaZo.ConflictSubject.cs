@@ -8,5 +8,7 @@ namespace RentaZo.Common
     Entry,
     Data,
     RemoteData, Resource, PropertyChange, DataChange,
+    // 169's old TM engine: a changed entry (saved by value, not by name).
+    Default = Entry,
   }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using RentaZo.Common;
 
 namespace RentaZo.Controls
 {
@@ -83,7 +84,7 @@ namespace RentaZo.Controls
                 {
                     // Pumping messages keeps the window responsive and lets the Windows Forms
                     // timer fire on this thread; the 300 ms sleep bounds how often the loop polls.
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
                     System.Threading.Thread.Sleep(300);
                 }
                 while (!result.IsCompleted);

@@ -12,6 +12,7 @@ using RentaZo.Security.Client.Login;
 using RentaZo.Security.Client.Login.Oidc;
 using ProtoBuf.Meta;
 using Bridarix.Utils.Net.Proxy;
+using LicenseInUseInfo = RentaZo.Networking.Common.ELMAdmin.LicenseInUseInfo;
 
 namespace RentaZo.Server.Api.Desktop.Model
 {

@@ -27,6 +27,17 @@ namespace NGTM.Model.Commands
                 public string Name { get; private set; }
                 [JsonProperty("location")]
                 public string Location { get; private set; }
+                [JsonProperty("generatedProperties")]
+                public GeneratedPropertiesObject GeneratedProperties { get; private set; }
+
+                /// <summary>
+                /// What the engine keeps of a memory by itself; no state read means a memory of the older format.
+                /// </summary>
+                public class GeneratedPropertiesObject
+                {
+                    [JsonProperty("dbSchemaState")]
+                    public DBSchemaState? DBSchemaState { get; private set; }
+                }
             }
         }
     }

@@ -1,11 +1,29 @@
+using Newtonsoft.Json;
+using NGTM.Model;
+using System.Collections.Generic;
+
 namespace NGTM.Model.Commands
 {
     /// <summary>
     /// Commits editing operations in an editing scope.
-    /// Its members take the engine model's entry, property and settings types, which come in with
-    /// the part that calls them.
     /// </summary>
     public class TMECommit
     {
+        [JsonProperty("name")]
+        public string CommandName { get; private set; }
+        [JsonProperty("TM")]
+        public string TranslationMemoryName { get; private set; }
+        [JsonProperty("scopeHandle")]
+        public string ScopeHandle { get; private set; }
+        [JsonProperty("operations")]
+        public List<TMEOperation> Operations { get; private set; }
+
+        public TMECommit(string tmName, string scopeHandle, List<TMEOperation> operations)
+        {
+            CommandName = "TMECommit";
+            TranslationMemoryName = tmName;
+            ScopeHandle = scopeHandle;
+            Operations = operations;
+        }
     }
 }

@@ -15,6 +15,8 @@ namespace NGTM.Model.Commands
         {
             [JsonProperty("scopeIndex")]
             public int ScopeIndex { get; private set; }
+            [JsonProperty("entry")]
+            public NGTM.Model.Entry Entry { get; private set; }
         }
     }
 }

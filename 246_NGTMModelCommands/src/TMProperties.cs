@@ -23,5 +23,7 @@ namespace NGTM.Model.Commands
         public ulong LastModifiedUTC { get; private set; }
         [JsonProperty("lastUsedUTC")]
         public ulong LastUsedUTC { get; private set; }
+        [JsonProperty("currentEditorCount")]
+        public int CurrentEditorCount { get; private set; }
     }
 }

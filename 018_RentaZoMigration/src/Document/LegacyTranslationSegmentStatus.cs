@@ -209,7 +209,7 @@ namespace RentaZo.Migration.Document
 				flags = (ushort)(flags + 4096);
 			// The error and warning lists (bits 64 and 128) are flagged but never written here,
 			// yet CompactLoad reads them back when those bits are set.
-			buf.Write2ByteUint ((uint) flags);
+			buf.Write2ByteUint ((int) flags);
 
 			// The order of the StringID and Note fields must match the bit order that CompactLoad
 			// reads.

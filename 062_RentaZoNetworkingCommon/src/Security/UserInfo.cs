@@ -5,19 +5,17 @@ namespace RentaZo.Networking.Common.Security
 {
     /// <summary>A user account of the server as the security manager lists, reads and updates it.</summary>
     [Serializable]
-    public class UserInfo
+    public class UserInfo : UserGroupBaseInfo
     {
-        public Sid Sid { get; set; }
         public string UserName { get; set; }
         public string FullName { get; set; }
         public string EmailAddress { get; set; }
         public string PhoneNumber { get; set; }
         public string MobilePhoneNumber { get; set; }
         public string Address { get; set; }
-        public bool Disabled { get; set; }
         public short Flags { get; set; }
-        public OriginType OriginType { get; set; }
         public UserPackageWorkflowType PackageWorkflowType { get; set; }
+        public override UserOrGroup UserOrGroup => UserOrGroup.User;
 
         /// <summary>A shallow copy: edits to the copy's own properties leave this user untouched.</summary>
         public UserInfo Clone() => (UserInfo)MemberwiseClone();

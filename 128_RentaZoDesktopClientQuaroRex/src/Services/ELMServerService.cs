@@ -4,7 +4,7 @@ using Bridarix.Utils.WCF.Server;
 using RentaZo.Activator.Common;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.HttpApiClient.Abstractions;
-using RentaZo.Licensing.Common.Request;
+using RentaZo.Licensing.Common;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Server.Api.Desktop.Model.Networking.Common.ELMAdmin;
 using Microsoft.Extensions.Logging;

@@ -29,6 +29,8 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         /// Route prefix joined to each endpoint name, e.g. "security-manager/list-users".
         /// </summary>
         private const string apiUrl = "security-manager";
+        public SecurityManagerService(ILogger<SecurityManagerService> logger, IApiClient client, ICompatibilityServiceAwaiter awaiter,
+            ICompatibilityService<IAuthorizationManager> ag) : base(logger, client, awaiter) { this.ag = ag; }
         /// <summary>
         /// Null because requests go through the HTTP API client, not a contract endpoint address.
         /// </summary>

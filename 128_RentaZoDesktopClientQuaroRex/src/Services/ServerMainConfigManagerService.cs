@@ -26,7 +26,6 @@ using Newtonsoft.Json;
 using RentaZo.Networking.Common.BroadcastMessages;
 using ProtoBuf;
 using ProtoBuf.Meta;
-using RentaZo.Server.Api.Desktop.AppModel;
 using Microsoft.Extensions.Logging;
 using RentaZo.HttpApiClient.Abstractions;
 

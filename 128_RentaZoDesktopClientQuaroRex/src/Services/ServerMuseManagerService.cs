@@ -11,7 +11,6 @@ using System.Reflection;
 using Bridarix.Utils.WCF.Server;
 using ProtoBuf;
 using ProtoBuf.Meta;
-using RentaZo.Server.Api.Desktop.AppModel;
 using Microsoft.Extensions.Logging;
 using RentaZo.HttpApiClient.Abstractions;
 

@@ -13,6 +13,7 @@ using RentaZo.Networking.BLL.TranslationMemory;
 using RentaZo.Networking.Common;
 using RentaZo.Security.Model;
 using RentaZo.TranslationMemory.Common;
+using TMRepository = RentaZo.TranslationMemory.Common.TMRepository;
 
 using Bridarix.Utils.WCF.Server;
 using RentaZo.Common.ResFx;

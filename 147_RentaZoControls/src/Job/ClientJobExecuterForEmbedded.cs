@@ -50,6 +50,19 @@ namespace RentaZo.Controls.Job
             return waitAndEnd(embeddingJob, serverJobId, onChange, removeJobWhenFinished);
         }
 
+        /// <summary>
+        /// Follows a job already started on the server that may finish there without this client: the wait
+        /// ends when the embedding job is cancelled, but the server job is not cancelled with it;
+        /// removeJobWhenFinished ends the finished server job and returns its result.
+        /// </summary>
+        public static object RegisterServerJobAsFinishableWithoutClient(JobBase embeddingJob, string serverUrl, Guid serverJobId,
+            bool includeInListing, bool removeJobWhenFinished)
+        {
+            ClientJobManager.Instance.RegisterServerJob(serverUrl, serverJobId, includeInListing);
+            ClientJobManager.Instance.WaitForJobToFinish(serverJobId, false, false, () => embeddingJob.JobInfo.IsCancelled);
+            return removeJobWhenFinished && !embeddingJob.JobInfo.IsCancelled ? ClientJobManager.Instance.EndJob(serverJobId) : null;
+        }
+
         private static object waitAndEnd(JobBase embeddingJob, Guid jobId, ClientJobManager.JobChangedDelegate onChange, bool endJob)
         {
             if (onChange != null)

@@ -101,7 +101,7 @@ namespace RentaZo.Controls.Job
             // Closing an unfinished job's dialog means it was hidden, so the task list is opened
             // on that job unless the caller turned this off.
             if (!this.JobInfo.IsExecutionFinished && this.showJobsListFormWhenHidden)
-                ClientJobManager.Instance.ShowTaskTrackerWindow(this.JobInfo.JobId);
+                TaskTrackerView.ShowTaskTrackerWindow(this.JobInfo.JobId);
             // Later invokes block again until the dialog is shown once more.
             this.progressFormShowedSignal.Reset();
         }

@@ -21,7 +21,7 @@ namespace RentaZo.Controls.Job
 		}
 
 		private TaskTrackerManager()
-			: base(new TaskTrackerPersistenceHelper(), ClientJobManager.Instance)
+			: base(new TaskTrackerPersistenceHelper(), new ClientJobManagerAdapter(ClientJobManager.Instance))
 		{
 		}
 

@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows;
 using RentaZo.Common;
 using RentaZo.Common.Job;
-using RentaZo.Controls.DialogService;
 using RentaZo.Controls.WPF;
 using RentaZo.Common.Telemetry;
 using GalaSoft.MvvmLight.Command; 
@@ -561,13 +560,13 @@ namespace RentaZo.Controls.Job
             return res;
         }
 
-        private void onJobsChanged(ChangedJobs changes)
+        private void onJobsChanged(JobChangesInfo changes)
         {            
             lock (changedJobs)
             {
                 foreach (var item in changes.JobsChanged)
                 {
-                    changedJobs[item.JobInfo.JobId] = item;
+                    changedJobs[item.JobId] = new ChangedJob(item);
                 }
             }
         }    

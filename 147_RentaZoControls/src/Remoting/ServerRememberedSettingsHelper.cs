@@ -1,3 +1,4 @@
+using RentaZo.Common.Remoting;
 using RentaZo.Networking.Common.ServerConfig;
 using System;
 using System.IO;

@@ -1237,7 +1237,7 @@ namespace RentaZo.Controls.ResFx
 						GetLatestAllJob job = new GetLatestAllJob(ThreadParentFormHelper.CurrentThreadsParentForm, urlOfServer, pair.Value);
 						job.BeginExecute();
 						jobCount++;
-						ClientJobManager.Instance.ShowTaskTrackerWindow(job.JobInfo.JobId);
+						TaskTrackerView.ShowTaskTrackerWindow(job.JobInfo.JobId);
 					}
 				}
 				return true;

@@ -1,7 +1,8 @@
 using RentaZo.Common;
+using RentaZo.Common.Job;
 using RentaZo.Controls.Job;
 using RentaZo.Security;
-using RentaZo.Security.Client.WCF.WcfClientHelper;
+using static RentaZo.Security.Client.WCF.WcfClientHelper;
 using System;
 using System.Collections.Concurrent;
 using System.Windows.Forms;

@@ -9,7 +9,12 @@ namespace RentaZo.Controls.ServerSelector
         OpenedLocalCopy,
         OpenedWindow,
         ServerSelector,
-        BackgroundTask
+        BackgroundTask,
+        OpenedServerWindow,
+        Dashboard,
+        OnlineProjectView,
+        ConnectServerProject,
+        CheckoutProject
     }
 
     /// <summary>

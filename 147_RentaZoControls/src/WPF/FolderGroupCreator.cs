@@ -1,4 +1,3 @@
-using RentaZo.Controls.ResourceViewer;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;

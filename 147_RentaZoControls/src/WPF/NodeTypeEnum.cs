@@ -11,6 +11,7 @@ namespace RentaZo.Controls.WPF
         ImageNode,
         SliceNode,
         VendorNode,
-        PackageNode
+        PackageNode,
+        Node
     }
 }

@@ -1,3 +1,4 @@
+using RentaZo.Common.Remoting;
 using System;
 using System.Collections.Generic;
 using System.Linq;

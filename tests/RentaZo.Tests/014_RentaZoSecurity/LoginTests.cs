@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.ServiceModel;
 using Bridarix.Utils.WCF;
 using Microsoft.Extensions.DependencyInjection;
@@ -6,6 +8,7 @@ using ProjectServer;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
+using RentaZo.Common.Remoting;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.Security;
 using RentaZo.Security.Client;
@@ -22,27 +25,42 @@ namespace RentaZo.Tests
             public bool ServerSupportsDuplex(string serverUrl) => false;
         }
 
-        [Fact]
-        public void LoginClient_AcceptsKnownUser_RefusesWrongPassword()
+        // The server objects over plain HTTP (the stand-in's binding), at the address the client builds from the server address.
+        private class Channels : IRemotingObjectFactory
         {
-            MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddSingleton<IServerKeyProvider, ServerKeys>());
+            public bool IsWebServer => false;
+            public T GetRemoteObject<T>(string serverAddress, string name, RemotingGuiBehavior guiBehavior) => new ChannelFactory<T>(new BasicHttpBinding(),
+                ClientAddressHelper.GetEndpointAddressOnClient(serverAddress, new ConnectionBindingInfo(BindingProtocol.BasicHttp, false), -1, name)).CreateChannel();
+            public T GetRemoteObjectWeb<T>(string serverAddress, string name) => GetRemoteObject<T>(serverAddress, name, RemotingGuiBehavior.Normal);
+            public IAuthorizationManager GetAuthorizationManager(string serverAddress, RemotingGuiBehavior guiBehavior) => throw new NotSupportedException();
+            public IAuthenticationProvider GetAuthenticationProvider(string serverAddress, RemotingGuiBehavior guiBehavior) =>
+                GetRemoteObject<IAuthenticationProvider>(serverAddress, RemotingObjectFactory.AuthenticationProviderServerObjectName, guiBehavior);
+        }
+
+        [Fact]
+        public void ClientSessionManager_LogsInKnownUser_RefusesWrongPassword()
+        {
+            MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddSingleton<IServerKeyProvider, ServerKeys>()
+                .AddSingleton<IRemotingObjectFactory, Channels>());
             // The client reports the program's version (the entry assembly's, through the activator) to the server.
             ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(ProductGroups.prgRentaZo));
 
             using (var server = new StandInServer(new Dictionary<string, string> { { "anna", "s3cret" } }))
             {
-                // The server address the user enters; the client builds the service endpoint from it.
-                var address = ClientAddressHelper.GetEndpointAddressOnClient(server.ServerUrl,
-                    new ConnectionBindingInfo(BindingProtocol.BasicHttp, false), -1, "AuthenticationProvider");
-                var client = new LoginClient(new ChannelFactory<IAuthenticationProvider>(new BasicHttpBinding(), address).CreateChannel());
+                // The client's session manager with its own login client factory and a session store of its own.
+                var sessions = new ClientSessionManagerLogic(true, null, new LoginClientFactory(), new ClientSessionStore(Path.GetTempFileName()));
+                var url = server.ServerUrl;
 
-                var accepted = client.Login(new WinFormsClientLoginParam("anna", "s3cret", false, LoginMode.UserName));
-                Assert.Equal(AuthenticationResult.Success, accepted.AuthResult);
-                Assert.True(accepted.SessionKey.IsValid());
-
-                var refused = client.Login(new WinFormsClientLoginParam("anna", "wrong", false, LoginMode.UserName));
+                var refusedKey = sessions.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "wrong"), out var refused);
                 Assert.Equal(AuthenticationResult.InvalidPassword, refused.AuthResult);
-                Assert.False(refused.SessionKey.IsValid());
+                Assert.False(refusedKey.IsValid());
+                Assert.False(sessions.HasValidActiveSession(url));
+
+                var key = sessions.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "s3cret"), out var accepted);
+                Assert.Equal(AuthenticationResult.Success, accepted.AuthResult);
+                Assert.True(key.IsValid());
+                Assert.True(sessions.HasValidActiveSession(url));
+                Assert.Equal("anna", sessions.GetUserName(url));
             }
         }
     }

@@ -7,6 +7,8 @@ namespace Bridarix.Utils.WCF.Server
 	{
 		Both,
 		DuplexOnly,
-		NonduplexOnly
+		NonduplexOnly,
+		// 128's HelloGatewayService: published on every endpoint.
+		Always = Both
 	}
 }

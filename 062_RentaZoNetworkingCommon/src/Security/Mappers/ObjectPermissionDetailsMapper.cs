@@ -29,7 +29,7 @@ public static class ObjectPermissionDetailsMapper
             (UserOrGroup)dto.UserOrGroup,
             dto.PermissionId,
             dto.ExpirationDate,
-            dto.PcrEnum
+            (RentaZo.Security.PCREnum)dto.PcrEnum
         );
     }
         
@@ -54,7 +54,7 @@ public static class ObjectPermissionDetailsMapper
     /// enumerable overload.
     /// </summary>
     public static IObjectPermissionDetailsCollection? ToModel(
-        ObjectPermissionDetailsDto?[]? dtos)
+        this ObjectPermissionDetailsDto?[]? dtos)
     {
         if (dtos is null)
         {
@@ -80,7 +80,7 @@ public static class ObjectPermissionDetailsMapper
             UserOrGroup = (UserOrGroupDto)model.UserOrGroup,
             PermissionId = model.PermissionId,
             ExpirationDate = model.ExpirationDate,
-            PcrEnum = model.PCREnum
+            PcrEnum = (PcrEnumDto)model.PCREnum
         };
     }
     
@@ -96,13 +96,13 @@ public static class ObjectPermissionDetailsMapper
     /// of the interface returns null.
     /// </summary>
     public static ObjectPermissionDetailsDto?[]? ToDto(
-        IObjectPermissionDetailsCollection model) 
+        this IObjectPermissionDetailsCollection model) 
     {
         if (model is not ObjectPermissionDetailsCollection results)
         {
             return null;
         }
 
-        return results.Select(ToDto).ToArray();
+        return results.Select(r => (r as ObjectPermissionDetails).ToDto()).ToArray();
     }
 }

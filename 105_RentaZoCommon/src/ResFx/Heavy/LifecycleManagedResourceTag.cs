@@ -75,6 +75,11 @@ namespace RentaZo.Common.ResFx.Heavy
         Plugin,
         // 044's TBOperationsHelper: the build session that fills a new termbase with its first entries
         CreateTermbaseWithEntries,
+        // 169's old TM engine: a memory loaded for a query window, its query session, and the
+        // build session that replays offline changes.
+        TranslationMemory,
+        TermBase,
+        OfflineChanges,
         // 209's TBFunctions: the tag of a loaded local termbase.
         HrTab = LoadedTBObject
     }

@@ -249,7 +249,7 @@ namespace RentaZo.CommonControls.RegexAssistant
                                 regexLibrary.AddRegexToCustomLibrary(regexLibraryItem, false);
                             }
                             // Saved once after all items are added, not per item.
-                            regexLibrary.Save(overwriteLabels: true);
+                            regexLibrary.Save(saveLabels: true);
                             // More than one item uses the plural text. 0 or 1 uses the singular,
                             // for example "3" gives plural and "1" does not.
                             MessageBox.Show(string.Format(RentaZoResourceManager.Instance.GetString(regexLibraryItems.Count > 1 ? "RegexAssistantDialog.RegexLibrary.ImportSucceeded.Plural.Text" : "RegexAssistantDialog.RegexLibrary.ImportSucceeded.Text"), regexLibraryItems.Count), RentaZoResourceManager.Instance.GetString("RegexAssistantDialog.RegexLibrary.ImportSucceeded.Title"), MessageBoxButton.OK, MessageBoxImage.Information);
@@ -329,7 +329,7 @@ namespace RentaZo.CommonControls.RegexAssistant
 
                 // Labels were changed on the library's own items, so one save persists all of
                 // them.
-                regexLibrary.Save(overwriteLabels: true);
+                regexLibrary.Save(saveLabels: true);
 
                 // Rebuilds the visible list from the library so the edited labels show up.
                 SearchRegexLibraryItems(SearchText);

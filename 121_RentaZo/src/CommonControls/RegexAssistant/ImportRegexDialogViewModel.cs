@@ -135,7 +135,7 @@ namespace RentaZo.CommonControls.RegexAssistant
                     labels.AddRange(regexLibraryItem.Labels.OrderBy(x => x.Value));
                 }
 
-                item.AddLabels(labels, regular: false);
+                item.AddLabels(labels);
 
                 var resultItem = new RegexLibrarySelectableUIItem
                 {

@@ -828,7 +828,7 @@ namespace RentaZo.CommonControls.RegexAssistant
                         Description = customRegexItem.Description,
                         IsCustomRegex = true
                     };
-                    customRegexUIItem.AddLabels(customRegexItem.Labels, includeColors: true);
+                    customRegexUIItem.AddLabels(customRegexItem.Labels);
 
                     resultItems.Add(customRegexUIItem);
                 }
@@ -896,7 +896,7 @@ namespace RentaZo.CommonControls.RegexAssistant
                     IsCustomRegex = true,
                     IsLastInserted = true
                 };
-                lastUICustomRegexItem.AddLabels(lastCustomRegexItem.Labels, includeColors: true);
+                lastUICustomRegexItem.AddLabels(lastCustomRegexItem.Labels);
 
                 return lastUICustomRegexItem;
             }

@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight;
 using RentaZo.Controls.WorkUnit.Ui;
 using RentaZo.Controls.WPF.Common;
+using ViewModelBase = RentaZo.Controls.WPF.Common.ViewModelBase;
 
 namespace RentaZo.Controls.TransPDF.Ui
 {

@@ -2,7 +2,6 @@ using System;
 using GalaSoft.MvvmLight.Command;
 using System.Windows;
 using RentaZo.Common;
-using WpfR = RentaZo.Controls.WPF.Properties.Resources;
 using RentaZo.Controls.WPF.Common;
 
 namespace RentaZo.Controls.WPF.CategorySelector

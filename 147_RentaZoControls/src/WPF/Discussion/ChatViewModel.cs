@@ -1,6 +1,5 @@
 using System.Windows;
 using RentaZo.Controls.Discussion;
-using RentaZo.Controls.ResourceViewer;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Networking.Common.Discussion;
 

@@ -875,7 +875,7 @@ namespace RentaZo.TranslationMemory
                 return (null, this.CreateAllEntriesQueryWindow(info, windowSize));
             }
 
-            var session = new NGTMQuerySession(this, info.Guid, info.Name);
+            var session = new NGTMQuerySession(this, info.Guid, info.Name, false, false, null, false, 0x7F00000000000000UL, LifecycleManagedResourceTag.QuerySession);
             var queryWindow = session.GetWindow((int)windowSize, sortDimension, sortOrder, filter, duplicateRemovalOptions);
             return (session, queryWindow);
         }

@@ -12,6 +12,7 @@ using NGTM;
 	using Bridarix.Utils;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.TranslationMemory.Common;
+using Roles = RentaZo.CoreStructures.Roles;
 
 
 namespace RentaZo.TranslationMemory

@@ -13,6 +13,7 @@ using Bridarix.Utils.Threading;
 using RentaZo.Common.Diagnostics;
 using RentaZo.CoreStructures.Lookup;
 using Microsoft.Extensions.DependencyInjection;
+using TMException = RentaZo.TranslationMemory.Common.TMException;
 
 namespace RentaZo.TranslationMemory
 {
@@ -374,7 +375,7 @@ namespace RentaZo.TranslationMemory
             BuildSession session = null;
             // Offline changes create unknown properties and pick-list values, and silently drop
             // properties with bad types, so a replay does not fail on schema differences.
-            TMStorageBehavior sb = TMStorageBehavior.CreateConfirm(TMNewPropertyBehavior.CreateNew, TMNewPickListValueBehavior.AllowNew, TMBadPropertyTypeBehavior.SilentDrop);
+            TMStorageBehavior sb = TMStorageBehavior.CreateConfirm(TMNewPropertyBehavior.Expand, TMNewPickListValueBehavior.Expand, TMBadPropertyTypeBehavior.Ignore);
             try
             {
                 session = tm.GetBuildSession(LifecycleManagedResourceTag.OfflineChanges);
@@ -651,7 +652,7 @@ namespace RentaZo.TranslationMemory
                 stopwatch = System.Diagnostics.Stopwatch.StartNew();
 
             BasicLookupParams lookupParams = new BasicLookupParams(segment, precedingSegment, FollowingSegment, contextId,
-                bestOnly, performUnambiguityCheck: false, lscOptions: null);
+                bestOnly, unambiguityCheck: false, lscOptions: null);
             TMHit[] hits = LookupOneItem(querySession, queryInfo, lookupParams).TMHits;
 
             if (registerMeasurement)

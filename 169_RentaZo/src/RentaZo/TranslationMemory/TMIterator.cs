@@ -21,8 +21,8 @@ namespace RentaZo.TranslationMemory
             bool forLongQuery,
             LifecycleManagedResourceTag tag,
             int preferredWindowSize = DefaultWindowSize,
-            Tmd.QueryWindowSortDimension sortDimension = Tmd.QueryWindowSortDimension.Score,
-            Tmd.QueryWindowSortOrder sortOrder = Tmd.QueryWindowSortOrder.Desc,
+            Tmd.QueryWindowSortDimension sortDimension = Tmd.QueryWindowSortDimension.Relevance,
+            Tmd.QueryWindowSortOrder sortOrder = Tmd.QueryWindowSortOrder.Descending,
             Tmd.QueryFilter queryFilter = null,
             uint duplicateRemovalOptions = (uint)Tmd.DuplicateRemovalOptions.None)
         {

@@ -25,7 +25,9 @@ namespace NGTM.Model
         public enum FilterType
         {
             Hard,
-            Soft
+            Soft,
+            // Conditions joined by "or": an editing scope's built-in metadata conditions.
+            Union
         }
     }
 }

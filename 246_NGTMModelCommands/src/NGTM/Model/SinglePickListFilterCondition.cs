@@ -18,7 +18,9 @@ namespace NGTM.Model
 
         public enum SinglePickListOperatorType
         {
-            Is, IsNot
+            Is, IsNot,
+            // The value is one of a list of words (an editing scope's metadata conditions).
+            ManualAsWordListString
         }
     }
 }

@@ -19,20 +19,20 @@ namespace NGTM.Model.Extensions
         {
             switch (cf)
             {
+                // 071's columns: the three text columns (before, in, after the hit) sort by the
+                // source text, the meta column by participants (judgement: 071 names other columns).
                 case ConcordanceSettings.ColumnField.None:
                     return ColumnField.None;
-                case ConcordanceSettings.ColumnField.Paticipants:
+                case ConcordanceSettings.ColumnField.Meta:
                     return ColumnField.Participants;
                 case ConcordanceSettings.ColumnField.Source:
                     return ColumnField.Source;
                 case ConcordanceSettings.ColumnField.Target:
                     return ColumnField.Target;
-                case ConcordanceSettings.ColumnField.SourceText:
+                case ConcordanceSettings.ColumnField.Prefix:
+                case ConcordanceSettings.ColumnField.Middle:
+                case ConcordanceSettings.ColumnField.Suffix:
                     return ColumnField.SourceText;
-                case ConcordanceSettings.ColumnField.DateTime:
-                    return ColumnField.DateTime;
-                case ConcordanceSettings.ColumnField.Custom:
-                    return ColumnField.Custom;
                 default:
                     throw new InvalidCastException();
             }
@@ -55,9 +55,9 @@ namespace NGTM.Model.Extensions
         {
             switch (mf)
             {
-                case ConcordanceSettings.MetaField.Creation:
+                case ConcordanceSettings.MetaField.User:
                     return MetaField.Creation;
-                case ConcordanceSettings.MetaField.Change:
+                case ConcordanceSettings.MetaField.ModifTime:
                     return MetaField.Change;
                 default:
                     throw new InvalidCastException();
@@ -98,14 +98,11 @@ namespace NGTM.Model.Extensions
             // throwing.
             switch (e)
             {
+                // 071's error kinds (judgement): values that cannot be searched are too common words.
                 case ErrorTypes.SearchValuesUnrescueable:
-                    return ConcordanceError.ErrorTypes.SearchValuesUnrescueable;
-                case ErrorTypes.NoSearchHits:
-                    return ConcordanceError.ErrorTypes.NoSearchHits;
-                case ErrorTypes.NoSearchableTranslationAvailable:
-                    return ConcordanceError.ErrorTypes.NoSearchableTranslationAvailable;
+                    return ConcordanceError.ErrorTypes.TooManySimilarWords;
                 default:
-                    return ConcordanceError.ErrorTypes.NoSearchableTranslationAvailable;
+                    return ConcordanceError.ErrorTypes.Unknown;
             }
         }
 

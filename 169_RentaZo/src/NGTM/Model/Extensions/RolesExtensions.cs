@@ -46,7 +46,7 @@ namespace NGTM.Model.Extensions
         /// the all-roles mask and when no role qualifies.
         /// </summary>
         public static Roles[] RoleFilterMaskToNGTMRoleArray(
-            ulong RoleFilterMask)
+            this ulong RoleFilterMask)
         {
             if (RoleFilterMask == RoleMaskAll)
             {

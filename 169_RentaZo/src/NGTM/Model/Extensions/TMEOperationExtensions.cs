@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Bridarix.Utils;
-using RentaZo.StringUtils;
+// using RentaZo.StringUtils; (no part holds this namespace; nothing of it is used here)
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TMEngineWrapper;
 using NGTM.Model.Extensions;
@@ -23,11 +23,12 @@ namespace NGTM.Model.Extensions
         {
             switch (v)
             {
-                case TMOperation.ScopeTypes.OperationToLimitedToPosIXs:
+                // 083's scope kinds: a bit set of positions, the positions excluded, the positions included.
+                case TMOperation.ScopeTypes.bitset:
                     return OperationScope.OperationScopeTypes.OperationToLimitedToPosIXs;
-                case TMOperation.ScopeTypes.Exclusion:
+                case TMOperation.ScopeTypes.exclusive:
                     return OperationScope.OperationScopeTypes.Exclusion;
-                case TMOperation.ScopeTypes.InclusionLimitedToPosIXs:
+                case TMOperation.ScopeTypes.inclusive:
                     return OperationScope.OperationScopeTypes.InclusionLimitedToPosIXs;
                 default:
                     throw new ArgumentOutOfRangeException("Unknown TMOperation.ScopeTypes encountered.");
@@ -42,11 +43,11 @@ namespace NGTM.Model.Extensions
         {
             switch (v)
             {
-                case SearchSideTM.Source:
+                case SearchSideTM.source:
                     return TMEOperation.ReplaceAllTypes.Source;
-                case SearchSideTM.Target:
+                case SearchSideTM.target:
                     return TMEOperation.ReplaceAllTypes.Target;
-                case SearchSideTM.Both:
+                case SearchSideTM.source | SearchSideTM.target:
                     return TMEOperation.ReplaceAllTypes.Both;
                 default:
                     throw new ArgumentOutOfRangeException("Unknown SearchSideTM encountered.");
@@ -57,14 +58,11 @@ namespace NGTM.Model.Extensions
         {
             switch (v)
             {
-                case TMOperation.TagTypesToRemove.AllTags:
+                // 083's kinds: all tags, or the one named; its inline-only and own-tags-only kinds have no engine counterpart.
+                case TMOperation.TagTypesToRemove.All:
                     return TMEOperation.TagRemoveTypes.AllTags;
-                case TMOperation.TagTypesToRemove.IgnorePositionCountAllTags:
-                    return TMEOperation.TagRemoveTypes.IgnorePositionCountAllTags;
-                case TMOperation.TagTypesToRemove.SpecificTag:
+                case TMOperation.TagTypesToRemove.Individual:
                     return TMEOperation.TagRemoveTypes.SpecificTag;
-                case TMOperation.TagTypesToRemove.SpecificTagIgnorePositionCount:
-                    return TMEOperation.TagRemoveTypes.SpecificTagIgnorePositionCount;
                 default:
                     throw new ArgumentOutOfRangeException("Unknown TMOperation.TagTypesToRemove encountered.");
             }
@@ -81,9 +79,9 @@ namespace NGTM.Model.Extensions
             {
                 case TMPropertyTypes.Date:
                     return MetaItem.MetaType.Date;
-                case TMPropertyTypes.Picklist:
+                case TMPropertyTypes.PickListSingle:
                     return MetaItem.MetaType.Picklist;
-                case TMPropertyTypes.Note:
+                case TMPropertyTypes.PickListMultiple:
                     return MetaItem.MetaType.Note;
                 case TMPropertyTypes.FinalChoice:
                     return MetaItem.MetaType.FinalChoicePicklist;
@@ -102,13 +100,13 @@ namespace NGTM.Model.Extensions
         {
             switch (v)
             {
-                case QueryWindowSortDimension.ByScore:
+                case QueryWindowSortDimension.Relevance:
                     return TMESortOrder.ByScore;
-                case QueryWindowSortDimension.BySource:
+                case QueryWindowSortDimension.Source:
                     return TMESortOrder.BySource;
-                case QueryWindowSortDimension.ByTarget:
+                case QueryWindowSortDimension.Target:
                     return TMESortOrder.ByTarget;
-                case QueryWindowSortDimension.ByModifedDate:
+                case QueryWindowSortDimension.Modified:
                     return TMESortOrder.ByModifiedDate;
                 default:
                     return TMESortOrder.ByScore;
@@ -247,18 +245,18 @@ namespace NGTM.Model.Extensions
 
                 switch (operation.opType)
                 {
-                    case TMOperation.OpTypes.Insert:
+                    case TMOperation.OpTypes.New:
                         // Insert and Update differ only in the isInsert flag passed to the entry
                         // conversion.
-                        return new TMEOperation(opScope, operation.Entry.ToNGTMEntry(isInsert: true));
+                        return new TMEOperation(opScope, operation.Entry.ToNGTMEntry(isNew: true));
 
-                    case TMOperation.OpTypes.Update:
-                        return new TMEOperation(opScope, operation.Entry.ToNGTMEntry(isInsert: false));
+                    case TMOperation.OpTypes.Modify:
+                        return new TMEOperation(opScope, operation.Entry.ToNGTMEntry(isNew: false));
 
                     case TMOperation.OpTypes.Delete:
                         return new TMEOperation(opScope);
 
-                    case TMOperation.OpTypes.ReplaceAll:
+                    case TMOperation.OpTypes.Replace:
                         // Without search settings, replace-all runs case-insensitive and matches
                         // inside words as well as whole words.
                         var caseSensitive = false;
@@ -280,10 +278,10 @@ namespace NGTM.Model.Extensions
                             caseSensitive: caseSensitive,
                             onlyWholeWords: onlyWholeWords);
 
-                    case TMOperation.OpTypes.RemoveTags:
+                    case TMOperation.OpTypes.TagRemove:
                         return new TMEOperation(opScope, toTagRemoveTypes(operation.TagType), operation.TagToRemove);
 
-                    case TMOperation.OpTypes.SetMetaData:
+                    case TMOperation.OpTypes.MetaChange:
                         var metaData = new Dictionary<string, MetaItem>();
                         // Four well-known names are moved onto the engine's reserved keys and
                         // marked false; every other property keeps its name and is marked true, as

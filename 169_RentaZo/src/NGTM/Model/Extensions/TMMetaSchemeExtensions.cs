@@ -30,10 +30,10 @@ namespace NGTM.Model.Extensions
                     case TMPropertyTypes.Text:
                         type = MetaItem.MetaType.Text;
                         break;
-                    case TMPropertyTypes.Note:
+                    case TMPropertyTypes.PickListMultiple:
                         type = MetaItem.MetaType.Note;
                         break;
-                    case TMPropertyTypes.Picklist:
+                    case TMPropertyTypes.PickListSingle:
                         type = MetaItem.MetaType.Picklist;
                         break;
                     case TMPropertyTypes.Date:

@@ -37,10 +37,10 @@ namespace NGTM.Model.Extensions
                             type = TMPropertyTypes.Date;
                             break;
                         case MetaItem.MetaType.Picklist:
-                            type = TMPropertyTypes.Picklist;
+                            type = TMPropertyTypes.PickListSingle;
                             break;
                         case MetaItem.MetaType.Note:
-                            type = TMPropertyTypes.Note;
+                            type = TMPropertyTypes.PickListMultiple;
                             break;
                         default:
                             var exc = new System.ComponentModel.InvalidEnumArgumentException();
@@ -48,7 +48,7 @@ namespace NGTM.Model.Extensions
                     }
                     // Only Picklist and Note fields carry their value list across; the other types
                     // are built without choices.
-                    if (type == TMPropertyTypes.Picklist || type == TMPropertyTypes.Note)
+                    if (type == TMPropertyTypes.PickListSingle || type == TMPropertyTypes.PickListMultiple)
                     {
                         try
                         {

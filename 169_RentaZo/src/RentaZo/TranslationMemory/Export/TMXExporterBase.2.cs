@@ -7,6 +7,7 @@ using Bridarix.Utils;
 using RentaZo.CoreStructures;
 
 using RentaZo.Common.Application;
+using RentaZo.Common.Activation;
 using RentaZo.Common.Job;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;

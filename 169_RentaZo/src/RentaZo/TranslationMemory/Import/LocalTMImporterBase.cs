@@ -109,7 +109,7 @@ namespace RentaZo.TranslationMemory.Import
                 // Only a critical severity ends the import. Any other TMException is logged
                 // against its line, and the import goes on with the next entry.
                 var result = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(e, null, ref continueMode, null);
-                if (result == ErrorSeverity.CRITICAL)
+                if (result == ErrorSeverity.Critical)
                 {
                     // This flag stops OnImportFinished from running on a session that is left
                     // after a critical error.

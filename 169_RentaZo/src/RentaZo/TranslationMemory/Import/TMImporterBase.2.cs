@@ -10,6 +10,7 @@ using Bridarix.Utils.Application;
 using Bridarix.Utils.Application.ErrorHandling;
 using RentaZo.Common;
 using RentaZo.TMEngineWrapper;
+using TMException = RentaZo.TMEngineWrapper.TMException;
 
 namespace RentaZo.TranslationMemory.Import
 {
@@ -47,7 +48,7 @@ namespace RentaZo.TranslationMemory.Import
             tmParser.PhaseFinished += new PhaseFinishedEventHandler(handlePhaseFinished);
 
             tmParser.SetProgressContext(JobInfo);
-            tmParser.SetImportResult(ImportResult);
+            tmParser.ImportResult = ImportResult;
 
             JobInfo.Description = RentaZoResourceManager.Instance.GetString("TM.Import.Caption");
             JobInfo.HasNonGradualGlobalProgress = true;
@@ -222,10 +223,10 @@ namespace RentaZo.TranslationMemory.Import
                     case TMStorageChanges.NewEntry:
                         ImportResult.TMNewEntries++;
                         break;
-                    case TMStorageChanges.EntryChanged:
+                    case TMStorageChanges.ExistingChanged:
                         ImportResult.TMExistingChanged++;
                         break;
-                    case TMStorageChanges.EntryKept:
+                    case TMStorageChanges.ExistingKept:
                         ImportResult.TMExistingKept++;
                         break;
                     default:
@@ -266,8 +267,8 @@ namespace RentaZo.TranslationMemory.Import
                     Exception = tmEx
                 });
 
-                ContinueMode cont;
-                ErrorSeverity errSev = ExceptionHandlerHelper.CheckIfHasCritical(tmEx, null, out cont);
+                ContinueMode cont = new ContinueMode();
+                ErrorSeverity errSev = ExceptionHandlerHelper.CheckIfHasCritical(tmEx, null, ref cont);
 
                 // Non-critical errors are swallowed so the import continues with the next entry; a
                 // critical one blocks the commit and stops the parse.

@@ -4,7 +4,7 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Engine;
+// using RentaZo.TranslationMemory.Engine; (no part holds this namespace)
 
 namespace RentaZo.TranslationMemory.Import
 {

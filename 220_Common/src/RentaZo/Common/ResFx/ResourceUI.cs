@@ -186,7 +186,11 @@ namespace RentaZo.Common.ResFx
 			JobMessage_Error_RemoteResourceNotFound,
 			// 147's ResourceInProjectManager (opening a named resource, or one of a type)
 			s2969_OpeningNamedResource,
-			s2970_OpeningResource
+			s2970_OpeningResource,
+			// 169's old TM engine and TMOperationsHelper
+			MSG_RESOURCE_NOT_EXIST_IN_TYPE,
+			TM,
+			TM_NOT_FOUND
 		}
 
 		/// <summary>

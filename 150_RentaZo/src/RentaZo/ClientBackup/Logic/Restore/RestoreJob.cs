@@ -452,7 +452,7 @@ namespace RentaZo.ClientBackup.Logic.Restore
         {
             // A TM with an invalid engine type is skipped silently, without a warning or progress
             // step.
-            if (translationMemory.TMEngineType == RentaZoEngineType.Invalid)
+            if (translationMemory.TMEngineType == TMEngineType.Invalid)
             {
                 return;
             }

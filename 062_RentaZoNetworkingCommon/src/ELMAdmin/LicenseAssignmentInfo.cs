@@ -1,0 +1,21 @@
+using System;
+
+namespace RentaZo.Networking.Common.ELMAdmin
+{
+	/// <summary>A licence of a product assigned to a user: when, until when, returned or not, and how.</summary>
+	[Serializable]
+	public class LicenseAssignmentInfo
+	{
+		private Guid licenseId;
+		private Guid userId;
+		private Guid productId;
+		private DateTime? expiry;
+		private string userName;
+		private DateTime? returned;
+		private DateTime assigned;
+		private bool isManual;
+		private LicenseType licenseType;
+
+		public string UserName => userName;
+	}
+}
