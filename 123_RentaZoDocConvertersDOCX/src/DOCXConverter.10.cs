@@ -177,11 +177,11 @@ namespace RentaZo.DocConverters.DOCX
                     // paired tag.
                     if (replacement.LocalName == "sdt")
                     {
-                        replacement.ChangeType(ExITagType.Start);
+                        replacement.ChangeType(ExITagType.Open);
                     }
                     if (replacement.LocalName == "sdtClose")
                     {
-                        replacement.ChangeType(ExITagType.End);
+                        replacement.ChangeType(ExITagType.Close);
                         replacement.RenameTag("sdt");
                     }
 

@@ -115,7 +115,7 @@ namespace RentaZo.DocConverters.DOCX
                 {
                     bookmark.ChangeNameToStructural();
                     ExITagType tagType = GetReorderingTagtype(bookmark);
-                    if (tagType == ExITagType.Simple)
+                    if (tagType == ExITagType.OpenClose)
                     {
                         simpleBookmarkIds.Add(bookmark.GetAttributeValue("id"));
                     }
@@ -139,7 +139,7 @@ namespace RentaZo.DocConverters.DOCX
                 {
                     bookmark.ChangeNameToStructural();
                     ExITagType tagType = GetReorderingTagtype(bookmark);
-                    if (tagType == ExITagType.Simple)
+                    if (tagType == ExITagType.OpenClose)
                     {
                         simpleBookmarkIds.Add(bookmark.GetAttributeValue("id"));
                     }
@@ -162,7 +162,7 @@ namespace RentaZo.DocConverters.DOCX
                     if (!(bookmark.Name != "bmk"))
                     {
                         ExITagType tagType = GetReorderingTagtype(bookmark);
-                        if (tagType == ExITagType.Simple)
+                        if (tagType == ExITagType.OpenClose)
                         {
                             remainingSimpleIds.Add(bookmark.GetAttributeValue("id"));
                         }
@@ -229,7 +229,7 @@ namespace RentaZo.DocConverters.DOCX
                             {
                                 ExITagType tagType = GetReorderingTagtype(bookmark);
                                 string attributeValue = bookmark.GetAttributeValue("id");
-                                if (tagType == ExITagType.Simple && simpleBookmarkIds.Contains(attributeValue))
+                                if (tagType == ExITagType.OpenClose && simpleBookmarkIds.Contains(attributeValue))
                                 {
                                     bookmark.RevertNameFromStructural();
                                 }
@@ -249,7 +249,7 @@ namespace RentaZo.DocConverters.DOCX
                             {
                                 ExITagType tagType = GetReorderingTagtype(bookmark);
                                 string attributeValue = bookmark.GetAttributeValue("id");
-                                if (tagType == ExITagType.Paired && pairedBookmarkIds.Contains(attributeValue))
+                                if (tagType == ExITagType.PairedTag && pairedBookmarkIds.Contains(attributeValue))
                                 {
                                     bookmark.RevertNameFromStructural();
                                 }
@@ -453,14 +453,14 @@ namespace RentaZo.DocConverters.DOCX
 
                 // The last element must be a close tag, or an empty tag whose paired transform
                 // marks it as a closing counterpart. Otherwise it does not end the opening rpr.
-                if (!elementAtLastIdx.IsClose && (!elementAtLastIdx.IsEmpty || !elementAtLastIdx.HasAttribute("transform", fullCheck: false) || elementAtLastIdx.GetTransformType() != ExITagType.Paired))
+                if (!elementAtLastIdx.IsClose && (!elementAtLastIdx.IsEmpty || !elementAtLastIdx.HasAttribute("transform", treatLocal: true) || elementAtLastIdx.GetTransformType() != ExITagType.PairedTag))
                 {
                     break;
                 }
 
                 // Every rpr taking part in this pairing must carry an id. Its absence is treated
                 // as a malformed unit and raised as an exception, not skipped.
-                if (!elementAtLastIdx.HasAttribute("id", fullCheck: false) || !elementAtFirstIdx.HasAttribute("id", fullCheck: false))
+                if (!elementAtLastIdx.HasAttribute("id", treatLocal: true) || !elementAtFirstIdx.HasAttribute("id", treatLocal: true))
                 {
                     throw new Exception("Rprs should have an id attribute");
                 }
@@ -475,14 +475,14 @@ namespace RentaZo.DocConverters.DOCX
                 firstIdx++;
                 lastIdx--;
                 string rprId = null;
-                if (elementAtFirstIdx.HasAttribute("id", fullCheck: false))
+                if (elementAtFirstIdx.HasAttribute("id", treatLocal: true))
                 {
                     rprId = elementAtFirstIdx.GetAttributeValue("id");
                 }
 
                 for (int i = firstIdx; i <= lastIdx; i++)
                 {
-                    if (list[i] is TransUnitElement element && element.Name == "rpr" && element.HasAttribute("id", fullCheck: false) && element.GetAttributeValue("id") == rprId)
+                    if (list[i] is TransUnitElement element && element.Name == "rpr" && element.HasAttribute("id", treatLocal: true) && element.GetAttributeValue("id") == rprId)
                     {
                         // Decrementing lastIdx keeps the upper bound pointing at the same closing
                         // element after the removal shifts the list.
@@ -582,20 +582,20 @@ namespace RentaZo.DocConverters.DOCX
         /// </summary>
         private void StructuralizeWS(List<ITransUnitObject> list)
         {
-            int firstIdx = FindFirstNonFormatingObject(list, 0);
+            int firstIdx = FindFirstNonFormatingObject(list, 0, true);
             if (firstIdx > 0 && firstIdx < list.Count)
             {
                 TransUnitElement openRpr = list[firstIdx] as TransUnitElement;
                 if (openRpr != null && openRpr.Name == "rpr" && !openRpr.IsClose && !openRpr.IsEmpty && openRpr.IsSimpleToken)
                 {
-                    int firstTextIdx = FindFirstNonFormatingObject(list, firstIdx + 1);
+                    int firstTextIdx = FindFirstNonFormatingObject(list, firstIdx + 1, true);
                     if (firstTextIdx > 0 && firstTextIdx < list.Count && list[firstTextIdx] is TransUnitText)
                     {
                         TransUnitText startText = list[firstTextIdx] as TransUnitText;
                         // On success, SeparateStartingWs returns the whitespace and replaces
                         // startText through ref with the remainder. When there is no leading
                         // whitespace it returns null and nothing changes.
-                        TransUnitText startingWs = startText.SeparateStartingWs(ref startText);
+                        TransUnitText startingWs = startText.SeparateStartingWs(out startText);
                         if (startingWs != null)
                         {
                             // Each insert goes at the same index, so the final order is
@@ -603,9 +603,9 @@ namespace RentaZo.DocConverters.DOCX
                             // whitespace then sits before the reopened formatting.
                             list.Insert(firstTextIdx + 1, startText);
                             list.Insert(firstTextIdx + 1, openRpr.Clone());
-                            TransUnitElement emptyRpr = new TransUnitElement("rpr", null, isClose: false, isEmpty: true, isSimpleToken: true, null);
+                            TransUnitElement emptyRpr = new TransUnitElement("rpr", null, true, false, true, null);
                             emptyRpr.AddAttribute(new TransUnitAttribute("id", null, openRpr.GetAttributeValue("id")));
-                            emptyRpr.AddTransformAttribute(ExITagType.Paired);
+                            emptyRpr.AddTransformAttribute(ExITagType.PairedTag);
                             list.Insert(firstTextIdx + 1, emptyRpr);
                             list[firstTextIdx] = startingWs;
                             emptyRpr.ChangeNameToStructural();
@@ -617,7 +617,7 @@ namespace RentaZo.DocConverters.DOCX
 
             // The trailing side needs a closing rpr as the last meaningful object, preceded by
             // text. Any other shape leaves the end unchanged.
-            int lastIdx = FindFirstNonFormatingObject(list, list.Count - 1, findFromStart: false);
+            int lastIdx = FindFirstNonFormatingObject(list, list.Count - 1, increasing: false);
             if (lastIdx <= 0 || lastIdx >= list.Count)
             {
                 return;
@@ -629,20 +629,20 @@ namespace RentaZo.DocConverters.DOCX
                 return;
             }
 
-            int lastTextIdx = FindFirstNonFormatingObject(list, lastIdx - 1, findFromStart: false);
+            int lastTextIdx = FindFirstNonFormatingObject(list, lastIdx - 1, increasing: false);
             if (lastTextIdx <= 0 || lastTextIdx >= list.Count || !(list[lastTextIdx] is TransUnitText))
             {
                 return;
             }
 
             TransUnitText endText = list[lastTextIdx] as TransUnitText;
-            TransUnitText endingWs = endText.SeparateEndingWs(ref endText);
+            TransUnitText endingWs = endText.SeparateEndingWs(out endText);
             if (endingWs != null)
             {
                 // Inserting at the same index three times gives the order text, cloned close rpr,
                 // new open rpr, whitespace, original close rpr.
                 list.Insert(lastTextIdx + 1, endingWs);
-                TransUnitElement reopenRpr = new TransUnitElement("rpr", null, isClose: false, isEmpty: false, isSimpleToken: true, null);
+                TransUnitElement reopenRpr = new TransUnitElement("rpr", null, false, false, true, null);
                 reopenRpr.AddAttribute(new TransUnitAttribute("id", null, closeRpr.GetAttributeValue("id")));
                 list.Insert(lastTextIdx + 1, reopenRpr);
                 list.Insert(lastTextIdx + 1, closeRpr.Clone());
@@ -835,7 +835,7 @@ namespace RentaZo.DocConverters.DOCX
         /// </summary>
         private void GetFormatingFromElement(TransUnitElement element, ref bool formating)
         {
-            if (element.HasAttribute("transform", fullCheck: true))
+            if (element.HasAttribute("transform", treatLocal: false))
             {
                 if (element.GetAttributeValue("transform", true) == "close")
                 {
@@ -851,7 +851,7 @@ namespace RentaZo.DocConverters.DOCX
 
         private void GetFormattingFromVertAlignElement(TransUnitElement vertAlignElement, ref bool subscript, ref bool superscript)
         {
-            if (vertAlignElement.HasAttribute("val", fullCheck: true))
+            if (vertAlignElement.HasAttribute("val", treatLocal: false))
             {
                 VerticalAlignmentType alignment = GetST_VerticalAlignValue(vertAlignElement.GetAttributeValue("val", true));
                 // Exactly one of the two flags can be true. A baseline value clears both.

@@ -1,7 +1,6 @@
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.OpenXML.Common;
-using RentaZo.DocConverters.OpenXMLFramework;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +87,7 @@ namespace RentaZo.DocConverters.DOCX
 								// replacement tag is inserted at startIdx. After i++, scanning
 								// resumes just past that tag.
 								i -= endIdx - startIdx;
-								list.Insert(startIdx, catalog.GetReplacementTagForStructure(structure, memberOfList: true));
+								list.Insert(startIdx, catalog.GetReplacementTagForStructure(structure, true));
 								startIdx = -1;
 								endIdx = -1;
 							}
@@ -640,17 +639,17 @@ namespace RentaZo.DocConverters.DOCX
 			int inserted = 0;
 			if (activeExcludedExternalBeforeMarkup && !activeExcludedExternalAfterMarkup)
 			{
-				list.Insert(rPrIdx, new TransUnitElement("excl-ext", null, is_active: false, close: true, is_simpletoken: true));
+				list.Insert(rPrIdx, new TransUnitElement("excl-ext", null, false, true, true));
 				inserted++;
 			}
 			if (activeExcludedInternalBeforeMarkup && !activeExcludedInternalAfterMarkup)
 			{
-				list.Insert(rPrIdx, new TransUnitElement("excl-int", null, is_active: false, close: true, is_simpletoken: true));
+				list.Insert(rPrIdx, new TransUnitElement("excl-int", null, false, true, true));
 				inserted++;
 			}
 			if (activeHiddenStateBeforeMarkup && !activeHiddenStateAfterMarkup && !configuration.ImportHiddenText)
 			{
-				list.Insert(rPrIdx, new TransUnitElement("hidden", null, is_active: false, close: true, is_simpletoken: true));
+				list.Insert(rPrIdx, new TransUnitElement("hidden", null, false, true, true));
 				inserted++;
 			}
 			return inserted;
@@ -665,17 +664,17 @@ namespace RentaZo.DocConverters.DOCX
 			int inserted = 0;
 			if (!activeHiddenStateBeforeMarkup && activeHiddenStateAfterMarkup && !configuration.ImportHiddenText)
 			{
-				list.Insert(startidx, new TransUnitElement("hidden", null, is_active: false, close: false, is_simpletoken: true));
+				list.Insert(startidx, new TransUnitElement("hidden", null, false, false, true));
 				inserted++;
 			}
 			if (!activeExcludedInternalBeforeMarkup && activeExcludedInternalAfterMarkup)
 			{
-				list.Insert(startidx, new TransUnitElement("excl-int", null, is_active: false, close: false, is_simpletoken: true));
+				list.Insert(startidx, new TransUnitElement("excl-int", null, false, false, true));
 				inserted++;
 			}
 			if (!activeExcludedExternalBeforeMarkup && activeExcludedExternalAfterMarkup)
 			{
-				list.Insert(startidx, new TransUnitElement("excl-ext", null, is_active: false, close: false, is_simpletoken: true));
+				list.Insert(startidx, new TransUnitElement("excl-ext", null, false, false, true));
 				inserted++;
 			}
 			return inserted;
@@ -734,22 +733,22 @@ namespace RentaZo.DocConverters.DOCX
 		{
 			int originalCount = list.Count;
 			TransUnitAttribute closeTransform = new TransUnitAttribute("transform", null, "close");
-			TransUnitElement tag = new TransUnitElement("vertAlign-super", null, is_active: true, close: false, is_simpletoken: true);
+			TransUnitElement tag = new TransUnitElement("vertAlign-super", null, true, false, true);
 			tag.AddAttribute(closeTransform);
 			list.Insert(startindex, tag);
-			tag = new TransUnitElement("vertAlign-sub", null, is_active: true, close: false, is_simpletoken: true);
+			tag = new TransUnitElement("vertAlign-sub", null, true, false, true);
 			tag.AddAttribute(closeTransform);
 			list.Insert(startindex, tag);
-			tag = new TransUnitElement("underline-sng", null, is_active: true, close: false, is_simpletoken: true);
+			tag = new TransUnitElement("underline-sng", null, true, false, true);
 			tag.AddAttribute(closeTransform);
 			list.Insert(startindex, tag);
-			tag = new TransUnitElement("rtl-off", null, is_active: true, close: false, is_simpletoken: true);
+			tag = new TransUnitElement("rtl-off", null, true, false, true);
 			tag.AddAttribute(closeTransform);
 			list.Insert(startindex, tag);
-			tag = new TransUnitElement("i", null, is_active: true, close: false, is_simpletoken: true);
+			tag = new TransUnitElement("i", null, true, false, true);
 			tag.AddAttribute(closeTransform);
 			list.Insert(startindex, tag);
-			tag = new TransUnitElement("b", null, is_active: true, close: false, is_simpletoken: true);
+			tag = new TransUnitElement("b", null, true, false, true);
 			tag.AddAttribute(closeTransform);
 			list.Insert(startindex, tag);
 			return list.Count - originalCount;

@@ -39,7 +39,7 @@ namespace RentaZo.DocConverters.DOCX
                     // The text is wrapped here and then falls through to the element branch below,
                     // where w:t or w:delText is treated like any other inside-run element if
                     // InsideRElements lists it.
-                    TransUnitElement transUnitElement = new TransUnitElement(deleteTextTag ? "w:delText" : "w:t", null);
+                    TransUnitElement transUnitElement = new TransUnitElement(deleteTextTag ? "w:delText" : "w:t", null, false);
                     transUnitElement.AddAttribute(new TransUnitAttribute("xml:space", null, "preserve"));
                     transUnitElement.Childs.Add(list[i]);
                     list[i] = transUnitElement;
@@ -70,7 +70,7 @@ namespace RentaZo.DocConverters.DOCX
                                 if (transUnitElement.IsEmpty)
                                 {
                                     var opentype = transUnitElement.GetTransformType();
-                                    isBold = opentype == ExITagType.OpenTag;
+                                    isBold = opentype == ExITagType.Open;
                                 }
                                 else
                                 {
@@ -86,11 +86,11 @@ namespace RentaZo.DocConverters.DOCX
                                     var opentype = transUnitElement.GetTransformType();
                                     if (transUnitElement.LocalName == "vertAlign-sub")
                                     {
-                                        isSubscript = opentype == ExITagType.OpenTag;
+                                        isSubscript = opentype == ExITagType.Open;
                                     }
                                     else if (transUnitElement.LocalName == "vertAlign-super")
                                     {
-                                        isSuperscript = opentype == ExITagType.OpenTag;
+                                        isSuperscript = opentype == ExITagType.Open;
                                     }
                                     else
                                     {
@@ -98,7 +98,7 @@ namespace RentaZo.DocConverters.DOCX
                                         // sets or clears both flags together.
                                         // AddLocalFormatingsToRPr checks subscript first, so
                                         // subscript wins when both flags are set.
-                                        isSubscript = isSuperscript = opentype == ExITagType.OpenTag;
+                                        isSubscript = isSuperscript = opentype == ExITagType.Open;
                                     }
                                 }
                                 else
@@ -134,7 +134,7 @@ namespace RentaZo.DocConverters.DOCX
                                 if (transUnitElement.IsEmpty)
                                 {
                                     var opentype = transUnitElement.GetTransformType();
-                                    isUnderLine = opentype == ExITagType.OpenTag;
+                                    isUnderLine = opentype == ExITagType.Open;
                                 }
                                 else
                                 {
@@ -146,7 +146,7 @@ namespace RentaZo.DocConverters.DOCX
                                 if (transUnitElement.IsEmpty)
                                 {
                                     var opentype = transUnitElement.GetTransformType();
-                                    isItalic = opentype == ExITagType.OpenTag;
+                                    isItalic = opentype == ExITagType.Open;
                                 }
                                 else
                                 {
@@ -202,7 +202,7 @@ namespace RentaZo.DocConverters.DOCX
                         }
                         else
                         {
-                            actRPr = new TransUnitElement("w:rPr", null);
+                            actRPr = new TransUnitElement("w:rPr", null, false);
                         }
 
                         if (tLang)
@@ -259,7 +259,7 @@ namespace RentaZo.DocConverters.DOCX
                         TransUnitElement rPr = (actRPr.Clone() as TransUnitElement);
                         AddLocalFormatingsToRPr(rPr, isBold, isItalic, isUnderLine, isSubscript, isSuperscript, rtl, isHlink);
 
-                        TransUnitElement rTag = new TransUnitElement("w:r", null);
+                        TransUnitElement rTag = new TransUnitElement("w:r", null, false);
                         rTag.Childs.Add(rPr);
                         rTag.Childs.Add(transUnitElement);
 
@@ -277,7 +277,7 @@ namespace RentaZo.DocConverters.DOCX
                             {
                                 if (list[j] is TransUnitText)
                                 {
-                                    TransUnitElement whiteSpacedtextTransUnitElement = new TransUnitElement("w:t", null);
+                                    TransUnitElement whiteSpacedtextTransUnitElement = new TransUnitElement("w:t", null, false);
                                     whiteSpacedtextTransUnitElement.AddAttribute(new TransUnitAttribute("xml:space",
                                         null, "preserve"));
                                     whiteSpacedtextTransUnitElement.AddText(list[j] as TransUnitText);
@@ -292,7 +292,7 @@ namespace RentaZo.DocConverters.DOCX
 
                             if (!wasText)
                             {
-                                TransUnitElement whiteSpacedtextTransUnitElement = new TransUnitElement("w:t", null);
+                                TransUnitElement whiteSpacedtextTransUnitElement = new TransUnitElement("w:t", null, false);
                                 whiteSpacedtextTransUnitElement.AddAttribute(new TransUnitAttribute("xml:space",
                                     null, "preserve"));
                                 whiteSpacedtextTransUnitElement.AddText(
@@ -614,7 +614,7 @@ namespace RentaZo.DocConverters.DOCX
                             }
                             else
                             {
-                                tue.ChangeType(ExITagType.SingleTag);
+                                tue.ChangeType(ExITagType.OpenClose);
                                 tue.RenameTag("w:sdtClose");
                             }
                         }
@@ -749,7 +749,7 @@ namespace RentaZo.DocConverters.DOCX
                                     if (tueOfStructure.Name == "rPrRangeEndIndicator")
                                     {
                                         tueOfStructure.RenameTag("rpr");
-                                        tueOfStructure.ChangeType(ExITagType.CloseTag);
+                                        tueOfStructure.ChangeType(ExITagType.Close);
                                     }
                                 }
                             }

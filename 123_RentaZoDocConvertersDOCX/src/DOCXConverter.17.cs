@@ -173,6 +173,12 @@ namespace RentaZo.DocConverters.DOCX
 			return ConverterExtensions.GetEmbeddedFilesRelativePathList(originalPath, this);
 		}
 
+		// A monolingual filter, as the other ones: the bilingual language check does not apply.
+		public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+		{
+			throw new NotSupportedException();
+		}
+
 		/// <summary>
 		/// Returns null when the document is not a valid bilingual table export, which the caller
 		/// treats as "not this format". A valid document yields one cloned import task per importer
@@ -205,9 +211,9 @@ namespace RentaZo.DocConverters.DOCX
 					// across the whole document is turned off.
 					importTask2.NoSplitJoinForWholeDocument = true;
 					importTask2.ImportOptions.ParsedDocumentBirthId = result.DocumentBirthId;
-					importTask2.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.xRoutingFormat;
+					importTask2.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.TableDocx;
 					importTask2.ImportOptions.CreatorRentaZoVersion = tableDocxImporter.CreatorMQVersion;
-					importTask2.Status = ImportTask.ImportStatus.success;
+					importTask2.Status = ImportTask.ImportStatus.Successful;
 					// An empty tag definition is used because the tags are already carried by the
 					// imported translation rows.
 					importTask2.TagDefinition = TagDefinition.CreateEmpty();

@@ -100,7 +100,7 @@ namespace RentaZo.DocConverters.DOCX
             // The custom track-changes import needs two full passes in this order. PreTrackChanges
             // must finish on every part before TrackChanges starts. Comments are not included in
             // either pass.
-            if (this.configuration.TrackChangesImportType == OpenXMLTrackChangesImportType.CustomImport)
+            if (this.configuration.TrackChangesImportType == OpenXMLTrackChangesImportType.Import)
             {
                 this.processingPhase = DOCXConverter.ProcessingPhase.PreTrackChanges;
                 this.ProcessChangeTrackedFiles(trgFile, transFiles, headerFiles, footerFiles);
@@ -230,7 +230,7 @@ namespace RentaZo.DocConverters.DOCX
             {
                 if (file.Contains("word" + Path.DirectorySeparatorChar + "drawings" + Path.DirectorySeparatorChar + "drawing"))
                 {
-                    this.framework.ProcessFile(file, this.GetChartNSURI(false) + ":userShapes", this.progressHandler);
+                    this.framework.ProcessFile(file, GetChartNSURI(false) + ":userShapes", this.progressHandler);
                 }
             }
             // This pass is skipped only for the used-inline setting. Example: with a setting that
@@ -319,30 +319,11 @@ namespace RentaZo.DocConverters.DOCX
                 {
                     if (file.Contains("word" + Path.DirectorySeparatorChar + "drawings" + Path.DirectorySeparatorChar + "drawing"))
                     {
-                        this.framework.ProcessFile(file, this.GetChartNSURI(false) + ":userShapes", this.progressHandler);
+                        this.framework.ProcessFile(file, GetChartNSURI(false) + ":userShapes", this.progressHandler);
                     }
                 }
             }
         }
-
-        private OpenXMLFramework framework;
-
-        private string[] transfiles;
-
-        private ProgressHandler progressHandler;
-
-        private RelationshipContainer relationshipContainer;
-
-        private readonly DOCXConverterConfiguration configuration;
-
-        private DOCXConverter.ProcessingPhase processingPhase;
-
-        private readonly StyleCatalog styleCatalog;
-
-        private readonly LinearizedElementCollection comments;
-
-        private readonly LinearizedElementCollection endnotes;
-
-        private readonly LinearizedElementCollection footnotes;
+        // (The fields repeated here from DOCXConverter.cs and DOCXConverter.17.cs are declared there.)
     }
 }

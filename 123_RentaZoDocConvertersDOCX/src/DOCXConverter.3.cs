@@ -13,10 +13,7 @@ using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.OpenXML.Common;
 using RentaZo.DocConverters.OpenXML.Framework;
-using RentaZo.DocConverters.XMLHandling;
 
-using RentaZo.DocConverters.XmlTags;
-using RentaZo.DocConverters.Sdk.Options;
 using RentaZo.Languages;
 using RentaZo.Server.Api.DocConverters.Model;
 
@@ -383,7 +380,7 @@ namespace RentaZo.DocConverters.DOCX
                         else if (iTag.Name == scExcludedInternalCatalog.Name || (iTag.Name == "mq:nt" && iTag.Attributes.Count(a => a.Name == "type" && a.Value == "excl") > 0))
                             //This is for XLIFF 2.0.
                             catalog = scExcludedInternalCatalog;
-                        else if (iTag.Name == scFldCharCatalog.Name && iTag.Type != ExITagType.End && !(iTag.Attributes.Length == 1 && iTag.Attributes[0].Name == "val"))
+                        else if (iTag.Name == scFldCharCatalog.Name && iTag.Type != ExITagType.Close && !(iTag.Attributes.Length == 1 && iTag.Attributes[0].Name == "val"))
                             catalog = scFldCharCatalog;
                         else if (iTag.Name == scHiddenCatalog.Name || (iTag.Name == "mq:nt" && iTag.Attributes.Count(a => a.Name == "type" && a.Value == "hidden") > 0))
                         //This is for XLIFF 2.0.
@@ -457,8 +454,8 @@ namespace RentaZo.DocConverters.DOCX
         {
             try
             {
-                bool rejectTrackChanges = configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.DoNotExport
-                    && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.RejectAllTrackChanges;
+                bool rejectTrackChanges = configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.GlobalOptions
+                    && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.Reject;
 
                 drawingMLHelper = new DrawingMLHelper(docExportInfo.LanguagePair, rejectTrackChanges, false);
 
@@ -480,12 +477,12 @@ namespace RentaZo.DocConverters.DOCX
                     // to accept them. They are rejected only when the user asked to reject them.
                     // Otherwise deleted fnt and ent tags are dropped, and only structural and
                     // hyperlink changes are accepted.
-                    if (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.DoExport || (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.DoNotExport && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.AcceptAllTrackChanges))
+                    if (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.ChangeTracked || (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.GlobalOptions && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.Accept))
                     {
                         // status may be null, in which case a null per-segment status is passed.
                         segmentedText[i].AcceptTrackChanges(status == null ? null : status[i]);
                     }
-                    else if(configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.DoNotExport && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.RejectAllTrackChanges)
+                    else if(configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.GlobalOptions && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.Reject)
                     {
                         segmentedText[i].RejectTrackChanges(status == null ? null : status[i]);
                     }
@@ -500,9 +497,9 @@ namespace RentaZo.DocConverters.DOCX
                     {
                         if (tag.Name == "hlnk")
                         {
-                            if (tag.Type == ExITagType.End)
+                            if (tag.Type == ExITagType.Close)
                                 exactHlnkCounter--;
-                            else if (tag.Type == ExITagType.Begin)
+                            else if (tag.Type == ExITagType.Open)
                                 ++exactHlnkCounter;
                         }
 
@@ -565,7 +562,7 @@ namespace RentaZo.DocConverters.DOCX
 
                 // Export writes into a temporary folder and copies to targetPath only at the end.
                 // A failed export therefore does not leave a partial file at the target.
-                using (TempPathHelper.GetTempFolderForScope(ref tempFolderForExport, null))
+                using (TempPathHelper.GetTempFolderForScope(out tempFolderForExport, null))
                 {
                     string newTargetPath = System.IO.Path.Combine(tempFolderForExport, System.IO.Path.GetFileName(targetPath));
                     List<ErrorWarningDescription> errorList = null;
@@ -670,7 +667,7 @@ namespace RentaZo.DocConverters.DOCX
             // and the other export details.
             if (InPreviewCreation)
             {
-                this.docExportInfo = new DocumentExportInfo(docExportInfo.DocumentName, docExportInfo.DocumentGuid, docExportInfo.DocumentBirthId, new LanguagePair(docExportInfo.LanguagePair.Source, new Language("eng")), docExportInfo.ExportExtraInfo, docExportInfo.IsSelectionExport);
+                this.docExportInfo = new DocumentExportInfo(docExportInfo.DocumentName, docExportInfo.DocumentGuid, docExportInfo.DocumentBirthId, new LanguagePair(docExportInfo.LanguagePair.Source, new RentaZo.Languages.Language("eng")), docExportInfo.ExportExtraInfo, docExportInfo.IsSelectionExport);
             }
             else
                 this.docExportInfo = docExportInfo;

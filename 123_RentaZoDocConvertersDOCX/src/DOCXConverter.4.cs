@@ -164,8 +164,8 @@ namespace RentaZo.DocConverters.DOCX
 			return "DOCX Filter";
 		}
 
-		public int MaxProgress { get { return base.MaxProgress; } }
-		public int ProgressN { get { return base.ProgressN; } }
+		public new int MaxProgress { get { return base.MaxProgress; } set { base.MaxProgress = value; } }
+		public new int ProgressN { get { return base.ProgressN; } set { base.ProgressN = value; } }
 
 		public bool CanEmitBreakingWS { get { return base.CanEmitBreakingWS; } }
 
@@ -208,48 +208,34 @@ namespace RentaZo.DocConverters.DOCX
 				throw new Exception("The given source language was not found.");
 			}
 
-			FontSubstitutionData fstData = new FontSubstitutionData();
-			FstScriptFamily scriptFamily = fstData.GetScriptFamily(fstLanguages.First().ScriptFamilyNameEnum);
+			// (148's FontSubstitutionData gives the script family itself, in the names of its ScriptFamiliesEnum.)
+			ScriptFamiliesEnum scriptFamily = fstLanguages.First().ScriptFamilyNameEnum;
 			// The returned name is in {namespace}localName form. A Latin-family language, for
 			// example, gives "{" + WordProcessingMLNSURI + "}hAnsi".
-			switch (scriptFamily.NameEnum)
+			switch (scriptFamily)
 			{
-				case ScriptFamiliesEnum.AllLatinDerivatives1:
-				case ScriptFamiliesEnum.AllLatinDerivatives2:
-				case ScriptFamiliesEnum.AllLatinDerivatives3:
+				case ScriptFamiliesEnum.Latin:
 					return "{" + WordProcessingMLNSURI + "}hAnsi";
 
-				case ScriptFamiliesEnum.Japanese1:
-				case ScriptFamiliesEnum.Japanese2:
-				case ScriptFamiliesEnum.KoreanJoHab:
-				case ScriptFamiliesEnum.KoreanWanSung:
+				case ScriptFamiliesEnum.Japanese:
+				case ScriptFamiliesEnum.Korean:
 					return "{" + WordProcessingMLNSURI + "}eastAsia";
 
-				case ScriptFamiliesEnum.AllArabic:
-				case ScriptFamiliesEnum.AllAramaic:
-				case ScriptFamiliesEnum.AllBengaliAssamese:
-				case ScriptFamiliesEnum.AllCyrillic:
-				case ScriptFamiliesEnum.AllDevanagariMarathiNepaliKonkani_1:
-				case ScriptFamiliesEnum.AllDevanagariMarathiNepaliKonkani_2:
-				case ScriptFamiliesEnum.AllGujarati:
-				case ScriptFamiliesEnum.AllGurmukhi:
-				case ScriptFamiliesEnum.AllHebrew:
-				case ScriptFamiliesEnum.AllKannada:
-				case ScriptFamiliesEnum.AllMalayalam:
-				case ScriptFamiliesEnum.AllOriyaOdia:
-				case ScriptFamiliesEnum.AllOugiurSyriacGeezNsko:
-				case ScriptFamiliesEnum.AllPersian:
-				case ScriptFamiliesEnum.AllSinhala:
-				case ScriptFamiliesEnum.AllTamil:
-				case ScriptFamiliesEnum.AllTibetan:
-				case ScriptFamiliesEnum.AllTelugu_1:
-				case ScriptFamiliesEnum.AllTelugu_2:
-				case ScriptFamiliesEnum.AllThaana:
-				case ScriptFamiliesEnum.AllThai:
-				case ScriptFamiliesEnum.AllUrdu:
-				case ScriptFamiliesEnum.AllVietnamese_1:
-				case ScriptFamiliesEnum.AllVietnamese_2:
-				case ScriptFamiliesEnum.AllVietnamese_3:
+				case ScriptFamiliesEnum.Arabic:
+				case ScriptFamiliesEnum.Bengali:
+				case ScriptFamiliesEnum.Cyrillic:
+				case ScriptFamiliesEnum.Devanagari:
+				case ScriptFamiliesEnum.Gujarati:
+				case ScriptFamiliesEnum.Gurmukhi:
+				case ScriptFamiliesEnum.Hebrew:
+				case ScriptFamiliesEnum.Kannada:
+				case ScriptFamiliesEnum.Malayalam:
+				case ScriptFamiliesEnum.Oriya:
+				case ScriptFamiliesEnum.Ethiopic:
+				case ScriptFamiliesEnum.Sinhala:
+				case ScriptFamiliesEnum.Tamil:
+				case ScriptFamiliesEnum.Telugu:
+				case ScriptFamiliesEnum.Thai:
 				case ScriptFamiliesEnum.Armenian:
 				case ScriptFamiliesEnum.Georgian:
 				case ScriptFamiliesEnum.Greek:

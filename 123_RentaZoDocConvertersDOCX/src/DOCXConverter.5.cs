@@ -1237,7 +1237,7 @@ namespace RentaZo.DocConverters.DOCX
 								// Level text is offered for translation when all formats are
 								// imported, or when only used ones are and the catalog marks this
 								// level as used.
-								if (this.configuration.NumberingFormatImportType == DOCXNumberingFormatImportType.ImportAllNumberingFormats)
+								if (this.configuration.NumberingFormatImportType == DOCXNumberingFormatImportType.ImportAllNumberingFormat)
 								{
 									importNumberingLevel = true;
 								}
@@ -1356,8 +1356,8 @@ namespace RentaZo.DocConverters.DOCX
 								case "mmq-mt":
 									// Hidden math text is collected only when tracked changes are
 									// both configured and requested for this export.
-									bool collectHiddenMathText = this.configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.ExportTrackChanges
-									&& this.docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.WithTrackChanges;
+									bool collectHiddenMathText = this.configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.ChangeTracked
+									&& this.docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.Export;
 
 									LinearizationHelper.CollectMathText(this.framework, orig, mathTexts, collectHiddenMathText);
 									return XmlResponse.ElementRemovalHandled;

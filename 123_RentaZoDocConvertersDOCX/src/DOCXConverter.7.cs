@@ -104,8 +104,8 @@ namespace RentaZo.DocConverters.DOCX
 				bool flag = LanguageData.IsRTL(docExportInfo.LanguagePair.Target);
 				if (!(orig.LocalName == "tblPr"))
 				{
-					TransUnitElement transUnitElement2 = new TransUnitElement("w:pPr");
-					TransUnitElement transUnitElement3 = new TransUnitElement("w:bidi", null, isempty: true, processsingtage: false, later: true);
+					TransUnitElement transUnitElement2 = new TransUnitElement("w:pPr", null, false);
+					TransUnitElement transUnitElement3 = new TransUnitElement("w:bidi", null, true, false, true);
 					transUnitElement3.Attributes.Add(new TransUnitAttribute("w:val", null, (!flag) ? "0" : "1"));
 					transUnitElement2.Childs.Add(transUnitElement3);
 					framework.WriteSubstitutionElement(transUnitElement2, null);
@@ -140,7 +140,7 @@ namespace RentaZo.DocConverters.DOCX
 				orig.MoveToElement();
 				// The comment range start is rebuilt with all its original attributes. When the
 				// comment is known, its text, author and date are added to it.
-				TransUnitElement transUnitElement4 = new TransUnitElement(orig.Name, null, orig.IsEmptyElement, processsingtage: false, later: false, "");
+				TransUnitElement transUnitElement4 = new TransUnitElement(orig.Name, null, orig.IsEmptyElement, false, false, "");
 				while (orig.MoveToNextAttribute())
 				{
 					TransUnitAttribute addable = new TransUnitAttribute(orig.Name, null, orig.Value);
@@ -280,7 +280,7 @@ namespace RentaZo.DocConverters.DOCX
 		public int CreateTagPreview(ExSegment s, string tuid)
 		{
 			int result = 0;
-			if (configuration.ImportType == DOCXImportType.Full)
+			if (configuration.ImportType == DOCXImportType.RentaZo)
 			{
 				// Tag previews are built only for full imports. Any other import type yields 0.
 				return previewCreator.CreateTagPreview(s, tuid, new List<string>(NoPreviewItags), configuration.TabHandling == DOCXTagImportType.SegBreak);
@@ -326,7 +326,7 @@ namespace RentaZo.DocConverters.DOCX
 				list.AddRange(base.FileSystem.Directory.GetFiles(path));
 			}
 			// Inline tags are processed only in the HTML file, and only for full imports.
-			if (configuration.ImportType == DOCXImportType.Full)
+			if (configuration.ImportType == DOCXImportType.RentaZo)
 			{
 				foreach (string item in list)
 				{
@@ -359,7 +359,7 @@ namespace RentaZo.DocConverters.DOCX
 					Encoding encoding = DetectEncoding(item2);
 					// HTML is converted to the ".htmlp" form and the source is deleted. Other
 					// files are moved, replacing any existing copy.
-					Convert2Htmlp(item2, fn + "p", encoding, SourceType.Document, null, ProgressN, ProgressN + num, null);
+					Convert2Htmlp(item2, fn + "p", encoding, SourceType.Docx, null, ProgressN, ProgressN + num, null);
 					base.FileSystem.File.Delete(item2);
 				}
 				else
@@ -467,7 +467,7 @@ namespace RentaZo.DocConverters.DOCX
 				TransUnitElement transUnitElement = tu.Objects[i] as TransUnitElement;
 				if ((transUnitElement.Name == "rpr" || transUnitElement.Name == "struct-rpr") && transUnitElement.HasAttribute("transform"))
 				{
-					transUnitElement.ChangeType(ExITagType.TagSingleSimpleInterp);
+					transUnitElement.ChangeType(ExITagType.OpenClose);
 				}
 			}
 			foreach (ITransUnitObject @object in tu.Objects)
@@ -520,7 +520,7 @@ namespace RentaZo.DocConverters.DOCX
 					{
 						throw new Exception("BR tags should have no content.");
 					}
-					transUnitElement.ChangeType(ExITagType.TagSingleSimpleInterp);
+					transUnitElement.ChangeType(ExITagType.OpenClose);
 				}
 				else
 				{
@@ -568,7 +568,7 @@ namespace RentaZo.DocConverters.DOCX
 					{
 						continue;
 					}
-					TransUnitElement transUnitElement2 = new TransUnitElement("w:sdtOpen");
+					TransUnitElement transUnitElement2 = new TransUnitElement("w:sdtOpen", null, false);
 					TransUnitElement transUnitElement3 = new TransUnitElement("w:sdtClose", null, isempty: true);
 					TransUnitElement transUnitElement4 = null;
 					for (int j = 0; j < transUnitElement.Childs.Count; j++)
@@ -621,9 +621,9 @@ namespace RentaZo.DocConverters.DOCX
 				}
 				if (num >= 0 && num2 >= 0)
 				{
-					TransUnitElement transUnitElement6 = new TransUnitElement("w:sdt");
+					TransUnitElement transUnitElement6 = new TransUnitElement("w:sdt", null, false);
 					transUnitElement6.Childs.AddRange((list[num] as TransUnitElement).Childs);
-					TransUnitElement transUnitElement7 = new TransUnitElement("w:sdtContent");
+					TransUnitElement transUnitElement7 = new TransUnitElement("w:sdtContent", null, false);
 					transUnitElement7.Childs.AddRange(list.GetRange(num + 1, num2 - num - 1));
 					transUnitElement6.Childs.Add(transUnitElement7);
 					list.RemoveRange(num, num2 - num + 1);
@@ -704,7 +704,7 @@ namespace RentaZo.DocConverters.DOCX
 				{
 					// The empty rPr goes first among the run's children. Only top-level runs are
 					// handled.
-					transUnitElement.Childs.Insert(0, new TransUnitElement("w:rPr"));
+					transUnitElement.Childs.Insert(0, new TransUnitElement("w:rPr", null, false));
 				}
 			}
 		}

@@ -565,12 +565,12 @@ namespace RentaZo.DocConverters.DOCX
 						if (rangeindicator == 0)
 						{
 							ExITagType tableRangeelementtype = GetReorderingTagtype(tue);
-							if (tableRangeelementtype == ExITagType.OpenTag)
+							if (tableRangeelementtype == ExITagType.Open)
 							{
 								rangeindicator = 1;
 							}
 
-							if (tableRangeelementtype == ExITagType.CloseTag)
+							if (tableRangeelementtype == ExITagType.Close)
 							{
 								rangeindicator = -1;
 							}
@@ -603,8 +603,8 @@ namespace RentaZo.DocConverters.DOCX
 
 						// The range ends where the tag direction changes. This keeps each range
 						// all closing tags or all opening tags, which the range reorder requires.
-						if (tableRangeelementtype == ExITagType.CloseTag && rangeindicator == 1 ||
-							tableRangeelementtype == ExITagType.OpenTag && rangeindicator == -1)
+						if (tableRangeelementtype == ExITagType.Close && rangeindicator == 1 ||
+							tableRangeelementtype == ExITagType.Open && rangeindicator == -1)
 						{
 							rangeend = i - 1;
 							i--;
@@ -653,10 +653,10 @@ namespace RentaZo.DocConverters.DOCX
 			}
 			else
 			{
-				retval = tue.IsClose ? ExITagType.CloseTag : ExITagType.OpenTag;
+				retval = tue.IsClose ? ExITagType.Close : ExITagType.Open;
 			}
 
-			if (retval == ExITagType.EmptyTag)
+			if (retval == ExITagType.OpenClose)
 			{
 				throw new Exception("Empty elements are not handled yet.");
 			}
@@ -705,22 +705,22 @@ namespace RentaZo.DocConverters.DOCX
 
 				if (tue.Name == insideTagName)
 				{
-					if (tableRangeelementtype == ExITagType.CloseTag)
+					if (tableRangeelementtype == ExITagType.Close)
 					{
 						innerstack.Add(tue);
 					}
-					else if (tableRangeelementtype == ExITagType.OpenTag)
+					else if (tableRangeelementtype == ExITagType.Open)
 					{
 						innerdispersal.Add(tue);
 					}
 				}
 				else if (tue.Name == outsideTagname)
 				{
-					if (tableRangeelementtype == ExITagType.CloseTag)
+					if (tableRangeelementtype == ExITagType.Close)
 					{
 						outerstack.Add(tue);
 					}
-					else if (tableRangeelementtype == ExITagType.OpenTag)
+					else if (tableRangeelementtype == ExITagType.Open)
 					{
 						outerdispersal.Add(tue);
 					}
@@ -777,9 +777,9 @@ namespace RentaZo.DocConverters.DOCX
 					{
 						ExITagType tagtype = tue.GetTransformType();
 
-						if (tagtype == ExITagType.EmptyTag) continue;
+						if (tagtype == ExITagType.OpenClose) continue;
 
-						if (tagtype == ExITagType.OpenTag)
+						if (tagtype == ExITagType.Open)
 						{
 							// Every open id is collected for the whole list before each run of
 							// closes is ordered. The ids in the stack refer to ranges opened
@@ -787,7 +787,7 @@ namespace RentaZo.DocConverters.DOCX
 							string idtoInsert = tue.GetAttributeValue("w:id");
 							closeidstack.Add(idtoInsert);
 						}
-						else if (tagtype == ExITagType.CloseTag)
+						else if (tagtype == ExITagType.Close)
 						{
 							if (closeStart < 0)
 							{
@@ -838,16 +838,16 @@ namespace RentaZo.DocConverters.DOCX
 					{
 						ExITagType tagtype = tue.GetTransformType();
 
-						if (tagtype == ExITagType.EmptyTag) continue;
+						if (tagtype == ExITagType.OpenClose) continue;
 
-						if (tagtype == ExITagType.CloseTag)
+						if (tagtype == ExITagType.Close)
 						{
 							string idtoInsert = tue.GetAttributeValue("w:id");
 							// Insert(0) keeps the ids in document order even though the walk goes
 							// from the end of the list to the start.
 							closeidstack.Insert(0, idtoInsert);
 						}
-						else if (tagtype == ExITagType.OpenTag)
+						else if (tagtype == ExITagType.Open)
 						{
 							if (openStart < 0)
 							{

@@ -322,7 +322,7 @@ namespace RentaZo.DocConverters.DOCX
                             }
 
                             tueCurrent.ChangeType(
-                                ExITagType.SimpleToken);
+                                ExITagType.OpenClose);
                             tueCurrent.AddAttribute(
                                 new TransUnitAttribute(
                                 @"val", null, "\t"));
@@ -378,7 +378,7 @@ namespace RentaZo.DocConverters.DOCX
                                 tueCurrent.RenameTag(@"w:bookmarkEnd");
                             }
                             tueCurrent.ChangeType(
-                                ExITagType.SimpleToken);
+                                ExITagType.OpenClose);
                             break;
 
                         case @"cmt":
@@ -387,14 +387,14 @@ namespace RentaZo.DocConverters.DOCX
                                 tueCurrent.RenameTag(
                                     @"w:commentRangeStart");
                                 tueCurrent.ChangeType(
-                                    ExITagType.SimpleToken);
+                                    ExITagType.OpenClose);
                             }
                             else
                             {
                                 tueCurrent.RenameTag(
                                     @"w:commentRangeEnd");
                                 tueCurrent.ChangeType(
-                                    ExITagType.SimpleToken);
+                                    ExITagType.OpenClose);
                                 string commentidstr = tueCurrent.GetAttributeValue(@"id", true);
 
                                 // For ids in this configured set, no comment reference is

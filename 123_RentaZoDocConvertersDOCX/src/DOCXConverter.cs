@@ -20,6 +20,8 @@ namespace RentaZo.DocConverters.DOCX
         public const string ExtensionDescriptionConst = "DOCX Files (*.docx, *.docm, *.dotx, *.dotm)";
         public const string WordProcessingMLNSURI = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
         public const string WordProcessingShapeMLNSURI = "http://schemas.microsoft.com/office/word/2010/wordprocessingShape";
+        private const string ParagraphName = "p";
+        private const string ParagraphTypeName = "CT_P";
         private OpenXMLFramework framework;
         private string[] transfiles;
         private TransUnit tu;
@@ -134,7 +136,7 @@ namespace RentaZo.DocConverters.DOCX
         /// </summary>
         public override void OpenDocument(string filePath, ImportTask importTask)
         {
-            if (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.RentazoTrackChanges)
+            if (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.GlobalOptions)
             {
                 this.MinRequiredVersion = RentaZo.Common.ServerMinVersions.TrackChanges_MinReqVersion;
             }

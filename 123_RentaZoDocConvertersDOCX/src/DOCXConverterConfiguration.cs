@@ -15,6 +15,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
+using CompatibilityHandlingDuringImport = RentaZo.DocConverters.OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport;
 
 namespace RentaZo.DocConverters.DOCX
 {
@@ -93,17 +94,17 @@ namespace RentaZo.DocConverters.DOCX
 				{
 					case DOCXTagImportType.InlineTag:
 						tag.Inline = true;
-						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.None;
+						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.none;
 						break;
 
 					case DOCXTagImportType.InlineTagSegBreakAfter:
 						tag.Inline = true;
-						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.Always;
+						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.BreakAfterAnyTag;
 						break;
 
 					case DOCXTagImportType.SegBreak:
 						tag.Inline = false;
-						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.None;
+						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.none;
 						break;
 				}
 			}
@@ -128,17 +129,17 @@ namespace RentaZo.DocConverters.DOCX
 				{
 					case DOCXTagImportType.InlineTag:
 						tag.Inline = true;
-						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.None;
+						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.none;
 						break;
 
 					case DOCXTagImportType.InlineTagSegBreakAfter:
 						tag.Inline = true;
-						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.Always;
+						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.BreakAfterAnyTag;
 						break;
 
 					case DOCXTagImportType.SegBreak:
 						tag.Inline = false;
-						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.None;
+						tag.BreakSegmentAfterTagType = XmlTag_v2.SegmentBreakType.none;
 						break;
 				}
 			}
@@ -709,7 +710,7 @@ namespace RentaZo.DocConverters.DOCX
 							// On a parse failure, inline tags are used.
 							if (!Enum.TryParse(reader.Value, out trackChangesImportType))
 							{
-								trackChangesImportType = OpenXMLTrackChangesImportType.InlineTags;
+								trackChangesImportType = OpenXMLTrackChangesImportType.Import;
 							}
 						}
 
@@ -718,7 +719,7 @@ namespace RentaZo.DocConverters.DOCX
 							// On a parse failure, all changes are accepted on export.
 							if (!Enum.TryParse(reader.Value, out trackChangesExportType))
 							{
-								trackChangesExportType = OpenXMLTrackChangesExportType.AcceptAll;
+								trackChangesExportType = OpenXMLTrackChangesExportType.Final;
 							}
 						}
 
@@ -1040,7 +1041,7 @@ namespace RentaZo.DocConverters.DOCX
 			this.UpdateFields = setting.UpdateFields;
 			// The server model has no separate on/off flag. NoImport turns importing off, and any
 			// other option turns it on and selects the comment import type.
-			this.ImportComments = setting.ImportComments != CommentsImportOption.NoImport;
+			this.ImportComments = setting.ImportComments != CommentsImportOption.DoNotImport;
 			this.CommentImportType = ToDocxModel(setting.ImportComments);
 			this.CommentCategory = ToDocxModel(setting.CommentType);
 
@@ -1070,7 +1071,7 @@ namespace RentaZo.DocConverters.DOCX
 				ImportTrackChanges = this.TrackChangesImportType.ToTrackChangesImportType(),
 				ExportTrackChanges = this.TrackChangesExportType.ToTrackChangesExportType(),
 				UpdateFields = this.UpdateFields,
-				ImportComments = this.ImportComments ? ToCommonModel(this.CommentImportType) : CommentsImportOption.NoImport,
+				ImportComments = this.ImportComments ? ToCommonModel(this.CommentImportType) : CommentsImportOption.DoNotImport,
 				CommentType = ToCommonModel(this.CommentCategory),
 				ImportNumberingFormats = ToCommonModel(this.NumberingFormatImportType),
 				IgnoreScriptBasedFormatting = this.IgnoreFontHints,
@@ -1119,7 +1120,7 @@ namespace RentaZo.DocConverters.DOCX
 			{
 				case MarkupType.Inline:
 					return DOCXImportType.Inline;
-				case MarkupType.rentaZo:
+				case MarkupType.Rentazo:
 					return DOCXImportType.RentaZo;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(markupType), markupType, null);
@@ -1130,9 +1131,9 @@ namespace RentaZo.DocConverters.DOCX
 		{
 			switch (specialCharacterImportType)
 			{
-				case SpecialCharacterImportType.SegmentBreak:
+				case SpecialCharacterImportType.NewSegment:
 					return DOCXTagImportType.SegBreak;
-				case SpecialCharacterImportType.InlineTagAndBreakSegment:
+				case SpecialCharacterImportType.InlineTagAndNewSegment:
 					return DOCXTagImportType.InlineTagSegBreakAfter;
 				case SpecialCharacterImportType.InlineTag:
 					return DOCXTagImportType.InlineTag;
@@ -1144,16 +1145,16 @@ namespace RentaZo.DocConverters.DOCX
 		private static ExcludedStyle ToDocxModel(Server.Api.DocConverters.Model.Docx.ExcludedStyle excludedStyle)
 		{
 			// Any type other than External is taken as internal.
-			return new ExcludedStyle(excludedStyle.Name, excludedStyle.Type == StyleType.External);
+			return new ExcludedStyle(excludedStyle.Name, excludedStyle.Type == RentaZo.Server.Api.DocConverters.Model.Docx.StyleType.External);
 		}
 
 		private static DOCXCommentImportType ToDocxModel(CommentsImportOption commentsImportOption)
 		{
 			switch (commentsImportOption)
 			{
-				case CommentsImportOption.TextColor:
+				case CommentsImportOption.AsText:
 					return DOCXCommentImportType.Text;
-				case CommentsImportOption.renraTorment:
+				case CommentsImportOption.AsRenraTorments:
 					return DOCXCommentImportType.RenraTorment;
 				// NoImport and any other value map to Text. The import itself is switched off
 				// through ImportComments, not through this value.
@@ -1173,7 +1174,7 @@ namespace RentaZo.DocConverters.DOCX
 					return CommentCategory.Error;
 				// CommentType.Info pairs with CommentCategory.Warning, and ToCommonModel maps it
 				// back the same way, so the round trip keeps the value.
-				case CommentType.Info:
+				case CommentType.Warning:
 					return CommentCategory.Warning;
 				case CommentType.Other:
 					return CommentCategory.Other;
@@ -1188,9 +1189,9 @@ namespace RentaZo.DocConverters.DOCX
 			{
 				case NumberingFormatType.All:
 					return DOCXNumberingFormatImportType.ImportAllNumberingFormat;
-				case NumberingFormatType.OnlyChanged:
+				case NumberingFormatType.UsedEndOfFile:
 					return DOCXNumberingFormatImportType.ImportUsedNumberingFormats;
-				case NumberingFormatType.OnlyChangedInline:
+				case NumberingFormatType.UsedInline:
 					return DOCXNumberingFormatImportType.ImportUsedNumberingFormatsInline;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(numberingFormatType));
@@ -1204,7 +1205,7 @@ namespace RentaZo.DocConverters.DOCX
 				case DOCXImportType.Inline:
 					return MarkupType.Inline;
 				case DOCXImportType.RentaZo:
-					return MarkupType.rentaZo;
+					return MarkupType.Rentazo;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(importType), importType, null);
 			}
@@ -1215,9 +1216,9 @@ namespace RentaZo.DocConverters.DOCX
 			switch (docxTagImportType)
 			{
 				case DOCXTagImportType.SegBreak:
-					return SpecialCharacterImportType.SegmentBreak;
+					return SpecialCharacterImportType.NewSegment;
 				case DOCXTagImportType.InlineTagSegBreakAfter:
-					return SpecialCharacterImportType.InlineTagAndBreakSegment;
+					return SpecialCharacterImportType.InlineTagAndNewSegment;
 				case DOCXTagImportType.InlineTag:
 					return SpecialCharacterImportType.InlineTag;
 				default:
@@ -1230,7 +1231,7 @@ namespace RentaZo.DocConverters.DOCX
 			return new Server.Api.DocConverters.Model.Docx.ExcludedStyle
 			{
 				Name = excludedStyle.StyleName,
-				Type = excludedStyle.External ? StyleType.External : StyleType.Internal
+				Type = excludedStyle.External ? RentaZo.Server.Api.DocConverters.Model.Docx.StyleType.External : RentaZo.Server.Api.DocConverters.Model.Docx.StyleType.Internal
 			};
 		}
 
@@ -1239,9 +1240,9 @@ namespace RentaZo.DocConverters.DOCX
 			switch (docxCommentImportType)
 			{
 				case DOCXCommentImportType.Text:
-					return CommentsImportOption.TextColor;
+					return CommentsImportOption.AsText;
 				case DOCXCommentImportType.RenraTorment:
-					return CommentsImportOption.renraTorment;
+					return CommentsImportOption.AsRenraTorments;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(docxCommentImportType), docxCommentImportType, null);
 			}
@@ -1256,7 +1257,7 @@ namespace RentaZo.DocConverters.DOCX
 				case CommentCategory.Error:
 					return CommentType.Error;
 				case CommentCategory.Warning:
-					return CommentType.Info;
+					return CommentType.Warning;
 				case CommentCategory.Other:
 					return CommentType.Other;
 				default:
@@ -1271,9 +1272,9 @@ namespace RentaZo.DocConverters.DOCX
 				case DOCXNumberingFormatImportType.ImportAllNumberingFormat:
 					return NumberingFormatType.All;
 				case DOCXNumberingFormatImportType.ImportUsedNumberingFormats:
-					return NumberingFormatType.OnlyChanged;
+					return NumberingFormatType.UsedEndOfFile;
 				case DOCXNumberingFormatImportType.ImportUsedNumberingFormatsInline:
-					return NumberingFormatType.OnlyChangedInline;
+					return NumberingFormatType.UsedInline;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(numberingFormatImportType), numberingFormatImportType, null);
 			}

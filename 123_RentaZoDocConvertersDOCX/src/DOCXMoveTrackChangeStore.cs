@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using RentaZo.DocConverters.ContentProcessing;
 
 using RentaZo.DocConverters.OpenXML.Common;
 
@@ -248,15 +247,15 @@ namespace RentaZo.DocConverters.DOCX
 
             // An explicit Accepted type wins regardless of the global option; the global option is
             // consulted only when the type is FromSettings.
-            if (trChExportType == OpenXMLTrackChangesExportType.Accepted ||
-                (trChExportType == OpenXMLTrackChangesExportType.FromSettings &&
-                globalExpOption == DocumentExportInfo.TrackChangesExport.Accepted))
+            if (trChExportType == OpenXMLTrackChangesExportType.Final ||
+                (trChExportType == OpenXMLTrackChangesExportType.GlobalOptions &&
+                globalExpOption == DocumentExportInfo.TrackChangesExport.Accept))
             {
                 this.AcceptMoveTrackChanges();
                 return;
             }
-            if (trChExportType == OpenXMLTrackChangesExportType.FromSettings &&
-                globalExpOption == DocumentExportInfo.TrackChangesExport.Refused)
+            if (trChExportType == OpenXMLTrackChangesExportType.GlobalOptions &&
+                globalExpOption == DocumentExportInfo.TrackChangesExport.Reject)
             {
                 this.RejectMoveTrackChanges();
                 return;

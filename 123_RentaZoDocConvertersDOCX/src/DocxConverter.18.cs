@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using System.IO;
 using System.Xml.Schema;
-using RentaZoDocConverter;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverters.OpenXML.Common;
 using RentaZo.DocConverters.OpenXML.Framework;
@@ -15,12 +14,10 @@ using RentaZo.Utils.Zip;
 using Bridarix.Utils;
 using RentaZo.DocConverters.XML;
 using EVA = RentaZo.Server.Api.DocConverters.Model;
-using RentaZoLanguages = RentaZo.CoreStructures.Languages;
 using RentaZo.Common;
 using System.Xml.Linq;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
-using DocConverterFramework;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Resources;
 
@@ -114,6 +111,8 @@ namespace RentaZo.DocConverters.DOCX
     {
         public const string LinearizedAttributeIndicator = "mmq-linearized";
         public const string ReplacementAttributeIndicator = "mmq-linearizedrepl";
+        public const string CommentsWrapperTag = "mmq-comments";
+        public const string FootnotesWrapperTag = "mmq-footnotes";
 
         /// <summary>
         /// Only footnotes, endnotes and comments are allowed; any other type throws before a

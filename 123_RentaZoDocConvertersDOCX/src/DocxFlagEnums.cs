@@ -19,7 +19,12 @@ namespace RentaZo.DocConverters.DOCX
         /// <summary>
         /// Treat every tag as structural
         /// </summary>
-        SegBreak
+        SegBreak,
+
+        /// <summary>
+        /// The tag is left as it is (the converter's other version names this setting)
+        /// </summary>
+        DontProcess
     }
 
     /// <summary>
@@ -57,7 +62,17 @@ namespace RentaZo.DocConverters.DOCX
         /// <summary>
         /// F-flag strategy: Import only formats used in document, with max of 9 levels, as inline tags
         /// </summary>
-        ImportUsedNumberingFormatsInline
+        ImportUsedNumberingFormatsInline,
+
+        /// <summary>
+        /// Numbering formats are not imported (the converter's other version names this setting)
+        /// </summary>
+        DoNotImportNumberingFormat,
+
+        /// <summary>
+        /// All numbering formats as inline tags (the converter's other version names this setting)
+        /// </summary>
+        ImportAllAvailableNumberingFormatsInline
     }
     /// <summary>
     /// Chooses whether imported comments become plain text or RentaZo comments.

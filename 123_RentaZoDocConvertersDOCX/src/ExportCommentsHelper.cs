@@ -5,7 +5,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Xml;
 using RentaZo.CoreStructures;
-using RentaZo.Common.Resources.RentaZo.Common.Resources;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.DOCX.Properties;
 using static RentaZo.DocConverterFramework.Sdk.DocumentExportInfo;
@@ -39,18 +38,18 @@ namespace RentaZo.DocConverters.DOCX
                     {
                         switch(comment.Comment.Category)
                         {
-                            case CommentCategoryConstants.Info:
+                            case (byte)CommentCategory.Information:
                                 // A continue inside a switch moves to the next comment. The
                                 // comment gets no id, no tags and no entry in the result.
                                 if(!commentExportBehaviour.ExportInfoLevelComments) continue;
                                 break;
-                            case CommentCategoryConstants.Warning:
+                            case (byte)CommentCategory.Warning:
                                 if (!commentExportBehaviour.ExportWarningLevelComments) continue;
                                 break;
-                            case CommentCategoryConstants.Error:
+                            case (byte)CommentCategory.Error:
                                 if (!commentExportBehaviour.ExportErrorLevelComments) continue;
                                 break;
-                            case CommentCategoryConstants.Other:
+                            case (byte)CommentCategory.Other:
                                 if (!commentExportBehaviour.ExportOtherLevelComments) continue;
                                 break;
                             default:
@@ -70,7 +69,7 @@ namespace RentaZo.DocConverters.DOCX
                         foundCommentIds.Add(id.ToString());
                         id++;
 
-                        if(comment.Comment.AppliesTo == CommentAppliesTo.SelectedText)
+                        if(comment.Comment.AppliesTo == CommentAppliesTo.SourceRange)
                         {
                             // Comment offsets count tags as one position each, while tag positions
                             // leave them out. Subtracting the tags before each end changes the
@@ -180,7 +179,7 @@ namespace RentaZo.DocConverters.DOCX
             // document relationships, or the package will not reference it.
             if (!commentFileExist)
             {
-                docxConverter.FileSystem.File.WriteAllText(commentFilePath, Resources.DefaultCommentFile, Encoding.UTF8);
+                docxConverter.FileSystem.File.WriteAllText(commentFilePath, Properties.Resources.DefaultCommentFile, Encoding.UTF8);
                 // The content types file sits at the package root, two folders above the comments
                 // file.
                 ExtendContentTypes(Path.GetDirectoryName(Path.GetDirectoryName(commentFilePath)), docxConverter.FileSystem);

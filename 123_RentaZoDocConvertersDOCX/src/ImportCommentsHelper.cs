@@ -80,12 +80,11 @@ namespace RentaZo.DocConverters.DOCX
                                           comment.AppliesTo);
         result.__Decoration.AddComment(renraTorment);
 
-        if (comment.AppliesTo == CommentAppliesTo.Range)
+        if (comment.AppliesTo == CommentAppliesTo.SourceRange)
         {
           result.__Decoration.AddOrReplaceSegmentRangeOfOneOwner(
             true,
-            new List<SegmentRange> { new SegmentRange(renraTorment.CommentID, comment.StartPos, comment.Length, result.Source) },
-            DecorationPriority.Modifier_1
+            new List<SegmentRange> { new SegmentRange(renraTorment.CommentID, comment.StartPos, comment.Length, result.Source) }
           );
         }
       }
@@ -119,7 +118,7 @@ namespace RentaZo.DocConverters.DOCX
             Comment = comment.Value.Comment,
             Creator = comment.Value.Creator,
             CreationTime = comment.Value.CreationTime,
-            AppliesTo = CommentAppliesTo.File,
+            AppliesTo = CommentAppliesTo.Document,
             Origin = comment.Value.Origin
           });
 
@@ -138,7 +137,7 @@ namespace RentaZo.DocConverters.DOCX
             Comment = comment.Value.Comment,
             Creator = comment.Value.Creator,
             CreationTime = comment.Value.CreationTime,
-            AppliesTo = CommentAppliesTo.File,
+            AppliesTo = CommentAppliesTo.Document,
             Origin = comment.Value.Origin
           });
         }
@@ -151,7 +150,7 @@ namespace RentaZo.DocConverters.DOCX
             Comment = comment.Value.Comment,
             Creator = comment.Value.Creator,
             CreationTime = comment.Value.CreationTime,
-            AppliesTo = CommentAppliesTo.Range,
+            AppliesTo = CommentAppliesTo.SourceRange,
             StartPos = CharIndex.Zero,
             Length = GetTagPosition(segment, endTag).Value,
             Origin = comment.Value.Origin
@@ -204,8 +203,8 @@ namespace RentaZo.DocConverters.DOCX
                     Comment = it.GetAttr("comment").ValueString,
                     Creator = it.GetAttr("creator").ValueString,
                     CreationTime = new TimeStamp(DateTime.Parse(it.GetAttr("creationtime").ValueString)),
-                    AppliesTo = CommentAppliesTo.File,
-                    Origin = CommentOrigin.Original
+                    AppliesTo = CommentAppliesTo.Document,
+                    Origin = CommentOrigin.SourceFile
                   };
                 }
               }
@@ -244,8 +243,8 @@ namespace RentaZo.DocConverters.DOCX
                     Comment = it.GetAttr("comment").ValueString,
                     Creator = it.GetAttr("creator").ValueString,
                     CreationTime = new TimeStamp(DateTime.Parse(it.GetAttr("creationtime").ValueString)),
-                    AppliesTo = CommentAppliesTo.File,
-                    Origin = CommentOrigin.Original
+                    AppliesTo = CommentAppliesTo.Document,
+                    Origin = CommentOrigin.SourceFile
                   });
                 }
               }
@@ -280,10 +279,10 @@ namespace RentaZo.DocConverters.DOCX
         Comment = tag.GetAttr("comment").ValueString,
         Creator = tag.GetAttr("creator").ValueString,
         CreationTime = new TimeStamp(DateTime.Parse(tag.GetAttr("creationtime").ValueString)),
-        AppliesTo = CommentAppliesTo.Range,
+        AppliesTo = CommentAppliesTo.SourceRange,
         StartPos = startpos,
         Length = len,
-        Origin = CommentOrigin.Original
+        Origin = CommentOrigin.SourceFile
       };
     }
 

@@ -1,13 +1,8 @@
-using rentaZo.Common.Resources.MessageHandling;
-using rentaZo.Common.Diagnostics;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Bridarix.ClientServer.Resources;
 using Aspose.Words;
 using Aspose.Words.Properties;
-using SchemataCreator.XML.Table;
-using SchemataCreator.XML.Table.Docx;
 
 namespace RentaZo.DocConverters.DOCX.TableDocx
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.DocConverters.DOCX.TableDocx
 {
@@ -141,7 +142,7 @@ namespace RentaZo.DocConverters.DOCX.TableDocx
                 metaData += "#MQ-TableDocx-SourcePhoneticGuideWarning";
             }
 
-            var rowMeta = new RowMeta(segmentId, metaData);
+            var rowMeta = new RowMeta(segmentId, metaData, null, null, null);
             var rowDecoration = new RowDecorationImpl();
 
             if (commentCellIndex.HasValue)
@@ -319,7 +320,7 @@ namespace RentaZo.DocConverters.DOCX.TableDocx
             {
                 if (!string.IsNullOrEmpty(comment))
                 {
-                    rowDecoration.AddComment(new RentaZo.CoreStructures.Comment(comment, "Table DOCX", TimeStamp.UtcNow, 0, CommentOrigin.Unknown, CommentAppliesTo.Target));
+                    rowDecoration.AddComment(new RentaZo.CoreStructures.Comment(comment, "Table DOCX", TimeStamp.UtcNow, 0, CommentOrigin.SourceFile, CommentAppliesTo.Target));
                 }
             }
         }
@@ -502,7 +503,7 @@ namespace RentaZo.DocConverters.DOCX.TableDocx
             {
                 var xmlConformText = CreateXmlConformInlineTagText(type, tagContent);
                 // If the text cannot be resolved, the raw XML-like text is kept as the tag name.
-                inlineTag = new SegmentXml().ResolveInline(xmlConformText) ?? new InlineTag(type, xmlConformText, null);
+                inlineTag = new XliffITagParser().ResolveInline(xmlConformText) ?? new InlineTag(type, xmlConformText, null); // (SegmentXml of 078 has no ResolveInline; 071's parser resolves the tag text)
             }
 
             inlineTag = FixInlineTagAttributeValues(inlineTag);

@@ -20,6 +20,10 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <summary>
         /// Property is a flag: visible in telemetry with its true/false value
         /// </summary>
-        BoolFlag
+        BoolFlag,
+        /// <summary>
+        /// Property is visible in telemetry with its value redacted (the DOCX filter's style lists)
+        /// </summary>
+        RedactValueAndSave
     }
 }

@@ -59,7 +59,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 
 		public enum TrackChangesExport
 		{
-			Accept, Reject, Export
+			Accept, Reject, Export,
+			// Not given by the export settings (the OpenXML preview export).
+			UndefinedInTMX
 		}
 
 		public class ExportAdditionalInfo

@@ -651,7 +651,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                     }
                     
                     // close 
-                    ((TransUnitElement)objects[i]).ChangeType(ExITagType.eCLOSE);
+                    ((TransUnitElement)objects[i]).ChangeType(ExITagType.Close);
                     ((TransUnitElement)objects[i]).SaveConvertedForm(rentazo_trans, ConvertedTagNames);
                 }
             }
@@ -985,14 +985,15 @@ namespace RentaZo.DocConverters.OpenXML.Common
                 // Subscript gives -25000 and superscript gives 30000, matching what
                 // ConvertBIUSAttribute turns into vertAlign tags. Any other determined alignment
                 // gives "0", which GetExplodedMarkup drops again.
-                if (!baselineFound && formatting.VertAlign != VerticalAlignmentType.Other)
-                {
-                    TransUnitAttribute addedAttribute = new TransUnitAttribute(
-                        "baseline",
-                        null,
-                        formatting.VertAlign == VerticalAlignmentType.Subscript ? "-25000" : formatting.VertAlign == VerticalAlignmentType.Superscript ? "30000" : "0");
-                    transUnitElement.AddAttribute(addedAttribute);
-                }
+                // (Left out: SimpleFormating of 206, built here, records no vertical alignment - VertAlign.)
+                // if (!baselineFound && formatting.VertAlign != VerticalAlignmentType.Other)
+                // {
+                //     TransUnitAttribute addedAttribute = new TransUnitAttribute(
+                //         "baseline",
+                //         null,
+                //         formatting.VertAlign == VerticalAlignmentType.Subscript ? "-25000" : formatting.VertAlign == VerticalAlignmentType.Superscript ? "30000" : "0");
+                //     transUnitElement.AddAttribute(addedAttribute);
+                // }
             }
         }
         
@@ -1657,36 +1658,32 @@ namespace RentaZo.DocConverters.OpenXML.Common
         {
             switch (languageScriptName)
             {
-                case ScriptFamiliesEnum.AlphabeticalScriptSerif:
-                case ScriptFamiliesEnum.AlphabeticalScriptSansSerif:
-                case ScriptFamiliesEnum.AlphabeticalScriptCursive:
+                // (Case labels in the names of 148's ScriptFamiliesEnum, which this file was not written against.)
+                case ScriptFamiliesEnum.Latin:
+                case ScriptFamiliesEnum.Cyrillic:
                     return "latin";
-                case ScriptFamiliesEnum.CJKScriptChineseHongKongMoCaoMingTWO:
-                case ScriptFamiliesEnum.CJKScriptChineseHongKongMoCaoSongTHREE:
-                case ScriptFamiliesEnum.CJKScriptChineseMingTHREE:
-                case ScriptFamiliesEnum.CJKScriptChineseSongTHREE:
+                case ScriptFamiliesEnum.ChineseSimplified:
+                case ScriptFamiliesEnum.ChineseTraditional:
+                case ScriptFamiliesEnum.Japanese:
+                case ScriptFamiliesEnum.Korean:
                     return "ea";
-                case ScriptFamiliesEnum.IndicScriptBengali:
-                case ScriptFamiliesEnum.IndicScriptDevanagariHindi:
-                case ScriptFamiliesEnum.IndicScriptDevanagariMarathi:
-                case ScriptFamiliesEnum.IndicScriptDevanagariSanskrit:
-                case ScriptFamiliesEnum.IndicScriptGujarati:
-                case ScriptFamiliesEnum.IndicScriptGurmukhi:
-                case ScriptFamiliesEnum.IndicScriptKannada:
-                case ScriptFamiliesEnum.IndicScriptMalayalam:
-                case ScriptFamiliesEnum.IndicScriptOriya:
-                case ScriptFamiliesEnum.IndicScriptTamil:
-                case ScriptFamiliesEnum.IndicScriptTelugu:
-                case ScriptFamiliesEnum.ComplexScriptArabic:
-                case ScriptFamiliesEnum.ComplexScriptHebrew:
-                case ScriptFamiliesEnum.ComplexScriptThaiThaana:
-                case ScriptFamiliesEnum.OtherScriptAmharic:
-                case ScriptFamiliesEnum.OtherScriptArmenian:
-                case ScriptFamiliesEnum.OtherScriptCorptic:
-                case ScriptFamiliesEnum.OtherScriptEthiopian:
-                case ScriptFamiliesEnum.OtherScriptGeorgian:
-                case ScriptFamiliesEnum.OtherScriptGreek:
-                case ScriptFamiliesEnum.OtherScriptKhmer:
+                case ScriptFamiliesEnum.Bengali:
+                case ScriptFamiliesEnum.Devanagari:
+                case ScriptFamiliesEnum.Gujarati:
+                case ScriptFamiliesEnum.Gurmukhi:
+                case ScriptFamiliesEnum.Kannada:
+                case ScriptFamiliesEnum.Malayalam:
+                case ScriptFamiliesEnum.Oriya:
+                case ScriptFamiliesEnum.Tamil:
+                case ScriptFamiliesEnum.Telugu:
+                case ScriptFamiliesEnum.Arabic:
+                case ScriptFamiliesEnum.Hebrew:
+                case ScriptFamiliesEnum.Thai:
+                case ScriptFamiliesEnum.Armenian:
+                case ScriptFamiliesEnum.Ethiopic:
+                case ScriptFamiliesEnum.Georgian:
+                case ScriptFamiliesEnum.Greek:
+                case ScriptFamiliesEnum.Khmer:
                     return "cs";
                 default:
                     return "latin";
@@ -2252,7 +2249,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                     // fldtype open and close mark the two halves of an exploded field.
                     if (at.Name == "fldtype")
                     {
-                        if (at.Value == TransUnitElement.ExplodedTagPairingType.open.ToString())
+                        if (at.Value == TransUnitElement.ExplodedTagPairingType.o.ToString())
                         {
                             cont_found = true;
                         }
@@ -2274,7 +2271,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                 {
                     if (at.Name == "fldtype")
                     {
-                        if (at.Value == TransUnitElement.ExplodedTagPairingType.close.ToString())
+                        if (at.Value == TransUnitElement.ExplodedTagPairingType.c.ToString())
                         {
                             cont_found = true;
                         }
@@ -2456,7 +2453,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                                         actual.AddAttribute(new TransUnitAttribute("drawingmltag", "", "true"));
                                     }
                                 }
-                                actual.ChangeType(ExITagType.eSIMPLE);
+                                actual.ChangeType(ExITagType.OpenClose);
                                 converted.Add(actual);
                             }
                         }
@@ -2579,7 +2576,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                             else
                             {
                                 TransUnitElement tue = new TransUnitElement("a:fld", null, false, true, true);
-                                tue.AddAttribute(new TransUnitAttribute("fldtype", null, TransUnitElement.ExplodedTagPairingType.close.ToString()));
+                                tue.AddAttribute(new TransUnitAttribute("fldtype", null, TransUnitElement.ExplodedTagPairingType.c.ToString()));
                                 list.Add(tue);
                             }
                         }
@@ -2812,7 +2809,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
 
             for (int i = 0; i < list.Count; i++)
             {
-                list[i] = list[i].GetImplodedTagForm(list, ref warningIDs);
+                list = list[i].GetImplodedTagForm(list, out warningIDs); // (148's form: the element implodes within the list it is given)
             }
 
             List<ITransUnitObject> imploded = new List<ITransUnitObject>();
@@ -3607,7 +3604,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                 if (tue.Name.Substring(tue.Name.LastIndexOf(':') + 1) == "pPr")
                 {
                     this.ChangeAlignmentInPPr(tue, docExportInfo);
-                    tue.SaveRevertedForm(dest);
+                    tue.SaveRevertedForm(dest, null);
                     tu.Objects.RemoveAt(0);
                 }
             }
@@ -3621,11 +3618,11 @@ namespace RentaZo.DocConverters.OpenXML.Common
             {
                 if (tu.Objects[i] is TransUnitElement && ((TransUnitElement)tu.Objects[i]).Name == "a:br")
                 {
-                    tu.Objects[i].SaveRevertedForm(dest);
+                    tu.Objects[i].SaveRevertedForm(dest, null);
                 }
                 else if (tu.Objects[i] is TransUnitElement && ((TransUnitElement)tu.Objects[i]).LocalName == "m")
                 {
-                    tu.Objects[i].SaveRevertedForm(dest);
+                    tu.Objects[i].SaveRevertedForm(dest, null);
                 }
                 else if (tu.Objects[i] is TransUnitElement && (
                     ((TransUnitElement)tu.Objects[i]).Name == "mmq-mtext" ||
@@ -3635,7 +3632,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                     ((TransUnitElement)tu.Objects[i]).Name == (RemovedNamespaces["section"].NamespaceObject.NamespaceAlias + ":" + "section"))
                     ))
                 {
-                    tu.Objects[i].SaveRevertedForm(dest);
+                    tu.Objects[i].SaveRevertedForm(dest, null);
                     if (!((TransUnitElement)tu.Objects[i]).IsClose && !((TransUnitElement)tu.Objects[i]).IsEmpty)
                     {
                         insideOfSpecialContent = true;
@@ -3653,13 +3650,13 @@ namespace RentaZo.DocConverters.OpenXML.Common
                     }
                     else if (tu.Objects[i] is TransUnitElement)
                     {
-                        tu.Objects[i].SaveRevertedForm(dest);
+                        tu.Objects[i].SaveRevertedForm(dest, null);
                     }
                     continue;
                 }
                 else if (tu.Objects[i] is TransUnitElement && ((TransUnitElement)tu.Objects[i]).LocalName == "cNvPr")
                 {
-                    tu.Objects[i].SaveRevertedForm(dest);
+                    tu.Objects[i].SaveRevertedForm(dest, null);
                 }
                 else if (tu.Objects[i] is TransUnitElement && ((TransUnitElement)tu.Objects[i]).LocalName == DrawingMLHelper.ModernComment)
                 {
@@ -3714,7 +3711,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                         }
                     }
 
-                    tu.Objects[i].SaveRevertedForm(dest);
+                    tu.Objects[i].SaveRevertedForm(dest, null);
 
                     if (tu.Objects[i] is TransUnitText)
                     {

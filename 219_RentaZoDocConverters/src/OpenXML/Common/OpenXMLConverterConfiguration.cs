@@ -15,7 +15,10 @@ namespace RentaZo.DocConverters.OpenXML.Common
         Undetermined = 0,
         Single,
         None,
-        Other
+        Other,
+        Double,
+        // The names the DOCX converter's other version uses.
+        undefined = Undetermined, single = Single, none = None, other = Other
     }
 
     public enum VerticalAlignmentType
@@ -23,7 +26,9 @@ namespace RentaZo.DocConverters.OpenXML.Common
         Undetermined = 0,
         Subscript,
         Superscript,
-        None
+        None,
+        // The names the DOCX converter's other version uses.
+        undefined = Undetermined, subscript = Subscript, superscript = Superscript, none = None
     }
 
     /// <summary>
@@ -33,7 +38,9 @@ namespace RentaZo.DocConverters.OpenXML.Common
     {
         On,
         Off,
-        Undetermined
+        Undetermined,
+        // The names the DOCX converter's other version uses.
+        True = On, False = Off
     }
 
     /// <summary>
@@ -53,7 +60,12 @@ namespace RentaZo.DocConverters.OpenXML.Common
         oddHBand,
         evenVBand,
         oddVBand,
-        Undetermined
+        Undetermined,
+        // Word's names (ST_TblStyleOverrideType, read by the DOCX converter) and its short forms.
+        seCell = lastRowLastColumn, swCell = lastRowFirstColumn, neCell = firstRowLastColumn, nwCell = firstRowFirstColumn,
+        lastRowFirstCol = lastRowFirstColumn, firstRowLastCol = firstRowLastColumn, firstRowFirstCol = firstRowFirstColumn,
+        lastCol = lastColumn, firstCol = firstColumn,
+        band1Horz = oddHBand, band2Horz = evenHBand, band1Vert = oddVBand, band2Vert = evenVBand
     }
 
     public enum StyleType
@@ -62,6 +74,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
         Character,
         Table,
         Numbering,
-        Undetermined
+        Undetermined,
+        // The names the DOCX converter uses.
+        Paragraph = Paragrapgh, paragraph = Paragrapgh, character = Character, table = Table, numbering = Numbering
     }
 }

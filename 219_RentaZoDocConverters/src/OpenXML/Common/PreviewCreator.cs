@@ -180,7 +180,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
         DocumentExportInfo exportInfo = new DocumentExportInfo(this.converter.WorkingFileName, Guid.Empty, Guid.Empty, this.languagePair ?? new RentaZo.Common.LanguagePair(new RentaZo.Languages.Language("eng"), new RentaZo.Languages.Language("hun")), new DocumentExportInfo.ExportAdditionalInfo(FontSubstitutionData.CreateEmptyData(), DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.UndefinedInTMX), false);
         Dictionary<string, List<string>> transUnitLabels = tulpm.TransUnitLabels;
         ExSegmentCollection previews = this.CreateSegmentPreviews(tulpm);
-        this.converter.ExportDocument(previews, (ProcessedFileStack) null, str, exportInfo, (string) null);
+        this.converter.ExportDocument(previews, (ExTranslationStatusCollection) null, str, exportInfo, (List<TranslationRowImpl>) null);
         this.converter.CreateHTMLFromDocument(str, previewFolderName);
         ITagPreviewInformationCreator previewInformationCreator = new ITagPreviewInformationCreator(this.iTagPreviewInfos);
         ITagPreviewInformationCreator previewInformationCreator1 = previewInformationCreator;
@@ -285,14 +285,14 @@ namespace RentaZo.DocConverters.OpenXML.Common
         {
           using (StreamReader streamReader = encoding == null ? new StreamReader((Stream) this.converter.FileSystem.File.OpenRead(htmlPath)) : new StreamReader((Stream) this.converter.FileSystem.File.OpenRead(htmlPath), encoding))
           {
-            using (RentaZoXmlReader memoQxmlReader = new RentaZoXmlReader((TextReader) streamReader, (List<string>) null, false))
+            using (RentaZoXmlReader memoQxmlReader = new RentaZoXmlReader(streamReader, (List<string>) null, false))
             {
               while (!memoQxmlReader.EOF)
               {
                 memoQxmlReader.Read();
                 switch (memoQxmlReader.State)
                 {
-                  case RentaZoXmlReaderStates.Text:
+                  case RentaZoXmlReaderStates.sbase:
                     if (!inlineTagStack.InsideTitleTag)
                     {
                       bool flag = false;
@@ -337,7 +337,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                       break;
                     }
                     break;
-                  case RentaZoXmlReaderStates.ITag:
+                  case RentaZoXmlReaderStates.stag:
                     RentaZoXmlITag tag = memoQxmlReader.Tag;
                     if (inlineTagStack.InsideInlineTag)
                     {
@@ -350,7 +350,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
                     {
                       if (tag.Name == "title")
                         inlineTagStack.TitleTag(tag.Type);
-                      tag.WriteToStream((TextWriter) writer);
+                      tag.WriteToStream(writer);
                       break;
                     }
                     break;

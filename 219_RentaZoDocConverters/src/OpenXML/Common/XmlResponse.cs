@@ -38,7 +38,28 @@ namespace RentaZo.DocConverters.OpenXML.Common
         /// <summary>
         /// The External Callback<see cref="RentaZo.DocConverters.OpenXML.Common.IOpenXMLConverter.ReactOnXmlToken"/> expects framework to continue with next token after the current on read tag completely deleted.
         /// </summary>
-        UnInteresting_RemoveToken
+        UnInteresting_RemoveToken,
+
+        // The codes below are the DOCX converter's (its ReactOnXmlToken and TableStyleManager).
+        /// <summary>The token is copied unchanged.</summary>
+        Unhandled,
+        /// <summary>The converter read the element (and wrote what replaces it); nothing is copied.</summary>
+        ElementRemovalHandled,
+        /// <summary>A table or row property group starts; the token is copied.</summary>
+        StartSubGroup,
+        /// <summary>The converter takes the token (HandleInterestingContent reads it into the trans-unit or
+        /// writes what replaces it); it is not copied.</summary>
+        Ignored,
+        /// <summary>The element is dropped with its children.</summary>
+        RemoveElement,
+        /// <summary>The converter read the format element and wrote it back; nothing is copied.</summary>
+        FormatData,
+        /// <summary>The token is copied without the attributes named in IOpenXMLConverter.ClearAttributes.</summary>
+        RemovedAttribuites,
+        /// <summary>The element is copied with its children, which reach no callback.</summary>
+        IgnoredWithChildren,
+        /// <summary>The tag is dropped; its children are kept.</summary>
+        RemovedTag
 
     }
 }

@@ -52,6 +52,33 @@ namespace RentaZo.DocConverterFramework.Sdk.FontSubstitution
 		}
 
 		/// <summary>
+		/// Every language that the program knows (RentaZo.Languages) with the script family of its writing
+		/// system; languages of the Latin alphabet are the default.
+		/// </summary>
+		public static IEnumerable<(string LanguageCode, ScriptFamiliesEnum ScriptFamilyNameEnum)> AllLanguagesWithScriptFamilies =>
+			RentaZo.Languages.LanguageData.LanguageDataItems.Select(l => (l.IsoCode3Letter, ScriptFamilyOf(l.IsoCode3Letter)));
+
+		private static ScriptFamiliesEnum ScriptFamilyOf(string code)
+		{
+			if (RentaZo.Languages.LanguageData.IsJapanese(code)) return ScriptFamiliesEnum.Japanese;
+			if (RentaZo.Languages.LanguageData.IsKorean(code)) return ScriptFamiliesEnum.Korean;
+			if (RentaZo.Languages.LanguageData.IsChinese(code))
+				return RentaZo.Languages.LanguageData.IsChineseTraditional(code) ? ScriptFamiliesEnum.ChineseTraditional : ScriptFamiliesEnum.ChineseSimplified;
+			switch (code.Split('-')[0])
+			{
+				case "ara": case "fas": case "urd": return ScriptFamiliesEnum.Arabic;
+				case "heb": case "yid": return ScriptFamiliesEnum.Hebrew;
+				case "gre": return ScriptFamiliesEnum.Greek;
+				case "rus": case "ukr": case "bul": case "scc": case "bel": case "mac": case "kaz": return ScriptFamiliesEnum.Cyrillic;
+				case "hin": case "mar": case "nep": return ScriptFamiliesEnum.Devanagari;
+				case "tha": return ScriptFamiliesEnum.Thai;
+				case "arm": return ScriptFamiliesEnum.Armenian;
+				case "geo": return ScriptFamiliesEnum.Georgian;
+				default: return ScriptFamiliesEnum.Latin;
+			}
+		}
+
+		/// <summary>
 		/// Replaces lists missing after deserialization with empty ones.
 		/// </summary>
 		public void InitializeEmptyFields()

@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using RentaZo.Common;
+using RentaZo.CoreStructures;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
+using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverters.DOCX;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class DOCXConverterTests
+    {
+        static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+
+        static void Entry(ZipArchive zip, string name, string text)
+        {
+            using (var w = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false))) w.Write(text);
+        }
+
+        // A document of one paragraph: "Hello " and a bold run "world".
+        static string MakeDocx(string dir)
+        {
+            string path = Path.Combine(dir, "doc.docx");
+            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                Entry(zip, "[Content_Types].xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\">"
+                    + "<Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/>"
+                    + "<Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/></Types>");
+                Entry(zip, "_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">"
+                    + "<Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>");
+                Entry(zip, "word/_rels/document.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"/>");
+                Entry(zip, "word/document.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><w:document xmlns:w=\"" + W.NamespaceName + "\"><w:body><w:p>"
+                    + "<w:r><w:t xml:space=\"preserve\">Hello </w:t></w:r><w:r><w:rPr><w:b/></w:rPr><w:t>world</w:t></w:r></w:p></w:body></w:document>");
+            }
+            return path;
+        }
+
+        static ImportTask Import(string path)
+        {
+            if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
+            DocumentConverterFactoryProvider.Instance = DocumentConverterFactory.DocConverterFactoryInstance;
+            var options = new ImportOptions(path, "ger");
+            options.SetImportConfigAndMetaData(new DOCXConverterConfiguration(), new ImportMetaData(MetaDataType.None));
+            var task = new ImportTask("eng", options);
+            new CharacterBasedConvertController(task, new NonSegmentingSegmentationHandler(), new EmptyProgressContext()).ImportDocument();
+            return task;
+        }
+
+        static string Bold(RentaZo.CoreStructures.Segment s) => new string(s.Text.Where(c => c.IsFmtBold).Select(c => c.CharValue).ToArray());
+
+        // The filter's own import gives the paragraph as one segment whose bold run is bold formatting (the
+        // Word filter turns run formatting into character formats, not tags); the export writes the target's
+        // text and bold run back into the package's document part.
+        [Fact]
+        public void ImportsAndExportsParagraphWithBoldRun()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docx" + Guid.NewGuid())).FullName;
+            using (var task = Import(MakeDocx(dir)))
+            {
+                Assert.True(task.Status == ImportTask.ImportStatus.Successful, task.ImportError?.ToString());
+                var row = task.Content.Rows.Single().TranslationRow;
+                Assert.Equal("Hello world", row.Source.ToString());
+                Assert.Empty(row.Source.ITags);
+                Assert.Equal("world", Bold(row.Source));
+
+                // The translated segment as the export gets it: "Welt" in a bold char format, then the segment
+                // part that the import numbered "L1".
+                var target = new ExSegment();
+                target.resetText("Hallo Welt");
+                target.CharFormats = new[] { new ExCharFormat(ExCharFormatType.Bold, 6, 4) };
+                target.AddTag(new ExSegmentPart("L1") { pos = target.Text.Length });
+                var conv = (ICharacterBasedConverter)DocumentConverterFactory.DocConverterFactoryInstance.GetConverterForConfiguration(task.ImportOptions.ImportConfig);
+                conv.Configuration = task.ImportOptions.ImportConfig;
+                conv.WorkingDirectory = task.StorageFolder;
+                conv.WorkingFileName = "doc";
+                string outPath = Path.Combine(dir, "out.docx");
+                conv.ExportDocument(new ExSegmentCollection { target }, null, outPath, new DocumentExportInfo("doc.docx", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
+                    new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
+                        DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept)));
+
+                using (var zip = ZipFile.OpenRead(outPath))
+                {
+                    var body = XDocument.Load(zip.GetEntry("word/document.xml").Open()).Descendants(W + "p").Single();
+                    Assert.Equal("Hallo Welt", string.Concat(body.Descendants(W + "t").Select(t => t.Value)));
+                    Assert.Equal("Welt", string.Concat(body.Elements(W + "r").Where(r => (string)r.Element(W + "rPr")?.Element(W + "b")?.Attribute(W + "val") != "0"
+                        && r.Element(W + "rPr")?.Element(W + "b") != null).Select(r => r.Value)));
+                    Assert.Empty(body.Descendants().Where(e => e.Name.LocalName.StartsWith("mmq-")));
+                }
+            }
+        }
+
+        // A file that is not a zip package is refused with the OpenXML framework's own message.
+        [Fact]
+        public void RefusesFileThatIsNoPackage()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docx" + Guid.NewGuid())).FullName;
+            string path = Path.Combine(dir, "bad.docx");
+            File.WriteAllText(path, "This is not a Word document.");
+            using (var task = Import(path))
+            {
+                Assert.Equal(ImportTask.ImportStatus.Error, task.Status);
+                Assert.Contains(RentaZoResourceManager.Instance.GetString("OpenXmlFramework.CouldNotExtractFile"), task.ImportError.ToString());
+            }
+        }
+    }
+}
