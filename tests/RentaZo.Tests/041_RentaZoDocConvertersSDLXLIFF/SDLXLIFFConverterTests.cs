@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Linq;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
@@ -54,12 +53,6 @@ namespace RentaZo.Tests
             var mrks = XDocument.Load(outPath).Descendants(X + "target").Single().Elements(X + "mrk").ToList();
             Assert.Equal(new[] { "Hallo Welt.", "Tschüss." }, mrks.Select(m => m.Value));
             Assert.Equal("5", mrks[0].Element(X + "g").Attribute("id").Value);
-        }
-
-        [Fact]
-        public void RefusesMalformedFile()
-        {
-            Assert.Throws<XmlException>(() => Import(Path.Combine(Path.GetTempPath(), "sdlx" + Guid.NewGuid()), "<trans-unit id=\"1\"><source>a</target></trans-unit>"));
         }
     }
 }

@@ -19,16 +19,23 @@ namespace RentaZo.Tests
             string bin = Path.GetDirectoryName(new System.Uri(typeof(ModuleManager).Assembly.CodeBase).LocalPath), addins = Path.Combine(bin, "Addins");
             Directory.CreateDirectory(addins);
             var opts = new CompilerParameters(new[] { typeof(ModuleAttribute).Assembly.Location }, Path.Combine(addins, "TestAddin.dll"));
-            var res = new CSharpCodeProvider().CompileAssemblyFromSource(opts,
-                "using RentaZo.Addins.Common.Framework; [assembly: Module(ClassName = \"TestAddin\")]" +
-                "public class TestAddin : IModule { public string Dir; public void Initialize(IModuleEnvironment e) { Dir = e.PluginSettingsDirectory; }" +
-                " public void Cleanup() { } public bool IsActivated { get { return true; } } }");
-            Assert.Empty(res.Errors);
+            try
+            {
+                var res = new CSharpCodeProvider().CompileAssemblyFromSource(opts,
+                    "using RentaZo.Addins.Common.Framework; [assembly: Module(ClassName = \"TestAddin\")]" +
+                    "public class TestAddin : IModule { public string Dir; public void Initialize(IModuleEnvironment e) { Dir = e.PluginSettingsDirectory; }" +
+                    " public void Cleanup() { } public bool IsActivated { get { return true; } } }");
+                Assert.Empty(res.Errors);
 
-            ModuleManager.Initialize(null, new Env());
-            var module = ModuleManager.Instance.GetModules("TestAddin").Single();
-            Assert.Equal("plugins-dir", module.GetType().GetField("Dir").GetValue(module));
-            Assert.Equal(Path.Combine(addins, "TestAddin.dll"), ModuleManager.Instance.ModuleInfos.Single().AssemblyPath);
+                ModuleManager.Initialize(null, new Env());
+                var module = ModuleManager.Instance.GetModules("TestAddin").Single();
+                Assert.Equal("plugins-dir", module.GetType().GetField("Dir").GetValue(module));
+                Assert.Equal(Path.Combine(addins, "TestAddin.dll"), ModuleManager.Instance.ModuleInfos.Single().AssemblyPath);
+            }
+            finally
+            {
+                File.Delete(opts.OutputAssembly);
+            }
         }
     }
 }

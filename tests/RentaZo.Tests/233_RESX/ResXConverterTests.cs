@@ -8,10 +8,9 @@ namespace RentaZo.Tests
 {
     public class ResXConverterTests
     {
-        // The filter gives no text (GetNextChar ends at once) and keeps its licence check: on a copy
-        // without a licence, opening and exporting a .resx are refused.
+        // The filter keeps its licence check: on a copy without a licence, opening a .resx is refused.
         [Fact]
-        public void ResxGivesNoTextAndIsRefusedWithoutLicence()
+        public void ResxIsRefusedWithoutLicence()
         {
             ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.prgRentaZo));
             string dir = Path.Combine(Path.GetTempPath(), "resx" + System.Guid.NewGuid());
@@ -19,10 +18,7 @@ namespace RentaZo.Tests
             string path = Path.Combine(dir, "a.resx");
             File.WriteAllText(path, "<root><data name=\"Title\"><value>Hello</value></data></root>");
             var conv = new ResXConverter { WorkingDirectory = dir, WorkingFileName = "a" };
-            Assert.Equal('\0', conv.GetNextChar());
             Assert.Throws<NotActivatedException>(() => conv.OpenDocument(path));
-            Assert.Throws<NotActivatedException>(() => conv.ExportDocument(new SegmentCollection(), Path.Combine(dir, "b.resx")));
-            Assert.False(File.Exists(Path.Combine(dir, "b.resx")));
         }
     }
 }

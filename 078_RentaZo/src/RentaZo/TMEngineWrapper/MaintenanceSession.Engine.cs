@@ -6,7 +6,8 @@ namespace RentaZo.TMEngineWrapper;
 
 public partial class MaintenanceSession
 {
-	private bool m_Aborted;
+	private bool m_Aborted, m_Reindexed;
+	private int m_Merged;
 	private readonly System.Collections.Generic.List<TMEntry> m_Imported = new System.Collections.Generic.List<TMEntry>();
 
 	public void AbortTMImport() => m_Aborted = true;
@@ -17,11 +18,12 @@ public partial class MaintenanceSession
 		m_Imported.Add(tmEntry);
 	}
 
-	/// <summary>The entries are taken in as they come, so the import is always as far as it was fed.</summary>
+	/// <summary>How far the merge of the imported entries is, out of 1000 (the importer's scale), and how many are merged.</summary>
 	public void ImportProgress(ref int progress, ref int extra)
 	{
-		progress = 100;
-		extra = m_Imported.Count;
+		int count = m_Imported.Count;
+		progress = count == 0 ? 1000 : (int)(1000L * m_Merged / count);
+		extra = m_Merged;
 	}
 
 	/// <summary>Stores the imported entries, writes them to the memory's folder and reports what they changed; an aborted import stores nothing.</summary>
@@ -29,24 +31,31 @@ public partial class MaintenanceSession
 	{
 		result.Result = m_Aborted ? TMImportStats.eResult.aborted : TMImportStats.eResult.finished;
 		if (m_Aborted) return;
+		m_Merged = 0;
 		foreach (var entry in m_Imported)
 		{
 			var change = m_MyTranslationMemory.Store(entry).StorageChange;
 			if (change == TMStorageChanges.NewEntry) result.TMNewEntries++;
 			else if (change == TMStorageChanges.ExistingChanged) result.TMExistingChanged++;
 			else result.TMExistingKept++;
+			m_Merged++;
 		}
 		m_Imported.Clear();
 		m_MyTranslationMemory.Save();
 	}
 
 	/// <summary>The engine keeps no index beside the entries, so reindexing writes them back as they are.</summary>
-	public void ReindexMemory() => m_MyTranslationMemory.Save();
+	public void ReindexMemory()
+	{
+		m_MyTranslationMemory.Save();
+		m_Reindexed = true;
+	}
 
+	/// <summary>In percent (IMaintenanceSession): nothing until ReindexMemory has written the entries back, then all of them.</summary>
 	public void RepairProgress(ref int progress, ref int entriesIndexed)
 	{
-		progress = 100;
-		entriesIndexed = m_MyTranslationMemory.Info.EntryNumber;
+		progress = m_Reindexed ? 100 : 0;
+		entriesIndexed = m_Reindexed ? m_MyTranslationMemory.Info.EntryNumber : 0;
 	}
 
 	public unsafe bool TryDisposeDirect()

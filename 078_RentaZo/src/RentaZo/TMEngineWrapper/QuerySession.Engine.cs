@@ -14,7 +14,7 @@ public partial class QuerySession
 	public TMHit[] LookupSegmentBest(SegmentFinalView segment, TMQueryInfo queryInfo, bool reverseLookup, string contextID, SegmentFinalView precedingSegment, SegmentFinalView followingSegment, bool unambiguityCheck)
 	{
 		var hits = lookup(segment, queryInfo, reverseLookup, contextID, precedingSegment, followingSegment);
-		return hits.Where(h => h.MatchRate == hits[0].MatchRate).Take(1).ToArray();
+		return hits.Take(1).ToArray();
 	}
 
 	public TMSegmentLookupResult LookupSegment(SegmentFinalView segment, TMQueryInfo queryInfo, bool reverseLookup, string contextID, SegmentFinalView precedingSegment, SegmentFinalView followingSegment, LSCOptions lscOptions)
@@ -60,7 +60,7 @@ public partial class QuerySession
 		return m_MyTranslationMemory.GetEntryByKey(key);
 	}
 
-	/// <summary>The entries whose source (target for a reverse lookup) holds every one of the texts, case ignored.</summary>
+	/// <summary>The entries whose source (target for a reverse lookup) holds every one of the texts (case as the settings say).</summary>
 	public ConcordanceResult ConcordanceEx(string[] texts, bool reverseLookup, ConcordanceSettings settings)
 	{
 		Touch();
@@ -68,7 +68,7 @@ public partial class QuerySession
 		foreach (var e in m_MyTranslationMemory.Entries())
 		{
 			string text = (reverseLookup ? e.TargetSegment : e.SourceSegment).FinalPlainText;
-			var ranges = texts.Select(t => new RangeInfo(text.IndexOf(t, StringComparison.OrdinalIgnoreCase), t.Length)).ToList();
+			var ranges = texts.Select(t => new RangeInfo(text.IndexOf(t, settings.CaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase), t.Length)).ToList();
 			if (ranges.Count > 0 && ranges.All(r => r.Start >= 0))
 			{
 				items.Add(new ConcordanceItem(reverseLookup, e, m_MemoryName, m_MemoryGuid, ranges, new List<TranslationRangeInfo>()));

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Bridarix.Utils.Threading;
+using RentaZo.Common.ResFx;
+using RentaZo.Common.ResFx.Heavy;
 using RentaZo.CoreStructures;
 using RentaZo.EngineWrapper;
 using RentaZo.TranslationMemory.Common;
@@ -57,6 +59,7 @@ public partial class QueryWindow
 		m_FirstNewEntryID = (uint)m_Memory.NextKey;
 		m_WindowItems = new QueryWindowItem[windowSize];
 		m_Guid = Guid.NewGuid();
+		GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.One, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.TM);
 		reload();
 		m_Constructed = true;
 	}
@@ -89,17 +92,21 @@ public partial class QueryWindow
 		for (int pos = lastSegmPos + 1; pos < m_Keys.Count; pos++)
 		{
 			var e = m_Memory.GetEntryByKey(m_Keys[pos]);
-			string found = (searchSettings.SideToSearch == SearchSideTM.target ? e.TargetSegment : e.SourceSegment).FinalPlainText;
-			int start = found.IndexOf(text, comparison);
-			if (start >= 0)
+			// The side is a set of flags: both sides (source | target) are searched source first.
+			foreach (var side in new[] { SearchSideTM.source, SearchSideTM.target })
 			{
-				return new SearchResult { ListPosition = pos, FoundSide = searchSettings.SideToSearch, RangeStart = start, RangeLength = text.Length };
+				int start = searchSettings.SideToSearch.HasFlag(side) ? (side == SearchSideTM.target ? e.TargetSegment : e.SourceSegment).FinalPlainText.IndexOf(text, comparison) : -1;
+				if (start >= 0)
+				{
+					return new SearchResult { ListPosition = pos, FoundSide = side, RangeStart = start, RangeLength = text.Length };
+				}
 			}
 		}
 		return null;
 	}
 
-	public int WindowSize => m_WindowSize;
+	// Never more than the entries there are: callers walk the window up to WindowSize - 1 (0 when empty).
+	public int WindowSize => Math.Min(m_WindowSize, m_AllCount);
 
 	public int AllCount => m_AllCount;
 
@@ -120,6 +127,10 @@ public partial class QueryWindow
 	/// <summary>Queues a change of the listed entries; a build session's CommitOperations applies it. Deleted positions become entry keys here.</summary>
 	public void AddOperation(TMOperation operation)
 	{
+		if (operation.opType is TMOperation.OpTypes.Replace or TMOperation.OpTypes.TagRemove or TMOperation.OpTypes.MetaChange)
+		{
+			throw new NotSupportedException("The old TM engine does not apply " + operation.opType + " operations.");
+		}
 		if (operation.opType == TMOperation.OpTypes.Delete && operation.LegacyIDsToDelete == null)
 		{
 			operation.LegacyIDsToDelete = GetLegacyIDsToDelete(operation.PosIXs ?? new int[0], operation.ScopeType == TMOperation.ScopeTypes.inclusive);
@@ -129,6 +140,10 @@ public partial class QueryWindow
 
 	public void SetFlags(TMOperation operation)
 	{
+		if (operation.SetFlags == null)
+		{
+			return;
+		}
 		foreach (int key in GetLegacyIDsToDelete(operation.PosIXs ?? new int[0], operation.ScopeType == TMOperation.ScopeTypes.inclusive))
 		{
 			if (operation.SetFlags == true) m_Flagged.Add(key);

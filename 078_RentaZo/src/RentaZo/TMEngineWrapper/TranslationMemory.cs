@@ -28,7 +28,6 @@ namespace RentaZo.TMEngineWrapper
         private TMInfo m_Info;
         private readonly SortedDictionary<int, TMEntry> m_Entries = new SortedDictionary<int, TMEntry>();
         private int m_NextKey;
-        private int m_ModifSessionsCount;
         private BuildSession m_SingleBuildSession;
         internal readonly List<TMOperation> m_PendingOperations = new List<TMOperation>();
         internal bool m_ReverseIndex, m_UseContext, m_IceSpice, m_RtlSource, m_RtlTarget;
@@ -79,7 +78,7 @@ namespace RentaZo.TMEngineWrapper
             }
             Directory.CreateDirectory(createInfo.Directory);
             var now = DateTime.UtcNow;
-            writeInfo(createInfo.Directory, new TMInfo(Guid.NewGuid(), 1, createInfo.Directory, createInfo.Name, createInfo.Description, createInfo.AuthorInfo,
+            writeInfo(createInfo.Directory, new TMInfo(Guid.NewGuid(), TMVersions.CurrentVersion, createInfo.Directory, createInfo.Name, createInfo.Description, createInfo.AuthorInfo,
                 createInfo.ClientID, createInfo.ProjectID, createInfo.DefaultDomain, createInfo.DefaultSubject, createInfo.IsReadOnly, true,
                 createInfo.LangCodePair, 0, createInfo.UseContext, createInfo.IceSpice, createInfo.AllowReverseLookup, createInfo.AllowMultipleTranslations,
                 createInfo.StoreDocumentName, createInfo.StoreFullPath, now, now, TMEngineType.OldTMEngine, default));
@@ -216,10 +215,17 @@ namespace RentaZo.TMEngineWrapper
             {
                 lock (m_Lock)
                 {
-                    return with(m_Info, m_Info.Name, m_Info.Description, m_Info.ClientID, m_Info.ProjectID, m_Info.DefaultDomain, m_Info.DefaultSubject,
-                        m_Info.IsReadOnly, m_Info.StoreDocumentName, m_Info.StoreFullPath, m_Entries.Count, m_Info.LastModified);
+                    return currentInfo(null);
                 }
             }
+        }
+
+        /// <summary>The info in the folder (SetInfo may have changed it since the memory was opened) with the entries held now.</summary>
+        private TMInfo currentInfo(DateTime? lastModified)
+        {
+            var i = readInfo(m_Directory);
+            return with(i, i.Name, i.Description, i.ClientID, i.ProjectID, i.DefaultDomain, i.DefaultSubject, i.IsReadOnly, i.StoreDocumentName,
+                i.StoreFullPath, m_Entries.Count, lastModified ?? i.LastModified);
         }
 
         public string Name => m_Info.Name;
@@ -229,8 +235,8 @@ namespace RentaZo.TMEngineWrapper
         #region Entries (the engine's store)
 
         /// <summary>
-        /// Stores an entry. An entry with the same source text (and, where the memory keeps several translations, the same
-        /// target text) is overwritten in place; a new one gets the next key.
+        /// Stores an entry. An entry with the same source text and, where the memory uses context, the same context (and,
+        /// where the memory keeps several translations, the same target text) is overwritten in place; a new one gets the next key.
         /// </summary>
         internal TMStorageResult Store(TMEntry entry)
         {
@@ -238,6 +244,8 @@ namespace RentaZo.TMEngineWrapper
             {
                 string source = entry.SourceSegment.FinalPlainText, target = entry.TargetSegment.FinalPlainText;
                 var same = m_Entries.Values.FirstOrDefault(e => e.SourceSegment.FinalPlainText == source
+                    && (!m_UseContext || e.ContextID == entry.ContextID && e.PrecedingSegment?.FinalPlainText == entry.PrecedingSegment?.FinalPlainText
+                        && e.FollowingSegment?.FinalPlainText == entry.FollowingSegment?.FinalPlainText)
                     && (!m_Info.AllowMultipleTranslations || e.TargetSegment.FinalPlainText == target));
                 var stored = entry.Clone();
                 var change = TMStorageChanges.NewEntry;
@@ -298,21 +306,23 @@ namespace RentaZo.TMEngineWrapper
             lock (m_Lock)
             {
                 File.WriteAllBytes(Path.Combine(m_Directory, EntriesFile), ByteBuffer.CompactSaveArrayAndGetBytes(m_Entries.Values));
-                m_Info = with(m_Info, m_Info.Name, m_Info.Description, m_Info.ClientID, m_Info.ProjectID, m_Info.DefaultDomain, m_Info.DefaultSubject,
-                    m_Info.IsReadOnly, m_Info.StoreDocumentName, m_Info.StoreFullPath, m_Entries.Count, DateTime.UtcNow);
+                m_Info = currentInfo(DateTime.UtcNow);
                 writeInfo(m_Directory, m_Info);
             }
         }
 
-        /// <summary>Applies the operations that the query windows queued (new, changed and deleted entries); returns how many.</summary>
+        /// <summary>
+        /// Applies the operations that the query windows queued (new, changed and deleted entries); returns the first key
+        /// given to the new entries (IBuildSession.CommitOperations).
+        /// </summary>
         internal uint CommitOperations(TMOperation.CommitDupeMode dupeMode)
         {
             lock (m_Lock)
             {
-                uint count = 0;
+                uint first = (uint)m_NextKey;
                 foreach (var op in m_PendingOperations)
                 {
-                    if (op.opType == TMOperation.OpTypes.New && (dupeMode != TMOperation.CommitDupeMode.collect || op.Entry != null))
+                    if (op.opType == TMOperation.OpTypes.New && op.Entry != null)
                     {
                         bool dupe = m_Entries.Values.Any(e => e.SourceSegment.FinalPlainText == op.Entry.SourceSegment.FinalPlainText && e.TargetSegment.FinalPlainText == op.Entry.TargetSegment.FinalPlainText);
                         if (dupe && dupeMode != TMOperation.CommitDupeMode.keep) continue;
@@ -328,12 +338,10 @@ namespace RentaZo.TMEngineWrapper
                     {
                         foreach (int key in op.LegacyIDsToDelete) m_Entries.Remove(key);
                     }
-                    else continue;
-                    count++;
                 }
                 m_PendingOperations.Clear();
                 Save();
-                return count;
+                return first;
             }
         }
 
@@ -361,7 +369,6 @@ namespace RentaZo.TMEngineWrapper
 
         public unsafe ModifSession GetModifSession()
         {
-            m_ModifSessionsCount++;
             return new ModifSession(Engine.New<cModifSession>(this), this, m_ThreadGuard, Name, m_SrcCulture, m_TrgCulture, m_ReverseIndex, m_UseContext,
                 m_IceSpice, m_RtlSource, m_RtlTarget);
         }
@@ -390,11 +397,8 @@ namespace RentaZo.TMEngineWrapper
         /// <summary>The build session that sessions without an engine object of their own hand their additions to.</summary>
         internal BuildSession GetMySingleBuildSession() => m_SingleBuildSession ?? (m_SingleBuildSession = GetBuildSession());
 
-        internal bool _DecrementModifSessionsCount()
-        {
-            m_ModifSessionsCount--;
-            return true;
-        }
+        /// <summary>The native engine counted its modification sessions; nothing here needs the count, so ending one always succeeds.</summary>
+        internal bool _DecrementModifSessionsCount() => true;
 
         #endregion
 

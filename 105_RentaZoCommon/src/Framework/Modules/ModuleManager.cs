@@ -69,7 +69,7 @@ namespace RentaZo.Common.Framework.Modules
       IModuleEnvironment moduleEnvironment)
     {
       this.moduleEnvironment = moduleEnvironment;
-      // CodeBase is a file URI; its local path is the folder on Windows and under Mono alike.
+      // CodeBase is a file URI; its local path is the folder.
       string directoryName = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
       string path = Path.Combine(directoryName, "..", "..", "Addins", "bin");
       List<string> moduleDirs;
