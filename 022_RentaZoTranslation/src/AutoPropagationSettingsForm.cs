@@ -11,6 +11,7 @@ using RentaZo.Controls.Application.UserSettings;
 using Bridarix.Utils.Application;
 using RentaZo.Common;
 using RentaZo.Common.Application;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 
 namespace RentaZo.Translation {
     /// <summary>

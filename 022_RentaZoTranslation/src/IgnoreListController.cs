@@ -12,7 +12,7 @@ using RentaZo.Languages;
 
 namespace RentaZo.Translation
 {
-	public class IgnoreListController : ResourceInProjectManager<IgnoreListData>
+	public class IgnoreListController : RentaZo.Controls.ResourceInProjectManager<IgnoreListData>
 	{
 		public delegate void IgnoreListResourceErrorHandler(List<KeyValuePair<ResourceRef, Exception>> unavailableResources);
 		public event IgnoreListResourceErrorHandler IgnoreListResourceError;

@@ -2,21 +2,14 @@ using System;
 using System.Collections.Generic;
 
 using RentaZo.Common;
-using RentaZo.Common.TranslationDocuments.XLIFF;
 using RentaZo.Common.Interfaces;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.TranslationDocuments.TMIntegration;
-using RentaZo.Common.Compatibility;
 
 using RentaZo.TranslationEnvironment.LQA;
 using RentaZo.TranslationEnvironment.NonTranslatable;
 using RentaZo.TranslationEnvironment.AutoCorrect;
-using RentaZo.TranslationEnvironment.Config;
-using RentaZo.TranslationEnvironment.QA.Config;
-using RentaZo.TranslationEnvironment.MT.Config;
 using RentaZo.TranslationEnvironment.MT.Handlers;
 using RentaZo.TranslationEnvironment.MT.Common;
-using MQProject = RentaZo.TranslationEnvironment.RentaZoContent.Project;
 
 using RentaZo.TranslationEnvironment.Common.AddinAdapters;
 

@@ -6,20 +6,14 @@ using System.Text;
 using System.Windows.Forms;
 using System.Data.Common;
 using System.Data;
-using RentaZo.CoreStructures.LQA;
 using RentaZo.Common;
 using RentaZo.Activator.Common;
 using RentaZo.CoreStructures;
-using RentaZo.Translation.Cache;
-using RentaZo.Translation.Models;
-using RentaZo.Translation.Wrapper;
-using RentaZo.Common.Framework.Data;
 using System.ServiceModel;
 using System.ServiceModel.Configuration;
 using System.ServiceModel.Channels;
 using System.IO.Compression;
 using System.Xml.Serialization;
-using RentaZo.Common.Model.Translation;
 
 using Bridarix.Utils.Serialization;
 

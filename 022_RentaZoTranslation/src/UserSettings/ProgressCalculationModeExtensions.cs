@@ -13,7 +13,7 @@ namespace RentaZo.Translation.UserSettings
 			{
 				case ProgressCalculationMode.Words: return ProgressCalculationUnit.Words;
 				case ProgressCalculationMode.Segments: return ProgressCalculationUnit.Segments;
-				case ProgressCalculationMode.Characters: return ProgressCalculationUnit.Characters;
+				case ProgressCalculationMode.Characters: return ProgressCalculationUnit.Chars;
 			}
 			// Any value not listed, including an undefined enum value, throws instead of falling
 			// back to a default.

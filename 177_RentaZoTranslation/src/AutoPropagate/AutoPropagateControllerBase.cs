@@ -1,5 +1,4 @@
 using RentaZo.CoreStructures;
-using RentaZo.Translation.Data.Deprecated;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.DocElements;
 using RentaZo.CoreStructures.DocElements.SegmentExpandedFormat;
-using RentaZo.CoreStructures.DocElements.SegmentTagLists;
 using Bridarix.Utils;
 
 namespace RentaZo.TranslationEnvironment.FindReplace

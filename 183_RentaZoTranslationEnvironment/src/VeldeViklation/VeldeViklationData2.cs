@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Collections;
 using RentaZo.Common;
 using RentaZo.Common.Utils;
-using RentaZo.Common.Message;
 
 namespace RentaZo.TranslationEnvironment.VeldeViklation {
     /// <summary>

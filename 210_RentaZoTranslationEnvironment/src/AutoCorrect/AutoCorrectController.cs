@@ -13,6 +13,9 @@ using Bridarix.Utils;
 using EditBox;
 
 using UserSettingsView = RentaZo.Controls.Application.UserSettings;
+using Language = RentaZo.Languages.Language;
+using LanguageData = RentaZo.Languages.LanguageData;
+using EditContent = RentaZo.Controls.EditBox.EditContent;
 
 namespace RentaZo.TranslationEnvironment.AutoCorrect 
 {
@@ -196,7 +199,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
 
             source = source.Substring(0, source.Length - 1);
             
-            lock (lockObject)
+            lock (syncRoot)
             {
                 StringPair toReturn = null;
 

@@ -8,15 +8,15 @@ namespace RentaZo.TranslationEnvironment.LQA
     /// <summary>
     /// This class is used to access LQA Models and LQA resources that are assigned to a document.
     /// </summary>
-    public class LQAManager : ResourceInProjectManager<XMLSerializedLQAModel>
+    public class LQAManager : RentaZo.Controls.ResourceInProjectManager<XMLSerializedLQAModel>, ILqaManager
     {
         #region private members
         private LQAModel lqaModel;
-        private ProjectResourceRegistry lqaResources;
+        private RentaZo.Common.ResFx._Reconsider_.IProjectResourceRegistry lqaResources;
         #endregion
 
         #region constructor
-        public LQAManager(ProjectResourceRegistry lqaResources) : base("LQA")
+        public LQAManager(RentaZo.Common.ResFx._Reconsider_.IProjectResourceRegistry lqaResources) : base("LQA")
         {
             this.lqaResources = lqaResources;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using RentaZo.MTInterfaces.Utils.Languages;
 
 namespace RentaZo.TranslationEnvironment.Segmentation
 {

@@ -13,6 +13,7 @@ namespace RentaZo.TranslationMemory
         private const string FileName = "offline.history";
         private readonly string path;
         private readonly List<TMEntry> added = new List<TMEntry>(), changed = new List<TMEntry>();
+        private bool modified;
 
         private TMHistory(string path)
         {
@@ -32,13 +33,15 @@ namespace RentaZo.TranslationMemory
 
         public bool HasChanges => added.Count + changed.Count > 0;
 
-        public void AddEntry(TMEntry entry) => added.Add(entry);
+        public void AddEntry(TMEntry entry) { added.Add(entry); modified = true; }
 
-        public void ChangeEntry(TMEntry entry) => changed.Add(entry);
+        public void ChangeEntry(TMEntry entry) { changed.Add(entry); modified = true; }
 
-        /// <summary>Writes the history back to the memory's folder.</summary>
+        /// <summary>Writes the history back to the memory's folder when entries were added or changed.</summary>
         public void Dispose()
         {
+            if (!modified)
+                return;
             var buf = new ByteBuffer(256);
             buf.CompactSaveArray(added);
             buf.CompactSaveArray(changed);

@@ -14,6 +14,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
             FirewallException,
             AuthenticationException,
             UnknownException,
+            NotSupported,
         }
 
         /// <summary>

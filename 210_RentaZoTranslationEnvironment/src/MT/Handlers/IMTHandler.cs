@@ -14,5 +14,7 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
         void UnRegisterTMLookupProvider(ITMLookupProvider tmLookupProvider);
         void Reset();
         bool AsyncLookup(MTLookupOptions lookupOptions);
+        /// <summary>Sets MT up for a language pair with its settings; answers, per plug-in, its language support.</summary>
+        System.Collections.Generic.Dictionary<string, SupportedLanguageQueryResult> Setup(LanguagePair languagePair, Managers.MTSettings.MTSettingsDataWithResourceRef data);
     }
 }

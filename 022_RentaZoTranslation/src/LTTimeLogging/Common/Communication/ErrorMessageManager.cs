@@ -4,7 +4,6 @@ using RentaZo.Common;
 using RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging;
 using RentaZo.Translation.LTTimeLogging.Common;
 using RentaZo.Translation.LTTimeLogging.Common.Controls;
-using RentaZo.Translation.LTTimeLogging.Common.Helpers;
 
 namespace RentaZo.Translation.LTTimeLogging.Common.Communication
 {

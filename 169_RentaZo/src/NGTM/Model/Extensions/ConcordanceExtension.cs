@@ -94,7 +94,7 @@ namespace NGTM.Model.Extensions
         // Convert ErrorType to an appropriate value 
         public static ConcordanceError.ErrorTypes ToRentaZoConcordanceErrorType(this ErrorTypes e)
         {
-            // Unknown error types fall back to NoSearchableTranslationAvailable rather than
+            // Unknown error types fall back to Unknown rather than
             // throwing.
             switch (e)
             {

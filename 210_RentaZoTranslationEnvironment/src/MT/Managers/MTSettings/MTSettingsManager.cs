@@ -3,7 +3,7 @@ using RentaZo.Controls;
 
 namespace RentaZo.TranslationEnvironment.MT.Managers.MTSettings
 {
-	public class MTSettingsManager : ResourceInProjectManager<MTSettingsData>
+	public class MTSettingsManager : RentaZo.Controls.ResourceInProjectManager<MTSettingsData>
 	{
 		public event MTSettingsDataChangedDelegate MTSettingsDataChanged;
 
@@ -61,7 +61,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.MTSettings
 		/// May only be called once before resources are closed. Each resource that opens replaces
 		/// the current data, so the last one wins.
 		/// </summary>
-		public override void OpenAllResources(ProjectResourceRegistry resourceRegistry, string objectId)
+		public override void OpenAllResources(RentaZo.Common.ResFx._Reconsider_.IProjectResourceRegistry resourceRegistry, string objectId)
 		{
 			if (resources.Count > 0)
 			{
@@ -69,7 +69,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.MTSettings
 			}
 
 			MTSettingsData data;
-			lock (lockObject)
+			lock (syncRoot)
 			{
 				this.objectId = objectId;
 				// A null objectId counts and opens every resource in the registry.
@@ -78,7 +78,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.MTSettings
 				{
 					foreach (ResourceRef resourceRef in objectId == null ? resourceRegistry.GetResources() : resourceRegistry.GetResources(objectId))
 					{
-						if (tryOpenAndGetResource(resourceRef, objectId, background: false, out data))
+						if (tryOpenAndGetResource(resourceRef, objectId, false, out data))
 						{
 							onNewResourceAvailableWithInfo(objectId, data, resourceRef);
 						}
