@@ -450,7 +450,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 				foreach (SDLXliffComment sdlxComment in tuLvlCommentList)
 				{
 					bool commentEqual = false;
-					foreach (CommentEntry comment in commentList.Where(comm => comm.AppliesTo == CommentAppliesTo.WholeDocument && !comm.IsDeleted && comm.Category != CommentCategories.ApprovedByOwner))
+					foreach (CommentEntry comment in commentList.Where(comm => comm.AppliesTo == CommentAppliesTo.Document && !comm.IsDeleted && comm.Category != CommentCategories.ApprovedByOwner))
 					{
 						if (sdlxComment.IsEqual(comment))
 							commentEqual = true;
@@ -468,7 +468,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 			{
 				foreach (SDLXliffComment sdlxComment in tuLvlCommentList)
 				{
-					foreach (CommentEntry comment in commentList.Where(comm => comm.AppliesTo == CommentAppliesTo.WholeDocument && !comm.IsDeleted && comm.Category != CommentCategories.ApprovedByOwner))
+					foreach (CommentEntry comment in commentList.Where(comm => comm.AppliesTo == CommentAppliesTo.Document && !comm.IsDeleted && comm.Category != CommentCategories.ApprovedByOwner))
 					{
 						if (sdlxComment.IsEqual(comment))
 						{

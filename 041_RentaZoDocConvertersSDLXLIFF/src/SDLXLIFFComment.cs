@@ -225,7 +225,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
       if (length > 0)
       {
         meta.AddComment(
-          new Comment(cmt.Comment, cmt.User, cmt.Date, cmt.SeverityValue, CommentOrigin.UserDefined, appliesTo),
+          new Comment(cmt.Comment, cmt.User, cmt.Date, cmt.SeverityValue, CommentOrigin.User, appliesTo),
           false, (CharIndex)startPosInSegment, length);
       }
       else
@@ -240,7 +240,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             break;
         }
         meta.AddComment(
-          new Comment(cmt.Comment, cmt.User, cmt.Date, cmt.SeverityValue, CommentOrigin.UserDefined, appliesTo),
+          new Comment(cmt.Comment, cmt.User, cmt.Date, cmt.SeverityValue, CommentOrigin.User, appliesTo),
           true);
       }
     }
@@ -315,7 +315,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
         foreach (var comment in commentsWithId)
         {
           meta.AddComment(
-            new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue, CommentOrigin.UserDefined, CommentAppliesTo.Segment),
+            new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue, CommentOrigin.User, CommentAppliesTo.Segment),
             true);
         }
 
@@ -356,7 +356,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
           converterName,
           new TimeStamp(DateTime.Now.ToUniversalTime()),
           3,
-          CommentOrigin.UserDefined,
+          CommentOrigin.User,
           CommentAppliesTo.Segment),
         true);
     }

@@ -1268,7 +1268,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                         if (newTag.GetAttribute("mtype") != "x-sdl-location")
                         {
 
-                            if (newTag.TagType == SectionTag.Types.Start && SDLXLIFFConverter.SpecialTags.Contains(newTag.Name))
+                            if (newTag.TagType == SectionTag.Types.Open && SDLXLIFFConverter.SpecialTags.Contains(newTag.Name))
                             {
                                 specialTag = newTag;
                             }
@@ -1276,17 +1276,17 @@ namespace RentaZo.DocConverters.SDLXLIFF
                             {
                                 var specialTagFound = false;
 
-                                if (newTag.TagType == SectionTag.Types.SelfClosing)
+                                if (newTag.TagType == SectionTag.Types.Empty)
                                 {
                                     // bx and ex are self-closing in the file but open and close a
                                     // pair, so they are turned into Start and End tags.
                                     if (newTag.Name == "bx")
                                     {
-                                        newTag.TagType = SectionTag.Types.Start;
+                                        newTag.TagType = SectionTag.Types.Open;
                                     }
                                     else if (newTag.Name == "ex")
                                     {
-                                        newTag.TagType = SectionTag.Types.End;
+                                        newTag.TagType = SectionTag.Types.Close;
                                     }
                                     else if (newTag.Name == "mq:ch")
                                     {
@@ -1302,12 +1302,12 @@ namespace RentaZo.DocConverters.SDLXLIFF
                                             if (fileInfo.GetTagCatalogEntryById(newTag.GetAttribute("id"),
                                                 newTag.Name == "g").IsTagPairType)
                                             {
-                                                newTag.TagType = SectionTag.Types.Start;
+                                                newTag.TagType = SectionTag.Types.Open;
                                                 ModifiyAndAddTagToSectionText(newTag, secText, newTag.GetAttribute("id"), true, tdList, formatStack,tagPositionStorage, index,
                                                     fileInfo);
                                                 
                                                 ModifiyAndAddTagToSectionText(
-                                                    new SectionTag(SectionTag.Types.End, newTag.Name), secText,
+                                                    new SectionTag(SectionTag.Types.Close, newTag.Name), secText,
                                                     newTag.GetAttribute("id"), false, tdList, formatStack, tagPositionStorage, index, fileInfo);
                                                 tagPositionStorage.AddEmptyTagPosition(index);
                                             }
@@ -1335,7 +1335,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                                         }
                                     }
                                 }
-                                else if (newTag.TagType == SectionTag.Types.Start)
+                                else if (newTag.TagType == SectionTag.Types.Open)
                                 {
                                     // The id is pushed even when it is null, so each end tag
                                     // always pops the id of its own start tag. An end tag with no
@@ -1355,7 +1355,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                                         }
                                     }
                                 }
-                                else if (newTag.TagType == SectionTag.Types.End)
+                                else if (newTag.TagType == SectionTag.Types.Close)
                                 {
                                     if (iNames.Last() != null && fileInfo.TagIdPresentInCatalog(iNames.Last(), newTag.Name == "g"))
                                     {
@@ -1408,22 +1408,22 @@ namespace RentaZo.DocConverters.SDLXLIFF
                     {
                         {
                             var newTagInSpecialTag = processTag(txt);
-                            if (newTagInSpecialTag.Name == specialTag.Name && newTagInSpecialTag.TagType == SectionTag.Types.End)
+                            if (newTagInSpecialTag.Name == specialTag.Name && newTagInSpecialTag.TagType == SectionTag.Types.Close)
                             {
 
                                 specialTag.Attributes.Add(new SectionAttribute("content", sbIndM.ToString()));
 
                                 if (specialTag.Name == "bpt")
                                 {
-                                    specialTag.TagType = SectionTag.Types.Start;
+                                    specialTag.TagType = SectionTag.Types.Open;
                                 }
                                 else if (specialTag.Name == "ept")
                                 {
-                                    specialTag.TagType = SectionTag.Types.End;
+                                    specialTag.TagType = SectionTag.Types.Close;
                                 }
                                 else
                                 {
-                                    specialTag.TagType = SectionTag.Types.SelfClosing;
+                                    specialTag.TagType = SectionTag.Types.Empty;
                                 }
 
                                 addTagToTagdef(tdList,
@@ -1552,11 +1552,11 @@ namespace RentaZo.DocConverters.SDLXLIFF
                 {
                     if (sectionChar.ITag.GetAttribute(MmqSdlxliffCatalogValue) != null)
                     {
-                        if (sectionChar.ITag.TagType == SectionTag.Types.Start)
+                        if (sectionChar.ITag.TagType == SectionTag.Types.Open)
                         {
                             openSpecialStack.Add(sectionChar.ITag);
                         }
-                        else if (sectionChar.ITag.TagType == SectionTag.Types.End)
+                        else if (sectionChar.ITag.TagType == SectionTag.Types.Close)
                         {
                             // Assumes start and end tags that carry the catalog value are balanced
                             // in order; an end tag with no open tag before it makes Last() throw.
@@ -1573,13 +1573,13 @@ namespace RentaZo.DocConverters.SDLXLIFF
             for (var i = secText.Chars.Count - 1; i >= 0; i--)
             {
                 if (secText.Chars[i].ITag != null && secText.Chars[i].ITag.GetAttribute(MmqSdlxliffCatalogValue) != null &&
-                    secText.Chars[i].ITag.TagType == SectionTag.Types.Start && i > 0)
+                    secText.Chars[i].ITag.TagType == SectionTag.Types.Open && i > 0)
                 {
                     // Merges a closing tag directly followed by an opening tag of the same
                     // formatting, e.g. "</b><b>" becomes nothing, so adjacent runs with identical
                     // formatting collapse into one.
                     if (secText.Chars[i - 1].ITag != null && secText.Chars[i - 1].ITag.GetAttribute(MmqSdlxliffCatalogValue) != null &&
-                        secText.Chars[i - 1].ITag.TagType == SectionTag.Types.End &&
+                        secText.Chars[i - 1].ITag.TagType == SectionTag.Types.Close &&
                         identicalSpecialTags(secText.Chars[i].ITag, dict[i - 1]))
 
                     {
@@ -1796,20 +1796,20 @@ namespace RentaZo.DocConverters.SDLXLIFF
         // Usually used for tags found in Catalog entries and for the Mark Up tags (they surround other tags)
         private SectionTag processTag(string text)
         {
-            var type = SectionTag.Types.Start;
+            var type = SectionTag.Types.Open;
             // Tag kind is read from fixed positions of the matched text: "</x>" gives End, "<x/>"
             // or "<x />" gives SelfClosing, anything else Start. Input must be a whole tag as
             // matched by tagPat, at least three characters long.
             if (text[1] == '/')
             {
-                type = SectionTag.Types.End;
+                type = SectionTag.Types.Close;
             }
             else if (text[text.Length - 2] == '/')
             {
-                type = SectionTag.Types.SelfClosing;
+                type = SectionTag.Types.Empty;
             }
 
-            var positionOfNameStart = type == SectionTag.Types.End ? 2 : 1;
+            var positionOfNameStart = type == SectionTag.Types.Close ? 2 : 1;
 
             // The name ends at the first space, or at '>' when there are no attributes. For "<g
             // id=\"5\">" this gives "g"; for "</g>" it starts at position 2 and also gives "g".
@@ -1930,7 +1930,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                                 secText.Chars.Add(sectionChar);
                             }
 
-                            var closingTag = new SectionTag(SectionTag.Types.End, elem.Name);
+                            var closingTag = new SectionTag(SectionTag.Types.Close, elem.Name);
 
                             if (fileInfo.TagIdPresentInCatalog(tag.GetAttribute("id"), tag.Name == "g"))
                             {
@@ -1973,7 +1973,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 
         private SectionTag createPlaceHolderWithValue(string val)
         {
-            var plch = new SectionTag(SectionTag.Types.SelfClosing, "mq:ch");
+            var plch = new SectionTag(SectionTag.Types.Empty, "mq:ch");
             plch.Attributes.Add(new SectionAttribute("val", val));
             return plch;
         }
@@ -2033,7 +2033,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
         // ... xml element to Section tag
         private SectionTag convertXmlElement2SectionTag(XmlElement elem)
         {
-            var type = elem.IsEmpty ? SectionTag.Types.SelfClosing : SectionTag.Types.Start;
+            var type = elem.IsEmpty ? SectionTag.Types.Empty : SectionTag.Types.Open;
             var tag = new SectionTag(type, elem.Name);
             foreach (XmlAttribute attr in elem.Attributes)
             {

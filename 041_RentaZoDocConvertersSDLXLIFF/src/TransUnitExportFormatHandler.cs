@@ -62,7 +62,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             }
             if (this.NeedToInsertCloseTag)
             {
-                returnValue.Append(SDLXLIFFConverter.getStringFromSectionTag(new SectionTag(SectionTag.Types.CloseTag, "g")));
+                returnValue.Append(SDLXLIFFConverter.getStringFromSectionTag(new SectionTag(SectionTag.Types.Close, "g")));
                 this.NeedToInsertCloseTag = false;
                 this.forbiddenTagHandler.RemoveLastFormattingTagId();
             }
@@ -84,7 +84,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                 this.fontFormat.SetNewFontFormat(ch);
                 this.needToInsertStartTag = true;
             }
-            if (ch.ITag.TagType == SectionTag.Types.OpenTag && ch.ITag.GetAttribute(SDLXLIFFContent.MmqSdlxliffCatalogValue) != null && !fileInfo.IsMultiLevelBptTag(ch.ITag.GetAttribute("id")))
+            if (ch.ITag.TagType == SectionTag.Types.Open && ch.ITag.GetAttribute(SDLXLIFFContent.MmqSdlxliffCatalogValue) != null && !fileInfo.IsMultiLevelBptTag(ch.ITag.GetAttribute("id")))
             {
                 string formatDefinition = null;
                 SDLXLIFFTag originalTag = fileInfo.GetTagCatalogEntryById(ch.ITag.GetAttribute("id"), true);
@@ -117,11 +117,11 @@ namespace RentaZo.DocConverters.SDLXLIFF
             }
             switch (ch.ITag.TagType)
             {
-                case SectionTag.Types.OpenTag:
+                case SectionTag.Types.Open:
                     // Keeps the forbidden-tag stack matched with the exported open and close tags.
                     this.forbiddenTagHandler.AddTagIdToStack(ch.ITag.GetAttribute("id"));
                     break;
-                case SectionTag.Types.CloseTag:
+                case SectionTag.Types.Close:
                     this.forbiddenTagHandler.RemoveLastFormattingTagId();
                     break;
             }
@@ -145,7 +145,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             {
                 if (this.NeedToInsertCloseTag)
                 {
-                    returnValue.Append(SDLXLIFFConverter.getStringFromSectionTag(new SectionTag(SectionTag.Types.CloseTag, "g")));
+                    returnValue.Append(SDLXLIFFConverter.getStringFromSectionTag(new SectionTag(SectionTag.Types.Close, "g")));
                     this.NeedToInsertCloseTag = false;
                     this.forbiddenTagHandler.RemoveLastFormattingTagId();
                 }
@@ -168,7 +168,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                     );
                     string tagDefIndex = getTagDefIndex(t, fileInfo, this.forbiddenTagHandler);
                     this.forbiddenTagHandler.AddTagIdToStack(tagDefIndex);
-                    SectionTag gTag = new SectionTag(SectionTag.Types.OpenTag, "g");
+                    SectionTag gTag = new SectionTag(SectionTag.Types.Open, "g");
                     gTag.Attributes.Add(new SectionAttribute("id", tagDefIndex));
                     returnValue.Append(SDLXLIFFConverter.getStringFromSectionTag(gTag));
                     this.NeedToInsertCloseTag = true;
@@ -220,7 +220,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                 StringBuilder returnValue = new StringBuilder();
                 if (this.formatHelper.ExportFormatting && this.NeedToInsertCloseTag)
                 {
-                    returnValue.Append(SDLXLIFFConverter.getStringFromSectionTag(new SectionTag(SectionTag.Types.CloseTag, "g")));
+                    returnValue.Append(SDLXLIFFConverter.getStringFromSectionTag(new SectionTag(SectionTag.Types.Close, "g")));
                     this.NeedToInsertCloseTag = false;
                     this.needToInsertStartTag = true;
                     this.forbiddenTagHandler.RemoveLastFormattingTagId();

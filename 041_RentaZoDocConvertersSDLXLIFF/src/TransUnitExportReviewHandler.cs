@@ -46,13 +46,13 @@ namespace RentaZo.DocConverters.SDLXLIFF {
       // keeps its default value.
       if (exportConfig.ReviewExportOption == SDLXLIFFReviewExportOption.TrackChanged) {
         if (exportConfig.TrackChangesExportType == SDLXLIFFReviewExportType.ChangeTracked ||
-          (exportConfig.TrackChangesExportType == SDLXLIFFReviewExportType.UseGlobalSetting && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.ExportChangeTrackingAsRentazoProp)) {
+          (exportConfig.TrackChangesExportType == SDLXLIFFReviewExportType.GlobalOptions && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.ExportChangeTrackingAsRentazoProp)) {
           this.reviewExportOption = SDLXLIFFReviewExportOption.TrackChanged;
         }
       }
       if (exportConfig.ReviewExportOption == SDLXLIFFReviewExportOption.TQA) {
         if (exportConfig.QualityAssessedChangesExportType == SDLXLIFFReviewExportType.ChangeTracked
-          || (exportConfig.QualityAssessedChangesExportType == SDLXLIFFReviewExportType.UseGlobalSetting && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.ExportChangeTrackingAsRentazoProp)) {
+          || (exportConfig.QualityAssessedChangesExportType == SDLXLIFFReviewExportType.GlobalOptions && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.ExportChangeTrackingAsRentazoProp)) {
           this.reviewExportOption = SDLXLIFFReviewExportOption.TQA;
         }
       }
@@ -67,7 +67,7 @@ namespace RentaZo.DocConverters.SDLXLIFF {
       }
       // Change-track lists stay empty unless export is enabled and the section has change-track
       // info. Then no markers are ever opened.
-      if (reviewExportOption != SDLXLIFFReviewExportOption.Disable && sectionText.HasChangeTrackInfo) {
+      if (reviewExportOption != SDLXLIFFReviewExportOption.None && sectionText.HasChangeTrackInfo) {
         insertions = sectionText.Insertions.ToList();
         deletions = sectionText.Deletions.ToList();
         if (reviewExportOption == SDLXLIFFReviewExportOption.TQA) {

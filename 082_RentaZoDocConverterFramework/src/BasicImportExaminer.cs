@@ -100,7 +100,7 @@ namespace RentaZo.DocConverterFramework
 				&& importTask.ImportOptions.FileExtension.ToLower() != ".mqxlz")
 			{
 				// Put back the default bilingual format to normal.
-				importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.None;
+				importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.No;
 
 				// Give it a default import configuration if we can
 				if (importTask.ImportOptions.ImportConfig == null)

@@ -92,7 +92,7 @@ namespace RentaZo.DocConverterFramework
                 examiner = BilingualImporterFactory.GetImporter(ImportOptions.BilingualFormats.MQ_HTML, importTask);
                 #endregion
 			}
-            else if (importTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.None)
+            else if (importTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.No)
             {   // HARDCODED, not a type check!
                 #region Other_Bilingual_Handling
                 // Every other bilingual format is examined by the Word converter's examiner,

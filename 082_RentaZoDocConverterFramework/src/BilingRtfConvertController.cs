@@ -155,7 +155,7 @@ namespace RentaZo.DocConverterFramework
             ist.Name = "BilingSegment";
             // The Border tag is placed at the source text length, so it sits between the source
             // and the target once both are added.
-            ExITag it = new ExITag(ExITagType.Complete, s.Text.Length);
+            ExITag it = new ExITag(ExITagType.OpenClose, s.Text.Length);
             it.Name = "Border";
             it.Attributes = new ExAttr[1];
             ExAttr ea = new ExAttr();
@@ -309,7 +309,7 @@ namespace RentaZo.DocConverterFramework
                 if (t is ExITag && (t as ExITag).Name != "mq:rxt" && (t as ExITag).Name != "mq:rxt-req")
                 {
                     ExITag v = t as ExITag;
-                    ExITag tag = new ExITag(ExITagType.Standalone, v.pos) { Name = "mq:tw:exportasis" };
+                    ExITag tag = new ExITag(ExITagType.OpenClose, v.pos) { Name = "mq:tw:exportasis" };
                     if ((t as ExITag).Attributes.Length > 0)
                     {
                         ExAttr att = new ExAttr

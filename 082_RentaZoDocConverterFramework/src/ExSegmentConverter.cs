@@ -13,11 +13,11 @@ namespace RentaZo.DocConverterFramework
             InlineTagTypes type;
             AttrValPair[] attrs = null;
 
-            if (itag.Type == ExITagType.Opening)
+            if (itag.Type == ExITagType.Open)
             {
                 type = InlineTagTypes.Opening;
             }
-            else if (itag.Type == ExITagType.Closing)
+            else if (itag.Type == ExITagType.Close)
             {
                 type = InlineTagTypes.Closing;
             }
@@ -79,7 +79,7 @@ namespace RentaZo.DocConverterFramework
                     case ExCharFormatType.Bold:
                         formatArray = bold;
                         break;
-                    case ExCharFormatType.Italic:
+                    case ExCharFormatType.Italics:
                         formatArray = italic;
                         break;
                     case ExCharFormatType.Underline:

@@ -369,7 +369,7 @@ namespace RentaZo.DocConverterFramework
                                 currentImportTask.TagDefinition = tagDefConverter.GetTagDefinition();
                                 currentImportTask.FilterName =
                                     "RentaZo.DocConverters.ChainedConverter.ChainedConverter";
-                                currentImportTask.Status = ImportTask.ImportStatus.Success;
+                                currentImportTask.Status = ImportTask.ImportStatus.Successful;
                             }
 
                             if (!progressListener.IsCancelled)
@@ -516,7 +516,7 @@ namespace RentaZo.DocConverterFramework
                 }
                 catch (Exception ex)
                 {
-                    currentImportTask.Status = ImportTask.ImportStatus.Failed;
+                    currentImportTask.Status = ImportTask.ImportStatus.Error;
                     currentImportTask.ImportError = ex;
 
                     if (currentImportTask.Report == null)
@@ -529,7 +529,7 @@ namespace RentaZo.DocConverterFramework
                 }
                 finally
                 {
-                    if (currentImportTask.Status == ImportTask.ImportStatus.Failed)
+                    if (currentImportTask.Status == ImportTask.ImportStatus.Error)
                     {
                         if (currentImportTask.Report == null)
                         {
@@ -539,7 +539,7 @@ namespace RentaZo.DocConverterFramework
                         currentImportTask.Report.Error = currentImportTask.ImportError
                             ?? new ApplicationException("Import failed for an unknown reason.");
 
-                        if (currentImportTask.Status == ImportTask.ImportStatus.Failed)
+                        if (currentImportTask.Status == ImportTask.ImportStatus.Error)
                         {
                             Logger.WriteError("Import failed.", currentImportTask.ImportError);
                         }
@@ -1220,7 +1220,7 @@ namespace RentaZo.DocConverterFramework
 
         private void CheckImportSuccessOfChainedImport(ImportTask firstTask)
         {
-            if (firstTask.Status == ImportTask.ImportStatus.Failed)
+            if (firstTask.Status == ImportTask.ImportStatus.Error)
             {
                 if (firstTask.ImportError != null)
                 {

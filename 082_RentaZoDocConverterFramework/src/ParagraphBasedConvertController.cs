@@ -67,12 +67,12 @@ namespace RentaZo.DocConverterFramework
 
 				if (importTask.Status != ImportTask.ImportStatus.Cancelled)
 				{
-					importTask.Status = ImportTask.ImportStatus.Finished;
+					importTask.Status = ImportTask.ImportStatus.Successful;
 				}
 			}
 			catch (Exception ex)
 			{
-				importTask.Status = ImportTask.ImportStatus.Aborted;
+				importTask.Status = ImportTask.ImportStatus.Error;
 				importTask.ImportError = ex;
 			}
 		}

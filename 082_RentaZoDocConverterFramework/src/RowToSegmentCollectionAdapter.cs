@@ -383,11 +383,11 @@ namespace RentaZo.DocConverterFramework
 
     private ExITag GetInlineTag(RentaZo.CoreStructures.InlineTag iTag, int plainTextOffset, int currentRowIdx, bool outOfDocumentConversion = false)
     {
-      ExITagType typ = ExITagType.x;
-      if (iTag.TagType == RentaZo.CoreStructures.InlineTagTypes.PairedStart)
-        typ = ExITagType.bpt;
-      if (iTag.TagType == RentaZo.CoreStructures.InlineTagTypes.PairedEnd)
-        typ = ExITagType.ept;
+      ExITagType typ = ExITagType.OpenClose;
+      if (iTag.TagType == RentaZo.CoreStructures.InlineTagTypes.Open)
+        typ = ExITagType.Open;
+      if (iTag.TagType == RentaZo.CoreStructures.InlineTagTypes.Close)
+        typ = ExITagType.Close;
       ExITag etag = new ExITag(typ, plainTextOffset);
       etag.Name = iTag.Name;
       etag.NotEditable = iTag.IsNonEditable;
@@ -462,7 +462,7 @@ namespace RentaZo.DocConverterFramework
 
         if (mask == 2)
         {
-          typ = ExCharFormatType.Italic;
+          typ = ExCharFormatType.Italics;
         }
 
         if (mask == 4)

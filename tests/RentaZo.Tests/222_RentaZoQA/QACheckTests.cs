@@ -5,10 +5,13 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.QA;
 using RentaZo.QA.Checkers;
+using RentaZo.QA.Checkers.NumberFormatting;
 using RentaZo.QA.TagErrorCheckers;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment.Common;
+using RentaZo.TranslationEnvironment.Common.Numbers;
+using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 using Segment = RentaZo.CoreStructures.Segment;
 
@@ -24,13 +27,13 @@ namespace RentaZo.Tests
             public List<TBHit>[] BatchLookup(TBBatchLookupItem[] items, TBLookupSettings settings)
             {
                 var entry = new TBEntry();
-                foreach (var (l, t) in new[] { ("eng", "cat"), ("deu", "Katze") })
+                foreach (var (l, t) in new[] { ("eng", "cat"), ("ger", "Katze") })
                 {
                     var item = new TBItem(l);
                     item.Terms.Add(new TBTerm(t));
                     entry.Languages.Add(item);
                 }
-                string[] f = settings.SourceTermLookup ? new[] { "eng", "cat", "deu", "Katze" } : new[] { "deu", "Katze", "eng", "cat" };
+                string[] f = settings.SourceTermLookup ? new[] { "eng", "cat", "ger", "Katze" } : new[] { "ger", "Katze", "eng", "cat" };
                 return items.Select(i =>
                 {
                     int p = i.Segment.ToString().IndexOf(f[1]);
@@ -47,24 +50,30 @@ namespace RentaZo.Tests
             return sb.ToSegment();
         }
 
+        // The number services as the program registers them at start.
+        private static readonly IServiceProvider Services = new ServiceCollection().AddTranslationEnvironmentCommonServices().BuildServiceProvider();
+
         private static List<SegmentCheckInfo> Check(string src, string trg, bool tgtTag = false)
         {
             if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false); // as the program sets it up at start
             var config = new QAConfigurations { CheckForConsistentTerminology = true, CheckForConsistentNonTrans = false };
-            var ie = new QAEnvironment(new LanguagePair("eng", "deu"), config, null, null, new OneEntryTermbase(), null, null);
+            var ie = new QAEnvironment(new LanguagePair("eng", "ger"), config, null, null, new OneEntryTermbase(), null, null);
             var unit = new CheckableUnit(Seg(src), Seg(trg, tgtTag), null, 0, Guid.NewGuid(), null, null, 0, CheckableUnit.UnitSources.Document);
             var found = new List<SegmentCheckInfo>();
             var tags = new ProblemNameRegistry(ErrorWarningProviderID.TagProviderID);
             var qa = new ProblemNameRegistry(ErrorWarningProviderID.QAProviderID);
             new FormatTags(tags).ProcessSegment(unit, ie, new ErrorWarningRecorder(found, found, tags, config.SeverityConfig));
-            new Terminology(qa).ProcessSegment(unit, ie, new ErrorWarningRecorder(found, found, qa, config.SeverityConfig));
+            var ewr = new ErrorWarningRecorder(found, found, qa, config.SeverityConfig);
+            new Terminology(qa).ProcessSegment(unit, ie, ewr);
+            new NumberFormat(qa, Services.GetService<ICcjkChecker>(), Services.GetService<INumberRecognizerFactory>()).ProcessSegment(unit, ie, ewr);
             return found;
         }
 
         [Fact]
-        public void TagAndTermMismatchesAreReportedAndACleanPairIsNot()
+        public void NumberTagAndTermMismatchesAreReportedAndACleanPairIsNot()
         {
-            Assert.Empty(Check("The cat sleeps.", "Die Katze schläft."));
+            Assert.Empty(Check("The cat sleeps 12.5 hours.", "Die Katze schläft 12,5 Stunden."));
+            Assert.Equal(62, Assert.Single(Check("The cat sleeps 12 hours.", "Die Katze schläft 21 Stunden.")).Code); // numbers do not match
             Assert.Equal(ErrorWarningProviderID.TagProviderID, Assert.Single(Check("The cat sleeps.", "Die Katze schläft.", true)).GeneratorId);
             Assert.Equal(ErrorWarningProviderID.QAProviderID, Assert.Single(Check("The cat sleeps.", "Der Hund schläft.")).GeneratorId);
         }

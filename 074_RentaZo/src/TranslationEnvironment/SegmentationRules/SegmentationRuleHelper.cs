@@ -6,9 +6,10 @@ using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Localization;
 using RentaZo.Languages;
 using RentaZo.Common.Framework;
+using Segment = RentaZo.CoreStructures.Segment;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 namespace RentaZo.TranslationEnvironment.SegmentationRules
 {

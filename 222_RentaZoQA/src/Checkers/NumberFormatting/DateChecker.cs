@@ -58,7 +58,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                 Func<NumberHit, bool> predicate = delegate (NumberHit hit) {
                     // Only plain numbers whose value equals the date part match, and only the
                     // first such hit is removed for each part.
-                    if (hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Plain)
+                    if (hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.UnGrouped)
                     {
                         decimal value = number;
                         decimal? numericValue = hit.NumericValue;
@@ -82,7 +82,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                     bool shouldBeMeasured;
                     NumberHit.NumberType originalGroupType = hit.NumberStructure.OriginalGroupType;
                     // On the target side, numbers in scientific notation also count as date parts.
-                    if ((originalGroupType == NumberHit.NumberType.Plain) || (originalGroupType == NumberHit.NumberType.ScientificNotation))
+                    if ((originalGroupType == NumberHit.NumberType.UnGrouped))
                     {
                         shouldBeMeasured = true;
                     }

@@ -78,9 +78,8 @@ namespace RentaZo.QA.Checkers.NumberFormatting
         {
             switch (hit.NumberStructure.OriginalGroupType)
             {
-                case NumberHit.NumberType.Percentage:
-                case NumberHit.NumberType.Time:
-                case NumberHit.NumberType.Number:
+                case NumberHit.NumberType.MixedAnything:
+                case NumberHit.NumberType.VeryLowPriorityMixed:
                     return true;
                 default:
                     return false;

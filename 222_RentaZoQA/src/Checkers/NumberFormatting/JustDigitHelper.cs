@@ -207,7 +207,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
             );
 
             // allJustDigits has to be purged from all relevantDigits and the merged hit added instead.
-            ListHelper.RemoveAll(allJustDigits, relevantDigits);
+            ListExtensions.RemoveAll(allJustDigits, relevantDigits);
             // The caller's list is changed in place, so its order is no longer the sorted one.
             allJustDigits.Add(dateDigit);
         }

@@ -195,17 +195,6 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                 int index = hits.TargetFormattedNumbers.FindLastIndex(hit =>
                     hit.GetText2.FinalView.PlainText.Equals(sourceHit.GetText2.FinalView.PlainText, StringComparison.OrdinalIgnoreCase));
 
-                // A source hit of these two types without an identical target text is dropped
-                // without being reported, so the looser matches below are never tried for it.
-                if (sourceHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.FortyTwoColonNo_Space_Hour || sourceHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.MAX_W_No_Hour)
-                {
-                    if (index == -1)
-                    {
-                        hits.SourceFormattedNumbers.RemoveAt(i);
-                        continue;
-                    }
-                }
-
                 if (index == -1)
                 {
                     // The fallback matches are tried in order of strictness: identical rendered
@@ -225,7 +214,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                 {
                     RemoveHitPairFromAllLists(hits, sourceHit, hits.TargetFormattedNumbers[index]);
                 }
-                else if (sourceHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Date || sourceHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Time)
+                else if (sourceHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Date)
                 {
                     RemoveHitPairFromAllLists(hits, sourceHit, null);
                 }
@@ -240,13 +229,9 @@ namespace RentaZo.QA.Checkers.NumberFormatting
 
 
                 // all source dates/times were already removed, the others we already dealt with
-                if (targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Date || targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Time)
+                if (targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Date)
                 {
                     RemoveHitPairFromAllLists(hits, null, targetHit);
-                }
-                else if (targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.FortyTwoColonNo_Space_Hour || targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.MAX_W_No_Hour)
-                {
-                    hits.TargetFormattedNumbers.RemoveAt(i);
                 }
             }
         }
@@ -401,11 +386,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                 NumberHit sourceNumber = hitPair[0];
                 if (checkNumberFormats)
                 {
-                    // A target number with a unit written without a space is flagged when it pairs
-                    // with exactly one plain source number.
-                    bool isIncorrect = targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Number_With_No_Space_After_Unit &&
-                        hitPair.Count == 1 && (sourceNumber.NumberStructure.OriginalGroupType == NumberHit.NumberType.AllDigitsString ||
-                        sourceNumber.NumberStructure.OriginalGroupType == NumberHit.NumberType.MinThousandStringWithGrouping);
+                    bool isIncorrect = false;
                     if (sourceNumber.IsGroupedOrUngrouped && targetHit.IsGroupedOrUngrouped)
                     {
                         // Only signs from the known negative-sign set are checked, so a plus sign
@@ -454,11 +435,11 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                     }
                     // A missing grouping separator is reported by TargetGroupingChecker instead,
                     // so nothing is recorded or removed here.
-                    if (targetSettings.ForceGrouping && sourceNumber.IsGroupedOrUngrouped && targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.AllDigitsString)
+                    if (targetSettings.ForceGrouping && sourceNumber.IsGroupedOrUngrouped && targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.UnGrouped)
                     {
                         // this is just an IL target grouping error, don't need to change any numbers in this case
                     }
-                    else if (targetSettings.NoGrouping && sourceNumber.IsGroupedOrUngrouped && targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.MinThousandStringWithGrouping && !NumberTransformer.IsLargeNumber(targetHit.NumberStructure))
+                    else if (targetSettings.NoGrouping && sourceNumber.IsGroupedOrUngrouped && targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Grouped && !NumberTransformer.IsLargeNumber(targetHit.NumberStructure))
                     {
                         Segment incorrectTargetNumber = SetFormatting(sourceNumber.GetText2, targetHit.StartPosInSegment, targetSegment);
 
@@ -561,9 +542,8 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                 {
                     // Grouped source numbers can only pair with plain-number target types, and the
                     // other source types only with the other target types.
-                    goodTargetHit = hits.TargetFormattedNumbers.Find(hit => hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.AllDigitsString ||
-                        hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.MinThousandStringWithGrouping ||
-                        hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Number_With_No_Space_After_Unit);
+                    goodTargetHit = hits.TargetFormattedNumbers.Find(hit => hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.UnGrouped ||
+                        hit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Grouped);
                     // found target hit as numbers that aren't date/time/number expression spaced unit 42:50 i.e. won't be a grouped source hit pair
                     if (goodTargetHit != null)
                     {
@@ -572,9 +552,8 @@ namespace RentaZo.QA.Checkers.NumberFormatting
                 }
                 else // checking date/time/number expression spaced unit pairs
                 {
-                    goodTargetHit = hits.TargetFormattedNumbers.Find(hit => hit.NumberStructure.OriginalGroupType != NumberHit.NumberType.AllDigitsString &&
-                        hit.NumberStructure.OriginalGroupType != NumberHit.NumberType.MinThousandStringWithGrouping &&
-                        hit.NumberStructure.OriginalGroupType != NumberHit.NumberType.Number_With_No_Space_After_Unit);
+                    goodTargetHit = hits.TargetFormattedNumbers.Find(hit => hit.NumberStructure.OriginalGroupType != NumberHit.NumberType.UnGrouped &&
+                        hit.NumberStructure.OriginalGroupType != NumberHit.NumberType.Grouped);
                     // found target hits that aren't grouped (date/time/number expression spaced unit) i.e. won't be a source hit pair
                     if (goodTargetHit != null)
                     {
@@ -772,12 +751,7 @@ namespace RentaZo.QA.Checkers.NumberFormatting
             if (match != null)
             {
                 pairs = new List<NumberHit>();
-                // When both hits are of the MAX_W_No_Hour type, an empty list is returned, so the
-                // caller treats the target as unpaired.
-                if (match.NumberStructure.OriginalGroupType != NumberHit.NumberType.MAX_W_No_Hour || hit.NumberStructure.OriginalGroupType != NumberHit.NumberType.MAX_W_No_Hour)
-                {
-                    pairs.Add(match);
-                }
+                pairs.Add(match);
                 return pairs;
             }
             List<NumberHit> justNumbersMatch = new MatchFinder().FindMatchingNumbersForHit(hit, justNumbers);

@@ -19,8 +19,8 @@ internal class TargetGroupingChecker
 		foreach (var targetHit in targetHits)
 		{
 			// Ungrouped large numbers are reported as not grouped.
-			if (targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Number
-			    && targetHit.NumberStructure.IsLargeNumber())
+			if (targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.UnGrouped
+			    && NumberTransformer.IsLargeNumber(targetHit.NumberStructure))
 			{
 				yield return new TargetGroupingError(TargetGroupingErrorType.NotGroupped, targetHit);
 			}
@@ -28,8 +28,8 @@ internal class TargetGroupingChecker
 			// An ungrouped number above 999 in absolute value, e.g. 1500, is non-standard when
 			// grouping is allowed; a null value counts as 0.
 			if (!targetNumberSettings.NoGrouping &&
-			    targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.Number &&
-			    !targetHit.NumberStructure.IsLargeNumber() &&
+			    targetHit.NumberStructure.OriginalGroupType == NumberHit.NumberType.UnGrouped &&
+			    !NumberTransformer.IsLargeNumber(targetHit.NumberStructure) &&
 			    Math.Abs(targetHit.NumericValue ?? 0) > 999)
 			{
 				yield return new TargetGroupingError(TargetGroupingErrorType.NonStandardNumberFormat, targetHit);
@@ -37,8 +37,8 @@ internal class TargetGroupingChecker
 
 			// With no grouping, a grouped number that is not large is non-standard.
 			if (targetNumberSettings.NoGrouping &&
-			    targetHit.NumberStructure.OriginalGroupType is NumberHit.NumberType.NumberGrouped
-			    && !targetHit.NumberStructure.IsLargeNumber())
+			    targetHit.NumberStructure.OriginalGroupType is NumberHit.NumberType.Grouped
+			    && !NumberTransformer.IsLargeNumber(targetHit.NumberStructure))
 			{
 				yield return new TargetGroupingError(TargetGroupingErrorType.NonStandardNumberFormat, targetHit);
 			}

@@ -656,8 +656,8 @@ namespace RentaZo.DocConverters.StarTransit
                                 // partially translated and a warning is logged.
                                 if (collection.Count < list.Count)
                                 {
-                                    sourceLanguageFile[i].Status.TranslationState = ExTranslationState.PartialTranslated;
-                                    targetLanguageFile[i].Status.TranslationState = ExTranslationState.PartialTranslated;
+                                    sourceLanguageFile[i].Status.TranslationState = ExTranslationState.PartiallyEdited;
+                                    targetLanguageFile[i].Status.TranslationState = ExTranslationState.PartiallyEdited;
                                     progressListener.LogWarning(string.Format(RentaZoResourceManager.Instance.GetString("Transit.TranslatableAttributeMismatch"), Path.GetFileName(importOptions.FilePath), i));
                                 }
 
@@ -786,7 +786,7 @@ namespace RentaZo.DocConverters.StarTransit
                 // always searches again from the start.
                 while ((match = newLineRegex.Match(segment.Text)).Success)
                 {
-                    ExITag exITag = new ExITag(ExITagType.Standalone, match.Index);
+                    ExITag exITag = new ExITag(ExITagType.OpenClose, match.Index);
                     exITag.Name = "mq:ch";
                     exITag.NotEditable = true;
                     exITag.Attributes = new ExAttr[1] { new ExAttr() };
@@ -814,7 +814,7 @@ namespace RentaZo.DocConverters.StarTransit
             // NXT text gets the same treatment for tabs only.
             while ((tabIndex = segment.Text.IndexOf("\t")) != -1)
             {
-                ExITag exITag2 = new ExITag(ExITagType.Standalone, tabIndex);
+                ExITag exITag2 = new ExITag(ExITagType.OpenClose, tabIndex);
                 exITag2.Name = "mq:ch";
                 exITag2.NotEditable = true;
                 exITag2.Attributes = new ExAttr[1] { new ExAttr() };
@@ -1270,7 +1270,7 @@ namespace RentaZo.DocConverters.StarTransit
                     Value = m.Value
                 });
             }
-            ExITag exITag = new ExITag(ExITagType.Standalone, m.Index);
+            ExITag exITag = new ExITag(ExITagType.OpenClose, m.Index);
             exITag.Name = "st:it";
             exITag.NotEditable = true;
             exITag.Attributes = list2.ToArray();
@@ -1285,7 +1285,7 @@ namespace RentaZo.DocConverters.StarTransit
         {
             if (markupText[0] == '&' && markupText[markupText.Length - 1] == ';' && xmlEntityRefRegex.IsMatch(markupText.ToString()))
             {
-                resultingTag = new ExITag(ExITagType.Standalone, index)
+                resultingTag = new ExITag(ExITagType.OpenClose, index)
                 {
                     Name = "mq:ch",
                     Attributes = new ExAttr[1] 
@@ -1603,14 +1603,14 @@ namespace RentaZo.DocConverters.StarTransit
             switch (section.MetaList[0].TranslationState)
             {
                 case 0:
-                    state.TranslationState = ExTranslationState.NotTranslated;
+                    state.TranslationState = ExTranslationState.NotStarted;
                     break;
                 case 1000:
                     state.TranslationState = ExTranslationState.Translated;
                     break;
                 case 2000:
                 case 7000:
-                    state.TranslationState = ExTranslationState.PartialTranslated;
+                    state.TranslationState = ExTranslationState.PartiallyEdited;
                     break;
                 case 3200:
                     state.TranslationState = ExTranslationState.ManualPretranslated;
@@ -1671,8 +1671,8 @@ namespace RentaZo.DocConverters.StarTransit
                         case SectionTag.Types.Close:
                             t.Type = ExITagType.Close;
                             break;
-                        case SectionTag.Types.Standalone:
-                            t.Type = ExITagType.Standalone;
+                        case SectionTag.Types.Empty:
+                            t.Type = ExITagType.OpenClose;
                             break;
                         default:
                             throw new ArgumentOutOfRangeException();
@@ -1941,7 +1941,7 @@ namespace RentaZo.DocConverters.StarTransit
                             markupAsText += "\"";
                         }
                     }
-                    markupAsText += ((exSegment.ITags[num].Type == ExITagType.Standalone) ? "/" : "") + ">";
+                    markupAsText += ((exSegment.ITags[num].Type == ExITagType.OpenClose) ? "/" : "") + ">";
                     bridarixStringBuilder.Insert(exSegment.ITags[num].pos, markupAsText);
                 }
                 exSegment.resetText(bridarixStringBuilder.ToString());
@@ -2128,7 +2128,7 @@ namespace RentaZo.DocConverters.StarTransit
                             }
                             // Statuses not covered here leave the code that is already in the
                             // entry.
-                            if (exTranslationSegmentStatus.TranslationState == ExTranslationState.NotTranslated || exTranslationSegmentStatus.TranslationState == ExTranslationState.PartialTranslated)
+                            if (exTranslationSegmentStatus.TranslationState == ExTranslationState.NotStarted || exTranslationSegmentStatus.TranslationState == ExTranslationState.PartiallyEdited)
                             {
                                 languageFilePXFEntry.ControlChar = 59650 + num4;
                             }
@@ -2174,7 +2174,7 @@ namespace RentaZo.DocConverters.StarTransit
                             break;
                         }
                         case LanguageFilePXFEntry.Type.EdittedBy:
-                            if (exTranslationSegmentStatus.TranslationState == ExTranslationState.NotTranslated || exTranslationSegmentStatus.TranslationState == ExTranslationState.PartialTranslated)
+                            if (exTranslationSegmentStatus.TranslationState == ExTranslationState.NotStarted || exTranslationSegmentStatus.TranslationState == ExTranslationState.PartiallyEdited)
                             {
                                 languageFilePXFEntry.ControlChar = 59904;
                             }
@@ -2377,13 +2377,13 @@ namespace RentaZo.DocConverters.StarTransit
             sectionMeta.StructuralContext = status.Note;
             switch (status.TranslationState)
             {
-                case ExTranslationState.NotTranslated:
+                case ExTranslationState.NotStarted:
                     sectionMeta.TranslationState = 0;
                     break;
                 case ExTranslationState.Translated:
                     sectionMeta.TranslationState = 1000;
                     break;
-                case ExTranslationState.PartialTranslated:
+                case ExTranslationState.PartiallyEdited:
                     sectionMeta.TranslationState = 2000;
                     break;
                 case ExTranslationState.WordCountSpecific:
@@ -2480,7 +2480,7 @@ namespace RentaZo.DocConverters.StarTransit
             {
                 ExITagType.Open => SectionTag.Types.Open,
                 ExITagType.Close => SectionTag.Types.Close,
-                ExITagType.Standalone => SectionTag.Types.Standalone,
+                ExITagType.OpenClose => SectionTag.Types.Empty,
                 _ => throw new ArgumentOutOfRangeException(),
             };
             SectionTag sectionTag = new SectionTag(tagType, exITag.Name);

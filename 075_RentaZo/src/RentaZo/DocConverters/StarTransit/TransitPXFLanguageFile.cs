@@ -533,7 +533,7 @@ namespace RentaZo.DocConverters.StarTransit
 			// translated segment into pretranslated.
 			if (this.LastSegmentData.SegmentStatusFieldIsTranslated && this.LastSegmentData.EdittedByFieldPretrans)
 			{
-				this.LastSegmentData.Status.TranslationState = ExTranslationState.Pretranslated;
+				this.LastSegmentData.Status.TranslationState = ExTranslationState.PreTranslated;
 			}
 		}
 
@@ -574,7 +574,7 @@ namespace RentaZo.DocConverters.StarTransit
 					} break;
 				case (char)0xe908:
 					{
-						this.LastSegmentData.Status.TranslationState = ExTranslationState.Pretranslated;
+						this.LastSegmentData.Status.TranslationState = ExTranslationState.PreTranslated;
 					} break;
 				case (char)0xe90a:
 					{
@@ -583,7 +583,7 @@ namespace RentaZo.DocConverters.StarTransit
 						this.LastSegmentData.SegmentStatusFieldIsTranslated = true;
 						if (this.LastSegmentData.EdittedByFieldPretrans)
 						{
-							this.LastSegmentData.Status.TranslationState = ExTranslationState.Pretranslated;
+							this.LastSegmentData.Status.TranslationState = ExTranslationState.PreTranslated;
 						}
 						else
 						{
@@ -604,7 +604,7 @@ namespace RentaZo.DocConverters.StarTransit
 								}
 							case TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed:
 								{
-									this.LastSegmentData.Status.TranslationState = ExTranslationState.Reviewed1;
+									this.LastSegmentData.Status.TranslationState = ExTranslationState.Reviewer1Confirmed;
 									this.LastSegmentData.Status.ProofRead = false;
 									break;
 								}
@@ -628,7 +628,7 @@ namespace RentaZo.DocConverters.StarTransit
 								}
 							case TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed:
 								{
-									this.LastSegmentData.Status.TranslationState = ExTranslationState.Reviewed1;
+									this.LastSegmentData.Status.TranslationState = ExTranslationState.Reviewer1Confirmed;
 									this.LastSegmentData.Status.ProofRead = false;
 									break;
 								}
@@ -652,7 +652,7 @@ namespace RentaZo.DocConverters.StarTransit
 								}
 							case TransitConverterConfig.RentaZoSegmentStatus.Reviewer1Confirmed:
 								{
-									this.LastSegmentData.Status.TranslationState = ExTranslationState.Reviewed1;
+									this.LastSegmentData.Status.TranslationState = ExTranslationState.Reviewer1Confirmed;
 									this.LastSegmentData.Status.ProofRead = false;
 									break;
 								}

@@ -209,11 +209,11 @@ namespace RentaZo.DocConverters.StarTransit {
 								foreach (XmlAttribute attribute in childNode.Attributes) {
 									if (attribute.Name == "pos") {
 										if (attribute.Value.Equals("begin", StringComparison.OrdinalIgnoreCase)) {
-											tagType = ExITagType.tagBegin;
+											tagType = ExITagType.Open;
 											break;
 										}
 										else if (attribute.Value.Equals("end", StringComparison.OrdinalIgnoreCase)) {
-											tagType = ExITagType.tagEnd;
+											tagType = ExITagType.Close;
 											break;
 										}
 									}
