@@ -53,11 +53,11 @@ namespace RentaZo.DocConverters.PPTX.UI
             // unchecked with no matching setting.
             switch (configuration.ImportType)
             {
-                case PPTXImportType.InlineTags:
+                case PPTXImportType.Inline:
                     rbInline.Checked = true;
                     break;
 
-                case PPTXImportType.RentaZoTags:
+                case PPTXImportType.RentaZo:
                     rbRentaZo.Checked = true;
                     break;
 
@@ -69,15 +69,15 @@ namespace RentaZo.DocConverters.PPTX.UI
             // button, or loading throws.
             switch (configuration.CompatibilityHandling)
             {
-                case OpenXMLFramework.CompatibilityHandlingDuringImport.ImportAll:
+                case OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches:
                     this.rbImportAllAltCont.Checked = true;
                     break;
 
-                case OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecent:
+                case OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent:
                     this.rbImportMostRecentAltCont.Checked = true;
                     break;
 
-                case OpenXMLFramework.CompatibilityHandlingDuringImport.ImportFallbackBranch:
+                case OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch:
                     this.rbImportFallbackBranch.Checked = true;
                     break;
 
@@ -97,11 +97,11 @@ namespace RentaZo.DocConverters.PPTX.UI
         {
             if (rbInline.Checked)
             {
-                configuration.ImportType = PPTXImportType.InlineTags;
+                configuration.ImportType = PPTXImportType.Inline;
             }
             else
             {
-                configuration.ImportType = PPTXImportType.RentaZoTags;
+                configuration.ImportType = PPTXImportType.RentaZo;
             }
 
             this.OnChanged(sender, e);
@@ -169,7 +169,7 @@ namespace RentaZo.DocConverters.PPTX.UI
             // but leaves a single consistent setting.
             if (this.rbImportAllAltCont.Checked)
             {
-                this.configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.ImportAll;
+                this.configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches;
             }
 
             this.OnChanged(sender, e);
@@ -179,7 +179,7 @@ namespace RentaZo.DocConverters.PPTX.UI
         {
             if (this.rbImportMostRecentAltCont.Checked)
             {
-                this.configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecent;
+                this.configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent;
             }
 
             this.OnChanged(sender, e);
@@ -189,7 +189,7 @@ namespace RentaZo.DocConverters.PPTX.UI
         {
             if (this.rbImportFallbackBranch.Checked)
             {
-                this.configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.ImportFallbackBranch;
+                this.configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch;
             }
 
             this.OnChanged(sender, e);

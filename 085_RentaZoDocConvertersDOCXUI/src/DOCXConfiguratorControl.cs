@@ -166,7 +166,7 @@ namespace RentaZo.DocConverters.DOCX.UI
                     this.rbInline.Checked = true;
                     break;
 
-                case DOCXImportType.Segmentation:
+                case DOCXImportType.RentaZo:
                     this.rbRentaZo.Checked = true;
                     break;
             }
@@ -215,15 +215,15 @@ namespace RentaZo.DocConverters.DOCX.UI
             // group unchecked. New enum members need a button and a case in this switch.
             switch (this.configuration.CompatibilityHandling)
             {
-                case OpenXMLFramework.CompatibilityHandlingDuringImport.AllAlternateContent:
+                case OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches:
                     this.rbImportAllAltCont.Checked = true;
                     break;
 
-                case OpenXMLFramework.CompatibilityHandlingDuringImport.MostRecentAlternateContent:
+                case OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent:
                     this.rbImportMostRecentAltCont.Checked = true;
                     break;
 
-                case OpenXMLFramework.CompatibilityHandlingDuringImport.FallbackBranch:
+                case OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch:
                     this.rbImportFallbackBranch.Checked = true;
                     break;
 
@@ -233,15 +233,15 @@ namespace RentaZo.DocConverters.DOCX.UI
 
             switch (this.configuration.TrackChangesImportType)
             {
-                case OpenXMLTrackChangesImportType.AcceptChanges:
+                case OpenXMLTrackChangesImportType.Accept:
                     this.rbAcceptChanges.Checked = true;
                     break;
 
-                case OpenXMLTrackChangesImportType.RejectChanges:
+                case OpenXMLTrackChangesImportType.Reject:
                     this.rbRejectChanges.Checked = true;
                     break;
 
-                case OpenXMLTrackChangesImportType.AsIs:
+                case OpenXMLTrackChangesImportType.Import:
                     this.rbImportChanges.Checked = true;
                     break;
 
@@ -251,15 +251,15 @@ namespace RentaZo.DocConverters.DOCX.UI
 
             switch (this.configuration.TrackChangesExportType)
             {
-                case OpenXMLTrackChangesExportType.UseGlobalOptions:
+                case OpenXMLTrackChangesExportType.GlobalOptions:
                     this.rbExportGlobalOptions.Checked = true;
                     break;
 
-                case OpenXMLTrackChangesExportType.ExportFinal:
+                case OpenXMLTrackChangesExportType.Final:
                     this.rbExportFinal.Checked = true;
                     break;
 
-                case OpenXMLTrackChangesExportType.ExportChangeTracking:
+                case OpenXMLTrackChangesExportType.ChangeTracked:
                     this.rbExportChangeTracking.Checked = true;
                     break;
 
@@ -269,15 +269,15 @@ namespace RentaZo.DocConverters.DOCX.UI
 
             switch(this.configuration.NumberingFormatImportType)
             {
-                case DOCXNumberingFormatImportType.AllNumberingFormats:
+                case DOCXNumberingFormatImportType.ImportAllNumberingFormat:
                     this.rbImportAllNumberingFormat.Checked = true;
                     break;
 
-                case DOCXNumberingFormatImportType.UsedNumberingFormats:
+                case DOCXNumberingFormatImportType.ImportUsedNumberingFormats:
                     this.rbImportUsedNumberingFormats.Checked = true;
                     break;
 
-                case DOCXNumberingFormatImportType.UsedNumberingFormatsInline:
+                case DOCXNumberingFormatImportType.ImportUsedNumberingFormatsInline:
                     this.rbImportUsedNumberingFormatsInline.Checked = true;
                     break;
 
@@ -290,30 +290,30 @@ namespace RentaZo.DocConverters.DOCX.UI
             // selection as it was, without throwing.
             switch (this.configuration.LineBreakHandling)
             {
-                case DOCXTagImportType.Inline:
+                case DOCXTagImportType.SegBreak:
                     this.cmbSoftBreak.SelectedIndex = 0;
                     break;
 
-                case DOCXTagImportType.Segmentation:
+                case DOCXTagImportType.InlineTagSegBreakAfter:
                     this.cmbSoftBreak.SelectedIndex = 1;
                     break;
 
-                case DOCXTagImportType.Tagging:
+                case DOCXTagImportType.InlineTag:
                     this.cmbSoftBreak.SelectedIndex = 2;
                     break;
             }
 
             switch (this.configuration.TabHandling)
             {
-                case DOCXTagImportType.Inline:
+                case DOCXTagImportType.SegBreak:
                     this.cmbTab.SelectedIndex = 0;
                     break;
 
-                case DOCXTagImportType.Segmentation:
+                case DOCXTagImportType.InlineTagSegBreakAfter:
                     this.cmbTab.SelectedIndex = 1;
                     break;
 
-                case DOCXTagImportType.Tagging:
+                case DOCXTagImportType.InlineTag:
                     this.cmbTab.SelectedIndex = 2;
                     break;
             }
@@ -377,7 +377,7 @@ namespace RentaZo.DocConverters.DOCX.UI
             }
             else
             {
-                this.configuration.ImportType = DOCXImportType.Segmentation;
+                this.configuration.ImportType = DOCXImportType.RentaZo;
             }
 
             this.OnChanged(sender, e);
@@ -505,11 +505,11 @@ namespace RentaZo.DocConverters.DOCX.UI
             // Index -1, meaning no selection, matches no branch, so the setting keeps its previous
             // value. OnChanged is still raised.
             if (this.cmbSoftBreak.SelectedIndex == 0)
-                this.configuration.LineBreakHandling = DOCXTagImportType.Inline;
+                this.configuration.LineBreakHandling = DOCXTagImportType.SegBreak;
             else if (this.cmbSoftBreak.SelectedIndex == 1)
-                this.configuration.LineBreakHandling = DOCXTagImportType.Segmentation;
+                this.configuration.LineBreakHandling = DOCXTagImportType.InlineTagSegBreakAfter;
             else if (this.cmbSoftBreak.SelectedIndex == 2)
-                this.configuration.LineBreakHandling = DOCXTagImportType.Tagging;
+                this.configuration.LineBreakHandling = DOCXTagImportType.InlineTag;
 
             this.OnChanged(sender, e);
         }
@@ -522,11 +522,11 @@ namespace RentaZo.DocConverters.DOCX.UI
         private void cmbTab_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (this.cmbTab.SelectedIndex == 0)
-                this.configuration.TabHandling = DOCXTagImportType.Inline;
+                this.configuration.TabHandling = DOCXTagImportType.SegBreak;
             else if (this.cmbTab.SelectedIndex == 1)
-                this.configuration.TabHandling = DOCXTagImportType.Segmentation;
+                this.configuration.TabHandling = DOCXTagImportType.InlineTagSegBreakAfter;
             else if (this.cmbTab.SelectedIndex == 2)
-                this.configuration.TabHandling = DOCXTagImportType.Tagging;
+                this.configuration.TabHandling = DOCXTagImportType.InlineTag;
             this.OnChanged(sender, e);
         }
 
@@ -612,7 +612,7 @@ namespace RentaZo.DocConverters.DOCX.UI
             // previous button in the group still raises OnChanged without changing the setting.
             if (rbImportAllAltCont.Checked)
             {
-                configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.AllAlternateContent;
+                configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches;
             }
             OnChanged(sender, e);
         }
@@ -621,7 +621,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbImportMostRecentAltCont.Checked)
             {
-                configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.MostRecentAlternateContent;
+                configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent;
             }
 
             OnChanged(sender, e);
@@ -631,7 +631,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbImportFallbackBranch.Checked)
             {
-                configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.FallbackBranch;
+                configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch;
             }
 
             OnChanged(sender, e);
@@ -641,7 +641,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbAcceptChanges.Checked)
             {
-                configuration.TrackChangesImportType = OpenXMLTrackChangesImportType.AcceptChanges;
+                configuration.TrackChangesImportType = OpenXMLTrackChangesImportType.Accept;
             }
 
             OnChanged(sender, e);
@@ -651,7 +651,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbRejectChanges.Checked)
             {
-                configuration.TrackChangesImportType = OpenXMLTrackChangesImportType.RejectChanges;
+                configuration.TrackChangesImportType = OpenXMLTrackChangesImportType.Reject;
             }
 
             OnChanged(sender, e);
@@ -661,7 +661,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbImportChanges.Checked)
             {
-                configuration.TrackChangesImportType = OpenXMLTrackChangesImportType.AsIs;
+                configuration.TrackChangesImportType = OpenXMLTrackChangesImportType.Import;
             }
 
             OnChanged(sender, e);
@@ -671,7 +671,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbExportGlobalOptions.Checked)
             {
-                configuration.TrackChangesExportType = OpenXMLTrackChangesExportType.UseGlobalOptions;
+                configuration.TrackChangesExportType = OpenXMLTrackChangesExportType.GlobalOptions;
             }
 
             OnChanged(sender, e);
@@ -681,7 +681,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbExportFinal.Checked)
             {
-                configuration.TrackChangesExportType = OpenXMLTrackChangesExportType.ExportFinal;
+                configuration.TrackChangesExportType = OpenXMLTrackChangesExportType.Final;
             }
 
             OnChanged(sender, e);
@@ -691,7 +691,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if (rbExportChangeTracking.Checked)
             {
-                configuration.TrackChangesExportType = OpenXMLTrackChangesExportType.ExportChangeTracking;
+                configuration.TrackChangesExportType = OpenXMLTrackChangesExportType.ChangeTracked;
             }
 
             OnChanged(sender, e);
@@ -707,7 +707,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if(rbImportAllNumberingFormat.Checked)
             {
-                configuration.NumberingFormatImportType = DOCXNumberingFormatImportType.AllNumberingFormats;
+                configuration.NumberingFormatImportType = DOCXNumberingFormatImportType.ImportAllNumberingFormat;
             }
 
             OnChanged(sender, e);
@@ -717,7 +717,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if(rbImportUsedNumberingFormats.Checked)
             {
-                configuration.NumberingFormatImportType = DOCXNumberingFormatImportType.UsedNumberingFormats;
+                configuration.NumberingFormatImportType = DOCXNumberingFormatImportType.ImportUsedNumberingFormats;
             }
 
             OnChanged(sender, e);
@@ -727,7 +727,7 @@ namespace RentaZo.DocConverters.DOCX.UI
         {
             if(rbImportUsedNumberingFormatsInline.Checked)
             {
-                configuration.NumberingFormatImportType = DOCXNumberingFormatImportType.UsedNumberingFormatsInline;
+                configuration.NumberingFormatImportType = DOCXNumberingFormatImportType.ImportUsedNumberingFormatsInline;
             }
 
             OnChanged(sender, e);

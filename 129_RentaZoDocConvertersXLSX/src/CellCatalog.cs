@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.OpenXML.Common;
+using RentaZo.DocConverters.PPTX;
 using RentaZo.DocConverters.XLSX.TUInformationTypes;
 using RentaZo.Languages;
 
@@ -1876,7 +1877,7 @@ namespace RentaZo.DocConverters.XLSX
                         // Unknown elements are rebuilt as empty, opening or closing tags according
                         // to tagtype. Their attributes are copied only when the name carries a
                         // prefix.
-                        var newTue = new TransUnitElement(c.Name, c.NamespaceURI, c.GetTransformType("tagtype") == ExITagType.Empty, c.GetTransformType("tagtype") == ExITagType.Open, true);
+                        var newTue = new TransUnitElement(c.Name, c.NamespaceURI, c.GetTransformType("tagtype") == ExITagType.OpenClose, c.GetTransformType("tagtype") == ExITagType.Open, true);
                         if (c.Name.Contains(":"))
                             foreach (var at in c.Attributes)
                                 if (at.Name != "tagtype") newTue.AddAttribute(new TransUnitAttribute(at.Name, null, at.Value));

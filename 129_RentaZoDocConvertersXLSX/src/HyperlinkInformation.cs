@@ -1,5 +1,4 @@
 using RentaZo.DocConverters.OpenXML.Common;
-using RentaZo.DocConverters.XLSX.DocumentModel.Presentation;
 using System;
 using System.Linq;
 

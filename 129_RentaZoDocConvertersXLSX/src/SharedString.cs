@@ -369,12 +369,12 @@ namespace RentaZo.DocConverters.XLSX
 
             if (hasBold)
             {
-                first = new TransUnitElement("b", null, isNoTranslate:false, false, false, null);
+                first = new TransUnitElement("b", null, false, false, false, null);
                 last = first;
             }
             if (hasItalic)
             {
-                TransUnitElement italic = new TransUnitElement("i", null, isNoTranslate: false, false, false, null);
+                TransUnitElement italic = new TransUnitElement("i", null, false, false, false, null);
                 if (first != null)
                 {
                     italic.Childs.Add(first);
@@ -387,7 +387,7 @@ namespace RentaZo.DocConverters.XLSX
             }
             if (hasUnderline)
             {
-                TransUnitElement under = new TransUnitElement("u", null, isNoTranslate: false, false, false, null);
+                TransUnitElement under = new TransUnitElement("u", null, false, false, false, null);
                 if (first != null)
                 {
                     under.Childs.Add(first);
@@ -400,7 +400,7 @@ namespace RentaZo.DocConverters.XLSX
             }
             if (hasSub)
             {
-                TransUnitElement sub = new TransUnitElement("sub", null, isNoTranslate: false, false, false, null);
+                TransUnitElement sub = new TransUnitElement("sub", null, false, false, false, null);
                 if (first != null)
                 {
                     sub.Childs.Add(first);
@@ -413,7 +413,7 @@ namespace RentaZo.DocConverters.XLSX
             }
             if (hasSuper)
             {
-                TransUnitElement super = new TransUnitElement("super", null, isNoTranslate: false, false, false, null);
+                TransUnitElement super = new TransUnitElement("super", null, false, false, false, null);
                 if (first != null)
                 {
                     super.Childs.Add(first);
@@ -680,7 +680,7 @@ namespace RentaZo.DocConverters.XLSX
         /// </summary>
         private void ReintroduceRuns(StructureCatalog rprCatalog)
         {
-            TransUnitElement prpr = new TransUnitElement("rPr", null, isNoTranslate: false, null);
+            TransUnitElement prpr = new TransUnitElement("rPr", null, false, null);
             bool b = false, i = false, u = false, sub = false, super = false;
             List<ITransUnitObject> newList = new List<ITransUnitObject>();
             for (int j = 0; j < elements.Count; j++)
@@ -855,13 +855,13 @@ namespace RentaZo.DocConverters.XLSX
                     tue.Childs.InsertRange(i, newList);
                 }
 
-                TransUnitElement start = new TransUnitElement(tue.Name, null, isNoTranslate: true, null);
+                TransUnitElement start = new TransUnitElement(tue.Name, null, true, null);
                 start.AddAttribute(new TransUnitAttribute("tagtype", null, "o"));
                 foreach (TransUnitAttribute tua in tue.Attributes)
                 {
                     start.AddAttribute(new TransUnitAttribute(tua.Name, null, tua.Value));
                 }
-                TransUnitElement end = new TransUnitElement(tue.Name, null, isNoTranslate: true, null);
+                TransUnitElement end = new TransUnitElement(tue.Name, null, true, null);
                 end.AddAttribute(new TransUnitAttribute("tagtype", null, "c"));
 
                 li.Add(start);

@@ -186,8 +186,8 @@ namespace RentaZo.DocConverters.XLSX
 				TransUnit curretnSheetWithName = new TransUnit();
 				//should not translate the shhet name, so we use... non translatable
 				TransUnitElement sheetNameTu = new TransUnitElement(
-					tagName: TnSheetnameTu, langProp: null, translatable: false,
-					paragraph: false, markupDefiningTag: false, displayName: null);
+					TnSheetnameTu, null, false,
+					false, false, null);
 				sheetNameTu.Childs.Add(new TransUnitText(sheets[key].Name));
 				sheetNameTu.AddAttribute(new TransUnitAttribute(AnSheetIdTu, null, sheets[key].SheetId));
 				sheetNameTu.AddAttribute(new TransUnitAttribute(AnVisibleTu, null, sheets[key].Visible.ToString()));

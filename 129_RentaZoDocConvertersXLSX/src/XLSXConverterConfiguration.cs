@@ -22,7 +22,7 @@ namespace RentaZo.DocConverters.XLSX
 	[Serializable]
 	public class XLSXConverterConfiguration : DocumentConverterConfigurationBase, IOpenXMLConverterConfiguration, IDocumentConverterConfigSettings<XlsxConverterSettingsDto>
 	{
-		public override ChainingInformation ChainingInformation => new ChainingInformation(writer: true, anyLTX: false, anySourceLocalFormat: true, anyTargetLocalFormat: false, xliffSource: true, outOfChainBackTranslator: false, ebx3Source: true);
+		public override ChainingInformation ChainingInformation => new ChainingInformation(true, false, true, false, true, false, true);
 
 		#region Versions
 		private enum Versions
@@ -273,7 +273,7 @@ namespace RentaZo.DocConverters.XLSX
 		[OnDeserializing]
 		private void CompatibilityHandlingCompatibilityHandler(StreamingContext context)
 		{
-			compatibilityHandling = CompatibilityHandlingDuringImport.ImportBothBranches;
+			compatibilityHandling = CompatibilityHandlingDuringImport.KeepAndImportBothBranches;
 		}
 
 		#region Data members
@@ -320,17 +320,17 @@ namespace RentaZo.DocConverters.XLSX
 			{
 				if (!ImportHiddenWorksheets)
 				{
-					visibleAtr.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranslatableAttributes;
+					visibleAtr.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfSpecified;
 					visibleAtr.SetNonTransValues("False");
 				}
 				else
 				{
-					visibleAtr.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+					visibleAtr.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				}
 			}
 			else
 			{
-				visibleAtr.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				visibleAtr.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				visibleAtr.SetNonTransValues();
 			}
 
@@ -364,36 +364,36 @@ namespace RentaZo.DocConverters.XLSX
 			// above uses "False".
 			if (!SkipHiddenCells)
 			{
-				rAt1.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				rAt1.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				rAt1.SetNonTransValues();
 
-				rAt2.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				rAt2.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				rAt2.SetNonTransValues();
 
-				rAt3.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				rAt3.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				rAt3.SetNonTransValues();
 
-				rAt4.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				rAt4.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				rAt4.SetNonTransValues();
 
-				rAt8.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				rAt8.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				rAt9.SetNonTransValues();
 			}
 			else
 			{
-				rAt1.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranslatableAttributes;
+				rAt1.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfSpecified;
 				rAt1.SetNonTransValues("false");
 
-				rAt2.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranslatableAttributes;
+				rAt2.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfSpecified;
 				rAt2.SetNonTransValues("false");
 
-				rAt3.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranslatableAttributes;
+				rAt3.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfSpecified;
 				rAt3.SetNonTransValues("false");
 
-				rAt4.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranslatableAttributes;
+				rAt4.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfSpecified;
 				rAt4.SetNonTransValues("false");
 
-				rAt8.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranslatableAttributes;
+				rAt8.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfSpecified;
 				rAt9.SetNonTransValues("false");
 			}
 
@@ -424,12 +424,12 @@ namespace RentaZo.DocConverters.XLSX
 			var uguid = cell.GetAttribute("formulaGuid");
 			if (ImportFormulaCells)
 			{
-				uguid.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				uguid.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				uguid.SetNonTransValues();
 			}
 			else
 			{
-				uguid.NonTransType = AttributeNontranslatebleTypeForTag.DefaultTranslatableAttributes;
+				uguid.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfNotSpecified;
 				uguid.SetNonTransValues(System.Guid.Empty.ToString());
 			}
 		}
@@ -442,12 +442,12 @@ namespace RentaZo.DocConverters.XLSX
 		{
 			if (importHiddenSheets)
 			{
-				attr.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranlsatableAndNonTranslatedAttributes;
+				attr.NonTransType = AttributeNontranslatebleTypeForTag.None;
 				attr.SetNonTransValues();
 			}
 			else
 			{
-				attr.NonTransType = AttributeNontranslatebleTypeForTag.DefaultNontranslatableAttributes;
+				attr.NonTransType = AttributeNontranslatebleTypeForTag.NonTransIfSpecified;
 				attr.SetNonTransValues("false");
 			}
 		}
@@ -530,13 +530,13 @@ namespace RentaZo.DocConverters.XLSX
 		}
 
 		[DocConverterTelemetry(DocConverterTelemetryAttributeAction.LogConfigurationValue)]
-		public bool KeepAndImportOnlyFallbackBranch => compatibilityHandling == CompatibilityHandlingDuringImport.ImportOnlyFallbackBranch;
+		public bool KeepAndImportOnlyFallbackBranch => compatibilityHandling == CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch;
 
 		[DocConverterTelemetry(DocConverterTelemetryAttributeAction.LogConfigurationValue)]
-		public OpenXMLTrackChangesImportType TrackChangesImportType => OpenXMLTrackChangesImportType.ImportOriginalAndChanged;
+		public OpenXMLTrackChangesImportType TrackChangesImportType => OpenXMLTrackChangesImportType.Import;
 
 		[DocConverterTelemetry(DocConverterTelemetryAttributeAction.LogConfigurationValue)]
-		public OpenXMLTrackChangesExportType TrackChangesExportType => OpenXMLTrackChangesExportType.AddAllChanges;
+		public OpenXMLTrackChangesExportType TrackChangesExportType => OpenXMLTrackChangesExportType.ChangeTracked;
 
 		/// <summary>
 		/// Copies every setting from another configuration of this type. Rule and range lists, and
@@ -781,7 +781,7 @@ namespace RentaZo.DocConverters.XLSX
 						{
 							if (!Enum.TryParse(reader.Value, out compatibilityHandling))
 							{
-								compatibilityHandling = CompatibilityHandlingDuringImport.ImportBothBranches;
+								compatibilityHandling = CompatibilityHandlingDuringImport.KeepAndImportBothBranches;
 							}
 						}
 
@@ -988,9 +988,9 @@ namespace RentaZo.DocConverters.XLSX
 		/// </summary>
 		private void SetImportScope(XlsxConverterSettingsDto setting)
 		{
-			ImportManner = setting.ImportScope == ImportScope.ExcludeSpecifiedRanges ? RangeImportManner.ExcludeSpecifiedRanges : RangeImportManner.ImportSpecifiedRanges;
+			ImportManner = setting.ImportScope == ImportScope.DoNotImportSelected ? RangeImportManner.ExcludeSpecifiedRanges : RangeImportManner.ImportSpecifiedRanges;
 			definedContentRanges.Clear();
-			if (setting.ImportScope != ImportScope.WholeWorksheet)
+			if (setting.ImportScope != ImportScope.EntireDocument)
 			{
 				definedContentRanges.AddRange(setting.SelectedCellRanges.Select(r => new Range(r.ToString())));
 			}
@@ -1002,10 +1002,10 @@ namespace RentaZo.DocConverters.XLSX
 		private ImportScope GetImportScope()
 		{
 			if (definedContentRanges.Count == 0)
-				return ImportScope.WholeWorksheet;
+				return ImportScope.EntireDocument;
 			if (ImportManner == RangeImportManner.ExcludeSpecifiedRanges)
-				return ImportScope.ExcludeSpecifiedRanges;
-			return ImportScope.ImportSpecifiedRanges;
+				return ImportScope.DoNotImportSelected;
+			return ImportScope.ImportSelected;
 		}
 
 		private CellRange[] GetSelectedCellRanges()
@@ -1048,7 +1048,7 @@ namespace RentaZo.DocConverters.XLSX
 			}
 
 			CommentImportOption = ToXlsxModel(setting.ImportCommentsFrom);
-			if (setting.ImportCommentsFrom == ImportCommentsFrom.RelativePositions)
+			if (setting.ImportCommentsFrom == ImportCommentsFrom.EntireDocument)
 			{
 				SetDefaultRangeRule(defaultCommentRangeRule, setting.CommentRelativePosition);
 			}
@@ -1078,10 +1078,10 @@ namespace RentaZo.DocConverters.XLSX
 			// untouched.
 			switch (setting.ImportContextIdsFrom)
 			{
-				case ImportContextIdsFrom.RelativePositions:
+				case ImportContextIdsFrom.EntireDocument:
 					SetDefaultRangeRule(defaultContextRangeRule, setting.ContextIdRelativePosition);
 					break;
-				case ImportContextIdsFrom.CustomRules:
+				case ImportContextIdsFrom.SpecificCellRanges:
 					SetCustomRangeRules(contextRangeRules, setting.ContextIdCellRangeRelativePositions);
 					break;
 			}
@@ -1123,7 +1123,7 @@ namespace RentaZo.DocConverters.XLSX
 				RelativeRow = new RelativeRow
 				{
 					Offset = relativeRow < 0 ? -relativeRow : relativeRow,
-					VerticalDirection = relativeRow < 0 ? VerticalDirection.Up : VerticalDirection.Down
+					VerticalDirection = relativeRow < 0 ? VerticalDirection.Above : VerticalDirection.Below
 				}
 			};
 		}
@@ -1172,8 +1172,8 @@ namespace RentaZo.DocConverters.XLSX
 		{
 			switch (importCommentsFrom)
 			{
-				case ImportCommentsFrom.RelativePositions: return CommentImportOptions.RelativePositions;
-				case ImportCommentsFrom.CustomRules: return CommentImportOptions.CustomRules;
+				case ImportCommentsFrom.EntireDocument: return CommentImportOptions.RelativePositions;
+				case ImportCommentsFrom.SpecificCellRanges: return CommentImportOptions.CustomRules;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(importCommentsFrom), importCommentsFrom, null);
 			}
@@ -1183,9 +1183,9 @@ namespace RentaZo.DocConverters.XLSX
 		{
 			switch (importContextIdsFrom)
 			{
-				case ImportContextIdsFrom.RelativePositions: return ContextImportOptions.RelativePositions;
-				case ImportContextIdsFrom.CustomRules: return ContextImportOptions.CustomRules;
-				case ImportContextIdsFrom.UseCommentsRule: return ContextImportOptions.UseCommentImportOptions;
+				case ImportContextIdsFrom.EntireDocument: return ContextImportOptions.RelativePositions;
+				case ImportContextIdsFrom.SpecificCellRanges: return ContextImportOptions.CustomRules;
+				case ImportContextIdsFrom.ApplyRulesFromComments: return ContextImportOptions.UseCommentImportOptions;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(importContextIdsFrom), importContextIdsFrom, null);
 			}
@@ -1208,8 +1208,8 @@ namespace RentaZo.DocConverters.XLSX
 		{
 			switch (commentImportOption)
 			{
-				case CommentImportOptions.RelativePositions: return ImportCommentsFrom.RelativePositions;
-				case CommentImportOptions.CustomRules: return ImportCommentsFrom.CustomRules;
+				case CommentImportOptions.RelativePositions: return ImportCommentsFrom.EntireDocument;
+				case CommentImportOptions.CustomRules: return ImportCommentsFrom.SpecificCellRanges;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(commentImportOption), commentImportOption, null);
 			}
@@ -1219,9 +1219,9 @@ namespace RentaZo.DocConverters.XLSX
 		{
 			switch (contextImportOption)
 			{
-				case ContextImportOptions.RelativePositions: return ImportContextIdsFrom.RelativePositions;
-				case ContextImportOptions.CustomRules: return ImportContextIdsFrom.CustomRules;
-				case ContextImportOptions.UseCommentImportOptions: return ImportContextIdsFrom.UseCommentsRule;
+				case ContextImportOptions.RelativePositions: return ImportContextIdsFrom.EntireDocument;
+				case ContextImportOptions.CustomRules: return ImportContextIdsFrom.SpecificCellRanges;
+				case ContextImportOptions.UseCommentImportOptions: return ImportContextIdsFrom.ApplyRulesFromComments;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(contextImportOption), contextImportOption, null);
 			}

@@ -194,7 +194,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (e.KeyData == Keys.F1)
 			{
-				HelpHelperService.ShowHelp("XLSX-Mark-selected-ranges.html");
+				RentaZo.Common.Application.HelpHelperService.ShowHelp("XLSX-Mark-selected-ranges.html");
 			}
 		}
 	}

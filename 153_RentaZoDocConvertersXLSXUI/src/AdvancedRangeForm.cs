@@ -3,7 +3,6 @@ using RentaZo.Common;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
-using RentaZo.Utils.Scripting;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -353,7 +352,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 
         private void showHelp()
         {
-            HelpHelperService.ShowHelp("XLSX-Edit-rules-for-ranges.html");
+            RentaZo.Common.Application.HelpHelperService.ShowHelp("XLSX-Edit-rules-for-ranges.html");
         }
 
         #region Windows Form Designer generated code

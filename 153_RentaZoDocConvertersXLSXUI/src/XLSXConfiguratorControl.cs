@@ -284,7 +284,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (disposing)
 			{
-				if(!Bridarix.Utils.AppDefines.RunningInNonInteractiveEnvironment)
+				if(!AppDefines.RunningInNonInteractiveEnvironment)
 				{
 					this.actWB = null;
 				}
@@ -328,16 +328,16 @@ namespace RentaZo.DocConverters.XLSX.UI
 			cbImportLineBreakAsInlineTag.Checked = config.ImportNewLineInline;
 
 			// If ImportManner holds any other value, both radios end up unchecked.
-			rbDoImportRanges.Checked = config.ImportManner == XLSXConverterConfiguration.RangeImportManner.Import;
-			rbDoNotImportRanges.Checked = config.ImportManner == XLSXConverterConfiguration.RangeImportManner.SkipExcludedAndIncludedRanges;
+			rbDoImportRanges.Checked = config.ImportManner == XLSXConverterConfiguration.RangeImportManner.ImportSpecifiedRanges;
+			rbDoNotImportRanges.Checked = config.ImportManner == XLSXConverterConfiguration.RangeImportManner.ExcludeSpecifiedRanges;
 			
 			chkImportComments.Checked = config.ImportComments;
 			chkImportContextIDs.Checked = config.ImportContext;
-			rbSimpleComment.Checked = config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.Simple;
-			rbSimpleContext.Checked = config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.Simple;
-			rbCustomComment.Checked = config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.Custom;
-			rbCustomContext.Checked = config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.Custom;
-			rbContextSameAsComment.Checked = config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.SameAsComment;
+			rbSimpleComment.Checked = config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.RelativePositions;
+			rbSimpleContext.Checked = config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.RelativePositions;
+			rbCustomComment.Checked = config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.CustomRules;
+			rbCustomContext.Checked = config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.CustomRules;
+			rbContextSameAsComment.Checked = config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.UseCommentImportOptions;
 
 			listIncExclRanges.Items.Clear();
 			foreach (Range r in config.DefinedContentRanges)
@@ -351,13 +351,13 @@ namespace RentaZo.DocConverters.XLSX.UI
 
 			switch (config.CompatibilityHandling)
 			{
-				case OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.All:
+				case OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches:
 					rbImportAllAltCont.Checked = true;
 					break;
-				case OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.MostRecent:
+				case OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent:
 					rbImportMostRecentAltCont.Checked = true;
 					break;
-				case OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.Fallback:
+				case OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch:
 					rbImportFallbackBranch.Checked = true;
 					break;
 				default:
@@ -374,13 +374,13 @@ namespace RentaZo.DocConverters.XLSX.UI
 			// These are chained assignments. Each edit link is first enabled with its checkbox,
 			// then narrowed to Custom mode only. For example, comments on in Simple mode enables
 			// the offset boxes and disables the link.
-			this.txtCommentRelCol.Enabled = this.txtCommentRelRow.Enabled = config.ImportComments && config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.Simple;
+			this.txtCommentRelCol.Enabled = this.txtCommentRelRow.Enabled = config.ImportComments && config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.RelativePositions;
 			this.rbCustomComment.Enabled = this.rbSimpleComment.Enabled = this.lnkEditCustomComment.Enabled = config.ImportComments;
-			this.lnkEditCustomComment.Enabled = this.lnkEditCustomComment.Enabled && config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.Custom;
+			this.lnkEditCustomComment.Enabled = this.lnkEditCustomComment.Enabled && config.CommentImportOption == XLSXConverterConfiguration.CommentImportOptions.CustomRules;
 
-			this.txtContextRelCol.Enabled = this.txtContextRelRow.Enabled = config.ImportContext && config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.Simple;
+			this.txtContextRelCol.Enabled = this.txtContextRelRow.Enabled = config.ImportContext && config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.RelativePositions;
 			this.rbSimpleContext.Enabled = this.rbCustomContext.Enabled = this.rbContextSameAsComment.Enabled = this.lnkEditCustomContext.Enabled = config.ImportContext;
-			this.lnkEditCustomContext.Enabled = this.lnkEditCustomContext.Enabled && config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.Custom;
+			this.lnkEditCustomContext.Enabled = this.lnkEditCustomContext.Enabled && config.ContextImportOption == XLSXConverterConfiguration.ContextImportOptions.CustomRules;
 		}
 
 		#endregion
@@ -390,14 +390,14 @@ namespace RentaZo.DocConverters.XLSX.UI
 			this.cbLinearization.Items.Clear();
 			List<XLSXConverterConfiguration.LinearizationDirection> lind = new List<XLSXConverterConfiguration.LinearizationDirection> ();
 			
-			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.LeftToRight.ToString()));
-			lind.Add(XLSXConverterConfiguration.LinearizationDirection.LeftToRight);
-			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.RightToLeft.ToString()));
-			lind.Add(XLSXConverterConfiguration.LinearizationDirection.RightToLeft);
-			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.TopToBottom.ToString()));
-			lind.Add(XLSXConverterConfiguration.LinearizationDirection.TopToBottom);
-			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.BottomToTop.ToString()));
-			lind.Add(XLSXConverterConfiguration.LinearizationDirection.BottomToTop);
+			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.LeftRightTopDown.ToString()));
+			lind.Add(XLSXConverterConfiguration.LinearizationDirection.LeftRightTopDown);
+			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.RightLeftTopDown.ToString()));
+			lind.Add(XLSXConverterConfiguration.LinearizationDirection.RightLeftTopDown);
+			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.TopDownLeftRight.ToString()));
+			lind.Add(XLSXConverterConfiguration.LinearizationDirection.TopDownLeftRight);
+			cbLinearization.Items.Add(RentaZoResourceManager.Instance.GetString("XSLXConfigControl.LinDir." + XLSXConverterConfiguration.LinearizationDirection.TopDownRightLeft.ToString()));
+			lind.Add(XLSXConverterConfiguration.LinearizationDirection.TopDownRightLeft);
 
 			this.cbLinearization.Tag = lind;
 		}
@@ -447,7 +447,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbDoNotImportRanges.Checked) 
 			{
-				config.ImportManner = XLSXConverterConfiguration.RangeImportManner.SkipExcludedAndIncludedRanges;
+				config.ImportManner = XLSXConverterConfiguration.RangeImportManner.ExcludeSpecifiedRanges;
 			}
 			OnChanged(sender, e);
 		}
@@ -456,7 +456,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbDoImportRanges.Checked) 
 			{
-				config.ImportManner = XLSXConverterConfiguration.RangeImportManner.Import;				
+				config.ImportManner = XLSXConverterConfiguration.RangeImportManner.ImportSpecifiedRanges;				
 			}
 			OnChanged(sender, e);
 		}
@@ -481,7 +481,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 			// updates the state and raises OnChanged once.
 			if (rbSimpleComment.Checked)
 			{
-				config.CommentImportOption = XLSXConverterConfiguration.CommentImportOptions.Simple;
+				config.CommentImportOption = XLSXConverterConfiguration.CommentImportOptions.RelativePositions;
 				UpdateControlStates();
 				OnChanged(sender, e);
 			}
@@ -491,7 +491,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbCustomComment.Checked)
 			{
-				config.CommentImportOption = XLSXConverterConfiguration.CommentImportOptions.Custom;
+				config.CommentImportOption = XLSXConverterConfiguration.CommentImportOptions.CustomRules;
 				UpdateControlStates();
 				OnChanged(sender, e);
 			}
@@ -501,7 +501,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbSimpleContext.Checked)
 			{
-				config.ContextImportOption = XLSXConverterConfiguration.ContextImportOptions.Simple;
+				config.ContextImportOption = XLSXConverterConfiguration.ContextImportOptions.RelativePositions;
 				UpdateControlStates();
 				OnChanged(sender, e);
 			}
@@ -511,7 +511,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbContextSameAsComment.Checked)
 			{
-				config.ContextImportOption = XLSXConverterConfiguration.ContextImportOptions.SameAsComment;
+				config.ContextImportOption = XLSXConverterConfiguration.ContextImportOptions.UseCommentImportOptions;
 				UpdateControlStates();
 				OnChanged(sender, e);
 			}
@@ -521,7 +521,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbCustomContext.Checked)
 			{
-				config.ContextImportOption = XLSXConverterConfiguration.ContextImportOptions.Custom;
+				config.ContextImportOption = XLSXConverterConfiguration.ContextImportOptions.CustomRules;
 				UpdateControlStates();
 				OnChanged(sender, e);
 			}
@@ -850,7 +850,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbImportAllAltCont.Checked)
 			{
-				config.CompatibilityHandling = OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.All;
+				config.CompatibilityHandling = OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches;
 			}
 
 			this.OnChanged(sender, e);
@@ -860,7 +860,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbImportMostRecentAltCont.Checked)
 			{
-				config.CompatibilityHandling = OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.MostRecent;
+				config.CompatibilityHandling = OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent;
 			}
 
 			this.OnChanged(sender, e);
@@ -870,7 +870,7 @@ namespace RentaZo.DocConverters.XLSX.UI
 		{
 			if (rbImportFallbackBranch.Checked)
 			{
-				config.CompatibilityHandling = OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.Fallback;
+				config.CompatibilityHandling = OpenXML.Framework.OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch;
 			}
 
 			this.OnChanged(sender, e);

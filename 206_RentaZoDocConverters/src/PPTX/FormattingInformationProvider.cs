@@ -15,13 +15,13 @@ namespace RentaZo.DocConverters.PPTX
         private Dictionary<string, string> slideLayoutMatchig = new Dictionary<string, string>();
         private Dictionary<string, string> notesMasterMatching = new Dictionary<string, string>();
 
-        internal RentaZo.DocConverters.OpenXML.Common.TextListStyle DefautlTextListStyle { get; set; }
+        internal TextListStyle DefautlTextListStyle { get; set; }
         
         public Dictionary<string, TableStyle> TableStyles = new Dictionary<string, TableStyle>();
         
         internal FormattingInformationProvider()
         {
-            DefautlTextListStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle();
+            DefautlTextListStyle = new TextListStyle();
         }
 
         internal void AddTitleStyle(string actProcessedFile, RentaZo.DocConverters.OpenXML.Common.TransUnitElement titleStyle)
@@ -29,7 +29,7 @@ namespace RentaZo.DocConverters.PPTX
             string mstId = GetFileName(actProcessedFile);
 
             if (!masterSlides.ContainsKey(mstId)) masterSlides.Add(mstId, new MasterFormatting());
-            RentaZo.DocConverters.OpenXML.Common.TextListStyle lstStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle(titleStyle);
+            TextListStyle lstStyle = new TextListStyle(titleStyle);
             masterSlides[mstId].TitleStyle = lstStyle;
             
         }
@@ -39,7 +39,7 @@ namespace RentaZo.DocConverters.PPTX
             string mstId = GetFileName(actProcessedFile);
 
             if (!masterSlides.ContainsKey(mstId)) masterSlides.Add(mstId, new MasterFormatting());
-            RentaZo.DocConverters.OpenXML.Common.TextListStyle lstStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle(bodyStyle);
+            TextListStyle lstStyle = new TextListStyle(bodyStyle);
             masterSlides[mstId].BodyStyle = lstStyle;
 
         }
@@ -91,9 +91,9 @@ namespace RentaZo.DocConverters.PPTX
             }
         }
 
-        internal RentaZo.DocConverters.OpenXML.Common.TextListStyle GetInheritedFormatingForShape(string actProcessedFile, string actPlaceholderIdx, Shape.PHType actPaceholderType, RentaZo.DocConverters.OpenXML.Common.TextListStyle actlstStyle)
+        internal TextListStyle GetInheritedFormatingForShape(string actProcessedFile, string actPlaceholderIdx, Shape.PHType actPaceholderType, TextListStyle actlstStyle)
         {
-            RentaZo.DocConverters.OpenXML.Common.TextListStyle ret = new RentaZo.DocConverters.OpenXML.Common.TextListStyle();
+            TextListStyle ret = new TextListStyle();
 
             // note : this method is sensitive to the context. E.g. 'body' means layout body in layout files but means master body in master files
 
@@ -113,7 +113,7 @@ namespace RentaZo.DocConverters.PPTX
                 string id = System.IO.Path.GetFileNameWithoutExtension(actProcessedFile);
                 string masterId = notesMasterMatching[id];
                 
-                RentaZo.DocConverters.OpenXML.Common.TextListStyle level0 = masterSlides[masterId].BodyStyle;
+                TextListStyle level0 = masterSlides[masterId].BodyStyle;
                 ret.OverwriteWithDetermined(actlstStyle);
                 ret.OverwriteWithDetermined(level0);
                 return ret;
@@ -151,7 +151,7 @@ namespace RentaZo.DocConverters.PPTX
                     currentShapeOnLayout = layoutSlides[layoutId].Shapes[actPlaceholderIdx];
 
                 // find the shape in the master
-                RentaZo.DocConverters.OpenXML.Common.TextListStyle masterBaseStyle = null;
+                TextListStyle masterBaseStyle = null;
                 
                 Shape currentShapeOnMaster = null;
                 // Requires AddMasterSlideToLayout to have run for this layout; a null MasterId
@@ -194,9 +194,9 @@ namespace RentaZo.DocConverters.PPTX
             throw new System.ApplicationException("Unexpected file.");
         }
 
-        private void handleFormatInheritance(RentaZo.DocConverters.OpenXML.Common.TextListStyle masterBaseStyle,
-            Shape currentShapeOnMaster, Shape currentShapeOnLayout, RentaZo.DocConverters.OpenXML.Common.TextListStyle actlstStyle, Shape.PHType actPlaceholderType, 
-            RentaZo.DocConverters.OpenXML.Common.TextListStyle ret)
+        private void handleFormatInheritance(TextListStyle masterBaseStyle,
+            Shape currentShapeOnMaster, Shape currentShapeOnLayout, TextListStyle actlstStyle, Shape.PHType actPlaceholderType, 
+            TextListStyle ret)
         {
             bool foundFromMasterOrLayout = false;
 
@@ -250,7 +250,7 @@ namespace RentaZo.DocConverters.PPTX
         internal void AddDefaultTextStyle(string actProcessedFile, RentaZo.DocConverters.OpenXML.Common.TransUnitElement defTextStyle)
         {
             // Replaces any default text style set earlier; the file argument is not used.
-            DefautlTextListStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle(defTextStyle);
+            DefautlTextListStyle = new TextListStyle(defTextStyle);
         }
 
         internal void AddNoteMasterPair(string notesSlideID, string masterID)
@@ -311,8 +311,8 @@ namespace RentaZo.DocConverters.PPTX
         private string name;
         internal string Name { get { return name; } }
         
-        private RentaZo.DocConverters.OpenXML.Common.TextListStyle lstStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle();
-        internal RentaZo.DocConverters.OpenXML.Common.TextListStyle LstStyle
+        private TextListStyle lstStyle = new TextListStyle();
+        internal TextListStyle LstStyle
         {
             set { lstStyle = value; }
             get { return lstStyle; }
@@ -354,7 +354,7 @@ namespace RentaZo.DocConverters.PPTX
             if (txBody != null)
             {
                 RentaZo.DocConverters.OpenXML.Common.TransUnitElement lstStyle = txBody.GetChildReference("lstStyle");
-                if (lstStyle != null) shape.LstStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle(lstStyle);
+                if (lstStyle != null) shape.LstStyle = new TextListStyle(lstStyle);
             }
 
             return shape;
@@ -421,15 +421,15 @@ namespace RentaZo.DocConverters.PPTX
 
     class MasterFormatting
     {
-        private RentaZo.DocConverters.OpenXML.Common.TextListStyle titleStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle();
-        internal RentaZo.DocConverters.OpenXML.Common.TextListStyle TitleStyle
+        private TextListStyle titleStyle = new TextListStyle();
+        internal TextListStyle TitleStyle
         {
             set { titleStyle = value; }
             get { return titleStyle; }
         }
 
-        private RentaZo.DocConverters.OpenXML.Common.TextListStyle bodyStyle = new RentaZo.DocConverters.OpenXML.Common.TextListStyle();
-        internal RentaZo.DocConverters.OpenXML.Common.TextListStyle BodyStyle
+        private TextListStyle bodyStyle = new TextListStyle();
+        internal TextListStyle BodyStyle
         {
             set { bodyStyle = value; }
             get { return bodyStyle; }
@@ -534,8 +534,8 @@ namespace RentaZo.DocConverters.PPTX
 
     public class TablePartFormat
     {
-        public RentaZo.DocConverters.OpenXML.Common.OnOffType Bold = RentaZo.DocConverters.OpenXML.Common.OnOffType.NotDetermined;
-        public RentaZo.DocConverters.OpenXML.Common.OnOffType Italic = RentaZo.DocConverters.OpenXML.Common.OnOffType.NotDetermined;
+        public RentaZo.DocConverters.OpenXML.Common.OnOffType Bold = RentaZo.DocConverters.OpenXML.Common.OnOffType.Undetermined;
+        public RentaZo.DocConverters.OpenXML.Common.OnOffType Italic = RentaZo.DocConverters.OpenXML.Common.OnOffType.Undetermined;
     }
 
     public class TableTracker

@@ -3,7 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using RentaZo.DocConverters.OpenXML.Framework;
-using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.DocConverters.MSPowerPoint;
 
@@ -84,13 +85,13 @@ namespace RentaZo.DocConverters.PPTX
 			// Same rule for CompatibilityHandling: a value without a case throws.
 			switch (configuration.CompatibilityHandling)
 			{
-				case OpenXMLFramework.CompatibilityHandlingDuringImport.importAllAlternateContents:
+				case OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches:
 					rbImportAllAltCont.Checked = true;
 					break;
-				case OpenXMLFramework.CompatibilityHandlingDuringImport.importMostRecentAlternateContentOnly:
+				case OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent:
 					rbImportMostRecentAltCont.Checked = true;
 					break;
-				case OpenXMLFramework.CompatibilityHandlingDuringImport.importFallbackBranchOnly:
+				case OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch:
 					rbImportFallbackBranch.Checked = true;
 					break;
 				default:
@@ -176,19 +177,19 @@ namespace RentaZo.DocConverters.PPTX
 		/// </summary>
 		private void rbImportAllAltCont_CheckedChanged(object sender, EventArgs e)
 		{
-			if (rbImportAllAltCont.Checked) configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.importAllAlternateContents;
+			if (rbImportAllAltCont.Checked) configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportBothBranches;
 			OnChanged(sender, e);
 		}
 
 		private void rbImportMostRecentAltCont_CheckedChanged(object sender, EventArgs e)
 		{
-			if (rbImportMostRecentAltCont.Checked) configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.importMostRecentAlternateContentOnly;
+			if (rbImportMostRecentAltCont.Checked) configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent;
 			OnChanged(sender, e);
 		}
 
 		private void rbImportFallbackBranch_CheckedChanged(object sender, EventArgs e)
 		{
-			if (rbImportFallbackBranch.Checked) configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.importFallbackBranchOnly;
+			if (rbImportFallbackBranch.Checked) configuration.CompatibilityHandling = OpenXMLFramework.CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch;
 			OnChanged(sender, e);
 		}
 

@@ -123,6 +123,8 @@ namespace RentaZo.DocConverters.PPTX
             set { alignment = value; }
         }
 
+        public VerticalAlignmentType VertAlign { get; set; }
+
         #region Member vars
 
         /// <summary>
@@ -165,6 +167,13 @@ namespace RentaZo.DocConverters.PPTX
                                 UnderlineType.Other;
                             break;
                         }
+                    case "baseline":
+                        {
+                            // A raised (positive) or lowered (negative) baseline in 1/1000 percent.
+                            int baseline = int.Parse(att.Value);
+                            this.VertAlign = baseline > 0 ? VerticalAlignmentType.Superscript : baseline < 0 ? VerticalAlignmentType.Subscript : VerticalAlignmentType.None;
+                            break;
+                        }
                     case "algn":
                         {
                             // Any value other than "r" or "l", for example "ctr", becomes Other.
@@ -191,6 +200,10 @@ namespace RentaZo.DocConverters.PPTX
             if (simpleFormating.Underlined != UnderlineType.Undetermined)
             {
                 this.underlined = simpleFormating.underlined;
+            }
+            if (simpleFormating.VertAlign != VerticalAlignmentType.Undetermined)
+            {
+                this.VertAlign = simpleFormating.VertAlign;
             }
             if (simpleFormating.Alignment != AlignmentType.Undetermined)
             {

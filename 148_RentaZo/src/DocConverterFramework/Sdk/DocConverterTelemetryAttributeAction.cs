@@ -24,6 +24,10 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <summary>
         /// Property is visible in telemetry with its value redacted (the DOCX filter's style lists)
         /// </summary>
-        RedactValueAndSave
+        RedactValueAndSave,
+        /// <summary>
+        /// Property is visible in telemetry with its value (the XLSX filter's configuration values)
+        /// </summary>
+        LogConfigurationValue
     }
 }

@@ -265,7 +265,7 @@ namespace RentaZo.DocConverters.XML
     /// Replaces the whole list and drops duplicates while keeping first-seen order, e.g.
     /// {"a","b","a"} becomes {"a","b"}. A null array throws.
     /// </summary>
-    public void SetNonTransValues(string[] values)
+    public void SetNonTransValues(params string[] values)
     {
       specifiedValues.Clear();
       foreach (string value in values)

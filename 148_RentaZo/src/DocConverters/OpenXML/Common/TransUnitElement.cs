@@ -54,7 +54,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
         /// <param name="namespaceURI">Namespace URI for the element.</param>
         /// <param name="isempty">Is it an empty element?</param>
         /// <param name="type">Type of the element.</param>
-        public TransUnitElement(string name, string namespaceURI, bool isempty, string type = null)
+        public TransUnitElement(string name, string namespaceURI, bool isempty = false, string type = null)
             : this(name, namespaceURI, isempty, false, false, type)
         { }
 

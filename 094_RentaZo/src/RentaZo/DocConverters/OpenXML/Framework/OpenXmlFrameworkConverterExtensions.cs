@@ -2,7 +2,7 @@ using System;
 using RentaZo.Server.Api.DocConverters.Model.Common;
 using RentaZo.Server.Api.DocConverters.Model.Docx;
 using RentaZo.DocConverters.OpenXML.Common;
-using OpenXMLFramework;
+using static RentaZo.DocConverters.OpenXML.Framework.OpenXMLFramework;
 
 namespace RentaZo.DocConverters.OpenXML.Framework
 {
@@ -21,9 +21,9 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 		{
 			switch (compatibilityType)
 			{
-				case OfficeCompatibility.LatestExistingOffice:
-					return CompatibilityHandlingDuringImport.ImportAllAlternateContents;
-				case OfficeCompatibility.Office2010:
+				case OfficeCompatibility.All:
+					return CompatibilityHandlingDuringImport.KeepAndImportBothBranches;
+				case OfficeCompatibility.Original:
 					return CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent;
 				case OfficeCompatibility.Office2007:
 					return CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch;
@@ -40,10 +40,10 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 		{
 			switch (compatibility)
 			{
-				case CompatibilityHandlingDuringImport.ImportAllAlternateContents:
-					return OfficeCompatibility.LatestExistingOffice;
+				case CompatibilityHandlingDuringImport.KeepAndImportBothBranches:
+					return OfficeCompatibility.All;
 				case CompatibilityHandlingDuringImport.ImportMostRecentAlternateContent:
-					return OfficeCompatibility.Office2010;
+					return OfficeCompatibility.Original;
 				case CompatibilityHandlingDuringImport.KeepAndImportOnlyFallbackBranch:
 					return OfficeCompatibility.Office2007;
 				default:
@@ -60,12 +60,12 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 		{
 			switch (trackChangesImportType)
 			{
-				case TrackChangesImportType.Skip:
-					return OpenXMLTrackChangesImportType.Skip;
-				case TrackChangesImportType.HandleIfPossible:
-					return OpenXMLTrackChangesImportType.HandleIfPossible;
-				case TrackChangesImportType.HandleWithLimitations:
-					return OpenXMLTrackChangesImportType.HandleWithLimitations;
+				case TrackChangesImportType.Accept:
+					return OpenXMLTrackChangesImportType.Accept;
+				case TrackChangesImportType.Reject:
+					return OpenXMLTrackChangesImportType.Reject;
+				case TrackChangesImportType.Import:
+					return OpenXMLTrackChangesImportType.Import;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(trackChangesImportType), trackChangesImportType, null);
 			}
@@ -76,12 +76,12 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 		{
 			switch (openXmlTrackChangesImportType)
 			{
-				case OpenXMLTrackChangesImportType.Skip:
-					return TrackChangesImportType.Skip;
-				case OpenXMLTrackChangesImportType.HandleIfPossible:
-					return TrackChangesImportType.HandleIfPossible;
-				case OpenXMLTrackChangesImportType.HandleWithLimitations:
-					return TrackChangesImportType.HandleWithLimitations;
+				case OpenXMLTrackChangesImportType.Accept:
+					return TrackChangesImportType.Accept;
+				case OpenXMLTrackChangesImportType.Reject:
+					return TrackChangesImportType.Reject;
+				case OpenXMLTrackChangesImportType.Import:
+					return TrackChangesImportType.Import;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(openXmlTrackChangesImportType), openXmlTrackChangesImportType, null);
 			}
@@ -96,12 +96,12 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 		{
 			switch (trackChangesExportType)
 			{
-				case TrackChangesExportType.Skip:
-					return OpenXMLTrackChangesExportType.Skip;
-				case TrackChangesExportType.AllAsRemoved:
-					return OpenXMLTrackChangesExportType.AllAsRemoved;
-				case TrackChangesExportType.HandleIfPossible:
-					return OpenXMLTrackChangesExportType.HandleIfPossible;
+				case TrackChangesExportType.Accept:
+					return OpenXMLTrackChangesExportType.GlobalOptions;
+				case TrackChangesExportType.Final:
+					return OpenXMLTrackChangesExportType.Final;
+				case TrackChangesExportType.Export:
+					return OpenXMLTrackChangesExportType.ChangeTracked;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(trackChangesExportType), trackChangesExportType, null);
 			}
@@ -112,12 +112,12 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 		{
 			switch (openXmlTrackChangesExportType)
 			{
-				case OpenXMLTrackChangesExportType.Skip:
-					return TrackChangesExportType.Skip;
-				case OpenXMLTrackChangesExportType.AllAsRemoved:
-					return TrackChangesExportType.AllAsRemoved;
-				case OpenXMLTrackChangesExportType.HandleIfPossible:
-					return TrackChangesExportType.HandleIfPossible;
+				case OpenXMLTrackChangesExportType.GlobalOptions:
+					return TrackChangesExportType.Accept;
+				case OpenXMLTrackChangesExportType.Final:
+					return TrackChangesExportType.Final;
+				case OpenXMLTrackChangesExportType.ChangeTracked:
+					return TrackChangesExportType.Export;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(openXmlTrackChangesExportType), openXmlTrackChangesExportType, null);
 			}
