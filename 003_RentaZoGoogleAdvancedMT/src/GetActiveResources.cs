@@ -3,7 +3,6 @@ using Google.Api.Gax.ResourceNames;
 using Google.Cloud.AutoML.V1;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using RentaZo.Addins.Common.MTInterfaces;
 using RentaZo.GoogleAdvancedMT.Models;
 
 namespace RentaZo.GoogleAdvancedMT

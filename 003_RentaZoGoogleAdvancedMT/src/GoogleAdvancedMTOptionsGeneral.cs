@@ -29,7 +29,9 @@ namespace RentaZo.GoogleAdvancedMT
 		{
 			Plaintext = 0,
 			OnlyFormatting = 1,
-			BothFormattingAndTag = 2
+			BothFormattingAndTag = 2,
+			// the session's name for Plaintext (the value is stored as an integer, never by name)
+			OnlyText = Plaintext
 		}
 		public string Referer
 		{

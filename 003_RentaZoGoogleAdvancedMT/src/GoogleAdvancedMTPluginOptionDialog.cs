@@ -237,7 +237,7 @@ namespace RentaZo.GoogleAdvancedMT
 
     private void help_btn_Click(object sender, EventArgs e)
     {
-      Bridarix.Utils.HelpHelperService.ShowHelp("googleadvancedmt-settings.html");
+      RentaZo.Common.Application.HelpHelperService.ShowHelp("googleadvancedmt-settings.html");
     }
 
     private void tagUsageCbx_SelectedIndexChanged(object sender, EventArgs e)

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
-using RentaZo.Addins.MTInterfaces;
 using Bridarix.Utils;
 
 namespace RentaZo.GoogleAdvancedMT

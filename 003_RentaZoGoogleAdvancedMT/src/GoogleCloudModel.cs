@@ -5,7 +5,6 @@ using Google.Cloud.Translate.V3;
 using Google.LongRunning;
 using Bridarix.Utils;
 using RentaZo.Addins.Common;
-using RentaZo.Addins.MTInterfaces;
 using Google.Cloud.AutoML.V1;
 using Grpc.Core;
 

@@ -1154,6 +1154,19 @@ namespace RentaZo.ReferenceDocuments
 		}
 
 		/// <summary>
+		/// Lists the documents that pass the filter; a null filter, or a field of it left null, lets every document through.
+		/// </summary>
+		public List<RefDocInfo> ListDocuments(RefDocFilter filter)
+		{
+			return ListDocuments(false).Where(d => filter == null ||
+				((filter.DocumentType == null || d.DocType == filter.DocumentType)
+				&& (filter.SourceLangCodes == null || filter.SourceLangCodes.Contains(d.SourceLangCode))
+				&& (filter.TargetLangCodes == null || filter.TargetLangCodes.Contains(d.TargetLangCode))
+				&& (filter.Keywords == null || filter.Keywords.Any(k => d.KeyWords != null && d.KeyWords.Contains(k)))
+				&& (string.IsNullOrEmpty(filter.NamePart) || (d.Name ?? "").IndexOf(filter.NamePart, StringComparison.OrdinalIgnoreCase) >= 0))).ToList();
+		}
+
+		/// <summary>
 		/// Lists all documents in the current corpus.
 		/// </summary>
 		/// <returns>Returns all documents in the current corpus.</returns>

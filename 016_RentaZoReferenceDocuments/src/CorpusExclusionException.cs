@@ -13,7 +13,7 @@ namespace RentaZo.ReferenceDocuments
 	{
 		public readonly Guid ResourceGuid;
 
-		public CorpusExclusionException(Guid resourceGuid, RentaZo.Common.ExceptionMessageSources messageSource, string stringID, string[] arguments)
+		public CorpusExclusionException(Guid resourceGuid, RentaZo.Common.ExceptionMessageSources messageSource, string stringID, params string[] arguments)
 			: base(messageSource, stringID, arguments)
 		{
 			ResourceGuid = resourceGuid;

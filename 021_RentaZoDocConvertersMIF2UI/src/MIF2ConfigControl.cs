@@ -138,19 +138,19 @@ public class MIF2ConfigControl : ParagraphBasedConfigControlBase
             // the end settle the state and clear those spurious change flags. Keep them last.
             cbUsedVariables.Checked = mIF2Config.ImportOnlyUsedVariables;
             rbVarImportFirstUsage.Checked = mIF2Config.VariableImportOption == VariableImportOptions.FirstUsage;
-            rbVarImportEveryXRefBeforeDoc.Checked = mIF2Config.VariableImportOption == VariableImportOptions.EveryVarBeforeDoc;
+            rbVarImportEveryXRefBeforeDoc.Checked = mIF2Config.VariableImportOption == VariableImportOptions.EveryBeforeDocument;
             rbVarImportNever.Checked = mIF2Config.VariableImportOption == VariableImportOptions.Never;
             cbUsedXRefFormats.Checked = mIF2Config.ImportOnlyUsedXRefFormats;
             rbXRefImportFirstUsage.Checked = mIF2Config.XRefFormatImportOption == VariableImportOptions.FirstUsage;
-            rbXRefImportEveryXRefBeforeDoc.Checked = mIF2Config.XRefFormatImportOption == VariableImportOptions.EveryVarBeforeDoc;
+            rbXRefImportEveryXRefBeforeDoc.Checked = mIF2Config.XRefFormatImportOption == VariableImportOptions.EveryBeforeDocument;
             rbXRefImportNever.Checked = mIF2Config.XRefFormatImportOption == VariableImportOptions.Never;
             cbUsedPgfs.Checked = mIF2Config.ImportOnlyUsedPgfFormats;
             rbPgfImportFirstUsage.Checked = mIF2Config.PgfImportOption == VariableImportOptions.FirstUsage;
-            rbPgfImportEveryPgfBeforeDoc.Checked = mIF2Config.PgfImportOption == VariableImportOptions.EveryVarBeforeDoc;
+            rbPgfImportEveryPgfBeforeDoc.Checked = mIF2Config.PgfImportOption == VariableImportOptions.EveryBeforeDocument;
             rbPgfImportNever.Checked = mIF2Config.PgfImportOption == VariableImportOptions.Never;
             cbUsedElementDefinition.Checked = mIF2Config.ImportOnlyUsedElementDefinitions;
             rbElementDefinitionImportFirstUsage.Checked = mIF2Config.ElementDefImportOption == VariableImportOptions.FirstUsage;
-            rbElementDefinitionImportEveryPgfBeforeDoc.Checked = mIF2Config.ElementDefImportOption == VariableImportOptions.EveryVarBeforeDoc;
+            rbElementDefinitionImportEveryPgfBeforeDoc.Checked = mIF2Config.ElementDefImportOption == VariableImportOptions.EveryBeforeDocument;
             rbElementDefinitionImportNever.Checked = mIF2Config.ElementDefImportOption == VariableImportOptions.Never;
             cbImportMasterPages.Checked = mIF2Config.ImportMasterPages;
             cbImportBodyPages.Checked = mIF2Config.ImportBodyPages;
@@ -202,19 +202,19 @@ public class MIF2ConfigControl : ParagraphBasedConfigControlBase
         currentState.ImportOnlyUsedVariables = cbUsedVariables.Checked;
         // If no radio in the group is checked, for example while a group is switching between
         // buttons, the previous option is kept rather than being overwritten.
-        currentState.VariableImportOption = (rbVarImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbVarImportEveryXRefBeforeDoc.Checked ? VariableImportOptions.EveryVarBeforeDoc : (rbVarImportNever.Checked ? VariableImportOptions.Never : currentState.VariableImportOption)));
+        currentState.VariableImportOption = (rbVarImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbVarImportEveryXRefBeforeDoc.Checked ? VariableImportOptions.EveryBeforeDocument : (rbVarImportNever.Checked ? VariableImportOptions.Never : currentState.VariableImportOption)));
         // "Only used" applies only to the before-document mode, so it is enabled only then. Its
         // checked value is still stored while it is disabled. The same rule applies to the three
         // groups below.
         cbUsedVariables.Enabled = rbVarImportEveryXRefBeforeDoc.Checked;
         currentState.ImportOnlyUsedXRefFormats = cbUsedXRefFormats.Checked;
-        currentState.XRefFormatImportOption = (rbXRefImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbXRefImportEveryXRefBeforeDoc.Checked ? VariableImportOptions.EveryVarBeforeDoc : (rbXRefImportNever.Checked ? VariableImportOptions.Never : currentState.XRefFormatImportOption)));
+        currentState.XRefFormatImportOption = (rbXRefImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbXRefImportEveryXRefBeforeDoc.Checked ? VariableImportOptions.EveryBeforeDocument : (rbXRefImportNever.Checked ? VariableImportOptions.Never : currentState.XRefFormatImportOption)));
         cbUsedXRefFormats.Enabled = rbXRefImportEveryXRefBeforeDoc.Checked;
         currentState.ImportOnlyUsedPgfFormats = cbUsedPgfs.Checked;
-        currentState.PgfImportOption = (rbPgfImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbPgfImportEveryPgfBeforeDoc.Checked ? VariableImportOptions.EveryVarBeforeDoc : (rbPgfImportNever.Checked ? VariableImportOptions.Never : currentState.PgfImportOption)));
+        currentState.PgfImportOption = (rbPgfImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbPgfImportEveryPgfBeforeDoc.Checked ? VariableImportOptions.EveryBeforeDocument : (rbPgfImportNever.Checked ? VariableImportOptions.Never : currentState.PgfImportOption)));
         cbUsedPgfs.Enabled = rbPgfImportEveryPgfBeforeDoc.Checked;
         currentState.ImportOnlyUsedElementDefinitions = cbUsedElementDefinition.Checked;
-        currentState.ElementDefImportOption = (rbElementDefinitionImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbElementDefinitionImportEveryPgfBeforeDoc.Checked ? VariableImportOptions.EveryVarBeforeDoc : (rbElementDefinitionImportNever.Checked ? VariableImportOptions.Never : currentState.ElementDefImportOption)));
+        currentState.ElementDefImportOption = (rbElementDefinitionImportFirstUsage.Checked ? VariableImportOptions.FirstUsage : (rbElementDefinitionImportEveryPgfBeforeDoc.Checked ? VariableImportOptions.EveryBeforeDocument : (rbElementDefinitionImportNever.Checked ? VariableImportOptions.Never : currentState.ElementDefImportOption)));
         cbUsedElementDefinition.Enabled = rbElementDefinitionImportEveryPgfBeforeDoc.Checked;
         currentState.ImportMasterPages = cbImportMasterPages.Checked;
         currentState.ImportBodyPages = cbImportBodyPages.Checked;

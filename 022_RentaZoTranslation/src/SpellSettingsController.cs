@@ -7,7 +7,6 @@ using System.IO;
 using System.Collections;
 using System.Globalization;
 using RentaZo.Common;
-using RentaZo.Utils.String;
 
 using Bridarix.Utils;
 using RentaZo.Translation.SpellingGrammar.Spelling;

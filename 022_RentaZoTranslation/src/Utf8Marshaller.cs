@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using RentaZo.TranslationEnvironment.SpellCheck.Hunspell;
 
 namespace RentaZo.Translation {
     internal class Utf8Marshaller : IDisposable {

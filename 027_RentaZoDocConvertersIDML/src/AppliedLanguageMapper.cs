@@ -6,6 +6,7 @@ using System.Xml;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
 using System.IO.Abstractions;
 using System.Linq;
 

@@ -146,6 +146,7 @@ namespace RentaZo.DocConverters.IDML {
                     // a Properties element inside a deeper non-item child is ignored.
                     if (orig.LocalName == "Properties" && depth == 1) {
                         result.Location = ItemLocation.ProcessProperties(orig);
+                        continue;
                     }
 
                     if (ItemElementNames.Contains(orig.LocalName)) {
@@ -366,7 +367,7 @@ namespace RentaZo.DocConverters.IDML {
         internal void InsertInterpretedFormatingIndicators(FormatingHierarchyStack fhs, bool importHiddenConditionalText) {
             if (Visible) {
                 foreach (IdmlElement paragraph in this.Paragraphs) {
-                    if (IdmlElement.IdmlName2ZENRENIA.ContainsKey(paragraph.Name)) {
+                    if (IdmlElement.IdmlName2MMQ.ContainsKey(paragraph.Name)) {
                         if(!fhs.HasSnapshotForElement(paragraph)) {
                             throw new ApplicationException("Snapshot is missing.");
                         }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Reflection;
 using Bridarix.Utils.GUI;
+using RentaZo.Common.Localizer;
 
 namespace RentaZo.DocConverters.IDML
 {

@@ -23,6 +23,11 @@ namespace RentaZo.Termbase.Common
 
 		public MemoryStream ImageBytes { get; }
 
+		/// <summary>
+		/// The top-level media type of MimeType ("image", "video", ...); the HTML formatters show only "image" inline.
+		/// </summary>
+		public string Category => MimeType?.Split('/')[0];
+
 		public static TBImage FromFile(string path)
 		{
 			string ext = Path.GetExtension(path).TrimStart('.').ToLowerInvariant();

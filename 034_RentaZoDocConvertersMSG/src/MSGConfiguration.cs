@@ -136,7 +136,7 @@ namespace RentaZo.DocConverters.MSG
         /// <returns>
         /// User defined prefixes separated by semicolon. Example: re;fw;fwd
         /// </returns>
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string SubjectPrefixes
         {
             get
@@ -185,7 +185,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string BulletSequencesString
         {
             get
@@ -306,7 +306,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string From
         {
             get
@@ -331,7 +331,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string Sent
         {
             get
@@ -357,7 +357,7 @@ namespace RentaZo.DocConverters.MSG
         }
 
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string To
         {
             get
@@ -382,7 +382,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string Cc
         {
             get
@@ -407,7 +407,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string BCC
         {
             get
@@ -432,7 +432,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string Subject
         {
             get
@@ -457,7 +457,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IgnoreContent)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.IncludeWithoutValue)]
         public string RegexExpression
         {
             get

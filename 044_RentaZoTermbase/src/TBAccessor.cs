@@ -1,4 +1,4 @@
-using RentaZo.Common.ServiceInterfaces;
+//using RentaZo.Common.ServiceInterfaces; (namespace in no part; nothing here needs it)
 using RentaZo.Termbase.Common;
 using RentaZo.NGTB.LegacyApi;
 using System;

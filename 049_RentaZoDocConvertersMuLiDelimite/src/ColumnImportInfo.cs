@@ -7,6 +7,7 @@ using System.Xml;
 using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.DocConverters.MuLiDelimited
 {

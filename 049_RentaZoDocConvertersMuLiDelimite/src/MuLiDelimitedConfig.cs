@@ -9,6 +9,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Server.Api.DocConverters.Model.MuLiDelimited;
 
 namespace RentaZo.DocConverters.MuLiDelimited
@@ -72,7 +73,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 
         private string filePath;
 
-        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.SaveAsPath)]
+        [DocConverterTelemetry(DocConverterTelemetryAttributeAction.RedactValueAndSave)]
         public string FilePath {
             get { return filePath; }
             set {

@@ -48,14 +48,14 @@ namespace RentaZo
             PinnedTemplateManager.Instance.Pin(new RentaZo.Controls.Ribbon.PinnedTemplate(itemAsTemplateItem.Guid, itemAsTemplateItem.Title, 
                 itemAsTemplateItem.ServerAddress, itemAsTemplateItem.ResourceDescription));
 
-            rlbPinnedTemplates.AddItems(new RecentTemplateListBoxItem
+            rlbPinnedTemplates.AddItems(new RecentListBoxItem[] { new RecentTemplateListBoxItem
             {
                 Description = itemAsTemplateItem.ServerAddress,
                 Guid = item.Guid,
                 Title = item.Title,
                 ResourceDescription = itemAsTemplateItem.ResourceDescription,
                 IsLocalOrPinnedResource = itemAsTemplateItem.IsLocalOrPinnedResource,
-            });
+            } });
             item.Visible = false;
         }
 
@@ -545,7 +545,7 @@ namespace RentaZo
             {
                 if (e.KeyCode == Keys.Down || e.KeyCode == Keys.Up || e.KeyCode == Keys.Left || e.KeyCode == Keys.Right || e.KeyCode == Keys.Next || e.KeyCode == Keys.Prior)
                 {
-                    if (KeyboardController.HandleKeyDown(e.KeyData))
+                    if (KeyboardController.HandleKeyDown(e.KeyData, 0))
                         return;
                 }
             }

@@ -98,6 +98,8 @@ namespace RentaZo
         /// </summary>
         static void mainCore(string[] args, IRentazoTelemetryLogger bi)
         {
+            // Message boxes from any thread (MessageBoxEx) go through this proxy; no other file sets it.
+            Bridarix.Utils.UIThreadInvokeServiceProxy.Instance = new UIThreadInvokeServiceWrapper();
             System.Windows.Forms.Application.ThreadException += Application_ThreadException;
             using (var mainWindow = new MainWindow())
             {

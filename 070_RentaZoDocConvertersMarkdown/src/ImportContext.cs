@@ -26,20 +26,20 @@ namespace RentaZo.DocConverters.Markdown
 
         public void AddSection(SectionText sectionText, List<SectionAttribute> sectionAttributes = null, bool writePreviewLabel = true)
         {
-            var segmentationMode = SectionSegmentationMode.Paragraph;
+            var segmentationMode = SectionSegmentationMode.SegmentSource;
             TranslatableSection translatableSection = new TranslatableSection(
-                sectionText: sectionText, 
-                prefix: null,
-                rawSegmentationMode: segmentationMode, splitJoinMode: SectionSplitJoinMode.JoinOnly);
+                sectionText, 
+                null,
+                segmentationMode, SectionSplitJoinMode.EverythingGoes);
 
             // The section is given a single meta entry that spans the whole text, from index 0 to
             // its length. That is why the label below goes into MetaList[0].
             translatableSection.CreateNewMeta(
-                calculateCharRanges: false, 
-                charLength: sectionText.Length,
-                startIndex: 0,
-                rawSegMode: SectionSegmentationMode.Manual,
-                splitJoinMode: SectionSplitJoinMode.Manual);
+                false, 
+                sectionText.Length,
+                0,
+                SectionSegmentationMode.Default,
+                SectionSplitJoinMode.Default);
             translatableSection.MetaList[0].PartLabels.Add(this.PartLabel);
             this.Sections.Add(translatableSection);
             

@@ -277,9 +277,9 @@ namespace RentaZo.DocConverters.Markdown
         private void CreateEmbeddedImportTask(string filterName, string filename)
         {
             var embeddedImportOptions = new ImportOptions(
-                originalFilename: filename,
-                originalPath: filename,
-                targetLangCodes: importTask.ImportOptions.TargetLangCodes)
+                filename,
+                filename,
+                importTask.ImportOptions.TargetLangCodes)
             {
                 // we need to add preview to forwarded embedded object.
                 CreatePreview = this.importTask.ImportOptions.CreatePreview
@@ -288,7 +288,7 @@ namespace RentaZo.DocConverters.Markdown
             // The embedded file is imported with the target converter's default configuration, not
             // with the user's Markdown settings.
             embeddedImportOptions.SetImportConfigAndMetaData(
-                DocumentConverterFactoryProvider.Instance.GetConverterByFilterName(filterName, null).GetDefaultConfiguration(), new ImportMetaData(MetaDataType.Manual), true);
+                DocumentConverterFactoryProvider.Instance.GetConverterByFilterName(filterName, null).GetDefaultConfiguration(), new ImportMetaData(MetaDataType.Custom), true);
 
             // The bare file name serves as both path and relative path; the file is found through
             // CommonStorageFolder.

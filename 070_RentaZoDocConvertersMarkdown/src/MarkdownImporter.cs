@@ -179,7 +179,7 @@ namespace RentaZo.DocConverters.Markdown
             //tag definitions
             List<TagDefinitionElement> elements = new List<TagDefinitionElement>();
             List<TagDefinitionAttribute> attributes = new List<TagDefinitionAttribute>(1) {
-                    new TagDefinitionAttribute("val", false, required: true, needsCompletion: false, deletable: true)
+                    new TagDefinitionAttribute("val", false, true, false, true)
             };
             // "mq:mdbasicfmt" is only declared when formatting is imported as inline tags,
             // matching the flags cleared in the constructor.
@@ -194,63 +194,63 @@ namespace RentaZo.DocConverters.Markdown
             bool translateCodeSpanContent = configuration.CodeBlocksImportOptions == CodeBlocksImportOptions.ImportAsTranslatable;
             attributes = new List<TagDefinitionAttribute>(3)
             {
-                new TagDefinitionAttribute("content", false, required: true, needsCompletion: translateCodeSpanContent, deletable: true),
-                new TagDefinitionAttribute("delimiter", false, required: true, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("id", true, required: true, needsCompletion: false, deletable: true)
+                new TagDefinitionAttribute("content", false, true, translateCodeSpanContent, true),
+                new TagDefinitionAttribute("delimiter", false, true, false, true),
+                new TagDefinitionAttribute("id", true, true, false, true)
             };
             elements.Add(new TagDefinitionElement("mq:mdCodeSpan", TagDefinitionElement.RequiredType.Required, attributes));
 
             attributes = new List<TagDefinitionAttribute>(14)
             {
-                new TagDefinitionAttribute("url", false, required: false, needsCompletion: true, deletable: true),
-                new TagDefinitionAttribute("title", false, required: false, needsCompletion: true, deletable: true),
-                new TagDefinitionAttribute("triviaBeforeUrl", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("triviaAfterUrl", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("triviaAfterTitle", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("urlHasPointyBrackets", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("titleEnclosingChar", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("isImage", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("label", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("isLinkReferenceDefinition", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("isReferencedLink", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("id", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("urlForPreview", true, required: false, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("titleForPreview", true, required: false, needsCompletion: false, deletable: true)
+                new TagDefinitionAttribute("url", false, false, true, true),
+                new TagDefinitionAttribute("title", false, false, true, true),
+                new TagDefinitionAttribute("triviaBeforeUrl", true, false, false, true),
+                new TagDefinitionAttribute("triviaAfterUrl", true, false, false, true),
+                new TagDefinitionAttribute("triviaAfterTitle", true, false, false, true),
+                new TagDefinitionAttribute("urlHasPointyBrackets", true, false, false, true),
+                new TagDefinitionAttribute("titleEnclosingChar", true, false, false, true),
+                new TagDefinitionAttribute("isImage", true, false, false, true),
+                new TagDefinitionAttribute("label", true, false, false, true),
+                new TagDefinitionAttribute("isLinkReferenceDefinition", true, false, false, true),
+                new TagDefinitionAttribute("isReferencedLink", true, false, false, true),
+                new TagDefinitionAttribute("id", true, false, false, true),
+                new TagDefinitionAttribute("urlForPreview", true, false, false, true),
+                new TagDefinitionAttribute("titleForPreview", true, false, false, true)
             };
             elements.Add(new TagDefinitionElement("mq:mdlink", TagDefinitionElement.RequiredType.Required, attributes));
 
             attributes = new List<TagDefinitionAttribute>(1) { 
-                new TagDefinitionAttribute("isImage", true, required: false, needsCompletion: false, deletable: true)
+                new TagDefinitionAttribute("isImage", true, false, false, true)
             };
             // A second "mq:mdlink" element is declared with only the isImage attribute.
             elements.Add(new TagDefinitionElement("mq:mdlink", TagDefinitionElement.RequiredType.Required, attributes));
 
             attributes = new List<TagDefinitionAttribute>(3)
             {
-                new TagDefinitionAttribute("id", false, required: true, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("label", false, required: true, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("index", false, required: true, needsCompletion: false, deletable: true)
+                new TagDefinitionAttribute("id", false, true, false, true),
+                new TagDefinitionAttribute("label", false, true, false, true),
+                new TagDefinitionAttribute("index", false, true, false, true)
             };
             elements.Add(new TagDefinitionElement("mq:mdfootnote", TagDefinitionElement.RequiredType.Required, attributes));
 
             attributes = new List<TagDefinitionAttribute>(2)
             {
-                new TagDefinitionAttribute("id", false, required: true, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("label", false, required: true, needsCompletion: false, deletable: true)
+                new TagDefinitionAttribute("id", false, true, false, true),
+                new TagDefinitionAttribute("label", false, true, false, true)
             };
             elements.Add(new TagDefinitionElement("mq:mdfootnotedef", TagDefinitionElement.RequiredType.Required, attributes));
 
             attributes = new List<TagDefinitionAttribute>(2)
             {
-                new TagDefinitionAttribute("preview", false, required: true, needsCompletion: false, deletable: true),
-                new TagDefinitionAttribute("content", false, required: true, needsCompletion: false, deletable: true)
+                new TagDefinitionAttribute("preview", false, true, false, true),
+                new TagDefinitionAttribute("content", false, true, false, true)
             };
             elements.Add(new TagDefinitionElement("mq:mdemoji", TagDefinitionElement.RequiredType.Required, attributes));
 
             attributes = new List<TagDefinitionAttribute>(2)
             {
-                new TagDefinitionAttribute("url", false, required: true, needsCompletion: true, deletable: true),
-                new TagDefinitionAttribute("isEmail", true, required: true, needsCompletion: false, deletable: true)
+                new TagDefinitionAttribute("url", false, true, true, true),
+                new TagDefinitionAttribute("isEmail", true, true, false, true)
             };
             elements.Add(new TagDefinitionElement("mq:mdautolink", TagDefinitionElement.RequiredType.Required, attributes));
 
@@ -484,12 +484,12 @@ namespace RentaZo.DocConverters.Markdown
                     }
                     else if (leafBlock.Inline.LastChild is LinkInline || leafBlock.Inline.LastChild is LinkDelimiterInline)
                     {
-                        newStartIndexForSkeleton = GetNewStartIndexForSkeletonFromLinkElements(leafBlock.Inline.LastChild);
+                        newStartIndexForSkeleton = GetNewStartIndexForSkeletonFromLinkElements((ContainerInline)leafBlock.Inline.LastChild);
                     }
                     else if ((leafBlock.Inline.LastChild.PreviousSibling is LinkInline || leafBlock.Inline.LastChild.PreviousSibling is LinkDelimiterInline)
                         && leafBlock.Inline.LastChild is LineBreakInline)
                     {
-                        newStartIndexForSkeleton = GetNewStartIndexForSkeletonFromLinkElements(leafBlock.Inline.LastChild.PreviousSibling);
+                        newStartIndexForSkeleton = GetNewStartIndexForSkeletonFromLinkElements((ContainerInline)leafBlock.Inline.LastChild.PreviousSibling);
                     }
                     else if (leafBlock.Inline.LastChild is LineBreakInline || leafBlock.Inline.LastChild is FootnoteLink)
                     {
@@ -601,9 +601,9 @@ namespace RentaZo.DocConverters.Markdown
             {
                 if (configuration.InterpretFormattingAsInlineTag)
                 {
-                    FormattingHandler.AppendBasicFormattingsAsInlineTags(sectionText, importContext.PreviewCreator, SectionTag.Types.closingTag, formattingInformation);
+                    FormattingHandler.AppendBasicFormattingsAsInlineTags(sectionText, importContext.PreviewCreator, SectionTag.Types.Close, formattingInformation);
                 }
-                FormattingHandler.AppendExtraFormattingToSectionTextAsInlineTags(sectionText, importContext.PreviewCreator, SectionTag.Types.closingTag, formattingInformation);
+                FormattingHandler.AppendExtraFormattingToSectionTextAsInlineTags(sectionText, importContext.PreviewCreator, SectionTag.Types.Close, formattingInformation);
             }
 
             // Restores the parent's formatting state on every path out of this method.
@@ -671,7 +671,7 @@ namespace RentaZo.DocConverters.Markdown
                 LineBreakHandler.Import(lineBreakInline, lineBreakImportContext);
                 if (lineBreakInline.IsHard)
                 {
-                    if (configuration.HardLineBreakOptions == HardLineBreakOptions.ImportAsNonTranslatableInlineTag
+                    if (configuration.HardLineBreakOptions == HardLineBreakOptions.StartNewSegment
                         || configuration.HardLineBreakOptions == HardLineBreakOptions.ImportAsInlineTagAndStartNewSegment)
                     {                       
                         // In these two modes the handler has already closed a segment, so

@@ -8,7 +8,7 @@ namespace RentaZo.DocConverters.Markdown
     /// </summary>
     internal static class SectionTagFactory
     {
-        public static SectionTag CreateSectionTag(string value, SectionTag.Types type = SectionTag.Types.Regular, bool isMdFormatTag = false, bool isBasicFormatting = true, string preExtraInformation = "", string postExtraInformation = "")
+        public static SectionTag CreateSectionTag(string value, SectionTag.Types type = SectionTag.Types.Empty, bool isMdFormatTag = false, bool isBasicFormatting = true, string preExtraInformation = "", string postExtraInformation = "")
         {
             string tagName = "mq:ch";
 

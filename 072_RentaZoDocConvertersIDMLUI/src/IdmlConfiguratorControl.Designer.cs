@@ -66,7 +66,7 @@ namespace RentaZo.DocConverters.IDML.UI
 			this.cbHorizontalScale = new System.Windows.Forms.CheckBox();
 			this.cbScew = new System.Windows.Forms.CheckBox();
 			this.gbSpecialCharacters = new System.Windows.Forms.GroupBox();
-			this.spcCharControl = new IDMLSpecialCharHandlingControl();
+			this.spcCharControl = new SpecialCharHandlingControl();
 			this.gbMasterPages.SuspendLayout();
 			this.gbLayers.SuspendLayout();
 			this.tabControl1.SuspendLayout();
@@ -528,7 +528,7 @@ namespace RentaZo.DocConverters.IDML.UI
 		private TabControl tabControl1;
 		private TabPage tpImportedContent;
 		private TabPage tpFormattingAndChars;
-		private IDMLSpecialCharHandlingControl spcCharControl;
+		private SpecialCharHandlingControl spcCharControl;
 		#region Converter properties
 		private IdmlConverterConfiguration config;
 		private CheckBox cbVerticalScale;

@@ -10,5 +10,7 @@ namespace RentaZo.MTInterfaces
 	{
 		ISession CreateLookupSession();
 		ISessionForStoringTranslations CreateStoreTranslationSession();
+		// EngineBase throws NotSupportedException unless the engine offers rich lookups.
+		IRichSession CreateRichLookupSession();
 	}
 }

@@ -13,5 +13,8 @@ namespace RentaZo.MTInterfaces
 		IEngine2 CreateEngine(CreateEngineParams args);
 		PluginSettings EditOptions(IWin32Window parentForm, PluginSettings settings);
 		bool IsLanguagePairSupported(LanguagePairSupportedParams args);
+		// PluginDirectorBase answers these for every plug-in (false unless the plug-in says otherwise).
+		bool SupportFuzzyForwarding { get; }
+		bool HasCapability(string what);
 	}
 }

@@ -654,7 +654,9 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 		/// </summary>
 		None = 1,
 		SearchBox = 2,
-		EditGrid = 4
+		EditGrid = 4,
+		// 160's UserManagementSearchConfigurator: a keyword offered in every context.
+		All = None | SearchBox | EditGrid
 	}
 
 	/// <summary>

@@ -11,6 +11,7 @@ using RentaZo.Addins.Common.Utils;
 using System.Xml;
 using Bridarix.Utils;
 using System.Xml.Serialization;
+using SerializationHelper = RentaZo.Addins.Common.Utils.SerializationHelper;
 
 namespace RentaZo.PseudoMT
 {

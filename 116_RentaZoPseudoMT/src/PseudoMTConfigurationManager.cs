@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using Bridarix.Utils;
 using System.Windows.Forms;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
 namespace RentaZo.PseudoMT
@@ -1130,7 +1131,7 @@ namespace RentaZo.PseudoMT
 
         private int startInSegment(AnalyzedSegment analyzedSeg, AnalyzedSegment.Word w)
         {
-            List<AnalyzedSegment.Tag> tags = analyzedSeg.Tags;
+            List<AnalyzedSegment.Tag> tags = analyzedSeg.Tags.ToList();
             int rslt = w.Start;
             foreach (AnalyzedSegment.Tag tag in tags)
             {

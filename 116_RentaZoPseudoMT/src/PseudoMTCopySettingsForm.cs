@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
-using RentaZo.Utils.Gui.HelpLink;
 
 namespace RentaZo.PseudoMT
 {

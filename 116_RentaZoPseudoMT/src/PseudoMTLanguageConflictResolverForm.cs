@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Common;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.PseudoMT
 {

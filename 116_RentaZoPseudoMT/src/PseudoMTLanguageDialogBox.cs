@@ -7,6 +7,8 @@ using RentaZo.Addins.Common.Utils;
 using RentaZo.Common;
 using Bridarix.Utils;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
+using Language = RentaZo.Addins.Common.Utils.Language;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.PseudoMT
 {

@@ -5,15 +5,15 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using RentaZo.Addins.Common.ConfigurableControls;
 using RentaZo.Addins.Common.Framework;
 using RentaZo.Addins.Common.Utils;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.MarkupInformation;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
-using RentaZo.Utils.Gui.ImportExport;
 using Bridarix.Utils;
+using DesignHelper = Bridarix.Utils.DesignHelper;
+using Language = RentaZo.Addins.Common.Utils.Language;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.PseudoMT
 {
@@ -927,7 +927,7 @@ namespace RentaZo.PseudoMT
 
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            Bridarix.Utils.HelpHelperService.ShowHelp("pseudo-translation-plugin-sett.html");
+            RentaZo.Common.Application.HelpHelperService.ShowHelp("pseudo-translation-plugin-sett.html");
         }
 
         private void txtConfigurationName_TextChanged(object sender, EventArgs e)

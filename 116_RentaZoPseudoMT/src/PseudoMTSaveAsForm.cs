@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using Bridarix.Utils;
 using RentaZo.Common;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.PseudoMT
 {

@@ -7,6 +7,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.PseudoMT
 {

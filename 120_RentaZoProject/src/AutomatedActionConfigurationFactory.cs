@@ -7,7 +7,6 @@ using RentaZo.Networking.Common.Security;
 using RentaZo.Project.Dialogs;
 using RentaZo.Project.Dialogs.AGT;
 using RentaZo.Project.Dialogs.Reports;
-using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.Project.ShowDialogHelper;
 using RentaZo.Security;
 using RentaZo.ServerInterface;

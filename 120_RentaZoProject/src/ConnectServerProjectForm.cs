@@ -4,7 +4,6 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.ServerSelector;
 using RentaZo.Controls.WPF;
-using RentaZo.Console;
 using RentaZo.Project.ServerProject.ConnectServerProject;
 using RentaZo.Project.Synchronization;
 using System.Reflection;

@@ -10,7 +10,7 @@ using RentaZo.Alignment;
 using RentaZo.Application;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.Common.AsyncProcessingBase;
+using static RentaZo.Common.AsyncProcessingBase;
 using RentaZo.Common.Data;
 using RentaZo.Common.Proxies;
 using RentaZo.Common.Remoting;

@@ -10,7 +10,6 @@ namespace RentaZo.Project
 
 	using RentaZo.Common.GUI;
 	using RentaZo.Common.ResFx;
-	using RentaZo.Project.Dialogs.Versioning;
 
 	/// <summary>
 	/// Settings panel for deleted documents. Its only command opens the history reports of one

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.CoreStructures;
-using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.Utils.Gui;
 
 namespace RentaZo.Project

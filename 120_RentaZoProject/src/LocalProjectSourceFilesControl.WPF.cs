@@ -11,7 +11,6 @@ using RentaZo.ApplicationFramework;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.Dialogs;
-using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.Dialogs.ProjectCreateForms;
 using RentaZo.Project.LogicAndData.Corpus;

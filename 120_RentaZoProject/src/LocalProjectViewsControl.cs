@@ -9,7 +9,7 @@ using RentaZo.CoreStructures;
 using System.Linq;
 using RentaZo.Common;
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.CommandBinding;
+using static RentaZo.ApplicationFramework.CommandBinding;
 using Bridarix.Utils;
 using Bridarix.Utils.Compression;
 using System.IO;

@@ -13,6 +13,8 @@ using RentaZo.TranslationEnvironment.MT;
 using RentaZo.Common.Framework;
 using RentaZo.MTInterfaces;
 using UserSettings = RentaZo.Controls.Application.UserSettings;
+using IModule = RentaZo.Addins.Common.Framework.IModule;
+using IModuleEx = RentaZo.Addins.Common.Framework.IModuleEx;
 
 namespace RentaZo.Project
 {

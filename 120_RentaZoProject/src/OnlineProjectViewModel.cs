@@ -4,7 +4,6 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Forms;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerProject;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using RentaZo.Common;
-using RentaZo.Common.HtmlSnippetBuilder;
+using static RentaZo.Common.HtmlSnippetBuilder;
 using RentaZo.Common.Utils.PlaceholderResolver;
 using RentaZo.Controls;
 using RentaZo.TranslationEnvironment.ProjectTemplate;

@@ -9,7 +9,7 @@ using RentaZo.Project.LogicAndData.HandoffDelivery;
 using RentaZo.Project.TabDocuments.Overview;
 using RentaZo.Project.ServerProject.PublishProject;
 using RentaZo.Common;
-using RentaZo.Common.HtmlSnippetBuilder;
+using static RentaZo.Common.HtmlSnippetBuilder;
 using RentaZo.Application;
 
 

@@ -7,7 +7,7 @@ using RentaZo.Activator.Common;
 using RentaZo.Activator.Common.Edition;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
-using RentaZo.Common.HtmlSnippetBuilder;
+using static RentaZo.Common.HtmlSnippetBuilder;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.CoreStructures;

@@ -39,7 +39,6 @@ using RentaZo.Termbase.GUI.DirectEdit;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
-using RentaZo.Utils.Gui.Proxy;
 using ManageProjectsForm=RentaZo.Project.ManageProjects.ManageProjectsForm;
 
 namespace RentaZo.Project

@@ -2,6 +2,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraBars.Ribbon.Internal;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.Common;

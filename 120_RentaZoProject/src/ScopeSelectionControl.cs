@@ -9,7 +9,7 @@ using RentaZo.Project.Dialogs;
 
 namespace RentaZo.Project
 {
-	public class ScopeSelectionControl : System.Windows.Forms.UserControl, IScopeSelector
+	public partial class ScopeSelectionControl : System.Windows.Forms.UserControl, IScopeSelector
 	{
         bool activeDocIsAvailable = true;
         bool selectionIsAvailable = true;

@@ -5,7 +5,7 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Controls;
 using RentaZo.Controls.Grids;
 using RentaZo.Translation;
-using RentaZo.TranslationMemory.TMFunctions;
+using static RentaZo.TranslationMemory.TMFunctions;
 using Bridarix.Utils;
 
 namespace RentaZo.Project

@@ -7,13 +7,12 @@ using System.Windows;
 using System.Windows.Forms;
 using RentaZo.Activator.Common;
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.CommandBinding;
+using static RentaZo.ApplicationFramework.CommandBinding;
 using RentaZo.Common;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ServerProject;
-using RentaZo.Project.Dialogs.Versioning;
 
 namespace RentaZo.Project
 {

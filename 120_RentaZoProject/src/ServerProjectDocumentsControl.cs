@@ -10,7 +10,6 @@ using RentaZo.Controls;
 using RentaZo.Project.ServerProject;
 using RentaZo.Common;
 using RentaZo.Security;
-using RentaZo.Project.Dialogs.Versioning;
 
 
 namespace RentaZo.Project

@@ -23,7 +23,6 @@ using RentaZo.Languages;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Networking.Common.ServerProject.Package;
-using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.Project.ServerProject;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.Project.TranslationsTab;

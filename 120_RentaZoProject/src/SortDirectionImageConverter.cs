@@ -19,9 +19,9 @@ namespace RentaZo.Project
 				case SortDirection.None:
 					return null;
 				case SortDirection.Ascending:
-					return Application.Current.Resources["AscendingImage"];
+					return System.Windows.Application.Current.Resources["AscendingImage"];
 				case SortDirection.Descending:
-					return Application.Current.Resources["DescendingImage"];
+					return System.Windows.Application.Current.Resources["DescendingImage"];
 				default:
 					return null;
 			}

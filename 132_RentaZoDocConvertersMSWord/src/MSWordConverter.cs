@@ -15,6 +15,9 @@ using RentaZo.CoreStructures;
 using System.Linq;
 using RentaZo.Common;
 using Microsoft.Extensions.DependencyInjection;
+using Segment = RentaZo.CoreStructures.Segment;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 namespace RentaZo.DocConverters.MSWord
 {
 	// ----------------------------------------------------------------------------
@@ -1409,7 +1412,7 @@ namespace RentaZo.DocConverters.MSWord
 						plainTexts.Add(new PlainText("MemoQtw4winInternalStart", plainTextPos, plainTextPos, actGroup));
 						plainTextPos++;
 						ExITag iTag = new ExITag();
-						iTag.Type = ExITagType.SingleTag;
+						iTag.Type = ExITagType.OpenClose;
 						iTag.Name = "MemoQtw4winInternalStart";
 						inlineTagsQueue.Enqueue(iTag);
 					}
@@ -1523,7 +1526,7 @@ namespace RentaZo.DocConverters.MSWord
 							plainTexts.Add(new PlainText("MemoQtw4winInternalEnd", plainTextPos, plainTextPos, (Group)actGroup.Slots[i]));
 							plainTextPos++;
 							ExITag iTag = new ExITag();
-							iTag.Type = ExITagType.SingleTag;
+							iTag.Type = ExITagType.OpenClose;
 							iTag.Name = "MemoQtw4winInternalEnd";
 							inlineTagsQueue.Enqueue(iTag);
 						}
@@ -3945,7 +3948,7 @@ namespace RentaZo.DocConverters.MSWord
 										// row after the Border. That row is then removed.
 										rows[startRowIdx + 1] = new TranslationRowImpl(rows[startRowIdx + 1].Source, rows[middleRowIdx + 1].Source, rows[middleRowIdx + 1].Meta, rows[startRowIdx + 1].__Decoration);
 
-										rows[middleRowIdx + 1].__Decoration.AddNoSplitJoinReason(new NoSplitJoinReason(string.Empty, NoSplitJoinReason.Kind.NoJoin));
+										rows[middleRowIdx + 1].__Decoration.AddNoSplitJoinReason(new NoSplitJoinReason(string.Empty, NoSplitJoinReason.Kind.CannotJoin));
 
 										rowIdxsToRemove.Add(middleRowIdx + 1);
 									}
@@ -5541,7 +5544,7 @@ namespace RentaZo.DocConverters.MSWord
 			}
 			catch { } // do nothing
 
-			importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.None;
+			importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.No;
 			return new List<ImportTask> { importTask };
 		}
 
@@ -5576,9 +5579,9 @@ namespace RentaZo.DocConverters.MSWord
 							ImportTask c = importTask.CloneForTaskReproduction();
 							c.NoSplitJoinForWholeDocument = true;
 							c.ImportOptions.ParsedDocumentBirthId = d.DocumentBirthId;
-							c.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.TwoColumnRTF;
+							c.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.TableRTF;
 							c.ImportOptions.CreatorRentaZoVersion = wordConverter.TwoColumnRTFHelper.CreatorMQVersion;
-							c.Status = ImportTask.ImportStatus.Imported;
+							c.Status = ImportTask.ImportStatus.Successful;
 							c.TagDefinition = TagDefinition.CreateEmpty();
 							c.Content.Add(d.Content);
 							return c;
@@ -5600,7 +5603,7 @@ namespace RentaZo.DocConverters.MSWord
 		{
 			string filePath = getFilePathDirectOrInCommonStorage(importTask);
 
-			using (TempPathHelper.GetTempFolderForScope(ref segmentedFilePath))
+			using (TempPathHelper.GetTempFolderForScope(out segmentedFilePath))
 			{
 				segmentedFilePath = Path.Combine(segmentedFilePath, "doc.rtf");
 
@@ -5656,7 +5659,7 @@ namespace RentaZo.DocConverters.MSWord
 
 								if (decodeBilingualDocNameFromRTFComment(unicodeComment, out documentGuid))
 								{
-									importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.RentaZoBilingualRTF;
+									importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.BilingRTF;
 									importTask.ImportOptions.ParsedDocumentBirthId = documentGuid;
 									importTask.ImportOptions.SetImportConfigAndMetaData(
 										new MSWordConverterConfiguration { BilingualRtfConfig = true, DocumentOriginIsNonBilingualDoc = true },
@@ -5719,7 +5722,7 @@ namespace RentaZo.DocConverters.MSWord
 		{
 			string filePath = getFilePathDirectOrInCommonStorage(importTask);
 
-			using (TempPathHelper.GetTempFolderForScope(ref segmentedFilePath))
+			using (TempPathHelper.GetTempFolderForScope(out segmentedFilePath))
 			{
 				segmentedFilePath = Path.Combine(segmentedFilePath, "doc.rtf");
 
@@ -5772,7 +5775,7 @@ namespace RentaZo.DocConverters.MSWord
 					{
 						DocumentConverterConfigurationBase defaultConfig = (DocumentConverterConfigurationBase)Bridarix.Utils.ConstructionHelper.ConstructObject(
 							System.Type.GetType("RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverterConfiguration, RentaZo.DocConverters.TradosBilingualRTF", true));
-						importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.None;
+						importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.No;
 						importTask.ImportOptions.SetImportConfigAndMetaData(defaultConfig, new ImportMetaData(MetaDataType.NonBilingualDocumentProcessedAsTradosRtf));
 						return new List<ImportTask> { importTask };
 					}

@@ -139,7 +139,7 @@ namespace RentaZo.DocConverters.MSWord
                 uint n = 0;
                 foreach (string commentString in Comments)
                 {
-                    rowdeco.AddComment(new RentaZo.CoreStructures.Comment(commentString, "Table RTF", new TimeStamp(ts.Time + n++), 0, CommentOrigin.Imported, CommentAppliesTo.TargetSide));
+                    rowdeco.AddComment(new RentaZo.CoreStructures.Comment(commentString, "Table RTF", new TimeStamp(ts.Time + n++), 0, CommentOrigin.SourceFile, CommentAppliesTo.Target));
                 }
                 String msgCodes = null;
                 // Set while reading a cell when tag text was not in the internal tag style; the

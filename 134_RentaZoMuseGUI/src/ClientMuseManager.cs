@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 using RentaZo.Controls.ResFx.Heavy;
 using RentaZo.Muse.Common;
 using RentaZo.Muse.Common.ResourceConsole;
@@ -154,7 +155,7 @@ namespace RentaZo.Muse.GUI
         {
             // Publishing exists only on servers. A local URL is rejected before any server manager
             // is looked up.
-            if (serverUrl.IsMyComputerUrl())
+            if (Defines.IsMyComputerUrl(serverUrl))
                 throw new InvalidOperationException("Local resource cannot be published");
 
             MuseFunctions.GetServerManager(serverUrl).SetPublished(guid, isPublished);
@@ -191,7 +192,7 @@ namespace RentaZo.Muse.GUI
         private static MuseServerInfos listRemoteMuses(string url, MuseListFilter filter, Guid? serverProjectGuid)
         {
             // Listing is only for servers. A local URL throws without contacting anything.
-            if (url.IsMyComputerUrl())
+            if (Defines.IsMyComputerUrl(url))
             {
                 throw new InvalidOperationException();
             }

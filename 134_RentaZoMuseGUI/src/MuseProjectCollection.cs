@@ -1,4 +1,5 @@
 using System;
+using RentaZo.Muse.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;

@@ -521,7 +521,7 @@ namespace RentaZo.DocConverters.PSD
 
                     if (lay_extra_rec.Key == "lyid")
                     {
-                        byte[] dataReverse = lay_extra_rec.Data.Reverse().ToArray();
+                        byte[] dataReverse = Enumerable.Reverse(lay_extra_rec.Data).ToArray();
                         ID = BitConverter.ToInt32(dataReverse, 0);
                     }
                     else if (lay_extra_rec.Key == "TySh")

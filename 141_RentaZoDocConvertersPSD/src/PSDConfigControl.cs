@@ -4,7 +4,8 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.Utils.Gui;
 
 namespace RentaZo.DocConverters.PSD

@@ -1,5 +1,4 @@
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Server.Api.DocConverters.Model.Locations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,8 +113,8 @@ namespace RentaZo.DocConverters.PSD
 
 					if (isOkaySection (curSectionText))
 					{
-						var section = new TranslatableSection(curSectionText, null, SectionSegmentationMode.Segmentable, SectionSplitJoinMode.AlwaysTogether, true);
-						SectionMeta meta = section.CreateNewMeta(false, curSectionText.Length, -1, SectionSegmentationMode.Preserve, SectionSplitJoinMode.Preserve);
+						var section = new TranslatableSection(curSectionText, null, SectionSegmentationMode.SegmentSource, SectionSplitJoinMode.NoJoinPrevNext, true);
+						SectionMeta meta = section.CreateNewMeta(false, curSectionText.Length, -1, SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
 						meta.PartLabels.Add(partLabelNumber);
 						sections.Add(section); 
 						// Unstyled path: the label is built by concatenation. The styled path
@@ -205,13 +204,13 @@ namespace RentaZo.DocConverters.PSD
 									newStyleNumber = styleDictionary.Count + 1;
 									styleDictionary.Add (curStyle, newStyleNumber);
 								}
-								curSectionText.AppendITag (new SectionTag (SectionTag.Types.Start, "fmt"));
+								curSectionText.AppendITag (new SectionTag (SectionTag.Types.Open, "fmt"));
 								curSectionText.Chars.Last ().ITag.Attributes.Add (new SectionAttribute ("id", newStyleNumber.ToString ()));
 
 								appendToSectionText (mustNotEmitBreakingWS, curString, curSectionText);
 								cutTo += curString.Length;
 
-								curSectionText.AppendITag (new SectionTag (SectionTag.Types.End, "fmt"));
+								curSectionText.AppendITag (new SectionTag (SectionTag.Types.Close, "fmt"));
 							} 
 							else 
 							{
@@ -223,8 +222,8 @@ namespace RentaZo.DocConverters.PSD
 
 					if  (isOkaySection (curSectionText))
 					{
-						var section = new TranslatableSection(curSectionText, null, SectionSegmentationMode.Segmentable, SectionSplitJoinMode.AlwaysTogether, true);
-						SectionMeta meta = section.CreateNewMeta(false, curSectionText.Length, -1, SectionSegmentationMode.Preserve, SectionSplitJoinMode.Preserve);
+						var section = new TranslatableSection(curSectionText, null, SectionSegmentationMode.SegmentSource, SectionSplitJoinMode.NoJoinPrevNext, true);
+						SectionMeta meta = section.CreateNewMeta(false, curSectionText.Length, -1, SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
 						meta.PartLabels.Add(partLabelNumber);
 						sections.Add(section);
 
@@ -399,7 +398,7 @@ namespace RentaZo.DocConverters.PSD
 	        }
 	        else if (curChar.ITag.Name == "fmt")
 	        {
-	            if (curChar.ITag.TagType == SectionTag.Types.Start)
+	            if (curChar.ITag.TagType == SectionTag.Types.Open)
 	            {
 	                actualStyle = Convert.ToInt32(curChar.ITag.Attributes.First(a => a.Name == "id").Value);
 
@@ -422,7 +421,7 @@ namespace RentaZo.DocConverters.PSD
 	                actualPosition = textMemoryStream.Length;
 	                defaultStyleOn = false;
 	            }
-	            else if (curChar.ITag.TagType == SectionTag.Types.End)
+	            else if (curChar.ITag.TagType == SectionTag.Types.Close)
 	            {
 	                // A run is added even when its length is zero, for an empty fmt pair.
 	                int l = textMemoryStream.Length - actualPosition;

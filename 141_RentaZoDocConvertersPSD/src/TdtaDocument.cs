@@ -71,7 +71,7 @@ namespace RentaZo.DocConverters.PSD
                         child.Write(writer);
                     }
                 }
-                else if (this.documentType == TdtaDocumentType.Txt2Old)
+                else if (this.documentType == TdtaDocumentType.Tdta)
                 {
                     writer.Write("\n\n<<");
                     foreach (TdtaNode child in Root.Children)
@@ -98,7 +98,7 @@ namespace RentaZo.DocConverters.PSD
                     child.Export(writer);
                 }
             }
-            else if (this.documentType == TdtaDocumentType.Txt2Old)
+            else if (this.documentType == TdtaDocumentType.Tdta)
             {
                 writer.WriteString("\n\n<<");
                 foreach (TdtaNode child in Root.Children)

@@ -278,7 +278,7 @@ namespace RentaZo.DocConverters.PSD
 
                 switch (this.Version)
                 {
-                    case Txt2Version.CS3:
+                    case Txt2Version.CS:
                         runNode = new TdtaNode("/RunData", TdtaNodeType.ArrayElement);
                         runNode.Children.Add(styleNodes[i]);
                         TdtaNode lengthNode = new TdtaNode("/Length", TdtaNodeType.DataNode);
@@ -317,7 +317,7 @@ namespace RentaZo.DocConverters.PSD
                 TdtaNode runNode = null;
                 switch (this.Version)
                 {
-                    case Txt2Version.CS3:
+                    case Txt2Version.CS:
                         runNode = new TdtaNode("/RunData", TdtaNodeType.ArrayElement);
                         runNode.Children.Add(styleNodes[i]);
                         TdtaNode lengthNode = new TdtaNode("/Length", TdtaNodeType.DataNode);

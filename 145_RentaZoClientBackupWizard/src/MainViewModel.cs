@@ -202,7 +202,7 @@ internal class MainViewModel : ViewModelBase, INavigable, IMainViewModel
         }
         // Brings the window forward because these calls can come from outside the app through the
         // event listener.
-        Application.Current.MainWindow.Activate();
+        System.Windows.Application.Current.MainWindow.Activate();
         NavigateTo(() => new BackupScopeViewModel(settings, selectedProjectName));
     }
 
@@ -212,7 +212,7 @@ internal class MainViewModel : ViewModelBase, INavigable, IMainViewModel
         {
             return;
         }
-        Application.Current.MainWindow.Activate();
+        System.Windows.Application.Current.MainWindow.Activate();
         NavigateTo(() => new RestoreViewModel(restoreSettings));
     }
 

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Bridarix.Utils.GUI;
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 using System.Text;
 
 namespace RentaZo.Controls {

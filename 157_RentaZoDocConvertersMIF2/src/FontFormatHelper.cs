@@ -288,7 +288,7 @@ namespace RentaZo.DocConverters.MIF2
                 {
                     // This closing tag is emitted without a format, unlike the closing tag for an
                     // empty font.
-                    this.mifImportHelper.AppendSectionTagToSecText(secText, "font", null, "id", openedFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Closing);
+                    this.mifImportHelper.AppendSectionTagToSecText(secText, "font", null, "id", openedFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Close);
                 }
 
                 if (!moreFontElementThatContainsOnlyFormatInfo)
@@ -304,7 +304,7 @@ namespace RentaZo.DocConverters.MIF2
                         fontCatalog.Add(fontElement.FontId, fontElement);
                     }
 
-                    this.mifImportHelper.AppendSectionTagToSecText(secText, "font", fontFormat, "id", openedFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Opening);
+                    this.mifImportHelper.AppendSectionTagToSecText(secText, "font", fontFormat, "id", openedFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Open);
                 }
             }
             else
@@ -313,7 +313,7 @@ namespace RentaZo.DocConverters.MIF2
                 // is open.
                 if (openedFontInfo.FontIsOpened)
                 {
-                    this.mifImportHelper.AppendSectionTagToSecText(secText, "font", fontFormat, "id", openedFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Closing);
+                    this.mifImportHelper.AppendSectionTagToSecText(secText, "font", fontFormat, "id", openedFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Close);
                 }
 
                 openedFontInfo.FontIsOpened = false;

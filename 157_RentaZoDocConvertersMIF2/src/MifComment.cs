@@ -7,6 +7,7 @@ namespace RentaZo.DocConverters.MIF2
     /// </summary>
     public class MifComment : IMifNode
 	{
+        public const string MifCommentInternalElementName = "RentaZoMifComment";
         public string Value
         { get; private set; }
         public string Name

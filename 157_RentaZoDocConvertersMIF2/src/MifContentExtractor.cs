@@ -236,7 +236,7 @@ namespace RentaZo.DocConverters.MIF2
                                 // processed.
                                 string fNoteId = ((MifElement)child).GetAttributeValue("val");
                                 FontFormat fNoteFormat = getElementFormat((MifElement)child);
-                                mifImportHelper.AppendSectionTagToSecText(secText, "fnote", fNoteFormat, "id", fNoteId, SectionTag.Types.SelfClosed);
+                                mifImportHelper.AppendSectionTagToSecText(secText, "fnote", fNoteFormat, "id", fNoteId, SectionTag.Types.Empty);
                                 List<MifPara> footnoteParas = mifElementStore.ParaCollection.Where(x => x.FNoteID == int.Parse(fNoteId)).ToList();
                                 for (int j = 0; j < footnoteParas.Count; j++)
                                 {
@@ -281,7 +281,7 @@ namespace RentaZo.DocConverters.MIF2
                                             // The placeholder tag is written even when
                                             // header/footer import is off, so the marker's
                                             // position stays in the text.
-                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "hf", SectionTag.Types.SelfClosed, "Unique", mifMarker.Unique);
+                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "hf", SectionTag.Types.Empty, "Unique", mifMarker.Unique);
                                             if (config.ImportHeaderFooterMarkers)
                                             {
                                                 //Adding buffer string
@@ -311,7 +311,7 @@ namespace RentaZo.DocConverters.MIF2
 
                                         case MarkerType.Index:
                                         case MarkerType.IndxMainRef:
-                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Index", SectionTag.Types.SelfClosed, "Unique", mifMarker.Unique);
+                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Index", SectionTag.Types.Empty, "Unique", mifMarker.Unique);
                                             if (config.ImportIndexMarkers)
                                             {
                                                 // Index entries are only collected here. They are
@@ -338,7 +338,7 @@ namespace RentaZo.DocConverters.MIF2
                                             break;
 
                                         case MarkerType.ConditionalText:
-                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Conditional Text", SectionTag.Types.SelfClosed, "Unique", mifMarker.Unique);
+                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Conditional Text", SectionTag.Types.Empty, "Unique", mifMarker.Unique);
                                             // Only marker text of the form "+N" refers to a
                                             // condition entity. For example, "+12" looks up ID 12;
                                             // "+" alone or text without a leading '+' emits only
@@ -374,11 +374,11 @@ namespace RentaZo.DocConverters.MIF2
                                         case MarkerType.Hypertext:
                                             // Hypertext markers use the type "Other" but also
                                             // carry their MText in the tag.
-                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Other", SectionTag.Types.SelfClosed, "Unique", mifMarker.Unique, "MText", mifMarker.MText);
+                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Other", SectionTag.Types.Empty, "Unique", mifMarker.Unique, "MText", mifMarker.MText);
                                             break;
 
                                         case MarkerType.Other:
-                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Other", SectionTag.Types.SelfClosed, "Unique", mifMarker.Unique);
+                                            mifImportHelper.AppendSectionTagToSecText(secText, "m", markerFormat, "type", "Other", SectionTag.Types.Empty, "Unique", mifMarker.Unique);
                                             break;
                                     }
                                 }
@@ -386,7 +386,7 @@ namespace RentaZo.DocConverters.MIF2
 
                             case "SuffixBegin":
                                 FontFormat suffixBeginFormat = getElementFormat((MifElement)child);
-                                mifImportHelper.AppendSectionTagToSecText(secText, "sf-beg", suffixBeginFormat, null, null, SectionTag.Types.SelfClosed);
+                                mifImportHelper.AppendSectionTagToSecText(secText, "sf-beg", suffixBeginFormat, null, null, SectionTag.Types.Empty);
                                 break;
 
                             case "TextInset":
@@ -398,12 +398,12 @@ namespace RentaZo.DocConverters.MIF2
                                 }
 
                                 FontFormat txiElementFormat = getElementFormat((MifElement)child);
-                                mifImportHelper.AppendSectionTagToSecText(secText, "txi", txiElementFormat, "Unique", unique, SectionTag.Types.SelfClosed);
+                                mifImportHelper.AppendSectionTagToSecText(secText, "txi", txiElementFormat, "Unique", unique, SectionTag.Types.Empty);
                                 break;
 
                             case "TextInsetEnd":
                                 FontFormat txieElementFormat = getElementFormat((MifElement)child);
-                                mifImportHelper.AppendSectionTagToSecText(secText, "txie", txieElementFormat, null, null, SectionTag.Types.SelfClosed);
+                                mifImportHelper.AppendSectionTagToSecText(secText, "txie", txieElementFormat, null, null, SectionTag.Types.Empty);
                                 break;
 
                             case "ATbl":
@@ -414,7 +414,7 @@ namespace RentaZo.DocConverters.MIF2
                                 // paragraph.
                                 if (secText.Length > 0)
                                 {
-                                    this.mifImportHelper.AppendSectionTagToSecText(secText, "tbl", null, "id", atblNum.ToString(), SectionTag.Types.SelfClosed);
+                                    this.mifImportHelper.AppendSectionTagToSecText(secText, "tbl", null, "id", atblNum.ToString(), SectionTag.Types.Empty);
                                 }
                                 tblOrFrameIds.Add(new ATblOrAFrameId { Id = atblNum, IdType = ATblOrAFrame.ATbl });
                                 break;
@@ -426,7 +426,7 @@ namespace RentaZo.DocConverters.MIF2
                                 // lookup then uses the value TryParse produced.
                                 if (int.TryParse(((MifElement)child).GetAttributeValue("val"), out aframeNum) && secText.Length > 0)
                                 {
-                                    this.mifImportHelper.AppendSectionTagToSecText(secText, "frm", null, "id", aframeNum.ToString(), SectionTag.Types.SelfClosed);
+                                    this.mifImportHelper.AppendSectionTagToSecText(secText, "frm", null, "id", aframeNum.ToString(), SectionTag.Types.Empty);
                                 }
                                 tblOrFrameIds.Add(new ATblOrAFrameId { Id = aframeNum, IdType = ATblOrAFrame.AFrame });
                                 break;
@@ -448,7 +448,7 @@ namespace RentaZo.DocConverters.MIF2
                                 }
 
                                 FontFormat elenFormat = getElementFormat((MifElement)child);
-                                mifImportHelper.AppendSectionTagToSecText(secText, "s-end", elenFormat, "name", elen, SectionTag.Types.SelfClosed);
+                                mifImportHelper.AppendSectionTagToSecText(secText, "s-end", elenFormat, "name", elen, SectionTag.Types.Empty);
                                 break;
 
                             case "Unconditional":
@@ -458,7 +458,7 @@ namespace RentaZo.DocConverters.MIF2
                                 // cross-reference, so begin and end tags stay paired.
                                 if (!conditionalGuidsWithoutContent.Contains(usedConditionalGuid) && !elementIsWithinEmbeddedCondition)
                                 {
-                                    mifImportHelper.AppendSectionTagToSecText(secText, "ucond", UnconditionalFormat, null, null, SectionTag.Types.SelfClosed);
+                                    mifImportHelper.AppendSectionTagToSecText(secText, "ucond", UnconditionalFormat, null, null, SectionTag.Types.Empty);
                                 }
                                 ((MifElement)child).Attributes.Add(new MifAttribute("Guid", usedConditionalGuid.ToString()));
                                 usedConditionalGuid = Guid.Empty;
@@ -495,14 +495,14 @@ namespace RentaZo.DocConverters.MIF2
                                     {
                                         // The id is the index of the statement just added, so it
                                         // always equals Count - 1 after the Add.
-                                        this.mifImportHelper.AppendSectionTagToSecText(secText, "cond", ConditionalFormat, "id", (mifElementStore.ConditionalStatementCollection.Count - 1).ToString(), SectionTag.Types.SelfClosed);
+                                        this.mifImportHelper.AppendSectionTagToSecText(secText, "cond", ConditionalFormat, "id", (mifElementStore.ConditionalStatementCollection.Count - 1).ToString(), SectionTag.Types.Empty);
                                     }
                                 }
                                 break;
 
                             case "PrefixEnd":
                                 FontFormat PrefixEndFormat = getElementFormat((MifElement)child);
-                                mifImportHelper.AppendSectionTagToSecText(secText, "pr-end", PrefixEndFormat, null, null, SectionTag.Types.SelfClosed);
+                                mifImportHelper.AppendSectionTagToSecText(secText, "pr-end", PrefixEndFormat, null, null, SectionTag.Types.Empty);
                                 break;
 
                             case "XRefEnd":
@@ -516,7 +516,7 @@ namespace RentaZo.DocConverters.MIF2
                                 {
                                     // Finding the right conditional entity object
                                     ConditionEntity enity = mifElementStore.ConditionEntities.Find(x => x.Guid.ToString() == ((MifElement)child).Attributes.Find(y => y.Name == "Guid").Value);
-                                    this.mifImportHelper.AppendSectionTagToSecText(secText, "cent", null, "guid", enity.Guid.ToString(), SectionTag.Types.SelfClosed);
+                                    this.mifImportHelper.AppendSectionTagToSecText(secText, "cent", null, "guid", enity.Guid.ToString(), SectionTag.Types.Empty);
 
                                     // The entity's content is pulled in here only when
                                     // ImportHiddenPages is set, and only once, in the same way as
@@ -675,13 +675,13 @@ namespace RentaZo.DocConverters.MIF2
             elementFormat.Superscript = (!string.IsNullOrEmpty(superscript) && bool.Parse(superscript));
 
             //Selecting the right method when we got all the necessary
-            if (importOption != VariableImportOptions.AtFirstOccurrence || elementItem == null || elementItem.AlreadyImported)
+            if (importOption != VariableImportOptions.FirstUsage || elementItem == null || elementItem.AlreadyImported)
             {
-                mifImportHelper.AppendSectionTagToSecText(secText, inlineTagName, elementFormat, "name", elName, SectionTag.Types.SelfClosed, "Unique", elUniqueNum, "mmqspecdisplay", variableMMqSpecDisplay);
+                mifImportHelper.AppendSectionTagToSecText(secText, inlineTagName, elementFormat, "name", elName, SectionTag.Types.Empty, "Unique", elUniqueNum, "mmqspecdisplay", variableMMqSpecDisplay);
             }
             else
             {
-                mifImportHelper.AppendSectionTagToSecText(secText, inlineTagName, elementFormat, "name", elName, SectionTag.Types.SelfClosed, "Unique", elUniqueNum, "mmqspecdisplay", variableMMqSpecDisplay);
+                mifImportHelper.AppendSectionTagToSecText(secText, inlineTagName, elementFormat, "name", elName, SectionTag.Types.Empty, "Unique", elUniqueNum, "mmqspecdisplay", variableMMqSpecDisplay);
                 // The section origins go to the caller's buffer instead of the store, so they are
                 // recorded together with the paragraph section that refers to them.
                 CreateSecTextsFromElements<ElementType>(mifElementStore, new List<ElementType> { elementItem }, ref definitionBuffer, config, false, true, sectionSourceBuffer);
@@ -715,13 +715,13 @@ namespace RentaZo.DocConverters.MIF2
             elementFormat.Subscript = (!string.IsNullOrEmpty(subscript) && bool.Parse(subscript));
             elementFormat.Superscript = (!string.IsNullOrEmpty(superscript) && bool.Parse(superscript));
 
-            if (importOption != VariableImportOptions.AtFirstOccurrence || mifElementDef == null || mifElementDef.AlreadyImported)
+            if (importOption != VariableImportOptions.FirstUsage || mifElementDef == null || mifElementDef.AlreadyImported)
             {
-                mifImportHelper.AppendSectionTagToSecText(secText, "s-beg", elementFormat, "id", elUniqueNum, SectionTag.Types.SelfClosed, "name", elName);
+                mifImportHelper.AppendSectionTagToSecText(secText, "s-beg", elementFormat, "id", elUniqueNum, SectionTag.Types.Empty, "name", elName);
             }
             else
             {
-                mifImportHelper.AppendSectionTagToSecText(secText, "s-beg", elementFormat, "id", elUniqueNum, SectionTag.Types.SelfClosed, "name", elName);
+                mifImportHelper.AppendSectionTagToSecText(secText, "s-beg", elementFormat, "id", elUniqueNum, SectionTag.Types.Empty, "name", elName);
                 // Font normalization is not dismissed here, unlike variables and cross-references.
                 CreateSecTextsFromElements<MifElementDefContent>(mifElementStore, mifElementDef.TranslatableContentList, ref definitionBuffer, config, false, false, sectionSourceBuffer);
                 mifElementDef.AlreadyImported = true;
@@ -797,9 +797,9 @@ namespace RentaZo.DocConverters.MIF2
                 // present, this one becomes number 5.
                 SectionOrigin sectionLocation = new SectionOrigin { SectionNumber = result.Sections.Count + 1, Origin = mifElement.TextSourceType, OriginGuid = mifElement.Guid };
 
-                TranslatableSection translatableSection = new TranslatableSection(normalizedItem.GetSectionText(sectionLocation));
+                TranslatableSection translatableSection = new TranslatableSection(normalizedItem.GetSectionText(sectionLocation), null);
 
-                SectionMeta meta = translatableSection.CreateNewMeta(false, normalizedItem.Length, 0, SectionSegmentationMode.DontSegmentAndRelocateTargetContent, SectionSplitJoinMode.DontSplitJoinSource);
+                SectionMeta meta = translatableSection.CreateNewMeta(false, normalizedItem.Length, 0, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.NothingAllowed);
                 // Produces text such as: Definition of <DisplayedName>: "<ElementId>". The
                 // additional info follows in parentheses when it is not blank.
                 string msgContentToComment = "Definition of " + mifElement.DisplayedName + ": \"" + mifElement.ElementId + "\".";
@@ -807,7 +807,7 @@ namespace RentaZo.DocConverters.MIF2
                 {
                     msgContentToComment += " (" + mifElement.AdditionalDisplayableInfo + ")";
                 }
-                meta.AddComment(new Comment(msgContentToComment, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new Bridarix.Utils.TimeStamp(DateTime.Now.ToUniversalTime()), (byte)CommentSeverity.Normal, CommentOrigin.Manual, CommentAppliesTo.Translation));
+                meta.AddComment(new Comment(msgContentToComment, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new Bridarix.Utils.TimeStamp(DateTime.Now.ToUniversalTime()), (byte)CommentCategory.Information, CommentOrigin.User, CommentAppliesTo.Row));
 
                 meta.PartLabels.Add(sectionLocation.SectionNumber);
                 result.Sections.Add(translatableSection);
@@ -941,7 +941,7 @@ namespace RentaZo.DocConverters.MIF2
                     // Removes "<$" and the trailing "\>". For example, "<$pagenum\>" (11
                     // characters) becomes "pagenum" (7 characters).
                     string bbName = group.Value.Substring(2, group.Value.Length - 4);
-                    this.mifImportHelper.AppendSectionTagToSecText(secText, "bb", null, "name", bbName, SectionTag.Types.SelfClosed);
+                    this.mifImportHelper.AppendSectionTagToSecText(secText, "bb", null, "name", bbName, SectionTag.Types.Empty);
                 }
                 else
                 {
@@ -968,16 +968,16 @@ namespace RentaZo.DocConverters.MIF2
                             // The default format is updated from the font being opened, so the
                             // text that follows is added with it.
                             result.UpdateFormat(fontFormat);
-                            this.mifImportHelper.AppendSectionTagToSecText(secText, "font", null, "id", openFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Opening);
+                            this.mifImportHelper.AppendSectionTagToSecText(secText, "font", null, "id", openFontInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Open);
                         }
                     }
                     else if (recognizerMode == BuildingBlockRecognizerModeEnum.PgfContent)
                     {
-                        this.mifImportHelper.AppendSectionTagToSecText(secText, "num", null, "val", group.Value.Substring(1, group.Value.Length - 3), SectionTag.Types.SelfClosed);
+                        this.mifImportHelper.AppendSectionTagToSecText(secText, "num", null, "val", group.Value.Substring(1, group.Value.Length - 3), SectionTag.Types.Empty);
                     }
                     else if (recognizerMode == BuildingBlockRecognizerModeEnum.ElementDefContent)
                     {
-                        this.mifImportHelper.AppendSectionTagToSecText(secText, "ebb", null, "val", group.Value.Substring(1, group.Value.Length - 3), SectionTag.Types.SelfClosed);
+                        this.mifImportHelper.AppendSectionTagToSecText(secText, "ebb", null, "val", group.Value.Substring(1, group.Value.Length - 3), SectionTag.Types.Empty);
                     }
                     else
                     {

@@ -448,7 +448,7 @@ namespace RentaZo.DocConverters.MIF2
                             break;
 
                         case "font":
-                            if (secChar.ITag.TagType == SectionTag.Types.Start)
+                            if (secChar.ITag.TagType == SectionTag.Types.Open)
                             {
                                 MifElement fontElement = this.ExportFontElement(secChar, mifElementStore.FontCollection, ref inlineTagFont, i < inlineTagsWithTextContent.Count - 1 ? inlineTagsWithTextContent[i + 1] : null);
                                 if (fontElement != null)
@@ -461,7 +461,7 @@ namespace RentaZo.DocConverters.MIF2
                                     lastUsedTextLineFont = (MifFont)inlineTagFont.Clone();
                             }
 
-                            if (secChar.ITag.TagType == SectionTag.Types.End)
+                            if (secChar.ITag.TagType == SectionTag.Types.Close)
                             {
                                 lastTagWasEndOfFont = true;
                                 inlineTagFont = null;
@@ -512,7 +512,7 @@ namespace RentaZo.DocConverters.MIF2
                                 // their stored index entries, header/footer markers use their
                                 // translated section, and hypertext markers prefer an MText given
                                 // on the tag.
-                                if (actualMarker.MType == MarkerType.Standard || actualMarker.MType == MarkerType.IndxMainRef)
+                                if (actualMarker.MType == MarkerType.Index || actualMarker.MType == MarkerType.IndxMainRef)
                                     actualMarker.TranslateIndexEntries(indexMarkersImported);
                                 else if (actualMarker.MType == MarkerType.HeaderFooter1 || actualMarker.MType == MarkerType.HeaderFooter2)
                                     actualMarker.TranslateMText(sections, mifElementStore);
@@ -856,7 +856,7 @@ namespace RentaZo.DocConverters.MIF2
                         case "font":
                             // Only opening font tags produce a font block. Closing tags add
                             // nothing.
-                            if (secChar.ITag.TagType == SectionTag.Types.End)
+                            if (secChar.ITag.TagType == SectionTag.Types.Close)
                                 continue;
 
                             SectionAttribute idAttribute = secChar.ITag.Attributes.Find(x => x.Name == "id");

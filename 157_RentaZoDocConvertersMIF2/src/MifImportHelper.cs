@@ -198,11 +198,11 @@ namespace RentaZo.DocConverters.MIF2
                     // consume a section number.
                     if (sectionNotEmpty(tempSecText))
                     {
-                        TranslatableSection result_translatableSection = new TranslatableSection(tempSecText, null, SectionSegmentationMode.Allowed);
+                        TranslatableSection result_translatableSection = new TranslatableSection(tempSecText, null, SectionSegmentationMode.SegmentSource);
                         SectionMeta meta = result_translatableSection.CreateNewMeta(false, tempSecText.Length);
                         if (!string.IsNullOrEmpty(commentText))
                         {
-                            meta.AddComment(new Comment(commentText, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new TimeStamp(DateTime.Now.ToUniversalTime())));
+                            meta.AddComment(new Comment(commentText, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new TimeStamp(DateTime.Now.ToUniversalTime()), 0, CommentOrigin.SourceFile));
                         }
                         meta.PartLabels.Add(newSectionOrigin.SectionNumber);
                         result.Sections.Add(result_translatableSection);
@@ -220,11 +220,11 @@ namespace RentaZo.DocConverters.MIF2
                     newSectionOrigin.SectionNumber = result.Sections.Count + 1;
                     newSectionOrigin.SetInLineTagsBeforeSection(sourceGuid.GetInlineTagsBeforeSection());
                     newSectionOrigin.SetInlineTagsAfterSection(sourceGuid.GetInlineTagsAfterSection());
-                    TranslatableSection result_translatableSection = new TranslatableSection(secText, null, SectionSegmentationMode.Allowed);
+                    TranslatableSection result_translatableSection = new TranslatableSection(secText, null, SectionSegmentationMode.SegmentSource);
                     SectionMeta meta = result_translatableSection.CreateNewMeta(false, secText.Length);
                     if (!string.IsNullOrEmpty(commentText))
                     {
-                        meta.AddComment(new Comment(commentText, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new TimeStamp(DateTime.Now.ToUniversalTime())));
+                        meta.AddComment(new Comment(commentText, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new TimeStamp(DateTime.Now.ToUniversalTime()), 0, CommentOrigin.SourceFile));
                     }
                     meta.PartLabels.Add(newSectionOrigin.SectionNumber);
                     result.Sections.Add(result_translatableSection);
@@ -258,7 +258,7 @@ namespace RentaZo.DocConverters.MIF2
                 {
                     newSectionOrigin.SetInlineTagsAfterSection(tempSectionSources[i].GetFontInlineTagsAfterSection());
                 }
-                TranslatableSection result_translatableSection = new TranslatableSection(tempTSection.Source, null, SectionSegmentationMode.Allowed);
+                TranslatableSection result_translatableSection = new TranslatableSection(tempTSection.Source, null, SectionSegmentationMode.SegmentSource);
                 SectionMeta meta = result_translatableSection.CreateNewMeta(false, tempTSection.Source.Length);
                 // The comments are copied from the first meta only, and deleted comments stay
                 // marked as deleted.
@@ -329,7 +329,7 @@ namespace RentaZo.DocConverters.MIF2
             return false;
         }
 
-        public void AppendSectionTagToSecText(TagNormalizer st, string sectionTagName, FontFormat format, string attributeName = null, string sectionTagValue = null, SectionTag.Types tagType = SectionTag.Types.FormattingSA, string attributeName2 = null, string sectionTagValue2 = null, string attributeName3 = null, string sectionTagValue3 = null)
+        public void AppendSectionTagToSecText(TagNormalizer st, string sectionTagName, FontFormat format, string attributeName = null, string sectionTagValue = null, SectionTag.Types tagType = SectionTag.Types.Empty, string attributeName2 = null, string sectionTagValue2 = null, string attributeName3 = null, string sectionTagValue3 = null)
         {
             SectionTag stag = new SectionTag(tagType, sectionTagName);
             // An attribute is added only when both its name and value are non-empty.
@@ -358,7 +358,7 @@ namespace RentaZo.DocConverters.MIF2
             }
         }
 
-        public void AppendSectionTagToSecText(SectionText st, string sectionTagName, FontFormat format, string attributeName = null, string sectionTagValue = null, SectionTag.Types tagType = SectionTag.Types.FormattingSA, string attributeName2 = null, string sectionTagValue2 = null)
+        public void AppendSectionTagToSecText(SectionText st, string sectionTagName, FontFormat format, string attributeName = null, string sectionTagValue = null, SectionTag.Types tagType = SectionTag.Types.Empty, string attributeName2 = null, string sectionTagValue2 = null)
         {
             SectionTag stag = new SectionTag(tagType, sectionTagName);
             if (!string.IsNullOrEmpty(attributeName) && !string.IsNullOrEmpty(sectionTagValue))

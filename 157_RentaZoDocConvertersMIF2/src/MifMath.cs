@@ -283,12 +283,12 @@ namespace RentaZo.DocConverters.MIF2
 
                     TranslatableSection mathSection = new TranslatableSection(currentMathStringtext.GetSectionText(mathSectionOrigin),
                         null,
-                        SectionSegmentationMode.Segmentable,
-                        SectionSplitJoinMode.None,
+                        SectionSegmentationMode.SegmentSource,
+                        SectionSplitJoinMode.EverythingGoes,
                         true);
 
-                    SectionMeta mathMeta = mathSection.CreateNewMeta(false, currentMathStringtext.Length, 0, SectionSegmentationMode.Protected,
-                 SectionSplitJoinMode.Protected);
+                    SectionMeta mathMeta = mathSection.CreateNewMeta(false, currentMathStringtext.Length, 0, SectionSegmentationMode.NoSegmentation,
+                 SectionSplitJoinMode.NothingAllowed);
                     string mathComment = "Math expression content.";
                     mathMeta.AddComment(
                   new Comment(mathComment, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"),
@@ -338,7 +338,7 @@ namespace RentaZo.DocConverters.MIF2
 
         public void appendSectionTagToSecText(TagNormalizer st, string sectionTagValue)
         {
-            SectionTag currentSectionTag = new SectionTag(SectionTag.Types.Standalone, "mq:ch");
+            SectionTag currentSectionTag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
             currentSectionTag.Attributes.Add(new SectionAttribute("val", sectionTagValue));
             st.AppendITag(currentSectionTag);
         }

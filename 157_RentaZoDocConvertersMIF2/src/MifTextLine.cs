@@ -228,10 +228,10 @@ namespace RentaZo.DocConverters.MIF2
 
 				// The section is never segmented, while its meta info leaves segmentation and
 				// split/join to the user.
-				var sec = new TranslatableSection(tagNormalizer.GetSectionText(origin), null, SectionSegmentationMode.Never, SectionSplitJoinMode.Ignore, true);
-				var metaInfo = sec.CreateNewMeta(false, tagNormalizer.Length, 0, SectionSegmentationMode.UserDecides, SectionSplitJoinMode.UserDecides);
+				var sec = new TranslatableSection(tagNormalizer.GetSectionText(origin), null, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.EverythingGoes, true);
+				var metaInfo = sec.CreateNewMeta(false, tagNormalizer.Length, 0, SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
 				var commentStr = "TextLine content.";
-				metaInfo.AddComment(new Comment(commentStr, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new TimeStamp(DateTime.Now.ToUniversalTime()), 0, CommentOrigin.User, CommentAppliesTo.PartContent), true);
+				metaInfo.AddComment(new Comment(commentStr, RentaZoResourceManager.Instance.GetString("DocConverters.MIF2 Converter"), new TimeStamp(DateTime.Now.ToUniversalTime()), 0, CommentOrigin.User, CommentAppliesTo.Row), true);
 				metaInfo.PartLabels.Add(origin.SectionNumber);
 
 				result.Sections.Add(sec);

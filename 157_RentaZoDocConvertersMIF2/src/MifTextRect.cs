@@ -103,7 +103,7 @@ namespace RentaZo.DocConverters.MIF2
             ref ParagraphBasedImportResult result, MIF2Config config)
         {
             mifContentExtractor.AddParaContentToResult(
-             mifElementStore.ParaCollection.Where(x => x.SourceName == TextSourceType.Body && x.TextRectID == ID).OrderBy(x => x.OrderInDocument),
+             mifElementStore.ParaCollection.Where(x => x.SourceName == ParaSource.TextFlow && x.TextRectID == ID).OrderBy(x => x.OrderInDocument),
              mifElementStore,
              ref result,
              config,

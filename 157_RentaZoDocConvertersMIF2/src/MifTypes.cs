@@ -97,7 +97,7 @@ namespace RentaZo.DocConverters.MIF2
 
     public enum ConditionIsShownSetBy
     {
-        RowLevelCondition, OrdinaryCondition
+        Nobody, RowLevelCondition, OrdinaryCondition
     }
 
     public enum AsciiConversionTypeEnum

@@ -23,33 +23,33 @@ namespace RentaZo.DocConverters.MIF2
 		/// </summary>
 		public static readonly List<string> ImportedElements = new List<string>()
 		{
-			MifConstStrings.MifElementName_BoolCondTag,
-			MifConstStrings.MifElementName_BoolCondExpr,
-			MifConstStrings.MifElementName_BoolCondState,
-			MifConstStrings.MifElementName_CTag,
-			MifConstStrings.MifElementName_EDComments,
-			MifConstStrings.MifElementName_EDPgfFormat,
-			MifConstStrings.MifElementName_EDTag,
-			MifConstStrings.MifElementName_ElementEnd,
-			MifConstStrings.MifElementName_ElementPrefix,
-			MifConstStrings.MifElementName_ElementSuffix,
-			MifConstStrings.MifElementName_ETag,
-			MifConstStrings.MifElementName_FAngle,
-			MifConstStrings.MifElementName_FTag,
-			MifConstStrings.MifElementName_FWeight,
-			MifConstStrings.MifElementName_InCondition,
-			MifConstStrings.MifElementName_MathFullForm,
-			MifConstStrings.MifElementName_MText,
-			MifConstStrings.MifElementName_MTypeName,
-			MifConstStrings.MifElementName_PgfNumberFont,
-			MifConstStrings.MifElementName_PgfNumFormat,
-			MifConstStrings.MifElementName_PgfTag,
-			MifConstStrings.MifElementName_String,
-			MifConstStrings.MifElementName_TblTag,
-			MifConstStrings.MifElementName_VariableDef,
-			MifConstStrings.MifElementName_VariableName,
-			MifConstStrings.MifElementName_XRefName,
-			MifConstStrings.MifElementName_XRefDef
+			MifConstStrings.BoolCondTag,
+			MifConstStrings.BoolCondExpr,
+			MifConstStrings.BoolCondState,
+			MifConstStrings.CTag,
+			MifConstStrings.EDComments,
+			MifConstStrings.EDPgfFormat,
+			MifConstStrings.EDTag,
+			MifConstStrings.ElementEnd,
+			MifConstStrings.ElementPrefix,
+			MifConstStrings.ElementSuffix,
+			MifConstStrings.ETag,
+			MifConstStrings.FAngle,
+			MifConstStrings.FTag,
+			MifConstStrings.FWeight,
+			MifConstStrings.InCondition,
+			MifConstStrings.MathFullForm,
+			MifConstStrings.MText,
+			MifConstStrings.MTypeName,
+			MifConstStrings.PgfNumberFont,
+			MifConstStrings.PgfNumFormat,
+			MifConstStrings.PgfTag,
+			MifConstStrings.String,
+			MifConstStrings.TblTag,
+			MifConstStrings.VariableDef,
+			MifConstStrings.VariableName,
+			MifConstStrings.XRefName,
+			MifConstStrings.XRefDef
 		};
 
 		/// <summary>
@@ -57,10 +57,10 @@ namespace RentaZo.DocConverters.MIF2
 		/// </summary>
 		public static readonly List<string> ElementNeedsGreaterThanSignEscaping = new List<string>()
 		{
-			MifConstStrings.MifElementName_PgfNumFormat,
-			MifConstStrings.MifElementName_XRefDef,
-			MifConstStrings.MifElementName_VariableDef,
-			MifConstStrings.MifElementName_MText
+			MifConstStrings.PgfNumFormat,
+			MifConstStrings.XRefDef,
+			MifConstStrings.VariableDef,
+			MifConstStrings.MText
 		};
 
 		private int uniqueFontId;
@@ -113,11 +113,11 @@ namespace RentaZo.DocConverters.MIF2
 					// The Guid attribute lets RestoreImportObjects match the stored copy back to
 					// its placeholder. Adding x to the store while it is still attached copies it,
 					// so the following ReplaceWith removes only the original from doc.
-					x.SetAttributeValue(XName.Get(MifConstStrings.Attr_Guid, importObjectStoreElement.Name.NamespaceName), guid.ToString());
+					x.SetAttributeValue(XName.Get(MifConstStrings.Guid, importObjectStoreElement.Name.NamespaceName), guid.ToString());
 					importObjectStoreElement.Add(x);
 					x.ReplaceWith(
 						new XElement("mmQReplaceImportObject",
-							new XAttribute(MifConstStrings.Attr_Guid, guid)
+							new XAttribute(MifConstStrings.Guid, guid)
 						)
 					);
 				});
@@ -158,9 +158,9 @@ namespace RentaZo.DocConverters.MIF2
 				mmqReplaceImportObjectElements.ToList().ForEach(x => {
 					// This throws if a placeholder has no Guid attribute. The same applies to
 					// stored elements without a Guid in the lookup below.
-					string guidValue = x.Attribute(XName.Get(MifConstStrings.Attr_Guid, x.Name.NamespaceName)).Value;
+					string guidValue = x.Attribute(XName.Get(MifConstStrings.Guid, x.Name.NamespaceName)).Value;
 					IEnumerable<XElement> correspondingElement = importObjectElements.Where(y =>
-						y.Attribute(MifConstStrings.Attr_Guid).Value == guidValue
+						y.Attribute(MifConstStrings.Guid).Value == guidValue
 					);
 
 					if (!string.IsNullOrEmpty(guidValue) && correspondingElement != null && correspondingElement.Count() > 0)
@@ -195,19 +195,19 @@ namespace RentaZo.DocConverters.MIF2
 				ImportedElements.Contains(e.Name.LocalName));
 			simpleVariableElements.ToList().ForEach(x =>
 			{
-				if (x.Attribute(MifConstStrings.Attr_Val) != null)
+				if (x.Attribute(MifConstStrings.Val) != null)
 				{
-					string val = x.Attribute(MifConstStrings.Attr_Val).Value;
+					string val = x.Attribute(MifConstStrings.Val).Value;
 					// This strips exactly one character from each end without checking that they
 					// are quotes. For example, "`abc'" becomes "abc". A value shorter than two
 					// characters makes Substring throw.
-					x.SetAttributeValue(MifConstStrings.Attr_Val, val.Substring(1, x.Attribute(MifConstStrings.Attr_Val).Value.Length - 2));
+					x.SetAttributeValue(MifConstStrings.Val, val.Substring(1, x.Attribute(MifConstStrings.Val).Value.Length - 2));
 				}
 				else
 				{
 					// Elements without a Val attribute receive an empty one, so the output always
 					// has Val on every imported element.
-					x.SetAttributeValue(MifConstStrings.Attr_Val, string.Empty);
+					x.SetAttributeValue(MifConstStrings.Val, string.Empty);
 				}
 			});
 			using (var outStream = fileSystem.File.Create(targetXml))
@@ -229,16 +229,16 @@ namespace RentaZo.DocConverters.MIF2
 				ImportedElements.Contains(e.Name.LocalName));
 			simpleVariableElements.ToList().ForEach(x =>
 			{
-				if (x.Attribute(MifConstStrings.Attr_Val) != null)
+				if (x.Attribute(MifConstStrings.Val) != null)
 				{
-					string val = x.Attribute(MifConstStrings.Attr_Val).Value;
+					string val = x.Attribute(MifConstStrings.Val).Value;
 					// This wraps the value in a backquote and an apostrophe. It is the reverse of
 					// RemoveQuotesWhereNeeded, so "abc" becomes "`abc'".
-					x.SetAttributeValue(MifConstStrings.Attr_Val, "`" + val + "'");
+					x.SetAttributeValue(MifConstStrings.Val, "`" + val + "'");
 				}
 				else
 				{
-					x.SetAttributeValue(MifConstStrings.Attr_Val, string.Empty);
+					x.SetAttributeValue(MifConstStrings.Val, string.Empty);
 				}
 			});
 			using (var outStream = fileSystem.File.Create(targetXml))
@@ -254,50 +254,50 @@ namespace RentaZo.DocConverters.MIF2
 		private void addFontToFontCatalog(Dictionary<int, MifFont> fontCollection, string fontName, FontFormat fontFormat)
 		{
 			XmlDocument xd = new XmlDocument();
-			XmlElement xfont = xd.CreateElement(MifConstStrings.MifElementName_Font);
+			XmlElement xfont = xd.CreateElement(MifConstStrings.Font);
 			xd.AppendChild(xfont);
 
-			XmlElement xftag = xd.CreateElement(MifConstStrings.MifElementName_FTag);
-			xftag.SetAttribute(MifConstStrings.AttrName_Val, fontName);
-			XmlElement xfweight = xd.CreateElement(MifConstStrings.MifElementName_FWeight);
+			XmlElement xftag = xd.CreateElement(MifConstStrings.FTag);
+			xftag.SetAttribute(MifConstStrings.Val, fontName);
+			XmlElement xfweight = xd.CreateElement(MifConstStrings.FWeight);
 			if (fontFormat.Bold)
 			{
-				xfweight.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FWeight_Bold);
+				xfweight.SetAttribute(MifConstStrings.Val, MifConstStrings.Bold);
 			}
 			else
 			{
-				xfweight.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FWeight_Regular);
+				xfweight.SetAttribute(MifConstStrings.Val, MifConstStrings.Regular);
 			}
-			XmlElement xfangle = xd.CreateElement(MifConstStrings.MifElementName_FAngle);
+			XmlElement xfangle = xd.CreateElement(MifConstStrings.FAngle);
 			if (fontFormat.Italic)
 			{
-				xfangle.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FAngle_Italic);
+				xfangle.SetAttribute(MifConstStrings.Val, MifConstStrings.Italic);
 			}
 			else
 			{
-				xfangle.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FAngle_Regular);
+				xfangle.SetAttribute(MifConstStrings.Val, MifConstStrings.Regular);
 			}
-			XmlElement xfunderlining = xd.CreateElement(MifConstStrings.MifElementName_FUnderlining);
+			XmlElement xfunderlining = xd.CreateElement(MifConstStrings.FUnderlining);
 			if (fontFormat.Underline)
 			{
-				xfunderlining.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FUnderlining_FSingle);
+				xfunderlining.SetAttribute(MifConstStrings.Val, MifConstStrings.FSingle);
 			}
 			else
 			{
-				xfunderlining.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FUnderlining_FNoUnderlining);
+				xfunderlining.SetAttribute(MifConstStrings.Val, MifConstStrings.FNoUnderlining);
 			}
-			XmlElement xfposition = xd.CreateElement(MifConstStrings.MifElementName_FPosition);
+			XmlElement xfposition = xd.CreateElement(MifConstStrings.FPosition);
 			if (fontFormat.Subscript)
 			{
-				xfposition.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FPosition_FSubscript);
+				xfposition.SetAttribute(MifConstStrings.Val, MifConstStrings.FSubscript);
 			}
 			else if (fontFormat.Superscript)
 			{
-				xfposition.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FPosition_FSuperscript);
+				xfposition.SetAttribute(MifConstStrings.Val, MifConstStrings.FSuperscript);
 			}
 			else
 			{
-				xfposition.SetAttribute(MifConstStrings.AttrName_Val, MifConstStrings.MifElementVal_FPosition_FNormal);
+				xfposition.SetAttribute(MifConstStrings.Val, MifConstStrings.FNormal);
 			}
 
 			xfont.AppendChild(xftag);
@@ -342,13 +342,13 @@ namespace RentaZo.DocConverters.MIF2
 							string xmlNodeName = xmlTextReader.Name;
 							switch (xmlNodeName)
 							{
-								case MifConstStrings.ContainerElem_BoolCondCatalog:
+								case MifConstStrings.BoolCondCatalog:
 									using (XmlReader xr = xmlTextReader.ReadSubtree())
 									{
 										MifBoolCond tempBoolCond = null;
 										while (xr.Read())
 										{
-											if (xr.Name == MifConstStrings.MifElementName_BoolCond)
+											if (xr.Name == MifConstStrings.BoolCond)
 											{
 												tempBoolCond = MifBoolCond.ReadElement(xr);
 											}
@@ -370,12 +370,12 @@ namespace RentaZo.DocConverters.MIF2
 										}
 									}
 									break;
-								case MifConstStrings.ContainerElem_ConditionCatalog:
+								case MifConstStrings.ConditionCatalog:
 									using (XmlReader xr = xmlTextReader.ReadSubtree())
 									{
 										while (xr.Read())
 										{
-											if (xr.Name == MifConstStrings.MifElementName_Condition)
+											if (xr.Name == MifConstStrings.Condition)
 											{
 												MifCondition tempCond = MifCondition.ReadElement(xr);
 												conditionCollection.Add(tempCond);
@@ -383,22 +383,22 @@ namespace RentaZo.DocConverters.MIF2
 										}
 									}
 									break;
-								case MifConstStrings.MifElementName_DShowAllConditions:
+								case MifConstStrings.DShowAllConditions:
 									// This only ever switches hidden conditional text on. Any
 									// other value leaves the config unchanged.
-									if (xmlTextReader.HasAttributes && xmlTextReader.GetAttribute(MifConstStrings.AttrName_Val) == MifConstStrings.MifElementVal_DShowAllConditions_Yes)
+									if (xmlTextReader.HasAttributes && xmlTextReader.GetAttribute(MifConstStrings.Val) == MifConstStrings.Yes)
 									{
 										config.ImportHiddenCondText = true;
 									}
 									break;
-								case MifConstStrings.MifElementName_ETag:
+								case MifConstStrings.ETag:
 									using (XmlReader xr = xmlTextReader.ReadSubtree())
 									{
 										while (xr.Read())
 										{
-											if (xr.Name == MifConstStrings.MifElementName_ETag)
+											if (xr.Name == MifConstStrings.ETag)
 											{
-												if (xr.MoveToAttribute(MifConstStrings.AttrName_Val) && !usedElementDefs.Contains(xr.Value))
+												if (xr.MoveToAttribute(MifConstStrings.Val) && !usedElementDefs.Contains(xr.Value))
 												{
 													usedElementDefs.Add(xr.Value);
 												}
@@ -406,12 +406,12 @@ namespace RentaZo.DocConverters.MIF2
 										}
 									}
 									break;
-								case MifConstStrings.ContainerElem_FontCatalog:
+								case MifConstStrings.FontCatalog:
 									using (XmlReader xr = xmlTextReader.ReadSubtree())
 									{
 										while (xr.Read())
 										{
-											if (xr.Name == MifConstStrings.MifElementName_Font)
+											if (xr.Name == MifConstStrings.Font)
 											{
 												MifFont tempFont = MifFont.ReadElement(xr, GetUniqueFontId, null);
 												// Catalog fonts get sequential ids, so duplicate
@@ -421,14 +421,14 @@ namespace RentaZo.DocConverters.MIF2
 										}
 									}
 									break;
-								case MifConstStrings.ContainerElem_Variable:
+								case MifConstStrings.Variable:
 									using (XmlReader xr = xmlTextReader.ReadSubtree())
 									{
 										while (xr.Read())
 										{
-											if (xr.Name == MifConstStrings.MifElementName_VariableName)
+											if (xr.Name == MifConstStrings.VariableName)
 											{
-                                                if (xr.MoveToAttribute(MifConstStrings.AttrName_Val) && !usedVariableFormats.Contains(xr.Value))
+                                                if (xr.MoveToAttribute(MifConstStrings.Val) && !usedVariableFormats.Contains(xr.Value))
                                                 {
                                                     usedVariableFormats.Add(xr.Value);
                                                 }
@@ -436,14 +436,14 @@ namespace RentaZo.DocConverters.MIF2
 										}
 									}
 									break;
-								case MifConstStrings.ContainerElem_XRef:
+								case MifConstStrings.XRef:
 									using (XmlReader xr = xmlTextReader.ReadSubtree())
 									{
 										while (xr.Read())
 										{
-											if (xr.Name == MifConstStrings.MifElementName_XRefName)
+											if (xr.Name == MifConstStrings.XRefName)
 											{
-												if (xr.MoveToAttribute(MifConstStrings.AttrName_Val) && !usedXRefFormats.Contains(xr.Value))
+												if (xr.MoveToAttribute(MifConstStrings.Val) && !usedXRefFormats.Contains(xr.Value))
 												{
 													usedXRefFormats.Add(xr.Value);
 												}
@@ -451,14 +451,14 @@ namespace RentaZo.DocConverters.MIF2
 										}
 									}
 									break;
-								case MifConstStrings.MifElementName_Pgf:
+								case MifConstStrings.Pgf:
 									using (XmlReader xr = xmlTextReader.ReadSubtree())
 									{
 										while (xr.Read())
 										{
-											if (xr.Name == MifConstStrings.MifElementName_PgfTag)
+											if (xr.Name == MifConstStrings.PgfTag)
 											{
-												if (xr.MoveToAttribute(MifConstStrings.AttrName_Val) && !usedPgfs.Contains(xr.Value))
+												if (xr.MoveToAttribute(MifConstStrings.Val) && !usedPgfs.Contains(xr.Value))
 												{
 													usedPgfs.Add(xr.Value);
 												}
@@ -512,7 +512,7 @@ namespace RentaZo.DocConverters.MIF2
 					{
 						switch (xmlTextReader.Name)
 						{
-							case MifConstStrings.MifElementName_Frame:
+							case MifConstStrings.Frame:
 								// The subtree reader is not disposed. The outer reader continues
 								// from the end of the Frame, so nested Frames are reached only
 								// through frame.Frames and are not seen here as top-level Frames.
@@ -527,15 +527,15 @@ namespace RentaZo.DocConverters.MIF2
 									mifElementStore.FrameCollection.Add(childFrame);
 								}
 								break;
-							case MifConstStrings.MifElementName_PageType:
-								if (!string.IsNullOrEmpty(xmlTextReader.GetAttribute(MifConstStrings.AttrName_Val)))
+							case MifConstStrings.PageType:
+								if (!string.IsNullOrEmpty(xmlTextReader.GetAttribute(MifConstStrings.Val)))
 								{
 									// Enum.Parse throws when the PageType value is not a
 									// MifPageType member name.
-									pageType = (MifPageType)Enum.Parse(typeof(MifPageType), xmlTextReader.GetAttribute(MifConstStrings.AttrName_Val));
+									pageType = (MifPageType)Enum.Parse(typeof(MifPageType), xmlTextReader.GetAttribute(MifConstStrings.Val));
 								}
 								break;
-							case MifConstStrings.MifElementName_Page:
+							case MifConstStrings.Page:
 								// Name alone matches both start and end tags, so the page type
 								// resets only on the Page end tag. Frames outside any Page keep
 								// NotSet.
@@ -561,7 +561,7 @@ namespace RentaZo.DocConverters.MIF2
 							string xmlNodeName = xmlTextReader.Name;
 							switch (xmlNodeName)
 							{
-								case MifConstStrings.MifElementName_Page:
+								case MifConstStrings.Page:
 									XmlReader xmlSubTreeReader = xmlTextReader.ReadSubtree();
 									xmlSubTreeReader.Read();
 									MifPage Page = MifPage.ReadElement(xmlSubTreeReader);
@@ -598,13 +598,13 @@ namespace RentaZo.DocConverters.MIF2
 						{
 							switch (xmlTextReader.Name)
 							{
-								case MifConstStrings.MifElementName_Frame:
+								case MifConstStrings.Frame:
 									if (PageFrameHierarchy.Last() == TextRectOrLineSource.Frame)
 									{
 										PageFrameHierarchy.RemoveAt(PageFrameHierarchy.Count - 1);
 									}
 									break;
-								case MifConstStrings.MifElementName_Page:
+								case MifConstStrings.Page:
 									if (PageFrameHierarchy.Last() == TextRectOrLineSource.Page)
 									{
 										PageFrameHierarchy.RemoveAt(PageFrameHierarchy.Count - 1);
@@ -622,7 +622,7 @@ namespace RentaZo.DocConverters.MIF2
 							switch (xmlNodeName)
 							{
 								// Elementstart updates the current PageFrameHierarchy position
-								case MifConstStrings.MifElementName_Frame:
+								case MifConstStrings.Frame:
 									PageFrameHierarchy.Add(TextRectOrLineSource.Frame);
 									// lastFrameNumber indexes FrameCollection from the first pass,
 									// which also holds nested child frames. It is correct only
@@ -630,14 +630,14 @@ namespace RentaZo.DocConverters.MIF2
 									// Frame start tags.
 									lastFrameNumber++;
 									break;
-								case MifConstStrings.MifElementName_Page:
+								case MifConstStrings.Page:
 									PageFrameHierarchy.Add(TextRectOrLineSource.Page);
 									lastPageNumber++;
 									break;
-								case MifConstStrings.MifElementName_TextLine:
+								case MifConstStrings.TextLine:
 									FrOrTbEle++;
 									break;
-								case MifConstStrings.MifElementName_TextRect:
+								case MifConstStrings.TextRect:
 									// Change current Element and its parent info
 									XmlReader xmlSubTreeReader = xmlTextReader.ReadSubtree();
 									xmlSubTreeReader.Read();
@@ -725,13 +725,13 @@ namespace RentaZo.DocConverters.MIF2
 										structuralElementCounter.IncrementCounter();
 										switch (xmlTextReader.Name)
 										{
-											case MifConstStrings.MifElementName_ElementDef:
+											case MifConstStrings.ElementDef:
 												MifElementDef newMifElementDef = MifElementDef.ReadElement(xmlTextReader, mifElementStore.GeneratedId);
 												readerMovedForward = true;
 												mifElementStore.ElementDefCollection.Add(newMifElementDef);
-												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedElementDef", MifConstStrings.Attr_Guid, newMifElementDef.Guid.ToString());
+												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedElementDef", MifConstStrings.Guid, newMifElementDef.Guid.ToString());
 												break;
-											case MifConstStrings.MifElementName_FNote:
+											case MifConstStrings.FNote:
                                                 if (!xmlTextReader.IsEmptyElement)
                                                 {
                                                     // Only a non-empty FNote toggles here, because the
@@ -742,7 +742,7 @@ namespace RentaZo.DocConverters.MIF2
                                                 }
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
 												break;
-											case MifConstStrings.MifElementName_Frame:
+											case MifConstStrings.Frame:
 												textRectOrLineSource = TextRectOrLineSource.Frame;
 												frameIndex++;
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
@@ -753,7 +753,7 @@ namespace RentaZo.DocConverters.MIF2
                                                     // A footnote ID that is missing or not an integer is
                                                     // stored as -1, the same value used for paragraphs
                                                     // outside footnotes.
-                                                    if (!int.TryParse(xmlTextReader.GetAttribute(MifConstStrings.AttrName_Val), out fnoteId))
+                                                    if (!int.TryParse(xmlTextReader.GetAttribute(MifConstStrings.Val), out fnoteId))
                                                     {
                                                         fnoteId = -1;
                                                     }
@@ -768,14 +768,14 @@ namespace RentaZo.DocConverters.MIF2
                                                 }
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
                                                 break;
-											case MifConstStrings.MifElementName_InCondition:
+											case MifConstStrings.InCondition:
 												// InCondition is copied by hand rather than through
 												// writeElement, so its Val is not wrapped and is
 												// also recorded in inConditions. The names collected
 												// here are cleared at each Row end.
 												readerMovedForward = false;
 												processedWriter.WriteStartElement(xmlTextReader.Name);
-												if (xmlTextReader.MoveToAttribute(MifConstStrings.AttrName_Val))
+												if (xmlTextReader.MoveToAttribute(MifConstStrings.Val))
 												{
 													inConditions.InConditionNames.Add(xmlTextReader.Value);
 												}
@@ -794,7 +794,7 @@ namespace RentaZo.DocConverters.MIF2
 													processedWriter.WriteEndElement();
 												}
 												break;
-											case MifConstStrings.MifElementName_Math:
+											case MifConstStrings.Math:
 												MifMath newMifMath = MifMath.ReadElement(xmlTextReader, mifElementStore, null, null);
 												readerMovedForward = true;
 												newMifMath.OrderInDocument = elementStoreIndex++;
@@ -812,15 +812,15 @@ namespace RentaZo.DocConverters.MIF2
 													mifElementStore.FrameCollection[frameIndex].AddMath(newMifMath);
 												}
 												mifElementStore.MathCollection.Add(newMifMath);
-												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmQReplacedMathElement", MifConstStrings.Attr_Guid, newMifMath.Guid.ToString());
+												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmQReplacedMathElement", MifConstStrings.Guid, newMifMath.Guid.ToString());
 												break;
-											case MifConstStrings.MifElementName_Page:
+											case MifConstStrings.Page:
 												textRectOrLineSource = TextRectOrLineSource.Page;
 												pageIndex++;
 												insidePage = true;
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
 												break;
-											case MifConstStrings.MifElementName_Para:
+											case MifConstStrings.Para:
 												// The Para gets a clone of the running paragraph
 												// format as its start state, while paraFontFormat
 												// itself is passed as well and may be updated by the
@@ -850,13 +850,13 @@ namespace RentaZo.DocConverters.MIF2
 												newMifPara.InConditions = inConditions.ConditionIsValid ? inConditions.CopyInConditionNames() : new List<string>();
 												paraStoreIndex++;
                                                 mifElementStore.ParaCollection.Add(newMifPara);
-												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedPara", MifConstStrings.Attr_Guid, newMifPara.Guid.ToString());
+												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedPara", MifConstStrings.Guid, newMifPara.Guid.ToString());
 												break;
-											case MifConstStrings.MifElementName_Pgf:
+											case MifConstStrings.Pgf:
 												MifPgf newMifPgf = MifPgf.ReadElement(xmlTextReader, mifElementStore.GeneratedId);
 												readerMovedForward = true;
 												mifElementStore.PgfCollection.Add(newMifPgf);
-												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedPgf", MifConstStrings.Attr_Guid, newMifPgf.Guid.ToString());
+												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedPgf", MifConstStrings.Guid, newMifPgf.Guid.ToString());
                                                 XmlDocument xd;
                                                 newMifPgf.ConvertMifElementToXmlDocument(out xd);
                                                 fontFormatHelper.GetFontFormatsFromPgf(xd, paraFontFormat);
@@ -870,30 +870,30 @@ namespace RentaZo.DocConverters.MIF2
                                                     textLineFontFormat = paraFontFormat.Clone();
                                                 }
 												break;
-											case MifConstStrings.MifElementName_PgfTag:
-                                                fontFormatHelper.GetFontFormatsFromPgfCatalog(xmlTextReader.GetAttribute(MifConstStrings.AttrName_Val), mifElementStore, paraFontFormat);
+											case MifConstStrings.PgfTag:
+                                                fontFormatHelper.GetFontFormatsFromPgfCatalog(xmlTextReader.GetAttribute(MifConstStrings.Val), mifElementStore, paraFontFormat);
                                                 xmlTextReader.MoveToElement();
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
 												break;
-											case MifConstStrings.MifElementName_Row:
+											case MifConstStrings.Row:
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
 												// This condition is only used for TblID, but it is important when
 												// the TblID is next to a row and did not belong to anything
 												structuralElementCounter.ItsAnIterestingElement();
 												break;
-											case MifConstStrings.MifElementName_TblID:
+											case MifConstStrings.TblID:
 												paraSource = ParaSource.Tbl;
 												// If TblID is not an integer, TryParse sets
 												// lastSourceID to 0, not -1.
-												int.TryParse(xmlTextReader.GetAttribute(MifConstStrings.AttrName_Val), out lastSourceID);
+												int.TryParse(xmlTextReader.GetAttribute(MifConstStrings.Val), out lastSourceID);
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
 												break;
-											case MifConstStrings.MifElementName_TextFlow:
+											case MifConstStrings.TextFlow:
 												paraSource = ParaSource.TextFlow;
 												lastSourceID = -1;
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
 												break;
-											case MifConstStrings.MifElementName_TextLine:
+											case MifConstStrings.TextLine:
 												MifTextLine newMifTextLine = MifTextLine.ReadElement(xmlTextReader, mifElementStore, textLineFontFormat, paraFontFormat.Clone());
 												readerMovedForward = true;
 												newMifTextLine.OrderInDocument = elementStoreIndex++;
@@ -906,23 +906,23 @@ namespace RentaZo.DocConverters.MIF2
 													mifElementStore.FrameCollection[frameIndex].AddTextLine(newMifTextLine);
 												}
                                                 mifElementStore.TextLineCollection.Add(newMifTextLine);
-												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedTextLine", MifConstStrings.Attr_Guid, newMifTextLine.Guid.ToString());
+												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedTextLine", MifConstStrings.Guid, newMifTextLine.Guid.ToString());
 												break;
-											case MifConstStrings.MifElementName_TextRect:
+											case MifConstStrings.TextRect:
 												elementStoreIndex++;
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
 												break;
-											case MifConstStrings.MifElementName_VariableFormat:
+											case MifConstStrings.VariableFormat:
 												MifVariableFormat newMifVariableFormat = MifVariableFormat.ReadElement(xmlTextReader, mifElementStore.GeneratedId);
 												readerMovedForward = true;
 												mifElementStore.VariableCollection.Add(newMifVariableFormat);
-												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedVariableFormat", MifConstStrings.Attr_Guid, newMifVariableFormat.Guid.ToString());
+												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedVariableFormat", MifConstStrings.Guid, newMifVariableFormat.Guid.ToString());
 												break;
-											case MifConstStrings.MifElementName_XRefFormat:
+											case MifConstStrings.XRefFormat:
 												MifXRefFormat newMifXRefFormat = MifXRefFormat.ReadElement(xmlTextReader, mifElementStore.GeneratedId);
 												readerMovedForward = true;
 												mifElementStore.XRefCollection.Add(newMifXRefFormat);
-												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedXRefFormat", MifConstStrings.Attr_Guid, newMifXRefFormat.Guid.ToString());
+												mifImportHelper.WriteElementWithAttribute(processedWriter, "mmqReplacedXRefFormat", MifConstStrings.Guid, newMifXRefFormat.Guid.ToString());
 												break;
 											default:
 												writeElement(xmlTextReader, processedWriter, ref readerMovedForward);
@@ -942,22 +942,22 @@ namespace RentaZo.DocConverters.MIF2
 										processedWriter.WriteCData(xmlTextReader.Value);
 										break;
 									case XmlNodeType.EndElement:
-                                        if (xmlTextReader.Name == MifConstStrings.MifElementName_Row)
+                                        if (xmlTextReader.Name == MifConstStrings.Row)
                                         {
                                             inConditions.InConditionNames.Clear();
                                         }
-										if (xmlTextReader.Name == MifConstStrings.MifElementName_FNote)
+										if (xmlTextReader.Name == MifConstStrings.FNote)
 										{
                                             isFnote = !isFnote;
                                         }
-										if (xmlTextReader.Name == MifConstStrings.MifElementName_Page)
+										if (xmlTextReader.Name == MifConstStrings.Page)
 										{
 											insidePage = false;
 										}
 										// After a Frame ends inside a Page, later TextLines and
 										// Maths are attributed to the Page again. A Frame outside
 										// any Page leaves the source set to Frame.
-										if (xmlTextReader.Name == MifConstStrings.MifElementName_Frame)
+										if (xmlTextReader.Name == MifConstStrings.Frame)
 										{
 											if (insidePage)
 											{
@@ -1040,13 +1040,13 @@ namespace RentaZo.DocConverters.MIF2
             {
                 return;
             }
-            MifElement paraLine = (MifElement)currentPara.Children.Find(x => x.Name == MifConstStrings.MifElementName_ParaLine);
+            MifElement paraLine = (MifElement)currentPara.Children.Find(x => x.Name == MifConstStrings.ParaLine);
             if (paraLine != null)
             {
-                MifElement conditional = new MifElement(MifConstStrings.MifElementName_Conditional, string.Empty);
+                MifElement conditional = new MifElement(MifConstStrings.Conditional, string.Empty);
                 foreach (string condition in inheritedConditionForParaLine.InConditionNames)
                 {
-                    conditional.Children.Add(new MifElement(MifConstStrings.MifElementName_InCondition, condition));
+                    conditional.Children.Add(new MifElement(MifConstStrings.InCondition, condition));
                 }
                 paraLine.Children.Insert(0, conditional);
             }

@@ -1,6 +1,5 @@
 using System;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.CoreStructures.RichText;
 
 namespace RentaZo.DocConverters.MIF2
 {
@@ -26,7 +25,7 @@ namespace RentaZo.DocConverters.MIF2
         /// <summary>
         /// IEmpty is the default when no tag type has been set.
         /// </summary>
-        public SectionTag.Types TagType = SectionTag.Types.IEmpty;
+        public SectionTag.Types TagType = SectionTag.Types.Empty;
     }
 
     public class MifSerialization

@@ -136,13 +136,13 @@ namespace RentaZo.DocConverters.MIF2
 			{
 				if (schar.ITag != null && schar.ITag.Name == "font")
 				{
-					if (schar.ITag.TagType == SectionTag.Types.Start)
+					if (schar.ITag.TagType == SectionTag.Types.Open)
 					{
 						// Font tags are expected to carry an id attribute; without one, Find
 						// returns null and reading Value throws.
 						int.TryParse((schar.ITag.Attributes.Find(x => x.Name == "id")).Value, out openedFontId);
 					}
-					if (schar.ITag.TagType == SectionTag.Types.End)
+					if (schar.ITag.TagType == SectionTag.Types.Close)
 					{
 						(schar.ITag.Attributes.Find(x => x.Name == "id")).Value = openedFontId.ToString();
 					}
@@ -306,7 +306,7 @@ namespace RentaZo.DocConverters.MIF2
 			// open font's id.
 			if (openedFontTagInfo.FontIsOpened && origSectionText.Chars.Count > 1 && innerFont.FontWasFound)
 			{
-				mifImportHelper.AppendSectionTagToSecText(normalizedSectionText, "font", null, "id", openedFontTagInfo.IdOfOpenedFont.ToString(), SectionTag.Types.End, null, null);
+				mifImportHelper.AppendSectionTagToSecText(normalizedSectionText, "font", null, "id", openedFontTagInfo.IdOfOpenedFont.ToString(), SectionTag.Types.Close, null, null);
 			}
 
 		}

@@ -68,7 +68,7 @@ namespace RentaZo.TranslationEnvironment
 						InlineTag a = segment.FinalView.GetInlineTagAtPos(p);
 						InlineTag b = phrase.FinalView.GetInlineTagAtPos(p1);
 
-						if (!InlineTag.Equals(a, b, InlineTag.AttributeComparisonLevel.All))
+						if (!InlineTag.Equals(a, b, InlineTag.AttributeComparisonLevel.AllAttributes))
 							break;
 					}
 					p1++; p++;

@@ -3,18 +3,18 @@ using System.Collections.Generic;
 using System.Text;
 using Bridarix.Utils.Application;
 using Bridarix.Utils;
-using Bridarix.Utils.Exceptions;
+//using Bridarix.Utils.Exceptions; (namespace in no part)
 using Bridarix.Utils.Threading;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Controls;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment;
-using RentaZo.CommonControls.ControlResources;
+//using RentaZo.CommonControls.ControlResources; (namespace in no part)
 using RentaZo.Common.ResFx.Heavy;
-using RentaZo.CoreStructures.Resfx;
+//using RentaZo.CoreStructures.Resfx; (namespace in no part)
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Model;
+//using RentaZo.CoreStructures.Model; (namespace in no part)
 using RentaZo.Security.Server;
 using RentaZo.Activator.Common;
 
@@ -1054,7 +1054,7 @@ namespace RentaZo.Termbase
 			// Reads Info, which may hit the termbase again when the cached info has been
 			// invalidated.
 			TBIdentifiedException ex = new TBIdentifiedException(null, Info.Name, e.Message, e);
-			ExceptionHandler.Instance.ProcessExceptionWithResId(ex, "Common.OperationFailed", true);
+			RentaZo.Common.Application.ExceptionHandler.Instance.ProcessExceptionWithResId(ex, "Common.OperationFailed", true);
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace RentaZo.Termbase
             this.entryCache.ElementRemoved += entryCache_ElementRemoved;
             this.asyncLoader.ResourceLoaded += asyncLoader_ResourceLoaded;
 
-            LocalDirectEditHandlerBase.RegisterAtSponsor(serverHandler);
+            LocalDirectEditHandlerBase.RegisterAtSponsor((MarshalByRefObject)serverHandler);
         }
 
         #endregion

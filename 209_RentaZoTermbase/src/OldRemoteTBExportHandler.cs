@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Bridarix.Utils;
 
 using RentaZo.Common;
+using RentaZo.Activator.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
@@ -47,7 +48,7 @@ namespace RentaZo.Termbase
             this.invalidateAllCaches();
             this.invalidateGlobalInfo();
 
-            LocalDirectEditHandlerBase.RegisterAtSponsor(serverHandler);
+            LocalDirectEditHandlerBase.RegisterAtSponsor((MarshalByRefObject)serverHandler);
         }
 
         /// <summary>
@@ -387,7 +388,7 @@ namespace RentaZo.Termbase
             {
                 // dispose managed
                 serverHandler.Dispose();
-                LocalDirectEditHandlerBase.UnregisterAtSponsor(serverHandler);
+                LocalDirectEditHandlerBase.UnregisterAtSponsor((MarshalByRefObject)serverHandler);
 
                 // tell the GC we are done
                 GC.SuppressFinalize(this);

@@ -40,7 +40,7 @@ namespace RentaZo.Termbase
             this.batchSize = 200;
             this.entryCache = new List<TBEntry>(batchSize);
 
-            LocalDirectEditHandlerBase.RegisterAtSponsor(serverHandler);
+            LocalDirectEditHandlerBase.RegisterAtSponsor((MarshalByRefObject)serverHandler);
         }
 
         #endregion
@@ -183,7 +183,7 @@ namespace RentaZo.Termbase
             {
                 // dispose managed
                 serverHandler.Dispose();
-                LocalDirectEditHandlerBase.UnregisterAtSponsor(serverHandler);
+                LocalDirectEditHandlerBase.UnregisterAtSponsor((MarshalByRefObject)serverHandler);
 
                 // tell the GC we are done
                 GC.SuppressFinalize(this);

@@ -20,6 +20,7 @@ using RentaZo.Termbase.General.Import;
 using RentaZo.Common.ResFx;
 using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.Common.Utils;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 
 namespace RentaZo.Termbase
 {

@@ -75,5 +75,10 @@ namespace RentaZo.ClientService.Implementation
 
             }
         }
+
+        // a dummy project is a plain local one with no strict sub-language matching
+        public bool IsPackageProject => false;
+        public bool StrictSubLangMatchingTM => false;
+        public bool StrictSubLangMatchingLiveDocs => false;
     }
 }

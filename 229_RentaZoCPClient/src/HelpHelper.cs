@@ -1,5 +1,6 @@
 using System;
 using Bridarix.Utils;
+using RentaZo.Common.Application;
 using System.Diagnostics;
 
 namespace RentaZo.CP.Client

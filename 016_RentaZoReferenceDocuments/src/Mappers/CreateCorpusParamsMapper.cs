@@ -6,6 +6,8 @@ namespace RentaZo.ReferenceDocuments.Mappers
     using RentaZo.Networking.Common.HeavyResources.LiveDocs.Models;
 
     [Mapper]
+    [UseStaticMapper(typeof(CorpusInfoMapper))]
+    [UseStaticMapper(typeof(RentaZo.Networking.Common.Security.Mappers.ObjectPermissionDetailsMapper))]
     public static partial class CreateCorpusParamsMapper
     {
         /// <summary>

@@ -10,6 +10,9 @@ namespace RentaZo.Termbase.Common.Server
         protected DateTime modified;
         protected string modifier;
 
+        public DateTime Modified => modified;
+        public string Modifier => modifier;
+
         protected TBEntryHistoryBase(DateTime modified, string modifier)
         {
             this.modified = modified;

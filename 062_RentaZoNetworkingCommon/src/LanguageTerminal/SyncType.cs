@@ -6,6 +6,8 @@ namespace RentaZo.Networking.Common.LanguageTerminal
 	public enum SyncType
 	{
 		Full,
-		Incremental
+		Incremental,
+		// 160's SyncLTUsersClientJob: a manual sync of the users only.
+		SyncUser
 	}
 }

@@ -15,7 +15,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             // Export never has to handle its absence.
             string url = autolinkInline.Url ?? string.Empty;
 
-            var autolinkSectionTag = new SectionTag(SectionTag.Types.InlineTag, "mq:mdautolink");
+            var autolinkSectionTag = new SectionTag(SectionTag.Types.Empty, "mq:mdautolink");
 
             var urlSectionAttribute = new SectionAttribute("url", url);
             // An empty URL is kept on the tag but not offered for translation, since there is

@@ -36,7 +36,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                     {
                         SectionTag sectionTag = SectionTagFactory.CreateSectionTag(
                             "\t",
-                            SectionTag.Types.InlineTag,
+                            SectionTag.Types.Empty,
                             false,
                             true);
 

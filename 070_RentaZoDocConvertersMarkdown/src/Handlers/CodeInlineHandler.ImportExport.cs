@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Markdig.Parsers;
 using Markdig.Syntax;
+using RentaZo.DocConverters.Markdown.Preview;
 
 namespace RentaZo.DocConverters.Markdown.Handlers
 {
@@ -28,7 +29,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             // the output will have tabs and newline characters. 
             content = content.Replace("\t", " ").Replace("\r\n", " ").Replace("\n", " ").Replace("\r", " ");
             
-            var sectionTag = new SectionTag(SectionTag.Types.InlineTag, "mq:mdCodeSpan");
+            var sectionTag = new SectionTag(SectionTag.Types.Empty, "mq:mdCodeSpan");
 
             var contentSectionAttribute = new SectionAttribute("content", content);
             if (!string.IsNullOrEmpty(content))
@@ -251,6 +252,14 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
     internal class CodeInlineImportContext : HandlerImportContextBase
     {
+        public CodeInlineImportContext(CodeBlocksImportOptions codeBlocksImportOptions, SectionText sectionText, List<SectionAttribute> sectionAttributes,
+            FormattingInformation formattingInformation, bool interpretFormattingAsInlineTag, PreviewCreator previewCreator, int codeSpanInlineTagIdNumber)
+            : base(sectionText, sectionAttributes, formattingInformation, interpretFormattingAsInlineTag, previewCreator, null)
+        {
+            CodeBlocksImportOptions = codeBlocksImportOptions;
+            CodeSpanInlineTagIdNumber = codeSpanInlineTagIdNumber;
+        }
+
         public CodeBlocksImportOptions CodeBlocksImportOptions { get; }
         public int CodeSpanInlineTagIdNumber { get; }
     }

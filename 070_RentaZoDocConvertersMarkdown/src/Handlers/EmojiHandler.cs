@@ -14,7 +14,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             // A null Match is stored as empty, so Export then writes nothing for this emoji.
             string content = emojiInline.Match ?? string.Empty;
 
-            var sectionTag = new SectionTag(SectionTag.Types.InlineTag, "mq:mdemoji");
+            var sectionTag = new SectionTag(SectionTag.Types.Empty, "mq:mdemoji");
 
             // Neither attribute is marked translatable, so the emoji is protected and returns
             // unchanged.

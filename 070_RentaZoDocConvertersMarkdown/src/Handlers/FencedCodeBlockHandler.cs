@@ -3,7 +3,6 @@ using System.Linq;
 using Markdig.Syntax;
 using RentaZo.DocConverters.Markdown.Preview;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverterFramework.Sdk.DocumentExportInfo;
 
 namespace RentaZo.DocConverters.Markdown.Handlers
 {

@@ -21,7 +21,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
             // The tag carries the footnote's order, label and link index, so export can rebuild
             // the reference from the label alone.
-            var sectionTag = new SectionTag(SectionTag.Types.Standalone, "mq:mdfootnote");
+            var sectionTag = new SectionTag(SectionTag.Types.Empty, "mq:mdfootnote");
             sectionTag.Attributes.Add(new SectionAttribute("id", footnoteLink.Footnote.Order.ToString()));
             sectionTag.Attributes.Add(new SectionAttribute("label", footnoteLink.Footnote.Label));
             sectionTag.Attributes.Add(new SectionAttribute("index", footnoteLink.Index.ToString()));
@@ -57,7 +57,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
         /// </summary>
         public static string ExportFootnoteDefinition(SectionTag sectionTag)
         {
-            if (sectionTag == null || sectionTag.Name != "mq:mdfootnotedef" || sectionTag.TagType == SectionTag.Types.End)
+            if (sectionTag == null || sectionTag.Name != "mq:mdfootnotedef" || sectionTag.TagType == SectionTag.Types.Close)
             {
                 return string.Empty;
             }
@@ -78,8 +78,8 @@ namespace RentaZo.DocConverters.Markdown.Handlers
         public static void AddFootnoteLinkDefinitionMarkerTag(Footnote footnote, SectionText sectionText, bool isOpening = true)
         {
             var sectionTagType = isOpening
-                ? SectionTag.Types.Begin
-                : SectionTag.Types.End;
+                ? SectionTag.Types.Open
+                : SectionTag.Types.Close;
 
             var sectionTag = new SectionTag(sectionTagType, "mq:mdfootnotedef");
             sectionTag.Attributes.Add(new SectionAttribute("id", footnote.Order.ToString()));

@@ -34,10 +34,10 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
             if (interpretFormattingAsInlineTag)
             {
-                AppendBasicFormattingsAsInlineTags(sectionText, previewCreator, SectionTag.Types.StartingTag, formattingInformation);
+                AppendBasicFormattingsAsInlineTags(sectionText, previewCreator, SectionTag.Types.Open, formattingInformation);
             }
 
-            AppendExtraFormattingToSectionTextAsInlineTags(sectionText, previewCreator, SectionTag.Types.StartingTag, formattingInformation);
+            AppendExtraFormattingToSectionTextAsInlineTags(sectionText, previewCreator, SectionTag.Types.Open, formattingInformation);
 
             return result;
         }
@@ -199,32 +199,32 @@ namespace RentaZo.DocConverters.Markdown.Handlers
         {
             if (formattingInformation.IsBold)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.DoubleAsterisk);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.BoldDelimiterString);
             }
 
             if (formattingInformation.IsBoldWithUnderline)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.DoubleUnderline);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.BoldWithUnderlineDelimiterString);
             }
 
             if (formattingInformation.IsItalic)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.SingleAsterisk);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.ItalicDelimiterString);
             }
 
             if (formattingInformation.IsItalicWithUnderline)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.SingleUnderline);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.ItalicWithUnderlineDelimiterString);
             }
 
             if (formattingInformation.IsSuperscript)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.Superscript);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.SuperscriptDelimiterString);
             }
 
             if (formattingInformation.IsSubscript)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.Subscript);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.SubscriptDelimiterString);
             }
         }
 
@@ -236,12 +236,12 @@ namespace RentaZo.DocConverters.Markdown.Handlers
         {
             if (formattingInformation.IsStrikethrough)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.Strikethrough, false);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.StrikethroughDelimiterString, false);
             }
 
             if (formattingInformation.IsHighlighted)
             {
-                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.Formattings.Highlighter, false);
+                AppendITagToSectionText(sectionText, previewCreator, type, MarkdownConstants.HighlightedDelimiterString, false);
             }
 
             if (formattingInformation.IsOtherFormatting)
@@ -335,7 +335,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
             if (CheckIfTheStartingDelimiterIsIntraword(chars, i - 1))
             {
-                delimiter = isBold ? MarkdownConstants.Formattings.DoubleAsterisk : MarkdownConstants.Formattings.SingleAsterisk;
+                delimiter = isBold ? MarkdownConstants.BoldDelimiterString : MarkdownConstants.ItalicDelimiterString;
             }
 
             if (isBold)
@@ -365,7 +365,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
             if (CheckIfTheEndingDelimiterIsIntraword(chars, i))
             {
-                delimiter = isBold ? MarkdownConstants.Formattings.DoubleAsterisk : MarkdownConstants.Formattings.SingleAsterisk;
+                delimiter = isBold ? MarkdownConstants.BoldDelimiterString : MarkdownConstants.ItalicDelimiterString;
             }
 
             delimiter = CheckTheStartingAndEndingDelimiters(startingDelimiter, delimiter, result, startingDelimiterIndex);
@@ -470,7 +470,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             if (!startingDelimiter.Equals(endingDelimiter))
             {
                 // For example, a start of "__" with an end of "**" turns the start into "**".
-                if (startingDelimiter.Equals(isDoubleDelimiter ? MarkdownConstants.Formattings.DoubleUnderline : MarkdownConstants.Formattings.SingleUnderline))
+                if (startingDelimiter.Equals(isDoubleDelimiter ? MarkdownConstants.BoldWithUnderlineDelimiterString : MarkdownConstants.ItalicWithUnderlineDelimiterString))
                 {
                     result[startingDelimiterIndex] = '*';
                     if (isDoubleDelimiter)
@@ -481,7 +481,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                     return endingDelimiter;
                 }
 
-                if (endingDelimiter.Equals(isDoubleDelimiter ? MarkdownConstants.Formattings.DoubleUnderline : MarkdownConstants.Formattings.SingleUnderline))
+                if (endingDelimiter.Equals(isDoubleDelimiter ? MarkdownConstants.BoldWithUnderlineDelimiterString : MarkdownConstants.ItalicWithUnderlineDelimiterString))
                 {
                     return startingDelimiter;
                 }
@@ -505,11 +505,11 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                 if (BoldAndItalicFormattings.Contains(value))
                 {
                     var isBoldDelimiter = value.Length == 2;
-                    if (iTag.TagType == SectionTag.Types.StartingTag)
+                    if (iTag.TagType == SectionTag.Types.Open)
                     {
                         if (CheckIfTheStartingDelimiterIsIntraword(chars, i - 1))
                         {
-                            value = isBoldDelimiter ? MarkdownConstants.Formattings.DoubleAsterisk : MarkdownConstants.Formattings.SingleAsterisk;
+                            value = isBoldDelimiter ? MarkdownConstants.BoldDelimiterString : MarkdownConstants.ItalicDelimiterString;
                         }
 
                         if (isBoldDelimiter)
@@ -530,7 +530,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
                     if (CheckIfTheEndingDelimiterIsIntraword(chars, i + 1))
                     {
-                        value = isBoldDelimiter ? MarkdownConstants.Formattings.DoubleAsterisk : MarkdownConstants.Formattings.SingleAsterisk;
+                        value = isBoldDelimiter ? MarkdownConstants.BoldDelimiterString : MarkdownConstants.ItalicDelimiterString;
                     }
 
                     if (isBoldDelimiter)
@@ -692,7 +692,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                     {
                         if ((isSuper && !formattingExportData.WasSuperWritten) || (!isSuper && !formattingExportData.WasSubWritten))
                         {
-                            result.Append(isSuper ? MarkdownConstants.Formattings.Superscript : MarkdownConstants.Formattings.Subscript);
+                            result.Append(isSuper ? MarkdownConstants.SuperscriptDelimiterString : MarkdownConstants.SubscriptDelimiterString);
                         }
 
                         EscapeLogicHandler.AppendCurrentCharToResult(chars, i, result, escapeOptions, insideLinkText);
@@ -701,7 +701,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                 }
             }
 
-            result.Append(isSuper ? MarkdownConstants.Formattings.Superscript : MarkdownConstants.Formattings.Subscript);
+            result.Append(isSuper ? MarkdownConstants.SuperscriptDelimiterString : MarkdownConstants.SubscriptDelimiterString);
 
             if (isSuper)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Markdig.Extensions.DefinitionLists;
@@ -240,6 +241,17 @@ namespace RentaZo.DocConverters.Markdown.Handlers
 
     class LineBreakImportContext : HandlerImportContextBase
     {
+        public LineBreakImportContext(SectionText sectionText, List<SectionAttribute> sectionAttributes, ImportContext importContext,
+            SoftLineBreakOptions softLineBreakOptions, HardLineBreakOptions hardLineBreakOptions, Dictionary<int, int> lineCountBelongingToOnePartLabel,
+            int lineBreakInlineTagIdNumber)
+            : base(sectionText, sectionAttributes, null, false, importContext.PreviewCreator, lineCountBelongingToOnePartLabel)
+        {
+            ImportContext = importContext;
+            SoftLineBreakOptions = softLineBreakOptions;
+            HardLineBreakOptions = hardLineBreakOptions;
+            LineBreakInlineTagIdNumber = lineBreakInlineTagIdNumber;
+        }
+
         public ImportContext ImportContext { get; }
         public SoftLineBreakOptions SoftLineBreakOptions { get; }
         public HardLineBreakOptions HardLineBreakOptions { get; }

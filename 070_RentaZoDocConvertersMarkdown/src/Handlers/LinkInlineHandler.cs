@@ -5,8 +5,6 @@ using Markdig.Helpers;
 using Markdig.Syntax;
 using Markdig.Syntax.Inlines;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverters.Markdown.Export;
-using RentaZo.DocConverters.Markdown.Import;
 using RentaZo.DocConverters.Markdown.Preview;
 
 namespace RentaZo.DocConverters.Markdown.Handlers
@@ -100,7 +98,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             skeletonParameters.SetStartIndexForSkeleton(linkReferenceDefinition.Span.End + 1);
             
             // Create SectionTag and AddToSectionText();
-            SectionTag iTag = new SectionTag(SectionTag.Types.Standalone, "mq:mdlink"); 
+            SectionTag iTag = new SectionTag(SectionTag.Types.Empty, "mq:mdlink"); 
             // Definitions have no trivia after the URL. TriviaBeforeTitle goes into the
             // triviaAfterUrl slot, because export writes it between the URL and the title. isImage
             // is always false.
@@ -139,7 +137,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
             // A NoTag character counts as inside a link while LinkNumber is at least 0, meaning a
             // link is still open on the stack. Its text is collected into that link's buffer
             // rather than the result.
-            if (linkContext.LinkInlineTagInfo == LinkInlineTagInfo.FoundOpeningLinkInlineTag || (linkContext.LinkInlineTagInfo == LinkInlineTagInfo.NoTag && linkInlineExportInfo.LinkNumber > -1))
+            if (linkContext.LinkInlineTagInfo == LinkInlineTagInfo.FoundOpeningLinkInlineTag || (linkContext.LinkInlineTagInfo == LinkInlineTagInfo.None && linkInlineExportInfo.LinkNumber > -1))
             {
                 if (linkContext.LinkInlineTagInfo == LinkInlineTagInfo.FoundOpeningLinkInlineTag)
                 {
@@ -241,7 +239,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
                 case SectionTag.Types.Close:
                     linkContext.FoundClosingInlineTag();
                     break;
-                case SectionTag.Types.Standalone:
+                case SectionTag.Types.Empty:
                     SetLinkAttributes(iTag.Attributes, linkContext);
                     linkContext.FoundLinkReferenceDefinitionTag();
                     break;

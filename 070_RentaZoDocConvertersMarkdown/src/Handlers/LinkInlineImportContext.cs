@@ -1,5 +1,6 @@
+using System.Collections.Generic;
 using Markdig.Syntax;
-using RentaZo.DocConverters.Markdown.Import;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.Markdown.Preview;
 
 namespace RentaZo.DocConverters.Markdown.Handlers
@@ -9,6 +10,13 @@ namespace RentaZo.DocConverters.Markdown.Handlers
     /// </summary>
     internal class LinkInlineImportContext : HandlerImportContextBase
     {
+        public LinkInlineImportContext(SectionText sectionText, List<SectionAttribute> sectionAttributes, FormattingInformation formattingInformation,
+            bool interpretFormattingAsInlineTag, PreviewCreator previewCreator, int linkInlineTagIdNumber)
+            : base(sectionText, sectionAttributes, formattingInformation, interpretFormattingAsInlineTag, previewCreator, null)
+        {
+            LinkInlineTagIdNumber = linkInlineTagIdNumber;
+        }
+
         public int LinkInlineTagIdNumber { get; }
     }
 
@@ -18,6 +26,14 @@ namespace RentaZo.DocConverters.Markdown.Handlers
     /// </summary>
     internal class LinkReferenceDefinitionImportContext : HandlerImportContextBase
     {
+        public LinkReferenceDefinitionImportContext(SectionText sectionText, List<SectionAttribute> sectionAttributes, ImportContext importContext,
+            Dictionary<int, int> lineCountBelongingToOnePartLabel, int linkInlineTagIdNumber)
+            : base(sectionText, sectionAttributes, null, false, importContext.PreviewCreator, lineCountBelongingToOnePartLabel)
+        {
+            ImportContext = importContext;
+            LinkInlineTagIdNumber = linkInlineTagIdNumber;
+        }
+
         public ImportContext ImportContext { get; }
         public int LinkInlineTagIdNumber { get; }
     }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Markdig.Syntax.Inlines;
 using RentaZo.Common;
-using RentaZo.DocConverters.Markdown.Export;
-using RentaZo.DocConverters.Markdown.Import;
 
 namespace RentaZo.DocConverters.Markdown.Handlers
 {

@@ -7,8 +7,6 @@ using Markdig.Extensions.TaskLists;
 using Markdig.Helpers;
 using Markdig.Syntax.Inlines;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverters.Markdown.Export;
-using RentaZo.DocConverters.Markdown.Import;
 
 namespace RentaZo.DocConverters.Markdown.Handlers
 {
@@ -227,7 +225,7 @@ namespace RentaZo.DocConverters.Markdown.Handlers
         private static void HandleTab(LiteralInlineImportContext literalInlineImportContext)
         {
             // Using non escaped content "\t", since this isn't something we want to be translated. Making it so it addes it formatting is also not something we want to do (= LineBreakTab)
-            FormattingHandler.AppendSectionTagToSectionText(literalInlineImportContext.SectionText, literalInlineImportContext.FormattingInformation, literalInlineImportContext.InterpretFormattingAsInlineTag, SectionTagFactory.CreateSectionTag("\t", SectionTag.Types.Standalone, false, true, "", ""), literalInlineImportContext.ImportContext.PreviewCreator);
+            FormattingHandler.AppendSectionTagToSectionText(literalInlineImportContext.SectionText, literalInlineImportContext.FormattingInformation, literalInlineImportContext.InterpretFormattingAsInlineTag, SectionTagFactory.CreateSectionTag("\t", SectionTag.Types.Empty, false, true, "", ""), literalInlineImportContext.ImportContext.PreviewCreator);
         }
         #endregion
 

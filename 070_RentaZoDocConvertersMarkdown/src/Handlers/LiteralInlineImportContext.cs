@@ -1,5 +1,5 @@
-using RentaZo.DocConverters.Markdown.Export;
-using RentaZo.DocConverters.Markdown.Import;
+using System.Collections.Generic;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.Markdown.Preview;
 
 namespace RentaZo.DocConverters.Markdown.Handlers
@@ -10,6 +10,16 @@ namespace RentaZo.DocConverters.Markdown.Handlers
     /// </summary>
     internal class LiteralInlineImportContext : HandlerImportContextBase
     {
+        public LiteralInlineImportContext(SectionText sectionText, ImportContext importContext, FormattingInformation formattingInformation,
+            MarkdownConfiguration configuration, bool isInSetextHeading, int lineBreakInlineTagIdNumber, Dictionary<int, int> lineCountBelongingToOnePartLabel)
+            : base(sectionText, null, formattingInformation, configuration.InterpretFormattingAsInlineTag, importContext.PreviewCreator, lineCountBelongingToOnePartLabel)
+        {
+            ImportContext = importContext;
+            Configuration = configuration;
+            IsInSetextHeading = isInSetextHeading;
+            LineBreakInlineTagIdNumber = lineBreakInlineTagIdNumber;
+        }
+
         /// <summary>
         /// Needed so tab tags can use its preview creator.
         /// </summary>

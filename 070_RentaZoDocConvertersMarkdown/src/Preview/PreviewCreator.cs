@@ -83,7 +83,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// <param name="previewFolderPath">the directory where the preview files will be stored in</param>
         public PreviewCreator(string previewFolderPath)
         {
-            PreviewState = PreviewState.Inconclusive;
+            PreviewState = PreviewState.Succeeded;
             ITagPreviewInfos = new Dictionary<string, ExITagPreviewInfo>();
             previewStorageDir = previewFolderPath;
             fileSystem = DocConverterFileSystem.Default;
@@ -127,7 +127,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         {
             // Once the preview is denied, later steps do nothing, so one failure turns off the
             // whole preview instead of leaving a half-built one.
-            if(this.PreviewState == PreviewState.Denied)
+            if(this.PreviewState == PreviewState.Failed)
             {
                 return;
             }
@@ -139,7 +139,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             {
                 // A failure while copying images denies the preview instead of failing the
                 // conversion.
-                this.PreviewState = PreviewState.Denied;
+                this.PreviewState = PreviewState.Failed;
             }
         }
 
@@ -148,7 +148,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// </summary>
         public void CreateHtmlPreview()
         {
-            if(this.PreviewState == PreviewState.Denied)
+            if(this.PreviewState == PreviewState.Failed)
             {
                 return;
             }
@@ -191,7 +191,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// <param name="leafBlock">Markdig.Syntax.LeafBlock object</param>
         public void InsertHtmlTag(LeafBlock leafBlock, bool isStarting = true, string className = "")
         {
-            if(this.PreviewState == PreviewState.Denied)
+            if(this.PreviewState == PreviewState.Failed)
             {
                 return;
             }
@@ -233,7 +233,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             }
             catch (Exception)
             {
-                this.PreviewState = PreviewState.Denied;
+                this.PreviewState = PreviewState.Failed;
             }
         }
 
@@ -243,7 +243,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// <param name="containerBlock">Markdig.Syntax.ContainerBlock object</param>
         public void InsertHtmlTag(ContainerBlock containerBlock, bool isStarting = true)
         {
-            if(this.PreviewState == PreviewState.Denied)
+            if(this.PreviewState == PreviewState.Failed)
             {
                 return;
             }
@@ -278,7 +278,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             }
             catch (Exception)
             {
-                this.PreviewState = PreviewState.Denied;
+                this.PreviewState = PreviewState.Failed;
             }
         }
 
@@ -288,7 +288,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// <param name="labelNumber">Number to insert</param>
         public void InsertLabel(int labelNumber)
         {
-            if(this.PreviewState != PreviewState.Denied)
+            if(this.PreviewState != PreviewState.Failed)
             {
                 // The label number appears twice, in the data attribute and in the visible text,
                 // for example 7 gives data-labIdx="7" and the text LAB7.
@@ -301,7 +301,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// </summary>
         public void InsertHtmlNewline()
         {
-            if(this.PreviewState != PreviewState.Denied)
+            if(this.PreviewState != PreviewState.Failed)
             {
                 this.CurrentBuildingHtmlPart.Append("</br>");
             }
@@ -309,7 +309,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
 
         public void InsertValueWithNewline(string value)
         {
-            if(this.PreviewState != PreviewState.Denied)
+            if(this.PreviewState != PreviewState.Failed)
             {
                 this.CurrentBuildingHtmlPart.Append(value);
                 this.InsertNewline();
@@ -318,7 +318,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
 
         public void InsertValueWithNewline(char[] value)
         {
-            if (this.PreviewState != PreviewState.Denied)
+            if (this.PreviewState != PreviewState.Failed)
             {
                 this.CurrentBuildingHtmlPart.Append(value);
                 this.InsertNewline();
@@ -330,7 +330,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// </summary>
         public void InsertNewline()
         {
-            if (this.PreviewState != PreviewState.Denied)
+            if (this.PreviewState != PreviewState.Failed)
             {
                 this.CurrentBuildingHtmlPart.AppendLine();
             }
@@ -341,7 +341,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// </summary>
         public void AddMarkdownInlineTagPreviewInfo(SectionTag sectionTag, bool lineBreakIsHard = false)
         {
-            if(this.PreviewState == PreviewState.Denied)
+            if(this.PreviewState == PreviewState.Failed)
             {
                 return;
             }
@@ -380,7 +380,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             }
             catch (Exception)
             {
-                this.PreviewState = PreviewState.Denied;
+                this.PreviewState = PreviewState.Failed;
             }
         }
 
@@ -389,7 +389,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// </summary>
         public void AddFencedCodeBlockLinesToPreview(FencedCodeBlock fencedCodeBlock, string infoString)
         {
-            if(this.PreviewState == PreviewState.Denied)
+            if(this.PreviewState == PreviewState.Failed)
             {
                 return;
             }
@@ -408,7 +408,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             }
             catch (Exception)
             {
-                this.PreviewState = PreviewState.Denied;
+                this.PreviewState = PreviewState.Failed;
             }
         }
 
@@ -417,7 +417,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         /// </summary>
         public void AddHtmlBlockLinesToPreview(HtmlBlock htmlBlock)
         {
-            if(this.PreviewState == PreviewState.Denied)
+            if(this.PreviewState == PreviewState.Failed)
             {
                 return;
             }
@@ -435,7 +435,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             }
             catch (Exception)
             {
-                this.PreviewState = PreviewState.Denied;
+                this.PreviewState = PreviewState.Failed;
             }
         }
 
@@ -594,7 +594,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             // throws and denies the preview.
             string value = sectionTag.Attributes[0].Value;
             var exAttrs = new List<ExAttr>(1) { new ExAttr() { Name = "val", Value = value, TextHolderSegment = -1 } };
-            string tagMark = sectionTag.TagType == SectionTag.Types.Ending ? "/" : "";
+            string tagMark = sectionTag.TagType == SectionTag.Types.Close ? "/" : "";
             string HtmlValue = value switch
             {
                 "**" or "__" => $"<{tagMark}strong>",
@@ -613,7 +613,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
         {
             string value = sectionTag.Attributes[0].Value;
             var exAttrs = new List<ExAttr>(1) { new ExAttr() { Name = "val", Value = value, TextHolderSegment = -1 } };
-            string tagMark = sectionTag.TagType == SectionTag.Types.Ending ? "/" : "";
+            string tagMark = sectionTag.TagType == SectionTag.Types.Close ? "/" : "";
             string HtmlValue = value switch
             {
                 "~~" => $"<{tagMark}del>",
@@ -647,7 +647,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             string isReferencedLink = sectionTag.Attributes.Find(x => x.Name == "isReferencedLink")?.Value;
             switch (sectionTag.TagType)
             {
-                case SectionTag.Types.Starting:
+                case SectionTag.Types.Open:
                     string url = sectionTag.Attributes.Find(x => x.Name == "url")?.Value;
                     string title = sectionTag.Attributes.Find(x => x.Name == "title")?.Value;
                     // Boolean.Parse throws on any value other than true or false, which denies the
@@ -680,7 +680,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
                         this.HandleLinkedImageResources(url);
                     }
                     break;
-                case SectionTag.Types.Ending:
+                case SectionTag.Types.Close:
                     if (isImage == null || !Boolean.Parse(isImage))
                     {
                         HtmlValue = $"</a>";
@@ -706,7 +706,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
             var imgTag = new RentaZoXmlITag
             {
                 Name = "img",
-                Type = RentaZoXmlITagType.Single,
+                Type = RentaZoXmlITagType.OpenClose,
                 Attributes =
                         [
                             new RentaZoXmlAttr { Name = "src", Value = url }
@@ -924,7 +924,7 @@ namespace RentaZo.DocConverters.Markdown.Preview
 
         private void InsertThematicBreakBlockTag()
         {
-            if(this.PreviewState != PreviewState.Denied)
+            if(this.PreviewState != PreviewState.Failed)
             {
                 this.CurrentBuildingHtmlPart.Append("<hr/>");
             }

@@ -52,7 +52,8 @@ namespace RentaZo.Common.AsyncWorkUnit
         /// <summary>
         /// Rendszergazda számára diagnosztikai információ
         /// </summary>
-        public abstract PersistentWorkUnitDiagnosticInfo GetDiagnosticInfo();
+        /// (Not abstract: the older work units, 147's TransPDF ones, give the common information only.)
+        public virtual PersistentWorkUnitDiagnosticInfo GetDiagnosticInfo() => new PersistentWorkUnitDiagnosticInfo(this);
         #endregion
 
         /// <summary>

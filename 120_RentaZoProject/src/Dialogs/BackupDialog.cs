@@ -8,6 +8,7 @@ using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Utils.Gui;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs
 {

@@ -11,7 +11,6 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.ToolStripGUI;
 using RentaZo.TranslationEnvironment;
 using Bridarix.Utils;
 using RentaZo.Application;
@@ -22,10 +21,7 @@ using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Project.LogicAndData.RecycleBin;
-using RentaZo.Common.Exception;
 using System.Linq;
-using RentaZo.Controls.Progress;
-using RentaZo.Common.Exception.Recognizer;
 using RentaZo.Common.Model;
 
 namespace RentaZo.Project.LogicAndData

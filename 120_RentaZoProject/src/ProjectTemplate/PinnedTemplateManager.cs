@@ -17,10 +17,8 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Editor;
 using RentaZo.Controls.ResFx;
 using RentaZo.Controls.Ribbon;
-using RentaZo.Controls.Ribbon.ResFx;
 
 #endregion
 

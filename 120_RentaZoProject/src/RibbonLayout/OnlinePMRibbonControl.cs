@@ -261,17 +261,17 @@ namespace RentaZo.Project.RibbonLayout
 			RibbonPageGroup pgResource = ribbonBuilder.AddRibbonPageGroup(page, "rpgLiveDocs");
 			// The same resource commands are reused on several tabs, so each button gets a fixed,
 			// tab-specific name. Without it, names would collide between tabs.
-			ribbonBuilder.AddButtonWithFixedName(pgResource, Controls.ResFx.HeavyResourceCommands.UseNew, "r_RDUseNew", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, Controls.ResFx.HeavyResourceCommands.RegisterLocal, "r_RDRegisterLocal", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, Controls.ResFx.ResourceCommands.Properties, "r_RDProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, Controls.ResFx.ResourceCommands.Delete, "r_RDDelete", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, Controls.ResFx.ResourceCommands.Migrate, "r_RDMigrate", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, Controls.ResFx.ResourceCommands.Export, "r_RDExport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_RDUseNew", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.HeavyResourceCommands.RegisterLocal, "r_RDRegisterLocal", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_RDProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_RDDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Migrate, "r_RDMigrate", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_RDExport", true);
 
 			RibbonPageGroup pgProject = ribbonBuilder.AddRibbonPageGroup(page, "rpgLiveDocsProject");
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.ResourceCommands.ProjectUse, "r_RDProjectUse", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.ResourceCommands.ProjectRemove, "r_RDProjectRemove", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.HeavyResourceCommands.Settings, "r_RDSettings", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectUse, "r_RDProjectUse", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectRemove, "r_RDProjectRemove", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.Settings, "r_RDSettings", true);
 
 			RibbonPageGroup pgNewContent = ribbonBuilder.AddRibbonPageGroup(page, "rpgLiveDocsNewContent");
 			ribbonBuilder.AddButton(pgNewContent, RentaZo.ApplicationFramework.AppCommands.CorpusImportDocument, true);
@@ -298,21 +298,21 @@ namespace RentaZo.Project.RibbonLayout
 			RibbonPage page = ribbonBuilder.AddRibbonPage("rpTB");
 
 			RibbonPageGroup pgTB = ribbonBuilder.AddRibbonPageGroup(page, "rpgTBTB");
-			ribbonBuilder.AddButtonWithFixedName(pgTB, Controls.ResFx.HeavyResourceCommands.UseNew, "r_TBResNew", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTB, Controls.ResFx.ResourceCommands.Properties, "r_TBResProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTB, Controls.ResFx.ResourceCommands.Delete, "r_TBResDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_TBResNew", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_TBResProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_TBResDelete", true);
 
 			RibbonPageGroup pgProject = ribbonBuilder.AddRibbonPageGroup(page, "rpgTBProject");
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.ResourceCommands.ProjectUse, "r_TBResUseInProject", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.ResourceCommands.ProjectRemove, "r_TBResRemoveFromProject", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.HeavyResourceCommands.SetPrimary, "r_TBResSetPrimary", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.HeavyResourceCommands.MoveUpRanking, "r_TBResMoveUpRanking", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.HeavyResourceCommands.MoveDownRanking, "r_TBResMoveDownRanking", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectUse, "r_TBResUseInProject", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectRemove, "r_TBResRemoveFromProject", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.SetPrimary, "r_TBResSetPrimary", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.MoveUpRanking, "r_TBResMoveUpRanking", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.MoveDownRanking, "r_TBResMoveDownRanking", true);
 
 			RibbonPageGroup pgTerminology = ribbonBuilder.AddRibbonPageGroup(page, "rpgTBTerminology");
-			ribbonBuilder.AddButtonWithFixedName(pgTerminology, Controls.ResFx.ResourceCommands.Edit, "r_TBResEdit", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTerminology, Controls.ResFx.ResourceCommands.Import, "r_TBResImport", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTerminology, Controls.ResFx.ResourceCommands.Export, "r_TBResExport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Controls.ResFx.ResourceCommands.Edit, "r_TBResEdit", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Controls.ResFx.ResourceCommands.Import, "r_TBResImport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_TBResExport", true);
 		}
 
 		private void createTMTab()
@@ -320,22 +320,22 @@ namespace RentaZo.Project.RibbonLayout
 			RibbonPage page = ribbonBuilder.AddRibbonPage("rpTM");
 
 			RibbonPageGroup pgTM = ribbonBuilder.AddRibbonPageGroup(page, "rpgTMTM");
-			ribbonBuilder.AddButtonWithFixedName(pgTM, Controls.ResFx.HeavyResourceCommands.UseNew, "r_TMResNew", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTM, Controls.ResFx.HeavyResourceCommands.Clone, "r_TMResClone", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTM, Controls.ResFx.ResourceCommands.Properties, "r_TMResProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTM, Controls.ResFx.ResourceCommands.Delete, "r_TMResDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_TMResNew", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.HeavyResourceCommands.Clone, "r_TMResClone", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_TMResProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_TMResDelete", true);
 
 			RibbonPageGroup pgProject = ribbonBuilder.AddRibbonPageGroup(page, "rpgTMProject");
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.ResourceCommands.ProjectUse, "r_TMResProjectUse", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.ResourceCommands.ProjectRemove, "r_TMResProjectRemove", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.HeavyResourceCommands.Settings, "r_TMResSettings", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.HeavyResourceCommands.SetPrimary, "r_TMResSetPrimary", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, Controls.ResFx.HeavyResourceCommands.SetMaster, "r_TMResSetMaster", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectUse, "r_TMResProjectUse", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectRemove, "r_TMResProjectRemove", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.Settings, "r_TMResSettings", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.SetPrimary, "r_TMResSetPrimary", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.SetMaster, "r_TMResSetMaster", true);
 
 			RibbonPageGroup pgTranslation = ribbonBuilder.AddRibbonPageGroup(page, "rpgTMTranslation");
-			ribbonBuilder.AddButtonWithFixedName(pgTranslation, Controls.ResFx.ResourceCommands.Edit, "r_TMResEdit", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTranslation, Controls.ResFx.ResourceCommands.Import, "r_TMResImport", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTranslation, Controls.ResFx.ResourceCommands.Export, "r_TMResExport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Controls.ResFx.ResourceCommands.Edit, "r_TMResEdit", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Controls.ResFx.ResourceCommands.Import, "r_TMResImport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_TMResExport", true);
 		}
 
 		private void createMuseTab()
@@ -343,14 +343,14 @@ namespace RentaZo.Project.RibbonLayout
 			RibbonPage page = ribbonBuilder.AddRibbonPage("rpMuses");
 
 			RibbonPageGroup pgMuse = ribbonBuilder.AddRibbonPageGroup(page, "rpgMusesMuse");
-			ribbonBuilder.AddButtonWithFixedName(pgMuse, Controls.ResFx.HeavyResourceCommands.UseNew, "r_MuseUseNew", true);
-			ribbonBuilder.AddButtonWithFixedName(pgMuse, Controls.ResFx.ResourceCommands.Properties, "r_MuseProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgMuse, Controls.ResFx.ResourceCommands.Delete, "r_MuseDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_MuseUseNew", true);
+			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_MuseProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_MuseDelete", true);
 
 			RibbonPageGroup pgContent = ribbonBuilder.AddRibbonPageGroup(page, "rpgMusesContent");
-			ribbonBuilder.AddButtonWithFixedName(pgContent, Controls.ResFx.ResourceCommands.Import, "r_MuseImport", true);
-			ribbonBuilder.AddButtonWithFixedName(pgContent, Controls.ResFx.ResourceCommands.Export, "r_MuseExport", true);
-			ribbonBuilder.AddButton(pgContent, Controls.ResFx.HeavyResourceCommands.ReTrainMuse, true);
+			ribbonBuilder.AddButtonWithFixedName(pgContent, RentaZo.Controls.ResFx.ResourceCommands.Import, "r_MuseImport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgContent, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_MuseExport", true);
+			ribbonBuilder.AddButton(pgContent, RentaZo.Controls.ResFx.HeavyResourceCommands.ReTrainMuse, true);
 		}
 
 		/// <summary>

@@ -5,7 +5,6 @@ using DevExpress.XtraBars.Ribbon.ViewInfo;
 using RentaZo.Controls;
 using DevExpress.XtraBars.ViewInfo;
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.Commands;
 using System.Windows.Forms;
 
 namespace RentaZo.Project.RibbonLayout

@@ -8,6 +8,7 @@ using RentaZo.Controls.Application.UserSettings;
 
 using RentaZo.ApplicationFramework;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraBars.ViewInfo;

@@ -10,6 +10,7 @@ using DevExpress.XtraBars.Ribbon.Gallery;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.ApplicationFramework;
 using RentaZo.ApplicationFramework.Images;
 using RentaZo.Common;

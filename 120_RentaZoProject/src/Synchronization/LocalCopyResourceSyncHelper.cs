@@ -8,7 +8,7 @@ using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls.ResFx;
 using RentaZo.Muse.Common;
-using RentaZo.Muse.GUI.ProjectMuseCollection;
+using static RentaZo.Muse.GUI.ProjectMuseCollection;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ProjectSync;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Bridarix.Utils.Utils;
 using RentaZo.Common;
-using RentaZo.Common.RowFilterOptions;
+using static RentaZo.Common.RowFilterOptions;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.CoreStructures;

@@ -21,7 +21,7 @@ namespace RentaZo.TranslationMemory.GUI.Testability
             var tmInfo = tmOperationsWrapper.GetInfoFromEngineBasedOnDir(ofd.GetDirectoryName(), true);
             try
             {
-                TMFunctions.RegisterLocal(TMGlobalInfo.CreateFromTMInfo(tmInfo));
+                TMFunctions.RegisterLocal(TMGlobalInfo.CreateFromTMInfo(tmInfo, TMType.Local, ""));
             }
             catch (ResouceAlreadyExistsException resEx)
             {

@@ -47,5 +47,13 @@ namespace RentaZo.Controls
         public static RentaZo.Common.ResFx.IServerResourceManager GetServerServerResourceManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Common.ResFx.IServerResourceManager>(serverUrl, guiBehavior);
 
         public static IServerTermbaseDirectEditManager GetServerTermbaseDirectEditManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTermbaseDirectEditManager>(serverUrl, guiBehavior);
+
+        public static RentaZo.Networking.Common.Security.ISecurityManager GetSecurityManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.Security.ISecurityManager>(serverUrl, guiBehavior);
+
+        public static RentaZo.Networking.Common.ServerConfig.IServerMainConfigManager GetServerMainConfigManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => factory.GetRemoteObject<RentaZo.Networking.Common.ServerConfig.IServerMainConfigManager>(serverUrl, RentaZo.Security.Client.RemotingObjectFactory.ServerConfigManagerServerObjectName, guiBehavior);
+
+        public static RentaZo.Networking.Common.Sso.ISsoManager GetSsoManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.Sso.ISsoManager>(serverUrl, guiBehavior);
+
+        public static RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager GetServerResourceAuditLogManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager>(serverUrl, guiBehavior);
     }
 }

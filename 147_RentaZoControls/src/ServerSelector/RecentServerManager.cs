@@ -30,7 +30,7 @@ namespace RentaZo.Controls.ServerSelector {
 		}
 
 		public List<string> GetServerList( ServerSelectorConfig config ) {
-			Edition currEdition = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.rentaZo ) );
+			Edition currEdition = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.prRentaZo ) );
 			// No edition, or any edition below Professional, counts as free.
 			bool isNowFreeEdition = (currEdition == null) || (currEdition.EditionType < Activator.Common.Edition.EditionTypes.Professional);
 			var servers = new List<string>();

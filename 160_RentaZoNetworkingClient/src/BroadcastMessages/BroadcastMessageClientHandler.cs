@@ -15,6 +15,7 @@ using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Security;
 using RentaZo.Security.Client;
+using RemotingObjectFactory = RentaZo.Controls.RemotingObjectFactory;
 using RentaZo.Security.Client.WCF;
 
 namespace RentaZo.Networking.Client.BroadcastMessages

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Reflection;
 using System.Threading;
 using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using System.Globalization;
 using RentaZo.Networking.Common.ServerConfig;
 using RentaZo.Controls;

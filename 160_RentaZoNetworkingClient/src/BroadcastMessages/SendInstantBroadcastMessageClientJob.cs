@@ -3,7 +3,6 @@ using RentaZo.Controls.Job;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Networking.Common.BroadcastMessages;
-using RentaZo.Networking.Common.Session;
 using System;
 using System.Text;
 using System.Windows.Forms;

@@ -1,5 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
+using RentaZo.Controls;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Utils.Gui;
@@ -45,7 +46,7 @@ namespace RentaZo.Networking.Client.DefaultResources
         /// </summary>
         internal void CreateContent(CreateDefaultResourcesControlDlgt createDefaultResourcesControl, string serverUrl)
         {
-            defaultResourcesControl = createDefaultResourcesControl(DefaultResourcesMode.General, serverUrl);
+            defaultResourcesControl = createDefaultResourcesControl(DefaultResourcesMode.ServerDefaultResources, serverUrl);
             Controls.Add(defaultResourcesControl);
             defaultResourcesControl.Dock = DockStyle.Fill;
             defaultResourcesControl.OnInit();

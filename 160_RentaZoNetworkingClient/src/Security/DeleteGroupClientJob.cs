@@ -4,7 +4,6 @@ using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.JobDialog;
 using RentaZo.Networking.Common.Security;
 using System;
 using System.Text;

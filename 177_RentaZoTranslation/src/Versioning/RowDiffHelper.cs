@@ -25,7 +25,7 @@ namespace RentaZo.Translation.Versioning
             {
                 // In permissive mode the last argument is false, which is assumed to relax the tag
                 // comparison.
-                if (InlineTag.Equals(tl1[i], tl2[i], permissiveTagCompare == false) == false)
+                if (InlineTag.Equals(tl1[i], tl2[i], permissiveTagCompare ? InlineTag.AttributeComparisonLevel.NoComparison : InlineTag.AttributeComparisonLevel.NameValueLocationComparison) == false)
                     return false;
             }
             return true;

@@ -65,7 +65,7 @@ namespace RentaZo.DocConverters.PPTX
 
 				// With no interactive session PowerPoint is never started, and the result is
 				// simply "not capable".
-				if (AppDefines.RunningInNonInteractiveEnvironment)
+				if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
 				{
 					PPTXCapabilityDetemined = true;
 					PPTXCapable = false;

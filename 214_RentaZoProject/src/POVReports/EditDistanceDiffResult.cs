@@ -711,6 +711,12 @@ namespace RentaZo.Project.POVReports {
 		[OptionalField]
 		public readonly CustomVersionsToCompare CustomVersionsToCompare;
 
+		/// <summary>The values of DistanceMeasurement (in no first-commit file; EditDistanceReports compares with it).</summary>
+		public static class EditDistanceMode
+		{
+			public const short Character = RentaZo.CoreStructures.Statistics.DistanceMeasurementModes.Levenshtein;
+		}
+
 		/// <summary>
 		/// distMeasure and vers are passed to the base class as well as stored here. The two
 		/// optional flags go to the base class only.

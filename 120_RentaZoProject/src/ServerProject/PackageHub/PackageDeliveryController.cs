@@ -4,7 +4,7 @@ using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.RemotingObjectFactory;
+using static RentaZo.Controls.RemotingObjectFactory;
 using RentaZo.Controls.Utils;
 using RentaZo.Networking.Common.PackageHub;
 using RentaZo.Controls.Application.UserSettings;

@@ -6,7 +6,7 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.RemotingObjectFactory;
+using static RentaZo.Controls.RemotingObjectFactory;
 using RentaZo.Controls.Utils;
 using RentaZo.DocConverterFramework;
 using RentaZo.Networking.Common.ServerProject;

@@ -8,7 +8,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.CommonControls;
 using RentaZo.CoreStructures;
 using RentaZo.Project.Dialogs.LanguageTerminal.Finances;
-using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.TranslationEnvironment.Common;
 
 namespace RentaZo.Project.TabDocuments.Finances

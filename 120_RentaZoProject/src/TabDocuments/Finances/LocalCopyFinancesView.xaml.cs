@@ -1,5 +1,4 @@
 using RentaZo.Controls;
-using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.Project.POVReports;
 using System;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ using RentaZo.Networking.Common.HeavyResources.Muse.Mappers;
 using RentaZo.Networking.Common.HeavyResources.Muse.Models;
 using ProtoBuf;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Exceptions;
+using RentaZo.Common.Remoting;
 using System.Diagnostics.CodeAnalysis;
 
 namespace RentaZo.Muse
@@ -201,7 +201,7 @@ namespace RentaZo.Muse
         {
             // The out value reports whether the resource was actually disposed and unregistered.
             // It is returned as the result rather than discarded.
-            GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe( museGuid, HeavyResourceTypes.MUSE, out bool dummy );
+            GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe( museGuid, HeavyResourceTypes.Muse, out bool dummy );
             return dummy; // false is very interesting, it tells the caller that it is all rooted somehow and cannot be disposed (and removed, which it couldn't do anyway without being disposed)
         }
     }

@@ -6,7 +6,6 @@ using System.Linq;
 using RentaZo.ClientBackup.Logic.Backup;
 using RentaZo.ClientBackup.Logic.Common.Models;
 using RentaZo.ClientBackup.Logic.Common.Registries;
-using EnumerableExtensions = RentaZo.Utils.Gui.EnumerableExtensions;
 
 namespace RentaZo.ClientBackup.Wizard.Backup.BackupScopes
 {

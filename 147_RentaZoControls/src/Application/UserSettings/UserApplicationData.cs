@@ -47,6 +47,8 @@ namespace RentaZo.Controls.Application.UserSettings
 		public int TransitMTTMPenalty { get; set; }  = 10;
 		public bool FirstLaunchAfterUpdate { get; set; }  = true;
 		public bool ShowFirstAcceptWarningMessage { get; set; }  = true;
+		/// <summary> Font size of the read-only rich text boxes (DisabledRichTextBox); read-only, so not stored. </summary>
+		public float RTBFontSize => System.Windows.Forms.Control.DefaultFont.Size;
 
 		private static UserApplicationData instance;
 		private static readonly object syncRoot = new object();

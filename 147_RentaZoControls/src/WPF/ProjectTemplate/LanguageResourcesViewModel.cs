@@ -112,7 +112,7 @@ namespace RentaZo.Controls.WPF.ProjectTemplate
         /// </summary>
         private void onResourceSelectedStateChanged(Guid resourceId, Boolean isSelected)
         {
-            if (selectionMode == ResourceSelectorSelectionMode.Single)
+            if (selectionMode != ResourceSelectorSelectionMode.ZeroOrMore)
             {
                 if (isSelected)
                 {

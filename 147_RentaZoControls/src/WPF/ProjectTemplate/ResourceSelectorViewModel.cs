@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Command;
-using RentaZo.Common.WCFCommunication.Model;
-using RentaZo.Common.WCFCommunication.ProjectTemplate.Site;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Languages;
 

@@ -1,6 +1,5 @@
 using System;
 using GalaSoft.MvvmLight.Command;
-using RentaZo.Common.WCFCommunication.ProjectTemplate.Site;
 using RentaZo.Controls.WPF.Common;
 
 namespace RentaZo.Controls.WPF.ProjectTemplate

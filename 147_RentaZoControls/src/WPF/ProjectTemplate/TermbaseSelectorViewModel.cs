@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using RentaZo.Common;
-using RentaZo.Common.WCFCommunication.ProjectTemplate;
-using RentaZo.Common.WCFCommunication.ProjectTemplate.Site;
 using RentaZo.Controls.WPF.Common;
 
 namespace RentaZo.Controls.WPF.ProjectTemplate

@@ -23,6 +23,9 @@ using RentaZo.Common.ResFx;
 using RentaZo.Controls.ResFx;
 using RentaZo.Controls.Utils;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+using RentaZo.Common.Job;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.Common.Mediation.Indexing;
 using RentaZo.ReferenceDocuments.GUI.CorpusManager;
@@ -691,7 +694,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
                     },
                     ResourceOwnershipLevel.GloballyShared,
                     ResourceDisposalConditions.ConditionForHeavyResources,
-                    HeavyResourceTypes.CorpusRD);
+                    HeavyResourceTypes.Corpus);
 
             // Removing the handler before adding it keeps exactly one subscription, however many
             // times the same shared corpus object is fetched.
@@ -718,7 +721,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 
         public static bool TryToUnloadCorpus(Guid corpusGuid)
         {
-            GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(corpusGuid, HeavyResourceTypes.CorpusRD, out var unloadedSuccesfully);
+            GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(corpusGuid, HeavyResourceTypes.Corpus, out var unloadedSuccesfully);
             return unloadedSuccesfully;
         }
 
@@ -1313,7 +1316,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 
             public IDocumentStorageService GetDocumentStorageService(RefDocInfo rdi)
             {
-                if (rdi.DocType == RefDocType.BinaryDocument)
+                if (rdi.DocType == RefDocType.Binary)
                 {
                     throw new InvalidOperationException("Reference document is a binarydocument; storage service not available.");
                 }
@@ -1932,7 +1935,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 
             public IDocumentStorageService GetDocumentStorageService(RefDocInfo rdi)
             {
-                if (rdi.DocType == RefDocType.BinaryDocument)
+                if (rdi.DocType == RefDocType.Binary)
                 {
                     throw new InvalidOperationException("Reference document is a binarydocument; storage service not available.");
                 }
@@ -1968,7 +1971,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
                         throw new ArgumentNullException();
                     }
 
-                    if (rdi.DocType != RefDocType.BinaryDocument)
+                    if (rdi.DocType != RefDocType.Binary)
                     {
                         throw new ArgumentException("Binary reference document expected.");
                     }
@@ -1995,7 +1998,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
                         throw new ArgumentNullException();
                     }
 
-                    if (rdi.DocType == RefDocType.BinaryDocument)
+                    if (rdi.DocType == RefDocType.Binary)
                     {
                         throw new ArgumentException("Non-binary reference document expected.");
                     }
@@ -2063,7 +2066,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
                             return;
                         }
 
-                        if (rdi.DocType == RefDocType.BinaryDocument)
+                        if (rdi.DocType == RefDocType.Binary)
                         {
                             this.binaryFilePath = fileOnDisk;
                             this.documentRows = null;

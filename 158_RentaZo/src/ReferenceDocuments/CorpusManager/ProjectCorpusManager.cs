@@ -10,7 +10,7 @@ using RentaZo.CoreStructures;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Security;
 using RentaZo.Security.Client;
-using RentaZo.Security.CorpusPCR;
+using static RentaZo.Security.CorpusPCR;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Common.Application;
 using RentaZo.ReferenceDocuments.Common.Mediation.Documents;

@@ -7,6 +7,7 @@ using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.DocElements.SegmentExpandedFormat;
 using RentaZo.Common;
 using Encoding = System.Text.Encoding;
+using Segment = RentaZo.CoreStructures.Segment;
 
 /*
  * ! -> formatting tag

@@ -87,13 +87,13 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 		private void rbTitleCase_CheckedChanged(object sender, EventArgs e)
 		{
 			this.btnOk.Enabled = true;
-			this.ToggleCase = RentaZo.TranslationEnvironment.CaseType.TitleCase;
+			this.ToggleCase = RentaZo.TranslationEnvironment.CaseType.AllFirstCapital;
 		}
 
 		private void rbSentenceCase_CheckedChanged(object sender, EventArgs e)
 		{
 			this.btnOk.Enabled = true;
-			this.ToggleCase = RentaZo.TranslationEnvironment.CaseType.SentenceCase;
+			this.ToggleCase = RentaZo.TranslationEnvironment.CaseType.FirstCapital;
 		}
 
 		private void rbLowerCase_CheckedChanged(object sender, EventArgs e)

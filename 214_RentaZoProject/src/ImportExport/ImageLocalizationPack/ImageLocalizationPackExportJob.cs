@@ -11,7 +11,7 @@ using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverterFramework.Sdk.DocumentExportInfo;
+using static RentaZo.DocConverterFramework.Sdk.DocumentExportInfo;
 using RentaZo.DocConverterFramework.Sdk.FontSubstitution;
 using RentaZo.Utils.Zip;
 using RentaZo.Translation;

@@ -387,7 +387,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
         /// unchanged. rep.GetTotalRates() must return at most 6 items, or TotalStats[i + 2] goes
         /// past index 7.
         /// </summary>
-        internal void UpdateStatisticsFromCustomMinorResult(POVReports.EditDistanceDiffResults rep)
+        internal void UpdateStatisticsFromCustomMinorResult(Project.POVReports.EditDistanceDiffResults rep)
         {
             TotalStats[(int)CurrentStatus.Segments] = rep.File1.Segments;
             TotalStats[(int)CurrentStatus.Words] = rep.NrOfTargetWordsInLaterVersion;
@@ -503,17 +503,17 @@ namespace RentaZo.Project.LogicAndData.POVReports
         {
             switch (matchType)
             {
-                case (int)POVReports.EditDistanceReport.MatchType.Regular:
+                case (int)Project.POVReports.EditDistanceReport.MatchType.Regular:
                     updateFuzzyInsMatches(matchRate, colIdx, nrOfWords);
                     updateStatistics(matchRate, nrOfWords);
                     break;
 
-                case (int)POVReports.EditDistanceReport.MatchType.XTrans:
+                case (int)Project.POVReports.EditDistanceReport.MatchType.XTrans:
                     XTransStats[colIdx] += nrOfWords;
                     updateStatistics(XTransStats, nrOfWords);
                     break;
 
-                case (int)POVReports.EditDistanceReport.MatchType.MT:
+                case (int)Project.POVReports.EditDistanceReport.MatchType.MT:
                     RateMTStats[colIdx] += nrOfWords;
                     updateStatistics(RateMTStats, nrOfWords);
                     break;

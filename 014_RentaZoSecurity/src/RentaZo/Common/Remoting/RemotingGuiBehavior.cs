@@ -21,6 +21,10 @@ namespace RentaZo.Common.Remoting
         // 147's ClientResourceManager, RemoteLightResourceImporter, RemoteResourceUpdater.
         DefaultGui = Normal,
         Quiet = NoGuiOnError,
-        QueryAuthentication = Normal
+        QueryAuthentication = Normal,
+        // 160's broadcast message poller and LT user merge jobs.
+        Silent = NoGuiOnError,
+        IntegrateAuthentication = Normal,
+        Interactive = Normal
     }
 }

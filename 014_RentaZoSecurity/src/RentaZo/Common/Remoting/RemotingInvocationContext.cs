@@ -30,6 +30,8 @@ public struct RemotingInvocationContext : System.IDisposable {
     TermbaseLengthy = Long,
     TERMBASE_BATCH = Long,
     // 147's ClientResourceManager: whole-resource uploads and downloads.
-    SuperSlow = Long
+    SuperSlow = Long,
+    // 160's SsoSyncClientJob: the sync of the identity provider's groups.
+    Timeout1Hour = Long
   }
 }

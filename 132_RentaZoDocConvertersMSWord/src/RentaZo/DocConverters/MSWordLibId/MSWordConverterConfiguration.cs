@@ -113,7 +113,7 @@ namespace RentaZo.DocConverters.MSWord {
 			excludedStyles.Add("Etw4winExternal");
 			excludedStyles.Add("Itw4winInternal");
 
-			if (AppDefines.RunningInNonInteractiveEnvironment) {
+			if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment) {
 				UseAsposeForConversions = true;
 			}
 
@@ -175,7 +175,7 @@ namespace RentaZo.DocConverters.MSWord {
 				return new List<TagDefinitionElement>();
 			}
 
-			TagDefinitionElement it = new TagDefinitionElement("tw:it", TagDefinitionElement.RequiredType.Mandatory,
+			TagDefinitionElement it = new TagDefinitionElement("tw:it", TagDefinitionElement.RequiredType.Required,
 				new List<TagDefinitionAttribute>(
 					new TagDefinitionAttribute[]{
 						new TagDefinitionAttribute("val", false, true, false, true), //*//id is useless for this, because you cannot put a default

@@ -80,7 +80,7 @@ public class MSExcelFilterConfiguration : DocumentConverterConfigurationBase
     private const string Val_Yes = "yes";
     private const string Val_No = "no";
 
-    public override ChainingInformation ChainingInformation => new ChainingInformation(previousFilterAllowed: true, previousFilterRequired: false, nextFilterAllowed: true, nextFilterRequired: false, chainable: true, isChainedImport: false, isSecondPhaseOfChainedExport: true);
+    public override ChainingInformation ChainingInformation => new ChainingInformation(true, false, true, false, true, false, true);
 
     /// <summary>
     /// Runs before field values are applied. An old serialized object that has no stored import
@@ -105,7 +105,7 @@ public class MSExcelFilterConfiguration : DocumentConverterConfigurationBase
         {
             if (value == MSExcelImportType.XLSX && xlsxconfiguration == null)
             {
-                xlsxconfiguration = new XLSXConverterConfiguration(hasTags: true, hasFormatting: true);
+                xlsxconfiguration = new XLSXConverterConfiguration(true, true);
             }
             this.importType = value;
             switch (this.importType)
@@ -290,9 +290,9 @@ public class MSExcelFilterConfiguration : DocumentConverterConfigurationBase
     /// re-runs the setter on the current value so that the supports* flags match it.
     /// </summary>
     public MSExcelFilterConfiguration()
-        : base(canDetectTargetLanguage: false, isCharacterBasedFilter: true, stripUnusedTranslationUnits: false)
+        : base(false, true, false)
     {
-        if (AppDefines.RunningInNonInteractiveEnvironment)
+        if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
         {
             this.UseAsposeForConversions = true;
             ImportType = MSExcelImportType.XLSX;
@@ -360,7 +360,7 @@ public class MSExcelFilterConfiguration : DocumentConverterConfigurationBase
         {
             if (xlsxconfiguration == null)
             {
-                xlsxconfiguration = new XLSXConverterConfiguration(hasTags: true, hasFormatting: true);
+                xlsxconfiguration = new XLSXConverterConfiguration(true, true);
             }
             using Stream stream2 = new MemoryStream();
             using StreamWriter streamWriter = new StreamWriter(stream2);

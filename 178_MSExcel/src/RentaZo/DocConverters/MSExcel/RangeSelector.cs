@@ -65,7 +65,7 @@ namespace RentaZo.DocConverters.MSExcel
 		{
 			if (disposing)
 			{
-				if (!Bridarix.Utils.AppDefines.RunningInNonInteractiveEnvironment)
+				if (!RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
 				{
 					actWB = null;
 				}

@@ -12,8 +12,8 @@ namespace RentaZo.DocConverters.MSPowerPoint
 
 	public class Buffer
 	{
-		private RentaZo.DocConverterFramework.CharacterBasedConverterBase docConvBase=null;
-		public Buffer(RentaZo.DocConverterFramework.CharacterBasedConverterBase mydocConvBase)
+		private RentaZo.DocConverterFramework.Sdk.CharacterBasedConverterBase docConvBase=null;
+		public Buffer(RentaZo.DocConverterFramework.Sdk.CharacterBasedConverterBase mydocConvBase)
 		{
 			docConvBase = mydocConvBase;
 			myTextBox=null;

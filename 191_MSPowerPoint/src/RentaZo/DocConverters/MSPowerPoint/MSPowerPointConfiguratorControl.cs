@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk.UI;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverters.MSPowerPoint
 {

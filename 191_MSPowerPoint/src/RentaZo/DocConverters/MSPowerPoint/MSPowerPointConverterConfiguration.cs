@@ -51,7 +51,7 @@ public class MSPowerPointConverterConfiguration : DocumentConverterConfiguration
 
 	private const string Att_UseAsposeForConversions = "UseAsposeForConversions";
 
-	public override ChainingInformation ChainingInformation => new ChainingInformation(inputXML: true, outputXML: false, supportsBasicFormatting: true, additionalInputFileUsed: false, segmentationModificationAllowed: true, generalEntitiesInKept: false, superSubScriptAllowed: true);
+	public override ChainingInformation ChainingInformation => new ChainingInformation(true, false, true, false, true, false, true);
 
 	private MSPowerPointConfigurationVersions CurrentVersion => MSPowerPointConfigurationVersions.V1;
 
@@ -114,12 +114,12 @@ public class MSPowerPointConverterConfiguration : DocumentConverterConfiguration
 	}
 
 	public MSPowerPointConverterConfiguration()
-		: base(pseudoTranslationRecommended: false, useLangAttForLookup: true, segmentationRelevant: false)
+		: base(false, true, false)
 	{
 		importtype = MSPowerPointImportType.PPTX;
 		// Without an interactive session the Aspose path is forced on by default. Loaded settings
 		// can still override this.
-		if (AppDefines.RunningInNonInteractiveEnvironment)
+		if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
 		{
 			UseAsposeForConversions = true;
 		}

@@ -22,6 +22,8 @@ namespace RentaZo.ClientBackup.Logic.Common.Models {
             Name = name;
         }
 
+        public static BackupItemId FromGuid(Guid id) => new BackupItemId(id);
+
         public Guid Id { get; set; }
 
         public string Name { get; set; }

@@ -15,6 +15,8 @@ namespace Google.Cloud.Translate.V3
 
         public virtual Task DeleteGlossaryAsync(DeleteGlossaryRequest request) => Task.FromException(Unavailable());
 
+        public virtual Task CreateGlossaryAsync(CreateGlossaryRequest request) => Task.FromException(Unavailable());
+
         private static RpcException Unavailable() =>
             new RpcException(new Status(StatusCode.Unavailable, "The Cloud Translation service is not available in this build."));
     }

@@ -1,0 +1,15 @@
+using System;
+using RentaZo.Common.Application;
+
+namespace RentaZo.ReferenceDocuments.Transport
+{
+    /// <summary>
+    /// What a server-side export of a corpus' documents covers (IServerCorpusManager.BeginExportDocuments).
+    /// </summary>
+    public class ReferenceDocumentsExportOptions
+    {
+        public Guid CorpusGuid;
+        public Guid[] DocumentGuids;
+        public UserApplicationData.CompressionOptions CompressionOption;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace RentaZo.ReferenceDocuments.Transport
+{
+    /// <summary>
+    /// Which corpus a package uploaded to the server is imported into (IServerCorpusManager.BeginImportDocuments).
+    /// </summary>
+    public class ReferenceDocumentsImportOptions
+    {
+        public Guid CorpusGuid;
+        public Guid UploadedDataGuid;
+    }
+}

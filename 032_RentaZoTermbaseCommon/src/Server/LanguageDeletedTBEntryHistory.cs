@@ -1,0 +1,21 @@
+// Missing from the first commit (VersionControlTypes.cs holds only the entry-created/-deleted items): an item of an
+// entry's history. Fields from 167's protobuf registration, constructor from 044's TBEntryHistoryFactory,
+// properties from 032's TBEntryHtmlFormatterBase.
+using System;
+
+namespace RentaZo.Termbase.Common.Server
+{
+    [Serializable]
+    public class LanguageDeletedTBEntryHistory : TBEntryHistoryBase
+    {
+        private string langCode;
+
+        public LanguageDeletedTBEntryHistory(DateTime modified, string modifier, string langCode)
+            : base(modified, modifier)
+        {
+            this.langCode = langCode;
+        }
+
+        public string LangCode => langCode;
+    }
+}

@@ -1,0 +1,5 @@
+namespace RentaZo.Project
+{
+    /// <summary>Checks out the online project that the parameters name.</summary>
+    public delegate void CheckoutOnlineProjectDelegate(ServerProjectCheckoutParams checkoutParams);
+}

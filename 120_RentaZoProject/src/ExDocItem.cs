@@ -1,0 +1,35 @@
+namespace RentaZo.Project
+{
+    /// <summary>
+    /// Counts for one document (or view) before export: its errors, postponed and empty segments,
+    /// or its cells, chapters, graphics and words.
+    /// </summary>
+    public class ExDocItem
+    {
+        public ProjectTranslationDocumentInfo DocInfo { get; }
+        public int Errors { get; }
+        public int PostponedSegments { get; }
+        public int EmptySegments { get; }
+        public int Cells { get; }
+        public int ChapterCount { get; }
+        public int GraphicsCount { get; }
+        public int WordCount { get; }
+
+        public ExDocItem(ProjectTranslationDocumentInfo docInfo, int errors, int postponedSegments, int emptySegments)
+        {
+            DocInfo = docInfo;
+            Errors = errors;
+            PostponedSegments = postponedSegments;
+            EmptySegments = emptySegments;
+        }
+
+        public ExDocItem(ProjectTranslationDocumentInfo docInfo, int cells, int chapterCount, int graphicsCount, int wordCount)
+        {
+            DocInfo = docInfo;
+            Cells = cells;
+            ChapterCount = chapterCount;
+            GraphicsCount = graphicsCount;
+            WordCount = wordCount;
+        }
+    }
+}

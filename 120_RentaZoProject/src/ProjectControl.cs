@@ -1,0 +1,240 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using RentaZo.ApplicationFramework;
+using RentaZo.Common;
+using RentaZo.Controls;
+using RentaZo.Controls.ResFx;
+using RentaZo.Controls.WPF.CategorySelector;
+using RentaZo.CoreStructures;
+using RentaZo.Languages;
+using RentaZo.Project.TabDocuments;
+
+namespace RentaZo.Project
+{
+    /// <summary>
+    /// The window of an open local project (DocTypeManager maps ProjectDocument to it): the
+    /// target-language selector, a tab for each category page that CategoryPageHandler creates, and
+    /// the Translations page with the document and view lists.
+    /// </summary>
+    public class ProjectControl : ProjectControlBase
+    {
+        private static readonly MainCatSelectorCategories[] categories =
+        {
+            MainCatSelectorCategories.Overview, MainCatSelectorCategories.Translations, MainCatSelectorCategories.Translation,
+            MainCatSelectorCategories.Terminology, MainCatSelectorCategories.ReferenceDocuments, MainCatSelectorCategories.Muses,
+            MainCatSelectorCategories.People, MainCatSelectorCategories.Settings
+        };
+
+        private readonly Label lblTargetLang = new Label { AutoSize = true, Dock = DockStyle.Left };
+        private readonly ComboBox cmbTargetLang = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Left, Width = 200 };
+        private readonly TabControl tabCategories = new TabControl { Dock = DockStyle.Top, Height = 24 };
+        private readonly Panel pnlMainCategory = new Panel { Dock = DockStyle.Fill };
+        private CategoryPageHandler pages;
+        private ISelectableCategoryTabPage currentPage;
+        private MainCatSelectorCategories currentCategory;
+
+        /// <summary>Registered by the QA module on the project's QA settings link.</summary>
+        public event ProjectQASettingsEventHandler ProjectQASettings_LinkedClicked;
+
+        public ProjectControl()
+        {
+            lblTargetLang.Text = RentaZoResourceManager.Instance.GetString("Project.TargetLanguage");
+            Panel top = new Panel { Dock = DockStyle.Top, Height = 26 };
+            top.Controls.Add(cmbTargetLang);
+            top.Controls.Add(lblTargetLang);
+            foreach (MainCatSelectorCategories category in categories)
+                tabCategories.TabPages.Add(RentaZoResourceManager.Instance.GetString("Project.Category." + category));
+            Controls.Add(pnlMainCategory);
+            Controls.Add(tabCategories);
+            Controls.Add(top);
+            cmbTargetLang.SelectedIndexChanged += (s, e) =>
+            {
+                Language lang = cmbTargetLang.SelectedItem as Language;
+                if (Document != null && Document.CurrentTargetLangCode != lang?.LangCode)
+                    Document.CurrentTargetLang = lang;
+            };
+            tabCategories.SelectedIndexChanged += (s, e) => selectCategory(categories[tabCategories.SelectedIndex]);
+        }
+
+        public new ProjectDocument Document => (ProjectDocument)document;
+
+        /// <summary>The server selected on the main window; the settings page lists its resources.</summary>
+        public string ServerAddress { get; private set; }
+
+        protected override ComboBox ComboCurrentTargetLang => cmbTargetLang;
+
+        protected override Label LabelTargetLang => lblTargetLang;
+
+        private LocalProjectDocumentsControl translations => pages.ProjectTranslationsControl;
+
+        protected override void OnDocumentAttached()
+        {
+            base.OnDocumentAttached();
+            if (Document == null || pages != null)
+                return;
+            ServerAddress = ClientApplication.Instance.SelectedServerOnMainWindow;
+            pages = new CategoryPageHandler(this, pnlMainCategory);
+            translations.Initialize(Document);
+            UpdateCurrentLanguageSelector();
+            SelectLangInLanguageSelector(Document.CurrentTargetLangCode);
+            showCategory(MainCatSelectorCategories.Translations);
+        }
+
+        protected override bool OnClose(bool closeApp)
+        {
+            if (pages != null)
+            {
+                pages.OnClose();
+                translations.Documents.UnInit();
+                translations.Views.UnInit();
+            }
+            return base.OnClose(closeApp);
+        }
+
+        private void showCategory(MainCatSelectorCategories category)
+        {
+            tabCategories.SelectedIndex = Array.IndexOf(categories, category);
+            selectCategory(category);
+        }
+
+        private void selectCategory(MainCatSelectorCategories category)
+        {
+            if (pages == null || (currentPage != null && category == currentCategory))
+                return;
+            ISelectableCategoryTabPage page = pages.selectedCategoryTabPage(category);
+            if (currentPage != null && currentPage != page)
+            {
+                currentPage.OnUnselected();
+                ((Control)currentPage).Visible = false;
+            }
+            currentCategory = category;
+            currentPage = page;
+            page.BeforeSelected();
+            switch (category)
+            {
+                case MainCatSelectorCategories.Translation: pages.OnTMTabSelected(); break;
+                case MainCatSelectorCategories.Terminology: pages.OnTBTabSelected(); break;
+                case MainCatSelectorCategories.Settings: pages.OnProjectSettingsTabSelected(); break;
+                case MainCatSelectorCategories.ReferenceDocuments: pages.OnReferenceDocumentsTabSelected(); break;
+                case MainCatSelectorCategories.Muses: pages.OnMusesTabSelected(); break;
+            }
+            ((Control)page).Visible = true;
+            page.AfterSelected();
+            updateCategoryRelatedCommandUI();
+        }
+
+        public bool IsTranslationPanelActive()
+        {
+            return currentCategory == MainCatSelectorCategories.Translations && !translations.IsViewsActive;
+        }
+
+        public bool IsViewPanelActive()
+        {
+            return currentCategory == MainCatSelectorCategories.Translations && translations.IsViewsActive;
+        }
+
+        /// <summary>Null unless the document list is shown and has a selection.</summary>
+        public IDocumentInfo[] GetSelectedDocumentsAndDivisions()
+        {
+            return IsTranslationPanelActive() ? translations.Documents.GetSelectedDocumentsAndDivisions() : null;
+        }
+
+        /// <summary>Null unless the view list is shown.</summary>
+        public ProjectTranslationDocumentInfo[] GetSelectedNamedViews()
+        {
+            return IsViewPanelActive() ? translations.Views.GetSelectedDocuments().ToArray() : null;
+        }
+
+        public void UpdateCommandUIPublic()
+        {
+            UpdateCommandUI();
+        }
+
+        public void UpdateCommandUiRelatedToDocSelection()
+        {
+            UpdateCommandUI();
+            AppModel.Instance.CommandManager.UpdateCommandUIStates();
+        }
+
+        public void ReInitTranslationLists()
+        {
+            translations.Documents.ReInitDocumentList();
+            translations.Views.ReInitDocumentList();
+        }
+
+        public void RefreshTranslationLists()
+        {
+            translations.Documents.RefreshAllDocuments();
+            translations.Views.RefreshAllDocuments();
+        }
+
+        public void UpdateTranslationList()
+        {
+            RefreshTranslationLists();
+        }
+
+        public void OnCurrentTargetLanguageChanged()
+        {
+            SelectLangInLanguageSelector(Document.CurrentTargetLangCode);
+            translations.Documents.CurrentTargetLangIsoCode = Document.CurrentTargetLangCode;
+            translations.Views.CurrentTargetLangIsoCode = Document.CurrentTargetLangCode;
+        }
+
+        /// <summary>
+        /// The lists show the users of each document; with raiseDomainEvent the change is also
+        /// announced to every listener of the project (the pages that list the project's users).
+        /// </summary>
+        public void OnProjectUsersChanged(bool raiseDomainEvent)
+        {
+            translations.Documents.OnProjectUsersChanged();
+            translations.Views.OnProjectUsersChanged();
+            if (raiseDomainEvent)
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectControl, Document.ProjectGuid);
+        }
+
+        public void OnDragDropTranslationDocument(string[] fileNames)
+        {
+            Document.ImportDocuments(fileNames);
+        }
+
+        public void OnCreateView(Guid[] documentGuids)
+        {
+            if (Document.CreateView(documentGuids))
+            {
+                translations.Views.ReInitDocumentList();
+                showCategory(MainCatSelectorCategories.Translations);
+                translations.ShowViews(true);
+            }
+        }
+
+        /// <summary>Selects the document of this name and target language in the document list.</summary>
+        public void GoToDocument(string documentName, string langIsoCode)
+        {
+            ProjectTranslationDocumentInfo info = Document.TranslationInfos.FirstOrDefault(d => d.Name == documentName && d.TargetLangCode == langIsoCode);
+            if (info == null)
+                return;
+            showCategory(MainCatSelectorCategories.Translations);
+            translations.ShowViews(false);
+            translations.Documents.GoToDocument(info.DocumentGuid);
+        }
+
+        public bool OpenDocumentOrViewByGuid(Guid documentGuid)
+        {
+            return translations.Documents.OpenDocumentOrViewByGuid(documentGuid);
+        }
+
+        public void OnSelectServer(string serverUrl)
+        {
+            ServerAddress = serverUrl;
+            if (currentPage is ResourceCenterPageBase resourcePage)
+                resourcePage.ServerURL = serverUrl;
+        }
+
+        /// <summary>Reloads the resource list of the shown page (TMs, termbases, LiveDocs, Muses).</summary>
+        public void RefreshCurrentResourceList()
+        {
+            (currentPage as HeavyResourceControl)?.InitList(true);
+        }
+    }
+}
