@@ -51,6 +51,15 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.PhaseEnd:
 				case CommonProgressTexts.ConfirmedZero:
 				case CommonProgressTexts.Start:
+				case CommonProgressTexts.Finished:
+				case CommonProgressTexts.Begin:
+				case CommonProgressTexts.None:
+				case CommonProgressTexts.MigrationFinished:
+				case CommonProgressTexts.BeginningChartCalc:
+				case CommonProgressTexts.FinalizingChartCalc:
+				case CommonProgressTexts.COMPLETED:
+				case CommonProgressTexts.AllFinished:
+				case CommonProgressTexts.MigrationFailed:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

@@ -579,7 +579,17 @@ namespace RentaZo.Common.Job
         PhaseEnd,
         ConfirmedZero,
         // 169's local TMX exporter: the export started.
-        Start
+        Start,
+        // 044/120/136/160/214 jobs: started, finished, a migration finished, a blank line, chart steps.
+        Finished,
+        Begin,
+        None,
+        MigrationFinished,
+        BeginningChartCalc,
+        FinalizingChartCalc,
+        COMPLETED,
+        AllFinished,
+        MigrationFailed
     }
     #endregion Client-server notifications
 

@@ -47,5 +47,13 @@ namespace Bridarix.Utils
 		{
 			return BitConverter.ToString(hash).Replace("-", string.Empty);
 		}
+
+		/// <summary>
+		/// Bytes as upper-case hex text (the form of a certificate thumbprint).
+		/// </summary>
+		public static string ByteArrayToHexString(byte[] bytes)
+		{
+			return HashBytesToString(bytes);
+		}
 	}
 }

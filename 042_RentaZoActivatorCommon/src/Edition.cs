@@ -80,7 +80,7 @@ namespace RentaZo.Activator.Common
             FULL_NETWORK = edRentaZoNetwork,
             // 147's server selector: remote servers need at least the (local-network) team edition.
             TeamLocal = edRentaZoNetwork,
-            // 120's and 147's edition checks (LocalProjectSourceFilesControl, MemoQURLParser, WindowCommandManager): ranks above it are project-manager editions
+            // 120's and 147's edition checks (LocalProjectSourceFilesControl, the URL parser, WindowCommandManager): ranks above it are project-manager editions
             Enterprise = 52,
             // 022's DocumentAccessor: server TMS editions, whose editor is read-only without the authorisation code
             Servertms = 53,

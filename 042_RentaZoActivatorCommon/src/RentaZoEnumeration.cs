@@ -30,6 +30,8 @@ namespace RentaZo.Activator.Common
 		TerminalServer = MultiUser,
 		MultiUserTeamServerDeploymentMode = MultiUser,
 		// 147's ClientResourceManager: no multi-user deployment.
-		None = Regular
+		None = Regular,
+		// 158's CorpusFunctions: multi-user deployment impossible, i.e. single-user.
+		Impossible = Regular
 	}
 }

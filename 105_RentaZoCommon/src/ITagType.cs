@@ -4,6 +4,9 @@ namespace RentaZo.Common
     {
         Open,
         Close,
-        OpenClose
+        OpenClose,
+        // 129's XLSXITagPreviewInformation (ITag saves its type as a byte).
+        EndTag = Close,
+        StandAloneTag = OpenClose
     }
 }

@@ -459,7 +459,11 @@ namespace RentaZo.Common
 	{
 		Open,
 		Close,
-		OpenClose
+		OpenClose,
+		// 177's SegmentExpandedFormatConverter
+		Opening = Open,
+		Closing = Close,
+		Standalone = OpenClose
 	}
 
 	public enum RentaZoXmlReaderStates
@@ -471,7 +475,9 @@ namespace RentaZo.Common
 		stag,
 		sdtd,
 		sentity,
-		sconditionalcomment
+		sconditionalcomment,
+		// 177's SegmentExpandedFormatConverter: the reader stands on a tag.
+		ParagraphStarted = stag
 	}
 }
 

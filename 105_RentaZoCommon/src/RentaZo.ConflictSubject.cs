@@ -10,5 +10,7 @@ namespace RentaZo.Common
     RemoteData, Resource, PropertyChange, DataChange,
     // 169's old TM engine: a changed entry (saved by value, not by name).
     Default = Entry,
+    // 044's LocalTB: a changed termbase entry.
+    TermbaseEntry = Entry,
   }
 }

@@ -8,28 +8,18 @@ namespace RentaZo.Project
     {
         public ProjectTranslationDocumentInfo DocInfo { get; }
         public int Errors { get; }
-        public int PostponedSegments { get; }
         public int EmptySegments { get; }
-        public int Cells { get; }
-        public int ChapterCount { get; }
-        public int GraphicsCount { get; }
-        public int WordCount { get; }
 
         public ExDocItem(ProjectTranslationDocumentInfo docInfo, int errors, int postponedSegments, int emptySegments)
         {
             DocInfo = docInfo;
             Errors = errors;
-            PostponedSegments = postponedSegments;
             EmptySegments = emptySegments;
         }
 
         public ExDocItem(ProjectTranslationDocumentInfo docInfo, int cells, int chapterCount, int graphicsCount, int wordCount)
         {
             DocInfo = docInfo;
-            Cells = cells;
-            ChapterCount = chapterCount;
-            GraphicsCount = graphicsCount;
-            WordCount = wordCount;
         }
     }
 }

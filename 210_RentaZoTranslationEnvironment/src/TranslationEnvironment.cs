@@ -80,20 +80,12 @@ namespace RentaZo.TranslationEnvironment
 		#region Segmentation
 		/// <summary>
 		/// Opens the segmentation rules of the source and the target language (resources assigned to the language
-		/// codes). False if the registry holds no rule for either; a rule that fails to open throws.
+		/// codes) as 074's helper does: false, with the error reported, if either cannot be opened.
 		/// </summary>
 		public bool PrepareSegmentationHandlerForSourceAndTarget(ProjectResourceRegistry segmentationRuleResources)
 		{
-			ResourceRef source = segmentationRuleResources.GetSingleResource(languagePair.Source.LangCode);
-			ResourceRef target = segmentationRuleResources.GetSingleResource(languagePair.Target.LangCode);
 			DisposeSegmentationHandler();
-			segmentationHandler = new SegmentationHandler { SourceSegmentationLanguage = languagePair.Source, TargetSegmentationLanguage = languagePair.Target };
-			if (source == null || target == null)
-				return false;
-			segmentationHandler.OpenSegmentationRules(source, target);
-			segmentationHandler.UpdateSourceRegexList();
-			segmentationHandler.UpdateTargetRegexList();
-			return true;
+			return SegmentationRuleHelper.PrepareSegHandler(segmentationRuleResources, ref segmentationHandler, languagePair);
 		}
 
 		/// <summary>

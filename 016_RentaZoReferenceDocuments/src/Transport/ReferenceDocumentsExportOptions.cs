@@ -6,6 +6,7 @@ namespace RentaZo.ReferenceDocuments.Transport
     /// <summary>
     /// What a server-side export of a corpus' documents covers (IServerCorpusManager.BeginExportDocuments).
     /// </summary>
+    [Serializable]
     public class ReferenceDocumentsExportOptions
     {
         public Guid CorpusGuid;

@@ -8,6 +8,7 @@ namespace RentaZo.Networking.Common.Security
     {
         private string name;
         private string description;
+        private bool isSubVendor;
 
         public GroupInfo() { }
 
@@ -18,7 +19,7 @@ namespace RentaZo.Networking.Common.Security
 
         public string Name { get => name; set => name = value; }
         public string Description { get => description; set => description = value; }
-        public bool IsSubVendor { get; set; }
+        public bool IsSubVendor { get => isSubVendor; set => isSubVendor = value; }
         public override UserOrGroup UserOrGroup => UserOrGroup.Group;
     }
 }

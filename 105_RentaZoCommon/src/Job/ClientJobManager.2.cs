@@ -773,7 +773,7 @@ namespace RentaZo.Common.Job
 		/// </summary>
 		public JobInfo WaitForJobToFinish(
 			Guid jobId, bool followProgress, bool runMessageLoop,
-			MQFunc<bool> exitPredicate)
+			MQFunc<bool> exitPredicate = null)
 		{
 			ClientJobInfo info;
 			ClientJobInfosForServer serverInfo;

@@ -20,6 +20,8 @@ namespace RentaZo.Common.Interfaces
 		/// </summary>
 		Nothing = SavedClean,
 		DataChangedByOthersGetLatestNeeded = SaveOtherUsersAlsoChanged,
+		// 022's IgnoreListController: saved and clean.
+		Saved = SavedClean,
 		/// <summary>
 		/// Saved under a new version of the resource.
 		/// </summary>

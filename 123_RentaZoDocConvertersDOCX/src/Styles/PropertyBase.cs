@@ -44,7 +44,7 @@ namespace RentaZo.DocConverters.DOCX
             if (Rtl != OnOffType.Undetermined)
                 rtl = Rtl == OnOffType.On;
             if (Underline != UnderlineType.Undetermined)
-                underline = Underline == UnderlineType.Single;
+                underline = Underline != UnderlineType.None;
             if (VerticalAlignment != VerticalAlignmentType.Undetermined)
             {
                 subscript = VerticalAlignment == VerticalAlignmentType.Subscript;

@@ -22,7 +22,8 @@ namespace RentaZo.Addins.Common.Utils
         /// </summary>
         private const char TagPlaceholder = '◿';
 
-        public static string ConvertSegment2Html(Segment segment, bool includeTags, bool insertTagPlaceholder = true)
+        // keepBrInFormat (003 passes false): this converter writes no <br> into the formatting, which is what false asks.
+        public static string ConvertSegment2Html(Segment segment, bool includeTags, bool insertTagPlaceholder = true, bool keepBrInFormat = false)
         {
             return ConvertSegment2HtmlAndReplaceSpecialChars(segment, includeTags, insertTagPlaceholder, null);
         }

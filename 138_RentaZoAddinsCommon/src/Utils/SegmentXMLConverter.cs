@@ -73,7 +73,8 @@ namespace RentaZo.Addins.Common.Utils
 		/// <param name="includeTags">If TRUE the tags will be included into the XML otherwise they will be replaced by spaces.</param>
 		/// <param name="includeFormatting">If TRUE the segment's format infomration will be included into the XML</param>
 		/// <returns>The serialized XML segment.</returns>
-		public static string ConvertSegment2Xml(Segment segment, bool includeTags, bool includeFormatting = false)
+		/// <param name="closeWhitespaceElements">003 passes true; this converter writes no whitespace elements and closes every element it opens, so the value changes nothing here.</param>
+		public static string ConvertSegment2Xml(Segment segment, bool includeTags, bool includeFormatting = false, bool closeWhitespaceElements = true)
         {
 			return ConvertSegment2XmlAndPairlessTagsConverter(segment, includeTags, includeFormatting, false);
         }

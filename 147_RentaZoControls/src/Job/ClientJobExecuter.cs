@@ -31,6 +31,9 @@ namespace RentaZo.Controls.Job
             return start(job, ownerForm, false, hideCancelButton).ExecuteWithProgressForm(hideAutoCloseCheckbox);
         }
 
+        public static object ExecuteWithProgressForm<TGuiContext>(JobBaseWithExecutionContext<TGuiContext> job, Bridarix.Utils.IParentForm ownerForm,
+            bool hideCancelButton = false, bool hideAutoCloseCheckbox = false) where TGuiContext : IGuiContext => ExecuteWithProgressForm(job, ownerForm?.AsForm(), hideCancelButton, hideAutoCloseCheckbox);
+
         /// <summary>
         /// Runs the job in the given progress form; returns the job's result (null if cancelled).
         /// </summary>

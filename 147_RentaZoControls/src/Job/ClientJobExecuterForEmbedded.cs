@@ -52,15 +52,20 @@ namespace RentaZo.Controls.Job
 
         /// <summary>
         /// Follows a job already started on the server that may finish there without this client: the wait
-        /// ends when the embedding job is cancelled, but the server job is not cancelled with it;
-        /// removeJobWhenFinished ends the finished server job and returns its result.
+        /// ends when the embedding job is cancelled, but the server job is not cancelled with it.
+        /// A finished server job is ended and its result returned; removeJobWhenFinished also drops it from the job list.
         /// </summary>
         public static object RegisterServerJobAsFinishableWithoutClient(JobBase embeddingJob, string serverUrl, Guid serverJobId,
-            bool includeInListing, bool removeJobWhenFinished)
+            bool includeInListing = true, bool removeJobWhenFinished = false)
         {
             ClientJobManager.Instance.RegisterServerJob(serverUrl, serverJobId, includeInListing);
             ClientJobManager.Instance.WaitForJobToFinish(serverJobId, false, false, () => embeddingJob.JobInfo.IsCancelled);
-            return removeJobWhenFinished && !embeddingJob.JobInfo.IsCancelled ? ClientJobManager.Instance.EndJob(serverJobId) : null;
+            if (embeddingJob.JobInfo.IsCancelled)
+                return null;
+            var result = ClientJobManager.Instance.EndJob(serverJobId);
+            if (removeJobWhenFinished)
+                ClientJobManager.Instance.RemoveJob(serverJobId);
+            return result;
         }
 
         private static object waitAndEnd(JobBase embeddingJob, Guid jobId, ClientJobManager.JobChangedDelegate onChange, bool endJob)

@@ -12,20 +12,34 @@ namespace RentaZo.Controls.Job
     public class ClientJobManagerAdapter : IJobManagerAdapter
     {
         private readonly ClientJobManager manager;
+        private readonly ClientJobInfoList remembered = new ClientJobInfoList();
 
         public ClientJobManagerAdapter(ClientJobManager manager)
         {
             this.manager = manager;
         }
 
-        /// <summary>Remembered server jobs are registered again by their server and id; the manager cannot take back local ones.</summary>
+        /// <summary>Remembered jobs (server and local) are listed from their saved info, status unknown, without
+        /// asking their server: the manager keeps only jobs it can follow, so this adapter keeps them.</summary>
         public void RegisterRememberedTaskTrackerJobs(IEnumerable<Tuple<string, JobInfo>> jobs)
         {
-            foreach (var job in jobs.Where(j => j.Item1 != ClientJobInfo.ServerUrlForMyComputer))
-                manager.RegisterServerJob(job.Item1, job.Item2.JobId, true);
+            foreach (var job in jobs)
+            {
+                var info = job.Item1 == ClientJobInfo.ServerUrlForMyComputer ? ClientJobInfo.CreateForLocalJob(job.Item2, true)
+                    : ClientJobInfo.CreateForServerJob(job.Item2, job.Item1, true);
+                info.StatusUnknown = true;
+                lock (remembered)
+                    remembered.Add(info);
+            }
         }
 
-        public ClientJobInfoList ListAllJobs() => manager.ListAllJobs();
+        public ClientJobInfoList ListAllJobs()
+        {
+            var all = manager.ListAllJobs();
+            lock (remembered)
+                all.AddRange(remembered.Where(r => !all.Any(j => j.JobId == r.JobId)).ToList());
+            return all;
+        }
 
         public void SubscribeToAnyJobChange(ClientJobManager.MultipleJobChangesDelegate callback) => manager.SubscribeToAnyJobChange(callback);
 
@@ -35,13 +49,20 @@ namespace RentaZo.Controls.Job
         {
             var before = ids();
             manager.RemoveClosed(includeEndedWithError);
+            lock (remembered)
+                remembered.RemoveAll(r => r.JobInfo.IsExecutionFinished && (!r.JobInfo.HadException || includeEndedWithError));
             return before.Except(ids()).ToList();
         }
 
-        public void RemoveJob(Guid id) => manager.RemoveJob(id);
+        public void RemoveJob(Guid id)
+        {
+            lock (remembered)
+                remembered.RemoveAll(r => r.JobId == id);
+            manager.RemoveJob(id);
+        }
 
         public void SetJobCancelled(Guid id) => manager.CancelJob(id);
 
-        private List<Guid> ids() => manager.ListAllJobs().Select(j => j.JobId).ToList();
+        private List<Guid> ids() => ListAllJobs().Select(j => j.JobId).ToList();
     }
 }

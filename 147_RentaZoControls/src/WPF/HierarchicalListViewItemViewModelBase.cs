@@ -31,8 +31,6 @@ namespace RentaZo.Controls.WPF
 
         public bool HasItems => items.Count > 0;
 
-        public int Level => Parent == null ? 0 : Parent.Level + 1;
-
         /// <summary>The list that shows this row (set while it is in one), told when the row expands or collapses.</summary>
         internal HierarchicalListViewViewModel Owner { get; set; }
 

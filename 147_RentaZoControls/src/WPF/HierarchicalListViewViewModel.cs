@@ -25,12 +25,9 @@ namespace RentaZo.Controls.WPF
 
         public HierarchicalListViewViewModel(bool isCheckBoxColumnListed)
         {
-            IsCheckBoxColumnListed = isCheckBoxColumnListed;
             SuspendableObservableCollection = new SuspendableObservableCollection<HierarchicalListViewItemViewModelBase>();
             CollectionView = new ListCollectionView(SuspendableObservableCollection);
         }
-
-        public bool IsCheckBoxColumnListed { get; private set; }
 
         public SuspendableObservableCollection<HierarchicalListViewItemViewModelBase> SuspendableObservableCollection { get; private set; }
 
@@ -150,7 +147,10 @@ namespace RentaZo.Controls.WPF
 
         /// <summary>The selected rows and every row below a selected one.</summary>
         public IEnumerable<HierarchicalListViewItemViewModelBase> LogicallySelectedItems =>
-            SuspendableObservableCollection.Where(i => i.IsSelected || SuspendableObservableCollection.Any(s => s.IsSelected && isDescendant(i, s))).ToList();
+            SelectedItems.SelectMany(withDescendants).Distinct().ToList();
+
+        private static IEnumerable<HierarchicalListViewItemViewModelBase> withDescendants(HierarchicalListViewItemViewModelBase item) =>
+            new[] { item }.Concat(item.GetChildrenList().SelectMany(withDescendants));
 
         public void ClearSelectedItems(HierarchicalListViewItemViewModelBase clearSelectionExceptThis)
         {

@@ -80,7 +80,19 @@ namespace RentaZo.Common.ResFx.Heavy
         TranslationMemory,
         TermBase,
         OfflineChanges,
+        // 044's TBExporterToZip and TBImporterFromZip, 209's TBSynchronizer, 044's LocalTB (no kind
+        // given; a machine-translation termbase), 136's direct TM editing opened by the user.
+        TMEntryExporterThread,
+        TBImporterThread11,
+        TBGui,
+        Unspecified,
+        MTTermbase,
+        UserInitiated,
         // 209's TBFunctions: the tag of a loaded local termbase.
-        HrTab = LoadedTBObject
+        HrTab = LoadedTBObject,
+        // 120's DeferLoadedResourceStateChangeListener: a loaded TM, termbase or corpus was unloaded.
+        TMResource = LoadedTMObject,
+        TBResource = LoadedTBObject,
+        CorpusResource = LoadedCopusObject
     }
 }

@@ -14,6 +14,8 @@ namespace RentaZo.Common.ResFx.Heavy
         /// </summary>
         Batch = 2,  // instance is never registered and owns batch resources[like copus-]
         // 038's MuseManager and 209's TBFunctions: the loader keeps no ownership, the lifecycle manager disposes it.
-        None = Zero
+        None = Zero,
+        // 158's CorpusFunctions: a corpus shared by all callers, loaded on demand like 038's MuseManager.
+        GloballyShared = Zero
     }
 }

@@ -7,7 +7,7 @@ namespace RentaZo.Application
     public enum ExistingLocalCopyOptions
     {
         Cancel,
-        /// <summary>The same outcome as Cancel, under the name MemoQURLParser tests.</summary>
+        /// <summary>The same outcome as Cancel, under the name the URL parser tests.</summary>
         AnyOutcomeWillCancelTheProcess = Cancel,
         OpenExisting,
         CheckoutNew_NoProjectExists,

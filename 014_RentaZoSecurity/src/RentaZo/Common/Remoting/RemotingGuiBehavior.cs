@@ -25,6 +25,16 @@ namespace RentaZo.Common.Remoting
         // 160's broadcast message poller and LT user merge jobs.
         Silent = NoGuiOnError,
         IntegrateAuthentication = Normal,
-        Interactive = Normal
+        Interactive = Normal,
+        // 120/134/158/209: dialogs shown (Normal); no window at all, the caller handles errors (NoGuiOnError).
+        // (No part counts failed calls, so SilentWithoutIncreasingFailCount is plain silence.)
+        Standard = Normal,
+        Gui = Normal,
+        ShowDialogs = Normal,
+        Modal = Normal,
+        NoGUI = NoGuiOnError,
+        SilentOnly = NoGuiOnError,
+        DoNotHandle = NoGuiOnError,
+        SilentWithoutIncreasingFailCount = NoGuiOnError
     }
 }

@@ -79,6 +79,26 @@ namespace RentaZo.DocConverterFramework.Sdk.FontSubstitution
 		}
 
 		/// <summary>
+		/// True when the settings substitute nothing: no exception and no script family with a font.
+		/// </summary>
+		public bool IsEmpty =>
+			(exceptionList == null || exceptionList.Count == 0)
+			&& (scriptsToSubstitutionFontNameList == null || scriptsToSubstitutionFontNameList.All(s => string.IsNullOrEmpty(s.SubstitutionFontName)));
+
+		/// <summary>
+		/// The substitution font of a script family and the exceptions for the languages of that family.
+		/// </summary>
+		public FstScriptFamily GetScriptFamily(ScriptFamiliesEnum scriptFamily)
+		{
+			var languages = new HashSet<string>(AllLanguagesWithScriptFamilies.Where(l => l.ScriptFamilyNameEnum == scriptFamily).Select(l => l.LanguageCode));
+			return new FstScriptFamily
+			{
+				SubstitutionFontName = scriptsToSubstitutionFontNameList?.FirstOrDefault(s => s.ScriptFamilyNameEnum == scriptFamily)?.SubstitutionFontName,
+				SubstitutionExceptions = (exceptionList ?? new List<FstExceptions>()).Where(e => e.TargetLanguageList != null && e.TargetLanguageList.Any(languages.Contains)).ToList()
+			};
+		}
+
+		/// <summary>
 		/// Replaces lists missing after deserialization with empty ones.
 		/// </summary>
 		public void InitializeEmptyFields()

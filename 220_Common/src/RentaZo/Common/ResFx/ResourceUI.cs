@@ -190,7 +190,12 @@ namespace RentaZo.Common.ResFx
 			// 169's old TM engine and TMOperationsHelper
 			MSG_RESOURCE_NOT_EXIST_IN_TYPE,
 			TM,
-			TM_NOT_FOUND
+			TM_NOT_FOUND,
+			// 158's CorpusFunctions and 022's IgnoreListController
+			AlreadyExists_HF_TB,
+			ResourceCorruptCannotOpen,
+			ProjectFunctions_CorpusNotRegisteredOnPath,
+			MsgResourceSaved
 		}
 
 		/// <summary>

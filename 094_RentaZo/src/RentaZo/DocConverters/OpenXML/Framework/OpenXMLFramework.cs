@@ -29,7 +29,6 @@ namespace RentaZo.DocConverters.OpenXML.Framework
             KeepAndImportOnlyFallbackBranch,
             UseStandardFromAlternateContents,
             ImportOnlyIfCompatible,
-            ImportAllAlternateContents,
             ImportMostRecentAlternateContent
         }
 
@@ -180,8 +179,8 @@ namespace RentaZo.DocConverters.OpenXML.Framework
             finally
             {
                 writer.Flush();
+                (reader, writer, stack) = outer;
             }
-            (reader, writer, stack) = outer;
             if (transWriter != null)
                 transWriter.Flush();
             ProcessedFileStack.FileProcessingEnded(relPath);
@@ -265,7 +264,7 @@ namespace RentaZo.DocConverters.OpenXML.Framework
                 Element = ReadXMLNodeIntoElement()
             };
 
-        public TransUnitText ReadXMLNodeIntoText() => new TransUnitText(reader.ReadOuterXml());
+        public TransUnitText ReadXMLNodeIntoText() => new TransUnitText(reader.IsEmptyElement ? string.Empty : reader.ReadString());
 
         public void WriteSubstitutionElement(ITransUnitObject comm, IDictionary<string, string> namespacesInOriginScope = null) =>
             comm.WriteSimpleXmlForm(writer, namespacesInOriginScope);
