@@ -1,5 +1,4 @@
 using Bridarix.Utils;
-using Bridarix.Utils.ObjectHelper;
 using Bridarix.Utils.Utils;
 using RentaZo.Common;
 using RentaZo.Common.Job;
@@ -35,7 +34,7 @@ namespace RentaZo.Translation
                 req.MajorVersion = majorVersion;
                 req.MinorBegin = minorBegin;
                 req.MinorEnd = minorEnd;
-                IServerDocumentManager rptMgr = RemotingObjectFactory.GetServerDocumentManager(serverURLForServerProject, RemotingGuiBehavior.ShowNo);
+                IServerDocumentManager rptMgr = RemotingObjectFactory.GetServerDocumentManager(serverURLForServerProject, RemotingGuiBehavior.NoGuiOnError);
                 Guid jobId = rptMgr.BeginExportDifferencesAsDocx(req);
                 // The job is registered before subscribing so that progress changes for this job
                 // id can reach the client.
@@ -79,7 +78,7 @@ namespace RentaZo.Translation
                     UploaderDownloader.Download(
                         delegate(byte[] buffer, int getBytesSize, long fileSize, long offset)
                         {
-                            int readBytesSize = ClientJobManager.Instance.GetBytes(jobId, ref buffer, ref fileSize, offset);
+                            int readBytesSize = ClientJobManager.Instance.GetBytes(jobId, out buffer, out fileSize, offset);
                             // Each chunk is written at its own offset, so chunks land in place
                             // even if they are not written in sequence.
                             stream.Seek(offset, SeekOrigin.Begin);

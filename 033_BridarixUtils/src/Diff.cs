@@ -69,6 +69,14 @@ namespace Bridarix.Utils
             return DiffDiffable(new ArrayDiffable<T>(a), new ArrayDiffable<T>(b));
         }
 
+        /// <summary>
+        /// The changes turning list a into list b, elements compared with their Equals.
+        /// </summary>
+        public static Item[] DiffLists<T>(List<T> a, List<T> b)
+        {
+            return DiffArrays(a.ToArray(), b.ToArray());
+        }
+
         private class ArrayDiffable<T> : IDiffable
         {
             private readonly T[] items;

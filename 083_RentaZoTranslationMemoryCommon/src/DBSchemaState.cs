@@ -51,5 +51,15 @@ namespace RentaZo.TranslationMemory.Common
 		UpgradeInProgress,
 		UpgradeCompleted,
 		NgtmReady,
+
+		/// <summary>
+		/// Names the NGTM migration jobs (136) use.
+		/// </summary>
+		Upgraded,
+		Outdated,
+		UnSupported,
+		Current = Compatible,
+		Future = HigherVersion,
+		NotCompatible = Incompatible,
 	}
 }

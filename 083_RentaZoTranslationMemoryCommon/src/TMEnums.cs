@@ -56,6 +56,8 @@ namespace RentaZo.TranslationMemory.Common
         ClassicTM = OldTMEngine, Classic = OldTMEngine, NGTM = NGTMEngine, NgtmTMEngine = NGTMEngine,
         // A TM of no known engine (150's restore skips it).
         Invalid = -2,
+        // Names the TM GUI (136) uses; new values, since the type is written by name.
+        TMEngine = 2, LocalOldTMEngine = 3, LocalNGTMEngine = 4,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]
@@ -209,6 +211,8 @@ namespace RentaZo.TranslationMemory.Common
         , StrictAll = Exact, StrictInlineOnly = DifferentAttrvals, StrictNone = DifferentNames,
         PlaceholderIf = DifferentAttrvals, Loose = DifferentNames, DefaultStrict = Exact,
         // Names the duplicate filter (136) and the temporary TM use.
-        Strict = Exact, Medium = DifferentAttrvals, Permissive = DifferentNames, AllowMissingSourceTags = DifferentNames
+        Strict = Exact, Medium = DifferentAttrvals, Permissive = DifferentNames, AllowMissingSourceTags = DifferentNames,
+        // The strictness the NGTM converter (136) creates the new TM with.
+        Thorough = 3
     }
 }

@@ -768,15 +768,18 @@ namespace RentaZo.TranslationMemory.Common
 		{
 			collect,	// Just collect duplicates, don't put them on the TM/LSC
 			keep,		// Put the entry even if it's a dupe
-			remove		// Don't put it, if it's a dupe
+			remove,		// Don't put it, if it's a dupe
+			Default		// The mode the TM GUI (136) commits with
 		};
 
 		public enum OpTypes
 		{
-			New, Delete, Modify, Replace, TagRemove, MetaChange, SetFlags
+			New, Delete, Modify, Replace, TagRemove, MetaChange, SetFlags,
+			// Names the old engine's direct edit handler (136) uses (saved by number).
+			Update = Modify, UpdateAttrs = MetaChange, SetFlag = SetFlags
 		};
 
-		public enum ScopeTypes { inclusive, exclusive, bitset };
+		public enum ScopeTypes { inclusive, exclusive, bitset, Reg /* the scope the old engine's direct edit handler (136) checks */ };
 
 		public TMOperation(OpTypes opType, int[] ixs, int count)
 		{

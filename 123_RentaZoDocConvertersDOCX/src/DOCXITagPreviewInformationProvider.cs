@@ -44,7 +44,7 @@ namespace RentaZo.DocConverters.DOCX
                 ITag other_tag = null;
                 switch (it.Type)
                 {
-                    case RentaZo.Common.ITagType.End:
+                    case RentaZo.Common.ITagType.Close:
                         int start_tag = -1;
                         // Only the nearest inline tag before the end marker is checked. If that
                         // tag is anything other than an idx start, the marker is left unpaired and
@@ -54,7 +54,7 @@ namespace RentaZo.DocConverters.DOCX
                             if (seg.Tags[i] is RentaZo.Common.ITag)
                             {
                                 other_tag = seg.Tags[i] as RentaZo.Common.ITag;
-                                if (other_tag.Name == "idx" && other_tag.Type == RentaZo.Common.ITagType.Start)
+                                if (other_tag.Name == "idx" && other_tag.Type == RentaZo.Common.ITagType.Open)
                                 {
                                     start_tag = i;
                                 }
@@ -64,7 +64,7 @@ namespace RentaZo.DocConverters.DOCX
                         if (start_tag == -1)
                             return " ";
                         return "-->";
-                    case RentaZo.Common.ITagType.Start:
+                    case RentaZo.Common.ITagType.Open:
                         int end_tag = -1;
                         // Only the nearest inline tag after the start marker is checked. Both
                         // sides must agree on pairing so that every "<!--" has a matching "-->".
@@ -73,7 +73,7 @@ namespace RentaZo.DocConverters.DOCX
                             if (seg.Tags[i] is RentaZo.Common.ITag)
                             {
                                 other_tag = seg.Tags[i] as RentaZo.Common.ITag;
-                                if (other_tag.Name == "idx" && other_tag.Type == RentaZo.Common.ITagType.End)
+                                if (other_tag.Name == "idx" && other_tag.Type == RentaZo.Common.ITagType.Close)
                                 {
                                     end_tag = i;
                                 }
@@ -83,7 +83,7 @@ namespace RentaZo.DocConverters.DOCX
                         if (end_tag == -1)
                             return " ";
                         return "<!--";
-                    case RentaZo.Common.ITagType.Standalone:
+                    case RentaZo.Common.ITagType.OpenClose:
                         //Standalone tag should not happen
                         return " ";
                 }
@@ -276,7 +276,7 @@ namespace RentaZo.DocConverters.DOCX
         {
             StringBuilder s = new StringBuilder();
             s.Append("<");
-            if (iTag.Type == ITagType.End)
+            if (iTag.Type == ITagType.Close)
                 s.Append("/");
             s.Append(iTag.Name);
             foreach (Attr a in iTag.Attributes)
@@ -290,7 +290,7 @@ namespace RentaZo.DocConverters.DOCX
                 s.Append("=\"" + a.Value.Replace("\"", "&quot;") + "\"");
             }
             s.Append(" ");
-            if (iTag.Type == ITagType.Standalone)
+            if (iTag.Type == ITagType.OpenClose)
                 s.Append("/");
             s.Append(">");
             return s.ToString();

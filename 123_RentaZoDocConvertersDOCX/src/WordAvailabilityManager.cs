@@ -38,7 +38,7 @@ namespace RentaZo.DocConverters.DOCX
         {
             // This test runs on every call, before the cached result is used, so a non-interactive
             // environment always reports false, even after Word was found earlier.
-            if (AppDefines.RunningInNonInteractiveEnvironment) 
+            if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment) 
             {
                 // When running in a silent environment, 
                 // we don't want to fire up Word for checking whether it's available.

@@ -1024,7 +1024,7 @@ namespace RentaZo.Translation
         {
             SortedDictionary<SegmentRange, Comment> result = new SortedDictionary<SegmentRange, Comment>();
 
-            IEnumerable<Comment> rangeOnlyComments = commentsToOrganize.Where(r => r.AppliesTo == CommentAppliesTo.ForTarget && r.IsDeleted == false);
+            IEnumerable<Comment> rangeOnlyComments = commentsToOrganize.Where(r => r.AppliesTo == CommentAppliesTo.TargetRange && r.IsDeleted == false);
 
             foreach (Comment comment in rangeOnlyComments)
             {
@@ -1102,10 +1102,10 @@ namespace RentaZo.Translation
         /// </summary>
         private static List<Comment> OrganizeFullComments(ReadOnlyCollection<Comment> comments, DocxDiffExporterProcess exportVars)
         {
-            var allRowComments = comments.Where(r => (r.AppliesTo == CommentAppliesTo.ForRow || r.AppliesTo == CommentAppliesTo.ForBoth) && r.IsDeleted == false);
+            var allRowComments = comments.Where(r => (r.AppliesTo == CommentAppliesTo.Row || r.AppliesTo == CommentAppliesTo.Target) && r.IsDeleted == false);
 
-            var rowComments = allRowComments.Where(r => r.AppliesTo == CommentAppliesTo.ForRow);
-            rowComments = rowComments.Concat(allRowComments.Where(r => r.AppliesTo == CommentAppliesTo.ForBoth));
+            var rowComments = allRowComments.Where(r => r.AppliesTo == CommentAppliesTo.Row);
+            rowComments = rowComments.Concat(allRowComments.Where(r => r.AppliesTo == CommentAppliesTo.Target));
 
             List<Comment> result = new List<Comment>();
 

@@ -47,7 +47,8 @@ namespace Bridarix.Utils.Serialization
 		/// For saving: createSkipBytesFlag when the object will write a skip region,
 		/// useExtendedFlags when it will call SaveExtendedFlags. Some callers name the skip region
 		/// isExtensible, saveByteCount or willSaveStructureSize (its byte count is saved). useStringIndex and useShortSizedArrays ask for encodings ByteBuffer
-		/// does not have (its strings and arrays have one form); the callers pass false.
+		/// does not have (its strings and arrays have one form); the callers pass false. isClipboardData
+		/// likewise: ByteBuffer has one form for clipboard copies and archives; the callers pass false.
 		/// </summary>
 		public CompactSerializationHelper(ByteBuffer buf, bool createSkipBytesFlag, bool useExtendedFlags)
 		{
@@ -57,7 +58,7 @@ namespace Bridarix.Utils.Serialization
 		}
 
 		public CompactSerializationHelper(ByteBuffer buf, bool isExtensible = false, bool saveByteCount = false, bool willSaveStructureSize = false,
-			bool useStringIndex = false, bool useShortSizedArrays = false)
+			bool useStringIndex = false, bool useShortSizedArrays = false, bool isClipboardData = false)
 			: this(buf, isExtensible || saveByteCount || willSaveStructureSize, false)
 		{
 		}

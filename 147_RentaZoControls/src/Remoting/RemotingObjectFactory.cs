@@ -55,5 +55,7 @@ namespace RentaZo.Controls
         public static RentaZo.Networking.Common.Sso.ISsoManager GetSsoManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.Sso.ISsoManager>(serverUrl, guiBehavior);
 
         public static RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager GetServerResourceAuditLogManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager>(serverUrl, guiBehavior);
+
+        public static RentaZo.Muse.Common.Server.IServerMuseManager GetServerMuseManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Muse.Common.Server.IServerMuseManager>(serverUrl, guiBehavior);
     }
 }

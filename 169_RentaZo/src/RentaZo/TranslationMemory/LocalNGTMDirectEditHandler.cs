@@ -14,6 +14,7 @@ namespace RentaZo.TranslationMemory
     using NGTM.Model;
     using NGTM.Model.Commands;
     using NGTM.Model.Extensions;
+    using Roles = RentaZo.CoreStructures.Roles;
 
     /// <summary>
     /// Pages a sorted, filtered scope held by the engine under scopeHandle. visible maps list

@@ -36,6 +36,19 @@ namespace RentaZo.TranslationMemory
 		}
 
 		/// <summary>
+		/// After a local TM is unloaded, stores the entry count and modification time its engine reports.
+		/// </summary>
+		public static void RefreshInfoFromEngineOnTMUnload(Guid tmGuid)
+		{
+			TMGlobalInfo info = Registry.GetInfo(tmGuid);
+			if (info != null && refreshInfoFromLoadedTM(info))
+			{
+				Registry.Update(info);
+				Registry.SaveRegistry();
+			}
+		}
+
+		/// <summary>
 		/// Copies the entry count and modification time of a local TM from its engine; true when they changed.
 		/// </summary>
 		private static bool refreshInfoFromLoadedTM(TMGlobalInfo globalInfo)

@@ -34,6 +34,15 @@ namespace RentaZo.DocConverters.OpenXML.Common
 			orig.MoveToElement();
 			return ret;
 		}
+
+		/// <summary>
+		/// Reads past whitespace nodes, leaving the reader on the next other node.
+		/// </summary>
+		public static void SkipXmlWSes(XmlTextReader reader)
+		{
+			while (reader.NodeType == XmlNodeType.Whitespace || reader.NodeType == XmlNodeType.SignificantWhitespace)
+				reader.Read();
+		}
 	}
 
 
