@@ -22,25 +22,6 @@ namespace TMEngine
         public int MaxHitCount;
     }
 
-    internal static unsafe class Engine
-    {
-        public static T* New<T>(object obj) where T : unmanaged
-        {
-            IntPtr* p = (IntPtr*)Marshal.AllocHGlobal(IntPtr.Size);
-            *p = GCHandle.ToIntPtr(GCHandle.Alloc(obj));
-            return (T*)p;
-        }
-
-        public static object Get(void* p) => GCHandle.FromIntPtr(*(IntPtr*)p).Target;
-
-        public static void Delete(void* p)
-        {
-            if (p == null) return;
-            GCHandle.FromIntPtr(*(IntPtr*)p).Free();
-            Marshal.FreeHGlobal((IntPtr)p);
-        }
-    }
-
     /// <summary>One index: the words of each indexed segment, with its context, saved in the index folder.</summary>
     internal sealed class IndexStore
     {
@@ -165,13 +146,8 @@ namespace TMEngine
         public static int Similarity(string[] a, string[] b)
         {
             if (a.Length == 0 || b.Length == 0) return 0;
-            int[,] d = new int[a.Length + 1, b.Length + 1];
-            for (int i = 0; i <= a.Length; i++) d[i, 0] = i;
-            for (int j = 0; j <= b.Length; j++) d[0, j] = j;
-            for (int i = 1; i <= a.Length; i++)
-                for (int j = 1; j <= b.Length; j++)
-                    d[i, j] = Math.Min(Math.Min(d[i - 1, j] + 1, d[i, j - 1] + 1), d[i - 1, j - 1] + (a[i - 1] == b[j - 1] ? 0 : 1));
-            return 100 * (Math.Max(a.Length, b.Length) - d[a.Length, b.Length]) / Math.Max(a.Length, b.Length);
+            int distance = Engine.WordEditDistance(a, b, StringComparer.Ordinal);
+            return 100 * (Math.Max(a.Length, b.Length) - distance) / Math.Max(a.Length, b.Length);
         }
     }
 }

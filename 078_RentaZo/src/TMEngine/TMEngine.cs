@@ -16,7 +16,8 @@ namespace TMEngine
 
     public struct cMaintenanceSession { private IntPtr m_Handle; }
 
-    internal static unsafe class Engine
+    /// <summary>The engine objects as handles; the reference index engine (RentaZo.Indexer) uses them too.</summary>
+    public static unsafe class Engine
     {
         public static T* New<T>(object obj) where T : unmanaged
         {
@@ -32,6 +33,25 @@ namespace TMEngine
             if (p == null) return;
             GCHandle.FromIntPtr(*(IntPtr*)p).Free();
             Marshal.FreeHGlobal((IntPtr)p);
+        }
+
+        /// <summary>Word edit distance (Levenshtein over words, unit costs) with the given word comparison.</summary>
+        public static int WordEditDistance(string[] a, string[] b, StringComparer comparer)
+        {
+            var d = new int[b.Length + 1];
+            for (int j = 0; j <= b.Length; j++) d[j] = j;
+            for (int i = 1; i <= a.Length; i++)
+            {
+                int diag = d[0];
+                d[0] = i;
+                for (int j = 1; j <= b.Length; j++)
+                {
+                    int up = d[j];
+                    d[j] = Math.Min(Math.Min(d[j] + 1, d[j - 1] + 1), diag + (comparer.Equals(a[i - 1], b[j - 1]) ? 0 : 1));
+                    diag = up;
+                }
+            }
+            return d[b.Length];
         }
     }
 }

@@ -157,20 +157,8 @@ namespace RentaZo.TMEngineWrapper
             {
                 return 0;
             }
-            var d = new int[b.Length + 1];
-            for (int j = 0; j <= b.Length; j++) d[j] = j;
-            for (int i = 1; i <= a.Length; i++)
-            {
-                int diag = d[0];
-                d[0] = i;
-                for (int j = 1; j <= b.Length; j++)
-                {
-                    int up = d[j];
-                    d[j] = Math.Min(Math.Min(d[j] + 1, d[j - 1] + 1), diag + (string.Equals(a[i - 1], b[j - 1], StringComparison.OrdinalIgnoreCase) ? 0 : 1));
-                    diag = up;
-                }
-            }
-            double score = 100.0 * (1 - (double)d[b.Length] / Math.Max(a.Length, b.Length));
+            int distance = TMEngine.Engine.WordEditDistance(a, b, StringComparer.OrdinalIgnoreCase);
+            double score = 100.0 * (1 - (double)distance / Math.Max(a.Length, b.Length));
             // Same words but different text (punctuation, spacing) is not an exact match.
             return score == 100 && segment1.PlainText != segment2.PlainText ? 99 : score;
         }
