@@ -71,7 +71,9 @@ namespace RentaZo.Security
     /// A byte-backed enum, which limits it to 256 values.
     /// </summary>
     [Serializable]
-    public enum EMailMessageStatus : byte { Pending, Failed, FailedDueToExpiration, FailedDueToMissingEmailAddress, Succeeded };
+    public enum EMailMessageStatus : byte { Pending, Failed, FailedDueToExpiration, FailedDueToMissingEmailAddress, Succeeded,
+        // The states the notification history (062, 120) names.
+        ConfiguringRecipients, InQueue, Sent, SendError, MissingEMail, NotSentMissingEMail, Unsendable, Temp_RepairError };
 
     public interface IPCR
     {

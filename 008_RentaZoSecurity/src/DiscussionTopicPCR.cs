@@ -12,7 +12,10 @@ namespace RentaZo.Security
 		{
 			Guest = 1,
 			Update = 2,
-			Admin = 1000
+			Admin = 1000,
+			// The names 147's topic view uses.
+			ViewOnly = Guest,
+			Administer = Admin
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

@@ -12,6 +12,8 @@ namespace RentaZo.Security
         Ntlm = AD, LDAP = AD, Ldap = AD, Project = Local, OidcIdp = Oidc, LightweightPm = Desktop,
         // 147's LoginControl: the program's own users, Windows (local account) users, identity-provider users, and an origin not known
         Internal = Local, WindowsOS = SAM, OpenIdConnect = Oidc,
+        // 147's AccountExtensions: Windows users and groups, identity-provider accounts, the desktop's own (client) accounts.
+        WindowsUser = SAM, WindowsGroup = AD, OpenIDConnect = Oidc, Client = Desktop,
         Unknown = 7 };
 
     public enum SubVendorType
@@ -21,6 +23,8 @@ namespace RentaZo.Security
         User = 2,
         // The names ClientSessionManagerLogic uses.
         NotSupported = None,
-        SubVendorManager = Manager
+        SubVendorManager = Manager,
+        // 147's AccountExtensions: the sub-vendor's own (client) account and its resource users.
+        Client = Manager, Resource = User
     }
 }

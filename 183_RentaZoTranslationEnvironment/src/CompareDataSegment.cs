@@ -114,7 +114,7 @@ namespace RentaZo.TranslationEnvironment
 				case TranslationEnvironment.Common.UnitedHit.HitType.Corpus:
 				// Corpus and MT fragments are wrapped as a throwaway TMHit with a new id and an
 				// empty entry, so the generic highlight source can show their target text.
-				case TranslationEnvironment.Common.UnitedHit.HitType.MT: return new HighlightFragmentHit(new TranslationMemory.Common.TMHit(Guid.NewGuid(), false, "", new TranslationMemory.Common.TMEntry(hit.GetText1, hit.GetText2, false, false, Roles.Other, DateTime.MinValue, "", "", "", "", ""), 0, 0, UnambiguityCheckResult.NotExecuted));
+				case TranslationEnvironment.Common.UnitedHit.HitType.MT: return new HighlightFragmentHit(new TranslationMemory.Common.TMHit(Guid.NewGuid(), false, "", new TranslationMemory.Common.TMEntry(hit.GetText1, hit.GetText2, false, false, Roles.None, DateTime.MinValue, "", "", "", "", ""), 0, 0, UnambiguityCheckResult.Undefined));
 				// Any hit type not listed above falls back to a number hit.
 				default:  return new RentaZo.TranslationEnvironment.Common.NumberHit(hit.GetText1, hit.GetText2, hit.GetText1.FinalView.PlainText, hit.GetText2.FinalView.PlainText, (CharIndex)(hit.StartPosInAssembledSegment), hit.LengthInAssembledSegment);
 			}

@@ -1,15 +1,8 @@
 using RentaZo.Activator.Common;
 using RentaZo.Common;
-using RentaZo.Common.ApplicationBase;
 using RentaZo.Common.WCFCommunication;
-using RentaZo.Competence.AuthContract;
 using RentaZo.Licensing.Common;
-using RentaZo.Networking.Common.ConfigurationManagement;
-using RentaZo.Networking.Common.Licensing;
-using RentaZo.Networking.Common.RentaZoServer.Data;
-using RentaZo.Networking.Common.RentaZoServer.Data.Metadata;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.Services.PermissionService;
 using System;
 using System.ServiceModel;
 

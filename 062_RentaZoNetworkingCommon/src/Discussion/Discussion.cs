@@ -1,25 +1,10 @@
 using RentaZo.Common;
-using RentaZo.Common.ApplicationBase;
 using RentaZo.Common.Job;
 using RentaZo.Common.WCFCommunication;
-using RentaZo.Competence.AuthContract;
-using RentaZo.Databases.Common;
 using RentaZo.Networking;
-using RentaZo.Networking.Common.DataFlow;
-using RentaZo.Networking.Common.Job;
-using RentaZo.Networking.Common.RentaZoServer.Configuration;
-using RentaZo.Networking.Common.RentaZoServer.Configuration.Projects.Discussion;
-using RentaZo.Networking.Common.RentaZoServer.Data;
-using RentaZo.Networking.Common.RentaZoServer.Data.Metadata;
-using RentaZo.Networking.Common.RentaZoServer.DataFlow;
-using RentaZo.Networking.Common.Principals;
-using RentaZo.Networking.Common.Processes.ExportUsage;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.SharedDictionaries;
-using RentaZo.Networking.Common.Terminology;
 using RentaZo.Networking.Common.TranslationMemory;
 using RentaZo.Security.AuthContract;
-using RentaZo.Security.UserGroupPermissionModel;
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;     
@@ -86,7 +71,15 @@ namespace RentaZo.Networking.Common.Discussion
         TermBase = 3,
         Entry = 4,
         Term = 5,
-        LQA = 6
+        LQA = 6,
+        // The names the newer callers use (022, 120, 147): the same kinds under their newer names, and three new ones.
+        DocumentRow = Row,
+        Segment = Row,
+        LQARelation = LQA,
+        TBEntry = Entry,
+        TBEntryTermPostponed = 7,
+        PrimaryThreadOfDiscussion = 8,
+        All = 9
     }
 
     public enum SortDirection

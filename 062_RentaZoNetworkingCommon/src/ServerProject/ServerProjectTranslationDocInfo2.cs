@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using RentaZo.CoreStructures;
 
 namespace RentaZo.Networking.Common.ServerProject
@@ -7,7 +8,7 @@ namespace RentaZo.Networking.Common.ServerProject
     /// A translation document of a server project: the document, its workflow and its divisions (null when not divided).
     /// </summary>
     [Serializable]
-    public class ServerProjectTranslationDocInfo2
+    public class ServerProjectTranslationDocInfo2 : IDocumentInfo
     {
         /// <summary>Stands for the assigned user where a role is held by several users (no single one).</summary>
         public static readonly Guid MultipleUserGuid = new Guid("ffffffff-ffff-ffff-ffff-ffffffffffff");
@@ -25,6 +26,33 @@ namespace RentaZo.Networking.Common.ServerProject
         public string SourceFilePath => DocumentInfo.SourceFilePath;
         public string FullPath => DocumentInfo.FullPath;
         public bool IsDivided => Divisions != null;
+        public DocumentAssignmentInfoCollection2 Assignments => WorkflowInfo.Assignments;
+        public string DisplayName => DocumentInfo.DisplayName;
+        // IDocumentInfo for the whole document (a division is a DivisionForScopeOperations).
+        public Guid IdentifyingGuid => DocumentGuid;
+        public Guid LangIndependentGroupId => DocumentInfo.StaticInfo.LangIndependentGroupId;
+        public SegmentCounts ProgressInfo => DocumentInfo.SegmentStatistics;
+        public string TranslatorName => WorkflowInfo.TranslatorName;
+        public string Reviewer1Name => WorkflowInfo.Reviewer1Name;
+        public string Reviewer2Name => WorkflowInfo.Reviewer2Name;
+        public int FirstRowIndex => 0;
+        public int LastRowIndex => DocumentInfo.AllSegmentCount - 1;
+        public bool IsThisDivision() => false;
+        public bool IsSDLPackageDocument => DocumentInfo.StaticInfo.IsSDLPackageDocument;
+
+        /// <summary>The package the document came in, as the server knows it (null: none recorded).</summary>
+        public Guid? OriginalPackageId;
+
+        /// <summary>The package header the client makes up for package documents without an OriginalPackageId.</summary>
+        public Guid? ArtificialPackageId;
+
+        /// <summary>The document's path relative to the project's common source folder (set by CalculateAndSetQualifiedName).</summary>
+        public string QualifiedName { get; private set; }
+
+        /// <summary>The divisions one of whose roles is assigned to the user (null for an undivided document).</summary>
+        public DocDivisionInfo2[] GetAssignedDivisions(Guid userSid) => Divisions?.Where(d => d.WorkflowInfo.Assignments.Any(a => a.AssignedUserGuid == userSid)).ToArray();
+
+        public void CalculateAndSetQualifiedName(string relativePathBase) => QualifiedName = DocumentInfo.CalculateQualifiedName(relativePathBase);
 
         public ServerProjectTranslationDocInfo2(DocumentInfo documentInfo, DocumentWorkflowInfo2 workflowInfo, DocDivisionInfo2[] divisions)
         {

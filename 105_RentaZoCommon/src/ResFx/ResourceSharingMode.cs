@@ -28,6 +28,7 @@ namespace RentaZo.Common.ResFx
         // Names 183's handlers use (not saved by name): the atomic ones (LQA, MT settings, segmentation rules, web search)
         // and the incremental ones (AutoCorrect, non-translatables), each matching its handler's base class.
         PerProject = Atomic,
+        NonSharable = Atomic,
         Server = Atomic,
         AllLanguageSpecificsInOnePackage = Atomic,
         RentaZo = Atomic,

@@ -28,6 +28,15 @@ namespace RentaZo.Common.ResFx
 
 		public readonly string PropertyFormHelpId;
 
+		/// <summary>
+		/// A language-independent type that no project association covers (the "VeldeVik" and "NonTrans" handlers).
+		/// </summary>
+		public ResourceTypeInfo(string name, ResourceSharingMode resourceSharingMode = ResourceSharingMode.Atomic)
+			: this(name, resourceSharingMode, LanguageMode.None, null, null, true, ResourceAssociationType.None,
+				ResourceAssociationMultiplicity.NotApplicable, false, false, null, DefaultDataVersion, 0)
+		{
+		}
+
 		public ResourceTypeInfo(string name, ResourceSharingMode resourceSharingMode, LanguageMode languageMode, Type resourceInfoType, string propertyFormHelpId,
 			bool supportsCreateNew, ResourceAssociationType projectAssociation, ResourceAssociationMultiplicity associationMultiplicity, bool projectSpecific,
 			bool hasDefaultsInstalled, Func<string, Predicate<ResourceInfo>> installedDefaultSelector, string dataVersion, byte numericId)

@@ -182,6 +182,7 @@ namespace RentaZo.TranslationEnvironment.MT
             public abstract IRichSession CreateRichLookupSession();
             public abstract void SetCustomMaxDegreeOfParallelism(int value);
             public abstract int MaxDegreeOfParallelism { get; }
+            public void Dispose() => Engine.Dispose();
         }
 
         // ===================================================================

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using Bridarix.Utils;
-using Bridarix.Utils.Sox;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Security.Model.WCF;
@@ -11,7 +10,6 @@ using ProtoBuf;
 using RentaZo.TranslationEnvironment.NonTranslation;
 using RentaZo.Common.ResFx.Models;
 using RentaZo.TranslationEnvironment.NonTranslatable.Converters;
-using RentaZo.Common.Constants;
 using System.Linq;
 
 namespace RentaZo.TranslationEnvironment.NonTranslatable

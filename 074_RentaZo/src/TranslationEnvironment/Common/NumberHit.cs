@@ -133,7 +133,7 @@ namespace RentaZo.TranslationEnvironment.Common
 			Segment textInSource, Segment textInTarget,
 			string rewrittenTextInSource, string rewrittenTextInTarget, 
 			CharIndex startPosInSegment, int lengthInSegment,
-			INumberStructure numberStructure  )
+			INumberStructure numberStructure = null )
 		{
 			//we expect that the sentence being looked up has done segmentation markup finalization
 			this.getText1 = textInSource.GetFinalSegmentMarkup();

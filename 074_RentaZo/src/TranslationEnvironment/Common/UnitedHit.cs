@@ -8,6 +8,38 @@ namespace RentaZo.TranslationEnvironment.Common
     /// </summary>
     public class UnitedHit : ITextPairProvider
     {
+        /// <summary>What kind of hit the piece came from.</summary>
+        public enum HitType
+        {
+            VeldeViklator,
+            Termbase,
+            NonTranslatable,
+            Acronym,
+            URL,
+            Number,
+            TM,
+            Corpus,
+            MT,
+            MachineTranslation = MT
+        }
+
+        public UnitedHit()
+        {
+        }
+
+        public UnitedHit(Segment text1, Segment text2, int startPosInSourceSegment, int lengthInSourceSegment, HitType originalHitType)
+        {
+            GetText1 = text1;
+            GetText2 = text2;
+            StartPosInSourceSegment = startPosInSourceSegment;
+            LengthInSourceSegment = lengthInSourceSegment;
+            OriginalHitType = originalHitType;
+        }
+
+        public HitType OriginalHitType { get; set; }
+        /// <summary>Plain texts of the source and target pieces.</summary>
+        public string S1 => GetText1.FinalView.PlainText;
+        public string S2 => GetText2.FinalView.PlainText;
         public Segment GetText1 { get; set; }
         public Segment GetText2 { get; set; }
         public string Description { get; set; }

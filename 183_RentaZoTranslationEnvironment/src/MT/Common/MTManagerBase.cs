@@ -17,6 +17,7 @@ using RentaZo.TranslationEnvironment.MT.Common.AIQE.Taus;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.MT.Helpers;
 using RentaZo.TranslationEnvironment.MT.DTO;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.Common
 {

@@ -35,6 +35,11 @@ namespace RentaZo.Common.Remoting
         NoGUI = NoGuiOnError,
         SilentOnly = NoGuiOnError,
         DoNotHandle = NoGuiOnError,
-        SilentWithoutIncreasingFailCount = NoGuiOnError
+        SilentWithoutIncreasingFailCount = NoGuiOnError,
+        // 147's topic views and 022's termbase-topic query on a pool thread: the caller handles (or only logs) the failure.
+        ThrowOnFail = NoGuiOnError,
+        Sync = NoGuiOnError,
+        Local = NoGuiOnError,
+        NotInteractive = NoGuiOnError
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.Security.Sid;
+using static RentaZo.Networking.Common.Security.Sid;
 
 namespace RentaZo.Networking.Client.Security.InCountryReview.NewGroupForm {
     internal class IcrNewGroupFormUserHandler {

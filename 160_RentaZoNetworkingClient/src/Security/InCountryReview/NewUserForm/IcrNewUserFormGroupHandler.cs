@@ -1,6 +1,6 @@
 using System.Linq;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.Security.Sid;
+using static RentaZo.Networking.Common.Security.Sid;
 
 namespace RentaZo.Networking.Client.Security.InCountryReview.NewUserForm {
     internal class IcrNewUserFormGroupHandler {

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using RentaZo.Networking.Client.Security.GridView;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.Security.Sid;
+using static RentaZo.Networking.Common.Security.Sid;
 
 namespace RentaZo.Networking.Client.Security.InCountryReview.SelectionResolvers {
     internal class IcrGroupSelectionEventResolver {

@@ -1,0 +1,10 @@
+using System;
+
+namespace RentaZo.Networking.Common.CAL
+{
+    /// <summary>The users or groups GrantToUsersOrGroups grants a CAL permission to.</summary>
+    [Serializable]
+    public class GrantToUserOrGroupRequest
+    {
+    }
+}

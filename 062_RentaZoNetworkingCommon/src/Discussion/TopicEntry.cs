@@ -1,0 +1,13 @@
+using System;
+
+namespace RentaZo.Networking.Common.Discussion
+{
+    /// <summary>A topic with the current user's marks on it.</summary>
+    [Serializable]
+    public class TopicEntry : TopicEntryShort
+    {
+        public bool IsStarred { get; set; }
+        public bool IsMonitored { get; set; }
+        public bool IsSticky { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace RentaZo.Networking.Common.Discussion
+{
+    /// <summary>A discussion topic as the server lists it (members as the topic views and the protobuf registration name them).</summary>
+    [Serializable]
+    public class TopicEntryShort
+    {
+        public Guid Guid { get; set; }
+        public string Summary { get; set; }
+        public string Problem { get; set; }
+        public string Answer { get; set; }
+        public TopicStatus Status { get; set; }
+        public int StatusInt { get; set; }
+        public DateTime LastModifiedDateUtc { get; set; }
+        public DateTime CreatedDateUtc { get; set; }
+        public Guid AssignedToUserSID { get; set; }
+        public RelationType? PrimaryRelationType { get; set; }
+        public PrimaryRelationReference PrimaryRelationReference { get; set; }
+        public string AssignedToUserName { get; set; }
+        public string CreatedByUserName { get; set; }
+        public string LastModifiedByUserName { get; set; }
+        public bool? HasNote { get; set; }
+        public RentaZo.Security.DiscussionTopicPCR.Permissions Permission { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using RentaZo.Common;
+
+namespace RentaZo.Networking.Common.ServerProject
+{
+    /// <summary>
+    /// Reads a user's project roles (ServerProjectRoles flags) and document assignment role (DocumentAssignmentRole codes).
+    /// </summary>
+    public static class ServerProjectRoleHelper
+    {
+        /// <summary>The document assignment role of a user who is not assigned to the document.</summary>
+        public const int NotAssignedToOfflineDocsInt = DocumentAssignmentRole.NotDefined;
+
+        public static bool IsProjectManager(ServerProjectRoles roles) => (roles & ServerProjectRoles.ProjectManager) != 0;
+
+        public static bool IsTerminologist(ServerProjectRoles roles) => (roles & ServerProjectRoles.Terminologist) != 0;
+
+        public static bool IsInProject(ServerProjectRoles roles) => (roles & ServerProjectRoles.NotInProject) == 0;
+
+        /// <summary>Whether confirming a row as this user gives the proofread status: reviewers always, a project manager
+        /// when the user prefers it, a translator never.</summary>
+        public static bool IsProofreaderForConfirmation(int documentAssignmentRole, bool projectManagerIsProofreader)
+        {
+            if (documentAssignmentRole == DocumentAssignmentRole.Reviewer1 || documentAssignmentRole == DocumentAssignmentRole.Reviewer2)
+                return true;
+            return documentAssignmentRole == DocumentAssignmentRole.ProjectManager && projectManagerIsProofreader;
+        }
+    }
+}
