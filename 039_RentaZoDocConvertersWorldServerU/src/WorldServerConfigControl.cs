@@ -168,17 +168,17 @@ namespace RentaZo.DocConverters.WorldServer.UI
 			// A language option without a case here leaves the previous radio button checked.
 			switch(languageImportOptions)
 			{
-				case LanguageImportOptions.ExactMatch: rbLanguagesExactMatch.Checked = true; break;
-				case LanguageImportOptions.MainMatch:  rbLanguagesMainMatch.Checked = true; break;
-				case LanguageImportOptions.All:        rbLanguagesAll.Checked = true; break;
+				case LanguageImportOptions.ExactLanguageMatch: rbLanguagesExactMatch.Checked = true; break;
+				case LanguageImportOptions.MainLanguageMatch:  rbLanguagesMainMatch.Checked = true; break;
+				case LanguageImportOptions.AnyLanguage:        rbLanguagesAll.Checked = true; break;
 			}
             this.cbCompleteLanguageSpecification.Checked = configuration.commonConfig.CompleteLanguageSpecification;
 		
 			ContextOptions contextOptions = configuration.commonConfig.ImportTransUnitIdAsContextId;
 			switch(contextOptions)
 			{
-				case ContextOptions.Off:              cbImportTransUnitIdAsContextId.Checked = false; break;
-				case ContextOptions.TransUnitIdValue: cbImportTransUnitIdAsContextId.Checked = true; break;
+				case ContextOptions.NoContext:              cbImportTransUnitIdAsContextId.Checked = false; break;
+				case ContextOptions.IdAsContext: cbImportTransUnitIdAsContextId.Checked = true; break;
 			}
 
 			cbImportNotesAsComment.Checked = configuration.commonConfig.ImportNotesAsComment;
@@ -193,7 +193,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 
             // A checked box means the item split mode; every other split mode shows as unchecked.
             // The handler writes back only these two modes.
-            this.cbImportAllIntoOneDocument.Checked = configuration.commonConfig.SplitDocuments == DocumentSplitMode.XLIFFItemSpep;
+            this.cbImportAllIntoOneDocument.Checked = configuration.commonConfig.SplitDocuments == DocumentSplitMode.DoNotSplit;
 
 			if (configuration.commonConfig.ExportCommentsAsNote)
 			{
@@ -305,7 +305,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 			// checked. Only the checked button writes the value, but both raise a change.
 			if (rbLanguagesExactMatch.Checked)
 			{
-				this.configuration.commonConfig.LanguageImportOption = LanguageImportOptions.ExactMatch;
+				this.configuration.commonConfig.LanguageImportOption = LanguageImportOptions.ExactLanguageMatch;
 			}
 			this.OnChanged(sender, e);
 		}
@@ -314,7 +314,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 		{
 			if (rbLanguagesMainMatch.Checked)
 			{
-				this.configuration.commonConfig.LanguageImportOption = LanguageImportOptions.MainMatch;
+				this.configuration.commonConfig.LanguageImportOption = LanguageImportOptions.MainLanguageMatch;
 			}
 			this.OnChanged(sender, e);
 		}
@@ -323,7 +323,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 		{
 			if (rbLanguagesAll.Checked)
 			{
-				this.configuration.commonConfig.LanguageImportOption = LanguageImportOptions.All;
+				this.configuration.commonConfig.LanguageImportOption = LanguageImportOptions.AnyLanguage;
 			}
 			this.OnChanged(sender, e);
 		}
@@ -336,7 +336,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 
 		private void cbImportTransUnitIdAsContextId_CheckedChanged(object sender, System.EventArgs e)
 		{
-			this.configuration.commonConfig.ImportTransUnitIdAsContextId = cbImportTransUnitIdAsContextId.Checked ? ContextOptions.TransUnitIdValue : ContextOptions.Off;
+			this.configuration.commonConfig.ImportTransUnitIdAsContextId = cbImportTransUnitIdAsContextId.Checked ? ContextOptions.IdAsContext : ContextOptions.NoContext;
 			this.OnChanged(sender, e);
 		}
 		
@@ -521,7 +521,7 @@ namespace RentaZo.DocConverters.WorldServer.UI
 
         private void cbImportAllIntoOneDocument_CheckedChanged(object sender, EventArgs e)
         {
-            this.configuration.commonConfig.SplitDocuments = this.cbImportAllIntoOneDocument.Checked ? DocumentSplitMode.XLIFFItemSpep : DocumentSplitMode.XLIFFRootSpep;
+            this.configuration.commonConfig.SplitDocuments = this.cbImportAllIntoOneDocument.Checked ? DocumentSplitMode.DoNotSplit : DocumentSplitMode.Split;
             this.OnChanged(sender, e);
         }
 

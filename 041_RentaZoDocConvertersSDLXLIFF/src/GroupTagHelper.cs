@@ -1,6 +1,5 @@
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverterFramework.Sdk.Execution;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -134,7 +133,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 					SectionChar c = text.Chars[i];
 					// Only paired g tags are tracked; text chars, structural tags, other tag names
 					// and self-closing g tags are passed over.
-					if (c.Char != null || c.IsStructuralTag || c.ITag.Name != "g" || c.ITag.TagType == SectionTag.Types.CloseAndOpen)
+					if (c.Char != null || c.IsStructuralTag || c.ITag.Name != "g" || c.ITag.TagType == SectionTag.Types.Empty)
 					{
 						i++;
 						continue;
@@ -338,7 +337,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 			if (reader.NodeType == XmlNodeType.Element)
 			{
 				// An empty g element is kept as CloseAndOpen, which fixSectionTextGroups ignores.
-				type = reader.IsEmptyElement ? SectionTag.Types.CloseAndOpen : SectionTag.Types.Open;
+				type = reader.IsEmptyElement ? SectionTag.Types.Empty : SectionTag.Types.Open;
 
 				while (reader.MoveToNextAttribute())
 				{

@@ -188,7 +188,7 @@ namespace RentaZo.DocConverters.SDLXLIFF {
       }
 
       // Both segment arguments are empty segments built fresh.
-      return new LQAErrorInfo(errorId, categoryIdx, subCategoryIdx, severityIdx, new SegmentBuilder().ToSegment(), new SegmentBuilder().ToSegment(), lqaComments, catalogItem.GetAuthor());
+      return new LQAErrorInfo(errorId, categoryIdx, subCategoryIdx, severityIdx, new SegmentBuilder().ToSegment(), new SegmentBuilder().ToSegment(), lqaComments, catalogItem.GetAuthor(), false, false);
     }
 
     /// <summary>

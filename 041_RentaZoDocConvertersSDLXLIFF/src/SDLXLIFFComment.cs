@@ -236,7 +236,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             appliesTo = CommentAppliesTo.SourceSegment;
             break;
           case CommentAppliesTo.TargetRange:
-            appliesTo = CommentAppliesTo.TargetSegment;
+            appliesTo = CommentAppliesTo.Target;
             break;
         }
         meta.AddComment(
@@ -315,7 +315,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
         foreach (var comment in commentsWithId)
         {
           meta.AddComment(
-            new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue, CommentOrigin.User, CommentAppliesTo.Segment),
+            new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue, CommentOrigin.User, CommentAppliesTo.Row),
             true);
         }
 
@@ -357,7 +357,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
           new TimeStamp(DateTime.Now.ToUniversalTime()),
           3,
           CommentOrigin.User,
-          CommentAppliesTo.Segment),
+          CommentAppliesTo.Row),
         true);
     }
 

@@ -23,6 +23,25 @@ namespace RentaZo.DocConverters.SDLXLIFF
 
         public override bool IsBilingual { get { return true; } }
 
+        /// <summary>The name under which the package's project file (.sdlproj) is kept in the skeleton folder.</summary>
+        public const string ProjectFileName = "project.sdlproj";
+
+        /// <summary>The inline elements whose content (native code) is kept whole in the tag.</summary>
+        public static readonly string[] SpecialTags = { "bpt", "ept", "ph", "it" };
+
+        /// <summary>
+        /// The tag as markup: an opening tag with its attributes, a closing tag, or an empty tag.
+        /// </summary>
+        internal static string getStringFromSectionTag(SectionTag tag)
+        {
+            if (tag.TagType == SectionTag.Types.Close)
+                return "</" + tag.Name + ">";
+            var sb = new System.Text.StringBuilder("<" + tag.Name);
+            foreach (SectionAttribute a in tag.Attributes)
+                sb.Append(' ').Append(a.Name).Append("=\"").Append(System.Security.SecurityElement.Escape(a.Value)).Append('"');
+            return sb.Append(tag.TagType == SectionTag.Types.Empty ? "/>" : ">").ToString();
+        }
+
         public const string ExtensionDescriptionConst = "SDLXLIFF files (*.sdlxliff)";
 
         public override string ExtensionDescriptionRaw { get { return ExtensionDescriptionConst; } }
@@ -102,7 +121,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                 var section = new TranslatableSection(toSectionText(seg.Source, tagNames),
                     seg.Target == null || !seg.Target.HasChildNodes ? null : toSectionText(seg.Target, tagNames),
                     SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit, sjMode);
-                SectionMeta meta = section.CreateNewMeta();
+                SectionMeta meta = section.CreateNewMeta(false, section.Source.Length, section.Target == null ? 0 : section.Target.Length);
                 if (config.ImportTransUnitIDAsContextID)
                     meta.Context = seg.TuId;
                 if (seg.Defs != null)

@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.CoreStructures.Document.Sections;
 using RentaZo.DocConverterFramework.Sdk;
 using System.Collections.Generic;
 using System.IO;

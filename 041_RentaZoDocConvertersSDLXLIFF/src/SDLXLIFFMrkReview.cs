@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.Common.CoreStructures;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1000,17 +1000,17 @@ namespace RentaZo.DocConverters.SDLXLIFF
 			reader.Read();
 
 			// Read the string value where the displayText is
-			while (reader.State != RentaZoXmlReaderStates.StartTagClose)
+			while (reader.State != RentaZoXmlReaderStates.stag)
 			{
 				// It can be an other character entity that contains more "StringValueParts"
 				switch (reader.State)
 				{
-					case RentaZoXmlReaderStates.StringValuePart:
+					case RentaZoXmlReaderStates.sbase:
 						{
 							mediumDispText += reader.FullValue;
 							break;
 						}
-					case RentaZoXmlReaderStates.GeneralEntityReference:
+					case RentaZoXmlReaderStates.sentity:
 						{
 							switch (reader.FullValue)
 							{

@@ -855,7 +855,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 
             foreach (var comment in FileInfoList.GetAllDocLevelComments())
             {
-                result.DocumentLevelComments.Add(new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue));
+                result.DocumentLevelComments.Add(new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue, CommentOrigin.SourceFile));
             }
 
             return result;
@@ -884,16 +884,16 @@ namespace RentaZo.DocConverters.SDLXLIFF
             var tempTagPosStorage = new TagPositionStorageForSectionCreation();
             var sText = createSectionTextFromXmlElement(tu.Source, formatStack, tagdefList, tempTagPosStorage, ref index, fileInfo);
 
-            var newSec = new TranslatableSection(sText, null, SectionSegmentationMode.Independent,
-                SectionSplitJoinMode.ForbiddenAccordingToStructure, true);
+            var newSec = new TranslatableSection(sText, null, SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit,
+                SectionSplitJoinMode.NoJoinPrevNext, true);
 
             // reviews
             var reviewHandler = new ReviewImportHandler(fileInfoList);
             reviewHandler.UpdateInformationForSegment(tu.UnsegmentedInfo.Reviews, tempTagPosStorage, newSec);
 
             // metadata
-            var newMeta = newSec.CreateNewMeta(false, sText.Length, 0, SectionSegmentationMode.IndependentFixed,
-                SectionSplitJoinMode.Fixed);
+            var newMeta = newSec.CreateNewMeta(false, sText.Length, 0, SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit,
+                SectionSplitJoinMode.NothingAllowed);
             reviewHandler.GatherReviewElements(newMeta, 0);
             SDLXliffComment.AddSegmentAndSelectionLevelCommentsToMeta(tu.UnsegmentedInfo.Comments, FileInfoList, newMeta, tempTagPosStorage,
                 0, newSec, warningHandler);
@@ -1031,7 +1031,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 
             foreach (var comment in FileInfoList.GetAllDocLevelComments())
             {
-                result.DocumentLevelComments.Add(new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue));
+                result.DocumentLevelComments.Add(new Comment(comment.Comment, comment.User, comment.Date, comment.SeverityValue, CommentOrigin.SourceFile));
             }
 
             warningHandler.LogWarningsAfterImport();
@@ -1046,15 +1046,15 @@ namespace RentaZo.DocConverters.SDLXLIFF
         {
             var source = new SectionText();
             var target = new SectionText();
-            var segMode = SectionSplitJoinMode.ForbiddenAccordingToStructure;
+            var segMode = SectionSplitJoinMode.NoJoinPrevNext;
             // KeepSegmentation forbids splitting and joining entirely, not only where the
             // structure forbids it.
             if (config.KeepSegmentation)
             {
-                segMode = SectionSplitJoinMode.Forbidden;
+                segMode = SectionSplitJoinMode.NothingAllowed;
             }
 
-            var sec = new TranslatableSection(source, target, SectionSegmentationMode.Structured, segMode, true);
+            var sec = new TranslatableSection(source, target, SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit, segMode, true);
             var reviewHandler = new ReviewImportHandler(fileInfoList);
             for (var i = 0; i < tu.SegmentList.Count; i++)
             {
@@ -1129,7 +1129,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                 whiteSpaceHandler.CountAndRemoveStartingAndEndingSpaces(reviewHandler);
 
                 newMeta = sec.CreateNewMeta(false, source.Length, target.Length,
-                    SectionSegmentationMode.IndependentFixed, SectionSplitJoinMode.Fixed);
+                    SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit, SectionSplitJoinMode.NothingAllowed);
 
                 // Zero or less means no limit.
                 if (segment.MaxLength > 0)
@@ -1146,17 +1146,17 @@ namespace RentaZo.DocConverters.SDLXLIFF
                     {
                         case "document-match":
                             newMeta.InsertedMatch = new InsertedMatch(2, null, null, segment.MetaData.OriginSystem, 102,
-                                segment.MetaData.MatchRate, false, false, ignoreContextDifference: true);
+                                segment.MetaData.MatchRate, false, false);
                             break;
 
                         case "mt":
                             newMeta.InsertedMatch = new InsertedMatch(1, null, null, null,
-                                segment.MetaData.MatchRate, 0, false, false, ignoreContextDifference: true);
+                                segment.MetaData.MatchRate, 0, false, false);
                             break;
 
                         default:
                             newMeta.InsertedMatch = new InsertedMatch(0, null, null, null,
-                                segment.MetaData.MatchRate, 0, false, false, ignoreContextDifference: true);
+                                segment.MetaData.MatchRate, 0, false, false);
                             break;
                     }
                 }

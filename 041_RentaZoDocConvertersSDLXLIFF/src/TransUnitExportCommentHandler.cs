@@ -47,8 +47,8 @@ namespace RentaZo.DocConverters.SDLXLIFF
 			// cmtMrkList. Deleted and ConversionInfo comments are never exported.
 			if (commentsImported)
 			{
-				selectionComments = cmtEntryList.Where((CommentEntry comm) => (isSource ? comm.AppliesTo == CommentAppliesTo.SourceRange : (comm.AppliesTo == CommentAppliesTo.TargetRange)) && !comm.IsDeleted && comm.Category != Category.ConversionInfo).ToList();
-				sectionComments = cmtEntryList.Where((CommentEntry comm) => (isSource ? ((comm.AppliesTo == CommentAppliesTo.Row || comm.AppliesTo == CommentAppliesTo.Segment)) : (comm.AppliesTo == CommentAppliesTo.TargetSection)) && !comm.IsDeleted && comm.Category != Category.ConversionInfo).ToList();
+				selectionComments = cmtEntryList.Where((CommentEntry comm) => (isSource ? comm.AppliesTo == CommentAppliesTo.SourceRange : (comm.AppliesTo == CommentAppliesTo.TargetRange)) && !comm.IsDeleted && comm.Category != CommentCategories.ConversionInfo).ToList();
+				sectionComments = cmtEntryList.Where((CommentEntry comm) => (isSource ? ((comm.AppliesTo == CommentAppliesTo.Row || comm.AppliesTo == CommentAppliesTo.Row)) : (comm.AppliesTo == CommentAppliesTo.Target)) && !comm.IsDeleted && comm.Category != CommentCategories.ConversionInfo).ToList();
 			}
 			cmtStackHandler = new CommentStackHandler();
 		}

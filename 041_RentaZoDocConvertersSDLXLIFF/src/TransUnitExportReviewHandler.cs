@@ -46,13 +46,13 @@ namespace RentaZo.DocConverters.SDLXLIFF {
       // keeps its default value.
       if (exportConfig.ReviewExportOption == SDLXLIFFReviewExportOption.TrackChanged) {
         if (exportConfig.TrackChangesExportType == SDLXLIFFReviewExportType.ChangeTracked ||
-          (exportConfig.TrackChangesExportType == SDLXLIFFReviewExportType.GlobalOptions && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.ExportChangeTrackingAsRentazoProp)) {
+          (exportConfig.TrackChangesExportType == SDLXLIFFReviewExportType.GlobalOptions && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.Export)) {
           this.reviewExportOption = SDLXLIFFReviewExportOption.TrackChanged;
         }
       }
       if (exportConfig.ReviewExportOption == SDLXLIFFReviewExportOption.TQA) {
         if (exportConfig.QualityAssessedChangesExportType == SDLXLIFFReviewExportType.ChangeTracked
-          || (exportConfig.QualityAssessedChangesExportType == SDLXLIFFReviewExportType.GlobalOptions && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.ExportChangeTrackingAsRentazoProp)) {
+          || (exportConfig.QualityAssessedChangesExportType == SDLXLIFFReviewExportType.GlobalOptions && globalTrackChangesExportType == DocumentExportInfo.TrackChangesExport.Export)) {
           this.reviewExportOption = SDLXLIFFReviewExportOption.TQA;
         }
       }

@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.IO;
 using System.IO.Abstractions;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.DocConverterFramework
 {	
@@ -155,7 +156,7 @@ namespace RentaZo.DocConverterFramework
 				|| importTask.ImportOptions.FileExtension.ToLower() == ".mqxlz")
 			{
 				// Get the bilingual importer			
-				examiner = BilingualImporterFactory.GetImporter(ImportOptions.BilingualFormats.MQ_HTML, importTask);
+				examiner = BilingualImporterFactory.GetImporter(ImportOptions.BilingualFormats.XLIFF, importTask, this.JobInfo);
 			}
 
 			if (examiner != null)

@@ -3,6 +3,9 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
+using CpPathHelper = RentaZo.Common.CpPathHelper;
 
 namespace RentaZo.DocConverterFramework
 {
@@ -85,11 +88,11 @@ namespace RentaZo.DocConverterFramework
             UpdateEmbeddedObjectsConfigurations(importTask);
 
             IDocumentExaminer examiner = null;
-			if (importTask.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.MQ_HTML)
+			if (importTask.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.XLIFF)
 			{    //get only MQ_HTML!
                 #region BilingualExaminer_MQ_HTML
                 // Bilingual MQ_HTML tasks bypass the filter configuration entirely.
-                examiner = BilingualImporterFactory.GetImporter(ImportOptions.BilingualFormats.MQ_HTML, importTask);
+                examiner = BilingualImporterFactory.GetImporter(ImportOptions.BilingualFormats.XLIFF, importTask, this.JobInfo);
                 #endregion
 			}
             else if (importTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.No)
@@ -288,7 +291,7 @@ namespace RentaZo.DocConverterFramework
                     else
                     {
                         embeddedTask.FilterName = configuration.ConverterName;
-                        embeddedTask.ImportOptions.SetImportConfigAndMetaData(configuration, new ImportMetaData(MetaDataType.Advanced), true);
+                        embeddedTask.ImportOptions.SetImportConfigAndMetaData(configuration, new ImportMetaData(MetaDataType.Custom), true);
                     }
                 }
 				else if (embeddedTask.ImportOptions.ImportConfigDeterminedByTemplate == false)

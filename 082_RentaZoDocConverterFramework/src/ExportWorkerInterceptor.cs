@@ -1,7 +1,5 @@
-using Bridarix.Base;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Util;
 using Bridarix.Utils;
 using System.Configuration;
 using System.IO;
@@ -75,7 +73,7 @@ namespace RentaZo.DocConverterFramework
 
                 // ChangeExtension replaces ".json", so the zip is "<package name>.zip" in the
                 // capture folder.
-                RentaZo.Utils.Zip.ZipIOHelper.CompressDirectory(tempFolder, Path.ChangeExtension(targetSetupFile, "zip"), compressGlobalXliffInRootFolder: true);
+                RentaZo.Utils.Zip.ZipIOHelper.CompressDirectory(tempFolder, Path.ChangeExtension(targetSetupFile, "zip"));
             }
             IOHelper.DeleteFileRetry(targetSetupFile);
         }

@@ -9,6 +9,7 @@ using System.IO;
 using Bridarix.Utils;
 using RentaZo.Common;
 using Segment = RentaZo.CoreStructures.Segment;
+using RowDecorations = RentaZo.CoreStructures.RowDecorations;
 
 namespace RentaZo.DocConverterFramework
 {
@@ -141,7 +142,7 @@ namespace RentaZo.DocConverterFramework
 					Logger.WriteWarning("Preview creation failed.");
 					break;
 
-				case PreviewState.NotRequested:
+				case PreviewState.NotSupported:
 					break;
 
 				default:
@@ -223,7 +224,7 @@ namespace RentaZo.DocConverterFramework
 			SegmentBuilder sbSource, sbTarget;
 			// The regex-based modes build their builders per segment later on. Only NoSegmentation
 			// and SourceBased convert the whole section text here.
-			if (section.SegmentationMode != SectionSegmentationMode.RegexBasedWithoutSwitch && section.SegmentationMode != SectionSegmentationMode.RegexBased)
+			if (section.SegmentationMode != SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit && section.SegmentationMode != SectionSegmentationMode.UseSegmentationMarkersFromUnitAndRegexBasedRules)
 			{
 				sbSource = convertSectionText(section.Source, true, normalizedLabels, section.MetaList[0].PartLabels, true,
 											   localRows, transAttrRowGuids, section.TransAttrMap);
@@ -265,7 +266,7 @@ namespace RentaZo.DocConverterFramework
 				// Common leading and trailing whitespace is moved off both sides into startingWs
 				// and endingWs. The section's own paragraph whitespace is then wrapped around it:
 				// starting whitespace goes in front, ending whitespace goes behind.
-				sbSource.TrimCommonWhitespace(ref sbTarget, ref startingWs, ref endingWs);
+				sbSource.TrimCommonWhitespace(ref sbTarget, out startingWs, out endingWs);
 
 				//If we set the pWithSpaces parameter like we have at the segmentSection method, the separated ws-s here could not be added to the ws at the sectionMeta
 				if (sectionMeta.StartingWsSet)
@@ -339,18 +340,18 @@ namespace RentaZo.DocConverterFramework
 
 				// NoJoin blocks joining in both directions. NoJoinWithNext blocks only the join
 				// with the following row, and NoSplit blocks only splitting.
-				if (sectionMeta.Section.SplitJoinMode == SectionSplitJoinMode.NoJoin)
+				if (sectionMeta.Section.SplitJoinMode == SectionSplitJoinMode.NoJoinPrevNext)
 				{
-					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join));
-					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join_with_previous));
+					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinNext));
+					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinPrevious));
 				}
-				else if (sectionMeta.Section.SplitJoinMode == SectionSplitJoinMode.NoJoinWithNext)
+				else if (sectionMeta.Section.SplitJoinMode == SectionSplitJoinMode.NoJoinNext)
 				{
-					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join));
+					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinNext));
 				}
-				else if (sectionMeta.Section.SplitJoinMode == SectionSplitJoinMode.NoSplit)
+				else if (sectionMeta.Section.SplitJoinMode == SectionSplitJoinMode.NothingAllowed)
 				{
-					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_split));
+					rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.SplitJoin));
 				}
 
 				var thisRow = new TranslationRowImpl(source, target, rowMeta, rowDecor);
@@ -366,7 +367,7 @@ namespace RentaZo.DocConverterFramework
 				});
 
 			}
-			else if (section.SegmentationMode == SectionSegmentationMode.SourceBased)
+			else if (section.SegmentationMode == SectionSegmentationMode.SegmentSource)
 			{
 				if (!section.segmentsAndUnitHaveTheSameSegMode() || !section.segmentsAndUnitHaveTheSameSplitJoinMode())
 				{
@@ -413,9 +414,9 @@ namespace RentaZo.DocConverterFramework
 						rowDecor.MaxLengthChars = section.MetaList[0].MaxLength;
 					}
 
-					if (section.SplitJoinMode == SectionSplitJoinMode.NoSplit)
+					if (section.SplitJoinMode == SectionSplitJoinMode.NothingAllowed)
 					{
-						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_split));
+						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.SplitJoin));
 					}
 
 					var thisRow = new TranslationRowImpl(r.SourceSegment, Segment.Empty, rowMeta, rowDecor);
@@ -440,13 +441,13 @@ namespace RentaZo.DocConverterFramework
 				// The whole section's label span is registered as a single segmentable range.
 				normalizedLabels.SegmentableRangeBoundaryInformation.AddRange(firstLabelForSection, normalizedLabels.MaxNewLabel);
 			}
-			else if (section.SegmentationMode == SectionSegmentationMode.RegexBasedWithoutSwitch ||
-					 section.SegmentationMode == SectionSegmentationMode.RegexBased)
+			else if (section.SegmentationMode == SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit ||
+					 section.SegmentationMode == SectionSegmentationMode.UseSegmentationMarkersFromUnitAndRegexBasedRules)
 			{
 				// RegexBased first splits the existing segments again by the rules. This inserts
 				// extra metas and end points into the section. RegexBasedWithoutSwitch keeps the
 				// segments the filter supplied.
-				if (section.SegmentationMode == SectionSegmentationMode.RegexBased)
+				if (section.SegmentationMode == SectionSegmentationMode.UseSegmentationMarkersFromUnitAndRegexBasedRules)
 				{
 					// A non-empty target is only rejected when the rules apply to every segment.
 					// With mixed segment modes, targets may survive.
@@ -579,22 +580,22 @@ namespace RentaZo.DocConverterFramework
 						rowDecor.TranslationState = sm.TranslationState;
 					}
 
-					if (sm.SegmentSplitJoinMode == SectionSplitJoinMode.NoSplit)
+					if (sm.SegmentSplitJoinMode == SectionSplitJoinMode.NothingAllowed)
 					{
-						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_split));
+						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.SplitJoin));
 					}
 
 					// A segment-level join barrier is only added when the section-level one will
 					// not already add the same reason through addSplitJoinBarrierIfNeeded.
-					if (sm.SegmentSplitJoinMode == SectionSplitJoinMode.NoJoinWithNext && section.SplitJoinMode != SectionSplitJoinMode.NoJoinWithNext)
+					if (sm.SegmentSplitJoinMode == SectionSplitJoinMode.NoJoinNext && section.SplitJoinMode != SectionSplitJoinMode.NoJoinNext)
 					{
-						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join));
+						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinNext));
 					}
 
-					if (sm.SegmentSplitJoinMode == SectionSplitJoinMode.NoJoin && section.SplitJoinMode != SectionSplitJoinMode.NoJoin)
+					if (sm.SegmentSplitJoinMode == SectionSplitJoinMode.NoJoinPrevNext && section.SplitJoinMode != SectionSplitJoinMode.NoJoinPrevNext)
 					{
-						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join_with_previous));
-						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join));
+						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinPrevious));
+						rowDecor.AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinNext));
 					}
 
 					rowDecor.SetWarnings(sm.EmbeddedWarnings);
@@ -616,7 +617,7 @@ namespace RentaZo.DocConverterFramework
 						EmbeddedSegmentMatches = fixEmbeddedSegmentMatches(section.MetaList[i].EmbeddedSegmentMatches, thisRow),
 						CreatedBy = section.MetaList[i].CreatedBy,
 						CreatedTime = section.MetaList[i].CreatedTime,
-						FurtherSegmentationAllowed = (section.SegmentationMode == SectionSegmentationMode.RegexBased)
+						FurtherSegmentationAllowed = (section.SegmentationMode == SectionSegmentationMode.UseSegmentationMarkersFromUnitAndRegexBasedRules)
 					});
 				}
 
@@ -885,8 +886,8 @@ namespace RentaZo.DocConverterFramework
 
 			for (int i = 0; i < segEndPoints.Count; i++)
 			{
-				if (metaList[i].SegmentSegmentationMode == SectionSegmentationMode.RegexBased ||
-					metaList[i].SegmentSegmentationMode == SectionSegmentationMode.SourceBased)
+				if (metaList[i].SegmentSegmentationMode == SectionSegmentationMode.UseSegmentationMarkersFromUnitAndRegexBasedRules ||
+					metaList[i].SegmentSegmentationMode == SectionSegmentationMode.SegmentSource)
 				{
 					ranges.Add(new SegmentableRangeMarkers(i > 0 ? segEndPoints[i - 1] : 0, segEndPoints[i]));
 				}
@@ -962,15 +963,15 @@ namespace RentaZo.DocConverterFramework
 		private static void addSplitJoinBarrierIfNeeded(TranslatableSection section, List<ImportResultRow> rows)
 		{
 			// a "SplitJoinMode.NoJoin" section is a section that is not to be joined.
-			if (section.SplitJoinMode == SectionSplitJoinMode.NoJoin)
+			if (section.SplitJoinMode == SectionSplitJoinMode.NoJoinPrevNext)
 			{
-				(rows[0].TranslationRow.Decoration as RowDecorationImpl).AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join_with_previous));
-				(rows[rows.Count - 1].TranslationRow.Decoration as RowDecorationImpl).AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join));
+				(rows[0].TranslationRow.Decoration as RowDecorationImpl).AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinPrevious));
+				(rows[rows.Count - 1].TranslationRow.Decoration as RowDecorationImpl).AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinNext));
 			}
 
-			if (section.SplitJoinMode == SectionSplitJoinMode.NoJoinWithNext)
+			if (section.SplitJoinMode == SectionSplitJoinMode.NoJoinNext)
 			{
-				(rows[rows.Count - 1].TranslationRow.Decoration as RowDecorationImpl).AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.Disabled_join));
+				(rows[rows.Count - 1].TranslationRow.Decoration as RowDecorationImpl).AddNoSplitJoinReason(new NoSplitJoinReason("filter", NoSplitJoinReason.Kind.JoinNext));
 			}
 		}
 
@@ -1123,7 +1124,7 @@ namespace RentaZo.DocConverterFramework
 
 								var rowDecoration = new RowDecorationImpl();
 								rowDecoration.AddNoSplitJoinReason(new NoSplitJoinReason("TranslatableAttribute",
-																						  NoSplitJoinReason.Kind.Disabled_split));
+																						  NoSplitJoinReason.Kind.SplitJoin));
 
 								// Holder rows have no labels (-1) and may not be split, so the
 								// attribute text stays whole.
@@ -1446,7 +1447,7 @@ namespace RentaZo.DocConverterFramework
 				//target may be empty (null) if it was newly added segment during tracked changes OR if the target is empty in the original doc.
 				if (target.Length != 0)
 				{
-					source.TrimCommonWhitespace(ref target, ref sourceStartWs, ref sourceEndWs);
+					source.TrimCommonWhitespace(ref target, out sourceStartWs, out sourceEndWs);
 				}
 				else
 				{
@@ -1491,9 +1492,9 @@ namespace RentaZo.DocConverterFramework
 					}
 					decor.AddComment(c);
 				}
-				else if (ce.AppliesTo == CommentAppliesTo.Segment) //isr: localguid, segrange
+				else if (ce.AppliesTo == CommentAppliesTo.SourceRange) //isr: localguid, segrange
 				{
-					if (SegmentationMode == SectionSegmentationMode.SourceBased)
+					if (SegmentationMode == SectionSegmentationMode.SegmentSource)
 					{
 						// The overlap test is inclusive at both ends. A comment that only touches
 						// the row boundary is still copied.
@@ -1529,7 +1530,7 @@ namespace RentaZo.DocConverterFramework
 						isrList.Add(isr);
 					}
 				}
-				else if (ce.AppliesTo == CommentAppliesTo.TargetSegment)
+				else if (ce.AppliesTo == CommentAppliesTo.TargetRange)
 				{
 					if (target.FinalView.Length > 0)
 					{

@@ -47,6 +47,19 @@ namespace RentaZo.DocConverterFramework
             Subsegments = pieces.ToArray();
         }
 
+        /// <summary>
+        /// The split positions (in the change-tracked plain text of a chunk that starts at textOffset in the section) that
+        /// fall inside one of the section's segmentable ranges; all of them when the section has no ranges.
+        /// </summary>
+        public static int[] FilterTCPlaneTextSplitPositionsAgainstNormalSegmentableRanges(int[] splitPositions,
+            ParagraphBased.SegmentableRangeMarkers[] segmentableRanges, SegmentBuilder sb, int textOffset)
+        {
+            if (segmentableRanges == null)
+                return splitPositions;
+            return splitPositions.Where(p => segmentableRanges.Any(r => p + textOffset >= r.SegEndPointBeforeSegmentableRange
+                && p + textOffset < r.SegEndPointAfterSegmentableRange)).ToArray();
+        }
+
         /// <summary>The split positions in the segment, ascending.</summary>
         public int[] SplitPositions { get; }
 

@@ -477,7 +477,7 @@ namespace RentaZo.DocConverters.DOCX
                     // to accept them. They are rejected only when the user asked to reject them.
                     // Otherwise deleted fnt and ent tags are dropped, and only structural and
                     // hyperlink changes are accepted.
-                    if (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.ChangeTracked || (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.GlobalOptions && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.Accept))
+                    if (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.Final || (configuration.TrackChangesExportType == OpenXMLTrackChangesExportType.GlobalOptions && docExportInfo.ExportExtraInfo.TrackChangesExportType == DocumentExportInfo.TrackChangesExport.Accept))
                     {
                         // status may be null, in which case a null per-segment status is passed.
                         segmentedText[i].AcceptTrackChanges(status == null ? null : status[i]);

@@ -8,6 +8,8 @@ using RentaZo.DocConverters.WorldServer.Common;
 using System.IO;
 using RentaZo.DocConverters.WorldServerPB;
 using RentaZo.DocConverters.XLIFF;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 
 namespace RentaZo.DocConverters.WorldServer
 {
@@ -67,7 +69,7 @@ namespace RentaZo.DocConverters.WorldServer
                                             CanEmitBreakingWS = importTask.ImportOptions.CanEmitBreakingWS
                                         };
 
-                importOptions.SetImportConfigAndMetaData(configuration.commonConfig.GetXliffConfiguration(), importTask.ImportOptions.ImportMetaData != null ? new ImportMetaData(importTask.ImportOptions.ImportMetaData.Type) : new ImportMetaData(MetaDataType.original));
+                importOptions.SetImportConfigAndMetaData(configuration.commonConfig.GetXliffConfiguration(), importTask.ImportOptions.ImportMetaData != null ? new ImportMetaData(importTask.ImportOptions.ImportMetaData.Type) : new ImportMetaData(MetaDataType.Default));
 
                 // The inner XLIFF task gets its own storage object rather than the shared one.
                 var xliffImportTask = new ImportTask(importTask.SourceLangCode, importOptions)
@@ -124,7 +126,7 @@ namespace RentaZo.DocConverters.WorldServer
 
         protected override SegmentPartInfo ReplaceCurrentSegmentPartWithID(string segmentPartStringID, int length, int offset)
         {
-            return xliffConverter.ReplaceSegmentPart(segmentPartStringID, length, offset);
+            return xliffConverter.HandleSegmentPartCreated(int.Parse(segmentPartStringID.Substring(1)), length, offset);
         }
 
         /// <summary>
@@ -146,7 +148,7 @@ namespace RentaZo.DocConverters.WorldServer
             // XLIFF converter is pointed at a working directory inside it.
             string workDir = workingDirectory;
             string tempDir = null;
-            using (Bridarix.Utils.TempPathHelper.GetTempFolderForScope(ref tempDir))
+            using (Bridarix.Utils.TempPathHelper.GetTempFolderForScope(out tempDir))
             {
                 FileSystem.Directory.CreateDirectory(tempDir);
                 workDir = PackageExportHandler.GetNewWorkingDir(tempDir, workingDirectory);
@@ -315,7 +317,7 @@ namespace RentaZo.DocConverters.WorldServer
                 // zipped package where one source file maps to several SDLXLIFF entries. The
                 // second is an unzipped file that yields more than one entry. Only the first
                 // matching group is needed to set the flag, so the loop breaks there.
-                if (examineInfo.SplitDocuments == DocumentSplitMode.PerFile)
+                if (examineInfo.SplitDocuments == DocumentSplitMode.Split)
                 {
                     if (examineInfo.IsZipped)
                     {
@@ -453,7 +455,7 @@ namespace RentaZo.DocConverters.WorldServer
             // packages.
             bool isZipped = (Path.GetExtension(input.ImportOptions.OriginalPath).ToUpperInvariant() == ".XLZ" ||
                                        Path.GetExtension(input.ImportOptions.OriginalPath).ToUpperInvariant() == ".WSXZ");
-            DocumentSplitMode splitMode = DocumentSplitMode.None;
+            DocumentSplitMode splitMode = DocumentSplitMode.NotSet;
             List<WorldServerFileInformation> fileInformation = new List<WorldServerFileInformation>();
 
 
@@ -492,7 +494,7 @@ namespace RentaZo.DocConverters.WorldServer
                 // Only reimport infos for target languages this package can hold are checked.
                 if (input.ImportOptions.PossibleTargetLangs.Contains(dri.TargetLang))
                 {
-                    ImportMetaData importMetaData = ImportMetaData.LoadImportMetaData(dri.SkeletonPath);
+                    ImportMetaData importMetaData = ImportMetaData.LoadImportMetaData(dri.SkeletonPath, true);
 
                     if (importMetaData != null)
                     {
@@ -530,10 +532,10 @@ namespace RentaZo.DocConverters.WorldServer
                         {
                             skeletonLESS.Add(dri.DocumentName);
                         }                        
-                        else if (reimportWsConfig.commonConfig.SplitDocuments == DocumentSplitMode.PerFile)
+                        else if (reimportWsConfig.commonConfig.SplitDocuments == DocumentSplitMode.Split)
                         {
                             
-                            DocumentSplitMode currentReimportSplitDocumentsOption = DocumentSplitMode.None;
+                            DocumentSplitMode currentReimportSplitDocumentsOption = DocumentSplitMode.NotSet;
                             if (input.ImportOptions.ImportConfig is IChainedConfig)
                             {
                                 currentReimportSplitDocumentsOption = ((WorldServerConverterConfiguration)((IChainedConfig)input.ImportOptions.ImportConfig).GetFirstFilterConfiguration()).commonConfig.SplitDocuments;
@@ -614,6 +616,12 @@ namespace RentaZo.DocConverters.WorldServer
         public List<string> GetEmbeddedFilesRelativePathList(string originalPath)
         {
             return new List<string>();
+        }
+
+        // Only the multilingual delimited filter is asked this (148's IDocumentExaminer member), as by the other filters.
+        public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+        {
+            throw new NotSupportedException();
         }
 
         #endregion

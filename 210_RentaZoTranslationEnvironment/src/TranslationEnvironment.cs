@@ -98,7 +98,13 @@ namespace RentaZo.TranslationEnvironment
 			segmentationHandler = new SegmentationHandler { SourceSegmentationLanguage = languagePair.Source };
 			if (source == null)
 				return false;
-			segmentationHandler.OpenSourceSegmentationRule(source);
+			try { segmentationHandler.OpenSourceSegmentationRule(source); }
+			catch (Exception ex)
+			{
+				// Reported as 074's helper reports a rule that cannot be opened.
+				RentaZo.Common.Application.ExceptionHandler.Instance.ProcessException(new RentaZo.Common.Application.RentazoAppException(RentaZoResourceManager.Instance.GetString("TranslationEnvironment.SegruleUnavailable"), ex), true);
+				return false;
+			}
 			segmentationHandler.UpdateSourceRegexList();
 			return true;
 		}

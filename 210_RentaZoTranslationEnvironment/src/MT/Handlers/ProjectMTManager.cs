@@ -344,6 +344,24 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 			return parseCurrentHandler(languagePair)?.IsLangPairSupported(languagePair) ?? false;
 		}
 
+		public List<AIQEProviders> GetAIQEProviders(LanguagePair languagePair)
+		{
+			return parseCurrentHandler(languagePair)?.GetAIQEProviders(languagePair) ?? new List<AIQEProviders>();
+		}
+
+		public List<string> GetPreTranslationPluginIds(LanguagePair languagePair)
+		{
+			return parseCurrentHandler(languagePair)?.GetPreTranslationPluginIds(languagePair) ?? new List<string>();
+		}
+
+		public Task<TranslationResult[]> RichLookupAsync(MTRichLookupOptions mTRichLookupOptions, IReadOnlyList<TranslationBundle> translationBundles, CancellationToken cancellationToken)
+		{
+			// As Lookup: no results when MT is disabled for the project or not set up for the language pair.
+			var currentHandler = MTPluginsDisabledInProject || !languagePairMTDatas.ContainsKey(mTRichLookupOptions.LanguagePair.DirKey())
+				? null : parseCurrentHandler(mTRichLookupOptions.LanguagePair);
+			return currentHandler?.RichLookupAsync(mTRichLookupOptions, translationBundles, cancellationToken) ?? Task.FromResult<TranslationResult[]>(null);
+		}
+
 		public MTStoreTranslationResult StoreTranslationResult(LanguagePair languagePair, Guid documentGuid, Segment[] source, Segment[] target)
 		{
 			if (MTPluginsDisabledInProject)

@@ -2809,7 +2809,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
 
             for (int i = 0; i < list.Count; i++)
             {
-                list = list[i].GetImplodedTagForm(list, out warningIDs); // (148's form: the element implodes within the list it is given)
+                list = list[i].GetImplodedTagForm(list, out List<ErrorWarningDescription> w); // (148's form: the element implodes within the list it is given)
+                if (w != null) (warningIDs = warningIDs ?? new List<ErrorWarningDescription>()).AddRange(w);
             }
 
             List<ITransUnitObject> imploded = new List<ITransUnitObject>();

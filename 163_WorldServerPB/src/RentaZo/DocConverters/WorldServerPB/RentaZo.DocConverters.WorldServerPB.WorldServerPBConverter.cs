@@ -4,8 +4,6 @@ using System.IO;
 using System.Xml;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.NParallel;
-using RentaZo.Common.SegmentedFiles;
 using RentaZo.Common.Job;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.WorldServer.Common;
@@ -188,5 +186,11 @@ public class WorldServerPBConverter : ParagraphBasedConverterBase, IDocumentExam
   public List<string> GetEmbeddedFilesRelativePathList(string originalPath)
   {
     return new List<string>();
+  }
+
+  // Only the multilingual delimited filter is asked this (148's IDocumentExaminer member), as by the other filters.
+  public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+  {
+    throw new NotSupportedException();
   }
 }

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using RentaZo.Common.Job;
+using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using Bridarix.Utils;
 using RentaZo.DocConverters.WorldServer.Common;
@@ -35,11 +36,11 @@ public class WorldServerPBConverterConfiguration : ParagraphBasedConverterConfig
   private DocumentConverterConfigurationBase origConfig = null;
 
   public override ChainingInformation ChainingInformation => new ChainingInformation(
-    convertsText: true
-    , convertsFile: false
-    , target: false, canBeFirstPreparser: false
-    , canBeLastFilter: true, canBeSegmentationRule: false
-    , canFilterSegmentationRule: true);
+    true
+    , false
+    , false, false
+    , true, false
+    , true);
 
 
   public override bool IsTargetLanguageDependent => true;

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The settings UI (its own assembly) works on the internal configuration class.
+[assembly: InternalsVisibleTo("RentaZo.DocConverters.WorldServer.UI")]
