@@ -4,7 +4,6 @@ using System.Text;
 using RentaZo.Migration.Document;
 using System.Xml;
 using K = Bridarix.Utils;
-using U=Bridarix.Utils.Misc;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using ICSharpCode.SharpZipLib.Zip;

@@ -26,6 +26,7 @@ using RentaZo.Common.Interfaces;
 using Bridarix.Utils;
 using RentaZo.ReferenceDocuments.Common;
 using Log = Bridarix.Utils.Log;
+using LSCOptions = RentaZo.CoreStructures.LSCOptions;
 
 namespace RentaZo.Translation
 {
@@ -434,7 +435,7 @@ namespace RentaZo.Translation
 			FragAssSettings fAs = TheFragmentAssemblySettings.GetSettings();
 			asyncExec(7, () => this.nonTransHits.AddRange(document.TranslationEnv.NonTranslatableManager.Lookup(actSeg, out dummy, nonVeldeVikLookUpOptions)), 
 				LookupSettings.Instance.AutoInsertSettings.AutoInsertFragment
-				&& !disabledHitTypes.Contains(HitOrderEnumEx.NT)
+				&& !disabledHitTypes.Contains(HitOrderEnumEx.NonTranslatable)
 				&& fAs.IncludeNT
 				|| LookupSettings.Instance.PatchMatches);
 			var numberRecognizer = this.numberRecognizerFactory.CreateForLookup(false);

@@ -13,6 +13,8 @@ using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
+using LanguageData = RentaZo.Languages.LanguageData;
 using RentaZo.Controls;
 using System.Diagnostics;
 #endregion

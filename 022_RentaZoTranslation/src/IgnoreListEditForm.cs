@@ -44,7 +44,7 @@ namespace RentaZo.Translation
 			{
 				IgnoreListDataItem w = ignoreListData[ii];
 				// Deleted items stay in the data but are never shown.
-				if (!w.Deleted)
+				if (!((IIncrementalResourceDataItem)w).Deleted)
 				{
 					listIgnoreWords.Items.Add(w);
 				}

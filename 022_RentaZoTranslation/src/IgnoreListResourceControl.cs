@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
-using RentaZo.Controls.LinkCommandControl;
+using static RentaZo.Controls.LinkCommandControl;
 using RentaZo.Controls.ResFx;
 using RentaZo.Common.Framework;
 using RentaZo.Utils.Gui;

@@ -5,25 +5,16 @@ using RentaZo.CommonControls;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Framework;
-using RentaZo.Common.Model.Antidote;
-using RentaZo.Common.Model.Document;
-using RentaZo.Common.Model.Editor;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
-using RentaZo.Common.Wpc;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.CommonControls.Properties;
 using RentaZo.Controls.Editing;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.EditBox.Model;
-using RentaZo.Controls.GridEditor;
-using RentaZo.Controls.GridEditor.SegmentRenderer;
-using RentaZo.Controls.RentaZoGridModel;
-using RentaZo.Controls.Keyboard.KeyboardActions;
 using RentaZo.Controls.PreviewFramework;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Termbase.Common;
 using RentaZo.Translation.Antidote;
 using RentaZo.Translation.Telemetry;
@@ -35,6 +26,9 @@ using RentaZo.TranslationMemory.Common;
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
+using GotoNextOptions = RentaZo.Controls.Application.UserSettings.GotoNextOptions;
 
 namespace RentaZo.Translation
 {

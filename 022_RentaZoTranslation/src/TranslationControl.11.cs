@@ -10,7 +10,6 @@ using DotNetMagic.Controls;
 
 using Bridarix.Utils;
 
-using RentaZo.Antidote;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.CommonControls;
@@ -18,20 +17,16 @@ using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
 using RentaZo.Controls.Editing;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
-using RentaZo.Controls.QA;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.DocConverterConfiguration;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
-using RentaZo.MultiTerm.ClientGenericGUIComponents;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Termbase.Common;
-using RentaZo.Terminology.Common;
-using RentaZo.Terminology.GUI;
 using RentaZo.Translation.Antidote;
 using RentaZo.Translation.Progress;
-using RentaZo.Translation.Substitute;
 using RentaZo.Translation.UserSettings;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
@@ -447,7 +442,7 @@ namespace RentaZo.Translation
                 tgrid.CommentToolOn = value;
                 safeSetCheckedCommandBinding("MarkSelectedText", tgrid.CommentToolOn);
                 // The cursor shows the highlighter of the current mark mode while the tool is on.
-                Cursor.Current = tgrid.CommentToolOn ? CustomCursors.Data.Instance.HLCursor(tgrid.MarkMode) : Cursors.IBeam;
+                Cursor.Current = tgrid.CommentToolOn ? MouseSB.Data.Instance.HLCursor(tgrid.MarkMode) : Cursors.IBeam;
             }
         }
 
@@ -865,7 +860,7 @@ namespace RentaZo.Translation
                 cT0NotRcT,
                 cT1NotRcT,
                 cT2NotRcT,
-                Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode.ToProgressCalculationUnit()
+                RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode.ToProgressCalculationUnit()
             );
         }
 
@@ -873,7 +868,7 @@ namespace RentaZo.Translation
         {
             return progressCountsService.GetProgressCounts(
                 Document.DocumentInfo.SegmentStatistics,
-                Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode.ToProgressCalculationUnit()
+                RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode.ToProgressCalculationUnit()
             );
         }
 

@@ -19,56 +19,29 @@ using DotNetMagic2005.Grid.Layout;
 
 using Bridarix.Utils;
 using Bridarix.Utils.Delegates;
-using Bridarix.Utils.Exceptions;
-using Bridarix.Utils.String;
-using Bridarix.Utils.ExcelClipboardImp;
-using Bridarix.Utils.Tasks;
 
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Model;
-using RentaZo.Common.Model.Tags;
-using RentaZo.Common.DataStructures.Tags;
-using RentaZo.Common.Protocol;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Clip;
-using RentaZo.Controls.Common;
-using RentaZo.Controls.AllAboutTags;
-using RentaZo.Controls.AllAboutTags.Data;
-using RentaZo.Controls.ClipRec;
 using RentaZo.Controls.EditBox;
 using RentaZo.Controls.Editing;
-using static RentaZo.Controls.Editing.EditBoxSegmentExtensions;
-using RentaZo.Controls.Export;
-using static RentaZo.Controls.Export.ExportSessionInfoExtensions;
 using RentaZo.Controls.FindReplace;
 using RentaZo.Controls.PreviewFramework;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
-using RentaZo.Controls.TextSearch;
-using RentaZo.Controls.ReferenceDocuments;
-using RentaZo.Controls.GridAllAboutTags;
-using RentaZo.Controls.QA;
 
 using RentaZo.CommonControls;
-using RentaZo.CommonControls.ClipAPI;
-using RentaZo.CommonControls.ClipAPI.Grid;
-using RentaZo.CommonControls.ClipAPI.Data;
-using RentaZo.CommonControls.ConcordanceSearch;
-using RentaZo.CommonControls.FilterControl;
-using RentaZo.CommonControls.QueryControls;
-using RentaZo.CommonControls.TagEditors;
 
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Reporting;
+using Segment = RentaZo.CoreStructures.Segment;
 
 using RentaZo.Translation.Antidote;
 using RentaZo.Translation.Progress;
 
 using MouseSB;
 using static RentaZo.CoreStructures.SegmentExtensions;
-using RentaZo.DocConverterFramework.Plugins.RegexRendering;
 
 namespace RentaZo.Translation
 {
@@ -94,15 +67,15 @@ namespace RentaZo.Translation
             var mode = UserApplicationData.Instance.ProgressCalculationMode;
             switch (mode)
             {
-                case ProgressCalculationMode.ByTranslatableSegments:
+                case ProgressCalculationMode.Segments:
                     // Total count of not-locked rows
                     activeSegmentsCount = Document.Accessor.AllRowCount - Document.Accessor.AllSegsLocked;
                     break;
-                case ProgressCalculationMode.ByAllTranslatableSourceWords:
+                case ProgressCalculationMode.Words:
                     // Total word-count of segments that are counted into the progress bar
                     activeSegmentsCount = Document.Accessor.AllWordCount - Document.Accessor.AllWordsLocked;
                     break;
-                case ProgressCalculationMode.ByAllTranslatableSourceCharacters:
+                case ProgressCalculationMode.Characters:
                     // Total char-count of segments that are counted into the progress bar
                     activeSegmentsCount = Document.Accessor.AllCharCount - Document.Accessor.AllCharsLocked;
                     break;
@@ -378,13 +351,13 @@ namespace RentaZo.Translation
             {
                 switch (UserApplicationData.Instance.ProgressCalculationMode)
                 {
-                    case ProgressCalculationMode.ByTranslatableSegments:
+                    case ProgressCalculationMode.Segments:
                         // In segment mode a confirmed row counts as exactly one unit, whatever its
                         // length.
                         return 1;
-                    case ProgressCalculationMode.ByAllTranslatableSourceWords:
+                    case ProgressCalculationMode.Words:
                         return rowDecoration.SourceWordCount;
-                    case ProgressCalculationMode.ByAllTranslatableSourceCharacters:
+                    case ProgressCalculationMode.Characters:
                         return rowDecoration.SourceCharCount;
                     default:
                         // A mode added to ProgressCalculationMode without a case here makes

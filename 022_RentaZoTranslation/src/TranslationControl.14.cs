@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Crownwood.DotNetMagic.Docking;
 using RentaZo.ApplicationFramework.Docking;
+using DockLayout = RentaZo.ApplicationFramework.Docking.DockLayout;
 using Bridarix.Utils;
 using Bridarix.Utils.Delegates;
 using RentaZo.Common;
@@ -15,35 +16,21 @@ using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;
 using RentaZo.ApplicationFramework;
 using RentaZo.Controls;
-using RentaZo.Controls.ACEditBoxController;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.EditBox.UIUtils;
 using RentaZo.Controls.Editing;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
-using RentaZo.Controls.StatusBars;
-using RentaZo.Controls.UndoRedoWindow;
-using RentaZo.Function;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.QA;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.Translation.Antidote;
-using RentaZo.Translation.Common.Extension;
-using RentaZo.Translation.Antidote.SpellerPanes;
-using RentaZo.Translation.GUI;
-using RentaZo.Translation.MTDataEditing;
-using RentaZo.Translation.Preview;
 using RentaZo.Translation.Properties;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationMemory;
-using RentaZo.Translation.QuickPurchaseFromProfile;
-using RentaZo.Muse.Common.Job;
-using RentaZo.CommonControls.GenericCommentEditor;
-using RentaZo.Translation.TransactionHistory;
 using RentaZo.TranslationEnvironment.GUI;
-using RentaZo.Function.ProjectDialogs;
 using RentaZo.TranslationEnvironment.Common;
+using AppDefines = RentaZo.Common.AppDefines;
 
 namespace RentaZo.Translation
 {
@@ -324,7 +311,7 @@ namespace RentaZo.Translation
 
     #region IUndoable members
 
-    public event SimpleDelegate UndoRedoListChanged;
+    public event Bridarix.Utils.Delegates.SimpleDelegate UndoRedoListChanged;
     public bool UndoListNotificationsSuppressed
     {
       get

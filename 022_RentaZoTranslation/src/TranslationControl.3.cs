@@ -11,18 +11,13 @@ using RentaZo.Controls.EditBox;
 using RentaZo.ApplicationFramework.Docking;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
-using RentaZo.Translation.ClassicCommands;
 using RentaZo.Controls.Editing;
-using RentaZo.Controls.MenuAndToolbarManagement;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
 using RentaZo.Controls.PreviewFramework;
-using RentaZo.Multilinguality;
 using RentaZo.TranslationMemory;
-using RentaZo.Common.Telemetry.AppInsights.Events;
 using RentaZo.Security;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
-using RentaZo.Translation.GUI.CommandManager.Commands;
 using RentaZo.Translation.Telemetry;
 
 using MouseSB;
@@ -31,7 +26,6 @@ using RentaZo.Muse.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Translation.Antidote;
 using RentaZo.Common.Telemetry.AppInsights;
-using RentaZo.Documents;
 
 /// <summary>
 /// General-purpose translation editor control

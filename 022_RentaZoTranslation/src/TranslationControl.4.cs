@@ -8,7 +8,7 @@ using RentaZo.Translation.Antidote;
 
 namespace RentaZo.Translation
 {
-	[DesignerCategory("UserControl")]
+	// [DesignerCategory("UserControl")]: repeats the attribute of TranslationControl.cs
 	public partial class TranslationControl : AddTermEnabledControl, IAntidoteContentSource, IUndoable, ISearchableControl, IEditableControlEx, ISelectedSegmentsSourceControl, ISegmentPairSourceControlEx, IPreviewGuiContext, MouseSB.ISB, IChangeTrackerControl, ITranslationContext
 	{
 		/// <summary>

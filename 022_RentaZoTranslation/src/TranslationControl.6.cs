@@ -1,23 +1,18 @@
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.CoreStructures.RowDecorations;
-using RentaZo.Common.DocumentModel;
-using RentaZo.Comparison;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Application.UserSettings.UserConstants;
-using RentaZo.Controls.Common;
 using RentaZo.Controls.Editing;
 using RentaZo.Controls.PreviewFramework;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
-using RentaZo.Controls.Translation;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationEnvironment.Common.AddinAdapters;
-using RentaZo.TranslationEnvironment.Common.DictionaryDa;
 using RentaZo.TranslationEnvironment.MT;
 using RentaZo.TranslationEnvironment.MT.Handlers;
 using RentaZo.TranslationEnvironment.TMPlugin;
@@ -36,14 +31,13 @@ using System.Windows.Forms;
 using RentaZo.Translation.Antidote;
 using RentaZo.TranslationMemory.GUI;
 using System.Data;
-using RentaZo.Utils.Performance;
 using RentaZo.Languages;
 using System.Windows;
-using RentaZo.CoreStructures.History;
 using DotNetMagic2005;
 using System.Linq;
 using RentaZo.Common.Telemetry;
 using MouseSB;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 #pragma warning disable CS0436
 
@@ -732,13 +726,13 @@ namespace RentaZo.Translation
 		{
 			// The TM plugin result is waited for only when auto-insert from TM plugins is switched
 			// on in the settings; otherwise it counts as ready from the start.
-			bool tmPluginMatch = (UserSettings.LookupSettings.Instance.AutoInsertSettings.AutoInsertTMPlugin == true) ? ((segmentFillInfo.TMPluginReady == true) ? true : false) : true;
+			bool tmPluginMatch = (RentaZo.Controls.Application.UserSettings.LookupSettings.Instance.AutoInsertSettings.AutoInsertTMPlugin == true) ? ((segmentFillInfo.TMPluginReady == true) ? true : false) : true;
 
 			// Auto-translatable and non-translatable results count as ready when their hit type is
 			// in the disabled list, so a disabled lookup that never reports back cannot block
 			// auto-insertion.
-			bool veldeVikMatch = (segmentFillInfo.VeldeVikReady || UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(Controls.Application.UserSettings.HitOrderEnumEx.AUTO_TRANSLATION)) ? true : false;
-			bool nonTransMatch = (segmentFillInfo.NonTransReady || UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(Controls.Application.UserSettings.HitOrderEnumEx.NON_TRANSLATABLE)) ? true : false;
+			bool veldeVikMatch = (segmentFillInfo.VeldeVikReady || RentaZo.Controls.Application.UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(RentaZo.Controls.Application.UserSettings.HitOrderEnumEx.AUTO_TRANSLATION)) ? true : false;
+			bool nonTransMatch = (segmentFillInfo.NonTransReady || RentaZo.Controls.Application.UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(RentaZo.Controls.Application.UserSettings.HitOrderEnumEx.NON_TRANSLATABLE)) ? true : false;
 			// Every other source must have reported for the fill session before the best hit is
 			// inserted. This method runs on each finished result, so the insert happens on the
 			// call that completes the set.

@@ -8,34 +8,27 @@ using System.Timers;
 using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Framework;
-using RentaZo.Common.Job.Util;
 using RentaZo.Common.Telemetry;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.Border;
 using RentaZo.Controls.Editing;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.MQLayout;
-using RentaZo.Controls.Preview;
 using RentaZo.Controls.PreviewFramework;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
+using RentaZo.CoreStructures.RowDecorations;
+using RowDecorations = RentaZo.CoreStructures.RowDecorations;
 using Microsoft.Extensions.DependencyInjection;
 using RentaZo.MTInterfaces;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Security;
-using RentaZo.Security.Application;
 using RentaZo.Security.Common;
 using RentaZo.Security.Model;
 using RentaZo.Termbase;
-using RentaZo.Termbase.GUI.Service;
-using RentaZo.Termbase.Model;
-using RentaZo.Termbase.Service;
 using RentaZo.Termbase.TBAddin;
-using RentaZo.Termbase.TBExtension;
 using RentaZo.Termbase.Common;
 using RentaZo.Translation.Antidote;
 using RentaZo.TranslationEnvironment;
@@ -43,30 +36,19 @@ using RentaZo.TranslationEnvironment.AutoInsert;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationEnvironment.Common.Numbers;
 using RentaZo.TranslationEnvironment.MT.Common;
-using RentaZo.TranslationEnvironment.MT.Common.Model;
 using RentaZo.TranslationEnvironment.TMPlugin;
 using RentaZo.TranslationMemory;
-using Bridarix.Utils.Cultures;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Model;
-using RentaZo.TranslationMemory.Service;
 using RentaZo.Utils.Gui;
-using RentaZo.Controls.Editing.ListBox;
-using RentaZo.DocConverterConfiguration.Actions;
-using RentaZo.DocConverterConfiguration.Settings;
 using RentaZo.Controls.Editing;
 using RentaZo.QA;
-using RentaZo.TranslationMemory.GUI.Application;
-using RentaZo.TranslationEnvironment.GUI.OptimisticShortcutHandling;
 using System.Runtime.CompilerServices;
 using RentaZo.Controls.Editing;
-using RentaZo.Muse.Common.Model;
 using RentaZo.Muse.Common;
-using RentaZo.Controls.PreviewFramework.DropTarget;
-using static RentaZo.Muse.Common.MuseSegmentSearchResult;
-using RentaZo.Muse.Common.Transport;
 using System.Windows;
 using MouseSB;
+using LSCOptions = RentaZo.CoreStructures.LSCOptions;
+using MTRequestMetadata = RentaZo.TranslationEnvironment.MT.Common.MTRequestMetadata;
 
 namespace RentaZo.Translation
 {
@@ -394,7 +376,7 @@ namespace RentaZo.Translation
             if (Document.IsEmpty) return;
 
             // A hit type the user has disabled is neither looked up nor highlighted.
-            if (EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.VeldeviklatableHit))
+            if (EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.VeldeViklation))
                 return;
 
             NonVeldeVikLookUpOptions options = new NonVeldeVikLookUpOptions(changeTrackingViewState.ShowChanges());
@@ -411,7 +393,7 @@ namespace RentaZo.Translation
         {
             if (Document.IsEmpty) return;
 
-            if (EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.NonTransHit))
+            if (EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.NonTranslatable))
                 return;
 
             NonVeldeVikLookUpOptions options = new NonVeldeVikLookUpOptions(changeTrackingViewState.ShowChanges());

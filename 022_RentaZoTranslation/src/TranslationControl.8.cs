@@ -6,12 +6,12 @@ using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.CoreStructures;
 using RentaZo.Termbase.Common;
-using RentaZo.Translation.TranslationGridColumns;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI;
 using System;
 using System.Windows.Forms;
 using UserSettings = RentaZo.Controls.Application.UserSettings;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {
@@ -52,12 +52,12 @@ namespace RentaZo.Translation
             if (qTBHit != null && qTBHit.TBHit != null)
             {
                 // Remote registrations for this glossary are updated before either edit path runs.
-                Termbase.ProjectTBManager.Instance.UpdateRemoteRegistrations(new Guid[] { qTBHit.TBHit.ProjectInfo.GlobalInfo.Guid }, false, true);
+                RentaZo.Termbase.ProjectTBManager.Instance.UpdateRemoteRegistrations(new Guid[] { qTBHit.TBHit.ProjectInfo.GlobalInfo.Guid }, false, true);
 
                 // show edit dialog for non-qTerm glossaries
                 if (!qTBHit.TBHit.ProjectInfo.GlobalInfo.IsQTerm)
                 {
-                    using (Termbase.GUI.EditTBEntryForm f = Termbase.GUI.EditTBEntryForm.CreateForEdit(
+                    using (RentaZo.Termbase.GUI.EditTBEntryForm f = RentaZo.Termbase.GUI.EditTBEntryForm.CreateForEdit(
                                 qTBHit.TBHit.Entry,
                                 qTBHit.TBHit.GetText1.FinalView.PlainText,
                                 qTBHit.TBHit.GetText2.FinalView.PlainText,
@@ -96,7 +96,7 @@ namespace RentaZo.Translation
                     if (Document.Accessor.ProjectContext.IsLocalCopyProject)
                         parentProjectGuid = Document.Accessor.ProjectContext.OnlineDocumentProjectGuid;
 
-                    if (Termbase.GUI.QTermWebBrowserForm.ShowEditEntryPage(qTBHit.TBHit.QTermWebAddress, qTBHit.TBHit.ProjectInfo.Guid,
+                    if (RentaZo.Termbase.GUI.QTermWebBrowserForm.ShowEditEntryPage(qTBHit.TBHit.QTermWebAddress, qTBHit.TBHit.ProjectInfo.Guid,
                                                                              qTBHit.TBHit.SourceTBName, qTBHit.TBHit.Entry.ID,
                                                                              qTBHit.TBHit.SourceLanguage, qTBHit.TBHit.TargetLanguage,
                                                                              qTBHit.TBHit.ProjectInfo.GlobalInfo.Url, parentProjectGuid))
@@ -107,14 +107,14 @@ namespace RentaZo.Translation
                 }
             }
 
-            Termbase.Common.TerminologyHit taasClientHit = activeHit as Termbase.Common.TerminologyHit;
+            RentaZo.Termbase.Common.TerminologyHit taasClientHit = activeHit as RentaZo.Termbase.Common.TerminologyHit;
             if (taasClientHit != null)
             {
                 // Hits from the "TaasClient" plugin are edited in the local dialog. Other plugins
                 // open their modify URL in the default browser.
                 if (taasClientHit.PluginID == "TaasClient")
                 {
-                    using (Termbase.GUI.EditTBEntryForm f = Termbase.GUI.EditTBEntryForm.CreateForTaasEdit(taasClientHit.XML, Document.GetSourceLanguageCode(), Document.GetTargetLanguageCode()))
+                    using (RentaZo.Termbase.GUI.EditTBEntryForm f = RentaZo.Termbase.GUI.EditTBEntryForm.CreateForTaasEdit(taasClientHit.XML, Document.GetSourceLanguageCode(), Document.GetTargetLanguageCode()))
                     {
                         // refresh only when TB is edited
                         if (f.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -132,7 +132,7 @@ namespace RentaZo.Translation
                 else
                 {
                     System.Uri editUrl;
-                    bool uriValid = System.Uri.TryCreate(Termbase.TBAddin.TBAddinManager.Instance.GetModifyTermsUrl(taasClientHit.PluginID, taasClientHit.ExternalId), System.UriKind.Absolute, out editUrl);
+                    bool uriValid = System.Uri.TryCreate(RentaZo.Termbase.TBAddin.TBAddinManager.Instance.GetModifyTermsUrl(taasClientHit.PluginID, taasClientHit.ExternalId), System.UriKind.Absolute, out editUrl);
                     // An edit URL that is not a valid absolute URI is dropped silently.
                     if (uriValid)
                     {
@@ -193,7 +193,7 @@ namespace RentaZo.Translation
                 }
             }
 
-            Termbase.Common.TBHitWithTopics qTBHit = activeHit as Termbase.Common.TBHitWithTopics;
+            RentaZo.Termbase.Common.TBHitWithTopics qTBHit = activeHit as RentaZo.Termbase.Common.TBHitWithTopics;
             if (qTBHit != null)
             {
                 string msg = RentaZoResourceManager.Instance.GetString("Translation.ConfirmDeleteTBEntry.Text");
@@ -202,18 +202,18 @@ namespace RentaZo.Translation
                 DialogResult dr = MessageBox.Show(this.ParentForm, msg, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dr == DialogResult.Yes)
                 {
-                    Termbase.ProjectTBManager.Instance.DeleteEntry(qTBHit.TBHit.Entry, qTBHit.TBHit.ProjectInfo);
+                    RentaZo.Termbase.ProjectTBManager.Instance.DeleteEntry(qTBHit.TBHit.Entry, qTBHit.TBHit.ProjectInfo);
                     onForceScanSegment();
                 }
             }
             return true;
         }
 
-        private void doRemoveTermAlternativeFromTBHit(bool isSource, Termbase.Common.TBHit tbHit)
+        private void doRemoveTermAlternativeFromTBHit(bool isSource, RentaZo.Termbase.Common.TBHit tbHit)
         {
             // The alternative is removed from a clone, and the whole entry is saved through
             // UpdateEntry. The hit's own Entry is not changed.
-            Termbase.Common.TBEntry entry = tbHit.Entry.Clone();
+            RentaZo.Termbase.Common.TBEntry entry = tbHit.Entry.Clone();
             if (isSource)
             {
                 entry.Languages[tbHit.SourceLanguage].Terms.RemoveAt(tbHit.SourceTermIndex);
@@ -222,7 +222,7 @@ namespace RentaZo.Translation
             {
                 entry.Languages[tbHit.TargetLanguage].Terms.RemoveAt(tbHit.TargetTermIndex);
             }
-            Termbase.ProjectTBManager.Instance.UpdateEntry(entry, tbHit.ProjectInfo);
+            RentaZo.Termbase.ProjectTBManager.Instance.UpdateEntry(entry, tbHit.ProjectInfo);
             onForceScanSegment();
         }
 
@@ -235,10 +235,10 @@ namespace RentaZo.Translation
 
             ITextPairProvider activeHit = transResultControl.TranslationHitsControl.Source[activeRowNum];
 
-            Termbase.Common.TBHitWithTopics qTBHit = activeHit as Termbase.Common.TBHitWithTopics;
+            RentaZo.Termbase.Common.TBHitWithTopics qTBHit = activeHit as RentaZo.Termbase.Common.TBHitWithTopics;
             if (qTBHit != null && qTBHit.TBHit != null)
             {
-                Termbase.Common.TBEntryInfo curEntryInfo = Termbase.ProjectTBManager.Instance.EntryInfo;
+                RentaZo.Termbase.Common.TBEntryInfo curEntryInfo = RentaZo.Termbase.ProjectTBManager.Instance.EntryInfo;
                 var qTermHitLanguageCode = isSource ? qTBHit.TBHit.SourceLanguage : qTBHit.TBHit.TargetLanguage;
                 var qTermHitLanguageName = isSource ? qTBHit.TBHit.GetText1.FinalView.PlainText : qTBHit.TBHit.GetText2.FinalView.PlainText;
                 // A hit with no language code for the chosen side is ignored.
@@ -309,7 +309,7 @@ namespace RentaZo.Translation
             // The autocomplete list is closed before the selected text is read from the cells.
             if (ActiveTargetCell != null) ActiveTargetCell.ACKill();
               
-            Termbase.Common.TBHitWithTopics qTBHit = activeHit as Termbase.Common.TBHitWithTopics;
+            RentaZo.Termbase.Common.TBHitWithTopics qTBHit = activeHit as RentaZo.Termbase.Common.TBHitWithTopics;
             if (qTBHit != null && qTBHit.TBHit != null)
             {
                 Controls.EditBox.EditContent sourceContent = tgrid.ActiveRow.SourceCell.SelectedContent;
@@ -318,14 +318,14 @@ namespace RentaZo.Translation
                 string sourceText = sourceContent.TagSplitText.Trim();
                 string targetText = targetContent.TagSplitText.Trim();
 
-                Termbase.Common.TBEntryInfo curEntryInfo = Termbase.ProjectTBManager.Instance.EntryInfo;
+                RentaZo.Termbase.Common.TBEntryInfo curEntryInfo = RentaZo.Termbase.ProjectTBManager.Instance.EntryInfo;
                 // The add-term dialog opens only when the glossary has both the current source and
                 // target language. Otherwise a warning is shown and nothing is added.
                 if (qTBHit.TBHit.ProjectInfo.GlobalInfo.Languages.Contains(curEntryInfo.sourceLangName)
                         && qTBHit.TBHit.ProjectInfo.GlobalInfo.Languages.Contains(curEntryInfo.targetLangName))
                 {
                     Common.LanguagePair languagePair = new Common.LanguagePair(qTBHit.TBHit.SourceLanguage, qTBHit.TBHit.TargetLanguage);
-                    using (Termbase.GUI.EditTBEntryForm f = Termbase.GUI.EditTBEntryForm.CreateForAddTerm(qTBHit.TBHit.Entry, sourceText, targetText, qTBHit.TBHit.ProjectInfo, languagePair))
+                    using (RentaZo.Termbase.GUI.EditTBEntryForm f = RentaZo.Termbase.GUI.EditTBEntryForm.CreateForAddTerm(qTBHit.TBHit.Entry, sourceText, targetText, qTBHit.TBHit.ProjectInfo, languagePair))
                     {
                         if (f.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
@@ -342,7 +342,7 @@ namespace RentaZo.Translation
                 }
             }
 
-            Termbase.Common.TerminologyHit taasClientHit = activeHit as Termbase.Common.TerminologyHit;
+            RentaZo.Termbase.Common.TerminologyHit taasClientHit = activeHit as RentaZo.Termbase.Common.TerminologyHit;
             if (taasClientHit != null)
             {
                 Controls.EditBox.EditContent sourceContent = tgrid.ActiveRow.SourceCell.SelectedContent;
@@ -354,7 +354,7 @@ namespace RentaZo.Translation
                 System.Uri addTermUrl;
                 // The selected source and target text are passed into the add-terms URL. The
                 // browser opens only if that URL is a valid absolute URI.
-                bool uriValid = System.Uri.TryCreate(Termbase.TBAddin.TBAddinManager.Instance.GetAddTermsUrl(taasClientHit.PluginID, taasClientHit.ExternalId, taasClientHit.SourceLanguage, sourceText, taasClientHit.TargetLanguage, targetText), System.UriKind.Absolute, out addTermUrl);
+                bool uriValid = System.Uri.TryCreate(RentaZo.Termbase.TBAddin.TBAddinManager.Instance.GetAddTermsUrl(taasClientHit.PluginID, taasClientHit.ExternalId, taasClientHit.SourceLanguage, sourceText, taasClientHit.TargetLanguage, targetText), System.UriKind.Absolute, out addTermUrl);
                 if (uriValid)
                 {
                     System.Diagnostics.Process.Start(addTermUrl.OriginalString);
@@ -451,7 +451,7 @@ namespace RentaZo.Translation
                 tgrid.Focus();
             }
             bool rowFoundMatchingCondition = false;
-            Common.RowFilterOptions options = UserSettings.GotoNextOptions.Instance.GoToNextSettings;
+            Common.RowFilterOptions options = RentaZo.Controls.Application.UserSettings.GotoNextOptions.Instance.GoToNextSettings;
             // The first pass scans from the row next to the active one toward the end in the
             // chosen direction. The second pass covers the rest.
             int destRowNum = goUp ? tgrid.ActiveRowNum - 1 : tgrid.ActiveRowNum + 1;
@@ -515,7 +515,7 @@ namespace RentaZo.Translation
             tgrid.ActiveRow.EditComment();
             initCommentSubMenu(UserApplicationData.Instance.LastUsedCommentCategory);
             // MarkMode takes the last used comment category, cast to int.
-            tgrid.MarkMode = (int) UserSettings.UserApplicationData.Instance.LastUsedCommentCategory;
+            tgrid.MarkMode = (int) RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.LastUsedCommentCategory;
             return true;
         }
 
@@ -553,7 +553,7 @@ namespace RentaZo.Translation
         {
             if (tgrid.RowCount > 0)
             {
-                doGoToSegment(UserSettings.GotoNextOptions.Instance.GoToSegmentDirectionUp, false);
+                doGoToSegment(RentaZo.Controls.Application.UserSettings.GotoNextOptions.Instance.GoToSegmentDirectionUp, false);
             }
             return true;
         }
@@ -662,7 +662,7 @@ namespace RentaZo.Translation
         private bool onToggleAutoPropagateEnable()
         {
             // When auto-propagation is not allowed, the toggle does nothing.
-            if (!UserSettings.UserApplicationData.Instance.AutoPropagationAllow) return true;
+            if (!RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.AutoPropagationAllow) return true;
             tgrid.ActiveRow.ToggleAutoPropagateEnable();
             return true;
         }

@@ -1,21 +1,12 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using DataGridWrap;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
-using RentaZo.Antidote.Common;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.Configuration;
-using RentaZo.Common.Gateway.Client;
-using RentaZo.Common.Gui.Application;
-using RentaZo.Common.Projects;
-using RentaZo.Common.QA;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.RuleChecks;
-using RentaZo.Common.ServerObjects;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls;
@@ -25,9 +16,8 @@ using RentaZo.Controls.EditBox;
 using RentaZo.Controls.Editing;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
 using RentaZo.Controls.ResFx;
-using RentaZo.Controls.Workbench.SelectedSegments;
 using RentaZo.CoreStructures;
-using RentaZo.Datad.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.MTInterfaces;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
@@ -35,15 +25,13 @@ using RentaZo.Termbase.TBAddin;
 using RentaZo.Termbase.GUI.TBAddin;
 using RentaZo.Translation;
 using RentaZo.Translation.Antidote;
-using RentaZo.Translation.GUI.Flags;
-using RentaZo.Translation.GUI.Properties;
-using RentaZo.Translation.LinguistScreen;
 using RentaZo.Translation.Telemetry;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Utils.Gui;
 using RentaZo.Languages;
 using MouseSB;
 using ExceptionHandler = Bridarix.Utils.Application.ExceptionHandler;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 
 namespace RentaZo.Translation
 {
@@ -669,7 +657,7 @@ namespace RentaZo.Translation
 			else
 			{
 				//[#467960] Concordance: The Concordance feature can not be used from the Lookup window's RMC
-				UserSettings.LookupSettings.Instance.TargetSideSearch = false;
+				RentaZo.Controls.Application.UserSettings.LookupSettings.Instance.TargetSideSearch = false;
 				DefaultCommandHandler.Instance.ExecuteCommand(this, AppCommands.Concordance, lscHit.GetText1.FinalView.PlainText);
 			}
 		}

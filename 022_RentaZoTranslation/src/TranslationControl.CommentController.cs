@@ -1,4 +1,5 @@
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.QA;
 using Bridarix.Utils;
 using RentaZo.Controls;
@@ -7,7 +8,6 @@ using RentaZo.Security;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Resources;
-using RentaZo.Common.Configurations;
 using RentaZo.Common.Application;
 
 namespace RentaZo.Translation {

@@ -15,7 +15,7 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Controls.Job;
 using RentaZo.Termbase.Common;
 using RentaZo.Security;
-using Bridarix.Utils.Configuration;
+using AppDefines = RentaZo.Common.AppDefines;
 
 namespace RentaZo.Translation {
     /// <summary>

@@ -24,6 +24,8 @@ using RentaZo.TranslationEnvironment.Common.Numbers;
 using Crownwood.DotNetMagic.Docking;
 using MouseSB;
 using Uniscribe;
+using Segment = RentaZo.CoreStructures.Segment;
+using Attr = Uniscribe.Attr;
 
 namespace RentaZo.Translation {
     

@@ -42,6 +42,8 @@ using System.Threading;
 using RentaZo.CoreStructures.DocElements;
 using RentaZo.Controls.Application;
 using Segment = RentaZo.CoreStructures.Segment;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
+using AppDefines = RentaZo.Common.AppDefines;
 
 // This is the document for translations.
 // It is associated with a file, but not with an opened editor.
@@ -885,10 +887,10 @@ namespace RentaZo.Translation
                     new SearchableItem(row.Target, rowIx, FindWhereScope.Target, SourceOrTargetSide.Target),
                 };
             if (!String.IsNullOrEmpty(row.Meta.ContextId))
-                result.Add(new SearchableItem(row.Meta.ContextId, rowIx, FindWhereScope.Context, SourceOrTargetSide.Context));
+                result.Add(new SearchableItem(row.Meta.ContextId, rowIx, FindWhereScope.ContextId, SourceOrTargetSide.Context));
             List<Comment> comms = GetCommentsForFind(row);
             if (comms != null)
-                result.AddRange(comms.ConvertAll(c => new SearchableItem(c.Text, rowIx, FindWhereScope.Comments, getCommentSide(c.AppliesTo))));
+                result.AddRange(comms.ConvertAll(c => new SearchableItem(c.Text, rowIx, FindWhereScope.Comment, getCommentSide(c.AppliesTo))));
 
             return result;
         }

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
-using Bridarix.Utils.ErrorLog;
 
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
@@ -17,10 +16,8 @@ using RentaZo.Controls.EditBox;
 using RentaZo.Languages;
 using RentaZo.Translation.Spelling;
 using RentaZo.Utils.Gui;
-using RentaZo.Utils.Gui.Hotkeys;
 
 using EditBox = RentaZo.Controls.EditBox;
-using RentaZo.Controls.GridScope;
 
 namespace RentaZo.Translation
 {
@@ -31,7 +28,7 @@ namespace RentaZo.Translation
 		private RentaZo.Languages.Language srcLang;
 		private RentaZo.Languages.Language trgLang;
 
-		public EditBox.IAutoCorrectEnvironment AutoCorrectEnvironment;
+		public global::EditBox.IAutoCorrectEnvironment AutoCorrectEnvironment;
 
 		private bool pinnedRelocated;
 		private Point rowOffset = Point.Empty;
@@ -136,19 +133,19 @@ namespace RentaZo.Translation
 
 			// Each comment type gets a cursor mode with a localized name. MarkMode is read back
 			// through row_HLCursorIX when rows ask for the cursor index.
-			CustomCursors.Data.Instance.AddCursorMode(
+			MouseSB.Data.Instance.AddCursorMode(
 				2, 9,
 				RentaZoResourceManager.Instance.GetTrickyString("CommentTypes.Error"),
 				TranslationGridAppearance.Instance);
-			CustomCursors.Data.Instance.AddCursorMode(
+			MouseSB.Data.Instance.AddCursorMode(
 				1, 8,
 				RentaZoResourceManager.Instance.GetTrickyString("CommentTypes.Warning"),
 				TranslationGridAppearance.Instance);
-			CustomCursors.Data.Instance.AddCursorMode(
+			MouseSB.Data.Instance.AddCursorMode(
 				0, 7,
 				RentaZoResourceManager.Instance.GetTrickyString("CommentTypes.Information"),
 				TranslationGridAppearance.Instance);
-			CustomCursors.Data.Instance.AddCursorMode(
+			MouseSB.Data.Instance.AddCursorMode(
 				3, 10,
 				RentaZoResourceManager.Instance.GetTrickyString("CommentTypes.Other"),
 				TranslationGridAppearance.Instance);
@@ -197,7 +194,7 @@ namespace RentaZo.Translation
 
 
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public EditBox.IEditBox ActiveEditBox
+		public RentaZo.Controls.EditBox.IEditBox ActiveEditBox
 		{
 			get
 			{

@@ -56,11 +56,11 @@ namespace RentaZo.Translation {
 		private static int getHitTypeOrderNumber(ITextPairProvider x) {
 			int num;
 			if (x is IFuzzyHit && !TranslationHitComparer.segmentIsEmpty((x as IFuzzyHit).TargetSegment)) {
-				num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.fuzzy);
+				num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.TM);
 			}
 			else {
 				if (x is IFuzzyHit && TranslationHitComparer.segmentIsEmpty((x as IFuzzyHit).TargetSegment)) {
-					num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.fuzzy);
+					num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.TM);
 				}
 				else {
 					if (x is MachineTranslatableHit) {
@@ -68,31 +68,31 @@ namespace RentaZo.Translation {
 					}
 					else {
 						if (x is ManualMachineTranslatableHit) {
-							num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.LockedMT);
+							num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.ManualMT);
 						}
 						else {
 							if (x is TBHitWithTopics) {
-								num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.term);
+								num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.TB);
 							}
 							else {
 								if (x is TerminologyHit) {
-									num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.term);
+									num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.TB);
 								}
 								else {
 									if (x is EmbeddedTerminologyHit) {
-										num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.term);
+										num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.TB);
 									}
 									else {
 										if (x is VeldeViklatableHit) {
-											num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.AT);
+											num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.VeldeViklation);
 										}
 										else {
 											if (x is NonTranslatableHit) {
-												num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.NT);
+												num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.NonTranslatable);
 											}
 											else {
 												if (x is FragmentAssemblerHit) {
-													num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.FA);
+													num = EditboxOptions.Instance.HitOrderExList.IndexOf(HitOrderEnumEx.FragAss);
 												}
 												else {
 													if (x is LSCHit) {

@@ -25,6 +25,7 @@ using RentaZo.Controls.Lookup;
 using RentaZo.Controls.Remoting;
 using RentaZo.Controls.WPF.Discussion;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Languages;
 using RentaZo.Networking.Common.Discussion;

@@ -62,6 +62,9 @@ namespace RentaZo.Activator.Common
             API_ADD_ON,
             PROJECTTERM,
             ARTIFICIALINTELLIGENCE,
+            // The free edition: 147's server selector and 120's project-manager check rank every edition up to it as free
+            // (RecentServerManager: below Professional). Nothing grants it; licences that name it parse to it.
+            Free,
             // The translator edition of 147's perpetual-licence check.
             Translator,
             // The other edition named beside Translator in that check (147's LicenseInfoMessageBuilder); 120's checks rank it below Enterprise.
@@ -81,10 +84,10 @@ namespace RentaZo.Activator.Common
             // 147's server selector: remote servers need at least the (local-network) team edition.
             TeamLocal = edRentaZoNetwork,
             // 120's and 147's edition checks (LocalProjectSourceFilesControl, the URL parser, WindowCommandManager): ranks above it are project-manager editions
-            Enterprise = 52,
+            Enterprise = 53,
             // 022's DocumentAccessor: server TMS editions, whose editor is read-only without the authorisation code
-            Servertms = 53,
-            ServertmsLawDepEdition = 54
+            Servertms = 54,
+            ServertmsLawDepEdition = 55
         };
 
 		public EditionTypes EditionType;

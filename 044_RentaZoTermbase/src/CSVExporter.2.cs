@@ -7,13 +7,8 @@ using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Job;
-using RentaZo.Common.Batch;
-using RentaZo.Common.Sheets;
-using RentaZo.Common.Memory;
 using RentaZo.Common.Utils;
-using RentaZo.Common.Parse;
 using RentaZo.Common.Application;
-using RentaZo.Common.Languages;
 
 using RentaZo.Termbase.Common;
 

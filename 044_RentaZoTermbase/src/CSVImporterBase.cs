@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Bridarix.Utils.Application;
-using Bridarix.Utils.NetCore;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;

@@ -12,7 +12,6 @@ using Bridarix.Utils;
 using RentaZo.Languages;
 using RentaZo.Common.Utils;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Termbase.Common.Server;
 

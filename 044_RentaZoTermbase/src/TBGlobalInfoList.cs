@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Xml.Serialization;
 
-using RentaZo.SharedData;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Application;

@@ -1,4 +1,3 @@
-using RentaZo.Common.ServiceInterfaces;
 using RentaZo.Termbase.Common;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -6,7 +6,6 @@ using System.Reflection;
 
 using RentaZo.Activator.Common;
 using RentaZo.Common;
-using RentaZo.SharedData;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Application;
 using RentaZo.Common.Remoting;

@@ -7,6 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using RentaZo.Application;
 using RentaZo.Common;
+using RentaZo.Common.Framework.Modules;
 using RentaZo.Common.GUI;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls;
@@ -103,6 +104,8 @@ namespace RentaZo
             System.Windows.Forms.Application.ThreadException += Application_ThreadException;
             using (var mainWindow = new MainWindow())
             {
+                // The module manager needs its plug-in approval and environment before InitializeApp starts it (EnsureCreatedAsync).
+                ModuleManager.Initialize(new UnsignedPluginApprove(), new ModuleEnvironmentClient());
                 RentaZoApp.InitializeApp(mainWindow, mainWindow.mainTabCtrl, mainWindow.statusStrip, mainWindow.ribbonControl1, null);
                 System.Windows.Forms.Application.AddMessageFilter(mainWindow);
                 DisableUIMessageFilter.RegisterCurrentThread();

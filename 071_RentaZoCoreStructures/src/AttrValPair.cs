@@ -88,6 +88,10 @@ namespace RentaZo.CoreStructures
 			{
 				return false;
 			}
+			if (compLevel == InlineTag.AttributeComparisonLevel.AttributeName)
+			{
+				return true;
+			}
 			// At the default level, two row-referencing pairs with the same name are equal even if
 			// their rows differ; only NameValueLocationComparison also compares the GUIDs.
 			if (nvp1.IsSeparateRowTranslatable && nvp2.IsSeparateRowTranslatable)

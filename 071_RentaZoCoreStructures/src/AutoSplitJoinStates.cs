@@ -417,6 +417,14 @@ namespace RentaZo.CoreStructures
         public const ushort Proofread = 5000;
         public const ushort MachineTranslated = 6000;
         public const ushort Rejected = 7000;
+        // Named by 177's XliffExportPolicy: ProofRead is Proofread; the others are states of the older split/join model,
+        // which no row of this model takes (its split/join state is AutoSplitJoinState). Declared int, so the reflection
+        // over the ushort states (XLIFF status names, SDLXLIFF state list, GetFilteredState) does not list them.
+        public const int ProofRead = Proofread;
+        public const int AutoSplitJoin = 8000;
+        public const int Joined = 8100;
+        public const int JoinedMT = 8200;
+        public const int JoinedTMLocked = 8300;
 
         internal static readonly IReadOnlyCollection<ushort> KnownStateValues;
 

@@ -45,7 +45,11 @@ namespace RentaZo.CoreStructures
 		Source,
 		Target,
 		SourceRange,
-		TargetRange, SourceSegment
+		TargetRange, SourceSegment,
+		// 082's SplitSegmentHelper and RowToSegmentCollectionAdapter
+		TargetSegment, SourceSegmentRange, TargetSegmentRange, NonInlineComment, InlineComment, UploadNote,
+		// 177's XliffExportPolicy: comments written as the unit's XLIFF note
+		LocalToSegment
 	}
 
 	public enum CommentCategory
@@ -66,7 +70,9 @@ namespace RentaZo.CoreStructures
 	{
 		SourceFile,
 		User,
-		Legacy //existing annotations which doe not have any guids (it was not yet in the spec) 
+		Legacy, //existing annotations which doe not have any guids (it was not yet in the spec) 
+		// 022's TranslationControl: the placeholder comment it measures its comment layout with
+		ExtendedTranslationControl
 	}
 
 	public enum CorpusHitSources

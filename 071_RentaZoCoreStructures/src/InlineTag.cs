@@ -16,6 +16,8 @@ public class InlineTag : ICompactSerializable, ISerializable
 		NoComparison,
 		NameValueComparison,
 		NameValueLocationComparison, Content, TagSignature, TagCount,
+		// 082's import worker: attribute names only
+		AttributeName,
 		// 222's TargetValidity and ConfigValidity: attributes compared with the rows holding their text
 		WithAttributesIncludingTextualContent = NameValueLocationComparison,
 		// 147's DefaultCommandHandler (tag copy): every attribute compared, as StandardAttributeFlags.All

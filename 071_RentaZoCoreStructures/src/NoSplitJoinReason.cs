@@ -9,7 +9,9 @@ namespace RentaZo.CoreStructures
 		{
 			JoinPrevious,
 			JoinNext,
-			SplitJoin, LockedRow, NextRow, PrevRow, CannotSplit, CannotJoin
+			SplitJoin, LockedRow, NextRow, PrevRow, CannotSplit, CannotJoin,
+			// 082's LongSegmentHandler and SplitSegmentHelper
+			ShortSegment, Split
 		}
 
 		public string Reason { get; private set; }

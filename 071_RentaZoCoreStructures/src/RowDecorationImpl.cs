@@ -376,7 +376,12 @@ namespace RentaZo.CoreStructures
             // 022's DocumentAccessor: the same marks by their change/conflict flags (11 and 12 of the stored form)
             ChangeConflict = ConflictRejected,
             LocalCopyChanged = Changed,
-            LocalCopyConflict = ConflictAccepted
+            LocalCopyConflict = ConflictAccepted,
+            // 022's TranslationControl: conflicts of a server document sync (the row holds the local target and
+            // the rejected data the server's, or the other way round) and a row the sync could not merge
+            ClientServerConflict = 4,
+            ServerConflict = 5,
+            DocSyncConflict = 6
         }
 
         private RowChangeMarks changeMark = RowChangeMarks.None;

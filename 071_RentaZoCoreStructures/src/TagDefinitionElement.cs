@@ -34,6 +34,8 @@ namespace RentaZo.CoreStructures
             // 222's TargetValidity: tags whose missing copies are errors (Table), and removable tags left out of the missing/extra-tag warnings (Yes)
             Table = Required,
             Yes = Optional,
+            // 082's LongSegmentHandler (the mq:oversized tag)
+            None = 4,
         } 
 
         private readonly string name;

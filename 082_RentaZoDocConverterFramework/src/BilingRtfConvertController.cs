@@ -6,6 +6,7 @@ using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.DocConverterFramework
 {
@@ -88,7 +89,7 @@ namespace RentaZo.DocConverterFramework
                                                                   new DocumentExportInfo.ExportAdditionalInfo(Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
                                                                                                               DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour,
                                                                                                               docInfo.DocumentComments,
-                                                                                                              DocumentExportInfo.TrackChangesExport.None),
+                                                                                                              DocumentExportInfo.TrackChangesExport.Disabled),
                                                                   false) { SimpleFormattingForBilingualRTF = simpleFormatting },
                                            null);
             }
@@ -342,7 +343,7 @@ namespace RentaZo.DocConverterFramework
                             // The formatting flags are read at the tag position so the inserted
                             // text takes on the surrounding bold, italic, underline and similar
                             // styles.
-                            s.GetFormattingAtPos(it.Position, ref b, ref i2, ref u, ref st, ref sm);
+                            s.GetFormattingAtPos(it.Position, out b, out i2, out u, out st, out sm);
                             s.InsertString(it.Position, att.Value, b, i2, u, st, sm);
                             rr.Add(it);
                         }

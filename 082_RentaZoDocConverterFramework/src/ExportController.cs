@@ -82,9 +82,9 @@ namespace RentaZo.DocConverterFramework
         {
             ParagraphBasedDocumentExportInfo exportInfo = new ParagraphBasedDocumentExportInfo(
                 documentExportInfo.DocumentName, documentExportInfo.DocumentGuid, documentExportInfo.DocumentBirthId,
-                documentExportInfo.LanguagePair, targetPath, skeletonDir, translatedDocumentFilePath: documentExportInfo.SourceFilePath,
-                userName: documentExportInfo.UserNameInProject, translatedImageFileName: documentExportInfo.TranslatedImageFileName,
-                progress: progress, exportExtraInfo: documentExportInfo.ExportExtraInfo, isSelectionExport: documentExportInfo.IsSelectionExport)
+                documentExportInfo.LanguagePair, targetPath, skeletonDir, sourceFilePath: documentExportInfo.SourceFilePath,
+                userNameInProject: documentExportInfo.UserNameInProject, translatedImageFileName: documentExportInfo.TranslatedImageFileName,
+                progressListener: progress, exportOptions: documentExportInfo.ExportExtraInfo, isSelectionExport: documentExportInfo.IsSelectionExport)
             {
                 EmbeddedDocuments = documentExportInfo.EmbeddedDocuments
             };
@@ -151,7 +151,7 @@ namespace RentaZo.DocConverterFramework
             SectionText targetText = new SectionText();
             TranslatableSection result = new TranslatableSection(
                 sourceText, targetText,
-                SectionSegmentationMode.Enabled, SectionSplitJoinMode.KeepStructure
+                SectionSegmentationMode.SegmentSource, SectionSplitJoinMode.KeepStructure
                 , true);
 
             List<int> srcPoints = result.SourceSegEndPoints;
@@ -192,8 +192,8 @@ namespace RentaZo.DocConverterFramework
                     #region Add and translate meta
 
                     // Add row-related meta, do some hashing to see if the row matches the prior one.
-                    SectionMeta rowMeta = result.CreateNewMeta(forwardToXml: true,
-                        structuralPosition: -1, contextId: -1, segmentationMode: SectionSegmentationMode.FromTranslationSection, splitJoinMode: SectionSplitJoinMode.FromTranslationSection);
+                    SectionMeta rowMeta = result.CreateNewMeta(isExportTime: true,
+                        srcEndPos: -1, trgEndPos: -1, segmentSegMode: SectionSegmentationMode.FromTranslationSection, segmentSJMode: SectionSplitJoinMode.FromTranslationSection);
 
                     foreach (Comment comment in thisRow.Decoration.Comments)
                     {
@@ -479,7 +479,7 @@ namespace RentaZo.DocConverterFramework
             sm.LastModified = rd.LastModified.AsLocalDateTime();
             sm.ChangedBy = rd.LastModifyingUser;
 
-            IgnoreInfo ignore = new IgnoreInfo();
+            IgnoreInfo ignore;
             foreach (SegmentCheckInfo sci in rd.Warnings)
             {
                 // Warnings the row marks as ignored are left out. The ignore info that is output
@@ -544,7 +544,7 @@ namespace RentaZo.DocConverterFramework
                 rows, conversionTable, true,
                 LanguageData.IsRTL(documentExportInfo.LanguagePair.Source), 
                 LanguageData.IsRTL(documentExportInfo.LanguagePair.Target),
-                withWhitespace: true, converter);
+                revertTextReplacingTagsToText: true, converter);
 
             converter.Configuration = docConfig;
             converter.WorkingDirectory = skeletonDir;

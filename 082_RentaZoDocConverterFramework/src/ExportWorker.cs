@@ -64,7 +64,7 @@ namespace RentaZo.DocConverterFramework
                 clt.MapOldLabel(i, i, false);
             }
             RowToSegmentCollectionAdapter rowToSegmentAdapter =
-                new RowToSegmentCollectionAdapter(this.exportTask.Rows, clt, false, false, false, withWhitespace: true);
+                new RowToSegmentCollectionAdapter(this.exportTask.Rows, clt, false, false, false, revertTextReplacingTagsToText: true);
 
             foreach (ExSegment exSegment in rowToSegmentAdapter.Target)
             {

@@ -11,6 +11,7 @@ namespace RentaZo.DocConverterFramework
     using RentaZo.CoreStructures;
     using RentaZo.CoreStructures.RowDecorations;
     using RentaZo.DocConverterFramework.Sdk;
+    using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
     /// <summary>
     /// Export worker based on <see cref="ExportController"/>.
@@ -195,7 +196,7 @@ namespace RentaZo.DocConverterFramework
                     exportController.ExportDocument();
 
                     // The status is set to OK only after the final document has been written.
-                    this.exportTask.Status = ExportTask.ExportStatus.OK;
+                    this.exportTask.Status = ExportTask.ExportStatus.Successful;
                 }
             }
             catch (UnauthorizedAccessException ex)
@@ -302,7 +303,7 @@ namespace RentaZo.DocConverterFramework
 
             // When the source is copied as target, no rows are corrected or reported as
             // unfinished.
-            if (this.exportTask.SourceExportMode == ExportTask.SourceExportModes.CopySourceAsTarget)
+            if (this.exportTask.SourceExportMode == ExportTask.SourceExportModes.Source)
             {
                 return;
             }
@@ -334,8 +335,8 @@ namespace RentaZo.DocConverterFramework
             // export.
             if (ImportMetaData.TryLoadMetaData(Path.Combine(skeletonDir, "importmetadata.xml"), false, out metaDataFromSkeleton, out ignoredErrorMessage))
             {
-                metaDataFromSkeleton.ImportFrameworkLevelVersionRequirements.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.OnExport);
-                metaDataFromSkeleton.FilterLevelVersionRequirements.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.OnExport);
+                metaDataFromSkeleton.ImportFrameworkLevelVersionRequirements.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.Document);
+                metaDataFromSkeleton.FilterLevelVersionRequirements.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.Document);
             }
         }
 
@@ -408,7 +409,7 @@ namespace RentaZo.DocConverterFramework
         /// <param name="ex">The exception.</param>
         private void SetExportError(System.Exception ex)
         {
-            this.exportTask.Status = ExportTask.ExportStatus.Failed;
+            this.exportTask.Status = ExportTask.ExportStatus.Error;
             this.exportTask.ExportError = ex;
             Logger.WriteError("Export failed.", ex);
         }
@@ -429,7 +430,7 @@ namespace RentaZo.DocConverterFramework
 
             // Rows keep their target for a normal export and for any bilingual or multilingual
             // base config. Otherwise the source is copied into the target.
-            if (exportTask.SourceExportMode == ExportTask.SourceExportModes.NormalExport || (config.BaseConfig != null && (config.BaseConfig.IsBilingual || config.BaseConfig.IsMultilingual)))
+            if (exportTask.SourceExportMode == ExportTask.SourceExportModes.Target || (config.BaseConfig != null && (config.BaseConfig.IsBilingual || config.BaseConfig.IsMultilingual)))
             {
                 // When the base config cannot handle tracked changes, tracked changes are applied
                 // and only the final markup is passed on.
@@ -608,7 +609,7 @@ namespace RentaZo.DocConverterFramework
             // The direction follows from the language pair of the export.
             switch (normalization)
             {
-                case NormalizationDirection.CollapseToEmpty:
+                case NormalizationDirection.FromNonJC2JC:
                     // One row has no neighbour to merge with, and the list is left unchanged.
                     if (exportBaseCollection1.Count == 1)
                     {
@@ -694,7 +695,7 @@ namespace RentaZo.DocConverterFramework
                     }
 
                     break;
-                case NormalizationDirection.CollapseToSpace:
+                case NormalizationDirection.FromJC2NonJC:
                     if (exportBaseCollection1.Count == 1)
                     {
                         return;
@@ -801,7 +802,7 @@ namespace RentaZo.DocConverterFramework
                     }
 
                     break;
-                case NormalizationDirection.KeepAsIs:
+                case NormalizationDirection.NoNormalization:
                     return;
             }
 

@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.ImportExport;
 using RentaZo.CoreStructures;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Common;
 
@@ -165,7 +167,7 @@ namespace RentaZo.DocConverterFramework
                     ts.TransAttrMap = tam;
 
 
-                    SectionMeta sectionMeta = ts.CreateNewMeta(false, ts.Source.Length, 0, SectionSegmentationMode.OneSegment, SectionSplitJoinMode.OneSegment);
+                    SectionMeta sectionMeta = ts.CreateNewMeta(false, ts.Source.Length, 0, SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit, SectionSplitJoinMode.OneSegment);
 
                     if (sectionRegex != null)
                     {

@@ -21,6 +21,8 @@ using System.Text.RegularExpressions;
 using static RentaZo.CoreStructures.SegmentBuilder;
 using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
+using Language = RentaZo.Languages.Language;
+using RowDecorations = RentaZo.CoreStructures.RowDecorations;
 
 namespace RentaZo.DocConverterFramework
 {
@@ -143,10 +145,10 @@ namespace RentaZo.DocConverterFramework
                                                           MetaDataType.None).ToString(),
                                 IsReimport =
                                     (currentImportTask.ImportOptions.GetAspect<TranslationDocImportOptions>()?.ImportAction ==
-                                     TranslationDocImportOptions.ImportActions.Replace).ToString(),
+                                     TranslationDocImportOptions.ImportActions.Reimport).ToString(),
                                 IsLocalProject = currentImportTask.IsLocalProjectTranslationDocImport.ToString(),
                                 ImportSource = documentImportTelemetryAspect.ImportSource,
-                                ProjectIdHash = HashHelper.ComputeHash(documentImportTelemetryAspect.ProjectGuid, hashGuidOnly: false),
+                                ProjectIdHash = Bridarix.Telemetry.Utils.HashHelper.ComputeHash(documentImportTelemetryAspect.ProjectGuid),
                                 SourceLanguage = currentImportTask.SourceLangCode,
                                 TargetLanguage = targetLangCode
                             });
@@ -178,7 +180,7 @@ namespace RentaZo.DocConverterFramework
                     if (currentImportTask.Status == ImportTask.ImportStatus.NotStarted)
                     {
                         if (currentImportTask.KnownProblem ==
-                            ImportTask.KnownIssues.AppliedConfigChangedForRemoteFileDuringImport
+                            ImportTask.KnownIssues.ConfigChangedForRemoteImportWarning
                             && progressListener != null)
                         {
                             string message =
@@ -205,7 +207,7 @@ namespace RentaZo.DocConverterFramework
                                 PerformNonchainedImport(
                                         progressListener,
                                         chainedConfs.SegmentingConfig,
-                                        chainedConfs.ProcessesBreakingWses(chainedLayer: 1),
+                                        chainedConfs.ProcessesBreakingWses(linkNumber: 1),
                                         converterPool,
                                         currentImportTask,
                                         importWorkerSetup.SegmentMatchers[currentImportTask.ImportOptions.TargetLangCodes[0]]
@@ -218,7 +220,7 @@ namespace RentaZo.DocConverterFramework
                                 PerformNonSegmentingImportOnTheFile(
                                         progressListener,
                                         chainedConfs.NonSegmentingConfigs[0],
-                                        chainedConfs.ProcessesBreakingWses(chainedLayer: 1),
+                                        chainedConfs.ProcessesBreakingWses(linkNumber: 1),
                                         converterPool,
                                         importedRows,
                                         currentImportTask
@@ -282,7 +284,7 @@ namespace RentaZo.DocConverterFramework
                                             importedRows.Rows[i], i, warningStatus,
                                             linkStorageFolder,
                                             chainedConfs.NonSegmentingConfigs[importCount],
-                                            chainedConfs.ProcessesBreakingWses(chainedLayer: importCount + 1),
+                                            chainedConfs.ProcessesBreakingWses(linkNumber: importCount + 1),
                                             new NonSegmentingSegmentationHandler(),
                                             converterPool, mergedImportResult, labelTransformation,
                                             currentImportTask,
@@ -340,7 +342,7 @@ namespace RentaZo.DocConverterFramework
                                                     progressListener,
                                                     importedRows.Rows[i], i, warningStatus,
                                                     linkStorageFolder, chainedConfs.SegmentingConfig,
-                                                    chainedConfs.ProcessesBreakingWses(chainedLayer: chainedConfs.NonSegmentingConfigs.Count + 2),
+                                                    chainedConfs.ProcessesBreakingWses(linkNumber: chainedConfs.NonSegmentingConfigs.Count + 2),
                                                     importWorkerSetup.SegmentMatchers[currentImportTask.ImportOptions.TargetLangCodes[0]],
                                                     converterPool, currentImportTask.Content, labelTransformation,
                                                     currentImportTask,
@@ -614,7 +616,7 @@ namespace RentaZo.DocConverterFramework
                                 while (!xmlReader.EOF)
                                 {
                                     xmlReader.Read();
-                                    if (xmlReader.State == RentaZoXmlReaderStates.XmlTag)
+                                    if (xmlReader.State == RentaZoXmlReaderStates.stag)
                                     {
                                         RentaZoXmlITag itag = xmlReader.Tag;
                                         string tagName = itag.Name.ToLowerInvariant();
@@ -634,11 +636,11 @@ namespace RentaZo.DocConverterFramework
                                             }
                                             if (!wasReplacementFound && actualReplacementsInFileUntilNow > 0)
                                             {
-                                                if (itag.Type == RentaZoXmlITagType.OpenTag)
+                                                if (itag.Type == RentaZoXmlITagType.Open)
                                                 {
                                                     actualReplacementsInFileUntilNow += 1;
                                                 }
-                                                else if (itag.Type == RentaZoXmlITagType.CloseTag)
+                                                else if (itag.Type == RentaZoXmlITagType.Close)
                                                 {
                                                     actualReplacementsInFileUntilNow -= 1;
                                                 }
@@ -1182,8 +1184,7 @@ namespace RentaZo.DocConverterFramework
 
             importOptions.SetImportConfigAndMetaData(
                     config,
-                    currentImportTask.ImportOptions.ImportMetaData,
-                    skipCleaning: true
+                    currentImportTask.ImportOptions.ImportMetaData
                 );
 
             using (ImportTask importTask = new ImportTask(currentImportTask.SourceLangCode, importOptions)
@@ -1259,7 +1260,7 @@ namespace RentaZo.DocConverterFramework
                 if (row.TranslationRow.Source.NumberOfTags == row.TranslationRow.Source.Text.Length &&
                     row.TranslationRow.Target.IsEmpty)
                 {
-                    if (currentImportTask.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.NoBilingualFormat &&
+                    if (currentImportTask.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.No &&
                         !currentImportTask.ImportOptions.ImportConfig.IsBilingual &&
                         !currentImportTask.ImportOptions.ImportConfig.IsMultilingual)
                     {
@@ -1291,8 +1292,7 @@ namespace RentaZo.DocConverterFramework
 
             importOptions.SetImportConfigAndMetaData(
                     config,
-                    currentImportTask.ImportOptions.ImportMetaData,
-                    skipCleaning: true
+                    currentImportTask.ImportOptions.ImportMetaData
                 );
 
             using (ImportTask importTask = new ImportTask(currentImportTask.SourceLangCode, importOptions)
@@ -1498,10 +1498,10 @@ namespace RentaZo.DocConverterFramework
                     if (!labelGuidMappings.ContainsKey(labelValue))
                     {
                         var bookmarkId = Guid.NewGuid().ToString();
-                        builder.AppendString(bookmarkId, emptyChange: null);
+                        builder.AppendString(bookmarkId, trackInfo: null);
                         if (labelValue != actualMeta.LastStructuralTagLabel)
                         {
-                            builder.AppendStructuralTag(emptyChange: null);
+                            builder.AppendStructuralTag(trackInfo: null);
                         }
                         labelGuidMappings.Add(labelValue, bookmarkId);
                     }

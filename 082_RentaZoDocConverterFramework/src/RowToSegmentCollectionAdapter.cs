@@ -548,30 +548,30 @@ namespace RentaZo.DocConverterFramework
           break;
         // State 7000 is exported as confirmed but flagged as rejected.
         case 7000:
-          status.TranslationState = ExTranslationState.Confirmed;
+          status.TranslationState = ExTranslationState.ManuallyConfirmed;
           status.IsRejected = true;
           break;
         case 3200:
           status.TranslationState = ExTranslationState.ProofreadByPM;
           break;
         case 3000:
-          status.TranslationState = ExTranslationState.Reviewed;
+          status.TranslationState = ExTranslationState.Reviewer1Confirmed;
           break;
         case 0:
-          status.TranslationState = ExTranslationState.Untranslated;
+          status.TranslationState = ExTranslationState.NotStarted;
           break;
         case 2000:
-          status.TranslationState = ExTranslationState.Confirmed;
+          status.TranslationState = ExTranslationState.ManuallyConfirmed;
           break;
         case 1000:
           status.TranslationState = ExTranslationState.Translated;
           break;        
         case 5000:
-          status.TranslationState = ExTranslationState.Reviewed;
+          status.TranslationState = ExTranslationState.Reviewer1Confirmed;
           break;
         // Any state code not listed is exported as Confirmed.
         default:
-          status.TranslationState = ExTranslationState.Confirmed;
+          status.TranslationState = ExTranslationState.ManuallyConfirmed;
           break;
       }
 

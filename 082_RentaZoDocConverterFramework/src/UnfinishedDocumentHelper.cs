@@ -99,15 +99,15 @@ namespace RentaZo.DocConverterFramework
 
         private static bool IsUntranslatedRow(TranslationRowImpl row)
         {
-            return row.Decoration.TranslationState == TranslationState.Untranslated || row.Target.IsEmpty;
+            return row.Decoration.TranslationState == TranslationStates.NotStarted || row.Target.IsEmpty;
         }
 
         private static bool IsUnconfirmedRow(TranslationRowImpl row)
         {
             // Every state other than these three counts as unconfirmed, including Untranslated.
-            return row.Decoration.TranslationState != TranslationState.Editor
-                   && row.Decoration.TranslationState != TranslationState.EditorFinal
-                   && row.Decoration.TranslationState != TranslationState.Preview;
+            return row.Decoration.TranslationState != TranslationStates.ManuallyConfirmed
+                   && row.Decoration.TranslationState != TranslationStates.Reviewer1Confirmed
+                   && row.Decoration.TranslationState != TranslationStates.Proofread;
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace RentaZo.DocConverterFramework
                 // Optional tags are counted only when one of their attributes is translated in a
                 // separate row. Tags missing from the definition are never counted.
                 if (tagDefinitionElement == null
-                    || (tagDefinitionElement.TagRequired != TagDefinitionElement.RequiredType.Mandatory
+                    || (tagDefinitionElement.TagRequired != TagDefinitionElement.RequiredType.Required
                         && !tag.Attributes.Any(a => a.IsSeparateRowTranslatable)))
                 {
                     continue;
@@ -249,7 +249,7 @@ namespace RentaZo.DocConverterFramework
                     continue;
                 }
 
-                bool isRequiredTag = tagDefinitionElement.TagRequired == TagDefinitionElement.RequiredType.Mandatory
+                bool isRequiredTag = tagDefinitionElement.TagRequired == TagDefinitionElement.RequiredType.Required
                                      || tag.Attributes.Any(a => a.IsSeparateRowTranslatable);
 
                 if (!isRequiredTag

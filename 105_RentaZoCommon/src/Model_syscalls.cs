@@ -154,7 +154,9 @@ namespace RentaZo.Common
 		Multiple = Language,
 		// 147's BasicResourcePropertyForm: one language, or a source and a target.
 		Monolingual = Language,
-		Bilingual = LanguagePair
+		Bilingual = LanguagePair,
+		// 222's QA settings: one resource holds the settings of every language, so the resource itself has none.
+		MultiLingual = None
 	}
 
 	public enum SourceOrTarget

@@ -6,7 +6,6 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Discussion;
 using RentaZo.Controls.WPF.Discussion;
-using RentaZo.MainMenu;
 using RentaZo.Networking.Common.Discussion;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;

@@ -1,5 +1,5 @@
 using RentaZo.ApplicationFramework;
-using RentaZo.Application.ClientApplication;
+using DashboardResult = RentaZo.Application.RentaZoApp.DashboardResult;
 
 namespace RentaZo.Project {
     public class DashboardDocument : Document {

@@ -11,7 +11,6 @@ using RentaZo.Common;
 using RentaZo.ApplicationFramework;
 using static RentaZo.ApplicationFramework.CommandBinding;
 using Bridarix.Utils;
-using Bridarix.Utils.Compression;
 using System.IO;
 using RentaZo.Controls.EditBox;
 using RentaZo.Controls;

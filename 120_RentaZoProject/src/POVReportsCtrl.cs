@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using RentaZo.Activator.Common;
-using RentaZo.Activator.Common.Edition;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
 using static RentaZo.Common.HtmlSnippetBuilder;

@@ -8,11 +8,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Application.UserSettings.TMForms;
 
 namespace RentaZo.Project
 {
-    public partial class ProjectDocument : ProjectDocumentBase, RentaZo.Common.IRentaZoProject, RentaZo.Common.Interfaces.IProject, RentaZo.Common.Interfaces.IProjectDiscussionContext, IAddTermSource, IProjectDocument, RentaZo.Common.ProjectInfoWithInternalID, RentaZo.Common.IProjectInfo, RentaZo.Project.LogicAndData.HandoffDelivery.IHandoffImportProjectContext
+    public partial class ProjectDocument : ProjectDocumentBase, RentaZo.Common.IRentaZoProject, RentaZo.Common.Interfaces.IProject, RentaZo.Common.Interfaces.IProjectDiscussionContext, IAddTermSource, RentaZo.Common.IProjectDocument, RentaZo.Common.ProjectInfoWithInternalID, RentaZo.Common.IProjectInfo, RentaZo.Project.LogicAndData.HandoffDelivery.IHandoffImportProjectContext
     {
         /// <summary>
         /// Every selection item is hidden while a translation document is active, or when visible

@@ -78,7 +78,6 @@ namespace RentaZo.Project
 
         private IMTHandler mtHandler;
         private ProjectInfo projectInfo;
-        private CustomCodeExecutionManager customCodeExecutionManager;
         private bool translationDocActive;
         private bool docProgressInitialized;
         private bool docProgressEmpty;

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using RentaZo.Common;
-using RentaZo.Common.Text.TextProcessors;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.WPF;
 using RentaZo.CoreStructures;

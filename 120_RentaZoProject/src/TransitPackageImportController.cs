@@ -6,7 +6,6 @@ namespace RentaZo.Project
     using Bridarix.Utils.Serialization;
     using RentaZo.Common;
     using RentaZo.Common.Job;
-    using RentaZo.ControlForms;
     using RentaZo.CoreStructures;
     using RentaZo.Controls;
     using RentaZo.Controls.Job;
@@ -16,7 +15,6 @@ namespace RentaZo.Project
     using RentaZo.Project.Logic;
     using RentaZo.Project.TranslationDocImportExport;
     using RentaZo.Translation;
-    using RentaZo.Translation.GUI.FilterBehavior;
     using RentaZo.Translation.Storage;
     using System;
     using System.Collections.Generic;

@@ -23,18 +23,13 @@ namespace RentaZo.Project
     using RentaZo.Controls;
    
     using RentaZo.Controls.Application.UserSettings;
-    using RentaZo.Controls.Porting;
     using RentaZo.CoreStructures;
     using RentaZo.Networking.Client;
-    using RentaZo.Project.Logic.Sync;
     using RentaZo.Security;
-    using RentaZo.Security.ACL.Model;
     using RentaZo.Security.Model;
     using RentaZo.TranslationEnvironment;
     using RentaZo.TranslationEnvironment.Common;
     using RentaZo.TranslationEnvironment.GUI;
-    using RentaZo.TranslationEnvironment.RowInformations;
-    using RentaZo.Translation.GUI;
 
 
     /// <summary>

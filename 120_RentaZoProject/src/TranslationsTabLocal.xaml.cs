@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using RentaZo.Controls;
 using RentaZo.Project.Logic;
-using RentaZo.Project.Logic.Import;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Utils.Gui;
 using Tooltip = System.Windows.Controls.ToolTip;

@@ -19,8 +19,6 @@ using RentaZo.ReferenceDocuments.CorpusManager;
 
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.CorpusManager;
-using RentaZo.TranslationMemory.TMManager;
 
 
 

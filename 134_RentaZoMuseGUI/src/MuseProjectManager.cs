@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
-using RentaZo.Common.ResFx.Resource.Project;
 using RentaZo.Controls.ResFx;
 using RentaZo.CoreStructures;
 using RentaZo.Muse.Lifecycle;

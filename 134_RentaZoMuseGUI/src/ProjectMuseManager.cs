@@ -26,6 +26,8 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.Security;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
+using Segment = RentaZo.CoreStructures.Segment;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 
 namespace RentaZo.Muse.GUI
 {

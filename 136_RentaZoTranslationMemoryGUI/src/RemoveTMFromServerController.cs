@@ -11,7 +11,6 @@ using RentaZo.Controls.ResFx;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.GlobalSettings;
-using RentaZo.Controls.Resource;
 using RentaZo.Common.ResFx;
 using Res = RentaZo.Common.ResFx.ResourceUI;
 using ResMgr = RentaZo.Common.RentaZoResourceManager;
@@ -20,7 +19,6 @@ using RentaZo.TranslationMemory.Import;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common;
 using RentaZo.Security.Model;
-using RentaZo.Common.Exception;
 using Bridarix.Utils.Application;
 using RentaZo.Security;
 

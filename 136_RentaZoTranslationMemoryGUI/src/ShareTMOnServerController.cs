@@ -21,9 +21,7 @@ using RentaZo.Networking.Common;
 using RentaZo.Common;
 using RentaZo.TranslationMemory.Export;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Network.Common;
 using RentaZo.Controls.ResFx;
-using RentaZo.Common.Exception;
 using RentaZo.Security;
 
 namespace RentaZo.TranslationMemory.GUI

@@ -10,6 +10,7 @@ using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Controls
 {

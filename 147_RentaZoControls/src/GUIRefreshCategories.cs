@@ -14,6 +14,10 @@ namespace RentaZo.Controls
     LightResources,
     Muse,
     TranslationMemory,
-    TermBase
+    TermBase,
+    // The areas that 022's TranslationControl and 120's project document listen to and fire (one channel each).
+    Document,
+    Preferences,
+    TranslationGrid
   }
 }

@@ -535,7 +535,7 @@ namespace RentaZo.Controls
 				for (; control != null && control is ContainerControl; control = (control as ContainerControl).ActiveControl) ;
 
 				Point p = Point.Empty;
-				if (control != null && Win32Caret.GetCaretPos(ref p) && ContextMenuStrip != null)
+				if (control != null && Win32Caret.GetCaretPos(out p) && ContextMenuStrip != null)
 					ContextMenuStrip.Show(control.PointToScreen(p));
 			}
 		}
@@ -1063,7 +1063,7 @@ namespace RentaZo.Controls
 			if (row == null)
 				return true;
 			if (sink) {
-				if (m == Msg.MouseDown) {
+				if (m == Msg.Down) {
 					// A click on a row that is partly out of view has its Y shifted by the
 					// overflow, and auto-scroll is turned off.
 					int correction = 0;
@@ -1079,7 +1079,7 @@ namespace RentaZo.Controls
 						_disableAutoScroll = true;
 					}
 				}
-				else if (m == Msg.MouseClick) {
+				else if (m == Msg.Up) {
 					// When a relocated press ends elsewhere, the click is suppressed.
 					if (_mouseRelocated && (_lastMouseDown != e.Location)) {
 						_mouseRelocated = false;
@@ -1091,7 +1091,7 @@ namespace RentaZo.Controls
 				}
 			}
 			else
-				if (m == Msg.MouseDown) {
+				if (m == Msg.Down) {
 					if (AnchorMode == AnchorModes.MiddleH)
 						AnchorIX = row.RowNumber;
 					ActivateRow((int)row.RowNumber);

@@ -136,7 +136,7 @@ namespace RentaZo.Controls
 
 			// In the designer, the resource texts and the scheme subscription are skipped, so
 			// toolTip stays unset there.
-			if ( DesignHelper.IsDesigning() )
+			if ( Bridarix.Utils.DesignHelper.IsDesigning() )
 				return;
 
 			//enabling accessibility
@@ -1016,7 +1016,7 @@ namespace RentaZo.Controls
       {
         // The foreground color is refreshed on every layout because UpdatePanelColors only sees
         // labels present at scheme change, and these pairs are recreated per hit.
-        if (RentaZo.Controls.Application.UIColorSchemeManager.UIColorScheme == RentaZo.Controls.Application.UserSettings.UIColorScheme.Dark)
+        if (RentaZo.Controls.Application.UIColorSchemeManager.UIColorScheme == RentaZo.Controls.Application.UserSettings.UIColorScheme.Inverted)
         {
           labelPair.LblName.ForeColor = Color.White;
           labelPair.LblValue.ForeColor = Color.White;
@@ -1316,32 +1316,32 @@ namespace RentaZo.Controls
     private string getCorpusHitStatusString( CorpusResultRow crr )
     {
       string s = "";
-      if ( crr.HitSource == CorpusHitSources.Alignment )
+      if ( crr.HitSource == CorpusHitSources.AlignmentAuto )
       {
         s = RentaZoResourceManager.Instance.GetTrickyString( "Controls.TMHitMeta.Status.AlignmentAuto", null );
       }
-      else if ( crr.HitSource == CorpusHitSources.ManualAlignment )
+      else if ( crr.HitSource == CorpusHitSources.AlignmentManual )
       {
         s = RentaZoResourceManager.Instance.GetTrickyString( "Controls.TMHitMeta.Status.AlignmentManual", null );
       }
-      else if ( crr.HitSource == CorpusHitSources.Confirmed )
+      else if ( crr.HitSource == CorpusHitSources.BiLingConfirmed )
       {
         s = RentaZoResourceManager.Instance.GetTrickyString( "Controls.TMHitMeta.Status.BiLingConfirmed", null );
       }
-      else if ( crr.HitSource == CorpusHitSources.Proofread )
+      else if ( crr.HitSource == CorpusHitSources.BiLingProofread )
       {
         s = RentaZoResourceManager.Instance.GetTrickyString( "Controls.TMHitMeta.Status.BiLingProofread", null );
       }
-      else if ( crr.HitSource == CorpusHitSources.Unconfirmed )
+      else if ( crr.HitSource == CorpusHitSources.BiLingUnconfirmed )
       {
         s = RentaZoResourceManager.Instance.GetTrickyString( "Controls.TMHitMeta.Status.BiLingUnconfirmed", null );
       }
-      else if ( crr.HitSource == CorpusHitSources.Monolingual )
+      else if ( crr.HitSource == CorpusHitSources.MonoLing )
       {
         s = RentaZoResourceManager.Instance.GetTrickyString( "Controls.TMHitMeta.Status.MonoLing", null );
       }
 
-      if ( crr.HitSource == CorpusHitSources.Alignment || crr.HitSource == CorpusHitSources.ManualAlignment )
+      if ( crr.HitSource == CorpusHitSources.AlignmentAuto || crr.HitSource == CorpusHitSources.AlignmentManual )
       {
         s += " [";
         if ( crr.AlignmentFinished )
@@ -1363,24 +1363,24 @@ namespace RentaZo.Controls
         return;
 
       // Space, punctuation and case light for any state other than NoChange.
-      if ( freckles.Space != NearExactFreckles.FlagStates.NoChange )
+      if ( freckles.Space != NearExactFreckles.FlagStates.Ok )
       {
         pbSpaces.Image = ilLamps.Images["tres-spaces-on.png"];
 				toolTip.SetToolTip( pbSpaces, ttSpacesText );
       }
-      if ( freckles.Punct != NearExactFreckles.FlagStates.NoChange )
+      if ( freckles.Punct != NearExactFreckles.FlagStates.Ok )
       {
         pbPunctuation.Image = ilLamps.Images["tres-punctuation-on.png"];
 				toolTip.SetToolTip( pbPunctuation, ttPunctuationText );
       }
-      if ( freckles.Case != NearExactFreckles.FlagStates.NoChange )
+      if ( freckles.Case != NearExactFreckles.FlagStates.Ok )
       {
         pbCase.Image = ilLamps.Images["tres-case-on.png"];
 				toolTip.SetToolTip( pbCase, ttCaseText );
       }
       // Format, tags and entities distinguish Changed from Fixed with separate images and
       // tooltips. Any other state leaves the off image.
-      if ( freckles.Format == NearExactFreckles.FlagStates.Changed )
+      if ( freckles.Format == NearExactFreckles.FlagStates.Bad )
       {
         pbFormat.Image = ilLamps.Images["tres-formatting-on.png"];
 				toolTip.SetToolTip( pbFormat, ttFormatText );
@@ -1390,7 +1390,7 @@ namespace RentaZo.Controls
         pbFormat.Image = ilLamps.Images["tres-formatting-fixed.png"];
 				toolTip.SetToolTip( pbFormat, ttFormatFixedText );
       }
-      if ( freckles.Tags == NearExactFreckles.FlagStates.Changed )
+      if ( freckles.Tags == NearExactFreckles.FlagStates.Bad )
       {
         pbTags.Image = ilLamps.Images["tres-tags-on.png"];
 				toolTip.SetToolTip( pbTags, ttTagsText );
@@ -1400,7 +1400,7 @@ namespace RentaZo.Controls
         pbTags.Image = ilLamps.Images["tres-tags-fixed.png"];
 				toolTip.SetToolTip( pbTags, ttTagsFixedText );
       }
-      if ( freckles.Entities == NearExactFreckles.FlagStates.Changed )
+      if ( freckles.Entities == NearExactFreckles.FlagStates.Bad )
       {
         pbNumbers.Image = ilLamps.Images["tres-numbers-on.png"];
 				toolTip.SetToolTip( pbNumbers, ttNumbersText );

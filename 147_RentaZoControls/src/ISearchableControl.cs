@@ -12,7 +12,10 @@ namespace RentaZo.Controls
     Target,
     Source,
     Comment,
-    ContextId
+    ContextId,
+    // 022's translation control: hits found in the comments of TM entries and of terms.
+    TMComments,
+    TermComments
   }  
 
   /// <summary>

@@ -109,7 +109,7 @@ namespace RentaZo.Controls
                     }
                     int item = host.ItemBelowIX( p );
                     if( item != _capture )
-                        host.Cursor = CustomCursors.Data.Instance.SelCursor;
+                        host.Cursor = MouseSB.Data.Instance.selCursor;
 
                     if( item != -1 )
                     {
@@ -384,7 +384,7 @@ namespace RentaZo.Controls
                     }
                     int item = host.ItemBelowIX( p );
                     if( item != _capture )
-                        host.Cursor = CustomCursors.Data.Instance.SelCursor;
+                        host.Cursor = MouseSB.Data.Instance.selCursor;
 
                     if( item != -1 )
                     {

@@ -363,7 +363,7 @@ namespace RentaZo.Controls
 			}
 		}
 
-		private bool checkForLanguageTerminalUrl(StringCollection stringCollection)
+		private bool checkForLanguageTerminalUrl(IEnumerable<string> stringCollection)
 		{
 			foreach (string item in stringCollection)
 			{
@@ -380,7 +380,7 @@ namespace RentaZo.Controls
 			try
 			{
 				// Any exception from the credential check counts as no session.
-				this.isLTSessionAvailable = CasSessionManager.Current.HasStoredCredential();
+				this.isLTSessionAvailable = JWTManager.Current.HasStoredCredential();
 			}
 			catch
 			{

@@ -76,7 +76,7 @@ namespace RentaZo.Controls
 			try
 			{
 				bool isApiServer = false;
-				Task<bool> checkTask = Task.Run(() => desktopApiConnector.Value.TryAddServer(urlOfServer));
+				Task<bool> checkTask = Task.Run(() => desktopApiConnector.Value.TryAddServer(urlOfServer, true));
 				// If the wait times out, reading Result blocks until the task ends anyway.
 				checkTask.Wait(desktopApiConfigurable.Value.RentaZoApiClientTimeout);
 				isApiServer = checkTask.Result;

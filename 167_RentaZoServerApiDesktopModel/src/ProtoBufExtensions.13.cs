@@ -33,28 +33,28 @@ namespace RentaZo.Server.Api.Desktop.Model
             // members added by number are serialized. A new member added to the class is not sent
             // until it is registered here.
             model.Add(typeof(LanguageSettings), false)
-                .AddField(1, "languageID")
-                .AddField(2, "caseSensitivity")
-                .AddField(3, "prefixMatching");
+                .Add(1, "languageID")
+                .Add(2, "caseSensitivity")
+                .Add(3, "prefixMatching");
         }
         
         private static void RegisterTMGlobalInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(TMGlobalInfo), false)
-                .AddField(1, "TMType")
-                .AddField(2, "LangCodePair")
-                .AddField(3, "EntryNumber")
-                .AddField(4, "UseContext")
-                .AddField(5, "IceSpice")
-                .AddField(6, "AllowReverseLookup")
-                .AddField(7, "AllowMultipleTranslations")
-                .AddField(8, "StoreDocumentName")
-                .AddField(9, "StoreFullPath")
-                .AddField(10, "RepositoryInfo")
-                .AddField(11, "LastModified")
-                .AddField(12, "LastUsed")
-                .AddField(13, "TMEngineType")
-                .AddField(14, "DBSchemaState");
+                .Add(1, "TMType")
+                .Add(2, "LangCodePair")
+                .Add(3, "EntryNumber")
+                .Add(4, "UseContext")
+                .Add(5, "IceSpice")
+                .Add(6, "AllowReverseLookup")
+                .Add(7, "AllowMultipleTranslations")
+                .Add(8, "StoreDocumentName")
+                .Add(9, "StoreFullPath")
+                .Add(10, "RepositoryInfo")
+                .Add(11, "LastModified")
+                .Add(12, "LastUsed")
+                .Add(13, "TMEngineType")
+                .Add(14, "DBSchemaState");
         }
 
         private static void RegisterMuseGlobalInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -63,11 +63,11 @@ namespace RentaZo.Server.Api.Desktop.Model
             // renaming that property, or giving it an explicit field, changes the member name.
             // Registration by that string then no longer finds the member.
             model.Add(typeof(MuseGlobalInfo), false)
-                .AddField(1, "<Type>k__BackingField")
-                .AddField(2, "LangCodePair")
-                .AddField(3, "TrainingSources")
-                .AddField(4, "SensitivityValue")
-                .AddField(5, "PrecisionValue");
+                .Add(1, "<Type>k__BackingField")
+                .Add(2, "LangCodePair")
+                .Add(3, "TrainingSources")
+                .Add(4, "SensitivityValue")
+                .Add(5, "PrecisionValue");
         }
 
         private static void RegisterArrayList(this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -81,33 +81,33 @@ namespace RentaZo.Server.Api.Desktop.Model
         private static void RegisterTMRepoInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(TMRepoInfo), false)
-                .AddField(1, "QueryId")
-                .AddField(2, "QueryInProgress")
-                .AddField(3, "QueryError")
-                .AddField(4, "Created");
+                .Add(1, "QueryId")
+                .Add(2, "QueryInProgress")
+                .Add(3, "QueryError")
+                .Add(4, "Created");
         }
 
         private static void RegisterTrainingSource(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(MuseInfo.TrainingSource), false)
-                .AddField(1, "ResourceType")
-                .AddField(2, "ResourceId")
-                .AddField(3, "ResourceName")
-                .AddField(4, "Url");
+                .Add(1, "ResourceType")
+                .Add(2, "ResourceId")
+                .Add(3, "ResourceName")
+                .Add(4, "Url");
         }
 
         private static void RegisterDocumentRoleId(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(DocumentRoleId), false)
-                .AddField(1, "DocumentId")
-                .AddField(2, "RoleId");
+                .Add(1, "DocumentId")
+                .Add(2, "RoleId");
         }
 
         private static void RegisterRunQARequest(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(RunQARequest), false)
-                .AddField(1, "ServerProjectId")
-                .AddField(2, "DocumentGuids");
+                .Add(1, "ServerProjectId")
+                .Add(2, "DocumentGuids");
         }
 
         private static void RegisterServerProjectHandoffPackageDetails(this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -116,25 +116,25 @@ namespace RentaZo.Server.Api.Desktop.Model
             // ordinary field. Turning any of these properties into one with an explicit field, or
             // renaming it, changes the string this registration has to match.
             model.Add(typeof(ServerProjectHandoffPackageDetails), false)
-                .AddField(1, "<OriginalPackageGuid>k__BackingField")
-                .AddField(2, "<DueDate>k__BackingField")
-                .AddField(3, "<AssignedTo>k__BackingField")
-                .AddField(4, "<MasterProjectGuid>k__BackingField")
-                .AddField(5, "<MasterProjectName>k__BackingField")
-                .AddField(6, "<Description>k__BackingField")
-                .AddField(7, "<Subject>k__BackingField")
-                .AddField(8, "<Domain>k__BackingField")
-                .AddField(9, "<Client>k__BackingField")
-                .AddField(10, "<Project>k__BackingField")
-                .AddField(11, "<NumberOfDocuments>k__BackingField")
-                .AddField(12, "<HandoffVersion>k__BackingField")
-                .AddField(13, "<HandoffRole>k__BackingField")
-                .AddField(14, "<TargetLangCodes>k__BackingField")
-                .AddField(15, "<ServerUrl>k__BackingField")
-                .AddField(16, "<HandoffStoryId>k__BackingField")
-                .AddField(17, "<HandoffUserId>k__BackingField")
-                .AddField(18, "<DeliverySequence>k__BackingField")
-                .AddField(19, "DocGuidMappings");
+                .Add(1, "<OriginalPackageGuid>k__BackingField")
+                .Add(2, "<DueDate>k__BackingField")
+                .Add(3, "<AssignedTo>k__BackingField")
+                .Add(4, "<MasterProjectGuid>k__BackingField")
+                .Add(5, "<MasterProjectName>k__BackingField")
+                .Add(6, "<Description>k__BackingField")
+                .Add(7, "<Subject>k__BackingField")
+                .Add(8, "<Domain>k__BackingField")
+                .Add(9, "<Client>k__BackingField")
+                .Add(10, "<Project>k__BackingField")
+                .Add(11, "<NumberOfDocuments>k__BackingField")
+                .Add(12, "<HandoffVersion>k__BackingField")
+                .Add(13, "<HandoffRole>k__BackingField")
+                .Add(14, "<TargetLangCodes>k__BackingField")
+                .Add(15, "<ServerUrl>k__BackingField")
+                .Add(16, "<HandoffStoryId>k__BackingField")
+                .Add(17, "<HandoffUserId>k__BackingField")
+                .Add(18, "<DeliverySequence>k__BackingField")
+                .Add(19, "DocGuidMappings");
         }
 
         private static void RegisterServerProjectSDLPackageDetails(this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -143,15 +143,15 @@ namespace RentaZo.Server.Api.Desktop.Model
             // property names exactly. A renamed property leaves its string pointing at a member
             // that no longer exists.
             model.Add(typeof(ServerProjectSDLPackageDetails), false)
-                .AddField(1, "<OriginalPackageGuid>k__BackingField")
-                .AddField(2, "<ProjectName>k__BackingField")
-                .AddField(3, "<Task>k__BackingField")
-                .AddField(4, "<Deadline>k__BackingField")
-                .AddField(5, "<AssignedBy>k__BackingField")
-                .AddField(6, "<AssignedTo>k__BackingField")
-                .AddField(7, "<Customer>k__BackingField")
-                .AddField(8, "<Comment>k__BackingField")
-                .AddField(9, "<FileCount>k__BackingField");
+                .Add(1, "<OriginalPackageGuid>k__BackingField")
+                .Add(2, "<ProjectName>k__BackingField")
+                .Add(3, "<Task>k__BackingField")
+                .Add(4, "<Deadline>k__BackingField")
+                .Add(5, "<AssignedBy>k__BackingField")
+                .Add(6, "<AssignedTo>k__BackingField")
+                .Add(7, "<Customer>k__BackingField")
+                .Add(8, "<Comment>k__BackingField")
+                .Add(9, "<FileCount>k__BackingField");
         }
 
         /// <summary>
@@ -162,9 +162,9 @@ namespace RentaZo.Server.Api.Desktop.Model
         private static void RegisterServerProjectPackageDetails(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ServerProjectPackageDetails), false)
-                .AddField(1, "<PackageId>k__BackingField")
-                .AddField(2, "<PackageName>k__BackingField")
-                .AddField(3, "<ImportDate>k__BackingField")
+                .Add(1, "<PackageId>k__BackingField")
+                .Add(2, "<PackageName>k__BackingField")
+                .Add(3, "<ImportDate>k__BackingField")
                 .AddSubType(4, typeof(ServerProjectHandoffPackageDetails))
                 .AddSubType(5, typeof(ServerProjectSDLPackageDetails));
         }
@@ -199,54 +199,54 @@ namespace RentaZo.Server.Api.Desktop.Model
             // Some members are matched by capitalized names and some by lower-case field names.
             // Each string has to be the exact member name inside ServerProjectInfo.
             model.Add(typeof(ServerProjectInfo), false)
-                .AddField(1, "Guid")
-                .AddField(2, "Name")
-                .AddField(3, "CreationTime")
-                .AddField(4, "SourceLangCode")
-                .AddField(5, "TargetLangCodes")
-                .AddField(6, "CreatorUser")
-                .AddField(7, "LocalProjectGuid")
-                .AddField(8, "ParentTemplateName")
-                .AddField(9, "ProjectState")
-                .AddField(10, "ViewMode")
-                .AddField(11, "description")
-                .AddField(12, "subject")
-                .AddField(13, "domain")
-                .AddField(14, "client")
-                .AddField(15, "project")
-                .AddField(16, "deadline")
-                .AddField(17, "timeClosed")
-                .AddField(18, "forumGuid")
-                .AddField(19, "enableComm")
-                .AddField(20, "flags")
-                .AddField(21, "flags2")
-                .AddField(22, "ProgressInfo")
-                .AddField(23, "isDistributed")
-                .AddField(24, "version")
-                .AddField(25, "WeightedCounts")
-                .AddField(26, "LastChanged")
-                .AddField(27, "customerPortalQuoteID")
-                .AddField(28, "SourceConnectorSynchErrors");
+                .Add(1, "Guid")
+                .Add(2, "Name")
+                .Add(3, "CreationTime")
+                .Add(4, "SourceLangCode")
+                .Add(5, "TargetLangCodes")
+                .Add(6, "CreatorUser")
+                .Add(7, "LocalProjectGuid")
+                .Add(8, "ParentTemplateName")
+                .Add(9, "ProjectState")
+                .Add(10, "ViewMode")
+                .Add(11, "description")
+                .Add(12, "subject")
+                .Add(13, "domain")
+                .Add(14, "client")
+                .Add(15, "project")
+                .Add(16, "deadline")
+                .Add(17, "timeClosed")
+                .Add(18, "forumGuid")
+                .Add(19, "enableComm")
+                .Add(20, "flags")
+                .Add(21, "flags2")
+                .Add(22, "ProgressInfo")
+                .Add(23, "isDistributed")
+                .Add(24, "version")
+                .Add(25, "WeightedCounts")
+                .Add(26, "LastChanged")
+                .Add(27, "customerPortalQuoteID")
+                .Add(28, "SourceConnectorSynchErrors");
         }
 
         private static void RegisterServerProjectUserInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ServerProjectUserInfo), false)
-                .AddField(1, "userSid")
-                .AddField(2, "projectRoles")
-                .AddField(3, "userName")
-                .AddField(4, "userFullName")
-                .AddField(5, "permForLicense")
-                .AddField(6, "userLanguagePairs")
-                .AddField(7, "groupLanguagePairs")
-                .AddField(8, "assignmentType")
-                .AddField(9, "packageWorkflowType")
-                .AddField(10, "originType")
-                .AddField(11, "autoAssignmentRole")
-                .AddField(12, "isServer2ServerConnectionUser")
-                .AddField(13, "emailAddress")
-                .AddField(14, "status")
-                .AddField(15, "disabled");
+                .Add(1, "userSid")
+                .Add(2, "projectRoles")
+                .Add(3, "userName")
+                .Add(4, "userFullName")
+                .Add(5, "permForLicense")
+                .Add(6, "userLanguagePairs")
+                .Add(7, "groupLanguagePairs")
+                .Add(8, "assignmentType")
+                .Add(9, "packageWorkflowType")
+                .Add(10, "originType")
+                .Add(11, "autoAssignmentRole")
+                .Add(12, "isServer2ServerConnectionUser")
+                .Add(13, "emailAddress")
+                .Add(14, "status")
+                .Add(15, "disabled");
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace RentaZo.Server.Api.Desktop.Model
         private static void RegisterInfoBase(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(InfoBase), false)
-                .AddField(1, "infoState")
+                .Add(1, "infoState")
                 .AddSubType(2, typeof(ServerProjectInfo))
                 .AddSubType(3, typeof(ServerProjectUserInfo));
         }
@@ -265,8 +265,8 @@ namespace RentaZo.Server.Api.Desktop.Model
         private static void RegisterListServerProjectOfCallingUserForCheckoutResult(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ListServerProjectOfCallingUserForCheckoutResult), false)
-                .AddField(1, "CurrentUsersPackageWorklfowType")
-                .AddField(2, "Projects");
+                .Add(1, "CurrentUsersPackageWorklfowType")
+                .Add(2, "Projects");
         }
 
         /// <summary>
@@ -277,20 +277,20 @@ namespace RentaZo.Server.Api.Desktop.Model
         private static void RegisterListServerProjectsOfCallingUserForCheckoutResult(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ListServerProjectsOfCallingUserForCheckoutResult), false)
-                .AddField(1, "currentUsersPackageWorkflowType")
-                .AddField(2, "projects");
+                .Add(1, "currentUsersPackageWorkflowType")
+                .Add(2, "projects");
         }
 
         private static void RegisterServerProjectInfoForCheckout(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ServerProjectInfoForCheckout), false)
-                .AddField(1, "guid")
-                .AddField(2, "name")
-                .AddField(3, "description")
-                .AddField(4, "creationTime")
-                .AddField(5, "deadline")
-                .AddField(6, "packageCreationIsEnabled")
-                .AddField(7, "checkoutIsDisabled");
+                .Add(1, "guid")
+                .Add(2, "name")
+                .Add(3, "description")
+                .Add(4, "creationTime")
+                .Add(5, "deadline")
+                .Add(6, "packageCreationIsEnabled")
+                .Add(7, "checkoutIsDisabled");
         }
 
         private static void RegisterServerProjectModificationRequest(this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -299,100 +299,100 @@ namespace RentaZo.Server.Api.Desktop.Model
             // any combination of them. Members a request does not set are left out of what gets
             // written.
             model.Add(typeof(ServerProjectModificationRequest), false)
-                .AddField(1, "DocumentsDataFileId")
-                .AddField(2, "ChangedLightResources")
-                .AddField(3, "ProjectInfo")
-                .AddField(4, "ContentSourceConnectionChanges")
-                .AddField(5, "TMChanges")
-                .AddField(6, "TBChanges")
-                .AddField(7, "LiveDocsChanges")
-                .AddField(8, "MuseChanges")
-                .AddField(9, "UserChanges")
-                .AddField(10, "LightResChanges")
-                .AddField(11, "TMMetaChanges")
-                .AddField(12, "DocumentChanges")
-                .AddField(13, "DivisionChanges")
-                .AddField(14, "NotificationSettingsChanges")
-                .AddField(15, "PackageSettingsChanges")
-                .AddField(16, "AutoAssignChanges")
-                .AddField(17, "ParentTemplate")
-                .AddField(18, "ParentTemplateGuid")
-                .AddField(19, "CustomExecutablesDataFileId")
-                .AddField(20, "TimeZoneInfo")
-                .AddField(21, "ClientImportErrorEvents")
-                .AddField(22, "ClientImportErrorAlerts")
-                .AddField(23, "DocumentImportOp")
-                .AddField(24, "ChangeTrackingSettings")
-                .AddField(25, "PackageIdsToRemove");
+                .Add(1, "DocumentsDataFileId")
+                .Add(2, "ChangedLightResources")
+                .Add(3, "ProjectInfo")
+                .Add(4, "ContentSourceConnectionChanges")
+                .Add(5, "TMChanges")
+                .Add(6, "TBChanges")
+                .Add(7, "LiveDocsChanges")
+                .Add(8, "MuseChanges")
+                .Add(9, "UserChanges")
+                .Add(10, "LightResChanges")
+                .Add(11, "TMMetaChanges")
+                .Add(12, "DocumentChanges")
+                .Add(13, "DivisionChanges")
+                .Add(14, "NotificationSettingsChanges")
+                .Add(15, "PackageSettingsChanges")
+                .Add(16, "AutoAssignChanges")
+                .Add(17, "ParentTemplate")
+                .Add(18, "ParentTemplateGuid")
+                .Add(19, "CustomExecutablesDataFileId")
+                .Add(20, "TimeZoneInfo")
+                .Add(21, "ClientImportErrorEvents")
+                .Add(22, "ClientImportErrorAlerts")
+                .Add(23, "DocumentImportOp")
+                .Add(24, "ChangeTrackingSettings")
+                .Add(25, "PackageIdsToRemove");
         }
 
         private static void RegisterHeavyResourceInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(HeavyResourceInfo), false)
-                .AddField(1, "guid")
-                .AddField(2, "isPrimary")
-                .AddField(3, "handledLocally")
-                .AddField(4, "languageCode")
-                .AddField(5, "filterGuid")
-                .AddField(6, "rank")
-                .AddField(7, "isMaster")
-                .AddField(8, "excludeFromQA")
-                .AddField(9, "filterName");
+                .Add(1, "guid")
+                .Add(2, "isPrimary")
+                .Add(3, "handledLocally")
+                .Add(4, "languageCode")
+                .Add(5, "filterGuid")
+                .Add(6, "rank")
+                .Add(7, "isMaster")
+                .Add(8, "excludeFromQA")
+                .Add(9, "filterName");
         }
 
         private static void RegisterServerProjectUserUpdateInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ServerProjectUserUpdateInfo), false)
-                .AddField(1, "UserGuid")
-                .AddField(2, "ProjectRoles")
-                .AddField(3, "PermForLicense")
-                .AddField(4, "AssignmentType")
-                .AddField(5, "AutoAssignmentRole");
+                .Add(1, "UserGuid")
+                .Add(2, "ProjectRoles")
+                .Add(3, "PermForLicense")
+                .Add(4, "AssignmentType")
+                .Add(5, "AutoAssignmentRole");
         }
 
         private static void RegisterServerProjectResourceInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ServerProjectResourceInfo), false)
-                .AddField(1, "resourceGuid")
-                .AddField(2, "primary")
-                .AddField(3, "objectId")
-                .AddField(4, "resourceTypeName");
+                .Add(1, "resourceGuid")
+                .Add(2, "primary")
+                .Add(3, "objectId")
+                .Add(4, "resourceTypeName");
         }
 
         private static void RegisterDocumentChange(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(DocumentChange), false)
-                .AddField(1, "Task")
-                .AddField(2, "DocumentGuid")
-                .AddField(3, "ImportOptions")
-                .AddField(4, "WorkflowStatus")
-                .AddField(5, "ExportPath")
-                .AddField(6, "AssignmentChanges");
+                .Add(1, "Task")
+                .Add(2, "DocumentGuid")
+                .Add(3, "ImportOptions")
+                .Add(4, "WorkflowStatus")
+                .Add(5, "ExportPath")
+                .Add(6, "AssignmentChanges");
         }
 
         private static void RegisterDivisionChange(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(DivisionChange), false)
-                .AddField(1, "DivisionGuid")
-                .AddField(2, "DocumentGuid")
-                .AddField(3, "WorkflowStatus")
-                .AddField(4, "AssignmentChanges");
+                .Add(1, "DivisionGuid")
+                .Add(2, "DocumentGuid")
+                .Add(3, "WorkflowStatus")
+                .Add(4, "AssignmentChanges");
         }
 
         private static void RegisterNotificationSettings(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(NotificationSettings), false)
-                .AddField(1, "MessageSettings")
-                .AddField(2, "AttachDistributionFile")
-                .AddField(3, "EmailNotificationsDisabled")
-                .AddField(4, "KeepPMOnCC");
+                .Add(1, "MessageSettings")
+                .Add(2, "AttachDistributionFile")
+                .Add(3, "EmailNotificationsDisabled")
+                .Add(4, "KeepPMOnCC");
         }
 
         private static void RegisterServerPackageOptions(this ProtoBuf.Meta.RuntimeTypeModel model)
         {
             model.Add(typeof(ServerPackageOptions), false)
-                .AddField(1, "ContentOptions")
-                .AddField(2, "UpdateDeliveryOptions");
+                .Add(1, "ContentOptions")
+                .Add(2, "UpdateDeliveryOptions");
         }
 
         private static void RegisterServerProjectAutoAssignInfoCollection(this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -400,7 +400,7 @@ namespace RentaZo.Server.Api.Desktop.Model
             // Only the items field is carried, so state that the collection keeps outside items
             // does not cross the wire.
             model.Add(typeof(ServerProjectAutoAssignInfoCollection), false)
-                .AddField(1, "items");
+                .Add(1, "items");
         }
 
         private static void RegisterAlertCollection(this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -408,7 +408,7 @@ namespace RentaZo.Server.Api.Desktop.Model
             // Only MaxCount is given a number, so it is the only member of AlertCollection carried
             // by this registration.
             model.Add(typeof(AlertCollection), false)
-                .AddField(1, "<MaxCount>k__BackingField");
+                .Add(1, "<MaxCount>k__BackingField");
         }
     }
 }

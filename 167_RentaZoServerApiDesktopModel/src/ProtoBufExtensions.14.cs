@@ -3,8 +3,6 @@ using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Common;
-using RentaZo.Networking.Common.ServerProject.ModifyProject.DocumentChange;
-using RentaZo.Common.Model.DocumentHistory;
 using System;
 using RentaZo.Networking.Common.PackageHub;
 using RentaZo.Networking.Common.ServerProject.ProjectSync;

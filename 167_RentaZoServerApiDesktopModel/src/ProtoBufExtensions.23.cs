@@ -10,9 +10,6 @@ namespace RentaZo.Server.Api.Desktop.Model
     using RentaZo.Networking.Common.ServerToServerConnection;
     using RentaZo.Networking.Common.Sso;
     using Bridarix.Utils.DirectoryServices;
-    using RentaZo.Networking.Common.PurchaseOrder;
-    using RentaZo.Networking.Common.Sysadmin;
-    using RentaZo.Networking.Common.ProjectTemplate;
     using RentaZo.Networking.Common.ServerProject;
     using RentaZo.Networking.Common.WebPM;
     using RentaZo.Networking.Common.BackroundTask;

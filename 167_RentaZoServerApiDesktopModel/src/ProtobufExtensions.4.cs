@@ -119,23 +119,23 @@ public static partial class ProtoBufExtensions
     {
         // The type is fully qualified so that it resolves to the Security.Client.Login type from
         // any of the imported namespaces.
-        model.Add(typeof(Security.Client.Login.ServerLoginInfoRequest), false).AddField(1, nameof(Security.Client.Login.ServerLoginInfoRequest.ClientProduct));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfoRequest), false).AddField(1, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfoRequest.ClientProduct));
     }
 
     private static void RegisterServerLoginInfo(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
         // Fields 8 to 10 come after the original fields, so older peers that do not know them skip
         // them. Keeping additions at the end of the numbering preserves that behaviour.
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(1, nameof(Security.Client.Login.ServerLoginInfo.IsGuestEnabled));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(2, nameof(Security.Client.Login.ServerLoginInfo.ServerVersion));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(3, nameof(Security.Client.Login.ServerLoginInfo.SupportedSsoTypes));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(4, nameof(Security.Client.Login.ServerLoginInfo.LoginTicket));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(5, nameof(Security.Client.Login.ServerLoginInfo.MinClientVersion));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(6, nameof(Security.Client.Login.ServerLoginInfo.IsCloudServer));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(7, nameof(Security.Client.Login.ServerLoginInfo.IsStandaloneCALServer));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(8, nameof(Security.Client.Login.ServerLoginInfo.IsOidcLoginEnabled));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(9, nameof(Security.Client.Login.ServerLoginInfo.OidcBackendBaseUrl));
-        model.Add(typeof(Security.Client.Login.ServerLoginInfo), false).AddField(10, nameof(Security.Client.Login.ServerLoginInfo.OidcLoginPageUrl));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(1, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.IsGuestEnabled));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(2, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.ServerVersion));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(3, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.SupportedSsoTypes));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(4, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.LoginTicket));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(5, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.MinClientVersion));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(6, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.IsCloudServer));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(7, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.IsStandaloneCALServer));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(8, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.IsOidcLoginEnabled));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(9, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.OidcBackendBaseUrl));
+        model.Add(typeof(global::RentaZo.Security.Client.Login.ServerLoginInfo), false).AddField(10, nameof(global::RentaZo.Security.Client.Login.ServerLoginInfo.OidcLoginPageUrl));
     }
 
     private static void RegisterResourceAuditLogSettings (this ProtoBuf.Meta.RuntimeTypeModel model)
@@ -299,7 +299,7 @@ public static partial class ProtoBufExtensions
         // CorpusPenaltyBase, so they must never collide with field 1 or any field added later.
         // Each number identifies the concrete penalty type on the wire, so renumbering or reusing
         // one makes existing data deserialize as the wrong subclass.
-        model.Add(typeof(CorpusPenaltyBase), false).AddField(1, "penalty")
+        model.Add(typeof(CorpusPenaltyBase), false).Add(1, "penalty")
                 .AddSubType(2, typeof(CorpusPenalty))
                 .AddSubType(3, typeof(DateRangePenalty))
                 .AddSubType(4, typeof(DifferentSubLanguagePenalty))
@@ -415,17 +415,17 @@ public static partial class ProtoBufExtensions
     {
         // AddField returns the MetaType, so chaining registers all three fields on the same type,
         // just as the repeated Add calls elsewhere do.
-        model.Add(typeof(ReferenceDocumentsExportOptions), false).AddField(1, nameof(ReferenceDocumentsExportOptions.CorpusGuid))
-                .AddField(2, nameof(ReferenceDocumentsExportOptions.DocumentGuids))
-                .AddField(3, nameof(ReferenceDocumentsExportOptions.CompressionOption));
+        model.Add(typeof(ReferenceDocumentsExportOptions), false).Add(1, nameof(ReferenceDocumentsExportOptions.CorpusGuid))
+                .Add(2, nameof(ReferenceDocumentsExportOptions.DocumentGuids))
+                .Add(3, nameof(ReferenceDocumentsExportOptions.CompressionOption));
     }
 
     private static void RegisterReferenceDocumentsImportOptions(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
         // The fields are chained on one MetaType. Field numbers 1 and 2 are fixed and part of the
         // wire contract.
-        model.Add(typeof(ReferenceDocumentsImportOptions), false).AddField(1, nameof(ReferenceDocumentsImportOptions.CorpusGuid))
-                .AddField(2, nameof(ReferenceDocumentsImportOptions.UploadedDataGuid));
+        model.Add(typeof(ReferenceDocumentsImportOptions), false).Add(1, nameof(ReferenceDocumentsImportOptions.CorpusGuid))
+                .Add(2, nameof(ReferenceDocumentsImportOptions.UploadedDataGuid));
     }
 
     private static void RegisterIDocumentEditHandler(this ProtoBuf.Meta.RuntimeTypeModel model)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RentaZo.Common.DocumentImage;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;

@@ -8,6 +8,7 @@ using RentaZo.Common.Application;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Security;
 using RentaZo.Termbase.Common;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 namespace RentaZo.Termbase
 {
@@ -403,7 +404,7 @@ namespace RentaZo.Termbase
                 if ( globalInfoCached == null )
                 {
                     ByteBuffer buffer = new ByteBuffer( serverTBExportManager.ExportGetInfo( sessionIdOnServer ) );
-                    return globalInfoCached = new TBInfo( buffer );
+                    return globalInfoCached = new TBInfo( new TBGlobalInfo( buffer ) );
                 }
 
                 return globalInfoCached;

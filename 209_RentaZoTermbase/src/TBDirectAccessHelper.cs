@@ -17,6 +17,7 @@ using RentaZo.Controls;
 using RentaZo.Common.Application;
 using RentaZo.Common.ResFx;
 using RentaZo.Security;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 namespace RentaZo.Termbase
 {

@@ -22,8 +22,8 @@ namespace RentaZo.Project
 		/// <summary>
 		/// This starts as empty substitution data, not null.
 		/// </summary>
-		public FontSubstitution.FontSubstitutionData FontSubstitution = FontSubstitution.FontSubstitutionData.CreateEmptyData();
-		public XmlUtils.LeverageExportOptions XmlLeverage;
+		public RentaZo.DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData FontSubstitution = RentaZo.DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData();
+		public RentaZo.DocConverterFramework.Sdk.XmlUtils.LeverageExportOptions XmlLeverage;
 		public bool SourceExport;
 		public DocumentExportInfo.CommentExportBehaviourInfo CommentExport = DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour;
 	}

@@ -1,3 +1,4 @@
+using Bridarix.Utils;
 using RentaZo.Addins.Common.Framework;
 using RentaZo.Common;
 using RentaZo.CoreStructures;

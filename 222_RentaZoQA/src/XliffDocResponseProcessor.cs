@@ -66,7 +66,7 @@ namespace RentaZo.QA
           ImportWorker importWorker = new ImportWorker(matcher, importTask);
           importWorker.DoImport(silentProgress, true);
           // A failed import is rethrown so the caller records it against this add-in.
-          if (importTask.Status == ImportTask.ImportStatus.ImportError)
+          if (importTask.Status == ImportTask.ImportStatus.Error)
             throw importTask.ImportError;
 
           // import warnings and errors, match it to the rows

@@ -6,6 +6,7 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.EditBox;
 using RentaZo.Controls.WPF.Configuration.CompareBox;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.CoreStructures.DocElements.ChangeTracking;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Languages;

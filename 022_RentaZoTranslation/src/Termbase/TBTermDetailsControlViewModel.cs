@@ -239,9 +239,9 @@ public class TBTermDetailsControlViewModel : MenuSupportedViewModelBase, IDispos
 		// XOR: exactly one document language equals the term language exactly. If both or neither
 		// match, fall back to comparing major languages; if that is still ambiguous the term is
 		// treated as a target term.
-		if ((documentSourceLanguage == language) ^ (documentTargetLanguage == language))
+		if ((documentSourceLanguage == this.language) ^ (documentTargetLanguage == this.language))
 		{
-			IsSourceTerm = documentSourceLanguage == language;
+			IsSourceTerm = documentSourceLanguage == this.language;
 			return;
 		}
 		Language language = new Language(documentSourceLanguage);

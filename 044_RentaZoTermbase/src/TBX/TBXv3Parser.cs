@@ -7,17 +7,10 @@ using System.Xml.Schema;
 using System.Xml.XPath;
 
 using Bridarix.Utils.Utils;
-using RentaZo.BaseObjects;
 using RentaZo.Common.Job;
-using RentaZo.Common.Memory;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.ObjectHandler;
-using RentaZo.CoreStructures.TMX;
-using RentaZo.LegacyDatabaseObjects;
 using RentaZo.Languages;
 using RentaZo.Termbase.Common;
-using RentaZo.Termbase.Common.BaseObjects;
-using RentaZo.Termbase.Common.Security;
 using RentaZo.Termbase.Common.Server;
 using RentaZo.Utils.Zip;
 

@@ -1,15 +1,9 @@
 using System;
-using RentaZo.Common.GUIEvents;
 using RentaZo.Common;
-using RentaZo.Common.UIEvents;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.FileFormats;
 using RentaZo.Common.Application;
-using RentaZo.Common.Permissions;
 using RentaZo.Common.Interfaces;
-using RentaZo.Common.Server;
 using RentaZo.Controls;
-using RentaZo.StringCodec;
 using RentaZo.Framework;
 using System.Diagnostics;
 using RentaZo.Activator.Common;

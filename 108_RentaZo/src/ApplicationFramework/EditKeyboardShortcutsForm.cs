@@ -6,6 +6,7 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using Bridarix.Utils.GUI;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.ApplicationFramework
 {

@@ -18,7 +18,6 @@ using System.Windows.Forms;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
 using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.Shortcuts;
 using RentaZo.Project.ImageLocalization;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 

@@ -5,7 +5,6 @@ using System.IO;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Common;
 using RentaZo.Common.Job;
-using RentaZo.Controls.Application.Gui;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;

@@ -8,14 +8,11 @@ using RentaZo.Termbase.Common;
 using RentaZo.Project.ConcordanceUI;
 using RentaZo.Termbase;
 using RentaZo.Translation;
-using RentaZo.Translation.GUI;
 using RentaZo.Project;
 using RentaZo.Termbase.GUI;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;
-using RentaZo.CoreStructures.Util;
 using System.Windows.Forms;
-using RentaZo.Translation.Termbase.Interfaces;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.GUIChangeTracking;
 

@@ -11,13 +11,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 	using RentaZo.DocConverterFramework;
 	using RentaZo.DocConverterFramework.Sdk;
 	using RentaZo.DocConverterFramework.Sdk.Export;
-	using RentaZo.RentaZoServices;
-	using RentaZo.ProjectDocumentBLL;
-	using RentaZo.QA.Core.ScriptResults;
-	using RentaZo.Termbase.Common.Telemetry;
-	using RentaZo.Termbase.Model;
 	using RentaZo.Translation;
-	using RentaZo.TranslationDocLogic;
 	using RentaZo.TranslationEnvironment;
 	using RentaZo.Utils.Gui.CommonControls;
 	using System;

@@ -4,6 +4,7 @@ using RentaZo.CoreStructures;
 using RentaZo.Project.ExportPath;
 
 namespace RentaZo.Project.TranslationsTab;
+using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
 
 internal static class ExportPathHelper
 {
@@ -33,7 +34,7 @@ internal static class ExportPathHelper
 
     private static bool MatchesWithFolderExportPath(string exportPath, string basePath, IProjectInfo projectInfo, string sourcePathToImport, string targetLangCode, ExportPathRule exportPathRule)
     {
-        exportPathRule.Evaluate(sourcePathToImport, null, basePath, out var result, projectInfo, change: false, new LanguagePair(projectInfo.SourceLangCode, targetLangCode));
+        exportPathRule.Evaluate(sourcePathToImport, null, basePath, out var result, projectInfo, checkValidity: false, new LanguagePair(projectInfo.SourceLangCode, targetLangCode));
         // Windows paths are compared case-insensitively.
         return result.Equals(exportPath, StringComparison.InvariantCultureIgnoreCase);
     }

@@ -29,7 +29,6 @@ using RentaZo.Networking.Common.WebPM;
 using RentaZo.Networking.Common.WebTrans;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Security;
-using RentaZo.Security.Wcf;
 using RentaZo.Server.Api.Desktop.Model;
 using RentaZo.Server.Api.Desktop.Model.Infrastructure;
 using RentaZo.Termbase.Common;

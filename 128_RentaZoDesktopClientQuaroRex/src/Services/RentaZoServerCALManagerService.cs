@@ -29,6 +29,11 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         /// </summary>
         private const string apiUrl = "rentazo-server-c-a-l-manager";
 
+        public RentaZoServerCALManagerService(ILogger<RentaZoServerCALManagerService> logger, IApiClient client, ICompatibilityServiceAwaiter awaiter,
+            ICompatibilityService<IServerCALManager> compatibilityService) : base(logger, client, awaiter, new ICompatibilityService[] { compatibilityService }) {
+            _compatibilityService = compatibilityService;
+        }
+
         public override ContractWithAddress ContractWithAddress => null;
         public CAL.IRentaZoServerCALManager Service => this;
         public override Type GetServiceContractType() => typeof(CAL.IRentaZoServerCALManager);

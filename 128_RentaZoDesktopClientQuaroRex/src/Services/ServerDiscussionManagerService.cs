@@ -34,7 +34,7 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
           ILogger<ServerDiscussionManagerService> logger,
           IApiClient client,
           ICompatibilityServiceAwaiter awaiter)
-          : base(logger, client, awaiter, (Action<Exception>)null)
+          : base(logger, client, awaiter, null)
         {
         }
 

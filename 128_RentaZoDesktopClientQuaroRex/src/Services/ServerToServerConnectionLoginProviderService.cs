@@ -12,7 +12,7 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
     /// HTTP proxy for server-to-server login. Each method posts to one route under the prefix
     /// below.
     /// </summary>
-    public class ServerToServerConnectionLoginProviderService : CompatibilityServiceBase, IServerToServerConnectionLoginProvider
+    public class ServerToServerConnectionLoginProviderService : CompatibilityServiceBase, IServerToServerConnectionLoginProvider, ICompatibilityService<IServerToServerConnectionLoginProvider>
     {
         /// <summary>
         /// Paths are this prefix plus the kebab-cased method name, for example

@@ -13,7 +13,7 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
     /// HTTP proxy for direct editing of a translation memory. Every call after BeginDirectEdit is
     /// keyed by the session Guid that BeginDirectEdit returns.
     /// </summary>
-    public class ServerTranslationMemoryDirectEditManagerService : CompatibilityServiceBase, IServerTranslationMemoryDirectEditManager
+    public class ServerTranslationMemoryDirectEditManagerService : CompatibilityServiceBase, IServerTranslationMemoryDirectEditManager, ICompatibilityService<IServerTranslationMemoryDirectEditManager>
     {
         /// <summary>
         /// Paths are this prefix plus the kebab-cased method name. The "DE" prefix splits into

@@ -1,4 +1,4 @@
-using RentaZo.Activator.Common.Edition;
+using static RentaZo.Activator.Common.Edition;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.CoreStructures;
 using RentaZo.HttpApiClient.Abstractions;

@@ -1,7 +1,6 @@
 namespace RentaZo.Muse.GUI.Converters
 {
     using RentaZo.CoreStructures;
-    using RentaZo.CoreStructures.Ranges;
     using RentaZo.Muse.Common;
     using RentaZo.Muse.Common.Server;
     using RentaZo.Networking.Common.HeavyResources.Muse;

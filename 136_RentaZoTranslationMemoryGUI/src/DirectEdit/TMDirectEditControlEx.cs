@@ -15,7 +15,6 @@ using RentaZo.Common;
 
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.Constraints;
 using RentaZo.Controls.Application.UserSettings;
 
 using RentaZo.ApplicationFramework;
@@ -23,23 +22,14 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Utils;
-using RentaZo.Common.Utils.Logging;
-using RentaZo.Controls.Errors;
-using RentaZo.Controls.Tooltips;
-using RentaZo.CoreStructures.Analysis;
 using RentaZo.Languages;
-using RentaZo.TranslationMemory.Common.sl;
 using System.Text;
 using Document = RentaZo.ApplicationFramework.Document;
 using IExtraMetaControl = RentaZo.TranslationMemory.GUI.Import.IExtraMetaControl;
 using StatusBar = DevExpress.XtraBars.StatusBar;
 using TMStatusBar = RentaZo.CoreStructures.TMStatusBar;
-using RentaZo.TranslationMemory.GUI.Search;
 using System.Linq;
-using RentaZo.Common.Database;
 using RentaZo.Utils.Gui;
-using RentaZo.Common.Localization;
-using RentaZo.Common.Config.Providers;
 
 namespace RentaZo.TranslationMemory.GUI.DirectEdit
 {

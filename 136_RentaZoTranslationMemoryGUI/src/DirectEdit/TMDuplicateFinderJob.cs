@@ -2,7 +2,6 @@
 
 using System.Windows.Forms;
 using RentaZo.Controls.Job;
-using RentaZo.TranslationMemory.DirectEdit;
 using RentaZo.Common.Job;
 
 #endregion

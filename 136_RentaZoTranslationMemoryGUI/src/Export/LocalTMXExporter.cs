@@ -1,8 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Common.Job;
-using RentaZo.Common.Job.Schedule;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.Job.Schedule;
 using RentaZo.Controls.Job.TaskTracker.JobResults;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Export;

@@ -1,8 +1,8 @@
+using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.Job.Schedule;
 using RentaZo.Utils.Gui.CommonControls;
 using System;
 using System.Collections.Generic;

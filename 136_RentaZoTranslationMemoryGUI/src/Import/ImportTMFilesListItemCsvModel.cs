@@ -2,12 +2,10 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using RentaZo.Common;
-using RentaZo.Controls.WPF.TreeView;
 using RentaZo.Controls.WPF;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Languages;
 using RentaZo.TranslationMemory.Import;
-using Bridarix.Utilities.Collections;
 using System.Threading.Tasks;
 
 namespace RentaZo.TranslationMemory.GUI.Import

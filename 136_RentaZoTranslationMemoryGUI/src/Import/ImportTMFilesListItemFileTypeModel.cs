@@ -1,6 +1,5 @@
 using System;
 
-using RentaZo.Controls.WPF.TreeView;
 using RentaZo.Controls.WPF;
 using RentaZo.TranslationMemory.Import;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 
-using RentaZo.Controls.WPF.TreeView;
 using RentaZo.Controls.WPF;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Import;
-using RentaZo.Common.Exceptions;
 
 namespace RentaZo.TranslationMemory.GUI.Import
 {

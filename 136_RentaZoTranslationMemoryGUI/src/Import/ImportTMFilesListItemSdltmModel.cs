@@ -3,7 +3,6 @@ using System;
 using RentaZo.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Import;
-using RentaZo.Controls.WPF.TreeView;
 using System.Threading.Tasks;
 
 namespace RentaZo.TranslationMemory.GUI.Import

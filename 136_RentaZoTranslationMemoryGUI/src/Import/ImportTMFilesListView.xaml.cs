@@ -1,7 +1,6 @@
 using RentaZo.CommonControls;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF;
-using RentaZo.Controls.WPF.FilterControl;
 using RentaZo.TranslationMemory.GUI.Properties;
 using System;
 using System.Collections.Generic;

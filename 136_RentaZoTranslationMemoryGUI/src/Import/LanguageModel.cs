@@ -1,5 +1,4 @@
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Common;
 using RentaZo.Languages;
 using RentaZo.TranslationMemory.Common;
 using System.Collections.Generic;

@@ -16,7 +16,6 @@ using RentaZo.CoreStructures;
 using RentaZo.Languages;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Import;
-using RentaZo.TranslationMemory.Import.Sdltm;
 using RentaZo.Utils.Gui;
 using RentaZo.Common.Job;
 using System.Linq;

@@ -10,9 +10,7 @@ using RentaZo.Controls.Job;
 using RentaZo.Languages;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Import;
-using RentaZo.TranslationMemory.Import.PrefetchedContracts;
 using System.Windows.Forms;
-using RentaZo.Common.Framework.Model;
 using RentaZo.Common.Job;
 using RentaZo.Controls;
 

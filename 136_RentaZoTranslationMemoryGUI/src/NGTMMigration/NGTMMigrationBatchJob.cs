@@ -10,7 +10,6 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.Logging;
 using RentaZo.Common.Threading;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory;

@@ -3,29 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils;
-using Bridarix.UI.Framework;
-using Bridarix.UI.Framework.Dialogs;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.ResFx.Client;
 using RentaZo.Common.ResFx.Heavy;
-using RentaZo.Common.ResFx.OperationResults;
 using RentaZo.Common.Resources;
-using RentaZo.Controls.ProjectList;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Common.Client;
 using RentaZo.Security;
-using RentaZo.Common.Reporting;
-using RentaZo.Common.Client;
-using RentaZo.Controls.Logging;
 using RentaZo.Controls.Security;
 using RentaZo.Controls.ResFx;
-using RentaZo.Common.Exception;
 
 
 namespace RentaZo.TranslationMemory.GUI.NGTMMigration

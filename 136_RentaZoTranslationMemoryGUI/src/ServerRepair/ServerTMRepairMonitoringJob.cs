@@ -7,7 +7,6 @@ using RentaZo.Controls.Job;
 using RentaZo.Common;
 using Bridarix.Utils.Application;
 using Bridarix.Utils.Serialization;
-using RentaZo.Common.MessageCatalog;
 using RentaZo.Common.Remoting;
 
 namespace RentaZo.TranslationMemory.GUI.ServerRepair

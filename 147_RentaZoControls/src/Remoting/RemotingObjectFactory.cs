@@ -23,6 +23,8 @@ namespace RentaZo.Controls
 
         public static IAuthorizationManager GetAuthorizationManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => factory.GetAuthorizationManager(serverUrl, guiBehavior);
 
+        public static RentaZo.Networking.Common.CAL.IRentaZoServerCALManager GetCALManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.CAL.IRentaZoServerCALManager>(serverUrl, guiBehavior);
+
         public static IServerProjectManager GetServerProjectManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerProjectManager>(serverUrl, guiBehavior);
 
         public static IServerDocumentManager GetServerDocumentManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerDocumentManager>(serverUrl, guiBehavior);
@@ -55,6 +57,8 @@ namespace RentaZo.Controls
         public static RentaZo.Networking.Common.Sso.ISsoManager GetSsoManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.Sso.ISsoManager>(serverUrl, guiBehavior);
 
         public static RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager GetServerResourceAuditLogManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager>(serverUrl, guiBehavior);
+
+        public static RentaZo.Networking.Common.Discussion.IServerDiscussionManager GetDiscussionManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.Discussion.IServerDiscussionManager>(serverUrl, guiBehavior);
 
         public static RentaZo.Muse.Common.Server.IServerMuseManager GetServerMuseManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Muse.Common.Server.IServerMuseManager>(serverUrl, guiBehavior);
     }

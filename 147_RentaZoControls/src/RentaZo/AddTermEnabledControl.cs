@@ -1,10 +1,7 @@
 using Bridarix.Utils.Application;
-using RentaZo.TermSearcher;
 using Bridarix.Utils;
 using System.Windows;
-using RentaZo.TranslationEnvironment.Common.Model;
 using RentaZo.Common.Application;
-using RentaZo.TranslationMemory.Common.Model;
 
 namespace RentaZo
 {

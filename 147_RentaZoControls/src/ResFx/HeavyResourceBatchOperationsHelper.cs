@@ -1,7 +1,6 @@
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.WPF;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.SvcCommunication;
 using RentaZo.Security;
 using System;
 using System.Collections.Generic;
@@ -39,7 +38,7 @@ namespace RentaZo.Controls.ResFx
                 case HeavyResourceTypes.Corpus:
                     pcrEnum = PCREnum.CorpusDelete;
                     break;
-                case HeavyResourceTypes.MUSE:
+                case HeavyResourceTypes.Muse:
                     pcrEnum = PCREnum.MuseDelete;
                     break;
                 default:
@@ -308,7 +307,7 @@ namespace RentaZo.Controls.ResFx
                         }
                     }
                     break;
-                case HeavyResourceTypes.MUSE:
+                case HeavyResourceTypes.Muse:
                     // MUSE passes the constructor, but it fails here whenever deletable remote
                     // records reach the project-usage check.
                     throw new Exception("Batch check is not supported for Muses.");
@@ -450,13 +449,13 @@ namespace RentaZo.Controls.ResFx
         /// <summary>
         /// Any error type other than NoError blocks deletion and export.
         /// </summary>
-        public bool HasDeletionError => ErrorType != HeavyResourceOperationErrorType.NoError;
+        public bool HasDeletionError => ErrorType != HeavyResourceOperationErrorType.None;
 
         /// <summary>
         /// A warning alone does not block deletion. It only leaves the record out of the unassigned
         /// set.
         /// </summary>
-        public bool HasDeletionErrorOrWarning => HasDeletionError || WarningType != HeavyResourceOperationWarningType.NoWarning;
+        public bool HasDeletionErrorOrWarning => HasDeletionError || WarningType != HeavyResourceOperationWarningType.None;
 
         /// <summary>
         /// At most one constructor error is set, with precedence on other server, then

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common.GUI;
 using RentaZo.Controls.Security;
-using RentaZo.Controls.Security.ServerSession;
 using RentaZo.Security;
 using RentaZo.Security.Client.Login;
 
@@ -57,7 +56,7 @@ namespace RentaZo.Controls.Security
         /// </summary>
         static private IParentForm getModalChildForm(IParentForm parent)
         {
-            foreach (Form f in Application.OpenForms)
+            foreach (Form f in System.Windows.Forms.Application.OpenForms)
             {
                 if (f.Modal && f.Owner != null && f.Owner.Equals(parent))
                 {

@@ -2,7 +2,6 @@ using System;
 using RentaZo.Security;
 using RentaZo.Common.Remoting;
 using RentaZo.Common;
-using BridarixJobManagement;
 
 namespace RentaZo.Controls.Security
 {

@@ -22,7 +22,7 @@ namespace RentaZo.Controls._Client_ {
       if(Common.Defines.IsMyComputerUrl(serverUrl)) {
         version = ActivationHandler.GetMainProductVersion();
       } else {
-        version = Security.ClientSessionManager.Instance.GetServerVersion(serverUrl);
+        version = RentaZo.Security.ClientSessionManager.Instance.GetServerVersion(serverUrl);
       }
       return new ServerVersionDependentUIPolicy(version);
     }

@@ -1,3 +1,9 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+using System.Web;
+using RentaZo.Common;
 using RentaZo.Common.ResFx;
 
 namespace RentaZo.TranslationEnvironment.WebSearch
@@ -8,6 +14,10 @@ namespace RentaZo.TranslationEnvironment.WebSearch
 	public class WebSearchManager : ResourceInProjectManager<WebSearchData>
 	{
 		private WebSearchData rules;
+
+		// Whether a manager holds the project's web search resource; until then (and after it is closed) the project
+		// has to set web search up again (IProject.InitializeWebSearch).
+		private static volatile bool resourceOpen;
 
 		public WebSearchManager() : base("WebSearch")
 		{
@@ -22,12 +32,47 @@ namespace RentaZo.TranslationEnvironment.WebSearch
 			}
 		}
 
-		protected override void onAllResourcesClosed() => rules = null;
+		public static bool IsInitializationRequired() => !resourceOpen;
 
-		protected override void onNewResourceAvailable(string objectId, WebSearchData data) => rules = data;
+		/// <summary>
+		/// Opens, in the user's web browser, the search of each provider in use for the text. A provider's search string
+		/// is the request URL that the query is appended to: the words joined by the provider's multi-word separator,
+		/// each URL-encoded in the provider's page encoding, quotes written as the provider encodes them. Providers that
+		/// search by a POST request need the program's own browser window, which no part holds: they are skipped.
+		/// </summary>
+		public static void Search(string text, WebSearchManager manager, LanguagePair languagePair)
+		{
+			foreach (ProviderInfo provider in manager.CurrentWebSearchRules.Providers.Where(p => p.UseInSearch && !p.UsePostRequest))
+				Process.Start(new ProcessStartInfo(GetSearchUrl(provider, text)) { UseShellExecute = true });
+		}
+
+		internal static string GetSearchUrl(ProviderInfo provider, string text)
+		{
+			Encoding encoding = provider.GetPageEncoding();
+			string quote = string.IsNullOrEmpty(provider.QuotesEncodedAs) ? HttpUtility.UrlEncode("\"", encoding) : provider.QuotesEncodedAs;
+			var words = (text ?? "").Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+				.Select(w => string.Join(quote, w.Split('"').Select(part => HttpUtility.UrlEncode(part, encoding))));
+			return provider.SearchString + string.Join(provider.MultiWordPhaseSeparator ?? "+", words);
+		}
+
+		protected override void onAllResourcesClosed()
+		{
+			rules = null;
+			resourceOpen = false;
+		}
+
+		protected override void onNewResourceAvailable(string objectId, WebSearchData data)
+		{
+			rules = data;
+			resourceOpen = true;
+		}
 
 		protected override void onResourceDataUpdated(string objectId, int index, WebSearchData data) => rules = data;
 
-		protected override void onResourceNoLongerAvailable(string objectId, int index) => rules = null;
+		protected override void onResourceNoLongerAvailable(string objectId, int index)
+		{
+			rules = null;
+			resourceOpen = false;
+		}
 	}
 }

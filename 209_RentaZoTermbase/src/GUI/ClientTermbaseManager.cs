@@ -17,7 +17,6 @@ using RentaZo.Controls.Security;
 
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.TBAddin;
-using RentaZo.Termbase.GUI.Repair;
 using RentaZo.Termbase.GUI.TBAddin;
 using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
 

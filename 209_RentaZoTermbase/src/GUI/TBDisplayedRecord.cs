@@ -5,7 +5,6 @@ using System.Drawing;
 
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
-using RentaZo.Utils.Gui.ResFx;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.Controls.ResFx;

@@ -32,7 +32,6 @@ using RentaZo.Security;
 using RentaZo.Languages;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Job;
-using RentaZo.Common.Exceptions;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Networking.Common;
 using RentaZo.Activator.Common;

@@ -1,7 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Termbase.Common;
-using RentaZo.Termbase.Tmx;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

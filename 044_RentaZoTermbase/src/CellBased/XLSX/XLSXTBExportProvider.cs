@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Xml;
 using Bridarix.Utils;
 using RentaZo.Termbase.Common.CellBased;
+using RentaZo.Termbase.CellBased.Export;
 using RentaZo.Utils.Zip;
 
 namespace RentaZo.Termbase.CellBased.XLSX
@@ -246,7 +247,7 @@ namespace RentaZo.Termbase.CellBased.XLSX
 		private void updateColumnCount()
 		{
 			string tempFilePath = null;
-			using (TempPathHelper.GetTempFileForScope(ref tempFilePath, null, null))
+			using (TempPathHelper.GetTempFileForScope(out tempFilePath, null, null))
 			{
 				// Reuses the reader and writer fields, which EndFile has already disposed; the
 				// using blocks dispose these as well.

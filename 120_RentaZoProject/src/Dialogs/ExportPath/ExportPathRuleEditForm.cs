@@ -15,6 +15,7 @@ using RentaZo.Common.ResFx;
 
 namespace RentaZo.Project.Dialogs.ExportPath
 {
+	using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
 	[DesignerCategory("Form")]
 	public class ExportPathRuleEditForm : ResourceEditFormBase
 	{

@@ -16,7 +16,6 @@ using RentaZo.Controls.ResFx;
 using RentaZo.Controls.Wizard;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverterFramework.Sdk.PropertyTypes;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.Languages;
 using RentaZo.Networking.Common.ServerProject;

@@ -12,7 +12,6 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
     using RentaZo.Project.LogicAndData;
     using RentaZo.Project.LogicAndData.WorldserverPackage;
     using RentaZo.TranslationMemory;
-    using RentaZo.TranslationMemory.Common.CorpusUtils;
     using RentaZo.Utils.Gui.CommonControls;
 
     /// <summary>

@@ -6,7 +6,6 @@ using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Async;
-using RentaZo.Controls.GUIHelpers;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;

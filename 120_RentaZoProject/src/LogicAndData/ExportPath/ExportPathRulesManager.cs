@@ -5,6 +5,7 @@ using System;
 
 namespace RentaZo.Project.LogicAndData.ExportPath
 {
+    using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
     /// <summary>
     /// Class for managing PTN objects, and providing access to the best PTN
     /// to the rest of the program.
@@ -62,7 +63,7 @@ namespace RentaZo.Project.LogicAndData.ExportPath
             // keeps the default.
             foreach (string resourceTypeString in ResourceTypeStrings)
             {
-                IProjectResourceRef resourceRef = resourceRegistry.GetSingleResource(resourceTypeString);
+                var resourceRef = resourceRegistry.GetSingleResource(resourceTypeString);
                 if (tryOpenAndGetResource(resourceRef, resourceTypeString, false, out var newData))
                 {
                     onNewResourceAvailable(resourceTypeString, newData);

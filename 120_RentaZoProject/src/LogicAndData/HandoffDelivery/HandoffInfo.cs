@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.Project.Dialogs.Handoff;
 using Bridarix.Utils;
 using RentaZo.Project.Logic;
 using System.Collections;

@@ -2,7 +2,6 @@ using RentaZo.Common;
 using RentaZo.Common.Project;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.Application.GlobalSettings;
-using RentaZo.Project.ProjSetting.TranslDoc;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.QA;
 using RentaZo.Termbase;

@@ -107,7 +107,6 @@ using RentaZo.TEX;
 using RentaZo.TEX.Data;
 using RentaZo.Translation;
 using RentaZo.Translation.Data.SegmentExpandedFormat;
-using RentaZo.Translation.Termbase.Interfaces;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.MT.Managers.Local;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
@@ -118,7 +117,7 @@ using RentaZo.TranslationMemory.GUI.DirectEdit;
 
 namespace RentaZo.Application
 {
-	public class RentaZoApp : AppModel, IRentaZoApp, IApplication
+	public class RentaZoApp : AppModel, IRentaZoApp, IApplication, IClientApplication
 	{
 		public static RecentTemplateListBoxItem[] RecentTemplateAppMenuList;
 
@@ -322,6 +321,9 @@ namespace RentaZo.Application
 				}
 			}
 		}
+
+		/// <summary>The current project, under the name that the newer callers use.</summary>
+		public ProjectDocument CurrentProjectDocument { get => CurrentProject; set => CurrentProject = value; }
 		#endregion
 
 		#region ThreadParentForm, delegates, and events

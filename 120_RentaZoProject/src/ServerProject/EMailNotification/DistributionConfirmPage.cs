@@ -5,7 +5,6 @@ using System.Reflection;
 using System.IO;
 using RentaZo.Networking.Common.EMailNotification;
 using RentaZo.Common;
-using RentaZo.Common.Shared.Context;
 
 #endregion
 

@@ -1,6 +1,5 @@
 using Bridarix.Utils;
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.CommandBinding;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;

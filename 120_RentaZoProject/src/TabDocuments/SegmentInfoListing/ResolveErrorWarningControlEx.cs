@@ -9,18 +9,15 @@ using Bridarix.Utils;
 using Bridarix.Utils.Data;
 
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.CommandBinding;
 using RentaZo.Application;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.DataGridView;
 using RentaZo.Controls.EditBox;
 using RentaZo.LightResources;
 using RentaZo.LightResources.KeyboardShortcuts;
 using RentaZo.Project.LogicAndData;
-using RentaZo.Project.TabDocuments.TranslationEditor;
 using RentaZo.Project.Reports.QA;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory.Common;

@@ -8,15 +8,12 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory;
 using Bridarix.Utils.Data;
 using RentaZo.Common;
-using RentaZo.Common.Entity;
 using RentaZo.Translation;
 using System.Windows.Forms;
 using Bridarix.Utils.WCF;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Client;
-using RentaZo.Utils.Xml;
 using System.ServiceModel;
-using RentaZo.Common.PublishingCommon;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.Application;
 

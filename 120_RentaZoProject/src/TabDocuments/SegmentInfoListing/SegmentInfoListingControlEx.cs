@@ -20,7 +20,6 @@ using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.EditBox;
 using RentaZo.Controls.Editing;
-using RentaZo.Controls.Loading;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Termbase.Common;
 using RentaZo.Translation;

@@ -1,17 +1,13 @@
 using System;
 using System.Linq;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.ResFx.Database;
-using RentaZo.Common.ResFx.Metadata;
 using RentaZo.Networking.Common;
-using RentaZo.Networking.Common.Database.Models;
 using RentaZo.Networking.Common.HeavyResources.Models;
 using RentaZo.Networking.Common.HeavyResources.TranslationMemory.Models;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.Security.Models;
 using RentaZo.Security;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Database.Models;
 using TMLanguageDTO = RentaZo.TranslationMemory.Common.ResourceDTO.LanguageDTO;
 using ResourceManager = RentaZo.Common.RentaZoResourceManager;
 

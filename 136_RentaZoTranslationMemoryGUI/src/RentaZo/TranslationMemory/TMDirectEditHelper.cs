@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Bridarix.Utils.Localization;
 using Bridarix.Utils.Threading;
 using RentaZo.Common;
 using RentaZo.Common.Application;

@@ -14,7 +14,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Search;
 
 namespace RentaZo.TranslationMemory
 {

@@ -9,7 +9,6 @@ using RentaZo.Controls;
 
 using RentaZo.Common;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Search;
 
 namespace RentaZo.TranslationMemory
 {

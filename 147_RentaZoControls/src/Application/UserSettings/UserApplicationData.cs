@@ -40,6 +40,9 @@ namespace RentaZo.Controls.Application.UserSettings
 		private const int templateRecentListLength = 10;
 		private const int findRecentListLength = 16;
 
+		// The back color of the custom-drawn tab controls (TabControlEx), as in RentaZo.Common's older copy of these settings.
+		public static Color CustomBackColor = Color.FromArgb(204, 204, 153);
+
 		public bool SearchInBothSidesByDefault { get; set; }  = true;
 		public bool ShowSuggestionsForToggleCase { get; set; }  = true;
 		public bool ShowToggleCaseNotification { get; set; }  = true;

@@ -69,6 +69,8 @@ namespace RentaZo.Controls.Application.UserSettings
     public enum UIColorScheme
     {
         Default,
-        Inverted
+        Inverted,
+        // 022's TranslationControl: the inverted scheme in high contrast.
+        InvertedHighContrast
     }
 }

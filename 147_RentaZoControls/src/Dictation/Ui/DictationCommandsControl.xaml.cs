@@ -21,7 +21,7 @@ namespace RentaZo.Controls.Dictation.Ui
             this.InitializeComponent();
             // Runs after InitializeComponent so the named elements exist when their texts are
             // replaced.
-            Bridarix.Utils.ControlLocalizer.Instance.SetAllWPFTexts(Assembly.GetExecutingAssembly(), this);
+            ControlLocalizer.Instance.SetAllWPFTexts(Assembly.GetExecutingAssembly(), this);
         }
         private void btnStartEditing_Click(object sender, RoutedEventArgs e)
 		{

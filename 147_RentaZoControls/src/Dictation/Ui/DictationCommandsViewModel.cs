@@ -4,9 +4,6 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Controls.Dictation.Commands;
 using RentaZo.Controls.Dictation.PersistedData;
-using RentaZo.Controls.Dictation.Ui.Dictionaries;
-using RentaZo.Controls.WPF.Common.MVVM;
-using RentaZo.Controls.WPF.Controller;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,7 +100,7 @@ namespace RentaZo.Controls.Dictation.Ui
                     new PersistedDictationCommands()
                     {
                         LanguageCode = lnguageLsit.Key,
-                        Commands = new SerializableDictionary<string, string>(commandDict)
+                        Commands = new Bridarix.Utils.SerializableDictionary<string, string>(commandDict)
                     }
                     );
             }

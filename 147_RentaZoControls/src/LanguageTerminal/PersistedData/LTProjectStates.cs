@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using RentaZo.Common;
-using RentaZo.Common.Exceptions;
 
 namespace RentaZo.Controls.LanguageTerminal.PersistedData
 {

@@ -261,6 +261,11 @@ namespace RentaZo.ApplicationFramework
             addCommandBinding(new CommandBinding(name, handler, dispatchAlways));
         }
 
+        protected void addCommandBindingWithHandler(string name, CommandBinding.CommandHandlerWithParam handler, bool dispatchAlways = false)
+        {
+            addCommandBinding(new CommandBinding(name, handler, dispatchAlways));
+        }
+
         protected void addCommandBindingWithAction(string name, Action handler)
         {
             // The action is wrapped so the binding returns true after running it. Such bindings

@@ -78,10 +78,11 @@ namespace RentaZo.ApplicationFramework
             }
         }
 
-        protected enum EditMenuVisibility { None, Full, TMEdit, ResolveErrors, TEX, TranslationDocReadOnly }
-        protected enum FormatMenuVisibility { General, TranslationDoc, TranslationDocReadOnly }
-        protected enum ViewMenuVisibility { None, Full, NoLayout, RefDoc }
-        protected enum PreviewMenuVisibility { Preview, ViewPane }
+        // The emv/fmv/vmv/pmv names: 022's TranslationControl (the whole menus; a read-only old version's; the view pane's).
+        protected enum EditMenuVisibility { None, Full, TMEdit, ResolveErrors, TEX, TranslationDocReadOnly, emvWholeMenu = Full, emvMultiDocumentHistory = TranslationDocReadOnly }
+        protected enum FormatMenuVisibility { General, TranslationDoc, TranslationDocReadOnly, fmvWholeMenu = TranslationDoc, fmvAfterTranslationWindow = TranslationDocReadOnly }
+        protected enum ViewMenuVisibility { None, Full, NoLayout, RefDoc, vmvWholeMenu = Full }
+        protected enum PreviewMenuVisibility { Preview, ViewPane, pmvRandom = ViewPane }
 
         /// <summary>
         /// Pass the menu name without its "m_" prefix, because IsMenuForceHidden strips the prefix

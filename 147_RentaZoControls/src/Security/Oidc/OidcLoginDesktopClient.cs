@@ -47,12 +47,12 @@ namespace RentaZo.Controls.Security.Oidc
 
 			// The dialog must be created and shown on the UI thread, so the whole wait runs inside
 			// Invoke on the first open form; Login therefore blocks until the dialog closes.
-			Form formToOpen = Application.OpenForms[0];
+			Form formToOpen = System.Windows.Forms.Application.OpenForms[0];
 			formToOpen.Invoke(new Action(() =>
 			{
 				var form = new WaitAuthenticationForm<OidcAuthenticationStatus>()
 				{
-					Owner = Application.OpenForms[0]
+					Owner = System.Windows.Forms.Application.OpenForms[0]
 				};
 				// A new handler is added on every Login call and never removed, so a later
 				// completion also reaches forms from earlier calls.
@@ -127,7 +127,7 @@ namespace RentaZo.Controls.Security.Oidc
 				case OidcAuthenticationStatus.UserAlreadyConnected:
 					// This path shows another modal form, so it must run on the UI thread like the
 					// wait dialog.
-					Application.OpenForms[0].Invoke(new Action(() =>
+					System.Windows.Forms.Application.OpenForms[0].Invoke(new Action(() =>
 						{
 							oidcLoginResult = ShowMigrateCreateUser();
 						}));
@@ -144,7 +144,7 @@ namespace RentaZo.Controls.Security.Oidc
 
 			CreateUpdateUserForm createUpdateUserForm = new CreateUpdateUserForm()
 			{
-				Owner = Application.OpenForms[0]
+				Owner = System.Windows.Forms.Application.OpenForms[0]
 			};
 			DialogResult dialogResult;
 			// The form is shown again after each failed attempt; only success, a blocked user or

@@ -2,7 +2,6 @@ using System.Windows;
 using Bridarix.Utils.Application;
 using RentaZo.Common.Interfaces;
 using RentaZo.Controls.Discussion;
-using RentaZo.Controls.ResourceViewer;
 using RentaZo.Networking.Common.Discussion;
 using RentaZo.Common;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RentaZo.Common.Interfaces;
-using RentaZo.Common.Interfaces.Workflow;
 using RentaZo.CoreStructures;
 using RentaZo.Networking.Common.Discussion;
 

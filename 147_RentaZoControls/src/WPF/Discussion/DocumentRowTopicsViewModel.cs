@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Threading;
 using RentaZo.Common;
 using RentaZo.Controls.Discussion;
 using RentaZo.Networking.Common.Discussion;
-using RentaZo.Controls.WPF.ListControlHelpers;
 using Bridarix.Utils.Application;
 using System;
 using System.Collections.Generic;

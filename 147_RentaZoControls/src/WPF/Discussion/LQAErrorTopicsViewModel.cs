@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Bridarix.Utils.Application;
 using RentaZo.Common;
-using RentaZo.Common.Interfaces.Workflow;
 using RentaZo.Controls.Discussion;
 using RentaZo.Networking.Common.Discussion;
 using System.Threading.Tasks;
@@ -34,7 +33,7 @@ namespace RentaZo.Controls.WPF.Discussion
             foreach (var topicsWithNote in discussionContext.PreLoadedTopicsWithNotes)
             {
                 this.TopicViewModels.Add(new TopicViewModel(topicsWithNote.Topic, discussionContext, users,
-                discussionManager, OnTopicModified, DeleteTopic, topicsWithNote.Notes));
+                discussionManager, OnTopicModified, DeleteTopic, telemetryLogger, topicsWithNote.Notes));
             }
 
             // The preloaded list is the whole set, so it is marked as fully downloaded at
@@ -146,7 +145,7 @@ namespace RentaZo.Controls.WPF.Discussion
                         }))
                     {
                         this.TopicViewModels.Add(new TopicViewModel(topicWithNotes.Topic, discussionContext, users, 
-                            discussionManager, OnTopicModified, DeleteTopic, topicWithNotes.Notes));
+                            discussionManager, OnTopicModified, DeleteTopic, telemetryLogger, topicWithNotes.Notes));
                     }
 
                     allItemsDownloaded = true;

@@ -3,7 +3,6 @@ using RentaZo.Common;
 using RentaZo.Controls.Discussion;
 using RentaZo.Controls.WPF.Discussion;
 using RentaZo.Networking.Common.Discussion;
-using RentaZo.Controls.WPF.ListControlHelpers;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
@@ -34,11 +33,11 @@ namespace RentaZo.Controls.WPF.Discussion
             switch (topicStatus)
             {
                 case TopicStatus.Open:
-                    return Application.Current.Resources["TopicStatusOpenImage"];
+                    return System.Windows.Application.Current.Resources["TopicStatusOpenImage"];
                 case TopicStatus.Resolved:
-                    return Application.Current.Resources["TopicStatusResolvedImage"];
+                    return System.Windows.Application.Current.Resources["TopicStatusResolvedImage"];
                 case TopicStatus.Closed:
-                    return Application.Current.Resources["TopicStatusClosedImage"];
+                    return System.Windows.Application.Current.Resources["TopicStatusClosedImage"];
                 // Any status value added later must get its own case here, or binding it throws.
                 default:
                     throw new ApplicationException("Unexpected case");

@@ -26,6 +26,7 @@ using TextBox = System.Windows.Controls.TextBox;
 using Button = System.Windows.Controls.Button;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using MessageBox = System.Windows.Forms.MessageBox;
+using DocumentReference = RentaZo.Networking.Common.Discussion.DocumentReference;
 
 namespace RentaZo.Controls.WPF.Discussion
 {

@@ -3,10 +3,8 @@ using Bridarix.Utils.Application;
 using RentaZo.Common;
 using RentaZo.Controls.Discussion;
 using RentaZo.Controls.WPF.Common;
-using RentaZo.Controls.WPF.Services.WrappedMessageBox;
 using RentaZo.Networking.Common.Discussion;
 using RentaZo.Networking.Common.Telemetry;
-using RentaZo.Networking.Common.Telemetry.EventTypes.Create;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,6 +14,7 @@ using RentaZo.Common.Telemetry.AppInsights;
 using Microsoft.Extensions.DependencyInjection;
 using RentaZo.Common.Telemetry.Events;
 using RentaZo.Controls.Telemetry;
+using DiscussionTopicEvent = RentaZo.Controls.Telemetry.DiscussionTopicEvent;
 
 namespace RentaZo.Controls.WPF.Discussion
 {
@@ -115,7 +114,7 @@ namespace RentaZo.Controls.WPF.Discussion
             using (StartTopicForm topicForm = new StartTopicForm(users))
             {
                 // Topic is created and the list refreshed only when the dialog returns OK.
-                if (topicForm.ShowDialog(Common.ThreadParentFormHelper.CurrentThreadsParentForm) ==
+                if (topicForm.ShowDialog(ThreadParentFormHelper.CurrentThreadsParentForm) ==
                     System.Windows.Forms.DialogResult.OK)
                 {
                     IsBusy = true;

@@ -61,7 +61,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 		{
 			Accept, Reject, Export,
 			// Not given by the export settings (the OpenXML preview export).
-			UndefinedInTMX
+			UndefinedInTMX,
+			// 082's import worker (preview export made during import) and bilingual RTF export: no track changes
+			Disabled
 		}
 
 		public class ExportAdditionalInfo

@@ -24,7 +24,9 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <summary>
         /// Sub scripted
         /// </summary>
-        Subscript
+        Subscript,
+        // 082's RowToSegmentCollectionAdapter (format mask 8)
+        StrikeOut
     }
 
     /// <summary>
@@ -101,6 +103,9 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <summary>
         /// Confirmed by the first reviewer
         /// </summary>
-        Reviewer1Confirmed
+        Reviewer1Confirmed,
+
+        // 082's RowToSegmentCollectionAdapter (row states 4000, 3200, 1000)
+        Reserved, ProofreadByPM, Translated
     }
 }

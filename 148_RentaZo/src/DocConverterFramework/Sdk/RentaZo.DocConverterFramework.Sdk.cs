@@ -519,7 +519,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 			TableRTF,
 			BilingRTF,
 			LegacyMbd,
-			TableDocx
+			TableDocx,
+			// 082's import worker and LongSegmentHandler
+			GenericBilingualFormats, Import_RowStatus
 		}
 
 		private Dictionary<Type, object> optionsAspects = new Dictionary<Type, object>();

@@ -15,5 +15,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         UseSegmentationMarkersFromUnitAndRegexBasedRules,
         /// <summary>Use configuration that is applicable to all paragraph based filters</summary>
         Default,
+        /// <summary>082's ExportController: a row's meta takes the mode of its section.</summary>
+        FromTranslationSection,
     }
 }

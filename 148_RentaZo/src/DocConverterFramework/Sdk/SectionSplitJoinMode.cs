@@ -12,6 +12,8 @@ namespace RentaZo.DocConverterFramework.Sdk
         NoJoinNext,//no joining with the next one
         NoJoinPrevNext,//no joining with the previous or the next one
         NothingAllowed,//totally locked
-        Default//Use configuration that is applicable to all paragraph based filters               
+        Default,//Use configuration that is applicable to all paragraph based filters               
+        // 082's ExportController and ImportExportHelper
+        KeepStructure, FromTranslationSection, Segment, OneSegment
     }
 }

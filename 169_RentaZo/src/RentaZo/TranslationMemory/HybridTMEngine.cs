@@ -5,7 +5,6 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
 using NGTM.Exceptions;
-using NGTM.Model.Services;
 using Bridarix.Utils;
 using System.Diagnostics;
 using RentaZo.Common.Diagnostics;

@@ -5,9 +5,9 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using Bridarix.Utils;
 using Bridarix.Utils.Threading;
-using Bridarix.Utils.IO;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TMEngineWrapper;
 

@@ -12,7 +12,6 @@ using RentaZo.Common.Application;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
 using ICSharpCode.SharpZipLib.Zip;
-using RentaZo.SharedData;
 
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;

@@ -4,8 +4,6 @@ namespace RentaZo.TranslationMemory
 
 	using MQCO = RentaZo.Common.Localizer.ControlLocalizer;
 	using RentaZo.Common;
-	using RentaZo.Common.Settings;
 	using RentaZo.TranslationMemory.Common;
-	using RentaZo.TranslationMemory.Common.Searching;
 	using RentaZo.TMEngineWrapper;
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Common.ResFx.Heavy.Manager;
@@ -62,5 +63,17 @@ namespace RentaZo.TranslationMemory
 			globalInfo.LastModified = info.LastModified;
 			return true;
 		}
+
+		/// <summary>
+		/// The meta scheme (custom fields) of a local TM, read from its engine.
+		/// </summary>
+		public static TMMetaScheme GetMetaScheme(TMGlobalInfo info) => TMOperationsHelper.GetMetaScheme(info.Directory);
+
+		public static bool AreFiltersApplicable(TMGlobalInfo info, List<TMFilter> filters) => TranslationMemoryMgr.AreFiltersApplicable(info, filters);
+
+		/// <summary>
+		/// Local TMs are opened on first use (ProjectTMManager), not loaded in the background: no load is ever pending.
+		/// </summary>
+		public static bool IsAsynchronousTMLoadingInProgress() => false;
 	}
 }

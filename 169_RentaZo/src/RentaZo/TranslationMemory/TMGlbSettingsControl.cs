@@ -3,12 +3,8 @@ using System.Resources;
 
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.Queries;
-using RentaZo.SharedData;
-using RentaZo.Common.SQLEngine;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.Common.TermBase;
 using RentaZo.TMEngineWrapper;
 
 namespace RentaZo.TranslationMemory

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using RentaZo.Common;
-using RentaZo.SharedData;
 using System.Xml.Serialization;
 using RentaZo.TranslationMemory.Common;
 

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Reflection;
 
-using RentaZo.SharedData;
 using RentaZo.Common;
 using RentaZo.TranslationMemory.Common;
 

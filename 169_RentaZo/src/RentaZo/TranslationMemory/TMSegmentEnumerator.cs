@@ -7,6 +7,7 @@ using RentaZo.TranslationMemory.Common;
 
 namespace RentaZo.TranslationMemory
 {
+	using TranslationMemory = RentaZo.TMEngineWrapper.TranslationMemory;
 	/// <summary>
 	/// Yields each segment pair of a TM, with source and target swapped when isreverse is set.
 	/// </summary>

@@ -4,6 +4,5 @@ namespace RentaZo.TranslationMemory
 
 	using MQCO = RentaZo.Common.Localizer.ControlLocalizer;
 	using RentaZo.Common;
-	using RentaZo.Common.Settings;
 	using RentaZo.TranslationMemory.Common;
 }

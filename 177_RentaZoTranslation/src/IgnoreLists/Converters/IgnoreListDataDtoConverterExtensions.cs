@@ -81,7 +81,7 @@ namespace RentaZo.Translation.IgnoreLists.Converters
                 TimeStamp = model.Timestamp.ToDto(),
                 DataIsOnServerSide = model.DataIsOnServerSide,
                 IgnoredStrings = model?.Select(x => x.ToDto()).ToList(),
-                ChangeSet = model.ChangeSet.ToDto(),
+                ChangeSet = ((IncrementalChangeData<IgnoreListDataItem>)model.ChangeSet).ToDto(),
             };
 
             return dto;
@@ -101,9 +101,9 @@ namespace RentaZo.Translation.IgnoreLists.Converters
             ((IDataWithTimestamp)model).Timestamp = dto.TimeStamp.ToModel();
             model.AddRange(dto.IgnoredStrings?.Select(x => x.ToModel()) ?? Array.Empty<IgnoreListDataItem>());
             // The change set in the transfer object must not be null; only its item lists may be.
-            model.ChangeSet.NewList.AddRange(dto.ChangeSet.NewItems?.Select(ToModel) ?? Array.Empty<IgnoreListDataItem>());
-            model.ChangeSet.DeleteList.AddRange(dto.ChangeSet.DeleteItems?.Select(ToModel) ?? Array.Empty<IgnoreListDataItem>());
-            model.ChangeSet.Timestamp = dto.ChangeSet.Timestamp.ToModel();
+            ((IncrementalChangeData<IgnoreListDataItem>)model.ChangeSet).NewList.AddRange(dto.ChangeSet.NewItems?.Select(ToModel) ?? Array.Empty<IgnoreListDataItem>());
+            ((IncrementalChangeData<IgnoreListDataItem>)model.ChangeSet).DeleteList.AddRange(dto.ChangeSet.DeleteItems?.Select(ToModel) ?? Array.Empty<IgnoreListDataItem>());
+            ((IncrementalChangeData<IgnoreListDataItem>)model.ChangeSet).Timestamp = dto.ChangeSet.Timestamp.ToModel();
             return model;
         }
     }

@@ -10,7 +10,6 @@ using System.Timers;
 
 using RentaZo.Common;
 using RentaZo.Termbase.Common;
-using RentaZo.Termbase.GUI.Properties;
 using RentaZo.ApplicationFramework;
 using RentaZo.Controls;
 using System.Text;

@@ -15,11 +15,9 @@ using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.Grids;
 using RentaZo.Languages;
-using RentaZo.Terminology;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI.Export;
 using RentaZo.Termbase.GUI.Import;
-using RentaZo.Common.Model.BaseStructures;
 
 namespace RentaZo.Termbase.GUI.DirectEdit
 {

@@ -9,8 +9,6 @@ using System.Text.RegularExpressions;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using RentaZo.Common.Model;
-using RentaZo.Common.Event;
-using RentaZo.Common.Exceptions;
 
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
@@ -18,7 +16,6 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.Grids;
 using RentaZo.Controls.Security;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Common.Model.ImportExport;
 using RentaZo.Security;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.CoreStructures;
@@ -38,7 +35,6 @@ using ITBExportHandler = RentaZo.Termbase.Common.ITBExportHandler;
 using ItemUpdatedEventArgs = RentaZo.Termbase.Common.ItemUpdatedEventArgs;
 using BoundLexicon = RentaZo.Termbase.Common.BoundLexicon;
 using RentaZo.ApplicationFramework;
-using RentaZo.Controls.Teams;
 using RentaZo.Common.Framework;
 
 namespace RentaZo.Termbase.GUI.DirectEdit {

@@ -4,23 +4,14 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Web;
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.Interaction;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
-using RentaZo.Communication;
-using RentaZo.Controls.PreviewControl;
 using RentaZo.Framework;
 using RentaZo.Termbase.Common;
-using RentaZo.RentaZoServices;
-using RentaZo.Termbase.DuplicateFinder;
-using RentaZo.UI.FormDesigner;
 using RentaZo.Common;
 using RentaZo.Termbase.GUI.Export;
-using RentaZo.Termbase.GUI.Properties;
 using Bundle = RentaZo.Common.LightResources.SystemResourceManager;
 using System.Collections.Generic;
 using Bridarix.Utils;
-using RentaZo.DocConverterFramework.Sdk.ApplicationServices;
-using RentaZo.MtInterfaces.Rbmt;
 using System.Linq;
 
 namespace RentaZo.Termbase.GUI.DirectEdit

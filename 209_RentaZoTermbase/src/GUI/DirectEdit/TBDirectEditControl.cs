@@ -9,25 +9,16 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Controls;
 using RentaZo.MTInterfaces;
-using RentaZo.Security.UI;
 using RentaZo.Security.Client;
-using RentaZo.Services.TM;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Termbase.Common;
-using RentaZo.Controls.Shortcuts;
 using RentaZo.Controls.Grids;
 using RentaZo.ApplicationFramework;
 using RentaZo.LightResources;
 using RentaZo.LightResources.KeyboardShortcuts;
-using RentaZo.Addins.Common.Services;
-using RentaZo.Command;
 using RentaZo.Common;
 using RentaZo.Common.Job;
-using RentaZo.Controls.SearchAndReplace;
-using RentaZo.Services.Telemetry;
-using RentaZo.Controls.Util;
-using RentaZo.Controls.QuickLook;
 
 
 namespace RentaZo.Termbase.GUI.DirectEdit

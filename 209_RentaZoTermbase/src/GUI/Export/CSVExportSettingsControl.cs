@@ -9,8 +9,6 @@ using RentaZo.Common.CodePage;
 using RentaZo.Termbase.Common;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using Bridarix.Utils;
-using RentaZo.CommonControls.DataGridView;
-using RentaZo.Terminology;
 using System.Globalization;
 
 namespace RentaZo.Termbase.GUI.Export

@@ -3,7 +3,6 @@ namespace RentaZo.Termbase.GUI.Export;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZo.Common;
-using RentaZo.Termbase.CellBased.Common;
 using RentaZo.Termbase.Common;
 using RentaZo.Utils.Gui;
 

@@ -15,7 +15,6 @@ using RentaZo.Termbase.Common;
 using RentaZo.Termbase.General.Import;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Common.Model;
-using RentaZo.Common.Exception;
 
 namespace RentaZo.Termbase.GUI.Import
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using RentaZo.Activator.Common;
-using RentaZo.Common.Application.TB;
 using RentaZo.Common.ResFx;
 using RentaZo.CoreStructures;
 using RentaZo.Common.LanguageTerminal.Proxies.TMTBService;

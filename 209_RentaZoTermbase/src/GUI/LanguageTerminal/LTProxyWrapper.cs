@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using RentaZo.Common.UserError;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using RentaZo.Common.LanguageTerminal.Proxies.TMTBService;

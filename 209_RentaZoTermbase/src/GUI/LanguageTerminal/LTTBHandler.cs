@@ -6,13 +6,10 @@ using RentaZo.Common.LanguageTerminal.Proxies.TMTBService;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.Application.TB;
 using RentaZo.Common.ResFx;
-using RentaZo.DirectProfile;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI.BatchLookup;
 using RentaZo.Termbase.GUI.LanguageTerminal;
-using RentaZo.TranslationEnvironment.FilesManager;
 using TBHit = RentaZo.Termbase.Common.TBHit;
 using Segment = RentaZo.CoreStructures.Segment;
 

@@ -5,7 +5,6 @@ using RentaZo.Common;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Data;
 using RentaZo.Controls.LanguageTerminal.Cache;
-using RentaZo.Controls.WPF.Common.CurrencySelectorControl;
 using RentaZo.Project.Dialogs.LanguageTerminal.Communication;
 using System;
 using System.Collections.Generic;

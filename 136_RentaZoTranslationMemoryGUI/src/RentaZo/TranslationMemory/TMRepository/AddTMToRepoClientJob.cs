@@ -7,7 +7,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Common;
 using RentaZo.Common.Remoting;
-using RentaZo.Common.MessageCatalog;
 using RentaZo.Networking.Common.TMRepository;
 using RentaZo.TranslationMemory.Common;
 

@@ -6,7 +6,6 @@ using RentaZo.Controls.Job;
 using RentaZo.Common;
 using RentaZo.TranslationMemory.Common.TMRepository;
 using RentaZo.Common.Remoting;
-using RentaZo.Common.MessageCatalog;
 using System.Windows.Forms;
 using RentaZo.TranslationMemory.Common;
 using Bridarix.Utils.Serialization;

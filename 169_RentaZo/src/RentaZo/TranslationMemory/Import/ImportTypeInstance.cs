@@ -6,7 +6,6 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Common.Job;
 using RentaZo.Languages;
 using Bridarix.Utils;
-using RentaZo.CoreStructures.Tags;
 
 namespace RentaZo.TranslationMemory.Import
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using System.IO;
@@ -10,7 +11,6 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Common.Job;
 using RentaZo.Languages;
 using Bridarix.Utils;
-using RentaZo.CoreStructures.Tags;
 
 namespace RentaZo.TranslationMemory.Import
 {

@@ -10,7 +10,6 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Engine;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace RentaZo.TranslationMemory.Import

@@ -12,9 +12,7 @@ using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerProject.Converters;
 using RentaZo.Networking.Common.ServerProject.Models;
 using RentaZo.Networking.Common.ServerProject.Package;
-using RentaZo.ReferenceDocuments.Common.Model;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.Utils.Common;
 using ProtoBuf;
 
 namespace RentaZo.Networking.Common.ServerProject

@@ -25,6 +25,17 @@ namespace Microsoft.Office.Interop.Word
         {
         }
 
+        /// <summary>Checks a word against the main dictionary given (the language's), as the program does.</summary>
+        public bool CheckSpelling(string word, object CustomDictionary = null, object IgnoreUppercase = null, object MainDictionary = null)
+        {
+            return false;
+        }
+
+        public SpellingSuggestions GetSpellingSuggestions(string word, object CustomDictionary = null, object IgnoreUppercase = null, object MainDictionary = null)
+        {
+            return null;
+        }
+
         public void Quit(ref object saveChanges, ref object originalFormat, ref object routeDocument)
         {
         }

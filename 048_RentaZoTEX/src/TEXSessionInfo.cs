@@ -1,0 +1,31 @@
+namespace RentaZo.TEX
+{
+using System;
+
+/// <summary>One term extraction session of a project: its identity, its name and whether its
+/// accepted candidates serve as an implicit termbase.</summary>
+public class TEXSessionInfo
+{
+    /// <summary>The session's identity; its data lives in the project's TEX\&lt;Guid&gt; folder.</summary>
+    public Guid Guid { get; set; }
+
+    /// <summary>The session's name, unique in the project (case-insensitive).</summary>
+    public string Name { get; set; }
+
+    /// <summary>Whether the session's termbase (TEX\&lt;Guid&gt;\Termbase) is opened with the project.</summary>
+    public bool UseImplicitTB { get; set; }
+
+    /// <summary>Called after the session is read from the info file; a name missing from an older
+    /// file is taken as empty.</summary>
+    public void CheckAfterDeserialization()
+    {
+        if (Name == null)
+            Name = string.Empty;
+    }
+
+    /// <summary>Called before the session is written to the info file.</summary>
+    public void CheckBeforeSerialization()
+    {
+    }
+}
+}

@@ -1,0 +1,90 @@
+using System;
+using RentaZo.Common;
+using RentaZo.Common.Interfaces;
+using RentaZo.Security;
+using RentaZo.TranslationEnvironment;
+
+namespace RentaZo.Project
+{
+    /// <summary>
+    /// The members that ProjectDocument's base class and interfaces require and that none of its
+    /// first-commit files holds: the project's kind, and its discussion context (only a local copy of
+    /// an online project has a server to discuss on).
+    /// </summary>
+    public partial class ProjectDocument
+    {
+        public override bool HasAnyDocument => TranslationInfos.Count > 0;
+
+        public override bool IsCCConnected => ProjectInfo.IsSourceConnected;
+
+        public override bool IsSDLPackageProject()
+        {
+            foreach (ProjectTranslationDocumentInfo info in TranslationInfos)
+                if (info.IsSDLPackageDocument)
+                    return true;
+            return false;
+        }
+
+        public override WeightConfig ProjectWeightConfig => ProjectInfo.ProjectWeightConfig;
+
+        /// <summary>A project made from a package (handoff).</summary>
+        public bool IsPackageProject => ProjectInfo.CoreInfo.Type == ProjectType.Handoff;
+
+        /// <summary>The connection info is kept only for local copies of online projects.</summary>
+        public override bool IsLocalCopyProject => ProjectInfo.ServerProjectConnectInfo != null;
+
+        public override Guid? ServerProjectGuid => IsLocalCopyProject ? ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid : (Guid?)null;
+
+        public override IProjectDiscussionContext ProjectDiscussionContext => this;
+
+        /// <summary>No first-commit code creates the project's resource manager (its field stays unset).</summary>
+        IProjectResourceManager IRentaZoProject.ProjectResourceManager => null;
+
+        #region IProjectDiscussionContext
+
+        public string ServerUrl => IsLocalCopyProject ? ProjectInfo.ServerProjectConnectInfo.ServerName : null;
+
+        Guid IProjectDiscussionContext.ServerProjectGuid => ServerProjectGuid ?? Guid.Empty;
+
+        /// <summary>The user logged in to the project's server (asked once).</summary>
+        public Guid ActualUserGuid
+        {
+            get
+            {
+                if (actualUserGuid == null)
+                    actualUserGuid = ClientSessionManager.Instance.GetServerInfo(ServerUrl).UserSid;
+                return actualUserGuid.Value;
+            }
+        }
+
+        /// <summary>No part holds the server's licence query, so the licence is not taken as granted.</summary>
+        public bool ServerHasWebTransLicence => false;
+
+        public bool ProjectContainsDocument(Guid documentGuid) => TranslationInfos[documentGuid] != null;
+
+        public bool TryGetDocument(Guid documentGuid, out string documentName, out string targetLang)
+        {
+            return TranslationInfos.Contains(documentGuid, out documentName, out targetLang);
+        }
+
+        public bool OpenDocumentAndJumpToRow(Guid documentGuid, Guid rowGuid)
+        {
+            ProjectTranslationDocumentInfo info = TranslationInfos[documentGuid];
+            if (info == null || !ShowTranslationDocument(info))
+                return false;
+            int rowIndex = ((RentaZo.Translation.TranslationDocument)info.Document).Accessor.GetRowIndex(rowGuid);
+            if (rowIndex < 0)
+                return false;
+            ((RentaZo.Translation.TranslationControl)info.Document.DocumentControl).JumpToRow(rowIndex);
+            return true;
+        }
+
+        public bool ProjectAndDocDiscussionsAreDisabled() => !IsLocalCopyProject || ProjectInfo.ServerProjectConnectInfo.ProjectAndDocDiscussionsAreDisabled;
+
+        public bool QTermDiscussionsAreDisabled(string serverUrl) => !IsLocalCopyProject || ProjectInfo.ServerProjectConnectInfo.QTermDiscussionsAreDisabled;
+
+        public bool UserCanDeleteAnyComment() => UserIsPMInOnlineProject;
+
+        #endregion
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RentaZo.Common.Framework;
+using RentaZo.Controls;
+using RentaZo.TranslationMemory.Common;
+
+namespace RentaZo.TranslationMemory
+{
+	/// <summary>
+	/// The TM settings resources of a project: one per translation memory (object id: the TM guid) and the
+	/// project's default (object id "project"), used when a TM has none of its own.
+	/// </summary>
+	public class TMSettingsManager : ResourceInProjectManager<TMSettings>, ITMSettingsManager
+	{
+		public const string ProjectTMSettingsId = "project";
+
+		public TMSettingsManager() : base("TMSettings")
+		{
+		}
+
+		public static List<string> GetObjectIDsFromTMGuids(IEnumerable<Guid> tmGuids)
+		{
+			return tmGuids.Select(g => g.ToString()).ToList();
+		}
+
+		/// <summary>The TM's own settings, or null when it has none.</summary>
+		public TMSettings this[Guid tmGuid] => get(tmGuid.ToString());
+
+		public TMSettings ProjectTMDefaultSettings => get(ProjectTMSettingsId);
+
+		public TMSettings GetTMSettingsForTMOrDefault(Guid tmGuid)
+		{
+			return this[tmGuid] ?? ProjectTMDefaultSettings;
+		}
+
+		/// <summary>The settings of a TM that left the project are closed and no longer served.</summary>
+		public void OnTMRemovedFromProject(Guid tmGuid)
+		{
+			string id = tmGuid.ToString();
+			lock (syncRoot)
+			{
+				foreach (var r in resources.Where(r => r.ObjectId == id).ToList())
+				{
+					GlobalServiceManager.Instance.BaseServices.ClientResourceManager.CloseResource(r.ResourceRef.Url, r.ResourceRef.Guid);
+					resources.Remove(r);
+				}
+			}
+		}
+
+		private TMSettings get(string objectId)
+		{
+			lock (syncRoot)
+			{
+				return resources.FirstOrDefault(r => r.ObjectId == objectId)?.ResourceData;
+			}
+		}
+
+		// The settings are read from the opened resources on each call, so nothing is kept here.
+		protected override void onAllResourcesClosed() { }
+
+		protected override void onNewResourceAvailable(string objectId, TMSettings data) { }
+
+		protected override void onResourceNoLongerAvailable(string objectId, int index) { }
+
+		protected override void onResourceDataUpdated(string objectId, int index, TMSettings data) { }
+	}
+}

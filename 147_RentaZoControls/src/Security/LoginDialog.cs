@@ -1,0 +1,43 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using RentaZo.Security.Client;
+
+namespace RentaZo.Controls.Security
+{
+	/// <summary>
+	/// The login window (held by no part; written from its caller, UIHandlerForClientSessionManager): the login
+	/// control with OK and Cancel; Enter in the control accepts.
+	/// </summary>
+	public class LoginDialog : Form
+	{
+		private readonly LoginControl loginControl = new LoginControl { Dock = DockStyle.Fill };
+
+		public LoginDialog()
+		{
+			Text = "Log in";
+			FormBorderStyle = FormBorderStyle.FixedDialog;
+			MinimizeBox = MaximizeBox = false;
+			ClientSize = new Size(464, 260);
+			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
+			Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+			Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK };
+			buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
+			AcceptButton = btnOK;
+			CancelButton = btnCancel;
+			loginControl.ReturnPressed += (s, e) => { DialogResult = DialogResult.OK; };
+			Controls.Add(loginControl);
+			Controls.Add(buttons);
+		}
+
+		public void Initialize(LoginDialogParams dialogParams)
+		{
+			loginControl.Initialize(dialogParams);
+		}
+
+		public LoginDialogSettings GetLoginOptions()
+		{
+			return loginControl.GetLoginOptions();
+		}
+	}
+}
