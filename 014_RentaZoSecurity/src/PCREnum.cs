@@ -14,6 +14,11 @@ namespace RentaZo.Security
         Corpus,
         DiscussionTopic,
         Muse,
-        ServerToServerConnection
+        ServerToServerConnection,
+        // 147's heavy resource batch delete asks the server for these per resource type.
+        TMDelete,
+        TBDelete,
+        CorpusDelete,
+        MuseDelete
     }
 }

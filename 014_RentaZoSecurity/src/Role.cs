@@ -12,6 +12,9 @@ namespace RentaZo.Security
         MiroNexExternalUser,
         Everyone,
         Publisher,
-        GroupPM
+        GroupPM,
+        // 147's heavy resource batch operations: resource administrators (delete, export) and resource managers (export).
+        TmAdmin,
+        RESMgr
     }
 }

@@ -1,6 +1,5 @@
 using RentaZo.Common;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.Common.TaskContracts;
 using RentaZo.ReferenceDocuments.CorpusManager;
 
 namespace RentaZo.ReferenceDocuments

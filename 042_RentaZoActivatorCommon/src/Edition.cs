@@ -62,6 +62,11 @@ namespace RentaZo.Activator.Common
             API_ADD_ON,
             PROJECTTERM,
             ARTIFICIALINTELLIGENCE,
+            // 120's ProjectDocument: the free community, trial and beta editions, which may not open multilingual projects
+            // (beta: translation projects only). Ranked below Free, so the checks above count them as free.
+            Community,
+            FreeTrial,
+            Beta,
             // The free edition: 147's server selector and 120's project-manager check rank every edition up to it as free
             // (RecentServerManager: below Professional). Nothing grants it; licences that name it parse to it.
             Free,
@@ -84,10 +89,10 @@ namespace RentaZo.Activator.Common
             // 147's server selector: remote servers need at least the (local-network) team edition.
             TeamLocal = edRentaZoNetwork,
             // 120's and 147's edition checks (LocalProjectSourceFilesControl, the URL parser, WindowCommandManager): ranks above it are project-manager editions
-            Enterprise = 53,
+            Enterprise = 56,
             // 022's DocumentAccessor: server TMS editions, whose editor is read-only without the authorisation code
-            Servertms = 54,
-            ServertmsLawDepEdition = 55
+            Servertms = 57,
+            ServertmsLawDepEdition = 58
         };
 
 		public EditionTypes EditionType;

@@ -144,6 +144,8 @@ namespace RentaZo.Activator.Common
 			ProCollab = prRentaZo,
 			// The desktop client product (server-selector, TM and backup edition checks).
 			Client = prRentaZo,
+			// The same desktop client under the name 120's edition checks (ProjectDocument, TranslationDocDisplayedRecord, ManageProjectsForm) give it.
+			RentaZoClient = prRentaZo,
 			Server = prRentaZoServer,
 			// 120's and 147's edition checks (NewProjectForm, UpgradeManager, WindowCommandManager, LicensesAndUpdatesViewModel): the desktop product
 			RentaZo = prRentaZo,

@@ -20,6 +20,9 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
         Pretranslation,
 	    [EnumMember]
 	    ProjectFuzzyLookup,
+	    // 158's RemoteHandler: a batch lookup in all of the server's corpora.
+	    [EnumMember]
+	    BatchLookupAllCorpora,
     }
     [ServiceContract(Namespace = "http://bridarix.com/rentazo/v1")]
 	public interface IServerCorpusManager

@@ -6,7 +6,6 @@ using System.Xml;
 using Bridarix.Utils;
 
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.Common.Service;
 using RentaZo.ReferenceDocuments.CorpusManager;
 
 using RentaZo.CoreStructures;
@@ -14,8 +13,6 @@ using RentaZo.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Networking.Common;
 using RentaZo.Languages;
-using RentaZo.Common.InProcess;
-using RentaZo.Common.UserSettings;
 using RentaZo.Common.Resources;
 using RentaZo.Utils.Zip;
 

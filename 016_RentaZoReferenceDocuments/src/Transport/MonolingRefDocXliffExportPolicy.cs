@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 
 using Bridarix.Utils.Serialization;
-using RentaZo.Utils.Serialization;
 
 using RentaZo.CoreStructures;
 

@@ -13,6 +13,9 @@ using RentaZo.DocConverterFramework;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Languages;
+using Segment = RentaZo.CoreStructures.Segment;
+using SubSegmentLookupInfo = RentaZo.CoreStructures.RowDecorations.SubSegmentLookupInfo;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
 
 namespace RentaZo.ReferenceDocuments.Transport
@@ -465,7 +468,7 @@ namespace RentaZo.ReferenceDocuments.Transport
                 throw new Exception("splitjoinbyuser is missing.");
             bool splitJoinByUser = bool.Parse(xliff.Value);
 
-            AlignmentLinkType type = AlignmentLinkType.ToBeTranslated;
+            AlignmentLinkType type = AlignmentLinkType.Auto; // ToBeTranslated in no AlignmentLinkType: an unknown type stays an automatic link
             if (!xliff.MoveToAttribute("type", NamespaceURI))
                 throw new Exception("type is missing.");
             // An unknown type value is ignored and the row keeps ToBeTranslated. A missing
@@ -485,7 +488,7 @@ namespace RentaZo.ReferenceDocuments.Transport
             if (!xliff.IsEmptyElement)
             {
                 xliff.ReadStartElement("source");
-                sourceSegment = base.ReadSegmentFromXliff(xliff, "source", this.transUnitId, this.tagDef, true, null, false).Segment;
+                sourceSegment = ReadSegmentFromXliff(xliff, "source", this.transUnitId, this.tagDef, true, null, false).Segment;
             }
 
             xliff.ReadToFollowing("target");
@@ -495,7 +498,7 @@ namespace RentaZo.ReferenceDocuments.Transport
             if (!xliff.IsEmptyElement)
             {
                 xliff.ReadStartElement("target");
-                targetSegment = base.ReadSegmentFromXliff(xliff, "target", this.transUnitId, this.tagDef, true, null, false).Segment;
+                targetSegment = ReadSegmentFromXliff(xliff, "target", this.transUnitId, this.tagDef, true, null, false).Segment;
             }
 
 
@@ -572,7 +575,7 @@ namespace RentaZo.ReferenceDocuments.Transport
             if (xliff.LocalName == "startingws" && !xliff.IsEmptyElement)
             {
                 xliff.ReadStartElement("startingws", NamespaceURI);
-                startingws = base.ReadSegmentFromXliff(xliff, "startingws", transUnitId, null, false, null, false).Segment.FinalText;
+                startingws = ReadSegmentFromXliff(xliff, "startingws", transUnitId, null, false, null, false).Segment.FinalText;
             }
 
             while (xliff.LocalName != tagname && xliff.LocalName != "endingws" && xliff.LocalName != "splitposlist")
@@ -581,7 +584,7 @@ namespace RentaZo.ReferenceDocuments.Transport
             if (xliff.LocalName == "endingws" && !xliff.IsEmptyElement)
             {
                 xliff.ReadStartElement("endingws", NamespaceURI);
-                endingws = base.ReadSegmentFromXliff(xliff, "endingws", transUnitId, null, false, null, false).Segment.FinalText;
+                endingws = ReadSegmentFromXliff(xliff, "endingws", transUnitId, null, false, null, false).Segment.FinalText;
             }
             rowMeta = new RowMeta(id, contextid, structpos, startingws, endingws, firstLabel, lastLabel);
 

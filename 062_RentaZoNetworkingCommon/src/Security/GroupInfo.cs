@@ -25,6 +25,7 @@ namespace RentaZo.Networking.Common.Security
         public Guid? ServerProjectGuid { get => serverProjectGuid; set => serverProjectGuid = value; }
         public bool IsBuiltIn { get => isBuiltIn; set => isBuiltIn = value; }
         public bool IsSubVendor { get => isSubVendor; set => isSubVendor = value; }
+        public bool CanBatchDeleteResources { get; set; }
         public override UserOrGroup UserOrGroup => UserOrGroup.Group;
     }
 }

@@ -12,12 +12,11 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.CoreStructures;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.Corpus;
+using static RentaZo.ReferenceDocuments.Corpus;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.TranslationEnvironment;
 using Bridarix.Utils;
 using RentaZo.Common.ResFx;
-using RentaZo.Activator.LicenseFileManager.Common.Model;
 using RentaZo.Common.Activation;
 using Segment = RentaZo.CoreStructures.Segment;
 
@@ -331,7 +330,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 							// synchronous path.
 							if (isAsync && !this.cancelled)
 							{
-								if (disabledHitTypes.Contains(HitOrderEnumEx.LSCHit))
+								if (disabledHitTypes.Contains(HitOrderEnumEx.LSC))
 								{
 									// Only the callback payload drops LSC hits; lscHits has
 									// already taken them, so the returned result still includes

@@ -1,8 +1,7 @@
 using RentaZo.Common.Project;
 using RentaZo.CoreStructures;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.Common.Exception;
-using RentaZo.Security.CorpusPCR;
+using static RentaZo.Security.CorpusPCR;
 using RentaZo.TranslationEnvironment;
 using System;
 using System.Collections.Generic;

@@ -20,9 +20,9 @@ using System.Threading.Tasks;
 using RentaZo.Common.Async;
 using RentaZo.Controls.Application.GlobalSettings;
 using Microsoft.Extensions.DependencyInjection;
-using RentaZo.Common.Security.Legacy;
-using RentaZo.TranslationMemory.Common.Mediation.Remoting;
 using RentaZo.Common.Activation;
+using Segment = RentaZo.CoreStructures.Segment;
+using AppPreferences = RentaZo.Controls.Application.GlobalSettings.AppPreferences;
 
 namespace RentaZo.ReferenceDocuments.CorpusManager {
 
@@ -138,7 +138,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
          projectCorpusInfoList.CorpusList.Add(ci);
          if (!ci.IsLocal()) {
             try {
-               ClientPermissionHelper.UpdatePermissionOfPermissionSource(ci, ci.ServerURL, PCREnum.Project);
+               ClientPermissionHelper.UpdatePermissionOfPermissionSource(ci, ci.ServerURL, PCREnum.Corpus);
             } catch (Exception exc) {
                if (!RentaZo.Common.Application.ExceptionHandlerHelper.IsServerCommunicationError(exc, true, false)) {
                   throw;
@@ -181,7 +181,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
             try {
                ClientPermissionHelper.UpdatePermissionsOfPermissionSources(group, sUrl, delegate (Guid guid, int permission) {
                   projectCorpusInfoList[guid].Permission = permission;
-               }, PCREnum.Project);
+               }, PCREnum.Corpus);
             } catch (Exception exc) {
                if (!RentaZo.Common.Application.ExceptionHandlerHelper.IsServerCommunicationError(exc, true, false)) {
                   throw;
@@ -281,7 +281,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
                // are still updated.
                ClientPermissionHelper.UpdatePermissionsOfPermissionSources(rh.CorpusInfoList, rh.Url, delegate (Guid guid, int permission) {
                   projectCorpusInfoList[guid].Permission = permission;
-               }, PCREnum.Project);
+               }, PCREnum.Corpus);
             } catch {
                if (!dontThrow) {
                   throw;
@@ -310,7 +310,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
          var guidArr = ((IEnumerable<Guid>)corpusGuids).ToArray();
          var cis = CorpusFunctions.GetCorpusInfos(serverUrl, corpusGuids);
 
-         var permissions = authManager.ListPermissionOfObjects(guidArr, PCREnum.Project);
+         var permissions = authManager.ListPermissionOfObjects(guidArr, PCREnum.Corpus);
 
          var result = new List<CorpusInfo>();
          // Permissions are read by position, so entry i belongs to guidArr[i]. A result entry is

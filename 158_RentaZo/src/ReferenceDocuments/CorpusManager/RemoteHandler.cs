@@ -157,7 +157,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 					// onResultReady.
 					if (isAsync && !this.cancelled)
 					{
-						if (disabledHitTypes.Contains(HitOrderEnumEx.SimilarFromCorpusDescendingOverride))
+						if (disabledHitTypes.Contains(HitOrderEnumEx.LSC))
 							lookupResult.LSCHits = new LSCHit[0];
 						onResultReady(segment, new object[] { lookupResult.CorpusHits, lookupResult.LSCHits }, lookupSessionId);
 					}

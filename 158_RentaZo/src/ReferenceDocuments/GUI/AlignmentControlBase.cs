@@ -2203,7 +2203,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		#endregion
 		#region IUndoRedoControl Members
 
-		public event SimpleDelegate UndoRedoListChanged;
+		public event Bridarix.Utils.Delegates.SimpleDelegate UndoRedoListChanged;
 
 		public int UndoListLength
 		{

@@ -40,6 +40,10 @@ namespace RentaZo.Common.Remoting
         ThrowOnFail = NoGuiOnError,
         Sync = NoGuiOnError,
         Local = NoGuiOnError,
-        NotInteractive = NoGuiOnError
+        NotInteractive = NoGuiOnError,
+        // 158's ProjectCorpusManager.CheckPermissions: a call the user waits on, errors shown.
+        Blocking = Normal,
+        // 147's heavy resource batch operations, called from the client's resource lists.
+        ClientApp = Normal
     }
 }

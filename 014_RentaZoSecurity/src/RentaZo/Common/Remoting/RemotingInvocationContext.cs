@@ -32,6 +32,9 @@ public struct RemotingInvocationContext : System.IDisposable {
     // 147's ClientResourceManager: whole-resource uploads and downloads.
     SuperSlow = Long,
     // 160's SsoSyncClientJob: the sync of the identity provider's groups.
-    Timeout1Hour = Long
+    Timeout1Hour = Long,
+    // 158's corpus handlers: a document list (60 s) and remote lookups/imports.
+    On60 = Long,
+    LongOperation = Long
   }
 }

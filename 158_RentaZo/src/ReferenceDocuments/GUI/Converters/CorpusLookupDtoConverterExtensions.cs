@@ -75,13 +75,13 @@ namespace RentaZo.ReferenceDocuments.GUI.Converters
             // A DTO value with no case here throws, so each new enum value needs a matching case.
             return sources switch
             {
-                CorpusHitSourcesDto.None => CorpusHitSources.None,
-                CorpusHitSourcesDto.TM => CorpusHitSources.TM,
-                CorpusHitSourcesDto.TB => CorpusHitSources.TB,
-                CorpusHitSourcesDto.TBAndTB => CorpusHitSources.TBAndTB,
-                CorpusHitSourcesDto.TMAndTBAndTB => CorpusHitSources.TMAndTBAndTB,
-                CorpusHitSourcesDto.TMAndTM => CorpusHitSources.TMAndTM,
-                CorpusHitSourcesDto.TMOrTB => CorpusHitSources.TMOrTB,
+                CorpusHitSourcesDto.AlignmentAuto => CorpusHitSources.AlignmentAuto,
+                CorpusHitSourcesDto.AlignmentManual => CorpusHitSources.AlignmentManual,
+                CorpusHitSourcesDto.BiLingUnconfirmed => CorpusHitSources.BiLingUnconfirmed,
+                CorpusHitSourcesDto.BiLingConfirmed => CorpusHitSources.BiLingConfirmed,
+                CorpusHitSourcesDto.BiLingProofread => CorpusHitSources.BiLingProofread,
+                CorpusHitSourcesDto.MonoLing => CorpusHitSources.MonoLing,
+                CorpusHitSourcesDto.AlignmentCross => CorpusHitSources.AlignmentCross,
                 _ => throw new ArgumentOutOfRangeException(nameof(sources), sources, null)
             };
         }

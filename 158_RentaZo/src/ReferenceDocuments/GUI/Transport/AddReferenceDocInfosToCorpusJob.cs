@@ -17,7 +17,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
         /// Starts the job with hideable progress tied to the owner form and returns it right away,
         /// so callers get the job object, not a finished import.
         /// </summary>
-        public static Common.Job.JobBase CreateEndExecuteImporter(
+        public static RentaZo.Common.Job.JobBase CreateEndExecuteImporter(
             Form ownerForm, CorpusInfo corpusInfo, List<RefDocInfoWrapper> list)
         {
 			var job = new AddReferenceDocInfosToCorpusJob( corpusInfo, list );

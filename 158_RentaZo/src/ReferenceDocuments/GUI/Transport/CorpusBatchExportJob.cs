@@ -25,7 +25,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
 		#region Public interface
 
 		public CorpusBatchExportJob(string destinationFolder, IEnumerable<CorpusInfo> corporaInfos, bool isExportAndDelete = false)
-			: base(destinationFolder, corporaInfos, HeavyResourceTypes.Corpora, isExportAndDelete)
+			: base(destinationFolder, corporaInfos, HeavyResourceTypes.Corpus, isExportAndDelete)
 		{
 			//This job accesses the web server in order to retrieve the lsit of its reference documents through 
 			// the corpus proxy, or request their downloads

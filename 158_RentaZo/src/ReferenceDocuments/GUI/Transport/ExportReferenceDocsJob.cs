@@ -9,7 +9,6 @@ using RentaZo.ReferenceDocuments.CorpusManager;
 using Bridarix.Utils;
 using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.Controls.Job;
-using RentaZo.ReferenceDocuments.Converting;
 using RentaZo.ReferenceDocuments.Transport;
 using RentaZo.DocConverterFramework;
 using Path = System.IO.Path;
@@ -85,7 +84,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
 			using (TempPathHelper.GetTempFolderForScope(out tempFolder))
 			{
 				// Export the corpus into that folder. Use ExportReferenceDocsJob
-				ExportReferenceDocsJob exporter = new ExportReferenceDocsJob(docInfosToExport, corpusInfo, XliffExportCompressOptions.None, null, null);
+				ExportReferenceDocsJob exporter = new ExportReferenceDocsJob(docInfosToExport, corpusInfo, XliffExportCompressOptions.ExportIndividually, null, null);
 				exporter.exportDocumentsIntoFolder(tempFolder);
 
 				// Add the files packed in the folder to dataOutputStream
@@ -155,7 +154,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
 		}
 		
 		public ExportReferenceDocsJob(CorpusInfo corpusInfo, string filePath)
-			: base(CorpusFunctions.GetCorpus(corpusInfo).ListDocuments(), corpusInfo, XliffExportCompressOptions.Zip, Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath))
+			: base(CorpusFunctions.GetCorpus(corpusInfo).ListDocuments(), corpusInfo, XliffExportCompressOptions.CompressInSingleFile, Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath))
 		{
 		}
 		#endregion

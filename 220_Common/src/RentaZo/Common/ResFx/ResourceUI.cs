@@ -195,7 +195,14 @@ namespace RentaZo.Common.ResFx
 			AlreadyExists_HF_TB,
 			ResourceCorruptCannotOpen,
 			ProjectFunctions_CorpusNotRegisteredOnPath,
-			MsgResourceSaved
+			MsgResourceSaved,
+			// 158's CorpusHandler (a corpus that cannot be opened) and RemoteHandler (a failed remote lookup)
+			ERR_COMMON_CORPUS_ACCESS,
+			CORPUS_MGR_LOOKUP_ERR,
+			// 147's HeavyResourceBatchOperationsHelper (batch delete of heavy resources).
+			strMessageTitleConfirmation,
+			strMessageResourceDeleteNoPermission,
+			strMessageResourceDeleteNoPermissionForAll
 		}
 
 		/// <summary>
