@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Abstractions;
 using System.Xml;
+using RentaZo.DocConverterFramework.Sdk;
 using Aspose.Diagram;
 
 namespace RentaZo.DocConverters.Visio

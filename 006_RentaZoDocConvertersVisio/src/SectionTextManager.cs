@@ -86,7 +86,7 @@ namespace RentaZo.DocConverters.Visio
             {
                 // Starts with an empty source. Characters, inline tags and structural tags are
                 // appended to it in document order as the loop walks the normalized text.
-                ImportSection = new TranslatableSection(new SectionText(), null, SectionSegmentationMode.TwoLevel, SectionSplitJoinMode.PreSegmentedTarget, true);
+                ImportSection = new TranslatableSection(new SectionText(), null, SectionSegmentationMode.UseSegmentationMarkersFromUnitAndRegexBasedRules, SectionSplitJoinMode.Default, true);
                 BackgroundRawText = new SectionText();
                 SectionText startingWs = new SectionText();
                 SectionText endingWs = new SectionText();
@@ -652,7 +652,7 @@ namespace RentaZo.DocConverters.Visio
         private void addNewMetaToSection(ref int firstAvailabelLabelId, ref int firstLabelNotYetAddedToMeta, Boolean labelincreaseNedded, SectionText startingWs = null, SectionText endingWs = null)
         {
             // The new meta's segment starts at the current end of the source.
-            SectionMeta newMeta = ImportSection.CreateNewMeta(false, ImportSection.Source.Length, 0, SectionSegmentationMode.None, SectionSplitJoinMode.None);
+            SectionMeta newMeta = ImportSection.CreateNewMeta(false, ImportSection.Source.Length, 0, SectionSegmentationMode.FromTranslationSection, SectionSplitJoinMode.FromTranslationSection);
             if (startingWs != null)
             {
                 newMeta.StartingWs = startingWs;
@@ -757,7 +757,7 @@ namespace RentaZo.DocConverters.Visio
                 normalizedText.AppendString(ch.ToString(), false, false, false, false, false);
             }
 
-            ImportSection = new TranslatableSection(normalizedText, null, SectionSegmentationMode.TwoLevel, SectionSplitJoinMode.PreSegmentedTarget, true);
+            ImportSection = new TranslatableSection(normalizedText, null, SectionSegmentationMode.UseSegmentationMarkersFromUnitAndRegexBasedRules, SectionSplitJoinMode.Default, true);
 
             // One meta holding only this label covers the whole string. The background is just the
             // marker for that label.
@@ -831,11 +831,11 @@ namespace RentaZo.DocConverters.Visio
                 {
                     m.AddComment(new RentaZo.CoreStructures.Comment(
                     commentToAdd,
-                    RentaZo.CoreStructures.CommentOrigin.Vendor.ToString(),
+                    "Vendor",
                     new Bridarix.Utils.TimeStamp(DateTime.Now),
                     (byte)category,
                     RentaZo.CoreStructures.CommentOrigin.User,
-                    RentaZo.CoreStructures.CommentAppliesTo.Translation));
+                    RentaZo.CoreStructures.CommentAppliesTo.Target));
                 }
             }
         }

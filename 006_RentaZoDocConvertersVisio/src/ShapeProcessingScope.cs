@@ -78,7 +78,7 @@ namespace RentaZo.DocConverters.Visio
                 }
             }
 
-            SectionTag cpTag = new SectionTag(SectionTag.Types.Opening, "cp");
+            SectionTag cpTag = new SectionTag(SectionTag.Types.Open, "cp");
             cpTag.Attributes.Add(new SectionAttribute("ID", newFormatId.ToString()));
             // The tag itself carries no flags; only the text characters after it do.
             rawText.AppendITag(cpTag, false, false, false, false, false);
@@ -90,7 +90,7 @@ namespace RentaZo.DocConverters.Visio
         /// </summary>
         private static void processPpOrTpImport(FormatTxt element, SectionText rawText, string ppORtp)
         {
-            SectionTag ppTpTag = new SectionTag(SectionTag.Types.Opening, ppORtp);
+            SectionTag ppTpTag = new SectionTag(SectionTag.Types.Open, ppORtp);
             var tmpPpOrTpId = Convert.ToInt32(Regex.Match(element.Value, @"\d+").Value);
             ppTpTag.Attributes.Add(new SectionAttribute("ID", tmpPpOrTpId.ToString()));
             rawText.AppendITag(ppTpTag, false, false, false, false, false);
@@ -114,20 +114,20 @@ namespace RentaZo.DocConverters.Visio
                     {
                         nextCharAsString = "\r\n";
                         i++;
-                        SectionTag chTag = new SectionTag(SectionTag.Types.OpeningClosing, "mq:ch");
+                        SectionTag chTag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                         chTag.Attributes.Add(new SectionAttribute("val", nextCharAsString));
                         rawText.AppendITag(chTag, actualInterpForm.Bold, actualInterpForm.Italic, actualInterpForm.Underline, actualInterpForm.Superscript, actualInterpForm.Subscript);
                     }
                     else
                     {
-                        SectionTag chTag = new SectionTag(SectionTag.Types.OpeningClosing, "mq:ch");
+                        SectionTag chTag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                         chTag.Attributes.Add(new SectionAttribute("val", nextCharAsString));
                         rawText.AppendITag(chTag, actualInterpForm.Bold, actualInterpForm.Italic, actualInterpForm.Underline, actualInterpForm.Superscript, actualInterpForm.Subscript);
                     }
                 }
                 else if (nextCharAsString == "\u2028") // Line end char
                 {
-                    SectionTag chTag = new SectionTag(SectionTag.Types.OpeningClosing, "mq:ch");
+                    SectionTag chTag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                     chTag.Attributes.Add(new SectionAttribute("val", nextCharAsString));
                     rawText.AppendITag(chTag, actualInterpForm.Bold, actualInterpForm.Italic, actualInterpForm.Underline, actualInterpForm.Superscript, actualInterpForm.Subscript);
                 }
@@ -169,7 +169,7 @@ namespace RentaZo.DocConverters.Visio
                 }
                 else
                 {
-                    if (pos.ITag.TagType == SectionTag.Types.Closing)
+                    if (pos.ITag.TagType == SectionTag.Types.Close)
                     {
                         // Only the raw form is accepted here. Closing tags have to be dropped
                         // first, as UnNormalizeTags does.

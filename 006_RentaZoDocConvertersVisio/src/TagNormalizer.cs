@@ -51,7 +51,7 @@ namespace RentaZo.DocConverters.Visio
         {
             for (int i = 0; i < toUnNormalize.Chars.Count; i++)
             {
-                if (isInlineTagWithNameAndType(toUnNormalize, i, "mq:ch", SectionTag.Types.OpeningClosing))
+                if (isInlineTagWithNameAndType(toUnNormalize, i, "mq:ch", SectionTag.Types.Empty))
                 {
                     SectionChar current = toUnNormalize.Chars[i];
                     String cp_ID = current.ITag.GetAttribute("cp-ID");
@@ -60,14 +60,14 @@ namespace RentaZo.DocConverters.Visio
                         // find the first openCurrentCpTag
                         for (int j = i - 1; j >= 0; j--)
                         {
-                            if (isInlineTagWithNameAndType(toUnNormalize, j, "cp", SectionTag.Types.Opening))
+                            if (isInlineTagWithNameAndType(toUnNormalize, j, "cp", SectionTag.Types.Open))
                             {
                                 String thatCpId = toUnNormalize.Chars[j].ITag.GetAttribute("ID");
                                 if (thatCpId != cp_ID)
                                 {
-                                    SectionTag moveCpOpeningTag = new SectionTag(SectionTag.Types.Opening, "cp");
+                                    SectionTag moveCpOpeningTag = new SectionTag(SectionTag.Types.Open, "cp");
                                     moveCpOpeningTag.Attributes.Add(new SectionAttribute("ID", thatCpId));
-                                    SectionTag moveCpClosingTag = new SectionTag(SectionTag.Types.Closing, "cp");
+                                    SectionTag moveCpClosingTag = new SectionTag(SectionTag.Types.Close, "cp");
                                     toUnNormalize.Chars.Insert(i + 1, SectionChar.CreateITag(moveCpOpeningTag, current.FmtBold, current.FmtItalic, current.FmtUnderline, current.FmtSuper, current.FmtSub));
                                     toUnNormalize.Chars.Insert(i, SectionChar.CreateITag(moveCpClosingTag, current.FmtBold, current.FmtItalic, current.FmtUnderline, current.FmtSuper, current.FmtSub));
                                     // Skips the two inserted tags so the same break is not handled
@@ -75,7 +75,7 @@ namespace RentaZo.DocConverters.Visio
                                     i += 2;
                                 }
                             }
-                            else if (isInlineTagWithNameAndType(toUnNormalize, j, "cp", SectionTag.Types.Closing))
+                            else if (isInlineTagWithNameAndType(toUnNormalize, j, "cp", SectionTag.Types.Close))
                             {
                                 break; // do not move this mq:ch outside a closed cp tag
                             }
@@ -93,23 +93,23 @@ namespace RentaZo.DocConverters.Visio
         {
             for (int i = 0; i < toNormalize.Chars.Count; i++)
             {
-                if (isInlineTagWithNameAndType(toNormalize, i, "cp", SectionTag.Types.Opening))
+                if (isInlineTagWithNameAndType(toNormalize, i, "cp", SectionTag.Types.Open))
                 {
                     String cpId_middle = toNormalize.Chars[i].ITag.GetAttribute("ID");
 
                     int cpClosingPos1 = i + 1;
-                    while (cpClosingPos1 < toNormalize.Chars.Count && !isInlineTagWithNameAndType(toNormalize, cpClosingPos1, "cp", SectionTag.Types.Closing))
+                    while (cpClosingPos1 < toNormalize.Chars.Count && !isInlineTagWithNameAndType(toNormalize, cpClosingPos1, "cp", SectionTag.Types.Close))
                     {
                         cpClosingPos1++;
                     }
-                    int cpOpeningPos2 = isInlineTagWithNameAndType(toNormalize, cpClosingPos1, "cp", SectionTag.Types.Closing) ? cpClosingPos1 + 1 : int.MaxValue;
+                    int cpOpeningPos2 = isInlineTagWithNameAndType(toNormalize, cpClosingPos1, "cp", SectionTag.Types.Close) ? cpClosingPos1 + 1 : int.MaxValue;
 
                     cpOpeningPos2 = cpClosingPos1 + 1;
-                    while (cpOpeningPos2 < toNormalize.Chars.Count && isInlineTagWithNameAndType(toNormalize, cpOpeningPos2, "mq:ch", SectionTag.Types.OpeningClosing))
+                    while (cpOpeningPos2 < toNormalize.Chars.Count && isInlineTagWithNameAndType(toNormalize, cpOpeningPos2, "mq:ch", SectionTag.Types.Empty))
                     {
                         cpOpeningPos2++;
                     }
-                    cpOpeningPos2 = (cpOpeningPos2 < toNormalize.Chars.Count && isInlineTagWithNameAndType(toNormalize, cpOpeningPos2, "cp", SectionTag.Types.Opening)) ? cpOpeningPos2 : int.MaxValue;
+                    cpOpeningPos2 = (cpOpeningPos2 < toNormalize.Chars.Count && isInlineTagWithNameAndType(toNormalize, cpOpeningPos2, "cp", SectionTag.Types.Open)) ? cpOpeningPos2 : int.MaxValue;
                     // Removing the later index first keeps cpClosingPos1 valid.
                     if (cpOpeningPos2 < int.MaxValue && toNormalize.Chars[cpOpeningPos2].ITag.GetAttribute("ID") == cpId_middle)
                     {
@@ -129,22 +129,22 @@ namespace RentaZo.DocConverters.Visio
         {
             for (int i = 0; i < toUnNormalize.Chars.Count; i++)
             {
-                if (isInlineTagWithNameAndType(toUnNormalize, i, "mq:ch", SectionTag.Types.OpeningClosing))
+                if (isInlineTagWithNameAndType(toUnNormalize, i, "mq:ch", SectionTag.Types.Empty))
                 {
                     SectionChar current = toUnNormalize.Chars[i];
                     var tag = current.ITag;
                     var cp_ID = tag.GetAttribute("cp-ID");
                     if (cp_ID != null)
                     {
-                        SectionTag cpOpeningTag = new SectionTag(SectionTag.Types.Opening, "cp");
+                        SectionTag cpOpeningTag = new SectionTag(SectionTag.Types.Open, "cp");
                         cpOpeningTag.Attributes.Add(new SectionAttribute("ID", cp_ID));
-                        SectionTag cpClosingTag = new SectionTag(SectionTag.Types.Closing, "cp");
+                        SectionTag cpClosingTag = new SectionTag(SectionTag.Types.Close, "cp");
                         toUnNormalize.Chars.Insert(i, SectionChar.CreateITag(cpOpeningTag, current.FmtBold, current.FmtItalic, current.FmtUnderline, current.FmtSuper, current.FmtSub));
                         // The opening was inserted at i, so the break now sits at i.
                         ++i; // after insert none of the previous positions shifted
 
                         int finalOpenCurrentCpPosition = int.MaxValue;
-                        for (; i < toUnNormalize.Chars.Count && isInlineTagWithNameAndType(toUnNormalize, i, "mq:ch", SectionTag.Types.OpeningClosing); ++i)
+                        for (; i < toUnNormalize.Chars.Count && isInlineTagWithNameAndType(toUnNormalize, i, "mq:ch", SectionTag.Types.Empty); ++i)
                         {
                             var nextTag = toUnNormalize.Chars[i].ITag;
                             if (nextTag.GetAttribute("cp-ID") != cp_ID)
@@ -172,16 +172,16 @@ namespace RentaZo.DocConverters.Visio
         {
             for (int i = 0; i < toNormalize.Chars.Count; i++)
             {
-                if (isInlineTagWithNameAndType(toNormalize, i, "cp", SectionTag.Types.Opening))
+                if (isInlineTagWithNameAndType(toNormalize, i, "cp", SectionTag.Types.Open))
                 {
                     int beforeClosingBr = i + 1;
                     for (; beforeClosingBr < toNormalize.Chars.Count; beforeClosingBr++)
                     {
-                        if (isInlineTagWithNameAndType(toNormalize, beforeClosingBr, "cp", SectionTag.Types.Closing))
+                        if (isInlineTagWithNameAndType(toNormalize, beforeClosingBr, "cp", SectionTag.Types.Close))
                         {
                             break;
                         }
-                        else if (!isInlineTagWithNameAndType(toNormalize, beforeClosingBr, "mq:ch", SectionTag.Types.OpeningClosing))
+                        else if (!isInlineTagWithNameAndType(toNormalize, beforeClosingBr, "mq:ch", SectionTag.Types.Empty))
                         {
                             // Any text or other tag means this cp holds real content and is kept.
                             beforeClosingBr = int.MaxValue; // end iteration
@@ -210,7 +210,7 @@ namespace RentaZo.DocConverters.Visio
         {
             for (int i = toUnNormalize.Chars.Count - 1; i >= 0; i--)
             {
-                if (isInlineTagWithNameAndType(toUnNormalize, i, "cp", SectionTag.Types.Closing))
+                if (isInlineTagWithNameAndType(toUnNormalize, i, "cp", SectionTag.Types.Close))
                 {
                     toUnNormalize.Chars.RemoveAt(i);
                 }
@@ -232,12 +232,12 @@ namespace RentaZo.DocConverters.Visio
                     SectionChar current = toNormalize.Chars[i];
                     if (current.ITag != null && tagnamesToMove.Contains(current.ITag.Name))
                     {
-                        if (i > 0 && isInlineTagWithNameAndType(toNormalize, i - 1, boundaryTagName, SectionTag.Types.Opening))
+                        if (i > 0 && isInlineTagWithNameAndType(toNormalize, i - 1, boundaryTagName, SectionTag.Types.Open))
                         {
                             swapPositions(toNormalize, i - 1, i);
                             dirty = true;
                         }
-                        else if (i < toNormalize.Chars.Count - 1 && isInlineTagWithNameAndType(toNormalize, i + 1, boundaryTagName, SectionTag.Types.Closing))
+                        else if (i < toNormalize.Chars.Count - 1 && isInlineTagWithNameAndType(toNormalize, i + 1, boundaryTagName, SectionTag.Types.Close))
                         {
                             swapPositions(toNormalize, i + 1, i);
                             dirty = true;
@@ -276,18 +276,18 @@ namespace RentaZo.DocConverters.Visio
                 SectionChar current = toNormalize.Chars[i];
                 if (current.ITag != null && current.ITag.Name == "cp")
                 {
-                    if (current.ITag.TagType == SectionTag.Types.Opening)
+                    if (current.ITag.TagType == SectionTag.Types.Open)
                     {
                         if (openCpTag)
                         {
-                            SectionTag closeCpTag = new SectionTag(SectionTag.Types.Closing, "cp");
+                            SectionTag closeCpTag = new SectionTag(SectionTag.Types.Close, "cp");
                             // i++ steps past the inserted closing, so the current opening is not
                             // revisited and closed twice.
                             toNormalize.Chars.Insert(i++, SectionChar.CreateITag(closeCpTag, current.FmtBold, current.FmtItalic, current.FmtUnderline, current.FmtSuper, current.FmtSub));
                         }
                         openCpTag = true;
                     }
-                    else if (current.ITag.TagType == SectionTag.Types.Closing)
+                    else if (current.ITag.TagType == SectionTag.Types.Close)
                     {
                         openCpTag = false;
                     }
@@ -296,7 +296,7 @@ namespace RentaZo.DocConverters.Visio
             if (openCpTag)
             {
                 SectionChar last = toNormalize.Chars.Last();
-                SectionTag closeCpTag = new SectionTag(SectionTag.Types.Closing, "cp");
+                SectionTag closeCpTag = new SectionTag(SectionTag.Types.Close, "cp");
                 toNormalize.Chars.Insert(toNormalize.Chars.Count, SectionChar.CreateITag(closeCpTag, last.FmtBold, last.FmtItalic, last.FmtUnderline, last.FmtSuper, last.FmtSub));
             }
         }

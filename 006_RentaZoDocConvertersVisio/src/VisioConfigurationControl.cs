@@ -2,6 +2,8 @@ using System;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.Visio;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using System.Reflection;

@@ -27,6 +27,8 @@ namespace RentaZo.CoreStructures
 		{
 			public int Pos;
 			public int FormattedPos;
+			// 177's DocxDiffExporter: the inline tag of the marker (null for a structural tag)
+			public InlineTag InlineTag;
 		}
 
 		public SegmentFinalView Segment { get; private set; }
@@ -44,11 +46,12 @@ namespace RentaZo.CoreStructures
 			var plain = new StringBuilder();
 			var formatted = new StringBuilder();
 			var tags = new List<Tag>();
+			int itagNo = 0;
 			foreach (FormattedChar c in segment.Text)
 			{
 				if (c.IsMarker)
 				{
-					tags.Add(new Tag { Pos = plain.Length, FormattedPos = formatted.Length });
+					tags.Add(new Tag { Pos = plain.Length, FormattedPos = formatted.Length, InlineTag = c.IsInlineTag ? segment.ITags[itagNo++] : null });
 				}
 				else
 				{

@@ -14,6 +14,9 @@ namespace RentaZo.CoreStructures
         public const byte AutoJoined = 1;
         public const byte AutoSplit = 2;
         public const byte AutoSplitAndEmpty = 3;
+        // 177's XliffImportPolicy: NORMAL is None. Declared int, so the reflection over the byte states (the XLIFF
+        // status names, KnownStateValues) does not list it twice.
+        public const int NORMAL = None;
 
         /// <summary>
         /// Built by reflection from the public static byte fields of this class, so any constant
@@ -425,6 +428,10 @@ namespace RentaZo.CoreStructures
         public const int Joined = 8100;
         public const int JoinedMT = 8200;
         public const int JoinedTMLocked = 8300;
+        // 177's XliffImportPolicy: S10N_SETMARKED is the same marker as AutoSplitJoin (a status that names a split/join
+        // state), NOT_TRANSLATED is NotStarted.
+        public const int S10N_SETMARKED = AutoSplitJoin;
+        public const int NOT_TRANSLATED = NotStarted;
 
         internal static readonly IReadOnlyCollection<ushort> KnownStateValues;
 

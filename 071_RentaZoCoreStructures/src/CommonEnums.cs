@@ -72,7 +72,9 @@ namespace RentaZo.CoreStructures
 		User,
 		Legacy, //existing annotations which doe not have any guids (it was not yet in the spec) 
 		// 022's TranslationControl: the placeholder comment it measures its comment layout with
-		ExtendedTranslationControl
+		ExtendedTranslationControl,
+		// 177's XliffImportPolicy: a comment stored without its origin
+		Unknown
 	}
 
 	public enum CorpusHitSources

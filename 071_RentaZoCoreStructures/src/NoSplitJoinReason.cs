@@ -11,7 +11,9 @@ namespace RentaZo.CoreStructures
 			JoinNext,
 			SplitJoin, LockedRow, NextRow, PrevRow, CannotSplit, CannotJoin,
 			// 082's LongSegmentHandler and SplitSegmentHelper
-			ShortSegment, Split
+			ShortSegment, Split,
+			// 177's XliffImportPolicy: a reason stored without its kind
+			Manual
 		}
 
 		public string Reason { get; private set; }

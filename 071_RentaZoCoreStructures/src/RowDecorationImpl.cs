@@ -377,8 +377,8 @@ namespace RentaZo.CoreStructures
             ChangeConflict = ConflictRejected,
             LocalCopyChanged = Changed,
             LocalCopyConflict = ConflictAccepted,
-            // 022's TranslationControl: conflicts of a server document sync (the row holds the local target and
-            // the rejected data the server's, or the other way round) and a row the sync could not merge
+            // 022's TranslationControl: the marks of a server document sync, by the names its conflict popup
+            // (ClientServerConflict, ServerConflict) and its confirm check (DocSyncConflict) test
             ClientServerConflict = 4,
             ServerConflict = 5,
             DocSyncConflict = 6

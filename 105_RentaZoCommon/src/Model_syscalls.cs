@@ -162,7 +162,12 @@ namespace RentaZo.Common
 	public enum SourceOrTarget
 	{
 		Source,
-		Target
+		Target,
+		// 022's translation grid: no column active. SourceColumn/TargetColumn are the grid's names
+		// for the two columns (the enum is not saved by name).
+		None,
+		SourceColumn = Source,
+		TargetColumn = Target
 	}
 
 	public enum SourceOrTargetOrExamples
@@ -180,7 +185,9 @@ namespace RentaZo.Common
 	{
 		Source,
 		Target,
-		None
+		None,
+		// 022's TranslationDocument: a find hit in the row's context id.
+		Context
 	}
 
 	/// <summary>

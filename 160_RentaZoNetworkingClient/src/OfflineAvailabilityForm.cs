@@ -10,6 +10,7 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Localizer;
 using RentaZo.Controls;
+using ControlLocalizer = RentaZo.Controls.ControlLocalizer;
 
 #endregion
 

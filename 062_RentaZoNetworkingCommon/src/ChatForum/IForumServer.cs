@@ -4,11 +4,10 @@ using System.Runtime.Remoting;
 
 
 using RentaZo.Common.Remoting;
-using RentaZo.Security.Authorization;
-using RentaZo.Security.Authentication;
 using RentaZo.Common.Application;
 using System.Windows.Forms;
 using RentaZo.Networking.Common.ChatForum;
+using RentaZo.Networking.Common.Forum;
 
 namespace RentaZo.Networking.Common.ChatForum
 {

@@ -6,6 +6,8 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
+using ShowModeEnum = RentaZo.Controls.ResFx.ShowModeEnum;
+using ShareRemoveModes = RentaZo.Controls.ShareRemoveModes;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.ResFx;
 using RentaZo.DocConverterFramework.Sdk.UI;

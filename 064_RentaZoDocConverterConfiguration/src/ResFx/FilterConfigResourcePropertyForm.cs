@@ -5,6 +5,8 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
+using ShowModeEnum = RentaZo.Controls.ResFx.ShowModeEnum;
+using ShareRemoveModes = RentaZo.Controls.ShareRemoveModes;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Utils.Gui;
 using System.Collections.Generic;

@@ -40,5 +40,9 @@ namespace RentaZo.CoreStructures.Versioning
         BeforeMonolingualUpdate, //Before update from monolingual content (a document file in any supported format)
         AfterMonolingualUpdate, //After updatefrom monolingual content (a document file in any supported format)
         CreateVersion, AddRows, RevertVersion, PostRevertDummy,
+        // 177's XliffImportPolicy: a reason the file names that this version does not know, or details it cannot read
+        Unknown,
+        // 022's TranslationDocument: the versions recorded around an on-the-fly resegmentation
+        Formatting,
     }
 }

@@ -44,10 +44,11 @@ namespace RentaZo.CoreStructures.Versioning
 			this.Comment = comment;
 		}
 
-		public MinorVersionCreateParams(MinorCreationReason createReason, string creatorUser, MinorVersionDetailsBase details, string comment, TimeStamp time)
-			: this(createReason, creatorUser, details, comment)
+		// Parameter names as 062's MajorVersionInfoDtoConverterExtensions names them (reason, creationTime).
+		public MinorVersionCreateParams(MinorCreationReason reason, string creatorUser, MinorVersionDetailsBase details, string comment, TimeStamp creationTime)
+			: this(reason, creatorUser, details, comment)
 		{
-			this.Time = time;
+			this.Time = creationTime;
 		}
 	}
 

@@ -11,6 +11,7 @@ using RentaZo.Controls.Security;
 using RentaZo.Security;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.NGTMConvert;
+using SecurityHelper = RentaZo.Controls.Security.SecurityHelper;
 
 
 

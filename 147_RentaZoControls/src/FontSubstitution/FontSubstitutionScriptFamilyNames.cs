@@ -59,10 +59,10 @@ namespace RentaZo.Controls.FontSubstitution
         /// </summary>
         private static List<DisplayScriptFamily> ScriptGroupHeaders = new List<DisplayScriptFamily>()
         {
-            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.AlphabeticHeader"), ScriptFamiliesEnum.Alphabetic),
-            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.EastAsianHeader"), ScriptFamiliesEnum.EastAsian),
-            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.ComplexScriptsHeader"), ScriptFamiliesEnum.Complex),
-            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.OtherScriptsScriptName"), ScriptFamiliesEnum.Others)
+            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.AlphabeticHeader"), ScriptFamiliesEnum.AlphabeticScriptGroupHeader),
+            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.EastAsianHeader"), ScriptFamiliesEnum.EastAsianScriptGroupHeader),
+            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.ComplexScriptsHeader"), ScriptFamiliesEnum.ComplexScriptGroupHeader),
+            new DisplayScriptFamily(RentaZoResourceManager.Instance.GetString("FontSubstitutionScriptFamilyNames.OtherScriptsScriptName"), ScriptFamiliesEnum.OtherScripts)
         };
 
 

@@ -5,7 +5,6 @@ using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Threading;
 using RentaZo.Controls.Job;
-using ParallelExtensions = RentaZo.Controls.Job.ParallelExtensions;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using RentaZo.Controls;
 using RentaZo.Security;
 using RentaZo.Common;
 using System.ComponentModel;
-using RentaZo.Utils.Win32;
 using System.Reflection;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Common.Data;

@@ -311,8 +311,8 @@ namespace RentaZo.Controls.Security
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
         private System.Windows.Forms.DataGridViewComboBoxColumn dataGridViewTextBoxColumn3;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn6;
-        private Utils.Gui.CommonControls.LinkLabelEx llRemove;
-        private Utils.Gui.CommonControls.LinkLabelEx llAdd;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx llRemove;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx llAdd;
 		private System.Windows.Forms.Button btnHelp;
 		private System.Windows.Forms.GroupBox gbOffline;
         private System.Windows.Forms.RadioButton rbOnline;

@@ -3,7 +3,6 @@ using RentaZo.Common.Framework;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.Resources;
-using RentaZo.Common.WCFCommunication.Model;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.Security;
@@ -60,7 +59,7 @@ namespace RentaZo.Networking.Client.Security
             {
                 UploaderDownloader.Download((buffer, getBytesSize, size, offset) =>
                 {
-                    int bytesRead = securityManager.GetCsvFileBytes(jobGuid, ref buffer, ref size, offset);
+                    int bytesRead = securityManager.GetCsvFileBytes(jobGuid, out buffer, out size, offset);
 
                     // Seeks to the server offset so each chunk lands where it belongs, even if it
                     // is not the next one.

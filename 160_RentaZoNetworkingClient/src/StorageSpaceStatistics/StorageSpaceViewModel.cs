@@ -7,7 +7,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.ServerConfig.ServerStorageSpaceStatistics;
 using RentaZo.Security;
-using RentaZo.Security.Wcf;
 
 namespace RentaZo.Networking.Client.StorageSpaceStatistics
 {

@@ -108,7 +108,7 @@ namespace RentaZo.Networking.Client.WebSpelling
 
             IServerMainConfigManager serverMainConfigManager = RemotingObjectFactory.GetServerMainConfigManager(serverUrl);
             Guid jobId = serverMainConfigManager.BeginCopyUploadedHunspellDictionaryFiles(uploadedFiles);
-            ClientJobManager.Instance.RegisterServerJob(serverUrl, jobId, closeProcessDialogIfFinished: false);
+            ClientJobManager.Instance.RegisterServerJob(serverUrl, jobId, false);
             try
             {
                 // Subscribing inside the try guarantees the finally always unsubscribes and ends

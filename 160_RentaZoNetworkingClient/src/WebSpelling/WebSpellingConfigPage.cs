@@ -18,6 +18,8 @@ using RentaZo.Security;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
+using LanguageControl = RentaZo.Controls.LanguageControl;
 
 namespace RentaZo.Networking.Client.WebSpelling
 {

@@ -8,10 +8,12 @@ namespace RentaZo.TranslationEnvironment.TMPlugin
     public class TMPluginEnvironment : IEnvironment
     {
         private string uiLang;
+        private readonly System.Action availabilityChanged;
 
-        public TMPluginEnvironment(string lang)
+        public TMPluginEnvironment(string lang, System.Action availabilityChanged = null)
         {
             this.uiLang = lang;
+            this.availabilityChanged = availabilityChanged;
         }
 
         #region IEnvironment Members
@@ -23,7 +25,8 @@ namespace RentaZo.TranslationEnvironment.TMPlugin
 
         public void PluginAvailabilityChanged()
         {
-            // The host's TM plug-in manager (TMPluginManager), which would re-query the plug-ins, is in no part.
+            // The host's TM plug-in manager (TMPluginManager, above this part) makes its engines again.
+            availabilityChanged?.Invoke();
         }
 
         #endregion

@@ -8,7 +8,7 @@ namespace RentaZo.TranslationEnvironment.QA
     /// Holds the project's QA configuration and falls back to a default object when the resource
     /// goes away.
     /// </summary>
-    public class QAConfigurationManager : ResourceInProjectManager<QAConfigurations>
+    public class QAConfigurationManager : RentaZo.Controls.ResourceInProjectManager<QAConfigurations>
     {
         private QAConfigurations config;
 
@@ -49,7 +49,7 @@ namespace RentaZo.TranslationEnvironment.QA
 
         private void whenQAConfigNotAvailable()
         {
-            ResourceHandlerBase removedHandler = ResourceManager.Instance.GetHandler("QASettings");
+            IResourceHandler removedHandler = ResourceManager.Instance.GetHandler("QASettings");
 
             // The default comes from the handler registered under the same "QASettings" key, built
             // with no resource info.

@@ -1,17 +1,12 @@
 #region Using directives
 
 using System;
-using RentaZo.DataAccess;
-using RentaZo.LogDataAccess;
-using RentaZo.BusinessLogic;
 using RentaZo.Common;
 using System.Net.Mail;
 using System.Net.Mime;
-using RentaZo.Memory;
 using System.Xml.Xsl;
 using System.Net.NetworkInformation;
 using RentaZo.MTInterfaces;
-using RentaZo.TranslationMemoryAPI;
 
 #endregion
 

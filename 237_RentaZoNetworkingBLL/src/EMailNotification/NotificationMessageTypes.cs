@@ -1,15 +1,8 @@
 using RentaZo.Networking.Common;
-using RentaZo.DataAccess;
-using RentaZo.LogDataAccess;
-using RentaZo.BusinessLogic;
-using RentaZo.Memory;
 using System.Xml.Xsl;
 using RentaZo.Common;
 using System.Net.NetworkInformation;
-using RentaZo.AbstractTranslationEnv;
 using RentaZo.MTInterfaces;
-using RentaZo.TranslationMemoryAPI;
-using RentaZo.Networking.Common.Interfaces;
 using RentaZo.Networking.DAL;
 
 namespace RentaZo.Networking.BLL.EMailNotification

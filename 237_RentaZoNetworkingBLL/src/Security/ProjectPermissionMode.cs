@@ -2,7 +2,6 @@
 
 using RentaZo.Networking.Common;
 using RentaZo.MTInterfaces;
-using RentaZo.Memory;
 using System.Xml.Xsl;
 
 #endregion

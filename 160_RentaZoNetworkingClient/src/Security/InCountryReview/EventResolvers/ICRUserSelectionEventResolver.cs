@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.Utils;
 
 namespace RentaZo.Networking.Client.Security.InCountryReview.EventResolvers
 {

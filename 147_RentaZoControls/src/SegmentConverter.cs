@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.Text;
+using RentaZo.Controls.EditBox;
+using RentaZo.CoreStructures;
+using RentaZo.CoreStructures.DocElements.ChangeTracking;
+using Uniscribe;
+
+namespace RentaZo.Controls
+{
+	/// <summary>
+	/// Converts between a segment and edit box content (held by no part; written from its callers in 022, 113, 120, 177):
+	/// every tag becomes an EbTag on a placeholder (an inline tag carries its InlineTag, a structural tag none, numbered
+	/// from 1 in order) and the character formatting becomes the Attr of each character.
+	/// </summary>
+	public static class SegmentConverter
+	{
+		/// <summary>
+		/// The segment's final view (tracked changes applied). Edit box content carries no change marks, so the users'
+		/// order (used to colour changes by user) is not needed for it.
+		/// </summary>
+		public static EditContent Segment2Content(Segment seg, UsersOrderByEditTime usersOrder = null)
+		{
+			FormattedString text = seg.FinalText;
+			InlineTag[] itags = seg.FinalITags;
+			StringBuilder sb = new StringBuilder(text.Length);
+			Attr[] attrs = new Attr[text.Length];
+			List<InlineObject> tags = new List<InlineObject>();
+			int itagNo = 0;
+			int qix = 0;
+			for (int i = 0; i < text.Length; i++)
+			{
+				FormattedChar c = text[i];
+				attrs[i] = new Attr { bold = c.IsFmtBold, italic = c.IsFmtItalic, underline = c.IsFmtUnderline, super = c.IsFmtSuper, sub = c.IsFmtSub };
+				if (c.IsInlineTag || c.IsStructuralTag)
+				{
+					tags.Add(c.IsInlineTag ? new EbTag(i, itags[itagNo++]) : new EbTag(i, null) { QIX = ++qix });
+					sb.Append('\uFFFC');
+				}
+				else
+					sb.Append(c.CharValue);
+			}
+			return new EditContent(sb.ToString(), attrs, tags.ToArray());
+		}
+
+		public static Segment Content2Segment(EditContent content)
+		{
+			Dictionary<int, EbTag> tagsByPos = new Dictionary<int, EbTag>();
+			foreach (InlineObject tag in content.Tags)
+				tagsByPos[tag.Pos] = (EbTag)tag;
+			SegmentBuilder sb = new SegmentBuilder();
+			for (int i = 0; i < content.Length; i++)
+			{
+				Attr a = content.Attrs[i];
+				if (tagsByPos.TryGetValue(i, out EbTag tag))
+				{
+					if (tag.Structural)
+						sb.AppendStructuralTag(a.bold, a.italic, a.underline, a.super, a.sub);
+					else
+						sb.AppendInlineTag(tag.TagData, a.bold, a.italic, a.underline, a.super, a.sub);
+				}
+				else
+					sb.AppendChar(content.Text[i], a.bold, a.italic, a.underline, a.super, a.sub);
+			}
+			return sb.ToSegment();
+		}
+	}
+}
