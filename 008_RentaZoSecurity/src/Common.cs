@@ -46,6 +46,12 @@ namespace RentaZo.Security
         NtlmLogonMode,
         FailedAnyway,
         SsoPrincipalNameInvalid,
+        // Results of the newer OIDC login (147 OidcLoginDesktopClient): cancelled by the user, user removed, blocked,
+        // not in the licence; values of their own, as the others are sent between client and server.
+        RestoreUserCancelled,
+        UserDeleted,
+        UserBlocked,
+        UserNotInLicense,
         SsoFailure = SsoFailed,
         SsoNotAuthenticatedSuccessfully = SsoFailed,
         SsoPrincipalNameNotEnabled = SsoIsNotEnabledForUser,
@@ -95,6 +101,11 @@ namespace RentaZo.Security
         DiscussionTopic = 7,
         Muse = 8,
         ServerToServerConnection = 9,
+        // 147's heavy resource batch delete asks the server for these per resource type.
+        TMDelete = 10,
+        TBDelete = 11,
+        CorpusDelete = 12,
+        MuseDelete = 13,
         // 209's ProjectTBManager: the permission sources it checks are termbases.
         R = Termbase
     }

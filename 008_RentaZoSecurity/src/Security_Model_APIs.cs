@@ -16,6 +16,9 @@ namespace RentaZo.Security
         GroupPM = 7,
         InCountryReviewers = 8,
         CheckOutCrew = 9,
+        // 147's heavy resource batch operations: resource administrators (delete, export) and resource managers (export).
+        TmAdmin = 10,
+        RESMgr = 11,
         // The names ClientSessionManagerLogic uses.
         Projectmanager = ProjectManager,
         ProjectmanagerGroup = GroupPM,
@@ -38,6 +41,16 @@ namespace RentaZo.Security.Client.Login.Oidc
         DisabledRentaZoUserAvailable = 5,
         PendingRentaZoUserAvailable = 6,
         RejectedRentaZoUserAvailable = 7,
+        // The statuses the newer desktop OIDC client (147 OidcLoginDesktopClient) polls for: sent by the server,
+        // so each is a value of its own. NotSet: no answer yet (polling goes on).
+        NotSet = 8,
+        SystemError = 9,
+        CreateUserRequested = 10,
+        MigrateUserRequested = 11,
+        UserRemoved = 12,
+        UserBlocked = 13,
+        UserNotInLicense = 14,
+        UserAlreadyConnected = 15,
     }
 }
 

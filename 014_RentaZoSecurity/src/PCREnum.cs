@@ -14,11 +14,6 @@ namespace RentaZo.Security
         Corpus,
         DiscussionTopic,
         Muse,
-        ServerToServerConnection,
-        // 147's heavy resource batch delete asks the server for these per resource type.
-        TMDelete,
-        TBDelete,
-        CorpusDelete,
-        MuseDelete
+        ServerToServerConnection
     }
 }

@@ -25,6 +25,8 @@ namespace RentaZo.Security
     {
         None,
         Warning,
-        Stop
+        Stop,
+        // 147's handler names the stop icon Error (the same icon in Windows Forms); UI only, never stored.
+        Error = Stop
     }
 }

@@ -12,9 +12,6 @@ namespace RentaZo.Security
         MiroNexExternalUser,
         Everyone,
         Publisher,
-        GroupPM,
-        // 147's heavy resource batch operations: resource administrators (delete, export) and resource managers (export).
-        TmAdmin,
-        RESMgr
+        GroupPM
     }
 }

@@ -10,6 +10,11 @@ namespace RentaZo.Security.Client
         AllowGuest = DesktopApi,
         FindAll = Legacy,
         // 147's RemoteResourceUpdater: find the session or log in anew.
-        GetOrNew = Legacy
+        GetOrNew = Legacy,
+        // 120's dashboard, project connect, handoff importers, local copy fetcher: the plain lookup (login if needed).
+        Global = Legacy,
+        AllowLoginIfNotLoggedIn = Legacy,
+        SearchHistory = Legacy,
+        None = Legacy
     }
 }

@@ -31,6 +31,7 @@ namespace RentaZo.Security.Client.Login
         ManagedLogin = UserNameWithRentazoUser,
         Normal = UserNameWithWinUser | UserNameWithRentazoUser,
         ManagedOidc = Oidc,
+        OIDC = Oidc,
         // 147's LoginControl: Windows login, a rentaZo user's password (no origin description), a domain user's (with one)
         Negotiate = SSO,
         UsernamePwd = UserNameWithRentazoUser,

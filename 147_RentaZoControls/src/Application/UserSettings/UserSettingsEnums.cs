@@ -34,6 +34,9 @@ namespace RentaZo.Controls.Application.UserSettings
         LSC = 600,
         MT = 700,
         ManualMT = 800,
+        // 158's local and remote corpus handlers: corpus (LiveDocs) hits, and the remote handler's kind for them.
+        LiveDocs = 900,
+        PenaltyHigh = 1000,
         // 209's LocalHandler and RemoteHandler: the termbase hit kind.
         Terminology = TB,
         SubTermbaseRule = TB

@@ -44,6 +44,24 @@ namespace RentaZo.Common.Remoting
         // 158's ProjectCorpusManager.CheckPermissions: a call the user waits on, errors shown.
         Blocking = Normal,
         // 147's heavy resource batch operations, called from the client's resource lists.
-        ClientApp = Normal
+        ClientApp = Normal,
+        // Other names the calling parts (120, 016, 022, 134, 136, 158, 160, 209 ...) give the same choice (judgements from each name and
+        // call site: never stored or sent). Windows and prompts shown, as the server jobs' starters do by default:
+        DefaultBehavior = Normal, Auto = Normal, Unspecified = Normal, General = Normal, Instance = Normal, Server = Normal, Use = Normal,
+        FromResources = Normal, ResourceCenter = Normal, BehaviorWithState = Normal, RemotingWithClientEvents = Normal, Manual = Normal,
+        Disposable = Normal, Block = Normal, BUGCATCH = Normal, GUI_BEHAVIOR_DEVELOPMENT = Normal, DialogBoxes = Normal, MessageBoxes = Normal,
+        ShowMessageBoxes = Normal, ShowError = Normal, ShowErrors = Normal, ShowErrorMessageBox = Normal, ShowMessageOnError = Normal,
+        DisplayErrorsDirectly = Normal, ShowWindow = Normal, WithAllStandardGuiHandlers = Normal, GuiIsPresent = Normal, IsInteractive = Normal,
+        InteractiveChannelSecurity = Normal, NonModal = Normal, DifferentUIThread = Normal, IndicateProgress = Normal, UseWaitingDialogs = Normal,
+        BlockingWithGuiMessage = Normal, RemotingGUIBehaviors_BlockingMessageBox = Normal, WarnAndAskOnRentaZoOperationIssues = Normal,
+        MayAskUserForLogin = Normal, AlwaysLogin = Normal, ChallengeIfNeeded = Normal, NotifyIfServerIsDown = Normal,
+        // no window at all, the caller handles (or throws) the error:
+        AlwaysHide = NoGuiOnError, HideAll = NoGuiOnError, NoShow = NoGuiOnError, NoFormWhatsoever = NoGuiOnError, DoNotShowUI = NoGuiOnError,
+        GuiDisabled = NoGuiOnError, NonGui = NoGuiOnError, NonInteractive = NoGuiOnError, Unattended = NoGuiOnError, Off = NoGuiOnError,
+        Slient = NoGuiOnError, SuppressAll = NoGuiOnError, FailSilently = NoGuiOnError, HandleAll = NoGuiOnError, Throw = NoGuiOnError,
+        ThrowExceptions = NoGuiOnError, LocalizedExceptions = NoGuiOnError, NeverPromptUser = NoGuiOnError, ForbidRelogin = NoGuiOnError,
+        AlwaysConfident = NoGuiOnError, NeverShowFromOtherThread = NoGuiOnError, OwnerBatchClient = NoGuiOnError,
+        // a window for errors other than an unreachable server:
+        AskForNonCommunicationErrors = NoGuiOnConnectError
     }
 }

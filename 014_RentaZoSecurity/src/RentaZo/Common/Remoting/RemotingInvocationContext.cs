@@ -35,6 +35,10 @@ public struct RemotingInvocationContext : System.IDisposable {
     Timeout1Hour = Long,
     // 158's corpus handlers: a document list (60 s) and remote lookups/imports.
     On60 = Long,
-    LongOperation = Long
+    LongOperation = Long,
+    // Other callers' names (016, 044, 120, 209, 241): the default time-out, or the longest there is (judgements from the names).
+    None = Normal, normalRequestTimeOut = Normal, Medium = Normal, ModerateTimeout = Normal,
+    FiveMinutes = Long, VeryLong = Long, ExtraLong = Long, TimeOutLongest = Long, TMLongOperation = Long,
+    ServerDocLongTransfer = Long, Unlimited = Long, InfiniteSynchronousComm = Long
   }
 }
