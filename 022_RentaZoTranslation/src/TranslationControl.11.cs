@@ -319,7 +319,7 @@ namespace RentaZo.Translation
 
             switch (category)
             {
-                case CommentCategory.Info:
+                case CommentCategory.Information:
                     safeSetCheckedCommandBinding("CommentCategoryInformation", true);
                     break;
                 case CommentCategory.Warning:
@@ -448,7 +448,7 @@ namespace RentaZo.Translation
 
         private bool onMarkCommentInformation()
         {
-            return handleMarkComment(CommentCategory.Info);
+            return handleMarkComment(CommentCategory.Information);
         }
 
         private bool onMarkCommentWarning()

@@ -731,8 +731,8 @@ namespace RentaZo.Translation
 			// Auto-translatable and non-translatable results count as ready when their hit type is
 			// in the disabled list, so a disabled lookup that never reports back cannot block
 			// auto-insertion.
-			bool veldeVikMatch = (segmentFillInfo.VeldeVikReady || RentaZo.Controls.Application.UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(RentaZo.Controls.Application.UserSettings.HitOrderEnumEx.AUTO_TRANSLATION)) ? true : false;
-			bool nonTransMatch = (segmentFillInfo.NonTransReady || RentaZo.Controls.Application.UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(RentaZo.Controls.Application.UserSettings.HitOrderEnumEx.NON_TRANSLATABLE)) ? true : false;
+			bool veldeVikMatch = (segmentFillInfo.VeldeVikReady || RentaZo.Controls.Application.UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(RentaZo.Controls.Application.UserSettings.HitOrderEnumEx.VeldeViklation)) ? true : false;
+			bool nonTransMatch = (segmentFillInfo.NonTransReady || RentaZo.Controls.Application.UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(RentaZo.Controls.Application.UserSettings.HitOrderEnumEx.NonTranslatable)) ? true : false;
 			// Every other source must have reported for the fill session before the best hit is
 			// inserted. This method runs on each finished result, so the insert happens on the
 			// call that completes the set.

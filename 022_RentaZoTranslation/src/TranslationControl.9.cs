@@ -292,7 +292,7 @@ namespace RentaZo.Translation
 				// three-letter target code is converted first.
 				SpellChecker spellChecker = SpellSettingsController.Instance.GetAsYoutTypeSpellChecker(LanguageData.GetIsoCode2LetterFromIsoCode3Letter(Document.TargetLangCode));
 				string officeVersion = "";
-				if (spellChecker == SpellChecker.OfficeSpellchecker)
+				if (spellChecker == SpellChecker.MSWord)
 					officeVersion = MSWordSpellCheckEngine.OfficeVersion;
 
 				rentazoTelemetryLogger

@@ -16,6 +16,7 @@ using RentaZo.Termbase.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.Application;
 using RentaZo.Languages;
+using SegmentConverter = RentaZo.Controls.SegmentConverter;
 
 namespace RentaZo.Translation
 {

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using RentaZo.CommonControls;
 using RentaZo.Controls;
 using RentaZo.Networking.Common;

@@ -1,6 +1,5 @@
 using RentaZo.Activator.Common;
 using RentaZo.Common;
-using RentaZo.Common.Controls.Dialogs;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Networking.Common.Security;
@@ -9,7 +8,6 @@ using RentaZo.Project.Dialogs.AGT;
 using RentaZo.Project.Dialogs.Reports;
 using RentaZo.Project.ShowDialogHelper;
 using RentaZo.Security;
-using RentaZo.ServerInterface;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.TranslationEnvironment.ProjectTemplate.WorkflowAutomation.AutomatedActions;
 using System;

@@ -12,7 +12,6 @@ using RentaZo.CoreStructures;
 using RentaZo.Security;
 using RentaZo.CommonControls;
 using RentaZo.Utils.Gui;
-using RentaZo.Translation.GUI;
 
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 

@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.ControlLib.Internal;
 using RentaZo.Controls.Job;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.TranslationEnvironment.ProjectTemplate;

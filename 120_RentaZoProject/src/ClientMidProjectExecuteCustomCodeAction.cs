@@ -1,10 +1,8 @@
 using RentaZo.Common;
-using RentaZo.ControlLib.Internal;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.LogicAndData;
-using RentaZo.Project.LogicAndData.AutomatedActions;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.ProjectTemplate;

@@ -1,6 +1,5 @@
 using System;
 using RentaZo.Common;
-using RentaZo.ControlLib.Internal;
 using RentaZo.Controls.Job;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 

@@ -1,5 +1,4 @@
 using RentaZo.Common;
-using RentaZo.ControlLib.Internal;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using System.Linq;
 

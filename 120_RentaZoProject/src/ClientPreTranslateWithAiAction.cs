@@ -4,7 +4,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.LogicAndData.AGT;
-using RentaZo.Project.LogicAndData.AutomatedActions;
 using RentaZo.Project.ProjectOperations.AGT;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.MT.Common;

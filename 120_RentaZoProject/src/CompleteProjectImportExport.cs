@@ -7,25 +7,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using RentaZo.Translation;
-using RentaZo.Translation.Types;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Application;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.AlignerDocumentModel;
-using RentaZo.AlignerDocumentModel.Gui;
 using RentaZo.Common.Application;
-using RentaZo.ApplicationConfigurationFramework;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Security;
-using RentaZo.SharedData;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 using RentaZo.Activator.Common;
-using RentaZo.Common.ActivationHandler;
 
 namespace RentaZo.Project {
     public class CompleteProjectImportExport : AsyncProcessingBase

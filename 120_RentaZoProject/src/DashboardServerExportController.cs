@@ -4,7 +4,6 @@ namespace RentaZo.Project
 	using System.Collections.Generic;
 	using System.Linq;
 
-	using DependencyInjection;
 
 	using Microsoft.Extensions.DependencyInjection;
 
@@ -14,15 +13,12 @@ namespace RentaZo.Project
 	using RentaZo.Common.Telemetry;
 	using RentaZo.Controls;
 	using RentaZo.Controls.Job;
-	using RentaZo.Controls.Schema;
 	using RentaZo.Networking.Common.ServerProject;
-	using RentaZo.Project.CustomTasks.AutoTask;
 	using RentaZo.Project.ServerProject;
 	using RentaZo.Security;
 	using RentaZo.Utils;
 	using RentaZo.Utils.Gui;
 
-	using ProgressForms;
 
 	internal class DashboardServerExportController
 	{

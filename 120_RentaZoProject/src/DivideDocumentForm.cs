@@ -10,6 +10,7 @@ using RentaZo.Controls.Grids;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
+using DataGridViewEx = RentaZo.Controls.Grids.DataGridViewEx;
 
 namespace RentaZo.Project
 {

@@ -12,7 +12,6 @@ using RentaZo.Activator.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.EventLog;
 using RentaZo.TranslationEnvironment.Common;
-using RentaZo.Common.Legacy;
 
 namespace RentaZo.Project
 {

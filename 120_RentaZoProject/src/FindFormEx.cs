@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
-using Bridarix.UI.TreeList;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using Bridarix.Utils.Delegates;

@@ -27,7 +27,7 @@ using RentaZo.MonolingualReview.GUI;
 using RentaZo.QA.GUI;
 using RentaZo.TEX.GUI;
 
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using Bridarix.Utils.GUI;
 using Bridarix.Utils.Delegates;
 

@@ -5,7 +5,6 @@ using Bridarix.Utils.WebTools;
 using RentaZo.Project;
 using RentaZo.Common;
 using RentaZo.Utils.Gui;
-using RentaZo.SmartObjects;
 using RentaZo.Project.LogicAndData;
 using System.Windows.Forms;
 

@@ -1,5 +1,4 @@
 using System;
-using RentaZo.Activator.Common.Account;
 using RentaZo.Project.POVReports;
 using RentaZo.TranslationEnvironment;
 

@@ -12,6 +12,7 @@ using RentaZo.Common.Framework.Modules;
 using RentaZo.TranslationEnvironment.MT;
 using RentaZo.Common.Framework;
 using RentaZo.MTInterfaces;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 using UserSettings = RentaZo.Controls.Application.UserSettings;
 using IModule = RentaZo.Addins.Common.Framework.IModule;
 using IModuleEx = RentaZo.Addins.Common.Framework.IModuleEx;

@@ -8,7 +8,6 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.ServerSelector;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.RibbonLayout;
-using RentaZo.Project.TEServer;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Controls.FancyControls;
 using Bridarix.Utils;

@@ -7,7 +7,6 @@ using RentaZo.Utils.Gui;
 using RentaZo.Controls;
 using System.IO;
 using RentaZo.Common.ResFx;
-using RentaZo.Controls.ResFx.Light;
 using Bridarix.Utils;
 using RentaZo.Common;
 

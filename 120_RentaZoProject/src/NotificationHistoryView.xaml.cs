@@ -3,6 +3,7 @@ using RentaZo.Controls.WPF.Common;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using ViewBase = RentaZo.Controls.WPF.Common.ViewBase;
 
 namespace RentaZo.Project
 {

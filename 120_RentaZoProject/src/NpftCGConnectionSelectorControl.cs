@@ -15,6 +15,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {

@@ -11,6 +11,7 @@ namespace RentaZo.Project
 	using RentaZo.Controls;
 
 	using Bridarix.Utils.GUI;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 	[RentaZoLocalized]
 	public class NspConnectivityControl : UserControl

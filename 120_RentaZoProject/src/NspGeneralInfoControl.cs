@@ -18,7 +18,6 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Utils.Gui;
 using Microsoft.Extensions.DependencyInjection;
 using RentaZo.Common.Remoting;
-using RentaZo.Common.Services;
 
 namespace RentaZo.Project
 {

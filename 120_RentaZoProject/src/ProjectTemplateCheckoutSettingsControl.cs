@@ -9,6 +9,7 @@ using RentaZo.Project.ServerProject.PackageHub;
 using RentaZo.Common;
 using RentaZo.Security;
 using RentaZo.Controls._Client_;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.Project
 {

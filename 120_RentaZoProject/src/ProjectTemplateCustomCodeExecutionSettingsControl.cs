@@ -11,7 +11,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using System.Reflection;
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using RentaZo.Controls.Grids;
 
 namespace RentaZo.Project

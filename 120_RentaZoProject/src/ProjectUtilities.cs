@@ -26,6 +26,7 @@ using RentaZo.Translation;
 using RentaZo.Translation.Storage;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.Project
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Project.Util;
 using RentaZo.Translation;
 
 namespace RentaZo.Project

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using Bridarix.Utils;
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;

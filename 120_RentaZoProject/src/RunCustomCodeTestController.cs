@@ -12,7 +12,6 @@ using RentaZo.Security;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils;
 using RentaZo.Networking.Common.ServerConfig;
-using RentaZo.Security.Wcf;
 
 namespace RentaZo.Project
 {

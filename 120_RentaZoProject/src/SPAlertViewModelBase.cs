@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using RentaZo.Common;
 using RentaZo.Controls.WPF.Common;
-using RentaZo.IconsControl;
 using RentaZo.Networking.Common.ServerProject;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,8 @@
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.Controls.Documents;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ServerProject.Overview.Alerts;
-using RentaZo.Project.ServerProject.Overview.Grid;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using System;
 using System.Collections.Generic;

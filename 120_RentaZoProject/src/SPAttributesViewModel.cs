@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using GalaSoft.MvvmLight.Command;
 
 using RentaZo.Controls.WPF.Common;
-using RentaZo.Utils.Conversion;
-using RentaZo.CoreStructures.ValueTypes;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Controls;

@@ -4,9 +4,7 @@ using System.Linq;
 
 using RentaZo.Utils.Gui;
 using RentaZo.Controls;
-using RentaZo.Controls.TrickyForms;
 using RentaZo.Common;
-using RentaZo.CoreStructures.ValueTypes;
 using RentaZo.Common.Job;
 using RentaZo.Networking.Common.ServerProject;
 

@@ -9,7 +9,6 @@ using RentaZo.Common;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ServerProject.Overview;
-using RentaZo.SysTools;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 
 namespace RentaZo.Project

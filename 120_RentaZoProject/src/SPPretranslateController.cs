@@ -22,7 +22,6 @@ namespace RentaZo.Project {
 	using RentaZo.Common.Remoting;
 
 	using RentaZo.Security;
-	using RentaZo.Security.TM;
 
 	using RentaZo.TranslationMemory;
 	using RentaZo.TranslationMemory.Common;

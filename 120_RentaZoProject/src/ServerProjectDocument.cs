@@ -54,6 +54,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using UserHeaderInfo = RentaZo.Networking.Common.ServerProject.UserHeaderInfo;
 
 namespace RentaZo.Project
 {

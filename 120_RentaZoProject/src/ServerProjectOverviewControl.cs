@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using RentaZo.Utils.Gui;
-using RentaZo.Controls.TrickyForms;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF;
 

@@ -18,24 +18,15 @@ namespace RentaZo.Project
 	using Controls;
 	using Controls.Application;
 	using CommonControls;
-	using LanguageList;
-	using Networking.Common.Exceptions.ResourceConsolidation;
 	using Networking.Common.ServerProject;
 	using Networking.Common.ServerProject.Package;
-	using Networking.Common.ServerProject.PTTG;
-	using Networking.Common.ServerProject.Reports;
-	using Networking.Common.ServerProject.Translation;
-	using Networking.Common.Project;
 	using Controls.Job;
-	using ProjectHandlerLogic;
 	using Security;
 	using Translation;
 	using TranslationsTab.Online;
 	using Utils;
-	using Utils.General;
 	using Project.ServerProject;
 	using Project.ServerProject.CMSGateway;
-	using Project.ServerProject.ImageLocalizationPack;
 	using Project.ServerProject.PackageHub;
 	
 	// System actions (i.e. buttons) for project source files.

@@ -1,4 +1,3 @@
-using RentaZo.Common.Framework.Options;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF;
 using RentaZo.Common;

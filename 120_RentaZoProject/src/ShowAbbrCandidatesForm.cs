@@ -12,8 +12,6 @@ using RentaZo.Translation;
 using RentaZo.Languages;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.SegmentationRules;
-using RentaZo.TranslationEnvironment.SegmentationRules.Data;
-using RentaZo.TranslationEnvironment.Data;
 using System.Reflection;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;

@@ -5,10 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.Controls.Application.XtraControls;
-using RentaZo.Controls.DevExpress;
 using RentaZo.Controls.Settings;
-using RentaZo.Terminology.AddinBase;
 using RentaZo.Termbase.TBAddin;
 using RentaZo.Controls.Application.UserSettings;
 

@@ -1,4 +1,3 @@
-using RentaZo.Networking.Common.DictionaryService;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Controls.Security;
 using System;

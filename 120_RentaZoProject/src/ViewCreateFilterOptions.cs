@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Bridarix.Controls;
-using Bridarix.Editor;
 using Bridarix.Utils;
 using RentaZo.Application;
 using RentaZo.CommonControls;
 using RentaZo.Controls;
-using Bridarix.XCore.CommonOperations;
 using RentaZo.Common;
 using RentaZo.Project;
 

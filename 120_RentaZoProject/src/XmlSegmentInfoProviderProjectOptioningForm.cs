@@ -10,8 +10,6 @@ using RentaZo.Security;
 
 using RentaZo.TMEngineWrapper;
 using GenuineChannels.Context;
-using RentaZo.Acti;
-using RentaZo.ActiGui;
 
 namespace RentaZo.Project
 {

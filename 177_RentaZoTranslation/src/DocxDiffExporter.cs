@@ -1145,7 +1145,7 @@ namespace RentaZo.Translation
                 // positions of Words and Tags, so positions are compared after subtracting the
                 // number of tags passed; for example, after two tags, FinalText position 7 matches
                 // plain position 5.
-                if (segmentInfo.Tags.Count > currentTag && segmentInfo.Tags[currentTag].Pos == segmentPosition - currentTag)
+                if (segmentInfo.Tags.Length > currentTag && segmentInfo.Tags[currentTag].Pos == segmentPosition - currentTag)
                 {
                     SegmentVersionUnit tag;
 
@@ -1308,7 +1308,7 @@ namespace RentaZo.Translation
 
             while (segmentPosition != s.FinalText.Length)
             {
-                if (segmentInfo.Tags.Count > currentTag && segmentInfo.Tags[currentTag].Pos == segmentPosition - currentTag)
+                if (segmentInfo.Tags.Length > currentTag && segmentInfo.Tags[currentTag].Pos == segmentPosition - currentTag)
                 {
                     SegmentVersionUnit tag;
 

@@ -17,6 +17,25 @@ namespace RentaZo.Translation
         FullDocument,
         FullProject,
         Close,
-        Offline
+        Offline,
+        // 022's TranslationDocument.SyncToServer and its callers (Full/Partial: the sync brought data;
+        // AccessRightsRevoked: the user lost the rights to the document in it)
+        NotPerformed,
+        NotNeeded,
+        Full,
+        Partial,
+        AccessRightsRevoked,
+        UndoRedoData,
+        // the outcomes 022's TranslationControl partials test
+        DocumentFinished,
+        DocumentSemiDeleted,
+        DocumentServerConflict,
+        DocumentCommitConflict,
+        OpenReadOnly,
+        OpenForced,
+        TransactionOK,
+        Incorrected,
+        Success,
+        Unchanged
     }
 }

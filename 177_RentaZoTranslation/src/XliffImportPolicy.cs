@@ -9,12 +9,13 @@ using RentaZo.CoreStructures;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 using RentaZo.CoreStructures.RowDecorations;
-using RentaZo.CoreStructures.VersioningAspect;
+using static RentaZo.CoreStructures.VersioningAspect;
 using RentaZo.Common;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.Languages;
 using RentaZo.TranslationEnvironment.LQA;
 using RentaZo.DocConverterFramework;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
 
@@ -647,7 +648,7 @@ namespace RentaZo.Translation
                 throw new Exception("Comment category attribute not found.");
             byte category = byte.Parse(xliff.Value);
 
-            CommentAppliesTo appliesTo = docComment ? CommentAppliesTo.ToDocument : CommentAppliesTo.ToRow;
+            CommentAppliesTo appliesTo = docComment ? CommentAppliesTo.Document : CommentAppliesTo.Row;
             if (!docComment)
                 if (xliff.MoveToAttribute("appliesto"))
                     appliesTo = (CommentAppliesTo)Enum.Parse(typeof(CommentAppliesTo), xliff.Value);
@@ -1253,7 +1254,7 @@ namespace RentaZo.Translation
                 curDecor.SetOrigSourceSegmentRanges(originalSourceRanges.ToArray());
 
             if (!commentsExist && comment != null)
-                curDecor.AddComment(new Comment(comment, "", TimeStamp.MinValue, 0, CommentOrigin.Unknown, CommentAppliesTo.ToRow));
+                curDecor.AddComment(new Comment(comment, "", TimeStamp.MinValue, 0, CommentOrigin.Unknown, CommentAppliesTo.Row));
 
             if (!insertedMatchPreSetFromTransUnitAttributes)
                 if (percent >= 0 && percent <= 101)

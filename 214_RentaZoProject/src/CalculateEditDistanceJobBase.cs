@@ -6,7 +6,6 @@ using RentaZo.Project.POVReports;
 using RentaZo.Languages;
 using System;
 using System.Text;
-using RentaZo.Project.POVReports.Enums;
 using RentaZo.Project.LogicAndData.POVReports;
 
 namespace RentaZo.Project

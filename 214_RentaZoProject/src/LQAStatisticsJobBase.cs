@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using RentaZo.Project.FilterWizard;
 using Bridarix.Utils.Serialization;
 using RentaZo.Common.Telemetry.AppInsights;
 using Microsoft.Extensions.DependencyInjection;

@@ -16,6 +16,7 @@ using RentaZo.Translation.Data.LockSegment;
 using Microsoft.Extensions.DependencyInjection;
 
 using RentaZo.Common.Telemetry.AppInsights;
+using Segment = RentaZo.CoreStructures.Segment;
  
 namespace RentaZo.Project
 {

@@ -8,6 +8,7 @@ using RentaZo.Common;
 using RentaZo.Common.Exception;
 
 using RentaZo.Translation;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

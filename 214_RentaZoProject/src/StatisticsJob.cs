@@ -25,6 +25,7 @@ namespace RentaZo.Project
     using RentaZo.Common.Job;
 
     using System.Linq;
+using Segment = RentaZo.CoreStructures.Segment;
 
     #endregion
 

@@ -1,8 +1,5 @@
 using RentaZo.Common;
-using RentaZo.RentaZoApi;
-using RentaZo.Project.ProjectOperations.ExportStatisticsUtils;
 using RentaZo.Project.POVReports;
-using RentaZoTranslationMemory;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

@@ -56,6 +56,11 @@ namespace MouseSB
 
         public Dictionary<int, CursorMode> CursorModes { get; private set; }
 
+        public void AddCursorMode(int mode, int type, string text, RentaZo.Controls.EditBox.IAppearanceOptions options)
+        {
+            CursorModes[mode] = new CursorMode(type, text, options);
+        }
+
         public int NextMarkMode(int m)
         {
             // Wraps to 0 past the last mode, which assumes keys run 0 to Count-1.

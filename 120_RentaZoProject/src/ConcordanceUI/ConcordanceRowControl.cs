@@ -13,6 +13,7 @@ using RentaZo.Controls;
 using RentaZo.Utils.Gui;
 using Meta = RentaZo.Project.Dialogs.ConcordanceUI.ConcordanceRowMetaControl;
 using RentaZo.Project.Dialogs.ConcordanceUI;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project.ConcordanceUI
 {

@@ -1,13 +1,11 @@
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.LogicAndData.AGT;
-using RentaZo.Project.ManageProjects.Alerts;
 using RentaZo.Project.ManageProjects.Details;
 using RentaZo.Project.MinorStore;
 using RentaZo.Project.ProjectOperations;
 using RentaZo.Project.ProjectOperations.AGT;
 using RentaZo.Project.ServerProject;
 using RentaZo.Project.TabDocuments.Dashboard.PM.Alerts;
-using RentaZo.Project.TabDocuments.Dashboard.PM.Alerts.AlertWindow;
 using RentaZo.Translation.Versioning;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory;

@@ -6,7 +6,6 @@ using RentaZo.Project.LogicAndData;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Common;
 using System.Diagnostics;
-using RentaZo.MainApplication;
 using RentaZo.Controls;
 
 namespace RentaZo.Project.Dialogs

@@ -12,7 +12,6 @@ using RentaZo.CoreStructures;
 using RentaZo.Project.POVReports;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ProjectOperations.EditDistanceStatistics;
-using RentaZo.Project.Model;
 
 namespace RentaZo.Project.Dialogs
 {

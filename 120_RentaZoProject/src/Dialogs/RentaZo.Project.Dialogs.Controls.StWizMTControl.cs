@@ -8,6 +8,7 @@ using Bridarix.Utils.GUI;
 using RentaZo.Common;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.TranslationEnvironment.MT;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Project.Dialogs
 {

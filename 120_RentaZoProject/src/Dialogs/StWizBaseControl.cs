@@ -5,17 +5,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Application.WorkspaceManagement;
 using RentaZo.Common;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
-using RentaZo.Common.Context;
-using RentaZo.Common.Projects;
 using RentaZo.Project.Logic;
-using RentaZo.Translation.GUI;
 using RentaZo.Translation;
 using RentaZo.Project;
-using RentaZo.Project.GUI;
 using RentaZo.Utils.Gui;
 
 namespace RentaZo.Project.Dialogs

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.Utils.Gui.CommonControls;
 using Bridarix.Utils;
-using RentaZo.Common.Context;
 using RentaZo.Project.Logic;
 using RentaZo.Utils.Gui;
 

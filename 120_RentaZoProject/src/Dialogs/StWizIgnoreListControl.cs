@@ -8,7 +8,6 @@ using Bridarix.Utils;
 using RentaZo.Common.ResFx;
 using RentaZo.Project.Logic;
 using RentaZo.Translation.IgnoreLists.IgnoreListFromWord;
-using RentaZo.Common.Context;
 using RentaZo.Utils.Gui;
 
 namespace RentaZo.Project.Dialogs

@@ -10,6 +10,7 @@ using RentaZo.Common;
 using Bridarix.Utils.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Common.Framework.Modules;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Project.Dialogs
 {

@@ -10,7 +10,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Project.LogicAndData.Statistics;
 using RentaZo.Project.ProjectOperations.TrackedChangesAnalysis;
-using RentaZo.Project.Resources;
 using RentaZo.Project.Telemetry;
 using Microsoft.Extensions.DependencyInjection;
 

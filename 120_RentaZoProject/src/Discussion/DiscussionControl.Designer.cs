@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Discussion;
-using RentaZo.Terminals;
 
 namespace RentaZo.Project.Discussion
 {

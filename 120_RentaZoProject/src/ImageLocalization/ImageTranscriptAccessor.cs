@@ -10,6 +10,7 @@ using RentaZo.TranslationEnvironment;
 using RentaZo.Translation.Storage;
 using Bridarix.Utils;
 using RentaZo.Translation;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.ImageLocalization
 {

@@ -5,7 +5,6 @@ using RentaZo.Project;
 using RentaZo.TranslationMemory;
 using RentaZo.DocConverterFramework;
 using RentaZo.Common.Job;
-using RentaZo.Common.Job.Builtin;
 using System.Linq;
 using System.IO;
 using System.Xml.Serialization;

@@ -24,10 +24,6 @@ using RentaZo.Termbase.Common;
 using RentaZo.TranslationMemory;
 using RentaZo.QA;
 using RentaZo.Termbase;
-using RentaZo.Common.Remoting.Communication;
-using RentaZo.Controls.Performance;
-using RentaZo.Controls.Performance.QualityDashboard;
-using RentaZo.Controls.Performance.FeedbackManagement;
 using System.Linq;
 
 namespace RentaZo.Project.LogicAndData

@@ -5,7 +5,6 @@ using System;
 using System.Windows.Forms;
 using RentaZo.Project.ProjectTemplate;
 using RentaZo.ActivatorGUI;
-using RentaZo.ActivatorGUI.ELM;
 using RentaZo.Controls;
 using RentaZo.Controls.ServerSelector;
 using RentaZo.Controls.Application.UserSettings;

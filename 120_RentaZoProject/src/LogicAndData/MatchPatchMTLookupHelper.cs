@@ -14,6 +14,7 @@ using RentaZo.TranslationEnvironment.MT.Common;
 using RentaZo.Translation;
 using RentaZo.TranslationEnvironment.MT.Handlers;
 using RentaZo.Common.Project;
+using Segment = RentaZo.CoreStructures.Segment;
 
 /*
  * MatchPatch & MatchPackage MT integration:

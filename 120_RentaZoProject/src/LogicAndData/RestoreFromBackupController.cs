@@ -25,15 +25,12 @@ using RentaZo.TranslationMemory;
 using RentaZo.Termbase.Common; 
 using RentaZo.Termbase;
 using RentaZo.QA;
-using RentaZo.Tex;
 using RentaZo.Muse.Common;
 using RentaZo.Muse.Lifecycle;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.CorpusManager;
-using RentaZo.ReferenceDocuments.Exceptions;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.Transport;
-using RentaZo.CommonControls.Dialogs;
 
 namespace RentaZo.Project.LogicAndData
 {

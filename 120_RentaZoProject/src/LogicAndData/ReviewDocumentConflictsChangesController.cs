@@ -11,10 +11,7 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Project.TabDocuments.SegmentInfoListing;
 using Bridarix.Utils;
 using System.Runtime.Remoting;
-using RentaZo.Project.TabDocuments.BilingualTable;
-using RentaZo.BilingualTableSegmentVisitor;
 using RentaZo.Project.LogicAndData.LocalCopyProject;
-using RentaZo.RowVisitor;
 
 namespace RentaZo.Project.LogicAndData
 {

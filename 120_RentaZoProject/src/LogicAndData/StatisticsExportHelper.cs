@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using RentaZo.Project.TabDocuments.Statistics;
 using RentaZo.Controls;
 
 namespace RentaZo.Project.LogicAndData

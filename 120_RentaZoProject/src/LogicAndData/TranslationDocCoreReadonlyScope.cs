@@ -1,5 +1,4 @@
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Filters;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.Translation;
 using RentaZo.Translation.Storage;

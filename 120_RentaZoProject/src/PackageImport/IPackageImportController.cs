@@ -5,7 +5,6 @@ using RentaZo.Project.PackageImport.Importers;
 using RentaZo.Project.PackageImport.Models;
 using RentaZo.Project.PackageImport.ProjectSelector;
 using RentaZo.Project.PackageImport.Wizard;
-using RentaZo.Project.PackageImport.Wizard.Import;
 using RentaZo.Project.PackageImport.Wizard.TranslationMemories.ImportDialog;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Termbase.Common;

@@ -6,7 +6,6 @@ using RentaZo.Controls.WPF.Dashboard;
 using RentaZo.Project.TabDocuments.Dashboard.PM;
 using System.Windows;
 using System.Windows.Controls;
-using RentaZo.Utils.WPF;
 using Image = System.Windows.Controls.Image;
 using RentaZo.Controls;
 using System.Windows.Media.Imaging;

@@ -1,6 +1,6 @@
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoBackupService;
 using RentaZo.Controls.LanguageTerminal;
 using RentaZo.Controls.LanguageTerminal.ProxyWrappers;

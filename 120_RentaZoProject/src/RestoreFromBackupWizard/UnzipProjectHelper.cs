@@ -8,9 +8,7 @@ using System.IO;
 using Bridarix.Utils;
 using RentaZo.Controls.Async;
 using RentaZo.Common;
-using RentaZo.TranslationEnvironment.Common.DataStructs;
 using RentaZo.Project.LogicAndData;
-using RentaZo.Common.Primitives;
 using RentaZo.Common.Activation;
 using RentaZo.Activator.Common;
 

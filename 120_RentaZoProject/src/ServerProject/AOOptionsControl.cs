@@ -8,7 +8,6 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.AsiaOnlineMT;
-using RentaZo.Networking.Common.Login;
 using RentaZo.Security;
 using RentaZo.Activator.Common;
 

@@ -8,7 +8,6 @@ using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.Utils;
 using RentaZo.Controls.Job;
-using RentaZo.Networking.Common.ServerProject.ServerProject;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Common.Job;
 

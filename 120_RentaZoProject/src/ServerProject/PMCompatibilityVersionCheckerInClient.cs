@@ -1,6 +1,5 @@
 using RentaZo.Activator.Common;
 using RentaZo.Common.Activation;
-using RentaZo.Common.ProjectManaging.UI;
 using RentaZo.Project.Services;
 using RentaZo.Security;
 using Bridarix.Utils;

@@ -1,7 +1,6 @@
 using RentaZo.Common.Job;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Networking.Common.ServerProject.ServerMessages;
 using RentaZo.Project.ServerProject;
 
 namespace RentaZo.Project.ServerProject

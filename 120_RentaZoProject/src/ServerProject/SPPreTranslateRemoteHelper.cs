@@ -5,7 +5,6 @@ using System.ServiceModel;
 
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.Controls.ServerProject;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.TranslationEnvironment.MT.Helpers;
 using RentaZo.TranslationEnvironment.MT.DTO;

@@ -3,11 +3,8 @@ using System.Windows.Forms;
 
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.Controls.ServerProject;
 using RentaZo.Networking.Common;
 using RentaZo.Project.Dialogs;
-using RentaZo.Project.Statistics;
-using RentaZo.TranslationMemory.TxLib.ApiAccess;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.ServerProject;
 

@@ -1,8 +1,6 @@
-using RentaZo.Common.Framework.StructuredPath;
 using RentaZo.Common.Job;
 using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.MultilingualAPI.Projects;
 using RentaZo.Networking.Client;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;

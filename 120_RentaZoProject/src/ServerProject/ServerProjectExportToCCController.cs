@@ -9,8 +9,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ContentProvider;
-using RentaZo.Networking.Common.ServerProject.DocumentOperations;
-using RentaZo.Networking.Common.ServerProject.ServerProject;
 using RentaZo.Project.Dialogs;
 using RentaZo.Security;
 

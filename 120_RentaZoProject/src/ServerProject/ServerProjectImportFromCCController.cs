@@ -5,7 +5,6 @@ using RentaZo.Common.Project;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Networking.Common.ServerProject.ServerProject;
 
 namespace RentaZo.Project.ServerProject
 {

@@ -1,12 +1,9 @@
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
-using RentaZo.Common.ServerMessages.ServerProject;
-using RentaZo.Common.ServerProject.ServerMessages;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Project.JobsToServer;
 using RentaZo.QA;
 using RentaZo.Security;
 using RentaZo.TranslationMemory.Common;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Utils.Gui;
-using RentaZo.Utils.Gui.Ext;
 using Bridarix.Utils;
 
 namespace RentaZo.Project.ServerProject

@@ -6,8 +6,6 @@ using RentaZo.Controls.Async;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.DocumentSync;
 using RentaZo.Networking.Common.ServerProject.ProjectSync;
-using RentaZo.Project.Model;
-using RentaZo.Project.ProjectLogic;
 using RentaZo.Project.TabDocuments;
 using RentaZo.Security;
 using RentaZo.Translation;

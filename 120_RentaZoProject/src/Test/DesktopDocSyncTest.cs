@@ -1,7 +1,6 @@
 #region Using directives
 
 using RentaZo.Common.Diagnostics;
-using RentaZo.Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -6,8 +6,6 @@ using RentaZo.Controls.Async;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.Discussion;
-using RentaZo.Project.Logic.AssetServices;
-using RentaZo.Security.Wcf;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI;
 using RentaZo.Utils.Gui;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Common;
-using RentaZo.DocConverterFramework.Scripting;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Common.Utils.PlaceholderResolver;
 using RentaZo.TranslationEnvironment;

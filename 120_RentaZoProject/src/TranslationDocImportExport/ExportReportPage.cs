@@ -2,7 +2,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Controls;
-using RentaZo.DocConverterFramework.Sdk.Import;
 using RentaZo.DocConverterFramework.Sdk.Export;
 
 namespace RentaZo.Project.TranslationDocImportExport

@@ -12,6 +12,7 @@ using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.Languages;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.Project.ImportExport
 {

@@ -10,6 +10,7 @@ using RentaZo.Project.Reports;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.POVReports
 {

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using RentaZo.Programs.DocumentProcessing;
 using Bridarix.Utils.Serialization;
-using RentaZo.Project.MachineTranslation;
-using RentaZo.Project.ModelDBServer;
 using RentaZo.Project.ImportExport;
 using RentaZo.Common;
 using RentaZo.Common.Job;
@@ -15,7 +12,6 @@ using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Translation;
-using RentaZo.DocConverterFramework.Scripts;
 using RentaZo.Common.LanguageDetection;
 using RentaZo.MTInterfaces;
 

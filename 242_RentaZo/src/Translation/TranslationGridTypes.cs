@@ -21,6 +21,26 @@ namespace RentaZo.Translation
 		MatchRate_Descending = 10,
 		Frequency_Ascending = 11,
 		Frequency_Descending = 12,
+		// 022's TranslationDocument/TranslationControl (stored by number, not by name): the newer
+		// names of the options above, and the last-modified and status sortings (13-16, 177's order).
+		None = NoSorting,
+		OriginalSorting = NoSorting,
+		SourceTextAlphabetical = AlphabeticBySource_Ascending,
+		SourceTextReverseAl = AlphabeticBySource_Descending,
+		TargetTextAlphabetical = AlphabeticByTarget_Ascending,
+		TargetTextReverse = AlphabeticByTarget_Descending,
+		SourceTextLength = SourceTextLength_Ascending,
+		SourceTextLengthReverse = SourceTextLength_Descending,
+		TargetTextLength = TargetTextLength_Ascending,
+		TargetTextLengthReverse = TargetTextLength_Descending,
+		FinalMatchrate = MatchRate_Ascending,
+		FinalMatchrateReverse = MatchRate_Descending,
+		RepetitionCount = Frequency_Ascending,
+		RepetitionCountReverse = Frequency_Descending,
+		LastModified = 13,
+		LastModifiedReverse = 14,
+		Status = 15,
+		StatusReverse = 16,
 	}
 
 	public interface IConstRowPredicate

@@ -4,7 +4,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-using RentaZo.Project.BusinessLogic;
 using RentaZo.Project.LogicAndData.LanguageTerminal;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;

@@ -22,6 +22,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
 	using RentaZo.Project.LogicAndData.LanguageTerminal.Exceptions;
 	using RentaZo.Project.LogicAndData.LanguageTerminal.WCFService;
 	using RentaZo.Security;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 	[RentaZoLocalized]
 	internal class ImportLTServerSelector : UserControl

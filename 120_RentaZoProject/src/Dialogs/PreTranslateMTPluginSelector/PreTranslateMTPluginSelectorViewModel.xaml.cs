@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System;
 using RentaZo.Controls;
 using RentaZo.Common.Telemetry.AppInsights;
-using RentaZo.Common.ServiceFramework.ServerConnections;
 
 namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
 {

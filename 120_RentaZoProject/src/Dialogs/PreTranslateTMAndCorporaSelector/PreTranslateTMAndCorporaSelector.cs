@@ -1,12 +1,10 @@
 namespace RentaZo.Project.Dialogs.PreTranslateTMAndCorporaSelector
 {
     using RentaZo.Common.Project;
-    using RentaZo.Common.TMDict;
     using RentaZo.Controls;
     using RentaZo.Controls.WPF;
 
     using RentaZo.TranslationMemory.Common;
-    using RentaZo.TranslationMemory.Common.CorpusUtils;
     using RentaZo.Utils.Gui;
 
     using System;

@@ -3,7 +3,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.WPF;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Common.CorpusUtils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;

@@ -18,6 +18,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using DataGridViewEx = RentaZo.Controls.Grids.DataGridViewEx;
 
 namespace RentaZo.Project.Dialogs.ProjectCreateForms;
 

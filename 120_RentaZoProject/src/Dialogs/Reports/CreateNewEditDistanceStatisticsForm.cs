@@ -9,7 +9,6 @@ namespace RentaZo.Project.Dialogs.Reports
     using Controls.Application.UserSettings;
     using Bridarix.Utils;
     using RentaZo.Common;
-    using RentaZo.Common.Framework.Applications;
     using RentaZo.Controls;
     using RentaZo.Security;
     using RentaZo.TranslationEnvironment.ProjectTemplate;

@@ -1,6 +1,5 @@
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.Controls.CustomizedGrids;
 using RentaZo.CoreStructures;
 using RentaZo.Languages;
 using RentaZo.Project.POVReports;

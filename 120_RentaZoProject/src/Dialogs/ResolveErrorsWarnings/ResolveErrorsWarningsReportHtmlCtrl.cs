@@ -1,6 +1,5 @@
 using System.Text;
 using Bridarix.Utils.GUI;
-using RentaZo.Bootstrap.CoreConfig;
 using RentaZo.Controls;
 using RentaZo.CoreStructures;
 using RentaZo.QA;

@@ -1,8 +1,6 @@
 using System;
 using RentaZo.Common;
-using RentaZo.Project.HandoffQuery;
 using RentaZo.Project.Logic;
-using RentaZo.Project.POV.HandoffControl;
 
 using Bridarix.Utils;
 using RentaZo.Languages;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Project.Logic;
-using RentaZo.Project.HandoffQuery;
-using RentaZo.Project.POV.HandoffControl;
 
 namespace RentaZo.Project.LogicAndData.HandoffDelivery 
 {

@@ -19,7 +19,6 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.HandoffDelivery;
 using RentaZo.Project.LogicAndData;
-using RentaZo.Project.Dialogs.Handoff;
 using RentaZo.Translation;
 using RentaZo.Translation.Data;
 using RentaZo.TranslationEnvironment;

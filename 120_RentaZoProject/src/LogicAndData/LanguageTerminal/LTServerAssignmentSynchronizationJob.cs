@@ -4,7 +4,6 @@ using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Project.LogicAndData.ServerProject.ReceiveFinalDocuments;
 using System;
 
 namespace RentaZo.Project.LogicAndData.LanguageTerminal

@@ -1,14 +1,11 @@
 using RentaZo.Common;
-using RentaZo.Common.AppServices;
 using RentaZo.Common.Job;
-using RentaZo.Common.Storage;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.ImportExport;
 using RentaZo.Project.ImportExport.SDLPackage;
 using RentaZo.Project.TranslationDocImportExport;
-using RentaZo.Project.TranslationDocImportExport.ExportVisitors;
 using RentaZo.Translation;
 using RentaZo.Utils.Zip;
 using System;
@@ -20,7 +17,6 @@ using Bridarix.Utils;
 using RentaZo.Project.ImportExport.SDLPackage.Resources;
 using RentaZo.DocConverterFramework;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Localization;
 using RentaZo.Controls;
 
 namespace RentaZo.Project.LogicAndData.SDLPackage

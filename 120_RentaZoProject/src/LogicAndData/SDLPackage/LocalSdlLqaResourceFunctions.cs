@@ -2,7 +2,6 @@ using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Storage;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
 using RentaZo.Project.ImportExport.SDLPackage.Resources;

@@ -1,5 +1,4 @@
 using RentaZo.Common.Job;
-using RentaZo.Common.Job.ExecutionContext;
 
 namespace RentaZo.Project.PackageImport.Wizard
 {

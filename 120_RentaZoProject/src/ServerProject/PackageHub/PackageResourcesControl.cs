@@ -8,6 +8,7 @@ using Bridarix.Utils;
 
 using RentaZo.Controls;
 using RentaZo.Common;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.Project.ServerProject.PackageHub
 {

@@ -7,6 +7,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Utils.Gui;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.Project.ServerProject.PackageHub
 {

@@ -6,7 +6,6 @@ using RentaZo.Common.Job;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Project.DocImport;
 using RentaZo.Project.Logic;
 using RentaZo.Utils.Zip;
 using Bridarix.Utils;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
-using Bridarix.Utils.Json;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.Project.ServerProject.Transit
 {

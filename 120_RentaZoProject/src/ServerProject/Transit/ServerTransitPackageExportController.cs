@@ -4,7 +4,6 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.Export;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ImportExport.Transit;
-using RentaZo.Project.ServerProject.Export;
 using System;
 using System.IO;
 using System.Linq;

@@ -22,6 +22,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.Project.ServerProject.Transit
 {

@@ -5,24 +5,13 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.ProjectTemplate;
 using RentaZo.CoreStructures;
-using RentaZo.Linguistics.OpenExchange.XLIFF;
 using RentaZo.Networking;
 using RentaZo.ReferenceDocuments;
 using RentaZo.Security;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.Common.MSDependencyInjection;
 using Microsoft.Extensions.DependencyInjection;
-using RentaZo.TranslationMemory.GUI.Configuration;
 using RentaZo.Application;
-using RentaZo.Common.Interfaces.ApplicationApi.Server;
-using RentaZo.Common.Plugins.MT.MTCredential;
-using RentaZo.ApplicationFramework.PluginManagement;
 using RentaZo.Common.Resources;
-using RentaZo.Common.Plugins.MT.MTParameter;
-using RentaZo.Common.Exceptions.Plugins;
-using RentaZo.Common.Plugins.MT.MTProvider;
-using RentaZo.Common.Plugins;
-using RentaZo.Common.Plugins.Filter;
 using RentaZo.Common.Interfaces;
 
 namespace RentaZo.Project.Services.ProjectTemplate

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using RentaZo.Controls;
 using GalaSoft.MvvmLight.Messaging;
 
-using RentaZo.Project.TabDocuments.Main;
 using RentaZo.Project.TabDocuments;
 
 namespace RentaZo.Project.TabDocuments.Dashboard

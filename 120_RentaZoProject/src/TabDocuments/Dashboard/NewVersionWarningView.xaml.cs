@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Project.Routing;
-using RentaZo.Project.WasteCount;
 using System.Windows.Markup;
 using System.Reflection;
 using GalaSoft.MvvmLight;

@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
-using RentaZo.Common.Activation.LicenseServerData;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.WPF.Common;

@@ -21,6 +21,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {

@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 
 using Bridarix.Utils;
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;

@@ -15,7 +15,7 @@ using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.VeldeViklation;
 using RentaZo.TranslationEnvironment.QA;
 using System.Windows.Forms;
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using RentaZo.Common;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.DocConverterFramework;

@@ -6,7 +6,7 @@ using RentaZo.Project.LogicAndData;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory;
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using RentaZo.Common;
 using RentaZo.Translation;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using RentaZo.EditBox;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {

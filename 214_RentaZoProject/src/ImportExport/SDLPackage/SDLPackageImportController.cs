@@ -10,6 +10,7 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Utils.Zip;
 using System;
 using System.Collections.Generic;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.Project.ImportExport.SDLPackage
 {

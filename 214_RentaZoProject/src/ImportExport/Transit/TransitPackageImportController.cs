@@ -15,6 +15,7 @@ using ICSharpCode.SharpZipLib;
 using System.Globalization;
 using RentaZo.Common.Resources;
 using System.Diagnostics.CodeAnalysis;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.Project.ImportExport.Transit
 {

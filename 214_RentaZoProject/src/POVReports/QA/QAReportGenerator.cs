@@ -8,6 +8,7 @@ using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.CoreStructures;
 using RentaZo.QA;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.POVReports.QA
 {

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Bridarix.Utils.Utils;
 using RentaZo.Common;
 using RentaZo.Common.Job;
-using RentaZo.Common.Utils.Extensions;
 using RentaZo.CoreStructures;
 using RentaZo.MTInterfaces;
 using RentaZo.Project.ProjectOperations.AGT;

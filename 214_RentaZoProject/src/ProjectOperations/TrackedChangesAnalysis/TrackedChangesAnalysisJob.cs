@@ -1,5 +1,4 @@
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.LanguageResources;
 using RentaZo.CoreStructures.Statistics;
 using RentaZo.Common;
 using RentaZo.Common.Job;

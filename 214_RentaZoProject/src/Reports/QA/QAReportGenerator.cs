@@ -8,6 +8,7 @@ using System.Web;
 using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.Reports.QA
 {

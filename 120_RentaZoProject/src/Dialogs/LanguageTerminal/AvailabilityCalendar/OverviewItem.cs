@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using RentaZo.Common;
 using RentaZo.Controls;
-using RentaZo.DevelopmentInfrastructure;
-using RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.DataProvider;
-using RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.Greetings;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
 {

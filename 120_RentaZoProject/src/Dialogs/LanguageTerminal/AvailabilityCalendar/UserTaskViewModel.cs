@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Common;
-using RentaZo.DevelopmentInfrastructure;
 using RentaZo.Networking.Common.LanguageTerminal.UC3;
 using RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.Data;
 

@@ -10,7 +10,6 @@ using RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector;
 using RentaZo.Project.ServerProject.Finances;
 using GalaSoft.MvvmLight.Command;
 using System.Reflection;
-using RentaZo.Project.Logic.ServerProject;
 using RentaZo.Security.LT;
 using RentaZo.Networking.Common.ServerProject;
 

@@ -11,6 +11,7 @@ using RentaZo.Common.LanguageTerminal.Data;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Networking.Common.LanguageTerminal.UC3;
 using RentaZo.Security.LT;
+using ViewModelBase = GalaSoft.MvvmLight.ViewModelBase;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 {

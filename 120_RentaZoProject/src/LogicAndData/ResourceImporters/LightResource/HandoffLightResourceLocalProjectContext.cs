@@ -2,7 +2,6 @@ using RentaZo.Common.ResFx;
 using RentaZo.Project.HandoffDelivery.ResourceImporters;
 using RentaZo.Project.HandoffDelivery.ResourceImporters.LightResource;
 using RentaZo.Project.LogicAndData.HandoffDelivery.ResourceImporters;
-using RentaZo.Project.LogicAndData.ProjectCreation;
 using System;
 
 namespace RentaZo.Project.LogicAndData.ResourceImporters.LightResource

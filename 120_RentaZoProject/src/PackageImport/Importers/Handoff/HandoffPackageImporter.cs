@@ -13,7 +13,6 @@ using RentaZo.Project.PackageImport.Wizard.ConfirmPackage;
 using RentaZo.Project.PackageImport.Wizard.LightResources;
 using RentaZo.Project.PackageImport.Wizard.LiveDocs;
 using RentaZo.Project.PackageImport.Wizard.TermBases;
-using RentaZo.Project.PackageImport.Wizard.TermBases.ImportIntoTermBase;
 using RentaZo.Project.PackageImport.Wizard.TranslationMemories;
 using RentaZo.Project.PackageImport.Wizard.TranslationMemories.ImportDialog;
 using RentaZo.Termbase.Common;

@@ -2,7 +2,6 @@ namespace RentaZo.Project.PackageImport.Importers.SDL;
 
 using RentaZo.Project.LogicAndData.Package;
 using RentaZo.Project.LogicAndData.SDLPackage;
-using RentaZo.Project.PackageImport.Controls.ActionTaken;
 using RentaZo.Project.PackageImport.Models;
 using RentaZo.Project.PackageImport.Models.Package.SDL;
 using RentaZo.Project.PackageImport.ProjectSelector;

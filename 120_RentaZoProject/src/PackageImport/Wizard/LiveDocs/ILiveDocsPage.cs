@@ -1,6 +1,4 @@
 using RentaZo.Common.Job;
-using RentaZo.Common.Job.ExecutionContext;
-using RentaZo.CoreStructures.LanguageHandling;
 using RentaZo.Project.PackageImport.Wizard.LiveDocs.BulkImportDialog;
 using RentaZo.Project.PackageImport.Wizard.LiveDocs.ImportDialog;
 

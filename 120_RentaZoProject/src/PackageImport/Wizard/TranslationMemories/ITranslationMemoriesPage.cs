@@ -1,4 +1,3 @@
-using RentaZo.Project.PackageImport.Wizard.ConfirmPackage.TranslationMemories.ImportDialog;
 using RentaZo.Project.PackageImport.Wizard.TranslationMemories.BulkImport;
 using RentaZo.Project.PackageImport.Wizard.TranslationMemories.ImportDialog;
 

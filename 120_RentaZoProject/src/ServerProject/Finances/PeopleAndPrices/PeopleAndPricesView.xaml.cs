@@ -18,7 +18,6 @@ using RentaZo.Project.Dialogs.LanguageTerminal.Finances;
 using RentaZo.Networking.Common;
 using RentaZo.Controls.LanguageTerminal.Preferences;
 using System.Diagnostics;
-using RentaZo.Mach;
 using System.Windows.Threading;
 
 namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices

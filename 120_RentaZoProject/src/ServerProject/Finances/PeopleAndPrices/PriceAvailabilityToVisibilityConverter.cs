@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using static RentaZo.Project.LogicAndData.HourlyRate.HourlyRateConstants;
 
 namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 {

@@ -9,7 +9,6 @@ using WPFCommonControls = RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Common;
 using System.Windows.Data;
 using RentaZo.Networking.Common.LanguageTerminal.UC3;
-using RentaZo.Utils.Gui.Common.WPF;
 using System.Threading;
 using RentaZo.Common.Resources;
 

@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Command;
 using RentaZo.Common;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Networking.Common.InCountryReview;
-using RentaZo.Project.Logic.Assignment;
 using RentaZo.TranslationEnvironment.ProjectTemplate.Online;
 
 namespace RentaZo.Project.ServerProject.InCountryReview.IcrSelectWindow

@@ -7,9 +7,6 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 using RentaZo.Controls.EditBox;
 
 using RentaZo.Common;
-using RentaZo.Applog;
-using RentaZo.Common.FreeTextSearchLogic.FilterExpression;
-using RentaZo.Common.FreeTextSearchLogic.Logger;
 
 
 namespace RentaZo.Project.TranslationsTab.Online.ViewModel

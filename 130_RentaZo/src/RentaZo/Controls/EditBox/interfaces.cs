@@ -233,7 +233,10 @@ namespace RentaZo.Controls.EditBox
 	/// ShowChanges, Final and Original pick which text the box renders. ShowMinorVersionDiff
 	/// belongs with the TrChTTCompareVersions text.
 	/// </summary>
-	public enum TrackChangesViewStates { ShowChanges, Final, Original, ShowMinorVersionDiff };
+	public enum TrackChangesViewStates { ShowChanges, Final, Original, ShowMinorVersionDiff,
+		// Newer names the translation control uses (not saved by name): Fix and Show view the
+		// tracked changes, None views none of them (the final text).
+		Fix = ShowChanges, Show = ShowChanges, None = Final, MinorVersionDiff = ShowMinorVersionDiff };
 	/// <summary>
 	/// Keys for texts supplied by ITextProvider. The UR entries name undo and redo steps, and the
 	/// TrChTT entries are track change tooltips for insertions and deletions.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using RentaZo.Networking.Common.PackageHub;
 using RentaZo.ReferenceDocuments.Common;
-using SysAbstractions;
 using RentaZo.Common.ResFx;
 
 namespace RentaZo.Project.HandoffDelivery.ResourceImporters.LiveDocs

@@ -1,4 +1,3 @@
-using RentaZo.Project.PackageImport.Models.Package.Workflow;
 
 namespace RentaZo.Project.PackageImport.Wizard.LiveDocs.ImportDialog
 {

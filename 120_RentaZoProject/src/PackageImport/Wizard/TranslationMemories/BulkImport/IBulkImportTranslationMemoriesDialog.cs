@@ -1,5 +1,3 @@
-using RentaZo.CoreStructures.LanguageHandling;
-using RentaZo.Project.PackageImport.Models.Package.Workflow.TranslationMemory;
 using RentaZo.Project.PackageImport.Wizard.TranslationMemories.ImportDialog;
 
 namespace RentaZo.Project.PackageImport.Wizard.TranslationMemories.BulkImport

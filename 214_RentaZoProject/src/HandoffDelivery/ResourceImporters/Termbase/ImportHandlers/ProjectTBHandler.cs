@@ -1,5 +1,4 @@
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Translation.Model;
 using RentaZo.Termbase.Common;
 using System.IO;
 
