@@ -274,6 +274,7 @@ namespace RentaZo.NGTB.LegacyApi
         public void AddItem(LegacyEntry entry)
         {
             EnsureUserMatches(entry?.Modifier, nameof(AddItem));
+            EnsureView();
             using (IInteractiveEditSession session = OpenWrite())
             {
                 // Satellites are stored before the entry is added, within the same session and
@@ -281,7 +282,6 @@ namespace RentaZo.NGTB.LegacyApi
                 LegacySatelliteBridge.Store(entry, session.StoreSatellite);
                 V2EntryId id = session.AddEntry(Conversion.ToV2Entry(entry, _user, MetaSchema()));
                 session.Commit();
-                EnsureView();
                 // The new id is appended to the end of the current view without re-sorting, so it
                 // does not take its sorted place until the view is rebuilt.
                 _viewItems.Add(id);
