@@ -47,7 +47,8 @@ namespace RentaZo.ReferenceDocuments
 		/// <summary>The corpus's own settings, or null when it has none.</summary>
 		public CorpusSettings this[Guid corpusGuid] => get(corpusGuid.ToString());
 
-		public CorpusSettings ProjectCorpusDefaultSettings => get(ProjectCorpusSettingsId);
+		/// <summary>The project's default settings; the product defaults while the project has none open.</summary>
+		public CorpusSettings ProjectCorpusDefaultSettings => get(ProjectCorpusSettingsId) ?? CorpusSettings.CreateNewWithDefaults();
 
 		public CorpusSettings GetCorpusSettingsForCorpusOrDefault(Guid corpusGuid)
 		{

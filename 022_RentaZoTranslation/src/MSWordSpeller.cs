@@ -32,7 +32,7 @@ namespace RentaZo.Translation
 			{
 				return InitResult.WordApiError;
 			}
-			int.TryParse(LanguageData.GetCompleteLanguageData(lang)?.CultureID, out int lcid);
+			int lcid = System.Convert.ToInt32(LanguageData.GetCompleteLanguageData(lang)?.CultureID, 16); // hexadecimal, as LanguageData reads it
 			mainDictionary = wordApp.Languages.Cast<Word.Language>().FirstOrDefault(l => (int)l.ID == lcid)?.ActiveSpellingDictionary;
 			return mainDictionary == null ? InitResult.WordNoDictionary : InitResult.Success;
 		}

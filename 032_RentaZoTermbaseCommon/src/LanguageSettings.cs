@@ -10,8 +10,11 @@ namespace RentaZo.Termbase.Common
 	public class LanguageSettings : ICompactSerializable
 	{
 		public string languageID;
-		public TBCaseSense CaseSensitivity;
-		public TBPartialMatch PrefixMatching;
+		// Backing fields under the names the protobuf registration (167) gives.
+		private TBCaseSense caseSensitivity;
+		private TBPartialMatch prefixMatching;
+		public TBCaseSense CaseSensitivity { get => caseSensitivity; set => caseSensitivity = value; }
+		public TBPartialMatch PrefixMatching { get => prefixMatching; set => prefixMatching = value; }
 
 		public LanguageSettings() { }
 

@@ -33,7 +33,7 @@ namespace RentaZo.Controls
 
 		public static void UpdateStatusStripItemVisible(ToolStripItem item, bool visible)
 		{
-			onOwnerThread(item, () => { if (item.Visible != visible) item.Visible = visible; });
+			onOwnerThread(item, () => { if (item.Available != visible) item.Available = visible; });
 		}
 
 		private static void onOwnerThread(ToolStripItem item, MethodInvoker update)

@@ -188,7 +188,9 @@ namespace RentaZo.DocConverters.TTX
 
         private static string unescape(string s)
         {
-            return s.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'").Replace("&amp;", "&");
+            s = s.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'");
+            s = Regex.Replace(s, "&#(x[0-9a-fA-F]+|[0-9]+);", m => char.ConvertFromUtf32(m.Groups[1].Value[0] == 'x' ? Convert.ToInt32(m.Groups[1].Value.Substring(1), 16) : int.Parse(m.Groups[1].Value)));
+            return s.Replace("&amp;", "&");
         }
 
         private static string attribute(string tag, string name)

@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class ApproveEntriesParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid TbGuid { get; set; }
+        public int[] Entries { get; set; }
     }
 }

@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class BeginExportToTBXParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid TbFilterGuid { get; set; }
+        public bool ExportQTermSpecificMetas;
     }
 }

@@ -7,5 +7,11 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class CSVExportOptions
     {
+        // Registered with the protobuf model under these names (167).
+        public bool Multiline, Zipped;
+        public string Delimiter;
+        public string MetaFilter;
+        public Guid EntryFilter;
+        public string[] Languages;
     }
 }

@@ -7,5 +7,10 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class DeleteEntryParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid TbGuid { get; set; }
+        public int[] EntryIds { get; set; }
+        public DateTime[] TimeStamps { get; set; }
+        public bool ModerableEntries;
     }
 }

@@ -7,5 +7,9 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class GetEntryHistoryParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid TermBaseGuid { get; set; }
+        public int EntryId { get; set; }
+        public bool EntryNeedsModeration { get; set; }
     }
 }

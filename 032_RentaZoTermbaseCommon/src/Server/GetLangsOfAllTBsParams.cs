@@ -7,5 +7,9 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class GetLangsOfAllTBsParams
     {
+        // Registered with the protobuf model under these names (167).
+        public bool IncludeNonQTerm { get; set; }
+        public bool IncludeQTerm { get; set; }
+
     }
 }

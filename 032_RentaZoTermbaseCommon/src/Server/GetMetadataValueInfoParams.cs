@@ -7,5 +7,7 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class GetMetadataValueInfoParams
     {
+        // Registered with the protobuf model under these names (167).
+        public int[] EntryIds;
     }
 }

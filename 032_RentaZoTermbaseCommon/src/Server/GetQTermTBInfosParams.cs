@@ -7,5 +7,14 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class GetQTermTBInfosParams
     {
+        // Registered with the protobuf model under these names (167).
+        public string Filter { get; set; }
+        public bool IsIntact;
+        public bool IsModerated;
+        public bool IsQTerm;
+        public string[] Languages;
+        public string Name;
+        public Guid TBGuid;
+
     }
 }

@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class GetTBFilterParams
     {
+        // Registered with the protobuf model under these names (167).
+        public bool IncludeTBName { get; set; }
+        public bool IncludeIsDefault;
     }
 }

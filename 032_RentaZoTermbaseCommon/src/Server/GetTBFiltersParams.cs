@@ -7,5 +7,10 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class GetTBFiltersParams
     {
+        // Registered with the protobuf model under these names (167).
+        public bool IncludeTBName { get; set; }
+        public bool IncludeIsDefault;
+        public bool LoadCriterion;
+
     }
 }

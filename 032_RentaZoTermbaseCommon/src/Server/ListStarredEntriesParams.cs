@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class ListStarredEntriesParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid tbGuid;
+        public Guid currentUserSid;
     }
 }

@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class ListTBEntriesDetailedParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid[] ResourcesToLoad { get; set; }
+        public bool IncludeEntryHistory { get; set; }
     }
 }

@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class ManualLookupLiteParams
     {
+        // Registered with the protobuf model under these names (167).
+        public string Pattern { get; set; }
+        public string QueryInfo { get; set; }
     }
 }

@@ -6,5 +6,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class MetaFilterItem
     {
+        // Registered with the protobuf model under these names (167).
+        public MetaLevel Scope;
+        public string Name;
     }
 }

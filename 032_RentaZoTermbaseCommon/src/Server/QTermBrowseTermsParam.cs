@@ -5,7 +5,12 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermBrowseTermsParam
+    public class QTermBrowseTermsParam : ProfileSearchSettingsData
     {
+        // Registered with the protobuf model under these names (167).
+        public bool IsInAdministratorRole;
+        public int RequestedGlobalPermission;
+        public Guid TermBaseGuid;
+
     }
 }

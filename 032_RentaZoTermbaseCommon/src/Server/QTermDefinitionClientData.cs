@@ -5,7 +5,9 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermDefinitionClientData
+    public class QTermDefinitionClientData : QTermSettingsClientDataBase
     {
+        // Registered with the protobuf model under these names (167).
+        public TBMetaDefinitionData MetaDefinitions;
     }
 }

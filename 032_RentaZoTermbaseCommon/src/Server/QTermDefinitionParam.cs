@@ -5,7 +5,7 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermDefinitionParam
+    public class QTermDefinitionParam : QTermSettingsParamBase
     {
     }
 }

@@ -5,7 +5,9 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermEditFilterParam
+    public class QTermEditFilterParam : QTermSettingsParamBase
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid FilterGuid;
     }
 }

@@ -1,11 +1,15 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
 // operations. No built caller reads its members.
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermFiltersClientData
+    public class QTermFiltersClientData : QTermSettingsClientDataBase
     {
+        // Registered with the protobuf model under these names (167).
+        public List<TBFilter> Filters;
+        public string ProfileBrowseTermBaseSettingsXml;
     }
 }

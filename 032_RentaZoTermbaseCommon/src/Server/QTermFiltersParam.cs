@@ -1,11 +1,19 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
 // operations. No built caller reads its members.
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermFiltersParam
+    public class QTermFiltersParam : ProfileSearchSettingsData
     {
+        // Registered with the protobuf model under these names (167).
+        public bool ExcludeFilters;
+        public List<Guid> FiltersParams;
+        public bool IsInAdminRole;
+        public int RequiredPermission;
+        public Guid TermBaseGuid;
+
     }
 }

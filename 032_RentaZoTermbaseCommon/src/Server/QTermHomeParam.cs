@@ -1,11 +1,18 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
 // operations. No built caller reads its members.
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermHomeParam
+    public class QTermHomeParam : ProfileSearchSettingsData
     {
+        // Registered with the protobuf model under these names (167).
+        public bool ExcludeLanguages;
+        public bool ExcludeTermbases;
+        public string[] LanguagesParam;
+        public List<TBInfo> SearchTBInfosParam;
+
     }
 }

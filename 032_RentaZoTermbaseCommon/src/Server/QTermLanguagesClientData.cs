@@ -5,7 +5,9 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermLanguagesClientData
+    public class QTermLanguagesClientData : QTermSettingsClientDataBase
     {
+        // Registered with the protobuf model under these names (167).
+        public string GlobalSettings;
     }
 }

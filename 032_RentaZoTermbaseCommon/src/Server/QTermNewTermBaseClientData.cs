@@ -5,7 +5,10 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermNewTermBaseClientData
+    public class QTermNewTermBaseClientData : QTermSettingsClientDataBase
     {
+        // Registered with the protobuf model under these names (167).
+        public TBMetaDefinitionData MetaDefinitions;
+        public string GlobalSettings;
     }
 }

@@ -5,7 +5,9 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermNewTermBaseParam
+    public class QTermNewTermBaseParam : QTermSettingsParamBase
     {
+        // Registered with the protobuf model under these names (167).
+        public int GlobalSettingsDBKey;
     }
 }

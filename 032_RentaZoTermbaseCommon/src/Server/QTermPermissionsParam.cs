@@ -5,7 +5,9 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermPermissionsParam
+    public class QTermPermissionsParam : QTermSettingsParamBase
     {
+        // Registered with the protobuf model under these names (167).
+        public TBInfo TBInfo;
     }
 }

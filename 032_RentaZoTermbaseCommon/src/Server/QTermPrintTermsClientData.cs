@@ -1,11 +1,18 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
 // operations. No built caller reads its members.
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
     public class QTermPrintTermsClientData
     {
+        // Registered with the protobuf model under these names (167).
+        public string[] Languages;
+        public string TBName;
+        public List<TBFilter> Filters;
+        public List<TBInfo> Termbases;
+        public string SettingsXml;
     }
 }

@@ -5,7 +5,14 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermPrintTermsParam
+    public class QTermPrintTermsParam : ProfileSearchSettingsData
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid FilterParam;
+        public bool ForBorwse;
+        public string[] LanguageParam;
+        public TBInfo TBParam;
+        public Guid TermBaseGuid;
+
     }
 }

@@ -5,7 +5,9 @@ using System;
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
-    public class QTermPropertiesClientData
+    public class QTermPropertiesClientData : QTermSettingsClientDataBase
     {
+        // Registered with the protobuf model under these names (167).
+        public string GlobalSettings;
     }
 }

@@ -1,11 +1,16 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
 // operations. No built caller reads its members.
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Termbase.Common.Server
 {
     [Serializable]
     public class QTermTermbasesParam
     {
+        // Registered with the protobuf model under these names (167).
+        public string[] LanguagesParam;
+        public List<TBInfo> TBInfos;
+        public bool ExcludeLanguages;
     }
 }

@@ -7,5 +7,9 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class ReplaceMetadataValuesParams
     {
+        // Registered with the protobuf model under these names (167).
+        public int[] EntryIds;
+        public bool EntryLevelMetas;
+        public string[] Languages;
     }
 }

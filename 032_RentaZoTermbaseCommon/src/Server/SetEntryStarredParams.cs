@@ -7,5 +7,9 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class SetEntryStarredParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid tbGuid;
+        public int entryId;
+        public bool isStarred;
     }
 }

@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class TryParseWildcardInParams
     {
+        // Registered with the protobuf model under these names (167).
+        public string WildText { get; set; }
+        public string Language { get; set; }
     }
 }

@@ -6,5 +6,7 @@ namespace RentaZo.Networking.Common.AsiaOnlineMT
     [Serializable]
     public class AODomainCombination
     {
+        public long DomainCombinationCode;
+        public string DomainCombinationName;
     }
 }

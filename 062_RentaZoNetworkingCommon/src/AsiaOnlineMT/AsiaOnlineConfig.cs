@@ -14,5 +14,7 @@ namespace RentaZo.Networking.Common.AsiaOnlineMT
         public int ProjectNumber { get; set; }
         /// <summary>Hours to wait for a translation result.</summary>
         public int WaitTime { get; set; }
+        public AODomainCombinationsPerLanguagePair[] AODomCombsPerLangPair;
+        public int[] ProjectIds;
     }
 }

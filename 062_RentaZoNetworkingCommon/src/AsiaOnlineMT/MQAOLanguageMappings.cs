@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Networking.Common.AsiaOnlineMT
 {
@@ -6,5 +7,6 @@ namespace RentaZo.Networking.Common.AsiaOnlineMT
     [Serializable]
     public class MQAOLanguageMappings
     {
+        public List<MQAOLangMapping> langMappins = new List<MQAOLangMapping>();
     }
 }

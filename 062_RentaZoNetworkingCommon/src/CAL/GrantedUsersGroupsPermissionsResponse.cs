@@ -6,5 +6,6 @@ namespace RentaZo.Networking.Common.CAL
     [Serializable]
     public class GrantedUsersGroupsPermissionsResponse
     {
+        public System.Collections.Generic.List<UserGroupPermission> Permissions;
     }
 }

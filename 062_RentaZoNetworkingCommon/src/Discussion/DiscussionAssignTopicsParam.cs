@@ -6,5 +6,8 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class DiscussionAssignTopicsParam
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid[] TopicGuids;
+
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Networking.Common.Discussion
 {
@@ -6,5 +7,11 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class DiscussionEditPermissionsClientData
     {
+        // Registered with the protobuf model under these names (167).
+        public bool IsAdmin;
+        public bool IsUpdater;
+        public TopicPermissionSettings TopicPermissions;
+        public List<RentaZo.Networking.Common.Security.UserInfo> Users;
+
     }
 }

@@ -6,5 +6,12 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class DiscussionEditTopicParam
     {
+        // Registered with the protobuf model under these names (167).
+        public bool ExcludeNotes;
+        public bool ExcludeRelations;
+        public bool ExcludeUsers;
+        public int GlobalProfileSettingsKey;
+        public string TopicUniqueID;
+
     }
 }

@@ -4,7 +4,11 @@ namespace RentaZo.Networking.Common.Discussion
 {
     /// <summary>Parameters of MQWebGetDiscussionHomeClientData.</summary>
     [Serializable]
-    public class DiscussionHomeParam
+    public class DiscussionHomeParam : RentaZo.Termbase.Common.Server.ProfileSearchSettingsData
     {
+        // Registered with the protobuf model under these names (167).
+        public bool ExcludeProfileDiscussionSearchSettings;
+        public bool ExcludeUsers;
+
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Networking.Common.Discussion
 {
@@ -6,5 +7,9 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class DiscussionNewTopicClientData
     {
+        // Registered with the protobuf model under these names (167).
+        public List<GenericForumOrPrimaryRelation> GenericForumOrPrimaryRelations;
+        public List<RentaZo.Networking.Common.Security.UserInfo> Users;
+
     }
 }

@@ -6,5 +6,9 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class DiscussionNewTopicParam
     {
+        // Registered with the protobuf model under these names (167).
+        public bool ExlcudeUsers;
+        public string Keyword;
+
     }
 }

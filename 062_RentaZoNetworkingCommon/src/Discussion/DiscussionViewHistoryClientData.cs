@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Networking.Common.Discussion
 {
@@ -6,5 +7,10 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class DiscussionViewHistoryClientData
     {
+        // Registered with the protobuf model under these names (167).
+        public List<HistoryEntry> History;
+        public bool IsAdmin;
+        public bool IsUpdater;
+
     }
 }

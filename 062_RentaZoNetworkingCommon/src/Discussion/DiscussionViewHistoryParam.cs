@@ -6,5 +6,8 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class DiscussionViewHistoryParam
     {
+        // Registered with the protobuf model under these names (167).
+        public string TopicUniqueID;
+
     }
 }

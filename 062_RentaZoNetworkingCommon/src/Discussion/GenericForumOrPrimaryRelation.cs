@@ -6,5 +6,13 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class GenericForumOrPrimaryRelation
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid Guid { get; set; }
+        public string Name { get; set; }
+        public RelationType Type { get; set; }
+
+        // Registered with the protobuf model under these names (167).
+        public DateTime DateTime { get; set; }
+
     }
 }

@@ -6,5 +6,9 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class HasTbEntryTopicParam
     {
+        // Registered with the protobuf model under these names (167).
+        public string EntryID { get; set; }
+        public Guid TermbaseGuid { get; set; }
+
     }
 }

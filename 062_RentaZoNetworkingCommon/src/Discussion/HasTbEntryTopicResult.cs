@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Networking.Common.Discussion
 {
@@ -6,5 +7,9 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class HasTbEntryTopicResult
     {
+        // Registered with the protobuf model under these names (167).
+        public bool EntryHasTopic { get; set; }
+        public List<string> TermsWithTopic { get; set; }
+
     }
 }

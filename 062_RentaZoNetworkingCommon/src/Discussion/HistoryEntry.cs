@@ -6,5 +6,10 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class HistoryEntry
     {
+        public Guid TopicGuid { get; set; }
+        public HistoryEvent Event { get; set; }
+        public DateTime CreatedDateUtc { get; set; }
+        public string CreatedByUserSID { get; set; }
+        public string CreatedByUserName { get; set; }
     }
 }

@@ -6,5 +6,8 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class ListTopicsOfPrimaryRelationParam
     {
+        // Registered with the protobuf model under these names (167).
+        public PrimaryRelationReference RelationRef { get; set; }
+
     }
 }

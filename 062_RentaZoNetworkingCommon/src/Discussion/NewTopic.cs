@@ -6,12 +6,22 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class NewTopic
     {
-        public Guid ForumGuid { get; set; }
-        public string Summary { get; set; }
-        public string Problem { get; set; }
-        public string Answer { get; set; }
-        public Guid AssignedToUserSID { get; set; }
-        public RelationType PrimaryRelationType { get; set; }
+        // Registered with the protobuf model under these names (167).
+        private string answer;
+        private Guid assignedToUserSID;
+        private Guid forumGuid;
+        private RelationType primaryRelationType;
+        private string problem;
+        public string sourceLanguage;
+        private string summary;
+        public string targetLanguage;
+
+        public Guid ForumGuid { get => forumGuid; set => forumGuid = value; }
+        public string Summary { get => summary; set => summary = value; }
+        public string Problem { get => problem; set => problem = value; }
+        public string Answer { get => answer; set => answer = value; }
+        public Guid AssignedToUserSID { get => assignedToUserSID; set => assignedToUserSID = value; }
+        public RelationType PrimaryRelationType { get => primaryRelationType; set => primaryRelationType = value; }
         public PrimaryRelationCreateInfo PrimaryRelationCreateInfo { get; set; }
     }
 }

@@ -6,6 +6,12 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class NoteEntry
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid TopicGuid { get; set; }
+
+        // Registered with the protobuf model under these names (167).
+        public Guid CreatedByUserSID { get; set; }
+
         public Guid Guid { get; set; }
         public string CreatedByUserName { get; set; }
         public DateTime CreatedDateUtc { get; set; }

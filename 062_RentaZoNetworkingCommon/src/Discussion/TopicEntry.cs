@@ -6,6 +6,10 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class TopicEntry : TopicEntryShort
     {
+        // Registered with the protobuf model under these names (167).
+        public bool CanEdit { get; set; }
+        public string assignedToUserDomain;
+
         public bool IsStarred { get; set; }
         public bool IsMonitored { get; set; }
         public bool IsSticky { get; set; }

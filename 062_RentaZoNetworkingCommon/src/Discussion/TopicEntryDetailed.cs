@@ -6,5 +6,6 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class TopicEntryDetailed : TopicEntry
     {
+        public PrimaryRelationData PrimaryRelationData { get; set; }
     }
 }

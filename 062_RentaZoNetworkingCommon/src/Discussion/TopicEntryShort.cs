@@ -6,6 +6,17 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class TopicEntryShort
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid CreatedByUserSID { get; set; }
+        public Guid ForumGuid { get; set; }
+        public string ForumName { get; set; }
+        public Guid LastMofidiedByUserSID { get; set; }
+        public TopicPermissionType PermissionType { get; set; }
+        public string PrimaryRelatedObjectName { get; set; }
+        public string SourceLang { get; set; }
+        public string TargetLang { get; set; }
+        public string UniqueID { get; set; }
+
         public Guid Guid { get; set; }
         public string Summary { get; set; }
         public string Problem { get; set; }

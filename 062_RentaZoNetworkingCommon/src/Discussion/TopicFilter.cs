@@ -7,6 +7,16 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class TopicFilter : TopicFilterNameAndID
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid AssignedToUserSID { get; set; }
+        public Guid CreatedByUserSID { get; set; }
+        public bool PriorityForStarred { get; set; }
+        public bool ShowOnlyStarredByMe { get; set; }
+        public TopicStatus[] StatusHide { get; set; }
+        public TopicStatus[] StatusShow { get; set; }
+        public string SortColumn { get; set; }
+        public int SortDirection { get; set; }
+
         public string Keyword { get; set; }
         public List<Guid> Forums { get; set; }
         public List<Guid> Projects { get; set; }

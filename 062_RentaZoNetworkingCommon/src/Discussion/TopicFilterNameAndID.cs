@@ -6,5 +6,9 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class TopicFilterNameAndID
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid Guid { get; set; }
+        public string Name { get; set; }
+
     }
 }

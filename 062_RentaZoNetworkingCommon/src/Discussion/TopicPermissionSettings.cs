@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Networking.Common.Discussion
 {
@@ -6,5 +7,11 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class TopicPermissionSettings
     {
+        // Registered with the protobuf model under these names (167).
+        public TopicPermissionType PermissionType { get; set; }
+
+        // Registered with the protobuf model under these names (167).
+        public List<string> PermissionList { get; set; }
+
     }
 }

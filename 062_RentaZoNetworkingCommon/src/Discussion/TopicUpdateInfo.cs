@@ -6,6 +6,14 @@ namespace RentaZo.Networking.Common.Discussion
     [Serializable]
     public class TopicUpdateInfo
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid AssignedToUserSID { get; set; }
+        public string Problem { get; set; }
+        public string SourceLang { get; set; }
+        public TopicStatus Status { get; set; }
+        public string Summary { get; set; }
+        public string TargetLang { get; set; }
+
         public string Answer { get; set; }
     }
 }

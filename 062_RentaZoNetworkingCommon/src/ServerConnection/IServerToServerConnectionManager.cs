@@ -11,9 +11,11 @@ using RentaZo.Networking.Common.ServerToServerConnection;
 using RentaZo.Security;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.Common.Server;
-using RentaZo.TranslationEnvironment.MT.MTSettingsData;
+using static RentaZo.TranslationEnvironment.MT.MTSettingsData;
 using RentaZo.TranslationMemory.Common;
 using Task=System.Threading.Tasks.Task;
+using LookupServerInfo = RentaZo.TranslationMemory.Common.LookupServerInfo;
+using LookupParams = RentaZo.Termbase.Common.Server.LookupParams;
 
 namespace RentaZo.Networking.Common.ServerConnection
 {

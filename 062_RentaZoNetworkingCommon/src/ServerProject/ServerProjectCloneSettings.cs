@@ -13,6 +13,10 @@ namespace RentaZo.Networking.Common.ServerProject
 		private bool enableCommunication;
 		private bool cloneEmailNotifications;
 		private Guid forumGuid;
+		// Registered with the protobuf model under these names (167).
+		private bool cloneUsers, cloneTMsAndTBs, cloneCorpora, cloneLightResources;
+		private ServerProjectSourceConnectionInfo contentSourceConnectionInfo;
+		public string CreatorTimeZone;
 
 		public Guid OldServerProjectGuid { get => oldServerProjectGuid; set => oldServerProjectGuid = value; }
 		public string ProjectName { get => projectName; set => projectName = value; }

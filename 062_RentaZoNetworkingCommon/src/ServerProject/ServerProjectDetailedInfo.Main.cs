@@ -5,8 +5,7 @@ namespace RentaZo.Networking.Common.ServerProject
 {
     /// <summary>
     /// A server project with its users and resources, as the server sends it for checkout and
-    /// management. (Documents and the content-source connection of the protobuf layout come with
-    /// their document types.)
+    /// management.
     /// </summary>
     [Serializable]
     public class ServerProjectDetailedInfo
@@ -19,5 +18,10 @@ namespace RentaZo.Networking.Common.ServerProject
         public ServerProjectResourceInfo[] Resources;
         public TMEntryMetadata TMMetaDefaultValues;
         public DateTime ResourceLastChangedTimestamp;
+        public ServerProjectSourceConnectionInfo SourceConnectionInfo;
+        // The older document list (its protobuf registration sits beside this type's; the newer ServerProjectDataForManagement carries Collection2).
+        public OldServerProjectTranslationDocInfoCollection Documents = new OldServerProjectTranslationDocInfoCollection();
+        public OldServerProjectTranslationDocInfoCollection DeletedDocuments = new OldServerProjectTranslationDocInfoCollection();
+        public RentaZo.CoreStructures.ChangeTrackingDocumentSettings ChangeTrackingSettings;
     }
 }

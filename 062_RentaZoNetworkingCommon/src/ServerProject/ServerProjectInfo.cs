@@ -16,6 +16,9 @@ namespace RentaZo.Networking.Common.ServerProject
         private Guid forumGuid;
         private bool enableComm, isDistributed;
         private int flags, flags2, version;
+        // Registered with the protobuf model under these names (167).
+        public SegmentCounts ProgressInfo;
+        public string SourceConnectorSynchErrors;
 
         public Guid Guid { get; set; }
         public string Name { get; set; }

@@ -13,6 +13,13 @@ namespace RentaZo.Networking.Common.ServerProject
         private bool permForLicense, disabled;
         private ServerProjectUserAssignmentType assignmentType;
         private UserPackageWorkflowType packageWorkflowType;
+        // Registered with the protobuf model under these names (167).
+        private string[] userLanguagePairs, groupLanguagePairs;
+        private RentaZo.Security.OriginType originType;
+        private ushort autoAssignmentRole;
+        private bool isServer2ServerConnectionUser;
+        private string emailAddress;
+        private RentaZo.Security.AuthContract.UserStatus status;
 
         public ServerProjectUserInfo() { }
 

@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 
 namespace RentaZo.Networking.Common.WebPM
 {
 	/// <summary>
-	/// How many projects need attention (the per-project list waits for its item type).
+	/// The projects that need attention, and how many there are.
 	/// </summary>
 	[Serializable]
 	public class ProblemsOverview
 	{
+		public List<ProjectAttentionInfo> Problems;
 		public int TotalCountOfProjectsWithProblems;
 	}
 }

@@ -11,5 +11,9 @@ namespace RentaZo.Networking.Common.WebPM
 	{
 		public ProjectInfo ProjectInfo;
 		public TimeZoneInfo TimeZoneInfo;
+		// Registered with the protobuf model under these names (167).
+		public RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2[] Documents;
+		public RentaZo.Networking.Common.ServerProject.ServerProjectUserInfoCollection Users;
+		public System.Collections.Generic.List<string> PeopleMatrix;
 	}
 }

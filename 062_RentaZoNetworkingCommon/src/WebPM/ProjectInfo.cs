@@ -25,5 +25,8 @@ namespace RentaZo.Networking.Common.WebPM
 		public bool StrictSubLangMatchingLiveDocs;
 		public string CustomerPortalQuoteID;
 		public string BasePath;
+		// Registered with the protobuf model under these names (167).
+		public ProgressInfo Progress;
+		public string[] Attributes;
 	}
 }

@@ -1,5 +1,5 @@
 using System;
-using RentaZo.Activator.Common.Edition;
+using static RentaZo.Activator.Common.Edition;
 
 namespace RentaZo.Networking.Common.WebTrans
 {

@@ -2,7 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ServiceModel;
-using RentaZo.Activator.Common.Edition;
+using static RentaZo.Activator.Common.Edition;
 using Bridarix.Utils.WCF;
 using System.Security.Cryptography.X509Certificates;
 

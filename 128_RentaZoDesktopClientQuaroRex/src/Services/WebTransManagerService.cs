@@ -9,6 +9,7 @@ using RentaZo.Server.Api.Desktop.Model.Networking.Common.WebTrans;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
+using DeliveryRequest = RentaZo.Networking.Common.WebTrans.DeliveryRequest;
 
 namespace RentaZo.Desktop.Client.QuaroRex.Services
 {

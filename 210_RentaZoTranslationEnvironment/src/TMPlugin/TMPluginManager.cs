@@ -277,7 +277,7 @@ namespace RentaZo.TranslationEnvironment.TMPlugin
         {
             Segment src = SegmentConverter.Convert(e.SourceSegment), trg = SegmentConverter.Convert(e.TargetSegment);
             return new TMEntry(flipped ? trg : src, flipped ? src : trg, false, false, Roles.Translator, e.Modified,
-                e.Modifier, e.Subject, e.Domain, e.Client, e.Project);
+                e.Modifier ?? string.Empty, e.Subject, e.Domain, e.Client, e.Project);
         }
 
         private void onLookupError(Exception e)

@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server.CsvImport
     [Serializable]
     public class ApplyCsvImportMappingToFileParams
     {
+        // Registered with the protobuf model under these names (167).
+        public Guid TbId { get; set; }
+        public string ParserSettings { get; set; }
     }
 }

@@ -6,5 +6,8 @@ namespace RentaZo.Termbase.Common.Server.TBSearchHistory
     [Serializable]
     public class TBSearchHistoryFilter
     {
+        // Registered with the protobuf model under these names (167).
+        public string term;
+        public bool? isSuccessful;
     }
 }

@@ -35,5 +35,11 @@ namespace RentaZo.Networking.Common.ServerProject.ModifyProject
 		public TimeZoneInfo TimeZoneInfo;
 		public RentaZo.CoreStructures.ChangeTrackingDocumentSettings ChangeTrackingSettings;
 		public Guid[] PackageIdsToRemove;
+		// Registered with the protobuf model under these names (167); no caller sets them yet.
+		public Guid ParentTemplateGuid;
+		public Guid CustomExecutablesDataFileId;
+		public List<string> ClientImportErrorEvents;
+		public List<string> ClientImportErrorAlerts;
+		public DocumentChange.DocumentImportOptions DocumentImportOp;
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Common.Framework;
+using RentaZo.Common.ResFx._Reconsider_;
 using RentaZo.Controls;
 using RentaZo.TranslationMemory.Common;
 
@@ -19,6 +20,25 @@ namespace RentaZo.TranslationMemory
 		{
 		}
 
+		/// <summary>
+		/// Opened for all objects (objectId null), each object's resources are opened under its own id, so the
+		/// settings stay findable by TM.
+		/// </summary>
+		public override void OpenAllResources(IProjectResourceRegistry resourceRegistry, string objectId)
+		{
+			if (objectId != null)
+			{
+				base.OpenAllResources(resourceRegistry, objectId);
+				return;
+			}
+			lock (syncRoot)
+			{
+				foreach (string id in resourceRegistry.GetAssigmentObjects())
+					foreach (RentaZo.Common.ResFx.ResourceRef resourceRef in resourceRegistry.GetResources(id))
+						tryOpenAndGetResource(resourceRef, id, false, out _);
+			}
+		}
+
 		public static List<string> GetObjectIDsFromTMGuids(IEnumerable<Guid> tmGuids)
 		{
 			return tmGuids.Select(g => g.ToString()).ToList();
@@ -27,7 +47,8 @@ namespace RentaZo.TranslationMemory
 		/// <summary>The TM's own settings, or null when it has none.</summary>
 		public TMSettings this[Guid tmGuid] => get(tmGuid.ToString());
 
-		public TMSettings ProjectTMDefaultSettings => get(ProjectTMSettingsId);
+		/// <summary>The project's default settings; the product defaults while the project has none open.</summary>
+		public TMSettings ProjectTMDefaultSettings => get(ProjectTMSettingsId) ?? TMSettings.CreateNewWithDefaults();
 
 		public TMSettings GetTMSettingsForTMOrDefault(Guid tmGuid)
 		{
