@@ -8,8 +8,11 @@ namespace Bridarix.Utils
 	[Serializable]
 	public class LangCodePair
 	{
-		public string SourceLangCode;
-		public string TargetLangCode;
+		private string sourceLangCode;
+		private string targetLangCode;
+
+		public string SourceLangCode { get => sourceLangCode; set => sourceLangCode = value; }
+		public string TargetLangCode { get => targetLangCode; set => targetLangCode = value; }
 
 		public LangCodePair(string sourceLangCode, string targetLangCode)
 		{

@@ -229,12 +229,7 @@ namespace RentaZo.TranslationEnvironment
 
 			#region TimeStamping	
 			// Implementation of the IDataWithTimestamp interface
-			private DateTime dataTimestamp;
-			public DateTime Timestamp
-			{
-				get { return dataTimestamp; }
-				set { dataTimestamp = value; }
-			}
+			public DateTime Timestamp { get; set; }
 
 			/// <summary>
 			/// Returns this object itself, not a copy.

@@ -6,10 +6,12 @@ namespace Bridarix.Utils.Threading
     /// <summary>Counts the activity scopes open on an object; disposal is refused while any is open.</summary>
     public sealed class ThreadGuard
     {
-        private int m_Active;
-        private bool m_Disposed;
+        private int ilkActivities;
+        private bool ilkDisposing;
 
-        public DateTime LastAccessed { get; private set; } = DateTime.Now;
+        private long ilkLastAccessedTicks = DateTime.Now.Ticks;
+
+        public DateTime LastAccessed { get => new DateTime(ilkLastAccessedTicks, DateTimeKind.Local); private set => ilkLastAccessedTicks = value.Ticks; }
 
         public void Touch() => LastAccessed = DateTime.Now;
 
@@ -17,8 +19,8 @@ namespace Bridarix.Utils.Threading
         {
             lock (this)
             {
-                if (m_Disposed) throw new ObjectDisposedException(nameof(ThreadGuard));
-                m_Active++;
+                if (ilkDisposing) throw new ObjectDisposedException(nameof(ThreadGuard));
+                ilkActivities++;
             }
             Touch();
             return new ActivityScope(this);
@@ -26,24 +28,25 @@ namespace Bridarix.Utils.Threading
 
         public bool TryEnterDispose()
         {
-            lock (this) return m_Active == 0;
+            lock (this) return ilkActivities == 0;
         }
 
         public void DisposeFinished()
         {
-            lock (this) m_Disposed = true;
+            lock (this) ilkDisposing = true;
         }
 
         public sealed class ActivityScope : IDisposable
         {
-            private ThreadGuard m_Guard;
+            private ThreadGuard tg;
+            private bool dontUpdateTimestamp; // registered wire member (167); nothing sets it here
 
-            internal ActivityScope(ThreadGuard guard) { m_Guard = guard; }
+            internal ActivityScope(ThreadGuard guard) { tg = guard; }
 
             public void Dispose()
             {
-                ThreadGuard guard = Interlocked.Exchange(ref m_Guard, null);
-                if (guard != null) lock (guard) guard.m_Active--;
+                ThreadGuard guard = Interlocked.Exchange(ref tg, null);
+                if (guard != null) lock (guard) guard.ilkActivities--;
             }
         }
     }

@@ -10,11 +10,15 @@ namespace RentaZo.Common.Security
 	[DataContract]
 	public class UserHeaderInfo
 	{
-		[DataMember]
-		public Guid UserGuid { get; set; }
+		private Guid sid;
+		private string userName;
+		private string domain; // registered wire member (167); not shown by this class
 
 		[DataMember]
-		public string UserName { get; set; }
+		public Guid UserGuid { get => sid; set => sid = value; }
+
+		[DataMember]
+		public string UserName { get => userName; set => userName = value; }
 
 		[DataMember]
 		public DateTime? Delivered { get; set; }

@@ -13,6 +13,12 @@ namespace RentaZo.CoreStructures
     /// </summary>
     public class SegmentXml
     {
+        // Registered wire members (167 RegisterSegmentXml) of the stateful parser; this converter keeps no state in them.
+        private StringBuilder sb; private SegmentBuilder segBuilder; private List<InlineTag> indexedItagList;
+        private List<int> cfPosToIdxB, cfPosToIdxI, cfPosToIdxU, cfPosToIdxSub, cfPosToIdxSuper, inlineIndices, charFormats;
+        private List<string> parseStack; private string inlineText, currentInlineTagName, currentString, currentAttrQuote;
+        private InlineTagTypes currentInlineTagType; private bool currentTagIsClosing; private Dictionary<string, string> currentAttributes;
+
         public string Segment2Xml(Segment segment)
         {
             return toXml(segment.Text, segment.ITags);

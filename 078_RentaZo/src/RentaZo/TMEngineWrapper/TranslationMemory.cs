@@ -24,7 +24,7 @@ namespace RentaZo.TMEngineWrapper
 
         private readonly ThreadGuard m_ThreadGuard = new ThreadGuard();
         private readonly object m_Lock = new object();
-        private string m_Directory;
+        private string m_BasePathAsKnownByCaller;
         private TMInfo m_Info;
         private readonly SortedDictionary<int, TMEntry> m_Entries = new SortedDictionary<int, TMEntry>();
         private int m_NextKey;
@@ -32,6 +32,10 @@ namespace RentaZo.TMEngineWrapper
         internal readonly List<TMOperation> m_PendingOperations = new List<TMOperation>();
         internal bool m_ReverseIndex, m_UseContext, m_IceSpice, m_RtlSource, m_RtlTarget;
         internal CultureInfo m_SrcCulture, m_TrgCulture;
+        // Registered wire members (167 RegisterTranslationMemory); this engine keeps them in m_Info and the sessions.
+        private bool m_Constructed, m_MaintenanceSessionRunning; private string m_Name; private Guid m_Guid;
+        private short m_SimWordThreshold, m_SimWordThresholdR; private ModifSession m_SingleModifSession; private int m_nBuildSessionsRunning, m_nModifSessionsRunning, m_nQuerySessionsRunning;
+        private bool m_OpenedForRepair;
 
         /// <summary>
         /// The native engine that told critical from recoverable error codes is not part of this
@@ -49,7 +53,7 @@ namespace RentaZo.TMEngineWrapper
 
         private TranslationMemory(string directory)
         {
-            m_Directory = directory;
+            m_BasePathAsKnownByCaller = directory;
             m_Info = readInfo(directory);
             foreach (var e in readEntries(directory))
             {
@@ -211,7 +215,7 @@ namespace RentaZo.TMEngineWrapper
         /// <summary>The info in the folder (SetInfo may have changed it since the memory was opened) with the entries held now.</summary>
         private TMInfo currentInfo(DateTime? lastModified)
         {
-            var i = readInfo(m_Directory);
+            var i = readInfo(m_BasePathAsKnownByCaller);
             return with(i, i.Name, i.Description, i.ClientID, i.ProjectID, i.DefaultDomain, i.DefaultSubject, i.IsReadOnly, i.StoreDocumentName,
                 i.StoreFullPath, m_Entries.Count, lastModified ?? i.LastModified);
         }
@@ -293,9 +297,9 @@ namespace RentaZo.TMEngineWrapper
         {
             lock (m_Lock)
             {
-                File.WriteAllBytes(Path.Combine(m_Directory, EntriesFile), ByteBuffer.CompactSaveArrayAndGetBytes(m_Entries.Values));
+                File.WriteAllBytes(Path.Combine(m_BasePathAsKnownByCaller, EntriesFile), ByteBuffer.CompactSaveArrayAndGetBytes(m_Entries.Values));
                 m_Info = currentInfo(DateTime.UtcNow);
-                writeInfo(m_Directory, m_Info);
+                writeInfo(m_BasePathAsKnownByCaller, m_Info);
             }
         }
 
