@@ -7,6 +7,7 @@ using RentaZo.TranslationEnvironment.Common.MT;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.TranslationMemory.Common;
 using ProtoBuf.Meta;
+using FragAssSettings = RentaZo.TranslationEnvironment.Common.FragAssSettings; // 183 has a ProjectTemplate.FragAssSettings too; PretranslateOptions (062) sends 074's
 
 namespace RentaZo.Server.Api.Desktop.Model
 {

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+
+namespace RentaZo.TranslationEnvironment.Common.MT
+{
+    /// <summary>
+    /// The machine-translation plugin chosen for one language pair of a project (the MT selector's
+    /// result, sent with the pre-translation options).
+    /// </summary>
+    [Serializable]
+    public class SelectedMTLanguagePluginPair
+    {
+        /// <summary>
+        /// The chosen plugin is also the pair's one pre-translation plugin (a null id gives no list).
+        /// </summary>
+        public SelectedMTLanguagePluginPair(string sourceLangCode, string targetLangCode, string selectedPluginId)
+        {
+            SourceLangCode = sourceLangCode;
+            TargetLangCode = targetLangCode;
+            SelectedPluginId = selectedPluginId;
+            PreTranslationPluginIdList = selectedPluginId == null ? null : new List<string> { selectedPluginId };
+        }
+
+        public string SourceLangCode { get; private set; }
+
+        public string TargetLangCode { get; private set; }
+
+        public string SelectedPluginId { get; private set; }
+
+        /// <summary>
+        /// The plugins that pre-translation uses for this pair; null when none.
+        /// </summary>
+        public List<string> PreTranslationPluginIdList;
+    }
+}
