@@ -1,27 +1,26 @@
 // Missing from the first commit (no part holds it): the cache behind TbEntryHtmlCssProvider. Loads the stylesheet
-// of the entry HTML (embedded TbEntryHtml.css) once per key and keeps it.
-using System.Collections.Generic;
+// of the entry HTML (embedded TbEntryHtml.css) once and keeps it.
 using System.IO;
 
 namespace RentaZo.Termbase.Common
 {
     public class AutoLoadTbEntryHtmCssCache
     {
-        private readonly Dictionary<bool, Css> items = new Dictionary<bool, Css>();
+        private readonly object sync = new object();
+        private Css css;
 
         /// <summary>
-        /// embedImages: the stylesheet carries no image references, so both keys load the same text.
+        /// embedImages: the stylesheet carries no image references, so both answers are the same stylesheet.
         /// </summary>
         public Css GetItem(bool embedImages)
         {
-            lock (items)
+            lock (sync)
             {
-                if (!items.TryGetValue(embedImages, out Css css))
+                if (css == null)
                 {
                     using (Stream s = typeof(AutoLoadTbEntryHtmCssCache).Assembly.GetManifestResourceStream("RentaZo.Termbase.Common.TbEntryHtml.css"))
                     using (StreamReader r = new StreamReader(s))
                         css = new Css(r.ReadToEnd());
-                    items[embedImages] = css;
                 }
                 return css;
             }

@@ -48,7 +48,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
 			if (commentsImported)
 			{
 				selectionComments = cmtEntryList.Where((CommentEntry comm) => (isSource ? comm.AppliesTo == CommentAppliesTo.SourceRange : (comm.AppliesTo == CommentAppliesTo.TargetRange)) && !comm.IsDeleted && comm.Category != CommentCategories.ConversionInfo).ToList();
-				sectionComments = cmtEntryList.Where((CommentEntry comm) => (isSource ? ((comm.AppliesTo == CommentAppliesTo.Row || comm.AppliesTo == CommentAppliesTo.Row)) : (comm.AppliesTo == CommentAppliesTo.Target)) && !comm.IsDeleted && comm.Category != CommentCategories.ConversionInfo).ToList();
+				sectionComments = cmtEntryList.Where((CommentEntry comm) => (isSource ? (comm.AppliesTo == CommentAppliesTo.Row) : (comm.AppliesTo == CommentAppliesTo.Target)) && !comm.IsDeleted && comm.Category != CommentCategories.ConversionInfo).ToList();
 			}
 			cmtStackHandler = new CommentStackHandler();
 		}

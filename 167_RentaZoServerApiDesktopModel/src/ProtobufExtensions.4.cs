@@ -413,7 +413,7 @@ public static partial class ProtoBufExtensions
 
     private static void RegisterReferenceDocumentsExportOptions(this ProtoBuf.Meta.RuntimeTypeModel model)
     {
-        // AddField returns the MetaType, so chaining registers all three fields on the same type,
+        // MetaType.Add returns the MetaType, so chaining registers all three fields on the same type,
         // just as the repeated Add calls elsewhere do.
         model.Add(typeof(ReferenceDocumentsExportOptions), false).Add(1, nameof(ReferenceDocumentsExportOptions.CorpusGuid))
                 .Add(2, nameof(ReferenceDocumentsExportOptions.DocumentGuids))

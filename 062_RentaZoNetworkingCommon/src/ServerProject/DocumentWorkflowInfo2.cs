@@ -1,4 +1,5 @@
 using System;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.Networking.Common.ServerProject
 {
@@ -12,15 +13,15 @@ namespace RentaZo.Networking.Common.ServerProject
         public readonly DocumentAssignmentInfoCollection2 Assignments;
         public readonly SubvendorTaskCollection SubvendorTasks;
 
-        /// <summary>The user names of the single-user assignments of the translator (role 1000) and the two reviewers (2000, 3000); null when the role has none.</summary>
-        public string TranslatorName => userName(1000);
-        public string Reviewer1Name => userName(2000);
-        public string Reviewer2Name => userName(3000);
+        /// <summary>The user names of the single-user assignments of the translator and the two reviewers; null when the role has none.</summary>
+        public string TranslatorName => userName(DocumentAssignmentRoles.Translator);
+        public string Reviewer1Name => userName(DocumentAssignmentRoles.Reviewer1);
+        public string Reviewer2Name => userName(DocumentAssignmentRoles.Reviewer2);
 
         /// <summary>The users assigned to the three roles (null: the role has no single assigned user).</summary>
-        public Guid? TranslatorId => Assignments?[1000]?.AssignedUserGuid;
-        public Guid? Reviewer1Id => Assignments?[2000]?.AssignedUserGuid;
-        public Guid? Reviewer2Id => Assignments?[3000]?.AssignedUserGuid;
+        public Guid? TranslatorId => Assignments?[DocumentAssignmentRoles.Translator]?.AssignedUserGuid;
+        public Guid? Reviewer1Id => Assignments?[DocumentAssignmentRoles.Reviewer1]?.AssignedUserGuid;
+        public Guid? Reviewer2Id => Assignments?[DocumentAssignmentRoles.Reviewer2]?.AssignedUserGuid;
 
         private string userName(ushort roleId) => (Assignments?[roleId] as SingleUserRoleAssignmentDetailsInfo)?.User?.UserName;
 

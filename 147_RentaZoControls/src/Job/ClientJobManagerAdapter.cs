@@ -36,8 +36,9 @@ namespace RentaZo.Controls.Job
         public ClientJobInfoList ListAllJobs()
         {
             var all = manager.ListAllJobs();
+            var known = new HashSet<Guid>(all.Select(j => j.JobId));
             lock (remembered)
-                all.AddRange(remembered.Where(r => !all.Any(j => j.JobId == r.JobId)).ToList());
+                all.AddRange(remembered.Where(r => !known.Contains(r.JobId)).ToList());
             return all;
         }
 
