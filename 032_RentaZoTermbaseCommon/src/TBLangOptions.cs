@@ -12,6 +12,11 @@ namespace RentaZo.Termbase.Common
 		public TBCaseSense CaseSensitivity;
 		public TBPartialMatch PrefixMatching;
 
+		// For the protobuf model, which fills the fields after it makes the object.
+		private TBLangOptions()
+		{
+		}
+
 		public TBLangOptions(string language, TBCaseSense caseSensitivity, TBPartialMatch prefixMatching)
 		{
 			Language = language;

@@ -18,5 +18,8 @@ namespace RentaZo.Termbase.Common
 			CaseSensitivity = caseSensitivity;
 			PrefixMatching = prefixMatching;
 		}
+
+		// TBInfo carries TBLangOptions (as the first commit's importers read them); 044's TermbaseCsvImporterBase still names this class.
+		public static implicit operator TBLanguageNewDefault(TBLangOptions o) => o == null ? null : new TBLanguageNewDefault(o.Language, o.CaseSensitivity, o.PrefixMatching);
 	}
 }

@@ -207,7 +207,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             return doc;
         }
 
-        private static XmlNamespaceManager namespaces(XmlDocument doc)
+        internal static XmlNamespaceManager namespaces(XmlDocument doc)
         {
             var ns = new XmlNamespaceManager(doc.NameTable);
             ns.AddNamespace("x", XliffNs);
@@ -215,7 +215,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             return ns;
         }
 
-        private static string literal(string s)
+        internal static string literal(string s)
         {
             return s.Contains("'") ? "\"" + s + "\"" : "'" + s + "'";
         }
@@ -257,8 +257,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
         {
             if (conf.Length == 0)
                 return null;
-            return config.xliffMemoQSDLStateMapping.FirstOrDefault(m => m.XliffState == conf && m.XliffOrigin == origin)
-                ?? config.xliffMemoQSDLStateMapping.FirstOrDefault(m => m.XliffState == conf && m.XliffOrigin == "default");
+            return XliffStateRentaZoStateMapping.Find(config.xliffMemoQSDLStateMapping, conf, origin);
         }
 
         /// <summary>

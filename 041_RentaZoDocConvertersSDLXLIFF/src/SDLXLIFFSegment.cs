@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq;
 using System.Xml;
 
 namespace RentaZo.DocConverters.SDLXLIFF
@@ -55,8 +54,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
             internal ushort mapStates(BindingList<XliffStateRentaZoStateMapping> mapping)
             {
                 string conf = string.IsNullOrEmpty(Conf) ? "NotTranslated" : Conf;
-                XliffStateRentaZoStateMapping map = mapping.FirstOrDefault(m => m.XliffState == conf && m.XliffOrigin == Origin)
-                    ?? mapping.FirstOrDefault(m => m.XliffState == conf && m.XliffOrigin == "default");
+                XliffStateRentaZoStateMapping map = XliffStateRentaZoStateMapping.Find(mapping, conf, Origin);
                 return map == null ? (ushort)0 : map.RentaZoState.Value;
             }
         }

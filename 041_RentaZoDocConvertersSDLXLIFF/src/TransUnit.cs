@@ -12,8 +12,6 @@ namespace RentaZo.DocConverters.SDLXLIFF
     /// </summary>
     public class TransUnit
     {
-        private const string XliffNs = "urn:oasis:names:tc:xliff:document:1.2";
-
         public string ID;
         /// <summary>The number of the group the unit is in; -1 outside groups.</summary>
         public int GroupNr = -1;
@@ -84,9 +82,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
         private static TransUnit read(XmlDocument doc, List<string> cxtList, SDLXLIFFConfig config, Dictionary<string, SDLXLIFFReviewElement> reviewCatalog,
             bool segmentsAllowed = true)
         {
-            var ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("x", XliffNs);
-            ns.AddNamespace("sdl", "http://sdl.com/FileTypes/SdlXliff/1.0");
+            var ns = SDLXLIFFConverter.namespaces(doc);
             XmlElement unit = doc.DocumentElement;
             var source = unit.SelectSingleNode("x:source", ns) as XmlElement;
             if (source == null)
@@ -108,7 +104,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                 var seg = new SDLXLIFFSegment { ID = mid, Comments = new List<SDLXLIFFMrkComment>(), Reviews = new List<SDLXLIFFMrkReview>() };
                 seg.Source = stripNamespaces(clean(mrk, true, config, reviewCatalog, seg).InnerXml);
                 seg.PreviousGTagIdsForSource = gTagIds(mrk);
-                var target = unit.SelectSingleNode("x:target//x:mrk[@mtype='seg' and @mid='" + mid.Replace("'", "") + "']", ns) as XmlElement;
+                var target = unit.SelectSingleNode("x:target//x:mrk[@mtype='seg' and @mid=" + SDLXLIFFConverter.literal(mid) + "]", ns) as XmlElement;
                 if (target != null)
                 {
                     bool trackChange = seg.TrackChangeFound, tqa = seg.TQAFound;
@@ -117,7 +113,7 @@ namespace RentaZo.DocConverters.SDLXLIFF
                     seg.TQAFound |= tqa;
                     seg.PreviousGTagIdsForTarget = gTagIds(target);
                 }
-                var defs = unit.SelectSingleNode("sdl:seg-defs/sdl:seg[@id='" + mid.Replace("'", "") + "']", ns) as XmlElement;
+                var defs = unit.SelectSingleNode("sdl:seg-defs/sdl:seg[@id=" + SDLXLIFFConverter.literal(mid) + "]", ns) as XmlElement;
                 if (defs != null)
                     seg.MetaData = new SDLXLIFFSegment.SegmentMetaData(defs);
                 tu.SegmentList.Add(seg);

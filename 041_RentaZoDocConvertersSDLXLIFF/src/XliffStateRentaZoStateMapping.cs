@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 namespace RentaZo.DocConverters.SDLXLIFF
@@ -16,6 +18,13 @@ namespace RentaZo.DocConverters.SDLXLIFF
         public bool MT { get; set; }
 
         private const string Tag_StateMapping = "StateMapping";
+
+        /// <summary>The mapping of the confirmation level and origin, else of the level with the default origin.</summary>
+        public static XliffStateRentaZoStateMapping Find(IEnumerable<XliffStateRentaZoStateMapping> mapping, string conf, string origin)
+        {
+            return mapping.FirstOrDefault(m => m.XliffState == conf && m.XliffOrigin == origin)
+                ?? mapping.FirstOrDefault(m => m.XliffState == conf && m.XliffOrigin == "default");
+        }
 
         public void SaveDataContent(XmlTextWriter writer)
         {

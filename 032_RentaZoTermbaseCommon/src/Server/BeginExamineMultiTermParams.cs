@@ -1,5 +1,5 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
-// operations. No built caller reads its members.
+// operations. Members from 167's protobuf registration (FilePath, UploadFileId, Underscorize).
 using System;
 
 namespace RentaZo.Termbase.Common.Server
@@ -7,5 +7,8 @@ namespace RentaZo.Termbase.Common.Server
     [Serializable]
     public class BeginExamineMultiTermParams
     {
+        public string FilePath;
+        public Guid UploadFileId;
+        public bool Underscorize;
     }
 }

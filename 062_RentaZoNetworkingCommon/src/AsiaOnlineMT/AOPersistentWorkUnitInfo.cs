@@ -25,6 +25,7 @@ namespace RentaZo.Networking.Common.AsiaOnlineMT
         public DateTime Deadline;
         public string Domain;
         public AOProcessingOptions ProcessingOptions;
+        public AODocumentInfo[] Documents;
 
         public override PersistentWorkUnitDiagnosticInfo GetDiagnosticInfo()
         {

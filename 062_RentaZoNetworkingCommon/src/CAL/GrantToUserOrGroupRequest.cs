@@ -6,5 +6,9 @@ namespace RentaZo.Networking.Common.CAL
     [Serializable]
     public class GrantToUserOrGroupRequest
     {
+        public Guid[] UsersGroupsSid;
+        public int LicenseType;
+        public DateTime? ExpirationDate;
+        public bool AllowMultipleCopies;
     }
 }

@@ -44,6 +44,7 @@ namespace RentaZo.Networking.Common.ServerProject
 		public Dictionary<Guid, TMSettings> TMSettingsForTMs;
 		public CorpusSettings ProjectCorpusSettings;
 		public Dictionary<Guid, CorpusSettings> CorpusSettings;
+		public List<RentaZo.TranslationEnvironment.Common.MT.SelectedMTLanguagePluginPair> SelectedMTPlugins;
 		public List<SelectedMTLanguageAIQEPair> SelectedAIQEProviders;
 		public PreTransFilter ResourceFilter;
 

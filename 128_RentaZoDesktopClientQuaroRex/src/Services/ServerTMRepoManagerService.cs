@@ -8,7 +8,7 @@ using RentaZo.Activator.Common;
 
 namespace RentaZo.Desktop.Client.QuaroRex.Services
 {
-    public class ServerTMRepoManagerService : CompatibilityServiceBase, IServerTMRepoManager
+    public class ServerTMRepoManagerService : CompatibilityServiceBase, IServerTMRepoManager, ICompatibilityService<IServerTMRepoManager>
     {
         /// <summary>
         /// Route prefix for every call in this class. Each path is this prefix plus the method name

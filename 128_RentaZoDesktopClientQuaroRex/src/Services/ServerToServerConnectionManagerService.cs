@@ -10,23 +10,18 @@ using RentaZo.Networking.Common.PackageHub;
 using RentaZo.Networking.Common.ServerConnection;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerToServerConnection;
-using RentaZo.ReferenceDocuments.Common.Remoting;
 using RentaZo.Security.Client.Login;
 using RentaZo.Security;
 using RentaZo.Termbase.Common.Server;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationMemory.Common.Remoting;
-using RentaZo.TranslationMemory.Common.Training;
-using RentaZo.TranslationMemory.Common.TMOperation;
-using RentaZo.TranslationMemory.Common.TMOperation.PSI;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Server.Api.Desktop.Model.ReferenceDocuments;
 using RentaZo.Server.Api.Desktop.Model.Termbase;
 using RentaZo.Server.Api.Desktop.Model.TranslationMemory;
 using RentaZo.Server.Api.Desktop.Model.Networking.Common;
 using RentaZo.Server.Api.Desktop.Model.Networking.Common.ServerConnection;
-using RentaZo.Server.Api.Desktop.Model.Networking.Common.TMServer;
 
 namespace RentaZo.Desktop.Client.QuaroRex.Services
 {
@@ -34,13 +29,20 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
     /// HTTP proxy for the connection manager. It also implements the login contract, but those
     /// members forward to a separate login service instead of posting under this prefix.
     /// </summary>
-    public class ServerToServerConnectionManagerService : CompatibilityServiceBase, IServerToServerConnectionManager, IServerToServerConnectionLoginProvider
+    public class ServerToServerConnectionManagerService : CompatibilityServiceBase, IServerToServerConnectionManager, IServerToServerConnectionLoginProvider, ICompatibilityService<IServerToServerConnectionManager>
     {
         /// <summary>
         /// Target for the three explicit login members at the end of this class. Their calls go
         /// through this service's Service property, not through this class's route prefix.
         /// </summary>
         private ICompatibilityService<IServerToServerConnectionLoginProvider> am;
+
+        // The login service is a dependency of this one, as AuthenticationProviderService's IServerCommon service is of it.
+        public ServerToServerConnectionManagerService(ILogger<ServerToServerConnectionManagerService> logger, IApiClient client, ICompatibilityServiceAwaiter awaiter,
+            ICompatibilityService<IServerToServerConnectionLoginProvider> am) : base(logger, client, awaiter, new ICompatibilityService[] { am })
+        {
+            this.am = am;
+        }
         /// <summary>
         /// Paths are this prefix plus the kebab-cased method name. Acronym letters are split, so
         /// LookupInTB maps to "lookup-in-t-b".

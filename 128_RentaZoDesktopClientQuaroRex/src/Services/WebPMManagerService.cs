@@ -11,7 +11,7 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
     /// Synchronous HTTP proxy for the web project-management contract; each method posts to a route
     /// under apiUrl and blocks until the server answers.
     /// </summary>
-    public class WebPMManagerService : CompatibilityServiceBase, IWebPMManager
+    public class WebPMManagerService : CompatibilityServiceBase, IWebPMManager, ICompatibilityService<IWebPMManager>
     {
         private const string apiUrl = "web-p-m-manager";
 

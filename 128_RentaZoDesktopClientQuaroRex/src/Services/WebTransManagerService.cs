@@ -17,7 +17,7 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
     /// Synchronous HTTP proxy for the web translation contract; multi-argument methods wrap their
     /// arguments in a *_REQUEST object because each call posts a single body.
     /// </summary>
-    public class WebTransManagerService : CompatibilityServiceBase, IWebTransManager
+    public class WebTransManagerService : CompatibilityServiceBase, IWebTransManager, ICompatibilityService<IWebTransManager>
     {
         private const string apiUrl = "web-trans-manager";
 

@@ -161,7 +161,7 @@ namespace RentaZo.Networking.Client.DefaultResources
             }
 
             IServerProjectManager serverProjSettings = RemotingObjectFactory.GetServerProjectManager(
-                this.location, RemotingGuiBehavior.BehaviorWithState);
+                this.location, RemotingGuiBehavior.Normal);
             ServerProjectResourceInfo[] defaultTMInfos = serverProjSettings.ListDefaultServerResources(resourceTypeName, objectsNeedSetting);
 
             List<ResourceRef> missing;
@@ -180,7 +180,7 @@ namespace RentaZo.Networking.Client.DefaultResources
             }
 
             IServerProjectManager serverProjSettings = RemotingObjectFactory.GetServerProjectManager(
-                this.location, RemotingGuiBehavior.BehaviorWithState);
+                this.location, RemotingGuiBehavior.Normal);
             var serverDefaults = resRegistry.CloneInnerRegistry();
 
             serverProjSettings.SaveDefaultServerResources(resRegistry.ResourceTypeName, serverDefaults);

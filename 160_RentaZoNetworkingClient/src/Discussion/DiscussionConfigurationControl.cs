@@ -100,7 +100,7 @@ namespace RentaZo.Networking.Client.Discussion
         {
             if (this.discussionManager == null)
             {
-                this.discussionManager = RemotingObjectFactory.GetDiscussionManager(this.ServerURL, RemotingGuiBehavior.General);
+                this.discussionManager = RemotingObjectFactory.GetDiscussionManager(this.ServerURL, RemotingGuiBehavior.Normal);
             }
 
             return this.discussionManager;

@@ -165,7 +165,7 @@ namespace RentaZo.Networking.Client.ELMAdmin
 
         protected override bool onInit()
 		{
-			ELMServer = RentaZo.Controls.RemotingObjectFactory.GetELMServer(ServerURL, RentaZo.Common.Remoting.RemotingGuiBehavior.ShowError);
+			ELMServer = RentaZo.Controls.RemotingObjectFactory.GetELMServer(ServerURL, RentaZo.Common.Remoting.RemotingGuiBehavior.Normal);
 
 			// If the activation hash check fails, the page refuses to open. Returning false ends
 			// initialization before any tab or data is loaded.

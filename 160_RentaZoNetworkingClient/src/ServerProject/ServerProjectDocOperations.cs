@@ -140,7 +140,7 @@ namespace RentaZo.Networking.Client.ServerProject
 			TranslationDocData translationData;
 			if (ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 10), serverUrl))
 			{
-				using (RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.ServerDocLongTransfer))
+				using (RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.Long))
 				{
 					long length;
 					serverDocManager.BeginGetTranslationDocumentData(projectId, documentName, out length);
@@ -174,7 +174,7 @@ namespace RentaZo.Networking.Client.ServerProject
 
 			else if (ClientSessionManager.Instance.IsServerVersionMinimum(SPModificationController.onlineDocumentStorageV2, serverUrl))
 			{
-				RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.ServerDocLongTransfer);
+				RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.Long);
 				try
 				{
 					long length;
@@ -197,7 +197,7 @@ namespace RentaZo.Networking.Client.ServerProject
 			}
 			else
 			{
-				RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.ServerDocLongTransfer);
+				RemotingInvocationContext invocationContext = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.Long);
 				try
 				{
 					translationData = serverDocManager.GetTranslationDocumentData(projectId, documentName);

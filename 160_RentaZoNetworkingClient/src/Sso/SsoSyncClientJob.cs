@@ -35,7 +35,7 @@ namespace RentaZo.Networking.Client.Sso
 		{
 			Guid jobId = this.ssoManager.BeginForcedSynchronization ();
 
-			using (RemotingInvocationContext ric = new RemotingInvocationContext (RemotingInvocationContext.TimeOutEnum.Timeout1Hour))
+			using (RemotingInvocationContext ric = new RemotingInvocationContext (RemotingInvocationContext.TimeOutEnum.Long))
 			{
 				// An empty id means the server refused to start a second sync; report it and
 				// cancel instead of waiting on a job that does not exist.

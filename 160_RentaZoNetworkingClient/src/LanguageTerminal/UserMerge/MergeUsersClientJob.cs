@@ -22,7 +22,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
 
         protected override Guid startServerJob()
         {
-            Guid jobGuid = RemotingObjectFactory.GetSecurityManager(this.serverUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.IntegrateAuthentication).BeginMergeUsers(this.userPairs);
+            Guid jobGuid = RemotingObjectFactory.GetSecurityManager(this.serverUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.Normal).BeginMergeUsers(this.userPairs);
             // An empty Guid means the server started no job. The warning is logged, and the empty
             // Guid is still handed back to the base class.
             if (jobGuid == Guid.Empty)

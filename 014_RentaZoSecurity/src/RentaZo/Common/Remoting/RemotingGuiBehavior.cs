@@ -24,7 +24,6 @@ namespace RentaZo.Common.Remoting
         QueryAuthentication = Normal,
         // 160's broadcast message poller and LT user merge jobs.
         Silent = NoGuiOnError,
-        IntegrateAuthentication = Normal,
         Interactive = Normal,
         // 120/134/158/209: dialogs shown (Normal); no window at all, the caller handles errors (NoGuiOnError).
         // (No part counts failed calls, so SilentWithoutIncreasingFailCount is plain silence.)
@@ -47,10 +46,10 @@ namespace RentaZo.Common.Remoting
         ClientApp = Normal,
         // Other names the calling parts (120, 016, 022, 134, 136, 158, 160, 209 ...) give the same choice (judgements from each name and
         // call site: never stored or sent). Windows and prompts shown, as the server jobs' starters do by default:
-        DefaultBehavior = Normal, Auto = Normal, Unspecified = Normal, General = Normal, Instance = Normal, Server = Normal, Use = Normal,
-        FromResources = Normal, ResourceCenter = Normal, BehaviorWithState = Normal, RemotingWithClientEvents = Normal, Manual = Normal,
+        DefaultBehavior = Normal, Auto = Normal, Unspecified = Normal, Instance = Normal, Server = Normal, Use = Normal,
+        FromResources = Normal, ResourceCenter = Normal, RemotingWithClientEvents = Normal, Manual = Normal,
         Disposable = Normal, Block = Normal, BUGCATCH = Normal, GUI_BEHAVIOR_DEVELOPMENT = Normal, DialogBoxes = Normal, MessageBoxes = Normal,
-        ShowMessageBoxes = Normal, ShowError = Normal, ShowErrors = Normal, ShowErrorMessageBox = Normal, ShowMessageOnError = Normal,
+        ShowMessageBoxes = Normal, ShowErrors = Normal, ShowErrorMessageBox = Normal, ShowMessageOnError = Normal,
         DisplayErrorsDirectly = Normal, ShowWindow = Normal, WithAllStandardGuiHandlers = Normal, GuiIsPresent = Normal, IsInteractive = Normal,
         InteractiveChannelSecurity = Normal, NonModal = Normal, DifferentUIThread = Normal, IndicateProgress = Normal, UseWaitingDialogs = Normal,
         BlockingWithGuiMessage = Normal, RemotingGUIBehaviors_BlockingMessageBox = Normal, WarnAndAskOnRentaZoOperationIssues = Normal,

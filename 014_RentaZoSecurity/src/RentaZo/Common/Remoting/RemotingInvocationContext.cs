@@ -31,14 +31,12 @@ public struct RemotingInvocationContext : System.IDisposable {
     TERMBASE_BATCH = Long,
     // 147's ClientResourceManager: whole-resource uploads and downloads.
     SuperSlow = Long,
-    // 160's SsoSyncClientJob: the sync of the identity provider's groups.
-    Timeout1Hour = Long,
     // 158's corpus handlers: a document list (60 s) and remote lookups/imports.
     On60 = Long,
     LongOperation = Long,
     // Other callers' names (016, 044, 120, 209, 241): the default time-out, or the longest there is (judgements from the names).
     None = Normal, normalRequestTimeOut = Normal, Medium = Normal, ModerateTimeout = Normal,
     FiveMinutes = Long, VeryLong = Long, ExtraLong = Long, TimeOutLongest = Long, TMLongOperation = Long,
-    ServerDocLongTransfer = Long, Unlimited = Long, InfiniteSynchronousComm = Long
+    Unlimited = Long, InfiniteSynchronousComm = Long
   }
 }
