@@ -15,6 +15,8 @@ namespace RentaZo.Security
 			Edit = 4,
 			Approve = 5,
 			Admin = 1000,
+			// 147's PermissionForm names Admin so.
+			ADMIN_ACCESS = Admin,
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

@@ -12,7 +12,9 @@ namespace RentaZo.Security
 		{
 			Lookup = 1,
 			Update = 2,
-			Admin = 1000
+			Admin = 1000,
+			// 147's PermissionForm names Admin so.
+			ADMIN_ACCESS = Admin,
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

@@ -12,7 +12,12 @@ namespace RentaZo.Security
 		{
 			Use = 1,
 			Change = 2,
-			Admin = 1000
+			// 147's BasicResourceControl checks it (as a global right) before changing sharing settings.
+			ChangeSharingSettings = 3,
+			Admin = 1000,
+			// Other versions' names of Admin: 147's RemoveLightResourceFromServerController (removing the server copy) and PermissionForm.
+			ShareAsOwner = Admin,
+			ADMIN_ACCESS = Admin
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

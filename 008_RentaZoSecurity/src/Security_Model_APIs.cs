@@ -19,6 +19,8 @@ namespace RentaZo.Security
         // 147's heavy resource batch operations: resource administrators (delete, export) and resource managers (export).
         TmAdmin = 10,
         RESMgr = 11,
+        // 147's BasicResourceControl: the role that, besides Admin, may change a light resource's sharing settings.
+        ServicePackageManager = 12,
         // The names ClientSessionManagerLogic uses.
         Projectmanager = ProjectManager,
         ProjectmanagerGroup = GroupPM,

@@ -60,6 +60,10 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.COMPLETED:
 				case CommonProgressTexts.AllFinished:
 				case CommonProgressTexts.MigrationFailed:
+				case CommonProgressTexts.StartingTask:
+				case CommonProgressTexts.Starting:
+				case CommonProgressTexts.Started:
+				case CommonProgressTexts.FinishedOk:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

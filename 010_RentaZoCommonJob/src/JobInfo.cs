@@ -694,6 +694,18 @@ namespace RentaZo.Common.Job
 			return CommonProgressTextProvider.GetText(t);
 		}
 
+		/// <summary>
+		/// The common texts under the names the resource share/remove controllers (105) and 016's reference-document
+		/// import job log them by: the same CommonProgressTexts values.
+		/// </summary>
+		public static class CommonTexts
+		{
+			public const CommonProgressTexts InProgress = CommonProgressTexts.InProgress;
+			public const CommonProgressTexts Done = CommonProgressTexts.Done;
+			public const CommonProgressTexts Start = CommonProgressTexts.Start;
+			public const CommonProgressTexts Finish = CommonProgressTexts.Finished;
+		}
+
 		public static string GetLocalizedMessage(ExceptionMessageSources messageSource, string stringID, object[] args)
 		{
 			string text = "";

@@ -589,7 +589,16 @@ namespace RentaZo.Common.Job
         FinalizingChartCalc,
         COMPLETED,
         AllFinished,
-        MigrationFailed
+        MigrationFailed,
+        // 120's download jobs and 136's NGTM migration: a task (or the job) is starting.
+        StartingTask,
+        Starting,
+        // 147's RemoveResourceFromServerControllerBase: a phase started, a phase finished well.
+        Started,
+        FinishedOk,
+        // 120's ClientAutomatedActionResult and RunCustomCodeTestJob: the texts of Failed and Done under their names.
+        OperationFailed = Failed,
+        LogProgressText_Done = Done
     }
     #endregion Client-server notifications
 
@@ -605,7 +614,13 @@ namespace RentaZo.Common.Job
         Default = Black,
         Error = Red,
         None = Black,
-        Warning = Blue
+        Warning = Blue,
+        // The names 120's jobs (content-source import, backup restore, test form) log with.
+        Warn = Blue,
+        Fail = Red,
+        BLACK = Black,
+        BLUE = Blue,
+        RED = Red
     }
 }
 

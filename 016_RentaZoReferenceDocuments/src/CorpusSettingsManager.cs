@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RentaZo.Common.Framework;
 using RentaZo.Common.ResFx._Reconsider_;
 using RentaZo.Controls;
 using RentaZo.ReferenceDocuments.Common;
@@ -27,16 +26,9 @@ namespace RentaZo.ReferenceDocuments
 		public override void OpenAllResources(IProjectResourceRegistry resourceRegistry, string objectId)
 		{
 			if (objectId != null)
-			{
 				base.OpenAllResources(resourceRegistry, objectId);
-				return;
-			}
-			lock (syncRoot)
-			{
-				foreach (string id in resourceRegistry.GetAssigmentObjects())
-					foreach (RentaZo.Common.ResFx.ResourceRef resourceRef in resourceRegistry.GetResources(id))
-						tryOpenAndGetResource(resourceRef, id, false, out _);
-			}
+			else
+				openAllResourcesPerObject(resourceRegistry);
 		}
 
 		public static List<string> GetObjectIDsFromCorpusGuids(IEnumerable<Guid> corpusGuids)
@@ -45,10 +37,10 @@ namespace RentaZo.ReferenceDocuments
 		}
 
 		/// <summary>The corpus's own settings, or null when it has none.</summary>
-		public CorpusSettings this[Guid corpusGuid] => get(corpusGuid.ToString());
+		public CorpusSettings this[Guid corpusGuid] => getResourceDataOfObject(corpusGuid.ToString());
 
 		/// <summary>The project's default settings; the product defaults while the project has none open.</summary>
-		public CorpusSettings ProjectCorpusDefaultSettings => get(ProjectCorpusSettingsId) ?? CorpusSettings.CreateNewWithDefaults();
+		public CorpusSettings ProjectCorpusDefaultSettings => getResourceDataOfObject(ProjectCorpusSettingsId) ?? CorpusSettings.CreateNewWithDefaults();
 
 		public CorpusSettings GetCorpusSettingsForCorpusOrDefault(Guid corpusGuid)
 		{
@@ -63,23 +55,7 @@ namespace RentaZo.ReferenceDocuments
 		/// <summary>The settings of corpora that left the project are closed and no longer served.</summary>
 		public void OnCorpusesRemovedFromProject(Guid[] corpusGuids)
 		{
-			var ids = new HashSet<string>(GetObjectIDsFromCorpusGuids(corpusGuids));
-			lock (syncRoot)
-			{
-				foreach (var r in resources.Where(r => ids.Contains(r.ObjectId)).ToList())
-				{
-					GlobalServiceManager.Instance.BaseServices.ClientResourceManager.CloseResource(r.ResourceRef.Url, r.ResourceRef.Guid);
-					resources.Remove(r);
-				}
-			}
-		}
-
-		private CorpusSettings get(string objectId)
-		{
-			lock (syncRoot)
-			{
-				return resources.FirstOrDefault(r => r.ObjectId == objectId)?.ResourceData;
-			}
+			closeResourcesOfObjects(GetObjectIDsFromCorpusGuids(corpusGuids));
 		}
 
 		// The settings are read from the opened resources on each call, so nothing is kept here.

@@ -30,7 +30,7 @@ namespace RentaZo.ReferenceDocuments
 		public override object CreateDefaultResourceObject(ResourceInfo resInfo)
 		{
 			string typeId = "CorpusSettings";
-			ResourceRef deployedDefaultResource = ResourceManager.Instance.GetDeployedDefaultResource(typeId);
+			ResourceRef deployedDefaultResource = ResourceManager.Instance.GetDeployedDefaultResource(typeId, null);
 			ResourceManager.Instance.OpenResourceForReadAll_DeployedDefaultsOnly(typeId, deployedDefaultResource.Guid);
 			try
 			{
@@ -66,7 +66,7 @@ namespace RentaZo.ReferenceDocuments
 				CorpusSettings corpusSettings = oldData.Data as CorpusSettings;
 				// oldData.Data is cast with as, so a non-CorpusSettings payload gives null and
 				// this line throws NullReferenceException.
-				if (corpusSettings.AdjustFuzzyHits || corpusSettings.ITagStrictness != CorpusITagStrictness.Legacy)
+				if (corpusSettings.AdjustFuzzyHits || corpusSettings.ITagStrictness != CorpusITagStrictness.Strict)
 				{
 					throw new UserException(ExceptionMessageSources.RentaZo, "Message.ResourceModificationCanNotBeSaved.PreviousVersion.CorpusSettings");
 				}

@@ -127,14 +127,14 @@ namespace RentaZo.Migration
 
       // Completion is set only when every step above succeeded; an exception leaves the status
       // unchanged.
-      importTask.Status = ImportTask.ImportStatus.Complete;
+      importTask.Status = ImportTask.ImportStatus.Successful;
     }
 
     /// <summary>
     /// Splits a bilingual file into one task per file section, but only when every section proves
     /// to be this tool's export; otherwise the original task is returned unchanged.
     /// </summary>
-    public List<ImportTask> ExamineFile(ImportTask input, RentaZo.Common.IProgressContext progress)
+    public List<ImportTask> ExamineFile(ImportTask input, RentaZo.Common.IProgressContext progress, Func<ImportTask, RentaZo.Common.IProgressContext, IDocumentConverter> converterCreatorFactoryMethod)
     {
       string filepath = input.ImportOptions.OriginalPath;
       string fileExt = Path.GetExtension(filepath);
@@ -188,7 +188,7 @@ namespace RentaZo.Migration
       }).ToList();
     }
 
-    public List<ImportTask> ExamineAfterUserConfigurations(ImportTask input, RentaZo.Common.IProgressContext progress)
+    public List<ImportTask> ExamineAfterUserConfigurations(ImportTask input, RentaZo.Common.IProgressContext progress, Func<ImportTask, RentaZo.Common.IProgressContext, IDocumentConverter> converterCreatorFactoryMethod)
     {
       return new List<ImportTask>() { input };
     }
@@ -201,6 +201,8 @@ namespace RentaZo.Migration
       List<string> embeddedRelativePaths = new List<string>();
       return embeddedRelativePaths;
     }
+
+    public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input) => throw new NotSupportedException();
 
     /// <summary>
     /// Returns every file section with its detected languages, name, id and origin flag, or null

@@ -27,6 +27,7 @@ using Bridarix.Utils;
 using RentaZo.ReferenceDocuments.Common;
 using Log = Bridarix.Utils.Log;
 using LSCOptions = RentaZo.CoreStructures.LSCOptions;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {
@@ -105,7 +106,7 @@ namespace RentaZo.Translation
 			{
 				if (pForm.Cancelled)
 					return;
-				pForm.ProgressForm.SafeStepProgress();
+				pForm.ProgressForm.SafeStepProgress(false);
 				doAutoInsertBestHit(MatchedRowIndex);
 				if (document.Accessor.RowMatchesFilter(MatchedRowIndex, gotonextSettings))
 				{
@@ -122,7 +123,7 @@ namespace RentaZo.Translation
 				{
 					if (pForm.Cancelled)
 						return;
-					pForm.ProgressForm.SafeStepProgress();
+					pForm.ProgressForm.SafeStepProgress(false);
 					doAutoInsertBestHit(MatchedRowIndex);
 					if (document.Accessor.RowMatchesFilter(MatchedRowIndex, gotonextSettings))
 					{
@@ -215,7 +216,7 @@ namespace RentaZo.Translation
 						document.Accessor.SetTarget(index, bestTMHit.Hit.GetText2);
 						document.Accessor.SetTranslationStateNotConfirmed(index, MatchInsertedStateConstant);
 						document.Accessor.SetInsertedMatch(index, InsertedMatchHelper.CreateInsertedMatch(bestTMHit.Hit, bestTMHit.IsMultiple, LookupSettings.Instance.StorePatchedMatchRate));
-						document.RefreshErrorsForRowFast(index);
+						document.RefreshErrorsForRowFast(index, false);
 
 						insertedTMHit = true;
 					}
@@ -231,7 +232,7 @@ namespace RentaZo.Translation
 						document.Accessor.SetTarget(index, this.embeddedMTHits[0].GetText2);
 						document.Accessor.SetTranslationStateNotConfirmed(index, AssembledOrMTStateConstant);
 						document.Accessor.SetInsertedMatch(index,InsertedMatchHelper.CreateInsertedMatch(embeddedMTHits[0]));
-						document.RefreshErrorsForRowFast(index);
+						document.RefreshErrorsForRowFast(index, false);
 
 						insertedMT = true;
 					}
@@ -243,7 +244,7 @@ namespace RentaZo.Translation
 							document.Accessor.SetTarget(index, bestMTHit.GetText2);
 							document.Accessor.SetTranslationStateNotConfirmed(index, AssembledOrMTStateConstant);
 							document.Accessor.SetInsertedMatch(index, InsertedMatchHelper.CreateInsertedMatch(bestMTHit, (Segment)null));
-							document.RefreshErrorsForRowFast(index);
+							document.RefreshErrorsForRowFast(index, false);
 
 							insertedMT = true;
 						}
@@ -253,7 +254,7 @@ namespace RentaZo.Translation
 				// result, but never one that holds an inserted match.
 				if (!insertedTMHit && !insertedMT
 					&& autoInsertSettings.AutoInsertFragment
-					&& !EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.Fragment)
+					&& !EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.FragAss)
 					&& (translationState == AssembledOrMTStateConstant
 						||translationState == NotConfirmedStateConstant))
 				{
@@ -296,8 +297,8 @@ namespace RentaZo.Translation
 					// MinCoverage 70 requires assCoverage of at least 0.70.
 					if (fAs.CoverageType < covType)
 						allowFragmentAssembly = false;
-					if (fAs.CoverageType == MatchCoverageType.PerTarget
-						&& covType == MatchCoverageType.PerTarget
+					if (fAs.CoverageType == MatchCoverageType.NotFull
+						&& covType == MatchCoverageType.NotFull
 						&& assCoverage < (fAs.MinCoverage / 100.0))
 						allowFragmentAssembly = false;
 					// The limit is stored as a percentage, while Coverage is a fraction; a limit
@@ -307,7 +308,7 @@ namespace RentaZo.Translation
 						document.Accessor.SetTarget(index, fragAssHit.AssembledSegment);
 						document.Accessor.SetTranslationStateNotConfirmed(index, AssembledOrMTStateConstant);
 						document.Accessor.SetInsertedMatch(index, null);
-						document.RefreshErrorsForRowFast(index);
+						document.RefreshErrorsForRowFast(index, false);
 
 						insertedFragment = true;
 					}
@@ -321,7 +322,7 @@ namespace RentaZo.Translation
 					document.Accessor.SetTarget(index, document.Accessor[index].Source);
 					document.Accessor.SetTranslationStateNotConfirmed(index, SourceCopiedStateConstant);
 					document.Accessor.SetInsertedMatch(index, null);
-					document.RefreshErrorsForRowFast(index);
+					document.RefreshErrorsForRowFast(index, false);
 
 					insertedSource = true;
 				}
@@ -368,7 +369,7 @@ namespace RentaZo.Translation
 
 			asyncExec(1, () => veldeVikHits.AddRange(document.TranslationEnv.VeldeViklationManager.Lookup(document.Accessor[index].Source, out dummy, nonVeldeVikLookUpOptions)),
 				LookupSettings.Instance.AutoInsertSettings.AutoInsertFragment
-				&& !disabledHitTypes.Contains(HitOrderEnumEx.Auto)
+				&& !disabledHitTypes.Contains(HitOrderEnumEx.VeldeViklation)
 				|| LookupSettings.Instance.PatchMatches);
 			asyncExec(2, () => tbHits.AddRange(document.TBLookupProvider.Lookup(actSeg, document.TranslationEnv.LanguagePair)),
 											 LookupSettings.Instance.AutoInsertSettings.AutoInsertFragment

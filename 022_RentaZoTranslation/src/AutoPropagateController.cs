@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.CoreStructures;
+using CursorChanger = RentaZo.Common.CursorChanger;
 using RentaZo.Translation.AutoPropagate;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Utils.Gui;
@@ -91,7 +92,7 @@ namespace RentaZo.Translation
         {
             if (Settings.ChangeStatus)
             {
-                if (UserApplicationData.Instance.AutoPropagationChangeRowStatus == TranslationStatus.Confirmed)
+                if (UserApplicationData.Instance.AutoPropagationChangeRowStatus == TranslationStates.ManuallyConfirmed)
                 {
                     document.Accessor.SetTranslationStateConfirmed(index, document.Accessor.UserRoleForConfirmation(index), document.Accessor.UserName, true, false);
                 }
@@ -105,7 +106,7 @@ namespace RentaZo.Translation
             {
                 // Without status change, rows already Confirmed or ConfirmedSignificantChange are
                 // reconfirmed; all others are only flagged as propagated.
-                if (document.Accessor[index].Decoration.TranslationState == TranslationStatus.Confirmed || document.Accessor[index].Decoration.TranslationState == TranslationStatus.ConfirmedSignificantChange)
+                if (document.Accessor[index].Decoration.TranslationState == TranslationStates.ManuallyConfirmed || document.Accessor[index].Decoration.TranslationState == TranslationStatus.ConfirmedSignificantChange)
                     document.Accessor.SetTranslationStateConfirmed(index, document.Accessor.UserRoleForConfirmation(index), document.Accessor.UserName, true, false);
                 else
                     document.Accessor.SetPropagated(index, true);

@@ -32,7 +32,7 @@ namespace RentaZo.Translation
 			{
 				// If nothing in the edit state matches and we are trying to match the edit state
 				// text with a whole word, then give it a try for the whole range with tags (could match joker tags as well)
-				if (filteringOptions.MatchType == FindMatchType.WholeWord && !includesTags)
+				if (filteringOptions.MatchType == FindMatchType.OnlyWholeWords && !includesTags)
 				{
 					includesTags = true;
 					filteringTextMatch = MatchFilterText(seg.FinalTextWithTags(), st);
@@ -58,7 +58,7 @@ namespace RentaZo.Translation
 		{
 			// In whole-text mode the raw option text is compared directly and the split checks are
 			// not used.
-			if (filteringOptions.MatchType == FindMatchType.Whole && !filteringOptions.UseRegex)
+			if (filteringOptions.MatchType == FindMatchType.CompleteMatch && !filteringOptions.UseRegex)
 				return MatchCompleteText(text, st);
 
 			// A null check list means this side has no filter text, so every row passes with
@@ -76,7 +76,7 @@ namespace RentaZo.Translation
 			// and otherwise the ranges of every check are gathered together.
 			foreach (var check in checks)
 			{
-				if (filteringOptions.MatchType == FindMatchType.WholeWord)
+				if (filteringOptions.MatchType == FindMatchType.OnlyWholeWords)
 				{
 					if (!MatchOnlyWholeWords(text, check, out var charRanges))
 						return new FilteringTextMatch(false, null);

@@ -45,7 +45,7 @@ namespace RentaZo.Translation
             // Null and empty both mean that no dictionary is chosen for this language.
             if (dictionaryNames == null || dictionaryNames.Count == 0)
             {
-                return InitResult.NoDictionaryInstalled;
+                return InitResult.HunspellNoDictionary;
             }
 
             foreach (var dictionary in dictionaryNames)
@@ -64,14 +64,14 @@ namespace RentaZo.Translation
 
             if (wordLists.Count == 0)
             {
-                return InitResult.DictionaryFilesNotChecked;
+                return InitResult.HunspellAllDictionariesFailed;
             }
 
             // On a partial load, e.g. 3 checked and 2 found, the result is
             // SomeDictionaryFilesNotChecked, but the 2 loaded lists remain in use.
             if (wordLists.Count != dictionaryNames.Count)
             {
-                return InitResult.SomeDictionaryFilesNotChecked;
+                return InitResult.HunspellSomeDictionariesFailed;
             }
 
             return InitResult.Success;

@@ -10,6 +10,8 @@ using System.Drawing;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using Segment = RentaZo.CoreStructures.Segment;
+using AppDefines = RentaZo.Common.AppDefines;
 
 namespace RentaZo.Translation
 {

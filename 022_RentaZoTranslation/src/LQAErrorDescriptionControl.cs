@@ -11,6 +11,7 @@ using RentaZo.Controls;
 using RentaZo.Languages;
 
 using RentaZo.CoreStructures;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Translation
 {

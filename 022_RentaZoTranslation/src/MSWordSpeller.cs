@@ -17,6 +17,7 @@ namespace RentaZo.Translation
 		private Word.ApplicationClass wordApp;
 		private Word.Dictionary mainDictionary;
 		private string lastWord;
+		private int maxSuggestions = int.MaxValue;
 
 		public bool IsMsWordInitialized => wordApp != null;
 
@@ -43,10 +44,49 @@ namespace RentaZo.Translation
 			return wordApp.CheckSpelling(word, MainDictionary: mainDictionary);
 		}
 
+		/// <summary>
+		/// The offset, in the text last checked in dialog mode, of its first misspelt word; -1 if
+		/// every word was correct.
+		/// </summary>
+		public int SpellingErrorPos { get; private set; } = -1;
+
+		/// <summary>
+		/// Checks a batch of words, one a line (the spelling dialog's batch), and stops at the first
+		/// misspelt one, whose offset SpellingErrorPos gives. True if all are correct.
+		/// </summary>
+		public bool CheckNextWordInDialogMode(string text)
+		{
+			SpellingErrorPos = -1;
+			int pos = 0;
+			while (pos < text.Length)
+			{
+				int end = text.IndexOfAny(new[] { '\r', '\n' }, pos);
+				if (end < 0)
+					end = text.Length;
+				if (end > pos && !CheckNextWord(text.Substring(pos, end - pos)))
+				{
+					SpellingErrorPos = pos;
+					return false;
+				}
+				pos = end + 1;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Checks one word and keeps at most maxSuggestions suggestions for it (GetSuggestions gives
+		/// them). True if the word is correct.
+		/// </summary>
+		public bool CheckNextWordFillSuggestions(string word, int maxSuggestions)
+		{
+			this.maxSuggestions = maxSuggestions;
+			return CheckNextWord(word);
+		}
+
 		/// <summary>The suggestions for the word last checked.</summary>
 		public List<string> GetSuggestions()
 		{
-			return wordApp.GetSpellingSuggestions(lastWord, MainDictionary: mainDictionary).Cast<Word.SpellingSuggestion>().Select(s => s.Name).ToList();
+			return wordApp.GetSpellingSuggestions(lastWord, MainDictionary: mainDictionary).Cast<Word.SpellingSuggestion>().Select(s => s.Name).Take(maxSuggestions).ToList();
 		}
 
 		public void UnInitialize(bool disposing)

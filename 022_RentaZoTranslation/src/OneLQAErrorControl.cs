@@ -3,7 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using RentaZo.Controls;
-using RentaZo.Controls.AppFramework;
 using RentaZo.CoreStructures;
 using RentaZo.MTInterfaces;
 using RentaZo.Utils.Gui;
@@ -12,6 +11,8 @@ using RentaZo.Controls.FancyControls;
 using RentaZo.Common;
 using Bridarix.Utils;
 using Bridarix.Utils.Delegates;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using AppDefines = RentaZo.Common.AppDefines;
 
 namespace RentaZo.Translation
 {
@@ -235,7 +236,7 @@ namespace RentaZo.Translation
 			// stays hidden. Only non-translator roles get the delete button.
 			bool isTranslator = true;
 			if (this.tdoc != null)
-				isTranslator = this.tdoc.Accessor.UserRoleForConfirmation(this.rowIX) == RentaZo.MTInterfaces.UserRole.Translator;
+				isTranslator = this.tdoc.Accessor.UserRoleForConfirmation(this.rowIX) == RentaZo.CoreStructures.DocumentAssignmentRoles.Translator;
 			if (!isTranslator)
 			{
 				left -= btnDelete.Width;

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Translation
 {

@@ -14,6 +14,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Translation
 {

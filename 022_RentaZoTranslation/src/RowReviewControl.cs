@@ -9,6 +9,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Utils.Gui;
 using Bridarix.Utils.Delegates;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Translation
 {

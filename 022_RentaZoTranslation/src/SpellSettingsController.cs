@@ -235,7 +235,7 @@ namespace RentaZo.Translation
             List<HunspellSettingsItem> newSettings = new List<HunspellSettingsItem>();
             foreach (HunspellSettingsItem si in settings)
             {
-                si.Dictionaries = this.removeNotInstalledDictionariesAndWrongLangCodes(si.Dictionaries);
+                si.Dictionaries = this.removeNotInstalledDictionariesAndWrongLangCodes(new HashSet<string>(si.Dictionaries)).ToList();
                 // Entries left with no dictionary or with several are dropped; only
                 // single-dictionary entries survive.
                 if (si.Dictionaries.Count == 1)

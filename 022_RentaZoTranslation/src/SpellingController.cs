@@ -559,7 +559,7 @@ namespace RentaZo.Translation {
 						}
 						activeWordPos++;
 						activeWordRange = IntRange.CreateFromStartLength(words[activeWordPos].Start, words[activeWordPos].Length);
-						activeWord = activeWordRange.Substring(activeSegment.FinalPlainText);
+						activeWord = activeSegment.FinalPlainText.Substring(activeWordRange);
 						if (!shouldIgnoreWord(activeWord)) {
 							if (firstWord) {
 								batchFirstWordPos = activeWordPos;

@@ -12,6 +12,8 @@ using RentaZo.Common.ResFx;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Languages;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using AppDefines = RentaZo.Common.AppDefines;
 
 namespace RentaZo.Translation
 {

@@ -11,10 +11,12 @@ using RentaZo.CommonControls;
 using RentaZo.Controls;
 using RentaZo.Languages;
 using Language = RentaZo.Languages.Language;
+using LanguageControl = RentaZo.Controls.LanguageControl;
 using RentaZo.Translation.SpellingGrammar.Spelling;
 using RentaZo.Utils.Gui.CommonControls;
 
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Translation
 {

@@ -13,6 +13,7 @@ using RentaZo.Utils.Gui.CommonControls;
 
 using Bridarix.Utils;
 using RentaZo.Translation.SpellingGrammar.Spelling;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Translation
 {

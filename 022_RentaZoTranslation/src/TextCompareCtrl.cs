@@ -12,6 +12,8 @@ using RentaZo.CoreStructures;
 using RentaZo.Languages;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Utils.Gui;
+using Segment = RentaZo.CoreStructures.Segment;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Translation {
   [NonLocalized]
@@ -668,10 +670,10 @@ namespace RentaZo.Translation {
         case CompareBoxLayoutSettings.TextDecorationStyles.Italic:
           fntstyle = FontStyle.Italic;
           break;
-        case CompareBoxLayoutSettings.TextDecorationStyles.Strikeout:
+        case CompareBoxLayoutSettings.TextDecorationStyles.Strikethrough:
           fntstyle = FontStyle.Strikeout;
           break;
-        case CompareBoxLayoutSettings.TextDecorationStyles.Underline:
+        case CompareBoxLayoutSettings.TextDecorationStyles.Underlined:
           fntstyle = FontStyle.Underline;
           break;
       }
@@ -704,7 +706,7 @@ namespace RentaZo.Translation {
           fntstyle = FontStyle.Underline;
           break;
         // DoubleUnderline has no FontStyle of its own and is shown as Strikeout.
-        case ExtendedAppearanceOptions.MarkupStyles40.DoubleUnderline:
+        case ExtendedAppearanceOptions.MarkupStyles40.Strikeout:
           fntstyle = FontStyle.Strikeout;
           break;
       }

@@ -485,7 +485,7 @@ namespace RentaZo.Translation
 					if (Document.Accessor.IsTargetEditable(tgrid.Sel1.SelectionStart + i))
 						rows[i] = tgrid.Sel1.SelectionStart + i;
 				}
-				BuphToBeUpdated = Document.AutoPropagate(rows);
+				BuphToBeUpdated = Document.AutoPropagate(rows, false);
 			}
 			catch
 			{

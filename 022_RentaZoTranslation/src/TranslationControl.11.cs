@@ -576,7 +576,7 @@ namespace RentaZo.Translation
             SegmentationLangGroupNames langGroup = SegmentationLanguageGroups.GetLanguageGroup(sourceLangCode);
             // Abbreviation lists cannot be edited for Chinese or Japanese source; a warning is
             // shown and the command still returns true.
-            if (langGroup == SegmentationLangGroupNames.Chinese || langGroup == SegmentationLangGroupNames.Japanese)
+            if (langGroup == SegmentationLangGroupNames.CJK)
             {
                 //Abbreviation editing is currently unsupported for these two languages
                 var msg = RentaZoResourceManager.Instance.GetString("TranslationEnvironment.Segmentation.NoLists");

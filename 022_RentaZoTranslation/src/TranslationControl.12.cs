@@ -148,7 +148,7 @@ namespace RentaZo.Translation
 
                     // For a PM the percentage comes from the full set of counts rather than from
                     // one role's completed count. The numerator reported in that case is 0.
-                    if (role == ProjectRole.PM)
+                    if (role == DocumentAssignmentRoles.ProjectManager)
                     {
                         var documentProgressCounts = GetPmDocumentProgressCounts();
 
@@ -196,26 +196,26 @@ namespace RentaZo.Translation
                 // in the view. The active row is therefore moved out of its stored state bucket
                 // and into Edited, so the bar shows the live state. Locked rows never count as
                 // edited.
-                if (tgrid.ActiveRow.IsPartiallyEditedInView && translationState != TranslationState.Locked) // incrementally update the active document state if the current segment is partially edited
+                if (tgrid.ActiveRow.IsPartiallyEditedInView && !Document.Accessor[tgrid.ActiveRowNum].Decoration.Locked) // incrementally update the active document state if the current segment is partially edited
                 {
                     var removeTranslationStateCount = false;
                     // A row waiting for a manual split is counted as empty whatever its stored
                     // state is. That is why this branch is checked first.
-                    if (Document.Accessor[tgrid.ActiveRowNum].Decoration.AutoSplitJoinState == AutoSplitJoinState.ToSplitManually || translationState == TranslationState.Empty)
+                    if (Document.Accessor[tgrid.ActiveRowNum].Decoration.AutoSplitJoinState == AutoSplitJoinStates.AutoSplitAndEmpty || translationState == TranslationStates.NotStarted)
                         t7--;
-                    else if (translationState == TranslationState.PreTranslated)
+                    else if (translationState == TranslationStates.PreTranslated)
                         t8--;
-                    else if (translationState == TranslationState.Fragment)
+                    else if (translationState == TranslationStates.AssembledFromFragments)
                         t9--;
-                    else if (translationState == TranslationState.Proofread)
+                    else if (translationState == TranslationStates.Proofread)
                         t1--;
-                    else if (translationState == TranslationState.Translated)
+                    else if (translationState == TranslationStates.ManuallyConfirmed)
                         t3--;
-                    else if (translationState == TranslationState.FirstReviewed)
+                    else if (translationState == TranslationStates.Reviewer1Confirmed)
                         t2--;
-                    else if (translationState == TranslationState.Rejected)
+                    else if (translationState == TranslationStates.Rejected)
                         t6--;
-                    else if (translationState == TranslationState.MTTranslated)
+                    else if (translationState == TranslationStates.MachineTranslated)
                         t10--;
                     else
                         removeTranslationStateCount = true; //do not add a new t4 since it means that translation state is locked
@@ -292,7 +292,7 @@ namespace RentaZo.Translation
             }
 
             // Create groups of same roles
-            var rowRolesGroup = rowRoles.Where(r => r.Value != ProjectRole.Undefined).GroupBy(r => r.Value);
+            var rowRolesGroup = rowRoles.Where(r => r.Value != DocumentAssignmentRoles.NotDefined).GroupBy(r => r.Value);
             var countOfDifferentNotUnassignedRoles = rowRolesGroup.Count(); //if it is 1 show the progress for this role for the whole document
                                                                             //if it is bigger it means the same document is divided between some
                                                                             //users into separate slices
@@ -305,8 +305,8 @@ namespace RentaZo.Translation
                 // directly instead of walking every row.
                 var role = rowRolesGroup.First().Key;
                 // PM should be able to see all progress in statistics, so it is needed to map PM role to Translator role
-                if (role == ProjectRole.PM)
-                    role = ProjectRole.Translator;
+                if (role == DocumentAssignmentRoles.ProjectManager)
+                    role = DocumentAssignmentRoles.Translator;
 
                 // Example: if every assigned row belongs to a Reviewer1, the completed count is
                 // the document's Reviewer1 count.
@@ -377,19 +377,19 @@ namespace RentaZo.Translation
         /// </summary>
         private bool IsRowTranslationStateConfirmedByRole(ushort translationState, ushort role)
         {
-            if (role == ProjectRole.PM)
+            if (role == DocumentAssignmentRoles.ProjectManager)
                 return true;
             
-            if (translationState == TranslationState.Proofread)
+            if (translationState == TranslationStates.Proofread)
                 return true;
 
-            if (translationState == TranslationState.FirstReviewed)
+            if (translationState == TranslationStates.Reviewer1Confirmed)
             {
-                if (role == ProjectRole.Reviewer1 || role == ProjectRole.Translator)
+                if (role == DocumentAssignmentRoles.Reviewer1 || role == DocumentAssignmentRoles.Translator)
                     return true;
             }
 
-            if (translationState == TranslationState.Translated && role == ProjectRole.Translator)
+            if (translationState == TranslationStates.ManuallyConfirmed && role == DocumentAssignmentRoles.Translator)
                 return true;
 
             return false;
@@ -410,7 +410,7 @@ namespace RentaZo.Translation
             {
                 // Only live comments that apply to the target or to the whole row are shown.
                 // Source-only and deleted comments are left out.
-                var commentsToBeShown = from c in tgrid.ActiveRow.Data.EditableData.Comments where !c.IsDeleted && (c.AppliesTo == CommentAppliesTo.RowTarget || c.AppliesTo == CommentAppliesTo.RowBoth) select c;
+                var commentsToBeShown = from c in tgrid.ActiveRow.Data.EditableData.Comments where !c.IsDeleted && (c.AppliesTo == CommentAppliesTo.Target || c.AppliesTo == CommentAppliesTo.Row) select c;
                 var commentParts = new List<string>();
                 foreach (Comment c in commentsToBeShown)
                 {

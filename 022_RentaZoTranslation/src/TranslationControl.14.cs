@@ -235,11 +235,11 @@ namespace RentaZo.Translation
           minorFrom = getLastDeliveryOrSimilarVersion();
           break;
         case MinorVersionTrackBases.LastRecieved:
-          tracksBases = DocxDiffExporter.TrackBases.LastReceived;
+          tracksBases = DocxDiffExporter.TrackBases.LastRecieved;
           minorFrom = getLastReceivedOrSimilarVersion();
           break;
         case MinorVersionTrackBases.Custom:
-          tracksBases = DocxDiffExporter.TrackBases.Mixed;
+          tracksBases = DocxDiffExporter.TrackBases.Custom;
           minorFrom = selectedMinorVersion;
           break;
         case MinorVersionTrackBases.LastInsertedMatch:

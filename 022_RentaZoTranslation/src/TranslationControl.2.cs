@@ -559,8 +559,8 @@ namespace RentaZo.Translation
 			transFilterControl.InitializeForDictation(Document.TranslationEnv.LanguagePair);
 			Document.TopicUpdater.UpdateTopics();
 			acomm.SetUserInformationForDocument(
-				username: Document.Accessor.UserName,
-				userIsAdministrator: GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectDiscussionContext.UserCanDeleteAnyComment()
+				currentUserName: Document.Accessor.UserName,
+				userCanDeleteAnyComment: GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectDiscussionContext.UserCanDeleteAnyComment()
 			);
 
 			updateDisplayedRelativePath();

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using RentaZo.Controls;
 using RentaZo.ApplicationFramework;
+using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.EditBox;
 using RentaZo.ApplicationFramework.Docking;

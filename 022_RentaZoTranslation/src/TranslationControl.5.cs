@@ -634,7 +634,7 @@ namespace RentaZo.Translation
 				bool allowedToDelete =
 					tmHit.ProjectInfo.GlobalInfo.IsLocal() ||
 					tmHit.ProjectInfo.GlobalInfo.IsRemote() &&
-						PermissionHelper.IsAuthorized(tmHit.ProjectInfo.Permission, (int)DatabasePermissions.DeleteTerms);
+						PermissionHelper.IsAuthorized(tmHit.ProjectInfo.Permission, (int)TranslationMemoryPCR.Permissions.Update);
 				safeSetEnabledCommandBinding(AppCommands.HitDelete, allowedToDelete);
 
 				// A hit counts as preferred only in the primary project, and only when that
@@ -667,8 +667,8 @@ namespace RentaZo.Translation
 				bool isL = tbHitWithTopics.TBHit.ProjectInfo.GlobalInfo.IsLocal();
 				// Moderated termbases need the ReadSourceOfTerms permission to delete, and
 				// unmoderated ones need DeleteTerms. A local termbase always allows it.
-				bool isAuthM = isL || PermissionHelper.IsAuthorized(tbHitWithTopics.TBHit.ProjectInfo.Permission, (int)DatabasePermissions.ReadSourceOfTerms);
-				bool isAuthA = isL || PermissionHelper.IsAuthorized(tbHitWithTopics.TBHit.ProjectInfo.Permission, (int)DatabasePermissions.DeleteTerms);
+				bool isAuthM = isL || PermissionHelper.IsAuthorized(tbHitWithTopics.TBHit.ProjectInfo.Permission, (int)TermbasePCR.Permissions.Review);
+				bool isAuthA = isL || PermissionHelper.IsAuthorized(tbHitWithTopics.TBHit.ProjectInfo.Permission, (int)TermbasePCR.Permissions.Modify);
 				// For a QTerm termbase, deleting and adding alternatives is always disabled here.
 				if (!tbHitWithTopics.TBHit.ProjectInfo.GlobalInfo.IsQTerm)
 				{

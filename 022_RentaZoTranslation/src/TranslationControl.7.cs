@@ -81,7 +81,7 @@ namespace RentaZo.Translation
             {
                 // TM hits are marked post-translated and keep the inserted-match record, unlike
                 // the MT and fragment paths, which clear it.
-                insertHit(hit.Hit, (ushort)TranslationState.PostTranslated, false,
+                insertHit(hit.Hit, (ushort)TranslationStates.PartiallyEdited, false,
                     RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.BestTMInserted"));
                 return;
             }
@@ -91,12 +91,12 @@ namespace RentaZo.Translation
             if (autoSettings.AutoInsertMT)
             {
                 // Only use MT if the segment is empty or pre-translated.
-                if (segmentState == (ushort)TranslationState.PreTranslated || segmentState == 0)
+                if (segmentState == (ushort)TranslationStates.PreTranslated || segmentState == 0)
                 {
                     MachineTranslatableHit mtHit = transResultControl.GetBestMTHit();
                     if (mtHit != null)
                     {
-                        insertHit(mtHit, (ushort)TranslationState.MachineTranslated, true,
+                        insertHit(mtHit, (ushort)TranslationStates.MachineTranslated, true,
                             RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.BestMTInserted"));
                         return;
                     }
@@ -106,7 +106,7 @@ namespace RentaZo.Translation
             // Third, fragment assembler.
             if (autoSettings.AutoInsertFragment)
             {
-                if (segmentState == (ushort)TranslationState.PreTranslated || segmentState == 0)
+                if (segmentState == (ushort)TranslationStates.PreTranslated || segmentState == 0)
                 {
                     FragmentAssemblerHit fHit = transResultControl.AssembledHit;
                     // Coverage is compared as a fraction, so a limit of 80 means coverage of at
@@ -115,7 +115,7 @@ namespace RentaZo.Translation
                     {
                         // An assembled segment goes in as pre-translated, so a later confirm can
                         // still replace it with a TM hit.
-                        insertHit(fHit.AssembledSegment, (ushort)TranslationState.PreTranslated, true,
+                        insertHit(fHit.AssembledSegment, (ushort)TranslationStates.PreTranslated, true,
                             RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FragAssInserted"));
                         return;
                     }
@@ -124,7 +124,7 @@ namespace RentaZo.Translation
 
             // Copy-source is the last fallback and applies only to untranslated rows, not to
             // pre-translated ones.
-            if (autoSettings.AutoInsertCopySource && segmentState == (ushort)TranslationState.Untranslated)
+            if (autoSettings.AutoInsertCopySource && segmentState == (ushort)TranslationStates.NotStarted)
                 onCopySourceToTarget();
         }
 
@@ -140,9 +140,9 @@ namespace RentaZo.Translation
             // other state makes auto-insert a no-op.
             switch (Document.Accessor[rowIdx].Decoration.TranslationState)
             {
-                case (ushort)TranslationState.Untranslated:
-                case (ushort)TranslationState.PreTranslated:
-                case (ushort)TranslationState.PostTranslated:
+                case (ushort)TranslationStates.NotStarted:
+                case (ushort)TranslationStates.PreTranslated:
+                case (ushort)TranslationStates.PartiallyEdited:
                     break;
                 default:
                     return false;

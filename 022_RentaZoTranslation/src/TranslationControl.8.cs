@@ -706,7 +706,7 @@ namespace RentaZo.Translation
             try
             {
                 Document.Accessor.OpenFullCopy();
-                Document.Accessor.SplitSegment(destRowNum, editBoxPos);
+                Document.Accessor.SplitSegment(destRowNum, editBoxPos, false);
                 Document.SaveDocumentAtSplitJoin(destRowNum, 2, 1);
             }
             finally
@@ -791,7 +791,7 @@ namespace RentaZo.Translation
             try
             {
                 Document.Accessor.OpenFullCopy();
-                Document.Accessor.JoinSegments(firstRow, rowsToJoin);
+                Document.Accessor.JoinSegments(firstRow, rowsToJoin, false);
                 Document.SaveDocumentAtSplitJoin(firstRow, 1, rowsToJoin);
             }
             finally

@@ -30,6 +30,7 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Utils.Gui;
 using RentaZo.Languages;
 using MouseSB;
+using Bridarix.Telemetry.Utils;
 using ExceptionHandler = Bridarix.Utils.Application.ExceptionHandler;
 using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 
@@ -421,7 +422,7 @@ namespace RentaZo.Translation
 				// Splits the edit into the changed part and its suggestion, then maps the diff
 				// range back into change-tracked coordinates so the error is anchored in the
 				// tracked text.
-				SegmentDiffHelper.ExtractSegmentDif(finalOriginalSeg, originalSeg, ref editSegment, ref suggestion, ref diffRange);
+				SegmentDiffHelper.ExtractSegmentDif(finalOriginalSeg, originalSeg, out editSegment, out suggestion, out diffRange);
 				toErrorRange = originalSeg.FinalRange2ChangeTrackedRange(diffRange);
 			}
 			else

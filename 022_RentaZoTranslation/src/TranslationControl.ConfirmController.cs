@@ -53,7 +53,7 @@ namespace RentaZo.Translation {
             // TM.
             entryBatchContainer = new ObjectBatchContainer<TMEntry>( RentaZo.Common.Application.AppConfigData.BatchSize );
 
-            this.ownerForm = ParentForm.CreateParentForm(ownerForm);
+            this.ownerForm = ownerForm;
             this.translationControl = translationControl;
             this.translationDocument = translationControl.Document;
 
@@ -131,7 +131,7 @@ namespace RentaZo.Translation {
             try {
                 // bulk confirmation... begin operation
                 TMGlobalInfo tmGlobalInfo = ProjectTMManager.Instance.GetPrimaryInfo( this.translationControl.Document.TranslationEnv.LanguagePair.Target.LangCode ).GenericGlobalInfo as TMGlobalInfo;
-                ProjectTMManager.Instance.BeginBatchAddEntry( tmGlobalInfo, TMBatchAddReason.SelectiveConfirmation );
+                ProjectTMManager.Instance.BeginBatchAddEntry( tmGlobalInfo, TMBatchAddReason.BatchConfirmSession );
                 // Set only after the batch has begun, so finally ends it only when there is one to
                 // end.
                 openedTMBatchOperation = true;
@@ -159,7 +159,7 @@ namespace RentaZo.Translation {
                             using( SourceEqTargetConfirmForm confirmDialog = new SourceEqTargetConfirmForm() ) {
                                 // The dialog is shown from the background thread, owned by the
                                 // progress form.
-                                GuiContextHelper.ShowDialogFromBackgroundThread( this.progressForm, confirmDialog );
+                                this.progressForm.ShowDialogFromBackgroundThread( confirmDialog );
                                 switch( confirmDialog.Choice ) {
                                     case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Confirm:
                                         confirmEqWarningDontShow = true;

@@ -10,6 +10,7 @@ using RentaZo.Common;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
+using Bridarix.Telemetry.Utils;
 using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
 using RentaZo.Controls.Editing;

@@ -149,7 +149,7 @@ namespace RentaZo.Translation
             return result;
         }
 
-        internal void DoSetStatusStripItems(ToolStripItem[] items)
+        internal void DoSetStatusStripItems(params ToolStripItem[] items)
         {
             if (statusStripItemsSet)
                 return;
@@ -241,7 +241,7 @@ namespace RentaZo.Translation
 
             Segment document = Accessor[index].Source;
             Accessor.SetTarget(index, document);
-            Accessor.SetTranslationStateNotConfirmed(index, TranslationState.InProgress);
+            Accessor.SetTranslationStateNotConfirmed(index, TranslationStates.PartiallyEdited);
             RefreshErrorsForRowFast(index, false);
 
             SaveSyncAndUpdateView();
@@ -259,7 +259,7 @@ namespace RentaZo.Translation
                     {
                         Segment document = this.Accessor[i].Source;
                         this.Accessor.SetTarget(i, document);
-                        this.Accessor.SetTranslationStateNotConfirmed(i, TranslationState.InProgress);
+                        this.Accessor.SetTranslationStateNotConfirmed(i, TranslationStates.PartiallyEdited);
                         this.RefreshErrorsForRowFast(i, false);
                         this.Accessor.ClearSpellingErrors(i);
                     }
@@ -303,7 +303,7 @@ namespace RentaZo.Translation
                         {
                             Segment asChangeTrackedWithNewSegment = accept ? preSaveTargetSegment.GetFinalSegmentMarkup() : preSaveTargetSegment.GetOriginalSegmentMarkup();
                             this.Accessor.SetTarget(i, asChangeTrackedWithNewSegment);
-                            this.Accessor.SetTranslationStateNotConfirmed(i, TranslationState.InProgress);
+                            this.Accessor.SetTranslationStateNotConfirmed(i, TranslationStates.PartiallyEdited);
                             this.RefreshErrorsForRowFast(i, false);
                             var decorationOfViewForSave = accept ? this.Accessor[i].Decoration.GetFinalView(preSaveTargetSegment) : this.Accessor[i].Decoration.GetOriginalView(preSaveTargetSegment);
                             this.Accessor.UpdateDecoration(i, decorationOfViewForSave, false, null);
@@ -338,7 +338,7 @@ namespace RentaZo.Translation
                     {
                         Segment asChangeTrackedWithOriginalMarkup = preSaveTargetSegment.GetOriginalSegmentMarkup();
                         this.Accessor.SetTarget(i, asChangeTrackedWithOriginalMarkup);
-                        this.Accessor.SetTranslationStateNotConfirmed(i, TranslationState.InProgress);
+                        this.Accessor.SetTranslationStateNotConfirmed(i, TranslationStates.PartiallyEdited);
                         this.RefreshErrorsForRowFast(i, false);
                     }
                 }
@@ -373,7 +373,7 @@ namespace RentaZo.Translation
                                 sb.AppendFormattedChar(preSaveTargetSegment.FinalView[j]);
                         }
                         this.Accessor.SetTarget(i, sb.ToSegment());
-                        this.Accessor.SetTranslationStateNotConfirmed(i, TranslationState.InProgress);
+                        this.Accessor.SetTranslationStateNotConfirmed(i, TranslationStates.PartiallyEdited);
                         this.RefreshErrorsForRowFast(i, false);
                     }
             }
@@ -414,9 +414,9 @@ namespace RentaZo.Translation
                     {
                         switch (desiredConfirmRole)
                         {
-                            case UserRole.ReviewerValue: toConfirm = TranslationState.ReviewedValue; break;
-                            case UserRole.ProofreaderValue: toConfirm = TranslationState.ApprovedValue; break;
-                            case UserRole.TranslatorValue: toConfirm = TranslationState.TranslatedValue; break;
+                            case DocumentAssignmentRoles.Reviewer1: toConfirm = TranslationStates.Reviewer1Confirmed; break;
+                            case DocumentAssignmentRoles.Reviewer2: toConfirm = TranslationStates.Proofread; break;
+                            case DocumentAssignmentRoles.Translator: toConfirm = TranslationStates.ManuallyConfirmed; break;
                         }
                     }
                     Accessor.SetTranslationStateConfirmed(index, desiredConfirmRole.Value, Accessor.UserName, false, clearDocumentSyncWarnings, toConfirm);
@@ -630,7 +630,7 @@ namespace RentaZo.Translation
                 Accessor.SaveDocument();
 
                 if (Accessor.IsFilteredSorted)
-                    Accessor.DropFilter();
+                    Accessor.DropFilter(-1);
 
                 if (Accessor.MaintainUndoRedo)
                 {
@@ -744,9 +744,9 @@ namespace RentaZo.Translation
                 for (int i = 0; i < Accessor.RowCount; i++)
                 {
                     if (!Accessor[i].Decoration.Locked
-                        && Accessor[i].Decoration.TranslationState != TranslationState.Confirmed
-                        && Accessor[i].Decoration.TranslationState != TranslationState.ProofRead
-                        && Accessor[i].Decoration.TranslationState != TranslationState.Reviewed)
+                        && Accessor[i].Decoration.TranslationState != TranslationStates.ManuallyConfirmed
+                        && Accessor[i].Decoration.TranslationState != TranslationStates.Proofread
+                        && Accessor[i].Decoration.TranslationState != TranslationStates.Reviewer1Confirmed)
                         return false;
                 }
 
@@ -761,7 +761,7 @@ namespace RentaZo.Translation
                 for (int i = 0; i < Accessor.RowCount; i++)
                 {
                     if (!Accessor[i].Decoration.Locked
-                        && Accessor[i].Decoration.TranslationState != TranslationState.Reviewed)
+                        && Accessor[i].Decoration.TranslationState != TranslationStates.Reviewer1Confirmed)
                         return false;
                 }
 
@@ -908,13 +908,13 @@ namespace RentaZo.Translation
             {
                 switch (comm.AppliesTo)
                 {
-                    case CommentAppliesTo.AppliesToSourceText:
-                    case CommentAppliesTo.ReferenceToSourceText:
+                    case CommentAppliesTo.SourceRange:
+                    case CommentAppliesTo.SourceSegmentRange:
                         sourceComments.Add(comm);
                         break;
 
-                    case CommentAppliesTo.AppliesToTargetText:
-                    case CommentAppliesTo.ReferenceToTargetText:
+                    case CommentAppliesTo.TargetRange:
+                    case CommentAppliesTo.TargetSegmentRange:
                         targetComments.Add(comm);
                         break;
 
@@ -932,10 +932,10 @@ namespace RentaZo.Translation
 
         private SourceOrTargetSide getCommentSide(CommentAppliesTo appliesTo)
         {
-            if (appliesTo == CommentAppliesTo.AppliesToSourceText || appliesTo == CommentAppliesTo.ReferenceToSourceText)
+            if (appliesTo == CommentAppliesTo.SourceRange || appliesTo == CommentAppliesTo.SourceSegmentRange)
                 return SourceOrTargetSide.Source;
 
-            if (appliesTo == CommentAppliesTo.AppliesToTargetText || appliesTo == CommentAppliesTo.ReferenceToTargetText)
+            if (appliesTo == CommentAppliesTo.TargetRange || appliesTo == CommentAppliesTo.TargetSegmentRange)
                 return SourceOrTargetSide.Target;
 
             return SourceOrTargetSide.Context;
@@ -1084,7 +1084,7 @@ namespace RentaZo.Translation
                 // The row is marked in progress because its target or source no longer matches
                 // what was confirmed.
                 EditableRowData row = new EditableRowData(Accessor[p.Row]);
-                row.TranslationState = TranslationState.InProgress;
+                row.TranslationState = TranslationStates.PartiallyEdited;
                 int replacedlen = p.Length;
                 if (p.Side == 1)
                 {
@@ -1096,12 +1096,12 @@ namespace RentaZo.Translation
                     row.Target = replaceResult.Segment;
                     regenerateSegmentRanges(row.Target, row.TargetRanges, p.CharPos, replacedlen, replaceResult.Length);
                 }
-                Accessor.SetTargetAndInfoFromView(p.Row, row, RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Replace"), autoSave: true);
+                Accessor.SetTargetAndInfoFromView(p.Row, row, RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Replace"));
 
                 // EditedSource is set only when the replacement was on the source side, so the
                 // source is written only in that case.
                 if (row.EditedSource != null)
-                    Accessor.SetSourceFromView(p.Row, row.EditedSource, row.SourceRanges, autoSave: true);
+                    Accessor.SetSourceFromView(p.Row, row.EditedSource, row.SourceRanges);
 
                  RefreshErrorsForRowFast(p.Row, false);
                  // Replace-all passes false here and saves once at the end instead of on every
@@ -1453,7 +1453,7 @@ namespace RentaZo.Translation
             if (Accessor.IsFilteredSorted)
             {
                 DocumentControl.ResetFilterAndSorting();
-                Accessor.DropFilter();
+                Accessor.DropFilter(-1);
             }
 
             Accessor.OpenFullCopy();
@@ -1501,7 +1501,7 @@ namespace RentaZo.Translation
             if (Accessor.IsFilteredSorted)
             {
                 Bridarix.Utils.InvokeHelper.SyncInvoke(this.DocumentControl, new Action(DocumentControl.ResetFilterAndSorting));
-                Accessor.DropFilter();
+                Accessor.DropFilter(-1);
             }
 
             Accessor.OpenFullCopy();
@@ -1813,7 +1813,7 @@ namespace RentaZo.Translation
                             Accessor.AddLQAError(idx, newError, pos, helperLen);
                         }
                         // Rows that get an error are set back to proofing needed.
-                        Accessor.SetTranslationStateNotConfirmed(idx, TranslationState.ProofingNeeded);
+                        Accessor.SetTranslationStateNotConfirmed(idx, TranslationStates.Rejected);
                     }
                 }
             }
@@ -1871,7 +1871,7 @@ namespace RentaZo.Translation
                 }
             }
 
-            Accessor.SetTranslationStateNotConfirmed(rowIdx, TranslationState.InProgress);
+            Accessor.SetTranslationStateNotConfirmed(rowIdx, TranslationStates.PartiallyEdited);
             SaveSyncAndUpdateView();
 
             if (Accessor[rowIdx].Decoration.LQAErrors.Count > 0)
@@ -1982,7 +1982,7 @@ namespace RentaZo.Translation
                 }
             }
 
-            Accessor.SetTranslationStateNotConfirmed(rowIdx, TranslationState.InProgress);
+            Accessor.SetTranslationStateNotConfirmed(rowIdx, TranslationStates.PartiallyEdited);
             SaveSyncAndUpdateView();
 
             return replaceTargetOk;
@@ -2064,13 +2064,13 @@ namespace RentaZo.Translation
             {
                 foreach (Guid guid in DocumentInfo.ViewInfo.MemberDocuments)
                 {
-                    if (Accessor.ProjectContext.UserRoleForDocument(guid, false) == UserRole.RoleWithNoRights)
+                    if (Accessor.ProjectContext.UserRoleForDocument(guid, false) == DocumentAssignmentRoles.NotDefined)
                         return true;
                 }
             }
             else
             {
-                if (Accessor.ProjectContext.UserRoleForDocument(DocumentInfo.DocumentGuid, false) == UserRole.RoleWithNoRights)
+                if (Accessor.ProjectContext.UserRoleForDocument(DocumentInfo.DocumentGuid, false) == DocumentAssignmentRoles.NotDefined)
                     return true;
             }
             return false;
@@ -2208,7 +2208,7 @@ namespace RentaZo.Translation
 
             bool confirmed = row.Decoration.TranslationState switch
             {
-                TranslationState.Confirmed or TranslationState.Reviewed or TranslationState.ProofRead => true,
+                TranslationStates.ManuallyConfirmed or TranslationStates.Reviewer1Confirmed or TranslationStates.Proofread => true,
                 _ => false,
             };
 

@@ -435,7 +435,7 @@ namespace RentaZo.Translation
 			newRow.AppearanceOptions = TranslationGridAppearance.Instance;
 			newRow.ShowHilites = showHilites;
 			newRow.TabPressed += new RentaZo.Controls.EditBox.TabPressedHandler(row_TabPressed);
-			newRow.NotifyToggleLocked += new TranslationStatusCtrl.NotifyToggleLockedDelegate(row_NotifyToggleLocked);
+			newRow.NotifyToggleLocked += row_NotifyToggleLocked;
 			newRow.GetActiveColumn += new TranslationRowControl.GetActiveColumnEventHandler(row_GetActiveColumn);
 			newRow.InsertionShortcut += new TranslationRowControl.InsertionShortcutPressedHandler(row_InsertionShortcut);
 			newRow.GridNavigationKey += new TranslationRowControl.GridNavigationKeyHandler(row_GridNavigationKey);
@@ -487,7 +487,7 @@ namespace RentaZo.Translation
 		/// </summary>
 		protected override void DisposeRow(TranslationRowControl row)
 		{
-			row.NotifyToggleLocked -= new TranslationStatusCtrl.NotifyToggleLockedDelegate(row_NotifyToggleLocked);
+			row.NotifyToggleLocked -= row_NotifyToggleLocked;
 			row.TabPressed -= new RentaZo.Controls.EditBox.TabPressedHandler(row_TabPressed);
 			row.GetActiveColumn -= new TranslationRowControl.GetActiveColumnEventHandler(row_GetActiveColumn);
 			row.InsertionShortcut -= new TranslationRowControl.InsertionShortcutPressedHandler(row_InsertionShortcut);
@@ -569,7 +569,7 @@ namespace RentaZo.Translation
 			if (ActiveRowBehavior == ActiveRowBehaviors.Centered)
 			{
 				// Keep the selected row where it is.
-				AnchorMode = AutoRowsHelper< TranslationGridData, TranslationRowControl >.AnchorModes.AnchorOnActiveRow;
+				AnchorMode = AnchorModes.MiddleV;
 			}
 
 			base.OnDragDrop(sender, drgevent, sink);
@@ -725,7 +725,7 @@ namespace RentaZo.Translation
 							if (side != SourceOrTargetSide.None)
 							{
 								// Move cursor to the position of the new active column so we won't see it jump after the rows got relocated
-								Win32Caret.GetCaretPos(ref screenToClient);
+								Win32Caret.GetCaretPos(out screenToClient);
 								screenToClient = ((Control) row.ActiveEB).PointToScreen(screenToClient);
 								Cursor.Position = screenToClient;
 
@@ -785,7 +785,7 @@ namespace RentaZo.Translation
 		{
 			if (ActiveRowBehavior == ActiveRowBehaviors.Centered)
 			{
-				AnchorMode = AutoRowsHelper< TranslationGridData, TranslationRowControl >.AnchorModes.AnchorOnActiveRow;
+				AnchorMode = AnchorModes.MiddleV;
 				AnchorIX = ActiveRowNum;
 				_RecalcLayout();
 			}
@@ -803,7 +803,7 @@ namespace RentaZo.Translation
 					switch (activeRowBehavior)
 					{
 						case ActiveRowBehaviors.Stretching:
-							this.AnchorMode = AutoRowsHelper< TranslationGridData, TranslationRowControl >.AnchorModes.AnchorOnFirst;
+							this.AnchorMode = AnchorModes.Top;
 							this.AnchorIX = FirstVisibleRow;
 							// If the first visible row is partly scrolled above the top edge, the
 							// anchor moves to the next row so that layout starts from a fully
@@ -812,11 +812,11 @@ namespace RentaZo.Translation
 								this.AnchorIX++;
 							break;
 						case ActiveRowBehaviors.Centered:
-							this.AnchorMode =AutoRowsHelper< TranslationGridData, TranslationRowControl >.AnchorModes.AnchorOnActiveRow;
+							this.AnchorMode =AnchorModes.MiddleV;
 							this.AnchorIX = ActiveRowNum;
 							break;
 						case ActiveRowBehaviors.Pinned:
-							this.AnchorMode = AutoRowsHelper< TranslationGridData, TranslationRowControl >.AnchorModes.AnchorOnDrawingPosOfActiveRow;
+							this.AnchorMode = AnchorModes.MiddleH;
 							this.AnchorIX = ActiveRowNum;
 							break;
 					}
@@ -836,6 +836,28 @@ namespace RentaZo.Translation
 			// futureActiveRowOffset. With an offset of 0 and row 12 active, row 12 is horizontal
 			// and every other row is not.
 			_items[ix].Horizontal = ActiveRowBehavior == ActiveRowBehaviors.Pinned && ix == ActiveRowNum + futureActiveRowOffset;
+		}
+
+		/// <summary>The next row becomes the active one; on the last row nothing moves.</summary>
+		public bool NextSegment()
+		{
+			if (ActiveRowNum >= 0 && ActiveRowNum < RowCount - 1)
+			{
+				ActivateRow(ActiveRowNum + 1);
+				Sel1.ClearSelection();
+			}
+			return true;
+		}
+
+		/// <summary>The previous row becomes the active one; on the first row nothing moves.</summary>
+		public bool PrevSegment()
+		{
+			if (ActiveRowNum > 0)
+			{
+				ActivateRow(ActiveRowNum - 1);
+				Sel1.ClearSelection();
+			}
+			return true;
 		}
 
 		//for reloading the source segment after an edit (conversion)

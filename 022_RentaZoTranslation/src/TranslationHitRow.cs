@@ -681,7 +681,7 @@ namespace RentaZo.Translation
 		{
 			// Light mode uses dark label text; the other schemes use white for the index and a
 			// pale gray for the rate.
-			if (UIColorSchemeManager.UIColorScheme == UserSettings.UIColorScheme.LIGHT_MODE)
+			if (UIColorSchemeManager.UIColorScheme == RentaZo.Controls.Application.UserSettings.UIColorScheme.Default)
 			{
 				lblIndex.ForeColor = Color.FromArgb(35, 35, 35);
 				lblMatchRate.ForeColor = Color.FromArgb(35, 35, 35);
@@ -950,16 +950,16 @@ namespace RentaZo.Translation
 				CorpusHit corpusHit = Data as CorpusHit;
 				switch (corpusHit.CorpusRow.HitSource)
 				{
-					case CorpusHitSources.AutomaticallyAligned:
+					case CorpusHitSources.AlignmentAuto:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_align_auto"];
 						break;
-					case CorpusHitSources.Manual:
+					case CorpusHitSources.AlignmentManual:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_align_manual"];
 						break;
-					case CorpusHitSources.CrossAligned:
+					case CorpusHitSources.AlignmentCross:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_align_cross"];
 						break;
-					case CorpusHitSources.TargetLanguageCorpusFileImported:
+					case CorpusHitSources.MonoLing:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_monoling"];
 						break;
 					default:
@@ -974,16 +974,16 @@ namespace RentaZo.Translation
 				// patched from.
 				switch (patchedCorpusHit.OriginalCorpusHit.CorpusRow.HitSource)
 				{
-					case CorpusHitSources.AutomaticallyAligned:
+					case CorpusHitSources.AlignmentAuto:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_align_auto"];
 						break;
-					case CorpusHitSources.Manual:
+					case CorpusHitSources.AlignmentManual:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_align_manual"];
 						break;
-					case CorpusHitSources.CrossAligned:
+					case CorpusHitSources.AlignmentCross:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_align_cross"];
 						break;
-					case CorpusHitSources.TargetLanguageCorpusFileImported:
+					case CorpusHitSources.MonoLing:
 						pbHitType.Image = (Image)ilHitTypes.Images["corpus_monoling"];
 						break;
 					default:

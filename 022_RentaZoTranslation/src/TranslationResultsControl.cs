@@ -21,7 +21,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.Discussion;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.Lookup;
 using RentaZo.Controls.Remoting;
 using RentaZo.Controls.WPF.Discussion;
 using RentaZo.CoreStructures;
@@ -40,6 +39,9 @@ using RentaZo.Translation.Termbase.Services;
 using RentaZo.TranslationEnvironment.AutoInsert;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Translation
 {
@@ -464,7 +466,7 @@ namespace RentaZo.Translation
 
             this.MouseMove += new MouseEventHandler(onMouseMove);
 
-            this.tbEntryHtmlFormatter = new TBEntryHtmlFormatter(new TBEntryStrings(), false, "../ShowImage.ashx?id={0}", true);
+            this.tbEntryHtmlFormatter = new TBEntryHtmlFormatter(new TbEntryHtmlStringProvider(), false, "../ShowImage.ashx?id={0}", true);
             // Assigning empty DocumentText creates a Document, so the click handler can be
             // attached and the empty frame written before any hit is shown.
             this.wbHitDetails.DocumentText = "";
@@ -1676,6 +1678,12 @@ namespace RentaZo.Translation
             }
             public readonly LSCHit MyHit;
             public bool Kept = true;
+        }
+
+        public class BestHitInfo
+        {
+            public IFuzzyHit BestHit;
+            public bool IsMultiple;
         }
 
         /// <summary>

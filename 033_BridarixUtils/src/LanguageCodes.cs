@@ -332,6 +332,12 @@ namespace Bridarix.Utils {
 			return null;
 		}
 
+		// The names the XLIFF import/export policies (016, 120, 177) and 177's HunspellSettings call these mappings by:
+		// the program's own (ISO) codes to and from the locale (non-ISO) codes, and a Hunspell name to the program's code.
+		public static string GetNonIsoLanguageCodeFromIso(string isoCode) => GetLocaleCodeFromIsoCode3Letter(isoCode);
+		public static string GetIsoLanguageCodeFromNonIso(string nonIsoCode) => GetIsoCode3LetterFromLocale(nonIsoCode);
+		public static string GetIsoFromHunspell(string hunspellName) => GetIsoCode3LetterFromHunspell(hunspellName);
+
         /// <summary>
         /// Returns a new list each time, so callers cannot reorder or replace the loaded table.
         /// </summary>

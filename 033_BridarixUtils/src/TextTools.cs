@@ -31,6 +31,11 @@ namespace Bridarix.Utils
 			.Concat(Enumerable.Range(1, 9).SelectMany(i => new[] { "COM" + i, "LPT" + i })).ToArray();
 
 		/// <summary>
+		/// The reserved device names (120's ConfirmPackageViewModel checks package names against them).
+		/// </summary>
+		public static System.Collections.Generic.IEnumerable<string> ReserverFolderOrFileNames => reservedNames;
+
+		/// <summary>
 		/// Whether the name can't be a file or folder name: it holds an excluded character or is a
 		/// reserved device name.
 		/// </summary>
@@ -43,6 +48,18 @@ namespace Bridarix.Utils
 		public static int CountOccurencesOfChar(string text, char c)
 		{
 			return text == null ? 0 : text.Count(x => x == c);
+		}
+
+		/// <summary>
+		/// The stretch an edit changed: the lengths of the common start and of the common end (not overlapping it)
+		/// of the text before and after.
+		/// </summary>
+		public static void ChangedStretch(string before, string after, out int prefix, out int suffix)
+		{
+			prefix = suffix = 0;
+			while (prefix < before.Length && prefix < after.Length && before[prefix] == after[prefix]) prefix++;
+			while (suffix < before.Length - prefix && suffix < after.Length - prefix
+				&& before[before.Length - 1 - suffix] == after[after.Length - 1 - suffix]) suffix++;
 		}
 	}
 }

@@ -432,6 +432,18 @@ namespace RentaZo.CoreStructures
         // state), NOT_TRANSLATED is NotStarted.
         public const int S10N_SETMARKED = AutoSplitJoin;
         public const int NOT_TRANSLATED = NotStarted;
+        // 214's StatisticsJob: the states under their *SegmentTranslationState names. Pretranslated, Read and Confirmed are
+        // also its role markers (1000/2000/3000, as UserConfirmInfo.Role counts them). ConfirmedByTranslator is the
+        // translator's confirmation (3000, as 031/049's import modes set it); a reviewer-1 confirmation (3200) has no
+        // name there.
+        public const int EmptySegmentTranslationState = NotStarted;
+        public const int PretranslatedSegmentTranslationState = PreTranslated;
+        public const int ReadSegmentTranslationState = PartiallyEdited;
+        public const int ConfirmedSegmentTranslationState = ManuallyConfirmed;
+        public const int ConfirmedByTranslatorSegmentTranslationState = ManuallyConfirmed;
+        public const int FragmentAssembledSegmentTranslationState = AssembledFromFragments;
+        public const int RejectedSegmentTranslationState = Rejected;
+        public const int ProofreadSegmentTranslationState = Proofread;
 
         internal static readonly IReadOnlyCollection<ushort> KnownStateValues;
 

@@ -222,7 +222,12 @@ namespace RentaZo.CoreStructures
 		Hunspell = 8,
 		GrammarCheck = 9,
 		// 022's DocumentAccessor (bilingual-update warning filter)
-		DocSync_BilingSuggestion = BilingUpdateWarningProviderID
+		DocSync_BilingSuggestion = BilingUpdateWarningProviderID,
+		// 022's FilterPredicate: the markers of the rows a text filter matches
+		Filtering = 10,
+		// 120's FindReplaceController and ReviewDocumentConflictsChangesController: the providers above under their names
+		FindAndReplace = FindReplaceWarningsSegmentInfoProviderID,
+		DocSyncMarkChecker = DocumentSyncWarningProviderID
 	}
 
 	public enum FindMatchType

@@ -12,5 +12,7 @@ namespace RentaZo.CoreStructures
         Long = 3,
         // The name 062's segment converter uses for the short, simple form.
         ShowAsSimple = Short,
+        // 022's InlineTagEqualityComparer: the placeholder form, used there only to learn whether a tag is special.
+        PlaceholderText = Short,
     }
 }

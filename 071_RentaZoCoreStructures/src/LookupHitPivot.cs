@@ -121,6 +121,12 @@ namespace RentaZo.CoreStructures
 			return this;
 		}
 
+		/// <summary>True when the hit's source range overlaps the given range of the lookup segment.</summary>
+		public bool IsInRange(CharIndex start, int length)
+		{
+			return RangeInSource.Intersect(CharRange.CreateFromStartLength(start, length));
+		}
+
         #region IPositionTransformableHit
         CharIndex IPositionTransformableHit.StartPosInSegment
         {

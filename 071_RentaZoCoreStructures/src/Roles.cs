@@ -28,6 +28,12 @@ namespace RentaZo.CoreStructures
         Difference = 8,
         // 136's TMQuerySettingsDialog (check boxes chkRoleNone, chkRoleR1).
         NonSpecific = None,
-        Proofreader = Reviewer1
+        Proofreader = Reviewer1,
+        // 169's TMEQueryWindowItem (a new entry's role is set later), 120's RentaZoApp (a project's confirm status 3000/3200/5000 -> Translator/Editor/Reviewer) and 136's
+        // TMQuerySettingsDialog (its reviewer-2 check box is Reviewer).
+        Nothing = None,
+        Undefined = None,
+        Editor = Reviewer1,
+        Reviewer = Reviewer2
     }
 }

@@ -8,5 +8,9 @@ namespace RentaZo.CoreStructures
         public const byte TranslationInProgress = 0;
         public const byte TranslationFinished = 1;
         public const byte ProofreadingFinished = 2;
+        // Named by 022's AutoPropagateController beside TranslationStates.ManuallyConfirmed: a confirmed row state of a
+        // newer model (confirmed after a significant change). No row of this model takes it: the value lies between
+        // ManuallyConfirmed and Reviewer1Confirmed and is not in TranslationStates, so GetFilteredState never yields it.
+        public const ushort ConfirmedSignificantChange = 3100;
     }
 }

@@ -8,5 +8,7 @@ namespace RentaZo.CoreStructures
     /// </summary>
     [Serializable] public enum UnambiguityCheckResult : byte { Unambiguous, Ambiguous, Undefined,
         // The names the NGTM engine gives to the same results.
-        Passed = Unambiguous, NotPassed = Ambiguous, Skipped = Undefined };
+        Passed = Unambiguous, NotPassed = Ambiguous, Skipped = Undefined,
+        // 022's SegmentCompareControl: the dummy TM hit it builds for an assembled (united) hit.
+        SegmentInTMHit = 3 };
 }

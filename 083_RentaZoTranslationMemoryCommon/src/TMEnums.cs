@@ -16,7 +16,9 @@ namespace RentaZo.TranslationMemory.Common
         [XmlEnum(Name = "1")]
         source = 1,
         [XmlEnum(Name = "2")]
-        target = 2
+        target = 2,
+        // Names the NGTM direct edit handler and query window item (169) use; left out of the XML form.
+        [XmlIgnore] Source = source, [XmlIgnore] Target = target, [XmlIgnore] SOURCE = source, [XmlIgnore] TARGET = target
     }
 
     public enum TMPropertyTypes
@@ -58,6 +60,8 @@ namespace RentaZo.TranslationMemory.Common
         Invalid = -2,
         // Names the TM GUI (136) uses; new values, since the type is written by name.
         TMEngine = 2, LocalOldTMEngine = 3, LocalNGTMEngine = 4,
+        // Name the NGTM direct edit handler (169) uses for the NGTM engine.
+        NGTM1 = NGTMEngine,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]

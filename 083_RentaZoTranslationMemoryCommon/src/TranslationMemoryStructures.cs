@@ -776,10 +776,16 @@ namespace RentaZo.TranslationMemory.Common
 		{
 			New, Delete, Modify, Replace, TagRemove, MetaChange, SetFlags,
 			// Names the old engine's direct edit handler (136) uses (saved by number).
-			Update = Modify, UpdateAttrs = MetaChange, SetFlag = SetFlags
+			Update = Modify, UpdateAttrs = MetaChange, SetFlag = SetFlags,
+			// Names the remote and NGTM direct edit handlers (136, 169) and the NGTM query window item (169) use.
+			OpAdd = New, OpUpdate = Modify, Save = New,
+			DELETE = Delete, MODIFYENTRY = Modify, REPLACE = Replace, REMOVETAG = TagRemove, MODIFYMETA = MetaChange
 		};
 
-		public enum ScopeTypes { inclusive, exclusive, bitset, Reg /* the scope the old engine's direct edit handler (136) checks */ };
+		public enum ScopeTypes { inclusive, exclusive, bitset, Reg /* the scope the old engine's direct edit handler (136) checks */,
+			// Names the NGTM direct edit handler and query window item (169) use: the positions listed, all but them;
+			// All (the whole scope, no positions) is a value of its own.
+			Single = inclusive, Multiple = exclusive, INPOSITION = inclusive, NOTINPOSITION = exclusive, All = 4 };
 
 		public TMOperation(OpTypes opType, int[] ixs, int count)
 		{
@@ -867,7 +873,28 @@ namespace RentaZo.TranslationMemory.Common
 
 		public bool? SetFlags { get; private set; }	// null = don't set anything
 
-		public enum TagTypesToRemove { All, Inline, RentaZo, Individual };
+		public enum TagTypesToRemove { All, Inline, RentaZo, Individual,
+			// Names the NGTM query window item (169) uses.
+			ALL = All, INLINE = Inline, STRUCTURAL = RentaZo, SPECIFICINLINE = Individual };
+
+		/// <summary>
+		/// True when the operation carries what its type acts on (the remote direct edit handler (136) checks it before sending).
+		/// </summary>
+		public bool IsDefined
+		{
+			get
+			{
+				switch (opType)
+				{
+					case OpTypes.New: case OpTypes.Modify: return Entry != null;
+					case OpTypes.Replace: return WhatToReplace != null && SearchSettings.HasValue;
+					case OpTypes.TagRemove: return TagToRemove != null;
+					case OpTypes.MetaChange: return MetaData != null;
+					case OpTypes.SetFlags: return SetFlags.HasValue;
+					default: return PosIXs != null || PosIXSet != null;
+				}
+			}
+		}
 
 		private void setScope(int[] ixs, int count)
 		{

@@ -48,7 +48,11 @@ namespace RentaZo.Common
 		AsCurrentlyTranslated = CopyFromSourceVersion,
 		// 062's XTranslateRequest (a reviewer-1 confirmation travels as Signed plus a flag)
 		Signed = Confirmed,
-		SignedConfirmedReviewer1 = Reviewer1Confirmed
+		SignedConfirmedReviewer1 = Reviewer1Confirmed,
+		// 214's PreTranslateOptions/PreTranslateJobBase: the default (pre-translated rows keep their state; no confirmation
+		// step names it) and AsIs (rows stay unconfirmed pre-translated even where the options confirm). Values of their own.
+		Preedited = 6,
+		AsIs = 7
 	}
 
 	public enum StateToConfirmAndLock
@@ -56,7 +60,11 @@ namespace RentaZo.Common
 		None,
 		ExactMatch,
 		ExactMatchWithContext,
-		ExactMatchWithIceSpiceContext
+		ExactMatchWithIceSpiceContext,
+		// 214's PreTranslateJobBase ("Full confirms matches at 100 or above, InContext only above 100") and 120's PreTranslateForm.
+		Full = ExactMatch,
+		InContext = ExactMatchWithContext,
+		ExactMatchContext = ExactMatchWithContext
 	}
 
 	public enum PreTranslateAcceptance
@@ -89,7 +97,9 @@ namespace RentaZo.Common
 	{
 		ProofreadOnly,
 		ProofreadOrConfirmed,
-		AllTarget
+		AllTarget,
+		// 214's XTransalteControllerBase: confirmed or proofread rows.
+		ConfirmedOrAbove = ProofreadOrConfirmed
 	}
 
 	public enum AIQEProviders
@@ -124,7 +134,17 @@ namespace RentaZo.Common
 		Repetition,
 		NonRepetition,
 		Locked,
-		NotLocked
+		NotLocked,
+		// The presets the newer filter forms and 120's telemetry name (RowFilterOptions.SetCommonType/GetCommonType).
+		FilterResults,
+		Type_AllWorkflowSegments,
+		OnlyInvolved,
+		AllRows = NoFilter,
+		Confirmed = ConfirmedProofread,
+		NotConfirmed = NotConfirmedProofread,
+		Pretranslated = PreTranslated,
+		Unlocked = NotLocked,
+		HideRepetitions = NonRepetition
 	}
 
 	public enum LanguageCompareResult
@@ -156,7 +176,13 @@ namespace RentaZo.Common
 		Monolingual = Language,
 		Bilingual = LanguagePair,
 		// 222's QA settings: one resource holds the settings of every language, so the resource itself has none.
-		MultiLingual = None
+		MultiLingual = None,
+		// 177's IgnoreListResourceHandler: one ignore list a language (its infos are ResourceInfoWithLang).
+		Multi = Language,
+		// 214's ExportPathResourceHandler: its infos (ExportPathResourceInfo) carry no language.
+		Target = None,
+		// 016's CorpusSettingsResourceHandler: one resource holds the settings of every language.
+		AllLanguages = None
 	}
 
 	public enum SourceOrTarget
@@ -857,7 +883,14 @@ namespace RentaZo.Common.Interfaces
 		WordNoDictionary,
 		HunspellNoDictionary,
 		HunspellSomeDictionariesFailed,
-		HunspellAllDictionariesFailed
+		HunspellAllDictionariesFailed,
+		// The names 022's SpellingForm tests the spellers' results against.
+		InitSuccessful = Success,
+		WordEngineNotFound = WordApiError,
+		NoDictionary = WordNoDictionary,
+		HunspellNoDictionariesLoaded = HunspellNoDictionary,
+		HunspellSomeDictionariesNotLoaded = HunspellSomeDictionariesFailed,
+		HunspellEngineNotFound = HunspellAllDictionariesFailed
 	}
 
 	public interface ISpeller

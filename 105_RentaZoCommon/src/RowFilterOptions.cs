@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Bridarix.Utils;
 
 namespace RentaZo.Common
@@ -70,5 +71,44 @@ namespace RentaZo.Common
         public bool InlineTagsSourceListValid { get; set; }
         public List<string> InlineTagsTarget { get; set; }
         public bool inlineTagsTargetListValid { get; set; }
+
+        /// <summary>
+        /// Clears every criterion, then sets those of the preset: confirmed rows (at any level), rows not confirmed yet,
+        /// pre-translated rows, locked or unlocked rows, rows that are no repetitions, or every workflow state;
+        /// AllRows and FilterResults (a custom filter the caller fills) set nothing.
+        /// </summary>
+        public void SetCommonType(CommonRowFilters type)
+        {
+            foreach (var property in typeof(RowFilterOptions).GetProperties())
+                if (property.PropertyType == typeof(bool))
+                    property.SetValue(this, false);
+            LockedMatching = LockedMatchingOptions.All;
+            bool notConfirmed = type == CommonRowFilters.NotConfirmed || type == CommonRowFilters.Type_AllWorkflowSegments;
+            bool confirmed = type == CommonRowFilters.Confirmed || type == CommonRowFilters.Type_AllWorkflowSegments;
+            StatusNotStarted = StatusEdited = StatusAssembled = StatusMachineTranslated = StatusRejected = StatusXTranslated = notConfirmed;
+            StatusPreBelow100 = StatusPreUnambiguous = StatusMultiple100_101Matches = StatusTCMatch = notConfirmed || type == CommonRowFilters.Pretranslated;
+            StatusConfirmed = StatusReviewer1Confirmed = StatusProofread = confirmed;
+            RepetitionNo = type == CommonRowFilters.HideRepetitions;
+            if (type == CommonRowFilters.Locked)
+                LockedMatching = LockedMatchingOptions.Locked;
+            else if (type == CommonRowFilters.Unlocked)
+                LockedMatching = LockedMatchingOptions.NotLocked;
+        }
+
+        /// <summary>The preset whose criteria these are (AllRows when none is set); FilterResults for any other set.</summary>
+        public CommonRowFilters GetCommonType()
+        {
+            var boolProperties = typeof(RowFilterOptions).GetProperties().Where(p => p.PropertyType == typeof(bool)).ToList();
+            foreach (CommonRowFilters type in new[] { CommonRowFilters.AllRows, CommonRowFilters.Confirmed, CommonRowFilters.NotConfirmed,
+                CommonRowFilters.Pretranslated, CommonRowFilters.Locked, CommonRowFilters.Unlocked, CommonRowFilters.HideRepetitions,
+                CommonRowFilters.Type_AllWorkflowSegments })
+            {
+                var preset = new RowFilterOptions();
+                preset.SetCommonType(type);
+                if (preset.LockedMatching == LockedMatching && boolProperties.All(p => (bool)p.GetValue(preset) == (bool)p.GetValue(this)))
+                    return type;
+            }
+            return CommonRowFilters.FilterResults;
+        }
     }
 }

@@ -1,4 +1,3 @@
-using RentaZo.RentaZoServices;
 
 namespace RentaZo.Common {
 	public static class SourceOrTargetConverter {

@@ -14,6 +14,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Utils.Gui;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {

@@ -11,6 +11,7 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using System.Drawing;
 using System.Windows.Media;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {

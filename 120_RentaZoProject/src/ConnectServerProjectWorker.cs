@@ -22,6 +22,7 @@ using RentaZo.Networking.Common.Security;
 using RentaZo.Licensing.Common;
 using RentaZo.TranslationEnvironment;
 using System.Linq;
+using RemotingObjectFactory = RentaZo.Controls.RemotingObjectFactory;
 
 namespace RentaZo.Project
 {

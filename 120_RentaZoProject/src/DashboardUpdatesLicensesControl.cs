@@ -21,6 +21,8 @@ using RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Common.LanguageTerminal.Client;
 using RentaZo.Application;
+using LinkLabelEx = RentaZo.Utils.Gui.CommonControls.LinkLabelEx;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Project
 {

@@ -9,6 +9,7 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.Dialogs.Versioning;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Project
 {

@@ -9,8 +9,6 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Grids;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Compatibility;
-using RentaZo.CoreStructures.Compatibility.Delegates;
 using RentaZo.Project.LogicAndData;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.Termbase.GUI;

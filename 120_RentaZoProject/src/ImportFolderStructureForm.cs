@@ -10,6 +10,7 @@ using RentaZo.Controls;
 using RentaZo.Common;
 using System.Reflection;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

@@ -18,6 +18,7 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Utils.Gui;
 using Microsoft.Extensions.DependencyInjection;
 using RentaZo.Common.Remoting;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {

@@ -21,6 +21,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Controls;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

@@ -51,6 +51,7 @@ using RentaZo.TranslationMemory.GUI;
 using RentaZo.TranslationMemory.TranslationService;
 using Bridarix.Utils;
 using RentaZo.Application;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

@@ -30,6 +30,7 @@ using RentaZo.QA;
 using RentaZo.Termbase;
 using RentaZo.TranslationMemory;
 using RentaZo.Application;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
 namespace RentaZo.Project

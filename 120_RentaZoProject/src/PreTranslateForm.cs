@@ -47,8 +47,8 @@ namespace RentaZo.Project
         private System.Windows.Forms.TabPage tpScopeLookup;
         private System.Windows.Forms.GroupBox gbAutoJoinSplit;
         private System.Windows.Forms.TabPage tpConfirmLock;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx llAutoJoinSplitOptions;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx llFragAssSettings;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx llAutoJoinSplitOptions;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx llFragAssSettings;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.Label label4;
         private Bridarix.Utils.GUI.CommonControls.HorizontalLine horizontalLine1;
@@ -306,7 +306,7 @@ namespace RentaZo.Project
             this.rbAnyMatch = new System.Windows.Forms.RadioButton();
             this.rbGoodMatch = new System.Windows.Forms.RadioButton();
             this.rbExactMatch = new System.Windows.Forms.RadioButton();
-            this.llFragAssSettings = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
+            this.llFragAssSettings = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             this.bOK = new System.Windows.Forms.Button();
             this.bCancel = new System.Windows.Forms.Button();
             this.AutoSplitJoincheckBox = new System.Windows.Forms.CheckBox();
@@ -316,7 +316,7 @@ namespace RentaZo.Project
             this.tabControl = new System.Windows.Forms.TabControl();
             this.tpScopeLookup = new System.Windows.Forms.TabPage();
             this.gbAutoJoinSplit = new System.Windows.Forms.GroupBox();
-            this.llAutoJoinSplitOptions = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
+            this.llAutoJoinSplitOptions = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             this.tpConfirmLock = new System.Windows.Forms.TabPage();
             this.cbStatusLocked = new System.Windows.Forms.CheckBox();
             this.pnlStatusOptions = new System.Windows.Forms.Panel();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.Security;
@@ -14,6 +15,11 @@ namespace RentaZo.Project
     public partial class ProjectDocument
     {
         public override bool HasAnyDocument => TranslationInfos.Count > 0;
+
+        /// <summary>The project file in a project's folder (SaveProjectInfo always writes "project.mprx").</summary>
+        public static string GetProjectFilePath(string projectDirectory) => Path.Combine(projectDirectory, "project.mprx");
+
+        public string GetProjectFilePath() => GetProjectFilePath(ProjectDirectory);
 
         public override bool IsCCConnected => ProjectInfo.IsSourceConnected;
 

@@ -20,6 +20,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
+using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
 
 namespace RentaZo.Project
 {

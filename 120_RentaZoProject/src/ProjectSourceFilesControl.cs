@@ -29,6 +29,7 @@ using RentaZo.Project.ServerProject.ExportDocAsHtml;
 using RentaZo.Project.ServerProject.SDLPackage;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.Security;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Project
 {

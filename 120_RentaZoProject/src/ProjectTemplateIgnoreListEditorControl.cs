@@ -201,7 +201,7 @@ namespace RentaZo.Project
             // is not already local.
             if (string.IsNullOrEmpty(serverUrl))
             {
-                var list = ResourceManager.Instance.ListResources("IgnoreLists", null);
+                var list = ResourceManager.Instance.ListResources("IgnoreLists", (ResourceFilterInfo)null);
                 var locals = new HashSet<Guid>(list.Select(r => r.Guid));
 
                 foreach (var remote in ClientResourceManager.Instance.ListRemoteResources("IgnoreLists"))

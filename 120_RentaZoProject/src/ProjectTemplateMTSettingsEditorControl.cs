@@ -16,6 +16,7 @@ using RentaZo.Controls.WPF.ProjectTemplate;
 using RentaZo.Languages;
 using RentaZo.Security;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {

@@ -13,6 +13,7 @@ using RentaZo.Languages;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.TranslationMemory;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {
@@ -162,7 +163,7 @@ namespace RentaZo.Project
         {
             if (String.IsNullOrEmpty(serverUrl))
             {
-                List<ResourceInfo> resources = ResourceManager.Instance.ListResources("QASettings", null);
+                List<ResourceInfo> resources = ResourceManager.Instance.ListResources("QASettings", (ResourceFilterInfo)null);
                 HashSet<Guid> resourcesIds = new HashSet<Guid>(resources.Select(r => r.Guid));
 
                 // and the online server resources, too, if any

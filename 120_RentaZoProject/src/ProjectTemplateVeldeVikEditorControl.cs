@@ -207,7 +207,7 @@ namespace RentaZo.Project
             // the connected server.
             if (string.IsNullOrEmpty(serverUrl))
             {
-                List<ResourceInfo> result = ResourceManager.Instance.ListResources("VeldeVik", null);
+                List<ResourceInfo> result = ResourceManager.Instance.ListResources("VeldeVik", (ResourceFilterInfo)null);
                 HashSet<Guid> localResourceIds = new HashSet<Guid>(result.Select(r => r.Guid));
 
                 // Server resources

@@ -4,6 +4,7 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.LightResources;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
+using Keys = System.Windows.Forms.Keys;
 
 namespace RentaZo.Project
 {

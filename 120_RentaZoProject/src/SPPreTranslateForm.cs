@@ -920,7 +920,7 @@ namespace RentaZo.Project
         private System.Windows.Forms.ToolTip ttMTAnalInfo;
         private MultiLanguageMTSelector multiLanguageMTSelectorControl;
         private MTAnalysisInfoControl mtAnalysisInfoControl1;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx llConfigMT;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx llConfigMT;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -942,7 +942,7 @@ namespace RentaZo.Project
             this.bCancel = new System.Windows.Forms.Button();
             this.bOK = new System.Windows.Forms.Button();
             this.groupBoxMode = new System.Windows.Forms.GroupBox();
-            this.llConfigMT = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
+            this.llConfigMT = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             this.multiLanguageMTSelectorControl = new MultiLanguageMTSelector();
             this.plMTAnal = new System.Windows.Forms.Panel();
             this.mtAnalysisInfoControl1 = new MTAnalysisInfoControl();

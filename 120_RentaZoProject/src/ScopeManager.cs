@@ -13,6 +13,7 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.Controls;
 using Bridarix.Utils;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

@@ -55,6 +55,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using UserHeaderInfo = RentaZo.Networking.Common.ServerProject.UserHeaderInfo;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {

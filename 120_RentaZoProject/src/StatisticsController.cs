@@ -18,6 +18,7 @@ using RentaZo.Translation;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory;
 using RentaZo.DocConverterFramework.Document;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

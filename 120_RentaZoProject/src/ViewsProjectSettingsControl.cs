@@ -894,7 +894,7 @@ namespace RentaZo.Project {
             this.flowLayoutPanel2 = new System.Windows.Forms.FlowLayoutPanel();
             this.linkLabelImportRentaZoBilingual = new System.Windows.Forms.LinkLabel();
             this.linkLabelExportBilingual = new System.Windows.Forms.LinkLabel();
-            this.linkLabelAssign = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
+            this.linkLabelAssign = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             this.splitHorizontal = new System.Windows.Forms.SplitContainer();
             this.translationSettingsDataGrid = new RentaZo.Project.TabDocuments.TranslationSettingsDataGrid();
             this.contextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
@@ -1185,7 +1185,7 @@ namespace RentaZo.Project {
         private System.Windows.Forms.LinkLabel linkLabelImportRentaZoBilingual;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemImportRentaZoBilingual;
         private RentaZo.Project.TabDocuments.TranslationSettingsDataGrid translationSettingsDataGrid;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx linkLabelAssign;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx linkLabelAssign;
         private System.Windows.Forms.LinkLabel linkAddToCorpus;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemAddToCorpus;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemViewEditViewComments;

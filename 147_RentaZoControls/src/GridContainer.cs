@@ -731,7 +731,7 @@ namespace RentaZo.Controls
 				// Any field whose type IEditBox is assignable from has its edit box recycled
 				// before the row goes back to the cache.
 				if (fieldInfo.FieldType.IsAssignableFrom(typeof(IEditBox)))
-					(fieldInfo.GetValue(item) as IEditBox).Recycle();
+					(fieldInfo.GetValue(item) as IEditBox)?.Recycle(); // an object field (Mono's Control has some) may hold no edit box
 			}
 			_itemsCache.Add(item);
 		}
@@ -845,6 +845,35 @@ namespace RentaZo.Controls
 					ix++;
 			}
 			return ix;
+		}
+
+		/// <summary>
+		/// A row's caret ran out at the top of its edit box (handler for the rows' CaretRunOutAtTop): the nearest
+		/// possible row above becomes active and is clicked on its last line at the caret's x.
+		/// </summary>
+		public void OnCaretRunOutAtTop(Control sender, int x)
+		{
+			int rowNum = ((TRow)sender).RowNumber;
+			int ix = rowNum > 0 ? _AdjustToPrevPossible(rowNum - 1, rowNum) : rowNum;
+			if (ix >= rowNum)
+				return; // nowhere to go
+			ActivateRow(ix);
+			TRow row = GetRow(ix);
+			row.SimulateClick(x, row.Height - 1);
+		}
+
+		/// <summary>
+		/// A row's caret ran out at the bottom of its edit box (handler for the rows' CaretRunOutAtBottom): the nearest
+		/// possible row below becomes active and is clicked on its first line at the caret's x.
+		/// </summary>
+		public void OnCaretRunOutAtBottom(Control sender, int x)
+		{
+			int rowNum = ((TRow)sender).RowNumber;
+			int ix = rowNum < RowCount - 1 ? _AdjustToNextPossible(rowNum + 1, rowNum) : rowNum;
+			if (ix <= rowNum || ix >= RowCount)
+				return; // nowhere to go
+			ActivateRow(ix);
+			GetRow(ix).SimulateClick(x, 1);
 		}
 
 		public void UpOne() { UpOne(true); }

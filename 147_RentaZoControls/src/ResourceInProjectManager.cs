@@ -420,5 +420,54 @@ namespace RentaZo.Controls
 		protected virtual void onNewResourceAvailableWithInfo(string objectId, T data, ResourceRef resourceInfo)
 		{
 		}
+
+		#region Resources kept per object (one resource per object id: 120's TMSettingsManager, 016's CorpusSettingsManager)
+
+		/// <summary>
+		/// Opens the resources of every assignment object under that object's own id (OpenAllResources with a
+		/// null objectId files them all under null), so each stays findable by its object.
+		/// </summary>
+		protected void openAllResourcesPerObject( IProjectResourceRegistry resourceRegistry )
+		{
+			lock( syncRoot )
+			{
+				foreach( string id in resourceRegistry.GetAssigmentObjects() )
+					foreach( ResourceRef resourceRef in resourceRegistry.GetResources( id ) )
+						if( tryOpenAndGetResource( resourceRef, id, false, out T data ) )
+						{
+							onNewResourceAvailable( id, data );
+							onNewResourceAvailableWithInfo( id, data, resourceRef );
+						}
+			}
+		}
+
+		/// <summary>The data of the resource opened for the object, or default(T) when it has none.</summary>
+		protected T getResourceDataOfObject( string objectId )
+		{
+			lock( syncRoot )
+			{
+				ResourceInUseInfo ri = resources.Find( r => r.ObjectId == objectId );
+				return ri != null ? ri.ResourceData : default( T );
+			}
+		}
+
+		/// <summary>Closes the resources opened for the given objects; they are no longer served.</summary>
+		protected void closeResourcesOfObjects( ICollection<string> objectIds )
+		{
+			lock( syncRoot )
+			{
+				for( int i = resources.Count - 1; i >= 0; --i )
+				{
+					if( !objectIds.Contains( resources[i].ObjectId ) )
+						continue;
+					ResourceInUseInfo ri = resources[i];
+					GlobalServiceManager.Instance.BaseServices.ClientResourceManager.CloseResource( ri.ResourceRef.Url, ri.ResourceRef.Guid );
+					resources.RemoveAt( i );
+					onResourceNoLongerAvailable( ri.ObjectId, i );
+				}
+			}
+		}
+
+		#endregion
 	}
 }

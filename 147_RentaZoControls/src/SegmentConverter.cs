@@ -3,6 +3,7 @@ using System.Text;
 using RentaZo.Controls.EditBox;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.DocElements.ChangeTracking;
+using RentaZo.CoreStructures.RowDecorations;
 using Uniscribe;
 
 namespace RentaZo.Controls
@@ -40,6 +41,29 @@ namespace RentaZo.Controls
 					sb.Append(c.CharValue);
 			}
 			return new EditContent(sb.ToString(), attrs, tags.ToArray());
+		}
+
+		/// <summary>
+		/// The highlight list (one entry a character, null where nothing is marked) of the given highlights for an edit box
+		/// (022's segment compare boxes): each highlight's type is the number its creator's class name maps to (a creator
+		/// whose class is not in the map is left out), its tooltip the creator's; positions are taken as the box's characters.
+		/// </summary>
+		public static HLObject[] GetNEHLArray(Highlight[] highlights, Dictionary<string, int> hitNameToHLType)
+		{
+			int length = 0;
+			foreach (Highlight h in highlights)
+				if (h != null) length = System.Math.Max(length, h.Start.Value + h.Length);
+			var list = new HLObject[length];
+			foreach (Highlight h in highlights)
+			{
+				if (h?.Creator == null || !hitNameToHLType.TryGetValue(h.Creator.GetType().Name, out int type)) continue;
+				for (int i = System.Math.Max(h.Start.Value, 0); i < h.Start.Value + h.Length; i++)
+				{
+					if (list[i] == null) list[i] = new HLObject();
+					list[i].AddItem(type, h.Creator.GetTooltip());
+				}
+			}
+			return list;
 		}
 
 		public static Segment Content2Segment(EditContent content)

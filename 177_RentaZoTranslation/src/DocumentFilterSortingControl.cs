@@ -29,6 +29,13 @@ namespace RentaZo.Translation
         /// the SortingOptions setter sets it.
         /// </summary>
         private bool noSortingNotification = false;
+        /// <summary>
+        /// The search options of the filtering options pane (regex, comments, contexts, match type, highlight all):
+        /// kept as the FilteringOptions setter gives them, handed back by the getter.
+        /// </summary>
+        private DocumentFilteringOptions paneOptions;
+        private IDocumentEditingUsernamesProvider editingUserNames;
+        private LanguagePair dictationLanguages;
 
         private IContainer components;
         private ComboBox listSorting;
@@ -119,7 +126,7 @@ namespace RentaZo.Translation
                 string sourceFilter = tbSource.Text != "" ? tbSource.Text : null;
                 string targetFilter = tbTarget.Text != "" ? tbTarget.Text : null;
                 bool caseSensitiveContent = cbCaseSensitive.Checked;
-                return new DocumentFilteringOptions(sourceFilter, targetFilter, caseSensitiveContent, statusSettings);
+                return new DocumentFilteringOptions(sourceFilter, targetFilter, caseSensitiveContent, paneOptions.UseRegex, paneOptions.SearchComments, paneOptions.SearchContexts, paneOptions.ExcludeSourceAndTarget, paneOptions.MatchType, paneOptions.HighlightAll, statusSettings);
             }
             set
             {
@@ -127,6 +134,7 @@ namespace RentaZo.Translation
                 tbTarget.Text = value.TargetContent == null ? "" : value.TargetContent;
                 cbCaseSensitive.Checked = value.CaseSensitiveContent;
                 this.statusSettings = value.StatusSettingsEx;
+                this.paneOptions = value;
 
                 if (value.IsNoFiltering())
                 {
@@ -173,18 +181,74 @@ namespace RentaZo.Translation
         public event SortingSettingsChangedDelegate SortingSettingsChanged = null;
 
         /// <summary>
-        /// Apply text filter to the source if isSource is true, else to the target
+        /// Event gets fired when the user presses Escape in a filter box.
         /// </summary>
-        public void ApplyTextFilter(string text, bool isSource)
+        public event Action FilterEscape;
+
+        /// <summary>
+        /// Gives the screen position of the top right corner of the filtering options pane.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Func<Point> CalculateOptionsPanePosition { get; set; }
+
+        /// <summary>
+        /// The users who edited the document, offered by the status filter dialog.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public IDocumentEditingUsernamesProvider EditingUserNames
         {
+            set { editingUserNames = value; }
+        }
+
+        /// <summary>
+        /// The languages spoken into the source and target boxes.
+        /// </summary>
+        public void InitializeForDictation(LanguagePair lp)
+        {
+            dictationLanguages = lp;
+        }
+
+        public void EnableResetFilter()
+        {
+            btnReset.SmoothEnabled = true;
+        }
+
+        /// <summary>
+        /// Focuses the source box if isSource is true, else the target box.
+        /// </summary>
+        public void SetFocus(bool isSource)
+        {
+            (isSource ? tbSource : tbTarget).Focus();
+        }
+
+        /// <summary>
+        /// Focuses the source or target box with its text selected, to edit the phrase in it.
+        /// </summary>
+        public void ActivateTextBox(bool isSource)
+        {
+            TextBox tb = isSource ? tbSource : tbTarget;
+            tb.Focus();
+            tb.SelectAll();
+        }
+
+        /// <summary>
+        /// Apply text filter to the source if isSource is true, else to the target; quoted, the text is searched as
+        /// one phrase.
+        /// </summary>
+        public void ApplyTextFilter(string text, bool isSource, bool quoted)
+        {
+            if (quoted)
+                text = "\"" + text + "\"";
             if (isSource)
             {
-                // The text is wrapped in double quotes. The other box keeps its content.
-                tbSource.Text = "\"" + text + "\"";
+                // The other box keeps its content.
+                tbSource.Text = text;
             }
             else
             {
-                tbTarget.Text = "\"" + text + "\"";
+                tbTarget.Text = text;
             }
             this.applyTextFilter();
         }
@@ -255,6 +319,15 @@ namespace RentaZo.Translation
                 // Marks the Enter character handled so the TextBox does not process it itself.
                 e.Handled = true;
                 btnApply_Click(this, null);
+            }
+        }
+
+        private void tb_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Escape && FilterEscape != null)
+            {
+                e.Handled = true;
+                FilterEscape();
             }
         }
 
@@ -374,7 +447,7 @@ namespace RentaZo.Translation
         /// </summary>
         private void btnFilter_Click(object sender, EventArgs e)
         {
-            DynamicFilterForm form = new DynamicFilterForm();
+            DynamicFilterForm form = new DynamicFilterForm(editingUserNames);
             
 			// If the dialog is cancelled, statusSettings stays unchanged.
 			form.Settings = statusSettings;
@@ -445,29 +518,18 @@ namespace RentaZo.Translation
                 return;
             }
 
-            CommandShortcutList commands = CommandManager.Instance.CommandShortcutManager.CommandShortcuts;
-            CommandShortcut dynamicFilter = null;
-
-            // find the command we need
-            foreach (CommandShortcut commandShortcut in commands)
-            {
-                if (commandShortcut.CommandId == "DynamicFilter")
-                {
-                    dynamicFilter = commandShortcut;
-                    break;
-                }
-            }
+            RentaZo.Common.LightResources.KeyboardShortcuts.ShortcutKey dynamicFilter = CommandManager.Instance.CommandShortcutManager.GetShortcutForCommand("DynamicFilter");
 
             // A missing command or zero CombinedKeys means no shortcut is assigned. The tooltip
             // then omits the key text.
-            if (dynamicFilter == null || dynamicFilter.ShortcutKey.CombinedKeys == 0)
+            if (dynamicFilter.CombinedKeys == 0)
             {
                 btnApply.TooltipText = RentaZoResourceManager.Instance.GetString("DocumentFilterSortingControl.btnApply.Tooltip1");
                 return;
             }
             // The Tooltip2 resource must contain a {0} placeholder for the shortcut text.
             string tooltipString = RentaZoResourceManager.Instance.GetString("DocumentFilterSortingControl.btnApply.Tooltip2");
-            tooltipString = string.Format(tooltipString, ShortcutKey.ShortCutKeyToString(dynamicFilter.ShortcutKey, true));
+            tooltipString = string.Format(tooltipString, RentaZo.Common.LightResources.KeyboardShortcuts.ShortcutKey.ShortCutKeyToString(dynamicFilter, true));
             btnApply.TooltipText = tooltipString;
         }
 
@@ -547,6 +609,7 @@ namespace RentaZo.Translation
             this.tbTarget.TabIndex = 3;
             this.tbTarget.TextChanged += new EventHandler(this.tbTarget_TextChanged);
             this.tbTarget.KeyPress += new KeyPressEventHandler(this.tbTarget_KeyPress);
+            this.tbTarget.KeyDown += new KeyEventHandler(this.tb_KeyDown);
             // 
             // tbSource
             // 
@@ -557,6 +620,7 @@ namespace RentaZo.Translation
             this.tbSource.TabIndex = 1;
             this.tbSource.TextChanged += new EventHandler(this.tbSource_TextChanged);
             this.tbSource.KeyPress += new KeyPressEventHandler(this.tbSource_KeyPress);
+            this.tbSource.KeyDown += new KeyEventHandler(this.tb_KeyDown);
             // 
             // cbCaseSensitive
             // 

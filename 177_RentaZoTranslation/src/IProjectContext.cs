@@ -56,7 +56,7 @@ namespace RentaZo.Translation
         /// <param name="rowIndex">the requested row index</param>
         /// <returns>the role</returns>
         ushort UserRoleForDocumentOrChosenRole(Guid documentGuid, int rowIndex);
-        ushort UserRoleForChangeTrackingSettings(Guid documentGuid, int? rowIndex);
+        ushort UserRoleForChangeTrackingSettings(Guid documentGuid, int? rowIndex = null);
 
         ushort PreferredConfirmStatus(Guid documentGuid, int rowIndex);
 

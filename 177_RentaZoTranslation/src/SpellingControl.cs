@@ -2,10 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using RentaZo.Controls;
+using RentaZo.TranslationEnvironment.GrammarChecker;
+using ControlLocalizer = RentaZo.Controls.ControlLocalizer;
 
 namespace RentaZo.Translation
 {
@@ -32,7 +35,6 @@ namespace RentaZo.Translation
 		public TranslationDocument		translationDocument;
 		private SpellingControlState	state;
 		private SpellingController		spellingController;
-		private ArrayList				segmentsInWord;
 		private string					noSugg;
 		private Font					normFont;
 		private Font					boldFont;
@@ -245,16 +247,18 @@ namespace RentaZo.Translation
 			ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
 			noSugg = RentaZoResourceManager.Instance.GetString("Spelling.NoSuggestions");
-			normFont = new Font("Microsoft Sans Serif", Application.UserApplicationData.Instance.TextFontSize);
-			boldFont = new Font("Microsoft Sans Serif", Application.UserApplicationData.Instance.TextFontSize, FontStyle.Bold);
+			normFont = new Font("Microsoft Sans Serif", RentaZo.Common.Application.UserApplicationData.Instance.TextFontSize);
+			boldFont = new Font("Microsoft Sans Serif", RentaZo.Common.Application.UserApplicationData.Instance.TextFontSize, FontStyle.Bold);
 
-			state = SpellingControlState.Searching;
+			state = SpellingControlState.Initializing;
 		}
 
 		public SpellingError Error
 		{
+			get { return error; }
 			set
 			{
+				bool initializing = state == SpellingControlState.Initializing;
 				error = value;
 				// Setting Waiting re-enables every button, so the null branch below has to disable
 				// them again afterwards.
@@ -275,6 +279,8 @@ namespace RentaZo.Translation
 				userWord.Enabled = false;
 				rtbContext.Enabled = false;
 				suggestions.Enabled = false;
+				if (initializing)
+					return;
 
 				string s = RentaZoResourceManager.Instance.GetString("Spelling.NoErrors");
 			    string s1 = RentaZoResourceManager.Instance.GetString("Spelling.Caption");
@@ -334,12 +340,64 @@ namespace RentaZo.Translation
 			}
 		}
 
+		/// <summary>The grammar errors searched once the spelling errors are done (SpellingForm's grammar mode).</summary>
+		public ActiveGrammarProvider GrammarProvider { get; set; }
+
+		/// <summary>Raised when the search passes from spelling to grammar errors or back.</summary>
+		public event Action<bool> GrammarModeChanged;
+
+		public bool IsGrammarMode { get; set; }
+
+		/// <summary>True while a Change All puts the correction into the document.</summary>
+		public bool IsChangeAll { get; set; }
+
+		public bool HasError => error != null;
+
+		/// <summary>Back to the start: no error shown, spelling (not grammar) errors searched first.</summary>
+		public void Initialize()
+		{
+			error = null;
+			IsChangeAll = false;
+			if (IsGrammarMode)
+			{
+				IsGrammarMode = false;
+				GrammarModeChanged?.Invoke(false);
+			}
+		}
+
+		/// <summary>
+		/// Searches the next spelling error in the background; when there is none and a grammar provider is set,
+		/// the search goes on with the grammar errors (a grammar error is shown as a spelling error of its wrong text).
+		/// skipped: the current grammar error was skipped.
+		/// </summary>
+		public async Task FindNextError(bool skipped)
+		{
+			State = SpellingControlState.Searching;
+			SpellingError next = null;
+			if (!IsGrammarMode)
+			{
+				next = await spellingController.CreateAsyncTaskForFindNextError();
+				if (next == null && GrammarProvider != null)
+				{
+					IsGrammarMode = true;
+					GrammarModeChanged?.Invoke(true);
+				}
+			}
+			if (next == null && IsGrammarMode && GrammarProvider != null)
+			{
+				GrammaticalError ge = GrammarProvider.FindNextError(skipped, spellingController.ActiveSegmentPosition);
+				if (ge != null)
+					next = new SpellingError(ge.WrongText, ge.Segment, ge.Range, ge.ActiveSegmentPosition, ge.Suggestions);
+			}
+			Error = next;
+		}
+
 		public void SetGUIElements()
 		{
 			// The position is zero-based but shown one-based; for example, position 4 is shown as
 			// 5.
 			lblSegmentVal.Text = (error.activeSegmentPos + 1).ToString();
-			rtbContext.Text = error.activeSegment.TextWithTags;
+			rtbContext.Text = error.activeSegment.FinalView.PlainText;
 			// Scrolling to the top first means the later ScrollToCaret starts from a known
 			// position so it can bring the marked word into view.
 			rtbContext.Select(0, 0);
@@ -349,19 +407,12 @@ namespace RentaZo.Translation
 			rtbContext.SelectionFont = normFont;
 
 			// Hibajelölés
-			List<int> tagPositions = new List<int>();
-			foreach (Tag tag in error.activeSegment.Tags)
-				tagPositions.Add(tag.pos);
-
-			// The context box shows TextWithTags, where tags take up characters, so the plain-text
-			// word offset is shifted by the count returned here before selecting.
-			int ctrlCharCount = error.activeSegment.GetIndexInList(tagPositions, error.activeWordCharPos);
-			rtbContext.Select(error.activeWordCharPos + ctrlCharCount, error.activeWordLength);
+			rtbContext.Select(error.activeWordRange.Start, error.activeWordRange.Length);
 			rtbContext.SelectionColor = Color.Red;
 			rtbContext.SelectionFont = boldFont;
 			// The caret goes back to the plain-text offset, and ScrollToCaret then scrolls from
 			// there rather than from the tag-shifted selection.
-			rtbContext.SelectionStart = error.activeWordCharPos;
+			rtbContext.SelectionStart = error.activeWordRange.Start;
 			rtbContext.ScrollToCaret();
 
 			
@@ -384,11 +435,7 @@ namespace RentaZo.Translation
 			}
 
 			Point startPos, endPos;
-			segmentsInWord = translationControl.SelectCorrectableWord(error.activeSegmentPos, 
-																	  error.activeWordCharPos, 
-																	  error.activeWordLength,
-																	  out startPos,
-																	  out endPos);
+			translationControl.SelectCorrectableWord(error.activeSegmentPos, error.activeWordRange, out startPos, out endPos);
 			
 			this.Refresh();
 		}
@@ -405,11 +452,10 @@ namespace RentaZo.Translation
 			userWord.Text = "";
 			if (matchWord.Length > 0)
 			{
-				translationControl.ReplaceSpellingSelected(matchWord, segmentsInWord, error.activeSegment, error.activeWordCharPos);
+				spellingController.ReplaceWord(error.activeSegmentPos, error.activeWordRange, matchWord, IsGrammarMode);
 				// The error's length now matches the word that replaced it in the segment.
-				error.activeWordLength = matchWord.Length;
-				State = SpellingControlState.Searching;
-				Error = spellingController.FindNextError();
+				error.activeWordRange = Bridarix.Utils.IntRange.CreateFromStartLength(error.activeWordRange.Start, matchWord.Length);
+				_ = FindNextError(false);
 				this.BringToFront();
 				userWord.Focus();
 				userWord.Select(userWord.Text.Length, 0);
@@ -474,8 +520,7 @@ namespace RentaZo.Translation
 
 		private void btnSkip_Click(object sender, System.EventArgs e)
 		{
-			State = SpellingControlState.Searching;
-			Error = spellingController.FindNextError();
+			_ = FindNextError(true);
 			this.BringToFront();
 			userWord.Focus();
 			userWord.Select(userWord.Text.Length, 0);
@@ -501,7 +546,9 @@ namespace RentaZo.Translation
 					translationDocument.TranslationEnv.SpellingMemory.SetAutoCorrect(error.wrongWord, suggestions.SelectedItem.ToString());
 			}
 
-			btnCorrection_Click(sender, e);
+			IsChangeAll = true;
+			try { btnCorrection_Click(sender, e); }
+			finally { IsChangeAll = false; }
 		}
 
 		public void UpdateIgnoreAllButtonState()
@@ -541,7 +588,7 @@ namespace RentaZo.Translation
 				return;
 			}
 
-			Error = spellingController.FindNextError();
+			_ = FindNextError(true);
 			this.BringToFront();
 			userWord.Focus();
 			userWord.Select(userWord.Text.Length, 0);
@@ -552,7 +599,7 @@ namespace RentaZo.Translation
 			// The word goes into the spelling memory's ignore-all list, which is separate from the
 			// ignore lists used by Add.
 			translationDocument.TranslationEnv.SpellingMemory.AddWordToIgnoreAllList(error.wrongWord);
-			Error = spellingController.FindNextError();
+			_ = FindNextError(true);
 			this.BringToFront();
 			userWord.Focus();
 			userWord.Select(userWord.Text.Length, 0);

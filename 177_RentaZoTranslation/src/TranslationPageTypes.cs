@@ -25,6 +25,7 @@ namespace RentaZo.Translation
   {
     Searching = 0,
     Waiting,
+    Initializing, // 022's SpellingForm: the state before the first search
   }
 
   // === Events ===
@@ -34,5 +35,5 @@ namespace RentaZo.Translation
   public delegate void RefreshTranslationInfoEventHandler(TranslationDocument document);
 
   public delegate void SortingSettingsChangedDelegate(DocumentSortingOptions options);
-  public delegate void FilterSettingsChangedDelegate(DocumentFilteringOptions options);
+  public delegate void FilterSettingsChangedDelegate(DocumentFilteringOptions options, bool silentReset = false);
 }

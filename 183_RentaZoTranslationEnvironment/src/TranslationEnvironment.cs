@@ -143,6 +143,7 @@ namespace RentaZo.TranslationEnvironment
                     this.segmentationHandler.Dispose();
 					if ( null != this.qaConfigurationManager )
 						this.qaConfigurationManager.Dispose();
+					disposeFollowed();
 				}
 			}
 			disposed = true;
@@ -163,20 +164,7 @@ namespace RentaZo.TranslationEnvironment
 			{
 				this.DisposeSegmentationHandler();
 			}
-			this.segmentationHandler = new SegmentationHandler();
-			this.segmentationHandler.SourceSegmentationLanguage = this.LanguagePair.Source;
-			this.segmentationHandler.TargetSegmentationLanguage = this.LanguagePair.Target;
-			// Rules are looked up by each language's short name. On failure the new handler is
-			// kept but has no built regex lists.
-			if ( ! this.segmentationHandler.OpenSegmentationRules(
-				segmentationRuleResources.GetSingleResource( this.LanguagePair.Source.ShortName ),
-				segmentationRuleResources.GetSingleResource( this.LanguagePair.Target.ShortName ) ) )
-			{
-				return false;
-			}
-			this.segmentationHandler.UpdateSourceRegexList();
-			this.segmentationHandler.UpdateTargetRegexList();
-			return true;
+			return SegmentationRuleHelper.PrepareSegHandler( segmentationRuleResources, ref this.segmentationHandler, this.LanguagePair );
 		}
 
 		public bool PrepareSegmentationHandlerForSourceOnly(
@@ -190,8 +178,8 @@ namespace RentaZo.TranslationEnvironment
 			this.segmentationHandler.SourceSegmentationLanguage = this.LanguagePair.Source;
 			// A null target means only source text can be segmented.
 			this.segmentationHandler.TargetSegmentationLanguage = null;
-			if ( ! this.segmentationHandler.OpenSourceSegmentationRule(
-				segmentationRuleResources.GetSingleResource( this.LanguagePair.Source.ShortName ) ) )
+			if ( ! SegmentationRuleHelper.OpenSegRule(
+				segmentationRuleResources.GetSingleResource( this.LanguagePair.Source.LangCode ), false, this.segmentationHandler ) )
 			{
 				return false;
 			}

@@ -819,7 +819,9 @@ namespace RentaZo.Common
         {
             ProjectOpen,
             PackageImport,
-            Document
+            Document,
+            // 022's SqlCeStorageService, on loading a document's rows.
+            LoadDocument = Document
         }
     }
 }

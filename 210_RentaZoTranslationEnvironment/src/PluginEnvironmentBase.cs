@@ -3,7 +3,6 @@ using System.Text;
 
 using RentaZo.CoreStructures;
 using RentaZo.Addins.Common.DataStructures;
-using RentaZo.CoreStructures.Variables;
 using RentaZo.TranslationEnvironment.Common.AddinAdapters;
 using Segment = RentaZo.Addins.Common.DataStructures.Segment;
 using AnalyzedSegment = RentaZo.Addins.Common.DataStructures.AnalyzedSegment;

@@ -17,7 +17,6 @@ namespace RentaZo.Project
     using RentaZo.Common;
     using RentaZo.Common.Application;
     using RentaZo.Translation;
-    using RentaZo.CoreStructures.Application;
     using RentaZo.TranslationMemory;
     using RentaZo.ReferenceDocuments.Common;
     using RentaZo.TranslationMemory.Common;

@@ -14,6 +14,8 @@ using RentaZo.Common.Activation;
 using System.Linq;
 using System.Reflection;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {

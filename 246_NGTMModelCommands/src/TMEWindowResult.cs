@@ -17,6 +17,9 @@ namespace NGTM.Model.Commands
             public int ScopeIndex { get; private set; }
             [JsonProperty("entry")]
             public NGTM.Model.Entry Entry { get; private set; }
+            /// <summary>True for the entry that heads its cluster of duplicates (the direct edit handler (169) keeps it with the entry).</summary>
+            [JsonProperty("dupClusterHead")]
+            public bool DupClusterHead { get; private set; }
         }
     }
 }

@@ -76,9 +76,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			{
 				if (JobInfo.IsCancelled)
 					return;
-				string path = Path.Combine(folder, IOHelper.FileNameEncode(docInfo.Name) + DocumentExtension);
-				for (int i = 2; File.Exists(path); i++)
-					path = Path.Combine(folder, IOHelper.FileNameEncode(docInfo.Name) + " (" + i + ")" + DocumentExtension);
+				string path = IOHelper.GetUniqueFileNameQuick(Path.Combine(folder, IOHelper.FileNameEncode(docInfo.Name) + DocumentExtension));
 				exportDocument(corpus, docInfo, path);
 				JobInfo.CurrentGlobalProgress++;
 			}

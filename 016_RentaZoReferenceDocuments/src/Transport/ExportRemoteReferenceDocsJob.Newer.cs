@@ -13,6 +13,7 @@ using RentaZo.Common.Remoting;
 using RentaZo.Controls.Job;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
+using RentaZo.Utils.Zip;
 
 namespace RentaZo.ReferenceDocuments.Transport
 {
@@ -102,16 +103,13 @@ namespace RentaZo.ReferenceDocuments.Transport
 					jobManager.GetBytes(serverJobId, out _, out _, -1);
 				}
 				Directory.CreateDirectory(exportDirectory);
-				string basePath = Path.GetFullPath(exportDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 				using (var zipFile = new ZipFile(package))
 				{
 					foreach (ZipEntry entry in zipFile)
 					{
 						string fileName = zipFile.Count == 1 && !string.IsNullOrEmpty(exportFileName)
 							? exportFileName + Path.GetExtension(entry.Name) : entry.Name;
-						string outputFileName = Path.GetFullPath(Path.Combine(exportDirectory, fileName));
-						if (!outputFileName.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
-							throw new InvalidDataException("Package entry points outside the export directory: " + entry.Name);
+						string outputFileName = ZipIOHelper.CombineWithoutParentTraversal(exportDirectory, fileName);
 						Directory.CreateDirectory(Path.GetDirectoryName(outputFileName));
 						using (var input = zipFile.GetInputStream(entry))
 						using (var output = File.Create(outputFileName))

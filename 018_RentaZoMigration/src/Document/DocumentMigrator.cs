@@ -9,6 +9,7 @@ using RentaZo.CoreStructures.Versioning;
 using RentaZo.Translation;
 using RentaZo.Translation.Versioning;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.Migration.Document
 {
@@ -82,7 +83,7 @@ namespace RentaZo.Migration.Document
 
 				// Runs after the renames so that the preview converter sees the storage files
 				// under their current names.
-				PreviewConverter.ConvertPreviewFiles(newPreviewDir, tableToFill, PreviewConverter.ConversionDirection.LegacyToCurrent, PreviewConverter.ConversionPreviewMode.Normal);
+				PreviewConverter.ConvertPreviewFiles(newPreviewDir, tableToFill);
 			}
 
 			// Now for the tagdefinition... 

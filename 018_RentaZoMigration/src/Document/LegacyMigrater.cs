@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using Bridarix.Utils;
 using RentaZo.CoreStructures;
+using RentaZo.CoreStructures.RowDecorations;
+using RentaZo.CoreStructures.Versioning;
+using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.Migration.Document
 {
@@ -61,6 +66,63 @@ namespace RentaZo.Migration.Document
 				rtl.Add(rtlChar[i]);
 			}
 			return sb.ToSegment(0, sb.Length, isRtl, rtl.ToArray());
+		}
+
+		/// <summary>
+		/// The rows of a legacy document: each source/target pair upgraded with its status, the segment
+		/// parts' labels renumbered (the old-to-new label table comes back in labels). isExisting and isImport
+		/// are passed by the callers; no caller shows a row that either would change.
+		/// </summary>
+		public static List<TranslationRowImpl> UpgradeTranslationRowCollection(LegacyTranslationDocData data, out LabelTransformationDictionary labels, bool sourceIsRtl, bool targetIsRtl, bool isExisting, bool isImport)
+		{
+			var segParts = new SegPartConverter();
+			var rows = new List<TranslationRowImpl>();
+			for (int i = 0; i < data._source.Count; i++)
+			{
+				LegacySegment src = data._source[i];
+				LegacyTranslationSegmentStatus stat = data._translationStatusCollection[i];
+				int first, last;
+				segParts.ConvertSegParts(src, out first, out last);
+				var meta = new RowMeta(src.Id, src.Context, null,
+					SegmentBuilder.CreateFromString(src.StartingWSWithoutFormating).FinalText,
+					SegmentBuilder.CreateFromString(src.EndingWSWithoutFormating).FinalText, first, last);
+				var decor = new RowDecorationImpl();
+				decor.TranslationState = stat.ProofRead ? TranslationStates.Proofread
+					: stat.TranslationState == LegacyTranslationState.ManuallyConfirmed ? TranslationStates.ManuallyConfirmed
+					: stat.TranslationState == LegacyTranslationState.AutomaticallyConfirmed ? (stat.MachineTranslated ? TranslationStates.MachineTranslated : stat.FragmentAssembledMatch ? TranslationStates.AssembledFromFragments : TranslationStates.PreTranslated)
+					: stat.TranslationState == LegacyTranslationState.Draft ? TranslationStates.PartiallyEdited
+					: TranslationStates.NotStarted;
+				decor.Locked = stat.Locked;
+				decor.MaxLengthChars = stat.MaxLengthChars;
+				((IRowDecorationStorage)decor).SetLastModified(new TimeStamp(stat.LastModifiedTime.AsUtcDateTime()), "");
+				decor.LastModifiedRole = stat.LastModifiedRole;
+				rows.Add(new TranslationRowImpl(UpgradeSegment(src, sourceIsRtl), UpgradeSegment(data._target[i], targetIsRtl), meta, decor));
+			}
+			labels = segParts.GetLabelTransformationDictionary();
+			return rows;
+		}
+
+		public static TagDefinition UpgradeTagDefinitions(DocumentConverterConfigurationBase config, string filterName)
+		{
+			return new TagDefinitionConverter(config).GetTagDefinition();
+		}
+
+		public static MinorVersionCreateParams UpgradeMinorVersionCreateParams(LegacyMinorVersionInfo info)
+		{
+			var p = new MinorVersionCreateParams();
+			p.CreatorUser = info.CreatorUser;
+			p.Comment = info.Comment;
+			p.Time = new TimeStamp(info.CreationTime.AsUtcDateTime());
+			p.Tag = info.Tag;
+			p.CreateReason = (MinorCreationReason)info.CreateReason; // same order (the legacy enum is order-dependent)
+			p.CreatedThroughView = info.CreatedThroughView;
+			if (info.Details is LegacyMinorVersionDetailsImport imp)
+				p.Details = new MinorVersionDetailsImport { FilePath = imp.FilePath };
+			else if (info.Details is LegacyMinorVersionDetailsCloned cl)
+				p.Details = new MinorVersionDetailsCloned { SourceLanguage = cl.SourceLanguage };
+			else if (info.Details is LegacyMinorVersionDetailsMTFinished mt)
+				p.Details = new MinorVersionDetailsMTFinished(mt.NumOfUpdatedRows, mt.NumOfSkippedRows);
+			return p;
 		}
 
 		private static InlineTag upgradeInlineTag(LegacyITag itag)

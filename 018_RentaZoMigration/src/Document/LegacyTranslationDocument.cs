@@ -36,9 +36,9 @@ namespace RentaZo.Migration.Document
 		private string reviewer2Name;
 		private LegacyTimeStamp reviewer2Deadline;
 		private LegacyDocHandoffDeliveryStatus reviewer2HoStatus;
-		private LegacyTimeStamp deadline = null;
+		private LegacyTimeStamp deadline;
 		private string lastModifierName = null;
-		private LegacyTimeStamp lastChanged = null;
+		private LegacyTimeStamp lastChanged;
 		private Guid documentGuid;
 		protected bool isDeleted;
 

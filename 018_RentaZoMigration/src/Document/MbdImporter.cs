@@ -456,7 +456,7 @@ namespace RentaZo.Migration.Document
                 topLtdict.Save(importTask.StorageFolder, "LabConversionTable.dat");
                 PreviewConverter.ConvertPreviewFiles(
                     this.importTask.PreviewStorageFolder, topLtdict,
-                    PreviewConverter.ConversionDirection.PortableProject, 0);
+                    0);
                 //save Optional Doc Config. A standard rentaZo .docconfig file
                 using (FileStream fsw = File.Create(Path.Combine(importTask.StorageFolder, "doc.config")))
                 {
@@ -597,7 +597,7 @@ namespace RentaZo.Migration.Document
                 }
             }
 
-            this.importTask.Status = ImportTask.ImportStatus.Completed;
+            this.importTask.Status = ImportTask.ImportStatus.Successful;
         }
 
         public static LegacyTranslationDocInfo ReadDocumentExtractSkeletonsNoMigration(string originalPath, string storageFolder, string previewStorageFolder)
@@ -864,7 +864,7 @@ namespace RentaZo.Migration.Document
             }
         }
 
-        public List<ImportTask> ExamineFile(ImportTask importTask, IProgressContext progress)
+        public List<ImportTask> ExamineFile(ImportTask importTask, IProgressContext progress, Func<ImportTask, IProgressContext, IDocumentConverter> converterCreatorFactoryMethod)
         {
             // Only the first .xml entry is read; the language pair is taken from it if present,
             // and an archive without one is reported as Unknown format.
@@ -897,7 +897,7 @@ namespace RentaZo.Migration.Document
                                 SerializationHelper.DeserializeXMLFromMemory(typeof(LegacyTranslationDocInfo), ms);
                             // Every readable archive is tagged as format V5 from creator version
                             // 5.0.0, whatever version actually wrote it.
-                            importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.V5;
+                            importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.LegacyMbd;
                             importTask.ImportOptions.DocumentName = sDocInfo.Name;
                             importTask.ImportOptions.CreatorRentaZoVersion = new RentaZoVersion(5, 0, 0);
                             if (sDocInfo.documentLanguagePair != null && sDocInfo.documentLanguagePair.Source != null)
@@ -914,16 +914,17 @@ namespace RentaZo.Migration.Document
                     }
                 }
 
-            importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.Unknown;
+            importTask.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.No;
             return new List<ImportTask>() { importTask };
         }
 
-        public List<ImportTask> ExamineAfterUserConfigurations(ImportTask input, IProgressContext progress)
+        public List<ImportTask> ExamineAfterUserConfigurations(ImportTask input, IProgressContext progress, Func<ImportTask, IProgressContext, IDocumentConverter> converterCreatorFactoryMethod)
         {
             return new List<ImportTask>() { input };
         }
 
         public List<string> GetEmbeddedFilesRelativePathList(string originalPath) => new List<string>();
+        public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input) => throw new NotSupportedException();
         public string LogicalFilterName => "MbdImporter";
     }
 }

@@ -1,3 +1,5 @@
+using Interop.AntidoteLib;
+
 namespace RentaZo.Translation.Antidote
 {
 	/// <summary>

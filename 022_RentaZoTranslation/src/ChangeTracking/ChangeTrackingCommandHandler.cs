@@ -182,7 +182,7 @@ namespace RentaZo.Translation.ChangeTracking
 		public static ChangeTrackingEnabledStates GetDefaultEnabledState(IEnumerable<ChangeTrackingEnabledStates> embeddedStates)
 		{
 			if (!embeddedStates.Any())
-				return ChangeTrackingEnabledStates.NotAllowed;
+				return ChangeTrackingEnabledStates.AlwaysOff;
 
 			var hasAlwaysOff = false;
 			var hasAlwaysOn = false;
@@ -191,7 +191,7 @@ namespace RentaZo.Translation.ChangeTracking
 			foreach (var state in embeddedStates)
 			{
 				hasOff |= !state.IsChangeTrackingEnabled();
-				hasAlwaysOff |= state == ChangeTrackingEnabledStates.NotAllowed;
+				hasAlwaysOff |= state == ChangeTrackingEnabledStates.AlwaysOff;
 				hasAlwaysOn |= state == ChangeTrackingEnabledStates.AlwaysOn;
 			}
 
@@ -201,7 +201,7 @@ namespace RentaZo.Translation.ChangeTracking
 		private static ChangeTrackingEnabledStates getDefaultChangeTrackingEnabledState(bool hasAlwaysOff, bool hasAlwaysOn, bool hasOff)
 		{
 			if (hasAlwaysOff) // if there is at least one "AlwaysOff", then the final state must be "AlwaysOff"
-				return ChangeTrackingEnabledStates.NotAllowed;
+				return ChangeTrackingEnabledStates.AlwaysOff;
 			if (hasAlwaysOn) // if there is no "AlwaysOff", but there is at least one "AlwaysOn", then the final state must be "AlwaysOn"
 				return ChangeTrackingEnabledStates.AlwaysOn;
 			if (hasOff) // if there is no "AlwaysOff" or "AlwaysOn", but there is at least one "Off", then the final state must be "Off"

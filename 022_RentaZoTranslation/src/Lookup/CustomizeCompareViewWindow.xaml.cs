@@ -14,8 +14,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using RentaZo.Controls.WPF.Common;
-using RentaZo.Controls.WPF.Common.Attached;
-using ApplicationLayoutSettings = RentaZo.Controls.Application.UserSettings.ApplicationLayoutSettings;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation.Lookup
 {

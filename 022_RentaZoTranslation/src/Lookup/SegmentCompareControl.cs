@@ -23,6 +23,7 @@ using System.Drawing.Text;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Translation.Lookup
 {
@@ -431,10 +432,10 @@ namespace RentaZo.Translation.Lookup
                         sourceHighlights[i] = new Highlight(hl.Creator, mappedRange.Start, mappedRange.Length);
                     }
                 }
-                this.ebHitSource.AppendHLList(SegmentConverter.GetNEHLArray(sourceHighlights, this.hitNameHLTypeMapping));
+                this.ebHitSource.AppendHLList(SegmentConverter.GetNEHLArray(sourceHighlights.ToArray(), this.hitNameHLTypeMapping));
             }
 
-            this.ebHitTarget.AppendHLList(SegmentConverter.GetNEHLArray(targetHighlights, this.hitNameHLTypeMapping));
+            this.ebHitTarget.AppendHLList(SegmentConverter.GetNEHLArray(targetHighlights.ToArray(), this.hitNameHLTypeMapping));
         }
 
         /// <summary>
@@ -467,7 +468,7 @@ namespace RentaZo.Translation.Lookup
                 }
             }
 
-            this.ebHitTarget.AppendHLList(SegmentConverter.GetNEHLArray(targetReplacementHls, this.hitNameHLTypeMapping));
+            this.ebHitTarget.AppendHLList(SegmentConverter.GetNEHLArray(targetReplacementHls.ToArray(), this.hitNameHLTypeMapping));
         }
 
         /// <summary>
@@ -1000,7 +1001,7 @@ namespace RentaZo.Translation.Lookup
         public bool OnMouseMsg(object sender, ref MouseEventArgs e, Msg m, bool sink)
         {
             // The menu only opens on a right-button down in the sinking pass.
-            if ((sender as Control) != null && sink && m == Msg.MouseDownMsg && e.Button == MouseButtons.Right)
+            if ((sender as Control) != null && sink && m == Msg.Down && e.Button == MouseButtons.Right)
             {
                 Control senderControl = sender as Control;
                 // The menu position is the cursor offset from the sender's on-screen location,

@@ -20,6 +20,8 @@ using RentaZo.CoreStructures.DocElements.ChangeTracking;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Controls.Application.UserSettings;
 using UserAppData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation.MiscTools
 {
@@ -190,9 +192,9 @@ namespace RentaZo.Translation.MiscTools
                 // Range text is computed only for the two selected-text scopes. Every other scope
                 // shows an empty segment, and because fullyCovered stays false, true is passed as
                 // the second argument.
-                if (comment.AppliesTo == CommentAppliesTo.SelectedTargetText && targetRanges != null)
+                if (comment.AppliesTo == CommentAppliesTo.TargetRange && targetRanges != null)
                     CommentSegmentRangeHelper.GetRangeDisplayText(comment.CommentID, targetRanges, targetSegHash, out fullyCovered, out rangeRepresentation);
-                else if (comment.AppliesTo == CommentAppliesTo.SelectedSubsegmentSourceText && sourceRanges != null)
+                else if (comment.AppliesTo == CommentAppliesTo.SourceRange && sourceRanges != null)
                     CommentSegmentRangeHelper.GetRangeDisplayText(comment.CommentID, sourceRanges, sourceSegHash, out fullyCovered, out rangeRepresentation);
 
                 var dscr = new CommentContextDescriptor(
@@ -287,22 +289,22 @@ namespace RentaZo.Translation.MiscTools
 
             switch (editedComment.AppliesTo)
             {
-                case CommentAppliesTo.InDocument:
+                case CommentAppliesTo.Document:
                     fillAppliesToComboBox(CommentsEditFormInitSettings.DocumentLevel);
                     break;
-                case CommentAppliesTo.InRow:
+                case CommentAppliesTo.Row:
                     fillAppliesToComboBox(CommentsEditFormInitSettings.RowLevel);
                     break;
-                case CommentAppliesTo.InSourceText:
+                case CommentAppliesTo.Source:
                     fillAppliesToComboBox(CommentsEditFormInitSettings.SourceLevel);
                     break;
-                case CommentAppliesTo.InTargetText:
+                case CommentAppliesTo.Target:
                     fillAppliesToComboBox(CommentsEditFormInitSettings.TargetLevel);
                     break;
-                case CommentAppliesTo.SelectedSubsegmentSourceText:
+                case CommentAppliesTo.SourceRange:
                     fillAppliesToComboBox(CommentsEditFormInitSettings.SourceSubsegmentLevel);
                     break;
-                case CommentAppliesTo.SelectedTargetText:
+                case CommentAppliesTo.TargetRange:
                     fillAppliesToComboBox(CommentsEditFormInitSettings.TargetSubsegmentLevel);
                     break;
             }
@@ -484,7 +486,7 @@ namespace RentaZo.Translation.MiscTools
                 items.Add(new AppliesToComboBoxItem()
                 {
                     DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.Document"),
-                    Value = CommentAppliesTo.InDocument
+                    Value = CommentAppliesTo.Document
                 });
                 cmbAppliesTo.Enabled = false;
             }
@@ -495,19 +497,19 @@ namespace RentaZo.Translation.MiscTools
                 items.Add(new AppliesToComboBoxItem()
                 {
                     DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.EntireRow"),
-                    Value = CommentAppliesTo.InRow
+                    Value = CommentAppliesTo.Row
                 });
 
                 items.Add(new AppliesToComboBoxItem()
                 {
                     DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.Source"),
-                    Value = CommentAppliesTo.InSourceText
+                    Value = CommentAppliesTo.Source
                 });
 
                 items.Add(new AppliesToComboBoxItem()
                 {
                     DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.Target"),
-                    Value = CommentAppliesTo.InTargetText
+                    Value = CommentAppliesTo.Target
                 });
                 cmbAppliesTo.Enabled = true;
             }
@@ -516,32 +518,32 @@ namespace RentaZo.Translation.MiscTools
                 items.Add(new AppliesToComboBoxItem()
                 {
                     DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.EntireRow"),
-                    Value = CommentAppliesTo.InRow
+                    Value = CommentAppliesTo.Row
                 });
 
                 items.Add(new AppliesToComboBoxItem()
                 {
                     DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.Source"),
-                    Value = CommentAppliesTo.InSourceText
+                    Value = CommentAppliesTo.Source
                 });
 
                 items.Add(new AppliesToComboBoxItem()
                 {
                     DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.Target"),
-                    Value = CommentAppliesTo.InTargetText
+                    Value = CommentAppliesTo.Target
                 });
 
                 if (callSource == CommentsEditFormInitSettings.SourceSubsegmentLevel)
                     items.Add(new AppliesToComboBoxItem()
                     {
                         DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.SelectedSourceText"),
-                        Value = CommentAppliesTo.SelectedSubsegmentSourceText
+                        Value = CommentAppliesTo.SourceRange
                     });
                 else
                     items.Add(new AppliesToComboBoxItem()
                     {
                         DisplayName = RentaZoResourceManager.Instance.GetString("RentaZo.Translation.MiscTools.CommentAppliesTo.SelectedTargetText"),
-                        Value = CommentAppliesTo.SelectedTargetText
+                        Value = CommentAppliesTo.TargetRange
                     });
                 cmbAppliesTo.Enabled = true;
             }
@@ -552,15 +554,15 @@ namespace RentaZo.Translation.MiscTools
             // The default selection mirrors the call source; any setting not listed falls back to
             // the selected target text.
             cmbAppliesTo.SelectedValue = callSource == CommentsEditFormInitSettings.SourceSubsegmentLevel ?
-                CommentAppliesTo.SelectedSubsegmentSourceText :
+                CommentAppliesTo.SourceRange :
                 (callSource == CommentsEditFormInitSettings.TargetLevel ?
-                CommentAppliesTo.InTargetText :
+                CommentAppliesTo.Target :
                 (callSource == CommentsEditFormInitSettings.SourceLevel ?
-                CommentAppliesTo.InSourceText :
+                CommentAppliesTo.Source :
                 (callSource == CommentsEditFormInitSettings.RowLevel ?
-                CommentAppliesTo.InRow :
-                (callSource == CommentsEditFormInitSettings.DocumentLevel ? CommentAppliesTo.InDocument :
-                CommentAppliesTo.SelectedTargetText))));
+                CommentAppliesTo.Row :
+                (callSource == CommentsEditFormInitSettings.DocumentLevel ? CommentAppliesTo.Document :
+                CommentAppliesTo.TargetRange))));
         }
 
         private void CommentsEditForm_Load(object sender, EventArgs e)

@@ -29,7 +29,7 @@ namespace RentaZo.Translation.MiscTools
 		private void InitializeComponent()
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PreTranslateUntilGotoNextSettingsForm));
-            this.rowFilterControl1 = new RentaZo.Translation.MiscTools.RowFilterControl(false);
+            this.rowFilterControl1 = new RentaZo.Translation.RowFilterControl(false);
             this.btnHelp = new System.Windows.Forms.Button();
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();

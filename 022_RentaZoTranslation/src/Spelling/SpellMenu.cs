@@ -85,10 +85,10 @@ namespace RentaZo.Translation.Spelling
 			editbox.ACKill();
 
 			Rectangle rect = Rectangle.Empty;
-			CachedSpellingError spelling = editbox.SpellingErrorInPos(screenPos, out word, out rect);
+			CachedSpellingError spelling = editbox.SpellingErrorInPos(screenPos, out word, ref rect);
 			// Overwrites the rectangle from the spelling lookup, so the menu is placed by the
 			// grammar result.
-			CachedSpellingError grammar = editbox.GrammarErrorInPos(screenPos, out rect);
+			CachedSpellingError grammar = editbox.GrammarErrorInPos(screenPos, ref rect);
 
 			if (spelling == null && grammar == null)
 				return false;

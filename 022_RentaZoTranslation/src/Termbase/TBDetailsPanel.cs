@@ -8,7 +8,6 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
-using RentaZo.DatabaseCommon.ExceptionFramework;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;

@@ -2,7 +2,6 @@ using System.Reflection;
 using System.Windows.Controls;
 using RentaZo.Controls;
 using RentaZo.Termbase.Common;
-using RentaZo.DatabaseCommon.ExceptionFramework;
 using RentaZo.Termbase;
 using RentaZo.Termbase.GUI;
 using RentaZo.Translation.Termbase.Interfaces;

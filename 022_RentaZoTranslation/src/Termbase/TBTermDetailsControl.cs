@@ -9,7 +9,6 @@ using RentaZo.Controls;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;
-using RentaZo.Termbase.HitLogging;
 using RentaZo.Utils.Gui;
 namespace RentaZo.Translation.Termbase
 {

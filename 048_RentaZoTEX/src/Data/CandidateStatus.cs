@@ -10,6 +10,11 @@ namespace RentaZo.TEX.Data
         Accepted,
         Dropped,
         Hidden,
-        New
+        New,
+        // The newer names 120's status selector offers (saved as a byte, see Candidate): an approved candidate is an
+        // accepted one, a rejected one is dropped; Unknown is a status of its own.
+        Approved = Accepted,
+        Rejected = Dropped,
+        Unknown = New + 1
     }
 }

@@ -46,6 +46,9 @@ namespace RentaZo.Networking.Common.ServerProject
         /// <summary>The package header the client makes up for package documents without an OriginalPackageId.</summary>
         public Guid? ArtificialPackageId;
 
+        /// <summary>The package the document is shown under: the server's one, else the one the client made up.</summary>
+        public Guid? PackageId => OriginalPackageId ?? ArtificialPackageId;
+
         /// <summary>The document's path relative to the project's common source folder (set by CalculateAndSetQualifiedName).</summary>
         public string QualifiedName { get; private set; }
 

@@ -42,6 +42,10 @@ namespace RentaZo.Networking.Common.ServerProject
         public bool PermForLicense { get => permForLicense; set { permForLicense = value; setPropertyChanged(nameof(PermForLicense)); } }
         public ServerProjectUserAssignmentType AssignmentType { get => assignmentType; set => assignmentType = value; }
         public UserPackageWorkflowType PackageWorkflowType { get => packageWorkflowType; set => packageWorkflowType = value; }
+        public RentaZo.Security.OriginType OriginType { get => originType; set => originType = value; }
+        public bool IsServer2ServerConnectionUser { get => isServer2ServerConnectionUser; set => isServer2ServerConnectionUser = value; }
+        /// <summary>The user's account is deleted on the server (its status says so).</summary>
+        public bool Deleted => status == RentaZo.Security.AuthContract.UserStatus.Deleted;
 
         protected internal override bool keyEquals(InfoBase rhs) => rhs is ServerProjectUserInfo other && Equals(other.userSid, userSid);
     }

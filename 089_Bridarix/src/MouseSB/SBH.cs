@@ -43,6 +43,7 @@ namespace MouseSB
 				(receiver as System.Windows.Forms.Control).MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnMouseUp);
 				(receiver as System.Windows.Forms.Control).MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnMouseMove);
 				(receiver as System.Windows.Forms.Control).MouseLeave += new System.EventHandler(this.OnMouseLeave);
+				(receiver as System.Windows.Forms.Control).MouseClick += new System.Windows.Forms.MouseEventHandler(this.OnMouseClick);
 			}
 		}
 
@@ -60,6 +61,7 @@ namespace MouseSB
 				(sender as System.Windows.Forms.Control).MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnMouseUp);
 				(sender as System.Windows.Forms.Control).MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnMouseMove);
 				(sender as System.Windows.Forms.Control).MouseLeave += new System.EventHandler(this.OnMouseLeave);
+				(sender as System.Windows.Forms.Control).MouseClick += new System.Windows.Forms.MouseEventHandler(this.OnMouseClick);
 			}
 		}
 
@@ -73,6 +75,7 @@ namespace MouseSB
 				(sender as System.Windows.Forms.Control).MouseUp -= new System.Windows.Forms.MouseEventHandler(this.OnMouseUp);
 				(sender as System.Windows.Forms.Control).MouseMove -= new System.Windows.Forms.MouseEventHandler(this.OnMouseMove);
 				(sender as System.Windows.Forms.Control).MouseLeave -= new System.EventHandler(this.OnMouseLeave);
+				(sender as System.Windows.Forms.Control).MouseClick -= new System.Windows.Forms.MouseEventHandler(this.OnMouseClick);
 			}
 		}
 
@@ -93,6 +96,12 @@ namespace MouseSB
 		internal void OnMouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			if (!onMouseSB(sender, ref e, Msg.Move, true)) onMouseSB(sender, ref e, Msg.Move, false);
+		}
+
+		// A click (press and release on the same control) comes after its Up, as the Click message the grids handle.
+		internal void OnMouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
+		{
+			if (!onMouseSB(sender, ref e, Msg.Click, true)) onMouseSB(sender, ref e, Msg.Click, false);
 		}
 
 		internal void OnMouseLeave(object sender, EventArgs e)

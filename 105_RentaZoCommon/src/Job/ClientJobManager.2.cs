@@ -34,6 +34,11 @@ namespace RentaZo.Common.Job
 		/// </summary>
 		public static ClientJobManager Instance { get { return _instance; } }
 
+		/// <summary>
+		/// Creates the instance (its static initialization) on a pool thread (120's RentaZoApp starts the job services so).
+		/// </summary>
+		public static System.Threading.Tasks.Task EnsureCreatedAsync() => System.Threading.Tasks.Task.Run(() => { _ = Instance; });
+
 		private readonly TimeSpan maintenanceTimeInterval = new TimeSpan(0, 2, 0);
 		private bool			  shuttingDown;
 		private System.Threading.Timer			  maintenanceTimer;

@@ -24,6 +24,11 @@ namespace RentaZo.Common.Job
 
         public bool LogExceptionToJobInfo { get; set; } = true;
 
+        /// <summary>
+        /// True when the exception says the server cannot be reached (the share/remove jobs suspend then).
+        /// </summary>
+        public static bool IsServerUnavaliableException(Exception ex) => ExceptionHandler.IsServerUnavaliableException(ex);
+
 		protected readonly JobInfo jobInfo;
 
         protected JobBase(JobInfo jobInfo = null)

@@ -15,6 +15,8 @@ namespace RentaZo.Common.ResFx
 		public string SourceLangCode { get; set; }
 		public string TargetLangCode { get; set; }
 		public bool ListLanguageIndependentResources { get; set; }
+		public Guid CurrentProjectGuid { get; set; }
+		public bool StrictLanguageCheck { get; set; }
 
 		public override bool IsMatch(ResourceInfo resourceInfo)
 		{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RentaZo.Common.Resources;
 using System.Resources;
-using RentaZo.Common.Info.ResFx;
 using System.Linq;
 using RentaZo.Languages;
 

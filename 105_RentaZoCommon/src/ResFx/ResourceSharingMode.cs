@@ -33,6 +33,12 @@ namespace RentaZo.Common.ResFx
         AllLanguageSpecificsInOnePackage = Atomic,
         RentaZo = Atomic,
         TMTB = Incremental,
-        SharedByAllDocuments = Incremental
+        SharedByAllDocuments = Incremental,
+        // 177's IgnoreListResourceHandler (an IncrementalResourceHandlerBase).
+        MultiSharedReadWrite = Incremental,
+        // 214's ExportPathResourceHandler (a rule is one small XML data file).
+        Wagon = Atomic,
+        // 016's CorpusSettingsResourceHandler (the corpus settings are one XML file).
+        Machine = Atomic
     }
 }

@@ -37,6 +37,38 @@ namespace RentaZo.Common.ResFx
 		{
 		}
 
+		/// <summary>
+		/// The form 177's IgnoreListResourceHandler names its arguments in. The document extension and filter, the file-open
+		/// filter, the task-node and dialog flags and the lock duration are not kept: no member of this class carries them.
+		/// </summary>
+		public ResourceTypeInfo(string resTypeName, ResourceSharingMode ssMode, LanguageMode lmMode, string resDocExtension, string resDocFilter,
+			bool supportsChangeSet, ResourceAssociationType associationType, ResourceAssociationMultiplicity associationMultiplicity,
+			bool canBeUsedOnTaskNode, bool displayOnDialog, Func<string> fileOpenFilterCreator, string dataVersion, long maxSingularLockDurationInMinutes)
+			: this(resTypeName, ssMode, lmMode, (Type)null, null, true, associationType, associationMultiplicity, false, false, null, dataVersion, (byte)0)
+		{
+		}
+
+		/// <summary>
+		/// The form 016's CorpusSettingsResourceHandler names its flags in (last param long so no positional call rebinds).
+		/// Server-object and delete flags are not kept (no member carries them); a type that can't be cloned creates nothing new.
+		/// </summary>
+		public ResourceTypeInfo(string name, ResourceSharingMode resourceSharingMode, LanguageMode languageMode, Type resourceInfoType, string propertyFormHelpId,
+			bool mustHaveServerObjectIfShared, ResourceAssociationType projectAssociation, ResourceAssociationMultiplicity associationMultiplicity, bool canNotDelete,
+			bool canNotClone, Func<string, Predicate<ResourceInfo>> installedDefaultSelector, string dataVersion, long numericId)
+			: this(name, resourceSharingMode, languageMode, resourceInfoType, propertyFormHelpId, !canNotClone, projectAssociation, associationMultiplicity,
+				false, false, installedDefaultSelector, dataVersion, (byte)numericId)
+		{
+		}
+
+		/// <summary>The full form without a numeric id (214's ExportPathResourceHandler).</summary>
+		public ResourceTypeInfo(string name, ResourceSharingMode resourceSharingMode, LanguageMode languageMode, Type resourceInfoType, string propertyFormHelpId,
+			bool supportsCreateNew, ResourceAssociationType projectAssociation, ResourceAssociationMultiplicity associationMultiplicity, bool projectSpecific,
+			bool hasDefaultsInstalled, Func<string, Predicate<ResourceInfo>> installedDefaultSelector, string dataVersion)
+			: this(name, resourceSharingMode, languageMode, resourceInfoType, propertyFormHelpId, supportsCreateNew, projectAssociation, associationMultiplicity,
+				projectSpecific, hasDefaultsInstalled, installedDefaultSelector, dataVersion, 0)
+		{
+		}
+
 		public ResourceTypeInfo(string name, ResourceSharingMode resourceSharingMode, LanguageMode languageMode, Type resourceInfoType, string propertyFormHelpId,
 			bool supportsCreateNew, ResourceAssociationType projectAssociation, ResourceAssociationMultiplicity associationMultiplicity, bool projectSpecific,
 			bool hasDefaultsInstalled, Func<string, Predicate<ResourceInfo>> installedDefaultSelector, string dataVersion, byte numericId)

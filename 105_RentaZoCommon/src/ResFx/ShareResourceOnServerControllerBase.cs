@@ -98,7 +98,7 @@ namespace RentaZo.Common.ResFx {
 							JobInfo.StatusNewPhaseLocalized(ExceptionMessageSources.ResFx, "JobManagement.Phase.LocalProcessingBeforeShare");
 							JobInfo.LogInfo(JobInfo.CommonTexts.InProgress);
 
-							localFilePath = IOHelper.GetTempFileNameC();
+							localFilePath = Bridarix.Utils.TempPathHelper.GetTempFileNameC();
 							uploadOffset = 0;
 							// State is saved before exporting so that a restart gets a fresh temp
 							// file and starts the upload again from offset zero.

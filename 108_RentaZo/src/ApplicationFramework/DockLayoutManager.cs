@@ -5,7 +5,6 @@ using DevExpress.XtraBars;
 using Crownwood.DotNetMagic.Docking;
 using RentaZo.Common;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.DocumentWindow;
 
 
 namespace RentaZo.ApplicationFramework

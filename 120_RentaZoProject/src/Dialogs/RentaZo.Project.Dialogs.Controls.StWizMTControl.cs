@@ -9,6 +9,7 @@ using RentaZo.Common;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.TranslationEnvironment.MT;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs
 {

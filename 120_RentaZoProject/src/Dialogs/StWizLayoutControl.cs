@@ -9,6 +9,7 @@ using RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Project.Logic;
 using RentaZo.Controls;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs
 {

@@ -8,7 +8,7 @@ namespace RentaZo.Project.Dialogs
 		private System.Windows.Forms.CheckBox chkEnabled;
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.PictureBox pctLogo;
-		private Bridarix.Utils.GUI.CommonControls.LinkLabelEx lnkConfigure;
+		private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkConfigure;
 		private System.Windows.Forms.Label lblNotConfigured;
 
 		private void InitializeComponent()
@@ -20,7 +20,7 @@ namespace RentaZo.Project.Dialogs
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.lblNotConfigured = new System.Windows.Forms.Label();
 			this.pctLogo = new System.Windows.Forms.PictureBox();
-			this.lnkConfigure = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
+			this.lnkConfigure = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
 			this.panel1.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.pctLogo)).BeginInit();
 			this.SuspendLayout();

@@ -11,6 +11,7 @@ using RentaZo.Common;
 using RentaZo.TranslationEnvironment.TMPlugin;
 using Bridarix.Utils;
 using RentaZo.Addins.Common.Framework;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 
 namespace RentaZo.Project.Dialogs

@@ -9,6 +9,7 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Common;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.GlobalSettings {
 	/// <summary>

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.LogicAndData
 {

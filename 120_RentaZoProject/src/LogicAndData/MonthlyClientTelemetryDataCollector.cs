@@ -166,7 +166,7 @@ namespace RentaZo.Project.LogicAndData
                     }
                     finally
                     {
-                        ResourceManager.Instance.ResourceDataManager.CloseResource(info.Guid);
+                        ResourceManager.Instance.ResourceDataManager.CloseResource(info.Guid, null);
                     }
                 })
                 .Distinct()

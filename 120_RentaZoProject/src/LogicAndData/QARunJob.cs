@@ -32,6 +32,7 @@ using RentaZo.TranslationEnvironment.NonTranslatable;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using Microsoft.Extensions.DependencyInjection;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.LogicAndData
 {

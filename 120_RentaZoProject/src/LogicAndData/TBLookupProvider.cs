@@ -6,6 +6,7 @@ using RentaZo.Termbase.TerminologyLogService;
 using TBLookupLogParams = RentaZo.Termbase.TerminologyLogService.LookupRequestedParams;
 using ITBLookupProvider = RentaZo.TranslationEnvironment.Common.ITBLookupProvider;
 using ITermbaseForQAProvider = RentaZo.TranslationEnvironment.Common.ITermbaseForQAProvider;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.LogicAndData
 {

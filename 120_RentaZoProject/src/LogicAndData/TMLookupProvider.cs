@@ -6,9 +6,10 @@ using TMFunctions = RentaZo.TranslationMemory.TMFunctions;
 using RentaZo.TranslationMemory;
 using RentaZo.Common;
 using IGuiContextProgressForm = RentaZo.Controls.Job.IGuiContextProgressForm;
-using ExceptionHandler = RentaZo.Common.Exception.ExceptionHandler;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 using ITMLookupProvider = RentaZo.TranslationEnvironment.Common.ITMLookupProvider;
 using IProjectFuzzyLookupProvider = RentaZo.TranslationEnvironment.Common.IProjectFuzzyLookupProvider;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.LogicAndData
 {

@@ -1,5 +1,4 @@
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Filters;
 using RentaZo.Translation;
 using RentaZo.Translation.Storage;
 using System;

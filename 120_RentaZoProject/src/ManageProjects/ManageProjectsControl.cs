@@ -47,6 +47,7 @@ using Bridarix.Utils.GUI;
 
 using RentaZo.Project.LogicAndData.Recently;
 using RentaZo.TranslationMemory.Common;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Project.ManageProjects {
     [RentaZoLocalized]

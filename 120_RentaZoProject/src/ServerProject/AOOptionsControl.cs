@@ -10,6 +10,7 @@ using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.AsiaOnlineMT;
 using RentaZo.Security;
 using RentaZo.Activator.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.ServerProject
 {

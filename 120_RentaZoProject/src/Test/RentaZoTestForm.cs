@@ -16,6 +16,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Test
 {

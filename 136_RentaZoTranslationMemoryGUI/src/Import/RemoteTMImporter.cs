@@ -199,7 +199,7 @@ public class RemoteTMImporter : TMImporterBase<IGuiContextProgressForm>
 
             JobInfo.CurrentGlobalProgress++;
 
-            String parserLocalLog = tmParser.GetFinalMessage(true);
+            String parserLocalLog = tmParser.GetFinalMessage(true, null);
             JobInfo.LogInfo(parserLocalLog);
             WriteLogToFile(parserLocalLog);
 

@@ -11,6 +11,7 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.NGTMMigration;
 using RentaZo.Security;
 using RentaZo.Controls.Security;
+using SecurityHelper = RentaZo.Controls.Security.SecurityHelper;
 
 namespace RentaZo.TranslationMemory.GUI.NGTMMigration
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Activation;
@@ -14,6 +15,18 @@ public static class ActivationChecker
 	public static bool NeedsActivation(int functionNumber, IWin32Window owner = null)
 	{
 		return !ActivationHandler.IsInitialized || ActivationHandler.GetAuthCode(functionNumber) != 1;
+	}
+
+	/// <summary>
+	/// True when the copy is not activated at all (022's hit commands, 120's server project checkout): no activator,
+	/// no serial stored or no valid licence; the caller must not go on.
+	/// </summary>
+	public static bool NeedsActivation()
+	{
+		if (!ActivationHandler.IsInitialized || !ActivationHandler.IsSerialStored())
+			return true;
+		LicenseInfo[] licenses = ActivationHandler.GetValidLicenses();
+		return licenses == null || licenses.Length == 0;
 	}
 
 	public static bool NeedsActivation(ActivationFeature feature, IWin32Window owner)

@@ -44,6 +44,17 @@ namespace RentaZo.Controls.FindReplace
             : this(SegmentBuilder.CreateFromString(text), rowIx, type, side, range)
         { }
 
+        /// <summary>
+        /// Items that cover their whole text (022's TranslationDocument): no range within the source.
+        /// </summary>
+        public SearchableItem(string text, int rowIx, FindWhereScope type, SourceOrTargetSide side)
+            : this(text, rowIx, type, side, CharRange.Invalid)
+        { }
+
+        public SearchableItem(Segment segment, int rowIx, FindWhereScope type, SourceOrTargetSide side)
+            : this(segment, rowIx, type, side, CharRange.Invalid)
+        { }
+
         public SearchableItem(Segment segment, int rowIx, FindWhereScope type, SourceOrTargetSide side, CharRange range)
         {
             Type = type;

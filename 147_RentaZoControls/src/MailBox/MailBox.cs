@@ -141,7 +141,7 @@ namespace RentaZo.Controls.MailBox
 			}
 		}
 
-		public void CloseMailBox(bool removeMessages)
+		public void CloseMailBox(bool removeMessages = true)
 		{
 			if (mailBoxForm != null && mailBoxForm.Visible)
 			{

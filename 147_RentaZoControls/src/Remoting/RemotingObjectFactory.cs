@@ -35,6 +35,10 @@ namespace RentaZo.Controls
 
         public static IServerTranslationMemoryManager GetServerTranslationMemoryManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTranslationMemoryManager>(serverUrl, guiBehavior);
 
+        public static IServerTranslationMemoryDirectEditManager GetServerTranslationMemoryManagerDE(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTranslationMemoryDirectEditManager>(serverUrl, guiBehavior);
+
+        public static IServerProjectMTManager GetServerMachineTranslationManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerProjectMTManager>(serverUrl, guiBehavior);
+
         public static IServerTermbaseManager GetServerTermbaseManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTermbaseManager>(serverUrl, guiBehavior);
 
         public static IServerTermbaseImportManager GetServerTermbaseImportManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTermbaseImportManager>(serverUrl, guiBehavior);

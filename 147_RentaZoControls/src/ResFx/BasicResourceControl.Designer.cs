@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Gui;
 using RentaZo.Common.GUI;
 using RentaZo.Controls.CommonControls;
 using RentaZo.Controls.Grids;
@@ -184,9 +183,9 @@ namespace RentaZo.Controls.ResFx
 			// selectionStateDataGridViewCheckBoxColumn
 			// 
 			this.selectionStateDataGridViewCheckBoxColumn.DataPropertyName = "SelectionState";
-			this.selectionStateDataGridViewCheckBoxColumn.FalseValue = SelectionState.NotSelected;
+			this.selectionStateDataGridViewCheckBoxColumn.FalseValue = SelectionState.Unselected;
 			this.selectionStateDataGridViewCheckBoxColumn.HeaderText = "";
-			this.selectionStateDataGridViewCheckBoxColumn.IndeterminateValue = SelectionState.OKDefault;
+			this.selectionStateDataGridViewCheckBoxColumn.IndeterminateValue = SelectionState.Indeterminate;
 			this.selectionStateDataGridViewCheckBoxColumn.Name = "selectionStateDataGridViewCheckBoxColumn";
 			this.selectionStateDataGridViewCheckBoxColumn.ReadOnly = true;
 			this.selectionStateDataGridViewCheckBoxColumn.Resizable = System.Windows.Forms.DataGridViewTriState.False;
@@ -330,9 +329,9 @@ namespace RentaZo.Controls.ResFx
 			// dataGridViewDisableCheckBoxColumn1
 			// 
 			this.dataGridViewDisableCheckBoxColumn1.DataPropertyName = "SelectionState";
-			this.dataGridViewDisableCheckBoxColumn1.FalseValue = SelectionState.NotSelected;
+			this.dataGridViewDisableCheckBoxColumn1.FalseValue = SelectionState.Unselected;
 			this.dataGridViewDisableCheckBoxColumn1.HeaderText = "";
-			this.dataGridViewDisableCheckBoxColumn1.IndeterminateValue = SelectionState.OKDefault;
+			this.dataGridViewDisableCheckBoxColumn1.IndeterminateValue = SelectionState.Indeterminate;
 			this.dataGridViewDisableCheckBoxColumn1.Name = "dataGridViewDisableCheckBoxColumn1";
 			this.dataGridViewDisableCheckBoxColumn1.Resizable = System.Windows.Forms.DataGridViewTriState.False;
 			this.dataGridViewDisableCheckBoxColumn1.ThreeState = true;

@@ -18,12 +18,12 @@ using RentaZo.Common.Interfaces;
 using RentaZo.Common.Job;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
-using RentaZo.Common.Gui;
+using Language = RentaZo.Languages.Language;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common.Remoting;
 
 using RentaZo.Controls.CommonControls;
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.SessionManagerLogic;
 using RentaZo.Controls.Job;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Telemetry;
@@ -33,8 +33,6 @@ using RentaZo.Controls.Security;
 using RentaZo.Security;
 using RentaZo.Activator.Common;
 using RentaZo.Languages;
-using RentaZo.DocumentConverter;
-using RentaZo.Exceptions;
 using RentaZo.Common.GUI;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.CustomerPortal;
@@ -211,7 +209,7 @@ namespace RentaZo.Controls.ResFx
 			dataList = new SortableBindingList<ResourceInfoGui>(GetResourceInfoGuiType());
 			filteredList = new SortableBindingList<ResourceInfoGui>(GetResourceInfoGuiType());
 
-			selectionStateDataGridViewCheckBoxColumn.FalseValue = SelectionState.NotSelected;
+			selectionStateDataGridViewCheckBoxColumn.FalseValue = SelectionState.Unselected;
 			selectionStateDataGridViewCheckBoxColumn.TrueValue = SelectionState.Selected;
 			selectionStateDataGridViewCheckBoxColumn.ValueType = typeof(SelectionState);
 			selectionStateDataGridViewCheckBoxColumn.ReadOnly = false;
@@ -348,7 +346,7 @@ namespace RentaZo.Controls.ResFx
 				bool showSelection = ((value & ResourceListDisplay.ShowSelection) > 0);
 				// The primary column shows only for plain-sharing types, even when the mode asks
 				// for it.
-				bool showIsPrimary = ((value & ResourceListDisplay.ShowIsPrimary) > 0 && CurrentResourceType.ResourceSharingMode == ResourceSharingMode.Plain);
+				bool showIsPrimary = ((value & ResourceListDisplay.ShowIsPrimary) > 0 && CurrentResourceType.ResourceSharingMode == ResourceSharingMode.Atomic);
 
 				switch (this.languageMode)
 				{
@@ -362,7 +360,7 @@ namespace RentaZo.Controls.ResFx
 						targetLanguageDataGridViewTextBoxColumn.Visible = false;
 						sourceLanguageDataGridViewTextBoxColumn.Visible = false;
 						break;
-					case LanguageMode.Pair:
+					case LanguageMode.LanguagePair:
 						languageDataGridViewTextBoxColumn.Visible = false;
 						targetLanguageDataGridViewTextBoxColumn.Visible = showLanguages;
 						sourceLanguageDataGridViewTextBoxColumn.Visible = showLanguages;
@@ -558,7 +556,7 @@ namespace RentaZo.Controls.ResFx
 			}
 
 			string message = getMessageOnConfirmDeleteDialog(resourceNamesByLocation, itemsToDelete.Count == 1);
-			string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.DeleteCaption, "AllResources");
+			string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteCaption, "AllResources");
 			DialogResult result = MessageBox.Show(this.ParentForm, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			if (result != DialogResult.Yes)
 			{
@@ -585,7 +583,7 @@ namespace RentaZo.Controls.ResFx
 
 		private string getMessageOnConfirmDeleteDialog(Dictionary<string, string> serverUrlWithResourceNames, bool isSingleResourceSelected)
 		{
-			string singleMessage = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDelete, ResourceTypeName);
+			string singleMessage = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteLightResource, ResourceTypeName);
 			if (isSingleResourceSelected)
 			{
 				// With one selected resource, the dictionary's first entry holds that resource's
@@ -598,7 +596,7 @@ namespace RentaZo.Controls.ResFx
 			// line after it. For several items, the header is kept once and one formatted line is
 			// appended for each location.
 			string singleLine = singleMessage.Substring(singleMessage.IndexOf("\r\n") + 2);
-			string message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteMultiple, ResourceTypeName);
+			string message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteBatch, ResourceTypeName);
 			string multipleLine = message.Substring(message.IndexOf("\r\n") + 2);
 			message = message.Substring(0, message.IndexOf("\r\n") + 2);
 
@@ -743,7 +741,7 @@ namespace RentaZo.Controls.ResFx
 			}
 			else
 			{
-				ShowModeEnum showMode = info.IsReadonly ? ShowModeEnum.Readonly : ShowModeEnum.Edit;
+				ShowModeEnum showMode = info.IsReadonly ? ShowModeEnum.Readonly : ShowModeEnum.Update;
 				using (ILightResourcePropertyForm propertyForm = CreatePropertyForm(info, new CommitPropertyChangesDelegate<ResourceInfo>(CommitResourceUpdate), showMode, info.Url, ShareRemoveModes.None))
 				{
 					if (!propertyForm.ShowDialog())
@@ -850,7 +848,7 @@ namespace RentaZo.Controls.ResFx
 
 			if (resources.Count > 0)
 			{
-				using (PermissionForm permissionForm = new PermissionForm(serverUrl, resources, PCREnum.LightResource, false))
+				using (PermissionForm permissionForm = new PermissionForm(serverUrl, resources, PCREnum.Resource, false))
 				{
 					if (permissionForm.ShowDialog() == DialogResult.OK)
 					{
@@ -1072,14 +1070,14 @@ namespace RentaZo.Controls.ResFx
 
 			if (askForConfirmation)
 			{
-				string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnpinCaption, "AllResources");
+				string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpinCaption, "AllResources");
 				// The check for local resources happens only on the confirmation path. Callers
 				// that skip the confirmation must not pass local resources.
 				if (resourceInfoGui.ResourceInfo.IsLocal())
 				{
 					throw new InvalidOperationException("Cannot unpin local light resources");
 				}
-				string message = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnpinConfirm, ResourceTypeName);
+				string message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpinRemote, ResourceTypeName);
 				message = string.Format(message, resourceInfoGui.ResourceInfo.Name, resourceInfoGui.ResourceInfo.Url);
 				if (MessageBox.Show(this.ParentForm, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
 				{
@@ -1095,7 +1093,7 @@ namespace RentaZo.Controls.ResFx
 				InitList();
 				return;
 			}
-			resourceInfoGui.PinState = PinState.NotPinned;
+			resourceInfoGui.PinState = PinState.Unpinned;
 			resourceInfoBindingSource.ResetCurrentItem();
 		}
 
@@ -1112,7 +1110,7 @@ namespace RentaZo.Controls.ResFx
 		{
 			if (resourceInfoGui.ResourceInfo.IsDefault)
 			{
-				MessageBox.Show(this.ParentForm, ResourceUI.GetMessageRT(ResourceUI.Msgs.CannotUnpublishDefault, "AllResources"), AppDefines.AppName);
+				MessageBox.Show(this.ParentForm, ResourceUI.GetMessageRT(ResourceUI.Msgs.DeployedDefaultsCanNotBeUnpublished, "AllResources"), AppDefines.AppName);
 				return;
 			}
 
@@ -1134,14 +1132,14 @@ namespace RentaZo.Controls.ResFx
 			// The confirmation uses a stronger message when a server project uses the resource.
 			if (ClientResourceManager.Instance.IsRemoteResourceUsedInServerProject(ResourceTypeName, resourceInfoGui.ResourceInfo))
 			{
-				message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublishUsedInServerProject, "AllResources");
+				message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublishLightUsed, "AllResources");
 			}
 			else
 			{
-				message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublish, "AllResources");
+				message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublishLight, "AllResources");
 			}
 			message = string.Format(message, resourceInfoGui.ResourceInfo.Name);
-			string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnpublishCaption, "AllResources");
+			string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublishCaption, "AllResources");
 			if (MessageBox.Show(this.ParentForm, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
 			{
 				return;
@@ -1163,7 +1161,7 @@ namespace RentaZo.Controls.ResFx
 			{
 				UnregisterRemote(resourceInfoGui, false, false);
 			}
-			resourceInfoGui.PinState = PinState.NotPinned;
+			resourceInfoGui.PinState = PinState.Unpinned;
 			resourceInfoBindingSource.ResetCurrentItem();
 			UpdateLinkButtonActiveness();
 			GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.LightResources, myPreferredGuid, ServerURL);
@@ -1258,7 +1256,7 @@ namespace RentaZo.Controls.ResFx
 
 		private ResourceControlDisplayMode GetDisplayModeForDefaults(DefaultResourcesMode defaultsMode)
 		{
-			if (defaultsMode == DefaultResourcesMode.Local)
+			if (defaultsMode == DefaultResourcesMode.Client)
 				return ResourceControlDisplayMode.LocalDefaults;
 			else
 				return ResourceControlDisplayMode.ServerDefaults;
@@ -1409,7 +1407,7 @@ namespace RentaZo.Controls.ResFx
 
 		private void InvertSelected(ResourceInfoGui resourceInfoGui)
 		{
-			SetSelected(resourceInfoGui, resourceInfoGui.SelectionState == SelectionState.NotSelected);
+			SetSelected(resourceInfoGui, resourceInfoGui.SelectionState == SelectionState.Unselected);
 		}
 
 		virtual protected bool CanChangeSettings(ResourceInfoGui resourceInfoGui, bool isSelected)
@@ -1440,7 +1438,7 @@ namespace RentaZo.Controls.ResFx
 					// registry and the tick as they were.
 					if (RemoveResourceFromProject(resourceInfoGui))
 					{
-						resourceInfoGui.SelectionState = SelectionState.NotSelected;
+						resourceInfoGui.SelectionState = SelectionState.Unselected;
 					}
 				}
 				// The row is refreshed by its index in filteredList. If the item is not in the
@@ -1474,7 +1472,7 @@ namespace RentaZo.Controls.ResFx
 						forceLangNull = true;
 					}
 
-					if (resourceInfoGui.SelectionState == SelectionState.NotSelected)
+					if (resourceInfoGui.SelectionState == SelectionState.Unselected)
 					{
 						AddResourceToProject(resourceInfoGui);
 						resourceInfoGui.SelectionState = SelectionState.Selected;
@@ -1482,7 +1480,7 @@ namespace RentaZo.Controls.ResFx
 					else
 					{
 						RemoveResourceFromProject(resourceInfoGui);
-						resourceInfoGui.SelectionState = SelectionState.NotSelected;
+						resourceInfoGui.SelectionState = SelectionState.Unselected;
 					}
 					
 					// The original target language is put back under the same block. This way the
@@ -1693,7 +1691,7 @@ namespace RentaZo.Controls.ResFx
 				}
 				else
 				{
-					if ((resourceInfoGui.SelectionState == SelectionState.Selected) || (resourceInfoGui.SelectionState == SelectionState.OKDefault))
+					if ((resourceInfoGui.SelectionState == SelectionState.Selected) || (resourceInfoGui.SelectionState == SelectionState.Indeterminate))
 					{
 						e.ToolTipText = RentaZo.Common.RentaZoResourceManager.Instance.GetResFxString("BasicResourceControl.Tooltip.ResourceIsDefault");
 					}
@@ -1946,7 +1944,7 @@ namespace RentaZo.Controls.ResFx
 			if (ris.OperationState == OperationState.Ready)
 			{
 				string title = RentaZo.Common.RentaZoResourceManager.Instance.GetResFxString("BasicResourceControl.Tooltip.ResourceReadyTitle");
-				if (ris.ResourceInfo.LastOperationResult.ResultStatus == ResultStatus.OK)
+				if (ris.ResourceInfo.LastOperationResult.ResultStatus == ResultStatus.Success)
 				{
 					string info = RentaZo.Common.RentaZoResourceManager.Instance.GetResFxString("BasicResourceControl.Tooltip.ResourceStatusInfoLastSuccess");
 					// A successful result adds a detail line only when there is text to show.
@@ -1954,7 +1952,7 @@ namespace RentaZo.Controls.ResFx
 					if(!String.IsNullOrEmpty(ris.ResourceInfo.LastOperationResult.GetDisplayString())) info +="\r\n  * " + ris.ResourceInfo.LastOperationResult.GetDisplayString();
 					ShowTooltip(title, info, ToolTipIcon.Info, cellRectangle.Left, cellRectangle.Bottom);
 				}
-				else if (ris.ResourceInfo.LastOperationResult.ResultStatus == ResultStatus.Warnings)
+				else if (ris.ResourceInfo.LastOperationResult.ResultStatus == ResultStatus.Warning)
 				{
 					string info = RentaZo.Common.RentaZoResourceManager.Instance.GetResFxString("BasicResourceControl.Tooltip.ResourceStatusInfoLastWarnings");
 					info += "\r\n  * "+ ris.ResourceInfo.LastOperationResult.GetDisplayString();
@@ -2207,7 +2205,7 @@ namespace RentaZo.Controls.ResFx
 		{
 			get
 			{
-				if (this.languageMode != LanguageMode.Pair)
+				if (this.languageMode != LanguageMode.LanguagePair)
 				{
 					throw new InvalidOperationException();
 				}
@@ -2296,7 +2294,7 @@ namespace RentaZo.Controls.ResFx
 				// Every visible item is reset to NotSelected and enabled first. The registry
 				// passes below only ever set Selected or disabled, so without this reset a stale
 				// tick from an earlier filter would survive.
-				item.SelectionState = SelectionState.NotSelected; // reset to nonselected first.
+				item.SelectionState = SelectionState.Unselected; // reset to nonselected first.
 				item.SelectionDisabled = false;
 			}
 
@@ -2380,7 +2378,7 @@ namespace RentaZo.Controls.ResFx
 
 			if (languageMode == LanguageMode.Single)
 				nameLangFilterControl.Language = new Language(CurrentTargetLanguageCode) ?? projectSourceLanguage;
-			else if (languageMode == LanguageMode.Pair)
+			else if (languageMode == LanguageMode.LanguagePair)
 			{
 				nameLangFilterControl.SourceLanguage = projectSourceLanguage;
 				nameLangFilterControl.TargetLanguage = projectTargetLanguages[0];
@@ -2535,7 +2533,7 @@ namespace RentaZo.Controls.ResFx
 							{
 								ris = GuiFactory.ConvertToGui<ResourceInfoGui>(ri);
 								ris.Location = ri.RemoteInfo == null ? LocationState.Local : LocationState.RemoteServer;
-								ris.PinState = PinState.NotPinned;
+								ris.PinState = PinState.Unpinned;
 							}
 							else
 							{
@@ -2697,7 +2695,7 @@ namespace RentaZo.Controls.ResFx
 				}
 				else
 				{
-					infoGui.SelectionState = (SelectionState.NotSelected);
+					infoGui.SelectionState = (SelectionState.Unselected);
 					infoGui.SelectionDisabled = false;
 				}
 			}
@@ -2960,7 +2958,7 @@ namespace RentaZo.Controls.ResFx
 
 			this.commandControl.Commands.AddMenuSeparator();
 
-			if (CurrentResourceType.ResourceSharingMode == ResourceSharingMode.Plain &&
+			if (CurrentResourceType.ResourceSharingMode == ResourceSharingMode.Atomic &&
 				CurrentResourceType.AssociationMultiplicity == ResourceAssociationMultiplicity.OnePerObjectModeratedWithPrimary)
 			{
 				this.commandControl.Commands.AddCommand(LightResourceCommands.SetAsPrimary, GetLinkString("SetAsPrimary"), GetMenuString("SetAsPrimary"), LinkCommandControl.CommandColumn.Middle, true);
@@ -3005,7 +3003,7 @@ namespace RentaZo.Controls.ResFx
 				bool isMultiSelected = dataGridView1.SelectedRows.Count > 1;
 				bool isReadOnly = item.ResourceInfo.IsReadonly || item.ResourceInfo.IsDefault;
 				// Ticked, read-only and default resources cannot be deleted.
-				bool canDelete = item.SelectionState == SelectionState.NotSelected && !isReadOnly;
+				bool canDelete = item.SelectionState == SelectionState.Unselected && !isReadOnly;
 
 				bool isItemReady = !(item.OperationState == OperationState.NotExists);
 
@@ -3014,7 +3012,7 @@ namespace RentaZo.Controls.ResFx
 				if (isMultiSelected)
 				{
 					bool selectedResourcesAreFromTheSameServer = !SelectedItems.Any(x => x != null && !x.PathURL.Equals(CurrentItem.PathURL));
-					bool selectedResourcesAreNotLightweightRes = !SelectedItems.Any(x => x.SelectionState != SelectionState.NotSelected || x.ResourceInfo.IsReadonly || x.ResourceInfo.IsDefault);
+					bool selectedResourcesAreNotLightweightRes = !SelectedItems.Any(x => x.SelectionState != SelectionState.Unselected || x.ResourceInfo.IsReadonly || x.ResourceInfo.IsDefault);
 
 					// rentaZo 7.2.419 88237
 					this.commandControl.Commands[ResourceCommands.Edit].Enabled = false;
@@ -3140,7 +3138,7 @@ namespace RentaZo.Controls.ResFx
 					return typeof(ResourceInfoGui);
 				case LanguageMode.Single:
 					return typeof(ResourceInfoWithLangGui);
-				case LanguageMode.Pair:
+				case LanguageMode.LanguagePair:
 					return typeof(ResourceInfoWithLangPairGui);
 				default:
 					throw new ArgumentOutOfRangeException();
@@ -3160,8 +3158,8 @@ namespace RentaZo.Controls.ResFx
 			{
 				Name = nameLangFilterControl.NameDesc,
 				LangCode = nameLangFilterControl.LanguageMode == LanguageMode.Single ? nameLangFilterControl.Language?.LangCode : null,
-				SourceLangCode = nameLangFilterControl.LanguageMode == LanguageMode.Pair ? nameLangFilterControl.SourceLanguage?.LangCode : null,
-				TargetLangCode = nameLangFilterControl.LanguageMode == LanguageMode.Pair ? nameLangFilterControl.TargetLanguage?.LangCode : null,
+				SourceLangCode = nameLangFilterControl.LanguageMode == LanguageMode.LanguagePair ? nameLangFilterControl.SourceLanguage?.LangCode : null,
+				TargetLangCode = nameLangFilterControl.LanguageMode == LanguageMode.LanguagePair ? nameLangFilterControl.TargetLanguage?.LangCode : null,
 				ListLanguageIndependentResources = true,
 			};
 		}
@@ -3184,7 +3182,7 @@ namespace RentaZo.Controls.ResFx
 			if (this.DisplayMode == ResourceControlDisplayMode.Project || this.DisplayMode == ResourceControlDisplayMode.ServerProject)
 			{
 				//we should call autoget latest for non sharedable resources				
-				if (!resourceInfoGui.IsLocal() && ResourceManager.Instance.GetResourceType(ResourceTypeName).ResourceSharingMode == ResourceSharingMode.None)
+				if (!resourceInfoGui.IsLocal() && ResourceManager.Instance.GetResourceType(ResourceTypeName).ResourceSharingMode == ResourceSharingMode.NonSharable)
 				{
 					if (!this.PerformGetLatestOnAddToProject(resourceInfoGui))
 					{
@@ -3264,7 +3262,7 @@ namespace RentaZo.Controls.ResFx
 					{
 						oldDefaultResourceGui = temp;
 						DoRemoveResourceFromProject(temp); //unclicked here
-						temp.SelectionState = SelectionState.NotSelected;
+						temp.SelectionState = SelectionState.Unselected;
 
 						pos = filteredList.IndexOf(temp);
 						// An old default that is not visible has no row to refresh, so the search
@@ -3313,7 +3311,7 @@ namespace RentaZo.Controls.ResFx
 				return false;
 			}
 
-			if (resourceInfoGui.SelectionState == SelectionState.NotSelected || resourceInfoGui.SelectionState == SelectionState.OKDefault)
+			if (resourceInfoGui.SelectionState == SelectionState.Unselected || resourceInfoGui.SelectionState == SelectionState.Indeterminate)
 			{
 				// For language-less types other than the listed exceptions, with no target
 				// language chosen, the change applies to every language. A confirmation is asked

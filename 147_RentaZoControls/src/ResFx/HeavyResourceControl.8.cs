@@ -7,6 +7,7 @@ using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using Bridarix.Utils.Application;
 using System.Threading;
+using ExceptionHandler = Bridarix.Utils.Application.ExceptionHandler;
 
 namespace RentaZo.Controls.ResFx
 {

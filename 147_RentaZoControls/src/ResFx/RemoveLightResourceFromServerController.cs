@@ -18,7 +18,7 @@ namespace RentaZo.Controls.ResFx
 	/// Moves a light resource from a server to the local machine. The server exports it to a zip,
 	/// the client downloads and imports it, then the server copy is deleted.
 	/// </summary>
-	public class RemoveLightResourceFromServerController : RemoveResourceFromServerControllerBase<ResourceInfo, IGuiContext>
+	public class RemoveLightResourceFromServerController : RemoveResourceFromServerControllerBase<ResourceInfo, RentaZo.Common.Job.IGuiContext>
 	{
 		public delegate ILightResourcePropertyForm CreatePropertyFormDelegate(ResourceInfo info, CommitPropertyChangesDelegate<ResourceInfo> handleCommit, ShowModeEnum showMode, string urlOfServer, ShareRemoveModes shareRemoveMode);
 
@@ -35,7 +35,7 @@ namespace RentaZo.Controls.ResFx
 				if (__serverResourceManager == null)
 				{
 					// Unattended, so calls made from the job never prompt for credentials.
-					__serverResourceManager = RemotingObjectFactory.GetServerServerResourceManager(remoteResourceInfo.Url, RemotingGuiBehavior.Unattended);
+					__serverResourceManager = RentaZo.Controls.RemotingObjectFactory.GetServerServerResourceManager(remoteResourceInfo.Url, RemotingGuiBehavior.Unattended);
 				}
 				return __serverResourceManager;
 			}
@@ -47,7 +47,7 @@ namespace RentaZo.Controls.ResFx
 			{
 				if (__serverSecurityManager == null)
 				{
-					__serverSecurityManager = new LocalizedSecurityManagerWrapper(RemotingObjectFactory.GetSecurityManager(remoteResourceInfo.Url, RemotingGuiBehavior.Unattended));
+					__serverSecurityManager = new LocalizedSecurityManagerWrapper(RentaZo.Controls.RemotingObjectFactory.GetSecurityManager(remoteResourceInfo.Url, RemotingGuiBehavior.Unattended));
 				}
 				return __serverSecurityManager;
 			}
@@ -65,7 +65,7 @@ namespace RentaZo.Controls.ResFx
             description = String.Format(description, remoteResourceInfo.Name, remoteResourceInfo.Url);
 			
             jobInfo.Description = description;
-            jobInfo.JobTypeId = JobTypeIds.SyncLightResource;	
+            jobInfo.JobTypeId = RentaZo.Common.Job.JobTypeIds.SyncLightResource;	
 		}
 
 		public static void AssertCallerHasPermission(string urlOfServer, Guid resourceGuid)
@@ -91,7 +91,7 @@ namespace RentaZo.Controls.ResFx
 			{
 				// Permissions are saved before deleting, because they can no longer be read from
 				// the server after DeleteResource.
-				PermissionsStore.Instance.Store(serverUrl, localInfo.Guid, serverSecurityManager.ListObjectPermissionsDetails(remoteResourceInfo.Guid, PCREnum.Permissions));
+				PermissionsStore.Instance.Store(serverUrl, localInfo.Guid, serverSecurityManager.ListObjectPermissionsDetails(remoteResourceInfo.Guid, PCREnum.Resource));
 				
 				ClientResourceManager.Instance.DeleteResource(resourceTypeString, remoteResourceInfo);
 			}

@@ -1,7 +1,5 @@
 using System;
 
-using RentaZo.DataMigration;
-
 using Bridarix.Utils;
 
 using RentaZo.Common;
@@ -157,7 +155,7 @@ namespace RentaZo.Controls.ResFx
 			if (createLocalResource())
 			{			
 				JobInfo.UnattendedJob = true;
-				Job.ClientJobManager.Instance.RegisterLocalJob(this, true);
+				ClientJobManager.Instance.RegisterLocalJob(this, true);
 				Job.TaskTrackerView.ShowTaskTrackerWindow(JobInfo.JobId);
 				return true;
 			}

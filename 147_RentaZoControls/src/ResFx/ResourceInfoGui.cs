@@ -14,7 +14,14 @@ namespace RentaZo.Controls.ResFx
 			ResourceInfo = info;
 		}
 
-		public ResourceInfo ResourceInfo { get; private set; }
+		/// <summary>Replaced when the resource's info is reloaded (BasicResourceControl).</summary>
+		public ResourceInfo ResourceInfo { get; set; }
+
+		/// <summary>The entry stands for a registered resource whose info could not be read (BasicResourceControl).</summary>
+		public bool IsResourceInfoMissing { get; set; }
+
+		/// <summary>The language code of a one-language resource (null for others); the derived row shows its display name.</summary>
+		public string Language => (ResourceInfo as ResourceInfoWithLang)?.LanguageCode;
 
 		public Guid Guid => ResourceInfo.Guid;
 
@@ -25,8 +32,13 @@ namespace RentaZo.Controls.ResFx
 		/// <summary>
 		/// Local when the resource has no server; a server resource whose data is on this machine is offline-usable.
 		/// </summary>
-		public LocationState Location =>
-			ResourceInfo.IsLocal() ? LocationState.Local : ResourceInfo.IsDataAvailable() ? LocationState.Offline : LocationState.RemoteServer;
+		public LocationState Location
+		{
+			get => location ?? (ResourceInfo.IsLocal() ? LocationState.Local : ResourceInfo.IsDataAvailable() ? LocationState.Offline : LocationState.RemoteServer);
+			set => location = value; // set for an entry whose info is missing (BasicResourceControl)
+		}
+
+		private LocationState? location;
 
 		public OperationState OperationState
 		{

@@ -98,11 +98,11 @@ namespace RentaZo.Controls.Security
 			// throws before any field is set.
 			switch ( pcrEnum )
 			{
-				case PCREnum.MT: permAdmin = TranslationMemoryPCR.Permissions.ADMIN_ACCESS; break;
-				case PCREnum.TB: permAdmin = TermbasePCR.Permissions.ADMIN_ACCESS; break;
-				case PCREnum.RES: permAdmin = ResourcePCR.Permissions.ADMIN_ACCESS; break;
-                case PCREnum.CO: permAdmin = CorpusPCR.Permissions.ADMIN_ACCESS; break;
-                case PCREnum.MUSE: permAdmin = MusePCR.Permissions.ADMIN_ACCESS; break;
+				case PCREnum.TranslationMemory: permAdmin = TranslationMemoryPCR.Permissions.ADMIN_ACCESS; break;
+				case PCREnum.Termbase: permAdmin = TermbasePCR.Permissions.ADMIN_ACCESS; break;
+				case PCREnum.Resource: permAdmin = ResourcePCR.Permissions.ADMIN_ACCESS; break;
+                case PCREnum.Corpus: permAdmin = CorpusPCR.Permissions.ADMIN_ACCESS; break;
+                case PCREnum.Muse: permAdmin = MusePCR.Permissions.ADMIN_ACCESS; break;
 				default: throw new ApplicationException( "Unexpected case." );
 			}
 
@@ -112,7 +112,7 @@ namespace RentaZo.Controls.Security
             {
                 // Lacking the admin right or the Manager role on any single resource makes the
                 // whole dialog read-only.
-                if ( !SecurityHelper.HasGlobalRightOrInRole( url, kvp.Key, permAdmin, Role.Manager ) )
+                if ( !SecurityHelper.HasGlobalRightOrInRole( url, kvp.Key, permAdmin, Role.ProjectManager ) )
                     readonlyMode = true;
 
                 objectGuids.Add( kvp.Key );

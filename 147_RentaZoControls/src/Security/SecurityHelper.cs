@@ -37,7 +37,7 @@ namespace RentaZo.Controls.Security
         /// Each call asks the authorization manager for the given server url afresh; nothing is
         /// cached here.
         /// </summary>
-        public static bool HasGlobalRightOrInRole(string serverUrl, Guid objectGuid, Enum requestedPermission, Role[] roles)
+        public static bool HasGlobalRightOrInRole(string serverUrl, Guid objectGuid, Enum requestedPermission, params Role[] roles)
         {
             IAuthorizationManager authMgr = RemotingObjectFactory.GetAuthorizationManager(serverUrl, RemotingGuiBehavior.Default);
             return authMgr.HasGlobalPermissionOrInRole(objectGuid, requestedPermission, roles);
@@ -47,7 +47,7 @@ namespace RentaZo.Controls.Security
         /// Throws with the permission's integer value, so requestedPermission must be an enum
         /// convertible by Convert.ToInt32.
         /// </summary>
-        public static void AssertHasGlobalRightOrInRole(string serverUrl, Guid objectGuid, Enum requestedPermission, Role[] roles)
+        public static void AssertHasGlobalRightOrInRole(string serverUrl, Guid objectGuid, Enum requestedPermission, params Role[] roles)
         {
             if (!HasGlobalRightOrInRole(serverUrl, objectGuid, requestedPermission, roles))
             {

@@ -57,6 +57,13 @@ namespace RentaZo.Controls.ServerSelector
             }
         }
 
+        /// <summary>Whether the selector is shown (the view model's IsVisible, for the view to bind).</summary>
+        public override bool IsVisible
+        {
+            get { return viewModel.IsVisible; }
+            set { viewModel.IsVisible = value; }
+        }
+
         protected override void removeAllServers()
         {
             viewModel.DropdownItems.Clear();

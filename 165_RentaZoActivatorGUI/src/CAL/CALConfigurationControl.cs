@@ -13,6 +13,8 @@ using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Licensing.Common;
 using RentaZo.Security;
+using LinkLabelEx = RentaZo.Utils.Gui.CommonControls.LinkLabelEx;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.ActivatorGUI.CAL
 {

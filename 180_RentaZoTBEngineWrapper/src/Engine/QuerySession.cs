@@ -15,6 +15,9 @@ namespace RentaZo.TBEngineWrapper
             m_ThreadGuard = new ThreadGuard();
             m_ParentActivityScope = parentThreadGuard.GetActivityScope();
             m_Guid = Guid.NewGuid();
+            // Registered as the first commit's MaintenanceSession is, so TryDispose through the lifecycle service disposes it.
+            RentaZo.Common.ResFx.Heavy.GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, RentaZo.Common.ResFx.Heavy.ResourceOwnershipLevel.One,
+                RentaZo.Common.ResFx.Heavy.ResourceDisposalConditions.ConditionForSessions, RentaZo.Common.ResFx.HeavyResourceTypes.TB);
             m_SatelliteManager = satellites;
         }
 

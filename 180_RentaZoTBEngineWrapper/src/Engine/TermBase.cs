@@ -18,7 +18,8 @@ namespace RentaZo.TBEngineWrapper
             m_ThreadGuard = new ThreadGuard();
             m_BasePath = engine.BasePath;
             m_Name = engine.Info.Name;
-            m_Guid = Guid.NewGuid();
+            // The termbase's own Guid: the key TBFunctions.GetTB registers it under, so TryDispose reaches that registration.
+            m_Guid = engine.Info.Guid;
             m_SatelliteManager = new TBSatelliteManager(m_BasePath);
         }
 

@@ -13,5 +13,7 @@ namespace RentaZo.TranslationEnvironment.MT
         AnyReviewer = 1,
         Reviewer2 = 2,
         SelectedGroups = 3,
+        // What 210's MTLegacySettingsMigrator gives migrated settings (the adaptive MT plug-in learns in every document).
+        PerEveryDocument = 4,
     }
 }

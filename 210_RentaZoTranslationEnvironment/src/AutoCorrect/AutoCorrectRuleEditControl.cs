@@ -7,6 +7,8 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 
 using Bridarix.Utils.GUI;
+using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
+using StringPair = Bridarix.Utils.StringPair;
 
 namespace RentaZo.TranslationEnvironment.AutoCorrect
 {

@@ -13,6 +13,7 @@ using RentaZo.Languages;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 
 namespace RentaZo.Project.ImportExport
 {

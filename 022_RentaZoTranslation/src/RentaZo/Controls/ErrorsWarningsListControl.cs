@@ -13,6 +13,7 @@ using RentaZo.Controls;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.QA;
 using System.Reflection;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls
 {

@@ -58,7 +58,7 @@ namespace RentaZo.TranslationEnvironment.Common
             List<NumberHit> numberHits,
             List<URLHit> urlHits,
             List<AcronymHit> acronymHits,
-            IFuzzyHit matchToPatch)
+            IFuzzyHit matchToPatch = null)
         {
             // Null arrays and lists are skipped, leaving the matching list empty; the given lists
             // are copied, not kept.

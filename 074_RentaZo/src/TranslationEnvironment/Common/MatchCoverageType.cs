@@ -18,6 +18,15 @@ namespace RentaZo.TranslationEnvironment.Common
         /// <summary>
         /// If the match is partial in any way, not all text parts are covered by the hit.
         /// </summary>
-        NotFull = 300
+        NotFull = 300,
+
+        // The names the newer callers use for the same three kinds: OneHitFull (120 FragAssSettingsControl),
+        // MultipleHitFull (120), and for partial coverage checked against FragAssSettings.MinCoverage: MinCoverage (120),
+        // Words (022 TranslationResultsControl), Minimal (214).
+        OneHitFull = FullSingleHit,
+        MultipleHitFull = FullMultipleHits,
+        MinCoverage = NotFull,
+        Words = NotFull,
+        Minimal = NotFull
     }
 }

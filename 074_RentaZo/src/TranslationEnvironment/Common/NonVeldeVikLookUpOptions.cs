@@ -17,7 +17,7 @@ namespace RentaZo.TranslationEnvironment.Common
         /// <param name="IsCCJKLanguage">null=no CCJK options as code did not set it, true/false=options</param>
         public NonVeldeVikLookUpOptions(
             bool performOnOriginalView,
-            bool? IsCCJKLanguage,
+            bool? IsCCJKLanguage = null,
             bool? useExactMatches = null,
             Guid[] nonTransResourceFilter = null )
         {

@@ -20,7 +20,23 @@ namespace RentaZo.TranslationEnvironment.Common
             TM,
             Corpus,
             MT,
-            MachineTranslation = MT
+            MachineTranslation = MT,
+            // Names other generations of the callers use (022 TextCompareCtrl, Lookup/SegmentCompareControl).
+            // The kind is never saved by name (protobuf keeps the number), so the same kinds are aliases.
+            VeldeVik = VeldeViklator,
+            VeldeViklatable = VeldeViklator,
+            TB = Termbase,
+            Term = Termbase,
+            NonTrans = NonTranslatable,
+            Fragment_finder,
+            FragmentFinderHit,
+            Substitution,
+            CombinedMatch,
+            TMIdentical100,
+            TMIdenticalPerfect,
+            TMContext,
+            TMFuzzy,
+            TMCustom
         }
 
         public UnitedHit()
@@ -47,6 +63,8 @@ namespace RentaZo.TranslationEnvironment.Common
         public int LengthInSourceSegment { get; set; }
         public int StartPosInAssembledSegment { get; set; }
         public int LengthInAssembledSegment { get; set; }
+        /// <summary>Match rate of the hit the piece came from (022's SegmentCompareControl shows TM and term pieces with it).</summary>
+        public int MatchRate { get; set; }
 
         public UnitedHit Clone()
         {

@@ -44,13 +44,13 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
             ResourceRef sRef1 = segmentationRuleResources.GetSingleResource(langPair.Source.LangCode);
             ResourceRef sRef2 = segmentationRuleResources.GetSingleResource(langPair.Target.LangCode);
             bool result = true;
-            if (!openSegRule(sRef1, false, segmentationHandler))
+            if (!OpenSegRule(sRef1, false, segmentationHandler))
                 return false;
             // When source and target share a language code the target reuses the source rule data
             // object instead of opening the same resource twice.
             if (langPair.Source.LangCode != langPair.Target.LangCode)
             {
-                if (!openSegRule(sRef2, true, segmentationHandler))
+                if (!OpenSegRule(sRef2, true, segmentationHandler))
                     return false;
             }
             else
@@ -100,7 +100,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 
         //Private methods----------------------------------------------------------------
         //-------------------------------------------------------------------------------
-        private static bool openSegRule(ResourceRef sRef, bool isTarget, SegmentationHandler segmentationHandler)
+        public static bool OpenSegRule(ResourceRef sRef, bool isTarget, SegmentationHandler segmentationHandler)
         {
             // Any exception from opening the rule is reported to the user through the exception
             // handler and turned into a false result rather than rethrown.

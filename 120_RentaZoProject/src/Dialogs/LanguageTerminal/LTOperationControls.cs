@@ -9,6 +9,8 @@ using Bridarix.Utils.GUI;
 using RentaZo.Controls;
 using RentaZo.Controls.CommonControls;
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
+using WizardHeader = RentaZo.Controls.CommonControls.WizardHeader;
 
 
 

@@ -11,7 +11,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.EasyControls;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Job;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.ContentSource;
 using RentaZo.Project.Import;

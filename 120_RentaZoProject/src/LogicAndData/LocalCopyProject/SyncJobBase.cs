@@ -31,7 +31,6 @@ using RentaZo.Controls.Messaging;
 using RentaZo.Controls.Utils;
 using RentaZo.Controls.Utils.ServerResolution;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Processing;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Panels;
 using RentaZo.Networking.Common.ServerProject.DocumentSync;

@@ -9,7 +9,6 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.Translation;
 using RentaZo.Common;
-using RentaZo.TranslationEnvironment.Common.JobsAndForms;
 using RentaZo.Common.Utils;
 using RentaZo.Common.Job;
 using RentaZo.Project.POVReports;

@@ -114,6 +114,14 @@ using RentaZo.TranslationEnvironment.TMPlugin;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
+using Splash = RentaZo.Common.GUI.Splash;
+using ConfigManager = RentaZo.ApplicationFramework.ConfigManager;
+using ConfigItem = RentaZo.ApplicationFramework.ConfigItem;
+using ServerAuthCodeProvider = RentaZo.Project.ServerAuthCodeProvider;
+using Language = RentaZo.Languages.Language;
+using EditionTypes = RentaZo.Activator.Common.Edition.EditionTypes;
+using LanguageData = RentaZo.Languages.LanguageData;
 
 namespace RentaZo.Application
 {
@@ -261,7 +269,7 @@ namespace RentaZo.Application
 
 		public AppPreferences AppPreferences
 		{
-			get { return AppPreferences.Instance; }
+			get { return (AppPreferences)AppPreferences.Instance; }
 		}
 
 		public CommunicationControl CurentCommunication
@@ -280,7 +288,7 @@ namespace RentaZo.Application
 		{
 			get
 			{
-				return windowManager;
+				return (MainWindowManager)windowManager;
 			}
 		}
 
@@ -1093,7 +1101,7 @@ namespace RentaZo.Application
 			var productInfo = new HeyRentaZoProductInfoProvider( dictationSettings.RentaZoAppId );
 			var communicationManager = new HeyRenraTormunicationManager( webSocketConnection, productInfo );
 			var voiceCommand = new HeyRentaZoVoiceCommandManager();
-			HeyRentaZoService service = new HeyRentaZoService( communicationManager, voiceCommand, DictationSettings.LoadFromUserPreferences() );
+			HeyRentaZoService service = new HeyRentaZoService( communicationManager, voiceCommand, DictationSettings.LoadFromUserPreferences(), (RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger)MSDependencyContainer.Instance.ServiceProvider.GetService( typeof(RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger) ) );
 			communicationManager.RegisterCallback( service );
 			webSocketConnection.RegisterCallback( communicationManager );
 
@@ -1480,8 +1488,7 @@ namespace RentaZo.Application
 				RentaZo.ApplicationFramework.MainWindowManager.Instance.TryExecuteAsyncInMainWindow(
 					() => {
 						RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm.Show();
-				    }, 
-					synchronousWaitSupported: true, logExistingModalForms: false
+				    }
 				);
 				return false;
 			}
@@ -2170,8 +2177,7 @@ namespace RentaZo.Application
 		public void ShowTBDirectEditDocument(RentaZo.Termbase.GUI.DirectEdit.DirectEditOpenParam deParam)
 		{
 			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(
-				() => showTBDirectEditDocumentCore( deParam ),
-				synchronousWaitSupported: true, logExistingModalForms: true
+				() => showTBDirectEditDocumentCore( deParam )
 			);
 		}
 		/// <summary>
@@ -2423,7 +2429,7 @@ namespace RentaZo.Application
 				if ( deParam.KeyOfCurrentEntry > 0 ) {
 					docControl.MoveToRow( deParam.KeyOfCurrentEntry );
 				}
-			}, synchronousWaitSupported: true, logExistingModalForms: false );
+			} );
 		}
 		#endregion
 		/// <summary>
@@ -2441,7 +2447,7 @@ namespace RentaZo.Application
 
 			CorpusProxy corpus = CorpusFunctions.GetCorpus(corpusInfo);
 			RefDocInfo refDocInfo = null;
-			RefDocInfo[] refDocInfoList = corpus.ListDocuments();
+			RefDocInfo[] refDocInfoList = corpus.ListDocuments().ToArray();
 
 			foreach (RefDocInfo item in refDocInfoList)
 			{
@@ -3840,8 +3846,7 @@ namespace RentaZo.Application
 				return connectServerProjectWithResult(connectServerProjectWorker, checkExisting);
 			}
 			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(
-				() => { connectServerProjectWithResult(connectServerProjectWorker,checkExisting); }, 
-				synchronousWaitSupported:true, logExistingModalForms:false
+				() => { connectServerProjectWithResult(connectServerProjectWorker,checkExisting); }
 			);
 			return true;
 		}
@@ -3958,7 +3963,7 @@ namespace RentaZo.Application
 			}
 
 
-			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(()=> doCheckoutServerProject(importParams, importOptions, setAsAuthoritativeLocalCopy:true, ownerForm:null), synchronousWaitSupported: true, logExistingModalForms: false );
+			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(()=> doCheckoutServerProject(importParams, importOptions, setAsAuthoritativeLocalCopy:true, ownerForm:null) );
 		}
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RentaZo.Common.Framework;
 using RentaZo.Common.ResFx._Reconsider_;
 using RentaZo.Controls;
 using RentaZo.TranslationMemory.Common;
@@ -27,16 +26,9 @@ namespace RentaZo.TranslationMemory
 		public override void OpenAllResources(IProjectResourceRegistry resourceRegistry, string objectId)
 		{
 			if (objectId != null)
-			{
 				base.OpenAllResources(resourceRegistry, objectId);
-				return;
-			}
-			lock (syncRoot)
-			{
-				foreach (string id in resourceRegistry.GetAssigmentObjects())
-					foreach (RentaZo.Common.ResFx.ResourceRef resourceRef in resourceRegistry.GetResources(id))
-						tryOpenAndGetResource(resourceRef, id, false, out _);
-			}
+			else
+				openAllResourcesPerObject(resourceRegistry);
 		}
 
 		public static List<string> GetObjectIDsFromTMGuids(IEnumerable<Guid> tmGuids)
@@ -45,10 +37,10 @@ namespace RentaZo.TranslationMemory
 		}
 
 		/// <summary>The TM's own settings, or null when it has none.</summary>
-		public TMSettings this[Guid tmGuid] => get(tmGuid.ToString());
+		public TMSettings this[Guid tmGuid] => getResourceDataOfObject(tmGuid.ToString());
 
 		/// <summary>The project's default settings; the product defaults while the project has none open.</summary>
-		public TMSettings ProjectTMDefaultSettings => get(ProjectTMSettingsId) ?? TMSettings.CreateNewWithDefaults();
+		public TMSettings ProjectTMDefaultSettings => getResourceDataOfObject(ProjectTMSettingsId) ?? TMSettings.CreateNewWithDefaults();
 
 		public TMSettings GetTMSettingsForTMOrDefault(Guid tmGuid)
 		{
@@ -58,23 +50,7 @@ namespace RentaZo.TranslationMemory
 		/// <summary>The settings of a TM that left the project are closed and no longer served.</summary>
 		public void OnTMRemovedFromProject(Guid tmGuid)
 		{
-			string id = tmGuid.ToString();
-			lock (syncRoot)
-			{
-				foreach (var r in resources.Where(r => r.ObjectId == id).ToList())
-				{
-					GlobalServiceManager.Instance.BaseServices.ClientResourceManager.CloseResource(r.ResourceRef.Url, r.ResourceRef.Guid);
-					resources.Remove(r);
-				}
-			}
-		}
-
-		private TMSettings get(string objectId)
-		{
-			lock (syncRoot)
-			{
-				return resources.FirstOrDefault(r => r.ObjectId == objectId)?.ResourceData;
-			}
+			closeResourcesOfObjects(new[] { tmGuid.ToString() });
 		}
 
 		// The settings are read from the opened resources on each call, so nothing is kept here.

@@ -31,6 +31,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Bridarix.Utils;
 using ProtoBuf;
 using static System.String;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project.ServerProject.SDLPackage
 {

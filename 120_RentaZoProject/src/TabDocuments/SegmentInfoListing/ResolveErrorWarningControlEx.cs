@@ -24,6 +24,7 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Translation.ChangeTracking;
 using RentaZo.Project.Logic;
 using RentaZo.QA;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {

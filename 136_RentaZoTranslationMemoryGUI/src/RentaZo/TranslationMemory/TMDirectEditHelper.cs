@@ -15,6 +15,8 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI.OldEngine;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
 using RentaZo.Common.Job;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
+using TMExclusionException = RentaZo.TranslationMemory.Common.TMExclusionException;
 
 namespace RentaZo.TranslationMemory
 {
@@ -44,11 +46,11 @@ namespace RentaZo.TranslationMemory
 					// second fallback on the call below covers a null name.
 					string user = ProjectTMManager.Instance.EntryInfo.UserName != "" ? ProjectTMManager.Instance.EntryInfo.UserName : SystemInformation.UserName;
 					ITMEngine tmEngine = TMEngineCollection.GetTMEngine(tminfo.TMEngineType);
-					tmDirectEditHandler = CreateLocalDirectEditHandler(tmEngine, tminfo.Name, TMFunctions.GetTM(tminfo.Guid), tminfo.TMType == TranslationMemory.Common.TMType.FuzzyNetTM, tminfo.Guid, user?? SystemInformation.UserName, maskRolesToDisplay, roleToUse);
+					tmDirectEditHandler = CreateLocalDirectEditHandler(tmEngine, tminfo.Name, TMFunctions.GetTM(tminfo.Guid), tminfo.TMType == TranslationMemory.Common.TMType.Offline, tminfo.Guid, user?? SystemInformation.UserName, maskRolesToDisplay, roleToUse);
 				}
 				else 
 				{
-					if (tminfo.TMType == TranslationMemory.Common.TMType.LanguageTerminalTM)
+					if (tminfo.TMType == TranslationMemory.Common.TMType.LanguageTerminal)
 					{
 						throw new NotSupportedException("This operation is not supported for Language Terminal resources.");
 					}
@@ -67,7 +69,7 @@ namespace RentaZo.TranslationMemory
 					ClientJobManager.Instance.RegisterServerJob(serverUrl, loadingID, false);
 					try
 					{
-						ClientJobManager.Instance.WaitForJobToFinish(loadingID, false);
+						ClientJobManager.Instance.WaitForJobToFinish(loadingID, false, true, null);
 					}
 					finally
 					{
@@ -86,7 +88,7 @@ namespace RentaZo.TranslationMemory
 
 				// A query session is opened for every handler, so a new handler starts in query
 				// mode.
-				tmDirectEditHandler.CreateQuerySession();
+				tmDirectEditHandler.CreateQuerySession(maskRolesToDisplay);
 				return true;
 			}
 			catch(Exception ex)
@@ -144,7 +146,7 @@ namespace RentaZo.TranslationMemory
 		/// scrollbarUsed indicates that if the idx is outside the window, then put the scrollbar's thumb position so that it becomes 
 		/// the center of the new window. If it's false, then put the idx at the first or last position of the new window.
 		/// </summary>
-		public static IQueryWindowItem ReadTMEntry(ITMDirectEditHandler tmDirectEditHandler, int idx, bool goForward, bool scrollbarUsed)
+		public static IQueryWindowItem ReadTMEntry(ITMDirectEditHandler tmDirectEditHandler, int idx, bool goForward, bool scrollbarUsed = false)
 		{
 			try
 			{
@@ -299,7 +301,7 @@ namespace RentaZo.TranslationMemory
 			{
 				// Runs even when the commit throws, so the handler is never left in the build
 				// session; the exception still reaches the caller.
-				tmDirectEditHandler.SwitchToQuerySession();
+				tmDirectEditHandler.SwitchToQuerySession(tmDirectEditHandler.MaskRolesToDisplay);
 			}
 		}
 
@@ -358,7 +360,7 @@ namespace RentaZo.TranslationMemory
 			{
 				// Always return to the query session, even after a failed commit, so that paging
 				// through ReadTMEntry keeps working.
-				tmDirectEditHandler.SwitchToQuerySession();
+				tmDirectEditHandler.SwitchToQuerySession(tmDirectEditHandler.MaskRolesToDisplay);
 			}
 		}			
 	}

@@ -7,7 +7,12 @@ namespace RentaZo.Controls.Application.UserSettings
     {
         Anywhere,
         MiddleLeftRight,
-        MiddleHorizontal
+        MiddleHorizontal,
+        // The names the grid (022 TranslationGridEx) uses (its three ribbon commands are ActiveRowAnywhere,
+        // ActiveRowMiddleLeftRight, ActiveRowHorizontal).
+        Stretching = Anywhere,
+        Centered = MiddleLeftRight,
+        Pinned = MiddleHorizontal
     }
 
     public enum HitOrderEnum
@@ -37,6 +42,10 @@ namespace RentaZo.Controls.Application.UserSettings
         // 158's local and remote corpus handlers: corpus (LiveDocs) hits, and the remote handler's kind for them.
         LiveDocs = 900,
         PenaltyHigh = 1000,
+        // 022's TranslationResultsControl (fragment assembler hits) and 210's ProjectMTManager
+        // (machine translations fetched ahead): kinds of their own that the user can disable.
+        FragmentAssembler = 1100,
+        MTPrecomputed = 1200,
         // 209's LocalHandler and RemoteHandler: the termbase hit kind.
         Terminology = TB,
         SubTermbaseRule = TB

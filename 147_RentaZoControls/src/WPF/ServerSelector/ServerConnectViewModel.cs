@@ -82,6 +82,19 @@ namespace RentaZo.Controls.WPF.ServerSelector
             }
         }
 
+        private bool isVisible = true;
+
+        /// <summary>Whether the picker is shown; ServerSelectorWpfLogic.IsVisible sets it.</summary>
+        public bool IsVisible
+        {
+            get { return this.isVisible; }
+            set
+            {
+                this.isVisible = value;
+                this.RaisePropertyChanged("IsVisible");
+            }
+        }
+
         /// <summary>
         /// Converts a System.Drawing colour to a WPF brush channel by channel, keeping alpha;
         /// despite the name it sets the text colour.

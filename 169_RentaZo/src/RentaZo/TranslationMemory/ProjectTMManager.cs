@@ -239,7 +239,7 @@ namespace RentaZo.TranslationMemory
 		/// <summary>
 		/// The TM opened once and kept by the heavy-resource lifecycle manager, as the engines do.
 		/// </summary>
-		private static TranslationMemory getTM(TMGlobalInfo info) =>
+		internal static TranslationMemory getTM(TMGlobalInfo info) =>
 			(TranslationMemory)HrLifecycleManager.Instance.GetLoadedResource_RegisterIfNotRegistered(info.Guid,
 				g => TMOperationsHelper.Open(info.TMEngineType, info.Directory), default(ResourceOwnershipLevel),
 				ResourceDisposalConditions.ConditionForHeavyResources, HeavyResourceTypes.TM, LifecycleManagedResourceTag.TranslationMemory, info.Name);

@@ -41,12 +41,10 @@ namespace RentaZo.TranslationMemory
 		/// </summary>
 		public static void RefreshInfoFromEngineOnTMUnload(Guid tmGuid)
 		{
+			// The registry's typed lookup refreshes, updates and saves; the TM's own type is passed (local or offline).
 			TMGlobalInfo info = Registry.GetInfo(tmGuid);
-			if (info != null && refreshInfoFromLoadedTM(info))
-			{
-				Registry.Update(info);
-				Registry.SaveRegistry();
-			}
+			if (info != null)
+				Registry.GetInfo(tmGuid, info.Type);
 		}
 
 		/// <summary>
@@ -63,6 +61,11 @@ namespace RentaZo.TranslationMemory
 			globalInfo.LastModified = info.LastModified;
 			return true;
 		}
+
+		/// <summary>
+		/// The loaded engine TM of a registered local TM (opened and put under the lifecycle manager on first use).
+		/// </summary>
+		public static RentaZo.TMEngineWrapper.TranslationMemory GetTM(Guid tmGuid) => ProjectTMManager.getTM(Registry.GetInfo(tmGuid));
 
 		/// <summary>
 		/// The meta scheme (custom fields) of a local TM, read from its engine.

@@ -19,7 +19,7 @@ namespace RentaZo.TranslationMemory
 	
 		public TMSegmentEnumerator(TMEngineType tmType, Guid tmGuid, string tmName, TranslationMemory localTM, bool isreverse)
 		{
-			this.tmIterator = new TMIterator(tmType, tmGuid, tmName, localTM, true);
+			this.tmIterator = new TMIterator(tmType, tmGuid, tmName, localTM, true, RentaZo.Common.ResFx.Heavy.LifecycleManagedResourceTag.Unspecified);
 			this.isreverse = isreverse;
 			Reset();
 		}

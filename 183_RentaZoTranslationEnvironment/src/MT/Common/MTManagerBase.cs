@@ -18,6 +18,7 @@ using RentaZo.Common;
 using RentaZo.TranslationEnvironment.MT.Helpers;
 using RentaZo.TranslationEnvironment.MT.DTO;
 using Segment = RentaZo.CoreStructures.Segment;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.TranslationEnvironment.MT.Common
 {
@@ -52,8 +53,8 @@ namespace RentaZo.TranslationEnvironment.MT.Common
                 // valid.
                 switch (providerName)
                 {
-                    case AIQEProviders.TAUS:
-                        aiqeProviderSettings.Provider = AIQEProviders.TAUS;
+                    case AIQEProviders.Taus:
+                        aiqeProviderSettings.Provider = AIQEProviders.Taus;
                         aiqeProviderSettings.Model = "taus_qe";
                         TausCommunication.GetTausQEValue("1", "1", "eng", "ger", aiqeProviderSettings);
                         break;
@@ -134,7 +135,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
             // means the first translation.
             switch (aiqeProvider.Provider)
             {
-                case AIQEProviders.TAUS:
+                case AIQEProviders.Taus:
                 case AIQEProviders.QuavaFen:
                     (bestTranslationIndex, exs2) = this.CompareBasedOnQEValue(lookupOptions, sourceSegmentIndex, translations, aiqeProvider);
                     break;
@@ -176,7 +177,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
                     // from being scored.
                     if (exWithAIQE == null)
                     {
-                        if (aiqeProvider.Provider.Equals(AIQEProviders.TAUS))
+                        if (aiqeProvider.Provider.Equals(AIQEProviders.Taus))
                         {
                             translations[i].ConfidenceProviderName = "TAUS";
                         }
@@ -230,7 +231,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
             {
                 switch (provider)
                 {
-                    case AIQEProviders.TAUS:
+                    case AIQEProviders.Taus:
                         return TausCommunication.GetTausQEValue(srcSegment, translationText, srcLang, trgLang, aIQEProviderConfig);
                     case AIQEProviders.QuavaFen:
                         return QuavaFenCommunication.GetQuavaFenQEValue(srcSegment, translationText, srcLang, trgLang, aIQEProviderConfig);
@@ -650,9 +651,9 @@ namespace RentaZo.TranslationEnvironment.MT.Common
             // Only the first selected provider is used for scoring. TAUS needs a model name, so
             // "taus_qe" is filled in when none is configured. This changes the settings object
             // held by the engine collection, so later lookups see the value too.
-            if (selectedAIQEProviders.First().Equals(AIQEProviders.TAUS) && String.IsNullOrEmpty(availableAIQEProviders[AIQEProviders.TAUS].Model))
+            if (selectedAIQEProviders.First().Equals(AIQEProviders.Taus) && String.IsNullOrEmpty(availableAIQEProviders[AIQEProviders.Taus].Model))
             {
-                availableAIQEProviders[AIQEProviders.TAUS].Model = "taus_qe";
+                availableAIQEProviders[AIQEProviders.Taus].Model = "taus_qe";
             }
             for (int i = 0; i < lookupOptions.SourceSegments.Length; ++i)
             {

@@ -1,11 +1,14 @@
 using RentaZo.Common.ResFx;
+using RentaZo.TranslationEnvironment.Common;
+using RentaZo.TranslationEnvironment.Common.Numbers;
+using System.Collections.Generic;
 
 namespace RentaZo.QA
 {
     /// <summary>
     /// Always exposes a QA configuration: the default one when no project resource supplies one.
     /// </summary>
-    public class QAConfigurationManager : ResourceInProjectManager<QAConfigurations>
+    public class QAConfigurationManager : ResourceInProjectManager<QAConfigurations>, IQANumberRecognitionPatternStore
     {
         QAConfigurations config = null;
 
@@ -49,5 +52,10 @@ namespace RentaZo.QA
         {
             config = (QAConfigurations)ResourceManager.Instance.GetHandler("QASettings").CreateDefaultResourceObject(null);
         }
+
+        // The QA number checker's patterns (TranslationDocument and the QA run hand this manager on as the store).
+        private readonly NumberLookupPatternCachedStore patternStore = new NumberLookupPatternCachedStore();
+
+        public IReadOnlyList<NumberLookupPattern> GetPatterns(string targetLang, string measurements) => patternStore.GetPatterns(targetLang, measurements);
     }
 }

@@ -428,7 +428,7 @@ namespace RentaZo.TranslationEnvironment.MT.Handlers
 		/// <returns>The selected plugin ID.</returns>
 		public string GetPreTranslationPluginId(LanguagePair languagePair)
 		{
-			return parseCurrentHandler(languagePair)?.GetPreTranslationPluginId(languagePair);
+			return parseCurrentHandler(languagePair)?.GetPreTranslationPluginIds(languagePair)?.FirstOrDefault();
 		}
 
 		/// <summary>

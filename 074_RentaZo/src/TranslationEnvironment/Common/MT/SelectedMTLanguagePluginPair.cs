@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace RentaZo.TranslationEnvironment.Common.MT
 {
@@ -31,5 +33,17 @@ namespace RentaZo.TranslationEnvironment.Common.MT
         /// The plugins that pre-translation uses for this pair; null when none.
         /// </summary>
         public List<string> PreTranslationPluginIdList;
+
+        /// <summary>
+        /// The pair and its plugins as an XML element (120's pre-translation options log it with the other settings).
+        /// </summary>
+        public string ToXmlString()
+        {
+            return new XElement(nameof(SelectedMTLanguagePluginPair),
+                new XAttribute(nameof(SourceLangCode), SourceLangCode ?? ""),
+                new XAttribute(nameof(TargetLangCode), TargetLangCode ?? ""),
+                new XAttribute(nameof(SelectedPluginId), SelectedPluginId ?? ""),
+                PreTranslationPluginIdList?.Select(id => new XElement("PreTranslationPluginId", id))).ToString(SaveOptions.DisableFormatting);
+        }
     }
 }

@@ -37,6 +37,10 @@ namespace RentaZo.Controls.EditBox
                 return highlight[ebColor - EditBoxColors.Highlight0];
             switch (ebColor)
             {
+                case EditBoxColors.FgColor: return SystemColors.Window; // the grid's plain cell background (its appearances say so)
+                case EditBoxColors.Background: case EditBoxColors.Inactive: return SystemColors.Window;
+                case EditBoxColors.ActiveBackground: case EditBoxColors.Active: return SystemColors.Info;
+                case EditBoxColors.LabelBackground: return SystemColors.Control;
                 case EditBoxColors.SelBackground: return SystemColors.Highlight;
                 case EditBoxColors.SelText: return SystemColors.HighlightText;
                 case EditBoxColors.HighlightGR: return Color.Blue;

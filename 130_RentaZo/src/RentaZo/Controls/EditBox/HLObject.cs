@@ -11,6 +11,11 @@ namespace RentaZo.Controls.EditBox
     {
         private readonly List<Pair<int, string>> items = new List<Pair<int, string>>();
 
+        /// <summary>
+        /// The highlight types and tooltips of the character (the edit box merges and removes them).
+        /// </summary>
+        internal List<Pair<int, string>> Items => items;
+
         public void AddItem(int type)
         {
             AddItem(type, null);

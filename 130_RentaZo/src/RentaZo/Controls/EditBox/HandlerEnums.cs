@@ -55,7 +55,11 @@ namespace RentaZo.Controls.EditBox
         BoundPasteFromOtherEditBox, BoundPasteFromUnknown, TrackChangesTableDeleteBk, TrackChangesStructuralDeleteBK,
         NullUnavailable, NullSelect2, NullSelect3, Separator, TrackChangesTableInsertBk, TrackChangesStructuralInsertBK,
         BoundUnpasteable, BoundPasteable, BoundPasteFromThisEditBox, BoundPasteOnBoundaryBK, BoundPasteFromUnknownBK,
-        SuggestionColor, MultipleChoice
+        SuggestionColor, MultipleChoice,
+        // Background slots 022's hit rows and LQA error view name (plain, active, and the hit label behind the number).
+        Background, ActiveBackground, LabelBackground, Active, Inactive,
+        // 022's SegmentCompareControl: the plain box background.
+        Plain = Background
     }
 
     [Flags]

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using RentaZo.Controls;
+using RentaZo.ApplicationFramework.Images;
 
 namespace RentaZo.Common.GUI
 {

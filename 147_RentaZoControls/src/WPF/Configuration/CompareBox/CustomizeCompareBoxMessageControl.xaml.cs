@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Media;
 using RentaZo.Controls.WPF.Configuration.CompareBox;
-using RentaZo.Controls.WPF.Windows.CustomTextCustomization;
 using RentaZo.TranslationMemory.Common;
 using DialogResult = System.Windows.Forms.DialogResult;
 

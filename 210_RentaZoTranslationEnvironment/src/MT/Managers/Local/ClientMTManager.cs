@@ -1,7 +1,6 @@
 using System;
 using RentaZo.TranslationEnvironment.MT.Common;
 using RentaZo.CoreStructures;
-using RentaZo.TranslationEnvironment.MT.Plugins;
 using RentaZo.TranslationEnvironment.MT.Handlers;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Controls.ResFx;
@@ -11,7 +10,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Local {
 
 	public class ClientMTManager : MTManagerBase, IClientMTManager {
 
-		public event MTConcordanceHitDelegate ConcordanceHitReady;
+		public event MT.MTConcordanceHitDelegate ConcordanceHitReady;
 
 		public event MTLookupHitDelegate HitReady;
 		public event MTLookupErrorDelegate LookupError;
@@ -28,7 +27,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Local {
 			MTLookupSession session = param as MTLookupSession;
 			MTLookupOptions mtLookupOptions = session.MTLookupOptions;
 			if (!checkSetup()) return;
-			mtLookupOptions.LookupUseCase = MTLookupOptionsCommon.MTLookupUseCase.LivePrefill;
+			mtLookupOptions.LookupUseCase = MTLookupOptionsCommon.MTLookupUseCase.InteractiveLookup;
 			try {
 				Exception[] exception;
 				MachineTranslatableHit[] hits = Lookup(mtLookupOptions, out exception);
@@ -59,8 +58,8 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Local {
 
 		protected override MTSettingsData GetMTSettingsData(Guid resourceGuid) {
 			try {
-				ClientResourceManager.Instance.OpenResource(null, ResourceType.MTSettings.ToString(), resourceGuid);
-				return (MTSettingsData)ClientResourceManager.Instance.GetData(null, ResourceType.MTSettings.ToString(), resourceGuid);
+				ClientResourceManager.Instance.OpenResource(null, "MTSettings", resourceGuid);
+				return (MTSettingsData)ClientResourceManager.Instance.GetData(null, "MTSettings", resourceGuid);
 			} finally {
 				ClientResourceManager.Instance.CloseResource(null, resourceGuid);
 			}

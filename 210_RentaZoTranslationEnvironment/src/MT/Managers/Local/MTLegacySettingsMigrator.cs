@@ -204,7 +204,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Local
         /// </summary>
         private static LookupSettings tryParseLookupSettingsFromGlobalSettings()
         {
-            var settingsFile = UserSettings.LookupSettings.ConfigPath;
+            var settingsFile = Controls.Application.UserSettings.LookupSettings.ConfigPath;
             if (!File.Exists(settingsFile))
             {
                 return null;

@@ -18,6 +18,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using RentaZo.MTInterfaces;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.Managers.Remote
 {
@@ -81,7 +85,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Remote
             // Throws when Setup was not called for this language pair; the exception escapes
             // before the try, so the wait handle is not signalled then.
             setOptionGuids(lookupOptions);
-            lookupOptions.LookupUseCase = MTLookupOptions.MTLookupUseCase.SearchesAndSegmentTranslations; //for server calls
+            lookupOptions.LookupUseCase = MTLookupOptions.MTLookupUseCase.InteractiveLookup; //for server calls
             try
             {
                 var remoteOptions = new ServerMTLookupOptions(lookupOptions, serverProjectGuid);
@@ -193,6 +197,48 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Remote
             }
 
             return null;
+        }
+
+        public List<string> GetPreTranslationPluginIds(LanguagePair languagePair)
+        {
+            try
+            {
+                var remoteOptions = new ServerMTBasicParams(serverProjectGuid, mtSettingsResourceGuid, languagePair);
+                return serverMTManager.GetPreTranslationPluginIds(ByteBuffer.CompactSaveAndGetBytes(remoteOptions));
+            }
+            catch
+            {
+            }
+
+            return null;
+        }
+
+        public List<AIQEProviders> GetAIQEProviders(LanguagePair languagePair)
+        {
+            try
+            {
+                var remoteOptions = new ServerMTBasicParams(serverProjectGuid, mtSettingsResourceGuid, languagePair);
+                return serverMTManager.GetAIQEProviders(ByteBuffer.CompactSaveAndGetBytes(remoteOptions));
+            }
+            catch
+            {
+            }
+
+            return null;
+        }
+
+        public Task<TranslationResult[]> RichLookupAsync(MTRichLookupOptions mTRichLookupOptions, IReadOnlyList<TranslationBundle> translationBundles, CancellationToken cancellationToken)
+        {
+            checkSetup();
+            setOptionGuids(mTRichLookupOptions);
+            var remoteOptions = new ServerMTRichLookupParams(mTRichLookupOptions, serverProjectGuid, translationBundles, mTRichLookupOptions.Parameters);
+            return Task.Run(() =>
+            {
+                var result = serverMTManager.RichLookup(ByteBuffer.CompactSaveAndGetBytes(remoteOptions));
+                return result != null
+                    ? ByteBuffer.CreateAndCompactLoadArray(result, true, (b) => new ServerMTRichLookupTranslationResult(b)).Select(r => r?.Convert()).ToArray()
+                    : null;
+            }, cancellationToken);
         }
 
         public bool IsLangPairSupported(LanguagePair languagePair)
@@ -370,7 +416,7 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Remote
             return null;
         }
 
-        private void setOptionGuids(MTLookupOptions lookupOptions)
+        private void setOptionGuids(MTLookupOptionsCommon lookupOptions)
         {
             // Uses the resource of the pair's own settings, which may differ from the GUID given
             // to the constructor.

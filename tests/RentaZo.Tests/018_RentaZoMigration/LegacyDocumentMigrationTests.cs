@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using RentaZo.CoreStructures;
+using RentaZo.Migration.Document;
+using RentaZo.Translation;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class LegacyDocumentMigrationTests
+    {
+        [Fact]
+        public void StoredLegacyDocumentMigratesToRows()
+        {
+            // The legacy document data, binary-formatted as the old program stored it.
+            var data = new LegacyTranslationDocData { TargetLangCode = "ger", DocumentGuid = Guid.NewGuid() };
+            data._source = new LegacySegmentCollection();
+            data._target = new LegacySegmentCollection();
+            data._translationStatusCollection = new LegacyTranslationStatusCollection();
+            LegacySegment src = LegacySegment.CreateSegmentWithText("Hello world");
+            src.AddTag(new LegacySegmentPart("L#7") { pos = 11, HasFollowingObject = true });
+            src.ResetTags();
+            data._source.Add(src);
+            data._target.Add(LegacySegment.CreateSegmentWithText("Hallo Welt"));
+            data._translationStatusCollection.Add(new LegacyTranslationSegmentStatus { TranslationState = LegacyTranslationState.ManuallyConfirmed });
+            data._source.Add(LegacySegment.CreateSegmentWithText("Good bye"));
+            data._target.Add(LegacySegment.CreateSegmentWithText(""));
+            data._translationStatusCollection.Add(new LegacyTranslationSegmentStatus());
+            var stored = new MemoryStream();
+            new BinaryFormatter().Serialize(stored, data);
+            stored.Position = 0;
+
+            var legacyDoc = new LegacyTranslationDocument();
+            legacyDoc.DeserializeDataFromStream(stored);
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var info = new DocumentInfo(new DocumentStaticInfo(data.DocumentGuid, "ger", 0, "doc", Guid.Empty, Guid.Empty, null, null, false, Guid.Empty, Guid.Empty, null, null, Bridarix.Utils.TimeStamp.MinValue),
+                new DocumentDynamicInfo("doc"), new SegmentCounts(), new DocumentComments(), null, null);
+            try
+            {
+                TranslationDocumentCore doc = DocumentMigrator.MigrateDocument(legacyDoc.Data, info, dir, dir, out TagDefinition tagDef, null, false, false);
+
+                Assert.Equal(2, doc.Length);
+                Assert.Equal(src.Id, doc[0].RowID);
+                Assert.Equal("Hello world", doc[0].Source.ToString());
+                Assert.Equal("Hallo Welt", doc[0].Target.ToString());
+                Assert.Equal(TranslationStates.ManuallyConfirmed, doc[0].Decoration.TranslationState);
+                Assert.Equal(1, doc[0].Meta.FirstStructuralTagLabel);
+                Assert.Equal("", doc[1].Target.ToString());
+                Assert.Equal(TranslationStates.NotStarted, doc[1].Decoration.TranslationState);
+                Assert.True(Directory.Exists(info.GetDocumentStorageDirectoryPath(dir)));
+            }
+            finally
+            {
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
+        }
+    }
+}
