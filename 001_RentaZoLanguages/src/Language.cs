@@ -265,6 +265,12 @@ namespace RentaZo.Languages {
 		{
 			get { return langCode; }
 		}
+
+		/// <summary>The language's long name in the current UI language (183/210's segmentation screens, 160).</summary>
+		public string LongName
+		{
+			get { return GetLongName(langCode); }
+		}
 		
 		/// <summary>
 		/// Returns the major language code of this langcode. Example: 'es' for 'es-ES'.

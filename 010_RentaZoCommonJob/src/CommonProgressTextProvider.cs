@@ -64,6 +64,8 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.Starting:
 				case CommonProgressTexts.Started:
 				case CommonProgressTexts.FinishedOk:
+				case CommonProgressTexts.Processing:
+				case CommonProgressTexts.Ok:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

@@ -596,6 +596,9 @@ namespace RentaZo.Common.Job
         // 147's RemoveResourceFromServerControllerBase: a phase started, a phase finished well.
         Started,
         FinishedOk,
+        // 147's older RemoveResourceFromServerControllerBase<T> (016/044 remove controllers): a phase is processing, it ended well.
+        Processing,
+        Ok,
         // 120's ClientAutomatedActionResult and RunCustomCodeTestJob: the texts of Failed and Done under their names.
         OperationFailed = Failed,
         LogProgressText_Done = Done

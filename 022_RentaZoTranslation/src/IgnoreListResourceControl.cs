@@ -14,6 +14,7 @@ using RentaZo.Utils.Gui;
 using System.Reflection;
 using RentaZo.Controls.Job;
 using RentaZo.Translation.IgnoreLists.IgnoreListFromWord;
+using RentaZo.Common.CoreResources;
 using RentaZo.Common.Job;
 
 namespace RentaZo.Translation

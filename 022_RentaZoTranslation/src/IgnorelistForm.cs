@@ -34,17 +34,7 @@ namespace RentaZo.Translation
 			this.toAddWord = toAddWord;
 
 			ignoreListsControl = new IgnoreListsControl { Name = "ignoreListsControl", Dock = DockStyle.Fill };
-			Button btnOK = new Button { Name = "btnOK", Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
-			Button btnCancel = new Button { Name = "btnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
-			Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
-			btnCancel.Location = new System.Drawing.Point(buttons.Width - btnCancel.Width - 8, 6);
-			btnOK.Location = new System.Drawing.Point(btnCancel.Left - btnOK.Width - 6, 6);
-			buttons.Controls.Add(btnOK);
-			buttons.Controls.Add(btnCancel);
-			Controls.Add(ignoreListsControl);
-			Controls.Add(buttons);
-			AcceptButton = btnOK;
-			CancelButton = btnCancel;
+			DialogButtons.Add(this, ignoreListsControl);
 			Name = "IgnorelistForm";
 			ClientSize = new System.Drawing.Size(460, 300);
 			StartPosition = FormStartPosition.CenterParent;

@@ -17,7 +17,7 @@ namespace RentaZo.Translation
 		private Word.ApplicationClass wordApp;
 		private Word.Dictionary mainDictionary;
 		private string lastWord;
-		private int maxSuggestions = int.MaxValue;
+		private int maxSuggestions;
 
 		public bool IsMsWordInitialized => wordApp != null;
 
@@ -41,6 +41,7 @@ namespace RentaZo.Translation
 		public bool CheckNextWord(string word)
 		{
 			lastWord = word;
+			maxSuggestions = int.MaxValue;
 			return wordApp.CheckSpelling(word, MainDictionary: mainDictionary);
 		}
 
@@ -79,8 +80,9 @@ namespace RentaZo.Translation
 		/// </summary>
 		public bool CheckNextWordFillSuggestions(string word, int maxSuggestions)
 		{
+			bool correct = CheckNextWord(word);
 			this.maxSuggestions = maxSuggestions;
-			return CheckNextWord(word);
+			return correct;
 		}
 
 		/// <summary>The suggestions for the word last checked.</summary>

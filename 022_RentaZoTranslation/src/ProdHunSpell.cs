@@ -22,17 +22,7 @@ namespace RentaZo.Translation
 				Dock = DockStyle.Fill,
 				Padding = new Padding(10)
 			};
-			Button btnYes = new Button { Name = "btnYes", Text = "Yes", DialogResult = DialogResult.Yes, Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
-			Button btnNo = new Button { Name = "btnNo", Text = "No", DialogResult = DialogResult.No, Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
-			Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
-			btnNo.Location = new System.Drawing.Point(buttons.Width - btnNo.Width - 8, 6);
-			btnYes.Location = new System.Drawing.Point(btnNo.Left - btnYes.Width - 6, 6);
-			buttons.Controls.Add(btnYes);
-			buttons.Controls.Add(btnNo);
-			Controls.Add(lblMessage);
-			Controls.Add(buttons);
-			AcceptButton = btnYes;
-			CancelButton = btnNo;
+			DialogButtons.Add(this, lblMessage, DialogResult.Yes, DialogResult.No);
 			Name = "ProdHunSpell";
 			Text = AppDefines.AppName;
 			ClientSize = new System.Drawing.Size(420, 130);

@@ -30,7 +30,7 @@ namespace RentaZo.Translation
 			cbExactDescription = new CheckBox { Text = shortText, AutoSize = true, MaximumSize = new System.Drawing.Size(500, 0) };
 			cbExactLongDescription = new CheckBox { Text = longText, AutoSize = true, MaximumSize = new System.Drawing.Size(500, 0) };
 			// Without a long description there is nothing more exact to match on.
-			cbExactLongDescription.Visible = !string.IsNullOrEmpty(longText);
+			cbExactLongDescription.Visible = cbExactLongDescription.Enabled = !string.IsNullOrEmpty(longText);
 			layout.Controls.Add(cbExactDescription);
 			layout.Controls.Add(cbExactLongDescription);
 			var buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, AutoSize = true, Anchor = AnchorStyles.Right };
@@ -47,6 +47,6 @@ namespace RentaZo.Translation
 		public bool OnlyExactDescription => cbExactDescription.Checked;
 
 		/// <summary>Only the warnings with the same long description are ignored.</summary>
-		public bool OnlyExactLongDescription => cbExactLongDescription.Visible && cbExactLongDescription.Checked;
+		public bool OnlyExactLongDescription => cbExactLongDescription.Enabled && cbExactLongDescription.Checked;
 	}
 }

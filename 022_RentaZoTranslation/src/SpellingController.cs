@@ -408,7 +408,7 @@ namespace RentaZo.Translation {
 				Range = target.FinalPlainTextRange2ChangeTrackedRange(wordRange),
 				Side = 2
 			};
-			translationDocument.Replace(searchResult, new ReplaceOptions(correction, true, true, false, false, false, false, false, "", false, true));
+			translationDocument.Replace(searchResult, new ReplaceOptions(correction, true, true, false, false, false, false, false, "", false, true), null);
 			if (isGrammarMode) {
 				readjustGrammarRangesAfterCorrectionInGrammarMode(segmentIdx);
 			}

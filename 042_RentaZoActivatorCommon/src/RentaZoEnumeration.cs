@@ -32,6 +32,8 @@ namespace RentaZo.Activator.Common
 		// 147's ClientResourceManager: no multi-user deployment.
 		None = Regular,
 		// 158's CorpusFunctions: multi-user deployment impossible, i.e. single-user.
-		Impossible = Regular
+		Impossible = Regular,
+		// 022's SpellingForm: a client of a multi-user deployment.
+		RemoteClient = MultiUser
 	}
 }

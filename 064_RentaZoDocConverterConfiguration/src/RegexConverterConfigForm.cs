@@ -5,6 +5,7 @@ using RentaZo.Common;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
+using RentaZo.Controls;
 
 namespace RentaZo.DocConverterConfiguration
 {
@@ -27,20 +28,7 @@ namespace RentaZo.DocConverterConfiguration
 			DocumentConverterConfigurationBase config = converter.GetDefaultConfiguration();
 			configControl = new DocumentConverterControlFactoryWrapper().GetControlForConfiguration(config);
 
-			Button btnOK = new Button { Name = "btnOK", Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
-			Button btnCancel = new Button { Name = "btnCancel", Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Right | AnchorStyles.Bottom };
-			Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 36 };
-			btnCancel.Location = new System.Drawing.Point(buttons.Width - btnCancel.Width - 8, 6);
-			btnOK.Location = new System.Drawing.Point(btnCancel.Left - btnOK.Width - 6, 6);
-			buttons.Controls.Add(btnOK);
-			buttons.Controls.Add(btnCancel);
-			Control panel = (Control)configControl;
-			panel.Dock = DockStyle.Fill;
-			Controls.Add(panel);
-			Controls.Add(buttons);
-			AcceptButton = btnOK;
-			CancelButton = btnCancel;
-			btnOK.Click += btnOK_Click;
+			DialogButtons.Add(this, (Control)configControl).Click += btnOK_Click;
 			Name = "RegexConverterConfigForm";
 			Text = RentaZoResourceManager.Instance.GetString("DocConverters." + RegexConverterName) ?? RegexConverterName;
 			ClientSize = new System.Drawing.Size(640, 480);

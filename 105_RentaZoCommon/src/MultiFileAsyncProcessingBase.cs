@@ -112,7 +112,10 @@ namespace RentaZo.Common
 			prepareOperationInBackgroundThread();
 			int total = items.Count;
 			setMaxProgressForAll((int)calculateMaxProgress());
-			if (!ProcessItemsInBatch())
+			// A batch step handles every item at once (it may empty the list first) and marks every result successful.
+			if (ProcessItemsInBatch())
+				successFileCount = total;
+			else
 			{
 				long done = 0;
 				for (int i = 0; i < items.Count; i++)

@@ -8,6 +8,7 @@ namespace RentaZo.Project
     using RentaZo.ApplicationFramework;
     using RentaZo.Common;
     using RentaZo.Common.Application;
+    using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
     using RentaZo.Common.Interfaces;
     using RentaZo.Common.ResFx;
     using RentaZo.Common.Telemetry;

@@ -341,7 +341,7 @@ namespace RentaZo.Project
     {
       get
       {
-        ((ResourceInProjectManager<FontSubstitutionData>) this.FontSubstitutionSettingsManager).RefreshResources();
+        ((RentaZo.Controls.ResourceInProjectManager<FontSubstitutionData>) this.FontSubstitutionSettingsManager).RefreshResources();
         return this.FontSubstitutionSettingsManager.Data;
       }
     }

@@ -20,6 +20,8 @@ namespace RentaZo.Project
 
 		public DocumentInfo DocumentInfo;
 		public WorkflowInfo WorkflowInfo;
+		/// <summary>The open document of this info (null while it is closed).</summary>
+		public RentaZo.Translation.TranslationDocument Document { get; set; }
 
 		public ProjectTranslationDocumentInfo(DocumentInfo documentInfo, WorkflowInfo workflowInfo)
 		{

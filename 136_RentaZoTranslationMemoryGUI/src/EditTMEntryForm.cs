@@ -81,7 +81,7 @@ namespace RentaZo.TranslationMemory.GUI
 				return seg;
 			Bridarix.Utils.TextTools.ChangedStretch(oldText, newText, out int pre, out int suf);
 			int from = seg.FinalPlainTextPos2FinalPos(pre);
-			int to = seg.FinalPlainTextPos2FinalPos(oldText.Length - suf, PositionSelectionPolicy.Smallest);
+			int to = Math.Max(from, seg.FinalPlainTextPos2FinalPos(oldText.Length - suf, PositionSelectionPolicy.Smallest));
 			bool spoiled;
 			Segment result;
 			SegmentBuilder.TryReplaceSubstring(seg, newText.Substring(pre, newText.Length - pre - suf), from, to - from, true, false, out spoiled, out result);

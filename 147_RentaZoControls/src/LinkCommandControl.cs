@@ -17,7 +17,7 @@ namespace RentaZo.Controls
         public enum CommandColumn
         {
             Left = 0, First = 0, Column1 = 0, Primary = 0,
-            Centre = 1, Middle = 1, Second = 1, Column2 = 1,
+            Centre = 1, Middle = 1, Global = 1, Second = 1, Column2 = 1,
             Right = 2, Third = 2, Column3 = 2,
             Context = 3
         }

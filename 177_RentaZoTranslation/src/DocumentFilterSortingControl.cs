@@ -33,7 +33,7 @@ namespace RentaZo.Translation
         /// The search options of the filtering options pane (regex, comments, contexts, match type, highlight all):
         /// kept as the FilteringOptions setter gives them, handed back by the getter.
         /// </summary>
-        private DocumentFilteringOptions paneOptions;
+        private DocumentFilteringOptions paneOptions = new DocumentFilteringOptions(false);
         private IDocumentEditingUsernamesProvider editingUserNames;
         private LanguagePair dictationLanguages;
 

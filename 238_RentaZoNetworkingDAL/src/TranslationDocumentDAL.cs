@@ -8,7 +8,6 @@ namespace RentaZo.Networking.DAL
 	using RentaZo.Translation.ServerDB;
 	using RentaZo.Translation2SQL;
 	using RentaZo.Translation;
-	using RentaZo.Translation.QAApi;
 	using RentaZo.Common;
 	using RentaZo.Common.Data;
 	using System.Diagnostics.CodeAnalysis;

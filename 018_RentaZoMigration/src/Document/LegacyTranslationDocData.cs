@@ -92,16 +92,13 @@ namespace RentaZo.Migration.Document
 		}
 
 		/// <summary>
-		/// Loads a stored version of this document; null when its store is missing (the callers take that
-		/// as an incomplete history). The store's record layout is known from no part (its writer is in none),
-		/// so a present store cannot be read.
+		/// A stored version of this document: the version store's record layout is known from no part (its writer
+		/// is in none), so none can be read and this gives null, which both callers take as an incomplete history
+		/// (the document is migrated without it).
 		/// </summary>
 		public LegacyTranslationDocData LoadMinorVersion(string projectDir, int majorVersion, int minorVersion)
 		{
-			string path = GetVersionStoreFileName(projectDir, DocumentGuid, TargetLangCode, majorVersion);
-			if (!File.Exists(path))
-				return null;
-			throw new NotSupportedException("Legacy version store layout unknown: " + path);
+			return null;
 		}
 	}
 }

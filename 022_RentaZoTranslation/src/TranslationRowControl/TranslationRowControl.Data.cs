@@ -138,8 +138,9 @@ namespace RentaZo.Translation
 
 		public void ReplaceTarget(EditContent target, bool setDirty, bool caretAtStart)
 		{
+			bool wasDirty = ebTarget.Dirty;
 			ebTarget.ReplaceAll(target, caretAtStart);
-			if (setDirty) ebTarget.Dirty = true;
+			ebTarget.Dirty = wasDirty || setDirty;
 		}
 
 		/// <summary>Inserts at the caret of the target, over its selection.</summary>

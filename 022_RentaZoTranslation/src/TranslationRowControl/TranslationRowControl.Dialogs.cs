@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 
 using RentaZo.Common;
+using RentaZo.Common.Framework;
 using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
 using RentaZo.CoreStructures;
@@ -25,7 +26,8 @@ namespace RentaZo.Translation
 			EditableRowData ed = Data.EditableData;
 			bool source = GetActiveColumn != null && GetActiveColumn() == SourceOrTarget.Source;
 			using (CommentsEditForm dlg = new CommentsEditForm(source ? CommentsEditFormInitSettings.SourceLevel : CommentsEditFormInitSettings.TargetLevel,
-				data.UserName, true, data.ReadOnly, data.UserIndices))
+				data.UserName, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject?.ProjectDiscussionContext?.UserCanDeleteAnyComment() ?? true,
+				data.ReadOnly, data.UserIndices))
 			{
 				dlg.SetCommentList(ed.Comments, ed.SourceRanges, ed.TargetRanges, (ed.EditedSource ?? data.Source).GetHashCode(), ed.Target.GetHashCode(), null);
 				if (dlg.ShowDialog(FindForm()) != DialogResult.OK) return;
@@ -48,7 +50,11 @@ namespace RentaZo.Translation
 					int ix = ed.Comments.FindIndex(c => c.CommentID == edited.CommentID);
 					if (ix < 0) continue;
 					ed.Comments[ix] = ed.Comments[ix].AsDeleted();
-					ed.Comments.Add(edited.WithNewId());
+					Comment renewed = edited.WithNewId();
+					ed.Comments.Add(renewed);
+					// The comment's ranges follow it to its new id (as UREditRow moves them).
+					foreach (var ranges in new[] { ed.SourceRanges, ed.TargetRanges })
+						ranges.AddRange(ranges.FindAll(r => r.OwnerGuid == edited.CommentID).ConvertAll(r => r.WithNewOwner(renewed.CommentID)));
 					anyChange = true;
 				}
 				CommentsEditForm.FreshCommentDetails fresh = dlg.NewCommentDetails;

@@ -12,6 +12,10 @@ namespace RentaZo.Networking.Common.Security
 		{
 		}
 
+		/// <summary>The binding-list version's "show the merged result once" (a list reset); this collection raises
+		/// no change events, and its callers rebuild their rows from it afterwards.</summary>
+		public void Refresh() { }
+
 		public ObjectPermissionDetailsCollection(IEnumerable<ObjectPermissionDetails> permissions)
 		{
 			foreach (ObjectPermissionDetails permission in permissions)

@@ -15,9 +15,9 @@ namespace RentaZo.Networking.Common.ServerProject
     /// dictionaries and Distinct.
     /// </summary>
     public class ServerProjectTranslationDocInfoComparer_ByGuid
-        : IEqualityComparer<ServerProjectTranslationDocInfo>
+        : IEqualityComparer<ServerProjectTranslationDocInfo2>
     {
-        public bool Equals(ServerProjectTranslationDocInfo x, ServerProjectTranslationDocInfo y)
+        public bool Equals(ServerProjectTranslationDocInfo2 x, ServerProjectTranslationDocInfo2 y)
         {
             if (object.ReferenceEquals(x, y))
                 return true;
@@ -28,7 +28,7 @@ namespace RentaZo.Networking.Common.ServerProject
             return x.DocumentGuid.Equals(y.DocumentGuid);
         }
 
-        public int GetHashCode(ServerProjectTranslationDocInfo obj)
+        public int GetHashCode(ServerProjectTranslationDocInfo2 obj)
         {
             // Null hashes to 0, matching Equals, which treats two nulls as equal.
             if (object.ReferenceEquals(obj, null))

@@ -44,6 +44,7 @@ namespace RentaZo.Networking.Common.ServerProject
         public UserPackageWorkflowType PackageWorkflowType { get => packageWorkflowType; set => packageWorkflowType = value; }
         public RentaZo.Security.OriginType OriginType { get => originType; set => originType = value; }
         public bool IsServer2ServerConnectionUser { get => isServer2ServerConnectionUser; set => isServer2ServerConnectionUser = value; }
+        public ushort AutoAssignmentRole { get => autoAssignmentRole; set => autoAssignmentRole = value; }
         /// <summary>The user's account is deleted on the server (its status says so).</summary>
         public bool Deleted => status == RentaZo.Security.AuthContract.UserStatus.Deleted;
 

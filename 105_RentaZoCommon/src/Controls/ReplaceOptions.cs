@@ -8,6 +8,27 @@ namespace RentaZo.Controls
 	/// </summary>
 	public class ReplaceOptions
 	{
+		public ReplaceOptions() { }
+
+		/// <summary>
+		/// 022's SpellingController replaces a word by its correction this way. wholeWord is the
+		/// earlier options' flag that this class no longer keeps (the range to replace is given).
+		/// </summary>
+		public ReplaceOptions(string replacement, bool matchCase, bool saveFormatting, bool regex, bool expandedTags,
+			bool listResults, bool allowReplacementsInSource, bool wholeWord, string findWhat, bool askOrWarnIfProblem, bool saveAndUpdateUI)
+		{
+			Replacement = replacement;
+			MatchCase = matchCase;
+			SaveFormatting = saveFormatting;
+			Regex = regex;
+			ExpandedTags = expandedTags;
+			ListResults = listResults;
+			AllowReplacementsInSource = allowReplacementsInSource;
+			FindWhat = findWhat;
+			AskOrWarnIfProblem = askOrWarnIfProblem;
+			SaveAndUpdateUI = saveAndUpdateUI;
+		}
+
 		public string FindWhat { get; set; }
 		public string Replacement { get; set; }
 		public bool MatchCase { get; set; }

@@ -9,6 +9,8 @@ namespace RentaZo.Common.ResFx
 		Busy,
 		Stabile,
 		NotExists,
-		PropertyOrDataUpdateInProgress
+		PropertyOrDataUpdateInProgress,
+		// 022's IgnoreListsControl: a server list with no changes of its own (not checked out); appended, ResourceInfo is serialized.
+		ServerDoesNotHaveChanges
 	}
 }

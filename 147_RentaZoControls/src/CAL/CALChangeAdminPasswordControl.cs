@@ -32,7 +32,7 @@ namespace RentaZo.Controls.CAL
       this.InitializeComponent();
 
       // The designer keeps the default texts; localization runs only at run time.
-      if (DesignHelper.IsDesigning())
+      if (Bridarix.Utils.DesignHelper.IsDesigning())
       {
         return;
       }

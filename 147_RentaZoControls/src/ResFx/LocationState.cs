@@ -8,6 +8,8 @@ namespace RentaZo.Controls.ResFx
     {
         Local,
         Offline,
-        RemoteServer
+        RemoteServer,
+        // 022's and 158's name for RemoteServer (never saved by name).
+        Server = RemoteServer
     }
 }

@@ -10,6 +10,9 @@ namespace RentaZo.Controls.ResFx
         ServerProject = 2,
         Minimal = 3,
         LocalDefaults = 4,
-        ServerDefaults = 5
+        ServerDefaults = 5,
+        // Names 022's ignore-list controls give the same modes (the mode is never saved by name).
+        Full = Global, ServerAndLocal = Global, Multilingual = Global, MonoLingualGlobal = Global,
+        ProjectAssignment = Project, SimpleProjectAssignment = Project, Simple = Minimal
     }
 }

@@ -9,8 +9,30 @@ namespace RentaZo.Controls.ResFx
 	/// </summary>
 	public class ResourceDetailsBox : RichTextBox
 	{
-		public Font NormalFont => new Font(Font, FontStyle.Regular);
-		public Font BoldFont => new Font(Font, FontStyle.Bold);
+		private Font normalFont, boldFont;
+
+		public Font NormalFont => normalFont ?? (normalFont = new Font(Font, FontStyle.Regular));
+		public Font BoldFont => boldFont ?? (boldFont = new Font(Font, FontStyle.Bold));
+
+		protected override void OnFontChanged(System.EventArgs e)
+		{
+			disposeFonts();
+			base.OnFontChanged(e);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				disposeFonts();
+			base.Dispose(disposing);
+		}
+
+		private void disposeFonts()
+		{
+			normalFont?.Dispose();
+			boldFont?.Dispose();
+			normalFont = boldFont = null;
+		}
 
 		public void AppendText(string text, Font font, Color color)
 		{

@@ -16,6 +16,7 @@ namespace RentaZo.Controls.Security
 		private readonly ListBox list = new ListBox { Dock = DockStyle.Fill, SelectionMode = SelectionMode.MultiExtended, DisplayMember = "Name" };
 		private readonly ComboBox cbPermissions = new ComboBox { Dock = DockStyle.Bottom, DropDownStyle = ComboBoxStyle.DropDownList };
 		private readonly DateTimePicker dtpExpirationDate = new DateTimePicker { Dock = DockStyle.Bottom, ShowCheckBox = true, Checked = false };
+		private bool expirationDateVisible;
 		private readonly Label labelExpirationDate = new Label { Dock = DockStyle.Bottom, Text = "Expiration date" };
 
 		public UserAndGroupSelectionForm(string serverUrl, ListUsersAndGroupsTargetObject targetObject)
@@ -42,7 +43,7 @@ namespace RentaZo.Controls.Security
 		/// </summary>
 		public DialogResult ShowDialog(PermissionWithStringList permissionDetails, bool expirationDateVisible)
 		{
-			labelExpirationDate.Visible = dtpExpirationDate.Visible = expirationDateVisible;
+			labelExpirationDate.Visible = dtpExpirationDate.Visible = this.expirationDateVisible = expirationDateVisible;
 			cbPermissions.DisplayMember = "PermissionString";
 			cbPermissions.ValueMember = "PermissionId";
 			cbPermissions.DataSource = permissionDetails;
@@ -68,7 +69,7 @@ namespace RentaZo.Controls.Security
 		/// <summary>No date when the date is hidden or not ticked; else the day chosen.</summary>
 		public DateTime? ExpirationDate
 		{
-			get { return dtpExpirationDate.Visible && dtpExpirationDate.Checked ? dtpExpirationDate.Value.Date : (DateTime?)null; }
+			get { return expirationDateVisible && dtpExpirationDate.Checked ? dtpExpirationDate.Value.Date : (DateTime?)null; }
 		}
 	}
 }

@@ -9,6 +9,7 @@ using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Remoting;
 using RentaZo.Networking.Common.ChatForum;
+using ForumInfo = RentaZo.Networking.Common.Forum.ForumInfo;
 
 using System.Timers;
 

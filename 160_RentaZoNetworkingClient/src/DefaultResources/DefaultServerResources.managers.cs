@@ -10,7 +10,6 @@ using RentaZo.Controls;
 using RentaZo.Languages;
 using RentaZo.Networking.Common.ServerConfig;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Networking.Common.GlobalListManagement;
 
 namespace RentaZo.Networking.Client.DefaultResources
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using apptempl;
 using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Common.Remoting;
@@ -10,6 +9,7 @@ using RentaZo.Networking.Common.Discussion;
 using RentaZo.Security;
 using RentaZo.Utils.Gui;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Networking.Client.Discussion
 {

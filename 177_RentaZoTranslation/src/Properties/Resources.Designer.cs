@@ -59,5 +59,14 @@ namespace RentaZo.Translation.Properties {
                 return ((byte[])(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string: the map of Word's language IDs (LCID) to two-letter codes (LangCodeMap/LangCode/Lcid, Local).
+        /// </summary>
+        internal static string WordLCIDsToIso2 {
+            get {
+                return ResourceManager.GetString("WordLCIDsToIso2", resourceCulture);
+            }
+        }
     }
 }

@@ -65,7 +65,7 @@ namespace RentaZo.TranslationEnvironment.GrammarChecker
 					{
 						List<RentaZo.GCInterfaces.PlainTextGrammaticalError> found = session.CheckGrammar(text, langCode);
 						if (found != null)
-							errors.AddRange(found.Select(e => new PlainTextGrammaticalError(e)));
+							errors.AddRange(found);
 					}
 				}
 				catch (Exception ex)

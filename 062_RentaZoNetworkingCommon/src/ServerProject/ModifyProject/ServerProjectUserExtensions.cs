@@ -1,4 +1,3 @@
-using RentaZo.Common.Extensions;
 
 namespace RentaZo.Networking.Common.ServerProject.ModifyProject
 {

@@ -1488,7 +1488,8 @@ namespace RentaZo.Application
 				RentaZo.ApplicationFramework.MainWindowManager.Instance.TryExecuteAsyncInMainWindow(
 					() => {
 						RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm.Show();
-				    }
+				    }, 
+					synchronousWaitSupported: true, logExistingModalForms: false
 				);
 				return false;
 			}
@@ -2177,7 +2178,8 @@ namespace RentaZo.Application
 		public void ShowTBDirectEditDocument(RentaZo.Termbase.GUI.DirectEdit.DirectEditOpenParam deParam)
 		{
 			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(
-				() => showTBDirectEditDocumentCore( deParam )
+				() => showTBDirectEditDocumentCore( deParam ),
+				synchronousWaitSupported: true, logExistingModalForms: true
 			);
 		}
 		/// <summary>
@@ -2429,7 +2431,7 @@ namespace RentaZo.Application
 				if ( deParam.KeyOfCurrentEntry > 0 ) {
 					docControl.MoveToRow( deParam.KeyOfCurrentEntry );
 				}
-			} );
+			}, synchronousWaitSupported: true, logExistingModalForms: false );
 		}
 		#endregion
 		/// <summary>
@@ -3846,7 +3848,8 @@ namespace RentaZo.Application
 				return connectServerProjectWithResult(connectServerProjectWorker, checkExisting);
 			}
 			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(
-				() => { connectServerProjectWithResult(connectServerProjectWorker,checkExisting); }
+				() => { connectServerProjectWithResult(connectServerProjectWorker,checkExisting); }, 
+				synchronousWaitSupported:true, logExistingModalForms:false
 			);
 			return true;
 		}
@@ -3963,7 +3966,7 @@ namespace RentaZo.Application
 			}
 
 
-			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(()=> doCheckoutServerProject(importParams, importOptions, setAsAuthoritativeLocalCopy:true, ownerForm:null) );
+			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(()=> doCheckoutServerProject(importParams, importOptions, setAsAuthoritativeLocalCopy:true, ownerForm:null), synchronousWaitSupported: true, logExistingModalForms: false );
 		}
 
 

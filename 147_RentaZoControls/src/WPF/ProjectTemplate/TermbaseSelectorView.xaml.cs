@@ -2,7 +2,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using RentaZo.Common;
-using RentaZo.Controls.WPF.Common.EventArgs;
 
 namespace RentaZo.Controls.WPF.ProjectTemplate
 {

@@ -84,24 +84,24 @@ public static class LookupDtoConverterExtensions
     /// </summary>
     public static TMEntry ToTmEntry(this TmEntryDto entry)
         => new TMEntry(
-            sourceSegment: entry.SourceSegment.ToSegment(),
-            targetSegment: entry.TargetSegment.ToSegment(),
+            sourceSeg: entry.SourceSegment.ToSegment(),
+            targetSeg: entry.TargetSegment.ToSegment(),
             fromAlignment: entry.FromAlignment,
             isCorrected: entry.IsCorrected,
             role: entry.Role,
             modified: DateTime.SpecifyKind(entry.Modified, DateTimeKind.Utc),
-            userName: entry.UserName,
+            username: entry.UserName,
             creationDate: entry.CreationDate,
             creatingUser: entry.CreatingUser,
             subject: entry.Subject,
             domain: entry.Domain,
             clientID: entry.ClientID,
             projectID: entry.ProjectID,
-            document: entry.Document,
+            documentName: entry.Document,
             precedingSegment: entry.PrecedingSegment?.ToSegment(),
             followingSegment: entry.FollowingSegment?.ToSegment(),
             contextID: entry.ContextID,
-            metadata: entry.Metadata.ToTmEntryMetadata())
+            customFields: entry.Metadata.ToTmEntryMetadata())
         {
             Key = entry.Key
         };
