@@ -353,6 +353,11 @@ public static class DocumentTypes {
     public const byte Handoff = 3;
 
     /// <summary>
+    /// Document imported with its source only; the document storage saves it whole, never by row range.
+    /// </summary>
+    public const byte SourceOnlyImport = 4;
+
+    /// <summary>
     /// Handoff counts as local, so only OnlineServer and OnlineDesktop pass IsServer.
     /// </summary>
     public static bool IsLocal(byte docType) {

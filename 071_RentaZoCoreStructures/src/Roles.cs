@@ -34,6 +34,9 @@ namespace RentaZo.CoreStructures
         Nothing = None,
         Undefined = None,
         Editor = Reviewer1,
-        Reviewer = Reviewer2
+        Reviewer = Reviewer2,
+        // 120's ProjectDocument.RoleForConfirm: confirm status 5000 is the manager's (own value); an invalid status is no role.
+        Manager = 9,
+        Nobody = None
     }
 }

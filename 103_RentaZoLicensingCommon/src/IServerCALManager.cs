@@ -23,6 +23,16 @@ namespace RentaZo.Licensing.Common
 		LicenseIsNotAcceptedByActivator = 10,// newly specified error - the activator's refusal including all causes
 		LoginToServerFailed = 11,			// can't talk to the user database server
 		UnknownError = 12,					// a grab bag including new error reasons in the in the future
+		// Other versions' names for the reasons above (sent by number, never by name).
+		NoListeningService = NoServerAnswer,
+		ServerNotInCALMode = RentaZoServerDoesNotUseCAL,
+		InvalidCredential = NoValidCredential,
+		NoLicense = NoLicenseForTheClient,
+		ExpiredCredential = LicenseIsNotAcceptedExpiredCredential,
+		IncorrectUrl = LicenseIsNotAcceptedDifferentUrl,
+		ExpiredLicense = LicenseIsNotAcceptedExpiredLicense,
+		OldCALServer = LicenseIsNotAcceptedOldCALServer,
+		ActivatorError = LicenseIsNotAcceptedByActivator,
 	}
 
 	/// <summary>

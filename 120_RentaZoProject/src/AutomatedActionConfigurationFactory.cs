@@ -134,7 +134,7 @@ namespace RentaZo.Project
             {
                 case AutomatedActionTypes.CreateAnalysisReport:
                     return new CreateAnalysisReportActionInfo(Guid.NewGuid(), new CreateAnalysisReportSettings(scope));
-                case AutomatedActionTypes.CreateAnalysisReportWithMt:
+                case AutomatedActionTypes.CreateAnalysisReportWithMT:
                     return new CreateAnalysisReportWithMtActionInfo(Guid.NewGuid(), new CreateAnalysisReportWithMtSettings(scope));
                 case AutomatedActionTypes.PreTranslate:
                     return new PreTranslateActionInfo(Guid.NewGuid(), new PreTranslateSettings(scope));
@@ -255,7 +255,7 @@ namespace RentaZo.Project
                             actionInfo.Settings as CreateAnalysisReportSettings));
                     }
 
-                case AutomatedActionTypes.CreateAnalysisReportWithMt:
+                case AutomatedActionTypes.CreateAnalysisReportWithMT:
                     // Unlike plain analysis, there is no server version check here: any non-local
                     // URL gets the server form, and the local computer gets it only in PMOptions
                     // view.

@@ -27,7 +27,7 @@ namespace RentaZo.Project
       try
       {
         context.EmbeddingJob.JobInfo.LogInfo(this.Title);
-        context.EmbeddingJob.JobInfo.LogInfo(CommonProgressTexts.PerformingTheAction);
+        context.EmbeddingJob.JobInfo.LogInfo(CommonProgressTexts.StartingTask);
 
         // The context must be a ClientAutomatedActionContext; any other type reaches RunActionCore
         // as null, and the exception that follows is caught below.

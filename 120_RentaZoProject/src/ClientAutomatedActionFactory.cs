@@ -19,7 +19,7 @@ namespace RentaZo.Project
                     action = new ClientCreateAnalysisReportAction(actionInfo.Settings as CreateAnalysisReportSettings);
                     return true;
 
-                case AutomatedActionTypes.CreateAnalysisReportWithMt:
+                case AutomatedActionTypes.CreateAnalysisReportWithMT:
                     action = new WorkflowAutomation.Actions.ClientCreateAnalysisReportWithMtAction(actionInfo.Settings as TranslationEnvironment.ProjectTemplate.WorkflowAutomation.AutomatedActions.CreateAnalysisReportWithMtSettings);
                     return true;
 
@@ -113,7 +113,7 @@ namespace RentaZo.Project
             = new List<AutomatedActionTypes>()
             {
                 AutomatedActionTypes.CreateAnalysisReport,
-                AutomatedActionTypes.CreateAnalysisReportWithMt,
+                AutomatedActionTypes.CreateAnalysisReportWithMT,
                 AutomatedActionTypes.PreTranslate,
                 AutomatedActionTypes.PreTranslateWithAi,
                 AutomatedActionTypes.LockSegments,

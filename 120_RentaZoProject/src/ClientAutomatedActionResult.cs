@@ -10,7 +10,7 @@ internal class ClientAutomatedActionResult : AutomatedActionResult
 
     public readonly IEnumerable<FailedItemDescriptor> FailedItems;
 
-    public ClientAutomatedActionResult(bool success, Exception exception, int totalItemCount, IEnumerable<FailedItemDescriptor> failedItems)
+    public ClientAutomatedActionResult(bool success, Exception exception, int totalItemCount, IEnumerable<FailedItemDescriptor> failedItems = null)
         : base(success, exception)
     {
         TotalItemCount = totalItemCount;

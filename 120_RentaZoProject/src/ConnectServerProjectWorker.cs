@@ -18,6 +18,7 @@ using RentaZo.Controls;
 using RentaZo.Security.Client;
 using RentaZo.Security.Client.Login;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Activation;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Licensing.Common;
 using RentaZo.TranslationEnvironment;
@@ -197,7 +198,7 @@ namespace RentaZo.Project
 				{
 					// A client-only deployment cannot run the activation wizard, so the user is
 					// told and selection fails.
-					if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.ClientOnly)
+					if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.RemoteClient)
 					{
 						// and client dont have the right edition for import, we have to exit. 
 						MessageBox.Show(ownerForm,
@@ -251,7 +252,7 @@ namespace RentaZo.Project
 				// Display project list
 				viewModel.Update(serverAddress,
 					projects.Select(p => { return new ServerProjectInfoForCheckout(p); }),
-					userName, localCopyCreator, UserPackageWorkflowType.FullWorkflow, readOnlyCheckOut);
+					userName, localCopyCreator, UserPackageWorkflowType.Both, readOnlyCheckOut);
 			}
 			
 			return true;

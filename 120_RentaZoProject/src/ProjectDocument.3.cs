@@ -504,12 +504,12 @@ namespace RentaZo.Project
                 bool hasEntOnly = false;
                 foreach (TMProjectInfo tmpi in pInfo.TMProjectInfos)
                 {
-                    if (tmpi.GlobalInfo.TMType != TMType.Working)
+                    if (tmpi.GlobalInfo.TMType != TMType.Local)
                         hasEntOnly = true;
                 }
                 foreach (TBProjectInfo tbpi in pInfo.TBProjectInfos)
                 {
-                    if (tbpi.GlobalInfo.TBType != TBType.Working)
+                    if (tbpi.GlobalInfo.TBType != TBType.Local)
                         hasEntOnly = true;
                 }
                 if (hasEntOnly)
@@ -524,13 +524,13 @@ namespace RentaZo.Project
                     TMProjectInfoCollection newTms = new TMProjectInfoCollection();
                     foreach (TMProjectInfo tmpi in pInfo.TMProjectInfos)
                     {
-                        if (tmpi.GlobalInfo.TMType == TMType.Working)
+                        if (tmpi.GlobalInfo.TMType == TMType.Local)
                             newTms.Add(tmpi);
                     }
                     TBProjectInfoCollection newTbs = new TBProjectInfoCollection();
                     foreach (TBProjectInfo tbpi in pInfo.TBProjectInfos)
                     {
-                        if (tbpi.GlobalInfo.TBType == TBType.Working)
+                        if (tbpi.GlobalInfo.TBType == TBType.Local)
                             newTbs.Add(tbpi);
                     }
                     pInfo.TMProjectInfos = newTms;

@@ -28,6 +28,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
 using Segment = RentaZo.CoreStructures.Segment;
 using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
+using RemotingObjectFactory = RentaZo.Controls.RemotingObjectFactory;
 
 namespace RentaZo.Muse.GUI
 {
@@ -130,7 +131,7 @@ namespace RentaZo.Muse.GUI
 						{
 							break;
 						}
-						museInfo = MuseManager.Instance.GetInfo(guid, withData: false);
+						museInfo = MuseManager.Instance.GetInfo(guid, false);
 						// Muses that no longer exist, or whose target language is not similar to
 						// the requested target, are skipped silently and do not cause an error.
 						if (museInfo == null || !global::RentaZo.Languages.Language.Similar(languagePair.Target.LangCode, museInfo.LangCodePair.TargetLangCode))
@@ -360,7 +361,7 @@ namespace RentaZo.Muse.GUI
 			{
 				if (!muse.IsRemote)
 				{
-					MuseInfo info = MuseManager.Instance.GetInfo(muse.MuseGuid, withData: false);
+					MuseInfo info = MuseManager.Instance.GetInfo(muse.MuseGuid, false);
 					if (info != null)
 					{
 						museProjectInfoCollection.Add(new MuseProjectInfo(info.ConvertToGlobalInfo()));
@@ -368,7 +369,7 @@ namespace RentaZo.Muse.GUI
 				}
 				else
 				{
-					MuseGlobalInfo info2 = new MuseGlobalInfo(ResourceType.Muse, projectLanguagePair.ToLangCodePair())
+					MuseGlobalInfo info2 = new MuseGlobalInfo(ResourceType.ServerMuse, projectLanguagePair.ToLangCodePair(), 0, 0, null)
 					{
 						Name = muse.Name,
 						Url = muse.Url,
@@ -419,11 +420,11 @@ namespace RentaZo.Muse.GUI
 			{
 				try
 				{
-					ClientPermissionHelper.UpdatePermissionOfPermissionSource(museProjectInfo, museInfo.Url, PCREnum.LookupOnly);
+					ClientPermissionHelper.UpdatePermissionOfPermissionSource(museProjectInfo, museInfo.Url, PCREnum.Muse);
 				}
 				catch (Exception ex)
 				{
-					if (!ExceptionHandlerHelper.IsServerCommunicationError(ex, limitToRemoteExceptions: true, omitWarningDialogs: false))
+					if (!ExceptionHandlerHelper.IsServerCommunicationError(ex, true, false))
 					{
 						throw;
 					}
@@ -469,7 +470,7 @@ namespace RentaZo.Muse.GUI
 			{
 				try
 				{
-					ClientPermissionHelper.UpdatePermissionsOfPermissionSources(remoteHandler.ProjectInfos, remoteHandler.Url, updatePermission, PCREnum.LookupOnly);
+					ClientPermissionHelper.UpdatePermissionsOfPermissionSources(remoteHandler.ProjectInfos, remoteHandler.Url, updatePermission, PCREnum.Muse);
 				}
 				catch
 				{
@@ -574,7 +575,7 @@ namespace RentaZo.Muse.GUI
 			List<Guid> value;
 			foreach (ProjectMuseCollection.MuseProjectInfo muse in infos.Muses)
 			{
-				if (!muse.Url.IsMyComputerUrl())
+				if (!Defines.IsMyComputerUrl(muse.Url))
 				{
 					if (dictionary.TryGetValue(muse.Url, out value))
 					{
@@ -809,7 +810,7 @@ namespace RentaZo.Muse.GUI
 			{
 				foreach (ProjectMuseCollection.MuseProjectInfo muse in serializedMusesInProject.Muses)
 				{
-					if (muse.Url.IsMyComputerUrl())
+					if (Defines.IsMyComputerUrl(muse.Url))
 					{
 						continue;
 					}

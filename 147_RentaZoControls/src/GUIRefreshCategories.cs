@@ -18,6 +18,10 @@ namespace RentaZo.Controls
     // The areas that 022's TranslationControl and 120's project document listen to and fire (one channel each).
     Document,
     Preferences,
-    TranslationGrid
+    TranslationGrid,
+    // Other versions' names for the project's document list (runtime channel only, never saved).
+    Documents = TranslationDocumentList,
+    MainWindowUpdateDocumentsList = TranslationDocumentList,
+    ProjectFiles = TranslationDocumentList
   }
 }

@@ -26,6 +26,9 @@ namespace RentaZo.TranslationEnvironment
         HandoffPackageLocalCopy,
         Local = Master,
         Imported = Handoff,
-        LocalCopyOfTeamProject = LocalCopy
+        LocalCopyOfTeamProject = LocalCopy,
+        // Kinds that 120 ProjectDocument.6 tests for (saved by name: own values, numbered after HandoffPackageLocalCopy).
+        Standalone = 12,
+        OnlineFreelance = 13
     }
 }

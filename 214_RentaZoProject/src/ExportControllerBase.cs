@@ -93,7 +93,7 @@ namespace RentaZo.Project
                 //one output / document
                 foreach (var doc in _documents)
                 {
-                    exportUnits.Add(new SimpleExportUnit(doc, this.projectDirectory));
+                    exportUnits.Add(new SimpleExportUnit(doc, this.projectDirectory, null, null));
                 }
             }
             return true;
@@ -108,7 +108,7 @@ namespace RentaZo.Project
             //Each document is a separate unit
             foreach (var doc in this._documents)
             {
-                exportUnits.Add(new SimpleExportUnit(doc, projectDirectory));
+                exportUnits.Add(new SimpleExportUnit(doc, projectDirectory, null, null));
             }
 
             return true;
@@ -372,7 +372,7 @@ namespace RentaZo.Project
         {
             // A minor version is recorded before the file is written, so the document's state as
             // it was exported can be traced even if the export then fails.
-            createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.ExportBilingual, "",
+            createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BilingualExport, "",
                 MinorVersionDetailsHelper.BilingualExportBilingRtf(options.BilingOptions.BilingualRtf, targetPath)), progress);
             DocConverterFramework.BilingRtfConvertController.BilingualRTFTagHandling tagHandling = options.BilingOptions.BilingualRtf.SimpleFormatting
                 ? DocConverterFramework.BilingRtfConvertController.BilingualRTFTagHandling.SimpleFormatting
@@ -396,7 +396,7 @@ namespace RentaZo.Project
 
         protected void exportXliff(ReadOnlyDocumentCore doc, string targetPath, IProgressContext progress, Guid projectGuid)
         {
-            createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.ExportBilingual, "",
+            createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BilingualExport, "",
                 MinorVersionDetailsHelper.BeforeBilingualExportXliff(options.BilingOptions.Xliff, targetPath)), progress);
 
             // The import-time config metadata, when present, is passed into the XLIFF so the file
@@ -437,7 +437,7 @@ namespace RentaZo.Project
             // single export runs.
             foreach (ReadOnlyDocumentCore doc in docs)
             {
-                createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.ExportBilingual, "",
+                createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BilingualExport, "",
                     MinorVersionDetailsHelper.BilingualExportTwoColRtf(docs.Length > 0, options.BilingOptions.TwoColumnRtf, targetPath)), progress);
             }
             TwoColumnRTFExporter exp = new(progress,
@@ -459,7 +459,7 @@ namespace RentaZo.Project
         {
             foreach (ReadOnlyDocumentCore doc in docs)
             {
-                createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.ExportBilingual, string.Empty,
+                createMinorVersion(doc.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BilingualExport, string.Empty,
                     MinorVersionDetailsHelper.BilingualExportTableDocx(_documents.Count > 1 && options.BilingOptions.TableDocx.ExportAllDocToSingleDocx, options.BilingOptions.TableDocx, targetPath)), progress);
             }
 

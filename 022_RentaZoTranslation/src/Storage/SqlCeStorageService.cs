@@ -10,6 +10,7 @@ using System.IO;
 using System.Reflection;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
+using DocumentType = RentaZo.CoreStructures.DocumentTypes;
 
 namespace RentaZo.Translation.Storage
 {
@@ -352,7 +353,7 @@ namespace RentaZo.Translation.Storage
 
 			using (DBStorageScope dbsc = GetDBReaderScope())
 			{
-				retVal = StorageService.GetDocumentHeaders(dbsc, filter).Select(x => x.DocumentInfo).ToList();
+				retVal = StorageService.GetDocumentHeaders(dbsc, filter, false, false, false).Select(x => x.DocumentInfo).ToList();
 			}
 
 			return retVal;
@@ -427,7 +428,7 @@ namespace RentaZo.Translation.Storage
 			DocumentInfo retVal;
 			using (DBStorageScope dbsc = GetDBReaderScope())
 			{
-				retVal = StorageService.GetDocumentHeader(dbsc, projectGUID, docGuid);
+				retVal = StorageService.GetDocumentHeader(dbsc, projectGUID, docGuid, false);
 			}
 			return retVal;
 		}

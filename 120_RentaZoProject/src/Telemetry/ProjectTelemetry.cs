@@ -243,10 +243,17 @@ public class CreateProjectEvent : ITelemetryEvent
         FromScratchTranslateWithRentaZo,
         ProjectTemplateTranslateWithRentaZo,
         CloneProject,
+        // The kinds 120's ProjectDocument.FinalizeProjectCreation reports (sent by name: own values).
+        CreatedInDesktop,
+        CreatedFromTemplate,
+        CreatedInDesktopFromCSV,
+        CreatedFromTemplateFromCSV,
+        CreatedByCloneFunction,
     }
 
     public string EventName => "CreateProjectEvent";
-    public ProjectCreationType Type { get; init; }
+    // Set after construction by ProjectDocument.FinalizeProjectCreation (command line / clone).
+    public ProjectCreationType Type { get; set; }
     public bool IsConnected { get; init; }
     public Guid ProjectGuid { get; init; }
     public string SourceLanguage { get; init; }

@@ -375,7 +375,7 @@ namespace RentaZo.Project.POVReports
 				{
 					ComparedVersions = this.reportSettings.ChangeTrackReportSettings.ComparedVersions.ToString(),
 					ReportGrouping = this.reportSettings.ChangeTrackReportSettings.ReportGrouping.ToString(),
-					Source = creationMethod == ReportCreationMethod.Undefined ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
+					Source = creationMethod == ReportCreationMethod.Unknown ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
 				});
 
 				JobInfo.CurrentGlobalProgress++;
@@ -513,7 +513,7 @@ namespace RentaZo.Project.POVReports
 					TagWordWeight = opts.TagWordWeight,
 					TagCharWeight = opts.TagCharWeight,
 					IncludeSpaces = opts.IncludeWhitespaceCharCounts,
-					Source = creationMethod == ReportCreationMethod.Undefined ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
+					Source = creationMethod == ReportCreationMethod.Unknown ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
 				});
 			}
 
@@ -548,7 +548,7 @@ namespace RentaZo.Project.POVReports
 
 				if (this.IsReportTypeToCalculate(ReportTypes.AnalysisWithMT))
 				{
-					this.AnalysisWithMTReport.Add(langCode, AnalysisReport.CreateForAnalysisWithMT(langCode, StatisticsResult.TMAnalysisInfo.MergeAnalysisInfos(analysisWithMtAnaInfos), docInfos));
+					this.AnalysisWithMTReport.Add(langCode, RentaZo.Project.POVReports.AnalysisReport.CreateForAnalysisWithMT(langCode, StatisticsResult.TMAnalysisInfo.MergeAnalysisInfos(analysisWithMtAnaInfos), docInfos));
 				}			
 			}
 
@@ -569,7 +569,7 @@ namespace RentaZo.Project.POVReports
 					TagCharWeight = opts.TagCharWeight,
 					IncludeSpaces = opts.IncludeWhitespaceCharCounts,
 					RepetitionPreferenceOver100 = opts.RepetitionPreferenceOver100,
-					Source = creationMethod == ReportCreationMethod.Undefined ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
+					Source = creationMethod == ReportCreationMethod.Unknown ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
 				});
 			}
 
@@ -611,7 +611,7 @@ namespace RentaZo.Project.POVReports
 					DistanceMeasurement = editDistanceReportSettings.DistanceMeasurement == 1 ? "Levenshtein" : "Fuzzy",
 					ShowFileDetails = editDistanceReportSettings.ShowResultsForEachFile.ToString(),
 					WordCountOptions = WordCountModes.GetWordCountModeString(editDistanceReportSettings.WordCountMode),
-					Source = creationMethod == ReportCreationMethod.Undefined ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
+					Source = creationMethod == ReportCreationMethod.Unknown ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
 				});
 			}
 
@@ -655,7 +655,7 @@ namespace RentaZo.Project.POVReports
 					IncludeDocsWithoutChange = reportSettings.ReviewerChangeReportCreationSettings.IncludeDocsWithoutChange,
 					CreateSeperateForEachDoc = reportSettings.ReviewerChangeReportCreationSettings.CreateSeperateForEachDoc,
 					TargetLanguageCode  = reportSettings.ReviewerChangeReportCreationSettings.TargetLanguageCode,
-					Source = creationMethod == ReportCreationMethod.Undefined ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
+					Source = creationMethod == ReportCreationMethod.Unknown ? (ObsSecurity.Current != null && ObsSecurity.Current.ClientAppName == "miroNex" ? "miroNex" : "rentaZo") : creationMethod.ToString()
 				});
 			}
 			#endregion REVIEWER CHANGE REPORT

@@ -10,6 +10,8 @@ namespace RentaZo.Project.POVReports
     [Flags]
     public enum ReportTypes
     {
+        // No report type (CalculateReportJobBase tests a flag against it).
+        Undefined = 0,
         Progress = 1,
         Analysis = 2,
 

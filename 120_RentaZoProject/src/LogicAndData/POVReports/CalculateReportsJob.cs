@@ -42,7 +42,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
 			return (StatisticsResult.StatInfo)preTranslateAndStatisticsController.Result;
 		}
 
-		protected override EditDistanceProjectResults getEditDistanceStatistics(string langCode, RentaZo.Project.CalculateEditDistanceJobParams editDistanceParameters)
+		protected override RentaZo.Project.POVReports.EditDistanceProjectResults getEditDistanceStatistics(string langCode, RentaZo.Project.CalculateEditDistanceJobParams editDistanceParameters)
 		{
 			// Both branches filter by language, so a null or empty language code yields an empty
 			// list, and the edit distance job then returns an empty result.
@@ -52,7 +52,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
 				where doc.TargetLangCode == langCode
 				select doc).Cast<ProjectTranslationDocumentInfo>().ToArray(), editDistanceParameters));
 			ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, job, separateWorkerThread: true, canCancel: false, forceCancel: false);
-			return (EditDistanceProjectResults)job.Result;
+			return (RentaZo.Project.POVReports.EditDistanceProjectResults)job.Result;
 		}
 
 		protected override EditingTimeReportResult getEditingTimeStatistics(string langCode)

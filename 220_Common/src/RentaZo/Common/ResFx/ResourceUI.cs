@@ -202,7 +202,9 @@ namespace RentaZo.Common.ResFx
 			// 147's HeavyResourceBatchOperationsHelper (batch delete of heavy resources).
 			strMessageTitleConfirmation,
 			strMessageResourceDeleteNoPermission,
-			strMessageResourceDeleteNoPermissionForAll
+			strMessageResourceDeleteNoPermissionForAll,
+			// 134's ProjectMuseManager: a Muse lookup that failed with an unexpected error ({0}: the Muse's name).
+			Field
 		}
 
 		/// <summary>

@@ -1,0 +1,497 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Bridarix.Utils;
+using RentaZo.Activator.Common;
+using RentaZo.Common;
+using RentaZo.Common.Activation;
+using RentaZo.Common.ResFx;
+using RentaZo.Controls.Application.UserSettings;
+using RentaZo.CoreStructures;
+using RentaZo.CoreStructures.Versioning;
+using RentaZo.Project.LogicAndData.HandoffDelivery;
+using RentaZo.ReferenceDocuments.CorpusManager;
+using RentaZo.Termbase;
+using RentaZo.Termbase.Common;
+using RentaZo.TranslationMemory;
+using RentaZo.TranslationMemory.Common;
+using RentaZo.Security;
+using static RentaZo.Activator.Common.Edition;
+
+namespace RentaZo.Project
+{
+	/// <summary>
+	/// Members of the project document that its other files call and none of them holds (the
+	/// status panels, the server connection of a local copy, the project's light resources and the
+	/// project context handed to its translation documents), written from those callers.
+	/// </summary>
+	public partial class ProjectDocument
+	{
+		#region Light resources
+
+		public void RefreshVeldeViklationRules(bool silent = false) => UpdateRemoteResource(VeldeViklationRuleResources, null, "VeldeVik", silent);
+		public void RefreshVeldeViklationRules(string targetLangCode, bool silent) => UpdateRemoteResource(VeldeViklationRuleResources, new[] { targetLangCode }, "VeldeVik", silent);
+		public void RefreshNonTranslatables(bool silent = false) => UpdateRemoteResource(NonTranslatableRuleResources, null, "NonTrans", silent);
+		public void RefreshAutoCorrect(bool silent = false) => UpdateRemoteResource(AutoCorrectResources, null, "AutoCorrect", silent);
+		public void RefreshAutoCorrect(string targetLangCode, bool silent) => UpdateRemoteResource(AutoCorrectResources, new[] { targetLangCode }, "AutoCorrect", silent);
+		public void RefreshQAConfigs(bool silent = false) => UpdateRemoteResource(QAConfigResources, null, "QASettings", silent);
+		public void RefreshQAConfigs(string targetLangCode, bool silent) => UpdateRemoteResource(QAConfigResources, new[] { targetLangCode }, "QASettings", silent);
+		public void RefreshMTSettings(bool silent = false) => UpdateRemoteResource(MTSettingsResources, null, "MTSettings", silent);
+		public void RefreshMTSettings(string targetLangCode, bool silent) => UpdateRemoteResource(MTSettingsResources, new[] { targetLangCode }, "MTSettings", silent);
+		public void RefreshTMSettings(bool silent = false) => UpdateRemoteResource(TMSettingsResources, null, "TMSettings", silent);
+
+		const string projectLevelObjectId = "project";
+
+		/// <summary>
+		/// Loads the light resources assigned to the project in <paramref name="projectDirectory"/>
+		/// (languages without a setting get the user's defaults) and opens the managers on them.
+		/// </summary>
+		private void initProjectResourcesOnOpenProject(string projectDirectory)
+		{
+			var targets = GetProjectAllTargetLangCodes();
+			var missing = new List<ResourceRef>();
+			ProjectResourceRegistry load(string type, IEnumerable<string> objectIds)
+			{
+				var registry = ProjectResourceRegistry.LoadAndOpenProjectResources(type, projectDirectory, true, objectIds, out List<ResourceRef> m);
+				if (m != null)
+					missing.AddRange(m);
+				return registry;
+			}
+			SegmentationRuleResources = load("SegRules", GetProjectSourceAndAllTargetCodes());
+			VeldeViklationRuleResources = load("VeldeVik", targets);
+			NonTranslatableRuleResources = load("NonTrans", null);
+			IgnoreListsResources = load("IgnoreLists", targets);
+			AutoCorrectResources = load("AutoCorrect", targets);
+			WebSearchResources = load("WebSearch", null);
+			ExportPathRuleResources = load("PathRules", new[] { "File", "Folder" });
+			QAConfigResources = load("QASettings", targets);
+			MTSettingsResources = load("MTSettings", targets);
+			LQAModelResources = load("LQA", null);
+			FontSubstitutionResources = load("FontSubstitution", null);
+			TMSettingsResources = load("TMSettings", new[] { projectLevelObjectId });
+			CorpusSettingsResources = load("CorpusSettings", new[] { projectLevelObjectId });
+
+			TMSettingsManager = new TMSettingsManager();
+			TMSettingsManager.OpenAllResources(TMSettingsResources, projectLevelObjectId);
+			CorpusSettingsManager = new RentaZo.ReferenceDocuments.CorpusSettingsManager();
+			CorpusSettingsManager.OpenAllResources(CorpusSettingsResources, projectLevelObjectId);
+			ExportPathRulesManager = new RentaZo.Project.LogicAndData.ExportPath.ExportPathRulesManager();
+			ExportPathRulesManager.OpenAllResources(ExportPathRuleResources, null);
+			FontSubstitutionSettingsManager = new RentaZo.Controls.FontSubstitution.FontSubstitutionSettingsManager(FontSubstitutionResources);
+
+			if (translationEnvironments != null)
+			{
+				translationEnvironments.SetVeldeViklatableRules(VeldeViklationRuleResources);
+				translationEnvironments.SetAutoCorrect(AutoCorrectResources);
+				translationEnvironments.SetWebSearchResources(WebSearchResources);
+				translationEnvironments.SetQAConfiguration(QAConfigResources);
+				translationEnvironments.SetMTSettingsConfiguration(MTSettingsResources);
+			}
+			foreach (var rr in missing)
+				RentaZo.Controls.MailBox.MailBox.Instance.AddNewMessage(string.Format(RentaZoResourceManager.Instance.GetString("Project.LightResourceError.Text"), rr.Name));
+		}
+
+		/// <summary>The remote TMs and term bases of the project get the user's current rights from their servers.</summary>
+		private void updateServerRightsOnResourceProjectInfos(bool silent)
+		{
+			ProjectTMManager.Instance.UpdateProjectTMInfosFromRemote(ProjectInfo.TMProjectInfos);
+			ProjectTBManager.Instance.UpdateProjectTBInfosFromRemote(ProjectInfo.TBProjectInfos);
+		}
+
+		#endregion
+
+		#region Heavy resources: project parameters
+
+		private void updateTMProjectParams()
+		{
+			ProjectTMManager.Instance.SetProjectParams(TMSettingsManager, new TMEntryInfo(
+				ProjectInfo.CoreInfo.Subject, ProjectInfo.CoreInfo.Domain, ProjectInfo.CoreInfo.ClientID,
+				ProjectInfo.CoreInfo.ProjectID, ProjectInfo.CoreInfo.CreatedBy, ProjectInfo.TMMetaDefaultValues),
+				ProjectInfo.CoreInfo.SourceLanguage.MajorLang, ProjectInfo.CoreInfo.StrictSubLangMatchingTM);
+		}
+
+		private void updateTBProjectParams()
+		{
+			ProjectTBManager.Instance.SetProjectParams(null, new TBEntryInfo(
+				ProjectInfo.CoreInfo.Subject, ProjectInfo.CoreInfo.Domain, ProjectInfo.CoreInfo.ClientID,
+				ProjectInfo.CoreInfo.ProjectID, ProjectInfo.CoreInfo.CreatedBy, ProjectInfo.LanguagePair.Source.LangCode, ProjectInfo.LanguagePair.Target.LangCode),
+				ProjectInfo.CoreInfo.StrictSubLangMatching, ProjectInfo.CoreInfo.OmitHitsWithNoTargetTerm, ProjectInfo.CoreInfo.TargetLangCodes);
+		}
+
+		private void updateCorpusProjectParams()
+		{
+			ProjectCorpusManager.Instance.SetProjectParams(ProjectInfo.CoreInfo.ID, ProjectInfo.RDProjectInfos, CorpusSettingsManager, GetUserNamePovider(), ProjectInfo.CoreInfo.StrictSubLangMatchingLiveDocs);
+		}
+
+		/// <summary>New TM and TB entries carry the project's metadata (creator, subject, domain, client, project id).</summary>
+		private void updateEntryInfosBasedOnProjectMetaData()
+		{
+			updateTMProjectParams();
+			updateTBProjectParams();
+		}
+
+		// The managers' lists of the project's resources changed (added, removed, reordered in
+		// their dialogs): the project takes them over and saves.
+		private void TranslationMemoryManager_ProjectInfoListChanged(object sender, EventArgs e)
+		{
+			ProjectInfo.TMProjectInfos = ProjectTMManager.Instance.GetProjectInfos();
+			AutoSave();
+		}
+
+		private void TermbaseManager_ProjectInfoListChanged(object sender, ProjectInfoListChangedArgs e)
+		{
+			ProjectInfo.TBProjectInfos = ProjectTBManager.Instance.GetProjectInfos();
+			AutoSave();
+		}
+
+		private void CorpusManager_ProjectInfoListChanged(object sender, EventArgs e)
+		{
+			AutoSave();
+		}
+
+		private void RemoveEventHandlers()
+		{
+			ProjectTMManager.Instance.ProjectInfoListChanged -= TranslationMemoryManager_ProjectInfoListChanged;
+			ProjectTBManager.Instance.ProjectInfoListChanged -= TermbaseManager_ProjectInfoListChanged;
+			ProjectCorpusManager.Instance.ProjectInfoListChanged -= CorpusManager_ProjectInfoListChanged;
+			restoreServerConnectionTimer.Tick -= restoreServerConnectionTimer_Tick;
+		}
+
+		#endregion
+
+		/// <summary>The project's entry in the project registry, brought up to date.</summary>
+		public ProjectAdminInfoBlock RefreshProjectAdminInfoBlock()
+		{
+			paib.CoreInfo = new ProjectAdminInfoBlock.ProjectRegistryCoreInfo(ProjectInfo.CoreInfo);
+			paib.LocalCopyInfo = ProjectInfo.ServerProjectConnectInfo == null ? null : ProjectAdminInfoBlock.ProjectRegistryServerProjectConnectInformation.Create(ProjectInfo.ServerProjectConnectInfo);
+			paib.SourceConnectionInfo = ProjectInfo.SourceConnectionInfo == null ? null : ProjectAdminInfoBlock.ProjectRegistrySouceConnectionInfo.Create(ProjectInfo.SourceConnectionInfo);
+			paib.ProjectFolderFullPath = ProjectDirectory;
+			return paib;
+		}
+
+		#region Assignment roles
+
+		string assignedUserName => LocalCopyCreator?.Username ?? CreatedBy;
+
+		public bool ConnectedToServerProject => connectedToServerProject;
+
+		/// <summary>The user's role from a workflow's assignment; where the user holds more than one, the role of the current phase.</summary>
+		static ushort userRole(BasicWorkflowInfo w, ushort status, string userName)
+		{
+			bool tr = string.Equals(userName, w.TranslatorName, StringComparison.InvariantCultureIgnoreCase);
+			bool r1 = string.Equals(userName, w.Reviewer1Name, StringComparison.InvariantCultureIgnoreCase);
+			bool r2 = string.Equals(userName, w.Reviewer2Name, StringComparison.InvariantCultureIgnoreCase);
+			if (r2 && (status >= 5000 || !(tr || r1))) return DocumentAssignmentRoles.Reviewer2;
+			if (r1 && (status >= 3000 || !tr)) return DocumentAssignmentRoles.Reviewer1;
+			if (tr) return DocumentAssignmentRoles.Translator;
+			return DocumentAssignmentRoles.NotDefined;
+		}
+
+		/// <summary>
+		/// The current user's role on a document. For a local project it follows the project's
+		/// confirm status; in a local copy a project manager is ProjectManager unless
+		/// <paramref name="considerAssignmentsForPM"/> asks for the PM's own assignment. Otherwise
+		/// it is the user's assignment: of the division that holds <paramref name="rowIndex"/> if
+		/// one does, else of the document.
+		/// </summary>
+		public ushort GetDocumentAssignmentRole(Guid documentGuid, bool considerAssignmentsForPM = false, int? rowIndex = null)
+		{
+			if (!IsLocalCopyProject)
+				return RoleForLocalProject;
+			if (UserIsPMInOnlineProject && !considerAssignmentsForPM)
+				return DocumentAssignmentRoles.ProjectManager;
+			ProjectTranslationDocumentInfo tdi = TranslationInfos[documentGuid];
+			if (tdi == null)
+				return DocumentAssignmentRoles.NotDefined;
+			if (rowIndex.HasValue && tdi.HasAssignedDivisions)
+			{
+				var division = tdi.AssignedDivisions.FirstOrDefault(d => d.FirstRowIndex <= rowIndex.Value && rowIndex.Value <= d.LastRowIndex);
+				if (division != null)
+					return division.GetUserRole(assignedUserName);
+			}
+			return userRole(tdi.WorkflowInfo.BasicWorkflowInfo, tdi.WorkflowStatus, assignedUserName);
+		}
+
+		#endregion
+
+		#region Status panels
+
+		private void setupStatusPanels()
+		{
+			statusStripItemProgress = new ToolStripStatusLabel { Name = "statusStripItemProgress" };
+			statusStripItemServerProjectConnectStatus = new ToolStripStatusLabel { Name = "statusStripItemServerProjectConnectStatus", Visible = false };
+			statusStripItemSelected = new ToolStripStatusLabel { Name = "statusStripItemSelected" };
+			statusStripItemSelectedFoldersSize = new ToolStripStatusLabel { Name = "statusStripItemSelectedFoldersSize" };
+			statusStripItemSelectedDocumentsSize = new ToolStripStatusLabel { Name = "statusStripItemSelectedDocumentsSize" };
+			statusStripItemSelectedSize = new ToolStripStatusLabel { Name = "statusStripItemSelectedSize" };
+			statusStripItemSelectedProgressT = new ToolStripStatusLabel { Name = "statusStripItemSelectedProgressT" };
+			statusStripItemSelectedProgressR1 = new ToolStripStatusLabel { Name = "statusStripItemSelectedProgressR1" };
+			statusStripItemSelectedProgressR2 = new ToolStripStatusLabel { Name = "statusStripItemSelectedProgressR2" };
+
+			// Progress: counted by segments, words or characters.
+			baseOnSegmentsMenuItem = new ToolStripMenuItem(RentaZoResourceManager.Instance.GetString("StatusBar.ProgressCalculationMode.Segments"), null, (s, e) => setProgressCalculationMode(ProgressCalculationMode.Segments));
+			baseOnWordsMenuItem = new ToolStripMenuItem(RentaZoResourceManager.Instance.GetString("StatusBar.ProgressCalculationMode.Words"), null, (s, e) => setProgressCalculationMode(ProgressCalculationMode.Words));
+			baseOnCharsMenuItem = new ToolStripMenuItem(RentaZoResourceManager.Instance.GetString("StatusBar.ProgressCalculationMode.Characters"), null, (s, e) => setProgressCalculationMode(ProgressCalculationMode.Characters));
+			baseOnContextMenuStrip = new ContextMenuStrip();
+			baseOnContextMenuStrip.Items.AddRange(new ToolStripItem[] { baseOnSegmentsMenuItem, baseOnWordsMenuItem, baseOnCharsMenuItem });
+
+			// Selected size: total or weighted counts.
+			countTypeTotalMenuItem = new ToolStripMenuItem(RentaZoResourceManager.Instance.GetString("StatusBar.SelectedSize.Total"), null, (s, e) => setUseWeightedCounts(false));
+			countTypeWeightedMenuItem = new ToolStripMenuItem(RentaZoResourceManager.Instance.GetString("StatusBar.SelectedSize.Weighted"), null, (s, e) => setUseWeightedCounts(true));
+			countTypeContextMenuStrip = new ContextMenuStrip();
+			countTypeContextMenuStrip.Items.AddRange(new ToolStripItem[] { countTypeTotalMenuItem, countTypeWeightedMenuItem });
+
+			serverConnectConnectedIcon = new Bitmap(16, 16);
+			serverConnectDisconnectedIcon = new Bitmap(16, 16);
+
+			statusStripItemProgress.MouseDown += statusStripItemProgress_MouseDown;
+			statusStripItemSelectedSize.MouseDown += statusStripItemSelectedSize_MouseDown;
+			statusStripItemServerProjectConnectStatus.Click += statusStripItemServerProjectConnectStatus_Click;
+		}
+
+		private void setProgressCalculationMode(ProgressCalculationMode mode)
+		{
+			UserApplicationData.Instance.ProgressCalculationMode = mode;
+			UpdateStatusBarText();
+		}
+
+		private void setUseWeightedCounts(bool weighted)
+		{
+			UserApplicationData.Instance.UseWeightedCounts = weighted;
+			UpdateStatusBarText();
+		}
+
+		private void statusStripItemProgress_MouseDown(object sender, MouseEventArgs e)
+		{
+			var mode = UserApplicationData.Instance.ProgressCalculationMode;
+			baseOnSegmentsMenuItem.Checked = mode == ProgressCalculationMode.Segments;
+			baseOnWordsMenuItem.Checked = mode == ProgressCalculationMode.Words;
+			baseOnCharsMenuItem.Checked = mode == ProgressCalculationMode.Characters;
+			baseOnContextMenuStrip.Show(Control.MousePosition);
+		}
+
+		private void statusStripItemSelectedSize_MouseDown(object sender, MouseEventArgs e)
+		{
+			countTypeTotalMenuItem.Checked = !UserApplicationData.Instance.UseWeightedCounts;
+			countTypeWeightedMenuItem.Checked = UserApplicationData.Instance.UseWeightedCounts;
+			countTypeContextMenuStrip.Show(Control.MousePosition);
+		}
+
+		/// <summary>A click on the disconnected icon tries to reach the server at once.</summary>
+		private void statusStripItemServerProjectConnectStatus_Click(object sender, EventArgs e)
+		{
+			if (IsLocalCopyProject && !connectedToServerProject)
+				ConnectProject(true);
+		}
+
+		private void updateServerConnectStatus(ServerProjectConnectStatus status)
+		{
+			statusStripItemServerProjectConnectStatus.Visible = status != ServerProjectConnectStatus.NotRelevant;
+			statusStripItemServerProjectConnectStatus.Image = status == ServerProjectConnectStatus.Connected ? serverConnectConnectedIcon : serverConnectDisconnectedIcon;
+			statusStripItemServerProjectConnectStatus.ToolTipText = status == ServerProjectConnectStatus.NotRelevant ? null
+				: RentaZoResourceManager.Instance.GetString("StatusBar.ServerProjectConnectStatus." + status);
+		}
+
+		#endregion
+
+		#region Server connection of a local copy
+
+		public bool ConnectProject(bool interactive) => ConnectProject(interactive, out bool _);
+
+		/// <summary>
+		/// Logs on to the server of the local copy (asking for the login when
+		/// <paramref name="interactive"/>). Unreachable: the project works offline and the timer
+		/// retries. <paramref name="canceled"/>: the user cancelled the login.
+		/// </summary>
+		public bool ConnectProject(bool interactive, out bool canceled)
+		{
+			canceled = false;
+			if (ProjectInfo.ServerProjectConnectInfo == null)
+				return false;
+			try
+			{
+				ClientSessionManager.Instance.ValidateAndGetUserSession(ProjectInfo.ServerProjectConnectInfo.ServerName,
+					interactive ? RentaZo.Common.Remoting.RemotingGuiBehavior.Auto : RentaZo.Common.Remoting.RemotingGuiBehavior.Silent, LocalCopyCreator, interactive);
+				connectedToServerProject = true;
+				restoreServerConnectionRetriesCount = 0;
+				restoreServerConnectionTimer.Stop();
+				updateServerConnectStatus(ServerProjectConnectStatus.Connected);
+			}
+			catch (ProcessingCancelledException)
+			{
+				canceled = true;
+			}
+			catch (Exception ex)
+			{
+				Log.WriteWarning("Could not connect the local copy to its server: " + ex.Message);
+			}
+			if (!connectedToServerProject)
+			{
+				updateServerConnectStatus(isProjectNotFoundOrArchived ? ServerProjectConnectStatus.NotFound : ServerProjectConnectStatus.Disconnected);
+				if (!canceled && !restoreServerConnectionTimer.Enabled)
+					restoreServerConnectionTimer.Start();
+			}
+			return connectedToServerProject;
+		}
+
+		private void disconnectProject()
+		{
+			connectedToServerProject = false;
+			updateServerConnectStatus(ServerProjectConnectStatus.NotRelevant);
+		}
+
+		/// <summary>Retries the lost server connection, at most restoreServerConnectionRetriesMax times in a row.</summary>
+		private void restoreServerConnectionTimer_Tick(object sender, EventArgs e)
+		{
+			if (connectedToServerProject || isClosing || ++restoreServerConnectionRetriesCount > restoreServerConnectionRetriesMax)
+			{
+				restoreServerConnectionTimer.Stop();
+				return;
+			}
+			ConnectProject(false);
+		}
+
+		#endregion
+
+		/// <summary>
+		/// The project as the translation documents see it: user roles, assignments, storage and
+		/// versions, keyed by document guid.
+		/// </summary>
+		private sealed class TranslationDocumentProjectContext : RentaZo.Translation.IProjectContext
+		{
+			readonly ProjectDocument project;
+			readonly Dictionary<Guid, RepetitionForDocument> repetitions = new Dictionary<Guid, RepetitionForDocument>();
+
+			public TranslationDocumentProjectContext(ProjectDocument project)
+			{
+				this.project = project;
+			}
+
+			ProjectTranslationDocumentInfo info(Guid documentGuid) => project.TranslationInfos[documentGuid];
+
+			public string UserName => project.assignedUserName;
+			public bool IsUserProofreaderForRow(Guid documentGuid, int rowIndex) => project.IsUserProofreaderForMasterProject(documentGuid, rowIndex);
+			public bool IsRowReadonly(Guid documentGuid, int rowIndex) => !IsRowInAssignedRegion(documentGuid, rowIndex);
+
+			public bool IsRowInAssignedRegion(Guid documentGuid, int rowIndex)
+			{
+				var tdi = info(documentGuid);
+				return tdi == null || !tdi.HasAssignedDivisions || tdi.AssignedDivisions.Any(d => d.FirstRowIndex <= rowIndex && rowIndex <= d.LastRowIndex);
+			}
+
+			public bool CanLockRows => !project.IsLocalCopyProject || project.ProjectInfo.ServerProjectConnectInfo.SegmentLockingAllowed;
+			public string OnlineDocumentServerUrl => project.ServerUrl;
+			public Guid OnlineDocumentProjectGuid => project.ServerProjectGuid ?? Guid.Empty;
+			public ushort UserRoleForDocument(Guid documentGuid, bool considerAssignmentForPM = false) => project.GetDocumentAssignmentRole(documentGuid, considerAssignmentForPM);
+
+			public ushort GetDivisionAssignmentRole(Guid documentGuid, Guid divisionGuid, bool considerAssignmentsForPM = false)
+			{
+				var division = info(documentGuid)?.AssignedDivisions?.FirstOrDefault(d => d.DivisionGuid == divisionGuid);
+				return division != null ? division.GetUserRole(UserName) : UserRoleForDocument(documentGuid, considerAssignmentsForPM);
+			}
+
+			public IReadOnlyDictionary<ushort, bool> RolesAssigned(Guid documentGuid)
+			{
+				var tdi = info(documentGuid);
+				return new Dictionary<ushort, bool>
+				{
+					{ DocumentAssignmentRoles.Translator, tdi != null && tdi.IsTranslatorAssigned },
+					{ DocumentAssignmentRoles.Reviewer1, tdi != null && tdi.IsReviewer1Assigned },
+					{ DocumentAssignmentRoles.Reviewer2, tdi != null && tdi.IsReviewer2Assigned },
+				};
+			}
+
+			public ushort UserRoleForDocumentForConfirm(Guid documentGuid, int rowIndex) => project.GetDocumentAssignmentRole(documentGuid, true, rowIndex);
+
+			public ushort UserRoleForConfirmAll(Guid documentGuid, int rowIndex, ushort? defaultRole)
+			{
+				ushort role = UserRoleForDocumentForConfirm(documentGuid, rowIndex);
+				return role == DocumentAssignmentRoles.NotDefined && defaultRole.HasValue ? defaultRole.Value : role;
+			}
+
+			public ushort UserRoleForDocumentOrChosenRole(Guid documentGuid, int rowIndex) => UserRoleForDocumentForConfirm(documentGuid, rowIndex);
+			public ushort UserRoleForChangeTrackingSettings(Guid documentGuid, int? rowIndex = null) => project.GetDocumentAssignmentRole(documentGuid, true, rowIndex);
+			public ushort PreferredConfirmStatus(Guid documentGuid, int rowIndex) => DocumentAssignmentRoles.GetTranslationStateForAssignmentRole(UserRoleForDocumentForConfirm(documentGuid, rowIndex));
+			public bool NoSplitJoin(Guid documentGuid) => project.IsLocalCopyProject && !project.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin;
+			public RentaZo.Translation.IKnowRepetitions RepDetectDocument(Guid documentGuid) => this;
+
+			public bool IsRepetition(Guid documentGuid, Guid rowGuid) => IsRepetition(documentGuid, rowGuid, out _, out _);
+
+			public bool IsRepetition(Guid documentGuid, Guid rowGuid, out bool isFirstOccurence, out int numberOfOccurences)
+			{
+				if (!repetitions.TryGetValue(documentGuid, out var rep) && project.StorageService != null && info(documentGuid) != null)
+					repetitions[documentGuid] = rep = new RepetitionForDocument(info(documentGuid).TargetLangCode, documentGuid, project.StorageService.LoadRepetitionForDocument(documentGuid));
+				var row = rep != null ? rep[rowGuid] : new RepetitionRowInfo(false, 0);
+				isFirstOccurence = row.IsFirst;
+				numberOfOccurences = row.Count;
+				return row.Count > 1;
+			}
+
+			public bool DocumentHasVersionHistory(Guid documentGuid) => project.VersionController != null && info(documentGuid) != null && project.VersionController.HasVersionHistory(info(documentGuid));
+			public RentaZo.Translation.Storage.ISqlCeStorageService StorageService => project.StorageService;
+			public string ProjectDirectory => project.ProjectDirectory;
+			public RentaZo.Translation.LockedRowSpellingErrorAction LockedRowSpellingErrorAction { get => project.LockedRowSpellingErrorAction; set => project.LockedRowSpellingErrorAction = value; }
+			public bool SpellcheckLockedRows { get => project.SpellcheckLockedRows; set => project.SpellcheckLockedRows = value; }
+			public bool SpellcheckWrapAround { get => project.SpellcheckWrapAround; set => project.SpellcheckWrapAround = value; }
+			public bool IsLocalProject => project.IsLocalProject;
+			public ushort RoleForLocalProject => project.RoleForLocalProject;
+			public bool IsLocalCopyProject => project.IsLocalCopyProject;
+			public bool LocalCopyAutoSyncToServer => project.IsLocalCopyProject && project.connectedToServerProject;
+			/// <summary>A local copy sends and fetches the documents' changes through the server; a local project has nothing to sync.</summary>
+			public RentaZo.Translation.SyncResult SyncDocuments(List<Guid> docGuids, bool forceFullSynch = false)
+			{
+				if (!project.IsLocalCopyProject || !project.connectedToServerProject)
+					return RentaZo.Translation.SyncResult.Nop;
+				var result = new RentaZo.Project.LogicAndData.LocalCopyProject.DocumentSyncJob(project, docGuids).ExecuteSynhro();
+				if (!result.Documents.Any(d => d.Result == RentaZo.Translation.SynchronizationResults.Success))
+					return RentaZo.Translation.SyncResult.Nop;
+				return forceFullSynch ? RentaZo.Translation.SyncResult.FullDocument : RentaZo.Translation.SyncResult.QuickDocument;
+			}
+			/// <summary>The document's division infos (workflow of each division) go to storage with its workflow info.</summary>
+			public void SaveChangedDivisionInfos(Guid documentGuid, RentaZo.Translation.Storage.SavePreferences savePref)
+			{
+				var tdi = info(documentGuid);
+				if (tdi != null && tdi.HasAssignedDivisions)
+					project.StorageService.SaveDocumentWorkflowInfo(tdi.DocumentInfo, tdi.WorkflowInfo, savePref);
+			}
+			public IDocumentSliceInfo[] GetDocumentDivisionInfos(Guid documentGuid) => info(documentGuid)?.AssignedDivisions?.Cast<IDocumentSliceInfo>().ToArray() ?? new IDocumentSliceInfo[0];
+			public bool IsProjectClosing => project.isClosing;
+			public void CreateDocumentMinor(Guid documentGuid, MinorVersionCreateParams createParams) => project.VersionController.CreateMinor(info(documentGuid).DocumentInfo, createParams);
+			public void RevertToMinorVersion(Guid documentGuid, int minorVersionToRevertTo) => project.VersionController.RevertDocumentMinorVersion(info(documentGuid).DocumentInfo, minorVersionToRevertTo);
+			public MajorVersionInfo GetDocumentCurrentVersion(Guid DocumentGuid) => project.VersionController.GetDocumentCurrentVersion(info(DocumentGuid).DocumentInfo);
+			public RentaZo.Translation.TranslationDocumentCore LoadDocumentMinorVersion(Guid documentGuid, int majorVersion, int minorVersion) => project.VersionController.LoadMinorVersion(info(documentGuid).DocumentInfo, majorVersion, minorVersion);
+			public List<TranslationRow> GetRowVersionHistory(Guid documentGuid, Guid rowId) => project.VersionController.GetRowVersionHistory(info(documentGuid).DocumentInfo, rowId);
+			public DocumentInfo GetDocumentInfo(Guid documentGuid) => info(documentGuid)?.DocumentInfo;
+			public string GetDocumentQualifiedName(Guid documentGuid) => info(documentGuid)?.DocumentInfo.CalculateQualifiedName(project.RelativePathBase);
+			public string RelativePathBase => project.RelativePathBase;
+
+			public void OpenDocumentAndJumpToRow(Guid documentGuid, int rowIndex)
+			{
+				var tdi = info(documentGuid);
+				if (tdi != null && project.ShowTranslationDocument(tdi))
+					((RentaZo.Translation.TranslationControl)tdi.Document.DocumentControl).JumpToRow(rowIndex);
+			}
+
+			public string SourceLangCode => project.SourceLangCode;
+
+			public Roles UserRoleForTM(Guid documentGuid, int rowIndex, out bool changeable)
+			{
+				changeable = true;
+				switch (UserRoleForDocumentForConfirm(documentGuid, rowIndex))
+				{
+					case DocumentAssignmentRoles.Reviewer1: return Roles.Reviewer1;
+					case DocumentAssignmentRoles.Reviewer2: return Roles.Reviewer2;
+					default: return Roles.Translator;
+				}
+			}
+
+			public Roles RoleForConfirm { get => project.RoleForConfirm; set => project.RoleForConfirm = value; }
+			public EditionTypes StrongestEditionAtOpen { get; } = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoClient))?.EditionType ?? EditionTypes.Community;
+			public void InitSegmentationHandlers(string targetLangCode) => project.TranslationEnvironments[targetLangCode].PrepareSegmentationHandlerForSourceAndTarget(project.SegmentationRuleResources);
+			public bool IsProjectNotFoundOrArchived => project.isProjectNotFoundOrArchived;
+			public bool SourceTextEditingIsAllowed => !project.IsLocalCopyProject || project.ProjectInfo.ServerProjectConnectInfo.SourceTextEditingIsAllowed;
+		}
+	}
+}
