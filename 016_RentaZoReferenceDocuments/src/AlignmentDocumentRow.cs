@@ -147,5 +147,16 @@ namespace RentaZo.ReferenceDocuments
 
         #endregion
 
+        // The undo item's diff ranges (DocumentUndoRedoItem), stored as one array.
+        internal static void CompactSaveDiffRanges(ByteBuffer buf, StorageDiffRange[] ranges)
+        {
+            buf.CompactSaveArray(ranges);
+        }
+
+        internal static StorageDiffRange[] CompactLoadDiffRanges(ByteBuffer buf)
+        {
+            return buf.CreateAndCompactLoadArray(false, b => new StorageDiffRange(b));
+        }
+
     }
 }

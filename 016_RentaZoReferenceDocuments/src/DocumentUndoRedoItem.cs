@@ -1,4 +1,4 @@
-using RentaZo.ReferenceDocuments.DocumentStorage;
+using Bridarix.Utils.Serialization;
 using RentaZo.Common;
 using RentaZo.ReferenceDocuments.Common;
 

@@ -296,8 +296,6 @@ namespace RentaZo.Project {
 		}
 		public override string ProjectDirectory { get => projectDirectory; set => projectDirectory = value; }
 		public TranslationEnvironmentManager TranslationEnvironments { get => translationEnvironments; set => translationEnvironments = value; }
-		public ProjectResourceRegistry AutoCorrectResources { get; private set; }
-		public ProjectResourceRegistry WebSearchResources { get; private set; }
 		public DateTime CreationDate {
 			get => this.ProjectInfo.CoreInfo.CreationDate;
 			set => this.ProjectInfo.CoreInfo.CreationDate = value;

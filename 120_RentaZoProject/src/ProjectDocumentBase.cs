@@ -204,6 +204,10 @@ namespace RentaZo.Project
 
     public RentaZo.Common.ResFx.ProjectResourceRegistry MTSettingsResources { get; protected set; }
 
+    public RentaZo.Common.ResFx.ProjectResourceRegistry AutoCorrectResources { get; protected set; }
+
+    public RentaZo.Common.ResFx.ProjectResourceRegistry WebSearchResources { get; protected set; }
+
     public RentaZo.Project.LogicAndData.ExportPath.ExportPathRulesManager ExportPathRulesManager { get; protected set; }
 
     public RentaZo.TranslationMemory.TMSettingsManager TMSettingsManager { get; protected set; }

@@ -9,7 +9,7 @@ namespace RentaZo.Project
 	/// A translation document (or view) of a local project: the document's own info together with
 	/// its workflow info (assignment, deadlines, handoff states, divisions).
 	/// </summary>
-	public class ProjectTranslationDocumentInfo
+	public class ProjectTranslationDocumentInfo : IDocumentInfo
 	{
 		public const ushort ROLE_TRANSLATOR = DocumentAssignmentRoles.Translator;
 		public const ushort ROLE_REVIEWER1 = DocumentAssignmentRoles.Reviewer1;
@@ -35,14 +35,20 @@ namespace RentaZo.Project
 		public string DisplayName { get { return DocumentInfo.DisplayName; } }
 		public string SourceFilePath { get { return DocumentInfo.SourceFilePath; } }
 		public string FullPath { get { return DocumentInfo.FullPath; } }
-		public string ExportPath { get { return DocumentInfo.ExportPath; } }
+		public string ExportPath { get { return DocumentInfo.ExportPath; } set { DocumentInfo.ExportPath = value; } }
 		public bool IsView { get { return DocumentInfo.IsView; } }
 		public bool IsImage { get { return DocumentInfo.IsImage; } }
 		public bool HasSkeleton { get { return DocumentInfo.HasSkeleton; } }
 		public byte TranslationDocumentType { get { return DocumentInfo.TranslationDocumentType; } }
 		public ViewSource ViewInfo { get { return DocumentInfo.ViewInfo; } }
 		public DocumentComments DocumentComments { get { return DocumentInfo.DocumentComments; } }
-		public Guid? PackageId { get { return DocumentInfo.StaticInfo.PackageId; } }
+		/// <summary>The package the document was imported in (null: none recorded).</summary>
+		public Guid? OriginalPackageId { get { return DocumentInfo.StaticInfo.PackageId; } }
+		/// <summary>The package the project makes up on load for package documents without an original one.</summary>
+		public Guid? ArtificialPackageId { get; set; }
+		public Guid? PackageId { get { return OriginalPackageId ?? ArtificialPackageId; } }
+		public string FilterName { get { return DocumentInfo.FilterName; } }
+		public bool IsSdlWorldserverPackageDocument { get { return DocumentInfo.StaticInfo.IsSdlWorldserverPackageDocument; } }
 		public bool IsSDLPackageDocument { get { return DocumentInfo.StaticInfo.IsSDLPackageDocument; } }
 		public bool IsTIPPPackageDocument { get { return DocumentInfo.StaticInfo.IsTIPPPackageDocument; } }
 		public bool IsTransitDocument { get { return DocumentInfo.StaticInfo.IsTransitDocument; } }
@@ -50,6 +56,18 @@ namespace RentaZo.Project
 		public int MajorVersion { get { return DocumentInfo.MajorVersion; } }
 		public int MinorVersion { get { return DocumentInfo.MinorVersion; } }
 		public TimeStamp LastChanged { get { return DocumentInfo.LastChanged; } }
+		/// <summary>The document's path relative to the project's common source folder (set by CalculateAndSetQualifiedName).</summary>
+		public string QualifiedName { get; private set; }
+		public void CalculateAndSetQualifiedName(string relativePathBase) { QualifiedName = DocumentInfo.CalculateQualifiedName(relativePathBase); }
+		/// <summary>No part registers other document types by filter name, so every translation document opens as one.</summary>
+		public Type GetDocType() { return typeof(RentaZo.Translation.TranslationDocument); }
+		// IDocumentInfo for the whole document (a division is a DivisionForScopeOperations).
+		public Guid IdentifyingGuid { get { return DocumentGuid; } }
+		public Guid LangIndependentGroupId { get { return DocumentInfo.StaticInfo.LangIndependentGroupId; } }
+		public SegmentCounts ProgressInfo { get { return DocumentInfo.SegmentStatistics; } }
+		public int FirstRowIndex { get { return 0; } }
+		public int LastRowIndex { get { return DocumentInfo.AllSegmentCount - 1; } }
+		public bool IsThisDivision() { return false; }
 
 		public int AllSegmentCount { get { return DocumentInfo.AllSegmentCount; } }
 		public int AllWordCount { get { return DocumentInfo.AllWordCount; } }
@@ -145,6 +163,18 @@ namespace RentaZo.Project
 				case ROLE_REVIEWER1: Reviewer1HandoffStatus = status; break;
 				case ROLE_REVIEWER2: Reviewer2HandoffStatus = status; break;
 				default: throw new ArgumentException();
+			}
+		}
+
+		/// <summary>The user name assigned to the role (null: no one).</summary>
+		public string GetAssignedUserForRole(ushort role)
+		{
+			switch (role)
+			{
+				case ROLE_TRANSLATOR: return TranslatorName == "" ? null : TranslatorName;
+				case ROLE_REVIEWER1: return Reviewer1Name == "" ? null : Reviewer1Name;
+				case ROLE_REVIEWER2: return Reviewer2Name == "" ? null : Reviewer2Name;
+				default: throw new ApplicationException("unexpected switch case");
 			}
 		}
 

@@ -52,7 +52,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		{ 
 			// Only alignment rows can be written, because loading always rebuilds them as
 			// AlignmentDocumentRow.
-			Bridarix.Utils.Veri.Fy( data is AlignmentDocumentRow[], "" );
+			RentaZo.Common.Veri.Fy( data is AlignmentDocumentRow[], "" );
 			buf.WriteInt( data.Length );
 			for( int i = 0; i < data.Length; i++ )
 			{
