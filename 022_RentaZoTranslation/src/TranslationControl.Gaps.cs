@@ -622,7 +622,6 @@ namespace RentaZo.Translation
 			doScanIfAuto();
 			doUpdateRowReviewControl();
 			doUpdateActiveCommentsControl();
-			onUndoRedoListChanged();
 			UpdateEditMenuStates();
 			updateStatusBars();
 		}
@@ -687,8 +686,7 @@ namespace RentaZo.Translation
 
 		private void onPosFormatChanged()
 		{
-			UpdateFormatMenuStates();
-			UpdateChangeTrackingStates();
+			doSetFormatStatesOnEnter();
 			updateStatusBarCharPosField(ActiveEditBox != null ? ActiveEditBox.InsPos : -1);
 		}
 
@@ -711,8 +709,7 @@ namespace RentaZo.Translation
 		private void onColumnChanged()
 		{
 			UpdateEditMenuStates();
-			UpdateFormatMenuStates();
-			UpdateChangeTrackingStates();
+			doSetFormatStatesOnEnter();
 		}
 
 		private void onTGridEscPressed()
@@ -785,7 +782,7 @@ namespace RentaZo.Translation
 
 		private void onStatusStripItemInsOvrClick(object sender, EventArgs e)
 		{
-			OverwriteMode = !OverwriteMode;
+			onToggleInsert();
 		}
 
 		private void onStatusStripItemLookupErrorClick(object sender, EventArgs e)

@@ -201,10 +201,19 @@ namespace RentaZo.Translation
 			IEditBox eb = source ? ebSource : ebTarget;
 			Comment[] before = ed.Comments.ToArray();
 			HLObject[] hlBefore = eb.HLList;
+			markCommentDeleted(ed, commentGuid);
+			commentsChanged(before, hlBefore, eb, source);
+		}
+
+		/// <summary>Marks the live comment of the id deleted and drops its ranges; false when there is none.</summary>
+		private static bool markCommentDeleted(EditableRowData ed, Guid commentGuid)
+		{
+			int ix = ed.Comments.FindIndex(c => c.CommentID == commentGuid && !c.IsDeleted);
+			if (ix < 0) return false;
 			ed.Comments[ix] = ed.Comments[ix].AsDeleted();
 			ed.SourceRanges.RemoveAll(r => r.OwnerGuid == commentGuid);
 			ed.TargetRanges.RemoveAll(r => r.OwnerGuid == commentGuid);
-			commentsChanged(before, hlBefore, eb, source);
+			return true;
 		}
 
 		private void commentsChanged(Comment[] before, HLObject[] hlBefore, IEditBox eb, bool source)

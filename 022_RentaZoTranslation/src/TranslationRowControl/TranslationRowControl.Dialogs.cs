@@ -37,14 +37,7 @@ namespace RentaZo.Translation
 				HLObject[] hlBefore = eb.HLList;
 				bool anyChange = false;
 				foreach (Guid deleted in dlg.DeletedCmtGuids)
-				{
-					int ix = ed.Comments.FindIndex(c => c.CommentID == deleted && !c.IsDeleted);
-					if (ix < 0) continue;
-					ed.Comments[ix] = ed.Comments[ix].AsDeleted();
-					ed.SourceRanges.RemoveAll(r => r.OwnerGuid == deleted);
-					ed.TargetRanges.RemoveAll(r => r.OwnerGuid == deleted);
-					anyChange = true;
-				}
+					anyChange |= markCommentDeleted(ed, deleted);
 				foreach (Comment edited in dlg.EditedComments)
 				{
 					int ix = ed.Comments.FindIndex(c => c.CommentID == edited.CommentID);

@@ -19,15 +19,8 @@ namespace RentaZo.Controls.Security
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			MinimizeBox = MaximizeBox = false;
 			ClientSize = new Size(464, 260);
-			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
-			Button btnCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
-			Button btnOK = new Button { Text = "OK", DialogResult = DialogResult.OK };
-			buttons.Controls.AddRange(new Control[] { btnCancel, btnOK });
-			AcceptButton = btnOK;
-			CancelButton = btnCancel;
 			loginControl.ReturnPressed += (s, e) => { DialogResult = DialogResult.OK; };
-			Controls.Add(loginControl);
-			Controls.Add(buttons);
+			DialogButtons.Add(this, loginControl);
 		}
 
 		public void Initialize(LoginDialogParams dialogParams)

@@ -68,6 +68,7 @@ namespace RentaZo.TranslationEnvironment.TMPlugin
 
             var env = new TMPluginEnvironment(UserApplicationData.Instance.CurrentUILanguage, () => pluginAvailabilityChanged = true);
             var disabled = LookupSettings.Instance.TMPluginDisabledPlugins;
+            bool newlyDisabled = false;
             foreach (TMPluginPluginInfo info in directors)
             {
                 info.Director.Environment = env;
@@ -86,10 +87,12 @@ namespace RentaZo.TranslationEnvironment.TMPlugin
                     if (!LookupSettings.Instance.TMPluginDisabledPlugins.Contains(info.Director.PluginID))
                     {
                         LookupSettings.Instance.TMPluginDisabledPlugins.Add(info.Director.PluginID);
-                        LookupSettings.Instance.Save();
+                        newlyDisabled = true;
                     }
                 }
             }
+            if (newlyDisabled)
+                LookupSettings.Instance.Save();
         }
 
         public void AsyncLookup(LanguagePair lp, Segment segment, Segment precedingSegment, Segment followingSegment,
