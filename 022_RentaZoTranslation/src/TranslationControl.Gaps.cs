@@ -862,26 +862,28 @@ namespace RentaZo.Translation
 
 		#region Commands
 
+		/// <summary>The minor-version tracking commands and their handlers, in menu order.</summary>
+		private Dictionary<string, CommandBinding.CommandHandler> minVersionTrackingCommands => new Dictionary<string, CommandBinding.CommandHandler>
+		{
+			[AppCommands.MinVersionTrackingOff] = onRemoveMinVersionTracking,
+			[AppCommands.MinVersionTrackingLastReceived] = onSetVersionTrackingLastReceived,
+			[AppCommands.MinVersionTrackingLastDelivered] = onSetMinVersionTrackingLastDelivery,
+			[AppCommands.MinVersionTrackingLastInsertedMatch] = onSetMinVersionTrackingLastInsertedMatch,
+			[AppCommands.MinVersionTrackingCustomMinor] = onSetVersionTrackingCustom,
+			[AppCommands.MinVersionTrackingToggle] = onToggleMinVersionTracking,
+			[AppCommands.MinVersionTrackingExportChangesToWord] = onExportChangesToWord,
+		};
+
 		private void addMinVersionTrackingCommands()
 		{
-			addCommandBindingWithHandler(AppCommands.MinVersionTrackingOff, new CommandBinding.CommandHandler(onRemoveMinVersionTracking), false);
-			addCommandBindingWithHandler(AppCommands.MinVersionTrackingLastReceived, new CommandBinding.CommandHandler(onSetVersionTrackingLastReceived), false);
-			addCommandBindingWithHandler(AppCommands.MinVersionTrackingLastDelivered, new CommandBinding.CommandHandler(onSetMinVersionTrackingLastDelivery), false);
-			addCommandBindingWithHandler(AppCommands.MinVersionTrackingLastInsertedMatch, new CommandBinding.CommandHandler(onSetMinVersionTrackingLastInsertedMatch), false);
-			addCommandBindingWithHandler(AppCommands.MinVersionTrackingCustomMinor, new CommandBinding.CommandHandler(onSetVersionTrackingCustom), false);
-			addCommandBindingWithHandler(AppCommands.MinVersionTrackingToggle, new CommandBinding.CommandHandler(onToggleMinVersionTracking), false);
-			addCommandBindingWithHandler(AppCommands.MinVersionTrackingExportChangesToWord, new CommandBinding.CommandHandler(onExportChangesToWord), false);
+			foreach (var command in minVersionTrackingCommands)
+				addCommandBindingWithHandler(command.Key, command.Value, false);
 		}
 
 		private void disableAllMinVersionTrackingCommands()
 		{
-			safeSetEnabledCommandBinding(AppCommands.MinVersionTrackingOff, false);
-			safeSetEnabledCommandBinding(AppCommands.MinVersionTrackingLastReceived, false);
-			safeSetEnabledCommandBinding(AppCommands.MinVersionTrackingLastDelivered, false);
-			safeSetEnabledCommandBinding(AppCommands.MinVersionTrackingLastInsertedMatch, false);
-			safeSetEnabledCommandBinding(AppCommands.MinVersionTrackingCustomMinor, false);
-			safeSetEnabledCommandBinding(AppCommands.MinVersionTrackingToggle, false);
-			safeSetEnabledCommandBinding(AppCommands.MinVersionTrackingExportChangesToWord, false);
+			foreach (string id in minVersionTrackingCommands.Keys)
+				safeSetEnabledCommandBinding(id, false);
 		}
 
 		private bool onToggleMinVersionTracking()

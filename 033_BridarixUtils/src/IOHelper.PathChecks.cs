@@ -7,19 +7,6 @@ namespace Bridarix.Utils
     public static partial class IOHelper
     {
         /// <summary>
-        /// The destination folder joined with a name read from an archive; a name that would land outside the folder
-        /// ("..\..\x.txt", a rooted name) is refused with an ArgumentException (120's UnzipProjectHelper, backup restore).
-        /// </summary>
-        public static string CombineWithoutParentTraversal(string destinationFolderPath, string entryName)
-        {
-            string fullPath = Path.GetFullPath(Path.Combine(destinationFolderPath, entryName));
-            string fullFolder = Path.GetFullPath(destinationFolderPath + Path.DirectorySeparatorChar);
-            if (!fullPath.StartsWith(fullFolder))
-                throw new ArgumentException("The provided ZIP file contains a malicious filename", nameof(entryName));
-            return fullPath;
-        }
-
-        /// <summary>
         /// Whether the text is a rooted path with no character a path can't hold (120's LocationControl, temp folder).
         /// </summary>
         public static bool IsAbsolutePathValid(string path)
@@ -44,19 +31,11 @@ namespace Bridarix.Utils
         /// </summary>
         public static string[] GetRelativePathsUsingLongestCommonPrefix(string[] paths)
         {
+            // Only folders count: the last part (the file name) is never removed. The separators are kept as they are
+            // (zip entry names use '/'), so the common folder's length is cut off.
             char[] separators = { '\\', '/' };
-            string[][] parts = paths.Select(p => p.Split(separators)).ToArray();
-            // Only folders count: the last part (the file name) is never removed.
-            int common = parts.Length == 0 ? 0 : parts.Min(p => p.Length - 1);
-            for (int n = 0; n < common; n++)
-            {
-                if (parts.Any(p => !string.Equals(p[n], parts[0][n], StringComparison.OrdinalIgnoreCase)))
-                {
-                    common = n;
-                    break;
-                }
-            }
-            return paths.Select((p, i) => p.Substring(parts[i].Take(common).Sum(s => s.Length + 1))).ToArray();
+            int common = Utils.PathHelper.GetLongestCommonDirectory(paths.Select(p => p.Substring(0, Math.Max(0, p.LastIndexOfAny(separators)))).ToArray()).Length;
+            return paths.Select(p => common == 0 ? p : p.Substring(common + 1)).ToArray();
         }
     }
 }

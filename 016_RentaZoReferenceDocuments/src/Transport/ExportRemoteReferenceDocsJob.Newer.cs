@@ -102,20 +102,15 @@ namespace RentaZo.ReferenceDocuments.Transport
 					}
 					jobManager.GetBytes(serverJobId, out _, out _, -1);
 				}
-				Directory.CreateDirectory(exportDirectory);
+				// A single entry takes the export file name (with the entry's extension); else every file entry is unpacked.
+				string single = null;
 				using (var zipFile = new ZipFile(package))
-				{
-					foreach (ZipEntry entry in zipFile)
-					{
-						string fileName = zipFile.Count == 1 && !string.IsNullOrEmpty(exportFileName)
-							? exportFileName + Path.GetExtension(entry.Name) : entry.Name;
-						string outputFileName = ZipIOHelper.CombineWithoutParentTraversal(exportDirectory, fileName);
-						Directory.CreateDirectory(Path.GetDirectoryName(outputFileName));
-						using (var input = zipFile.GetInputStream(entry))
-						using (var output = File.Create(outputFileName))
-							input.CopyTo(output);
-					}
-				}
+					if (zipFile.Count == 1 && !string.IsNullOrEmpty(exportFileName))
+						single = ZipIOHelper.CombineWithoutParentTraversal(exportDirectory, exportFileName + Path.GetExtension(zipFile[0].Name));
+				if (single != null)
+					ZipIOHelper.ExtractSingleEntryFromZip(package, single);
+				else if (!ZipIOHelper.ExtractFile(package, exportDirectory))
+					throw new InvalidDataException("The exported package could not be unpacked.");
 			}
 			finally
 			{

@@ -1,5 +1,3 @@
-using System.Configuration;
-
 namespace RentaZo.Common.Diagnostics
 {
 	/// <summary>
@@ -12,18 +10,12 @@ namespace RentaZo.Common.Diagnostics
 
 		private DiagConfig()
 		{
-			LockMonitorEnabled_Effective = read("Diag.LockMonitorEnabled");
-			CaptureServerProjectSaveStack_Effective = read("Diag.CaptureServerProjectSaveStack");
+			LockMonitorEnabled_Effective = Model.FeatureFlags.IsFlagEnabled("Diag.LockMonitorEnabled");
+			CaptureServerProjectSaveStack_Effective = Model.FeatureFlags.IsFlagEnabled("Diag.CaptureServerProjectSaveStack");
 		}
 
 		public bool LockMonitorEnabled_Effective { get; set; }
 
 		public bool CaptureServerProjectSaveStack_Effective { get; set; }
-
-		private static bool read(string key)
-		{
-			bool value;
-			return bool.TryParse(ConfigurationManager.AppSettings[key], out value) && value;
-		}
 	}
 }

@@ -111,11 +111,11 @@ namespace RentaZo.Project.RestoreFromBackupWizard
                         // entry name cannot climb above the temporary folder.
                         if (zipEntry.Name != "" && zipEntry.IsDirectory)
                         {
-                            Directory.CreateDirectory(IOHelper.CombineWithoutParentTraversal(temporaryLocation, zipEntry.Name));
+                            Directory.CreateDirectory(global::RentaZo.Utils.Zip.ZipIOHelper.CombineWithoutParentTraversal(temporaryLocation, zipEntry.Name));
                         }
                         if (zipEntry.Name != "" && !zipEntry.IsDirectory)
                         {
-                            string fileName = IOHelper.CombineWithoutParentTraversal(temporaryLocation, zipEntry.Name);
+                            string fileName = global::RentaZo.Utils.Zip.ZipIOHelper.CombineWithoutParentTraversal(temporaryLocation, zipEntry.Name);
                             using (FileStream sw = File.Create(fileName))
                             {
                                 // The read loop stops only when Read returns 0, which is the end

@@ -260,25 +260,7 @@ namespace RentaZo.Controls.EditBox
             pendingWords.Clear();
         }
 
-        public Segment Segment
-        {
-            get
-            {
-                SegmentBuilder sb = new SegmentBuilder();
-                for (int i = 0; i < shown.Length; i++)
-                {
-                    Attr a = attrs[i];
-                    EbTag tag = tags.FirstOrDefault(t => t.Pos == i) as EbTag;
-                    if (tag == null)
-                        sb.AppendChar(shown[i], a.bold, a.italic, a.underline, a.super, a.sub);
-                    else if (tag.Structural)
-                        sb.AppendStructuralTag(a.bold, a.italic, a.underline, a.super, a.sub);
-                    else
-                        sb.AppendInlineTag(tag.TagData, a.bold, a.italic, a.underline, a.super, a.sub);
-                }
-                return sb.ToSegment();
-            }
-        }
+        public Segment Segment => Content.ToSegment();
 
         /// <summary>
         /// The content of [from, to): the text with a placeholder where a tag stands, and copies of the tags.
@@ -368,11 +350,12 @@ namespace RentaZo.Controls.EditBox
                 styledFonts.Clear();
                 fontsOf = Font;
             }
+            HashSet<int> tagPos = new HashSet<int>(tags.Select(t => t.Pos));
             for (int i = 0; i < shown.Length; i++)
             {
                 Attr a = attrs[i];
                 HLObject hl = hls[i];
-                bool tag = tags.Any(t => t.Pos == i);
+                bool tag = tagPos.Contains(i);
                 if (a.fontKey == 0 && !tag && (hl == null || hl.Items.Count == 0))
                     continue;
                 Select(i, 1);

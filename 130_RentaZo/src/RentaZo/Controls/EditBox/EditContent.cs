@@ -91,6 +91,29 @@ namespace RentaZo.Controls.EditBox
         public RentaZo.CoreStructures.InlineTag GetTagAt(int pos) =>
             (Tags.FirstOrDefault(t => t.Pos == pos) as EbTag)?.TagData;
 
+        /// <summary>
+        /// The segment of this content: a tag's placeholder becomes the tag (with its character's formatting), every
+        /// other character a formatted character (the edit box's Segment; 147's SegmentConverter.Content2Segment).
+        /// </summary>
+        public RentaZo.CoreStructures.Segment ToSegment()
+        {
+            Dictionary<int, EbTag> tagsByPos = new Dictionary<int, EbTag>();
+            foreach (InlineObject t in Tags)
+                tagsByPos[t.Pos] = (EbTag)t;
+            RentaZo.CoreStructures.SegmentBuilder sb = new RentaZo.CoreStructures.SegmentBuilder();
+            for (int i = 0; i < Length; i++)
+            {
+                Attr a = Attrs[i];
+                if (!tagsByPos.TryGetValue(i, out EbTag tag))
+                    sb.AppendChar(Text[i], a.bold, a.italic, a.underline, a.super, a.sub);
+                else if (tag.Structural)
+                    sb.AppendStructuralTag(a.bold, a.italic, a.underline, a.super, a.sub);
+                else
+                    sb.AppendInlineTag(tag.TagData, a.bold, a.italic, a.underline, a.super, a.sub);
+            }
+            return sb.ToSegment();
+        }
+
         public object Clone() => new EditContent(Text, (Attr[])Attrs.Clone(),
             Tags.Select(t => (InlineObject)t.Clone()).ToArray(), (HLObject[])HLs.Clone());
     }
