@@ -8,6 +8,10 @@ namespace RentaZo.ReferenceDocuments.Common
 		// The names the aligner (016) was written with: the same kinds of link.
 		Automatic = Auto,
 		KeepOrderUser = Confirmed,
-		CrossingUser = CrossLink
+		CrossingUser = CrossLink,
+		// The monolingual review's (113) own kinds: a row new in the review, and a link to the row the reviewed text
+		// was translated from.
+		New = 3,
+		TranslateLink = 4
 	};
 }

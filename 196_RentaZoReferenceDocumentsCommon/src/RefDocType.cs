@@ -5,6 +5,8 @@ namespace RentaZo.ReferenceDocuments.Common
         Bilingual = 1,
         Monolingual = 2,
         Alignment = 3,
-        Binary = 4
+        Binary = 4,
+        // 113's review documents (an alignment of a translation with its reviewed text), kept in the review corpus
+        MonolingualReview = 5
     }
 }

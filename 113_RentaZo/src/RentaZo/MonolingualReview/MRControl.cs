@@ -12,6 +12,8 @@ using RentaZo.Languages;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Common;
 using RentaZo.ApplicationFramework;
+using Segment = RentaZo.CoreStructures.Segment;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
 namespace RentaZo.MonolingualReview
 {
@@ -210,10 +212,10 @@ namespace RentaZo.MonolingualReview
             this.ebSourceSegment.XBorder = 1;
             this.ebSourceSegment.YBorder = 1;
             this.ebSourceSegment.ReadOnly = true;            
-            this.ebSourceSegment.GraphicsProvider = TheGridGraphicsProvider.GetProvider(Document.DocInfo.SourceLangCode, Document.DocInfo.TargetLangCode, TheGridGraphicsProvider.Targets.SourceGrid);
+            this.ebSourceSegment.GraphicsProvider = TheGridGraphicsProvider.GetProvider(new Language(Document.DocInfo.SourceLangCode), new Language(Document.DocInfo.TargetLangCode), TheGridGraphicsProvider.Targets.SourceGrid);
             this.ebSourceSegment.AppearanceOptions = RentaZo.Controls.TranslationGridAppearance.Instance;
             this.ebSrcSegmEditBPanel.Controls.Add(this.ebSourceSegment as System.Windows.Forms.Control);
-            this.ebSourceSegment.BGColor = EditBoxColors.PlainText;
+            this.ebSourceSegment.BGColor = EditBoxColors.FgColor;
             (this.ebSourceSegment as System.Windows.Forms.Control).Dock = System.Windows.Forms.DockStyle.Fill;
             this.lblSourceSegment = new System.Windows.Forms.Label();
             this.lblSourceSegment.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)| AnchorStyles.Left));

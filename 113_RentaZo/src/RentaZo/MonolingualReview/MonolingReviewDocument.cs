@@ -18,6 +18,9 @@ using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.GUI;
+using Segment = RentaZo.CoreStructures.Segment;
+using AlignmentLink = RentaZo.ReferenceDocuments.Common.AlignmentLink;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
 namespace RentaZo.MonolingualReview
 {
@@ -227,7 +230,7 @@ namespace RentaZo.MonolingualReview
 
         public static List<AlignmentDocumentRow> DoAlignmentForMonolingualReview(MonolinugalAlignerJob alignerJob, Form owner)
         {
-            alignerJob.ExecuteWithProgressForm_WaitForProgressFormClose(owner);
+            ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(alignerJob, owner);
             // A cancelled job returns null and leaves CrossLinks unchanged from the previous run.
             if (alignerJob.JobInfo.IsCancelled)
                 return null;

@@ -10,6 +10,8 @@ using RentaZo.Controls.Job;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Alignment;
 using RentaZo.ReferenceDocuments.Common;
+using AlignmentLink = RentaZo.ReferenceDocuments.Common.AlignmentLink;
+using SubSegmentLookupInfo = RentaZo.CoreStructures.RowDecorations.SubSegmentLookupInfo;
 
 namespace RentaZo.MonolingualReview
 {
@@ -171,7 +173,7 @@ namespace RentaZo.MonolingualReview
                 // back to its session.
                 refDocInfo.KeyWords = new List<string>() { documentGuid.ToString() };
                 this.JobInfo.LogInfo(refDocInfo.Name);
-                refDocInfo.DocType = RefDocType.BiText;
+                refDocInfo.DocType = RefDocType.Alignment;
                 refDocInfo.StructuralAlignment = false;
 
                 Dictionary<Guid, List<int>> mergableRows = getMergeableTranslatedRows(translatedRows);

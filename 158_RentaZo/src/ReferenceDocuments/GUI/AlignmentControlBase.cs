@@ -25,6 +25,13 @@ using RentaZo.Languages;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.Alignment;
 using Segment = RentaZo.CoreStructures.Segment;
+using AlignmentLink = RentaZo.ReferenceDocuments.Common.AlignmentLink;
+using AlignmentLinkCollection = RentaZo.ReferenceDocuments.Common.AlignmentLinkCollection;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using InlineTagShowState = RentaZo.Controls.InlineTagShowState;
+using Language = RentaZo.Languages.Language;
+using RowEditUndoRedoItem = RentaZo.Translation.RowEditUndoRedoItem;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -223,8 +230,8 @@ namespace RentaZo.ReferenceDocuments.GUI
 			addCommandBindingWithDefaultHandler(AppCommands.MoveSelectedWordsRight, false);
 			
 
-			MyEditMenuVisibility = MainWindowCommandControl.EditMenuVisibility.Alignment;
-			MyViewMenuVisibility = MainWindowCommandControl.ViewMenuVisibility.Alignment;
+			MyEditMenuVisibility = MainWindowCommandControl.EditMenuVisibility.Full;
+			MyViewMenuVisibility = MainWindowCommandControl.ViewMenuVisibility.RefDoc;
 
 			AddForceHideMenu("Translation");
 			UpdateMenu(SourceOrTargetSide.Source, 0);
@@ -459,7 +466,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			// A click outside any segment (Error side or row -1) turns off the commands that need
 			// a segment. Monolingual documents use review link instead of synchro/cross link and
 			// insertion.
-			bool error = side == SourceOrTargetSide.Error || rowIX == -1;
+			bool error = side == SourceOrTargetSide.None || rowIX == -1;
 			bool onOff = AlignmentCommandsAreEnabled();
 			bool isMonolingualDocument = IsMonolingualDocument();
 
@@ -494,7 +501,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		{
 			if (sink)
 			{
-				if (m == Msg.DOWN)
+				if (m == Msg.Down)
 				{
 					SourceOrTargetSide side = grid.SideBelow(grid.PointToClient(this.PointToScreen(e.Location)));
 					int rowIx = grid.ItemBelowIX(grid.PointToClient(this.PointToScreen(e.Location)));
@@ -1014,7 +1021,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			{
 				foreach (EbTag sTag in srcTags)
 				{
-					if (tgtTags.FindIndex(tTag => InlineTag.Equals(tTag.TagData, sTag.TagData, InlineTag.AttributeComparisonLevel.CompareAttributes)) < 0)
+					if (tgtTags.FindIndex(tTag => InlineTag.Equals(tTag.TagData, sTag.TagData, InlineTag.AttributeComparisonLevel.NameValueComparison)) < 0)
 					{
 						bWillContinue = false;
 						break;
@@ -1227,7 +1234,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				}
 				else if (!sourceTag.Structural)
 				{
-					targetTagIx = InlineTagsInTarget.FindIndex(tTag => InlineTag.Equals(tTag.TagData, sourceTag.TagData, InlineTag.AttributeComparisonLevel.CompareAttributes));
+					targetTagIx = InlineTagsInTarget.FindIndex(tTag => InlineTag.Equals(tTag.TagData, sourceTag.TagData, InlineTag.AttributeComparisonLevel.NameValueComparison));
 					if (targetTagIx >= 0)
 					{
 						InlineTagsInSource.RemoveAt(i);
@@ -1649,16 +1656,16 @@ namespace RentaZo.ReferenceDocuments.GUI
 								{
 									if (!linkSourceIndex.Contains(i))
 									{
-										Document.Links.Add(new AlignmentLink(i, -1, AlignmentLinkType.Deleted));
-										insertedLinks.Add(new AlignmentLink(i, -1, AlignmentLinkType.Deleted));
+										Document.Links.Add(new AlignmentLink(i, -1, AlignmentLinkType.CrossLink));
+										insertedLinks.Add(new AlignmentLink(i, -1, AlignmentLinkType.CrossLink));
 									}
 								}
 								for (int i = 0; i < topTIx; i++)
 								{
 									if (!linkTargetIndex.Contains(i))
 									{
-										Document.Links.Add(new AlignmentLink(-1, i, AlignmentLinkType.Deleted));
-										insertedLinks.Add(new AlignmentLink(-1, i, AlignmentLinkType.Deleted));
+										Document.Links.Add(new AlignmentLink(-1, i, AlignmentLinkType.CrossLink));
+										insertedLinks.Add(new AlignmentLink(-1, i, AlignmentLinkType.CrossLink));
 									}
 								}
 								// Full links above the start point are stored with their original
@@ -1672,14 +1679,14 @@ namespace RentaZo.ReferenceDocuments.GUI
 										if (!(Document.Links[i].SourceIndex == -1 || Document.Links[i].TargetIndex == -1))
 										{
 											reservedLinks.Add(new AlignmentLink(Document.Links[i].SourceIndex, Document.Links[i].TargetIndex, Document.Links[i].Type, Document.Links[i].Confidence));
-											if (Document.Links[i].Type != AlignmentLinkType.Deleted)
-												Document.Links[i].Type = AlignmentLinkType.ForceConfirmed;
+											if (Document.Links[i].Type != AlignmentLinkType.CrossLink)
+												Document.Links[i].Type = AlignmentLinkType.Confirmed;
 										}
 									}
 									if ((Document.Links[i].SourceIndex < topSIx && Document.Links[i].TargetIndex == -1) ||
 										(Document.Links[i].TargetIndex < topTIx && Document.Links[i].SourceIndex == -1))
 									{
-											AlignmentLink lk = new AlignmentLink(Document.Links[i].SourceIndex, Document.Links[i].TargetIndex, AlignmentLinkType.Deleted, Document.Links[i].Confidence);
+											AlignmentLink lk = new AlignmentLink(Document.Links[i].SourceIndex, Document.Links[i].TargetIndex, AlignmentLinkType.CrossLink, Document.Links[i].Confidence);
 											reservedLinks.Add(lk);
 									}
 									// This flag is set inside the loop, so it becomes true

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.IO;
 
-using Veri = Bridarix.Utils.Veri;
+using Veri = RentaZo.Common.Veri;
 using Diff = Bridarix.Utils.Diff;
 using ApplicationExceptionHandling = Bridarix.Utils.Application.ExceptionHandler;
 
@@ -16,7 +16,6 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.ApplicationFramework;
 using RentaZo.Controls;
-using RentaZo.Controls.CommonSegmentStructureEditor;
 using RentaZo.Controls.Grids;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.DocElements;
@@ -31,6 +30,11 @@ using RentaZo.Common.Job;
 using RentaZo.Controls.Job;
 using RentaZo.Termbase.Common;
 using RentaZo.Languages;
+using AlignmentLink = RentaZo.ReferenceDocuments.Common.AlignmentLink;
+using AlignmentLinkCollection = RentaZo.ReferenceDocuments.Common.AlignmentLinkCollection;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
+using Segment = RentaZo.CoreStructures.Segment;
+using SubSegmentLookupInfo = RentaZo.CoreStructures.RowDecorations.SubSegmentLookupInfo;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -48,7 +52,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		public delegate void UndoRedoChangedHandler(Control sender, IUndoRedoItem urItem);
 		public event UndoRedoChangedHandler UndoRedoChanged;
 
-		internal void DoSetStatusStripItems(ToolStripItem[] items)
+		internal void DoSetStatusStripItems(params ToolStripItem[] items)
 		{
 			base.SetStatusStripItems(items);
 		}
@@ -650,7 +654,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                 int linkSourceIndex = (source_i < Source.Count) ? sourceLinks[source_i] : -2;
                 int linkTargetIndex = (target_i < Target.Count) ? targetLinks[target_i] : -2;
 
-                if (linkSourceIndex >= 0 && Links[linkSourceIndex].Type == AlignmentLinkType.CrossLinked)
+                if (linkSourceIndex >= 0 && Links[linkSourceIndex].Type == AlignmentLinkType.CrossLink)
                 {
                     AlignmentRowTag tag = RowTag(linkSourceIndex, SourceOrTargetSide.Source, null, now, 
 						Source[source_i].Meta, null, Source[source_i].SplitPosList, new List<int>(),
@@ -661,13 +665,13 @@ namespace RentaZo.ReferenceDocuments.GUI
                         tag.OriginalSourceSegment = docCore.OrigRowInfo[Source[source_i].Meta.RowID].SourceSegment;
                     }
 
-                    tag.Type = AlignmentLinkType.CrossLinked;
+                    tag.Type = AlignmentLinkType.CrossLink;
                     if (Links[linkSourceIndex].TargetIndex >= 0)
                         tag.CrossGuid = Target[Links[linkSourceIndex].TargetIndex].Meta.RowID;
                     rows.Add(new AlignmentDocumentRow(rows.Count, Source[source_i].Segment, null, tag));
 					source_i++;
                 }
-                else if (linkTargetIndex >= 0 && Links[linkTargetIndex].Type == AlignmentLinkType.CrossLinked)
+                else if (linkTargetIndex >= 0 && Links[linkTargetIndex].Type == AlignmentLinkType.CrossLink)
                 {
                     AlignmentRowTag tag = RowTag(linkTargetIndex, SourceOrTargetSide.Target, null, now, 
 						null, Target[target_i].Meta, new List<int>(), Target[target_i].SplitPosList,
@@ -678,19 +682,19 @@ namespace RentaZo.ReferenceDocuments.GUI
                         tag.OriginalSourceSegment = docCore.OrigRowInfo[Target[target_i].Meta.RowID].SourceSegment;
                     }
 
-                    tag.Type = AlignmentLinkType.CrossLinked;
+                    tag.Type = AlignmentLinkType.CrossLink;
                     if (Links[linkTargetIndex].SourceIndex >= 0)
                         tag.CrossGuid = Source[Links[linkTargetIndex].SourceIndex].Meta.RowID;
                     rows.Add(new AlignmentDocumentRow(rows.Count, null, Target[target_i].Segment, tag));
 					target_i++;
                 }
                 else if (linkSourceIndex == -1 ||
-                    (linkSourceIndex != -2 && Links[linkSourceIndex].Type == AlignmentLinkType.Synchro
+                    (linkSourceIndex != -2 && Links[linkSourceIndex].Type == AlignmentLinkType.Auto
                     && Links[linkSourceIndex].TargetIndex == -1))
                 {
                     // a source aligner unit with no link
                     Segment segment = Source[source_i].Segment;
-                    AlignmentRowTag tag = RowTag(-1, SourceOrTargetSide.NoSide, null, now, 
+                    AlignmentRowTag tag = RowTag(-1, SourceOrTargetSide.None, null, now, 
 						Source[source_i].Meta, null, Source[source_i].SplitPosList, new List<int>(),
 						Source[source_i].SubSegmentLookupInfos, new List<SubSegmentLookupInfo>());
                     if (docCore.OrigRowInfo.ContainsKey(Source[source_i].Meta.RowID))
@@ -703,12 +707,12 @@ namespace RentaZo.ReferenceDocuments.GUI
 					source_i++;
                 }
                 else if (linkTargetIndex == -1 ||
-                    (linkTargetIndex != -2 && Links[linkTargetIndex].Type == AlignmentLinkType.Synchro
+                    (linkTargetIndex != -2 && Links[linkTargetIndex].Type == AlignmentLinkType.Auto
                     && Links[linkTargetIndex].SourceIndex == -1))
                 {
                     // a target aligner unit with no link
                     Segment segment = Target[target_i].Segment;
-                    AlignmentRowTag tag = RowTag(-1, SourceOrTargetSide.NoSide, null, now, null, 
+                    AlignmentRowTag tag = RowTag(-1, SourceOrTargetSide.None, null, now, null, 
 						Target[target_i].Meta, new List<int>(), Target[target_i].SplitPosList, 
 						new List<SubSegmentLookupInfo>(), Target[target_i].SubSegmentLookupInfos);
                     rows.Add(new AlignmentDocumentRow(rows.Count, null, segment, tag));
@@ -727,10 +731,10 @@ namespace RentaZo.ReferenceDocuments.GUI
                             target_i, linkTargetIndex, Links[linkTargetIndex].Type));
                     }
                     Veri.Fy(
-                        Links[linkSourceIndex].Type == AlignmentLinkType.Synchro ||
-                        Links[linkSourceIndex].Type == AlignmentLinkType.BroadLinked, "");
+                        Links[linkSourceIndex].Type == AlignmentLinkType.Auto ||
+                        Links[linkSourceIndex].Type == AlignmentLinkType.Confirmed, "");
 
-					AlignmentRowTag tag = RowTag(linkSourceIndex, SourceOrTargetSide.NoSide, null, now,
+					AlignmentRowTag tag = RowTag(linkSourceIndex, SourceOrTargetSide.None, null, now,
 						Source[source_i].Meta, Target[target_i].Meta, Source[source_i].SplitPosList, 
 						Target[target_i].SplitPosList, Source[source_i].SubSegmentLookupInfos,
 						Target[target_i].SubSegmentLookupInfos);
@@ -775,14 +779,14 @@ namespace RentaZo.ReferenceDocuments.GUI
 					case SourceOrTargetSide.Target:
                         rowTag.CrossGuid = Links[lix].TargetIndex == -1 ? Guid.Empty : Target[Links[lix].TargetIndex].Id;
                         break;
-					case SourceOrTargetSide.NoSide:
+					case SourceOrTargetSide.None:
                         rowTag.CrossGuid = Guid.Empty;
                         break;
                 }
             }
             else
             {
-                rowTag.Type = AlignmentLinkType.Synchro;
+                rowTag.Type = AlignmentLinkType.Auto;
                 rowTag.Confidence = 0f;
                 rowTag.CrossGuid = Guid.Empty;
             }
@@ -872,7 +876,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 
                 // but if we have synchro links among the empty units then we should keep them in normal way
                 // ( if AlignmentLink.Type == Synchro then AlignmentGUIRowData.Type == Synchro )
-                if (Links[i].Type != AlignmentLinkType.Synchro || (Links[i].SourceIndex != -1 && Links[i].TargetIndex != -1))
+                if (Links[i].Type != AlignmentLinkType.Auto || (Links[i].SourceIndex != -1 && Links[i].TargetIndex != -1))
                 {
                     if (Links[i].SourceIndex != -1)
                         sourceLinks[Links[i].SourceIndex] = i;
@@ -897,12 +901,12 @@ namespace RentaZo.ReferenceDocuments.GUI
                 {
                     Veri.Fy(si < Source.Count && ti < Target.Count, "");
                     if (Source.Section(si) == section && sourceLinks[si] != -1 &&
-                        Links[sourceLinks[si]].Type == AlignmentLinkType.CrossLinked)
+                        Links[sourceLinks[si]].Type == AlignmentLinkType.CrossLink)
                     {
                         addSource(ref si, ref section);
                     }
                     else if (Target.Section(ti) == section && targetLinks[ti] != -1 &&
-                        Links[targetLinks[ti]].Type == AlignmentLinkType.CrossLinked)
+                        Links[targetLinks[ti]].Type == AlignmentLinkType.CrossLink)
                     {
                         addTarget(ref ti, ref section);
                     }
@@ -940,12 +944,12 @@ namespace RentaZo.ReferenceDocuments.GUI
                         // this may happen when Target and Source section positions are interchanged  
                         Veri.Fy(Source.Section(si) != section && Target.Section(ti) != section, "");
                         if (sourceLinks[si] != -1 && 
-                            Links[sourceLinks[si]].Type == AlignmentLinkType.CrossLinked)
+                            Links[sourceLinks[si]].Type == AlignmentLinkType.CrossLink)
                         {
                             addSource(ref si, ref section);
                         }
                         else if (targetLinks[ti] != -1 && 
-                            Links[targetLinks[ti]].Type == AlignmentLinkType.CrossLinked)
+                            Links[targetLinks[ti]].Type == AlignmentLinkType.CrossLink)
                         {
                             addTarget(ref ti, ref section);
                         }
@@ -1007,7 +1011,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				bool act = false;
 				foreach (AlignmentLink al in Links)
 				{
-					if (al.SourceIndex == i && al.Type != AlignmentLinkType.Synchro)
+					if (al.SourceIndex == i && al.Type != AlignmentLinkType.Auto)
 					{
 						act = true;
 						break;
@@ -1024,7 +1028,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				bool act = false;
 				foreach (AlignmentLink al in Links)
 				{
-					if (al.TargetIndex == i && al.Type != AlignmentLinkType.Synchro)
+					if (al.TargetIndex == i && al.Type != AlignmentLinkType.Auto)
 					{
 						act = true;
 						break;
@@ -1050,11 +1054,11 @@ namespace RentaZo.ReferenceDocuments.GUI
 
 			for (i = 0; i < sourceLinks.Length; i++)
 				if (sourceLinks[i] == null)
-					Links.Add(new AlignmentLink(i, -1, AlignmentLinkType.Synchro));
+					Links.Add(new AlignmentLink(i, -1, AlignmentLinkType.Auto));
 
 			for (i = 0; i < targetLinks.Length; i++)
 				if (targetLinks[i] == null)
-					Links.Add(new AlignmentLink(-1, i, AlignmentLinkType.Synchro));
+					Links.Add(new AlignmentLink(-1, i, AlignmentLinkType.Auto));
 
             Links.CheckIndices(Source.Count, Target.Count);
             Aligner ali = new Aligner(Source.GetEnumerator(), Target.GetEnumerator(), Links, 
@@ -1202,7 +1206,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                     }
                 }
 
-                if (row.RowTag.Type == AlignmentLinkType.CrossLinked && row.RowTag.CrossGuid != Guid.Empty)
+                if (row.RowTag.Type == AlignmentLinkType.CrossLink && row.RowTag.CrossGuid != Guid.Empty)
                 {
                     if (index1 == -1)
                     {
@@ -1222,7 +1226,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                     }
                 }
 
-				if (row.RowTag.Type != AlignmentLinkType.Synchro || (index1 != -1 && index2 != -1))
+				if (row.RowTag.Type != AlignmentLinkType.Auto || (index1 != -1 && index2 != -1))
                 {
 					Links.Add(new AlignmentLink(index1, index2, row.RowTag.Type, row.RowTag.Confidence));
                 }
@@ -1231,7 +1235,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             foreach (Guid g in cross2.Keys)
             {
                 int ii1 = Source.FindAlignerUnitIndexByGUID(g);
-                Links.Add(new AlignmentLink(ii1, cross2[g], AlignmentLinkType.CrossLinked));
+                Links.Add(new AlignmentLink(ii1, cross2[g], AlignmentLinkType.CrossLink));
             }
 
             foreach (Guid g in cross1.Keys)
@@ -1239,7 +1243,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                 int ii2 = Target.FindAlignerUnitIndexByGUID(g);
                 if (ii2 == -1)
                 {
-                    Links.Add(new AlignmentLink(cross1[g], ii2, AlignmentLinkType.CrossLinked));
+                    Links.Add(new AlignmentLink(cross1[g], ii2, AlignmentLinkType.CrossLink));
                 }
             }
 
@@ -1308,7 +1312,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 						{
 							// refresh the document
 							this.reloadDocument(true);
-							((this.DocumentControl as AlignmentControlBase).UpdateView());
+							(this.DocumentControl as AlignmentControlBase).UpdateView();
 
 							// try to reopen edit session after reload
 							if (!this.DocumentStorageService.BeginEditMode(docCore.LastChanged))
@@ -1747,7 +1751,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			AlignmentLinkCollection links = new AlignmentLinkCollection(new List<AlignmentLink>());
 			foreach (AlignmentLink al in this.Links)
 			{
-				if (al.Type != AlignmentLinkType.Synchro)
+				if (al.Type != AlignmentLinkType.Auto)
 				{
 					links.Add(al);
 				}
@@ -1760,15 +1764,15 @@ namespace RentaZo.ReferenceDocuments.GUI
             lastAction = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Alignment.ConfirmAllAuto");
             foreach (AlignmentLink al in this.Links)
             {
-                if (al.Type == AlignmentLinkType.Synchro)
+                if (al.Type == AlignmentLinkType.Auto)
                 {
                     if (al.SourceIndex != -1 && al.TargetIndex != -1)
                     {
-                        al.Type = AlignmentLinkType.BroadLinked;
+                        al.Type = AlignmentLinkType.Confirmed;
                     }
                     else
                     {
-                        al.Type = AlignmentLinkType.CrossLinked;
+                        al.Type = AlignmentLinkType.CrossLink;
                     }
                 }
             }
@@ -1926,7 +1930,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             foreach (AlignmentLink al in this.Links)
             {
 				int ix = (column == SourceOrTarget.Source ? al.SourceIndex : al.TargetIndex);
-                if (ix >= first && ix <= last && ix < minLK && al.Type == AlignmentLinkType.BroadLinked)
+                if (ix >= first && ix <= last && ix < minLK && al.Type == AlignmentLinkType.Confirmed)
                 {
                     minLK = ix;
                     alLK = al;
@@ -2012,8 +2016,8 @@ namespace RentaZo.ReferenceDocuments.GUI
                     (al.SourceIndex > s + count - 1 && al.TargetIndex == -1) ||
                     (al.SourceIndex < s && al.TargetIndex < t) ||
                     (al.SourceIndex > s + count - 1 && al.TargetIndex > t + count - 1) ||
-                    (al.SourceIndex < s && al.TargetIndex > t + count - 1 && al.Type == AlignmentLinkType.CrossLinked) ||
-                    (al.SourceIndex > s + count - 1 && al.TargetIndex < t && al.Type == AlignmentLinkType.CrossLinked))
+                    (al.SourceIndex < s && al.TargetIndex > t + count - 1 && al.Type == AlignmentLinkType.CrossLink) ||
+                    (al.SourceIndex > s + count - 1 && al.TargetIndex < t && al.Type == AlignmentLinkType.CrossLink))
                 {
                     continue;
                 }
@@ -2026,7 +2030,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             }
             for (int i = 0; i < count; ++i)
             {
-                var newlink = new AlignmentLink(s + i, t + i, AlignmentLinkType.BroadLinked);
+                var newlink = new AlignmentLink(s + i, t + i, AlignmentLinkType.Confirmed);
                 if (this.userLinks != null)
                 {
                     this.userLinks.Add(new AlignmentLink(newlink.SourceIndex, newlink.TargetIndex, newlink.Type, newlink.Confidence));
@@ -2056,7 +2060,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 
             for (int i = 0; i < count; ++i)
             {
-                var newlink = new AlignmentLink(s + i, t + i, AlignmentLinkType.CrossLinked);
+                var newlink = new AlignmentLink(s + i, t + i, AlignmentLinkType.CrossLink);
                 if (this.userLinks != null && user == true)
                 {
                     this.userLinks.Add(new AlignmentLink(newlink.SourceIndex, newlink.TargetIndex, newlink.Type, newlink.Confidence));
@@ -2080,9 +2084,9 @@ namespace RentaZo.ReferenceDocuments.GUI
             {
                 AlignmentLink newlink;
 				if (column == SourceOrTarget.Source)
-					newlink = new AlignmentLink(index, -1, AlignmentLinkType.CrossLinked);
+					newlink = new AlignmentLink(index, -1, AlignmentLinkType.CrossLink);
 				else
-					newlink = new AlignmentLink(-1, index, AlignmentLinkType.CrossLinked);
+					newlink = new AlignmentLink(-1, index, AlignmentLinkType.CrossLink);
 
                 if (this.userLinks != null)
                 {
@@ -2166,7 +2170,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             result.Capacity = this.Links.Count;
             foreach (AlignmentLink al in Links)
             {
-                if (al.Type == AlignmentLinkType.Synchro && al.SourceIndex != -1 && al.TargetIndex != -1)
+                if (al.Type == AlignmentLinkType.Auto && al.SourceIndex != -1 && al.TargetIndex != -1)
                 {
                     result.Add(al.Confidence);
                 }
@@ -2187,7 +2191,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                 for (int j = ts; j < ts + count; j++)
                 {
                     foreach (AlignmentLink e in 
-                        from alig in Links where alig.Type != AlignmentLinkType.CrossLinked select alig)
+                        from alig in Links where alig.Type != AlignmentLinkType.CrossLink select alig)
                     {
                         if (e.SourceIndex >= 0 && e.TargetIndex >= 0)
                         {

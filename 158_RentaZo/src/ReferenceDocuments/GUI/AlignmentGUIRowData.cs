@@ -61,14 +61,17 @@ namespace RentaZo.ReferenceDocuments.GUI
 			get { return lIx == -1 ? 0.0f : doc.Links[lIx].Confidence; }
 		}
 
+		/// <summary>Setting writes an edited segment back into the document's unit (the row must have one).</summary>
 		public Segment SourceSegment
 		{
 			get { return sIx != -1 ? doc.Source[sIx].Segment : null; }
+			set { doc.Source[sIx].Segment = value; }
 		}
 
 		public Segment TargetSegment
 		{
 			get { return tIx != -1 ? doc.Target[tIx].Segment : null; }
+			set { doc.Target[tIx].Segment = value; }
 		}
 	}
 }

@@ -11,6 +11,9 @@ using System.Drawing.Drawing2D;
 using RentaZo.Controls;
 using Bridarix.Utils;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using Language = RentaZo.Languages.Language;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
 
 namespace RentaZo.ReferenceDocuments.GUI
@@ -362,8 +365,8 @@ namespace RentaZo.ReferenceDocuments.GUI
         public SourceOrTargetSide SideBelow(Point p)
         {
             // returns the translation grid column we are over
-            // returns SourceOrTargetSide.NoSide if there is no column on that point
-            SourceOrTargetSide result = SourceOrTargetSide.NoSide;
+            // returns SourceOrTargetSide.None if there is no column on that point
+            SourceOrTargetSide result = SourceOrTargetSide.None;
             int ix = ItemBelowIX(p);
             if (ix != -1)
             {
@@ -435,7 +438,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                 {
                     if (captureT != -1 || captureS != -1)
                     {
-                        this.Cursor = CustomCursors.Data.Instance.SelCursor;
+                        this.Cursor = MouseSB.Data.Instance.selCursor;
                     }
 
                     // A source capture survives only while Move messages come from the row where
@@ -616,7 +619,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                         // It seems that only starting a selection from the row being actually right-clicked causes the strange behaviour.
 
                         // Switch to the column that has the edit bar visible, if only the header was right clicked do not switch but show context menu anyway
-                        if (sots != SourceOrTargetSide.NoSide && (row.ActiveEB as Control).Visible && !row.Selected)
+                        if (sots != SourceOrTargetSide.None && (row.ActiveEB as Control).Visible && !row.Selected)
                         {
                             activateOneSegment(ActiveRowNum);
                             refreshVisibleRows();
@@ -686,7 +689,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                     // Unknown and Confirmed styles apply only to rows with both segments.
                     if (row.Data.SIx == -1 || row.Data.TIx == -1)
                     {
-                        if (row.Data.Type == AlignmentLinkType.Cross)
+                        if (row.Data.Type == AlignmentLinkType.CrossLink)
                         {
                             // This is a cross link whose partner row is cix. If the partner is off
                             // screen, the curve runs to the top or bottom edge of the grid at half
@@ -778,7 +781,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                             }
                         }
                     }
-                    else if (row.Data.Type == AlignmentLinkType.Unknown)
+                    else if (row.Data.Type == AlignmentLinkType.Auto)
                     {
                         // An unknown link is drawn only when LIx is set. Its colour comes from the
                         // decile of its confidence.

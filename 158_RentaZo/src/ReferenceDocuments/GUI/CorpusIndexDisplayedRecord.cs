@@ -122,19 +122,19 @@ public class CorpusIndexDisplayedRecord
         {
             switch (indexState)
             {
-                case CorpusIndexState.Indexed:
+                case CorpusIndexState.UpToDate:
                     return ImageProviderProxy.GetImage(ImageName.GreenEllipse);
 
-                case CorpusIndexState.RebuildingIndex:
+                case CorpusIndexState.BeingUpdated:
                     return ImageProviderProxy.GetImage(ImageName.RedEllipse);
 
-                case CorpusIndexState.AddingNewDocumentsToIndex:
+                case CorpusIndexState.PendingUpdate:
                     return ImageProviderProxy.GetImage(ImageName.YellowEllipse);
 
                 case CorpusIndexState.Corrupt:
                     return ImageProviderProxy.GetImage(ImageName.RedLink);
 
-                case CorpusIndexState.NotIndexed:
+                case CorpusIndexState.Paused:
                     return ImageProviderProxy.GetImage(ImageName.BlackCircle);
 
                 default:

@@ -10,6 +10,7 @@ using RentaZo.Common.GUI;
 using RentaZo.Controls;
 using RentaZo.Controls.Grids;
 using RentaZo.ReferenceDocuments.Common;
+using DataGridViewEx = RentaZo.Controls.Grids.DataGridViewEx;
 
 namespace RentaZo.ReferenceDocuments.GUI;
 

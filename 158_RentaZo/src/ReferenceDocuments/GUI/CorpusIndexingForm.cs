@@ -10,6 +10,8 @@ using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using Bridarix.Utils;
 using RentaZo.Utils.Gui;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using Language = RentaZo.Languages.Language;
 
 
 
@@ -186,7 +188,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			CorpusIndexDisplayedRecord oldSelection = lstIndexes.GetItemInfo(lstIndexes.SelectedIndex);
 
 			// Refresh list
-			CorpusInfo[] allCorpuses = CorpusFunctions.GetLocalList(null);
+			CorpusInfo[] allCorpuses = CorpusFunctions.GetLocalList(null).ToArray();
 			foreach (CorpusInfo ci in allCorpuses)
 			{
 				CorpusProxy cp = null;

@@ -80,7 +80,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				case RefDocType.Alignment:
 					return ImageProviderProxy.GetImage(ImageName.Alignment);
 
-				case RefDocType.Reference:
+				case RefDocType.Binary:
 					return ImageProviderProxy.GetImage(ImageName.ReferenceDocumentReferenceFile);
 
 				default:

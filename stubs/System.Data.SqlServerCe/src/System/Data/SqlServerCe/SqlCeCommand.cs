@@ -1,5 +1,5 @@
 // Stand-in for SQL Server Compact's SqlCeCommand (System.Data.SqlServerCe, not served by any registry):
-// the program's SQL text is run as it is by a Microsoft.Data.Sqlite command.
+// the program's SQL text is run by a Microsoft.Data.Sqlite command, its SQL Server Compact constructs rewritten (SqlCeDialect).
 using System.Data.Common;
 using Microsoft.Data.Sqlite;
 
@@ -10,8 +10,9 @@ namespace System.Data.SqlServerCe
 		private readonly SqliteCommand inner = new SqliteCommand();
 		private SqlCeConnection connection;
 		private SqlCeTransaction transaction;
+		private string text = "";
 
-		public override string CommandText { get => inner.CommandText; set => inner.CommandText = value; }
+		public override string CommandText { get => text; set => text = value ?? ""; }
 		public override int CommandTimeout { get => inner.CommandTimeout; set => inner.CommandTimeout = value; }
 		public override CommandType CommandType { get => inner.CommandType; set => inner.CommandType = value; }
 		public override UpdateRowSource UpdatedRowSource { get => inner.UpdatedRowSource; set => inner.UpdatedRowSource = value; }
@@ -39,14 +40,19 @@ namespace System.Data.SqlServerCe
 
 		public override int ExecuteNonQuery() => Run(inner.ExecuteNonQuery);
 
-		public override object ExecuteScalar() => Run(inner.ExecuteScalar);
+		public override object ExecuteScalar()
+		{
+			object value = Run(inner.ExecuteScalar);
+			return value is long n && SqlCeDialect.Count.IsMatch(text) ? (object)(int)n : value;
+		}
 
 		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => inner.ExecuteReader(behavior));
 
-		private static T Run<T>(Func<T> run)
+		private T Run<T>(Func<T> run)
 		{
 			try
 			{
+				inner.CommandText = SqlCeDialect.ToSqlite(text);
 				return run();
 			}
 			catch (SqliteException e)

@@ -1,6 +1,7 @@
 // Stand-in for SQL Server Compact's SqlCeConnection (System.Data.SqlServerCe, not served by any registry):
 // the .sdf file is opened as a SQLite database file through Microsoft.Data.Sqlite.
 using System.Data.Common;
+using System.IO;
 using Microsoft.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -9,13 +10,15 @@ namespace System.Data.SqlServerCe
 	{
 		internal readonly SqliteConnection Inner = new SqliteConnection();
 		private string connectionString = "";
+		private long maxDatabaseSizeMB;
 
 		public SqlCeConnection() { }
 
 		public SqlCeConnection(string connectionString) { ConnectionString = connectionString; }
 
-		// "Data Source = x.sdf; Max Database Size = ..; Mode = Exclusive": only the file is handed on. As with
-		// SQL Server Compact, the file must exist; connections are not pooled, so Close releases the file.
+		// "Data Source = x.sdf; Max Database Size = ..; Mode = Exclusive": the file and its size limit in MB (256 if
+		// not given, as with SQL Server Compact) are used. As with SQL Server Compact, the file must exist; connections
+		// are not pooled, so Close releases the file.
 		public override string ConnectionString
 		{
 			get { return connectionString; }
@@ -26,6 +29,7 @@ namespace System.Data.SqlServerCe
 				var b = new SqliteConnectionStringBuilder { Mode = SqliteOpenMode.ReadWrite, Pooling = false };
 				if (ce.TryGetValue("Data Source", out object file))
 					b.DataSource = (string)file;
+				maxDatabaseSizeMB = ce.TryGetValue("Max Database Size", out object size) ? Convert.ToInt64(size) : 256;
 				Inner.ConnectionString = b.ToString();
 			}
 		}
@@ -41,19 +45,38 @@ namespace System.Data.SqlServerCe
 		{
 			try
 			{
+				// A template database shipped as its schema script (SQL Server Compact SQL, starting with a "--" comment)
+				// in place of the database file becomes a database at its first Open: the file is emptied, and the
+				// script runs into it.
+				string script = null;
+				if (File.Exists(DataSource))
+					using (var reader = new StreamReader(DataSource))
+						if (reader.Read() == '-' && reader.Read() == '-')
+							script = "--" + reader.ReadToEnd();
+				if (script != null)
+					File.WriteAllBytes(DataSource, new byte[0]);
 				Inner.Open();
 				// SQLite reads the file only at the first statement: a file that is no database fails here, at Open.
-				using (var cmd = Inner.CreateCommand())
+				using (var cmd = new SqlCeCommand { Connection = this, CommandText = script ?? "PRAGMA schema_version" })
 				{
-					cmd.CommandText = "PRAGMA schema_version";
-					cmd.ExecuteScalar();
+					cmd.ExecuteNonQuery();
+					// The size limit, in pages of the file.
+					cmd.CommandText = "PRAGMA page_size";
+					long pageSize = (long)cmd.ExecuteScalar();
+					cmd.CommandText = "PRAGMA max_page_count = " + maxDatabaseSizeMB * 1024 * 1024 / pageSize;
+					cmd.ExecuteNonQuery();
 				}
+			}
+			catch (SqlCeException e)
+			{
+				Inner.Close();
+				if (e.NativeError == 26) // SQLITE_NOTADB
+					throw new SqlCeInvalidDatabaseFormatException(e.Message, e.NativeError, e.InnerException);
+				throw;
 			}
 			catch (SqliteException e)
 			{
 				Inner.Close();
-				if (e.SqliteErrorCode == 26) // SQLITE_NOTADB
-					throw new SqlCeInvalidDatabaseFormatException(e.Message, e.SqliteErrorCode, e);
 				throw new SqlCeException(e.Message, e.SqliteErrorCode, e);
 			}
 		}
