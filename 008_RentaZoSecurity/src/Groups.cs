@@ -14,7 +14,9 @@ namespace RentaZo.Security
         Internal = Local, WindowsOS = SAM, OpenIdConnect = Oidc,
         // 147's AccountExtensions: Windows users and groups, identity-provider accounts, the desktop's own (client) accounts.
         WindowsUser = SAM, WindowsGroup = AD, OpenIDConnect = Oidc, Client = Desktop,
-        Unknown = 7 };
+        Unknown = 7,
+        // 120's project users: a user with no server account (None), NTLM and Azure (identity provider) accounts, guests.
+        None = Unknown, WindowsNtlm = AD, Azure = Oidc, Guest = 8 };
 
     public enum SubVendorType
     {
@@ -25,6 +27,8 @@ namespace RentaZo.Security
         NotSupported = None,
         SubVendorManager = Manager,
         // 147's AccountExtensions: the sub-vendor's own (client) account and its resource users.
-        Client = Manager, Resource = User
+        Client = Manager, Resource = User,
+        // 120's ServerProjectDocument: a sub-vendor's admin, and its plain users.
+        Admin = Manager, SubVendor = User
     }
 }

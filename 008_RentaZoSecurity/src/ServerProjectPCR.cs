@@ -10,7 +10,11 @@ namespace RentaZo.Security
 		public enum Permissions
 		{
 			Connect = 1,
-			Admin = 1000
+			Admin = 1000,
+			// 120's ServerProjectDocument: the right to manage the project is the admin right.
+			ManageProject = Admin,
+			// 120's RentaZoApp names the admin right by its number.
+			Permission1000 = Admin
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

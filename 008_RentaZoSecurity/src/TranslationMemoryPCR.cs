@@ -23,7 +23,9 @@ namespace RentaZo.Security
 			ADMIN_ACCESS = Admin,
 			// 136's RemoteNGTMConverter and 120's LocalCopyHelper; no text for them in the list below.
 			ConvertTMToNGTM = 3,
-			OpenForReadingFullData = 4
+			OpenForReadingFullData = 4,
+			// 120's local copy synchronization: taking a TM's full data for offline work.
+			DownloadForOfflineTranslation = OpenForReadingFullData
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

@@ -66,6 +66,9 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.FinishedOk:
 				case CommonProgressTexts.Processing:
 				case CommonProgressTexts.Ok:
+				case CommonProgressTexts.Ready:
+				case CommonProgressTexts.HadError:
+				case CommonProgressTexts.TaskFinished:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

@@ -599,6 +599,11 @@ namespace RentaZo.Common.Job
         // 147's older RemoveResourceFromServerControllerBase<T> (016/044 remove controllers): a phase is processing, it ended well.
         Processing,
         Ok,
+        // 120's MTResourceSyncJob: the sync is done, the project is ready.
+        Ready,
+        // 120's client automated actions: an action had an error; 120's project file system downloads: a task finished.
+        HadError,
+        TaskFinished,
         // 120's ClientAutomatedActionResult and RunCustomCodeTestJob: the texts of Failed and Done under their names.
         OperationFailed = Failed,
         LogProgressText_Done = Done

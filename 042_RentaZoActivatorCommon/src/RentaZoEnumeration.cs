@@ -34,6 +34,8 @@ namespace RentaZo.Activator.Common
 		// 158's CorpusFunctions: multi-user deployment impossible, i.e. single-user.
 		Impossible = Regular,
 		// 022's SpellingForm: a client of a multi-user deployment.
-		RemoteClient = MultiUser
+		RemoteClient = MultiUser,
+		// 120's ProjectDocument: the multi-user deployment, where a user cannot activate the client on their own.
+		AutonomousServer = MultiUser
 	}
 }

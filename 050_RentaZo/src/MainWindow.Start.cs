@@ -102,10 +102,15 @@ namespace RentaZo
             // Message boxes from any thread (MessageBoxEx) go through this proxy; no other file sets it.
             Bridarix.Utils.UIThreadInvokeServiceProxy.Instance = new UIThreadInvokeServiceWrapper();
             System.Windows.Forms.Application.ThreadException += Application_ThreadException;
+            // The module manager needs its plug-in approval and environment before the application object starts it (EnsureCreatedAsync).
+            ModuleManager.Initialize(new UnsignedPluginApprove(), new ModuleEnvironmentClient());
+            // No other caller in the program: the global config items (dock layouts) and the resource types, before InitializeApp.
+            RentaZoApp.InitGlobalSettings();
+            RentaZoApp.InitResFx();
             using (var mainWindow = new MainWindow())
             {
-                // The module manager needs its plug-in approval and environment before InitializeApp starts it (EnsureCreatedAsync).
-                ModuleManager.Initialize(new UnsignedPluginApprove(), new ModuleEnvironmentClient());
+                // Replaces the splash as the main form (ThreadParentFormHelper.StartSplash) for dialogs and StopSplash.
+                ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);
                 RentaZoApp.InitializeApp(mainWindow, mainWindow.mainTabCtrl, mainWindow.statusStrip, mainWindow.ribbonControl1, null);
                 System.Windows.Forms.Application.AddMessageFilter(mainWindow);
                 DisableUIMessageFilter.RegisterCurrentThread();
@@ -116,7 +121,7 @@ namespace RentaZo
                     if (assemblyLoadEventSubscribed)
                         AppDomain.CurrentDomain.AssemblyLoad -= CurrentDomain_AssemblyLoad;
                     assemblyLoadEventSubscribed = false;
-                    Splash.StopSplash(mainWindow);
+                    Splash.StopSplash();
                     mainWindow.isAppInitialized = true;
                     RentaZoApp.InitializeAfterMainFormShownAsync();
                     RentaZoApp.StartupOrArgs();

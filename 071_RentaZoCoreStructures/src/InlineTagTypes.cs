@@ -14,6 +14,8 @@ namespace RentaZo.CoreStructures
         TagOpen = Open, OpeningTag = Open, Opening = Open, Bpt = Open,
         TagClose = Close, ClosingTag = Close, Closing = Close,
         TagEmpty = Empty, NoPair = Empty, Standalone = Empty, StandAlone = Empty, StandAloneTag = Empty,
+        // 214's TwoColumnRTFSegmentWriter, TagFormatter, QAReportGenerator and LQARowInfo ("<name/>" for Double)
+        Begin = Open, kBeginTag = Open, Final = Close, kEndTag = Close, kEmptyElem = Empty, Double = Empty,
         // 222's SpacesAroundTags: a structural tag (not an inline one)
         Structural = 3,
     }

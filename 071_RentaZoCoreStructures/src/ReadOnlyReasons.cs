@@ -8,5 +8,9 @@ namespace RentaZo.CoreStructures
         /// arrived some other way.
         /// </summary>
         public const byte RoleLowerThanRowStatus_Indirect = 101;
+        // 214's HandoffHelper: a row whose content came from a handoff package, and one made read-only for a handoff
+        // package (numbers after the existing ones: the reasons are stored with the row).
+        public const byte ContentFromHandoffPackage = 102;
+        public const byte ReadOnlyToHandoffPackage = 103;
     }
 }

@@ -19,7 +19,10 @@ namespace RentaZo.DocConverterFramework
         public enum BilingualRTFTagHandling
         {
             TradosRTF,
-            RentaZoBilingualRtf
+            RentaZoBilingualRtf,
+            // 214's ExportControllerBase: the program's bilingual RTF with or without simple formatting (not Trados-style)
+            Simple,
+            SimpleFormatting
         }
 
         /// <summary>

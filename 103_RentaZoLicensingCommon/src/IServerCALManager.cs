@@ -33,6 +33,21 @@ namespace RentaZo.Licensing.Common
 		ExpiredLicense = LicenseIsNotAcceptedExpiredLicense,
 		OldCALServer = LicenseIsNotAcceptedOldCALServer,
 		ActivatorError = LicenseIsNotAcceptedByActivator,
+		// The names 120's RentaZoApp (terminal server start) and ConnectServerProjectWorker give them (same messages).
+		PermanentCALPropertyNotSet = InvalidAddress,
+		InvalidAddressFormat = InvalidAddress,
+		TimeOut = NoServerAnswer,
+		RentaZoServerIsNotConfiguredForCAL = RentaZoServerDoesNotUseCAL,
+		NotUsingCALLicenses = RentaZoServerDoesNotUseCAL,
+		CALIDisNotExists = NoValidCredential,
+		UnauthenticatedInActivation = NoValidCredential,
+		NoValidCALwasFoundForTheClients = NoLicenseForTheClient,
+		ExpiredClientCredentialInActivation = LicenseIsNotAcceptedExpiredCredential,
+		URLDoesNotMatchActivatorInActivation = LicenseIsNotAcceptedDifferentUrl,
+		ExpiredLicenseInActivator = LicenseIsNotAcceptedExpiredLicense,
+		CALServerOlderThanActivatingClientInActivator = LicenseIsNotAcceptedOldCALServer,
+		ErrorInActivator = LicenseIsNotAcceptedByActivator,
+		ErrorInActivation = UnknownError,
 	}
 
 	/// <summary>

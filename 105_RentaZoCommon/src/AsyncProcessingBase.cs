@@ -279,6 +279,11 @@ namespace RentaZo.Common
 		protected bool isLastOperation = true;
 		#endregion
 
+		/// <summary>The same, owned by the form that ownerForm wraps (120's handoff checks).</summary>
+		public AsyncProcessingBase(IParentForm ownerForm) : this(ownerForm?.AsForm())
+		{
+		}
+
 		/// <summary>
 		/// Creation only with the form.
 		/// </summary>

@@ -29,7 +29,9 @@ namespace RentaZo.Common
 		FirstAccept,
 		GroupSourcing,
 		// 062's ServerProjectAutoAssignInfo name for DistributeEvenly.
-		EvenAssignment = DistributeEvenly
+		EvenAssignment = DistributeEvenly,
+		// 120's LanguageAndRolesViewModel (the mode is not saved: each auto-assign info class gives its own).
+		SelectedMembers = DistributeEvenly, FirstAcceptWins = FirstAccept, GroupSourceValue = GroupSourcing
 	}
 
 	public enum ExpectedFinalTranslationState

@@ -24,6 +24,11 @@ namespace RentaZo.Common
 			MemberIsSubvendorGroup = memberIsSubvendorGroup;
 		}
 
+		/// <summary>A local project's member: a user known by name only (120's local project users).</summary>
+		public ProjectMemberInfo(string memberName) : this(Guid.Empty, memberName, false)
+		{
+		}
+
 		/// <summary>
 		/// Reads what CompactSave writes: guid, name, group flag.
 		/// </summary>

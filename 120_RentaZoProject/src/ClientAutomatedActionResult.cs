@@ -10,11 +10,11 @@ internal class ClientAutomatedActionResult : AutomatedActionResult
 
     public readonly IEnumerable<FailedItemDescriptor> FailedItems;
 
-    public ClientAutomatedActionResult(bool success, Exception exception, int totalItemCount, IEnumerable<FailedItemDescriptor> failedItems = null)
-        : base(success, exception)
+    public ClientAutomatedActionResult(bool isSuccessful, Exception exception, int documentCount, IEnumerable<FailedItemDescriptor> failedItemDescriptors = null)
+        : base(isSuccessful, exception)
     {
-        TotalItemCount = totalItemCount;
-        FailedItems = failedItems;
+        TotalItemCount = documentCount;
+        FailedItems = failedItemDescriptors;
     }
 
     public void WriteToProgressLog(JobInfo jobInfo)

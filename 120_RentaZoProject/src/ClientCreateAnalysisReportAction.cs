@@ -3,6 +3,7 @@ using System.Linq;
 
 using RentaZo.Common;
 using RentaZo.Common.Job;
+using RentaZo.Controls.Job;
 using RentaZo.Project.LogicAndData.POVReports;
 using RentaZo.Project.POVReports;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
@@ -36,7 +37,7 @@ namespace RentaZo.Project
       {
         AnalysisSettings = new AnalysisReportSettings(settings.TagCharWeight, settings.TagWordWeight, settings.IncludeSpacesInCharCounts, settings.WordCountMode,
           settings.UseProjectTMsAndCorpora, settings.CalculateHomogenity, settings.IncludeLockedRows, settings.RepetitionPreferenceOver100, settings.DisableCrossFileRepetition, settings.ShowWeightedCounts),
-        CreationMethod = ReportCreationMethod.POV
+        CreationMethod = ReportCreationMethod.AutomatedAction
       };
       ReportJobParams reportJobParams = jobParams;
       reportJobParams.Documents = context.ProjectDocument.TranslationInfos.Where(d => context.DocumentGuids.Contains(d.DocumentGuid)).ToArray<ProjectTranslationDocumentInfo>();

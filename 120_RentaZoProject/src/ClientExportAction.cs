@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using RentaZo.Common;
+using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.TranslationEnvironment.ProjectTemplate;

@@ -34,7 +34,7 @@ namespace RentaZo.Project
             // found in the project are silently dropped.
             var reportJobParams = new ReportJobParams()
             {
-                CreationMethod = ReportCreationMethod.Analysis32,
+                CreationMethod = ReportCreationMethod.AutomatedAction,
                 Documents = context
                     .ProjectDocument
                     .TranslationInfos
@@ -42,7 +42,7 @@ namespace RentaZo.Project
                     .ToArray<IDocumentInfo>()
             };          
 
-            reportJobParams.ReportTypes = ReportTypes.POV;
+            reportJobParams.ReportTypes = ReportTypes.PostTranslation;
 
             // The four trailing values are fixed here rather than taken from the action settings.
             reportJobParams.Settings = new ReportSettings(

@@ -470,7 +470,7 @@ namespace RentaZo.Project
 					{// Local copy of an online project OR an existing online project
 						return pair;
 					}
-					else if (pair.CoreInfo.Type == ProjectType.LocalCopyOfAnOnlineProject &&
+					else if (pair.CoreInfo.Type == ProjectType.LocalCopy &&
 						pair.CoreInfo.MasterProjectGuid == serverProjectGuid &&
 						pair.CoreInfo.ServerURL == serverUrl &&
 						pair.CoreInfo.CreatedBy == myUserName)
@@ -506,7 +506,7 @@ namespace RentaZo.Project
 					{
 						return ProjectDocument.GetProjectFilePath(pair.ProjectFolderFullPath);
 					}
-					else if (pair.CoreInfo.Type == ProjectType.LocalCopyOfAnOnlineProject &&
+					else if (pair.CoreInfo.Type == ProjectType.LocalCopy &&
 						pair.CoreInfo.MasterProjectGuid == serverProjectGuid &&
 						pair.CoreInfo.ServerURL == serverUrl &&
 						pair.CoreInfo.CreatedBy == myUserName)

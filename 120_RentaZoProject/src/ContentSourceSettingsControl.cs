@@ -7,6 +7,8 @@ using RentaZo.Controls;
 using RentaZo.Common.Activation;
 using RentaZo.Project.Dialogs;
 using RentaZo.Common.ResFx;
+using DesignHelper = Bridarix.Utils.DesignHelper;
+using PreTranslateAcceptance = RentaZo.Networking.Common.ServerProject.PreTranslateAcceptance;
 
 namespace RentaZo.Project
 {

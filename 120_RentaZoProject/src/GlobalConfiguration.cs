@@ -6,7 +6,7 @@ namespace RentaZo.Project
 	/// <summary>
 	/// One shared instance holds all registered settings pages in their order of registration.
 	/// </summary>
-	internal class GlobalConfiguration : IGlobalConfiguration
+	internal class GlobalConfiguration : RentaZo.Common.Framework.Services.ServiceBase, IGlobalConfiguration
 	{
 		static GlobalConfiguration theInstance = new GlobalConfiguration();
 		public static GlobalConfiguration Instance { get { return theInstance; } }

@@ -4,6 +4,7 @@ using RentaZo.Controls.Application;
 using RentaZo.Controls.ResFx;
 using RentaZo.Muse.Lifecycle;
 using RentaZo.Utils.Gui;
+using AppPreferences = RentaZo.Controls.Application.GlobalSettings.AppPreferences;
 
 namespace RentaZo.Project
 {
@@ -24,12 +25,12 @@ namespace RentaZo.Project
 		public static void CheckIfPathChangeIsPendingAndExecute()
 		{
 			// A null or empty pending path means no move was requested, and nothing else runs.
-			newFolder = GlobalSettings.AppPreferences.Instance.PendingMusePath;
+			newFolder = AppPreferences.Instance.PendingMusePath;
 
 			if (string.IsNullOrEmpty(newFolder))
 				return;
 
-			string oldFolder = GlobalSettings.AppPreferences.Instance.MusePath;
+			string oldFolder = AppPreferences.Instance.MusePath;
 
 			// The move starts only into an empty folder; otherwise the user gets a warning, and
 			// the pending path stays stored, so the check repeats on the next call.
@@ -50,9 +51,9 @@ namespace RentaZo.Project
 		/// </summary>
 		private static void OnPathChangeFinished()
 		{
-			GlobalSettings.AppPreferences.Instance.MusePath = newFolder;
-			GlobalSettings.AppPreferences.Instance.PendingMusePath = null;
-			GlobalSettings.AppPreferences.Save();
+			AppPreferences.Instance.MusePath = newFolder;
+			AppPreferences.Instance.PendingMusePath = null;
+			AppPreferences.Save();
 			pathChangeFinishedWithoutErrors = true;
 		}
 
@@ -65,7 +66,7 @@ namespace RentaZo.Project
 			if (string.IsNullOrEmpty(newFolder) || !pathChangeFinishedWithoutErrors)
 				return;
 
-			MuseManager.Instance.ChangeDirectory(GlobalSettings.AppPreferences.Instance.MusePath);
+			MuseManager.Instance.ChangeDirectory(AppPreferences.Instance.MusePath);
 		}
 	}
 }

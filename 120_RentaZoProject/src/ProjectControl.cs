@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using RentaZo.Application;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
+using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
 using RentaZo.Controls.WPF.CategorySelector;

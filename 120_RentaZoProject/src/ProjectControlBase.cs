@@ -16,6 +16,8 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Utils.Gui;
 using Microsoft.Extensions.DependencyInjection;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.Project
 {

@@ -13,6 +13,7 @@ using System.Xml.Serialization;
 using DevExpress.XtraBars;
 using Bridarix.Utils;
 using Bridarix.Utils.Application;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 using RentaZo.Activator.Common;
 using RentaZo.ActivatorGUI;
 using RentaZo.Application;
@@ -392,13 +393,13 @@ namespace RentaZo.Project
             string message = string.Empty;
             switch (pti.WorkflowInfo.MultiUserAssignmentInfo.Single(ai => ai.UserCanBid).Role)
             {
-                case UserRoles.Translator:
+                case RentaZo.Networking.Common.ServerProject.DocumentUserRoles.Translator:
                     message = RentaZoResourceManager.Instance.GetString("FirstAccept.ProjectOpenBeTheFirstTR.Message");
                     break;
-                case UserRoles.Revisor1:
+                case RentaZo.Networking.Common.ServerProject.DocumentUserRoles.Reviewer1:
                     message = RentaZoResourceManager.Instance.GetString("FirstAccept.ProjectOpenBeTheFirstR1.Message");
                     break;
-                case UserRoles.Revisor2:
+                case RentaZo.Networking.Common.ServerProject.DocumentUserRoles.Reviewer2:
                     message = RentaZoResourceManager.Instance.GetString("FirstAccept.ProjectOpenBeTheFirstR2.Message");
                     break;
                 default:
@@ -428,7 +429,7 @@ namespace RentaZo.Project
 
       private void collectTelemetryOnTBTypes()
       {
-         foreach (var tbproject in ProjectInfo.TBProjectInfos)
+         foreach (RentaZo.Termbase.Common.TBProjectInfo tbproject in ProjectInfo.TBProjectInfos)
          {
             try
             {
@@ -466,7 +467,7 @@ namespace RentaZo.Project
          Task.Factory.StartNew(
             () =>
             {
-                  foreach (var tm in ProjectInfo.TMProjectInfos)
+                  foreach (TMProjectInfo tm in ProjectInfo.TMProjectInfos)
                   {
                      try
                      {
@@ -489,7 +490,7 @@ namespace RentaZo.Project
          Task.Factory.StartNew(
             () =>
             {
-                  foreach (var tb in TBProjectInfos)
+                  foreach (RentaZo.Termbase.Common.TBProjectInfo tb in TBProjectInfos)
                   {
                      if (tb.GlobalInfo.IsQTerm && (tb.FilterGuid != Guid.Empty))
                      {

@@ -94,7 +94,7 @@ namespace RentaZo.Project
                 ProjectInfo.CoreInfo.ProjectID, ProjectInfo.CoreInfo.CreatedBy, ProjectInfo.LanguagePair.Source.LangCode, ProjectInfo.LanguagePair.Target.LangCode),
                 ProjectInfo.CoreInfo.StrictSubLangMatching, ProjectInfo.CoreInfo.OmitHitsWithNoTargetTerm, ProjectInfo.CoreInfo.TargetLangCodes);
             ProjectTBManager.Instance.UpdateProjectTBInfosFromRemote(ProjectInfo.TBProjectInfos);
-            ProjectTBManager.Instance.SetProjectInfos(ProjectInfo.TBProjectInfos);
+            ProjectTBManager.Instance.SetProjectInfos(ProjectInfo.TBProjectInfos, false);
             // Implicit TEX term bases are not in TBProjectInfos, so the missing-TB check below
             // never covers them.
             foreach (TEXSessionInfo sessionInfo in this.texSessionManager.Sessions)
@@ -118,7 +118,7 @@ namespace RentaZo.Project
                     {
                         ProjectInfo.TBProjectInfos.Remove(rpi.Guid);
                     }
-                    ProjectTBManager.Instance.SetProjectInfos(ProjectInfo.TBProjectInfos);
+                    ProjectTBManager.Instance.SetProjectInfos(ProjectInfo.TBProjectInfos, false);
                     AutoSave();
 
                 }
@@ -347,7 +347,7 @@ namespace RentaZo.Project
             foreach (var info in TranslationInfos)
             {
                 var docInfo = info.DocumentInfo;
-                var currentModel = StorageService.LoadDocumentLQAModel(docInfo);
+                var currentModel = StorageService.LoadDocumentLQAModel(docInfo, null);
                 // The document is closed and its reference cleared before its stored properties
                 // are rewritten with the new model.
                 if (currentModel.RevisionID == Guid.Empty) // not referring to an actual model

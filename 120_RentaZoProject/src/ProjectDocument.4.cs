@@ -12,6 +12,7 @@ namespace RentaZo.Project
     using RentaZo.Common.Interfaces;
     using RentaZo.Common.ResFx;
     using RentaZo.Common.Telemetry;
+    using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
     using RentaZo.Common.Telemetry.AppInsights;
     using RentaZo.Controls;
     using RentaZo.Controls.Job;

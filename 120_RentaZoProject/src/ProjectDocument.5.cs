@@ -36,7 +36,7 @@ namespace RentaZo.Project
             // created before the controller is built.
             if ( StorageService == null )
             {
-                StorageService = SqlCeStorageService.CreateDatabase(ProjectDirectory, ProjectGuid, GetTranslationDocumentProjectContext());
+                StorageService = RentaZo.Translation.Storage.SqlCeStorageService.CreateDatabase(ProjectDirectory, ProjectGuid, GetTranslationDocumentProjectContext());
             }
 
             try
@@ -207,7 +207,7 @@ namespace RentaZo.Project
 
         private string browseFileToImport()
         {
-            string[] filenames = GetImportableFileNames.ShowOpenFileDialogAndGetFileNames( parentForm, multiSelectEnabled: false );
+            string[] filenames = GetImportableFileNames.ShowOpenFileDialogAndGetFileNames( parentForm, multiSelect: false );
             // A null result, or anything other than exactly one file, counts as cancelled.
             if ( filenames == null || filenames.Length != 1 ) return null;
             return filenames[ 0 ];
@@ -287,7 +287,7 @@ namespace RentaZo.Project
             // Documents without version history skip the delete entirely.
             if ( Directory.Exists( versionStoreDir ) )
             {
-                IOHelper.DeleteDirectoryRetry( versionStoreDir, recurse: true );
+                IOHelper.DeleteDirectoryRetry( versionStoreDir, recursive: true );
             }
 
             // Checking MR sessions should be binded to the document
@@ -335,12 +335,12 @@ namespace RentaZo.Project
             {
                 if ( Directory.Exists( tdi.DocumentInfo.GetDocumentStorageDirectoryPath( ProjectDirectory ) ) )
                 {
-                    IOHelper.DeleteDirectoryRetry( tdi.DocumentInfo.GetDocumentStorageDirectoryPath( ProjectDirectory ), recurse: true );
+                    IOHelper.DeleteDirectoryRetry( tdi.DocumentInfo.GetDocumentStorageDirectoryPath( ProjectDirectory ), recursive: true );
                 }
 
                 if ( Directory.Exists( tdi.DocumentInfo.GetPreviewDirectoryPath( ProjectDirectory ) ) )
                 {
-                    IOHelper.DeleteDirectoryRetry( tdi.DocumentInfo.GetPreviewDirectoryPath( ProjectDirectory ), recurse: true );
+                    IOHelper.DeleteDirectoryRetry( tdi.DocumentInfo.GetPreviewDirectoryPath( ProjectDirectory ), recursive: true );
                 }
             }
 

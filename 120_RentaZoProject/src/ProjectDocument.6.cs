@@ -429,7 +429,8 @@ namespace RentaZo.Project
                 // Hooking this callback lets the document push its per-role progress into the
                 // project status bar. The hook must be in place before UpdateStatusBars is called,
                 // or the first refresh would be lost.
-                transControl.UpdateDocumentProgressStatusBar = this.UpdateDocumentProgressStatusBar;
+                transControl.UpdateDocumentProgressStatusBar -= this.UpdateDocumentProgressStatusBar;
+                transControl.UpdateDocumentProgressStatusBar += this.UpdateDocumentProgressStatusBar;
                 ((RentaZo.ApplicationFramework.DocumentControl)transControl).UpdateStatusBars();
 
                 transControl.SetActiveSpellingEnabled(UserApplicationData.Instance.CheckSpellingAsYouType);

@@ -372,7 +372,7 @@ namespace RentaZo.Project {
 				case ProgressCalculationMode.Words:
 					counts = new DocumentProgressCounts(segmentCounts.WordsConfirmed, segmentCounts.WordsReviewer1Confirmed, segmentCounts.WordsProofread, segmentCounts.WordsAll);
 					break;
-				case ProgressCalculationMode.TranslationMemoryWords:
+				case ProgressCalculationMode.Characters:
 					// In TranslationMemoryWords mode the counts are characters, not words.
 					// GetAllMinusLockedUnitCount must use the same unit so the ratio stays
 					// consistent.
@@ -393,7 +393,7 @@ namespace RentaZo.Project {
 				case ProgressCalculationMode.Words:
 					counts = new DocumentProgressCounts(tdi.ConfirmedWordCount, tdi.Reviewer1ConfirmedWordCount, tdi.ProofreadWordCount, tdi.AllWordCount);
 					break;
-				case ProgressCalculationMode.TranslationMemoryWords:
+				case ProgressCalculationMode.Characters:
 					counts = new DocumentProgressCounts(tdi.ConfirmedCharCount, tdi.Reviewer1ConfirmedCharCount, tdi.ProofreadCharCount, tdi.AllCharCount);
 					break;
 				default:
@@ -534,7 +534,7 @@ namespace RentaZo.Project {
 				case ProgressCalculationMode.Words:
 					return tdi.AllWordCount - tdi.LockedWordCount;
 
-				case ProgressCalculationMode.TranslationMemoryWords:
+				case ProgressCalculationMode.Characters:
 					return tdi.AllCharCount - tdi.LockedCharCount;
 
 				default:

@@ -42,7 +42,8 @@ namespace RentaZo.Project
 		public void RefreshMTSettings(string targetLangCode, bool silent) => UpdateRemoteResource(MTSettingsResources, new[] { targetLangCode }, "MTSettings", silent);
 		public void RefreshTMSettings(bool silent = false) => UpdateRemoteResource(TMSettingsResources, null, "TMSettings", silent);
 
-		const string projectLevelObjectId = "project";
+		/// <summary>The id the project-level settings (TM and corpus settings) are stored under.</summary>
+		const string projectLevelObjectId = TMSettingsManager.ProjectTMSettingsId;
 
 		/// <summary>
 		/// Loads the light resources assigned to the project in <paramref name="projectDirectory"/>
@@ -175,7 +176,16 @@ namespace RentaZo.Project
 
 		string assignedUserName => LocalCopyCreator?.Username ?? CreatedBy;
 
+		/// <summary>The user the project's corpus documents are changed under.</summary>
+		internal RentaZo.ReferenceDocuments.Common.IUserNameProvider GetUserNamePovider() => new RentaZo.ReferenceDocuments.Common.Mediation.Documents.SimpleUserNameProvider(assignedUserName);
+
+		/// <summary>The repetitions of the project's documents, loaded per document (AssureRepetitionsLoadedForDocument).</summary>
+		internal RepetitionTable TranslationDocRepetitionInfo { get; } = new RepetitionTable();
+
 		public bool ConnectedToServerProject => connectedToServerProject;
+
+		/// <summary>The assigned division of the document that holds the row (null: none does).</summary>
+		static DocDivisionInfo divisionAt(ProjectTranslationDocumentInfo tdi, int rowIndex) => tdi.AssignedDivisions.FirstOrDefault(d => d.FirstRowIndex <= rowIndex && rowIndex <= d.LastRowIndex);
 
 		/// <summary>The user's role from a workflow's assignment; where the user holds more than one, the role of the current phase.</summary>
 		static ushort userRole(BasicWorkflowInfo w, ushort status, string userName)
@@ -207,7 +217,7 @@ namespace RentaZo.Project
 				return DocumentAssignmentRoles.NotDefined;
 			if (rowIndex.HasValue && tdi.HasAssignedDivisions)
 			{
-				var division = tdi.AssignedDivisions.FirstOrDefault(d => d.FirstRowIndex <= rowIndex.Value && rowIndex.Value <= d.LastRowIndex);
+				var division = divisionAt(tdi, rowIndex.Value);
 				if (division != null)
 					return division.GetUserRole(assignedUserName);
 			}
@@ -296,6 +306,28 @@ namespace RentaZo.Project
 
 		#endregion
 
+		#region Called from the project's screens and jobs
+
+		/// <summary>Tells the listeners (the documents list) that the document infos changed.</summary>
+		public void FireDocumentInfosChangedEvent(object sender) => DocumentInfosChanged?.Invoke(sender, EventArgs.Empty);
+
+		/// <summary>Asks which role's handoff history to clear and clears it.</summary>
+		public void ClearHandoffHistory() => HandoffInfo.ClearHandoffHistory(this);
+
+		/// <summary>
+		/// The loaded document or view with this guid (null: none, or closed and not to be opened). A closed one is
+		/// opened when <paramref name="openIfClosed"/>; <paramref name="activate"/> brings its window to the front.
+		/// </summary>
+		public RentaZo.Translation.TranslationDocument GetDocumentOrViewById(Guid documentGuid, bool activate = false, bool openIfClosed = true)
+		{
+			ProjectTranslationDocumentInfo tdi = TranslationInfos[documentGuid] ?? ViewInfos[documentGuid];
+			if (tdi != null && (tdi.Document == null ? openIfClosed : activate))
+				ShowTranslationDocument(tdi, activate, activate);
+			return tdi?.Document;
+		}
+
+		#endregion
+
 		#region Server connection of a local copy
 
 		public bool ConnectProject(bool interactive) => ConnectProject(interactive, out bool _);
@@ -362,7 +394,6 @@ namespace RentaZo.Project
 		private sealed class TranslationDocumentProjectContext : RentaZo.Translation.IProjectContext
 		{
 			readonly ProjectDocument project;
-			readonly Dictionary<Guid, RepetitionForDocument> repetitions = new Dictionary<Guid, RepetitionForDocument>();
 
 			public TranslationDocumentProjectContext(ProjectDocument project)
 			{
@@ -378,7 +409,7 @@ namespace RentaZo.Project
 			public bool IsRowInAssignedRegion(Guid documentGuid, int rowIndex)
 			{
 				var tdi = info(documentGuid);
-				return tdi == null || !tdi.HasAssignedDivisions || tdi.AssignedDivisions.Any(d => d.FirstRowIndex <= rowIndex && rowIndex <= d.LastRowIndex);
+				return tdi == null || !tdi.HasAssignedDivisions || divisionAt(tdi, rowIndex) != null;
 			}
 
 			public bool CanLockRows => !project.IsLocalCopyProject || project.ProjectInfo.ServerProjectConnectInfo.SegmentLockingAllowed;
@@ -415,19 +446,15 @@ namespace RentaZo.Project
 			public ushort UserRoleForChangeTrackingSettings(Guid documentGuid, int? rowIndex = null) => project.GetDocumentAssignmentRole(documentGuid, true, rowIndex);
 			public ushort PreferredConfirmStatus(Guid documentGuid, int rowIndex) => DocumentAssignmentRoles.GetTranslationStateForAssignmentRole(UserRoleForDocumentForConfirm(documentGuid, rowIndex));
 			public bool NoSplitJoin(Guid documentGuid) => project.IsLocalCopyProject && !project.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin;
-			public RentaZo.Translation.IKnowRepetitions RepDetectDocument(Guid documentGuid) => this;
-
-			public bool IsRepetition(Guid documentGuid, Guid rowGuid) => IsRepetition(documentGuid, rowGuid, out _, out _);
-
-			public bool IsRepetition(Guid documentGuid, Guid rowGuid, out bool isFirstOccurence, out int numberOfOccurences)
+			public RentaZo.Translation.IKnowRepetitions RepDetectDocument(Guid documentGuid)
 			{
-				if (!repetitions.TryGetValue(documentGuid, out var rep) && project.StorageService != null && info(documentGuid) != null)
-					repetitions[documentGuid] = rep = new RepetitionForDocument(info(documentGuid).TargetLangCode, documentGuid, project.StorageService.LoadRepetitionForDocument(documentGuid));
-				var row = rep != null ? rep[rowGuid] : new RepetitionRowInfo(false, 0);
-				isFirstOccurence = row.IsFirst;
-				numberOfOccurences = row.Count;
-				return row.Count > 1;
+				project.AssureRepetitionsLoadedForDocument(documentGuid);
+				return project.TranslationDocRepetitionInfo;
 			}
+
+			public bool IsRepetition(Guid documentGuid, Guid rowGuid) => RepDetectDocument(documentGuid).IsRepetition(documentGuid, rowGuid);
+			public bool IsRepetition(Guid documentGuid, Guid rowGuid, out bool isFirstOccurence, out int numberOfOccurences) =>
+				RepDetectDocument(documentGuid).IsRepetition(documentGuid, rowGuid, out isFirstOccurence, out numberOfOccurences);
 
 			public bool DocumentHasVersionHistory(Guid documentGuid) => project.VersionController != null && info(documentGuid) != null && project.VersionController.HasVersionHistory(info(documentGuid));
 			public RentaZo.Translation.Storage.ISqlCeStorageService StorageService => project.StorageService;

@@ -21,6 +21,9 @@ namespace RentaZo.Project
 
         public string GetProjectFilePath() => GetProjectFilePath(ProjectDirectory);
 
+        /// <summary>Where older versions kept the project file: named after the project.</summary>
+        public static string GetOldProjectFilePath(string projectDirectory, string projectName) => Path.Combine(projectDirectory, projectName + FileTypeHelper.MPRX);
+
         public override bool IsCCConnected => ProjectInfo.IsSourceConnected;
 
         public override bool IsSDLPackageProject()

@@ -166,6 +166,21 @@ namespace RentaZo.Project
 			}
 		}
 
+		public byte GetHandoffStatusForRole(ushort role)
+		{
+			switch (role)
+			{
+				case ROLE_TRANSLATOR: return TranslatorHandoffStatus;
+				case ROLE_REVIEWER1: return Reviewer1HandoffStatus;
+				case ROLE_REVIEWER2: return Reviewer2HandoffStatus;
+				default: throw new ArgumentException();
+			}
+		}
+
+		/// <summary>Logically deleted (kept in the project's recycle bin).</summary>
+		public bool IsDeleted { get { return WorkflowInfo.IsDeleted; } set { WorkflowInfo.IsDeleted = value; } }
+		public bool IsInDesignDocument { get { return DocumentInfo.StaticInfo.IsInDesignDocument; } }
+
 		/// <summary>The user name assigned to the role (null: no one).</summary>
 		public string GetAssignedUserForRole(ushort role)
 		{

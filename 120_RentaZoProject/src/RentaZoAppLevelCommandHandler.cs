@@ -40,6 +40,7 @@ using RentaZo.Translation;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
 using ManageProjectsForm=RentaZo.Project.ManageProjects.ManageProjectsForm;
+using DirectEditOpenParam = RentaZo.TranslationMemory.DirectEditOpenParam;
 
 namespace RentaZo.Project
 {

@@ -7,7 +7,7 @@ namespace RentaZo.Project
     /// <summary>
     /// Process-wide registry of server configuration pages, keyed by page name.
     /// </summary>
-    internal class ServerAdministration : IServerAdministration
+    internal class ServerAdministration : RentaZo.Common.Framework.Services.ServiceBase, IServerAdministration
     {
         #region singleton
         /// <summary>

@@ -266,10 +266,10 @@ namespace RentaZo.Project
 			FontSubstitutionResources.CloseAllResources();
 			IgnoreListsResources.CloseAllResources();
 			MTSettingsResources?.CloseAllResources();
-			((ResourceInProjectManager<TMSettings>)TMSettingsManager).Dispose();
-			((ResourceInProjectManager<CorpusSettings>)CorpusSettingsManager).Dispose();
+			((RentaZo.Controls.ResourceInProjectManager<TMSettings>)TMSettingsManager).Dispose();
+			((RentaZo.Controls.ResourceInProjectManager<CorpusSettings>)CorpusSettingsManager).Dispose();
 			ExportPathRulesManager.Dispose();
-			((ResourceInProjectManager<FontSubstitutionData>)FontSubstitutionSettingsManager).Dispose();
+			((RentaZo.Controls.ResourceInProjectManager<FontSubstitutionData>)FontSubstitutionSettingsManager).Dispose();
 			DetachServerProjectFromProjectRegisty();
 			if (Directory.Exists(ProjectDirectory))
 			{

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace RentaZo.Project
 {
-  public class TProDashboardDocument : RentaZo.Project.TabDocuments.Dashboard.DashboardDocument
+  public class TProDashboardDocument : DashboardDocument
   {
     /// <summary>
     /// The status bar gets a snapshot of the shared dashboard status items.

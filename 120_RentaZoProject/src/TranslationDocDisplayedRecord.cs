@@ -245,28 +245,28 @@ namespace RentaZo.Project
                 {
                     // PWorkflow_Status
                     // (P) senior translator has not processed the file
-                    case ServerProject.UserWorkflowStatus.StT_NotProcessed:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.StT_NotProcessed:
                         return ImageProviderProxy.GetImage(ImageName.ST_NotProcessed);
                     // (P) senior translator has processed the file, but it is current for translator localteams
-                    case ServerProject.UserWorkflowStatus.StT_Processed:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.StT_Processed:
                         return ImageProviderProxy.GetImage(ImageName.ST_Processed);
                     // (P) translator is processing the file
-                    case ServerProject.UserWorkflowStatus.Translator_InProgress:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Translator_InProgress:
                         return ImageProviderProxy.GetImage(ImageName.Translator_InProgress);
                     // (P) user delivered the file but reviewer1 didn't claim it
-                    case ServerProject.UserWorkflowStatus.Translator_Delivered:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Translator_Delivered:
                         return ImageProviderProxy.GetImage(ImageName.Translator_Delivered);
                     // (P) user delivered the file reviewer1 is working on it
-                    case ServerProject.UserWorkflowStatus.Reviewer1_InProgress:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_InProgress:
                         return ImageProviderProxy.GetImage(ImageName.Reviewer1_InProgress);
                     // (P) user delivered the file but reviewer2 didn't claim it
-                    case ServerProject.UserWorkflowStatus.Reviewer1_Delivered:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_Delivered:
                         return ImageProviderProxy.GetImage(ImageName.Reviewer1_Delivered);
                     // (P) user delivered the file and its processed by reviewer2
-                    case ServerProject.UserWorkflowStatus.Reviewer2_InProgress:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_InProgress:
                         return ImageProviderProxy.GetImage(ImageName.Reviewer2_InProgress);
                     // Final stage: reviewer2 has delivered the file.
-                    case ServerProject.UserWorkflowStatus.Reviewer2_Delivered:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_Delivered:
                         return ImageProviderProxy.GetImage(ImageName.Reviewer2_Delivered);
                 }
                 throw new InvalidOperationException("Forgotten workflow status: " + ws);
@@ -312,7 +312,7 @@ namespace RentaZo.Project
         [GridColumn(ColumnType.TextBox, true, false)]
         public override string UserRole
         {
-            get { return ServerProject.DocumentUserRoles.RoleToStringShort(this.userRole); }
+            get { return Networking.Common.ServerProject.DocumentUserRoles.RoleToStringShort(this.userRole); }
         }
 
         /// <summary>
@@ -1221,17 +1221,17 @@ namespace RentaZo.Project
                 // A role is overdue when its deadline has passed and the status has not reached
                 // that role's delivery. This relies on the status codes rising in workflow order.
                 // A null deadline is never overdue.
-                if (disp.localCopyTrDeadline != null && disp.localCopyTrDeadline.AsLocalDateTime() < DateTime.Now && ws < ServerProject.UserWorkflowStatus.Translator_Delivered)
+                if (disp.localCopyTrDeadline != null && disp.localCopyTrDeadline.AsLocalDateTime() < DateTime.Now && ws < Networking.Common.ServerProject.UserWorkflowStatus.Translator_Delivered)
                 {
                     row.Cells["LocalCopyTranslator"].Style.BackColor = cOverdue;
                     overdueTranslator = true;
                 }
-                if (disp.localCopyR1Deadline != null && disp.localCopyR1Deadline.AsLocalDateTime() < DateTime.Now && ws < ServerProject.UserWorkflowStatus.Reviewer1_Delivered)
+                if (disp.localCopyR1Deadline != null && disp.localCopyR1Deadline.AsLocalDateTime() < DateTime.Now && ws < Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_Delivered)
                 {
                     row.Cells["LocalCopyReviewer1"].Style.BackColor = cOverdue;
                     overdueReviewer1 = true;
                 }
-                if (disp.localCopyR2Deadline != null && disp.localCopyR2Deadline.AsLocalDateTime() < DateTime.Now && ws < ServerProject.UserWorkflowStatus.Reviewer2_Delivered)
+                if (disp.localCopyR2Deadline != null && disp.localCopyR2Deadline.AsLocalDateTime() < DateTime.Now && ws < Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_Delivered)
                 {
                     row.Cells["LocalCopyReviewer2"].Style.BackColor = cOverdue;
                     overdueReviewer2 = true;
@@ -1241,7 +1241,7 @@ namespace RentaZo.Project
                 // mark the cell, so overdue red takes priority over the stage colour.
                 switch (ws)
                 {
-                    case ServerProject.UserWorkflowStatus.StT_NotProcessed:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.StT_NotProcessed:
                         {
                             if (!overdueTranslator)
                             {
@@ -1258,7 +1258,7 @@ namespace RentaZo.Project
                             break;
                         }
 
-                    case ServerProject.UserWorkflowStatus.StT_Processed:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.StT_Processed:
                         {
                             if (!overdueTranslator)
                             {
@@ -1275,7 +1275,7 @@ namespace RentaZo.Project
                             break;
                         }
 
-                    case ServerProject.UserWorkflowStatus.Translator_InProgress:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Translator_InProgress:
                         {
                             if (!overdueTranslator)
                             {
@@ -1292,7 +1292,7 @@ namespace RentaZo.Project
                             break;
                         }
 
-                    case ServerProject.UserWorkflowStatus.Translator_Delivered:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Translator_Delivered:
                         {
                             if (!overdueTranslator)
                             {
@@ -1309,7 +1309,7 @@ namespace RentaZo.Project
                             break;
                         }
 
-                    case ServerProject.UserWorkflowStatus.Reviewer1_InProgress:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_InProgress:
                         {
                             if (!overdueTranslator)
                             {
@@ -1326,7 +1326,7 @@ namespace RentaZo.Project
                             break;
                         }
 
-                    case ServerProject.UserWorkflowStatus.Reviewer1_Delivered:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_Delivered:
                         {
                             if (!overdueTranslator)
                             {
@@ -1343,7 +1343,7 @@ namespace RentaZo.Project
                             break;
                         }
 
-                    case ServerProject.UserWorkflowStatus.Reviewer2_InProgress:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_InProgress:
                         {
                             if (!overdueTranslator)
                             {
@@ -1362,7 +1362,7 @@ namespace RentaZo.Project
 
                     // Once reviewer2 has delivered, all three cells turn green even if a deadline
                     // passed, and any overdue mark is overwritten.
-                    case ServerProject.UserWorkflowStatus.Reviewer2_Delivered:
+                    case Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_Delivered:
                         {
                             row.Cells["LocalCopyTranslator"].Style.BackColor = cReady;
                             row.Cells["LocalCopyReviewer1"].Style.BackColor = cReady;
@@ -1376,11 +1376,11 @@ namespace RentaZo.Project
                 // Only the Status, WorkflowStatus and Name cells are coloured, in the same colour.
                 // A row whose user role is none of the three roles is left as it is.
                 Color rowColor;
-                if (disp.userRole == ServerProject.DocumentUserRoles.Translator)
+                if (disp.userRole == Networking.Common.ServerProject.DocumentUserRoles.Translator)
                 {
                     // Any status past Translator_InProgress means the translator has delivered.
                     // This again relies on the numeric order of the status codes.
-                    if (ws > ServerProject.UserWorkflowStatus.Translator_InProgress)
+                    if (ws > Networking.Common.ServerProject.UserWorkflowStatus.Translator_InProgress)
                     {
                         DataGridViewCellStyle t = row.Cells["Status"].Style;
                         // The Name colour is assigned first and then copied to WorkflowStatus and,
@@ -1388,7 +1388,7 @@ namespace RentaZo.Project
                         row.Cells["WorkflowStatus"].Style.BackColor = rowColor = row.Cells["Name"].Style.BackColor = cUserDelivered;
                         t.BackColor = rowColor;
                     }
-                    else if (ws == ServerProject.UserWorkflowStatus.StT_Processed || ws == ServerProject.UserWorkflowStatus.Translator_InProgress)
+                    else if (ws == Networking.Common.ServerProject.UserWorkflowStatus.StT_Processed || ws == Networking.Common.ServerProject.UserWorkflowStatus.Translator_InProgress)
                     {
                         if (disp.localCopyTrDeadline.AsLocalDateTime() < DateTime.Now)
                         {
@@ -1411,15 +1411,15 @@ namespace RentaZo.Project
                     }
                 }
 
-                if (disp.userRole == ServerProject.DocumentUserRoles.Reviewer1)
+                if (disp.userRole == Networking.Common.ServerProject.DocumentUserRoles.Reviewer1)
                 {
-                    if (ws > ServerProject.UserWorkflowStatus.Reviewer1_InProgress)
+                    if (ws > Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_InProgress)
                     {
                         DataGridViewCellStyle t = row.Cells["Status"].Style;
                         row.Cells["WorkflowStatus"].Style.BackColor = rowColor = row.Cells["Name"].Style.BackColor = cUserDelivered;
                         t.BackColor = rowColor;
                     }
-                    else if (ws == ServerProject.UserWorkflowStatus.Translator_Delivered || ws == ServerProject.UserWorkflowStatus.Reviewer1_InProgress)
+                    else if (ws == Networking.Common.ServerProject.UserWorkflowStatus.Translator_Delivered || ws == Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_InProgress)
                     {
                         if (disp.localCopyR1Deadline.AsLocalDateTime() < DateTime.Now)
                         {
@@ -1448,15 +1448,15 @@ namespace RentaZo.Project
                     }
                 }
 
-                if (disp.userRole == ServerProject.DocumentUserRoles.Reviewer2)
+                if (disp.userRole == Networking.Common.ServerProject.DocumentUserRoles.Reviewer2)
                 {
-                    if (ws > ServerProject.UserWorkflowStatus.Reviewer2_InProgress)
+                    if (ws > Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_InProgress)
                     {
                         DataGridViewCellStyle t = row.Cells["Status"].Style;
                         row.Cells["WorkflowStatus"].Style.BackColor = rowColor = row.Cells["Name"].Style.BackColor = cUserDelivered;
                         t.BackColor = rowColor;
                     }
-                    else if (ws == ServerProject.UserWorkflowStatus.Reviewer1_Delivered || ws == ServerProject.UserWorkflowStatus.Reviewer2_InProgress)
+                    else if (ws == Networking.Common.ServerProject.UserWorkflowStatus.Reviewer1_Delivered || ws == Networking.Common.ServerProject.UserWorkflowStatus.Reviewer2_InProgress)
                     {
                         if (disp.localCopyR2Deadline.AsLocalDateTime() < DateTime.Now)
                         {

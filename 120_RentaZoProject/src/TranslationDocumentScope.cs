@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Translation;
-using RentaZo.Translation.GUI;
 using Control = System.Windows.Controls.Control;
 
 namespace RentaZo.Project

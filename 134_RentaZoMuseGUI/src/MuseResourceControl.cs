@@ -29,6 +29,7 @@ using Microsoft.Extensions.DependencyInjection;
 using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
 using MSDependencyContainer = RentaZo.Common.MSDependencyContainer;
 using Language = RentaZo.Languages.Language;
+using GlobalSettings = RentaZo.Controls.Application.GlobalSettings;
 
 namespace RentaZo.Muse.GUI
 {
@@ -70,7 +71,7 @@ namespace RentaZo.Muse.GUI
                 MessageBox.Show(ParentForm, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            var dlg = new RetrainMuseForm(globalInfo.ConvertToMuseInfo(),
+            var dlg = new ReTrainMuseForm(globalInfo.ConvertToMuseInfo(),
                                           new Language(globalInfo.LangCodePair.SourceLangCode),
                                           new Language(globalInfo.LangCodePair.TargetLangCode));
             if (dlg.ShowDialog() == DialogResult.OK)
@@ -148,7 +149,7 @@ namespace RentaZo.Muse.GUI
 
             // Retraining is offered right after creation. The list is reloaded a second time only
             // if that dialog returns OK.
-            var dlg = new RetrainMuseForm(createdInfo.ConvertToMuseInfo(),
+            var dlg = new ReTrainMuseForm(createdInfo.ConvertToMuseInfo(),
                                           new Language(createdInfo.LangCodePair.SourceLangCode),
                                           new Language(createdInfo.LangCodePair.TargetLangCode));
 

@@ -45,6 +45,10 @@ using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 using Bridarix.Utils.Threading;
 using NGTM.Exceptions;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
+using Language = RentaZo.Languages.Language;
+using SecurityHelper = RentaZo.Controls.Security.SecurityHelper;
+using AppPreferences = RentaZo.Controls.Application.GlobalSettings.AppPreferences;
 
 namespace RentaZo.TranslationMemory.GUI
 {

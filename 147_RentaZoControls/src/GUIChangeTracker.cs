@@ -28,8 +28,8 @@ namespace RentaZo.Controls
 
         public GUIChangeTracker()
         {
-            // One list per category value; a category cast to an int outside 0 to 10 throws here.
-            listenerControls = new List<UpdatableOnEvent>[11];
+            // One list per category value.
+            listenerControls = new List<UpdatableOnEvent>[Enum.GetValues(typeof(GUIRefreshCategories)).Cast<int>().Max() + 1];
             suspendedCategories = new List<GUIRefreshCategories>();
 
             for (int i = 0; i < listenerControls.Length; i++)
@@ -59,8 +59,14 @@ namespace RentaZo.Controls
             return retVal;
         }
 
-        public void FireGUIChangedEvent(GUIRefreshCategories cat, Guid param, object eventArg = null)
+        public void FireGUIChangedEvent(GUIRefreshCategories cat, Guid param = default(Guid), object eventArg = null)
         {
+            if (cat == GUIRefreshCategories.All)
+            {
+                foreach (GUIRefreshCategories each in Enum.GetValues(typeof(GUIRefreshCategories)).Cast<GUIRefreshCategories>().Distinct().Where(c => c != cat))
+                    FireGUIChangedEvent(each, param, eventArg);
+                return;
+            }
             if (suspendedCategories.Contains(cat))
             {
                 return;

@@ -19,9 +19,13 @@ namespace RentaZo.Controls
     Document,
     Preferences,
     TranslationGrid,
+    // Every category at once (120's dashboard, when the progress base changes): fired, not listened to.
+    All,
     // Other versions' names for the project's document list (runtime channel only, never saved).
     Documents = TranslationDocumentList,
     MainWindowUpdateDocumentsList = TranslationDocumentList,
-    ProjectFiles = TranslationDocumentList
+    ProjectFiles = TranslationDocumentList,
+    // 120's ReportsManager: the project's view after its reports changed.
+    RefreshProjectDocument = ProjectControl
   }
 }

@@ -66,26 +66,6 @@ namespace RentaZo.Controls
 			return list;
 		}
 
-		public static Segment Content2Segment(EditContent content)
-		{
-			Dictionary<int, EbTag> tagsByPos = new Dictionary<int, EbTag>();
-			foreach (InlineObject tag in content.Tags)
-				tagsByPos[tag.Pos] = (EbTag)tag;
-			SegmentBuilder sb = new SegmentBuilder();
-			for (int i = 0; i < content.Length; i++)
-			{
-				Attr a = content.Attrs[i];
-				if (tagsByPos.TryGetValue(i, out EbTag tag))
-				{
-					if (tag.Structural)
-						sb.AppendStructuralTag(a.bold, a.italic, a.underline, a.super, a.sub);
-					else
-						sb.AppendInlineTag(tag.TagData, a.bold, a.italic, a.underline, a.super, a.sub);
-				}
-				else
-					sb.AppendChar(content.Text[i], a.bold, a.italic, a.underline, a.super, a.sub);
-			}
-			return sb.ToSegment();
-		}
+		public static Segment Content2Segment(EditContent content) => content.ToSegment();
 	}
 }

@@ -1,5 +1,3 @@
-using System.Media;
-
 namespace RentaZo.Controls
 {
 	/// <summary>
@@ -12,19 +10,16 @@ namespace RentaZo.Controls
 	{
 		public static ZenManager Instance { get; } = new ZenManager();
 
-		private static SoundPlayer keySound;
-
-		/// <summary>Whether the typing sound was loaded.</summary>
-		public static bool Initialized => keySound != null;
+		/// <summary>Whether the typing sound was loaded: never, as its sound set is in no part.</summary>
+		public static bool Initialized => false;
 
 		public static bool Enabled { get; set; }
 
 		public static bool Silent { get; set; }
 
+		/// <summary>Plays the typing sound while the mode is on and not silent: nothing, as there is none (Initialized).</summary>
 		public void KeyPressed()
 		{
-			if (Enabled && !Silent && Initialized)
-				keySound.Play();
 		}
 	}
 }

@@ -47,11 +47,11 @@ namespace RentaZo.TranslationEnvironment
         {
             var pieces = new List<Piece>();
             if (fragAssSettings.IncludeNT)
-                addPieces(pieces, sourceseg, ntHits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, UnitedHit.HitType.NonTranslatable);
+                addPieces(pieces, sourceseg, ntHits, UnitedHit.HitType.NonTranslatable);
             if (fragAssSettings.IncludeNum)
-                addPieces(pieces, sourceseg, numHits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, UnitedHit.HitType.Number);
+                addPieces(pieces, sourceseg, numHits, UnitedHit.HitType.Number);
             if (fragAssSettings.IncludeAT)
-                addPieces(pieces, sourceseg, atHits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, UnitedHit.HitType.VeldeViklator);
+                addPieces(pieces, sourceseg, atHits, UnitedHit.HitType.VeldeViklator);
             if (fragAssSettings.IncludeTB)
                 addPieces(pieces, sourceseg, tbHits?.Where(h => !string.IsNullOrEmpty(h.TargetTerm)), h => h.StartPosInSegment, h => h.LengthInSegment,
                     h => SegmentBuilder.CreateFromString(h.TargetTerm), UnitedHit.HitType.Termbase, h => h.Rank);
@@ -76,10 +76,10 @@ namespace RentaZo.TranslationEnvironment
             List<URLHit> urlHits, GeneralMetaValues projectMetaValues, bool segmentsWithMultipleNumbers, bool segmentsWithNonAlfaExtra)
         {
             var pieces = new List<Piece>();
-            addPieces(pieces, sourceSeg, ntHits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, UnitedHit.HitType.NonTranslatable);
-            addPieces(pieces, sourceSeg, numhits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, UnitedHit.HitType.Number);
-            addPieces(pieces, sourceSeg, urlHits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, UnitedHit.HitType.URL);
-            addPieces(pieces, sourceSeg, atHits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, UnitedHit.HitType.VeldeViklator);
+            addPieces(pieces, sourceSeg, ntHits, UnitedHit.HitType.NonTranslatable);
+            addPieces(pieces, sourceSeg, numhits, UnitedHit.HitType.Number);
+            addPieces(pieces, sourceSeg, urlHits, UnitedHit.HitType.URL);
+            addPieces(pieces, sourceSeg, atHits, UnitedHit.HitType.VeldeViklator);
 
             Segment result = assemble(sourceSeg, pieces, false, false, out List<UnitedHit> used, out int words, out int covered, out int otherUncovered);
             if (used.Count == 0 || covered < words
@@ -88,6 +88,9 @@ namespace RentaZo.TranslationEnvironment
                 return new SegmentBuilder().ToSegment();
             return result;
         }
+
+        private static void addPieces<T>(List<Piece> pieces, Segment source, IEnumerable<T> hits, UnitedHit.HitType type) where T : RentaZo.CoreStructures.Lookup.IPositionTransformableHit, ITextPairProvider
+            => addPieces(pieces, source, hits, h => h.StartPosInSegment, h => h.LengthInSegment, h => h.GetText2, type);
 
         private static void addPieces<T>(List<Piece> pieces, Segment source, IEnumerable<T> hits, Func<T, CharIndex> start, Func<T, int> length,
             Func<T, Segment> target, UnitedHit.HitType type, Func<T, int> rank = null)

@@ -29,6 +29,11 @@ namespace RentaZo.TranslationEnvironment
         LocalCopyOfTeamProject = LocalCopy,
         // Kinds that 120 ProjectDocument.6 tests for (saved by name: own values, numbered after HandoffPackageLocalCopy).
         Standalone = 12,
-        OnlineFreelance = 13
+        OnlineFreelance = 13,
+        // A monolingual review project (120's project overview); a registry entry that is never a local copy (120's
+        // server project checkout) and a server project's handoff (120's project list).
+        MonolingualReview = 14,
+        InProject = 15,
+        ServerHandoff = 16
     }
 }

@@ -292,6 +292,9 @@ namespace RentaZo.TranslationEnvironment
         public int HandoffVersion { get { return handoffVersion; } set { handoffVersion = value; } }
         public bool RecordDocumentVersionHistory { get { return recordDocumentVersionHistory; } set { recordDocumentVersionHistory = value; } }
         public bool StrictSubLangMatching { get { return strictSubLangMatching; } set { strictSubLangMatching = value; } }
+        // The same choice for the project's corpora (LiveDocs) and translation memories (120's ProjectDocument passes them on).
+        public bool StrictSubLangMatchingLiveDocs { get; set; }
+        public bool StrictSubLangMatchingTM { get; set; }
         public string SourceLangCode { get { return sourceLangCode; } set { sourceLangCode = value; } }
         /// <summary>
         /// Each code is written as a LangCode item inside the TargetLangCodes element.

@@ -22,6 +22,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using XliffExportPolicy = RentaZo.Translation.XliffExportPolicy;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using CpPathHelper = RentaZo.CoreStructures.CpPathHelper;
 
 #endregion Using directives
 

@@ -7,5 +7,8 @@ namespace Bridarix.Utils.Application
 	{
 		public bool ContinueBatch;
 		public bool ContinueSingle;
+
+		/// <summary>Neither the batch nor the failed operation goes on (214's TrackedChangesAnalysisJob starts from it).</summary>
+		public static ContinueMode No => new ContinueMode();
 	}
 }

@@ -11,7 +11,7 @@ using RentaZo.Common.Telemetry.Dependencies;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.XML.UI;
-using RentaZo.DocConverters.MSWord.UI;
+// using RentaZo.DocConverters.MSWord.UI; // waits with AddMsWordConverterUi (below)
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Extensions.Logging;
 using RentaZo.Common.Dependencies;
@@ -38,15 +38,15 @@ namespace RentaZo.Dependencies
           .AddRentazoDesktopApiConnectionServices()
           .AddDocConverters()
           .AddBridarixLogging()
-          .AddCommon("DESKTOP", () => ClientSessionManagerLogic.CurrentUserName)
+          .AddCommon() // 105's AddCommon takes no client name / user-name getter ("DESKTOP", ClientSessionManagerLogic.CurrentUserName): no part reads them
           .AddBroadcastMessageDependencies()
           .AddSingleton<IFileSystem>(new FileSystem());
 
     static IServiceCollection AddDocConverters(this IServiceCollection serviceCollection)
       => serviceCollection.AddDocConverterFrameworkSdk(false)
       .AddDocumentConverterControl()
-      .AddXmlConverterUi()
-      .AddMsWordConverterUi();
+      .AddXmlConverterUi();
+      // .AddMsWordConverterUi(): waits for 036's MsWordConverterUiExtensions, out until 132's MSWordConverter builds
 
     static IServiceCollection AddRentazoDesktopApiConnectionServices(this IServiceCollection serviceCollection)
       => serviceCollection

@@ -79,7 +79,9 @@ namespace RentaZo.Networking.Common.Discussion
         TBEntry = Entry,
         TBEntryTermPostponed = 7,
         PrimaryThreadOfDiscussion = 8,
-        All = 9
+        All = 9,
+        // 120's CommunicationControl: the project's topic view, related to no item.
+        None = 10
     }
 
     public enum SortDirection

@@ -16,6 +16,10 @@ namespace RentaZo.Networking.Common.Security
 		/// <summary>
 		/// The user cannot work online, only accepts work through user packages.
 		/// </summary>
-		PackagesOnly
+		PackagesOnly,
+		// 120's project users.
+		OnlineOnly = Online,
+		// 120's online project list: package work disabled (online only), online work read-only (packages only).
+		Disabled = Online, ReadOnly = PackagesOnly
 	}
 }

@@ -5,6 +5,10 @@ namespace RentaZo.Networking.Common.ServerConfig
     /// </summary>
     public enum ServerLicensingTypes {
         ELM,
-        CAL
+        CAL,
+        // 120's ProjectDocument: the server licenses its clients (ELM), as against a client's own licence (CAL).
+        ServerLicensing = ELM,
+        // 120's server link handler: a server licensing by licence key (its ELM admin page opens).
+        LicenseKeyProtection = ELM
     }
 }

@@ -71,5 +71,26 @@ namespace RentaZo.Networking.Common.ServerProject
 			PreferTemplateNamingRule = preferTemplateNamingRule;
 			Deadline = deadline;
 		}
+
+		[System.Runtime.Serialization.OptionalField]
+		public readonly RentaZo.Networking.Common.LanguageTerminal.LTServerProjectModificationInfo LTServerProjectModificationInfo;
+
+		[System.Runtime.Serialization.OptionalField]
+		public readonly bool CloudMode;
+
+		/// <summary>
+		/// The form 120's RentaZoApp sends: the language terminal's changes to the project and whether the project is
+		/// made in cloud mode go with the request.
+		/// </summary>
+		public CreateServerProjectFromTemplateParams(string projectName, string client, string project, string subject, string domain,
+			string description, string sourceLanguage, List<string> targetLanguages, ServerProjectContentSourceConnectionInfo contentSourceConnectionInfo,
+			string templateResourceName, ProjectTemplateData templateData, TimeZoneInfo creatorTimeZone, Guid? templateGuid,
+			RentaZo.Networking.Common.LanguageTerminal.LTServerProjectModificationInfo ltServerProjectModificationInfo, bool cloudMode)
+			: this(projectName, client, project, subject, domain, description, sourceLanguage, targetLanguages, contentSourceConnectionInfo,
+				templateResourceName, templateData, creatorTimeZone, templateGuid)
+		{
+			LTServerProjectModificationInfo = ltServerProjectModificationInfo;
+			CloudMode = cloudMode;
+		}
 	}
 }

@@ -17,12 +17,12 @@ namespace RentaZo.Networking.Common.ServerProject
         public static bool IsInProject(ServerProjectRoles roles) => (roles & ServerProjectRoles.NotInProject) == 0;
 
         /// <summary>Whether confirming a row as this user gives the proofread status: reviewers always, a project manager
-        /// when the user prefers it, a translator never.</summary>
+        /// when the user prefers it, a translator never. The role is a document's (DocumentUserRoles' codes).</summary>
         public static bool IsProofreaderForConfirmation(int documentAssignmentRole, bool projectManagerIsProofreader)
         {
-            if (documentAssignmentRole == DocumentAssignmentRole.Reviewer1 || documentAssignmentRole == DocumentAssignmentRole.Reviewer2)
+            if (documentAssignmentRole == DocumentUserRoles.Reviewer1 || documentAssignmentRole == DocumentUserRoles.Reviewer2)
                 return true;
-            return documentAssignmentRole == DocumentAssignmentRole.ProjectManager && projectManagerIsProofreader;
+            return documentAssignmentRole == (int)DocumentUserRole.Manager && projectManagerIsProofreader;
         }
     }
 }

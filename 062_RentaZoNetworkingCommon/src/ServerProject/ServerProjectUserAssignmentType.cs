@@ -13,6 +13,9 @@ namespace RentaZo.Networking.Common.ServerProject
         /// <summary>
         /// Applied by rentaZo because the user group was added or modified.
         /// </summary>
-        Implicit = 1
+        Implicit = 1,
+
+        // 120's project users: a user assigned to the project by hand.
+        Assigned = Normal
     }
 }

@@ -9,6 +9,8 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// Normal is 0, the default.
 		/// </summary>
 		Normal = 0,
-		Autopilot = 1
+		Autopilot = 1,
+		// 120's ServerProjectDocument: the view mode that turns autopilot off.
+		None = Normal
 	}
 }

@@ -44,5 +44,10 @@ namespace RentaZo.CoreStructures.Versioning
         Unknown,
         // 022's TranslationDocument: the versions recorded around an on-the-fly resegmentation
         Formatting,
+        // Reasons 120's and 214's project code records (new values: the reasons are stored as numbers): a translator's
+        // delivery, one to the server, a pre-translation's save, the versions around a custom code update, the read-only
+        // marks a handoff sets and restores, and an item with no version of its own.
+        TranslatorDelivery, ServerDelivery, TranslateSave, RightBeforeUpdating, AfterUpdating,
+        HandoffUpdateReadOnlyReasons, HandoffRestorePreviousReadOnlyReasons, NotApplicable,
     }
 }

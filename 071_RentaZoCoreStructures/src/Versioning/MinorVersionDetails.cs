@@ -455,7 +455,12 @@ namespace RentaZo.CoreStructures.Versioning
 			ExactMatch,
 			GoodMatch,
 			AnyMatch,
-			ExactMatchWithContext
+			ExactMatchWithContext,
+			// 214's MinorVersionDetailsHelper.Pretranslate: which rows a pre-translation overwrites (new values: stored as numbers)
+			NonConfirmedOnly,
+			NothingButEmptyTarget,
+			AcceptMTSegments,
+			NotConfirmedAndEmpty
 		}
 		public PreTranslateAcceptance Acceptance;
 
@@ -491,6 +496,12 @@ namespace RentaZo.CoreStructures.Versioning
 					break;
 				case PreTranslateAcceptance.ExactMatchWithContext:
 					result = "ExactMatchWithContext";
+					break;
+				case PreTranslateAcceptance.NonConfirmedOnly:
+				case PreTranslateAcceptance.NothingButEmptyTarget:
+				case PreTranslateAcceptance.AcceptMTSegments:
+				case PreTranslateAcceptance.NotConfirmedAndEmpty:
+					result = Acceptance.ToString();
 					break;
 				default:
 					throw new NotImplementedException();

@@ -57,5 +57,8 @@ namespace RentaZo.Common.ResFx
         QTerm = Remote,
         TermBase = Local,
         Structured = Plugin,
+        // 120's local copy synchronization: a server TM's or termbase's copy kept on this computer.
+        SampleTM = Offline,
+        SampleTB = Offline,
     }
 }

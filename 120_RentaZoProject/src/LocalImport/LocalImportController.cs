@@ -99,9 +99,8 @@ namespace RentaZo.Project.TranslationDocImportExport
 			var parentMatches = parentImportTask.GetTranslationDocAspect().MatchesForReimport;
 			if (parentMatches == null || parentMatches.Count == 0 || parentMatches.First() == null)
 				return null;
-			// The embedded documents of the matched parents with the same name.
-			var parentGuids = new HashSet<Guid>(projectDocument.TranslationInfos.Where(d => parentMatches.Any(m => m.MultiDocGroupId == d.DocumentInfo.StaticInfo.MultiDocGroupId)).Select(d => d.DocumentGuid));
-			var parentBirthIds = new HashSet<Guid>(projectDocument.TranslationInfos.Where(d => parentGuids.Contains(d.DocumentGuid)).Select(d => d.DocumentInfo.StaticInfo.BirthId));
+			// The embedded documents of the matched parents (by birth id) with the same name.
+			var parentBirthIds = new HashSet<Guid>(projectDocument.TranslationInfos.Where(d => parentMatches.Any(m => m.MultiDocGroupId == d.DocumentInfo.StaticInfo.MultiDocGroupId)).Select(d => d.DocumentInfo.StaticInfo.BirthId));
 			var docs = projectDocument.TranslationInfos.Where(d => parentBirthIds.Contains(d.DocumentInfo.StaticInfo.ParentDocumentBirthId)
 				&& string.Equals(d.Name, embeddedImportTask.ImportOptions.DocumentName, StringComparison.InvariantCultureIgnoreCase)).ToList();
 			var matches = docs.GroupBy(d => d.DocumentInfo.StaticInfo.MultiDocGroupId).Select(g => toMatch(g, null)).ToList();
@@ -122,7 +121,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 			segmentMatchers = new Dictionary<string, ISegmentMatcher>();
 			foreach (string targetLangCode in segmentationLangCodes.Distinct())
 			{
-				var environment = new TranslationEnvironment.TranslationEnvironment(new LanguagePair(projectDocument.SourceLangCode, targetLangCode));
+				var environment = new TranslationEnvironment.TranslationEnvironment(new LanguagePair(projectDocument.SourceLangCode, targetLangCode), false);
 				environment.PrepareSegmentationHandlerForSourceAndTarget(projectDocument.SegmentationRuleResources);
 				segmentMatchers.Add(targetLangCode, (ISegmentMatcher)environment.SegmentationHandler);
 			}

@@ -1,6 +1,7 @@
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Framework;
+using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
@@ -197,7 +198,7 @@ namespace RentaZo.Project.MinorStore
 				UploaderDownloader.Download(
 					(buffer, getBytesSize, fileSize, offset) =>
 					{
-						int bytes = ClientJobManager.Instance.GetBytes(jobId, ref buffer, ref fileSize, offset);
+						int bytes = ClientJobManager.Instance.GetBytes(jobId, out buffer, out fileSize, offset);
 						stream.Seek(offset, SeekOrigin.Begin);
 						stream.Write(buffer, 0, bytes);
 						pf?.ProgressForm.SafeSetProgressesAndMaxProgress((int)fileSize, (int)offset);
@@ -279,7 +280,7 @@ namespace RentaZo.Project.MinorStore
 				List<MajorVersionInfo> versionHistory = ListMajorVersions(docInfo);
 				if (versionHistory == null)
 					return null;
-				return Bridarix.Utils.ExtensionMethods.Enumerable.Max(versionHistory, mvi => mvi.MajorVersion);
+				return versionHistory.OrderByDescending(mvi => mvi.MajorVersion).FirstOrDefault();
 			}
 		}
 

@@ -4,27 +4,14 @@ using System.Web;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Networking;
-using RentaZo.Networking.ApplicationApi;
-using RentaZo.Networking.ApplicationApi.VersionApi;
-using RentaZo.Networking.BaseServer;
-using RentaZo.Networking.TEServer;
-using RentaZo.PluginFramework.GUI;
 
 using Bridarix.Utils;
-using RentaZo.Common.Exceptions;
-using RentaZo.Common.Exceptions.Server;
 using RentaZo.Common.Activation;
 using RentaZo.Controls.Telemetry;
-using RentaZo.Networking.BaseServer.Telemetry;
-using RentaZo.Common.Activation.Settings;
-using RentaZo.Common.Activation.License;
-using RentaZo.Common.Defines;
 using RentaZo.Activator.Common;
-using RentaZo.Networking.ApplicationApi.Subscription;
 using System.ServiceModel.Configuration;
 using System.ServiceModel.Security;
 using System.ServiceModel;
-using RentaZo.Common.DependencyInjection;
 using RentaZo.Common.Interfaces;
 
 namespace RentaZo.Project.Services
@@ -66,6 +53,8 @@ namespace RentaZo.Project.Services
         public bool NoCertChecks { get; set; }
 
         public bool ShowDashboardTestFunctions { get; set; }
+
+        public bool UseTestLanguageTerminalService { get; set; }
 
         public bool DiagnosticMeasurementIsEnabled { get; set; }
 

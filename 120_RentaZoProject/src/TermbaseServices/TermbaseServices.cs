@@ -14,6 +14,8 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using System.Windows.Forms;
 using RentaZo.Common.ResFx;
+using RentaZo.Translation.Termbase.Interfaces;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Controls.GUIChangeTracking;
 
 namespace RentaZo.Project.TermbaseServices

@@ -5,7 +5,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Controls.Job;
 using RentaZo.Controls.ResFx;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverterFramework.Sdk.ImportOptions;
+using static RentaZo.DocConverterFramework.Sdk.ImportOptions;
 using RentaZo.DocConverterFramework.Sdk.ResFx;
 using RentaZo.Project.ImportExport;
 

@@ -191,7 +191,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 			// special case when only one file is exported and no language actually changes
 			if (this.exportUnits.Count == 1 && this.exportUnits[0].TargetLangs.Distinct().Count() == 1)
 			{
-				DocumentInfo doc = this.exportUnits[0].DocumentInfo;
+				DocumentInfo doc = ((IExportPathProvider)this.exportUnits[0]).DocumentInfo;
 				string targetFileExtension = getTargetFileExtension(this.exportMode, doc);
 				string dir = UserApplicationData.Instance.DocumentPath;
 				string targetFileName;
@@ -300,7 +300,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 										else
 										{
 											//form.ExportPath may be empty due to ExportPaths resolving -> recalculate ExportUnits
-											this.exportUnits.RemoveAll(eu => String.IsNullOrEmpty(eu.ExportPath));
+											this.exportUnits.RemoveAll(eu => String.IsNullOrEmpty(((IExportPathProvider)eu).ExportPath));
 										}
 									}
 								}
@@ -338,7 +338,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 			{
 				// Resolution may clear a unit's ExportPath. Those units are removed so that only
 				// units with a target path are exported.
-				this.exportUnits.RemoveAll(eu => String.IsNullOrEmpty(eu.ExportPath));
+				this.exportUnits.RemoveAll(eu => String.IsNullOrEmpty(((IExportPathProvider)eu).ExportPath));
 			}
 			return result;
 		}
@@ -409,8 +409,8 @@ namespace RentaZo.Project.TranslationDocImportExport
 			Encoding encoding = GetEncodingToUseAtPlainTextExport(targetPath);
 			var dei = new DocumentExportInfo(doc.DocumentInfo.Name, doc.DocumentInfo.DocumentGuid, doc.DocumentInfo.StaticInfo.BirthId,
 				new LanguagePair(this.projectDoc.SourceLangCode, doc.DocumentInfo.TargetLangCode),
-				new DocumentExportInfo.ExportAdditionalInfo(FontSubstitution.FontSubstitutionData.CreateEmptyData(),
-					DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, doc.DocumentInfo.DocumentComments));
+				new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
+					DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, doc.DocumentInfo.DocumentComments, this.options.TrackChangesExport));
 			var et = new ExportTask(doc.Rows, doc.DocumentInfo.StaticInfo.FilterName, targetPath, null, dei,
 				doc.TagDefinition, this.options.UnfinishedOptions);
 			ExportWorker ew = new ExportWorker(et, progress, null);
@@ -495,7 +495,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 			// Incomplete result. That result can be the document's own, or the one recorded under
 			// the pseudo ID for united exports. A unit with a single failed document is not
 			// opened.
-			var exportedFiles = exportUnits.Where(eun => eun.Content.All(c => exportResults.Any(r => (r.DocumentGuid == c.DocumentInfo.DocumentGuid || r.DocumentGuid == ExportControllerBase<IGuiContextProgressForm>.PseudoDocumentIdForUnitedExport) && (r.Outcome == ExportResult.ExportOutcomes.OK || r.Outcome == ExportResult.ExportOutcomes.Incomplete)))).Select(eun => new DocExportUnitOptions(eun.TargetFilePath, eun.DocumentInfo.FilterName)).ToList();
+			var exportedFiles = exportUnits.Where(eun => eun.Content.All(c => exportResults.Any(r => (r.DocumentGuid == c.DocumentInfo.DocumentGuid || r.DocumentGuid == ExportControllerBase<IGuiContextProgressForm>.PseudoDocumentIdForUnitedExport) && (r.Outcome == ExportResult.ExportOutcomes.OK || r.Outcome == ExportResult.ExportOutcomes.Incomplete)))).Select(eun => new DocExportUnitOptions(eun.TargetFilePath, ((IExportPathProvider)eun).DocumentInfo.FilterName)).ToList();
 
 			ProjectExportControllerBase.AutoOpenDocumentAfterExport(this.exportMode, this.options.BilingOptions, exportedFiles);
 		}
@@ -572,7 +572,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 					// CanceledAt is nonzero. Any other result aborts.
 					if (!showWindow(() => new BatchExportDocWindow(vm)))
 					{
-						if (vm.Result == BatchExportResult.Completed)
+						if (vm.Result == BatchExportResult.Successful)
 						{
 							return true;
 						}

@@ -55,7 +55,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 
         public bool ShowImportConfigForm { get; set; }
 
-        public ExportPathRule ExportPathRule { get; set; }
+        public RentaZo.Project.ExportPath.ExportPathRule ExportPathRule { get; set; }
 
         public string BasePath { get; set; }
 
@@ -334,13 +334,13 @@ namespace RentaZo.Project.TranslationDocImportExport
 
                 // For a reimport, stored reimport info is cleared and each embedded object takes
                 // on its parent's import action, so children follow the parent.
-                if (task.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.IMPORT_NEW_DOCUMENT && task.ImportOptions.ReimportOptions != null && task.ImportOptions.ReimportOptions.DocumentReimportInfo != null)
+                if (task.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.ImportAsNew && task.ImportOptions.ReimportOptions != null && task.ImportOptions.ReimportOptions.DocumentReimportInfo != null)
                 {
                     task.ImportOptions.ReimportOptions.DocumentReimportInfo.Clear();
                     foreach (ImportTask embeddedObject in task.EmbeddedObjects)
                     {
                         embeddedObject.GetTranslationDocAspect().ImportAction = task.GetTranslationDocAspect().ImportAction;
-                        if (embeddedObject.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.IMPORT_NEW_DOCUMENT && embeddedObject.ImportOptions.ReimportOptions != null && embeddedObject.ImportOptions.ReimportOptions.DocumentReimportInfo != null)
+                        if (embeddedObject.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.ImportAsNew && embeddedObject.ImportOptions.ReimportOptions != null && embeddedObject.ImportOptions.ReimportOptions.DocumentReimportInfo != null)
                         {
                             embeddedObject.ImportOptions.ReimportOptions.DocumentReimportInfo.Clear();
                         }

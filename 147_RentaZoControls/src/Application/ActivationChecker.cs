@@ -29,6 +29,21 @@ public static class ActivationChecker
 		return licenses == null || licenses.Length == 0;
 	}
 
+	/// <summary>True when the function's auth code does not pass isLicensed (no activator: needs activation).</summary>
+	public static bool NeedsActivation(int functionNumber, Func<int, bool> isLicensed)
+	{
+		return !ActivationHandler.IsInitialized || !isLicensed(ActivationHandler.GetAuthCode(functionNumber));
+	}
+
+	/// <summary>
+	/// Whether the client's strongest licensed edition passes the test; with no activator or no valid licence the
+	/// test gets null (which the callers refuse).
+	/// </summary>
+	public static bool EditionIsStrongEnough(Func<Edition, bool> test)
+	{
+		return test(NeedsActivation() ? null : ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.Client)));
+	}
+
 	public static bool NeedsActivation(ActivationFeature feature, IWin32Window owner)
 	{
 		return NeedsActivation((int)feature, owner);

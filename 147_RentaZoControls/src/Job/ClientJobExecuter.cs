@@ -73,6 +73,13 @@ namespace RentaZo.Controls.Job
             return start(job, ownerForm, false).ExecuteWithProgressForm(true, true);
         }
 
+        /// <summary>The same, owned by the form that ownerForm wraps.</summary>
+        public static bool ExecuteWithDelayedProgressForm<TGuiContext>(JobBaseWithExecutionContext<TGuiContext> job, Bridarix.Utils.IParentForm ownerForm)
+            where TGuiContext : IGuiContext
+        {
+            return ExecuteWithDelayedProgressForm(job, ownerForm?.AsForm());
+        }
+
         /// <summary>
         /// Shows a progress form the job may make hideable (MakeProgressFormHideable). Returns false
         /// at once if the user hides it while the job goes on (it stays in the task tracker);

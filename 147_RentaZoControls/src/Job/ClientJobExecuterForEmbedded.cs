@@ -28,6 +28,17 @@ namespace RentaZo.Controls.Job
         }
 
         /// <summary>
+        /// The form the project's import controllers call (embedding job: JobScope.Current's): the inner job's progress is
+        /// copied to the embedding job (the global progress too if updateGlobalProgress). interaction and
+        /// freeLibrariesWithEmbedded change nothing here: the job runs in this process in the embedding job's session.
+        /// </summary>
+        public static object RegisterClientJobAndWaitForFinish(IJob embeddingJob, IJob job, bool interaction, bool updateGlobalProgress, bool freeLibrariesWithEmbedded)
+        {
+            ClientJobManager.Instance.RegisterLocalJob(job, false, embeddingJob.SessionKey);
+            return waitAndEnd(embeddingJob, job.JobInfo.JobId, copyProgress(embeddingJob.JobInfo, updateGlobalProgress), true);
+        }
+
+        /// <summary>
         /// Follows a job already started on the server: its progress is copied to the embedding
         /// job (the global progress too if updateGlobalProgress); removeJobWhenFinished ends the
         /// server job at the end and returns its result.
@@ -36,8 +47,12 @@ namespace RentaZo.Controls.Job
             bool includeInListing = false, bool removeJobWhenFinished = true, bool updateGlobalProgress = true)
         {
             ClientJobManager.Instance.RegisterServerJob(serverUrl, serverJobId, includeInListing);
-            JobInfo target = embeddingJob.JobInfo;
-            ClientJobManager.JobChangedDelegate onChange = info =>
+            return waitAndEnd(embeddingJob, serverJobId, copyProgress(embeddingJob.JobInfo, updateGlobalProgress), removeJobWhenFinished);
+        }
+
+        private static ClientJobManager.JobChangedDelegate copyProgress(JobInfo target, bool updateGlobalProgress)
+        {
+            return info =>
             {
                 target.MaxProgress = info.MaxProgress;
                 target.CurrentProgress = info.CurrentProgress;
@@ -47,7 +62,6 @@ namespace RentaZo.Controls.Job
                     target.CurrentGlobalProgress = info.CurrentGlobalProgress;
                 }
             };
-            return waitAndEnd(embeddingJob, serverJobId, onChange, removeJobWhenFinished);
         }
 
         /// <summary>
@@ -68,7 +82,7 @@ namespace RentaZo.Controls.Job
             return result;
         }
 
-        private static object waitAndEnd(JobBase embeddingJob, Guid jobId, ClientJobManager.JobChangedDelegate onChange, bool endJob)
+        private static object waitAndEnd(IJob embeddingJob, Guid jobId, ClientJobManager.JobChangedDelegate onChange, bool endJob)
         {
             if (onChange != null)
                 ClientJobManager.Instance.SubsribeToJobChange(jobId, onChange);

@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Remoting;
-using RentaZo.Common.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Common.Telemetry;
 using RentaZo.TranslationMemory.Common;
@@ -17,13 +16,12 @@ using RentaZo.Security;
 using RentaZo.Activator.Common;
 using Bridarix.Utils.Application;
 using RentaZo.Controls.Application;
-using RentaZo.Common.Exception.GUI;
-using Bridarix.Utils.NetFramework;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.Security;
 using Bridarix.Utils;
 using RentaZo.Controls;
-using RentaZo.Common.Network;
+using Language = RentaZo.Languages.Language;
+using ExceptionHandler = Bridarix.Utils.Application.ExceptionHandler;
 
 namespace RentaZo.Controls.ResFx
 {
@@ -741,7 +739,7 @@ namespace RentaZo.Controls.ResFx
                 rtbDescription.Height = 0;
             }
         }
-        protected void SetHeaderText(string text)
+        public void SetHeaderText(string text)
         {
             lblHeaderText.Text = text;
         }

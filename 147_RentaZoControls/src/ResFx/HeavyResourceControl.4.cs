@@ -1,7 +1,6 @@
 using DevExpress.XtraBars;
 using RentaZo.Common;
 using RentaZo.Common.Data;
-using RentaZo.Common.Prot;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
 using RentaZo.Security;
@@ -20,6 +19,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Controls.ResFx
 {

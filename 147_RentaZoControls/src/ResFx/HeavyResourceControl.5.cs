@@ -18,18 +18,14 @@ using RentaZo.CoreStructures;
 using Bridarix.Utils.Threading;
 using RentaZo.Common.Job;
 using RentaZo.Common.Activation;
-using RentaZo.Muse.Common.ResourceConsole.ServerProjectConsole;
 using RentaZo.Utils.Gui;
 using Newtonsoft.Json;
 
-using RentaZo.Common.AddinCommunication.WebSocketStructures;
-using RentaZo.Common.AddinCommunication;
 using RentaZo.Controls.EditBox;
 using System.Collections;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Model;
 using System.Net.Http;
-using RentaZo.Common.ResFx.Model;
 
 namespace RentaZo.Controls.ResFx
 {

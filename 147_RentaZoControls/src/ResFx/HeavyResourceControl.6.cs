@@ -3,7 +3,6 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry;
 using RentaZo.Controls.Grids;
-using RentaZo.Controls.Language;
 using RentaZo.Controls.Utils;
 using RentaZo.Controls.WPF.Common.DatePicker;
 using RentaZo.Languages;
@@ -16,7 +15,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using RentaZo.Security.Model.ServerPermissions;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Common.Data;
 
 namespace RentaZo.Controls.ResFx

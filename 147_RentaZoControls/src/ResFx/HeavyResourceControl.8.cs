@@ -18,7 +18,10 @@ namespace RentaZo.Controls.ResFx
 			ResourceConsole,
 			LocalProject,
 			OnlineProject,
-			NewProjectWizard
+			NewProjectWizard,
+			// 120's NewProjectForm (the project's main TMs) and CategoryPageHandler (assignment update of several documents).
+			MainProjectTMs,
+			MultiAssignmentUpdateView
 		}
 	}
 

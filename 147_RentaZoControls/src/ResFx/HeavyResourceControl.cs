@@ -11,7 +11,6 @@ using RentaZo.Common.Resources;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.Grids;
 using RentaZo.Controls.Settings;
-using RentaZo.Controls.TMDlg;
 using RentaZo.Controls.WPF.Common.DatePicker;
 using RentaZo.Licensing.Common;
 using RentaZo.Muse.Common;
@@ -48,13 +47,6 @@ namespace RentaZo.Controls.ResFx
         protected List<Guid> primaryResourceGuids;
         protected List<Guid> masterResourceGuids;
         protected int primaryResourcesCount;
-
-        protected enum DisplayModes
-        {
-            Normal,
-            InProjectWizard,
-            InProjectManager
-        }
 
         protected DisplayModes displayMode;
         Dictionary<int, DisplayedRecordBaseTMTB> prevSelectedRowsIndexes; // key: grid row index, value: record

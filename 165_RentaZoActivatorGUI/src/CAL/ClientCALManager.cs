@@ -1,6 +1,7 @@
 using System;
 using RentaZo.Activator.Common;
 using RentaZo.Licensing.Common;
+using RentaZo.Security.Client.Login;
 
 namespace RentaZo.ActivatorGUI
 {
@@ -61,6 +62,32 @@ namespace RentaZo.ActivatorGUI
         public Guid? ProcessServerResponse(string serverUrl, StringAndCrc activationData)
         {
             return Guid.Empty;
+        }
+
+        /// <summary>
+        /// The licence a server would give this client (on a login as userName or forcedLoginUser): refused, the client
+        /// holds no licence.
+        /// </summary>
+        public LicenseRequestClientResult GetCALLicense(string serverUrl, StringAndCrc localData, string userName, string password, IForcedLoginUserData forcedLoginUser)
+        {
+            return new LicenseRequestClientResult(LicenseRequestRejectionReason.NoLicenseForTheClient);
+        }
+
+        /// <summary>The licence for working on one server project: refused, as GetCALLicense.</summary>
+        public LicenseRequestClientResult GetProjectCALLicense(string serverUrl, Guid projectGuid)
+        {
+            return new LicenseRequestClientResult(LicenseRequestRejectionReason.NoLicenseForTheClient);
+        }
+
+        /// <summary>Records nothing: no licence id is ever accepted (see ProcessServerResponse), so no project licence is used.</summary>
+        public void SetProjectCALLicenseInfo(ProjectCALLicenseInfo info, Guid licenseId)
+        {
+        }
+
+        /// <summary>A server project needs a project licence while the client holds no licence from the CAL server.</summary>
+        public bool ShouldRequireProjectCALLicense()
+        {
+            return !LicenseInUse;
         }
 
         public LicenseRequestRejectionReason GetLicenseNotAcceptedByClientReason()

@@ -203,7 +203,19 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// <summary>
 		/// Post-import project creation / check-in actions
 		/// </summary>
-		CreateAnalysisReportWithMT
+		CreateAnalysisReportWithMT,
+
+		// The names 120's ClientAutomatedActionFactory gives the actions above (an action's type is not saved: each
+		// action info class gives its own).
+		CreateCheckpoint = CreateSnapshot,
+		FillWithSource = CopySourceToTargetWhereEmpty,
+		ExportToDocx = Export,
+		ExportToMQXLIFF = MQXLIFFExport,
+		ExportToTwoColumnRTF = TwoColumnRTFExport,
+		ExportToTableDocx = TableDocxExport,
+		PreTranslateWithAi = PreTranslateWithAI,
+		FillOutStatus = AutoAssignUsersToDocuments,
+		ExecuteCustomCodeAction = ExecuteCustomCode
 	}
 
 	public enum TMContextType
@@ -340,7 +352,11 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 	{
 		Local,
 		Online,
-		Both
+		Both,
+		// 120's project overview: a template shown whole (None) or as its translators see it; neither leaves out the
+		// actions of local or of online projects.
+		None,
+		ForTranslators
 	}
 
 	/// <summary>
@@ -406,7 +422,12 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		LiveDocsName,
 		CGConnectionName,
 		CGProjectId,
-		CGProjectName
+		CGProjectName,
+		// The placeholders (written "{name}") of 120's custom code command lines, import/export custom actions and
+		// project overview.
+		ProjectDeadline, ProjectOwnerUserName, ClientUserName, ProjectClient, ProjectTranslationDocumentGuid,
+		CustomCodeExecutionInputPath, CustomCodeExecutionOutputPath, TargetDocumentDeadline, TargetLanguage2LetterCode,
+		TargetLanguage3LetterCode, DataInput, DataOutput, ProjectNameInBrackets, ClientID, ProjectID, NameOfProjectTemplate
 	}
 
 	/// <summary>

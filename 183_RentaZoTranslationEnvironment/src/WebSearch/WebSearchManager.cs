@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
@@ -15,9 +16,9 @@ namespace RentaZo.TranslationEnvironment.WebSearch
 	{
 		private WebSearchData rules;
 
-		// Whether a manager holds the project's web search resource; until then (and after it is closed) the project
-		// has to set web search up again (IProject.InitializeWebSearch).
-		private static volatile bool resourceOpen;
+		// The managers (one per target language) that hold the project's web search resource; until one does (and after
+		// Close) the project has to set web search up again (IProject.InitializeWebSearch).
+		private static readonly HashSet<WebSearchManager> open = new HashSet<WebSearchManager>();
 
 		public WebSearchManager() : base("WebSearch")
 		{
@@ -32,7 +33,30 @@ namespace RentaZo.TranslationEnvironment.WebSearch
 			}
 		}
 
-		public static bool IsInitializationRequired() => !resourceOpen;
+		public static bool IsInitializationRequired()
+		{
+			lock (open)
+				return open.Count == 0;
+		}
+
+		/// <summary>Closes the web search resources of every manager (the project is closing).</summary>
+		public static void Close()
+		{
+			WebSearchManager[] managers;
+			lock (open)
+				managers = open.ToArray();
+			foreach (WebSearchManager manager in managers)
+				manager.CloseAllResources();
+		}
+
+		private void setOpen(bool isOpen)
+		{
+			lock (open)
+				if (isOpen)
+					open.Add(this);
+				else
+					open.Remove(this);
+		}
 
 		/// <summary>
 		/// Opens, in the user's web browser, the search of each provider in use for the text. A provider's search string
@@ -58,13 +82,13 @@ namespace RentaZo.TranslationEnvironment.WebSearch
 		protected override void onAllResourcesClosed()
 		{
 			rules = null;
-			resourceOpen = false;
+			setOpen(false);
 		}
 
 		protected override void onNewResourceAvailable(string objectId, WebSearchData data)
 		{
 			rules = data;
-			resourceOpen = true;
+			setOpen(true);
 		}
 
 		protected override void onResourceDataUpdated(string objectId, int index, WebSearchData data) => rules = data;
@@ -72,7 +96,7 @@ namespace RentaZo.TranslationEnvironment.WebSearch
 		protected override void onResourceNoLongerAvailable(string objectId, int index)
 		{
 			rules = null;
-			resourceOpen = false;
+			setOpen(false);
 		}
 	}
 }

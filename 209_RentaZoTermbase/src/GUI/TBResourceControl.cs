@@ -38,6 +38,9 @@ using RentaZo.Activator.Common;
 using Bridarix.Utils.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
+using SecurityHelper = RentaZo.Controls.Security.SecurityHelper;
+using GlobalSettings = RentaZo.Controls.Application.GlobalSettings;
 
 namespace RentaZo.Termbase.GUI
 {

@@ -55,7 +55,7 @@ namespace RentaZo.Termbase.GUI
 			this.JobInfo.MaxProgress = 5;    // manually maintained
 
 			// We want this TB on the user's computer, but we don't force it to sync.
-			ProjectTBManager.Instance.UpdateRemoteRegistrations(new Guid[] { tbInfo.Guid }, addMissingTBs: false, forceSync: false);
+			ProjectTBManager.Instance.UpdateRemoteRegistrations(new Guid[] { tbInfo.Guid }, false, false);
 
 			ITermBase termBase = TBFunctions.GetTB(tbInfo.Guid);
 			IServerTermbaseManager serverTBManager = RemotingObjectFactory.GetServerTermbaseManager(tbInfo.Url, RemotingGuiBehavior.NoGUI);
@@ -114,7 +114,7 @@ namespace RentaZo.Termbase.GUI
 								(buffer, getBytesSize, fileSize, offset) =>
 								{
 									// Get bytes from the buffer.
-									int bytesReceived = ClientJobManager.Instance.GetBytes(serverJob, ref buffer, ref fileSize, offset);
+									int bytesReceived = ClientJobManager.Instance.GetBytes(serverJob, out buffer, out fileSize, offset);
 
 									// Write them to the output stream.                                
 									stream.Seek(offset, SeekOrigin.Begin);

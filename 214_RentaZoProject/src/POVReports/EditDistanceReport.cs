@@ -13,6 +13,9 @@ namespace RentaZo.Project.POVReports
 	[Serializable]
 	public class EditDistanceReport
 	{
+		/// <summary>The inserted match kind that a row's matchType byte holds (0x1 machine translation, 0x2 X-translate, as EditDistanceFileResults.AddResultValue reads it).</summary>
+		public enum MatchType { Regular = 0, MT = 1, XTrans = 2 }
+
 		private readonly string language;
 
 		private readonly List<IEditDistanceFileResults> byDocument;

@@ -16,6 +16,7 @@ namespace RentaZo.Project.POVReports
   using RentaZo.Languages;
   using RentaZo.Project.LogicAndData.POVReports;
   using RentaZo.TranslationEnvironment.ProjectTemplate;
+  using EditDistanceMeasurement = RentaZo.CoreStructures.Statistics.DistanceMeasurementModes;
 
   #endregion
 
@@ -250,7 +251,7 @@ namespace RentaZo.Project.POVReports
       string snippetName;
       // Custom version comparisons always use the versions template, whatever the distance
       // measurement. Otherwise Levenshtein and fuzzy each have their own template.
-      if (report.Settings.VersionsToUse == EditDistanceVersionsToCompare.Custom)
+      if (report.Settings.VersionsToUse == (short)EditDistanceVersionsToCompare.Custom)
       {
         snippetName = "pov_reports_editdistance_versions";
       }
@@ -302,7 +303,7 @@ namespace RentaZo.Project.POVReports
             this.snippetVars["editdistance-reportSettings-versions"] = versions;
             // The rentaZo word-count mode is shown as the literal "rentaZo". Any other mode
             // shows a localized label.
-            this.snippetVars["editdistance-reportSettings-wordCounts"] = report.Settings.WordCountMode == WordCountMode.rentaZo
+            this.snippetVars["editdistance-reportSettings-wordCounts"] = report.Settings.WordCountMode == WordCountModes.RentaZo
               ? "rentaZo"
               : RentaZoResourceManager.Instance.GetTrickyString("Project.POV.ReportsCtrl.EditDistanceStatistics.TradosLikeWordCounts");
 
@@ -1682,7 +1683,7 @@ namespace RentaZo.Project.POVReports
     {
       // Ungrouped wins over the documents flag. Otherwise IsReportGroupedByDocuments chooses
       // between document and user grouping.
-      if (settings.ReviewerChangeReportCreationSettings.Grouping == ReviewerChangeReportCreationSettings.GroupingOption.Ungrouped)
+      if (settings.ReviewerChangeReportCreationSettings.Grouping == ReviewerChangeReportCreationSettings.GroupingOption.None)
       {
         return ReportGroupingModes.None;
       }

@@ -112,7 +112,7 @@ namespace RentaZo.Project.POVReports
 
                 // USERS_ONLY collapses every user group to its TOTAL row, which gives one row per
                 // user.
-                if (creationSettings.Grouping == ReviewerChangeReportCreationSettings.GroupingOption.USERS_ONLY)
+                if (creationSettings.Grouping == ReviewerChangeReportCreationSettings.GroupingOption.SeperateForUsers)
                 { //One row remains only for user.
                     keepTotalRowsOnlyInResultGroups();
                 }
@@ -150,7 +150,7 @@ namespace RentaZo.Project.POVReports
                 string[] canCreateOnlyTheseUsersIfAssigned = null;
                 if (creationSettings.IncludeDocsWithoutChange)
                 {
-                    if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.SPECIFIED_USERS)
+                    if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.UserList)
                         canCreateOnlyTheseUsersIfAssigned = creationSettings.Users;
                 }
                 else
@@ -212,12 +212,12 @@ namespace RentaZo.Project.POVReports
         /// </summary>
         static bool isUserInScope(ReviewerChangeReportItem item, ReviewerChangeReportCreationSettings creationSettings)
         {
-            if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.ANY_USER)
+            if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.AllEditing)
                 return true;
             string[] users = null;
-            if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.SPECIFIED_USERS)
+            if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.UserList)
                 users = creationSettings.Users;
-            if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.ANY_ASSIGNED_USER)
+            if (creationSettings.UsersToInclude == ReviewerChangeReportCreationSettings.UsersToIncludeOption.CurrentlyAssigned)
                 users = new string[] 
                     {
                         item.DocumentInfo.TranslatorName, 
@@ -235,17 +235,17 @@ namespace RentaZo.Project.POVReports
         {
             switch (creationSettings.Grouping)
             {
-                case (ReviewerChangeReportCreationSettings.GroupingOption.USERS_ONLY):
-                case (ReviewerChangeReportCreationSettings.GroupingOption.AVERAGE_OF_USERS):
+                case (ReviewerChangeReportCreationSettings.GroupingOption.SeperateForUsers):
+                case (ReviewerChangeReportCreationSettings.GroupingOption.SeperateForDocuments):
                     return resultRow
                         => creationSettings.IncludeDocsWithoutChange || resultRow.EditedSegments > 0;
-                case (ReviewerChangeReportCreationSettings.GroupingOption.ONLY_TRANSLATIONS):
+                case (ReviewerChangeReportCreationSettings.GroupingOption.GroupByTranslator):
                     return resultRow
                         => (creationSettings.IncludeDocsWithoutChange || resultRow.EditedSegments > 0) && resultRow.EditorName == resultRow.DocumentInfo.TranslatorName;
-                case (ReviewerChangeReportCreationSettings.GroupingOption.ONLY_REVIEWER_1):
+                case (ReviewerChangeReportCreationSettings.GroupingOption.GroupByReviewer1):
                     return resultRow
                         => (creationSettings.IncludeDocsWithoutChange || resultRow.EditedSegments > 0) && resultRow.EditorName == resultRow.DocumentInfo.Reviewer1Name;
-                case (ReviewerChangeReportCreationSettings.GroupingOption.ONLY_REVIEWER_2):
+                case (ReviewerChangeReportCreationSettings.GroupingOption.GroupByReviewer2):
                     return resultRow
                         => (creationSettings.IncludeDocsWithoutChange || resultRow.EditedSegments > 0) && resultRow.EditorName == resultRow.DocumentInfo.Reviewer2Name;
             }

@@ -25,6 +25,12 @@ namespace RentaZo.Common.Utils.PlaceholderResolver
 			set { replacementDictionary[placeholderType] = value; }
 		}
 
+		/// <summary>Sets a placeholder's value once (a second value for the same placeholder throws).</summary>
+		public void Add(T placeholderType, string value)
+		{
+			replacementDictionary.Add(placeholderType, value);
+		}
+
 		public string GetReplacedString(string textWithPlaceholders)
 		{
 			if (string.IsNullOrEmpty(textWithPlaceholders))

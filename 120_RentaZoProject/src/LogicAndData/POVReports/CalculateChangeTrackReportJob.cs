@@ -7,7 +7,7 @@ using RentaZo.Controls.Job;
 using RentaZo.Project.POVReports;
 using RentaZo.Project.Reports;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
-using FindDeliveredMinors = RentaZo.Project.Reports.FindDeliveredMinors;
+using FindDeliveredMinors = RentaZo.Project.LogicAndData.POVReports.FindDeliveredMinors;
 using ChangeTrackedReportExporter = RentaZo.Project.POVReports.ChangeTrackedReportExporter;
 
 namespace RentaZo.Project.LogicAndData.POVReports

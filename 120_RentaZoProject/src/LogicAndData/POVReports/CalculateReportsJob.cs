@@ -18,6 +18,13 @@ namespace RentaZo.Project.LogicAndData.POVReports
 	{
 		private readonly ProjectDocument projectDoc;
 
+		public CalculateReportsJob(ProjectDocument projectDoc, ReportJobParams jobParams)
+			: base(jobParams.ReportTypes, jobParams.CreationMethod, jobParams.Languages, jobParams.Documents, jobParams.Note, projectDoc.ProjectInfo.CoreInfo.ID, jobParams.Settings, jobParams.AnalysisSettings,
+				jobParams.Settings is Reports.AnalysisWithMT.AnalysisWithMTReportSettings mt ? new ProjectOperations.AnalysisWithMT.AnalysisWithMTOptions { HitAcceptance = mt.HitAcceptance, OnlyUnambiguousMatches = mt.OnlyUnambiguousMatches, ResourceFilter = jobParams.ResourceFilter } : null)
+		{
+			this.projectDoc = projectDoc;
+		}
+
 		protected override StatisticsResult.StatInfo getStatistics(string langCode, StatisticsOptions opts, bool sendStatisticsCreatedTelemetry)
 		{
 			PreTranslateAndStatisticsController preTranslateAndStatisticsController;
@@ -106,10 +113,9 @@ namespace RentaZo.Project.LogicAndData.POVReports
 			return creationMethod switch
 			{
 				ReportCreationMethod.Manual => projectDoc.CreatedBy, 
-				ReportCreationMethod.AutoWhenClientJobCompleted => "n/a", 
-				ReportCreationMethod.AutoWhenDeliveringToFutureTranslator => "n/a", 
-				ReportCreationMethod.Docker => "n/a", 
-				ReportCreationMethod.Command => "n/a", 
+				ReportCreationMethod.AutomatedAction => "n/a", 
+				ReportCreationMethod.ContentProvider => "n/a", 
+				ReportCreationMethod.WSAPI => "n/a", 
 				_ => throw new NotSupportedException(), 
 			};
 		}

@@ -93,7 +93,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
         internal IEnumerable<ReportInfo> ListPostTranslationReports(string lang)
         {
             foreach (var rep in ListReports(false))
-                if (rep.ReportType == ReportType.PostTranslation && (lang == null || rep.ContainsLanguage(lang)))
+                if (rep.ReportType == ReportType.PostTransAnalysis && (lang == null || rep.ContainsLanguage(lang)))
                     yield return rep;
         }
 
@@ -107,7 +107,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
         internal IEnumerable<ReportInfo> ListEditDistanceReports(string lang)
         {
             foreach (var rep in ListReports(false))
-                if ((rep.ReportType == ReportType.EditDistanceStd || rep.ReportType == ReportType.EditDistanceAdv)
+                if ((rep.ReportType == ReportType.EditDistance || rep.ReportType == ReportType.FuzzyEditDistance)
                     && (lang == null || rep.ContainsLanguage(lang)))
                 yield return rep;
         }
@@ -225,14 +225,14 @@ namespace RentaZo.Project.LogicAndData.POVReports
                     case ReportType.Analysis:
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.Analysis");
                         break;
-                    case ReportType.PostTranslation:
+                    case ReportType.PostTransAnalysis:
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.PostTranslation");
                         break;
                     case ReportType.EditingTime:
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.EditingTime");
                         break;
-                    case ReportType.EditDistanceStd:
-                    case ReportType.EditDistanceAdv:
+                    case ReportType.EditDistance:
+                    case ReportType.FuzzyEditDistance:
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.EditDistance");
                         break;
                     case ReportType.ReviewerChange:
@@ -277,7 +277,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 using (StreamWriter wr = new StreamWriter(dlg.FileName, false, Encoding.UTF8))
                 {
 
-                    if (ri.ReportType == ReportType.EditDistanceStd || ri.ReportType == ReportType.EditDistanceAdv)
+                    if (ri.ReportType == ReportType.EditDistance || ri.ReportType == ReportType.FuzzyEditDistance)
                     {
                         var reportLogic = (EditDistanceReports)GetReport(ri);
 
@@ -385,7 +385,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
 
         internal void ExportSummaryContentReport(ReportType reportType)
         {
-            var reports = ListReports().Where(rep => rep.ReportType == reportType && (rep.CreationMethod == ReportCreationMethod.Manual || rep.CreationMethod == ReportCreationMethod.Scheduled)).ToList();
+            var reports = ListReports().Where(rep => rep.ReportType == reportType && (rep.CreationMethod == ReportCreationMethod.Manual || rep.CreationMethod == ReportCreationMethod.AutomatedAction)).ToList();
             if (reports.Count == 0)
             {
                 MessageBox.Show(ThreadParentFormHelper.CurrentThreadsParentForm, RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.SummaryContentReport.NoReport.Text"),
@@ -419,7 +419,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                     case ReportType.Analysis:
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.Analysis");
                         break;
-                    case ReportType.PostTranslation:
+                    case ReportType.PostTransAnalysis:
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.PostTranslation");
                         break;
                     default:
@@ -480,7 +480,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
 
                 if (File.Exists(storagePath))
                 {
-                    reportsRegistry.Documents = SerializationHelper.DeserializeBinary<ReportsRegistry>(storagePath).Documents;
+                    reportsRegistry.Documents = ((ReportsRegistry)SerializationHelper.DeserializeBinary(typeof(ReportsRegistry), storagePath)).Documents;
                 }
 
             }
@@ -517,14 +517,14 @@ namespace RentaZo.Project.LogicAndData.POVReports
             {
                 if (job.JobInfo.IsFinishedsuccessfully)
                 {
-                    if (job.IsReportTypeToCalculate(ReportTypes.ProgressReport))
+                    if (job.IsReportTypeToCalculate(ReportTypes.Progress))
                     {
                         SerializationHelper.SerializeBinary(job.ProgressReport, Path.Combine(localStoragePath, job.ProgressReport.Info.FileName));
                         reportsRegistry.AddReport(job.ProgressReport.Info, job.ProgressReport.ListDocuments());
                         cachedReports.Add(job.ProgressReport);
                     }
 
-                    if (job.IsReportTypeToCalculate(ReportTypes.AnalysisReport))
+                    if (job.IsReportTypeToCalculate(ReportTypes.Analysis))
                     {
                         SerializationHelper.SerializeBinary(job.AnalysisReport, Path.Combine(localStoragePath, job.AnalysisReport.Info.FileName));
                         reportsRegistry.AddReport(job.AnalysisReport.Info, job.AnalysisReport.ListDocuments());
@@ -533,7 +533,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                         DocumentAnalyzedSize.DocumentAnalyzedSizeUpdater.UpdateAfterNewAnalysisReport(projectDoc, job.AnalysisReport);
                     }
 
-                    if (job.IsReportTypeToCalculate(ReportTypes.PostTranReport))
+                    if (job.IsReportTypeToCalculate(ReportTypes.PostTranslation))
                     {
                         SerializationHelper.SerializeBinary(job.PostTranReport, Path.Combine(localStoragePath, job.PostTranReport.Info.FileName));
                         reportsRegistry.AddReport(job.PostTranReport.Info, job.PostTranReport.ListDocuments());
@@ -547,14 +547,14 @@ namespace RentaZo.Project.LogicAndData.POVReports
                         cachedReports.Add(job.EditDistanceReport);
                     }
 
-                    if (job.IsReportTypeToCalculate(ReportTypes.EditTime))
+                    if (job.IsReportTypeToCalculate(ReportTypes.EditingTime))
                     {
                         SerializationHelper.SerializeBinary(job.EditTimeReport, Path.Combine(localStoragePath, job.EditTimeReport.Info.FileName));
                         reportsRegistry.AddReport(job.EditTimeReport.Info, job.EditTimeReport.ListDocuments());
                         cachedReports.Add(job.EditTimeReport);
                     }
 
-                    if (job.IsReportTypeToCalculate(ReportTypes.ReviewerChanges))
+                    if (job.IsReportTypeToCalculate(ReportTypes.ReviewerChange))
                     {
                         SerializationHelper.SerializeBinary(job.ReviewerChangeReport, Path.Combine(localStoragePath, job.ReviewerChangeReport.Info.FileName));
                         reportsRegistry.AddReport(job.ReviewerChangeReport.Info, job.ReviewerChangeReport.ListDocuments());
@@ -622,7 +622,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 if (rep != null)
                     return rep;
 
-                rep = SerializationHelper.DeserializeBinary<Report>(Path.Combine(localStoragePath, ri.FileName));
+                rep = (Report)SerializationHelper.DeserializeBinary(typeof(Report), Path.Combine(localStoragePath, ri.FileName));
                 cachedReports.Add(rep);
 
                 return rep;
@@ -732,7 +732,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                     reportsRegistry.List.Remove(ri);
                 }
 
-                if (reports.Any(ri => ri.ReportType == ReportType.Analysis || ri.ReportType == ReportType.PostTranslation))
+                if (reports.Any(ri => ri.ReportType == ReportType.Analysis || ri.ReportType == ReportType.PostTransAnalysis))
                 {
                     updateDocumentAnalyzesSizeAfterReportsChange();
                 }

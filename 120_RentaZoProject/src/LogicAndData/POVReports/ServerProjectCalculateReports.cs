@@ -47,17 +47,17 @@ internal class ServerProjectCalculateReports
     ServerProjectCalculateReportOptions.Reports reports = 0;
     if ((createJobParams.ReportTypes & ReportTypes.Analysis) > 0)
       reports |= ServerProjectCalculateReportOptions.Reports.Analysis;
-    if ((createJobParams.ReportTypes & ReportTypes.ProgressReport) > 0)
+    if ((createJobParams.ReportTypes & ReportTypes.Progress) > 0)
       reports |= ServerProjectCalculateReportOptions.Reports.Progress;
-    if ((createJobParams.ReportTypes & ReportTypes.PostTranAnalysis) > 0)
+    if ((createJobParams.ReportTypes & ReportTypes.PostTranslation) > 0)
       reports |= ServerProjectCalculateReportOptions.Reports.PostTranslationAnalysis;
-    if ((createJobParams.ReportTypes & ReportTypes.EditReport) > 0)
+    if ((createJobParams.ReportTypes & ReportTypes.EditDistance) > 0)
       reports |= ServerProjectCalculateReportOptions.Reports.EditDistance;
-    if ((createJobParams.ReportTypes & ReportTypes.EditTimeReport) > 0)
+    if ((createJobParams.ReportTypes & ReportTypes.EditingTime) > 0)
       reports |= ServerProjectCalculateReportOptions.Reports.EditTime;
-    if ((createJobParams.ReportTypes & ReportTypes.ReviewerChangeReport) > 0)
+    if ((createJobParams.ReportTypes & ReportTypes.ReviewerChange) > 0)
       reports |= ServerProjectCalculateReportOptions.Reports.ReviewerChange;
-    if ((createJobParams.ReportTypes & ReportTypes.ChangeTrackReport) > 0)
+    if ((createJobParams.ReportTypes & ReportTypes.ChangeTrack) > 0)
       reports |= ServerProjectCalculateReportOptions.Reports.ChangeTrack;
     ServerProjectCalculateReportOptions projectCalculateReportOptions = new ServerProjectCalculateReportOptions()
     {
@@ -92,13 +92,13 @@ internal class ServerProjectCalculateReports
   {
     switch (reportTypes)
     {
-      case ReportTypes.ProgressReport:
+      case ReportTypes.Progress:
         return RentaZoResourceManager.Instance.GetString("Project.Overview.RefreshProgress.Caption");
       case ReportTypes.Analysis:
         return RentaZoResourceManager.Instance.GetString("Project.Overview.CalculateAnalysis.Caption");
-      case ReportTypes.PostTranAnalysis:
+      case ReportTypes.PostTranslation:
         return RentaZoResourceManager.Instance.GetString("Project.Overview.CalculatePostTransAnalysis.Caption");
-      case ReportTypes.EditReport:
+      case ReportTypes.EditDistance:
         return RentaZoResourceManager.Instance.GetString("Project.Overview.EditDistanceStatistics.Caption");
       default:
         return (string) null;

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.Application
 {

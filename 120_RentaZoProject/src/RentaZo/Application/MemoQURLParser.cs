@@ -15,6 +15,7 @@ using RentaZo.Project;
 using RentaZo.Project.ServerProject.ConnectServerProject;
 using RentaZo.Security;
 using RentaZo.Security.Client;
+using RemotingObjectFactory = RentaZo.Controls.RemotingObjectFactory;
 
 
 

@@ -107,6 +107,7 @@ using RentaZo.TEX;
 using RentaZo.TEX.Data;
 using RentaZo.Translation;
 using RentaZo.Translation.Data.SegmentExpandedFormat;
+using RentaZo.Translation.Termbase.Interfaces;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.MT.Managers.Local;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
@@ -122,10 +123,13 @@ using ServerAuthCodeProvider = RentaZo.Project.ServerAuthCodeProvider;
 using Language = RentaZo.Languages.Language;
 using EditionTypes = RentaZo.Activator.Common.Edition.EditionTypes;
 using LanguageData = RentaZo.Languages.LanguageData;
+using SQLiteTelemetryDataStore = RentaZo.Common.Telemetry.SQLiteTelemetryDataStore;
+using StatInfo = RentaZo.Project.StatisticsResult.StatInfo;
+using Permissions = RentaZo.Security.ServerProjectPCR.Permissions;
 
 namespace RentaZo.Application
 {
-	public class RentaZoApp : AppModel, IRentaZoApp, IApplication, IClientApplication
+	public partial class RentaZoApp : AppModel, IRentaZoApp, IApplication, IClientApplication
 	{
 		public static RecentTemplateListBoxItem[] RecentTemplateAppMenuList;
 

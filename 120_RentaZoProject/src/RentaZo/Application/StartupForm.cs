@@ -7,6 +7,7 @@ using System.Reflection;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Localizer;
+using RentaZo.Common.Activation;
 
 namespace RentaZo.Application
 {

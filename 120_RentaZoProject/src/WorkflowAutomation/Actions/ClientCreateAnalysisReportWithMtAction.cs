@@ -25,7 +25,7 @@ internal class ClientCreateAnalysisReportWithMtAction : ClientAutomatedActionBas
         // WriteToProgressLog reports as nothing to do.
         if (context.DocumentGuids.Count == 0)
         {
-            return new ClientAutomatedActionResult(success: false, null, 0, null);
+            return new ClientAutomatedActionResult(isSuccessful: false, null, 0, null);
         }
         // Local TMs and corpora whose directory no longer exists are left out; non-local ones are
         // always kept if the settings include them.
@@ -39,9 +39,9 @@ internal class ClientCreateAnalysisReportWithMtAction : ClientAutomatedActionBas
         ReportJobParams jobParams = new ReportJobParams
         {
             AnalysisSettings = null,
-            CreationMethod = ReportCreationMethod.Calculate,
+            CreationMethod = ReportCreationMethod.AutomatedAction,
             Documents = context.ProjectDocument.TranslationInfos.Where((ProjectTranslationDocumentInfo d) => context.DocumentGuids.Contains(d.DocumentGuid)).ToArray(),
-            ReportTypes = ReportTypes.AnalysisReportWithMT,
+            ReportTypes = ReportTypes.AnalysisWithMT,
             Settings = new AnalysisWithMTReportSettings(createAnalysisReportWithMtSettings.TagCharWeight, createAnalysisReportWithMtSettings.TagWordWeight, createAnalysisReportWithMtSettings.IncludeSpacesInCharCounts, createAnalysisReportWithMtSettings.WordCountMode, createAnalysisReportWithMtSettings.UseProjectTMsAndCorpora, createAnalysisReportWithMtSettings.CalculateHomogenity, createAnalysisReportWithMtSettings.IncludeLockedRows, createAnalysisReportWithMtSettings.RepetitionPreferenceOver100, createAnalysisReportWithMtSettings.DisableCrossFileRepetition, createAnalysisReportWithMtSettings.ShowWeightedCounts, createAnalysisReportWithMtSettings.Acceptance, createAnalysisReportWithMtSettings.OnlyUnambiguousMatches),
             Note = createAnalysisReportWithMtSettings.Comment,
             ResourceFilter = preTransFilter

@@ -18,6 +18,8 @@ namespace RentaZo.ApplicationFramework
         /// </summary>
         protected System.Windows.Forms.Form mainWindow;
 
+        public System.Windows.Forms.Form MainWindow => mainWindow;
+
         /// <summary>
         /// The main tab control of the window
         /// </summary>

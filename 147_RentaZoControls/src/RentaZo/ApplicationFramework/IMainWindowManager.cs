@@ -44,7 +44,8 @@ namespace RentaZo.ApplicationFramework
         /// <summary>
         /// Both methods return false when the action could not be run in the main window.
         /// </summary>
-        bool TryExecuteAsyncInMainWindow(Action action, bool activateMainWindow = true, bool restoreWindowState = false);
+        bool TryExecuteAsyncInMainWindow(Action action, bool activateMainWindow = true, bool restoreWindowState = false,
+            bool synchronousWaitSupported = false, bool logExistingModalForms = false);
         bool TryExecuteSyncInMainWindow(Action action, bool activateMainWindow = true);
         void AddDocumentTypeMapping(Type docType, DocumentTypeMapping mapping);
         List<MainWindowCommandControl> GetListOfVisibleCommandControls();

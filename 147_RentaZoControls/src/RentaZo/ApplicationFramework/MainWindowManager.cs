@@ -395,8 +395,16 @@ namespace RentaZo.ApplicationFramework
             mainWindow.Close();
         }
 
-        public bool TryExecuteAsyncInMainWindow(Action action, bool activateMainWindow = true, bool restoreWindowState = false)
+        /// <summary>
+        /// RentaZoApp's calls also name synchronousWaitSupported (the caller could wait for the action; it is posted
+        /// either way) and logExistingModalForms: when the main window is busy, the forms that keep it so are logged.
+        /// </summary>
+        public bool TryExecuteAsyncInMainWindow(Action action, bool activateMainWindow = true, bool restoreWindowState = false,
+            bool synchronousWaitSupported = false, bool logExistingModalForms = false)
         {
+            if (logExistingModalForms && mainWindow.InvokeRequired && GetIsMainWindowBusy())
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Owner == mainWindow))
+                    Bridarix.Utils.Log.WriteWarning("The main window is busy with " + form.GetType().Name + ".");
             return tryExecuteInMainWindow(action, activateMainWindow, true, restoreWindowState);
         }
 

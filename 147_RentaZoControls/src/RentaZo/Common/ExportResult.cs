@@ -16,6 +16,9 @@ namespace RentaZo.Common
         public readonly ExportOutcomes Outcome;
         public readonly string[] Warnings;
 
+        /// <summary>Exported without warnings (120's export report lists the warnings and failures apart).</summary>
+        public bool IsSuccessful => Outcome == ExportOutcomes.OK;
+
         public ExportResult(Guid documentGuid, string documentName, string exportedFilePath, Exception exception, ExportOutcomes outcome, string[] warnings)
         {
             DocumentGuid = documentGuid;

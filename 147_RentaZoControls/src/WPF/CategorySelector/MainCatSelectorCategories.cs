@@ -19,6 +19,9 @@ namespace RentaZo.Controls.WPF.CategorySelector
         Reports,
         People,
         StorageViewer,
-        None
+        None,
+        // 120's CategoryPageHandler: the translation memory and termbase tabs.
+        Translation = TranslationMemories,
+        Terminology = TermBases
     }
 }

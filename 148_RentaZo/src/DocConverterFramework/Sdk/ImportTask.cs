@@ -161,7 +161,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 			MinRequiredContentNotMetError,
 			MinRecommendedContentNotMetWarning,
 			DocumentIsPackageWarning, // Package document imported as a normal one with a warning.
-			ServerDoesNotSupportDocFormatError
+			ServerDoesNotSupportDocFormatError,
+			// the project's import examiner (214): skipped duplicates and non-updates, an XLIFF moved to the project's single target language
+			DuplicateFile,
+			DidNotSkipByDefault,
+			DocumentWasTransferredToThisSingleLanguageProject
 		}
 
 		public ImportTask.KnownIssues KnownProblem = ImportTask.KnownIssues.None;
@@ -641,6 +645,7 @@ namespace RentaZo.DocConverterFramework.Sdk
             Successful,
             Error,
             Cancelled,
+            SkipThis, // the project's import examiner (214) skips the task
         }
 
 		#region disposable stuff

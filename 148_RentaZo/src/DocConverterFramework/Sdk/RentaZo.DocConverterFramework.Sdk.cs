@@ -509,7 +509,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 		public enum AutoSelectedConfigTypes
 		{
 			Local,
-			Pinned
+			Pinned,
+			// the project's import examiners (214, 120): none found, a local config, a server's config
+			Undefined,
+			Established,
+			Recommended
 		}
 
 		public enum BilingualFormats

@@ -17,7 +17,8 @@ namespace RentaZo.DocConverterFramework.Sdk
 		{
 			ImportAsNew,
 			Reimport,
-			Update
+			Update,
+			STANDALONE_TRANSLATABLE // 120's import controller: such a task gets no preview, embedded objects or images
 		}
 
 		public ImportActions ImportAction { get; set; }

@@ -15,6 +15,8 @@ namespace RentaZo.TranslationEnvironment.MT.Common
             AuthenticationException,
             UnknownException,
             NotSupported,
+            // Other versions' names for Success (120's ProjectDocument and ProjectTemplateEditForm).
+            OK = Success, Supported = Success,
         }
 
         /// <summary>

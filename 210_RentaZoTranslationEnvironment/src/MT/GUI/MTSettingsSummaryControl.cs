@@ -12,6 +12,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.TranslationEnvironment.MT.GUI
 {
@@ -70,12 +71,13 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
       this.plSummary.Dock = DockStyle.Fill;
     }
 
-    public MTSettingsSummaryControl(bool isLocalCopy, Language sourceLanguage, List<Language> targetLanguages, ProjectResourceRegistry mtResourceRegistry, Guid projectGuid) : this()
+    public MTSettingsSummaryControl(bool isLocalCopy, Language sourceLanguage, List<Language> targetLanguages, ProjectResourceRegistry mtResourceRegistry, Guid projectGuid, ResourceControlDisplayMode displayMode = ResourceControlDisplayMode.Project) : this()
     {
       this.isLocalCopy = isLocalCopy;
       this.targetLanguages = targetLanguages;
       this.mtResourceRegistry = mtResourceRegistry;
       this.mtSettingsResourceControl.SetProjectBehavior(sourceLanguage, targetLanguages, mtResourceRegistry, projectGuid);
+      this.mtSettingsResourceControl.DisplayMode = displayMode;
       if (!this.isLocalCopy)
       {
         this.plTop.Visible = false;

@@ -9,6 +9,8 @@ using System.Xml.Linq;
 
 namespace RentaZo.Project.LogicAndData.POVReports
 {
+    using EditDistanceDiffFileResults = RentaZo.Project.POVReports.EditDistanceDiffFileResults;
+
     /// <summary>
     /// Per-document edit-distance statistics. Each of the ten status rows holds 8 counters indexed
     /// by CurrentStatus: segment count, word count, then words per fuzzy band 100, 95-99, 85-94,

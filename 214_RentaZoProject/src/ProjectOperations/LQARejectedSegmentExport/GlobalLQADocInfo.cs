@@ -440,13 +440,13 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
                     string textUnitTypeTranslated = "";
                     switch (criterionRule.TextUnitType)
                     {
-                        case TextUnitType.Words:
+                        case TextUnitType.Word:
                             textUnitTypeTranslated = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits.Words");
                             break;
-                        case TextUnitType.Segments:
+                        case TextUnitType.Segment:
                             textUnitTypeTranslated = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits.Segments");
                             break;
-                        case TextUnitType.Documents:
+                        case TextUnitType.Document:
                             textUnitTypeTranslated = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits.Documents");
                             break;
                     }
@@ -575,7 +575,7 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
                 return saveCurrentContentToSeparateExcelFiles(basePath, exportPathFirstPart, exportPathLastPart);
             }
 
-            if (options.ActualExportMode == ExportReportMode.OneFile)
+            if (options.ActualExportMode == ExportReportMode.AllToOneFile)
             {
                 return saveCurrentContentToOneFile(basePath, exportPathFirstPart, exportPathLastPart);
             }

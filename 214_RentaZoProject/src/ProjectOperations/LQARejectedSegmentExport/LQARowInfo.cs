@@ -106,7 +106,7 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
             string severityLevel = !model.UseSeverityLevels ? null
                 : lqaError.SeverityIdx == -1 ? null : model.SeverityLevelNames[lqaError.SeverityIdx];
             // Names are XML-escaped here, so ErrorType text goes into the XML already escaped.
-            return new LqaError.TypeInfo(category: SecurityElement.Escape(category), subCategory: SecurityElement.Escape(subCategory), severity: SecurityElement.Escape(severityLevel));
+            return new LqaError.TypeInfo(category: SecurityElement.Escape(category), subcategory: SecurityElement.Escape(subCategory), severity: SecurityElement.Escape(severityLevel));
         }
 
         /// <summary>

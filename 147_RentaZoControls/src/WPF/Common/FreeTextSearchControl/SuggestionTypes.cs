@@ -10,5 +10,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
         FilterOperator,
         Value,
         String,
+        // SearchBoxControl's name for a property (field) suggestion, which gets a colon after it (never saved).
+        Field = Property,
     }
 }
