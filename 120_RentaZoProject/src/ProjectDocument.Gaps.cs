@@ -47,9 +47,10 @@ namespace RentaZo.Project
 
 		/// <summary>
 		/// Loads the light resources assigned to the project in <paramref name="projectDirectory"/>
-		/// (languages without a setting get the user's defaults) and opens the managers on them.
+		/// (languages without a setting get the user's defaults) and opens the managers on them. The MT settings report
+		/// the language pairs their plug-ins do not support.
 		/// </summary>
-		private void initProjectResourcesOnOpenProject(string projectDirectory)
+		private RentaZo.TranslationEnvironment.MT.Common.GlobalMTSettingsInheritanceResult initProjectResourcesOnOpenProject(string projectDirectory)
 		{
 			var targets = GetProjectAllTargetLangCodes();
 			var missing = new List<ResourceRef>();
@@ -82,16 +83,31 @@ namespace RentaZo.Project
 			ExportPathRulesManager.OpenAllResources(ExportPathRuleResources, null);
 			FontSubstitutionSettingsManager = new RentaZo.Controls.FontSubstitution.FontSubstitutionSettingsManager(FontSubstitutionResources);
 
+			var mtResult = new RentaZo.TranslationEnvironment.MT.Common.GlobalMTSettingsInheritanceResult();
 			if (translationEnvironments != null)
 			{
 				translationEnvironments.SetVeldeViklatableRules(VeldeViklationRuleResources);
 				translationEnvironments.SetAutoCorrect(AutoCorrectResources);
 				translationEnvironments.SetWebSearchResources(WebSearchResources);
 				translationEnvironments.SetQAConfiguration(QAConfigResources);
-				translationEnvironments.SetMTSettingsConfiguration(MTSettingsResources);
+				mtResult = translationEnvironments.SetMTSettingsConfiguration(MTSettingsResources);
 			}
 			foreach (var rr in missing)
 				RentaZo.Controls.MailBox.MailBox.Instance.AddNewMessage(string.Format(RentaZoResourceManager.Instance.GetString("Project.LightResourceError.Text"), rr.Name));
+			return mtResult;
+		}
+
+		/// <summary>
+		/// A new project (or a new local copy) takes the user's global settings: its folder is made, its languages get
+		/// their translation environments and its light resources are the user's defaults (it has none of its own yet;
+		/// saving the project writes them into its folder).
+		/// </summary>
+		public RentaZo.TranslationEnvironment.MT.Common.GlobalMTSettingsInheritanceResult InheritGlobalSettings()
+		{
+			System.IO.Directory.CreateDirectory(ProjectDirectory);
+			translationEnvironments.Init(ProjectInfo.CoreInfo, MTHandler);
+			inheritGlobalSettingsCalled = true;
+			return initProjectResourcesOnOpenProject(ProjectDirectory);
 		}
 
 		/// <summary>The remote TMs and term bases of the project get the user's current rights from their servers.</summary>

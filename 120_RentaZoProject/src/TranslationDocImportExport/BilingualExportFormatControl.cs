@@ -51,21 +51,21 @@ namespace RentaZo.Project.TranslationDocImportExport
                 if (option != null)
                 {
                     // export mode is one of these
-                    if (option.ExportMode == BilingualExportModes.Trados)
+                    if (option.ExportMode == BilingualExportModes.BilingualRTF)
                     {
                         // Checking a radio button runs its handler and updateControls before
                         // Configure has set the document flags.
                         rbBilingualRTF.Checked = true;
                     }
-                    else if (option.ExportMode == BilingualExportModes.Xliff)
+                    else if (option.ExportMode == BilingualExportModes.XLIFF)
                     {
                         rbXLIFF.Checked = true;
                     }
-                    else if (option.ExportMode == BilingualExportModes.RTFTable)
+                    else if (option.ExportMode == BilingualExportModes.TwoColumnRTF)
                     {
                         rbTwoColumnRTF.Checked = true;
                     }
-                    else if (option.ExportMode == BilingualExportModes.DOCXTable && rbTableDocx.Enabled)
+                    else if (option.ExportMode == BilingualExportModes.TableDocx && rbTableDocx.Enabled)
                     {
                         rbTableDocx.Checked = true;
                     }
@@ -268,18 +268,18 @@ namespace RentaZo.Project.TranslationDocImportExport
             {
                 if (rbBilingualRTF.Checked)
                 {
-                    return BilingualExportModes.Trados;
+                    return BilingualExportModes.BilingualRTF;
                 }
                 else if (rbTwoColumnRTF.Checked)
                 {
-                    return BilingualExportModes.RTFTable;
+                    return BilingualExportModes.TwoColumnRTF;
                 }
                 else if (rbTableDocx.Checked)
                 {
-                    return BilingualExportModes.DOCXTable;
+                    return BilingualExportModes.TableDocx;
                 }
                 // XLIFF by default
-                return BilingualExportModes.Xliff;
+                return BilingualExportModes.XLIFF;
             }
         }
 

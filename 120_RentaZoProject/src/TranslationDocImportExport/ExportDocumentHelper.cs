@@ -38,7 +38,7 @@ namespace RentaZo.Project.TranslationDocImportExport
         /// </summary>
         public static string GetExtension(this IExportPathProvider ep, ExportModes exportMode)
         {
-            if (exportMode == ExportModes.Text)
+            if (exportMode == ExportModes.PlainText)
             {
                 return ".txt";
             }

@@ -73,14 +73,14 @@ namespace RentaZo.Project.TranslationDocImportExport
 				ExportModes exportMode;
 				switch (this.options.BilingOptions.ExportMode)
 				{
-					case BilingualExportModes.SourceTargetRtf:
-						exportMode = ExportModes.SourceTargetRtf;
+					case BilingualExportModes.BilingualRTF:
+						exportMode = ExportModes.BilingualRTF;
 						break;
-					case BilingualExportModes.SourceTargetRtfInTable:
-						exportMode = ExportModes.TableRTF;
+					case BilingualExportModes.TwoColumnRTF:
+						exportMode = ExportModes.TwoColumnRTF;
 						break;
-					case BilingualExportModes.Xliff:
-						exportMode = ExportModes.Xliff;
+					case BilingualExportModes.XLIFF:
+						exportMode = ExportModes.XLIFF;
 						break;
 					case BilingualExportModes.TableDocx:
 						exportMode = ExportModes.TableDocx;
@@ -224,7 +224,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 						string dir = dlg.SelectedPath;
 						// With the TargetLangDirectory policy, each document goes into a subfolder
 						// named after its target language code.
-						if (options.BilingOptions.FileNaming == BilingualExportOption.FileNamingPolicies.TargetLangDirectory)
+						if (options.BilingOptions.FileNaming == BilingualExportOption.FileNamingPolicies.CreateSubfolder)
 						{
 							dir = Path.Combine(dir, epp.DocumentInfo.TargetLangCode);
 						}
@@ -371,15 +371,15 @@ namespace RentaZo.Project.TranslationDocImportExport
 				}
 
 				string filter;
-				if (options.BilingOptions.ExportMode == BilingualExportModes.SourceTargetRtf)
+				if (options.BilingOptions.ExportMode == BilingualExportModes.BilingualRTF)
 				{
 					filter = RentaZoResourceManager.Instance.GetString("Project.BilingualRTFDocuments.FilterText") + " (*.doc)";
 				}
-				else if (options.BilingOptions.ExportMode == BilingualExportModes.Xliff)
+				else if (options.BilingOptions.ExportMode == BilingualExportModes.XLIFF)
 				{
 					filter = RentaZoResourceManager.Instance.GetString("Project.BilingualXLIFFDocuments.FilterText") + " (*." + ext + ")";
 				}
-				else if (options.BilingOptions.ExportMode == BilingualExportModes.SourceTargetRtfInTable)
+				else if (options.BilingOptions.ExportMode == BilingualExportModes.TwoColumnRTF)
 				{
 					filter = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.FileType") + " (*.rtf)";
 				}
@@ -669,7 +669,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 			// were merged into a single table RTF or DOCX file. For example, six separate Normal
 			// exports open nothing, while six documents merged into one DOCX still open that one
 			// file.
-			if (exportedFiles.Count > 5 && ! ((exportMode == ExportModes.TableRTF && bilingOptions.TwoColumnRtf.ExportAllDocToSingleRTF)
+			if (exportedFiles.Count > 5 && ! ((exportMode == ExportModes.TwoColumnRTF && bilingOptions.TwoColumnRtf.ExportAllDocToSingleRTF)
 				|| (exportMode == ExportModes.TableDocx && bilingOptions.TableDocx.ExportAllDocToSingleDocx)))
 				return;
 
@@ -677,7 +677,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 
 			switch (exportMode)
 			{
-				case ExportModes.Xliff:
+				case ExportModes.XLIFF:
 				case ExportModes.PlainText:
 					isAutoOpenEnabled = false;
 					break;
@@ -693,7 +693,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 
 			if (isAutoOpenEnabled)
 			{
-				if ((exportMode == ExportModes.TableRTF && bilingOptions.TwoColumnRtf.ExportAllDocToSingleRTF)
+				if ((exportMode == ExportModes.TwoColumnRTF && bilingOptions.TwoColumnRtf.ExportAllDocToSingleRTF)
 					|| (exportMode == ExportModes.TableDocx && bilingOptions.TableDocx.ExportAllDocToSingleDocx))
 				{
 					// A merged export produces one file, so only the first entry's path is opened.
