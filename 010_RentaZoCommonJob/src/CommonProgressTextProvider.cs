@@ -69,6 +69,11 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.Ready:
 				case CommonProgressTexts.HadError:
 				case CommonProgressTexts.TaskFinished:
+				case CommonProgressTexts.Preparing:
+				case CommonProgressTexts.Numbering:
+				case CommonProgressTexts.Working:
+				case CommonProgressTexts.Indent0:
+				case CommonProgressTexts.Outdent0:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

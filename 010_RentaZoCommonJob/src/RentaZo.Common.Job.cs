@@ -604,6 +604,12 @@ namespace RentaZo.Common.Job
         // 120's client automated actions: an action had an error; 120's project file system downloads: a task finished.
         HadError,
         TaskFinished,
+        // 120's project jobs: a preparing step, the package jobs' numbered steps and working note, the lock job's indent and outdent.
+        Preparing,
+        Numbering,
+        Working,
+        Indent0,
+        Outdent0,
         // 120's ClientAutomatedActionResult and RunCustomCodeTestJob: the texts of Failed and Done under their names.
         OperationFailed = Failed,
         LogProgressText_Done = Done

@@ -24,6 +24,20 @@ namespace Bridarix.Utils
             return sb.ToString();
         }
 
+        /// <summary>
+        /// The text with every character not allowed in file names turned into '_' (120's project names, 214's content
+        /// source documents).
+        /// </summary>
+        public static string GetValidFileName(string name)
+        {
+            char[] invalid = Path.GetInvalidFileNameChars();
+            StringBuilder sb = new StringBuilder(name);
+            for (int i = 0; i < sb.Length; i++)
+                if (System.Array.IndexOf(invalid, sb[i]) >= 0 || "\\/:*?\"<>|".IndexOf(sb[i]) >= 0)
+                    sb[i] = '_';
+            return sb.ToString();
+        }
+
         public static string FileNameDecode(string fileName)
         {
             return System.Uri.UnescapeDataString(fileName);

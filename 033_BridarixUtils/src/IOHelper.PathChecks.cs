@@ -25,6 +25,18 @@ namespace Bridarix.Utils
         }
 
         /// <summary>
+        /// Whether the path is on a network share: a UNC path, or a path on a network drive (120's project restore skips
+        /// the free-space check there).
+        /// </summary>
+        public static bool IsNetworkPath(string path)
+        {
+            if (path.StartsWith(@"\\") || path.StartsWith("//"))
+                return true;
+            string root = Path.GetPathRoot(path);
+            return !string.IsNullOrEmpty(root) && new DriveInfo(root).DriveType == DriveType.Network;
+        }
+
+        /// <summary>
         /// The paths without the folders all of them start with (compared case-insensitively), one result per path in
         /// the same order: "C:\p\a\x.doc" and "C:\p\b\y.doc" give "a\x.doc" and "b\y.doc"; a single path keeps its file
         /// name only; paths with no common folder are returned whole (214's ZipExportedFilesInHierarchy, 120's SPAlertsViewModel).

@@ -14,7 +14,7 @@ using RentaZo.Security;
 using RentaZo.Common;
 using RentaZo.ApplicationFramework;
 using Microsoft.Extensions.DependencyInjection;
-using ServerProjectDocument = RentaZo.Project.TEServer.ServerProjectDocument;
+using ServerProjectDocument = RentaZo.Project.ServerProjectDocument;
 
 namespace RentaZo.Project
 {

@@ -23,6 +23,7 @@ namespace RentaZo.Project
     using RentaZo.Muse.GUI;
     using RentaZo.Networking.Common.ServerProject;
     using RentaZo.Project.ConcordanceUI;
+    using RentaZo.Project.Dialogs.ProjectCreateForms;
     using RentaZo.Project.LogicAndData.AppModel;
     using RentaZo.Project.LogicAndData.ContentSource;
     using RentaZo.Project.LogicAndData.HandoffDelivery;

@@ -355,9 +355,10 @@ namespace RentaZo.Project
 		/// </summary>
 		/// <param name="tdd">Document informations of the documents in the <see cref="Translation.TranslationDocument"/> scope to run scope manager on.</param>
 		/// <param name="options">Options for scope.</param>
-		public ScopeManager(IDocumentInfo[] tdd, ScopeManagerOptions options)
+		public ScopeManager(IDocumentInfo[] tdd, ScopeManagerOptions options, bool delayDocumentClosingOfEveryDocumentToTheEndOfScope = false)
 			: this(Scope.DocumentInfo, tdd, null, options)
 		{
+			this.DelayDocumentClosingOfEveryDocumentToTheEndOfScope = delayDocumentClosingOfEveryDocumentToTheEndOfScope;
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ namespace RentaZo.Controls
 	/// <summary>
 	/// The program's localizer of Windows Forms controls and WPF elements.
 	/// </summary>
-	public class ControlLocalizer : RentaZo.Common.Localizer.ControlLocalizer
+	public class ControlLocalizer : RentaZo.Common.Localizer.ControlLocalizer, IControlLocalizer
 	{
 		public static new ControlLocalizer Instance { get; } = new ControlLocalizer();
 

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using RentaZo.Networking.Common;
 
 namespace RentaZo.Controls
@@ -7,8 +9,8 @@ namespace RentaZo.Controls
     /// (In no part of the first commit; written from its callers: 120's ClientServerProjectDetailedInfo and
     /// ServerProjectDocument, 147's HeavyResourceControl, 158's CorpusManipulatorControl.) The ranked resources
     /// (TMs, TBs, corpora, Muses) of an online project, as the server sends them. Only the members that built
-    /// callers use are here so far; the master/primary and change-tracking members its resource-console callers
-    /// name come with them.
+    /// callers use, and the per-language master/primary members 147's HeavyResourceControl and 209's
+    /// TBResourceControl call.
     /// </summary>
     public class ServerHeavyResourceInfoCollection : HeavyResourceInfoCollection
     {
@@ -19,6 +21,62 @@ namespace RentaZo.Controls
         public ServerHeavyResourceInfoCollection(IEnumerable<HeavyResourceInfo> src)
             : base(src)
         {
+        }
+
+        // The entries of a target language; an entry without a language (a resource for all languages) is in each.
+        private IEnumerable<HeavyResourceInfo> inLanguage(string languageCode)
+        {
+            return this.Where(i => string.IsNullOrEmpty(languageCode) || string.IsNullOrEmpty(i.LanguageCode) || i.LanguageCode == languageCode);
+        }
+
+        /// <summary>The language's master resource (TMs only have one), or null.</summary>
+        public Guid? GetMasterGuid(string languageCode)
+        {
+            return inLanguage(languageCode).FirstOrDefault(i => i.IsMaster)?.Guid;
+        }
+
+        public Guid? GetPrimaryGuid(string languageCode)
+        {
+            return inLanguage(languageCode).FirstOrDefault(i => i.IsPrimary)?.Guid;
+        }
+
+        /// <summary>Makes the resource the language's master (and no other); one that cannot be master becomes none.</summary>
+        public void SetMasterGuid(string languageCode, Guid guid, IList<Guid> resourcesCannotSetAsPrimaryMaster)
+        {
+            foreach (HeavyResourceInfo info in inLanguage(languageCode))
+                info.IsMaster = info.Guid == guid && !resourcesCannotSetAsPrimaryMaster.Contains(guid);
+        }
+
+        public void SetPrimaryGuid(string languageCode, Guid guid, IList<Guid> resourcesCannotSetAsPrimaryMaster)
+        {
+            foreach (HeavyResourceInfo info in inLanguage(languageCode))
+                info.IsPrimary = info.Guid == guid && !resourcesCannotSetAsPrimaryMaster.Contains(guid);
+        }
+
+        /// <summary>The first (best-ranked) other resource of the language that may be primary or master, or null.</summary>
+        public HeavyResourceInfo GetOtherResourceInLanguage(string languageCode, Guid excludedGuid, IList<Guid> resourcesCannotSetAsPrimaryMaster)
+        {
+            return inLanguage(languageCode).FirstOrDefault(i => i.Guid != excludedGuid && !resourcesCannotSetAsPrimaryMaster.Contains(i.Guid));
+        }
+
+        /// <summary>
+        /// Ranks each language's resources 1, 2, ... in list order; a language without a primary gets its first
+        /// resource that may be primary.
+        /// </summary>
+        public void RecalculateRanks(IList<Guid> resourcesCannotSetAsPrimaryMaster)
+        {
+            foreach (IGrouping<string, HeavyResourceInfo> language in this.GroupBy(i => i.LanguageCode ?? ""))
+            {
+                int rank = 1;
+                foreach (HeavyResourceInfo info in language)
+                    info.Rank = rank++;
+                if (!language.Any(i => i.IsPrimary))
+                {
+                    HeavyResourceInfo first = language.FirstOrDefault(i => !resourcesCannotSetAsPrimaryMaster.Contains(i.Guid));
+                    if (first != null)
+                        first.IsPrimary = true;
+                }
+            }
         }
     }
 }

@@ -528,7 +528,7 @@ namespace RentaZo.Project
 			}
 			if ((row1.Target != null && row2.Target != null))
 			{
-				isChanged = !Segment.Equals(row1.Target, row2.Target);
+				isChanged = !RentaZo.CoreStructures.Segment.Equals(row1.Target, row2.Target);
 			}
 			if ((row1.Target == null && row2.Target == null))
 			{

@@ -12,7 +12,7 @@ namespace RentaZo.Project
         /// </summary>
         public static uint CalculateFuzzyScore(Segment source, Segment target, string language)
         {
-            return RentaZo.TMEngineWrapper.TranslationMemory.CalculateFuzzyScore(source, target, language);
+            return (uint)RentaZo.TMEngineWrapper.TranslationMemory.CalculateFuzzyScore(source, target, language);
         }
     }
 }

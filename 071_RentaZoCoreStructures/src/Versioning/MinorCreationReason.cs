@@ -49,5 +49,7 @@ namespace RentaZo.CoreStructures.Versioning
         // marks a handoff sets and restores, and an item with no version of its own.
         TranslatorDelivery, ServerDelivery, TranslateSave, RightBeforeUpdating, AfterUpdating,
         HandoffUpdateReadOnlyReasons, HandoffRestorePreviousReadOnlyReasons, NotApplicable,
+        // 120's ServerProjectSourceFilesControl: the versions it records for the selected documents before an import
+        BeforeImport,
     }
 }

@@ -7,7 +7,7 @@ using RentaZo.Controls;
 using RentaZo.CoreStructures;
 using RentaZo.QA;
 using PathTrimming = RentaZo.Controls.PathTrimming;
-using ProjectDocument = RentaZo.Project.LogicAndData.ProjectDocument;
+using ProjectDocument = RentaZo.Project.ProjectDocument;
 
 namespace RentaZo.Project.LogicAndData
 {

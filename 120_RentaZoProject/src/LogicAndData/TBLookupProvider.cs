@@ -2,8 +2,6 @@ using System;
 using RentaZo.CoreStructures;
 using RentaZo.Common.Project;
 using RentaZo.Common;
-using RentaZo.Termbase.TerminologyLogService;
-using TBLookupLogParams = RentaZo.Termbase.TerminologyLogService.LookupRequestedParams;
 using ITBLookupProvider = RentaZo.TranslationEnvironment.Common.ITBLookupProvider;
 using ITermbaseForQAProvider = RentaZo.TranslationEnvironment.Common.ITermbaseForQAProvider;
 using Segment = RentaZo.CoreStructures.Segment;

@@ -25,6 +25,8 @@ namespace RentaZo.Controls
 
         public static RentaZo.Networking.Common.CAL.IRentaZoServerCALManager GetCALManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.CAL.IRentaZoServerCALManager>(serverUrl, guiBehavior);
 
+        public static RentaZo.Networking.Common.ELMAdmin.IELMServer GetELMServer(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.ELMAdmin.IELMServer>(serverUrl, guiBehavior);
+
         public static IServerProjectManager GetServerProjectManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerProjectManager>(serverUrl, guiBehavior);
 
         public static IServerDocumentManager GetServerDocumentManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerDocumentManager>(serverUrl, guiBehavior);

@@ -500,8 +500,8 @@ namespace RentaZo.Project.POVReports
 
                 // Both the source and the target are diffed between the old and the new version.
                 // Only the target diff decides IsChanged and the inserted/deleted word counts.
-                Segment oldSourceTextDiff = SegmentComparer.GenerateDiff(row.oldSourceText, row.newSourceText, null);
-                Segment oldTargetTextDiff = SegmentComparer.GenerateDiff(row.oldTargetText, row.newTargetText, null);
+                Segment oldSourceTextDiff = RentaZo.CoreStructures.SegmentComparer.GenerateDiff(row.oldSourceText, row.newSourceText, null);
+                Segment oldTargetTextDiff = RentaZo.CoreStructures.SegmentComparer.GenerateDiff(row.oldTargetText, row.newTargetText, null);
 
                 this.SourceText = SegmentToHTMLRenderer.WebEncodeSegment(oldSourceTextDiff, true);
                 this.TargetText = SegmentToHTMLRenderer.WebEncodeSegment(oldTargetTextDiff, true);

@@ -600,22 +600,22 @@ namespace RentaZo.Project.POVReports {
 		/// The first call for a document fixes its name, language, versions and path. Later calls
 		/// for the same guid only add values, so any differing metadata is ignored.
 		/// </summary>
-		public void AddStat(Guid documentGuid, string fileName, string lang, bool edited, int editDistance, double noralizedEditDistance, int wordCount, int matchRate, byte matchType, string version1, string version2, string filePath) {
-			if (!Stats.ContainsKey(documentGuid)) {
-				Stats.Add(documentGuid, new EditDistanceFileResults() { DocumentGuid = documentGuid, FileName = fileName, Language = lang, UserName1 = "", UserName2 = "", Version1 = version1, Version2 = version2, DocumentFilePath = filePath });
+		public void AddStat(Guid docGuid, string docname, string lang, bool changed, int abs_ed, double norm_ed, int words, int match_rate, byte match_type, string targetLabel, string sourceLabel, string path) {
+			if (!Stats.ContainsKey(docGuid)) {
+				Stats.Add(docGuid, new EditDistanceFileResults() { DocumentGuid = docGuid, FileName = docname, Language = lang, UserName1 = "", UserName2 = "", Version1 = targetLabel, Version2 = sourceLabel, DocumentFilePath = path });
 				// A document is listed under a language only once per dictionary. If it appears in
 				// both Stats and FuzzyStats, it can be listed twice under that language.
-				updateDocumentsPerLanguages(documentGuid, lang);
+				updateDocumentsPerLanguages(docGuid, lang);
 			}
-			Stats[documentGuid].AddResultValue(edited, editDistance, noralizedEditDistance, wordCount, matchRate, matchType);
+			Stats[docGuid].AddResultValue(changed, abs_ed, norm_ed, words, match_rate, match_type);
 		}
 
-		public void AddFuzzyStatForInsertedMatches(Guid documentId, string fileName, string lang, int nrOfWords, uint fuzzyScore, int matchRate, byte? matchType, string filePath, int nrOfCharacters, int nrOfAsianCharacters, int nrOfTags) {
-			if (!FuzzyStats.ContainsKey(documentId)) {
-				FuzzyStats.Add(documentId, new FuzzyEditDistanceFileResults() { DocumentGuid = documentId, FileName = fileName, Language = lang, DocumentFilePath = filePath, UserName1 = "", UserName2 = "" });
-				updateDocumentsPerLanguages(documentId, lang);
+		public void AddFuzzyStatForInsertedMatches(Guid docGuid, string docname, string lang, int words, uint fuzzyScore, int origMatchrate, byte? fuzzyMatchType, string path, int charCount, int asianCharCount, int numberOfTags) {
+			if (!FuzzyStats.ContainsKey(docGuid)) {
+				FuzzyStats.Add(docGuid, new FuzzyEditDistanceFileResults() { DocumentGuid = docGuid, FileName = docname, Language = lang, DocumentFilePath = path, UserName1 = "", UserName2 = "" });
+				updateDocumentsPerLanguages(docGuid, lang);
 			}
-			FuzzyStats[documentId].AddStatistics(nrOfWords, fuzzyScore, matchRate, matchType, nrOfCharacters, nrOfAsianCharacters, nrOfTags);
+			FuzzyStats[docGuid].AddStatistics(words, fuzzyScore, origMatchrate, fuzzyMatchType, charCount, asianCharCount, numberOfTags);
 		}
 
 		/// <summary>

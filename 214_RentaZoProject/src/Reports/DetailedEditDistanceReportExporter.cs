@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using RentaZo.Project.POVReports;
+using DistanceMeasurement = RentaZo.CoreStructures.Statistics.DistanceMeasurementModes;
 
 namespace RentaZo.Project.Reports
 {

@@ -131,9 +131,9 @@ namespace RentaZo.Project.Reports
 			matchRateIfAny = 0;
 			switch ( decor.InsertedMatch.MatchType )
 			{
-				case MatchType.InsertedMT:
+				case InsertedMatch.MatchTypeMT:
 					return MatchTypes.MachineTranslated;
-				case MatchType.InsertedXTranslation:
+				case InsertedMatch.MatchTypeXTranslate:
 					return MatchTypes.XTranslated;
 			}
 

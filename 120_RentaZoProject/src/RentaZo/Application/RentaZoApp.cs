@@ -496,7 +496,7 @@ namespace RentaZo.Application
 
 			// A non-interactive run cannot show the wizard, so it stops startup with an exception
 			// instead.
-			if (Bridarix.Utils.AppDefines.RunningInNonInteractiveEnvironment)
+			if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
 			{
 				throw new ApplicationException("The activation module needs your attention. Please start rentaZo to see details.");
 			}
@@ -991,7 +991,7 @@ namespace RentaZo.Application
 			// is why showTelemetrySettingsDialog marshals to the main window itself.
 			Task.Factory.StartNew(() => { 
 				TelemetryCollector.InitializeCached(
-					storageFilesDirectoryPath: Bridarix.Utils.AppDefines.AppDataBasePath,
+					storageFilesDirectoryPath: RentaZo.Common.AppDefines.AppDataBasePath,
 					appFilesExpirationAge: TimeSpan.FromDays( 31.0 ),
 					productInformationProvider: new ActivationHandlerProductInformationProvider(),
 					logger: new TelemetryLogger(),

@@ -441,13 +441,13 @@ namespace RentaZo.Project.POVReports.QA
                 // value.
                 switch(insertedMatch.MatchType)
                 {
-                    case InsertedMatchEnum.Type.Fuzzy:
+                    case InsertedMatch.MatchTypeFuzzy:
                         json = json + matchRate.ToString() + "%\", value: \"fuzzy";
                         break;
-                    case InsertedMatchEnum.Type.MT:
+                    case InsertedMatch.MatchTypeMT:
                         json = json + "MT\", value: \"MT";
                         break;
-                    case InsertedMatchEnum.Type.XTranslated:
+                    case InsertedMatch.MatchTypeXTranslate:
                         json = json + "X-translated\", value: \"X-translated";
                         break;
                 }

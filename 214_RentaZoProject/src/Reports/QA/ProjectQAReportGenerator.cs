@@ -138,13 +138,13 @@ namespace RentaZo.Project.Reports.QA
 			// Any other match type leaves the label empty, giving {label: "", value: ""}.
 			switch (insertedMatch.MatchType)
 			{
-				case InsertedMatchType.ReportsAsFuzzy:
+				case InsertedMatch.MatchTypeFuzzy:
 					jsonString += matchRate + "%\", value: \"fuzzy";
 					break;
-				case InsertedMatchType.MachineTranslation:
+				case InsertedMatch.MatchTypeMT:
 					jsonString += "MT\", value: \"MT";
 					break;
-				case InsertedMatchType.QA:
+				case InsertedMatch.MatchTypeXTranslate:
 					jsonString += "X-translated\", value: \"X-translated";
 					break;
 			}
