@@ -1,7 +1,6 @@
 using System.Text;
 using Bridarix.Utils;
 using System.Windows.Forms;
-using RentaZo.RentaZoApi;
 using RentaZo.Common;
 using System.IO;
 using System.ComponentModel;
