@@ -39,6 +39,17 @@ namespace Bridarix.Utils
 			return Application.ResourceMgr.Instance.GetLanguageString(langCode, cultureInfo);
 		}
 
+		// 214's QA report data and 120's translation document records: the long name in the UI language.
+		public static string GetLongName(string langCode)
+		{
+			return Application.ResourceMgr.Instance.GetLanguageString(langCode);
+		}
+
+		public string DisplayName
+		{
+			get { return GetLongName(langCode); }
+		}
+
 		public static string GetLongName(string langCode, string localeCode)
 		{
 			return GetLongName(langCode, System.Globalization.CultureInfo.GetCultureInfo(localeCode));

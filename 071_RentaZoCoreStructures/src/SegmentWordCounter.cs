@@ -25,7 +25,7 @@ namespace RentaZo.CoreStructures {
 		/// <summary>
 		/// Count words with a specific word count mode in a segment
 		/// </summary>
-		public static WordCounts CountSegmentWordsForStatistics( Segment segment, WordCountOptions options, bool includeWhitespacesInCharCount ) {
+		public static WordCounts CountSegmentWordsForStatistics( Segment segment, WordCountOptions options, bool includeWhitespacesInCharCount = true ) {
 			// Segments rejected by the filter yield all-zero counts.
 			if ( !WordCounterHelper.FilterSegment( segment, options ) )
 			  return new WordCounts();

@@ -7,6 +7,7 @@ using RentaZo.Project.ProjectOperations.Assignment;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 
 using Bridarix.Utils;
+using WorkflowRoles = RentaZo.CoreStructures.DocumentAssignmentRoles;
 
 namespace RentaZo.Project
 {
@@ -37,7 +38,7 @@ namespace RentaZo.Project
       {
         ProjectTranslationDocumentInfo docinfo = context.ProjectDocument.GetTranslationDocumentOrViewInfo(assignItem.DocumentGuid);
 
-        if (assignItem.AssignmentType == AutoAssignmentTypes.Assign)
+        if (assignItem.AssignmentType == AutoAssignmentTypes.SimpleAssign)
         {
           if (assignItem.Role == WorkflowRoles.Translator)
           {
@@ -57,7 +58,7 @@ namespace RentaZo.Project
             docinfo.WorkflowInfo.BasicWorkflowInfo.Reviewer2Deadline = new TimeStamp(assignItem.Deadline);
           }  
         }
-        else if (assignItem.AssignmentType == AutoAssignmentTypes.UnAssign)
+        else if (assignItem.AssignmentType == AutoAssignmentTypes.Unassign)
         {
           // Unassigning clears only the name; the deadline of that role stays as it was.
           if (assignItem.Role == WorkflowRoles.Translator)
@@ -83,7 +84,7 @@ namespace RentaZo.Project
       }
 
       // Only NoSuitableMember warnings count as failures; other warnings do not affect success.
-      var problems = aassignresult.Warnings.Where(a => a.Warning == AssignmentWarning.Warnings.NoSuitableMember);
+      var problems = aassignresult.Warnings.Where(a => a.Warning == AssignmentWarning.Warnings.NoSuitableAsignee);
 
       string problemNoSuitableTranslator = RentaZoResourceManager.Instance.GetString("AutomatedAction.BusinessError.AutoAssign_NoSuitableTranslator");
       string problemNoSuitableReviewer1 = RentaZoResourceManager.Instance.GetString("AutomatedAction.BusinessError.AutoAssign_NoSuitableReviewer1");

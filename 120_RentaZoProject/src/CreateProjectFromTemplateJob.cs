@@ -38,6 +38,7 @@ using RentaZo.Muse.Common;
 using RentaZo.Muse.Lifecycle;
 using RentaZo.Networking.Common.ServerProject;
 using Microsoft.Extensions.DependencyInjection;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 
 namespace RentaZo.Project
 {
@@ -231,7 +232,7 @@ namespace RentaZo.Project
             // Local and pinned corpora are merged into one list. Union removes only entries that
             // compare equal, so a corpus found in both lists may still appear twice. This is a
             // lazy query and runs again on each enumeration.
-            IEnumerable<CorpusInfo> localCorpora = CorpusFunctions.GetLocalList().Union(CorpusFunctions.GetPinnedList());
+            IEnumerable<CorpusInfo> localCorpora = CorpusFunctions.GetLocalList(null).Union(CorpusFunctions.GetPinnedList(null));
             if (!string.IsNullOrEmpty(createParams.TemplateData.ProjectCorpora.NamingRule))
             {
                 string resolvedName = placeholderResolver.GetReplacedString(createParams.TemplateData.ProjectCorpora.NamingRule.Trim());
@@ -254,16 +255,16 @@ namespace RentaZo.Project
                     // "_n" suffix is added to the name only when a folder clash forced one, which
                     // keeps the name and the folder equal.
                     int sameNameCorpusCount = 1;
-                    string path = Path.Combine(GlobalSettings.AppPreferences.Instance.CorpusPath, resolvedName);
+                    string path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.CorpusPath, resolvedName);
                     while (Directory.Exists(path))
                     {
-                        path = Path.Combine(GlobalSettings.AppPreferences.Instance.CorpusPath, String.Format("{0}_{1}", resolvedName, ++sameNameCorpusCount));
+                        path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.CorpusPath, String.Format("{0}_{1}", resolvedName, ++sameNameCorpusCount));
                     }
                     if (sameNameCorpusCount > 1)
                     {
                         resolvedName = String.Format("{0}_{1}", resolvedName, sameNameCorpusCount);
                     }
-                    ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, GlobalSettings.AppPreferences.Instance.CorpusPath,
+                    ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.CorpusPath,
                         HeavyResourceTypes.Corpus, "CreateProjectFromTemplateJob.TooLongLiveDocsCorporaNamingRuleResult");
                     CorpusInfo corpusInfo = new CorpusInfo();
                     corpusInfo.Name = resolvedName;
@@ -367,7 +368,7 @@ namespace RentaZo.Project
         {
             settingsResult = null;
             CreateProjectFromTemplateJob job = new CreateProjectFromTemplateJob(document, createParams, docSourceParams);
-            if (ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(job, owner))
+            if (ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(job, owner?.AsForm()))
             {
                 settingsResult = job.Result as GlobalMTSettingsInheritanceResult;
                 return job.JobInfo.IsFinishedsuccessfully;
@@ -442,7 +443,7 @@ namespace RentaZo.Project
                 };
             }
             projectDocument.ProjectInfo.CoreInfo.RecordDocumentVersionHistory = createParams.TemplateData.GenericProjectFlags.RecordVersionHistory;
-            projectDocument.ProjectDirectory = Path.Combine(UserSettings.UserApplicationData.Instance.ProjectsPath, projectDocument.Name);
+            projectDocument.ProjectDirectory = Path.Combine(RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProjectsPath, projectDocument.Name);
             // Global settings are inherited before the database is created, and the MT warnings
             // are reported afterwards.
             GlobalMTSettingsInheritanceResult settingsResult = projectDocument.InheritGlobalSettings();
@@ -543,7 +544,7 @@ namespace RentaZo.Project
                     createParams.TemplateData.ProjectLightResorces.FilterConfigurations);
                 ProjectTemplateDocumentImportJob importJob = new ProjectTemplateDocumentImportJob(projectDocument, docSourceParams.FilePaths);
 
-                ExportPathRule mainRule = docSourceParams.SetExportPathRuleAsFolderStructure ? projectDocument.ProjectFolderExportPathRule : projectDocument.ProjectFileExportPathRule;
+                ExportPath.ExportPathRule mainRule = docSourceParams.SetExportPathRuleAsFolderStructure ? projectDocument.ProjectFolderExportPathRule : projectDocument.ProjectFileExportPathRule;
                 if (importJob.Prepare(localFilterConfigsHelper, mainRule, docSourceParams.BaseFolder))
                 {
                     ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, importJob, true, false, true);
@@ -604,12 +605,12 @@ namespace RentaZo.Project
         {
             const string nameFormatString = "{0}{1}";
             string projectName = originalName;
-            string projectPath = Path.Combine(UserSettings.UserApplicationData.Instance.ProjectsPath, originalName);
+            string projectPath = Path.Combine(RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProjectsPath, originalName);
             int index = 2;
             while (Directory.Exists(projectPath) || ArchiveProjectController.Instance.ArchivedProjects.Any(p => p.Name.Equals(projectName, StringComparison.InvariantCultureIgnoreCase)))
             {
                 projectName = String.Format(nameFormatString, originalName, index);
-                projectPath = String.Format(nameFormatString, Path.Combine(UserSettings.UserApplicationData.Instance.ProjectsPath, originalName), index);
+                projectPath = String.Format(nameFormatString, Path.Combine(RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProjectsPath, originalName), index);
                 ++index;
             }
             return projectName;
@@ -963,7 +964,7 @@ namespace RentaZo.Project
             resource = null;
             if (string.IsNullOrEmpty(templateLightResource.Url) && string.IsNullOrEmpty(createParams.TemplateResource.Url))
             {
-                resource = ResourceManager.Instance.GetResourceInfo(resourceType, templateLightResource.ResourceId);
+                resource = ResourceManager.Instance.GetResourceInfo(resourceType, templateLightResource.ResourceId, false);
             }
             else
             {
@@ -1118,16 +1119,16 @@ namespace RentaZo.Project
             // The folder is made unique on disk. For example, if "X" and "X_2" exist, the resource
             // becomes "X_3", and the name matches the folder.
             int sameNameMuseCount = 1;
-            string path = Path.Combine(GlobalSettings.AppPreferences.Instance.MusePath, resolvedName);
+            string path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.MusePath, resolvedName);
             while (Directory.Exists(path))
             {
-                path = Path.Combine(GlobalSettings.AppPreferences.Instance.MusePath, String.Format("{0}_{1}", resolvedName, ++sameNameMuseCount));
+                path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.MusePath, String.Format("{0}_{1}", resolvedName, ++sameNameMuseCount));
             }
             if (sameNameMuseCount > 1)
             {
                 resolvedName = String.Format("{0}_{1}", resolvedName, sameNameMuseCount);
             }
-            ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, GlobalSettings.AppPreferences.Instance.MusePath,
+            ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.MusePath,
                 HeavyResourceTypes.Muse, "CreateProjectFromTemplateJob.TooLongMuseNamingRuleResult");
             MuseCreateInfo museCreateInfo = new MuseCreateInfo(resolvedName, String.Empty, SystemInformation.UserName, projectDocument.ProjectInfo.CoreInfo.ClientID,
                 projectDocument.ProjectInfo.CoreInfo.ProjectID, projectDocument.ProjectInfo.CoreInfo.Domain, projectDocument.ProjectInfo.CoreInfo.Subject,
@@ -1192,16 +1193,16 @@ namespace RentaZo.Project
                 else
                 {
                     int sameNameTbCount = 1;
-                    string path = Path.Combine(GlobalSettings.AppPreferences.Instance.TBPath, resolvedName);
+                    string path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TBPath, resolvedName);
                     while (Directory.Exists(path))
                     {
-                        path = Path.Combine(GlobalSettings.AppPreferences.Instance.TBPath, String.Format("{0}_{1}", resolvedName, ++sameNameTbCount));
+                        path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TBPath, String.Format("{0}_{1}", resolvedName, ++sameNameTbCount));
                     }
                     if (sameNameTbCount > 1)
                     {
                         resolvedName = String.Format("{0}_{1}", resolvedName, sameNameTbCount);
                     }
-                    ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, GlobalSettings.AppPreferences.Instance.TBPath, HeavyResourceTypes.TermBase,
+                    ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TBPath, HeavyResourceTypes.TermBase,
                         "CreateProjectFromTemplateJob.TooLongTBNamingRuleResult");
                     TBGlobalInfo tbGlobalInfo = new TBGlobalInfo(ResourceType.Local, resolvedName, path, string.Empty, projectDocument.ProjectInfo.CoreInfo.Domain,
                         projectDocument.ProjectInfo.CoreInfo.Subject, string.Empty, SystemInformation.UserName, projectDocument.ProjectInfo.CoreInfo.ClientID,
@@ -1671,10 +1672,10 @@ namespace RentaZo.Project
             // registry check above. For example, if "Name" and "Name_2" folders already exist, the
             // count reaches 3 and both the TM and its folder become "Name_3".
             int sameNameTmCount = 1;
-            string path = Path.Combine(GlobalSettings.AppPreferences.Instance.TMPath, resolvedName);
+            string path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath, resolvedName);
             while (Directory.Exists(path))
             {
-                path = Path.Combine(GlobalSettings.AppPreferences.Instance.TMPath, String.Format("{0}_{1}", resolvedName, ++sameNameTmCount));
+                path = Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath, String.Format("{0}_{1}", resolvedName, ++sameNameTmCount));
             }
             if (sameNameTmCount > 1)
             {
@@ -1682,7 +1683,7 @@ namespace RentaZo.Project
             }
             // This throws a user-facing error when the final folder name, including any "_n"
             // suffix, is too long to fit under the TM root folder.
-            ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, GlobalSettings.AppPreferences.Instance.TMPath, HeavyResourceTypes.TranslationMemory,
+            ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath, HeavyResourceTypes.TranslationMemory,
                 "CreateProjectFromTemplateJob.TooLongTMNamingRuleResult");
             // The ngtm flag chooses the engine version: v8 when set, v7 otherwise.
             TMEngineType tmEngineType = ngtm ? TMEngineType.v8 : TMEngineType.v7;

@@ -15,6 +15,7 @@ using RentaZo.Common;
 using RentaZo.ApplicationFramework;
 using Microsoft.Extensions.DependencyInjection;
 using ServerProjectDocument = RentaZo.Project.ServerProjectDocument;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 
 namespace RentaZo.Project
 {
@@ -89,7 +90,7 @@ namespace RentaZo.Project
             var isPM = projectDocument.ServerProjectDetailedInfo
                 .ServerProjectUsers.Any(user =>
                     (user.UserSid.GetGuid() == currentUserSid) &&
-                    ((user.ProjectRoles & ServerProjectRoles.Pm) == ServerProjectRoles.Pm));
+                    ((user.ProjectRoles & ServerProjectRoles.ProjectManager) == ServerProjectRoles.ProjectManager));
             // The hash covers server URL plus "/" plus project Guid, so the same Guid on two
             // servers gives different hashes.
             pendingServerProjectOpenEvents[projectDocument.ServerProjectGuid] = new ServerProjectOpenEvent

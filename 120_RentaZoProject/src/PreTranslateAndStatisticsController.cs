@@ -23,7 +23,6 @@ using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
-using RentaZo.MonolingualReview.Model.Dto;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.Logic.Telemetry;

@@ -451,7 +451,7 @@ namespace RentaZo.Project
       private void initProjectResources()
       {
          //checks - these can be done by a background thread
-         Task.Factory.StartNew(
+         resourceRefreshTask = Task.Factory.StartNew(
             () =>
             {
                   RefreshVeldeViklationRules(true);

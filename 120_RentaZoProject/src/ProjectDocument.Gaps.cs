@@ -42,6 +42,20 @@ namespace RentaZo.Project
 		public void RefreshMTSettings(string targetLangCode, bool silent) => UpdateRemoteResource(MTSettingsResources, new[] { targetLangCode }, "MTSettings", silent);
 		public void RefreshTMSettings(bool silent = false) => UpdateRemoteResource(TMSettingsResources, null, "TMSettings", silent);
 
+		/// <summary>The background refresh of the light resources (MT settings among them) that opening the project starts.</summary>
+		private System.Threading.Tasks.Task resourceRefreshTask;
+
+		/// <summary>
+		/// Waits until the light resources that opening the project refreshes in the background
+		/// (MT settings among them) are loaded, when <paramref name="waitForMT"/> is set. Nothing
+		/// here loads LiveDocs in the background, so <paramref name="waitForLiveDocs"/> adds no wait.
+		/// </summary>
+		public void WaitForAsyncResourceLoading(bool waitForMT, bool waitForLiveDocs = false)
+		{
+			if (waitForMT)
+				resourceRefreshTask?.Wait();
+		}
+
 		/// <summary>The id the project-level settings (TM and corpus settings) are stored under.</summary>
 		const string projectLevelObjectId = TMSettingsManager.ProjectTMSettingsId;
 
@@ -329,6 +343,10 @@ namespace RentaZo.Project
 
 		/// <summary>Asks which role's handoff history to clear and clears it.</summary>
 		public void ClearHandoffHistory() => HandoffInfo.ClearHandoffHistory(this);
+
+		/// <summary>Delivers whole documents of a local copy to the server (LocalCopyDeliveryController).</summary>
+		public void DeliverDocuments(ProjectTranslationDocumentInfo[] docInfos, bool deliverForwardAndSkipProblematicItems)
+			=> LocalCopyDeliveryController.ExecuteDeliverDocuments(parentForm, docInfos.Select(d => new LocalCopyDeliveryItem { DocInfo = d }), this, deliverForwardAndSkipProblematicItems);
 
 		/// <summary>
 		/// The loaded document or view with this guid (null: none, or closed and not to be opened). A closed one is

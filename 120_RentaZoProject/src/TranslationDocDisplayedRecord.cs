@@ -639,9 +639,9 @@ namespace RentaZo.Project
                 // GetContextMenuItemName reads the document's IsLocalCopyProject flag.
                 isLocalCopyProject =
                     ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type ==
-                    TranslationEnvironment.ProjectType.MTMono
+                    RentaZo.TranslationEnvironment.ProjectType.MTMono
                     || ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type ==
-                    TranslationEnvironment.ProjectType.LocalCopy;
+                    RentaZo.TranslationEnvironment.ProjectType.LocalCopy;
                 sourceConnected = ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.IsSourceConnected;
             }
             Edition strongestEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoClient));

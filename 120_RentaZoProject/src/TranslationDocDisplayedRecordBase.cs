@@ -7,6 +7,7 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Controls.Application.UserSettings;
+using ImageProvider = RentaZo.Controls.ImageProviderProxy;
 
 namespace RentaZo.Project
 {
@@ -113,7 +114,7 @@ namespace RentaZo.Project
                     // Once -1 is set, the later documents are skipped, so the sum stays at -1.
                     if (confirmedPercent != -1)
                     {
-                        if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.SegmentPercent)
+                        if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BaseOnSegments)
                         {
                             int segmentAllNum = di.SegmentStatistics.SegmentsAll - di.SegmentStatistics.SegmentsLocked;
                             // This uses SegmentsCompleted, while ConfirmedPercent uses
@@ -121,7 +122,7 @@ namespace RentaZo.Project
                             confirmedPercent += segmentAllNum == 0 ? 100 : (100.0 * di.SegmentStatistics.SegmentsCompleted / segmentAllNum);
                             proofreadPercent += segmentAllNum == 0 ? 100 : (100.0 * di.SegmentStatistics.SegmentsProofread / segmentAllNum);
                         }
-                        else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.WordCountPercent)
+                        else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BasedOnWords)
                         {
                             int wordCountAll = di.SegmentStatistics.WordsAll - di.SegmentStatistics.WordsLocked;
                             confirmedPercent += wordCountAll == 0 ? 100 : (100.0 * di.SegmentStatistics.WordsCompleted / wordCountAll);
@@ -176,12 +177,12 @@ namespace RentaZo.Project
 
                     if (confirmedPercent != -1)
                     {
-                        if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.SegmentPercent)
+                        if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BaseOnSegments)
                         {
                             int segmentAllNum = di.SegmentStatistics.SegmentsAll - di.SegmentStatistics.SegmentsLocked;
                             confirmedPercent += segmentAllNum == 0 ? 100 : (100.0 * di.SegmentStatistics.SegmentsConfirmed / segmentAllNum);
                         }
-                        else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.WordCountPercent)
+                        else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BasedOnWords)
                         {
                             int wordCountAll = di.SegmentStatistics.WordsAll - di.SegmentStatistics.WordsLocked;
                             confirmedPercent += wordCountAll == 0 ? 100 : (100.0 * di.SegmentStatistics.WordsConfirmed / wordCountAll);
@@ -228,12 +229,12 @@ namespace RentaZo.Project
                     if (proofreadPercent != -1)
                     {
 
-                        if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.SegmentPercent)
+                        if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BaseOnSegments)
                         {
                             int segmentAllNum = di.SegmentStatistics.SegmentsAll - di.SegmentStatistics.SegmentsLocked;
                             proofreadPercent += segmentAllNum == 0 ? 100 : (100.0 * di.SegmentStatistics.SegmentsProofread / segmentAllNum);
                         }
-                        else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.WordCountPercent)
+                        else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BasedOnWords)
                         {
                             int wordCountAll = di.SegmentStatistics.WordsAll - di.SegmentStatistics.WordsLocked;
                             proofreadPercent += wordCountAll == 0 ? 100 : (100.0 * di.SegmentStatistics.WordsProofread / wordCountAll);

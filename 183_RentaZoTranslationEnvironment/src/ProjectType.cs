@@ -34,6 +34,8 @@ namespace RentaZo.TranslationEnvironment
         // server project checkout) and a server project's handoff (120's project list).
         MonolingualReview = 14,
         InProject = 15,
-        ServerHandoff = 16
+        ServerHandoff = 16,
+        // The other kind of local copy 120's document list names beside LocalCopy.
+        MTMono = 17
     }
 }

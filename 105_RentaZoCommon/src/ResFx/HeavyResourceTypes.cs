@@ -12,6 +12,11 @@ namespace RentaZo.Common.ResFx
         Muse,
         RegExpDictionary,
         TranslationMemory = TM,
-        Termbase = TB
+        Termbase = TB,
+        // 147's HeavyResourceControl and 108's command binding: the same kinds, and the document-based resources of a
+        // corpus or Muse server (new).
+        TermBase = TB,
+        MUSE = Muse,
+        DocumentResource = 5
     }
 }

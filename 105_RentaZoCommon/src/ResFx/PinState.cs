@@ -7,5 +7,7 @@ namespace RentaZo.Common.ResFx
     {
         Pinned = 0,
         Unpinned = 1,
+        // 136's and 158's name (a UI state, never saved or sent).
+        NotPinned = Unpinned,
     }
 }

@@ -27,6 +27,10 @@ namespace RentaZo.Common.ResFx {
 		/// </summary>
 		public static readonly string ProjectUseRemove = "ProjectUse";
 
+		// The resource lists' separate use-in-project and remove-from-project commands (147, 136, 209).
+		public static readonly string ProjectUse = "ProjectUse";
+		public static readonly string ProjectRemove = "ProjectRemove";
+
 		public static readonly string GetLatest = "GetLatest";
 		public static readonly string GetLatestForced = "GetLatestForced";
 

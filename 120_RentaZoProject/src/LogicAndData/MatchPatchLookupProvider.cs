@@ -469,12 +469,12 @@ namespace RentaZo.Project.LogicAndData
 				,
 				() => {
 					List<Highlight> uselessHiglights2 = new List<Highlight>();
-					hits.VeldeVikHits.AddRange(VeldeViklationLookupProvider.Lookup(toLookup, ref uselessHiglights2, nonVeldeVikLookUpOptions));
+					hits.VeldeVikHits.AddRange(VeldeViklationLookupProvider.Lookup(toLookup, out uselessHiglights2, nonVeldeVikLookUpOptions));
 				}
 				,
 				() => {
 					List<Highlight> uselessHiglights = new List<Highlight>();
-					hits.NonTransHits.AddRange(NonTranslationLookupProvider.Lookup(toLookup, ref uselessHiglights, nonVeldeVikLookUpOptions));
+					hits.NonTransHits.AddRange(NonTranslationLookupProvider.Lookup(toLookup, out uselessHiglights, nonVeldeVikLookUpOptions));
 				}
 				,
 				() =>

@@ -8,6 +8,7 @@ using RentaZo.ReferenceDocuments.Common;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.LogicAndData
 {

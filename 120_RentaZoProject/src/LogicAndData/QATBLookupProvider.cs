@@ -9,7 +9,6 @@ using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Controls.EditBox;
 using RentaZo.Common;
-using ColorScheme = RentaZo.Controls.Application.ColorScheme;
 
 namespace RentaZo.Project.LogicAndData
 {

@@ -136,13 +136,13 @@ namespace RentaZo.Project.LogicAndData
             get {
                 switch (FoundIn)
                 {
-                    case FindWhereScope.InSource:
+                    case FindWhereScope.Source:
                         return RentaZoResourceManager.Instance.GetString("SegmentCheckDisplayInfo.Origin.Source");
-                    case FindWhereScope.InTarget:
+                    case FindWhereScope.Target:
                         return RentaZoResourceManager.Instance.GetString("SegmentCheckDisplayInfo.Origin.Target");
-                    case FindWhereScope.InComment:
+                    case FindWhereScope.Comment:
                         return RentaZoResourceManager.Instance.GetString("SegmentCheckDisplayInfo.Origin.Comment");
-                    case FindWhereScope.InContextID:
+                    case FindWhereScope.ContextId:
                         return RentaZoResourceManager.Instance.GetString("SegmentCheckDisplayInfo.Origin.ContextId");
                     default:
                         throw new ArgumentOutOfRangeException();

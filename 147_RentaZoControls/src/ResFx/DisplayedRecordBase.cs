@@ -1,19 +1,277 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using RentaZo.Common;
+using RentaZo.Common.ResFx;
+
 namespace RentaZo.Controls.ResFx
 {
 	/// <summary>
-	/// A row of a resource list (held by no part; written from its callers): the resource's name, path or URL
-	/// and where it lives. The resource lists derive their rows from it. Only the members that the built
-	/// callers use are here so far.
+	/// A row of a heavy-resource list (held by no part; written from its callers: 147's HeavyResourceControl,
+	/// 158's corpus list, and through DisplayedRecordBaseTMTB the TM, TB and Muse lists). The grid makes its
+	/// columns from the browsable properties; UpdateCoulumnIndices finds them by name, since their order
+	/// follows the row class.
 	/// </summary>
 	public abstract class DisplayedRecordBase
 	{
 		protected LocationState myLocation;
+		protected OperationState operationState;
+		protected PublishState publishState;
+		protected PinState pinned;
+		protected ProjectState projectstate;
+		protected bool isPrimary;
+		protected bool? usedInAnyProject;
+		protected bool isFutureResource;
+		protected bool isLegacyResource;
+		private bool selected;
+		private CheckState usedForQA;
+
+		// The columns, in the order they are shown; the indices are the grid's, set by UpdateCoulumnIndices.
+		private static readonly string[] columnOrder = { "Selected", "ProjectStateImage", "IsPrimaryStr", "UsedForQA", "PinStateImage",
+			"OpStateImage", "LocationImage", "PubStateImage", "Name", "Custom1", "Custom2", "PathURL", "Entries", "LastModified", "LastUsed" };
+		private static string[] columnProperties = columnOrder;
+		public static int SelectedResourceColumnIdx = 0;
+		public static int ProjectColumnIdx = 1;
+		public static int IsPrimaryColumnIdx = 2;
+		public static int UsedForQAColumnIdx = 3;
+		public static int PinnedColumnIdx = 4;
+		public static int StatusColumnIdx = 5;
+		public static int LocationColumnIdx = 6;
+		public static int PublishedColumnIdx = 7;
+
+		private static Image blankImage;
+		private static Font boldFont;
+
+		public bool Selected { get => selected; set => selected = value; }
+
+		/// <summary>The project column: Checked in the project, Unchecked not, Indeterminate partly (some languages).</summary>
+		public CheckState ProjectStateImage
+		{
+			get
+			{
+				switch (projectstate)
+				{
+					case ProjectState.Added: return CheckState.Checked;
+					case ProjectState.Indeterminate: return CheckState.Indeterminate;
+					default: return CheckState.Unchecked;
+				}
+			}
+		}
+
+		public virtual string IsPrimaryStr => isPrimary ? "1" : "";
+
+		public CheckState UsedForQA { get => usedForQA; set => usedForQA = value; }
+
+		public Image PinStateImage => pinned == PinState.Pinned ? ImageProviderProxy.GetImage(ImageName.ResFx_Pinned) : BlankImage;
+
+		public Image OpStateImage
+		{
+			get
+			{
+				if (isFutureResource)
+					return ImageProviderProxy.GetImage(ImageName.ResFx_StatusDowngradeNeeded);
+				if (isLegacyResource)
+					return ImageProviderProxy.GetImage(ImageName.ResFx_StatusUpgradeNeeded);
+				switch (operationState)
+				{
+					case OperationState.Busy:
+					case OperationState.PropertyOrDataUpdateInProgress:
+					case OperationState.INUSE:
+					case OperationState.busyWithTelemetry:
+					case OperationState.Processing:
+					case OperationState.InProgress:
+					case OperationState.Pending:
+					case OperationState.WaitingToDelete:
+					case OperationState.Training:
+						return ImageProviderProxy.GetImage(ImageName.ResFx_StatusWorking);
+					case OperationState.NotExists:
+					case OperationState.BROKEN:
+					case OperationState.invalid:
+					case OperationState.Untrainable:
+						return ImageProviderProxy.GetImage(ImageName.ResFx_StatusError);
+					case OperationState.Untrained:
+						return ImageProviderProxy.GetImage(ImageName.ResFx_StatusUntrained);
+					default:
+						return ImageProviderProxy.GetImage(ImageName.ResFx_StatusOk);
+				}
+			}
+		}
+
+		public virtual Image LocationImage
+		{
+			get
+			{
+				switch (myLocation)
+				{
+					case LocationState.Local: return ImageProviderProxy.GetImage(ImageName.ResFx_LocationLocal);
+					case LocationState.Offline: return ImageProviderProxy.GetImage(ImageName.ResFx_LocationOffline);
+					default: return ImageProviderProxy.GetImage(ImageName.ResFx_LocationRemote);
+				}
+			}
+		}
+
+		public Image PubStateImage
+		{
+			get
+			{
+				switch (publishState)
+				{
+					case PublishState.Local: return ImageProviderProxy.GetImage(ImageName.ResFx_ShareStateLocalResource);
+					case PublishState.RemotePublished: return ImageProviderProxy.GetImage(ImageName.ResFx_ShareStateSharedRemoteResource);
+					default: return ImageProviderProxy.GetImage(ImageName.ResFx_ShareStateNotSharedRemoteResource);
+				}
+			}
+		}
 
 		public abstract string Name { get; }
+
+		public string Custom1 => GetCustom1String();
+
+		public string Custom2 => GetCustom2String();
 
 		/// <summary>The resource's file path when it is local, its server URL otherwise.</summary>
 		public abstract string PathURL { get; }
 
+		public virtual IntOrNan Entries => new IntOrNan(-1);
+
+		public virtual DateOrNan LastModified => new DateOrNan(DateTime.MinValue);
+
+		public virtual DateOrNan LastUsed => new DateOrNan(DateTime.MinValue);
+
+		[Browsable(false)]
 		public LocationState Location => myLocation;
+
+		[Browsable(false)]
+		public OperationState OpState { get => operationState; set => operationState = value; }
+
+		[Browsable(false)]
+		public PublishState PubState { get => publishState; set => publishState = value; }
+
+		[Browsable(false)]
+		public PinState Pinned { get => pinned; set => pinned = value; }
+
+		[Browsable(false)]
+		public ProjectState PartOfProject { get => projectstate; set => projectstate = value; }
+
+		[Browsable(false)]
+		public bool IsPrimary { get => isPrimary; set => isPrimary = value; }
+
+		[Browsable(false)]
+		public bool? UsedInAnyProjects => usedInAnyProject;
+
+		protected virtual string GetCustom1String() => "";
+
+		protected virtual string GetCustom2String() => "";
+
+		protected virtual void RefreshOperationState()
+		{
+		}
+
+		/// <summary>Lower sorts first: the primary resource, then the ones in the project, then the rest.</summary>
+		public virtual int GetSortValue()
+		{
+			if (IsPrimary)
+				return 0;
+			return projectstate == ProjectState.NotAdded ? 2 : 1;
+		}
+
+		private static Image BlankImage => blankImage ?? (blankImage = new Bitmap(16, 16));
+
+		internal static string GetColumnProperty(int columnIdx) =>
+			columnIdx >= 0 && columnIdx < columnProperties.Length ? columnProperties[columnIdx] : null;
+
+		/// <summary>
+		/// Finds the columns by their property names, puts them in the shown order and hides the columns of
+		/// other row properties.
+		/// </summary>
+		public static void UpdateCoulumnIndices(DataGridView dgv)
+		{
+			string[] properties = new string[dgv.Columns.Count];
+			foreach (DataGridViewColumn column in dgv.Columns)
+			{
+				properties[column.Index] = column.DataPropertyName;
+				int order = Array.IndexOf(columnOrder, column.DataPropertyName);
+				if (order < 0)
+					column.Visible = false;
+			}
+			columnProperties = properties;
+			SelectedResourceColumnIdx = Array.IndexOf(properties, "Selected");
+			ProjectColumnIdx = Array.IndexOf(properties, "ProjectStateImage");
+			IsPrimaryColumnIdx = Array.IndexOf(properties, "IsPrimaryStr");
+			UsedForQAColumnIdx = Array.IndexOf(properties, "UsedForQA");
+			PinnedColumnIdx = Array.IndexOf(properties, "PinStateImage");
+			StatusColumnIdx = Array.IndexOf(properties, "OpStateImage");
+			LocationColumnIdx = Array.IndexOf(properties, "LocationImage");
+			PublishedColumnIdx = Array.IndexOf(properties, "PubStateImage");
+			int displayIndex = 0;
+			foreach (string name in columnOrder)
+			{
+				int idx = Array.IndexOf(properties, name);
+				if (idx >= 0)
+					dgv.Columns[idx].DisplayIndex = displayIndex++;
+			}
+		}
+
+		/// <summary>
+		/// Shows the columns that the list's resource type ("TM", "TB", "Muse", "RD") and mode use: the project
+		/// columns in a project, the QA column for termbases, the selection column to choose resources for
+		/// retraining, the pin column outside a project.
+		/// </summary>
+		public static void AdaptGridViewColumns(DataGridView dgv, bool isProject, bool isSubvendorMode, string resourceType, bool retrainMuseMode = false, bool projectWizardMode = false)
+		{
+			UpdateCoulumnIndices(dgv);
+			foreach (DataGridViewColumn column in dgv.Columns)
+			{
+				string name = column.DataPropertyName;
+				if (Array.IndexOf(columnOrder, name) < 0)
+					continue;
+				bool visible = true;
+				switch (name)
+				{
+					case "Selected": visible = retrainMuseMode; break;
+					case "ProjectStateImage": visible = isProject && !retrainMuseMode; break;
+					case "IsPrimaryStr": visible = isProject && !retrainMuseMode && resourceType != "Muse"; break;
+					case "UsedForQA": visible = isProject && resourceType == "TB"; break;
+					case "PinStateImage": visible = !isProject && !projectWizardMode; break;
+					case "Custom2": visible = resourceType == "TM" || resourceType == "Muse"; break;
+				}
+				column.Visible = visible;
+				string header = RentaZoResourceManager.Instance.GetString("HeavyResourceControl.Column." + resourceType + "." + name);
+				if (column is DataGridViewImageColumn || column.Index == ProjectColumnIdx || column.Index == UsedForQAColumnIdx || column.Index == SelectedResourceColumnIdx)
+					column.HeaderText = header ?? "";
+				else
+					column.HeaderText = header ?? name;
+			}
+		}
+
+		/// <summary>
+		/// The primary resource in bold; resources of the page's server on a yellow ground, those of other
+		/// servers on a cyan one (as the light resource lists show them).
+		/// </summary>
+		public static void dgv_ColorLines(DataGridView dgv, DataGridViewRowPrePaintEventArgs e, string serverUrl)
+		{
+			if (dgv == null || e.RowIndex < 0 || e.RowIndex >= dgv.Rows.Count)
+				return;
+			DataGridViewRow row = dgv.Rows[e.RowIndex];
+			if (!(row.DataBoundItem is DisplayedRecordBase record))
+				return;
+			Font font = dgv.DefaultCellStyle.Font ?? dgv.Font;
+			row.DefaultCellStyle.Font = record.IsPrimary ? (boldFont ?? (boldFont = new Font(font, FontStyle.Bold))) : font;
+			if (record.Location == LocationState.RemoteServer)
+				row.DefaultCellStyle.BackColor = record.PathURL == serverUrl ? Color.LightGoldenrodYellow : Color.LightCyan;
+			else
+				row.DefaultCellStyle.BackColor = dgv.DefaultCellStyle.BackColor;
+		}
+
+		/// <summary>The location cell's tool tip is where the resource is: its path or server URL.</summary>
+		public static void dgv_SetResourceLocation(DataGridView dgv, DataGridViewRowPrePaintEventArgs e)
+		{
+			if (dgv == null || e.RowIndex < 0 || e.RowIndex >= dgv.Rows.Count || LocationColumnIdx < 0 || LocationColumnIdx >= dgv.Columns.Count)
+				return;
+			DataGridViewRow row = dgv.Rows[e.RowIndex];
+			if (row.DataBoundItem is DisplayedRecordBase record)
+				row.Cells[LocationColumnIdx].ToolTipText = record.PathURL;
+		}
 	}
 }

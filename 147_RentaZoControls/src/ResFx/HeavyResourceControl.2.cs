@@ -25,9 +25,9 @@ namespace RentaZo.Controls.ResFx {
 		/// Remove records from the project
 		/// </summary>
 		protected void handleProjectRemove() {
-			// Only records that are already part of the project take part; records in the NotOpen
-			// state are skipped.
-			List<DisplayedRecordBaseTMTB> recordsToRemove = SelectedRecords.Where(sr => sr.PartOfProject != ProjectState.NotOpen).ToList();
+			// Only records that are already part of the project take part; records not in the
+			// project are skipped.
+			List<DisplayedRecordBaseTMTB> recordsToRemove = SelectedRecords.Where(sr => sr.PartOfProject != ProjectState.NotAdded).ToList();
 			removeFromProject(recordsToRemove);
 		}
 
@@ -121,7 +121,7 @@ namespace RentaZo.Controls.ResFx {
 		protected void handleProjectUse() {
 			// Records are taken in grid index order and only the ones not yet in the project, so
 			// the add order follows the list.
-			List<DisplayedRecordBaseTMTB> recordsToAdd = SelectedRecordsOrderedByIndex.Where(sr => sr.PartOfProject == ProjectState.NotOpen).ToList();
+			List<DisplayedRecordBaseTMTB> recordsToAdd = SelectedRecordsOrderedByIndex.Where(sr => sr.PartOfProject == ProjectState.NotAdded).ToList();
 			addToProject(recordsToAdd);
 		}
 

@@ -84,7 +84,7 @@ namespace RentaZo.Controls.ResFx
         protected virtual void handleMaster()
         {
             DisplayedRecordBaseTMTB selectedItem = CurrentRecord;
-            if (selectedItem.PartOfProject == ProjectState.Unused && !selectedItem.IsMaster)
+            if (selectedItem.PartOfProject == ProjectState.Added && !selectedItem.IsMaster)
             { SetAsMaster(selectedItem.GetInfo()); }
         }
 
@@ -103,7 +103,7 @@ namespace RentaZo.Controls.ResFx
                 return;
 
             DisplayedRecordBaseTMTB selectedItem = CurrentRecord;
-            if (selectedItem.PartOfProject == ProjectState.Unused && !selectedItem.IsPrimary)
+            if (selectedItem.PartOfProject == ProjectState.Added && !selectedItem.IsPrimary)
             { SetAsPrimary(selectedItem.GetInfo()); }
         }
 
@@ -491,14 +491,14 @@ namespace RentaZo.Controls.ResFx
                     {
                         if (UnpublishResource(info))
                         {
-                            // After a successful unpublish, an unpinned record is unregistered
+                            // After a successful unpublish, a pinned record is unregistered
                             // without asking again, because the user already confirmed. Marking it
-                            // pinned afterwards keeps the row in the list as a not-published
+                            // unpinned afterwards keeps the row in the list as a not-published
                             // entry.
-                            if (rec.Pinned == PinState.Unpinned)
+                            if (rec.Pinned == PinState.Pinned)
                             {
                                 Unregister(rec.GetInfo(), false);
-                                rec.Pinned = PinState.Pinned;
+                                rec.Pinned = PinState.Unpinned;
                             }
                             rec.PubState = PublishState.NotPublished;
                             bs.ResetBindings(false);

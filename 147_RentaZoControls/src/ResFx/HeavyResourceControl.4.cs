@@ -556,7 +556,7 @@ namespace RentaZo.Controls.ResFx
 		protected virtual int GetResourceRankInCurrentProject(GlobalInfo g)
 		{
 			// 1000 means "irrelevant". DefineProjectState treats any rank of 1000 or more as
-			// Related only.
+			// not in the project.
 			if (activeProjectInfos == null)
 				return 1000;
 
@@ -571,9 +571,9 @@ namespace RentaZo.Controls.ResFx
 		{
 			// not related?
 			if (rank >= 1000)
-				return ProjectState.Related;
+				return ProjectState.NotAdded;
 
-			return ProjectState.RelatedBasedOnPrjRank;
+			return ProjectState.Added;
 		}
 
 		/// <summary>
@@ -897,11 +897,11 @@ namespace RentaZo.Controls.ResFx
 
 				foreach (DisplayedRecordBaseTMTB t in dataList)
 				{
-					// Records already executing keep their state. Others still in use elsewhere
-					// are shown as Pending.
-					if (t.OpState != OperationState.Executing && HeavyResourceUsageStatus.Instance.QueryResourceUse(t.GetInfo().Guid))
+					// Records already busy keep their state. Others still in use elsewhere
+					// are shown as busy.
+					if (t.OpState != OperationState.Busy && HeavyResourceUsageStatus.Instance.QueryResourceUse(t.GetInfo().Guid))
 					{
-						t.OpState = OperationState.Pending;
+						t.OpState = OperationState.Busy;
 					}
 				}
 			}
@@ -925,12 +925,12 @@ namespace RentaZo.Controls.ResFx
 					if (g.Guid == globalInfo.Guid)
 					{
 						// A matching Guid with a different type is not treated as the same
-						// resource. The listed item is only marked Related, and no project record
+						// resource. The listed item is only marked not in the project, and no project record
 						// is added for it.
 						if (g.Type == globalInfo.Type)
 							exists = true;
 						else
-							item.PartOfProject = ProjectState.Related;
+							item.PartOfProject = ProjectState.NotAdded;
 						break;
 					}
 				}

@@ -124,12 +124,12 @@ namespace RentaZo.Controls.ResFx
 					}
 					if (myResourceType == HeavyResourceTypes.TM)
 					{
-						permissions = ((IAuthorizationManager)getSecurityManager(serverPath)).ListPermissionOfObjects(guids, PCREnum.TM);
+						permissions = ((IAuthorizationManager)getSecurityManager(serverPath)).ListPermissionOfObjects(guids, PCREnum.TranslationMemory);
 						neededPermission = Convert.ToInt32(TranslationMemoryPCR.Permissions.view_tm);
 					}
 					else
 					{
-						permissions = ((IAuthorizationManager)getSecurityManager(serverPath)).ListPermissionOfObjects(guids, PCREnum.TB);
+						permissions = ((IAuthorizationManager)getSecurityManager(serverPath)).ListPermissionOfObjects(guids, PCREnum.Termbase);
 						neededPermission = Convert.ToInt32(TermbasePCR.Permissions.view_tb);
 					}
 					// check each result
@@ -307,17 +307,17 @@ namespace RentaZo.Controls.ResFx
 				// Clicks on the project header have already toggled the rows' PartOfProject, so
 				// the check state of the header decides whether the changed rows are added or
 				// removed.
-				List<DisplayedRecordBaseTMTB> activeRows = datasourceList.Where(sr => sr.PartOfProject == ProjectState.Partofproject).ToList();
+				List<DisplayedRecordBaseTMTB> activeRows = datasourceList.Where(sr => sr.PartOfProject == ProjectState.Added).ToList();
 				// if the header isn't checked and some of them are in the project, add the project ones
 				if ((dataGridView1.Columns[e.ColumnIndex].HeaderCell as DatagridViewCheckBoxHeaderCell).IsChecked != CheckState.Checked && activeRows.Count > 0)
 				{
-					var checkedrows = datasourceList.Where(sr => sr.PartOfProject != ProjectState.NotPartofProject).ToList();
+					var checkedrows = datasourceList.Where(sr => sr.PartOfProject != ProjectState.NotAdded).ToList();
 					addToProject(checkedrows);
 				}
 				else
 				{
 					// otherwise remove the ones that are not in the project
-					var uncheckedrows = datasourceList.Where(sr => sr.PartOfProject != ProjectState.Partofproject).ToList();
+					var uncheckedrows = datasourceList.Where(sr => sr.PartOfProject != ProjectState.Added).ToList();
 					removeFromProject(uncheckedrows);
 				}
 			}
@@ -346,26 +346,26 @@ namespace RentaZo.Controls.ResFx
 			if (e.ColumnIndex == DisplayedRecordBase.PinnedColumnIdx)
 			{
 				// although hidden, you can deselect in multiselect mode, and enable on server list... so disable it when we have the readyonly tmtb
-				if (currentRecord.Location == ResourceLocation.LocalCache && !currentRecord.CanUnregisterLocal) return;
+				if (currentRecord.Location == LocationState.Local && !currentRecord.CanUnregisterLocal) return;
 				// A resource that is not on this server is only unregistered, and the list is
 				// rebuilt because the row disappears.
-				if (currentRecord.PubState == PublishState.NotOnServer || currentRecord.PathURL != ServerURL)
+				if (currentRecord.PubState == PublishState.Local || currentRecord.PathURL != ServerURL)
 				{
 					if (this.Unregister(currentRecord.GetInfo(), true))
                     {
                         // This is ok because we removed the resource from the local list ...
 						InitList(true);
 					}
-				} else if (currentRecord.Pinned == PinState.NotPinned)
+				} else if (currentRecord.Pinned == PinState.Pinned)
 				{
 					if (this.Unregister(currentRecord.GetInfo(), true))
 					{
-						currentRecord.Pinned = PinState.Pinned;
+						currentRecord.Pinned = PinState.Unpinned;
 						bs.ResetBindings(false);
 					}
-				} else if (currentRecord.PubState == PublishState.NoReason && RegisterRemote(currentRecord.GetInfo()))
+				} else if (currentRecord.PubState == PublishState.RemotePublished && RegisterRemote(currentRecord.GetInfo()))
 				{
-					currentRecord.Pinned = PinState.NotPinned ;
+					currentRecord.Pinned = PinState.Pinned ;
 					bs.ResetBindings(false);
 				}
 
@@ -381,14 +381,14 @@ namespace RentaZo.Controls.ResFx
 				// selected rows in the same state.
 				if (selectedRowsIndexes.Count > 1)
 				{
-					if (clickedRow.PartOfProject == ProjectState.Partofproject)
+					if (clickedRow.PartOfProject == ProjectState.Added)
 					{
-						List<DisplayedRecordBaseTMTB> addedToTheList = selectedRowsIndexes.Values.Where(sr => sr.PartOfProject == ProjectState.Partofproject).ToList();
+						List<DisplayedRecordBaseTMTB> addedToTheList = selectedRowsIndexes.Values.Where(sr => sr.PartOfProject == ProjectState.Added).ToList();
 						addToProject(addedToTheList);
 					}
 					else
 					{
-						List<DisplayedRecordBaseTMTB> removedFromTheList = selectedRowsIndexes.Values.Where(sr => sr.PartOfProject != ProjectState.Partofproject).ToList();
+						List<DisplayedRecordBaseTMTB> removedFromTheList = selectedRowsIndexes.Values.Where(sr => sr.PartOfProject != ProjectState.Added).ToList();
 						removeFromProject(removedFromTheList);
 					}
 				}
@@ -398,7 +398,7 @@ namespace RentaZo.Controls.ResFx
 					// and when selecting a third one, with ctrl - you expect the all the rows to be selected.
 					if (!prevSelectedRowsIndexes.ContainsKey(e.RowIndex))
 					{
-						if (clickedRow.PartOfProject == ProjectState.Partofproject)
+						if (clickedRow.PartOfProject == ProjectState.Added)
 						{
 							// add to the project.
 							addToProject(new DisplayedRecordBaseTMTB[] { clickedRow });
@@ -411,14 +411,14 @@ namespace RentaZo.Controls.ResFx
 					}
 					else
 					{
-						if (clickedRow.PartOfProject == ProjectState.Partofproject)
+						if (clickedRow.PartOfProject == ProjectState.Added)
 						{
-							List<DisplayedRecordBaseTMTB> addedToTheList = prevSelectedRowsIndexes.Values.Where(sr => sr.PartOfProject == ProjectState.Partofproject).ToList();
+							List<DisplayedRecordBaseTMTB> addedToTheList = prevSelectedRowsIndexes.Values.Where(sr => sr.PartOfProject == ProjectState.Added).ToList();
 							addToProject(addedToTheList); // Add back all the previous selected rows
 						}
 						else
 						{
-							List<DisplayedRecordBaseTMTB> removedFromTheList = prevSelectedRowsIndexes.Values.Where(sr => sr.PartOfProject != ProjectState.Partofproject).ToList();
+							List<DisplayedRecordBaseTMTB> removedFromTheList = prevSelectedRowsIndexes.Values.Where(sr => sr.PartOfProject != ProjectState.Added).ToList();
 							removeFromProject(removedFromTheList);
 						}
 					}
@@ -542,13 +542,13 @@ namespace RentaZo.Controls.ResFx
 						|| gi.RestrictedProjectId == Guid.Empty || gi.RestrictedProjectId == activeProjectInfos.ProjectId
 						)
 					{
-						AddNewRecordsWithRank(gi, PublishState.NotOnServer, PinState.NotPinned, usedInAProject?.Contains(gi.Guid));
+						AddNewRecordsWithRank(gi, PublishState.Local, PinState.Pinned, usedInAProject?.Contains(gi.Guid));
 					}
 				}
 				// notepad visible only while editing
 				if ( gi.Type == ResourceType.Notepad && activeProjectInfos != null)
 				{
-					AddNewRecordsWithRank(gi, PublishState.NotOnServer, PinState.Pinned, usedInAProject?.Contains(gi.Guid));
+					AddNewRecordsWithRank(gi, PublishState.Local, PinState.Unpinned, usedInAProject?.Contains(gi.Guid));
 				}
 			}
 		}
@@ -688,18 +688,18 @@ namespace RentaZo.Controls.ResFx
 							}
 						}
 
-						PinState gfound = PinState.Pinned;
+						PinState gfound = PinState.Unpinned;
 						if (foundInUnregistrationProjects)
 						{
 							projectInfosCopy.Remove(foundProjectInfo);
 
 							foreach (GlobalInfo giInner in gCol)
 							{
-								// A resource counts as not pinned when the local global list
+								// A resource counts as pinned when the local global list
 								// already holds a remote entry with the same URL and name.
 								if (!giInner.IsLocal() && giInner.Url == iter.Url && giInner.Name == iter.Name)
 								{
-									gfound = PinState.NotPinned;
+									gfound = PinState.Pinned;
 									break;
 								}
 							}
@@ -723,10 +723,10 @@ namespace RentaZo.Controls.ResFx
 							}
 
 						}
-						PublishState pState = PublishState.PublishedByUs;
+						PublishState pState = PublishState.RemoteUnpublished;
 						if (foundInUnregistrationProjects)
 						{
-							pState = PublishState.NoReason;
+							pState = PublishState.RemotePublished;
 						}
 
 						// In project mode only registered resources, or server resources already
@@ -737,7 +737,7 @@ namespace RentaZo.Controls.ResFx
 						}
 						else if (!activeProjectInfos.IsLocal && IsResourcePartOfCurrentProject(iter))
 						{
-							DisplayedRecordBase dr = AddNewRecordsWithRank(iter, PublishState.PublishedByUs, gfound, resourcesUsedInAnyServerProjects?.Contains(iter.Guid));
+							DisplayedRecordBase dr = AddNewRecordsWithRank(iter, PublishState.RemoteUnpublished, gfound, resourcesUsedInAnyServerProjects?.Contains(iter.Guid));
 							if (dr != null)
 							{
 								dr.OpState = OperationState.NotPublished;
@@ -755,7 +755,7 @@ namespace RentaZo.Controls.ResFx
 					{
 						foreach (ResourceProjectInfo pi in projectInfosCopy)
 						{
-							PinState gfound = PinState.Pinned;
+							PinState gfound = PinState.Unpinned;
 
 							pi.GenericGlobalInfo.Type = ResourceType.RemoteResource;
 							// Leftover infos always take the current server URL and the name from
@@ -768,11 +768,11 @@ namespace RentaZo.Controls.ResFx
 								if (gi.Guid == pi.GenericGlobalInfo.Guid)
 								{
 									pi.GenericGlobalInfo.Name = gi.Name;
-									gfound = PinState.NotPinned;
+									gfound = PinState.Pinned;
 									break;
 								}
 							}
-							DisplayedRecordBase dr = AddNewRecordsWithRank(pi.GenericGlobalInfo, PublishState.NoReason, gfound, resourcesUsedInAnyServerProjects?.Contains(pi.Guid));
+							DisplayedRecordBase dr = AddNewRecordsWithRank(pi.GenericGlobalInfo, PublishState.RemotePublished, gfound, resourcesUsedInAnyServerProjects?.Contains(pi.Guid));
 							if (dr != null)
 							{
 								dr.OpState = OperationState.NotPublished;
@@ -808,7 +808,7 @@ namespace RentaZo.Controls.ResFx
 					if (!found && !RetrainMuseMode)
 					{
 						// add as unpublished on serverlist
-						AddNewRecordsWithRank(gi, PublishState.NoReason, PinState.NotPinned);
+						AddNewRecordsWithRank(gi, PublishState.RemotePublished, PinState.Pinned);
 					}
 				}
 			}

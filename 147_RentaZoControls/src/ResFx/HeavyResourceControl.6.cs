@@ -339,9 +339,9 @@ namespace RentaZo.Controls.ResFx
 
         private bool MatchesCurrentFilterSettings(DisplayedRecordBaseTMTB rec, HeavyResourceGUIFilter guiFilter)
         {
-            // In all-languages mode, resources outside the project are always listed, skipping
+            // In all-languages mode, resources in the project are always listed, skipping
             // every filter, including the specific ones.
-            if (activeProjectInfos != null && activeProjectInfos.AllLanguagesMode && rec.PartOfProject == ProjectState.None)
+            if (activeProjectInfos != null && activeProjectInfos.AllLanguagesMode && rec.PartOfProject == ProjectState.Added)
             {
                 return true;
             }
@@ -352,9 +352,9 @@ namespace RentaZo.Controls.ResFx
                 return false;
             }
 
-            // Outside all-languages mode, resources not in the project only have to pass the
+            // Outside all-languages mode, resources in the project only have to pass the
             // specific filters.
-            if (activeProjectInfos != null && rec.PartOfProject == ProjectState.None)
+            if (activeProjectInfos != null && rec.PartOfProject == ProjectState.Added)
             {
                 return true;
             }
@@ -560,18 +560,18 @@ namespace RentaZo.Controls.ResFx
             this.bs.ResetBindings(false);
             if (!HeavyResourceTypeHelper.IsMuse(this.myResourceType))
             {
-                // Sets the project header checkbox: Unchecked when every shown row is part of the
-                // project, Checked when none are, Indeterminate when mixed. An empty result counts
-                // as all-in-project, so the header shows Unchecked.
+                // Sets the project header checkbox: Unchecked when no shown row is part of the
+                // project, Checked when all are, Indeterminate when mixed. An empty result counts
+                // as none in the project, so the header shows Unchecked.
                 if ((from sr in this.filteredSortedDataList
-                     where sr.PartOfProject == ProjectState.IsPart
+                     where sr.PartOfProject == ProjectState.NotAdded
                      select sr).ToList<DisplayedRecordBase>().Count == this.filteredSortedDataList.Count)
                 {
                     (this.dataGridView1.Columns[DisplayedRecordBase.ProjectColumnIdx].HeaderCell as DatagridViewCheckBoxHeaderCell).SetState(CheckState.Unchecked);
                     return;
                 }
                 if ((from sr in this.filteredSortedDataList
-                     where sr.PartOfProject == ProjectState.None
+                     where sr.PartOfProject == ProjectState.Added
                      select sr).ToList<DisplayedRecordBase>().Count == this.filteredSortedDataList.Count)
                 {
                     (this.dataGridView1.Columns[DisplayedRecordBase.ProjectColumnIdx].HeaderCell as DatagridViewCheckBoxHeaderCell).SetState(CheckState.Checked);
@@ -678,7 +678,7 @@ namespace RentaZo.Controls.ResFx
                         }
                         else
                         {
-                            record.OpState = OperationState.Idle;
+                            record.OpState = OperationState.Ready;
                         }
                         return;
                     }

@@ -259,9 +259,9 @@ namespace RentaZo.Controls.ResFx
             bool lightProjectMode = myResourceType == HeavyResourceTypes.TranslationMemory && activeProjectInfos != null && activeProjectInfos.IsMultilingual && activeProjectInfos.AllLanguagesMode;
             GlobalInfo info = record?.GetInfo();
             TMGlobalInfo tmInfo = myResourceType == HeavyResourceTypes.TranslationMemory ? info as TMGlobalInfo : null;
-            // A TM whose database schema is HIGHER_VERSION is treated as offline, so Properties is
+            // A TM whose database schema is HigherVersion is treated as offline, so Properties is
             // disabled for it.
-            bool isTMOffline = tmInfo != null && tmInfo.DBSchemaState == DBSchemaState.HIGHER_VERSION;
+            bool isTMOffline = tmInfo != null && tmInfo.DBSchemaState == DBSchemaState.HigherVersion;
             // The cast assumes every termbase record returns a TBGlobalInfo; any other info type
             // would throw here.
             bool recordIsQTerm = anyRecordSelected && myResourceType == HeavyResourceTypes.Termbase && (info as TBGlobalInfo).IsQTerm;
@@ -389,19 +389,19 @@ namespace RentaZo.Controls.ResFx
             bool recordIsQTerm = myResourceType == HeavyResourceTypes.Termbase && (record.GetInfo() as TBGlobalInfo).IsQTerm;
             // These casts assume TM records always carry a TMGlobalInfo and termbase records a
             // TBGlobalInfo; a mismatch would throw.
-            bool recordIsOffline = myResourceType == HeavyResourceTypes.TranslationMemory && (record.GetInfo() as TMGlobalInfo).TMType == TMType.OfflineStandard;
+            bool recordIsOffline = myResourceType == HeavyResourceTypes.TranslationMemory && (record.GetInfo() as TMGlobalInfo).TMType == TMType.Offline;
             TMGlobalInfo tmInfo = myResourceType == HeavyResourceTypes.TranslationMemory ? record.GetInfo() as TMGlobalInfo : null;
 
             bool anyProjectOpen = activeProjectInfos != null;
-            bool isTMOffline = tmInfo != null && tmInfo.DBSchemaState == DBSchemaState.HIGHER_VERSION;
+            bool isTMOffline = tmInfo != null && tmInfo.DBSchemaState == DBSchemaState.HigherVersion;
             // Here the record is known to be non-null, so unlike the caller's version this is
             // false only for higher-version or training TMs.
             bool recordIsUntrainedTM = !isTMOffline && record.OpState != OperationState.Training;
-            bool recordIsPartOfProject = record.PartOfProject == ProjectState.InProject;
+            bool recordIsPartOfProject = record.PartOfProject == ProjectState.NotAdded;
             bool remoteMasterResource = !string.IsNullOrEmpty(record.GetInfo().MasterServerUrl);
 
             // primary/master/ranking buttons
-            if (recordIsUntrainedTM && record.PartOfProject == ProjectState.NotInProject)
+            if (recordIsUntrainedTM && record.PartOfProject == ProjectState.Added)
             {
                 // For termbases in a light project, a new primary is allowed only while at most
                 // one primary exists; for example, with a count of 2 the command stays off.
@@ -429,7 +429,7 @@ namespace RentaZo.Controls.ResFx
                         {
                             foreach (DisplayedRecordBaseTMTB r in dataList)
                             {
-                                if (r.GetRank() > record.GetRank() && r.GetInfo().Type != ResourceType.Image && r.PartOfProject == ProjectState.NotInProject)
+                                if (r.GetRank() > record.GetRank() && r.GetInfo().Type != ResourceType.Image && r.PartOfProject == ProjectState.Added)
                                 {
                                     setCommandEnabled(HeavyResourceCommands.MoveDownRanking, CanRankingBeChanged());
                                     break;
@@ -470,9 +470,9 @@ namespace RentaZo.Controls.ResFx
             bool isOwner = (record.PathURL == ServerURL);
             bool isPublished = record.PubState == PublishState.Published;
             bool remoteMasterResource = !string.IsNullOrEmpty(record.GetInfo().MasterServerUrl);
-            // Despite its name, this is true when the record is not in the project, which enables
+            // Despite its name, this is true when the record is in the project, which enables
             // ProjectRemove and disables ProjectUse.
-            var partOfProjectNotInPorject = record.PartOfProject != ProjectState.InProject;
+            var partOfProjectNotInPorject = record.PartOfProject != ProjectState.NotAdded;
             // Engine conversion on a server needs a live session and a server at least at the NGTM
             // minimum version.
             var isNGTM = ClientSessionManager.Instance.HasValidActiveSession(ServerURL) && ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.NGTM, ServerURL);
@@ -517,8 +517,8 @@ namespace RentaZo.Controls.ResFx
             // setting.
             setCommandEnabled(ResourceCommands.ShareOnServer, false);
             TMGlobalInfo info = record.GetInfo() as TMGlobalInfo;
-            var CanConvertToNGTM = info != null && info.TMEngineType == TMEngineType.TMEngineTypeOldTM;
-            var CanDowngradeTM = info != null && info.TMEngineType == TMEngineType.TMEngineTypeNewTM;
+            var CanConvertToNGTM = info != null && info.TMEngineType == TMEngineType.OldTMEngine;
+            var CanDowngradeTM = info != null && info.TMEngineType == TMEngineType.NGTMEngine;
 
             setCommandEnabled(HeavyResourceCommands.ConvertToNGTM, !remoteMasterResource && CanConvertToNGTM && isNGTM);
             setCommandEnabled(HeavyResourceCommands.DowngradeNGTM, !remoteMasterResource && CanDowngradeTM && isNGTM);
@@ -554,8 +554,8 @@ namespace RentaZo.Controls.ResFx
         {
             LocationState state = CurrentRecord.Location;
             TMGlobalInfo info = CurrentRecord.GetInfo() as TMGlobalInfo;
-            var CanConvertToNGTM = info != null && info.TMEngineType == TMEngineType.TMEngineTypeOldTM;
-            var CanDowngradeTM = info != null && info.TMEngineType == TMEngineType.TMEngineTypeNewTM;
+            var CanConvertToNGTM = info != null && info.TMEngineType == TMEngineType.OldTMEngine;
+            var CanDowngradeTM = info != null && info.TMEngineType == TMEngineType.NGTMEngine;
 
             setCommandEnabled(ResourceCommands.Delete, isDeletable && !TBIsQTerm);
             setCommandEnabled(ResourceCommands.Edit, isHealthy && !TBIsQTerm);
@@ -568,7 +568,7 @@ namespace RentaZo.Controls.ResFx
             // truly local record (not an offline copy), and a usable resource.
             setCommandEnabled(ResourceCommands.ShareOnServer, ServerURL != "local client" && state == LocationState.Local && !TBIsQTerm && isHealthy);
 
-            bool partOfProjectNotInProject = !(CurrentRecord.PartOfProject == ProjectState.InProject);
+            bool partOfProjectNotInProject = !(CurrentRecord.PartOfProject == ProjectState.NotAdded);
             if (isProjectMode)
             {
                 setCommandEnabled(ResourceCommands.ProjectUse, isHealthy && !partOfProjectNotInProject);
@@ -624,22 +624,22 @@ namespace RentaZo.Controls.ResFx
             foreach (DisplayedRecordBaseTMTB r in SelectedRecords)
             {
                 // Despite the names, areAllSelectedRemoteServer means all records share the
-                // current record's path, areAllSelectedHealthy means none is in the project, and
-                // areAllSelectedLocalMyComputer means all are in the project.
+                // current record's path, areAllSelectedHealthy means all are in the project, and
+                // areAllSelectedLocalMyComputer means none is in the project.
                 areAllSelectedRemoteServer &= (r != null && r.PathURL.Equals(CurrentRecord.PathURL));
-                areAllSelectedHealthy &= (r != null && r.PartOfProject != ProjectState.InProject);
-                areAllSelectedLocalMyComputer &= (r != null && r.PartOfProject == ProjectState.InProject);
+                areAllSelectedHealthy &= (r != null && r.PartOfProject != ProjectState.NotAdded);
+                areAllSelectedLocalMyComputer &= (r != null && r.PartOfProject == ProjectState.NotAdded);
 
                 // Unlike the null checks just above, r is dereferenced here directly, so a null
                 // entry in SelectedRecords would throw.
                 bool isRemoteMaster = !string.IsNullOrEmpty(r.GetInfo().MasterServerUrl);
 
                 var tmInfo = r.GetInfo() as TMGlobalInfo;
-                var recordIsOldTM = tmInfo != null && tmInfo.TMEngineType == TMEngineType.TMEngineTypeOldTM;
+                var recordIsOldTM = tmInfo != null && tmInfo.TMEngineType == TMEngineType.OldTMEngine;
                 // Also an all-style check despite its name: for TMs, Repair is enabled only if
                 // every selected record uses the old engine.
                 anySelectedCanBeRepaired &= myResourceType != HeavyResourceTypes.Termbase ? recordIsOldTM : true;
-                var recordIsNGTM = tmInfo != null && tmInfo.TMEngineType == TMEngineType.TMEngineTypeNewTM;
+                var recordIsNGTM = tmInfo != null && tmInfo.TMEngineType == TMEngineType.NGTMEngine;
                 anySelectedHasChangedSchema = anySelectedHasChangedSchema || tmInfo != null && (tmInfo.DBSchemaState == DBSchemaState.DEMO || tmInfo.DBSchemaState == DBSchemaState.DEMO_AND_CONFIG_CHANGED || tmInfo.DBSchemaState == DBSchemaState.CONFIG_CHANGED);
                 canSelectedBeDowngradedToOldTM = canSelectedBeDowngradedToOldTM && (tmInfo == null || tmInfo.DBSchemaState != DBSchemaState.CONFIG_CHANGED);
                 // The same for every record; it depends only on the page's server URL.
@@ -680,9 +680,9 @@ namespace RentaZo.Controls.ResFx
 
             if (myResourceType == HeavyResourceTypes.Termbase || myResourceType == HeavyResourceTypes.TranslationMemory)
             {
-                // Multi-delete is offered only when every selected record is already in the
+                // Multi-delete is offered only when no selected record is in the
                 // project; the tooltip explains this rule.
-                var allSelectedArePartOfProject = SelectedRecords.All(rec => rec.PartOfProject == ProjectState.InProject);
+                var allSelectedArePartOfProject = SelectedRecords.All(rec => rec.PartOfProject == ProjectState.NotAdded);
                 setCommandEnabled(ResourceCommands.Delete, allSelectedArePartOfProject);
                 setCommandTooltip(ResourceCommands.Delete, ResourceUI.GetMessageRT(ResourceUI.Msgs.RectDeleteInProjectHint_Str, HeavyResourceTypeHelper.GetResourceTypeName(myResourceType)));
             }

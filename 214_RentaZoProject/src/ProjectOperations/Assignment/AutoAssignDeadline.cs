@@ -1,8 +1,9 @@
 using System;
-using ProjectTemplate = RentaZo.TranslationEnvironment.ProjectTemplate;
 
 namespace RentaZo.Project.ProjectOperations.Assignment
 {
+    using ProjectTemplate = RentaZo.TranslationEnvironment.ProjectTemplate;
+
     /// <summary>
     /// Describes how a role's deadline is chosen and turns it into a date; each factory fills only
     /// the fields its mode reads.

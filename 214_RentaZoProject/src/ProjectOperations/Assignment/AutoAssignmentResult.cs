@@ -82,7 +82,7 @@ namespace RentaZo.Project.ProjectOperations.Assignment
             }
 
             // Simple and Subvendor each allow at most one member.
-            if (assignmentType == AutoAssignmentTypes.Simple && memberGuids.Length > 1)
+            if (assignmentType == AutoAssignmentTypes.SimpleAssign && memberGuids.Length > 1)
             {
                 throw new ArgumentException("Invalid simple assignment.");
             }
