@@ -22,7 +22,7 @@ using Bridarix.Utils.Application;
 
 namespace RentaZo.Security
 {
-	public class ClientSessionManagerLogic : SingletonBase<ClientSessionManagerLogic>, IClientSessionManager
+	public partial class ClientSessionManagerLogic : SingletonBase<ClientSessionManagerLogic>, IClientSessionManager
     {
         private static readonly RentaZoVersion minServerVersionRequired = new RentaZoVersion("6.0");
         
@@ -211,7 +211,7 @@ namespace RentaZo.Security
 
         #region Login and validate
 
-        public SessionKey ValidateAndGetUserSession(string serverUrl, RemotingGuiBehavior guiBehavior, SessionLookupMode sessionLookupMode = SessionLookupMode.Legacy)
+        public SessionKey ValidateAndGetUserSession(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Normal, SessionLookupMode sessionLookupMode = SessionLookupMode.Legacy)
 		{
             return this.ValidateAndGetUserSession(serverUrl, guiBehavior, null, false, false, false, sessionLookupMode: sessionLookupMode);
         }

@@ -950,6 +950,9 @@ namespace RentaZo.Translation
 		/// <summary>Looks the active row up again (the results list asks for it when its resources change).</summary>
 		public void DoScanSegment() => doScanSegment();
 
+		/// <summary>Termbase hits looked up again after an entry was edited (120's TermbaseServices): the results list shows them in place of the same hits.</summary>
+		public void UpdateTBHits(TBHit[] tbHits) => transResultControl.UpdateTBHits(tbHits);
+
 		/// <summary>The view's document stops without saving (its data could not be kept).</summary>
 		public bool EmergencyClose { get; set; }
 

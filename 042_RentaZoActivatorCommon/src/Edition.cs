@@ -92,7 +92,31 @@ namespace RentaZo.Activator.Common
             Enterprise = 56,
             // 022's DocumentAccessor: server TMS editions, whose editor is read-only without the authorisation code
             Servertms = 57,
-            ServertmsLawDepEdition = 58
+            ServertmsLawDepEdition = 58,
+            // The edition ladder that 120's application object, command handler and project tabs compare against (weaker to
+            // stronger; the order is all that their checks show). The edition's name is sent (dictation product info), so each
+            // is a value of its own. Nothing grants any of them: an unactivated copy has edUnknown, below all.
+            // LSP is POVReportsCtrl's stand-in for a missing edition: lowest, so it unlocks nothing there.
+            LSP = 59,
+            // LocalTranslationDocumentsViewModel: the document commands need more than Basic.
+            Basic = 60,
+            // POVReportsCtrl: perpetual Pro has post-translation analysis for some project types, subscription and above for all.
+            ProPerpetual = 61,
+            ProSubscription = 62,
+            // RecentProjectManager: Open Recent needs at least OfflineLimited.
+            OfflineLimited = 63,
+            // The command handler: above Multiterm a server CAL is installed; refreshing all resources needs Multiterm.
+            Multiterm = 64,
+            // RentaZoApp: a CAL at start-up needs Cloud_Multi; above it, server projects open (admin editions).
+            Cloud_Multi = 65,
+            // RentaZoApp.OnOpenServerProject: the least edition that opens a server project.
+            Server_Single = 66,
+            // The command handler's help: the project managers' dashboard page.
+            PM = 67,
+            // POVGeneralCtrl (Workgroup product): the handoff check and language parts.
+            Ent = 68,
+            // POVPage (Server product): the handoff tab.
+            DeliveryOfficePlus = 69
         };
 
 		public EditionTypes EditionType;

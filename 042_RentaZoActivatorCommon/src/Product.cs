@@ -150,7 +150,9 @@ namespace RentaZo.Activator.Common
 			// 120's and 147's edition checks (NewProjectForm, UpgradeManager, WindowCommandManager, LicensesAndUpdatesViewModel): the desktop product
 			RentaZo = prRentaZo,
 			// 147's MainWindowManager: the resource/project management product whose edition shows the dashboard button
-			RMP = 26
+			RMP = 26,
+			// 120's POVGeneralCtrl: the workgroup product whose edition shows the handoff check and language parts.
+			Workgroup = 27
 		}
 
 		#endregion

@@ -36,6 +36,8 @@ namespace RentaZo.Activator.Common
 		// 022's SpellingForm: a client of a multi-user deployment.
 		RemoteClient = MultiUser,
 		// 120's ProjectDocument: the multi-user deployment, where a user cannot activate the client on their own.
-		AutonomousServer = MultiUser
+		AutonomousServer = MultiUser,
+		// 120's command handler: no deployment mode known, so no licence server to refresh from (DeploymentMode never reads it).
+		Undefined = 2
 	}
 }

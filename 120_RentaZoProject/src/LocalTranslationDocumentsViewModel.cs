@@ -19,6 +19,7 @@ using RentaZo.Project.LogicAndData.Package;
 using RentaZo.Project.TranslationsTab;
 using RentaZo.Project.TranslationsTab.Local.ViewModel;
 using RentaZo.TranslationEnvironment;
+using EditionTypes = RentaZo.Activator.Common.Edition.EditionTypes;
 
 namespace RentaZo.Project
 {

@@ -54,7 +54,7 @@ namespace RentaZo.Project {
       public void UpdateCommandUI() {
          string serverAddress = ClientApplication.Instance.ServerConnectAppMenu.ServerAddress;
          bool flag = Defines.IsMyComputerUrl(serverAddress);
-         RentaZo.Activator.Common.Edition strongestEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.rentaZo_5));
+         RentaZo.Activator.Common.Edition strongestEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.prRentaZo));
          // Any edition above Free counts as eligible for server projects; no edition found means
          // not eligible.
          bool isPMEdition = (object)strongestEdition != null && strongestEdition.EditionType > RentaZo.Activator.Common.Edition.EditionTypes.Free;

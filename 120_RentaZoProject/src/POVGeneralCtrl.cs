@@ -13,6 +13,7 @@ using RentaZo.Project.TabDocuments.Overview;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.Controls;
+using EditionTypes = RentaZo.Activator.Common.Edition.EditionTypes;
 
 namespace RentaZo.Project
 {

@@ -7,6 +7,7 @@ using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Activation;
+using MqLicenseType = RentaZo.Activator.Common.Edition.EditionTypes;
 
 namespace RentaZo.Project
 {

@@ -23,6 +23,7 @@ using RentaZo.Security;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils.WebTools;
+using EditionTypes = RentaZo.Activator.Common.Edition.EditionTypes;
 
 namespace RentaZo.Project
 {
@@ -66,7 +67,7 @@ namespace RentaZo.Project
                 this.sourceLangIsCCJK = true;
             }
 
-            Edition mqEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.rentaZo));
+            Edition mqEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 
             if(mqEdition != null)
             {

@@ -84,7 +84,7 @@ namespace RentaZo.Project
 		{
 			this.projectDocument = projectDocument;
 
-			Edition product = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.rentaZo ) );
+			Edition product = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.prRentaZo ) );
 			bool termExtractonAvailable = product != null && product.EditionType > Edition.EditionTypes.Embedded;
 
 			// Settings are loaded from the user's saved preferences, edited in the dialog, and
@@ -187,7 +187,7 @@ namespace RentaZo.Project
 			this.documents = documents;
 			this.projectDocument = projectDocument;
 
-			Edition product = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.rentaZo ) );
+			Edition product = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.prRentaZo ) );
 			bool termExtractonAvailable = product != null && product.EditionType > Edition.EditionTypes.Embedded;
 
 			scope = Scope.ConfiguredList;

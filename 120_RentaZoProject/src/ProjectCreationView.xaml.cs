@@ -148,7 +148,7 @@ public partial class ProjectCreationView : UserControl
     private void createCheckoutView()
     {
         // With no activated edition this throws, and the click handler restores the layout.
-        Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.rentaZo));
+        Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
         if (edition == null)
         {
             throw new NotActivatedException();

@@ -100,7 +100,7 @@ namespace RentaZo.Project
 							( ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.ptProject 
 							|| ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.ptRemoteLocalCopy);
 
-			Edition strongestEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.rentaZo));
+			Edition strongestEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			// Only editions whose type value is above 3 show the per-role person and handoff
 			// columns.
 			bool fourColumnView = strongestEdition != null && (int)strongestEdition.EditionType > 3;

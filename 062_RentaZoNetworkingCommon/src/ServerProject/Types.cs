@@ -17,7 +17,10 @@ namespace RentaZo.Networking.Common.ServerProject
     /// <summary>
     /// Stored as its ordinal, so append new values only.
     /// </summary>
-    SingleUser, Bidding, Chaotsourcing, Subvendor
+    SingleUser, Bidding, Chaotsourcing, Subvendor,
+    // 214's assignment code: a role not assigned yet (new), and its names of the kinds above.
+    None,
+    SimpleAssign = SingleUser, FirstAccept = Bidding, GroupSourcing = Chaotsourcing
   }
 
   [Serializable]

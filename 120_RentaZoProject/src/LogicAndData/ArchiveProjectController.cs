@@ -101,7 +101,7 @@ namespace RentaZo.Project.LogicAndData
             {
                 // If any selected project is a server project, the check is skipped for the whole
                 // batch.
-                if (rec.All(r => r.CoreInfo.Type != ProjectType.Server))
+                if (rec.All(r => r.CoreInfo.Type != ProjectType.ServerProject))
                 {
                     // check free space
                     long size = 0;

@@ -110,7 +110,7 @@ namespace RentaZo.Project.LogicAndData
 
             try
             {
-                if (rec.CoreInfo.Type == ProjectType.Server)
+                if (rec.CoreInfo.Type == ProjectType.ServerProject)
                 {
                     ProjectAdminInfoBlock.ProjectRegistryServerProjectInfo pInfo = rec.RemoteProjectInfo;
 
@@ -269,7 +269,7 @@ namespace RentaZo.Project.LogicAndData
                 // This runs even when the project was skipped because no file was found.
                 UIThreadInvokeService.InvokeActionInAppMainFormThread(() =>
                 {
-                    if (rec.CoreInfo.Type == ProjectType.Server)
+                    if (rec.CoreInfo.Type == ProjectType.ServerProject)
                     {
                         RecentProjectManager.Instance.RemoveRecentServerProject(rec);
                         return;
@@ -311,7 +311,7 @@ namespace RentaZo.Project.LogicAndData
         {
             try
             {
-                if (rec.CoreInfo.Type != ProjectType.Server)
+                if (rec.CoreInfo.Type != ProjectType.ServerProject)
                 {
 
                     //restore everything

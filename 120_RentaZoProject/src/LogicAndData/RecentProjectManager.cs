@@ -208,7 +208,7 @@ namespace RentaZo.Project.LogicAndData
 
         public void RenameRecentProject(ProjectAdminInfoBlock projectInfo, string newName, string oldName = null)
         {
-            if (projectInfo.CoreInfo.Type != ProjectType.Server)
+            if (projectInfo.CoreInfo.Type != ProjectType.ServerProject)
             {
                 return;
             }

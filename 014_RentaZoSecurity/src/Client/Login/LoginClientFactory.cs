@@ -6,6 +6,9 @@ namespace RentaZo.Security.Client.Login
 
     public class LoginClientFactory : ILoginClientFactory
     {
+        /// <summary>Where the user's Language Terminal credentials are kept (the application sets it at start-up).</summary>
+        public RentaZo.Common.LanguageTerminal.Client.ILanguageTerminalUserDataProvider LanguageTerminalUserDataProvider { get; set; }
+
         public ILoginClient CreateLoginClient(string url)
         {
             var remotingObjectFactory = MSDependencyContainer.Instance.ServiceProvider.GetService<IRemotingObjectFactory>();

@@ -247,5 +247,17 @@ namespace RentaZo.Activator
         public void Dispose()
         {
         }
+
+        /// <summary>A site licence comes from a licence-server response like any other: none is taken, so none is held.</summary>
+        public static bool IsSiteLicensing()
+        {
+            return false;
+        }
+
+        /// <summary>The configuration flags of the held licences (120's news feed sends them): no licence is held, so none.</summary>
+        public static uint GetConfiguration()
+        {
+            return 0;
+        }
     }
 }

@@ -51,6 +51,14 @@ namespace RentaZo.TMEngineWrapper
         {
         }
 
+        /// <summary>
+        /// RentaZoApp's start-up hands the module the custom configuration, whose engine switches (UseTMEngineCache,
+        /// NativelogForAllTMs) were the native engine's: the C# engine has no cache or native log to set.
+        /// </summary>
+        public static void InitModule(RentaZo.Common.CustomConfig options)
+        {
+        }
+
         private TranslationMemory(string directory)
         {
             m_BasePathAsKnownByCaller = directory;

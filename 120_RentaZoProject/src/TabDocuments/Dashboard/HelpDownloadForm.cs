@@ -38,7 +38,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
                 int major = ActivationHandler.GetMainProductVersion().Major;
                 int minor = ActivationHandler.GetMainProductVersion().Minor;
 
-                Edition editionFull = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.rentaZo));
+                Edition editionFull = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 				var version = "" + major + minor;
                 string url = "http://helpfiles.example/app/" + version + "/AppHelp" + version;
                 if (UserApplicationData.Instance.CurrentUILanguage == "de")
