@@ -48,6 +48,17 @@ namespace RentaZo.Licensing.Common
 		CALServerOlderThanActivatingClientInActivator = LicenseIsNotAcceptedOldCALServer,
 		ErrorInActivator = LicenseIsNotAcceptedByActivator,
 		ErrorInActivation = UnknownError,
+		// The names 165's CAL configuration page gives them (same messages).
+		InvalidCALServerUrl = InvalidAddress,
+		InvalidServerResponse = NoServerAnswer,
+		ServerNotUsingCALLicensing = RentaZoServerDoesNotUseCAL,
+		NoValidLicense = NoLicenseForTheClient,
+		HasExpiredCredential = LicenseIsNotAcceptedExpiredCredential,
+		DifferentCALServerUrl = LicenseIsNotAcceptedDifferentUrl,
+		LicenseIsExpired = LicenseIsNotAcceptedExpiredLicense,
+		LicenseRequestedByOldCALServer = LicenseIsNotAcceptedOldCALServer,
+		LicenseNotAcceptedByActivator = LicenseIsNotAcceptedByActivator,
+		LoginFailed = LoginToServerFailed,
 	}
 
 	/// <summary>

@@ -38,6 +38,7 @@ using RentaZo.Termbase.GUI.Edit;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
 using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {

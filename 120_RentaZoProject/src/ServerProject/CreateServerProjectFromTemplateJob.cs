@@ -1,12 +1,10 @@
 namespace RentaZo.Project.ServerProject
 {
-  using Bridarix.Localization;
   using Bridarix.Utils;
   using RentaZo.Application;
   using RentaZo.ApplicationFramework;
   using RentaZo.Common;
   using RentaZo.Common.Job;
-  using RentaZo.Common.Metrics;
   using RentaZo.Controls;
   using RentaZo.Controls.Job;
   using RentaZo.Controls.ResFx;
@@ -21,7 +19,7 @@ namespace RentaZo.Project.ServerProject
   using System.Linq;
   using System.Windows.Forms;
   using GuiContextHelper = RentaZo.Controls.Job.GuiContextHelper;
-  using ServerProjectDocument = RentaZo.Project.ServerProject.ServerProjectDocument;
+  using ServerProjectDocument = RentaZo.Project.ServerProjectDocument;
 
   /// <summary>
   /// Runs project creation from a template on the server, then at most one initial import: local
@@ -100,7 +98,7 @@ namespace RentaZo.Project.ServerProject
       }
       else
       {
-        jobId = serverManager.BeginCreateProjectFromTemplate(createParams, ProjectCreationType.Undefined);
+        jobId = serverManager.BeginCreateProjectFromTemplate(createParams, default(ProjectCreationType));
       }
 
       // Waits for the server-side creation job. If it was cancelled or produced no project id, no

@@ -12,7 +12,6 @@ namespace RentaZo.Controls
 	/// </summary>
 	public class DatagridViewCheckBoxHeaderCell : DataGridViewColumnHeaderCell
 	{
-		private Rectangle checkBoxBounds;
 
 		public CheckState IsChecked { get; private set; } = CheckState.Unchecked;
 
@@ -28,21 +27,8 @@ namespace RentaZo.Controls
 			base.Paint(graphics, clipBounds, cellBounds, rowIndex, dataGridViewElementState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
 			Size glyph = CheckBoxRenderer.GetGlyphSize(graphics, CheckBoxState.UncheckedNormal);
 			Point location = new Point(cellBounds.X + (cellBounds.Width - glyph.Width) / 2, cellBounds.Y + (cellBounds.Height - glyph.Height) / 2);
-			checkBoxBounds = new Rectangle(location.X - cellBounds.X, location.Y - cellBounds.Y, glyph.Width, glyph.Height);
 			CheckBoxRenderer.DrawCheckBox(graphics, location, IsChecked == CheckState.Checked ? CheckBoxState.CheckedNormal
 				: IsChecked == CheckState.Indeterminate ? CheckBoxState.MixedNormal : CheckBoxState.UncheckedNormal);
-		}
-
-		protected override void OnMouseClick(DataGridViewCellMouseEventArgs e)
-		{
-			if (checkBoxBounds.Contains(e.Location))
-			{
-				CheckState state = IsChecked == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked;
-				foreach (DataGridViewRow row in DataGridView.Rows)
-					row.Cells[e.ColumnIndex].Value = state;
-				SetState(state);
-			}
-			base.OnMouseClick(e);
 		}
 	}
 }

@@ -2,7 +2,6 @@
 // path and 120's Muse path changers call it at start-up, when a change is pending).
 using System;
 using System.IO;
-using System.Linq;
 using Bridarix.Utils;
 
 namespace RentaZo.Controls.ResFx
@@ -10,10 +9,7 @@ namespace RentaZo.Controls.ResFx
     public static class ResourcePathChanger
     {
         /// <summary>True when the folder holds nothing (a folder that does not exist yet counts as empty).</summary>
-        public static bool IsDirectoryEmpty(string folder)
-        {
-            return !Directory.Exists(folder) || !Directory.EnumerateFileSystemEntries(folder).Any();
-        }
+        public static bool IsDirectoryEmpty(string folder) => IOHelper.IsDirectoryEmpty(folder);
 
         /// <summary>
         /// Moves the old folder, with all it holds, to the new (empty) folder's place, then calls onFinished, which

@@ -11,10 +11,13 @@ using Bridarix.Utils.GUI.CommonControls;
 
 using RentaZo.Activator.Common;
 using RentaZo.Common;
+using RentaZo.Common.Activation;
+using RentaZo.Controls;
 using RentaZo.Licensing.Common;
 using RentaZo.Security;
 using LinkLabelEx = RentaZo.Utils.Gui.CommonControls.LinkLabelEx;
 using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.ActivatorGUI.CAL
 {
@@ -339,7 +342,7 @@ namespace RentaZo.ActivatorGUI.CAL
         ActivationHandler.GenerateAutoSerial(out sn.Part1, out sn.Part2, out sn.Part3, out sn.Part4);
         // The activation data expected as if the generated serial were installed. The form
         // receives it so it can check the server's answer.
-        expectedActivationData = ActivationHandler.GetLocalDataAsIf(sn.Part1, sn.Part2, sn.Part3, sn.Part4);
+        expectedActivationData = ActivationHandler.GetLocalDataForCALAsIf(sn.Part1, sn.Part2, sn.Part3, sn.Part4);
       }
 
       using (CALActivationForm form = new CALActivationForm(serverUrl, expectedActivationData))

@@ -2683,7 +2683,7 @@ namespace RentaZo.Application
 
 		protected override RentaZo.ApplicationFramework.DefaultCommandHandler createDefaultCommandHandler()
 		{
-			return new RentaZoDefaultCommandHandler();
+			return new RentaZoDefaultCommandHandler( (RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger)MSDependencyContainer.Instance.ServiceProvider.GetService( typeof(RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger) ) );
 		}
 
 		#endregion helper methods
@@ -3184,7 +3184,7 @@ namespace RentaZo.Application
 					CreateServerProjectFromTemplateParams createProjectParams = new CreateServerProjectFromTemplateParams( projectName, client, proj, subject, domain, description, sourceLanguage, targetLanguages, contentSourceConnectionInfo, templateResourceName, templateData, localTimeZone, templateGuid, f.CreateProjectParams.LTServerProjectModificationInfo, cloudMode: false );
 
 					Guid? projectGuid;
-					if ( CreateServerProjectFromTemplateJob.Execute( mainWindow, serverAddress, createProjectParams, f.DocSourceParams, out projectGuid ) ) {
+					if ( CreateServerProjectFromTemplateJob.Execute( mainWindow, serverAddress, createProjectParams, f.DocSourceParams, RentaZo.Networking.Common.ServerProject.ProjectCreationType.ProjectTemplate, out projectGuid ) ) {
 						DashboardRegistry.Instance.RefreshProjectListsWithSameUrl( serverAddress, f.CreateProjectParams.ProjectName );
 						OnOpenServerProject( serverAddress, projectGuid.Value );
 					}

@@ -13,4 +13,10 @@ public static class ELMClientFunctions
 		Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.Client));
 		return edition != null && edition.EditionType > Edition.EditionTypes.Free;
 	}
+
+	/// <summary>A licence's expiry as 165's licence list shows it: its local date, in the current culture's short form.</summary>
+	public static string FormatExpiry(System.DateTime localExpiry)
+	{
+		return localExpiry.ToShortDateString();
+	}
 }
