@@ -6,7 +6,7 @@ namespace RentaZo.ReferenceDocuments.Common
         Monolingual = 2,
         Alignment = 3,
         Binary = 4,
-        // 113's review documents (an alignment of a translation with its reviewed text), kept in the review corpus
-        MonolingualReview = 5
+        // 113's review documents: an alignment of a translation with its reviewed text, stored and opened as one
+        MonolingualReview = Alignment
     }
 }
