@@ -1,6 +1,7 @@
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
@@ -66,7 +67,7 @@ namespace RentaZo.Project
                 ClientUploaderDownloader.DownloadFile(serverUrl, gar.ServerFileId, localTempFile);
                 using (var fileStream = new FileStream(localTempFile, FileMode.Open, FileAccess.Read))
                 {
-                    var byteBufferWithStream = new ByteBufferWithStream(fileStream, ByteBufferWithStream.Mode.Reading);
+                    var byteBufferWithStream = new ByteBufferWithStream(fileStream, ByteBufferWithStream.Mode.Read);
                     return new AlertCollection(byteBufferWithStream);
                 }
             }

@@ -240,7 +240,7 @@ public class ClientAutomatedActionManager
         {
             // AllDocuments scope replaces the given guid list with every document in the project;
             // other scopes use documentGuids as passed.
-            ClientAutomatedActionContext context = new ClientAutomatedActionContext(projectDocument, (item.Settings.Scope == AutomatedActionScopes.AllDocuments) 
+            ClientAutomatedActionContext context = new ClientAutomatedActionContext(projectDocument, (item.Settings.Scope == AutomatedActionScopes.Project) 
                 ? projectDocument.TranslationInfos.Select((ProjectTranslationDocumentInfo d) => d.DocumentGuid).ToList() 
                 : documentGuids, placeholderResolver, embeddingJob);
 

@@ -25,6 +25,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using EditionType = RentaZo.Activator.Common.Edition.EditionTypes;
 
 namespace RentaZo.Project
 {

@@ -5,6 +5,7 @@ using RentaZo.Activator;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Controls.Application.UserSettings;
+using RentaZo.Project.Services;
 using System;
 using System.Net;
 using System.Threading;
@@ -37,7 +38,7 @@ namespace RentaZo.Project {
       Thread.Sleep(3000);//just to give the main application some time
       HttpWebRequest req = null;
       try {
-        req = (HttpWebRequest)HttpWebRequest.Create(address);
+        req = (HttpWebRequest)HttpWebRequest.Create(ClientDevConfig.Instance.NewsFeedAddress ?? address);
         // Turns off the Expect: 100-continue handshake for requests through this service point.
         req.ServicePoint.Expect100Continue = false;
         // The report travels only in the User-Agent header; the request has no body.

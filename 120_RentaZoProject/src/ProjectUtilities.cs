@@ -27,6 +27,7 @@ using RentaZo.Translation.Storage;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
 
 namespace RentaZo.Project
 {

@@ -212,7 +212,7 @@ namespace RentaZo.Project
 			// Multi-user clients get their licence and updates from elsewhere, so these commands
 			// are forced off after their normal state has been set above. ChangeSerial is set
 			// twice on purpose, and this later write wins.
-			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUserClient)
+			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
 			{
 				commandBindingTable[AppCommands.CheckForUpdates].IsEnabled = false;
 				commandBindingTable[AppCommands.Activation].IsEnabled = false;
@@ -361,7 +361,7 @@ namespace RentaZo.Project
 
 		private bool onActivation()
 		{
-			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUserClient)
+			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
 				return true;
 
 			using (var activationForm = new RentaZoActivationForm(false))
@@ -411,7 +411,7 @@ namespace RentaZo.Project
 
 		private bool onChangeSerial()
 		{
-			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUserClient)
+			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
 				return true;
 
 			// Site-licensed installs use the basic wizard instead of the change-serial wizard.
@@ -439,7 +439,7 @@ namespace RentaZo.Project
 
 		private bool onActivationWizard()
 		{
-			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUserClient)
+			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
 				return true;
 
 			using (var wizardForm = ActivationWizardForm.CreateForBasicMode())
@@ -463,7 +463,7 @@ namespace RentaZo.Project
 
 		private bool onCheckForUpdates()
 		{
-			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUserClient)
+			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
 				return true;
 
 			using (var form = new AutoUpdateForm())

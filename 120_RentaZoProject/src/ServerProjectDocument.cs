@@ -88,7 +88,7 @@ namespace RentaZo.Project
 
 		private Task downloadServerProjectHandoffInfoTask;
 
-		public List<UserHeaderInfo> ServerUsers;
+		public List<RentaZo.Common.Security.UserHeaderInfo> ServerUsers;
 
 		public ProjectTemplateData ParentTemplate;
 
@@ -597,7 +597,7 @@ namespace RentaZo.Project
 				// project manager role on this project and has no global manage permission or
 				// admin rights. Confirming still applies the changes, but the view is closed
 				// afterwards.
-				if (!ServerProjectDetailedInfo.ServerProjectUsers.Any((ServerProjectUserInfo u) => u.UserSid.Guid.Equals(ClientSessionManager.Instance.GetServerInfo(ServerURLForServerProject).UserSid) && (u.ProjectRoles & ProjectRoleHelper.ProjectManager) == ProjectRoleHelper.ProjectManager) && !((IAuthorizationManager)RemotingObjectFactory.GetSecurityManager(ServerURLForServerProject, RemotingGuiBehavior.Modal)).HasGlobalPermissionOrAdmin(base.ProjectGuid, RentaZo.Security.ServerProjectPCR.Permissions.ManageProject))
+				if (!ServerProjectDetailedInfo.ServerProjectUsers.Any((ServerProjectUserInfo u) => u.UserSid.Guid.Equals(ClientSessionManager.Instance.GetServerInfo(ServerURLForServerProject).UserSid) && (u.ProjectRoles & ServerProjectRoles.ProjectManager) == ServerProjectRoles.ProjectManager) && !((IAuthorizationManager)RemotingObjectFactory.GetSecurityManager(ServerURLForServerProject, RemotingGuiBehavior.Modal)).HasGlobalPermissionOrAdmin(base.ProjectGuid, RentaZo.Security.ServerProjectPCR.Permissions.ManageProject))
 				{
 					string caption = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.ConfirmRemoveProjectManager.Caption");
 					string text = RentaZoResourceManager.Instance.GetString("ServerProjectDocument.ConfirmRemoveProjectManager.Text");

@@ -53,7 +53,7 @@ namespace RentaZo.Project
 		/// The creation type is stored only by this overload and is passed on only to servers that
 		/// meet the telemetry minimum version.
 		/// </summary>
-		public ServerProjectModificationJob(System.Windows.Forms.Form ownerForm, ServerProjectInfo projectInfo, string serverUrl, ProjectCreationType creationType = ProjectCreationType.Other)
+		public ServerProjectModificationJob(System.Windows.Forms.Form ownerForm, ServerProjectInfo projectInfo, string serverUrl, ProjectCreationType creationType = ProjectCreationType.FromScratch)
 			: this((IParentForm)ParentForm.CreateParentForm(ownerForm), projectInfo, serverUrl)
 		{
 			this.creationType = creationType;

@@ -375,7 +375,7 @@ namespace RentaZo.Project
                     // mode, leaving fuzzy rows for the join/split pass.
                     if (pretransOptions.Acceptance == PreTranslateAcceptance.ExactMatch || (pretransOptions.AutoSplitJoin && pretransOptions.Acceptance != PreTranslateAcceptance.ExactMatchWithContext))
                         bestHit = getBestTMCorpusHit(hits, seg, PreTranslateBestTMCorpusHitOption.Exact, 0);
-                    else if (pretransOptions.Acceptance == PreTranslateAcceptance.Any)
+                    else if (pretransOptions.Acceptance == PreTranslateAcceptance.AnyMatch)
                         bestHit = getBestTMCorpusHit(hits, seg, PreTranslateBestTMCorpusHitOption.Any, 0);
                     else if (pretransOptions.Acceptance == PreTranslateAcceptance.GoodMatch)
                         bestHit = getBestTMCorpusHit(hits, seg, PreTranslateBestTMCorpusHitOption.GoodMatch, pretransOptions.GoodMatchRate);
@@ -497,7 +497,7 @@ namespace RentaZo.Project
                                 // itself has no text.
                                 if (sourcesUsingMT[i].IsEmptyText || !mth.GetText2.IsEmpty)
                                 {
-                                    document.SetTarget(segmentIndexInDocument, mth.TransResult.Translation);
+                                    document.SetTarget(segmentIndexInDocument, mth.GetText2);
 
                                     document.SetTranslationStateNotConfirmed(segmentIndexInDocument, 6000);
 

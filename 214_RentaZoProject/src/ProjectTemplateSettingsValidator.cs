@@ -15,14 +15,14 @@ namespace RentaZo.Project
             TemplateAutomatedActions actions
             )
         {
-            if (!actions.HasActionsForTrigger(AutomatedActionTriggers.Create))
+            if (!actions.HasActionsForTrigger(AutomatedActionTriggers.ProjectCreation))
             {
                 return false;
             }
 
             // SingleOrDefault throws if the Create trigger holds more than one
             // CreateAnalysisReport action.
-            AutomatedActionInfo createAction = actions.GetActionsOfTrigger(AutomatedActionTriggers.Create).
+            AutomatedActionInfo createAction = actions.GetActionsOfTrigger(AutomatedActionTriggers.ProjectCreation).
                 Where(
                     a => a.Type == AutomatedActionTypes.CreateAnalysisReport
                         ).SingleOrDefault();

@@ -21,6 +21,24 @@ namespace RentaZo.Project
 		/// <summary>
 		/// None is the last member. It is not the default value; Project is 0.
 		/// </summary>
-		None
+		None,
+		// Newer scopes, after None so the values above keep their numbers. Not aliases: the scope is
+		// sent by name in telemetry.
+		/// <summary>A ManualScopeDefinition's list of documents and rows.</summary>
+		List,
+		/// <summary>The active document with its filter and sorting reset.</summary>
+		ActiveDocumentUnfiltered,
+		/// <summary>One document.</summary>
+		Document,
+		/// <summary>Check the current translation memory.</summary>
+		TMCheckCurrent,
+		/// <summary>Check the translation memories of the current languages.</summary>
+		TMCheckCurrentLanguages,
+		/// <summary>Check all translation memories.</summary>
+		TMCheckAll,
+		/// <summary>The selected documents of the project.</summary>
+		ProjectSelectedDocuments,
+		/// <summary>An update of the segment info listing.</summary>
+		SegmentInfoListingUpdate
 	}
 }

@@ -5,7 +5,7 @@ namespace RentaZo.Project {
 	/// Maps scopes to localized display names.
 	/// </summary>
 	public static class ScopeManagerExtensions {
-		public static string ScopeToString(Scope scope) {
+		public static string ScopeToString(this Scope scope) {
 			switch (scope) {
 				case Scope.Project:
 					return (string)RentaZoResourceManager.Instance.GetString("Project.Scopes.Project");

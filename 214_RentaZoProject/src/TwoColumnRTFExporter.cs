@@ -272,47 +272,47 @@ namespace RentaZo.Project
 				RTFColors cellBgColor = RTFColors.None;
 				string statusText = "";
 				// translation status
-				if (decoration.TranslationState == TranslationStatus.NotStarted)
+				if (decoration.TranslationState == TranslationStates.NotStarted)
 				{
 					cellBgColor = RTFColors.StatusNonStarted;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusNotStarted");
 				}
-				else if (decoration.TranslationState == TranslationStatus.Edited)
+				else if (decoration.TranslationState == TranslationStates.PartiallyEdited)
 				{
 					cellBgColor = RTFColors.StatusEdited;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusEdited");
 				}
-				else if (decoration.TranslationState == TranslationStatus.PreTranslated)
+				else if (decoration.TranslationState == TranslationStates.PreTranslated)
 				{
 					cellBgColor = RTFColors.StatusPreTrans;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusPreTranslated");
 				}
-				else if (decoration.TranslationState == TranslationStatus.Assembled)
+				else if (decoration.TranslationState == TranslationStates.AssembledFromFragments)
 				{
 					cellBgColor = RTFColors.StatusFragment;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusAssembledFragments");
 				}
-				else if (decoration.TranslationState == TranslationStatus.Confirmed)
+				else if (decoration.TranslationState == TranslationStates.ManuallyConfirmed)
 				{
 					cellBgColor = RTFColors.StatusTranslatorConfirmed;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusConfirmed");
 				}
-				else if (decoration.TranslationState == TranslationStatus.ReviewedBy2)
+				else if (decoration.TranslationState == TranslationStates.Proofread)
 				{
 					cellBgColor = RTFColors.StatusReviewer2Confirmed;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusProofread");
 				}
-				else if (decoration.TranslationState == TranslationStatus.FailedQA)
+				else if (decoration.TranslationState == TranslationStates.Rejected)
 				{
 					cellBgColor = RTFColors.StatusRejected;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusRejected");
 				}
-				else if (decoration.TranslationState == TranslationStatus.PostEdited)
+				else if (decoration.TranslationState == TranslationStates.MachineTranslated)
 				{
 					cellBgColor = RTFColors.StatusMachineTranslated;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusMachineTranslated");
 				}
-				else if (decoration.TranslationState == TranslationStatus.ReviewedBy1)
+				else if (decoration.TranslationState == TranslationStates.Reviewer1Confirmed)
 				{
 					cellBgColor = RTFColors.StatusReviewer1Confirmed;
 					statusText = RentaZoResourceManager.Instance.GetString("Project.TwoColumnRTF.RTF.SegmentStatusReviewer1Confirmed");

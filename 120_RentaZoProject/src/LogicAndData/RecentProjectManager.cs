@@ -250,10 +250,10 @@ namespace RentaZo.Project.LogicAndData
         
         private void updateRecentFilesUI()
         {
-            Edition theEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.Main));
+            Edition theEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
             // Without an edition at least OfflineLimited, Open Recent is disabled and the menus
             // are left as they were.
-            if (theEdition == null || theEdition.EditionType < RentaZo.Activator.Common.EditionTypes.OfflineLimited)
+            if (theEdition == null || theEdition.EditionType < RentaZo.Activator.Common.Edition.EditionTypes.OfflineLimited)
             {
                 ((IAppModel)ClientApplication.Instance).AppLevelCommandHandler
                         .CommandBindingTable[AppCommands.OpenRecent].IsEnabled = false;

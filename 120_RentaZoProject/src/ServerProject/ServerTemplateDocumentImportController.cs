@@ -156,10 +156,10 @@ namespace RentaZo.Project.ServerProject
                             // Embedded objects and images are imported only for tasks that update
                             // an existing document.
                             importTask.ImportOptions.ImportEmbeddedObjects = importEmbeddedObjects &&
-                                importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.UpdateExisting;
+                                importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.Update;
 
                             importTask.ImportOptions.ImportEmbeddedImages = importEmbeddedImages &&
-                                importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.UpdateExisting;
+                                importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.Update;
                         }
                     }
                 }));

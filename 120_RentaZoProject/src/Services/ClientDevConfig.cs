@@ -73,6 +73,11 @@ namespace RentaZo.Project.Services
         public bool TestHeyRentaZoWithWebSocketClient { get; set; }
 
         /// <summary>
+        /// Where the news feed's client report goes instead of the news server (a test or run points it at 127.0.0.1); null: the news server.
+        /// </summary>
+        public string NewsFeedAddress { get; set; }
+
+        /// <summary>
         /// This method should be used only for testing
         /// </summary>
         internal static void SetInstanceForTesting(ClientDevConfig testConfig)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 using Bridarix.Utils.Utils;
 using RentaZo.Common;
 using static RentaZo.Common.RowFilterOptions;
@@ -51,7 +52,7 @@ namespace RentaZo.Project.Telemetry;
         public bool StatusReviewer1Confirmed { get; set; }
         public bool StatusProofread { get; set; }
         public bool StatusRejected { get; set; }
-        public LockedMatchingOptions LockedMatchingOptions { get; set; } = LockedMatchingOptions.DontCare;
+        public LockedMatchingOptions LockedMatchingOptions { get; set; } = LockedMatchingOptions.All;
         public bool AutoSplitJoined { get; set; }
         public bool HasError { get; set; }
         public bool HasUnsupressedWarning { get; set; }

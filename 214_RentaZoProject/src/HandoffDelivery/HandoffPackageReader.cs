@@ -107,7 +107,7 @@ namespace RentaZo.Project.HandoffDelivery
             using (var xlzStream = handoffPackageSource.GetZipEntryStream(zipEntryName))
             {
                 XmlTextReader xliff = BilingualXliffImporter.GetXliffFromXlz(xlzStream);
-                if (BilingualXliffImporter.VerifyOrigin(xliff, out var informationFromDocument) == BilingualXliffImporter.BilingXliffOrigin.RentaZo)
+                if (BilingualXliffImporter.VerifyOrigin(xliff, out var informationFromDocument) == BilingualXliffImporter.BilingXliffOrigin.RentaZoBiling)
                 {
                     // Only documents recognized as coming from RentaZo are listed. The entry name
                     // must be a GUID.

@@ -59,7 +59,7 @@ namespace RentaZo.Project.ImportExport
 							doc.First().DocumentInfo.StaticInfo.MultiDocGroupId,
 							doc.First().DocumentInfo.StaticInfo.LangIndependentGroupId,
 							doc.Select(x=>x.TargetLangCode).Distinct().ToArray(),
-							asBackTranslation: false,
+							false,
                             reimportFilterConfigHelper
 							);
 

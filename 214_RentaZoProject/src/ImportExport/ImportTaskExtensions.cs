@@ -95,7 +95,7 @@ namespace RentaZo.Project.ImportExport
             return createDocumentInfo(importTask, documentType, targetLang, storageDir, exportPath, parentDocInfo, oldGuid);
         }
 
-        public static DocumentInfo CreateDocumentInfo(this ImportTask importTask, byte documentType, string targetLang, string storageDir, string exportPath, DocumentInfo parentDocInfo)
+        public static DocumentInfo CreateDocumentInfo(this ImportTask importTask, byte documentType, string targetLang, string storageDir, string exportPath, DocumentInfo parentDocInfo = null)
         {
             return createDocumentInfo(importTask, documentType, targetLang, storageDir, exportPath, parentDocInfo, Guid.NewGuid());
         }
@@ -278,7 +278,7 @@ namespace RentaZo.Project.ImportExport
             // one is always accepted.
             if (xliffAspect != null && xliffAspect.MinRequiredContentVersion != null && xliffAspect.MinRequiredContentVersion.IsAnySpecified)
             {
-                xliffAspect.MinRequiredContentVersion.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.TaggedContentVersion);
+                xliffAspect.MinRequiredContentVersion.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.Document);
             }
         }
 

@@ -90,17 +90,17 @@ namespace RentaZo.Project.ImportExport
 			{
 				// Only bilingual files carry a parsed birth id that can point to a project
 				// document for update.
-				if (t.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.None
+				if (t.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.No
 					&& t.ImportOptions.ParsedDocumentBirthId.HasValue && documentsInProject.Any(x => x.DocumentBirthId == t.ImportOptions.ParsedDocumentBirthId.Value))
 				{
 					t.GetTranslationDocAspect().MatchForUpdate = documentsInProject.First(x => x.DocumentBirthId == t.ImportOptions.ParsedDocumentBirthId.Value);
-					t.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.UpdateExisting;
+					t.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.Update;
 					// The target language comes from the matched project document, so an earlier
 					// language-pair mismatch no longer applies and is cleared.
 					t.ImportOptions.TargetLangCodes = new List<string>() { t.GetTranslationDocAspect().MatchForUpdate.TargetLang };
-					if(t.KnownProblem == ImportTask.KnownIssues.DifferentLanguagePairs)
+					if(t.KnownProblem == ImportTask.KnownIssues.LangMismatchError)
 					{
-						t.Status = ImportTask.ImportStatus.EverythingIsOK;
+						t.Status = ImportTask.ImportStatus.Successful;
 						t.ImportError = null;
 						t.KnownProblem = ImportTask.KnownIssues.None;
 					}
@@ -113,7 +113,7 @@ namespace RentaZo.Project.ImportExport
 				{
 					// Bilingual files and matches that forbid reimport fall through to the
 					// import-as-new handling.
-					if (t.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.None
+					if (t.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.No
 						&& !t.GetTranslationDocAspect().MatchesForReimport.Any(m => m.ReimportNotPossible))
 					{
 						t.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.Reimport;
@@ -197,7 +197,7 @@ namespace RentaZo.Project.ImportExport
 			if (autoChooseRecommendedActionOptions.SkipNoUpdateDocuments)
 			{
 				foreach (var t in importTasks.ForEachIncludingEmbedded())
-					if (t.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.UpdateExisting)
+					if (t.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.Update)
 					{
 						t.ImportOptions.Skip = true;
 						t.KnownProblem = ImportTask.KnownIssues.DidNotSkipByDefault;
@@ -215,13 +215,13 @@ namespace RentaZo.Project.ImportExport
 						&& it.GetTranslationDocAspect() != null
 						&& it.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.ImportAsNew
 						&& it.Status == ImportTask.ImportStatus.SkipThis
-						&& it.KnownProblem == ImportTask.KnownIssues.DifferentLanguagePairs
+						&& it.KnownProblem == ImportTask.KnownIssues.LangMismatchError
 						&& it.ImportOptions.GetAspect<TranslationEnvironment.XliffImportExaminationBeforeConfigAspect>().AllowsTransferToDifferentLanguagePair);
 				foreach (var updateableXliff in updateableXliffsWithMismatchingLanguagePair)
 				{
 					updateableXliff.ImportOptions.TargetLangCodes.Clear();
 					updateableXliff.ImportOptions.TargetLangCodes.Add(autoChooseRecommendedActionOptions.ProjectTargetLang);
-					updateableXliff.Status = ImportTask.ImportStatus.EverythingIsOK;
+					updateableXliff.Status = ImportTask.ImportStatus.Successful;
 					updateableXliff.KnownProblem = ImportTask.KnownIssues.DocumentWasTransferredToThisSingleLanguageProject;
 					updateableXliff.ImportOptions.Skip = false;
 				}
@@ -265,7 +265,7 @@ namespace RentaZo.Project.ImportExport
 							if (foundResources.Count > 1)
 							{
 								// greater warning because of multiple matches
-								t.KnownProblem = ImportTask.KnownIssues.AutoPickedMultipleConfigs;
+								t.KnownProblem = ImportTask.KnownIssues.ConfigAutopickIsAmbiguousWarning;
 							}
 
 							return true;

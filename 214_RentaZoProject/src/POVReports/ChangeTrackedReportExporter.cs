@@ -102,7 +102,7 @@ namespace RentaZo.Project.POVReports
             string compVersions;
             // Every value other than TranslatorAndReviewer1 maps to "_Review2", including
             // Reviewer1AndReviewer2.
-            if (comparedVersions == ChangeTrackedReportComparedVersions.TranslatorAndReviewer1)
+            if (comparedVersions == ChangeTrackedReportComparedVersions.Reviewer1VsTranslator)
             {
                 compVersions = "_Review1";
             }
@@ -115,19 +115,19 @@ namespace RentaZo.Project.POVReports
             // already split with GroupByResultFiles using the same grouping. It throws if there
             // are no documents. For example, target language "de" with reviewer 1 gives
             // "_de_Review1".
-            if (documentGrouping == ChangeTrackedReportDocumentGrouping.TargetLanguage)
+            if (documentGrouping == ChangeTrackedReportDocumentGrouping.OneFilePerLanguage)
             {
                 return string.Format("_{0}{1}", documents.First().TargetLanguageCode, compVersions);
             }
-            else if (documentGrouping == ChangeTrackedReportDocumentGrouping.Linguist)
+            else if (documentGrouping == ChangeTrackedReportDocumentGrouping.SeparateFilesPerTranslator)
             {
                 return string.Format("{0}_{1}", compVersions, documents.First().ComparedOwner.FullName);
             }
-            else if (documentGrouping == ChangeTrackedReportDocumentGrouping.Reviewer)
+            else if (documentGrouping == ChangeTrackedReportDocumentGrouping.SeparateFilesPerRewiver)
             {
                 return string.Format("{0}_{1}", compVersions, documents.First().ComparisonBaseOwner.FullName);
             }
-            else if (documentGrouping == ChangeTrackedReportDocumentGrouping.Project)
+            else if (documentGrouping == ChangeTrackedReportDocumentGrouping.OneFileForAll)
             {
                 return string.Format("{0}", compVersions);
             }
@@ -145,17 +145,17 @@ namespace RentaZo.Project.POVReports
         {
             switch (fileGrouping)
             {
-                case ChangeTrackedReportDocumentGrouping.Project:
+                case ChangeTrackedReportDocumentGrouping.OneFileForAll:
                     return new IEnumerable<DocumentDeliveredMinors>[] { docs };
-                case ChangeTrackedReportDocumentGrouping.TargetLanguage:
+                case ChangeTrackedReportDocumentGrouping.OneFilePerLanguage:
                     return docs.GroupBy(d => d.DocInfo.TargetLangCode);
-                case ChangeTrackedReportDocumentGrouping.Reviewer:
+                case ChangeTrackedReportDocumentGrouping.SeparateFilesPerRewiver:
                     return docs.GroupBy(d => d.Translator.Users, UserNameAndIdEqualityComparer.Instance);
-                case ChangeTrackedReportDocumentGrouping.Linguist:
+                case ChangeTrackedReportDocumentGrouping.SeparateFilesPerTranslator:
                     // For Linguist, the key is the reviewer whose version is compared. That is
                     // reviewer 1 only for TranslatorAndReviewer1, and reviewer 2 in every other
                     // case.
-                    return docs.GroupBy(d => comparedVersions == ChangeTrackedReportComparedVersions.TranslatorAndReviewer1 ? d.Reviewer1.Users : d.Reviewer2.Users, UserNameAndIdEqualityComparer.Instance);
+                    return docs.GroupBy(d => comparedVersions == ChangeTrackedReportComparedVersions.Reviewer1VsTranslator ? d.Reviewer1.Users : d.Reviewer2.Users, UserNameAndIdEqualityComparer.Instance);
                 default:
                     throw new System.ArgumentOutOfRangeException("fileGrouping");
             }
@@ -169,11 +169,11 @@ namespace RentaZo.Project.POVReports
         {
             switch (versionsToCompare)
             {
-                case ChangeTrackedReportComparedVersions.TranslatorAndReviewer1:
+                case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
                     return minor.Translator != null && minor.Reviewer1 != null;
-                case ChangeTrackedReportComparedVersions.TranslatorAndReviewer2:
+                case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
                     return minor.Translator != null && minor.Reviewer2 != null;
-                case ChangeTrackedReportComparedVersions.Reviewer1AndReviewer2:
+                case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
                     return minor.Reviewer2 != null && minor.Reviewer1 != null;
                 default:
                     throw new System.ArgumentOutOfRangeException("versionsToCompare");
@@ -612,10 +612,10 @@ namespace RentaZo.Project.POVReports
             {
                 switch (comparedVersion)
                 {
-                    case ChangeTrackedReportComparedVersions.TranslatorAndReviewer1:
-                    case ChangeTrackedReportComparedVersions.TranslatorAndReviewer2:
+                    case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
+                    case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
                         return new Role("translator", getLocalizedStringHtmlEscaped("ChangeTrackedReport.Roles.translator"), getLocalizedStringHtmlEscaped("ChangeTrackedReport.Filters.filterTranslator"));
-                    case ChangeTrackedReportComparedVersions.Reviewer1AndReviewer2:
+                    case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
                         return new Role("reviewer1", getLocalizedStringHtmlEscaped("ChangeTrackedReport.Roles.reviewer1"), getLocalizedStringHtmlEscaped("ChangeTrackedReport.Filters.filterByReviewer1"));
                     default:
                         return new Role(string.Empty, string.Empty, string.Empty);
@@ -626,10 +626,10 @@ namespace RentaZo.Project.POVReports
             {
                 switch (comparedVersion)
                 {
-                    case ChangeTrackedReportComparedVersions.TranslatorAndReviewer1:
+                    case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
                         return new Role("review1", getLocalizedStringHtmlEscaped("ChangeTrackedReport.Roles.reviewer1"), getLocalizedStringHtmlEscaped("ChangeTrackedReport.Filters.filterByReviewer1"));
-                    case ChangeTrackedReportComparedVersions.TranslatorAndReviewer2:
-                    case ChangeTrackedReportComparedVersions.Reviewer1AndReviewer2:
+                    case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
+                    case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
                         return new Role("reviewer2", getLocalizedStringHtmlEscaped("ChangeTrackedReport.Roles.reviewer2"), getLocalizedStringHtmlEscaped("ChangeTrackedReport.Filters.filterByReviewer2"));
                     default:
                         return new Role(string.Empty, string.Empty, string.Empty);

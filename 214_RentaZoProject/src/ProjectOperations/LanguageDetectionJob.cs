@@ -184,7 +184,7 @@ namespace RentaZo.Project.ProjectOperations
                         return;
                     }
 
-                    if (scriptTask.Status != ImportTask.ImportStatus.Finished)
+                    if (scriptTask.Status != ImportTask.ImportStatus.Successful)
                     {
                         // the file did not get converted -> skip
                         this.JobInfo.LogWarningLocalized(ExceptionMessageSources.InternalControlled, "OpenXmlFramework.FileCannotBeAccessed");

@@ -299,7 +299,7 @@ namespace RentaZo.Project.ProjectOperations
             xmlWriter.WriteStartElement("CountInfoForDocument");
 
             xmlWriter.WriteStartElement("Relative");
-            xmlWriter.WriteValue(model.PassFailCriterion.CritDefType == CriteriaDefinitionType.Relative);
+            xmlWriter.WriteValue(model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyPoints);
             xmlWriter.WriteEndElement();
 
             // The Scope block is optional, so a caller writing several documents can leave it out
@@ -1325,11 +1325,11 @@ namespace RentaZo.Project.ProjectOperations
 
                 if (lQAStatisticsData.NrOfWords > 0)
                 {
-                    if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.Relative)
+                    if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyPoints)
                     {
                         value = (double)lQAStatisticsData.PenaltyPoints / (double)lQAStatisticsData.NrOfWords * model.PassFailCriterion.PenaltyPointPerWordsDenominator;
                     }
-                    if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.ReciprocalRelative)
+                    if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.NormalizedPenaltyScore)
                     {
                         value = 1.0 - Math.Min(1.0, (double)lQAStatisticsData.PenaltyPoints / (double)lQAStatisticsData.NrOfWords);
                     }

@@ -151,15 +151,15 @@ namespace RentaZo.Project.Reports
 			int ver1minorVersion, ver2minorVersion;
 			switch ( comparedVersions )
 			{
-				case ChangeTrackedReportComparedVersions.Translator_1:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 					ver1minorVersion = doc.Translator?.MinorVersion ?? -1;
 					ver2minorVersion = doc.Reviewer1?.MinorVersion ?? -1;
 					break;
-				case ChangeTrackedReportComparedVersions.Translator_2:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 					ver1minorVersion = doc.Translator?.MinorVersion ?? -1;
 					ver2minorVersion = doc.Reviewer2?.MinorVersion ?? -1;
 					break;
-				case ChangeTrackedReportComparedVersions.Reviewers:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					ver1minorVersion = doc.Reviewer1?.MinorVersion ?? -1;
 					ver2minorVersion = doc.Reviewer2?.MinorVersion ?? -1;
 					break;
@@ -181,10 +181,10 @@ namespace RentaZo.Project.Reports
 		{
 			switch ( comparedVersions )
 			{
-				case ChangeTrackedReportComparedVersions.Translator_1:
-				case ChangeTrackedReportComparedVersions.Translator_2:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 					return getNames( doc.Translator.Users );
-				case ChangeTrackedReportComparedVersions.Reviewers:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					return getNames( doc.Reviewer1.Users );
 				default:
 					throw new System.NotImplementedException();
@@ -194,10 +194,10 @@ namespace RentaZo.Project.Reports
 		{
 			switch ( comparedVersions )
 			{
-				case ChangeTrackedReportComparedVersions.Translator_1:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 					return getNames( doc.Reviewer1.Users );
-				case ChangeTrackedReportComparedVersions.Translator_2:
-				case ChangeTrackedReportComparedVersions.Reviewers:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					return getNames( doc.Reviewer2.Users );
 				default:
 					throw new System.NotImplementedException();

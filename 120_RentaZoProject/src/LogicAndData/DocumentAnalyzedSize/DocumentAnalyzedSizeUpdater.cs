@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using RentaZo.Controls;
 using RentaZo.CoreStructures;
 using RentaZo.Project.LogicAndData.POVReports;
 using RentaZo.Project.POVReports;
@@ -44,7 +45,7 @@ namespace RentaZo.Project.LogicAndData.DocumentAnalyzedSize
 
 			// Deleted reports are passed as IDs to ignore, so each affected document falls back to
 			// its newest remaining analysis report.
-			var reportFetcher = new LatestReportFetcher(projectDoc.ReportController, ReportType.AnalysisReport);
+			var reportFetcher = new LatestReportFetcher(projectDoc.ReportController, ReportType.Analysis);
 			var reportChangeProcessor = projectDoc.IsLocalCopyProject
 				? new ProcessDeletedAnalysisReportInLocalCopyProject(reportIDs, reportFetcher, projectDoc.ProjectWeightConfig) as IReportChangeProcessor
 				: new ProcessDeletedAnalysisReport(reportIDs, reportFetcher, projectDoc.ProjectWeightConfig);
@@ -77,7 +78,7 @@ namespace RentaZo.Project.LogicAndData.DocumentAnalyzedSize
 					storageScope.CommitDBTransaction();
 				}
 
-				GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectDocumentState, projectDoc.ProjectGuid, null);
+				GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocumentList, projectDoc.ProjectGuid, null);
 			}
 		}
 	}

@@ -329,7 +329,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery {
 					using (var scope = new TranslationDocumentScope(docTask.DocInfoInProject, this.projectDoc, false)) {
 						// Minor versions are taken before and after the update, so the state
 						// before the delivery can be restored.
-						this.projectDoc.VersionController.CreateMinor(docTask.DocInfoInProject.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BeforeRecieveDelivery,
+						this.projectDoc.VersionController.CreateMinor(docTask.DocInfoInProject.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BeforeReceivingDelivery,
 							projectDoc.ProjectInfo.CoreInfo.CreatedBy, MinorVersionDetailsHelper.BeforeRecieveDelivery()));
 						// Join and split are used only when the role's handoff config allows them
 						// and the document itself permits them.
@@ -337,7 +337,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery {
 						updater.UpdateDocument(scope.Document.Accessor, docTask.DeliveredRows, docTask.ExternalPreviewInfo);
 						scope.Document.SetFullSaveNeeded();
 						this.projectDoc.SaveDocument(scope.Document);
-						this.projectDoc.VersionController.CreateMinor(docTask.DocInfoInProject.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.AfterRecieveDelivery,
+						this.projectDoc.VersionController.CreateMinor(docTask.DocInfoInProject.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.AfterReceivingDelivery,
 							deliveryInfo.User, MinorVersionDetailsHelper.AfterRecieveDelivery(docTask.ProblemWithDocument.DocumentProblem == HandoffDeliveryProblems.DocumentProblems.NotAllConfirmed ||
 								docTask.ProblemWithDocument.DocumentProblem == HandoffDeliveryProblems.DocumentProblems.NotAllProofread, deliveryInfo.HandoffRole)));
 					}

@@ -356,7 +356,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                 }
             }
 
-            this.JobInfo.LogInfo(CommonProgressTexts.Finish);
+            this.JobInfo.LogInfo(CommonProgressTexts.Finished);
         }
 
         private bool doDownloadPackages(out string[] packages)
@@ -452,7 +452,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 
             packages = downloadedPackages.ToArray();
 
-            this.JobInfo.LogInfo(CommonProgressTexts.Finish);
+            this.JobInfo.LogInfo(CommonProgressTexts.Finished);
 
             return true;
         }

@@ -137,19 +137,19 @@ namespace RentaZo.Project.LogicAndData.POVReports
 			// from the first role with the last made from the second.
 			switch (editDistanceParameters.VersionsToCompare)
 			{
-			case EditDistanceVersionsToCompare.ToDelivery:
+			case EditDistanceVersionsToCompare.TranslatorVSReviewer1:
 				GetMatchingMinors(documentGuid, 1000, 2000, out var fileName2, out var lang2, out var path2, out var minor7, out var minor8);
 				CalculateProjectLevelEditDistance(documentGuid, fileName2, lang2, path2, minor7, minor8, report);
 				break;
-			case EditDistanceVersionsToCompare.ToProofing:
+			case EditDistanceVersionsToCompare.TranslatorVSReviewer2:
 				GetMatchingMinors(documentGuid, 1000, 3000, out var fileName3, out var lang3, out var path3, out var minor9, out var minor10);
 				CalculateProjectLevelEditDistance(documentGuid, fileName3, lang3, path3, minor9, minor10, report);
 				break;
-			case EditDistanceVersionsToCompare.DeliveryToProofing:
+			case EditDistanceVersionsToCompare.Reviewer1VSReviewer2:
 				GetMatchingMinors(documentGuid, 2000, 3000, out var fileName4, out var lang4, out var path4, out var minor11, out var minor12);
 				CalculateProjectLevelEditDistance(documentGuid, fileName4, lang4, path4, minor11, minor12, report);
 				break;
-			case EditDistanceVersionsToCompare.LastDeliveryToLastProofing:
+			case EditDistanceVersionsToCompare.LastDeliveryVSCurrentText:
 				getMatchingMinorsLastDeliveryVsCurrent(documentGuid, out var fileName, out var lang, out var path, out var minor5, out var minor6);
 				CalculateProjectLevelEditDistance(documentGuid, fileName, lang, path, minor5, minor6, report);
 				break;

@@ -330,7 +330,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
             if (fileNames.Count > 0 && fileNames[0].Result.ReportFileNames != null && fileNames[0].Result.ReportFileNames.Count > 0)
                 ctFileName = fileNames[0].Result.ReportFileNames[0];
 
-            if (settings.ComparedVersions == ChangeTrackedReportComparedVersions.BaseReview1)
+            if (settings.ComparedVersions == ChangeTrackedReportComparedVersions.Reviewer1VsTranslator)
                 replace = "_Review1";
             else
                 replace = "_Review2";

@@ -524,7 +524,7 @@ namespace RentaZo.Application
         {
             // Only Professional or Enterprise editions pass. A missing edition counts as no
             // rights.
-            Activator.Common.Edition edition = Common.Activation.ActivationHandler.GetStrongestEdition(new Activator.Common.Product(Activator.Common.Product.ProductTypes.rentaZo));
+            Activator.Common.Edition edition = Common.Activation.ActivationHandler.GetStrongestEdition(new Activator.Common.Product(Activator.Common.Product.ProductTypes.prRentaZo));
             if (edition == null)
             {
                 return false;

@@ -489,7 +489,7 @@ namespace RentaZo.Application
 				return false;
 			}
 
-			if (ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp)) != null)
+			if (ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo)) != null)
 			{
 				return true;
 			}
@@ -625,7 +625,7 @@ namespace RentaZo.Application
 				return;
 			}
 
-			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			if (edition == null)
 			{
 				string caption = RentaZoResourceManager.Instance.GetString("GetCALLicenseAtStartup.RequireCALLicenseFailed.NoValidEdition.Caption");
@@ -1819,7 +1819,7 @@ namespace RentaZo.Application
 			if (Instance.WindowManager.DashboardDocument == null)
 			{
 				DashboardDocument dd;
-				Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+				Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 				bool showTProDashboard = (edition == null || edition.EditionType <= EditionTypes.Cloud_Multi); //non-admins see version 1
 				if (ClientDevConfig.Instance.ShowDashboardTestFunctions)
 				{
@@ -1922,7 +1922,7 @@ namespace RentaZo.Application
 		{
 			RecentProjectManager.Instance.RefreshCommandUI();
 
-			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			if (edition == null || edition.EditionType < EditionTypes.Professional)
 			{
 				return;
@@ -2117,7 +2117,7 @@ namespace RentaZo.Application
 		{
 			if (WindowManager.DashboardDocument != null)
 			{
-				Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+				Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 				bool showTProDashboard = (edition == null || edition.EditionType <= EditionTypes.Cloud_Multi); //non-admins see version 1
 
 				if (((WindowManager.DashboardDocument is TProDashboardDocument) && !showTProDashboard)||
@@ -2740,7 +2740,7 @@ namespace RentaZo.Application
 
 		public void OnOpenServerProject( string serverAddress, Guid projectId, List<Guid> selectDocumentIds = null, Guid? reportId = null ) {
 			checkServerLicenseValidity( serverAddress );
-			Edition edition = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.ClientApp ) );
+			Edition edition = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.prRentaZo ) );
 			// Opening needs at least the Server_Single edition; the license check above runs first
 			// either way.
 			if ( edition == null || edition.EditionType < EditionTypes.Server_Single ) {
@@ -3105,7 +3105,7 @@ namespace RentaZo.Application
 					return false;
 				}
 			}
-			if ( !ClientSessionManager.Instance.ValidateRoleUI( serverAddress, false, Role.PM, Role.AdministratorInEverything ) &&
+			if ( !ClientSessionManager.Instance.ValidateRoleUI( serverAddress, false, Role.ProjectManager, Role.Admin ) &&
 					!ClientSessionManager.Instance.IsUserGroupPM( serverAddress ) ) {
 				throw new UserException( ExceptionMessageSources.Generic, "Common.ExceptionHandler.NotEnoughRights" );
 			}
@@ -3118,7 +3118,7 @@ namespace RentaZo.Application
 		/// server.
 		/// </summary>
 		public bool CheckClientServerPMCompatibility( string serverAddress, PMCompatibilityVersionChecker.Operation operation ) {
-			ClientSessionManager.Instance.ValidateAndGetUserSession( serverAddress, RemotingGuiBehavior.DifferentUIThread, null, showLoginFormThroughLoginClient: false, mustSendServerLogout: true, serverVersionCheckRequired: false );
+			ClientSessionManager.Instance.ValidateAndGetUserSession( serverAddress, RemotingGuiBehavior.DifferentUIThread, null );
 
 			PMCompatibilityVersionChecker.CheckResult result = PMCompatibilityVersionCheckerInClient.CheckCompatibility( serverAddress, operation );
 			if ( !result.VersionsAreCompatible ) {
@@ -3527,7 +3527,7 @@ namespace RentaZo.Application
 			bool cancelled = false;
 			while (!hasRights && !cancelled)
 			{
-				Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+				Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 				if (edition == null || edition.EditionType <= EditionTypes.Cloud_Multi)
 				{
 					string errorText = RentaZoResourceManager.Instance.GetString("MainWindow.OpenServerProject.WrongEdition");
@@ -3554,7 +3554,7 @@ namespace RentaZo.Application
 
 		private bool hasRightsForOpeningServerProject(Guid projectId, ISecurityManager securityManager)
 		{
-			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			if (edition == null || edition.EditionType <= EditionTypes.Cloud_Multi)
 			{
 				return false;
@@ -3777,7 +3777,7 @@ namespace RentaZo.Application
 
 		public bool ConnectServerProjectWithResult(ConnectServerProjectWorker worker)
 		{
-			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			if (edition == null)
 			{
 				throw new NotActivatedException();
@@ -3787,7 +3787,7 @@ namespace RentaZo.Application
 
 		public bool ConnectServerProjectWithResult(bool readOnlyCheckout = false, bool preSelectProjectFromDashboard =false)
 		{
-			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.ClientApp));
+			Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			if (edition == null)
 			{
 				throw new NotActivatedException();

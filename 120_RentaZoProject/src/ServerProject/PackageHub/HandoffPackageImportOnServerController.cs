@@ -225,7 +225,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
                 false);
 
             JobInfo.CurrentGlobalProgress++;
-			JobInfo.LogInfo(CommonProgressTexts.Finish);
+			JobInfo.LogInfo(CommonProgressTexts.Finished);
 			JobInfo.StatusNewPhase(RentaZoResourceManager.Instance.GetString("HandoffPackageImportOnServerController.Importing"));
 			JobInfo.LogInfo(CommonProgressTexts.Start);
 
@@ -250,7 +250,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 				controlInitiallyVisible: true,
 				showTopButtonsPanel: false);
 			JobInfo.CurrentGlobalProgress++;
-			JobInfo.LogInfo(CommonProgressTexts.Finish);
+			JobInfo.LogInfo(CommonProgressTexts.Finished);
 		}		
 	}
 }

@@ -434,7 +434,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 									});
 								}
 							}
-							else if (importTask.Status == ImportTask.ImportStatus.Failed)
+							else if (importTask.Status == ImportTask.ImportStatus.Error)
 							{
 								this.JobInfo.LogWarningLocalized("Common.Failed");
 								importReports.Add(importTask.Report);

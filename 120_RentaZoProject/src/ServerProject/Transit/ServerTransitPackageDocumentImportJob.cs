@@ -262,7 +262,7 @@ namespace RentaZo.Project.ServerProject.Transit
                                     ExportPath = docInfo.ExportPath
                                 });
                             }
-                            else if (import.Status == ImportTask.ImportStatus.Failed)
+                            else if (import.Status == ImportTask.ImportStatus.Error)
                             {
                                 // The error is matched by text on its string form, so a renamed
                                 // exception type would no longer be detected here.

@@ -134,7 +134,7 @@ namespace RentaZo.Project.ImportExport.ImageLocalizationPack
                     // folder of a later pack would lack it.
                     if (!this.exportedDocuments.Contains(doc))
                     {
-                        doc.ImageInfo.Status = ImageDocumentStatus.Localization;
+                        doc.ImageInfo.Status = ImageDocumentStatus.OutForLocalization;
                         string docToExtract = Path.Combine(doc.GetDocumentStorageDirectoryPath(this.projectDir), "doc" + Path.GetExtension(doc.Name));
                         // extracts guid.docx/png/etc to the folder
                         string toExtract = Path.Combine(imagesPath, doc.StaticInfo.LangIndependentGroupId + Path.GetExtension(doc.Name));
@@ -206,7 +206,7 @@ namespace RentaZo.Project.ImportExport.ImageLocalizationPack
                         var worker = new ExportWorker(task, this.JobInfo);
                         worker.Export();
 
-                        if (task.Status == ExportTask.ExportStatus.Failed)
+                        if (task.Status == ExportTask.ExportStatus.Error)
                         {
                             // Any failed transcript export aborts the whole pack; no zip is
                             // written for this language.

@@ -124,7 +124,7 @@ namespace RentaZo.Project.ImportExport.ImageLocalizationPack
                         }
                         // Status changes only after the image was written; an exception while
                         // writing leaves the document untouched and stops the import.
-                        doc.ImageInfo.Status = ImageDocumentStatus.Translated;
+                        doc.ImageInfo.Status = ImageDocumentStatus.Localized;
                         this.importedDocuments.Add(doc);
                     }
                 }

@@ -9,9 +9,9 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics
 		{
 			switch ( criteriaDefinitionType )
 			{
-				case CriteriaDefinitionType.Relative:
+				case CriteriaDefinitionType.PenaltyPoints:
 					return RentaZoResourceManager.Instance.GetString( "Project.LQAStatistics.LabelRelativeScore" );
-				case CriteriaDefinitionType.Normalized:
+				case CriteriaDefinitionType.NormalizedPenaltyScore:
 					return RentaZoResourceManager.Instance.GetString( "Project.LQAStatistics.LabelNormalizedScore" );
 				// Any type other than Relative falls back to the normalized label.
 				default:

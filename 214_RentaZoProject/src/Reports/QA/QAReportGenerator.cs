@@ -216,7 +216,7 @@ namespace RentaZo.Project.Reports.QA
 					if (i == info.StartPosition.Value + info.Length)
 						escapedString += "</span>";
 				}
-				if (character.ToString().Equals(SegmentBuilder.EscapedCharacterToString))
+				if (character == Segment.INLINETAG_CHAR)
 				{
 					if (segment != null && j < segment.FinalView.NumberOfInlineTags)
 					{

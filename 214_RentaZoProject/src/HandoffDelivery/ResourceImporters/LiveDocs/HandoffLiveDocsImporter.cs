@@ -1,5 +1,6 @@
 namespace RentaZo.Project.HandoffDelivery.ResourceImporters.LiveDocs;
 
+using System.IO;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;

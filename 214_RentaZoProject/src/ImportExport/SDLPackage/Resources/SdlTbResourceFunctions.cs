@@ -441,21 +441,8 @@ namespace RentaZo.Project.ImportExport.SDLPackage.Resources
             {
                 directory = Path.Combine(baseDirectory, tbName);
             }
-            TBGlobalInfo tbGlobalInfo = new TBGlobalInfo(
-                resourceType: resourceType,
-                name: tbName,
-                directory: directory,
-                server: serverAddress,
-                description: "",
-                srx: "",
-                defRule: "",
-                tokRule: "",
-                stemmer: "",
-                remover: "",
-                fuzzy: false,
-                allowmorph: true,
-                isCaseSensitive: false,
-                serializeSubterms: true);
+            TBGlobalInfo tbGlobalInfo = new TBGlobalInfo(resourceType, tbName, directory, serverAddress,
+                "", "", "", "", "", "", false, false, false, false);
 
             tbGlobalInfo.Languages.AddRange(tbLangs.Select(t => t.LangCode).ToArray());
 

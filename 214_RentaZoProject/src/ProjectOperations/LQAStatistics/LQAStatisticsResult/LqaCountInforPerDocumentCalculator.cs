@@ -51,7 +51,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 		{
 			if (model.UsePenaltyPoints)
 			{
-				if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyScoreLimit)
+				if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyPoints)
 				{
 					double allPenaltyPoints = lqaStatisticsData.PenaltyPoints;
 					double wordCount = lqaStatisticsData.NrOfWords;
@@ -79,7 +79,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 				}
 			}
 			else
-			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.CriteriaRules)
+			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.RuleList)
 			{
 				bool returnValue = false;
 				int allError = 0;
@@ -172,7 +172,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 				CalculateSubtotals(model, lqaStatisticsData);
 				lqaStatisticsData.PenaltyPoints = CalculateTotalPenaltyPoints(lqaStatisticsData);
 
-				if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyScoreLimit)
+				if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyPoints)
 				{
 					double allPenaltyPoints = lqaStatisticsData.PenaltyPoints;
 					double wordCount = lqaStatisticsData.NrOfWords;
@@ -237,7 +237,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 				}
 			}
 			else
-			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.CriteriaRules)
+			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.RuleList)
 			{
 				bool returnValue = false;
 				int allError = 0;
@@ -443,7 +443,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 		{
 			if (lqaStatisticsData.NrOfWords != 0)
 			{
-				if (criteriaType == CriteriaDefinitionType.PenaltyScoreLimit)
+				if (criteriaType == CriteriaDefinitionType.PenaltyPoints)
 				{
 					// Penalty points scaled to the per-words unit of the criterion. Example: 30
 					// points over 1000 words with a denominator of 100 gives 3.
@@ -454,7 +454,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 				}
 			}
 
-			if (criteriaType == CriteriaDefinitionType.PenaltyScoreLimit)
+			if (criteriaType == CriteriaDefinitionType.PenaltyPoints)
 			{
 				lqaStatisticsData.NormedPenaltyPoint = 
 					(double)lqaStatisticsData.PenaltyPoints / 
@@ -496,7 +496,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 			// Rule lists are not evaluated together with penalty points; such models switch to the
 			// normalized score. This changes the model itself, not only this calculation.
 			if (model.UsePenaltyPoints && 
-				model.PassFailCriterion.CritDefType == CriteriaDefinitionType.CriteriaRules)
+				model.PassFailCriterion.CritDefType == CriteriaDefinitionType.RuleList)
 			{
 				model.PassFailCriterion.CritDefType = CriteriaDefinitionType.NormalizedPenaltyScore;
 			}
@@ -714,7 +714,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 				}
 			}
 
-			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyScoreLimit)
+			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyPoints)
 			{
 				foreach (int perCharPenalty in lqaStatisticsData.PenPointsPerSeverities)
 				{
@@ -737,7 +737,7 @@ namespace RentaZo.Project.ProjectOperations.LQAStatistics.LQAStatisticsResult
 			// becomes an empty string.
 			System.Text.StringBuilder normalizedValuesForRuleList = new System.Text.StringBuilder();
 
-			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.CriteriaRules)
+			if (model.PassFailCriterion.CritDefType == CriteriaDefinitionType.RuleList)
 			{
 				int allError = 0;
 				List<int> errorsPerCats = new List<int>();

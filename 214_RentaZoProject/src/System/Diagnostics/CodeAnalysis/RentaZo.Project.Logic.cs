@@ -35,7 +35,7 @@ namespace RentaZo.CoreStructures.Versioning
         {
             return new MinorVersionDetailsBilingExport()
             {
-                BilingualType = MinorVersionDetailsBilingExport.BilingType.Monolingual,
+                BilingualType = MinorVersionDetailsBilingExport.BilingType.Mbd,
                 TargetPath = targetFilePath
             };
         }
@@ -57,27 +57,27 @@ namespace RentaZo.CoreStructures.Versioning
         {
             MinorVersionDetailsBilingExport details = new MinorVersionDetailsBilingExport()
             {
-                BilingualType = Versioning.MinorVersionDetailsBilingExport.BilingType.TwoColumnRTF,
+                BilingualType = Versioning.MinorVersionDetailsBilingExport.BilingType.TwoColRtf,
                 TargetPath = targetFilePath
             };
             // Each bit is ORed into a fresh record, so a flag is set only when its export option
             // is true. The default record carries no Two-column RTF flags.
             if (multipleDocs && !bilingExportOption.ExportAllDocToSingleRTF)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.EachDocumentToSeparateFile;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.MutipleDocuments;
             if (bilingExportOption.ExportComment)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.ExportComment;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.CommentColumn;
             if (bilingExportOption.ExportSegStatus)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.ExportSegmentStatus;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.StatusColumn;
             if (bilingExportOption.ExportTwoTargetColumn)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.ExportSecondTargetColumn;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.TwoTargetColumns;
             if (bilingExportOption.SecondTargetColumnEmpty)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.SecondTargetColumnEmpty;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.SecondTargetEmpty;
             if (bilingExportOption.ExportITagsFullText)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.ITagsFullText;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.ItagsFullText;
             if (bilingExportOption.ExportLockedSegments)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.LockedSegments;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.ContainsLocked;
             if (bilingExportOption.FormatTagsWithStyle)
-                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.FormatTagsWithStyle;
+                details.TwoColumpRtfProperties |= MinorVersionDetailsBilingExport.TwoColumnRtfOptions.TagsWithStyle;
             return details;
         }
 
@@ -113,14 +113,14 @@ namespace RentaZo.CoreStructures.Versioning
             {
                 // This follows the same rule as the two-column RTF export: separate files need
                 // several documents and the single-DOCX option turned off.
-                case MinorVersionDetailsBilingExport.TableDocxOptions.EachDocumentToSeparateFile: return multipleDocs && !exportOptions.ExportAllDocToSingleDocx;
-                case MinorVersionDetailsBilingExport.TableDocxOptions.ExportComment: return exportOptions.ExportComment;
-                case MinorVersionDetailsBilingExport.TableDocxOptions.ExportSegmentStatus: return exportOptions.ExportSegStatus;
-                case MinorVersionDetailsBilingExport.TableDocxOptions.ExportSecondTargetColumn: return exportOptions.ExportTwoTargetColumn;
-                case MinorVersionDetailsBilingExport.TableDocxOptions.SecondTargetColumnEmpty: return exportOptions.SecondTargetColumnEmpty;
-                case MinorVersionDetailsBilingExport.TableDocxOptions.ITagsFullText: return exportOptions.ExportITagsFullText;
-                case MinorVersionDetailsBilingExport.TableDocxOptions.LockedSegments: return exportOptions.ExportLockedSegments;
-                case MinorVersionDetailsBilingExport.TableDocxOptions.FormatTagsWithStyle: return exportOptions.FormatTagsWithStyle;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.MutipleDocuments: return multipleDocs && !exportOptions.ExportAllDocToSingleDocx;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.CommentColumn: return exportOptions.ExportComment;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.StatusColumn: return exportOptions.ExportSegStatus;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.TwoTargetColumns: return exportOptions.ExportTwoTargetColumn;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.SecondTargetEmpty: return exportOptions.SecondTargetColumnEmpty;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.ItagsFullText: return exportOptions.ExportITagsFullText;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.ContainsLocked: return exportOptions.ExportLockedSegments;
+                case MinorVersionDetailsBilingExport.TableDocxOptions.TagsWithStyle: return exportOptions.FormatTagsWithStyle;
                 default: return false;
             }
         }
@@ -132,11 +132,11 @@ namespace RentaZo.CoreStructures.Versioning
                 TargetPath = targetFilePath
             };
             if (bilingExportOption.SegmentedContextEmptyTranslation)
-                details.BilingRtfProperties |= MinorVersionDetailsBilingExport.BilingRtfOptions.EmptyTranslations;
+                details.BilingRtfProperties |= MinorVersionDetailsBilingExport.BilingRtfOptions.EmptySegmentsWithMarkup;
             if (bilingExportOption.SimpleFormatting)
                 details.BilingRtfProperties |= MinorVersionDetailsBilingExport.BilingRtfOptions.SimpleFormatting;
             if (bilingExportOption.SuppressContext)
-                details.BilingRtfProperties |= MinorVersionDetailsBilingExport.BilingRtfOptions.SuppressContext;
+                details.BilingRtfProperties |= MinorVersionDetailsBilingExport.BilingRtfOptions.ContextAs100;
             return details;
         }
 
@@ -144,16 +144,16 @@ namespace RentaZo.CoreStructures.Versioning
         {
             MinorVersionDetailsBilingExport details = new MinorVersionDetailsBilingExport() 
             { 
-                BilingualType = MinorVersionDetailsBilingExport.BilingType.XLIFF,
+                BilingualType = MinorVersionDetailsBilingExport.BilingType.Xliff,
                 TargetPath = targetFilePath
             }; 
             
             if (bilingExportOption.IncludePreview)
                 details.XliffProperties |= MinorVersionDetailsBilingExport.XliffOptions.IncludePreview;
             if (bilingExportOption.IncludeSkeleton)
-                details.XliffProperties |= MinorVersionDetailsBilingExport.XliffOptions.IncludeSkeleton;
+                details.XliffProperties |= MinorVersionDetailsBilingExport.XliffOptions.IncludeSkeletons;
             if (bilingExportOption.ExportMajorVersionHistory)
-                details.XliffProperties |= MinorVersionDetailsBilingExport.XliffOptions.ExportHistory;
+                details.XliffProperties |= MinorVersionDetailsBilingExport.XliffOptions.ExportMajorVersionHistory;
             if (bilingExportOption.Compressed)
                 details.XliffProperties |= MinorVersionDetailsBilingExport.XliffOptions.Compressed;
 
@@ -218,11 +218,11 @@ namespace RentaZo.CoreStructures.Versioning
             if (updateOptions is RentaZo.Common.DocUpdateOptionsBilingRTF)
                 details.BilingualType = MinorVersionDetailsBilingExport.BilingType.BilingRtf;
             else if (updateOptions is RentaZo.Common.DocUpdateOptionsTableRTF)
-                details.BilingualType = MinorVersionDetailsBilingExport.BilingType.TwoColumnRTF;
+                details.BilingualType = MinorVersionDetailsBilingExport.BilingType.TwoColRtf;
             else if (updateOptions is RentaZo.Common.DocUpdateOptionsTableDocx)
                 details.BilingualType = MinorVersionDetailsBilingExport.BilingType.TableDocx;
             else if (updateOptions is RentaZo.Common.DocUpdateOptionsMQXLIFF)
-                details.BilingualType = MinorVersionDetailsBilingExport.BilingType.XLIFF;
+                details.BilingualType = MinorVersionDetailsBilingExport.BilingType.Xliff;
             return details;
         }
 
@@ -265,9 +265,9 @@ namespace RentaZo.CoreStructures.Versioning
             // The two flags are independent. With both false, Options keeps its default and no
             // flag is set.
             if (onlyUnambiguousMatches)
-                details.Options |= MinorVersionDetailsPreTranslate.PreTranslateOptions.UnambiguousOnly;
+                details.Options |= MinorVersionDetailsPreTranslate.PreTranslateOptions.OnlyUnambiguous;
             if (useMT)
-                details.Options |= MinorVersionDetailsPreTranslate.PreTranslateOptions.UseMT;
+                details.Options |= MinorVersionDetailsPreTranslate.PreTranslateOptions.UseMachineTranslation;
             return details;
         }
         

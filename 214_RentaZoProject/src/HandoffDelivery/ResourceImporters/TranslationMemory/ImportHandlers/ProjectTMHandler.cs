@@ -1,3 +1,4 @@
+using System.IO;
 using RentaZo.Common.ResFx;
 
 namespace RentaZo.Project.HandoffDelivery.ResourceImporters.TranslationMemory.ImportHandlers;
@@ -24,13 +25,13 @@ public class ProjectTMHandler : LocalTMHandler<ProjectTMHandlerContext>, ITMImpo
 		var tmInfo = RentaZo.TranslationMemory.Common.TMGlobalInfo.CreateTMGlobalInfoWithCurrentVersion();
 		if (Context.AllSourceTmsAreNgtms)
 		{
-			tmInfo.TMEngineType = RentaZo.TranslationMemory.Common.TMEngineType.NgTM;
+			tmInfo.TMEngineType = RentaZo.TranslationMemory.Common.TMEngineType.NGTMEngine;
 		}
 
 		tmInfo.LanguagePair = new RentaZo.Common.LanguagePair(sourceLangCode, PackageTMTargetLangCode);
 		// NgTM memories are created with multiple translations disabled; every other engine allows
 		// them.
-		tmInfo.AllowMultipleTranslations = tmInfo.TMEngineType != RentaZo.TranslationMemory.Common.TMEngineType.NgTM;
+		tmInfo.AllowMultipleTranslations = tmInfo.TMEngineType != RentaZo.TranslationMemory.Common.TMEngineType.NGTMEngine;
 		tmInfo.AllowReverseLookup = Context.TMFunctions.IsReverseLookupAllowedForLanguage(tmInfo.TMEngineType, PackageTMTargetLangCode);
 
 		// The desired name is made unique first so the directory built from it does not collide
