@@ -213,7 +213,7 @@ namespace RentaZo.Languages {
 		/// return true for fra-CA content also.</param>
 		/// <returns>True iff a similar item is in the languages array.</returns>
 		public static bool ContainsSimilar(IEnumerable<string> langs, string searchedLang, 
-			bool exactMatchIfSearchedLangIsSpecific)
+			bool exactMatchIfSearchedLangIsSpecific = false)
 		{
 			if (exactMatchIfSearchedLangIsSpecific)
 			{

@@ -8,7 +8,7 @@ namespace RentaZo.Project {
 	public class SegmentDistanceCalculator {
 
 		public static uint CalculateFuzzyScore(Segment source, Segment target, string language) {
-			return TranslationMemory.CalculateFuzzyScore(source, target, language);
+			return (uint)RentaZo.TMEngineWrapper.TranslationMemory.CalculateFuzzyScore(source, target, language);
 		}
 	}
 }

@@ -39,6 +39,8 @@ namespace RentaZo.Networking.Common.ServerProject
         public int LastRowIndex => DocumentInfo.AllSegmentCount - 1;
         public bool IsThisDivision() => false;
         public bool IsSDLPackageDocument => DocumentInfo.StaticInfo.IsSDLPackageDocument;
+        public string ExportPath => DocumentInfo.ExportPath;
+        public ushort WorkflowStatus => WorkflowInfo.WorkflowStatus;
 
         /// <summary>The package the document came in, as the server knows it (null: none recorded).</summary>
         public Guid? OriginalPackageId;

@@ -39,6 +39,23 @@ namespace RentaZo.Common.Job
 		/// </summary>
 		public static System.Threading.Tasks.Task EnsureCreatedAsync() => System.Threading.Tasks.Task.Run(() => { _ = Instance; });
 
+		/// <summary>
+		/// A task that follows the server job (registered here, not listed in the task tracker) on a pool thread and gives
+		/// its result once it has finished, or its error (120's online project file system, archives and package hub).
+		/// </summary>
+		public System.Threading.Tasks.Task<T> CreateTaskFromServerJob<T>(string serverUrl, Guid jobId)
+		{
+			RegisterServerJob(serverUrl, jobId, false);
+			return System.Threading.Tasks.Task.Run(() =>
+			{
+				JobInfo info = WaitForJobToFinish(jobId, false, false);
+				object result = EndJob(jobId);
+				if (info.HadException)
+					throw info.Exception;
+				return (T)result;
+			});
+		}
+
 		private readonly TimeSpan maintenanceTimeInterval = new TimeSpan(0, 2, 0);
 		private bool			  shuttingDown;
 		private System.Threading.Timer			  maintenanceTimer;

@@ -12,6 +12,8 @@ using Bridarix.Utils;
 
 namespace RentaZo.Project.ImportExport
 {
+    using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
+
     public static class ImportTaskExtensions
     {
         /// <summary>

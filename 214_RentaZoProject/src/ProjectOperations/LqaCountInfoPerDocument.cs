@@ -226,7 +226,7 @@ namespace RentaZo.Project.ProjectOperations
             WordCounts wordCounts = WordCounter.CountSegmentWordsForStatistics(row.Source, wordCountOptions, false);
             lQAStatisticsData.NrOfWords += wordCounts.WordCount;
 
-            if (row.Decoration.TranslationState == TranslationRowState.Rejected)
+            if (row.Decoration.TranslationState == TranslationStates.Rejected)
             {
                 lQAStatisticsData.NrOfRejectedSegments++;
             }

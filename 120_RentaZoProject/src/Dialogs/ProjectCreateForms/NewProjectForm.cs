@@ -34,6 +34,7 @@ using RentaZo.Controls.CommonControls;
 
 using Bridarix.Utils;
 using Product = RentaZo.Activator.Common.Product;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project.Dialogs.ProjectCreateForms
 {
@@ -160,13 +161,13 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 			// Editions ranked at or below Stronghand_Enterprise count as lite here and get the
 			// stored default languages. Note the other edition checks in this file use >= and > on
 			// the same value.
-			var isLiteEdition = editionOfRentaZo.EditionType <= StronghandTypes.Stronghand_Enterprise;
+			var isLiteEdition = editionOfRentaZo.EditionType <= RentaZo.Activator.Common.Edition.EditionTypes.Enterprise;
 
 			if (isLiteEdition)
 			{
 				string langStored1 = string.Empty;
 				string langStored2 = string.Empty;
-				PreferredLanguagesSettings.Instance.GetDefaultLanguages(ref langStored1, ref langStored2);
+				PreferredLanguagesSettings.Instance.GetDefaultLanguages(out langStored1, out langStored2);
 
 				if (String.IsNullOrEmpty(projectDoc.ProjectInfo.CoreInfo.SourceLangCode) && !String.IsNullOrEmpty(langStored1))
 				{
@@ -338,7 +339,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 			this.pGeneralInfo.InitializePackageImport(new[] { this.worldServerCtrlr.PackageInfo.TargetLangCode });
 
 			var editionOfRentaZo = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZo));
-			var isEnterpriseOrHigher = editionOfRentaZo != null && (editionOfRentaZo.EditionType >= StronghandTypes.Stronghand_Enterprise);
+			var isEnterpriseOrHigher = editionOfRentaZo != null && (editionOfRentaZo.EditionType >= RentaZo.Activator.Common.Edition.EditionTypes.Enterprise);
 
 			//Only allow a single target language for Standard and Translator editions
 			if (projectDoc.TargetLangCodes.Count() == 1)
@@ -982,7 +983,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 			var editionOfRentaZo = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZo));
 			// Unlike the WorldServer check, this uses a strict >, so Enterprise itself does not
 			// see the online button.
-			var isEnterpriseOrHigher = editionOfRentaZo != null && (editionOfRentaZo.EditionType > StronghandTypes.Stronghand_Enterprise);
+			var isEnterpriseOrHigher = editionOfRentaZo != null && (editionOfRentaZo.EditionType > RentaZo.Activator.Common.Edition.EditionTypes.Enterprise);
 			this.btnCreateOnline.Visible = isEnterpriseOrHigher;
 		}
 

@@ -1,4 +1,5 @@
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using DesignHelper = RentaZo.Common.DesignHelper;

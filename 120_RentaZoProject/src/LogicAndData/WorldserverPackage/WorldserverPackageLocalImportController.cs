@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.Common;
+using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls.Application;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Common;
+using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Networking.Common.ServerProject.OnlineProjectFilesystem;
 using RentaZo.Security;

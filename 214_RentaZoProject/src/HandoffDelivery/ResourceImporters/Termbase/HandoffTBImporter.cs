@@ -1,6 +1,8 @@
+using System.IO;
 using RentaZo.Common.Job;
 using RentaZo.Project.HandoffDelivery.ResourceImporters.Termbase.ImportHandlers;
 using RentaZo.Termbase.Common;
+using ITBImportHandler = RentaZo.Project.HandoffDelivery.ResourceImporters.Termbase.ImportHandlers.ITBImportHandler;
 
 namespace RentaZo.Project.HandoffDelivery.ResourceImporters.Termbase;
 

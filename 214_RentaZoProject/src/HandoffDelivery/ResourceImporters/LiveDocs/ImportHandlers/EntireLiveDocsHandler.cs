@@ -1,5 +1,6 @@
 namespace RentaZo.Project.HandoffDelivery.ResourceImporters.LiveDocs.ImportHandlers;
 
+using System.IO;
 using RentaZo.Common;
 using RentaZo.ReferenceDocuments.Common;
 using Bridarix.Utils;
