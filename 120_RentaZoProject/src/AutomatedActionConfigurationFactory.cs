@@ -138,7 +138,7 @@ namespace RentaZo.Project
                     return new CreateAnalysisReportWithMtActionInfo(Guid.NewGuid(), new CreateAnalysisReportWithMtSettings(scope));
                 case AutomatedActionTypes.PreTranslate:
                     return new PreTranslateActionInfo(Guid.NewGuid(), new PreTranslateSettings(scope));
-                case AutomatedActionTypes.PreTranslateWithAi:
+                case AutomatedActionTypes.PreTranslateWithAI:
                     return new PreTranslateWithAiActionInfo(Guid.NewGuid(), new PreTranslateWithAiSettings(scope));
                 case AutomatedActionTypes.LockSegments:
                     return new LockSegmentsActionInfo(Guid.NewGuid(), new LockSegmentsSettings(scope));
@@ -311,7 +311,7 @@ namespace RentaZo.Project
                                 isWizardStepInPms: viewMode == ProjectTemplateViewModes.PMOptions);
                         return new ShowableFormDialog(new PreTranslateAndStatisticsNewForm(onlineViewModel));
                     }
-                case AutomatedActionTypes.PreTranslateWithAi:
+                case AutomatedActionTypes.PreTranslateWithAI:
                     AGTViewModel agtViewModel = new AGTViewModel(
                         actionInfo.Settings as PreTranslateWithAiSettings);
                     return new ShowableWindowDialog(new AGTWindow(agtViewModel));

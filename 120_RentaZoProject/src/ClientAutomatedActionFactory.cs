@@ -27,7 +27,7 @@ namespace RentaZo.Project
                     action = new ClientLockSegmentsAction(actionInfo.Settings as LockSegmentsSettings);
                     return true;
 
-                case AutomatedActionTypes.FillWithSource:
+                case AutomatedActionTypes.CopySourceToTargetWhereEmpty:
                     action = new ClientCopySourceToTargetWhereEmptyAction(actionInfo.Settings as CopySourceToTargetWhereEmptySettings);
                     return true;
 
@@ -35,7 +35,7 @@ namespace RentaZo.Project
                     action = new ClientRunPostTranslationAnalysisAction(actionInfo.Settings as RunPostTranslationAnalysisSettings);
                     return true;
 
-                case AutomatedActionTypes.CreateCheckpoint:
+                case AutomatedActionTypes.CreateSnapshot:
                     action = new ClientCreateSnapshotAction(actionInfo.Settings as CreateSnapshotSettings);
                     return true;
 
@@ -47,19 +47,19 @@ namespace RentaZo.Project
                     action = new ClientConfirmAndUpdateAction(actionInfo.Settings as ConfirmAndUpdateSettings);
                     return true;
 
-                case AutomatedActionTypes.ExportToDocx:
+                case AutomatedActionTypes.Export:
                     action = new ClientExportAction(actionInfo.Settings as ExportSettings);
                     return true;
 
-                case AutomatedActionTypes.ExportToMQXLIFF:
+                case AutomatedActionTypes.MQXLIFFExport:
                     action = new ClientMQXLIFFExportAction(actionInfo.Settings as MQXLIFFExportSettings);
                     return true;
 
-                case AutomatedActionTypes.ExportToTwoColumnRTF:
+                case AutomatedActionTypes.TwoColumnRTFExport:
                     action = new ClientTwoColumnRTFExportAction(actionInfo.Settings as TwoColumnRTFExportSettings);
                     return true;
 
-                case AutomatedActionTypes.ExportToTableDocx:
+                case AutomatedActionTypes.TableDocxExport:
                     action = new ClientTableDocxExportAction(actionInfo.Settings as TableDocxExportSettings);
                     return true;
 
@@ -71,16 +71,16 @@ namespace RentaZo.Project
                     action = new ClientPreTranslateAction(actionInfo.Settings as PreTranslateSettings);
                     return true;
 
-                case AutomatedActionTypes.PreTranslateWithAi:
+                case AutomatedActionTypes.PreTranslateWithAI:
                     action = new ClientPreTranslateWithAiAction(actionInfo.Settings as PreTranslateWithAiSettings);
                     return true;
 
-                case AutomatedActionTypes.FillOutStatus:
+                case AutomatedActionTypes.AutoAssignUsersToDocuments:
                     action = new ClientAutoAssignAction(actionInfo.Settings as AutoAssignSettings);
                     return true;
                     
                 // Custom code actions use the mid-project implementation on the client.
-                case AutomatedActionTypes.ExecuteCustomCodeAction: 
+                case AutomatedActionTypes.ExecuteCustomCode: 
                     action = new ClientMidProjectExecuteCustomCodeAction(actionInfo.Settings as MidProjectExecuteCustomCodeSettings);
                     return true;
 
@@ -115,20 +115,20 @@ namespace RentaZo.Project
                 AutomatedActionTypes.CreateAnalysisReport,
                 AutomatedActionTypes.CreateAnalysisReportWithMT,
                 AutomatedActionTypes.PreTranslate,
-                AutomatedActionTypes.PreTranslateWithAi,
+                AutomatedActionTypes.PreTranslateWithAI,
                 AutomatedActionTypes.LockSegments,
-                AutomatedActionTypes.CreateCheckpoint,
-                AutomatedActionTypes.FillWithSource,
+                AutomatedActionTypes.CreateSnapshot,
+                AutomatedActionTypes.CopySourceToTargetWhereEmpty,
                 AutomatedActionTypes.RunPostTranslationAnalysis,
                 AutomatedActionTypes.XTranslate,
-                AutomatedActionTypes.ExportToMQXLIFF,
-                AutomatedActionTypes.ExportToTwoColumnRTF,
-                AutomatedActionTypes.ExportToTableDocx,
-                AutomatedActionTypes.ExportToDocx,
+                AutomatedActionTypes.MQXLIFFExport,
+                AutomatedActionTypes.TwoColumnRTFExport,
+                AutomatedActionTypes.TableDocxExport,
+                AutomatedActionTypes.Export,
                 AutomatedActionTypes.ConfirmAndUpdate,
                 AutomatedActionTypes.DeleteWorkingTMs,
-                AutomatedActionTypes.FillOutStatus,
-                AutomatedActionTypes.ExecuteCustomCodeAction,
+                AutomatedActionTypes.AutoAssignUsersToDocuments,
+                AutomatedActionTypes.ExecuteCustomCode,
                 AutomatedActionTypes.PopulateNumberOnlySegments
             };
     }

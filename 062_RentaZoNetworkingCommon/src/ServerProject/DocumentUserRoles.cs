@@ -23,9 +23,9 @@ namespace RentaZo.Networking.Common.ServerProject
         /// </summary>
         public static ushort GetUserAssignmentRoleOrPM(bool isTranslator, bool isReviewer1, bool isReviewer2, ushort workflowStatus)
         {
-            if (isReviewer2 && (workflowStatus >= 5000 || !(isTranslator || isReviewer1)))
+            if (isReviewer2 && (workflowStatus >= WorkflowStatuses.R2NotStarted || !(isTranslator || isReviewer1)))
                 return Reviewer2;
-            if (isReviewer1 && (workflowStatus >= 3000 || !isTranslator))
+            if (isReviewer1 && (workflowStatus >= WorkflowStatuses.R1NotStarted || !isTranslator))
                 return Reviewer1;
             return isTranslator ? Translator : DocumentAssignmentRoles.ProjectManager;
         }

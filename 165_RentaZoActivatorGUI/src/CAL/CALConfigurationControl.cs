@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
@@ -251,7 +252,8 @@ namespace RentaZo.ActivatorGUI.CAL
           // The resource key is built from the enum name. For example, NoValidLicense reads
           // "LicenseRequestRejectionReason.NoValidLicense". Every reason that can be stored needs
           // a matching resource entry.
-          this.lblRejectionReason.Text = RentaZoResourceManager.Instance.GetString("LicenseRequestRejectionReason." + ClientCALManager.Instance.RejectionReason.Value.ToString());
+          // The first-declared name of the value: the enum also carries other versions' names for the same values.
+          this.lblRejectionReason.Text = RentaZoResourceManager.Instance.GetString("LicenseRequestRejectionReason." + typeof(LicenseRequestRejectionReason).GetFields(BindingFlags.Public | BindingFlags.Static).First(f => f.GetValue(null).Equals(ClientCALManager.Instance.RejectionReason.Value)).Name);
           this.llRequestLicenseNow.Visible = true;
           this.lblRejectionReason.Visible = true;
         }

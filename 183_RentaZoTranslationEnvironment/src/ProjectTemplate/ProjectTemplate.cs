@@ -203,19 +203,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// <summary>
 		/// Post-import project creation / check-in actions
 		/// </summary>
-		CreateAnalysisReportWithMT,
-
-		// The names 120's ClientAutomatedActionFactory gives the actions above (an action's type is not saved: each
-		// action info class gives its own).
-		CreateCheckpoint = CreateSnapshot,
-		FillWithSource = CopySourceToTargetWhereEmpty,
-		ExportToDocx = Export,
-		ExportToMQXLIFF = MQXLIFFExport,
-		ExportToTwoColumnRTF = TwoColumnRTFExport,
-		ExportToTableDocx = TableDocxExport,
-		PreTranslateWithAi = PreTranslateWithAI,
-		FillOutStatus = AutoAssignUsersToDocuments,
-		ExecuteCustomCodeAction = ExecuteCustomCode
+		CreateAnalysisReportWithMT
 	}
 
 	public enum TMContextType

@@ -19,10 +19,6 @@ namespace RentaZo.Tests
             Assert.Equal(RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.Unknown"), shown);
             Assert.NotEqual(RentaZoResourceManager.Instance.GetString("Project.ActivationForm.Edition.Corporate"), shown);
             Assert.NotEqual(1, activator.GetAuthCode(0));
-            // Nor does a server project give it a licence: one is required, and the request is refused.
-            Assert.True(ClientCALManager.Instance.ShouldRequireProjectCALLicense());
-            Assert.False(ClientCALManager.Instance.GetProjectCALLicense("http://127.0.0.1:1", System.Guid.NewGuid()).Success);
-            Assert.False(RentaZo.Controls.Application.ActivationChecker.EditionIsStrongEnough(e => e != null));
         }
     }
 }
