@@ -8,7 +8,7 @@ namespace RentaZo.TranslationMemory
 {
 	/// <summary>
 	/// The "TMSettings" light resource (in no part: written from its callers, 120's RentaZoApp, which registers it,
-	/// and 227's TMHandler, which reads a settings resource through it): TM lookup settings attached to projects,
+	/// and 227's TMHandler, which reads a settings resource through it): TM lookup settings attached to a project's TMs (per object: the TM's Guid),
 	/// the project's own one under the id "project" (120's TMSettingsManager). The data is written with the
 	/// data-contract serializer, which keeps TMSettings' private fields and runs its serialization callbacks
 	/// (the filter travels in its compact form).
@@ -18,7 +18,7 @@ namespace RentaZo.TranslationMemory
 		// 9: a numeric id that no other resource type here uses (it seeds the Guids of installed defaults).
 		public TMSettingsResourceHandler() : base(
 			new ResourceTypeInfo("TMSettings", ResourceSharingMode.Server, LanguageMode.Independent, null, null, true,
-				ResourceAssociationType.Project, ResourceAssociationMultiplicity.Multiple, false, false, null,
+				ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Multiple, false, false, null,
 				ResourceTypeInfo.DefaultDataVersion, 9))
 		{
 		}
