@@ -152,7 +152,9 @@ namespace RentaZo.Activator.Common
 			// 147's MainWindowManager: the resource/project management product whose edition shows the dashboard button
 			RMP = 26,
 			// 120's POVGeneralCtrl: the workgroup product whose edition shows the handoff check and language parts.
-			Workgroup = 27
+			Workgroup = 27,
+			// 147's HeavyResourceControl add-to-project check; parsed by name from licences, so a value of its own that no edition is granted for.
+			RentaZoDesktopTranslatorProduct = 28
 		}
 
 		#endregion

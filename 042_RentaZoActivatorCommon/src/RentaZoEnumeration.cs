@@ -28,6 +28,8 @@ namespace RentaZo.Activator.Common
 		// Names 050, 147 and others give the two values DeploymentMode reads.
 		Normal = Regular,
 		TerminalServer = MultiUser,
+		// 147's HeavyResourceControl: the same terminal-server deployment.
+		TerminalServices = MultiUser,
 		MultiUserTeamServerDeploymentMode = MultiUser,
 		// 147's ClientResourceManager: no multi-user deployment.
 		None = Regular,

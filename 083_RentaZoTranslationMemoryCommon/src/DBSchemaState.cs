@@ -58,6 +58,14 @@ namespace RentaZo.TranslationMemory.Common
 		Upgraded,
 		Outdated,
 		UnSupported,
+
+		/// <summary>
+		/// 147's HeavyResourceControl: a demo schema (Downgrade offered instead of Convert), a changed
+		/// configuration (blocks Downgrade), and both.
+		/// </summary>
+		DEMO,
+		CONFIG_CHANGED,
+		DEMO_AND_CONFIG_CHANGED,
 		Current = Compatible,
 		Future = HigherVersion,
 		NotCompatible = Incompatible,

@@ -60,6 +60,16 @@ namespace RentaZo.Controls
         }
 
         /// <summary>
+        /// Removes the resources from the language (every language if none is given), then ranks again; a language
+        /// that lost its primary gets a new one that may be primary.
+        /// </summary>
+        public void Remove(List<Guid> guids, string languageCode, IList<Guid> resourcesCannotSetAsPrimaryMaster)
+        {
+            RemoveAll(i => guids.Contains(i.Guid) && inLanguage(languageCode).Contains(i));
+            RecalculateRanks(resourcesCannotSetAsPrimaryMaster);
+        }
+
+        /// <summary>
         /// Ranks each language's resources 1, 2, ... in list order; a language without a primary gets its first
         /// resource that may be primary.
         /// </summary>

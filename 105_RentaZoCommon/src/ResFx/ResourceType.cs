@@ -60,5 +60,13 @@ namespace RentaZo.Common.ResFx
         // 120's local copy synchronization: a server TM's or termbase's copy kept on this computer.
         SampleTM = Offline,
         SampleTB = Offline,
+        // 147's HeavyResourceControl: a server TM's registration in a server project (TM = Remote, as
+        // 120's LocalCopyHelper marks server TM metadata); and three kinds of their own, numbered
+        // after the stored values: a picture resource, a notepad (listed only while a project is
+        // open) and a local resource of an older version, refused unless it matches this one.
+        TM = Remote,
+        Image = 6,
+        Notepad = 7,
+        RentaZoLocalLegacy = 8,
     }
 }

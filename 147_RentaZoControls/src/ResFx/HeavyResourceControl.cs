@@ -86,7 +86,7 @@ namespace RentaZo.Controls.ResFx
             return data.Replace(Environment.NewLine, " ");
         }
 
-        protected DataGridViewEx dataGridView1;
+        protected RentaZo.Controls.Grids.DataGridViewEx dataGridView1;
         private TableLayoutPanel tlpContent;
         private TableLayoutPanel tlpDescpritionPropListStatus;
         private ResourceDetailsBox rtbDescription;

@@ -204,7 +204,17 @@ namespace RentaZo.Common.ResFx
 			strMessageResourceDeleteNoPermission,
 			strMessageResourceDeleteNoPermissionForAll,
 			// 134's ProjectMuseManager: a Muse lookup that failed with an unexpected error ({0}: the Muse's name).
-			Field
+			Field,
+			// 147's HeavyResourceControl: delete and unpublish confirmations (_X ones: {0} the name, {1} the URL or folder), command hints ({0}: the resource type name).
+			DeleteResourceMessageURL_Text_X,
+			DeleteResourceMessageDirectory_Text_X,
+			DeleteResourceMessage_Caption,
+			UnpublishFromArchiveResource_Text,
+			UnpublishUsedResource_Text,
+			UnpublishResource_Text,
+			UnpublishResource_Caption,
+			RectDeleteInProjectHint_Str,
+			RectExportHint_Str
 		}
 
 		/// <summary>
