@@ -115,7 +115,7 @@ namespace RentaZo.Project
 							continue;
 						if (entry.Value.Count > 0)
 							entry.Value.Dequeue()();
-						if (entry.Value.Count == 0 && !isBusy(entry.Key))
+						if (entry.Value.Count == 0)
 							queues.Remove(entry.Key);
 					}
 					if (queues.Count == 0)

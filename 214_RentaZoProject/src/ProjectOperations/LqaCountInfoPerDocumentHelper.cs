@@ -1,5 +1,5 @@
 // Written for the build (no part held it; 214's namespace): the pass/fail criteria text of an LQA model for the
-// LQA statistics sheet, worded as the rejected-segments export words it (GlobalLQADocInfo), one rule a line.
+// LQA statistics sheet, one rule a line; the rejected-segments export (GlobalLQADocInfo) writes the same names, one element each.
 using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
@@ -15,18 +15,22 @@ namespace RentaZo.Project.ProjectOperations
 			this.resources = resources;
 		}
 
-		public string GetPassFailCriteriaFromModel(LQAModel model)
+		public string GetPassFailCriteriaFromModel(LQAModel model) => string.Join("\n", GetPassFailCriterionNames(model));
+
+		/// <summary>Each pass/fail criterion of the model as the rejected-segments export names it (a rule list: one a rule).</summary>
+		public IEnumerable<string> GetPassFailCriterionNames(LQAModel model)
 		{
 			PassFailCriteria criteria = model.PassFailCriterion;
 			switch (criteria.CritDefType)
 			{
 				case CriteriaDefinitionType.NormalizedPenaltyScore:
-					return resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabel") + criteria.NormalizedPenaltyScoreLimit.ToString();
+					yield return resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabel") + criteria.NormalizedPenaltyScoreLimit.ToString();
+					break;
 				case CriteriaDefinitionType.PenaltyPoints:
-					return string.Format(resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelPP"),
+					yield return string.Format(resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelPP"),
 						criteria.PenaltyPointsNominator.ToString(), criteria.PenaltyPointPerWordsDenominator.ToString());
+					break;
 				case CriteriaDefinitionType.RuleList:
-					var lines = new List<string>();
 					foreach (CritDefinitionRule rule in criteria.CritDefinitionRules)
 					{
 						string errorType = (rule.CategoryIdx != -1 ? model.CategoryNames[rule.CategoryIdx] : "")
@@ -34,13 +38,11 @@ namespace RentaZo.Project.ProjectOperations
 							+ (rule.SeverityIdx != -1 ? model.SeverityLevelNames[rule.SeverityIdx] : "");
 						string textUnits = rule.TextUnitType == TextUnitType.Word ? "Words" : rule.TextUnitType == TextUnitType.Segment ? "Segments"
 							: rule.TextUnitType == TextUnitType.Document ? "Documents" : null;
-						lines.Add(string.Format(resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList"),
+						yield return string.Format(resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList"),
 							rule.NumOfErrors.ToString(), errorType, rule.NumOfTextUnits.ToString(),
-							textUnits == null ? "" : resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits." + textUnits)));
+							textUnits == null ? "" : resources.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits." + textUnits));
 					}
-					return string.Join("\n", lines);
-				default:
-					return "";
+					break;
 			}
 		}
 	}

@@ -394,67 +394,13 @@ namespace RentaZo.Project.ProjectOperations.LQARejectedSegmentExport
             xmlWriter.WriteStartElement("PassFailCriteria");
             // Only the three listed criterion types produce PassFailCriterion elements; any other
             // type leaves PassFailCriteria empty.
-            if (LqaModels[actGuid].PassFailCriterion.CritDefType == CriteriaDefinitionType.NormalizedPenaltyScore)
+            foreach (string criterionName in new LqaCountInfoPerDocumentHelper(RentaZoResourceManager.Instance).GetPassFailCriterionNames(LqaModels[actGuid]))
             {
                 xmlWriter.WriteStartElement("PassFailCriterion");
                 xmlWriter.WriteStartElement("Name");
-                var partOfPassFailCriteriaLabel = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabel");
-                xmlWriter.WriteValue(partOfPassFailCriteriaLabel + LqaModels[actGuid].PassFailCriterion.NormalizedPenaltyScoreLimit.ToString());
+                xmlWriter.WriteValue(criterionName);
                 xmlWriter.WriteEndElement();
                 xmlWriter.WriteEndElement();
-            }
-            else if (LqaModels[actGuid].PassFailCriterion.CritDefType == CriteriaDefinitionType.PenaltyPoints)
-            {
-                xmlWriter.WriteStartElement("PassFailCriterion");
-                xmlWriter.WriteStartElement("Name");
-                var partOfPassFailCriteriaLabelPP = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelPP");
-                xmlWriter.WriteValue(string.Format(partOfPassFailCriteriaLabelPP,
-                    LqaModels[actGuid].PassFailCriterion.PenaltyPointsNominator.ToString(),
-                    LqaModels[actGuid].PassFailCriterion.PenaltyPointPerWordsDenominator.ToString()));
-                xmlWriter.WriteEndElement();
-                xmlWriter.WriteEndElement();
-            }
-            else if (LqaModels[actGuid].PassFailCriterion.CritDefType == CriteriaDefinitionType.RuleList)
-            {
-                foreach (var criterionRule in LqaModels[actGuid].PassFailCriterion.CritDefinitionRules)
-                {
-                    xmlWriter.WriteStartElement("PassFailCriterion");
-                    xmlWriter.WriteStartElement("Name");
-                    var partOfPassFailCriteriaLabelRuleList = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList");
-                    System.Text.StringBuilder errorType = new System.Text.StringBuilder();
-                    // A rule index of -1 leaves out that part, and the " - " separator is used
-                    // only when both category and severity are present.
-                    if (criterionRule.CategoryIdx != -1)
-                    {
-                        errorType.Append(LqaModels[actGuid].CategoryNames[criterionRule.CategoryIdx]);
-                    }
-                    if ((criterionRule.CategoryIdx != -1) && (criterionRule.SeverityIdx != -1))
-                    {
-                        errorType.Append(" - ");
-                    }
-                    if (criterionRule.SeverityIdx != -1)
-                    {
-                        errorType.Append(LqaModels[actGuid].SeverityLevelNames[criterionRule.SeverityIdx]);
-                    }
-
-                    string textUnitTypeTranslated = "";
-                    switch (criterionRule.TextUnitType)
-                    {
-                        case TextUnitType.Word:
-                            textUnitTypeTranslated = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits.Words");
-                            break;
-                        case TextUnitType.Segment:
-                            textUnitTypeTranslated = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits.Segments");
-                            break;
-                        case TextUnitType.Document:
-                            textUnitTypeTranslated = RentaZoResourceManager.Instance.GetString("Project.LQAExportRejectedSegments.PartOfPassFailCriteriaLabelRuleList.TextUnits.Documents");
-                            break;
-                    }
-
-                    xmlWriter.WriteValue(string.Format(partOfPassFailCriteriaLabelRuleList, criterionRule.NumOfErrors.ToString(), errorType.ToString(), criterionRule.NumOfTextUnits.ToString(), textUnitTypeTranslated));
-                    xmlWriter.WriteEndElement();
-                    xmlWriter.WriteEndElement();
-                }
             }
             xmlWriter.WriteEndElement();
 
