@@ -17,8 +17,9 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 		/// <summary>Handed off, nothing delivered back yet.</summary>
 		public const byte InProgress = 2;
 
-		public const byte PartiallyDelivered = 3;
+		// The bytes the delivery receiver stores (HandoffRecieveDeliveryController) and the translations tab reads.
+		public const byte PartiallyDelivered = 4;
 
-		public const byte Delivered = 4;
+		public const byte Delivered = 8;
 	}
 }
