@@ -94,12 +94,13 @@ namespace RentaZo.Controls.ResFx
 				{
 					var onServer = ClientResourceManager.Instance.GetServerResourceManagerForBacgroundOps(serverUrl)
 						.ListResources(resourceTypeName, (ResourceFilterInfo)null, ListingAccessLevel.ListOnly);
+					// A pinned one is listed already.
+					var listed = new HashSet<Guid>(result.Where(r => string.Equals(r.Url, serverUrl, StringComparison.OrdinalIgnoreCase)).Select(r => r.Guid));
 					foreach (var info in onServer)
 					{
 						if (ListOnlyPublishedForRemote && !info.IsPublished) continue;
 						info.RemoteInfo = new RemoteResourceInfo(serverUrl);
-						// A pinned one is listed already.
-						if (!result.Any(r => r.Guid == info.Guid && string.Equals(r.Url, serverUrl, StringComparison.OrdinalIgnoreCase)))
+						if (listed.Add(info.Guid))
 							result.Add(info);
 					}
 				}

@@ -10,9 +10,15 @@ namespace System.Data.SqlServerCe
 		private readonly SqliteCommand inner = new SqliteCommand();
 		private SqlCeConnection connection;
 		private SqlCeTransaction transaction;
-		private string text = "";
+		// The caller's SQL, its SQLite form and whether it is a COUNT, worked out once when the text is set.
+		private string text = "", sqliteText = "";
+		private bool isCount;
 
-		public override string CommandText { get => text; set => text = value ?? ""; }
+		public override string CommandText
+		{
+			get => text;
+			set { text = value ?? ""; sqliteText = SqlCeDialect.ToSqlite(text); isCount = SqlCeDialect.Count.IsMatch(text); }
+		}
 		public override int CommandTimeout { get => inner.CommandTimeout; set => inner.CommandTimeout = value; }
 		public override CommandType CommandType { get => inner.CommandType; set => inner.CommandType = value; }
 		public override UpdateRowSource UpdatedRowSource { get => inner.UpdatedRowSource; set => inner.UpdatedRowSource = value; }
@@ -43,7 +49,7 @@ namespace System.Data.SqlServerCe
 		public override object ExecuteScalar()
 		{
 			object value = Run(inner.ExecuteScalar);
-			return value is long n && SqlCeDialect.Count.IsMatch(text) ? (object)(int)n : value;
+			return value is long n && isCount ? (object)(int)n : value;
 		}
 
 		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => Run(() => inner.ExecuteReader(behavior));
@@ -52,7 +58,7 @@ namespace System.Data.SqlServerCe
 		{
 			try
 			{
-				inner.CommandText = SqlCeDialect.ToSqlite(text);
+				inner.CommandText = sqliteText;
 				return run();
 			}
 			catch (SqliteException e)
