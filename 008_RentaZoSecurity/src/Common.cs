@@ -107,7 +107,9 @@ namespace RentaZo.Security
         CorpusDelete = 12,
         MuseDelete = 13,
         // 209's ProjectTBManager: the permission sources it checks are termbases.
-        R = Termbase
+        R = Termbase,
+        // 136's RemoveTMFromServerController: the permissions of a translation memory.
+        Permissions = TranslationMemory
     }
 }
 

@@ -15,6 +15,8 @@ namespace RentaZo.Security
 			Admin = 1000,
 			// 147's PermissionForm names Admin so.
 			ADMIN_ACCESS = Admin,
+			// 134's MuseResourceControl asks for it before it registers a server Muse here.
+			Edit = Update,
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

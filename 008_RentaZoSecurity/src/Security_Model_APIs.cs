@@ -24,6 +24,8 @@ namespace RentaZo.Security
         // The names ClientSessionManagerLogic uses.
         Projectmanager = ProjectManager,
         ProjectmanagerGroup = GroupPM,
+        // 209's TBResourceControl: the termbase role that, besides project managers, may set a termbase primary or master.
+        TermbaseManager = Terminologist,
     }
 }
 

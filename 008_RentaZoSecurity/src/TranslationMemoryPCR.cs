@@ -25,7 +25,9 @@ namespace RentaZo.Security
 			ConvertTMToNGTM = 3,
 			OpenForReadingFullData = 4,
 			// 120's local copy synchronization: taking a TM's full data for offline work.
-			DownloadForOfflineTranslation = OpenForReadingFullData
+			DownloadForOfflineTranslation = OpenForReadingFullData,
+			// 209's ClientTermbaseManager.RepairTB (server repair).
+			Manage = Admin
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

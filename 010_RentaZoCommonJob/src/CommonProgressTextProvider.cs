@@ -74,6 +74,9 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.Working:
 				case CommonProgressTexts.Indent0:
 				case CommonProgressTexts.Outdent0:
+				case CommonProgressTexts.MigrationStarted:
+				case CommonProgressTexts.Completed:
+				case CommonProgressTexts.Aborted:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

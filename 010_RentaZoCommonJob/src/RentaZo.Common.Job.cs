@@ -611,6 +611,10 @@ namespace RentaZo.Common.Job
         Indent0,
         Outdent0,
         // 120's ClientAutomatedActionResult and RunCustomCodeTestJob: the texts of Failed and Done under their names.
+        // 136's NGTM conversion and migration jobs: a migration started, completed, aborted.
+        MigrationStarted,
+        Completed,
+        Aborted,
         OperationFailed = Failed,
         LogProgressText_Done = Done
     }

@@ -132,7 +132,7 @@ namespace RentaZo.Termbase.Common
         void CancelOperation();
 
         [OperationContract]
-        Guid CreateAndPublish(TBGlobalInfo info, RentaZo.Termbase.Common.Server.CreateAndPublishParams param);
+        Guid CreateAndPublish(TBGlobalInfo info, RentaZo.Termbase.Common.Server.CreateAndPublishParams param = null);
 
         [OperationContract]
         bool CheckReviewRight(Guid guid);

@@ -20,5 +20,13 @@ public enum TBType
 	Terminal = LanguageTerminal,
 	DefaultSafe = Offline,
 	// 209's ProjectTBManager: a termbase on a server (grouped with Remote ones by server address).
-	Centralized = Remote
+	Centralized = Remote,
+	// 209's TBResourceControl and TBCreateForm: a termbase on this computer (Master, Normal), one on a server
+	// (RemoteMaster, Server), the TaaS plug-in termbase and the Language Terminal one (QTerm: "langterm" in the details box).
+	Master = Local,
+	Normal = Local,
+	RemoteMaster = Remote,
+	Server = Remote,
+	TaasTerminal = Taas,
+	QTerm = LanguageTerminal
 }

@@ -45,6 +45,19 @@ namespace Bridarix.Utils
 				|| reservedNames.Contains(name.Split('.')[0].Trim().ToUpperInvariant());
 		}
 
+		/// <summary>
+		/// Whether the two names differ, but only by characters at the end that a file or folder name cannot keep (Windows
+		/// drops trailing spaces and dots), so both would name the same folder. The rename checks of the resource property
+		/// dialogs reject such a new name.
+		/// </summary>
+		public static bool TextsDifferOnlyAtInvalidCharsAtEnd(string original, string changed)
+		{
+			if (original == null || changed == null || original == changed)
+				return false;
+			char[] droppedAtEnd = { ' ', '.' };
+			return original.TrimEnd(droppedAtEnd) == changed.TrimEnd(droppedAtEnd);
+		}
+
 		public static int CountOccurencesOfChar(string text, char c)
 		{
 			return text == null ? 0 : text.Count(x => x == c);

@@ -484,6 +484,10 @@ namespace RentaZo.Muse
 		{
 			return Path.Combine(directory, "RentaZoMuse.mmi");
 		}
+		/// <summary>
+		/// The name of the data file in a Muse's folder (MuseBinaryImporterFromZip names its backup after it).
+		/// </summary>
+		public const string DataFileName = "wordstore.mmd";
 		public static string GetMuseDataFilePath(string directory)
 		{
 			return Path.Combine(directory, "wordstore.mmd");

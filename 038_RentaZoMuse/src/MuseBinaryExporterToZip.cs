@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 using RentaZo.Common;
-using RentaZo.Common.Exception;
+// using RentaZo.Common.Exception; (no part holds this namespace)
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Common.ResFx;
@@ -60,7 +60,7 @@ namespace RentaZo.Muse
 
     public override void DoJob()
     {
-      IMuse muse = MuseManager.Instance.GetMuse(museGuid);
+      Muse muse = MuseManager.Instance.GetMuse(museGuid);
       muse.Export(filePathToExportTo);
 
       // Info is read after the export finishes so subscribers see the state of the exported store.

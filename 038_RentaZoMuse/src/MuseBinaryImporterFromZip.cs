@@ -6,7 +6,7 @@ using Bridarix.Utils;
 
 using RentaZo.Common;
 using RentaZo.Common.AsyncWorkUnit;
-using RentaZo.Common.Exception;
+// using RentaZo.Common.Exception; (no part holds this namespace)
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;

@@ -71,7 +71,12 @@ namespace RentaZo.Termbase
     {
         CSV,
         MT,
-        XLSX
+        XLSX,
+        // Other names 209's export screens use (TBExporter, TBBatchExportJob, TBExportSettingsForm).
+        Csv = CSV,
+        Xlsx = XLSX,
+        MultiTerm = MT,
+        MultiTermXML = MT
     }
 
     #endregion

@@ -21,7 +21,9 @@ namespace RentaZo.DocConverterConfiguration
 			Reimport,
 			Update,
 			Various,
-			NotInitialized
+			NotInitialized,
+			// 158's corpus import: a reference file is only imported
+			Import
 		}
 
 		public List<string> PossibleLanguageList { get; private set; } = new List<string>();

@@ -62,6 +62,11 @@ namespace RentaZo.TranslationMemory.Common
         TMEngine = 2, LocalOldTMEngine = 3, LocalNGTMEngine = 4,
         // Name the NGTM direct edit handler (169) uses for the NGTM engine.
         NGTM1 = NGTMEngine,
+        // 136's TMResourceControl: the old engine, which it calls the legacy one.
+        Legacy = OldTMEngine,
+        // 136's NGTM conversion and migration jobs: the old engine, and the new (NGTM) engine.
+        OldEngine = OldTMEngine,
+        NewGoogle = NGTMEngine,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]
@@ -131,6 +136,10 @@ namespace RentaZo.TranslationMemory.Common
         LanguageTerminal = 4,
         // A memory put together from others for a project (120 leaves it out of the saved project file).
         Aggregate = 5,
+        // 136's TMResourceControl's name for a Language Terminal memory.
+        LangTerm = LanguageTerminal,
+        // 136's NGTM conversion: the same Language Terminal memory (ResourceType.ExternalTerminology, 4).
+        ExternalTerminology = LanguageTerminal,
     }
 
     public enum TMNewPickListValueBehavior

@@ -426,7 +426,7 @@ namespace RentaZo.Project
 
             // The expand and collapse items only make sense in hierarchy mode; in flat mode they
             // are hidden together with their separator tss1.
-            if (translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.Hierarchy)
+            if (translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.HierarchicalView)
             {
                 // The toggle needs one physically selected node that can hold children: a
                 // language, a folder, a package or a parent document.
@@ -615,7 +615,7 @@ namespace RentaZo.Project
             // Only the first import into a flat list can switch the display; later imports leave
             // the user's choice alone. The switch happens when any document in the project has a
             // non-empty ParentDocumentBirthId.
-            if (addingFirstDocument && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.Flat)
+            if (addingFirstDocument && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatView)
             {
                 bool isPartOfMultiDocumentSelection = projectDocument.TranslationInfos.Any(d =>
                 {
@@ -626,7 +626,7 @@ namespace RentaZo.Project
 
                 if (isPartOfMultiDocumentSelection)
                 {
-                    translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.Hierarchy;
+                    translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
                 }
             }
         }
@@ -723,7 +723,7 @@ namespace RentaZo.Project
 
             this.projectDocument.OnTranslationStatusChanged();
 
-            if (addingFirstDocument && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.Flat)
+            if (addingFirstDocument && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatView)
             {
                 bool isPartOfMultiDocumentSelection =  projectDocument.TranslationInfos.Any(d =>
                 {
@@ -734,7 +734,7 @@ namespace RentaZo.Project
 
                 if (isPartOfMultiDocumentSelection)
                 {
-                    translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.Hierarchy;
+                    translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
                 }
             }
         }
@@ -796,9 +796,9 @@ namespace RentaZo.Project
 
 			// After the first folder import the list switches to hierarchy whether or not
 			// documents have parents; an import that added nothing leaves the mode unchanged.
-			if (addingFirstDocument && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.Flat && projectDocument.TranslationInfos.Count > 0)
+			if (addingFirstDocument && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatView && projectDocument.TranslationInfos.Count > 0)
 			{
-				translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.Hierarchy;
+				translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
 			}
 		}
 

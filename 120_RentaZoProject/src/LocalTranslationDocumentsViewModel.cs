@@ -95,9 +95,9 @@ namespace RentaZo.Project
 			this.showStructure = gridApp.ShowStructure;
 			this.showPackages = gridApp.ShowPackages;
 			// A flat view with neither structure nor packages is loaded as hierarchical.
-			if (displayMode == HierarchicalListViewDisplayMode.Flat && !this.showStructure && !this.showPackages)
+			if (displayMode == HierarchicalListViewDisplayMode.FlatView && !this.showStructure && !this.showPackages)
 			{
-				displayMode = HierarchicalListViewDisplayMode.Hierarchical;
+				displayMode = HierarchicalListViewDisplayMode.HierarchicalView;
 			}
 			this.showFullPath = gridApp.ShowFullPath;
 			this.sortPropertyName = gridApp.SortPropertyName;

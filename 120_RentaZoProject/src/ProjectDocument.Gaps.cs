@@ -360,6 +360,32 @@ namespace RentaZo.Project
 			return tdi?.Document;
 		}
 
+		/// <summary>
+		/// Before the project closes (RentaZoApp.TryCloseCurrentlyOpenProject), a user who logs time on this project
+		/// is asked for the time spent, by roles (TimeLoggingManager); that dialog does not keep the project open.
+		/// </summary>
+		public bool OnBeforeClosing() => RentaZo.Project.LTTimeLogging.TimeLoggingManager.LogTimeByRoles(this);
+
+		/// <summary>
+		/// Fills this new document with a local copy of the server project (ServerProjectImportController's job under a
+		/// progress form). False when the import was cancelled or failed.
+		/// </summary>
+		public bool ImportServerProject(RentaZo.Project.Synchronization.ServerProjectImportParams importParams, ServerProjectCheckoutParams importOptions, Form ownerForm)
+			=> RentaZo.Project.Synchronization.ServerProjectImportController.Execute(ownerForm, this, importParams, importOptions);
+
+		/// <summary>
+		/// After a checkout, the project's MT settings are set on its languages' translation environments again; the
+		/// language pairs their MT plug-ins do not support are shown in a warning.
+		/// </summary>
+		public void CheckSupportedMTLanguages()
+		{
+			if (translationEnvironments == null || MTSettingsResources == null)
+				return;
+			var result = translationEnvironments.SetMTSettingsConfiguration(MTSettingsResources);
+			if (result.IsAnyMTSettingsWarning)
+				UnsupportedLanguagesDialog.ShowWarning(result.GetMTSettingsWarningMessage());
+		}
+
 		#endregion
 
 		#region Server connection of a local copy

@@ -42,6 +42,9 @@ namespace RentaZo.Project
         public readonly ResourceInfo TemplateResource;
         public readonly ProjectTemplateData TemplateData;
         public readonly DateTime? Deadline;
+        // The Language Terminal project's changes that the new-from-template dialog collects; RentaZoApp hands them to
+        // the server project's creation.
+        public readonly RentaZo.Networking.Common.LanguageTerminal.LTServerProjectModificationInfo LTServerProjectModificationInfo;
 
         /// <summary>
         /// The lists and template objects are stored as given, not copied, so later changes by the
@@ -58,7 +61,8 @@ namespace RentaZo.Project
             List<string> targetLanguages,
             ResourceInfo templateResource,
             ProjectTemplateData templateData,
-            DateTime? deadline = null)
+            DateTime? deadline = null,
+            RentaZo.Networking.Common.LanguageTerminal.LTServerProjectModificationInfo ltServerProjectModificationInfo = null)
         {
             ProjectName = projectName;
             Client = client;
@@ -72,6 +76,7 @@ namespace RentaZo.Project
             TemplateData = templateData;
             // A null deadline means no deadline is set.
             Deadline = deadline;
+            LTServerProjectModificationInfo = ltServerProjectModificationInfo;
         }
     }
 

@@ -8,6 +8,15 @@ namespace RentaZo.Project
 	public partial class ServerProjectDocument
 	{
 		/// <summary>
+		/// The owner the server project's progress views (SPProgressViewModel, SPProgressDocumentViewModel,
+		/// SPProgressDocumentItem) name under the alias LSO for their localizable strings. No part holds it and
+		/// no caller uses a member of it: only its name is written.
+		/// </summary>
+		public class LocalizableStringOwner
+		{
+		}
+
+		/// <summary>
 		/// Loads the light resources that the server assigns to the project into the project's
 		/// registries (opening the document: <paramref name="affectedResourceTypes"/> null), or loads
 		/// again the registries of the resource types named there (a package import changed them).

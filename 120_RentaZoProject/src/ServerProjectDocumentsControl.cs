@@ -216,7 +216,7 @@ namespace RentaZo.Project
 
         public bool IsFlatViewSelected()
         {
-            return projectSourceFilesControl.DisplayMode == RentaZo.Controls.WPF.HierarchicalListViewDisplayMode.Flat;
+            return projectSourceFilesControl.DisplayMode == RentaZo.Controls.WPF.HierarchicalListViewDisplayMode.FlatView;
         }
 
         public void OnProjectUsersChanged()

@@ -98,7 +98,7 @@ namespace RentaZo.Project
 				this.projectDocument.ServerProjectInfo.ViewMode == ServerProjectViewMode.SubvendorCheck;
 			// Expand and collapse items only make sense in the hierarchical Files view; in any
 			// other display mode all of them and the separator tss1 are hidden together.
-			if (this.translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.Files)
+			if (this.translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatView)
 			{
 				// Expand/Collapse needs a single physically selected node that can have children:
 				// a language, folder, package, or a document that is a parent document.

@@ -25,106 +25,7 @@ namespace RentaZo.Project {
 	/// for the server project manager.
 	/// </summary>
 	internal partial class ServerProjectSourceFilesControl : CommandControl, IServerTranslationDocCommandHandler {
-		#region Member variables
-		protected ServerProjectDocument projectDocument;
-		protected ServerTranslationDocumentsViewModel translationDocumentsViewModel;
 
-		#endregion
-		#region On-demand context menu items
-		#region Expand translation docs
-		private ToolStripMenuItem tsmiExpandCollapse;
-		private ToolStripMenuItem tsmiExpandAll;
-		private ToolStripMenuItem tsmiCollapseAll;
-		#endregion Expand translation docs
-		#region Remove translation doc
-		private ToolStripMenuItem tsmiRemove;
-		#endregion
-		#region Reimport translation document
-		private ToolStripMenuItem tsmiReimportDocument;
-		#endregion
-		#region Export translation documents
-		private ToolStripMenuItem tsmiExportBilingual;
-		private ToolStripMenuItem tsmiExportDialog;
-		private ToolStripMenuItem tsmiExportStoredPath;
-		private ToolStripMenuItem tsmiExportAsHTML;
-		private ToolStripMenuItem tsmiExportToHTMLWithDefaults;
-		private ToolStripMenuItem tsmiExportToHTMLSpecifySettings;
-		#endregion Export translation documents
-
-		#region Translation document translation
-
-		private ToolStripMenuItem tsmiStatistics;
-		private ToolStripMenuItem tsmiPreTranslate;
-		private ToolStripMenuItem tsmiXTranslate;
-		private ToolStripMenuItem tsmiConfirmAndUpdateRows;
-		private ToolStripMenuItem tsmiSlice;
-		private ToolStripMenuItem tsmiReconsolidate;
-
-		#endregion Translation document translation
-
-		#region Translation assignment
-
-		private ToolStripMenuItem tsmiAssign;
-		private ToolStripMenuItem tsmiAutoAssign;
-
-		#endregion Translation assignment
-
-		#region InCountry Review
-		private ToolStripMenuItem tsmiInCountryReview;
-		private ToolStripMenuItem tsmiInCountryReviewOpenReadonlyOnWeb;
-		private ToolStripMenuItem tsmiInCountryReviewCopyUrl;
-		private ToolStripMenuItem tsmiInCountryReviewEditConfig;
-		private ToolStripMenuItem tsmiInCountryReviewEditConfigForRoles;
-		private ToolStripMenuItem tsmiInCountryReviewEditConfigForRolesRev1;
-		private ToolStripMenuItem tsmiInCountryReviewEditConfigForRolesRev2;
-
-		#endregion InCountry Review
-
-		#region Change workflow status
-
-		private ToolStripMenuItem tsmiChangeWorkflowStatus;
-
-		#endregion Change workflow status
-
-		#region History
-		private ToolStripMenuItem tsmiCreateSnapshot;
-		private ToolStripMenuItem tsmiHistoryReports;
-
-		#endregion History
-
-
-		#region Import translation documents
-
-		private ToolStripMenuItem tsmiImport;
-		private ToolStripMenuItem tsmiImportWithOptions;
-		private ToolStripMenuItem tsmiEnablePreviewForTranslations;
-		private ToolStripMenuItem tsmiBaseProgressOn;
-		private ToolStripMenuItem tsmiBaseProgressOnSegments;
-		private ToolStripMenuItem tsmiBaseProgressOnWords;
-		private ToolStripMenuItem tsmiBaseProgressOnCharacters;
-
-		#endregion
-
-		#region Image localization
-
-		private ToolStripMenuItem tsmiImages;
-		private ToolStripMenuItem tsmiPrepareImageLocalizationPack;
-		private ToolStripMenuItem tsmiImportLocalizedImages;
-
-		#endregion
-
-
-		private ToolStripMenuItem tsmiWeightedCounts;
-		private ToolStripMenuItem tsmiCopyPath;
-		private ToolStripMenuItem tsmiCopyFullPath;
-		private ToolStripMenuItem tsmiCopyRelativePath;
-		private ToolStripMenuItem tsmiSendJobsToCG;
-		#endregion context menu items
-
-		IReadOnlyCollection<ServerProjectHandoffPackageDetails> HandoffPackagesInProject => projectDocument.ServerProjectDetailedInfo.Handoffs;
-		
-		private bool HasHandoffImportedIntoProject => projectDocument.IsImportedFromHandoff;
-		private bool IsProjectCreatedFromHandoff => projectDocument.IsCreatedFromHandoff;
 		
 		/// <summary>
 		/// Is deliver project command enabled?
@@ -297,12 +198,12 @@ namespace RentaZo.Project {
 			// Switches from the flat list to the hierarchical grid only when some imported
 			// document has a parent document, so an import that produced only top-level documents
 			// keeps the flat list.
-			if (wasEmptyBeforeImport && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatList) {
+			if (wasEmptyBeforeImport && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatView) {
 				if (projectDocument.ServerProjectDetailedInfo.Documents.Any(d => {
 					var guid = d.DocumentInfo.StaticInfo.ParentDocumentBirthId;
 					return guid != Guid.Empty;
 				})) {
-					translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalGrid;
+					translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
 				}
 			}
 
@@ -342,12 +243,12 @@ namespace RentaZo.Project {
 				}
 			}
 
-			if (wasEmptyBeforeImport && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatList) {
+			if (wasEmptyBeforeImport && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatView) {
 				if (projectDocument.ServerProjectDetailedInfo.Documents.Any(d => {
 					var guid = d.DocumentInfo.StaticInfo.ParentDocumentBirthId;
 					return guid != Guid.Empty;
 				})) {
-					translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalGrid;
+					translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
 				}
 			}
 
@@ -414,8 +315,8 @@ namespace RentaZo.Project {
 
 			// Unlike the other imports, any document at all switches the view to the hierarchical
 			// grid, since a folder import brings in a folder tree.
-			if (wasEmptyBeforeImport && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatList && projectDocument.ServerProjectDetailedInfo.Documents.Count > 0) {
-				translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalGrid;
+			if (wasEmptyBeforeImport && translationDocumentsViewModel.DisplayMode == HierarchicalListViewDisplayMode.FlatView && projectDocument.ServerProjectDetailedInfo.Documents.Count > 0) {
+				translationDocumentsViewModel.DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
 			}
 
 			if (wasEmptyBeforeImport) {
@@ -435,11 +336,5 @@ namespace RentaZo.Project {
 		}
 		#endregion Subvendor specific stuff
 
-		/// <summary>
-		/// Gets whether the hierarchical view or a simpler list view is shown.
-		/// </summary>
-		public HierarchicalListViewDisplayMode DisplayMode {
-			get { return translationDocumentsViewModel.DisplayMode; }
-		}
 	}
 }

@@ -8,11 +8,8 @@ using RentaZo.Controls;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.ApplicationFramework;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.Misc;
 using RentaZo.Controls.WPF;
-using RentaZo.Project.IO;
 using RentaZo.Common;
-using RentaZo.Project.Terms;
 using RentaZo.CoreStructures;
 using System.ServiceModel;
 using RentaZo.Common.Remoting;
@@ -27,8 +24,6 @@ namespace RentaZo.Project
     internal partial class ServerProjectSourceFilesControl 
         : CommandControl, IServerTranslationDocCommandHandler
     {
-        protected ServerProjectDocument projectDocument;
-        protected ServerTranslationDocumentsViewModel translationDocumentsViewModel;
 
         /// <summary>
         /// Handles the assign command.

@@ -12,7 +12,6 @@ using RentaZo.Common.Job;
 using RentaZo.Languages;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ServerProject;
-using RentaZo.Project.ServerProject.ExportDocAsHtml;
 using RentaZo.Utils.Gui;
 using System;
 using System.Collections.Generic;

@@ -52,9 +52,9 @@ namespace RentaZo.Project
 			showStructure = appearance.ShowStructure;
 			showPackages = appearance.ShowPackages;
 			// Structured mode with neither structure nor packages falls back to Flat.
-			if (displayMode == HierarchicalListViewDisplayMode.Structured && !showStructure && !showPackages)
+			if (displayMode == HierarchicalListViewDisplayMode.HierarchicalView && !showStructure && !showPackages)
 			{
-				displayMode = HierarchicalListViewDisplayMode.Flat;
+				displayMode = HierarchicalListViewDisplayMode.FlatView;
 			}
 			showFullPath = appearance.ShowFullPath;
 			sortPropertyName = appearance.SortPropertyName;
@@ -921,8 +921,8 @@ namespace RentaZo.Project
 
 		protected override void SaveDisplayMode()
         {
-            // Undefined is stored as 0.
-            byte displayModeByte = (byte)(displayMode == HierarchicalListViewDisplayMode.Undefined ? 0 : displayMode);
+            // The mode is stored as its byte value.
+            byte displayModeByte = (byte)displayMode;
 			var appearance = showDeletedDocuments
 				? UserApplicationData.Instance.OnlinePMDeletedDocGridAppearance
 				: UserApplicationData.Instance.OnlinePMDocGridAppearance;

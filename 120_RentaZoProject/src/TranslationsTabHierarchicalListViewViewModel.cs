@@ -150,7 +150,7 @@ namespace RentaZo.Project
 			get
 			{
 				// we show this button only we are in all language view and not in hierarchical mode
-				if (!AllLanguageMode || DisplayMode == HierarchicalListViewDisplayMode.Search)
+				if (!AllLanguageMode || DisplayMode == HierarchicalListViewDisplayMode.FilterView)
 					return Visibility.Collapsed;
 
 				return Visibility.Visible;
@@ -161,17 +161,17 @@ namespace RentaZo.Project
 		{
 			// Either toggle being on is enough to switch to the hierarchical view. The flat list
 			// is used again only when both toggles are off.
-			if (ShowStructure && DisplayMode != HierarchicalListViewDisplayMode.Hierarchical)
+			if (ShowStructure && DisplayMode != HierarchicalListViewDisplayMode.HierarchicalView)
 			{
-				DisplayMode = HierarchicalListViewDisplayMode.Hierarchical;
+				DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
 				return;
 			}
 
 			// Search mode is never changed here. Only the hierarchical view falls back to the flat
 			// list.
-			if (!ShowStructure && !ShowPackages && DisplayMode == HierarchicalListViewDisplayMode.Hierarchical)
+			if (!ShowStructure && !ShowPackages && DisplayMode == HierarchicalListViewDisplayMode.HierarchicalView)
 			{
-				DisplayMode = HierarchicalListViewDisplayMode.FlatList;
+				DisplayMode = HierarchicalListViewDisplayMode.FlatView;
 				return;
 			}
 		}
@@ -182,15 +182,15 @@ namespace RentaZo.Project
 		/// </summary>
 		protected virtual void OnShowPackagesChanged()
 		{
-			if (ShowPackages && DisplayMode != HierarchicalListViewDisplayMode.Hierarchical)
+			if (ShowPackages && DisplayMode != HierarchicalListViewDisplayMode.HierarchicalView)
 			{
-				DisplayMode = HierarchicalListViewDisplayMode.Hierarchical;
+				DisplayMode = HierarchicalListViewDisplayMode.HierarchicalView;
 				return;
 			}
 
-			if (!ShowStructure && !ShowPackages && DisplayMode == HierarchicalListViewDisplayMode.Hierarchical)
+			if (!ShowStructure && !ShowPackages && DisplayMode == HierarchicalListViewDisplayMode.HierarchicalView)
 			{
-				DisplayMode = HierarchicalListViewDisplayMode.FlatList;
+				DisplayMode = HierarchicalListViewDisplayMode.FlatView;
 				return;
 			}
 		}
@@ -217,7 +217,7 @@ namespace RentaZo.Project
 		{
 			get
 			{
-				return DisplayMode == HierarchicalListViewDisplayMode.Search ? Visibility.Visible : Visibility.Collapsed;
+				return DisplayMode == HierarchicalListViewDisplayMode.FilterView ? Visibility.Visible : Visibility.Collapsed;
 			}
 		}
 		/// <summary>
@@ -227,7 +227,7 @@ namespace RentaZo.Project
 		{
 			get
 			{
-				return (DisplayMode != HierarchicalListViewDisplayMode.Search) ? Visibility.Visible : Visibility.Collapsed;
+				return (DisplayMode != HierarchicalListViewDisplayMode.FilterView) ? Visibility.Visible : Visibility.Collapsed;
 			}
 		}
 
@@ -235,7 +235,7 @@ namespace RentaZo.Project
 		{
 			get
 			{
-				return (DisplayMode != HierarchicalListViewDisplayMode.Search) ? Visibility.Visible : Visibility.Collapsed;
+				return (DisplayMode != HierarchicalListViewDisplayMode.FilterView) ? Visibility.Visible : Visibility.Collapsed;
 			}
 		}
 		#endregion
@@ -264,11 +264,11 @@ namespace RentaZo.Project
 
 			// A search that is active and not empty is run again when the full-path option
 			// changes.
-			if (DisplayMode == HierarchicalListViewDisplayMode.Search && !string.IsNullOrEmpty(SearchBoxViewModel.SearchBoxController.GetText()))
+			if (DisplayMode == HierarchicalListViewDisplayMode.FilterView && !string.IsNullOrEmpty(SearchBoxViewModel.SearchBoxController.GetText()))
 				SetViewModelFilterPredicate(GetFilterPredicate());
 			// Full path and the tree views rule each other out. Turning them off through the
 			// setters saves that choice and may switch the view back to the flat list.
-			if (ShowFullPath && DisplayMode != HierarchicalListViewDisplayMode.Search)
+			if (ShowFullPath && DisplayMode != HierarchicalListViewDisplayMode.FilterView)
 			{
 				this.ShowStructure = false;
 				this.ShowPackages = false;
@@ -303,7 +303,7 @@ namespace RentaZo.Project
 		private void onStartToSearch(SearchBoxControl.SearchFinishedDelegate searchFinishedCallback)
 		{
 			// search without search expression
-			if (DisplayMode != HierarchicalListViewDisplayMode.Search && string.IsNullOrEmpty(SearchBoxViewModel.SearchBoxController.GetText()))
+			if (DisplayMode != HierarchicalListViewDisplayMode.FilterView && string.IsNullOrEmpty(SearchBoxViewModel.SearchBoxController.GetText()))
 			{
 				searchFinishedCallback(true);
 				return;
@@ -321,7 +321,7 @@ namespace RentaZo.Project
 
 		private void onCancelSearch()
 		{
-			if (DisplayMode == HierarchicalListViewDisplayMode.Search)
+			if (DisplayMode == HierarchicalListViewDisplayMode.FilterView)
 			{
 				// A null predicate removes the filter. The label is set to its finished text from
 				// the current search box text.

@@ -16,6 +16,7 @@ using RentaZo.Muse.Lifecycle;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;

@@ -148,7 +148,7 @@ namespace RentaZo.Muse.GUI
 
             // Mirrors the location handler: the local path is shown for local resources, the
             // server URL otherwise.
-            txbPath.Text = ResourceInfo.ServerUrl.IsMyComputerUrl() ? ResourceInfo.Path : ResourceInfo.ServerUrl;
+            txbPath.Text = ResourceInfo.ServerUrl.IsMyComputerUrl() ? ResourceInfo.Directory : ResourceInfo.ServerUrl;
 
             ResizeIcon();
         }

@@ -219,7 +219,7 @@ namespace RentaZo.Muse.GUI
                                                                              handleNewOrUpdatePropsCommit,
                                                                              ShowModeEnum.Properties,
                                                                              museInfo.ServerUrl,
-                                                                             isProjectLocal: true))
+                                                                             disableResourceLocationChange: true))
             {
                 if (resourcePropertyForm.ShowDialog())
                 {

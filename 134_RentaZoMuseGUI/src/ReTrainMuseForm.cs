@@ -13,11 +13,18 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Muse;
 using RentaZo.Muse.Lifecycle;
+using RentaZo.Muse.Common;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.TranslationMemory.Common;
 using Bridarix.Utils.GUI.CommonControls;
 using RentaZo.Common.Job;
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
+using RentaZo.Muse.Common.Retrain;
+using RentaZo.Muse.GUI.Retrain;
 
 namespace RentaZo.Muse.GUI
 {
@@ -174,7 +181,7 @@ namespace RentaZo.Muse.GUI
 
             foreach (RentaZo.Common.ResFx.ResourceRef corpus in SelectedCorpora)
             {
-                sources.Add(new MuseInfo.TrainingSource(MuseInfo.TrainingSource.SourceTypes.Corpus, corpus.Guid, corpus.Url, corpus.Name));
+                sources.Add(new MuseInfo.TrainingSource(MuseInfo.TrainingSource.SourceTypes.LiveDocs, corpus.Guid, corpus.Url, corpus.Name));
             }
 
             MuseUpdateInfo updMuse = new MuseUpdateInfo(
@@ -201,8 +208,9 @@ namespace RentaZo.Muse.GUI
             // For example, slider 3 gives 75. Keep this in step with precisionTrackBar_Scroll.
             int minLinkPProbability = precisionTrackBar.Value * 25;
             // This is true only when the confirmed-links option is checked and every-link is not.
-            RetrainParams retrainPars = new RetrainParams(this.SelectedTMs, this.SelectedCorpora, rbOnlyConfirmedSegments.Checked && !rbEveryLink.Checked, minMatchesForExtraction, minLinkPProbability);
-            RetrainMuseJob retrainJob = new RetrainMuseJob(museToRetrain, retrainPars);
+            RetrainParams retrainPars = new RetrainParams(this.SelectedTMs.ToArray(), this.SelectedCorpora.ToArray(), rbOnlyConfirmedSegments.Checked && !rbEveryLink.Checked, minMatchesForExtraction, minLinkPProbability);
+            // A local Muse trains here; a server Muse has the server collect the data and gets the trained copy back.
+            RetrainMuseJob retrainJob = museToRetrain.IsLocal ? new LocalRetrainMuseJob(museToRetrain, retrainPars) : new ServerRetrainMuseJob(museToRetrain, retrainPars);
             // Subscribe before execution so status changes raised during the run are not missed.
             retrainJob.JobInfo.JobStatusChanged += new JobInfo.JobStatusChangedHandler(JobInfo_JobStatusChanged);
             // Blocks until the progress form is closed. The job's status handler may already have
@@ -253,7 +261,7 @@ namespace RentaZo.Muse.GUI
 			{
 				if (src.ResourceType == MuseInfo.TrainingSource.SourceTypes.TM) 
 					tms.Add(new ResourceRef(src.Url, src.ResourceId, false, src.ResourceName, false)); 
-				else if (src.ResourceType == MuseInfo.TrainingSource.SourceTypes.Corpus) 
+				else if (src.ResourceType == MuseInfo.TrainingSource.SourceTypes.LiveDocs) 
 					corpora.Add(new ResourceRef(src.Url, src.ResourceId, false, src.ResourceName, false));
 			}
 

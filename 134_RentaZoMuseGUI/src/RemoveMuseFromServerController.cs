@@ -10,6 +10,8 @@ using RentaZo.Common.ResFx.Heavy;
 
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
+using RentaZo.Controls.Job;
+using GlobalSettings = RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.Controls.ResFx;
 
 using RentaZo.Muse.Common;
@@ -87,7 +89,7 @@ namespace RentaZo.Muse.GUI
             // resource is shared again; reversing the order would leave nothing to read.
             if (removeFinishedOk && !keepRemoteCopy)
             {
-                PermissionsStore.Instance.Store(this.serverUrl, this.localInfo.Guid, this.serverSecurityManager.ListObjectPermissionsDetails(this.remoteResourceInfo.Guid, PCREnum.ManagePermissions));
+                PermissionsStore.Instance.Store(this.serverUrl, this.localInfo.Guid, this.serverSecurityManager.ListObjectPermissionsDetails(this.remoteResourceInfo.Guid, PCREnum.Muse));
 
                 MuseFunctions.DeleteMuse(this.remoteResourceInfo.Guid, this.remoteResourceInfo.ServerUrl);
             }

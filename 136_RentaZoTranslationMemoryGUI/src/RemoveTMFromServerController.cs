@@ -21,6 +21,7 @@ using RentaZo.Networking.Common;
 using RentaZo.Security.Model;
 using Bridarix.Utils.Application;
 using RentaZo.Security;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
 
 
 namespace RentaZo.TranslationMemory.GUI

@@ -28,6 +28,8 @@ namespace RentaZo.Controls
 
 		private static void setWPFTexts(ResourceManager strings, string prefix, DependencyObject node)
 		{
+			if (WpfLocalizerSettings.GetIgnoreInAutoLocalization(node))
+				return;
 			string text = node is FrameworkElement element && !string.IsNullOrEmpty(element.Name)
 				? strings.GetString(prefix + element.Name) : null;
 			if (text != null)

@@ -26,6 +26,9 @@ namespace RentaZo.Controls
     MainWindowUpdateDocumentsList = TranslationDocumentList,
     ProjectFiles = TranslationDocumentList,
     // 120's ReportsManager: the project's view after its reports changed.
-    RefreshProjectDocument = ProjectControl
+    RefreshProjectDocument = ProjectControl,
+    // 209's TBResourceControl: the termbase list and its details box.
+    TermbasesChanged = TermBase,
+    RefreshCurrentItemDescription = TermBase
   }
 }

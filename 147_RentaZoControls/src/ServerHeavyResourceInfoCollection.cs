@@ -70,6 +70,27 @@ namespace RentaZo.Controls
         }
 
         /// <summary>
+        /// 209's TBResourceControl: moves the resource one place up (true) or down among the resources of the language
+        /// (of each language when none is given), then ranks again.
+        /// </summary>
+        public void MoveUpOrDownRanking(Guid guid, bool direction, string languageCode, bool recalculateRanks, IList<Guid> resourcesCannotSetAsPrimaryMaster)
+        {
+            foreach (string language in (languageCode == null ? this.Select(i => i.LanguageCode).Distinct().ToList() : new List<string> { languageCode }))
+            {
+                List<HeavyResourceInfo> inLang = this.Where(i => i.LanguageCode == language).ToList();
+                int index = inLang.FindIndex(i => i.Guid == guid);
+                int other = index + (direction ? -1 : 1);
+                if (index < 0 || other < 0 || other >= inLang.Count)
+                    continue;
+                int i1 = IndexOf(inLang[index]), i2 = IndexOf(inLang[other]);
+                this[i1] = inLang[other];
+                this[i2] = inLang[index];
+            }
+            if (recalculateRanks)
+                RecalculateRanks(resourcesCannotSetAsPrimaryMaster);
+        }
+
+        /// <summary>
         /// Ranks each language's resources 1, 2, ... in list order; a language without a primary gets its first
         /// resource that may be primary.
         /// </summary>
@@ -87,6 +108,15 @@ namespace RentaZo.Controls
                         first.IsPrimary = true;
                 }
             }
+        }
+    }
+
+    public static class HeavyResourceInfoEnumerableExtensions
+    {
+        /// <summary>209's TBResourceControl: the entries of the resource in the language (every entry of it when no language is given).</summary>
+        public static IEnumerable<HeavyResourceInfo> FindAllByGuidAndLang(this IEnumerable<HeavyResourceInfo> infos, Guid guid, string languageCode)
+        {
+            return infos.Where(i => i.Guid == guid && (languageCode == null || i.LanguageCode == languageCode));
         }
     }
 }

@@ -12,6 +12,8 @@ namespace RentaZo.ReferenceDocuments.Common
 		// The monolingual review's (113) own kinds: a row new in the review, and a link to the row the reviewed text
 		// was translated from.
 		New = 3,
-		TranslateLink = 4
+		TranslateLink = 4,
+		// 134's Muse retrain: a link the user confirmed (only these train when "only confirmed links" is chosen).
+		LinkedFull = Confirmed
 	};
 }

@@ -37,7 +37,15 @@ namespace RentaZo.Project
             CreateProjects,
             PublishProjects,
             ImportProjects,
-            ManageProjectArchives
+            ManageProjectArchives,
+            // The operations 120's application object, file-open handler and archives view check.
+            AutomatisationAgent,
+            ImportToServer,
+            ListProjects,
+            LoadServerProject,
+            OpenProject,
+            PackageImportInto,
+            ProjectCreate
         }
 
         /// <summary>

@@ -12,5 +12,16 @@ namespace RentaZo.Termbase.Common.Server
         public bool IncludeIsDefault;
         public bool LoadCriterion;
 
+        public GetTBFiltersParams()
+        {
+        }
+
+        /// <summary>209's TBResourceControl: the filters of a termbase, with or without its name (237's older
+        /// GetTBFilters(Guid, bool includeTBName)).</summary>
+        public GetTBFiltersParams(bool includeTBName)
+        {
+            IncludeTBName = includeTBName;
+        }
+
     }
 }

@@ -17,6 +17,9 @@ namespace RentaZo.Common.ResFx
         // corpus or Muse server (new).
         TermBase = TB,
         MUSE = Muse,
-        DocumentResource = 5
+        DocumentResource = 5,
+        // 136's NGTMConverter: the path limit of an NGTM memory (the TM reserve), and 136's TMX batch export job's type.
+        NGTM = TM,
+        Unknown = 6
     }
 }

@@ -68,5 +68,12 @@ namespace RentaZo.Common.ResFx
         Image = 6,
         Notepad = 7,
         RentaZoLocalLegacy = 8,
+        // 209's TBDisplayedRecord: a server termbase's copy kept on this computer (LocationState.REMOTE/RegisteredOffline,
+        // tested before IsLocal); 209's TBResourceControl: the TaaS plug-in termbase; TBCreateForm: the full-text-search
+        // term base (TBType.FTS, which TBGlobalInfo.Type casts to 5); RemoveTBFromServerController: a local termbase.
+        REMOTE = Offline,
+        TaasTerminal = Plugin,
+        FtsIndex = 5,
+        TB = Local,
     }
 }

@@ -60,9 +60,34 @@ namespace RentaZo.Common.ResFx {
 			}
 		}
 
-		protected abstract void createExporter();
+		/// <summary>
+		/// Sets exporter to a job that exports the local resource to localFilePath. A controller overrides either this or
+		/// createExporter(string), which is handed that path.
+		/// </summary>
+		protected virtual void createExporter() {
+			createExporter(localFilePath);
+		}
+
+		protected virtual void createExporter(string exportFilePath) {
+			throw new InvalidOperationException("A share controller overrides createExporter() or createExporter(string).");
+		}
+
 		protected abstract void releaseLocalResource();
-		protected abstract void beginShareOnServer();
+
+		/// <summary>
+		/// Starts the server's import of the uploaded file into the remote resource and sets jobIdOnServer. A controller
+		/// overrides either this or beginShareOnServer(Guid), which is handed the uploaded file's id.
+		/// </summary>
+		protected virtual void beginShareOnServer() {
+			if (uploadedFileGuid == Guid.Empty)
+				uploadedFileGuid = JobInfo.JobId;
+			beginShareOnServer(uploadedFileGuid);
+		}
+
+		protected virtual void beginShareOnServer(Guid uploadedFileId) {
+			throw new InvalidOperationException("A share controller overrides beginShareOnServer() or beginShareOnServer(Guid).");
+		}
+
 		protected abstract void afterShareFinished(bool shareOK);
 		protected abstract bool createRemoteResource();
 		protected abstract Guid LocalResourceGuid { get; }
@@ -339,6 +364,24 @@ namespace RentaZo.Common.ResFx {
 		}
 		#endregion
 
+		/// <summary>
+		/// The share's state, from which a suspended share resumes. Controllers that keep more state override this with
+		/// their own state class; the others are rebuilt from their (local resource info, server URL) constructor.
+		/// </summary>
+		protected override ResumableJobStateBase createJobState() {
+			return new ShareResourceOnServerJobState {
+				ControllerTypeName = GetType().AssemblyQualifiedName,
+				LocalResourceInfo = localResourceInfo,
+				ServerURL = serverUrl,
+				DeleteAfterSuccessfullShare = deleteAfterSuccessfullShare,
+				JobIdOnServer = jobIdOnServer,
+				LocalFilePath = localFilePath,
+				RemoteResourceGuid = remoteResourceGuid,
+				UploadOffset = uploadOffset,
+				UploadedFileGuid = uploadedFileGuid,
+			};
+		}
+
 		#region RemoveResourceFromServerJobStateBase
 		[Serializable]
 		public abstract class RemoveResourceFromServerJobStateBase : ResumableJobStateBase {
@@ -352,6 +395,24 @@ namespace RentaZo.Common.ResFx {
 			public Guid UploadedFileGuid = Guid.Empty;
 
 			protected RemoveResourceFromServerJobStateBase() {
+			}
+		}
+
+		/// <summary>The state createJobState makes: the controller's type besides the base's fields.</summary>
+		[Serializable]
+		public class ShareResourceOnServerJobState : RemoveResourceFromServerJobStateBase {
+			public string ControllerTypeName;
+
+			protected override IResumableJob createJobPrototypeWithThisState() {
+				ShareResourceOnServerControllerBase<TResourceInfo> controller = (ShareResourceOnServerControllerBase<TResourceInfo>)
+					System.Activator.CreateInstance(Type.GetType(ControllerTypeName, true), LocalResourceInfo, ServerURL);
+				controller.deleteAfterSuccessfullShare = DeleteAfterSuccessfullShare;
+				controller.jobIdOnServer = JobIdOnServer;
+				controller.localFilePath = LocalFilePath;
+				controller.remoteResourceGuid = RemoteResourceGuid;
+				controller.uploadOffset = UploadOffset;
+				controller.uploadedFileGuid = UploadedFileGuid;
+				return controller;
 			}
 		}
 		#endregion

@@ -31,7 +31,7 @@ namespace RentaZo.Project.ServerProject
         /// Controls whether the optional import settings dialog is offered.
         /// </summary>
         bool ShowImportConfigForm { get; set; }
-        ExportPathRule ExportPathRule { get; set; }
+        RentaZo.Project.ExportPath.ExportPathRule ExportPathRule { get; set; }
         string BasePath { get; set; }
         /// <summary>
         /// Get-only, so callers fill this existing dictionary instead of replacing it. Each entry

@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Framework;
-using RentaZo.Common.ImportWizard;
 using RentaZo.Common.Job;
-using RentaZo.Common.LayoutSettings;
 using RentaZo.Common.Project;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
@@ -24,7 +22,6 @@ using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Project.ExportPath;
 using RentaZo.Project.ImportExport;
 using RentaZo.Project.TranslationDocImportExport;
-using RentaZo.QA.Common;
 using RentaZo.Security;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Translation;
@@ -57,7 +54,7 @@ namespace RentaZo.Project.ServerProject
             get { return imp.ShowImportConfigForm; }
             set { imp.ShowImportConfigForm = value; }
         }
-        public ExportPathRule ExportPathRule
+        public RentaZo.Project.ExportPath.ExportPathRule ExportPathRule
         {
             get { return imp.ExportPathRule; }
             set { imp.ExportPathRule = value; }

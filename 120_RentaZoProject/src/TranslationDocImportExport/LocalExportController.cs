@@ -21,7 +21,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 	/// in open editors before the base preparation reads documents, so the export sees what the
 	/// user has typed.
 	/// </summary>
-	internal class LocalExportController : ProjectExportControllerBase
+	internal partial class LocalExportController : ProjectExportControllerBase
 	{
 		private readonly object syncRoot = new object();
 

@@ -81,7 +81,7 @@ namespace RentaZo.Muse.GUI.Retrain
             Guid museServerTempId = serverMuseManager.BeginTrainMuse(museInfo.Guid, retrainParams);
             // Blocks until the server job that gathers training data finishes, so the download
             // below finds a complete file.
-            ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, museInfo.ServerUrl, museServerTempId, interaction: false, showGui: true);
+            ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, museInfo.ServerUrl, museServerTempId, includeInListing: false, removeJobWhenFinished: true, updateGlobalProgress: false);
             // Progress counts steps: collect and download here, then train, export and import,
             // matching MaxGlobalProgress 5.
             JobInfo.CurrentGlobalProgress++;
@@ -173,7 +173,7 @@ namespace RentaZo.Muse.GUI.Retrain
         private void exportLocally(MuseInfo tempMuse, string exportedMuseTempPath)
         {
             MuseBinaryExporterToZip<IGuiContextProgressForm> clientJob = new MuseBinaryExporterToZip<IGuiContextProgressForm>(tempMuse.Guid, exportedMuseTempPath);
-            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, clientJob, interaction: true, showGui: true, freeLibrariesWithEmbedded: true);
+            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, clientJob, interaction: true, updateGlobalProgress: false, freeLibrariesWithEmbedded: true);
             JobInfo.CurrentGlobalProgress++;
         }
 
@@ -181,7 +181,7 @@ namespace RentaZo.Muse.GUI.Retrain
         {
             // Imports into museInfo.Guid, overwriting the server muse with the retrained data.
             RemoteMuseBinaryImporterFromZip clientJob = new RemoteMuseBinaryImporterFromZip(exportedMuseTempPath, museInfo.ServerUrl, museInfo.Guid);
-            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, clientJob, interaction: true, showGui: true, freeLibrariesWithEmbedded: true);
+            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, clientJob, interaction: true, updateGlobalProgress: false, freeLibrariesWithEmbedded: true);
             JobInfo.CurrentGlobalProgress++;
         }
     }

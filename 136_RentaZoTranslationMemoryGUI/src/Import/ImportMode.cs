@@ -7,6 +7,8 @@ namespace RentaZo.TranslationMemory.GUI.Import
     {
         ImportIntoSelected = 0,
         ImportIntoNew = 1,
-        ImportIntoSeparateNew = 2
+        ImportIntoSeparateNew = 2,
+        // BatchImportWizardNewTmCreationPageModel's name for importing into the selected memory.
+        UseSelectedTm = ImportIntoSelected
     }
 }

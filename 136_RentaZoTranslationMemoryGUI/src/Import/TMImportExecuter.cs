@@ -21,6 +21,7 @@ using RentaZo.Common.Job;
 using System.Linq;
 using RentaZo.Common.Telemetry;
 using Microsoft.Extensions.DependencyInjection;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 
 namespace RentaZo.TranslationMemory.GUI.Import;
 

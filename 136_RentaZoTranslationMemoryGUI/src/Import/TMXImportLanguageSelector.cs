@@ -12,6 +12,7 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using Bridarix.Utils;
 using RentaZo.Utils.Gui;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 
 namespace RentaZo.TranslationMemory.GUI.Import

@@ -13,6 +13,7 @@ using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Common.Resources;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.TranslationMemory.NGTMMigration;
 using RentaZo.Security;
 using RentaZo.Controls.Security;
 using RentaZo.Controls.ResFx;

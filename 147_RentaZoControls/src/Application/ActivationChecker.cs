@@ -12,6 +12,8 @@ namespace RentaZo.Controls.Application;
 public static class ActivationChecker
 {
 	/// <summary>True when the function is not licensed (the caller must not go on).</summary>
+	// Preferred over the Func overload below, so that callers passing a null owner (136, 158, 120) are not ambiguous.
+	[System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
 	public static bool NeedsActivation(int functionNumber, IWin32Window owner = null)
 	{
 		return !ActivationHandler.IsInitialized || ActivationHandler.GetAuthCode(functionNumber) != 1;

@@ -119,6 +119,14 @@ namespace RentaZo.Controls.Job
             return info.IsFinishedsuccessfully && !info.HadException;
         }
 
+        /// <summary>The same, owned by the form that ownerForm wraps.</summary>
+        public static bool ExecuteWithHideableProgress<TGuiContext>(JobBaseWithExecutionContext<TGuiContext> job, Bridarix.Utils.IParentForm ownerForm,
+            bool showBackgroundTasksWindow = true, bool dontShowErrors = false, ProgressForm progressForm = null)
+            where TGuiContext : IGuiContext
+        {
+            return ExecuteWithHideableProgress(job, ownerForm?.AsForm(), showBackgroundTasksWindow, dontShowErrors, progressForm);
+        }
+
         /// <summary>
         /// Starts the job with a progress form and returns at once; the task tracker takes the job
         /// over when the form is hidden.

@@ -16,12 +16,14 @@ namespace RentaZo.Controls.ResFx
 		private readonly string urlOfCurrentServer;
 		private readonly int columnIdx;
 		private readonly int directionMultiplier;
+		private readonly string property;
 
 		public DisplayedRecordComparer(string urlOfCurrentServer, int columnIdx, SortOrder sortOrder)
 		{
 			this.urlOfCurrentServer = urlOfCurrentServer;
 			this.columnIdx = columnIdx;
 			this.directionMultiplier = sortOrder == SortOrder.Descending ? -1 : 1;
+			this.property = DisplayedRecordBase.GetColumnProperty(columnIdx);
 		}
 
 		public int Compare(T rec1, T rec2)
@@ -53,7 +55,6 @@ namespace RentaZo.Controls.ResFx
 					result = tmtb1.GetRank().CompareTo(tmtb2.GetRank());
 				return result;
 			}
-			string property = DisplayedRecordBase.GetColumnProperty(columnIdx);
 			if (property == null)
 				return 0;
 			PropertyDescriptor descriptor = TypeDescriptor.GetProperties(rec1)[property];

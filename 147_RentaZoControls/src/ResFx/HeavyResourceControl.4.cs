@@ -617,6 +617,14 @@ namespace RentaZo.Controls.ResFx
 		}
 
 		/// <summary>
+		/// Reloads the whole list, the server resources included (134's Muse list and 136's TM settings list call it after a change).
+		/// </summary>
+		public void InitList()
+		{
+			InitList(true);
+		}
+
+		/// <summary>
 		/// Call this.
 		/// </summary>
 		public void InitList(bool reloadServerItems)

@@ -23,6 +23,9 @@ namespace RentaZo.Controls.ResFx
         Update,
         Clone,
         Readonly,
-        Import
+        Import,
+        // The Muse properties dialog's names (134): creating a resource, and its properties.
+        Create = New,
+        Properties = Update
     }
 }

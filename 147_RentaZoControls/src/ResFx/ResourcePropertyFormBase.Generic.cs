@@ -16,7 +16,7 @@ namespace RentaZo.Controls.ResFx
 		where TResourceInfo : class, IResourceInfo
 	{
 		private readonly CommitPropertyChangesDelegate<TResourceInfo> handleCommit;
-		private readonly ResourceLocationControl resourceLocationControl = new ResourceLocationControl();
+		protected readonly ResourceLocationControl resourceLocationControl = new ResourceLocationControl();
 		private readonly PictureBox pbResourceIcon = new PictureBox { Location = new Point(8, 8), Size = new Size(30, 30), BackColor = Color.White };
 		private readonly Label lblResourceTypeName = new Label { Location = new Point(48, 2), Size = new Size(448, 20), TextAlign = ContentAlignment.BottomLeft };
 
@@ -77,7 +77,7 @@ namespace RentaZo.Controls.ResFx
 
 		public string ServerUrl => resourceLocationControl.ServerUrl;
 
-		public TResourceInfo ResourceInfo { get; private set; }
+		public TResourceInfo ResourceInfo { get; protected set; }
 
 		protected Image ResourceIcon
 		{

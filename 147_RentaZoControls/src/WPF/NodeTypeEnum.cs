@@ -12,6 +12,9 @@ namespace RentaZo.Controls.WPF
         SliceNode,
         VendorNode,
         PackageNode,
-        Node
+        Node,
+        // 064's import document list and 120's and 136's lists: a data row and a folder (group) row
+        DataItem,
+        Folder
     }
 }

@@ -49,7 +49,7 @@ public class AsyncTBMigrater : AsyncProcessingBase
 	/// </summary>
 	private void convert()
 	{
-		resetProgress(global: true);
+		resetProgress(resetAll: true);
 		updateProgressLabelText(string.Format(RentaZoResourceManager.Instance.GetString("Migration.ProgressForm.LabelTextFormatTB"), tbinfo.Name));
 		tbConvert(tbinfo, new SetMaxProgress(setMaxProgressForBoth), new StepProgress(stepProgress));
 		stepProgress();

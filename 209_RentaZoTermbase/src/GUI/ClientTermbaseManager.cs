@@ -7,6 +7,7 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Application;
 using RentaZo.Common.Remoting;
+using RentaZo.Common.Job;
 
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
@@ -19,6 +20,7 @@ using RentaZo.Termbase.Common;
 using RentaZo.Termbase.TBAddin;
 using RentaZo.Termbase.GUI.TBAddin;
 using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
+using SecurityHelper = RentaZo.Controls.Security.SecurityHelper;
 
 namespace RentaZo.Termbase.GUI
 {

@@ -1944,9 +1944,9 @@ namespace RentaZo.Termbase.GUI
 				var msgBoxConfirmResult = TBLangsMismatchConfirmForm.ConfirmAddTBToProject(tbLangsMatchResult.MatchedTargetLangs.Any(), 
 					tbLangsMatchResult.LazyMatchedTargetLangs, 
 					tbLangsMatchResult.NotMatchedTargetLangs, 
-					showMissingSublanguageWarning: false,
-					isAllLanguageMode: activeProjectInfos.AllLanguagesMode, 
-					showOptimalDiff: false);
+					qTermTB: false,
+					allLanguageMode: activeProjectInfos.AllLanguagesMode, 
+					alreadyAddedForSomeLanguages: false);
 
 				langMismatchViewModel.AddMissingLanguages = msgBoxConfirmResult.AddMissingLanguages;
                 return msgBoxConfirmResult.Confirmed;
@@ -1982,8 +1982,8 @@ namespace RentaZo.Termbase.GUI
             string message = string.Empty;
             if (globalInfos.Count == 1)
             {
-                var msgBoxConfirmResult = TBLangsMismatchConfirmForm.ConfirmAddTBToProject(tbLangsMatchResult.MatchedTargetLangs.Any(), tbLangsMatchResult.LazyMatchedTargetLangs, tbLangsMatchResult.NotMatchedTargetLangs, showMissingSublanguageWarning: true,
-                                                                                           isAllLanguageMode: activeProjectInfos.AllLanguagesMode, showOptimalDiff: false);
+                var msgBoxConfirmResult = TBLangsMismatchConfirmForm.ConfirmAddTBToProject(tbLangsMatchResult.MatchedTargetLangs.Any(), tbLangsMatchResult.LazyMatchedTargetLangs, tbLangsMatchResult.NotMatchedTargetLangs, qTermTB: true,
+                                                                                           allLanguageMode: activeProjectInfos.AllLanguagesMode, alreadyAddedForSomeLanguages: false);
                 return msgBoxConfirmResult.Confirmed;
             }
             if (activeProjectInfos.AllLanguagesMode)

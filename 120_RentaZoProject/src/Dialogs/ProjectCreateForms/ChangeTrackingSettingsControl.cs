@@ -8,6 +8,7 @@ using Bridarix.Utils;
 using RentaZo.Controls;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs.ProjectCreateForms
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.AppServices;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
 using RentaZo.Common.ResFx;
@@ -17,6 +16,9 @@ using System.Collections.Generic;
 using RentaZo.Project.ImportExport;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.TranslationEnvironment.LQA;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
+using SourceFilePathOverrideAspect = RentaZo.Project.ImportExport.SourceFilePathOverrideAspect;
 
 namespace RentaZo.Project.LogicAndData.SDLPackage
 {
@@ -80,7 +82,7 @@ namespace RentaZo.Project.LogicAndData.SDLPackage
 						ImportAction = TranslationDocImportOptions.ImportActions.DoNotOpen
 					};
 
-					var importTask = new ImportTask(sourceLangCode, importOptions, new[]
+					var importTask = new ImportTask(sourceLangCode, importOptions, new object[]
 						{
 							new SourceFilePathOverrideAspect(
 								Path.Combine(this.sdlPackagePath, sourceFile.Key),

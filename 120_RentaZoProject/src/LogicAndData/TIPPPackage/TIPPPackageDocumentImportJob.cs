@@ -10,6 +10,8 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.ImportExport;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.TranslationEnvironment;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using SourceFilePathOverrideAspect = RentaZo.Project.ImportExport.SourceFilePathOverrideAspect;
 
 namespace RentaZo.Project.LogicAndData.TIPPPackage
 {

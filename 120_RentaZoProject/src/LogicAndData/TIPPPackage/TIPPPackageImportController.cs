@@ -31,6 +31,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using RentaZo.Languages;
+using TempPathHelper = Bridarix.Utils.TempPathHelper;
 
 namespace RentaZo.Project.LogicAndData.TIPPPackage
 {

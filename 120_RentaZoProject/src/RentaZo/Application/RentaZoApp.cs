@@ -773,7 +773,7 @@ namespace RentaZo.Application
 			// they marshal to this window.
 			AsyncProcessingBase.MainWindow = mainWindow;
 
-			app.appLevelCommandHandler = new RentaZoAppLevelCommandHandler(mainWindow);  //mainWindow needed
+			app.appLevelCommandHandler = new RentaZoAppLevelCommandHandler(mainWindow, (RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger)MSDependencyContainer.Instance.ServiceProvider.GetService(typeof(RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger)));  //mainWindow needed
 			app.ribbonCtrl = ribbonControl;
 			app.statusStrip = statusStrip;
 

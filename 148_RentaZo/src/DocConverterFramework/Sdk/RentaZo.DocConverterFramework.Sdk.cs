@@ -525,7 +525,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 			LegacyMbd,
 			TableDocx,
 			// 082's import worker and LongSegmentHandler
-			GenericBilingualFormats, Import_RowStatus
+			GenericBilingualFormats, Import_RowStatus,
+			// the names of another version that callers use: 064's import document list (ImportDocumentListItemModel),
+			// 120's import examiners (None, none, Xliff) and import grid (None, RTF, MQXLIFF), 158's corpus import (Monolingual)
+			None = No, none = No, Monolingual = No, Xliff = XLIFF, MQXLIFF = XLIFF,
+			RTFTables = TableRTF, OfficeTables = TableDocx, RTFPlain = BilingRTF, RTF = BilingRTF
 		}
 
 		private Dictionary<Type, object> optionsAspects = new Dictionary<Type, object>();

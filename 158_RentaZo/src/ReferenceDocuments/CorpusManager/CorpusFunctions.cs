@@ -423,7 +423,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
             return success;
         }
 
-        public static List<CorpusInfo> GetLocalList(CorpusListFilter filter)
+        public static List<CorpusInfo> GetLocalList(CorpusListFilter filter = null)
         {
             List<CorpusInfo> l = new List<CorpusInfo>();
 

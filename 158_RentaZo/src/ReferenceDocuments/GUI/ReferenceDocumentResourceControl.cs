@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using RentaZo.Common;
@@ -21,6 +22,24 @@ namespace RentaZo.ReferenceDocuments.GUI
 
 		public ReferenceDocumentResourceControl(bool showLinks)
 		{
+		}
+
+		/// <summary>The designer's form (134's Muse retrain dialog places the list so).</summary>
+		public ReferenceDocumentResourceControl()
+			: this(true)
+		{
+		}
+
+		/// <summary>The corpora checked in the list (the Muse retrain dialog trains from them).</summary>
+		public List<ResourceRef> SelectedCorpora
+		{
+			get { return SelectedRows; }
+		}
+
+		/// <summary>Checks the given corpora in the list; returns the ones the list does not hold.</summary>
+		public List<ResourceRef> SetSelectedCorpora(List<ResourceRef> corpora)
+		{
+			return SetSelectedRows(corpora);
 		}
 
 		/// <summary>The project's corpus settings resources, from which a corpus's settings are picked.</summary>

@@ -11,6 +11,7 @@ using RentaZo.Utils.Zip;
 using System;
 using System.Collections.Generic;
 using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 
 namespace RentaZo.Project.ImportExport.SDLPackage
 {
@@ -104,6 +105,28 @@ namespace RentaZo.Project.ImportExport.SDLPackage
             sourceDocuments = new Dictionary<string, Guid>();
             TQAInfo = new TQA();
             this.importIntoExistingProject = importIntoExistingProject;
+        }
+
+        /// <summary>
+        /// Reads the package's project file (SDLPackageParseHelper.Parse) and fills the controller's project and
+        /// language data and its document, TM, termbase and TQA information from it; returns what was read.
+        /// </summary>
+        protected SDLPackageInfo ParseZippedSdlProj(string sdlppxPath)
+        {
+            SDLPackageInfo info = SDLPackageParseHelper.Parse(sdlppxPath);
+            ProjectName = info.ProjectName;
+            Description = info.Description;
+            SourceLangCode = info.SourceLangCode;
+            TargetLangCodes.UnionWith(info.TargetLangCodes);
+            foreach (var languageFile in info.LanguageFiles)
+                languageFiles[languageFile.Key] = languageFile.Value;
+            foreach (var sourceDocument in info.SourceDocuments)
+                sourceDocuments[sourceDocument.Key] = sourceDocument.Value;
+            translationMemories.UnionWith(info.TranslationMemories);
+            primaryTMs.UnionWith(info.PrimaryTMs);
+            termBases.UnionWith(info.TermBases);
+            TQAInfo = info.TQAInfo;
+            return info;
         }
 
         protected void ExtractSdlppx(string destinationFolderPath)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.Project.ImportExport.SDLPackage
 {

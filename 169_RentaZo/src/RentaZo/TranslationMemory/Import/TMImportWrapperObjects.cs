@@ -14,7 +14,13 @@ namespace RentaZo.TranslationMemory.Import
     {
         Tmx = 1,
         Csv = 2,
-        Sdltm = 4
+        Sdltm = 4,
+        // 136's TMImportExecuter and TMResourceControl: the same formats under their names, and every format.
+        TMX = Tmx,
+        CSV = Csv,
+        SdlTm = Sdltm,
+        All = Tmx | Csv | Sdltm,
+        Any = All
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ namespace RentaZo.Project.ImportExport.SDLPackage.Resources
                 return true;
             }
 
-            ResourceInfo lqaResInfo = (ResourceInfo)Activator.CreateInstance(ResourceManager.Instance.GetResourceType("LQA").ResourceInfoType);
+            ResourceInfo lqaResInfo = (ResourceInfo)System.Activator.CreateInstance(ResourceManager.Instance.GetResourceType("LQA").ResourceInfoType);
             lqaResInfo.Name = lqaModel.Name;
 
             bool created = false;

@@ -17,6 +17,8 @@ using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Import;
+using Language = RentaZo.Languages.Language;
+using TMException = RentaZo.TMEngineWrapper.TMException;
 
 namespace RentaZo.Project.ImportExport.SDLPackage.Resources
 {
@@ -332,6 +334,6 @@ namespace RentaZo.Project.ImportExport.SDLPackage.Resources
         protected abstract Guid GetTmGlobalInfoGuid(TMGlobalInfo tmGlobalInfo);
         protected abstract void SetTmEntryMetaData(TMEntry entry);
 
-        protected abstract (TMEngineType TMType, string Path, TranslationMemory TranslationMemory) GetTranslationMemoryParameters(Guid tmGuid);
+        protected abstract (TMEngineType TMType, string Path, TMEngineWrapper.TranslationMemory TranslationMemory) GetTranslationMemoryParameters(Guid tmGuid);
     }
 }

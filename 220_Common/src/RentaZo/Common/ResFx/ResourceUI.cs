@@ -214,7 +214,14 @@ namespace RentaZo.Common.ResFx
 			UnpublishResource_Text,
 			UnpublishResource_Caption,
 			RectDeleteInProjectHint_Str,
-			RectExportHint_Str
+			RectExportHint_Str,
+			// 209's TBResourceControl: delete confirmations of a termbase ({0} the name, {1} the folder or URL) and their caption.
+			ConfirmDlgCaption,
+			TB_ConfirmationDlgTextLocalOnly,
+			TB_ConfirmationDlgTextOfflineOnly,
+			TB_ConfirmationDlgTextRemoteOnlyInArchiveProject,
+			TB_ConfirmationDlgTextRemoteOnlyInUse,
+			TB_ConfirmationDlgTextRemoteOnlyNotInUse
 		}
 
 		/// <summary>
