@@ -26,6 +26,9 @@ namespace RentaZo.Security
         ProjectmanagerGroup = GroupPM,
         // 209's TBResourceControl: the termbase role that, besides project managers, may set a termbase primary or master.
         TermbaseManager = Terminologist,
+        // 136's TMResourceControl: the roles that may set a TM as primary or master and change its properties.
+        GlobalAdmin = Admin,
+        ProjMgr = ProjectManager,
     }
 }
 

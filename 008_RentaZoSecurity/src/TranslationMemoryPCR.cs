@@ -27,7 +27,10 @@ namespace RentaZo.Security
 			// 120's local copy synchronization: taking a TM's full data for offline work.
 			DownloadForOfflineTranslation = OpenForReadingFullData,
 			// 209's ClientTermbaseManager.RepairTB (server repair).
-			Manage = Admin
+			Manage = Admin,
+			// 136's TMResourceControl and ClientTranslationMemoryManager (and 120's SPPreTranslateController): changing a TM.
+			Write = Update,
+			PCRWrite = Update
 		}
 
 		protected override PermissionWithStringList getPermissionWithStringList()

@@ -77,6 +77,8 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.MigrationStarted:
 				case CommonProgressTexts.Completed:
 				case CommonProgressTexts.Aborted:
+				case CommonProgressTexts.UploadFile:
+				case CommonProgressTexts.FileTransferComplete:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

@@ -615,6 +615,9 @@ namespace RentaZo.Common.Job
         MigrationStarted,
         Completed,
         Aborted,
+        // 214's content-source FileManager: a file upload (or download) started, the transfer ended.
+        UploadFile,
+        FileTransferComplete,
         OperationFailed = Failed,
         LogProgressText_Done = Done
     }

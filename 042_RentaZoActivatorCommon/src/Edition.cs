@@ -116,7 +116,10 @@ namespace RentaZo.Activator.Common
             // POVGeneralCtrl (Workgroup product): the handoff check and language parts.
             Ent = 68,
             // POVPage (Server product): the handoff tab.
-            DeliveryOfficePlus = 69
+            DeliveryOfficePlus = 69,
+            // 120's NpContentSourceControl: the receiving Pro edition of the translator platform server, which may take
+            // content-source connections with one target language only.
+            ProReceiver = 70
         };
 
 		public EditionTypes EditionType;

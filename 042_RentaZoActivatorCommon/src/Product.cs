@@ -154,7 +154,9 @@ namespace RentaZo.Activator.Common
 			// 120's POVGeneralCtrl: the workgroup product whose edition shows the handoff check and language parts.
 			Workgroup = 27,
 			// 147's HeavyResourceControl add-to-project check; parsed by name from licences, so a value of its own that no edition is granted for.
-			RentaZoDesktopTranslatorProduct = 28
+			RentaZoDesktopTranslatorProduct = 28,
+			// 120's NpContentSourceControl: the translator platform server product, whose edition limits content-source connections.
+			TranslatorPlatformServer = 29
 		}
 
 		#endregion

@@ -20,7 +20,13 @@ namespace RentaZo.Termbase
 			MultiTerm,
 			TBX,
 			TMX,
-			Unknown
+			Unknown,
+			// Other names 209's TBImporter uses (Excel: the .xls/.xlsx import, described as XLSX).
+			Csv = CSV,
+			Excel = XLSX,
+			Multiterm = MultiTerm,
+			Tbx = TBX,
+			Tmx = TMX
 		}
 
 		public static string GetDescription(string tbName, Actions action, FileFormats fileFormat)

@@ -76,7 +76,10 @@ namespace RentaZo.Termbase
         Csv = CSV,
         Xlsx = XLSX,
         MultiTerm = MT,
-        MultiTermXML = MT
+        MultiTermXML = MT,
+        // 209's CellBasedExportSettingsControl: the spreadsheet (Office Open XML) format, whose export leaves out
+        // Entry_Image (XLSXExportSettingsControl keeps that row unchecked).
+        XML = XLSX
     }
 
     #endregion

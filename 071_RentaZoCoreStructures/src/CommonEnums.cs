@@ -32,7 +32,12 @@ namespace RentaZo.CoreStructures
 		/// <remarks>
 		/// Следует использовать, когда запись изменений принудительно включена сервером.
 		/// Никогда не следует отображать в интерфейсе.</remarks>
-		AlwaysOn
+		AlwaysOn,
+
+		// The names 120's ChangeTrackingSettingsControl gives the same stored values (its combo lists them as 0..3:
+		// off by default, on by default, off, on); the compact form keeps two bits a role, so they stay aliases.
+		On_Default = On,
+		On_ReadOnly = AlwaysOff
 	}
 
 	/// <summary>

@@ -106,6 +106,8 @@ namespace RentaZo.TranslationMemory.Common
         /// restores -1 when the flag is absent.
         /// </summary>
         public int Key = -1;
+        /// <summary>The Key of an entry not (yet) stored in a TM (169's TMImporterFromZip clears the archive's keys with it).</summary>
+        public const int NONE = -1;
         private DateTime creationDate = DateTime.MinValue;
 
         public TMEntryMetadata Metadata = new TMEntryMetadata();

@@ -122,7 +122,9 @@ namespace RentaZo.TranslationMemory.Common
         ExistingChanged = 1,
         ExistingKept = 2,
         // Names the NGTM conversions use for the same changes.
-        Add = NewEntry, Modify = ExistingChanged, None = ExistingKept
+        Add = NewEntry, Modify = ExistingChanged, None = ExistingKept,
+        // Names 169's TMImporterFromZip uses.
+        NewEntryAdded = NewEntry, ExistingEntryChanged = ExistingChanged, ExistingEntryKept = ExistingKept
     }
 
     /// <summary>
@@ -172,7 +174,9 @@ namespace RentaZo.TranslationMemory.Common
     {
         Working = 0,
         FinishedWithSuccess = 1,
-        FinishedWithError = 2
+        FinishedWithError = 2,
+        // 136's TMRepairDump: the dump is still being written.
+        InProgress = Working
     }
 
     public enum TMFilterTypes

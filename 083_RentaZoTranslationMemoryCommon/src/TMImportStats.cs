@@ -5,7 +5,7 @@ namespace RentaZo.TranslationMemory.Common
 	/// </summary>
 	public class TMImportStats
     {
-        public enum eResult { finished, aborted, OK = finished }
+        public enum eResult { finished, aborted, OK = finished, Success = finished }
         public eResult Result { get; set; }
         public int TMNewEntries { get; set; }
         public int TMExistingChanged { get; set; }

@@ -59,6 +59,15 @@ namespace RentaZo.TranslationMemory.Common
 		}
 
 		/// <summary>
+		/// Create an import operation TMStorageBehavior (169's TMImporterFromZip when given no settings): as CreateConfirm(),
+		/// new properties, new pick list values and type mismatches are ignored.
+		/// </summary>
+		public static TMStorageBehavior CreateImport()
+		{
+			return CreateImport(TMNewPropertyBehavior.Ignore, TMNewPickListValueBehavior.Ignore, TMBadPropertyTypeBehavior.Ignore);
+		}
+
+		/// <summary>
 		/// Create an import operation TMStorageBehavior with the specified behaviors.
 		/// </summary>
 		/// <param name="newPropertyBehavior">What to do with new properties.</param>

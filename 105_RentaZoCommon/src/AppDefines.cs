@@ -10,6 +10,8 @@ namespace RentaZo.Common
 	public static class AppDefines
 	{
 		public static readonly string AppName = "rentaZo";
+		/// <summary> The help file the older help callers name (HelpHelper.ShowHelp(HelpFileName, topic)). </summary>
+		public static readonly string HelpFileName = AppName + ".chm";
 		/// <summary> Folder name under the user's and the machine's application data folders. </summary>
 		public static readonly string ClientAppDirName = "rentaZo";
 		public static readonly string ServerAppDirName = "rentaZo Server";

@@ -79,7 +79,7 @@ namespace RentaZo.Project
 		{
 			// Expand and collapse only make sense in tree mode. In flat mode the three tree items
 			// and their separator are hidden.
-			if (this.translationDocumentsViewModel.DisplayMode == Controls.WPF.HierarchicalListViewDisplayMode.HierarchicalView)
+			if (this.translationDocumentsViewModel.DisplayMode == RentaZo.Controls.WPF.HierarchicalListViewDisplayMode.HierarchicalView)
 			{
 				// The single-item toggle is offered only for one physically selected language,
 				// folder or package, or for one document when the selection holds parent documents

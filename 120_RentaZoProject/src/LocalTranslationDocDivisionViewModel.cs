@@ -4,7 +4,6 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.WPF;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.Project.Logic.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Windows.Media.Imaging;
@@ -19,7 +18,7 @@ namespace RentaZo.Project
     /// </summary>
     internal class LocalTranslationDocDivisionViewModel : LocalTranslationDocViewModel
     {
-        public LocalTranslationDocDivisionViewModel(ProjectTranslationDocumentInfo docInfo, bool showFullPath, DocDivisionInfo divisionInfo, Logic.ProjectDocument projectDocument, ILocalTranslationDocCommandHandler commandHandler) : base(docInfo, showFullPath, divisionInfo, projectDocument, commandHandler) { this.docInfo = docInfo; }
+        public LocalTranslationDocDivisionViewModel(ProjectTranslationDocumentInfo docInfo, bool showFullPath, DocDivisionInfo divisionInfo, ProjectDocument projectDocument, ILocalTranslationDocCommandHandler commandHandler) : base(docInfo, showFullPath, divisionInfo, projectDocument, commandHandler) { this.docInfo = docInfo; }
 
         #region Properties
 

@@ -36,7 +36,7 @@ namespace RentaZo.Project
 			}
 			this._contentLoaded = true;
 			Uri resourceLocator = new Uri("/RentaZo.Project;V12.7.22;component/serverproject/overview/spoverviewview.xaml", UriKind.Relative);
-			Application.LoadComponent(this, resourceLocator);
+			System.Windows.Application.LoadComponent(this, resourceLocator);
 		}
 
 		[DebuggerNonUserCode]

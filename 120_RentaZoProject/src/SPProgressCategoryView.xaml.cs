@@ -33,7 +33,7 @@ namespace RentaZo.Project
 			}
 			this._contentLoaded = true;
 			Uri resourceLocator = new Uri("/RentaZo.Project;V12.7.22;component/serverproject/overview/spprogresscategoryview.xaml", UriKind.Relative);
-			Application.LoadComponent(this, resourceLocator);
+			System.Windows.Application.LoadComponent(this, resourceLocator);
 		}
 
 		[DebuggerNonUserCode]

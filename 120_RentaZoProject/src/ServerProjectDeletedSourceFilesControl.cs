@@ -63,7 +63,7 @@ namespace RentaZo.Project
         /// </summary>
         protected override void handleUpdateCommandUI()
         {
-            if (translationDocumentsViewModel.DisplayMode == Controls.WPF.HierarchicalListViewDisplayMode.HierarchicalView)
+            if (translationDocumentsViewModel.DisplayMode == RentaZo.Controls.WPF.HierarchicalListViewDisplayMode.HierarchicalView)
             {
                 if (translationDocumentsViewModel.SelectionManager.SinglePhysicallySelectedLanguage ||
                     translationDocumentsViewModel.SelectionManager.SinglePhysicallySelectedFolder ||

@@ -57,9 +57,9 @@ namespace RentaZo.Project
                     new Dictionary<ushort, HashSet<DateTime>>()
                     {
                         // taskDeadlines.Key -> subvendorTaskRole, Value -> deadlines
-                        { (ushort)DocumentAssignmentRole.Translator, new HashSet<DateTime>()},
-                        { (ushort)DocumentAssignmentRole.Proofreader, new HashSet<DateTime>()},
-                        { (ushort)DocumentAssignmentRole.FinalViewer, new HashSet<DateTime>()},
+                        { DocumentAssignmentRoles.Translator, new HashSet<DateTime>()},
+                        { DocumentAssignmentRoles.Reviewer1, new HashSet<DateTime>()},
+                        { DocumentAssignmentRoles.Reviewer2, new HashSet<DateTime>()},
                     };
 
                 foreach (ServerProjectTranslationDocInfo2 projectDoc
@@ -92,9 +92,9 @@ namespace RentaZo.Project
                         // having no later stage, is always removed.
                         if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Translator] != null)
                         {
-                            if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Proofreader] == null)
+                            if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Reviewer1] == null)
                             {
-                                availableSubvendorRoles.Remove((ushort)DocumentAssignmentRole.Translator);
+                                availableSubvendorRoles.Remove(DocumentAssignmentRoles.Translator);
                             }
                             // Deadlines are collected per role as a set, so identical deadlines
                             // across documents collapse. For example, three documents sharing one
@@ -108,25 +108,25 @@ namespace RentaZo.Project
                             );
                         }
 
-                        if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Proofreader] != null)
+                        if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Reviewer1] != null)
                         {
-                            if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.FinalViewer] == null)
+                            if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Reviewer2] == null)
                             {
-                                availableSubvendorRoles.Remove((ushort)DocumentAssignmentRole.Proofreader);
+                                availableSubvendorRoles.Remove(DocumentAssignmentRoles.Reviewer1);
                             }
-                            subvendorDeadlines[DocumentAssignmentRoles.Proofreader].Add(
+                            subvendorDeadlines[DocumentAssignmentRoles.Reviewer1].Add(
                                 DateTime.SpecifyKind(
-                                    projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Proofreader].Deadline.AsUtcDateTime(),
+                                    projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Reviewer1].Deadline.AsUtcDateTime(),
                                     DateTimeKind.Utc)
                             );
                         }
 
-                        if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.FinalViewer] != null)
+                        if (projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Reviewer2] != null)
                         {
-                            availableSubvendorRoles.Remove((ushort)DocumentAssignmentRole.FinalViewer);
-                            subvendorDeadlines[DocumentAssignmentRoles.FinalViewer].Add(
+                            availableSubvendorRoles.Remove(DocumentAssignmentRoles.Reviewer2);
+                            subvendorDeadlines[DocumentAssignmentRoles.Reviewer2].Add(
                                 DateTime.SpecifyKind(
-                                    projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.FinalViewer].Deadline.AsUtcDateTime(),
+                                    projectDoc.WorkflowInfo.SubvendorTasks[DocumentAssignmentRoles.Reviewer2].Deadline.AsUtcDateTime(),
                                     DateTimeKind.Utc)
                             );
                         }

@@ -23,6 +23,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using System.Windows.Input;
 using Language = RentaZo.Languages.Language;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.Project
 {

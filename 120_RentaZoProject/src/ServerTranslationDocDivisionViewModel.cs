@@ -7,7 +7,6 @@ namespace RentaZo.Project
 	using global::System.Security.Cryptography;
 	using global::System.Text;
 	using global::System.Windows.Media.Imaging;
-	using global::Bridarix.Utils.MXLIFF;
 	using global::RentaZo.Activator.Common;
 	using global::RentaZo.Common;
 	using global::RentaZo.Controls.WPF;

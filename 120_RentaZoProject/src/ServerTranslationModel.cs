@@ -7,16 +7,12 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Common;
+using TrioProgressValues = RentaZo.Controls.WPF.Common.TrioProgressValues;
 using RentaZo.CoreStructures;
 using RentaZo.Networking.Common.InCountryReview;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Networking.Common.ServerProject.FileExchange;
-using RentaZo.Networking.Common.ServerProject.InCountryReview;
-using RentaZo.Networking.Common.ServerProject.WorkflowManager;
 using RentaZo.Project.ServerProject.InCountryReview;
 using RentaZo.Project.ServerProject.InCountryReview.IcrSelectWindow;
-using RentaZo.ProjectSettings;
-using RentaZo.Translation.TranslationEnvironment.Widgets;
 
 namespace RentaZo.Project
 {

@@ -108,7 +108,7 @@ namespace RentaZo.Project
       // Beginner panels start visible only if the user has not hidden them and this is not the
       // manage-projects view.
       this.dashboardView.ToggleBeginners(!RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.DashboardPreferences.HideBeginnersControlsOnDashboard && !forManageProjectsView);
-      this.dashboardView.ProjectList.CommandHandler = (IProjectListCommandHandler)this;
+      this.dashboardView.ProjectList.CommandHandler = (IDashboardCommandHandler)this;
       this.dashboardView.ProjectList.ProgressCalculationMode = RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode;
       this.projectListManager = new ProjectListManager(this.ProjectListView, searchFilterStore);
       this.projectListManager.OnRefreshList += new ProjectListManager.OnRefreshListDelegate(this.OnProjectListRefresh);

@@ -6,6 +6,7 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI;
 using RentaZo.Common.ResFx;
 using RentaZo.TMEngineWrapper;
+using TMVersionException = RentaZo.TMEngineWrapper.TMVersionException;
 using RentaZo.Common;
 using Bridarix.Utils.Delegates;
 using System.Threading;

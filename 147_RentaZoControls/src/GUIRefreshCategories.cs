@@ -29,6 +29,8 @@ namespace RentaZo.Controls
     RefreshProjectDocument = ProjectControl,
     // 209's TBResourceControl: the termbase list and its details box.
     TermbasesChanged = TermBase,
-    RefreshCurrentItemDescription = TermBase
+    RefreshCurrentItemDescription = TermBase,
+    // 136's TMResourceControl: the TM list's channel (it listens and fires on it).
+    TMsAndTBs = TranslationMemory
   }
 }

@@ -1,6 +1,8 @@
 // Missing from the first commit (no part holds it): a parameter/result data class of IServerTermbaseManager's
-// operations. No built caller reads its members.
+// operations. 209's ShareTBOnServerController passes the permissions kept from the termbase's earlier server copy
+// (PermissionsStore), or null, as TBCreateServerInfo.PermissionsToRestore does for a new server termbase.
 using System;
+using RentaZo.Common.Security;
 
 namespace RentaZo.Termbase.Common.Server
 {
@@ -8,6 +10,15 @@ namespace RentaZo.Termbase.Common.Server
     public class CreateAndPublishParams
     {
         // Registered with the protobuf model under these names (167).
-        public bool PermissionsToRestore { get; set; }
+        public IObjectPermissionDetailsCollection PermissionsToRestore { get; set; }
+
+        public CreateAndPublishParams()
+        {
+        }
+
+        public CreateAndPublishParams(IObjectPermissionDetailsCollection permissionsToRestore)
+        {
+            PermissionsToRestore = permissionsToRestore;
+        }
     }
 }

@@ -10,10 +10,4 @@ namespace RentaZo.Termbase.Common
 	/// progress of the export, you need to use other methods in TermbaseManager.
 	/// </summary>
 	public delegate void EntryImportedHandler(TBEntryEx entry);
-
-	/// <summary>
-	/// Converts a termbase in place. It reports progress by setting the maximum once and then
-	/// stepping toward it.
-	/// </summary>
-	public delegate void TBConvert(TBGlobalInfo tbinfo, SetMaxProgress setMaxProgress, StepProgress stepProgress);
 }

@@ -32,6 +32,16 @@ namespace RentaZo.Common.PerformanceCounters
 	/// </remarks>
 	public class BatchOperationMeasurementHelper
 	{
+		/// <summary>
+		/// Measurement ids of a TM import (169's TMImporterFromZip: new BatchOperationMeasurementHelper(2)): the whole
+		/// entry, and the TM engine's part of it.
+		/// </summary>
+		public enum MeasureComponent : byte
+		{
+			ImportTM = 0,
+			TM = 1
+		}
+
 		private List<Stopwatch>					stopwatches;
 		private List<List<TimeSpan>>			operationTimes;
 		private Stopwatch						swGlobalOperation;

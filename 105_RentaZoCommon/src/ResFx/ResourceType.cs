@@ -68,6 +68,8 @@ namespace RentaZo.Common.ResFx
         Image = 6,
         Notepad = 7,
         RentaZoLocalLegacy = 8,
+        // 136's NGTM conversion: a Language Terminal resource (TMType.ExternalTerminology, 4).
+        ExternalTerminology = 4,
         // 209's TBDisplayedRecord: a server termbase's copy kept on this computer (LocationState.REMOTE/RegisteredOffline,
         // tested before IsLocal); 209's TBResourceControl: the TaaS plug-in termbase; TBCreateForm: the full-text-search
         // term base (TBType.FTS, which TBGlobalInfo.Type casts to 5); RemoveTBFromServerController: a local termbase.
@@ -75,5 +77,7 @@ namespace RentaZo.Common.ResFx
         TaasTerminal = Plugin,
         FtsIndex = 5,
         TB = Local,
+        // 120's LocalSDLPackageImportController: the termbase it creates on this computer.
+        ttLocal = Local,
     }
 }

@@ -25,7 +25,7 @@ using RentaZo.TranslationMemory.Common;
 using Bridarix.Utils;
 using RentaZo.Project.PackageImport.Models.Package.Handoff;
 using RentaZo.Common.ResFx;
-using RentaZo.Controls.Util;
+using ProjectBasicInfo = RentaZo.Project.PackageImport.Models.ProjectBasicInfo;
 using System.IO.Abstractions;
 
 namespace RentaZo.Project.PackageImport

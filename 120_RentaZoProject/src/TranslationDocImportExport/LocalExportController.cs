@@ -61,7 +61,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 			using (TranslationDocumentScopeMultiple docScope = new TranslationDocumentScopeMultiple(projectDoc))
 			{
 				return documentIds
-					.Select(id => docScope.OpenDocument(projectDoc.GetTranslationDocumentOrViewInfo(id)).AsReadonlyDocument(keepLocked: false))
+					.Select(id => docScope.OpenDocument(projectDoc.GetTranslationDocumentOrViewInfo(id)).AsReadonlyDocument())
 					.ToArray();
 			}
 		}

@@ -32,7 +32,7 @@ namespace RentaZo.Controls.Job
         /// copied to the embedding job (the global progress too if updateGlobalProgress). interaction and
         /// freeLibrariesWithEmbedded change nothing here: the job runs in this process in the embedding job's session.
         /// </summary>
-        public static object RegisterClientJobAndWaitForFinish(IJob embeddingJob, IJob job, bool interaction, bool updateGlobalProgress, bool freeLibrariesWithEmbedded)
+        public static object RegisterClientJobAndWaitForFinish(IJob embeddingJob, IJob job, bool interaction, bool updateGlobalProgress, bool freeLibrariesWithEmbedded = false)
         {
             ClientJobManager.Instance.RegisterLocalJob(job, false, embeddingJob.SessionKey);
             return waitAndEnd(embeddingJob, job.JobInfo.JobId, copyProgress(embeddingJob.JobInfo, updateGlobalProgress), true);

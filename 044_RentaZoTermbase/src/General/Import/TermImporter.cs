@@ -10,7 +10,9 @@ namespace RentaZo.Termbase.General.Import
         CSV,
         Excel,
         Multiterm,
-        TBX
+        TBX,
+        // The name 209's TBImporter uses.
+        Tmx = TMX
     }
 
     /// <summary>

@@ -15,6 +15,12 @@ namespace RentaZo.TMEngineWrapper
 	{
 		public int Code;
 
+		// The codes 169's TMImporterFromZip tells apart when an entry's custom field or value is refused (distinct from
+		// -1, a failure without a code).
+		public const int ERROR_UNDEFINED_BAD_CUSTOM_PROP_VALUE = 1;
+		public const int ERROR_UNDEFINED_CUSTOM_PROP_OR_VALUE = 2;
+		public const int ERROR_QTMIMPORT_BADCUSTOMPROP = 3;
+
 		/// <summary>
 		/// This constructor signature is what runtime deserialization looks for when the exception
 		/// crosses a serialization boundary.

@@ -128,6 +128,15 @@ namespace RentaZo.TMEngineWrapper
             return readInfo(directory);
         }
 
+        /// <summary>Writes the memory's info again under another format version (Migrater's last step).</summary>
+        internal static void SetVersion(string directory, int version)
+        {
+            var i = readInfo(directory);
+            writeInfo(directory, new TMInfo(i.Guid, version, i.Directory, i.Name, i.Description, i.AuthorInfo, i.ClientID, i.ProjectID, i.DefaultDomain,
+                i.DefaultSubject, i.IsReadOnly, i.IsIntact, i.LangCodePair, i.EntryNumber, i.UseContext, i.IceSpice, i.AllowReverseLookup,
+                i.AllowMultipleTranslations, i.StoreDocumentName, i.StoreFullPath, i.LastModified, i.LastUsed, i.TMEngineType, i.DBSchemaState));
+        }
+
         public static void SetInfo(string directory, TMUpdateInfo u)
         {
             var i = readInfo(directory);

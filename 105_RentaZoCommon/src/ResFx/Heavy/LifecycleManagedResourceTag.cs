@@ -93,6 +93,13 @@ namespace RentaZo.Common.ResFx.Heavy
         // 120's DeferLoadedResourceStateChangeListener: a loaded TM, termbase or corpus was unloaded.
         TMResource = LoadedTMObject,
         TBResource = LoadedTBObject,
-        CorpusResource = LoadedCopusObject
+        CorpusResource = LoadedCopusObject,
+        // 169's TMImporterFromZip: the build session of a zip import.
+        ImportTM = TMBatchAddImport,
+        // 214's SDL package TM import: the build session that fills the new TM (as ImportTM).
+        ImportTranslationMemory = TMBatchAddImport,
+        // 120's SDL package import: the build session of a termbase created for the project; a tag of its own,
+        // numbered after UserInitiated (37) since the aliases above break the implicit count.
+        ProjectResource = 38
     }
 }

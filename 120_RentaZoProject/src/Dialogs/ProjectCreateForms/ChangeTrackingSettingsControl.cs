@@ -86,7 +86,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
                 case ChangeTrackingEnabledStates.Off: index = 0; break;
                 case ChangeTrackingEnabledStates.On_Default: index = 1; break;
                 case ChangeTrackingEnabledStates.On_ReadOnly: index = 2; break;
-                case ChangeTrackingEnabledStates.On: index = 3; break;
+                case ChangeTrackingEnabledStates.AlwaysOn: index = 3; break;
             }
             
             // Indices must follow the order items are added in initializeComboBox; any unknown
@@ -107,7 +107,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
             displayItems.Add(new ChangeTrackingStatusItem(ChangeTrackingEnabledStates.Off, offByDefaultString));
             displayItems.Add(new ChangeTrackingStatusItem(ChangeTrackingEnabledStates.On_Default, onByDefaultString));
             displayItems.Add(new ChangeTrackingStatusItem(ChangeTrackingEnabledStates.On_ReadOnly, offString));
-            displayItems.Add(new ChangeTrackingStatusItem(ChangeTrackingEnabledStates.On, onString));
+            displayItems.Add(new ChangeTrackingStatusItem(ChangeTrackingEnabledStates.AlwaysOn, onString));
 
             cmb.DataSource = displayItems;
             // These strings must match the property names of ChangeTrackingStatusItem, or the

@@ -3,6 +3,7 @@ namespace RentaZo.Project.ServerProject.ArchiveProject
   using RentaZo.Common.Remoting;
   using RentaZo.Controls;
   using RentaZo.Controls.Job;
+  using ClientJobManager = RentaZo.Common.Job.ClientJobManager;
   using RentaZo.Networking.Common.ServerProject;
   using RentaZo.Networking.Common.ServerProject.ArchiveProject;
   using System;

@@ -11,6 +11,7 @@ using Bridarix.Utils.Security;
 using RentaZo.Common;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ContentProvider;
 

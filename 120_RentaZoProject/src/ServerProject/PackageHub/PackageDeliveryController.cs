@@ -1,4 +1,5 @@
 using System;
+using RemotingObjectFactory = RentaZo.Controls.RemotingObjectFactory;
 using System.Windows.Forms;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;

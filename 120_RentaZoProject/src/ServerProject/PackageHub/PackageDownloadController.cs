@@ -1,4 +1,5 @@
 using System;
+using RemotingObjectFactory = RentaZo.Controls.RemotingObjectFactory;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;

@@ -87,16 +87,16 @@ namespace RentaZo.Project.ServerProject.PackageHub
 			switch (packageStatus)
 			{
 				case PackageStatus.NotCreatedYet:
-					return Application.Current.Resources["NotCreatedYetImage"];
+					return System.Windows.Application.Current.Resources["NotCreatedYetImage"];
 				case PackageStatus.Created:
 				case PackageStatus.Downloaded:
-					return Application.Current.Resources["DownloadedStatusImage"];
+					return System.Windows.Application.Current.Resources["DownloadedStatusImage"];
 				case PackageStatus.PartiallyDelivered:
-					return Application.Current.Resources["PartiallyDeliveredStatusImage"];
+					return System.Windows.Application.Current.Resources["PartiallyDeliveredStatusImage"];
 				case PackageStatus.Delivered:
-					return Application.Current.Resources["DeliveredStatusImage"];
+					return System.Windows.Application.Current.Resources["DeliveredStatusImage"];
 				case PackageStatus.FailedDelivery:
-					return Application.Current.Resources["FailedDeliveryStatusImage"];
+					return System.Windows.Application.Current.Resources["FailedDeliveryStatusImage"];
 				default:
 					return null;
 			}

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
+using ClientJobManager = RentaZo.Common.Job.ClientJobManager;
 using RentaZo.Networking.Common.PackageHub;
 
 namespace RentaZo.Project.ServerProject.PackageHub

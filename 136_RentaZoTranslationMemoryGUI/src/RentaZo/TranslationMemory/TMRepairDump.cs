@@ -10,6 +10,7 @@ using Bridarix.Utils.GUI;
 using Bridarix.Utils.Application;
 
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using RentaZo.TranslationMemory;

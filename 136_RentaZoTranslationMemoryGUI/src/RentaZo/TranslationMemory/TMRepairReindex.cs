@@ -1,6 +1,7 @@
 using Bridarix.Utils.Application;
 using Bridarix.Utils.GUI;
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using System;

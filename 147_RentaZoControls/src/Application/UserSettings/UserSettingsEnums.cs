@@ -54,7 +54,9 @@ namespace RentaZo.Controls.Application.UserSettings
     public enum PreferredLanguagesMode
     {
         RecentlyUsed,
-        UserDefined
+        UserDefined,
+        // 136's LanguageModel (batch TM import): the recently used languages.
+        RecentLanguage = RecentlyUsed
     }
 
     /// <summary>

@@ -10,6 +10,10 @@ namespace RentaZo.DocConverterFramework.Sdk
         Default = 0,
         Custom = 1,
         None = 3,
-        Stored = 2
+        Stored = 2,
+        // 120's SDL package import: the default SDLXLIFF configuration with empty YAML metadata; 214's SDL package
+        // controller: no metadata given for a document. Values of their own after the stored ones.
+        Yaml = 4,
+        NotSpecified = 5
     }
 }

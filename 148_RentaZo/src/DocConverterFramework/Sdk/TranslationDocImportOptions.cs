@@ -18,7 +18,10 @@ namespace RentaZo.DocConverterFramework.Sdk
 			ImportAsNew,
 			Reimport,
 			Update,
-			STANDALONE_TRANSLATABLE // 120's import controller: such a task gets no preview, embedded objects or images
+			STANDALONE_TRANSLATABLE, // 120's import controller: such a task gets no preview, embedded objects or images
+			// 120's SDL package import: imported without opening the document; 120's TIPP package import: replaces the existing document.
+			DoNotOpen,
+			Overwrite
 		}
 
 		public ImportActions ImportAction { get; set; }

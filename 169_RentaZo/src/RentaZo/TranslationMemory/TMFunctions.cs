@@ -92,9 +92,23 @@ namespace RentaZo.TranslationMemory
 		public static TMInfo GetTMInfo(Guid tmGuid, string directory) => TMOperationsHelper.GetInfoFromEngine(tmGuid, directory, false);
 
 		/// <summary>
-		/// The meta scheme (custom fields) of a local TM, read from its engine.
+		/// The meta scheme (custom fields) of a TM: a local one's read from its engine, a server one's from its server
+		/// (120's project settings and 136's removal from the server ask for a server TM's).
 		/// </summary>
-		public static TMMetaScheme GetMetaScheme(TMGlobalInfo info) => TMOperationsHelper.GetMetaScheme(info.Directory);
+		public static TMMetaScheme GetMetaScheme(TMGlobalInfo info) => info.IsLocal() || string.IsNullOrEmpty(info.Url)
+			? TMOperationsHelper.GetMetaScheme(info.Directory)
+			: GetMetaSchemeOfRemote(info.Url, info.Guid);
+
+		/// <summary>
+		/// A server TM's meta scheme; null when the server has none for it.
+		/// </summary>
+		public static TMMetaScheme GetMetaSchemeOfRemote(string serverUrl, Guid tmGuid)
+		{
+			byte[] bytes = serverTMManager.GetObject(serverUrl).GetMetaScheme(tmGuid);
+			if (bytes == null || bytes.Length == 0)
+				return null;
+			return ByteBuffer.CreateAndCompactLoad(bytes, delegate(ByteBuffer b) { return new TMMetaScheme(b); });
+		}
 
 		public static bool AreFiltersApplicable(TMGlobalInfo info, List<TMFilter> filters) => TranslationMemoryMgr.AreFiltersApplicable(info, filters);
 
@@ -102,6 +116,19 @@ namespace RentaZo.TranslationMemory
 		/// Local TMs are opened on first use (ProjectTMManager), not loaded in the background: no load is ever pending.
 		/// </summary>
 		public static bool IsAsynchronousTMLoadingInProgress() => false;
+
+		/// <summary>
+		/// Records the format version of a registered TM (136's LocalTMMigration sets 5 once a TM is converted).
+		/// </summary>
+		public static void UpdateTMVersion(Guid tmGuid, int version)
+		{
+			Registry.Update(tmGuid, info =>
+			{
+				info.Version = version;
+				return info;
+			});
+			Registry.SaveRegistry();
+		}
 
 		/// <summary>
 		/// Creates a local TM in info.Directory and registers it. The engine gives the new TM its Guid, which is
@@ -148,6 +175,14 @@ namespace RentaZo.TranslationMemory
 		{
 			ServerTMCreateInfo createInfo = new ServerTMCreateInfo(new TMCreateInfo(info)) { Permissions = permissions };
 			return serverTMManager.GetObject(serverUrl).CreateAndPublishTM(ByteBuffer.CompactSaveAndGetBytes(createInfo));
+		}
+
+		/// <summary>
+		/// As above, on the server of a job's connection (136's ShareTMOnServerController).
+		/// </summary>
+		public static Guid CreateRemoteAndPublish(JobConnectionData conn, TMGlobalInfo info, RentaZo.Common.Security.IObjectPermissionDetailsCollection permissions)
+		{
+			return CreateRemoteAndPublish(conn.ServerUrl, info, permissions);
 		}
 
 		/// <summary>
@@ -308,6 +343,28 @@ namespace RentaZo.TranslationMemory
 			info.TMType = TMType.Remote;
 			info.Url = serverUrl;
 			return info;
+		}
+
+		/// <summary>
+		/// The server's TMs that pass the filter (120's project templates).
+		/// </summary>
+		public static TMServerInfos ListRemoteTMs(string serverUrl, HeavyResourceFilterInfo filter)
+		{
+			byte[] bytes = serverTMManager.GetObject(serverUrl).ListTMs(filter);
+			return ByteBuffer.CreateAndCompactLoad(bytes, delegate(ByteBuffer b) { return new TMServerInfos(b); });
+		}
+
+		/// <summary>
+		/// The server's infos of the given TMs, published or not (120's server project views and pre-translation).
+		/// </summary>
+		public static TMServerInfos ListRemoteTMs(string serverUrl, Guid[] tmGuids)
+		{
+#pragma warning disable 612, 618
+			byte[] bytes = ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.AutoUpdateTMTBFromEngine, serverUrl)
+				? serverTMManager.GetObject(serverUrl).GetTMInfos(tmGuids, false)
+				: serverTMManager.GetObject(serverUrl).GetTMInfos(tmGuids, false, true);
+#pragma warning restore 612, 618
+			return ByteBuffer.CreateAndCompactLoad(bytes, delegate(ByteBuffer b) { return new TMServerInfos(b); });
 		}
 
 		/// <summary>

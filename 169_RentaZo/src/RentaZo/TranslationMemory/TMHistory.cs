@@ -33,6 +33,31 @@ namespace RentaZo.TranslationMemory
 
         public bool HasChanges => added.Count + changed.Count > 0;
 
+        /// <summary>Entries added to the offline copy since the last upload (136's TMSynchronizerJob uploads them).</summary>
+        public IReadOnlyList<TMEntry> AddedEntries => added;
+
+        /// <summary>Entries changed in the offline copy since the last upload.</summary>
+        public IReadOnlyList<TMEntry> ChangedEntries => changed;
+
+        private const string DownloadDateFileName = "offline.download";
+
+        /// <summary>
+        /// When the server's changes were last downloaded into the offline copy (UTC); DateTime.MinValue before the first
+        /// synchronization, which makes the server send everything (BeginSynchronizeOfflineParams.LastDownloadDate).
+        /// </summary>
+        public static DateTime GetLastDownloadDate(TMInfo tmInfo)
+        {
+            string file = Path.Combine(tmInfo.Directory, DownloadDateFileName);
+            if (!File.Exists(file) || !long.TryParse(File.ReadAllText(file).Trim(), out long ticks))
+                return DateTime.MinValue;
+            return new DateTime(ticks, DateTimeKind.Utc);
+        }
+
+        public static void SetLastDownloadDate(TMInfo tmInfo, DateTime downloadDateUtc)
+        {
+            File.WriteAllText(Path.Combine(tmInfo.Directory, DownloadDateFileName), downloadDateUtc.Ticks.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
         public void AddEntry(TMEntry entry) { added.Add(entry); modified = true; }
 
         public void ChangeEntry(TMEntry entry) { changed.Add(entry); modified = true; }

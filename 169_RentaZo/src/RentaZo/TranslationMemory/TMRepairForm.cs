@@ -12,6 +12,7 @@ namespace RentaZo.TranslationMemory
 
 	using MQCO = RentaZo.Common.Localizer.ControlLocalizer;
 	using RentaZo.Common;
+	using RentaZo.Controls;
 	using RentaZo.TMEngineWrapper;
 	using RentaZo.TranslationMemory.Common;
 

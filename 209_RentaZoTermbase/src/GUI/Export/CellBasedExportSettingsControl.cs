@@ -10,7 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using CSVExportCompositeOptionsBase = RentaZo.Termbase.CellBased.Export.Csv.CSVExportCompositeOptions<RentaZo.Termbase.CellBased.Export.Csv.CSVExportElementOptions>;
+using CSVExportCompositeOptionsBase = RentaZo.Termbase.CSVExportCompositeOptionsBase;
 
 namespace RentaZo.Termbase.GUI.Export
 {
@@ -105,7 +105,7 @@ namespace RentaZo.Termbase.GUI.Export
             this.configuration = configuration;
             // This is a working copy. Grid edits change only the copy until FinalizeEntryOptions
             // writes it back to the configuration.
-            this.EntryOptions = (CSVExportEntryOptions)((CSVExportElementOptions)configuration.EntryOptions).Clone(nameOnly: true);
+            this.EntryOptions = (CSVExportEntryOptions)((CSVExportElementOptions)configuration.EntryOptions).Clone(withChildren: true);
 
             this.RefreshFieldOptions();
             this.RefreshPreview();

@@ -14,6 +14,14 @@ namespace RentaZo.Termbase.GUI.Export
     {
         TBGlobalInfo tbGlobalInfo;
 
+        /// <summary>
+        /// The preview only builds the sample rows of the export settings grid (Preview); it is never run as a job.
+        /// </summary>
+        public override void DoJob()
+        {
+            throw new NotSupportedException("CellBasedPreview builds preview rows only; it is not run as a job.");
+        }
+
         public void Setup(ICellBasedTBExportProvider exportProvider, CellBasedTBProviderSettings providerSettings, CellBasedExporterFactoryParamsBase factoryParams)
         {
             var p = (CellBasedPreviewFactoryParams)factoryParams;
@@ -39,7 +47,7 @@ namespace RentaZo.Termbase.GUI.Export
                 // way.
                 var exportHandler = base.exportHandler;
 
-                this.termCounts = FilterTermCounts(exportHandler.MaximumTermCounts, exportHandler.Info.Languages);
+                this.termCounts = FilterTermCounts(exportHandler.MaximumTermCounts, exportHandler.Info.Languages.AsReadOnly());
 
                 CsvFieldExporter[] fieldExporters = BuildFieldExporters(entryOptions);
                 header = ExportHeaders(fieldExporters);

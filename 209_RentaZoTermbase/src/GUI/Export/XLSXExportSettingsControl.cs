@@ -30,7 +30,7 @@ public partial class XLSXExportSettingsControl : UserControl, IHasCellBasedExpor
     {
         InitializeComponent();
         // In the designer, localisation and event wiring are skipped.
-        if (DesignHelper.IsDesigning())
+        if (Bridarix.Utils.DesignHelper.IsDesigning())
             return;
 
         ControlLocalizerBase.ControlLocalizer.SetAllTexts(Assembly.GetExecutingAssembly(), this);

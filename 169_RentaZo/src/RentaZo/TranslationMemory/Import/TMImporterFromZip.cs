@@ -11,6 +11,8 @@ using RentaZo.Common.ResFx.Heavy;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
 using Microsoft.Extensions.DependencyInjection;
+using ErrorHandling = Bridarix.Utils.Application.ErrorHandling;
+using TMException = RentaZo.TMEngineWrapper.TMException;
 
 namespace RentaZo.TranslationMemory.Import
 {

@@ -221,7 +221,16 @@ namespace RentaZo.Common.ResFx
 			TB_ConfirmationDlgTextOfflineOnly,
 			TB_ConfirmationDlgTextRemoteOnlyInArchiveProject,
 			TB_ConfirmationDlgTextRemoteOnlyInUse,
-			TB_ConfirmationDlgTextRemoteOnlyNotInUse
+			TB_ConfirmationDlgTextRemoteOnlyNotInUse,
+			// 136's TMResourceControl: deleting a TM ({0} the name, {1} the folder or server URL) and the TM or TB
+			// that a project still uses ({0} the name).
+			UsedInProject,
+			DeleteCaption,
+			ConfirmDeleteLocal,
+			ConfirmDeleteOffline,
+			ConfirmDeleteRemote,
+			ConfirmDeleteRemoteUsedInProject,
+			ConfirmDeleteRemoteUsedInArchivedProject
 		}
 
 		/// <summary>
