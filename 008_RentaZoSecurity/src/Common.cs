@@ -109,7 +109,9 @@ namespace RentaZo.Security
         // 209's ProjectTBManager: the permission sources it checks are termbases.
         R = Termbase,
         // 136's RemoveTMFromServerController: the permissions of a translation memory.
-        Permissions = TranslationMemory
+        Permissions = TranslationMemory,
+        // 209's RemoveTBFromServerController: the permissions of a termbase.
+        Empty = Termbase
     }
 }
 

@@ -69,5 +69,8 @@ namespace RentaZo.TranslationMemory.Common
 		Current = Compatible,
 		Future = HigherVersion,
 		NotCompatible = Incompatible,
+		// A memory just created with the current schema: 120's Worldserver package import and 214's SDL package import.
+		Ready = Compatible,
+		UpToDate = Compatible,
 	}
 }

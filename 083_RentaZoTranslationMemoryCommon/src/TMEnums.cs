@@ -87,6 +87,9 @@ namespace RentaZo.TranslationMemory.Common
         BatchConfirmSession,
         [EnumMember]
         Other,
+        // 120's project TM conversion (StatisticsProjectTM): entries of a project TM imported into a server TM.
+        [EnumMember]
+        Import,
     };
 
     public enum QueryWindowSortDimension
@@ -142,6 +145,9 @@ namespace RentaZo.TranslationMemory.Common
         LangTerm = LanguageTerminal,
         // 136's NGTM conversion: the same Language Terminal memory (ResourceType.ExternalTerminology, 4).
         ExternalTerminology = LanguageTerminal,
+        // 120's Worldserver package import: the older names of a local and a server memory.
+        eTypeLocalTM = Local,
+        eTypeServerTM = Remote,
     }
 
     public enum TMNewPickListValueBehavior
@@ -150,7 +156,10 @@ namespace RentaZo.TranslationMemory.Common
         Ignore = 1,
         Fail = 2,
         // Name the TMX batch import settings (136) use: an entry with a new pick-list value is not stored.
-        Skip = Fail
+        Skip = Fail,
+        // 120's project TM conversion: the value is added; 214's SDL package import: the entry is refused.
+        AddIfNecessary = Expand,
+        Reject = Fail
     }
 
     public enum TMNewPropertyBehavior
@@ -159,7 +168,12 @@ namespace RentaZo.TranslationMemory.Common
         Ignore = 1,
         Fail = 2,
         // Name the TMX batch import settings (136) use: an entry with a new property is not stored.
-        Skip = Fail
+        Skip = Fail,
+        // 120's project TM conversion: the property is created; 120's Transit reference import (which counts the
+        // failing entries as skipped) and 214's SDL package import: the entry is refused.
+        CreatePropertiesIfNecessary = Expand,
+        Return = Fail,
+        Reject = Fail
     }
 
     public enum TMBadPropertyTypeBehavior
@@ -167,7 +181,12 @@ namespace RentaZo.TranslationMemory.Common
         Ignore = 0,
         Fail = 1,
         // Name the TMX batch import settings (136) use: an entry with a badly typed property is not stored.
-        Skip = Fail
+        Skip = Fail,
+        // 120's project TM conversion and 214's SDL package import keep the entry (as the TMX import's Ignore does);
+        // 120's Transit reference import refuses it (counted as skipped).
+        ConvertToText = Ignore,
+        AsMultiline = Ignore,
+        Return = Fail
     }
 
     public enum TMDumpStatus

@@ -32,7 +32,12 @@ namespace RentaZo.Common
         {
             ImportAsNew,
             Reimport,
-            Update
+            Update,
+            // The names 120's ServerImportController (and LocalContentSyncImportHelper: Import) give the three actions.
+            AddNewDocument = ImportAsNew,
+            Import = ImportAsNew,
+            ReimportDocument = Reimport,
+            UpdateDocument = Update
         }
     }
 }

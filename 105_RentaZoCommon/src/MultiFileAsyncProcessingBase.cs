@@ -30,6 +30,11 @@ namespace RentaZo.Common
 		/// </summary>
 		protected bool stopOnNoncriticalError;
 
+		protected MultiFileAsyncProcessingBase(Bridarix.Utils.IParentForm ownerForm)
+			: base(ownerForm)
+		{
+		}
+
 		protected MultiFileAsyncProcessingBase(System.Windows.Forms.Form ownerForm)
 			: base(ownerForm)
 		{

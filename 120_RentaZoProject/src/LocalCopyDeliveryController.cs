@@ -5,6 +5,7 @@ using System.Text;
 using Bridarix.Utils;
 using RentaZo.Controls.Async;
 using RentaZo.Common;
+using RentaZo.Common.Doc;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Controls;
 
@@ -103,19 +104,19 @@ namespace RentaZo.Project
 
             // The sync runs before any delivery so the removal, re-import and assignment checks
             // below see the server's current state.
-            RentaZo.Controls.Job.ClientJobManager.Instance.RegisterLocalJob(syncJob, false);
+            RentaZo.Common.Job.ClientJobManager.Instance.RegisterLocalJob(syncJob, false);
             try
             {
-                RentaZo.Controls.Job.ClientJobManager.Instance.WaitForJobToFinish(syncJob.JobInfo.JobId, false, true, () => progressForm.IsCancelled);
+                RentaZo.Common.Job.ClientJobManager.Instance.WaitForJobToFinish(syncJob.JobInfo.JobId, false, true, () => progressForm.IsCancelled);
             }
             finally
             {
                 // A cancelled wait must cancel the job rather than end it; either way the job is
                 // released even if waiting throws.
                 if (progressForm.IsCancelled)
-                    RentaZo.Controls.Job.ClientJobManager.Instance.CancelJob(syncJob.JobInfo.JobId);
+                    RentaZo.Common.Job.ClientJobManager.Instance.CancelJob(syncJob.JobInfo.JobId);
                 else
-                    RentaZo.Controls.Job.ClientJobManager.Instance.EndJob(syncJob.JobInfo.JobId);
+                    RentaZo.Common.Job.ClientJobManager.Instance.EndJob(syncJob.JobInfo.JobId);
             }
 
             // Only connection failures stop the delivery; other sync errors are ignored and

@@ -31,6 +31,8 @@ using RentaZo.Utils.Gui;
 using RentaZo.Common.Model;
 using RentaZo.Project;
 using RentaZo.Project.ImportExport.Transit;
+using TMException = RentaZo.TMEngineWrapper.TMException;
+using TBException = RentaZo.Termbase.Common.TBException;
 
 namespace RentaZo.Project
 {
@@ -82,7 +84,7 @@ namespace RentaZo.Project
                 if (info.IsReadOnly) throw new ApplicationException("Translation Memory is read-only. (" + tmparams.Item1.Name + ")");
                 int skipped = 0;
                 int count = 0;
-                using (var buildSession = TMOperationsHelper.GetBuildSession(tmparams.Item1.TMEngineType, tmparams.Item1.Name, tmparams.Item2, LifecycleManagedResourceTag.TransitReferenceDocumentsTM))
+                var buildSession = TMOperationsHelper.GetBuildSession(tmparams.Item1.TMEngineType, tmparams.Item1.Name, tmparams.Item2, LifecycleManagedResourceTag.TransitReferenceDocumentsTM);
                 {
                     if (buildSession == null) throw new ApplicationException("Failed to intialize import operation. (" + tmparams.Item1.Name + ")");
                     try
@@ -240,7 +242,7 @@ namespace RentaZo.Project
 
         private void importTBEntries(Stream stream, TBGlobalInfo tbgi, List<Language> tbLangs)
         {
-            using (Termbase.Common.IBuildSession buildSess =TBFunctions.GetTB(tbgi.Guid).GetBuildSession(LifecycleManagedResourceTag.TransitReferenceDocumentsTB))
+            Termbase.Common.IBuildSession buildSess =TBFunctions.GetTB(tbgi.Guid).GetBuildSession(LifecycleManagedResourceTag.TransitReferenceDocumentsTB);
             {
                 try
                 {

@@ -473,7 +473,7 @@ internal class LocalTranslationDocumentSelectionManager : IDisposable
 	{
 		List<HierarchicalListViewItemViewModelBase> source = new List<HierarchicalListViewItemViewModelBase>(selectedDocumentOrDivisionViewModels);
 		List<Guid> list = new List<Guid>();
-		foreach (LocalTranslationItemViewModelBase item in HierarchicalListViewViewModel.SortItems(source, descending: false, documentsViewModel.SortPropertyName, documentsViewModel.SortDirection).ToList())
+		foreach (LocalTranslationItemViewModelBase item in HierarchicalListViewViewModel.SortItems(source, masterLevelSortingEnabled: false, documentsViewModel.SortPropertyName, documentsViewModel.SortDirection).ToList())
 		{
 			if (item is LocalTranslationDocViewModel)
 			{

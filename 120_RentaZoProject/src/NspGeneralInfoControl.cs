@@ -61,7 +61,7 @@ namespace RentaZo.Project
       ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
       // The content source option is shown only when the caller allows it and the strongest
       // edition is at least EnterpriseTranslator.
-      cbConnectToContentSource.Visible = canConnectToContentSource && ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.prRentaZo)).EditionType >= RentaZo.Activator.Common.Edition.Types.EnterpriseTranslator;
+      cbConnectToContentSource.Visible = canConnectToContentSource && ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.prRentaZo)).EditionType >= RentaZo.Activator.Common.Edition.EditionTypes.EnterpriseTranslator;
 
       // The project name box is not listed here because its own Leave handler, wired in
       // InitializeComponent, sanitizes and then trims.

@@ -16,7 +16,7 @@ namespace RentaZo.Project
         public ProjectForumControl()
         {
             InitializeComponent();
-            Controls.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            RentaZo.Controls.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
         }
 
         public ServerProjectDocument ProjectDocument

@@ -246,7 +246,7 @@ namespace RentaZo.Project
 		}
 	}
 
-	public class LocalTransitPackageExportController : TransitPackageExportController
+	public class LocalTransitPackageExportController : ImportExport.Transit.TransitPackageExportController
 	{
 		#region Public static methods
 

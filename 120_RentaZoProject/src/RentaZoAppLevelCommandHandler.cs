@@ -6,6 +6,7 @@ using System.Media;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Bridarix.Utils;
+using Bridarix.Utils.GUI.Proxy;
 using Bridarix.Utils.Net.Proxy;
 using RentaZo.Activator.Common;
 using RentaZo.ActivatorGUI;

@@ -14,6 +14,8 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.Dialogs.Reports;
 using RentaZo.Utils.Gui;
 using Bridarix.Utils;
+using DesignHelper = Bridarix.Utils.DesignHelper;
+using PreTranslateAcceptance = RentaZo.Networking.Common.ServerProject.PreTranslateAcceptance;
 
 namespace RentaZo.Project
 {

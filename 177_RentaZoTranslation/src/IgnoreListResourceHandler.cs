@@ -26,7 +26,7 @@ namespace RentaZo.Translation
 	{
 	    public IgnoreListResourceHandler()
             : base(
-                resType: new ResourceTypeInfo(
+                resourceType: new ResourceTypeInfo(
                     resTypeName: "IgnoreLists",
                     ssMode: ResourceSharingMode.MultiSharedReadWrite,
                     lmMode: LanguageMode.Multi,

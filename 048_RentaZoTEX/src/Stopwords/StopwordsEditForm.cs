@@ -12,6 +12,7 @@ using Bridarix.Utils;
 using RentaZo.Controls.ResFx;
 using RentaZo.Utils.Gui.CommonControls;
 using System.Reflection;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.TEX.Stopwords
 {
@@ -181,7 +182,7 @@ namespace RentaZo.TEX.Stopwords
             ResourceInfoWithLang rinfoDefaults = new ResourceInfoWithLang();
 
             using (BasicResourcePropertyForm createDlg = new BasicResourcePropertyForm("Stopwords",
-                rinfoDefaults, handlerNewResourceCreated, ShowModeEnum.NEW, "", new List<RentaZo.Languages.Language>(new RentaZo.Languages.Language[] { language }), true))
+                rinfoDefaults, handlerNewResourceCreated, ShowModeEnum.New, "", new List<RentaZo.Languages.Language>(new RentaZo.Languages.Language[] { language }), true))
             {
                 // Cancelling returns null; callers must handle it.
                 if (!createDlg.ShowDialog())

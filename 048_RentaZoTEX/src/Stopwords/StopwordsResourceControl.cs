@@ -6,7 +6,6 @@ using RentaZo.Common.LightResources.Stopwords;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
-using RentaZo.Controls.Terminology;
 
 namespace RentaZo.TEX.Stopwords;
 
@@ -72,13 +71,13 @@ public class StopwordsResourceControl : BasicResourceControl
 
     private void InitializeComponent()
     {
-        resourceInfoBindingSource.BeginInit();
+        ((ISupportInitialize)resourceInfoBindingSource).BeginInit();
         SuspendLayout();
         rtbDescription.Size = new System.Drawing.Size(662, 34);
         AutoScaleMode = AutoScaleMode.Font;
         Name = "StopwordsResourceControl";
         Size = new System.Drawing.Size(712, 492);
-        resourceInfoBindingSource.EndInit();
+        ((ISupportInitialize)resourceInfoBindingSource).EndInit();
         ResumeLayout(false);
     }
 }

@@ -28,7 +28,13 @@ namespace RentaZo.Networking.Common.PackageHub
 		/// </summary>
 		FailedPartialDelivery,
 		// ServerDeliveryContent.2.cs names Success this way
-		OK = Success
+		OK = Success,
+		// 120's PackageHub controllers and converters name the results without the Failed prefix.
+		NoErrors = Success,
+		InvalidPackage = FailedInvalidPackage,
+		WrongProject = FailedWrongProject,
+		PartialError = FailedPartialDelivery,
+		RejectedPartialDelivery = FailedPartialDelivery
 	}
 
 	/// <summary>
@@ -53,7 +59,14 @@ namespace RentaZo.Networking.Common.PackageHub
 		/// There is a document mismatch with regards to the document project, so the package surely contains only parts of the document,
 		/// and the delivery was not committable.
 		/// </summary>
-		RejectedPartialDelivery
+		RejectedPartialDelivery,
+		// 120's PackageHub views and controllers: the same four outcomes by their names there.
+		Success = Accepted,
+		Failure = InvalidContent,
+		NotAvailable = NoLongerAssigned,
+		NotAssigned = NoLongerAssigned,
+		NotLongerAssigned = NoLongerAssigned,
+		Partial = RejectedPartialDelivery
 	}
 
 	/// <summary>

@@ -81,7 +81,7 @@ namespace RentaZo.Networking.Common.Security
         void UpdateUser(UserInfo userInfo);
 
         [OperationContract]
-        GroupInfoCollection ListGroupsOfUser(Sid userSid, Guid? serverProjectGuid);
+        GroupInfoCollection ListGroupsOfUser(Sid userSid, Guid? serverProjectGuid = null);
 
         [OperationContract]
         UsernameWithErrorResult UpdateMultipleUsers(UpdateMultipleUsersParameter usersUpdateInformation);

@@ -18,17 +18,19 @@ namespace RentaZo.Networking.Common.ServerProject
 
         /// <summary>
         /// Filters by a single project. The recent-projects limit is forced off here.
+        /// (The parameter names are the ones 120's AlertDownloadProxy passes.)
         /// </summary>
-        public AlertFilter(Guid projectGuid)
+        public AlertFilter(Guid serverProjectId)
         {
-            ProjectGuid = projectGuid;
+            ProjectGuid = serverProjectId;
             ForRecentProjectsOnly = false;
         }
 
-        public AlertFilter(bool forRecentProjectsOnly)
+        /// <summary>The alerts of the projects still active (the recent ones), or of all.</summary>
+        public AlertFilter(bool activeOnly)
         {
             ProjectGuid = null;
-            ForRecentProjectsOnly = forRecentProjectsOnly;
+            ForRecentProjectsOnly = activeOnly;
         }
     }
 

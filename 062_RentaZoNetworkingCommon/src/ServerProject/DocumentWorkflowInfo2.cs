@@ -23,6 +23,11 @@ namespace RentaZo.Networking.Common.ServerProject
         public Guid? Reviewer1Id => Assignments?[DocumentAssignmentRoles.Reviewer1]?.AssignedUserGuid;
         public Guid? Reviewer2Id => Assignments?[DocumentAssignmentRoles.Reviewer2]?.AssignedUserGuid;
 
+        /// <summary>The deadlines of the translator's and the two reviewers' assignments (null: the role has no assignment).</summary>
+        public DateTime? TranslatorDeadline => Assignments?[DocumentAssignmentRoles.Translator]?.Deadline;
+        public DateTime? Reviewer1Deadline => Assignments?[DocumentAssignmentRoles.Reviewer1]?.Deadline;
+        public DateTime? Reviewer2Deadline => Assignments?[DocumentAssignmentRoles.Reviewer2]?.Deadline;
+
         private string userName(ushort roleId) => (Assignments?[roleId] as SingleUserRoleAssignmentDetailsInfo)?.User?.UserName;
 
         public DocumentWorkflowInfo2(DocumentAssignmentInfoCollection2 assignments, SubvendorTaskCollection subvendorTasks)

@@ -20,5 +20,10 @@ namespace RentaZo.Networking.Common.ServerProject
         GoodMatch = 1,
         AnyMatch = 2,
         ExactMatchWithContext = 3,
+        // 120's SPContentSourceSettingsControl names the levels by the kind of memory match.
+        ExactTm100Match = ExactMatch,
+        GoodTmMatch = GoodMatch,
+        AnyTmMatch = AnyMatch,
+        ExactInContextMatch = ExactMatchWithContext,
     }
 }

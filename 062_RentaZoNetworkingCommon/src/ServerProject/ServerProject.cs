@@ -567,6 +567,11 @@ namespace RentaZo.Networking.Common.ServerProject
 
             /// <summary>call ImportableDocumentFile.UpdateDocument, identified by guid and update options</summary>
             Update,
+
+            // The names 120's ServerImportController gives the three actions.
+            AddNewDocument = ImportAsNew,
+            ReimportDocument = Reimport,
+            UpdateDocument = Update,
         }
 
         /// <summary>File guid from DataFileId package to be deflated by the server.</summary>

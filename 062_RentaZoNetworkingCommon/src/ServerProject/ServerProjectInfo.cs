@@ -9,7 +9,7 @@ namespace RentaZo.Networking.Common.ServerProject
     /// are the ones the protobuf registration names; the yes/no settings are bits of flags/flags2.
     /// </summary>
     [Serializable]
-    public class ServerProjectInfo : InfoBase
+    public class ServerProjectInfo : InfoBase, IProjectInfo
     {
         private string description, subject, domain, client, project, customerPortalQuoteID;
         private DateTime deadline, timeClosed;
@@ -46,6 +46,8 @@ namespace RentaZo.Networking.Common.ServerProject
         public Guid ForumGuid { get => forumGuid; set => forumGuid = value; }
         public bool EnableComm { get => enableComm; set { enableComm = value; setPropertyChanged(nameof(EnableComm)); } }
         public bool IsDistributed { get => isDistributed; set => isDistributed = value; }
+        /// <summary>As ClientServerProjectDetailedInfo: a server project is never a handoff package project.</summary>
+        public bool IsPackageProject => false;
 
         private bool bit(int f, int b) => (f & (1 << b)) != 0;
         private void set(ref int f, int b, bool on, string name) { f = on ? f | (1 << b) : f & ~(1 << b); setPropertyChanged(name); }

@@ -13,6 +13,10 @@ namespace RentaZo.Networking.Common.ServerProject
         /// <summary>Stands for the assigned user where a role is held by several users (no single one).</summary>
         public static readonly Guid MultipleUserGuid = new Guid("ffffffff-ffff-ffff-ffff-ffffffffffff");
 
+        /// <summary>Compares the documents by their guid only.</summary>
+        public static readonly Lazy<System.Collections.Generic.IEqualityComparer<ServerProjectTranslationDocInfo2>> EqualityComparerByGuid =
+            new Lazy<System.Collections.Generic.IEqualityComparer<ServerProjectTranslationDocInfo2>>(() => new GuidComparer());
+
         public readonly DocumentInfo DocumentInfo;
         public readonly DocumentWorkflowInfo2 WorkflowInfo;
         public readonly DocDivisionInfo2[] Divisions;
@@ -41,6 +45,7 @@ namespace RentaZo.Networking.Common.ServerProject
         public bool IsSDLPackageDocument => DocumentInfo.StaticInfo.IsSDLPackageDocument;
         public string ExportPath => DocumentInfo.ExportPath;
         public ushort WorkflowStatus => WorkflowInfo.WorkflowStatus;
+        public bool IsTransitDocument => DocumentInfo.StaticInfo.IsTransitDocument;
 
         /// <summary>The package the document came in, as the server knows it (null: none recorded).</summary>
         public Guid? OriginalPackageId;
@@ -64,6 +69,17 @@ namespace RentaZo.Networking.Common.ServerProject
             DocumentInfo = documentInfo;
             WorkflowInfo = workflowInfo;
             Divisions = divisions;
+        }
+
+        private class GuidComparer : System.Collections.Generic.IEqualityComparer<ServerProjectTranslationDocInfo2>
+        {
+            public bool Equals(ServerProjectTranslationDocInfo2 x, ServerProjectTranslationDocInfo2 y)
+            {
+                if (x == null || y == null) return x == y;
+                return x.DocumentGuid == y.DocumentGuid;
+            }
+
+            public int GetHashCode(ServerProjectTranslationDocInfo2 obj) => obj.DocumentGuid.GetHashCode();
         }
     }
 }

@@ -34,6 +34,15 @@ namespace RentaZo.Networking.Common.ServerProject
             this.projectRoles = (ServerProjectRoles)projectRoles;
         }
 
+        /// <summary>A user added to the project (120's ServerProjectUserProvider): account, project roles, licence and origin.</summary>
+        public ServerProjectUserInfo(Sid userSid, string userName, string userFullName, RentaZo.Security.AuthContract.UserStatus status, ServerProjectRoles projectRoles,
+            bool permForLicense, UserPackageWorkflowType packageWorkflowType, RentaZo.Security.OriginType originType)
+        {
+            this.userSid = userSid; this.userName = userName; this.userFullName = userFullName; this.status = status;
+            this.disabled = status == RentaZo.Security.AuthContract.UserStatus.Disabled;
+            this.projectRoles = projectRoles; this.permForLicense = permForLicense; this.packageWorkflowType = packageWorkflowType; this.originType = originType;
+        }
+
         public Sid UserSid { get => userSid; set => userSid = value; }
         public string UserName { get => userName; set => userName = value; }
         public string FullName { get => userFullName; set => userFullName = value; }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Common.Data;
+using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerProject.ModifyProject;
+using RentaZo.TranslationEnvironment.ProjectTemplate;
 
 namespace RentaZo.Networking.Common.ServerProject
 {
@@ -15,6 +17,33 @@ namespace RentaZo.Networking.Common.ServerProject
         {
             foreach (var user in users)
                 Add(user);
+        }
+
+        /// <summary>Whether the user is a member of the project.</summary>
+        public bool Contains(Sid userSid) => this.Any(u => Equals(u.UserSid, userSid));
+
+        /// <summary>Takes the user off the project (no change when the user is not a member).</summary>
+        public void RemoveUser(Guid userGuid)
+        {
+            ServerProjectUserInfo user = this.FirstOrDefault(u => u.UserSid != null && u.UserSid.Guid == userGuid);
+            if (user != null)
+                Remove(user);
+        }
+
+        /// <summary>The members as a project template lists its users (the dialogs that pick users and roles work on those).</summary>
+        public IEnumerable<TemplateUserInfo> ConvertProjectUsersToTemplateUsers()
+        {
+            return this.Select(u => new TemplateUserInfo
+            {
+                UserGuid = u.UserSid.Guid,
+                UserName = u.UserName,
+                FullName = u.FullName,
+                IsProjectManager = (u.ProjectRoles & ServerProjectRoles.ProjectManager) != 0,
+                IsTerminologist = (u.ProjectRoles & ServerProjectRoles.Terminologist) != 0,
+                PermissionForLicense = u.PermForLicense,
+                PackageWorkflowType = (byte)u.PackageWorkflowType,
+                UserOriginType = (byte)u.OriginType
+            }).ToList();
         }
 
         /// <summary>The users as a project modification request sends them (120's ServerProjectModificationJob).</summary>

@@ -11,6 +11,10 @@ namespace RentaZo.Networking.Common.ServerProject
 		Normal = 0,
 		Autopilot = 1,
 		// 120's ServerProjectDocument: the view mode that turns autopilot off.
-		None = Normal
+		None = Normal,
+		// 120's SPOverviewViewModel: a template project the user only views (its settings are shown), and one the
+		// autopilot manages (its automation summary is shown).
+		Viewing = Normal,
+		Managing = Autopilot
 	}
 }

@@ -26,7 +26,9 @@ namespace RentaZo.Networking.Common.ServerProject
   [Serializable]
   public enum AutoAssignMode
   {
-    NoAutoAssign, Single, FirstAccept
+    NoAutoAssign, Single, FirstAccept,
+    // 120's SPContentSourceSettingsControl: no automatic assignment, and assignment to the single candidate.
+    NoAutoAssignment = NoAutoAssign, AssignToOnlyOneCandidate = Single
   }
 
   public enum BiddingUserStatus
@@ -39,7 +41,9 @@ namespace RentaZo.Networking.Common.ServerProject
 
   public enum BiddingStatus
   {
-    NotStarted, Pending, DocTaken, Failed, TimedOut, NotApplicable = byte.MaxValue
+    NotStarted, Pending, DocTaken, Failed, TimedOut, NotApplicable = byte.MaxValue,
+    // 120's SPProgressViewModel: an offer still waiting for acceptance, and the failed first-accept kinds.
+    Offered = Pending, Rejected = Failed, Cancelled = Failed
   }
 
   [Serializable]

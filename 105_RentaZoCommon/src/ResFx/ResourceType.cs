@@ -79,5 +79,7 @@ namespace RentaZo.Common.ResFx
         TB = Local,
         // 120's LocalSDLPackageImportController: the termbase it creates on this computer.
         ttLocal = Local,
+        // 120's LocalTransitReferenceDocsImportController: the local termbase it creates for the package's termbases.
+        Termbase = Local,
     }
 }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using Bridarix.Utils;
 using RentaZo.Common.ResFx;
 using RentaZo.Project.Logic;
@@ -117,7 +118,7 @@ namespace RentaZo.Project.Dialogs
 		/// </summary>
 		private ResourceInfo CreateResourceInfo()
 		{
-			return (ResourceInfo)Activator.CreateInstance(
+			return (ResourceInfo)System.Activator.CreateInstance(
 				ResourceManager.Instance.GetResourceType( "IgnoreLists" ).ResourceInfoType );
 		}
 		#endregion Private methods

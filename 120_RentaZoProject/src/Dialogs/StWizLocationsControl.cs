@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.Controls.Application.UserSettings;

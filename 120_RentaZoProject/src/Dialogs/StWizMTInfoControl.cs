@@ -7,6 +7,7 @@ using Bridarix.Utils.GUI;
 using Bridarix.Utils;
 using RentaZo.TranslationEnvironment.MT;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using Bridarix.Utils.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Common.Framework.Modules;

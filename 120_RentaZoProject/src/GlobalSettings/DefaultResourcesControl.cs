@@ -9,6 +9,7 @@ using Bridarix.Utils.Application;
 using RentaZo.Activator.Common;
 using RentaZo.Application;
 using RentaZo.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Interfaces;
 using RentaZo.Common.ResFx;

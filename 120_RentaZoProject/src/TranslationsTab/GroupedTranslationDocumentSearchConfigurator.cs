@@ -5,6 +5,9 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Project.TranslationsTab
 {
+    // RentaZo.Project.Scope (the operations' scope enum) would hide the search scope inside RentaZo.Project.
+    using Scope = RentaZo.Common.FreeTextSearchLogic.Parse.Scope;
+
     /// <summary>
     /// Grouped translation document search constructor
     /// </summary>

@@ -8,6 +8,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Resources;
+using ResourceManager = System.Resources.ResourceManager;
 using System.Text;
 
 using RentaZo.Common;

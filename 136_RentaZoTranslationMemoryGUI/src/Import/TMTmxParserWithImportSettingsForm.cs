@@ -8,6 +8,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.Security;
 using RentaZo.Controls.Job;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Import;
 using System.Windows.Forms;

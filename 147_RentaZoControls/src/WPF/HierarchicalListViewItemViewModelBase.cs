@@ -15,7 +15,47 @@ namespace RentaZo.Controls.WPF
         private bool isSelected;
         private bool isMouseOver;
 
+        public HierarchicalListViewItemViewModelBase()
+        {
+        }
+
+        /// <summary>
+        /// A row named name (qualifiedName: the name with its folder path), of the given node type, that shows
+        /// model; extension is the file extension a document row shows its icon by ("" for others).
+        /// </summary>
+        public HierarchicalListViewItemViewModelBase(string name, string qualifiedName, bool showFullPath, NodeTypeEnum nodeType, object model, string extension = "")
+        {
+            this.name = name;
+            QualifiedName = qualifiedName;
+            this.showFullPath = showFullPath;
+            NodeType = nodeType;
+            this.model = model;
+            Extension = extension;
+        }
+
         public virtual NodeTypeEnum NodeType { get; protected set; }
+
+        /// <summary>The name with its folder path.</summary>
+        public string QualifiedName { get; protected set; }
+
+        /// <summary>The object the row shows (document info, folder path, language, package details); the derived rows read it typed.</summary>
+        protected object model;
+
+        public object Model => model;
+
+        public string Extension { get; protected set; }
+
+        private bool showFullPath;
+
+        /// <summary>Whether the row shows its qualified name instead of its name.</summary>
+        public bool ShowFullPath
+        {
+            get { return showFullPath; }
+            set { Set(ref showFullPath, value); }
+        }
+
+        /// <summary>The child rows.</summary>
+        public List<HierarchicalListViewItemViewModelBase> Items => items;
 
         public virtual string Name
         {
@@ -25,7 +65,20 @@ namespace RentaZo.Controls.WPF
 
         public virtual string FullPath => Name;
 
-        public HierarchicalListViewItemViewModelBase Parent { get; private set; }
+        /// <summary>Orders the rows of one level before their names do (e.g. folders before documents); 0 by default.</summary>
+        public virtual int MasterLevelSortKey => 0;
+
+        /// <summary>The text the Name column sorts by; the shown name by default.</summary>
+        public virtual string SortableName => Name;
+
+        /// <summary>The row this one is a child of; the derived rows read it directly.</summary>
+        protected HierarchicalListViewItemViewModelBase parent;
+
+        public HierarchicalListViewItemViewModelBase Parent
+        {
+            get { return parent; }
+            private set { parent = value; }
+        }
 
         public bool HasParent => Parent != null;
 
@@ -64,6 +117,25 @@ namespace RentaZo.Controls.WPF
         public void AddItem(HierarchicalListViewItemViewModelBase item)
         {
             InsertItem(items.Count, item);
+        }
+
+        public void AddItemRange(IEnumerable<HierarchicalListViewItemViewModelBase> newItems)
+        {
+            foreach (var item in newItems)
+                AddItem(item);
+        }
+
+        /// <summary>
+        /// Orders the child rows the way HierarchicalListViewViewModel.SortItems orders a list, and theirs below
+        /// them in turn.
+        /// </summary>
+        public void SortMyChildren(bool masterLevelSortingEnabled, string sortPropertyName, System.ComponentModel.ListSortDirection sortDirection)
+        {
+            var sorted = HierarchicalListViewViewModel.SortItems(items, masterLevelSortingEnabled, sortPropertyName, sortDirection);
+            items.Clear();
+            items.AddRange(sorted);
+            foreach (var child in items)
+                child.SortMyChildren(masterLevelSortingEnabled, sortPropertyName, sortDirection);
         }
 
         public void InsertItem(int index, HierarchicalListViewItemViewModelBase item)

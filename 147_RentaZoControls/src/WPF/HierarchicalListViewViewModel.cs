@@ -15,21 +15,27 @@ namespace RentaZo.Controls.WPF
     /// </summary>
     public class HierarchicalListViewViewModel : ViewModelBase
     {
-        private HierarchicalListViewDisplayMode displayMode = HierarchicalListViewDisplayMode.HierarchicalView;
-        private string sortPropertyName;
-        private ListSortDirection sortDirection;
-        private bool showFullPath;
+        // The derived lists read and set these directly when they load and store their settings.
+        protected HierarchicalListViewDisplayMode displayMode = HierarchicalListViewDisplayMode.HierarchicalView;
+        protected string sortPropertyName;
+        protected ListSortDirection sortDirection;
+        protected bool showFullPath;
+        /// <summary>True while LoadPersistedSettings runs, so the Save... methods do not write back what is being loaded.</summary>
+        protected bool loadingPersistedSettings;
         private bool borderVisible;
         private ObservableCollection<HierarchicalListViewColumnSettings> columnSettings;
         private List<string> columnOrder;
 
         public HierarchicalListViewViewModel(bool isCheckBoxColumnListed)
         {
-            SuspendableObservableCollection = new SuspendableObservableCollection<HierarchicalListViewItemViewModelBase>();
-            CollectionView = new ListCollectionView(SuspendableObservableCollection);
+            suspendableObservableCollection = new SuspendableObservableCollection<HierarchicalListViewItemViewModelBase>();
+            CollectionView = new ListCollectionView(suspendableObservableCollection);
         }
 
-        public SuspendableObservableCollection<HierarchicalListViewItemViewModelBase> SuspendableObservableCollection { get; private set; }
+        /// <summary>The shown rows; the derived lists fill and reorder it directly.</summary>
+        protected SuspendableObservableCollection<HierarchicalListViewItemViewModelBase> suspendableObservableCollection;
+
+        public SuspendableObservableCollection<HierarchicalListViewItemViewModelBase> SuspendableObservableCollection => suspendableObservableCollection;
 
         public ListCollectionView CollectionView { get; private set; }
 
@@ -37,30 +43,113 @@ namespace RentaZo.Controls.WPF
 
         public bool IsDeferredScrolling { get; set; }
 
-        public bool AllLanguageMode { get; set; }
+        /// <summary>True when the list shows every target language (no current one); the derived lists set it.</summary>
+        protected bool allLanguageMode;
+
+        public bool AllLanguageMode
+        {
+            get { return allLanguageMode; }
+            set { allLanguageMode = value; }
+        }
+
+        /// <summary>Builds the rows of a hierarchical view; the derived lists set it before CreateHierarchy.</summary>
+        protected IHierarchyCreationStrategy HierarchyCreationStrategy { get; set; }
+
+        /// <summary>The root rows that HierarchyCreationStrategy builds.</summary>
+        protected IEnumerable<HierarchicalListViewItemViewModelBase> CreateHierarchy()
+        {
+            return HierarchyCreationStrategy.CreateTree();
+        }
+
+        /// <summary>Raised after DisplayMode changed.</summary>
+        public event System.EventHandler DisplayModeChanged;
 
         public HierarchicalListViewDisplayMode DisplayMode
         {
             get { return displayMode; }
-            set { Set(ref displayMode, value); }
+            set
+            {
+                if (Set(ref displayMode, value))
+                {
+                    if (displayMode == HierarchicalListViewDisplayMode.FlatView && !string.IsNullOrEmpty(sortPropertyName))
+                        SortItemsInFlatView();
+                    SaveDisplayMode();
+                    DisplayModeChanged?.Invoke(this, System.EventArgs.Empty);
+                }
+            }
         }
 
         public string SortPropertyName
         {
             get { return sortPropertyName; }
-            set { Set(ref sortPropertyName, value); }
+            set
+            {
+                if (Set(ref sortPropertyName, value))
+                    onSortOrderChanged();
+            }
         }
 
         public ListSortDirection SortDirection
         {
             get { return sortDirection; }
-            set { Set(ref sortDirection, value); }
+            set
+            {
+                if (Set(ref sortDirection, value))
+                    onSortOrderChanged();
+            }
         }
 
         public bool ShowFullPath
         {
             get { return showFullPath; }
-            set { Set(ref showFullPath, value); }
+            set
+            {
+                if (Set(ref showFullPath, value))
+                    OnShowFullPathChanged();
+            }
+        }
+
+        /// <summary>The width the name column starts with (the list view binds to it).</summary>
+        public virtual double NameColumnInitialWidth => 250d;
+
+        private void onSortOrderChanged()
+        {
+            if (displayMode == HierarchicalListViewDisplayMode.FlatView && !string.IsNullOrEmpty(sortPropertyName))
+                SortItemsInFlatView();
+            SaveSortOrder();
+        }
+
+        /// <summary>Sorts the rows of the flat list by SortPropertyName and SortDirection. The base has no rows it knows how to order.</summary>
+        protected virtual void SortItemsInFlatView()
+        {
+        }
+
+        /// <summary>Called when ShowFullPath changed; the base stores the display settings.</summary>
+        protected virtual void OnShowFullPathChanged()
+        {
+            SaveDisplayMode();
+        }
+
+        // Where the settings are kept belongs to each list; the base keeps none.
+        protected virtual void SaveDisplayMode()
+        {
+        }
+
+        protected virtual void SaveColumnSettings()
+        {
+        }
+
+        protected virtual void SaveSortOrder()
+        {
+        }
+
+        protected virtual void SaveColumnOrder(List<string> columnOrder)
+        {
+        }
+
+        /// <summary>Loads the list's stored settings (display mode, columns, sort order); the base has none.</summary>
+        public virtual void LoadPersistedSettings()
+        {
         }
 
         public bool BorderVisible
@@ -72,7 +161,11 @@ namespace RentaZo.Controls.WPF
         public ObservableCollection<HierarchicalListViewColumnSettings> ColumnSettings
         {
             get { return columnSettings; }
-            set { Set(ref columnSettings, value); }
+            set
+            {
+                if (Set(ref columnSettings, value))
+                    SaveColumnSettings();
+            }
         }
 
         public List<string> ColumnOrder
@@ -84,6 +177,7 @@ namespace RentaZo.Controls.WPF
         public virtual void OnColumnOrderChanged(HierarchicalListViewColumnOrderChangedEventArgs e)
         {
             ColumnOrder = e.ColumnOrder;
+            SaveColumnOrder(e.ColumnOrder);
         }
 
         #region rows
@@ -92,6 +186,56 @@ namespace RentaZo.Controls.WPF
         public void AddItemRangeRecursively(IEnumerable<HierarchicalListViewItemViewModelBase> items)
         {
             SuspendableObservableCollection.AddRange(items.SelectMany(shownRows).ToList());
+        }
+
+        /// <summary>
+        /// Adds the rows like AddItemRangeRecursively(items), first expanding them down to expansionDepth levels
+        /// (1: the given rows themselves, so their children show); deeper rows keep their own state.
+        /// </summary>
+        public void AddItemRangeRecursively(IEnumerable<HierarchicalListViewItemViewModelBase> items, int expansionDepth)
+        {
+            var roots = items.ToList();
+            foreach (var root in roots)
+                expandDownTo(root, expansionDepth);
+            AddItemRangeRecursively(roots);
+        }
+
+        private static void expandDownTo(HierarchicalListViewItemViewModelBase item, int depth)
+        {
+            if (depth < 1)
+                return;
+            item.IsExpanded = true;
+            foreach (var child in item.GetChildrenList())
+                expandDownTo(child, depth - 1);
+        }
+
+        /// <summary>
+        /// Whether sorting orders the rows of a level by their MasterLevelSortKey first (languages, folders, then
+        /// documents) and only then by the sort property. On unless a list turns it off.
+        /// </summary>
+        protected bool masterLevelSortingEnabled = true;
+
+        /// <summary>
+        /// The rows ordered by their public property named sortPropertyName (read by reflection; a row without it
+        /// counts as null, and nulls come first) in sortDirection; with masterLevelSortingEnabled, by
+        /// MasterLevelSortKey (always ascending) before that. Equal rows keep their order. Children are not touched.
+        /// </summary>
+        public static List<HierarchicalListViewItemViewModelBase> SortItems(IEnumerable<HierarchicalListViewItemViewModelBase> items, bool masterLevelSortingEnabled, string sortPropertyName, ListSortDirection sortDirection)
+        {
+            var list = items.ToList();
+            if (string.IsNullOrEmpty(sortPropertyName) && !masterLevelSortingEnabled)
+                return list;
+            IOrderedEnumerable<HierarchicalListViewItemViewModelBase> ordered = masterLevelSortingEnabled
+                ? list.OrderBy(i => i.MasterLevelSortKey)
+                : list.OrderBy(i => 0);
+            if (!string.IsNullOrEmpty(sortPropertyName))
+            {
+                System.Func<HierarchicalListViewItemViewModelBase, object> key = i => i.GetType().GetProperty(sortPropertyName)?.GetValue(i, null);
+                ordered = sortDirection == ListSortDirection.Descending
+                    ? ordered.ThenByDescending(key, Comparer<object>.Default)
+                    : ordered.ThenBy(key, Comparer<object>.Default);
+            }
+            return ordered.ToList();
         }
 
         public void ClearItems()
@@ -144,6 +288,22 @@ namespace RentaZo.Controls.WPF
         }
 
         public IEnumerable<HierarchicalListViewItemViewModelBase> SelectedItems => SuspendableObservableCollection.Where(i => i.IsSelected).ToList();
+
+        public bool IsSelectedItemsCountEqualsToOne => SuspendableObservableCollection.Count(i => i.IsSelected) == 1;
+
+        /// <summary>Expands or collapses every row of the list (the rows below a collapsed one leave the shown rows).</summary>
+        public void SetItemsExpandedState(bool expanded)
+        {
+            foreach (var root in SuspendableObservableCollection.Where(i => !i.HasParent).ToList())
+                setExpandedRecursively(root, expanded);
+        }
+
+        private static void setExpandedRecursively(HierarchicalListViewItemViewModelBase item, bool expanded)
+        {
+            foreach (var child in item.GetChildrenList())
+                setExpandedRecursively(child, expanded);
+            item.IsExpanded = expanded;
+        }
 
         /// <summary>The selected rows and every row below a selected one.</summary>
         public IEnumerable<HierarchicalListViewItemViewModelBase> LogicallySelectedItems =>

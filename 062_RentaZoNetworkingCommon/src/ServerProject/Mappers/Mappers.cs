@@ -1,6 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
-using RentaZo.Networking.Common.ServerProject.DocumentSync.ServerDocumentSyncResponse;
+using static RentaZo.Networking.Common.ServerProject.DocumentSync.ServerDocumentSyncResponse;
 using RentaZo.Networking.Common.ServerProject.Models.DocumentSync;
 using RentaZo.Networking.Common.ServerProject;
 

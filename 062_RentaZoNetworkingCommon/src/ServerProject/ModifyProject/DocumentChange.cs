@@ -28,7 +28,8 @@ namespace RentaZo.Networking.Common.ServerProject.ModifyProject
 		public class DocumentImportOptions
 		{
 			public bool RecordVersionHistory;
-			public bool ReimportDocument;
+			/// <summary>The server document this import replaces; null imports it as a new document.</summary>
+			public Guid? ReimportDocument;
 			public bool PublishProject;
 			public bool BilingualFile;
 			public DocUpdateOptionsBase UpdateOptions;

@@ -100,6 +100,10 @@ namespace RentaZo.Common.ResFx.Heavy
         ImportTranslationMemory = TMBatchAddImport,
         // 120's SDL package import: the build session of a termbase created for the project; a tag of its own,
         // numbered after UserInitiated (37) since the aliases above break the implicit count.
-        ProjectResource = 38
+        ProjectResource = 38,
+        // 120's project TM conversion (StatisticsProjectTM) and the Transit reference material import (a TM and a termbase build session).
+        ProjectTMConversion = 39,
+        TransitReferenceDocumentsTM = 40,
+        TransitReferenceDocumentsTB = 41
     }
 }

@@ -13,7 +13,6 @@ using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Network.FileService.API;
 using RentaZo.Networking.Client;
 using RentaZo.Networking.Common.PackageHub;
 using RentaZo.Networking.Common.ServerProject;
@@ -21,7 +20,6 @@ using RentaZo.Project.HandoffDelivery;
 using RentaZo.Project.LogicAndData.Package;
 using RentaZo.Project.PackageImport.Models.ImportSettings.Handoff;
 using RentaZo.Translation;
-using RentaZo.Translation.GUI;
 using RentaZo.Translation.Storage;
 using RentaZo.TranslationEnvironment;
 using ICSharpCode.SharpZipLib.Zip;
@@ -429,7 +427,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                                                     {
                                                         int bytesRead =
                                                             spm.GetHandoffPackageBytes(importParams.MasterProjectGuid, packageId,
-                                                                ref buffer, ref fileSize, offset);
+                                                                out buffer, out fileSize, offset);
                                                         // Each chunk is written at the offset the server
                                                         // reports, so the file's position does not depend on
                                                         // the order or size of earlier writes.
@@ -513,7 +511,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 
                             BilingualXliffImporter.InformationFromDocument infoFromDoc = default(BilingualXliffImporter.InformationFromDocument);
 
-                            BilingualXliffImporter.BilingXliffOrigin origin = BilingualXliffImporter.VerifyOrigin(fileName, ".mqxlz", ref infoFromDoc);
+                            BilingualXliffImporter.BilingXliffOrigin origin = BilingualXliffImporter.VerifyOrigin(fileName, ".mqxlz", out infoFromDoc);
                             if (origin == BilingualXliffImporter.BilingXliffOrigin.RentaZoProject)
                             {
                                 // projectDoc.TranslationInfos[infoFromDoc.InstanceId] is not correctly set in the context of the server handoff package

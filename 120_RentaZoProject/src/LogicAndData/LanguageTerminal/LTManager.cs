@@ -5,6 +5,7 @@ using RentaZo.Common.LanguageTerminal.ContentService;
 using RentaZo.Common.LanguageTerminal.CustomProxy;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 using RentaZo.Controls.Job;
 using RentaZo.Controls.LanguageTerminal;
 using RentaZo.Controls.LanguageTerminal.Cache;

@@ -4,48 +4,29 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Bridarix.Utils.Delegates;
-using Bridarix.TranslationEnvironment;
-using Bridarix.TranslationEnvironment.GUI;
-using Bridarix.UI;
 using Bridarix.Utils;
-using Bridarix.Utils.Configuration;
-using Bridarix.Utils.Crypt;
 using Bridarix.Utils.GUI;
 using Bridarix.Utils.Serialization;
-using Bridarix.Utils.Serialization.DataBinding;
 using Bridarix.Utils.Utils;
-using Bridarix.Utils.Serialization.Collections;
-using RentaZo.ActivatorGUI.AutoUpdate;
 using RentaZo.Activator.Common;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.Common.Collections;
 using RentaZo.Common.Job;
-using RentaZo.Common.LicenseReport;
-using RentaZo.Common.Marshaling;
 using RentaZo.Common.Remoting;
 using RentaZo.Controls;
-using RentaZo.Controls.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.Messaging;
 using RentaZo.Controls.Utils;
-using RentaZo.Controls.Utils.ServerResolution;
 using RentaZo.CoreStructures;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Panels;
 using RentaZo.Networking.Common.ServerProject.DocumentSync;
 using RentaZo.Project;
 using RentaZo.Project.Logic;
 using RentaZo.Project.LogicAndData;
-using RentaZo.Provider;
 using RentaZo.Security;
 using RentaZo.Translation;
 using RentaZo.Translation.Data;
-using RentaZo.Translation.DocumentAccessor;
-using RentaZo.Translation.OpenDocument;
+using static RentaZo.Translation.DocumentAccessor;
 using RentaZo.Translation.Storage;
-using RentaZo.Translation.Storage.Interfaces;
-using RentaZo.Licensing.DataModules;
 
 namespace RentaZo.Project.LogicAndData.LocalCopyProject
 {
@@ -107,7 +88,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             {
                 docScope.OpenDocument( tdi );
             }
-            DocAccessorForChangeCommitInLocalCopyDoc doc =
+            DocAccessorForSynchronization doc =
                 tdi.Document.Accessor.GetDocSyncAccessor( projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin, projectDocument.ViewInfos.Any(v => v.ViewInfo.MemberDocuments.Contains(tdi.DocumentGuid) ) );
             setUserAssignments( tdi.WorkflowInfo.BasicWorkflowInfo, serverChangeLog.UserAssignments );
             setMultiUserAssignmentInfo( tdi.WorkflowInfo, serverChangeLog.UserAssignments, serverChangeLog.BiddingInfo, serverChangeLog.UserCanBid, (BiddingStatus) serverChangeLog.BiddingStatus );

@@ -513,7 +513,7 @@ namespace RentaZo.Project.LogicAndData.TIPPPackage
 			LangCodePair langCodePair = new LangCodePair(sourceLangCode, TargetLangCodes.First());
 			// Avoids clashing with an existing registered resource.
 			tmName = findUniqueTMName(tmName);
-			tmGlobalInfo = new TMGlobalInfo(TMType.Local, tmName, Path.Combine(AppPreferences.Instance.TMPath, tmName), null, new LanguagePair(langCodePair.SourceLangCode, langCodePair.TargetLangCode), ProjectDocument.Domain, ProjectDocument.Subject, ProjectDocument.Description, "", ProjectDocument.ClientID, ProjectDocument.ProjectID, tokenizingRequired: false, biDirectional: true, saveAddTranslationsExplicitly: false, includeIdenticalSourceTargetTexts: true, saveWithPlaceholdersAsRegularText: false, enablePlaceableAutoRecognition: true, reverseLanguageDirection: false, DateTime.UtcNow, DateTime.UtcNow, TMOperationsHelper.GetTmEngineTypeForSourceLanguage(langCodePair.SourceLangCode));
+			tmGlobalInfo = new TMGlobalInfo(TMType.Local, tmName, Path.Combine(AppPreferences.Instance.TMPath, tmName), null, new LanguagePair(langCodePair.SourceLangCode, langCodePair.TargetLangCode), ProjectDocument.Domain, ProjectDocument.Subject, ProjectDocument.Description, "", ProjectDocument.ClientID, ProjectDocument.ProjectID, false, true, false, true, false, true, false, DateTime.UtcNow, DateTime.UtcNow, TMOperationsHelper.GetTmEngineTypeForSourceLanguage(langCodePair.SourceLangCode));
 			TMFunctions.CreateLocal(tmGlobalInfo);
 			importedTMs.Add(tmGlobalInfo);
 		}

@@ -129,7 +129,7 @@ namespace RentaZo.Project.LogicAndData.WorldserverPackage
             {
                 // Throws unless the project has exactly one target language.
                 string langCode = ProjectDocument.TargetLangCodes.Single();
-                ProjectDocument.TBProjectInfos.Add(Termbase.Common.TBProjectInfo.CreateNewBasedOnGlobalInfo(null, null, tbInfo, langCode, yesNo2.No, false, false));
+                ProjectDocument.TBProjectInfos.Add(Termbase.Common.TBProjectInfo.CreateNewBasedOnGlobalInfo(null, null, tbInfo, langCode, 0, false, false));
             }
 
             return tbInfo;

@@ -5,6 +5,7 @@ using RentaZo.Project.LogicAndData;
 using RentaZo.Project.TranslationDocImportExport;
 using System;
 using System.Linq;
+using SourceFilePathOverrideAspect = RentaZo.Project.ImportExport.SourceFilePathOverrideAspect;
 
 namespace RentaZo.Project.LogicAndData.WorldserverPackage
 {

@@ -20,6 +20,9 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 
 namespace RentaZo.Project.LogicAndData.WorldserverPackage {
+    // GlobalSettings.AppPreferences below is the application's (RentaZo.Project.GlobalSettings would hide it).
+    using GlobalSettings = RentaZo.Controls.Application.GlobalSettings;
+
     /// <summary>
     /// the logic used by both the local multi environment
     /// and the online multi environment

@@ -19,6 +19,7 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI.Import;
 using RentaZo.TranslationMemory.Import;
 using Microsoft.Extensions.DependencyInjection;
+using UserSettings = RentaZo.Controls.Application.UserSettings;
 
 namespace RentaZo.Project.LogicAndData.WorldserverPackage {
     public class WorldserverPackageLocalImportController : WorldserverPackageImportControllerBase {
@@ -68,8 +69,8 @@ namespace RentaZo.Project.LogicAndData.WorldserverPackage {
                     // The event is tracked before Finish, so it is logged even if Finish throws
                     // afterwards.
                     logger.TrackEvent(CreateProjectEvent.FromProjectInfo(
-                        projectInfo: controller.ProjectBuilder.ProjectDocument.ProjectInfo,
-                        creationType: CreateProjectEvent.ProjectCreationType.WorldserverPackage));
+                        info: controller.ProjectBuilder.ProjectDocument.ProjectInfo,
+                        type: CreateProjectEvent.ProjectCreationType.WorldserverPackage));
 
                     finalProjectPath = controller.ProjectBuilder.Finish();
                 } catch (Exception e) {

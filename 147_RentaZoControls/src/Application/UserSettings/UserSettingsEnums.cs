@@ -70,7 +70,11 @@ namespace RentaZo.Controls.Application.UserSettings
         // The names most callers use for the same settings.
         Segments = BaseOnSegments,
         Words = BasedOnWords,
-        Characters = BasedOnChars
+        Characters = BasedOnChars,
+        // 120's translations lists' names for the same settings.
+        Segment = BaseOnSegments,
+        Word = BasedOnWords,
+        Character = BasedOnChars
     }
 
     public enum TrackChangesExportType

@@ -166,6 +166,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview
     public enum ProtocolWrapperTypes
     {
         NamedPipe,
-        REST
+        REST,
+        Rigi // RigiProtocolWrapper connects the Rigi viewer under this type (held by no file; written from that caller)
     }
 }

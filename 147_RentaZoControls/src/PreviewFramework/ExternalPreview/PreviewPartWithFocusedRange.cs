@@ -14,5 +14,14 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview
             SourceFocusedRange = sourceFocusedRange;
             TargetFocusedRange = targetFocusedRange;
         }
+
+        public PreviewPartWithFocusedRange(string previewPartId, SourceDocument sourceDocument, string sourceLangCode, string targetLangCode,
+            PreviewContent sourceContent, PreviewContent targetContent, PreviewProperty[] properties,
+            FocusedRange sourceFocusedRange, FocusedRange targetFocusedRange)
+            : base(previewPartId, sourceDocument, sourceLangCode, targetLangCode, sourceContent, targetContent, properties)
+        {
+            SourceFocusedRange = sourceFocusedRange;
+            TargetFocusedRange = targetFocusedRange;
+        }
     }
 }

@@ -1,6 +1,8 @@
 using Bridarix.Utils;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
+using Segment = RentaZo.CoreStructures.Segment;
+using Bridarix.Telemetry.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -646,6 +646,7 @@ namespace RentaZo.DocConverterFramework.Sdk
             Error,
             Cancelled,
             SkipThis, // the project's import examiner (214) skips the task
+            Succeeded = Successful, // 214's Transit reference material import
         }
 
 		#region disposable stuff

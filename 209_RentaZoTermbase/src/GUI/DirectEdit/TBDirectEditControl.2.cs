@@ -22,64 +22,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 {
 	public partial class TBDirectEditControl: DocumentControl
 	{
-		protected VScrollBar vScrollBar;
-
-		public TBDirectEditDocument Document
-		{
-			get { return base.document as TBDirectEditDocument; }
-		}
-		/// <summary>
-		/// Placeholder IDs are negative and below -1, so they never clash with a real entry ID or
-		/// with -1, the empty-row marker. A positive key here is a real entry ID; it is dropped
-		/// when its position is reloaded.
-		/// </summary>
-		private Dictionary<int, int> deletedEntryPositions;//<ID, Position(0-based)>
-		/// <summary>
-		/// Positions whose entry was removed but waits for approval, mapped to the placeholder ID
-		/// shown for them. Rows whose ID is a value here are drawn red, bold and italic.
-		/// </summary>
-		private Dictionary<int, int> pendingDeletionEntryIds;//<Position(0-based), ID>
-		/// <summary>
-		/// Positions of deleted entries that are no longer pending, mapped to their placeholder ID.
-		/// Rows whose ID is a value here are drawn light gray and italic.
-		/// </summary>
-		private Dictionary<int, int> deletedEntryIds;//<Position(0-based), ID>
-		private int firstPos, prevFirstPos;
-		private int firstDisplayedEntryId;
-		private int lastPos, prevLastPos;
-		private bool initialized = false;
-		private int offset;
-		private bool calculateFirstPosition;
-		private SelectedPositionManager selectedPositionManager;
-		private bool canSelectRow;
-		private bool disableCellFormatting;
-
-		private TBEditControlMode TBEditMode;
-		private List<DuplicatedTBEntryWrapper> duplicatedEntryList;
-
-		//grid:
-		private DataTable dataTableEntries;
-		private DataColumn colM, colID, colModAt, colModBy, colLang1, colLang2;
-		private DataView dataViewEntries;
-		private PaintDeferringDataGridView dataGridViewEx1;
-		private DataGridViewTextBoxColumn lang1DataGridViewTextBoxColumn;
-		private DataGridViewTextBoxColumn lang2DataGridViewTextBoxColumn;
-		
-		private TBEntry curEntry;//the currently selected entry; taken from the grid
-		private DataRow curRow;//the refresh btn sets this row; taject that same row to the grid
-
-		private bool wasThumb, wasScroll;
-
-		private CurrencyManager currencyManager;
-
-		private bool editing = false;
-
-		/// <summary>
-		/// Count of positions the grid can show: live entries plus the deleted entries that
-		/// currently hold a placeholder position. With 120 entries, 5 deleted and 3 placeholders,
-		/// this gives 118.
-		/// </summary>
-		private int editedEntryCount { get { return (int)(Document.EntryCount - Document.DeletedEntryCount + deletedEntryPositions.Count ); } }
+		// Its fields, Document and editedEntryCount are declared once, in TBDirectEditControl.cs (this slice repeated an older set).
 
 		private void dataGridViewEx1_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{

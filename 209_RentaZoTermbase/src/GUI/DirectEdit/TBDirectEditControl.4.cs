@@ -23,17 +23,14 @@ using RentaZo.CoreStructures;
 
 using TBEntry = RentaZo.Termbase.Common.TBEntry;
 using TBInfo = RentaZo.Termbase.Common.TBInfo;
-using TBSynonym = RentaZo.Termbase.Common.TBSynonym;
 using TBCaseMatchingPolicy = RentaZo.Termbase.Common.TBCaseMatchingPolicy;
 using TBManualMatchingPolicy = RentaZo.Termbase.Common.TBManualMatchingPolicy;
 using TBSearchResult = RentaZo.Termbase.Common.TBSearchResult;
-using TBDocumentContext = RentaZo.Termbase.Common.TBDocumentContext;
 using TBItem = RentaZo.Termbase.Common.TBItem;
 using TBTerm = RentaZo.Termbase.Common.TBTerm;
 using TBFindOptions = RentaZo.Termbase.Common.TBFindOptions;
 using ITBExportHandler = RentaZo.Termbase.Common.ITBExportHandler;
 using ItemUpdatedEventArgs = RentaZo.Termbase.Common.ItemUpdatedEventArgs;
-using BoundLexicon = RentaZo.Termbase.Common.BoundLexicon;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common.Framework;
 

@@ -9,7 +9,6 @@ using RentaZo.Framework;
 using RentaZo.Termbase.Common;
 using RentaZo.Common;
 using RentaZo.Termbase.GUI.Export;
-using Bundle = RentaZo.Common.LightResources.SystemResourceManager;
 using System.Collections.Generic;
 using Bridarix.Utils;
 using System.Linq;

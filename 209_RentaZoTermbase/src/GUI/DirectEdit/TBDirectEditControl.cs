@@ -19,6 +19,7 @@ using RentaZo.LightResources;
 using RentaZo.LightResources.KeyboardShortcuts;
 using RentaZo.Common;
 using RentaZo.Common.Job;
+using LanguageControl = RentaZo.Controls.LanguageControl;
 
 
 namespace RentaZo.Termbase.GUI.DirectEdit

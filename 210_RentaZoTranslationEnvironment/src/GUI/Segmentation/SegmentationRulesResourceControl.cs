@@ -50,7 +50,7 @@ namespace RentaZo.TranslationEnvironment.GUI.Segmentation
             {
                 // In every other mode the key is the short name of the language selected in the
                 // control.
-                return this.SelectedLanguage.ShortName;
+                return this.SelectedLanguage.LangCode;
             }
         }
 
@@ -67,18 +67,18 @@ namespace RentaZo.TranslationEnvironment.GUI.Segmentation
             return false;
         }
 
-        protected override IResourcePropertyForm CreatePropertyForm(ResourceInfo info,
-            CommitPropertyChangesDelegate handleCommit, ShowModeEnum showMode, string urlOfServer,
-            ShareRemoveModes shareRemoveMode)
+        protected override ILightResourcePropertyForm CreatePropertyForm(ResourceInfo info,
+            CommitPropertyChangesDelegate<ResourceInfo> handleCommit, ShowModeEnum showMode, string urlOfServer,
+            RentaZo.Controls.ShareRemoveModes shareRemoveMode)
         {
-            List<RentaZo.Common.Language> languages = null;
+            List<RentaZo.Languages.Language> languages = null;
             // Only the two language-tab modes pass a language list, and it holds just the language
             // from the name filter. Other modes pass null. The last argument is true only in
             // NoLanguageTabs mode.
             if (this.DisplayMode == ResourceControlDisplayMode.LanguageTabs ||
                 this.DisplayMode == ResourceControlDisplayMode.NoLanguageTabs)
             {
-                languages = new List<RentaZo.Common.Language>();
+                languages = new List<RentaZo.Languages.Language>();
                 languages.Add(this.nameLangFilterControl.Language);
             }
 
@@ -111,18 +111,13 @@ namespace RentaZo.TranslationEnvironment.GUI.Segmentation
         private void InitializeComponent()
         {
             ((System.ComponentModel.ISupportInitialize)(this.resourceInfoBindingSource)).BeginInit();
-            this.splitContainerMain.Panel1.SuspendLayout();
-            this.splitContainerMain.SuspendLayout();
             this.SuspendLayout();
             // 
             // SegmentationRulesResourceControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.Name = "SegmentationRulesResourceControl";
-            this.Controls.SetChildIndex(this.splitContainerMain, 0);
             ((System.ComponentModel.ISupportInitialize)(this.resourceInfoBindingSource)).EndInit();
-            this.splitContainerMain.Panel1.ResumeLayout(false);
-            this.splitContainerMain.ResumeLayout(false);
             this.ResumeLayout(false);
         }
         #endregion

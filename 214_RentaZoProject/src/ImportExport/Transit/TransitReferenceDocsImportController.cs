@@ -13,6 +13,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Segment = RentaZo.CoreStructures.Segment;
 namespace RentaZo.Project.ImportExport.Transit
 {
 	/// <summary>
@@ -35,7 +36,7 @@ namespace RentaZo.Project.ImportExport.Transit
 		protected bool importTM;
 		protected bool importMT;
 		protected int mtTmPenalty;
-		protected ResFx.ResourceInfo createdTMSettingsInfo;
+		protected RentaZo.Common.ResFx.ResourceInfo createdTMSettingsInfo;
 		/// <summary>
 		/// tbList and machineTranslatedReferenceList are not null-checked, so passing null throws
 		/// from ToList. mtTmPenalty must fit in a byte when getMTTMSettings converts it.

@@ -5,7 +5,6 @@ using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.ReferenceDocuments.GUI.Transport;
 using RentaZo.ReferenceDocuments.Transport;
 using RentaZo.Utils;
-using RentaZo.Utils.Zip.Compression;
 using System;
 using System.IO;
 using System.Linq;

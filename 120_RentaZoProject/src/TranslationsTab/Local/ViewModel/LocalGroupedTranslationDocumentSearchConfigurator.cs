@@ -6,6 +6,9 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Project.TranslationsTab.Local.ViewModel
 {
+    // RentaZo.Project.Scope (the operations' scope enum) would hide the search scope inside RentaZo.Project.
+    using Scope = RentaZo.Common.FreeTextSearchLogic.Parse.Scope;
+
     /// <summary>
     /// Search setup for grouped rows in a local project; it shares the server resource prefix, so
     /// both use the same localized texts.

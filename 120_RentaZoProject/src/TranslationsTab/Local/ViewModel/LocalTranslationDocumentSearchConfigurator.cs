@@ -8,6 +8,9 @@ using RentaZo.DocConverterFramework;
 
 namespace RentaZo.Project.TranslationsTab.Local.ViewModel
 {
+    // RentaZo.Project.Scope (the operations' scope enum) would hide the search scope inside RentaZo.Project.
+    using Scope = RentaZo.Common.FreeTextSearchLogic.Parse.Scope;
+
     /// <summary>
     /// Search setup for individual documents in a local project, reusing the server resource prefix
     /// for its texts.

@@ -6,6 +6,9 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Project.TranslationsTab.Online.ViewModel
 {
+    // RentaZo.Project.Scope (the operations' scope enum) would hide the search scope inside RentaZo.Project.
+    using Scope = RentaZo.Common.FreeTextSearchLogic.Parse.Scope;
+
     /// <summary>
     /// Search setup for grouped rows in a server project; only the document type is filterable here
     /// beyond the common properties, qualifiers and document types.

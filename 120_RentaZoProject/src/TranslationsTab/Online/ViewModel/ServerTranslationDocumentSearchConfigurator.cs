@@ -7,6 +7,9 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Project.TranslationsTab.Online.ViewModel
 {
+    // RentaZo.Project.Scope (the operations' scope enum) would hide the search scope inside RentaZo.Project.
+    using Scope = RentaZo.Common.FreeTextSearchLogic.Parse.Scope;
+
     /// <summary>
     /// Search setup for individual documents in a server project, mapping each searchable field
     /// onto ServerTranslationDocViewModel.

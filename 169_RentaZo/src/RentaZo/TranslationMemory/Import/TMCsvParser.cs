@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using RentaZo.CoreStructures;
 using Segment = RentaZo.CoreStructures.Segment;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using System.IO;
@@ -135,7 +136,7 @@ namespace RentaZo.TranslationMemory.Import
             {
                 if (PhaseStarted != null)
                 {
-                    PhaseStarted.Invoke(this, Common.RentaZoResourceManager.Instance.GetString("TM.Import.CSV.Step"), true);
+                    PhaseStarted.Invoke(this, RentaZoResourceManager.Instance.GetString("TM.Import.CSV.Step"), true);
                 }
 
                 using (TextReader br = this.sr = new StreamReader(sourceFile, Configuration.Encoding))

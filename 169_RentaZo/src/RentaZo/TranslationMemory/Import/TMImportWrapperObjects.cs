@@ -48,6 +48,9 @@ namespace RentaZo.TranslationMemory.Import
         ImportAsClient = 5,
         ImportAsProject = 6,
         ImportAsUserName = 7,
-        ImportAsModified = 8
+        ImportAsModified = 8,
+        // The names 136's TMCSVImportSettingsForm uses.
+        Ignore = DoNotImport, Source = ImportAsSourceSegment, Target = ImportAsTargetSegment, Subject = ImportAsSubject,
+        Domain = ImportAsDomain, Client = ImportAsClient, Project = ImportAsProject, User = ImportAsUserName, Modified = ImportAsModified
     }
 }

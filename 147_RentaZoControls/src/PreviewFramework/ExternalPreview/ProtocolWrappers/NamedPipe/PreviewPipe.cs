@@ -1,4 +1,3 @@
-using RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.NamedPipe.JsonObjectHolders;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;

@@ -170,7 +170,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
           registrationRequest.AutoStartupCommand,
           registrationRequest.PreviewPartIdRegex,
           registrationRequest.RequiresWebPreviewBaseUrl,
-          (ContentComplexityLevel)((int)registrationRequest.ContentComplexity == 0 ? 0 : 1),
+          (ExternalPreview.ContentComplexityLevel)((int)registrationRequest.ContentComplexity == 0 ? 0 : 1),
           registrationRequest.RequiredProperties
         );
 
@@ -261,7 +261,7 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
           this.previewToolManager.ChangeRuntimeSettings(
             changeRuntimeSettingsRequest.PreviewToolId,
             new PreviewToolChangeRuntimeSettingsRequest(
-              (ContentComplexityLevel)((int)changeRuntimeSettingsRequest.ContentComplexity == 0 ? 0 : 1),
+              (ExternalPreview.ContentComplexityLevel)((int)changeRuntimeSettingsRequest.ContentComplexity == 0 ? 0 : 1),
               changeRuntimeSettingsRequest.RequiredProperties
             )
           );
@@ -359,11 +359,11 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
               changeHighlightRequest.TargetLangCode,
               changeHighlightRequest.SourceContent,
               changeHighlightRequest.TargetContent,
-              changeHighlightRequest.SourceFocusedRange == null ? null : new FocusedRange(
+              changeHighlightRequest.SourceFocusedRange == null ? null : new ExternalPreview.FocusedRange(
                 changeHighlightRequest.SourceFocusedRange.StartIndex,
                 changeHighlightRequest.SourceFocusedRange.Length
               ),
-              changeHighlightRequest.TargetFocusedRange == null ? null : new FocusedRange(
+              changeHighlightRequest.TargetFocusedRange == null ? null : new ExternalPreview.FocusedRange(
                 changeHighlightRequest.TargetFocusedRange.StartIndex,
                 changeHighlightRequest.TargetFocusedRange.Length
               )
