@@ -13,6 +13,8 @@ namespace RentaZo.Security
         SAM,
         LT,
         Desktop,
-        Oidc
+        Oidc,
+        // 120's server project user provider: a user of the server's own user store.
+        LocalUser = Local
     }
 }

@@ -72,5 +72,7 @@ namespace RentaZo.TranslationMemory.Common
 		// A memory just created with the current schema: 120's Worldserver package import and 214's SDL package import.
 		Ready = Compatible,
 		UpToDate = Compatible,
+		// 136's BatchImportWizardTmHelper: the schema of a new memory.
+		Latest = Compatible,
 	}
 }

@@ -138,6 +138,27 @@ namespace RentaZo.TranslationMemory.Common
             FollowingSegment = PrecedingSegment = null;
         }
 
+        /// <summary>
+        /// An entry taken from another tool's memory (169's TMSdltmParser): its users and dates, no metadata or context.
+        /// Such an entry may carry no role of this program (Roles.Nobody), so the role is not checked against the roles.
+        /// </summary>
+        public TMEntry(Segment sourceSeg, Segment targetSeg, bool fromAlignment, bool isCorrected, Roles role, DateTime modified,
+            string username, DateTime creationDate, string creatingUser)
+        {
+            if (sourceSeg == null) throw new ArgumentNullException("sourceSeg");
+            if (targetSeg == null) throw new ArgumentNullException("targetSeg");
+            SourceSegment = sourceSeg;
+            TargetSegment = targetSeg;
+            FromAlignment = fromAlignment;
+            IsCorrected = isCorrected;
+            Role = role;
+            Modified = modified;
+            UserName = username;
+            CreatingUser = creatingUser;
+            CreationDate = creationDate;
+            FollowingSegment = PrecedingSegment = null;
+        }
+
         public TMEntry(Segment sourceSeg, Segment targetSeg,
             bool fromAlignment, bool isCorrected, Roles role, DateTime modified, string username,
             DateTime creationDate, string creatingUser, string subject, string domain, string clientID, string projectID, string documentName,

@@ -67,6 +67,8 @@ namespace RentaZo.TranslationMemory.Common
         // 136's NGTM conversion and migration jobs: the old engine, and the new (NGTM) engine.
         OldEngine = OldTMEngine,
         NewGoogle = NGTMEngine,
+        // 136's BatchImportWizardTmHelper: the engine of a new memory when the new (NGTM) engine is chosen.
+        AutoML = NGTMEngine,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]
@@ -145,6 +147,10 @@ namespace RentaZo.TranslationMemory.Common
         LangTerm = LanguageTerminal,
         // 136's NGTM conversion: the same Language Terminal memory (ResourceType.ExternalTerminology, 4).
         ExternalTerminology = LanguageTerminal,
+        // 136's TMImportExecuter: the Language Terminal memory, which takes no file import.
+        MultilingualMergingMemory = LanguageTerminal,
+        // 136's BatchImportWizardTmHelper: a new local memory made by the batch import.
+        TM = Local,
         // 120's Worldserver package import: the older names of a local and a server memory.
         eTypeLocalTM = Local,
         eTypeServerTM = Remote,
@@ -157,6 +163,10 @@ namespace RentaZo.TranslationMemory.Common
         Fail = 2,
         // Name the TMX batch import settings (136) use: an entry with a new pick-list value is not stored.
         Skip = Fail,
+        // Names of 169's CSV and SDLTM parsers (report the value and store nothing / add it as it is) and of 136's
+        // TMXImportLanguageSelector (add the value / drop it / skip the entry).
+        ShowErrorCreateNothing = Fail, AddAsItIs = Expand,
+        ExpandDefinition = Expand, IgnoreProperty = Ignore, SkipTU = Fail,
         // 120's project TM conversion: the value is added; 214's SDL package import: the entry is refused.
         AddIfNecessary = Expand,
         Reject = Fail
@@ -169,6 +179,10 @@ namespace RentaZo.TranslationMemory.Common
         Fail = 2,
         // Name the TMX batch import settings (136) use: an entry with a new property is not stored.
         Skip = Fail,
+        // Names of 169's CSV and SDLTM parsers (report the property and store nothing / add it as it is) and of 136's
+        // TMXImportLanguageSelector (define the field / drop the property / skip the entry).
+        ShowErrorCreateNothing = Fail, AddAsItIs = Expand,
+        ExpandDefinition = Expand, IgnoreProperty = Ignore, SkipTU = Fail,
         // 120's project TM conversion: the property is created; 120's Transit reference import (which counts the
         // failing entries as skipped) and 214's SDL package import: the entry is refused.
         CreatePropertiesIfNecessary = Expand,
@@ -182,6 +196,10 @@ namespace RentaZo.TranslationMemory.Common
         Fail = 1,
         // Name the TMX batch import settings (136) use: an entry with a badly typed property is not stored.
         Skip = Fail,
+        // Names of 169's CSV and SDLTM parsers (report the property / drop it and keep the entry) and of 136's
+        // TMXImportLanguageSelector (drop the property / skip the entry).
+        ShowError = Fail, Discard = Ignore,
+        IgnoreProperty = Ignore, SkipTU = Fail,
         // 120's project TM conversion and 214's SDL package import keep the entry (as the TMX import's Ignore does);
         // 120's Transit reference import refuses it (counted as skipped).
         ConvertToText = Ignore,

@@ -187,11 +187,11 @@ namespace RentaZo.Project
 						WeightedCountsAccumulator weightedCountsAccumulator3 = this.DocInfos.Select((ProjectTranslationDocumentInfo d) => d.DocumentInfo).SumWeightedCounts();
 						WeightedCountsAccumulator weightedCountsAccumulator4 = (from i in this.Items
 																				select i as LocalTranslationItemViewModelBase).SumWeightedCounts();
-						string text3 = string.Format(
+						string text5 = string.Format(
 							"{0} + {1}",
 							weightedCountsAccumulator3.HasMissingValue ? "?" : (object)weightedCountsAccumulator3.WeightedChars.ToString("0"),
 							weightedCountsAccumulator4.HasMissingValue ? "?" : (object)weightedCountsAccumulator4.WeightedChars.ToString("0"));
-						return text3;
+						return text5;
 					}
 					string text4 = string.Format(
 						"{0} + {1}",

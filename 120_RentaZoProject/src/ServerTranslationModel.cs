@@ -144,6 +144,17 @@ namespace RentaZo.Project
 		{
 		}
 
+		private string packageName;
+
+		/// <summary>
+		/// The name of the package the row's document came with (the Package column); null outside a package.
+		/// </summary>
+		public string PackageName
+		{
+			get { return packageName; }
+			set { Set(ref packageName, value); }
+		}
+
 		public virtual bool BindDocumentStatusColumn
 		{
 			get { return false; }

@@ -311,7 +311,7 @@ namespace RentaZo.Project
 
 			updateSearchRelatedControls(false);
 			// Here we should wait for the render. The <c>Dispatcher.Invoke</c> call below runs after all of the the actual GUI rendering.
-			Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
+			System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
 			SetViewModelFilterPredicate(GetFilterPredicate());
 			// The label changes to its finished text only after the filter predicate has been
 			// applied.

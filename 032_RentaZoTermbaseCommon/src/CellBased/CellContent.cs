@@ -10,6 +10,8 @@ namespace RentaZo.Termbase.Common.CellBased
             ContainsForbiddenTerm,
             Forbidden,
             IsTranslated,
+            // 044's XLSX termbase export: the cell is written in bold.
+            Bold,
         }
 
         public string Content { get; private set; }

@@ -16,6 +16,8 @@ namespace RentaZo.Common.Security
 
 		[DataMember]
 		public Guid UserGuid { get => sid; set => sid = value; }
+		// 120's server project progress view reads the user's id under this name.
+		public Guid Sid => sid;
 
 		[DataMember]
 		public string UserName { get => userName; set => userName = value; }

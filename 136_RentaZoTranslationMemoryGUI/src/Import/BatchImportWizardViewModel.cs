@@ -62,8 +62,9 @@ namespace RentaZo.TranslationMemory.GUI.Import
         public bool CanGoBack => CurrentPage != Page.Start;
         public bool CanGoNext => CurrentPage != Page.TMFilesList;
 
-        /// <summary>The import can start from the file list once it holds files and none has an error.</summary>
-        public bool CanFinish => CurrentPage == Page.TMFilesList && !TMFilesListViewModel.NoDocumentsMessageShown && !TMFilesListViewModel.HasErrors;
+        /// <summary>The import can start from the file list once it holds files, all are read (each has its parser) and none has an error.</summary>
+        public bool CanFinish => CurrentPage == Page.TMFilesList && !TMFilesListViewModel.NoDocumentsMessageShown
+            && !TMFilesListViewModel.LoadingMessageShown && !TMFilesListViewModel.HasErrors;
 
         public void GoNext()
         {

@@ -14,6 +14,27 @@ namespace RentaZo.Controls.WPF
         private bool isExpanded = true;
         private bool isSelected;
         private bool isMouseOver;
+        private bool isColoredBackground;
+        private bool isAlwaysTransparent;
+
+        /// <summary>Told when the row expands or collapses (136's TM file import rows sum up their files' warnings then).</summary>
+        public delegate void IsExpandedChangedDelegate(HierarchicalListViewItemViewModelBase senderDataContext, bool newValue);
+
+        public event IsExpandedChangedDelegate OnIsExpandedChanged;
+
+        /// <summary>The row is drawn on a tinted background (a group row, a row that stands out).</summary>
+        public bool IsColoredBackground
+        {
+            get { return isColoredBackground; }
+            set { Set(ref isColoredBackground, value); }
+        }
+
+        /// <summary>The row's background stays transparent whatever its state.</summary>
+        public bool IsAlwaysTransparent
+        {
+            get { return isAlwaysTransparent; }
+            set { Set(ref isAlwaysTransparent, value); }
+        }
 
         public HierarchicalListViewItemViewModelBase()
         {
@@ -35,8 +56,8 @@ namespace RentaZo.Controls.WPF
 
         public virtual NodeTypeEnum NodeType { get; protected set; }
 
-        /// <summary>The name with its folder path.</summary>
-        public string QualifiedName { get; protected set; }
+        /// <summary>The name with its folder path (the lists trim it when they build a row's children).</summary>
+        public string QualifiedName { get; set; }
 
         /// <summary>The object the row shows (document info, folder path, language, package details); the derived rows read it typed.</summary>
         protected object model;
@@ -64,6 +85,15 @@ namespace RentaZo.Controls.WPF
         }
 
         public virtual string FullPath => Name;
+
+        private int? rowNumber;
+
+        /// <summary>The number the Row column shows (set when the flat view is sorted; null before).</summary>
+        public int? RowNumber
+        {
+            get { return rowNumber; }
+            set { Set(ref rowNumber, value); }
+        }
 
         /// <summary>Orders the rows of one level before their names do (e.g. folders before documents); 0 by default.</summary>
         public virtual int MasterLevelSortKey => 0;
@@ -93,7 +123,10 @@ namespace RentaZo.Controls.WPF
             set
             {
                 if (Set(ref isExpanded, value))
+                {
                     Owner?.OnItemExpandedChanged(this);
+                    OnIsExpandedChanged?.Invoke(this, value);
+                }
             }
         }
 

@@ -32,8 +32,8 @@ namespace RentaZo.Controls.WPF
             CollectionView = new ListCollectionView(suspendableObservableCollection);
         }
 
-        /// <summary>The shown rows; the derived lists fill and reorder it directly.</summary>
-        protected SuspendableObservableCollection<HierarchicalListViewItemViewModelBase> suspendableObservableCollection;
+        /// <summary>The shown rows; the derived lists fill and reorder it directly (the tab controls too, to suspend its notifications).</summary>
+        public SuspendableObservableCollection<HierarchicalListViewItemViewModelBase> suspendableObservableCollection;
 
         public SuspendableObservableCollection<HierarchicalListViewItemViewModelBase> SuspendableObservableCollection => suspendableObservableCollection;
 
@@ -111,6 +111,21 @@ namespace RentaZo.Controls.WPF
 
         /// <summary>The width the name column starts with (the list view binds to it).</summary>
         public virtual double NameColumnInitialWidth => 250d;
+
+        /// <summary>The name column's header and its tooltip (HierarchicalListView binds them): the control's own header text unless a list says otherwise.</summary>
+        public virtual object NameColumnContent => RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("NameColumn.Header");
+
+        public virtual object NameColumnTooltip => RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("NameColumn.Header");
+
+        /// <summary>Sets the sort property and direction together, so the rows are sorted (and the order stored) once.</summary>
+        public void Sort(string propertyName, ListSortDirection direction)
+        {
+            sortPropertyName = propertyName;
+            sortDirection = direction;
+            RaisePropertyChanged(nameof(SortPropertyName));
+            RaisePropertyChanged(nameof(SortDirection));
+            onSortOrderChanged();
+        }
 
         private void onSortOrderChanged()
         {
@@ -198,6 +213,18 @@ namespace RentaZo.Controls.WPF
             foreach (var root in roots)
                 expandDownTo(root, expansionDepth);
             AddItemRangeRecursively(roots);
+        }
+
+        /// <summary>Gives the row the next number of the Row column (index, then counts on).</summary>
+        protected void SetRowNumberForItem(HierarchicalListViewItemViewModelBase item, ref int index)
+        {
+            item.RowNumber = index++;
+        }
+
+        /// <summary>Shows only the rows the predicate accepts (null: every row).</summary>
+        protected void SetViewModelFilterPredicate(System.Predicate<object> predicate)
+        {
+            CollectionView.Filter = predicate;
         }
 
         private static void expandDownTo(HierarchicalListViewItemViewModelBase item, int depth)
@@ -312,7 +339,7 @@ namespace RentaZo.Controls.WPF
         private static IEnumerable<HierarchicalListViewItemViewModelBase> withDescendants(HierarchicalListViewItemViewModelBase item) =>
             new[] { item }.Concat(item.GetChildrenList().SelectMany(withDescendants));
 
-        public void ClearSelectedItems(HierarchicalListViewItemViewModelBase clearSelectionExceptThis)
+        public void ClearSelectedItems(HierarchicalListViewItemViewModelBase clearSelectionExceptThis = null)
         {
             foreach (var item in SuspendableObservableCollection)
                 item.IsSelected = item == clearSelectionExceptThis;

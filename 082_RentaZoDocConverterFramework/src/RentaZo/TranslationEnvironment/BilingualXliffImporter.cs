@@ -42,7 +42,9 @@ namespace RentaZo.TranslationEnvironment
 			MonolingRefDoc,
 			BilingRefDoc,
 			AlignmentRefDoc,
-			Unknown
+			Unknown,
+			// 120's server handoff import checks a project document's origin under this name (214's package reader tests RentaZoBiling).
+			RentaZoProject = RentaZoBiling
 		}
 
 		private ImportTask importTask;

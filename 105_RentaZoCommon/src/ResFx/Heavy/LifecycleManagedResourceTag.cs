@@ -98,6 +98,8 @@ namespace RentaZo.Common.ResFx.Heavy
         ImportTM = TMBatchAddImport,
         // 214's SDL package TM import: the build session that fills the new TM (as ImportTM).
         ImportTranslationMemory = TMBatchAddImport,
+        // 136's LocalTMImporter: the build session of a file import (TMX, CSV, SDLTM), as ImportTM.
+        ImportExport = TMBatchAddImport,
         // 120's SDL package import: the build session of a termbase created for the project; a tag of its own,
         // numbered after UserInitiated (37) since the aliases above break the implicit count.
         ProjectResource = 38,

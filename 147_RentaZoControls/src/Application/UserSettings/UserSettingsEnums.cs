@@ -74,7 +74,19 @@ namespace RentaZo.Controls.Application.UserSettings
         // 120's translations lists' names for the same settings.
         Segment = BaseOnSegments,
         Word = BasedOnWords,
-        Character = BasedOnChars
+        Character = BasedOnChars,
+        // 120's local translations rows' names for the same settings.
+        BySegmentCount = BaseOnSegments,
+        ByWordCount = BasedOnWords,
+        SegmentNumber = BaseOnSegments,
+        WordNumber = BasedOnWords,
+        // 120's server translations rows' names.
+        PerSegment = BaseOnSegments,
+        PerWord = BasedOnWords,
+        // The Translations list's progress tooltip names.
+        SegmentCounts = BaseOnSegments,
+        WordCounts = BasedOnWords,
+        CharCounts = BasedOnChars
     }
 
     public enum TrackChangesExportType

@@ -21,7 +21,10 @@ namespace RentaZo.DocConverterFramework.Sdk
 			STANDALONE_TRANSLATABLE, // 120's import controller: such a task gets no preview, embedded objects or images
 			// 120's SDL package import: imported without opening the document; 120's TIPP package import: replaces the existing document.
 			DoNotOpen,
-			Overwrite
+			Overwrite,
+			// 120's server import controller names the first two so.
+			AddNewDocument = ImportAsNew,
+			ReimportDocument = Reimport
 		}
 
 		public ImportActions ImportAction { get; set; }

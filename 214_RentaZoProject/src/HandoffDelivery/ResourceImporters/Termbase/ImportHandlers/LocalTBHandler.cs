@@ -163,7 +163,7 @@ public abstract class LocalTBHandler<TContext> where TContext : LocalTBHandlerCo
 
         Context.TBFunctions.ImportFromCsv(
             Context.ParentJob,
-            getTBAsCsvStreamFunc: () => Context.TBSource.GetTBCsvStream(Context.CsvPath) ??
+            openCsvStream: () => Context.TBSource.GetTBCsvStream(Context.CsvPath) ??
             throw new ApplicationException($"Cannot find exported TB file for '{Context.CsvPath}' in the handoff package."),
             tbInfo.Guid,
             Context.DefaultUsernameForImport,
