@@ -16,7 +16,9 @@ namespace RentaZo.Security
         WindowsUser = SAM, WindowsGroup = AD, OpenIDConnect = Oidc, Client = Desktop,
         Unknown = 7,
         // 120's project users: a user with no server account (None), NTLM and Azure (identity provider) accounts, guests.
-        None = Unknown, WindowsNtlm = AD, Azure = Oidc, Guest = 8 };
+        None = Unknown, WindowsNtlm = AD, Azure = Oidc, Guest = 8,
+        // 120's server project user provider: a user of the server's own user store.
+        LocalUser = Local };
 
     public enum SubVendorType
     {

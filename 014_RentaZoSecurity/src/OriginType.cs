@@ -13,8 +13,6 @@ namespace RentaZo.Security
         SAM,
         LT,
         Desktop,
-        Oidc,
-        // 120's server project user provider: a user of the server's own user store.
-        LocalUser = Local
+        Oidc
     }
 }

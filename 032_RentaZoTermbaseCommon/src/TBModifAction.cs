@@ -7,5 +7,9 @@ public enum TBModifAction
 	/// </summary>
 	Create,
 	Modify,
-	Delete
+	Delete,
+	// Name of an older version (209's TBDirectEditControl reads the entry's last change-log record with it).
+	Removed = Delete,
+	// Name of an older version (209's DirectEdit/HistoryManager).
+	Change = Modify
 }

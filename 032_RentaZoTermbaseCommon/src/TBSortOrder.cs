@@ -9,5 +9,11 @@ public enum TBSortOrder
 	/// Ascending is the default order.
 	/// </summary>
 	Ascending,
-	Descending
+	Descending,
+	// Names of an older version (209's TBDirectEditControl sorts with them).
+	Asceding = Ascending,
+	Desceding = Descending,
+	// (209's DirectEdit/TBQuerySettingsControl)
+	Asc = Ascending,
+	Desc = Descending
 }

@@ -21,6 +21,14 @@ namespace RentaZo.CoreStructures
 			return c == '\u200E' || c == '\u200F' || c == '\u061C' || (c >= '\u202A' && c <= '\u202E') || (c >= '\u2066' && c <= '\u2069');
 		}
 
+		/// <summary>
+		/// Space, line and paragraph separators (120's concordance window splits its filter text at them).
+		/// </summary>
+		public static bool IsSeparator(char c)
+		{
+			return char.IsSeparator(c);
+		}
+
 		public static bool IsAlphabetic(char c)
 		{
 			return char.IsLetter(c);

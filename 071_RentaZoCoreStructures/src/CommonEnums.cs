@@ -90,14 +90,23 @@ namespace RentaZo.CoreStructures
 		BiLingConfirmed,
 		BiLingProofread,
 		MonoLing,
-		AlignmentCross
+		AlignmentCross,
+		// the names the concordance hit row uses
+		AlignAutom = AlignmentAuto,
+		AlignManu = AlignmentManual,
+		AlignCross = AlignmentCross,
+		Document = MonoLing
 	}
 
 	public enum CriteriaDefinitionType
 	{
 		PenaltyPoints,
 		NormalizedPenaltyScore,
-		RuleList
+		RuleList,
+		// the names the LQA model editor uses: without penalty points the criterion counts errors by the rule list
+		PenaltyPoint = PenaltyPoints,
+		ErrorNumber = RuleList,
+		MaximumNumberOfErrors = RuleList
 	}
 
 	public enum EditDistanceVersions

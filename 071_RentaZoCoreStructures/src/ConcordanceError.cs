@@ -12,7 +12,9 @@ namespace RentaZo.CoreStructures
         {
             TooManySimilarWords = 0,
             TooManySegments = 1,
-            Unknown = 2
+            Unknown = 2,
+            // the name 120's concordance window uses
+            TooManyWords = TooManySimilarWords
         }
 
         public ErrorTypes ErrorType;

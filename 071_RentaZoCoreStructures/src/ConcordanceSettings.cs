@@ -21,8 +21,10 @@ namespace RentaZo.CoreStructures
 		/// ColumnField has six real values, 0 to 5, so it fits in the low three bits of
 		/// SortOptions.
 		/// </summary>
-		public enum ColumnField { Prefix, Middle, Suffix, Source, Target, Meta, None = -1 };
-		public enum MetaField { User, ModifTime };
+		public enum ColumnField { Prefix, Middle, Suffix, Source, Target, Meta, None = -1,
+			// the names the concordance window and its rows use
+			Src = Source, Trgt = Target, NoField = None, PrefixFP = Prefix, MiddleText = Middle, SuffixFP = Suffix, SourceText = Source, TargetText = Target };
+		public enum MetaField { User, ModifTime, Creator = User, ModificationTime = ModifTime };
 		public enum FirstLastField { First, Last };
 
 		public struct SortInfo

@@ -10,5 +10,7 @@ namespace RentaZo.CoreStructures
         // The names the NGTM engine gives to the same results.
         Passed = Unambiguous, NotPassed = Ambiguous, Skipped = Undefined,
         // 022's SegmentCompareControl: the dummy TM hit it builds for an assembled (united) hit.
-        SegmentInTMHit = 3 };
+        SegmentInTMHit = 3,
+        // 120's concordance window: the hit it builds for a concordance entry to show its details.
+        OK = Unambiguous };
 }

@@ -357,7 +357,15 @@ namespace RentaZo.Common
 		TBImportFinished = 147,
 		TMImportFinished = 148,
 		TranslationBatch = 149,
-		IsoRelationChanged = 150
+		IsoRelationChanged = 150,
+		// The names 120's content source settings page uses for the content connection messages; its
+		// ServerProcessingFailed box reads "Notify participants when existing content changes" (reimported documents).
+		ContentConnectionChanged = CPContentModified,
+		UnsuccessfulAutoAssign = CPFailedAutoAssign,
+		ServerPollFails = CPPollingFailed,
+		ReimportSkipped = CPSkippedUncompletedDocsFromReimport,
+		ContentConnectionDeleted = CPConnectionDeleted,
+		ServerProcessingFailed = CPDocumentsReimported
 	}
 
 	public interface IIdentifiable

@@ -46,7 +46,7 @@ namespace RentaZo.Project {
             SizeChanged += onSizeChanged;
             DataContextChanged += onDataContextChanged;
 
-            CommonControls.WpfColorSchemeRepository.AddSettings(controlId, gridRoot.Resources, null);
+            WpfColorSchemeRepository.AddSettings(controlId, gridRoot.Resources, null);
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace RentaZo.Project {
         /// here.
         /// </summary>
         public void CleanUp() {
-            CommonControls.WpfColorSchemeRepository.RemoveEntry(controlId);
+            WpfColorSchemeRepository.RemoveEntry(controlId);
 
             Loaded -= onLoaded;
             SizeChanged -= onSizeChanged;

@@ -47,7 +47,7 @@ using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI;
-using RentaZo.TranslationMemory.TranslationService;
+using RentaZo.TranslationEnvironment.Common.MT;
 using Bridarix.Utils;
 using RentaZo.Application;
 using Segment = RentaZo.CoreStructures.Segment;

@@ -809,7 +809,7 @@ namespace RentaZo.Project
 		/// <param name="createVersionAfter">if set to <c>true</c> [create minor version after].</param>
 		/// <param name="paramsToVersionBefore">The minor version params to version before.</param>
 		/// <param name="paramsToVersionAfter">The minor version params to version after.</param>
-		public void InitScopeVersioning(bool createVersionBefore, bool createVersionAfter, MinorVersionCreateParams paramsToVersionBefore, MinorVersionCreateParams paramsToVersionAfter)
+		public void InitScopeVersioning(bool createVersionBefore, bool createVersionAfter, MinorVersionCreateParams paramsToVersionBefore, MinorVersionCreateParams paramsToVersionAfter = null)
 		{
 			this.numberOFUnsuccessfullVersionCreations = 0;
 			this.createSnapShotBeforeOperation = createVersionBefore;

@@ -31,6 +31,8 @@ namespace RentaZo.Controls
     TermbasesChanged = TermBase,
     RefreshCurrentItemDescription = TermBase,
     // 136's TMResourceControl: the TM list's channel (it listens and fires on it).
-    TMsAndTBs = TranslationMemory
+    TMsAndTBs = TranslationMemory,
+    // 158's bilingual reference document: the corpus document's content changed.
+    CorpusContent = CorpusDocument
   }
 }

@@ -27,7 +27,7 @@ namespace RentaZo.Project
 		/// This sets whether minor versions are made before and after the operation on the scope.
 		/// </summary>
 		void InitScopeVersioning( bool createVersionBefore, bool createVersionAfter,
-			MinorVersionCreateParams paramsToVersionBefore, MinorVersionCreateParams paramsToVersionAfter );
+			MinorVersionCreateParams paramsToVersionBefore, MinorVersionCreateParams paramsToVersionAfter = null );
 
 		bool AllVersionsCreated { get; }
 

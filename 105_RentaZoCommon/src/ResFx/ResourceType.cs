@@ -81,5 +81,9 @@ namespace RentaZo.Common.ResFx
         ttLocal = Local,
         // 120's LocalTransitReferenceDocsImportController: the local termbase it creates for the package's termbases.
         Termbase = Local,
+        // 209's TBDirectEditControl (names of an older version): a server resource (checked with its Url and Guid)
+        // and a resource in a folder (checked with its Directory, as offline).
+        Resource = Remote,
+        DirectoryResource = Offline,
     }
 }

@@ -28,6 +28,8 @@ using RentaZo.Common.Framework;
 using System.Runtime.InteropServices;
 using Keys = System.Windows.Forms.Keys;
 using ShortcutKeyCode = RentaZo.Common.LightResources.KeyboardShortcuts.Keys;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project.ConcordanceUI {
     /// <summary>
@@ -950,7 +952,7 @@ namespace RentaZo.Project.ConcordanceUI {
             if( concordanceItems.Length == 0 )
             {
                 updateOtherEBText( null );
-                hitMeta.UpdateInfo( null, "" );
+                hitMeta.UpdateInfo( (TMHit)null, "" );
             }
 
             //If last query had conc. trans. and total hits are greater than the limit,

@@ -14,6 +14,7 @@ using RentaZo.Utils.Gui;
 using Meta = RentaZo.Project.Dialogs.ConcordanceUI.ConcordanceRowMetaControl;
 using RentaZo.Project.Dialogs.ConcordanceUI;
 using Language = RentaZo.Languages.Language;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.ConcordanceUI
 {

@@ -16,5 +16,16 @@ namespace RentaZo.TranslationMemory.GUI.Import
 		}
 
 		public new GUIModes GUIMode { get; set; }
+
+		/// <summary>
+		/// Raised (with no details) whenever the newer control reports a changed value; 120's server project
+		/// settings page only marks its document changed.
+		/// </summary>
+		public new event System.EventHandler Changed;
+
+		public TMCustomPropertyValuesControl()
+		{
+			base.Changed += (name, type, value) => Changed?.Invoke(this, System.EventArgs.Empty);
+		}
 	}
 }

@@ -35,6 +35,39 @@ namespace RentaZo.Controls.Job
             bool hideCancelButton = false, bool hideAutoCloseCheckbox = false) where TGuiContext : IGuiContext => ExecuteWithProgressForm(job, ownerForm?.AsForm(), hideCancelButton, hideAutoCloseCheckbox);
 
         /// <summary>
+        /// The form with named options (ownerForm a Form or an IParentForm): a cancel button only withAbortDialog, a wait
+        /// cursor while the job runs if cursorBusy; after a failure the progress form stays open until the user closes it
+        /// with autoWaitOnError, and is closed at once without. Returns the job's result (null if cancelled).
+        /// </summary>
+        public static object ExecuteWithProgressForm<TGuiContext>(JobBaseWithExecutionContext<TGuiContext> job, IWin32Window ownerForm,
+            bool withAbortDialog, bool cursorBusy = false, bool autoWaitOnError = true) where TGuiContext : IGuiContext
+        {
+            Form owner = ownerForm as Form ?? (ownerForm as Bridarix.Utils.IParentForm)?.AsForm();
+            Cursor cursor = Cursor.Current;
+            if (cursorBusy)
+                Cursor.Current = Cursors.WaitCursor;
+            try
+            {
+                var executer = start(job, owner, false, !withAbortDialog);
+                object result = executer.ExecuteWithProgressForm(false);
+                JobInfo info = job.JobInfo;
+                if (info.HadException || info.HasExpectedError || info.HasWarning)
+                {
+                    if (autoWaitOnError)
+                        executer.WaitForProgressFormClosed();
+                    else
+                        executer.CloseProgressFormIfAny();
+                }
+                return result;
+            }
+            finally
+            {
+                if (cursorBusy)
+                    Cursor.Current = cursor;
+            }
+        }
+
+        /// <summary>
         /// Runs the job in the given progress form; returns the job's result (null if cancelled).
         /// </summary>
         public static object ExecuteWithProgressForm<TGuiContext>(JobBaseWithExecutionContext<TGuiContext> job, ProgressForm progressForm,
@@ -51,6 +84,13 @@ namespace RentaZo.Controls.Job
             where TGuiContext : IGuiContext
         {
             return start(job, ownerForm, false).ExecuteWithProgressForm_WaitForProgressFormClose();
+        }
+
+        /// <summary>The same, owned by the form that ownerForm wraps.</summary>
+        public static bool ExecuteWithProgressForm_WaitForProgressFormClose<TGuiContext>(JobBaseWithExecutionContext<TGuiContext> job,
+            Bridarix.Utils.IParentForm ownerForm) where TGuiContext : IGuiContext
+        {
+            return ExecuteWithProgressForm_WaitForProgressFormClose(job, ownerForm?.AsForm());
         }
 
         public static bool ExecuteWithProgressForm_WaitForProgressFormClose<TGuiContext, TResumableContext>(

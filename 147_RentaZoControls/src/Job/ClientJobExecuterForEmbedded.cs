@@ -39,6 +39,32 @@ namespace RentaZo.Controls.Job
         }
 
         /// <summary>
+        /// The full form (the report jobs name its last flags): the inner job's progress is copied to the embedding job as
+        /// above. The job always runs on the job manager's worker thread here, so separateWorkerThread changes nothing.
+        /// With canCancel (or forceCancel) cancelling the embedding job cancels the inner one and ends the wait; without
+        /// either the inner job runs to its end.
+        /// </summary>
+        public static object RegisterClientJobAndWaitForFinish(IJob embeddingJob, IJob job, bool interaction = false, bool updateGlobalProgress = false,
+            bool freeLibrariesWithEmbedded = false, bool separateWorkerThread = false, bool canCancel = true, bool forceCancel = false)
+        {
+            ClientJobManager.Instance.RegisterLocalJob(job, false, embeddingJob.SessionKey);
+            if (canCancel || forceCancel)
+                return waitAndEnd(embeddingJob, job.JobInfo.JobId, copyProgress(embeddingJob.JobInfo, updateGlobalProgress), true);
+            var onChange = copyProgress(embeddingJob.JobInfo, updateGlobalProgress);
+            Guid jobId = job.JobInfo.JobId;
+            ClientJobManager.Instance.SubsribeToJobChange(jobId, onChange);
+            try
+            {
+                ClientJobManager.Instance.WaitForJobToFinish(jobId, false, false, null);
+            }
+            finally
+            {
+                ClientJobManager.Instance.UnsubscribeFromJobChange(jobId, onChange);
+            }
+            return ClientJobManager.Instance.EndJob(jobId);
+        }
+
+        /// <summary>
         /// Follows a job already started on the server: its progress is copied to the embedding
         /// job (the global progress too if updateGlobalProgress); removeJobWhenFinished ends the
         /// server job at the end and returns its result.

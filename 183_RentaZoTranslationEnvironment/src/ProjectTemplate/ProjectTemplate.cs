@@ -344,7 +344,10 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		// 120's project overview: a template shown whole (None) or as its translators see it; neither leaves out the
 		// actions of local or of online projects.
 		None,
-		ForTranslators
+		ForTranslators,
+		// 120's server project overview shows its parent template as the autopilot page does (SaveAsStaticHTMLForAutopilot):
+		// the online view.
+		Autopilot = Online
 	}
 
 	/// <summary>

@@ -11,6 +11,8 @@ using RentaZo.Controls;
 using RentaZo.Languages;
 using RentaZo.Security;
 using RentaZo.Termbase.Common;
+using Language = RentaZo.Languages.Language;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Termbase.GUI
 {

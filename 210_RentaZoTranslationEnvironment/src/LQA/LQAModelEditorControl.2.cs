@@ -14,6 +14,8 @@ using Bridarix.Utils.Delegates;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Controls;
+using RentaZo.Common.Data;
+using LinkLabelEx = RentaZo.Utils.Gui.CommonControls.LinkLabelEx;
 
 namespace RentaZo.TranslationEnvironment.LQA
 {

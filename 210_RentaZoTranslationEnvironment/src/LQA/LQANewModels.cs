@@ -377,10 +377,10 @@ namespace RentaZo.TranslationEnvironment.LQA
 		/// When used is false, the point argument is ignored and the stored point is not read again
 		/// until Point is set.
 		/// </summary>
-		public PenPointSevLevelDisplayInfo(bool used, int point = -1)
+		public PenPointSevLevelDisplayInfo(bool visible, int point = -1)
 		{
-			this.used = used;
-			if (used)
+			this.used = visible;
+			if (visible)
 			{
 				this.point = point;
 			}

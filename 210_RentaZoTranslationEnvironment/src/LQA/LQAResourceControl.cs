@@ -88,7 +88,7 @@ namespace RentaZo.TranslationEnvironment.LQA
                 {
                     string caption = RentaZoResourceManager.Instance.GetString("Project.LQAModelChanged.Caption");
                     string msg = RentaZoResourceManager.Instance.GetString("Project.LQAModelChanged.Text");
-                    if (MessageBoxEx.ShowInvoke(this.ParentForm, msg, caption, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.Cancel)
+                    if (MessageBoxEx.ShowFromTheThreadOfSpecifiedOwnerControl(this.ParentForm, msg, caption, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.Cancel)
                     {
                         return false;
                     }

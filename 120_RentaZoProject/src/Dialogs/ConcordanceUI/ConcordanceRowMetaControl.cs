@@ -8,6 +8,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Utils.Gui;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs.ConcordanceUI
 {

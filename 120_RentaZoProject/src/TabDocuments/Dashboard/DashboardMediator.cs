@@ -1,14 +1,9 @@
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.RefData;
-using RentaZo.Common.RefTables;
-using RentaZo.Common.State;
 using RentaZo.Common.Telemetry;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Wpf.Lookup;
 using RentaZo.Project.ProjectList;
-using RentaZo.Project.Routing;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -79,10 +79,10 @@ namespace RentaZo.ApplicationFramework
         }
 
         // The emv/fmv/vmv/pmv names: 022's TranslationControl (the whole menus; a read-only old version's; the view pane's).
-        protected enum EditMenuVisibility { None, Full, TMEdit, ResolveErrors, TEX, TranslationDocReadOnly, emvWholeMenu = Full, emvMultiDocumentHistory = TranslationDocReadOnly }
+        protected enum EditMenuVisibility { None, Full, TMEdit, ResolveErrors, TEX, TranslationDocReadOnly, emvWholeMenu = Full, emvMultiDocumentHistory = TranslationDocReadOnly, HideAll = None }
         protected enum FormatMenuVisibility { General, TranslationDoc, TranslationDocReadOnly, fmvWholeMenu = TranslationDoc, fmvAfterTranslationWindow = TranslationDocReadOnly }
-        protected enum ViewMenuVisibility { None, Full, NoLayout, RefDoc, vmvWholeMenu = Full }
-        protected enum PreviewMenuVisibility { Preview, ViewPane, pmvRandom = ViewPane }
+        protected enum ViewMenuVisibility { None, Full, NoLayout, RefDoc, vmvWholeMenu = Full, KeepAll = Full }
+        protected enum PreviewMenuVisibility { Preview, ViewPane, pmvRandom = ViewPane, HideAll = ViewPane }
 
         /// <summary>
         /// Pass the menu name without its "m_" prefix, because IsMenuForceHidden strips the prefix

@@ -19,6 +19,11 @@ using System.Linq;
 using RentaZo.Controls.PreviewFramework;
 using RentaZo.Controls.PreviewFramework.InternalPreview;
 using ControlLocalizer = RentaZo.Controls.ControlLocalizer;
+using DockLayout = RentaZo.ApplicationFramework.Docking.DockLayout;
+using Segment = RentaZo.CoreStructures.Segment;
+using PreviewHostControl = RentaZo.Translation.PreviewHostControl;
+using RowEditUndoRedoItem = RentaZo.Translation.RowEditUndoRedoItem;
+using InlineTagShowState = RentaZo.Controls.InlineTagShowState;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -26,7 +31,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 	/// Summary description for BiLingDocumentControl.
 	/// </summary>
 	[System.ComponentModel.DesignerCategory("UserControl")]
-	public class BiLingDocumentControl : AddTermEnabledControl, IUndoable, ISearchableControl, IEditableControlEx, ISelectedSegmentsSourceControl, ISegmentPairSourceControlEx, IPreviewGuiContext, ISB
+	public partial class BiLingDocumentControl : AddTermEnabledControl, IUndoable, ISearchableControl, IEditableControlEx, ISelectedSegmentsSourceControl, ISegmentPairSourceControlEx, IPreviewGuiContext, ISB
 	{
 		private System.ComponentModel.IContainer components;
 		/// <summary>
@@ -583,7 +588,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			{
 				if (m == Msg.WHEEL)
 					controlToScroll = sender as Control;
-				else if (m == Msg.MOVE)
+				else if (m == Msg.Move)
 				{
 					// Mouse moves recompute the menu state for the row and side under the pointer,
 					// translated from this control's coordinates to the grid's.

@@ -10,6 +10,7 @@ using RentaZo.CoreStructures;
 using RentaZo.Utils.Gui;
 using RentaZo.Controls.EditBox;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -38,7 +39,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 
         internal bool KeepSelectionIfNewRowIsInRange { get; set; }
 
-        private SourceOrTarget activeColumn = SourceOrTarget.TARGET;
+        private SourceOrTarget activeColumn = SourceOrTarget.Target;
 
         #region Constuctor
         public BiLingGrid()
@@ -46,7 +47,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             InitializeComponent();
 
             sel1 = new Sel1Policy<BiLingRowData, BiLingRow>(this);
-            activeColumn = SourceOrTarget.TARGET;
+            activeColumn = SourceOrTarget.Target;
 
             TheGridGraphicsProvider.GridGraphicsChanged += onGridGraphicsChanged;
         }
@@ -128,10 +129,10 @@ namespace RentaZo.ReferenceDocuments.GUI
         {
             // Toggles only when the clicked side differs from the active column; clicking the
             // already active side or NONE leaves it and raises no event.
-            if ((side == SourceOrTargetSide.SOURCE && activeColumn == SourceOrTarget.TARGET)
-                || (side == SourceOrTargetSide.TARGET && activeColumn == SourceOrTarget.SOURCE))
+            if ((side == SourceOrTargetSide.Source && activeColumn == SourceOrTarget.Target)
+                || (side == SourceOrTargetSide.Target && activeColumn == SourceOrTarget.Source))
             {
-                activeColumn = (activeColumn == SourceOrTarget.SOURCE) ? SourceOrTarget.TARGET : SourceOrTarget.SOURCE;
+                activeColumn = (activeColumn == SourceOrTarget.Source) ? SourceOrTarget.Target : SourceOrTarget.Source;
 
                 if (ColumnChanged != null)
                 {
@@ -143,7 +144,7 @@ namespace RentaZo.ReferenceDocuments.GUI
         private void row_TabPressed(Control sender)
         {
             // Tab always flips the column, unlike a click, which flips only when the side differs.
-            activeColumn = (activeColumn == SourceOrTarget.SOURCE) ? SourceOrTarget.TARGET : SourceOrTarget.SOURCE;
+            activeColumn = (activeColumn == SourceOrTarget.Source) ? SourceOrTarget.Target : SourceOrTarget.Source;
 
             if (ColumnChanged != null)
             {
@@ -301,7 +302,7 @@ namespace RentaZo.ReferenceDocuments.GUI
         #region IEditedGrid Members
         public SourceOrTargetSide SideBelow(Point p)
         {
-            SourceOrTargetSide value = SourceOrTargetSide.NONE;
+            SourceOrTargetSide value = SourceOrTargetSide.None;
 
             BiLingRow row = null;
             // ItemBelowIX returns -1 when no row lies under the point; the side then stays NONE.
@@ -372,11 +373,11 @@ namespace RentaZo.ReferenceDocuments.GUI
                 {
                     return true;
                 }
-                else if (m == MouseSB.Msg.MouseDown)
+                else if (m == MouseSB.Msg.Down)
                 {
                     columnChanged(side);
                 }
-                else if (m == MouseSB.Msg.MouseUp && e.Button == System.Windows.Forms.MouseButtons.Right)
+                else if (m == MouseSB.Msg.Up && e.Button == System.Windows.Forms.MouseButtons.Right)
                 {
                     // A right-click on an unselected row drops the multi-row selection so the
                     // context menu acts on the clicked row only.
@@ -390,7 +391,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             }
             else
             {
-                if (m == MouseSB.Msg.MouseDown && e.Button == MouseButtons.Left)
+                if (m == MouseSB.Msg.Down && e.Button == MouseButtons.Left)
                 {
                     // Clicking the row label extends or sets the row selection; Shift alone (no
                     // other modifiers) makes it a range click.

@@ -71,7 +71,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                     else
                         entryChange = modif;
                 }
-                else if (modif.Target == TBModifTarget.Entry)
+                else if (modif.Target == TBModifTarget.EntryMeta) // the older version named the entry's meta target Entry (now the whole entry)
                 {
                     // The image is stored as an entry-level meta named "Image". It is routed to
                     // its own list because it prints as added, removed or changed rather than as

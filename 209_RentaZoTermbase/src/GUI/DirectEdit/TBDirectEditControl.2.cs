@@ -94,7 +94,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 						{
 							foreach (TBTerm term in entry.Languages[language].Terms)
 							{
-								term.Text = CaseTransformer.TransformCasing(dialog.ToggleCase, term.Text);
+								term.Text = CaseTransformer.TransformCasing(dialog.ToggleCase, term.Text, false);
 								updated = true;
 							}
 							updateEntry(pos, entry);
@@ -236,7 +236,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 			return idx;
 		}
 
-		private void update(bool forceRefreshData)
+		private void update(bool reinitialize)
 		{
 			if (!editing)
 			{
@@ -316,7 +316,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 			// The window is rebuilt from scratch when it shares no position with the previous one
 			// or a refresh is forced; otherwise only the rows that scrolled out are removed and
 			// the new ones added, so rows already shown keep their cells and styles.
-			if ((firstPos > prevLastPos || lastPos < prevFirstPos) | forceRefreshData)
+			if ((firstPos > prevLastPos || lastPos < prevFirstPos) | reinitialize)
 			{
 				//the new window is fully disjunct from the old one
 				dataGridViewEx1.DataSource = null; //because dataGridView.RefreshData() is buggy: do not use it

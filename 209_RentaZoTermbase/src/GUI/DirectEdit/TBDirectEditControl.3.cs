@@ -827,7 +827,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 				this.disableCellFormatting = true;
 				if (selectedPositionManager.SelectedRowCount > 1)
 				{
-					TBExportHandler exportHandler =
+					ITBExportHandler exportHandler =
 						new SelectionExportHandler(
 							Document.TBDirectEditHandler,
 							selectedPositionManager.GetSelectedPositions().ToList());

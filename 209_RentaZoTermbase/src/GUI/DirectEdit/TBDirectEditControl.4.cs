@@ -33,6 +33,7 @@ using ITBExportHandler = RentaZo.Termbase.Common.ITBExportHandler;
 using ItemUpdatedEventArgs = RentaZo.Termbase.Common.ItemUpdatedEventArgs;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common.Framework;
+using SecurityHelper = RentaZo.Controls.Security.SecurityHelper;
 
 namespace RentaZo.Termbase.GUI.DirectEdit {
 	public partial class TBDirectEditControl: DocumentControl {

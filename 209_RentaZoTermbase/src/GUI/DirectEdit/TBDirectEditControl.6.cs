@@ -12,6 +12,7 @@ using RentaZo.Termbase.GUI.Export;
 using System.Collections.Generic;
 using Bridarix.Utils;
 using System.Linq;
+using Keys = System.Windows.Forms.Keys;
 
 namespace RentaZo.Termbase.GUI.DirectEdit
 {
@@ -571,7 +572,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
         {
             // Entries already deleted in this session are passed to the finder with the current
             // termbase languages.
-            var duplicateEntryManager = new DuplicatedEntryManager(duplicateFilterOptions, Document.TBDirectEditHandler.Info.Languages);
+            var duplicateEntryManager = new DuplicatedEntryManager(duplicateFilterOptions, Document.TBDirectEditHandler.Info.Languages.AsReadOnly());
 
             var duplicateFinderJob = new DuplicateFinderJob(duplicateEntryManager, Document.TBDirectEditHandler, deletedEntryIds);
 

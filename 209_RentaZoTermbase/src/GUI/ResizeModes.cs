@@ -1,0 +1,11 @@
+namespace RentaZo.Termbase.GUI
+{
+	/// <summary>
+	/// Resize mode of the entry editor panels.
+	/// </summary>
+	public enum ResizeModes
+	{
+		NoResize,
+		FullResize
+	}
+}
