@@ -7,7 +7,7 @@ using RentaZo.Controls.WPF.Common;
 namespace RentaZo.DocConverterConfiguration
 {
 	/// <summary>
-	/// The choices of the section for the update of documents from returned memoQ XLIFF files; the view model edits it in place.
+	/// The choices of the section for the update of documents from returned bilingual XLIFF files of the program (BilingualFormats.XLIFF); the view model edits it in place.
 	/// (In no part of the first commit; written from its caller, ConfigurationDialogViewModel: (true, false), the defaults of DocUpdateOptionsMQXLIFF.)
 	/// </summary>
 	public class MemoQXLIFFupdateModel
@@ -27,7 +27,7 @@ namespace RentaZo.DocConverterConfiguration
 
 	/// <summary>
 	/// Interaction logic for MemoQXLIFFupdateView.xaml: the section of the import configuration dialog for
-	/// the update of documents from returned memoQ XLIFF files. (In no part of the first commit; written after TableDocxUpdateView.)
+	/// the update of documents from returned bilingual XLIFF files of the program (BilingualFormats.XLIFF). (In no part of the first commit; written after TableDocxUpdateView.)
 	/// </summary>
 	public partial class MemoQXLIFFupdateView : UserControl
 	{

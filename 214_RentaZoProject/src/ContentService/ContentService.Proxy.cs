@@ -4,7 +4,7 @@
 // proxy class and the data types its calls carry, which no file of the first commit holds (the web reference's
 // delegates, event-args and enums are in 214_RentaZoProject/src/ContentService). Written from its callers
 // (AsmxContentService, ContentSourceHelper, References.cs): the calls go to the service contract
-// http://bridarix.com/memoqcpservices/v1 (the namespace the reference's enums carry) as document/literal SOAP.
+// the service namespace that the reference's enums carry, as document/literal SOAP.
 
 namespace RentaZo.Project.ContentService {
     using System.Web.Services;
