@@ -33,6 +33,8 @@ namespace RentaZo.Controls
     // 136's TMResourceControl: the TM list's channel (it listens and fires on it).
     TMsAndTBs = TranslationMemory,
     // 158's bilingual reference document: the corpus document's content changed.
-    CorpusContent = CorpusDocument
+    CorpusContent = CorpusDocument,
+    // 134's Muse list.
+    MUSES = Muse
   }
 }

@@ -215,6 +215,11 @@ namespace RentaZo.Common.ResFx
 			UnpublishResource_Caption,
 			RectDeleteInProjectHint_Str,
 			RectExportHint_Str,
+			// 134's MuseResourceControl: the delete caption, and the confirmations for a Muse on this computer and on a server
+			// ({0} the name, {1} the folder or the server URL).
+			DeleteButton,
+			DeleteConfirmationBinary,
+			DeleteConfirmationServer,
 			// 209's TBResourceControl: delete confirmations of a termbase ({0} the name, {1} the folder or URL) and their caption.
 			ConfirmDlgCaption,
 			TB_ConfirmationDlgTextLocalOnly,
