@@ -21,7 +21,7 @@ namespace RentaZo.Security
 
 		public bool IsServerTelemetryCollectionEnabled(string urlOfServer)
 		{
-			return this.GetServerInfo(this.serverKeyProvider.GetServerKey(urlOfServer))?.TelemetryCollectionEnabled ?? false;
+			return this.GetServerInfo(urlOfServer)?.TelemetryCollectionEnabled ?? false;
 		}
 
 		/// <summary>

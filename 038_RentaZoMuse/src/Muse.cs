@@ -490,7 +490,7 @@ namespace RentaZo.Muse
 		public const string DataFileName = "wordstore.mmd";
 		public static string GetMuseDataFilePath(string directory)
 		{
-			return Path.Combine(directory, "wordstore.mmd");
+			return Path.Combine(directory, DataFileName);
 		}
 		private static IDisposable GetLock(string directory)
 		{

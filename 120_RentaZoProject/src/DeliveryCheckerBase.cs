@@ -80,7 +80,7 @@ namespace RentaZo.Project
 			switch (role)
 			{
 				case DocumentAssignmentRoles.Translator:
-					return statistics.SegmentsConfirmed + statistics.SegmentsReviewer1Confirmed + statistics.SegmentsProofread;
+					return statistics.SegmentsCompleted;
 				case DocumentAssignmentRoles.Reviewer1:
 					return statistics.SegmentsReviewer1Confirmed + statistics.SegmentsProofread;
 				default:

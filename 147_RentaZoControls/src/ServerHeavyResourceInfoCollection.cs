@@ -26,7 +26,12 @@ namespace RentaZo.Controls
         // The entries of a target language; an entry without a language (a resource for all languages) is in each.
         private IEnumerable<HeavyResourceInfo> inLanguage(string languageCode)
         {
-            return this.Where(i => string.IsNullOrEmpty(languageCode) || string.IsNullOrEmpty(i.LanguageCode) || i.LanguageCode == languageCode);
+            return this.Where(i => isInLanguage(i, languageCode));
+        }
+
+        private static bool isInLanguage(HeavyResourceInfo i, string languageCode)
+        {
+            return string.IsNullOrEmpty(languageCode) || string.IsNullOrEmpty(i.LanguageCode) || i.LanguageCode == languageCode;
         }
 
         /// <summary>The language's master resource (TMs only have one), or null.</summary>
@@ -65,7 +70,7 @@ namespace RentaZo.Controls
         /// </summary>
         public void Remove(List<Guid> guids, string languageCode, IList<Guid> resourcesCannotSetAsPrimaryMaster)
         {
-            RemoveAll(i => guids.Contains(i.Guid) && inLanguage(languageCode).Contains(i));
+            RemoveAll(i => guids.Contains(i.Guid) && isInLanguage(i, languageCode));
             RecalculateRanks(resourcesCannotSetAsPrimaryMaster);
         }
 

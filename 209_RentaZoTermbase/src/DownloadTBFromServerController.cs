@@ -80,6 +80,9 @@ namespace RentaZo.Termbase
 						},
 						() => JobInfo.IsCancelled);
 				}
+				// A cancelled download leaves a partial file: no offline copy is built from it.
+				if (JobInfo.IsCancelled)
+					return;
 				JobInfo.CurrentGlobalProgress++;
 
 				// A failed creation leaves no half-built copy behind.

@@ -37,7 +37,9 @@ namespace RentaZo.Networking.Common.ServerProject
         /// <summary>The document whose birth id is the given document's parent birth id (null: none).</summary>
         public ServerProjectTranslationDocInfo2 GetParentDocument(ServerProjectTranslationDocInfo2 doc)
         {
-            return this.SingleOrDefault(p => p.DocumentInfo.StaticInfo.BirthId == doc.DocumentInfo.StaticInfo.ParentDocumentBirthId);
+            // A parent stands once per target language; a top-level document (no parent birth id) has none.
+            Guid parentBirthId = doc.DocumentInfo.StaticInfo.ParentDocumentBirthId;
+            return parentBirthId == Guid.Empty ? null : this.FirstOrDefault(p => p.DocumentInfo.StaticInfo.BirthId == parentBirthId);
         }
 
         /// <summary>Whether a document of the collection has the given document's birth id as its parent birth id.</summary>

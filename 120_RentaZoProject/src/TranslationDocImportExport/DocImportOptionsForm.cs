@@ -321,7 +321,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 				if (tasks.Count == 0)
 					return;
 				// Only the languages every selected task can be imported into.
-				var possible = tasks.Select(t => (IEnumerable<string>)t.ImportOptions.PossibleTargetLangs ?? t.ImportOptions.TargetLangCodes).Aggregate((a, b) => a.Intersect(b).ToList());
+				var possible = tasks.Select(t => (IEnumerable<string>)t.ImportOptions.PossibleTargetLangs ?? t.ImportOptions.TargetLangCodes ?? Enumerable.Empty<string>()).Aggregate((a, b) => a.Intersect(b).ToList());
 				foreach (string lang in possible)
 				{
 					bool all = tasks.All(t => t.ImportOptions.TargetLangCodes != null && t.ImportOptions.TargetLangCodes.Contains(lang));

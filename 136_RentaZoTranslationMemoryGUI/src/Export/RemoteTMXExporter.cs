@@ -79,7 +79,7 @@ namespace RentaZo.TranslationMemory.GUI.Export
 
 			// The session is opened with the filter's role mask (the handler's default mask without a
 			// filter); the helper reports a failure to the user itself.
-			ulong maskRolesToDisplay = queryFilter != null ? queryFilter.RoleFilterMask : 0x7F00000000000000UL;
+			ulong maskRolesToDisplay = queryFilter != null ? queryFilter.RoleFilterMask : RoleMask.All;
 			if (!TMDirectEditHelper.InitTMDirectEditHandler(info, maskRolesToDisplay, Roles.None, out tmDirectEditHandler))
 			{
 				throw new InvalidOperationException("The query session on the server TM could not be created.");

@@ -107,14 +107,15 @@ namespace RentaZo.Termbase.GUI
 			cbCaseSense.Location = new System.Drawing.Point(3, 114);
 			cbCaseSense.Size = new System.Drawing.Size(140, 21);
 			cbCaseSense.Name = "cbCaseSense";
-			cbCaseSense.Items.AddRange(Enum.GetNames(typeof(TBCaseSense)));
+			// One item per value, in value order (SelectedIndex is read as the value; the enum's aliases would add names), as the main meta control fills it.
+			cbCaseSense.Items.AddRange(new object[] { RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Strict", null), RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Near", null), RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Insensitive", null) });
 			cbCaseSense.SelectedIndexChanged += cbCaseSense_SelectedIndexChanged;
 
 			cbPrefixMatching.DropDownStyle = ComboBoxStyle.DropDownList;
 			cbPrefixMatching.Location = new System.Drawing.Point(149, 114);
 			cbPrefixMatching.Size = new System.Drawing.Size(140, 21);
 			cbPrefixMatching.Name = "cbPrefixMatching";
-			cbPrefixMatching.Items.AddRange(Enum.GetNames(typeof(TBPartialMatch)));
+			cbPrefixMatching.Items.AddRange(new object[] { RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Any", null), RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Half", null), RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Exact", null), RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TermBase.MetaValue.Custom", null) });
 			cbPrefixMatching.SelectedIndexChanged += cbPrefixMatching_SelectedIndexChanged;
 
 			chkForbidden.Location = new System.Drawing.Point(3, 140);

@@ -603,7 +603,8 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                 return;
 
             var toRemove = new List<ProjectTranslationDocumentInfo>();
-            foreach (Guid g in packageInfo.DocumentsToRemove)
+            // The shared rule: a server package keeps the documents it changed.
+            foreach (Guid g in packageInfo.GetRemovedDocuments())
             {
                 ProjectTranslationDocumentInfo doc = projectDoc.TranslationInfos[g]
                     ?? projectDoc.TranslationInfos.FirstOrDefault(x => x.DocumentInfo.StaticInfo.BirthId == g);

@@ -28,11 +28,6 @@ namespace RentaZo.TranslationMemory
 			this.tmConvert = tmConvert;
 		}
 
-		~AsyncTMMigrater()
-		{
-			GC.SuppressFinalize(this);
-		}
-
 		/// <summary>
 		/// The conversion reports one maximum, so it is set for both the overall bar and the current bar.
 		/// </summary>

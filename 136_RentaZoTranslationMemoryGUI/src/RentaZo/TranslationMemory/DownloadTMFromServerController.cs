@@ -101,7 +101,7 @@ namespace RentaZo.TranslationMemory
 
 					TMImporterFromZip importer = new TMImporterFromZip(offlineInfo, TMFunctions.GetTM(offlineInfo.Guid), downloadFileLocalName, this, new TMImportParams()
 					{
-						TMStorageBehavior = TMStorageBehavior.CreateImport(TMNewPropertyBehavior.Ignore, TMNewPickListValueBehavior.Ignore, TMBadPropertyTypeBehavior.Ignore),
+						TMStorageBehavior = TMStorageBehavior.CreateImport(),
 					});
 					ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, importer);
 				}

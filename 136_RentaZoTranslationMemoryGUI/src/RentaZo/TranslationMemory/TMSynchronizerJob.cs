@@ -124,7 +124,7 @@ namespace RentaZo.TranslationMemory
 					importInfo.ReadOnly = false;
 					TMImporterFromZip importer = new TMImporterFromZip(importInfo, TMFunctions.GetTM(offlineInfo.Guid), downloadFile, this, new TMImportParams()
 					{
-						TMStorageBehavior = TMStorageBehavior.CreateImport(TMNewPropertyBehavior.Ignore, TMNewPickListValueBehavior.Ignore, TMBadPropertyTypeBehavior.Ignore),
+						TMStorageBehavior = TMStorageBehavior.CreateImport(),
 					});
 					ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, importer);
 				}
