@@ -46,7 +46,7 @@ namespace RentaZo.Termbase
         private readonly Dictionary<TBMetaScope, List<BeginImportFromMultiTermParams.MappedField>> newMetas;
         private readonly Dictionary<TBMetaScope, List<string>> metasWithoutConflictCheck = new Dictionary<TBMetaScope, List<string>>
         {
-            { TBMetaScope.entry, new List<string> { "Domain", "Subject", "Client", "Project" } }
+            { TBMetaScope.Entry, new List<string> { "Domain", "Subject", "Client", "Project" } }
         };
 
         protected MultiTermImporter(TBCreateInfo createInfo, string sourceFileOrFolder, bool underscorize, bool autoExpandMultiplePicklist, Dictionary<TBMetaScope, List<BeginImportFromMultiTermParams.MappedField>> mappedFields = null)
@@ -142,27 +142,27 @@ namespace RentaZo.Termbase
                 Name = "Definition",
                 Type = MetaValueType.String
             };
-            definition.IsLevel[TBMetaScope.entry] = true;
-            definition.IsLevel[TBMetaScope.language] = true;
-            definition.IsLevel[TBMetaScope.term] = true;
+            definition.IsLevel[TBMetaScope.Entry] = true;
+            definition.IsLevel[TBMetaScope.Language] = true;
+            definition.IsLevel[TBMetaScope.Term] = true;
 
             Meta image = new Meta
             {
                 Name = "Image",
                 Type = MetaValueType.Image
             };
-            image.IsLevel[TBMetaScope.entry] = true;
-            image.IsLevel[TBMetaScope.language] = false;
-            image.IsLevel[TBMetaScope.term] = false;
+            image.IsLevel[TBMetaScope.Entry] = true;
+            image.IsLevel[TBMetaScope.Language] = false;
+            image.IsLevel[TBMetaScope.Term] = false;
 
             Meta statusIsForbidden = new Meta
             {
                 Name = StatusForbiddenValue,
                 Type = MetaValueType.Bool
             };
-            statusIsForbidden.IsLevel[TBMetaScope.entry] = false;
-            statusIsForbidden.IsLevel[TBMetaScope.language] = false;
-            statusIsForbidden.IsLevel[TBMetaScope.term] = true;
+            statusIsForbidden.IsLevel[TBMetaScope.Entry] = false;
+            statusIsForbidden.IsLevel[TBMetaScope.Language] = false;
+            statusIsForbidden.IsLevel[TBMetaScope.Term] = true;
             // The Status handling is decided again by PreRead below, so both flags start cleared.
             hasStatusFieldForSettingForbiddenSet = false;
             hasStatusFieldForSettingForbidden = false;
@@ -233,7 +233,7 @@ namespace RentaZo.Termbase
                 {
                     return;
                 }
-                ReadGrp(r.ReadSubtree(), "", TBMetaScope.entry, false, ctx);
+                ReadGrp(r.ReadSubtree(), "", TBMetaScope.Entry, false, ctx);
 
                 // An existing termbase has no field definitions from the file, so unknown
                 // languages are added entry by entry as they appear.
@@ -394,14 +394,14 @@ namespace RentaZo.Termbase
                 }
                 else if (importType == MTImportType.CreateNewTB)
                 {
-                    throw new MultiTermImportException(MultiTermImportErrorCode.ImportFileInvalid);
+                    throw new MultiTermImportException(MultiTermImportErrorCode.XdtFileMissing);
                 }
 
                 string[] xmlPaths = Directory.GetFiles(sourceFileOrFolder, "*.xml");
                 // Exactly one xml data file must be present; none or several is rejected.
                 if (xmlPaths.Length != 1)
                 {
-                    throw new MultiTermImportException(MultiTermImportErrorCode.ZipStructureInvalid);
+                    throw new MultiTermImportException(MultiTermImportErrorCode.XmlFileMissing);
                 }
                 xmlPath = xmlPaths[0];
             }
@@ -440,7 +440,7 @@ namespace RentaZo.Termbase
             switch (r.ReadString())
             {
                 case "0":
-                    scope = TBMetaScope.entry;
+                    scope = TBMetaScope.Entry;
                     prefix = "";
                     break;
                 case "1":
@@ -457,11 +457,11 @@ namespace RentaZo.Termbase
                     metas[prefix].IsLevel[scope] = true;
                     break;
                 case "2":
-                    scope = TBMetaScope.language;
+                    scope = TBMetaScope.Language;
                     prefix = "";
                     break;
                 case "3":
-                    scope = TBMetaScope.term;
+                    scope = TBMetaScope.Term;
                     prefix = "";
                     break;
                 default:
@@ -547,7 +547,7 @@ namespace RentaZo.Termbase
             r = r.ReadSubtree();
 
             r.ReadToFollowing("Node");
-            this.ReadNode(r.ReadSubtree(), "", TBMetaScope.entry);
+            this.ReadNode(r.ReadSubtree(), "", TBMetaScope.Entry);
         }
 
 
@@ -565,7 +565,7 @@ namespace RentaZo.Termbase
             switch (r.Name)
             {
                 case "conceptGrp":
-                    scope = TBMetaScope.entry;
+                    scope = TBMetaScope.Entry;
                     prefix = "";
                     // Resets this entry's repeat counts for the scope so that numbering of
                     // repeated fields restarts inside each new group.
@@ -583,7 +583,7 @@ namespace RentaZo.Termbase
 
                     break;
                 case "languageGrp":
-                    scope = TBMetaScope.language;
+                    scope = TBMetaScope.Language;
                     prefix = "";
                     for (int i = 0; i < ctx.CountMetas.Count; i++)
                     {
@@ -608,7 +608,7 @@ namespace RentaZo.Termbase
 
                     break;
                 case "termGrp":
-                    scope = TBMetaScope.term;
+                    scope = TBMetaScope.Term;
                     prefix = "";
                     for (int i = 0; i < ctx.CountMetas.Count; i++)
                     {
@@ -792,9 +792,9 @@ namespace RentaZo.Termbase
                 // transactions and languages, languages contain terms, any group can hold
                 // descriptions.
                 if (r.Name == "descripGrp" ||
-                    (scope == TBMetaScope.entry && r.Name == "transacGrp") ||
-                    (scope == TBMetaScope.entry && r.Name == "languageGrp") ||
-                    (scope == TBMetaScope.language && r.Name == "termGrp"))
+                    (scope == TBMetaScope.Entry && r.Name == "transacGrp") ||
+                    (scope == TBMetaScope.Entry && r.Name == "languageGrp") ||
+                    (scope == TBMetaScope.Language && r.Name == "termGrp"))
                 {
                     this.ReadGrp(r.ReadSubtree(), prefix, scope, preReading, ctx);
                 }
@@ -812,7 +812,7 @@ namespace RentaZo.Termbase
 
             switch (scope)
             {
-                case TBMetaScope.language:
+                case TBMetaScope.Language:
                     if (!preReading)
                     {
                         if (ctx.Language.Language != null)
@@ -840,7 +840,7 @@ namespace RentaZo.Termbase
                         }
                     }
                     break;
-                case TBMetaScope.term:
+                case TBMetaScope.Term:
                     if (!preReading)
                     {
                         ctx.Language.Terms.Add(ctx.Term);
@@ -876,7 +876,7 @@ namespace RentaZo.Termbase
 
             while (r.ReadToFollowing("conceptGrp"))
             {
-                this.ReadGrp(r.ReadSubtree(), "", TBMetaScope.entry, true, context);
+                this.ReadGrp(r.ReadSubtree(), "", TBMetaScope.Entry, true, context);
 
                 ++this.JobInfo.MaxProgress;
                 ++this.JobInfo.MaxGlobalProgress;
@@ -1293,11 +1293,11 @@ namespace RentaZo.Termbase
                     {
                         switch (scope)
                         {
-                            case TBMetaScope.entry:
+                            case TBMetaScope.Entry:
                                 return this.meta.IsEntryLevel;
-                            case TBMetaScope.language:
+                            case TBMetaScope.Language:
                                 return this.meta.IsLanguageLevel;
-                            case TBMetaScope.term:
+                            case TBMetaScope.Term:
                                 return this.meta.IsTermLevel;
                             default:
                                 return false;
@@ -1307,13 +1307,13 @@ namespace RentaZo.Termbase
                     {
                         switch (scope)
                         {
-                            case TBMetaScope.entry:
+                            case TBMetaScope.Entry:
                                 this.meta.IsEntryLevel = value;
                                 break;
-                            case TBMetaScope.language:
+                            case TBMetaScope.Language:
                                 this.meta.IsLanguageLevel = value;
                                 break;
-                            case TBMetaScope.term:
+                            case TBMetaScope.Term:
                                 this.meta.IsTermLevel = value;
                                 break;
                         }
@@ -1335,11 +1335,11 @@ namespace RentaZo.Termbase
                     {
                         switch (scope)
                         {
-                            case TBMetaScope.entry:
+                            case TBMetaScope.Entry:
                                 return this.meta.EntryLevelCount;
-                            case TBMetaScope.language:
+                            case TBMetaScope.Language:
                                 return this.meta.LanguageLevelCount;
-                            case TBMetaScope.term:
+                            case TBMetaScope.Term:
                                 return this.meta.TermLevelCount;
                             default:
                                 return 0;
@@ -1349,13 +1349,13 @@ namespace RentaZo.Termbase
                     {
                         switch (scope)
                         {
-                            case TBMetaScope.entry:
+                            case TBMetaScope.Entry:
                                 this.meta.EntryLevelCount = value;
                                 break;
-                            case TBMetaScope.language:
+                            case TBMetaScope.Language:
                                 this.meta.LanguageLevelCount = value;
                                 break;
-                            case TBMetaScope.term:
+                            case TBMetaScope.Term:
                                 this.meta.TermLevelCount = value;
                                 break;
                         }
@@ -1396,7 +1396,7 @@ namespace RentaZo.Termbase
 
                 switch (scope)
                 {
-                    case TBMetaScope.entry:
+                    case TBMetaScope.Entry:
                         if (name == "Creator")
                         {
                             this.Entry.Creator = ((TBStringValue)val).Value;
@@ -1438,7 +1438,7 @@ namespace RentaZo.Termbase
                             this.Entry.CustomMetas.MetaInfos.Add(m);
                         }
                         break;
-                    case TBMetaScope.language:
+                    case TBMetaScope.Language:
                         if (name == "Definition")
                         {
                             this.Language.Definition = ((TBStringValue)val).Value;
@@ -1448,7 +1448,7 @@ namespace RentaZo.Termbase
                             this.Language.CustomMetas.MetaInfos.Add(m);
                         }
                         break;
-                    case TBMetaScope.term:
+                    case TBMetaScope.Term:
                         // These term settings are accepted but not stored.
                         if (name == "CaseSense")
                         {

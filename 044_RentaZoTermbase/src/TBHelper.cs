@@ -23,10 +23,9 @@ namespace RentaZo.Termbase
                             List<TBMetaDefinition> metaDefs = TermBaseFactoryProvider.Factory.DefaultMetaDefinitions;
 
                             defaultMetaDefsForQTermCreateTB = new ReadOnlyCollection<TBMetaDefinition>(
-                                metaDefs.Where(m => m.Scope == TBMetaScope.TB ||
+                                metaDefs.Where(m => m.Scope == TBMetaScope.Global ||
                                                     ((m.Scope == TBMetaScope.Language || 
-                                                      m.Scope == TBMetaScope.Term || 
-                                                      m.Scope == TBMetaScope.LanguageCust) 
+                                                      m.Scope == TBMetaScope.Term) 
                                                       && (!m.BuiltIn || m.ReadOnly))).ToList());
                         }
                     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
+using RentaZo.Languages;
 
 namespace RentaZo.Termbase
 {
@@ -106,7 +107,7 @@ namespace RentaZo.Termbase
 			{
 				// The long name is looked up from the code's ISO form, but the label keeps the TMX
 				// code in front, e.g. "code (long name)".
-				string longName = new Language(LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(nonisoSourceLang)).LongName;
+				string longName = new Language(Bridarix.Utils.LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(nonisoSourceLang)).LongName;
 				lblSourceLangVal.Text = longName == null ? nonisoSourceLang : nonisoSourceLang + " (" + longName + ")";
 			}
 
@@ -127,7 +128,7 @@ namespace RentaZo.Termbase
 					Language l = (Language)cmbLanguages.Items[j];
 					// Term base languages are compared in their non-ISO form with the TMX code;
 					// the first match is taken as the default mapping.
-					if (LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(l.ShortName) == nonIso)
+					if (Bridarix.Utils.LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(l.LangCode) == nonIso)
 					{
 						isoIdx[i] = j;
 						break;
@@ -149,12 +150,12 @@ namespace RentaZo.Termbase
 			// Rebuilt on every OK click from the current mapping.
 			iso = new List<string>(isoIdx.Length);
 			for (int idx = 0; idx < isoIdx.Length; idx++)
-				iso.Add(isoIdx[idx] == -1 ? null : ((Language)cmbLanguages.Items[isoIdx[idx]]).ShortName);
+				iso.Add(isoIdx[idx] == -1 ? null : ((Language)cmbLanguages.Items[isoIdx[idx]]).LangCode);
 		}
 
 		private void btnHelp_Click(object sender, EventArgs e)
 		{
-			RentaZo.Common.HelpHelper.ShowHelp(RentaZo.Common.AppDefines.HelpFileName, "Term_base_TMX_import_settings_.html");
+			RentaZo.Controls.HelpHelper.ShowHelp("Term_base_TMX_import_settings_.html");
 		}
 
 		private void TBTMXImportSettingsForm_KeyDown(object sender, KeyEventArgs e)

@@ -26,7 +26,7 @@ namespace RentaZo.Termbase.Import
             if (silentMode)
                 return base.prepareImportSettings(nonisoLangs);
 
-            TBTMXImportSettingsForm sel = new TBTMXImportSettingsForm(info.Languages, nonisoLangs, tmName, tmCreationTool, tmxSourceLang);
+            TBTMXImportSettingsForm sel = new TBTMXImportSettingsForm(info.Languages, new List<string>(nonisoLangs), tmName, tmCreationTool, tmxSourceLang);
             sel.DefaultAuthor = defAuthor;
             sel.DefaultDate = DateTime.Now;
 

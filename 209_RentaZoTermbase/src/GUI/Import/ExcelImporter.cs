@@ -18,6 +18,8 @@ using RentaZo.Common.Model;
 
 namespace RentaZo.Termbase.GUI.Import
 {
+    using CellInfo = RentaZo.Termbase.CellBased.Import.Csv.RentaZo.CellInfo;
+
     /// <summary>
     /// An importer class for .xlsx files.
     /// </summary>

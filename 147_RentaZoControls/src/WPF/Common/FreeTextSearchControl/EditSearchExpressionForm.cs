@@ -37,7 +37,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
             this.searchGuiHelper = searchGuiHelper;
             this.searchBoxController = searchBoxController;
 
-            colFieldName.DataSource = searchGuiHelper.GetPropertyKeywords(KeywordContext.FilterExpression, null).Alphabetize().ToList();
+            colFieldName.DataSource = searchGuiHelper.GetPropertyKeywords(KeywordContext.EditGrid, null).Alphabetize().ToList();
             colFieldName.DisplayMember = "DefaultTranslation";
 
             dgvFilterCriteria.CellValueChanged += new DataGridViewCellEventHandler(dgvFilterCriteria_CellValueChanged);
@@ -82,8 +82,8 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                     criteriaCount = dgvFilterCriteria.RowCount - 1;
 
                 string fieldName = dgvFilterCriteria[0, e.RowIndex].Value.ToString();
-                PropertyKeyword propertyKeyword = searchGuiHelper.GetPropertyKeywords(KeywordContext.FilterExpression, fieldName).FirstOrDefault();
-                List<OperatorKeyword> opKeywords = searchGuiHelper.GetOperatorKeywordOfProperty(KeywordContext.FilterExpression, propertyKeyword).ToList();
+                PropertyKeyword propertyKeyword = searchGuiHelper.GetPropertyKeywords(KeywordContext.EditGrid, fieldName).FirstOrDefault();
+                List<OperatorKeyword> opKeywords = searchGuiHelper.GetOperatorKeywordOfProperty(KeywordContext.EditGrid, propertyKeyword).ToList();
 
                 // No relationship applies: show a grey read-only blank and clear the value.
                 if (opKeywords.Count == 0)
@@ -128,9 +128,9 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                     comboBoxCell.Value = "eng";
                     dgvFilterCriteria[2, e.RowIndex] = comboBoxCell;
                 }
-                else if (propertyKeyword.EditGridCellType == EditGridCellTypeEnum.BooleanWithGui)
+                else if (propertyKeyword.EditGridCellType == EditGridCellTypes.Combo)
                 {
-                    List<Suggestion> suggestions = searchGuiHelper.GetPossibleDataValuesOfProperty(KeywordContext.FilterExpression, propertyKeyword).ToList();
+                    List<Suggestion> suggestions = searchGuiHelper.GetPossibleDataValuesOfProperty(KeywordContext.EditGrid, propertyKeyword).ToList();
                     DataGridViewComboBoxCell comboBoxCell = new DataGridViewComboBoxCell();
                     comboBoxCell.DataSource = suggestions;
                     comboBoxCell.DisplayMember = "Text";
@@ -167,10 +167,10 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                 {
                     string fieldName = row.Cells[0].Value.ToString();
                     string opval = row.Cells[1].Value.ToString();
-                    PropertyKeyword propertyKeyword = searchGuiHelper.GetPropertyKeywords(KeywordContext.FilterExpression, fieldName).FirstOrDefault();
+                    PropertyKeyword propertyKeyword = searchGuiHelper.GetPropertyKeywords(KeywordContext.EditGrid, fieldName).FirstOrDefault();
                     // The operator is matched by its displayed text; with no match argCount stays
                     // 2, meaning one value.
-                    OperatorKeyword op = searchGuiHelper.GetOperatorKeywordOfProperty(KeywordContext.FilterExpression, propertyKeyword).FirstOrDefault(k => k.DefaultTranslation == opval);
+                    OperatorKeyword op = searchGuiHelper.GetOperatorKeywordOfProperty(KeywordContext.EditGrid, propertyKeyword).FirstOrDefault(k => k.DefaultTranslation == opval);
 
                     int argCount = 2;
                     string val = row.Cells[2].Value as string;
@@ -191,7 +191,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                         bool valueFilled = true;
                         switch (propertyKeyword.EditGridCellType)
                         {
-                            case EditGridCellTypeEnum.DateTime:
+                            case EditGridCellTypes.Date:
                                 {
                                     if (val != null)
                                     {
@@ -214,13 +214,13 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                                     break;
                                 }
 
-                            case EditGridCellTypeEnum.String:
+                            case EditGridCellTypes.Text:
                                 {
                                     valueFilled = !String.IsNullOrEmpty(val);
                                     break;
                                 }
 
-                            case EditGridCellTypeEnum.Double:
+                            case EditGridCellTypes.Number:
                                 {
                                     double d;
                                     // Null or non-numeric text fails; the current culture decides

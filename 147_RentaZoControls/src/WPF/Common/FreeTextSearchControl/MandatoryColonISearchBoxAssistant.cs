@@ -13,6 +13,11 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
     {
 
 
+        /// <summary>
+        /// The state before any typed keyword: no KeywordTypes code (they start at 100).
+        /// </summary>
+        private const ushort NoKeywordType = 0;
+
         private ISuggestionProvider suggestionProvider;
 
         public MandatoryColonISearchBoxAssistant(ISuggestionProvider suggestionProvider)
@@ -27,7 +32,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
             // Holds the index of the separator, not the property word, so the operator check
             // expects the word right after the separator.
             int lastPropertyWordIndex = -1;
-            ushort lastTypedWordKeywordType = KeywordTypes.None;
+            ushort lastTypedWordKeywordType = NoKeywordType;
             for (int wIdx = 0; wIdx < words.Count; wIdx++)
             {
                 List<Keyword> keywords = rootScope.GetAllMatchingKeywords(words[wIdx].Text);
@@ -50,20 +55,20 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
 
                 }
                 //isPropertyOperator
-                else if (keywords.Any(k => k.KeywordType == KeywordTypes.PropertyOperator) && lastPropertyWordIndex + 1 == wIdx && lastPropertyWordIndex > 0)
+                else if (keywords.Any(k => k.KeywordType == KeywordTypes.FilterOperator) && lastPropertyWordIndex + 1 == wIdx && lastPropertyWordIndex > 0)
                 {
                     words[wIdx].HighlightColor = Colors.DarkKhaki;
-                    lastTypedWordKeywordType = KeywordTypes.PropertyOperator;
+                    lastTypedWordKeywordType = KeywordTypes.FilterOperator;
                 }
                 //isPossibleData 
-                else if (keywords.Any(k => isDataKeywordType(k.KeywordType)) && lastPropertyWordIndex >= 0 && (isDataKeywordType(lastTypedWordKeywordType) || lastTypedWordKeywordType == KeywordTypes.PropertyOperator || lastTypedWordKeywordType == KeywordTypes.Property))
+                else if (keywords.Any(k => isDataKeywordType(k.KeywordType)) && lastPropertyWordIndex >= 0 && (isDataKeywordType(lastTypedWordKeywordType) || lastTypedWordKeywordType == KeywordTypes.FilterOperator || lastTypedWordKeywordType == KeywordTypes.Property))
                 {
                     words[wIdx].HighlightColor = Colors.DarkOrchid;
-                    lastTypedWordKeywordType = KeywordTypes.AnyValue;
+                    lastTypedWordKeywordType = KeywordTypes.DataExpr;
                 }
                 else
                 {
-                    lastTypedWordKeywordType = KeywordTypes.None;
+                    lastTypedWordKeywordType = NoKeywordType;
                     words[wIdx].HighlightColor = words[wIdx].IsQuoted ? Color.FromRgb(163, 21, 21) : Colors.Black;
                 }
             }
@@ -88,12 +93,12 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
             //if there are no words return all property keywords
             if (words.Count == 0)
             {
-                return rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.Filter).Alphabetize().Select((Keyword a) => a.ToSuggestion(SuggestionTypes.Property)).ToList();
+                return rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.SearchBox).Alphabetize().Select((Keyword a) => a.ToSuggestion(SuggestionTypes.Property)).ToList();
             }
             //if there was no whitespace returns suggestions based on last word
             if (words.Count == 1 && !char.IsWhiteSpace(strExpression.Last()))
             {
-                return rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.Filter).GetSuggestionsStartingWith(words[0].Text, SuggestionTypes.Property).ToList();
+                return rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.SearchBox).GetSuggestionsStartingWith(words[0].Text, SuggestionTypes.Property).ToList();
             }
 
             #region Process
@@ -107,7 +112,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
             // the lowest SuggestionRank is used.
             for (int wStart = words.Count - 1; wStart >= 0; wStart--)
             {
-                IEnumerable<PropertyKeyword> potentialProperties = rootScope.GetPropertyKeywords(KeywordContext.Filter, words[wStart].Text);
+                IEnumerable<PropertyKeyword> potentialProperties = rootScope.GetPropertyKeywords(KeywordContext.SearchBox, words[wStart].Text);
                 //potentialProperty not included, check following keyword is separator
                 if (potentialProperties.Any() && words.Count > wStart + 1 && words[wStart + 1].Text == rootScope.PropertySeparator)
                 {
@@ -130,7 +135,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
             {
                 //We need this step because a property key word might not need to be followed by an operator keyword.
                 //E.g.: Hits
-                if (wordsFromLastProperty <= 1 && wordsFromLastProperty >= 0 && !lastProperty.Scope.GetKeywords(KeywordTypes.PropertyOperator, KeywordContext.Filter).Any())
+                if (wordsFromLastProperty <= 1 && wordsFromLastProperty >= 0 && !lastProperty.Scope.GetKeywords(KeywordTypes.FilterOperator, KeywordContext.SearchBox).Any())
                 {
                     // With no operators in scope the operator slot is skipped, e.g. 0 becomes 1
                     // and values are offered directly after the separator.
@@ -140,13 +145,13 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                 //if after last property return all filter-operator keywords
                 if (wordsFromLastProperty == 0)
                 {
-                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordTypes.PropertyOperator, KeywordContext.Filter).Select((Keyword a) => a.ToSuggestion(SuggestionTypes.FilterOperator)).ToList();
+                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordTypes.FilterOperator, KeywordContext.SearchBox).Select((Keyword a) => a.ToSuggestion(SuggestionTypes.FilterOperator)).ToList();
                 }
                 //if the last property is next to last word return all data property keywords
                 else if (wordsFromLastProperty == 1)
                 {
-                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordContext.Filter).Where(k => (k.KeywordType == KeywordTypes.AnyValue || k.KeywordType == KeywordTypes.Text)).Select((Keyword a) => a.ToSuggestion(SuggestionTypes.Value)).ToList();
-                    if (lastProperty.SuggestionProviderMode != SuggestionProviderModes.DoNotUse && suggestionProvider != null)
+                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordContext.SearchBox).Where(k => (k.KeywordType == KeywordTypes.DataExpr || k.KeywordType == KeywordTypes.FilterExpr || k.KeywordType == KeywordTypes.SpecialText)).Select((Keyword a) => a.ToSuggestion(SuggestionTypes.Value)).ToList();
+                    if (lastProperty.SuggestionProviderMode != SuggestionProviderModes.None && suggestionProvider != null)
                     {
                         IEnumerable<Suggestion> sps = suggestionProvider.GetSuggestions(lastProperty.ID);
                         if (sps != null)
@@ -155,7 +160,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                             {
                                 retSuggestions.AddRange(sps);
                             }
-                            else if (lastProperty.SuggestionProviderMode == SuggestionProviderModes.Replace)
+                            else if (lastProperty.SuggestionProviderMode == SuggestionProviderModes.Overwrite)
                             {
                                 retSuggestions = sps.ToList();
                             }
@@ -165,12 +170,12 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                 else
                 {
                     bool lastWordIsAnd = rootScope.GetAllMatchingKeywords(lastWord.Text).Any(k => k.KeywordType == KeywordTypes.LogicalOperator);
-                    IEnumerable<Keyword> propertyKeywords = rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.Filter);
+                    IEnumerable<Keyword> propertyKeywords = rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.SearchBox);
                     // Logical operators are offered only after a completed filter, never at the
                     // start and never straight after another logical operator.
                     if (!lastWordIsAnd && wordsFromLastProperty != -1)
                     {
-                        propertyKeywords = propertyKeywords.ToList().Concat(rootScope.GetKeywords(KeywordTypes.LogicalOperator, KeywordContext.Filter));
+                        propertyKeywords = propertyKeywords.ToList().Concat(rootScope.GetKeywords(KeywordTypes.LogicalOperator, KeywordContext.SearchBox));
                     }
                     retSuggestions = propertyKeywords.Alphabetize().Select((Keyword a) => (a.KeywordType == KeywordTypes.Property) ? a.ToSuggestion(SuggestionTypes.Property) : a.ToSuggestion(SuggestionTypes.LogicalOperator)).ToList();
                 }
@@ -186,7 +191,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
 
                 //We need this step because a property key word might not need to be followed by an operator keyword.
                 //E.g.: Hits
-                if (wordsFromLastProperty <= 2 && wordsFromLastProperty >= 0 && !lastProperty.Scope.GetKeywords(KeywordTypes.PropertyOperator, KeywordContext.Filter).Any())
+                if (wordsFromLastProperty <= 2 && wordsFromLastProperty >= 0 && !lastProperty.Scope.GetKeywords(KeywordTypes.FilterOperator, KeywordContext.SearchBox).Any())
                 {
                     wordsFromLastProperty++;
                 }
@@ -194,13 +199,13 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                 //if after last there is one text after check them if they match start
                 if (wordsFromLastProperty == 1)
                 {
-                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordTypes.PropertyOperator, KeywordContext.Filter).GetSuggestionsStartingWith(lastWord.Text, SuggestionTypes.FilterOperator).ToList();
+                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordTypes.FilterOperator, KeywordContext.SearchBox).GetSuggestionsStartingWith(lastWord.Text, SuggestionTypes.FilterOperator).ToList();
                 }
                 //if there are two+ data after last property returns filter-data if it matches start of lastword
                 else if (wordsFromLastProperty == 2)
                 {
-                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordContext.Filter).Where(k => (k.KeywordType == KeywordTypes.AnyValue || k.KeywordType == KeywordTypes.Text)).GetSuggestionsStartingWith(lastWord.Text, SuggestionTypes.Value).ToList();
-                    if (lastProperty.SuggestionProviderMode != SuggestionProviderModes.DoNotUse && suggestionProvider != null)
+                    retSuggestions = lastProperty.Scope.GetKeywords(KeywordContext.SearchBox).Where(k => (k.KeywordType == KeywordTypes.DataExpr || k.KeywordType == KeywordTypes.FilterExpr || k.KeywordType == KeywordTypes.SpecialText)).GetSuggestionsStartingWith(lastWord.Text, SuggestionTypes.Value).ToList();
+                    if (lastProperty.SuggestionProviderMode != SuggestionProviderModes.None && suggestionProvider != null)
                     {
                         IEnumerable<Suggestion> sps = suggestionProvider.GetSuggestions(lastProperty.ID);
                         if (sps != null)
@@ -211,7 +216,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                                 // the built-in ones.
                                 retSuggestions.AddRange(sps.FilterSuggestionsStartingWith(lastWord.Text));
                             }
-                            else if (lastProperty.SuggestionProviderMode == SuggestionProviderModes.Replace)
+                            else if (lastProperty.SuggestionProviderMode == SuggestionProviderModes.Overwrite)
                             {
                                 retSuggestions = sps.FilterSuggestionsStartingWith(lastWord.Text).ToList();
                             }
@@ -223,13 +228,13 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                     //The last word before the potential filterto-check field is a logicaloperator so the logicalOperator keywords will not be suggested
                     bool lastWordIsAnd = words.Count >= 2 && rootScope.GetAllMatchingKeywords(words[words.Count - 2].Text).Any(k => k.KeywordType == KeywordTypes.LogicalOperator);
                     //We have to return all filterTypeKeywords
-                    IEnumerable<Keyword> propertyKeywords = rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.Filter).FilterKeywordsStartingWith2(lastWord.Text);
+                    IEnumerable<Keyword> propertyKeywords = rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.SearchBox).FilterKeywordsStartingWith2(lastWord.Text);
                     //We have to return the matching filter logicalOperator keywords too
                     if (!lastWordIsAnd)
                     {
                         // The already filtered property list is filtered again along with the
                         // operators; the second filter does not change the properties.
-                        propertyKeywords = propertyKeywords.ToList().Concat(rootScope.GetKeywords(KeywordTypes.LogicalOperator, KeywordContext.Filter))
+                        propertyKeywords = propertyKeywords.ToList().Concat(rootScope.GetKeywords(KeywordTypes.LogicalOperator, KeywordContext.SearchBox))
                             .FilterKeywordsStartingWith2(lastWord.Text);
                     }
                     //we need all propertyKeyword and filtered logicalOperator keywords
@@ -245,7 +250,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
         #region Private methods
         private bool isDataKeywordType(ushort s)
         {
-            return s == KeywordTypes.AnyValue || s == KeywordTypes.Text || KeywordTypes.DatabaseField == s || s == KeywordTypes.Variable;
+            return s == KeywordTypes.DataExpr || s == KeywordTypes.SpecialText || KeywordTypes.FilterExpr == s || s == KeywordTypes.Qualifier;
         }
         #endregion Private methods
 

@@ -137,8 +137,8 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
         {
             // Built-in value keywords come first, so in Append mode a provider value with the same
             // text is dropped by the de-duplication.
-            List<Suggestion> retValues = propKeyword.Scope.GetKeywords(context).Where(k => k.KeywordType == KeywordTypes.AnyValue || k.KeywordType == KeywordTypes.Text).Select(a => a.ToSuggestion(SuggestionTypes.Value)).ToList();
-            if (propKeyword.SuggestionProviderMode != SuggestionProviderModes.DoNotUse && suggestionProvider != null)
+            List<Suggestion> retValues = propKeyword.Scope.GetKeywords(context).Where(k => k.KeywordType == KeywordTypes.DataExpr || k.KeywordType == KeywordTypes.FilterExpr || k.KeywordType == KeywordTypes.SpecialText).Select(a => a.ToSuggestion(SuggestionTypes.Value)).ToList();
+            if (propKeyword.SuggestionProviderMode != SuggestionProviderModes.None && suggestionProvider != null)
             {
                 IEnumerable<Suggestion> providedValues = suggestionProvider.GetSuggestions(((Keyword)propKeyword).ID);
                 if (providedValues != null)
@@ -147,7 +147,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                     {
                         retValues.AddRange(providedValues);
                     }
-                    else if (propKeyword.SuggestionProviderMode == SuggestionProviderModes.Replace)
+                    else if (propKeyword.SuggestionProviderMode == SuggestionProviderModes.Overwrite)
                     {
                         // Replace mode discards the built-in values entirely, but only when the
                         // provider returns non-null; a null result keeps the built-ins.

@@ -27,7 +27,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
                         case KeywordTypes.LogicalOperator:
                             words[wIdx].HighlightColor = Color.FromRgb(0, 0, 255);
                             break;
-                        case KeywordTypes.PropertyOperator:
+                        case KeywordTypes.FilterOperator:
                             words[wIdx].HighlightColor = Colors.DarkKhaki;
                             break;
                         case KeywordTypes.Property:
@@ -65,7 +65,7 @@ namespace RentaZo.Controls.WPF.Common.FreeTextSearchControl
         /// </summary>
         public List<Suggestion> GetSuggestions(List<Word> words, Scope rootScope, string strExpression)
         {
-            return rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.Filter).Select((Keyword a) => a.ToSuggestion(SuggestionTypes.Property)).ToList();
+            return rootScope.GetKeywords(KeywordTypes.Property, KeywordContext.SearchBox).Select((Keyword a) => a.ToSuggestion(SuggestionTypes.Property)).ToList();
         }
 
         #endregion Public methods

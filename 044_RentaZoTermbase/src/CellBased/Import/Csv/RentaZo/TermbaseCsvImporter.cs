@@ -19,6 +19,10 @@ namespace RentaZo.Termbase.CellBased.Import.Csv.RentaZo
 		{
 		}
 
+		public TermbaseCsvImporter(Stream inputStream, TBInfo info) : base(inputStream, info)
+		{
+		}
+
 		public TermbaseCsvImporter(TBImportConfiguration configuration, string file, TBInfo info) : base(file, info)
 		{
 			this.configuration = configuration;
