@@ -119,7 +119,10 @@ namespace RentaZo.Activator.Common
             DeliveryOfficePlus = 69,
             // 120's NpContentSourceControl: the receiving Pro edition of the translator platform server, which may take
             // content-source connections with one target language only.
-            ProReceiver = 70
+            ProReceiver = 70,
+            // 227's ClientService API (Helper.ExecRetValWrap): the least edition that may call the API. Its rank among the
+            // editions above is not known; as a value of its own above all of them, nothing grants it yet.
+            ProPlus = 71
         };
 
 		public EditionTypes EditionType;

@@ -23,7 +23,7 @@ namespace RentaZo.DocConverterConfiguration
 	/// composite filters have no placeholder, so every item in their combo is a real
 	/// ImportConfigContainer.
 	/// </summary>
-	public class DocConverterConfigForm : Form, IFilterConfigForm
+	public partial class DocConverterConfigForm : Form, IFilterConfigForm, IResourceEditForm
 	{
 		#region Data
 
@@ -150,7 +150,7 @@ namespace RentaZo.DocConverterConfiguration
 				return;
 			}
 
-			if (displayrecords.Any(r => r.ImportTaskConfigProvider.BilingualFormat != default(BilingualFormatEnum)))
+			if (displayrecords.Any(r => r.ImportTaskConfigProvider.BilingualFormat != default(ImportOptions.BilingualFormats)))
 			{
 				throw new ArgumentException("Inconsistent selection: Bilingual files in selection");
 			}
@@ -1050,7 +1050,7 @@ namespace RentaZo.DocConverterConfiguration
 			title = conf.ResourceInfo.Name;
 			(conf.ResourceInfo as FilterConfigResourceInfo).FilterName = selectedFilter;
 
-			form = new FilterConfigResourcePropertyForm(conf.ResourceInfo as FilterConfigResourceInfo, null, ShowModeEnum.ShowMode_New, SelectedServer, true);
+			form = new FilterConfigResourcePropertyForm(conf.ResourceInfo as FilterConfigResourceInfo, null, ShowModeEnum.New, SelectedServer, true);
 			if (form.ShowDialog())
 			{
 				title = form.ResourceInfo.Name;

@@ -239,7 +239,16 @@ namespace RentaZo.ClientService.Implementation
             return true;
         }
 
-        protected override void UpdateTMRepository()
+        /// <summary>
+        /// Every row goes to AddItemToBatchContainer, which confirms it and adds it to the TM only
+        /// when tmHandler holds one.
+        /// </summary>
+        protected override bool DoNotUpdateTM
+        {
+            get { return false; }
+        }
+
+        protected void UpdateTMRepository()
         {
         }
 

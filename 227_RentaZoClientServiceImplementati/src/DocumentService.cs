@@ -4,6 +4,7 @@ using System.IO;
 
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Project;

@@ -7,6 +7,7 @@ using RentaZo.TranslationEnvironment.SegmentationRules;
 using System.IO;
 using Bridarix.Utils;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.TranslationEnvironment;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using RentaZo.Common;
 using RentaZo.Activator.Common;
-using RentaZo.ClientService.Contracts;
+using RentaZo.Common.Activation;
 using RentaZo.ClientService.Implementation;
 
 namespace RentaZo.ClientService.Implementation
@@ -18,7 +18,7 @@ namespace RentaZo.ClientService.Implementation
         {
             // Get most-powerful active license (to make sure there is one)
             // And check if license-level is enough
-            var edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.rentaZoClient));
+            var edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoClient));
             // A null edition means no active licence. ProPlus or any higher edition passes.
             if (edition == null || edition.EditionType < global::RentaZo.Activator.Common.Edition.EditionTypes.ProPlus) throw new InvalidOperationException("The current edition of rentaZo does not support access to the RentaZo.ClientService API.");
 
@@ -43,7 +43,7 @@ namespace RentaZo.ClientService.Implementation
         {
             // Get most-powerful active license (to make sure there is one)
             // And check if license-level is enough
-            var edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.rentaZoClient));
+            var edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoClient));
             if (edition == null || edition.EditionType < global::RentaZo.Activator.Common.Edition.EditionTypes.ProPlus) throw new InvalidOperationException("The current edition of rentaZo does not support access to the RentaZo.ClientService API.");
 
             RetVal retVal = new RetVal();

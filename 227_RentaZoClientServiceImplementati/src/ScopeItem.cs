@@ -54,6 +54,12 @@ namespace RentaZo.ClientService.Implementation
             get { return document.Document[segmIndex].RowID; }
         }
 
+        public IDocumentSliceInfo SliceInfo
+        {
+            // The slice holding this row, or null when the document is not sliced.
+            get { return document.Document.GetSliceInfoForRow(RowID); }
+        }
+
         public IDocumentInfo DocumentInfo
         {
             // The document itself serves as its IDocumentInfo.

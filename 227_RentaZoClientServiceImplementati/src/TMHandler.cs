@@ -9,6 +9,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory;
+using Language = RentaZo.Languages.Language;
 
 
 namespace RentaZo.ClientService.Implementation
@@ -48,7 +49,7 @@ namespace RentaZo.ClientService.Implementation
 						tmSettingsStream.Position = 0;
 						// Header checking is turned off because the text passed in may not carry a
 						// resource header.
-						ResourceManager.SetPositionAfterHeaderInStream(tmSettingsStream, checkHeader: false);
+						ResourceManager.Instance.SetPositionAfterHeaderInStream(tmSettingsStream, throwIfHeaderNotFound: false);
 
 						return (TMSettings)tmSettingsResourceHandler.LoadDataContent(tmSettingsStream, null);
 					}
@@ -71,7 +72,7 @@ namespace RentaZo.ClientService.Implementation
 
 			// Info is read first with the same call VerifyTMsValid uses, so an invalid directory
 			// throws before the engine opens the TM.
-			var info = TMOperationsHelper.GetInfo(tmDirectory, true);
+			var info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmDirectory, true);
 			var localTM = RentaZo.TMEngineWrapper.TranslationMemory.Open(tmDirectory);
 
 			var tm = new TM(localTM, info, tmSettings);
@@ -150,7 +151,7 @@ namespace RentaZo.ClientService.Implementation
 
 			foreach (var tmDir in tmDirectories)
 			{
-				TranslationMemory.TMOperationsHelper.GetInfo(tmDir, true);	// may throw exception
+				TranslationMemory.TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmDir, true);	// may throw exception
 			}
 		}
 
@@ -158,7 +159,7 @@ namespace RentaZo.ClientService.Implementation
 		{
 			foreach (var tmDir in tmDirectories)
 			{
-				var info = TranslationMemory.TMOperationsHelper.GetInfo(tmDir, true);
+				var info = TranslationMemory.TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmDir, true);
 
 				// Language.Similar is used instead of an exact match, so codes that differ but
 				// count as similar still pass.
@@ -210,13 +211,13 @@ namespace RentaZo.ClientService.Implementation
 							// range.
 							tmMetaData.Add(new TMCustomProperty(TMPropertyTypes.Number, meta.FieldName, int.Parse(meta.Value)), true);
 							break;
-						case TMPropertyTypes.TextList:
+						case TMPropertyTypes.List:
 							// "a;;b;" gives ["a","b"]; empty items are dropped.
-							tmMetaData.Add(new TMCustomProperty(TMPropertyTypes.TextList, meta.FieldName, meta.Value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries).ToList()), true);
+							tmMetaData.Add(new TMCustomProperty(TMPropertyTypes.List, meta.FieldName, meta.Value.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries).ToList()), true);
 							break;
-						case TMPropertyTypes.Boolean:
+						case TMPropertyTypes.Bool:
 							// Boolean values are stored as the raw string and are not parsed.
-							tmMetaData.Add(new TMCustomProperty(TMPropertyTypes.Boolean, meta.FieldName, meta.Value), true);
+							tmMetaData.Add(new TMCustomProperty(TMPropertyTypes.Bool, meta.FieldName, meta.Value), true);
 							break;
 						default:
 							throw new NotSupportedException();

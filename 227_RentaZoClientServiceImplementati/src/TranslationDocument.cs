@@ -1,10 +1,16 @@
+using Bridarix.Utils;
+using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.Translation;
+using RentaZo.Translation.Data.EditSource;
+using RentaZo.Translation.Data.LockSegment;
+using RentaZo.Translation.Storage;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ClientService.Implementation
 {
@@ -54,7 +60,7 @@ namespace RentaZo.ClientService.Implementation
 
         public ReadOnlyDocumentCore AsReadonly()
         {
-            return Document.AsReadOnly(null, TagDefinition, null, LQAModel);
+            return Document.AsReadOnly(null, TagDefinition, null, null, LQAModel);
         }
 
         /// <summary>
@@ -140,6 +146,11 @@ namespace RentaZo.ClientService.Implementation
         /// </summary>
         int IDocumentInfo.LastRowIndex { get { return DocumentInfo.AllSegmentCount - 1; } }
         int IDocumentInfo.FirstRowIndex { get { return 0; } }
+        Guid IDocumentInfo.LangIndependentGroupId { get { return DocumentInfo.StaticInfo.LangIndependentGroupId; } }
+        /// <summary>
+        /// The whole document is wrapped, never a division of it.
+        /// </summary>
+        bool IDocumentInfo.IsThisDivision() { return false; }
 
         #endregion
         #region IDocumentAccessor members
@@ -152,27 +163,30 @@ namespace RentaZo.ClientService.Implementation
         int IDocumentAccessor.RowCount { get { return Document.Rows.Count; } }
         ReadOnlyRowCollection IDocumentAccessor.Rows { get { return Document.Rows; } }
         int IDocumentAccessor.AllRowCount { get { return Document.Rows.Count; } }
+        AutoPropagateHashTable IDocumentAccessor.RepetitionTable { get { return Document.AutoPropagateHashTable; } }
         /// <summary>
         /// Rows are never filtered or sorted here, so both index mappings return the same row.
         /// </summary>
         int IDocumentAccessor.GetOriginalIndex(int row) { return row; }
         int IDocumentAccessor.GetCurrentIndex(int row) { return row; }
-        bool IDocumentAccessor.CanSplitSegment(int row) { return Document.CanSplitSegment(row); }
-        TranslationRowImpl[] IDocumentAccessor.GetSplittedRows(int rowIdx, int positionInSegment) { return Document.GetSplitRows(rowIdx, positionInSegment); }
+        bool IDocumentAccessor.CanSplitSegment(int row, ILockSegmentChecker lockSegmentChecker) { return Document.CanSplitSegment(row, lockSegmentChecker); }
+        TranslationRowImpl[] IDocumentAccessor.GetSplittedRows(int rowIdx, CharIndex positionInSegment, bool allowDirtyViewOrData) { return Document.GetSplitRows(rowIdx, positionInSegment); }
         /// <summary>
         /// The allowDirtyViewOrData flag has no effect here, because this class keeps no view.
         /// </summary>
-        void IDocumentAccessor.SplitSegment(int row, int positionInSegment, bool allowDirtyViewOrData) { Document.SplitSegment(row, positionInSegment); }
+        void IDocumentAccessor.SplitSegment(int row, CharIndex positionInSegment, bool allowDirtyViewOrData) { Document.SplitSegment(row, positionInSegment); }
 
-        bool IDocumentAccessor.CanJoinSegments(int start, int len) { return Document.CanJoinSegments(start, len); }
+        bool IDocumentAccessor.CanJoinSegments(int start, int len, ILockSegmentChecker lockSegmentChecker) { return Document.CanJoinSegments(start, len, lockSegmentChecker); }
         TranslationRowImpl IDocumentAccessor.GetJoinedRows(int start, int len) { return Document.GetJoinedRows(start, len); }
         void IDocumentAccessor.JoinSegments(int start, int len, bool allowDirtyViewOrData) { Document.JoinSegments(start, len); }
 
         /// <summary>
         /// Only the row's own Locked flag counts; the state and lock values passed from the view
-        /// are not used.
+        /// are not used. A lock checker that reports it can lock segments lifts the lock.
         /// </summary>
-        bool IDocumentAccessor.IsReadonly(int rowIndex, ushort? stateFromView, bool? lockedFromView) { return Document[rowIndex].Decoration.Locked; }
+        bool IDocumentAccessor.IsReadonly(int rowIndex, ushort? stateFromView, bool? lockedFromView, ILockSegmentChecker lockSegmentChecker) { return Document[rowIndex].Decoration.Locked && lockSegmentChecker?.CanLockSegment() != true; }
+        ReadOnlyDocumentCore IDocumentAccessor.AsReadOnly(bool includeVersionHistory) { return AsReadonly(); }
+        MinRequiredVersion IDocumentAccessor.GetMinimumRequiredContentVersion() { return Document.MinRequiredContentVersion.Version; }
         bool IDocumentAccessor.IsReadonlyWithoutLocking(int rowIndex, ushort? stateFromView) { return false; }
         Segment IDocumentAccessor.GetPrecedingSource(int row)
         {
@@ -217,16 +231,25 @@ namespace RentaZo.ClientService.Implementation
                 return;
             Document.ReplaceTarget(row, s);
         }
-        void IDocumentAccessor.SetSource(int row, Segment s)
+        /// <summary>
+        /// With storeOriginalSource, the first source edit keeps the source it replaces as the
+        /// row's original source; later edits leave that original as it is.
+        /// </summary>
+        void IDocumentAccessor.SetSource(int row, Segment s, bool storeOriginalSource, IEditSourceChecker editSourceChecker)
         {
             if (Document[row].Decoration.Locked)
                 return;
             if (Document[row].Source.Equals(s))
                 return;
-            Document.ReplaceSource(row, s);
+            if (storeOriginalSource && Document[row].Decoration.OriginalSource == null)
+                Document.ReplaceSourceAndOrig(row, s, Document[row].Source, editSourceChecker);
+            else
+                Document.ReplaceSource(row, s, editSourceChecker);
         }
 
-        bool IDocumentAccessor.UpdateDecoration(int row, RowDecoration decor) { return Document.UpdateDecoration(row, decor); }
+        bool IDocumentAccessor.UpdateDecoration(int row, RowDecoration decor, bool commentDeletionDisabled, ILockSegmentChecker lockSegmentChecker) { return Document.UpdateDecoration(row, decor, commentDeletionDisabled, LQAModel != null, false, lockSegmentChecker); }
+        bool IDocumentAccessor.UpdateComments(int row, RowDecoration decor, bool commentDeletionDisabled) { return Document.UpdateComments(row, decor, commentDeletionDisabled, LQAModel != null); }
+        bool IDocumentAccessor.UpdateErrorsAndWarnings(int row, RowDecoration decor) { return Document.UpdateErrorsAndWarnings(row, decor); }
         void IDocumentAccessor.SetTranslationStateConfirmed(int row, ushort role, string userName, bool propagating, bool clearDocSyncWarnings, ushort? desiredConfirmedState)
         {
             if (Document[row].Decoration.Locked)
@@ -250,7 +273,34 @@ namespace RentaZo.ClientService.Implementation
             Document.SetTranslationState(row, ts);
         }
 
-        void IDocumentAccessor.SetLocked(int row, bool value) { Document.SetLocked(row, value); }
+        /// <summary>
+        /// No undo is kept here, so requireFullCopy has no effect.
+        /// </summary>
+        void IDocumentAccessor.SetLocked(int row, bool value, bool requireFullCopy, ILockSegmentChecker lockSegmentChecker) { Document.SetLocked(row, value, lockSegmentChecker); }
+
+        /// <summary>
+        /// Locked rows are skipped. Once a row is propagated this never clears the flag again.
+        /// </summary>
+        void IDocumentAccessor.SetPropagated(int row, bool propagated)
+        {
+            if (Document[row].Decoration.Locked)
+                return;
+            ushort ts = Document[row].Decoration.TranslationState;
+            if (ts == 3000 || ts == 3200 || ts == 5000)
+                throw new ArgumentException("SetPropagated must only be used to make non-confirmed segments propagated; otherwise use SetTranslationStateConfirmed");
+            if (Document[row].Decoration.Propagated)
+                return;
+            Document.SetPropagated(row, propagated);
+            if (!propagated)
+                Document.SetAutoPropagateDisabled(row, false);
+        }
+
+        void IDocumentAccessor.SetAutoPropagateDisabled(int rowIndex, bool value)
+        {
+            if (Document[rowIndex].Decoration.Locked)
+                return;
+            Document.SetAutoPropagateDisabled(rowIndex, value);
+        }
         void IDocumentAccessor.SetAutoSplitJoinState(int row, byte value)
         {
             if (Document[row].Decoration.Locked)
@@ -277,7 +327,7 @@ namespace RentaZo.ClientService.Implementation
         bool IDocumentAccessor.IsRepetition(int row, out bool isFirstOccurrence, out int numberOfOccurrences)
         {
             // Repetitions are matched only by the hash of the source segment.
-            var otherOccurrences = Document.RepetitionTable.GetSegmentIndexesWithSameHash(Document[row].Source.GetHashCode());
+            var otherOccurrences = Document.AutoPropagateHashTable.GetSegmentIndexesWithSameHash(Document[row].Source);
             // The first entry in the list is taken to be the first occurrence, which assumes the
             // list is not empty.
             isFirstOccurrence = otherOccurrences[0] == row;
@@ -295,12 +345,22 @@ namespace RentaZo.ClientService.Implementation
 
         }
 
+        /// <summary>
+        /// The rows live in memory until the document is exported, so there is nothing to save at
+        /// a split or join.
+        /// </summary>
+        void IDocumentAccessor.SaveViewDocumentRowsAtSplitJoin(int firstrow, int insertionLength, int overwriteLength, SavePreferences savePreferences)
+        {
+
+        }
+
         bool IDocumentAccessor.CanDeliverDocument { get { return false; } }
         bool IDocumentAccessor.CanDeliverDocumentWhenUserIsProofreader { get { return false; } }
         /// <summary>
         /// Every row is confirmed under the same fixed role value.
         /// </summary>
         ushort IDocumentAccessor.UserRoleForConfirmation(int rowIndex) { return 127; }
+        ushort IDocumentAccessor.UserRoleForChangeTrackingSettings(int rowIndex) { return 127; }
 
         string IDocumentAccessor.DocumentStorageDirectory { get { return SkeletonStorageDir; } }
         string IDocumentAccessor.PreviewStorageDirectory { get { return PreviewStorageDir; } }
@@ -309,15 +369,50 @@ namespace RentaZo.ClientService.Implementation
         /// A new container is created on every read.
         /// </summary>
         TagDefinitionContainer IDocumentAccessor.TagDefinition { get { return new TagDefinitionContainer(TagDefinition); } }
+        /// <summary>
+        /// Documents here carry no external preview, so the container holds none.
+        /// </summary>
+        ExternalPreviewInfoContainer IDocumentAccessor.ExternalPreviewInfo { get { return new ExternalPreviewInfoContainer((ExternalPreviewInfo)null); } }
+        LQAModel IDocumentAccessor.DocumentLQAModel { get { return LQAModel; } }
         TranslationRow IDocumentAccessor.GetRowNoFilterSort(int rowIndex) { return Document[rowIndex]; }
-        void IDocumentAccessor.XTranslateRow(int rowIdx, TranslationRow srcRow, RentaZo.Common.XTranslateScenario xTranslateScenario, RentaZo.Common.ExpectedFinalTranslationState expectedState, bool lockRow) { throw new NotSupportedException(); }
+        void IDocumentAccessor.XTranslateRow(int rowIdx, TranslationRow srcRow, IEnumerable<Comment> commentsToAdd, RentaZo.Common.XTranslateScenario xTranslateScenario, RentaZo.Common.ExpectedFinalTranslationState expectedState, bool lockRow) { throw new NotSupportedException(); }
         MajorVersionInfo IDocumentAccessor.DocVersion { get { throw new NotSupportedException(); } }
         List<TranslationRow> IDocumentAccessor.GetRowVersionHistory(Guid rowId) { throw new NotSupportedException(); }
         bool IDocumentAccessor.ClearChangeMark(int row) { return false; }
         void IDocumentAccessor.AddChangeMark(int row, RowDecorationImpl.RowChangeMarks issue, TranslationRow rejectedRow) { }
         bool IDocumentAccessor.UserIsProofreader(int row) { return true; }
-        void IDocumentAccessor.AddComment(int row, Comment val) { Document.AddComment(row, val); }
-        void IDocumentAccessor.MergeComments(int rowIdx, IEnumerable<Comment> updaterComents) { Document.MergeComments(rowIdx, updaterComents); }
+        void IDocumentAccessor.AddComment(int row, Comment val, CharIndex? highlightStart, int highlightLength) { Document.AddComment(row, val, highlightStart, highlightLength); }
+        void IDocumentAccessor.MergeComments(int rowIdx, IEnumerable<Comment> updaterComents) { Document.MergeComments(rowIdx, updaterComents, false); }
+        /// <summary>
+        /// Comments are not removed but merged back marked as deleted; unknown or already deleted
+        /// ones are skipped.
+        /// </summary>
+        void IDocumentAccessor.DeleteComments(int rowIdx, IEnumerable<Guid> commentGuids)
+        {
+            if (commentGuids == null)
+                return;
+            var currentComments = Document[rowIdx].Decoration.Comments;
+            if (currentComments == null)
+                return;
+            var deleteComments = new List<Comment>();
+            foreach (var commentGuid in commentGuids)
+            {
+                foreach (var comment in currentComments)
+                {
+                    if (comment.CommentID == commentGuid && !comment.IsDeleted)
+                    {
+                        deleteComments.Add(comment.AsDeleted());
+                        break;
+                    }
+                }
+            }
+            if (deleteComments.Count > 0)
+                Document.MergeComments(rowIdx, deleteComments, false);
+        }
+        void IDocumentAccessor.SetErrors(int row, IEnumerable<SegmentCheckInfo> errors) { Document.SetErrors(row, errors); }
+        void IDocumentAccessor.SetWarnings(int row, IEnumerable<SegmentCheckInfo> warnings) { Document.SetWarnings(row, warnings); }
+        bool IDocumentAccessor.SetWarningIgnored(int row, SegmentCheckInfo si, IgnoreInfo ignoreInfo) { return Document.SetWarningIgnored(row, si, ignoreInfo); }
+        bool IDocumentAccessor.SetWarningNotIgnored(int row, SegmentCheckInfo si) { return Document.SetWarningNotIgnored(row, si); }
         IEnumerable<EmbeddedSegmentMatch> IDocumentAccessor.GetEmbeddedSegmentMatches(int rowIdx) { return new EmbeddedSegmentMatch[0]; }
         #endregion
     }

@@ -1,4 +1,4 @@
-using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;

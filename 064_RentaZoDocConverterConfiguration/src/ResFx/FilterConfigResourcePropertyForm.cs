@@ -56,19 +56,19 @@ namespace RentaZo.DocConverterConfiguration.ResFx
             // offered for new resources.
             initializeFilterList( resInfo );
 
-            if (this.ShowMode == ShowModeEnum.NEW)
+            if (this.ShowMode == ShowModeEnum.New)
             {
                 this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-New", "FilterConfigs");
                 // A brand-new resource cannot be marked read-only from this dialog.
                 cbReadOnly.Enabled = false;
             }
 
-            else if (this.ShowMode == ShowModeEnum.CLONE)
+            else if (this.ShowMode == ShowModeEnum.Clone)
             {
                 this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Clone", "FilterConfigs");
             }
 
-            else if (this.ShowMode == ShowModeEnum.PROPERTIES)
+            else if (this.ShowMode == ShowModeEnum.Properties)
             {
                 this.Text = ResourceUI.GetUIString( "BasicResourcePropertyForm", "DialogTitle-Properties", "AllResources");
                 // A resource's filter cannot be changed after creation, so only name, description
@@ -76,7 +76,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
                 this.listFilters.Enabled = false;
             }
 
-            else if (this.ShowMode == ShowModeEnum.VIEW)
+            else if (this.ShowMode == ShowModeEnum.Readonly)
             {
                 this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Properties", "AllResources");
 
@@ -87,7 +87,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
                 this.listFilters.Enabled = false;
             }
 
-            else if ( this.ShowMode == ShowModeEnum.IMPORT_NEW ) {
+            else if ( this.ShowMode == ShowModeEnum.Import ) {
               Text = ResourceUI.GetUIString( "BasicResourcePropertyForm", "DialogTitle-ImportNew", "FilterConfigs" );
               listFilters.Enabled = false;
             }
@@ -118,7 +118,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
                 }
 
                 // In NEW mode only converters flagged for new-resource creation are offered.
-                if (this.ShowMode == ShowModeEnum.NEW && !converter.AvailableForNewFilterConfigResourceCreation)
+                if (this.ShowMode == ShowModeEnum.New && !converter.AvailableForNewFilterConfigResourceCreation)
                 {
                     continue;
                 }
@@ -137,14 +137,14 @@ namespace RentaZo.DocConverterConfiguration.ResFx
             // accepted in every mode and only changes the title in CLONE.
             set
             {
-                if (this.ShowMode != ShowModeEnum.CLONE && value != ShareRemoveModes.Cloning)
+                if (this.ShowMode != ShowModeEnum.Clone && value != ShareRemoveModes.None)
                 {
                     throw new InvalidOperationException("Share/remove only applicable to clone show mode");
                 }
                 shareRemoveMode = value;
-                if (this.ShowMode == ShowModeEnum.CLONE)
+                if (this.ShowMode == ShowModeEnum.Clone)
                 {
-                    if (shareRemoveMode == ShareRemoveModes.Cloning)
+                    if (shareRemoveMode == ShareRemoveModes.None)
                     {
                         this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Clone", "FilterConfigs");
                     }
@@ -152,7 +152,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
                     {
                         this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Remove", "AllResources");
                     }
-                    else if (shareRemoveMode == ShareRemoveModes.Sharing)
+                    else if (shareRemoveMode == ShareRemoveModes.Share)
                     {
                         this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Share", "AllResources");
                     }
@@ -175,7 +175,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
 
         protected override void InitControlsFromData() {
           // Modes with an existing resource copy its fields into the controls and lock the filter.
-          if ( ShowMode == ShowModeEnum.PROPERTIES || ShowMode == ShowModeEnum.CLONE || ShowMode == ShowModeEnum.VIEW || ShowMode == ShowModeEnum.IMPORT_NEW ) {
+          if ( ShowMode == ShowModeEnum.Properties || ShowMode == ShowModeEnum.Clone || ShowMode == ShowModeEnum.Readonly || ShowMode == ShowModeEnum.Import ) {
             tbName.Text = ResourceInfo.Name;
             tbDescription.Text = ResourceInfo.Description;
 
@@ -184,7 +184,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
             selectFilter( ( ( FilterConfigResourceInfo ) ResourceInfo ).FilterName );
             listFilters.Enabled = false;
           }
-          else if ( this.ShowMode == ShowModeEnum.NEW ) {
+          else if ( this.ShowMode == ShowModeEnum.New ) {
             // Without selectAndFixFilter a new resource keeps the first filter chosen by
             // initializeFilterList.
             if ( selectAndFixFilter ) {

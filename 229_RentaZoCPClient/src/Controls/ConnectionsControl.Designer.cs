@@ -22,13 +22,13 @@ namespace RentaZo.CP.Client.Controls
             this.bRefresh = new System.Windows.Forms.Button();
             this.tbFilter = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
-            this.connectionInfoDataGridView = new Bridarix.Utils.Controls.DataGridViewEx();
+            this.connectionInfoDataGridView = new RentaZo.Controls.DataGridViewEx();
             this.nameDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ConnectorName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.updateMethodDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dgcDescription = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.connectionInfoBindingSource = new System.Windows.Forms.BindingSource( this.components );
-            this.commandControl = new Bridarix.Utils.Controls.LinkCommandControl();
+            this.commandControl = new RentaZo.Controls.LinkCommandControl();
             this.gbFilter.SuspendLayout();
             ( (System.ComponentModel.ISupportInitialize)( this.connectionInfoDataGridView ) ).BeginInit();
             ( (System.ComponentModel.ISupportInitialize)( this.connectionInfoBindingSource ) ).BeginInit();
@@ -170,8 +170,8 @@ namespace RentaZo.CP.Client.Controls
         private System.Windows.Forms.Button bRefresh;
         private System.Windows.Forms.TextBox tbFilter;
         private System.Windows.Forms.Label label1;
-        private Bridarix.Utils.Controls.LinkCommandControl commandControl;
-        private Bridarix.Utils.Controls.DataGridViewEx connectionInfoDataGridView;
+        private RentaZo.Controls.LinkCommandControl commandControl;
+        private RentaZo.Controls.DataGridViewEx connectionInfoDataGridView;
         private System.Windows.Forms.BindingSource connectionInfoBindingSource;
         private System.Windows.Forms.DataGridViewTextBoxColumn nameDataGridViewTextBoxColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn ConnectorName;

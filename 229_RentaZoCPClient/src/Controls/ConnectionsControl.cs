@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using RentaZo.CP.Common.MgtInterface;
-using Bridarix.Utils.Controls;
-using Bridarix.Utils.Data;
+using RentaZo.Controls;
+using RentaZo.Common.Data;
 using System.Threading.Tasks;
 
 namespace RentaZo.CP.Client.Controls

@@ -42,7 +42,7 @@ namespace RentaZo.CP.Client.Controls
             this.tbEntryDetails = new System.Windows.Forms.TextBox();
             this.label3 = new System.Windows.Forms.Label();
             this.eventFilterControl = new RentaZo.CP.Client.Controls.EventFilterControl();
-            this.connectionInfoDataGridView = new Bridarix.Utils.Controls.DataGridViewEx();
+            this.connectionInfoDataGridView = new RentaZo.Controls.DataGridViewEx();
             this.dgcSeverity = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dgcTimestamp = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dgcConnection = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -382,7 +382,7 @@ namespace RentaZo.CP.Client.Controls
         private System.Windows.Forms.BindingSource eventLogBindingSource;
         private System.Windows.Forms.GroupBox gbFilter;
         private System.Windows.Forms.Button bRefresh;
-        private Bridarix.Utils.Controls.DataGridViewEx connectionInfoDataGridView;
+        private RentaZo.Controls.DataGridViewEx connectionInfoDataGridView;
         private System.Windows.Forms.DateTimePicker dtpEnd;
         private System.Windows.Forms.DateTimePicker dtpStart;
         private System.Windows.Forms.CheckBox chkStart;

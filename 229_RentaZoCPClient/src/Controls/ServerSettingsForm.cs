@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using RentaZo.Activator.Common;
 
 namespace RentaZo.CP.Client.Controls
 {

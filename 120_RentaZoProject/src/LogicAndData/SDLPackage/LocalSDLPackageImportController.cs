@@ -263,7 +263,7 @@ namespace RentaZo.Project.LogicAndData.SDLPackage
             // Call the job that imports the translationdocuments
             var importDocJob = new LocalSDLPackageDocumentImportJob(projectDoc, SdlppxPath, tempFolder);
             importDocJob.Prepare(languageFiles, sourceDocuments, Config, ImportMetaData, packageDetails?.PackageId, lqaModel);
-            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, importDocJob, true, false);
+            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, importDocJob, true, false, false);
             docImportReports = importDocJob.Reports;
             // The document import counts as the single fixed progress step reserved in
             // PreparationBeforePackageImport.
@@ -364,7 +364,7 @@ namespace RentaZo.Project.LogicAndData.SDLPackage
 
         protected override void DeleteTBGlobalInfo(Guid tbGuid)
         {
-            TBFunctions.UnregisterAndDeleteLocal(tbGuid);
+            TBFunctions.UnregisterAndDeleteLocal(tbGuid, true);
         }
 
         protected override void UpdateTBGlobalInfo(TBGlobalInfo tbGlobalInfo)
@@ -432,7 +432,7 @@ namespace RentaZo.Project.LogicAndData.SDLPackage
         {
             // New term bases are always created as local resources in the user's configured TB
             // folder.
-            return CreateTB(tbName, tbLangs, ResourceType.ttLocal, RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TBPath);
+            return CreateTB(tbName, tbLangs, ResourceType.ttLocal, RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TBPath, string.Empty);
         }
 
         protected override Termbase.Common.IBuildSession GetTbBuildSession(Guid tbGuid)

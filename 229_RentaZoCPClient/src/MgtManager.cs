@@ -1,0 +1,117 @@
+using System;
+using System.ServiceModel;
+using RentaZo.CP.Common.MgtInterface;
+
+namespace RentaZo.CP.Client
+{
+	/// <summary>
+	/// Calls the management service of the content connector service. Each call opens a channel
+	/// to the endpoint the application's configuration file gives for IMgtService, and closes it
+	/// afterwards; faults and connection errors reach the caller, whose ExceptionHandler shows them.
+	/// Written from its callers (controls and connector interface); no part holds it.
+	/// </summary>
+	static class MgtManager
+	{
+		private static readonly object factoryLock = new object();
+		private static ChannelFactory<IMgtService> factory;
+
+		private static ChannelFactory<IMgtService> Factory
+		{
+			get
+			{
+				lock (factoryLock)
+				{
+					// A faulted factory is replaced, so a later call can connect again.
+					if (factory == null || factory.State == CommunicationState.Faulted)
+						factory = new ChannelFactory<IMgtService>("*");
+					return factory;
+				}
+			}
+		}
+
+		private static T call<T>(Func<IMgtService, T> action)
+		{
+			IMgtService channel = Factory.CreateChannel();
+			ICommunicationObject comm = (ICommunicationObject)channel;
+			bool success = false;
+			try
+			{
+				T result = action(channel);
+				comm.Close();
+				success = true;
+				return result;
+			}
+			finally
+			{
+				// A channel that failed cannot be closed gracefully.
+				if (!success)
+					comm.Abort();
+			}
+		}
+
+		private static void call(Action<IMgtService> action)
+		{
+			call<object>(svc => { action(svc); return null; });
+		}
+
+		public static string GetApiVersion()
+		{
+			return call(svc => svc.GetApiVersion());
+		}
+
+		public static string[] ListCallbackUrls()
+		{
+			return call(svc => svc.ListCallbackUrls());
+		}
+
+		public static void UpdateCallbackUrl(string oldUrl, string newUrl)
+		{
+			call(svc => svc.UpdateCallbackUrl(oldUrl, newUrl));
+		}
+
+		public static CPLogEntry[] GetLogHistory(CPLogEntryFilter filter, bool fillDetails)
+		{
+			return call(svc => svc.GetLogHistory(filter, fillDetails));
+		}
+
+		public static string GetLogEntryDetails(int entryId)
+		{
+			return call(svc => svc.GetLogEntryDetails(entryId));
+		}
+
+		public static string[] ListActivatedConnectorIds()
+		{
+			return call(svc => svc.ListActivatedConnectorIds());
+		}
+
+		public static ConnectionInfo[] ListConnections()
+		{
+			return call(svc => svc.ListConnections());
+		}
+
+		public static Guid CreateConnection(ConnectionInfo connectionInfo)
+		{
+			return call(svc => svc.CreateConnection(connectionInfo));
+		}
+
+		public static void UpdateConnection(ConnectionInfo connectionInfo)
+		{
+			call(svc => svc.UpdateConnection(connectionInfo));
+		}
+
+		public static void DeleteConnection(Guid connectionGuid)
+		{
+			call(svc => svc.DeleteConnection(connectionGuid));
+		}
+
+		public static string[] GetChildContainers(string fullPath, string connectorId, ConnectionParam[] connectionParams)
+		{
+			return call(svc => svc.GetChildContainers(fullPath, connectorId, connectionParams));
+		}
+
+		public static string[] GetChildObjects(string fullPath, string connectorId, ConnectionParam[] connectionParams)
+		{
+			return call(svc => svc.GetChildObjects(fullPath, connectorId, connectionParams));
+		}
+	}
+}
