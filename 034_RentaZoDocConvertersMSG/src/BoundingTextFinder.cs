@@ -132,7 +132,7 @@ namespace RentaZo.DocConverters.MSG
 		{
 			SectionTag startTag = section.Chars[startIndex].ITag;
 			SectionTag tag = section.Chars[endIndex].ITag;
-			if (startTag == null || tag == null || startTag.Name != tag.Name || startTag.TagType != SectionTag.Types.Opening || tag.TagType != SectionTag.Types.Closing)
+			if (startTag == null || tag == null || startTag.Name != tag.Name || startTag.TagType != SectionTag.Types.Open || tag.TagType != SectionTag.Types.Close)
 			{
 				return false;
 			}
@@ -152,19 +152,19 @@ namespace RentaZo.DocConverters.MSG
 
 		private bool isOpneingITag(SectionChar ch)
 		{
-			return ch.ITag != null && ch.ITag.TagType == SectionTag.Types.Opening;
+			return ch.ITag != null && ch.ITag.TagType == SectionTag.Types.Open;
 		}
 
 		private bool isClosingITag(SectionChar ch)
 		{
-			return ch.ITag != null && ch.ITag.TagType == SectionTag.Types.Closing;
+			return ch.ITag != null && ch.ITag.TagType == SectionTag.Types.Close;
 		}
 
 		private bool isSkippableOpeningITag(SectionText section, int startIndex, bool skippNonMatching, out int skipIndex)
 		{
 			bool result = false;
 			skipIndex = startIndex;
-			if (section.Chars[startIndex].ITag != null && section.Chars[startIndex].ITag.TagType == SectionTag.Types.Opening)
+			if (section.Chars[startIndex].ITag != null && section.Chars[startIndex].ITag.TagType == SectionTag.Types.Open)
 			{
 				int indexOfClose = BoundingTextFinder.IndexOfClosingITag(section, startIndex);
 
@@ -189,7 +189,7 @@ namespace RentaZo.DocConverters.MSG
 		{
 			bool result = false;
 			skipIndex = endIndex;
-			if (section.Chars[endIndex].ITag != null && section.Chars[endIndex].ITag.TagType == SectionTag.Types.Closing)
+			if (section.Chars[endIndex].ITag != null && section.Chars[endIndex].ITag.TagType == SectionTag.Types.Close)
 			{
 				int indexOfOpen = BoundingTextFinder.IndexOfOpeningITag(section, endIndex);
 
@@ -220,7 +220,7 @@ namespace RentaZo.DocConverters.MSG
 			if (openITagIndex < 0 || openITagIndex >= section.Chars.Count)
 				throw new ArgumentOutOfRangeException("openITagIndex");
 			SectionTag openingTag = section.Chars[openITagIndex].ITag;
-			if (openingTag == null || openingTag.TagType != SectionTag.Types.Opening)
+			if (openingTag == null || openingTag.TagType != SectionTag.Types.Open)
 				throw new ArgumentException("openITagIndex does not point to an opening iTag!");
 			int nestLevel = 1;
 			for (int idx = openITagIndex + 1; idx < section.Chars.Count; idx++)
@@ -228,11 +228,11 @@ namespace RentaZo.DocConverters.MSG
 				SectionTag tag = section.Chars[idx].ITag;
 				if (tag != null && tag.Name == openingTag.Name)
 				{
-					if (tag.TagType == SectionTag.Types.Opening)
+					if (tag.TagType == SectionTag.Types.Open)
 					{
 						nestLevel++;
 					}
-					else if (tag.TagType == SectionTag.Types.Closing)
+					else if (tag.TagType == SectionTag.Types.Close)
 					{
 						nestLevel--;
 						if (nestLevel == 0) return idx;
@@ -250,7 +250,7 @@ namespace RentaZo.DocConverters.MSG
 			if (closingITagIndex < 0 || closingITagIndex >= section.Chars.Count)
 				throw new ArgumentOutOfRangeException("closingITagIndex");
 			SectionTag closingTag = section.Chars[closingITagIndex].ITag;
-			if (closingTag == null || closingTag.TagType != SectionTag.Types.Closing)
+			if (closingTag == null || closingTag.TagType != SectionTag.Types.Close)
 				throw new ArgumentException("closingITagIndex does not point to an opening iTag!");
 			int nestLevel = 1;
 			for (int idx = closingITagIndex - 1; idx >= 0; idx--)
@@ -258,11 +258,11 @@ namespace RentaZo.DocConverters.MSG
 				SectionTag tag = section.Chars[idx].ITag;
 				if (tag != null && tag.Name == closingTag.Name)
 				{
-					if (tag.TagType == SectionTag.Types.Closing)
+					if (tag.TagType == SectionTag.Types.Close)
 					{
 						nestLevel++;
 					}
-					else if (tag.TagType == SectionTag.Types.Opening)
+					else if (tag.TagType == SectionTag.Types.Open)
 					{
 						nestLevel--;
 						if (nestLevel == 0) return idx;

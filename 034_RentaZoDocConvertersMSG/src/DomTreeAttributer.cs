@@ -2,12 +2,7 @@ using System;
 
 namespace RentaZo.DocConverters.MSG
 {
-    internal interface IDomTreeAttributer
-    {
-        void VisitEmailTree(IEmailDomTree tree);
-
-        MSGConfiguration Configuration { get; set; }
-    }
+    // IDomTreeAttributer is declared in Attributes.cs (same members).
 
     internal abstract class DomTreeAttributerBase : IDomTreeAttributer
     {

@@ -56,7 +56,7 @@ namespace RentaZo.DocConverters.MSG
         /// Finds one of the ';'-separated phrases in the text and splits the text into the parts
         /// before, at and after the chosen match, case-insensitively.
         /// </summary>
-        public static PhraseSearchResult SearchPhrasesInText(string text, string phrases, bool isFieldName)
+        public static PhraseSearchResult SearchPhrasesInText(this string text, string phrases, bool isFieldName)
         {
             string[] searchPhrases = phrases.Split(new string[] { ";" }, StringSplitOptions.None);
 
@@ -166,7 +166,7 @@ namespace RentaZo.DocConverters.MSG
             return finalMatch;
         }
 
-        static public bool IsSubMailHeaderValue(ContentType contentType)
+        static public bool IsSubMailHeaderValue(this ContentType contentType)
         {
             switch (contentType)
             {
@@ -206,7 +206,7 @@ namespace RentaZo.DocConverters.MSG
         /// <summary>
         /// True only for sub-mail header values that are preceded by a field name phrase.
         /// </summary>
-        public static bool SubHeaderElementWithFieldName(ContentType contentType)
+        public static bool SubHeaderElementWithFieldName(this ContentType contentType)
         {
             switch (contentType)
             {
@@ -226,7 +226,7 @@ namespace RentaZo.DocConverters.MSG
         /// Gives the configured phrase list for a sub-mail header; for the subject, the field-name
         /// list or the prefix list.
         /// </summary>
-        static public string ReturnSpecificPhraseList(ContentType contentType, MSGConfiguration config, bool isFieldName)
+        static public string ReturnSpecificPhraseList(this ContentType contentType, MSGConfiguration config, bool isFieldName)
         {
             switch (contentType)
             {
@@ -254,7 +254,7 @@ namespace RentaZo.DocConverters.MSG
             }
         }
 
-        public static ContentType ReturnContentTypeForPhrase(ContentType contentType, bool isFieldName)
+        public static ContentType ReturnContentTypeForPhrase(this ContentType contentType, bool isFieldName)
         {
             switch (contentType)
             {
@@ -323,7 +323,7 @@ namespace RentaZo.DocConverters.MSG
         /// Counts two strings as equal if they differ only by one trailing space on either side;
         /// more trailing spaces are not ignored.
         /// </summary>
-        public static bool EqualsWithoutEndingSpace(string s1, string s2)
+        public static bool EqualsWithoutEndingSpace(this string s1, string s2)
         {
             if (s1 == s2) return true;
             

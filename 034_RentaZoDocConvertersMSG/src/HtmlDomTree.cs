@@ -95,11 +95,11 @@ namespace RentaZo.DocConverters.MSG
             // The loop ends at the closing tag whose name and reader state match this node, so
             // every nested element is consumed by its own recursive call; at end of input it stops
             // regardless.
-            while (!mxr.EOF && (mxr.Tag?.Name != currentNode.Name || mxr.Tag?.Type != RentaZoXmlITagType.TagClosing || mxr.State != currentNode.State))
+            while (!mxr.EOF && (mxr.Tag?.Name != currentNode.Name || mxr.Tag?.Type != RentaZoXmlITagType.Close || mxr.State != currentNode.State))
             {
                 // CDATA sections become leaves named by their full raw value, so they are carried
                 // through untouched and never reach the translatable message text.
-                if (mxr.State == RentaZoXmlReaderStates.CDataTag)
+                if (mxr.State == RentaZoXmlReaderStates.scdata)
                 {
                     int hierarchicalDepth = currentNode.isStartingNewHierarchiaLevel ? currentNode.HierarchicalDepth + 1 : currentNode.HierarchicalDepth;
                     TagNode tag = new TagNode()
@@ -120,7 +120,7 @@ namespace RentaZo.DocConverters.MSG
 
                 // These tags have no closing tag, so they are added as leaves and never recursed
                 // into; otherwise the loop would wait for a closing tag that never comes.
-                if (mxr.State == RentaZoXmlReaderStates.Tag && (mxr.Tag.Name.ToLowerInvariant() == "hr" || mxr.Tag.Name.ToLowerInvariant() == "meta" || mxr.Tag.Name.ToLowerInvariant() == "link" || mxr.Tag.Name.ToLowerInvariant() == "wbr"))
+                if (mxr.State == RentaZoXmlReaderStates.stag && (mxr.Tag.Name.ToLowerInvariant() == "hr" || mxr.Tag.Name.ToLowerInvariant() == "meta" || mxr.Tag.Name.ToLowerInvariant() == "link" || mxr.Tag.Name.ToLowerInvariant() == "wbr"))
                 {
                     int hierarchicalDepth = currentNode.isStartingNewHierarchiaLevel ? currentNode.HierarchicalDepth + 1 : currentNode.HierarchicalDepth;
                     TagNode tag = new TagNode
@@ -141,7 +141,7 @@ namespace RentaZo.DocConverters.MSG
 
                 // An img or col whose raw value is a bare line break is not taken as a leaf here
                 // and falls through to the generic tag branch.
-                if (mxr.State == RentaZoXmlReaderStates.Tag && (mxr.Tag.Name.ToLowerInvariant() == "img" || mxr.Tag.Name.ToLowerInvariant() == "col") && mxr.FullValue != "\r\n")
+                if (mxr.State == RentaZoXmlReaderStates.stag && (mxr.Tag.Name.ToLowerInvariant() == "img" || mxr.Tag.Name.ToLowerInvariant() == "col") && mxr.FullValue != "\r\n")
                 {
                     int hierarchicalDepth = currentNode.isStartingNewHierarchiaLevel ? currentNode.HierarchicalDepth + 1 : currentNode.HierarchicalDepth;
                     TagNode tag = new TagNode
@@ -162,7 +162,7 @@ namespace RentaZo.DocConverters.MSG
 
                 // A br becomes a line break node and advances the line counter, so text after it
                 // gets the next LineIndexInSource and the message gets a matching newline.
-                if (mxr.State == RentaZoXmlReaderStates.Tag && mxr.Tag.Name.ToLowerInvariant() == "br")
+                if (mxr.State == RentaZoXmlReaderStates.stag && mxr.Tag.Name.ToLowerInvariant() == "br")
                 {
                     int hierarchicalDepth = currentNode.isStartingNewHierarchiaLevel ? currentNode.HierarchicalDepth + 1 : currentNode.HierarchicalDepth;
                     LineBreakNode tag = new LineBreakNode
@@ -188,7 +188,7 @@ namespace RentaZo.DocConverters.MSG
 
                 // Comments are kept as leaves named by their full raw text, so they are never
                 // nested or translated.
-                if (mxr.State == RentaZoXmlReaderStates.Comment)
+                if (mxr.State == RentaZoXmlReaderStates.scomment)
                 {
                     int hierarchicalDepth = currentNode.isStartingNewHierarchiaLevel ? currentNode.HierarchicalDepth + 1 : currentNode.HierarchicalDepth;
                     TagNode tag = new TagNode
@@ -207,7 +207,7 @@ namespace RentaZo.DocConverters.MSG
                     continue;
                 }
 
-                if (mxr.State == RentaZoXmlReaderStates.Tag)
+                if (mxr.State == RentaZoXmlReaderStates.stag)
                 {
                     // Generic opening tags start a subtree; the depth only increases under a
                     // parent that starts a new hierarchical level.
@@ -237,7 +237,7 @@ namespace RentaZo.DocConverters.MSG
 
                     // Self-closing tags and base have no matching closing tag to wait for, so
                     // recursing into them would swallow the rest of the document.
-                    if (mxr.Tag.Type != RentaZoXmlITagType.TagSelfClosing && mxr.Tag.Name.ToLowerInvariant() != "base")
+                    if (mxr.Tag.Type != RentaZoXmlITagType.OpenClose && mxr.Tag.Name.ToLowerInvariant() != "base")
                     {
                         buildDomTree(mxr, tag as IEmailDomNode);
                     }
@@ -245,7 +245,7 @@ namespace RentaZo.DocConverters.MSG
                     continue;
                 }
 
-                if (mxr.State == RentaZoXmlReaderStates.Text)
+                if (mxr.State == RentaZoXmlReaderStates.sbase)
                 {
                     int hierarchicalDepth = currentNode.isStartingNewHierarchiaLevel ? currentNode.HierarchicalDepth + 1 : currentNode.HierarchicalDepth;
                     // Text is split on CRLF so each line gets its own node and the line breaks
@@ -319,7 +319,7 @@ namespace RentaZo.DocConverters.MSG
                     continue;
                 }
 
-                if (mxr.State == RentaZoXmlReaderStates.Escape)
+                if (mxr.State == RentaZoXmlReaderStates.sentity)
                 {
                     int hierarchicalDepth = currentNode.isStartingNewHierarchiaLevel ? currentNode.HierarchicalDepth + 1 : currentNode.HierarchicalDepth;
                     TextNode tag = new TextNode
@@ -397,7 +397,7 @@ namespace RentaZo.DocConverters.MSG
             }
 
             List<TextNode> l = currentNode.DescendantTextNodes();
-            if (mxr.State == RentaZoXmlReaderStates.Tag)
+            if (mxr.State == RentaZoXmlReaderStates.stag)
             {
                 // Closing a p or div that holds text ends a line, so the next paragraph starts on
                 // a new line in Message and in LineIndexInSource.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Aspose.Email.Mapi;
 using RentaZo.Common;
-using JWPreprocessor;
 using Aspose.Email;
 using RentaZo.DocConverterFramework.Sdk;
 using Aspose.Email.Mime;

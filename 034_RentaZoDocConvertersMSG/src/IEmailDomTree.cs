@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Aspose.Email.Mapi;
-using Bridarix.Utils.Interop;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
-using Bridarix.Utils.RegEx;
 using RentaZo.DocConverterFramework.Sdk;
 
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Aspose.Email.Mapi;
 using RentaZo.Common;
-using JWPreprocessor;
 using Aspose.Email;
 using System.Text;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using RentaZo.Common;
-using JWPreprocessor;
 using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverters.MSG

@@ -39,7 +39,7 @@ namespace RentaZo.DocConverters.MSG
             // splitting.
             var newMeta = newSection.CreateNewMeta(false, newSection.Source.Length, 0,
                 SectionSegmentationMode.NoSegmentation,
-                SectionSplitJoinMode.NoSplit);
+                SectionSplitJoinMode.NothingAllowed);
             // Only a single meta's labels and context can be carried over; the check runs after
             // the new section is built, so nothing is returned on failure.
             if (section.Section.MetaList.Count > 1)

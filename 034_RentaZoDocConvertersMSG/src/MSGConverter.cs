@@ -12,6 +12,7 @@ using RentaZo.Common.Resources;
 using Aspose.Email.Mapi;
 using Aspose.Email;
 using Aspose.Email.IO;
+using RentaZo.Utils.Zip;
 
 
 namespace RentaZo.DocConverters.MSG
@@ -96,6 +97,12 @@ namespace RentaZo.DocConverters.MSG
             // and changeAttachmentsBasedOnEmbeddedDocs match tasks and attachments by this same
             // name.
             return outlookEmail.Attachments.Select(x => x.Name).ToList();
+        }
+
+        // Only the multilingual delimited filter is asked this (148's IDocumentExaminer member), as by the other filters.
+        public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+        {
+            throw new NotSupportedException();
         }
         #endregion
 
@@ -243,17 +250,17 @@ namespace RentaZo.DocConverters.MSG
             {
                 // Create export info
                 var exportAdditionalInfo = new RentaZo.DocConverterFramework.Sdk.DocumentExportInfo.ExportAdditionalInfo(
-                    FontSubstitution.FontSubstitutionData.CreateEmptyData(),
+                    RentaZo.DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
                     new RentaZo.DocConverterFramework.Sdk.DocumentExportInfo.CommentExportBehaviourInfo(true, true, true, true),
                     new DocumentComments(importResult.DocumentLevelComments),
-                    DocumentExportInfo.TrackChangesExport.AcceptAllChanges);
+                    DocumentExportInfo.TrackChangesExport.Accept);
 
                 // The first target language is used; the other export fields are left empty
                 // because only the file output is needed.
                 var exportOptions = new ParagraphBasedDocumentExportInfo("", Guid.Empty, Guid.Empty,
                     new LanguagePair(pbio.SourceLangCode, pbio.TargetLangCodes[0]),
                     msgTempFilePath, pbio.SkeletonStorageDir, pbio.FilePath, "", "",
-                    new EmptyProgressContext(), exportAdditionalInfo);
+                    new EmptyProgressContext(), exportAdditionalInfo, false);
                 
                 // Export the document to the temp file
                 this.ExportDocument(sections, exportOptions, importResult.ConfigAfterImport);

@@ -29,7 +29,7 @@ namespace RentaZo.DocConverters.MSG
                 this.RootNode.DescendantNodes.Add(new TextNode
                 {
                     ParentNode = RootNode,
-                    State = RentaZo.Common.RentaZoXmlReaderStates.Text,
+                    State = RentaZo.Common.RentaZoXmlReaderStates.sbase,
                     BeginningIndex = beginningIndex,
                     EndingIndex = beginningIndex + line.Length + 2 - 1,
                     Name = string.Format("TextNode{0}", i),

@@ -250,9 +250,9 @@ namespace RentaZo.DocConverters.MSG
                 j = lastDescendantIndex;
               }
               int length = (plainTextTree.RootNode.DescendantNodes[j] as TextNode).EndingIndex - (plainTextTree.RootNode.DescendantNodes[i] as TextNode).BeginningIndex + 1;
-              string messagePart = plainTextTree.SourceText.Substring((plainTextTree.RootNode.DescendantNodes[i] as TextNode).BeginningIndex, length);
+              string groupPart = plainTextTree.SourceText.Substring((plainTextTree.RootNode.DescendantNodes[i] as TextNode).BeginningIndex, length);
 
-              string[] arrayOfLines = EmailThreadIndentationHandler.RemoveIndentValue(messagePart, NodeIndents[thisNode]);
+              string[] arrayOfLines = EmailThreadIndentationHandler.RemoveIndentValue(groupPart, NodeIndents[thisNode]);
               // Line breaks that are not needed are merged according to the bullet sequences and
               // the paragraph-merge setting. The result is split into lines again.
               string[] list = EmailThreadIndentationHandler.ReplaceUnimportantNewLines(arrayOfLines, Confiuguration.ListBulletSequences(), Confiuguration.MergeLinesToParagraph).SplitToArrayOfLines();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.DocConverters.PlainText;
-using RentaZo.DocConverters.Html;
 using System.Linq;
 
 namespace RentaZo.DocConverters.MSG

@@ -279,7 +279,7 @@ namespace RentaZo.DocConverters.MSG
 
             foreach (SectionMeta origMeta in middleSection.MetaList)
             {
-                SectionMeta metaMeta = newSection.CreateNewMeta(false, -1, -1, SectionSegmentationMode.FinalDecisionByImpact, SectionSplitJoinMode.FinalDecisionByImpact);
+                SectionMeta metaMeta = newSection.CreateNewMeta(false, -1, -1, SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
                 metaMeta.CopyContentWithoutMatchAndHighlights(origMeta);
                 foreach (CommentEntry c in metaMeta.AllComments)
                 {

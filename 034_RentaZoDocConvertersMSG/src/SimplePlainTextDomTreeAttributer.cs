@@ -508,7 +508,7 @@ namespace RentaZo.DocConverters.MSG
                     newHitIsByConsecutiveLines = false;
                     return lineHitInfosRegex;
                 }
-                case SplittingMode.Consecutive:
+                case SplittingMode.ConsecutiveLines:
                 {
                     lineHitInfos = FindHeaderByConsecutiveLines();
                     newHitIsByConsecutiveLines = true;

@@ -78,7 +78,7 @@ namespace RentaZo.DocConverters.MSG
                 // of restarting at zero for each one.
                 var subFileSectionResult = ImportExportHelperProvider.Instance.Import(
                     paragraphBasedImportOptions, configForImport, subFileResult.SkeletonPath, subFileResult.FilePath, segmentMatcherProvider,
-                    subFileResult.EmailUnits, null, ref labelId);
+                    subFileResult.EmailUnits, null, ref labelId, SectionSegmentationMode.SegmentSource);
 
                 // Sections are cleaned in place before their label mappings are collected, but the
                 // mappings of dropped sections are lost along with them.
@@ -273,11 +273,11 @@ namespace RentaZo.DocConverters.MSG
                 if (currentChar.ITag?.Name == "span")
                 {
                     // Standalone span tags carry no text and are always dropped.
-                    if (currentChar.ITag!.TagType == SectionTag.Types.StandAloneTag) 
+                    if (currentChar.ITag!.TagType == SectionTag.Types.Empty) 
                     {
                         removeablePositions.Add(i);
                     }
-                    else if (currentChar.ITag!.TagType == SectionTag.Types.OpeningTag)
+                    else if (currentChar.ITag!.TagType == SectionTag.Types.Open)
                     {
                         removeLangAttribute(currentChar.ITag);
                         if (currentChar.ITag.Attributes.Count == 0)
@@ -290,7 +290,7 @@ namespace RentaZo.DocConverters.MSG
                         }
                         
                     }
-                    else if (currentChar.ITag!.TagType == SectionTag.Types.ClosingTag)
+                    else if (currentChar.ITag!.TagType == SectionTag.Types.Close)
                     {
                         if(shouldWeBrushOpeningTag.Count > 0)
                         {
@@ -321,15 +321,15 @@ namespace RentaZo.DocConverters.MSG
                 SectionChar currentChar = section.Section.Source.Chars[i];
                 if (currentChar.ITag?.Name == "span")
                 {
-                    if (currentChar.ITag!.TagType == SectionTag.Types.OpeningTag)
+                    if (currentChar.ITag!.TagType == SectionTag.Types.Open)
                     {
                         openingPairs.Push(currentChar.ITag);
                     }
-                    if (currentChar.ITag!.TagType == SectionTag.Types.ClosingTag &&
+                    if (currentChar.ITag!.TagType == SectionTag.Types.Close &&
                         i + 1 < section.Section.Source.Chars.Count)
                     {
                         SectionChar nextChar = section.Section.Source.Chars[i + 1];
-                        if (nextChar.ITag?.Name == "span" && nextChar.ITag!.TagType == SectionTag.Types.OpeningTag)
+                        if (nextChar.ITag?.Name == "span" && nextChar.ITag!.TagType == SectionTag.Types.Open)
                         {
                             // Tags are matched by hash code against the innermost open span. A hit
                             // means the span just closed is reopened at once, so the pair is
@@ -408,7 +408,7 @@ namespace RentaZo.DocConverters.MSG
             returnValue.TransAttrMap = importResult.Section.TransAttrMap;
             foreach (var meta in importResult.Section.MetaList)
             {
-                var newMeta = returnValue.CreateNewMeta(false, -1, -1, SectionSegmentationMode.None, SectionSplitJoinMode.None);
+                var newMeta = returnValue.CreateNewMeta(false, -1, -1, SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
                 newMeta.CopyContentWithoutMatchAndHighlights(meta);
             }
 
@@ -436,7 +436,7 @@ namespace RentaZo.DocConverters.MSG
             }
             else
             {
-                section = section.GetSubTextWithNoEndingStrTag(limits.StartIndex, limits.EndIndex);
+                section = section.GetSubTextWithNoEndingStrTag(limits.StartIndex, limits.EndIndex, 0, 0);
             }
 
             return section;

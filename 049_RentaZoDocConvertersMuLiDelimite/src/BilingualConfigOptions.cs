@@ -134,22 +134,22 @@ namespace RentaZo.DocConverters.MuLiDelimited
 				// a context column equal to the comment column therefore becomes Comment.
 				if (i == nSourceColumn)
 				{
-					columnImportInfo.MeaningRaw = (int)ColumnMeaning.SourceOnly;
+					columnImportInfo.MeaningRaw = ColumnMeaningValues.SourceText;
 				}
 				else if (i == nTargetColumn)
 				{
-					columnImportInfo.MeaningRaw = (int)ColumnMeaning.Translation;
+					columnImportInfo.MeaningRaw = ColumnMeaningValues.Translation;
 					// Translation points back to the source by its letter name, not its index.
 					columnImportInfo.ForColumn = SourceColumn;
 					columnImportInfo.Lang = new Language(selectedLanguage);
 				}
 				else if (i == nCommentColumn)
 				{
-					columnImportInfo.MeaningRaw = (int)ColumnMeaning.Comment;
+					columnImportInfo.MeaningRaw = ColumnMeaningValues.Comment;
 				}
 				else if (i == nContextColumn)
 				{
-					columnImportInfo.MeaningRaw = (int)ColumnMeaning.Format;
+					columnImportInfo.MeaningRaw = ColumnMeaningValues.Context;
 				}
 				columnMappings[0].AddColumnMeaning(MuLiDelimitedConfig.GetExcelColumnLetter(i), columnImportInfo);
 			}

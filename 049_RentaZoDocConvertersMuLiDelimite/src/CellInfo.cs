@@ -263,8 +263,8 @@ namespace RentaZo.DocConverters.MuLiDelimited
 				{
 					foreach (var tag in extraCellInfo.FormattingInlineTags)
 					{
-						appendFormattingInlineTag(tag, SectionTag.Types.StartITag);
-						appendFormattingInlineTag(tag, SectionTag.Types.EndITag);
+						appendFormattingInlineTag(tag, SectionTag.Types.Open);
+						appendFormattingInlineTag(tag, SectionTag.Types.Close);
 					}
 					return;
 				}
@@ -280,8 +280,8 @@ namespace RentaZo.DocConverters.MuLiDelimited
 				{
 					// End tags go before start tags at the same position so one range closes
 					// before the next one opens.
-					appendFormattingInlineTag(extraCellInfo.FormattingInlineTags.FirstOrDefault(t => t.Range.End == n), SectionTag.Types.EndITag);
-					appendFormattingInlineTag(extraCellInfo.FormattingInlineTags.FirstOrDefault(t => t.Range.Start == n), SectionTag.Types.StartITag);
+					appendFormattingInlineTag(extraCellInfo.FormattingInlineTags.FirstOrDefault(t => t.Range.End == n), SectionTag.Types.Close);
+					appendFormattingInlineTag(extraCellInfo.FormattingInlineTags.FirstOrDefault(t => t.Range.Start == n), SectionTag.Types.Open);
 
 					if (n == plainText.Length)
 						break;
@@ -321,7 +321,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 				return;
 
 			var sectionTag = new SectionTag(tagType, tag.Name);
-			if (tagType != SectionTag.Types.EndITag)
+			if (tagType != SectionTag.Types.Close)
 			{
 				sectionTag.Attributes.Add(new SectionAttribute("id", tag.Id));
 			}

@@ -278,13 +278,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
         public override ChainingInformation ChainingInformation {
             get {
                 return new ChainingInformation(
-                    supportsBinaryChain: true,
-                    supportsChainFilterFormat: false,
-                    supportsPureBinaryChain: true,
-                    hasImageExtractionSupport: false,
-                    isPdfBased: true,
-                    isImageBased: false,
-                    treatBilingualFormatAsNeutral: true);
+                    true, false, true, false, true, false, true);
             }
         }
         #region IDocumentConverterConfigSettingsT Members
@@ -294,7 +288,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 FirstRowContainsColumnNames = FirstRowContainsColumnNames,
                 SourceLangCode = SourceLangCode,
                 TargetImportMode = (TargetImportModeDto)(int)TrgImportMode,
-                Format = IsExcel ? FormatTypeDto.Excel : FormatTypeDto.Csv,
+                Format = IsExcel ? FormatTypeDto.Xls : FormatTypeDto.Csv,
                 ColumnMappings = ColMappings.SheetMapping
                    .Select(sheet => new SheetMappingInfoDto {
                        Columns = sheet.GetColumnMeaningInfos()
@@ -319,7 +313,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     ImportHiddenSheets = ExcelConfig.ImportHiddenSheets,
                     ImportFormulas = ExcelConfig.ImportFormulas,
                     OverwriteIgnoredFormulas = ExcelConfig.OverwriteIgnoredFormulas,
-                    BackgroundColorFilterMode = ExcelConfig.ImportIfBackground ? BackgroundColorFilterModeDto.ImportIfBackgroundExcluded : BackgroundColorFilterModeDto.DoNotImportIfBackgroundExcluded,
+                    BackgroundColorFilterMode = ExcelConfig.ImportIfBackground ? BackgroundColorFilterModeDto.Import : BackgroundColorFilterModeDto.Skip,
                     MaintainInlineFormatting = ExcelConfig.MaintainInlineFormatting,
                     BackgroundColorHexCodes = ExcelConfig.ExcludedBackgroundColors.Select(color => $"#{color.R:X2}{color.G:X2}{color.B:X2}").ToList()
                 },
@@ -327,9 +321,9 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     Separator = CsvConfig.Separator.ToString(),
                     ImportCodePage = CsvConfig.ImportCodePage.CodePage,
                     ExportCodePage = CsvConfig.ExportCodePage?.CodePage,
-                    WriteBom = CsvConfig.WriteBom,
+                    WriteBom = (RentaZo.Server.Api.DocConverters.Model.Common.WriteBomModeDto)CsvConfig.WriteBom,
                 },
-                SegmentationMode = SegmentationMode,
+                SegmentationMode = (SegmentationModeDto)SegmentationMode,
                 ShouldSegmentOnLineBreak = ShouldSegmentOnLineBreak,
                 IncludeInlineTagOnLineBreak = IncludeInlineTagOnLineBreak,
                 ConfigMode = IsSimpleBilingual ? MuLiConfigModeDto.Simple : MuLiConfigModeDto.Advanced,
@@ -347,7 +341,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             FirstRowContainsColumnNames = setting.FirstRowContainsColumnNames;
             SourceLangCode = setting.SourceLangCode;
             TrgImportMode = (ushort)setting.TargetImportMode;
-            IsExcel = setting.Format == FormatTypeDto.Excel;
+            IsExcel = setting.Format == FormatTypeDto.Xls;
 
             IsSimpleBilingual = setting.ConfigMode == MuLiConfigModeDto.Simple;
 
@@ -375,10 +369,10 @@ namespace RentaZo.DocConverters.MuLiDelimited
                                  ShowInPreview = entry.Info.ShowInPreview,
                              };
 
-                             // Condition strings are carried over only for PluginSettings columns.
+                             // Condition strings are carried over only for Condition columns.
                              // For every other meaning, ConditionStrings stays at its default in
                              // ColumnImportInfo.
-                             if (entry.Info.Meaning == ColumnMeaningDto.PluginSettings) {
+                             if (entry.Info.Meaning == ColumnMeaningDto.Condition) {
                                  info.ConditionStrings = entry.Info.ConditionStrings?.ToList() ?? new List<string>();
                              }
 
@@ -396,7 +390,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             ExcelConfig.ImportHiddenSheets = setting.ExcelSettings.ImportHiddenSheets;
             ExcelConfig.ImportFormulas = setting.ExcelSettings.ImportFormulas;
             ExcelConfig.OverwriteIgnoredFormulas = setting.ExcelSettings.OverwriteIgnoredFormulas;
-            ExcelConfig.ImportIfBackground = setting.ExcelSettings.BackgroundColorFilterMode == BackgroundColorFilterModeDto.ImportIfBackgroundExcluded;
+            ExcelConfig.ImportIfBackground = setting.ExcelSettings.BackgroundColorFilterMode == BackgroundColorFilterModeDto.Import;
             ExcelConfig.MaintainInlineFormatting = setting.ExcelSettings.MaintainInlineFormatting;
             // ColorTranslator.FromHtml parses strings such as "#RRGGBB", which is the form
             // GetDataContent produces. Alpha is not carried in either direction.
@@ -407,9 +401,9 @@ namespace RentaZo.DocConverters.MuLiDelimited
             CsvConfig.Separator = string.IsNullOrEmpty(setting.CsvSettings.Separator) ? '\t' : setting.CsvSettings.Separator[0];
             CsvConfig.ImportCodePage = encodingByCodePage(setting.CsvSettings.ImportCodePage);
             CsvConfig.ExportCodePage = setting.CsvSettings.ExportCodePage == null ? null : encodingByCodePage(setting.CsvSettings.ExportCodePage.Value);
-            CsvConfig.WriteBom = setting.CsvSettings.WriteBom;
+            CsvConfig.WriteBom = (CsvConfigOptions.WriteBomMode)setting.CsvSettings.WriteBom;
 
-            SegmentationMode = setting.SegmentationMode;
+            SegmentationMode = (MuliDelimitedSegmentationModes)setting.SegmentationMode;
             ShouldSegmentOnLineBreak = setting.ShouldSegmentOnLineBreak;
             IncludeInlineTagOnLineBreak = setting.IncludeInlineTagOnLineBreak;
         }
@@ -572,7 +566,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
         /// mapping.
         /// </summary>
         public string GetTargetColumn(int sheetIndex, string sourceColumn) {
-            return columnMappings[sheetIndex].GetColumnMeaningInfos().FirstOrDefault(f => f.Value.MeaningRaw == (ushort)ColumnMeaning.TargetNormal
+            return columnMappings[sheetIndex].GetColumnMeaningInfos().FirstOrDefault(f => f.Value.MeaningRaw == ColumnMeaningValues.Translation
                 && f.Value.ForColumn == sourceColumn && f.Value.Lang.LangCode == selectedTargetLanguage).Key;
         }
 
@@ -589,7 +583,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             var info = columnMappings[sheetIndex];
             if (info.IsEmpty || !info.HasDefinition(column))
                 return false;
-            return info[column].MeaningRaw == (ushort)ColumnMeaning.TargetNormal || info[column].MeaningRaw == (ushort)ColumnMeaning.TargetLocked;
+            return info[column].MeaningRaw == ColumnMeaningValues.Translation;
         }
         
         /// <summary>
@@ -605,7 +599,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             var info = columnMappings[sheetIndex];
             if (info.IsEmpty || !info.HasDefinition(column))
                 return false;
-            return info[column].MeaningRaw == (ushort)ColumnMeaning.Source;
+            return info[column].MeaningRaw == ColumnMeaningValues.SourceText;
         }
 
         /// <summary>

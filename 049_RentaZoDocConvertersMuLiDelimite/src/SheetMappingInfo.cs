@@ -235,15 +235,15 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     return this.generateSourceTextListViewString();
                 case (int)ColumnImportInfo.Meanings.Translation:
                     return this.generateTranslationListViewString(columnHeader, info.LanguageCode);
-                case (int)ColumnImportInfo.Meanings.InPlaceTranslation:
+                case ColumnMeaningValues.InPlaceTranslation:
                     return this.generateInPlaceTranslationListViewString();
-                case (int)ColumnImportInfo.Meanings.MaximumTextLength:
+                case ColumnMeaningValues.LengthLimit:
                     // Passes the raw letter, not the header, because the limit's column is looked
                     // up in the mapping before any header is applied.
                     return this.generateLengthLimitListViewString(info.ForColumn, useHeaders);
-                case (int)ColumnImportInfo.Meanings.SubtitleStart:
+                case ColumnMeaningValues.SubtitleStart:
                     return this.generateSubtitleStartListViewString();
-                case (int)ColumnImportInfo.Meanings.SubtitleEnd:
+                case ColumnMeaningValues.SubtitleEnd:
                     return this.generateSubtitleEndListViewString();
                 default:
                     throw new InvalidOperationException("Unknown column meaning value.");
@@ -428,12 +428,12 @@ namespace RentaZo.DocConverters.MuLiDelimited
 
         public string[] GetSubtitleStartColumnHeaders()
         {
-            return this.columnMeanings.Where(p => p.Value.MeaningRaw == (int)ColumnImportInfo.Meanings.SubtitleStart).Select(s => s.Key).ToArray();
+            return this.columnMeanings.Where(p => p.Value.MeaningRaw == ColumnMeaningValues.SubtitleStart).Select(s => s.Key).ToArray();
         }
 
         public string[] GetSubtitleEndColumnHeaders()
         {
-            return this.columnMeanings.Where(p => p.Value.MeaningRaw == (int)ColumnImportInfo.Meanings.SubtitleEnd).Select(s => s.Key).ToArray();
+            return this.columnMeanings.Where(p => p.Value.MeaningRaw == ColumnMeaningValues.SubtitleEnd).Select(s => s.Key).ToArray();
         }
 
         public KeyValuePair<string, ColumnImportInfo> GetConditionHeader(string sourceColumn)
@@ -469,7 +469,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 
         public string[] GetInPlaceTranslationColumnHeaders()
         {
-            return this.columnMeanings.Where(m => m.Value.MeaningRaw == (int)ColumnImportInfo.Meanings.InPlaceTranslation).Select(m => m.Key).ToArray();
+            return this.columnMeanings.Where(m => m.Value.MeaningRaw == ColumnMeaningValues.InPlaceTranslation).Select(m => m.Key).ToArray();
         }
 
         public string[] GetInPlaceTranslationColumnHeadersForConfig(string excludedHeader)
@@ -492,7 +492,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
         public string[] GetLengthLimitColumns(string targetColumn)
         {
             return this.columnMeanings.
-                Where(columnImportInfo => columnImportInfo.Value.MeaningRaw == ((int)ColumnImportInfo.Meanings.MaximumTextLength)).
+                Where(columnImportInfo => columnImportInfo.Value.MeaningRaw == (ColumnMeaningValues.LengthLimit)).
                 Where(columnImportInfo => doesLengthLimitApplyToColumn(targetColumn, columnImportInfo.Value)).
                 Select(columnImportInfo => columnImportInfo.Key).
                 ToArray();

@@ -51,7 +51,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     // The following char is needed so that a high surrogate can be checked
                     // together with its low surrogate.
                     char? nextChar = (j < secText.Chars.Count - 1) ? secText.Chars[j + 1].Char : null;
-                    if (validateCharacter && XmlEscapeHelper.InvalidCharacter(ch.Char.Value, nextChar, ref isSurrogatePair))
+                    if (validateCharacter && XmlEscapeHelper.InvalidCharacter(ch.Char.Value, nextChar, out isSurrogatePair))
                     {
                         // Invalid characters are dropped, and pos does not move, so the recorded
                         // ranges only cover text that was written.
@@ -197,7 +197,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 
         internal static FormattingFlags GetFormattingFlagsFromChar(SectionChar ch)
         {
-            FormattingFlags.VertAlignType vertAlignType = ch.FmtSub ? FormattingFlags.VertAlignType.Subscript : (ch.FmtSuper ? FormattingFlags.VertAlignType.Superscript : FormattingFlags.VertAlignType.NotSet);
+            FormattingFlags.VertAlignType vertAlignType = ch.FmtSub ? FormattingFlags.VertAlignType.Subscript : (ch.FmtSuper ? FormattingFlags.VertAlignType.Superscript : FormattingFlags.VertAlignType.BaseLine);
             return new FormattingFlags(ch.FmtBold, ch.FmtItalic, ch.FmtUnderline, vertAlignType);
         }
 

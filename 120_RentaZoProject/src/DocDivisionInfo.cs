@@ -70,5 +70,18 @@ namespace RentaZo.Project
 			if (tr) return DocumentAssignmentRoles.Translator;
 			return DocumentAssignmentRoles.NotDefined;
 		}
+
+		/// <summary>
+		/// True when the given user holds the role of the division's current workflow phase (translation up to the
+		/// first review, then the first and the second review). Written from its callers (the local translations tab).
+		/// </summary>
+		public bool UserIsActiveUser(string userName)
+		{
+			ushort status = BasicWorkflowInfo.WorkFlowStatus;
+			string activeUser = WorkflowStatuses.IsR2(status) ? BasicWorkflowInfo.Reviewer2Name
+				: WorkflowStatuses.IsR1(status) ? BasicWorkflowInfo.Reviewer1Name
+				: WorkflowStatuses.IsTrOrUnknown(status) ? BasicWorkflowInfo.TranslatorName : null;
+			return !string.IsNullOrEmpty(activeUser) && string.Equals(userName, activeUser, StringComparison.InvariantCultureIgnoreCase);
+		}
 	}
 }

@@ -21,5 +21,18 @@ namespace RentaZo.Project
 		TranslationDocument OpenTranslationDocument(ProjectTranslationDocumentInfo di, bool skipSetupMT = false);
 		void SaveDocument(Document doc);
 		void CloseDocument(Document DocumentToClose);
+		Guid ProjectGuid { get; }
+		string ProjectName { get; }
+		string CreatedBy { get; }
+		string CurrentTargetLangCode { get; }
+		RentaZo.Common.LanguagePair CurrentLanguagePair { get; }
+		bool StrictSubLangMatchingLiveDocs { get; set; }
+		RentaZo.TranslationMemory.Common.TMSettings TMDefaultSettings { get; }
+		RentaZo.TranslationMemory.TMSettingsManager TMSettingsManager { get; }
+		RentaZo.TranslationMemory.Common.TMProjectInfoCollection TMProjectInfos { get; }
+		RentaZo.ReferenceDocuments.Common.CorpusCollection RDProjectInfos { get; }
+		RentaZo.Project.LogicAndData.POVReports.ReportsManager ReportController { get; }
+		RentaZo.ReferenceDocuments.Common.IUserNameProvider GetUserNamePovider();
+		RentaZo.Common.ResFx.ResourceRef GetSingleResource(string resourceType, string objectId);
 	}
 }

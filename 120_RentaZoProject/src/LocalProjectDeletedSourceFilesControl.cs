@@ -90,7 +90,7 @@ namespace RentaZo.Project
         /// </summary>
         protected override void setContextMenuStates()
         {
-            if (translationDocumentsViewModel.DisplayMode == RentaZo.Controls.WPF.HierarchicalListViewDisplayMode.Grouped)
+            if (translationDocumentsViewModel.CurrentViewIsGrouped)
             {
                 // Single-item toggle only for one language, folder or package, or one document
                 // when the selection holds parent documents only.

@@ -327,7 +327,7 @@ namespace RentaZo.Project
 
             // Unavailable once the server project state is Published; handleWrapUp re-evaluates
             // this right after the job.
-            base.CommandBindingTable[AppCommands.WrapUp].IsEnabled = projectDocument.ProjectInfo.CoreInfo.ProjectState != RentaZo.Networking.Common.ServerProject.ProjectState.Published &&
+            base.CommandBindingTable[AppCommands.WrapUp].IsEnabled = projectDocument.ProjectInfo.CoreInfo.ProjectState != RentaZo.Networking.Common.ServerProject.ProjectState.WrappedUp &&
                 !this.projectDocument.IsLocalCopyProject &&
                 projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.Outsource &&
                 projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.Handoff;
@@ -1449,15 +1449,15 @@ namespace RentaZo.Project
 			// selected, every project user with that role is offered.
 			if (!projectDocument.NoCurrentTargetLangSelected)
 			{
-				translators.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(projectDocument.CurrentTargetLangCode, ProjectUsers.TranslatorRole));
-				reviewers1.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(projectDocument.CurrentTargetLangCode, ProjectUsers.Reviewer1Role));
-				reviewers2.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(projectDocument.CurrentTargetLangCode, ProjectUsers.Reviewer2Role));
+				translators.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(projectDocument.CurrentTargetLangCode, DocumentAssignmentRoles.Translator));
+				reviewers1.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(projectDocument.CurrentTargetLangCode, DocumentAssignmentRoles.Reviewer1));
+				reviewers2.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(projectDocument.CurrentTargetLangCode, DocumentAssignmentRoles.Reviewer2));
 			}
 			else
 			{
-				translators.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(ProjectUsers.TranslatorRole));
-				reviewers1.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(ProjectUsers.Reviewer1Role));
-				reviewers2.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(ProjectUsers.Reviewer2Role));
+				translators.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(DocumentAssignmentRoles.Translator));
+				reviewers1.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(DocumentAssignmentRoles.Reviewer1));
+				reviewers2.AddRange(projectDocument.ProjectInfo.ProjectUsers.GetUsers(DocumentAssignmentRoles.Reviewer2));
 			}
 
 			using (AssignUserForm form = new AssignUserForm(translators, translatorName, /*translatorDeadline*/null, null, 
@@ -1481,13 +1481,13 @@ namespace RentaZo.Project
 							if (!string.IsNullOrWhiteSpace(doc.TranslatorName))
 							{	
 								doc.TranslatorDeadline = TimeStamp.UtcNow;
-								doc.TranslatorHandoffStatus = TranslationEnvironment.TranslationDocumentHandoffStatus.RtsSent;
-								projectDocument.ProjectInfo.ProjectUsers.AddOrUpdate(doc.TranslatorName, ProjectUsers.TranslatorRole, doc.TargetLangCode);
+								doc.TranslatorHandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
+								projectDocument.ProjectInfo.ProjectUsers.AddOrUpdate(doc.TranslatorName, DocumentAssignmentRoles.Translator, doc.TargetLangCode);
 							}
 							else
 							{
 								doc.TranslatorDeadline = TimeStamp.MinValue;
-								doc.TranslatorHandoffStatus = TranslationDocumentHandoffStatus.NoStatus;
+								doc.TranslatorHandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 							}
 						}
 						if (form.Reviewer1Checked == true)
@@ -1496,13 +1496,13 @@ namespace RentaZo.Project
 							if (!string.IsNullOrWhiteSpace(doc.Reviewer1Name))
 							{
 								doc.Reviewer1Deadline = TimeStamp.UtcNow;
-								doc.Reviewer1HandoffStatus = TranslationDocumentHandoffStatus.RtsSent;
-								projectDocument.ProjectInfo.ProjectUsers.AddOrUpdate(doc.Reviewer1Name, ProjectUsers.Reviewer1Role, doc.TargetLangCode);
+								doc.Reviewer1HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
+								projectDocument.ProjectInfo.ProjectUsers.AddOrUpdate(doc.Reviewer1Name, DocumentAssignmentRoles.Reviewer1, doc.TargetLangCode);
 							}
 							else
 							{
 								doc.Reviewer1Deadline = TimeStamp.MinValue;
-								doc.Reviewer1HandoffStatus = TranslationDocumentHandoffStatus.NoStatus;
+								doc.Reviewer1HandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 							}
 						}
 						if (form.Reviewer2Checked == true)
@@ -1511,13 +1511,13 @@ namespace RentaZo.Project
 							if (!string.IsNullOrWhiteSpace(doc.Reviewer2Name))
 							{
 								doc.Reviewer2Deadline = TimeStamp.UtcNow;
-								doc.Reviewer2HandoffStatus = TranslationDocumentHandoffStatus.RtsSent;
-								projectDocument.ProjectInfo.ProjectUsers.AddOrUpdate(doc.Reviewer2Name, ProjectUsers.Reviewer2Role, doc.TargetLangCode);
+								doc.Reviewer2HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
+								projectDocument.ProjectInfo.ProjectUsers.AddOrUpdate(doc.Reviewer2Name, DocumentAssignmentRoles.Reviewer2, doc.TargetLangCode);
 							}
 							else
 							{
 								doc.Reviewer2Deadline = TimeStamp.MinValue;
-								doc.Reviewer2HandoffStatus = TranslationDocumentHandoffStatus.NoStatus;
+								doc.Reviewer2HandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 							}
 						}
 
@@ -1556,23 +1556,23 @@ namespace RentaZo.Project
 							// MemberNames.Single() throws unless exactly one member is given. A
 							// role already held by the same user is left alone, so its deadline
 							// and status are not reset.
-							if (assignment.Role == ProjectUsers.TranslatorRole && document.TranslatorName != assignment.MemberNames.Single())
+							if (assignment.Role == DocumentAssignmentRoles.Translator && document.TranslatorName != assignment.MemberNames.Single())
 							{
                                 document.TranslatorName = assignment.MemberNames.Single();
                                 document.TranslatorDeadline = new TimeStamp(assignment.Deadline);
-								document.TranslatorHandoffStatus = TranslationEnvironment.TranslationDocumentHandoffStatus.RtsSent;
+								document.TranslatorHandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
 							}
-                            if (assignment.Role == ProjectUsers.Reviewer1Role && document.Reviewer1Name != assignment.MemberNames.Single())
+                            if (assignment.Role == DocumentAssignmentRoles.Reviewer1 && document.Reviewer1Name != assignment.MemberNames.Single())
 							{
                                 document.Reviewer1Name = assignment.MemberNames.Single();
                                 document.Reviewer1Deadline = new TimeStamp(assignment.Deadline);
-								document.Reviewer1HandoffStatus = TranslationEnvironment.TranslationDocumentHandoffStatus.RtsSent;
+								document.Reviewer1HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
 							}
-                            if (assignment.Role == ProjectUsers.Reviewer2Role && document.Reviewer2Name != assignment.MemberNames.Single())
+                            if (assignment.Role == DocumentAssignmentRoles.Reviewer2 && document.Reviewer2Name != assignment.MemberNames.Single())
 							{
                                 document.Reviewer2Name = assignment.MemberNames.Single();
                                 document.Reviewer2Deadline = new TimeStamp(assignment.Deadline);
-								document.Reviewer2HandoffStatus = TranslationEnvironment.TranslationDocumentHandoffStatus.RtsSent;
+								document.Reviewer2HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
 							}
 
 							projectDocument.StorageService.SaveDocumentWorkflowInfo(document.DocumentInfo, document.WorkflowInfo);
@@ -1580,20 +1580,20 @@ namespace RentaZo.Project
                         else if (assignment.AssignmentType == ProjectOperations.Assignment.AutoAssignmentTypes.Unassign)
 						{
                             // Unassign clears the name and status but keeps the old deadline.
-                            if (assignment.Role == ProjectUsers.TranslatorRole && document.TranslatorName != null)
+                            if (assignment.Role == DocumentAssignmentRoles.Translator && document.TranslatorName != null)
 							{
                                 document.TranslatorName = null;
-								document.TranslatorHandoffStatus = TranslationEnvironment.TranslationDocumentHandoffStatus.NoStatus;
+								document.TranslatorHandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 							}
-                            if (assignment.Role == ProjectUsers.Reviewer1Role && document.Reviewer1Name != null)
+                            if (assignment.Role == DocumentAssignmentRoles.Reviewer1 && document.Reviewer1Name != null)
 							{
                                 document.Reviewer1Name = null;
-								document.Reviewer1HandoffStatus = TranslationEnvironment.TranslationDocumentHandoffStatus.NoStatus;
+								document.Reviewer1HandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 							}
-                            if (assignment.Role == ProjectUsers.Reviewer2Role && document.Reviewer2Name != null)
+                            if (assignment.Role == DocumentAssignmentRoles.Reviewer2 && document.Reviewer2Name != null)
 							{
                                 document.Reviewer2Name = null;
-								document.Reviewer2HandoffStatus = TranslationEnvironment.TranslationDocumentHandoffStatus.NoStatus;
+								document.Reviewer2HandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 							}
 
 							projectDocument.StorageService.SaveDocumentWorkflowInfo(document.DocumentInfo, document.WorkflowInfo);
@@ -1851,7 +1851,7 @@ namespace RentaZo.Project
 		{
             ProjectWrapUpJob.Execute(base.ParentForm, this.projectDocument);
             // Re-evaluated straight after the job, so the command matches the state the job left.
-            base.CommandBindingTable[AppCommands.WrapUp].IsEnabled = !(projectDocument.ProjectInfo.CoreInfo.ProjectState == RentaZo.Networking.Common.ServerProject.ProjectState.Published);
+            base.CommandBindingTable[AppCommands.WrapUp].IsEnabled = !(projectDocument.ProjectInfo.CoreInfo.ProjectState == RentaZo.Networking.Common.ServerProject.ProjectState.WrappedUp);
             translationDocumentsViewModel.RefreshAllItems();
 		}
 
@@ -1971,7 +1971,7 @@ namespace RentaZo.Project
         protected LocalProjectSourceFilesControl(bool initTexts)
         {
             InitializeComponent();
-            if (DesignHelper.IsDesigning())
+            if (RentaZo.Common.DesignHelper.IsDesigning())
             {
                 return;
             }
@@ -2041,7 +2041,7 @@ namespace RentaZo.Project
             currentTargetLangIsoCode = projectDocument.CurrentTargetLangCode;
             InitializeTranslationGrid();
             // TranslationDocuments refreshes for this project arrive in OnHandleUpdateGUIEvent.
-            this.StartListening(GUIRefreshCategories.TranslationDocuments, projectDocument.ProjectGuid);
+            this.StartListening(GUIRefreshCategories.TranslationDocumentList, projectDocument.ProjectGuid);
             this.UpdateCommandUI();
             initialized = true;
         }
@@ -2536,7 +2536,7 @@ namespace RentaZo.Project
             // cannot execute for Server projects.
             translationDocumentsViewModel.DetailsViewModel.SetCommands(
                 new RelayCommand(handleOpenTranslationDocument),
-                new RelayCommand(handleAssign, () => projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.Server),
+                new RelayCommand(handleAssign, () => projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.ServerProject),
                 null,
                 new RelayCommand(handleExportImageLocalizationPack),
                 new RelayCommand(handleTranscribeImages));

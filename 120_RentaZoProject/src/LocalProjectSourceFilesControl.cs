@@ -173,8 +173,8 @@ namespace RentaZo.Project
         {
             // Notifies both the list and the statistics listeners of this project, including this
             // control through StartListening.
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocuments, projectDocument.ProjectGuid, null);
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Statistics, projectDocument.ProjectGuid, null);
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocumentList, projectDocument.ProjectGuid, null);
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectControl, projectDocument.ProjectGuid, null);
         }
 
         void tsmiBaseProgressOnSegments_Click(object sender, System.EventArgs e)

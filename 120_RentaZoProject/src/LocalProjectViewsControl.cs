@@ -114,7 +114,7 @@ namespace RentaZo.Project
 
 		protected override void setCommandStates()
 		{
-			Edition strongestlief = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.rentaZo_Editions));
+			Edition strongestlief = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			bool haveSelectedDocs = this.translationDocumentsViewModel.SelectionManager.SelectedTranslationItemCount > 0;
 			// Assign needs an edition whose type value is strictly greater than Professional. If
 			// no edition is found (null), Assign stays disabled.
@@ -402,10 +402,10 @@ namespace RentaZo.Project
             bool allowNotAssigned = false;
             bool assignOnlyCurrentWorkflowStep = true;
 
-			RentaZo.Common.SRoleIds maxAssignmentRole = projectDocument.GetMaxDocumentAssignmentRole();
+			ushort maxAssignmentRole = projectDocument.GetMaxDocumentAssignmentRole();
 
-            using (AssignUserForm assignUserForm = new AssignUserForm(translatorList, sTranName, translatorDeadline, translatorComments, reviewer1List, sReviewer1Name, reviewer1Deadline,
-                                                                              reviewer1Comments, reviewer2List, sReviewer2Name, reviewer2Deadline, reviewer2Comments, allowNotAssigned,
+            using (AssignUserForm assignUserForm = new AssignUserForm(translatorList, sTranName, translatorDeadline, null, reviewer1List, sReviewer1Name, reviewer1Deadline,
+                                                                              null, reviewer2List, sReviewer2Name, reviewer2Deadline, null, allowNotAssigned,
                                                                               maxAssignmentRole, assignOnlyCurrentWorkflowStep, false))
             {
                 if (assignUserForm.ShowDialog() == DialogResult.OK)
@@ -484,7 +484,7 @@ namespace RentaZo.Project
 			using (CommentsEditForm dlg = new CommentsEditForm(CommentsEditFormInitSettings.None, 
 				projectDocument.GetUserNamePovider().UserName, projectDocument.ProjectDiscussionContext.UserCanDeleteAnyComment()))
 			{
-				dlg.SetCommentList(docInfo.DocumentComments.Comments, null, null);
+				dlg.SetCommentList(docInfo.DocumentComments.Comments, null, null, 0, 0, null);
 				if (dlg.ShowDialog(this.ParentForm) == DialogResult.OK)
 				{
 					bool changed = false;

@@ -163,7 +163,7 @@ namespace RentaZo.Project
 		{
 			get { return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Split ||
 						  (this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject && this.projectDocument.UserIsPMInOnlineProject && (this.DocInfo.AssignedDivisions==null || this.DocInfo.AssignedDivisions.Length == 0)) ||
-						  (this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.EditTarget); }
+						  (this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.Translator); }
 		}
 		public override Boolean BindReviewer1DeadlineColumn
 		{ 
@@ -172,13 +172,13 @@ namespace RentaZo.Project
 		public override Boolean BindReviewer1HandoffStatusColumn
 		{
 			get { return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Split || 
-						 (this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.EditTarget); }
+						 (this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.Translator); }
 		}
 		public override Boolean BindReviewer2Column
 		{
 			get { return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Split ||
 						  (this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject && this.projectDocument.UserIsPMInOnlineProject && (this.DocInfo.AssignedDivisions==null || this.DocInfo.AssignedDivisions.Length == 0)) ||
-						  (this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.EditSourceMinorVersion && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.EditTarget); }
+						  (this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.Reviewer1 && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.Translator); }
 		}
 		public override Boolean BindReviewer2DeadlineColumn
 		{ 
@@ -188,7 +188,7 @@ namespace RentaZo.Project
 		{
 			get { return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Split || 
 						 (this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject && 
-										this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.EditSourceMinorVersion && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.EditTarget); }
+										this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.Reviewer1 && this.projectDocument.GetMaxDocumentAssignmentRole() != DocumentUserRoles.Translator); }
 		}
 		public override Boolean BindUsersColumn { get { return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject && !this.projectDocument.UserIsPMInOnlineProject && (this.DocInfo.AssignedDivisions==null || this.DocInfo.AssignedDivisions.Length == 0); } }
 		public override Boolean BindLastChangedColumn { get { return this.projectDocument.ProjectInfo.CoreInfo.Type != ProjectType.OnlineProject; } }
@@ -206,7 +206,7 @@ namespace RentaZo.Project
 				// When the user can bid, the bidding status takes precedence over the translation
 				// status.
 				if (this.DocInfo.WorkflowInfo.UserCanBid())
-					return TranslationsTabViewModelHelper.DocumentStatusImages[DocumentBiddingStatus.BiddedDocumentStatus];
+					return TranslationsTabViewModelHelper.DocumentStatusImages[TranslationsTabViewModelHelper.TranslationStatus_FirstAcceptInProgress];
 				return TranslationsTabViewModelHelper.DocumentStatusImages[this.DocInfo.DocumentInfo.SegmentStatistics.TranslationStatus]; 
 			}
 		}
@@ -380,15 +380,15 @@ namespace RentaZo.Project
 					// as the deadline, and registers the user for this language and role.
 					if (!String.IsNullOrEmpty(this.DocInfo.TranslatorName))
 					{
-						this.DocInfo.TranslatorHandoffStatus = HandOffStatusType.HandedOffStatus;
+						this.DocInfo.TranslatorHandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
 						this.DocInfo.TranslatorDeadline = TimeStamp.UtcNow;
-						this.addOrUpdateProjectUser(this.DocInfo.TranslatorName, DocumentUserRoles.EditTarget);
+						this.addOrUpdateProjectUser(this.DocInfo.TranslatorName, DocumentUserRoles.Translator);
 					}
 					else
 					{
 						// Clearing the name resets the handoff status and sets the deadline to
 						// MinValue, which hides the PM deadline column for this role.
-						this.DocInfo.TranslatorHandoffStatus = HandOffStatusType.NotHandedOffStatus;
+						this.DocInfo.TranslatorHandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 						this.DocInfo.TranslatorDeadline = TimeStamp.MinValue;
 					}
 					// Workflow info is saved before the handoff summary is refreshed and before
@@ -413,7 +413,7 @@ namespace RentaZo.Project
 		{
 			get 
 			{
-				return	this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject ? LowCostComboboxModesEnum.EditableComboBox : LowCostComboboxModesEnum.TextBox;
+				return	this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject ? LowCostComboboxModesEnum.EditableComboboxMode : LowCostComboboxModesEnum.TextBlockMode;
 			}
 		}
 		
@@ -421,7 +421,7 @@ namespace RentaZo.Project
 		{
 			get 
 			{ 
-				return getDocumentHandoffStatusImage(DocumentUserRoles.EditTarget);
+				return getDocumentHandoffStatusImage(DocumentUserRoles.Translator);
 			}
 		}
 
@@ -444,13 +444,13 @@ namespace RentaZo.Project
 					// user with the EditSourceMinorVersion role for this language.
 					if (!String.IsNullOrEmpty(this.DocInfo.Reviewer1Name))
 					{
-						this.DocInfo.Reviewer1HandoffStatus = HandOffStatusType.HandedOffStatus;
+						this.DocInfo.Reviewer1HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
 						this.DocInfo.Reviewer1Deadline = TimeStamp.UtcNow;
-						this.addOrUpdateProjectUser(this.DocInfo.Reviewer1Name, DocumentUserRoles.EditSourceMinorVersion);
+						this.addOrUpdateProjectUser(this.DocInfo.Reviewer1Name, DocumentUserRoles.Reviewer1);
 					}
 					else
 					{
-						this.DocInfo.Reviewer1HandoffStatus = HandOffStatusType.NotHandedOffStatus;
+						this.DocInfo.Reviewer1HandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 						this.DocInfo.Reviewer1Deadline = TimeStamp.MinValue;
 					}
 					this.projectDocument.StorageService.SaveDocumentWorkflowInfo(this.DocInfo.DocumentInfo, this.DocInfo.WorkflowInfo);
@@ -471,7 +471,7 @@ namespace RentaZo.Project
 		{
 			get 
 			{
-				return	this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject ? LowCostComboboxModesEnum.EditableComboBox : LowCostComboboxModesEnum.TextBox;
+				return	this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject ? LowCostComboboxModesEnum.EditableComboboxMode : LowCostComboboxModesEnum.TextBlockMode;
 			}
 		}
 
@@ -479,7 +479,7 @@ namespace RentaZo.Project
 		{
 			get 
 			{ 
-				return getDocumentHandoffStatusImage(DocumentUserRoles.EditSourceMinorVersion);
+				return getDocumentHandoffStatusImage(DocumentUserRoles.Reviewer1);
 			}
 		}
 
@@ -503,13 +503,13 @@ namespace RentaZo.Project
 					// user with the ReviewTranslations role for this language.
 					if (!String.IsNullOrEmpty(this.DocInfo.Reviewer2Name))
 					{
-						this.DocInfo.Reviewer2HandoffStatus = HandOffStatusType.HandedOffStatus;
+						this.DocInfo.Reviewer2HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
 						this.DocInfo.Reviewer2Deadline = TimeStamp.UtcNow;
-						this.addOrUpdateProjectUser(this.DocInfo.Reviewer2Name, DocumentUserRoles.ReviewTranslations);
+						this.addOrUpdateProjectUser(this.DocInfo.Reviewer2Name, DocumentUserRoles.Reviewer2);
 					}
 					else
 					{
-						this.DocInfo.Reviewer2HandoffStatus = HandOffStatusType.NotHandedOffStatus;
+						this.DocInfo.Reviewer2HandoffStatus = (byte)DocHandoffStatus.NotApplicable;
 						this.DocInfo.Reviewer2Deadline = TimeStamp.MinValue;
 					}
 					this.projectDocument.StorageService.SaveDocumentWorkflowInfo(this.DocInfo.DocumentInfo, this.DocInfo.WorkflowInfo);
@@ -530,7 +530,7 @@ namespace RentaZo.Project
 		{
 			get 
 			{
-				return	this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject ? LowCostComboboxModesEnum.EditableComboBox : LowCostComboboxModesEnum.TextBox;
+				return	this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineProject ? LowCostComboboxModesEnum.EditableComboboxMode : LowCostComboboxModesEnum.TextBlockMode;
 			}
 		}
 
@@ -538,7 +538,7 @@ namespace RentaZo.Project
 		{
 			get 
 			{ 
-				return getDocumentHandoffStatusImage(DocumentUserRoles.ReviewTranslations);
+				return getDocumentHandoffStatusImage(DocumentUserRoles.Reviewer2);
 			}
 		}
 
@@ -566,7 +566,7 @@ namespace RentaZo.Project
 
 		public DeadlineStatePack DeliveryDeadlineState
 		{
-			get { return GetDeliveryDeadlineState(DocInfo.Deadline); }
+			get { return TranslationsTabViewModelHelper.GetDeliveryDeadlineState(DocInfo.Deadline); }
 		}
 
 		public virtual DeadlineStatePack TranslatorDeadlineState 
@@ -576,7 +576,7 @@ namespace RentaZo.Project
 				// The translator deadline state is evaluated against the EditTarget role and the
 				// current workflow status.
 				return TranslationsTabViewModelHelper.GetDeadlineState(this.DocInfo.TranslatorDeadline==null ? (DateTime?)null : this.DocInfo.TranslatorDeadline.AsUtcDateTime(),
-																		DocumentUserRoles.EditTarget, this.DocInfo.WorkflowStatus);
+																		DocumentUserRoles.Translator, this.DocInfo.WorkflowStatus);
 			}
 		}
 
@@ -585,7 +585,7 @@ namespace RentaZo.Project
 			get 
 			{
 				return TranslationsTabViewModelHelper.GetDeadlineState(this.DocInfo.Reviewer1Deadline==null ? (DateTime?)null : this.DocInfo.Reviewer1Deadline.AsUtcDateTime(),
-																		DocumentUserRoles.EditSourceMinorVersion, this.DocInfo.WorkflowStatus);
+																		DocumentUserRoles.Reviewer1, this.DocInfo.WorkflowStatus);
 			}
 		}
 
@@ -594,7 +594,7 @@ namespace RentaZo.Project
 			get 
 			{ return 
 					TranslationsTabViewModelHelper.GetDeadlineState(this.DocInfo.Reviewer2Deadline==null ? (DateTime?)null : this.DocInfo.Reviewer2Deadline.AsUtcDateTime(), 
-																	DocumentUserRoles.ReviewTranslations, this.DocInfo.WorkflowStatus); 
+																	DocumentUserRoles.Reviewer2, this.DocInfo.WorkflowStatus); 
 			}
 		}
 
@@ -641,7 +641,7 @@ namespace RentaZo.Project
 			{
 				TranslationsTabViewModelHelper.LoadDocumentStatusImagesAndTooltips();
 				if (this.DocInfo.WorkflowInfo.UserCanBid())
-					return TranslationsTabViewModelHelper.DocumentStatusTooltips[DocumentBiddingStatus.BiddedDocumentStatus];
+					return TranslationsTabViewModelHelper.DocumentStatusTooltips[TranslationsTabViewModelHelper.TranslationStatus_FirstAcceptInProgress];
 				return TranslationsTabViewModelHelper.DocumentStatusTooltips[this.DocInfo.DocumentInfo.SegmentStatistics.TranslationStatus]; 
 			}
 		}
@@ -743,17 +743,17 @@ namespace RentaZo.Project
 
 		public string TranslatorHandoffStatusTooltip
 		{
-			get { return getDocumentHandoffStatusTooltip(DocumentUserRoles.EditTarget); }
+			get { return getDocumentHandoffStatusTooltip(DocumentUserRoles.Translator); }
 		}
 
 		public string Reviewer1HandoffStatusTooltip
 		{
-			get { return getDocumentHandoffStatusTooltip(DocumentUserRoles.EditSourceMinorVersion); }
+			get { return getDocumentHandoffStatusTooltip(DocumentUserRoles.Reviewer1); }
 		}
 
 		public string Reviewer2HandoffStatusTooltip
 		{
-			get { return getDocumentHandoffStatusTooltip(DocumentUserRoles.ReviewTranslations); }
+			get { return getDocumentHandoffStatusTooltip(DocumentUserRoles.Reviewer2); }
 		}
 
 		public string HandoffRoleTooltip
@@ -869,18 +869,18 @@ namespace RentaZo.Project
 			this.localCopyActualUserRole = this.DocInfo.GetUserRole(this.projectDocument.CreatedBy);
 			// Returns an empty string when the current user has no role on the document, and null
 			// when the role has no assignee. Users turns null into "--".
-			if (this.localCopyActualUserRole != DocumentUserRoles.NoRole)
+			if (this.localCopyActualUserRole != DocumentAssignmentRoles.NotDefined)
 			{
 				String retval;
 				switch (role)
 				{
-					case DocumentUserRoles.EditTarget:
+					case DocumentUserRoles.Translator:
 						retval = this.DocInfo.TranslatorName;
 						break;
-					case DocumentUserRoles.EditSourceMinorVersion:
+					case DocumentUserRoles.Reviewer1:
 						retval = this.DocInfo.Reviewer1Name;
 						break;
-					case DocumentUserRoles.ReviewTranslations:
+					case DocumentUserRoles.Reviewer2:
 						retval = this.DocInfo.Reviewer2Name;
 						break;
 					// Only the three assignment roles are valid here. Any other role throws.
@@ -896,7 +896,7 @@ namespace RentaZo.Project
 					// While bidding on the role is still open, every assigned user is listed in
 					// sorted order, and the current user is marked when this is their own role.
 					// For example, the result could be "Anna, Ben".
-					if (assignment != null && assignment.BiddingStatus != BiddingStatus.BidCompleted)
+					if (assignment != null && assignment.BiddingStatus != BiddingStatus.DocTaken)
 						retval = string.Join(", ", assignment.AssignedUserNames.OrderBy(n => n).Select(n => 
 												this.localCopyActualUserRole == role && n.Equals(this.projectDocument.CreatedBy, StringComparison.InvariantCultureIgnoreCase) ? 
 												String.Format(RentaZoResourceManager.Instance.GetTrickyString("LocalTranslationDocGrid.ActualUser.Text", null), n) : n).ToArray());
@@ -914,21 +914,21 @@ namespace RentaZo.Project
 			// assigned users while bidding on that role is not yet complete. Names are compared
 			// without regard to case.
 			if (userName.Equals(this.DocInfo.TranslatorName, StringComparison.InvariantCultureIgnoreCase) ||
-				(this.DocInfo.WorkflowInfo.GetBiddingStatus(DocumentUserRoles.EditTarget) != BiddingStatus.BidCompleted &&
-				this.DocInfo.WorkflowInfo.GetAssignedUsers(DocumentUserRoles.EditTarget).Any(u => u.Equals(userName, StringComparison.InvariantCultureIgnoreCase))))
-				this.localCopyUserRoles.Add(DocumentUserRoles.EditTarget);
+				(this.DocInfo.WorkflowInfo.GetBiddingStatus(DocumentUserRoles.Translator) != BiddingStatus.DocTaken &&
+				this.DocInfo.WorkflowInfo.GetAssignedUsers(DocumentUserRoles.Translator).Any(u => u.Equals(userName, StringComparison.InvariantCultureIgnoreCase))))
+				this.localCopyUserRoles.Add(DocumentUserRoles.Translator);
 			if (userName.Equals(this.DocInfo.Reviewer1Name, StringComparison.InvariantCultureIgnoreCase) ||
-				(this.DocInfo.WorkflowInfo.GetBiddingStatus(DocumentUserRoles.EditSourceMinorVersion) != BiddingStatus.BidCompleted &&
-				this.DocInfo.WorkflowInfo.GetAssignedUsers(DocumentUserRoles.EditSourceMinorVersion).Any(u => u.Equals(userName, StringComparison.InvariantCultureIgnoreCase))))
-				this.localCopyUserRoles.Add(DocumentUserRoles.EditSourceMinorVersion);
+				(this.DocInfo.WorkflowInfo.GetBiddingStatus(DocumentUserRoles.Reviewer1) != BiddingStatus.DocTaken &&
+				this.DocInfo.WorkflowInfo.GetAssignedUsers(DocumentUserRoles.Reviewer1).Any(u => u.Equals(userName, StringComparison.InvariantCultureIgnoreCase))))
+				this.localCopyUserRoles.Add(DocumentUserRoles.Reviewer1);
 			if (userName.Equals(this.DocInfo.Reviewer2Name, StringComparison.InvariantCultureIgnoreCase) ||
-				(this.DocInfo.WorkflowInfo.GetBiddingStatus(DocumentUserRoles.ReviewTranslations) != BiddingStatus.BidCompleted &&
-				this.DocInfo.WorkflowInfo.GetAssignedUsers(DocumentUserRoles.ReviewTranslations).Any(u => u.Equals(userName, StringComparison.InvariantCultureIgnoreCase))))
-				this.localCopyUserRoles.Add(DocumentUserRoles.ReviewTranslations);
+				(this.DocInfo.WorkflowInfo.GetBiddingStatus(DocumentUserRoles.Reviewer2) != BiddingStatus.DocTaken &&
+				this.DocInfo.WorkflowInfo.GetAssignedUsers(DocumentUserRoles.Reviewer2).Any(u => u.Equals(userName, StringComparison.InvariantCultureIgnoreCase))))
+				this.localCopyUserRoles.Add(DocumentUserRoles.Reviewer2);
 			// pm can be generally added
 			if (this.localCopyUserRoles.Count == 0)
 			{
-				this.localCopyUserRoles.Add(DocumentUserRoles.PMTask);
+				this.localCopyUserRoles.Add(DocumentAssignmentRoles.ProjectManager);
 			}
 		}
 		#endregion
@@ -936,17 +936,17 @@ namespace RentaZo.Project
 		#region private methods
 		private void initializeLocalCopyFields()
 		{
-			this.localCopyTranslator = GetLocalCopyUserAssignmentString(DocumentUserRoles.EditTarget);
-			this.localCopyReviewer1 = GetLocalCopyUserAssignmentString(DocumentUserRoles.EditSourceMinorVersion);
-			this.localCopyReviewer2 = GetLocalCopyUserAssignmentString(DocumentUserRoles.ReviewTranslations);
+			this.localCopyTranslator = GetLocalCopyUserAssignmentString(DocumentUserRoles.Translator);
+			this.localCopyReviewer1 = GetLocalCopyUserAssignmentString(DocumentUserRoles.Reviewer1);
+			this.localCopyReviewer2 = GetLocalCopyUserAssignmentString(DocumentUserRoles.Reviewer2);
 			if (!this.projectDocument.UserIsPMInOnlineProject)
 			{
 				// The three assignments are shown in translator / reviewer 1 / reviewer 2 order,
 				// for example "Anna / -- / Ben". This string is only built when the user is not
 				// the PM.
-				this.localCopyUsers = String.Format("{0} / {1} / {2}", GetLocalCopyUserAssignmentString(DocumentUserRoles.EditTarget) ?? "--",
-																		GetLocalCopyUserAssignmentString(DocumentUserRoles.EditSourceMinorVersion) ?? "--",
-																		GetLocalCopyUserAssignmentString(DocumentUserRoles.ReviewTranslations) ?? "--");
+				this.localCopyUsers = String.Format("{0} / {1} / {2}", GetLocalCopyUserAssignmentString(DocumentUserRoles.Translator) ?? "--",
+																		GetLocalCopyUserAssignmentString(DocumentUserRoles.Reviewer1) ?? "--",
+																		GetLocalCopyUserAssignmentString(DocumentUserRoles.Reviewer2) ?? "--");
 			}
 			// Must follow the calls above, because those calls set localCopyActualUserRole.
 			this.InitializeAssignedRoles();
@@ -957,11 +957,11 @@ namespace RentaZo.Project
 			TranslationsTabViewModelHelper.LoadHandoffStatusImagesAndTooltips();
 			switch (role)
 			{
-				case DocumentUserRoles.EditTarget:
+				case DocumentUserRoles.Translator:
 					return TranslationsTabViewModelHelper.HandoffStatusImages[this.DocInfo.TranslatorHandoffStatus];
-				case DocumentUserRoles.EditSourceMinorVersion:
+				case DocumentUserRoles.Reviewer1:
 					return TranslationsTabViewModelHelper.HandoffStatusImages[this.DocInfo.Reviewer1HandoffStatus];
-				case DocumentUserRoles.ReviewTranslations:
+				case DocumentUserRoles.Reviewer2:
 					return TranslationsTabViewModelHelper.HandoffStatusImages[this.DocInfo.Reviewer2HandoffStatus];
 			}
 			throw new ApplicationException("Unexpected case");
@@ -972,11 +972,11 @@ namespace RentaZo.Project
 			TranslationsTabViewModelHelper.LoadHandoffStatusImagesAndTooltips();
 			switch (role)
 			{
-				case DocumentUserRoles.EditTarget:
+				case DocumentUserRoles.Translator:
 					return TranslationsTabViewModelHelper.HandoffStatusTooltips[this.DocInfo.TranslatorHandoffStatus];
-				case DocumentUserRoles.EditSourceMinorVersion:
+				case DocumentUserRoles.Reviewer1:
 					return TranslationsTabViewModelHelper.HandoffStatusTooltips[this.DocInfo.Reviewer1HandoffStatus];
-				case DocumentUserRoles.ReviewTranslations:
+				case DocumentUserRoles.Reviewer2:
 					return TranslationsTabViewModelHelper.HandoffStatusTooltips[this.DocInfo.Reviewer2HandoffStatus];
 			}
 			throw new ApplicationException("Unexpected case");
@@ -1043,7 +1043,7 @@ namespace RentaZo.Project
 		#endregion
 
 		#region Sort properties
-		public virtual UInt16 SortableDocumentStatus { get { return this.DocInfo.WorkflowInfo.UserCanBid() ? DocumentBiddingStatus.BiddedDocumentStatus : this.DocInfo.DocumentInfo.SegmentStatistics.TranslationStatus; } }
+		public virtual UInt16 SortableDocumentStatus { get { return this.DocInfo.WorkflowInfo.UserCanBid() ? TranslationsTabViewModelHelper.TranslationStatus_FirstAcceptInProgress : this.DocInfo.DocumentInfo.SegmentStatistics.TranslationStatus; } }
 		public virtual UInt16 SortableWorkflowStatus { get { return this.DocInfo.WorkflowStatus; } }
 		public virtual Boolean SortableHasComments { get { return this.DocInfo.DocumentInfo.DocumentComments.Comments.Any(c => !c.IsDeleted) || this.projectDocument.ProjectInfo.DocumentsWithDiscussionTopics.Contains(this.DocInfo.DocumentGuid); } }
 		/// <summary>

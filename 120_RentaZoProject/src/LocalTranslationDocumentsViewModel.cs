@@ -14,6 +14,7 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Common.FreeTextSearchControl;
+using RentaZo.CoreStructures;
 using RentaZo.Languages;
 using RentaZo.Project.LogicAndData.Package;
 using RentaZo.Project.TranslationsTab;
@@ -70,7 +71,7 @@ namespace RentaZo.Project
 			this.viewMode = viewMode;
 			// The edition is read only once, here. Edition-dependent columns and buttons don't
 			// follow a later change of activation.
-			this.edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.DesktopTranslator));
+			this.edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			// No current target language means all languages.
 			this.allLanguageMode = string.IsNullOrEmpty(projectDocument.CurrentTargetLangCode);
 

@@ -176,6 +176,18 @@ namespace RentaZo.Project
             RefreshTranslationLists();
         }
 
+        /// <summary>Shows the project's progress on the status bar again (when no translation document is active).</summary>
+        public void updateUiStatusbar()
+        {
+            Document?.UpdateStatusBarText();
+        }
+
+        /// <summary>The MT settings page shows the project's MT settings again (after a sync changed them).</summary>
+        public void RefreshMTSettingsControl()
+        {
+            pages?.RefreshMTSettingsControl();
+        }
+
         public void OnCurrentTargetLanguageChanged()
         {
             SelectLangInLanguageSelector(Document.CurrentTargetLangCode);

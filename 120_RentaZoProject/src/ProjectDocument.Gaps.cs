@@ -207,7 +207,7 @@ namespace RentaZo.Project
 		string assignedUserName => LocalCopyCreator?.Username ?? CreatedBy;
 
 		/// <summary>The user the project's corpus documents are changed under.</summary>
-		internal RentaZo.ReferenceDocuments.Common.IUserNameProvider GetUserNamePovider() => new RentaZo.ReferenceDocuments.Common.Mediation.Documents.SimpleUserNameProvider(assignedUserName);
+		public RentaZo.ReferenceDocuments.Common.IUserNameProvider GetUserNamePovider() => new RentaZo.ReferenceDocuments.Common.Mediation.Documents.SimpleUserNameProvider(assignedUserName);
 
 		/// <summary>The repetitions of the project's documents, loaded per document (AssureRepetitionsLoadedForDocument).</summary>
 		internal RepetitionTable TranslationDocRepetitionInfo { get; } = new RepetitionTable();
@@ -252,6 +252,54 @@ namespace RentaZo.Project
 					return division.GetUserRole(assignedUserName);
 			}
 			return userRole(tdi.WorkflowInfo.BasicWorkflowInfo, tdi.WorkflowStatus, assignedUserName);
+		}
+
+		/// <summary>The current user's role on a division of a document; with no such division, the role on the document.</summary>
+		public ushort GetDivisionAssignmentRole(Guid documentGuid, Guid divisionGuid, bool considerAssignmentsForPM = false)
+		{
+			var division = TranslationInfos[documentGuid]?.AssignedDivisions?.FirstOrDefault(d => d.DivisionGuid == divisionGuid);
+			return division != null ? division.GetUserRole(assignedUserName) : GetDocumentAssignmentRole(documentGuid, considerAssignmentsForPM);
+		}
+
+		/// <summary>
+		/// The highest role (Translator, Reviewer1, Reviewer2) the current user holds on any document or division of
+		/// the project; NotDefined when none. A local project's role and a PM's role are returned as they are.
+		/// </summary>
+		public ushort GetMaxDocumentAssignmentRole()
+		{
+			if (!IsLocalCopyProject)
+				return RoleForLocalProject;
+			if (UserIsPMInOnlineProject)
+				return DocumentAssignmentRoles.ProjectManager;
+			ushort max = DocumentAssignmentRoles.NotDefined;
+			foreach (ProjectTranslationDocumentInfo tdi in TranslationInfos)
+			{
+				IEnumerable<ushort> roles = tdi.HasAssignedDivisions
+					? tdi.AssignedDivisions.Select(d => d.GetUserRole(assignedUserName))
+					: new[] { GetDocumentAssignmentRole(tdi.DocumentGuid, true) };
+				foreach (ushort role in roles)
+					if (DocumentAssignmentRoles.RolesForAssignment.Contains(role) && (max == DocumentAssignmentRoles.NotDefined || role > max))
+						max = role;
+			}
+			return max;
+		}
+
+		/// <summary>False when the row lies outside the divisions assigned to the user (a document with no divisions is all assigned).</summary>
+		public bool IsDocumentRowInAssignedRegion(Guid documentGuid, int rowIndex)
+		{
+			ProjectTranslationDocumentInfo tdi = TranslationInfos[documentGuid];
+			return tdi == null || !tdi.HasAssignedDivisions || divisionAt(tdi, rowIndex) != null;
+		}
+
+		/// <summary>The documents selected in the project window's document list (those of selected divisions once each); null when nothing is selected there.</summary>
+		public ProjectTranslationDocumentInfo[] SelectedTranslationDocuments
+		{
+			get
+			{
+				IDocumentInfo[] selected = DocumentControl?.GetSelectedDocumentsAndDivisions();
+				return selected?.Select(d => d is DivisionForScopeOperations division ? division.DocumentInfo : d as ProjectTranslationDocumentInfo)
+					.Where(d => d != null).Distinct().ToArray();
+			}
 		}
 
 		#endregion
@@ -337,6 +385,21 @@ namespace RentaZo.Project
 		#endregion
 
 		#region Called from the project's screens and jobs
+
+		/// <summary>
+		/// The resource of a type (a ResourceType name) set in the project for an object (a language code): from the
+		/// project's registry of that type; null when the project keeps no such registry or no resource.
+		/// </summary>
+		public ResourceRef GetSingleResource(string resourceType, string objectId)
+		{
+			ProjectResourceRegistry registry = new[]
+			{
+				SegmentationRuleResources, ExportPathRuleResources, VeldeViklationRuleResources, IgnoreListsResources, NonTranslatableRuleResources,
+				QAConfigResources, TMSettingsResources, CorpusSettingsResources, LQAModelResources, FontSubstitutionResources, MTSettingsResources,
+				AutoCorrectResources, WebSearchResources
+			}.FirstOrDefault(r => r != null && r.ResourceTypeName == resourceType);
+			return registry?.GetSingleResource(objectId);
+		}
 
 		/// <summary>Tells the listeners (the documents list) that the document infos changed.</summary>
 		public void FireDocumentInfosChangedEvent(object sender) => DocumentInfosChanged?.Invoke(sender, EventArgs.Empty);
@@ -426,6 +489,29 @@ namespace RentaZo.Project
 					restoreServerConnectionTimer.Start();
 			}
 			return connectedToServerProject;
+		}
+
+		/// <summary>
+		/// A server call of the local copy failed (its sync and delivery jobs report it here). When the server could not be
+		/// reached the project works offline: the status bar shows it and the timer retries. <paramref name="isCommunicationError"/>:
+		/// the caller has already found it to be a communication error.
+		/// </summary>
+		public void OnUnsuccessfulServerConnect(Exception ex, bool isCommunicationError = false)
+		{
+			if (!IsLocalCopyProject || !(isCommunicationError || RentaZo.Common.Application.ExceptionHandlerHelper.IsServerCommunicationError(ex, true)))
+				return;
+			Log.WriteWarning("The local copy lost the connection to its server: " + ex?.Message);
+			connectedToServerProject = false;
+			Action showOffline = () =>
+			{
+				updateServerConnectStatus(ServerProjectConnectStatus.Disconnected);
+				if (!isClosing && !restoreServerConnectionTimer.Enabled)
+					restoreServerConnectionTimer.Start();
+			};
+			if (documentControl != null)
+				InvokeHelper.SyncInvoke(documentControl, showOffline);
+			else
+				showOffline();
 		}
 
 		private void disconnectProject()

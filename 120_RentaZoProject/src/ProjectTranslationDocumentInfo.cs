@@ -90,6 +90,37 @@ namespace RentaZo.Project
 			get { return WorkflowInfo.WorkFlowStatus; }
 			set { WorkflowInfo.WorkFlowStatus = value; }
 		}
+
+		/// <summary>
+		/// The role the given user holds on this document; where the user holds more than one, the role of the
+		/// current workflow phase. NotDefined (127) when the user holds none. (As DocDivisionInfo.GetUserRole; written
+		/// from its caller, LocalTranslationDocViewModel.)
+		/// </summary>
+		public ushort GetUserRole(string userName)
+		{
+			bool tr = string.Equals(userName, TranslatorName, StringComparison.InvariantCultureIgnoreCase);
+			bool r1 = string.Equals(userName, Reviewer1Name, StringComparison.InvariantCultureIgnoreCase);
+			bool r2 = string.Equals(userName, Reviewer2Name, StringComparison.InvariantCultureIgnoreCase);
+			ushort status = WorkflowStatus;
+			if (r2 && (status >= WorkflowStatuses.R2NotStarted || !(tr || r1))) return DocumentAssignmentRoles.Reviewer2;
+			if (r1 && (status >= WorkflowStatuses.R1NotStarted || !tr)) return DocumentAssignmentRoles.Reviewer1;
+			if (tr) return DocumentAssignmentRoles.Translator;
+			return DocumentAssignmentRoles.NotDefined;
+		}
+
+		/// <summary>
+		/// True when the given user holds the role of the document's current workflow phase (translation up to the
+		/// first review, then the first and the second review). Written from its callers (the local translations tab,
+		/// LocalProjectViewsControl, LocalCopyDeliveryController).
+		/// </summary>
+		public bool UserIsActiveUser(string userName)
+		{
+			ushort status = WorkflowStatus;
+			string activeUser = WorkflowStatuses.IsR2(status) ? Reviewer2Name
+				: WorkflowStatuses.IsR1(status) ? Reviewer1Name
+				: WorkflowStatuses.IsTrOrUnknown(status) ? TranslatorName : null;
+			return !string.IsNullOrEmpty(activeUser) && string.Equals(userName, activeUser, StringComparison.InvariantCultureIgnoreCase);
+		}
 		public TimeStamp Deadline
 		{
 			get { return WorkflowInfo.Deadline; }

@@ -47,11 +47,11 @@ namespace RentaZo.Project
 
 		public bool IsReadOnlyScope;
 
-		public ScopeManagerOptions(ScopeManager.TranslationDocumentProcessingDelegate trdocProcessingStarted, ScopeManager.TranslationDocumentProcessingDelegate trdocBeforeClose, IProjectDocument projectDoc, List<string> languageCodes, bool keepDocumentsOpen, bool includeLockedRows)
+		public ScopeManagerOptions(ScopeManager.TranslationDocumentProcessingDelegate preStart, ScopeManager.TranslationDocumentProcessingDelegate preEnd, IProjectDocument projectDocument, List<string> languageCodes = null, bool keepDocumentsOpen = false, bool includeLockedRows = false)
 		{
-			DocProcessingStarted = trdocProcessingStarted;
-			DocBeforeClose = trdocBeforeClose;
-			ProjectDoc = projectDoc;
+			DocProcessingStarted = preStart;
+			DocBeforeClose = preEnd;
+			ProjectDoc = projectDocument;
 			LanguageCodes = languageCodes;
 			KeepDocumentsOpen = keepDocumentsOpen;
 			IncludeLockedRows = includeLockedRows;

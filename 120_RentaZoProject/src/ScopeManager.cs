@@ -356,7 +356,7 @@ namespace RentaZo.Project
 		/// <param name="tdd">Document informations of the documents in the <see cref="Translation.TranslationDocument"/> scope to run scope manager on.</param>
 		/// <param name="options">Options for scope.</param>
 		public ScopeManager(IDocumentInfo[] tdd, ScopeManagerOptions options, bool delayDocumentClosingOfEveryDocumentToTheEndOfScope = false)
-			: this(Scope.DocumentInfo, tdd, null, options)
+			: this(Scope.SpecifiedDocuments, tdd, null, options)
 		{
 			this.DelayDocumentClosingOfEveryDocumentToTheEndOfScope = delayDocumentClosingOfEveryDocumentToTheEndOfScope;
 		}
@@ -375,7 +375,7 @@ namespace RentaZo.Project
 			ScopeManagerOptions options)
 		{
 			// Basic input validation
-			if (sc == Scope.TransMemory)
+			if (sc == Scope.TM)
 				throw new ArgumentException("Can not use ScopeManager with TM scope.", nameof(sc));
 
 			if (options.ProjectDoc == null)
@@ -396,10 +396,10 @@ namespace RentaZo.Project
 			if (sc == Scope.SelectedDocuments && (!(ClientApplication.Instance.WindowManager.ActiveDocument is ProjectDocument) || GetSelectedTranslationDocumentsOfPMSafe() == null))
 				throw new ArgumentException("SelectedDocuments scope can be used only with selected translation documents in the Project Manager.", nameof(sc));
 
-			if (sc == Scope.SelectedStaticViews && (!(ClientApplication.Instance.WindowManager.ActiveDocument is ProjectDocument) || GetSelectedViewsOfPMSafe() == null))
+			if (sc == Scope.SelectedNamedViews && (!(ClientApplication.Instance.WindowManager.ActiveDocument is ProjectDocument) || GetSelectedViewsOfPMSafe() == null))
 				throw new ArgumentException("SelectedDocuments scope can be used only with selected views in the Project Manager.", nameof(sc));
 
-			if (sc == Scope.DocumentInfo && (tdd == null || tdd.Length == 0))
+			if (sc == Scope.SpecifiedDocuments && (tdd == null || tdd.Length == 0))
 				throw new ArgumentNullException(nameof(tdd));
 
 			// Setup members and properties
@@ -431,7 +431,7 @@ namespace RentaZo.Project
 				// and TargetLanguagesInCurrentScope stays empty.
 				return;
 			}
-			else if (sc == Scope.DocumentInfo)
+			else if (sc == Scope.SpecifiedDocuments)
 			{
 				this.docInfos = tdd;
 				// Array.Sort sorts in place, so the caller's tdd array is reordered as well.
@@ -443,7 +443,7 @@ namespace RentaZo.Project
 			}
 			else
 			{
-				if (sc == Scope.WholeProject)
+				if (sc == Scope.Project)
 				{
 					ProjectTranslationDocumentInfo[] temp = new ProjectTranslationDocumentInfo[projectDoc.TranslationInfos.Count];
 
@@ -456,7 +456,7 @@ namespace RentaZo.Project
 				}
 
 				// Get the language codes for which the operation is necessary
-				else if (sc == Scope.WholeProjectInCurrentTargetLangs)
+				else if (sc == Scope.ProjectForSelectedLanguages)
 				{
 					if (options.LanguageCodes == null)
 					{
@@ -507,7 +507,7 @@ namespace RentaZo.Project
 					this.docInfos = temp;
 				}
 
-				else if (sc == Scope.WholeProjectViews)
+				else if (sc == Scope.ProjectViews)
 				{
 					ProjectTranslationDocumentInfo[] temp = new ProjectTranslationDocumentInfo[projectDoc.ViewInfos.Count];
 
@@ -524,12 +524,12 @@ namespace RentaZo.Project
 				{
 					this.docInfos = GetSelectedTranslationDocumentsOfPMSafe();
 				}
-				else if (sc == Scope.SelectedStaticViews)
+				else if (sc == Scope.SelectedNamedViews)
 				{
 					this.docInfos = GetSelectedViewsOfPMSafe();
 				}
 				// Get the opened documents from the list in the project manager
-				else if (sc == Scope.AllOpenedTranslationDocuments)
+				else if (sc == Scope.OpennedDocuments)
 				{
 					var openedDocuments = new List<IDocumentInfo>();
 					foreach (ProjectTranslationDocumentInfo info in this.projectDoc.TranslationInfos)
@@ -542,7 +542,7 @@ namespace RentaZo.Project
 					this.docInfos = new ProjectTranslationDocumentInfo[openedDocuments.Count];
 					openedDocuments.CopyTo(this.docInfos);
 				}
-				else if (sc == Scope.AllOpenedStaticViews)
+				else if (sc == Scope.OpennedViews)
 				{
 					var openedDocuments = new List<IDocumentInfo>();
 					foreach (ProjectTranslationDocumentInfo info in projectDoc.ViewInfos)
@@ -1091,9 +1091,9 @@ namespace RentaZo.Project
 
 						// ActiveDocument, FromCursor, Selection and the AllOpened scopes keep the
 						// user's filter and sorting; the other scopes clear them.
-						if (this.scope == Scope.WholeProject || this.scope == Scope.WholeProjectInCurrentTargetLangs ||
-							this.scope == Scope.SelectedDocuments || this.scope == Scope.SelectedStaticViews ||
-							this.scope == Scope.DocumentInfo || this.scope == Scope.ActiveDocumentUnfiltered)
+						if (this.scope == Scope.Project || this.scope == Scope.ProjectForSelectedLanguages ||
+							this.scope == Scope.SelectedDocuments || this.scope == Scope.SelectedNamedViews ||
+							this.scope == Scope.SpecifiedDocuments || this.scope == Scope.ActiveDocumentUnfiltered)
 						{
 							actDoc.DocumentControl.SyncInvoke(() =>
 							{

@@ -332,7 +332,7 @@ namespace RentaZo.Project
 				.ServerProjectDetailedInfo.Documents
 				.Any((ServerProjectTranslationDocInfo2 d) => d.IsImage);
 			this.CommandBindingTable[AppCommands.WrapUp].IsEnabled =
-				this.projectDocument.ServerProjectInfo.ProjectState != ProjectState.Wrapped;
+				this.projectDocument.ServerProjectInfo.ProjectState != ProjectState.WrappedUp;
 			this.CommandBindingTable[AppCommands.ScopedLock].IsEnabled =
 				this.projectDocument.ServerProjectDetailedInfo.Documents.Count > 0 &&
 				((ClientSessionManagerLogic)ClientSessionManager.Instance).IsServerVersionMinimum(
@@ -434,7 +434,7 @@ namespace RentaZo.Project
 				// a snapshot rather than a live view of PackageDetails.
 				List<ServerProjectHandoffPackageDetails> packages = new List<ServerProjectHandoffPackageDetails>();
 				packages.AddRange(this.projectDocument.ServerProjectDetailedInfo.PackageDetails.OfType<ServerProjectHandoffPackageDetails>());
-				return new ReadOnlyCollectionWrapper<ServerProjectHandoffPackageDetails>(packages);
+				return new System.Collections.ObjectModel.ReadOnlyCollection<ServerProjectHandoffPackageDetails>(packages);
 			}
 		}
 

@@ -342,12 +342,12 @@ namespace RentaZo.Project
             {
                 // With several documents selected, a child only counts as a problem when it is not
                 // itself part of the selection, because selected children are removed anyway.
-                if (documents.Any(doc => projectDocument.ServerProjectDetailedInfo.Documents.GetChildDocuments(doc).Any(child => !documents.Contains(child.DocumentGuid))))
+                if (documents.Any(doc => projectDocument.ServerProjectDetailedInfo.Documents.GetChildDocuments(doc).Any(child => documents[child.DocumentGuid] == null)))
                     errors.Add(RentaZoResourceManager.Instance.GetString("Project.RemoveTranslation.HasChildrenMultiple"));
 
                 // An embedded document only warrants a warning when its parent is not also
                 // selected.
-                if (documents.Any(doc => projectDocument.ServerProjectDetailedInfo.Documents.IsEmbeddedDocument(doc) && !documents.Contains(projectDocument.ServerProjectDetailedInfo.Documents.GetParentDocument(doc).DocumentGuid)))
+                if (documents.Any(doc => projectDocument.ServerProjectDetailedInfo.Documents.IsEmbeddedDocument(doc) && documents[projectDocument.ServerProjectDetailedInfo.Documents.GetParentDocument(doc).DocumentGuid] == null))
                     errors.Add(RentaZoResourceManager.Instance.GetString("Project.RemoveTranslation.IsEmbeddedMultiple"));
             }
 
@@ -418,7 +418,7 @@ namespace RentaZo.Project
             Guid serverJobId = manager.BeginModifyServerProject(projectDocument.ServerProjectGuid, request, ProjectCreationType.FullProjectCreation);
             DocumentExclusionException exclusionException = null;
 
-            new DelayedProgressForm(base.ParentForm).Do(delegate
+            new DelayedProgressForm(base.ParentForm, "").Do(delegate
             {
                 try
                 {

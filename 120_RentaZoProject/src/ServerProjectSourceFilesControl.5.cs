@@ -99,7 +99,7 @@ namespace RentaZo.Project
             foreach (var item in joinedData)
             {
                 changed = true;
-                item.DocInfo.ExportPath = item.ExportPath;
+                item.DocInfo.DocumentInfo.ExportPath = item.ExportPath;
             }
 
             // The view is refreshed and the project marked changed only when at least one path was
@@ -174,7 +174,7 @@ namespace RentaZo.Project
                 throw new InvalidOperationException("This function should only be called when only XML documents are selected.");
             }
 
-            XmlUtils.LeverageExportOptions options;
+            RentaZo.DocConverterFramework.Sdk.XmlUtils.LeverageExportOptions options;
 
             using (var optionsForm = new LeverageExportOptionsForm())
             {
@@ -390,7 +390,7 @@ namespace RentaZo.Project
                     {
                         // Re-wrap the result..
                         DocumentAssignmentInfo new_assignment = null;
-                        if (assignment.AssignmentType == AutoAssignmentTypes.None)
+                        if (assignment.AssignmentType == AutoAssignmentTypes.SimpleAssign)
                         {
                             new_assignment = new SingleUserRoleAssignmentDetailsInfo()
                             {
@@ -404,7 +404,7 @@ namespace RentaZo.Project
                                 IcrConfigId = assignment.IcrConfigId
                             };
                         }
-                        else if (assignment.AssignmentType == AutoAssignmentTypes.Bidding)
+                        else if (assignment.AssignmentType == AutoAssignmentTypes.FirstAccept)
                         {
                             new_assignment = new BiddingDocumentAssignmentDetailsInfo()
                             {
@@ -414,12 +414,12 @@ namespace RentaZo.Project
                                 RoleId = role,
                                 Deadline = assignment.Deadline,
                                 BiddingUsers = assignment.MemberGuids.Select(u =>
-                                    new BiddingUser() { Status = BiddingUserStatus.ToBeReceived, UserGuid = u }).ToArray(),
+                                    new BiddingUser() { Status = BiddingUserStatus.NotDecided, UserGuid = u }).ToArray(),
                                 BiddingDeadline = assignment.BiddingDeadline,
                                 IcrConfigId = assignment.IcrConfigId
                             };
                         }
-                        else if (assignment.AssignmentType == AutoAssignmentTypes.Crowd)
+                        else if (assignment.AssignmentType == AutoAssignmentTypes.GroupSourcing)
                         {
                             new_assignment = new ChaotsourcingDocumentAssignmentDetailsInfo()
                             {
@@ -429,7 +429,7 @@ namespace RentaZo.Project
                                 IcrConfigId = assignment.IcrConfigId
                             };
                         }
-                        else if (assignment.AssignmentType == AutoAssignmentTypes.NoUserAssigned)
+                        else if (assignment.AssignmentType == AutoAssignmentTypes.Unassign)
                         {
                             new_assignment = new NoUserAssignmentInfo()
                             {
@@ -442,7 +442,7 @@ namespace RentaZo.Project
                             // A subvendor assignment likewise expects exactly one group guid and
                             // one name. Single() throws on zero or several.
                             new_assignment = new SubvendorAssignmentDetailsInfo(role, assignment.Deadline,
-                                new GroupHeaderInfo(assignment.MemberGuids.Single(), assignment.MemberNames.Single()))
+                                new GroupHeaderInfo(assignment.MemberGuids.Single(), assignment.MemberNames.Single(), null))
                                 {
                                     IcrConfigId = assignment.IcrConfigId
                                 };
@@ -487,7 +487,7 @@ namespace RentaZo.Project
                 
                 //Handle new user assignment auto-assign info updates
                 foreach (AssignmentItem autoAssignedAssignment in
-                    assignments.Assigments.Where(x => x.AssignmentType == AutoAssignmentTypes.None))
+                    assignments.Assigments.Where(x => x.AssignmentType == AutoAssignmentTypes.SimpleAssign))
                 {
                     ProjectMemberAutoAssignInfoForRoleAndLang autoAssignInfo =
                         projectDocument.ServerProjectDetailedInfo.AutoAssignInfo[
@@ -533,7 +533,7 @@ namespace RentaZo.Project
                         // all project users are members in a project, but add the global users as well if they are missing
                         foreach (Guid userGuid in autoAssignedAssignment.MemberGuids)
                         {
-                            if (!projectDocument.ServerProjectDetailedInfo.ServerProjectUsers.Contains(userGuid))
+                            if (!projectDocument.ServerProjectDetailedInfo.ServerProjectUsers.Contains(new Sid(userGuid)))
                             {
                                 // Single() throws when the user is missing from the server list or
                                 // listed twice. PackageWorkflowType.Value also throws when it has
@@ -541,7 +541,7 @@ namespace RentaZo.Project
                                 var userInfo = serverUsersAndGroups.Value.Single(u => u.Sid.Guid == userGuid);
                                 projectDocument.ServerProjectDetailedInfo.ServerProjectUsers.Add(
                                     new ServerProjectUserInfo(new Sid(userGuid), userInfo.Name, userInfo.Description,
-                                                              userInfo.Status, ServerProjectRoles.Member,
+                                                              userInfo.Status, ServerProjectRoles.None,
                                                               projectDocument.GetAddingUserToProjectGrantTProLicense(), userInfo.PackageWorkflowType.Value, userInfo.OriginType));
                                 var securityManager = RemotingObjectFactory.GetSecurityManager(
                                     this.projectDocument.ServerURLForServerProject, RemotingGuiBehavior.Quiet);

@@ -291,7 +291,7 @@ namespace RentaZo.Project
                 // Reassigning the same single user to a role already in progress is not a change,
                 // so it needs no confirmation. Single() throws if a User-type item does not hold
                 // exactly one member.
-                if (newAssignment.AssignmentType == AutoAssignmentTypes.User &&
+                if (newAssignment.AssignmentType == AutoAssignmentTypes.SimpleAssign &&
                     oldAssignment.AssignedUserGuid == newAssignment.MemberGuids.Single())
                 {
                     continue;
@@ -337,8 +337,8 @@ namespace RentaZo.Project
                 return changes;
             }
 
-            List<AssignmentItem> firstAcceptAndGSChanges = changes.Assigments.Where(a => a.AssignmentType == AutoAssignmentTypes.TeamFirstAcceptMember
-                    || a.AssignmentType == AutoAssignmentTypes.TeamGSMember)
+            List<AssignmentItem> firstAcceptAndGSChanges = changes.Assigments.Where(a => a.AssignmentType == AutoAssignmentTypes.FirstAccept
+                    || a.AssignmentType == AutoAssignmentTypes.GroupSourcing)
                 .ToList();
 
             if (!firstAcceptAndGSChanges.Any())

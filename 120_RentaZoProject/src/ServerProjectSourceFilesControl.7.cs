@@ -8,6 +8,7 @@ using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Networking.Common.InCountryReview;
 using RentaZo.Networking.Common.Security;
+using RentaZo.Networking.Common.ServerConfig;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Networking.Common.ServerProject.UserAssignment;
@@ -48,7 +49,7 @@ namespace RentaZo.Project {
 
                 // Only first-accept and group-source assignments can hold package users; every
                 // other assignment type passes through unchanged.
-                if (ai.AssignmentType != AutoAssignmentTypes.FirstAcceptManual && ai.AssignmentType != AutoAssignmentTypes.GroupSource)
+                if (ai.AssignmentType != AutoAssignmentTypes.FirstAccept && ai.AssignmentType != AutoAssignmentTypes.GroupSourcing)
                 {
                     newChanges.Add(ai);
                 }
@@ -73,7 +74,7 @@ namespace RentaZo.Project {
                     else if (assignmentMembers.Count == 0)
                     {
                         // The list assigned package users only. Remove it.
-                        AssignmentItem ai2 = new AssignmentItem(ai.DocumentGuid, ai.DocumentName, ai.LanguageCode, ai.Role, null, null, AutoAssignmentTypes.NonAssignment, DateTime.MinValue);
+                        AssignmentItem ai2 = new AssignmentItem(ai.DocumentGuid, ai.DocumentName, ai.LanguageCode, ai.Role, null, null, AutoAssignmentTypes.Unassign, DateTime.MinValue);
                         newChanges.Add(ai2);
                     }
                     else if (assignmentMembers.Count == 1)
@@ -83,7 +84,7 @@ namespace RentaZo.Project {
                         // A single remaining member turns this into a traditional assignment, so
                         // the bidding deadline is not passed on.
                         AssignmentItem ai2 = new AssignmentItem(ai.DocumentGuid, ai.DocumentName, ai.LanguageCode, ai.Role, new Guid[] { assignmentMember.Sid.Guid }
-                            , new string[] { assignmentMember.Name }, AutoAssignmentTypes.Traditional, ai.Deadline);
+                            , new string[] { assignmentMember.Name }, AutoAssignmentTypes.SimpleAssign, ai.Deadline);
                         newChanges.Add(ai2);
                     }
                     else if (assignmentMembers.Count > 1)
@@ -118,13 +119,13 @@ namespace RentaZo.Project {
             foreach (AssignmentItem ai in changes)
             {
                 // Changes from not assigned to package is not important for us.
-                if (ai.AssignmentType == AutoAssignmentTypes.FirstAcceptManual)
+                if (ai.AssignmentType == AutoAssignmentTypes.FirstAccept)
                 {
                     // Guids are collected in sets, so a user in several assignments is looked up
                     // once.
                     firstAcceptUsersGuids.AddRange(ai.MemberGuids);
                 }
-                else if (ai.AssignmentType == AutoAssignmentTypes.GroupSource)
+                else if (ai.AssignmentType == AutoAssignmentTypes.GroupSourcing)
                 {
                     groupSourceUsersGuids.AddRange(ai.MemberGuids);
                 }
@@ -148,7 +149,7 @@ namespace RentaZo.Project {
                 UserAndGroupBaseInfo assignedUser = allUsersAndGroups.FirstOrDefault(u => u.Sid.Guid == userGuid);
 
                 // If the person does not have package setting enabled, then it is not needed.
-                if (assignedUser.PackageWorkflowType != UserPackageWorkflowType.NotDefined)
+                if (assignedUser.PackageWorkflowType != null)
                 {
                     packageEnabledUsers.Add(assignedUser);
                 }

@@ -162,7 +162,7 @@ namespace RentaZo.Project
 				fp.Do(() => {
 					try {
 						// suppress UI refreshing for the time of the creations
-						GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.TranslationDocsChanged);
+						GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.TranslationDocumentList);
 
 						foreach (var doc in documents) {
 							projectDocument.VersionController.CreateMinor(doc.DocumentInfo, new MinorVersionCreateParams(
@@ -173,11 +173,11 @@ namespace RentaZo.Project
 						}
 					}
 					finally {
-						GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.TranslationDocsChanged);
+						GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.TranslationDocumentList);
 						// The document list is reloaded before the event fires, so listeners read
 						// the new versions rather than the stale list.
 						projectDocument.ServerProjectDetailedInfo.Documents = projectDocument.ProjectManager.ListServerProjectTranslationDocs2(projectDocument.ServerProjectGuid);
-						GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocsChanged, projectDocument.ServerProjectGuid, null);
+						GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocumentList, projectDocument.ServerProjectGuid, null);
 					}
 				});
 			}

@@ -122,7 +122,7 @@ namespace RentaZo.Project
       // runs.
       this.currentTargetLangIsoCode = projectDocument.CurrentTargetLangCode;
       this.InitializeTranslationGrid();
-      this.StartListening(GUIRefreshCategories.document, projectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid);
+      this.StartListening(GUIRefreshCategories.Document, projectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid);
       this.UpdateCommandUI();
       this.initialized = true;
     }
@@ -317,13 +317,13 @@ namespace RentaZo.Project
     /// </summary>
     private void progressCalculationModeChanged()
     {
-      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.document, this.projectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, (object) null);
-      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.projectlist, Guid.Empty, (object) null);
+      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Document, this.projectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, (object) null);
+      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Dashboard, Guid.Empty, (object) null);
       if (GlobalServiceManager.Instance.BaseServices.Application.CurrentProject == null)
         return;
-      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.project, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid, (object) null);
-      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.document, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid, (object) null);
-      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.dashboards, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid, (object) null);
+      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectControl, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid, (object) null);
+      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Document, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid, (object) null);
+      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Dashboard, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid, (object) null);
     }
 
     private bool validateProjectStatusChanged()
@@ -615,7 +615,7 @@ namespace RentaZo.Project
       Dictionary<Guid, string> dictionary1 = new Dictionary<Guid, string>();
       foreach (KeyValuePair<Guid, string> keyValuePair in resultingNames)
         dictionary1.Add(keyValuePair.Key, string.Format("{0}.htm", (object) keyValuePair.Value));
-      ExportDocumentAsHtmlJob documentAsHtmlJob = new ExportDocumentAsHtmlJob(this.projectDocument.ServerProjectDetailedInfo.ServerUrl, this.projectDocument.ServerProjectDetailedInfo.ServerProjectInfo, selectedDocumentInfos, (IReadOnlyDictionary<Guid, string>) dictionary1, targetLangs, targetDirectory);
+      ExportDocumentAsHtmlJob documentAsHtmlJob = new ExportDocumentAsHtmlJob(this.projectDocument.ServerProjectDetailedInfo.ServerUrl, this.projectDocument.ServerProjectDetailedInfo.ServerProjectInfo, selectedDocumentInfos, dictionary1, targetLangs, targetDirectory);
       ClientJobExecuter.ExecuteWithProgressForm((JobBaseWithExecutionContext<IGuiContextProgressForm>) documentAsHtmlJob, this.ParentForm, false, false);
       // The success dialog appears only if the job finished successfully and reported at least one
       // file.

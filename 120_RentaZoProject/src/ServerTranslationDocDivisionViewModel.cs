@@ -245,7 +245,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentStatusImage(DocumentAssignmentInfo2.TranslatorRoleId);
+                return this.getDivisionAssignmentStatusImage(DocumentUserRoles.Translator);
             }
         }
 
@@ -261,13 +261,13 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getAssignableUserComboboxItem(DocumentAssignmentInfo2.TranslatorRoleId);
+                return this.getAssignableUserComboboxItem(DocumentUserRoles.Translator);
             }
 
             set
             {
                 this.setUserAssignment(
-                    DocumentAssignmentInfo2.TranslatorRoleId,
+                    DocumentUserRoles.Translator,
                     this.DivisionInfo.WorkflowInfo.TranslatorId,
                     value);
             }
@@ -277,7 +277,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentComboboxMode(DocumentAssignmentInfo2.TranslatorRoleId);
+                return this.getDivisionAssignmentComboboxMode(DocumentUserRoles.Translator);
             }
         }
 
@@ -309,8 +309,8 @@ namespace RentaZo.Project
             // change notification so the edit is recorded.
             set
             {
-                this.DivisionInfo.WorkflowInfo.Assignments[DocumentAssignmentInfo2.TranslatorRoleId].Deadline = value.Value;
-                this.OnAssignmentOrDeadlineChanged(DocumentAssignmentInfo2.TranslatorRoleId);
+                this.DivisionInfo.WorkflowInfo.Assignments[DocumentUserRoles.Translator].Deadline = value.Value;
+                this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Translator);
             }
         }
 
@@ -318,7 +318,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentStatusImage(DocumentAssignmentInfo2.Reviewer1RoleId);
+                return this.getDivisionAssignmentStatusImage(DocumentUserRoles.Reviewer1);
             }
         }
 
@@ -334,13 +334,13 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getAssignableUserComboboxItem(DocumentAssignmentInfo2.Reviewer1RoleId);
+                return this.getAssignableUserComboboxItem(DocumentUserRoles.Reviewer1);
             }
 
             set
             {
                 this.setUserAssignment(
-                    DocumentAssignmentInfo2.Reviewer1RoleId,
+                    DocumentUserRoles.Reviewer1,
                     this.DivisionInfo.WorkflowInfo.Reviewer1Id,
                     value);
             }
@@ -350,7 +350,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentComboboxMode(DocumentAssignmentInfo2.Reviewer1RoleId);
+                return this.getDivisionAssignmentComboboxMode(DocumentUserRoles.Reviewer1);
             }
         }
 
@@ -373,8 +373,8 @@ namespace RentaZo.Project
 
             set
             {
-                this.DivisionInfo.WorkflowInfo.Assignments[DocumentAssignmentInfo2.Reviewer1RoleId].Deadline = value.Value;
-                this.OnAssignmentOrDeadlineChanged(DocumentAssignmentInfo2.Reviewer1RoleId);
+                this.DivisionInfo.WorkflowInfo.Assignments[DocumentUserRoles.Reviewer1].Deadline = value.Value;
+                this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Reviewer1);
             }
         }
 
@@ -382,7 +382,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentStatusImage(DocumentAssignmentInfo2.Reviewer2RoleId);
+                return this.getDivisionAssignmentStatusImage(DocumentUserRoles.Reviewer2);
             }
         }
 
@@ -398,13 +398,13 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getAssignableUserComboboxItem(DocumentAssignmentInfo2.Reviewer2RoleId);
+                return this.getAssignableUserComboboxItem(DocumentUserRoles.Reviewer2);
             }
 
             set
             {
                 this.setUserAssignment(
-                    DocumentAssignmentInfo2.Reviewer2RoleId,
+                    DocumentUserRoles.Reviewer2,
                     this.DivisionInfo.WorkflowInfo.Reviewer2Id,
                     value);
             }
@@ -414,7 +414,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentComboboxMode(DocumentAssignmentInfo2.Reviewer2RoleId);
+                return this.getDivisionAssignmentComboboxMode(DocumentUserRoles.Reviewer2);
             }
         }
 
@@ -437,8 +437,8 @@ namespace RentaZo.Project
 
             set
             {
-                this.DivisionInfo.WorkflowInfo.Assignments[DocumentAssignmentInfo2.Reviewer2RoleId].Deadline = value.Value;
-                this.OnAssignmentOrDeadlineChanged(DocumentAssignmentInfo2.Reviewer2RoleId);
+                this.DivisionInfo.WorkflowInfo.Assignments[DocumentUserRoles.Reviewer2].Deadline = value.Value;
+                this.OnAssignmentOrDeadlineChanged(DocumentUserRoles.Reviewer2);
             }
         }
 
@@ -452,7 +452,7 @@ namespace RentaZo.Project
             {
                 return TranslationsTabViewModelHelper.GetDeadlineState(
                     this.DivisionInfo.WorkflowInfo.TranslatorDeadline,
-                    DocumentAssignmentInfo2.TranslatorRoleId,
+                    DocumentUserRoles.Translator,
                     this.DivisionInfo.WorkflowInfo.WorkflowStatus);
             }
         }
@@ -463,7 +463,7 @@ namespace RentaZo.Project
             {
                 return TranslationsTabViewModelHelper.GetDeadlineState(
                     this.DivisionInfo.WorkflowInfo.Reviewer1Deadline,
-                    DocumentAssignmentInfo2.Reviewer1RoleId,
+                    DocumentUserRoles.Reviewer1,
                     this.DivisionInfo.WorkflowInfo.WorkflowStatus);
             }
         }
@@ -474,7 +474,7 @@ namespace RentaZo.Project
             {
                 return TranslationsTabViewModelHelper.GetDeadlineState(
                     this.DivisionInfo.WorkflowInfo.Reviewer2Deadline,
-                    DocumentAssignmentInfo2.Reviewer2RoleId,
+                    DocumentUserRoles.Reviewer2,
                     this.DivisionInfo.WorkflowInfo.WorkflowStatus);
             }
         }
@@ -566,7 +566,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentStatusTooltip(DocumentAssignmentInfo2.TranslatorRoleId);
+                return this.getDivisionAssignmentStatusTooltip(DocumentUserRoles.Translator);
             }
         }
 
@@ -574,7 +574,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentStatusTooltip(DocumentAssignmentInfo2.Reviewer1RoleId);
+                return this.getDivisionAssignmentStatusTooltip(DocumentUserRoles.Reviewer1);
             }
         }
 
@@ -582,7 +582,7 @@ namespace RentaZo.Project
         {
             get
             {
-                return this.getDivisionAssignmentStatusTooltip(DocumentAssignmentInfo2.Reviewer2RoleId);
+                return this.getDivisionAssignmentStatusTooltip(DocumentUserRoles.Reviewer2);
             }
         }
 
@@ -662,7 +662,7 @@ namespace RentaZo.Project
         {
             switch (role)
             {
-                case DocumentAssignmentInfo2.TranslatorRoleId:
+                case DocumentUserRoles.Translator:
                     if (this.DivisionInfo.WorkflowInfo.TranslatorId.HasValue)
                     {
                         return new AssignableServerUser(this.DivisionInfo.WorkflowInfo.TranslatorId.Value, this.DivisionInfo.WorkflowInfo.TranslatorName);
@@ -670,7 +670,7 @@ namespace RentaZo.Project
                     
                     return AssignableServerUser.CreateEmptyItem();
 
-                case DocumentAssignmentInfo2.Reviewer1RoleId:
+                case DocumentUserRoles.Reviewer1:
                     if (this.DivisionInfo.WorkflowInfo.Reviewer1Id.HasValue)
                     {
                         return new AssignableServerUser(this.DivisionInfo.WorkflowInfo.Reviewer1Id.Value, this.DivisionInfo.WorkflowInfo.Reviewer1Name);
@@ -678,7 +678,7 @@ namespace RentaZo.Project
 
                     return AssignableServerUser.CreateEmptyItem();
 
-                case DocumentAssignmentInfo2.Reviewer2RoleId:
+                case DocumentUserRoles.Reviewer2:
                     if (this.DivisionInfo.WorkflowInfo.Reviewer2Id.HasValue)
                     {
                         return new AssignableServerUser(this.DivisionInfo.WorkflowInfo.Reviewer2Id.Value, this.DivisionInfo.WorkflowInfo.Reviewer2Name);

@@ -872,7 +872,7 @@ namespace RentaZo.Project
 
                 // The project might not have certain roles or we might not be authorized to assign make other roles
                 if (!projectDocument.ServerProjectDetailedInfo.ServerProjectInfo.AllowPackageCreation
-                    && projUser.PackageWorkflowType == UserPackageWorkflowType.ReceiveOnly)  // if the creation is not allowed on the sv project, and the person is a 'receive only'
+                    && projUser.PackageWorkflowType == UserPackageWorkflowType.PackagesOnly)  // if the creation is not allowed on the sv project, and the person is a 'receive only'
                 {
                     continue;
                 }
@@ -896,7 +896,7 @@ namespace RentaZo.Project
                 }
                 // Only direct project users are listed. Users with other assignment types are left
                 // out.
-                if (projUser.AssignmentType == ServerProjectUserAssignmentType.ProjectUser)  //will be there only if user can default
+                if (projUser.AssignmentType == ServerProjectUserAssignmentType.Normal)  //will be there only if user can default
                 {
                     allUsers.Add(new AssignableServerUser(projUser.UserSid.Guid, projUser.UserName));
                 }
@@ -1086,7 +1086,7 @@ namespace RentaZo.Project
                         // A bidding assignment is replaced only when the offer is approved.
                         // Otherwise it stays as it is, although the ICR config below is still
                         // written.
-                        if (biddingDocumentAssignment != null && biddingDocumentAssignment.BiddingStatus == BiddingStatus.OfferApproved)
+                        if (biddingDocumentAssignment != null && biddingDocumentAssignment.BiddingStatus == BiddingStatus.DocTaken)
                         {
                             this.DocInfo.Assignments[role] = new SingleUserRoleAssignmentDetailsInfo
                             {

@@ -472,11 +472,11 @@ namespace RentaZo.Project
 				{
 					// An accepted bid shows the same as a direct single-user assignment. Any
 					// bidding status not listed counts as still in progress.
-					case BiddingStatus.Accepted:
+					case BiddingStatus.DocTaken:
 						return "single_user_assignment";
 					case BiddingStatus.Failed:
 						return "first_accept_failed";
-					case BiddingStatus.Expired:
+					case BiddingStatus.TimedOut:
 						return "first_accept_expired";
 					default:
 						return "first_accept_in_progress";

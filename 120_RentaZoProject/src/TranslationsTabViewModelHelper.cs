@@ -80,9 +80,9 @@ namespace RentaZo.Project
             if (DocumentStatusImages == null)
             {
                 DocumentStatusImages = new Dictionary<ushort, BitmapImage>();
-                DocumentStatusImages.Add((ushort)TranslationStatus.NoTranslation, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/TRStatus_Translation.png"));
-                DocumentStatusImages.Add((ushort)TranslationStatus.Confirmed, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/TRStatus_Confirmed.png"));
-                DocumentStatusImages.Add((ushort)TranslationStatus.Proofread, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/TRStatus_Proofread.png"));
+                DocumentStatusImages.Add((ushort)TranslationStatus.TranslationInProgress, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/TRStatus_Translation.png"));
+                DocumentStatusImages.Add((ushort)TranslationStatus.TranslationFinished, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/TRStatus_Confirmed.png"));
+                DocumentStatusImages.Add((ushort)TranslationStatus.ProofreadingFinished, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/TRStatus_Proofread.png"));
                 DocumentStatusImages.Add((ushort)TranslationStatus_FirstAcceptInProgress, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/AssStatus_FirstAcceptInProgress.png"));
             }
             if (DocumentStatusTooltips == null)
@@ -91,9 +91,9 @@ namespace RentaZo.Project
                 // The tooltip keys are resource names resolved through RentaZoResourceManager.
                 // The tooltip text is read once when the dictionary is built and then stays as
                 // first loaded.
-                DocumentStatusTooltips.Add((ushort)TranslationStatus.NoTranslation, RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.TranslationInProgress.Tooltip"));
-                DocumentStatusTooltips.Add((ushort)TranslationStatus.Confirmed, RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.TranslationFinished.Tooltip"));
-                DocumentStatusTooltips.Add((ushort)TranslationStatus.Proofread, RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.ProofreadingFinished.Tooltip"));
+                DocumentStatusTooltips.Add((ushort)TranslationStatus.TranslationInProgress, RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.TranslationInProgress.Tooltip"));
+                DocumentStatusTooltips.Add((ushort)TranslationStatus.TranslationFinished, RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.TranslationFinished.Tooltip"));
+                DocumentStatusTooltips.Add((ushort)TranslationStatus.ProofreadingFinished, RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.ProofreadingFinished.Tooltip"));
                 DocumentStatusTooltips.Add((ushort)TranslationStatus_FirstAcceptInProgress, RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.FirstAcceptInProgress.Tooltip"));
             }
         }
@@ -103,26 +103,26 @@ namespace RentaZo.Project
             if (WorkflowStatusImages == null)
             {
                 WorkflowStatusImages = new Dictionary<ushort, BitmapImage>();
-                WorkflowStatusImages.Add((ushort)WorkflowStages.WorkflowStatusUnknown, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_Unknown.png"));
-                WorkflowStatusImages.Add((ushort)WorkflowStages.NotStartedStage, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_TRNotStarted.png"));
-                WorkflowStatusImages.Add((ushort)WorkflowStages.TranslationStage, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_TRInProgress.png"));
-                WorkflowStatusImages.Add((ushort)WorkflowStages.Reviewer1NotStartedStage, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R1NotStarted.png"));
-                WorkflowStatusImages.Add((ushort)WorkflowStages.Reviewer1Stage, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R1InProgress.png"));
-                WorkflowStatusImages.Add((ushort)WorkflowStages.Reviewer2NotStartedStage, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R2NotStarted.png"));
-                WorkflowStatusImages.Add((ushort)WorkflowStages.Reviewer2Stage, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R2InProgress.png"));
-                WorkflowStatusImages.Add((ushort)WorkflowStages.FinishedStage, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_Completed.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.Unknown, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_Unknown.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.TrNotStarted, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_TRNotStarted.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.TrInProgress, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_TRInProgress.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.R1NotStarted, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R1NotStarted.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.R1InProgress, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R1InProgress.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.R2NotStarted, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R2NotStarted.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.R2InProgress, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_R2InProgress.png"));
+                WorkflowStatusImages.Add((ushort)WorkflowStatuses.Completed, ImageProviderProxy.LoadAndFreezeBitmapImage("pack://application:,,,/RentaZo.Controls;component/Resources/HierarchicalListView-WPF/WFStatus_Completed.png"));
             }
             if (WorkflowStatusTooltips == null)
             {
                 WorkflowStatusTooltips = new Dictionary<ushort, string>();
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.WorkflowStatusUnknown, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.Unknown.Tooltip"));
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.NotStartedStage, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRNotStarted.Tooltip"));
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.TranslationStage, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRInProgress.Tooltip"));
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.Reviewer1NotStartedStage, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R1NotStarted.Tooltip"));
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.Reviewer1Stage, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R1InProgress.Tooltip"));
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.Reviewer2NotStartedStage, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R2NotStarted.Tooltip"));
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.Reviewer2Stage, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R2InProgress.Tooltip"));
-                WorkflowStatusTooltips.Add((ushort)WorkflowStages.FinishedStage, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.Completed.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.Unknown, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.Unknown.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.TrNotStarted, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRNotStarted.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.TrInProgress, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRInProgress.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.R1NotStarted, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R1NotStarted.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.R1InProgress, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R1InProgress.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.R2NotStarted, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R2NotStarted.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.R2InProgress, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R2InProgress.Tooltip"));
+                WorkflowStatusTooltips.Add((ushort)WorkflowStatuses.Completed, RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.Completed.Tooltip"));
             }
         }
 
@@ -213,10 +213,10 @@ namespace RentaZo.Project
             if (UserRoleTooltips == null)
             {
                 UserRoleTooltips = new Dictionary<ushort, string>();
-                UserRoleTooltips.Add((ushort)Bridarix.Security.UserRole.Translator, RentaZoResourceManager.Instance.GetTrickyString("UserRole.Translator.Tooltip"));
-                UserRoleTooltips.Add((ushort)Bridarix.Security.UserRole.Reviewer1, RentaZoResourceManager.Instance.GetTrickyString("UserRole.Reviewer1.Tooltip"));
-                UserRoleTooltips.Add((ushort)Bridarix.Security.UserRole.Reviewer2, RentaZoResourceManager.Instance.GetTrickyString("UserRole.Reviewer2.Tooltip"));
-                UserRoleTooltips.Add((ushort)Bridarix.Security.UserRole.ProjectManager, RentaZoResourceManager.Instance.GetTrickyString("UserRole.ProjectManager.Tooltip"));
+                UserRoleTooltips.Add((ushort)DocumentAssignmentRoles.Translator, RentaZoResourceManager.Instance.GetTrickyString("UserRole.Translator.Tooltip"));
+                UserRoleTooltips.Add((ushort)DocumentAssignmentRoles.Reviewer1, RentaZoResourceManager.Instance.GetTrickyString("UserRole.Reviewer1.Tooltip"));
+                UserRoleTooltips.Add((ushort)DocumentAssignmentRoles.Reviewer2, RentaZoResourceManager.Instance.GetTrickyString("UserRole.Reviewer2.Tooltip"));
+                UserRoleTooltips.Add((ushort)DocumentAssignmentRoles.ProjectManager, RentaZoResourceManager.Instance.GetTrickyString("UserRole.ProjectManager.Tooltip"));
             }
         }
 
@@ -228,9 +228,9 @@ namespace RentaZo.Project
             if (HandoffRoleTooltips == null)
             {
                 HandoffRoleTooltips = new Dictionary<ushort, string>();
-                HandoffRoleTooltips.Add((ushort)Bridarix.Security.UserRole.Translator, RentaZoResourceManager.Instance.GetTrickyString("HandoffRole.Translator.Tooltip"));
-                HandoffRoleTooltips.Add((ushort)Bridarix.Security.UserRole.Reviewer1, RentaZoResourceManager.Instance.GetTrickyString("HandoffRole.Reviewer1.Tooltip"));
-                HandoffRoleTooltips.Add((ushort)Bridarix.Security.UserRole.Reviewer2, RentaZoResourceManager.Instance.GetTrickyString("HandoffRole.Reviewer2.Tooltip"));
+                HandoffRoleTooltips.Add((ushort)DocumentAssignmentRoles.Translator, RentaZoResourceManager.Instance.GetTrickyString("HandoffRole.Translator.Tooltip"));
+                HandoffRoleTooltips.Add((ushort)DocumentAssignmentRoles.Reviewer1, RentaZoResourceManager.Instance.GetTrickyString("HandoffRole.Reviewer1.Tooltip"));
+                HandoffRoleTooltips.Add((ushort)DocumentAssignmentRoles.Reviewer2, RentaZoResourceManager.Instance.GetTrickyString("HandoffRole.Reviewer2.Tooltip"));
             }
         }
 
@@ -453,30 +453,30 @@ namespace RentaZo.Project
                 bool deadlineAlive = false;
                 switch (role)
                 {
-                    case (ushort)Bridarix.Security.UserRole.Translator:
+                    case (ushort)DocumentAssignmentRoles.Translator:
                         // The deadline is shown in local time, using the current culture's short
                         // date and short time patterns joined by a space. The state checks below
                         // compare it against DateTime.UtcNow, so the value is expected to be UTC.
                         deadlineTooltipText = string.Format(RentaZoResourceManager.Instance.GetTrickyString("TranslatorDeadline.Tooltip"), deadline.Value.ToLocalTime().ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern));
                         // The translator's deadline counts only while the workflow is before the
                         // Reviewer1NotStartedStage value. Each role's check is a plain numeric
-                        // comparison, so the WorkflowStages values must rise in workflow order.
+                        // comparison, so the WorkflowStatuses values must rise in workflow order.
                         // Otherwise a role's deadline would light up at the wrong stage.
-                        deadlineAlive = (workflowStatus < (ushort)WorkflowStages.Reviewer1NotStartedStage);
+                        deadlineAlive = (workflowStatus < (ushort)WorkflowStatuses.R1NotStarted);
                         break;
-                    case (ushort)Bridarix.Security.UserRole.Reviewer1:
+                    case (ushort)DocumentAssignmentRoles.Reviewer1:
                         deadlineTooltipText = string.Format(RentaZoResourceManager.Instance.GetTrickyString("Reviewer1Deadline.Tooltip"), deadline.Value.ToLocalTime().ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern));
                         // The Reviewer1 deadline stays active until Reviewer2NotStartedStage is
                         // reached. If a workflow skips the second review, this still depends on
                         // the stage value it jumps to.
-                        deadlineAlive = (workflowStatus < (ushort)WorkflowStages.Reviewer2NotStartedStage);
+                        deadlineAlive = (workflowStatus < (ushort)WorkflowStatuses.R2NotStarted);
                         break;
-                    case (ushort)Bridarix.Security.UserRole.Reviewer2:
+                    case (ushort)DocumentAssignmentRoles.Reviewer2:
                         deadlineTooltipText = string.Format(RentaZoResourceManager.Instance.GetTrickyString("Reviewer2Deadline.Tooltip"), deadline.Value.ToLocalTime().ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern));
                         // The Reviewer2 deadline stays active until FinishedStage, so any
                         // unfinished stage counts, including WorkflowStatusUnknown if its value is
                         // lower.
-                        deadlineAlive = (workflowStatus < (ushort)WorkflowStages.FinishedStage);
+                        deadlineAlive = (workflowStatus < (ushort)WorkflowStatuses.Completed);
                         break;
                     default:
                         throw new ArgumentException("Unexpected case.", "role");
@@ -547,6 +547,30 @@ namespace RentaZo.Project
         }
 
         /// <summary>
+        /// Picks the brush and tooltip for a document's delivery deadline (a handoff project's delivery column): like
+        /// GetDeadlineState for a role whose stage is not passed. A MinValue deadline gives a transparent brush and no tooltip.
+        /// (Written from its caller, LocalTranslationDocViewModel.DeliveryDeadlineState.)
+        /// </summary>
+        public static DeadlineStatePack GetDeliveryDeadlineState(Bridarix.Utils.TimeStamp deadline)
+        {
+            if (deadline == null || deadline.IsMinTimeStamp)
+            {
+                return new DeadlineStatePack() { DeadlineStateBrush = ColorNone, DeadlineToolTip = null };
+            }
+            DateTime deadlineUtc = deadline.AsUtcDateTime();
+            string deadlineText = deadlineUtc.ToLocalTime().ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern);
+            if (deadlineUtc < DateTime.UtcNow)
+            {
+                return new DeadlineStatePack() { DeadlineStateBrush = ColorOverdue, DeadlineToolTip = new ToolTip() { Content = String.Format("{0} {1}", RentaZoResourceManager.Instance.GetTrickyString("Deadline.Overdue.Tooltip"), deadlineText) } };
+            }
+            if (deadlineUtc.AddDays(-1) < DateTime.UtcNow)
+            {
+                return new DeadlineStatePack() { DeadlineStateBrush = ColorDeadlineApproaching, DeadlineToolTip = new ToolTip() { Content = String.Format("{0} {1}", RentaZoResourceManager.Instance.GetTrickyString("Deadline.Approaching.Tooltip"), deadlineText) } };
+            }
+            return new DeadlineStatePack() { DeadlineStateBrush = ColorNone, DeadlineToolTip = new ToolTip() { Content = deadlineText } };
+        }
+
+        /// <summary>
         /// Returns the extension of the import path after its version suffix is removed. Null or
         /// empty input returns an empty string and is not passed on to the path helper.
         /// </summary>
@@ -558,7 +582,7 @@ namespace RentaZo.Project
             }
 
             // Only the V1 instance is supported
-            return Path.GetExtension(CpPathHelper.GetImportPathWithoutVersion(sourceFilePath));
+            return Path.GetExtension(RentaZo.CoreStructures.CpPathHelper.GetImportPathWithoutVersion(sourceFilePath));
         }
 
         /// <summary>
@@ -568,7 +592,7 @@ namespace RentaZo.Project
         public static string GetFullPath(string sourceFilePath)
         {
             // Only the V1 instance is supported
-            return CpPathHelper.GetImportPathWithoutVersion(sourceFilePath);
+            return RentaZo.CoreStructures.CpPathHelper.GetImportPathWithoutVersion(sourceFilePath);
         }
 
         #endregion

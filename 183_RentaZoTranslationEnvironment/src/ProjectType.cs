@@ -36,6 +36,19 @@ namespace RentaZo.TranslationEnvironment
         InProject = 15,
         ServerHandoff = 16,
         // The other kind of local copy 120's document list names beside LocalCopy.
-        MTMono = 17
+        MTMono = 17,
+        // 120's local translations tab (document list and rows): a local copy of an online project (the newer LocalCopy).
+        OnlineProject = LocalCopy,
+        // Kinds that 120's local translations tab tests for (own values, numbered after MTMono): an outsourced project,
+        // a crossboard project and its package.
+        Outsource = 18,
+        CrossboardProject = 19,
+        CrossboardProjectPackage = 20,
+        // The handoff kinds 120's local document rows show the handoff role and delivery deadline columns for.
+        Split = 21,
+        WordCount = 22,
+        // The retyping kinds whose documents 120's local views list cannot remove.
+        MonolingualRetyping = 23,
+        AdvancedMonolingualRetyping = 24
     }
 }

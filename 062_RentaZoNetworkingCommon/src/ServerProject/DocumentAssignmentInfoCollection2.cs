@@ -23,8 +23,19 @@ namespace RentaZo.Networking.Common.ServerProject
             this.documentAssignments = documentAssignments ?? new DocumentAssignmentInfo[0];
         }
 
-        /// <summary>The assignment of the role, or null when the role has none.</summary>
-        public DocumentAssignmentInfo this[ushort roleId] => Array.Find(documentAssignments, a => a.RoleId == roleId);
+        /// <summary>The assignment of the role, or null when the role has none. Setting replaces it, or adds it.</summary>
+        public DocumentAssignmentInfo this[ushort roleId]
+        {
+            get => Array.Find(documentAssignments, a => a.RoleId == roleId);
+            set
+            {
+                int i = Array.FindIndex(documentAssignments, a => a.RoleId == roleId);
+                if (i >= 0)
+                    documentAssignments[i] = value;
+                else
+                    documentAssignments = documentAssignments.Concat(new[] { value }).ToArray();
+            }
+        }
 
         /// <summary>
         /// A role holds a user-level assignment and may hold a subvendor one besides (120's ServerProjectModificationJob
@@ -47,6 +58,9 @@ namespace RentaZo.Networking.Common.ServerProject
                     documentAssignments = documentAssignments.Concat(new[] { value }).ToArray();
             }
         }
+
+        /// <summary>A new collection over a copy of the assignment list (the assignments themselves are shared): setting a role on either leaves the other as it is.</summary>
+        public DocumentAssignmentInfoCollection2 Clone() => new DocumentAssignmentInfoCollection2((DocumentAssignmentInfo[])documentAssignments.Clone());
 
         /// <summary>Whether a role is assigned to a subvendor group.</summary>
         public bool ContainsSubvendorAssignment() => Array.Exists(documentAssignments, a => a is SubvendorAssignmentDetailsInfo);

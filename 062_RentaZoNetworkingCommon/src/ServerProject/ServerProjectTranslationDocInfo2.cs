@@ -36,6 +36,7 @@ namespace RentaZo.Networking.Common.ServerProject
         public Guid IdentifyingGuid => DocumentGuid;
         public Guid LangIndependentGroupId => DocumentInfo.StaticInfo.LangIndependentGroupId;
         public SegmentCounts ProgressInfo => DocumentInfo.SegmentStatistics;
+        public byte TranslationStatus => DocumentInfo.SegmentStatistics.TranslationStatus;
         public string TranslatorName => WorkflowInfo.TranslatorName;
         public string Reviewer1Name => WorkflowInfo.Reviewer1Name;
         public string Reviewer2Name => WorkflowInfo.Reviewer2Name;
@@ -46,6 +47,18 @@ namespace RentaZo.Networking.Common.ServerProject
         public string ExportPath => DocumentInfo.ExportPath;
         public ushort WorkflowStatus => WorkflowInfo.WorkflowStatus;
         public bool IsTransitDocument => DocumentInfo.StaticInfo.IsTransitDocument;
+        public bool IsImage => DocumentInfo.IsImage;
+        public string FilterName => DocumentInfo.FilterName;
+        public bool HasSkeleton => DocumentInfo.HasSkeleton;
+        public bool IsTIPPPackageDocument => DocumentInfo.StaticInfo.IsTIPPPackageDocument;
+        public bool IsIdiomWorldserverPackageDocument => DocumentInfo.StaticInfo.IsIdiomWorldserverPackageDocument;
+        public bool IsSdlWorldserverPackageDocument => DocumentInfo.StaticInfo.IsSdlWorldserverPackageDocument;
+        public Guid? TranslatorId => WorkflowInfo.TranslatorId;
+        public Guid? Reviewer1Id => WorkflowInfo.Reviewer1Id;
+        public Guid? Reviewer2Id => WorkflowInfo.Reviewer2Id;
+        public DateTime? TranslatorDeadline => WorkflowInfo.TranslatorDeadline;
+        public DateTime? Reviewer1Deadline => WorkflowInfo.Reviewer1Deadline;
+        public DateTime? Reviewer2Deadline => WorkflowInfo.Reviewer2Deadline;
 
         /// <summary>The package the document came in, as the server knows it (null: none recorded).</summary>
         public Guid? OriginalPackageId;
@@ -61,6 +74,14 @@ namespace RentaZo.Networking.Common.ServerProject
 
         /// <summary>The divisions one of whose roles is assigned to the user (null for an undivided document).</summary>
         public DocDivisionInfo2[] GetAssignedDivisions(Guid userSid) => Divisions?.Where(d => d.WorkflowInfo.Assignments.Any(a => a.AssignedUserGuid == userSid)).ToArray();
+
+        /// <summary>Whether the role of the document is assigned to a subvendor group.</summary>
+        public bool IsAssignedToSubvendorInRole(ushort roleId) => Assignments[roleId, true] is SubvendorAssignmentDetailsInfo;
+
+        /// <summary>Whether the user holds an assignment of the document or of one of its divisions.</summary>
+        public bool IsDocumentAssignedToUser(Guid userGuid) =>
+            Assignments.Any(a => a.AssignedUserGuid == userGuid)
+            || (Divisions != null && Divisions.Any(d => d.WorkflowInfo.Assignments.Any(a => a.AssignedUserGuid == userGuid)));
 
         public void CalculateAndSetQualifiedName(string relativePathBase) => QualifiedName = DocumentInfo.CalculateQualifiedName(relativePathBase);
 

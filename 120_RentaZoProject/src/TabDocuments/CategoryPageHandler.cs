@@ -236,6 +236,13 @@ namespace RentaZo.Project.TabDocuments
 				this.peopleControl.UnInit();
 		}
 
+		/// <summary>The settings page, if built, shows the project's MT settings again.</summary>
+		public void RefreshMTSettingsControl()
+		{
+			if (this.projectSettingsControl != null)
+				this.projectSettingsControl.RefreshMTSettingsControl();
+		}
+
 		/// <summary>On selected TM Tab.</summary>
 		public void OnTMTabSelected()
 		{

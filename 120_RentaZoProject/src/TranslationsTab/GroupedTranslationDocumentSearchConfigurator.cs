@@ -34,8 +34,8 @@ namespace RentaZo.Project.TranslationsTab
         private void ConfigureNameProperty(Scope scope, ElementRepository repo)
         {
             Property nameProperty = repo.GetElement<Property>(NameProperty);
-            scope.AddPropertyKeyword(nameProperty, 100, KeywordContext.Search);
-            nameProperty.Scope.AddKeywords(new List<string> { "Equals", "NotEquals", "BeginsWith", "EndsWith", "Contains", "NotContains" }, KeywordContext.Search);
+            scope.AddPropertyKeyword(nameProperty, 100, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            nameProperty.Scope.AddKeywords(new List<string> { "Equals", "NotEquals", "BeginsWith", "EndsWith", "Contains", "NotContains" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
     }
 }

@@ -52,8 +52,8 @@ namespace RentaZo.Project.TranslationsTab
         private void ConfigureNameProperty(Scope scope, ElementRepository repo, string propertyName)
         {
             Property nameProperty = repo.GetElement<Property>(propertyName);
-            scope.AddPropertyKeyword(nameProperty, 100, KeywordContext.Search);
-            nameProperty.Scope.AddKeywords(new List<string> { "Equals", "NotEquals", "BeginsWith", "EndsWith", "Contains", "NotContains" }, KeywordContext.Search);
+            scope.AddPropertyKeyword(nameProperty, 100, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            nameProperty.Scope.AddKeywords(new List<string> { "Equals", "NotEquals", "BeginsWith", "EndsWith", "Contains", "NotContains" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         private void ConfigureTranslationProperties(Scope scope, ElementRepository repo)
@@ -75,8 +75,8 @@ namespace RentaZo.Project.TranslationsTab
         private void ConfigureTranslationProperty(Scope scope, ElementRepository repo, string propertyName)
         {
             Property translationProperty = repo.GetElement<Property>(propertyName);
-            scope.AddPropertyKeyword(translationProperty, 200, KeywordContext.Search);
-            translationProperty.Scope.AddKeywords(new List<string> { "Equals", "Yes", "No" }, KeywordContext.Search);
+            scope.AddPropertyKeyword(translationProperty, 200, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            translationProperty.Scope.AddKeywords(new List<string> { "Equals", "Yes", "No" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         /// <summary>
@@ -86,12 +86,12 @@ namespace RentaZo.Project.TranslationsTab
         private void ConfigureDeadlineProperty(Scope scope, ElementRepository repo)
         {
             Property deadlineProperty = repo.GetElement<Property>(DeadlineProperty);
-            scope.AddPropertyKeyword(deadlineProperty, 300, KeywordContext.Search);
-            deadlineProperty.Scope.AddKeywords(new List<string> { "Before", "After", "OnDay" }, KeywordContext.Search);
-            OperatorKeyword between = deadlineProperty.Scope.AddOperatorKeyword("Between", "Between", KeywordContext.Search);
+            scope.AddPropertyKeyword(deadlineProperty, 300, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            deadlineProperty.Scope.AddKeywords(new List<string> { "Before", "After", "OnDay" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            OperatorKeyword between = deadlineProperty.Scope.AddOperatorKeyword("Between", "Between", KeywordContext.SearchBox | KeywordContext.EditGrid);
             // Between takes three arguments, unlike the other operators here.
             between.ArgumentCount = 3;
-            deadlineProperty.Scope.AddKeywords(new List<string> { "Nextweek", "Nextmonth", "Lastweek", "Lastmonth", "Today", "Tomorrow", "Yesterday" }, KeywordContext.Explanation);
+            deadlineProperty.Scope.AddKeywords(new List<string> { "Nextweek", "Nextmonth", "Lastweek", "Lastmonth", "Today", "Tomorrow", "Yesterday" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace RentaZo.Project.TranslationsTab
         private void ConfigureQualifiedNameProperty(Scope scope, ElementRepository repo)
         {
             Property qualifiedNameProperty = repo.GetElement<Property>(QualifiedNameProperty);
-            scope.AddPropertyKeyword(qualifiedNameProperty, 100, KeywordContext.Explanation);
+            scope.AddPropertyKeyword(qualifiedNameProperty, 100, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
     }
 
@@ -206,7 +206,7 @@ namespace RentaZo.Project.TranslationsTab
 
         protected void ConfigureLogicalOperators(Scope scope)
         {
-            scope.AddKeywords(new List<string> { "And", "Or", "Not" }, KeywordContext.Search);
+            scope.AddKeywords(new List<string> { "And", "Or", "Not" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         /// <summary>
@@ -222,9 +222,9 @@ namespace RentaZo.Project.TranslationsTab
         private void ConfigureProgressProperty(Scope scope, ElementRepository repo, string propertyName)
         {
             Property progressProperty = repo.GetElement<Property>(propertyName);
-            scope.AddPropertyKeyword(progressProperty, 400, KeywordContext.Search);
-            progressProperty.Scope.AddKeywords(new List<string> { ">", "<" }, KeywordContext.Search);
-            progressProperty.Scope.AddKeyword("Equals", "=", KeywordContext.Search);
+            scope.AddPropertyKeyword(progressProperty, 400, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            progressProperty.Scope.AddKeywords(new List<string> { ">", "<" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            progressProperty.Scope.AddKeyword("Equals", "=", KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         protected void ConfigureSizeProperty(Scope scope, ElementRepository repo)
@@ -234,37 +234,37 @@ namespace RentaZo.Project.TranslationsTab
             // "WordQ" both select word count.
             sizeProperty.Scope.AddKeywords(new List<KeywordCreationParams> 
             { 
-                new KeywordCreationParams(CharacterQualifier , CharacterQualifier , KeywordContext.Search),
-                new KeywordCreationParams(WeightedCharacterQualifier , WeightedCharacterQualifier , KeywordContext.Search),
-                new KeywordCreationParams(WordQualifier , WordQualifier , KeywordContext.Search),
-                new KeywordCreationParams(WeightedWordQualifier , WeightedWordQualifier , KeywordContext.Search),
-                new KeywordCreationParams(SegmentQualifier, SegmentQualifier, KeywordContext.Search),
-                new KeywordCreationParams(CharacterQualifier , "CharactersQ" , KeywordContext.Search),
-                new KeywordCreationParams(WeightedCharacterQualifier, "WeightedCharactersQ" , KeywordContext.Search),
-                new KeywordCreationParams(WordQualifier, "WordsQ" , KeywordContext.Search),
-                new KeywordCreationParams(WeightedWordQualifier, "WeightedWordsQ" , KeywordContext.Search),
-                new KeywordCreationParams(SegmentQualifier, "SegmentsQ" , KeywordContext.Search),
-                new KeywordCreationParams(">", ">" , KeywordContext.Search),
-                new KeywordCreationParams("<", "<" , KeywordContext.Search),
-                new KeywordCreationParams("Equals", "=" , KeywordContext.Search)
+                new KeywordCreationParams(CharacterQualifier , CharacterQualifier , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(WeightedCharacterQualifier , WeightedCharacterQualifier , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(WordQualifier , WordQualifier , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(WeightedWordQualifier , WeightedWordQualifier , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(SegmentQualifier, SegmentQualifier, KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(CharacterQualifier , "CharactersQ" , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(WeightedCharacterQualifier, "WeightedCharactersQ" , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(WordQualifier, "WordsQ" , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(WeightedWordQualifier, "WeightedWordsQ" , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(SegmentQualifier, "SegmentsQ" , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams(">", ">" , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams("<", "<" , KeywordContext.SearchBox | KeywordContext.EditGrid),
+                new KeywordCreationParams("Equals", "=" , KeywordContext.SearchBox | KeywordContext.EditGrid)
             }
             );
             // Registered after its sub-keywords, unlike the other properties.
-            scope.AddPropertyKeyword(sizeProperty, 400, KeywordContext.Search);
+            scope.AddPropertyKeyword(sizeProperty, 400, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         protected void ConfigurePackageNameProperty(Scope scope, ElementRepository repo)
         {
             Property packageNameProperty = repo.GetElement<Property>(PackageNameProperty);
-            scope.AddPropertyKeyword(packageNameProperty, 100, KeywordContext.Search);
-            packageNameProperty.Scope.AddKeywords(new List<string> { "Equals", "NotEquals", "BeginsWith", "EndsWith", "Contains", "NotContains" }, KeywordContext.Search);
+            scope.AddPropertyKeyword(packageNameProperty, 100, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            packageNameProperty.Scope.AddKeywords(new List<string> { "Equals", "NotEquals", "BeginsWith", "EndsWith", "Contains", "NotContains" }, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         protected void ConfigureTypeProperty(Scope scope, ElementRepository repo)
         {
             Property typeProperty = repo.GetElement<Property>(TypeProperty);
-            scope.AddPropertyKeyword(typeProperty, 100, KeywordContext.Search);
-            typeProperty.Scope.AddKeywords(new List<string> { WordDocument, ExcelDocument, PowerpointDocument, IndesignDocument, WebpageDocument, ImageDocument }, KeywordContext.Search);
+            scope.AddPropertyKeyword(typeProperty, 100, KeywordContext.SearchBox | KeywordContext.EditGrid);
+            typeProperty.Scope.AddKeywords(new List<string> { WordDocument, ExcelDocument, PowerpointDocument, IndesignDocument, WebpageDocument, ImageDocument }, KeywordContext.SearchBox | KeywordContext.EditGrid);
         }
 
         /// <summary>

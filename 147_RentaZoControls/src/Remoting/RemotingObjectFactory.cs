@@ -66,6 +66,8 @@ namespace RentaZo.Controls
 
         public static RentaZo.Networking.Common.Discussion.IServerDiscussionManager GetDiscussionManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.Discussion.IServerDiscussionManager>(serverUrl, guiBehavior);
 
+        public static RentaZo.Networking.Common.InCountryReview.IIcrConfigProvider GetIcrConfigProvider(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.InCountryReview.IIcrConfigProvider>(serverUrl, guiBehavior);
+
         public static RentaZo.Muse.Common.Server.IServerMuseManager GetServerMuseManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Muse.Common.Server.IServerMuseManager>(serverUrl, guiBehavior);
     }
 }

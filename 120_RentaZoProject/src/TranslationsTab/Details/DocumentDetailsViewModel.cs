@@ -7,6 +7,8 @@ using RentaZo.DocConverterConfiguration;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.ResFx;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 using RentaZo.Languages;
 using RentaZo.Networking.Common.ServerProject;
 using System;
@@ -525,7 +527,7 @@ namespace RentaZo.Project.TranslationsTab.Details
                         Icon = getTypeIcon(System.IO.Path.GetExtension(embeddedDoc.SourceFilePath))
                     };
 
-                    if (embeddedDoc.IsImage)
+                    if (embeddedDoc.DocumentInfo.IsImage)
                     {
                         EmbeddedImages.Add(embeddedDocMessage);
                     }
@@ -703,7 +705,7 @@ namespace RentaZo.Project.TranslationsTab.Details
                 this.isCustomFilterConfig = true;
                 this.isDefaultFilterConfig = false;
             }
-            else if (importMetadata.Type == MetaDataType.Repository)
+            else if (importMetadata.Type == MetaDataType.Stored)
             {
                 ImportFilter = string.Format("{0} ({1})", importMetadata.Name, localizedConverter);
                 this.isDefaultFilterConfig = this.isCustomFilterConfig = false;
@@ -722,9 +724,9 @@ namespace RentaZo.Project.TranslationsTab.Details
                 this.asyncCancellationSource.Cancel();
             }
 
-            this.filterName = model.FilterName;
+            this.filterName = model.DocumentInfo.FilterName;
 
-            var converter = DocumentConverterFactory.GetConverterByFilterName(model.FilterName, null);
+            var converter = DocumentConverterFactory.GetConverterByFilterName(model.DocumentInfo.FilterName, null);
             if (converter == null)
             {
                 ImportFilterVisibility = Visibility.Collapsed;
@@ -784,7 +786,7 @@ namespace RentaZo.Project.TranslationsTab.Details
                         this.isDefaultFilterConfig = false;
                         this.isCustomFilterConfig = true;
                     }
-                    else if (responseItemType.ConfigType == FilterConfigType.Repository)
+                    else if (responseItemType.ConfigType == FilterConfigType.Stored)
                     {
                         ImportFilter = string.Format("{0} ({1})", responseItemType.FilterConfigName, localizedConverter);
                         this.isDefaultFilterConfig = this.isCustomFilterConfig = false;

@@ -150,7 +150,7 @@ namespace RentaZo.Project.TranslationsTab.Details {
         public void Apply(ServerProjectTranslationDocInfo2 model, string srcLangCode) {
             // Only image documents carry ImageInfo and a transcript, so anything else is rejected
             // before any property changes.
-            if (!model.IsImage) {
+            if (!model.DocumentInfo.IsImage) {
                 throw new ArgumentException("Document is not an image", nameof(model));
             }
 

@@ -29,8 +29,8 @@ namespace RentaZo.Project.TranslationsTab.Local.ViewModel
             // deadline.
             repo.AddElement(Property.CreateProperty<LocalTranslationDocViewModel, DateTime>(DeadlineProperty, p => p.Deadline, true, true));
             // Compares the status enum directly; the server configurator compares a stored int.
-            repo.AddElement(Property.CreateProperty<LocalTranslationDocViewModel, bool>(TranslatedProperty,  p => p.SortableDocumentStatus == TranslationStatus.Translated, false, true));
-            repo.AddElement(Property.CreateProperty<LocalTranslationDocViewModel, bool>(ProofreadProperty,   p => p.SortableDocumentStatus == TranslationStatus.Proofread,  false, true));
+            repo.AddElement(Property.CreateProperty<LocalTranslationDocViewModel, bool>(TranslatedProperty,  p => p.SortableDocumentStatus == RentaZo.CoreStructures.TranslationStatus.TranslationFinished, false, true));
+            repo.AddElement(Property.CreateProperty<LocalTranslationDocViewModel, bool>(ProofreadProperty,   p => p.SortableDocumentStatus == RentaZo.CoreStructures.TranslationStatus.ProofreadingFinished,  false, true));
             // The type is matched against the localized filter name, so search terms depend on the
             // UI language.
             repo.AddElement(Property.CreateProperty<LocalTranslationDocViewModel, string>(TypeProperty,   p => DocumentConverterFactory.GetLocalizedFilterNameByQualifiedName(p.DocInfo.FilterName), true, true));

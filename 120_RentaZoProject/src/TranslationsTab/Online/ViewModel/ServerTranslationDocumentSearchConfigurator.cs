@@ -34,8 +34,8 @@ namespace RentaZo.Project.TranslationsTab.Online.ViewModel
             repo.AddElement(Property.CreateProperty<ServerTranslationDocViewModel, bool>(UnassignedProperty, p => p.IsUnassigned, true, true));
             // The status is stored as an int here, so the enum is cast before comparing; the local
             // configurator compares the enum directly.
-            repo.AddElement(Property.CreateProperty<ServerTranslationDocViewModel, bool>(TranslatedProperty,  p => p.DocInfo.TranslationStatus == (int)TranslationStatus.Translated, false, true));
-            repo.AddElement(Property.CreateProperty<ServerTranslationDocViewModel, bool>(ProofreadProperty,   p => p.DocInfo.TranslationStatus == (int)TranslationStatus.Proofread, false, true));
+            repo.AddElement(Property.CreateProperty<ServerTranslationDocViewModel, bool>(TranslatedProperty,  p => p.DocInfo.TranslationStatus == (int)RentaZo.CoreStructures.TranslationStatus.TranslationFinished, false, true));
+            repo.AddElement(Property.CreateProperty<ServerTranslationDocViewModel, bool>(ProofreadProperty,   p => p.DocInfo.TranslationStatus == (int)RentaZo.CoreStructures.TranslationStatus.ProofreadingFinished, false, true));
             // The raw filter name is used, whereas the local configurator searches the localized
             // one.
             repo.AddElement(Property.CreateProperty<ServerTranslationDocViewModel, string>(TypeProperty,   p => p.DocInfo.FilterName, true, true));
