@@ -96,7 +96,7 @@ namespace RentaZo.Project
             {
                 aiqeProvidersPerLanguage = new List<SelectedMTLanguageAIQEPair>();
 
-                for (int targetLangIndex = 0; targetLangIndex < projectDocument.TargetLangCodes.Length; targetLangIndex++)
+                for (int targetLangIndex = 0; targetLangIndex < projectDocument.TargetLangCodes.Count; targetLangIndex++)
                 {
                     string targetLang = projectDocument.TargetLangCodes[targetLangIndex];
                     if (configuredAIQEProviders.ContainsKey(targetLang))

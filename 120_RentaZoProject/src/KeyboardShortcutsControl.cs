@@ -3,10 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using System.ComponentModel;
-using RentaZo.Controls.Admin;
 using RentaZo.Controls.ResFx;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Serialization;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
 using RentaZo.Controls;
 using RentaZo.Common.Interfaces;

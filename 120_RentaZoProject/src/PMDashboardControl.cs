@@ -9,18 +9,17 @@ using RentaZo.Common.Remoting;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.ServerSelector;
-using RentaZo.Controls.WPF.Application;
 using RentaZo.Controls.WPF.ServerSelector;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ProjectArchives;
 using RentaZo.Project.ProjectList;
 using RentaZo.Project.TabDocuments.Dashboard;
 using RentaZo.Project.TabDocuments.Dashboard.PM;
-using RentaZo.Project.TabDocuments.ManageProjects;
 using RentaZo.Security.Client;
 using RentaZo.Security.Client.WCF;
 using RentaZo.Security;
 using RentaZo.Utils.Gui;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {
@@ -322,7 +321,7 @@ namespace RentaZo.Project
 		{
 			var settings = new ServerSelectorConfig(true, true, false, "");
 			serverConnectViewModel = new ServerConnectViewModel();
-			serverSelectorLogic = new ServerSelectorWpfLogic(serverConnectViewModel, dashboardView.Dispatcher, settings: settings);
+			serverSelectorLogic = new ServerSelectorWpfLogic(serverConnectViewModel, dashboardView.Dispatcher, config: settings);
 		}
 
 		private void initializeView(ProjectSearchFilterStore searchGuiHelperStore, bool forManageProjectsFormView)

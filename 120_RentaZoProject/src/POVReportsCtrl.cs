@@ -817,7 +817,7 @@ namespace RentaZo.Project
 
         private bool handleExportSummaryContentReportPostTran()
         {
-            this.projectDoc.ReportController.ExportSummaryContentReport(ReportType.PostTranslationAnalysis);
+            this.projectDoc.ReportController.ExportSummaryContentReport(ReportType.PostTransAnalysis);
             return true;
         }
 
@@ -923,7 +923,7 @@ namespace RentaZo.Project
                 {
                     projectDoc.ReportController.CreateReport(new ReportJobParams
                         {
-                            CreationMethod = ReportCreationMethod.Create,
+                            CreationMethod = ReportCreationMethod.Manual,
                             Note = frm.Note,
                             ReportTypes = ReportTypes.Progress,
                             Settings = frm.ReportSettings,
@@ -1010,7 +1010,7 @@ namespace RentaZo.Project
                 {
                     projectDoc.ReportController.CreateReport(new ReportJobParams
                         {
-                            CreationMethod = ReportCreationMethod.Create,
+                            CreationMethod = ReportCreationMethod.Manual,
                             Note = frm.Note,
                             ReportTypes = ReportTypes.Analysis,
                             Settings = frm.ReportSettings,
@@ -1054,7 +1054,7 @@ namespace RentaZo.Project
 
             projectDoc.ReportController.CreateReport(new ReportJobParams
                 {
-                    CreationMethod = ReportCreationMethod.Create,
+                    CreationMethod = ReportCreationMethod.Manual,
                     Note = "",
                     ReportTypes = ReportTypes.ChangeTrack,
                     Settings = new ReportSettings(settings),
@@ -1090,9 +1090,9 @@ namespace RentaZo.Project
                 {
                     projectDoc.ReportController.CreateReport(new ReportJobParams
                         {
-                            CreationMethod = ReportCreationMethod.Create,
+                            CreationMethod = ReportCreationMethod.Manual,
                             Note = frm.Note,
-                            ReportTypes = ReportTypes.PostTranslationAnalysis,
+                            ReportTypes = ReportTypes.PostTranslation,
                             Settings = frm.ReportSettings,
                             Languages = langCode == null ? projectDoc.TargetLangCodes.ToArray() : new string[] { langCode }
                         }, base.OwnerForm);
@@ -1127,10 +1127,10 @@ namespace RentaZo.Project
                     // than taken from a settings object it returns.
                     projectDoc.ReportController.CreateReport(new ReportJobParams
                         {
-                            CreationMethod = ReportCreationMethod.Create,
+                            CreationMethod = ReportCreationMethod.Manual,
                             Note = frm.Comment,
                             ReportTypes = ReportTypes.EditDistance,
-                            Settings = new EditDistanceReportSettings(0, 0, false,
+                            Settings = new POVReports.EditDistanceReportSettings(0, 0, false,
                                 frm.WordCountMode, frm.DistanceMeasurement, frm.Versions, true, null, true, frm.ShowResultsForEachFile),
                             Languages = String.IsNullOrEmpty(langCode) ? projectDoc.TargetLangCodes.ToArray() : new string[] { langCode }
                         }, base.OwnerForm);
@@ -1161,7 +1161,7 @@ namespace RentaZo.Project
                 {
                     projectDoc.ReportController.CreateReport(new ReportJobParams
                         {
-                            CreationMethod = ReportCreationMethod.Create,
+                            CreationMethod = ReportCreationMethod.Manual,
                             Note = frm.Note,
                             ReportTypes = ReportTypes.EditingTime,
                             Settings = frm.ReportSettings,
@@ -1193,7 +1193,7 @@ namespace RentaZo.Project
             // The report is created with default settings, with no dialog and an empty note.
             projectDoc.ReportController.CreateReport(new ReportJobParams
                 {
-                    CreationMethod = ReportCreationMethod.Create,
+                    CreationMethod = ReportCreationMethod.Manual,
                     Note = "",
                     ReportTypes = ReportTypes.ReviewerChange,
                     Settings = new ReportSettings(ReviewerChangeReportCreationSettings.Default),

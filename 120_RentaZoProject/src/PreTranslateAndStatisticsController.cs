@@ -51,6 +51,11 @@ using RentaZo.TranslationEnvironment.Common.MT;
 using Bridarix.Utils;
 using RentaZo.Application;
 using Segment = RentaZo.CoreStructures.Segment;
+using CorpusManager = RentaZo.ReferenceDocuments.CorpusManager;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
+using FragAssSettings = RentaZo.TranslationEnvironment.Common.FragAssSettings;
+using PreTranslateAcceptance = RentaZo.Common.PreTranslateAcceptance;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 
 namespace RentaZo.Project
 {
@@ -123,7 +128,7 @@ namespace RentaZo.Project
         {
             // The subset scope needs an explicit document list, and this constructor has none. The
             // constructors that take scopeDocuments must be used for it.
-            if (scope == RentaZo.Common.Scope.ScopeIsSubsetOfProjectWithTranslationDocument)
+            if (scope == Scope.SpecifiedDocuments)
             {
                 throw new ArgumentException("Wrong ctor is used.");
             }
@@ -142,7 +147,7 @@ namespace RentaZo.Project
         {
             this.createReport = createReport;
 
-            scope = Scope.ScopeIsSubsetOfProjectWithTranslationDocument;
+            scope = Scope.SpecifiedDocuments;
             documents = scopeDocuments;
         }
 
@@ -155,7 +160,7 @@ namespace RentaZo.Project
         {
             this.createReport = createReport;
 
-            scope = Scope.ScopeIsSubsetOfProjectWithTranslationDocument;
+            scope = Scope.SpecifiedDocuments;
             documents = scopeDocuments;
         }
 
@@ -168,7 +173,7 @@ namespace RentaZo.Project
             ProjectTranslationDocumentInfo[] scopeDocuments,
             PreTranslateOptions pretransOptions,
             StatisticsOptions statisticsOptions = null)
-            : this(projectDocument, Scope.ScopeIsSubsetOfProjectWithTranslationDocument, scopeDocuments, pretransOptions, statisticsOptions, false)
+            : this(projectDocument, Scope.SpecifiedDocuments, scopeDocuments, pretransOptions, statisticsOptions, false)
         {
             // A report is stored only when statistics were requested. Pre-translation alone
             // creates none.
@@ -461,7 +466,7 @@ namespace RentaZo.Project
                 if (pairs.PreTranslationPluginIdList?.Count() > 1)
                 {
                     var results = pretransOptions.GetFirstSelectedAIQEForTargetLanguage(pairs.TargetLangCode);
-                    if (results.Equals(AIQEProviders.Off))
+                    if (results.Equals(AIQEProviders.None))
                     {
                         pairs.PreTranslationPluginIdList = null;
                     }
@@ -478,13 +483,13 @@ namespace RentaZo.Project
         {
             switch (level)
             {
-                case LookupLevels.exec:
+                case LookupLevels.Always:
                     return "always";
-                case LookupLevels.none:
+                case LookupLevels.Never:
                     return "never";
-                case LookupLevels.tmnogmatch:
+                case LookupLevels.OnNoExactTMMatch:
                     return "onNoExactTMMatch";
-                case LookupLevels.tmnogood:
+                case LookupLevels.OnNoGoodTMMatch:
                     return "onNoGoodTMMatch";
                 default:
                     // Any lookup level without a telemetry name throws.
@@ -670,7 +675,7 @@ namespace RentaZo.Project
                     applySourceNumberSettings(pretransOptions, projectDocument);
                 }
 
-                var pretransStatClient = new PreTranslateAndStatisticsController(projectDocument, Scope.ScopeIsSubsetOfProjectWithTranslationDocument, documents, pretransOptions, null, false);
+                var pretransStatClient = new PreTranslateAndStatisticsController(projectDocument, Scope.SpecifiedDocuments, documents, pretransOptions, null, false);
                 if (options.FragmentSearch)
                 {
                     pretransStatClient.fragAssTBHitOrderByRank = LookupSettings.Instance.OrderTBHitsPrimarilyByRank;
@@ -804,7 +809,7 @@ namespace RentaZo.Project
                     }
                     applySourceNumberSettings(pretransOptions, projectDocument);
 
-                    var pretransStatClient = new PreTranslateAndStatisticsController(projectDocument, Scope.OnlyFilesSelectedForTranslation, documents, pretransOptions, statisticsOptions, true) { CreateProjectTM = settings.CreateProjectTM };
+                    var pretransStatClient = new PreTranslateAndStatisticsController(projectDocument, Scope.SelectedDocuments, documents, pretransOptions, statisticsOptions, true) { CreateProjectTM = settings.CreateProjectTM };
 
                     //It does not have to throw exception, because the job will end up with a success or failure, and that Success,Failure, error message, exception will be propagated to the embedder job info.
                     ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(embeddingJob, pretransStatClient, false, false, true);
@@ -948,7 +953,7 @@ namespace RentaZo.Project
                     List<TMProjectInfo> accessDenied = new List<TMProjectInfo>();
                     foreach (TMProjectInfo tm in tmsInfos)
                     {
-                        if (tm.GlobalInfo.TMType == TMType.Server)
+                        if (tm.GlobalInfo.TMType == TMType.Remote)
                         {
                             IAuthorizationManager am = RemotingObjectFactory.GetAuthorizationManager(tm.GlobalInfo.Url, RentaZo.Common.Remoting.RemotingGuiBehavior.Silent);
 
@@ -991,7 +996,7 @@ namespace RentaZo.Project
                     // The corpus count does not depend on the language, so each pass of the loop
                     // stores the same value.
                     corpusCount = CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Where(c => matchCorpusFilter(c.Guid)).Count();
-                    List<CorpusInfo> corporaWithoutImportRights = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Import);
+                    List<CorpusInfo> corporaWithoutImportRights = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
                     if (corporaWithoutImportRights != null && corporaWithoutImportRights.Count > 0 && corporaWithoutImportRights.Any(e => matchCorpusFilter(e.Guid)))
                     {
                         string message = RentaZoResourceManager.Instance.GetString("Project.StatisticsController.RDRightsProblem");
@@ -1075,7 +1080,7 @@ namespace RentaZo.Project
 
             // A document list takes priority over the scope value. The subset scope always uses
             // the list, even when it is null.
-            if (documents != null || scope == Scope.ScopeIsSubsetOfProjectWithTranslationDocument)
+            if (documents != null || scope == Scope.SpecifiedDocuments)
             {
                 scopeManager = new ScopeManager(documents, scopeManagerOptions, delayDocumentClosingOfEveryDocumentToTheEndOfScope);
             }
@@ -1100,7 +1105,7 @@ namespace RentaZo.Project
                 scopeManagerOptions.IsReadOnlyScope = true;
             }
 
-            if (documents != null || scope == Scope.ScopeIsSubsetOfProjectWithTranslationDocument)
+            if (documents != null || scope == Scope.SpecifiedDocuments)
             {
                 scopeManager = new ScopeManager(documents, scopeManagerOptions, delayDocumentClosingOfEveryDocumentToTheEndOfScope);
             }
@@ -1125,7 +1130,7 @@ namespace RentaZo.Project
             {
                 // Automated runs record the creator as "n/a". Interactive runs use the project's
                 // creator.
-                PreTranslateAndStatisticsCommon.GenerateReportFromStatisticsResult(result, statisticsOptions, isStartedFromAutoAction ? "n/a" : projectDocument.CreatedBy, isStartedFromAutoAction ? ReportCreationMethod.Automation : ReportCreationMethod.JobExecution, storeReport);
+                PreTranslateAndStatisticsCommon.GenerateReportFromStatisticsResult(result, statisticsOptions, isStartedFromAutoAction ? "n/a" : projectDocument.CreatedBy, isStartedFromAutoAction ? ReportCreationMethod.AutomatedAction : ReportCreationMethod.Manual, storeReport);
             }
         }
 
@@ -1348,7 +1353,7 @@ namespace RentaZo.Project
                 }
             }
 
-            List<CorpusInfo> corporaWithoutImportRights = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Import);
+            List<CorpusInfo> corporaWithoutImportRights = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
             if (corporaWithoutImportRights != null && corporaWithoutImportRights.Count > 0 && corporaWithoutImportRights.Any(e => matchCorpusFilter(e.Guid)))
             {
                 string message = RentaZoResourceManager.Instance.GetString("Project.PreTranslateController.RDRightsProblem");
@@ -1412,7 +1417,7 @@ namespace RentaZo.Project
             {
                 // Dictionary.Add throws if a guid repeats, so a TM and a corpus must not share a
                 // guid.
-                resourceList.Add(result[j].GlobalInfo.Guid, new AnalysisResource(result[j].GlobalInfo.Guid, result[j].GlobalInfo.Name, AnalysisResourceType.TM));
+                resourceList.Add(result[j].GlobalInfo.Guid, new AnalysisResource(result[j].GlobalInfo.Guid, result[j].GlobalInfo.Name, AnalysisResourceType.TranslationMemory));
             }
             foreach (var corpus in CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Where(c => matchCorpusFilter(c.Guid)))
             {
@@ -1456,7 +1461,7 @@ namespace RentaZo.Project
                 // The previous batch lookup is ended before a new one begins for the new pair.
                 // Both use a match threshold of 50.
                 ProjectTMManager.Instance.EndBatchLookup();
-                ProjectTMManager.Instance.BeginBatchLookup(50, proj, newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode, TMBatchLookupReason.Analysis, pretransOptions.ResourceFilter?.TMFilter);
+                ProjectTMManager.Instance.BeginBatchLookup(50, proj, newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode, TMBatchLookupReason.Statistics, pretransOptions.ResourceFilter?.TMFilter);
                 CorpusManager.ProjectCorpusManager.Instance.EndBatchLookupBest();
                 CorpusManager.ProjectCorpusManager.Instance.BeginBatchLookupBest(new CorpusLookupSettings()
                 {
@@ -1520,18 +1525,18 @@ namespace RentaZo.Project
             // is written to the TM options and the corpus lookup settings, so the two sources
             // always filter by one threshold.
             pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = -1;
-            if (pretransOptions.Acceptance == PreTranslateAcceptance.Fuzzy100Matches)
+            if (pretransOptions.Acceptance == PreTranslateAcceptance.ExactMatch)
             {
                 pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = 100;
             }
-            else if (pretransOptions.Acceptance == PreTranslateAcceptance.GoodMatches)
+            else if (pretransOptions.Acceptance == PreTranslateAcceptance.GoodMatch)
             {
                 // GoodMatchRate has to be set before this runs, as the constructor does. For
                 // example, a project good-match threshold of 85 gives a threshold of 85 for both
                 // TMs and corpora.
                 pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = pretransOptions.GoodMatchRate;
             }
-            else if (pretransOptions.Acceptance == PreTranslateAcceptance.OnlyConfirmedTranslations)
+            else if (pretransOptions.Acceptance == PreTranslateAcceptance.ExactMatchWithContext)
             {
                 // 101 is above any fuzzy rate, so only hits reported above 100 (confirmed
                 // translations) get through.
@@ -1563,7 +1568,7 @@ namespace RentaZo.Project
         private static PreTranslateOptions buildContentSourcePretransOptions(ContentSourcePreTransOptions options)
         {
             PreTranslateOptions pretransOptions = new PreTranslateOptions();
-            pretransOptions.Acceptance = options.Acceptance;
+            pretransOptions.Acceptance = (PreTranslateAcceptance)options.Acceptance;
             pretransOptions.OnlyUnambiguousMatches = options.OnlyUnambiguousMatches;
             if (options.FragmentSearch)
             {
@@ -1645,7 +1650,7 @@ namespace RentaZo.Project
             ResourceRef mtRef = null;
             try
             {
-                mtRef = projectDocument.GetSingleResource(ResourceType.MTSettings.ToString(), targetLangCode);
+                mtRef = projectDocument.GetSingleResource("MTSettings", targetLangCode);
 
                 // No MT settings resource for this language means no MT telemetry for it.
                 if (mtRef == null)
@@ -1653,15 +1658,15 @@ namespace RentaZo.Project
                     return;
                 }
 
-                var mtData = ClientResourceManager.Instance.GetResourceInfo(mtRef.Url, ResourceType.MTSettings.ToString(), mtRef.Guid, false);
+                var mtData = ClientResourceManager.Instance.GetResourceInfo(mtRef.Url, "MTSettings", mtRef.Guid, false);
 
                 if (mtData == null)
                 {
                     return;
                 }
 
-                ClientResourceManager.Instance.OpenResource(mtData.Url, ResourceType.MTSettings.ToString(), mtRef.Guid);
-                MTSettingsData data = (MTSettingsData)ClientResourceManager.Instance.GetData(mtRef.Url, ResourceType.MTSettings.ToString(), mtRef.Guid);
+                ClientResourceManager.Instance.OpenResource(mtData.Url, "MTSettings", mtRef.Guid);
+                MTSettingsData data = (MTSettingsData)ClientResourceManager.Instance.GetData(mtRef.Url, "MTSettings", mtRef.Guid);
 
                 var availablePlugins = data.MTSettings.Select(setting => setting.PluginId).ToList();
                 measurement.TargetLanguage = targetLangCode;

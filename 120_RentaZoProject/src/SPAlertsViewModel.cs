@@ -85,27 +85,27 @@ namespace RentaZo.Project
                         {
                             switch (alerts[i].AlertType)
                             {
-                                case Networking.Common.ProjectChangedDoneEventType.DocumentAutomationFailed:
+                                case AlertTypes.AutomationDocumentAlert:
                                     AlertViewModels.Add(new SPAutomationDocumentAlertViewModel(alerts[i], goToDocuments, dismissAlerts, pathData));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.TMAutomationFailed:
+                                case AlertTypes.AutomationTMAlert:
                                     AlertViewModels.Add(new SPAutomationTMAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.TBAutomationFailed:
+                                case AlertTypes.AutomationTBAlert:
                                     AlertViewModels.Add(new SPAutomationTBAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.CorpusAutomationFailed:
+                                case AlertTypes.AutomationCorpusAlert:
                                     AlertViewModels.Add(new SPAutomationCorpusAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.DocumentImportProblem:
+                                case AlertTypes.DocumentImportProblemAlert:
                                     AlertViewModels.Add(new SPDocumentImportProblemViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.DocumentReadyForExport:
+                                case AlertTypes.DocumentReadyForExport:
                                     AlertViewModels.Add(new SPDocumentReadyForExportAlertViewModel(alerts[i], goToDocuments, dismissAlerts));
                                     break;
                                 // Missed-deadline alerts are grouped by user or group name, so one
                                 // view model is added per name, after all other alerts.
-                                case Networking.Common.ProjectChangedDoneEventType.DeadlineMissed:
+                                case AlertTypes.DeadlineMissed:
                                     DeadlineMissedDetails ddmd = (DeadlineMissedDetails)alerts[i].GetDetails();
                                     if (!deadlineMissedAlerts.ContainsKey(ddmd.UserOrSVGroupName))
                                     {
@@ -113,33 +113,33 @@ namespace RentaZo.Project
                                     }
                                     deadlineMissedAlerts[ddmd.UserOrSVGroupName].Add(alerts[i]);
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.NewProjectNotCheckedOut:
+                                case AlertTypes.ProjectNotCheckedOut:
                                     AlertViewModels.Add(new SPProjectNotCheckedOutAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.SlowProgress:
+                                case AlertTypes.SlowProgress:
                                     AlertViewModels.Add(new SPSlowProgressAlertViewModel(alerts[i], goToDocuments, dismissAlerts));
                                     break;
                                 // All first-accept failures are merged into a single alert view
                                 // model.
-                                case Networking.Common.ProjectChangedDoneEventType.SvFirstAcceptFailed:
+                                case AlertTypes.FirstAcceptFailed:
                                     firstAcceptFailedAlerts.Add(alerts[i]);
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.SvAutomationLtOnlineDeactivatedForProject:
+                                case AlertTypes.LTOnlinePmFunctionalityDeactivatedAlert:
                                     AlertViewModels.Add(new SPLTOnlinePmFunctionalityDeactivatedAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.BackgroundJobFailed:
+                                case AlertTypes.BackgroundTaskJobFailed:
                                     AlertViewModels.Add(new SPBackgroundJobFailedAlertViewModel(alerts[i], goToDocuments, dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.NewCustomerPortalProjectAlert:
+                                case AlertTypes.NewCustomerPortalProject:
                                     AlertViewModels.Add(new SPNewCustomerPortalProjectAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.ContentConnectorDisconnected:
+                                case AlertTypes.ContentConnectorDisconnected:
                                     AlertViewModels.Add(new SPContentConnectorDisconnectedAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.ExportDeliveredCustomerPortalFiles:
+                                case AlertTypes.ExportDeliveredCustomerPortalFiles:
                                     AlertViewModels.Add(new SPExportDeliveredCustomerPortalFilesAlertViewModel(alerts[i], dismissAlerts));
                                     break;
-                                case Networking.Common.ProjectChangedDoneEventType.DeliverToCustomerPortal:
+                                case AlertTypes.DeliverToCustomerPortal:
                                     AlertViewModels.Add(new SPDeliverToCustomerPortalViewModel(alerts[i], dismissAlerts));
                                     break;
                                 default:

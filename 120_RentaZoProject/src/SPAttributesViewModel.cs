@@ -96,7 +96,7 @@ namespace RentaZo.Project
             {
                 // Hidden only for projects that have a parent template and are in Lite view mode.
                 return string.IsNullOrEmpty(this.document.ServerProjectInfo.ParentTemplateName)
-                    || this.document.ServerProjectInfo.ViewMode != ServerProjectViewMode.Lite;
+                    || this.document.ServerProjectInfo.ViewMode != ServerProjectViewMode.Autopilot;
             }
         }
 

@@ -21,7 +21,7 @@ namespace RentaZo.Project
         {
             // Only CorpusAutomationFailed alerts are accepted, because the details are cast to
             // AutomationCorpusAlertDetails.
-            if (alert.AlertType != Networking.Common.ProjectChangedDoneEventType.CorpusAutomationFailed) { throw new ArgumentException("Invalid alert type."); }
+            if (alert.AlertType != AlertTypes.AutomationCorpusAlert) { throw new ArgumentException("Invalid alert type."); }
 
             this.alert = alert;
             this.details = (AutomationCorpusAlertDetails)alert.GetDetails();
@@ -112,9 +112,9 @@ namespace RentaZo.Project
             {
                 // None and Others mean there is nothing to show, so those fields return null and
                 // stay empty.
-                if (details.ActionType != AutomatedActionTypes.None)
+                if ((AutomatedActionTypes)details.ActionType != AutomatedActionTypes.Unknown)
                 {
-                    return string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("SPAlertsView.AutomationAlertDetails.Field1"), details.ActionType.LocalizedName());
+                    return string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("SPAlertsView.AutomationAlertDetails.Field1"), ((AutomatedActionTypes)details.ActionType).LocalizedName());
                 }
                 else
                 {
@@ -133,9 +133,9 @@ namespace RentaZo.Project
         {
             get
             {
-                if (details.TriggerType != AutomatedActionTriggers.Others)
+                if ((AutomatedActionTriggers)details.TriggerType != AutomatedActionTriggers.Unknown)
                 {
-                    return details.TriggerType.LocalizedName();
+                    return ((AutomatedActionTriggers)details.TriggerType).LocalizedName();
                 }
                 else
                 {

@@ -10,7 +10,7 @@ namespace RentaZo.Project
 	/// use is written so far (the delegate the alert and progress views take to jump to documents); the pages and
 	/// commands that ServerProjectDocument and ManageOnlineProjectForm call are not written yet.
 	/// </summary>
-	public partial class ServerProjectControl : DocumentControl
+	public partial class ServerProjectControl
 	{
 		/// <summary>Shows the given documents (or divisions) in the project's translations list.</summary>
 		public delegate void GoToDocumentsDelegate(List<Guid> documentGuids);

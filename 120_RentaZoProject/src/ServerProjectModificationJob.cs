@@ -211,13 +211,13 @@ namespace RentaZo.Project
 				jobId = serverProjectManager.BeginModifyServerProject(projectInfo.Guid, request);
 			}
 
-			ClientJobManager.Instance.RegisterServerJob(serverUrl, jobId);
+			ClientJobManager.Instance.RegisterServerJob(serverUrl, jobId, false);
 
 			try
 			{
 				// Polls this job's cancel flag and throws when cancelled. Stopping cancels the
 				// wait.
-				ClientJobManager.Instance.WaitForJobToFinish(jobId, exceptionOnCancel: true, cancelOnStop: true, isCancelled: () => this.JobInfo.IsCancelled);
+				ClientJobManager.Instance.WaitForJobToFinish(jobId, false, false, () => this.JobInfo.IsCancelled);
 			}
 			finally
 			{

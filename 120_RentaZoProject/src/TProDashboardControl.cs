@@ -205,15 +205,15 @@ namespace RentaZo.Project
     private void cleanUpMediator()
     {
       // Clears every mediator link so it holds no part of the closed tab.
-      this.mediator.Navbar = (RentaZo.Controls.WPF.Dashboard.IDashboardNavbar) null;
+      this.mediator.Navbar = null;
       this.mediator.ProjectList = (IProjectList) null;
       this.mediator.ProjectListManager = (ProjectListManager) null;
-      this.mediator.ServerSelectorLogic = (IServerSelectorLogic) null;
+      this.mediator.ServerSelectorLogic = null;
     }
 
     private void initializeMediator()
     {
-      this.mediator.Navbar = (RentaZo.Controls.WPF.Dashboard.IDashboardNavbar) this.dashboardView.Navbar;
+      this.mediator.Navbar = this.dashboardView.Navbar;
       this.mediator.ProjectList = (IProjectList) this.dashboardView.ProjectList;
       this.mediator.ProjectListManager = this.projectListManager;
       this.mediator.Initialize();

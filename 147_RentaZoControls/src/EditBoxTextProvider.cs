@@ -35,69 +35,69 @@ namespace RentaZo.Controls
 			// instead of returning an empty text.
 			switch ( what )
 			{
-				case Texts.Type:
+				case Texts.URType:
 					// Undo messages are resolved on every call rather than cached, so they follow
 					// the current resource manager state.
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Type" );
-				case Texts.Delete:
+				case Texts.URDelete:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Delete" );
-				case Texts.DeleteSelection:
+				case Texts.URDeleteSelection:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.DeleteSelection" );
-				case Texts.DeleteWord:
+				case Texts.URDeleteWord:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.DeleteWord" );
-				case Texts.Cut:
+				case Texts.URCut:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Cut" );
-				case Texts.Paste:
+				case Texts.URPaste:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Paste" );
-				case Texts.Move:
+				case Texts.URMove:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Move" );
-				case Texts.AutoFormat:
+				case Texts.URFormat:
 					// AutoFormat is served by the "Format" resource key, not an "AutoFormat" one.
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Format" );
-				case Texts.Drop:
+				case Texts.URDrop:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Drop" );
-				case Texts.AutoCorrect:
+				case Texts.URAutoCorrect:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.AutoCorrect" );
-				case Texts.AutoComplete:
+				case Texts.URAutoComplete:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.AutoComplete" );
-				case Texts.AutoPick:
+				case Texts.URAutoPick:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.AutoPick" );
-				case Texts.Replace:
+				case Texts.URReplace:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.Replace" );
-				case Texts.IME:
+				case Texts.URIME:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.IME" );
-				case Texts.ToggleCase:
+				case Texts.URToggleCase:
 					return RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Edit.ToggleCase" );
-                case Texts.AcceptChanged:
+                case Texts.URAccept:
                     // AcceptChanged and RejectChanged map to the keys "Accepted" and "Rejected".
                     return RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Edit.Accepted");
-                case Texts.RejectChanged:
+                case Texts.URReject:
                     return RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Edit.Rejected");
 
                 // Tooltip
-                case Texts.TrackChanges_Inserted_Now:
+                case Texts.TrChTTInsNow:
                     // Tooltip texts for tracked insertions, chosen by how long ago the change was
                     // made: now, minutes, hours and minutes, or a date and time.
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Inserted.Now" );
-                case Texts.TrackChanges_Inserted_FewMinutes:
+                case Texts.TrChTTInsMinsAgo:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Inserted.MinsAgo" );
-                case Texts.TrackChanges_Inserted_HourAndMinutes:
+                case Texts.TrChTTInsHoursMinsAgo:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Inserted.HoursMinsAgo" );
-                case Texts.TrackChanges_Inserted_OnDatesAt:
+                case Texts.TrChTTInsDateTime:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Inserted.OnAt" );
 
                 // Same four time ranges as for insertions, with the deletion wording.
-                case Texts.TrackChanges_Deleted_Now:
+                case Texts.TrChTTDelNow:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Deleted.Now" );
-                case Texts.TrackChanges_Deleted_FewMinutes:
+                case Texts.TrChTTDelMinsAgo:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Deleted.MinsAgo" );
-                case Texts.TrackChanges_Deleted_HourAndMinutes:
+                case Texts.TrChTTDelHoursMinsAgo:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Deleted.HoursMinsAgo" );
-                case Texts.TrackChanges_Deleted_OnDatesAt:
+                case Texts.TrChTTDelDateTime:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Deleted.OnAt" );
 
                 // Single tooltip text used when all versions are compared.
-                case Texts.TrackChanges_Compare_AllVersions:
+                case Texts.TrChTTCompareVersions:
                     return RentaZoResourceManager.Instance.GetTrickyString( "TrackChangesTooltip.Compare.Versions" );
 
 			}

@@ -232,7 +232,7 @@ namespace RentaZo.Project.ConcordanceUI {
             ebFormOtherSide = EditBoxFactory.Create(new Language(langCodeForOtherSide), IMEStateHelper.GetCurrentIMEContext);
             Control ebFormOtherSideControl = ebFormOtherSide as Control;
 
-            ebFormOtherSide.BGColor = EditBoxColors.NoColor;
+            ebFormOtherSide.BGColor = EditBoxColors.UseBackColor;
             ebFormOtherSide.Dirty = false;
             ebFormOtherSideControl.Name = "formOtherSide";
             ebFormOtherSide.ReadOnly = true;
@@ -307,7 +307,7 @@ namespace RentaZo.Project.ConcordanceUI {
 
             // The stored bounds are used only when they lie on a present screen; otherwise Windows
             // picks the position.
-            if (Screens.IsOnAny(point, sz, true))
+            if (Bridarix.Utils.GUI.Screens.IsOnAny(point, sz, true))
             {
                 StartPosition = FormStartPosition.Manual;
                 this.Location = point;
@@ -585,10 +585,10 @@ namespace RentaZo.Project.ConcordanceUI {
             // but we still want a shortcut - display the standard one
             ShortcutKey sk = GetShortcut( AppCommands. Copy, new ShortcutKey( ShortcutKeyCode.C, ShortcutKeyCode.Control ) );
             // The shortcut is shown in the menu only; copying is done by the edit box.
-            m_Copy.ShortcutKeys = sk.Modifiers | sk.Key;
+            m_Copy.ShortcutKeys = (Keys)(sk.Modifiers | sk.Key);
             
-            ShortcutKey sk2 = GetShortcut( AppCommands.Concordance, new ShortcutKey( ShortcutKeyCode.K, ShortcutKeyCode.Control ) );
-            m_Concordance.ShortcutKeys = sk2.Modifiers | sk2.Key;
+            ShortcutKey sk2 = GetShortcut( AppCommands.Concordance, new ShortcutKey( (ShortcutKeyCode)Keys.K, ShortcutKeyCode.Control ) );
+            m_Concordance.ShortcutKeys = (Keys)(sk2.Modifiers | sk2.Key);
 
             string bindingToShowForBoth = GetShortcutText( AppCommands.Concordance );
             string bindingToShowForSource = GetShortcutText( AppCommands.ConcordanceSource );
@@ -601,8 +601,8 @@ namespace RentaZo.Project.ConcordanceUI {
             HeaderButtonToolTip.AutoPopDelay = 20000; //default is 5s
 
             //AddTerm shortcut
-            ShortcutKey sk3 = GetShortcut( AppCommands.AddTerm, new ShortcutKey( ShortcutKeyCode.E, ShortcutKeyCode.Control ) );
-            m_AddTerm.ShortcutKeys = sk3.Modifiers | sk3.Key;
+            ShortcutKey sk3 = GetShortcut( AppCommands.AddTerm, new ShortcutKey( (ShortcutKeyCode)Keys.E, ShortcutKeyCode.Control ) );
+            m_AddTerm.ShortcutKeys = (Keys)(sk3.Modifiers | sk3.Key);
         }
 
         private ShortcutKey GetShortcut( string commandId, ShortcutKey defaultShortcut )

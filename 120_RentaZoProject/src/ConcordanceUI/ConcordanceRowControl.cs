@@ -83,7 +83,7 @@ namespace RentaZo.Project.ConcordanceUI
 		/// </summary>
 		public bool OnMouseMsg( object sender, ref MouseEventArgs e, Msg m, bool sink ) {
 			// we use OnMouseMsg to deal with the mouse cursor:
-			if( sink && m == Msg.MouseMove ) {
+			if( sink && m == Msg.Move ) {
 				if( sender is IEditBox ) {
 					this.Cursor = ((Control) sender).Cursor;
 				} else {
@@ -283,13 +283,13 @@ namespace RentaZo.Project.ConcordanceUI
 				// A missing Is3Column handler is treated as the three-column layout here, while
 				// other members call the handler directly and so require it to be set.
 				if( Is3Column == null || Is3Column() ) {
-					ebPrefix.BGColor = Active ? EditBoxColors.GridRowSelected : EditBoxColors.Control;
-					ebMiddle.BGColor = Active ? EditBoxColors.GridRowSelected : EditBoxColors.Control;
-					ebSuffix.BGColor = Active ? EditBoxColors.GridRowSelected : EditBoxColors.Control;
+					ebPrefix.BGColor = Active ? EditBoxColors.ActiveBackground : EditBoxColors.LabelBackground;
+					ebMiddle.BGColor = Active ? EditBoxColors.ActiveBackground : EditBoxColors.LabelBackground;
+					ebSuffix.BGColor = Active ? EditBoxColors.ActiveBackground : EditBoxColors.LabelBackground;
 				} else {
-					ebSource.BGColor = Active ? EditBoxColors.GridRowSelected : EditBoxColors.Control;
-					ebTarget.BGColor = Active ? EditBoxColors.GridRowSelected : EditBoxColors.Control;
-					meta.BackColor = Active ? TranslationGridAppearance.Instance.GetColor( EditBoxColors.GridRowSelected ) : TranslationGridAppearance.Instance.GetColor( EditBoxColors.Control );
+					ebSource.BGColor = Active ? EditBoxColors.ActiveBackground : EditBoxColors.LabelBackground;
+					ebTarget.BGColor = Active ? EditBoxColors.ActiveBackground : EditBoxColors.LabelBackground;
+					meta.BackColor = Active ? TranslationGridAppearance.Instance.GetColor( EditBoxColors.ActiveBackground ) : TranslationGridAppearance.Instance.GetColor( EditBoxColors.LabelBackground );
 				}
 			}
 		}
@@ -848,7 +848,7 @@ namespace RentaZo.Project.ConcordanceUI
 		private IEditBox initializeEditBox( Language lang, string name, int tabIX ) {
 			IEditBox res = EditBoxFactory.Create( lang, IMEStateHelper.GetCurrentIMEContext );
 			Control myctrl = res as Control;
-			res.BGColor = EditBoxColors.Control;
+			res.BGColor = EditBoxColors.LabelBackground;
 			res.Dirty = false;
 			res.MaxHeight = 10;
 			res.ReadOnly = true;

@@ -162,9 +162,9 @@ namespace RentaZo.Project.Dialogs
                     // The radio buttons are tested in this order, and the fallback is AnyMatch. If
                     // no button is checked, the saved value is AnyMatch.
                     this.mtSettings.Acceptance =
-                        this.rbMtExact.Checked ? PreTranslateAcceptance.Exact : (
-                        this.rbMtExactContext.Checked ? PreTranslateAcceptance.ExactWithContext : (
-                        this.rbMtGood.Checked ? PreTranslateAcceptance.Good : PreTranslateAcceptance.AnyMatch));
+                        this.rbMtExact.Checked ? PreTranslateAcceptance.ExactMatch : (
+                        this.rbMtExactContext.Checked ? PreTranslateAcceptance.ExactMatchWithContext : (
+                        this.rbMtGood.Checked ? PreTranslateAcceptance.GoodMatch : PreTranslateAcceptance.AnyMatch));
                     this.mtSettings.OnlyUnambiguousMatches = this.chxOnlyUnambiguousMtMatches.Checked;
                     this.mtSettings.UseWorkingTM = this.chxWorkingTm.Checked;
                     this.mtSettings.UseMasterTM = this.chxMasterTm.Checked;
@@ -210,13 +210,13 @@ namespace RentaZo.Project.Dialogs
             // and closing with OK then saves AnyMatch.
             switch (this.mtSettings.Acceptance)
             {
-                case PreTranslateAcceptance.Exact:
+                case PreTranslateAcceptance.ExactMatch:
                     this.rbMtExact.Checked = true;
                     break;
-                case PreTranslateAcceptance.ExactWithContext:
+                case PreTranslateAcceptance.ExactMatchWithContext:
                     this.rbMtExactContext.Checked = true;
                     break;
-                case PreTranslateAcceptance.Good:
+                case PreTranslateAcceptance.GoodMatch:
                     this.rbMtGood.Checked = true;
                     break;
                 case PreTranslateAcceptance.AnyMatch:

@@ -25,16 +25,13 @@ using RentaZo.Project.Dialogs.ExportPath;
 using RentaZo.Project.ExportPath;
 using RentaZo.QA.ResFx;
 using RentaZo.ReferenceDocuments;
-using RentaZo.ReferenceDocuments.Common.Interfaces;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.Security;
 using RentaZo.Translation;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.AutoCorrect;
 using RentaZo.TranslationEnvironment.VeldeViklation;
-using RentaZo.TranslationEnvironment.ConcordanceSearch;
 using RentaZo.TranslationEnvironment.GUI;
-using RentaZo.TranslationEnvironment.GUI.TEControls;
 using RentaZo.TranslationEnvironment.LQA;
 using RentaZo.TranslationEnvironment.MT.GUI;
 using RentaZo.TranslationEnvironment.Segmentation;
@@ -50,7 +47,7 @@ namespace RentaZo.Project.GlobalSettings
  [DesignerCategory( "UserControl" )]
  public class DefaultResourcesControl : RentaZo.Networking.Client.DefaultResources.DefaultResourcesControlBase
  {
-  private RentaZo.TranslationEnvironment.Segmentation.SegmentationRulesResourceControl segmentationSettingsControl = null;
+  private RentaZo.TranslationEnvironment.GUI.Segmentation.SegmentationRulesResourceControl segmentationSettingsControl = null;
 
   private RentaZo.QA.ResFx.QAConfigResourceControl qaSettingsControl = null;
 
@@ -219,7 +216,7 @@ namespace RentaZo.Project.GlobalSettings
      {
       // Each page is created on its first selection and then reused. It is also recorded in
       // resourcePages so Dispose can release it after it leaves the layout.
-      segmentationSettingsControl = new SegmentationRulesResourceControl( getDisplayMode() );
+      segmentationSettingsControl = new RentaZo.TranslationEnvironment.GUI.Segmentation.SegmentationRulesResourceControl( getDisplayMode() );
       resourcePages.Add( segmentationSettingsControl );
      }
 

@@ -441,8 +441,8 @@ namespace RentaZo.Project.MinorStore
 			}
 
 			TranslationDocumentCore oldVersion = LoadMinorVersion(myDocInfo.DocumentInfo, major, minorOld);
-			(previewDoc.DocumentControl as TranslationControl).ChangeTrackingViewState = TrackChangesViewStates.All;
-			(previewDoc.DocumentControl as TranslationControl).SetMinorVersionTrackingBase(oldVersion);
+			(previewDoc.DocumentControl as TranslationControl).ChangeTrackingViewState = TrackChangesViewStates.ShowMinorVersionDiff;
+			previewDoc.Accessor.SetMinorVersionTrackingBase(oldVersion);
 			(previewDoc.DocumentControl as TranslationControl).ForceUpdateFullView();
 			if (isTrackingToLatest)
 			{

@@ -1,12 +1,8 @@
-using ApplicationCommon;
 using GalaSoft.MvvmLight.Command;
-using RentaZo.Common.FreeTextSearchLogic.Index;
 using RentaZo.Common.FreeTextSearchLogic.Parse;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Common.FreeTextSearchControl;
-using RentaZo.Controls.WPF.QueryControl;
-using RentaZo.Networking.Common.OutgoingQuery;
 using RentaZo.Project.ServerProject;
 using RentaZo.Project.TabDocuments.Dashboard.PM;
 using System;
@@ -19,17 +15,11 @@ using System.Windows;
 using System.Threading;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Memory.QueryResultTransfer;
 using RentaZo.Common;
 using System.Windows.Threading;
 using RentaZo.Controls.Job;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.OnlineProjectFilesystem;
-using RentaZo.Networking.Common.ServerProject.OutgoingQueryTransfer;
-using RentaZo.Networking.Common.ServerProject.TaskJobTransfer;
-using RentaZo.Project.AllInOneProject.QueryExecutor;
-using RentaZo.Project.SharedStructures;
-using RentaZo.Project.Exceptions;
 using RentaZo.Networking.Common.ServerProject.ArchiveProject;
 using RentaZo.Common.Models;
 using RentaZo.Common.Remoting;
@@ -124,7 +114,7 @@ namespace RentaZo.Project.ProjectArchives
             get
             {
                 // The "searching for" label is only shown in the flat display mode.
-                if (DisplayMode == HierarchicalListViewDisplayMode.HorizontalFlat)
+                if (DisplayMode == HierarchicalListViewDisplayMode.FlatView)
                 {
                     return Visibility.Visible;
                 }
@@ -264,7 +254,7 @@ namespace RentaZo.Project.ProjectArchives
                 try
                 {
                     Guid jobId = serverProjectManager.BeginListArchivesRecursive();
-                    fileList = await ClientJobManager.Instance.CreateTaskFromServerJob<FileSystemContents>(this.ServerAddress, jobId);
+                    fileList = await RentaZo.Common.Job.ClientJobManager.Instance.CreateTaskFromServerJob<FileSystemContents>(this.ServerAddress, jobId);
                 }
                 catch (AggregateException ae)
                 {
@@ -317,7 +307,7 @@ namespace RentaZo.Project.ProjectArchives
                         selectedNodes.Add(item.FilesystemEntry.Id);
                     }
 
-                    if (item.NodeType == NodeTypeEnum.Branch && item.IsExpanded)
+                    if (item.NodeType == NodeTypeEnum.Folder && item.IsExpanded)
                     {
                         expandedNodes.Add(item.FilesystemEntry.Id);
                     }
@@ -344,7 +334,7 @@ namespace RentaZo.Project.ProjectArchives
                     }
 
                     // A folder is only re-expanded if it still has children in the new tree.
-                    if (item.NodeType == NodeTypeEnum.Branch && expandedNodes.Contains(item.FilesystemEntry.Id) && item.HasItems)
+                    if (item.NodeType == NodeTypeEnum.Folder && expandedNodes.Contains(item.FilesystemEntry.Id) && item.HasItems)
                     {
                         item.IsExpanded = true;
                     }
@@ -361,8 +351,8 @@ namespace RentaZo.Project.ProjectArchives
                 // is the sum of SortableSize. For example, two folders holding three archives of
                 // 10000 each give (3, 2, 30000).
                 DashboardStatusBarHandler.Instance.UpdateStatusBarInfo(
-                    this.suspendableObservableCollection.Count(a => a.NodeType != NodeTypeEnum.Branch),
-                    this.suspendableObservableCollection.Count(a => a.NodeType == NodeTypeEnum.Branch),
+                    this.suspendableObservableCollection.Count(a => a.NodeType != NodeTypeEnum.Folder),
+                    this.suspendableObservableCollection.Count(a => a.NodeType == NodeTypeEnum.Folder),
                     (int)this.suspendableObservableCollection.Sum(a => ((ProjectArchivesItemViewModel)a).SortableSize));
                 // A successful load clears any earlier message and re-enables the navbar that
                 // IndicateFatalError turned off.
@@ -453,7 +443,7 @@ namespace RentaZo.Project.ProjectArchives
 
             // Outside flat mode, an empty search finishes at once and leaves the current filter as
             // it is.
-            if (this.DisplayMode != HierarchicalListViewDisplayMode.HorizontalFlat
+            if (this.DisplayMode != HierarchicalListViewDisplayMode.FlatView
                 && string.IsNullOrEmpty(this.SearchBoxViewModel.SearchBoxController.GetText()))
             {
                 searchFinishedCallback(true);
@@ -464,7 +454,7 @@ namespace RentaZo.Project.ProjectArchives
             // Blocks until the dispatcher has worked through queued work above Background
             // priority, including rendering. This lets the "searching for" label appear before the
             // filter runs.
-            Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
+            System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
             SetViewModelFilterPredicate(this.getFilterPredicate());
 
             this.updateSearchRelatedControls(true);
@@ -488,7 +478,7 @@ namespace RentaZo.Project.ProjectArchives
         /// </summary>
         private void onCancelSearch()
         {
-            if (DisplayMode == HierarchicalListViewDisplayMode.HorizontalFlat)
+            if (DisplayMode == HierarchicalListViewDisplayMode.FlatView)
             {
                 SetViewModelFilterPredicate(null);
                 this.updateSearchRelatedControls(true);
@@ -524,9 +514,9 @@ namespace RentaZo.Project.ProjectArchives
         {
             RentaZoResourceManager tricky = RentaZoResourceManager.Instance;
 
-            this.sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(tricky.GetTrickyString("SortBox.SortBy.Name", null), "SortableName"));
-            this.sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(tricky.GetTrickyString("SortBox.SortBy.Size", null), "SortableSize"));
-            this.sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(tricky.GetTrickyString("SortBox.SortBy.CreatedOn", null), "SortableCreated"));
+            this.sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(tricky.GetTrickyString("SortBox.SortBy.Name", null), "SortableName"));
+            this.sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(tricky.GetTrickyString("SortBox.SortBy.Size", null), "SortableSize"));
+            this.sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(tricky.GetTrickyString("SortBox.SortBy.CreatedOn", null), "SortableCreated"));
             this.sortBoxViewModel.SortPropertyName = "SortableName";
             this.sortBoxViewModel.SortDirection = ListSortDirection.Ascending;
             this.sortBoxViewModel.OnSortPreferenceChanged += this.onSortPreferenceChanged;

@@ -2,7 +2,6 @@ using Bridarix.Utils;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
-using RentaZo.Common.Exceptions;
 using RentaZo.Common.FreeTextSearchLogic.Parse;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.Telemetry.AppInsights;
@@ -11,8 +10,6 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Controls.WPF.Dashboard;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Networking.Common.ServerProject.Messages;
-using RentaZo.Project.Constants;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ServerProject;
 using RentaZo.Project.TabDocuments.Dashboard;
@@ -732,21 +729,21 @@ namespace RentaZo.Project.ProjectList
             {
                 Header = RentaZoResourceManager.Instance.GetString("ProgressCalculationMode.ContextMenuStripItem.BaseProgressOn.Chars"),
                 IsCheckable = true,
-                IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.ByCharacter,
+                IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Characters,
 
             };
             miBaseProgressOnSegments = new ReleaseableMenuItem
             {
                 Header = RentaZoResourceManager.Instance.GetString("ProgressCalculationMode.ContextMenuStripItem.BaseProgressOn.Segments"),
                 IsCheckable = true,
-                IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BySegment
+                IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Segments
 
             };
             miBaseProgressOnWords = new ReleaseableMenuItem
             {
                 Header = RentaZoResourceManager.Instance.GetString("ProgressCalculationMode.ContextMenuStripItem.BaseProgressOn.Words"),
                 IsCheckable = true,
-                IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.ByWord
+                IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Words
 
             };
 
@@ -856,22 +853,22 @@ namespace RentaZo.Project.ProjectList
 
         private void miBaseProgressOnCharacters_Click(object sender, RoutedEventArgs e)
         {
-            UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.ByCharacter;
+            UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.Characters;
             // Each progress mode click only stores the setting and raises a refresh request. The
             // check marks are updated separately through UpdateProgressCalculationMethod.
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.PrefetchRequest);
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.All);
         }
 
         private void miBaseProgressOnSegments_Click(object sender, RoutedEventArgs e)
         {
-            UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.BySegment;
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.PrefetchRequest);
+            UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.Segments;
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.All);
         }
 
         private void miBaseProgressOnWords_Click(object sender, RoutedEventArgs e)
         {
-            UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.ByWord;
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.PrefetchRequest);
+            UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.Words;
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.All);
         }
 
         private void miWeightedCounts_Click(object sender, RoutedEventArgs e)
@@ -880,7 +877,7 @@ namespace RentaZo.Project.ProjectList
             // mark is then set from the stored value so both agree.
             UserApplicationData.Instance.UseWeightedCounts = !UserApplicationData.Instance.UseWeightedCounts;
             miWeightedCounts.IsChecked = UserApplicationData.Instance.UseWeightedCounts;
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.PrefetchRequest);
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.All);
         }
 
         /// <summary>
@@ -908,9 +905,9 @@ namespace RentaZo.Project.ProjectList
 
         private void updateProgressCalculationModeAndCountTypeMenu()
         {
-            miBaseProgressOnCharacters.IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.ByCharacter;
-            miBaseProgressOnSegments.IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.BySegment;
-            miBaseProgressOnWords.IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.ByWord;
+            miBaseProgressOnCharacters.IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Characters;
+            miBaseProgressOnSegments.IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Segments;
+            miBaseProgressOnWords.IsChecked = UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Words;
             miWeightedCounts.IsChecked = UserApplicationData.Instance.UseWeightedCounts;
         }
 

@@ -127,7 +127,7 @@ namespace RentaZo {
                 get {
                     // An Undefined action type gives null so the field stays empty instead of
                     // showing an undefined action name.
-                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes.Undefined)) {
+                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes.Unknown)) {
                         return string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("SPAlertsView.AutomationAlertDetails.Field1", null), ((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)).LocalizedName());
                     }
                     return null;
@@ -143,7 +143,7 @@ namespace RentaZo {
             public override string DetailsField3 {
                 get {
                     // Like the action type, an Undefined trigger leaves the field empty.
-                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers.Undefined)) {
+                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers.Unknown)) {
                         return ((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)).LocalizedName();
                     }
                     return null;
@@ -294,7 +294,7 @@ namespace RentaZo {
             
             public override string DetailsField1 {
                 get {
-                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes.Undefined)) {
+                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes.Unknown)) {
                         return string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("SPAlertsView.AutomationAlertDetails.Field1", null), ((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)).LocalizedName());
                     }
                     return null;
@@ -309,7 +309,7 @@ namespace RentaZo {
             
             public override string DetailsField3 {
                 get {
-                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers.Undefined)) {
+                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers.Unknown)) {
                         return ((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)).LocalizedName();
                     }
                     return null;
@@ -410,7 +410,7 @@ namespace RentaZo {
             
             public override string DetailsField1 {
                 get {
-                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes.Undefined)) {
+                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes.Unknown)) {
                         return string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("SPAlertsView.AutomationAlertDetails.Field1", null), ((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)(this.details.ActionType)).LocalizedName());
                     }
                     return null;
@@ -425,7 +425,7 @@ namespace RentaZo {
             
             public override string DetailsField3 {
                 get {
-                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers.Undefined)) {
+                    if ((((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)) != RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers.Unknown)) {
                         return ((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)(this.details.TriggerType)).LocalizedName();
                     }
                     return null;
@@ -458,7 +458,7 @@ namespace RentaZo {
             
             public SPBackgroundJobFailedAlertViewModel(RentaZo.Networking.Common.ServerProject.AlertInfo alert, ServerProjectControl.GoToDocumentsDelegate goToDocuments, SPAlertViewModelBase.DismissAlertsDelegate dismissAlerts) : 
                     base(goToDocuments, dismissAlerts) {
-                if ((alert.AlertType != RentaZo.Networking.Common.ServerProject.AlertTypes.BackgroundJobFailed)) {
+                if ((alert.AlertType != RentaZo.Networking.Common.ServerProject.AlertTypes.BackgroundTaskJobFailed)) {
                     throw new System.ArgumentException("Invalid alert type.");
                 }
                 this.alert = alert;

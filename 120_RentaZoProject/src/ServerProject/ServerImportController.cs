@@ -28,6 +28,7 @@ using RentaZo.Translation;
 using Bridarix.Utils;
 using RentaZo.Utils.Zip;
 using UserSettings = RentaZo.Controls.Application.UserSettings;
+using SourceFilePathOverrideAspect = RentaZo.Project.ImportExport.SourceFilePathOverrideAspect;
 
 namespace RentaZo.Project.ServerProject
 {

@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using RentaZo.Common.Application;
 
@@ -22,6 +24,24 @@ namespace RentaZo.Controls.Async
 				ExceptionHandler.Instance.ProcessException(e.InnerException ?? e);
 			}
 			onFinished?.Invoke();
+		}
+
+		/// <summary>
+		/// Runs operation on a pool thread, then onFinished on the calling (UI) thread with the finished task, whose Result
+		/// rethrows the operation's failure (written from its callers: 026, 160 and 120's concordance; no part holds it).
+		/// Nothing runs afterwards once cancellationToken is cancelled (the window has closed). With showProgress, the
+		/// given progress picture is shown while the operation runs and hidden again before onFinished.
+		/// </summary>
+		public static Task ExecuteAsyncWithUIUpdate<T>(Func<T> operation, Action<Task<T>> onFinished, CancellationToken cancellationToken, Control progressControl = null, bool showProgress = false)
+		{
+			bool toggleProgress = showProgress && progressControl != null;
+			if (toggleProgress) progressControl.Visible = true;
+			return Task.Factory.StartNew(operation, cancellationToken, TaskCreationOptions.None, TaskScheduler.Default)
+				.ContinueWith(t =>
+				{
+					if (toggleProgress && !progressControl.IsDisposed) progressControl.Visible = false;
+					onFinished(t);
+				}, cancellationToken, TaskContinuationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 	}
 }

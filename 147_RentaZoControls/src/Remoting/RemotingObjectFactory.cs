@@ -21,11 +21,16 @@ namespace RentaZo.Controls
             return factory.GetRemoteObject<T>(serverUrl, typeof(T).Name.Substring(1), guiBehavior);
         }
 
+        /// <summary>The server's greeting check, published as "Greetings" (128's HelloGatewayService), not under its contract's name (written from its caller, 120's app command handler).</summary>
+        public static RentaZo.Networking.Common.Greetings.IHelloGatewayWcf GetGreetings(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => factory.GetRemoteObject<RentaZo.Networking.Common.Greetings.IHelloGatewayWcf>(serverUrl, "Greetings", guiBehavior);
+
         public static IAuthorizationManager GetAuthorizationManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => factory.GetAuthorizationManager(serverUrl, guiBehavior);
 
         public static RentaZo.Networking.Common.CAL.IRentaZoServerCALManager GetCALManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.CAL.IRentaZoServerCALManager>(serverUrl, guiBehavior);
 
         public static RentaZo.Networking.Common.ELMAdmin.IELMServer GetELMServer(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.ELMAdmin.IELMServer>(serverUrl, guiBehavior);
+
+        public static RentaZo.Networking.Common.AsiaOnlineMT.IServerAsiaOnlineManager GetAsiaOnlineManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.AsiaOnlineMT.IServerAsiaOnlineManager>(serverUrl, guiBehavior);
 
         public static IServerProjectManager GetServerProjectManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerProjectManager>(serverUrl, guiBehavior);
 

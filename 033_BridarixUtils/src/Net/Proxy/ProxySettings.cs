@@ -10,6 +10,15 @@ namespace Bridarix.Utils.Net.Proxy
 		public string Address { get; private set; }
 		public int Port { get; private set; }
 
+		/// <summary>
+		/// The settings used before the user has chosen any (written from its caller, 147's
+		/// RentazoClientProxySettingsSource): the system's proxy, without authentication.
+		/// </summary>
+		public static ProxySettings CreateDefault()
+		{
+			return CreateSystemSettings(ProxyAuthenticationSettings.CreateNoAuth());
+		}
+
 		public static ProxySettings CreateNoPoxy()
 		{
 			return new ProxySettings { SettingType = ProxySettingType.NoProxy, AuthSettings = ProxyAuthenticationSettings.CreateNoAuth() };

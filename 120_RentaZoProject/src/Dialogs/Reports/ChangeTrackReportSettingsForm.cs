@@ -60,13 +60,13 @@ namespace RentaZo.Project.Dialogs.Reports
 			this.settings = settings;
 			switch (settings.ComparedVersions)
 			{
-			case ChangeTrackedReportComparedVersions.Reviewer1AgainstTranslator:
+			case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 				rbRev1Trans.Checked = true;
 				break;
-			case ChangeTrackedReportComparedVersions.Reviewer2AgainstTranslator:
+			case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 				rbRev2Trans.Checked = true;
 				break;
-			case ChangeTrackedReportComparedVersions.Reviewer2AgainstReviewer1:
+			case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 				rbRev1Rev2.Checked = true;
 				break;
 			}
@@ -74,16 +74,16 @@ namespace RentaZo.Project.Dialogs.Reports
 			// then leaves that setting unchanged.
 			switch (settings.ReportGrouping)
 			{
-			case ChangeTrackedReportDocumentGrouping.CreateSeparateFilesPerReviewer:
+			case ChangeTrackedReportDocumentGrouping.SeparateFilesPerRewiver:
 				rbSeparateFilesPerReviewer.Checked = true;
 				return;
-			case ChangeTrackedReportDocumentGrouping.CreateSeparateFilesPerTranslator:
+			case ChangeTrackedReportDocumentGrouping.SeparateFilesPerTranslator:
 				rbSeparateFilespertranslator.Checked = true;
 				return;
-			case ChangeTrackedReportDocumentGrouping.CreateOneFilePerLanguage:
+			case ChangeTrackedReportDocumentGrouping.OneFilePerLanguage:
 				rbOneFilePerLanguage.Checked = true;
 				return;
-			case ChangeTrackedReportDocumentGrouping.CreateOneFileForAll:
+			case ChangeTrackedReportDocumentGrouping.OneFileForAll:
 				rbOneFileForAll.Checked = true;
 				return;
 			}
@@ -98,31 +98,31 @@ namespace RentaZo.Project.Dialogs.Reports
 		{
 			if (rbRev1Trans.Checked)
 			{
-				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer1AgainstTranslator;
+				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer1VsTranslator;
 			}
 			else if (rbRev2Trans.Checked)
 			{
-				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer2AgainstTranslator;
+				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer2VsTranslator;
 			}
 			else if (rbRev1Rev2.Checked)
 			{
-				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer2AgainstReviewer1;
+				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1;
 			}
 			if (rbSeparateFilesPerReviewer.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.CreateSeparateFilesPerReviewer;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.SeparateFilesPerRewiver;
 			}
 			else if (rbSeparateFilespertranslator.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.CreateSeparateFilesPerTranslator;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.SeparateFilesPerTranslator;
 			}
 			else if (rbOneFilePerLanguage.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.CreateOneFilePerLanguage;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.OneFilePerLanguage;
 			}
 			else if (rbOneFileForAll.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.CreateOneFileForAll;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.OneFileForAll;
 			}
 		}
 

@@ -211,7 +211,7 @@ namespace RentaZo.Project.Dialogs.Reports
                         helpId = "Create-progress-report.html";
                         break;
 
-                    case ReportTypes.EditingTimeReport:
+                    case ReportTypes.EditingTime:
                         this.Text = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.CreateReportForm.Caption.EditingTime");
                         helpId = "Create-editing-time-report.html";
                         break;

@@ -31,12 +31,12 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             // uploads always target the same kind of service.
             if (ClientDevConfig.Instance.UseTestLanguageTerminalService)
             {
-                ProxyFactoryProvider.ReInitialize(ProxyFactoryProvider.ProxyTypes.FakeNoEncryption);
+                ProxyFactoryProvider.ReInitialize(ProxyFactoryProvider.ProxyTypes.Test);
                 LTContentServiceConfig.Instance.ContentServiceType = ContentServiceType.Fake;
             }
             else
             {
-                ProxyFactoryProvider.ReInitialize(ProxyFactoryProvider.ProxyTypes.RealHttpsEncryption);
+                ProxyFactoryProvider.ReInitialize(ProxyFactoryProvider.ProxyTypes.Real);
                 LTContentServiceConfig.Instance.ContentServiceType = ContentServiceType.Real;
             }
         }

@@ -102,7 +102,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
 				using ScopeManager scopeManager = ((list == null) ? new ScopeManager(scope, options) : new ScopeManager(list.ToArray(), options));
 				// Undo is suppressed because the calculation only reads the documents and would
 				// otherwise fill undo history.
-				scopeManager.SuppressUndo();
+				scopeManager.SuppressUndo(false);
 				base.Result = CalculateEditDistance(scopeManager);
 			}
 			else

@@ -34,15 +34,15 @@ namespace RentaZo.Project.LogicAndData.POVReports
 			{
 				preTranslateAndStatisticsController = new PreTranslateAndStatisticsController(projectDoc, (from doc in documents
 					where doc.TargetLangCode == langCode
-					select doc).Cast<ProjectTranslationDocumentInfo>().ToArray(), opts, preservePreTranslatedRows: false);
+					select doc).Cast<ProjectTranslationDocumentInfo>().ToArray(), opts, createReport: false);
 			}
 			else if (!string.IsNullOrEmpty(langCode))
 			{
-				preTranslateAndStatisticsController = new PreTranslateAndStatisticsController(projectDoc, projectDoc.TranslationInfos.Where((ProjectTranslationDocumentInfo doc) => doc.TargetLangCode == langCode).ToArray(), opts, preservePreTranslatedRows: false);
+				preTranslateAndStatisticsController = new PreTranslateAndStatisticsController(projectDoc, projectDoc.TranslationInfos.Where((ProjectTranslationDocumentInfo doc) => doc.TargetLangCode == langCode).ToArray(), opts, createReport: false);
 			}
 			else
 			{
-				preTranslateAndStatisticsController = new PreTranslateAndStatisticsController(projectDoc, Scope.Project, opts, preservePreTranslatedRows: false);
+				preTranslateAndStatisticsController = new PreTranslateAndStatisticsController(projectDoc, Scope.Project, opts, createReport: false);
 			}
 			preTranslateAndStatisticsController.SendStatisticsCreatedTelemetry = sendStatisticsCreatedTelemetry;
 			ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, preTranslateAndStatisticsController, separateWorkerThread: true, canCancel: false, forceCancel: false);

@@ -755,6 +755,7 @@ namespace RentaZo.Application
 
 			TheDataContractSurrogate.Instance.AddHandler(new ClientKeyboardShortcutDataSerializationHandler());
 			LTManager.Initialize();
+			Bridarix.Utils.Net.Proxy.ProxySettingsProvider.Source = new RentaZo.Controls.Application.GlobalSettings.RentazoClientProxySettingsSource();
 
 			// InitGlobalSettings may already have created and stored the instance, so it is reused
 			// rather than replaced.
@@ -1054,6 +1055,7 @@ namespace RentaZo.Application
 				RentaZo.Project.ProjectDocument.CreateSomeFakeControlsForFasterOpenLater();
 			}, sync );
 
+			RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Init( RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance );
 			if ( RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance.PreviewToolsEnabled ) {
 				RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance.StartAsync();
 			}

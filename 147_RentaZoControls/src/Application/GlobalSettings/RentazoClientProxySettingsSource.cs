@@ -3,6 +3,7 @@ using Bridarix.Utils.Net.Proxy;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using System;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Controls.Application.GlobalSettings
 {

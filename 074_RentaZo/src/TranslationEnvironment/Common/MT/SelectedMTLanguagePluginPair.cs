@@ -23,6 +23,16 @@ namespace RentaZo.TranslationEnvironment.Common.MT
             PreTranslationPluginIdList = selectedPluginId == null ? null : new List<string> { selectedPluginId };
         }
 
+        /// <summary>
+        /// The pair with its pre-translation plugins; the first one is the selected plugin (120's pre-translate controller
+        /// passes the plugins of the project's MT settings or translation environment).
+        /// </summary>
+        public SelectedMTLanguagePluginPair(string sourceLangCode, string targetLangCode, List<string> preTranslationPluginIds)
+            : this(sourceLangCode, targetLangCode, preTranslationPluginIds?.FirstOrDefault())
+        {
+            PreTranslationPluginIdList = preTranslationPluginIds;
+        }
+
         public string SourceLangCode { get; private set; }
 
         public string TargetLangCode { get; private set; }

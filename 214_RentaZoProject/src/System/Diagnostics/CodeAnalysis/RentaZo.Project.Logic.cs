@@ -244,17 +244,17 @@ namespace RentaZo.CoreStructures.Versioning
             // name. That keeps the stored history independent of the Common enum.
             switch (acceptance)
             {
-                case Common.PreTranslateAcceptance.NonConfirmedOnly:
-                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.NonConfirmedOnly;
+                case Common.PreTranslateAcceptance.ExactMatch:
+                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.ExactMatch;
                     break;
-                case Common.PreTranslateAcceptance.NothingButEmptyTarget:
-                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.NothingButEmptyTarget;
+                case Common.PreTranslateAcceptance.GoodMatch:
+                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.GoodMatch;
                     break;
-                case Common.PreTranslateAcceptance.AcceptMTSegments:
-                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.AcceptMTSegments;
+                case Common.PreTranslateAcceptance.AnyMatch:
+                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.AnyMatch;
                     break;
-                case Common.PreTranslateAcceptance.NotConfirmedAndEmpty:
-                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.NotConfirmedAndEmpty;
+                case Common.PreTranslateAcceptance.ExactMatchWithContext:
+                    details.Acceptance = MinorVersionDetailsPreTranslate.PreTranslateAcceptance.ExactMatchWithContext;
                     break;
                 // An acceptance value with no case here throws. A value added to
                 // Common.PreTranslateAcceptance must also get a case here and a matching member in
