@@ -122,8 +122,34 @@ namespace RentaZo.Activator.Common
             ProReceiver = 70,
             // 227's ClientService API (Helper.ExecRetValWrap): the least edition that may call the API. Its rank among the
             // editions above is not known; as a value of its own above all of them, nothing grants it yet.
-            ProPlus = 71
+            ProPlus = 71,
+            // 120's LocalProjectSourceFilesControl: the editions of the project-manager plug-in (Product.ProductTypes.prmplugin).
+            // Its commands need more than Personal, assigning needs ProjectManager; the ranks are not known, so each is a value
+            // of its own above all the others, and nothing grants either yet.
+            Personal = 72,
+            ProjectManager = 73
         };
+
+        /// <summary>
+        /// Function numbers of the document list's licence checks (written from its caller, 120's LocalProjectSourceFilesControl,
+        /// which passes them to ActivationChecker.NeedsActivation). No caller gives their numbers; they carry NotAllowed, a
+        /// number no licence grants, so the checks refuse until their numbers are known.
+        /// </summary>
+        public static class Functionalities
+        {
+            /// <summary>No licence grants this number: the check refuses.</summary>
+            private const int NotAllowed = -1;
+
+            public const int ImportTranslationDocument = NotAllowed;
+            public const int ImportWithOptionsTranslationDocument = NotAllowed;
+            public const int OPEN_TRANSLATION_DOCUMENT = NotAllowed;
+            public const int REMOVE_TRANSLATION_DOCUMENT = NotAllowed;
+            public const int CREATE_VIEW = NotAllowed;
+            public const int HANDOFF_IMPORT_COMPLETE = NotAllowed;
+            public const int MODULE_DOC_WITH_OPTIONS = NotAllowed;
+            public const int MODULE_EXPORT_BILINGUAL = NotAllowed;
+            public const int MODULE_FILE_COUNT_QUANTITY = NotAllowed;
+        }
 
 		public EditionTypes EditionType;
 

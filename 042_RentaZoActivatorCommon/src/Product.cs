@@ -156,7 +156,10 @@ namespace RentaZo.Activator.Common
 			// 147's HeavyResourceControl add-to-project check; parsed by name from licences, so a value of its own that no edition is granted for.
 			RentaZoDesktopTranslatorProduct = 28,
 			// 120's NpContentSourceControl: the translator platform server product, whose edition limits content-source connections.
-			TranslatorPlatformServer = 29
+			TranslatorPlatformServer = 29,
+			// 120's LocalProjectSourceFilesControl: the project-manager plug-in product, whose edition (Personal, ProjectManager)
+			// shows the assignment commands; a value of its own that no edition is granted for.
+			prmplugin = 30
 		}
 
 		#endregion

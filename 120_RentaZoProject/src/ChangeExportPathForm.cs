@@ -11,7 +11,7 @@ namespace RentaZo.Project
 	/// <summary>
 	/// Sets the export path of the given translation documents: shows the path they share (empty when they differ) and,
 	/// on OK, writes the path typed (or browsed) into every document's ExportPath; an empty path clears it. The caller
-	/// saves the documents' properties. (In no part of the first commit; written from its caller, the local translations list.)
+	/// saves the documents' properties. (In no part of the first commit; written from its callers, the local and server translations lists.)
 	/// </summary>
 	public class ChangeExportPathForm : Form
 	{
@@ -24,6 +24,17 @@ namespace RentaZo.Project
 		private Button btnCancel;
 
 		public ChangeExportPathForm(List<DocumentInfo> documents, ProjectDocument projectDocument)
+			: this(documents)
+		{
+		}
+
+		/// <summary>The same for the documents of a server project (the server translations list).</summary>
+		public ChangeExportPathForm(List<DocumentInfo> documents, RentaZo.Networking.Common.ServerProject.ServerProjectInfo serverProjectInfo)
+			: this(documents)
+		{
+		}
+
+		private ChangeExportPathForm(List<DocumentInfo> documents)
 		{
 			this.documents = documents;
 			InitializeComponent();

@@ -10,6 +10,19 @@ namespace RentaZo.Project
         public int Errors { get; }
         public int EmptySegments { get; }
 
+        /// <summary>
+        /// Segments neither confirmed at any level nor locked, from the document's stored statistics (0 when it has none).
+        /// Written from its caller, the local translations list's send-to-content-source check.
+        /// </summary>
+        public int UnconfirmedSegments
+        {
+            get
+            {
+                RentaZo.CoreStructures.SegmentCounts counts = DocInfo?.ProgressInfo;
+                return counts == null ? 0 : System.Math.Max(0, counts.SegmentsAll - counts.SegmentsLocked - counts.SegmentsCompleted);
+            }
+        }
+
         public ExDocItem(ProjectTranslationDocumentInfo docInfo, int errors, int postponedSegments, int emptySegments)
         {
             DocInfo = docInfo;

@@ -15,7 +15,7 @@ namespace RentaZo.Project
 	/// </summary>
 	public class HistoryGraphReportsForm : Form
 	{
-		private readonly ProjectDocument projectDocument;
+		private readonly ProjectDocumentBase projectDocument;
 		private readonly DocumentInfo documentInfo;
 		private readonly bool allowRevert;
 		private MajorVersionInfo versionInfo;
@@ -28,12 +28,12 @@ namespace RentaZo.Project
 		private Button btnRevert;
 		private Button btnClose;
 
-		public HistoryGraphReportsForm(ProjectDocument projectDocument, DocumentInfo documentInfo)
+		public HistoryGraphReportsForm(ProjectDocumentBase projectDocument, DocumentInfo documentInfo)
 			: this(projectDocument, documentInfo, true)
 		{
 		}
 
-		public HistoryGraphReportsForm(ProjectDocument projectDocument, DocumentInfo documentInfo, bool allowRevert)
+		public HistoryGraphReportsForm(ProjectDocumentBase projectDocument, DocumentInfo documentInfo, bool allowRevert)
 		{
 			this.projectDocument = projectDocument;
 			this.documentInfo = documentInfo;

@@ -38,7 +38,7 @@ namespace RentaZo.Project
 
             foreach (LocalCopyDeliveryItem item in items)
             {
-                if (item.DocInfo.TranslationDocumentType == TranslationDocumentType.PrepublishedDocument)
+                if (item.DocInfo.TranslationDocumentType == TranslationDocumentType.Local)
                 {
                     throw new InvalidOperationException("The document is a local document, it cannot be delivered.");
                 }
@@ -193,7 +193,7 @@ namespace RentaZo.Project
 
         protected override void processFile(int fileIndex, LocalCopyDeliveryItem item)
         {
-            if (item.DocInfo.TranslationDocumentType == TranslationDocumentType.PrepublishedDocument)
+            if (item.DocInfo.TranslationDocumentType == TranslationDocumentType.Local)
             {
                 throw new InvalidOperationException("The document is a local document, the translation cannot be delivered.");
             }

@@ -1551,7 +1551,7 @@ namespace RentaZo.Project
 						// Looked up by guid; each assignment is expected to name a document in
 						// TranslationInfos.
 						var document = projectDocument.TranslationInfos[assignment.DocumentGuid];
-						if (assignment.AssignmentType == ProjectOperations.Assignment.AutoAssignmentTypes.PutUsersInProject)
+						if (assignment.AssignmentType == ProjectOperations.Assignment.AutoAssignmentTypes.SimpleAssign)
 						{
 							// MemberNames.Single() throws unless exactly one member is given. A
 							// role already held by the same user is left alone, so its deadline
@@ -1669,7 +1669,7 @@ namespace RentaZo.Project
 		{
             // The last argument false performs the real import; handleTestGettingChanges passes
             // true and leaves the list untouched.
-            ImportFromContentSourceJob.GetChangesFromSource(base.ParentForm, this.projectDocument, false);
+            ImportFromContentSourceJob.GetChangesFromSource(RentaZo.Controls.ParentForm.CreateParentForm(base.ParentForm), this.projectDocument, false);
             this.projectDocument.OnTranslationStatusChanged();
 
 			this.translationDocumentsViewModel.ReInit();
@@ -1677,7 +1677,7 @@ namespace RentaZo.Project
 
 		private void handleTestGettingChanges()
 		{
-            ImportFromContentSourceJob.GetChangesFromSource(base.ParentForm, this.projectDocument, true);
+            ImportFromContentSourceJob.GetChangesFromSource(RentaZo.Controls.ParentForm.CreateParentForm(base.ParentForm), this.projectDocument, true);
 		}
 
 		private void handleSendTranslationToSource()

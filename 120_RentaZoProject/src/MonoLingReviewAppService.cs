@@ -34,7 +34,7 @@ namespace RentaZo.Project
             ProjectTranslationDocumentInfo ptdInfo = projectDocument.TranslationInfos[documentGuid];
             // A minor version is taken before any row changes so that the pre-review target text
             // can be restored from history.
-            projectDocument.VersionController.CreateMinor(ptdInfo.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.MonolingualReview, projectDocument.ProjectInfo.CoreInfo.CreatedBy, MinorVersionDetailsHelper.BeforeMonolingualUpdate()));
+            projectDocument.VersionController.CreateMinor(ptdInfo.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.BeforeMonolingualUpdate, projectDocument.ProjectInfo.CoreInfo.CreatedBy, MinorVersionDetailsHelper.BeforeMonolingualUpdate()));
 
             // Starts at the number of reviewed rows and drops by one per link that has both a
             // source and a target side; what is left is reported as unreviewed.
@@ -108,7 +108,7 @@ namespace RentaZo.Project
                     {
                         var tsb = new SegmentBuilder();
                         tsb.Append(sWS);
-                        tsb.AppendSegment(MonolingualReviewHelper.getNonTrackChangedVersion(oldTarget));
+                        tsb.AppendSegment(oldTarget.GetFinalSegmentMarkup());
                         tsb.Append(eWS);
                         oldTarget = tsb.ToSegment();
                     }
@@ -130,7 +130,7 @@ namespace RentaZo.Project
                     }
 
                     dAccessor.SetTarget(i, newSegment);
-                    dAccessor.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.MonolingualReview, null);
+                    dAccessor.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.Changed, null);
                     updatedRows++;
                 }
                 // Saved once after all rows are processed, while the writable scope is still open.
@@ -139,7 +139,7 @@ namespace RentaZo.Project
 
             // The second minor version records the state after the update, along with the number
             // of changed rows.
-            projectDocument.VersionController.CreateMinor(ptdInfo.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.MonolingualRevewUpdate, projectDocument.ProjectInfo.CoreInfo.CreatedBy, MinorVersionDetailsHelper.AfterMonolingualUpdate(updatedRows)));
+            projectDocument.VersionController.CreateMinor(ptdInfo.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.AfterMonolingualUpdate, projectDocument.ProjectInfo.CoreInfo.CreatedBy, MinorVersionDetailsHelper.AfterMonolingualUpdate(updatedRows)));
 
             MainWindowManager.Instance.OnCloseDocument(monolingReviewDocument, false);
             projectDocument.MonoLingReviewSessionsManager.DeleteSession(documentGuid, projectDocument.MonoLingReviewCorpusManager);

@@ -188,6 +188,31 @@ namespace RentaZo.Project
             pages?.RefreshMTSettingsControl();
         }
 
+        /// <summary>
+        /// Shows the monolingual review session of the active translation document (else of the first selected document that
+        /// has one, else the project's only session): its open review window, or opens it. The command is enabled while the
+        /// project has review sessions (TranslationControl). Written from its caller, RentaZoDefaultCommandHandler.
+        /// </summary>
+        public void OnMonolingualReview()
+        {
+            var sessions = Document.MonoLingReviewSessionsManager.Sessions.ToList();
+            Guid? documentGuid = (MainWindowManager.Instance.ActiveDocument as RentaZo.Translation.TranslationDocument)?.DocumentGuid;
+            RentaZo.MonolingualReview.MRSessionInfo session = sessions.FirstOrDefault(s => s.DocumentGuid == documentGuid)
+                ?? (Document.SelectedTranslationDocuments ?? new ProjectTranslationDocumentInfo[0])
+                    .Select(d => sessions.FirstOrDefault(s => s.DocumentGuid == d.DocumentGuid)).FirstOrDefault(s => s != null)
+                ?? (sessions.Count == 1 ? sessions[0] : null);
+            if (session == null)
+                return;
+            var open = MainWindowManager.Instance.Documents.OfType<RentaZo.MonolingualReview.MonolingReviewDocument>().FirstOrDefault(d => d.DocumentGuid == session.DocumentGuid);
+            if (open != null)
+            {
+                MainWindowManager.Instance.OnShowDocument(open, true);
+                return;
+            }
+            var environment = new RentaZo.MonolingualReview.MRDocumentEnvironment(session, Document.MonoLingReviewCorpusManager, Document.ProjectDirectory, new MonoLingReviewAppService(Document));
+            MainWindowManager.Instance.OnOpenDocument(new RentaZo.MonolingualReview.MRDocumentOpenParam(environment));
+        }
+
         public void OnCurrentTargetLanguageChanged()
         {
             SelectLangInLanguageSelector(Document.CurrentTargetLangCode);

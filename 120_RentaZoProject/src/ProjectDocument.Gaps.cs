@@ -411,6 +411,58 @@ namespace RentaZo.Project
 		public void DeliverDocuments(ProjectTranslationDocumentInfo[] docInfos, bool deliverForwardAndSkipProblematicItems)
 			=> LocalCopyDeliveryController.ExecuteDeliverDocuments(parentForm, docInfos.Select(d => new LocalCopyDeliveryItem { DocInfo = d }), this, deliverForwardAndSkipProblematicItems);
 
+		/// <summary>Delivers the documents selected in the project window's document list (LocalProjectSourceFilesControl's Deliver command).</summary>
+		public void DeliverSelectedDocuments()
+		{
+			ProjectTranslationDocumentInfo[] selected = SelectedTranslationDocuments;
+			if (selected != null && selected.Length > 0)
+				DeliverDocuments(selected, false);
+		}
+
+		/// <summary>
+		/// Synchronizes the documents of the local copy with its server (LocalProjectSourceFilesControl's Synchronize command):
+		/// every translation document, or only the active document (else the documents selected in the list).
+		/// </summary>
+		public void OnSynchronizeProjectButtonPressed(SyncProjectOrActiveDoc what)
+		{
+			if (!IsLocalCopyProject)
+				return;
+			List<Guid> documents;
+			if (what == SyncProjectOrActiveDoc.ActiveOrSelectedDoc)
+				documents = RentaZo.ApplicationFramework.MainWindowManager.Instance.ActiveDocument is RentaZo.Translation.TranslationDocument active && TranslationInfos[active.DocumentGuid] != null
+					? new List<Guid> { active.DocumentGuid }
+					: (SelectedTranslationDocuments ?? new ProjectTranslationDocumentInfo[0]).Select(d => d.DocumentGuid).ToList();
+			else
+				documents = TranslationInfos.Where(d => !d.IsView).Select(d => d.DocumentGuid).ToList();
+			syncDocuments(documents);
+		}
+
+		/// <summary>
+		/// Bids for (or, <paramref name="bidForDocuments"/> false, declines) documents of a local copy offered to several users
+		/// (first accept): sends the request to the server project, then synchronizes those documents.
+		/// </summary>
+		public void BidForDocument(RentaZo.Networking.Common.ServerProject.BiddingDocumentRequest[] documents, bool bidForDocuments)
+		{
+			if (!IsLocalCopyProject || documents == null || documents.Length == 0)
+				return;
+			var request = new RentaZo.Networking.Common.ServerProject.BiddingRequest(ServerProjectGuid.Value, bidForDocuments, documents);
+			var serverProjectManager = new RentaZo.Common.Remoting.RemoteCachedObject<RentaZo.Networking.Common.ServerProject.IServerProjectManager>("ServerProjectManager")
+				.GetObject(ServerURLForServerProject, RentaZo.Common.Remoting.RemotingGuiBehavior.Interactive);
+			// The server answers false when another user took a document first; the sync below shows each document's real state.
+			serverProjectManager.BidDocumentsEx(request);
+			syncDocuments(documents.Select(d => d.DocumentGuid).Distinct().ToList());
+		}
+
+		/// <summary>Sends the documents' changes to the server and takes the server's (DocumentSyncJob), then refreshes the document list.</summary>
+		private void syncDocuments(List<Guid> documentGuids)
+		{
+			if (documentGuids.Count == 0)
+				return;
+			new RentaZo.Controls.DelayedProgressForm(RentaZoResourceManager.Instance.GetString("ServerProject.OnlineDocumentServer.UpdateProgressCaption"))
+				.Do(() => new RentaZo.Project.LogicAndData.LocalCopyProject.DocumentSyncJob(this, documentGuids).ExecuteSynhro());
+			DocumentControl?.ReInitTranslationLists();
+		}
+
 		/// <summary>
 		/// The loaded document or view with this guid (null: none, or closed and not to be opened). A closed one is
 		/// opened when <paramref name="openIfClosed"/>; <paramref name="activate"/> brings its window to the front.

@@ -174,7 +174,7 @@ namespace RentaZo.Project
 				// TM results get a fresh query filter and an ad hoc sort on source, because there
 				// is no project scope to refresh from.
 				doc.QueryFilter = new QueryFilter();
-				doc.SortOrder = QueryWindowSortOrder.AdHoc;
+				doc.SortOrder = QueryWindowSortOrder.Default;
 				doc.SortDimension = QueryWindowSortDimension.Source;
 			}
 			
@@ -243,7 +243,7 @@ namespace RentaZo.Project
 				doc.tmInfo = this.tmInfo;
 
 				doc.QueryFilter = new QueryFilter();
-				doc.SortOrder = QueryWindowSortOrder.AdHoc;
+				doc.SortOrder = QueryWindowSortOrder.Default;
 				doc.SortDimension = QueryWindowSortDimension.Source;
 			}
 			return doc;

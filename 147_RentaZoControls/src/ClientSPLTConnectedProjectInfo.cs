@@ -17,7 +17,7 @@ namespace RentaZo.Controls
 		{
 			// Set explicitly so a freshly built instance reports an unknown origin rather than
 			// whatever the enum's zero value is.
-			this.origin = LTConnectedProjectOrigin.UnknownOrigin;
+			this.origin = LTConnectedProjectOrigin.Unknown;
 			this.projectId = System.Guid.Empty;
 		}
 

@@ -128,7 +128,7 @@ namespace RentaZo.Controls
 			// every page registered so far, but pages added afterwards don't get it.
 			get
 			{
-				foreach(IConfigPage cp in configPages)
+				foreach(IConfigPage2 cp in configPages)
 				{
 					if(cp.AlwaysInitMode)
 						return true;
@@ -137,7 +137,7 @@ namespace RentaZo.Controls
 			}
 			set
 			{
-				foreach(IConfigPage cp in configPages)
+				foreach(IConfigPage2 cp in configPages)
 				{
 					cp.AlwaysInitMode = value;
 				}

@@ -109,50 +109,50 @@ namespace RentaZo.Common.LanguageTerminal.Simulation
 			{
 				new LTLanguagePair(
 					id: Guid.Parse("7f4e2df2-8c05-4904-b9e8-603595e5749c"),
-					inUse: 1,
-					source: languages[0],
-					target: languages[1],
-					locked: false
+					experience: 1,
+					sourceLanguage: languages[0],
+					targetLanguage: languages[1],
+					isTargetNative: false
 				),
 
 				new LTLanguagePair(
 				   id: Guid.Parse("d9234cf6-9127-471e-a488-cd10a9d3f925"),
-				   inUse: 3,
-				   source: languages[0],
-				   target: languages[2],
-				   locked: false
+				   experience: 3,
+				   sourceLanguage: languages[0],
+				   targetLanguage: languages[2],
+				   isTargetNative: false
 			   ),
 
 				new LTLanguagePair(
 				   id: Guid.Parse("d8c5bf35-6ca8-47d3-acfb-ee124817fb13"),
-				   inUse: 4,
-				   source: languages[2],
-				   target: languages[4],
-				   locked: true
+				   experience: 4,
+				   sourceLanguage: languages[2],
+				   targetLanguage: languages[4],
+				   isTargetNative: true
 			   ),
 
 				new LTLanguagePair(
 				   id: Guid.Parse("be1e4b95-17a6-4cc5-90c4-87191db69b38"),
-				   inUse: 2,
-				   source: languages[3],
-				   target: languages[0],
-				   locked: false
+				   experience: 2,
+				   sourceLanguage: languages[3],
+				   targetLanguage: languages[0],
+				   isTargetNative: false
 			   ),
 
 				new LTLanguagePair(
 				   id: Guid.Parse("a6a66e51-1db8-42b1-878b-9f68608dd9d3"),
-				   inUse: 5,
-				   source: languages[2],
-				   target: languages[5],
-				   locked: true
+				   experience: 5,
+				   sourceLanguage: languages[2],
+				   targetLanguage: languages[5],
+				   isTargetNative: true
 			   ),
 
 				new LTLanguagePair(
 				   id: Guid.Parse("980ae2ed-329f-48c1-8f10-c6637206c7af"),
-				   inUse: 3,
-				   source: languages[4],
-				   target: languages[5],
-				   locked: true
+				   experience: 3,
+				   sourceLanguage: languages[4],
+				   targetLanguage: languages[5],
+				   isTargetNative: true
 			   )
 			};
 
@@ -781,36 +781,36 @@ namespace RentaZo.Common.LanguageTerminal.Simulation
 			subjects = new List<LTSubject>()
 			{
 				new LTSubject(
-					guid: Guid.Parse("278a4df0-d42b-480b-a3f8-d03ebb3b0910"),
-					name: "Apple"
+					id: Guid.Parse("278a4df0-d42b-480b-a3f8-d03ebb3b0910"),
+					value: "Apple"
 				),
 				new LTSubject(
-					guid: Guid.Parse("389d35a2-fcb4-4c9c-b3b0-4d191ebd4c18"),
-					name: "Banana"
+					id: Guid.Parse("389d35a2-fcb4-4c9c-b3b0-4d191ebd4c18"),
+					value: "Banana"
 				),
 				new LTSubject(
-					guid: Guid.Parse("4b786239-59b7-46d0-a4a4-56131f91b8e1"),
-					name: "Courgette"
+					id: Guid.Parse("4b786239-59b7-46d0-a4a4-56131f91b8e1"),
+					value: "Courgette"
 				),
 				new LTSubject(
-					guid: Guid.Parse("698048e3-8b29-4adc-96cb-ce938a5057db"),
-					name: "Dragonfruit"
+					id: Guid.Parse("698048e3-8b29-4adc-96cb-ce938a5057db"),
+					value: "Dragonfruit"
 				),
 				new LTSubject(
-					guid: Guid.Parse("ca38fd67-244a-4e57-bc7d-d8b445d85761"),
-					name: "Elderberry"
+					id: Guid.Parse("ca38fd67-244a-4e57-bc7d-d8b445d85761"),
+					value: "Elderberry"
 				),
 				new LTSubject(
-					guid: Guid.Parse("f0d6e8bf-f390-44d6-b0dd-8411b0e3dae8"),
-					name: "Feioja"
+					id: Guid.Parse("f0d6e8bf-f390-44d6-b0dd-8411b0e3dae8"),
+					value: "Feioja"
 				),
 				new LTSubject(
-					guid: Guid.Parse("dfeb434c-659d-4a87-8260-8efc2b9ef446"),
-					name: "Grape"
+					id: Guid.Parse("dfeb434c-659d-4a87-8260-8efc2b9ef446"),
+					value: "Grape"
 				),
 				new LTSubject(
-					guid: Guid.Parse("23d6ccb1-a528-4c78-86b5-d5dec4ac3a58"),
-					name: "Huckleberry"
+					id: Guid.Parse("23d6ccb1-a528-4c78-86b5-d5dec4ac3a58"),
+					value: "Huckleberry"
 				),
 			};
 

@@ -20,6 +20,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
 using RentaZo.Project.ImageLocalization;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.ImageLocalization
 {
@@ -115,7 +116,7 @@ namespace RentaZo.Project.ImageLocalization
 
             this.InitializeComponent();
 
-            ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
             btnResize.BackgroundImage = RentaZo.Controls.ImageProviderProxy.GetImage(RentaZo.Controls.ImageName.Fit);
             toolTip1.SetToolTip(btnResize, RentaZoResourceManager.Instance.GetString("Project.ImageLocalization.ZoomToFit.ToolTip"));
@@ -258,28 +259,28 @@ namespace RentaZo.Project.ImageLocalization
                 if (shortcutItem.CommandId == "LockUnlock")
                 {
                     lblShortcutLockUnlock.Text = "[" + shortcutItem.ShortcutKey.ToString() + "]"; ;
-                    m_LockUnlock.ShortcutKeys = shortcutItem.ShortcutKey.CombinedKeys;
+                    m_LockUnlock.ShortcutKeys = (System.Windows.Forms.Keys)shortcutItem.ShortcutKey.CombinedKeys;
                 }
                 else if (shortcutItem.CommandId == "SelectAllSegments")
                 {
                     lblShortcutSelectAllRows.Text = "[" + shortcutItem.ShortcutKey.ToString() + "]"; ;
-                    m_SelectAllSegments.ShortcutKeys = shortcutItem.ShortcutKey.CombinedKeys;
+                    m_SelectAllSegments.ShortcutKeys = (System.Windows.Forms.Keys)shortcutItem.ShortcutKey.CombinedKeys;
                 }
                 else if (shortcutItem.CommandId == "Copy")
                 {
-                    m_Copy.ShortcutKeys = shortcutItem.ShortcutKey.CombinedKeys;
+                    m_Copy.ShortcutKeys = (System.Windows.Forms.Keys)shortcutItem.ShortcutKey.CombinedKeys;
                 }
                 else if (shortcutItem.CommandId == "Cut")
                 {
-                    m_Cut.ShortcutKeys = shortcutItem.ShortcutKey.CombinedKeys;
+                    m_Cut.ShortcutKeys = (System.Windows.Forms.Keys)shortcutItem.ShortcutKey.CombinedKeys;
                 }
                 else if (shortcutItem.CommandId == "Paste")
                 {
-                    m_Paste.ShortcutKeys = shortcutItem.ShortcutKey.CombinedKeys;
+                    m_Paste.ShortcutKeys = (System.Windows.Forms.Keys)shortcutItem.ShortcutKey.CombinedKeys;
                 }
                 else if (shortcutItem.CommandId == "OpenTranslationDocument")
                 {
-                    m_OpenTranslationDocument.ShortcutKeys = shortcutItem.ShortcutKey.CombinedKeys;
+                    m_OpenTranslationDocument.ShortcutKeys = (System.Windows.Forms.Keys)shortcutItem.ShortcutKey.CombinedKeys;
                 }
             }
 
@@ -636,7 +637,7 @@ namespace RentaZo.Project.ImageLocalization
                 if (activeItem.Instruction != null && activeItem.Instruction.FinalView.Length > 0)
                 {
                     activeItem.Instruction = SegmentBuilder.InsertString(activeItem.Instruction,
-                        "\r\n" + lockedString, activeItem.Instruction.FinalView.Length, false);
+                        "\r\n" + lockedString, activeItem.Instruction.FinalView.Length, false, false, false, false, false);
                 }
                 else
                 {
@@ -782,7 +783,7 @@ namespace RentaZo.Project.ImageLocalization
                     if (image.Instruction != null && image.Instruction.FinalView.Length > 0)
                     {
                         image.Instruction = SegmentBuilder.InsertString(image.Instruction,
-                            "\r\n" + lockedString, image.Instruction.FinalView.Length, false);
+                            "\r\n" + lockedString, image.Instruction.FinalView.Length, false, false, false, false, false);
                     }
                     else
                     {
@@ -1056,7 +1057,7 @@ namespace RentaZo.Project.ImageLocalization
         // -----------------------
         // ISegmentPairSourceControlEx Members
         // -----------------------
-        public EditBox.IEditBox ActiveEditBox
+        public IEditBox ActiveEditBox
         {
             get
             {
@@ -1067,7 +1068,7 @@ namespace RentaZo.Project.ImageLocalization
         /// <summary>
         /// Returns the active edit box only while it has keyboard focus, otherwise null.
         /// </summary>
-        public EditBox.IEditBox FocusedActiveEditBox
+        public IEditBox FocusedActiveEditBox
         {
             get
             {
@@ -1075,7 +1076,7 @@ namespace RentaZo.Project.ImageLocalization
                 {
                     return null;
                 }
-                EditBox.IEditBox result = grid.ActiveRow.ActiveEB;
+                IEditBox result = grid.ActiveRow.ActiveEB;
                 return (result as Control).Focused ? result : null;
             }
         }
@@ -1089,7 +1090,7 @@ namespace RentaZo.Project.ImageLocalization
         /// The transcription cell is the source edit box and the instruction cell is the target
         /// edit box. Both need an active row.
         /// </summary>
-        public EditBox.IEditBox EbSource
+        public IEditBox EbSource
         {
             get
             {
@@ -1097,7 +1098,7 @@ namespace RentaZo.Project.ImageLocalization
             }
         }
 
-        public EditBox.IEditBox EbTarget
+        public IEditBox EbTarget
         {
             get
             {

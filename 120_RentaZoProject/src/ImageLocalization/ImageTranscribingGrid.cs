@@ -6,7 +6,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Controls;
 using Settings = RentaZo.Controls.Application.UserSettings.LookupSettings;
-using ImmSettings = RentaZo.Controls.Application.UserSettings.ImmersiveEditorSettings;
+using ImmSettings = RentaZo.Translation.ImmersiveEditorSettings;
 using ActiveRowBehaviors = RentaZo.Controls.Application.UserSettings.ActiveRowBehaviors;
 using RentaZo.Controls.EditBox;
 using RentaZo.Languages;
@@ -177,7 +177,7 @@ namespace RentaZo.Project.ImageLocalization
                 switch (activeRowBehavior)
                 {
                     case ActiveRowBehaviors.Top:
-                        AnchorMode = AnchorMode.Top;
+                        AnchorMode = AnchorModes.Top;
                         // Top anchors on the first visible row. If that row is partly scrolled
                         // above the client area, the next row is used instead. FirstVisibleRow is
                         // -1 when nothing is shown.
@@ -187,7 +187,7 @@ namespace RentaZo.Project.ImageLocalization
                             AnchorIX++;
                         break;
                     case ActiveRowBehaviors.Pinned:
-                        AnchorMode = AnchorMode.Bottom;
+                        AnchorMode = AnchorModes.Bottom;
                         AnchorIX = ActiveRowNum;
                         break;
                     case ActiveRowBehaviors.TypeAhead:
@@ -510,9 +510,9 @@ namespace RentaZo.Project.ImageLocalization
                                     {
                                         Point p = new Point();
 
-                                        Win32Caret.GetCaretPos(ref p);
+                                        Win32Caret.GetCaretPos(out p);
 
-                                        p = row.ActiveEB.TextBox.PointToScreen(p);
+                                        p = ((Control)row.ActiveEB).PointToScreen(p);
                                         Cursor.Position = p;
                                         p = PointToClient(p);
 

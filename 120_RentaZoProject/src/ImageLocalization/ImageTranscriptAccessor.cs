@@ -156,7 +156,7 @@ namespace RentaZo.Project.ImageLocalization
                 imageInfo.ImageInfo.Transcript = transcript;
                 // State must be sync set by caller - it can not use await in between here - because of
                 // this parent loop - which would concurr parallel levels of this method - which is not normal
-                imageInfo.ImageInfo.Status = object.Equals(transcript, Segment.Empty) ? ImageDocumentStatus.Unset : ImageDocumentStatus.Available;
+                imageInfo.ImageInfo.Status = object.Equals(transcript, Segment.Empty) ? ImageDocumentStatus.Imported : ImageDocumentStatus.Transcribed;
                 // Status and transcript are saved before the rows are rebuilt, so they persist
                 // even if the import job below fails.
                 projectDoc.StorageService.SaveDocumentProperties(imageInfo);

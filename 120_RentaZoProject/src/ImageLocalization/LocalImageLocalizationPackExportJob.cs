@@ -124,7 +124,7 @@ namespace RentaZo.Project.ImageLocalization
             // set state of the exported documents
             foreach (DocumentInfo imageInfo in exportedDocuments)
             {
-                imageInfo.ImageInfo.Status = ImageDocumentStatus.Exported;
+                imageInfo.ImageInfo.Status = ImageDocumentStatus.OutForLocalization;
                 projectDoc.StorageService.SaveDocumentProperties(imageInfo);
             }
         }

@@ -29,15 +29,15 @@ namespace RentaZo.Controls.LanguageTerminal
             {
                 case LTServiceEndpoints.CAS_TICKETSTORE:
                     return Proxies.OpenRentazoService.serviceEndpoint.CAS_TICKETSTORE;
-                case LTServiceEndpoints.BACKUP:
+                case LTServiceEndpoints.CLIENT_BACKUP:
                     return Proxies.OpenRentazoService.serviceEndpoint.BACKUP;
-                case LTServiceEndpoints.INDESIGN:
+                case LTServiceEndpoints.CLIENT_INDESIGN:
                     return Proxies.OpenRentazoService.serviceEndpoint.INDESIGN;
-                case LTServiceEndpoints.PROJECT:
+                case LTServiceEndpoints.CLIENT_PROJECT:
                     return Proxies.OpenRentazoService.serviceEndpoint.PROJECT;
-                case LTServiceEndpoints.TMTB:
+                case LTServiceEndpoints.CLIENT_TMTB:
                     return Proxies.OpenRentazoService.serviceEndpoint.TMTB;
-                case LTServiceEndpoints.USER:
+                case LTServiceEndpoints.CLIENT_USER:
                     return Proxies.OpenRentazoService.serviceEndpoint.USER;
                 case LTServiceEndpoints.CONTENT:
                     return Proxies.OpenRentazoService.serviceEndpoint.CONTENT;

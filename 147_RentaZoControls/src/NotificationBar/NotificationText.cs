@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Bridarix.Utils.GUI.CommonControls;
+using RentaZo.Utils.Gui.CommonControls;
 
 namespace RentaZo.Controls.NotificationBar
 {

@@ -194,7 +194,7 @@ namespace RentaZo.Project.ContentSource
 					phasedTimings.StartPhase("DownloadContent");
 					cpSyncRes = cpSync.Process();
 
-					if (Log.TraceLevel >= Log.TraceLevelVerbose)
+					if (Log.TraceLevel >= Log.LevelVerbose)
 					{
 						Log.WriteVerbose($"CP update DocActions (ProjectGuid: {clientProjectInfo.ProjectGuid}, ProjectName: {clientProjectInfo.ProjectName}):\r\n\t{cpSyncRes.Actions}", "Cp sync");
 					}
@@ -393,7 +393,7 @@ namespace RentaZo.Project.ContentSource
 
 			this.jobInfo.StatusNewPhase(RentaZoResourceManager.Instance.GetString("UpdateFromContentSource.CreatingPostTransAnalysis"));
 
-			base.JobInfo.StatusNewPhase(CommonProgressTexts.Progress);
+			base.JobInfo.StatusNewPhase(CommonProgressTexts.InProgress);
 			Thread.Sleep(500);
 
 			doRunPostTranslationAnalysis(removableDocs);
@@ -457,7 +457,7 @@ namespace RentaZo.Project.ContentSource
 
 			this.JobInfo.StatusNewPhase(RentaZoResourceManager.Instance.GetString("UpdateFromContentSource.CreatingAnalysisReport"));
 
-			base.JobInfo.StatusNewPhase(CommonProgressTexts.Progress);
+			base.JobInfo.StatusNewPhase(CommonProgressTexts.InProgress);
 			Thread.Sleep(500);
 
 			doCreateAnalysisReport(docGuids);
@@ -474,7 +474,7 @@ namespace RentaZo.Project.ContentSource
 
 			this.JobInfo.StatusNewPhase(RentaZoResourceManager.Instance.GetString("UpdateFromContentSource.PreTranslatingImportedDocuments"));
 
-			base.JobInfo.StatusNewPhase(CommonProgressTexts.Progress);
+			base.JobInfo.StatusNewPhase(CommonProgressTexts.InProgress);
 			Thread.Sleep(500);
 
 			doPreTranslateNewContent(docGuids);
@@ -486,7 +486,7 @@ namespace RentaZo.Project.ContentSource
 		{
 			this.JobInfo.StatusNewPhase(RentaZoResourceManager.Instance.GetString("UpdateFromContentSource.CreatingProgressReport"));
 
-			base.JobInfo.StatusNewPhase(CommonProgressTexts.Progress);
+			base.JobInfo.StatusNewPhase(CommonProgressTexts.InProgress);
 			Thread.Sleep(500);
 
 			byte[] report = doCreateProgressReport(docGuids);
@@ -507,7 +507,7 @@ namespace RentaZo.Project.ContentSource
 			{
 				this.jobInfo.StatusNewPhase(string.Format(RentaZoResourceManager.Instance.GetString("UpdateFromContentSource.DeleteRemoved"), removedDocs.Length));
 
-				base.JobInfo.StatusNewPhase(CommonProgressTexts.Progress);
+				base.JobInfo.StatusNewPhase(CommonProgressTexts.InProgress);
 				Thread.Sleep(500);
 
 				doDeleteRemovedContent(removedDocs);

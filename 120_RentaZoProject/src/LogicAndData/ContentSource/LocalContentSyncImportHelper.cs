@@ -8,19 +8,13 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Controls;
-using RentaZo.Controls.EasyControls;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.ContentSource;
-using RentaZo.Project.Import;
 using RentaZo.Project.ImportExport;
-using RentaZo.Project.LogicAndData.DataAccess;
 using RentaZo.Project.TranslationDocImportExport;
-using RentaZo.TEX.Model;
-using RentaZo.Translation.Model.TextAlignment;
 using RentaZo.TranslationEnvironment;
-using IMilestoneSupplier = RentaZo.TEX.Model.IMilestoneSupplier;
 
 namespace RentaZo.Project.LogicAndData.ContentSource
 {

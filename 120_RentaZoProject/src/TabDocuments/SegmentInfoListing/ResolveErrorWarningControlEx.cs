@@ -25,6 +25,8 @@ using RentaZo.Translation.ChangeTracking;
 using RentaZo.Project.Logic;
 using RentaZo.QA;
 using Segment = RentaZo.CoreStructures.Segment;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using CommandHandler = RentaZo.ApplicationFramework.CommandBinding.CommandHandler;
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {
@@ -877,7 +879,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				// state changes, the document is saved and then synced to the server.
 				int documentIX = this.currentTrDoc.GetSegmentIndexBySegmentId(info.RowId);
 				if ( ignored )
-					this.currentTrDoc.Accessor.SetWarningIgnored(documentIX, info.SegmentCheckInfo, new IgnoreInfo(currentTrDoc.Accessor.UserName));
+					this.currentTrDoc.Accessor.SetWarningIgnored(documentIX, info.SegmentCheckInfo, new IgnoreInfo(currentTrDoc.Accessor.UserName, null));
 				else
 					this.currentTrDoc.Accessor.SetWarningNotIgnored(documentIX, info.SegmentCheckInfo);
 				this.currentTrDoc.SaveDocument();
@@ -1015,7 +1017,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
 				if( index != -1 )
 				{
-					d.Accessor.SetWarningIgnored( index, info.SegmentCheckInfo, new IgnoreInfo( d.Accessor.UserName ) );
+					d.Accessor.SetWarningIgnored( index, info.SegmentCheckInfo, new IgnoreInfo( d.Accessor.UserName, null ) );
 					return true;
 				}
 			}

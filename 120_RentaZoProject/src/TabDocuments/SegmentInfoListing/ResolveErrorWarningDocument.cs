@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using RentaZo.QAInterfaces;
-using ClientProxyTM = RentaZo.TranslationMemory.Client.ClientProxyTM;
 using RentaZo.QA;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.VeldeViklation;
@@ -28,7 +27,6 @@ using RentaZo.TranslationMemory.Common;
 using RentaZo.Project.ProjectOperations;
 using RentaZo.CoreStructures;
 using RentaZo.Muse.Common;
-using RentaZoTerbaseGUIModule.TBClientProxy.GlobalDelegates;
 using Bridarix.Utils.WebTools;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Model;
@@ -134,14 +132,14 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
             // high and low 16 bits, so the Guid identifies the entry. getTMEntry reads the index
             // back from the first four bytes of this Guid.
             Guid segmentId = new Guid(idx, (short)(entry.Entry.Key >> 16), (short)(entry.Entry.Key & 0xffff), new byte[8]);
-            CheckableUnit checkableUnit = new CheckableUnit(entry.Entry.SourceSegment, entry.Entry.TargetSegment, null, -1, segmentId, null, TagDefinition.CreateEmpty(), idx, CheckableUnit.UnitSources.UnknownDocument, null, null, null);
+            CheckableUnit checkableUnit = new CheckableUnit(entry.Entry.SourceSegment, entry.Entry.TargetSegment, null, -1, segmentId, null, TagDefinition.CreateEmpty(), idx, CheckableUnit.UnitSources.TM, null, null, null);
             List<SegmentCheckInfo> qaResults = new List<SegmentCheckInfo>(), qaWarnings = new List<SegmentCheckInfo>();
 
             TranslationEnvironment.NonTranslatable.NonTranslationManager nonTransMgr = null;
             VeldeViklationManager veldeViklationManager = null;
             ProjectDocument projDoc = ClientApplication.Instance.CurrentProjectDocument;
             QAEnvironment qaEnvironment;
-            DesktopQAConfigManager quickQAConfigManager = null;
+            RentaZo.QA.QAConfigurationManager quickQAConfigManager = null;
             if (projDoc != null)
             {
                 string lang = projDoc.ProjectInfo.CoreInfo.TargetLangCodes[0];
@@ -483,8 +481,8 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                 // The multi-user names are used only when bidding is supported and has moved past
                 // waiting for the first accept. Otherwise the single translator name is used.
                 if (assignmentInfo != null &&
-                    assignmentInfo.BiddingStatus != RentaZo.Networking.Common.ServerProject.BiddingStatus.NotSupported &&
-                    assignmentInfo.BiddingStatus != RentaZo.Networking.Common.ServerProject.BiddingStatus.ReadyForFirstAccept)
+                    assignmentInfo.BiddingStatus != RentaZo.Networking.Common.ServerProject.BiddingStatus.NotApplicable &&
+                    assignmentInfo.BiddingStatus != RentaZo.Networking.Common.ServerProject.BiddingStatus.Pending)
                 {
                     pendingFirstAccept = true;
                     // Null names are removed and the rest are sorted.

@@ -244,7 +244,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                     // Memory entries carry no change tracking, so TM mode always reports Disabled.
                     if (IsTMResolve)
                     {
-                        return ChangeTrackingEnabledStates.Disabled;
+                        return ChangeTrackingEnabledStates.AlwaysOff;
                     }
                     else
                     {
@@ -273,12 +273,12 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                     // after a commit, so they are still served from here and marked NeedsCommit.
                     if (tmHistory.ContainsKey(idx))
                     {
-                        o = new EditedTMEntry(tmHistory[idx].TMEntry, false, -1, EditedTMEntry.MergeStatuses.ModifiedInEditor, false);
+                        o = new EditedTMEntry(tmHistory[idx].TMEntry, false, -1, EditedTMEntry.MergeStatuses.None, false);
                         o.NeedsCommit = true;
                     }
                     else
                     {
-                        o = new EditedTMEntry(TMDirectEditHelper.ReadTMEntry(this.tmDirectEditHandler, idx, true, true).Entry, false, -1, EditedTMEntry.MergeStatuses.ModifiedInEditor, false);
+                        o = new EditedTMEntry(TMDirectEditHelper.ReadTMEntry(this.tmDirectEditHandler, idx, true, true).Entry, false, -1, EditedTMEntry.MergeStatuses.None, false);
                     }
 
                     return o;

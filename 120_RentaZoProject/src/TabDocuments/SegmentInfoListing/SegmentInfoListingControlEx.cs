@@ -30,6 +30,9 @@ using MouseSB;
 using ISB = MouseSB.ISB;
 using ToolTip = System.Windows.Forms.ToolTip;
 using Image = System.Drawing.Image;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
+using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 
 #endregion
 
@@ -210,8 +213,8 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
             setUndoRedoHandlers();
 
-            MyEditMenuVisibility = MainWindowCommandControl.EditMenuVisibility.All;
-            MyViewMenuVisibility = MainWindowCommandControl.ViewMenuVisibility.Default;
+            MyEditMenuVisibility = MainWindowCommandControl.EditMenuVisibility.Full;
+            MyViewMenuVisibility = MainWindowCommandControl.ViewMenuVisibility.Full;
             AddForceHideMenu("Translation");
             AddForceHideToolStrip("toolStripDocCommands");
             UpdateEditMenuStates();
@@ -713,7 +716,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
         public ChangeTrackingEnabledStates ChangeTrackingEnabledState
         {
             // TM editing never allows change tracking, whatever state was stored.
-            get { return Document.IsTMResolve ? ChangeTrackingEnabledStates.ReadOnly : changeTrackingEnabledState; }
+            get { return Document.IsTMResolve ? ChangeTrackingEnabledStates.On_ReadOnly : changeTrackingEnabledState; }
             set
             {
                 // Setting the same value is a no-op, so the row is not flushed or rebuilt
@@ -767,7 +770,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
         {
             // While the minor-version diff is on in the document's own view, that diff overrides
             // the stored view state, and the setter ignores changes.
-            get { return isMinorVersionDiffTurnedOn() ? TrackChangesViewStates.ShowRentaZoVersionDiff : changeTrackingViewState; }
+            get { return isMinorVersionDiffTurnedOn() ? TrackChangesViewStates.ShowMinorVersionDiff : changeTrackingViewState; }
             set
             {
                 if (changeTrackingViewState == value || isMinorVersionDiffTurnedOn()) return;

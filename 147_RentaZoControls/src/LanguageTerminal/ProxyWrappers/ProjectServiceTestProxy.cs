@@ -283,7 +283,7 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
                 }
                 // The content service is always requested in simulated mode; if it is not a
                 // FileSystemContentService the upload is dropped silently.
-                FileSystemContentService csFileService = LTContentServiceProvider.GetContentService(null, simulateContent: true) as FileSystemContentService;
+                FileSystemContentService csFileService = new FileSystemContentService();
                 if (csFileService == null) return ;
                 // in case of upload is analysis, then read the corresponding csv file and populate analysis
                 if (type == projectDocumentType.ANALYSIS)

@@ -349,7 +349,7 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
                 case projectStatus.IN_PROGRESS:
                     return LTProjectStatus.InProgress;
                 default:
-                    return LTProjectStatus.New;
+                    return LTProjectStatus.NotStarted;
             }
         }
 

@@ -226,15 +226,15 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
         {
             switch (localActivity)
             {
-                case LTPricingStrategy.Activities.Review1:
+                case LTPricingStrategy.Activities.Review:
                     return pricingStrategyActivity.REVIEW;
-                case LTPricingStrategy.Activities.Review2:
+                case LTPricingStrategy.Activities.Review1:
                     return pricingStrategyActivity.REVIEW_1;
-                case LTPricingStrategy.Activities.Review3:
+                case LTPricingStrategy.Activities.Review2:
                     return pricingStrategyActivity.REVIEW_2;
-                case LTPricingStrategy.Activities.Translate:
+                case LTPricingStrategy.Activities.Translation:
                     return pricingStrategyActivity.TRANSLATION;
-                case LTPricingStrategy.Activities.TranslateAndReview1:
+                case LTPricingStrategy.Activities.TranslationAndReview:
                     return pricingStrategyActivity.TRANSLATION_AND_REVIEW;
                 default:
                     return pricingStrategyActivity.ANY;
@@ -374,8 +374,8 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
                 shortDescription = localPricingStrategy.Description,
                 uuid = localPricingStrategy.Id.ToString(),
                 languagePair = convertToLTLanguagePair(localPricingStrategy.LanguagePair),
-                priceUnit = (localPricingStrategy.Unit == LTPricingStrategy.Units.CalendarDay) ?
-                                pricingUnit.DAY : pricingUnit.HOUR,
+                priceUnit = (localPricingStrategy.Unit == LTPricingStrategy.Units.Character) ?
+                                pricingUnit.CHARACTER : pricingUnit.WORD,
                 price = new price
                 {
                     amount = localPricingStrategy.UnitPrice,

@@ -286,9 +286,9 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
 				case pricingStrategyActivity.TRANSLATION:
 					return LTPricingStrategy.Activities.Translation;
 				case pricingStrategyActivity.TRANSLATION_AND_REVIEW:
-					return LTPricingStrategy.Activities.TransAndReview;
+					return LTPricingStrategy.Activities.TranslationAndReview;
 				default:
-					return LTPricingStrategy.Activities.Undefined;
+					return LTPricingStrategy.Activities.Any;
 			}
 		}
 
@@ -419,7 +419,7 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
 				case role.PROJECT_MANAGER:
 					return LTUserRoles.ProjectManager;
 				default:
-					return LTUserRoles.Undefined;
+					return LTUserRoles.Viewer;
 			}
 		}
 	}

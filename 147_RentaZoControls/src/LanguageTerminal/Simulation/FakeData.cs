@@ -29,7 +29,7 @@ namespace RentaZo.Controls.LanguageTerminal.Simulation
 		/// <summary>
 		/// Keeps Partner when the file has no UserRole element.
 		/// </summary>
-		public LTUserRoles UserRole = LTUserRoles.Partner;
+		public LTUserRoles UserRole = LTUserRoles.Viewer;
 
 		/// <summary>
 		/// With XmlAnyElement, elements this class does not know are kept on load and written back

@@ -204,7 +204,7 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
             // it to the Easyling control.
             PreviewTypes typeFlags = 0;
             if (Directory.Exists(Path.Combine(previewDataSource.PreviewPaths[documentGuid], "easyling")))
-                typeFlags = PreviewTypes.EasylingPreview;
+                typeFlags = PreviewTypes.Easyling;
 
             IPreviewControl ctrl = previewControlFactory.CreatePreviewControl(typeFlags);
             DocumentPreviewDataProvider dataProvider = previewDataSource.DocumentPreviewDataProviders[documentGuid];

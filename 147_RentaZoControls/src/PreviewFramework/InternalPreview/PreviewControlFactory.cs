@@ -19,7 +19,7 @@ namespace RentaZo.Controls.PreviewFramework.InternalPreview
             // so a new preview type needs its own case here.
             switch (previewType)
             {
-                case PreviewTypes.Original:
+                case PreviewTypes.RentaZo:
                     return new RentaZoPreviewControl();
                 case PreviewTypes.Easyling:
                     return new EasylingPreviewControl();

@@ -57,7 +57,7 @@ namespace RentaZo.Controls.TransPDF.WorkUnit
 
             // Changed is reported only when a status was written; an early poll that is skipped
             // reports NotChanged.
-            return hasChanged ? ProcessResult.Changed : ProcessResult.NotChanged;
+            return hasChanged ? ProcessResult.ExecutedChanged : ProcessResult.ExecutedNoChange;
         }
 
         private void setStatus(TransPDFExportWorkUnitStatus status, ref bool hasChanged)

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 
 using RentaZo.Common.AsyncWorkUnit;
-using RentaZo.Common.Types;
 using RentaZo.Controls.TransPDF.Client;
 using Bridarix.Utils;
 

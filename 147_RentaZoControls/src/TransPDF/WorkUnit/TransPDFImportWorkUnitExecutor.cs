@@ -53,7 +53,7 @@ namespace RentaZo.Controls.TransPDF.WorkUnit
             }
 
             // Only a status change reports Changed; waiting steps report NotChanged.
-            return hasChanged ? ProcessResult.Changed : ProcessResult.NotChanged;
+            return hasChanged ? ProcessResult.ExecutedChanged : ProcessResult.ExecutedNoChange;
         }
 
         private void setStatus(TransPDFImportWorkUnitStatus status, ref bool hasChanged)
@@ -135,8 +135,8 @@ namespace RentaZo.Controls.TransPDF.WorkUnit
                 // The service takes two letter codes, so the stored three letter codes are
                 // converted.
                 Task<UploadPdfResult> updateTask = client.UploadPdfAsync(targetPath,
-                    LanguageData.GetIsoCode2LetterFromIsoCode3Letter(workUnitInfo.SourceLangCode),
-                    LanguageData.GetIsoCode2LetterFromIsoCode3Letter(workUnitInfo.TargetLangCode),
+                    RentaZo.Languages.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(workUnitInfo.SourceLangCode),
+                    RentaZo.Languages.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(workUnitInfo.TargetLangCode),
                     Path.GetFileName(workUnitInfo.SourceFile));
                 // Blocks on the upload task; a failure arrives wrapped, which is why
                 // handleException checks InnerException.

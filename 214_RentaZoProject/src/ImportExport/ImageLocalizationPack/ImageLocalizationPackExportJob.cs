@@ -15,6 +15,7 @@ using static RentaZo.DocConverterFramework.Sdk.DocumentExportInfo;
 using RentaZo.DocConverterFramework.Sdk.FontSubstitution;
 using RentaZo.Utils.Zip;
 using RentaZo.Translation;
+using CpPathHelper = RentaZo.CoreStructures.CpPathHelper;
 
 namespace RentaZo.Project.ImportExport.ImageLocalizationPack
 {
@@ -188,7 +189,7 @@ namespace RentaZo.Project.ImportExport.ImageLocalizationPack
                             readOnlyDocument.DocumentInfo.DocumentGuid, readOnlyDocument.DocumentInfo.StaticInfo.BirthId,
                             new Common.LanguagePair(this.sourceLangCode, readOnlyDocument.DocumentInfo.TargetLangCode),
                             new ExportAdditionalInfo(this.fontSubstitutionData, this.commentExportBehaviour,
-                                readOnlyDocument.DocumentInfo.DocumentComments))
+                                readOnlyDocument.DocumentInfo.DocumentComments, TrackChangesExport.Accept))
                         {
                             SourceFilePath = CpPathHelper.GetImportPathWithoutVersion(readOnlyDocument.DocumentInfo.SourceFilePath),
                             TranslatedImageFileName = readOnlyDocument.DocumentInfo.ImageInfo == null

@@ -16,7 +16,7 @@ namespace RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3 {
             ProjectServiceV3Client proxy = new ProjectServiceV3Client();
             proxy.channelFactoryProvider =
                 new RentaZo.Common.LanguageTerminal.CustomProxy.LTChannelFactoryProvider<ProjectServiceV3>(
-                    endpointConfigurationName: endpointConfigName);
+                    endpointConfigName, true, null, null, RentaZo.Common.LanguageTerminal.LTServiceEndpoints.CLIENT_PROJECT, null);
 
             return proxy;
         }

@@ -7,7 +7,7 @@ namespace RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3 {
          private RentaZo.Common.LanguageTerminal.CustomProxy.LTChannelFactoryProvider<UserServiceV3> channelFactoryProvider;
         public static UserServiceV3Client CreateClient() {
     	    UserServiceV3Client result = new UserServiceV3Client();
-    	    result.channelFactoryProvider = new RentaZo.Common.LanguageTerminal.CustomProxy.LTChannelFactoryProvider<UserServiceV3>(endpointConfigName, true, null, null, RentaZo.Common.LanguageTerminal.LTServiceEndpoints.UserService, null);
+    	    result.channelFactoryProvider = new RentaZo.Common.LanguageTerminal.CustomProxy.LTChannelFactoryProvider<UserServiceV3>(endpointConfigName, true, null, null, RentaZo.Common.LanguageTerminal.LTServiceEndpoints.CLIENT_USER, null);
     	    return result;
     	}
             
