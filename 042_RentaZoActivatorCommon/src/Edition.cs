@@ -127,7 +127,10 @@ namespace RentaZo.Activator.Common
             // Its commands need more than Personal, assigning needs ProjectManager; the ranks are not known, so each is a value
             // of its own above all the others, and nothing grants either yet.
             Personal = 72,
-            ProjectManager = 73
+            ProjectManager = 73,
+            // 120's ProjectListManager: the least edition that lists a server's projects. Its rank among the editions above
+            // is not known; as a value of its own above all of them, nothing grants it yet.
+            Workgroup = 74
         };
 
         /// <summary>

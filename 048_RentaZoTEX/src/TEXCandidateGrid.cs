@@ -6,6 +6,7 @@ using Controls.Application.UserSettings;
 using Controls.EditBox;
 using Bridarix.Utils;
 using Languages;
+using Language = RentaZo.Languages.Language;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -29,7 +30,7 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
     private Language trgLang = null;
     private SourceOrTargetOrExamples activeColumn;
     private SelMPolicy<RentaZo.TEX.Data.Candidate, TEXCandidateRow> selm = null;
-    private ActiveRowBehaviors activeRowBehavior = ActiveRowBehaviors.ToCenter;
+    private ActiveRowBehaviors activeRowBehavior = ActiveRowBehaviors.Centered;
     private bool readOnly = false;
 
     /// <summary>
@@ -78,12 +79,12 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
 
         // In the designer no selection policy is created, so SelM stays null there; InitEmpty
         // checks for that.
-        if (DesignHelper.IsDesigning())
+        if (Bridarix.Utils.DesignHelper.IsDesigning())
             return;
 
         this.selm = new SelMPolicy<RentaZo.TEX.Data.Candidate, TEXCandidateRow>(this);
         this.activeColumn = SourceOrTargetOrExamples.Source;
-        this.AnchorMode = GridAnchorMode.FullTop;
+        this.AnchorMode = AnchorModes.Top;
 
         RentaZo.Controls.TheGridGraphicsProvider.GridGraphicsChanged += onGridGraphicsChanged;
     }
@@ -96,27 +97,27 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
         get { return this.activeRowBehavior; }
         set
         {
-            // ToCenter is never stored: it is mapped to ToTop, so the field only holds ToCenter
-            // until the first assignment.
-            if (value == ActiveRowBehaviors.ToCenter) value = ActiveRowBehaviors.ToTop;
-            // The field's initial ToCenter forces the first assignment to apply the anchor
+            // Centered is never stored: it is mapped to Pinned (this grid keeps the active row at the
+            // top for both), so the field only holds Centered until the first assignment.
+            if (value == ActiveRowBehaviors.Centered) value = ActiveRowBehaviors.Pinned;
+            // The field's initial Centered forces the first assignment to apply the anchor
             // settings even if the value seems unchanged.
-            if (this.activeRowBehavior == ActiveRowBehaviors.ToCenter || this.activeRowBehavior != value)
+            if (this.activeRowBehavior == ActiveRowBehaviors.Centered || this.activeRowBehavior != value)
             {
                 this.activeRowBehavior = value;
                 switch (this.activeRowBehavior)
                 {
-                    case ActiveRowBehaviors.FreeScroll:
-                        this.AnchorMode = GridAnchorMode.Full;
+                    case ActiveRowBehaviors.Stretching:
+                        this.AnchorMode = AnchorModes.Top;
                         this.AnchorIX = this.FirstVisibleRow;
                         // If the first visible row is partly scrolled off the top, the anchor
                         // moves to the next row, the first one fully shown.
                         if (this.FirstVisibleRow != -1 && this.GetRow(this.FirstVisibleRow).Top < 0)
                             this.AnchorIX++;
                         break;
-                    case ActiveRowBehaviors.ToTop:
-                    case ActiveRowBehaviors.ToCenter:
-                        this.AnchorMode = GridAnchorMode.FullTop;
+                    case ActiveRowBehaviors.Pinned:
+                    case ActiveRowBehaviors.Centered:
+                        this.AnchorMode = AnchorModes.Top;
                         this.AnchorIX = this.ActiveRowNum;
                         break;
                 }
@@ -184,17 +185,17 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
     {
         switch (side)
         {
-            case SourceOrTargetOrExamplesSide.Source:
+            case SourceOrTargetOrExamplesSide.SourceSide:
                 this.activeColumn = SourceOrTargetOrExamples.Source;
                 break;
-            case SourceOrTargetOrExamplesSide.Target:
+            case SourceOrTargetOrExamplesSide.TargetSide:
                 this.activeColumn = SourceOrTargetOrExamples.Target;
                 break;
-            case SourceOrTargetOrExamplesSide.SourceExamples:
-                this.activeColumn = SourceOrTargetOrExamples.SourceExamples;
+            case SourceOrTargetOrExamplesSide.SourceExampleSide:
+                this.activeColumn = SourceOrTargetOrExamples.SourceExample;
                 break;
-            case SourceOrTargetOrExamplesSide.TargetExamples:
-                this.activeColumn = SourceOrTargetOrExamples.TargetExamples;
+            case SourceOrTargetOrExamplesSide.TargetExampleSide:
+                this.activeColumn = SourceOrTargetOrExamples.TargetExample;
                 break;
         }
         if (this.ColumnChanged != null)
@@ -219,12 +220,12 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
                 this.activeColumn = SourceOrTargetOrExamples.Target;
                 break;
             case SourceOrTargetOrExamples.Target:
-                this.activeColumn = SourceOrTargetOrExamples.SourceExamples;
+                this.activeColumn = SourceOrTargetOrExamples.SourceExample;
                 break;
-            case SourceOrTargetOrExamples.SourceExamples:
-                this.activeColumn = SourceOrTargetOrExamples.TargetExamples;
+            case SourceOrTargetOrExamples.SourceExample:
+                this.activeColumn = SourceOrTargetOrExamples.TargetExample;
                 break;
-            case SourceOrTargetOrExamples.TargetExamples:
+            case SourceOrTargetOrExamples.TargetExample:
                 this.activeColumn = SourceOrTargetOrExamples.Source;
                 break;
         }
@@ -239,7 +240,7 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
     /// <summary>Returns the side of the specified point.</summary>
     public SourceOrTargetOrExamplesSide SideBelow(Point p)
     {
-        SourceOrTargetOrExamplesSide result = SourceOrTargetOrExamplesSide.Nothing;
+        SourceOrTargetOrExamplesSide result = SourceOrTargetOrExamplesSide.None;
         TEXCandidateRow row = null;
         
         int rIX = this.ItemBelowIX(p);
@@ -465,7 +466,7 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
 
             // An ongoing selection drag consumes the message before any click handling.
             if (SelM.SelectionDrag(row, e.Location, m)) return true;
-            if (m == MouseSB.Msg.MouseDown)
+            if (m == MouseSB.Msg.Down)
             {
                 this.columnChanged(this.SideBelow(e.Location));
 
@@ -494,7 +495,7 @@ public class TEXCandidateGrid : GridContainer<RentaZo.TEX.Data.Candidate, TEXCan
                 }
 
             }
-            else if (m == MouseSB.Msg.MouseUp)
+            else if (m == MouseSB.Msg.Up)
             {
                 row.Capture = false;
                 if (e.Button == MouseButtons.Right && this.ContextMenuStrip != null)

@@ -7,7 +7,6 @@ using System.Linq;
 using Controls;
 using Bridarix.Utils;
 using Languages;
-using Termbase.GUI;
 using RentaZo.TEX.Data;
 
 using Common;

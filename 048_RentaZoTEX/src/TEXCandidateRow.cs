@@ -9,7 +9,6 @@ using Bridarix.Utils;
 using Bridarix.Utils.Application;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.Common.Helpers;
 using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
 using RentaZo.CoreStructures;
@@ -169,7 +168,7 @@ namespace RentaZo.TEX
             IEditBox[] ebs = { ebSource, ebSourceExample, ebTarget, ebTargetExample };
             foreach (IEditBox eb in ebs)
             {
-                eb.BGColor = EditBoxColors.Normal;
+                eb.BGColor = EditBoxColors.FgColor;
                 eb.Dirty = false;
                 // Edit boxes start empty, clean, editable and with a normal background; their
                 // height comes later from Measure and SetSize.
@@ -241,7 +240,7 @@ namespace RentaZo.TEX
                     case SourceOrTargetOrExamples.Target:
                         ret = ebTarget;
                         break;
-                    case SourceOrTargetOrExamples.TargetExamples:
+                    case SourceOrTargetOrExamples.TargetExample:
                         ret = ebTargetExample;
                         break;
                 }
@@ -339,19 +338,19 @@ namespace RentaZo.TEX
 
         EditBoxColors getCorrectColor(bool selected, IEditBox editBox)
         {
-            EditBoxColors normalBGColor = EditBoxColors.Normal;
-            EditBoxColors selectedBGColor = EditBoxColors.Normal_Sel;
+            EditBoxColors normalBGColor = EditBoxColors.FgColor;
+            EditBoxColors selectedBGColor = EditBoxColors.PassiveSelection;
 
             if (editBox == ebSource || editBox == ebSourceExample)
             {
-                normalBGColor = markedSourceAsInvalid ? EditBoxColors.Red : EditBoxColors.Normal;
-                selectedBGColor = markedSourceAsInvalid ? EditBoxColors.Red_Sel : EditBoxColors.Normal_Sel;
+                normalBGColor = markedSourceAsInvalid ? EditBoxColors.Invalid : EditBoxColors.FgColor;
+                selectedBGColor = markedSourceAsInvalid ? EditBoxColors.InvalidSelected : EditBoxColors.PassiveSelection;
             }
 
             if (editBox == ebTarget || editBox == ebTargetExample)
             {
-                normalBGColor = markedTargetAsInvalid ? EditBoxColors.Red : EditBoxColors.Normal;
-                selectedBGColor = markedTargetAsInvalid ? EditBoxColors.Red_Sel : EditBoxColors.Normal_Sel;
+                normalBGColor = markedTargetAsInvalid ? EditBoxColors.Invalid : EditBoxColors.FgColor;
+                selectedBGColor = markedTargetAsInvalid ? EditBoxColors.InvalidSelected : EditBoxColors.PassiveSelection;
             }
 
             return selected ? selectedBGColor : normalBGColor;
@@ -371,7 +370,7 @@ namespace RentaZo.TEX
                 Label[] lbls1 = { lblScore, lblCount, lblLength };
                 foreach (Label lbl in lbls1)
                 {
-                    lbl.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.Normal_Sel) : TranslationGridAppearance.Instance.GetColor(EditBoxColors.Normal);
+                    lbl.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.PassiveSelection) : TranslationGridAppearance.Instance.GetColor(EditBoxColors.FgColor);
                 }
                 Label[] lbls2 = { lblAlso, lblOrig };
                 foreach (Label lbl in lbls2)
@@ -389,7 +388,7 @@ namespace RentaZo.TEX
                     case CandidateStatus.Candidate:
                         // A selected Candidate status label takes the selection colour; the other
                         // statuses keep their own colours whether or not the row is selected.
-                        lblStatus.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.Normal_Sel) : TEXColors.CandidateBkg;
+                        lblStatus.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.PassiveSelection) : TEXColors.CandidateBkg;
                         lblStatus.ForeColor = TEXColors.CandidateTxt;
                         break;
                     case CandidateStatus.Dropped:
@@ -401,7 +400,7 @@ namespace RentaZo.TEX
                         lblStatus.ForeColor = TEXColors.HiddenTxt;
                         break;
                 }
-                pictureHideUnhide.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.Normal_Sel) : TranslationGridAppearance.Instance.GetColor(EditBoxColors.Normal);
+                pictureHideUnhide.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.PassiveSelection) : TranslationGridAppearance.Instance.GetColor(EditBoxColors.FgColor);
             }
         }
 
@@ -898,7 +897,7 @@ namespace RentaZo.TEX
                 {
                     if (HL[hit.PositionInSource + i] == null)
                         HL[hit.PositionInSource + i] = new HLObject();
-                    HL[hit.PositionInSource + i].AddItem((int)HLTypes.TB0);
+                    HL[hit.PositionInSource + i].AddItem(1); // the term hit highlight type (as 022's TranslationRowControl marks term hits)
                 }
             }
 
@@ -950,7 +949,7 @@ namespace RentaZo.TEX
                         lblStatus.ForeColor = TEXColors.AcceptedTxt;
                         break;
                     case CandidateStatus.Candidate:
-                        lblStatus.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.Normal_Sel) : TEXColors.CandidateBkg;
+                        lblStatus.BackColor = Selected ? TranslationGridAppearance.Instance.GetColor(EditBoxColors.PassiveSelection) : TEXColors.CandidateBkg;
                         lblStatus.ForeColor = TEXColors.CandidateTxt;
                         break;
                     case CandidateStatus.Dropped:
@@ -1094,19 +1093,19 @@ namespace RentaZo.TEX
             // works out which side a point is over.
             if( (SourceCell as Control).Bounds.Contains(p) || (HasAlsoRow && lblAlso.Bounds.Contains(p)) || (HasOrigRow && lblOrig.Bounds.Contains(p)) )
             {
-                ret = SourceOrTargetOrExamplesSide.Source;
+                ret = SourceOrTargetOrExamplesSide.SourceSide;
             }
             else if( (TargetCell as Control).Bounds.Contains(p) )
             {
-                ret = SourceOrTargetOrExamplesSide.Target;
+                ret = SourceOrTargetOrExamplesSide.TargetSide;
             }
             else if ( (SourceExampleCell as Control).Bounds.Contains(p) )
             {
-                ret = SourceOrTargetOrExamplesSide.SourceExample;
+                ret = SourceOrTargetOrExamplesSide.SourceExampleSide;
             }
             else if( (TargetExampleCell as Control).Bounds.Contains(p) )
             {
-                ret = SourceOrTargetOrExamplesSide.TargetExample;
+                ret = SourceOrTargetOrExamplesSide.TargetExampleSide;
             }
             return ret;
         }

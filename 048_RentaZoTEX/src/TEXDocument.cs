@@ -12,6 +12,10 @@ public abstract class TEXDocument : Document
     /// <summary>The session this document shows.</summary>
     public TEXSessionInfo TEXSessionInfo { get; protected set; }
 
+    /// <summary>The session's candidates and occurrence stores (read by the candidate grid's binder; written
+    /// from its callers, TEXCandidateGridDataBinder and TEXControl).</summary>
+    public RentaZo.TEX.Data.TEXData Data { get; protected set; }
+
     /// <summary>Refuses (InvalidOperationException) when the session is open in a document.</summary>
     internal static void AssertNotOpen(Guid sessionId)
     {

@@ -15,6 +15,16 @@ public class TEXSessionInfo
     /// <summary>Whether the session's termbase (TEX\&lt;Guid&gt;\Termbase) is opened with the project.</summary>
     public bool UseImplicitTB { get; set; }
 
+    /// <summary>Whether the candidate list shows only candidates with termbase hits (the filter panel's
+    /// check box; written from its callers, TEXCandidateGridDataBinder and TEXControl).</summary>
+    public bool OnlyWithTBResults { get; set; }
+
+    /// <summary>The column the candidate list is sorted on (within each status group).</summary>
+    public TEXCandidateRow.HeaderColumn SortColumn { get; set; }
+
+    /// <summary>Whether the candidate list is sorted ascending on SortColumn (false: descending).</summary>
+    public bool SortAscending { get; set; }
+
     /// <summary>Called after the session is read from the info file; a name missing from an older
     /// file is taken as empty.</summary>
     public void CheckAfterDeserialization()

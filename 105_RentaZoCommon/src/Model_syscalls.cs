@@ -365,7 +365,36 @@ namespace RentaZo.Common
 		ServerPollFails = CPPollingFailed,
 		ReimportSkipped = CPSkippedUncompletedDocsFromReimport,
 		ContentConnectionDeleted = CPConnectionDeleted,
-		ServerProcessingFailed = CPDocumentsReimported
+		ServerProcessingFailed = CPDocumentsReimported,
+		// The message types 120's project communication settings page groups that no member above stands for
+		// (its other names point at the members above). New numbers, after the last one in use.
+		DocumentDeleted = 151,
+		CommentToAssignmentAdded = 152,
+		CommentInTaskCommentListDeleted = 153,
+		NewMessageReceived = 154,
+		DocumentAssignmentChanged = 155,
+		TargetConditionsNotification = 156,
+		BiddingAssignmentClarificationRequested = 157,
+		BiddingAssignmentClarified = 158,
+		BiddingAssignmentOffered = 159,
+		BiddingAssignmentDeclined = 160,
+		BiddingAssignmentAccepted = 161,
+		BiddingAssignmentReverted = 162,
+		BiddingAssignmentReturnedToVendorCM = 163,
+		ChaoticContentAssignmentContinued = 164,
+		ChaoticContentAssignmentPauaseDnied = 165,
+		ChaoticContentAssignmentPauaseGranted = 166,
+		ChaoticContentAssignmentPaused = 167,
+		ChaoticContentAssignmentPauseRequested = 168,
+		SubVendorBiddingAssignmentOffered = 169,
+		ProjectTemplateDeletedBySource = 170,
+		ApprovalSettingsChanged = 171,
+		ScheduleChanged = 172,
+		ComMessageReceived = 173,
+		MemberLoggedIn = 174,
+		AssetSharingSourceProjectLocked = 175,
+		AssetSharingSourceProjectUnlocked = 176,
+		DocumentEdited = 177
 	}
 
 	public interface IIdentifiable

@@ -10,7 +10,6 @@ using System.Windows.Markup;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Netmemo.DataCore;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ServerProject;
 using RentaZo.Security;

@@ -33,25 +33,25 @@ namespace RentaZo.Project
             {
                 switch (setting.Key)
                 {
-                    case NotificationMessageTypes.NewDocumentImported:
+                    case NotificationMessageTypes.FilesAdded:
                     case NotificationMessageTypes.DocumentDeleted:
                         managementMessageTypes.Add(setting.Key, setting.Value);
                         break;
 
-                    case NotificationMessageTypes.AssignedToDocument:
-                    case NotificationMessageTypes.DeassignedFromDocument:
+                    case NotificationMessageTypes.UserAssignedTo:
+                    case NotificationMessageTypes.UserTakenFrom:
                     case NotificationMessageTypes.CommentToAssignmentAdded:
                     case NotificationMessageTypes.CommentInTaskCommentListDeleted:
-                    case NotificationMessageTypes.AssignmentStateChanged:
-                    case NotificationMessageTypes.AssignmentDueDateChanged:
+                    case NotificationMessageTypes.WorkflowStatusChanged:
+                    case NotificationMessageTypes.DeadlineChanged:
                     case NotificationMessageTypes.NewMessageReceived:
                     case NotificationMessageTypes.DocumentAssignmentChanged:
                     case NotificationMessageTypes.TargetConditionsNotification:
                         assignmentMessageTypes.Add(setting.Key, setting.Value);
                         break;
 
-                    case NotificationMessageTypes.BiddingAssignmentReceived:
-                    case NotificationMessageTypes.BiddingAssignmentWithdrawn:
+                    case NotificationMessageTypes.BiddingDistribution:
+                    case NotificationMessageTypes.BiddingUserTakenFrom:
                     case NotificationMessageTypes.BiddingAssignmentClarificationRequested:
                     case NotificationMessageTypes.BiddingAssignmentClarified:
                     case NotificationMessageTypes.BiddingAssignmentOffered:
@@ -62,8 +62,8 @@ namespace RentaZo.Project
                         biddingMessageTypes.Add(setting.Key, setting.Value);
                         break;
 
-                    case NotificationMessageTypes.ChaoticContentAllocable:
-                    case NotificationMessageTypes.ChaoticContentAssignmentCompleted:
+                    case NotificationMessageTypes.ChaotsourcingDistribution:
+                    case NotificationMessageTypes.ChaotsourcingUserDeliver:
                     case NotificationMessageTypes.ChaoticContentAssignmentContinued:
                     case NotificationMessageTypes.ChaoticContentAssignmentPauaseDnied:
                     case NotificationMessageTypes.ChaoticContentAssignmentPauaseGranted:
@@ -72,10 +72,10 @@ namespace RentaZo.Project
                         chaotMessageTypes.Add(setting.Key, setting.Value);
                         break;
 
-                    case NotificationMessageTypes.DocumentPackageCreated:
+                    case NotificationMessageTypes.PackageCreated:
                     // Package notifications join the assignment group, but only when the project
                     // allows package creation; otherwise they are dropped and not shown at all.
-                    case NotificationMessageTypes.DocumentPackageContentImproved:
+                    case NotificationMessageTypes.PackageContentChanged:
                         {
                             // Let's add only if PM can create package
                             if (document.ServerProjectInfo.AllowPackageCreation)
@@ -84,9 +84,9 @@ namespace RentaZo.Project
                             }
                         }
                         break;
-                    case NotificationMessageTypes.SubVendorBiddingAssignmentReceived:
-                    case NotificationMessageTypes.SubVendorBiddingAssignmentAccepted:
-                    case NotificationMessageTypes.SubVendorBiddingAssignmentDeclined:
+                    case NotificationMessageTypes.SubVendorGroupDistribution:
+                    case NotificationMessageTypes.SubVendorAcceptedNotification:
+                    case NotificationMessageTypes.SubVendorRejectedNotification:
                     case NotificationMessageTypes.SubVendorBiddingAssignmentOffered:
                         scheduleSettings.Add(setting.Key, setting.Value);
                         break;

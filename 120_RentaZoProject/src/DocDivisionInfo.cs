@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Bridarix.Utils.Serialization;
 using RentaZo.CoreStructures;
 
@@ -8,13 +9,13 @@ namespace RentaZo.Project
 	/// One division of a document assigned to the local user: the rows it spans (by GUID and by
 	/// index), its own workflow data, segment counts and analyzed size.
 	/// </summary>
-	public class DocDivisionInfo : ICompactSerializable
+	public class DocDivisionInfo : ICompactSerializable, IDocumentSliceInfo, IHasDocumentAnalyzedSize
 	{
 		public readonly Guid DivisionGuid;
 		public readonly Guid FirstRowGuid;
 		public readonly Guid LastRowGuid;
-		public readonly int FirstRowIndex;
-		public readonly int LastRowIndex;
+		public int FirstRowIndex;
+		public int LastRowIndex;
 		public readonly SegmentCounts SegmentStatistics;
 		public readonly DocumentAnalyzedSize AnalyzedSize;
 		public readonly BasicWorkflowInfo BasicWorkflowInfo = new BasicWorkflowInfo();
@@ -45,6 +46,7 @@ namespace RentaZo.Project
 
 		public void CompactSave(ByteBuffer buf)
 		{
+			dirty = false;
 			buf.WriteGUID(DivisionGuid);
 			buf.WriteGUID(FirstRowGuid);
 			buf.WriteGUID(LastRowGuid);
@@ -54,6 +56,32 @@ namespace RentaZo.Project
 			AnalyzedSize.CompactSave(buf);
 			BasicWorkflowInfo.CompactSave(buf);
 		}
+
+		// The slice view the opened document keeps of this division (IDocumentSliceInfo): the document moves the
+		// row indexes as rows are split or joined; a moved division is dirty until it is written again.
+		private bool dirty;
+		Guid IDocumentSliceInfo.SliceId { get { return DivisionGuid; } }
+		Guid IDocumentSliceInfo.FirstRowGuid { get { return FirstRowGuid; } }
+		Guid IDocumentSliceInfo.LastRowGuid { get { return LastRowGuid; } }
+		int IDocumentSliceInfo.FirstRowIndex
+		{
+			get { return FirstRowIndex; }
+			set { if (FirstRowIndex != value) { FirstRowIndex = value; dirty = true; } }
+		}
+		int IDocumentSliceInfo.LastRowIndex
+		{
+			get { return LastRowIndex; }
+			set { if (LastRowIndex != value) { LastRowIndex = value; dirty = true; } }
+		}
+		SegmentCounts IDocumentSliceInfo.SegmentStatistics { get { return SegmentStatistics; } }
+		string IDocumentSliceInfo.TranslatorName { get { return BasicWorkflowInfo.TranslatorName; } }
+		string IDocumentSliceInfo.Reviewer1Name { get { return BasicWorkflowInfo.Reviewer1Name; } }
+		string IDocumentSliceInfo.Reviewer2Name { get { return BasicWorkflowInfo.Reviewer2Name; } }
+		bool IDocumentSliceInfo.Dirty { get { return dirty; } }
+		// In the reports a division stands as a document of its own, under its division GUID.
+		Guid IHasDocumentAnalyzedSize.DocumentGuid { get { return DivisionGuid; } }
+		DocumentAnalyzedSize IHasDocumentAnalyzedSize.AnalyzedSize { get { return AnalyzedSize; } }
+		IEnumerable<IHasDocumentAnalyzedSize> IHasDocumentAnalyzedSize.EnumerateSlicesIfAny() { return new IHasDocumentAnalyzedSize[0]; }
 
 		/// <summary>
 		/// The role the given user holds on this division; where the user holds more than one,

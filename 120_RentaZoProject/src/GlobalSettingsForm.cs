@@ -67,7 +67,7 @@ namespace RentaZo.Project
 			// Runs after InitializeComponent so the controls whose texts are localised already
 			// exist.
 			ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), f);
-			f.Mode = SettingsForm.ModeEnum.OK;
+			f.Mode = SettingsForm.ModeEnum.ApplyOkCancel;
 			f.listBoxSettings.SelectedItem = 0;
 			f.TopMost = false;
 			
@@ -138,7 +138,7 @@ namespace RentaZo.Project
             // btnHelp
             // 
             this.btnHelp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnHelp.Location = new System.Drawing.Point(649, 3);
+            this.btnHelp.Location = new System.Drawing.Point(284, 402);
             this.btnHelp.Name = "btnHelp";
             this.btnHelp.Size = new System.Drawing.Size(90, 24);
             this.btnHelp.TabIndex = 15;
@@ -148,7 +148,7 @@ namespace RentaZo.Project
             // 
             // GlobalSettingsForm
             // 
-            this.tlpButtons.Controls.Add(this.btnHelp, 5, 0);
+            this.Controls.Add(this.btnHelp);
             this.AcceptButton = null;
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
             this.ClientSize = new System.Drawing.Size(914, 671);
@@ -212,40 +212,40 @@ namespace RentaZo.Project
 		protected override void initPages()
 		{
 			RegisterConfigPage(new ConfigPageInfo(DefaultResources, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.DefaultResources"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.DefaultResources.description"),
-				typeof(GlobalSettings.DefaultClientResourcesControl)));
+				typeof(GlobalSettings.DefaultClientResourcesControl), null, false));
 			RegisterConfigPage(new ConfigPageInfo(Appearance, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.Appearance"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.Appearance.description"),
-				typeof(TranslationAppearanceControl), new ConfigPageInfo.ConfigPageCreatedDelegate(appearanceControlCreated)));
+				typeof(TranslationAppearanceControl), new ConfigPageInfo.ConfigPageCreatedDelegate(appearanceControlCreated), false));
 			RegisterConfigPage(new ConfigPageInfo(Spelling, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.SpellSettings"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.SpellSettings.description"),
-				typeof(SpellingGrammarOptionsControl)));
+				typeof(SpellingGrammarOptionsControl), null, false));
 			RegisterConfigPage(new ConfigPageInfo(LookupSettings, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.AdvancedLookupSettings"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.AdvancedLookupSettings.description"),
-				typeof(GlobalSettings.AdvancedLookupSettingsControl)));
+				typeof(GlobalSettings.AdvancedLookupSettingsControl), null, false));
 			RegisterConfigPage(new ConfigPageInfo(KeyboardShorcuts, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.KeyboardShortcuts"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.KeyboardShortcuts.description"),
-				typeof(KeyboardShortcutsControl), keyboardhortcutsPageCreated));
+				typeof(KeyboardShortcutsControl), keyboardhortcutsPageCreated, false));
 			RegisterConfigPage(new ConfigPageInfo(Locations, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.Locations"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.Locations.description"),
-				typeof(RentaZo.Application.LocationControl)));
+				typeof(RentaZo.Application.LocationControl), null, false));
 			RegisterConfigPage(new ConfigPageInfo(Updates, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.UpdatesNews"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.UpdatesNews.description"),
-				typeof(GlobalSettings.UpdatesNewsControl)));
+				typeof(GlobalSettings.UpdatesNewsControl), null, false));
             if ( Termbase.TBAddin.TBAddinManager.Instance.Directors != null && Termbase.TBAddin.TBAddinManager.Instance.Directors.Count > 0 )
             {
                 RegisterConfigPage( new ConfigPageInfo( TerminologyPlugins, RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSetting.Tabs.TBAddinOptions" ), RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSettingsForm.TBAddinOptions.description" ),
-                    typeof(TBAddinSettingsControl) ) );
+                    typeof(TBAddinSettingsControl), null, false ) );
             }
             if ( TranslationEnvironment.TMPlugin.TMPluginManager.Instance.Directors != null && TranslationEnvironment.TMPlugin.TMPluginManager.Instance.Directors.Count > 0 )
             {
                 RegisterConfigPage( new ConfigPageInfo( TMPlugins, RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSetting.Tabs.TMPluginOptions" ), RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSettingsForm.TMPluginOptions.description" ),
-                    typeof(GlobalSettings.TMAddinSettingsControl) ) );
+                    typeof(GlobalSettings.TMAddinSettingsControl), null, false ) );
             }
             if ( QA.QAAddinManager.Instance.Plugins != null && QA.QAAddinManager.Instance.Plugins.Any() )
             {
                 RegisterConfigPage( new ConfigPageInfo( QAAddins, RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSetting.Tabs.QAAddinOptions" ), RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSettingsForm.QAAddinOptions.description" ),
-                    typeof(GlobalSettings.QAAddinSettingsControl) ) );
+                    typeof(GlobalSettings.QAAddinSettingsControl), null, false ) );
             }
             RegisterConfigPage( new ConfigPageInfo( PreviewAddins, RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSetting.Tabs.PreviewToolOptions" ), RentaZoResourceManager.Instance.GetTrickyString( "Project.GlobalSettingsForm.PreviewToolOptions.description" ),
-                typeof(GlobalSettings.PreviewToolSettingsControl) ) );
+                typeof(GlobalSettings.PreviewToolSettingsControl), null, false ) );
             RegisterConfigPage(new ConfigPageInfo(Miscellaneous, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.Miscellaneous"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.Miscellaneous.description"),
 				typeof(GlobalSettings.MiscellaneousSetingsControl), null, true));
             RegisterConfigPage(new ConfigPageInfo(Privacy, RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSetting.Tabs.Privacy"), RentaZoResourceManager.Instance.GetTrickyString("Project.GlobalSettingsForm.Privacy.description"),
-                typeof(GlobalSettings.PrivacySettingsControl)));
+                typeof(GlobalSettings.PrivacySettingsControl), null, false));
 			// Pages supplied by the global configuration service are registered after the built-in
 			// ones.
 			loadGlobalConfigurationServicePages();
@@ -290,10 +290,9 @@ namespace RentaZo.Project
 			// Binds the page to the global shortcut registry with null project objects and an
 			// empty Guid.
 			kbsc.SetProjectBehavior(null, null, CommandManager.Instance.CommandShortcutManager.KeyboardShortcutResourceRegistry, Guid.Empty);
-			kbsc.ListDisplayOptions = RentaZo.Controls.ResFx.BasicResourceControl.ResourceListDisplay.ResourceCenter
-				| RentaZo.Controls.ResFx.BasicResourceControl.ResourceListDisplay.Preview | RentaZo.Controls.ResFx.BasicResourceControl.ResourceListDisplay.HideOpenedResources;
-			kbsc.DisplayOptions = RentaZo.Controls.ResFx.BasicResourceControl.ResourceControlDisplay.Name
-				| RentaZo.Controls.ResFx.BasicResourceControl.ResourceControlDisplay.Description | RentaZo.Controls.ResFx.BasicResourceControl.ResourceControlDisplay.ProjectButton;
+			// The resource center's (global) list and control options.
+			kbsc.ListDisplayOptions = RentaZo.Controls.ResFx.BasicResourceControl.ResourceListDisplay.GlobalMode;
+			kbsc.DisplayOptions = RentaZo.Controls.ResFx.BasicResourceControl.ResourceControlDisplay.GlobalMode;
 			// Kept in the field so OnFormClosing can balance this call with OnDeactivated.
 			kbsc.OnActivated();
 			keyboardShortcutsControl = kbsc;

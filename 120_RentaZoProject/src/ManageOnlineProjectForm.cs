@@ -71,6 +71,8 @@ namespace RentaZo.Project
         /// Shows the ad-hoc help topic, if there is one, when help is requested; otherwise passes the message on.
         /// </summary>
         /// <param name="m"></param>
+        private const int WM_HELP = 0x0053; // the Win32 help request (F1)
+
         protected override void WndProc(ref Message m)
         {
             // WM_HELP is handled here only when an ad-hoc topic exists, and then the base handler
@@ -78,7 +80,7 @@ namespace RentaZo.Project
             // help handling is dropped.
             switch (m.Msg)
             {
-                case HelpHelper.WM_HELP:
+                case WM_HELP:
                     if (HelpHelper.AdHocHelpTopic != null)
                     {
                         HelpHelper.ShowAdHocHelp();

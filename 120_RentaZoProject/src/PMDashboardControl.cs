@@ -413,7 +413,7 @@ namespace RentaZo.Project
 			}
 
 			// Recycle bin mode shows the waiting layout.
-			ProjectListView.DisplayState.Layout = this.IsRecycleBinModeEnabled ? ProjectListLayouts.WAITING : ProjectListLayouts.NON_WAITING;
+			ProjectListView.DisplayState.Layout = this.IsRecycleBinModeEnabled ? ProjectListLayouts.LocalArchived : ProjectListLayouts.Local;
 		}
 
 		private void cleanUpMediator()

@@ -20,6 +20,25 @@ namespace RentaZo.Project
 			return resolver;
 		}
 
+		/// <summary>
+		/// The resolver for a project template (the template's automated action settings forms): its languages, client,
+		/// project id, domain and subject, and the project name from its naming rule, as ProjectTemplateData fills them.
+		/// Written from its callers (the report and export settings forms).
+		/// </summary>
+		public static PlaceholderResolver Create(ProjectTemplateData templateData)
+		{
+			PlaceholderResolver resolver = new PlaceholderResolver(templateData.ProjectLanguages.SourceLanguage, templateData.ProjectLanguages.TargetLanguages, true);
+			set(resolver, ProjectTemplatePlaceholderType.Client, templateData.GenericProjectMeta.Client);
+			set(resolver, ProjectTemplatePlaceholderType.Project, templateData.GenericProjectMeta.ProjectId);
+			set(resolver, ProjectTemplatePlaceholderType.Domain, templateData.GenericProjectMeta.Domain);
+			set(resolver, ProjectTemplatePlaceholderType.Subject, templateData.GenericProjectMeta.Subject);
+			if (!string.IsNullOrEmpty(templateData.GenericProjectMeta.NamingRule))
+			{
+				resolver[ProjectTemplatePlaceholderType.ProjectName] = resolver.GetReplacedString(templateData.GenericProjectMeta.NamingRule);
+			}
+			return resolver;
+		}
+
 		private static void set(PlaceholderResolver resolver, ProjectTemplatePlaceholderType type, string value)
 		{
 			if (!string.IsNullOrEmpty(value))

@@ -343,11 +343,11 @@ namespace RentaZo.Project
                             // For scopes that can cover several files, every open project document
                             // is refreshed. Other scopes refresh only the active document, and
                             // only if it shows a translation control.
-                            if (scope == RentaZo.Common.Scope.AllDocumentsInProject
-                                || scope == RentaZo.Common.Scope.AllDocumentsUnderSelectedFolders
-                                || scope == RentaZo.Common.Scope.OnlyFilesSelectedForTranslation
-                                || scope == RentaZo.Common.Scope.OnlySelectedFiles
-                                || scope == RentaZo.Common.Scope.OnlySelectedFilesAndFoldersRecursive)
+                            if (scope == Scope.Project
+                                || scope == Scope.OpennedDocuments
+                                || scope == Scope.ProjectViews
+                                || scope == Scope.SelectedDocuments
+                                || scope == Scope.SelectedNamedViews)
                             {
                                 foreach (ProjectTranslationDocumentInfo trinfo in projectDocument.TranslationInfos)
                                 {
@@ -915,7 +915,7 @@ namespace RentaZo.Project
         {
             //we have to move this check from the UI to here, because we
             //don't know the scope settings (i. e. selected folders recursively) at the time of display of the dialog
-            if (scope == Scope.AllDocumentsUnderSelectedFolders || scope == Scope.EntireDocumentBetweenCursorPositions)
+            if (scope == Scope.OpennedDocuments || scope == Scope.OpennedViews)
             {
                 string targetLangCodeOfOpennedDocuments = null;
                 foreach (Document doc in ClientApplication.Instance.WindowManager.OpennedDocuments)

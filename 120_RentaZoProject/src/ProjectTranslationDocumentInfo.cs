@@ -9,7 +9,7 @@ namespace RentaZo.Project
 	/// A translation document (or view) of a local project: the document's own info together with
 	/// its workflow info (assignment, deadlines, handoff states, divisions).
 	/// </summary>
-	public class ProjectTranslationDocumentInfo : IDocumentInfo
+	public class ProjectTranslationDocumentInfo : IDocumentInfo, IHasDocumentAnalyzedSize
 	{
 		public const ushort ROLE_TRANSLATOR = DocumentAssignmentRoles.Translator;
 		public const ushort ROLE_REVIEWER1 = DocumentAssignmentRoles.Reviewer1;
@@ -135,6 +135,9 @@ namespace RentaZo.Project
 			set { WorkflowInfo.AssignedDivisions = value; }
 		}
 		public bool HasAssignedDivisions { get { return AssignedDivisions != null && AssignedDivisions.Length > 0; } }
+		// The analyzed size the report jobs update (IHasDocumentAnalyzedSize): the document's own, and one per assigned division.
+		public DocumentAnalyzedSize AnalyzedSize { get { return DocumentInfo.AnalyzedSize; } }
+		public IEnumerable<IHasDocumentAnalyzedSize> EnumerateSlicesIfAny() { return AssignedDivisions ?? new DocDivisionInfo[0]; }
 
 		public string TranslatorName
 		{

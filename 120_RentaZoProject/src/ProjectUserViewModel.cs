@@ -304,7 +304,7 @@ namespace RentaZo.Project
                 {
                 if (addMode)
                     {
-                    return AccountExtensions.GetAccountOriginDisplayString(OriginType.None);
+                    return AccountExtensions.GetAccountOriginDisplayString(OriginType.Local, null);
                     }
 
                 return AccountExtensions.GetAccountOriginDisplayString(userType, userOriginDescription);

@@ -256,21 +256,21 @@ namespace RentaZo.Project
                     if (!cbWorkOnViews.Checked && rbProject.Checked && projectIsAvailable && scopeSelector.ProjectEnabled)
                         return Scope.Project;
                     if (!cbWorkOnViews.Checked && rbSelectedDocs.Checked && selectedDocsIsAvailable && scopeSelector.SelectedDocsEnabled)
-                        return Scope.SelectedDocs;
+                        return Scope.SelectedDocuments;
                     if (rbActiveDoc.Checked && activeDocIsAvailable && scopeSelector.ActiveDocEnabled)
-                        return Scope.ActiveDoc;
+                        return Scope.ActiveDocument;
                     if (rbSelection.Checked && selectionIsAvailable && scopeSelector.SelectionEnabled)
                         return Scope.Selection;
                     if (rbFromCursor.Checked && fromCursorIsAvailable && scopeSelector.FromCursorEnabled)
                         return Scope.FromCursor;
                     if (!cbWorkOnViews.Checked && rbOpennedDocs.Checked && scopeSelector.OpennedDocsEnabled && opennedDocsIsAvailable)
-                        return Scope.OpennedDocs;
+                        return Scope.OpennedDocuments;
                     if (cbWorkOnViews.Checked && rbProject.Checked && projectIsAvailable && scopeSelector.ProjectViewsEnabled)
-                        return Scope.ProjectWithViews;
+                        return Scope.ProjectViews;
                     if (cbWorkOnViews.Checked && rbSelectedDocs.Checked && selectedDocsIsAvailable && scopeSelector.SelectedViewsEnabled)
-                        return Scope.SelectedDocsWithViews;
+                        return Scope.SelectedNamedViews;
                     if (cbWorkOnViews.Checked && rbOpennedDocs.Checked && opennedDocsIsAvailable && scopeSelector.OpennedViewsEnabled)
-                        return Scope.OpennedDocsWithViews;
+                        return Scope.OpennedViews;
                     if (noneIsSelected)
                         return Scope.None;
 
@@ -278,7 +278,7 @@ namespace RentaZo.Project
                     return Scope;
                 }
 
-                if (rbSelectedDocs.Checked) return Scope.SelectedDocs;
+                if (rbSelectedDocs.Checked) return Scope.SelectedDocuments;
                 return Scope.AllDocuments;
             }
 
@@ -296,13 +296,13 @@ namespace RentaZo.Project
                         setViewCheckBox(false, scopeSelector.ProjectViewsEnabled);
                         lastSelectedRB = ScopeSelector.SelectedRB.Project;
                     }
-                    else if (value == Scope.SelectedDocs && selectedDocsIsAvailable && scopeSelector.SelectedDocsEnabled)
+                    else if (value == Scope.SelectedDocuments && selectedDocsIsAvailable && scopeSelector.SelectedDocsEnabled)
                     {
                         rbSelectedDocs.Checked = true;
                         setViewCheckBox(false, scopeSelector.SelectedViewsEnabled);
                         lastSelectedRB = ScopeSelector.SelectedRB.SelectedDoc;
                     }
-                    else if (value == Scope.ActiveDoc && activeDocIsAvailable && scopeSelector.ActiveDocEnabled)
+                    else if (value == Scope.ActiveDocument && activeDocIsAvailable && scopeSelector.ActiveDocEnabled)
                     {
                         rbActiveDoc.Checked = true;
                         setViewCheckBox(false, false);
@@ -320,25 +320,25 @@ namespace RentaZo.Project
                         setViewCheckBox(false, false);
                         lastSelectedRB = ScopeSelector.SelectedRB.FromCursor;
                     }
-                    else if (value == Scope.OpennedDocs && opennedDocsIsAvailable && scopeSelector.OpennedDocsEnabled)
+                    else if (value == Scope.OpennedDocuments && opennedDocsIsAvailable && scopeSelector.OpennedDocsEnabled)
                     {
                         rbOpennedDocs.Checked = true;
                         setViewCheckBox(false, scopeSelector.OpennedViewsEnabled);
                         lastSelectedRB = ScopeSelector.SelectedRB.OpennedDoc;
                     }
-                    else if (value == Scope.ProjectWithViews && projectIsAvailable && scopeSelector.ProjectViewsEnabled)
+                    else if (value == Scope.ProjectViews && projectIsAvailable && scopeSelector.ProjectViewsEnabled)
                     {
                         rbProject.Checked = true;
                         setViewCheckBox(true, scopeSelector.ProjectEnabled);
                         lastSelectedRB = ScopeSelector.SelectedRB.Project;
                     }
-                    else if (value == Scope.OpennedDocsWithViews && opennedDocsIsAvailable && scopeSelector.OpennedViewsEnabled)
+                    else if (value == Scope.OpennedViews && opennedDocsIsAvailable && scopeSelector.OpennedViewsEnabled)
                     {
                         rbOpennedDocs.Checked = true;
                         setViewCheckBox(true, scopeSelector.OpennedDocsEnabled);
                         lastSelectedRB = ScopeSelector.SelectedRB.OpennedDoc;
                     }
-                    else if (value == Scope.SelectedDocsWithViews && selectedDocsIsAvailable && scopeSelector.SelectedViewsEnabled)
+                    else if (value == Scope.SelectedNamedViews && selectedDocsIsAvailable && scopeSelector.SelectedViewsEnabled)
                     {
                         rbSelectedDocs.Checked = true;
                         setViewCheckBox(true, scopeSelector.SelectedDocsEnabled);
@@ -355,7 +355,7 @@ namespace RentaZo.Project
                 }
                 else
                 {
-                    if (value == Scope.SelectedDocs)
+                    if (value == Scope.SelectedDocuments)
                         rbSelectedDocs.Checked = true;
                     else
                         rbAllDocuments.Checked = true;

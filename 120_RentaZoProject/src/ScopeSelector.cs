@@ -267,7 +267,7 @@ namespace RentaZo.Project
 				}
 				opennedDocsEnabled = openDocsCount > 0;
 
-				ProjectNamedView[] views = null;
+				ProjectTranslationDocumentInfo[] views = null;
 
 				if (ClientApplication.Instance.WindowManager.ActiveDocument is ProjectDocument)
 					views = (ClientApplication.Instance.WindowManager.ActiveDocument.DocumentControl as ProjectControl).GetSelectedNamedViews();
@@ -301,9 +301,9 @@ namespace RentaZo.Project
 			// Later assignments override earlier ones, so the default prefers Selection, then
 			// ActiveDoc, SelectedViews, SelectedDocs, Project, and TM last. OpennedDoc and
 			// FromCursor are never chosen as default.
-			if (SelectedDocsEnabled && Instance.selectedDocsIsAvailable) sc = Scope.SelectedDocs;
-			if (SelectedViewsEnabled) sc = Scope.SelectedViews;
-			if (ActiveDocEnabled) sc = Scope.ActiveDoc;
+			if (SelectedDocsEnabled && Instance.selectedDocsIsAvailable) sc = Scope.SelectedDocuments;
+			if (SelectedViewsEnabled) sc = Scope.SelectedNamedViews;
+			if (ActiveDocEnabled) sc = Scope.ActiveDocument;
 			if (SelectionEnabled) sc = Scope.Selection;
 
 			// When the project's translation panel is active with no document selection, Project
@@ -316,7 +316,7 @@ namespace RentaZo.Project
 			else
 				if (ClientApplication.Instance.WindowManager.ActiveDocument is ProjectDocument && (ClientApplication.Instance.WindowManager.ActiveDocument.DocumentControl as ProjectControl).IsViewPanelActive()
 					&& ((ProjectDocument)ClientApplication.Instance.WindowManager.ActiveDocument).ViewInfos.Count > 0 && !selectedViewsEnabled)
-					sc = Scope.Views;
+					sc = Scope.ProjectViews;
 
 			return sc;
 		}
@@ -396,7 +396,7 @@ namespace RentaZo.Project
 			if (!selectedDocsIsAvailable)
 				return Scope.None;
 
-			return Scope.SelectedDocs;
+			return Scope.SelectedDocuments;
 		}
 
 		private static ScopeSelectorForServerProject __instance = new ScopeSelectorForServerProject();

@@ -70,7 +70,7 @@ namespace RentaZo.Project
 		public void CloseProject()
 		{
 			// Closes all opened online projects, not just this one.
-			ManageOnlineProjectManager.Instance.CloseOpenedOnlineProjects();
+			ManageOnlineProjectManager.Instance.CloseAllOpenedOnlineProjects();
 		}
 
 		public void DeleteProject()

@@ -30,6 +30,17 @@ namespace RentaZo.TranslationMemory.GUI
 			}
 		}
 
+		/// <summary>
+		/// The default resources page (120's DefaultResourcesControl), in the given mode. The current project's TM
+		/// metadata it hands over is for the settings editor, which no part holds, so the list does not keep it.
+		/// </summary>
+		public TMSettingsResourceControl(ResourceControlDisplayMode displayMode, GeneralMetaValues generalMetaValues,
+			RentaZo.TranslationMemory.Common.TMMetaScheme[] tmMetas, RentaZo.TranslationMemory.Common.TMEntryMetadata projectMetaValues)
+			: this()
+		{
+			SetDisplayMode(displayMode);
+		}
+
 		/// <summary>Lists the settings for the TM tmGuid of the project whose registry is given; a server project lists that server's.</summary>
 		public void SetSpecialFilteredForTMOperation(ProjectResourceRegistry tmProjectResourceReg, Guid tmGuid, bool serverProjectMode, string serverUrl)
 		{

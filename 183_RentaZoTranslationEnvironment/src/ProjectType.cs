@@ -49,6 +49,13 @@ namespace RentaZo.TranslationEnvironment
         WordCount = 22,
         // The retyping kinds whose documents 120's local views list cannot remove.
         MonolingualRetyping = 23,
-        AdvancedMonolingualRetyping = 24
+        AdvancedMonolingualRetyping = 24,
+        // The kinds 120's project reports page (POVReportsCtrl) lets a perpetual Pro licence run post-translation analysis on:
+        // a local revision project and an automated machine translation editing project (own values, numbered after the last).
+        Revision = 25,
+        AutomatedMTE = 26,
+        // 120's project list sorts a template-based project (by its core type) apart from one that only carries the
+        // template flag: an own value, numbered after the last.
+        TemplateBased = 27
     }
 }

@@ -39,6 +39,8 @@ namespace RentaZo.Project
 		/// <summary>The selected documents of the project.</summary>
 		ProjectSelectedDocuments,
 		/// <summary>An update of the segment info listing.</summary>
-		SegmentInfoListingUpdate
+		SegmentInfoListingUpdate,
+		/// <summary>No scope chosen yet (ScopeSelectionControl's setter then keeps Project as its last choice).</summary>
+		Undefined
 	}
 }

@@ -5,9 +5,9 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Bridarix.Utils;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 using RentaZo.Common;
-using RentaZo.Common.TranslationMemory;
 using RentaZo.Controls;
 using RentaZo.QA.GUI;
 using RentaZo.TranslationEnvironment.MT;

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Localizer;
+using RentaZo.Utils.Gui.CommonControls;
+using LSCOptions = RentaZo.CoreStructures.LSCOptions;
 
 namespace RentaZo.Project.GlobalSettings {
 	/// <summary>
@@ -12,7 +14,7 @@ namespace RentaZo.Project.GlobalSettings {
 	/// </summary>
 	[DesignerCategory("UserControl")]
 	[RentaZoLocalized]
-	public class LSCOptionsControl : RentaZo.Common.ConfigPageBase2 {
+	public class LSCOptionsControl : RentaZo.Controls.ConfigPageBase2 {
 		#region Designer variables
 		private System.ComponentModel.IContainer components = null;
 

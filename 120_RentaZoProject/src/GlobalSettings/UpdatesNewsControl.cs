@@ -28,7 +28,7 @@ namespace RentaZo.Project.GlobalSettings
 			ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
 			// Hiding the panel does not skip onInit, which always calls Init.
-			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.NetworkDeployment)
+			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
 			{
 				this.ausControl.Visible = false;
 			}
@@ -53,7 +53,7 @@ namespace RentaZo.Project.GlobalSettings
 		{
 			// Settings are written only in single-user installations; other modes still return
 			// true, so the page saves nothing but never blocks Apply.
-			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.SingleUserDeploymentMode)
+			if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.Regular)
 			{
 				this.ausControl.Apply();
 			}

@@ -10,8 +10,8 @@ using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.PackageHub;
+using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.Package;
-using RentaZo.Project.Package;
 using RentaZo.Project.PackageImport.Importers;
 using RentaZo.Project.PackageImport.Models;
 using RentaZo.Project.PackageImport.Models.Package.Handoff;
@@ -61,7 +61,7 @@ namespace RentaZo.Project.PackageImport
         /// </summary>
         public static bool Import(Bridarix.Utils.IParentForm parentForm, string serverUrl, ServerProjectDocument projectDocument = null)
         {
-            if (!ClientSessionManager.Instance.ValidateRoleUI(serverUrl, true, new Security.Role[] { Security.Role.Manager, Security.Role.Administrator }))
+            if (!ClientSessionManager.Instance.ValidateRoleUI(serverUrl, true, new Security.Role[] { Security.Role.ProjectManager, Security.Role.Admin }))
             {
                 return false;
             }
@@ -304,8 +304,8 @@ namespace RentaZo.Project.PackageImport
                 .FirstOrDefault(package => package.MasterProjectGuid == packageMasterProjectGuid);
             if (package == null)
             {
-                var messageRentazo = RentaZoResourceManager.Instance.GetString($"{nameof(ImportHandoffPackageJob)}.{nameof(ImportHandoffPackageJob.DifferentHandoffStory)}");
-                var titleRentazo = RentaZoResourceManager.Instance.GetString($"{nameof(ImportHandoffPackageJob)}.{nameof(ImportHandoffPackageJob.DifferentHandoffStory)}.Title");
+                var messageRentazo = RentaZoResourceManager.Instance.GetString("ImportHandoffPackageJob.DifferentHandoffStory");
+                var titleRentazo = RentaZoResourceManager.Instance.GetString("ImportHandoffPackageJob.DifferentHandoffStory.Title");
                 _ = MessageBox.Show(ParentForm.AsForm(), messageRentazo, titleRentazo, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 return false;
@@ -322,8 +322,9 @@ namespace RentaZo.Project.PackageImport
 
             var settings = new ImportIntoExistingProjectSettings(package.PackageId, tmMapping, tbMapping, ldMapping, new HashSet<string>());
 
+            // No project TM or TB is imported (the controller has no relock option).
             var requestController = new HandoffPackageImportOnServerController(serverUrl, serverProjectGuid, packagePath,
-                false, forceRelock: false, new List<Guid>(), settings);
+                false, false, new List<Guid>(), settings);
 
             // Blocks until the progress form closes; the document is refreshed only on success.
             var result = ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(requestController, ParentForm.AsForm());

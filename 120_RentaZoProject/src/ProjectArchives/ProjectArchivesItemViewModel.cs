@@ -16,8 +16,8 @@ namespace RentaZo.Project.ProjectArchives
     {
 
         public ProjectArchivesItemViewModel(FilesystemEntry item)
-            : base(Path.GetFileName(item.Name),
-                  item.IsDirectory ? NodeTypeEnum.Folder : NodeTypeEnum.File,
+            : base(Path.GetFileName(item.Name), item.Name, false,
+                  item.IsDirectory ? NodeTypeEnum.Folder : NodeTypeEnum.DocumentNode,
                   item,
                   item.IsDirectory ? string.Empty : Path.GetExtension(item.Name))
         {
@@ -26,7 +26,7 @@ namespace RentaZo.Project.ProjectArchives
 
         #region HierarchicalListViewItemViewModelBase overrides
 
-        public override bool IsVisibleInFlatOrFilterView
+        public bool IsVisibleInFlatOrFilterView
         {
             get
             {
@@ -36,9 +36,7 @@ namespace RentaZo.Project.ProjectArchives
                     case default(NodeTypeEnum):
                         return false;
                     case NodeTypeEnum.Folder:
-                    case NodeTypeEnum.File:
-                    case NodeTypeEnum.InternetUrl:
-                    case NodeTypeEnum.LocalPath:
+                    case NodeTypeEnum.DocumentNode:
                         return true;
                     default:
                         return true;

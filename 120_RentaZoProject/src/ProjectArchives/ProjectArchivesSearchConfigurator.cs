@@ -8,6 +8,8 @@ using RentaZo.Common.FreeTextSearchLogic.Parse;
 
 namespace RentaZo.Project.ProjectArchives
 {
+    using Scope = RentaZo.Common.FreeTextSearchLogic.Parse.Scope;
+
     /// <summary>
     /// Wires the archive list into the free-text search: which properties can be searched, which
     /// keywords each accepts and which items a filter skips.
@@ -19,7 +21,7 @@ namespace RentaZo.Project.ProjectArchives
             AnalysisCoordinator = new DefaultAnalysisCoordinator<ProjectArchivesItemViewModel>();
             // Built once and shared by the Created and Size filters, so folders, which have no
             // meaningful date or size, drop out of those filters.
-            notFolderLambda = item => item.NodeType != EntityType.Folder;
+            notFolderLambda = item => item.NodeType != RentaZo.Controls.WPF.NodeTypeEnum.Folder;
         }
 
         public IAnalysisCoordinatorBase AnalysisCoordinator { get; private set; }
@@ -76,7 +78,7 @@ namespace RentaZo.Project.ProjectArchives
                 // These relative dates are only offered as suggestions, not registered as operator
                 // keywords.
                 createdProp.Scope.AddKeywords(new List<string> { "Nextweek", "Nextmonth", "Lastweek", "Lastmonth", "Today", "Tomorrow", "Yesterday" },
-                    KeywordContext.SuggestionsOnly);
+                    KeywordContext.SearchBox);
                 createdProp.Filters.Add(notFolderLambda);
             }
 

@@ -10,6 +10,7 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Controls.WPF.Dashboard;
 using RentaZo.Networking.Common.ServerProject;
+using FreeTextSearchForProjects = RentaZo.Networking.Common.ServerProject.FreeTextSearchForProjects;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ServerProject;
 using RentaZo.Project.TabDocuments.Dashboard;
@@ -348,7 +349,7 @@ namespace RentaZo.Project.ProjectList
             if (searchExpression != null)
             {
                 var keywords = projectSearchFilterStore.RetrieveSearchKeywords(serverAddress);
-                var propertyPart = keywords.GetPropertyKeywords(KeywordContext.SerachInProjectList, null);
+                var propertyPart = keywords.GetPropertyKeywords(KeywordContext.SearchBox, null);
                 achievedCustomProperties = propertyPart.Where(property => property.Translations.Any(translation => searchExpression.Contains(translation.Text)))
                                                         .Select(property => property.ID)
                                                         .OrderBy(propertyId => propertyId, StringComparer.Ordinal)
@@ -380,37 +381,35 @@ namespace RentaZo.Project.ProjectList
                             if (ServerMinVersions.FreeTextSearchByShortDate.IsMinimumRequirementMetBy(localProductVersion))
                             {
                                 return projectManager.ListProjectsWithSearch(new FreeTextSearchForProjects.ListProjectsWithSearchRequest(
-                                    filterBeforeOptimization: searchExpression,
-                                    commonFilter: commonFilter,
-                                    uiLanguage: new string[2]
+                                    searchExpression: searchExpression,
+                                    projectFilter: commonFilter,
+                                    languages: new string[2]
                                     {
                                         UserApplicationData.Instance.CurrentUILanguage,
                                         "en"
                                     },
-                                    progressCalculationMode: (ushort)UserApplicationData.Instance.ProgressCalculationMode,
+                                    progressBasedOn: (ushort)UserApplicationData.Instance.ProgressCalculationMode,
                                     useWeightedCounts: UserApplicationData.Instance.UseWeightedCounts,
-                                    fromQuoting: commonFilter == "status: in quoting",
-                                    includeArchived: projectListView.DisplayState.Archived,
-                                    excludeProjectsYoungerThan: null,
-                                    clientDateFormat: CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern
+                                    listOnlyInQuotingProjects: commonFilter == "status: in quoting",
+                                    listOnlyArchivedProjects: projectListView.DisplayState.Archived,
+                                    shortDatePattern: CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern
                                     ));
                             }
                             else
                             {
                                 return projectManager.ListProjectsWithSearch(new FreeTextSearchForProjects.ListProjectsWithSearchRequest(
-                                    filterBeforeOptimization: searchExpression,
-                                    commonFilter: commonFilter,
-                                    uiLanguage: new string[2]
+                                    searchExpression: searchExpression,
+                                    projectFilter: commonFilter,
+                                    languages: new string[2]
                                     {
                                         UserApplicationData.Instance.CurrentUILanguage,
                                         "en"
                                     },
-                                    progressCalculationMode: (ushort)UserApplicationData.Instance.ProgressCalculationMode,
+                                    progressBasedOn: (ushort)UserApplicationData.Instance.ProgressCalculationMode,
                                     useWeightedCounts: UserApplicationData.Instance.UseWeightedCounts,
-                                    fromQuoting: commonFilter == "status: in quoting",
-                                    includeArchived: projectListView.DisplayState.Archived,
-                                    excludeProjectsYoungerThan: null,
-                                    clientDateFormat: null
+                                    listOnlyInQuotingProjects: commonFilter == "status: in quoting",
+                                    listOnlyArchivedProjects: projectListView.DisplayState.Archived,
+                                    shortDatePattern: null
                                     ));
                             }
                         }

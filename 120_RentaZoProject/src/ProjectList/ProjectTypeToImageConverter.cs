@@ -66,11 +66,11 @@ namespace RentaZo.Project.ProjectList
 					return fe.Resources["ImageTypeLocalCopyDesktopDocs"];
 				}
 			}
-			else if (item.Model.CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Microsoft)
+			else if (item.Model.CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Handoff)
 			{
 				return fe.Resources["ImageTypeLocalHandoff"];
 			}
-			else if (item.Model.CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.MicrosoftOnline)
+			else if (item.Model.CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.ServerHandoff)
 			{
 				return fe.Resources["ImageTypeLocalHandoffOnline"];
 			}

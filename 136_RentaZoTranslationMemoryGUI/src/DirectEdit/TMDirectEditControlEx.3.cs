@@ -19,6 +19,7 @@ using RentaZo.TranslationMemory.GUI.Import;
 using RentaZo.Utils.Gui;
 using Microsoft.Extensions.DependencyInjection;
 using DialogResult = System.Windows.Forms.DialogResult;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.GUI.DirectEdit;
 

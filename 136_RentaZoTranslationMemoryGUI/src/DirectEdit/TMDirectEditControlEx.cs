@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Import;
 using RentaZo.TranslationMemory.GUI.Import;
-using NGTMWrapper;
 
 using RentaZo.CoreStructures;
 using RentaZo.Common;

@@ -8,6 +8,7 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.CoreStructures;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Utils.Gui;
 using Bridarix.Utils;

@@ -403,15 +403,15 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             this.txtProjectID.Text = (this.queryFilter.ProjectID == null ||
                 this.queryFilter.ProjectID.Length == 0) ? "" : this.queryFilter.ProjectID[0];
 
-            if (this.sortDimension == QueryWindowSortDimension.SourceText)
+            if (this.sortDimension == QueryWindowSortDimension.Source)
             {
                 this.radSourceText.Checked = true;
             }
-            else if (this.sortDimension == QueryWindowSortDimension.TargetText)
+            else if (this.sortDimension == QueryWindowSortDimension.Target)
             {
                 this.radTargetText.Checked = true;
             }
-            else if (this.sortDimension == QueryWindowSortDimension.ModifiedDate)
+            else if (this.sortDimension == QueryWindowSortDimension.Modified)
             {
                 this.radModifiedDate.Checked = true;
             }
@@ -420,7 +420,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 this.radNone.Checked = true;
             }
 
-            if (this.sortOrder == QueryWindowSortOrder.DESC)
+            if (this.sortOrder == QueryWindowSortOrder.Descending)
             {
                 this.radDESC.Checked = true;
             }
@@ -488,29 +488,29 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 
             if (this.radSourceText.Checked)
             {
-                this.sortDimension = QueryWindowSortDimension.SourceText;
+                this.sortDimension = QueryWindowSortDimension.Source;
             }
             else if (this.radTargetText.Checked)
             {
-                this.sortDimension = QueryWindowSortDimension.TargetText;
+                this.sortDimension = QueryWindowSortDimension.Target;
             }
             else if (this.radModifiedDate.Checked)
             {
-                this.sortDimension = QueryWindowSortDimension.ModifiedDate;
+                this.sortDimension = QueryWindowSortDimension.Modified;
             }
             else
             {
                 // The radio labelled "ID" maps to sorting by ID.
-                this.sortDimension = QueryWindowSortDimension.ID;
+                this.sortDimension = QueryWindowSortDimension.EntryId;
             }
 
             if (this.radDESC.Checked)
             {
-                this.sortOrder = QueryWindowSortOrder.DESC;
+                this.sortOrder = QueryWindowSortOrder.Descending;
             }
             else
             {
-                this.sortOrder = QueryWindowSortOrder.ASC;
+                this.sortOrder = QueryWindowSortOrder.Ascending;
             }
 
             // A cleared checkbox masks the role out; a checked one leaves it visible.

@@ -318,7 +318,10 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 	{
 		Reviewer1VsTranslator,
 		Reviewer2VsTranslator,
-		Reviewer2VsReviewer1
+		Reviewer2VsReviewer1,
+		// The comparison 120's project reports page starts its change-tracking report settings with (no reviewer
+		// choice made yet: the settings form checks none of its buttons for it). New number, after the last.
+		SourceWithProjectHistory = 3
 	}
 
 	/// <summary>
@@ -329,7 +332,10 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		SeparateFilesPerRewiver,
 		SeparateFilesPerTranslator,
 		OneFilePerLanguage,
-		OneFileForAll
+		OneFileForAll,
+		// The grouping 120's project reports page starts its change-tracking report settings with (the settings
+		// form checks none of its buttons for it). New number, after the last.
+		NoGrouping = 4
 	}
 
 	/// <summary>
@@ -418,7 +424,12 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		// project overview.
 		ProjectDeadline, ProjectOwnerUserName, ClientUserName, ProjectClient, ProjectTranslationDocumentGuid,
 		CustomCodeExecutionInputPath, CustomCodeExecutionOutputPath, TargetDocumentDeadline, TargetLanguage2LetterCode,
-		TargetLanguage3LetterCode, DataInput, DataOutput, ProjectNameInBrackets, ClientID, ProjectID, NameOfProjectTemplate
+		TargetLanguage3LetterCode, DataInput, DataOutput, ProjectNameInBrackets, ClientID, ProjectID, NameOfProjectTemplate,
+		// The placeholders 120's edit distance report dialog offers for its export path rule that no member above stands
+		// for (appended: the numbers above stay).
+		SourceLanguage, DocumentFolders, DocumentFolder, DocumentFilename, DirectProjectSourceLanguage, SubProjectName,
+		RentaZoStatisticsFilenamePart, UnknownName, TargetLanguage, DirectProjectTargetLanguage, UnknownFileNameRelativeToDocFolder,
+		FileNameRelativeToTheBatchTaskFolder
 	}
 
 	/// <summary>

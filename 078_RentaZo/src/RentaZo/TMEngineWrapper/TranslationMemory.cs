@@ -59,6 +59,16 @@ namespace RentaZo.TMEngineWrapper
         {
         }
 
+        /// <summary>
+        /// The developer button's profile viewer (120's command handler) asks for the native engine's profile (105's
+        /// NativeProfileInfo, which only that engine filled); the C# engine has no profiler, so there is no profile:
+        /// null, and the viewer says that profiling is not available.
+        /// </summary>
+        public static object GetNativeProfileInfo()
+        {
+            return null;
+        }
+
         private TranslationMemory(string directory)
         {
             m_BasePathAsKnownByCaller = directory;

@@ -9,6 +9,7 @@ using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Project.Telemetry;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 
 namespace RentaZo.Project.Dialogs.PreTranslateTMAndCorporaSelector
 {

@@ -13,6 +13,7 @@ namespace RentaZo.Project.Dialogs.Reports
     using RentaZo.Security;
     using RentaZo.TranslationEnvironment.ProjectTemplate;
     using Utils.Gui;
+    using DesignHelper = RentaZo.Common.DesignHelper;
 
     public partial class CreateNewEditDistanceStatisticsForm : Form
     {

@@ -155,7 +155,7 @@ namespace RentaZo.Project.ServerProject.Finances
         public void CloseProject()
         {
             // The call takes no argument naming this project.
-            ManageOnlineProjectManager.Instance.CloseOpenedOnlineProjects();
+            ManageOnlineProjectManager.Instance.CloseAllOpenedOnlineProjects();
         }
 
         public void DeleteProject()

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.TranslationEnvironment.MT.GUI.Properties;
 using System.Drawing;
 
 namespace RentaZo.TranslationEnvironment.MT.GUI {
@@ -13,7 +12,7 @@ namespace RentaZo.TranslationEnvironment.MT.GUI {
 		public MTAnalysisInfoControl() {
 			InitializeComponent();
 
-			if (DesignHelper.IsDesigning()) {
+			if (Bridarix.Utils.DesignHelper.IsDesigning()) {
 				return;
 			}
 
