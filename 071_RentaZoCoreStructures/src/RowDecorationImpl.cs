@@ -381,7 +381,11 @@ namespace RentaZo.CoreStructures
             // (ClientServerConflict, ServerConflict) and its confirm check (DocSyncConflict) test
             ClientServerConflict = 4,
             ServerConflict = 5,
-            DocSyncConflict = 6
+            DocSyncConflict = 6,
+            // 120's local copy sync (SyncJobBase): a row whose upload the server rejected, and a row the server
+            // merged (its losing version kept) — the client/server and server conflict marks above
+            ConflictTranslation = ClientServerConflict,
+            ConflictMerge = ServerConflict
         }
 
         private RowChangeMarks changeMark = RowChangeMarks.None;

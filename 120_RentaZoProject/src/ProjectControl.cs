@@ -203,14 +203,7 @@ namespace RentaZo.Project
                 ?? (sessions.Count == 1 ? sessions[0] : null);
             if (session == null)
                 return;
-            var open = MainWindowManager.Instance.Documents.OfType<RentaZo.MonolingualReview.MonolingReviewDocument>().FirstOrDefault(d => d.DocumentGuid == session.DocumentGuid);
-            if (open != null)
-            {
-                MainWindowManager.Instance.OnShowDocument(open, true);
-                return;
-            }
-            var environment = new RentaZo.MonolingualReview.MRDocumentEnvironment(session, Document.MonoLingReviewCorpusManager, Document.ProjectDirectory, new MonoLingReviewAppService(Document));
-            MainWindowManager.Instance.OnOpenDocument(new RentaZo.MonolingualReview.MRDocumentOpenParam(environment));
+            Document.ShowMonolingualReviewSession(session);
         }
 
         public void OnCurrentTargetLanguageChanged()

@@ -27,6 +27,8 @@ namespace RentaZo.Controls
     ProjectFiles = TranslationDocumentList,
     // 120's ReportsManager: the project's view after its reports changed.
     RefreshProjectDocument = ProjectControl,
+    // 120's DocumentSyncJob: the project window's refreshes, held while a sync runs.
+    Application = ProjectControl,
     // 209's TBResourceControl: the termbase list and its details box.
     TermbasesChanged = TermBase,
     RefreshCurrentItemDescription = TermBase,

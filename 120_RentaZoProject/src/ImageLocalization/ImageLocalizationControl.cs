@@ -464,7 +464,7 @@ namespace RentaZo.Project.ImageLocalization
         {
             if (sink)
             {
-                if (m == Msg.MouseEnter)
+                if (m == Msg.Move)
                 {
                     this.controlToScroll = sender as Control;
                 }
@@ -1292,7 +1292,7 @@ namespace RentaZo.Project.ImageLocalization
             // 
             // grid
             // 
-            this.grid.ActiveRowBehavior = RentaZo.Controls.Application.UserSettings.ActiveRowBehaviors.Scale;
+            this.grid.ActiveRowBehavior = RentaZo.Controls.Application.UserSettings.ActiveRowBehaviors.Stretching;
             this.grid.BackColor = System.Drawing.Color.White;
             this.grid.DisableAutoScroll = false;
             this.grid.Dock = System.Windows.Forms.DockStyle.Fill;

@@ -176,7 +176,7 @@ namespace RentaZo.Project.ImageLocalization
                 // Each behavior picks the anchor mode and the row the layout is kept against.
                 switch (activeRowBehavior)
                 {
-                    case ActiveRowBehaviors.Top:
+                    case ActiveRowBehaviors.Stretching:
                         AnchorMode = AnchorModes.Top;
                         // Top anchors on the first visible row. If that row is partly scrolled
                         // above the client area, the next row is used instead. FirstVisibleRow is
@@ -190,8 +190,8 @@ namespace RentaZo.Project.ImageLocalization
                         AnchorMode = AnchorModes.Bottom;
                         AnchorIX = ActiveRowNum;
                         break;
-                    case ActiveRowBehaviors.TypeAhead:
-                        AnchorMode = AnchorMode.Free;
+                    case ActiveRowBehaviors.Centered:
+                        AnchorMode = AnchorModes.MiddleV;
                         AnchorIX = ActiveRowNum;
                         break;
                 }

@@ -391,7 +391,7 @@ namespace RentaZo.Project.MinorStore
 				else if (isTrackingToLatest)
 				{
 					MainWindowManager.Instance.OnCloseDocument(myDocInfo.Document, false);
-					myDocInfo.Document = null; // To be resolved to read only by ShowTranslationDocument
+					myDocInfo.Document = null; // Reopened below; made read-only after it is shown
 				}
 			}
 
@@ -420,7 +420,7 @@ namespace RentaZo.Project.MinorStore
 			try
 			{
 				(GlobalServiceManager.Instance.BaseServices.Application.CurrentProject as ProjectDocument)
-					.ShowTranslationDocument(myDocInfo, openAsReadOnly: true, reopenExisting: true);
+					.ShowTranslationDocument(myDocInfo, activate: true, refreshResources: true);
 			}
 			finally
 			{

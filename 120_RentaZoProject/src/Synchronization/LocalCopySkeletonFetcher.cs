@@ -65,7 +65,7 @@ namespace RentaZo.Project.Synchronization
 			// The temp file lasts only while the skeletons are copied from it.
 			using(TempPathHelper.GetTempFileForScope(out downloadedFilePath))
 			{
-				ClientUploaderDownloader.DownloadFile(projectDoc.ServerURLForServerProject, serverJob, downloadedFilePath, progressContext, true);
+				ClientUploaderDownloader.DownloadFile(projectDoc.ServerURLForServerProject, serverJob, downloadedFilePath, progressContext as RentaZo.Common.Job.JobInfo, true);
 				storeSkeletonsInProject(projectDoc, downloadedFilePath, missing);
 			}
 
@@ -102,7 +102,7 @@ namespace RentaZo.Project.Synchronization
 
 		private static bool beginGetFiles(ProjectDocument projectDoc, Guid[] missingDocGuids, ref Guid serverJob)
 		{
-			var serverDocumentManager = RemotingObjectFactory.GetServerDocumentManager(projectDoc.ServerURLForServerProject, RemotingGuiBehavior.Interactive);
+			var serverDocumentManager = RentaZo.Controls.RemotingObjectFactory.GetServerDocumentManager(projectDoc.ServerURLForServerProject, RemotingGuiBehavior.Interactive);
 			try
 			{
 				serverJob = serverDocumentManager.BeginGetDocumentSkeletonsForExport(projectDoc.ServerProjectGuid.Value, new GetDocumentSkeletonsForExportRequest
@@ -115,7 +115,7 @@ namespace RentaZo.Project.Synchronization
 			{
 				// An unreachable server gives false so the caller can go on; any other error is
 				// thrown again.
-				if(Application.ExceptionHandler.IsServerUnavaliableException(e))
+				if(RentaZo.Common.Application.ExceptionHandler.IsServerUnavaliableException(e))
 				{
 					return false;
 				}

@@ -54,7 +54,7 @@ namespace RentaZo.Project.TranslationDocImportExport
             exportMode = ExportModes.Bilingual;
             options.BilingOptions = new BilingualExportOption
             {
-                ExportMode = BilingualExportModes.Xliff,
+                ExportMode = BilingualExportModes.XLIFF,
                 Xliff = new BilingualXliffExportOptions
                 {
                     IncludeSkeleton = settings.IncludeSkeletonAndPreview,
@@ -77,7 +77,7 @@ namespace RentaZo.Project.TranslationDocImportExport
             exportMode = ExportModes.TwoColumnRTF;
             options.BilingOptions = new BilingualExportOption
             {
-                ExportMode = BilingualExportModes.TwoColumnRtf,
+                ExportMode = BilingualExportModes.TwoColumnRTF,
                 TwoColumnRtf = new TwoColumnRTFExportOptions
                 {
                     ExportAllDocToSingleRTF = settings.ExportAllDocToSingleRTF,
@@ -129,7 +129,7 @@ namespace RentaZo.Project.TranslationDocImportExport
             exportMode = ExportModes.Bilingual;
             options.BilingOptions = new BilingualExportOption
             {
-                ExportMode = BilingualExportModes.Xliff,
+                ExportMode = BilingualExportModes.XLIFF,
                 Xliff = new BilingualXliffExportOptions
                 {
                     IncludeSkeleton = false,
@@ -153,7 +153,7 @@ namespace RentaZo.Project.TranslationDocImportExport
             string commonOriginalFilePath = null;
             if (recreateFolderStructure)
             {
-                exportUnits.Cast<IExportPathProvider>().Select(u => u.DocumentInfo.StaticInfo.OriginalFile).TryGetCommonRootPath(out commonOriginalFilePath);
+                commonOriginalFilePath = Bridarix.Utils.Utils.PathHelper.GetLongestCommonDirectory(exportUnits.Cast<IExportPathProvider>().Select(u => u.DocumentInfo.StaticInfo.OriginalFile).ToArray());
             }
 
             foreach (IExportPathProvider exportUnit in exportUnits)

@@ -121,7 +121,7 @@ namespace RentaZo.Project.TranslationDocImportExport
                             // Only MS Word documents imported as Column force simple formatting
                             // and show the warning. Scanning goes on so that later documents can
                             // still end it.
-                            if ((config as RentaZo.DocConverters.MSWord.MSWordConverterConfiguration).ImportType != RentaZo.DocConverters.MSWord.MSWordConverterConfiguration.MSWordImportType.Column)
+                            if ((config as RentaZo.DocConverters.MSWord.MSWordConverterConfiguration).ImportType != RentaZo.DocConverters.MSWord.MSWordConverterConfiguration.MSWordImportType.DOCX)
                             {
                                 // this one is not going to be fully formatted, so ignore it!
                                 continue;

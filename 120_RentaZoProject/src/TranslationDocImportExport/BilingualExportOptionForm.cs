@@ -15,8 +15,6 @@ using RentaZo.Controls.EditBox;
 using RentaZo.Controls.CommonControls;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Common;
-using RentaZo.Common.Metadata;
-using RentaZo.Common.Framework.MetadataUtils;
 using RentaZo.Project.Logic;
 using RentaZo.Common.Job;
 using RentaZo.Languages;
@@ -115,11 +113,11 @@ namespace RentaZo.Project.TranslationDocImportExport
             // RTF is the fallback, so any mode not tested below also gets "rtf" in the naming
             // examples.
             string ext = "rtf";
-            if (this.ExportMode == BilingualExportModes.Xliff)
+            if (this.ExportMode == BilingualExportModes.XLIFF)
                 ext = "xliff";
-            if (this.ExportMode == BilingualExportModes.Doc)
+            if (this.ExportMode == BilingualExportModes.BilingualRTF)
                 ext = "doc";
-            if (this.ExportMode == BilingualExportModes.Docx)
+            if (this.ExportMode == BilingualExportModes.TableDocx)
                 ext = "docx";
 
             this.exportLanguagesControl.SetExtensionInExamples(ext);
@@ -134,7 +132,7 @@ namespace RentaZo.Project.TranslationDocImportExport
         {
             if (!multiLangMode)
             {
-                if (ExportMode == BilingualExportModes.Rtf || ExportMode == BilingualExportModes.Docx)
+                if (ExportMode == BilingualExportModes.TwoColumnRTF || ExportMode == BilingualExportModes.TableDocx)
                     setVariableButtons(this.page == 0, true, this.page == 2);
                 else
                     setVariableButtons(false, true, false);
@@ -143,7 +141,7 @@ namespace RentaZo.Project.TranslationDocImportExport
             {
                 // In multi-language mode, Export first appears on page 1, so the file naming page
                 // is always passed.
-                if (ExportMode == BilingualExportModes.Rtf || ExportMode == BilingualExportModes.Docx)
+                if (ExportMode == BilingualExportModes.TwoColumnRTF || ExportMode == BilingualExportModes.TableDocx)
                     setVariableButtons(this.page < 2, this.page >= 1, this.page > 0);
                 else
                     setVariableButtons(this.page == 0, this.page == 1, this.page == 1);
@@ -181,13 +179,13 @@ namespace RentaZo.Project.TranslationDocImportExport
                 this.exportLanguagesControl.Visible = false;
                 this.twoColumnRTFConfigControl.Visible = false;
                 this.tableDocxExportConfigControl.Visible = false;
-                if (ExportMode == BilingualExportModes.Rtf)
+                if (ExportMode == BilingualExportModes.TwoColumnRTF)
                 {
                     wizardHeader.PageTitle = RentaZoResourceManager.Instance.GetString("Project.BilingualExport.WizardHeader.MultiColRTF.PageTitle");
                     wizardHeader.PageMessage1 = RentaZoResourceManager.Instance.GetString("Project.BilingualExport.WizardHeader.MultiColRTF.PageMessage");
                     this.twoColumnRTFConfigControl.Visible = true;
                 }
-                else if (ExportMode == BilingualExportModes.Docx)
+                else if (ExportMode == BilingualExportModes.TableDocx)
                 {
                     wizardHeader.PageTitle = RentaZoResourceManager.Instance.GetString("Project.BilingualExport.WizardHeader.TableDOCX.PageTitle");
                     wizardHeader.PageMessage1 = RentaZoResourceManager.Instance.GetString("Project.BilingualExport.WizardHeader.TableDOCX.PageMessage");
@@ -291,7 +289,7 @@ namespace RentaZo.Project.TranslationDocImportExport
                 // The warning applies only to Doc export with simple formatting, and only when the
                 // source or any target language is right-to-left. Cancelling leaves the wizard
                 // open and saves nothing.
-                if (this.ExportMode == BilingualExportModes.Doc && Options.BilingualRtf.SimpleFormatting)
+                if (this.ExportMode == BilingualExportModes.BilingualRTF && Options.BilingualRtf.SimpleFormatting)
                 {
                     if (LanguageData.IsRTL(this.sourceLangCode) ||
                         exportableDocInfos.Any(di => LanguageData.IsRTL(di.TargetLangCode)))

@@ -39,11 +39,11 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 		public SynchronizationResultCombined ExecuteSynhro()
 		{
 			// Without a server connection or a valid session, every requested document is reported
-			// as NothingWasDone and nothing is touched.
+			// as NoServerConnection and nothing is touched.
 			if (!projectDocument.ConnectedToServerProject ||
 				!RentaZo.Security.ClientSessionManager.Instance.HasValidActiveSession(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName))
 			{
-				var doNothingResults = documentsToUpdate.Select(d => new SynchronizationResult(d, SynchronizationResults.NothingWasDone));
+				var doNothingResults = documentsToUpdate.Select(d => new SynchronizationResult(d, SynchronizationResults.NoServerConnection, false));
 				return new SynchronizationResultCombined(doNothingResults);
 			}
 
@@ -65,7 +65,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 					do
 					{
 						this.documentSyncError.Clear();
-						var request = new RentaZo.Networking.Common.ServerProject.DocumentSync.ServerDocumentSyncRequest(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid, projectDocument.StatusForConfirm == TranslationStatus.ConfirmedByCustomer);
+						var request = new RentaZo.Networking.Common.ServerProject.DocumentSync.ServerDocumentSyncRequest(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid, projectDocument.StatusForConfirm == 5000);
 						request.GetMetaOnKnowDocuments = false;
 						request.GetNewDocuments = false;
 
@@ -77,12 +77,12 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 							if (!DocumentTypes.IsLocal(tdi.TranslationDocumentType))
 							{
 								var doc = scope.OpenDocument(tdi);
-								bool changesExists = getLocalChangesOfDocument(request, doc.AsReadonlyDocument(), tdi.SynchronizationInProgress);
+								bool changesExists = getLocalChangesOfDocument(request, doc.AsReadonlyDocument(), tdi.DocumentInfo.SynchronizationInProgress);
 								// A document with no local changes gets a provisional result here;
 								// a later server entry for the same guid overwrites it.
 								if (!changesExists)
 								{
-									allResults[docGuid] = new SynchronizationResult(docGuid, SynchronizationResults.NothingToDownload, false,
+									allResults[docGuid] = new SynchronizationResult(docGuid, SynchronizationResults.Success, false,
 										RentaZoResourceManager.Instance.GetTrickyString("ServerProject.OfflineDocuments.UnresolvedConflict"));
 								}
 							}
@@ -129,7 +129,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 								// result lists the names of every view that contains it.
 								if (doSplitJoin)
 								{
-									allResults[serverChangeLog.DocumentGuid] = new SynchronizationResult(serverChangeLog.DocumentGuid, SynchronizationResults.SplitJoinChanged, false,
+									allResults[serverChangeLog.DocumentGuid] = new SynchronizationResult(serverChangeLog.DocumentGuid, SynchronizationResults.ProblemWithView, false,
 										string.Format(RentaZoResourceManager.Instance.GetString("Project.LocalCopy.DocumentSync.SplitJoin.ViewsNeedToBeRemoved"),
 											tdi.Name, string.Join(Environment.NewLine, (from v in projectDocument.ViewInfos
 																						where v.ViewInfo.MemberDocuments.Contains(tdi.DocumentGuid)
@@ -137,7 +137,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 								}
 								else
 								{
-									allResults[serverChangeLog.DocumentGuid] = new SynchronizationResult(serverChangeLog.DocumentGuid, SynchronizationResults.DownloadedSuccessfully, anyChangesOnDocument, null, conflictChunks, rowbreaksChanged);
+									allResults[serverChangeLog.DocumentGuid] = new SynchronizationResult(serverChangeLog.DocumentGuid, SynchronizationResults.Success, anyChangesOnDocument, null, conflictChunks, rowbreaksChanged);
 									if (doFilterSort)
 									{
 										Controls.MailBox.MailBox.Instance.AddNewMessage(string.Format(RentaZoResourceManager.Instance.GetString("Project.LocalCopy.DocumentSync.SplitJoin.FilteredSorted"), tdi.Name));
@@ -160,7 +160,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 							// on the server and removed locally.
 							if (!response.Documents.Any(x => x.DocumentGuid == reqDoc.DocumentGuid))
 							{
-								allResults[reqDoc.DocumentGuid] = new SynchronizationResult(reqDoc.DocumentGuid, SynchronizationResults.DocumentWasDeleted);
+								allResults[reqDoc.DocumentGuid] = new SynchronizationResult(reqDoc.DocumentGuid, SynchronizationResults.DocumentRemoved, false);
 								anyDocumentTypeChanged = true;
 
 								var tdi = projectDocument.TranslationInfos[reqDoc.DocumentGuid];
@@ -201,16 +201,16 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			catch (Exception e)
 			{
 				// On a communication error the connection failure is reported and all documents
-				// become NothingWasDone; any other error marks them all Error with its message.
+				// become NoServerConnection; any other error marks them all Error with its message.
 				if (ExceptionHandlerHelper.IsServerCommunicationError(e))
 				{
 					projectDocument.OnUnsuccessfulServerConnect(e);
-					var doNothingResults = documentsToUpdate.Select(d => new SynchronizationResult(d, SynchronizationResults.NothingWasDone));
+					var doNothingResults = documentsToUpdate.Select(d => new SynchronizationResult(d, SynchronizationResults.NoServerConnection, false));
 					return new SynchronizationResultCombined(doNothingResults);
 				}
 				else
 				{
-					var doNothingResults = documentsToUpdate.Select(d => new SynchronizationResult(d, SynchronizationResults.Error, errorMessage: e.Message));
+					var doNothingResults = documentsToUpdate.Select(d => new SynchronizationResult(d, SynchronizationResults.Error, false, e.Message));
 					return new SynchronizationResultCombined(doNothingResults);
 				}
 			}

@@ -82,7 +82,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             ProjectTranslationDocumentInfo tdi = projectDocument.TranslationInfos[serverChangeLog.DocumentGuid];
             // The in-progress flag is written to storage before any change is applied. If the job
             // dies midway, the stored properties still show the document as mid-synchronization.
-            tdi.SynchronizationInProgress = true;
+            tdi.DocumentInfo.SynchronizationInProgress = true;
             projectDocument.StorageService.SaveDocumentProperties( tdi.DocumentInfo );
             if( tdi.Document == null)
             {
@@ -102,7 +102,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             tdi.DocumentInfo.MajorVersion = serverChangeLog.MajorVersion;
             tdi.DocumentInfo.MinorVersion = serverChangeLog.MinorVersion;
 
-            doc.DocumentInfo.DocumentComments.SetDocumentSyncOnClient( serverChangeLog.DocumentCommentChanges, serverChangeLog.ServerTimeStampForClientChanges );
+            ((IDocumentCommentsStorage)doc.DocumentInfo.DocumentComments).SetDocumentSyncOnClient( serverChangeLog.DocumentCommentChanges, serverChangeLog.ServerTimeStampForClientChanges );
             
             //Images
             if( doc.DocumentInfo.IsImage )
@@ -114,9 +114,9 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                     if( clientChangeLog.HasImageLocalizedFileChange() || clientChangeLog.HasImagePropertiesChange() )
                     {
                         //Reset all local copy changed flag, server will inform whether we had a conflict
-                        doc.DocumentInfo.ImageInfo.LocalCopyChangedImageProperties = doc.DocumentInfo.ImageInfo.LocalCopyChangedLocalizedImageFile = false;
-                        doc.DocumentInfo.ImageInfo.ImagePropertiesServerTimestamp = serverChangeLog.ImagePropertiesLastSyncWithServer;
-                        doc.DocumentInfo.ImageInfo.LocalizedImageFileServerTimestamp = serverChangeLog.ImageLocalizedFileLastSyncWithServer;
+                        ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalCopyChangedImageProperties = ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalCopyChangedLocalizedImageFile = false;
+                        ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).ImagePropertiesServerTimestamp = serverChangeLog.ImagePropertiesLastSyncWithServer;
+                        ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalizedImageFileServerTimestamp = serverChangeLog.ImageLocalizedFileLastSyncWithServer;
                     }
                 }
                 
@@ -126,11 +126,11 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                     TranslationDocumentChangeCommitter.CommitImageDocChanges( doc.DocumentInfo, serverChangeLog, projectDocument.ProjectDirectory );
                     if( serverChangeLog.ImagePropertiesLastSyncWithServer != null )
                     {
-                        doc.DocumentInfo.ImageInfo.ImagePropertiesServerTimestamp = serverChangeLog.ImagePropertiesLastSyncWithServer;
+                        ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).ImagePropertiesServerTimestamp = serverChangeLog.ImagePropertiesLastSyncWithServer;
                     }
                     if( serverChangeLog.ImageLocalizedFileLastSyncWithServer != null )
                     {
-                        doc.DocumentInfo.ImageInfo.LocalizedImageFileServerTimestamp = serverChangeLog.ImageLocalizedFileLastSyncWithServer;
+                        ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalizedImageFileServerTimestamp = serverChangeLog.ImageLocalizedFileLastSyncWithServer;
                     }
                 }
             }
@@ -141,8 +141,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                 // of this exchange, which later becomes LastSyncWithServer.
                 for( int i = 0; i < clientChangeLog.ChangesIndexes.Count; i++ )
                 {
-                    doc.GetRow( clientChangeLog.ChangesIndexes[ i ] ).Decoration.SetAllLocalCopyChangedFlags( false );
-                    doc.GetRow( clientChangeLog.ChangesIndexes[ i ] ).Decoration.ServerTimeStamp = serverChangeLog.ServerTimeStampForClientChanges;
+                    ((IRowDecorationStorage)doc.GetRow( clientChangeLog.ChangesIndexes[ i ] ).Decoration).SetAllLocalCopyChangedFlags( false );
+                    ((IRowDecorationStorage)doc.GetRow( clientChangeLog.ChangesIndexes[ i ] ).Decoration).ServerTimeStamp = serverChangeLog.ServerTimeStampForClientChanges;
                 }
             }
 
@@ -155,7 +155,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                     this.JobInfo.LogWarning( String.Format( RentaZoResourceManager.Instance.GetString( "Project.LocalCopy.DocumentSync.SplitJoin.ViewsNeedToBeRemoved" ),
                         tdi.Name,
                         String.Join( ", ", projectDocument.GetViewsOfTranslationDocument( tdi.DocumentInfo.DocumentGuid ).Select( d => d.Name ).ToArray() ) ) );
-                    tdi.SynchronizationInProgress = false;
+                    tdi.DocumentInfo.SynchronizationInProgress = false;
                     projectDocument.StorageService.SaveDocumentProperties( tdi.DocumentInfo );
                     // When views block the commit, the document is saved with the in-progress flag
                     // cleared and nothing else is applied. Workflow fields set above stay only in
@@ -167,9 +167,9 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                 {
                     // The filter is dropped both in the accessor and on the UI control. The
                     // control reset is marshalled to the UI thread through Invoke, and the casts
-                    // assume the open document is a RentaZoDocument with a TranslationControl.
+                    // assume the open document is a Document with a TranslationControl.
                     doc.DropFilterSort();
-                    ( tdi.Document as RentaZoDocument ).DocumentControl.Invoke( ( SimpleDelegate ) ( ( tdi.Document as RentaZoDocument ).DocumentControl as TranslationControl ).ResetFilterAndSorting );
+                    ( tdi.Document as RentaZo.ApplicationFramework.Document ).DocumentControl.Invoke( ( SimpleDelegate ) ( ( tdi.Document as RentaZo.ApplicationFramework.Document ).DocumentControl as TranslationControl ).ResetFilterAndSorting );
                     filterSortDropped = true;
 
                     this.JobInfo.LogWarning( String.Format( RentaZoResourceManager.Instance.GetString( "Project.LocalCopy.DocumentSync.SplitJoin.FilteredSorted" ), tdi.Name ) );
@@ -179,7 +179,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                     TranslationDocumentChangeCommitter.CommitDocChanges( doc, serverChangeLog, out segmentGuidsUpdated, out problemWithViews, out filterSortNeedsDrop, out splitJoinHappened );
                 }
 
-                if( tdi.TranslationDocumentType == TranslationDocumentType.Translation )
+                if( tdi.TranslationDocumentType == TranslationDocumentType.OnlineDesktop )
                 {
                     if( addChangeMarks )
                     {
@@ -224,7 +224,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                             }
                             else if( isUpdated )
                             {
-                                doc.AddChangeMark( i, RowDecorationImpl.RowChangeMarks.UpdatedByCoworker );
+                                doc.AddChangeMark( i, RowDecorationImpl.RowChangeMarks.Changed );
                             }
                         }
                     }
@@ -344,10 +344,10 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             // The flag is cleared only when the content matched the server. A document listed in
             // documentSyncError stays marked in progress, and its next request asks for all rows
             // (see getLocalChangesOfDocument).
-            tdi.SynchronizationInProgress = false;
+            tdi.DocumentInfo.SynchronizationInProgress = false;
             if( documentSyncError.Contains( tdi.DocumentGuid ) )
             {
-                tdi.SynchronizationInProgress = true;
+                tdi.DocumentInfo.SynchronizationInProgress = true;
             }
 
             // The pending-changes flag is only ever cleared here, never set. A single row still
@@ -355,7 +355,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             bool hasChangesLocally = false;
             for( int i = 0; i < doc.RowCount; i++ )
             {
-                if( doc.GetRow( i ).Decoration.LocalCopyAnyChanged )
+                if( ((IRowDecorationStorage)doc.GetRow( i ).Decoration).LocalCopyAnyChanged )
                 {
                     hasChangesLocally = true;
                     break;
@@ -383,20 +383,20 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                 DocumentGuid = doc.DocumentGuid,
                 TargetLang = doc.TargetLangCode,
                 ClientDocumentAssignmentRole = projectDocument.GetDocumentAssignmentRole( doc.DocumentGuid ),
-                DocumentCommentChanges = ( doc.DocumentInfo.DocumentComments.LocalCopyChanged ? doc.DocumentInfo.DocumentComments.Comments.ToArray() : null )
+                DocumentCommentChanges = ( ((IDocumentCommentsStorage)doc.DocumentInfo.DocumentComments).LocalCopyChanged ? doc.DocumentInfo.DocumentComments.Comments.ToArray() : null )
             };
 
             //Images
             if( doc.DocumentInfo.IsImage )
             {
-                clientChangeLog.ImagePropertiesLastSyncWithServer = doc.DocumentInfo.ImageInfo.ImagePropertiesServerTimestamp;
-                clientChangeLog.ImageLocalizedFileLastSyncWithServer = doc.DocumentInfo.ImageInfo.LocalizedImageFileServerTimestamp;
-                if( doc.DocumentInfo.ImageInfo.LocalCopyChangedImageProperties )
+                clientChangeLog.ImagePropertiesLastSyncWithServer = ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).ImagePropertiesServerTimestamp;
+                clientChangeLog.ImageLocalizedFileLastSyncWithServer = ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalizedImageFileServerTimestamp;
+                if( ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalCopyChangedImageProperties )
                 {
                     clientChangeLog.ImagePropertiesChanges = doc.DocumentInfo.ImageInfo;
                 }
 
-                if( doc.DocumentInfo.ImageInfo.LocalCopyChangedLocalizedImageFile )
+                if( ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalCopyChangedLocalizedImageFile )
                 {
                     // An empty byte array signals that the localized image file was removed.
                     // Otherwise the whole file is read into memory for upload.
@@ -416,7 +416,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             // Row ids are sent only when the document's being a translation document matches
             // whether split and join are allowed. With split/join on, that means translation
             // documents; with it off, only the other document types.
-            if( ( doc.DocumentInfo.TranslationDocumentType == TranslationDocumentType.Translation ) == projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin )
+            if( ( doc.DocumentInfo.TranslationDocumentType == TranslationDocumentType.OnlineDesktop ) == projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin )
             {
                 for( int i = 0; i < doc.Length; i++ )
                 {
@@ -436,8 +436,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             {
                 // Max treats null as lowest, so rows never synced do not pull the value down. If
                 // every row is null, Max gives null, which is replaced with MinValue.
-                clientChangeLog.LastSyncWithServer = doc.Rows.Max( r => r.Decoration.ServerTimeStamp );
-                if( doc.Rows.All( r => r.Decoration.ServerTimeStamp == null ) )
+                clientChangeLog.LastSyncWithServer = doc.Rows.Max( r => ((IRowDecorationStorage)r.Decoration).ServerTimeStamp );
+                if( doc.Rows.All( r => ((IRowDecorationStorage)r.Decoration).ServerTimeStamp == null ) )
                     clientChangeLog.LastSyncWithServer = TimeStamp.MinValue;
 
                 if( UploadOfflineChanges )
@@ -453,7 +453,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                                 return false;
                             }
 
-                            if( doc[ i ].Decoration.LocalCopyAnyChanged )
+                            if( ((IRowDecorationStorage)doc[ i ].Decoration).LocalCopyAnyChanged )
                             {
                                 clientChangeLog.ChangesIndexes.Add( i );
                                 clientChangeLog.ChangesRows.Add( (TranslationRowImpl) doc[ i ] );
@@ -477,7 +477,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             {
                 
                 base.JobInfo.LogInfoLocalized(ExceptionMessageSources.Management, "ServerProject.OnlineDocumentServer.OnConnect.ContactingServer");
-                base.JobInfo.LogInfo( CommonProgressTexts.DotsStarted );
+                base.JobInfo.LogInfo( CommonProgressTexts.DotEllipsis );
                 ByteBufferWithStream b = new ByteBufferWithStream( stream );
                 ByteBufferWithStream.CompactSave( b, request, true );
                 bool usingJobs = this.TalkToServerUsingJobs;
@@ -490,17 +490,17 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                     if( usingJobs || stream.Length > 84987 )
                     {
                         Guid jobId = this.JobInfo.JobId;
-                        RentaZo.Controls.Utils.UploaderDownloader.UploadStream( this.projectDocument.ServerURLForServerProject, jobId, stream, null, false );
+                        RentaZo.Controls.Utils.ClientUploaderDownloader.UploadStream( this.projectDocument.ServerURLForServerProject, jobId, stream, null, false );
                         if( this.JobInfo.IsCancelled ) return null;
 
                         Guid synchJobId = this.serverDocumentManager.BeginSynchronize( jobId );
                         ClientJobManager.Instance.RegisterServerJob( this.projectDocument.ServerURLForServerProject, synchJobId, false );
                         
                         base.JobInfo.LogInfoLocalized( ExceptionMessageSources.Management, "ServerProject.OnlineDocumentServer.OnConnect.ServerExaminigChanges" );
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsStarted );
+                        base.JobInfo.LogInfo( CommonProgressTexts.DotEllipsis );
                         ClientJobManager.Instance.WaitForJobToFinish( synchJobId, false, true, () => base.JobInfo.IsCancelled );
                         
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsDone );
+                        base.JobInfo.LogInfo( CommonProgressTexts.Done );
                         base.JobInfo.CurrentProgress = 0;
                         base.JobInfo.CurrentGlobalProgress += 1;
 
@@ -516,15 +516,15 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                         }
 
                         base.JobInfo.LogInfoLocalized( ExceptionMessageSources.Management, "ServerProject.OnlineDocumentServer.OnConnect.DownloadingChanges" );
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsStarted );
+                        base.JobInfo.LogInfo( CommonProgressTexts.DotEllipsis );
                         // The temp file is truncated before the download so no bytes of the
                         // uploaded request remain past the end of the response.
                         stream.Seek(0, SeekOrigin.Begin);
                         stream.SetLength(0);
-                        Bridarix.Utils.Utils.UploaderDownloader.Download(
-                            delegate( byte[] buffer, long fileSize, long offset )
+                        RentaZo.Controls.Job.UploaderDownloader.Download(
+                            delegate( byte[] buffer, int getBytesSize, long fileSize, long offset )
                             {
-                                int chunkSize = ClientJobManager.Instance.GetBytes( synchJobId, ref buffer, ref fileSize, offset );
+                                int chunkSize = ClientJobManager.Instance.GetBytes( synchJobId, out buffer, out fileSize, offset );
                                 stream.Seek( offset, SeekOrigin.Begin );
                                 stream.Write( buffer, 0, chunkSize );
                                 return chunkSize;
@@ -534,12 +534,12 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                                 return false;
                             } );
                         
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsDone );
+                        base.JobInfo.LogInfo( CommonProgressTexts.Done );
                         base.JobInfo.CurrentProgress = 0;
                         base.JobInfo.CurrentGlobalProgress += 1;
 
                         stream.Seek( 0, SeekOrigin.Begin );
-                        b.SetStream( stream, ByteBufferWithStream.Mode.Load );
+                        b.SetStream( stream, ByteBufferWithStream.Mode.Read );
                         ServerDocumentSyncResponse response = b.CreateAndCompactLoad<ServerDocumentSyncResponse>( bb => new ServerDocumentSyncResponse( bb ) );
                         return response;
                     }
@@ -553,10 +553,10 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                         ClientJobManager.Instance.RegisterServerJob( this.projectDocument.ServerURLForServerProject, jobId, false );
 
                         base.JobInfo.LogInfoLocalized( ExceptionMessageSources.Management, "ServerProject.OnlineDocumentServer.OnConnect.ServerExaminigChanges" );
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsStarted );
+                        base.JobInfo.LogInfo( CommonProgressTexts.DotEllipsis );
                         ClientJobManager.Instance.WaitForJobToFinish( jobId, false, true, () => base.JobInfo.IsCancelled );
                         
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsDone );
+                        base.JobInfo.LogInfo( CommonProgressTexts.Done );
                         base.JobInfo.CurrentProgress = 0;
                         base.JobInfo.CurrentGlobalProgress += 1;
 
@@ -570,14 +570,14 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                         }
 
                         base.JobInfo.LogInfoLocalized( ExceptionMessageSources.Management, "ServerProject.OnlineDocumentServer.OnConnect.DownloadingChanges" );
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsStarted );
+                        base.JobInfo.LogInfo( CommonProgressTexts.DotEllipsis );
                         
                         stream.Seek( 0, SeekOrigin.Begin );
                         stream.SetLength(0);
-                        Bridarix.Utils.Utils.UploaderDownloader.Download(
-                            delegate( byte[] buffer, long fileSize, long offset )
+                        RentaZo.Controls.Job.UploaderDownloader.Download(
+                            delegate( byte[] buffer, int getBytesSize, long fileSize, long offset )
                             {
-                                int chunkSize = ClientJobManager.Instance.GetBytes( jobId, ref buffer, ref fileSize, offset );
+                                int chunkSize = ClientJobManager.Instance.GetBytes( jobId, out buffer, out fileSize, offset );
                                 stream.Seek( offset, SeekOrigin.Begin );
                                 stream.Write( buffer, 0, chunkSize );
                                 return chunkSize;
@@ -587,12 +587,12 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                                 return false;
                             } );
                       
-                        base.JobInfo.LogInfo( CommonProgressTexts.DotsDone );
+                        base.JobInfo.LogInfo( CommonProgressTexts.Done );
                         base.JobInfo.CurrentProgress = 0;
                         base.JobInfo.CurrentGlobalProgress += 1;
 
                         stream.Seek( 0, SeekOrigin.Begin );
-                        b.SetStream( stream, ByteBufferWithStream.Mode.Load );
+                        b.SetStream( stream, ByteBufferWithStream.Mode.Read );
 
                         ServerDocumentSyncResponse response = b.CreateAndCompactLoad<ServerDocumentSyncResponse>( bb => new ServerDocumentSyncResponse( bb ) );
                         return response;
@@ -605,7 +605,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                             byte[] responseRaw = new byte[stream.Length];
                             stream.Read(responseRaw, 0, responseRaw.Length);
                             byte[] responseRawNew = this.serverDocumentManager.Synchronize(responseRaw);
-                            base.JobInfo.LogInfo( CommonProgressTexts.DotsDone );
+                            base.JobInfo.LogInfo( CommonProgressTexts.Done );
                             base.JobInfo.CurrentProgress = 0;
                             base.JobInfo.CurrentGlobalProgress += 1;
                             ServerDocumentSyncResponse response = ByteBuffer.CreateAndCompactLoad<ServerDocumentSyncResponse>( responseRawNew, bb => new ServerDocumentSyncResponse( bb ) );
@@ -748,7 +748,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                 {
                     Role = assignmentInfo.Role,
                     UserCanBid = ( biddingInfoForAssignment != null && biddingInfoForAssignment.UserCanBid ),
-                    BiddingStatus = (biddingInfoForAssignment != null) ? (BiddingStatus) biddingInfoForAssignment.BiddingStatus : BiddingStatus.Unspecified,
+                    BiddingStatus = (biddingInfoForAssignment != null) ? (BiddingStatus) biddingInfoForAssignment.BiddingStatus : BiddingStatus.NotApplicable,
                     BiddingRejected = ( biddingInfoForAssignment != null && biddingInfoForAssignment.Rejected ),
                     AssignedUserNames = assignmentInfo.UserNames.ToList()
                 } );

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using RentaZo.Common;
-using RentaZo.Common.Data;
 using RentaZo.Common.Localizer;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
@@ -22,7 +21,7 @@ namespace RentaZo.TranslationMemory
 	{
 		public TMFilter myFilter;
 		private System.ComponentModel.IContainer components;
-		private RentaZo.Common.Data.DataGridViewEx dgvConditions;
+		private RentaZo.Controls.DataGridViewEx dgvConditions;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colCondition;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.TextBox txtFieldName;
@@ -36,7 +35,7 @@ namespace RentaZo.TranslationMemory
 		private System.Windows.Forms.Button btnAdd;
 		private System.Windows.Forms.Button btnChange;
 		private System.Windows.Forms.Button btnRemove;
-		private RentaZo.Common.HorizontalLine horizontalLine1;
+		private RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine1;
 		private System.Windows.Forms.Button btnHelp;
 		private System.Windows.Forms.Button btnCancel;
 		private System.Windows.Forms.Button btnOk;
@@ -70,10 +69,10 @@ namespace RentaZo.TranslationMemory
 				if (myFilter.Conditions.Count == 0)
 					this.cmbCondition_SelectedIndexChanged(this, null);
 				
-				label4.Visible = label5.Visible = numPenalty.Visible = (myFilter.FilterType == TMFilterTypes.Penalty);
+				label4.Visible = label5.Visible = numPenalty.Visible = (myFilter.FilterType == TMFilterTypes.Soft);
 				// numPenalty.Minimum is 1 and a Value below Minimum throws, so a stored penalty of
 				// 0 is shown as 1.
-				if (myFilter.FilterType == TMFilterTypes.Penalty)
+				if (myFilter.FilterType == TMFilterTypes.Soft)
 					numPenalty.Value = Math.Max(1, (int)myFilter.Penalty);
 
 				btnOk.Enabled = (myFilter.Conditions.Count > 0);
@@ -103,8 +102,71 @@ namespace RentaZo.TranslationMemory
             cmbType.Items.Add(TMPropertyType.GetPropertyTypeString(TMPropertyTypes.Text));
             cmbType.Items.Add(TMPropertyType.GetPropertyTypeString(TMPropertyTypes.Number));
             cmbType.Items.Add(TMPropertyType.GetPropertyTypeString(TMPropertyTypes.Date));
-            cmbType.Items.Add(TMPropertyType.GetPropertyTypeString(TMPropertyTypes.Boolean));
-            cmbType.Items.Add(TMPropertyType.GetPropertyTypeString(TMPropertyTypes.TextList));
+            cmbType.Items.Add(TMPropertyType.GetPropertyTypeString(TMPropertyTypes.PickListSingle));
+            cmbType.Items.Add(TMPropertyType.GetPropertyTypeString(TMPropertyTypes.PickListMultiple));
+		}
+
+		/// <summary>
+		/// Written from its callers (136's TMQuerySettingsDialog, for its custom fields filter; no part holds this
+		/// overload): the field names the memories' meta schemes define are offered in the field name box, and
+		/// leaving the box on a defined name selects that field's type. The project values are filled in by the
+		/// caller (TMFilterDefaultMetaHelper.AddActualProjectValues), not here.
+		/// </summary>
+		public TMEditFilterForm(bool showProjectValues, TMMetaScheme[] metaSchemes, TMEntryMetadata projectCustomMetaValues,
+			Bridarix.Utils.GeneralMetaValues projectGeneralMeta)
+			: this()
+		{
+			this.metaSchemes = metaSchemes ?? new TMMetaScheme[0];
+			AutoCompleteStringCollection names = new AutoCompleteStringCollection();
+			foreach (TMMetaScheme scheme in this.metaSchemes)
+			{
+				if (scheme != null)
+					foreach (string name in scheme.FieldNames)
+						names.Add(name);
+			}
+			txtFieldName.AutoCompleteCustomSource = names;
+			txtFieldName.AutoCompleteSource = AutoCompleteSource.CustomSource;
+			txtFieldName.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+			txtFieldName.Leave += new EventHandler(txtFieldName_Leave);
+		}
+
+		private TMMetaScheme[] metaSchemes;
+
+		private void txtFieldName_Leave(object sender, EventArgs e)
+		{
+			foreach (TMMetaScheme scheme in metaSchemes)
+			{
+				TMPropertyType def = (scheme == null) ? null : scheme[txtFieldName.Text.Trim()];
+				// The combo holds the first five types in TMPropertyTypes order.
+				if (def != null && (int)def.PropertyType < cmbType.Items.Count)
+				{
+					if (cmbType.SelectedIndex != (int)def.PropertyType)
+						cmbType.SelectedIndex = (int)def.PropertyType;
+					return;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Written from its caller (btnOk_Click; 078's TranslationMemory, which it named, has no such check): a filter
+		/// is well formed when each condition passes 083's checks of property type, operator and operands again
+		/// (Clone rebuilds every condition through the checking constructor).
+		/// </summary>
+		private static bool IsFilterWellFormed(TMFilter filter)
+		{
+			try
+			{
+				filter.Clone();
+				return true;
+			}
+			catch (ApplicationException)
+			{
+				return false;
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
 		}
 
 		private void btnOk_Click(object sender, System.EventArgs e)
@@ -118,7 +180,7 @@ namespace RentaZo.TranslationMemory
 			// otherwise.
 			if (MyFilter != null)
 			{
-				if (MyFilter.Conditions.Count == 0 || !(TMEngineWrapper.TranslationMemory.IsFilterWellFormed(MyFilter)))
+				if (MyFilter.Conditions.Count == 0 || !(IsFilterWellFormed(MyFilter)))
 				{
 					MessageBox.Show(this, RentaZoResourceManager.Instance.GetString("TMEditFilterForm.NotWellFormedFilter.Text"),
 						RentaZoResourceManager.Instance.GetString("TMEditFilterForm.NotWellFormedFilter.Caption"),
@@ -146,7 +208,7 @@ namespace RentaZo.TranslationMemory
             TMFilterCondition it = dgvConditions.SelectedRows[0].DataBoundItem as TMFilterCondition;
 			txtFieldName.Text = it.PropertyName;
 			// The enum value is used as the combo index, so the items added in the constructor
-			// must stay in TMPropertyTypes order (Text, Number, Date, Boolean, TextList). When the
+			// must stay in TMPropertyTypes order (PlainText, Integer, Date, PickListSingle, PickListMultiple). When the
 			// index changes, cmbType_SelectedIndexChanged refills cmbCondition, and that has to
 			// happen before the operator search below.
 			cmbType.SelectedIndex = (int)it.PropertyType;
@@ -214,34 +276,34 @@ namespace RentaZo.TranslationMemory
 				case 0: //text
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.Equals));
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.Contains));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.In));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.NotIn));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.DoesNotEqual));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.DoesNotContain));
 					break;
 				case 1: //number
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.Equals));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.Contains));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.DoesNotEqual));
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.LessThan));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.LessThanOrEqual));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.GreaterThanOrEqual));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.LessThanOrEqualTo));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.GreaterThanOrEqualTo));
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.GreaterThan));
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.Between));
 					break;
 				case 2: //date
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.LessThan));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.LessThanOrEqual));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.GreaterThanOrEqual));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.LessThanOrEqualTo));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.GreaterThanOrEqualTo));
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.GreaterThan));
 					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.Between));
 					break;
 				case 3: //boolean
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.IsTrue));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.IsFalse));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.AnyOf));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.NoneOf));
 					break;
 				case 4: //list
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.ListContains));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.ListContainsNot));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.ListContainsAny));
-					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.ListContainsNotAny));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.ContainsAll));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.DoesNotContainAll));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.ContainsAny));
+					cmbCondition.Items.Add(new OperatorObject(TranslationMemory.Common.TMFilterOperators.DoesNotContainAny));
 					break;
 			}
 			// Selecting the first operator raises cmbCondition_SelectedIndexChanged, which shows
@@ -268,10 +330,12 @@ namespace RentaZo.TranslationMemory
 			switch ((cmbCondition.SelectedItem as TMEditFilterForm.OperatorObject).op)
 			{
 				case TMFilterOperators.Equals:
+				case TMFilterOperators.DoesNotEqual:
 				case TMFilterOperators.Contains:
+				case TMFilterOperators.DoesNotContain:
 				case TMFilterOperators.LessThan:
-				case TMFilterOperators.LessThanOrEqual:
-				case TMFilterOperators.GreaterThanOrEqual:
+				case TMFilterOperators.LessThanOrEqualTo:
+				case TMFilterOperators.GreaterThanOrEqualTo:
 				case TMFilterOperators.GreaterThan:
                     if (cmbType.SelectedIndex == 2)
                         dtpValue1.Visible = true;
@@ -279,8 +343,8 @@ namespace RentaZo.TranslationMemory
                         txtValue1.Visible = true;
 					break;
 				
-				case TMFilterOperators.In:
-				case TMFilterOperators.NotIn:
+				case TMFilterOperators.AnyOf:
+				case TMFilterOperators.NoneOf:
                     // In and NotIn take one text value for text fields; for other types the values
                     // come from the list.
                     if (cmbType.SelectedIndex == 0)
@@ -295,14 +359,11 @@ namespace RentaZo.TranslationMemory
                     }
 					break;
 
-				case TMFilterOperators.ListContains:
-				case TMFilterOperators.ListContainsNot:
-				case TMFilterOperators.ListContainsAny:
-				case TMFilterOperators.ListContainsNotAny:
-				// Boolean operators use the same list editor, and GetConditionFromGUI returns null
-				// for them while the list is empty.
-				case TMFilterOperators.IsTrue:
-				case TMFilterOperators.IsFalse:
+				case TMFilterOperators.ContainsAll:
+				case TMFilterOperators.DoesNotContainAll:
+				case TMFilterOperators.ContainsAny:
+				case TMFilterOperators.DoesNotContainAny:
+				// GetConditionFromGUI returns null for these while the list is empty.
 					listValues.Visible = true;
 					txtValue2.Visible = true;
 					btnAddListItem.Visible = true;
@@ -388,10 +449,12 @@ namespace RentaZo.TranslationMemory
 			switch ((cmbCondition.SelectedItem as TMEditFilterForm.OperatorObject).op)
 			{
 				case TMFilterOperators.Equals:
+				case TMFilterOperators.DoesNotEqual:
 				case TMFilterOperators.Contains:
+				case TMFilterOperators.DoesNotContain:
 				case TMFilterOperators.LessThan:
-				case TMFilterOperators.LessThanOrEqual:
-				case TMFilterOperators.GreaterThanOrEqual:
+				case TMFilterOperators.LessThanOrEqualTo:
+				case TMFilterOperators.GreaterThanOrEqualTo:
 				case TMFilterOperators.GreaterThan:
                     if (cmbType.SelectedIndex == 2)
                     {
@@ -418,8 +481,8 @@ namespace RentaZo.TranslationMemory
                     }
 					break;
 
-				case TMFilterOperators.In:
-				case TMFilterOperators.NotIn:
+				case TMFilterOperators.AnyOf:
+				case TMFilterOperators.NoneOf:
                     if (cmbType.SelectedIndex == 0)
                         newCondition = new TMFilterCondition((TMPropertyTypes)this.cmbType.SelectedIndex, this.txtFieldName.Text.Trim(), (cmbCondition.SelectedItem as TMEditFilterForm.OperatorObject).op, txtValue1.Text);
                     else
@@ -434,12 +497,10 @@ namespace RentaZo.TranslationMemory
                     }
 					break;
 
-				case TranslationMemory.Common.TMFilterOperators.ListContains:
-				case TranslationMemory.Common.TMFilterOperators.ListContainsNot:
-				case TranslationMemory.Common.TMFilterOperators.ListContainsAny:
-				case TranslationMemory.Common.TMFilterOperators.ListContainsNotAny:
-				case TranslationMemory.Common.TMFilterOperators.IsTrue:
-				case TranslationMemory.Common.TMFilterOperators.IsFalse:
+				case TranslationMemory.Common.TMFilterOperators.ContainsAll:
+				case TranslationMemory.Common.TMFilterOperators.DoesNotContainAll:
+				case TranslationMemory.Common.TMFilterOperators.ContainsAny:
+				case TranslationMemory.Common.TMFilterOperators.DoesNotContainAny:
 					if (listValues.Items.Count == 0)
 						return null;
 					List<string> items = new List<string>();
@@ -556,7 +617,7 @@ namespace RentaZo.TranslationMemory
 
 		private void btnHelp_Click(object sender, System.EventArgs e)
 		{
-			HelpHelper.ShowHelp(AppDefines.HelpFileName, "Filter_properties_dialog.html");
+			RentaZo.Controls.HelpHelper.ShowHelp(AppDefines.HelpFileName, "Filter_properties_dialog.html");
 		}
 
 		protected override void Dispose(bool disposing)
@@ -570,7 +631,7 @@ namespace RentaZo.TranslationMemory
 
 		private void InitializeComponent()
 		{
-			this.dgvConditions = new RentaZo.Common.Data.DataGridViewEx();
+			this.dgvConditions = new RentaZo.Controls.DataGridViewEx();
 			this.colCondition = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.label1 = new System.Windows.Forms.Label();
 			this.txtFieldName = new System.Windows.Forms.TextBox();
@@ -584,7 +645,7 @@ namespace RentaZo.TranslationMemory
 			this.btnAdd = new System.Windows.Forms.Button();
 			this.btnChange = new System.Windows.Forms.Button();
 			this.btnRemove = new System.Windows.Forms.Button();
-			this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+			this.horizontalLine1 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
 			this.btnHelp = new System.Windows.Forms.Button();
 			this.btnCancel = new System.Windows.Forms.Button();
 			this.btnOk = new System.Windows.Forms.Button();

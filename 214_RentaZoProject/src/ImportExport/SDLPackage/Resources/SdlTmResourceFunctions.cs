@@ -186,12 +186,8 @@ namespace RentaZo.Project.ImportExport.SDLPackage.Resources
 
                 var source = TMSdltmParser.CreateSegmentFromSdltmEntry(tmEntry.Source);
                 var target = TMSdltmParser.CreateSegmentFromSdltmEntry(tmEntry.Target);
-                var entry = new TMEntry(source: source, target: target, confirmed: false, completed: false,
-                                        roles: Roles.None, lastChangedUTC: tmEntry.ChangeDate.ToUniversalTime(),
-                                        lastChangedUser: tmEntry.ChangeUser, createdUTC: tmEntry.CreateDate.ToUniversalTime(),
-                                        createdUser: tmEntry.CreateUser, positiveScore: null, negativeScore: null,
-                                        fileNameOrSourceDocument: null, deliveryDate: null, semanticDomainName: null,
-                                        originalSource: null, originalTarget: null, previousHash: null, metadata: null);
+                var entry = new TMEntry(source, target, false, false, Roles.None, tmEntry.ChangeDate.ToUniversalTime(), tmEntry.ChangeUser,
+                                        tmEntry.CreateDate.ToUniversalTime(), tmEntry.CreateUser);
 
                 yield return entry;
             }
@@ -311,14 +307,10 @@ namespace RentaZo.Project.ImportExport.SDLPackage.Resources
         protected TMGlobalInfo CreateTmGlobalInfo(string tmName, string tmDataFilePath, string directory, string url)
         {
             var lang = SDLPackageParseHelper.GetTMLanguages(tmDataFilePath);
-            return new TMGlobalInfo(type: TMType.Local, name: tmName, connString: directory,
-                                    url: url, langPair: new LanguagePair(lang.SourceLangCode, lang.TargetLangCode), domain: ns.Domain,
-                                    subject: ns.Subject, description: ns.Description, owner: string.Empty,
-                                    client: ns.ClientID, project: ns.ProjectID, caseSensitive: false, messages: true,
-                                    hasAttributeAnyfield: false, hasAttributeChangedate: true, hasAttributeFilename: false, hasAttributeSentence: true,
-                                    hasAttributeDocumentName: false, createdDateUTC: DateTime.UtcNow, lastChangedUTC: DateTime.UtcNow,
-                                    tmEngine: TMOperationsHelper.GetTmEngineTypeForSourceLanguage(lang.SourceLangCode),
-                                    DBSchemaState.UpToDate);
+            return new TMGlobalInfo(TMType.Local, tmName, directory, url, new LanguagePair(lang.SourceLangCode, lang.TargetLangCode),
+                                    ns.Domain, ns.Subject, ns.Description, string.Empty, ns.ClientID, ns.ProjectID,
+                                    false, true, false, true, false, true, false, DateTime.UtcNow, DateTime.UtcNow,
+                                    TMOperationsHelper.GetTmEngineTypeForSourceLanguage(lang.SourceLangCode), DBSchemaState.UpToDate);
         }
 
         protected abstract List<HeavyResourceInfo> GetServerProjectTranslationMemories();
