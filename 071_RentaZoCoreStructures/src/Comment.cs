@@ -74,6 +74,15 @@ namespace RentaZo.CoreStructures
 		}
 
 		/// <summary>
+		/// Of all but the id, the creator and the creation time: the same comment made again (as a
+		/// field comment of a reimported file). Written from its callers (214's XTranslateControllerBase).
+		/// </summary>
+		public int GetHashCodeWithoutIdAndCreationInfo()
+		{
+			return (Text + "\n" + Category + "\n" + AppliesTo + "\n" + Origin + "\n" + IsDeleted).GetHashCode();
+		}
+
+		/// <summary>
 		/// The original comments with the updater's: a comment of the updater replaces the one
 		/// of the same id, or is added. With commentDeletionDisabled, a deleted comment of the
 		/// updater does not delete the original one.

@@ -20,7 +20,9 @@ namespace RentaZo.TranslationMemory.Common
             Skip,
             None,
             // Names the duplicate finder (136) uses; an exact duplicate is later marked for deletion or merging.
-            MergeCandidate = Merge, DuplicateToDelete = Delete, ExactDuplicate
+            MergeCandidate = Merge, DuplicateToDelete = Delete, ExactDuplicate,
+            // The status the direct-edit grid's binder (136) leaves a row's cluster-head flag alone for.
+            UserConfirmed
         }
         
         /// <summary>

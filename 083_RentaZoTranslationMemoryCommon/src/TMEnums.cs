@@ -69,6 +69,8 @@ namespace RentaZo.TranslationMemory.Common
         NewGoogle = NGTMEngine,
         // 136's BatchImportWizardTmHelper: the engine of a new memory when the new (NGTM) engine is chosen.
         AutoML = NGTMEngine,
+        // 136's TM direct-edit screen: the engine whose memories take the flag commands, by its two versions' names.
+        TMDatabase1H2 = NGTMEngine, Local = NGTMEngine,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]

@@ -736,7 +736,9 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 		SearchBox = 2,
 		EditGrid = 4,
 		// 160's UserManagementSearchConfigurator: a keyword offered in every context.
-		All = None | SearchBox | EditGrid
+		All = None | SearchBox | EditGrid,
+		// The newer name of All (120's ProjectSearchConfigurator and StorageViewerSearchConfigurator).
+		Anywhere = All
 	}
 
 	/// <summary>

@@ -111,7 +111,7 @@ namespace RentaZo.Project
             
             // InitializeComponent runs before this check so the designer can still render the
             // control. Everything after it needs runtime services.
-            if (DesignHelper.IsDesigning()) return;
+            if (Bridarix.Utils.DesignHelper.IsDesigning()) return;
 
             ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
             // The designer column's header cell is swapped for a checkbox header. It starts
@@ -300,7 +300,7 @@ namespace RentaZo.Project
                     if (detailedStatus is BiddingDocumentAssignmentDetailsInfo)
                     {
                         BiddingDocumentAssignmentDetailsInfo biddingStatus = (detailedStatus as BiddingDocumentAssignmentDetailsInfo);
-                        if (biddingStatus.BiddingStatus == BiddingStatus.DocumentAssigned)
+                        if (biddingStatus.BiddingStatus == BiddingStatus.DocTaken)
                             selectionContainsTakenDocument = true;
                     }
                 }
@@ -577,7 +577,7 @@ namespace RentaZo.Project
         /// </summary>
         private void updateUserAndGroupList()
         {
-            if (DesignHelper.IsDesigning()) return;
+            if (Bridarix.Utils.DesignHelper.IsDesigning()) return;
 
             userAndGroupBaseInfoGuiBindingSource.SuspendBinding();
             filteredList = new SortableBindingList<SelectableUserAndGroupBaseInfoGui>();
@@ -722,7 +722,7 @@ namespace RentaZo.Project
 
         private void updateControlEnabledStates()
         {
-            if (DesignHelper.IsDesigning()) return;
+            if (Bridarix.Utils.DesignHelper.IsDesigning()) return;
             
             cbUseWeigtedWordCount.Enabled = rbDistribute.Checked;
 
@@ -741,7 +741,7 @@ namespace RentaZo.Project
             // forced back to the recorded bidders, clearing is disabled, and grid clicks only show
             // a warning.
             if (rbBidding.Checked && oldDocumentAssignment != null && oldDocumentAssignment is BiddingDocumentAssignmentDetailsInfo &&
-                (oldDocumentAssignment as BiddingDocumentAssignmentDetailsInfo).BiddingStatus == BiddingStatus.DocumentAssigned)
+                (oldDocumentAssignment as BiddingDocumentAssignmentDetailsInfo).BiddingStatus == BiddingStatus.DocTaken)
             {
                 llResetSelection.Enabled = false;
                 dtpBiddingDeadline.Enabled = false;
@@ -758,7 +758,7 @@ namespace RentaZo.Project
                 blockChangeBiddingUsers = false;
             }
 
-            rbSingleUser.Enabled = !disabledAssignmentTypes.Contains(AssignmentType.NoUser);
+            rbSingleUser.Enabled = !disabledAssignmentTypes.Contains(AssignmentType.SingleUser);
             rbAssignSubVendor.Enabled = !disabledAssignmentTypes.Contains(AssignmentType.Subvendor);
             // First-accept and group-sourcing cannot be combined with calculated deadlines.
             rbBidding.Enabled = !disabledAssignmentTypes.Contains(AssignmentType.Bidding) && !cbUseCalculatedDeadlines.Checked;
@@ -1055,7 +1055,7 @@ namespace RentaZo.Project
                     groupSids.Add(baseInfo.Sid);
                 }
             }
-            UserInfo[] groupMembers = userManager.ListUsersOfGroup(groupSids.ToArray());
+            UserInfoCollection groupMembers = userManager.ListUsersOfGroup(groupSids.ToArray());
 
             foreach (UserInfo ui in groupMembers)
             {
@@ -1173,7 +1173,7 @@ namespace RentaZo.Project
                 // Single-user mode maps to AssignmentType.NoUser, the same value that disables it
                 // in disabledAssignmentTypes.
                 if (rbSingleUser.Checked)
-                    return AssignmentType.NoUser;
+                    return AssignmentType.SingleUser;
                 if (rbBidding.Checked)
                     return AssignmentType.Bidding;
                 if (rbChaotsourcing.Checked)

@@ -144,7 +144,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
         // one language match.
         var targetLangs = autoAssignParams
             .Documents
-            .Select(d => d.TargetLang.GetMainLangCodeOrFullCodeForChinese())
+            .Select(d => LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(d.TargetLang))
             .Distinct()
             .ToList();
 
@@ -153,7 +153,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
         System.Func<RentaZo.Project.ProjectOperations.Assignment.AutoAssignRoleType, List<Guid>> getMembersForRole = xrole =>
             autoAssignParams
                 .MembersForRoleAndLang
-                    .Where(ufr => targetLangs.Contains(ufr.TargetLang.GetMainLangCodeOrFullCodeForChinese())
+                    .Where(ufr => targetLangs.Contains(LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(ufr.TargetLang))
                                   && ufr.Role == xrole.To())
                     .SelectMany(x => x.Members)
                     .Select(x => x.MemberGuid)
@@ -163,7 +163,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
         // Users with a language pair from the project source into any target language. The break
         // keeps each user from being added more than once.
         var projectUserOfSource = new System.Collections.Generic.List<System.Guid>();
-        var sourceLang = projectSourceLanguage.GetMainLangCodeOrFullCodeForChinese();
+        var sourceLang = LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(projectSourceLanguage);
 
         foreach (var item in usersAndGroupsContainer.UsersAndGroups)
         {
@@ -172,7 +172,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
                 foreach (var pair in LanguagePairListHelper.GetLanguagePairs(item.LanguagePairs))
                 {
                     if (pair.Source.MajorLang == sourceLang &&
-                        targetLangs.Contains(pair.Target.LangCode.GetMainLangCodeOrFullCodeForChinese()))
+                        targetLangs.Contains(LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(pair.Target.LangCode)))
                     {
                         projectUserOfSource.Add(item.Sid.Guid);
                         break;
@@ -185,10 +185,8 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
         // from a package. That same condition disables and hides the whole-workflow subvendor
         // option below.
         var allowedAssignementType = new HashSet<AssignmentType>();
-        if (allowPackageCreation || projectCreatedFromPackage)
-        {
-            allowedAssignementType.Add(AssignmentType.DirectIfDeadlinesEqual);
-        }
+        // AssignmentType has no DirectIfDeadlinesEqual (another version's name; no control reads it from the set): a flag here.
+        bool directIfDeadlinesEqual = allowPackageCreation || projectCreatedFromPackage;
 
         // documentAssignments keys are unique, so Add cannot hit a duplicate. Every entry needs a
         // translator item.
@@ -206,7 +204,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
             transGuids,
             usersAndGroupsContainer.UsersAndGroups,
             serverProjectUserGuids,
-            getMembersForRole(AutoAssignRoleType.Translate),
+            getMembersForRole(AutoAssignRoleType.Translator),
             projectUserOfSource,
             role == DocumentAssignmentRoles.Translator,
             this.isSubvendorMode,
@@ -308,7 +306,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
         // The subvendor group control is created only on a magical server outside subvendor mode.
         if (this.magicalServer && !isSubVendorMode)
         {
-            RentaZo.Networking.Common.Security.GroupInfoCollection list = ((RentaZo.Security.IClientSecurityManager)RentaZo.Controls.RemotingObjectFactory.GetSecurityManager(serverUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.NotifyIfServerIsDown)).ListSubvendorGroups(false);
+            RentaZo.Networking.Common.Security.GroupInfoCollection list = ((RentaZo.Networking.Common.Security.ISecurityManager)RentaZo.Controls.RemotingObjectFactory.GetSecurityManager(serverUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.NotifyIfServerIsDown)).ListSubvendorGroups(false);
             assignSubVendorGroupControl = new AssignSubVendorGroupControl()
             {
                 Location = pnlSimpleUserAssignment == null ? tcMultiUserAssignment.Location : pnlSimpleUserAssignment.Location,
@@ -326,9 +324,9 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
             }
         }
 
-        rbAssignSubVendor.Enabled = !allowedAssignementType.Contains(RentaZo.Networking.Common.ServerProject.AssignmentType.DirectIfDeadlinesEqual);
+        rbAssignSubVendor.Enabled = !directIfDeadlinesEqual;
 
-        setSubVendorControls(!allowedAssignementType.Contains(RentaZo.Networking.Common.ServerProject.AssignmentType.DirectIfDeadlinesEqual));
+        setSubVendorControls(!directIfDeadlinesEqual);
     }
 
     /// <summary>
@@ -483,7 +481,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
                             role,
                             null,
                             null,
-                            AutoAssignmentTypes.AssignToSubvendor,
+                            AutoAssignmentTypes.Subvendor,
                             DateTime.MinValue));
                     }
                     else
@@ -495,7 +493,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
                             role,
                             new Guid[] { aus.Users.Single().UserGuid },
                             new string[] { aus.Users.Single().UserName },
-                            AutoAssignmentTypes.Direct,
+                            AutoAssignmentTypes.SimpleAssign,
                             aus.Deadline));
                     }
                 }
@@ -600,7 +598,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
                                 role,
                                 null,
                                 null,
-                                AutoAssignmentTypes.AssignToSubvendor,
+                                AutoAssignmentTypes.Subvendor,
                                 DateTime.MinValue));
                         }
                         else
@@ -612,7 +610,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
                                 role,
                                 new Guid[] { assignmentUISettings.Users.Single().UserGuid },
                                 new string[] { assignmentUISettings.Users.Single().UserName },
-                                AutoAssignmentTypes.Direct,
+                                AutoAssignmentTypes.SimpleAssign,
                                 assignmentUISettings.Deadline));
                         }
                     }
@@ -623,7 +621,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
                     // turns it on for all roles.
                     if (assignmentUISettings.DistributeUseWeightedCounts) aap.UseWeightedWordCount = true;
 
-                    var autoAssignRoleType = role.From();
+                    var autoAssignRoleType = AutoAssignRoleTypeExtensions.From(role);
                     aap.AssignRole[autoAssignRoleType] = true;
 
                     // calculatedDeadlines must be set here; FormClosing checks this through
@@ -650,10 +648,10 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
                                 new MembersForRoleAndLang(
                                     targetLang,
                                     role,
-                                    assignmentUISettings.AssignmentType == AssignmentUISettings.AssignmentTypes.Single ? AutoAssignmentModes.Single :
-                                    assignmentUISettings.AssignmentType == AssignmentUISettings.AssignmentTypes.Distribute ? AutoAssignmentModes.Distribute :
+                                    assignmentUISettings.AssignmentType == AssignmentUISettings.AssignmentTypes.Single ? AutoAssignmentModes.Assign :
+                                    assignmentUISettings.AssignmentType == AssignmentUISettings.AssignmentTypes.Distribute ? AutoAssignmentModes.DistributeEvenly :
                                     assignmentUISettings.AssignmentType == AssignmentUISettings.AssignmentTypes.FirstAccept ? AutoAssignmentModes.FirstAccept :
-                                    AutoAssignmentModes.FirstFinish,
+                                    AutoAssignmentModes.GroupSourcing,
                                     assignmentUISettings.Users.Select(
                                         u => new MemberToAutoAssign(u.UserGuid, u.UserName, false))
                                 )
@@ -814,7 +812,7 @@ public partial class AssignMultiUserForm : System.Windows.Forms.Form
         if (docs == 1)
         {
             foreach (var newSimpleIcrAssignment in
-                icrAssignmentChanges.Where(ai => ai.AssignmentType == AutoAssignmentTypes.Single))
+                icrAssignmentChanges.Where(ai => ai.AssignmentType == AutoAssignmentTypes.SimpleAssign))
             {
                 var prevAssignmentInfo = documentAssignments.First().Value
                     .FirstOrDefault(prevAi => prevAi.RoleId == newSimpleIcrAssignment.Role);

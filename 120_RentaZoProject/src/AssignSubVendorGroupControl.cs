@@ -75,7 +75,7 @@ namespace RentaZo.Project
 		{
 			InitializeComponent();
 
-			if ( DesignHelper.IsDesigning() )
+			if ( Bridarix.Utils.DesignHelper.IsDesigning() )
 			{
 				return;
 			}
@@ -114,15 +114,15 @@ namespace RentaZo.Project
 					{
 						deadlines.Add( subvendorInfo.Deadline );
 					}
-					if ( subvendorInfo.RoleId == ProjectRoleId.Vendor && !vendorGroupGuids.Contains( subvendorInfo.Group.GroupGuid ) )
+					if ( subvendorInfo.RoleId == DocumentUserRoles.Translator && !vendorGroupGuids.Contains( subvendorInfo.Group.GroupGuid ) )
 					{
 						vendorGroupGuids.Add( subvendorInfo.Group.GroupGuid );
 					}
-					if ( subvendorInfo.RoleId == ProjectRoleId.Reviewer1 && !reviewer1GroupGuids.Contains( subvendorInfo.Group.GroupGuid ) )
+					if ( subvendorInfo.RoleId == DocumentUserRoles.Reviewer1 && !reviewer1GroupGuids.Contains( subvendorInfo.Group.GroupGuid ) )
 					{
 						reviewer1GroupGuids.Add( subvendorInfo.Group.GroupGuid );
 					}
-					if ( subvendorInfo.RoleId == ProjectRoleId.Reviewer2 && !reviewer2GroupGuids.Contains( subvendorInfo.Group.GroupGuid ) )
+					if ( subvendorInfo.RoleId == DocumentUserRoles.Reviewer2 && !reviewer2GroupGuids.Contains( subvendorInfo.Group.GroupGuid ) )
 					{
 						reviewer2GroupGuids.Add( subvendorInfo.Group.GroupGuid );
 					}

@@ -40,7 +40,7 @@ namespace RentaZo.Project
 		{
 			InitializeComponent();
 
-			if ( DesignHelper.IsDesigning() )
+			if ( Bridarix.Utils.DesignHelper.IsDesigning() )
 			{
 				return;
 			}
@@ -125,7 +125,7 @@ namespace RentaZo.Project
 				}
 
 				// For the Vendor role, users in icrUserGuids are left out.
-				if ( initializedForRole == ProjectRoleId.Vendor )
+				if ( initializedForRole == DocumentUserRoles.Translator )
 				{
 					if ( userInfo.UserOrGroup == UserOrGroup.Group && userInfo.Sid == Sid.BuiltInSids.InCountryReviewers )
 					{

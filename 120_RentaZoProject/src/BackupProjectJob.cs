@@ -8,6 +8,7 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Common.Job;
+using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.ContentService;
 using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoBackupService;
 using RentaZo.Common.Model;
@@ -16,7 +17,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.Controls.LanguageTerminal.ProxyWrappers;
 using RentaZo.Muse.Common;
-using RentaZo.Muse.Lifecycle.MuseManager;
+using RentaZo.Muse.Lifecycle;
 using RentaZo.Project.ExportPath;
 using RentaZo.Project.LogicAndData;
 using RentaZo.ReferenceDocuments;
@@ -35,7 +36,6 @@ using RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.Application;
 using System.Xml.Linq;
 using AppPrefs = RentaZo.Controls.Application.GlobalSettings.AppPreferences;
-using RentaZo.Common.Framework.ControlsHelper;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Framework;
 using System.Security;
@@ -168,7 +168,7 @@ namespace RentaZo.Project
 
                         // Only Normal projects are copied. Other types, including MQSrv, get no
                         // BackupInfo and are left out of content.xml.
-                        if (paib.CoreInfo.Type != ProjectType.MQSrv && !jobInfo.IsCancelled && paib.CoreInfo.Type == ProjectType.Normal) //only normal projects are backed up into the temporary directory
+                        if (paib.CoreInfo.Type != ProjectType.ServerProject && !jobInfo.IsCancelled && paib.CoreInfo.Type == ProjectType.Local) //only normal projects are backed up into the temporary directory
                         {
                             info.clientVersion = ActivationHandler.GetMainProductVersion();
                             info.paib = paib; //additional information about the project 
@@ -301,7 +301,7 @@ namespace RentaZo.Project
 
             int numberOfDocuments = projectInfoFromXML.ViewInfos.Count;
 
-            List<ITranslationInfo> tls = projectInfoFromXML.TranslationInfos; //the TLs remained the same but to show our lateral we need to write the information which belongs to our project
+            ProjectTranslationDocumentInfoCollection tls = projectInfoFromXML.TranslationInfos; //the TLs remained the same but to show our lateral we need to write the information which belongs to our project
             backupInfo.translationInfos = tls;
 
             TMProjectInfoCollection tmPrIC = new TMProjectInfoCollection();
@@ -507,7 +507,7 @@ namespace RentaZo.Project
 
             foreach (Guid g in museGuids)
             {
-                MuseInfo mInfo = MuseManager.Instance.GetInfo(g);
+                MuseInfo mInfo = MuseManager.Instance.GetInfo(g, false);
                 // A Guid that MuseManager no longer knows is skipped without a record.
                 if (mInfo != null)
                 {
@@ -761,7 +761,7 @@ namespace RentaZo.Project
                     s.UseZip64 = UseZip64.Off;
                     // UTF-8 is set as the default code page so that entry names with non-ASCII
                     // characters keep their relative paths.
-                    ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage; //TTN 177799110 we also need relative paths
+                    ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage; //TTN 177799110 we also need relative paths
                     s.SetLevel(9);
 
                     DirectoryInfo di = new DirectoryInfo(temporaryPath);
@@ -954,7 +954,7 @@ namespace RentaZo.Project
                 ProjectTemplateData projectTemplate;
                 using (Stream s = File.OpenRead(templateFile))
                 {
-                    projectTemplate = (ProjectTemplateData)ResourceManager.Instance.GetHandler("ProjectTemplate").LoadDataContent(s);
+                    projectTemplate = (ProjectTemplateData)ResourceManager.Instance.GetHandler("ProjectTemplate").LoadDataContent(s, null);
                 }
 
                 // Clean up temporary data directory itself. This should have no effect usually, as dlls 
@@ -969,7 +969,7 @@ namespace RentaZo.Project
                 // Cleanup scripting execution directories
                 foreach (var executionSettings in projectTemplate.AutomatedActions.Actions)
                 {
-                    foreach (var action in executionSettings.Value.Where(a => a.Type == AutomatedActionTypes.MidProjectExecuteCustomCode))
+                    foreach (var action in executionSettings.Value.Where(a => a.Type == AutomatedActionTypes.ExecuteCustomCode))
                     {
                         var settings = action.Settings as MidProjectExecuteCustomCodeSettings;
                         cleanupScriptingDirectory(projectDirectory, settings.CustomCodeExecutionSettings);
@@ -1217,7 +1217,7 @@ namespace RentaZo.Project
         {
             string path;
 
-            if (paib.CoreInfo.Type == ProjectType.MQSrv)
+            if (paib.CoreInfo.Type == ProjectType.ServerProject)
                 path = paib.CoreInfo.ServerURL;
             else
                 path = paib.ProjectFolderFullPath;
@@ -1271,7 +1271,7 @@ namespace RentaZo.Project
                     {
                         // The returned URI identifies the uploaded content. Cancel uses it to
                         // delete the upload.
-                        uriOfUploadedBackup = contentService.UploadFromFile(localUri, jobInfo);
+                        uriOfUploadedBackup = contentService.UploadFromFile(localUri, jobInfo, false);
                         projectBackup backup = new projectBackup();
                         backup.description = _backupOptions.Remark;
                         backup.fileName = fileInfo.Name;

@@ -134,7 +134,7 @@ namespace RentaZo.Project
 			// Keeps the WPF application alive when a pop-up window closes. With the default mode,
 			// closing the last WPF window shuts the application down, and in a Windows Forms host
 			// these pop-ups can be the only WPF windows.
-			Application.Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
+			System.Windows.Application.Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
 
 			// Below 760 pixels the search and sort boxes fold into toggle buttons, and labels are
 			// hidden.

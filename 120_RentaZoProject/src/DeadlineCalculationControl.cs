@@ -71,8 +71,8 @@ namespace RentaZo.Project
                 return new Dictionary<AutoAssignRoleType, AutoAssignDeadline>()
                 {
                     {AutoAssignRoleType.Translator, GetDeadline(AutoAssignRoleType.Translator)},
-                    {AutoAssignRoleType.Reviewer_1, GetDeadline(AutoAssignRoleType.Reviewer_1)},
-                    {AutoAssignRoleType.Reviewer_2, GetDeadline(AutoAssignRoleType.Reviewer_2)}
+                    {AutoAssignRoleType.Reviewer1, GetDeadline(AutoAssignRoleType.Reviewer1)},
+                    {AutoAssignRoleType.Reviewer2, GetDeadline(AutoAssignRoleType.Reviewer2)}
                 };
             }
             set
@@ -93,9 +93,9 @@ namespace RentaZo.Project
             {
                 case AutoAssignRoleType.Translator:
                     return GetDeadline(nudTransWorkingHours, nudTransBusinessWeekdays, nudTransBusinessWeeks, tbTransDailyCapacity);
-                case AutoAssignRoleType.Reviewer_1:
+                case AutoAssignRoleType.Reviewer1:
                     return GetDeadline(nudRev1WorkingHours, nudRev1BusinessWeekdays, nudRev1BusinessWeeks, tbRev1DailyCapacity);
-                case AutoAssignRoleType.Reviewer_2:
+                case AutoAssignRoleType.Reviewer2:
                     return GetDeadline(nudRev2WorkingHours, nudRev2BusinessWeekdays, nudRev2BusinessWeeks, tbRev2DailyCapacity);
                 default:
                     throw new ArgumentOutOfRangeException("role", role, null);
@@ -133,10 +133,10 @@ namespace RentaZo.Project
                 case AutoAssignRoleType.Translator:
                     SetDeadline(deadline, nudTransWorkingHours, nudTransBusinessWeekdays, nudTransBusinessWeeks, tbTransDailyCapacity);
                     break;
-                case AutoAssignRoleType.Reviewer_1:
+                case AutoAssignRoleType.Reviewer1:
                     SetDeadline(deadline, nudRev1WorkingHours, nudRev1BusinessWeekdays, nudRev1BusinessWeeks, tbRev1DailyCapacity);
                     break;
-                case AutoAssignRoleType.Reviewer_2:
+                case AutoAssignRoleType.Reviewer2:
                     SetDeadline(deadline, nudRev2WorkingHours, nudRev2BusinessWeekdays, nudRev2BusinessWeeks, tbRev2DailyCapacity);
                     break;
                 default:
@@ -165,7 +165,7 @@ namespace RentaZo.Project
                     nudBusinessWeeks.Value = value.FromNowValue.HasValue ? value.FromNowValue.Value : 0;
                     break;
 
-                case AutoAssignDeadline.DeadlineModes.DailyCapacityCalculation:
+                case AutoAssignDeadline.DeadlineModes.DailyCapacity:
                     rbDailyCapacityCalculation.Checked = true;
                     // This mode expects both capacity fields to be set; reading Value of a null
                     // one throws.
@@ -193,10 +193,10 @@ namespace RentaZo.Project
 		
 				// DailyCapacity is the fallback when none of the first three buttons is checked.
 				ret.CalculationMethod =
-					this.rbHoursFromNow.Checked ? ProjectDocumentAssignmentRememberedSettings.CalculationMethods.RelativeHours
-					: this.rbBusinessWeekdays.Checked ? ProjectDocumentAssignmentRememberedSettings.CalculationMethods.BusinessWeekdays
-					: this.rbBusinessWeeks.Checked ? ProjectDocumentAssignmentRememberedSettings.CalculationMethods.BusinessWeeks
-					: ProjectDocumentAssignmentRememberedSettings.CalculationMethods.DailyCapacity;
+					this.rbHoursFromNow.Checked ? ProjectDocumentAssignmentRememberedSettings.CalculationMethods.WorkingHours
+					: this.rbBusinessWeekdays.Checked ? ProjectDocumentAssignmentRememberedSettings.CalculationMethods.Weekdays
+					: this.rbBusinessWeeks.Checked ? ProjectDocumentAssignmentRememberedSettings.CalculationMethods.Weeks
+					: ProjectDocumentAssignmentRememberedSettings.CalculationMethods.Capacity;
 				ret.CapacityTranslator = tCap;
 				ret.CapacityReviewer1 = r1Cap;
 				ret.CapacityReviewer2 = r2Cap;
@@ -218,15 +218,15 @@ namespace RentaZo.Project
 			set
 			{
 				// Any method not matched below, including unknown values, selects hours from now.
-				if (value.CalculationMethod == ProjectDocumentAssignmentRememberedSettings.CalculationMethods.DailyCapacity)
+				if (value.CalculationMethod == ProjectDocumentAssignmentRememberedSettings.CalculationMethods.Capacity)
 				{
 					this.rbDailyCapacityCalculation.Checked = true;
 				}
-				else if (value.CalculationMethod == ProjectDocumentAssignmentRememberedSettings.CalculationMethods.BusinessWeekdays)
+				else if (value.CalculationMethod == ProjectDocumentAssignmentRememberedSettings.CalculationMethods.Weekdays)
 				{
 					this.rbBusinessWeekdays.Checked = true;
 				}
-				else if (value.CalculationMethod == ProjectDocumentAssignmentRememberedSettings.CalculationMethods.BusinessWeeks)
+				else if (value.CalculationMethod == ProjectDocumentAssignmentRememberedSettings.CalculationMethods.Weeks)
 				{
 					this.rbBusinessWeeks.Checked = true;
 				}

@@ -112,13 +112,13 @@ namespace RentaZo.Project
             // was.
             switch (packageSummary.PackageConfiguration.Role)
             {
-                case ProjectRoles.Translator:
+                case HandoffRoles.Translator:
                     snippetVars["role"] = RentaZoResourceManager.Instance.GetTrickyString("Project.Handoff.Role.Translator");
                     break;
-                case ProjectRoles.Reviewer1:
+                case HandoffRoles.Reviewer1:
                     snippetVars["role"] = RentaZoResourceManager.Instance.GetTrickyString("Project.Handoff.Role.Reviewer1");
                     break;
-                case ProjectRoles.Reviewer2:
+                case HandoffRoles.Reviewer2:
                     snippetVars["role"] = RentaZoResourceManager.Instance.GetTrickyString("Project.Handoff.Role.Reviewer2");
                     break;
             }

@@ -32,7 +32,7 @@ namespace RentaZo.Project
             {
                 using (TranslationDocumentScope docscope = new TranslationDocumentScope(docInfo, projDoc, false))
                 {
-                    xtranslateDocumentOnClient(docscope.Document);
+                    xtranslateDocument(docscope.Document.Accessor);
                     // The save is marshalled to the project's UI control thread. The document is
                     // saved before its scope is disposed.
                     Bridarix.Utils.InvokeHelper.SyncInvoke(projDoc.DocumentControl, () => { projDoc.SaveDocument(docscope.Document); });

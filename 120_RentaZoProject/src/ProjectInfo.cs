@@ -119,6 +119,11 @@ namespace RentaZo.Project
 			}
 		}
 
+		/// <summary>
+		/// <para>The Language Terminal project this project is linked to, or null (written from its callers: CreateLTProjectForm sets it; the quoting/finances models and BackupProjectJob read it).</para>
+		/// </summary>
+		public LTConnectedProjectInfo LTConnectedProjectInfo { get; set; }
+
 		private ProjectInfoCore coreInfo;
 
         /// <summary>

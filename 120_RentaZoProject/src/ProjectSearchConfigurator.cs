@@ -1,18 +1,16 @@
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.FreeTextSearchLogic.EFCoreImplementation;
 using RentaZo.Common.FreeTextSearchLogic.Language;
 using RentaZo.Common.FreeTextSearchLogic.Parse;
 using RentaZo.Common.Telemetry;
 using RentaZo.CoreStructures;
 using RentaZo.Languages;
-using RentaZo.Networking.Common.Communications;
 using RentaZo.Licensing.Common;
-using RentaZo.Licensing.Common.LicensePlugins;
 using RentaZo.Project.ProjectList;
 using RentaZo.Security;
 using RentaZo.Security.Model;
-using RentaZo.Security.Wcf;
+using RentaZo.Networking.Common.ServerProject;
+using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using System;
@@ -21,6 +19,7 @@ using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 using Word = RentaZo.Common.FreeTextSearchLogic.Parse.Word;
+using SearchScope = RentaZo.Common.FreeTextSearchLogic.Parse.Scope;
 
 namespace RentaZo.Project
 {
@@ -53,9 +52,9 @@ namespace RentaZo.Project
             repo.AddElement(Property.CreateProperty<ProjectItemViewModel, double>("R2progress", p => p.ProgressReviewer2, false, true));
             // Online and Package are yes/no conditions on the registry entry type, answered
             // through the shared Yes/No scope.
-            repo.AddElement(Property.CreateProperty<ProjectItemViewModel, bool>("Online", p => p.Model.CoreInfo.Type == ProjectRegistryEntryTypes.OnlineEntry, false, true));
+            repo.AddElement(Property.CreateProperty<ProjectItemViewModel, bool>("Online", p => p.Model.CoreInfo.Type == ProjectType.LocalCopy, false, true));
             // Vault packages count as packages, the same as Type FromPackage.
-            repo.AddElement(Property.CreateProperty<ProjectItemViewModel, bool>("Package", p => p.Model.CoreInfo.Type == ProjectRegistryEntryTypes.PackageEntry || p.Model.CoreInfo.Type == ProjectRegistryEntryTypes.VaultPackageEntry, false, true));
+            repo.AddElement(Property.CreateProperty<ProjectItemViewModel, bool>("Package", p => p.Model.CoreInfo.Type == ProjectType.Handoff || p.Model.CoreInfo.Type == ProjectType.HandoffPackageLocalCopy, false, true));
             repo.AddElement(new TargetProp());
             repo.AddElement(new TypeProp());
             repo.AddElement(new StatusProp());
@@ -82,7 +81,7 @@ namespace RentaZo.Project
             Expression<Func<ProjectItemViewModel, int>> segmentsExpr = p => p.SizeInSegments;
             repo.AddElement(new Qualifier("SegmentQ", p => p.PropertyLambda = segmentsExpr));
         }
-        public void ConfigureScopes(Scope scope, ElementRepository repo)
+        public void ConfigureScopes(SearchScope scope, ElementRepository repo)
         {
             scope.AddKeywords(new List<string>()
                                 {
@@ -116,21 +115,21 @@ namespace RentaZo.Project
                                 {
                                     "Equals"
                                     ,"NotEquals"
-                                }, KeywordContext.ExactMapCI);
+                                }, KeywordContext.All);
             // The language edit grid shows separated source-language cells for this keyword.
             var k = scope.AddPropertyKeyword(sourceProp, 100, KeywordContext.Anywhere);
             k.ShowLanguagesInEditGrid = true;
-            k.EditGridCellType = FreeTextSearchEditGridCellType.SeparatedEditSourceLanguages;
+            k.EditGridCellType = EditGridCellTypes.Combo;
 
             var projectProp = repo.GetElement<Property>("Project");
             var domainProp = repo.GetElement<Property>("Domain");
             var clientProp = repo.GetElement<Property>("Client");
             var subjectProp = repo.GetElement<Property>("Subject");
             // Metadata values are suggested only where the context makes a suggestion meaningful.
-            scope.AddPropertyKeyword(projectProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.SuggesterOnlyInMeaningfulContext;
-            scope.AddPropertyKeyword(domainProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.SuggesterOnlyInMeaningfulContext;
-            scope.AddPropertyKeyword(clientProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.SuggesterOnlyInMeaningfulContext;
-            scope.AddPropertyKeyword(subjectProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.SuggesterOnlyInMeaningfulContext;
+            scope.AddPropertyKeyword(projectProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.Append;
+            scope.AddPropertyKeyword(domainProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.Append;
+            scope.AddPropertyKeyword(clientProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.Append;
+            scope.AddPropertyKeyword(subjectProp, 200, KeywordContext.Anywhere).SuggestionProviderMode = SuggestionProviderModes.Append;
 
             // Rank 0 and 1 list Empty before NotEmpty among the suggestions.
             projectProp.Scope.AddKeywords(new List<KeywordCreationParams>()
@@ -208,14 +207,14 @@ namespace RentaZo.Project
                                         );
 
             // A separate scope that Online and Package share, offering Yes and No.
-            Scope yesNoScope = new Scope(repo);
+            SearchScope yesNoScope = new SearchScope(repo);
             yesNoScope.AddKeywords(new List<string>()
                                 {
                                     "Yes"
                                     ,"No"
                                 }, KeywordContext.Anywhere);
             // Equals is matched exactly, ignoring case, as with Source.
-            yesNoScope.AddKeyword("Equals", "Equals", KeywordContext.ExactMapCI);
+            yesNoScope.AddKeyword("Equals", "Equals", KeywordContext.All);
 
             var onlineProp = repo.GetElement<Property>("Online");
             var packageProp = repo.GetElement<Property>("Package");
@@ -280,9 +279,9 @@ namespace RentaZo.Project
             {
                 // Codes are lower-cased once here, so each lookup only lowers the word being
                 // tested.
-                this.languageCodes = Language.Languages.Select(l => l.LangCode.ToLower()).ToList();
+                this.languageCodes = RentaZo.Languages.Language.Languages.Select(l => l.LangCode.ToLower()).ToList();
             }
-            public bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+            public bool Parse(ref int pos, List<Word> words, SearchScope scope, ParseState parseState)
             {
                 if (words.Count <= pos)
                     return false;
@@ -345,7 +344,7 @@ namespace RentaZo.Project
 
                 parseState.Property = this;
                 parseState.FullLambda = lambda;
-                parseState.Phase = ParsePhase.ScopeApplied;
+                parseState.Phase = ParsePhase.Completed;
                 return true;
             }
             private bool isLanguage(string lang)
@@ -358,7 +357,7 @@ namespace RentaZo.Project
             public TypeProp() : base("Type", typeof(object), false, true)
             { }
 
-            public bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+            public bool Parse(ref int pos, List<Word> words, SearchScope scope, ParseState parseState)
             {
                 if (words.Count <= pos)
                     return false;
@@ -375,17 +374,17 @@ namespace RentaZo.Project
                     case "CheckedOut":
                         // Same condition as the Online property, so "Type CheckedOut" and "Online
                         // Yes" select the same projects.
-                        func = (Expression<Func<ProjectItemViewModel, bool>>)(p => p.Model.CoreInfo.Type == ProjectRegistryEntryTypes.OnlineEntry);
+                        func = (Expression<Func<ProjectItemViewModel, bool>>)(p => p.Model.CoreInfo.Type == ProjectType.LocalCopy);
                         break;
                     case "FromPackage":
                         // Vault packages count as packages, matching the Package property.
-                        func = (Expression<Func<ProjectItemViewModel, bool>>)(p => p.Model.CoreInfo.Type == ProjectRegistryEntryTypes.PackageEntry || p.Model.CoreInfo.Type == ProjectRegistryEntryTypes.VaultPackageEntry);
+                        func = (Expression<Func<ProjectItemViewModel, bool>>)(p => p.Model.CoreInfo.Type == ProjectType.Handoff || p.Model.CoreInfo.Type == ProjectType.HandoffPackageLocalCopy);
                         break;
                 }
 
                 parseState.Property = this;
                 parseState.FullLambda = func;
-                parseState.Phase = ParsePhase.ScopeApplied;
+                parseState.Phase = ParsePhase.Completed;
                 return true;
             }
         }
@@ -395,7 +394,7 @@ namespace RentaZo.Project
             public StatusProp() : base("Status", typeof(bool), false, true)
             { }
 
-            public bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+            public bool Parse(ref int pos, List<Word> words, SearchScope scope, ParseState parseState)
             {
                 if (words.Count <= pos)
                     return false;
@@ -436,7 +435,7 @@ namespace RentaZo.Project
 
                 parseState.Property = this;
                 parseState.FullLambda = lambda;
-                parseState.Phase = ParsePhase.ScopeApplied;
+                parseState.Phase = ParsePhase.Completed;
                 return true;
             }
         }
@@ -446,7 +445,7 @@ namespace RentaZo.Project
             public DomainProp() : base("Domain", typeof(object), false, true)
             { }
 
-            public bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+            public bool Parse(ref int pos, List<Word> words, SearchScope scope, ParseState parseState)
             {
                 if (words.Count <= pos)
                     return false;
@@ -477,7 +476,7 @@ namespace RentaZo.Project
 
                 parseState.Property = this;
                 parseState.FullLambda = lambda;
-                parseState.Phase = ParsePhase.ScopeApplied;
+                parseState.Phase = ParsePhase.Completed;
                 return true;
             }
         }
@@ -486,7 +485,7 @@ namespace RentaZo.Project
             public ClientProp() : base("Client", typeof(object), false, true)
             { }
 
-            public bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+            public bool Parse(ref int pos, List<Word> words, SearchScope scope, ParseState parseState)
             {
                 if (words.Count <= pos)
                     return false;
@@ -511,7 +510,7 @@ namespace RentaZo.Project
 
                 parseState.Property = this;
                 parseState.FullLambda = lambda;
-                parseState.Phase = ParsePhase.ScopeApplied;
+                parseState.Phase = ParsePhase.Completed;
                 return true;
             }
         }
@@ -520,7 +519,7 @@ namespace RentaZo.Project
             public ProjectProp() : base("Project", typeof(object), false, true)
             { }
 
-            public bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+            public bool Parse(ref int pos, List<Word> words, SearchScope scope, ParseState parseState)
             {
                 if (words.Count <= pos)
                     return false;
@@ -545,7 +544,7 @@ namespace RentaZo.Project
 
                 parseState.Property = this;
                 parseState.FullLambda = lambda;
-                parseState.Phase = ParsePhase.ScopeApplied;
+                parseState.Phase = ParsePhase.Completed;
                 return true;
             }
         }
@@ -554,7 +553,7 @@ namespace RentaZo.Project
             public SubjectProp() : base("Subject", typeof(object), false, true)
             { }
 
-            public bool Parse(ref int pos, List<Word> words, Scope scope, ParseState parseState)
+            public bool Parse(ref int pos, List<Word> words, SearchScope scope, ParseState parseState)
             {
                 if (words.Count <= pos)
                     return false;
@@ -580,7 +579,7 @@ namespace RentaZo.Project
 
                 parseState.Property = this;
                 parseState.FullLambda = lambda;
-                parseState.Phase = ParsePhase.ScopeApplied;
+                parseState.Phase = ParsePhase.Completed;
                 return true;
             }
         }

@@ -323,8 +323,8 @@ namespace RentaZo.Project
                 // Slices whose target language is set to distribute, crowd translation, or an
                 // explicit list containing a subvendor group cannot be auto-assigned here. The
                 // user is warned and nothing is changed.
-                if(this.projectDocument.ServerProjectDetailedInfo.AutoAssignInfo.Where(aa => sliceTargetLangs.Contains(aa.LanguageCode)).Any(aa => aa.AutoAssignMode == ProjectMemberAutoAssignModes.Distribute || aa.AutoAssignMode == ProjectMemberAutoAssignModes.CrowdTranslation
-                    || (aa.AutoAssignMode == ProjectMemberAutoAssignModes.ExplicitUsersAndGroups && aa.Members.Any(m => m.MemberIsSubvendorGroup))))
+                if(this.projectDocument.ServerProjectDetailedInfo.AutoAssignInfo.Where(aa => sliceTargetLangs.Contains(aa.LanguageCode)).Any(aa => aa.AutoAssignMode == ProjectMemberAutoAssignModes.FirstAccept || aa.AutoAssignMode == ProjectMemberAutoAssignModes.GroupSourcing
+                    || (aa.AutoAssignMode == ProjectMemberAutoAssignModes.DistributeEvenly && aa.Members.Any(m => m.MemberIsSubvendorGroup))))
                 {
                     string caption = RentaZoResourceManager.Instance.GetString("ProjectSourceFilesControl.AutoAssignSliceWithFirstAcceptOrGroupSourcing.Caption");
                     string autoAssignSliceWithFirstAcceptOrGroupSourcingMessage = RentaZoResourceManager.Instance.GetString("ProjectSourceFilesControl.AutoAssignSliceWithFirstAcceptOrGroupSourcing.Message");
@@ -504,7 +504,7 @@ namespace RentaZo.Project
                                 autoAssignedAssignment.LanguageCode, autoAssignedAssignment.Role, null));
                     }
 
-                    if (autoAssignInfo.AutoAssignMode == ProjectMemberAutoAssignModes.ExplicitUsersAndGroups)
+                    if (autoAssignInfo.AutoAssignMode == ProjectMemberAutoAssignModes.DistributeEvenly)
                     {
                         //When the assignment mode is a custom users/groups list,
                         //we need to add new users to that list, if there are any.

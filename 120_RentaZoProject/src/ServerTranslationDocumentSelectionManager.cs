@@ -205,7 +205,7 @@ internal class ServerTranslationDocumentSelectionManager
                 var viewModel = selectedItem as ServerTranslationDocViewModel;
                 var item = ((selectedItem.NodeType != NodeTypeEnum.DocDivision) ? new SelectedServerTranslationItem(selectedItem.Name, viewModel.DocInfo) : new SelectedServerTranslationItem(selectedItem.Name, viewModel.DocInfo, (viewModel as ServerTranslationDocDivisionViewModel).DivisionInfo, selectedItem.IsLocked));
                 Guid value = (selectedItem as ITranslatableItem).TranslatableItemId;
-                if (viewModel.DocInfo.IsAbstractDoc)
+                if (!viewModel.DocInfo.HasSkeleton)
                 {
                     abstractDocs.Add(value);
                 }
@@ -325,7 +325,7 @@ internal class ServerTranslationDocumentSelectionManager
                 var groupedViewModel = selectedItem as ServerGroupedTranslationDocViewModel;
                 foreach (var docInfo in groupedViewModel.DocInfos)
                 {
-                    if (docInfo.IsAbstractDoc)
+                    if (!docInfo.HasSkeleton)
                     {
                         abstractDocs.Add(docInfo.DocumentGuid);
                     }

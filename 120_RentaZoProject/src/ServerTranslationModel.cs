@@ -144,6 +144,18 @@ namespace RentaZo.Project
 		{
 		}
 
+		/// <summary>
+		/// A row whose document or division has a role assigned to a subvendor group cannot be edited (the assignment is the group's).
+		/// </summary>
+		public bool IsLocked
+		{
+			get
+			{
+				DocumentWorkflowInfo2 workflowInfo = (this.model as ServerProjectTranslationDocInfo2)?.WorkflowInfo ?? (this.model as DocDivisionInfo2)?.WorkflowInfo;
+				return workflowInfo?.Assignments != null && workflowInfo.Assignments.ContainsSubvendorAssignment();
+			}
+		}
+
 		private string packageName;
 
 		/// <summary>

@@ -44,13 +44,13 @@ namespace RentaZo.Project
 				{
 					// A pending decision shows as an empty cell, so pending entries sort before
 					// declined and won ones in ascending order.
-					case BiddingUserStatus.Pending:
+					case BiddingUserStatus.NotDecided:
 						result = string.Empty;
 						break;
-					case BiddingUserStatus.Declined:
+					case BiddingUserStatus.Rejected:
 						result = RentaZoResourceManager.Instance.GetString("BiddingStatusForm.BiddingDecision.Declined");
 						break;
-					case BiddingUserStatus.Won:
+					case BiddingUserStatus.Accepted:
 						result = RentaZoResourceManager.Instance.GetString("BiddingStatusForm.BiddingDecision.Won");
 						break;
 					// Any decision value beyond the three handled ones throws when read.

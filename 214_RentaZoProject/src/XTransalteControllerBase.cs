@@ -41,7 +41,7 @@ namespace RentaZo.Project
             }
             // The warning applies only to normal updates, because harvesting copies rows
             // regardless.
-            if (xtrParams.XTranslateScenario == XTranslateScenario.NormalUpdate && HasEncounteredTrackChanges)
+            if (xtrParams.XTranslateScenario == XTranslateScenario.NewRevision && HasEncounteredTrackChanges)
             {
                 this.JobInfo.LogWarning(RentaZoResourceManager.Instance.GetString("Versioning.XTranslate.TrackChangesEncountered"));
             }
@@ -214,25 +214,25 @@ namespace RentaZo.Project
 
             switch (xtrParams.SelectedSourceType)
             {
-                case XTranslateSourceFilter.ConfirmedOrAbove:
+                case XTranslateSourceFilter.ProofreadOnly:
                     // Only the exact state values listed here pass the filter.
                     shouldTransferStateBasedOnFilter = transStateOfSourceRow == 5000;
                     break;
-                case XTranslateSourceFilter.ConfirmedOrVeldeViklatedOrOlderVersion:
+                case XTranslateSourceFilter.ProofreadOrConfirmed:
                     shouldTransferStateBasedOnFilter = transStateOfSourceRow == 5000 || transStateOfSourceRow == 3000 ||
                     transStateOfSourceRow == 3200;
                     break;
-                case XTranslateSourceFilter.All:
+                case XTranslateSourceFilter.AllTarget:
                     shouldTransferStateBasedOnFilter = true;
                     break;
             }
 
-            bool hasEmptyTransInSourceRow = xtrParams.XTranslateScenario == XTranslateScenario.HarvestingOldSegments ? transOfSourceRow.IsEmpty : transOfSourceRow.FinalView.IsEmpty;
+            bool hasEmptyTransInSourceRow = xtrParams.XTranslateScenario == XTranslateScenario.MidProjectUpdate ? transOfSourceRow.IsEmpty : transOfSourceRow.FinalView.IsEmpty;
             bool hasOrInsertEmptyTranslationsChecked = xtrParams.InsertEmptyTanslations || !hasEmptyTransInSourceRow;
             // Harvesting transfers every matched row whatever the filter or emptiness. Otherwise
             // the state filter must pass and the translation must be non-empty, unless empty
             // translations are explicitly allowed.
-            bool shouldTransferState = (xtrParams.XTranslateScenario == XTranslateScenario.HarvestingOldSegments) || (shouldTransferStateBasedOnFilter && hasOrInsertEmptyTranslationsChecked);
+            bool shouldTransferState = (xtrParams.XTranslateScenario == XTranslateScenario.MidProjectUpdate) || (shouldTransferStateBasedOnFilter && hasOrInsertEmptyTranslationsChecked);
 
             if (shouldTransferState)
             {
@@ -248,11 +248,12 @@ namespace RentaZo.Project
                     {
                         switch (comment.Origin)
                         {
-                            case CommentOrigin.Comment:
+                            case CommentOrigin.User:
+                            case CommentOrigin.Legacy:
                                 //Always add comments with origin Comment.
                                 finalComments.Add(comment);
                                 break;
-                            case CommentOrigin.Field:
+                            case CommentOrigin.SourceFile:
 
                                 // Field comments that apply to the whole row skip this check and
                                 // are always added.
@@ -265,7 +266,7 @@ namespace RentaZo.Project
             
                                     if (identicalFieldComments.Any())
                                     {
-                                        if (comment.AppliesTo == CommentAppliesTo.Segment)
+                                        if (comment.AppliesTo == CommentAppliesTo.SourceRange)
                                         {
                                             var segmentComment = false;
                                             var sourceCommentSegmentRanges = sourceRow.Decoration.GetSegmentRangesForObject(true, comment.CommentID);
@@ -303,7 +304,7 @@ namespace RentaZo.Project
                             break;
                             // The default value of the origin is dropped without error, while any
                             // other unknown origin throws and aborts the job.
-                            case default(CommentOrigin):
+                            case CommentOrigin.Unknown:
                                 break;
                             default:
                                 throw new ArgumentException("Wrong comment origin value.");
@@ -353,7 +354,7 @@ namespace RentaZo.Project
     public class XTranslateParams
     {
         public XTranslateScenario XTranslateScenario;
-        public XTranslateSourceFilter SelectedSourceType = XTranslateSourceFilter.ConfirmedOrVeldeViklatedOrOlderVersion;
+        public XTranslateSourceFilter SelectedSourceType = XTranslateSourceFilter.ProofreadOrConfirmed;
         public bool AutoLock = true;
         /// <summary>
         /// The value -1 means the major version just before the document's current one.

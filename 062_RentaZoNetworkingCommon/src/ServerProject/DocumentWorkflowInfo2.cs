@@ -28,6 +28,18 @@ namespace RentaZo.Networking.Common.ServerProject
         public DateTime? Reviewer1Deadline => Assignments?[DocumentAssignmentRoles.Reviewer1]?.Deadline;
         public DateTime? Reviewer2Deadline => Assignments?[DocumentAssignmentRoles.Reviewer2]?.Deadline;
 
+        /// <summary>The role value of a document that was not handed off.</summary>
+        public const ushort NoHandoffRole = 127;
+
+        /// <summary>
+        /// The role the document was handed off in (a DocumentUserRoles value; NoHandoffRole when none). The server's
+        /// workflow info does not carry it: the handoff package of the document (ServerProjectHandoffPackageDetails.HandoffRole) holds it.
+        /// </summary>
+        public ushort HandoffRole { get; set; } = NoHandoffRole;
+
+        /// <summary>The delivery deadline of the handoff (null: none); like HandoffRole, the handoff package holds it (ServerProjectHandoffPackageDetails.DueDate).</summary>
+        public DateTime? HandoffDeadline { get; set; }
+
         private string userName(ushort roleId) => (Assignments?[roleId] as SingleUserRoleAssignmentDetailsInfo)?.User?.UserName;
 
         public DocumentWorkflowInfo2(DocumentAssignmentInfoCollection2 assignments, SubvendorTaskCollection subvendorTasks)

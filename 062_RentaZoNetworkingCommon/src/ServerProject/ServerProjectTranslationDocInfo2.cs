@@ -76,6 +76,9 @@ namespace RentaZo.Networking.Common.ServerProject
         public DocDivisionInfo2[] GetAssignedDivisions(Guid userSid) => Divisions?.Where(d => d.WorkflowInfo.Assignments.Any(a => a.AssignedUserGuid == userSid)).ToArray();
 
         /// <summary>Whether the role of the document is assigned to a subvendor group.</summary>
+        /// <summary>Whether the role is in the document's workflow: the server lists an assignment (NoUserAssignmentInfo when unassigned) for each role of it.</summary>
+        public bool IsRoleAvailableForAssignment(ushort roleId) => Assignments[roleId] != null;
+
         public bool IsAssignedToSubvendorInRole(ushort roleId) => Assignments[roleId, true] is SubvendorAssignmentDetailsInfo;
 
         /// <summary>Whether the user holds an assignment of the document or of one of its divisions.</summary>

@@ -15,6 +15,9 @@ namespace RentaZo.Networking.Common.ServerProject
 		// 120's SPOverviewViewModel: a template project the user only views (its settings are shown), and one the
 		// autopilot manages (its automation summary is shown).
 		Viewing = Normal,
-		Managing = Autopilot
+		Managing = Autopilot,
+		// 120's ServerProjectSourceFilesControl: the view in which a subvendor's work is only checked (committing,
+		// statistics, pre-translation and X-translate are hidden).
+		SubvendorCheck = 2
 	}
 }

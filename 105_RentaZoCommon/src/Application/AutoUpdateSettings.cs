@@ -24,6 +24,12 @@ namespace RentaZo.Common.Application
         public bool AutoUpdateEnabled = true;
         public bool AutoUpdateAutoInstall;
         public bool UpdateAvailable;
+        // The skipped upgrade warning (written from its callers: 120's UpgradeManager and NewVersionWarningViewModel):
+        // the warning stays hidden while the newest, eligible and current versions are the ones stored.
+        public bool SkipUpgradeWarning;
+        public string SkippedNewVersion;
+        public string SkippedEligibleVersion;
+        public string SkippedCurrentVersion;
 
         private static string getValue(XmlTextReader reader)
         {
@@ -42,6 +48,10 @@ namespace RentaZo.Common.Application
             bool autoUpdateEnabled = false;
             bool autoUpdateAutoInstall = false;
             bool updateAvailable = false;
+            bool skipUpgradeWarning = false;
+            string skippedNewVersion = null;
+            string skippedEligibleVersion = null;
+            string skippedCurrentVersion = null;
 
             // Any parse or IO error leaves settingsTagSuccQuited false, so the method returns null
             // rather than a partly read object.
@@ -83,6 +93,22 @@ namespace RentaZo.Common.Application
                                 else if(reader.Name == "UpdateAvailable")
                                 {
                                     if(getValue(reader) == "true") updateAvailable = true;
+                                }
+                                else if(reader.Name == "SkipUpgradeWarning")
+                                {
+                                    if(getValue(reader) == "true") skipUpgradeWarning = true;
+                                }
+                                else if(reader.Name == "SkippedNewVersion")
+                                {
+                                    skippedNewVersion = getValue(reader);
+                                }
+                                else if(reader.Name == "SkippedEligibleVersion")
+                                {
+                                    skippedEligibleVersion = getValue(reader);
+                                }
+                                else if(reader.Name == "SkippedCurrentVersion")
+                                {
+                                    skippedCurrentVersion = getValue(reader);
                                 }
                                 else
                                 {
@@ -126,6 +152,10 @@ namespace RentaZo.Common.Application
                     stgs.AutoUpdateEnabled = autoUpdateEnabled;
                     stgs.AutoUpdateAutoInstall = autoUpdateAutoInstall;
                     stgs.UpdateAvailable = updateAvailable;
+                    stgs.SkipUpgradeWarning = skipUpgradeWarning;
+                    stgs.SkippedNewVersion = skippedNewVersion;
+                    stgs.SkippedEligibleVersion = skippedEligibleVersion;
+                    stgs.SkippedCurrentVersion = skippedCurrentVersion;
                 }
             }
 
@@ -172,6 +202,24 @@ namespace RentaZo.Common.Application
                     writer.WriteWhitespace("\r\n");
                     writer.WriteStartElement("UpdateAvailable");
                     writer.WriteAttributeString("value", stgs.UpdateAvailable ? "true" : "false");
+                    writer.WriteEndElement();
+
+                    // The skipped upgrade warning and its versions
+                    writer.WriteWhitespace("\r\n");
+                    writer.WriteStartElement("SkipUpgradeWarning");
+                    writer.WriteAttributeString("value", stgs.SkipUpgradeWarning ? "true" : "false");
+                    writer.WriteEndElement();
+                    writer.WriteWhitespace("\r\n");
+                    writer.WriteStartElement("SkippedNewVersion");
+                    writer.WriteAttributeString("value", stgs.SkippedNewVersion ?? "");
+                    writer.WriteEndElement();
+                    writer.WriteWhitespace("\r\n");
+                    writer.WriteStartElement("SkippedEligibleVersion");
+                    writer.WriteAttributeString("value", stgs.SkippedEligibleVersion ?? "");
+                    writer.WriteEndElement();
+                    writer.WriteWhitespace("\r\n");
+                    writer.WriteStartElement("SkippedCurrentVersion");
+                    writer.WriteAttributeString("value", stgs.SkippedCurrentVersion ?? "");
                     writer.WriteEndElement();
 
                     // end of root element (must be the last root element)

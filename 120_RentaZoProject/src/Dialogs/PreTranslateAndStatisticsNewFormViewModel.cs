@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using RentaZo.Application;
 using RentaZo.Common;
 using RentaZo.Common.Project;
@@ -666,6 +667,138 @@ namespace RentaZo.Project.Dialogs
 				return new ServerProject.SPPreTranslateRemoteHelper(languagePair, ServerProjectDocument).GetEveryMTPluginData();
 			}
 			return ProjectDocument?.TranslationEnvironments[languagePair.Target.LangCode].MTHandler.GetEveryMTPluginData(languagePair);
+		}
+
+		/// <summary>
+		/// Opens the TM and LiveDocs corpus picker on the project's TMs and corpora, grouped under each
+		/// target language, with the entries of the current resource filter checked (a filter that is
+		/// not set checks every entry); OK stores the checked ones in PretransOptions.ResourceFilter,
+		/// which the controllers save in the project's preferences.
+		/// </summary>
+		public void ShowTMAndCorporaSelectorDialog()
+		{
+			PreTranslateOptions options = PretransOptions;
+			if (options == null)
+			{
+				return;
+			}
+			PreTransFilter filter = options.ResourceFilter ?? new PreTransFilter();
+			var tmItems = new System.Collections.Generic.List<PreTranslateTMAndCorporaSelector.TMOrCorporaListItemViewModel>();
+			var corporaItems = new System.Collections.Generic.List<PreTranslateTMAndCorporaSelector.TMOrCorporaListItemViewModel>();
+			System.Collections.Generic.List<System.Tuple<System.Guid, string, string>> tms = projectTMs();
+			System.Collections.Generic.List<RentaZo.ReferenceDocuments.Common.CorpusInfo> corpora = projectCorpora();
+			bool strictSubLangMatching = ServerProjectDocument != null ? ServerProjectDocument.StrictSubLangMatchingLiveDocs : ProjectDocument.StrictSubLangMatchingLiveDocs;
+
+			foreach (string targetLangCode in targetLangCodes())
+			{
+				string languageName = new RentaZo.Languages.Language(targetLangCode).DisplayName;
+				tmItems.Add(new PreTranslateTMAndCorporaSelector.LanguageViewModel(languageName));
+				foreach (var tm in tms.Where(tm => tm.Item2 == targetLangCode))
+				{
+					bool isChecked = filter.TMFilter == null || filter.TMFilter.Any(f => f.TMGuid == tm.Item1 && f.TargetLangCode == targetLangCode);
+					tmItems.Add(new PreTranslateTMAndCorporaSelector.TMOrCorporaViewModel(isChecked, tm.Item1, targetLangCode, tm.Item3));
+				}
+
+				corporaItems.Add(new PreTranslateTMAndCorporaSelector.LanguageViewModel(languageName));
+				foreach (var corpus in corpora.Where(c => c.Languages.Any(lang => HitLanguageHelper.IsCorpusLanguageUsableForTarget(lang, targetLangCode, strictSubLangMatching))))
+				{
+					bool isChecked = filter.Corpora == null || filter.Corpora.Any(f => f.CorpusGuid == corpus.Guid && f.TargetLangCode == targetLangCode);
+					corporaItems.Add(new PreTranslateTMAndCorporaSelector.TMOrCorporaViewModel(isChecked, corpus.Guid, targetLangCode, corpus.Name));
+				}
+			}
+
+			System.Guid projectGuid = ServerProjectDocument != null ? ServerProjectDocument.ServerProjectGuid : ProjectDocument.ProjectGuid;
+			using (var form = new PreTranslateTMAndCorporaSelector.PreTranslateTMAndCorporaSelectorForm(projectGuid, ServerProjectDocument != null, tmItems, corporaItems))
+			{
+				if (form.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					options.ResourceFilter = new PreTransFilter(form.SelectedTMs, form.CorporaGuids);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The project's TMs as (guid, target language, name): the TMs of the open local project, or the
+		/// server project's TMs.
+		/// </summary>
+		private System.Collections.Generic.List<System.Tuple<System.Guid, string, string>> projectTMs()
+		{
+			if (ServerProjectDocument != null)
+			{
+				var serverTMs = ServerProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs;
+				var tmsOnServer = RentaZo.TranslationMemory.TMFunctions.ListRemoteTMs(ServerProjectDocument.ServerURLForServerProject, serverTMs.Select(tm => tm.Guid).ToArray());
+				return serverTMs
+					.Select(tm => System.Tuple.Create(tm.Guid, tm.LanguageCode, tmsOnServer.GlobalInfos.FindByGuid(tm.Guid)?.Name)).ToList();
+			}
+			return RentaZo.TranslationMemory.ProjectTMManager.Instance.GetProjectInfos().GetAll(tm => true)
+				.Select(tm => System.Tuple.Create(tm.Guid, tm.LanguageCode, tm.GlobalInfo.Name)).ToList();
+		}
+
+		/// <summary>
+		/// The project's LiveDocs corpora: those of the open local project, or the server's published
+		/// corpora that the server project uses.
+		/// </summary>
+		private System.Collections.Generic.List<RentaZo.ReferenceDocuments.Common.CorpusInfo> projectCorpora()
+		{
+			if (ServerProjectDocument != null)
+			{
+				var corpusFilter = RentaZo.ReferenceDocuments.Common.CorpusListFilter.NoFilter();
+				corpusFilter.IsPublished = true;
+				return RentaZo.ReferenceDocuments.CorpusManager.CorpusFunctions.GetCorpusInfosForServerConnectedProject(ServerProjectDocument.ServerURLForServerProject, ServerProjectDocument.ServerProjectGuid, corpusFilter)
+					.Where(info => ServerProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Any(rd => rd.Guid == info.Guid)).ToList();
+			}
+			return RentaZo.ReferenceDocuments.CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.ToList();
+		}
+
+		/// <summary>
+		/// Opens the MT plugin and AIQE picker with one row for each target language of the run: the MT
+		/// plugins available for the pair, the ones selected now (the language is checked when it has
+		/// any) and the AIQE provider configured for the language. OK stores the checked languages'
+		/// plugins in PretransOptions.SelectedMTPlugins and their AIQE providers in
+		/// SelectedLanguageAIQEPairs, which the controllers read back.
+		/// </summary>
+		public void ShowMTPluginSelectorDialog()
+		{
+			PreTranslateOptions options = PretransOptions;
+			if (options == null)
+			{
+				return;
+			}
+			string sourceLangCode = ServerProjectDocument != null ? ServerProjectDocument.SourceLangCode : ProjectDocument.SourceLangCode;
+			var items = new System.Collections.Generic.List<PreTranslateMTPluginSelector.MTPluginSelectorItemViewModel>();
+			foreach (string targetLangCode in targetLangCodes())
+			{
+				var languagePair = new LanguagePair(sourceLangCode, targetLangCode);
+				var selectedPluginIds = new System.Collections.Generic.List<string>(options.GetSelectedMTPluginIdList(languagePair) ?? new System.Collections.Generic.List<string>());
+				var availablePlugins = (getEveryMTPluginData(languagePair) ?? new SimplePluginData[0])
+					.Select(plugin => new PreTranslateMTPluginSelector.MTPluginViewModel(plugin.PluginId, plugin.FriendlyName)).ToList();
+				AIQEProviders configuredProvider = AIQEProviders.None;
+				bool isAIQEConfigured = options.IsAIQEConfigured && options.AIQEProviders != null
+					&& options.AIQEProviders.TryGetValue(targetLangCode, out configuredProvider) && configuredProvider != AIQEProviders.None;
+				var availableAIQEProviders = isAIQEConfigured ? new System.Collections.Generic.List<AIQEProviders> { configuredProvider } : new System.Collections.Generic.List<AIQEProviders>();
+				AIQEProviders selectedAIQEProvider = options.UseAIQE ? options.GetFirstSelectedAIQEForTargetLanguage(targetLangCode) : AIQEProviders.None;
+				items.Add(new PreTranslateMTPluginSelector.MTPluginSelectorItemViewModel(selectedPluginIds.Count > 0, new RentaZo.Languages.Language(targetLangCode),
+					selectedPluginIds, availablePlugins, isAIQEConfigured, selectedAIQEProvider, availableAIQEProviders));
+			}
+
+			using (var form = new PreTranslateMTPluginSelector.PreTranslateMTPluginSelectorForm(ServerProjectDocument != null, 0, items))
+			{
+				if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+				{
+					return;
+				}
+				var checkedItems = form.MTPlugins.Where(item => item.IsChecked).ToList();
+				options.SelectedMTPlugins = checkedItems
+					.Where(item => item.SelectedMTPlugins != null && item.SelectedMTPlugins.Count > 0)
+					.Select(item => new RentaZo.TranslationEnvironment.Common.MT.SelectedMTLanguagePluginPair(sourceLangCode, item.Language.LangCode, new System.Collections.Generic.List<string>(item.SelectedMTPlugins)))
+					.ToList();
+				options.SelectedLanguageAIQEPairs = checkedItems
+					.Where(item => item.IsAIQEChecked && item.SelectedAIQEProvider != AIQEProviders.None)
+					.Select(item => new RentaZo.TranslationEnvironment.Common.AIQE.SelectedMTLanguageAIQEPair(sourceLangCode, item.Language.LangCode, item.SelectedAIQEProvider))
+					.ToList();
+				// StoreGuiInPretransOptions takes UseAIQE from the AIQE box.
+				LookupSettingControlsDatas.CbUseAIQEIsChecked = options.SelectedLanguageAIQEPairs.Count > 0;
+			}
 		}
 
 		public void OnRefreshLookupSettingByViewMoldel()

@@ -54,7 +54,7 @@ namespace RentaZo.Project.LogicAndData
                     assignmentParams.Add(new MembersForRoleAndLang(
                             targetLangGroup.Key,
                             roleGroup.Key,
-                            AutoAssignmentModes.AllMembers,
+                            AutoAssignmentModes.DistributeEvenly,
                             roleGroup.Select(u => new MemberToAutoAssign(Guid.Empty, u.Username, false))));
                 }
             }
@@ -90,13 +90,13 @@ namespace RentaZo.Project.LogicAndData
             string username;
             switch (role)
             {
-                case DocumentAssignmentRoles.TranslatorRoleId:
+                case DocumentAssignmentRoles.Translator:
                     username = basicWorkflowInfo.TranslatorName;
                     break;
-                case DocumentAssignmentRoles.Reviewer1RoleId:
+                case DocumentAssignmentRoles.Reviewer1:
                     username = basicWorkflowInfo.Reviewer1Name;
                     break;
-                case DocumentAssignmentRoles.Reviewer2RoleId:
+                case DocumentAssignmentRoles.Reviewer2:
                     username = basicWorkflowInfo.Reviewer2Name;
                     break;
                 default:
@@ -111,13 +111,13 @@ namespace RentaZo.Project.LogicAndData
             DateTime? deadline;
             switch (role)
             {
-                case DocumentAssignmentRoles.TranslatorRoleId:
+                case DocumentAssignmentRoles.Translator:
                     deadline = GetDeadline(basicWorkflowInfo.IsTranslatorAssigned, basicWorkflowInfo.TranslatorDeadline);
                     break;
-                case DocumentAssignmentRoles.Reviewer1RoleId:
+                case DocumentAssignmentRoles.Reviewer1:
                     deadline = GetDeadline(basicWorkflowInfo.IsReviewer1Assigned, basicWorkflowInfo.Reviewer1Deadline);
                     break;
-                case DocumentAssignmentRoles.Reviewer2RoleId:
+                case DocumentAssignmentRoles.Reviewer2:
                     deadline = GetDeadline(basicWorkflowInfo.IsReviewer2Assigned, basicWorkflowInfo.Reviewer2Deadline);
                     break;
                 default:
@@ -215,7 +215,7 @@ namespace RentaZo.Project.LogicAndData
             bool allowPackageCreation = projectDoc.ServerProjectInfo.AllowPackageCreation;
             foreach (var user in users)
             {
-                bool skipContinuous = !allowPackageCreation && user.PackageWorkflowType == UserPackageWorkflowType.Cont;
+                bool skipContinuous = !allowPackageCreation && user.PackageWorkflowType == UserPackageWorkflowType.PackagesOnly;
                 if (skipContinuous)
                 {
                     usersToSkip.Add(user.UserSid.Guid);
@@ -227,7 +227,7 @@ namespace RentaZo.Project.LogicAndData
                 assignmentParams.Add(new MembersForRoleAndLang(
                         memberLanguageRoleItem.LanguageCode,
                         memberLanguageRoleItem.RoleId,
-                        memberLanguageRoleItem.AutoAssignMode == ProjectMemberAutoAssignModes.All ? AutoAssignmentModes.AllMembers : memberLanguageRoleItem.AutoAssignMode == ProjectMemberAutoAssignModes.None ? AutoAssignmentModes.NoMembers : AutoAssignmentModes.SpecificMembers,
+                        memberLanguageRoleItem.AutoAssignMode == ProjectMemberAutoAssignModes.FirstAccept ? AutoAssignmentModes.FirstAccept : memberLanguageRoleItem.AutoAssignMode == ProjectMemberAutoAssignModes.GroupSourcing ? AutoAssignmentModes.GroupSourcing : AutoAssignmentModes.DistributeEvenly,
                         memberLanguageRoleItem.Members.Where(m => !usersToSkip.Contains(m.MemberGuid)).Select(m => new MemberToAutoAssign(m.MemberGuid, m.MemberName, m.MemberIsSubvendorGroup))));
             }
 
@@ -243,6 +243,36 @@ namespace RentaZo.Project.LogicAndData
             assignmentParams.PackageAssignmentsInProgress = projectDoc.GetAllPackageAssignmentsInProgress();
 
             return assignmentParams;
+        }
+
+        /// <summary>
+        /// Written from its callers above (no part holds it): the current assignment of each assignable role of a server
+        /// document or division, by user guid as the server gives it (no user name); a role without one gets an empty entry.
+        /// </summary>
+        private static Dictionary<ushort, RoleAssignment> GetAssignments(this RentaZo.Networking.Common.ServerProject.DocumentWorkflowInfo2 workflowInfo)
+        {
+            return DocumentAssignmentRoles.RolesForAssignment.ToDictionary(role => role, role =>
+            {
+                var assignment = workflowInfo.Assignments?[role];
+                switch (assignment)
+                {
+                    case RentaZo.Networking.Common.ServerProject.SingleUserRoleAssignmentDetailsInfo single:
+                        return new RoleAssignment() { UserIds = new[] { single.User.UserGuid }, Deadline = single.Deadline, AssignmentType = RentaZo.Networking.Common.ServerProject.AssignmentType.SimpleAssign };
+                    case RentaZo.Networking.Common.ServerProject.BiddingDocumentAssignmentDetailsInfo bidding:
+                        return new RoleAssignment()
+                        {
+                            UserIds = bidding.AssignedUser != null ? new[] { bidding.AssignedUser.UserGuid } : bidding.BiddingUsers.Select(u => u.UserGuid).ToArray(),
+                            Deadline = bidding.Deadline,
+                            AssignmentType = RentaZo.Networking.Common.ServerProject.AssignmentType.FirstAccept,
+                        };
+                    case RentaZo.Networking.Common.ServerProject.ChaotsourcingDocumentAssignmentDetailsInfo groupSourcing:
+                        return new RoleAssignment() { UserIds = groupSourcing.UserGuids, Deadline = groupSourcing.Deadline, AssignmentType = RentaZo.Networking.Common.ServerProject.AssignmentType.GroupSourcing };
+                    case RentaZo.Networking.Common.ServerProject.SubvendorAssignmentDetailsInfo subvendor:
+                        return new RoleAssignment() { UserIds = new[] { subvendor.Group.GroupGuid }, Deadline = subvendor.Deadline, AssignmentType = RentaZo.Networking.Common.ServerProject.AssignmentType.Subvendor };
+                    default:
+                        return new RoleAssignment() { AssignmentType = RentaZo.Networking.Common.ServerProject.AssignmentType.None };
+                }
+            });
         }
 
         #endregion
@@ -288,17 +318,17 @@ namespace RentaZo.Project.LogicAndData
 
                 // Any role id other than Reviewer1 or Reviewer2 is shown as Translator.
                 string role = "Translator";
-                if (groupedWarning.First().Role == DocumentAssignmentRoles.Reviewer1RoleId)
+                if (groupedWarning.First().Role == DocumentAssignmentRoles.Reviewer1)
                 {
                     role = "Reviewer1";
                 }
-                else if (groupedWarning.First().Role == DocumentAssignmentRoles.Reviewer2RoleId)
+                else if (groupedWarning.First().Role == DocumentAssignmentRoles.Reviewer2)
                 {
                     role = "Reviewer2";
                 }
 
                 string warnString = "";
-                if (groupedWarning.First().Warning == AssignmentWarning.Warnings.NoSuitableUsersFound)
+                if (groupedWarning.First().Warning == AssignmentWarning.Warnings.NoSuitableAsignee)
                 {
                     warnString = "NoUserFound";
                 }
@@ -306,7 +336,7 @@ namespace RentaZo.Project.LogicAndData
                 {
                     warnString = "AlreadyAssigned";
                 }
-                else if (groupedWarning.First().Warning == AssignmentWarning.Warnings.Distributed)
+                else if (groupedWarning.First().Warning == AssignmentWarning.Warnings.MultipleSuitableAsignee)
                 {
                     warnString = "Distributed";
                 }

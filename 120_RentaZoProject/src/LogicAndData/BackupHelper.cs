@@ -14,6 +14,27 @@ namespace RentaZo.Project.LogicAndData
     public static class BackupHelper
     {
         /// <summary>
+        /// Adds the guids of the light resources of the given type that the project's options file refers to
+        /// (written from its callers: BackupProjectJob; as BackupProjectController's own fillTheLightResourceGUIDs). No file adds nothing.
+        /// </summary>
+        public static void FillTheLightResourceGUIDs(string resourceTypeToBackup, string projectName, ref List<Guid> guids)
+        {
+            string filePath = System.IO.Path.Combine(System.IO.Path.Combine(RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProjectsPath, projectName), RentaZo.Common.ResFx.ResourceStorage.GetOptionsFileName(resourceTypeToBackup, null));
+            if (System.IO.File.Exists(filePath))
+            {
+                using (System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(filePath))
+                {
+                    reader.XmlResolver = null;
+                    while (reader.ReadToFollowing("ResourceRef"))
+                    {
+                        reader.MoveToAttribute("Guid");
+                        guids.Add(new Guid(reader.Value));
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// Reads the backupInfos from the xml file
         /// </summary>
         /// <param name="contentXmlLocation">The location of the xml file</param>

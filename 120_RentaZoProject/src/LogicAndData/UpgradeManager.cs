@@ -7,7 +7,7 @@ using RentaZo.Common.Activation;
 using RentaZo.Activator.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.IOC;
+using RentaZo.Common.Application;
 
 namespace RentaZo.Project.LogicAndData
 {

@@ -47,7 +47,7 @@ namespace RentaZo.Project.ManageProjects
 
 		private void ManageProjectsForm_Closed(object sender, EventArgs e)
 		{
-			dashboardControl1.Close();
+			dashboardControl1.Close(false);
 			// The event is static and would keep this form reachable after closing, so the handler
 			// must be removed here.
 			UIColorSchemeManager.UIColorSchemeChanged -= UIColorSchemeManager_UIColorSchemeChanged;
@@ -82,7 +82,7 @@ namespace RentaZo.Project.ManageProjects
 			Activator.Common.Edition strongestEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoClient));
 			// A missing edition or a Trial edition gives the translator dashboard. Any edition
 			// ranked above Trial gives the PM dashboard.
-			bool flag = strongestEdition != null && strongestEdition.EditionType > EditionType.Trial;
+			bool flag = strongestEdition != null && strongestEdition.EditionType > Activator.Common.Edition.EditionTypes.FreeTrial;
 			// With test functions on, the user's dashboard preference overrides the licence check.
 			if (ConfigBase<ClientDevConfig>.Instance.ShowDashboardTestFunctions)
 			{
@@ -168,7 +168,7 @@ namespace RentaZo.Project.ManageProjects
 		{
 			MainWindowManager.Instance.TryExecuteAsyncInMainWindow(delegate
 			{
-				ClientApplication.Instance.NewProjectWithResult(createRemoteProject: true);
+				ClientApplication.Instance.NewProjectWithResult(fromTemplate: true);
 			});
 			return true;
 		}

@@ -113,7 +113,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 				IQueryWindowItem item = TMDirectEditHelper.ReadTMEntry(this.tmDirectEditHandler, idx, forward);
 				if (item == null) return null;
 				TMEntry entryIndexed = item.Entry;
-				entry = new EditedTMEntry(entryIndexed);
+				entry = new EditedTMEntry(entryIndexed, item.Flagged);
 				// Eviction is by first insertion, not last use: cache hits never requeue an index,
 				// so the oldest read entry is dropped even if it was just returned.
 				if (innerCache.Count >= maxInnerCacheSize)

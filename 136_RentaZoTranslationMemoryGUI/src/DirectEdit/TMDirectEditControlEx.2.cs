@@ -15,6 +15,8 @@ using DevExpress.XtraBars;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Activator.Common;
 using RentaZo.Controls.FindReplace;
+using Segment = RentaZo.CoreStructures.Segment;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
 
 namespace RentaZo.TranslationMemory.GUI.DirectEdit
 {
@@ -521,7 +523,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 
             // If initialisation fails, the document is closed and the no-connection message is
             // suppressed. reInitDataBinder still runs in both cases.
-            if (this.Document.Init(0x7F00000000000000UL, Roles.TMManager))
+            if (this.Document.Init(0x7F00000000000000UL, Document.Role))
             {                
                 this.tmDirectEditHandler = this.Document.TMDirectEditHandler;
                 createWindow();
@@ -751,7 +753,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                     row = rowsUp;
                 }
 
-                SearchSettingsTM newSearchSettings = new SearchSettingsTM(searchSettings, SearchSideTM.Source, SearchSideTM.Both);
+                SearchSettingsTM newSearchSettings = new SearchSettingsTM(searchSettings, SearchSideTM.Source, (SearchSideTM.Source | SearchSideTM.Target));
 
                 #region TranslateSideToSearch
                 // Side codes are 0 = both, 1 = source and 2 = target. Any other value fails
@@ -759,7 +761,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 switch (sideToSearch)
                 {
                     case 0:
-                        newSearchSettings.SideToSearch = SearchSideTM.Both;
+                        newSearchSettings.SideToSearch = (SearchSideTM.Source | SearchSideTM.Target);
                         break;
                     case 1:
                         newSearchSettings.SideToSearch = SearchSideTM.Source;

@@ -70,7 +70,7 @@ public partial class TMDirectEditControlEx : AddTermEnabledControl, ISearchableC
 		}
 		// ReplaceSubstring returns null when the replacement fails, for example when it cannot
 		// keep the formatting.
-		Segment segment2 = SegmentBuilder.ReplaceSubstring(segment, replaceOptions.Replacement, pos.Range, replaceOptions.MatchCase, replaceOptions.SaveFormatting, ref formattingSpoiled);
+		Segment segment2 = SegmentBuilder.ReplaceSubstring(segment, replaceOptions.Replacement, pos.Range, replaceOptions.MatchCase, replaceOptions.SaveFormatting, out formattingSpoiled);
 		bool flag = segment2 != null;
 		if (!flag && replaceOptions.AskOrWarnIfProblem)
 		{
@@ -78,7 +78,7 @@ public partial class TMDirectEditControlEx : AddTermEnabledControl, ISearchableC
 			// Answering No leaves the segment unchanged.
 			if (System.Windows.Forms.MessageBox.Show(((ContainerControl)this).ParentForm, RentaZoResourceManager.Instance.GetString("FindReplace.SpoilFormattingQuestion"), RentaZoResourceManager.Instance.GetString("FindReplace.Caption"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
-				segment2 = SegmentBuilder.ReplaceSubstring(segment, replaceOptions.Replacement, pos.Range, replaceOptions.MatchCase, false, ref formattingSpoiled);
+				segment2 = SegmentBuilder.ReplaceSubstring(segment, replaceOptions.Replacement, pos.Range, replaceOptions.MatchCase, false, out formattingSpoiled);
 				flag = segment2 != null;
 			}
 			else
@@ -222,7 +222,7 @@ public partial class TMDirectEditControlEx : AddTermEnabledControl, ISearchableC
 			tmEditGrid.KeepSelectionIfNewRowIsInRange = true;
 			tmEditGrid.ActiveRowNum = result.Range.RowIx;
 			TMEditRow activeRow = tmEditGrid.ActiveRow;
-			activeRow.ActiveColumn = ((result.Origin.Type == FindWhereScope.SourceText) ? SourceOrTarget.Source : SourceOrTarget.Target);
+			activeRow.ActiveColumn = ((result.Origin.Type == FindWhereScope.Source) ? SourceOrTarget.Source : SourceOrTarget.Target);
 			CharRange charRange = result.Range.CharRange;
 			// The match is selected in one cell and any selection in the other cell of the row is
 			// cleared.

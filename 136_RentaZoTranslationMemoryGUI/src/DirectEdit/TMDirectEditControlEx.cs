@@ -24,9 +24,7 @@ using RentaZo.Common.Utils;
 using RentaZo.Languages;
 using System.Text;
 using Document = RentaZo.ApplicationFramework.Document;
-using IExtraMetaControl = RentaZo.TranslationMemory.GUI.Import.IExtraMetaControl;
 using StatusBar = DevExpress.XtraBars.StatusBar;
-using TMStatusBar = RentaZo.CoreStructures.TMStatusBar;
 using System.Linq;
 using RentaZo.Utils.Gui;
 
@@ -58,21 +56,21 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             {
                 EditedTMEntry.MergeStatuses currentStatus = tmEditGrid.GetRowMergeStatus(i);
 
-				if (currentStatus == EditedTMEntry.MergeStatuses.MERGE)
+				if (currentStatus == EditedTMEntry.MergeStatuses.Merge)
                 {
-                    changeRowMergeData(i, EditedTMEntry.MergeStatuses.SKIPMERGE);
+                    changeRowMergeData(i, EditedTMEntry.MergeStatuses.Skip);
                 }
-                else if (currentStatus == EditedTMEntry.MergeStatuses.NONDUPLICATE && intendedStatus == EditedTMEntry.MergeStatuses.MERGE)
+                else if (currentStatus == EditedTMEntry.MergeStatuses.Master && intendedStatus == EditedTMEntry.MergeStatuses.Merge)
                 {
-                    changeRowMergeData (i, EditedTMEntry.MergeStatuses.SKIPMERGE);
+                    changeRowMergeData (i, EditedTMEntry.MergeStatuses.Skip);
                 }
-                else if (currentStatus == EditedTMEntry.MergeStatuses.NONDUPLICATE && intendedStatus == EditedTMEntry.MergeStatuses.DELETE)
+                else if (currentStatus == EditedTMEntry.MergeStatuses.Master && intendedStatus == EditedTMEntry.MergeStatuses.Delete)
                 {
-                    changeRowMergeData (i, EditedTMEntry.MergeStatuses.DELETE);
+                    changeRowMergeData (i, EditedTMEntry.MergeStatuses.Delete);
                 }
-                else if (currentStatus == EditedTMEntry.MergeStatuses.NONDUPLICATE && intendedStatus == EditedTMEntry.MergeStatuses.SKIPMERGE)
+                else if (currentStatus == EditedTMEntry.MergeStatuses.Master && intendedStatus == EditedTMEntry.MergeStatuses.Skip)
                 {
-                    changeRowMergeData (i, EditedTMEntry.MergeStatuses.SKIPMERGE);
+                    changeRowMergeData (i, EditedTMEntry.MergeStatuses.Skip);
                 }
                 updateRowBgColor(i);
             }
@@ -91,7 +89,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             if (end == -1 || end >= cLeftBorder + cSize) end = cLeftBorder + cSize - 1;
             for (int i = from; i <= end; i++)
             {
-                if (tmEditGrid.GetRowMergeStatus(i) == EditedTMEntry.MergeStatuses.MERGE) return true;
+                if (tmEditGrid.GetRowMergeStatus(i) == EditedTMEntry.MergeStatuses.Merge) return true;
             }
             return false;
         }
@@ -259,7 +257,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 for (aIx = preMergeEndIx; aIx <= postMergeStartIx; aIx++)
                 {
                     EditedTMEntry.MergeStatuses currentStatus = tmEditGrid.GetRowMergeStatus(selIxs[aIx]);
-					if (currentStatus == EditedTMEntry.MergeStatuses.DELETE || currentStatus == EditedTMEntry.MergeStatuses.MERGE)
+					if (currentStatus == EditedTMEntry.MergeStatuses.Delete || currentStatus == EditedTMEntry.MergeStatuses.Merge)
                     {
                         // Before a cluster head is deleted, the head flag moves to the next row,
                         // unless that row is already a head.
@@ -314,7 +312,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             while (aIx <= endIx)
             {
                 EditedTMEntry.MergeStatuses currentStatus = tmEditGrid.GetRowMergeStatus(selIxs[aIx]);
-                if (currentStatus == EditedTMEntry.MergeStatuses.MERGE)
+                if (currentStatus == EditedTMEntry.MergeStatuses.Merge)
                 {
                     // grpSize stays 0 until the first MERGE row is met, so the group is looked up
                     // only once per call. All selected rows in the range are taken to share that
@@ -328,7 +326,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                             // An unselected NONDUPLICATE row of the group is kept as the master.
                             // Setting newMasterAlreadyApplied skips the step below that would pick
                             // the first merged row instead.
-                            if (tmEditGrid.GetRowMergeStatus(gix) == EditedTMEntry.MergeStatuses.NONDUPLICATE)
+                            if (tmEditGrid.GetRowMergeStatus(gix) == EditedTMEntry.MergeStatuses.Master)
                             {
                                 newMasterIx = gix;
                                 newMasterAlreadyApplied = true;
@@ -347,14 +345,14 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                     }
                     deleted.Add(selIxs[aIx]);
                 }
-                else if (currentStatus == EditedTMEntry.MergeStatuses.DELETE)
+                else if (currentStatus == EditedTMEntry.MergeStatuses.Delete)
                 {
                     deleted.Add(selIxs[aIx]);
                 }
 
                 // Removing a cluster-head row would leave the group without a head. So the head
                 // flag moves to the next row, unless this is the last grid row.
-                if ((currentStatus == EditedTMEntry.MergeStatuses.MERGE || currentStatus == EditedTMEntry.MergeStatuses.DELETE)
+                if ((currentStatus == EditedTMEntry.MergeStatuses.Merge || currentStatus == EditedTMEntry.MergeStatuses.Delete)
                     && selIxs[aIx] < tmEditGrid.RowCount - 1 && tmEditGrid.IsRowClusterHead(selIxs[aIx]))
                 {
                     changeRowMergeData(selIxs[aIx] + 1, true);
@@ -370,9 +368,9 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             {
                 foreach (var x in masterCreatingGroup)
                 {
-                    x.MergeStatus = EditedTMEntry.MergeStatuses.IS_MASTER_PREV;
+                    x.MergeStatus = EditedTMEntry.MergeStatuses.MergeCandidate;
                 }
-                TMDuplicateHelper.MarkDuplicateGroupEntries<EditedTMEntry>(ref masterCreatingGroup, false);
+                TMDuplicateHelper.MarkDuplicateGroupEntries(ref masterCreatingGroup, false);
                 
                 newMasterIx = dbOriginalMasterIx;
                 deleted.Remove(newMasterIx);
@@ -750,7 +748,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 			tmEditorFilterSortingControl1.SetFilterControls(this.Document.QueryFilter, this.Document.SortDimension, this.Document.SortOrder);
 
 			// The saved row for this document's Guid is used, with 0 meaning none.
-			lastActiveRow = UserSettings.LookupSettings.Instance.TMLastActiveRows.ContainsKey(this.Document.Guid) ? UserSettings.LookupSettings.Instance.TMLastActiveRows[this.Document.Guid]  : 0;
+			lastActiveRow = LookupSettings.Instance.TMLastActiveRows.ContainsKey(this.Document.Guid) ? LookupSettings.Instance.TMLastActiveRows[this.Document.Guid]  : 0;
 
 			this.Document.DoSetStatusStripItems(new ToolStripItem[] { 
 				this.statusBarLabelTMData, this.statusBarLabelForDuplicates
@@ -765,9 +763,9 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             if(tmEditGrid.RowCount > 0)
                 tmEditGrid.JumpToRow(0);
             if(tmEditGrid.ActiveRow != null)
-                tmEditGrid.ActiveRow.ActiveColumn = SourceOrTarget.TARGET;
+                tmEditGrid.ActiveRow.ActiveColumn = SourceOrTarget.Target;
 
-            tmEditGrid.ActiveColumn = SourceOrTarget.TARGET;
+            tmEditGrid.ActiveColumn = SourceOrTarget.Target;
             // The jump-to-last-edited overlay is offered only for grids of more than 10 rows that
             // have a saved row.
             if (tmEditGrid.RowCount>10 && lastActiveRow>0)

@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.ApplicationFramework;
+using RentaZo.Common;
+using RentaZo.Controls;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
 
@@ -20,6 +24,9 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 		private ITMDirectEditHandler tmDirectEditHandler;
 		private TMGlobalInfo tmInfo;
 		private bool statusStripItemsSet;
+		private CommitBuffer commitBuffer;
+		/// <summary>The duplicate view's merge status and cluster-head flag of each entry, by entry key.</summary>
+		private readonly Dictionary<int, KeyValuePair<EditedTMEntry.MergeStatuses, bool>> rowMergeData = new Dictionary<int, KeyValuePair<EditedTMEntry.MergeStatuses, bool>>();
 
 		public ITMDirectEditHandler TMDirectEditHandler => tmDirectEditHandler;
 
@@ -48,6 +55,172 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 		/// <summary>The current project's alias values (null without a project).</summary>
 		public GeneralMetaValues ProjectGeneralMeta { get; private set; }
 
+		/// <summary>The number of changes not yet committed (the grid's binder and the control count them).</summary>
+		public int CommitNumber { get; set; }
+
+		/// <summary>Whether edited, new or deleted entries wait for a commit.</summary>
+		public bool CommitNeeded => commitBuffer != null && commitBuffer.CommitNeeded;
+
+		private CommitBuffer buffer => commitBuffer ?? (commitBuffer = new CommitBuffer(tmDirectEditHandler));
+
+		/// <summary>The entry at a row of the query (an edited or new copy first, else read through the handler); null when deleted.</summary>
+		public EditedTMEntry GetCachedEntry(int index) => buffer.GetCachedEntry(index);
+
+		/// <summary>Drops the entries read so far (after the query window changed), so rows are read again.</summary>
+		public void ResetCache() => buffer.Reset();
+
+		/// <summary>Keeps a new entry at its row (past the stored ones) until it is committed.</summary>
+		public void AddNewEntryToCache(int row, EditedTMEntry entry)
+		{
+			buffer.NewEntries[row] = entry;
+		}
+
+		/// <summary>
+		/// Keeps the edited copy of a stored entry and hands the modification to the handler's query. When the edit may move
+		/// the entry in the sort order (sortIsChanged), the entries read so far are dropped so rows are read again.
+		/// </summary>
+		public void ModifyEntry(EditedTMEntry entry, int row, bool sortIsChanged)
+		{
+			tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Modify, entry.Entry, row));
+			if (sortIsChanged)
+				buffer.Reset();
+			else
+				buffer.DirtyCache[row] = entry;
+		}
+
+		/// <summary>The duplicate view's merge status of the entry with this key (None when not set); returns its cluster-head flag.</summary>
+		public bool GetRowMergeData(int key, out EditedTMEntry.MergeStatuses status)
+		{
+			KeyValuePair<EditedTMEntry.MergeStatuses, bool> data;
+			if (rowMergeData.TryGetValue(key, out data))
+			{
+				status = data.Key;
+				return data.Value;
+			}
+			status = EditedTMEntry.MergeStatuses.None;
+			return false;
+		}
+
+		public void ChangeRowMergeData(int key, EditedTMEntry.MergeStatuses status, bool dupClusterHead)
+		{
+			rowMergeData[key] = new KeyValuePair<EditedTMEntry.MergeStatuses, bool>(status, dupClusterHead);
+		}
+
+		/// <summary>Whether a search that reaches the last row goes on from the first (false unless set).</summary>
+		public bool WrapAround { get; set; }
+
+		/// <summary>The number of the last entry added with New in this session (the next one takes the number after it).</summary>
+		public int NewEntryNumber { get; private set; }
+
+		/// <summary>Adds a new entry to the memory's pending operations.</summary>
+		public void AddNewEntry(TMEntry entry)
+		{
+			tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.New, entry));
+			NewEntryNumber++;
+		}
+
+		/// <summary>
+		/// Hands the entries (merged in the duplicate view) to the handler as modifications at their rows. With updateDateOfMaster
+		/// (the user's setting: the date of the current change) each entry takes the current time as its modification date;
+		/// otherwise it keeps its own.
+		/// </summary>
+		public void ModifyEntries(int[] rows, EditedTMEntry[] entries, bool updateDateOfMaster)
+		{
+			for (int i = 0; i < rows.Length && i < entries.Length; i++)
+			{
+				if (updateDateOfMaster)
+					entries[i].Entry.Modified = DateTime.UtcNow;
+				tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Modify, entries[i].Entry, rows[i]));
+				CommitNumber++;
+			}
+			buffer.Reset();
+		}
+
+		/// <summary>Deletes the entries at these rows (of count rows): one pending change each.</summary>
+		public void DeleteEntries(int[] rows, int count)
+		{
+			if (rows == null || rows.Length == 0)
+				return;
+			tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Delete, rows, count));
+			CommitNumber += rows.Length;
+			buffer.Reset();
+		}
+
+		/// <summary>Sets the metadata on the entries at these rows (of count rows): one pending change each.</summary>
+		public void ChangeMeta(int[] rows, TMEntryMetadata metadata, int count)
+		{
+			if (rows == null || rows.Length == 0)
+				return;
+			tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.MetaChange, rows, count, metadata));
+			CommitNumber += rows.Length;
+			buffer.Reset();
+		}
+
+		/// <summary>Removes the tags of a kind (or the one named tagName) from the entries at these rows: one pending change each.</summary>
+		public void RemoveTags(int[] rows, TMOperation.TagTypesToRemove tagType, string tagName, int count)
+		{
+			if (rows == null || rows.Length == 0)
+				return;
+			tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.TagRemove, rows, count, tagType, tagName));
+			CommitNumber += rows.Length;
+			buffer.Reset();
+		}
+
+		/// <summary>Sets or clears the user's flag on the entries at these rows (flags are kept at once, not committed).</summary>
+		public void SetFlags(int[] rows, int count, bool set)
+		{
+			if (rows == null || rows.Length == 0)
+				return;
+			tmDirectEditHandler.SetFlags(new TMOperation(TMOperation.OpTypes.SetFlags, rows, count, set));
+			buffer.Reset();
+		}
+
+		/// <summary>
+		/// Replaces whatToReplace by replacement: at the positions found, or with replaceAll in every row from the start position on
+		/// (all rows when the search wraps around), on the side the search ran on (both sides when it ran on both).
+		/// </summary>
+		public void ReplaceInTM(List<DocumentEditPosition> positions, string whatToReplace, string replacement, SearchSettings searchSettings,
+			DocumentEditPosition startPos, bool replaceAll, bool wrapAround, int count)
+		{
+			int[] rows;
+			if (replaceAll)
+			{
+				int first = wrapAround || startPos == null ? 0 : Math.Max(startPos.Row, 0);
+				rows = Enumerable.Range(first, Math.Max(count - first, 0)).ToArray();
+			}
+			else
+			{
+				rows = positions.Select(p => p.Row).Distinct().ToArray();
+			}
+			if (rows.Length == 0)
+				return;
+			int side = startPos != null ? startPos.Side : (positions.Count > 0 ? positions[0].Side : 0);
+			if (side != DocumentEditPosition.TargetSide)
+				tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Replace, rows, count, whatToReplace, replacement, SearchSideTM.source, searchSettings));
+			if (side != DocumentEditPosition.SourceSide)
+				tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Replace, rows, count, whatToReplace, replacement, SearchSideTM.target, searchSettings));
+			CommitNumber += rows.Length;
+			buffer.Reset();
+		}
+
+		/// <summary>
+		/// Writes the pending operations to the memory: in the duplicate view entries are put even where they are duplicates
+		/// (the user has decided each group), otherwise in the handler's default mode. The cached entries and the duplicate
+		/// view's statuses are dropped.
+		/// </summary>
+		public void CommitOperations(bool duplicateMode)
+		{
+			tmDirectEditHandler.CommitOperations(duplicateMode ? TMOperation.CommitDupeMode.keep : TMOperation.CommitDupeMode.Default);
+			buffer.Reset();
+			rowMergeData.Clear();
+		}
+
+		/// <summary>Forgets the duplicate view's merge statuses and cluster heads.</summary>
+		public void ClearRowStatuses()
+		{
+			rowMergeData.Clear();
+		}
+
 		/// <summary>Set by the find and replace controller while a Replace all runs on this memory.</summary>
 		public bool ReplaceAll { get; set; }
 
@@ -66,6 +239,9 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 			WorkingDirectory = Path.GetDirectoryName((string)openParam);
 			OnNewDocument(Path.GetFileName(WorkingDirectory));
 		}
+
+		/// <summary>The memory's target language (the merge form builds its project info with it).</summary>
+		public override string GetTargetLanguageCode() => tmInfo?.LanguagePair?.Target?.LangCode ?? "";
 
 		public override bool OnSaveDocument(string filePath) => true;
 
@@ -97,6 +273,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 		{
 			RoleFilterMask = roleFilterMask;
 			Role = role;
+			commitBuffer = null;
 			return TMDirectEditHelper.InitTMDirectEditHandler(tmInfo, roleFilterMask, role, out tmDirectEditHandler);
 		}
 
@@ -104,6 +281,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 		{
 			TMDirectEditHelper.UnInitTMDirectEditHandler(tmInfo, tmDirectEditHandler);
 			tmDirectEditHandler = null;
+			commitBuffer = null;
 		}
 
 		internal void DoSetStatusStripItems(ToolStripItem[] items)

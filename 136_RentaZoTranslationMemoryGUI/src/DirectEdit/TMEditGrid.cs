@@ -9,6 +9,7 @@ using RentaZo.Controls;
 using RentaZo.CoreStructures;
 using RentaZo.Languages;
 using Language = RentaZo.Languages.Language;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Utils.Gui;
 using Bridarix.Utils;
@@ -368,7 +369,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
         {
             // Any other binder type is reported as FTS.
             if (dataBinder is TMEditGridDataBinder) return (dataBinder as TMEditGridDataBinder).TMEngineType;
-            else return TMEngineType.FTS;
+            else return TMEngineType.ClassicTM;
         }
         /// <summary>
         /// Gets or sets the active column
@@ -954,7 +955,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 needsCorrection, role, modificationDate, modifyingUser, creationDate, creatingUser, subject, domain, clientID, projectID, document,
                 precedingSegment, followingSegment, firstEntry.ContextID, metadata);
             if (MultipleSelectionChanged!=null)
-                MultipleSelectionChanged(new EditedTMEntry(resultEntry, false, -1, EditedTMEntry.MergeStatuses.Original, false));
+                MultipleSelectionChanged(new EditedTMEntry(resultEntry, false, -1, EditedTMEntry.MergeStatuses.None, false));
         }
         
         /// <summary>

@@ -453,7 +453,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
         {
             bool filterActive = false;
 
-            UITMFilter uiFilter = null;
+            TMFilter uiFilter = null;
             if (filter != null)
                 uiFilter = TMFilterProjectMetaConverter.ConvertFilterForUI(filter.CustomFilter, null, null);
 
@@ -533,24 +533,24 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             int roleCounter = 0;
             int checkpoint = builder.Length;
             builder.Append(RentaZoResourceManager.Instance.GetString("TranslationMemory.MetaData.Role") + ": ");
-            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.SourceAuthor))
+            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.None))
             {
-                builder.Append(TMRoleNames.RoleNames[Roles.SourceAuthor] + ", ");
+                builder.Append(TMRoleNames.RoleNames[Roles.None] + ", ");
                 roleCounter++;
             }
-            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.TargetAuthor))
+            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.Translator))
             {
-                builder.Append(TMRoleNames.RoleNames[Roles.TargetAuthor] + ", ");
+                builder.Append(TMRoleNames.RoleNames[Roles.Translator] + ", ");
                 roleCounter++;
             }
-            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.SourceModifier))
+            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.Reviewer1))
             {
-                builder.Append(TMRoleNames.RoleNames[Roles.SourceModifier] + ", ");
+                builder.Append(TMRoleNames.RoleNames[Roles.Reviewer1] + ", ");
                 roleCounter++;
             }
-            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.TargetModifier))
+            if (RoleMask.IsRoleVisible(filter.RoleFilterMask, Roles.Reviewer2))
             {
-                builder.Append(TMRoleNames.RoleNames[Roles.TargetModifier] + ", ");
+                builder.Append(TMRoleNames.RoleNames[Roles.Reviewer2] + ", ");
                 roleCounter++;
             }
 
@@ -603,9 +603,9 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 
             if (uiFilter != null)
             {
-                foreach (UITMFilterCondition condition in uiFilter.UIConditions)
+                foreach (TMFilterCondition condition in uiFilter.Conditions)
                 {
-                    builder.Append(condition.UICondition.LocalizedFilterText + ", ");
+                    builder.Append(condition.LocalizedFilterText + ", ");
                     filterActive = true;
                 }
             }

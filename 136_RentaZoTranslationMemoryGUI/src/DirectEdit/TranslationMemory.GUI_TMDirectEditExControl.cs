@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory.GUI.DirectEdit
 {
@@ -51,7 +52,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 
             // The new entry gets the next number after Document.NewEntryNumber and is flagged
             // NeedsCommit, so the following commit writes it out.
-            EditedTMEntry ety = new EditedTMEntry(actual, false, Document.NewEntryNumber + 1, EditedTMEntry.MergeStatuses.Undefined, false);
+            EditedTMEntry ety = new EditedTMEntry(actual, false, Document.NewEntryNumber + 1, EditedTMEntry.MergeStatuses.None, false);
             ety.NeedsCommit = true;
 
             dataBinder.NumberOfNewEntries++;
@@ -399,7 +400,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             }
             flushNewEntries();
             bool hasTagsMismatch;
-            EditedTMEntry[] entries = dataBinder.GetTagsFromRow(row, out hasTagsMismatch);
+            string[] entries = dataBinder.GetTagsFromRow(row, out hasTagsMismatch);
             if(entries.Length == 0)
             {
                 return;
@@ -451,12 +452,12 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                 {
                     return true;
                 }
-                Document.RemoveTags(new int[] { tmEditGrid.ActiveRowNum }, TMOperation.TagTypesToRemove.Formatting, null, tmEditGrid.RowCount);
+                Document.RemoveTags(new int[] { tmEditGrid.ActiveRowNum }, TMOperation.TagTypesToRemove.RentaZo, null, tmEditGrid.RowCount);
                 refreshDataFromWindowOnEdit(tmEditGrid.ActiveRowNum);
             }
             else
             {
-                Document.RemoveTags(tmEditGrid.SelM.SelectedRowIndexes, TMOperation.TagTypesToRemove.Formatting, null, tmEditGrid.RowCount);
+                Document.RemoveTags(tmEditGrid.SelM.SelectedRowIndexes, TMOperation.TagTypesToRemove.RentaZo, null, tmEditGrid.RowCount);
                 refreshDataFromWindowOnEdits(tmEditGrid.SelM.SelectedRowIndexes);
             }
 
@@ -497,11 +498,11 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
                     {
                         return true;
                     }
-                    Document.RemoveTags(new int[] { tmEditGrid.ActiveRowNum }, TMOperation.TagTypesToRemove.SelectedNamedTags, form.TagName, tmEditGrid.RowCount);
+                    Document.RemoveTags(new int[] { tmEditGrid.ActiveRowNum }, TMOperation.TagTypesToRemove.Individual, form.TagName, tmEditGrid.RowCount);
                     refreshDataFromWindowOnEdit(tmEditGrid.ActiveRowNum);
                     return true;
                 }
-                Document.RemoveTags(tmEditGrid.SelM.SelectedRowIndexes, TMOperation.TagTypesToRemove.SelectedNamedTags, form.TagName, tmEditGrid.RowCount);
+                Document.RemoveTags(tmEditGrid.SelM.SelectedRowIndexes, TMOperation.TagTypesToRemove.Individual, form.TagName, tmEditGrid.RowCount);
                 refreshDataFromWindowOnEdits(tmEditGrid.SelM.SelectedRowIndexes);
             }
             return true;
@@ -572,7 +573,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             // then applied through onSettings.
             TMQueryFilterSettings s = TMAllQueryFilterSettings.Instance.GetSettings(Document.TMGLobalInfo.Guid);
 
-            Document.QueryFilter = new QueryFilter(s);
+            Document.QueryFilter = new QueryFilter(s, Document.QueryFilter?.SourceWords, Document.QueryFilter?.TargetWords);
             Document.SortDimension = s.SortDimension;
             Document.SortOrder = s.SortOrder;
             tmEditorFilterSortingControl1.SetFilterControls(Document.QueryFilter, Document.SortDimension, Document.SortOrder);

@@ -15,6 +15,19 @@ namespace RentaZo.Controls
 
 		public CheckState IsChecked { get; private set; } = CheckState.Unchecked;
 
+		private bool enabled = true;
+
+		/// <summary>Whether the box takes clicks (the owner checks it before acting on one); a disabled box is drawn greyed.</summary>
+		public bool Enabled
+		{
+			get { return enabled; }
+			set
+			{
+				enabled = value;
+				DataGridView?.InvalidateCell(this);
+			}
+		}
+
 		public void SetState(CheckState state)
 		{
 			IsChecked = state;
@@ -27,8 +40,9 @@ namespace RentaZo.Controls
 			base.Paint(graphics, clipBounds, cellBounds, rowIndex, dataGridViewElementState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
 			Size glyph = CheckBoxRenderer.GetGlyphSize(graphics, CheckBoxState.UncheckedNormal);
 			Point location = new Point(cellBounds.X + (cellBounds.Width - glyph.Width) / 2, cellBounds.Y + (cellBounds.Height - glyph.Height) / 2);
-			CheckBoxRenderer.DrawCheckBox(graphics, location, IsChecked == CheckState.Checked ? CheckBoxState.CheckedNormal
-				: IsChecked == CheckState.Indeterminate ? CheckBoxState.MixedNormal : CheckBoxState.UncheckedNormal);
+			CheckBoxRenderer.DrawCheckBox(graphics, location, IsChecked == CheckState.Checked ? (enabled ? CheckBoxState.CheckedNormal : CheckBoxState.CheckedDisabled)
+				: IsChecked == CheckState.Indeterminate ? (enabled ? CheckBoxState.MixedNormal : CheckBoxState.MixedDisabled)
+				: (enabled ? CheckBoxState.UncheckedNormal : CheckBoxState.UncheckedDisabled));
 		}
 	}
 }

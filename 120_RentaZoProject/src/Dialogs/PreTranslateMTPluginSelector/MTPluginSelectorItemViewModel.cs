@@ -133,7 +133,7 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
             {
                 switch (SelectedAIQEProvider)
                 {
-                    case AIQEProviders.TAUS:
+                    case AIQEProviders.Taus:
                         return "TAUS";
                     case AIQEProviders.QuavaFen:
                         return "QuavaFen";

@@ -36,7 +36,7 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
 
         private void setLocalizedTextForMissingItem()
         {
-            ((BaseLinkLabel)this.llDeselectAIQE).Text = this.getLocalizedText("llDeselectAIQE", ((BaseLinkLabel)this.llDeselectAIQE).Text);
+            this.llDeselectAIQE.Content = this.getLocalizedText("llDeselectAIQE", this.llDeselectAIQE.Content as string);
             this.tbSelect.Text = this.getLocalizedText("tbSelect", this.tbSelect.Text);
             this.tbExplanation.Text = this.getLocalizedText("tbExplanation", this.tbExplanation.Text);
         }

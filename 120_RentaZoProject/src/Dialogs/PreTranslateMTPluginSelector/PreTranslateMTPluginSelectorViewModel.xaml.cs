@@ -9,6 +9,7 @@ using System.Windows.Input;
 using System;
 using RentaZo.Controls;
 using RentaZo.Common.Telemetry.AppInsights;
+using RentaZo.Project.Telemetry;
 
 namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
 {
@@ -46,7 +47,7 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
         public PreTranslateMTPluginSelectorViewModel(PreTranslateMTPluginSelectorControl selectorControl, int currentScopeCharCount, List<MTPluginSelectorItemViewModel> mtPluginItems)
         {
             // Counts every time the dialog opens, even if it is later cancelled.
-            TelemetryLogger?.IncrementValue(ExpertTimePerRunProperties.GetPropertyName(ExpertTimePerRunProperties.PropertyToIncrement.PreTranslationTimes));
+            TelemetryLogger?.TrackEvent(new ExpertTimePerRunEvent(new Dictionary<ExpertTimePerRunProperties.PropertyToIncrement, int>() { { ExpertTimePerRunProperties.PropertyToIncrement.PreTranslationTimes, 1 } }));
 
             this.selectorControl = selectorControl;
             this.MTPluginItems = mtPluginItems;
@@ -70,7 +71,7 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
         /// </summary>
         public string AvailableAIQECharsInString
         {
-            get { return AvailableAIQECharCount + " " + charsWord; }
+            get { return currentScopeCharCount + " " + charsWord; }
             set { }
         }
 
@@ -153,10 +154,10 @@ namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
 
             // The last entry counts checked languages that have AIQE checked and QuavaFenProvider
             // selected.
-            TelemetryLogger?.IncrementTimesUsed(new Dictionary<ExpertTimePerRunProperties.PropertyToIncrement, int>()
+            TelemetryLogger?.TrackEvent(new ExpertTimePerRunEvent(new Dictionary<ExpertTimePerRunProperties.PropertyToIncrement, int>()
             {
                 { ExpertTimePerRunProperties.PropertyToIncrement.AutomaticTranslationMemoryUsed, this.selectorControl.MTPlugins.Count(mtPlugin => mtPlugin.IsChecked && !mtPlugin.SelectedMTPlugins.Contains(CommonConstants.QuavaFenProvider))},
-                { ExpertTimePerRunProperties.PropertyToIncrement.AIQEUsed, this.selectorControl.MTPlugins.Count(mtPlugin => mtPlugin.IsChecked && mtPlugin.IsAIQEChecked && mtPlugin.SelectedMTPlugins.Contains(CommonConstants.QuavaFenProvider))}});
+                { ExpertTimePerRunProperties.PropertyToIncrement.AIQEUsed, this.selectorControl.MTPlugins.Count(mtPlugin => mtPlugin.IsChecked && mtPlugin.IsAIQEChecked && mtPlugin.SelectedMTPlugins.Contains(CommonConstants.QuavaFenProvider))}}));
         }
     }
 }

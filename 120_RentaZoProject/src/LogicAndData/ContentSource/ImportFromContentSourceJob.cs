@@ -203,7 +203,7 @@ namespace RentaZo.Project.LogicAndData.ContentSource
 			{
 				return;
 			}
-			PreTranslateController.ExecutePreTranslation(GuiContext.ProgressForm, documents, projectDocument, connectionInfo.PreTransOptions);
+			PreTranslateAndStatisticsController.ExecutePreTranslationAndStatistics(this, documents, projectDocument, connectionInfo.PreTransOptions);
 		}
 
 		/// <summary>

@@ -41,7 +41,7 @@ namespace RentaZo.Project.LogicAndData.ContentSource
             List<Guid> docsToDelete = new List<Guid>();
 
             //In case of synchronizable projects don't remove sources, only translations.
-            if (projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Synchronizable)
+            if (projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Master)
             {
                 List<Guid> activeDocsTodDelete = new List<Guid>();
                 StringBuilder activesDocs = new StringBuilder();
@@ -53,12 +53,12 @@ namespace RentaZo.Project.LogicAndData.ContentSource
                     // Created or picked-up handoffs for the translator or either reviewer make a
                     // document active; those need confirmation before deletion, while all others
                     // are queued at once.
-                    if (removedDoc.TranslatorHandoffStatus == ProjectFileHandoffStatus.HandoffCreated ||
-                        removedDoc.TranslatorHandoffStatus == ProjectFileHandoffStatus.HandoffPickedUp ||
-                        removedDoc.Reviewer1HandoffStatus == ProjectFileHandoffStatus.HandoffCreated ||
-                        removedDoc.Reviewer1HandoffStatus == ProjectFileHandoffStatus.HandoffPickedUp ||
-                        removedDoc.Reviewer2HandoffStatus == ProjectFileHandoffStatus.HandoffCreated ||
-                        removedDoc.Reviewer2HandoffStatus == ProjectFileHandoffStatus.HandoffPickedUp)
+                    if (removedDoc.TranslatorHandoffStatus == (byte)DocHandoffStatus.HandedOff ||
+                        removedDoc.TranslatorHandoffStatus == (byte)DocHandoffStatus.PartiallyDelivered ||
+                        removedDoc.Reviewer1HandoffStatus == (byte)DocHandoffStatus.HandedOff ||
+                        removedDoc.Reviewer1HandoffStatus == (byte)DocHandoffStatus.PartiallyDelivered ||
+                        removedDoc.Reviewer2HandoffStatus == (byte)DocHandoffStatus.HandedOff ||
+                        removedDoc.Reviewer2HandoffStatus == (byte)DocHandoffStatus.PartiallyDelivered)
                     {
                         activesDocs.AppendLine(string.Format("{0} ({1})", removedDoc.Name, removedDoc.TargetLangCode));
                         activeDocsTodDelete.Add(removedDoc.DocumentGuid);

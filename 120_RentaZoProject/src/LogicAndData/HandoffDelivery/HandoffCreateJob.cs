@@ -27,7 +27,8 @@ using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Export;
 using RentaZo.TranslationMemory.GUI.Export;
-using RentaZo.Translation.XliffExportPolicy;
+using static RentaZo.Translation.XliffExportPolicy;
+using Language = RentaZo.Languages.Language;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Collections.Generic;
@@ -90,7 +91,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
             /// Maps a QTerm termbase guid to its filter guid. Indexer assignment means a termbase
             /// seen for several languages keeps a single entry.
             /// </summary>
-            public SerializableDictionary<Guid, Guid> QTermFilters = new SerializableDictionary<Guid, Guid>();
+            public Bridarix.Utils.SerializableDictionary<Guid, Guid> QTermFilters = new Bridarix.Utils.SerializableDictionary<Guid, Guid>();
         }
 
         private readonly ProjectDocument projectDocument;
@@ -324,18 +325,18 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                     + "have been performed or that last check is out of date.");
             switch(config.Role)
             {
-                case HandoffRoleEx.Translator:
+                case HandoffRoles.Translator:
                     // A missing role result or a missing conflict list counts as no conflicts.
                     return projectDocument.HandoffInfo.LastHandoffCheck.Translator == null ||
                         projectDocument.HandoffInfo.LastHandoffCheck.Translator.Conflicts == null ||
                         projectDocument.HandoffInfo.LastHandoffCheck.Translator.Conflicts.Count == 0;
 
-                case HandoffRoleEx.Reviewer1:
+                case HandoffRoles.Reviewer1:
                     return projectDocument.HandoffInfo.LastHandoffCheck.Reviewer1 == null ||
                         projectDocument.HandoffInfo.LastHandoffCheck.Reviewer1.Conflicts == null ||
                         projectDocument.HandoffInfo.LastHandoffCheck.Reviewer1.Conflicts.Count == 0;
 
-                case HandoffRoleEx.Reviewer2:
+                case HandoffRoles.Reviewer2:
                     return projectDocument.HandoffInfo.LastHandoffCheck.Reviewer2 == null ||
                         projectDocument.HandoffInfo.LastHandoffCheck.Reviewer2.Conflicts == null ||
                         projectDocument.HandoffInfo.LastHandoffCheck.Reviewer2.Conflicts.Count == 0;
@@ -400,13 +401,13 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                             bool lowerRoleHandedoffNotDelivered = false;
 
                             // check if we are handing off a document to a role > Trans role, 
-                            if (config.Role > HandoffRoleEx.Translator && infoInProject != null)
+                            if (config.Role > HandoffRoles.Translator && infoInProject != null)
                             {
                                 //to the Review1 role, 
-                                if (infoInProject.GetInfoForRole(HandoffRoleEx.Translator) != null)
+                                if (infoInProject.GetInfoForRole(HandoffRoles.Translator) != null)
                                 {
                                     //the document was ever assigned for Trans,
-                                    if (infoInProject.GetInfoForRole(HandoffRoleEx.Translator).DeliveryStatus == DocumentHandoffStatus.NotDelivered)
+                                    if (infoInProject.GetInfoForRole(HandoffRoles.Translator).DeliveryStatus == HandoffDeliveryStatus.NotDelivered)
                                     {
                                         // and it wasn't delivered back, so we may need to remind about it 
                                         // (we don't know yet if it was unassigned later or not)
@@ -414,10 +415,10 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                                     }
                                 }
 
-                                if (config.Role == HandoffRoleEx.Reviewer2 && infoInProject.GetInfoForRole(HandoffRoleEx.Reviewer1) != null)
+                                if (config.Role == HandoffRoles.Reviewer2 && infoInProject.GetInfoForRole(HandoffRoles.Reviewer1) != null)
                                 {
                                     // Reviewer2 role, 
-                                    if (infoInProject.GetInfoForRole(HandoffRoleEx.Reviewer1).DeliveryStatus == DocumentHandoffStatus.NotDelivered)
+                                    if (infoInProject.GetInfoForRole(HandoffRoles.Reviewer1).DeliveryStatus == HandoffDeliveryStatus.NotDelivered)
                                     {
                                         // and to the Review1 role
                                         lowerRoleHandedoffNotDelivered = true;
@@ -499,7 +500,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 
                 // save to set the project into a handed off state
                 foreach(ProjectTranslationDocumentInfo rec in documentsHandedOff)
-                    rec.SetHandoffStatusForRole(config.Role, DocumentHandoffStatus.Open);
+                    rec.SetHandoffStatusForRole(config.Role, HandoffDocumentStatus.InProgress);
                 projectDocument.AutoSave();
                 
                 // in case of the project in the project manager view, set the AssignedUser value in the document grid. 
@@ -903,14 +904,14 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 
                 // log an item in each document's version history
                 projectDocument.VersionController.CreateMinor(projDocInfo.DocumentInfo,
-                    new MinorVersionCreateParams(MinorCreationReason.HandOff,
+                    new MinorVersionCreateParams(MinorCreationReason.CreateHandoff,
                         projectDocument.ProjectInfo.CoreInfo.CreatedBy,
                         MinorVersionDetailsHelper.CreateHandoff(user, config.Role, config.Deadline)));
 
                 using(TranslationDocumentScope scope = new TranslationDocumentScope(projDocInfo, projectDocument, false))
                 {
                     //export xlz
-                    ImportMetaData.ConfigMetaDataForContextMenu configMetaData = ImportMetaData.LoadConfigMetaDataForContextMenu(scope.Document.DocumentInfo.GetDocumentStorageDirectoryPath(projectDocument.ProjectDirectory));
+                    RentaZo.DocConverterFramework.Sdk.ImportMetaData.ConfigMetaDataForContextMenu configMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData.LoadConfigMetaDataForContextMenu(scope.Document.DocumentInfo.GetDocumentStorageDirectoryPath(projectDocument.ProjectDirectory));
                     RentaZo.Translation.XliffExportPolicy.ConfigMetaDataForContextMenu configMetaDataXLIFFPolicy = null;
                     if (configMetaData != null)
                     {
@@ -1031,7 +1032,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                 // The descriptor is cloned, so changing its type and URL does not affect the
                 // project's own object.
                 TBGlobalInfo teeBeeInfo = (TBGlobalInfo)tbGlobalInfo.Clone();
-                if(teeBeeInfo.Type == ResourceType.Hybrid)
+                if(teeBeeInfo.Type == ResourceType.Offline)
                     teeBeeInfo.Type = ResourceType.Server; // change the resource locations from hybrid to server
                 // A localhost termbase is shown to the recipient as local with no URL. QTerm
                 // termbases keep their URL.
@@ -1099,7 +1100,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
                 packageZip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(String.Format("{0}\\{1}.tmi", "TM", tmGlobalInfo.Name)));
                 XmlSerializer tmInfoXS = new XmlSerializer(typeof(TMGlobalInfo));
                 TMGlobalInfo teeEmInfo = (TMGlobalInfo)tmGlobalInfo.Clone();
-                if(teeEmInfo.Type == ResourceType.Hybrid)
+                if(teeEmInfo.Type == ResourceType.Offline)
                     teeEmInfo.Type = ResourceType.Server; // change the resource locations from hybrid to server
                 if(NetHelper.IsLocalhostNotLocalDns(teeEmInfo.Url))
                 {

@@ -32,12 +32,12 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             if (ClientDevConfig.Instance.UseTestLanguageTerminalService)
             {
                 ProxyFactoryProvider.ReInitialize(ProxyFactoryProvider.ProxyTypes.Test);
-                LTContentServiceConfig.Instance.ContentServiceType = ContentServiceType.Fake;
+                LTContentServiceConfig.Instance.ContentServiceType = ContentServiceType.FileSystem;
             }
             else
             {
                 ProxyFactoryProvider.ReInitialize(ProxyFactoryProvider.ProxyTypes.Real);
-                LTContentServiceConfig.Instance.ContentServiceType = ContentServiceType.Real;
+                LTContentServiceConfig.Instance.ContentServiceType = ContentServiceType.WebService;
             }
         }
 

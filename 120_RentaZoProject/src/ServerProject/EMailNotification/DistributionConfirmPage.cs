@@ -27,7 +27,7 @@ namespace RentaZo.Project.ServerProject.EMailNotification
 		#region Constructor
 
 		public DistributionConfirmPage( ServerProjectDocument data, DistributionErrors currentState ,bool hasAttachment)
-			: base( data )
+			: base( null, data )
 		{
 			// The control does the confirmation work; this page only hosts it and forwards its
 			// close request.

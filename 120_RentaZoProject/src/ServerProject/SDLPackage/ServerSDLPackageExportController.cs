@@ -74,7 +74,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 				foreach (string targetPath in exportPaths.Keys)
 				{
 					string realPath = null;
-					EnsureDirectoryExists(targetPath, projectDocument.Name, ref realPath);
+					EnsureDirectoryExists(targetPath, projectDocument.Name, out realPath);
 				}
 			}
 			job.targetPaths = exportPaths;

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 namespace RentaZo.Project.ServerProject.Transit
 {
-    public class ServerTransitPackageExportController : TransitPackageExportController
+    public class ServerTransitPackageExportController : ImportExport.Transit.TransitPackageExportController
     {
         public static void ExecuteExportCompleteProject(ServerProjectDocument projectDoc, string targetPath, bool exportForForwarding, Form parentForm)
         {

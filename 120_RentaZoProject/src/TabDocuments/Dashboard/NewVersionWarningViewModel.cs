@@ -10,7 +10,7 @@ using RentaZo.Project.LogicAndData;
 using System;
 using System.Diagnostics;
 using System.Windows;
-
+using AutoUpdateSettings = RentaZo.Common.Application.AutoUpdateSettings;
 
 namespace RentaZo.Project.TabDocuments.Dashboard
 {
@@ -55,7 +55,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
             // The timer is only created when constructing on the application's dispatcher thread,
             // so an instance built on any other thread never checks for upgrades by itself.
             int uiThreadManagedThreadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
-            int appThreadID = Application.Current.Dispatcher.Thread.ManagedThreadId;
+            int appThreadID = System.Windows.Application.Current.Dispatcher.Thread.ManagedThreadId;
 
             if (uiThreadManagedThreadID == appThreadID)
             {
@@ -233,7 +233,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
         /// </summary>
         void displayAvailableUpgrades()
         {
-            Edition mostAdvaced = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.DocumentTranslator));
+            Edition mostAdvaced = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
             AutoUpdateSettings autoUpdateSettings = AutoUpdateSettings.ReadFromFile();
             // Starts true and is cleared below when an auto-update can't apply, so it is only true
             // when one is pending.
@@ -262,7 +262,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
                         break;
                 }
                 // A null settings file counts as no pending update.
-                if (RentaZo.Activator.Common.DeploymentMode.MultiUserDeploymentMode != MultiUserDeploymentModes.Single
+                if (RentaZo.Activator.Common.DeploymentMode.MultiUserDeploymentMode != MultiUserDeploymentModes.Regular
                     || autoUpdateSettings == null
                     || !autoUpdateSettings.AutoUpdateEnabled
                     || !autoUpdateSettings.UpdateAvailable)
@@ -270,7 +270,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard
                     HasUpdate = false;
                 }
             }
-            else if (RentaZo.Activator.Common.DeploymentMode.MultiUserDeploymentMode != MultiUserDeploymentModes.Single 
+            else if (RentaZo.Activator.Common.DeploymentMode.MultiUserDeploymentMode != MultiUserDeploymentModes.Regular 
                 || autoUpdateSettings == null 
                 || !autoUpdateSettings.AutoUpdateEnabled
                 || !autoUpdateSettings.UpdateAvailable)

@@ -67,7 +67,7 @@ namespace RentaZo.ApplicationFramework
 		/// <summary>
 		/// Returns the subclass's answer; a false result lets a subclass veto the close.
 		/// </summary>
-		internal bool Close(bool closeApp)
+		public bool Close(bool closeApp)
 		{
 			return OnClose(closeApp);
 		}

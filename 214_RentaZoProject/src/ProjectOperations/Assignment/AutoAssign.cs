@@ -292,7 +292,7 @@ namespace RentaZo.Project.ProjectOperations.Assignment
                 }
             }
             // distribute assignments are slightly complex
-            else if (assignableMembers.AssignmentMode == AutoAssignmentModes.DistributeEvenly || assignableMembers.AssignmentMode == AutoAssignmentModes.NotSet)
+            else if (assignableMembers.AssignmentMode == AutoAssignmentModes.DistributeEvenly || assignableMembers.AssignmentMode == AutoAssignmentModes.Assign)
             {
                 // remove users already assigned if needed, calculate the word counts for the users later
                 var userCountTuples = assignableMembers.Members
@@ -322,7 +322,7 @@ namespace RentaZo.Project.ProjectOperations.Assignment
                 var winner = losers.ElementAt(random.Next(losers.Count()));
                 assignmentChanges.Add(new AssignmentItemInWorking(doc.DocumentGuid, doc.DocumentName, doc.TargetLang, role, new[] { winner.MemberGuid }, 
                                 new[] { winner.MemberName },
-                                !winner.MemberIsSubvendorGroup ? AutoAssignmentTypes.SimpleAssign : AutoAssignmentTypes.SubvendorGroupAssign));
+                                !winner.MemberIsSubvendorGroup ? AutoAssignmentTypes.SimpleAssign : AutoAssignmentTypes.Subvendor));
 
                 // add to tally
                 memberDocCount[winner.MemberGuid, winner.MemberName].AddDocumentAndCounts(doc, RentaZo.Networking.Common.ServerProject.AssignmentType.SimpleAssign, role);

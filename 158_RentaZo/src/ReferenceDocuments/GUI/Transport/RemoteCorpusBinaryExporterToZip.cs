@@ -46,7 +46,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
 			// The second delegate always returns false.
 			UploaderDownloader.Download(delegate(byte[] buffer, int getBytesSize, long fileSize, long offset)
 				{
-					int realBytes = ClientJobManager.Instance.GetBytes(exportJobGuid, ref buffer, ref fileSize, offset);
+					int realBytes = ClientJobManager.Instance.GetBytes(exportJobGuid, out buffer, out fileSize, offset);
 					this.streamToWriteTo.Write(buffer, 0, realBytes);
 					// The file size is refreshed on every chunk, so the progress maximum follows
 					// the server's value.

@@ -39,7 +39,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
         if (!alertInfo.IsKnownType)
           continue;
 
-        if (alertInfo.AlertType == AlertInfo.AlertTypes.DeadlineMissed)
+        if (alertInfo.AlertType == AlertTypes.DeadlineMissed)
         {
           // Groups by RelatedUserName, so two missed deadlines for the same user become one entry.
           // A null user name would make the dictionary throw.
@@ -72,35 +72,35 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
     {
       switch (alert.AlertType)
       {
-        case AlertInfo.AlertTypes.DocImportFailed:
+        case AlertTypes.DocumentImportProblemAlert:
           return AlertItemViewModelFactory.CreateDocImportFailedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.FirstAcceptFailed:
+        case AlertTypes.FirstAcceptFailed:
           return AlertItemViewModelFactory.CreateFirstAcceptFailedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.ProjectNotCheckedOut:
+        case AlertTypes.ProjectNotCheckedOut:
           return AlertItemViewModelFactory.CreateProjectNotCheckedOutViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.SlowProgress:
+        case AlertTypes.SlowProgress:
           return AlertItemViewModelFactory.CreateSlowProgressViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.TMAutomationFailed:
+        case AlertTypes.AutomationTMAlert:
           return CreateTMAutomationFailedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.TBAutomationFailed:
+        case AlertTypes.AutomationTBAlert:
           return CreateTBAutomationFailedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.CorpusAutomationFailed:
+        case AlertTypes.AutomationCorpusAlert:
           return CreateCorpusAutomationFailedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.DocAutomationFailed:
+        case AlertTypes.AutomationDocumentAlert:
           return CreateDocAutomationFailedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.DocumentReadyForExport:
+        case AlertTypes.DocumentReadyForExport:
           return CreateDocumentReadyViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.LTOnlinePmFunctionalityDeactivated:
+        case AlertTypes.LTOnlinePmFunctionalityDeactivatedAlert:
           return CreateLTOnlinePmFunctionalityDeactivatedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.BackgroundJobFailed:
+        case AlertTypes.BackgroundTaskJobFailed:
           return CreateBackgroundJobFailedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.NewCustomerPortalProject:
+        case AlertTypes.NewCustomerPortalProject:
           return CreateNewCustomerPortalProjectViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.ExportDeliveredCustomerPortalFiles:
+        case AlertTypes.ExportDeliveredCustomerPortalFiles:
           return CreateExportDeliveredCustomerPortalFilesViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.ContentConnectorDisconnected:
+        case AlertTypes.ContentConnectorDisconnected:
           return CreateContentConnectorDisconnectedViewModel(alert, projectData);
-        case AlertInfo.AlertTypes.DeliverToCustomerPortal:
+        case AlertTypes.DeliverToCustomerPortal:
           return CreateDeliverToCustomerPortalViewModel(alert, projectData);
         default:
           throw new ArgumentException("Invalid alert type.");
@@ -367,7 +367,7 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
 
       var firstDetails = details.First();
 
-      var viewModel = new ItemsAndDetailsViewModel(AlertInfo.AlertSeverities.Error, AlertInfo.AlertTypes.DeadlineMissed, projectData, alerts, firstDetails.UserOrSVGroupGuid, firstDetails.Subvendor)
+      var viewModel = new ItemsAndDetailsViewModel(AlertSeverities.Error, AlertTypes.DeadlineMissed, projectData, alerts, firstDetails.UserOrSVGroupGuid, firstDetails.Subvendor)
       {
         Title = String.Format(LocalizedStrings.DeadlineMissedTitle, details[0].UserOrSVGroupName),
         Details = details.Min(a => a.Deadline).ToShortDateString()

@@ -318,13 +318,13 @@ namespace RentaZo.Project.TabDocuments.Dashboard.PM.Alerts
 		private void SubscribeAlertItemsToAlertDismissed( IEnumerable<AlertsDetailsItemViewModel> alertItems )
 		{
 			if( alertItems != null )
-			{ alertItems.ForEach( vm => vm.Dismissed += AlertDismissed ) ; }
+			{ alertItems.ToList().ForEach( vm => vm.Dismissed += AlertDismissed ) ; }
 		}
 
 		private void UnsubscribeAlertItemsFromAlertDismissed( IEnumerable<AlertsDetailsItemViewModel> alertItems )
 		{
 			if( alertItems != null )
-			{ alertItems.ForEach( vm => vm.Dismissed -= AlertDismissed ) ; }
+			{ alertItems.ToList().ForEach( vm => vm.Dismissed -= AlertDismissed ) ; }
 		}
 
 		private void SetDetailsMode()
