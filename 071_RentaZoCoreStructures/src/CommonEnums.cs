@@ -241,7 +241,9 @@ namespace RentaZo.CoreStructures
 		Filtering = 10,
 		// 120's FindReplaceController and ReviewDocumentConflictsChangesController: the providers above under their names
 		FindAndReplace = FindReplaceWarningsSegmentInfoProviderID,
-		DocSyncMarkChecker = DocumentSyncWarningProviderID
+		DocSyncMarkChecker = DocumentSyncWarningProviderID,
+		// 120's ResolveErrorsWarningsController: the translation memory's own warnings, which that listing skips
+		TranslationMemory = 11
 	}
 
 	public enum FindMatchType

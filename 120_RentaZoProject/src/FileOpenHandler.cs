@@ -13,6 +13,7 @@ using RentaZo.Project.LogicAndData.SDLPackage;
 using RentaZo.Project.LogicAndData.TIPPPackage;
 using RentaZo.Project.LogicAndData.WorldserverPackage;
 using RentaZo.Project.ServerProject.ConnectServerProject;
+using RentaZo.Networking.Common.ServerProject.ArchiveProject;
 using RentaZo.Project.ServerProject.ArchiveProject;
 using RentaZo.Project.ServerProject.PackageHub;
 using RentaZo.Project.ServerProject.Transit;
@@ -733,7 +734,7 @@ namespace RentaZo.Project
 
                 RestoreProjectArchiveSettings restoreProjectArchiveSettings = new RestoreProjectArchiveSettings
                 {
-                    ArchiveFileLocation = RestoreProjectArchiveSettings.ArchiveFilePlace.ThisComputer,
+                    ArchiveFileLocation = RestoreProjectArchiveSettings.RestoringArchiveFileLocation.ThisComputer,
                     ArchiveFilePath = filename,
                     ServerURL = dlg.ServerURL
                 };

@@ -56,6 +56,20 @@ namespace RentaZo.Project
 
         private readonly DocumentCollection documentsUnderImport = new DocumentCollection();
         private readonly List<Guid> docsBeingListed = new List<Guid>();
+
+        /// <summary>
+        /// Written from its callers (SegmentInfoListDocument): while a listing holds a document, closing it
+        /// keeps it loaded. One entry per registration, so each listing releases only its own.
+        /// </summary>
+        public void RegisterForListing(Guid documentGuid)
+        {
+            docsBeingListed.Add(documentGuid);
+        }
+
+        public void UnregisterFromListing(Guid documentGuid)
+        {
+            docsBeingListed.Remove(documentGuid);
+        }
         private System.Windows.Forms.Timer restoreServerConnectionTimer = new System.Windows.Forms.Timer();
         /// <summary>
         /// Static, so a single autosave timer is shared by all project instances.

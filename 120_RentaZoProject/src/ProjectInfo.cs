@@ -124,6 +124,11 @@ namespace RentaZo.Project
 		/// </summary>
 		public LTConnectedProjectInfo LTConnectedProjectInfo { get; set; }
 
+		/// <summary>
+		/// Written from its callers (no part holds it): when true, closing documents does not ask for time logging (DocumentCloseManager).
+		/// </summary>
+		public bool TimeLoggingPopupsIsDisabled { get; set; }
+
 		private ProjectInfoCore coreInfo;
 
         /// <summary>

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Bridarix.Utils;
-using Bridarix.Utils.Debugging;
 using Bridarix.Utils.Serialization;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 
 using RentaZo.Translation;
 using Segment = RentaZo.CoreStructures.Segment;

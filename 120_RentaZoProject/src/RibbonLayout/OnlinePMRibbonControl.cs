@@ -263,14 +263,14 @@ namespace RentaZo.Project.RibbonLayout
 			// tab-specific name. Without it, names would collide between tabs.
 			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_RDUseNew", true);
 			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.HeavyResourceCommands.RegisterLocal, "r_RDRegisterLocal", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_RDProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_RDDelete", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Migrate, "r_RDMigrate", true);
-			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_RDExport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Common.ResFx.ResourceCommands.Properties, "r_RDProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Common.ResFx.ResourceCommands.Delete, "r_RDDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Controls.ResFx.HeavyResourceCommands.Migrate, "r_RDMigrate", true);
+			ribbonBuilder.AddButtonWithFixedName(pgResource, RentaZo.Common.ResFx.ResourceCommands.Export, "r_RDExport", true);
 
 			RibbonPageGroup pgProject = ribbonBuilder.AddRibbonPageGroup(page, "rpgLiveDocsProject");
-			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectUse, "r_RDProjectUse", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectRemove, "r_RDProjectRemove", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Common.ResFx.ResourceCommands.ProjectUse, "r_RDProjectUse", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Common.ResFx.ResourceCommands.ProjectRemove, "r_RDProjectRemove", true);
 			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.Settings, "r_RDSettings", true);
 
 			RibbonPageGroup pgNewContent = ribbonBuilder.AddRibbonPageGroup(page, "rpgLiveDocsNewContent");
@@ -299,20 +299,20 @@ namespace RentaZo.Project.RibbonLayout
 
 			RibbonPageGroup pgTB = ribbonBuilder.AddRibbonPageGroup(page, "rpgTBTB");
 			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_TBResNew", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_TBResProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_TBResDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Common.ResFx.ResourceCommands.Properties, "r_TBResProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTB, RentaZo.Common.ResFx.ResourceCommands.Delete, "r_TBResDelete", true);
 
 			RibbonPageGroup pgProject = ribbonBuilder.AddRibbonPageGroup(page, "rpgTBProject");
-			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectUse, "r_TBResUseInProject", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectRemove, "r_TBResRemoveFromProject", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Common.ResFx.ResourceCommands.ProjectUse, "r_TBResUseInProject", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Common.ResFx.ResourceCommands.ProjectRemove, "r_TBResRemoveFromProject", true);
 			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.SetPrimary, "r_TBResSetPrimary", true);
 			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.MoveUpRanking, "r_TBResMoveUpRanking", true);
 			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.MoveDownRanking, "r_TBResMoveDownRanking", true);
 
 			RibbonPageGroup pgTerminology = ribbonBuilder.AddRibbonPageGroup(page, "rpgTBTerminology");
-			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Controls.ResFx.ResourceCommands.Edit, "r_TBResEdit", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Controls.ResFx.ResourceCommands.Import, "r_TBResImport", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_TBResExport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Common.ResFx.ResourceCommands.Edit, "r_TBResEdit", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Common.ResFx.ResourceCommands.Import, "r_TBResImport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTerminology, RentaZo.Common.ResFx.ResourceCommands.Export, "r_TBResExport", true);
 		}
 
 		private void createTMTab()
@@ -322,20 +322,20 @@ namespace RentaZo.Project.RibbonLayout
 			RibbonPageGroup pgTM = ribbonBuilder.AddRibbonPageGroup(page, "rpgTMTM");
 			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_TMResNew", true);
 			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.HeavyResourceCommands.Clone, "r_TMResClone", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_TMResProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_TMResDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Common.ResFx.ResourceCommands.Properties, "r_TMResProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTM, RentaZo.Common.ResFx.ResourceCommands.Delete, "r_TMResDelete", true);
 
 			RibbonPageGroup pgProject = ribbonBuilder.AddRibbonPageGroup(page, "rpgTMProject");
-			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectUse, "r_TMResProjectUse", true);
-			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.ResourceCommands.ProjectRemove, "r_TMResProjectRemove", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Common.ResFx.ResourceCommands.ProjectUse, "r_TMResProjectUse", true);
+			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Common.ResFx.ResourceCommands.ProjectRemove, "r_TMResProjectRemove", true);
 			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.Settings, "r_TMResSettings", true);
 			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.SetPrimary, "r_TMResSetPrimary", true);
 			ribbonBuilder.AddButtonWithFixedName(pgProject, RentaZo.Controls.ResFx.HeavyResourceCommands.SetMaster, "r_TMResSetMaster", true);
 
 			RibbonPageGroup pgTranslation = ribbonBuilder.AddRibbonPageGroup(page, "rpgTMTranslation");
-			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Controls.ResFx.ResourceCommands.Edit, "r_TMResEdit", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Controls.ResFx.ResourceCommands.Import, "r_TMResImport", true);
-			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_TMResExport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Common.ResFx.ResourceCommands.Edit, "r_TMResEdit", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Common.ResFx.ResourceCommands.Import, "r_TMResImport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgTranslation, RentaZo.Common.ResFx.ResourceCommands.Export, "r_TMResExport", true);
 		}
 
 		private void createMuseTab()
@@ -344,12 +344,12 @@ namespace RentaZo.Project.RibbonLayout
 
 			RibbonPageGroup pgMuse = ribbonBuilder.AddRibbonPageGroup(page, "rpgMusesMuse");
 			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Controls.ResFx.HeavyResourceCommands.UseNew, "r_MuseUseNew", true);
-			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Controls.ResFx.ResourceCommands.Properties, "r_MuseProperties", true);
-			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Controls.ResFx.ResourceCommands.Delete, "r_MuseDelete", true);
+			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Common.ResFx.ResourceCommands.Properties, "r_MuseProperties", true);
+			ribbonBuilder.AddButtonWithFixedName(pgMuse, RentaZo.Common.ResFx.ResourceCommands.Delete, "r_MuseDelete", true);
 
 			RibbonPageGroup pgContent = ribbonBuilder.AddRibbonPageGroup(page, "rpgMusesContent");
-			ribbonBuilder.AddButtonWithFixedName(pgContent, RentaZo.Controls.ResFx.ResourceCommands.Import, "r_MuseImport", true);
-			ribbonBuilder.AddButtonWithFixedName(pgContent, RentaZo.Controls.ResFx.ResourceCommands.Export, "r_MuseExport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgContent, RentaZo.Common.ResFx.ResourceCommands.Import, "r_MuseImport", true);
+			ribbonBuilder.AddButtonWithFixedName(pgContent, RentaZo.Common.ResFx.ResourceCommands.Export, "r_MuseExport", true);
 			ribbonBuilder.AddButton(pgContent, RentaZo.Controls.ResFx.HeavyResourceCommands.ReTrainMuse, true);
 		}
 

@@ -121,7 +121,7 @@ namespace RentaZo.Project.ServerProject
 				IncludeVersionStore = false,
 				IncludePreview = false
 			});
-			ClientJobManager.Instance.RegisterServerJob(serverUrl, jobGuid);
+			ClientJobManager.Instance.RegisterServerJob(serverUrl, jobGuid, false);
 			ClientJobManager.Instance.WaitForJobToFinish(jobGuid, false, false, () => JobInfo.IsCancelled);
 			using(TempFileStream str = TempFileStream.Create(Bridarix.Utils.TempPathHelper.GetTempFileNameC()))
 			{
@@ -245,12 +245,12 @@ namespace RentaZo.Project.ServerProject
 				sbRows.AppendLine("</td>");
 				// Source
 				sbRows.AppendLine("<td>");
-				var source = Translation.Versioning.HtmlDiffExporter.SegmentToStringForHtml(row.Source, displayTags: false);
+				var source = Translation.Versioning.HtmlDiffExporter.SegmentToStringForHtml(row.Source, writeInlineTagVerbose: false);
 				sbRows.Append(source);
 				sbRows.AppendLine("</td>");
 				// Target
 				sbRows.AppendLine("<td>");
-				var target = Translation.Versioning.HtmlDiffExporter.SegmentToStringForHtml(row.Target, displayTags: false);
+				var target = Translation.Versioning.HtmlDiffExporter.SegmentToStringForHtml(row.Target, writeInlineTagVerbose: false);
 				sbRows.Append(target);
 				sbRows.AppendLine("</td>");
 				// Matchrate
@@ -262,31 +262,31 @@ namespace RentaZo.Project.ServerProject
 				// State
 				switch (row.Decoration.TranslationState)
 				{
-					case (ushort)TranslationRowImpl.RowTranslationStates.OpenedInProgress:
+					case (ushort)TranslationStates.PartiallyEdited:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.PartiallyEdited")));
 						break;
-					case (ushort)TranslationRowImpl.RowTranslationStates.NotStarted:
+					case (ushort)TranslationStates.NotStarted:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.NotStarted"))); 
 						break;
-					case (ushort)TranslationRowImpl.RowTranslationStates.ManuallyConfirmed:
+					case (ushort)TranslationStates.ManuallyConfirmed:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.ManuallyConfirmed"))); 
 						break;
-					case (ushort)TranslationRowImpl.RowTranslationStates.ExtractedFromFragments:
+					case (ushort)TranslationStates.AssembledFromFragments:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.AssembledFromFragments"))); 
 						break;
-					case (ushort)TranslationRowImpl.RowTranslationStates.MachineTranslated:
+					case (ushort)TranslationStates.MachineTranslated:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.MachineTranslated"))); 
 						break;
-					case (ushort)TranslationRowImpl.RowTranslationStates.PreTranslated:
+					case (ushort)TranslationStates.PreTranslated:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.PreTranslated")));
 						break;
-					case (ushort)TranslationRowImpl.RowTranslationStates.Proofread:
+					case (ushort)TranslationStates.Proofread:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.Proofread"))); 
 						break;
-					case (ushort) TranslationRowImpl.RowTranslationStates.Rejected:
+					case (ushort) TranslationStates.Rejected:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.Rejected"))); 
 						break;
-					case (ushort) TranslationRowImpl.RowTranslationStates.Reviewer1Confirmed:
+					case (ushort) TranslationStates.Reviewer1Confirmed:
 						sbRows.Append(string.Format("{0}", RentaZo.Common.RentaZoResourceManager.Instance.GetString("ServerProject.ExportDocAsHTML.TranslationStates.Reviewer1Confirmed")));
 						break;
 				}

@@ -13,6 +13,7 @@ using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.Telemetry;
 using RentaZo.Common.Telemetry.AppInsights;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 using RentaZo.Controls.Job;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;
@@ -125,13 +126,13 @@ namespace RentaZo.Project.Synchronization
         {
             projectDocument.StorageService.Dispose();
 
-            foreach (var tmProjectInfo in projectDocument.TMProjectInfos)
+            foreach (RentaZo.TranslationMemory.Common.TMProjectInfo tmProjectInfo in projectDocument.TMProjectInfos)
             {
                 RentaZo.TranslationMemory.ProjectTMManager.Instance.RemoveFromProject(tmProjectInfo.GlobalInfo, tmProjectInfo.LanguageCode);                
                 RentaZo.TranslationMemory.TMFunctions.UnregisterAndDeleteLocal(tmProjectInfo.Guid, false, true);
             }
 
-            foreach (var tbProjectInfo in projectDocument.TBProjectInfos)
+            foreach (RentaZo.Termbase.Common.TBProjectInfo tbProjectInfo in projectDocument.TBProjectInfos)
             {
                 RentaZo.Termbase.ProjectTBManager.Instance.RemoveFromProject(tbProjectInfo.GlobalInfo, null);
                 RentaZo.Termbase.TBFunctions.UnregisterAndDeleteLocal(tbProjectInfo.Guid, false);
@@ -277,7 +278,7 @@ namespace RentaZo.Project.Synchronization
                     projectDocument.ProjectInfo.ServerProjectConnectInfo = null;
                     projectDocument.ProjectInfo.CoreInfo.MasterProjectGuid = projectDocument.ProjectInfo.CoreInfo.ID;
                     projectDocument.ProjectInfo.CoreInfo.MasterProjectName = string.Empty;                    
-                    projectDocument.ProjectInfo.CoreInfo.Type = ProjectType.StandAlone;
+                    projectDocument.ProjectInfo.CoreInfo.Type = ProjectType.Standalone;
                     projectDocument.ProjectInfo.CoreInfo.ServerURL = null;
                     projectDocument.RecordDocumentVersionHistory = false;
 
@@ -351,7 +352,7 @@ namespace RentaZo.Project.Synchronization
             this.projectDocument.ProjectInfo.CoreInfo.Domain = importParams.ServerProjectInfo.Domain;
             this.projectDocument.ProjectInfo.CoreInfo.Description = importParams.ServerProjectInfo.Description;
 
-            this.projectDocument.ProjectInfo.CoreInfo.Type = ProjectType.Online;
+            this.projectDocument.ProjectInfo.CoreInfo.Type = ProjectType.LocalCopy;
             this.projectDocument.ProjectInfo.CoreInfo.ServerURL = importParams.ServerAddress;
 
             // When options are given, their ProjectName is used even if null; only ProjectPath
@@ -444,7 +445,7 @@ namespace RentaZo.Project.Synchronization
                 TalkToServerUsingJobs = true
             };
 
-            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, syncJob, supportsCancellation: true);
+            ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, syncJob, canCancel: true);
 
             // An exception inside the embedded job is turned into a warning, not a failure, so the
             // import goes on with the documents that did arrive.

@@ -23,6 +23,7 @@ namespace RentaZo.Controls.ResFx
     public static readonly string MoveUpRanking = "MoveUpRanking";
     public static readonly string MoveDownRanking = "MoveDownRanking";
     public static readonly string ReTrainMuse = "ReTrainMuse";
+    public static readonly string Migrate = "Migrate";
 
     /// <summary>
     /// The commands every heavy resource page has; their captions and tooltips are read per page

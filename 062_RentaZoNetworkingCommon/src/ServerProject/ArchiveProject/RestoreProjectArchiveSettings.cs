@@ -10,5 +10,11 @@ namespace RentaZo.Networking.Common.ServerProject.ArchiveProject
     {
         public Guid? UploadedFileId;
         public string ArchiveStoreFileName;
+
+        /// <summary>Client side only (not sent to the server): where the archive to restore lies, its path and the target server (written from its callers, 120's FileOpenHandler and RestoreServerProjectArchiveHelper).</summary>
+        public enum RestoringArchiveFileLocation { ThisComputer, Server }
+        public RestoringArchiveFileLocation ArchiveFileLocation;
+        public string ArchiveFilePath;
+        public string ServerURL;
     }
 }

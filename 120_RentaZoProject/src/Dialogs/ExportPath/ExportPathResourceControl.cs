@@ -73,7 +73,7 @@ namespace RentaZo.Project.Dialogs.ExportPath
 		#region BasicForm overrides
 		override protected IResourceEditForm CreateEditForm(ResourceInfo info, object resourceData, ResourceEditSaveDelegate handleEdit)
 		{
-			return new ExportPathRuleEditForm((ExportPathResourceInfo)info, (ExportPathRule)resourceData, handleEdit);
+			return new ExportPathRuleEditForm((ExportPathResourceInfo)info, (RentaZo.Project.ExportPath.ExportPathRule)resourceData, handleEdit);
 		}
 
 		override protected ILightResourcePropertyForm CreatePropertyForm(ResourceInfo info, CommitPropertyChangesDelegate<ResourceInfo> handleCommit, ShowModeEnum showMode, string url, ShareRemoveModes shareRemoveMode)

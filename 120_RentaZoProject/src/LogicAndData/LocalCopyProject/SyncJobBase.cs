@@ -179,7 +179,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
                     TranslationDocumentChangeCommitter.CommitDocChanges( doc, serverChangeLog, out segmentGuidsUpdated, out problemWithViews, out filterSortNeedsDrop, out splitJoinHappened );
                 }
 
-                if( tdi.TranslationDocumentType == TranslationDocumentType.OnlineDesktop )
+                if( tdi.TranslationDocumentType == RentaZo.Common.Doc.TranslationDocumentType.OnlineDesktop )
                 {
                     if( addChangeMarks )
                     {
@@ -416,7 +416,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
             // Row ids are sent only when the document's being a translation document matches
             // whether split and join are allowed. With split/join on, that means translation
             // documents; with it off, only the other document types.
-            if( ( doc.DocumentInfo.TranslationDocumentType == TranslationDocumentType.OnlineDesktop ) == projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin )
+            if( ( doc.DocumentInfo.TranslationDocumentType == RentaZo.Common.Doc.TranslationDocumentType.OnlineDesktop ) == projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin )
             {
                 for( int i = 0; i < doc.Length; i++ )
                 {

@@ -27,6 +27,7 @@ using RentaZo.QA;
 using Segment = RentaZo.CoreStructures.Segment;
 using DesignHelper = RentaZo.Common.DesignHelper;
 using CommandHandler = RentaZo.ApplicationFramework.CommandBinding.CommandHandler;
+using InlineTagShowState = RentaZo.Controls.InlineTagShowState;
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {
@@ -508,15 +509,13 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
 		private static void appendAttributesIfNeeded( StringBuilder sb, SegmentCheckInfo segmentCheckInfo, int inlineTagPos )
 		{
-			// Attributes are added only in the Full and FullAndDecorated display modes. The Tagged
-			// modes show bare tag names, as in the edit box.
-			if( EditboxOptions.Instance.InlineTagShowState != InlineTagShowState.Tagged &&
-				EditboxOptions.Instance.InlineTagShowState != InlineTagShowState.TaggedAndDecorated )
+			// Attributes are added only in the Long (full) display mode. The Short mode shows bare
+			// tag names, as in the edit box.
+			if( EditboxOptions.Instance.InlineTagShowState != InlineTagShowState.Short )
 			{
 				foreach( AttrValPair pair in segmentCheckInfo.Correction.FinalView.GetInlineTagAtPos( inlineTagPos ).Attributes )
 				{
-					if( EditboxOptions.Instance.InlineTagShowState == InlineTagShowState.Full ||
-						EditboxOptions.Instance.InlineTagShowState == InlineTagShowState.FullAndDecorated )
+					if( EditboxOptions.Instance.InlineTagShowState == InlineTagShowState.Long )
 					{
 						// An attribute whose value is translated in a separate row is shown as @
 						// instead of its value.

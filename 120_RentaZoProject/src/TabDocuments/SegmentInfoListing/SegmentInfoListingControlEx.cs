@@ -1992,10 +1992,9 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                 return true;
             }
 
-            // The copied content drops its right-to-left indication before it replaces the whole
-            // target.
+            // The copied content replaces the whole target (this EditContent carries no right-to-left
+            // indication; each edit box keeps its own RTL).
             EditContent data = ebSource.Content;
-            data.ForgetRTLIndication();
             ebTarget.ReplaceAll(data, false);
             return true;
         }

@@ -505,6 +505,19 @@ namespace RentaZo.ApplicationFramework
 
 		public static string ShowCorpusIndexingForm = "ShowCorpusIndexingForm";
 
+		/// <summary>LiveDocs ribbon tab commands, written from their caller (120's OnlinePMRibbonControl); no part holds them.</summary>
+		public static string CorpusImportDocument = "CorpusImportDocument";
+		public static string CorpusImportReferenceFile = "CorpusImportReferenceFile";
+		public static string CorpusImportFolderStructure = "CorpusImportFolderStructure";
+		public static string ViewEdit = "ViewEdit";
+		public static string AddAlignments = "AddAlignments";
+		public static string LinkDocuments = "LinkDocuments";
+		public static string CorpusExportToTM = "CorpusExportToTM";
+		public static string Remove = "Remove";
+		public static string CorpusExport = "CorpusExport";
+		public static string CorpusImport = "CorpusImport";
+		public static string SetReadOnly = "SetReadOnly";
+
 		public static string SelectServer = "SelectServer";
 		public static string GetLatestAllResources = "GetLatestAllResources";
 
