@@ -29,6 +29,10 @@ namespace RentaZo.Translation
 
 		/// <summary>The grid row positions of the selected rows.</summary>
 		public int[] GetSelectedRowIndexes() => tgrid.Sel1.SelectedRowIndexes();
+
+		/// <summary>The view's current lookup session (a new one on each row change): the MT lookups the command handler
+		/// starts for the view carry it, so that hits of an older session are dropped.</summary>
+		public int LookupSessionId => lookupSessionId;
 	}
 }
 

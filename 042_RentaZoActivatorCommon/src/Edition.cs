@@ -130,7 +130,16 @@ namespace RentaZo.Activator.Common
             ProjectManager = 73,
             // 120's ProjectListManager: the least edition that lists a server's projects. Its rank among the editions above
             // is not known; as a value of its own above all of them, nothing grants it yet.
-            Workgroup = 74
+            Workgroup = 74,
+            // 120's TranslationDocDisplayedRecord: the document columns of the Plus editions need more than Fundamentals.
+            // Its rank among the editions above is not known; as a value of its own above all of them, nothing grants it yet.
+            Fundamentals = 75,
+            // 120's NspGeneralInfoControl: the content-source option of a new server project needs at least this edition.
+            // Its rank among the editions above is not known; as a value of its own above all of them, nothing grants it yet.
+            EnterpriseTranslator = 76,
+            // 120's HelpDownloadForm: the full edition, which downloads the full help file. Its rank is not known; as a value
+            // of its own, nothing grants it yet, so the standard help file is fetched.
+            Full = 77
         };
 
         /// <summary>

@@ -385,7 +385,9 @@ namespace RentaZo.CoreStructures
             // 120's local copy sync (SyncJobBase): a row whose upload the server rejected, and a row the server
             // merged (its losing version kept) — the client/server and server conflict marks above
             ConflictTranslation = ClientServerConflict,
-            ConflictMerge = ServerConflict
+            ConflictMerge = ServerConflict,
+            // 177's SplitJoinResolvingUpdater: a row of a split/joined region that a bilingual update left as it was
+            Skipped = 7
         }
 
         private RowChangeMarks changeMark = RowChangeMarks.None;

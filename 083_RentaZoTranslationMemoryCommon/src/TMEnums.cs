@@ -145,6 +145,8 @@ namespace RentaZo.TranslationMemory.Common
         LanguageTerminal = 4,
         // A memory put together from others for a project (120 leaves it out of the saved project file).
         Aggregate = 5,
+        // A TMX file used as a memory: 120's QA scope dialog leaves it out of the check. No memory of this version has it.
+        Tmx = 6,
         // 136's TMResourceControl's name for a Language Terminal memory.
         LangTerm = LanguageTerminal,
         // 136's NGTM conversion: the same Language Terminal memory (ResourceType.ExternalTerminology, 4).

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 
 using RentaZo.Common;
 using RentaZo.Controls;

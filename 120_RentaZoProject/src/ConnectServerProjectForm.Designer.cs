@@ -78,7 +78,7 @@ namespace RentaZo.Project
             this.serverConnectControl.Name = "serverConnectControl";
             this.serverConnectControl.Size = new System.Drawing.Size(509, 22);
             this.serverConnectControl.TabIndex = 0;
-            this.serverConnectControl.ServerSelected += new RentaZo.Controls.ServerSelectorLoginHelper.ServerSelectedDelegate(this.serverConnectControl_ServerSelected);
+            this.serverConnectControl.ServerSelected += new RentaZo.Controls.ServerConnectControl.ServerSelectedDelegate(this.serverConnectControl_ServerSelected);
             // 
             // btnHelp
             // 

@@ -65,9 +65,9 @@ namespace RentaZo.Project
         private void createNewOrAddExistingTranslationMemoriesAndMuses(string targetLang, ProjectTemplateData template)
         {
             placeholderResolver = PlaceholderResolverFactory.Create(projectDocument.ProjectInfo.CoreInfo);
-            placeholderResolver[ProjectTemplatePlaceholderType.LangIsoCode2] = placeholderResolver[ProjectTemplatePlaceholderType.MuseLangIsoCode2] =
+            placeholderResolver[ProjectTemplatePlaceholderType.TMTrgLangIso2] = placeholderResolver[ProjectTemplatePlaceholderType.MuseTrgLangIso2] =
                 LanguageData.GetIsoCode2LetterFromIsoCode3Letter(targetLang);
-            placeholderResolver[ProjectTemplatePlaceholderType.LangIsoCode3] = placeholderResolver[ProjectTemplatePlaceholderType.MuseLangIsoCode3] = targetLang;
+            placeholderResolver[ProjectTemplatePlaceholderType.TMTrgLangIso3] = placeholderResolver[ProjectTemplatePlaceholderType.MuseTrgLangIso3] = targetLang;
 
             TemplateTranslationMemoryResources templateTMResources = template.ProjectTMs;
             // Equal rules make a single TM both primary and master. An ordinal comparison is used,
@@ -193,13 +193,13 @@ namespace RentaZo.Project
 
         private void runAutomatedActionAfterProjectCreation()
         {
-            if (projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.AfterCreatingNewProject))
+            if (projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.ProjectCreation))
             {
                 JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("CreateProjectFromTemplateJob.Steps.RunningAutomatedActions"));
                 JobInfo.LogInfo(CommonProgressTexts.Processing);
                 // Actions run on every document imported so far. This step runs before the
                 // document import in DoJob, so the list is empty at that point.
-                projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.AfterCreatingNewProject, projectDocument.TranslationInfos.Select(d => d.DocumentGuid).ToList(), this);
+                projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.ProjectCreation, projectDocument.TranslationInfos.Select(d => d.DocumentGuid).ToList(), this);
                 JobInfo.CurrentGlobalProgress++;
                 JobInfo.LogInfo(CommonProgressTexts.Done);
             }
@@ -402,7 +402,7 @@ namespace RentaZo.Project
             {
                 ++globalProgressSteps;
             }
-            if (createParams.TemplateData.AutomatedActions.HasActionsForTrigger(AutomatedActionTriggers.AfterCreatingNewProject))
+            if (createParams.TemplateData.AutomatedActions.HasActionsForTrigger(AutomatedActionTriggers.ProjectCreation))
             {
                 ++globalProgressSteps;
             }
@@ -457,7 +457,8 @@ namespace RentaZo.Project
             JobInfo.LogInfo(CommonProgressTexts.Done);
             // The resolver is built only after CoreInfo is filled in, because naming rules read
             // client, project, domain and subject from it.
-            placeholderResolver = PlaceholderResolverFactory.Create(projectDocument.ProjectInfo.CoreInfo, createParams);
+            placeholderResolver = PlaceholderResolverFactory.Create(projectDocument.ProjectInfo.CoreInfo);
+            placeholderResolver[ProjectTemplatePlaceholderType.Template] = createParams.TemplateResource.Name;
 
             if (JobInfo.IsCancelled)
             {
@@ -1005,8 +1006,8 @@ namespace RentaZo.Project
                 {
                     // The LiveAdapt language placeholders are reset for each language before the
                     // name is resolved.
-                    placeholderResolver[ProjectTemplatePlaceholderType.MuseLangIsoCode2] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(targetLang);
-                    placeholderResolver[ProjectTemplatePlaceholderType.MuseLangIsoCode3] = targetLang;
+                    placeholderResolver[ProjectTemplatePlaceholderType.MuseTrgLangIso2] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(targetLang);
+                    placeholderResolver[ProjectTemplatePlaceholderType.MuseTrgLangIso3] = targetLang;
                     MuseInfo museInfo = createMuseIfNeeded(createParams.TemplateData.ProjectMuses.NamingRule, targetLang);
                     if (!projectDocument.MuseProjectManager.PartOfProject(museInfo.Guid))
                     {
@@ -1279,7 +1280,7 @@ namespace RentaZo.Project
                     {
                         // Offline copies are skipped with a warning even when their metadata
                         // matches the project.
-                        if (metaMatchingTB.TBType == TBType.OfflineCopy)
+                        if (metaMatchingTB.TBType == TBType.Offline)
                         {
                             JobInfo.LogWarningLocalized(ExceptionMessageSources.Gui, "CreateProjectFromTemplateJob.OfflineCopyTMWarning", metaMatchingTB.Name);
                             continue;
@@ -1435,8 +1436,8 @@ namespace RentaZo.Project
             {
                 // The language placeholders must be set before CreateTMIfNeeded resolves the rule,
                 // so each language resolves to its own name.
-                placeholderResolver[ProjectTemplatePlaceholderType.LangIsoCode2] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(targetLang);
-                placeholderResolver[ProjectTemplatePlaceholderType.LangIsoCode3] = targetLang;
+                placeholderResolver[ProjectTemplatePlaceholderType.TMTrgLangIso2] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(targetLang);
+                placeholderResolver[ProjectTemplatePlaceholderType.TMTrgLangIso3] = targetLang;
                 if (!string.IsNullOrEmpty(createParams.TemplateData.ProjectTMs.WorkingTMNamingRule) || !string.IsNullOrEmpty(createParams.TemplateData.ProjectTMs.MasterTMNamingRule))
                 {
                     TMGlobalInfo workingTMInfo = null;
@@ -1686,15 +1687,15 @@ namespace RentaZo.Project
             ResourceDirectoryNameLimit.AssertFitsUnderRoot(resolvedName, RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath, HeavyResourceTypes.TranslationMemory,
                 "CreateProjectFromTemplateJob.TooLongTMNamingRuleResult");
             // The ngtm flag chooses the engine version: v8 when set, v7 otherwise.
-            TMEngineType tmEngineType = ngtm ? TMEngineType.v8 : TMEngineType.v7;
+            TMEngineType tmEngineType = ngtm ? TMEngineType.NGTMEngine : TMEngineType.OldTMEngine;
             // Context storage follows the template's context type: both FromPrevNextTU variants
             // keep the previous and next context, and only the WithID variant also keeps IDs. The
             // creation and modification times use UTC.
             TMGlobalInfo tmGlobalInfo = new TMGlobalInfo(TMType.Local, resolvedName, path, string.Empty, new LanguagePair(projectDocument.SourceLangCode, targetLangCode),
                 projectDocument.ProjectInfo.CoreInfo.Domain, projectDocument.ProjectInfo.CoreInfo.Subject, string.Empty, SystemInformation.UserName, projectDocument.ProjectInfo.CoreInfo.ClientID,
-                projectDocument.ProjectInfo.CoreInfo.ProjectID, allowMultipleTranslations, contextType == TMContextType.FromPrevNextTU || contextType == TMContextType.FromPrevNextTUWithID,
-                contextType == TMContextType.FromPrevNextTUWithID, !TMOperationsHelper.IsOnlyTargetLanguage(tmEngineType, targetLangCode), false, true, false, DateTime.UtcNow, DateTime.UtcNow,
-                tmEngineType, DBSchemaState.NotInUse);
+                projectDocument.ProjectInfo.CoreInfo.ProjectID, allowMultipleTranslations, contextType == TMContextType.SimpleContext || contextType == TMContextType.DoubleContext,
+                contextType == TMContextType.DoubleContext, !TMOperationsHelper.IsOnlyTargetLanguage(tmEngineType, targetLangCode), false, true, false, DateTime.UtcNow, DateTime.UtcNow,
+                tmEngineType, DBSchemaState.Unknown);
             TMFunctions.CreateLocal(tmGlobalInfo);
             // The default meta scheme is applied right after the TM is created and before its GUID
             // is recorded. If either call throws, the TM is not tracked for deletion on cancel.

@@ -9,6 +9,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight;
+using ViewModelBase = RentaZo.Controls.WPF.Common.ViewModelBase;
 using GalaSoft.MvvmLight.Command;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;

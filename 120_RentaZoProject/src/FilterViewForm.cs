@@ -224,70 +224,70 @@ namespace RentaZo.Project
                 {
                     if (this.rbSortingAlphabeticBySource.Checked)
                     {
-                        return Translation.DocumentSortingOptions.AlphabeticalSourceAscending;
+                        return Translation.DocumentSortingOptions.AlphabeticBySource_Ascending;
                     }
                     else if (this.rbSortingAlphabeticByTarget.Checked)
                     {
-                        return Translation.DocumentSortingOptions.AlphabeticalTargetAscending;
+                        return Translation.DocumentSortingOptions.AlphabeticByTarget_Ascending;
                     }
                     else if (this.rbSortingFrequency.Checked)
                     {
-                        return Translation.DocumentSortingOptions.FrequencyAscending;
+                        return Translation.DocumentSortingOptions.Frequency_Ascending;
                     }
                     else if (this.rbSortingMatchRate.Checked)
                     {
-                        return Translation.DocumentSortingOptions.MatchRateAscending;
+                        return Translation.DocumentSortingOptions.MatchRate_Ascending;
                     }
                     else if (this.rbSortingSourceTextLenth.Checked)
                     {
-                        return Translation.DocumentSortingOptions.SourceTextLengthAscending;
+                        return Translation.DocumentSortingOptions.SourceTextLength_Ascending;
                     }
                     else if (this.rbSortingTargetTextLength.Checked)
                     {
-                        return Translation.DocumentSortingOptions.TargetTextLengthAscending;
+                        return Translation.DocumentSortingOptions.TargetTextLength_Ascending;
                     }
                     else if (rbSortingLastChanged.Checked)
                     {
-                        return DocumentSortingOptions.LastChangedAscending;
+                        return DocumentSortingOptions.LastModified;
                     }
                     else if (rbSortingSegStatus.Checked)
                     {
-                        return DocumentSortingOptions.SegmentStatusTypeAscending;
+                        return DocumentSortingOptions.Status;
                     }
                 }
                 else
                 {
                     if (this.rbSortingAlphabeticBySource.Checked)
                     {
-                        return Translation.DocumentSortingOptions.AlphabeticalSourceDescending;
+                        return Translation.DocumentSortingOptions.AlphabeticBySource_Descending;
                     }
                     else if (this.rbSortingAlphabeticByTarget.Checked)
                     {
-                        return Translation.DocumentSortingOptions.AlphabeticalTargetDescending;
+                        return Translation.DocumentSortingOptions.AlphabeticByTarget_Descending;
                     }
                     else if (this.rbSortingFrequency.Checked)
                     {
-                        return Translation.DocumentSortingOptions.FrequencyDescending;
+                        return Translation.DocumentSortingOptions.Frequency_Descending;
                     }
                     else if (this.rbSortingMatchRate.Checked)
                     {
-                        return Translation.DocumentSortingOptions.MatchRateDescending;
+                        return Translation.DocumentSortingOptions.MatchRate_Descending;
                     }
                     else if (this.rbSortingSourceTextLenth.Checked)
                     {
-                        return Translation.DocumentSortingOptions.SourceTextLengthDescending;
+                        return Translation.DocumentSortingOptions.SourceTextLength_Descending;
                     }
                     else if (this.rbSortingTargetTextLength.Checked)
                     {
-                        return Translation.DocumentSortingOptions.TargetTextLengthDescending;
+                        return Translation.DocumentSortingOptions.TargetTextLength_Descending;
                     }
                     else if (this.rbSortingLastChanged.Checked)
                     {
-                        return DocumentSortingOptions.LastChangedDescending;
+                        return DocumentSortingOptions.LastModifiedReverse;
                     }
                     else if (this.rbSortingSegStatus.Checked)
                     {
-                        return DocumentSortingOptions.SegmentStatusTypeDescending;
+                        return DocumentSortingOptions.StatusReverse;
                     }
                 }
 

@@ -24,16 +24,16 @@ namespace RentaZo.Project
         {
             UserApplicationData instance = UserApplicationData.Instance;
             PreTranslateOptions preTranslateOptions1 = new PreTranslateOptions();
-            // Stored codes: 0 none, 1 exact match, 2 all matches; any other value, including
-            // out-of-range ones, falls back to AcceptAbove.
+            // Stored codes (as 160's SPPreTranslateForm reads the same setting): 0 exact match,
+            // 1 good match, 2 any match; any other value falls back to exact match with context.
             if (instance.PreTransAcceptance == 0)
-                preTranslateOptions1.Acceptance = PreTranslateAcceptance.NoAccept;
-            else if (instance.PreTransAcceptance == 1)
                 preTranslateOptions1.Acceptance = PreTranslateAcceptance.ExactMatch;
+            else if (instance.PreTransAcceptance == 1)
+                preTranslateOptions1.Acceptance = PreTranslateAcceptance.GoodMatch;
             else if (instance.PreTransAcceptance == 2)
-                preTranslateOptions1.Acceptance = PreTranslateAcceptance.AcceptAllMatches;
+                preTranslateOptions1.Acceptance = PreTranslateAcceptance.AnyMatch;
             else
-                preTranslateOptions1.Acceptance = PreTranslateAcceptance.AcceptAbove;
+                preTranslateOptions1.Acceptance = PreTranslateAcceptance.ExactMatchWithContext;
             // Fragments on loads the current fragment settings and leaves number recognition
             // untouched; fragments off clears both, so a null FragmentAssemblySettings is what
             // stores fragments as off.
@@ -41,7 +41,7 @@ namespace RentaZo.Project
                 preTranslateOptions1.FragmentAssemblySettings = TheFragmentAssemblySettings.GetSettings();
             else
             {
-                preTranslateOptions1.FragmentAssemblySettings = (FragmentAssemblySettings)null;
+                preTranslateOptions1.FragmentAssemblySettings = (FragAssSettings)null;
                 preTranslateOptions1.NumberRecognizerSettings = (List<ImmersiveNumberSettings>)null;
             }
             preTranslateOptions1.UseMT = instance.PreTransMT;
@@ -126,15 +126,15 @@ namespace RentaZo.Project
 
             // Writes the same 0 to 3 codes that LoadUserSettings reads; any other Acceptance value
             // leaves the stored code unchanged.
-            if (o.Acceptance == PreTranslateAcceptance.NoAccept)
-                instance.PreTransAcceptance = 0;
             if (o.Acceptance == PreTranslateAcceptance.ExactMatch)
+                instance.PreTransAcceptance = 0;
+            if (o.Acceptance == PreTranslateAcceptance.GoodMatch)
                 instance.PreTransAcceptance = 1;
-            if (o.Acceptance == PreTranslateAcceptance.AcceptAllMatches)
+            if (o.Acceptance == PreTranslateAcceptance.AnyMatch)
                 instance.PreTransAcceptance = 2;
-            if (o.Acceptance == PreTranslateAcceptance.AcceptAbove)
+            if (o.Acceptance == PreTranslateAcceptance.ExactMatchWithContext)
                 instance.PreTransAcceptance = 3;
-            instance.PreTransFragments = o.FragmentAssemblySettings != (FragmentAssemblySettings)null;
+            instance.PreTransFragments = o.FragmentAssemblySettings != (FragAssSettings)null;
             instance.PreTransMT = o.UseMT;
             instance.AutoSplitJoin = o.AutoSplitJoin;
             instance.MaxNumberOfSegmentsToJoin = o.MaxNumberOfSegmentsToJoin;

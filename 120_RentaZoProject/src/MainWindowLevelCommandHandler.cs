@@ -91,7 +91,7 @@ namespace RentaZo.Project {
          }
          bool flag2 = ClientSessionManager.Instance.IsUserGroupPM(serverUrl);
          // Group PM membership alone is enough even without the listed roles.
-         if (!ClientSessionManager.Instance.ValidateRoleUI(serverUrl, false, new Role[] { Role.Administrator, Role.ProjectManager }) && !flag2) {
+         if (!ClientSessionManager.Instance.ValidateRoleUI(serverUrl, false, new Role[] { Role.Admin, Role.ProjectManager }) && !flag2) {
             return false;
          }
          // Group PMs limited to template-based projects keep only the template command enabled.
@@ -149,7 +149,7 @@ namespace RentaZo.Project {
       /// </summary>
       private bool OnEscapePressed() {
          FindAndReplaceMode? lastOpenedMode = FindReplaceModel.Instance.LastOpenedMode;
-         return (FindAndReplaceMode?)FindAndReplaceMode.Search == lastOpenedMode && FindReplaceController.Instance.CloseFindWindow();
+         return (FindAndReplaceMode?)FindAndReplaceMode.QuickPane == lastOpenedMode && FindReplaceController.Instance.CloseFindWindow();
       }
 
       private bool OnHeyRentaZo() {

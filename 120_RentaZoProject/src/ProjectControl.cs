@@ -83,6 +83,19 @@ namespace RentaZo.Project
             showCategory(MainCatSelectorCategories.Translations);
         }
 
+        /// <summary>
+        /// Adds a target language to the project (local copy sync) and shows it in the language selector,
+        /// keeping the language chosen there. Written from its callers.
+        /// </summary>
+        public void AddLanguage(AddLanguageOptions options)
+        {
+            var currentTargetLangCode = Document.CurrentTargetLangCode;
+            Document.AddLanguage(options);
+            UpdateCurrentLanguageSelector();
+            SelectLangInLanguageSelector(currentTargetLangCode);
+            OnProjectLanguagesChanged();
+        }
+
         protected override bool OnClose(bool closeApp)
         {
             if (pages != null)

@@ -8,6 +8,7 @@ using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Common.ResFx;
+using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.Versioning;
@@ -489,6 +490,26 @@ namespace RentaZo.Project
 			=> RentaZo.Project.Synchronization.ServerProjectImportController.Execute(ownerForm, this, importParams, importOptions);
 
 		/// <summary>
+		/// After a server project is checked out (ServerProjectImportController, written from its callers), tells the user
+		/// which kinds of plug-ins (MT, terminology, TM) the project disables, as UpdatePluginDisabledStates has just set them.
+		/// Nothing is shown when the project disables none, or when <paramref name="silent"/>.
+		/// </summary>
+		public void ShowDisabledPluginsMessage(bool silent)
+		{
+			var kinds = new List<string>();
+			if (ProjectInfo.CoreInfo.MTPluginsDisabled)
+				kinds.Add(RentaZoResourceManager.Instance.GetString("Project.DisabledPlugins.MT"));
+			if (ProjectInfo.CoreInfo.TBPluginsDisabled)
+				kinds.Add(RentaZoResourceManager.Instance.GetString("Project.DisabledPlugins.TB"));
+			if (ProjectInfo.CoreInfo.TMPluginsDisabled)
+				kinds.Add(RentaZoResourceManager.Instance.GetString("Project.DisabledPlugins.TM"));
+			if (silent || kinds.Count == 0)
+				return;
+			string text = RentaZoResourceManager.Instance.GetString("Project.DisabledPlugins.Text") + Environment.NewLine + string.Join(Environment.NewLine, kinds);
+			MessageBoxEx.ShowFromUIThread(text, RentaZoResourceManager.Instance.GetString("Project.DisabledPlugins.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+		}
+
+		/// <summary>
 		/// After a checkout, the project's MT settings are set on its languages' translation environments again; the
 		/// language pairs their MT plug-ins do not support are shown in a warning.
 		/// </summary>
@@ -718,5 +739,91 @@ namespace RentaZo.Project
 			public bool IsProjectNotFoundOrArchived => project.isProjectNotFoundOrArchived;
 			public bool SourceTextEditingIsAllowed => !project.IsLocalCopyProject || project.ProjectInfo.ServerProjectConnectInfo.SourceTextEditingIsAllowed;
 		}
+	
+		#region Local copy sync: added languages and open views
+
+		/// <summary>
+		/// Adds the target language of <paramref name="options"/> to this local project (nothing when
+		/// it has it already) and saves the project file. Written from its callers (the local copy sync).
+		/// </summary>
+		public void AddLanguage(AddLanguageOptions options)
+		{
+			if (string.IsNullOrEmpty(options.LangCode) || ProjectInfo.CoreInfo.TargetLangCodes.Contains(options.LangCode))
+				return;
+
+			ProjectInfo.CoreInfo.TargetLangCodes.Add(options.LangCode);
+			RentaZo.ApplicationFramework.MainWindowManager.Instance.OnSaveDocument(this, ProjectDirectory);
+		}
+
+		/// <summary>
+		/// After a sync wrote the given documents straight to the project database, the open views that
+		/// show rows of them take the new content of those rows (read from the database).
+		/// </summary>
+		public static void UpdateOpenViews(IEnumerable<Guid> documentGuids)
+		{
+			var project = RentaZo.Application.RentaZoApp.Instance.CurrentProject;
+			var synced = new HashSet<Guid>(documentGuids);
+			if (project == null || synced.Count == 0)
+				return;
+
+			foreach (var view in openViewsShowing(synced))
+			{
+				using (var scope = new RentaZo.Project.LogicAndData.TranslationDocCoreReadonlyScope(project))
+				{
+					foreach (Guid memberGuid in view.ViewInfo.MemberDocuments.Where(synced.Contains))
+					{
+						var member = scope.OpenDocument(memberGuid);
+						refreshViewRows(view, member.Length, i => member[i]);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The open <paramref name="view"/> takes the content of the rows it shares with the document
+		/// that was just synced (<paramref name="doc"/>); a view without rows of it is left as it is.
+		/// </summary>
+		public static void RefreshViewFromRecentlySyncedDocument(RentaZo.Translation.TranslationDocument view, RentaZo.Translation.DocumentAccessor.DocAccessorForSynchronization doc)
+		{
+			if (view == null || !view.IsView || !view.ViewInfo.MemberDocuments.Contains(doc.DocumentGuid))
+				return;
+
+			refreshViewRows(view, doc.RowCount, doc.GetRow);
+		}
+
+		private static IEnumerable<RentaZo.Translation.TranslationDocument> openViewsShowing(HashSet<Guid> documentGuids)
+			=> RentaZo.ApplicationFramework.MainWindowManager.Instance.OpennedDocuments
+				.OfType<RentaZo.Translation.TranslationDocument>()
+				.Where(d => d.IsView && d.ViewInfo.MemberDocuments.Any(documentGuids.Contains))
+				.ToList();
+
+		/// <summary>Copies the given rows into the view's rows of the same segment and redraws the view.</summary>
+		private static void refreshViewRows(RentaZo.Translation.TranslationDocument view, int rowCount, Func<int, RentaZo.CoreStructures.TranslationRow> getRow)
+		{
+			var rowsById = new Dictionary<Guid, RentaZo.CoreStructures.TranslationRow>();
+			for (int n = 0; n < rowCount; n++)
+			{
+				var row = getRow(n);
+				rowsById[row.RowID] = row;
+			}
+
+			InvokeHelper.SyncInvoke(view.DocumentControl, () =>
+			{
+				var viewRows = view.Accessor.GetDocSyncAccessor(false, false);
+				bool changed = false;
+				for (int n = 0; n < viewRows.RowCount; n++)
+				{
+					if (rowsById.TryGetValue(viewRows.GetRow(n).RowID, out var synced))
+					{
+						viewRows.UpdateRowFromServerSynchInfo(n, synced);
+						changed = true;
+					}
+				}
+				if (changed)
+					(view.DocumentControl as RentaZo.Translation.TranslationControl)?.ForceUpdateFullView();
+			});
+		}
+
+		#endregion
 	}
 }

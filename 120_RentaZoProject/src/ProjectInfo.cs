@@ -567,6 +567,12 @@ namespace RentaZo.Project
                 get { return enableBilingualExport;}
                 set { enableBilingualExport = value; }
             }
+
+            /// <summary>
+            /// The server project of this local copy is connected to Language Terminal (written from its caller,
+            /// ProjectDocumentLTExtensions.CanUserLogTimeOnProject: only such copies log time). Kept in the project file.
+            /// </summary>
+            public bool IsLTConnected { get; set; }
         }
         #endregion
 

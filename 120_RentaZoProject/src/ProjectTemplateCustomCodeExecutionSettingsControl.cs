@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using System.Reflection;
 using RentaZo.Common.Data;
 using RentaZo.Controls.Grids;

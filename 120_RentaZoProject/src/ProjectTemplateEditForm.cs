@@ -1,4 +1,5 @@
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Remoting;

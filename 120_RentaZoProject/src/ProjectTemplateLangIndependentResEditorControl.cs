@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 using RentaZo.Common;
 using RentaZo.Common.Data;

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Windows;
 
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;

@@ -14,6 +14,7 @@ using RentaZo.Muse.Common;
 using RentaZo.Muse.Lifecycle;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {

@@ -7,6 +7,7 @@ using RentaZo.Utils.Gui;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.Common;
 

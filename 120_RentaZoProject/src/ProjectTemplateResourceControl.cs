@@ -12,6 +12,7 @@ using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.Utils.Gui;
 using System.Reflection;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common.Framework;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Security;

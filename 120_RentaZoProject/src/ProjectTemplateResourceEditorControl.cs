@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.CommonControls;

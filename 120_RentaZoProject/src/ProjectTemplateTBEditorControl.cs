@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using Bridarix.Common;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;

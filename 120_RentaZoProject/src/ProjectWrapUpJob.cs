@@ -24,7 +24,7 @@ namespace RentaZo.Project
 				DialogResult.Yes)
 				return;
 
-			if(projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.OnProjectWrapUp))
+			if(projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.ProjectWrapUp))
 			{
 				var job = new ProjectWrapUpJob(projectDocument);
 				// The job runs with a progress form only when at least one automated action is
@@ -33,7 +33,7 @@ namespace RentaZo.Project
 			}
 			else
 			{
-				projectDocument.ProjectInfo.CoreInfo.ProjectState = ProjectState.Completed;
+				projectDocument.ProjectInfo.CoreInfo.ProjectState = ProjectState.WrappedUp;
 			}
 		}
 
@@ -55,9 +55,9 @@ namespace RentaZo.Project
 			JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("ProjectWrapUpController.RunningAutomatedActions"));
 			JobInfo.LogInfo(CommonProgressTexts.Begin);
 			// Passing this job lets the actions report through its job info and execution context.
-			if (projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.OnProjectWrapUp, null, this))
+			if (projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.ProjectWrapUp, null, this))
 			{
-				projectDocument.ProjectInfo.CoreInfo.ProjectState = ProjectState.Completed;
+				projectDocument.ProjectInfo.CoreInfo.ProjectState = ProjectState.WrappedUp;
 			}
 			else
 			{
@@ -68,11 +68,11 @@ namespace RentaZo.Project
 				if (GuiContext.ShowMessageBoxFromBackgroundThread(message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) ==
 				DialogResult.Yes)
 				{
-					projectDocument.ProjectInfo.CoreInfo.ProjectState = ProjectState.Completed;
+					projectDocument.ProjectInfo.CoreInfo.ProjectState = ProjectState.WrappedUp;
 				}
 			}
 			JobInfo.CurrentGlobalProgress++;
-			JobInfo.LogInfo(CommonProgressTexts.Finish);
+			JobInfo.LogInfo(CommonProgressTexts.Finished);
 		}
 	}
 }

@@ -180,7 +180,7 @@ namespace RentaZo.Project
 				ResolveErrorWarningDocument resolveErrorWarningDocument = null;
 				// TM scope builds the report from the job's TM errors and warnings. Every other
 				// scope builds the resolve document from the scope itself.
-				if (scope == Scope.ErrorsInTMFilteredAllDicts)
+				if (scope == Scope.TM)
 				{
 					resolveErrorWarningDocument =
 						ResolveErrorsWarningsController.getResolveErrorsWarningsOnTMDocument(job.TMErrors,
@@ -206,7 +206,7 @@ namespace RentaZo.Project
 			{
 				if (proceedToProtocolResolving)
 				{ 
-					if (scope == Scope.ErrorsInTMFilteredAllDicts)
+					if (scope == Scope.TM)
 					{
 						ResolveErrorsWarningsController.ExecuteResolveErrorsWarningsOnTM(job.TMErrors,
 							job.TMWarnings, tmDE, tmInfo);

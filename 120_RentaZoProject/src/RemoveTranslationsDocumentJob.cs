@@ -51,7 +51,7 @@ namespace RentaZo.Project
             }
             // Pre-removal actions run before anything is deleted, so they can still read the
             // documents.
-            if (runAutomatedActions && docsToAdd.Count > 0 && projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.BeforeRemovingTranslationDocuments))
+            if (runAutomatedActions && docsToAdd.Count > 0 && projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.DocumentRemoved))
             {
                 // Views are left out of the GUID list; only translation documents go to the
                 // actions.
@@ -61,9 +61,9 @@ namespace RentaZo.Project
 
                 // run automated actions before removing translation documents
                 JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("RunAutomatedActionBeforeRemovingTranslationDocuments.ProgressMessage"));
-                JobInfo.LogInfo(CommonProgressTexts.BeginSgmlOperation);
-                projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.BeforeRemovingTranslationDocuments, documentGuids, this);
-                JobInfo.LogInfo(CommonProgressTexts.EndSgmlOperation);
+                JobInfo.LogInfo(CommonProgressTexts.Begin);
+                projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.DocumentRemoved, documentGuids, this);
+                JobInfo.LogInfo(CommonProgressTexts.Finished);
             }
 
             foreach (ProjectTranslationDocumentInfo doc in docsToAdd)

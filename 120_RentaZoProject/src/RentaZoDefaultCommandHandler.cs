@@ -401,7 +401,7 @@ namespace RentaZo.Project
 				bool b = false;
 				// After a successful add, the segment is rescanned so that the new term shows up
 				// in the current row.
-				sender.DispatchCommand("ScanSegment", null, false, ref b);
+				sender.CommandDispatcher.DispatchCommand("ScanSegment", null, false, out b);
 			}
 		}
 
@@ -594,7 +594,7 @@ namespace RentaZo.Project
 
 				// A server termbase needs a server version of at least 3.0.0. Older servers are
 				// turned away with a message.
-				if (pInfo.GenericGlobalInfo.Type == ResourceType.TermbaseFromServer && !ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 0, 0), pInfo.GenericGlobalInfo.Url))
+				if (pInfo.GenericGlobalInfo.Type == ResourceType.Remote && !ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 0, 0), pInfo.GenericGlobalInfo.Url))
 				{
 					string caption = RentaZoResourceManager.Instance.GetString("Termbase.Incompatibility.Caption");
 					string errorMessage = RentaZoResourceManager.Instance.GetString("Termbase.Incompatibility.ServerNoLongerSupported.Text");
@@ -730,7 +730,7 @@ namespace RentaZo.Project
 			//add lang item source
 			TBItem langItemSource = new TBItem(tbEntryInfo.sourceLangName);
 			//add itemlevel metas
-			foreach (TBMetaDefinition def in metaDefData.Definitions.Where(d => d.Scope == TBMetaScope.Item && !d.BuiltIn && d.Required))
+			foreach (TBMetaDefinition def in metaDefData.Definitions.Where(d => d.Scope == TBMetaScope.Language && !d.BuiltIn && d.Required))
 			{
 				langItemSource.CustomMetas.MetaInfos.Add(new TBMetaInfo(def.Name, def.Scope, def.DefaultValue));
 			}
@@ -746,7 +746,7 @@ namespace RentaZo.Project
 			//add lang item target
 			TBItem langItemTarget = new TBItem(tbEntryInfo.targetLangName);
 			//add itemlevel metas
-			foreach (TBMetaDefinition def in metaDefData.Definitions.Where(d => d.Scope == TBMetaScope.Item && !d.BuiltIn && d.Required))
+			foreach (TBMetaDefinition def in metaDefData.Definitions.Where(d => d.Scope == TBMetaScope.Language && !d.BuiltIn && d.Required))
 			{
 				langItemTarget.CustomMetas.MetaInfos.Add(new TBMetaInfo(def.Name, def.Scope, def.DefaultValue));
 			}
@@ -786,7 +786,7 @@ namespace RentaZo.Project
 		private static TBTerm GetTermWithDefaultLangSettings(List<LanguageSettings> languageNewDefaultOptions, string text, string lang)
 		{
 			var newTBTerm = new TBTerm(text);
-			LanguageSettings langSettings = languageNewDefaultOptions.Find(f => f.LanguageID == lang);
+			LanguageSettings langSettings = languageNewDefaultOptions.Find(f => f.languageID == lang);
 			if (langSettings != null)
 			{
 				newTBTerm.CaseSense = langSettings.CaseSensitivity;
@@ -799,7 +799,7 @@ namespace RentaZo.Project
 				}
 				else
 				{
-					newTBTerm.PartialMatch = TBPartialMatch.FromLinguisticSettings;
+					newTBTerm.PartialMatch = TBPartialMatch.Custom;
 				}
 			}
 			return newTBTerm;
@@ -849,7 +849,7 @@ namespace RentaZo.Project
 			bool openQtermFormInEmptyTermbase = tbPriGlobInfo.IsQTerm;
 			// If the user last confirmed the normal form and at least one assigned termbase is not
 			// a QTerm one, the normal form is shown even when the primary termbase is QTerm.
-			if (isAnyNonQTermInAssignedTBs && AddTBEntryFormManager.LastDialogOKed == AddTBEntryFormManager.CreateEntryDialogType.ShowNormalForm)
+			if (isAnyNonQTermInAssignedTBs && AddTBEntryFormManager.LastDialogOKed == AddTBEntryFormManager.CreateEntryDialogType.Normal)
 				openQtermFormInEmptyTermbase = false;
 			if (openQtermFormInEmptyTermbase)
 			{
@@ -941,7 +941,7 @@ namespace RentaZo.Project
 			// An empty string is still passed on when neither box had a selection and the form was
 			// not shown.
 			SaveResult saveResult = ClientApplication.Instance.CurrentProjectDocument.TranslationEnvironments.AddNonTranslatableToPrimaryNonTrans(selectedText);
-			if (saveResult == SaveResult.SUCCESS)
+			if (saveResult == SaveResult.SavedClean)
 			{
 				string sMsg = ResourceUI.GetMessageRT(ResourceUI.Msgs.Z035_AddNonTranslatableToAllResources, "AllResources");
 				string sTitle = AppDefines.AppName;
@@ -1114,7 +1114,7 @@ namespace RentaZo.Project
 			// Controls that support search open find with default options. All others open the
 			// advanced dialog.
 			FindAndReplaceMode mode = sender is ISearchableControl ?
-				FindAndReplaceMode.WithDefaultOptions :
+				FindAndReplaceMode.QuickPane :
 				FindAndReplaceMode.Advanced;
 			FindReplaceController.Instance.OpenFind(mode);
 		}
@@ -1132,7 +1132,7 @@ namespace RentaZo.Project
 		protected void handleReplace()
 		{
 			FindAndReplaceMode mode = sender is ISearchableControl ?
-				FindAndReplaceMode.WithDefaultOptions :
+				FindAndReplaceMode.QuickPane :
 				FindAndReplaceMode.Advanced;
 			FindReplaceController.Instance.OpenReplace(mode);
 		}

@@ -42,7 +42,7 @@ namespace RentaZo.Project
 
 		/// <summary>
 		/// CSVRentaZo is the fallback when no other button is checked, unlike btnExport_Click,
-		/// which falls back to CSVStandard.
+		/// which falls back to CSVWithTable.
 		/// </summary>
 		public StatisticsOptions.SaveFormat Format
 		{
@@ -54,13 +54,13 @@ namespace RentaZo.Project
 				}
 				if (rbCSVstandard.Checked)
 				{
-					return StatisticsOptions.SaveFormat.CSVStandard;
+					return StatisticsOptions.SaveFormat.CSVWithTable;
 				}
 				if (rbCSVTrados.Checked)
 				{
-					return StatisticsOptions.SaveFormat.CSVTrados;
+					return StatisticsOptions.SaveFormat.CSV_TRADOS;
 				}
-				return StatisticsOptions.SaveFormat.CSVRentaZo;
+				return StatisticsOptions.SaveFormat.CSV_RentaZo;
 			}
 		}
 
@@ -118,14 +118,14 @@ namespace RentaZo.Project
 				{
 					// Standard CSV is the fallback when neither per-file layout is checked,
 					// matching the group's three CSV buttons.
-					StatisticsResultHandler.SaveFormat format = StatisticsResultHandler.SaveFormat.CSVStandard;
+					StatisticsResultHandler.SaveFormat format = StatisticsResultHandler.SaveFormat.CSVWithTable;
 					if (rbCSVRentaZo.Checked)
 					{
-						format = StatisticsResultHandler.SaveFormat.CSVRentaZo;
+						format = StatisticsResultHandler.SaveFormat.CSV_RentaZo;
 					}
 					else if (rbCSVTrados.Checked)
 					{
-						format = StatisticsResultHandler.SaveFormat.CSVTrados;
+						format = StatisticsResultHandler.SaveFormat.CSV_TRADOS;
 					}
 					resultHandler.TransformAndSaveAsCSV(saveFileDialog.FileName, format);
 				}
@@ -179,13 +179,13 @@ namespace RentaZo.Project
 			case StatisticsOptions.SaveFormat.HTML:
 				rbHTML.Checked = true;
 				break;
-			case StatisticsOptions.SaveFormat.CSVStandard:
+			case StatisticsOptions.SaveFormat.CSVWithTable:
 				rbCSVstandard.Checked = true;
 				break;
-			case StatisticsOptions.SaveFormat.CSVRentaZo:
+			case StatisticsOptions.SaveFormat.CSV_RentaZo:
 				rbCSVRentaZo.Checked = true;
 				break;
-			case StatisticsOptions.SaveFormat.CSVTrados:
+			case StatisticsOptions.SaveFormat.CSV_TRADOS:
 				rbCSVTrados.Checked = true;
 				break;
 			}

@@ -316,9 +316,9 @@ namespace RentaZo.Project
 
 			// For these scopes the per-file box is disabled, but per-document results are always
 			// produced.
-			bool isMultiDocScope = Scope == Scope.Document_Opened ||
-				Scope == Scope.Document_Active ||
-				Scope == Scope.Document_Selected;
+			bool isMultiDocScope = Scope == Scope.OpennedDocuments ||
+				Scope == Scope.ActiveDocument ||
+				Scope == Scope.SelectedDocuments;
 
 			this.options.ShowCounts = this.chkShowCounts.Checked;
 			this.options.CountTarget = this.chkTarget.Checked;
@@ -443,11 +443,11 @@ namespace RentaZo.Project
 		{
 			// Per-file option should be available only when we have more than one options.
 			this.chkShowResultsForEachFile.Enabled = scope == Scope.Project ||
-				scope == Scope.Project_SelectedDocuments
-				|| scope == Scope.Document_IncludeViews
-				|| scope == Scope.Document_IncludeSubdocuments
-				|| scope == Scope.Document_IncludeSubdocuments2
-				|| scope == Scope.Project_IncludeViews;
+				scope == Scope.ProjectSelectedDocuments
+				|| scope == Scope.SelectedNamedViews
+				|| scope == Scope.OpennedViews
+				|| scope == Scope.SpecifiedViews
+				|| scope == Scope.ProjectViews;
 		}
 
 		private void chkShowCounts_CheckedChanged(object sender, System.EventArgs e)

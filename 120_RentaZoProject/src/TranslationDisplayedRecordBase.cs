@@ -479,8 +479,8 @@ namespace RentaZo.Project {
 							// Outside a local copy, the deadline entry exists only for Standard
 							// and Online projects, and only when a project document is open.
 							if (((IClientApplication)ClientApplication.Instance).CurrentProjectDocument != null && 
-								(((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Standard || 
-								((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Online)) {
+								(((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Master || 
+								((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineLSP)) {
 								return RentaZoResourceManager.Instance.GetString("ProjectSourceFilesControl.ShowHideHeaderMenu.Deadline");
 							} else {
 								return "NA";
@@ -601,8 +601,8 @@ namespace RentaZo.Project {
 					case "Deadline":
 						if (!itIsLocalCopy) {
 							if (((IClientApplication)ClientApplication.Instance).CurrentProjectDocument != null && 
-								(((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Standard || 
-								((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Online)) {
+								(((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Master || 
+								((IClientApplication)ClientApplication.Instance).CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.OnlineLSP)) {
 								return RentaZoResourceManager.Instance.GetString("ProjectSourceFilesControl.ShowHideHeaderMenu.Deadline");
 							} else {
 								return "NA";

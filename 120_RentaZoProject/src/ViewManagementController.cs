@@ -233,7 +233,7 @@ namespace RentaZo.Project
 							this.viewName = filterView.ViewName;
 							this.filterOptions = filterView.FilteringSettings;
 							// The simple dialog never sorts, so rows keep document order.
-							this.sortingOptions = DocumentSortingOptions.Original;
+							this.sortingOptions = DocumentSortingOptions.OriginalSorting;
 							translationInfos = createViews();
 
 							if (translationInfos != null && translationInfos.Count > 0)
@@ -410,7 +410,7 @@ namespace RentaZo.Project
 					{
 						if (null != documentInfo.Translator)
 						{
-							HandoffConfiguration config = projectDoc.HandoffInfo.GetGeneralHandoffConfigForRole(HandoffRole.Translator);
+							HandoffConfiguration config = projectDoc.HandoffInfo.GetGeneralHandoffConfigForRole(HandoffRoles.Translator);
 							if ((null != config) && config.AllowJoinSplitIfPossible)
 							{
 								MessageBoxEx.ShowFromUIThread(RentaZoResourceManager.Instance.GetString("Project.CreateView.SourceDocInHandoffAllowsSplitJoin"), AppDefines.AppName, 
@@ -421,7 +421,7 @@ namespace RentaZo.Project
 	
 						if (null != documentInfo.Reviewer1)
 						{
-							HandoffConfiguration config = projectDoc.HandoffInfo.GetGeneralHandoffConfigForRole(HandoffRole.Reviewer1);
+							HandoffConfiguration config = projectDoc.HandoffInfo.GetGeneralHandoffConfigForRole(HandoffRoles.Reviewer1);
 							if ((null != config) && config.AllowJoinSplitIfPossible)
 							{
 								MessageBoxEx.ShowFromUIThread(RentaZoResourceManager.Instance.GetString("Project.CreateView.SourceDocInHandoffAllowsSplitJoin"), AppDefines.AppName, 
@@ -432,7 +432,7 @@ namespace RentaZo.Project
 
 						if (null != documentInfo.Reviewer2)
 						{
-							HandoffConfiguration config = projectDoc.HandoffInfo.GetGeneralHandoffConfigForRole(HandoffRole.Reviewer2);
+							HandoffConfiguration config = projectDoc.HandoffInfo.GetGeneralHandoffConfigForRole(HandoffRoles.Reviewer2);
 							if ((null != config) && config.AllowJoinSplitIfPossible)
 							{
 								MessageBoxEx.ShowFromUIThread(RentaZoResourceManager.Instance.GetString("Project.CreateView.SourceDocInHandoffAllowsSplitJoin"), AppDefines.AppName, 
@@ -585,7 +585,7 @@ namespace RentaZo.Project
 					}
 					stepProgress(false);
 
-					if (sortingOptions != DocumentSortingOptions.Original)
+					if (sortingOptions != DocumentSortingOptions.OriginalSorting)
 					{
 						// The comparer resolves RowOrigin.DocumentIndex through this list, so it
 						// must be set before Sort runs and must be the same list that the indexes
@@ -597,7 +597,7 @@ namespace RentaZo.Project
 					// A view whose rows are a subset of the documents, or are reordered, is marked
 					// NoSplitJoin. Split/join would then act on rows out of document context. With
 					// 500 segments in all and 120 matches, the view is filtered.
-					bool isDataFilteredOrSorted = (sortingOptions != DocumentSortingOptions.Original) || allSegmentCount != rowOrigins.Count;
+					bool isDataFilteredOrSorted = (sortingOptions != DocumentSortingOptions.OriginalSorting) || allSegmentCount != rowOrigins.Count;
 					
 
 					ChangeTrackingEnabledStates newDocumentState = ChangeTrackingCommandHandler.GetDefaultEnabledState(docsChangeTrackingStates);
@@ -642,8 +642,8 @@ namespace RentaZo.Project
 				repetitionDetectionNeeded |= filterOptions.statusSettings.RepetitionYes || filterOptions.statusSettings.RepetitionNo;
 			}
 			repetitionDetectionNeeded |= (
-				(sortingOptions == DocumentSortingOptions.SourceRepetitionsFirst)
-				|| (sortingOptions == DocumentSortingOptions.TargetRepetitionsFirst)
+				(sortingOptions == DocumentSortingOptions.RepetitionCount)
+				|| (sortingOptions == DocumentSortingOptions.RepetitionCountReverse)
 			);
 
 			if (repetitionDetectionNeeded)
@@ -713,7 +713,7 @@ namespace RentaZo.Project
 			int index2 = row2.DocumentIndex;
 			TranslationDocument doc2 = projectDoc.TranslationInfos[documentGuidsByIndex[row2.DocumentIndex]].Document;
 
-			if (sortingOptions == DocumentSortingOptions.Original)
+			if (sortingOptions == DocumentSortingOptions.OriginalSorting)
 			{
 				if (doc1.Name != doc2.Name)
 				{

@@ -99,6 +99,23 @@ namespace RentaZo.Controls
 			cmbServer.Text = helper.ServerText;
 		}
 
+		/// <summary>Applies the picker options: My Computer, remote servers (also for the free edition), the preferred server.</summary>
+		public void Initialize(ServerSelector.ServerSelectorConfig config)
+		{
+			ShowMyComputer = config.IsMyComputerIncluded;
+			RemoteEnabled = config.IsRemoteEnabled;
+			RemoteEnabledForFreeEdition = config.IsRemoteEnabledForFreeEdition;
+			if (!string.IsNullOrEmpty(config.PreferedServerUrl))
+				ServerAddress = config.PreferedServerUrl;
+		}
+
+		/// <summary>Stops listening to the server list (the form calls it when it closes).</summary>
+		public void UnInit()
+		{
+			if (helper != null)
+				helper.UnsubscribeFromEvents();
+		}
+
 		public void btnRefresh_Click(object sender, EventArgs e)
 		{
 			SelectServer();

@@ -131,7 +131,7 @@ namespace RentaZo.Translation
 				}
 				if (needSourceUpdate && lockedCheckOkay)
 				{
-					document.SetSource(docRowIX, updaterRow.Source, false, documentChangeChecker: documentChangeChecker);
+					document.SetSource(docRowIX, updaterRow.Source, false, editSourceChecker: documentChangeChecker);
 					// sourceChanged is set only when the new source really took effect, because
 					// SetSource may leave the old source in place.
 					if (updaterRow.Source.Equals(document[docRowIX].Source))
@@ -217,7 +217,7 @@ namespace RentaZo.Translation
 							canSplitJoin = document.CanJoinSegments(
 								reg.LocalDocument.Start - rowCountDrift,
 								reg.LocalDocument.Length,
-								documentChangeChecker: documentChangeChecker);
+								lockSegmentChecker: documentChangeChecker);
 						}
 						if (canSplitJoin)
 						{

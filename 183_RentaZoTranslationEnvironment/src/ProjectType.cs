@@ -56,6 +56,8 @@ namespace RentaZo.TranslationEnvironment
         AutomatedMTE = 26,
         // 120's project list sorts a template-based project (by its core type) apart from one that only carries the
         // template flag: an own value, numbered after the last.
-        TemplateBased = 27
+        TemplateBased = 27,
+        // The kind 120's manage projects details panel shows no offline details for (own value, numbered after the last).
+        MSoffline = 28
     }
 }

@@ -21,7 +21,7 @@ namespace RentaZo.Project
             refDocInfo.Name = dInfo.Name;
             refDocInfo.SourceLangCode = sourceLangCode;
             refDocInfo.TargetLangCode = dInfo.TargetLangCode;
-            refDocInfo.DocType = RefDocType.LiveDocument;
+            refDocInfo.DocType = RefDocType.Bilingual;
             refDocInfo.KeyWords = keywords;
             bool isView = dInfo.IsView;
             if (!isView)
@@ -39,23 +39,23 @@ namespace RentaZo.Project
                 if (!tr.Decoration.LastModified.IsMinTimeStamp)
                     rowLastModDTZ = tr.Decoration.LastModified.AsUtcDateTime();
 
-                BiLingRowStatusValues rowState = BiLingRowStatusValues.Edited;
+                BiLingRowStatusValues rowState = BiLingRowStatusValues.NotConfirmed;
                 // Translation state 3000 or 3200 counts as translated and 5000 as rejected; every
                 // other state is stored as edited.
                 if (tr.Decoration.TranslationState == 3000 || tr.Decoration.TranslationState == 3200)
                 {
-                    rowState = BiLingRowStatusValues.Translated;
+                    rowState = BiLingRowStatusValues.Confirmed;
                 }
                 else if (tr.Decoration.TranslationState == 5000)
                 {
-                    rowState = BiLingRowStatusValues.Rejected;
+                    rowState = BiLingRowStatusValues.NotConfirmed;
                 }
                 string userName = tr.Decoration.GetTranslatorCommitUserName();
                 if (String.IsNullOrEmpty(userName))
                     userName = defaultUserName;
                 // The status given to the constructor is replaced by rowState through the
                 // initializer.
-                BiLingRowTag bt = new BiLingRowTag(tr.Meta.RowID, tr.Decoration.AllNotInlineCommentsAsString(false), tr.Meta.ContextId, rowLastModDTZ, null, BiLingRowStatusValues.Edited, tr.Meta.FirstStructuralTagLabel, tr.Meta.LastStructuralTagLabel, tr.Meta.StartingWhitespaces, tr.Meta.EndingWhitespaces) { Status = rowState, UserName = userName };
+                BiLingRowTag bt = new BiLingRowTag(tr.Meta.RowID, tr.Decoration.AllNotInlineCommentsAsString(false), tr.Meta.ContextId, rowLastModDTZ, null, BiLingRowStatusValues.NotConfirmed, tr.Meta.FirstStructuralTagLabel, tr.Meta.LastStructuralTagLabel, tr.Meta.StartingWhitespaces, tr.Meta.EndingWhitespaces) { Status = rowState, UserName = userName };
                 rows.Add(new BiLingRowData(tr.Source, tr.Target, bt));
             }
             return new BiLingDocumentCore(refDocInfo, rows);

@@ -85,7 +85,7 @@ namespace RentaZo.Project
 
 					// When there is no model (empty revision ID), pending-translation rows are
 					// listed separately, because model-based error rows cannot be scored.
-					if (currentModel.RevisionID == Guid.Empty && docData.Decoration.TranslationState == TranslationState.PendingTranslation)
+					if (currentModel.RevisionID == Guid.Empty && docData.Decoration.TranslationState == TranslationStates.Rejected)
 					{
 						globalDocInfo.AddRowInfoForDocsWithoutLQAModel(currIdxOfDocWithoutLQAModel, new LQARowInfo(docData, null));
 					}
@@ -184,7 +184,7 @@ namespace RentaZo.Project
 				int pendingTranslationCount = 0;
 				foreach (var row in currentDoc.Rows)
 				{
-					if (row.Decoration.TranslationState == TranslationState.PendingTranslation)
+					if (row.Decoration.TranslationState == TranslationStates.Rejected)
 					{
 						pendingTranslationCount++;
 					}

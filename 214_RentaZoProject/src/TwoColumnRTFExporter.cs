@@ -429,7 +429,7 @@ namespace RentaZo.Project
 						{
 							if (codePageDetector.isThisCharPartOfTheEncoding(c))
 							{
-								sb.Append(RTFDocumentHelper.SetCharacter(c, this.defaultCodepage, (char)0));
+								sb.Append(RTFDocumentHelper.SetCharacter(c, defaultCodepage, (char)0));
 							}
 							else
 							{
@@ -439,7 +439,7 @@ namespace RentaZo.Project
 						}
 						else
 						{
-							sb.Append(RTFDocumentHelper.SetCharacter(c, this.defaultCodepage, (char)0));
+							sb.Append(RTFDocumentHelper.SetCharacter(c, defaultCodepage, (char)0));
 						}
 					}
 				}

@@ -76,6 +76,11 @@ namespace RentaZo.Networking.Common.CMSGateway
     public enum CGConnectorLicenseType
     {
         Licensed,
-        NotLicensed
+        NotLicensed,
+        /// <summary>
+        /// Written from its caller (120's CGActivationChecker, where a MemoWeb connector needs no server licence check).
+        /// A value of its own that nothing sets or grants yet, so every connector still goes through the check.
+        /// </summary>
+        MemoWeb
     }
 }

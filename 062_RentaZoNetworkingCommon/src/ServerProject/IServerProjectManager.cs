@@ -1228,5 +1228,37 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// </summary>
 		[OperationContract]
 		ServerProjectPackageDetails[] GetServerProjectPackageDetails(Guid serverProjectGuid);
+
+		/// <summary>
+		/// Returns the Language Terminal data of an LT-connected server project (written from its
+		/// callers: the local copy's LT synchronizer and the finance settings; no part holds it).
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.LanguageTerminal.Data.LTServerProjectInfo GetLTServerProjectInfo(Guid serverProjectGuid);
+
+		/// <summary>
+		/// Returns the calling user's assignments of an LT-connected project with their costs;
+		/// <paramref name="downloadFreshDataFromLT"/> fetches them from Language Terminal first.
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.LanguageTerminal.Data.LTAssignmentDetails CalculateAssignmentCostsForUser(Guid serverProjectGuid, bool downloadFreshDataFromLT);
+
+		/// <summary>
+		/// Sends the calling user's document timelogs to Language Terminal, dated <paramref name="localDate"/>.
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogUploadResult CreateDocumentTimelogs(RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelog[] logs, DateTime localDate);
+
+		/// <summary>
+		/// Sends the calling user's project-level timelog (one time per role) to Language Terminal.
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTByRolesTimelogUploadResult CreateDocumentTimelogsByRoles(RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTByRolesTimelog log, DateTime localDate);
+
+		/// <summary>
+		/// Returns the time (in minutes) the calling user has logged so far on the given documents and roles.
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogDownloadResult GetDocumentTimelogs(RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogID[] ids);
 	}
 }

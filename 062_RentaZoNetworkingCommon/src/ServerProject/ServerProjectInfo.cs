@@ -96,6 +96,22 @@ namespace RentaZo.Networking.Common.ServerProject
         {
         }
 
+        /// <summary>
+        /// A new project as the client's creation forms fill it in before sending it to the server (written from its
+        /// callers: 120's CreateServerProjectForm and the package import controllers; no part holds it).
+        /// </summary>
+        public ServerProjectInfo(string name, string sourceLangCode, string[] targetLangCodes, Guid creatorUserProfileId,
+            Guid localProjectGuid = default, string parentTemplateName = null, ServerProjectViewMode viewMode = default)
+        {
+            Name = name;
+            SourceLangCode = sourceLangCode;
+            TargetLangCodes = targetLangCodes;
+            CreatorUser = creatorUserProfileId.ToString();
+            LocalProjectGuid = localProjectGuid;
+            ParentTemplateName = parentTemplateName;
+            ViewMode = viewMode;
+        }
+
         /// <summary>Compact form (strings read back null as ""); the loader below reads in the same order.</summary>
         public void CompactSave(Bridarix.Utils.Serialization.ByteBuffer buf)
         {

@@ -13,6 +13,12 @@ namespace RentaZo.Networking.Common.ServerProject
         /// <summary>Stands for the assigned user where a role is held by several users (no single one).</summary>
         public static readonly Guid MultipleUserGuid = new Guid("ffffffff-ffff-ffff-ffff-ffffffffffff");
 
+        /// <summary>
+        /// The deadline a local copy keeps for a document whose server deadline is not set: real deadlines lie before it
+        /// (written from its callers: 120's LocalCopySyncJob and ProjectDislayedRecord; no part holds it).
+        /// </summary>
+        public static readonly DateTime LocalDeadlineForNullServerDeadline = new DateTime(9999, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
         /// <summary>Compares the documents by their guid only.</summary>
         public static readonly Lazy<System.Collections.Generic.IEqualityComparer<ServerProjectTranslationDocInfo2>> EqualityComparerByGuid =
             new Lazy<System.Collections.Generic.IEqualityComparer<ServerProjectTranslationDocInfo2>>(() => new GuidComparer());

@@ -51,5 +51,7 @@ namespace RentaZo.CoreStructures.Versioning
         HandoffUpdateReadOnlyReasons, HandoffRestorePreviousReadOnlyReasons, NotApplicable,
         // 120's ServerProjectSourceFilesControl: the versions it records for the selected documents before an import
         BeforeImport,
+        // 214's HandoffBilingXliffUpdater: the versions an export records when it filters translations out
+        FilterTranslationsFromExport,
     }
 }

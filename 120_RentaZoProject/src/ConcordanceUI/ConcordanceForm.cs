@@ -1742,11 +1742,9 @@ namespace RentaZo.Project.ConcordanceUI {
         {
             // Only events for controls on this form are handled; the event is never consumed.
             if( sink ) {
-                if( m == Msg.Enter ) {
-                    // Remembers the control under the mouse for wheel scrolling.
+                if( m == Msg.Move ) {
+                    // Remembers the control under the mouse for wheel scrolling (SBH sends no enter message: the first move over a control stands for it).
                     this.controlToScroll = sender as Control;
-                }
-                else if( m == Msg.Leave ) {
                 }
                 else if( m == Msg.Down )
                 {
@@ -2118,7 +2116,7 @@ namespace RentaZo.Project.ConcordanceUI {
                         {
                             // The dialog opens only when Init accepts the entry; the search is
                             // re-run either way so edits show.
-                            if (dlg.Init(entry, info, Roles.ReadTM))
+                            if (dlg.Init(entry, info, Roles.None))
                             {
                                 dlg.ShowDialog();
                             }

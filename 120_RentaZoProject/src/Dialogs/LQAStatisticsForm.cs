@@ -9,13 +9,12 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
-using RentaZo.AppFramework.Project;
+using LQARejectedSegmentExport = RentaZo.Project.ProjectOperations.LQARejectedSegmentExport;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.RentaZoServer;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ProjectOperations;
 using RentaZo.Project.ServerProject;
@@ -53,7 +52,7 @@ namespace RentaZo.Project.Dialogs {
 		public LQAStatisticsForm() {
 			// At design time the constructor returns before InitializeComponent, so the designer
 			// host creates the controls and no localized texts are applied.
-			if (DesignHelper.IsDesigning()) {
+			if (RentaZo.Common.DesignHelper.IsDesigning()) {
 				return;
 			}
 			InitializeComponent();
@@ -99,19 +98,19 @@ namespace RentaZo.Project.Dialogs {
 		/** @brief Calculate button is pressed.*/
 		private void btnCalculate_Click( object sender, EventArgs e ) {
 			if (rbRentaZo.Checked) {
-				statOptions.WordCountMode = (short)WordCountMode.rentaZo;
+				statOptions.WordCountMode = (short)StatisticsHelperEx.WordCountMode.RentaZo;
 			} else if (rbTrados.Checked) {
-				statOptions.WordCountMode = (short)WordCountMode.Trados;
+				statOptions.WordCountMode = (short)StatisticsHelperEx.WordCountMode.Trados;
 			}
 
 			// SET what would you want to see?
 			if (rdBtnCategories.Checked) {
-				statOptions.GroupingSelection = GroupingSelection.Categories;
+				statOptions.GroupingSelection = GroupingSelection.CategoriesAndSeverities;
 			} else if (rdBtnSeverities.Checked) {
-				statOptions.GroupingSelection = GroupingSelection.Severities;
+				statOptions.GroupingSelection = GroupingSelection.SeveritiesOnly;
 			} else {
 				// When neither categories nor severities is checked, full details are used.
-				statOptions.GroupingSelection = GroupingSelection.IncludeAll;
+				statOptions.GroupingSelection = GroupingSelection.FullDetails;
 			}
 
 			statOptions.ResultsPerDocument = ckBResultForEachFile.Checked;
@@ -231,7 +230,7 @@ namespace RentaZo.Project.Dialogs {
 				result = (LQARejectedSegmentExport.GlobalLQADocInfo)job.Result;
 				// SeparateFiles has to be set before the save so the stored result matches the
 				// chosen export mode.
-				result.SeparateFiles = expRejOptions.ActualExportMode == ExportReportMode.Separate;
+				result.SeparateFiles = expRejOptions.ActualExportMode == ExportReportMode.SeparateFiles;
 				exportResultHandler.SetLQAStatisticsResultAndSave(result);
 			} else {
 				ServerLQAExportRejectedSegmentsController job = new ServerLQAExportRejectedSegmentsController(scopeSelectionControl1.Scope, serverProjectDoc, expRejOptions);
@@ -241,7 +240,7 @@ namespace RentaZo.Project.Dialogs {
 				bf.Position = 0;
 				result = new LQARejectedSegmentExport.GlobalLQADocInfo(bf);
 				exportResultHandler = new LQAExportRejectedSegmentsResultHandler(expRejOptions, AppDefines.TempDirForUser);
-				result.SeparateFiles = expRejOptions.ActualExportMode == ExportReportMode.Separate;
+				result.SeparateFiles = expRejOptions.ActualExportMode == ExportReportMode.SeparateFiles;
 				exportResultHandler.SetLQAStatisticsResultAndSave(result);
 			}
 			// Export is allowed only when at least one document has rejected segments; only empty
@@ -259,7 +258,7 @@ namespace RentaZo.Project.Dialogs {
 			expRejOptions = collectGUIPreferencesFroExportRejectedSegments();
 
 			// Excel export asks for a folder, not a file name.
-			if (expRejOptions.ActualExportFormat == ExportReportFormat.Excel) {
+			if (expRejOptions.ActualExportFormat == ExportReportFormat.XLSX) {
 				// Generate Excel format
 				using(OpenFolderDialog dlg = new OpenFolderDialog()) {
 					if (previousFolderPath != null) {
@@ -421,7 +420,7 @@ namespace RentaZo.Project.Dialogs {
 		 */
 		private void previousSettingsForStat( LQAStatisticsOptions myStatOptions ) {
 			// WordCount standard
-			if (myStatOptions.WordCountMode == (short)WordCountMode.Trados) {
+			if (myStatOptions.WordCountMode == (short)StatisticsHelperEx.WordCountMode.Trados) {
 				// Any stored mode other than Trados shows the RentaZo option.
 				rbTrados.Checked = true;
 			} else {
@@ -436,13 +435,13 @@ namespace RentaZo.Project.Dialogs {
 			switch (myStatOptions.GroupingSelection) {
 				// An unknown stored grouping checks no radio button, and Calculate then falls back
 				// to full details.
-				case GroupingSelection.IncludeAll:
+				case GroupingSelection.FullDetails:
 					rdBtnIncludeAll.Checked = true;
 					break;
-				case GroupingSelection.Categories:
+				case GroupingSelection.CategoriesAndSeverities:
 					rdBtnCategories.Checked = true;
 					break;
-				case GroupingSelection.Severities:
+				case GroupingSelection.SeveritiesOnly:
 					rdBtnSeverities.Checked = true;
 					break;
 			}
@@ -454,9 +453,9 @@ namespace RentaZo.Project.Dialogs {
 		private void previousSettingsForExp( LQAExportRejectedSegmentsOptions myLQAoptions ) {
 			// If the stored mode or format matches neither button, both stay unchecked and the
 			// collected options keep their defaults.
-			rBtnAllReportsToOneFile.Checked = (myLQAoptions.ActualExportMode == ExportReportMode.OneFile);
-			rBtnSeparateFilesForIndivid.Checked = (myLQAoptions.ActualExportMode == ExportReportMode.Separate);
-			rBtnExcel.Checked = (myLQAoptions.ActualExportFormat == ExportReportFormat.Excel);
+			rBtnAllReportsToOneFile.Checked = (myLQAoptions.ActualExportMode == ExportReportMode.AllToOneFile);
+			rBtnSeparateFilesForIndivid.Checked = (myLQAoptions.ActualExportMode == ExportReportMode.SeparateFiles);
+			rBtnExcel.Checked = (myLQAoptions.ActualExportFormat == ExportReportFormat.XLSX);
 			rBtnHTML.Checked = (myLQAoptions.ActualExportFormat == ExportReportFormat.HTML);
 		}
 
@@ -486,13 +485,13 @@ namespace RentaZo.Project.Dialogs {
 			// the defaults of a fresh object.
 			LQAExportRejectedSegmentsOptions myOptions = new LQAExportRejectedSegmentsOptions();
 			if (rBtnAllReportsToOneFile.Checked) {
-				myOptions.ActualExportMode = ExportReportMode.OneFile;
+				myOptions.ActualExportMode = ExportReportMode.AllToOneFile;
 			}
 			if (rBtnSeparateFilesForIndivid.Checked) {
-				myOptions.ActualExportMode = ExportReportMode.Separate;
+				myOptions.ActualExportMode = ExportReportMode.SeparateFiles;
 			}
 			if (rBtnExcel.Checked) {
-				myOptions.ActualExportFormat = ExportReportFormat.Excel;
+				myOptions.ActualExportFormat = ExportReportFormat.XLSX;
 			}
 			if (rBtnHTML.Checked) {
 				myOptions.ActualExportFormat = ExportReportFormat.HTML;

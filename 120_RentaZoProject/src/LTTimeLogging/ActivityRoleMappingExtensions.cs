@@ -16,9 +16,9 @@ namespace RentaZo.Project.LTTimeLogging
             {
                 case LTLocalCopyData.Activities.Translator:
                     return 1000;
-                case LTLocalCopyData.Activities.FirstReviewer:
+                case LTLocalCopyData.Activities.Reviewer1:
                     return 2000;
-                case LTLocalCopyData.Activities.SecondReviewer:
+                case LTLocalCopyData.Activities.Reviewer2:
                     return 3000;
                 default:
                     throw new NotSupportedException($"Cannot map activity of type {typeof(LTLocalCopyData.Activities)} and value {activity} to role of type {typeof(ushort)}!");

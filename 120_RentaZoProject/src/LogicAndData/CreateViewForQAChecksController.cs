@@ -62,7 +62,7 @@ namespace RentaZo.Project.LogicAndData
                 }
                 ViewSource viewSource = new ViewSource(documents, newOrigins, false);
                 DocumentInfo newVirtDoc = new DocumentInfo(new DocumentStaticInfo(Guid.NewGuid(), langcode, viewSource, Guid.NewGuid()), new DocumentDynamicInfo(viewName) { NoSplitJoin = true },
-                    counts, new DocumentComments(), null, DocumentAnalyzedSize.CreateNotAvailable());
+                    counts, new DocumentComments(), null, CoreStructures.DocumentAnalyzedSize.CreateNotAvailable());
                 ProjectTranslationDocumentInfo newInfo = new ProjectTranslationDocumentInfo(newVirtDoc, new WorkflowInfo());
                 views.Add(newInfo);
             }

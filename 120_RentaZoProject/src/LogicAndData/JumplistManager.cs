@@ -356,11 +356,11 @@ namespace RentaZo.Project.LogicAndData
                         iconindex = IconIndex.TypeLocalCopyDesktopDocs;
                     }
                 }
-                else if (projectInfo.CoreInfo.Type == ProjectType.ExportTarget)
+                else if (projectInfo.CoreInfo.Type == ProjectType.Handoff)
                 {
                     iconindex = IconIndex.TypeLocalHandoff;
                 }
-                else if (projectInfo.CoreInfo.Type == ProjectType.ExportTargetFromOnline)
+                else if (projectInfo.CoreInfo.Type == ProjectType.ServerHandoff)
                 {
                     iconindex = IconIndex.TypeLocalHandoffOnline;
                 }

@@ -1,18 +1,12 @@
 using System;
 using System.Linq;
-using RentaZo.RentaZoApi;
 using RentaZo.Controls.Job;
-using RentaZo.Translation.RentaZoFile;
-using RentaZo.RentaZoApi.Translation;
 using RentaZo.Common;
 using RentaZo.Security;
 using System.Collections.Generic;
 using RentaZo.Translation;
-using RentaZo.Common.Dialog;
 using Bridarix.Utils;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Application.Wizard;
-using RentaZo.Translation.LQA;
 using RentaZo.CoreStructures;
 
 namespace RentaZo.Project.LogicAndData
@@ -39,7 +33,7 @@ namespace RentaZo.Project.LogicAndData
 		}
 
 		public LQAExportRejectedSegmentClientJob( ProjectDocument projectDocument, ProjectTranslationDocumentInfo[] scopeDocuments, LQAExportRejectedSegmentsOptions opts ) : this( projectDocument, opts ) {
-			Scope = Scope.ScopeDocumentList;
+			Scope = Scope.SpecifiedDocuments;
 			this.scopeDocuments = scopeDocuments;
 		}
 
@@ -51,7 +45,7 @@ namespace RentaZo.Project.LogicAndData
 			opts.IsReadOnlyScope = true;
 
 			ScopeManager smgr;
-			if ( Scope == Scope.ScopeDocumentList ) {
+			if ( Scope == Scope.SpecifiedDocuments ) {
 				smgr = new ScopeManager( scopeDocuments, opts, false );
 			}
 			else {

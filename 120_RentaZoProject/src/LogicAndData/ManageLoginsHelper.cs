@@ -2,6 +2,8 @@ using RentaZo.Common;
 using RentaZo.Security;
 using RentaZo.Project.Dialogs;
 using System;
+using System.Linq;
+using RentaZo.Security.Client;
 using System.Windows.Forms;
 using RentaZo.Project.ProjectTemplate;
 using RentaZo.ActivatorGUI;
@@ -90,7 +92,7 @@ namespace RentaZo.Project.LogicAndData
             caption = RentaZoResourceManager.Instance.GetString("ManageLogins.ConfirmForgetServer.Caption");
 
             // ELM servers get their own confirmation text; the caption is shared.
-            if (ElmServerConfig.Instance.IsElmServer(serverKey))
+            if (ClientSessionStoreInstance.TheInstance.GetPersistedServerInfos().Any(s => s.IsELMLogin && string.Equals(s.Url, serverKey, StringComparison.OrdinalIgnoreCase)))
                 message = RentaZoResourceManager.Instance.GetString("ManageLogins.ConfirmForgetServer.ELM.Message");
             else
                 message = RentaZoResourceManager.Instance.GetString("ManageLogins.ConfirmForgetServer.Message");
@@ -153,7 +155,7 @@ namespace RentaZo.Project.LogicAndData
             if (!result)
                 return false;
 
-            ElmServerConfig.Instance.RemoveServerAndSave(serverUrl);
+            ClientSessionStoreInstance.TheInstance.RemoveElmServerAndSave(serverUrl);
             ClientResourceManager.Instance.CleanupCachedResourcePropsAndDataForServer(serverUrl);
             unpinResources(serverUrl);
             PinnedTemplateManager.Instance.UnPinAllFromServer(serverUrl);

@@ -99,7 +99,7 @@ namespace RentaZo.Project.LogicAndData
 
         private void beginBatchLookupExact(LanguagePair langPair)
         {
-            ProjectTMManager.Instance.BeginBatchLookup(100, null, langPair.Source.LangCode, langPair.Target.LangCode, TMBatchLookupReason.ConcordanceSearch, null);
+            ProjectTMManager.Instance.BeginBatchLookup(100, null, langPair.Source.LangCode, langPair.Target.LangCode, TMBatchLookupReason.ProjectFuzzyLookup, null);
             ProjectCorpusManager.Instance.BeginBatchLookupBest(new CorpusLookupSettings { LSCOptions = null, SrcLangCode = langPair.Source.LangCode, TrgLangCode = langPair.Target.LangCode, MatchThreshold = 100 }, null);
         }
 

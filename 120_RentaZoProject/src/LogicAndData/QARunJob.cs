@@ -10,11 +10,9 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Framework;
 using RentaZo.Common.Job;
-using RentaZo.Common.RemoteTranslationTaskFramework;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls.Job;
-using RentaZo.CoreServices;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Project.Logic;
@@ -22,7 +20,7 @@ using RentaZo.Project.TabDocuments.SegmentInfoListing;
 using RentaZo.QA;
 using RentaZo.QA.Checkers;
 using RentaZo.QA.QAAddins;
-using RentaZo.QA.QASegmentCheckService;
+using static RentaZo.QA.QASegmentCheckService;
 using RentaZo.QA.Telemetry;
 using RentaZo.Translation;
 using RentaZo.Translation.SpellingGrammar;
@@ -33,6 +31,7 @@ using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using Microsoft.Extensions.DependencyInjection;
 using Segment = RentaZo.CoreStructures.Segment;
+using SubSegmentLookupInfo = RentaZo.CoreStructures.RowDecorations.SubSegmentLookupInfo;
 
 namespace RentaZo.Project.LogicAndData
 {
@@ -189,7 +188,7 @@ namespace RentaZo.Project.LogicAndData
           // zero. GetSegmentIndexes and the error listing rely on this layout.
           Guid rowId = new Guid(index1, (short) (queryWindowItem.Key >> 16), (short) (queryWindowItem.Key & (int) ushort.MaxValue), new byte[8]);
           CheckableUnit unit = new CheckableUnit(queryWindowItem.Entry.SourceSegment, queryWindowItem.Entry.TargetSegment,
-            (ReadOnlyCollection<Comment>) null, -1, rowId, (SubSegmentLookupInfo[]) null, TagDefinition.CreateEmpty(), index1, CheckableUnit.UnitSources.Others, (Segment) null, (Segment) null, (string) null);
+            (ReadOnlyCollection<Comment>) null, -1, rowId, (SubSegmentLookupInfo[]) null, TagDefinition.CreateEmpty(), index1, CheckableUnit.UnitSources.TM, (Segment) null, (Segment) null, (string) null);
           QAEnvironment qaEnvironment = new QAEnvironment(this.TMInfo.LanguagePair, this.config, nonTranslationManager, veldeViklationManager, (ITermbaseForQAProvider) null, (IProjectFuzzyLookupProvider) null, (IQARunController) this, (System.Lazy<ISpellingGrammarForQAProvider>) null, qaConfigurationManager);
           QAConfigurations newConfig = this.config;
           // Telemetry is sent only when the configuration object differs from the last one sent.
@@ -216,7 +215,7 @@ namespace RentaZo.Project.LogicAndData
           {
             IQueryWindowItem queryWindowItem = (IQueryWindowItem) TMDirectEditHelper.ReadTMEntry(this.TMDirectEditHandler, index1, true, true);
             Guid rowId = new Guid(index1, (short) (queryWindowItem.Key >> 16), (short) (queryWindowItem.Key & (int) ushort.MaxValue), new byte[8]);
-            checkableUnitList.Add(new CheckableUnit(queryWindowItem.Entry.SourceSegment, queryWindowItem.Entry.TargetSegment, (ReadOnlyCollection<Comment>) null, -1, rowId, (SubSegmentLookupInfo[]) null, TagDefinition.CreateEmpty(), index1, CheckableUnit.UnitSources.Others, (Segment) null, (Segment) null, (string) null));
+            checkableUnitList.Add(new CheckableUnit(queryWindowItem.Entry.SourceSegment, queryWindowItem.Entry.TargetSegment, (ReadOnlyCollection<Comment>) null, -1, rowId, (SubSegmentLookupInfo[]) null, TagDefinition.CreateEmpty(), index1, CheckableUnit.UnitSources.TM, (Segment) null, (Segment) null, (string) null));
             // A batch is flushed when it is full, or at the last entry so that a partial final
             // batch is still checked.
             if (checkableUnitList.Count >= num || index1 == this.TMDirectEditHandler.GetAllCountStoredOnClient() - 1)
@@ -283,7 +282,7 @@ namespace RentaZo.Project.LogicAndData
     {
       // With no documents, the job logs an error and returns without running a check, so
       // finishedSuccessfully stays false.
-      if (this.scope == Scope.AllInProject && (this.projDoc == null || this.projDoc.TranslationInfos.Count == 0))
+      if (this.scope == Scope.Project && (this.projDoc == null || this.projDoc.TranslationInfos.Count == 0))
       {
         string qaString1 = RentaZoResourceManager.Instance.GetQAString("RunQA.NoDocumentFound.Caption", (CultureInfo) null);
         string qaString2 = RentaZoResourceManager.Instance.GetQAString("RunQA.NoDocumentFound.Text", (CultureInfo) null);
@@ -293,7 +292,7 @@ namespace RentaZo.Project.LogicAndData
       {
         // For the projected-language scope there must be at least one document whose target
         // matches the current target language.
-        if (this.scope == Scope.AllInProjectedLanguage && (this.projDoc == null || this.projDoc.TranslationInfos.Count == 0 || (this.projDoc.CurrentTargetLang != null && this.projDoc.TranslationInfos.FirstOrDefault<ProjectTranslationDocumentInfo>((Func<ProjectTranslationDocumentInfo, bool>) (i => i.TargetLangCode == this.projDoc.CurrentTargetLang.LangCode)) == null)))
+        if (this.scope == Scope.ProjectForSelectedLanguages && (this.projDoc == null || this.projDoc.TranslationInfos.Count == 0 || (this.projDoc.CurrentTargetLang != null && this.projDoc.TranslationInfos.FirstOrDefault<ProjectTranslationDocumentInfo>((Func<ProjectTranslationDocumentInfo, bool>) (i => i.TargetLangCode == this.projDoc.CurrentTargetLang.LangCode)) == null)))
         {
           string qaString1 = RentaZoResourceManager.Instance.GetQAString("RunQA.NoDocumentFound.Caption", (CultureInfo) null);
           string qaString2 = RentaZoResourceManager.Instance.GetQAString("RunQA.NoDocumentFound.Text", (CultureInfo) null);
@@ -301,14 +300,14 @@ namespace RentaZo.Project.LogicAndData
         }
         else
         {
-          if (!(((IAppModel) ClientApplication.Instance).WindowManager.ActiveDocument is TranslationDocument) && (this.scope == Scope.FromDocumentStart || this.scope == Scope.OnlySelection || this.scope == Scope.FromCursor))
+          if (!(((IAppModel) ClientApplication.Instance).WindowManager.ActiveDocument is TranslationDocument) && (this.scope == Scope.ActiveDocument || this.scope == Scope.Selection || this.scope == Scope.FromCursor))
             throw new ArgumentException("Bad scope, no active translation document present!", nameof (scope));
-          if (this.scope == Scope.TranslationMemory && TMDirectEditHandler == null)
+          if (this.scope == Scope.TM && TMDirectEditHandler == null)
             throw new ApplicationException("TM direct edit session is invalid!");
-          if (this.scope != Scope.TranslationMemory && this.projDoc == null)
+          if (this.scope != Scope.TM && this.projDoc == null)
             throw new ArgumentException("This check can only be performed when project is openned!", nameof (scope));
           QAConfigurations config = (QAConfigurations) null;
-          if (this.scope == Scope.TranslationMemory)
+          if (this.scope == Scope.TM)
             config = QARunController.GetQAConfigForTM(this.projDoc, this.TMInfo.LanguagePair.Target);
           List<int> errorsAndWarningsToCollect = new List<int>();
           // These issue codes are collected into RowsWithErrosAndWarnings for the view. A null
@@ -349,19 +348,19 @@ namespace RentaZo.Project.LogicAndData
       this.includeLockedRows = includeLockedRows;
       this.errorsAndWarningsToCollect = errorsAndWarningsToCollect;
       string runningBatchCheckText = RentaZoResourceManager.Instance.GetString("SegmentInfoProviderService.RunningBatchCheck");
-      if (this.scope == Scope.FromDocumentStart || this.scope == Scope.OnlySelection || this.scope == Scope.FromCursor)
+      if (this.scope == Scope.ActiveDocument || this.scope == Scope.Selection || this.scope == Scope.FromCursor)
       {
         if (!(((IAppModel) ClientApplication.Instance).WindowManager.ActiveDocument is TranslationDocument))
           throw new ArgumentException("Document/selection/from cursor scope checking can only be performed on active translation document!", nameof (scope));
       }
-      if (this.scope != Scope.TranslationMemory && ((IClientApplication) ClientApplication.Instance).CurrentProjectDocument == null)
+      if (this.scope != Scope.TM && ((IClientApplication) ClientApplication.Instance).CurrentProjectDocument == null)
         throw new ArgumentException("Checking can only be performed when project is openned!", nameof (scope));
-      if (this.scope == Scope.TranslationMemory)
+      if (this.scope == Scope.TM)
       {
         if (this.TMDirectEditHandler == null || this.TMInfo == null)
           throw new ArgumentException("TM check can only be performed if TM edit handler and TM project infos are initialized and set up!", nameof (scope));
       }
-      if (this.scope == Scope.TranslationMemory)
+      if (this.scope == Scope.TM)
       {
         this.doExecTM();
         // After a failed TM run the direct-edit handler is released here. It stays initialised
@@ -387,7 +386,7 @@ namespace RentaZo.Project.LogicAndData
       QARunJob.successful = false;
       int num1 = AppConfigData.BatchSize;
       int count = 0;
-      ScopeManagerOptions options = new ScopeManagerOptions(new ScopeManager.TranslationDocumentProcessingDelegate(this.docStart), new ScopeManager.TranslationDocumentProcessingDelegate(this.docEnd), currentProjectDocument, (IProgressContext) null, true, this.includeLockedRows);
+      ScopeManagerOptions options = new ScopeManagerOptions(new ScopeManager.TranslationDocumentProcessingDelegate(this.docStart), new ScopeManager.TranslationDocumentProcessingDelegate(this.docEnd), currentProjectDocument, (List<string>) null, true, this.includeLockedRows);
       using (ScopeManager scopeManager = new ScopeManager(this.scope, options, false))
       {
         using (ProjectFuzzyLookupProvider lookupProvider = new ProjectFuzzyLookupProvider())
@@ -408,7 +407,7 @@ namespace RentaZo.Project.LogicAndData
               ++this.jobInfo.CurrentGlobalProgress;
               // In a local copy with locked rows included, a locked row is skipped unless the user
               // holds the PM role for it. The warning is logged once per document.
-              if (areProblematicLockedRowsIncludedInCheck(currentProjectDocument) && scopeItem.Decoration.Locked && currentProjectDocument.GetDocumentAssignmentRole(scopeItem.DocumentInfo.DocumentGuid, false, new int?(scopeItem.RowIndex)) != RoleType.PM)
+              if (areProblematicLockedRowsIncludedInCheck(currentProjectDocument) && scopeItem.Decoration.Locked && currentProjectDocument.GetDocumentAssignmentRole(scopeItem.DocumentInfo.DocumentGuid, false, new int?(scopeItem.RowIndex)) != DocumentAssignmentRoles.ProjectManager)
               {
                 if (problematicLockedDocumentIdsFound.Add(scopeItem.DocumentInfo.DocumentGuid))
                   this.jobInfo.LogWarning(RentaZoResourceManager.Instance.GetQAString("RunQA.SkippedLockedRowsWarning.Text", (CultureInfo) null));
@@ -509,7 +508,7 @@ namespace RentaZo.Project.LogicAndData
     private bool rowShouldBeChecked(ScopeManager.ScopeItem i, ProjectDocument projectDoc, Guid documentGuid)
     {
       if (this.areProblematicLockedRowsIncludedInCheck(projectDoc))
-        return !i.TranslationDocument.Accessor.IsReadonlyForQARuns(i.RowIndex, new ushort?()) && (!i.Decoration.Locked || projectDoc.GetDocumentAssignmentRole(documentGuid, false, new int?(i.RowIndex)) == RoleType.PM);
+        return !i.TranslationDocument.Accessor.IsReadonlyForQARuns(i.RowIndex, new ushort?()) && (!i.Decoration.Locked || projectDoc.GetDocumentAssignmentRole(documentGuid, false, new int?(i.RowIndex)) == DocumentAssignmentRoles.ProjectManager);
       return !i.TranslationDocument.Accessor.IsReadonlyForQARuns(i.RowIndex, new ushort?());
     }
 

@@ -5,6 +5,7 @@ using RentaZo.CoreStructures;
 using Bridarix.Utils.Delegates;
 using System.Threading;
 using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using RentaZo.Common;
 using RentaZo.Application;
 using RentaZo.ApplicationFramework;
@@ -50,14 +51,14 @@ namespace RentaZo.Project.LogicAndData
                         progressForm.SafeSetMaxProgressForAll(scopeManager.NumberOfDocuments);
                         foreach (ScopeManager.ScopeItem scopeItem in scopeManager)
                         {
-                            if (scopeItem.Decoration.ChangeMark != RowDecorationImpl.RowChangeMarks.NONE)
+                            if (scopeItem.Decoration.ChangeMark != RowDecorationImpl.RowChangeMarks.None)
                             {
                                 int warningID = -1;
-                                if (scopeItem.Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.CONFLICT_REJECTED)
+                                if (scopeItem.Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.ConflictRejected)
                                     warningID = 3;
-                                else if (scopeItem.Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.CHANGED_NO_CONFLICT)
+                                else if (scopeItem.Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.Changed)
                                     warningID = 2;
-                                else if (scopeItem.Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.CONFLICT_ACCEPTED)
+                                else if (scopeItem.Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.ConflictAccepted)
                                     warningID = 1;
 
                                 SegmentCheckInfo segmentCheck =
@@ -73,7 +74,7 @@ namespace RentaZo.Project.LogicAndData
                                 if (segmentInfoCollection.Count > maxNumberToCollect)
                                     break;
                             }
-                            progressForm.SafeStepProgress();
+                            progressForm.SafeStepProgress(false);
                         }
                     }
                 };

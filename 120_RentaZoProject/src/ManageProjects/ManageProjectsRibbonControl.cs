@@ -91,8 +91,8 @@ namespace RentaZo.Project.ManageProjects
 			});
 			// Set during BuildRibbon. The form registers this gallery in OnLoad, so BuildRibbon
 			// has to run before the form loads.
-			PinnedTemplatesGallery = ribbonBuilder.AddGallery(ribbonPageGroup3, "rgPinnedTemplates", new CreateButtonParams(AppCommands.PinTemplate), new CreateButtonParams(AppCommands.ManagePinnedTemplates));
-			BarSubItem obj = ribbonBuilder.AddDropDownButton(ribbonPageGroup3, new CreateDropDownButtonParams(AppCommands.ImportPackage, new CreateButtonParams(AppCommands.ImportPackageIntoExistingProject), new CreateButtonParams(AppCommands.ImportPackageIntoNewProject)));
+			PinnedTemplatesGallery = ribbonBuilder.AddGallery(ribbonPageGroup3, "rgPinnedTemplates", new[] { new CreateButtonParams(AppCommands.PinTemplate), new CreateButtonParams(AppCommands.ManagePinnedTemplates) });
+			BarSubItem obj = ribbonBuilder.AddDropDownButton(ribbonPageGroup3, new CreateDropDownButtonParams(AppCommands.ImportPackage, new[] { new CreateButtonParams(AppCommands.ImportPackageIntoExistingProject), new CreateButtonParams(AppCommands.ImportPackageIntoNewProject) }));
 			obj.MenuDrawMode = MenuDrawMode.SmallImagesText;
 			ribbonBuilder.AddButton(ribbonPageGroup3, AppCommands.CheckoutServerProject);
 			ribbonBuilder.AddButton(ribbonPageGroup3, AppCommands.PublishOnServer);
@@ -107,7 +107,7 @@ namespace RentaZo.Project.ManageProjects
 			ribbonBuilder.AddButton(ribbonPageGroup5, AppCommands.BackupSelected);
 			ribbonBuilder.AddButton(ribbonPageGroup5, AppCommands.RestoreFromBackup);
 			// These sub-commands are passed as literal ids, not as AppCommands constants.
-			ribbonBuilder.AddDropDownButton(ribbonPageGroup5, new CreateDropDownButtonParams(AppCommands.Archive, new CreateButtonParams("ArchiveProject"), new CreateButtonParams("ViewArchive"), new CreateButtonParams("RestoreFromArchive"), new CreateButtonParams("DeleteArchive")));
+			ribbonBuilder.AddDropDownButton(ribbonPageGroup5, new CreateDropDownButtonParams(AppCommands.Archive, new[] { new CreateButtonParams("ArchiveProject"), new CreateButtonParams("ViewArchive"), new CreateButtonParams("RestoreFromArchive"), new CreateButtonParams("DeleteArchive") }));
 		}
 
 		private void createWorkflowTab()

@@ -138,13 +138,14 @@ namespace RentaZo.Project.ServerProject
           if (docSourceParams.FilePaths.Count > 0 && spDocument.ProjectManager.ImportShouldRunOnServer(projId.Value))
           {
             // Batch
-            if (!IOHelper.TryGetCommonRootPath(docSourceParams.FilePaths, out sharedPath))
+            sharedPath = Bridarix.Utils.Utils.PathHelper.GetLongestCommonDirectory(docSourceParams.FilePaths.Select(System.IO.Path.GetDirectoryName).ToArray());
+            if (string.IsNullOrEmpty(sharedPath))
             {
               // Used as the base path when the files share no common root.
               sharedPath = @"A:\";
             }
             // Runs the import as a sub-job on this job's thread rather than in a separate one.
-            using (var subJobs = new RentaZo.Common.Job.JobScope(this, runInSeparateThread: false))
+            using (var subJobs = new RentaZo.Common.Job.JobScope(this, false))
             {
               var importController = new ServerImportController(spDocument)
               {
@@ -172,14 +173,15 @@ namespace RentaZo.Project.ServerProject
               // Fetches the LQA resource's properties, then its latest content, before the
               // client-side import starts.
               ClientResourceManager.Instance.GetLatestProps(spDocument.ServerURLForServerProject, "LQA", new List<Guid> { createParams.TemplateData.ProjectLightResorces.LQASettings.ResourceId });
-              ClientResourceManager.Instance.GetLatestSync(spDocument.ServerURLForServerProject, "LQA", createParams.TemplateData.ProjectLightResorces.LQASettings.ResourceId);
+              ClientResourceManager.Instance.GetLatestSync(spDocument.ServerURLForServerProject, "LQA", createParams.TemplateData.ProjectLightResorces.LQASettings.ResourceId, false, false);
             }
 
-            if (!IOHelper.TryGetCommonRootPath(docSourceParams.FilePaths, out sharedPath))
+            sharedPath = Bridarix.Utils.Utils.PathHelper.GetLongestCommonDirectory(docSourceParams.FilePaths.Select(System.IO.Path.GetDirectoryName).ToArray());
+            if (string.IsNullOrEmpty(sharedPath))
             {
               sharedPath = @"A:\";
             }
-            using (var subJobs = new RentaZo.Common.Job.JobScope(this, runInSeparateThread: false))
+            using (var subJobs = new RentaZo.Common.Job.JobScope(this, false))
             {
               var importController = new ServerImportController(spDocument)
               {
@@ -205,7 +207,7 @@ namespace RentaZo.Project.ServerProject
         }
         finally
         {
-          ClientApplication.Instance.WindowManager.OnCloseDocument(spDocument, promptIfRequired: false);
+          ClientApplication.Instance.WindowManager.OnCloseDocument(spDocument);
         }
         // Advanced only after the project document has been closed.
         this.JobInfo.CurrentGlobalProgress++;
@@ -223,7 +225,7 @@ namespace RentaZo.Project.ServerProject
                 new RentaZo.Networking.Common.CMSGateway.ImportContentFromCGRequest
                     (projId.Value,
                      docSourceParams.TranslationJobs.ToArray()));
-        ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, serverUrl, cgTranslationJobImportJobId, logLogFileResult: false);
+        ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, serverUrl, cgTranslationJobImportJobId);
         this.JobInfo.CurrentGlobalProgress++;
       }
       else if ((docSourceParams.ContentSourceConnectionInfo?.ProjectIsCCConnected ?? false) && docSourceParams.ImportInitialContent)
@@ -235,7 +237,7 @@ namespace RentaZo.Project.ServerProject
         this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("CreateServerProjectFromTemplateJob.Step.ImportingFromContentConnector"));
         this.JobInfo.LogInfo(null);
         var importCCTaskId = serverManager.BeginImportDocumentsFromContentSource(projId.Value, false);
-        ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, serverUrl, importCCTaskId, logLogFileResult: false, noFinishedMessage: false);
+        ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, serverUrl, importCCTaskId);
         this.JobInfo.CurrentGlobalProgress++;
       }
 

@@ -123,7 +123,7 @@ namespace RentaZo.Project.ServerProject
                 // Documents in a package assignment in progress are left out unless the user
                 // agrees to include them in the prompt below.
                 DocumentRoleId[] allPA = document.GetAllPackageAssignmentsInProgress();
-                if (form.Scope == Scope.EntireProject)
+                if (form.Scope == Scope.Project)
                 {
                     List<Guid> allDocGuids = new List<Guid>();
                     foreach (ServerProjectTranslationDocInfo2 doc in document.ServerProjectDetailedInfo.Documents)

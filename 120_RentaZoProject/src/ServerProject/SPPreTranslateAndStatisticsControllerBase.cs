@@ -6,6 +6,7 @@ namespace RentaZo.Project.ServerProject {
   using RentaZo.Controls;
   using RentaZo.Controls.Job;
   using RentaZo.Controls.Utils;
+  using RentaZo.CoreStructures;
   using RentaZo.Security;
   using RentaZo.Utils.Zip;
   using System;
@@ -38,7 +39,7 @@ namespace RentaZo.Project.ServerProject {
       if (scope == Scope.SelectedDocuments) {
         this.selectedDocOrDivisionNames = serverProjectDoc.GetSelectedDocOrDivisionNames();
       }
-      else if (scope != Scope.SingleDocument) {
+      else if (scope != Scope.Document) {
         // Only SelectedDocuments and SingleDocument are accepted; any other scope fails before any
         // state is stored.
         throw new System.ArgumentException("Unsupported scope.");
@@ -159,7 +160,7 @@ namespace RentaZo.Project.ServerProject {
         throw new System.ArgumentNullException("so");
 
       return new RentaZo.Networking.Common.ServerProject.StatisticsOptions() {
-        Algorithm = ((so.WordCountMode == WordCountModes.RentaZo) ? RentaZo.Networking.Common.ServerProject.StatisticsAlgorithm.RentaZo : RentaZo.Networking.Common.ServerProject.StatisticsAlgorithm.MOSWord),
+        Algorithm = ((so.WordCountMode == WordCountModes.RentaZo) ? RentaZo.Networking.Common.ServerProject.StatisticsAlgorithm.RentaZo : RentaZo.Networking.Common.ServerProject.StatisticsAlgorithm.Trados),
         Analysis_Homogenity = so.Homogeneity,
         Analysis_ProjectTMs = so.Analysis,
         Analysis_DetailsByTM = so.AnalysisBySource,

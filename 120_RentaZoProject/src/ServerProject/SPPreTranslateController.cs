@@ -24,6 +24,7 @@ using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.TranslationEnvironment.MT.DTO;
 using Bridarix.Utils;
+using RentaZo.Translation;
 
 namespace RentaZo.Project.ServerProject
 {
@@ -40,7 +41,7 @@ namespace RentaZo.Project.ServerProject
 
 		public SPPreTranslateController(ServerProjectDocument serverProjectDoc, Guid[] docOrDivisionGuids, ProjectDocumentScope scope,
 			PretranslateOptions pretransOptions, StatisticsOptions statisticsOptions = null)
-			: base(serverProjectDoc, Scope.MultipleDocuments)
+			: base(serverProjectDoc, Scope.Document)
 		{
 			if (docOrDivisionGuids == null)
 				throw new ArgumentException("No document specified to use for pre-translation.");
@@ -163,19 +164,19 @@ namespace RentaZo.Project.ServerProject
                         // below; each known acceptance level overwrites it.
                         pretransOptions.MatchThreshold = -1;
 
-                        if (pretransOptions.Acceptance == PreTranslateAcceptance.PerfectMatches)
+                        if (pretransOptions.Acceptance == RentaZo.Common.PreTranslateAcceptance.ExactMatch)
                         {
                             // Only 100% hits count as perfect matches.
                             pretransOptions.MatchThreshold = 100;
                         }
-                        else if (pretransOptions.Acceptance == PreTranslateAcceptance.GoodMatches)
+                        else if (pretransOptions.Acceptance == RentaZo.Common.PreTranslateAcceptance.GoodMatch)
                         {
                             // With GoodMatches, the threshold comes from the project's TM good
                             // match setting, so a project threshold of 85 means only hits of 85%
                             // or more are inserted.
                             pretransOptions.MatchThreshold = pretransOptions.GoodMatchRate;
                         }
-                        else if (pretransOptions.Acceptance == PreTranslateAcceptance.All)
+                        else if (pretransOptions.Acceptance == RentaZo.Common.PreTranslateAcceptance.AnyMatch)
                         {
                             // Just above; everything through TM no matter the match rate
                             pretransOptions.MatchThreshold = 101;
@@ -219,7 +220,7 @@ namespace RentaZo.Project.ServerProject
                         // are pre-translated only if the user confirms.
                         var packageAssignments = serverProjectDoc.GetAllPackageAssignmentsInProgress();
 
-                        if (vm.Scope == Scope.ServerProject)
+                        if (vm.Scope == Scope.Project)
                         {
                             foreach (ServerProjectTranslationDocInfo2 doc in serverProjectDoc.ServerProjectDetailedInfo.Documents)
                             {
@@ -639,7 +640,7 @@ namespace RentaZo.Project.ServerProject
 		{
 			// Get settings 
 			PretranslateOptions pretransOptions = new PretranslateOptions() {
-				Acceptance = po.Acceptance,
+				Acceptance = (RentaZo.Networking.Common.ServerProject.PreTranslateAcceptance)po.Acceptance,
 				OnlyUnambiguousMatches = po.OnlyUnambiguousMatches,
 				UseMT = po.UseMT,
 				UseAIQE = po.UseAIQE,
@@ -717,7 +718,7 @@ namespace RentaZo.Project.ServerProject
 			                                serverProjectDocument.ServerProjectDetailedInfo.ServerUrl,
 			                                serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs
                                                 .Select(i => i.Guid).ToList(),
-			                                RentaZo.Security.CorpusPCR.Permissions.Use);
+			                                RentaZo.Security.CorpusPCR.Permissions.Lookup);
 			// A null result is treated like having no corpora without permission.
 			if (corporaWithoutPermissions != null && corporaWithoutPermissions.Count > 0)
 			{

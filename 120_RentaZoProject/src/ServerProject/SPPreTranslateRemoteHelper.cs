@@ -80,7 +80,7 @@ namespace RentaZo.Project.ServerProject
                         mtSettingsResourceGuid.Value,
                         languagePair);
 
-                byte[] result = serverMTManager.GetEveryMTPluginData(bp.CompactSaveAndGetBytes());
+                byte[] result = serverMTManager.GetEveryMTPluginData(ByteBuffer.CompactSaveAndGetBytes(bp));
 
                 // A null reply from the server becomes null, not an empty array.
                 if (result == null) return null;
@@ -118,7 +118,7 @@ namespace RentaZo.Project.ServerProject
                         mtSettingsResourceGuid.Value,
                         languagePair);
 
-                    return serverMTManager.GetPreTranslationPluginIds(bp.CompactSaveAndGetBytes());
+                    return serverMTManager.GetPreTranslationPluginIds(ByteBuffer.CompactSaveAndGetBytes(bp));
                 }
             }
             catch (Exception ex)
@@ -147,7 +147,7 @@ namespace RentaZo.Project.ServerProject
                         mtSettingsResourceGuid.Value,
                         languagePair);
 
-                    return serverMTManager.GetAIQEProviders(bp.CompactSaveAndGetBytes());
+                    return serverMTManager.GetAIQEProviders(ByteBuffer.CompactSaveAndGetBytes(bp));
                 }
             }
             catch (Exception ex)
@@ -179,7 +179,7 @@ namespace RentaZo.Project.ServerProject
                         mtSettingsResourceGuid.Value,
                         languagePair);
 
-                return serverMTManager.GetPreTranslationPluginName(bp.CompactSaveAndGetBytes());
+                return serverMTManager.GetPreTranslationPluginName(ByteBuffer.CompactSaveAndGetBytes(bp));
             }
             catch (Exception ex)
             {

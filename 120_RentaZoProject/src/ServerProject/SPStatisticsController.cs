@@ -47,8 +47,8 @@ namespace RentaZo.Project.ServerProject
             foreach (RentaZo.Networking.Common.HeavyResourceInfo hri in serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
             {
                 // A missing right on even one TM stops the run, with no option to continue.
-                if (!authorizationManager.HasRight(hri.Guid, TranslationMemoryPCR.Permissions.ImportTMs))
-                    wrongTms.Add(tmInfos.GlobalInfos[hri.Guid, RentaZo.Common.ResFx.ResourceType.TranslationMemory]);
+                if (!authorizationManager.HasRight(hri.Guid, TranslationMemoryPCR.Permissions.Import))
+                    wrongTms.Add(tmInfos.GlobalInfos[hri.Guid, RentaZo.Common.ResFx.ResourceType.TM]);
             }
             if (wrongTms.Count > 0)
             {
@@ -59,16 +59,16 @@ namespace RentaZo.Project.ServerProject
                     // Despite the variable name, each TM name goes on its own tab-indented line.
                     tmsCommaSeparated += "\n\t" + tmInfo.Name;
                 }
-                MessageBox.Show(ownerForm, string.Format(wrongTmsStr, tmsCommaSeparated), Bridarix.Utils.AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(ownerForm, string.Format(wrongTmsStr, tmsCommaSeparated), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
             // Corpora need the Read right. A null result counts as no problems.
-            List<CorpusInfo> wrongRDs = ProjectCorpusManager.Instance.CheckPermissions(serverProjectDocument.ServerProjectDetailedInfo.ServerUrl, serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(), CorpusPCR.Permissions.Read);
+            List<CorpusInfo> wrongRDs = ProjectCorpusManager.Instance.CheckPermissions(serverProjectDocument.ServerProjectDetailedInfo.ServerUrl, serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(), CorpusPCR.Permissions.Lookup);
             if (wrongRDs != null && wrongRDs.Count > 0)
             {
                 string wrongRDsStr = RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.PreTranslateController.RDRightsProblem");
                 // Any answer other than Yes aborts, including closing the box.
-                if (MessageBox.Show(ownerForm, string.Format(wrongRDsStr, string.Join(", ", wrongRDs.Select(ci => ci.Name).ToArray())), Bridarix.Utils.AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+                if (MessageBox.Show(ownerForm, string.Format(wrongRDsStr, string.Join(", ", wrongRDs.Select(ci => ci.Name).ToArray())), AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                 {
                     return false;
                 }
@@ -106,7 +106,7 @@ namespace RentaZo.Project.ServerProject
             TMServerInfos tmInfos = RentaZo.TranslationMemory.TMFunctions.ListRemoteTMs(serverProjectDocument.ServerURLForServerProject, serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray());
             foreach (RentaZo.Networking.Common.HeavyResourceInfo hri in serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
             {
-                if (!authorizationManager.HasRight(hri.Guid, TranslationMemoryPCR.Permissions.ImportTMs))
+                if (!authorizationManager.HasRight(hri.Guid, TranslationMemoryPCR.Permissions.Import))
                     wrongTms.Add(tmInfos.GlobalInfos.FindByGuid(hri.Guid));
             }
             if (wrongTms.Count > 0)
@@ -117,14 +117,14 @@ namespace RentaZo.Project.ServerProject
                 {
                     tmsCommaSeparated += "\n\t" + tmInfo.Name;
                 }
-                MessageBox.Show(ownerForm, string.Format(wrongTmsStr, tmsCommaSeparated), Bridarix.Utils.AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(ownerForm, string.Format(wrongTmsStr, tmsCommaSeparated), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return false;
             }
-            List<CorpusInfo> wrongRDs = ProjectCorpusManager.Instance.CheckPermissions(serverProjectDocument.ServerProjectDetailedInfo.ServerUrl, serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(), CorpusPCR.Permissions.Read);
+            List<CorpusInfo> wrongRDs = ProjectCorpusManager.Instance.CheckPermissions(serverProjectDocument.ServerProjectDetailedInfo.ServerUrl, serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(), CorpusPCR.Permissions.Lookup);
             if (wrongRDs != null && wrongRDs.Count > 0)
             {
                 string wrongRDsStr = RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.PreTranslateController.RDRightsProblem");
-                if (MessageBox.Show(ownerForm, string.Format(wrongRDsStr, string.Join(", ", wrongRDs.Select(ci => ci.Name).ToArray())), Bridarix.Utils.AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+                if (MessageBox.Show(ownerForm, string.Format(wrongRDsStr, string.Join(", ", wrongRDs.Select(ci => ci.Name).ToArray())), AppDefines.AppName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                 {
                     return false;
                 }
@@ -149,7 +149,7 @@ namespace RentaZo.Project.ServerProject
                 // The title is written onto the returned result object before it is exposed.
                 this.StatisticsResult.HeaderInfo.Title = string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.StatTitleProject"), serverProjectDocument.ServerProjectDetailedInfo.Name);
             }
-            else if (scope == Scope.Documents)
+            else if (scope == Scope.SelectedDocuments)
             {
                 StringBuilder sb = new StringBuilder();
 
@@ -202,7 +202,7 @@ namespace RentaZo.Project.ServerProject
         /// </summary>
         protected override Guid[] getDocumentDivisionGuidsForOldServer()
         {
-            if (scope == Scope.Documents)
+            if (scope == Scope.SelectedDocuments)
             {
                 return selectedDocOrDivisionNames.Keys.ToArray();
             }
@@ -229,7 +229,7 @@ namespace RentaZo.Project.ServerProject
         /// </summary>
         protected override ProjectDocumentScope getProjectScope()
         {
-            if (scope == Scope.Documents)
+            if (scope == Scope.SelectedDocuments)
             {
                 // The selected keys are passed as they are, whether they are document or division
                 // guids.

@@ -17,6 +17,7 @@ using RentaZo.ReferenceDocuments.Common;
 using RentaZo.TranslationEnvironment.MT;
 using Microsoft.Extensions.DependencyInjection;
 using Bridarix.Utils;
+using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
 
 namespace RentaZo.Project.Synchronization;
 
@@ -177,7 +178,7 @@ internal class LocalCopyResourceSyncHelper
 				case "SegRules":
 				{
 					projectDocument.SegmentationRuleResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
-					ResourceRef segRulesRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef segRulesRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.SegmentationRuleResources.AddToProject(segRulesRef, syncInfo.ObjectId);
 					break;
 				}
@@ -190,7 +191,7 @@ internal class LocalCopyResourceSyncHelper
 					{
 						projectDocument.VeldeViklationRuleResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
 					}
-					ResourceRef veldeVikRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef veldeVikRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.VeldeViklationRuleResources.AddToProject(veldeVikRef, syncInfo.ObjectId);
 					break;
 				}
@@ -204,20 +205,20 @@ internal class LocalCopyResourceSyncHelper
 						projectDocument.NonTranslatableRuleResources.RemoveAndCloseAllResources();
 						nonTransCleared = true;
 					}
-					ResourceRef nonTransRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef nonTransRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.NonTranslatableRuleResources.AddToProject(nonTransRef);
 					break;
 				}
 				case "TMSettings":
 				{
-					ResourceRef tmSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef tmSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.TMSettingsResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
 					projectDocument.TMSettingsResources.AddToProject(tmSettingsRef, syncInfo.ObjectId);
 					break;
 				}
 				case "CorpusSettings":
 				{
-					ResourceRef corpusSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef corpusSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.CorpusSettingsResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
 					projectDocument.CorpusSettingsResources.AddToProject(corpusSettingsRef, syncInfo.ObjectId);
 					break;
@@ -225,21 +226,21 @@ internal class LocalCopyResourceSyncHelper
 				case "QASettings":
 				{
 					projectDocument.QAConfigResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
-					ResourceRef qaSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef qaSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.QAConfigResources.AddToProject(qaSettingsRef, syncInfo.ObjectId);
 					break;
 				}
 				case "MTSettings":
 				{
 					projectDocument.MTSettingsResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
-					ResourceRef mtSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef mtSettingsRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.MTSettingsResources.AddToProject(mtSettingsRef, syncInfo.ObjectId);
 					break;
 				}
 				case "PathRules":
 				{
 					projectDocument.ExportPathRuleResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
-					ResourceRef pathRulesRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef pathRulesRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.ExportPathRuleResources.AddToProject(pathRulesRef, syncInfo.ObjectId);
 					break;
 				}
@@ -251,7 +252,7 @@ internal class LocalCopyResourceSyncHelper
 					{
 						projectDocument.IgnoreListsResources.RemoveAndCloseResourcesOfObject(syncInfo.ObjectId);
 					}
-					ResourceRef ignoreListRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef ignoreListRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.IgnoreListsResources.AddToProject(ignoreListRef, syncInfo.ObjectId);
 					break;
 				}
@@ -260,7 +261,7 @@ internal class LocalCopyResourceSyncHelper
 					// Unlike NonTrans, every LQA entry clears all existing LQA resources first, so
 					// if several arrive only the last one remains.
 					projectDocument.LQAModelResources.RemoveAndCloseAllResources();
-					ResourceRef lqaRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef lqaRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.LQAModelResources.AddToProject(lqaRef);
 					break;
 				}
@@ -269,7 +270,7 @@ internal class LocalCopyResourceSyncHelper
 					// Every FontSubstitution entry clears all existing resources first, so only
 					// the last one in the list remains.
 					projectDocument.FontSubstitutionResources.RemoveAndCloseAllResources();
-					ResourceRef fontSubstitutionRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null, isModified: false, isDisabled: false, null);
+					ResourceRef fontSubstitutionRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, null);
 					projectDocument.FontSubstitutionResources.AddToProject(fontSubstitutionRef);
 					break;
 				}
@@ -322,7 +323,7 @@ internal class LocalCopyResourceSyncHelper
 			foreach (ServerProjectLightResourceSyncInfo syncInfo in matchingResources)
 			{
 				ResourceInfo resourceInfo = ClientResourceManager.Instance.GetResourceInfo(serverAddress, resourceName, syncInfo.Id);
-				ResourceRef resourceRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, resourceInfo?.Name, isModified: false, isDisabled: false, null);
+				ResourceRef resourceRef = new ResourceRef(serverAddress, syncInfo.Id, syncInfo.IsPrimary, resourceInfo?.Name);
 				resourceRegistry.AddToProject(resourceRef, syncInfo.ObjectId);
 				// Telemetry runs once per settings resource: it is skipped when not requested,
 				// when the resource's Guid was already measured, or when no resource info was

@@ -222,7 +222,7 @@ namespace RentaZo.Project.Synchronization
 				TBServerInfos tbInfos = ByteBuffer.CreateAndCompactLoad(
 					((ClientSessionManagerLogic)ClientSessionManager.Instance).IsServerVersionMinimum(ServerMinVersions.AutoUpdateTMTBFromEngine, this.serverAddress) ? tbManager.GetTBInfos(tbGuids) : tbManager.GetTBInfos(tbGuids, true),
 					b => new TBServerInfos(b));
-				this.projectResourceInfo.TermBases = tbInfos.ConvertTermBaseInfo(this.TermBaseInfo);
+				this.projectResourceInfo.TermBases = ServerProjectResourceInfoConverters.ConvertTermBaseInfo(tbInfos, this.TermBaseInfo);
 			}
 
 			this.areTBsDownloaded = true;
@@ -244,7 +244,7 @@ namespace RentaZo.Project.Synchronization
 				TMServerInfos tmInfos = ByteBuffer.CreateAndCompactLoad(
 					((ClientSessionManagerLogic)ClientSessionManager.Instance).IsServerVersionMinimum(ServerMinVersions.AutoUpdateTMTBFromEngine, this.serverAddress) ? tmManager.GetTMInfos(tmGuids, true) : tmManager.GetTMInfos(tmGuids, true, true),
 					b => new TMServerInfos(b));
-				this.projectResourceInfo.TranslationMemories = tmInfos.ConvertTranslationMemoryInfo(this.TranslationMemoryInfo);
+				this.projectResourceInfo.TranslationMemories = ServerProjectResourceInfoConverters.ConvertTranslationMemoryInfo(tmInfos, this.TranslationMemoryInfo);
 			}
 
 			this.areTMsDownloaded = true;

@@ -36,6 +36,7 @@ using RentaZo.Translation;
 using RentaZo.Translation.Storage;
 using RentaZo.Common.Remoting;
 using Bridarix.Utils.Serialization;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 namespace RentaZo.Project.Synchronization
 {
@@ -117,8 +118,8 @@ namespace RentaZo.Project.Synchronization
             // Document-info updates and GUI refresh events stay suspended for the whole job. The
             // finally block restores them and fires one refresh on the UI thread.
             projectDocument.blockTranslationDocInfoUpdate = true;
-            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.LocalMonolingualDocuments);
-            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.LocalProjectFile);
+            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Documents);
+            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectFiles);
 
             bool biLingual = false;
             try
@@ -131,7 +132,7 @@ namespace RentaZo.Project.Synchronization
                     JobInfo.LogInfo(CommonProgressTexts.Start);
                     ClientSessionManager.Instance.ValidateAndGetUserSession(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, remotingGuiBehavior);
 
-                    JobInfo.LogInfo(CommonProgressTexts.Stop);
+                    JobInfo.LogInfo(CommonProgressTexts.Finished);
                     RentaZo.ApplicationFramework.Document[] allDocuments = Application.ClientApplication.Instance.WindowManager.OpennedDocuments;
                     // Open documents are saved first, so unsaved edits are included in the change
                     // set.
@@ -318,7 +319,7 @@ namespace RentaZo.Project.Synchronization
                             ProjectDocument.UpdateOpenViews(response.Documents.Where(d => d.Exception == null).Select(d => d.DocumentGuid));
 
 
-                            JobInfo.LogInfo(CommonProgressTexts.Stop);
+                            JobInfo.LogInfo(CommonProgressTexts.Finished);
                             #endregion
 
                             #region update TMs TBs
@@ -407,7 +408,7 @@ namespace RentaZo.Project.Synchronization
                 else
                 {
                     JobInfo.LogInfo(CommonProgressTexts.Start);
-                    JobInfo.LogInfo(CommonProgressTexts.Stop);
+                    JobInfo.LogInfo(CommonProgressTexts.Finished);
                 }
 
                 if (SyncResourceList && response != null && response.ProjectResourceList != null)
@@ -454,12 +455,12 @@ namespace RentaZo.Project.Synchronization
                 }
 
                 projectDocument.blockTranslationDocInfoUpdate = false;
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.LocalMonolingualDocuments);
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.LocalProjectFile);
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Documents);
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectFiles);
 
                 UIThreadInvokeService.InvokeActionInAppMainFormThread(() =>
                 {
-                    GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.LocalProjectFile, projectDocument.ProjectGuid, null);
+                    GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectFiles, projectDocument.ProjectGuid, null);
                     Application.ClientApplication.Instance.UpdateActiveDocUI();
                     if (SyncResourceList)
                     {
@@ -533,7 +534,7 @@ namespace RentaZo.Project.Synchronization
 						TranslationDocument doc = docScope.OpenDocument(tdi);
 
 						InvokeHelper.SyncInvoke(doc.DocumentControl, doc.FlushControlAndSave);
-						bool haveLocalChanged = getLocalChangesOfDocument(request, doc.AsReadonlyDocument(false), tdi.SynchronizationInProgress);
+						bool haveLocalChanged = getLocalChangesOfDocument(request, doc.AsReadonlyDocument(false), tdi.DocumentInfo.SynchronizationInProgress);
 						if (haveLocalChanged)
 						{
 							doc.ClearAllChangeMarks();
@@ -546,7 +547,7 @@ namespace RentaZo.Project.Synchronization
 					}
 				}
 			}
-			JobInfo.LogInfo(CommonProgressTexts.Stop);
+			JobInfo.LogInfo(CommonProgressTexts.Finished);
 
 			JobInfo.CurrentProgress = 0;
 			this.JobInfo.CurrentGlobalProgress++;
@@ -639,7 +640,7 @@ namespace RentaZo.Project.Synchronization
 								// Waiting stops on cancellation. The finally block then cancels
 								// the child job; otherwise it ends the job.
 								ClientJobManager.Instance.WaitForJobToFinish(job.JobInfo.JobId, false, false, () => { return JobInfo.IsCancelled; });
-								this.JobInfo.LogInfo(CommonProgressTexts.Stop);
+								this.JobInfo.LogInfo(CommonProgressTexts.Finished);
 
 							}
 							finally
@@ -682,7 +683,7 @@ namespace RentaZo.Project.Synchronization
 						try
 						{
 							ClientJobManager.Instance.WaitForJobToFinish(job.JobInfo.JobId, false, false, () => { return JobInfo.IsCancelled; });
-							this.JobInfo.LogInfo(CommonProgressTexts.Stop);
+							this.JobInfo.LogInfo(CommonProgressTexts.Finished);
 						}
 						finally
 						{
@@ -818,7 +819,7 @@ namespace RentaZo.Project.Synchronization
 					{
 						try
 						{
-							newdoc.MinRequiredContentVersion.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.SyncResponseProcessingReason);
+							newdoc.MinRequiredContentVersion.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.Document);
 							if (!projectDocument.ProjectInfo.CoreInfo.TargetLangCodes.Contains(newdoc.DocumentInfo.TargetLangCode))
 							{
 								//this can only happen, if some strange synchronization error occurred from outside rentaZo, or bug in rentaZo
@@ -837,7 +838,7 @@ namespace RentaZo.Project.Synchronization
 							ChangeTrackingDocumentSettings s = projectDocument.ProjectInfo.ChangeTrackingSettings;
 							foreach (ushort role in ChangeTrackingDocumentSettings.EnabledStateRoles)
 							{
-								var enabled = serverChangeTracksSupport ? s.GetEnabledStateForRole(role) : ChangeTrackingEnabledStates.Default;
+								var enabled = serverChangeTracksSupport ? s.GetEnabledStateForRole(role) : ChangeTrackingDocumentSettings.Default.GetEnabledStateForRole(role);
 								docInfo.DynamicInfo.SetChangeTrackingEnabledStateForRole(role, enabled);
 							}
 
@@ -854,10 +855,10 @@ namespace RentaZo.Project.Synchronization
 
 							ProjectTranslationDocumentInfo newTDI = new ProjectTranslationDocumentInfo(docInfo, new WorkflowInfo());
 
-							var doc = new TranslationDocumentCore(docInfo, newdoc.Rows.ToList());
+							var doc = new TranslationDocumentCore(docInfo, newdoc.Rows.ToList(), null);
 							foreach (var row in doc.Rows)
 							{
-								((IRowDecorationStorage)row.Decoration).SetAllLocalCopyChangedFlags(null, false);
+								((IRowDecorationStorage)row.Decoration).SetAllLocalCopyChangedFlags(false);
 							}
 							if (docInfo.IsImage)
 							{
@@ -898,7 +899,7 @@ namespace RentaZo.Project.Synchronization
 
 					//analysis reports in the package
 					ServerProjectDocumentReportDataForLocalCopy analReports = null;
-					if (transporter.TryGetCustomData("localcopyreports", b => new ServerProjectDocumentReportDataForLocalCopy(b), ref analReports))
+					if (transporter.TryGetCustomData("localcopyreports", b => new ServerProjectDocumentReportDataForLocalCopy(b), out analReports))
 					{
 						var saver = new LocalCopyReportSyncHelper(projectDocument.ReportController);
 						saver.SaveIntoProject(analReports);
@@ -1117,13 +1118,13 @@ namespace RentaZo.Project.Synchronization
 		{
 			if (serverChangeLog.MinRequiredClientVersion != null)
 			{
-				serverChangeLog.MinRequiredClientVersion.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.SyncResponseProcessingReason);
+				serverChangeLog.MinRequiredClientVersion.AssertIsMinimumRequirementMetBy(MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, MinRequiredVersion.CheckReason.Document);
 			}
 
 			ProjectTranslationDocumentInfo tdi = this.projectDocument.TranslationInfos[serverChangeLog.DocumentGuid];
 			// This is set and persisted before any change, so a crash partway leaves the flag on,
 			// and the next sync then requests the whole document.
-			tdi.SynchronizationInProgress = true;
+			tdi.DocumentInfo.SynchronizationInProgress = true;
             projectDocument.StorageService.SaveDocumentProperties(tdi.DocumentInfo, null);
 
 			if (tdi.Document == null)
@@ -1162,7 +1163,7 @@ namespace RentaZo.Project.Synchronization
 			}
 
 			//apply new doc comments, must be applied even if the doc was moved to another owner
-			doc.DocumentInfo.DocumentComments.SetDocumentSyncOnClient(serverChangeLog.DocumentCommentChanges, serverChangeLog.ServerTimeStampForClientChanges);
+			((IDocumentCommentsStorage)doc.DocumentInfo.DocumentComments).SetDocumentSyncOnClient(serverChangeLog.DocumentCommentChanges, serverChangeLog.ServerTimeStampForClientChanges);
 
 			//change the lqa model
 			if (serverChangeLog.DocumentLQAModelChange != null)
@@ -1211,7 +1212,7 @@ namespace RentaZo.Project.Synchronization
 			{
 				for (int n = 0; n < clientChangeLog.ChangesIndexes.Count; n++)
 				{
-					((IRowDecorationStorage)doc.GetRow(clientChangeLog.ChangesIndexes[n]).Decoration).SetAllLocalCopyChangedFlags(null /*active task, null: don't care*/, false);
+					((IRowDecorationStorage)doc.GetRow(clientChangeLog.ChangesIndexes[n]).Decoration).SetAllLocalCopyChangedFlags(false);
 					((IRowDecorationStorage)doc.GetRow(clientChangeLog.ChangesIndexes[n]).Decoration).ServerTimeStamp = serverChangeLog.ServerTimeStampForClientChanges;
 				}
 			}
@@ -1222,7 +1223,7 @@ namespace RentaZo.Project.Synchronization
 				HashSet<Guid> segmentGuidsUpdated = new HashSet<Guid>();
 
 				bool viewUpdateRequired = false;
-				TranslationDocumentChangeCommitter.CommitDocChanges(doc, serverChangeLog, ref segmentGuidsUpdated, ref rowsDeleted, ref filterSortForcedToDrop, ref viewUpdateRequired);
+				TranslationDocumentChangeCommitter.CommitDocChanges(doc, serverChangeLog, out segmentGuidsUpdated, out rowsDeleted, out filterSortForcedToDrop, out viewUpdateRequired);
 
 				// When the commit deleted rows (a split or join) on a document used in named
 				// views, the document is not saved. Only the in-progress flag is cleared, and the
@@ -1234,7 +1235,7 @@ namespace RentaZo.Project.Synchronization
                         RentaZoResourceManager.Instance.GetString("Project.LocalCopy.DocumentSync.SplitJoin.ViewsNeedToBeRemoved"),
                         tdi.Name,
                         String.Join(", ", this.projectDocument.GetViewsOfTranslationDocument(tdi.DocumentInfo.DocumentGuid).Select(d => d.Name).ToArray())));
-					tdi.SynchronizationInProgress = false;
+					tdi.DocumentInfo.SynchronizationInProgress = false;
 					projectDocument.StorageService.SaveDocumentProperties(tdi.DocumentInfo, null);
 					return;
 				}
@@ -1246,11 +1247,11 @@ namespace RentaZo.Project.Synchronization
 					InvokeHelper.SyncInvoke(tdi.Document.DocumentControl, () => ((TranslationControl)tdi.Document.DocumentControl).ResetFilterAndSorting());
 
 					JobInfo.LogWarning(String.Format(RentaZoResourceManager.Instance.GetString("Project.LocalCopy.DocumentSync.SplitJoin.FilteredSorted"), tdi.Name));
-					TranslationDocumentChangeCommitter.CommitDocChanges(doc, serverChangeLog, ref segmentGuidsUpdated, ref rowsDeleted, ref filterSortForcedToDrop, ref viewUpdateRequired);
+					TranslationDocumentChangeCommitter.CommitDocChanges(doc, serverChangeLog, out segmentGuidsUpdated, out rowsDeleted, out filterSortForcedToDrop, out viewUpdateRequired);
 				}
 
 				//highlight changed rows, operations except CheckSpell should not add change marks
-				if (tdi.TranslationDocumentType == DocumentTypes.LocalDocument && addChangeMarks)
+				if (tdi.TranslationDocumentType == DocumentTypes.Local && addChangeMarks)
 				{
 					updateChangeMarksInEachRow(doc, serverChangeLog, clientChangeLog, segmentGuidsUpdated);
 				}
@@ -1284,10 +1285,10 @@ namespace RentaZo.Project.Synchronization
 			((IDocumentDynamicInfoServerSync)doc.DocumentInfo.DynamicInfo).LQAModelLastChangedTimeStamp = serverChangeLog.LastLQAModelChangeServerTimestamp ?? TimeStamp.MinValue;
 			updateDocDivisionInfo(tdi, doc, serverChangeLog);
 
-			tdi.SynchronizationInProgress = false;
+			tdi.DocumentInfo.SynchronizationInProgress = false;
 			// It is left in progress on purpose, so that the next createSyncRequest asks for all
 			// rows of this document.
-			if (documentSyncError.Contains(tdi.DocumentGuid)) { tdi.SynchronizationInProgress = true; }//will be reset in next go-around
+			if (documentSyncError.Contains(tdi.DocumentGuid)) { tdi.DocumentInfo.SynchronizationInProgress = true; }//will be reset in next go-around
 
 			//check if doc has changes, set quicksync possible
 			bool docHasPendingChanges = false;
@@ -1402,13 +1403,13 @@ namespace RentaZo.Project.Synchronization
 						int firstRowIndex = rowIdToRowIndex[serverDiv.FirstRowGuid];
 						if (!doc.GetRow(firstRowIndex).Decoration.NoSplitJoinReasons.Any(nsjr => nsjr.Reason == "DivisionBoundary"))
 						{
-							doc.AddNoSplitJoinReason(firstRowIndex, new NoSplitJoinReason("DivisionBoundary", NoSplitJoinReason.Kind.System));
+							doc.AddNoSplitJoinReason(firstRowIndex, new NoSplitJoinReason("DivisionBoundary", NoSplitJoinReason.Kind.SplitJoin));
 						}
 
 						int lastRowIndex = rowIdToRowIndex[serverDiv.LastRowGuid];
 						if (!doc.GetRow(lastRowIndex).Decoration.NoSplitJoinReasons.Any(nsjr => nsjr.Reason == "DivisionBoundary"))
 						{
-							doc.AddNoSplitJoinReason(lastRowIndex, new NoSplitJoinReason("DivisionBoundary", NoSplitJoinReason.Kind.System));
+							doc.AddNoSplitJoinReason(lastRowIndex, new NoSplitJoinReason("DivisionBoundary", NoSplitJoinReason.Kind.SplitJoin));
 						}
 					}
 
@@ -1482,16 +1483,16 @@ namespace RentaZo.Project.Synchronization
 				{
 					//#4092: ClientDocumentChanges.ChangesRows only contains the changed target segments in ClientDocumentChanges.ChangesIndexes, but also ChangesRows[i] is not necessarily ChangesIndexes[i]!
 					TranslationRowImpl originalClientRow = clientChangeLog.ChangesRows.FirstOrDefault(x => x.RowID == sourceSegGuid);
-					doc.AddChangeMark(n, RowDecorationImpl.RowChangeMarks.ChangedRejectedByServer, originalClientRow);
+					doc.AddChangeMark(n, RowDecorationImpl.RowChangeMarks.ConflictTranslation, originalClientRow);
 				}
 				else if (hasBeenMerged)
 				{
 					TranslationRow serverRows = serverChangeLog.ConflictRowsLostVersion.FirstOrDefault(x => x.RowID == sourceSegGuid);
-					doc.AddChangeMark(n, RowDecorationImpl.RowChangeMarks.ConflictMergedByServer, serverRows);
+					doc.AddChangeMark(n, RowDecorationImpl.RowChangeMarks.ConflictMerge, serverRows);
 				}
 				else if (hasBeenUpdated)
 				{
-					doc.AddChangeMark(n, RowDecorationImpl.RowChangeMarks.ChangedByServer);
+					doc.AddChangeMark(n, RowDecorationImpl.RowChangeMarks.Changed);
 				}
 			}
 		}
@@ -1629,7 +1630,7 @@ namespace RentaZo.Project.Synchronization
 					{
                         Role = assignmentInfo.Role,
 						UserCanBid = docBiddingInfo != null && docBiddingInfo.UserCanBid,
-						BiddingStatus = docBiddingInfo != null ? docBiddingInfo.BiddingStatus : BiddingStatus.NotSpecified,
+						BiddingStatus = docBiddingInfo != null ? (BiddingStatus)docBiddingInfo.BiddingStatus : BiddingStatus.NotApplicable,
 						BiddingRejected = docBiddingInfo != null && docBiddingInfo.Rejected,
                         AssignedUserNames = assignmentInfo.UserNames.ToList()
 					}
@@ -1651,7 +1652,7 @@ namespace RentaZo.Project.Synchronization
 			ClientDocumentChanges cdc = new ClientDocumentChanges() { DocumentGuid = doc.DocumentGuid, TargetLang = doc.TargetLangCode };
 			cdc.ClientDocumentAssignmentRole = projectDocument.GetDocumentAssignmentRole(doc.DocumentGuid);
 			cdc.DocumentHasLQAModelInClient = doc.LQAModel != null && !doc.LQAModel.IsDefaultEmptyModel;
-			cdc.DocumentCommentChanges = doc.DocumentInfo.DocumentComments.LocalCopyChanged ? doc.DocumentInfo.DocumentComments.Comments.ToArray() : null;
+			cdc.DocumentCommentChanges = ((IDocumentCommentsStorage)doc.DocumentInfo.DocumentComments).LocalCopyChanged ? doc.DocumentInfo.DocumentComments.Comments.ToArray() : null;
 			cdc.AnalysisVectorReportIDKnownByClient= doc.DocumentInfo.AnalyzedSize.AnalysisVectors.VectorsAvailable 
 				? doc.DocumentInfo.AnalyzedSize.AnalysisVectors.ReportID 
 				: (Guid?)null;
@@ -1661,8 +1662,8 @@ namespace RentaZo.Project.Synchronization
 
 			if (doc.DocumentInfo.IsImage)
 			{
-				cdc.ImagePropertiesLastSyncWithServer = doc.DocumentInfo.ImageInfo.ImagePropertiesServerTimestamp;
-				cdc.ImageLocalizedFileLastSyncWithServer = doc.DocumentInfo.ImageInfo.LocalizedImageFileServerTimestamp;
+				cdc.ImagePropertiesLastSyncWithServer = ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).ImagePropertiesServerTimestamp;
+				cdc.ImageLocalizedFileLastSyncWithServer = ((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalizedImageFileServerTimestamp;
 
 				if (((IDocumentImageInfoStorage)doc.DocumentInfo.ImageInfo).LocalCopyChangedImageProperties)
 				{
@@ -1684,7 +1685,7 @@ namespace RentaZo.Project.Synchronization
 				}
 			}
 
-			bool allowSJ = doc.DocumentInfo.TranslationDocumentType == DocumentTypes.LocalDocument == projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin;
+			bool allowSJ = doc.DocumentInfo.TranslationDocumentType == DocumentTypes.Local == projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin;
 
 			//check for changed rows
 			if (allowSJ)
@@ -1726,14 +1727,14 @@ namespace RentaZo.Project.Synchronization
 							// upload for the whole document. Returning false leaves the document
 							// out of the request, and the caller records it as having an
 							// unresolved conflict.
-							if (doc[n].Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.ConflictMergedByServer)
+							if (doc[n].Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.ConflictMerge)
 							{
 								return false; //no upload, no conflict resolve
 							}
 							if (((IRowDecorationStorage)doc[n].Decoration).LocalCopyAnyChanged)
 							{
 								cdc.ChangesIndexes.Add(n);
-								cdc.ChangesRows.Add(doc[n]);
+								cdc.ChangesRows.Add((TranslationRowImpl)doc[n]);
 							}
 						}
 					}
@@ -1758,7 +1759,7 @@ namespace RentaZo.Project.Synchronization
 
 				JobInfo.LogInfo(CommonProgressTexts.Start);
 				ByteBufferWithStream bstream = new ByteBufferWithStream(stream);
-				bstream.CompactSave(request);
+				ByteBufferWithStream.CompactSave(bstream, request, true);
 
 				bool useLongPolling = this.TalkToServerUsingJobs;
 
@@ -1785,7 +1786,7 @@ namespace RentaZo.Project.Synchronization
 						JobInfo.LogInfoLocalized(ExceptionMessageSources.Client, "ServerProject.OnlineDocumentServer.OnConnect.ServerExaminigChanges");
 						JobInfo.LogInfo(CommonProgressTexts.Start);
 						ClientJobManager.Instance.WaitForJobToFinish(syncJobId, false, true, () => { return JobInfo.IsCancelled; });
-						JobInfo.LogInfo(CommonProgressTexts.Stop);
+						JobInfo.LogInfo(CommonProgressTexts.Finished);
 
 						JobInfo.CurrentProgress = 0;
 						this.JobInfo.CurrentGlobalProgress++;
@@ -1805,13 +1806,13 @@ namespace RentaZo.Project.Synchronization
 						stream.SetLength(0);
 						ClientUploaderDownloader.DownloadStream(projectDocument.ServerURLForServerProject, syncJobId, stream, null, true);
 
-						JobInfo.LogInfo(CommonProgressTexts.Stop);
+						JobInfo.LogInfo(CommonProgressTexts.Finished);
 
 						JobInfo.CurrentProgress = 0;
 						this.JobInfo.CurrentGlobalProgress++;
 
 						stream.Seek(0, SeekOrigin.Begin);
-						bstream.SetStream(stream, ByteBufferWithStream.Mode.Load);
+						bstream.SetStream(stream, ByteBufferWithStream.Mode.Read);
 						return bstream.CreateAndCompactLoad(b => new ServerDocumentSyncResponse(b, x => new ServerProjectDocumentReportDataForLocalCopy(x), ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.EliminateBinaryFormatterPart11_3, projectDocument.ServerURLForServerProject)));
 					}
 					else if (request.Documents.Count == 0
@@ -1829,7 +1830,7 @@ namespace RentaZo.Project.Synchronization
 						JobInfo.LogInfo(CommonProgressTexts.Start);
 
 						ClientJobManager.Instance.WaitForJobToFinish(syncJobId, false, true, () => { return JobInfo.IsCancelled; });
-						JobInfo.LogInfo(CommonProgressTexts.Stop);
+						JobInfo.LogInfo(CommonProgressTexts.Finished);
 
 						JobInfo.CurrentProgress = 0;
 						this.JobInfo.CurrentGlobalProgress++;
@@ -1848,13 +1849,13 @@ namespace RentaZo.Project.Synchronization
 						stream.Seek(0, SeekOrigin.Begin);
 						stream.SetLength(0);
 						ClientUploaderDownloader.DownloadStream(projectDocument.ServerURLForServerProject, syncJobId, stream, null, true);
-						JobInfo.LogInfo(CommonProgressTexts.Stop);
+						JobInfo.LogInfo(CommonProgressTexts.Finished);
 
 						JobInfo.CurrentProgress = 0;
 						this.JobInfo.CurrentGlobalProgress++;
 
 						stream.Seek(0, SeekOrigin.Begin);
-						bstream.SetStream(stream, ByteBufferWithStream.Mode.Load);
+						bstream.SetStream(stream, ByteBufferWithStream.Mode.Read);
 						return bstream.CreateAndCompactLoad(b => new ServerDocumentSyncResponse(b, x => new ServerProjectDocumentReportDataForLocalCopy(x), ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.EliminateBinaryFormatterPart11_3, projectDocument.ServerURLForServerProject)));
 					}
 					else
@@ -1865,7 +1866,7 @@ namespace RentaZo.Project.Synchronization
 							stream.Read(bytes, 0, bytes.Length);
 							byte[] result = serverDocumentManager.Synchronize(bytes);
 
-							JobInfo.LogInfo(CommonProgressTexts.Stop);
+							JobInfo.LogInfo(CommonProgressTexts.Finished);
 
 							JobInfo.CurrentProgress = 0;
 							this.JobInfo.CurrentGlobalProgress++;

@@ -139,7 +139,7 @@ namespace RentaZo.Project.Synchronization {
 					foreach (TBGlobalInfo item in TBFunctions.Registry.GetAllInfos()) {
 						// Reuses a sample termbase already on this machine whose original guid is
 						// the server guid, so no second download happens.
-						if (item.TBType == TBType.SampleTB && item.OriginalGuid == globalInfo.Guid) {
+						if (item.TBType == TBType.Offline && item.OriginalGuid == globalInfo.Guid) {
 							tbTargetLanguageExists = true;
 							if (!remoteLocalGuidPairs.ContainsKey(globalInfo.Guid)) {
 								remoteLocalGuidPairs.Add(globalInfo.Guid, item.Guid);
@@ -242,7 +242,7 @@ namespace RentaZo.Project.Synchronization {
 			// -server
 			// -TB orr Sample TB
 			List<TBProjectInfo> hitsToDelete = ( from x in projectDocument.TBProjectInfos.Cast<TBProjectInfo>()
-												 where ( x.GlobalInfo.Type == ResourceType.SampleTB || x.GlobalInfo.Type == ResourceType.Remote ) && x.GlobalInfo.Url == projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName
+												 where ( x.GlobalInfo.Type == ResourceType.Offline || x.GlobalInfo.Type == ResourceType.Remote ) && x.GlobalInfo.Url == projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName
 												 select x ).ToList();
 
 			foreach (TBProjectInfo hit in hitsToDelete) {

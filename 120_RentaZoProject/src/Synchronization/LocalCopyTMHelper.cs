@@ -88,7 +88,7 @@ namespace RentaZo.Project.Synchronization {
 			// -server
 			// -TM orr Sample TM
 			List<TMProjectInfo> hitsToDelete = ( from x in projectDocument.TMProjectInfos.Cast<TMProjectInfo>()
-												 where ( x.GlobalInfo.Type == ResourceType.SampleTM || x.GlobalInfo.Type == ResourceType.Remote )
+												 where ( x.GlobalInfo.Type == ResourceType.Offline || x.GlobalInfo.Type == ResourceType.Remote )
 												 && x.GlobalInfo.Url == projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName
 												 select x ).ToList();
 
@@ -155,7 +155,7 @@ namespace RentaZo.Project.Synchronization {
 			foreach (TMGlobalInfo item in TMFunctions.Registry.GetAllInfos()) {
 				// Reuses an existing sample TM made from this server TM instead of downloading it
 				// again.
-				if (item.TMType == TMType.SampleTM && item.OriginalGuid == tm.GlobalInfo.Guid) {
+				if (item.TMType == TMType.Offline && item.OriginalGuid == tm.GlobalInfo.Guid) {
 					tmTargetLanguageExists = true;
 					if (!remoteLocalGuidPairs.ContainsKey(tm.GlobalInfo.Guid)) {
 						remoteLocalGuidPairs.Add(tm.GlobalInfo.Guid, item.Guid);

@@ -56,7 +56,7 @@ namespace RentaZo.Project.TranslationDocImportExport {
                 if (importTasks.Any(i => FiltersThatRequireConfiguration.Contains(i.ImportOptions.ImportConfig.ConverterName)))
                     return true;
 
-                if (importTasks.Any(i => i.Status == ImportTask.ImportStatus.Failed || i.KnownProblem != ImportKnownProblem.none))
+                if (importTasks.Any(i => i.Status == ImportTask.ImportStatus.Error || i.KnownProblem != ImportTask.KnownIssues.None))
                     return true;
 
                 return false;

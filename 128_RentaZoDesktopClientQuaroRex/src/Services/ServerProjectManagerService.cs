@@ -1510,5 +1510,31 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         System.Collections.Generic.List<string> IServerProjectMTManager.GetPreTranslationPluginIds(byte[] paramBytes) => serverProjectMTManager.Service.GetPreTranslationPluginIds(paramBytes);
         System.Collections.Generic.List<RentaZo.Common.AIQEProviders> IServerProjectMTManager.GetAIQEProviders(byte[] paramBytes) => serverProjectMTManager.Service.GetAIQEProviders(paramBytes);
         byte[] IServerProjectMTManager.RichLookup(byte[] paramBytes) => serverProjectMTManager.Service.RichLookup(paramBytes);
+        // The Language Terminal calls of IServerProjectManager (written with them from 120's callers); the
+        // two-argument ones send their arguments as one object.
+        public RentaZo.Networking.Common.LanguageTerminal.Data.LTServerProjectInfo GetLTServerProjectInfo(System.Guid serverProjectGuid)
+        {
+            return PostSyncWith<System.Guid, RentaZo.Networking.Common.LanguageTerminal.Data.LTServerProjectInfo>(apiUrl: $"{apiUrl}/get-lt-server-project-info", serverProjectGuid);
+        }
+
+        public RentaZo.Networking.Common.LanguageTerminal.Data.LTAssignmentDetails CalculateAssignmentCostsForUser(System.Guid serverProjectGuid, bool downloadFreshDataFromLT)
+        {
+            return PostSyncWith<object, RentaZo.Networking.Common.LanguageTerminal.Data.LTAssignmentDetails>(apiUrl: $"{apiUrl}/calculate-assignment-costs-for-user", new { serverProjectGuid, downloadFreshDataFromLT });
+        }
+
+        public RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogUploadResult CreateDocumentTimelogs(RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelog[] logs, System.DateTime localDate)
+        {
+            return PostSyncWith<object, RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogUploadResult>(apiUrl: $"{apiUrl}/create-document-timelogs", new { logs, localDate });
+        }
+
+        public RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTByRolesTimelogUploadResult CreateDocumentTimelogsByRoles(RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTByRolesTimelog log, System.DateTime localDate)
+        {
+            return PostSyncWith<object, RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTByRolesTimelogUploadResult>(apiUrl: $"{apiUrl}/create-document-timelogs-by-roles", new { log, localDate });
+        }
+
+        public RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogDownloadResult GetDocumentTimelogs(RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogID[] ids)
+        {
+            return PostSyncWith<RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogID[], RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogDownloadResult>(apiUrl: $"{apiUrl}/get-document-timelogs", ids);
+        }
     }
 }

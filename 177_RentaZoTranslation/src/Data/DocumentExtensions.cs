@@ -56,9 +56,9 @@ namespace RentaZo.Translation.Data
 					document.SetTarget(localRowIndex, Segment.Empty);
 				}
 
-				document[localRowIndex].Decoration.SetAllLocalCopyChangedFlags(false);
-				// Clears reviewer 1 confirmation because the target now sits on changed source.
-				document.SetTranslationStateNotConfirmed(localRowIndex, Roles.Reviewer1);
+				((IRowDecorationStorage)document[localRowIndex].Decoration).SetAllLocalCopyChangedFlags(false);
+				// Clears the confirmation (the edited state) because the target now sits on changed source.
+				document.SetTranslationStateNotConfirmed(localRowIndex, TranslationStates.PartiallyEdited);
 
 				// Read back after the replace so callers get the new row object.
 				changedRows?.Add((TranslationRowImpl)document[localRowIndex]);

@@ -2,7 +2,6 @@ using System.Text.RegularExpressions;
 using System;
 
 using Bridarix.Utils;
-using Bridarix.Utils.Collections;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.DocElements;
 using RentaZo.CoreStructures.DocElements.SegmentExpandedFormat;
@@ -18,7 +17,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
     /// </summary>
     public static SegmentSearchResult FindInSegment(this Segment segment, SegmentFindParams sfp)
     {
-      if (sfp.MatchType == FindMatchType.EntireText && sfp.StartPosition > CharIndex.Zero)
+      if (sfp.MatchType == FindMatchType.CompleteMatch && sfp.StartPosition > CharIndex.Zero)
         return SegmentSearchResult.NotFound;
 
       if (sfp.IsRegex)
@@ -39,7 +38,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
 
     private static SegmentSearchResult FindTextInPlainText(Segment segment, SegmentFindParams sfp)
     {
-      if (sfp.MatchType == FindMatchType.EntireText)
+      if (sfp.MatchType == FindMatchType.CompleteMatch)
       {
         if (!HasCompleteMatch(segment.FinalPlainText, sfp))
           return SegmentSearchResult.NotFound;
@@ -59,7 +58,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
           sfp.Text,
           searchStartPositionInPlainText,
           sfp.CaseSensitive,
-          sfp.MatchType == FindMatchType.WholeWord,
+          sfp.MatchType == FindMatchType.OnlyWholeWords,
           sfp.SearchInSource
         );
 
@@ -80,16 +79,16 @@ namespace RentaZo.TranslationEnvironment.FindReplace
       SegmentToTagExpandedConversionResult expFormat = sfp.ExpandedFormatConverter.ToExpandedFormat(segment);
 
       // -1 means no expanded-text start was supplied, so it is derived from the change-tracked
-      // start. Policy End picks the position after any tags that sit at that point.
+      // start. Policy Largest picks the position after any tags that sit at that point.
       int expandedStartPosition =
         sfp.ExpandedStartPosition == -1 ?
           expFormat.PositionMappings.ConvertPositionToExpanded(
             segment.ChangeTrackedPos2FinalPos(sfp.StartPosition),
-            PositionSelectionPolicy.End
+            PositionSelectionPolicy.Largest
           )
           : sfp.ExpandedStartPosition;
 
-      if (sfp.MatchType == FindMatchType.EntireText)
+      if (sfp.MatchType == FindMatchType.CompleteMatch)
       {
         if (!HasCompleteMatch(expFormat.ExpandedText, sfp))
           return SegmentSearchResult.NotFound;
@@ -146,7 +145,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
 
     private static SegmentSearchResult FindRegexPatternInFinalText(Segment segment, SegmentFindParams sfp)
     {
-      if (sfp.MatchType == FindMatchType.EntireText)
+      if (sfp.MatchType == FindMatchType.CompleteMatch)
       {
         // Regex search runs on the final text including tag markers, so patterns can refer to
         // tags.
@@ -178,11 +177,11 @@ namespace RentaZo.TranslationEnvironment.FindReplace
         sfp.ExpandedStartPosition == -1 ?
           expFormat.PositionMappings.ConvertPositionToExpanded(
             segment.ChangeTrackedPos2FinalPos(sfp.StartPosition),
-            PositionSelectionPolicy.End
+            PositionSelectionPolicy.Largest
           )
           : sfp.ExpandedStartPosition;
 
-      if (sfp.MatchType == FindMatchType.EntireText)
+      if (sfp.MatchType == FindMatchType.CompleteMatch)
       {
         if (!HasCompleteRegexMatch(expFormat.ExpandedText, sfp))
         {

@@ -114,5 +114,20 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             replacementDictionary.Remove(ProjectTemplatePlaceholderType.TrgLangListIso2);
             replacementDictionary.Remove(ProjectTemplatePlaceholderType.TrgLangListIso3);
         }
+
+        /// <summary>
+        /// Whether a placeholder that the naming rule uses has a value with characters a file name cannot hold; the list
+        /// gives those placeholders as written in the rule (written from its callers: 120's CreateProjectFromTemplateJob;
+        /// no part holds it).
+        /// </summary>
+        public bool TryGetPlaceholdersWithInvalidPathChars(string namingRule, out List<string> placeholders)
+        {
+            char[] invalidChars = System.IO.Path.GetInvalidFileNameChars();
+            placeholders = replacementDictionary
+                .Where(r => r.Value != null && r.Value.IndexOfAny(invalidChars) >= 0 && namingRule != null && namingRule.Contains(r.Key.GetPlaceholderString()))
+                .Select(r => r.Key.GetPlaceholderString())
+                .ToList();
+            return placeholders.Count > 0;
+        }
     }
 }

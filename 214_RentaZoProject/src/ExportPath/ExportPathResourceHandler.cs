@@ -26,7 +26,7 @@ namespace RentaZo.Project.ExportPath
 			: base(new ResourceTypeInfo(
 				ProjectConstants.RT_ExportPathRules,
 				ResourceSharingMode.Wagon,
-				LanguageMode.Target,
+				RentaZo.Common.LanguageMode.Target,
 				typeof(ExportPathResourceInfo),
 				ExportPathResourceInfo.Tag_ResourceType,
 				true,

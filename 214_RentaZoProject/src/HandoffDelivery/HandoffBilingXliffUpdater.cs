@@ -31,7 +31,7 @@ namespace RentaZo.Project.HandoffDelivery
                 lastReceviedVersions = 
                     Enumerable.Range(0, docAccessor.DocVersion.CurrentMinorVersion)
                     .Reverse()
-                    .Where(i => docAccessor.DocVersion.GetMinorVersionInfo(i).CreateReason == Versioning.MinorCreationReason.FilterTranslationsFromExport)
+                    .Where(i => docAccessor.DocVersion.GetMinorVersionInfo(i).CreateReason == CoreStructures.Versioning.MinorCreationReason.FilterTranslationsFromExport)
                     .Select(i => new Lazy<TranslationDocumentCore>(() => loadMinorVersionFunc(docAccessor.DocVersion.MajorVersion, i)))
                     .ToList();
             }

@@ -11,6 +11,8 @@ namespace RentaZo.Common
         public int GeneratorId;
         public int Code;
         public bool Ignore;
+        // The problem's short name that the importers attach for display (120's TwoColumRtfErrorWarningRecorder, 177's XLIFF policies); not saved with the notice.
+        public string ProblemName;
 
         public SegmentInfo Clone()
         {

@@ -189,9 +189,9 @@ namespace RentaZo.Project.Dialogs.ConcordanceUI
                 case (CorpusHitSources.AlignAutom): pnlHitTypeIcon.BackgroundImage = imgHitCorpusAlignAuto; break;
                 case (CorpusHitSources.AlignManu): pnlHitTypeIcon.BackgroundImage = imgHitCorpusAlignManual; break;
                 case (CorpusHitSources.AlignCross): pnlHitTypeIcon.BackgroundImage = imgHitCorpusAlignCross; break;
-                case (CorpusHitSources.Manual):
-                case (CorpusHitSources.Versions):
-                case (CorpusHitSources.Filter): pnlHitTypeIcon.BackgroundImage = imgHitCorpusBiLing; break;
+                case (CorpusHitSources.BiLingUnconfirmed):
+                case (CorpusHitSources.BiLingConfirmed):
+                case (CorpusHitSources.BiLingProofread): pnlHitTypeIcon.BackgroundImage = imgHitCorpusBiLing; break;
                 case CorpusHitSources.Document: pnlHitTypeIcon.BackgroundImage = imgHitCorpusMonoLing; break;
                 // Unlisted hit sources show no icon.
                 default: pnlHitTypeIcon.BackgroundImage = null; break;

@@ -51,12 +51,12 @@ namespace RentaZo.Project.Dialogs.ExportPath
 				this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Clone", "PathRules"); // "Create a clone of the following ";
 			}
 			// If we display the properties of some resource
-			else if (base.ShowMode == ShowModeEnum.ExamineCurrent)
+			else if (base.ShowMode == ShowModeEnum.Update)
 			{
 				this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Properties", "AllResources"); // "Properties of the following ";
 			}
 			// If we're readonly-showing
-			else if( base.ShowMode==ShowModeEnum.ReadOnlyShow )
+			else if( base.ShowMode==ShowModeEnum.Readonly )
 			{
 				this.Text=ResourceUI.GetUIString( "BasicResourcePropertyForm", "DialogTitle-Properties", "AllResources" );
 				this.tbName.ReadOnly=this.tbDescription.ReadOnly=true;
@@ -65,7 +65,7 @@ namespace RentaZo.Project.Dialogs.ExportPath
 				this.rbFileRule.Enabled=this.rbFolderRule.Enabled=false;
 			}
 			// If we're importing a new one
-			else if( base.ShowMode==ShowModeEnum.ImportNew )
+			else if( base.ShowMode==ShowModeEnum.Import )
 			{
 				this.Text=ResourceUI.GetUIString( "BasicResourcePropertyForm", "DialogTitle-ImportNew", "PathRules" ); // "Import new ";
 				// An imported rule keeps the rule type it arrived with.
@@ -98,7 +98,7 @@ namespace RentaZo.Project.Dialogs.ExportPath
 					{
 						this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Clone", "PathRules"); //"Create a clone of the following ";
 					}
-					else if (shareRemoveMode == ShareRemoveModes.RemoveLocal)
+					else if (shareRemoveMode == ShareRemoveModes.Remove)
 					{
 						this.Text = ResourceUI.GetUIString("BasicResourcePropertyForm", "DialogTitle-Remove", "AllResources");
 					}
@@ -119,7 +119,7 @@ namespace RentaZo.Project.Dialogs.ExportPath
 		protected override void InitControlsFromData()
 		{
 			// Initialize dialog form with the given values
-			if( this.ShowMode == ShowModeEnum.ExamineCurrent || this.ShowMode == ShowModeEnum.Clone || this.ShowMode==ShowModeEnum.ReadOnlyShow || this.ShowMode==ShowModeEnum.ImportNew)
+			if( this.ShowMode == ShowModeEnum.Update || this.ShowMode == ShowModeEnum.Clone || this.ShowMode==ShowModeEnum.Readonly || this.ShowMode==ShowModeEnum.Import)
 			{
 				this.tbName.Text = base.ResourceInfo.Name;
 				this.tbDescription.Text = base.ResourceInfo.Description;
@@ -133,7 +133,7 @@ namespace RentaZo.Project.Dialogs.ExportPath
 			}
 
 			// The rule type cannot be changed when cloning or examining an existing resource.
-			if (this.ShowMode == ShowModeEnum.Clone || this.ShowMode == ShowModeEnum.ExamineCurrent)
+			if (this.ShowMode == ShowModeEnum.Clone || this.ShowMode == ShowModeEnum.Update)
 			{
 				this.rbFileRule.Enabled = this.rbFolderRule.Enabled = false;
 			}
@@ -209,7 +209,7 @@ namespace RentaZo.Project.Dialogs.ExportPath
 		{
 			// Removing a local resource has its own help page; every other mode uses the base
 			// help.
-			if (this.shareRemoveMode == ShareRemoveModes.RemoveLocal)
+			if (this.shareRemoveMode == ShareRemoveModes.Remove)
 			{
 				HelpHelper.ShowHelp("Remove-resource-from-server.html");
 				return;

@@ -1,5 +1,6 @@
 using System;
 using RentaZo.Common;
+using RentaZo.Controls;
 using RentaZo.Controls.FindReplace;
 using RentaZo.Controls.Grids;
 using RentaZo.CoreStructures;
@@ -157,7 +158,7 @@ namespace RentaZo.Project.LogicAndData.FindReplace
         /// </summary>
         private static bool IsSearchInSource(SearchableItem searchableItem)
         {
-            return searchableItem.Side == SourceOrTargetSide.Source || searchableItem.Type == FindWhereScope.Comments;
+            return searchableItem.Side == SourceOrTargetSide.Source || searchableItem.Type == FindWhereScope.Comment;
         }
 
         private bool IsEndReached(FindPosition upperLimit)

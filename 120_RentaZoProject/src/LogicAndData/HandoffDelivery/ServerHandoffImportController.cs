@@ -186,7 +186,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
             {
                 for (int i = 0; i < td.Document.RowCount; i++)
                 {
-                    HandoffHelper.SetReadOnlyReasonsOnImport(td.Document[i].__Decoration, projectState);
+                    HandoffHelper.SetReadOnlyReasonsOnImport(((TranslationRowImpl)td.Document[i]).__Decoration, projectState, true);
                 }
                 td.Document.SaveDocument(new SavePreferences(projectDoc.ProjectInfo.CoreInfo.CreatedBy));
             }

@@ -278,7 +278,7 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 				}
 				foreach (TBGlobalInfo tb in registeredTBs)
 				{
-					TBFunctions.UnregisterAndDeleteLocal(tb.Guid);
+					TBFunctions.UnregisterAndDeleteLocal(tb.Guid, true);
 				}
 				foreach (TMGlobalInfo tm in registeredTMs)
 				{

@@ -96,7 +96,7 @@ namespace RentaZo.Project.LogicAndData.SDLPackage
 				// no dialog is shown.
 				foreach (var newPath in exportPaths.Keys)
 				{
-					EnsureDirectoryExists(newPath, projectDoc.Name, ref existingPath);
+					EnsureDirectoryExists(newPath, projectDoc.Name, out existingPath);
 				}
 			}
 

@@ -2,12 +2,7 @@ using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.LogicAndData.HandoffDelivery;
-using RentaZo.Project.ProjectEvents;
-using RentaZo.Project.Interactions;
 using RentaZo.Project.ProjectList;
-using ProjectListController = RentaZo.Project.ManageProjects.ProjectList.ProjectListController;
-using RentaZo.ApplicationFramework.Serialization;
-using RentaZo.Controls.WPF.ManageOperations;
 
 namespace RentaZo.Project.ManageProjects.Details
 {

@@ -6,13 +6,8 @@ using RentaZo.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ProjectList;
-using RentaZo.Project.ProjectEvents;
-using RentaZo.Project.Interactions;
 using RentaZo.Project.ServerProject;
-using ProjectListController = RentaZo.Project.ManageProjects.ProjectList.ProjectListController;
-using RentaZo.ApplicationFramework.Serialization;
 using System.Windows.Threading;
-using RentaZo.Controls.WPF.ManageOperations;
 
 namespace RentaZo.Project.ManageProjects.Details
 {

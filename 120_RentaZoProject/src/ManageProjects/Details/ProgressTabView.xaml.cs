@@ -1,5 +1,4 @@
 using RentaZo.Controls.WPF.Common;
-using RentaZo.Project.ManageProjects.Details.BalanceGraphPanel;
 using RentaZo.Utils.Gui;
 using System.Collections.Generic;
 using System.Windows;

@@ -229,11 +229,11 @@ namespace RentaZo.Project.ManageProjects.Details
 					bool flag = languageProgress.SegmentStatistics.SegmentsAll == 0;
 					// Any mode other than CharCount or WordCount falls back to segment-based
 					// percentages.
-					if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.CharCount)
+					if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Characters)
 					{
 						observableCollection.Add(new ProgressData(languageProgress.TargetLangCode, flag ? 0.0 : (languageProgress.SegmentStatistics.PercentCompletedChars / 100.0), flag ? 0.0 : (languageProgress.SegmentStatistics.PercentRev1ConfirmedChars / 100.0), flag ? 0.0 : (languageProgress.SegmentStatistics.PercentProofreadChars / 100.0), list));
 					}
-					else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.WordCount)
+					else if (UserApplicationData.Instance.ProgressCalculationMode == ProgressCalculationMode.Words)
 					{
 						observableCollection.Add(new ProgressData(languageProgress.TargetLangCode, flag ? 0.0 : (languageProgress.SegmentStatistics.PercentCompletedWords / 100.0), flag ? 0.0 : (languageProgress.SegmentStatistics.PercentRev1ConfirmedWords / 100.0), flag ? 0.0 : (languageProgress.SegmentStatistics.PercentProofreadWords / 100.0), list));
 					}

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using BigCommand = RentaZo.Controls.WPF.NewLook.Components.BigCommand;
 
 namespace RentaZo.Project.ManageProjects.Details
 {

@@ -339,13 +339,13 @@ namespace RentaZo.Project.ManageProjects.Details
 			var model = project.Model;
 			TypeVisibility = Visibility.Collapsed;
 			TypeDetailsVisibility = Visibility.Collapsed;
-			if (project.Model.CoreInfo.Type == ProjectType.LocalProject)
+			if (project.Model.CoreInfo.Type == ProjectType.Local)
 				Type = RentaZoResourceManager.Instance.GetString("ManageProjects.Details.Project.LocalProject");
-			if (project.Model.CoreInfo.Type == ProjectType.RentaZoServerHandoffProject)
+			if (project.Model.CoreInfo.Type == ProjectType.ServerHandoff)
 				Type = RentaZoResourceManager.Instance.GetString("ManageProjects.Details.Project.HandoffProject");
-			if (project.Model.CoreInfo.Type == ProjectType.PackageProject)
+			if (project.Model.CoreInfo.Type == ProjectType.Handoff)
 				Type = RentaZoResourceManager.Instance.GetString("ManageProjects.Details.Project.ServerPackageProject");
-			if (project.Model.CoreInfo.Type == ProjectType.LocalCopyProject)
+			if (project.Model.CoreInfo.Type == ProjectType.LocalCopy)
 				Type = RentaZoResourceManager.Instance.GetString("ManageProjects.Details.Project.LocalCopyProject");
 			if (info.CoreInfo.ParentTemplateName != null)
 				Type += String.Format(RentaZoResourceManager.Instance.GetString("ManageProjects.Details.Project.Template"), info.CoreInfo.ParentTemplateName);

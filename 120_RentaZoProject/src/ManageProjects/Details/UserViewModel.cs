@@ -102,13 +102,13 @@ namespace RentaZo.Project.ManageProjects.Details
                     {
                         switch (role.RoleId)
                         {
-                            case DocumentAssignmentRoles.TranslatorRoleId:
+                            case DocumentAssignmentRoles.Translator:
                                 progress = role.SegmentStatistics.PercentCompletedChars / 100;
                                 break;
-                            case DocumentAssignmentRoles.Reviewer1RoleId:
+                            case DocumentAssignmentRoles.Reviewer1:
                                 progress = role.SegmentStatistics.PercentRev1ConfirmedChars / 100;
                                 break;
-                            case DocumentAssignmentRoles.Reviewer2RoleId:
+                            case DocumentAssignmentRoles.Reviewer2:
                                 progress = role.SegmentStatistics.PercentProofreadChars / 100;
                                 break;
                         }
@@ -118,13 +118,13 @@ namespace RentaZo.Project.ManageProjects.Details
                     {
                         switch (role.RoleId)
                         {
-                            case DocumentAssignmentRoles.TranslatorRoleId:
+                            case DocumentAssignmentRoles.Translator:
                                 progress = role.SegmentStatistics.PercentCompletedWords / 100;
                                 break;
-                            case DocumentAssignmentRoles.Reviewer1RoleId:
+                            case DocumentAssignmentRoles.Reviewer1:
                                 progress = role.SegmentStatistics.PercentRev1ConfirmedWords / 100;
                                 break;
-                            case DocumentAssignmentRoles.Reviewer2RoleId:
+                            case DocumentAssignmentRoles.Reviewer2:
                                 progress = role.SegmentStatistics.PercentProofreadWords / 100;
                                 break;
                         }
@@ -133,13 +133,13 @@ namespace RentaZo.Project.ManageProjects.Details
                     {
                         switch (role.RoleId)
                         {
-                            case DocumentAssignmentRoles.TranslatorRoleId:
+                            case DocumentAssignmentRoles.Translator:
                                 progress = role.SegmentStatistics.PercentCompletedSegments / 100;
                                 break;
-                            case DocumentAssignmentRoles.Reviewer1RoleId:
+                            case DocumentAssignmentRoles.Reviewer1:
                                 progress = role.SegmentStatistics.PercentRev1ConfirmedSegments / 100;
                                 break;
-                            case DocumentAssignmentRoles.Reviewer2RoleId:
+                            case DocumentAssignmentRoles.Reviewer2:
                                 progress = role.SegmentStatistics.PercentProofreadSegments / 100;
                                 break;
                         }
@@ -150,34 +150,34 @@ namespace RentaZo.Project.ManageProjects.Details
                     // fills only the first bar.
                     switch (role.RoleId)
                     {
-                        case DocumentAssignmentRoles.TranslatorRoleId:
+                        case DocumentAssignmentRoles.Translator:
                             Progress.TranslatorProgressValue = progress;
                             Progress.Reviewer1ProgressValue = 0;
                             Progress.Reviewer2ProgressValue = 0;
                             break;
-                        case DocumentAssignmentRoles.Reviewer1RoleId:
+                        case DocumentAssignmentRoles.Reviewer1:
                             Progress.TranslatorProgressValue = progress;
                             Progress.Reviewer1ProgressValue = progress;
                             Progress.Reviewer2ProgressValue = 0;
                             break;
-                        case DocumentAssignmentRoles.Reviewer2RoleId:
+                        case DocumentAssignmentRoles.Reviewer2:
                             Progress.TranslatorProgressValue = progress;
                             Progress.Reviewer1ProgressValue = progress;
                             Progress.Reviewer2ProgressValue = progress;
                             break;
                     }
 
-                    if (role.RoleId == DocumentAssignmentRoles.TranslatorRoleId)
+                    if (role.RoleId == DocumentAssignmentRoles.Translator)
                     {
                         RoleSummary = RentaZoResourceManager.Instance.GetString("ProjectSourceFilesControl.Headers.Translator");
                     }
 
-                    if (role.RoleId == DocumentAssignmentRoles.Reviewer1RoleId)
+                    if (role.RoleId == DocumentAssignmentRoles.Reviewer1)
                     {
                         RoleSummary = RentaZoResourceManager.Instance.GetString("ProjectSourceFilesControl.Headers.Reviewer1");
                     }
 
-                    if (role.RoleId == DocumentAssignmentRoles.Reviewer2RoleId)
+                    if (role.RoleId == DocumentAssignmentRoles.Reviewer2)
                     {
                         RoleSummary = RentaZoResourceManager.Instance.GetString("ProjectSourceFilesControl.Headers.Reviewer2");
                     }
@@ -209,12 +209,12 @@ namespace RentaZo.Project.ManageProjects.Details
 
                             foreach (var typeOfAssign in loopVariable.AssignmentTypes)
                             {
-                                if (typeOfAssign == AssignmentType.Accept)
+                                if (typeOfAssign == AssignmentType.FirstAccept)
                                 {
                                     RoleSummary = RoleSummary + " + " + RentaZoResourceManager.Instance.GetString("TranslationsTab.DetailsPanel.FirstAccept");
                                 }
 
-                                if (typeOfAssign == AssignmentType.Groupsourcing)
+                                if (typeOfAssign == AssignmentType.GroupSourcing)
                                 {
                                     RoleSummary = RoleSummary + " + " + RentaZoResourceManager.Instance.GetString("TranslationsTab.DetailsPanel.Groupsourcing");
                                 }
@@ -234,13 +234,13 @@ namespace RentaZo.Project.ManageProjects.Details
 
                             foreach (var typeOfAssign in loopVariable.AssignmentTypes)
                             {
-                                if (typeOfAssign == AssignmentType.Accept)
+                                if (typeOfAssign == AssignmentType.FirstAccept)
                                 {
                                     allocated = allocated + " + " + RentaZoResourceManager.Instance.GetString(
                                         "TranslationsTab.DetailsPanel.FirstAccept");
                                 }
 
-                                if (typeOfAssign == AssignmentType.Groupsourcing)
+                                if (typeOfAssign == AssignmentType.GroupSourcing)
                                 {
                                     allocated = allocated + " + " + RentaZoResourceManager.Instance.GetString(
                                         "TranslationsTab.DetailsPanel.Groupsourcing");

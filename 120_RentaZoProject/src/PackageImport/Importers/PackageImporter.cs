@@ -3,7 +3,6 @@ using Bridarix.Utils;
 using RentaZo.Common.Framework;
 using RentaZo.Project.PackageImport.Models.ImportSettings;
 using RentaZo.Project.PackageImport.Models.Package;
-using static RentaZo.Utils.Args;
 
 namespace RentaZo.Project.PackageImport.Importers
 {
@@ -14,6 +13,8 @@ namespace RentaZo.Project.PackageImport.Importers
 	{
 		protected abstract bool Import(IParentForm? parentForm, Guid projectGuid, TProjectDocument? projectDocument, TPackageInfo packageInfo, TImportSettings importSettings);
 		protected virtual bool IsPackageAlreadyImported(TPackageInfo packageInfo, Guid projectGuid) => false;
+
+		public abstract bool StartImportWizard(TProjectDocument projectDocument);
 
 		#region IPackageImporter
 		public bool Import(IParentForm? parentForm, Guid projectGuid, TProjectDocument? projectDocument, PackageInfo packageInfo, PackageImportSettings importSettings)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Languages;
+using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.PackageImport.Models;
 
 namespace RentaZo.Project.PackageImport.ProjectSelector
@@ -14,6 +15,16 @@ namespace RentaZo.Project.PackageImport.ProjectSelector
         public ProjectSelectorItemViewModel(ProjectAdminInfoBlock project) :
             this(project.CoreInfo.ID, project.CoreInfo.Name, project.CoreInfo.SourceLangCode, project.CoreInfo.TargetLangCodes,
                 project.CoreInfo.CreationDate, project.LastAccess.AsLocalDateTime())
+        {
+        }
+
+        /// <summary>
+        /// A server project: its last change stands for the last access (converted to local time).
+        /// Written from its callers (the server package importers).
+        /// </summary>
+        public ProjectSelectorItemViewModel(ServerProjectInfo project) :
+            this(project.Guid, project.Name, project.SourceLangCode, project.TargetLangCodes,
+                project.CreationTime, project.LastChanged.ToLocalTime())
         {
         }
 

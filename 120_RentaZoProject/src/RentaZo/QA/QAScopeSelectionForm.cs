@@ -285,7 +285,7 @@ namespace RentaZo.QA
                 // fields stay null and OK remains disabled in TM mode.
                 if (TMDirectEditHelper.InitTMDirectEditHandler(tmInfo, filter.RoleFilterMask, invalidationRoleMask, out dHandler))
                 {
-                    dHandler.CreateQueryWindow(QueryWindowType.Qa, dim, ord, filter, 0u);
+                    dHandler.CreateQueryWindow(1, dim, ord, filter, 0u);
 
                     this.tmInfo = tmInfo;
                     this.tmDirectEditHandler = dHandler;
@@ -340,7 +340,7 @@ namespace RentaZo.QA
 				if (dgvTMs.SelectedRows.Count == 0)
 					rbDocuments.Checked = true;
 				else
-					initSelectedTM(QueryWindowSortDimension.Id, QueryWindowSortOrder.Asc, new QueryFilter());
+					initSelectedTM(QueryWindowSortDimension.EntryId, QueryWindowSortOrder.Ascending, new QueryFilter());
 			}
 			else
 			{
@@ -359,7 +359,7 @@ namespace RentaZo.QA
 				// releases the first one.
 				rbCheckTM.Checked = true;
 
-				initSelectedTM(QueryWindowSortDimension.Id, QueryWindowSortOrder.Asc, new QueryFilter());
+				initSelectedTM(QueryWindowSortDimension.EntryId, QueryWindowSortOrder.Ascending, new QueryFilter());
 
 				updateUI();
 			}
@@ -375,11 +375,11 @@ namespace RentaZo.QA
 		{
 			if (isLiveDocsProject) return false;
 
-			if (selectedScope == Scope.FromCursor || selectedScope == Scope.Others || selectedScope == Scope.OtherSelection || selectedScope == Scope.RootFolder) return false;
+			if (selectedScope == Scope.FromCursor) return false;
 
 			switch (selectedScope)
 			{
-				case Scope.Open:
+				case Scope.OpennedDocuments:
 				case Scope.Selection:
 				case Scope.Project:
 					return !activeTransDocIsView;

@@ -32,9 +32,9 @@ namespace RentaZo.QA
                     // image rather than null, so the list always has an image to draw.
                     case TMType.Local:
                         return RentaZo.Controls.ImageProviderProxy.GetImage(RentaZo.Controls.ImageName.TM);
-                    case TMType.Server:
+                    case TMType.Offline:
                         return RentaZo.Controls.ImageProviderProxy.GetImage(RentaZo.Controls.ImageName.TMIndexInServer);
-                    case TMType.Online:
+                    case TMType.Remote:
                         return RentaZo.Controls.ImageProviderProxy.GetImage(RentaZo.Controls.ImageName.TMInRentaZoServer);
                     default:
                         return RentaZo.Controls.ImageProviderProxy.GetImage(RentaZo.Controls.ImageName.Empty);
@@ -48,7 +48,7 @@ namespace RentaZo.QA
             {
                 // Online memories have no folder, so their address is shown; every other type
                 // shows its directory.
-                if (info.TMType == TMType.Online)
+                if (info.TMType == TMType.Remote)
                     return info.Url;
                 else
                     return info.Directory;

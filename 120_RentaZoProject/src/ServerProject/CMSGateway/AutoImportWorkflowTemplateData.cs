@@ -35,7 +35,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
         /// still appears once.
         /// </summary>
         public int[] DeliveryTriggers => templateData.AutomatedActions.Actions
-		    .Where(t => t.Value.Any(a => a.Type == AutomatedActionTypes.InitiateCMSTranslationDelivery))
+		    .Where(t => t.Value.Any(a => a.Type == AutomatedActionTypes.ServerExportContentToCG))
 		    .Select(t => t.Key)
 		    .ToArray();
 

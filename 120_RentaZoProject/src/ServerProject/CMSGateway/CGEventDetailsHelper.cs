@@ -19,7 +19,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
             string message = null;
             List<IEnumerable<Inline>> parameters = null;
             switch (eventInfo.EventType) {
-                case (byte)CGEventType.JobsBecameCompleted:
+                case (byte)CGEventTypes.JobsBecameCompleted:
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.JobsBecameCompleted");
                     // Placeholder order follows each resource string: count, connection, site link
                     // (null), then the job list. A fill must stay at its index even if a string
@@ -31,7 +31,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         normal(string.Join("\r\n", eventInfo.Details.AffectedJobs.Select(j => string.Format("{0} ({1} - {2})", j.Name, j.SourceLang, j.TargetLang))))
                     };
                     break;
-                case (byte)CGEventType.JobsReadyForDelivery:
+                case (byte)CGEventTypes.JobsReadyForDelivery:
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.JobsReadyForDelivery");
                     parameters = new List<IEnumerable<Inline>> {
                         bold(eventInfo.RelatedProject.ProjectName),
@@ -40,7 +40,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         normal(string.Join("\r\n", eventInfo.Details.AffectedJobs.Select(j => string.Format("{0} ({1} - {2})", j.Name, j.SourceLang, j.TargetLang))))
                     };
                     break;
-                case (byte)CGEventType.JobDelivered:
+                case (byte)CGEventTypes.JobDelivered:
                     // The 'as' casts give null if Details is of another type. The fields read from
                     // them then throw instead of being skipped.
                     var deliveryDetails = eventInfo.Details as CGJobDeliveredDetails;
@@ -52,7 +52,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         null
                     };
                     break;
-                case (byte)CGEventType.DeliveryFailed:
+                case (byte)CGEventTypes.DeliveryFailed:
                     var failedDetails = eventInfo.Details as CGDeliveryFailedDetails;
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.DeliveryFailed");
                     parameters = new List<IEnumerable<Inline>> {
@@ -63,7 +63,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         normal(failedDetails.ErrorDescription)
                     };
                     break;
-                case (byte)CGEventType.OrderReceived:
+                case (byte)CGEventTypes.OrderReceived:
                     var receivedDetails = eventInfo.Details as CGOrderReceivedDetails;
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.OrderReceived");
                     parameters = new List<IEnumerable<Inline>> {
@@ -75,7 +75,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         normal(string.Join("\r\n", eventInfo.Details.AffectedJobs.Select(j => string.Format("{0} ({1} - {2})", j.Name, j.SourceLang, j.TargetLang))))
                     };
                     break;
-                case (byte)CGEventType.NewJobsWaiting:
+                case (byte)CGEventTypes.NewJobsWaiting:
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.NewJobsWaiting");
                     parameters = new List<IEnumerable<Inline>> {
                         bold(eventInfo.Details.AffectedJobs.Length.ToString()),
@@ -85,7 +85,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         normal(string.Join("\r\n", eventInfo.Details.AffectedJobs.Select(j => string.Format("{0} ({1} - {2})", j.Name, j.SourceLang, j.TargetLang))))
                     };
                     break;
-                case (byte)CGEventType.ProjectCreated:
+                case (byte)CGEventTypes.ProjectCreated:
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.ProjectCreated");
                     parameters = new List<IEnumerable<Inline>> {
                         bold(eventInfo.RelatedProject.ProjectName),
@@ -95,7 +95,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         null
                     };
                     break;
-                case (byte)CGEventType.ContentImported:
+                case (byte)CGEventTypes.ContentImported:
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.ContentImported");
                     parameters = new List<IEnumerable<Inline>> {
                         bold(eventInfo.Details.AffectedJobs.Length.ToString()),
@@ -106,7 +106,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         normal(string.Join("\r\n", eventInfo.Details.AffectedJobs.Select(j => string.Format("{0} ({1} - {2})", j.Name, j.SourceLang, j.TargetLang))))
                     };
                     break;
-                case (byte)CGEventType.ProjectCreationFailed:
+                case (byte)CGEventTypes.ProjectCreationFailed:
                     var creationFailedDetails = eventInfo.Details as CGProjectCreationFailedDetails;
                     // This is deferred. Resource lookups run only when string.Join enumerates
                     // failureTexts below. The key gets a category suffix only when
@@ -133,7 +133,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                         normal(string.Join("\r\n", eventInfo.Details.AffectedJobs.Select(j => string.Format("{0} ({1} - {2})", j.Name, j.SourceLang, j.TargetLang))))
                     };
                     break;
-                case (byte)CGEventType.ContentImportFailed:
+                case (byte)CGEventTypes.ContentImportFailed:
                     var importFailedDetails = eventInfo.Details as CGContentImportFailedDetails;
                     message = RentaZoResourceManager.Instance.GetTrickyString("CGEventDetails.ContentImportFailed");
                     parameters = new List<IEnumerable<Inline>> {
@@ -188,6 +188,13 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
         /// </summary>
         private static IEnumerable<Inline> bold(string text) {
             return new Inline[] { new Bold(new Run(text)) };
+        }
+
+        /// <summary>
+        /// A plain fill, as bold gives a bold one. Written from its callers (GetDetails); no part holds it.
+        /// </summary>
+        private static IEnumerable<Inline> normal(string text) {
+            return new Inline[] { new Run(text) };
         }
 
         /// <summary>

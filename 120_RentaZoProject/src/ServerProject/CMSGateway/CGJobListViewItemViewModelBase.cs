@@ -24,7 +24,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
 
         public CGJobListViewItemViewModelBase(CGJobListViewModel listViewModel, string name,
                                               NodeTypeEnum nodeType, object model = null, CGJobListViewItemViewModelBase parent = null)
-          : base(name: name, nodeType: nodeType, model: model)
+          : base(name, name, false, nodeType, model)
         {
             this.listViewModel = listViewModel;
             this.parent = parent;

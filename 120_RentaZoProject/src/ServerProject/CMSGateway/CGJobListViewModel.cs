@@ -246,10 +246,10 @@ namespace RentaZo.Project.ServerProject.CMSGateway
         /// </summary>
         public void SetFilter(string name, string idText)
         {
-            Predicate<HierarchicalListViewItemViewModelBase> predicateViewFilter = null;
+            Predicate<object> predicateViewFilter = null;
             if (!string.IsNullOrWhiteSpace(name) || !string.IsNullOrWhiteSpace(idText))
             {
-                predicateViewFilter = delegate (HierarchicalListViewItemViewModelBase vm)
+                predicateViewFilter = delegate (object vm)
                 {
                     if (!(vm is CGJobListViewItemViewModelBase cGJobListViewItemViewModelBase))
                     {

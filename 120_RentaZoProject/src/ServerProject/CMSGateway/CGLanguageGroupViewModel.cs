@@ -65,7 +65,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
         {
             // Replaces Items with a narrowed list; items that are removed are not restored here,
             // so repeated filtering only shrinks it.
-            Items = Items.Where((HierarchicalListViewItemViewModelBase job) => pred(job as CGTranslationJobViewModel)).ToList();
+            Items.RemoveAll(job => !pred(job as CGTranslationJobViewModel));
         }
 
         public bool FilterByItemName(string itemName)
@@ -83,7 +83,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
             // matching jobs stay. Callers pass itemName already lowercased.
             if (!base.Name.ToLower().Contains(itemName))
             {
-                Items = Items.Where((HierarchicalListViewItemViewModelBase job) => (job as CGTranslationJobViewModel).FilterByItemName(itemName)).ToList();
+                Items.RemoveAll(job => !(job as CGTranslationJobViewModel).FilterByItemName(itemName));
             }
         }
 

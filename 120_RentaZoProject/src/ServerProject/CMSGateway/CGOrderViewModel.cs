@@ -29,7 +29,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
 
         #region Constructor
 
-        public CGOrderViewModel(CGJobListViewModel listViewModel, CGOrder model, LanguageFilter languageFilter, CGJobListViewItemViewModelBase parent, Predicate<CGTranslationJob> isSelectionPropagatedToJob) : base(listViewModel, model.Name, NodeTypeEnum.Order, model, parent)
+        public CGOrderViewModel(CGJobListViewModel listViewModel, CGOrder model, LanguageFilter languageFilter, CGJobListViewItemViewModelBase parent, Predicate<CGTranslationJob> isSelectionPropagatedToJob) : base(listViewModel, model.Name, NodeTypeEnum.Folder, model, parent)
         {
             languageGroups = new List<CGLanguageGroupViewModel>();
             // Grouping by source first, then by target, gives one group per language pair. Jobs
@@ -70,7 +70,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
             List<HierarchicalListViewItemViewModelBase> projectItems = Items.ToList();
             projectItems.ForEach(langGroup => (langGroup as CGLanguageGroupViewModel).FilterJobs(pred));
             projectItems = projectItems.Where((langGroup) => (langGroup as CGLanguageGroupViewModel).HasItems).ToList();
-            Items = projectItems;
+            Items.RemoveAll(item => !projectItems.Contains(item));
         }
 
         #region Public properties
@@ -132,7 +132,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
             List<HierarchicalListViewItemViewModelBase> projectItems = Items.ToList();
             projectItems.ForEach(project => (project as CGLanguageGroupViewModel).FilterByItemNameAndHide(itemName));
             projectItems = projectItems.Where((project) => (project as CGLanguageGroupViewModel).HasItems).ToList();
-            Items = projectItems;
+            Items.RemoveAll(item => !projectItems.Contains(item));
         }
 
         /// <summary>

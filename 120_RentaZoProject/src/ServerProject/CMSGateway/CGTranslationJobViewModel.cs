@@ -20,7 +20,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
         #region Constructor
 
         public CGTranslationJobViewModel(CGJobListViewModel listViewModel, CGTranslationJob model, CGJobListViewItemViewModelBase parent, Predicate<CGTranslationJob> isSelectionPropagatedToJob)
-            : base(listViewModel, model.Name, NodeTypeEnum.TranslationJob, model, parent)
+            : base(listViewModel, model.Name, NodeTypeEnum.DataItem, model, parent)
         {
             this.isSelectionPropagatedToJob = isSelectionPropagatedToJob;
         }

@@ -19,7 +19,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
         readonly DeleteTranslationJobsRequest request;
 
         public DeleteTranslationJobsClientJob(string serverUrl, DeleteTranslationJobsRequest request)
-            : base(serverUrl, useClientContextBase: true)
+            : base(serverUrl)
         {
             this.request = request;
             JobInfo.Description = RentaZoResourceManager.Instance.GetString("DeleteTranslationJobsClientJob.Description");

@@ -21,7 +21,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
 		/// Private so instances are only created through the static Execute overloads.
 		/// </summary>
 		ExportContentToCGClientJob(string serverUrl, ExportContentToCGRequest request)
-			: base(serverUrl, useClientContextBase: true)
+			: base(serverUrl)
 		{
 			this.request = request;
 			JobInfo.Description = RentaZoResourceManager.Instance.GetString("ExportContentToCGClientJob.Description");

@@ -34,7 +34,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
                     allPlaceholderTypes.Add(projectTemplatePlaceholderType);
                 }
 
-                placeholders = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(allPlaceholderTypes, new PlaceholderResolver(isProjectTemplateRemoved: false)).ToList();
+                placeholders = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(allPlaceholderTypes, new PlaceholderResolver(initDateTimePlaceholders: false)).ToList();
             }
 
             var pickerControlModel = new PlaceholderControlModel(namingRule, placeholders);

@@ -25,7 +25,7 @@ namespace RentaZo.Project.ServerProject.InCountryReview
             bool wasSuccessful = false;
 
             // An invalid web address returns false without showing any window.
-            if (!AuthTokenHelper.MiroNexAddressIsValid(miroNexBaseAddress, true))
+            if (!AuthTokenHelper.MiroNexAddressIsValid(miroNexBaseAddress))
             {
                 return wasSuccessful;
             }

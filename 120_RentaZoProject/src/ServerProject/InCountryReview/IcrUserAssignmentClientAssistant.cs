@@ -34,8 +34,8 @@ namespace RentaZo.Project.ServerProject.InCountryReview
         private static bool IsIcrAssignment(AssignmentItem assignmentChange, HashSet<Guid> icrUserIds)
         {
             // These two types never count as in-country review work, whoever the members are.
-            if (assignmentChange.AssignmentType is AutoAssignmentTypes.ProofReaderAssignedWithStatus
-                or AutoAssignmentTypes.IcrNotRequired)
+            if (assignmentChange.AssignmentType is AutoAssignmentTypes.Subvendor
+                or AutoAssignmentTypes.Unassign)
             {
                 return false;
             }
@@ -43,7 +43,7 @@ namespace RentaZo.Project.ServerProject.InCountryReview
             // Every member must be an in-country reviewer; a mixed group is not an in-country
             // review assignment. An empty member list passes All.
             return assignmentChange.AssignmentType
-              is AutoAssignmentTypes.UserAssigned or AutoAssignmentTypes.Assigned or AutoAssignmentTypes.BiddingDocsForDivPMAssignmentProposal
+              is AutoAssignmentTypes.SimpleAssign or AutoAssignmentTypes.FirstAccept or AutoAssignmentTypes.GroupSourcing
               && assignmentChange.MemberGuids.All(icrUserIds.Contains);
         }
 

@@ -35,7 +35,7 @@ namespace RentaZo.Project.ServerProject.LockUnlockSegments
 		{
 			// The current selection is read even for EntireProject, and is then discarded.
 			var selectedDocumentGuids = new List<Guid>(this.projectDocument.DocumentControl.GetSelectedDocOrDivisionNames(true).Keys);
-			if (settings.Scope == Scope.EntireProject)
+			if (settings.Scope == Scope.Project)
 			{
 				// The whole project takes every document in the server project info, ignoring the
 				// selection.

@@ -229,7 +229,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
                 displaySimpleErrorGetUserAction(res.ServerDeliveryContent.GetContentErrorMessage());
                 return;
             }
-            else if (res.ServerDeliveryContent.Documents.Any(d => d.Result != DeliveryResult.NoErrors))
+            else if (res.ServerDeliveryContent.Documents.Any(d => d.Result != ServerDeliveryDocumentResult.Accepted))
             {
                 displayDetailedErrorGetUserAction(res.ServerDeliveryContent.Documents);
                 return;
@@ -329,7 +329,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
             {
                 UploaderDownloader.Download((buffer, getBytesSize, fileSize, offset) =>
                 {
-                    int count = ClientJobManager.Instance.GetBytes(jobId, ref buffer, ref fileSize, offset);
+                    int count = ClientJobManager.Instance.GetBytes(jobId, out buffer, out fileSize, offset);
                     // Writes each chunk at its own offset, so chunks land correctly in whatever
                     // order they arrive.
                     stream.Seek(offset, SeekOrigin.Begin);

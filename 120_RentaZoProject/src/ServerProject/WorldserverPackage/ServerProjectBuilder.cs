@@ -51,7 +51,7 @@ namespace RentaZo.Project.ServerProject.WorldserverPackage
         /// Set must be called first, because projectInfo is dereferenced here. The call blocks
         /// until the server job finishes.
         /// </summary>
-        public void CreateProject(IJob embeddingJob)
+        public void CreateProject(JobBase embeddingJob)
         {
             var request = new ServerProjectModificationRequest
             {
@@ -295,7 +295,7 @@ namespace RentaZo.Project.ServerProject.WorldserverPackage
                         .BeginModifyServerProject(projectInfo.Guid, request);
 
                 ClientJobManager.Instance.RegisterServerJob(ServerAddress, serverJobId, false);
-                ClientJobManager.Instance.WaitForJobToFinish(serverJobId);
+                ClientJobManager.Instance.WaitForJobToFinish(serverJobId, false, false);
             }
 
             return projectInfo.Guid;

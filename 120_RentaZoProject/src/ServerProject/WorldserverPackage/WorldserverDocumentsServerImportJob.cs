@@ -13,10 +13,9 @@ using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ImportExport;
-using RentaZo.Project.LocalClient;
-using RentaZo.Project.ProjectFiles;
 using RentaZo.Project.ServerProject;
 using RentaZo.Project.TranslationDocImportExport;
+using SourceFilePathOverrideAspect = RentaZo.Project.ImportExport.SourceFilePathOverrideAspect;
 
 namespace RentaZo.Project.ServerProject.WorldserverPackage
 {
@@ -53,7 +52,7 @@ namespace RentaZo.Project.ServerProject.WorldserverPackage
                     ImportConfig = filterConfig
                 },
                 new SourceFilePathOverrideAspect(worldServerPackagePath, true),
-                new TranslationDocImportOptions() { ImportAction = TranslationDocImportOptions.ImportActions.Store }) { MultiDocGroupId = Guid.NewGuid() }
+                new TranslationDocImportOptions() { ImportAction = TranslationDocImportOptions.ImportActions.ImportAsNew }) { MultiDocGroupId = Guid.NewGuid() }
             };
 
             // The examiners run in order, and each stage's refined task list replaces importTasks

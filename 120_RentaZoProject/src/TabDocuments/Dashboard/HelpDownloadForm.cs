@@ -7,6 +7,7 @@ using RentaZo.Common;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Activation;
 using System.Net;
 using System.IO;
 

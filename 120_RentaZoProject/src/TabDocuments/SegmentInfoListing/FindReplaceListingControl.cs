@@ -22,6 +22,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Segment = RentaZo.CoreStructures.Segment;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {
@@ -232,7 +233,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 			}
 			DataGridViewRow dataGridViewRow = dgvInfoList.Rows[index];
 			SegmentCheckDisplayInfo infoByRowIndex = getInfoByRowIndex(index);
-			SegmentInfoData data = SegmentInfoData.Create(Document, infoByRowIndex, attachVersionOfDocument: true);
+			SegmentInfoData data = SegmentInfoData.Create(Document, infoByRowIndex);
 			bool flag = !alreadyReplaced.Contains(infoByRowIndex);
 			if (infoByRowIndex.Ignore)
 			{
@@ -287,7 +288,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 					case FindWhereScope.Comment:
 						text = disabledCommentTip;
 						break;
-					case FindWhereScope.ContextID:
+					case FindWhereScope.ContextId:
 						text = disabledContextTip;
 						break;
 					}
@@ -325,7 +326,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 		/// </summary>
 		private bool isReplaceableField(SegmentCheckDisplayInfo si)
 		{
-			return si.FoundIn == FindWhereScope.Translation || (si.FoundIn == FindWhereScope.Source && UserApplicationData.Instance.AllowReplacementsInSourceSegments);
+			return si.FoundIn == FindWhereScope.Target || (si.FoundIn == FindWhereScope.Source && UserApplicationData.Instance.AllowReplacementsInSourceSegments);
 		}
 
 		protected override void onSegmentInfoSelectedFillUI(TranslationRow trd, SegmentCheckDisplayInfo i)
@@ -462,7 +463,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 					try
 					{
 						docById.Accessor.OpenFullCopy();
-						docById.Accessor.SetSource(index, segm);
+						docById.Accessor.SetSource(index, segm, true);
 					}
 					finally
 					{
@@ -481,7 +482,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				}
 				// Any replacement clears the confirmed state of the row. The user must confirm it
 				// again.
-				docById.Accessor.SetTranslationStateNotConfirmed(index);
+				docById.Accessor.SetTranslationStateNotConfirmed(index, TranslationStates.PartiallyEdited);
 			}
 			else
 			{
@@ -509,7 +510,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 				// here.
 				Document.NeedToCommitTM = (btnCommitTM.Enabled = true);
 			}
-			onSegmentInfoSelected();
+			onSegmentInfoSelected(true);
 			updateGrid();
 			// After a replacement the selection moves to the next match, so repeated Replace steps
 			// through the list.
@@ -549,7 +550,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 			// With plain text search (no regex, no tag expansion) the stored match is reused at
 			// its shifted position; otherwise the match is searched again from the shifted start,
 			// so its length can differ from the original.
-			SegmentSearchResult searchResult = delayToToTags ? new SegmentSearchResult(charIndex2, info.SegmentCheckInfo.Length) : segm.FindInSegment(new SegmentFindParams(TheSegmentSearcherFactory.MakeSegmentSearcher(languagePair.Source.LangCode, languagePair.Target.LangCode), Document.FindExpression, charIndex2, num2, Document.ReplaceMatchCase, FindMatchType.FindAnywhere, isRegex, false, expandTextToTags, expandedFormatConverter));
+			SegmentSearchResult searchResult = delayToToTags ? new SegmentSearchResult(charIndex2, info.SegmentCheckInfo.Length) : segm.FindInSegment(new SegmentFindParams(TheSegmentSearcherFactory.MakeSegmentSearcher(languagePair.Source.LangCode, languagePair.Target.LangCode), Document.FindExpression, charIndex2, num2, Document.ReplaceMatchCase, FindMatchType.Anything, isRegex, false, expandTextToTags, expandedFormatConverter));
 			System.Collections.ObjectModel.ReadOnlyCollection<TagDefinitionElement> tagDefinitionData = null;
 			if (this.currentTrDoc?.Accessor?.TagDefinition != null)
 			{
@@ -687,7 +688,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 					docById.CloseFullUndoCopyIfOpen(RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.ReplaceAll"));
 				}
 				updateGrid();
-				onSegmentInfoSelected();
+				onSegmentInfoSelected(true);
 				if (flag)
 				{
 					MessageBox.Show(string.Format(RentaZoResourceManager.Instance.GetString("FindReplaceListing.ReplaceAll.HasChangedSegment"), Document.IsTMResolve ? "TM entries" : "segments"), RentaZoResourceManager.Instance.GetString("FindReplace.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -737,7 +738,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 								// The SegmentChanged result is not collected for source-side
 								// matches, so these do not trigger the final message.
 								doReplaceInSegment(shownSegmentInfo, ref segm, silent: false, docById.TranslationEnv.LanguagePair);
-								docById.Accessor.SetSource(index, segm);
+								docById.Accessor.SetSource(index, segm, true);
 							}
 							else
 							{
@@ -749,7 +750,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 								}
 								docById.Accessor.SetTarget(index, segm);
 							}
-							docById.Accessor.SetTranslationStateNotConfirmed(index);
+							docById.Accessor.SetTranslationStateNotConfirmed(index, TranslationStates.PartiallyEdited);
 							if (!changedDocuments.Contains(shownSegmentInfo.DocumentId))
 							{
 								changedDocuments.Add(shownSegmentInfo.DocumentId);

@@ -18,6 +18,8 @@ using RentaZo.Translation.Storage;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Utils.Gui;
 using System.Collections.ObjectModel;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using Keys = System.Windows.Forms.Keys;
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {

@@ -86,10 +86,10 @@ namespace RentaZo.Project.Test.MemoryLeakDetector
             {
                 // Without a stored value the getter returns null and does not call Decrypt.
                 if (!String.IsNullOrEmpty(this.PasswordEncrypted))
-                    return DPAPIHelper.Decrypt(this.PasswordEncrypted, DPAPIHelper.Store.External);
+                    return DPAPIHelper.Decrypt(this.PasswordEncrypted, DPAPIHelper.Store.CurrentUser);
                 return null;
             }
-            set { this.PasswordEncrypted = DPAPIHelper.Encrypt(value, DPAPIHelper.Store.External); }
+            set { this.PasswordEncrypted = DPAPIHelper.Encrypt(value, DPAPIHelper.Store.CurrentUser); }
         }
 
         public bool IsDefaultPortSet

@@ -12,7 +12,6 @@ using RentaZo.Controls;
 using RentaZo.Security;
 using RentaZo.Termbase.Common;
 using Bitmap = System.Drawing.Bitmap;
-using TextBox = RentaZo.Controls.EditBox.TextBox;
 
 namespace RentaZo.Termbase.GUI.Edit
 {
@@ -154,7 +153,7 @@ namespace RentaZo.Termbase.GUI.Edit
                     // Only remote collections are checked for edit rights. Local collections never
                     // land in the no-permission list.
                     if (projInfo.GlobalInfo.IsRemote()
-                        && !PermissionHelper.IsAuthorized(projInfo.Permission, Permissions.TBEdit))
+                        && !PermissionHelper.IsAuthorized(projInfo.Permission, (int)TermbasePCR.Permissions.Modify))
                     {
                         res = true;
                         noPermissionTBs.Add(projInfo);
@@ -470,9 +469,9 @@ namespace RentaZo.Termbase.GUI.Edit
             }
             else
             {
-                languageSettings.Add(new LanguageSettings(langPair.Source.LangCode));
+                languageSettings.Add(new LanguageSettings { languageID = langPair.Source.LangCode });
                 if (langPair.Target != null)
-                    languageSettings.Add(new LanguageSettings(langPair.Target.LangCode));
+                    languageSettings.Add(new LanguageSettings { languageID = langPair.Target.LangCode });
             }
             // Called exactly once unless the selection is empty, in which case the callback is
             // never invoked.

@@ -183,7 +183,7 @@ namespace RentaZo.Project.ImportExport.Transit
 									entryModifiedDate = ((lastModified == null || lastModified.IsMinTimeStamp) ? DateTime.Now : lastModified.AsUtcDateTime());
 									entryCreateDate = ((rows[i].CreatedTime == DateTime.MinValue) ? DateTime.Now : rows[i].CreatedTime);
 								}
-								yield return new TMEntry(rows[i].TranslationRow.Source, rows[i].TranslationRow.Target, false, false, Roles.Administrator, entryModifiedDate.ToUniversalTime(), target, entryCreateDate.ToUniversalTime(), source, defaultTMEntryValues.Subject, defaultTMEntryValues.Domain, defaultTMEntryValues.ClientID, defaultTMEntryValues.ProjectID, null, prevSrc, nextSrc, null, defaultTMEntryValues.CustomFieldValues)
+								yield return new TMEntry(rows[i].TranslationRow.Source, rows[i].TranslationRow.Target, false, false, Roles.None, entryModifiedDate.ToUniversalTime(), target, entryCreateDate.ToUniversalTime(), source, defaultTMEntryValues.Subject, defaultTMEntryValues.Domain, defaultTMEntryValues.ClientID, defaultTMEntryValues.ProjectID, null, prevSrc, nextSrc, null, defaultTMEntryValues.CustomFieldValues)
 								{
 									Document = (docName.StartsWith("_AEXTR") ? "" : docName)
 								};
@@ -249,13 +249,13 @@ namespace RentaZo.Project.ImportExport.Transit
 					{
 						if (!string.IsNullOrEmpty(rentaZoXmlReader.Tag.Name) && rentaZoXmlReader.Tag.Name == "databaseDesc")
 						{
-							flag = (rentaZoXmlReader.Tag.Type == RentaZoXmlITagType.Begin);
+							flag = (rentaZoXmlReader.Tag.Type == RentaZoXmlITagType.Open);
 							if (!flag)
 							{
 								break;
 							}
 						}
-						if (flag && rentaZoXmlReader.Tag.Name.Equals("p") && rentaZoXmlReader.Tag.Type == RentaZoXmlITagType.Begin && rentaZoXmlReader.State == RentaZoXmlReaderStates.Text && rentaZoXmlReader.Tag.Attributes.Any((RentaZoXmlAttr a) => a.Name.Equals("id") && a.Value.Equals("ExportedLangs", StringComparison.InvariantCultureIgnoreCase)))
+						if (flag && rentaZoXmlReader.Tag.Name.Equals("p") && rentaZoXmlReader.Tag.Type == RentaZoXmlITagType.Open && rentaZoXmlReader.State == RentaZoXmlReaderStates.sbase && rentaZoXmlReader.Tag.Attributes.Any((RentaZoXmlAttr a) => a.Name.Equals("id") && a.Value.Equals("ExportedLangs", StringComparison.InvariantCultureIgnoreCase)))
 						{
 							list2 = rentaZoXmlReader.Value.Split(new char[]
 							{
@@ -298,9 +298,9 @@ namespace RentaZo.Project.ImportExport.Transit
 					reader.Read();
 					if (reader.Tag != null)
 					{
-						if (!string.IsNullOrEmpty(reader.Tag.Name) && reader.Tag.Name == "termEntry" && reader.State == RentaZoXmlReaderStates.Begin)
+						if (!string.IsNullOrEmpty(reader.Tag.Name) && reader.Tag.Name == "termEntry" && reader.State == RentaZoXmlReaderStates.stag)
 						{
-							inTermEntry = (reader.Tag.Type == RentaZoXmlITagType.Begin);
+							inTermEntry = (reader.Tag.Type == RentaZoXmlITagType.Open);
 							// Reaching a closing termEntry with no languages falls through to a
 							// new empty entry, so the empty entry is discarded.
 							if (!inTermEntry && entry.Languages.Count > 0)
@@ -337,7 +337,7 @@ namespace RentaZo.Project.ImportExport.Transit
 							{
 								entry.LastModified = DateTime.ParseExact(reader.Value, "yyyyMMddTHHmmssZ", null).ToUniversalTime();
 							}
-							if (reader.Tag.Name == "langSet" && reader.Tag.Type == RentaZoXmlITagType.Begin && reader.State == RentaZoXmlReaderStates.Begin)
+							if (reader.Tag.Name == "langSet" && reader.Tag.Type == RentaZoXmlITagType.Open && reader.State == RentaZoXmlReaderStates.stag)
 							{
 								if (reader.Tag.Attributes.Any((RentaZoXmlAttr a) => a.Name.Equals("lang")))
 								{
@@ -412,9 +412,9 @@ namespace RentaZo.Project.ImportExport.Transit
 							}
 							// termGrp elements under a skipped language are ignored, because
 							// wrongLang stays set until the next langSet.
-							if (!string.IsNullOrEmpty(reader.Tag.Name) && reader.Tag.Name == "termGrp" && !wrongLang && reader.State == RentaZoXmlReaderStates.Begin)
+							if (!string.IsNullOrEmpty(reader.Tag.Name) && reader.Tag.Name == "termGrp" && !wrongLang && reader.State == RentaZoXmlReaderStates.stag)
 							{
-								inTermGrp = (reader.Tag.Type == RentaZoXmlITagType.Begin);
+								inTermGrp = (reader.Tag.Type == RentaZoXmlITagType.Open);
 								if (inTermGrp && !entry.Languages.ContainsStrict(lang.LangCode))
 								{
 									tbItem = new TBItem(lang.LangCode);
@@ -432,27 +432,27 @@ namespace RentaZo.Project.ImportExport.Transit
 										tbTerm.IsForbidden = isForbidden;
 									}
 								}
-								else if (reader.Tag.Name == "term" && reader.Tag.Type == RentaZoXmlITagType.Begin)
+								else if (reader.Tag.Name == "term" && reader.Tag.Type == RentaZoXmlITagType.Open)
 								{
 									// Term text can come in several Text and entity-reference
 									// events, so it is gathered in sb and stored only when the
 									// term tag closes.
-									if (reader.LastState == RentaZoXmlReaderStates.Begin)
+									if (reader.LastState == RentaZoXmlReaderStates.stag)
 									{
 										sb = new StringBuilder();
 									}
-									if (reader.State == RentaZoXmlReaderStates.Text)
+									if (reader.State == RentaZoXmlReaderStates.sbase)
 									{
 										sb.Append(reader.Value);
 									}
-									else if (reader.State == RentaZoXmlReaderStates.EntityReference)
+									else if (reader.State == RentaZoXmlReaderStates.sentity)
 									{
 										StringBuilder sb2 = new StringBuilder("&" + reader.Name + ";");
 										this.resolveXmlEntities(sb2);
 										sb.Append(sb2);
 									}
 								}
-								else if (reader.State == RentaZoXmlReaderStates.Begin && reader.Tag.Name == "term" && reader.Tag.Type == RentaZoXmlITagType.Single && sb != null && sb.Length > 0)
+								else if (reader.State == RentaZoXmlReaderStates.stag && reader.Tag.Name == "term" && reader.Tag.Type == RentaZoXmlITagType.OpenClose && sb != null && sb.Length > 0)
 								{
 									tbItem.Terms.Add(tbTerm);
 									tbTerm.Text = sb.ToString();
@@ -466,7 +466,7 @@ namespace RentaZo.Project.ImportExport.Transit
 		}
 		private bool isInsideSimpleTagWithAttribute(RentaZoXmlReader reader, string tagName, string attributeName, string attributeValue)
 		{
-			return reader.Tag.Name == tagName && reader.Tag.Type == RentaZoXmlITagType.Begin && reader.State == RentaZoXmlReaderStates.Text && reader.Tag.Attributes.Any((RentaZoXmlAttr a) => a.Name.Equals(attributeName) && a.Value.Equals(attributeValue, StringComparison.InvariantCultureIgnoreCase));
+			return reader.Tag.Name == tagName && reader.Tag.Type == RentaZoXmlITagType.Open && reader.State == RentaZoXmlReaderStates.sbase && reader.Tag.Attributes.Any((RentaZoXmlAttr a) => a.Name.Equals(attributeName) && a.Value.Equals(attributeValue, StringComparison.InvariantCultureIgnoreCase));
 		}
 		/// <summary>
 		/// "&amp;amp;" is replaced first. That order decides how double-escaped text such as

@@ -67,18 +67,18 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
         }
 
         /// <summary>
-        /// Any activity other than PTA or Review falls back to Translation.
+        /// Any activity other than the two reviews falls back to Translator.
         /// </summary>
         private LTLocalCopyData.Activities convertActivity(LTProjectActivities dto)
         {
             switch (dto)
             {
-                case LTProjectActivities.PTA:
-                    return LTLocalCopyData.Activities.PTA;
-                case LTProjectActivities.Review:
-                    return LTLocalCopyData.Activities.Review;
+                case LTProjectActivities.Review1:
+                    return LTLocalCopyData.Activities.Reviewer1;
+                case LTProjectActivities.Review2:
+                    return LTLocalCopyData.Activities.Reviewer2;
                 default:
-                    return LTLocalCopyData.Activities.Translation;
+                    return LTLocalCopyData.Activities.Translator;
             }
         }
 
@@ -103,14 +103,14 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
         {
             switch(dto)
             {
-                case LTProjectStatuses.New:
-                    return LTProjectStates.New;
                 case LTProjectStatuses.Active:
                     return LTProjectStates.Active;
-                case LTProjectStatuses.Finished:
-                    return LTProjectStates.Finished;
                 case LTProjectStatuses.Cancelled:
                     return LTProjectStates.Cancelled;
+                case LTProjectStatuses.Closed:
+                    return LTProjectStates.Closed;
+                case LTProjectStatuses.Deleted:
+                    return LTProjectStates.Deleted;
                 default:
                     throw new ApplicationException("Unknown project status.");
             }
@@ -126,22 +126,22 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
         }
 
         /// <summary>
-        /// Unknown units map to UnspecifiedOrTBD, so they never count as time-based Hours.
+        /// Unknown units map to Unknown, so they never count as time-based.
         /// </summary>
         private LTLocalCopyData.Units convertUnit(LTAssignmentUnits dto)
         {
             switch (dto)
             {
-                case LTAssignmentUnits.Hour:
-                    return LTLocalCopyData.Units.Hours;
-                case LTAssignmentUnits.NoPayment:
-                    return LTLocalCopyData.Units.NoPayment;
+                case LTAssignmentUnits.Time:
+                    return LTLocalCopyData.Units.Time;
+                case LTAssignmentUnits.Character:
+                    return LTLocalCopyData.Units.Character;
                 case LTAssignmentUnits.Word:
-                    return LTLocalCopyData.Units.Words;
-                case LTAssignmentUnits.Day:
-                    return LTLocalCopyData.Units.Days;
+                    return LTLocalCopyData.Units.Word;
+                case LTAssignmentUnits.FlatFee:
+                    return LTLocalCopyData.Units.FlatFee;
                 default:
-                    return LTLocalCopyData.Units.UnspecifiedOrTBD;
+                    return LTLocalCopyData.Units.Unknown;
             }
         }
 

@@ -48,7 +48,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
         }
 
         /// <summary>
-        /// Lists document and activity pairs whose unit is Hours. Returns null, not an empty array,
+        /// Lists document and activity pairs whose unit is Time (hourly). Returns null, not an empty array,
         /// for projects that are not local copies.
         /// </summary>
         public static DocumentActivityPair[] GetTimeBasedAssignments(this ProjectDocument projectDocument)
@@ -62,7 +62,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
             var ltData = LTLocalCopyDataManager.GetData(serverProjectGuid, projectDocument.ProjectDirectory);
 
             return ltData.Assignments
-                .Where(d => d.Unit == Controls.LanguageTerminal.PersistedData.LTLocalCopyData.Units.Hours)
+                .Where(d => d.Unit == Controls.LanguageTerminal.PersistedData.LTLocalCopyData.Units.Time)
                 .Select(d => new DocumentActivityPair(d.DocumentId, d.Activity))
                 .ToArray();
         }
@@ -93,7 +93,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
 
         private static bool IsGuidWithinTimeBasedAssignments(this LTLocalCopyReadonlyData data, Guid guid)
         {
-            return data.Assignments.Any(d => d.Unit == Controls.LanguageTerminal.PersistedData.LTLocalCopyData.Units.Hours && d.DocumentId == guid);
+            return data.Assignments.Any(d => d.Unit == Controls.LanguageTerminal.PersistedData.LTLocalCopyData.Units.Time && d.DocumentId == guid);
         }
     }
 }

@@ -230,7 +230,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             return packageInfo.LightResources
                               .Select(x =>
                                   new PackageLightResourceItemViewModel(x,
-                                                                        x.AddAsNew ? ImportActionTypes.Add : ImportActionTypes.Update,
+                                                                        x.AddAsNew ? ImportActionTypes.Add : ImportActionTypes.Replace,
                                                                         isSelected: true));
         }
 
@@ -251,7 +251,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
         private static ResourceImportSettings<TargetTB>[] GetTBImportSettings(WizardState wizardState)
         {
             return wizardState.TermBases
-                              .Where(tb => tb.ImportOption != TBsImportOptions.DoNotImport)
+                              .Where(tb => tb.ImportOption != TBImportOption.DoNotImport)
                               .Select(tb =>
                               {
                                   // The cast assumes every wizard item was built from a handoff
@@ -272,7 +272,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
         private static ResourceImportSettings<TargetTM>[] GetTMImportSettings(WizardState wizardState)
         {
             return wizardState.TranslationMemories
-                              .Where(tm => tm.ImportOption != TMsImportOptions.DoNotImport)
+                              .Where(tm => tm.ImportOption != TMImportOption.DoNotImport)
                               .Select(tm =>
                               {
                                   var tmInfo = (HandoffPackageTranslationMemory)tm.OriginalInfo;
@@ -289,7 +289,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
         private static ResourceImportSettings<TargetLD>[] GetLDImportSettings(WizardState wizardState)
         {
             return wizardState.LiveDocs
-                              .Where(ld => ld.ImportOption != LDsImportOptions.DoNotImport)
+                              .Where(ld => ld.ImportOption != LDImportOption.DoNotImport)
                               .Select(ld =>
                               {
                                   var ldInfo = (HandoffPackageLiveDocs)ld.OriginalInfo;

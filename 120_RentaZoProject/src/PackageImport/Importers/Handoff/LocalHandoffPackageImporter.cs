@@ -9,6 +9,7 @@ using RentaZo.Project.Logic.Telemetry;
 using RentaZo.Project.PackageImport.Models;
 using RentaZo.Project.PackageImport.Models.ImportSettings.Handoff;
 using RentaZo.Project.PackageImport.Models.Package.Handoff;
+using HandoffPackageInfo = RentaZo.Project.PackageImport.Models.Package.Handoff.HandoffPackageInfo;
 using RentaZo.Project.PackageImport.ProjectSelector;
 using RentaZo.Project.PackageImport.Wizard;
 using RentaZo.Project.PackageImport.Wizard.ConfirmPackage;
@@ -50,7 +51,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             // targets; a package with no target languages matches any project with the right
             // source.
             return this.projectRegistry.GetProjects()
-                .Where(p => p.CoreInfo.Type == TranslationEnvironment.ProjectType.Editor)
+                .Where(p => p.CoreInfo.Type == TranslationEnvironment.ProjectType.Local)
                 .Where(p => p.CoreInfo.SourceLangCode == packageInfo.SourceLangCode && packageInfo.TargetLangCodes.All(x => p.CoreInfo.TargetLangCodes.Contains(x)))
                 .Select(p => new ProjectSelectorItemViewModel(p));
         }
@@ -149,7 +150,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
                 if (rentazoTelemetryService != null)
                 {
                     rentazoTelemetryService.TrackEvent(new HandoffPackageImportedEvent {
-                        HandoffPackageImportType = HandoffPackageImportType.LocalHandoffPackageImport,
+                        HandoffPackageImportType = HandoffPackageImportType.ImportPackageIntoExistingProject,
                         ProjectGuid = projectInfo.Guid,
                         PackageGuid = packageInfo.PackageGuid,
                         IsUpdatePackage = packageInfo.IsUpdatePackage,

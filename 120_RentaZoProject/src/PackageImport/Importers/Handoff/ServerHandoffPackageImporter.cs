@@ -6,6 +6,7 @@ using RentaZo.Project.PackageImport.Models;
 using RentaZo.Project.PackageImport.Models.ImportSettings;
 using RentaZo.Project.PackageImport.Models.ImportSettings.Handoff;
 using RentaZo.Project.PackageImport.Models.Package.Handoff;
+using HandoffPackageInfo = RentaZo.Project.PackageImport.Models.Package.Handoff.HandoffPackageInfo;
 using RentaZo.Project.PackageImport.ProjectSelector;
 using RentaZo.Project.PackageImport.Wizard;
 using RentaZo.Project.PackageImport.Wizard.ConfirmPackage;
@@ -80,8 +81,8 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             return new ConfirmPackageViewModel
             (
                 wizardState,
-                getDocuments: () => GetPackageDocuments(packageInfo),
-                packageNames: importController.GetProjectPackageNames(projectInfo));
+                initDocuments: () => GetPackageDocuments(packageInfo),
+                alreadyUsedPackageNames: importController.GetProjectPackageNames(projectInfo));
         }
 
         /// <summary>
@@ -118,11 +119,11 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             // bases never reach the page.
             return new TermBasesPageViewModel
             (
-                filtering: true,
+                isServer: true,
                 wizardState,
-                getCompatiblePackageTBs: () => GetCompatiblePackageTBs(packageInfo, projectInfo),
-                getExistingProjectTBs: () => importController.GetProjectTermBases(projectInfo),
-                getExistingDatabaseTBs: importController.GetTermBases
+                initPackageTBs: () => GetCompatiblePackageTBs(packageInfo, projectInfo),
+                initProjectTBs: () => importController.GetProjectTermBases(projectInfo),
+                initLocalOrServerTBs: importController.GetTermBases
             );
         }
 
@@ -136,11 +137,11 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             // getter.
             return new TranslationMemoriesPageViewModel
             (
-                filtering: true,
+                isServer: true,
                 wizardState,
-                getCompatiblePackageTMs: () => GetCompatiblePackageTMs(packageInfo, projectInfo),
-                getExistingProjectTMs: () => importController.GetProjectTranslationMemories(projectInfo),
-                getExistingDatabaseTMs: importController.GetTranslationMemories
+                initPackageTMs: () => GetCompatiblePackageTMs(packageInfo, projectInfo),
+                initProjectTMs: () => importController.GetProjectTranslationMemories(projectInfo),
+                initLocalOrServerTMs: importController.GetTranslationMemories
             );
         }
 
@@ -154,11 +155,11 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             // getter.
             return new LiveDocsPageViewModel
             (
-                filtering: true,
+                isServer: true,
                 wizardState,
-                getCompatiblePackageLDs: () => GetCompatiblePackageLDs(packageInfo, projectInfo),
-                getExistingProjectLDs: () => importController.GetProjectLiveDocs(projectInfo),
-                getExistingDatabaseLDs: importController.GetLiveDocs
+                initPackageLDs: () => GetCompatiblePackageLDs(packageInfo, projectInfo),
+                initProjectLDs: () => importController.GetProjectLiveDocs(projectInfo),
+                initLocalOrServerLDs: importController.GetLiveDocs
             );
         }
 
@@ -171,7 +172,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             return new LightResourcesPageViewModel
             (
                 wizardState,
-                getCompatiblePackageLightResources: () => GetCompatiblePackageLightResources(packageInfo, projectInfo)
+                initPackageResourcess: () => GetCompatiblePackageLightResources(packageInfo, projectInfo)
             );
         }
 
@@ -218,11 +219,11 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
 
             var importOptions = new ImportIntoExistingProjectSettings
             (
-                packageId: packageDetails.PackageId,
-                imTMTargets: importSettings.TranslationMemories.ToDictionary(x => x.ImportPath, x => x.Target?.ToDto()),
-                imTBTargets: importSettings.Termbases.ToDictionary(x => x.ImportPath, x => x.Target?.ToDto()),
-                imLDTargets: importSettings.LiveDocs.ToDictionary(x => x.ImportPath, x => x.Target?.ToDto()),
-                imSelectedLRTargets: new HashSet<string>(importSettings.LightResources.Select(x => x.ImportPath))
+                packageDetailsId: packageDetails.PackageId,
+                translationMemories: importSettings.TranslationMemories.ToDictionary(x => x.ImportPath, x => x.Target?.ToDto()),
+                termbases: importSettings.Termbases.ToDictionary(x => x.ImportPath, x => x.Target?.ToDto()),
+                liveDocs: importSettings.LiveDocs.ToDictionary(x => x.ImportPath, x => x.Target?.ToDto()),
+                lightResources: new HashSet<string>(importSettings.LightResources.Select(x => x.ImportPath))
             );
 
             // The import runs against the server URL given to this importer, not the address
@@ -245,7 +246,7 @@ namespace RentaZo.Project.PackageImport.Importers.Handoff
             return new PackageImportResult
             (
                 success,
-                lrTypeNames: importSettings.LightResources.Select(lr => lr.ResourceTypeName).ToHashSet()
+                AffectedLightResources: importSettings.LightResources.Select(lr => lr.ResourceTypeName).ToHashSet()
             );
         }
     }

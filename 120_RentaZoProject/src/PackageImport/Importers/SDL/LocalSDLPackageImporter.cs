@@ -37,7 +37,7 @@ internal class LocalSDLPackageImporter : SDLPackageImporter<ProjectDocument>
     protected override IEnumerable<ProjectSelectorItemViewModel> GetAvailableProjects(SDLPackageInfo packageInfo)
     {
         return projectRegistry.GetProjects()
-            .Where(p => p.CoreInfo.Type == ProjectType.ProjectType_Normal_LocalOrRemote)
+            .Where(p => p.CoreInfo.Type == ProjectType.Local)
             .Where(p => p.CoreInfo.SourceLangCode == packageInfo.SourceLangCode && packageInfo.TargetLangCodes.All(x => p.CoreInfo.TargetLangCodes.Contains(x)))
             .Select(p => new ProjectSelectorItemViewModel(p));
     }

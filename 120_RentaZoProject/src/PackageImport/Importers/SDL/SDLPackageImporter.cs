@@ -185,7 +185,7 @@ namespace RentaZo.Project.PackageImport.Importers.SDL
         protected IEnumerable<PackageTBItemViewModel> GetCompatiblePackageTBs( SDLPackageInfo packageInfo, ProjectBasicInfo projectInfo )
             => packageInfo.TermBases.Where( tb =>
                                             {
-                                                TBLanguagesHelper.TBLangs tbLangs = TBLanguagesHelper.MatchTBLangsWithProjectLangs( projectInfo.SourceLangCode, projectInfo.TargetLangCodes, tb.Languages );
+                                                TBLanguagesHelper.MatchTBLangsWithProjectLangsResult tbLangs = TBLanguagesHelper.MatchTBLangsWithProjectLangs( projectInfo.SourceLangCode, projectInfo.TargetLangCodes, tb.Languages );
                                                 return tbLangs.TargetLangsAnyMatch;
                                             } ).Select( x => new PackageTBItemViewModel( x ) );
 
@@ -195,7 +195,7 @@ namespace RentaZo.Project.PackageImport.Importers.SDL
             // so every wizard item must have come from this package's parsed memories, or the cast
             // throws.
             ResourceImportSettings<TargetTM>[] targetTMs
-                = wizardState.TranslationMemories.Where( tm => tm.ImportOption != TMImportOption.Skip )
+                = wizardState.TranslationMemories.Where( tm => tm.ImportOption != TMImportOption.DoNotImport )
                              .Select( tm => ( tm.ImportOption, tm.ImportInto, OriginalInfo: (SDLPackageTranslationMemory) tm.OriginalInfo ) )
                              .Select( item => ( item.ImportOption, item.ImportInto, item.OriginalInfo, SrcPath: item.OriginalInfo.Path ) )
                              .Select( item =>
@@ -221,7 +221,7 @@ namespace RentaZo.Project.PackageImport.Importers.SDL
             // This mirrors the memory settings above; the ImportIntoTB case also carries whether
             // missing languages are added to the existing term base.
             ResourceImportSettings<TargetTB>[] targetTBs =
-                wizardState.TermBases.Where( tb => tb.ImportOption != TBImportOption.Skip ).Select( tb => ( tb.ImportOption, tb.ImportInto, OriginalInfo: (SDLPackageTermBase) tb.OriginalInfo ) )
+                wizardState.TermBases.Where( tb => tb.ImportOption != TBImportOption.DoNotImport ).Select( tb => ( tb.ImportOption, tb.ImportInto, OriginalInfo: (SDLPackageTermBase) tb.OriginalInfo ) )
                            .Select( item => ( item.ImportOption, item.ImportInto, item.OriginalInfo, SrcPath: item.OriginalInfo.Path ) ).Select( item =>
                                                                                                                                                 {
                                                                                                                                                     String sourceTBPath = item.SrcPath;

@@ -78,19 +78,19 @@ namespace RentaZo.Project.PackageImport.Importers.SDL
         protected override WizardPageViewModel CreateTermBasesPage(WizardState wizardState, SDLPackageInfo packageInfo,
             ProjectBasicInfo projectInfo)
         {
-            return new TermBasesPageViewModel(showNewTermBaseOption: true, wizardState: wizardState,
-                termBaseSource: () => GetCompatiblePackageTBs(packageInfo, projectInfo),
-                projectTermBaseSource: () => importController.GetProjectTermBases(projectInfo),
-                allTermBaseSource: importController.GetTermBases);
+            return new TermBasesPageViewModel(isServer: true, wizardState: wizardState,
+                initPackageTBs: () => GetCompatiblePackageTBs(packageInfo, projectInfo),
+                initProjectTBs: () => importController.GetProjectTermBases(projectInfo),
+                initLocalOrServerTBs: importController.GetTermBases);
         }
 
         protected override WizardPageViewModel CreateTranslationMemoriesPage(WizardState wizardState,
             SDLPackageInfo packageInfo, ProjectBasicInfo projectInfo)
         {
-            return new TranslationMemoriesPageViewModel(showNewTranslationMemoryOption: true, wizardState: wizardState,
-                tmSource: () => GetCompatiblePackageTMs(packageInfo, projectInfo),
-                projectTMSource: () => importController.GetProjectTranslationMemories(projectInfo),
-                allTMSource: importController.GetTranslationMemories);
+            return new TranslationMemoriesPageViewModel(isServer: true, wizardState: wizardState,
+                initPackageTMs: () => GetCompatiblePackageTMs(packageInfo, projectInfo),
+                initProjectTMs: () => importController.GetProjectTranslationMemories(projectInfo),
+                initLocalOrServerTMs: importController.GetTranslationMemories);
         }
 
         protected override bool ImportPackage(SDLPackageInfo packageInfo, ProjectBasicInfo projectInfo,

@@ -27,7 +27,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway.HierarchicalView
         #region Constructor
 
         public CGConnectionViewModel(CGJobListViewModel listViewModel, CGConnectionWithOrders model, LanguageFilter languageFilter, Predicate<CGTranslationJob> isSelectionPropagatedToJob)
-            : base(listViewModel, model.ConnectionName, NodeTypeEnum.Connection, null, null)
+            : base(listViewModel, model.ConnectionName, NodeTypeEnum.Folder, null, null)
         {
             foreach (CGOrder order in model.Orders)
             {
@@ -48,7 +48,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway.HierarchicalView
             List<HierarchicalListViewItemViewModelBase> projectItems = Items.ToList();
             projectItems.ForEach(order => (order as CGOrderViewModel).FilterJobs(pred));
             projectItems = projectItems.Where((project) => (project as CGOrderViewModel).HasItems).ToList();
-            Items = projectItems;
+            Items.RemoveAll(item => !projectItems.Contains(item));
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway.HierarchicalView
         public void FilterOrders(Func<CGOrderViewModel, bool> pred)
         {
             List<HierarchicalListViewItemViewModelBase> projectItems = Items.ToList().Where(order => pred(order as CGOrderViewModel)).ToList();
-            Items = projectItems;
+            Items.RemoveAll(item => !projectItems.Contains(item));
         }
 
         public CGTranslationJobViewModel[] Jobs => orderViewModels.SelectMany(p => p.Jobs).ToArray();
@@ -97,7 +97,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway.HierarchicalView
             projectItems.ForEach(project => (project as CGOrderViewModel).FilterByItemNameAndHide(itemName));
 
             projectItems = projectItems.Where((project) => (project as CGOrderViewModel).HasItems).ToList();
-            Items = projectItems;
+            Items.RemoveAll(item => !projectItems.Contains(item));
         }
 
         /// <summary>

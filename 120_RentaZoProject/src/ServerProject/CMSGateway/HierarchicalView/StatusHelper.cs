@@ -42,8 +42,8 @@ namespace RentaZo.Project.ServerProject.CMSGateway.HierarchicalView
             {
                 status = CGOrderStatus.InProgress;
             }
-            if (everyStatus.Any(s => s == CGTranslationJobStatus.PartialQRAccepted || s == CGTranslationJobStatus.PartialQRSubmitted
-                || s == CGTranslationJobStatus.Error))
+            if (everyStatus.Any(s => s == CGTranslationJobStatus.ImportFailed || s == CGTranslationJobStatus.ExportFailed
+                || s == CGTranslationJobStatus.DeliveryFailed))
             {
                 status = CGOrderStatus.Warning;
             }
@@ -51,7 +51,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway.HierarchicalView
             {
                 status = CGOrderStatus.Cancelled;
             }
-            if (everyStatus.All(s => s == CGTranslationJobStatus.Finished) ||
+            if (everyStatus.All(s => s == CGTranslationJobStatus.Completed) ||
                 (everyStatus.All(s => s != CGTranslationJobStatus.Cancelled) && everyStatus.Any(s => s == CGTranslationJobStatus.Cancelled)))
             {
                 status = CGOrderStatus.Completed;

@@ -4,6 +4,7 @@ using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using RentaZo.Common;
 using RentaZo.Controls.WPF.Common;
+using RentaZo.CoreStructures;
 using RentaZo.Networking.Common.InCountryReview;
 using RentaZo.TranslationEnvironment.ProjectTemplate.Online;
 
@@ -121,13 +122,13 @@ namespace RentaZo.Project.ServerProject.InCountryReview.IcrSelectWindow
 
             // Only roles passed in become visible; the other role keeps its flag false and
             // selection untouched.
-            if (this.initializedRoles.Contains(ProjectAssignmentRolesHelper.FirstReviewerRole))
+            if (this.initializedRoles.Contains(DocumentAssignmentRoles.Reviewer1))
             {
                 this.IsR1Assignment = true;
                 R1SelectedConfig = config1;
             }
 
-            if (this.initializedRoles.Contains(ProjectAssignmentRolesHelper.SecondReviewerRole))
+            if (this.initializedRoles.Contains(DocumentAssignmentRoles.Reviewer2))
             {
                 this.IsR2Assignment = true;
                 R2SelectedConfig = config2;
@@ -136,8 +137,8 @@ namespace RentaZo.Project.ServerProject.InCountryReview.IcrSelectWindow
 
         public IcrConfigMeta? GetSelectedConfigByRole(ushort role) => role switch
         {
-            ProjectAssignmentRolesHelper.FirstReviewerRole => R1SelectedConfig,
-            ProjectAssignmentRolesHelper.SecondReviewerRole => R2SelectedConfig,
+            DocumentAssignmentRoles.Reviewer1 => R1SelectedConfig,
+            DocumentAssignmentRoles.Reviewer2 => R2SelectedConfig,
             _ => throw new InvalidRoleAssignedToIcrSelectDialogException()
         };
 
@@ -148,11 +149,11 @@ namespace RentaZo.Project.ServerProject.InCountryReview.IcrSelectWindow
             var config = Configs.SingleOrDefault(c => c.Id == selectedConfigId);
             if (config is not null)
             {
-                if (this.IsR1Assignment && role == ProjectAssignmentRolesHelper.FirstReviewerRole)
+                if (this.IsR1Assignment && role == DocumentAssignmentRoles.Reviewer1)
                 {
                     this.R1SelectedConfig = config;
                 }
-                else if (this.IsR2Assignment && role == ProjectAssignmentRolesHelper.SecondReviewerRole)
+                else if (this.IsR2Assignment && role == DocumentAssignmentRoles.Reviewer2)
                 {
                     this.R2SelectedConfig = config;
                 }

@@ -93,12 +93,12 @@ namespace RentaZo.Project.TabDocuments.Dashboard.TPro
 		{
 			// The loader event may be raised off the UI thread, and bound properties and the
 			// ObservableCollection are changed on the dispatcher thread.
-			Application.Current.Dispatcher.BeginInvoke(new System.Action(updateNews));
+			System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(updateNews));
 		}
 
 		void newsLoadingFailed()
 		{
-			Application.Current.Dispatcher.BeginInvoke(new System.Action(showFailedMessage));
+			System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(showFailedMessage));
 		}
 
 		void updateNews()

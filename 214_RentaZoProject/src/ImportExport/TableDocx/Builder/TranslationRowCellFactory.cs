@@ -34,7 +34,7 @@ internal class TranslationRowCellFactory : ITranslationRowCellFactory
     public ITranslationRowCell TargetSegment(bool isReadOnly = false, bool leaveEmpty = false)
     {
         // isReadOnly and leaveEmpty are passed through unchanged to the target cell settings.
-        var settings = new TargetSegmentCell.Settings(isReadOnly: isReadOnly, leaveEmpty: leaveEmpty);
+        var settings = new TargetSegmentCell.Settings(IsReadOnly: isReadOnly, LeaveEmpty: leaveEmpty);
         return new TargetSegmentCell(docxBuilder, segmentWriter, locaManager, settings);
     }
 

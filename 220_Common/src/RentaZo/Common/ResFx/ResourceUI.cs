@@ -235,7 +235,9 @@ namespace RentaZo.Common.ResFx
 			ConfirmDeleteOffline,
 			ConfirmDeleteRemote,
 			ConfirmDeleteRemoteUsedInProject,
-			ConfirmDeleteRemoteUsedInArchivedProject
+			ConfirmDeleteRemoteUsedInArchivedProject,
+			// 120's RentaZoDefaultCommandHandler: a non-translatable added to the project's primary list (with "AllResources").
+			Z035_AddNonTranslatableToAllResources
 		}
 
 		/// <summary>
