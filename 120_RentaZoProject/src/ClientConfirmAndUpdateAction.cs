@@ -87,7 +87,7 @@ namespace RentaZo.Project
         return new ClientAutomatedActionResult(false, null, context.DocumentGuids.Count, failedDocuments);
       }
 
-      ConfirmAllController job = new ConfirmAllController(context.ProjectDocument, selectedDocs, settings);
+      LogicAndData.ConfirmAllController job = new LogicAndData.ConfirmAllController(context.ProjectDocument, selectedDocs, settings);
       ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(context.EmbeddingJob, job, false, false, true);
 
       // Success needs both a clean job run and no refused documents.

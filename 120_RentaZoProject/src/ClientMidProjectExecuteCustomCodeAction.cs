@@ -372,7 +372,7 @@ namespace RentaZo.Project
                 // create minor version before updating the document
                 context.ProjectDocument.VersionController.CreateMinor(
                     context.ProjectDocument.TranslationInfos[documentGuid].DocumentInfo,
-                    new MinorVersionCreateParams(MinorCreationReason.RightBeforeUpdating, context.ProjectDocument.CreatedBy));
+                    new MinorVersionCreateParams(MinorCreationReason.RightBeforeUpdating, context.ProjectDocument.CreatedBy, null));
 
                 using (TranslationDocumentScope docScope = new TranslationDocumentScope(context.ProjectDocument.TranslationInfos[documentGuid], context.ProjectDocument, false))
                 {
@@ -397,7 +397,7 @@ namespace RentaZo.Project
                 // create minor version after updating the document
                 context.ProjectDocument.VersionController.CreateMinor(
                     context.ProjectDocument.TranslationInfos[documentGuid].DocumentInfo,
-                    new MinorVersionCreateParams(MinorCreationReason.AfterUpdating, context.ProjectDocument.CreatedBy));
+                    new MinorVersionCreateParams(MinorCreationReason.AfterUpdating, context.ProjectDocument.CreatedBy, null));
             }
             #endregion
         }

@@ -52,7 +52,7 @@ namespace RentaZo.Project
 			using (IServiceScope scope = MSDependencyContainer.Instance.ServiceProvider.CreateScope())
 			{
 				AGTJobContext jobContext = scope.ServiceProvider.GetService<AGTJobContext>();
-				jobContext.Scope = AGTJobScope.Document;
+				jobContext.Scope = Scope.Document;
 				jobContext.DocumentGuids = agtAvailableDocumentGuids.ToArray();
 				jobContext.AGTParams = new AGTParams
 				{
@@ -61,7 +61,7 @@ namespace RentaZo.Project
 					MinHitCount = settings.ShouldSkipSegmentsWithoutLookupResults ? 1 : 0,
 					OverwriteSegmentMatchRateThreshold = settings.ShouldOverwriteSegmentBelowMatchRate ? settings.OverwriteSegmentMatchRateThreshold : 0,
 					OmitShorterTBHits = settings.OmitShorterTBHits,
-					Formality = settings.Formality
+					Formality = (AGTFormalityParameter)settings.Formality
 				};
 				jobContext.ProjectInfo = context.ProjectDocument;
 

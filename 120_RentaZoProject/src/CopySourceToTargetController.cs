@@ -35,12 +35,12 @@ namespace RentaZo.Project {
             if (ClientApplication.Instance.CurrentProjectDocument == null)
                 throw new ApplicationException("No open project!");
             try {
-                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.TransMemory);
+                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.TranslationMemory);
                 // All the work happens inside the constructor, so the instance is not kept.
                 new CopySourceToTargetController(ownerForm, projectDoc);
             } finally {
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.TransMemory);
-                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TransMemory,
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.TranslationMemory);
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationMemory,
                     projectDoc.ProjectGuid, null);
             }
         }
@@ -61,7 +61,7 @@ namespace RentaZo.Project {
 
             // Only scopes other than all documents, the selection or a single document get a
             // progress form; those three run directly on the calling thread.
-            this.useProgressbar = scope != Scope.AllTranslationDocuments && scope != Scope.Selection &&
+            this.useProgressbar = scope != Scope.AllDocuments && scope != Scope.Selection &&
                 !(scope == Scope.Document);
             if (!useProgressbar) {
                 // kick off work directly
@@ -122,17 +122,16 @@ namespace RentaZo.Project {
                         scopeItem.TargetSegment.FinalView.IsEmpty) {
                         // Only unconfirmed states are overwritten. Confirmed and reviewed states
                         // keep their empty target.
-                        SegmentDecoration.TranslationStates tstate =
-                            (SegmentDecoration.TranslationStates)scopeItem.Decoration.TranslationState;
-                        if (tstate == SegmentDecoration.TranslationStates.NotTranslated ||
-                            tstate == SegmentDecoration.TranslationStates.TranslatedNotConfirmed) {
+                        ushort tstate = scopeItem.Decoration.TranslationState;
+                        if (tstate == RentaZo.CoreStructures.TranslationStates.NotStarted ||
+                            tstate == RentaZo.CoreStructures.TranslationStates.PartiallyEdited) {
                             var sourceSegmentCopy = scopeItem.SourceSegment;
                             scopeItem.TranslationDocument.Accessor.SetTarget(
                                 scopeItem.RowIndex, sourceSegmentCopy);
                             // State is set to TranslatedNotConfirmed whatever it was before, so
                             // NotTranslated rows become TranslatedNotConfirmed.
                             scopeItem.TranslationDocument.Accessor.SetTranslationStateNotConfirmed(
-                                scopeItem.RowIndex, (ushort)SegmentDecoration.TranslationStates.TranslatedNotConfirmed);
+                                scopeItem.RowIndex, RentaZo.CoreStructures.TranslationStates.PartiallyEdited);
                             // Propagation and inserted-match flags are cleared because the target
                             // now comes from the source rather than from a match.
                             scopeItem.TranslationDocument.Accessor.SetPropagated(scopeItem.RowIndex, false);

@@ -1,5 +1,4 @@
 using RentaZo.CoreStructures;
-using RentaZo.Networking.Common.ItemHub;
 using RentaZo.Networking.Common.PackageHub;
 using RentaZo.Networking.Common.ServerProject;
 using System.ComponentModel;
@@ -12,6 +11,7 @@ using RentaZo.Common;
 using RentaZo.Security;
 using RentaZo.Utils.Gui;
 using RentaZo.Controls;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {
@@ -46,7 +46,7 @@ namespace RentaZo.Project
       pSourcePackage.OptionsChanged += pageSourcePackage_OptionsChanged;
 
       pResources = new NspPackageResourcesControl();
-      pGeneralInfo = new NspGeneralInfoControl(serverUrl);
+      pGeneralInfo = new NspGeneralInfoControl(serverUrl, false);
 
       pProjectWorkflow = new NspProjectTypeAndWorkflowControl();
       pProjectWorkflow.OptionsChanged += page_OptionsChanged;
@@ -339,7 +339,7 @@ namespace RentaZo.Project
       // Only a DocumentImportResult carries the new project's guid. On any other result,
       // projectInfo keeps the locally built ServerProjectInfo, and CreatedProjectGuid reads from
       // that.
-      ModifyProject.DocumentImportResult res3 = res2 as ModifyProject.DocumentImportResult;
+      RentaZo.Networking.Common.ServerProject.ModifyProject.DocumentImportResult res3 = res2 as RentaZo.Networking.Common.ServerProject.ModifyProject.DocumentImportResult;
       if(res3 != null)
       {
         projectInfo.ServerProjectInfo =

@@ -43,14 +43,14 @@ namespace RentaZo.Project
             // the project, even if the job throws.
             try
             {
-                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.TranslationDoc);
+                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Document);
                 job = new LocalLockUnlockJob(projectDoc, settings);
                 ClientJobExecuter.ExecuteWithProgressForm<IGuiContextOwnerForm>((JobBaseWithExecutionContext<IGuiContextOwnerForm>)job, ownerForm, false, false);
             }
             finally
             {
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.TranslationDoc);
-                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDoc, projectDoc.ProjectGuid, (object)null);
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Document);
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Document, projectDoc.ProjectGuid, (object)null);
             }
         }
 
@@ -110,7 +110,7 @@ namespace RentaZo.Project
         {
             switch (scope)
             {
-                case Scope.CurrentProject:
+                case Scope.Project:
                 case Scope.SelectedDocuments:
                     break;
                 default:
@@ -130,7 +130,7 @@ namespace RentaZo.Project
         {
             switch (scope)
             {
-                case Scope.CurrentProject:
+                case Scope.Project:
                 case Scope.SelectedDocuments:
                     break;
                 default:
@@ -248,8 +248,8 @@ namespace RentaZo.Project
         protected override LockUnlockRowConditionTypes GetLockUnlockRowConditionType()
         {
             if (settings.ConditionalLock)
-                return LockUnlockRowConditionTypes.ConditionalLock;
-            return settings.LockUnlockDifferentLanguage ? LockUnlockRowConditionTypes.LockUnlockDifferentLanguage : LockUnlockRowConditionTypes.NoType;
+                return LockUnlockRowConditionTypes.Conditional;
+            return settings.LockUnlockDifferentLanguage ? LockUnlockRowConditionTypes.DifferentLanguage : LockUnlockRowConditionTypes.AllRows;
         }
     }
 }

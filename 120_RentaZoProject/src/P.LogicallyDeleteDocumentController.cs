@@ -47,12 +47,12 @@ namespace RentaZo.Project
             List<String> listOfAffectedTargetLanguages = new List<string>();
 
             // The automated actions see the whole GUID list once, before any document is removed.
-            if (projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.BeforeProjectDocumentRemoved))
+            if (projectDocument.AutomatedActionManager.IsAnyActionToRunOfTrigger(AutomatedActionTriggers.DocumentRemoved))
             {
                 JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("RunAutomatedActionBeforeRemovingTranslationDocuments.ProgressMessage"));
-                JobInfo.LogInfo(CommonProgressTexts.TextInProgress);
-                projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.BeforeProjectDocumentRemoved, docGuids, this);
-                JobInfo.LogInfo(CommonProgressTexts.TextDone);
+                JobInfo.LogInfo(CommonProgressTexts.InProgress);
+                projectDocument.AutomatedActionManager.RunActions(AutomatedActionTriggers.DocumentRemoved, docGuids, this);
+                JobInfo.LogInfo(CommonProgressTexts.Done);
             }
 
             for (int i = 0; i < docGuids.Count; i++)

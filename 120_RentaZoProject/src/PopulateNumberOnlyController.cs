@@ -2,7 +2,6 @@ using RentaZo.QA;
 using Bridarix.Utils.Application;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.Framework.Data;
 using RentaZo.Common.Job;
 using RentaZo.Common.Resources;
 using RentaZo.Controls.Application.UserSettings;
@@ -14,7 +13,6 @@ using RentaZo.Translation;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
-using RentaZo.Translation.GUI;
 using Bridarix.Utils;
 using System;
 using System.Collections.Generic;
@@ -46,13 +44,13 @@ namespace RentaZo.Project
                 // Project refresh events are held back while the job runs, and the finally block
                 // always resumes them and fires a single project refresh, even when the dialog is
                 // cancelled or an error is thrown.
-                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Project);
+                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectControl);
                 new PopulateNumberOnlyController(parentForm, pdoc);
             }
             finally
             {
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Project);
-                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Project, pdoc.ProjectGuid, null);
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectControl);
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectControl, pdoc.ProjectGuid, null);
             }
         }
 
@@ -130,7 +128,7 @@ namespace RentaZo.Project
                 string errMessage =
                     RentaZoResourceManager.Instance.GetString("Project.PreTranslateController.PopulateNumberOnlyController");
                 RentazoAppException ex = new RentazoAppException(errMessage, e);
-                ExceptionHandler.Instance.ProcessException(ex, true);
+                RentaZo.Common.Application.ExceptionHandler.Instance.ProcessException(ex, true);
             }
             finally
             {

@@ -5,7 +5,6 @@ using System.Text;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
-using RentaZo.Project.FilterWizard;
 using RentaZo.Translation;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;
@@ -75,7 +74,7 @@ namespace RentaZo.Project
 
                 // Rows already in a confirmed or comparable final state are never overwritten.
                 bool needToProcess = (
-                    item.Decoration.TranslationState != TranslationCoreStates.ManuallyConfirmed
+                    item.Decoration.TranslationState != TranslationStates.ManuallyConfirmed
                     && item.Decoration.TranslationState != 5000
                     && item.Decoration.TranslationState != 3200);
                 // Unless UnconfirmedRowsWithText is set, only rows with an empty target are
@@ -93,7 +92,7 @@ namespace RentaZo.Project
                     {
                         acc.SetTarget(item.RowIndex, newTarget);
                         // Confirmation keeps the row's previous last-modifying role and user.
-                        if (Params.NewStatus == TranslationCoreStates.ManuallyConfirmed)
+                        if (Params.NewStatus == TranslationStates.ManuallyConfirmed)
                             acc.SetTranslationStateConfirmed(item.RowIndex, item.Decoration.LastModifiedRole, item.Decoration.LastModifyingUser, false, false);
                         else
                             acc.SetTranslationStateNotConfirmed(item.RowIndex, Params.NewStatus);

@@ -63,8 +63,8 @@ namespace RentaZo.Project
 			{
 				switch (value)
 				{
-					case TranslationCoreStates.ManuallyConfirmed:
-					case TranslationCoreStates.AssembledFromFragments:
+					case TranslationStates.ManuallyConfirmed:
+					case TranslationStates.AssembledFromFragments:
 						newStatus = value;
 						break;
 					default:
@@ -192,7 +192,7 @@ namespace RentaZo.Project
 		/// Defaults to ManuallyConfirmed, so populated rows are confirmed unless the caller changes
 		/// it.
 		/// </summary>
-		private ushort newStatus = TranslationCoreStates.ManuallyConfirmed;
+		private ushort newStatus = TranslationStates.ManuallyConfirmed;
 
 		#endregion
 	}

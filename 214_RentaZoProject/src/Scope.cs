@@ -41,6 +41,8 @@ namespace RentaZo.Project
 		/// <summary>An update of the segment info listing.</summary>
 		SegmentInfoListingUpdate,
 		/// <summary>No scope chosen yet (ScopeSelectionControl's setter then keeps Project as its last choice).</summary>
-		Undefined
+		Undefined,
+		/// <summary>The segments hidden from a document's preview (120's LocalLockUnlockJob skips per-document reporting for it).</summary>
+		HidePreviewSegments
 	}
 }

@@ -9,6 +9,7 @@ using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Networking.Common.ServerProject.Converters;
 using RentaZo.Networking.Common.ServerProject.Models;
 using RentaZo.Common;
 using RentaZo.Security;
@@ -67,7 +68,7 @@ namespace RentaZo.Project.ImportExport
 			if (metadata.Any() && ClientSessionManager.Instance.IsServerVersionMinimum(7, 5, 60, 
 				 projectDoc.ServerURLForServerProject))
 			{
-				var documentGuidsByMultiDocGroupId = metadata.Keys.ToDictionaryFromKeys(multiDocGroupId =>
+				var documentGuidsByMultiDocGroupId = metadata.Keys.ToDictionary(multiDocGroupId => multiDocGroupId, multiDocGroupId =>
 					projectDoc.ServerProjectDetailedInfo.Documents.First(di =>
 						di.DocumentInfo.StaticInfo.MultiDocGroupId == multiDocGroupId).DocumentGuid);
 
@@ -102,7 +103,7 @@ namespace RentaZo.Project.ImportExport
 						return Serializer.Deserialize<GetDocumentConfigResponseDto>(stream).ToGetDocumentConfigResponse();
 					}
 				})
-				: new Func<string, GetDocumentConfigResponse>(SerializationHelper.DeserializeBinary<GetDocumentConfigResponse>);
+				: new Func<string, GetDocumentConfigResponse>(tempFile => (GetDocumentConfigResponse)SerializationHelper.DeserializeBinary(typeof(GetDocumentConfigResponse), tempFile));
 
 			return Controls.Job.ServerJobExecuter.ExecuteAndDownloadFile(serverResult.JobID.Value, projectDoc.ServerURLForServerProject, false, deserialize);
 		}
@@ -112,13 +113,13 @@ namespace RentaZo.Project.ImportExport
 			ImportMetaData reimportConfig;
 			switch (config.ConfigType)
 			{
-				case FilterConfigType.ProjectConfig:
-					reimportConfig = new ImportMetaData(MetaDataType.ProjectFilterConfig, config.ConfigName, serverUrl);
+				case FilterConfigType.Custom:
+					reimportConfig = new ImportMetaData(MetaDataType.Custom, config.ConfigName, serverUrl);
 					break;
-				case FilterConfigType.GlobalConfig:
-					reimportConfig = new ImportMetaData(MetaDataType.GlobalFilterConfig, config.ConfigName, serverUrl);
+				case FilterConfigType.Default:
+					reimportConfig = new ImportMetaData(MetaDataType.Default, config.ConfigName, serverUrl);
 					break;
-				case FilterConfigType.CustomResource:
+				case FilterConfigType.Stored:
 					reimportConfig = new ImportMetaData(config.FilterConfigResouceGuid.Value, config.ConfigName, "", serverUrl);
 					break;
 				default:

@@ -23,6 +23,7 @@ using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.MT.Common;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.Application;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.LogicAndData
 {
@@ -54,13 +55,13 @@ namespace RentaZo.Project.LogicAndData
 			}
 			try
 			{
-				GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Segment);
+				GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Document);
 				ConfirmAllController confirmAllController = new ConfirmAllController(ownerForm, projectDocument);
 			}
 			finally
 			{
-				GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Segment);
-				GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Segment, projectDocument.ProjectGuid, null);
+				GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Document);
+				GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Document, projectDocument.ProjectGuid, null);
 			}
 		}
 
@@ -103,7 +104,7 @@ namespace RentaZo.Project.LogicAndData
 
 			// This assumes the active document is a TranslationDocument whenever the scope is
 			// ThisTranslation. Otherwise doc is null here.
-			if (scope == Scope.ThisTranslation)
+			if (scope == Scope.ActiveDocument)
 			{
 				TranslationDocument doc = document as TranslationDocument;
 				doc.RefreshAllErrorsFast();
@@ -195,7 +196,7 @@ namespace RentaZo.Project.LogicAndData
 				}
 				if (updateTMBehavior == ConfirmAndUpdateEnums.UpdateTMBehaviors.UpdatePrimary && ProjectTMManager.Instance.GetPrimaryInfo(targetLanguage) == null)
 				{
-					GuiContextHelper.ShowMessageBoxFromBackgroundThread(GuiContext, string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Translation.NoPrimaryTMWithLang.Text"), Language.GetLongName(targetLanguage)), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					GuiContextHelper.ShowMessageBoxFromBackgroundThread(GuiContext, string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Translation.NoPrimaryTMWithLang.Text"), RentaZo.Languages.Language.GetLongName(targetLanguage)), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
 					return false;
 				}
@@ -303,13 +304,13 @@ namespace RentaZo.Project.LogicAndData
 			GuiContextHelper.ShowDialogFromBackgroundThread(GuiContext, sourceEqTargetConfirmForm);
 			switch (sourceEqTargetConfirmForm.Choice)
 			{
-			case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.ConfirmSegmentsAnyway:
+			case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Confirm:
 				confirmSourceEqTarget = true;
 				break;
-			case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.SkipSegments:
+			case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.ConfirmWhereDiffernent:
 				skipTargetEqSource = true;
 				break;
-			case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Cancel:
+			case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Stop:
 				stop = true;
 				break;
 			}
@@ -452,7 +453,7 @@ namespace RentaZo.Project.LogicAndData
 			if (updateTMBehavior != ConfirmAndUpdateEnums.UpdateTMBehaviors.None && !languagesWithoutTMPermission.Contains(newLangPair.Target.LangCode))
 			{
                 var tmInfo = updateTMBehavior == ConfirmAndUpdateEnums.UpdateTMBehaviors.UpdatePrimary ? ProjectTMManager.Instance.GetPrimaryInfo(newLangPair.Target.LangCode) as TMProjectInfo : ProjectTMManager.Instance.GetMasterInfo(newLangPair.Target.LangCode) as TMProjectInfo;
-				ProjectTMManager.Instance.BeginBatchAddEntry(tmInfo.GlobalInfo, TMBatchAddReason.ConfirmAll);
+				ProjectTMManager.Instance.BeginBatchAddEntry(tmInfo.GlobalInfo, TMBatchAddReason.BatchConfirmSession);
 				hasTMBatchSession = true;
 				string item;
 				if (tmInfo.IsMaster && tmInfo.IsPrimary)
@@ -500,7 +501,7 @@ namespace RentaZo.Project.LogicAndData
 
                 if (!translationDoc.Accessor.IsReadonly(rememberedConfirmationItems[i]))
 				{
-					translationDoc.ConfirmEntry(entryBatchContainer.Indices[i], false);
+					translationDoc.ConfirmEntry(entryBatchContainer.Indices[i], false, false);
 					rememberedConfirmationItems.Add(entryBatchContainer.Indices[i]);
 				}
 			}

@@ -24,12 +24,12 @@ namespace RentaZo.Project.HandoffDelivery
 		{
 			switch (translationStateForRole)
 			{
-				case (ushort) TranslationState.Proofed:
-					return translationState == (ushort) TranslationState.Completed;
-				case (ushort) TranslationState.Edited:
-					return translationState == (ushort) TranslationState.Completed || translationState == (ushort) TranslationState.Proofed;
+				case (ushort) TranslationStates.Reviewer1Confirmed:
+					return translationState == (ushort) TranslationStates.Proofread;
+				case (ushort) TranslationStates.ManuallyConfirmed:
+					return translationState == (ushort) TranslationStates.Proofread || translationState == (ushort) TranslationStates.Reviewer1Confirmed;
 				default:
-					if (translationStateForRole == (ushort) TranslationState.Completed)
+					if (translationStateForRole == (ushort) TranslationStates.Proofread)
 						return false;
 
 					throw new ArgumentException("Invalid translation state for role", nameof(translationStateForRole));

@@ -168,7 +168,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery {
 								}
 								using (ImportTask ip = new ImportTask(
 										this.projectDoc.SourceLangCode, new ImportOptions(mqxliffFileName, ""))) {
-									new BilingualXliffImporter(ip).ImportDocument();
+									new BilingualXliffImporter(ip, null).ImportDocument();
 									if (ip.Status == ImportTask.ImportStatus.Error)
 										throw ip.ImportError;
 									//Reset trans state for the role, also remove commit info if present for the role

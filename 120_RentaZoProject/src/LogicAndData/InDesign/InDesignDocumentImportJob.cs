@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.Controls;
@@ -62,7 +63,7 @@ namespace RentaZo.Project.LogicAndData.InDesign
                     // With no matching document, a new document is created. Otherwise the found
                     // documents are replaced.
                     ImportAction = docToReimport == null
-                    ? TranslationDocImportOptions.ImportActions.NewDocument
+                    ? TranslationDocImportOptions.ImportActions.ImportAsNew
                     : TranslationDocImportOptions.ImportActions.Reimport
                 }};
 

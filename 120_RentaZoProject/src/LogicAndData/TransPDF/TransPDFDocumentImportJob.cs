@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using RentaZo.TranslationEnvironment;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.Common;
 using RentaZo.DocConverters.XLIFF;
@@ -100,8 +101,8 @@ namespace RentaZo.Project.LogicAndData.TransPDF
                     // A null match means a new document; otherwise a reimport is attempted into
                     // the matched one.
                     ImportAction = docToReimport == null ? 
-                        TranslationDocImportOptions.ImportActions.CreateNewTranslationDoc : 
-                        TranslationDocImportOptions.ImportActions.TryToReimport
+                        TranslationDocImportOptions.ImportActions.ImportAsNew : 
+                        TranslationDocImportOptions.ImportActions.Reimport
                 }
             };
             var importTask = new ImportTask(sourceLang, importOptions, importAspects);

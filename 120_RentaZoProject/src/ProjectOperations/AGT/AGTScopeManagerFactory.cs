@@ -44,7 +44,7 @@ namespace RentaZo.Project.ProjectOperations.AGT
                      d.Accessor,
                      c,
                      i),
-                projectDocument: projectDocument);
+                projectDocument: (IProjectDocument)projectDocument);
 
             // Each call returns a new scope manager bound to the given observer; the observer is
             // not stored on the factory.

@@ -18,7 +18,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 		/// The name is computed before the base constructor runs, so it has to come from a static
 		/// method.
 		/// </summary>
-		public DeliveryViewModel(PackageOverviewViewModel parentViewModel, string userName, ServerDeliveryInfo delivery) : base(parentViewModel, userName, getName(delivery), Controls.WPF.NodeTypeEnum.Delivery)
+		public DeliveryViewModel(PackageOverviewViewModel parentViewModel, string userName, ServerDeliveryInfo delivery) : base(parentViewModel, userName, getName(delivery), Controls.WPF.NodeTypeEnum.PackageNode)
 		{
 			this.delivery = delivery;
 		}

@@ -245,10 +245,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 			ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(
 				this,
 				serverUrl,
-				remoteJobGuid,
-				suppressResultMessages: false,
-				controlInitiallyVisible: true,
-				showTopButtonsPanel: false);
+				remoteJobGuid);
 			JobInfo.CurrentGlobalProgress++;
 			JobInfo.LogInfo(CommonProgressTexts.Finished);
 		}		

@@ -101,7 +101,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 
 		private void reInitFromServer()
 		{
-            IProjectHandoffInformationManagerService projectManagerService = RemotingObjectFactory.GetServerProjectManager(projectDocument.ServerURLForServerProject, RemotingGuiBehavior.ShowErrorMessageBox);
+            RentaZo.Networking.Common.ServerProject.IServerProjectManager projectManagerService = RemotingObjectFactory.GetServerProjectManager(projectDocument.ServerURLForServerProject, RemotingGuiBehavior.ShowErrorMessageBox);
             package = projectManagerService.GetHandoffPackageInfo(projectDocument.ServerProjectGuid, package.PackageId);
 			initializeDocuments(package.Content, currentDocuments);
 			RaisePropertyChanged("Status");

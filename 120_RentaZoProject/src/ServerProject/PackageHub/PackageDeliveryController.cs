@@ -88,15 +88,15 @@ namespace RentaZo.Project.ServerProject.PackageHub
             // when the package as a whole was accepted.
             if (content.Result == DeliveryResult.InvalidPackage)
             {
-                JobInfo.LogErrorLocalized("DeliverDocuments.Handoff.ServerResult.FailedInvalidPackage");
+                JobInfo.LogErrorLocalized(ExceptionMessageSources.ManualDialogTexts, "DeliverDocuments.Handoff.ServerResult.FailedInvalidPackage");
             }
             else if (content.Result == DeliveryResult.PartialError)
             {
-                JobInfo.LogErrorLocalized("DeliverDocuments.Handoff.ServerResult.FailedPartialDelivery");
+                JobInfo.LogErrorLocalized(ExceptionMessageSources.ManualDialogTexts, "DeliverDocuments.Handoff.ServerResult.FailedPartialDelivery");
             }
             else if (content.Result == DeliveryResult.WrongProject)
             {
-                JobInfo.LogErrorLocalized("DeliverDocuments.Handoff.ServerResult.FailedWrongProject");
+                JobInfo.LogErrorLocalized(ExceptionMessageSources.ManualDialogTexts, "DeliverDocuments.Handoff.ServerResult.FailedWrongProject");
             }
             else
             {
@@ -106,11 +106,11 @@ namespace RentaZo.Project.ServerProject.PackageHub
                 {
                     if (doc.Result == ServerDeliveryDocumentResult.InvalidContent)
                     {
-                        JobInfo.LogErrorLocalized("DeliverDocuments.Handoff.ServerResult.InvalidContent", doc.DocumentName);
+                        JobInfo.LogErrorLocalized(ExceptionMessageSources.ManualDialogTexts, "DeliverDocuments.Handoff.ServerResult.InvalidContent", doc.DocumentName);
                     }
                     else if (doc.Result == ServerDeliveryDocumentResult.NotAssigned)
                     {
-                        JobInfo.LogErrorLocalized("DeliverDocuments.Handoff.ServerResult.NoLongerAssigned", doc.DocumentName);
+                        JobInfo.LogErrorLocalized(ExceptionMessageSources.ManualDialogTexts, "DeliverDocuments.Handoff.ServerResult.NoLongerAssigned", doc.DocumentName);
                     }
                 }
             }

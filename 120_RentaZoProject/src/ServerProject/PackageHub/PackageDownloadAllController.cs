@@ -103,7 +103,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
                 // in project P gives "P Ann - Package 3" plus the extension. Two packages with the
                 // same user and version overwrite each other because of FileMode.Create.
                 string downloadPath = Path.Combine(targetFolderPath,
-                    string.Format("{3} {0} - Package {1}{2}", reqPacket.UserName, reqPacket.Version + 1, FileDialogFilters.SERIALIZED_HANDOFF_PACKAGE_EXT,
+                    string.Format("{3} {0} - Package {1}{2}", reqPacket.UserName, reqPacket.Version + 1, FileTypeHelper.MQOUT,
                     projectName));
 
                 using (FileStream stream = new FileStream(downloadPath, FileMode.Create, FileAccess.Write))
@@ -116,7 +116,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 
                             int bufferSize = serverProjectManager.GetHandoffPackageBytes(
                                 this.projectGuid, packageId,
-                                ref buffer, ref fileSize, offset);
+                                out buffer, out fileSize, offset);
 
                             // Seeking to the server offset keeps each chunk at its own position
                             // regardless of the stream's current position.

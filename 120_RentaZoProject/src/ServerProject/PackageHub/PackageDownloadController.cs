@@ -11,6 +11,7 @@ using static RentaZo.Controls.RemotingObjectFactory;
 using RentaZo.Controls.Utils;
 using RentaZo.DocConverterFramework;
 using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Networking.Common.PackageHub;
 using Bridarix.Utils.Delegates;
 using Bridarix.Utils.Utils;
 using RentaZo.Controls.Application.UserSettings;
@@ -50,10 +51,10 @@ namespace RentaZo.Project.ServerProject.PackageHub
             using(var fsd = new SaveFileDialog() )
             {
                 fsd.AddExtension = true;
-                fsd.DefaultExt = FileDialogFilters.SERIALIZED_HANDOFF_PACKAGE_EXT;
+                fsd.DefaultExt = FileTypeHelper.MQOUT;
                 fsd.Filter = String.Format("{0} (*{1})|*{1}",
                     RentaZoResourceManager.Instance.GetString("PackageHub.HandoffPackage.FileTypeString"),
-                    FileDialogFilters.SERIALIZED_HANDOFF_PACKAGE_EXT);
+                    FileTypeHelper.MQOUT);
                 fsd.InitialDirectory = UserApplicationData.Instance.DocumentPath;
                 fsd.OverwritePrompt = true;
                 // Suggested name mirrors the download-all naming, with the version shown one
@@ -166,7 +167,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
                                             {
                                                 int bufferSize = serverProjectManager.GetHandoffPackageBytes(
                                                     this.projectGuid, this.packageId,
-                                                    ref buffer, ref fileSize, offset);
+                                                    out buffer, out fileSize, offset);
 
                                                 stream.Seek(offset, SeekOrigin.Begin);
                                                 stream.Write(buffer, 0, bufferSize);

@@ -33,10 +33,12 @@ namespace RentaZo.Project.ServerProject.PackageHub
 		{
 			get;
 		}
+		/// <summary>The row's height in the list, in pixels.</summary>
+		public int ItemHeight { get; set; }
 		public RelayCommand DownloadCommand { get; private set; }
 		public RelayCommand ShowContentCommand { get; private set; }
 
-		public PackageHierarchicalListViewItemViewModelBase(PackageOverviewViewModel parentViewModel, string name, NodeTypeEnum nodeType, object model = null) : base(name, nodeType, model)
+		public PackageHierarchicalListViewItemViewModelBase(PackageOverviewViewModel parentViewModel, string name, NodeTypeEnum nodeType, object model = null) : base(name, name, false, nodeType, model)
 		{
 			this.ItemHeight = 32;
 			this.parentViewModel = parentViewModel;

@@ -1,8 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using RentaZo.Addins.Common.Utilities;
 using RentaZo.Common;
-using RentaZo.Controls.Generic;
 using RentaZo.Controls.WPF;
 using RentaZo.Networking.Client;
 using RentaZo.Networking.Common.PackageHub;

@@ -24,7 +24,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
             string userName,
             IProjectHandoffInformationAccessLayer projectDocument,
             ServerPackageInfo package)
-            : base(parentViewModel, userName, string.Format(RentaZoResourceManager.Instance.GetTrickyString("PackageView.Title", null), package.Version + 1), NodeTypeEnum.PackageFile)
+            : base(parentViewModel, userName, string.Format(RentaZoResourceManager.Instance.GetTrickyString("PackageView.Title", null), package.Version + 1), NodeTypeEnum.PackageNode)
         {
             this.projectDocument = projectDocument;
             this.package = package;
@@ -182,7 +182,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
             {
                 switch (package.Status)
                 {
-                    case ServerPackageStatus.NotCreated:
+                    case ServerPackageStatus.NotCreatedYet:
                         return PackageStatus.NotCreatedYet;
                     case ServerPackageStatus.Created:
                         return PackageStatus.Created;
@@ -202,7 +202,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
             {
                 switch (package.Status)
                 {
-                    case ServerPackageStatus.NotCreated:
+                    case ServerPackageStatus.NotCreatedYet:
                         return System.DateTime.MaxValue;
                     case ServerPackageStatus.Created:
                         return package.Created.AsLocalDateTime();

@@ -1,7 +1,5 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using RentaZo.Addins.Common.Utilities;
-using RentaZo.Controls.Model;
 using RentaZo.Controls.WPF;
 using RentaZo.Networking.Common.PackageHub;
 

@@ -52,7 +52,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
       // Reinitialize first so that listeners handling the ServerProjectDocs event for this project
       // already see the new documents.
       this.projectDocument.ReInitServerProjectTranslationDocs();
-      GUIRefreshCategories refreshCategory = GUIRefreshCategories.ServerProjectDocs;
+      GUIRefreshCategories refreshCategory = GUIRefreshCategories.TranslationDocumentList;
       GUIChangeTracker.Instance.FireGUIChangedEvent(refreshCategory, this.projectDocument.ServerProjectGuid, null);
     }
 

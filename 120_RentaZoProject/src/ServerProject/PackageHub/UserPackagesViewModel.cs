@@ -19,7 +19,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 	{
 		public UserPackagesViewModel(PackageOverviewViewModel parentViewModel, IProjectHandoffInformationAccessLayer projectDocument, Guid userGuid, String userName,
 			IEnumerable<ServerPackageInfo> packages, IEnumerable<ServerDeliveryInfo> deliveries)
-			: base(parentViewModel, userName, NodeTypeEnum.Parent, null)
+			: base(parentViewModel, userName, NodeTypeEnum.VendorNode, null)
 		{
 			initializePackages(projectDocument, userGuid, userName, packages, deliveries);
 		}
@@ -192,11 +192,11 @@ namespace RentaZo.Project.ServerProject.PackageHub
 		public void RemoveLatestPackage()
 		{
 			this.Items.Remove(latestPackage);
-			parentViewModel.RemoveItem(latestPackage);
+			parentViewModel.SuspendableObservableCollection.Remove(latestPackage);
 			if (this.Items.Count == 0)
 			{
 				// LatestPackage should always exist if Items.Count > 0
-				parentViewModel.RemoveItem(this);
+				parentViewModel.SuspendableObservableCollection.Remove(this);
 			}
 			else
 			{

@@ -32,6 +32,7 @@ using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Translation;
 using RentaZo.Common.Telemetry;
+using SourceFilePathOverrideAspect = RentaZo.Project.ImportExport.SourceFilePathOverrideAspect;
 
 namespace RentaZo.Project.ServerProject.SDLPackage
 {
@@ -197,7 +198,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 				creatorUserProfileId: serverInfo.UserSid,
 				default,
 				null,
-				ServerProjectViewMode.ManagerMode
+				ServerProjectViewMode.Normal
 				)
 			{
 				Description = Description,
@@ -238,7 +239,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 
 		private Guid CreateServerProject(ServerProjectInfo projectInfo)
 		{
-			JobInfo.LogInfoLocalized("ManagerServerProjectJob.Steps.ServerApply");
+			JobInfo.LogInfoLocalized(ExceptionMessageSources.ManualDialogTexts, "ManagerServerProjectJob.Steps.ServerApply");
 
 			var request = new ServerProjectModificationRequest
 			{
@@ -321,7 +322,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 
 		protected override void SaveChangesAfterPackageImport()
 		{
-			JobInfo.LogInfoLocalized("ManagerServerProjectJob.Steps.ServerApply");
+			JobInfo.LogInfoLocalized(ExceptionMessageSources.ManualDialogTexts, "ManagerServerProjectJob.Steps.ServerApply");
 			var importRequestGuid = RemotingObjectFactory.GetServerProjectManager(ServerAddress).BeginModifyServerProject(CreatedProjectId, request,
 				ProjectCreationType.Unknown);
 			ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, ServerAddress, importRequestGuid);
@@ -333,7 +334,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 			var importReports = new List<ImportReport>();
 			this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("SdlPackageImport.JobInfo.ImportDoc"));
 			if (this.languageFiles.Count == 0)
-				this.JobInfo.LogWarningLocalized("SdlPackageImport.JobInfo.NoImportDocs");
+				this.JobInfo.LogWarningLocalized(ExceptionMessageSources.ManualDialogTexts, "SdlPackageImport.JobInfo.NoImportDocs");
 			ProjectTemplateData parentTemplate = null;
 			// A parent template is fetched only when the project names one. Otherwise the import
 			// configuration is resolved without one.
@@ -378,7 +379,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 						{
 							ImportWorker importWorker = new ImportWorker(matchers, new ImportTask[] { importTask });
 							importWorker.DoImport(this.JobInfo, true);
-							if (importTask.Status == ImportTask.ImportStatus.Done)
+							if (importTask.Status == ImportTask.ImportStatus.Successful)
 							{
 								string documentFolder = System.IO.Path.Combine(tempFolder, "Documents");
 								documentFolder = DocumentInfo.GetRandomDocumentFolder(documentFolder);
@@ -409,7 +410,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 											transportExporter.AddSkeletons(documentInfo, importTask.StorageFolder, null);
 											IOHelper.DeleteDirectoryRetry(importTask.StorageFolder, true);
 										}
-										bool htmlPreviewEnabled = UserSettings.MQLayoutSettings.Instance.HtmlPreviewEnabled;
+										bool htmlPreviewEnabled = RentaZo.Controls.Application.UserSettings.MQLayoutSettings.Instance.HtmlPreviewEnabled;
 										if (htmlPreviewEnabled && importTask.HasPreview)
 										{
 											transportExporter.AddPreview(documentInfo, importTask.PreviewStorageFolder);
@@ -436,7 +437,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 							}
 							else if (importTask.Status == ImportTask.ImportStatus.Error)
 							{
-								this.JobInfo.LogWarningLocalized("Common.Failed");
+								this.JobInfo.LogWarningLocalized(ExceptionMessageSources.ManualDialogTexts, "Common.Failed");
 								importReports.Add(importTask.Report);
 							}
 							// This gives one progress tick per language file, whatever its
@@ -446,7 +447,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 					}
 				}
 				this.DocumentImportReports = importReports.ToArray();
-				this.JobInfo.LogInfoLocalized("ManagerServerProjectJob.Steps.Upload");
+				this.JobInfo.LogInfoLocalized(ExceptionMessageSources.ManualDialogTexts, "ManagerServerProjectJob.Steps.Upload");
 				// The upload goes in under DocumentsDataFileId, the same id that the later
 				// modification request refers to.
 				ClientUploaderDownloader.UploadFile(ServerAddress, request.DocumentsDataFileId, transportFile, this.JobInfo, true);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry;

@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry;
@@ -30,7 +29,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 using JobInfo = RentaZo.Common.Job.JobInfo;
-using PathUtils = RentaZo.Controls.Utils.PathUtils;
 
 namespace RentaZo.Project.ServerProject.SDLPackage;
 

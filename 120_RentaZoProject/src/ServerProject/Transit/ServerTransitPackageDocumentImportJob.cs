@@ -198,7 +198,7 @@ namespace RentaZo.Project.ServerProject.Transit
                             imWorker.DoImport(JobInfo, true);
 
                             // Save document if it get imported.
-                            if (import.Status == ImportTask.ImportStatus.DocumentImported)
+                            if (import.Status == ImportTask.ImportStatus.Successful)
                             {
                                 // Create document folder
                                 string targetFolder;
@@ -220,7 +220,7 @@ namespace RentaZo.Project.ServerProject.Transit
                                 // for both forms.
                                 string innerPackagePath = Path.Combine(Path.ChangeExtension(pxfPath, (isPpf ? "tpf" : ".txf")), innerPackageUri);
 
-                                var docInfo = import.CreateDocumentInfo(serverDocsProject ? DocumentInfo.ValidityOnServer.Server : DocumentInfo.ValidityOnServer.Local, targetLangCode, Path.GetFileName(targetFolder), innerPackagePath);
+                                var docInfo = import.CreateDocumentInfo(serverDocsProject ? (byte)1 : (byte)2, targetLangCode, Path.GetFileName(targetFolder), innerPackagePath);
 
                                 // Extract skeleton and preview files for the first target language only in Transit mode
                                 if (targetLangCode == import.ImportOptions.TargetLangCodes[0])

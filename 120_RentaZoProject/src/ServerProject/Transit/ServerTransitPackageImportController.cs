@@ -109,7 +109,7 @@ namespace RentaZo.Project.ServerProject.Transit
                 ClientSessionManager.Instance.GetServerInfo(serverAddress).UserSid,
                 Guid.Empty,
                 null,
-                ServerProjectViewMode.VM_None
+                ServerProjectViewMode.None
                 )
             {
                 Description = description,

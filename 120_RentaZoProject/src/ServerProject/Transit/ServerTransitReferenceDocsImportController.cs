@@ -104,7 +104,7 @@ namespace RentaZo.Project.ServerProject.Transit
 		/// </summary>
 		protected TBGlobalInfo createTB(string tbName, List<Language> tbLangs)
 		{
-			TBGlobalInfo tBGlobalInfo = new TBGlobalInfo(ResourceType.Termbase, tbName, null, serverAddress, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+			TBGlobalInfo tBGlobalInfo = new TBGlobalInfo(ResourceType.Termbase, tbName, null, serverAddress, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, true, false, true);
 			tBGlobalInfo.Languages.AddRange(tbLangs.Select((Language t) => t.LangCode).ToArray());
 			IServerTermbaseManager serverTermbaseManager = RemotingObjectFactory.GetServerTermbaseManager(serverAddress, RemotingGuiBehavior.Silent);
 			int num = 1;

@@ -48,7 +48,7 @@ internal class ClientCreateAnalysisReportWithMtAction : ClientAutomatedActionBas
         };
         CalculateReportsJob calculateReportsJob = new CalculateReportsJob(context.ProjectDocument, jobParams);
         // Blocks until the report job finishes, so the job state read below is final.
-        ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(context.EmbeddingJob, calculateReportsJob, useExecutingApplicationMemory: false, detachExecutionFromClient: false, useExecutingApplicationDocuments: true);
+        ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(context.EmbeddingJob, calculateReportsJob, false, false, true);
         // The report is stored even when the job did not finish successfully.
         context.ProjectDocument.ReportController.StoreReport(calculateReportsJob);
         // Total item count is the number of requested guids, which may exceed the number of

@@ -45,14 +45,14 @@ namespace RentaZo.Project.ProjectOperations.AGT
                 null,
                 this.sourceLangCode,
                 this.documentAccessor.DocumentInfo.TargetLangCode,
-                TMBatchLookupReason.TranslateOnTheFly);
+                TMBatchLookupReason.Pretranslation);
 
             // The termbase lookup is keyed by the source and target language pair, just like the
             // memory and corpus lookups.
             var tbLookupSettings = new Bridarix.Utils.LangCodePair(this.sourceLangCode, this.documentAccessor.DocumentInfo.TargetLangCode);
             var tBLookupSettings = new TBLookupSettings(tbLookupSettings, false, false);
 
-            this.tBLookupProvider.BeginBatchLookup(tBLookupSettings, BatchLookupReason.NONE);
+            this.tBLookupProvider.BeginBatchLookup(tBLookupSettings, 0, false);
 
             // The corpus settings use the same threshold and hit cap as the later CorpusLookup, so
             // that the batch opened here matches the per-segment calls.

@@ -31,17 +31,17 @@ namespace RentaZo.Project.ProjectOperations.AGT
         {
             var decoration = this.documentAccessor[scopeItem.RowIndex].Decoration;
 
-            if (decoration.TranslationState == TranslationStatus.NOT_TRANSLATED)
+            if (decoration.TranslationState == TranslationStates.NotStarted)
             {
                 return decoration.MatchRate > aGTSegmentFilter.OverwriteSegmentMatchRateThreshold;
             }
             else
             {
-                return decoration.TranslationState == TranslationStatus.DRAFT_TRANSLATION
-                || decoration.TranslationState == TranslationStatus.REVIEWED_1
-                || decoration.TranslationState == TranslationStatus.REVIEWED_2
-                || decoration.TranslationState == TranslationStatus.REVIEWED_4
-                || decoration.TranslationState == TranslationStatus.UNREVIEWED_2
+                return decoration.TranslationState == TranslationStates.PartiallyEdited
+                || decoration.TranslationState == TranslationStates.ManuallyConfirmed
+                || decoration.TranslationState == TranslationStates.Reviewer1Confirmed
+                || decoration.TranslationState == TranslationStates.Proofread
+                || decoration.TranslationState == TranslationStates.MachineTranslated
                 || decoration.Locked;
             }
         }

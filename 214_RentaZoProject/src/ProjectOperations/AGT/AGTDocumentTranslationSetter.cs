@@ -37,12 +37,12 @@ namespace RentaZo.Project.ProjectOperations.AGT
                     Segment agtSegment = SegmentConverter.Convert(translationResult.Translation);
                     // The match record keeps the row's current source next to the new target and
                     // marks the insertion as automatic.
-                    InsertedMatch insertedMatch = new(InsertedMatch.TYPE_AUTOMATIC, documentAccessor[bundle.DocumentRowIndex].Source, agtSegment, "MemoQAGT", 0, 0, false);
+                    InsertedMatch insertedMatch = new(InsertedMatch.MatchTypeMT, documentAccessor[bundle.DocumentRowIndex].Source, agtSegment, "MemoQAGT", 0, 0, false, false);
                     documentAccessor.SetTarget(bundle.DocumentRowIndex, agtSegment);
                     // Written translations are set to the not-confirmed UNREVIEWED_2 status.
                     // SkipSegment treats this status as already handled, so a later run leaves
                     // these rows alone.
-                    documentAccessor.SetTranslationStateNotConfirmed(bundle.DocumentRowIndex, TranslationStatus.UNREVIEWED_2);
+                    documentAccessor.SetTranslationStateNotConfirmed(bundle.DocumentRowIndex, TranslationStates.MachineTranslated);
                     documentAccessor.SetInsertedMatch(bundle.DocumentRowIndex, insertedMatch);
                 }
             }

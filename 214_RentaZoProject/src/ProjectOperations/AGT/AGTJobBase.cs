@@ -335,7 +335,7 @@ namespace RentaZo.Project.ProjectOperations.AGT
             plainTextContexts.AddRange(forbiddenTermContext);
 
             // Terms appearing both as normal and as forbidden hits are sent once.
-            IEnumerable<PlainTextContextItem> distinctPlainTextContexts = new DistinctEnumerable<PlainTextContextItem>(plainTextContexts);
+            IEnumerable<PlainTextContextItem> distinctPlainTextContexts = plainTextContexts.GroupBy(c => new { c.Text1, c.Text2 }).Select(g => g.First());
 
             // The row index travels with the bundle so results can be written back and problems
             // reported by row.
@@ -476,7 +476,7 @@ namespace RentaZo.Project.ProjectOperations.AGT
                     string jsonMessage = JobInfo.GetLocalizedMessage(
                         ExceptionMessageSources.RentaZoRes,
                         "AGTJob.ServiceReturnedEmptyTranslation",
-                        agtBatch[i].DocumentRowIndex + 1);
+                        new object[] { agtBatch[i].DocumentRowIndex + 1 });
 
                     problems.Add(new KeyValuePair<Guid, string>(documentGuid, jsonMessage));
                 }

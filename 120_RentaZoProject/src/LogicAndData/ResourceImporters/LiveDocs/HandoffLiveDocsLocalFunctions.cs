@@ -75,7 +75,7 @@ namespace RentaZo.Project.LogicAndData.ResourceImporters.LiveDocs
 
             using (Stream inputStream = openDataStream())
             {
-                var importer = new CorpusBinaryImporterFromZip(info.Guid, info.FullPath, inputStream);
+                var importer = new CorpusBinaryImporterFromZip(info.Guid, info.FullPath, inputStream, null);
                 // Blocks until the import job finishes, so the stream stays open for the whole
                 // import.
                 ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(parentJob, importer);
@@ -120,8 +120,7 @@ namespace RentaZo.Project.LogicAndData.ResourceImporters.LiveDocs
             ClientSessionManager.Instance.ValidateAndGetUserSession(
                 this.packageInfo.ServerHandoffInfo.ServerUrl,
                 RemotingGuiBehavior.AlwaysLogin,
-                new LocalCopyCreator(this.packageInfo.Username, this.packageInfo.ServerHandoffInfo.UserOriginType),
-                autoCreateSession: true);
+                new LocalCopyCreator(this.packageInfo.Username, this.packageInfo.ServerHandoffInfo.UserOriginType));
 
             // processing of online live docs from handoff package in case of local import for project
 

@@ -93,7 +93,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery.ResourceImporters.Termbas
                     // Rewinds the sample, because writing it left the position at its end.
                     ms.Seek(0, SeekOrigin.Begin);
                     // The sample is read as UTF-8 whatever the file's actual encoding.
-                    csvParser.AutoInitConfig(ms, Encoding.UTF8, tbInfo.Languages, defaultUsername);
+                    csvParser.AutoInitConfig(ms, Encoding.UTF8, tbInfo.Languages, defaultUsername, !allowAddNewLanguges);
 
                     TBImporter importerJob = new TBImporter(null,
                         tbInfo,
