@@ -3,12 +3,12 @@ namespace RentaZo.ReferenceDocuments
     public partial class AlignmentMetaControl
     {
         private System.ComponentModel.IContainer components;
-        private RentaZo.Common.LinkLabelEx lnkApplyKeywords;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkApplyKeywords;
         private System.Windows.Forms.TextBox txtKeywords;
         private System.Windows.Forms.Label lblKeywords;
         private System.Windows.Forms.Button btnEdit;
         private System.Windows.Forms.CheckBox cbAlignmentFinished;
-        private RentaZo.Common.HorizontalLine hl;
+        private RentaZo.Utils.Gui.CommonControls.HorizontalLine hl;
 
         protected override void Dispose(bool disposing)
         {
@@ -23,12 +23,12 @@ namespace RentaZo.ReferenceDocuments
         #region Component Designer generated code
         private void InitializeComponent()
         {
-            this.lnkApplyKeywords = new RentaZo.Common.LinkLabelEx();
+            this.lnkApplyKeywords = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             this.txtKeywords = new System.Windows.Forms.TextBox();
             this.lblKeywords = new System.Windows.Forms.Label();
             this.btnEdit = new System.Windows.Forms.Button();
             this.cbAlignmentFinished = new System.Windows.Forms.CheckBox();
-            this.hl = new RentaZo.Common.HorizontalLine();
+            this.hl = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
             this.SuspendLayout();
             // 
             // lnkApplyKeywords

@@ -38,7 +38,7 @@ namespace RentaZo.Project
 		private Label lblScriptAndInputFiles;
 		private TextBox tbFileNameFilter;
 		private Button btnUpdate;
-		private DataGridViewEx dgvScripts;
+		private RentaZo.Controls.Grids.DataGridViewEx dgvScripts;
 		private ProjectTemplateCustomCodeFileSelectorControl fileSelectorControl;
 		private BindingSource customScriptInfoGuiBindingSource;
 		private SortableBindingList<CustomScriptInfoGui> items = new SortableBindingList<CustomScriptInfoGui>();
@@ -87,7 +87,7 @@ namespace RentaZo.Project
 			// A local-computer server counts as administrator. Otherwise the role is checked on
 			// the server.
 			userIsAdmin = Defines.IsMyComputerUrl(serverUrl)
-				|| ClientSessionManager.Instance.ValidateRoleUI(serverUrl, false, Role.Administrator);
+				|| ClientSessionManager.Instance.ValidateRoleUI(serverUrl, false, Role.Admin);
 
 			setMode();
 		}

@@ -94,7 +94,7 @@ namespace RentaZo.Project
       this.serverUrl = serverUrl;
       this.shouldHaveInput = shouldHaveInput;
       this.shouldHaveOutput = shouldHaveOutput;
-      this.userIsAdmin = Defines.IsMyComputerUrl(serverUrl) || ClientSessionManager.Instance.ValidateRoleUI(serverUrl, false, Role.Administrator);
+      this.userIsAdmin = Defines.IsMyComputerUrl(serverUrl) || ClientSessionManager.Instance.ValidateRoleUI(serverUrl, false, Role.Admin);
 
       this.initializing = true;
       this.updateFileList();

@@ -135,10 +135,10 @@ namespace RentaZo.Project
 		{
 			using (ProjectTemplateOverviewDisplayForm projectTemplateOverviewDisplayForm = new ProjectTemplateOverviewDisplayForm())
 			{
-				// AllProperties wins when ShowAllProperties is set. Otherwise a local template
-				// shows ReadOnly and a server template shows NonAdmin. The last flag is true only
+				// Both wins when ShowAllProperties is set. Otherwise a local template
+				// shows Local and a server template shows Online. The last flag is true only
 				// on a server that supports ICR in templates.
-				projectTemplateOverviewDisplayForm.SetContent(projectTemplateEditorControl.Data.SaveAsStaticHTML(resourceInfo.Name, projectTemplateEditorControl.ShowAllProperties ? ProjectTemplateViewModes.AllProperties : (Defines.IsMyComputerUrl(resourceInfo.Url) ? ProjectTemplateViewModes.ReadOnly : ProjectTemplateViewModes.NonAdmin), true, Defines.IsMyComputerUrl(resourceInfo.Url) || ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.PackageResourcesIndependently, resourceInfo.Url), !Defines.IsMyComputerUrl(resourceInfo.Url) && ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.IcrInProjectTemplates, resourceInfo.Url)));
+				projectTemplateOverviewDisplayForm.SetContent(projectTemplateEditorControl.Data.SaveAsStaticHTML(resourceInfo.Name, projectTemplateEditorControl.ShowAllProperties ? ProjectTemplateViewModes.Both : (Defines.IsMyComputerUrl(resourceInfo.Url) ? ProjectTemplateViewModes.Local : ProjectTemplateViewModes.Online), true, Defines.IsMyComputerUrl(resourceInfo.Url) || ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.PackageResourcesIndependently, resourceInfo.Url), !Defines.IsMyComputerUrl(resourceInfo.Url) && ClientSessionManager.Instance.IsServerVersionMinimum(ServerMinVersions.IcrInProjectTemplates, resourceInfo.Url)));
 				projectTemplateOverviewDisplayForm.ShowDialog(this);
 			}
 		}

@@ -50,7 +50,7 @@ namespace RentaZo.Project
             this.serverUrl = serverUrl;
             this.projectResources = projectResources;
             this.projectLanguages = projectLanguages;
-            resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent());
+            resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent(), ResourceSelectorSelectionMode.ZeroOrMore);
             resourceSelectorControl.SelectionChanged += onSelectionChanged;
             ehResources.Child = resourceSelectorControl;
             showHideLanguageWarning();
@@ -81,7 +81,7 @@ namespace RentaZo.Project
             {
                 // This path creates the selector in Multiselect mode, while Initialize uses the
                 // constructor's default mode.
-                resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent(), ResourceSelectorSelectionMode.Multiselect);
+                resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent(), ResourceSelectorSelectionMode.ZeroOrMore);
                 resourceSelectorControl.SelectionChanged += onSelectionChanged;
                 ehResources.Child = resourceSelectorControl;
             }
@@ -214,7 +214,7 @@ namespace RentaZo.Project
                 return list;
             }
 
-            var res = RemotingObjectFactory.GetServerServerResourceManager(serverUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.Instance).ListResources("IgnoreLists", null, ListingAccessLevel.Full);
+            var res = RemotingObjectFactory.GetServerServerResourceManager(serverUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.Instance).ListResources("IgnoreLists", (ResourceFilterInfo)null, ListingAccessLevel.Management);
             res.ForEach(r => r.RemoteInfo = new RemoteResourceInfo(serverUrl));
             return res;
         }

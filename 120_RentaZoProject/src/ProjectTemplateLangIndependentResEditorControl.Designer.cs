@@ -34,7 +34,7 @@ namespace RentaZo.Project
             this.ehNonTranslatableLists = new System.Windows.Forms.Integration.ElementHost();
             this.lblFilterConfigurations = new System.Windows.Forms.Label();
             this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
-            this.dgvFilterConfigurations = new RentaZo.Controls.DataGridView_KeepsSelectionOnSort();
+            this.dgvFilterConfigurations = new RentaZo.Controls.DataGridViewEx();
             this.FilterConfigColumn = new System.Windows.Forms.DataGridViewComboBoxColumn();
             this.ImportEmbeddedImages = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.ImportEmbeddedObjects = new System.Windows.Forms.DataGridViewCheckBoxColumn();
@@ -395,7 +395,7 @@ namespace RentaZo.Project
         private System.Windows.Forms.Label lblFilterConfigurations;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         private System.Windows.Forms.BindingSource bindingSource;
-        private RentaZo.Controls.DataGridView_KeepsSelectionOnSort dgvFilterConfigurations;
+        private RentaZo.Controls.DataGridViewEx dgvFilterConfigurations;
         private System.Windows.Forms.DataGridViewComboBoxColumn dataGridViewComboBoxColumn1;
         private System.Windows.Forms.DataGridViewTextBoxColumn PathOrFileNameRuleColumn;
         private System.Windows.Forms.DataGridViewComboBoxColumn FilterConfigColumn;

@@ -160,7 +160,7 @@ namespace RentaZo.Project
             if (string.IsNullOrEmpty(serverUrl))
             {
                 // in LocalClient we fetch resources from local resource manager and the client one
-                List<ResourceInfo> allResInfos = ResourceManager.Instance.ListResources(resourceType, null);
+                List<ResourceInfo> allResInfos = ResourceManager.Instance.ListResources(resourceType, (ResourceFilterInfo)null);
                 HashSet<Guid> serverResIds = new HashSet<Guid>(allResInfos.Select(r => r.Guid));
 
                 List<ResourceInfo> clientResInfos = ClientResourceManager.Instance.ListRemoteResources(resourceType);
@@ -175,7 +175,7 @@ namespace RentaZo.Project
             else
             {
                 List<ResourceInfo> resInfos = RemotingObjectFactory.GetServerServerResourceManager(serverUrl, RemotingGuiBehavior.NoShow)
-                    .ListResources(resourceType, null, ListingAccessLevel.WriteUnusable);
+                    .ListResources(resourceType, (ResourceFilterInfo)null, ListingAccessLevel.Management);
                 // Every server result is tagged with the server it came from.
                 resInfos.ForEach(r => r.RemoteInfo = new RemoteResourceInfo(serverUrl));
                 return resInfos;

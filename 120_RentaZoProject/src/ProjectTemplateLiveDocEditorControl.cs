@@ -100,7 +100,7 @@ namespace RentaZo.Project
 			}
 			else
 			{
-				dictionary = (from c in CorpusFunctions.GetCorpusInfos(this.serverUrl, null)
+				dictionary = (from c in CorpusFunctions.GetCorpusInfos(this.serverUrl, (RentaZo.ReferenceDocuments.Common.CorpusListFilter)null)
 				select c).ToDictionary((CorpusInfo c) => c.Guid, (CorpusInfo c) => c);
 			}
 			List<LiveDocInfo> liveDocs = new List<LiveDocInfo>();

@@ -59,7 +59,7 @@ namespace RentaZo.Project
 				this.projectResources = projectResources;
 				this.projectLanguages = projectLanguages;
 
-				this.resourceSelectorControl = new ResourceSelectorControl(this.getResourceSelectorContent(), ResourceSelectorSelectionMode.Switch, null);
+				this.resourceSelectorControl = new ResourceSelectorControl(this.getResourceSelectorContent(), ResourceSelectorSelectionMode.ZeroOrOne, null);
 				this.resourceSelectorControl.SelectionChanged += this.onSelectionChanged;
 
 				this.ehResources.Child = this.resourceSelectorControl;

@@ -9,6 +9,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.ProjectTemplate;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Muse;
 using RentaZo.Muse.Common;
 using RentaZo.Muse.Lifecycle;
@@ -124,7 +125,7 @@ namespace RentaZo.Project
                 // onSelectionChanged is never hooked.
                 if (Defines.IsMyComputerUrl(serverUrl) || isOnlineMuseSupported)
                 {
-                    museSelectorControl = new ResourceSelectorControl(getMuseSelectorContent());
+                    museSelectorControl = new ResourceSelectorControl(getMuseSelectorContent(), ResourceSelectorSelectionMode.ZeroOrMore);
                     museSelectorControl.SelectionChanged += onSelectionChanged;
                     ehMuses.Child = museSelectorControl;
                 }

@@ -156,14 +156,14 @@ namespace RentaZo.Project
         }
 
         /// <summary>
-        /// The Contains checks make repeated calls with the same mode harmless. Client mode drops
+        /// The Contains checks make repeated calls with the same mode harmless. ForTranslators (the client view) drops
         /// the IgnoreLists category, and every other mode restores it.
         /// </summary>
         public void UpdateViewMode(ProjectTemplateViewModes viewMode)
         {
             contentSourceSettingsControl.UpdateViewMode(viewMode);
 
-            if (viewMode == ProjectTemplateViewModes.Client)
+            if (viewMode == ProjectTemplateViewModes.ForTranslators)
             {
                 if (catsSelector.ContainsCategory("IgnoreLists"))
                     catsSelector.RemoveCategory("IgnoreLists");

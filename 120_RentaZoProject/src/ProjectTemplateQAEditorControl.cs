@@ -62,7 +62,7 @@ namespace RentaZo.Project
             this.projectResources = projectResources;
             this.projectLanguages = projectLanguages;
 
-            resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent(), ResourceSelectorSelectionMode.Multiple);
+            resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent(), ResourceSelectorSelectionMode.ZeroOrMore);
             resourceSelectorControl.SelectionChanged += onSelectionChanged;
             ehResources.Child = resourceSelectorControl;
 
@@ -177,7 +177,7 @@ namespace RentaZo.Project
             }
             else
             {
-                List<ResourceInfo> resources = RemotingObjectFactory.GetServerServerResourceManager(serverUrl).ListResources("QASettings", null, RentaZo.Common.ResFx.ListingAccessLevel.Read);
+                List<ResourceInfo> resources = RemotingObjectFactory.GetServerServerResourceManager(serverUrl).ListResources("QASettings", (ResourceFilterInfo)null, RentaZo.Common.ResFx.ListingAccessLevel.ListOnly);
                 resources.ForEach(r => r.RemoteInfo = new RemoteResourceInfo(serverUrl));
                 return resources;
             }

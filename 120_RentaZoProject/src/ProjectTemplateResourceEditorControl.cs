@@ -139,7 +139,7 @@ namespace RentaZo.Project
             automatedActionEditorControl.Visible = false;
             automatedActionEditorControl.Dock = DockStyle.Fill;
 
-            this.mainCatsCtrl.Initialize(MainCatSelectorType.WithoutProjectHome);
+            this.mainCatsCtrl.Initialize(MainCatSelectorType.ProjectTemplateManagement);
 
             this.mainCatsCtrl.CategoryChanged += new MainCatSelectorControl.CategoryChangedHandler(mainCatsCtrl_CategoryChanged);
 
@@ -194,7 +194,7 @@ namespace RentaZo.Project
             // This is passed as the previous category so that the name page is hidden first, and
             // then whatever the selector currently reports is shown. Re-initialising therefore
             // does not leave two pages visible.
-            mainCatsCtrl_CategoryChanged(MainCatSelectorCategories.NameAndLanguages);
+            mainCatsCtrl_CategoryChanged(MainCatSelectorCategories.Overview);
 
             this.ShowAllProperties = false;
             UpdateShowAllPropertiesState();
@@ -272,7 +272,7 @@ namespace RentaZo.Project
             int totalbytesSize = 0;
             foreach (KeyValuePair<int, List<AutomatedActionInfo>> kvp in data.AutomatedActions.Actions)
             {
-                foreach (AutomatedActionInfo customExecAction in kvp.Value.Where(a => a.Type == AutomatedActionTypes.CustomCode))
+                foreach (AutomatedActionInfo customExecAction in kvp.Value.Where(a => a.Type == AutomatedActionTypes.ExecuteCustomCode))
                 {
                     MidProjectExecuteCustomCodeSettings settings = customExecAction.Settings as MidProjectExecuteCustomCodeSettings;
                     if (!string.IsNullOrEmpty(settings.CustomCodeExecutionSettings.Base64EncodedFileContent))
@@ -331,11 +331,11 @@ namespace RentaZo.Project
             if (data.ProjectLanguages.TargetLanguages.Count > 1)
             {
                 if ((!string.IsNullOrEmpty(data.ProjectTMs.WorkingTMNamingRule) &&
-                    (!data.ProjectTMs.WorkingTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TargetLanguageISOCode))) &&
-                      !data.ProjectTMs.WorkingTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TargetLanguage))) ||
+                    (!data.ProjectTMs.WorkingTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TMTrgLangIso2))) &&
+                      !data.ProjectTMs.WorkingTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TMTrgLangIso3))) ||
                     (!string.IsNullOrEmpty(data.ProjectTMs.MasterTMNamingRule) &&
-                        (!data.ProjectTMs.MasterTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TargetLanguageISOCode))) &&
-                      !data.ProjectTMs.MasterTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TargetLanguage))))
+                        (!data.ProjectTMs.MasterTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TMTrgLangIso2))) &&
+                      !data.ProjectTMs.MasterTMNamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.TMTrgLangIso3))))
                 {
                     string caption = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditForm.NotAmbiguousTMNamingRule.Caption");
                     string message = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditForm.NotAmbiguousTMNamingRule.Message");
@@ -347,8 +347,8 @@ namespace RentaZo.Project
                 // Muses use their own placeholder types, not the TM ones. A TM placeholder in a
                 // Muse rule does not satisfy this check.
                 if (!string.IsNullOrEmpty(data.ProjectMuses.NamingRule) &&
-                    (!data.ProjectMuses.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.MuseTargetLanguageISOCode))) &&
-                    (!data.ProjectMuses.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.MuseTargetLanguage))))
+                    (!data.ProjectMuses.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.MuseTrgLangIso2))) &&
+                    (!data.ProjectMuses.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.MuseTrgLangIso3))))
                 {
                     string caption = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditForm.NotAmbiguousMuseNamingRule.Caption");
                     string message = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditForm.NotAmbiguousMuseNamingRule.Message");
@@ -427,15 +427,15 @@ namespace RentaZo.Project
         /// </summary>
         public void ShowHelp()
         {
-            if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Automationtasks)
+            if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.AutomatedActions)
             {
                 automatedActionEditorControl.ShowHelp();
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.LiveDocs)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.ReferenceDocuments)
             {
                 HelpHelper.ShowHelp("Edit-template-LiveDocs.html");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Muse)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Muses)
             {
                 HelpHelper.ShowHelp("Edit-template-Muses.html");
             }
@@ -447,11 +447,11 @@ namespace RentaZo.Project
             {
                 HelpHelper.ShowHelp("Edit-template-People.html");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.ProjectSettings)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Settings)
             {
                 HelpHelper.ShowHelp("Edit-template-Settings.html");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Termbases)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.TermBases)
             {
                 HelpHelper.ShowHelp("Edit-template-Term-bases.html");
             }
@@ -459,7 +459,7 @@ namespace RentaZo.Project
             {
                 HelpHelper.ShowHelp("Edit-template-Translation-memories.html");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.NameAndLanguages)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Overview)
             {
                 HelpHelper.ShowHelp("Edit-project-template.html");
             }
@@ -480,11 +480,11 @@ namespace RentaZo.Project
             // Leaving the MT settings sub-page requires the container form to accept the MT
             // language setup. Only after it passes are the unconfirmed changes marked as
             // confirmed.
-            if (previousCategory == MainCatSelectorCategories.ProjectSettings && projectSettingsControl.SelectedCategoryId == "MTSettings")
+            if (previousCategory == MainCatSelectorCategories.Settings && projectSettingsControl.SelectedCategoryId == "MTSettings")
             {
                 if (!((ProjectTemplateEditForm)containerForm).CheckSupportedMTLanguages())
                 {
-                    mainCatsCtrl.SelectedCategory = MainCatSelectorCategories.ProjectSettings;
+                    mainCatsCtrl.SelectedCategory = MainCatSelectorCategories.Settings;
                     return;
                 }
                 else
@@ -493,19 +493,19 @@ namespace RentaZo.Project
                 }
             }
 
-            if (previousCategory == MainCatSelectorCategories.NameAndLanguages)
+            if (previousCategory == MainCatSelectorCategories.Overview)
                 this.nameLangEditorControl.Visible = false;
             else if (previousCategory == MainCatSelectorCategories.OnlineProjectSettings)
                 this.onlineProjectSettingsEditorControl.Visible = false;
-            else if (previousCategory == MainCatSelectorCategories.LiveDocs)
+            else if (previousCategory == MainCatSelectorCategories.ReferenceDocuments)
                 this.liveDocEditorControl.Visible = false;
             else if (previousCategory == MainCatSelectorCategories.TranslationMemories)
                 this.tmEditorControl.Visible = false;
-            else if (previousCategory == MainCatSelectorCategories.Termbases)
+            else if (previousCategory == MainCatSelectorCategories.TermBases)
                 this.tbEditorControl.Visible = false;
-            else if (previousCategory == MainCatSelectorCategories.Muse)
+            else if (previousCategory == MainCatSelectorCategories.Muses)
                 this.museEditorControl.Visible = false;
-            else if (previousCategory == MainCatSelectorCategories.ProjectSettings)
+            else if (previousCategory == MainCatSelectorCategories.Settings)
                 this.projectSettingsControl.Visible = false;
             else if (previousCategory == MainCatSelectorCategories.People)
             {
@@ -518,10 +518,10 @@ namespace RentaZo.Project
                 }
                 this.userEditorControl.Visible = false;
             }
-            else if (previousCategory == MainCatSelectorCategories.Automationtasks)
+            else if (previousCategory == MainCatSelectorCategories.AutomatedActions)
                 automatedActionEditorControl.Visible = false;
 
-            if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.NameAndLanguages)
+            if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Overview)
             {
                 this.nameLangEditorControl.Actualize();
                 this.nameLangEditorControl.Visible = true;
@@ -533,7 +533,7 @@ namespace RentaZo.Project
                 this.onlineProjectSettingsEditorControl.Visible = true;
                 this.lblTabPageTitle.Text = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditor.PageTitle.OnlineProjectSettings");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.LiveDocs)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.ReferenceDocuments)
             {
                 this.liveDocEditorControl.Actualize();
                 this.liveDocEditorControl.Visible = true;
@@ -545,19 +545,19 @@ namespace RentaZo.Project
                 this.tmEditorControl.Visible = true;
                 this.lblTabPageTitle.Text = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditor.PageTitle.TM");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Termbases)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.TermBases)
             {
                 this.tbEditorControl.Actualize();
                 this.tbEditorControl.Visible = true;
                 this.lblTabPageTitle.Text = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditor.PageTitle.TB");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Muse)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Muses)
             {
                 this.museEditorControl.Actualize();
                 this.museEditorControl.Visible = true;
                 this.lblTabPageTitle.Text = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditor.PageTitle.Muse");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.ProjectSettings)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Settings)
             {
                 this.projectSettingsControl.Actualize();
                 this.projectSettingsControl.Visible = true;
@@ -569,7 +569,7 @@ namespace RentaZo.Project
                 this.userEditorControl.Visible = true;
                 this.lblTabPageTitle.Text = RentaZoResourceManager.Instance.GetString("ProjectTemplateEditor.PageTitle.People");
             }
-            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.Automationtasks)
+            else if (mainCatsCtrl.SelectedCategory == MainCatSelectorCategories.AutomatedActions)
             {
                 automatedActionEditorControl.Actualize();
                 automatedActionEditorControl.Visible = true;
@@ -595,10 +595,10 @@ namespace RentaZo.Project
             if (ShowAllProperties)
             {
                 this.pbShowAllProperties.Image = ilShowAllProperties.Images[0];
-                nameLangEditorControl.UpdateViewMode(ProjectTemplateViewModes.All);
-                this.projectSettingsControl.UpdateViewMode(ProjectTemplateViewModes.All);
-                this.automatedActionEditorControl.UpdateViewMode(ProjectTemplateViewModes.All);
-                this.userEditorControl.UpdateViewMode(ProjectTemplateViewModes.All);
+                nameLangEditorControl.UpdateViewMode(ProjectTemplateViewModes.Both);
+                this.projectSettingsControl.UpdateViewMode(ProjectTemplateViewModes.Both);
+                this.automatedActionEditorControl.UpdateViewMode(ProjectTemplateViewModes.Both);
+                this.userEditorControl.UpdateViewMode(ProjectTemplateViewModes.Both);
                 // In "all" mode the view mode is set above for both kinds of template. Only the
                 // category and the tooltip text depend on whether a server URL is present.
                 if (string.IsNullOrEmpty(serverUrl))
@@ -610,7 +610,7 @@ namespace RentaZo.Project
                 {
                     if (!isOnlineMuseSupported)
                     {
-                        this.mainCatsCtrl.ShowCategory(MainCatSelectorCategories.Muse);
+                        this.mainCatsCtrl.ShowCategory(MainCatSelectorCategories.Muses);
                     }
                     this.toolTip.SetToolTip(this.pbShowAllProperties, RentaZoResourceManager.Instance.GetString("ProjectTemplateResourceEditorControl.ShowHideProperties.HideLocalProperties"));
                 }
@@ -631,7 +631,7 @@ namespace RentaZo.Project
                 {
                     if (!isOnlineMuseSupported)
                     {
-                        this.mainCatsCtrl.HideCategory(MainCatSelectorCategories.Muse);
+                        this.mainCatsCtrl.HideCategory(MainCatSelectorCategories.Muses);
                     }
                     nameLangEditorControl.UpdateViewMode(ProjectTemplateViewModes.Online);
                     this.projectSettingsControl.UpdateViewMode(ProjectTemplateViewModes.Online);

@@ -18,6 +18,7 @@ using RentaZo.Controls.ProjectResources;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.ProjectTemplate;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Security;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;

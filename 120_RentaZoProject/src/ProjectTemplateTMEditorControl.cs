@@ -9,6 +9,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.ProjectTemplate;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Project.ProjectTemplate.ResourceEditor;
 using RentaZo.Project.Services.ProjectTemplate;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
@@ -67,7 +68,7 @@ namespace RentaZo.Project
             // update, and otherwise just refresh placeholder values.
             if (tmSelectorControl == null)
             {
-                tmSelectorControl = new ResourceSelectorControl(data.ContentInfo);
+                tmSelectorControl = new ResourceSelectorControl(data.ContentInfo, ResourceSelectorSelectionMode.ZeroOrMore);
                 tmSelectorControl.SelectionChanged += OnSelectionChanged;
                 ehTranslationMemorySelector.Child = tmSelectorControl;
 

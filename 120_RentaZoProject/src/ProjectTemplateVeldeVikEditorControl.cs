@@ -62,7 +62,7 @@ namespace RentaZo.Project
             this.projectLanguages = projectLanguages;
 
             // RadioBox lets the user pick one rule set per language.
-            resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent(), ResourceSelectorSelectionMode.RadioBox, null);
+            resourceSelectorControl = new ResourceSelectorControl(getResourceSelectorContent(), ResourceSelectorSelectionMode.ZeroOrOne, null);
             resourceSelectorControl.SelectionChanged += new ResourceSelectorSelectionChangedEventHandler(onSelectionChanged);
 
             ehResources.Child = resourceSelectorControl;
@@ -224,7 +224,7 @@ namespace RentaZo.Project
             }
 
             var list = RemotingObjectFactory.GetServerServerResourceManager(serverUrl, RemotingGuiBehavior.Default)
-                .ListResources("VeldeVik", null, ListingAccessLevel.Local);
+                .ListResources("VeldeVik", (ResourceFilterInfo)null, ListingAccessLevel.ListOnly);
 
             // Marks every entry as belonging to serverUrl so its Url compares equal to it above.
             list.ForEach(r => r.RemoteInfo = new RemoteResourceInfo(serverUrl));

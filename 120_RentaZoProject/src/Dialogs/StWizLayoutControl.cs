@@ -53,7 +53,7 @@ namespace RentaZo.Project.Dialogs
             pctVertical.BackgroundImageLayout = ImageLayout.None;
 
             // Any value other than Horizontal selects the vertical option.
-            if (MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.Horizontal)
+            if (MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.MiddleHorizontal)
                 rbHorizontal.Checked = true;
             else
                 rbVertical.Checked = true;
@@ -77,7 +77,7 @@ namespace RentaZo.Project.Dialogs
         /// </summary>
         public override void Undo()
         {
-            if (MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.Horizontal)
+            if (MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.MiddleHorizontal)
                 rbHorizontal.Checked = true;
             else
                 rbVertical.Checked = true;
@@ -87,14 +87,14 @@ namespace RentaZo.Project.Dialogs
         {
             // Writes and saves only when the selection differs from the stored value. The page
             // never blocks, so this always returns true.
-            if (rbHorizontal.Checked == true && MQLayoutSettings.Instance.ActiveRowBehavior != ActiveRowBehaviors.Horizontal)
+            if (rbHorizontal.Checked == true && MQLayoutSettings.Instance.ActiveRowBehavior != ActiveRowBehaviors.MiddleHorizontal)
             {
-                MQLayoutSettings.Instance.ActiveRowBehavior = ActiveRowBehaviors.Horizontal;
+                MQLayoutSettings.Instance.ActiveRowBehavior = ActiveRowBehaviors.MiddleHorizontal;
                 MQLayoutSettings.Instance.Save();
             }
-            else if (rbVertical.Checked == true && MQLayoutSettings.Instance.ActiveRowBehavior != ActiveRowBehaviors.Vertical)
+            else if (rbVertical.Checked == true && MQLayoutSettings.Instance.ActiveRowBehavior != ActiveRowBehaviors.Anywhere)
             {
-                MQLayoutSettings.Instance.ActiveRowBehavior = ActiveRowBehaviors.Vertical;
+                MQLayoutSettings.Instance.ActiveRowBehavior = ActiveRowBehaviors.Anywhere;
                 MQLayoutSettings.Instance.Save();
             }
 

@@ -237,7 +237,7 @@ namespace RentaZo.Project.Dialogs
 
             // In this mode, resources live in the per-user roaming folder. Otherwise they live in
             // the shared all-users folder.
-            if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUserWithoutAppData)
+            if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
             {
                 osResourceFolder = Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
@@ -400,7 +400,7 @@ namespace RentaZo.Project.Dialogs
         {
             if (string.IsNullOrEmpty(path))
                 return false;
-            if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUserWithoutAppData)
+            if (DeploymentMode.MultiUserDeploymentMode == MultiUserDeploymentModes.MultiUser)
             {
                 string forbidden = Environment.GetFolderPath(
                     Environment.SpecialFolder.CommonApplicationData).ToLower();

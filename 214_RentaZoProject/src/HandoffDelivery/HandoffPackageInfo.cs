@@ -89,7 +89,7 @@ namespace RentaZo.Project.HandoffDelivery
 		/// <summary>
 		/// Maps from a termbase GUID to the GUID of the term matching filter assigned to that termbase.
 		/// </summary>
-		public SerializableDictionary<Guid, Guid> QTermFilters { get; set; }
+		public Bridarix.Utils.SerializableDictionary<Guid, Guid> QTermFilters { get; set; }
 
 		/// <summary>
 		/// The GUID of the master project.

@@ -36,7 +36,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
             {
                 throw new ApplicationException("Cannot find SDLXLIFF filter.");
             }
-            this.ctrlr.SetConfigAndImportMetaData(this.sdlxliffDocConverter.GetDefaultConfiguration(sdlCtrlr.SdlppxPath, null), new ImportMetaData(MetaDataType.RentaZoSetting, null));
+            this.ctrlr.SetConfigAndImportMetaData(this.sdlxliffDocConverter.GetDefaultConfiguration(sdlCtrlr.SdlppxPath, null), new ImportMetaData(MetaDataType.Default, null));
         }
         private void cbImportTM_CheckedChanged(object sender, EventArgs e)
         {
@@ -58,7 +58,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
                     // stored configuration, referenced by its Guid, name, description and url.
                     if (f.Config.IsCustom || f.Config.IsDefault)
                     {
-                        ctrlr.SetConfigAndImportMetaData(f.Config.Config, new ImportMetaData(f.Config.IsDefault ? MetaDataType.RentaZoSetting : MetaDataType.Custom, null));
+                        ctrlr.SetConfigAndImportMetaData(f.Config.Config, new ImportMetaData(f.Config.IsDefault ? MetaDataType.Default : MetaDataType.Custom, null));
                     }
                     else
                     {

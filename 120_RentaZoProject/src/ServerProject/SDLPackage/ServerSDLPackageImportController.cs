@@ -370,7 +370,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 							 new ExportPathOverrideAspect(System.IO.Path.Combine(System.IO.Path.ChangeExtension(this.SdlppxPath, "sdlrpx"), kvp.Key), false),
 							 new TranslationDocImportOptions()
 							{
-								ImportAction = TranslationDocImportOptions.ImportActions.LETEnsureCompatible
+								ImportAction = TranslationDocImportOptions.ImportActions.ImportAsNew
 							});
 						importTask.PackageId = packageDetails?.PackageId;
 

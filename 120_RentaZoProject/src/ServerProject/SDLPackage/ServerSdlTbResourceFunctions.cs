@@ -8,17 +8,13 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.RMI;
 using RentaZo.Controls.Utils;
-using RentaZo.Controls.Utils.ResourcesTransferFunctions;
-using RentaZo.Controls.Utils.Upload;
 using RentaZo.Languages;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Project.ImportExport.SDLPackage.Resources;
 using RentaZo.Project.PackageImport.Models.ImportSettings.SDL;
-using RentaZo.Project.ServerProject.ImportExport.Zip;
 using RentaZo.Security;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
@@ -51,7 +47,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
 
         private bool ImportIntoExistingProject { get; }
 
-        private IJob Job { get; }
+        private JobBase Job { get; }
 
         public ServerSdlTbResourceFunctions(
             string serverAddress,
@@ -59,7 +55,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
             SDLPackageImportSettings? importSettings,
             ServerProjectModificationRequest request,
             bool importIntoExistingProject,
-            IJob iJob,
+            JobBase iJob,
             JobInfo jobInfo,
             List<TBGlobalInfo> importedTBs,
             HashSet<string> termBases)
@@ -235,7 +231,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
                 {
                     // The new term base goes after the ones already listed for that language: with
                     // two existing, SequenceNumber is 3; with none, it is 1.
-                    tbList.Add(new HeavyResourceInfo(tbGlobalInfo.Guid, IsPrincipal: false, SequenceNumber: guids != null ? guids.Count + 1 : 1, targetLangCode));
+                    tbList.Add(new HeavyResourceInfo(tbGlobalInfo.Guid, isPrimary: false, myRank: guids != null ? guids.Count + 1 : 1, targetLangCode, Guid.Empty));
                     if (guids != null)
                     {
                         guids.Add(tbGlobalInfo.Guid);
@@ -257,7 +253,7 @@ namespace RentaZo.Project.ServerProject.SDLPackage
         /// <summary>
         /// Server projects never build term bases locally, so this path is never expected to run.
         /// </summary>
-        protected override IBuildSession GetTbBuildSession(Guid tbGuid) => throw new NotSupportedException();
+        protected override RentaZo.Termbase.Common.IBuildSession GetTbBuildSession(Guid tbGuid) => throw new NotSupportedException();
 
         protected override Guid GetTbGlobalInfoGuid(TBGlobalInfo tbgi) =>
             RemotingObjectFactory

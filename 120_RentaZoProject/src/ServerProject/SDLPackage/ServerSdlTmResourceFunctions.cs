@@ -9,17 +9,12 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.Telemetry;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
-using RentaZo.Controls.RMI;
 using RentaZo.Controls.Utils;
-using RentaZo.Controls.Utils.Connections;
-using RentaZo.Controls.Utils.Download;
-using RentaZo.Controls.Utils.ResourcesTransferFunctions;
-using RentaZo.Controls.Utils.Upload;
 using RentaZo.Languages;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Project.ImportExport.SDLPackage.Resources;
-using RentaZo.Project.PackageExport.Models.ExportSettings.SDL;
 using RentaZo.Project.PackageImport.Models.ImportSettings.SDL;
 using RentaZo.Security;
 using RentaZo.TMEngineWrapper;
@@ -49,14 +44,14 @@ internal class ServerSdlTmResourceFunctions : SdlTmResourceFunctions
 
     private ServerProjectModificationRequest ServerProjectModificationRequest { get; }
 
-    private IJob Job { get; }
+    private JobBase Job { get; }
 
     public ServerSdlTmResourceFunctions(
         string ServerAddress,
         ServerProjectInfo projectInfo,
         SDLPackageImportSettings? importSettings,
         ServerProjectModificationRequest request,
-        IJob iJob,
+        JobBase iJob,
         JobInfo jobInfo,
         ProjectMetadataInformation projectMetadataInformation,
         HashSet<string> translationMemories,
@@ -161,7 +156,7 @@ internal class ServerSdlTmResourceFunctions : SdlTmResourceFunctions
 
         var jobId = RemotingObjectFactory.GetServerTranslationMemoryManager(ServerAddress).BeginImportFromZip(tmGlobalinfo.Guid, tempFileName, new TMImportParams
         {
-            TMStorageBehavior = TMStorageBehavior.CreateImport(TMNewPropertyBehavior.Create, TMNewPickListValueBehavior.Create, TMBadPropertyTypeBehavior.Import)
+            TMStorageBehavior = TMStorageBehavior.CreateImport(TMNewPropertyBehavior.Expand, TMNewPickListValueBehavior.Expand, TMBadPropertyTypeBehavior.Ignore)
         });
         // Blocks until the server import job finishes.
         ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(Job, ServerAddress, jobId, false); // importjob registered

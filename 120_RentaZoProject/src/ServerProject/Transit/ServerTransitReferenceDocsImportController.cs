@@ -158,7 +158,8 @@ namespace RentaZo.Project.ServerProject.Transit
 					// whose name matches that file.
 					using (ICSharpCode.SharpZipLib.Zip.ZipFile zipFile = new ICSharpCode.SharpZipLib.Zip.ZipFile(pxfPath))
 					{
-						using (IEnumerator enumerator2 = zipFile.GetEnumerator())
+						IEnumerator enumerator2 = zipFile.GetEnumerator();
+						using (enumerator2 as IDisposable)
 						{
 							while (enumerator2.MoveNext())
 							{
@@ -267,7 +268,7 @@ namespace RentaZo.Project.ServerProject.Transit
 									{
 										// The termbase is attached once per target language with
 										// the same order number, never as primary master.
-										list.Add(new HeavyResourceInfo(tBGlobalInfo.Guid, isPrimaryMaster: false, num, targetLangCode));
+										list.Add(new HeavyResourceInfo(tBGlobalInfo.Guid, isPrimary: false, num, targetLangCode, Guid.Empty));
 									}
 									num++;
 									base.JobInfo.CurrentProgress++;
@@ -363,7 +364,7 @@ namespace RentaZo.Project.ServerProject.Transit
 			}
 			Guid jobGuid = RemotingObjectFactory.GetServerTranslationMemoryManager(serverAddress, RemotingGuiBehavior.Silent).BeginImportFromZip(tMGlobalInfo.Guid, guid, new TMImportParams
 			{
-				TMStorageBehavior = TMStorageBehavior.CreateImport(TMNewPropertyBehavior.Create, TMNewPickListValueBehavior.JustAdd, TMBadPropertyTypeBehavior.UseDefault)
+				TMStorageBehavior = TMStorageBehavior.CreateImport(TMNewPropertyBehavior.Expand, TMNewPickListValueBehavior.Expand, TMBadPropertyTypeBehavior.Ignore)
 			});
 			ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, serverAddress, jobGuid);
 			// A primary master TM is also marked as the one that is written to.
@@ -374,7 +375,7 @@ namespace RentaZo.Project.ServerProject.Transit
 		protected TMGlobalInfo createTM(string tmName)
 		{
 			// The language pair is always source to the first target, matching DoJob.
-			TMGlobalInfo tmGlobalInfo = new TMGlobalInfo(TMType.MemoryPerProject, tmName, null, serverAddress, new LanguagePair(projectInfo.SourceLangCode, projectInfo.TargetLangCodes[0]), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, true, false, true, false, true, false, DateTime.UtcNow, DateTime.UtcNow, TMEngineType.Default, DBSchemaState.Unknown);
+			TMGlobalInfo tmGlobalInfo = new TMGlobalInfo(TMType.Remote, tmName, null, serverAddress, new LanguagePair(projectInfo.SourceLangCode, projectInfo.TargetLangCodes[0]), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, true, false, true, false, true, false, DateTime.UtcNow, DateTime.UtcNow, TMEngineType.OldTMEngine, DBSchemaState.Unknown);
 			int num = 1;
 			while (true)
 			{
@@ -420,7 +421,7 @@ namespace RentaZo.Project.ServerProject.Transit
 		private void createTMSettingsAnddAddToProject(TMGlobalInfo mtTM)
 		{
 			string text = getMTTMSettingsName(projectInfo.Name);
-			ResourceInfo resourceInfo = new ResourceInfo(Guid.NewGuid(), text, string.Empty);
+			ResourceInfo resourceInfo = new ResourceInfo(Guid.NewGuid(), text, string.Empty, false, false);
 			TMSettings mTTMSettings = getMTTMSettings(mtTM.Name);
 			int num = 1;
 			while (true)
