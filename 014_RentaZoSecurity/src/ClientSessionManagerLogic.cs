@@ -722,6 +722,19 @@ namespace RentaZo.Security
 			}
 		}
 
+		/// <summary>
+		/// Invalidates every session that was opened with Language Terminal credentials, so the next call signs in
+		/// again with the user's current LT account. Written from its callers (no part holds it).
+		/// </summary>
+		public void InvalidateAllLTSessions()
+		{
+			lock (this.syncRoot)
+			{
+				foreach (ServerInfo serverInfo in this.serverInfos.Values.Where(serverInfo => (serverInfo.LoginMode & LoginMode.LT) != 0).ToList())
+					this.invalidateClientSession(serverInfo);
+			}
+		}
+
 		public void LogoutAll()
 		{
 			lock (this.syncRoot)

@@ -117,6 +117,14 @@ namespace RentaZo.ReferenceDocuments
                 this.txtKeywords.Text = xx;
             }
         }
+
+        /// <summary>
+        /// The document's description (written from its callers: 158's AlignmentControlEx sets it on attach and hands it
+        /// back with the keywords on Apply). This panel shows no description field, so the value is kept as set.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string Description { get; set; }
         #endregion
 
         #region private methods

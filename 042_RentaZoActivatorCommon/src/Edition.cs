@@ -161,6 +161,8 @@ namespace RentaZo.Activator.Common
             public const int MODULE_DOC_WITH_OPTIONS = NotAllowed;
             public const int MODULE_EXPORT_BILINGUAL = NotAllowed;
             public const int MODULE_FILE_COUNT_QUANTITY = NotAllowed;
+            /// <summary>158's AlignmentControlEx: export of an alignment document to TMs (its number is in no part).</summary>
+            public const int Corpus_ExportToTM = NotAllowed;
         }
 
 		public EditionTypes EditionType;

@@ -13,6 +13,8 @@ using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Common;
 using LinkLabelEx = RentaZo.Utils.Gui.CommonControls.LinkLabelEx;
 using DPIAwarePictureBox = RentaZo.Controls.CommonControls.DPIAwarePictureBox;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using PathFilter = Bridarix.Utils.GUI.PathFilter;
 
 namespace RentaZo.Controls {
     /// <summary>
@@ -486,7 +488,7 @@ namespace RentaZo.Controls {
                 TextToDiff tt2 = new TextToDiff( newText );
                 int startPos = -1, endPos = -1;
 
-                var diffs = Diff.DiffDiffableText( tt1, tt2 );
+                var diffs = Diff.DiffDiffable( tt1, tt2 );
                 var delElement = diffs.FirstOrDefault( u => u.deletedA > 0 );
                 if ( delElement.deletedA > 0 ) {
                     if ( lastKey == LastKey.Backspace || lastKey == LastKey.Delete ) {
@@ -552,7 +554,7 @@ namespace RentaZo.Controls {
             if ( newText != string.Empty ) {
                 TextToDiff tt1 = new TextToDiff( this.oldText );
                 TextToDiff tt2 = new TextToDiff( newText );
-                var diffs = Diff.DiffDiffableText( tt1, tt2 );
+                var diffs = Diff.DiffDiffable( tt1, tt2 );
 
                 if ( diffs.Length == 1 ) {
                     if ( this.oldText != string.Empty && this.model.Model != null && this.model.Model != string.Empty && diffs[0].deletedA > 0 ) {
@@ -955,7 +957,7 @@ namespace RentaZo.Controls {
         /// Compares the two texts character by character for Diff. The other side must also be a
         /// TextToDiff.
         /// </summary>
-        private class TextToDiff : IDiffableText, IDiffable {
+        private class TextToDiff : IDiffable {
             private string text;
             public TextToDiff( string newText ) {
                 this.text = newText;

@@ -37,6 +37,11 @@ namespace RentaZo.Project.Dialogs
 		protected int stepsToNextPage = 1;
 		protected int stepsToPrevPage = 1;
 
+		/// <summary>
+		/// Set by the Language Terminal pages from the outcome of their last sign-in.
+		/// </summary>
+		protected bool loginSuccess;
+
 		#endregion Instance fields
 
 		#region Instance ctor
@@ -286,6 +291,29 @@ namespace RentaZo.Project.Dialogs
 			{
 				DataChanged( this );
 			}
+		}
+
+		/// <summary>
+		/// Starts a Language Terminal sign-in in the background; OnLoginFinished receives the result.
+		/// Returns false when the sign-in could not be started (another request is still running).
+		/// </summary>
+		protected bool LTLogin( string userName, string password )
+		{
+			RentaZo.Controls.LanguageTerminal.User.LanguageTerminalAccountManager accountManager =
+				RentaZo.Controls.LanguageTerminal.User.LanguageTerminalAccountManager.Instance;
+			if ( accountManager.IsPendingRequest )
+			{
+				return false;
+			}
+			accountManager.Login( userName, password, this.OnLoginFinished );
+			return true;
+		}
+
+		/// <summary>
+		/// Called on the UI thread when a sign-in started by LTLogin ends.
+		/// </summary>
+		internal virtual void OnLoginFinished( RentaZo.Controls.LanguageTerminal.User.LoginResult loginResult )
+		{
 		}
 
 		#endregion Protected methods

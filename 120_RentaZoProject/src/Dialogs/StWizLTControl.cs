@@ -39,7 +39,7 @@ namespace RentaZo.Project.Dialogs
 			this.InitializeComponent();
 			RentaZo.Controls.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), (Control)this);
 
-			if (DesignHelper.IsDesigning())
+			if (RentaZo.Common.DesignHelper.IsDesigning())
 				return;
 
 			this.init();

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 
 namespace RentaZo.Common.Utils.PlaceholderResolver
@@ -5,7 +6,7 @@ namespace RentaZo.Common.Utils.PlaceholderResolver
 	/// <summary>
 	/// Replaces the placeholders of a placeholder enum (written "{Name}") with the values set for them.
 	/// </summary>
-	public abstract class PlaceholderResolverBase<T> : IPlaceholderResolver where T : struct
+	public abstract class PlaceholderResolverBase<T> : IPlaceholderResolver, IEnumerable<KeyValuePair<T, string>> where T : struct
 	{
 		protected Dictionary<T, string> replacementDictionary;
 
@@ -38,6 +39,17 @@ namespace RentaZo.Common.Utils.PlaceholderResolver
 			foreach (var replacement in replacementDictionary)
 				textWithPlaceholders = textWithPlaceholders.Replace(replacement.Key.GetPlaceholderString<T>(), replacement.Value ?? string.Empty);
 			return textWithPlaceholders;
+		}
+
+		/// <summary>The placeholders set so far, with their values.</summary>
+		public IEnumerator<KeyValuePair<T, string>> GetEnumerator()
+		{
+			return replacementDictionary.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			if( disposing )
 			{
 				metaControl.EditClicked -= onEditClicked;
-				metaControl.ApplyClicked -= onApplyClicked;
+				metaControl.KeywordsApplyClicked -= onApplyClicked;
                 metaControl.FinishedCheckedChanged -= onFinishedCheckedChanged;
 			}
 			base.Dispose( disposing );
@@ -27,7 +27,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager( typeof( AlignmentControlEx ) );
-			this.metaControl = new RentaZo.ReferenceDocuments.GUI.AlignmentMetaControl();
+			this.metaControl = new RentaZo.ReferenceDocuments.AlignmentMetaControl();
 			this.m_ExportToTM = new System.Windows.Forms.ToolStripMenuItem();
 			this.contextMenuStripAlignmentGrid.Items.AddRange(
 				new System.Windows.Forms.ToolStripItem[]
@@ -51,7 +51,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			this.metaControl.Name = "metaControl";
 			this.panel.Controls.Add( this.metaControl );
 			this.metaControl.EditClicked += onEditClicked;
-			this.metaControl.ApplyClicked += onApplyClicked;
+			this.metaControl.KeywordsApplyClicked += onApplyClicked;
             this.metaControl.FinishedCheckedChanged += onFinishedCheckedChanged;
             // 
             // m_ExportToTM

@@ -5,12 +5,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.Common.MemoDB;
 using RentaZo.Common.ResFx;
+using RentaZo.Utils.Gui;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ApplicationFramework.CommandBinding;
+using RentaZo.ApplicationFramework.Images;
 using RentaZo.ReferenceDocuments.GUI.Transport;
 using System.Linq;
 
@@ -23,7 +23,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 	[DesignerCategory("UserControl")]
 	public partial class AlignmentControlEx : RentaZo.ReferenceDocuments.GUI.AlignmentControlBase
 	{
-		private RentaZo.ReferenceDocuments.GUI.AlignmentMetaControl metaControl;
+		private RentaZo.ReferenceDocuments.AlignmentMetaControl metaControl;
         private System.Windows.Forms.ToolStripMenuItem m_ExportToTM;
         
 		public AlignmentControlEx()
@@ -44,7 +44,7 @@ namespace RentaZo.ReferenceDocuments.GUI
         {
             base.InitCommandTable();
    
-            addCommandBindingWithHandler(AppCommands.ExportToTM, new CommandHandler(onExportToTM));
+            addCommandBindingWithHandler(AppCommands.ExportToTM, new CommandBinding.CommandHandler(onExportToTM));
         }
 
 		protected override void OnPanelSizeChanged( object sender, EventArgs e )
@@ -164,7 +164,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			if( Document.DocumentStorageService != null )
 			{
 				Document.DocumentStorageService.UpdateDocumentInfo( metaControl.Keywords, metaControl.Description );
-				GUIChangeTracker.Instance.FireGUIChangedEvent( GUIRefreshCategories.NamedObject, Document.DocInfo.MyCorpusInfo.Guid );
+				GUIChangeTracker.Instance.FireGUIChangedEvent( GUIRefreshCategories.CorpusContent, Document.DocInfo.MyCorpusInfo.Guid );
 			}
 		}
 
@@ -179,7 +179,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                 // The local info is updated after storage, so a failed storage call leaves DocInfo
                 // still differing and a later toggle retries.
                 Document.DocInfo.FinishedAlignment = metaControl.DocumentIsFinished;
-                GUIChangeTracker.Instance.FireGUIChangedEvent( GUIRefreshCategories.NamedObject, Document.DocInfo.MyCorpusInfo.Guid );
+                GUIChangeTracker.Instance.FireGUIChangedEvent( GUIRefreshCategories.CorpusContent, Document.DocInfo.MyCorpusInfo.Guid );
             }
         }
 
@@ -187,7 +187,7 @@ namespace RentaZo.ReferenceDocuments.GUI
         {
             // Returning true when activation is needed marks the command as handled and stops here
             // without further prompts.
-            if( ActivationChecker.NeedsActivation( LicenseKeyAction.Corpus_ExportToTM ) )
+            if( ActivationChecker.NeedsActivation( RentaZo.Activator.Common.Edition.Functionalities.Corpus_ExportToTM ) )
                 return true;
 
             if( !Document.ExportToTMAllowed )
@@ -239,7 +239,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             if( shortcut != null )
             {
                 m_ExportToTM.Text = RentaZoResourceManager.Instance.GetTrickyString( "Commands." + AppCommands.ExportToTM );
-                m_ExportToTM.Image = Images.ImageProvider.GetImage( AppCommands.ExportToTM );
+                m_ExportToTM.Image = ImageProvider.GetImage( AppCommands.ExportToTM );
                 m_ExportToTM.ShortcutKeyDisplayString = shortcut.ShortcutKey.ToString();
             }
         }

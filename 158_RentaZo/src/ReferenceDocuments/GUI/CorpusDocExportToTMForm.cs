@@ -176,7 +176,7 @@ namespace RentaZo.ReferenceDocuments.GUI
       String msg = String.Empty;
       foreach ( CheckedListBoxElement cbe in this.clbTranslationMemories.CheckedItems )
       {
-        if ( cbe.TMProjectInfo.GlobalInfo.IsRemote() && !PermissionHelper.IsAuthorized( cbe.TMProjectInfo.Permission, OperationCode.ManipulateContent ) )
+        if ( cbe.TMProjectInfo.GlobalInfo.IsRemote() && !PermissionHelper.IsAuthorized( cbe.TMProjectInfo.Permission, (int)TranslationMemoryPCR.Permissions.Update ) )
         {
           msg += cbe.Name + "\n";
         }
