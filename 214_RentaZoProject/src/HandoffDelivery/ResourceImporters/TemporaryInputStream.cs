@@ -5,20 +5,18 @@ namespace RentaZo.Project.HandoffDelivery.ResourceImporters
 {
 	/// <summary>
 	/// Written from its callers (no part holds it): copies a stream that may not seek (a package
-	/// entry) into a temporary file and reads it from there; the file is deleted on dispose.
+	/// entry) into a TempFileStream and reads it from there; the file is deleted on dispose.
 	/// </summary>
 	public sealed class TemporaryInputStream : Stream
 	{
-		private readonly string tempFilePath;
-		private readonly FileStream fileStream;
+		private readonly TempFileStream fileStream;
 
 		public TemporaryInputStream(Stream source)
 		{
 			if (source == null)
 				throw new ArgumentNullException(nameof(source));
 
-			tempFilePath = Path.GetTempFileName();
-			fileStream = new FileStream(tempFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.None, 4096, FileOptions.DeleteOnClose);
+			fileStream = TempFileStream.Create(FileAccess.ReadWrite);
 			source.CopyTo(fileStream);
 			fileStream.Flush();
 			fileStream.Seek(0, SeekOrigin.Begin);
@@ -44,11 +42,7 @@ namespace RentaZo.Project.HandoffDelivery.ResourceImporters
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
-			{
 				fileStream.Dispose();
-				// DeleteOnClose removes the file; this covers systems where that flag is not honoured.
-				try { if (File.Exists(tempFilePath)) File.Delete(tempFilePath); } catch (IOException) { }
-			}
 			base.Dispose(disposing);
 		}
 	}
