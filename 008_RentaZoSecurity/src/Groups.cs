@@ -18,7 +18,9 @@ namespace RentaZo.Security
         // 120's project users: a user with no server account (None), NTLM and Azure (identity provider) accounts, guests.
         None = Unknown, WindowsNtlm = AD, Azure = Oidc, Guest = 8,
         // 120's server project user provider: a user of the server's own user store.
-        LocalUser = Local };
+        LocalUser = Local,
+        // 120's dashboard user list (UserViewModel): a server account, a group, a role the workflow implies, a built-in account.
+        Server = 9, Group = 10, ImpliedRole = 11, BuiltIn = 12 };
 
     public enum SubVendorType
     {

@@ -21,6 +21,8 @@ namespace RentaZo.Security
         RESMgr = 11,
         // 147's BasicResourceControl: the role that, besides Admin, may change a light resource's sharing settings.
         ServicePackageManager = 12,
+        // 120's ProjectTemplateAutomatedActionEditorControl: may remove a template's RunTemplateActionsHere action; no group grants it.
+        EditProjectsInTemplateRepository = 13,
         // The names ClientSessionManagerLogic uses.
         Projectmanager = ProjectManager,
         ProjectmanagerGroup = GroupPM,

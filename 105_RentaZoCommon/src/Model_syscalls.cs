@@ -394,7 +394,35 @@ namespace RentaZo.Common
 		MemberLoggedIn = 174,
 		AssetSharingSourceProjectLocked = 175,
 		AssetSharingSourceProjectUnlocked = 176,
-		DocumentEdited = 177
+		DocumentEdited = 177,
+		// The message types 120's project template notification settings page lists that no member above stands for. New numbers.
+		UserCommunicatedWithYou = 178,
+		CommunicationOnProjectStarted = 179,
+		ServerTaskDeclined = 180,
+		ServerTaskMarkedOpenForDelivery = 181,
+		ServerTaskMarkedToDo = 182,
+		ServerTaskMarkedOpenForReview = 183,
+		ServerTaskSubmittedForDelivery = 184,
+		ServerTaskNotificationFailed = 185,
+		ServerReminderAboutTaskNotificationFailed = 186,
+		PackageRevoked = 187,
+		PackageRevokedAfterMissingUpload = 188,
+		ReviewerNotRentazoUser = 189,
+		BiddingProjectFinished = 190,
+		BiddingProjectDeadlineExtended = 191,
+		BiddingAgencyEmailSent = 192,
+		BiddingReviewerModified = 193,
+		BiddingWorkflowModified = 194,
+		ChaotosourcePackageAwarded = 195,
+		ChaotosourceProjectFinished = 196,
+		ChaotosourceProjectCanceled = 197,
+		ChaotosourceProjectDeadlineExtended = 198,
+		ChaotosourceAgencyEmailSent = 199,
+		ChaotosourceWorkflowModified = 200,
+		SubvendorBided = 201,
+		SubvendorPackageAwarded = 202,
+		SubvendorProjectFinished = 203,
+		UploadPackageManually = 204
 	}
 
 	public interface IIdentifiable

@@ -6,6 +6,7 @@ using RentaZo.Networking.Common.Security;
 using RentaZo.Project.Dialogs;
 using RentaZo.Project.Dialogs.AGT;
 using RentaZo.Project.Dialogs.Reports;
+using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.Project.ShowDialogHelper;
 using RentaZo.Security;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
@@ -18,7 +19,7 @@ namespace RentaZo.Project
     internal static class AutomatedActionConfigurationFactory
     {
         /// <summary>
-        /// Lists the triggers offered for a template, skipping Invalid, triggers the connected
+        /// Lists the triggers offered for a template, skipping Unknown, triggers the connected
         /// server version does not know, and, when onlyLocalTriggers is set, triggers not supported
         /// locally. An empty or null serverUrl skips the server version lookup entirely.
         /// </summary>
@@ -41,7 +42,7 @@ namespace RentaZo.Project
                     continue;
                 }
 
-                if (trigger == AutomatedActionTriggers.Invalid)
+                if (trigger == AutomatedActionTriggers.Unknown)
                 {
                     continue;
                 }
@@ -148,13 +149,13 @@ namespace RentaZo.Project
                     return new CopySourceToTargetWhereEmptyActionInfo(Guid.NewGuid(), new CopySourceToTargetWhereEmptySettings(scope));
                 case AutomatedActionTypes.RunPostTranslationAnalysis:
                     return new RunPostTranslationAnalysisActionInfo(Guid.NewGuid(), new RunPostTranslationAnalysisSettings(scope));
-                case AutomatedActionTypes.Translate:
+                case AutomatedActionTypes.XTranslate:
                     return new XTranslateActionInfo(Guid.NewGuid(), new XTranslateSettings(scope));
-                case AutomatedActionTypes.Export_MQXLIFF:
+                case AutomatedActionTypes.MQXLIFFExport:
                     return new MQXLIFFExportActionInfo(Guid.NewGuid(), new MQXLIFFExportSettings(scope));
-                case AutomatedActionTypes.Export_2ColumnRTF:
+                case AutomatedActionTypes.TwoColumnRTFExport:
                     return new TwoColumnRTFExportActionInfo(Guid.NewGuid(), new TwoColumnRTFExportSettings(scope));
-                case AutomatedActionTypes.Export_TableDocx:
+                case AutomatedActionTypes.TableDocxExport:
                     return new TableDocxExportActionInfo(Guid.NewGuid(), new TableDocxExportSettings(scope));
                 case AutomatedActionTypes.Export:
                     return new ExportActionInfo(Guid.NewGuid(), new ExportSettings(scope));
@@ -164,7 +165,7 @@ namespace RentaZo.Project
                     return new DeleteWorkingTMsActionInfo(Guid.NewGuid(), new DeleteWorkingTMsSettings(scope));
                 case AutomatedActionTypes.CreateProgressReport:
                     return new CreateProgressReportActionInfo(Guid.NewGuid(), new CreateProgressReportSettings(scope));
-                case AutomatedActionTypes.AutoAssign:
+                case AutomatedActionTypes.AutoAssignUsersToDocuments:
                     return new AutoAssignActionInfo(Guid.NewGuid(), new AutoAssignSettings(scope));
                 case AutomatedActionTypes.LaunchProject:
                     return new LaunchProjectActionInfo(Guid.NewGuid(), new LaunchProjectSettings(scope));
@@ -181,40 +182,40 @@ namespace RentaZo.Project
                     return new SendToAOActionInfo(Guid.NewGuid(), SendToAOSettings.GetDefaultSettings(scope, templateData.ProjectLanguages));
                 case AutomatedActionTypes.ChangeWorkflowStatus:
                     return new ChangeWorkflowStatusActionInfo(Guid.NewGuid(), new ChangeWorkflowStatusSettings(scope));
-                case AutomatedActionTypes.MidProjectExecuteCustomCode:
+                case AutomatedActionTypes.ExecuteCustomCode:
                     return new MidProjectExecuteCustomCodeActionInfo(Guid.NewGuid(), new MidProjectExecuteCustomCodeSettings(scope));
-                case AutomatedActionTypes.Export_ServerSourceDocuments:
+                case AutomatedActionTypes.ServerSourceDocumentExport:
                     return new ServerSourceDocumentExportActionInfo(Guid.NewGuid(), new ServerSourceDocumentExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerTargetDocuments:
+                case AutomatedActionTypes.ServerTargetDocumentExport:
                     return new ServerTargetDocumentExportActionInfo(Guid.NewGuid(), new ServerTargetDocumentExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerMQXLIFF:
+                case AutomatedActionTypes.ServerMQXLIFFExport:
                     return new ServerMQXLIFFExportActionInfo(Guid.NewGuid(), new ServerMQXLIFFExportSettings(scope));
-                case AutomatedActionTypes.Export_Server2ColumnRTF:
+                case AutomatedActionTypes.ServerTwoColumnRTFExport:
                     return new ServerTwoColumnRTFExportActionInfo(Guid.NewGuid(), new ServerTwoColumnRTFExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerTableDocx:
+                case AutomatedActionTypes.ServerTableDocxExport:
                     return new ServerTableDocxExportActionInfo(Guid.NewGuid(), new ServerTableDocxExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerTM:
+                case AutomatedActionTypes.ServerTMExport:
                     return new ServerTMExportActionInfo(Guid.NewGuid(), new ServerTMExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerTB:
+                case AutomatedActionTypes.ServerTBExport:
                     return new ServerTBExportActionInfo(Guid.NewGuid(), new ServerTBExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerLiveDocs:
+                case AutomatedActionTypes.ServerLiveDocsExport:
                     return new ServerLiveDocsExportActionInfo(Guid.NewGuid(), new ServerLiveDocsExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerLT:
+                case AutomatedActionTypes.ServerLTExport:
                     return new ServerLTExportActionInfo(Guid.NewGuid(), new ServerLTExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerQAReport:
+                case AutomatedActionTypes.ServerQAReportExport:
                     return new ServerExportQAReportActionInfo(Guid.NewGuid(), new ServerQAReportExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerLQAStatistics:
+                case AutomatedActionTypes.ServerLQAStatisticsExport:
                     return new ServerLQAStatisticsExportActionInfo(Guid.NewGuid(), new ServerLQAStatisticsExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerLQAErrorList:
+                case AutomatedActionTypes.ServerLQAErrorListExport:
                     return new ServerLQAErrorListExportActionInfo(Guid.NewGuid(), new ServerLQAErrorListExportSettings(scope));
-                case AutomatedActionTypes.Export_ServerChangeTrackedDocuments:
+                case AutomatedActionTypes.ServerExportChangeTrackedReport:
                     return new ServerExportChangeTrackedReportActionInfo(Guid.NewGuid(), new ServerExportChangeTrackedReportSettings(scope));
-                case AutomatedActionTypes.Export_ServerChangeTrackedReport:
+                case AutomatedActionTypes.ServerCreateReviewerChangeReport:
                     // The extra constructor arguments start with no values and the flag off.
                     return new ServerCreateReviewerChangeReportActionInfo(Guid.NewGuid(), new ServerCreateReviewerChangeReportSettings(scope, null, false, null));
-                case AutomatedActionTypes.Export_ServerContentToCG:
+                case AutomatedActionTypes.ServerExportContentToCG:
                     return new ServerExportContentToCGActionInfo(Guid.NewGuid(), new ServerExportContentToCGSettings(scope));
-                case AutomatedActionTypes.Export_ServerDeliveredCustomerPortalFiles:
+                case AutomatedActionTypes.ServerExportDeliveredCustomerPortalFiles:
                     return new ServerExportDeliveredCustomerPortalFilesActionInfo(Guid.NewGuid(), new ServerExportDeliveredCustomerPortalFilesSettings(scope));
                 case AutomatedActionTypes.ServerDeliverToCustomerPortal:
                     return new ServerDeliverToCustomerPortalActionInfo(Guid.NewGuid(), new ServerDeliverToCustomerPortalSettings(scope));
@@ -286,10 +287,10 @@ namespace RentaZo.Project
                             ServerMinVersions.MtStatistics,
                             serverUrl);
 
-                    // The choice turns only on view mode: ProjectHome configures an online action,
+                    // The choice turns only on view mode: Online configures an online action,
                     // every other mode a local one. PMOptions also marks the form as a wizard step
                     // through isWizardStepInPms.
-                    if (viewMode != ProjectTemplateViewModes.ProjectHome)
+                    if (viewMode != ProjectTemplateViewModes.Online)
                     {
                         PreTranslateAndStatisticsNewFormViewModel localViewModel =
                             new PreTranslateAndStatisticsNewFormViewModel(
@@ -337,22 +338,22 @@ namespace RentaZo.Project
 
                 case AutomatedActionTypes.CreateProgressReport:
                     return new ShowableFormDialog(new CreateNewReportForm(actionInfo.Settings as ReportSettingsBase));
-                case AutomatedActionTypes.Translate:
+                case AutomatedActionTypes.XTranslate:
                     return new ShowableFormDialog(new XTranslateForm(actionInfo.Settings as XTranslateSettings));
-                case AutomatedActionTypes.Export_MQXLIFF:
+                case AutomatedActionTypes.MQXLIFFExport:
                 // Local and server variants share one form; the settings are passed as the common
                 // base type, so both settings classes must derive from it.
-                case AutomatedActionTypes.Export_ServerMQXLIFF:
+                case AutomatedActionTypes.ServerMQXLIFFExport:
                     return new ShowableFormDialog(new AutomatedMQXLIFFExportSettingsForm(actionInfo.Settings as MQXLIFFExportSettingsBase, templateData, templateName));
-                case AutomatedActionTypes.Export_2ColumnRTF:
-                case AutomatedActionTypes.Export_Server2ColumnRTF:
+                case AutomatedActionTypes.TwoColumnRTFExport:
+                case AutomatedActionTypes.ServerTwoColumnRTFExport:
                     return new ShowableFormDialog(new AutomatedTwoColumnRTFExportSettingsForm(actionInfo.Settings as TwoColumnRTFExportSettingsBase, templateData, templateName));
-                case AutomatedActionTypes.Export_TableDocx:
-                case AutomatedActionTypes.Export_ServerTableDocx:
+                case AutomatedActionTypes.TableDocxExport:
+                case AutomatedActionTypes.ServerTableDocxExport:
                     return new ShowableFormDialog(new AutomatedTableDocxExportSettingsForm(actionInfo.Settings as TableDocxExportSettingsBase, templateData, templateName));
                 case AutomatedActionTypes.ConfirmAndUpdate:
                     return new ShowableFormDialog(new ConfirmTranslationForm(actionInfo.Settings as ConfirmAndUpdateSettings));
-                case AutomatedActionTypes.AutoAssign:
+                case AutomatedActionTypes.AutoAssignUsersToDocuments:
                     return new ShowableFormDialog(new AutomatedAutoAssignSettingsForm(actionInfo.Settings as AutoAssignSettings));
                 case AutomatedActionTypes.LaunchProject:
                     return new ShowableFormDialog(new ProjectDistributionOptionsForm(actionInfo.Settings as LaunchProjectSettings));
@@ -366,42 +367,42 @@ namespace RentaZo.Project
                     return new ShowableFormDialog(new AOAutomationSettingsForm(serverUrl, actionInfo.Settings as SendToAOSettings, templateData.ProjectLanguages));
                 case AutomatedActionTypes.ChangeWorkflowStatus:
                     return new ShowableFormDialog(new ChangeWorkflowStatusAutomationSettingsForm(actionInfo.Settings as ChangeWorkflowStatusSettings));
-                case AutomatedActionTypes.MidProjectExecuteCustomCode:
+                case AutomatedActionTypes.ExecuteCustomCode:
                     return new ShowableFormDialog(new MidProjectExecuteCustomCodeSettingsForm(actionInfo.Settings as MidProjectExecuteCustomCodeSettings, templateData, serverUrl));
-                case AutomatedActionTypes.Export_ServerSourceDocuments:
-                case AutomatedActionTypes.Export_ServerTargetDocuments:
+                case AutomatedActionTypes.ServerSourceDocumentExport:
+                case AutomatedActionTypes.ServerTargetDocumentExport:
                     return new ShowableFormDialog(new AutomatedServerExportSettingsForm(
                         actionInfo.Settings as ServerDocumentExportSettingsBase,
                         templateData));
-                case AutomatedActionTypes.Export_ServerTM:
+                case AutomatedActionTypes.ServerTMExport:
                     return new ShowableFormDialog(new AutomatedServerTMExportSettingsForm(
                         actionInfo.Settings as ServerTMExportSettings,
                         templateData));
-                case AutomatedActionTypes.Export_ServerTB:
+                case AutomatedActionTypes.ServerTBExport:
                     return new ShowableFormDialog(new AutomatedServerTBExportSettingsForm(
                         actionInfo.Settings as ServerTBExportSettings,
                         templateData));
-                case AutomatedActionTypes.Export_ServerLiveDocs:
+                case AutomatedActionTypes.ServerLiveDocsExport:
                     return new ShowableFormDialog(new AutomatedServerExportSettingsForm(
                         actionInfo.Settings as ServerLiveDocsExportSettings,
                         templateData));
-                case AutomatedActionTypes.Export_ServerQAReport:
+                case AutomatedActionTypes.ServerQAReportExport:
                     return new ShowableFormDialog(new AutomatedServerQAReportExportSettingsForm(
                         actionInfo.Settings as ServerQAReportExportSettings,
                         templateData));
-                case AutomatedActionTypes.Export_ServerLQAStatistics:
+                case AutomatedActionTypes.ServerLQAStatisticsExport:
                     return new ShowableFormDialog(new AutomatedServerLQAStatisticsExportSettingsForm(
                         actionInfo.Settings as ServerLQAStatisticsExportSettings,
                         templateData));
-                case AutomatedActionTypes.Export_ServerLQAErrorList:
+                case AutomatedActionTypes.ServerLQAErrorListExport:
                     return new ShowableFormDialog(new AutomatedServerLQAErrorListExportSettingsForm(
                         actionInfo.Settings as ServerLQAErrorListExportSettings,
                         templateData));
-                case AutomatedActionTypes.Export_ServerChangeTrackedDocuments:
+                case AutomatedActionTypes.ServerExportChangeTrackedReport:
                     return new ShowableFormDialog(new AutomatedServerExportChangeTrackDocumentSettingsForm(
                         actionInfo.Settings as ServerExportChangeTrackedReportSettings,
                         templateData));
-                case AutomatedActionTypes.Export_ServerChangeTrackedReport:
+                case AutomatedActionTypes.ServerCreateReviewerChangeReport:
                     // This contacts the server with Unattended behavior to list users before the
                     // form is built. A failure or a slow server therefore surfaces here, before
                     // any dialog opens.
@@ -413,7 +414,7 @@ namespace RentaZo.Project
                         actionInfo.Settings as ServerCreateReviewerChangeReportSettings,
                         templateData,
                         users));
-                case AutomatedActionTypes.Export_ServerDeliveredCustomerPortalFiles:
+                case AutomatedActionTypes.ServerExportDeliveredCustomerPortalFiles:
                     return new ShowableFormDialog(new AutomatedServerExportSettingsForm(
                         actionInfo.Settings as ServerExportDeliveredCustomerPortalFilesSettings,
                         templateData));
@@ -422,8 +423,8 @@ namespace RentaZo.Project
                 // These types have default settings in CreateDefaultActionInfo but no settings
                 // dialog, so asking to configure them throws the same exception as an unknown
                 // type.
-                case AutomatedActionTypes.Export_ServerLT:
-                case AutomatedActionTypes.Export_ServerContentToCG:
+                case AutomatedActionTypes.ServerLTExport:
+                case AutomatedActionTypes.ServerExportContentToCG:
                 case AutomatedActionTypes.ServerDeliverToCustomerPortal:
                 default:
                     throw new ApplicationException("Unexpected case");

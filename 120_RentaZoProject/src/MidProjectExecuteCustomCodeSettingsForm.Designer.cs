@@ -154,7 +154,7 @@ namespace RentaZo.Project
             this.tlpCustomCodeExecutionSettingsControl.SetColumnSpan(this.gpSelectScript, 4);
             this.gpSelectScript.Controls.Add(this.lblSelectScript);
             this.gpSelectScript.Dock = global::System.Windows.Forms.DockStyle.Fill;
-            this.gpSelectScript.GradientMode = global::RentaZo.Controls.GradientPanel.GradientModes.Left_Right;
+            this.gpSelectScript.GradientMode = global::RentaZo.Controls.GradientPanel.GradientModes.Horizontal;
             this.gpSelectScript.GradientOrientation = global::System.Windows.Forms.Orientation.Horizontal;
             this.gpSelectScript.Location = new global::System.Drawing.Point(4, 4);
             this.gpSelectScript.Margin = new global::System.Windows.Forms.Padding(0);
@@ -262,7 +262,7 @@ namespace RentaZo.Project
             this.tlpCustomCodeExecutionSettingsControl.SetColumnSpan(this.gpCommandNameAndArguments, 4);
             this.gpCommandNameAndArguments.Controls.Add(this.lblCommandNameAndArguments);
             this.gpCommandNameAndArguments.Dock = global::System.Windows.Forms.DockStyle.Fill;
-            this.gpCommandNameAndArguments.GradientMode = global::RentaZo.Controls.GradientPanel.GradientModes.Left_Right;
+            this.gpCommandNameAndArguments.GradientMode = global::RentaZo.Controls.GradientPanel.GradientModes.Horizontal;
             this.gpCommandNameAndArguments.GradientOrientation = global::System.Windows.Forms.Orientation.Horizontal;
             this.gpCommandNameAndArguments.Location = new global::System.Drawing.Point(4, 53);
             this.gpCommandNameAndArguments.Margin = new global::System.Windows.Forms.Padding(0);
@@ -289,7 +289,7 @@ namespace RentaZo.Project
             this.tlpCustomCodeExecutionSettingsControl.SetColumnSpan(this.gpTestYourCommand, 4);
             this.gpTestYourCommand.Controls.Add(this.lblTestYourCommand);
             this.gpTestYourCommand.Dock = global::System.Windows.Forms.DockStyle.Fill;
-            this.gpTestYourCommand.GradientMode = global::RentaZo.Controls.GradientPanel.GradientModes.Left_Right;
+            this.gpTestYourCommand.GradientMode = global::RentaZo.Controls.GradientPanel.GradientModes.Horizontal;
             this.gpTestYourCommand.GradientOrientation = global::System.Windows.Forms.Orientation.Horizontal;
             this.gpTestYourCommand.Location = new global::System.Drawing.Point(4, 451);
             this.gpTestYourCommand.Margin = new global::System.Windows.Forms.Padding(0, 10, 0, 0);

@@ -8,6 +8,7 @@ using RentaZo.Controls;
 using System.IO;
 using RentaZo.Common.ResFx;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common;
 
 namespace RentaZo.Project
@@ -37,17 +38,17 @@ namespace RentaZo.Project
 			this.serverUrl = serverUrl;
 			fileSelectorControl.AvailablePlaceholders = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(new List<ProjectTemplatePlaceholderType>()
 				{
-					ProjectTemplatePlaceholderType.MidProjectInputFile,
-					ProjectTemplatePlaceholderType.MidProjectOutputFile,
+					ProjectTemplatePlaceholderType.CustomCodeExecutionInputPath,
+					ProjectTemplatePlaceholderType.CustomCodeExecutionOutputPath,
 					ProjectTemplatePlaceholderType.CustomCodeOriginalArgument,
-					ProjectTemplatePlaceholderType.SourceLanguageIso2,
-					ProjectTemplatePlaceholderType.TargetLanguageIso2,
-					ProjectTemplatePlaceholderType.TargetLanguagesIso2List,
+					ProjectTemplatePlaceholderType.SrcLangIso2,
+					ProjectTemplatePlaceholderType.TargetLanguage2LetterCode,
+					ProjectTemplatePlaceholderType.TrgLangListIso2,
 					ProjectTemplatePlaceholderType.MqXliffDocumentDirectory,
 					ProjectTemplatePlaceholderType.ProjectGuid,
 					ProjectTemplatePlaceholderType.ProjectName,
 					ProjectTemplatePlaceholderType.TranslationProviderServerUrl,
-					ProjectTemplatePlaceholderType.DocumentId
+					ProjectTemplatePlaceholderType.ProjectTranslationDocumentGuid
 				}, new PlaceholderResolver(true)).ToList();
 			this.fileSelectorControl.ShowTestButton = false;
 			// While this flag is set, the CheckedChanged handlers below do not write into
@@ -95,7 +96,7 @@ namespace RentaZo.Project
 		{
 			// Case-insensitive substring test for the placeholder. Answering Yes keeps the
 			// settings anyway; any other answer blocks the save or test run.
-			if (settings.ExportDocsToXLIFF && (settings.CustomCodeExecutionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.MidProjectInputFile), StringComparison.InvariantCultureIgnoreCase) == -1))
+			if (settings.ExportDocsToXLIFF && (settings.CustomCodeExecutionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.CustomCodeExecutionInputPath), StringComparison.InvariantCultureIgnoreCase) == -1))
 			{
 				string caption = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingInputFileArgument.Caption");
 				string message = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingInputFileArgument.Message");
@@ -107,7 +108,7 @@ namespace RentaZo.Project
 				}
 			}
 
-			if (settings.ImportCustomCodeOutput && (settings.CustomCodeExecutionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.MidProjectOutputFile), StringComparison.InvariantCultureIgnoreCase) == -1))
+			if (settings.ImportCustomCodeOutput && (settings.CustomCodeExecutionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.CustomCodeExecutionOutputPath), StringComparison.InvariantCultureIgnoreCase) == -1))
 			{
 				string caption = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingOutputFileArgument.Caption");
 				string message = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingOutputFileArgument.Message");

@@ -163,8 +163,8 @@ namespace RentaZo.Project
 				// after the data source is bound.
 				this.lbTriggers.SelectionMode = SelectionMode.One;
 				List<AutomatedActionScopeGui> list = new List<AutomatedActionScopeGui>();
-				list.Add(new AutomatedActionScopeGui(AutomatedActionScopes.Resource));
-				list.Add(new AutomatedActionScopeGui(AutomatedActionScopes.LocalResource));
+				list.Add(new AutomatedActionScopeGui(AutomatedActionScopes.Documents));
+				list.Add(new AutomatedActionScopeGui(AutomatedActionScopes.Project));
 				this.scopeDataGridViewTextBoxColumn.DataSource = list;
 				if (this.customCodeExecutionIsSupported)
 				{
@@ -278,10 +278,10 @@ namespace RentaZo.Project
 			if (this.bsTriggers.Current != null)
 			{
 				AutomatedActionTriggerGui automatedActionTriggerGui2 = this.bsTriggers.Current as AutomatedActionTriggerGui;
-				// For triggers whose scope is LocalResource, each scope combo cell is replaced by
+				// For triggers whose scope is Project, each scope combo cell is replaced by
 				// a read-only text cell showing the same value, so the scope cannot be changed.
 				// Column 1 is the scope column.
-				if (automatedActionTriggerGui2.Trigger.GetScope() == AutomatedActionScopes.LocalResource)
+				if (automatedActionTriggerGui2.Trigger.GetScope() == AutomatedActionScopes.Project)
 				{
 					foreach (DataGridViewRow dataGridViewRow in this.dgvActions.Rows)
 					{

@@ -66,13 +66,13 @@ namespace RentaZo.Project
 
 			fileSelectorControl.AvailablePlaceholders = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(new List<ProjectTemplatePlaceholderType>
 			{
-				ProjectTemplatePlaceholderType.TEMPORARY_INPUT_FILENAME,
-				ProjectTemplatePlaceholderType.TEMPORARY_OUTPUT_FILENAME,
-				ProjectTemplatePlaceholderType.SOURCE_LANGUAGE,
-				ProjectTemplatePlaceholderType.TARGET_LANGUAGE,
-				ProjectTemplatePlaceholderType.TARGET_TERMBASE,
-				ProjectTemplatePlaceholderType.TARGET_TM,
-				ProjectTemplatePlaceholderType.FOLDER_DOCUMENTS_IN
+				ProjectTemplatePlaceholderType.DataInput,
+				ProjectTemplatePlaceholderType.DataOutput,
+				ProjectTemplatePlaceholderType.SrcLangIso3,
+				ProjectTemplatePlaceholderType.TrgLangIso3,
+				ProjectTemplatePlaceholderType.TBName,
+				ProjectTemplatePlaceholderType.TMName,
+				ProjectTemplatePlaceholderType.DocumentFolder
 			}, new PlaceholderResolver(true)).ToList();
 		}
 
@@ -206,7 +206,7 @@ namespace RentaZo.Project
 		{
 			// Case-insensitive search. A missing placeholder only warns: Yes continues, any other
 			// answer aborts the caller.
-			if (this.currentItem.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderType.TEMPORARY_INPUT_FILENAME.GetPlaceholderString(), StringComparison.InvariantCultureIgnoreCase) == -1)
+			if (this.currentItem.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderType.DataInput.GetPlaceholderString(), StringComparison.InvariantCultureIgnoreCase) == -1)
 			{
 				string caption = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingInputFileArgument.Caption");
 				string message = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingInputFileArgument.Message");
@@ -222,7 +222,7 @@ namespace RentaZo.Project
 
 		private bool checkOutputFileNameArgument()
 		{
-			if (this.currentItem.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderType.TEMPORARY_OUTPUT_FILENAME.GetPlaceholderString(), StringComparison.InvariantCultureIgnoreCase) == -1)
+			if (this.currentItem.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderType.DataOutput.GetPlaceholderString(), StringComparison.InvariantCultureIgnoreCase) == -1)
 			{
 				string caption = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingOutputFileArgument.Caption");
 				string message = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingOutputFileArgument.Message");

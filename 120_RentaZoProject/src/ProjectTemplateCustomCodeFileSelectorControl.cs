@@ -224,11 +224,11 @@ namespace RentaZo.Project
           {
             if (this.shouldHaveInput() && this.shouldHaveOutput())
             {
-              this.executionSettings.CommandLineArguments = string.Format("{0} {1}", ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.InputFile), ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.OutputFile));
+              this.executionSettings.CommandLineArguments = string.Format("{0} {1}", ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.DataInput), ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.DataOutput));
             }
             else if (this.shouldHaveInput())
             {
-              this.executionSettings.CommandLineArguments = ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.InputFile);
+              this.executionSettings.CommandLineArguments = ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.DataInput);
             }
 
             this.phcCommandLineArguments.Initialize(this.executionSettings.CommandLineArguments, this.availablePlaceholders);
@@ -340,7 +340,7 @@ namespace RentaZo.Project
 
     private void btnTest_Click(object sender, EventArgs e)
     {
-      if (this.shouldHaveInput() && executionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.InputFile), StringComparison.InvariantCultureIgnoreCase) == -1)
+      if (this.shouldHaveInput() && executionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.DataInput), StringComparison.InvariantCultureIgnoreCase) == -1)
       {
         var caption = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingInputFileArgument.Caption");
         var message = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingInputFileArgument.Message");
@@ -351,7 +351,7 @@ namespace RentaZo.Project
         }
       }
 
-      if (this.shouldHaveOutput() && executionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.OutputFile), StringComparison.InvariantCultureIgnoreCase) == -1)
+      if (this.shouldHaveOutput() && executionSettings.CommandLineArguments.IndexOf(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.DataOutput), StringComparison.InvariantCultureIgnoreCase) == -1)
       {
         var caption = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingOutputFileArgument.Caption");
         var message = RentaZoResourceManager.Instance.GetString("CustomCodeExecutionSettings.MissingOutputFileArgument.Message");

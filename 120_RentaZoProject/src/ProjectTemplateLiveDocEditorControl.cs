@@ -42,11 +42,11 @@ namespace RentaZo.Project
 		public void Actualize()
 		{
 			PlaceholderResolver placeholderResolver = new PlaceholderResolver(this.projectTemplate.ProjectLanguages.SourceLanguage, this.projectTemplate.ProjectLanguages.TargetLanguages, true);
-			placeholderResolver[ProjectTemplatePlaceholderType.ProjectId] = this.projectTemplate.GenericProjectMeta.ProjectId;
+			placeholderResolver[ProjectTemplatePlaceholderType.Project] = this.projectTemplate.GenericProjectMeta.ProjectId;
 			placeholderResolver[ProjectTemplatePlaceholderType.Client] = this.projectTemplate.GenericProjectMeta.Client;
 			placeholderResolver[ProjectTemplatePlaceholderType.Domain] = this.projectTemplate.GenericProjectMeta.Domain;
 			placeholderResolver[ProjectTemplatePlaceholderType.Subject] = this.projectTemplate.GenericProjectMeta.Subject;
-			placeholderResolver[ProjectTemplatePlaceholderType.TemplateName] = this.templateName;
+			placeholderResolver[ProjectTemplatePlaceholderType.Template] = this.templateName;
 			// After the first call, only the placeholder values are refreshed. The corpus lists,
 			// checkboxes and naming rule are not rebuilt.
 			if (this.initialized)
@@ -63,11 +63,11 @@ namespace RentaZo.Project
 			this.initializing = true;
 			this.phcLiveDocsNamingRule.Initialize(this.projectTemplate.ProjectCorpora.NamingRule, ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(new List<ProjectTemplatePlaceholderType>
 			{
-				ProjectTemplatePlaceholderType.ProjectId,
+				ProjectTemplatePlaceholderType.Project,
 				ProjectTemplatePlaceholderType.Client,
 				ProjectTemplatePlaceholderType.Domain,
 				ProjectTemplatePlaceholderType.Subject,
-				ProjectTemplatePlaceholderType.TemplateName,
+				ProjectTemplatePlaceholderType.Template,
 				ProjectTemplatePlaceholderType.NumberInBatch,
 				ProjectTemplatePlaceholderType.NumberOfFilesInBatch,
 				ProjectTemplatePlaceholderType.Month,
@@ -160,7 +160,7 @@ namespace RentaZo.Project
 				return;
 			}
 			// The value is rebuilt from the checkboxes each time, so unchecking clears its bit.
-			this.projectTemplate.ProjectCorpora.MetaMatchType = TemplateResourceMetaMatchType.Disabled;
+			this.projectTemplate.ProjectCorpora.MetaMatchType = TemplateResourceMetaMatchType.None;
 			if (this.cbLiveDocsProject.Checked)
 			{
 				this.projectTemplate.ProjectCorpora.MetaMatchType |= TemplateResourceMetaMatchType.Project;

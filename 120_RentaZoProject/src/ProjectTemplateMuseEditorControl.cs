@@ -70,7 +70,7 @@ namespace RentaZo.Project
         {
             var namingPh = new PlaceholderResolver(projectTemplate.ProjectLanguages.SourceLanguage, null, true);
             
-            namingPh[ProjectTemplatePlaceholderType.ProjectId] = projectTemplate.GenericProjectMeta.ProjectId;
+            namingPh[ProjectTemplatePlaceholderType.Project] = projectTemplate.GenericProjectMeta.ProjectId;
             namingPh[ProjectTemplatePlaceholderType.Client] = projectTemplate.GenericProjectMeta.Client;
             namingPh[ProjectTemplatePlaceholderType.Domain] = projectTemplate.GenericProjectMeta.Domain;
             namingPh[ProjectTemplatePlaceholderType.Subject] = projectTemplate.GenericProjectMeta.Subject;
@@ -94,13 +94,13 @@ namespace RentaZo.Project
 
                 phcMusesNamingRule.Initialize(projectTemplate.ProjectMuses.NamingRule, ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(
                        new List<ProjectTemplatePlaceholderType>() {
-                        ProjectTemplatePlaceholderType.ProjectId,
+                        ProjectTemplatePlaceholderType.Project,
                         ProjectTemplatePlaceholderType.Client,
                         ProjectTemplatePlaceholderType.Domain,
                         ProjectTemplatePlaceholderType.Subject,
                         ProjectTemplatePlaceholderType.Template,
-                        ProjectTemplatePlaceholderType.Date,
-                        ProjectTemplatePlaceholderType.Datetime,
+                        ProjectTemplatePlaceholderType.CurrentDate,
+                        ProjectTemplatePlaceholderType.CurrentDateAndTime,
                         ProjectTemplatePlaceholderType.Time,
                         ProjectTemplatePlaceholderType.TimeZone,
                         ProjectTemplatePlaceholderType.SrcLangIso2,
@@ -116,7 +116,7 @@ namespace RentaZo.Project
                 phcMusesNamingRule.Text = projectTemplate.ProjectMuses.NamingRule;
 
                 cbMusesProject.Checked = (projectTemplate.ProjectMuses.MetaMatchType & TemplateResourceMetaMatchType.Project) == TemplateResourceMetaMatchType.Project;
-                cbMusesClient.Checked = (projectTemplate.ProjectMuses.MetaMatchType & TemplateResourceMetaMatchType.Customer) == TemplateResourceMetaMatchType.Customer;
+                cbMusesClient.Checked = (projectTemplate.ProjectMuses.MetaMatchType & TemplateResourceMetaMatchType.Client) == TemplateResourceMetaMatchType.Client;
                 cbMusesSubject.Checked = (projectTemplate.ProjectMuses.MetaMatchType & TemplateResourceMetaMatchType.Subject) == TemplateResourceMetaMatchType.Subject;
                 cbMusesDomain.Checked = (this.projectTemplate.ProjectMuses.MetaMatchType & TemplateResourceMetaMatchType.Domain) == TemplateResourceMetaMatchType.Domain;
 
@@ -284,7 +284,7 @@ namespace RentaZo.Project
             if (cbMusesProject.Checked)
                 projectTemplate.ProjectMuses.MetaMatchType |= TemplateResourceMetaMatchType.Project;
             if (cbMusesClient.Checked)
-                projectTemplate.ProjectMuses.MetaMatchType |= TemplateResourceMetaMatchType.Customer;
+                projectTemplate.ProjectMuses.MetaMatchType |= TemplateResourceMetaMatchType.Client;
             if (cbMusesSubject.Checked)
                 projectTemplate.ProjectMuses.MetaMatchType |= TemplateResourceMetaMatchType.Subject;
             if (cbMusesDomain.Checked)

@@ -71,7 +71,7 @@ namespace RentaZo.Project
             };
             Dictionary<NotificationMessageTypes, bool> assignmentWorkflow = new Dictionary<NotificationMessageTypes, bool>
             {
-                {NotificationMessageTypes.ServerTaskAssigned, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ServerTaskAssigned)},
+                {NotificationMessageTypes.UserAssignedTo, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.UserAssignedTo)},
                 {NotificationMessageTypes.ServerTaskDeclined, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ServerTaskDeclined)},
                 {NotificationMessageTypes.ServerTaskMarkedOpenForDelivery, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ServerTaskMarkedOpenForDelivery)},
                 {NotificationMessageTypes.ServerTaskMarkedToDo, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ServerTaskMarkedToDo)},
@@ -85,11 +85,11 @@ namespace RentaZo.Project
             };
             Dictionary<NotificationMessageTypes, bool> bidding = new Dictionary<NotificationMessageTypes, bool>
             {
-                {NotificationMessageTypes.BiddingInvitation, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingInvitation)},
-                {NotificationMessageTypes.ResourceBided, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ResourceBided)},
-                {NotificationMessageTypes.BiddingPackageAwarded, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingPackageAwarded)},
+                {NotificationMessageTypes.BiddingDistribution, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingDistribution)},
+                {NotificationMessageTypes.BidReceived, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BidReceived)},
+                {NotificationMessageTypes.BiddingWon, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingWon)},
                 {NotificationMessageTypes.BiddingProjectFinished, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingProjectFinished)},
-                {NotificationMessageTypes.BiddingProjectCanceled, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingProjectCanceled)},
+                {NotificationMessageTypes.BiddingCancelled, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingCancelled)},
                 {NotificationMessageTypes.BiddingProjectDeadlineExtended, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingProjectDeadlineExtended)},
                 {NotificationMessageTypes.BiddingAgencyEmailSent, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingAgencyEmailSent)},
                 {NotificationMessageTypes.BiddingReviewerModified, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.BiddingReviewerModified)},
@@ -97,7 +97,7 @@ namespace RentaZo.Project
             };
             Dictionary<NotificationMessageTypes, bool> chaotosourcing = new Dictionary<NotificationMessageTypes, bool>
             {
-                {NotificationMessageTypes.ChaotosourceInvitation, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ChaotosourceInvitation)},
+                {NotificationMessageTypes.ChaotsourcingDistribution, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ChaotsourcingDistribution)},
                 {NotificationMessageTypes.ChaotosourcePackageAwarded, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ChaotosourcePackageAwarded)},
                 {NotificationMessageTypes.ChaotosourceProjectFinished, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ChaotosourceProjectFinished)},
                 {NotificationMessageTypes.ChaotosourceProjectCanceled, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.ChaotosourceProjectCanceled)},
@@ -107,7 +107,7 @@ namespace RentaZo.Project
             };
             Dictionary<NotificationMessageTypes, bool> subvendor = new Dictionary<NotificationMessageTypes, bool>
             {
-                {NotificationMessageTypes.SubvendorInvitation, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.SubvendorInvitation)},
+                {NotificationMessageTypes.SubVendorGroupDistribution, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.SubVendorGroupDistribution)},
                 {NotificationMessageTypes.SubvendorBided, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.SubvendorBided)},
                 {NotificationMessageTypes.SubvendorPackageAwarded, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.SubvendorPackageAwarded)},
                 {NotificationMessageTypes.SubvendorProjectFinished, !notificationSettings.DisabledNotifications.Contains((byte)NotificationMessageTypes.SubvendorProjectFinished)}

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
-using Bridarix.Common;
 using Bridarix.Utils;
 using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common;
@@ -14,7 +13,6 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.Utils.PlaceholderResolver;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.ProjectResources;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.ProjectTemplate;
 using RentaZo.Languages;
@@ -100,7 +98,7 @@ namespace RentaZo.Project
 														[ProjectTemplatePlaceholderType.Client] = templateData.GenericProjectMeta.Client,
 														[ProjectTemplatePlaceholderType.Domain] = templateData.GenericProjectMeta.Domain,
 														[ProjectTemplatePlaceholderType.Subject] = templateData.GenericProjectMeta.Subject,
-														[ProjectTemplatePlaceholderType.ProjectTemplateName] = templateName
+														[ProjectTemplatePlaceholderType.Template] = templateName
 													};
 
 			// Only the first call builds the page. Later calls refresh the placeholder values and
@@ -132,19 +130,19 @@ namespace RentaZo.Project
 																											ProjectTemplatePlaceholderType.Client,
 																											ProjectTemplatePlaceholderType.Domain,
 																											ProjectTemplatePlaceholderType.Subject,
-																											ProjectTemplatePlaceholderType.ProjectTemplateName,
-																											ProjectTemplatePlaceholderType.SourceLanguageIso2,
-																											ProjectTemplatePlaceholderType.SourceLanguageIso3,
+																											ProjectTemplatePlaceholderType.Template,
+																											ProjectTemplatePlaceholderType.SrcLangIso2,
+																											ProjectTemplatePlaceholderType.SrcLangIso3,
 																											ProjectTemplatePlaceholderType.SourceLanguageLcid,
-																											ProjectTemplatePlaceholderType.TargetLanguageIso2,
-																											ProjectTemplatePlaceholderType.TargetLanguageIso3,
+																											ProjectTemplatePlaceholderType.TrgLangIso2,
+																											ProjectTemplatePlaceholderType.TrgLangIso3,
 																											ProjectTemplatePlaceholderType.TargetLanguageLcid,
 																											ProjectTemplatePlaceholderType.LanguageCounter,
 																											ProjectTemplatePlaceholderType.DateAsYYMMDD,
 																											ProjectTemplatePlaceholderType.DateAsMMDDYY,
 																											ProjectTemplatePlaceholderType.DateAsDDMMYY,
-																											ProjectTemplatePlaceholderType.TargetLanguageListIso2,
-																											ProjectTemplatePlaceholderType.TargetLanguageListIso3,
+																											ProjectTemplatePlaceholderType.TrgLangListIso2,
+																											ProjectTemplatePlaceholderType.TrgLangListIso3,
 																											ProjectTemplatePlaceholderType.TargetLanguageListLcid
 																										},
 																										placeholders));
@@ -388,14 +386,14 @@ namespace RentaZo.Project
 			{
 				try
 				{
-					dialog.Info.TBType = TBType.Regular;
+					dialog.Info.TBType = TBType.Master;
 					// The server assigns the Guid, and that Guid is used for the selector entry.
 					dialog.Info.Guid = RemotingObjectFactory.GetServerTermbaseManager(dialog.ServerUrl, RemotingGuiBehavior.Default).CreateAndPublish(dialog.Info, null);
 
 					// We must return the local term base, as callers further down expect local term bases, and the PublishedTermBaseCache on the server
 					// is always involved in local access.
 					// Create a local counterpart to the remote term base. 
-					dialog.Info.TBType = TBType.Konkordanz;
+					dialog.Info.TBType = TBType.RemoteMaster;
 					termbaseSelector.AddCreatedTermbase(new TermbaseInfo(dialog.Info.Guid, dialog.Info.Name, dialog.Info.Languages.Cast<string>().ToList(), dialog.Info.Url, false, true));
 					return true;
 				}

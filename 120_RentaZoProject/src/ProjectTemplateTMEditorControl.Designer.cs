@@ -336,7 +336,7 @@ namespace RentaZo.Project
             // masterTMOptions
             // 
             this.masterTMOptions.AllowMultipleTranslations = false;
-            this.masterTMOptions.ContextType = RentaZo.TranslationEnvironment.ProjectTemplate.TMContextType.ExactContext;
+            this.masterTMOptions.ContextType = RentaZo.TranslationEnvironment.ProjectTemplate.TMContextType.DoubleContext;
             this.masterTMOptions.Location = new System.Drawing.Point(319, 23);
             this.masterTMOptions.Name = "masterTMOptions";
             this.masterTMOptions.Size = new System.Drawing.Size(310, 44);
@@ -356,7 +356,7 @@ namespace RentaZo.Project
             // workingTMOptions
             // 
             this.workingTMOptions.AllowMultipleTranslations = false;
-            this.workingTMOptions.ContextType = RentaZo.TranslationEnvironment.ProjectTemplate.TMContextType.ExactContext;
+            this.workingTMOptions.ContextType = RentaZo.TranslationEnvironment.ProjectTemplate.TMContextType.DoubleContext;
             this.workingTMOptions.Location = new System.Drawing.Point(319, 23);
             this.workingTMOptions.Name = "workingTMOptions";
             this.workingTMOptions.Size = new System.Drawing.Size(310, 44);

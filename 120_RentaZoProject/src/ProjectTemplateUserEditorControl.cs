@@ -69,7 +69,7 @@ public class ProjectTemplateUserEditorControl : UserControl
             return;
         }
         // Before the first Actualize there is no provider, so the mode is not applied.
-        userProvider.Users.ShowServerRelatedCheckBoxes = !string.IsNullOrEmpty(serverUrl) || viewMode == ProjectTemplateViewModes.MetadataOnlyForProject;
+        userProvider.Users.ShowServerRelatedCheckBoxes = !string.IsNullOrEmpty(serverUrl) || viewMode == ProjectTemplateViewModes.Both;
     }
 
     /// <summary>

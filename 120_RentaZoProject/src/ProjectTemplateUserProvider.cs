@@ -9,6 +9,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.Security;
 using RentaZo.CoreStructures;
 using RentaZo.Licensing.Common;
+using RentaZo.Networking.Common.ELMAdmin;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Client;
 using RentaZo.Project.Logic;
@@ -235,8 +236,8 @@ namespace RentaZo.Project
      UserGuid = changedItem.UserGuid,
      UserName = changedItem.UserName,
      FullName = string.Empty,
-     UserOriginType = (byte)UserOriginType.External,
-     PackageWorkflowType = (byte)PackageWorkflowType.None
+     UserOriginType = (byte)OriginType.None,
+     PackageWorkflowType = (byte)UserPackageWorkflowType.PackagesOnly
     });
     LanguagesAndRoles.RefreshData();
    }
@@ -253,7 +254,7 @@ namespace RentaZo.Project
    HashSet<Guid> icrUserIds = new HashSet<Guid>();
    if (serverUrl != null)
    {
-    ILocalizedSecurityManager securityMan = new LocalizedSecurityManagerWrapper (RemotingObjectFactory.GetSecurityManager (serverUrl));
+    ISecurityManager securityMan = new LocalizedSecurityManagerWrapper (RemotingObjectFactory.GetSecurityManager (serverUrl));
     serverUsersAndGroups = securityMan.ListUserAndGlobalGroupBases();
     if (ClientSessionManager.Instance.IsServerVersionMinimum (ServerMinVersions.SubvendorsAndGroupSourcingInTemplates, serverUrl)
      && !ClientSessionManager.Instance.IsSubvendorUser (serverUrl))
@@ -453,8 +454,8 @@ namespace RentaZo.Project
        UserName = userGroupBase.Name,
        FullName = string.Empty,
        // OriginType & PackageWorkflowType are used even for external users which doesn't exist on a DistinctServer.
-       UserOriginType = (Byte)UserOriginType.External,
-       PackageWorkflowType = (Byte)PackageWorkflowType.ReturnLegacyPackage
+       UserOriginType = (Byte)OriginType.None,
+       PackageWorkflowType = (Byte)UserPackageWorkflowType.PackagesOnly
       });
      }
     }

@@ -60,7 +60,7 @@ namespace RentaZo.Project
 				{
 					switch (placeholder)
 					{
-						case ProjectTemplatePlaceholderType.SourceLanguageIso639_1:
+						case ProjectTemplatePlaceholderType.SrcLangIso2:
 							// An empty source language marks the placeholder as missing so the
 							// user is asked for it instead of passing an empty argument.
 							if (!String.IsNullOrEmpty(template.ProjectLanguages.SourceLanguage))
@@ -70,7 +70,7 @@ namespace RentaZo.Project
 							}
 							unresolvableUsedPlaceholderTypes.Add(placeholder);
 							break;
-						case ProjectTemplatePlaceholderType.SourceLanguageIso639_2_3:
+						case ProjectTemplatePlaceholderType.SrcLangIso3:
 							if (!String.IsNullOrEmpty(template.ProjectLanguages.SourceLanguage))
 							{
 								resolvedUsedPlaceholderTypes[placeholder] = template.ProjectLanguages.SourceLanguage;
@@ -78,7 +78,7 @@ namespace RentaZo.Project
 							}
 							unresolvableUsedPlaceholderTypes.Add(placeholder);
 							break;
-						case ProjectTemplatePlaceholderType.TargetLanguageIso639_1:
+						case ProjectTemplatePlaceholderType.TrgLangIso2:
 							if (template.ProjectLanguages.TargetLanguages.Count > 0)
 							{
 								// Only the first target language is used for the single-language
@@ -88,7 +88,7 @@ namespace RentaZo.Project
 							}
 							unresolvableUsedPlaceholderTypes.Add(placeholder);
 							break;
-						case ProjectTemplatePlaceholderType.TargetLanguageIso639_2_3:
+						case ProjectTemplatePlaceholderType.TrgLangIso3:
 							if (template.ProjectLanguages.TargetLanguages.Count > 0)
 							{
 								resolvedUsedPlaceholderTypes[placeholder] = template.ProjectLanguages.TargetLanguages[0];
@@ -96,7 +96,7 @@ namespace RentaZo.Project
 							}
 							unresolvableUsedPlaceholderTypes.Add(placeholder);
 							break;
-						case ProjectTemplatePlaceholderType.TargetLanguageListIso639_1:
+						case ProjectTemplatePlaceholderType.TrgLangListIso2:
 							if (template.ProjectLanguages.TargetLanguages.Count > 0)
 							{
 								// The list form joins every target language with semicolons, for
@@ -107,7 +107,7 @@ namespace RentaZo.Project
 							}
 							unresolvableUsedPlaceholderTypes.Add(placeholder);
 							break;
-						case ProjectTemplatePlaceholderType.TargetLanguageListIso639_2_3:
+						case ProjectTemplatePlaceholderType.TrgLangListIso3:
 							if (template.ProjectLanguages.TargetLanguages.Count > 0)
 							{
 								resolvedUsedPlaceholderTypes[placeholder] = String.Join(";",template.ProjectLanguages.TargetLanguages.ToArray());
@@ -127,7 +127,7 @@ namespace RentaZo.Project
 								resolvedUsedPlaceholderTypes[placeholder] = ClientSessionManager.Instance.GetUserName(serverUrl);
 							}
 							break;
-						case ProjectTemplatePlaceholderType.CurrentDateTime:
+						case ProjectTemplatePlaceholderType.CurrentDateAndTime:
 							// Both date-time placeholders use UTC with a trailing Z, for example
 							// 2024-03-05T14:07:09Z, so the local and UTC variants give the same
 							// value.
@@ -148,7 +148,7 @@ namespace RentaZo.Project
 								resolvedUsedPlaceholderTypes[placeholder] = CustomCodeExecutionSettings.GetWorkflowStatusString((ushort)1000);
 							}
 							break;
-						case ProjectTemplatePlaceholderType.CurrentRentazoUserName:
+						case ProjectTemplatePlaceholderType.User:
 							if (Defines.IsMyComputerUrl(serverUrl))
 							{
 								resolvedUsedPlaceholderTypes[placeholder] = SystemInformation.UserName;

@@ -59,12 +59,12 @@ namespace RentaZo.Project
 		{
 			// Each local run gets its own folder under the projects path, removed again in the
 			// finally block.
-			string tempPath = Path.Combine(Application.UserSettings.UserApplicationData.Instance.ProjectsPath, Guid.NewGuid().ToString());
+			string tempPath = Path.Combine(RentaZo.Common.Application.UserApplicationData.Instance.ProjectsPath, Guid.NewGuid().ToString());
 			try
 			{
 				JobInfo.MaxGlobalProgress = JobInfo.MaxProgress = 10;
 				JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("RunCustomCodeTestJob.Steps.PreparingExecutables"));
-				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Begin);
+				JobInfo.LogInfo(CommonProgressTexts.Begin);
 
 				string codeDirectory = CustomCodeExecutionManager.GetCodePath(tempPath, Guid.NewGuid());
 				string dataDirectory = CustomCodeExecutionManager.GetDataPath(tempPath);
@@ -86,8 +86,8 @@ namespace RentaZo.Project
 					
 					// Paths are wrapped in double quotes so a path containing spaces stays one
 					// argument on the command line.
-					placeholderResolver[ProjectTemplatePlaceholderType.DocumentInPath] = String.Format("\"{0}\"", testFileUsedForScriptingPath);
-					placeholderResolver[ProjectTemplatePlaceholderType.DocumentOutPath] = String.Format("\"{0}\"", outputFilePathUsedForScripting);
+					placeholderResolver[ProjectTemplatePlaceholderType.DataInput] = String.Format("\"{0}\"", testFileUsedForScriptingPath);
+					placeholderResolver[ProjectTemplatePlaceholderType.DataOutput] = String.Format("\"{0}\"", outputFilePathUsedForScripting);
 
 					File.Copy(testFilePath, testFileUsedForScriptingPath);
 				}
@@ -95,8 +95,8 @@ namespace RentaZo.Project
 				{
 					// Without a test document the placeholders still get a value so the arguments
 					// resolve without an empty path.
-					placeholderResolver[ProjectTemplatePlaceholderType.DocumentInPath] = "n/a";
-					placeholderResolver[ProjectTemplatePlaceholderType.DocumentOutPath] = "n/a";
+					placeholderResolver[ProjectTemplatePlaceholderType.DataInput] = "n/a";
+					placeholderResolver[ProjectTemplatePlaceholderType.DataOutput] = "n/a";
 				}
 				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Done);
 				JobInfo.CurrentGlobalProgress = 2;
@@ -107,13 +107,13 @@ namespace RentaZo.Project
 				// The arguments were already resolved with the temp copy's paths; the placeholders
 				// are now pointed at the user's original file only so the logged command shows
 				// paths the user recognises.
-				placeholderResolver[ProjectTemplatePlaceholderType.DocumentInPath] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : testFilePath);
-				placeholderResolver[ProjectTemplatePlaceholderType.DocumentOutPath] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : CustomCodeExecutionFilePathHelper.GetOutputFilePath(testFilePath));
+				placeholderResolver[ProjectTemplatePlaceholderType.DataInput] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : testFilePath);
+				placeholderResolver[ProjectTemplatePlaceholderType.DataOutput] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : CustomCodeExecutionFilePathHelper.GetOutputFilePath(testFilePath));
 
 				JobInfo.LogInfo(String.Format(
 					RentaZoResourceManager.Instance.GetString("RunCustomCodeTestJob.Steps.ExecutingCustomCode"),
 					String.Format("{0} {1}", executionSettings.CommandOrToolId, placeholderResolver.GetReplacedString(executionSettings.CommandLineArguments))));
-				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Begin);
+				JobInfo.LogInfo(CommonProgressTexts.Begin);
 				Result = runCustomCode(currentCommand, currentArguments, testFileUsedForScriptingPath, outputFilePathUsedForScripting, executionSettings.Timeout);
 				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Done);
 				JobInfo.CurrentGlobalProgress = JobInfo.CurrentProgress = 10;
@@ -208,7 +208,7 @@ namespace RentaZo.Project
 			{
 				JobInfo.MaxGlobalProgress = JobInfo.MaxProgress = 10;
 				JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("RunCustomCodeTestJob.Steps.PreparingExecutables"));
-				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Begin);
+				JobInfo.LogInfo(CommonProgressTexts.Begin);
 
 				using (var fileContentHandler = new CustomCodeExecutionSettings.FileContentHandler(executionSettings))
 				{
@@ -236,7 +236,7 @@ namespace RentaZo.Project
 				JobInfo.CurrentGlobalProgress = 2;
 
 				JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("RunCustomCodeTestJob.Steps.UploadingExecutables"));
-				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Begin);
+				JobInfo.LogInfo(CommonProgressTexts.Begin);
 				ClientUploaderDownloader.UploadFile(serverUrl, fileGuid, zipPath, JobInfo, false);
 				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Done);
 				JobInfo.CurrentGlobalProgress = 4;
@@ -245,13 +245,13 @@ namespace RentaZo.Project
 				// are replaced with the user's paths for the log line below.
 				string currentArguments = placeholderResolver.GetReplacedString(executionSettings.CommandLineArguments);
 
-				placeholderResolver[ProjectTemplatePlaceholderType.DocumentInPath] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : testFilePath);
-				placeholderResolver[ProjectTemplatePlaceholderType.DocumentOutPath] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : CustomCodeExecutionFilePathHelper.GetOutputFilePath(testFilePath));
+				placeholderResolver[ProjectTemplatePlaceholderType.DataInput] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : testFilePath);
+				placeholderResolver[ProjectTemplatePlaceholderType.DataOutput] = String.Format("\"{0}\"", String.IsNullOrEmpty(testFilePath) ? "n/a" : CustomCodeExecutionFilePathHelper.GetOutputFilePath(testFilePath));
 
 				JobInfo.LogInfo(String.Format(
 					RentaZoResourceManager.Instance.GetString("RunCustomCodeTestJob.Steps.ExecutingCustomCode"),
 					String.Format("{0} {1}", executionSettings.CommandOrToolId, placeholderResolver.GetReplacedString(executionSettings.CommandLineArguments))));
-				JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Begin);
+				JobInfo.LogInfo(CommonProgressTexts.Begin);
 				IServerResourceManager serverResourceManager = RemotingObjectFactory.GetServerServerResourceManager(serverUrl, RemotingGuiBehavior.GUI_BEHAVIOR_DEVELOPMENT);
 				Guid runCustomCodeOnServerJobGuid = serverResourceManager.BeginRunCustomCodeTest(new RunCustomCodeTestOnServerRequest(executionSettings.CommandOrToolId, currentArguments, executionSettings.Timeout, fileGuid, shouldHaveOutput));
 				RunCustomCodeTestOnServerResult result = (RunCustomCodeTestOnServerResult)ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(this, serverUrl, runCustomCodeOnServerJobGuid, false, false, false);
@@ -268,7 +268,7 @@ namespace RentaZo.Project
 				if (result.OutputFileGuid != null)
 				{
 					JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("RunCustomCodeTestJob.Steps.DownloadingResult"));
-					JobInfo.LogInfo(CommonProgressTexts.LogProgressText_Begin);
+					JobInfo.LogInfo(CommonProgressTexts.Begin);
 					if (!Directory.Exists(targetFolderForOutputFiles))
 					{
 						Directory.CreateDirectory(targetFolderForOutputFiles);

@@ -35,7 +35,7 @@ namespace RentaZo.Project
 
       // The two-letter and three-letter placeholders share one selector, because both codes come
       // from the same selected LangCode.
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SourceLanguageTwoLettersLanguageCode) || missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SourceLanguageThreeLettersLanguageCode))
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SrcLangIso2) || missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SrcLangIso3))
       {  // We need the information about the source language
         lblSourceLanguage.Visible = cbSourceLanguage.Visible = true;
         cbSourceLanguage.Initialize(LanguageData.SourceLanguages, false);
@@ -45,7 +45,7 @@ namespace RentaZo.Project
         lblSourceLanguage.Visible = cbSourceLanguage.Visible = false;
       }
 
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguageTwoLettersLanguageCode) || missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguageThreeLettersLanguageCode))
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangIso2) || missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangIso3))
       {  // We need the information about the primary target language
         lblTargetLanguage.Visible = cbTargetLanguage.Visible = true;
         cbTargetLanguage.Initialize(LanguageData.TargetLanguages, false);
@@ -55,7 +55,7 @@ namespace RentaZo.Project
         lblTargetLanguage.Visible = cbTargetLanguage.Visible = false;
       }
 
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguageTwoLettersLanguageCodeListSeparateBySemicolon) || missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguagesThreeLetterRFCCodeSeparatedSemicolon))
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangListIso2) || missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangListIso3))
       {  // We need the information about the target languages
         lblTargetLanguages.Visible = clbTargetLanguages.Visible = true;
         // Each entry is wrapped in a new Language and sorted by display name, so the joined lists
@@ -130,25 +130,25 @@ namespace RentaZo.Project
     private void btnOK_Click(object sender, EventArgs e)
     {
       // The two-letter code is derived from the stored three-letter LangCode.
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SourceLanguageTwoLettersLanguageCode))
-        replacementDictionary[ProjectTemplatePlaceholderType.SourceLanguageTwoLettersLanguageCode] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(cbSourceLanguage.SelectedLanguage.LangCode);
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SrcLangIso2))
+        replacementDictionary[ProjectTemplatePlaceholderType.SrcLangIso2] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(cbSourceLanguage.SelectedLanguage.LangCode);
 
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SourceLanguageThreeLettersLanguageCode))
-        replacementDictionary[ProjectTemplatePlaceholderType.SourceLanguageThreeLettersLanguageCode] = cbSourceLanguage.SelectedLanguage.LangCode;
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.SrcLangIso3))
+        replacementDictionary[ProjectTemplatePlaceholderType.SrcLangIso3] = cbSourceLanguage.SelectedLanguage.LangCode;
 
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguageTwoLettersLanguageCode))
-        replacementDictionary[ProjectTemplatePlaceholderType.TargetLanguageTwoLettersLanguageCode] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(cbTargetLanguage.SelectedLanguage.LangCode);
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangIso2))
+        replacementDictionary[ProjectTemplatePlaceholderType.TrgLangIso2] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(cbTargetLanguage.SelectedLanguage.LangCode);
 
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguageThreeLettersLanguageCode))
-        replacementDictionary[ProjectTemplatePlaceholderType.TargetLanguageThreeLettersLanguageCode] = cbTargetLanguage.SelectedLanguage.LangCode;
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangIso3))
+        replacementDictionary[ProjectTemplatePlaceholderType.TrgLangIso3] = cbTargetLanguage.SelectedLanguage.LangCode;
 
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguageTwoLettersLanguageCodeListSeparateBySemicolon))
-        replacementDictionary[ProjectTemplatePlaceholderType.TargetLanguageTwoLettersLanguageCodeListSeparateBySemicolon] = string.Join(";", clbTargetLanguages.CheckedItems.Cast<Language>().Select(l => LanguageData.GetIsoCode2LetterFromIsoCode3Letter(l.LangCode)).ToArray());
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangListIso2))
+        replacementDictionary[ProjectTemplatePlaceholderType.TrgLangListIso2] = string.Join(";", clbTargetLanguages.CheckedItems.Cast<Language>().Select(l => LanguageData.GetIsoCode2LetterFromIsoCode3Letter(l.LangCode)).ToArray());
 
       // Checked items with codes "deu" and "fra" give "deu;fra". The list is never empty here
       // because OK needs at least one checked item.
-      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TargetLanguagesThreeLetterRFCCodeSeparatedSemicolon))
-        replacementDictionary[ProjectTemplatePlaceholderType.TargetLanguagesThreeLetterRFCCodeSeparatedSemicolon] = string.Join(";", clbTargetLanguages.CheckedItems.Cast<Language>().Select(l => l.LangCode).ToArray());
+      if (missingPlaceholders.Contains(ProjectTemplatePlaceholderType.TrgLangListIso3))
+        replacementDictionary[ProjectTemplatePlaceholderType.TrgLangListIso3] = string.Join(";", clbTargetLanguages.CheckedItems.Cast<Language>().Select(l => l.LangCode).ToArray());
     }
   }
 }

@@ -85,7 +85,7 @@ namespace RentaZo.Project
         {
             InitializeComponent();
 
-            if (DesignHelper.IsDesigning())
+            if (Bridarix.Utils.DesignHelper.IsDesigning())
                 return;
 
             ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
@@ -212,7 +212,7 @@ namespace RentaZo.Project
             {
                 String desc = RentaZoResourceManager.Instance.GetString("Project.PreTranslateController.FindAbbreviationsController");
                 RentazoAppException mae = new RentazoAppException(desc, ex);
-                ExceptionHandler.Instance.ProcessException(mae, true);
+                Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(mae, true);
                 DialogResult = DialogResult.Cancel;
                 Close();
                 return;
@@ -353,7 +353,7 @@ namespace RentaZo.Project
                         {
                             var t_err_message = RentaZoResourceManager.Instance.GetString("Project.ShowAbbreviations.Error");
                             var t_exc_message = new RentazoAppException(t_err_message, ex);
-                            ExceptionHandler.Instance.ProcessException(t_exc_message, true);
+                            Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(t_exc_message, true);
                         }
                     }
                     finally
@@ -369,7 +369,7 @@ namespace RentaZo.Project
             {
                 String desc = RentaZoResourceManager.Instance.GetString("Project.ShowAbbreviations.Error");
                 RentazoAppException mae = new RentazoAppException(desc, ex);
-                ExceptionHandler.Instance.ProcessException(mae, true);
+                Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(mae, true);
             }
         }
 

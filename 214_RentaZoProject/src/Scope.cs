@@ -43,6 +43,8 @@ namespace RentaZo.Project
 		/// <summary>No scope chosen yet (ScopeSelectionControl's setter then keeps Project as its last choice).</summary>
 		Undefined,
 		/// <summary>The segments hidden from a document's preview (120's LocalLockUnlockJob skips per-document reporting for it).</summary>
-		HidePreviewSegments
+		HidePreviewSegments,
+		/// <summary>120's AGTViewModel: the scope its interactive AGT dialog starts with (no other caller uses it).</summary>
+		AllFilesAndTargetGeneratingFilters
 	}
 }

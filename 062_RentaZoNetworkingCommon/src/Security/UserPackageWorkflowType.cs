@@ -20,6 +20,8 @@ namespace RentaZo.Networking.Common.Security
 		// 120's project users.
 		OnlineOnly = Online,
 		// 120's online project list: package work disabled (online only), online work read-only (packages only).
-		Disabled = Online, ReadOnly = PackagesOnly
+		Disabled = Online, ReadOnly = PackagesOnly,
+		// 120's dashboard user list (UserViewModel): no package work, packages beside online work, packages only.
+		None = Online, Supervised = Both, Cont = PackagesOnly
 	}
 }

@@ -67,9 +67,9 @@ namespace RentaZo.Project.Dialogs
 			placeholderResolver = new PlaceholderResolver(projectTemplate.ProjectLanguages.SourceLanguage, null, true);
 
 			if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
-				placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+				placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
 			if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
-				placeholderResolver.Add(ProjectTemplatePlaceholderType.ClientName, projectTemplate.GenericProjectMeta.Client);
+				placeholderResolver.Add(ProjectTemplatePlaceholderType.Client, projectTemplate.GenericProjectMeta.Client);
 			if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Domain))
 				placeholderResolver.Add(ProjectTemplatePlaceholderType.Domain, projectTemplate.GenericProjectMeta.Domain);
 			if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Subject))
@@ -79,7 +79,7 @@ namespace RentaZo.Project.Dialogs
 			// and the template name added below is never part of it.
 			if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.NamingRule))
 				placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectName, placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
-			placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectTemplateName, templateName);
+			placeholderResolver.Add(ProjectTemplatePlaceholderType.Template, templateName);
 
             gbExportPathRules.Visible = false;
 
@@ -101,7 +101,7 @@ namespace RentaZo.Project.Dialogs
 
 				MQXLIFFExportSettings exportSetting = settings as MQXLIFFExportSettings;
 				targetFolderSettingControl.Initialize(
-					ExportModes.AutomatedExport,
+					ExportModes.XLIFF,
 					exportSetting.RelativePath,
 					exportSetting.TargetFolderPath,
 					exportSetting.RecreateFolderStructure,
@@ -119,11 +119,11 @@ namespace RentaZo.Project.Dialogs
                     ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(new List<ProjectTemplatePlaceholderType>()
                     {
 						ProjectTemplatePlaceholderType.SourceLanguageCode,
-						ProjectTemplatePlaceholderType.SourceLanguageCode_ISO3,
+						ProjectTemplatePlaceholderType.SrcLangIso3,
 						ProjectTemplatePlaceholderType.SourceLanguageCode_RFC3066,
 						ProjectTemplatePlaceholderType.SourceLanguageCode_RentaZo6,
-						ProjectTemplatePlaceholderType.ProjectId,
-						ProjectTemplatePlaceholderType.ClientName,
+						ProjectTemplatePlaceholderType.ProjectID,
+						ProjectTemplatePlaceholderType.Client,
 						ProjectTemplatePlaceholderType.Domain,
 						ProjectTemplatePlaceholderType.Subject,
 						ProjectTemplatePlaceholderType.ProjectName,
@@ -132,7 +132,7 @@ namespace RentaZo.Project.Dialogs
 						ProjectTemplatePlaceholderType.DocumentName,
 						ProjectTemplatePlaceholderType.DocumentExtension,
 						ProjectTemplatePlaceholderType.TargetLanguageCode,
-						ProjectTemplatePlaceholderType.TargetLanguageCode_ISO3,
+						ProjectTemplatePlaceholderType.TrgLangIso3,
 						ProjectTemplatePlaceholderType.CreationDate_Year,
 						ProjectTemplatePlaceholderType.CreationDate_Year_2Digit,
 						ProjectTemplatePlaceholderType.CreationDate_Month,
@@ -141,7 +141,7 @@ namespace RentaZo.Project.Dialogs
 						ProjectTemplatePlaceholderType.CreationDate_Day_2Digit,
 						ProjectTemplatePlaceholderType.TargetLanguageCode_RFC3066,
 						ProjectTemplatePlaceholderType.TargetLanguageCode_RentaZo6,
-						ProjectTemplatePlaceholderType.UserName,
+						ProjectTemplatePlaceholderType.User,
                     }, placeholderResolver);
 
 			    phcExportPathRule.Initialize(exportSetting.ExportPathRule, placeholderDescriptors);

@@ -37,11 +37,11 @@ namespace RentaZo.Project.Dialogs
         /// </summary>
         private readonly List<ProjectTemplatePlaceholderType> availablePlaceholdersForProject = new List<ProjectTemplatePlaceholderType>
         {
-            ProjectTemplatePlaceholderType.ProjectId,
-            ProjectTemplatePlaceholderType.ClientCode,
+            ProjectTemplatePlaceholderType.ProjectID,
+            ProjectTemplatePlaceholderType.Client,
             ProjectTemplatePlaceholderType.Domain,
             ProjectTemplatePlaceholderType.Subject,
-            ProjectTemplatePlaceholderType.NamingRule,
+            ProjectTemplatePlaceholderType.ProjectName,
             ProjectTemplatePlaceholderType.SourceLanguage,
             ProjectTemplatePlaceholderType.TargetLanguages,
             ProjectTemplatePlaceholderType.FirstTargetLanguage2,
@@ -49,7 +49,7 @@ namespace RentaZo.Project.Dialogs
             ProjectTemplatePlaceholderType.FirstTargetLanguage2TaskTarget,
             ProjectTemplatePlaceholderType.FirstTargetLanguage3TaskTarget,
             ProjectTemplatePlaceholderType.TargetLanguage,
-            ProjectTemplatePlaceholderType.UserName,
+            ProjectTemplatePlaceholderType.User,
             ProjectTemplatePlaceholderType.UserNameWithoutDomain,
             ProjectTemplatePlaceholderType.FullName,
             ProjectTemplatePlaceholderType.FirstName,
@@ -87,7 +87,7 @@ namespace RentaZo.Project.Dialogs
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
             {
                 placeholderResolver.Add(
-                    ProjectTemplatePlaceholderType.ProjectId,
+                    ProjectTemplatePlaceholderType.ProjectID,
                     projectTemplate.GenericProjectMeta.ProjectId
                 );
             }
@@ -95,7 +95,7 @@ namespace RentaZo.Project.Dialogs
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
             {
                 placeholderResolver.Add(
-                    ProjectTemplatePlaceholderType.ClientCode,
+                    ProjectTemplatePlaceholderType.Client,
                     projectTemplate.GenericProjectMeta.Client
                 );
             }
@@ -122,7 +122,7 @@ namespace RentaZo.Project.Dialogs
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.NamingRule))
             {
                 placeholderResolver.Add(
-                    ProjectTemplatePlaceholderType.NamingRule,
+                    ProjectTemplatePlaceholderType.ProjectName,
                     placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule)
                 );
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
@@ -73,7 +74,7 @@ namespace RentaZo.Project.Dialogs
 				// in the control.
 				if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
 				{
-					placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+					placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
 				}
 				if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
 				{
@@ -92,15 +93,15 @@ namespace RentaZo.Project.Dialogs
 					// Resolved through the resolver, so it must come after the Add calls above;
 					// placeholders in the naming rule can then be replaced by project ID, client,
 					// domain or subject.
-					placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectNamingRule, placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
+					placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectName, placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
 				}
 				availablePlaceholders = new List<ProjectTemplatePlaceholderType>
 				{
-					ProjectTemplatePlaceholderType.ProjectId,
+					ProjectTemplatePlaceholderType.ProjectID,
 					ProjectTemplatePlaceholderType.Client,
 					ProjectTemplatePlaceholderType.Domain,
 					ProjectTemplatePlaceholderType.Subject,
-					ProjectTemplatePlaceholderType.ProjectNamingRule,
+					ProjectTemplatePlaceholderType.ProjectName,
 					ProjectTemplatePlaceholderType.SourceLanguageCode,
 					ProjectTemplatePlaceholderType.SourceLanguageAbbreviation,
 					ProjectTemplatePlaceholderType.ProjectLastSegmentReviewer,
@@ -122,28 +123,28 @@ namespace RentaZo.Project.Dialogs
 				// in settings.
 				switch (settings.ComparedVersions)
 				{
-				case ChangeTrackedReportComparedVersions.ReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 					rbtnRev1VsTranslator.Checked = true;
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 					rbtnRev2VsTranslator.Checked = true;
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsReviewer:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					rbtnRev2VsRev1.Checked = true;
 					break;
 				}
 				switch (settings.ReportGrouping)
 				{
-				case ChangeTrackedReportDocumentGrouping.PerReviewer:
+				case ChangeTrackedReportDocumentGrouping.SeparateFilesPerRewiver:
 					rbtnSeparateFilesPerRev.Checked = true;
 					break;
-				case ChangeTrackedReportDocumentGrouping.PerDocument:
+				case ChangeTrackedReportDocumentGrouping.SeparateFilesPerTranslator:
 					rbtnSeparateFilesPerTrans.Checked = true;
 					break;
-				case ChangeTrackedReportDocumentGrouping.PerLanguage:
+				case ChangeTrackedReportDocumentGrouping.OneFilePerLanguage:
 					rbtnOneFilePerLanguage.Checked = true;
 					break;
-				case ChangeTrackedReportDocumentGrouping.None:
+				case ChangeTrackedReportDocumentGrouping.OneFileForAll:
 					rbtnOneFileForAll.Checked = true;
 					break;
 				}
@@ -163,34 +164,34 @@ namespace RentaZo.Project.Dialogs
 		{
 			if (rbtnRev1VsTranslator.Checked)
 			{
-				settings.ComparedVersions = ChangeTrackedReportComparedVersions.ReviewerVsTranslator;
+				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer1VsTranslator;
 			}
 			else if (rbtnRev2VsTranslator.Checked)
 			{
-				settings.ComparedVersions = ChangeTrackedReportComparedVersions.SecondReviewerVsTranslator;
+				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer2VsTranslator;
 			}
 			else if (rbtnRev2VsRev1.Checked)
 			{
-				settings.ComparedVersions = ChangeTrackedReportComparedVersions.SecondReviewerVsReviewer;
+				settings.ComparedVersions = ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1;
 			}
 			if (rbtnSeparateFilesPerRev.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.PerReviewer;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.SeparateFilesPerRewiver;
 			}
 			else if (rbtnSeparateFilesPerTrans.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.PerDocument;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.SeparateFilesPerTranslator;
 			}
 			else if (rbtnOneFilePerLanguage.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.PerLanguage;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.OneFilePerLanguage;
 			}
 			else if (rbtnOneFileForAll.Checked)
 			{
-				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.None;
+				settings.ReportGrouping = ChangeTrackedReportDocumentGrouping.OneFileForAll;
 			}
 			string text = RentaZoResourceManager.Instance.GetTrickyString("FolderName.ChangeTrackDocument", null);
-			string placeholderString = ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.ProjectNamingRule);
+			string placeholderString = ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.ProjectName);
 			string placeholderString2 = ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.ProjectLastSegmentReviewer);
 			string placeholderString3 = ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.ProjectLastSegmentSecondReviewer);
 			string placeholderString4 = ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.ProjectLastSegmentTranslator);
@@ -200,60 +201,60 @@ namespace RentaZo.Project.Dialogs
 			string namingRule = string.Format("{0}\\{1}", text, placeholderString);
 			switch (settings.ReportGrouping)
 			{
-			case ChangeTrackedReportDocumentGrouping.PerReviewer:
+			case ChangeTrackedReportDocumentGrouping.SeparateFilesPerRewiver:
 				switch (settings.ComparedVersions)
 				{
-				case ChangeTrackedReportComparedVersions.ReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 					namingRule += $"_Review1_{placeholderString2}_";
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 					namingRule += $"_Review2_{placeholderString3}_";
 					break;
 				// Gives the same suffix as the second reviewer vs. translator case.
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsReviewer:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					namingRule += $"_Review2_{placeholderString3}_";
 					break;
 				}
 				break;
 			// Per document always names the translator, whichever versions are compared.
-			case ChangeTrackedReportDocumentGrouping.PerDocument:
+			case ChangeTrackedReportDocumentGrouping.SeparateFilesPerTranslator:
 				switch (settings.ComparedVersions)
 				{
-				case ChangeTrackedReportComparedVersions.ReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 					namingRule += $"_Review1_{placeholderString4}_";
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 					namingRule += $"_Review2_{placeholderString4}_";
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsReviewer:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					namingRule += $"_Review2_{placeholderString4}_";
 					break;
 				}
 				break;
-			case ChangeTrackedReportDocumentGrouping.PerLanguage:
+			case ChangeTrackedReportDocumentGrouping.OneFilePerLanguage:
 				switch (settings.ComparedVersions)
 				{
-				case ChangeTrackedReportComparedVersions.ReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 					namingRule += $"_{placeholderString5}_Review1_";
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 					namingRule += $"_{placeholderString5}_Review2_";
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsReviewer:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					namingRule += $"_{placeholderString5}_Review2_";
 					break;
 				}
 				break;
-			case ChangeTrackedReportDocumentGrouping.None:
+			case ChangeTrackedReportDocumentGrouping.OneFileForAll:
 				switch (settings.ComparedVersions)
 				{
-				case ChangeTrackedReportComparedVersions.ReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer1VsTranslator:
 					namingRule += "_Review1_";
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsTranslator:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsTranslator:
 					namingRule += "_Review2_";
 					break;
-				case ChangeTrackedReportComparedVersions.SecondReviewerVsReviewer:
+				case ChangeTrackedReportComparedVersions.Reviewer2VsReviewer1:
 					namingRule += "_Review2_";
 					break;
 				}

@@ -7,6 +7,7 @@ using RentaZo.Common.Utils.PlaceholderResolver;
 using RentaZo.Controls;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs
 {
@@ -60,7 +61,7 @@ namespace RentaZo.Project.Dialogs
             // substituted. Moving this earlier would leave them unexpanded.
             if (!String.IsNullOrEmpty(projectTemplate.GenericProjectMeta.NamingRule))
             {
-                placeholderResolver.Add(ProjectTemplatePlaceholderType.NamingRule, placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
+                placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectName, placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
             }
 
             // The list is built in fixed groups, and the order of these calls is the order passed
@@ -86,7 +87,7 @@ namespace RentaZo.Project.Dialogs
                 ProjectTemplatePlaceholderType.Client,
                 ProjectTemplatePlaceholderType.Domain,
                 ProjectTemplatePlaceholderType.Subject,
-                ProjectTemplatePlaceholderType.NamingRule
+                ProjectTemplatePlaceholderType.ProjectName
             });
 
             // ServerLiveDocsExportSettings is tested before ServerDocumentExportSettingsBase, so
@@ -101,8 +102,8 @@ namespace RentaZo.Project.Dialogs
                 {
                     ProjectTemplatePlaceholderType.Time,
                     ProjectTemplatePlaceholderType.TimeSecondsSincePosixEpoch,
-                    ProjectTemplatePlaceholderType.CurrentHour,
-                    ProjectTemplatePlaceholderType.CurrentMinute,
+                    ProjectTemplatePlaceholderType.Hour,
+                    ProjectTemplatePlaceholderType.Minute,
                     ProjectTemplatePlaceholderType.CurrentSecond,
                     ProjectTemplatePlaceholderType.NumberofPackages
                 });
@@ -113,9 +114,9 @@ namespace RentaZo.Project.Dialogs
                 ProjectTemplatePlaceholderType.FinishDate,
                 ProjectTemplatePlaceholderType.SourceLanguage,
                 ProjectTemplatePlaceholderType.TargetLanguages,
-                ProjectTemplatePlaceholderType.CurrentYear,
-                ProjectTemplatePlaceholderType.CurrentMonth,
-                ProjectTemplatePlaceholderType.CurrentDay
+                ProjectTemplatePlaceholderType.Year,
+                ProjectTemplatePlaceholderType.Month,
+                ProjectTemplatePlaceholderType.Day
             });
 
             if (settings is ServerDocumentExportSettingsBase)

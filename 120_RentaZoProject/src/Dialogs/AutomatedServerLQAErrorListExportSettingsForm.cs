@@ -13,6 +13,7 @@ using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.Utils.Gui;
 
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs
 {
@@ -58,7 +59,7 @@ namespace RentaZo.Project.Dialogs
       // Empty metadata values are not added, so the resolver has no value for that placeholder.
       if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
       {
-        placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+        placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
       }
 
       if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
@@ -95,8 +96,8 @@ namespace RentaZo.Project.Dialogs
 
       // Setting either button raises rbExportMode_CheckedChanged, which sets the file extension
       // shown with the rule.
-      rbExcel.Checked = settings.ExportMode == ExportMode.Excel;
-      rbHtml.Checked = settings.ExportMode == ExportMode.Html;
+      rbExcel.Checked = settings.ExportMode == ServerLQAErrorListExportSettings.ExportModes.Excel;
+      rbHtml.Checked = settings.ExportMode == ServerLQAErrorListExportSettings.ExportModes.Html;
     }
 
     protected override void OnClosing(CancelEventArgs e)
@@ -111,11 +112,11 @@ namespace RentaZo.Project.Dialogs
         // Any state other than Excel is saved as Html.
         if (rbExcel.Checked)
         {
-          settings.ExportMode = ExportMode.Excel;
+          settings.ExportMode = ServerLQAErrorListExportSettings.ExportModes.Excel;
         }
         else
         {
-          settings.ExportMode = ExportMode.Html;
+          settings.ExportMode = ServerLQAErrorListExportSettings.ExportModes.Html;
         }
 
         settings.ExportPathRule = phcExportPathRule.NamingRule;
@@ -161,7 +162,7 @@ namespace RentaZo.Project.Dialogs
 
       allowedPlaceholderTypes.AddRange(new List<ProjectTemplatePlaceholderType>
       {
-        ProjectTemplatePlaceholderType.ProjectId,
+        ProjectTemplatePlaceholderType.ProjectID,
         ProjectTemplatePlaceholderType.Client,
         ProjectTemplatePlaceholderType.Domain,
         ProjectTemplatePlaceholderType.Subject,

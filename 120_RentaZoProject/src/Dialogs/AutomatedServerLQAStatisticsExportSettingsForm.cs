@@ -88,22 +88,22 @@ namespace RentaZo.Project.Dialogs
 			// assignments below are what first enable or disable the separator group and set the
 			// path postfix. If a stored value matches no button, that group starts with nothing
 			// checked.
-			rbCategories.Checked = settings.GroupMode == ServerLQAStatisticsExportSettings.LQAStatisticsCountMode.Categories;
-			rbSeverities.Checked = settings.GroupMode == ServerLQAStatisticsExportSettings.LQAStatisticsCountMode.Severities;
-			rbFullDetails.Checked = settings.GroupMode == ServerLQAStatisticsExportSettings.LQAStatisticsCountMode.FullDetails;
-			rbRentaZo.Checked = settings.WordCountMode == QAStatisticsWordCountMode.rentaZo;
-			rbTrados.Checked = settings.WordCountMode == QAStatisticsWordCountMode.Trados;
+			rbCategories.Checked = settings.GroupMode == ServerLQAStatisticsExportSettings.GroupModes.Categories;
+			rbSeverities.Checked = settings.GroupMode == ServerLQAStatisticsExportSettings.GroupModes.Severities;
+			rbFullDetails.Checked = settings.GroupMode == ServerLQAStatisticsExportSettings.GroupModes.FullDetails;
+			rbRentaZo.Checked = settings.WordCountMode == RentaZo.CoreStructures.WordCountModes.RentaZo;
+			rbTrados.Checked = settings.WordCountMode == RentaZo.CoreStructures.WordCountModes.Trados;
 			rbHtml.Checked = settings.ExportMode == ServerLQAStatisticsExportSettings.ExportModes.Html;
 			rbCSV.Checked = settings.ExportMode == ServerLQAStatisticsExportSettings.ExportModes.CSV;
 			rbSemicolon.Checked = settings.CSVSeparator == ';';
 			rbComma.Checked = settings.CSVSeparator == ',';
 			rbTab.Checked = settings.CSVSeparator == '\t';
-			placeholderResolver = new PlaceholderResolver(projectTemplate.ProjectLanguages.SourceLanguage, null, isCaseSensitive: true);
+			placeholderResolver = new PlaceholderResolver(projectTemplate.ProjectLanguages.SourceLanguage, null, true);
 			// Empty metadata values are skipped, so no placeholder is registered with an empty
 			// value.
 			if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
 			{
-				placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+				placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
 			}
 			if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
 			{
@@ -126,7 +126,7 @@ namespace RentaZo.Project.Dialogs
 			}
 			IEnumerable<PlaceholderDescriptor> placeholderDescriptors = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(new List<ProjectTemplatePlaceholderType>
 			{
-				ProjectTemplatePlaceholderType.ProjectId,
+				ProjectTemplatePlaceholderType.ProjectID,
 				ProjectTemplatePlaceholderType.Client,
 				ProjectTemplatePlaceholderType.Domain,
 				ProjectTemplatePlaceholderType.Subject,
@@ -140,7 +140,7 @@ namespace RentaZo.Project.Dialogs
 				ProjectTemplatePlaceholderType.ProjectExportDirectoryWindowsStyle,
 				ProjectTemplatePlaceholderType.CreationDate,
 				ProjectTemplatePlaceholderType.CreationTime,
-				ProjectTemplatePlaceholderType.UserName
+				ProjectTemplatePlaceholderType.User
 			}, placeholderResolver);
 			phcExportPathRule.Initialize(settings.ExportPathRule, placeholderDescriptors);
 			phcExportPathRule.Instruction = RentaZoResourceManager.Instance.GetString("ServerExportActions.ExportPathRule.Instruction");
@@ -157,23 +157,23 @@ namespace RentaZo.Project.Dialogs
 				// FullDetails, Trados, CSV or a tab.
 				if (rbCategories.Checked)
 				{
-					settings.GroupMode = ServerLQAStatisticsExportSettings.LQAStatisticsCountMode.Categories;
+					settings.GroupMode = ServerLQAStatisticsExportSettings.GroupModes.Categories;
 				}
 				else if (rbSeverities.Checked)
 				{
-					settings.GroupMode = ServerLQAStatisticsExportSettings.LQAStatisticsCountMode.Severities;
+					settings.GroupMode = ServerLQAStatisticsExportSettings.GroupModes.Severities;
 				}
 				else
 				{
-					settings.GroupMode = ServerLQAStatisticsExportSettings.LQAStatisticsCountMode.FullDetails;
+					settings.GroupMode = ServerLQAStatisticsExportSettings.GroupModes.FullDetails;
 				}
 				if (rbRentaZo.Checked)
 				{
-					settings.WordCountMode = QAStatisticsWordCountMode.rentaZo;
+					settings.WordCountMode = RentaZo.CoreStructures.WordCountModes.RentaZo;
 				}
 				else
 				{
-					settings.WordCountMode = QAStatisticsWordCountMode.Trados;
+					settings.WordCountMode = RentaZo.CoreStructures.WordCountModes.Trados;
 				}
 				if (rbHtml.Checked)
 				{

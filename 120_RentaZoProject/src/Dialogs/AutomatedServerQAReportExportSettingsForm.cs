@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Mail;
 using System.Windows.Forms;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Controls;
 using RentaZo.Common.Utils.PlaceholderResolver;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
@@ -84,7 +85,7 @@ namespace RentaZo.Project.Dialogs
 
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
             {
-                placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+                placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
             }
 
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
@@ -192,7 +193,7 @@ namespace RentaZo.Project.Dialogs
         private void initializePlaceholderList()
         {
             var placeholderList = new List<ProjectTemplatePlaceholderType> {
-                ProjectTemplatePlaceholderType.ProjectId,
+                ProjectTemplatePlaceholderType.ProjectID,
                 ProjectTemplatePlaceholderType.Client,
                 ProjectTemplatePlaceholderType.Domain,
                 ProjectTemplatePlaceholderType.Subject,
@@ -205,7 +206,7 @@ namespace RentaZo.Project.Dialogs
                 ProjectTemplatePlaceholderType.TargetLanguageShortcut,
                 ProjectTemplatePlaceholderType.TargetLanguageShortCode,
                 ProjectTemplatePlaceholderType.TargetLanguageVeryShortCode,
-                ProjectTemplatePlaceholderType.Date,
+                ProjectTemplatePlaceholderType.CurrentDate,
                 ProjectTemplatePlaceholderType.Time
             };
 

@@ -7,6 +7,7 @@ using RentaZo.Common;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using RentaZo.Termbase;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using System.Text;
 
 namespace RentaZo.Project.Dialogs;
@@ -34,7 +35,7 @@ public partial class AutomatedServerTBExportSettingsForm : Form
         placeholderResolver = new PlaceholderResolver(projectTemplate.ProjectLanguages.SourceLanguage, null, true);
 		if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
 		{
-			placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+			placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
 		}
 		if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
 		{
@@ -52,16 +53,16 @@ public partial class AutomatedServerTBExportSettingsForm : Form
 		{
 			// This must come after the other placeholders are added, so a naming rule can use the
 			// project ID, client, domain or subject values.
-			placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectNamingRule, placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
+			placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectName, placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
 		}
 
         var dict = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(new List<ProjectTemplatePlaceholderType>
         {
-             ProjectTemplatePlaceholderType.ProjectId,
+             ProjectTemplatePlaceholderType.ProjectID,
              ProjectTemplatePlaceholderType.Client,
              ProjectTemplatePlaceholderType.Domain,
              ProjectTemplatePlaceholderType.Subject,
-             ProjectTemplatePlaceholderType.ProjectNamingRule,
+             ProjectTemplatePlaceholderType.ProjectName,
              ProjectTemplatePlaceholderType.Account,
              ProjectTemplatePlaceholderType.SubAccount,
              ProjectTemplatePlaceholderType.VendorName,
@@ -90,15 +91,15 @@ public partial class AutomatedServerTBExportSettingsForm : Form
         // stored mode.
         switch(settings.ExportMode)
         {
-            case (ushort)TermbaseServerExportParams.ExportModeType.CSV:
+            case ServerTBExportSettings.ExportModes.CSV:
                 rbExportAsCSV.Checked = true;
                 phcExportPathRule.Postfix = ".csv";
                 break;
-            case (ushort)TermbaseServerExportParams.ExportModeType.XLSX:
+            case ServerTBExportSettings.ExportModes.XLSX:
                 rbExportAsXLSX.Checked = true;
                 phcExportPathRule.Postfix = ".xlsx";
                 break;
-            case (ushort)TermbaseServerExportParams.ExportModeType.MtXML:
+            case ServerTBExportSettings.ExportModes.MultiTermXML:
                 rbExportAsMultiTermXML.Checked = true;
                 phcExportPathRule.Postfix = ".xml";
                 break;
@@ -155,8 +156,8 @@ public partial class AutomatedServerTBExportSettingsForm : Form
             // neither, and the tree is read as it stands.
             switch(selectedExportMode)
             {
-                case (ushort)TermbaseServerExportParams.ExportModeType.CSV: csvExportSettingsControl.FinalizeEntryOptions(); break;
-                case (ushort)TermbaseServerExportParams.ExportModeType.XLSX: xlsxExportSettingsControl.FinalizeEntryOptions(); break;
+                case ServerTBExportSettings.ExportModes.CSV: csvExportSettingsControl.FinalizeEntryOptions(); break;
+                case ServerTBExportSettings.ExportModes.XLSX: xlsxExportSettingsControl.FinalizeEntryOptions(); break;
             }
             var enumerator = new CSVExportElementVisitor((CSVExportEntryOptions)csvExportConfiguration.EntryOptions);
             // A do-while is used so the starting node is checked before the first stepNext.
@@ -184,7 +185,7 @@ public partial class AutomatedServerTBExportSettingsForm : Form
             this.csvExportSettingsControl.Visible = true;
             this.xlsxExportSettingsControl.Visible = false;
             this.phcExportPathRule.Postfix = ".csv";
-            this.selectedExportMode = (ushort)TermbaseServerExportParams.ExportModeType.CSV;
+            this.selectedExportMode = ServerTBExportSettings.ExportModes.CSV;
         }
         else if (this.rbExportAsXLSX.Checked)
         {
@@ -192,7 +193,7 @@ public partial class AutomatedServerTBExportSettingsForm : Form
             this.csvExportSettingsControl.Visible = false;
             this.xlsxExportSettingsControl.Visible = true;
             this.phcExportPathRule.Postfix = ".xlsx";
-            this.selectedExportMode = (ushort)TermbaseServerExportParams.ExportModeType.XLSX;
+            this.selectedExportMode = ServerTBExportSettings.ExportModes.XLSX;
         }
         else if (this.rbExportAsMultiTermXML.Checked)
         {
@@ -200,7 +201,7 @@ public partial class AutomatedServerTBExportSettingsForm : Form
             // when CSV or XLSX is chosen again.
             this.exportSettingsPanel.Visible = false;
             this.phcExportPathRule.Postfix = ".xml";
-            this.selectedExportMode = (ushort)TermbaseServerExportParams.ExportModeType.MtXML;
+            this.selectedExportMode = ServerTBExportSettings.ExportModes.MultiTermXML;
         }
         
     }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Common;
 using RentaZo.Common.Utils.PlaceholderResolver;
 using RentaZo.Controls;
@@ -49,7 +50,7 @@ namespace RentaZo.Project.Dialogs
             placeholderResolver = new PlaceholderResolver(
                 projectTemplate.ProjectLanguages.SourceLanguage, null, true);
             if (!String.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
-                placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+                placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
             if (!String.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
                 placeholderResolver.Add(ProjectTemplatePlaceholderType.Client, projectTemplate.GenericProjectMeta.Client);
             if (!String.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Domain))
@@ -68,7 +69,7 @@ namespace RentaZo.Project.Dialogs
             var placeholderDescriptors = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(
                 new List<ProjectTemplatePlaceholderType>
                 {
-                    ProjectTemplatePlaceholderType.ProjectId,
+                    ProjectTemplatePlaceholderType.ProjectID,
                     ProjectTemplatePlaceholderType.Client,
                     ProjectTemplatePlaceholderType.Domain,
                     ProjectTemplatePlaceholderType.Subject,
@@ -78,11 +79,11 @@ namespace RentaZo.Project.Dialogs
                     ProjectTemplatePlaceholderType.DueTimeInUTC,
                     ProjectTemplatePlaceholderType.DueDateTimeUtc,
                     ProjectTemplatePlaceholderType.DueDateTimeLocal,
-                    ProjectTemplatePlaceholderType.YearYYYY,
-                    ProjectTemplatePlaceholderType.YearYY,
+                    ProjectTemplatePlaceholderType.Year,
+                    ProjectTemplatePlaceholderType.TwoDigitYear,
                     ProjectTemplatePlaceholderType.MonthMMM,
-                    ProjectTemplatePlaceholderType.MonthMM,
-                    ProjectTemplatePlaceholderType.DayDD,
+                    ProjectTemplatePlaceholderType.Month,
+                    ProjectTemplatePlaceholderType.Day,
                     ProjectTemplatePlaceholderType.DayD
                 }, placeholderResolver);
             phcExportPathRule.Initialize(settings.ExportPathRule, placeholderDescriptors);

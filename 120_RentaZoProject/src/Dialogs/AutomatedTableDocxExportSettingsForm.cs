@@ -65,25 +65,25 @@ namespace RentaZo.Project.Dialogs
             // it.
             this.placeholderResolver = new PlaceholderResolver(projectTemplate.ProjectLanguages.SourceLanguage, null, true);
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
-                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectID, projectTemplate.GenericProjectMeta.ProjectId);
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
-                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.ClientCode, projectTemplate.GenericProjectMeta.Client);
+                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.Client, projectTemplate.GenericProjectMeta.Client);
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Domain))
-                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.DomainCode, projectTemplate.GenericProjectMeta.Domain);
+                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.Domain, projectTemplate.GenericProjectMeta.Domain);
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Subject))
-                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.SubjectFieldCode, projectTemplate.GenericProjectMeta.Subject);
+                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.Subject, projectTemplate.GenericProjectMeta.Subject);
             // The naming rule is stored already expanded. A rule such as
             // "{ClientCode}_{ProjectId}" is resolved to its values before it is added as a
             // placeholder.
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.NamingRule))
-                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectNamingRule, this.placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
-            this.placeholderResolver.Add(ProjectTemplatePlaceholderType.TemplateName, templateName);
+                this.placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectName, this.placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
+            this.placeholderResolver.Add(ProjectTemplatePlaceholderType.Template, templateName);
 
             if (this.settings is TableDocxExportSettings tableDocxExportSettings)
             {
                 this.gbDestinationFolder.Visible = true;
                 this.gbExportPathRules.Visible = false;
-                this.targetFolderSettingControl.Initialize(ExportModes.Project, tableDocxExportSettings.RelativePath, tableDocxExportSettings.TargetFolderPath, tableDocxExportSettings.RecreateFolderStructure, this.placeholderResolver);
+                this.targetFolderSettingControl.Initialize(ExportModes.TableDocx, tableDocxExportSettings.RelativePath, tableDocxExportSettings.TargetFolderPath, tableDocxExportSettings.RecreateFolderStructure, this.placeholderResolver);
             }
             else
             {
@@ -198,8 +198,8 @@ namespace RentaZo.Project.Dialogs
                 });
             projectPlaceholders.AddRange(new List<ProjectTemplatePlaceholderType>
                 {
-                    ProjectTemplatePlaceholderType.ProjectId,
-                    ProjectTemplatePlaceholderType.ClientCode, ProjectTemplatePlaceholderType.DomainCode, ProjectTemplatePlaceholderType.SubjectFieldCode, ProjectTemplatePlaceholderType.ProjectNamingRule
+                    ProjectTemplatePlaceholderType.ProjectID,
+                    ProjectTemplatePlaceholderType.Client, ProjectTemplatePlaceholderType.Domain, ProjectTemplatePlaceholderType.Subject, ProjectTemplatePlaceholderType.ProjectName
                 });
             if (!cbExportAllDocsInSingleDocx.Checked)
                 projectPlaceholders.AddRange(new List<ProjectTemplatePlaceholderType>
@@ -226,7 +226,7 @@ namespace RentaZo.Project.Dialogs
             projectPlaceholders.AddRange(new List<ProjectTemplatePlaceholderType>
                 {
                     ProjectTemplatePlaceholderType.ProjectCreationYear,ProjectTemplatePlaceholderType.ProjectCreationMonth, ProjectTemplatePlaceholderType.ProjectCreationDay,
-                    ProjectTemplatePlaceholderType.CurrentYear, ProjectTemplatePlaceholderType.CurrentMonth, ProjectTemplatePlaceholderType.CurrentDay
+                    ProjectTemplatePlaceholderType.Year, ProjectTemplatePlaceholderType.Month, ProjectTemplatePlaceholderType.Day
                 });
             if (!cbExportAllDocsInSingleDocx.Checked)
                 projectPlaceholders.AddRange(new List<ProjectTemplatePlaceholderType>

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.Controls;
 
 namespace RentaZo.Project.Dialogs
@@ -77,12 +78,12 @@ namespace RentaZo.Project.Dialogs
 					// The naming rule is resolved with the placeholders registered above, so those
 					// Add calls must stay before it. The template file name is added afterwards
 					// and is never filled into the naming rule.
-					placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectNamingRule, 
+					placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectName, 
 						placeholderResolver.GetReplacedString(projectTemplate.GenericProjectMeta.NamingRule));
 				}
 
 				// The template file name is added even when it is empty.
-				placeholderResolver.Add(ProjectTemplatePlaceholderType.ProjectTemplateFileName, templateName);
+				placeholderResolver.Add(ProjectTemplatePlaceholderType.Template, templateName);
 
 				if (this.settings is TwoColumnRTFExportSettings)
 				{
@@ -230,7 +231,7 @@ namespace RentaZo.Project.Dialogs
 				ProjectTemplatePlaceholderType.Client,
 				ProjectTemplatePlaceholderType.Domain,
 				ProjectTemplatePlaceholderType.Subject,
-				ProjectTemplatePlaceholderType.ProjectNamingRule
+				ProjectTemplatePlaceholderType.ProjectName
 			});
 
 			if (!cbExportAllDocsInSingleRTF.Checked)

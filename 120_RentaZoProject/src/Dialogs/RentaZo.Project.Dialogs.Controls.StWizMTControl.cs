@@ -1,13 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZo.Common;
+using RentaZo.Common.Framework.Modules;
 using RentaZo.Controls.Application.UserSettings;
+using RentaZo.MTInterfaces;
 using RentaZo.TranslationEnvironment.MT;
+using RentaZo.TranslationEnvironment.MT.Managers.Local;
+using IModuleEx = RentaZo.Addins.Common.Framework.IModuleEx;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 using DesignHelper = RentaZo.Common.DesignHelper;
 
@@ -19,6 +25,11 @@ namespace RentaZo.Project.Dialogs
         private IContainer components;
         private CheckBox chkNoMT;
         private TableLayoutPanel tlpPanel;
+        /// <summary>
+        /// The MT plug-ins the module manager loaded (210's global MTManager, which listed them, is built nowhere): one
+        /// on the user's disabled list, or switched off in its module, starts disabled.
+        /// </summary>
+        private readonly List<MTPluginInfo> plugins = new List<MTPluginInfo>();
 
         public StWizMTControl()
         {
@@ -45,8 +56,14 @@ namespace RentaZo.Project.Dialogs
             tlpPanel.Enabled = !chkNoMT.Checked;
             lblTopText.Text = RentaZoResourceManager.Instance.GetString("StartupWizard.MTPlugins.Text1");
 
+            foreach (IPluginDirector director in ModuleManager.Instance.GetModules(null).OfType<IPluginDirector>())
+            {
+                director.Environment = ClientMTRegistry.Instance.GetMTEnvironment();
+                this.plugins.Add(new MTPluginInfo(director) { Enabled = !LookupSettings.Instance.MTDisabledPlugins.Contains(director.PluginID) && ((IModuleEx)director).PluginEnabled });
+            }
+
             StWizMTInfoControl infoCtrl;
-            foreach (MTPluginInfo info in MTManager.Instance.Directors)
+            foreach (MTPluginInfo info in this.plugins)
             {
                 infoCtrl = new StWizMTInfoControl(info);
                 infoCtrl.PluginChanged += infoCtrl_PluginChanged;
@@ -83,7 +100,7 @@ namespace RentaZo.Project.Dialogs
 
             // Enabled state is read from the plugins themselves, not the controls. With no plugins
             // at all, grid lookup is turned off too.
-            foreach (MTPluginInfo plugin in MTManager.Instance.Directors)
+            foreach (MTPluginInfo plugin in this.plugins)
             {
                 if (plugin.Enabled) atLeastOne = true;
             }

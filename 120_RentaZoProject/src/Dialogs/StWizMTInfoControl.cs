@@ -11,6 +11,8 @@ using DesignHelper = RentaZo.Common.DesignHelper;
 using Bridarix.Utils.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Common.Framework.Modules;
+using IModule = RentaZo.Addins.Common.Framework.IModule;
+using IModuleEx = RentaZo.Addins.Common.Framework.IModuleEx;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.Project.Dialogs
@@ -52,7 +54,7 @@ namespace RentaZo.Project.Dialogs
 			this.wasEnabled = this.chkEnabled.Checked = mtInfo.Enabled;
 			this.wasPreferred = LookupSettings.Instance.MTPreferredPlugin == this.mtInfo.Director.PluginID;
 
-			if (mtInfo.Director.PluginConfigured) this.lblNotConfigured.Visible = false;
+			if (((IModuleEx)mtInfo.Director).PluginConfigured) this.lblNotConfigured.Visible = false;
 
 			this.SetPreferred();
 
@@ -78,7 +80,7 @@ namespace RentaZo.Project.Dialogs
 		{
 			if (this.wasEnabled && !this.mtInfo.Enabled)
 			{
-				if (!this.mtInfo.Director.PluginConfigured || !this.mtInfo.Director.IsActivated) this.configurePlugin();
+				if (!((IModuleEx)this.mtInfo.Director).PluginConfigured || !((IModule)this.mtInfo.Director).IsActivated) this.configurePlugin();
 				else this.enablePlugin();
 			}
 			else if (!this.wasEnabled && this.mtInfo.Enabled)
@@ -110,7 +112,7 @@ namespace RentaZo.Project.Dialogs
 			// The options form is modal; its result is read straight from the director afterwards,
 			// and a failed setup leaves the box unchecked.
 			this.mtDirector.ShowOptionsForm(this.ParentForm);
-			if (this.mtInfo.Director.IsActivated && this.mtInfo.Director.PluginConfigured)
+			if (((IModule)this.mtInfo.Director).IsActivated && ((IModuleEx)this.mtInfo.Director).PluginConfigured)
 			{
 				this.enablePlugin();
 
@@ -124,23 +126,21 @@ namespace RentaZo.Project.Dialogs
 			// The guard stops recursion: setting Checked below fires CheckedChanged again, which
 			// calls back here.
 			if (this.mtInfo.Enabled) return;
-			if (this.mtInfo.Director.IsActivated && this.mtInfo.Director.PluginConfigured)
+			if (((IModule)this.mtInfo.Director).IsActivated && ((IModuleEx)this.mtInfo.Director).PluginConfigured)
 			{
 				this.mtInfo.Enabled = true;
 				this.chkEnabled.Checked = true;
 
-				MTManager.Instance.PluginEnableStateChanged(this.mtInfo);
-
 				LookupSettings.Instance.MTDisabledPlugins.Remove(this.mtInfo.Director.PluginID);
-				this.mtInfo.Director.PluginEnabled = true;
+				((IModuleEx)this.mtInfo.Director).PluginEnabled = true;
 
 				// Enabling a plugin always makes it the preferred one and turns grid lookup on.
 				LookupSettings.Instance.MTPreferredPlugin = this.mtInfo.Director.PluginID;
 
 				LookupSettings.Instance.MTGridLookup = true;
-				// Settings are saved before the reload so the manager reads the new state.
+				// No global MT manager is told (210's MTManager is built nowhere): the build's MT reads the MT settings
+				// resource, which 210's MTLegacySettingsMigrator fills from these settings at start.
 				LookupSettings.Instance.Save();
-				MTManager.Instance.ReloadSettings();
 				if (this.PluginChanged != null) this.PluginChanged(this);
 			}
 		}
@@ -150,12 +150,10 @@ namespace RentaZo.Project.Dialogs
 			if (!this.mtInfo.Enabled) return;
 
 			this.mtInfo.Enabled = false;
-			MTManager.Instance.PluginEnableStateChanged(this.mtInfo);
 
 			LookupSettings.Instance.MTDisabledPlugins.Add(this.mtInfo.Director.PluginID);
-			this.mtInfo.Director.PluginEnabled = false;
+			((IModuleEx)this.mtInfo.Director).PluginEnabled = false;
 			LookupSettings.Instance.Save();
-			MTManager.Instance.ReloadSettings();
 			if (this.PluginChanged != null) this.PluginChanged(this);
 		}
 

@@ -172,6 +172,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
                 case AutomatedActionTypes.ReturnToSource:
                     return new List<AutomatedActionScopes> { AutomatedActionScopes.Documents };
                 case AutomatedActionTypes.Unknown:
+                case AutomatedActionTypes.NextActionCondition:
+                case AutomatedActionTypes.RunTemplateActionsHere:
+                case AutomatedActionTypes.RunTemplateActionForTrigger:
                     return new List<AutomatedActionScopes>();
                 default:
                     throw new ApplicationException("Unexpected case");

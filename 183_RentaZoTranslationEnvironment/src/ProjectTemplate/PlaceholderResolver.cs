@@ -57,6 +57,14 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             replacementDictionary[ProjectTemplatePlaceholderType.Time] = now.ToString("HH-mm");
             replacementDictionary[ProjectTemplatePlaceholderType.Hour] = now.ToString("HH");
             replacementDictionary[ProjectTemplatePlaceholderType.Minute] = now.ToString("mm");
+            replacementDictionary[ProjectTemplatePlaceholderType.DateAsYYMMDD] = now.ToString("yyMMdd");
+            replacementDictionary[ProjectTemplatePlaceholderType.DateAsMMDDYY] = now.ToString("MMddyy");
+            replacementDictionary[ProjectTemplatePlaceholderType.DateAsDDMMYY] = now.ToString("ddMMyy");
+            // The date, date-time and UTC offset the muse and TM naming rules offer, file-name safe like Time
+            // ("2024-03-09", "2024-03-09_14-05", "+01").
+            replacementDictionary[ProjectTemplatePlaceholderType.CurrentDate] = now.ToString("yyyy-MM-dd");
+            replacementDictionary[ProjectTemplatePlaceholderType.CurrentDateAndTime] = now.ToString("yyyy-MM-dd_HH-mm");
+            replacementDictionary[ProjectTemplatePlaceholderType.TimeZone] = now.ToString("zz");
         }
 
         public void AddOrUpdateSourceLangPlaceholders(string sourceLangCode)

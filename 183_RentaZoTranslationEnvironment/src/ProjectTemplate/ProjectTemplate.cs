@@ -203,7 +203,11 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// <summary>
 		/// Post-import project creation / check-in actions
 		/// </summary>
-		CreateAnalysisReportWithMT
+		CreateAnalysisReportWithMT,
+		// 120's ProjectTemplateAutomatedActionEditorControl compares with these; no action info of this version has them.
+		NextActionCondition,
+		RunTemplateActionsHere,
+		RunTemplateActionForTrigger
 	}
 
 	public enum TMContextType
@@ -353,7 +357,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		ForTranslators,
 		// 120's server project overview shows its parent template as the autopilot page does (SaveAsStaticHTMLForAutopilot):
 		// the online view.
-		Autopilot = Online
+		Autopilot = Online,
+		// 120's AutomatedActionConfigurationFactory: the project management options view; no caller of this version opens it.
+		PMOptions = 5
 	}
 
 	/// <summary>
@@ -429,7 +435,67 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		// for (appended: the numbers above stay).
 		SourceLanguage, DocumentFolders, DocumentFolder, DocumentFilename, DirectProjectSourceLanguage, SubProjectName,
 		RentaZoStatisticsFilenamePart, UnknownName, TargetLanguage, DirectProjectTargetLanguage, UnknownFileNameRelativeToDocFolder,
-		FileNameRelativeToTheBatchTaskFolder
+		FileNameRelativeToTheBatchTaskFolder,
+		// The placeholders 120's term base naming rule (ProjectTemplateTBEditorControl) offers that no member above stands for.
+		SourceLanguageLcid, TargetLanguageLcid, TargetLanguageListLcid, LanguageCounter, DateAsYYMMDD, DateAsMMDDYY, DateAsDDMMYY,
+		// The placeholders 120's TM naming rules (ProjectTemplateTMHandler) offer that no member above stands for.
+		CurrentDate, CurrentDateAndTime, DateDeadline, TimeDeadline, TargetLanguageIcuCode, TargetLanguageIetfCode, TargetLangaugeTag,
+		// The placeholders 120's muse and LiveDocs naming rules and custom code test (ProjectTemplateMuseEditorControl,
+		// ProjectTemplateLiveDocEditorControl, RunCustomCodeTestController) offer that no member above stands for.
+		TimeZone, ProjectCreator, ProjectDescription, NumberInBatch, NumberOfFilesInBatch, TrgLangList, CurrentWindowsUsername,
+		CurrentDateTimeUTC, WorkflowStepName, WorkflowStepUrl,
+		// The placeholders 120's automated action settings dialogs offer that no member above stands for (by the dialog that lists it first).
+		// AutomatedMQXLIFFExportSettingsForm:
+		SourceLanguageCode, SourceLanguageCode_RFC3066, SourceLanguageCode_RentaZo6, DocumentPath,
+		DocumentPathWithoutFileName, DocumentName, DocumentExtension, TargetLanguageCode, CreationDate_Year,
+		CreationDate_Year_2Digit, CreationDate_Month, CreationDate_Month_2Digit, CreationDate_Day, CreationDate_Day_2Digit,
+		TargetLanguageCode_RFC3066, TargetLanguageCode_RentaZo6,
+		// AutomatedServerExportChangeTrackDocumentSettingsForm:
+		SourceLanguageAbbreviation, ProjectLastSegmentReviewer, ProjectLastSegmentSecondReviewer,
+		ProjectLastSegmentTranslator, TargetLanguageAbbreviation, TargetLanguageName, TargetLanguageNameInTargetLanguage,
+		// AutomatedServerExportSettingsForm:
+		DocumentBaseName, Workflow, DocumentTargetExtension, PackageNameBasedOnTheDeliveryMethod,
+		TimeSecondsSincePosixEpoch, CurrentSecond, NumberofPackages, FinishDate, PackageID, PackageName, PackageStartDate,
+		// AutomatedServerCreateReviewerChangeReportSettingsForm:
+		TargetLanguages, FirstTargetLanguage2, FirstTargetLanguage3, FirstTargetLanguage2TaskTarget,
+		FirstTargetLanguage3TaskTarget, UserNameWithoutDomain, FullName, FirstName, LastName,
+		// AutomatedServerLQAErrorListExportSettingsForm:
+		TranslationDocumentSourcePath, TranslationDocumentTargetPath, TranslationDocumentSourceXlfPath,
+		TranslationDocumentTargetXlfPath, DocInProjectName, DocInProjectNameWithoutExtension, SourceLanguageLocaleName,
+		TargetLanguageLocaleName, ProjectTimeStamp, ProjectDateStamp, TimeStamp, DateStamp, AutoCalculatedNumber,
+		AutoCalculatedDoubleDigitNumber, SymbolNumber, SymbolDoubleDigitNumber, SymbolPercentage, SymbolUnderscore,
+		WordCountSource, WordCountTranslated, WordCountRepetition,
+		// AutomatedServerLQAStatisticsExportSettingsForm:
+		ProjectNaming, TargetLanguagesWithShortName, ProjectDirectory, ProjectExportDirectory,
+		ProjectExportDirectoryNetworkStyle, ProjectExportDirectoryWindowsStyle, CreationDate, CreationTime,
+		// AutomatedServerQAReportExportSettingsForm:
+		SourceLanguageName, SourceLanguageShortcut, SourceLanguageShortCode, SourceLanguageVeryShortCode,
+		TargetLanguageShortcut, TargetLanguageShortCode, TargetLanguageVeryShortCode,
+		// AutomatedServerTBExportSettingsForm:
+		Account, SubAccount, VendorName, Department,
+		// AutomatedServerTMExportSettingsForm:
+		StartDateInUTC, DueDateInUTC, DueTimeInUTC, DueDateTimeUtc, DueDateTimeLocal, MonthMMM, DayD,
+		// AutomatedTableDocxExportSettingsForm:
+		SourceDocumentName, SourceDocumentNameWithoutExtension, SourceDocumentExtensionWithoutDot,
+		SourceDocumentParentDirectory, TargetLanguageFolderInSourcePath, TargetLanguageRegionFolderInSourcePath,
+		SourceLanguageRegionCode, TargetLanguageRegionCode, TargetLanguageCodeFromFilePath,
+		TargetLanguageRegionCodeFromFilePath, ProjectCreationYear, ProjectCreationMonth, ProjectCreationDay, RoleFullName,
+		RoleId, UserCode,
+		// AutomatedTwoColumnRTFExportSettingsForm:
+		MultipleDocumentDirectoryPath, MultipleDocumentDirectoryFullPath, MultipleDocumentDirectoryName,
+		MultipleDocumentDirectoryRelativePath, ServerDocumentDirectoryPath, ServerDocumentDirectoryFullPath,
+		DocumentFilePath, DocumentFullPath, SingleDocumentDirectoryName, SingleDocumentDirectoryRelativePath,
+		DocumentSubDir, DocumentListUserName, SourceLanguageCulture, TargetLanguageCulture,
+		TargetLanguageCultureSeparatedWithDash, TargetLanguageNameInEnglish, TargetLanguageNameInNativeLanguage,
+		MultipleDocumentListNamingOption, MultipleDocumentListMetadata, MultipleDocumentListCounter,
+		// ServerAnalysisReportSettingsForm:
+		UserId, DateUtcTodayDayMonthYear, DateUtcYear, DateUtcMonth, TargetLangsList, TargetLangsListWithSpaces, DateUtcDay,
+		DateUtcHour, TimeUtcMinute, TimeUtcSecond, DateLocalYear, DateLocalMonth, CurrentTargetLang,
+		CurrentTargetLangWithSpaces,
+		// ServerPostTransAnalysisReportSettingsForm:
+		Running, MachineIPAddress, MachineName, TranslatorUsername, DocumentServerId,
+		// MidProjectExecuteCustomCodeSettingsForm:
+		CustomCodeOriginalArgument, MqXliffDocumentDirectory, TranslationProviderServerUrl
 	}
 
 	/// <summary>

@@ -341,7 +341,7 @@ namespace RentaZo.Project.Dialogs.AGT
             ShouldSkipSegmentsWithoutLookupResults = automatedActionSettings.ShouldSkipSegmentsWithoutLookupResults;
             PreferTBHits = automatedActionSettings.PreferTBHits;
             OmitShorterTBHits = automatedActionSettings.OmitShorterTBHits;
-            Formality = automatedActionSettings.Formality;
+            Formality = (AGTFormalityParameter)automatedActionSettings.Formality;
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace RentaZo.Project.Dialogs.AGT
             automatedActionSettings.ShouldSkipSegmentsWithoutLookupResults = ShouldSkipSegmentsWithoutLookupResults;
             automatedActionSettings.PreferTBHits = PreferTBHits;
             automatedActionSettings.OmitShorterTBHits = OmitShorterTBHits;
-            automatedActionSettings.Formality = Formality;
+            automatedActionSettings.Formality = (PreTranslateWithAGTFormality)Formality;
         }
 
         /// <summary>

@@ -21,6 +21,11 @@ namespace RentaZo.Project.Dialogs.Reports
     {
         private readonly StatisticsOptions statisticsPref;
 
+        /// <summary>
+        /// Set instead of statisticsPref when the form edits an automated action's settings.
+        /// </summary>
+        private readonly RentaZo.TranslationEnvironment.ProjectTemplate.RunPostTranslationAnalysisSettings automatedActionSettings;
+
         private TableLayoutPanel tableLayoutPanel;
         private Label lblTagWordWeight;
         private NumericUpDown nudTagWordWeight;
@@ -48,6 +53,25 @@ namespace RentaZo.Project.Dialogs.Reports
             rbTradosLikeWordCount.Checked = statisticsPref.WordCountMode == WordCountModes.Trados;
             rbRentaZoWordCount.Checked = !rbTradosLikeWordCount.Checked;
             cbRepetitionPreferenceOver100.Checked = statisticsPref.RepetitionPreferenceOver100;
+        }
+
+        /// <summary>
+        /// Edits the settings of an automated post-translation analysis action (120's AutomatedActionConfigurationFactory):
+        /// starts from them and writes the values back to them on OK.
+        /// </summary>
+        public PostTransAnalysisReportSettingsForm(RentaZo.TranslationEnvironment.ProjectTemplate.RunPostTranslationAnalysisSettings automatedActionSettings)
+        {
+            InitializeComponent();
+            ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            this.automatedActionSettings = automatedActionSettings;
+
+            nudTagWordWeight.Value = clamp(nudTagWordWeight, automatedActionSettings.TagWordWeight);
+            nudTagCharWeight.Value = clamp(nudTagCharWeight, automatedActionSettings.TagCharWeight);
+            cbIncludeSpacesInCharCounts.Checked = automatedActionSettings.IncludeSpacesInCharCounts;
+            rbTradosLikeWordCount.Checked = automatedActionSettings.WordCountMode == WordCountModes.Trados;
+            rbRentaZoWordCount.Checked = !rbTradosLikeWordCount.Checked;
+            cbRepetitionPreferenceOver100.Checked = automatedActionSettings.RepetitionPreferenceOver100;
+            tbNote.Text = automatedActionSettings.Comment ?? string.Empty;
         }
 
         /// <summary>
@@ -91,6 +115,16 @@ namespace RentaZo.Project.Dialogs.Reports
         {
             if (DialogResult != DialogResult.OK)
             {
+                return;
+            }
+            if (automatedActionSettings != null)
+            {
+                automatedActionSettings.TagWordWeight = (double)nudTagWordWeight.Value;
+                automatedActionSettings.TagCharWeight = (double)nudTagCharWeight.Value;
+                automatedActionSettings.IncludeSpacesInCharCounts = cbIncludeSpacesInCharCounts.Checked;
+                automatedActionSettings.WordCountMode = wordCountMode;
+                automatedActionSettings.RepetitionPreferenceOver100 = cbRepetitionPreferenceOver100.Checked;
+                automatedActionSettings.Comment = tbNote.Text;
                 return;
             }
             statisticsPref.WordCountMode = wordCountMode;

@@ -66,7 +66,7 @@ namespace RentaZo.Project.Dialogs.Reports
 			{
 				ProjectTemplatePlaceholderType.ProjectName,
 				ProjectTemplatePlaceholderType.ProjectGuid,
-				ProjectTemplatePlaceholderType.ProjectMemsourceId,
+				ProjectTemplatePlaceholderType.ProjectID,
 				ProjectTemplatePlaceholderType.UserId,
 				ProjectTemplatePlaceholderType.DateUtcTodayDayMonthYear,
 				ProjectTemplatePlaceholderType.DateUtcYear,
@@ -132,10 +132,10 @@ namespace RentaZo.Project.Dialogs.Reports
 			// Any.
 			switch ( mtSettings.Acceptance )
 			{
-				case PreTranslateAcceptance.Exact:		rbMtExact.Checked = true; break;
-				case PreTranslateAcceptance.ExactC:		rbMtExactContext.Checked = true; break;
-				case PreTranslateAcceptance.Good:		rbMtGood.Checked = true; break;
-				case PreTranslateAcceptance.Any:		rbMtAny.Checked = true; break;
+				case PreTranslateAcceptance.ExactMatch:		rbMtExact.Checked = true; break;
+				case PreTranslateAcceptance.ExactMatchWithContext:		rbMtExactContext.Checked = true; break;
+				case PreTranslateAcceptance.GoodMatch:		rbMtGood.Checked = true; break;
+				case PreTranslateAcceptance.AnyMatch:		rbMtAny.Checked = true; break;
 			}
 
 			chxOnlyUnambiguousMtMatches.Checked = mtSettings.OnlyUnambiguousMatches;
@@ -228,10 +228,10 @@ namespace RentaZo.Project.Dialogs.Reports
 
 			if ( mtSettings != null )
 			{
-				mtSettings.Acceptance = rbMtExact.Checked ? PreTranslateAcceptance.Exact
-					: rbMtExactContext.Checked ? PreTranslateAcceptance.ExactC
-					: rbMtGood.Checked ? PreTranslateAcceptance.Good
-					: PreTranslateAcceptance.Any;
+				mtSettings.Acceptance = rbMtExact.Checked ? PreTranslateAcceptance.ExactMatch
+					: rbMtExactContext.Checked ? PreTranslateAcceptance.ExactMatchWithContext
+					: rbMtGood.Checked ? PreTranslateAcceptance.GoodMatch
+					: PreTranslateAcceptance.AnyMatch;
 				mtSettings.OnlyUnambiguousMatches = chxOnlyUnambiguousMtMatches.Checked;
 				mtSettings.UseWorkingTM = chxWorkingTm.Checked;
 				mtSettings.UseMasterTM = chxMasterTm.Checked;

@@ -6,6 +6,7 @@ using RentaZo.Controls;
 using RentaZo.Utils.Gui;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using System.Collections.Generic;
 using RentaZo.TranslationEnvironment.Common;
 
@@ -37,15 +38,15 @@ namespace RentaZo.Project.Dialogs.Reports
 		private static readonly List<ProjectTemplatePlaceholderType> DefaultPlaceholderTypes = new List<ProjectTemplatePlaceholderType>
 		{
 			ProjectTemplatePlaceholderType.Project,
-			ProjectTemplatePlaceholderType.Customer,
+			ProjectTemplatePlaceholderType.Client,
 			ProjectTemplatePlaceholderType.Domain,
 			ProjectTemplatePlaceholderType.Subject,
-			ProjectTemplatePlaceholderType.Date,
+			ProjectTemplatePlaceholderType.CurrentDate,
 			ProjectTemplatePlaceholderType.Time,
-			ProjectTemplatePlaceholderType.DateAndTime,
+			ProjectTemplatePlaceholderType.CurrentDateAndTime,
 			ProjectTemplatePlaceholderType.Year,
 			ProjectTemplatePlaceholderType.Month,
-			ProjectTemplatePlaceholderType.Username,
+			ProjectTemplatePlaceholderType.User,
 			ProjectTemplatePlaceholderType.Day,
 			ProjectTemplatePlaceholderType.Running,
 			ProjectTemplatePlaceholderType.MachineIPAddress,
@@ -122,7 +123,7 @@ namespace RentaZo.Project.Dialogs.Reports
 			// list is rebuilt each time that option changes.
 			if (!chxSeparateFilePerUser.Checked)
 			{
-				relevantPlaceholderTypes.Remove(ProjectTemplatePlaceholderType.Username);
+				relevantPlaceholderTypes.Remove(ProjectTemplatePlaceholderType.User);
 			}
 			var placeholderDescriptors = ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(relevantPlaceholderTypes, resolver);
 
@@ -201,7 +202,7 @@ namespace RentaZo.Project.Dialogs.Reports
 			// With one file per user, the path must contain the username placeholder or every
 			// user's report would resolve to the same path. Cancelling the close keeps the dialog
 			// open, so FormClosed never writes the settings while this check fails.
-			if (chxSeparateFilePerUser.Checked && !tpcExportPathRule.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.Username)))
+			if (chxSeparateFilePerUser.Checked && !tpcExportPathRule.NamingRule.Contains(ProjectTemplatePlaceholderTypeHelper.GetPlaceholderString(ProjectTemplatePlaceholderType.User)))
 			{
 				string message = RentaZoResourceManager.Instance.GetString("ServerPostTransAnalysisReportSettingsForm.MustContainTranslatorPlaceholder.Message");
 				MessageBox.Show(message, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -21,6 +21,19 @@ namespace RentaZo.Project.Dialogs.Versioning
 			ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 		}
 
+		/// <summary>
+		/// Edits the comment of an automated snapshot action (120's AutomatedActionConfigurationFactory); OK stores it.
+		/// </summary>
+		public CreateDocumentSnapshotForm(RentaZo.TranslationEnvironment.ProjectTemplate.CreateSnapshotSettings settings) : this()
+		{
+			tbComment.Text = settings.Comment ?? string.Empty;
+			FormClosing += (s, e) =>
+			{
+				if (DialogResult == DialogResult.OK)
+					settings.Comment = tbComment.Text;
+			};
+		}
+
 		/// <summary>The comment typed for the new versions.</summary>
 		public string Comment => tbComment.Text;
 

@@ -100,8 +100,8 @@ namespace RentaZo.Project.ServerProject.ReassignWizard
 
         private void getAllUsersFromServer()
         {
-            var sman = new LocalizedSecurityManagerWrapper(RemotingObjectFactory.GetSecurityManager(serverUrl));
-            var infos = sman.ListUsersForPM(serverUrl);
+            // All users of the server (no project filter), as step 1 lists them.
+            var infos = RemotingObjectFactory.GetServerProjectManager(serverUrl).ListUsersOfProjects(null);
             allUsers = new List<UserInfoViewModel>();
             foreach (var i in infos)
             {

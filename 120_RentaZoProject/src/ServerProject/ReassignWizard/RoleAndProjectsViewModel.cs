@@ -154,7 +154,7 @@ namespace RentaZo.Project.ServerProject.ReassignWizard
                     case Controls.Application.UserSettings.ProgressCalculationMode.Words:
                         progressString = String.Format(RentaZoResourceManager.Instance.GetString("ReplaceUserForm.Step4.TotalWords"), this.Projects.Sum(p => p.ProjectInfo.RemainingWords));
                         break;
-                    case Controls.Application.UserSettings.ProgressCalculationMode.Chars:
+                    case Controls.Application.UserSettings.ProgressCalculationMode.Characters:
                         progressString = String.Format(RentaZoResourceManager.Instance.GetString("ReplaceUserForm.Step4.TotalChars"), this.Projects.Sum(p => p.ProjectInfo.RemainingChars));
                         break;
                 }

@@ -4,7 +4,6 @@ using System.Linq;
 using DevExpress.Utils.Controls;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Utils.PlaceholderResolver;
-using RentaZo.Common.Utils.PlaceholderResolver.Extensions;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.ProjectTemplate;
 using RentaZo.Languages;
@@ -415,10 +414,10 @@ namespace RentaZo.Project.Services.ProjectTemplate
         {
             return new TemplateMetaDataSettings()
             {
-                IsSameProject = (projectTemplate.ProjectTMs.MetaMatchType & MetaMatchType.ProjectID) == MetaMatchType.ProjectID,
-                IsTheSameClient = (projectTemplate.ProjectTMs.MetaMatchType & MetaMatchType.Client) == MetaMatchType.Client,
-                IsTheSameSubject = (projectTemplate.ProjectTMs.MetaMatchType & MetaMatchType.Subject) == MetaMatchType.Subject,
-                IsTheSameDomain = (projectTemplate.ProjectTMs.MetaMatchType & MetaMatchType.Domain) == MetaMatchType.Domain
+                IsSameProject = (projectTemplate.ProjectTMs.MetaMatchType & TemplateResourceMetaMatchType.Project) == TemplateResourceMetaMatchType.Project,
+                IsTheSameClient = (projectTemplate.ProjectTMs.MetaMatchType & TemplateResourceMetaMatchType.Client) == TemplateResourceMetaMatchType.Client,
+                IsTheSameSubject = (projectTemplate.ProjectTMs.MetaMatchType & TemplateResourceMetaMatchType.Subject) == TemplateResourceMetaMatchType.Subject,
+                IsTheSameDomain = (projectTemplate.ProjectTMs.MetaMatchType & TemplateResourceMetaMatchType.Domain) == TemplateResourceMetaMatchType.Domain
             };
         }
 
@@ -444,7 +443,7 @@ namespace RentaZo.Project.Services.ProjectTemplate
 
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.ProjectId))
             {
-                placeholderResolver.Add(ProjectTemplatePlaceholderType.CustomProjectId, projectTemplate.GenericProjectMeta.ProjectId);
+                placeholderResolver.Add(ProjectTemplatePlaceholderType.Project, projectTemplate.GenericProjectMeta.ProjectId);
             }
 
             if (!string.IsNullOrEmpty(projectTemplate.GenericProjectMeta.Client))
@@ -474,20 +473,20 @@ namespace RentaZo.Project.Services.ProjectTemplate
             ProjectTemplatePlaceholderHelper.GetPlaceholderDescriptors(
                 new List<ProjectTemplatePlaceholderType>
                 {
-                    ProjectTemplatePlaceholderType.CustomProjectId,
+                    ProjectTemplatePlaceholderType.Project,
                     ProjectTemplatePlaceholderType.Client,
                     ProjectTemplatePlaceholderType.Domain,
                     ProjectTemplatePlaceholderType.Subject,
                     ProjectTemplatePlaceholderType.CurrentDate,
-                    ProjectTemplatePlaceholderType.CurrentTime,
+                    ProjectTemplatePlaceholderType.Time,
                     ProjectTemplatePlaceholderType.CurrentDateAndTime,
                     ProjectTemplatePlaceholderType.DateDeadline,
                     ProjectTemplatePlaceholderType.TimeDeadline,
                     ProjectTemplatePlaceholderType.ProjectName,
                     ProjectTemplatePlaceholderType.SourceLanguage,
                     ProjectTemplatePlaceholderType.TargetLanguage,
-                    ProjectTemplatePlaceholderType.TargetLanguageContracted,
-                    ProjectTemplatePlaceholderType.TargetLanguageIsoCode,
+                    ProjectTemplatePlaceholderType.TMTrgLangIso2,
+                    ProjectTemplatePlaceholderType.TMTrgLangIso3,
                     ProjectTemplatePlaceholderType.TargetLanguageIcuCode,
                     ProjectTemplatePlaceholderType.TargetLanguageIetfCode,
                     ProjectTemplatePlaceholderType.TargetLangaugeTag

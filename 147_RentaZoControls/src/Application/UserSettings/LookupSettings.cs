@@ -912,6 +912,21 @@ namespace RentaZo.Controls.Application.UserSettings
 
 		#endregion TMPlugin
 
+		#region MT
+
+		// The older global MT choices of 120's startup wizard (StWizMTControl, StWizMTInfoControl), under the element
+		// names 210's MTLegacySettingsMigrator reads back from this file into the MT settings resource.
+		private bool mtGridLookup = true;
+		public bool MTGridLookup { get { return mtGridLookup; } set { mtGridLookup = value; } }
+
+		private string mtPreferredPlugin;
+		public string MTPreferredPlugin { get { return mtPreferredPlugin; } set { mtPreferredPlugin = value; } }
+
+		private List<string> mtDisabledPlugins = new List<string>();
+		public List<string> MTDisabledPlugins { get { return mtDisabledPlugins; } set { mtDisabledPlugins = value; } }
+
+		#endregion MT
+
 		#region TBAddins
 
 		private bool tbAddinGridLookup;

@@ -30,13 +30,13 @@ namespace RentaZo.Project.Dialogs.FindReplace.Helpers
             rp.Add("F.ListResults", o.ListResults.ToString());
             rp.Add("F.Regex", o.Regex.ToString());
             rp.Add("F.ExpandedTags", o.ExpandedTags.ToString());
-            rp.Add("F.FindWhereScopeTarget", o.FindWhere.Contains(FindWhereScope.TargetCell).ToString());
-            rp.Add("F.FindWhereScopeSource", o.FindWhere.Contains(FindWhereScope.SourceCell).ToString());
+            rp.Add("F.FindWhereScopeTarget", o.FindWhere.Contains(FindWhereScope.Target).ToString());
+            rp.Add("F.FindWhereScopeSource", o.FindWhere.Contains(FindWhereScope.Source).ToString());
             rp.Add("F.FindWhereScopeContextId", o.FindWhere.Contains(FindWhereScope.ContextId).ToString());
             rp.Add("F.FindWhereScopeComment", o.FindWhere.Contains(FindWhereScope.Comment).ToString());
             // Scopes other than the four reported separately are joined with spaces under one key.
             // The key is added only when such scopes exist.
-            var otherFindWhereScopes = o.FindWhere.Where(fw => !(fw == FindWhereScope.TargetCell || fw == FindWhereScope.SourceCell || fw == FindWhereScope.Comment || fw == FindWhereScope.ContextId));
+            var otherFindWhereScopes = o.FindWhere.Where(fw => !(fw == FindWhereScope.Target || fw == FindWhereScope.Source || fw == FindWhereScope.Comment || fw == FindWhereScope.ContextId));
             if (otherFindWhereScopes.Count() > 0)
                 rp.Add("F.FindWhereScopeUnknown", string.Join(" ", otherFindWhereScopes.Select(fw => fw.ToString())));
             // Enum.GetName returns null for a value that has no named member, so the entry may
