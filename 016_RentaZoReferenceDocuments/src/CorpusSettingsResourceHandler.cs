@@ -17,7 +17,9 @@ namespace RentaZo.ReferenceDocuments
 		/// cloned.
 		/// </summary>
 		public CorpusSettingsResourceHandler()
-			: base(new ResourceTypeInfo("CorpusSettings", ResourceSharingMode.Machine, LanguageMode.AllLanguages, null, null, mustHaveServerObjectIfShared: true, ResourceAssociationType.Project, ResourceAssociationMultiplicity.Single, canNotDelete: true, canNotClone: true, null, ResourceTypeInfo.DefaultDataVersion, 11))
+			: base(new ResourceTypeInfo("CorpusSettings", ResourceSharingMode.Machine, LanguageMode.AllLanguages, null, null, supportsCreateNew: false, ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Single,
+				// Project specific (ProjectDocument loads and saves it as project settings), with an installed default (CreateDefaultResourceObject, MustHaveDefaultForObject); not cloned.
+				projectSpecific: true, hasDefaultsInstalled: true, installedDefaultSelector: null, dataVersion: ResourceTypeInfo.DefaultDataVersion, numericId: (byte)11))
 		{
 			// Only the resource with the id "project" must always have a default object.
 			base.ResourceType.MustHaveDefaultForObject = (string resId) => resId == "project";

@@ -1,17 +1,20 @@
 // The program's start that Main (MainWindow.2.cs) calls but no first-commit file holds: mainCore, the
 // command-line help, console output and the main window's construction.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using RentaZo.Application;
+using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Framework.Modules;
 using RentaZo.Common.GUI;
 using RentaZo.Common.Telemetry.AppInsights;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
+using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.DisableUI;
 using RentaZo.Utils.Gui.CommonControls;
 
@@ -87,6 +90,15 @@ namespace RentaZo
             return docInfo != null && project.ShowTranslationDocument(docInfo);
         }
 
+        /// <summary>
+        /// The controls that take the window's commands (written from its callers, RibbonCommandForm.UpdateCommandUI and
+        /// WindowCommandManager): the active document's control and the shown non-tabbed one, as the window manager lists them.
+        /// </summary>
+        public override IEnumerable<CommandControl> GetActiveChildren()
+        {
+            return MainWindowManager.Instance.GetListOfVisibleCommandControls();
+        }
+
         /// <summary>The program's own icon (the inverted scheme draws over the window, the icon stays).</summary>
         private void SetProgramIcon()
         {
@@ -106,7 +118,14 @@ namespace RentaZo
             ModuleManager.Initialize(new UnsignedPluginApprove(), new ModuleEnvironmentClient());
             // No other caller in the program: the global config items (dock layouts) and the resource types, before InitializeApp.
             RentaZoApp.InitGlobalSettings();
+            // The development switches that the common parts read through the base services (telemetry's test mode, the
+            // news feed address...): no other caller in the program gives them.
+            RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.SetClientDevConfig(RentaZo.Project.Services.ClientDevConfig.Instance);
             RentaZoApp.InitResFx();
+            // The client's WCF policy and protocol store (no other caller in the program; 185's client makes the same call):
+            // InitializeAfterMainFormShownAsync starts its init awaiter, channels wait on it.
+            RentaZo.Security.Client.WCF.WcfClientHelper.InitForRentaZo(false, RentaZo.Common.Async.DelayedTaskAwaiter.Ready(),
+                UserApplicationData.Instance.WcfUseReliableSessionAsDefault, UserApplicationData.Instance.WcfChannelInactivityTimeout, PathHelper.UserDataDir);
             using (var mainWindow = new MainWindow())
             {
                 // Replaces the splash as the main form (ThreadParentFormHelper.StartSplash) for dialogs and StopSplash.
@@ -114,7 +133,9 @@ namespace RentaZo
                 RentaZoApp.InitializeApp(mainWindow, mainWindow.mainTabCtrl, mainWindow.statusStrip, mainWindow.ribbonControl1, null);
                 System.Windows.Forms.Application.AddMessageFilter(mainWindow);
                 DisableUIMessageFilter.RegisterCurrentThread();
-                RegisterIMEStateChanged(mainWindow);
+                // WPF's input method: where WPF is not installed (Mono) the method can't load; warned as an unavailable IME.
+                try { RegisterIMEStateChanged(mainWindow); }
+                catch (System.IO.FileNotFoundException ex) { Bridarix.Utils.Log.WriteWarning("IME unavailable (no WPF)", ex); }
                 UIColorSchemeManager.SetMainWindowPredicate(m => HandleUIColorSchemeChangedMessage(mainWindow, m));
                 mainWindow.Shown += delegate
                 {

@@ -16,6 +16,8 @@ namespace RentaZo.Common
     FromResFxLocalization = ResFx,
     // Callers pass string IDs with None ("TB.ExportCSV.Message"): a lookup in the dialog texts.
     None = ManualDialogTexts,
+    // Client callers (job logs, resource and corpus exceptions) pass dialog string IDs ("ServerProject.OnlineDocumentServer.QueryServer") too.
+    Client = ManualDialogTexts,
     // The other names callers use: ResFX/RentazoResFx are ResFx; the rest are sources of their own, which
     // GetLocalizedMessengerExceptionString leaves to the caller's plain string lookup.
     Activator,
@@ -25,7 +27,6 @@ namespace RentaZo.Common
     AppHandled,
     AutoGen,
     BuiltIn,
-    Client,
     ClientCore,
     ClientMessagesHilfe,
     ClientRaw,

@@ -71,6 +71,9 @@ namespace RentaZo.Project
 			var missing = new List<ResourceRef>();
 			ProjectResourceRegistry load(string type, IEnumerable<string> objectIds)
 			{
+				// Object ids go only to a type assigned per language or other object; the registry refuses them for the others.
+				if (ResourceManager.Instance.GetResourceType(type).AssociationType != ResourceAssociationType.PerLanguageOrOtherObject)
+					objectIds = null;
 				var registry = ProjectResourceRegistry.LoadAndOpenProjectResources(type, projectDirectory, true, objectIds, out List<ResourceRef> m);
 				if (m != null)
 					missing.AddRange(m);
@@ -81,7 +84,7 @@ namespace RentaZo.Project
 			NonTranslatableRuleResources = load("NonTrans", null);
 			IgnoreListsResources = load("IgnoreLists", targets);
 			AutoCorrectResources = load("AutoCorrect", targets);
-			WebSearchResources = load("WebSearch", null);
+			WebSearchResources = load("WebSearch", targets.Select(t => SourceLangCode + "#" + t).ToList());   // by language pair, as WebSearchResourceHandler names them
 			ExportPathRuleResources = load("PathRules", new[] { "File", "Folder" });
 			QAConfigResources = load("QASettings", targets);
 			MTSettingsResources = load("MTSettings", targets);
@@ -95,7 +98,7 @@ namespace RentaZo.Project
 			CorpusSettingsManager = new RentaZo.ReferenceDocuments.CorpusSettingsManager();
 			CorpusSettingsManager.OpenAllResources(CorpusSettingsResources, projectLevelObjectId);
 			ExportPathRulesManager = new RentaZo.Project.LogicAndData.ExportPath.ExportPathRulesManager();
-			ExportPathRulesManager.OpenAllResources(ExportPathRuleResources, null);
+			ExportPathRulesManager.OpenAllResources(ExportPathRuleResources);   // the manager takes the registry alone (its two-argument form refuses)
 			FontSubstitutionSettingsManager = new RentaZo.Controls.FontSubstitution.FontSubstitutionSettingsManager(FontSubstitutionResources);
 
 			var mtResult = new RentaZo.TranslationEnvironment.MT.Common.GlobalMTSettingsInheritanceResult();
@@ -110,6 +113,16 @@ namespace RentaZo.Project
 			foreach (var rr in missing)
 				RentaZo.Controls.MailBox.MailBox.Instance.AddNewMessage(string.Format(RentaZoResourceManager.Instance.GetString("Project.LightResourceError.Text"), rr.Name));
 			return mtResult;
+		}
+
+		/// <summary>
+		/// Web search set up for the project (again, after WebSearchManager.Close): its translation environments open the
+		/// project's web search resource. No part holds it: written from its callers (FinalizeProjectCreation, the project's
+		/// open, a local copy's reconnect).
+		/// </summary>
+		public override void InitializeWebSearch()
+		{
+			translationEnvironments?.SetWebSearchResources(WebSearchResources);
 		}
 
 		/// <summary>

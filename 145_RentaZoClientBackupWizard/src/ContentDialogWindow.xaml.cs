@@ -38,7 +38,7 @@ namespace RentaZo.ClientBackup.Wizard
 
             // Owned by the main window so it stays on top of it and can center over it on first
             // show.
-            Owner = Application.Current.MainWindow;
+            Owner = System.Windows.Application.Current.MainWindow;
             this.contentDialog = contentDialog;
             this.showAsync = showAsync;
 

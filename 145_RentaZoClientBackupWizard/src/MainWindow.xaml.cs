@@ -65,9 +65,9 @@ namespace RentaZo.ClientBackup.Wizard
             {
                 fs = 14;
             }
-            Application.Current.Resources["ControlContentThemeFontSize"] = fs;
-            Application.Current.Resources["ControlContentThemeFontSizeSmall"] = fs * 0.93;
-            Application.Current.Resources["ControlContentThemeFontSizeMini"] = fs * 0.86;
+            System.Windows.Application.Current.Resources["ControlContentThemeFontSize"] = fs;
+            System.Windows.Application.Current.Resources["ControlContentThemeFontSizeSmall"] = fs * 0.93;
+            System.Windows.Application.Current.Resources["ControlContentThemeFontSizeMini"] = fs * 0.86;
         }
 
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
@@ -83,7 +83,7 @@ namespace RentaZo.ClientBackup.Wizard
 
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {
-            var app = Application.Current as App;
+            var app = System.Windows.Application.Current as App;
             // Startup priority: a package path opens restore, then a toast opens logs, otherwise
             // the backup page.
             if (!string.IsNullOrEmpty(app.InitialBackupPackagePath))
@@ -108,21 +108,21 @@ namespace RentaZo.ClientBackup.Wizard
         {
             switch (message.EventType)
             {
-                case BackupWizardEventTypes.OpenRestorePage:
-                    InvokeHelper.AsyncInvokeWPF(Application.Current.Dispatcher, 
+                case BackupWizardEventTypes.Restore:
+                    InvokeHelper.AsyncInvokeWPF(System.Windows.Application.Current.Dispatcher, 
                                                  () => mainViewModel.NavigateToRestore());
                     break;
-                case BackupWizardEventTypes.OpenBackupPageWithPreselectedProjects:
-                    InvokeHelper.AsyncInvokeWPF(Application.Current.Dispatcher, 
+                case BackupWizardEventTypes.Backup:
+                    InvokeHelper.AsyncInvokeWPF(System.Windows.Application.Current.Dispatcher, 
                                                 () => mainViewModel.NavigateToBackup(message.Projects));
                     break;
-                case BackupWizardEventTypes.OpenPackageForRestore: 
-                    InvokeHelper.AsyncInvokeWPF(Application.Current.Dispatcher, 
+                case BackupWizardEventTypes.RestorePackage: 
+                    InvokeHelper.AsyncInvokeWPF(System.Windows.Application.Current.Dispatcher, 
                                                  () => mainViewModel.NavigateTo(() => new RestoreViewModel(null)
                                                                                 { BackupFilePath = message.InitialBackupPackagePath}));
                     break;
-                case BackupWizardEventTypes.OpenLogPage:
-                    InvokeHelper.AsyncInvokeWPF(Application.Current.Dispatcher, 
+                case BackupWizardEventTypes.OpenLogsPage:
+                    InvokeHelper.AsyncInvokeWPF(System.Windows.Application.Current.Dispatcher, 
                                                 () => mainViewModel.NavigateTo(() => new LogsViewModel()));
                     break;
                 default:

@@ -26,20 +26,22 @@ namespace RentaZo.Translation
 	{
 	    public IgnoreListResourceHandler()
             : base(
+                // One list a language, project specific (ProjectDocument loads and saves it as project settings); the form
+                // with the task-node, dialog and lock arguments of the other version keeps none of them and is not project specific.
                 resourceType: new ResourceTypeInfo(
-                    resTypeName: "IgnoreLists",
-                    ssMode: ResourceSharingMode.MultiSharedReadWrite,
-                    lmMode: LanguageMode.Multi,
-                    resDocExtension: null,
-                    resDocFilter: null,
-                    supportsChangeSet: true,
-                    associationType: ResourceAssociationType.Benchmark,
+                    name: "IgnoreLists",
+                    resourceSharingMode: ResourceSharingMode.MultiSharedReadWrite,
+                    languageMode: LanguageMode.Multi,
+                    resourceInfoType: null,
+                    propertyFormHelpId: null,
+                    supportsCreateNew: true,
+                    projectAssociation: ResourceAssociationType.Benchmark,
                     associationMultiplicity: ResourceAssociationMultiplicity.ProjectToMultiple,
-                    canBeUsedOnTaskNode: true,
-                    displayOnDialog: false,
-                    fileOpenFilterCreator: null,
+                    projectSpecific: true,
+                    hasDefaultsInstalled: false,
+                    installedDefaultSelector: null,
                     dataVersion: ResourceTypeInfo.DefaultDataVersion,
-                    maxSingularLockDurationInMinutes: 4))
+                    numericId: 0))
 	    {
 	    }
 

@@ -12,7 +12,7 @@ namespace RentaZo.Common.Telemetry
         public static readonly string MachineName;
         static TrackingIDHelper()
         {
-            var sidString = WindowsIdentity.GetCurrent()?.User?.AccountDomainSid?.Value;
+            var sidString = getAccountDomainSid();
             if (sidString != null)
             {
                 string s = sidString.ToString();
@@ -27,6 +27,15 @@ namespace RentaZo.Common.Telemetry
         }
 
         /// <summary>
+        /// The account's domain SID, null where there is none: a runtime without Windows accounts (Mono) has no SID to give.
+        /// </summary>
+        private static string getAccountDomainSid()
+        {
+            try { return WindowsIdentity.GetCurrent()?.User?.AccountDomainSid?.Value; }
+            catch (System.NotImplementedException) { return null; }
+        }
+
+        /// <summary>
         /// Raw ids are always hashed before use, so no SID or user name is sent as plain text.
         /// </summary>
         public static string GetAnonimizedTrackingIDHash(string input)
@@ -36,7 +45,7 @@ namespace RentaZo.Common.Telemetry
 
         public static bool TryGetPrimaryTrackingIDBasedOnWindowsSID(out string primaryTrackingId)
         {
-            var sidString = WindowsIdentity.GetCurrent()?.User?.AccountDomainSid?.Value;
+            var sidString = getAccountDomainSid();
             if (sidString != null)
             {
                 primaryTrackingId = GetAnonimizedTrackingIDHash(sidString);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
-using RentaZo.Framework;
+// The services the program sets (RentaZoApp.InitResFx: the client resource manager; InitializeApp: the mailbox); the
+// RentaZo.Framework copy merged in from 235 is set by no caller.
+using RentaZo.Common.Framework;
 using ExclusionException = Bridarix.Utils.Threading.ExclusionException;
 
 namespace RentaZo.Common.ResFx

@@ -9,14 +9,6 @@ namespace RentaZo.ClientBackup.Wizard.Backup;
 
 internal partial class BackupSuccessfulWithWarningsView : UserControl, System.Windows.Markup.IComponentConnector
 {
-	internal TextBlock tbBackupPath;
-
-	internal Run lnkOpenFolder;
-
-	internal Button ExitButton;
-
-	internal Button ExitAndOpenRentaZoButton;
-
 	public BackupSuccessfulWithWarningsView()
 	{
 		InitializeComponent();

@@ -9,23 +9,13 @@ using RentaZo.Utils.Gui;
 
 namespace RentaZo.ClientBackup.Wizard.Backup;
 
+/// <summary>
+/// Reusable row for one kind of backup content, with its checkbox, title, placeholder and a
+/// customize link.
+/// </summary>
 [NonLocalized]
 internal partial class ScopeItemControl : UserControl, System.Windows.Markup.IComponentConnector
 {
-	/// <summary>
-	/// Reusable row for one kind of backup content, with its checkbox, title, placeholder and a
-	/// customize link.
-	/// </summary>
-	internal StackPanel stack;
-
-	internal CheckBox scopeCheckbox;
-
-	internal Label lbPlaceholder;
-
-	internal Label lbCustomize;
-
-	internal Hyperlink lnkCustomize;
-
 	/// <summary>
 	/// SelectedItemsCount has no change callback or coercion, so it only shows what the binding
 	/// supplies and is not checked against the real selection.

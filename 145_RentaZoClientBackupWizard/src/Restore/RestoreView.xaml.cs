@@ -83,7 +83,7 @@ namespace RentaZo.ClientBackup.Wizard.Restore {
 		}
 
 		public Task ShowErrorDialog(string title, string message) {
-			return ErrorDialog.ShowAsync(title, message);
+			return new ErrorDialog().ShowAsync(title, message);
 		}
 
 		#endregion

@@ -167,7 +167,7 @@ namespace RentaZo.ClientBackup.Wizard.Schedule
 		{
 			// The toggled item is saved whole, so any other unsaved edits on it are persisted as
 			// well.
-			MainViewModel.Instance.GetScheduledBackupConfigStore().EditOrAdd(ScheduledBackupConfigConverter.ToData(obj), isNotifyObservers: true);
+			MainViewModel.Instance.GetScheduledBackupConfigStore().EditOrAdd(ScheduledBackupConfigConverter.ToData(obj), true);
 		}
 
 		private async void EditSchedule(ScheduledBackupItem obj)
@@ -189,7 +189,7 @@ namespace RentaZo.ClientBackup.Wizard.Schedule
 		{
 			ScheduledBackupItem scheduledBackupItem = viewModel.GetScheduledBackupItem();
 			Backups.Insert(0, scheduledBackupItem);
-			MainViewModel.Instance.GetScheduledBackupConfigStore().EditOrAdd(ScheduledBackupConfigConverter.ToData(scheduledBackupItem), isNotifyObservers: true);
+			MainViewModel.Instance.GetScheduledBackupConfigStore().EditOrAdd(ScheduledBackupConfigConverter.ToData(scheduledBackupItem), true);
 		}
 
 		private void AddScheduleDialogClosedByPrimary_Edit(AddScheduleDialogViewModel obj)
@@ -200,7 +200,7 @@ namespace RentaZo.ClientBackup.Wizard.Schedule
 			int index = Backups.IndexOf(scheduledBackupItem);
 			Backups.Remove(scheduledBackupItem);
 			Backups.Insert(index, scheduledBackupItem);
-			MainViewModel.Instance.GetScheduledBackupConfigStore().EditOrAdd(ScheduledBackupConfigConverter.ToData(scheduledBackupItem), isNotifyObservers: true);
+			MainViewModel.Instance.GetScheduledBackupConfigStore().EditOrAdd(ScheduledBackupConfigConverter.ToData(scheduledBackupItem), true);
 		}
 
 		private void OpenLog(ScheduledBackupItem obj)

@@ -21,7 +21,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
     /// </summary>
     public class AutoCorrectResourceHandler : IncrementalResourceHandlerBase
     {
-        public AutoCorrectResourceHandler() : base(new ResourceTypeInfo("AutoCorrect", ResourceSharingMode.TMTB, LanguageMode.SourceUnspecific, null, null, true, ResourceAssociationType.ResourceBook, ResourceAssociationMultiplicity.DontCare, false, false, null, ResourceTypeInfo.DefaultDataVersion, 3))
+        public AutoCorrectResourceHandler() : base(new ResourceTypeInfo("AutoCorrect", ResourceSharingMode.TMTB, LanguageMode.SourceUnspecific, null, null, true, ResourceAssociationType.ResourceBook, ResourceAssociationMultiplicity.DontCare, true, false, null, ResourceTypeInfo.DefaultDataVersion, 3))   // project specific: ProjectDocument loads it as project settings
         {
         }
 

@@ -15,7 +15,7 @@ namespace RentaZo.TranslationEnvironment.LQA
 		public LQAResourceHandler() : base(
 			new ResourceTypeInfo("LQA", ResourceSharingMode.PerProject, LanguageMode.None,
 				null, null, true,
-				ResourceAssociationType.Selectable,
+				ResourceAssociationType.One,   // one for the project: the project and the defaults page load it without objects
 				ResourceAssociationMultiplicity.ZeroOrOne, true, false,
 				null, ResourceTypeInfo.DefaultDataVersion, 13)
 		)

@@ -15,7 +15,7 @@ namespace RentaZo.TranslationEnvironment.MT
         /// </summary>
         public MTSettingsResourceHandler() : base(
     new ResourceTypeInfo("MTSettings", ResourceSharingMode.Server, LanguageMode.Independent, null, null, true,
-        ResourceAssociationType.Project, ResourceAssociationMultiplicity.Multiple, true, false, null,
+        ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Multiple, true, false, null,   // one a target language, as the project and the defaults page load it
         ResourceTypeInfo.DefaultDataVersion, 18))
         {
         }

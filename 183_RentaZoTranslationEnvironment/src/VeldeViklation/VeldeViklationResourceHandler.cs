@@ -17,7 +17,9 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 	public class VeldeViklationResourceHandler : ResourceHandlerBase
 	{
 		public VeldeViklationResourceHandler()
-			: base(new ResourceTypeInfo("VeldeVik"))
+			// One a target language, as the project and the defaults page load it (the short form associates nothing).
+			: base(new ResourceTypeInfo("VeldeVik", ResourceSharingMode.Atomic, LanguageMode.None, null, null, true, ResourceAssociationType.PerLanguageOrOtherObject,
+				ResourceAssociationMultiplicity.NotApplicable, true, false, null, ResourceTypeInfo.DefaultDataVersion, 0))   // project specific: ProjectDocument loads and saves it as project settings
 		{
 		}
 

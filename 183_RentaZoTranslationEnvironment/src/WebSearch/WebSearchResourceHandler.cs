@@ -25,9 +25,9 @@ namespace RentaZo.TranslationEnvironment.WebSearch
             null,
             null,
             true,
-            ResourceAssociationType.Project,
+            ResourceAssociationType.PerLanguageOrOtherObject,   // one a language pair (GetAllLangPairStrings), as the project and the defaults page load it
             ResourceAssociationMultiplicity.Single,
-            false,
+            true,   // project specific: ProjectDocument loads it as project settings
             false,
             null,
             ResourceTypeInfo.DefaultDataVersion,

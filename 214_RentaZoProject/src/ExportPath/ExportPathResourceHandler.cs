@@ -30,7 +30,7 @@ namespace RentaZo.Project.ExportPath
 				typeof(ExportPathResourceInfo),
 				ExportPathResourceInfo.Tag_ResourceType,
 				true,
-				ResourceAssociationType.Independent,
+				ResourceAssociationType.PerLanguageOrOtherObject,   // one a rule kind ("File", "Folder"), as the project and the defaults page load it
                 ResourceAssociationMultiplicity.OneResource,
 				true,
                 true,

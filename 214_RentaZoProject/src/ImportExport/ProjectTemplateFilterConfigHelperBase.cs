@@ -44,7 +44,8 @@ namespace RentaZo.Project.ImportExport
             metaDataCache = new Dictionary<Guid, ImportMetaData>();
 
             supportedExtensions.AddRange(DocumentConverterFactory.SupportedExtensionsForEmbeddedDocuments);
-            supportedExtensions.AddRange(DocumentConverterFactory.SupportedExtensionsForEmbeddedImages);
+            // Null when no image filter is installed (as ImportFolderControl reads it).
+            supportedExtensions.AddRange(DocumentConverterFactory.SupportedExtensionsForEmbeddedImages ?? new string[0]);
         }
 
         /// <summary>

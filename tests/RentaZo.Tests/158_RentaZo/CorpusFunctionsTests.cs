@@ -15,8 +15,26 @@ namespace RentaZo.Tests
         // A local corpus created through CorpusFunctions is made on disk and written to the corpus registry (Corpora.xml,
         // under the user's application data: pointed at a temporary folder); reloaded from the file it is in the local list
         // (what the backup's CorpusRegistry reads); deleted, it leaves the list and the disk.
+        // It runs in an application domain of its own, as a new start of the program: the registry reads its folder once.
         [Fact]
         public void LocalCorpusCreatedListedAndDeleted()
+        {
+            var domain = AppDomain.CreateDomain("corpora", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(() =>
+                {
+                    try { run(); }
+                    catch (Exception e) { throw new Exception(e.ToString()); } // xunit's own exceptions do not cross application domains
+                });
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void run()
         {
             ProgramStart.Resources();
             if (HrLifecycleManager.Instance == null) HrLifecycleManager.InitInstance(HeavyResourceTypes.Corpus); // as the program's start

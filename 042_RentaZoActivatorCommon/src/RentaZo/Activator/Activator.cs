@@ -11,7 +11,7 @@ namespace RentaZo.Activator
     /// Serial.xml (a serialized SerialNumber) and the licence file in License.dat under the program's common data
     /// folder. Licences, credentials and CAL licences only come from licence-server responses, and no response
     /// is taken: there is no server key here to verify one, so every response is refused. Hence nothing is ever
-    /// activated: GetAuthCode never gives 1 and GetStrongestEdition gives edUnknown.
+    /// activated: GetAuthCode never gives 1 and GetStrongestEdition gives null (no active licence, as its callers read it).
     /// </summary>
     public class Activator : IActivator
     {
@@ -122,7 +122,7 @@ namespace RentaZo.Activator
 
         public Edition GetStrongestEdition(Product product)
         {
-            return new Edition(Edition.EditionTypes.edUnknown);
+            return null;
         }
 
         /// <summary>1 means licensed; no licence is held, so never.</summary>

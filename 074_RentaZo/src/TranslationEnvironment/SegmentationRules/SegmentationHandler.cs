@@ -488,7 +488,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 			                            null,
 			                            null,
 			                            true,
-			                            ResourceAssociationType.None,
+			                            ResourceAssociationType.PerLanguageOrOtherObject,   // one a language, as the project, its translation environments and the defaults page load it
 			                            ResourceAssociationMultiplicity.Single,
 			                            true,
 			                            true,

@@ -1311,6 +1311,10 @@ namespace RentaZo.Application
 			}
 			app.InitGlobalConfig();
 			app.loadGlobalSettings();
+			// The languages whose auto-correction uses smart quotes: AutoCorrectController needs the list before any
+			// translation environment gets its auto-correction, and no other caller sets it.
+			TranslationEnvironment.AutoCorrect.AutoCorrectController.InitializeSupportedLangList(
+				System.Array.ConvertAll(RentaZo.Languages.Language.Languages, language => language.LangCode));
 		}
 
 		#endregion

@@ -8,10 +8,6 @@ namespace RentaZo.ClientBackup.Wizard.Backup.Customize;
 [NonLocalized]
 internal partial class CustomizeControl : UserControl, System.Windows.Markup.IComponentConnector
 {
-	internal GridView GridView;
-
-	internal CheckBox cbSelectedAll;
-
 	/// <summary>
 	/// Exposes the grid's column collection so each customize view can declare its own columns on
 	/// this shared control.

@@ -412,10 +412,11 @@ namespace RentaZo.ApplicationFramework
 					continue;
 				}
 
-				IGiveWpfUiElementsForCommandBinding wpfUiElem = o as IGiveWpfUiElementsForCommandBinding;
-				if (wpfUiElem != null)
+				// Tested by name, and bound in its own method: the interface's signature names WPF types, which a runtime
+				// without WPF (Mono) cannot load; only the WPF hosts implement it.
+				if (o.GetType().GetInterface(nameof(IGiveWpfUiElementsForCommandBinding)) != null)
 				{
-					AddCommandsRecursive(wpfUiElem.CollectBindables());
+					addWpfCommands(o);
 
 					continue;
 				}
@@ -869,6 +870,8 @@ namespace RentaZo.ApplicationFramework
 		/// Only TextBlocks with a non-empty Tag are bound, using the Tag as the command id. Nested
 		/// providers are walked recursively; any other element is ignored.
 		/// </summary>
+		private void addWpfCommands(object o) => AddCommandsRecursive(((IGiveWpfUiElementsForCommandBinding)o).CollectBindables());
+
 		private void AddCommandsRecursive(IEnumerable<System.Windows.UIElement> uIElements)
 		{
 			foreach (System.Windows.UIElement elem in uIElements)

@@ -18,7 +18,7 @@ namespace RentaZo.TranslationMemory
 		// 9: a numeric id that no other resource type here uses (it seeds the Guids of installed defaults).
 		public TMSettingsResourceHandler() : base(
 			new ResourceTypeInfo("TMSettings", ResourceSharingMode.Server, LanguageMode.Independent, null, null, true,
-				ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Multiple, false, false, null,
+				ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Multiple, true, false, null,   // project specific: ProjectDocument loads and saves it as project settings
 				ResourceTypeInfo.DefaultDataVersion, 9))
 		{
 		}

@@ -1,0 +1,18 @@
+#!/bin/sh
+# The installer's step for the deployed default light resources: Resources/Defaults/<Type>/<file> beside rentazo.exe go to
+# <CommonApplicationData>\rentaZo\Resources\Defaults\<Type>\, where ClientResourceManager (147) reads them (file names per
+# ResourceHandlerBase.SetDefaultResourceParams: "<lang>#def-<Type>.<ext>" for per-language types).
+# Under Mono CommonApplicationData is /usr/share, and the program joins the rest with backslashes: run plainly, each "\"
+# stays inside one folder name (/usr/share/rentaZo\Resources\Defaults\SegRules); run with MONO_IOMAP=all, "\" is a
+# separator (/usr/share/rentaZo/Resources/Defaults/SegRules). Install for the way the program is run.
+# Usage: install-defaults.sh [folder of rentazo.exe]   (MONO_IOMAP=all in the environment: the nested form)
+set -e
+src="${1:-$(dirname "$0")/..}/Resources/Defaults"
+[ -d "$src" ] || src="$(dirname "$0")/Defaults"
+common="${COMMON_APPDATA:-/usr/share}"
+for typedir in "$src"/*/; do
+	type=$(basename "$typedir")
+	if [ -n "$MONO_IOMAP" ]; then dest="$common/rentaZo/Resources/Defaults/$type"; else dest="$common/rentaZo\\Resources\\Defaults\\$type"; fi
+	mkdir -p "$dest"
+	cp -f "$typedir"* "$dest/"
+done

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Bridarix.Utils;
+using Microsoft.Extensions.DependencyInjection;
+using RentaZo.Common;
+using RentaZo.Common.Dependencies;
+using RentaZo.Common.Telemetry.Dependencies;
+using RentaZo.Project.Dependencies;
+using RentaZo.Translation;
+using RentaZo.TranslationEnvironment.Common;
+using RentaZo.Common.ResFx;
+using RentaZo.Controls.Application.GlobalSettings;
+using RentaZo.Controls.Application.UserSettings;
+using RentaZo.Project;
+using RentaZo.TranslationEnvironment.ProjectTemplate;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class ProjectFromTemplateTests
+    {
+        // A local project made from a project template, as the new-project-from-template dialog hands it to
+        // CreateProjectFromTemplateJob.CreateProject and ProjectDocument finalizes it: the template's working TM
+        // is created for the target language and the template is kept in the project folder.
+        [Fact]
+        public void ProjectIsCreatedFromTemplate()
+        {
+            ProgramStart.Resources();
+            ProgramStart.InstallDefaults();
+            // The module manager, the application object and the resource types as the program's start makes them (MainWindow's
+            // mainCore). The module manager is made once a process: one this test makes is dropped again at its end.
+            FieldInfo moduleManager = typeof(RentaZo.Common.Framework.Modules.ModuleManager).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic);
+            bool ownModuleManager = moduleManager.GetValue(null) == null;
+            if (ownModuleManager)
+                RentaZo.Common.Framework.Modules.ModuleManager.Initialize(new RentaZo.Controls.UnsignedPluginApprove(), new RentaZo.Common.Framework.Modules.ModuleEnvironmentClient());
+            try
+            {
+                RentaZo.Application.RentaZoApp.InitGlobalSettings();
+                RentaZo.Application.RentaZoApp.InitResFx();
+                // The smart-quote languages: no part calls this yet (a step of the program's start that is missing).
+                typeof(RentaZo.TranslationEnvironment.TranslationEnvironmentManager).Assembly.GetType("RentaZo.TranslationEnvironment.AutoCorrect.AutoCorrectController")
+                    .GetMethod("InitializeSupportedLangList").Invoke(null, new object[] { new[] { "eng", "ger" } });
+                // The mailbox that resource errors go to, as RentaZoApp.InitializeApp sets it.
+                RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.SetMailBox(RentaZo.Controls.MailBox.MailBox.Instance);
+                // The services of the program's AddDesktop chain (050) that the project layer reads.
+                MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddRentaZoProjectDependenciesToMSDI().AddCommonTelemetry()
+                    .AddTranslationServices().AddTranslationEnvironmentCommonServices().AddCommon());
+                // The licence check stays in force: the activator without a key (the program unactivated).
+                RentaZo.Common.Activation.ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.prgRentaZo));
+                string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                // The TM engine and heavy-resource lifecycle as the program's start sets them up (120 RentaZoApp).
+                DependencyCollector.SetDependency<RentaZo.CoreStructures.Lookup.IChangeTrackedLookupExecuter>("ChangeTrackedLookupExecuter", () => RentaZo.TranslationEnvironment.Common.ChangeTrackedLookupExecuter.Instance);
+                if (RentaZo.Common.ResFx.Heavy.HrLifecycleManager.Instance == null) RentaZo.Common.ResFx.Heavy.HrLifecycleManager.InitInstance(RentaZo.Common.ResFx.HeavyResourceTypes.TM);
+                RentaZo.TranslationMemory.TMEngineCollection.Init(Path.Combine(root, "TMs"), Path.Combine(root, "TMs"), System.Diagnostics.TraceLevel.Off);
+                UserApplicationData.Instance.ProjectsCustomPath = Path.Combine(root, "Projects");
+                AppPreferences.Instance.TMPath = Path.Combine(root, "TMs");
+
+                ProjectTemplateData template = ProjectTemplateData.CreateDefault();
+                // The TM registry is the user's (kept between runs) and a TM of the rule's name is reused: a name of this run.
+                string tmName = "Template working TM " + Path.GetFileName(root);
+                template.ProjectTMs.WorkingTMNamingRule = tmName;
+                Assembly asm = typeof(ProjectDocument).Assembly;
+                object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
+                    "From template", "Client", "Project", "Subject", "Domain", "made from a template", "eng", new List<string> { "ger" },
+                    new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
+                object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), null, false, null);
+
+                var document = new ProjectDocument();
+                // The dialog's owner: the main window the program passes (the project's parent form).
+                using (var mainWindow = new System.Windows.Forms.Form())
+                {
+                    object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSource, null };
+                    Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
+                }
+                document.FinalizeProjectCreation(true);
+
+                Assert.Equal(Path.Combine(root, "Projects", "From template"), document.ProjectDirectory);
+                Assert.True(File.Exists(Path.Combine(document.ProjectDirectory, ProjectTemplateManager.TemplateFileName)));
+                Assert.NotNull(document.TemplateManager.ParentTemplate);
+                // The template's working TM, made under the TM folder for the project's pair and put in the project for German.
+                var tm = Assert.Single(document.TMProjectInfos.Cast<RentaZo.TranslationMemory.Common.TMProjectInfo>()).GlobalInfo;
+                Assert.Equal((tmName, "eng", "ger"), (tm.Name, tm.LanguagePair.Source.LangCode, tm.LanguagePair.Target.LangCode));
+                Assert.Equal(Path.Combine(root, "TMs", tmName), tm.Directory);
+                // Removed as the program removes a deleted project: the user's project registry (which the backup wizard
+                // lists) keeps no entry of this test.
+                ProjectRegisty.Remove(document.RefreshProjectAdminInfoBlock());
+            }
+            finally
+            {
+                if (ownModuleManager)
+                    moduleManager.SetValue(null, null);
+            }
+        }
+    }
+}

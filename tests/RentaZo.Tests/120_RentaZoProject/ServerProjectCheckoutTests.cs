@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.ServiceModel;
+using System.Windows.Forms;
+using Bridarix.Utils.WCF;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
+using ProjectServer;
+using RentaZo.Activator.Common;
+using RentaZo.Common;
+using RentaZo.Common.Activation;
+using RentaZo.Common.Remoting;
+using RentaZo.Common.WCFCommunication;
+using RentaZo.Common.WCFCommunication.Compatibility;
+using RentaZo.Desktop.Client.QuaroRex;
+using RentaZo.Desktop.Client.QuaroRex.Services;
+using RentaZo.HttpApiClient.Abstractions;
+using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Project;
+using RentaZo.Project.Synchronization;
+using RentaZo.Security;
+using RentaZo.Security.Client;
+using RentaZo.Security.Client.Login;
+using RentaZo.Server.Api.Desktop.Model.Infrastructure;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class ServerProjectCheckoutTests
+    {
+        private class ServerKeys : IServerKeyProvider
+        {
+            public string GetServerKey(string serverUrl) => serverUrl;
+            public bool ServerSupportsDuplex(string serverUrl) => false;
+        }
+
+        // The login service over plain HTTP (the stand-in's binding), at the address the client builds from the server address.
+        private class Channels : IRemotingObjectFactory
+        {
+            public bool IsWebServer => false;
+            public T GetRemoteObject<T>(string serverAddress, string name, RemotingGuiBehavior guiBehavior) => new ChannelFactory<T>(new BasicHttpBinding(),
+                ClientAddressHelper.GetEndpointAddressOnClient(serverAddress, new ConnectionBindingInfo(BindingProtocol.BasicHttp, false), -1, name)).CreateChannel();
+            public T GetRemoteObjectWeb<T>(string serverAddress, string name) => GetRemoteObject<T>(serverAddress, name, RemotingGuiBehavior.Normal);
+            public IAuthorizationManager GetAuthorizationManager(string serverAddress, RemotingGuiBehavior guiBehavior) => throw new NotSupportedException();
+            public IAuthenticationProvider GetAuthenticationProvider(string serverAddress, RemotingGuiBehavior guiBehavior) =>
+                GetRemoteObject<IAuthenticationProvider>(serverAddress, RemotingObjectFactory.AuthenticationProviderServerObjectName, guiBehavior);
+        }
+
+        // The server's desktop API, found at the stand-in's HTTP address (the program discovers it over HTTPS): the project
+        // manager's calls go to the desktop client's data-contract service, as the program's channels send them.
+        private class DesktopApi : IDesktopApiConnector
+        {
+            private readonly IServiceProvider sp;
+            public DesktopApi(Uri baseAddress) => sp = new ServiceCollection().AddSingleton(new DesktopApiConfig(baseAddress))
+                .AddHttpClient("DesktopDataContractApi", (p, c) => c.BaseAddress = p.GetRequiredService<DesktopApiConfig>().BaseAddressUri).Services
+                .BuildServiceProvider();
+            public bool CanConnect<TContract>(string serverAddress) => typeof(TContract) == typeof(IServerProjectManager);
+            public System.Threading.Tasks.Task<bool> TryAddServer(string serverAddress, bool updateConnectionCache) => System.Threading.Tasks.Task.FromResult(true);
+            public TContract CreateClient<TContract>(string serverAddress, AuthorizationClientType clientType, IReadOnlyDictionary<string, object> messageProperties = null)
+            {
+                var asm = typeof(DesktopApiConfig).Assembly;
+                var client = (IApiClient)ActivatorUtilities.CreateInstance(sp, asm.GetType("RentaZo.Desktop.Client.QuaroRex.DesktopApiDataContractClient"), NullLoggerFactory.Instance,
+                    System.Activator.CreateInstance(asm.GetType("RentaZo.Desktop.Client.QuaroRex.KnownTypesProvider"), true), new DesktopApiSerializationSurrogateProvider());
+                return (TContract)(object)new ServerProjectManagerService(NullLogger<ServerProjectManagerService>.Instance, client,
+                    new CompatibilityServiceThreadUiScopeAwaiter(), null, null, null, null);
+            }
+        }
+
+        // Issue 10, job 4: an online project listed from the server and checked out as a local copy, as the program's
+        // checkout does it: the user's projects listed, the chosen one's import data fetched, and (as
+        // RentaZoApp.doCheckoutServerProject does) imported into a new project document.
+        [Fact(Skip = "Lists, logs in, fetches the import data and makes the local copy's folder and database (prepareProjectDocument), then stops "
+            + "where the new copy takes the user's light resources (ProjectDocument.InheritGlobalSettings): no deployed default SegRules and the "
+            + "other light resources (CommonApplicationData/<client dir>/Resources/Defaults, installer data no part holds)")]
+        public void OnlineProject_ListedAndCheckedOut_AsLocalCopy()
+        {
+            ProgramStart.Resources();
+            ProgramStart.InstallDefaults();
+            var info = new ServerProjectInfo { Guid = Guid.NewGuid(), Name = "Manual", SourceLangCode = "eng", TargetLangCodes = new[] { "ger" } };
+            using (var login = new StandInServer(new Dictionary<string, string> { { "anna", "s3cret" } }))
+            using (var desktopApi = new ProjectManagerHost(new[] { new ServerProjectDetailedInfo { ServerProjectInfo = info } }))
+            using (var owner = new Form())
+            {
+                MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddSingleton<IServerKeyProvider, ServerKeys>()
+                    .AddSingleton<IRemotingObjectFactory, Channels>().AddSingleton<IDesktopApiConnector>(new DesktopApi(desktopApi.BaseAddress)));
+                ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(ProductGroups.prgRentaZo));
+                // The program's start sets up the application and its global settings before any project opens.
+                RentaZo.Application.RentaZoApp.InitGlobalSettings();
+                RentaZo.Application.RentaZoApp.InitResFx();
+                // The main window the program registers for dialogs and UI-thread calls (mainCore); the form owning the checkout plays it.
+                RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(owner);
+                ClientSessionManager.Init(true, null, new LoginClientFactory(), new ClientSessionStore(Path.GetTempFileName()));
+                var url = login.ServerUrl;
+                ClientSessionManager.Instance.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "s3cret"), out _);
+
+                // The projects the connect-project worker lists for the user (ConnectServerProjectWorker.OnServerSelected).
+                var listed = Assert.Single(RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(url, RemotingGuiBehavior.UseWaitingDialogs)
+                    .ListServerProjectsOfCallingUserForCheckout().Projects);
+                Assert.Equal("Manual", listed.Name);
+                // Its checkout command (OnlineProjectViewModel, a WPF view model that does not load here): the local name, then the import data.
+                var projects = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                var checkoutParams = new ServerProjectCheckoutParams { ProjectGuid = listed.Guid, ProjectName = "Manual - anna", ProjectPath = projects,
+                    UserName = ClientSessionManager.Instance.GetUserName(url), Creator = new RentaZo.Project.LogicAndData.LocalCopyCreator(ClientSessionManager.Instance.GetServerInfo(url)) };
+                var importParams = LocalCopyHelper.DownloadProjectImportParams(url, listed.Guid);
+
+                var doc = new ProjectDocument();
+                Assert.True(doc.ImportServerProject(importParams, checkoutParams, owner));
+                Assert.True(doc.IsLocalCopyProject);
+                Assert.Equal(new[] { "ger" }, doc.TargetLangCodes);
+                Assert.True(Directory.Exists(Path.Combine(projects, "Manual - anna")));
+            }
+        }
+    }
+}
