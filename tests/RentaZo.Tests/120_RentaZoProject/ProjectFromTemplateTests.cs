@@ -25,8 +25,27 @@ namespace RentaZo.Tests
         // A local project made from a project template, as the new-project-from-template dialog hands it to
         // CreateProjectFromTemplateJob.CreateProject and ProjectDocument finalizes it: the template's working TM
         // is created for the target language and the template is kept in the project folder.
+        // It runs in an application domain of its own, as a new start of the program (the module manager, the add-in managers
+        // and the resource types are set up once a process).
         [Fact]
         public void ProjectIsCreatedFromTemplate()
+        {
+            var domain = AppDomain.CreateDomain("template", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(() =>
+                {
+                    try { run(); }
+                    catch (Exception e) { throw new Exception(e.ToString()); } // xunit's own exceptions do not cross application domains
+                });
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void run()
         {
             ProgramStart.Resources();
             ProgramStart.InstallDefaults();
