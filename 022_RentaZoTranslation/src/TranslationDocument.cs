@@ -515,7 +515,7 @@ namespace RentaZo.Translation
                 // The document is being edited, no need to save
                 return true;
             }
-            Bridarix.Utils.InvokeHelper.SyncInvoke(this.DocumentControl, () => this.DocumentControl.FlushAllEditedData());
+            Bridarix.Utils.InvokeHelper.SyncInvoke(this.DocumentControl, () => this.DocumentControl?.FlushAllEditedData());   // a document opened without its control (a job's scope) has no edits to flush
 
             try
             {

@@ -105,6 +105,7 @@ namespace RentaZo.Project
 			if (translationEnvironments != null)
 			{
 				translationEnvironments.SetVeldeViklatableRules(VeldeViklationRuleResources);
+				translationEnvironments.SetNonTranslatables(NonTranslatableRuleResources);
 				translationEnvironments.SetAutoCorrect(AutoCorrectResources);
 				translationEnvironments.SetWebSearchResources(WebSearchResources);
 				translationEnvironments.SetQAConfiguration(QAConfigResources);
@@ -134,6 +135,7 @@ namespace RentaZo.Project
 		{
 			System.IO.Directory.CreateDirectory(ProjectDirectory);
 			translationEnvironments.Init(ProjectInfo.CoreInfo, MTHandler);
+			VersionController = RentaZo.Project.MinorStore.DocumentVersionController.CreateLocal(this);   // as the project's open sets it up (the export's minor versions)
 			inheritGlobalSettingsCalled = true;
 			return initProjectResourcesOnOpenProject(ProjectDirectory);
 		}

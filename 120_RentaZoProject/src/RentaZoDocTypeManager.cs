@@ -47,8 +47,9 @@ namespace RentaZo.Project
 			AddDocumentTypeMapping(docTypeName, new DocumentTypeMapping(docTypeName, ".mprx",
 				"", controlTypeName, false));
 
-			docTypeName = "RentaZo.Translation.TranslationDocument,RentaZo.Translation.GUI";
-			controlTypeName = "RentaZo.Translation.TranslationControl,RentaZo.Translation.GUI";
+			// The translation document and its control are built into the RentaZo.Translation assembly (022).
+			docTypeName = "RentaZo.Translation.TranslationDocument,RentaZo.Translation";
+			controlTypeName = "RentaZo.Translation.TranslationControl,RentaZo.Translation";
 			// The extension comes from the client application at run time rather than a constant,
 			// so it can differ between client builds.
 			AddDocumentTypeMapping(docTypeName, new DocumentTypeMapping(docTypeName, Application.ClientApplication.GetTranslationDocExtension(),

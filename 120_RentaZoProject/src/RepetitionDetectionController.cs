@@ -50,7 +50,7 @@ namespace RentaZo.Project
             var options = new ScopeManagerOptions(null, null, projectDoc, langcodes.ToList(), true, true);
             options.IsReadOnlyScope = true;
 
-            using (var sm = new ScopeManager(Scope.Document, options))
+            using (var sm = new ScopeManager(Scope.ProjectForSelectedLanguages, options))
             {
                 // Undo is suppressed so that detection leaves no undoable changes.
                 sm.SuppressUndo(true);

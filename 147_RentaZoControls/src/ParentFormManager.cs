@@ -41,6 +41,15 @@ namespace RentaZo.Controls
         }
 
         /// <summary>
+        /// Makes the form the last activated one now (it is being shown) and each time it is activated again.
+        /// </summary>
+        internal static void TrackActivation(IParentForm parentForm, Action<EventHandler> activated)
+        {
+            lastActivatedForm = parentForm;
+            activated((sender, e) => lastActivatedForm = parentForm);
+        }
+
+        /// <summary>
         /// Returns the form registered with the specified id, or null if there is none.
         /// </summary>
         public static IParentForm GetOpenedForm(Guid id)
@@ -140,6 +149,7 @@ namespace RentaZo.Controls
             if (!openedForms.ContainsKey(id))
             {
                 bool added = openedForms.TryAdd(id, newForm);                
+                if (added) TrackActivation(newForm, h => form.Activated += h);
                 return added;       
             }
             return false;
@@ -181,6 +191,7 @@ namespace RentaZo.Controls
             if (!openedForms.ContainsKey(id))
             {
                 bool added = openedForms.TryAdd(id, newForm);
+                if (added) TrackActivation(newForm, h => window.Activated += h);
                 return added;
             }
             return false;

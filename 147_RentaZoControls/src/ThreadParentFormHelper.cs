@@ -250,12 +250,14 @@ namespace RentaZo.Controls
 		{
 			CurrentThreadsParentForm = ParentForm.CreateParentForm(mainForm);
 			applicationMainForm = ParentForm.CreateParentForm(mainForm);
+			ParentFormManager.TrackActivation(applicationMainForm, h => mainForm.Activated += h);
 		}
 
 		public static void RegisterApplicationMainWindow(Window window)
 		{
 			CurrentThreadsParentForm = new ParentWindow(window);
 			applicationMainForm = new ParentWindow(window);
+			ParentFormManager.TrackActivation(applicationMainForm, h => window.Activated += h);
 		}
 
 		public static void StartSplash(Form splashFrm)

@@ -113,6 +113,17 @@ namespace RentaZo.TranslationEnvironment
                 e.Value.SetVeldeViklatableRules(veldeViklationRuleResources);
         }
 
+        /// <summary>
+        /// The project's non-translatable lists, one manager shared by every language (AddNewLanguage and
+        /// AddNonTranslatableToPrimaryNonTrans use it). No part holds it: written from its callers (the project's set-up).
+        /// </summary>
+        public void SetNonTranslatables(ProjectResourceRegistry nonTranslatableRuleResources)
+        {
+            nonTranslatableManager = new NonTranslationManager(nonTranslatableRuleResources);
+            foreach (KeyValuePair<string, TranslationEnvironment> e in translationEnvironments)
+                e.Value.SetNonTranslatables(nonTranslatableManager);
+        }
+
         public void SetAutoCorrect(ProjectResourceRegistry autoCorrectResources)
         {
             foreach (KeyValuePair<string, TranslationEnvironment> e in translationEnvironments)

@@ -315,6 +315,44 @@ namespace RentaZo.Project.TranslationDocImportExport
 			return false;
 		}
 
+		/// <summary>
+		/// Several units go through the batch export window over the parent form. In methods of their own (not lambdas)
+		/// so that no signature or cached delegate on the export's path names a WPF type (nor the view model, whose
+		/// commands are WPF's): where WPF is not installed (Mono) those fail to load.
+		/// </summary>
+		private static bool exportWithBatchWindow(ProjectDocumentBase projectDoc, IExportPathProvider[] epp, ExportModes exportMode)
+		{
+			BatchExportDocViewModel vm = new BatchExportDocViewModel(epp, projectDoc, exportMode);
+			// A false return from the batch window is not on its own a failure. A
+			// Completed result still succeeds. A Canceled result succeeds only when
+			// CanceledAt is nonzero. Any other result aborts.
+			if (!showBatchExportWindow(vm))
+			{
+				if (vm.Result == BatchExportResult.Successful)
+				{
+					return true;
+				}
+				else if (vm.Result == BatchExportResult.Canceled)
+				{
+					return vm.CanceledAt != 0;
+				}
+				else
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		private static bool showBatchExportWindow(BatchExportDocViewModel vm)
+		{
+			Window w = null;
+			// The WPF window is created on the parent form's thread, then shown modally
+			// over that form.
+			ThreadParentFormHelper.CurrentThreadsParentForm.SyncInvoke(() => { w = new BatchExportDocWindow(vm); });
+			return Controls.WPF.WpfWindowHelper.ShowDialog(w, ThreadParentFormHelper.CurrentThreadsParentForm.AsForm());
+		}
+
 		private bool prepareTargetFilePaths(ExportPathModes exportPathMode)
 		{
 			var result =
@@ -325,14 +363,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 				exportPathMode,
 				(Form d) => (d.ShowDialog()),
 				(SaveFileDialog d) => (d.ShowDialog()),
-				(Func<Window> f) =>
-				{
-					Window w = null;
-					// The WPF window is created on the parent form's thread, then shown modally
-					// over that form.
-					ThreadParentFormHelper.CurrentThreadsParentForm.SyncInvoke(() => { w = f(); });
-					return Controls.WPF.WpfWindowHelper.ShowDialog(w, ThreadParentFormHelper.CurrentThreadsParentForm.AsForm());
-				});
+				exportWithBatchWindow);
 
 			if (result)
 			{
@@ -483,7 +514,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 				// itself continues and is not marked as failed.
 				Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.PreserveStackTrace(e);
 				Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(e, true);
-				progress.LogWarningLocalized(ExceptionMessageSources.GUI, "Project.Export.MinorVersionCreateFailed.Message");
+				progress.LogWarningLocalized(ExceptionMessageSources.Strings, "Project.Export.MinorVersionCreateFailed.Message");
 			}
 		}
 		public void AutoOpenDocumentAfterExport()
@@ -508,7 +539,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 			ExportPathModes exportPathMode,
 			Func<System.Windows.Forms.Form, DialogResult> showDialog,
 			Func<System.Windows.Forms.SaveFileDialog, DialogResult> showSaveFileDialog,
-			Func<Func<Window>, bool> showWindow)
+			Func<ProjectDocumentBase, IExportPathProvider[], ExportModes, bool> exportWithBatchWindow)
 		{
 			if(exportPathMode == ExportPathModes.StoredPath)
 			{
@@ -566,25 +597,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 				// Several units use the batch window. A single unit uses a plain save dialog.
 				if (epp.Length > 1)
 				{
-					BatchExportDocViewModel vm = new BatchExportDocViewModel(epp, projectDoc, exportMode);
-					// A false return from the batch window is not on its own a failure. A
-					// Completed result still succeeds. A Canceled result succeeds only when
-					// CanceledAt is nonzero. Any other result aborts.
-					if (!showWindow(() => new BatchExportDocWindow(vm)))
-					{
-						if (vm.Result == BatchExportResult.Successful)
-						{
-							return true;
-						}
-						else if (vm.Result == BatchExportResult.Canceled)
-						{
-							return vm.CanceledAt != 0;
-						}
-						else
-						{
-							return false;
-						}
-					}
+					return exportWithBatchWindow(projectDoc, epp, exportMode);
 				}
 				else
 				{

@@ -33,8 +33,9 @@ namespace RentaZo.Tests
         // A local project created with a language pair (what the new project wizard writes into the project, then its
         // folder, settings and document database), a document imported into it, its segments translated and confirmed
         // in the opened translation document and saved, and the document exported to its stored path.
-        [Fact(Skip = "Stops at AppModel.Initialize: the bare RibbonCommandForm that stands for 050's MainWindow does not override GetActiveChildren "
-            + "(the command manager updates its UI); the window manager is then missing where the import's repetition scope reads it. Needs 050's MainWindow (h40).")]
+        [Fact(Skip = "Runs through import, translation, confirmation, save and the export's write (050's MainWindow; the exported file is right). "
+            + "The export's telemetry (ExportControllerBase.SendTelemetry) then needs an IRentazoTelemetryLogger: with the empty container it throws, "
+            + "so the export report (modal) opens and its page's embedded ImportExportReport.css is missing; with AddCommonTelemetry() the test host crashes.")]
         public void LocalProject_DocumentImportedTranslatedConfirmedAndExported()
         {
             ProgramStart.Resources();
@@ -56,12 +57,14 @@ namespace RentaZo.Tests
             }
             RentaZoApp.InitGlobalSettings();
             RentaZoApp.InitResFx();
-            var mainWindow = (RibbonCommandForm)System.Activator.CreateInstance(typeof(RibbonCommandForm), true);
+            var mainWindow = new MainWindow();
             ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);   // mainCore: the main form for dialogs and commands
+            object Control(string name) => typeof(MainWindow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mainWindow);
+            RentaZo.Common.AsyncProcessingBase.MainWindow = mainWindow;     // InitializeApp: before the command handler
             typeof(RentaZoApp).GetField("appLevelCommandHandler", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(RentaZoApp.Instance, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow, null));
             typeof(AppModel).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(RentaZoApp.Instance, new object[] { mainWindow, new MainTabControl(), new DevExpress.XtraBars.Ribbon.RibbonControl() });
+                .Invoke(RentaZoApp.Instance, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
 
             string dir = Path.Combine(Path.GetTempPath(), "lp" + Guid.NewGuid());
             string src = Path.Combine(dir, "src", "doc.md");

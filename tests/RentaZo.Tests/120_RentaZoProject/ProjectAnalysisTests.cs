@@ -24,7 +24,8 @@ namespace RentaZo.Tests
     {
         // The analysis (statistics against the project's TMs) of a project's documents, as the statistics dialog runs it
         // (PreTranslateAndStatisticsController behind a progress form) and the report the dialog exports (StatisticsResultHandler).
-        [Fact(Skip = "waits: the template's document import (ProjectTemplateDocumentImportJob.Prepare) gets ParentFormManager.LastActivatedForm, which nothing sets (null owner: NullReferenceException in JobWithProgressFormExecuter, the job's error keeps the progress form open)")]
+        [Fact(Skip = "waits: the template's document import now runs (owner: ParentFormManager.LastActivatedForm; repetition scope mended) up to "
+            + "SegmentEqualityComparerFactory.createForRepetitionDetection: 071 ChangeTrackRangeComparer.GetForEqualityMode has no case for EqualityMode.References (ArgumentOutOfRangeException)")]
         public void DocumentsAreAnalysedAgainstTheTM_AndTheReportExported()
         {
             ProgramStart.Resources();
@@ -73,8 +74,16 @@ namespace RentaZo.Tests
                 object docSourceWithFile = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
 
                 var document = new ProjectDocument();
-                using (var mainWindow = new System.Windows.Forms.Form())
+                // 050's main window set up as mainCore and RentaZoApp.InitializeApp do (the window manager the import's repetition scope reads).
+                using (var mainWindow = new RentaZo.MainWindow())
                 {
+                    RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);   // mainCore: the main form for dialogs and commands
+                    object Control(string name) => typeof(RentaZo.MainWindow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mainWindow);
+                    RentaZo.Common.AsyncProcessingBase.MainWindow = mainWindow;     // InitializeApp: before the command handler
+                    typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .SetValue(RentaZo.Application.RentaZoApp.Instance, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow, null));
+                    typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(RentaZo.Application.RentaZoApp.Instance, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
                     object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSourceWithFile, null };
                     Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
                     document.FinalizeProjectCreation(true);
