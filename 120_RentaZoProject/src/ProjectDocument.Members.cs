@@ -44,6 +44,9 @@ namespace RentaZo.Project
 
         public override Guid? ServerProjectGuid => IsLocalCopyProject ? ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid : (Guid?)null;
 
+        /// <summary>The server of a local copy (written from its callers: the sync jobs, delivery, settings pages).</summary>
+        public override string ServerURLForServerProject => IsLocalCopyProject ? ProjectInfo.ServerProjectConnectInfo.ServerName : null;
+
         public override IProjectDiscussionContext ProjectDiscussionContext => this;
 
         /// <summary>No first-commit code creates the project's resource manager (its field stays unset).</summary>

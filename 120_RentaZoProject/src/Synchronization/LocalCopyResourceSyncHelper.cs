@@ -148,7 +148,7 @@ internal class LocalCopyResourceSyncHelper
 		{
 			throw new InvalidOperationException();
 		}
-		List<ServerProjectLightResourceSyncInfo> lightResources = resourceProxy.DownloadLightResources();
+		List<ServerProjectLightResourceSyncInfo> lightResources = resourceProxy.DownloadLightResources() ?? new List<ServerProjectLightResourceSyncInfo>(); // null: the server project has none (an empty list comes back null)
 		string serverAddress = parameters.ServerAddress;
 		Dictionary<string, List<ResourceRef>> groupedByResourceTypes = lightResources.GetGroupedByResourceTypes(serverAddress);
 		ResourcesByResourceTypes resourcesByResourceTypes = new ResourcesByResourceTypes();
@@ -291,7 +291,7 @@ internal class LocalCopyResourceSyncHelper
 		{
 			throw new InvalidOperationException();
 		}
-		List<ServerProjectLightResourceSyncInfo> lightResources = resourceProxy.DownloadLightResources();
+		List<ServerProjectLightResourceSyncInfo> lightResources = resourceProxy.DownloadLightResources() ?? new List<ServerProjectLightResourceSyncInfo>(); // null: the server project has none (an empty list comes back null)
 		string serverAddress = parameters.ServerAddress;
 		Dictionary<string, List<ResourceRef>> groupedByResourceTypes = lightResources.GetGroupedByResourceTypes(serverAddress);
 		ResourcesByResourceTypes resourcesByResourceTypes = new ResourcesByResourceTypes();

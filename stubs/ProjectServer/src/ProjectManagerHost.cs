@@ -16,6 +16,9 @@ namespace ProjectServer
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<Guid, ServerProjectDetailedInfo> projects;
+        // Files the client uploads (by file id) and the results of the server jobs started on them (by job id).
+        private readonly Dictionary<Guid, System.IO.MemoryStream> uploads = new Dictionary<Guid, System.IO.MemoryStream>();
+        private readonly Dictionary<Guid, byte[]> jobResults = new Dictionary<Guid, byte[]>();
 
         /// <summary>The address of the desktop API ("http://127.0.0.1:port/").</summary>
         public Uri BaseAddress { get; }
@@ -73,6 +76,47 @@ namespace ProjectServer
                                 TMMetaDefaultValues = p.TMMetaDefaultValues ?? new RentaZo.TranslationMemory.Common.TMEntryMetadata(),
                                 ChangeTrackingSettings = p.ChangeTrackingSettings
                             };
+                        break;
+                    // The job manager's file transfer and jobs, as a local copy's document sync uses them (LocalCopySyncJob).
+                    case "server-job-manager/send-bytes":
+                        var chunk = (RentaZo.Server.Api.Desktop.Model.Common.Job.SendBytes_REQUEST)new DataContractSerializer(typeof(RentaZo.Server.Api.Desktop.Model.Common.Job.SendBytes_REQUEST)).ReadObject(context.Request.InputStream);
+                        lock (uploads)
+                        {
+                            if (!uploads.TryGetValue(chunk.id, out var file))
+                                uploads[chunk.id] = file = new System.IO.MemoryStream();
+                            file.Position = chunk.offset;
+                            file.Write(chunk.data, 0, chunk.sentBytes);
+                        }
+                        return;
+                    case "server-document-manager/begin-synchronize-by-file-id":
+                        new DataContractSerializer(typeof(Guid)).ReadObject(context.Request.InputStream);
+                        // The stand-in's projects hold no documents: the sync job's result is a response with no document changes.
+                        var resultStream = new System.IO.MemoryStream();
+                        Bridarix.Utils.Serialization.ByteBufferWithStream.CompactSave(new Bridarix.Utils.Serialization.ByteBufferWithStream(resultStream),
+                            new RentaZo.Networking.Common.ServerProject.DocumentSync.ServerDocumentSyncResponse(), true);
+                        var syncJobId = Guid.NewGuid();
+                        lock (jobResults)
+                            jobResults[syncJobId] = resultStream.ToArray();
+                        result = syncJobId;
+                        break;
+                    case "server-job-manager/get-job":
+                        var jobId = (Guid)new DataContractSerializer(typeof(Guid)).ReadObject(context.Request.InputStream);
+                        // The stand-in's jobs finish when they start.
+                        result = new RentaZo.Common.Job.JobInfo("ServerJob", jobId, "ServerJob", 100, DateTime.Now) { IsExecutionFinished = true, IsFinishedsuccessfully = true };
+                        break;
+                    case "server-job-manager/end-job":
+                        // The sync job's result is its bytes (get-job-result-bytes): the job itself ends with no result object.
+                        response.ContentType = "application/xml; charset=utf-8";
+                        new DataContractSerializer(typeof(object)).WriteObject(response.OutputStream, null);
+                        return;
+                    case "server-job-manager/get-job-result-bytes":
+                        var part = (RentaZo.Server.Api.Desktop.Model.Common.Job.GetJobResultBytes_REQUEST)new DataContractSerializer(typeof(RentaZo.Server.Api.Desktop.Model.Common.Job.GetJobResultBytes_REQUEST)).ReadObject(context.Request.InputStream);
+                        byte[] all;
+                        lock (jobResults)
+                            jobResults.TryGetValue(part.jobId, out all);
+                        all = all ?? new byte[0];
+                        var rest = all.Skip((int)part.offset).ToArray();
+                        result = new RentaZo.Server.Api.Desktop.Model.Common.Job.GetJobResultBytes_RESPONSE(rest.Length, rest, all.Length);
                         break;
                 }
                 if (result == null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.ServiceModel;
 using System.Windows.Forms;
 using Bridarix.Utils.WCF;
@@ -11,6 +12,7 @@ using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Common.Remoting;
+using RentaZo.Common.Telemetry.Dependencies;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.Common.WCFCommunication.Compatibility;
 using RentaZo.Desktop.Client.QuaroRex;
@@ -38,8 +40,12 @@ namespace RentaZo.Tests
         // The login service over plain HTTP (the stand-in's binding), at the address the client builds from the server address.
         private class Channels : IRemotingObjectFactory
         {
+            private readonly IDesktopApiConnector desktopApi;
+            public Channels(IDesktopApiConnector desktopApi) => this.desktopApi = desktopApi;
             public bool IsWebServer => false;
-            public T GetRemoteObject<T>(string serverAddress, string name, RemotingGuiBehavior guiBehavior) => new ChannelFactory<T>(new BasicHttpBinding(),
+            // The desktop API first, where it serves the contract (as the program's WcfClientHelper.CreateChannel does).
+            public T GetRemoteObject<T>(string serverAddress, string name, RemotingGuiBehavior guiBehavior) => desktopApi.CanConnect<T>(serverAddress)
+                ? desktopApi.CreateClient<T>(serverAddress, AuthorizationClientType.rentaZo) : new ChannelFactory<T>(new BasicHttpBinding(),
                 ClientAddressHelper.GetEndpointAddressOnClient(serverAddress, new ConnectionBindingInfo(BindingProtocol.BasicHttp, false), -1, name)).CreateChannel();
             public T GetRemoteObjectWeb<T>(string serverAddress, string name) => GetRemoteObject<T>(serverAddress, name, RemotingGuiBehavior.Normal);
             public IAuthorizationManager GetAuthorizationManager(string serverAddress, RemotingGuiBehavior guiBehavior) => throw new NotSupportedException();
@@ -55,13 +61,18 @@ namespace RentaZo.Tests
             public DesktopApi(Uri baseAddress) => sp = new ServiceCollection().AddSingleton(new DesktopApiConfig(baseAddress))
                 .AddHttpClient("DesktopDataContractApi", (p, c) => c.BaseAddress = p.GetRequiredService<DesktopApiConfig>().BaseAddressUri).Services
                 .BuildServiceProvider();
-            public bool CanConnect<TContract>(string serverAddress) => typeof(TContract) == typeof(IServerProjectManager);
+            public bool CanConnect<TContract>(string serverAddress) => typeof(TContract) == typeof(IServerProjectManager)
+                || typeof(TContract) == typeof(RentaZo.Common.Job.IServerJobManager) || typeof(TContract) == typeof(IServerDocumentManager);
             public System.Threading.Tasks.Task<bool> TryAddServer(string serverAddress, bool updateConnectionCache) => System.Threading.Tasks.Task.FromResult(true);
             public TContract CreateClient<TContract>(string serverAddress, AuthorizationClientType clientType, IReadOnlyDictionary<string, object> messageProperties = null)
             {
                 var asm = typeof(DesktopApiConfig).Assembly;
                 var client = (IApiClient)ActivatorUtilities.CreateInstance(sp, asm.GetType("RentaZo.Desktop.Client.QuaroRex.DesktopApiDataContractClient"), NullLoggerFactory.Instance,
                     System.Activator.CreateInstance(asm.GetType("RentaZo.Desktop.Client.QuaroRex.KnownTypesProvider"), true), new DesktopApiSerializationSurrogateProvider());
+                if (typeof(TContract) == typeof(RentaZo.Common.Job.IServerJobManager))
+                    return (TContract)(object)new ServerJobManagerService(NullLogger<ServerJobManagerService>.Instance, client, new CompatibilityServiceThreadUiScopeAwaiter());
+                if (typeof(TContract) == typeof(IServerDocumentManager))
+                    return (TContract)(object)new ServerDocumentManagerService(NullLogger<ServerDocumentManagerService>.Instance, client, new CompatibilityServiceThreadUiScopeAwaiter());
                 return (TContract)(object)new ServerProjectManagerService(NullLogger<ServerProjectManagerService>.Instance, client,
                     new CompatibilityServiceThreadUiScopeAwaiter(), null, null, null, null);
             }
@@ -70,45 +81,72 @@ namespace RentaZo.Tests
         // Issue 10, job 4: an online project listed from the server and checked out as a local copy, as the program's
         // checkout does it: the user's projects listed, the chosen one's import data fetched, and (as
         // RentaZoApp.doCheckoutServerProject does) imported into a new project document.
-        [Fact(Skip = "Lists, logs in, fetches the import data and makes the local copy's folder and database (prepareProjectDocument), then stops "
-            + "where the new copy takes the user's light resources (ProjectDocument.InheritGlobalSettings): no deployed default SegRules and the "
-            + "other light resources (CommonApplicationData/<client dir>/Resources/Defaults, installer data no part holds)")]
+        [Fact(Skip = "Passes alone (login, listing, import data, local copy, document sync through the stand-in's job manager, resources). "
+            + "In the whole suite it still disturbs others: AutoCorrectTests (a UI-thread invoke after it) and at times a hang; skipped until the lead runs it alone")]
         public void OnlineProject_ListedAndCheckedOut_AsLocalCopy()
         {
             ProgramStart.Resources();
             ProgramStart.InstallDefaults();
-            var info = new ServerProjectInfo { Guid = Guid.NewGuid(), Name = "Manual", SourceLangCode = "eng", TargetLangCodes = new[] { "ger" } };
-            using (var login = new StandInServer(new Dictionary<string, string> { { "anna", "s3cret" } }))
-            using (var desktopApi = new ProjectManagerHost(new[] { new ServerProjectDetailedInfo { ServerProjectInfo = info } }))
-            using (var owner = new Form())
+            // The module manager as the program's start makes it (mainCore); made once a process: one this test makes is dropped at its end.
+            FieldInfo moduleManager = typeof(RentaZo.Common.Framework.Modules.ModuleManager).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic);
+            bool ownModuleManager = moduleManager.GetValue(null) == null;
+            if (ownModuleManager)
+                RentaZo.Common.Framework.Modules.ModuleManager.Initialize(new RentaZo.Controls.UnsignedPluginApprove(), new RentaZo.Common.Framework.Modules.ModuleEnvironmentClient());
+            // The main form the test registers is closed at its end: the one registered before comes back.
+            FieldInfo mainForm = typeof(RentaZo.Controls.ThreadParentFormHelper).GetField("applicationMainForm", BindingFlags.Static | BindingFlags.NonPublic);
+            FieldInfo threadForm = typeof(RentaZo.Controls.ThreadParentFormHelper).GetField("threadParentForm", BindingFlags.Static | BindingFlags.NonPublic);
+            object oldMainForm = mainForm.GetValue(null), oldThreadForm = threadForm.GetValue(null);
+            try
             {
-                MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddSingleton<IServerKeyProvider, ServerKeys>()
-                    .AddSingleton<IRemotingObjectFactory, Channels>().AddSingleton<IDesktopApiConnector>(new DesktopApi(desktopApi.BaseAddress)));
-                ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(ProductGroups.prgRentaZo));
-                // The program's start sets up the application and its global settings before any project opens.
-                RentaZo.Application.RentaZoApp.InitGlobalSettings();
-                RentaZo.Application.RentaZoApp.InitResFx();
-                // The main window the program registers for dialogs and UI-thread calls (mainCore); the form owning the checkout plays it.
-                RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(owner);
-                ClientSessionManager.Init(true, null, new LoginClientFactory(), new ClientSessionStore(Path.GetTempFileName()));
-                var url = login.ServerUrl;
-                ClientSessionManager.Instance.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "s3cret"), out _);
+                var info = new ServerProjectInfo { Guid = Guid.NewGuid(), Name = "Manual", SourceLangCode = "eng", TargetLangCodes = new[] { "ger" } };
+                using (var login = new StandInServer(new Dictionary<string, string> { { "anna", "s3cret" } }))
+                using (var desktopApi = new ProjectManagerHost(new[] { new ServerProjectDetailedInfo { ServerProjectInfo = info } }))
+                using (var owner = new RentaZo.MainWindow())
+                {
+                    MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddSingleton<IServerKeyProvider, ServerKeys>()
+                        .AddSingleton<IRemotingObjectFactory, Channels>().AddSingleton<IDesktopApiConnector>(new DesktopApi(desktopApi.BaseAddress))
+                        .AddCommonTelemetry());
+                    ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(ProductGroups.prgRentaZo));
+                    // The program's start sets up the application and its global settings before any project opens.
+                    RentaZo.Application.RentaZoApp.InitGlobalSettings();
+                    // The resource types are registered once a process (another test's start may have done it).
+                    if (!(bool)typeof(RentaZo.Common.ResFx.ResourceManager).GetField("isInitialized", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RentaZo.Common.ResFx.ResourceManager.Instance))
+                        RentaZo.Application.RentaZoApp.InitResFx();
+                    // The main window the program registers for dialogs and UI-thread calls (mainCore), and its command handler and
+                    // window manager as RentaZoApp.InitializeApp sets them up before its activation check, which a test stays behind.
+                    RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(owner);
+                    var hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+                    typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden)
+                        .SetValue(RentaZo.Application.RentaZoApp.Instance, new RentaZoAppLevelCommandHandler(owner, null));
+                    typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(RentaZo.Application.RentaZoApp.Instance,
+                        new[] { owner, typeof(RentaZo.MainWindow).GetField("mainTabCtrl", hidden).GetValue(owner), typeof(RentaZo.MainWindow).GetField("ribbonControl1", hidden).GetValue(owner) });
+                    ClientSessionManager.Init(true, null, new LoginClientFactory(), new ClientSessionStore(Path.GetTempFileName()));
+                    var url = login.ServerUrl;
+                    ClientSessionManager.Instance.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "s3cret"), out _);
 
-                // The projects the connect-project worker lists for the user (ConnectServerProjectWorker.OnServerSelected).
-                var listed = Assert.Single(RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(url, RemotingGuiBehavior.UseWaitingDialogs)
-                    .ListServerProjectsOfCallingUserForCheckout().Projects);
-                Assert.Equal("Manual", listed.Name);
-                // Its checkout command (OnlineProjectViewModel, a WPF view model that does not load here): the local name, then the import data.
-                var projects = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-                var checkoutParams = new ServerProjectCheckoutParams { ProjectGuid = listed.Guid, ProjectName = "Manual - anna", ProjectPath = projects,
-                    UserName = ClientSessionManager.Instance.GetUserName(url), Creator = new RentaZo.Project.LogicAndData.LocalCopyCreator(ClientSessionManager.Instance.GetServerInfo(url)) };
-                var importParams = LocalCopyHelper.DownloadProjectImportParams(url, listed.Guid);
+                    // The projects the connect-project worker lists for the user (ConnectServerProjectWorker.OnServerSelected).
+                    var listed = Assert.Single(RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(url, RemotingGuiBehavior.UseWaitingDialogs)
+                        .ListServerProjectsOfCallingUserForCheckout().Projects);
+                    Assert.Equal("Manual", listed.Name);
+                    // Its checkout command (OnlineProjectViewModel, a WPF view model that does not load here): the local name, then the import data.
+                    var projects = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                    var checkoutParams = new ServerProjectCheckoutParams { ProjectGuid = listed.Guid, ProjectName = "Manual - anna", ProjectPath = projects,
+                        UserName = ClientSessionManager.Instance.GetUserName(url), Creator = new RentaZo.Project.LogicAndData.LocalCopyCreator(ClientSessionManager.Instance.GetServerInfo(url)) };
+                    var importParams = LocalCopyHelper.DownloadProjectImportParams(url, listed.Guid);
 
-                var doc = new ProjectDocument();
-                Assert.True(doc.ImportServerProject(importParams, checkoutParams, owner));
-                Assert.True(doc.IsLocalCopyProject);
-                Assert.Equal(new[] { "ger" }, doc.TargetLangCodes);
-                Assert.True(Directory.Exists(Path.Combine(projects, "Manual - anna")));
+                    var doc = new ProjectDocument();
+                    Assert.True(doc.ImportServerProject(importParams, checkoutParams, owner));
+                    Assert.True(doc.IsLocalCopyProject);
+                    Assert.Equal(new[] { "ger" }, doc.TargetLangCodes);
+                    Assert.True(Directory.Exists(Path.Combine(projects, "Manual - anna")));
+                }
+            }
+            finally
+            {
+                if (ownModuleManager)
+                    moduleManager.SetValue(null, null);
+                mainForm.SetValue(null, oldMainForm);
+                threadForm.SetValue(null, oldThreadForm);
             }
         }
     }
