@@ -17,6 +17,36 @@ namespace RentaZo.Tests
         }
 
         /// <summary>
+        /// Runs a test in an application domain of its own, as a new start of the program: the program's start sets
+        /// process-wide singletons once. xunit's own exceptions do not cross application domains, so a failure comes
+        /// back with its whole text.
+        /// </summary>
+        internal static void InNewProgram(System.CrossAppDomainDelegate test)
+        {
+            var domain = System.AppDomain.CreateDomain("program", null, System.AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(new InDomain(test).Run);
+            }
+            finally
+            {
+                System.AppDomain.Unload(domain);
+            }
+        }
+
+        [System.Serializable]
+        private class InDomain
+        {
+            private readonly System.CrossAppDomainDelegate test;
+            public InDomain(System.CrossAppDomainDelegate test) { this.test = test; }
+            public void Run()
+            {
+                try { test(); }
+                catch (System.Exception e) { throw new System.Exception(e.ToString()); }
+            }
+        }
+
+        /// <summary>
         /// The installer's step: the deployed default light resources (050's Resources/Defaults, copied to the output) go
         /// where ClientResourceManager reads them, the path joined as the program joins it.
         /// </summary>

@@ -30,19 +30,7 @@ namespace RentaZo.Tests
         [Fact]
         public void ProjectIsCreatedFromTemplate()
         {
-            var domain = AppDomain.CreateDomain("template", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(() =>
-                {
-                    try { run(); }
-                    catch (Exception e) { throw new Exception(e.ToString()); } // xunit's own exceptions do not cross application domains
-                });
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            ProgramStart.InNewProgram(run);
         }
 
         private static void run()

@@ -25,19 +25,7 @@ namespace RentaZo.Tests
         [Fact]
         public void A_package_from_the_backup_page_opens_on_the_restore_page()
         {
-            var domain = AppDomain.CreateDomain("wizard", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(() =>
-                {
-                    try { run(); }
-                    catch (Exception e) { throw new Exception(e.ToString()); } // xunit's own exceptions do not cross application domains
-                });
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            ProgramStart.InNewProgram(run);
         }
 
         private static void run()

@@ -26,19 +26,6 @@ namespace RentaZo.Tests
     // application domain, as a new start of the program: the client's subsystems are set up once per process.
     public class BackupRestoreTests
     {
-        private static void inNewProgram(CrossAppDomainDelegate test)
-        {
-            var domain = AppDomain.CreateDomain("backup", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(test);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
-        }
-
         private static string dir;
         private static string option;
         private static HistoryStore history;
@@ -56,11 +43,6 @@ namespace RentaZo.Tests
             try
             {
                 test();
-            }
-            catch (Exception e)
-            {
-                // xunit's own exceptions do not cross application domains.
-                throw new Exception(e.ToString());
             }
             finally
             {
@@ -88,7 +70,7 @@ namespace RentaZo.Tests
                 .Execute(CancellationToken.None);
 
         [Fact]
-        public void A_backup_of_the_options_is_taken_and_restored() => inNewProgram(() => start(() =>
+        public void A_backup_of_the_options_is_taken_and_restored() => ProgramStart.InNewProgram(() => start(() =>
         {
             var file = BackupWizardAppHelper.GetUniqueBackupFilePath(dir, "Daily", DateTime.Now);
             var result = backup(file);
@@ -103,7 +85,7 @@ namespace RentaZo.Tests
         }));
 
         [Fact]
-        public void Keeping_rentaZos_options_restores_none_of_them() => inNewProgram(() => start(() =>
+        public void Keeping_rentaZos_options_restores_none_of_them() => ProgramStart.InNewProgram(() => start(() =>
         {
             var file = Path.Combine(dir, "Daily.mqbk");
             Assert.False(backup(file).HasError);
@@ -114,7 +96,7 @@ namespace RentaZo.Tests
         }));
 
         [Fact]
-        public void A_backup_does_not_start_while_another_backup_or_restore_runs() => inNewProgram(() => start(() =>
+        public void A_backup_does_not_start_while_another_backup_or_restore_runs() => ProgramStart.InNewProgram(() => start(() =>
         {
             var file = Path.Combine(dir, "Daily.mqbk");
             using (var taken = new ManualResetEventSlim())

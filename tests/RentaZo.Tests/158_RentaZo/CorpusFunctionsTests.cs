@@ -19,19 +19,7 @@ namespace RentaZo.Tests
         [Fact]
         public void LocalCorpusCreatedListedAndDeleted()
         {
-            var domain = AppDomain.CreateDomain("corpora", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(() =>
-                {
-                    try { run(); }
-                    catch (Exception e) { throw new Exception(e.ToString()); } // xunit's own exceptions do not cross application domains
-                });
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            ProgramStart.InNewProgram(run);
         }
 
         private static void run()
