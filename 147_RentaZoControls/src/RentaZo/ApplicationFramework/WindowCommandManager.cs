@@ -866,12 +866,12 @@ namespace RentaZo.ApplicationFramework
 			return o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		}
 
+		private void addWpfCommands(object o) => AddCommandsRecursive(((IGiveWpfUiElementsForCommandBinding)o).CollectBindables());
+
 		/// <summary>
 		/// Only TextBlocks with a non-empty Tag are bound, using the Tag as the command id. Nested
 		/// providers are walked recursively; any other element is ignored.
 		/// </summary>
-		private void addWpfCommands(object o) => AddCommandsRecursive(((IGiveWpfUiElementsForCommandBinding)o).CollectBindables());
-
 		private void AddCommandsRecursive(IEnumerable<System.Windows.UIElement> uIElements)
 		{
 			foreach (System.Windows.UIElement elem in uIElements)
