@@ -856,7 +856,7 @@ namespace RentaZo.Security
 			}
 		}
 
-		private bool HandleException(Exception e, string urlOfServer)
+		internal bool HandleException(Exception e, string urlOfServer)
 		{
 			string msgFormat = string.Empty;
 			string fullMessage = string.Empty;

@@ -103,7 +103,7 @@ public partial class XmlViewerControl : UserControl
         try
         {
             var nodeList = this.XmlDocument.SelectNodes(xpath);
-            foreach (XmlNode xnode in nodeList)
+            foreach (XmlNode xnode in nodeList.Select(n => ((IHasXmlNode)n).GetNode()))
             {
                 var ancesters = DiscoverAncesters(xnode);
                 var viewModelOfNode = FindViewModelOfXmlNode(ancesters, this.root);
@@ -137,7 +137,7 @@ public partial class XmlViewerControl : UserControl
         try
         {
             var nodeList = this.XmlDocument.SelectNodes(xpath);
-            foreach (XmlNode xnode in nodeList)
+            foreach (XmlNode xnode in nodeList.Select(n => ((IHasXmlNode)n).GetNode()))
             {
                 var ancesters = DiscoverAncesters(xnode);
                 var viewModelOfNode = FindViewModelOfXmlNode(ancesters, this.root);

@@ -117,6 +117,24 @@ namespace RentaZo.Termbase.Common
       this.ModLateDisclosure = lateDisclosure;
       this.IsLogged = isLogged;
     }
+    /// <summary>
+    /// Whether the termbase can be used: written from its caller (044's TBGlobalInfoList), as TMGlobalInfo.IsAvailable is.
+    /// Server termbases need only the normal status; any other resource type is never available.
+    /// </summary>
+    public bool IsAvailable()
+    {
+      switch (Type)
+      {
+        case ResourceType.Local:
+        case ResourceType.Offline:
+          return (this.Status == StatusEnum.Normal) && this.Valid;
+        case ResourceType.Remote:
+          return (this.Status == StatusEnum.Normal);
+        default:
+          return false;
+      }
+    }
+
     #region ICloneable Members
 
     object ICloneable.Clone()

@@ -51,7 +51,7 @@ namespace RentaZo.Termbase
 			JobInfo.LogInfoLocalized(RentaZo.Common.ExceptionMessageSources.None, "TB.ExportCSV.Message");
 
 			if (config.Filter != null && config.Filter.Criterion != null){
-				handler.ChangeFilterSort(TBSortDimension.AddedOn, TBSortOrder.Ascending,
+				handler.ChangeFilterSort(TBSortDimension.Internal, TBSortOrder.Ascending,
 					new TBFilter {CustomCriterion = config.Filter.Criterion});
 			}
 			
@@ -404,7 +404,7 @@ namespace RentaZo.Termbase
 		protected string[] ExportRow(TBEntry entry, CSVFieldExporter[] fieldExporters) {
 			string[] retval = new string[fieldExporters.Length];
 			for (int i = 0; i < fieldExporters.Length; ++i) {
-				retval[i] = fieldExporters[i].ExportField(entry);
+				retval[i] = fieldExporters[i].ExportField(entry).Content;
 			}
 			return retval;
 		}
@@ -428,7 +428,7 @@ namespace RentaZo.Termbase
 								|| ((field is CSVLanguageLevelFieldExporter) && (field.FieldName != "Language") && !isFirstLanguageRow)) {
 								fields[i] = "";
 							} else {
-								fields[i] = field.ExportMultirowField(entry, lang.Language, termIndex);
+								fields[i] = field.ExportMultirowField(entry, lang.Language, termIndex).Content;
 							}
 						}
 						isFirstRow = isFirstLanguageRow = false;

@@ -41,8 +41,8 @@ namespace RentaZo.Termbase {
 					fieldExtractor = term => {
 						var cc = new CellContent(term.Text);
 						// Text and WildText cells of forbidden terms are flagged with the
-						// COMMAND_PREFIX flag.
-						cc.AddFlag(CellContent.CellContentFlags.COMMAND_PREFIX, term.IsForbidden);
+						// Forbidden flag (COMMAND_PREFIX in an older CellContent).
+						cc.AddFlag(CellContent.CellContentFlags.Forbidden, term.IsForbidden);
 						return cc;
 					};
 					break;
@@ -50,7 +50,7 @@ namespace RentaZo.Termbase {
 				case "WildText":
 					fieldExtractor = term => {
 						var cc = new CellContent(term.WildText);
-						cc.AddFlag(CellContent.CellContentFlags.COMMAND_PREFIX, term.IsForbidden);
+						cc.AddFlag(CellContent.CellContentFlags.Forbidden, term.IsForbidden);
 						return cc;
 					};
 					break;

@@ -1,3 +1,5 @@
+using TBReadOnlyException = RentaZo.Termbase.Common.TBReadOnlyException;
+using TBVersionException = RentaZo.Termbase.Common.TBVersionException;
 using System.Collections.Generic;
 using RentaZo.Common.ResFx.Heavy;
 using Bridarix.Utils;

@@ -98,7 +98,7 @@ namespace RentaZo.Termbase
                 {
                     case TBType.Local: //inGlossary
                         // For the availables.
-                        if( this.Mode == ClientServerMode.ClientMode )
+                        if( this.Mode == ClientServerMode.Client )
                             li.ImageIndex = LocalIndex;
                         else
                             li.ImageIndex = RemoteIndex;
@@ -187,7 +187,7 @@ namespace RentaZo.Termbase
             {
                 TBGlobalInfo tbInfo = ( TBGlobalInfo )o;
                 ListViewItem li = new ListViewItem( tbInfo.Name );
-                if( this.Mode == ClientServerMode.ClientMode )
+                if( this.Mode == ClientServerMode.Client )
                 {
                     li.SubItems.Add(
                             RentaZoResourceManager.Instance.GetString(
@@ -227,7 +227,7 @@ namespace RentaZo.Termbase
                     li.Font = new System.Drawing.Font(li.Font, System.Drawing.FontStyle.Bold);
                 }
 
-                if (this.Mode == ClientServerMode.ClientMode)
+                if (this.Mode == ClientServerMode.Client)
                 {
                     li.SubItems.Add(
                             RentaZoResourceManager.Instance.GetString(

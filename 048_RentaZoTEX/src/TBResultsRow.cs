@@ -10,6 +10,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
 using RentaZo.Common;
 using RentaZo.Languages;
+using RentaZo.CoreStructures;
 using RentaZo.TEX;
 using RentaZo.TEX.Data;
 using RentaZo.Utils.Gui;
@@ -350,7 +351,7 @@ namespace RentaZo.TEX {
 		private void updateBgColor() {
 
 			// text will always be reverted for display
-			ebSource.BGColor = (Active ? EditBoxColors.ActiveNormal : EditBoxColors.Normal);
+			ebSource.BGColor = (Active ? EditBoxColors.ActiveBackground : EditBoxColors.Background);
 			}
 
 #endregion Control implementation

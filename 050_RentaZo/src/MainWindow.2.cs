@@ -394,6 +394,8 @@ namespace RentaZo
             }
             catch (Exception ex)
             {
+                // A start that stops once the splash is up: its thread would keep the process after the error box, so it goes first.
+                Splash.StopSplash(false);
                 // Passing true also writes the error to the Windows event log.
                 handleUnhandedException(ex, true);
             }

@@ -116,6 +116,9 @@ namespace RentaZo
             System.Windows.Forms.Application.ThreadException += Application_ThreadException;
             // The module manager needs its plug-in approval and environment before the application object starts it (EnsureCreatedAsync).
             ModuleManager.Initialize(new UnsignedPluginApprove(), new ModuleEnvironmentClient());
+            // The language names' resources, which the language lists below sort by (220's RentaZoResourceManager made them;
+            // 105's, the copy built, does not).
+            new RentaZo.Languages.LangResMgr(DesignHelper.IsDesigning());
             // No other caller in the program: the global config items (dock layouts) and the resource types, before InitializeApp.
             RentaZoApp.InitGlobalSettings();
             // The development switches that the common parts read through the base services (telemetry's test mode, the

@@ -258,6 +258,8 @@ namespace RentaZo.CoreStructures
 				case EqualityMode.FullContent:
 					return FullContentComparer;
 				case EqualityMode.WithoutAuthorAndTime:
+				case EqualityMode.SameStartEnd:	// the ranges' start and end only, as Equals and the hash compare every mode but FullContent
+				case EqualityMode.References:
 					return WithoutAuthorAndTimeStampComparer;
 				default:
 					throw new ArgumentOutOfRangeException("mode", mode, null);

@@ -1,10 +1,11 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverterFramework
 {
-	public class EmptyConverterConfiguratorControl : RentaZo.DocConverterFramework.ConverterConfiguratorControlBase
+	public class EmptyConverterConfiguratorControl : RentaZo.DocConverterFramework.Sdk.UI.ConverterConfiguratorControlBase
 	{	
 		/// <summary>
 		/// Required designer variable.

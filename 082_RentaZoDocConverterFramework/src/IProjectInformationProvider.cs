@@ -1,6 +1,5 @@
 namespace RentaZo.DocConverterFramework {
     using System.Windows.Forms;
-    using RentaZo.ApplicationFramework;
     using RentaZo.Common;
     using RentaZo.Common.Interfaces;
     using RentaZo.Framework;

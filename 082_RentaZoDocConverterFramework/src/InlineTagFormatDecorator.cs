@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverterFramework
 {

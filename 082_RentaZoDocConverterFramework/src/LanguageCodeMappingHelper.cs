@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using Bridarix.Utils;
+using RentaZo.Languages;
 
 namespace RentaZo.DocConverterFramework
 {

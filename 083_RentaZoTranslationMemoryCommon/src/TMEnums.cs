@@ -42,6 +42,8 @@ namespace RentaZo.TranslationMemory.Common
         Predefined = PickListSingle, Dependent = PickListMultiple,
         // Names the duplicate merger (136) uses.
         SetValue = PickListMultiple, UnconstrainedString = PlainText,
+        // Names the scheme editor (169's TMSchemeEditorControl) uses for the two value-list types.
+        DropDown = PickListSingle, Enumeration = PickListMultiple,
         // The NGTM engine's fixed-choice field (no value list of its own here).
         FinalChoice = 9
     }

@@ -23,7 +23,7 @@ namespace RentaZo.Common
 		{
 			Height = combo.Height;
 			Controls.Add(combo);
-			combo.SelectedIndexChanged += (s, e) => SelectedLanguageChanged?.Invoke(this, SelectedLanguage);
+			combo.SelectedIndexChanged += (s, e) => { if (!(combo.SelectedItem is string)) SelectedLanguageChanged?.Invoke(this, SelectedLanguage); };
 		}
 
 		public void Initialize(StringCollection langCodes)
@@ -45,8 +45,27 @@ namespace RentaZo.Common
 			if (supportNeutralLang && !list.Any(l => l.Equals(Language.NeutralLanguageCode)))
 				list.Insert(0, new Language(Language.NeutralLanguageCode));
 			combo.Items.Clear();
+			if (DefaultText != null)
+				combo.Items.Add(DefaultText);
 			combo.Items.AddRange(list.ToArray());
 			SelectedLanguage = selected;
+		}
+
+		/// <summary>
+		/// The entry offered first, for "no language" (197's ManualLookupControl: "any language"); the next Initialize offers it,
+		/// and while it is chosen SelectedLanguage is null. Written from its callers.
+		/// </summary>
+		public string DefaultText { get; set; }
+
+		/// <summary>
+		/// Chooses the language of the given code; an empty or unknown code chooses the DefaultText entry, if offered, or nothing.
+		/// Written from its callers (197's ManualLookupControl).
+		/// </summary>
+		public void SetSelectedLanguageFromLangCode(string langCode)
+		{
+			SelectedLanguage = string.IsNullOrEmpty(langCode) ? null : new Language(langCode);
+			if (combo.SelectedItem == null && DefaultText != null && combo.Items.Count > 0 && combo.Items[0] is string)
+				combo.SelectedIndex = 0;
 		}
 
 		public Language SelectedLanguage

@@ -33,7 +33,7 @@ namespace RentaZo.Common
       public Segment Convert()
       {
          Segment result = new Segment();
-         result.Text = this.text;
+         result.resetText(this.text);
 
          // Older segments may hold no parts; that yields a segment with no tags.
          if (this.segmentParts != null)
@@ -54,7 +54,7 @@ namespace RentaZo.Common
          result.Comment = this.Comment;
          result.SplitPosList = this.SplitPosList;
          // Converted segments always start with this flag cleared.
-         result.NoSplitJoinMQ = false;
+         result.RemoveAllNoSplitJoinReasons();
 
          return result;
       }

@@ -817,11 +817,11 @@ namespace RentaZo.Project
                     // confirmed was used instead.
                     if (pretransStatClient.confirmedInsteadOfProofreadWarningShowed)
                     {
-                        embeddingJob.JobInfo.LogWarningLocalized(ExceptionMessageSources.LocalizedResource, "Project.PreTranslationController.PreTranslateController.ProofreadStatusNotPossible");
+                        embeddingJob.JobInfo.LogWarningLocalized(ExceptionMessageSources.Strings, "Project.PreTranslationController.PreTranslateController.ProofreadStatusNotPossible");
                     }
                     if (pretransStatClient.confirmedInsteadOfReviewer1ConfirmedWarningShowed)
                     {
-                        embeddingJob.JobInfo.LogWarningLocalized(ExceptionMessageSources.LocalizedResource, "Project.PreTranslationController.PreTranslateController.Reviewer1ConfirmedStatusNotPossible");
+                        embeddingJob.JobInfo.LogWarningLocalized(ExceptionMessageSources.Strings, "Project.PreTranslationController.PreTranslateController.Reviewer1ConfirmedStatusNotPossible");
                     }
 
                     if (pretransStatClient.JobInfo.IsFinishedsuccessfully)
@@ -1489,13 +1489,13 @@ namespace RentaZo.Project
                             // One log line is written per selected plugin. No plugin list means no
                             // line.
                             string pluginName = translationDocument.MTHandler.GetPreTranslationPluginName(newLanguagePair, idToUse);
-                            jobInfo.LogInfoLocalized(ExceptionMessageSources.LocalizedResource, "Project.PreTranslateController.UsingMT", newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode, pluginName);
+                            jobInfo.LogInfoLocalized(ExceptionMessageSources.Strings, "Project.PreTranslateController.UsingMT", newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode, pluginName);
                         }
                     }
                 }
                 else
                 {
-                    jobInfo.LogInfoLocalized(ExceptionMessageSources.LocalizedResource, "Project.PreTranslateController.MTLookupNotRequested", newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode);
+                    jobInfo.LogInfoLocalized(ExceptionMessageSources.Strings, "Project.PreTranslateController.MTLookupNotRequested", newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode);
                 }
             }
         }

@@ -27,7 +27,8 @@ namespace RentaZo.Project
     /// initializeScopeManager, initPretranslate (rights checks, snapshot before), the
     /// pre-translation pass (batched TM/corpus lookups, MT for the rows left), then the
     /// statistics pass over the same scope, onFinishStatisticsResult, endBatchLookup.
-    /// The row work follows 214's PreTranslateJobBase (first pass) and StatisticsJob (counts).
+    /// The row work follows 214's PreTranslateJobBase (first pass) and StatisticsJob (counts, and the
+    /// analysis: each row booked by its best TM/corpus hit, a repeated source as a repetition).
     /// </summary>
     /// <typeparam name="TGuiContext">UI-Specific execution context. See IGuiContext.</typeparam>
     public abstract class PreTranslateAndStatisticsJob<TGuiContext> : JobBaseWithExecutionContext<TGuiContext>
@@ -92,6 +93,9 @@ namespace RentaZo.Project
         private WordCountOptions wordCountingOptions;
         private CountInfo docCountInfo;
         private readonly List<CountInfo> docCountInfos = new List<CountInfo>();
+        private AnalysisInfo docAnalysisInfo;
+        private readonly List<AnalysisInfo> docAnalysisInfos = new List<AnalysisInfo>();
+        private HashSet<Segment> seenSources;
 
         /// <summary>Pre-translation (statistics only when the subclass sets statisticsOptions and isStatisticsRunning).</summary>
         protected PreTranslateAndStatisticsJob(ProjectInfoWithInternalID project, PreTranslateOptions pretransOptions, bool isAutomatedAction = false)
@@ -701,10 +705,16 @@ namespace RentaZo.Project
 
             Guid lastDoc = Guid.Empty;
             string lastLang = null;
+            seenSources = new HashSet<Segment>(SegmentEqualityComparerFactory.RepetitionDetection);
             foreach (IScopeItem scopeItem in scopeManager)
             {
                 if (scopeItem.DocumentInfo.DocumentGuid != lastDoc || scopeItem.DocumentInfo.TargetLangCode != lastLang)
                 {
+                    // repetitions are counted per target language, and within a file only when cross-file repetition is off
+                    if (scopeItem.DocumentInfo.TargetLangCode != lastLang || statisticsOptions.DisableCrossFileRepetition)
+                        seenSources.Clear();
+                    docAnalysisInfo = new AnalysisInfo();
+                    docAnalysisInfos.Add(docAnalysisInfo);
                     lastDoc = scopeItem.DocumentInfo.DocumentGuid;
                     lastLang = scopeItem.DocumentInfo.TargetLangCode;
                     docCountInfo = new CountInfo();
@@ -731,6 +741,26 @@ namespace RentaZo.Project
             int targetTags = item.TargetSegment == null ? 0 : item.TargetSegment.FinalView.NumberOfTags;
 
             docCountInfo.All.Step(source, sourceTags, target, targetTags);
+
+            // the analysis: the best hit of the project's TMs and corpora (the batch lookups the subclass began for the language pair)
+            int rate = -1;
+            if (statisticsOptions.Analysis)
+            {
+                int row = item.RowIndex;
+                Segment preceding = document?.GetPrecedingSource(row), following = document?.GetFollowingSource(row);
+                LanguagePair lp = currentLanguagePair ?? new LanguagePair(project.SourceLangCode, item.DocumentInfo.TargetLangCode);
+                var hits = new List<IFuzzyHit>();
+                TMHit[,][] tmHits = doTMBatchLookupBest(new[] { new BatchLookupBestItem(item.SourceSegment, preceding, following, item.Meta.ContextId) }, false, 50, 50, null, lp);
+                for (int t = 0; tmHits != null && t < tmHits.GetLength(0); t++)
+                    hits.AddRange(tmHits[t, 0] ?? new TMHit[0]);
+                CorpusHit[,][] corpusHits = doCorpusBatchLookupBest(new[] { item.SourceSegment }, new[] { preceding }, new[] { following }, new[] { item.Meta.ContextId }, pretransCorpusLookupSettings);
+                for (int c = 0; corpusHits != null && c < corpusHits.GetLength(0); c++)
+                    hits.AddRange(corpusHits[c, 0] ?? new CorpusHit[0]);
+                foreach (IFuzzyHit hit in hits)
+                    if (hit != null && hit.MatchRate > rate)
+                        rate = hit.MatchRate;
+            }
+            docAnalysisInfo.Step(rate, source, sourceTags, !seenSources.Add(item.SourceSegment), false);
             if (item.Decoration.Locked)
                 docCountInfo.Locked.Step(source, sourceTags, target, targetTags);
 
@@ -765,6 +795,8 @@ namespace RentaZo.Project
             StatisticsResult.StatInfo ret = new StatisticsResult.StatInfo();
             ret.ProjectGuid = project.ProjectGuid;
             CountInfo projectCountInfo = new CountInfo();
+            AnalysisInfo projectAnalysisInfo = new AnalysisInfo();
+            string analysedResources = statisticsOptions.Analysis ? RentaZoResourceManager.Instance.GetString("Project.StatEveryTM") : "-";
             ret.DocumentInfos = new StatisticsResult.DocumentInfo[docCountInfos.Count];
             for (int i = 0; i < docCountInfos.Count; i++)
             {
@@ -777,10 +809,17 @@ namespace RentaZo.Project
                 sdi.FileName = ci.FileName;
                 sdi.FullPath = ci.FullPath;
                 sdi.AnalysisGroup.CountInfo = StatisticsResult.CountInfo.FromRawCountInfo(ci, statisticsOptions.StatusReport, statisticsOptions.CountTarget, ci.Description, ci.Description);
+                sdi.AnalysisGroup.TMAnalysisInfo = StatisticsResult.TMAnalysisInfo.FromRawAnalysisInfo(docAnalysisInfos[i], ci.Description, ci.Description, analysedResources);
+                projectAnalysisInfo = projectAnalysisInfo.Add(docAnalysisInfos[i]);
                 ret.DocumentInfos[i] = sdi;
             }
             ret.SummaryInfo = new StatisticsResult.SummaryInfo();
             ret.SummaryInfo.AnalysisGroup.CountInfo = StatisticsResult.CountInfo.FromRawCountInfo(projectCountInfo, statisticsOptions.StatusReport, statisticsOptions.CountTarget, scope.ToString(), scope.ToString());
+            ret.SummaryInfo.AnalysisGroup.TMAnalysisInfo = StatisticsResult.TMAnalysisInfo.FromRawAnalysisInfo(projectAnalysisInfo, scope.ToString(), scope.ToString(), analysedResources);
+            ret.HeaderInfo.CountOptions.ShowCounts = statisticsOptions.ShowCounts;
+            ret.HeaderInfo.CountOptions.ShowForEachDocument = statisticsOptions.ResultsPerDocument;
+            ret.HeaderInfo.TMAnalysisOptions.Analysis = statisticsOptions.Analysis;
+            ret.HeaderInfo.TMAnalysisOptions.ShowResultsForEachFile = statisticsOptions.ResultsPerDocument;
             return ret;
         }
 

@@ -7,5 +7,15 @@ namespace RentaZo.Controls
 	public class SAConfigPageBase : ConfigPageBase2
 	{
 		public string ServerURL { get; set; }
+
+		/// <summary>
+		/// The server administration form that hosts the page (its progress forms and dialogs are owned by it).
+		/// Written from its callers (160's BroadcastMessageConfigPage, TermBaseManagementControlEx,
+		/// LanguageTerminalConfigurationControl); null while the page is not hosted.
+		/// </summary>
+		protected System.Windows.Forms.Form saForm
+		{
+			get { return this.FindForm(); }
+		}
 	}
 }

@@ -8,8 +8,6 @@ using RentaZo.Common;
 using System.Reflection;
 using RentaZo.Addins.Common.Utils;
 using RentaZo.Common.Application;
-using RentaZo.Common.Licenses;
-using RentaZo.Common.App;
 
 namespace RentaZo.EuroTermBank
 {

@@ -19,6 +19,8 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using LanguageControl = RentaZo.Controls.LanguageControl;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.EuroTermBank
 {
@@ -77,7 +79,7 @@ namespace RentaZo.EuroTermBank
 
         private Label label2;
 
-        private CommonControls.LinkLabelEx lnkOnlineLookup;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkOnlineLookup;
 
         private Button btnHelp;
 
@@ -546,7 +548,7 @@ namespace RentaZo.EuroTermBank
             lcFrom = new LanguageControl();
             htmlResults = new HtmlPanel();
             label2 = new Label();
-            lnkOnlineLookup = new CommonControls.LinkLabelEx();
+            lnkOnlineLookup = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             btnHelp = new Button();
             SuspendLayout();
             label1.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Bold, GraphicsUnit.Point, 0);

@@ -116,7 +116,7 @@ namespace RentaZo.DocConverters.XML
             result.Append("<");
             // End tags get a leading slash and standalone tags a trailing one; this string is what
             // Compare matches, so Save and Compare must format identically.
-            if (iTag.Type == ITagType.End)
+            if (iTag.Type == ITagType.Close)
             {
                 result.Append("/");
             }
@@ -127,7 +127,7 @@ namespace RentaZo.DocConverters.XML
                 result.Append("=\"" + temp.Value.Replace("\"", "&quot;") + "\"");
             }
             result.Append(" ");
-            if (iTag.Type == ITagType.Standalone)
+            if (iTag.Type == ITagType.OpenClose)
             {
                 result.Append("/");
             }

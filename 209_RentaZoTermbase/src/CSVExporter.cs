@@ -47,7 +47,7 @@ namespace RentaZo.Termbase
 
             if (exportHandler == null)
             {
-                TBDirectAccessHelper.InitTBExportHandler(tbInfo, out exportHandler);
+                TBDirectAccessHelper.InitTBExportHandler(tbInfo, out exportHandler, false);
             }
             try
             {
@@ -75,7 +75,7 @@ namespace RentaZo.Termbase
 
             if (exportHandler == null)
             {
-                TBDirectAccessHelper.InitTBExportHandler(tbInfo, out exportHandler);
+                TBDirectAccessHelper.InitTBExportHandler(tbInfo, out exportHandler, false);
             }
             try
             {

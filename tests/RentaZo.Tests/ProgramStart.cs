@@ -47,6 +47,55 @@ namespace RentaZo.Tests
         }
 
         /// <summary>
+        /// The program's start as 050's Main and mainCore make it, up to RentaZoApp.InitializeApp's activation check, which
+        /// a test stays behind (no key: the program is unactivated): the activator (ActivatorStartupController), the container
+        /// of the program's AddDesktop chain (with the telemetry logger) and <paramref name="services"/> of the test after it,
+        /// the module manager, the global settings, the development switches, the resource types, the client's WCF store,
+        /// and the real main window with the application's command handler and window manager (InitializeApp before its
+        /// activation check). Once a process: run it inside <see cref="InNewProgram"/>; the caller disposes the window.
+        /// </summary>
+        internal static RentaZo.MainWindow Program(System.Func<Microsoft.Extensions.DependencyInjection.IServiceCollection, Microsoft.Extensions.DependencyInjection.IServiceCollection> services = null)
+        {
+            Resources();
+            InstallDefaults();
+            // Main: the log, the activator (no key stored: unactivated), then the container (initDependencies).
+            Bridarix.Utils.Log.Initialize("rentaZo", "rentaZo");
+            var started = RentaZo.ActivatorStartupController.Initialize();
+            if (started != RentaZo.ActivatorStartupController.Result.Succesful)
+                throw new System.InvalidOperationException("The program's start refused: " + started);
+            RentaZo.ApplicationFramework.Images.BasicImageProvider.Init(new RentaZo.ApplicationFramework.Images.AssemblyImageSource("RentaZo.Controls", "RentaZo.Controls.Resources"));
+            var collection = (Microsoft.Extensions.DependencyInjection.IServiceCollection)typeof(RentaZo.MainWindow).Assembly
+                .GetType("RentaZo.Dependencies.ServiceCollectionExtensions").GetMethod("AddDesktop")
+                .Invoke(null, new object[] { new Microsoft.Extensions.DependencyInjection.ServiceCollection() });
+            RentaZo.Common.MSDependencyContainer.Instance.BuildContainer(services == null ? collection : services(collection));
+
+            // mainCore, up to the main window.
+            RentaZo.Common.Framework.Modules.ModuleManager.Initialize(new RentaZo.Controls.UnsignedPluginApprove(), new RentaZo.Common.Framework.Modules.ModuleEnvironmentClient());
+            RentaZo.Application.RentaZoApp.InitGlobalSettings();
+            RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.SetClientDevConfig(RentaZo.Project.Services.ClientDevConfig.Instance);
+            RentaZo.Application.RentaZoApp.InitResFx();
+            var user = RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance;
+            RentaZo.Security.Client.WCF.WcfClientHelper.InitForRentaZo(false, RentaZo.Common.Async.DelayedTaskAwaiter.Ready(),
+                user.WcfUseReliableSessionAsDefault, user.WcfChannelInactivityTimeout, RentaZo.Controls.PathHelper.UserDataDir);
+            var mainWindow = new RentaZo.MainWindow();
+            mainWindow.Disposed += (sender, e) => RentaZo.ActivatorStartupController.UnInitialize();   // Main's end, once the window is gone
+            RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);
+
+            // RentaZoApp.InitializeApp up to its activation check: the session manager, the command handler (with the
+            // container's telemetry logger), then AppModel.Initialize (commands, window manager).
+            var hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            object Control(string name) => typeof(RentaZo.MainWindow).GetField(name, hidden).GetValue(mainWindow);
+            var app = RentaZo.Application.RentaZoApp.Instance;
+            RentaZo.Security.ClientSessionManager.Init(user.UseWcf, new RentaZo.Controls.Security.UIHandlerForClientSessionManager(),
+                new RentaZo.Security.Client.Login.LoginClientFactory { LanguageTerminalUserDataProvider = new RentaZo.Controls.LanguageTerminal.User.LanguageTerminalUserDataProvider() });
+            RentaZo.Common.AsyncProcessingBase.MainWindow = mainWindow;
+            typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden).SetValue(app, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow,
+                Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
+            typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
+            return mainWindow;
+        }
+
+        /// <summary>
         /// The installer's step: the deployed default light resources (050's Resources/Defaults, copied to the output) go
         /// where ClientResourceManager reads them, the path joined as the program joins it.
         /// </summary>

@@ -42,6 +42,18 @@ namespace RentaZo.Security.LT
 		/// <summary>
 		/// The user logs in as a standard user, but is identified as a vendor in the LT security context.
 		/// </summary>
-		ImplicitVendor
+		ImplicitVendor,
+
+		// The vendor kinds below were written from their callers (062's PricingStrategyFitnessHelper matches them
+		// against a pricing strategy's vendor type: AnyInHouse, AnyExternal); no part holds them.
+
+		/// <summary>An in-house vendor.</summary>
+		InHouse,
+
+		/// <summary>An external vendor.</summary>
+		External,
+
+		/// <summary>A contractor (counted as external).</summary>
+		Contractor
 	}
 }

@@ -8,6 +8,14 @@ namespace RentaZo.Common.WCFCommunication
 	[Serializable]
 	public class AccountTypeInfo
 	{
+		/// <summary>
+		/// The parameterless constructor lets serializers (protobuf-net, see 057's ProtobufExtensions.AddAccountTypeInfo)
+		/// create the object and then set its properties; taken from 057's copy of this class.
+		/// </summary>
+		public AccountTypeInfo()
+		{
+		}
+
 		public AccountTypeInfo(string key, string displayName, bool isOriginType)
 		{
 			Key = key;

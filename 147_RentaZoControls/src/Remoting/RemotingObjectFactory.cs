@@ -32,6 +32,9 @@ namespace RentaZo.Controls
 
         public static RentaZo.Networking.Common.AsiaOnlineMT.IServerAsiaOnlineManager GetAsiaOnlineManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.AsiaOnlineMT.IServerAsiaOnlineManager>(serverUrl, guiBehavior);
 
+        /// <summary>The server's work unit service (written from its caller, 160's AsiaOnlineConfigPage).</summary>
+        public static RentaZo.Networking.Common.IServerWorkUnitManager GetWorkUnitManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.IServerWorkUnitManager>(serverUrl, guiBehavior);
+
         public static IServerProjectManager GetServerProjectManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerProjectManager>(serverUrl, guiBehavior);
 
         public static IServerDocumentManager GetServerDocumentManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerDocumentManager>(serverUrl, guiBehavior);

@@ -51,7 +51,7 @@ namespace RentaZo.Networking.Client.BroadcastMessages
             dgvHistory.DataSource = messagesBinding;
             messagesBinding.DataSource = messages;
 
-            if (DesignHelper.IsDesigning())
+            if (Bridarix.Utils.DesignHelper.IsDesigning())
             {
                 return;
             }

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Controls;
 using RentaZo.Controls.Async;
-using RentaZo.Controls.RemotingForms;
 using RentaZo.Networking.Client;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.CAL;
@@ -80,7 +79,7 @@ namespace RentaZo.Networking.Client.CAL
                 elmServer = RemotingObjectFactory.GetELMServer(serverUrl);
                 isELM = RemotingObjectFactory.GetServerMainConfigManager(serverUrl).GetServerConfig()
                             .LicensingType ==
-                        ServerConfig.ServerLicensingTypes.RentaZoServerLicensedLocally;
+                        RentaZo.Networking.Common.ServerConfig.ServerLicensingTypes.ELM;
             }
 
             refreshData();

@@ -74,7 +74,7 @@ namespace RentaZo.Networking.Client.ChatForum {
         }
 
         private void btnHelp_Click(object sender, EventArgs e) {
-            HelpHelper.ShowHelp(AppDefines.HelpFileName, "New_forum.html");
+            RentaZo.Controls.HelpHelper.ShowHelp(AppDefines.HelpFileName, "New_forum.html");
         }
 
         private void NewForumForm_KeyDown(object sender, KeyEventArgs e) {

@@ -104,7 +104,7 @@ namespace RentaZo.Networking.Client.Security
 
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            HelpHelper.ShowHelp(AppDefines.HelpFileName, "en_1800_serveradministratorform_setpermissions.html");
+            RentaZo.Controls.HelpHelper.ShowHelp(AppDefines.HelpFileName, "en_1800_serveradministratorform_setpermissions.html");
         }
 
         private void UserAndGroupSelectionForm_KeyDown(object sender, KeyEventArgs e)

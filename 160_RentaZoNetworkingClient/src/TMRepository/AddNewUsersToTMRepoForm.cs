@@ -8,7 +8,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Security;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.Collections;
 using RentaZo.Common.Security;
 using RentaZo.ReferenceDocuments.Common;
 
@@ -24,7 +23,7 @@ namespace RentaZo.Networking.Client.TMRepository
 		private System.Windows.Forms.Button btnOK;
 		private System.Windows.Forms.Button btnCancel;
 		private System.Windows.Forms.Button btnHelp;
-		private RentaZo.Controls.Security.UserAndGroupSelectionControl userAndGroupSelectionControl1;
+		private RentaZo.Networking.Client.Security.UserAndGroupSelectionControl userAndGroupSelectionControl1;
 
 		public UserAndGroupBaseInfoCollection MQUsers { get; set; }
 
@@ -71,7 +70,7 @@ namespace RentaZo.Networking.Client.TMRepository
 			btnOK = new System.Windows.Forms.Button();
 			btnCancel = new System.Windows.Forms.Button();
 			btnHelp = new System.Windows.Forms.Button();
-			userAndGroupSelectionControl1 = new RentaZo.Controls.Security.UserAndGroupSelectionControl();
+			userAndGroupSelectionControl1 = new RentaZo.Networking.Client.Security.UserAndGroupSelectionControl();
 			SuspendLayout();
 			// 
 			// btnOK

@@ -23,9 +23,9 @@ namespace RentaZo.TranslationEnvironment.NonTranslatable
 		protected TextBox txt;
 		public Label lbl;
 		private System.ComponentModel.Container components = null;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx lnkAdd;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx lnkRemove;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx lnkChange;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkAdd;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkRemove;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkChange;
         protected SplitContainer splitContainer1;
         private NonTranslatableData data;
 
@@ -141,9 +141,9 @@ namespace RentaZo.TranslationEnvironment.NonTranslatable
             this.listNonTranslatables = new ListBox();
             this.lbl = new Label();
             this.txt = new TextBox();
-            this.lnkAdd = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
-            this.lnkRemove = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
-            this.lnkChange = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
+            this.lnkAdd = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.lnkRemove = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.lnkChange = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             this.splitContainer1 = new SplitContainer();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();
@@ -418,7 +418,7 @@ namespace RentaZo.TranslationEnvironment.NonTranslatable
 					listNonTranslatables.Items.Clear();
 					foreach(NonTranslatableDataItem nt in data)
 					{
-						if (!nt.Deleted)
+						if (!((IIncrementalResourceDataItem)nt).Deleted)
 						{
 							listNonTranslatables.Items.Add(nt);
 						}

@@ -7,6 +7,7 @@ using Bridarix.Utils.GUI;
 
 using RentaZo.Controls;
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 
 namespace RentaZo.TranslationEnvironment.Segmentation
 {

@@ -7,6 +7,8 @@ using Bridarix.Utils.GUI;
 using RentaZo.Controls;
 using System.Reflection;
 using RentaZo.Common;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.TranslationEnvironment.Segmentation
 {

@@ -48,38 +48,8 @@ namespace RentaZo.Tests
             Directory.Delete(dir, true);
         }
 
-        // Hands the job its settings as 209's CellBasedExporter (waits for RentaZo.Controls' job forms) does.
-        public sealed class Exporter : CellBasedExporterBase<INoGuiContext>, ICellBasedExporter
-        {
-            RentaZo.Termbase.Common.CellBased.ICellBasedTBExportProvider provider;
-            public void Setup(RentaZo.Termbase.Common.CellBased.ICellBasedTBExportProvider p, RentaZo.Termbase.Common.CellBased.CellBasedTBProviderSettings s, CellBasedExporterFactoryParamsBase f)
-            {
-                provider = p; ProviderSettings = s;
-                exportSettings = f.Configuration; exportHandler = ((CellBasedExporterFactoryParams)f).ExportHandler;
-            }
-            public override void DoJob() => Export(provider, ProviderSettings, exportHandler, null);
-        }
-
-        // The export handler over the term base's view session, as LocalTBDirectEditHandler (209, waits) serves it.
-        private sealed class ViewHandler : ITBExportHandler
-        {
-            public ViewSession View; public TBInfo TBInfo;
-            public int ItemCount => View.ItemCount;
-            public TBEntry GetItemEntry(int itemPos) => View.GetItemEntry(itemPos);
-            public ItemDescriptor GetItem(int itemPos) => View.GetItem(itemPos);
-            public System.Collections.Generic.Dictionary<string, int> MaximumTermCounts => View.MaximumTermCounts;
-            public TBInfo Info => TBInfo;
-            public void ChangeFilterSort(TBSortDimension d, TBSortOrder o, TBFilter f) => View.ChangeFilterSort(d, o, f);
-            public System.Collections.Generic.KeyValuePair<int, ItemDescriptor>[] GetItems(int[] itemPos) => throw new NotSupportedException();
-            public byte[] GetItemRangeZipped(int startItemPos, int count) => throw new NotSupportedException();
-            public byte[] GetItemsZipped(int[] itemPos) => throw new NotSupportedException();
-            public ITBSatelliteResource GetSatelliteResource(Guid guid) => throw new NotSupportedException();
-            public string UserName => "anna";
-            public bool ReturnImages { get; set; }
-            public void Dispose() => View.TryDispose();
-        }
-
-        // CSV export: the cell-based exporter writes the header and one row per entry with its terms.
+        // CSV export as the termbase editor runs it (209's TBExporter): the cell-based export job (209's CellBasedExporter)
+        // writes the header and one row per entry with its terms, read through the editor's direct-edit handler.
         [Fact]
         public void ExportedCsvHoldsTheEntrysTerms()
         {
@@ -97,15 +67,15 @@ namespace RentaZo.Tests
             string csv = Path.Combine(Path.GetTempPath(), "tbexp-" + Guid.NewGuid().ToString("N") + ".csv");
             using (TermBase tb = TermBase.Create(info, null, null))
             {
-                BuildSession build = tb.GetBuildSession(LifecycleManagedResourceTag.Unknown);
-                build.AddEntry(entry);
-                build.Commit();
-                build.TryDispose();
-                var handler = new ViewHandler { View = tb.GetViewSession("anna", false, LifecycleManagedResourceTag.Unknown), TBInfo = new TBInfo(tb.Info) };
+                var editor = new LocalTBDirectEditHandler(tb, tb.Info.Guid, false, "anna", false, false);
+                editor.AddItem(entry);
                 var config = new CSVExportConfiguration { EntryOptions = CSVExportEntryOptions.GetSimpleDefaultOptions(), Encoding = Encoding.UTF8, Delimiter = ';', WriteHeader = true, File = csv };
-                var job = CellBasedExporterFactory<Exporter>.CreateJob(new CellBasedExporterFactoryParams { ExportFormat = TermbaseExportFormat.CSV, Configuration = config, ExportHandler = handler });
+                var job = CellBasedExporterFactory<RentaZo.Termbase.GUI.Export.CellBasedExporter>.CreateJob(new CellBasedExporterFactoryParams
+                {
+                    ExportFormat = TermbaseExportFormat.Csv, Configuration = config, TBGlobalInfo = info, ExportHandler = editor,
+                });
                 job.DoJob();
-                handler.Dispose();
+                editor.Dispose();
             }
             string[] lines = File.ReadAllLines(csv);
             Assert.Equal(2, lines.Length);

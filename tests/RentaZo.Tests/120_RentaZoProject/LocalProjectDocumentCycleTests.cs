@@ -33,39 +33,16 @@ namespace RentaZo.Tests
         // A local project created with a language pair (what the new project wizard writes into the project, then its
         // folder, settings and document database), a document imported into it, its segments translated and confirmed
         // in the opened translation document and saved, and the document exported to its stored path.
-        [Fact(Skip = "Runs through import, translation, confirmation, save and the export's write (050's MainWindow; the exported file is right). "
-            + "The export's telemetry (ExportControllerBase.SendTelemetry) then needs an IRentazoTelemetryLogger: with the empty container it throws, "
-            + "so the export report (modal) opens and its page's embedded ImportExportReport.css is missing; with AddCommonTelemetry() the test host crashes.")]
-        public void LocalProject_DocumentImportedTranslatedConfirmedAndExported()
+        [Fact]
+        public void LocalProject_DocumentImportedTranslatedConfirmedAndExported() => ProgramStart.InNewProgram(() =>
         {
-            ProgramStart.Resources();
-            ProgramStart.InstallDefaults();
-            DocumentConverterFactoryProvider.Instance = DocumentConverterFactory.DocConverterFactoryInstance;
-            if (RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider == null)
-                RentaZo.Common.MSDependencyContainer.Instance.BuildContainer(new Microsoft.Extensions.DependencyInjection.ServiceCollection());
-            RentaZo.Common.MinRequiredVersionCurrentVersionHelper.Init(new RentaZo.Activator.Common.RentaZoVersion(typeof(SqlCeStorageService).Assembly.GetName().Version));
-            // The application object as the program's start makes it (mainCore), and its command handler and window manager
-            // as RentaZoApp.InitializeApp sets them up before its activation check, which a test stays behind.
-            // The activator as the program's start sets it (050 ActivatorStartupController); no key: the program stays unactivated.
-            try
-            {
-                RentaZo.Common.Activation.ActivationHandler.Activator = new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.Client);
-            }
-            catch (InvalidOperationException)
-            {
-                // Set already by an earlier start in this process (the handler takes one activator).
-            }
-            RentaZoApp.InitGlobalSettings();
-            RentaZoApp.InitResFx();
-            var mainWindow = new MainWindow();
-            ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);   // mainCore: the main form for dialogs and commands
-            object Control(string name) => typeof(MainWindow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mainWindow);
-            RentaZo.Common.AsyncProcessingBase.MainWindow = mainWindow;     // InitializeApp: before the command handler
-            typeof(RentaZoApp).GetField("appLevelCommandHandler", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(RentaZoApp.Instance, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow, null));
-            typeof(AppModel).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(RentaZoApp.Instance, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
+            // The program's start, behind its activation check.
+            using (ProgramStart.Program())
+                run();
+        });
 
+        private static void run()
+        {
             string dir = Path.Combine(Path.GetTempPath(), "lp" + Guid.NewGuid());
             string src = Path.Combine(dir, "src", "doc.md");
             Directory.CreateDirectory(Path.GetDirectoryName(src));
@@ -98,10 +75,17 @@ namespace RentaZo.Tests
                 project.SaveDocument(scope.Document);
             }
 
-            // Export to the stored export path (LocalExportController under the project's ExportDocument).
+            // Export to the stored export path (LocalExportController under the project's ExportDocument); the user's option not
+            // to open the exported file in its program.
+            RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.AutoOpenDocAfterExport = false;
             var modes = typeof(ProjectDocument).Assembly.GetType("RentaZo.Project.TranslationDocImportExport.ProjectExportControllerBase+ExportPathModes");
             Call(project, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
             Assert.Equal("# Titel\n\nHallo Welt.\n", File.ReadAllText(tdi.ExportPath).Replace("\r\n", "\n"));
+
+            // The project closed, and removed as the program removes a deleted project: the user's project registry (which the
+            // backup wizard lists) keeps no entry of this test.
+            project.OnCloseDocument();
+            ProjectRegisty.Remove(project.RefreshProjectAdminInfoBlock());
         }
     }
 }

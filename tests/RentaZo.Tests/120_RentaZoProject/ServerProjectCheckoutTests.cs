@@ -81,47 +81,32 @@ namespace RentaZo.Tests
         // Issue 10, job 4: an online project listed from the server and checked out as a local copy, as the program's
         // checkout does it: the user's projects listed, the chosen one's import data fetched, and (as
         // RentaZoApp.doCheckoutServerProject does) imported into a new project document.
-        [Fact(Skip = "Passes alone (login, listing, import data, local copy, document sync through the stand-in's job manager, resources). "
-            + "In the whole suite it still disturbs others: AutoCorrectTests (a UI-thread invoke after it) and at times a hang; skipped until the lead runs it alone")]
+        [Fact]
         public void OnlineProject_ListedAndCheckedOut_AsLocalCopy()
         {
-            ProgramStart.Resources();
-            ProgramStart.InstallDefaults();
-            // The module manager as the program's start makes it (mainCore); made once a process: one this test makes is dropped at its end.
-            FieldInfo moduleManager = typeof(RentaZo.Common.Framework.Modules.ModuleManager).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic);
-            bool ownModuleManager = moduleManager.GetValue(null) == null;
-            if (ownModuleManager)
-                RentaZo.Common.Framework.Modules.ModuleManager.Initialize(new RentaZo.Controls.UnsignedPluginApprove(), new RentaZo.Common.Framework.Modules.ModuleEnvironmentClient());
-            // The main form the test registers is closed at its end: the one registered before comes back.
-            FieldInfo mainForm = typeof(RentaZo.Controls.ThreadParentFormHelper).GetField("applicationMainForm", BindingFlags.Static | BindingFlags.NonPublic);
-            FieldInfo threadForm = typeof(RentaZo.Controls.ThreadParentFormHelper).GetField("threadParentForm", BindingFlags.Static | BindingFlags.NonPublic);
-            object oldMainForm = mainForm.GetValue(null), oldThreadForm = threadForm.GetValue(null);
-            try
+            // The stand-in server runs beside the program, in the test's own domain (its WCF listener thread outlives a
+            // program's domain); the program starts in a domain of its own and reaches it by its addresses.
+            var info = new ServerProjectInfo { Guid = Guid.NewGuid(), Name = "Manual", SourceLangCode = "eng", TargetLangCodes = new[] { "ger" } };
+            using (var login = new StandInServer(new Dictionary<string, string> { { "anna", "s3cret" } }))
+            using (var desktopApi = new ProjectManagerHost(new[] { new ServerProjectDetailedInfo { ServerProjectInfo = info } }))
+                ProgramStart.InNewProgram(new Checkout { Url = login.ServerUrl, DesktopApiAddress = desktopApi.BaseAddress }.Run);
+        }
+
+        [Serializable]
+        private class Checkout
+        {
+            public string Url;
+            public Uri DesktopApiAddress;
+
+            public void Run()
             {
-                var info = new ServerProjectInfo { Guid = Guid.NewGuid(), Name = "Manual", SourceLangCode = "eng", TargetLangCodes = new[] { "ger" } };
-                using (var login = new StandInServer(new Dictionary<string, string> { { "anna", "s3cret" } }))
-                using (var desktopApi = new ProjectManagerHost(new[] { new ServerProjectDetailedInfo { ServerProjectInfo = info } }))
-                using (var owner = new RentaZo.MainWindow())
+                var url = Url;
+                // The program's start (behind its activation check), its channels reaching the stand-in server over plain HTTP.
+                using (var owner = ProgramStart.Program(services => services.AddSingleton<IServerKeyProvider, ServerKeys>()
+                    .AddSingleton<IRemotingObjectFactory, Channels>().AddSingleton<IDesktopApiConnector>(new DesktopApi(DesktopApiAddress))))
                 {
-                    MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddSingleton<IServerKeyProvider, ServerKeys>()
-                        .AddSingleton<IRemotingObjectFactory, Channels>().AddSingleton<IDesktopApiConnector>(new DesktopApi(desktopApi.BaseAddress))
-                        .AddCommonTelemetry());
-                    ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(ProductGroups.prgRentaZo));
-                    // The program's start sets up the application and its global settings before any project opens.
-                    RentaZo.Application.RentaZoApp.InitGlobalSettings();
-                    // The resource types are registered once a process (another test's start may have done it).
-                    if (!(bool)typeof(RentaZo.Common.ResFx.ResourceManager).GetField("isInitialized", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(RentaZo.Common.ResFx.ResourceManager.Instance))
-                        RentaZo.Application.RentaZoApp.InitResFx();
-                    // The main window the program registers for dialogs and UI-thread calls (mainCore), and its command handler and
-                    // window manager as RentaZoApp.InitializeApp sets them up before its activation check, which a test stays behind.
-                    RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(owner);
-                    var hidden = BindingFlags.Instance | BindingFlags.NonPublic;
-                    typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden)
-                        .SetValue(RentaZo.Application.RentaZoApp.Instance, new RentaZoAppLevelCommandHandler(owner, null));
-                    typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(RentaZo.Application.RentaZoApp.Instance,
-                        new[] { owner, typeof(RentaZo.MainWindow).GetField("mainTabCtrl", hidden).GetValue(owner), typeof(RentaZo.MainWindow).GetField("ribbonControl1", hidden).GetValue(owner) });
+                    // The user's saved sessions stay untouched: a session store of the test's own.
                     ClientSessionManager.Init(true, null, new LoginClientFactory(), new ClientSessionStore(Path.GetTempFileName()));
-                    var url = login.ServerUrl;
                     ClientSessionManager.Instance.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "s3cret"), out _);
 
                     // The projects the connect-project worker lists for the user (ConnectServerProjectWorker.OnServerSelected).
@@ -139,14 +124,12 @@ namespace RentaZo.Tests
                     Assert.True(doc.IsLocalCopyProject);
                     Assert.Equal(new[] { "ger" }, doc.TargetLangCodes);
                     Assert.True(Directory.Exists(Path.Combine(projects, "Manual - anna")));
+
+                    // The project closed, and removed as the program removes a deleted project: the user's project registry (which the
+                    // backup wizard lists) keeps no entry of this test.
+                    doc.OnCloseDocument();
+                    ProjectRegisty.Remove(doc.RefreshProjectAdminInfoBlock());
                 }
-            }
-            finally
-            {
-                if (ownModuleManager)
-                    moduleManager.SetValue(null, null);
-                mainForm.SetValue(null, oldMainForm);
-                threadForm.SetValue(null, oldThreadForm);
             }
         }
     }

@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Windows.Forms;
+using RentaZo.Common;
+using RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.TSConfiguration.AutoUpdate;
 using Xunit;
 
@@ -8,7 +12,7 @@ namespace RentaZo.Tests
     // address box, before the Task Scheduler is touched.
     public class TSAutoUpdateConfigPageTests
     {
-        private class Page : TSAutoUpdateConfigPage { public bool TryApply() => onApply(); }
+        private class Page : TSAutoUpdateConfigPage { public bool TryApply() => onApply(); public bool TryInit() => onInit(); }
 
         [Fact]
         public void Apply_RefusesAWrongNotificationAddress()
@@ -23,6 +27,53 @@ namespace RentaZo.Tests
             Assert.False(page.TryApply());
             var errors = (ErrorProvider)typeof(TSAutoUpdateConfigPage).GetField("errorProvider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
             Assert.Equal(find("lblNotifEmailAddress").Text, errors.GetError(address));
+        }
+
+        // Saving a schedule made on the page registers the update task (the scheduler's store under the user's data) and
+        // saves the settings; opened again, the page finds the task and shows the schedule as its own. The install path the
+        // task starts from is the installed client's registry value (Mono's registry in a temp folder), the user's data
+        // (XDG_CONFIG_HOME) in a temp folder; each in a new program, as the settings are loaded once a process.
+        [Fact]
+        public void Apply_schedules_the_update_task_and_saves_the_settings()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            var reg = Directory.CreateDirectory(Path.Combine(dir, "reg/LocalMachine/software/bridarix")).FullName;
+            File.WriteAllText(Path.Combine(reg, "values.xml"), $"<values><value name=\"RentaZoInstallPath127\" type=\"string\">{dir}</value></values>");
+            var config = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + AppDefines.ClientAppDirName + @"\TSAutoUpdateConfig.xml";
+            var saved = File.Exists(config) ? File.ReadAllText(config) : null;
+            var env = new[] { "XDG_CONFIG_HOME", "MONO_REGISTRY_PATH" };
+            var before = Array.ConvertAll(env, Environment.GetEnvironmentVariable);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(dir, "home"));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "reg"));
+            try
+            {
+                ProgramStart.InNewProgram(() =>
+                {
+                    ProgramStart.Resources();
+                    var page = new Page();
+                    Control find(Control p, string name) => p.Controls.Find(name, true)[0];
+                    Assert.True(page.TryInit());
+                    ((CheckBox)find(page, "chkAutoUpdateEnable")).Checked = true;
+                    ((RadioButton)find(page, "rbScheduleAuto")).Checked = true;
+                    ((RadioButton)find(page, "rbAutoInstall")).Checked = true;
+                    Assert.True(page.TryApply());
+                    Assert.True(TSAutoUpdateConfig.Instance.AutoUpdateEnabled);
+                    Assert.NotNull(TSAutoUpdateConfig.Instance.Schedule);
+                });
+                ProgramStart.InNewProgram(() =>
+                {
+                    ProgramStart.Resources();
+                    var page = new Page();
+                    Assert.True(page.TryInit());
+                    Assert.True(((RadioButton)page.Controls.Find("rbScheduleAuto", true)[0]).Checked);
+                    Assert.True(((CheckBox)page.Controls.Find("chkAutoUpdateEnable", true)[0]).Checked);
+                });
+            }
+            finally
+            {
+                for (int i = 0; i < env.Length; i++) Environment.SetEnvironmentVariable(env[i], before[i]);
+                if (saved == null) File.Delete(config); else File.WriteAllText(config, saved);
+            }
         }
     }
 }

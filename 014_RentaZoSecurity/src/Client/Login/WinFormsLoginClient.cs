@@ -11,7 +11,7 @@ namespace RentaZo.Security.Client.Login
 	public class WinFormsLoginClient
 	{
 		public WinFormsLoginClient(string serverUrl) {
-			loginClient = new LoginClient(serverUrl);
+			loginClient = (LoginClient)new LoginClientFactory().CreateLoginClient(serverUrl);
 		}
 
 		/// <summary>

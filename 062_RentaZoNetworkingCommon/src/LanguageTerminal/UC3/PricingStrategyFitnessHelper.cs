@@ -6,6 +6,9 @@ using RentaZo.Security.LT;
 
 namespace RentaZo.Networking.Common.LanguageTerminal.UC3
 {
+	// Its callers (120's price offer selector and people-and-prices view) pass RentaZo.Security.LT's type, which this namespace's own LTUserType would shadow.
+	using LTUserType = RentaZo.Security.LT.LTUserType;
+
 	/// <summary>
 	/// Scores strategies as a sum of points for activity, vendor, language pair and keywords, then
 	/// picks the best.

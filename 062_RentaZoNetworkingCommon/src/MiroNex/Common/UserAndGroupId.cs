@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using RentaZo.Networking.Common.MiroNex.Common.Enums;
 
 namespace RentaZo.Networking.Common.MiroNex.Common
 {

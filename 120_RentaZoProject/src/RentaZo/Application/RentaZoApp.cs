@@ -1315,6 +1315,8 @@ namespace RentaZo.Application
 			// translation environment gets its auto-correction, and no other caller sets it.
 			TranslationEnvironment.AutoCorrect.AutoCorrectController.InitializeSupportedLangList(
 				System.Array.ConvertAll(RentaZo.Languages.Language.Languages, language => language.LangCode));
+			// The converters' factory and import-export helper that the SDK's callers read ("once at startup"); no other caller sets them.
+			DocConverterFramework.DocConverterFrameworkSDKInitializer.Initialize();
 		}
 
 		#endregion

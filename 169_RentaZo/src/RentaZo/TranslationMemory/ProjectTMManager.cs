@@ -239,8 +239,9 @@ namespace RentaZo.TranslationMemory
 		/// <summary>
 		/// The TM opened once and kept by the heavy-resource lifecycle manager, as the engines do.
 		/// </summary>
-		internal static TranslationMemory getTM(TMGlobalInfo info) =>
-			(TranslationMemory)HrLifecycleManager.Instance.GetLoadedResource_RegisterIfNotRegistered(info.Guid,
+		internal static TranslationMemory getTM(TMGlobalInfo info) => info.TMEngineType == TMEngineType.NGTM
+			? TMOperationsHelper.Open(info.TMEngineType, info.Directory)	// the new engine opens a TM by its name and gives no object (null) to keep
+			: (TranslationMemory)HrLifecycleManager.Instance.GetLoadedResource_RegisterIfNotRegistered(info.Guid,
 				g => TMOperationsHelper.Open(info.TMEngineType, info.Directory), default(ResourceOwnershipLevel),
 				ResourceDisposalConditions.ConditionForHeavyResources, HeavyResourceTypes.TM, LifecycleManagedResourceTag.TranslationMemory, info.Name);
 

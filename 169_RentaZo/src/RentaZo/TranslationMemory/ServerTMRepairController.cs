@@ -55,9 +55,9 @@ namespace RentaZo.TranslationMemory
             // Each read asks the session again for both values and returns only the entry count.
             get
             {
-                int entriesReindexed;
-                int progress;
-                maintenanceSession.RepairProgress(out progress, out entriesReindexed);
+                int entriesReindexed = 0;
+                int progress = 0;
+                maintenanceSession.RepairProgress(ref progress, ref entriesReindexed);
                 return entriesReindexed;
             }
         }
@@ -70,9 +70,9 @@ namespace RentaZo.TranslationMemory
         {
             get
             {
-                int progress;
-                int entriesReindexed;
-                maintenanceSession.RepairProgress(out progress, out entriesReindexed);
+                int progress = 0;
+                int entriesReindexed = 0;
+                maintenanceSession.RepairProgress(ref progress, ref entriesReindexed);
                 return progress;
             }
         }

@@ -10,6 +10,7 @@ using RentaZo.Common.Localizer;
 using RentaZo.Common.Data;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Common;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 namespace RentaZo.TranslationMemory
 {
@@ -23,13 +24,13 @@ namespace RentaZo.TranslationMemory
 	{
 	
 		
-		private RentaZo.Common.HorizontalLine horizontalLine;
-		private RentaZo.Common.LinkLabelEx lnkImportScheme;
-		private RentaZo.Common.LinkLabelEx lnkExportScheme;
-		private RentaZo.Common.LinkLabelEx lnkEditField;
-		private RentaZo.Common.LinkLabelEx lnkAddField;
-		private RentaZo.Common.LinkLabelEx lnkRemoveField;
-		private RentaZo.Common.Data.DataGridViewEx dgvPropertyDefs;
+		private RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine;
+		private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkImportScheme;
+		private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkExportScheme;
+		private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkEditField;
+		private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkAddField;
+		private RentaZo.Utils.Gui.CommonControls.LinkLabelEx lnkRemoveField;
+		private RentaZo.Controls.DataGridViewEx dgvPropertyDefs;
 		private List<MetaDataItem> items = new List<MetaDataItem>();
 		private TMMetaScheme metaScheme = new TMMetaScheme();
 		private System.Windows.Forms.BindingSource bindingSource = new System.Windows.Forms.BindingSource();
@@ -411,13 +412,13 @@ namespace RentaZo.TranslationMemory
         /// </summary>
         private void InitializeComponent()
         {
-            this.horizontalLine = new RentaZo.Common.HorizontalLine();
-            this.lnkImportScheme = new RentaZo.Common.LinkLabelEx();
-            this.lnkExportScheme = new RentaZo.Common.LinkLabelEx();
-            this.lnkEditField = new RentaZo.Common.LinkLabelEx();
-            this.lnkAddField = new RentaZo.Common.LinkLabelEx();
-            this.lnkRemoveField = new RentaZo.Common.LinkLabelEx();
-            this.dgvPropertyDefs = new RentaZo.Common.Data.DataGridViewEx();
+            this.horizontalLine = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
+            this.lnkImportScheme = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.lnkExportScheme = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.lnkEditField = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.lnkAddField = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.lnkRemoveField = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.dgvPropertyDefs = new RentaZo.Controls.DataGridViewEx();
             this.colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colType = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colValueSet = new System.Windows.Forms.DataGridViewTextBoxColumn();

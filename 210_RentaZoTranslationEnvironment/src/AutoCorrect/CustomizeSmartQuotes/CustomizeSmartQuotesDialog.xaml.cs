@@ -8,8 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using RentaZo.Addins.Common.Utils;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.MTInterfaces.AutoCorrect;
-using RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes.ViewModels;
 using RentaZo.CommonControls;
 using RentaZo.CommonControls.WPF;
 

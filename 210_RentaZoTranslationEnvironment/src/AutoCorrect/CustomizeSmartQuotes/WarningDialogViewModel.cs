@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes.Models;
-using RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes.Views;
 
 namespace RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes
 {

@@ -8,6 +8,7 @@ using RentaZo.Addins.Common.Utils;
 using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Common.Framework;
+using DPIHelper = RentaZo.Addins.Common.Utils.DPIHelper;
 using RentaZo.CommonControls;
 using RentaZo.Utils.Gui;
 

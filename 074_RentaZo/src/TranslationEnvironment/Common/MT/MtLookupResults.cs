@@ -1,7 +1,4 @@
 using RentaZo.Common;
-using RentaZo.TranslationEnvironment.MTProvider;
-using RentaZo.TranslationEnvironment.MTProvider.Data;
-using RentaZo.TranslationEnvironment.MTProvider.Providers;
 
 namespace RentaZo.TranslationEnvironment.Common.MT
 {

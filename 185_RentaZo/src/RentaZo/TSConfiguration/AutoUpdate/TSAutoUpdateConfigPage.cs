@@ -495,7 +495,9 @@ namespace RentaZo.TSConfiguration.AutoUpdate
 							path: AppDefines.TSAutoUpdateScheduledTaskName,
 							definition: taskDefinition,
 							createType: TaskCreation.CreateOrUpdate,
-							userId: WindowsIdentity.GetCurrent().User.Translate(typeof(NTAccount)).Value,
+							// The identity's Name is its account name (DOMAIN\user), as the SID translated to an
+							// NTAccount gives it; Mono has no WindowsIdentity.User.
+							userId: WindowsIdentity.GetCurrent().Name,
 							password: null,
 							logonType: TaskLogonType.S4U,
 							sddl: null

@@ -12,7 +12,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Import.CorpusImportReferenceFileDialog
         /// </summary>
         internal static HashSet<string> InitializeLanguageList(List<Language> languages)
         {
-            IEnumerable<Language> mainLanguagesOnly = languages.Where(l => l.SubTag == null);
+            IEnumerable<Language> mainLanguagesOnly = languages.Where(l => l.MajorLang == l.LangCode);
 
             return new HashSet<string>(mainLanguagesOnly.Select(l => l.DisplayName));
         }
@@ -26,7 +26,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Import.CorpusImportReferenceFileDialog
             IEnumerable<Language> first;
             if (mainOnly)
             {
-                first = languages.Where(l => l.SubTag == null);
+                first = languages.Where(l => l.MajorLang == l.LangCode);
             }
             else
             {
