@@ -7,6 +7,7 @@ using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Application;
 using System.Reflection;
+using Bridarix.Utils;
 
 namespace RentaZo.Project
 {
@@ -360,7 +361,7 @@ namespace RentaZo.Project
 			// Any invalid path character marks the name invalid; the loop does not stop early, so
 			// it checks every character.
 			bool isValid = true;
-			foreach ( char c in Directory.GetInvalidPathChars() )
+			foreach ( char c in Path.GetInvalidPathChars() )
 			{
 				if ( tbProjectName.Text.IndexOf( c ) != -1 )
 					isValid = false;
@@ -385,7 +386,7 @@ namespace RentaZo.Project
 		private void tbProjectPath_Leave( object sender, System.EventArgs e )
 		{
 			bool isValid = true;
-			foreach ( char c in Directory.GetInvalidPathChars() )
+			foreach ( char c in Path.GetInvalidPathChars() )
 			{
 				if ( tbProjectPath.Text.IndexOf( c ) != -1 )
 					isValid = false;
@@ -418,7 +419,7 @@ namespace RentaZo.Project
 
     private void btnHelp_Click(object sender, EventArgs e)
     {
-      HelpHelper.ShowHelp(AppDefines.HelpFileName, "en_0100_completeproject.html");
+      RentaZo.Controls.HelpHelper.ShowHelp(AppDefines.HelpFileName, "en_0100_completeproject.html");
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ namespace RentaZo.Project
             HierarchicalListViewDisplayMode displayMode = (HierarchicalListViewDisplayMode)value;
             // Structured gets its own tooltip; every other display mode shares the NotStructured
             // one.
-            if (displayMode == HierarchicalListViewDisplayMode.Structured)
+            if (displayMode == HierarchicalListViewDisplayMode.HierarchicalView)
                 return RentaZoResourceManager.Instance.GetString("TranslationsTab.SortBy.Tooltip.Structured");
             return RentaZoResourceManager.Instance.GetString("TranslationsTab.SortBy.Tooltip.NotStructured");
         }

@@ -74,7 +74,7 @@ using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 			this.serverUrl = serverAddress;
 
 			// choosing web translation is disabled by globally turning off fileless communication
-			if (ActivationHandler.GetServerAuthCode(4000, serverAddress) == 0)
+			if (RentaZo.Common.Application.AuthCodeHandler.GetServerAuthCode(4000, serverAddress) == 0)
 			{
 				this.cbEnableComm.Enabled = this.cbEnableComm.Checked = false;
 				// Set directly because the checkbox starts unchecked, so assigning false raises no
@@ -87,7 +87,7 @@ using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 			}
 
 			// choosing web translation is disabled by turning off some licenselike option
-			if (ActivationHandler.GetServerAuthCode(5010, serverAddress) == 0)
+			if (RentaZo.Common.Application.AuthCodeHandler.GetServerAuthCode(5010, serverAddress) == 0)
 			{
 				this.rbDesktopDocumentsWithWeb.Enabled = false;
 			}

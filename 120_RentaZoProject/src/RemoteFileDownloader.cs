@@ -145,7 +145,7 @@ namespace RentaZo.Project
 								}
 								catch(Exception ex)
 								{
-									if(ex.IsServerTimeoutError())
+									if(ExceptionHandlerHelper.IsServerTimeoutError(ex))
 									{
 										if(--retryCount > 0)
 										{

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.Project {
 
@@ -38,7 +39,7 @@ namespace RentaZo.Project {
         /// Tells if the document in question is a multi-document document or not.
         /// </summary>
         public bool IsMultiDocDocument(string projectDir) {
-            RentaZo.DocConverterFramework.IMultiDocConfig readConfig = null;
+            IMultiDocConfig readConfig = null;
             return this.IsMultiDocDocument(projectDir, ref readConfig);
         }
 

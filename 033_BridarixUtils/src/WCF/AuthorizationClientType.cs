@@ -16,12 +16,12 @@ namespace Bridarix.Utils.WCF
 		RentaZoApplicationUI = 8,
 		MiroNexService = 16,
 		UiLessClient = 32,
-		/// <summary>Any client may call the method without a session.</summary>
-		AnonymMethodFlag = 64,
-		/// <summary>The method is part of the login itself, so it runs before a session exists.</summary>
-		LoginMethodFlag = 128,
-		/// <summary>The desktop client; its anonymous set also depends on the deployment mode (MethodAuthHelper.GetAnonymMethodsForMqClient).</summary>
-		rentaZo = 256,
+		/// <summary>Any client may call the method without a session (IServerCommon.Ping): every client's flag is set.</summary>
+		AnonymMethodFlag = Any,
+		/// <summary>The method is part of the login itself, so it runs before a session exists (IServerCommon.GetServerLoginInfo, which every client's login calls): every client's flag is set.</summary>
+		LoginMethodFlag = Any,
+		/// <summary>The desktop client, the program's UI (IAuthenticationProvider marks its login methods RentaZoApplicationUI); its anonymous set also depends on the deployment mode (MethodAuthHelper.GetAnonymMethodsForMqClient).</summary>
+		rentaZo = RentaZoApplicationUI,
 		/// <summary>The same client: the inspector inserters send MqClient (and DravolioWebClient) where MethodAuthHelper expects rentaZo.</summary>
 		MqClient = rentaZo,
 		DravolioWebClient = rentaZo,

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using Bridarix.Utils.Delegates;
 using Bridarix.Utils;
+using ProgressForm = RentaZo.Common.ProgressForm;
 using RentaZo.Controls;
 using System.Threading;
 
@@ -93,7 +94,7 @@ namespace RentaZo.Project.Dialogs
                 while (!ia.IsCompleted)
                 {
                     Thread.Sleep(100);
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
                 }
                 // EndInvoke rethrows any exception from the job, and is only called when the
                 // progress form was not cancelled.

@@ -30,7 +30,7 @@ namespace RentaZo.Project.Dialogs
         {
 			this.gbScope = new System.Windows.Forms.GroupBox();
 			this.chkShowResultsForEachFile = new System.Windows.Forms.CheckBox();
-			this.scopeSelectionControl = new RentaZo.Project.Dialogs.ScopeSelectionControl();
+			this.scopeSelectionControl = new RentaZo.Project.ScopeSelectionControl();
 			this.btnHelp = new System.Windows.Forms.Button();
 			this.btnExport = new System.Windows.Forms.Button();
 			this.btnClose = new System.Windows.Forms.Button();
@@ -247,7 +247,7 @@ namespace RentaZo.Project.Dialogs
 
         private System.Windows.Forms.GroupBox gbScope;
         private System.Windows.Forms.CheckBox chkShowResultsForEachFile;
-        private RentaZo.Project.Dialogs.ScopeSelectionControl scopeSelectionControl;
+        private RentaZo.Project.ScopeSelectionControl scopeSelectionControl;
         private System.Windows.Forms.Button btnHelp;
         private System.Windows.Forms.Button btnExport;
         private System.Windows.Forms.Button btnClose;

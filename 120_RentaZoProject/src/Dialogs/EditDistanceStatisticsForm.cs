@@ -73,7 +73,7 @@ namespace RentaZo.Project.Dialogs
             this.doc1 = doc1;
             this.doc2 = doc2;
 
-            this.scopeSelectionControl.Scope = Scope.SelectedDocs;
+            this.scopeSelectionControl.Scope = Scope.SelectedDocuments;
             this.scopeSelectionControl.Enabled = false;
             this.chkShowResultsForEachFile.Enabled = false;
 

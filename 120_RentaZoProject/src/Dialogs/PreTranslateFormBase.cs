@@ -1,7 +1,6 @@
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZo.Common;
-using RentaZo.Translation.GUI;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -83,7 +82,7 @@ namespace RentaZo.Project.Dialogs
 				{
 					LanguagePair languagePair = new LanguagePair(langCodePair.SourceLangCode, langCodePair.TargetLangCode);
 					TranslationEnvironment.MT.DTO.SimplePluginData[] everyMTPluginData = getEveryMTPluginData(languagePair);
-					multiLanguageMTSelector.AddElement(languagePair.Target, everyMTPluginData, getPreTranslationPluginId(languagePair));
+					multiLanguageMTSelector.AddElement(new Bridarix.Utils.Language(langCodePair.TargetLangCode), everyMTPluginData, getPreTranslationPluginId(languagePair));
 					// A target with a null or empty plugin list is still added, but it alone does
 					// not turn areThereMTServices on.
 					if (everyMTPluginData != null && everyMTPluginData.Length != 0)

@@ -134,7 +134,7 @@ namespace RentaZo.Project.LogicAndData
                     {
                         // Found the suggestion on the target - locate this in the target segment plain text
                         mtUnitedHit.StartPosInAssembledSegment = targetSegm.FinalPlainTextPos2FinalPos(
-                            suggestionStartPlainText, PositionSelectionPolicy.LowPosition);
+                            suggestionStartPlainText, PositionSelectionPolicy.Smallest);
                         // The length is taken from the suggestion segment, while the start was
                         // mapped from plain text to final positions.
                         mtUnitedHit.LengthInAssembledSegment = mthit.GetText2.Length;

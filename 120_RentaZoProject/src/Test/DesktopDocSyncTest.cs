@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using RentaZo.Common;
+using Bridarix.Utils;
 
 #endregion
 

@@ -31,28 +31,6 @@ namespace RentaZo.Tests
 {
     public class ServerProjectCheckoutTests
     {
-        private class ServerKeys : IServerKeyProvider
-        {
-            public string GetServerKey(string serverUrl) => serverUrl;
-            public bool ServerSupportsDuplex(string serverUrl) => false;
-        }
-
-        // The login service over plain HTTP (the stand-in's binding), at the address the client builds from the server address.
-        private class Channels : IRemotingObjectFactory
-        {
-            private readonly IDesktopApiConnector desktopApi;
-            public Channels(IDesktopApiConnector desktopApi) => this.desktopApi = desktopApi;
-            public bool IsWebServer => false;
-            // The desktop API first, where it serves the contract (as the program's WcfClientHelper.CreateChannel does).
-            public T GetRemoteObject<T>(string serverAddress, string name, RemotingGuiBehavior guiBehavior) => desktopApi.CanConnect<T>(serverAddress)
-                ? desktopApi.CreateClient<T>(serverAddress, AuthorizationClientType.rentaZo) : new ChannelFactory<T>(new BasicHttpBinding(),
-                ClientAddressHelper.GetEndpointAddressOnClient(serverAddress, new ConnectionBindingInfo(BindingProtocol.BasicHttp, false), -1, name)).CreateChannel();
-            public T GetRemoteObjectWeb<T>(string serverAddress, string name) => GetRemoteObject<T>(serverAddress, name, RemotingGuiBehavior.Normal);
-            public IAuthorizationManager GetAuthorizationManager(string serverAddress, RemotingGuiBehavior guiBehavior) => throw new NotSupportedException();
-            public IAuthenticationProvider GetAuthenticationProvider(string serverAddress, RemotingGuiBehavior guiBehavior) =>
-                GetRemoteObject<IAuthenticationProvider>(serverAddress, RemotingObjectFactory.AuthenticationProviderServerObjectName, guiBehavior);
-        }
-
         // The server's desktop API, found at the stand-in's HTTP address (the program discovers it over HTTPS): the project
         // manager's calls go to the desktop client's data-contract service, as the program's channels send them.
         private class DesktopApi : IDesktopApiConnector
@@ -101,13 +79,15 @@ namespace RentaZo.Tests
             public void Run()
             {
                 var url = Url;
-                // The program's start (behind its activation check), its channels reaching the stand-in server over plain HTTP.
-                using (var owner = ProgramStart.Program(services => services.AddSingleton<IServerKeyProvider, ServerKeys>()
-                    .AddSingleton<IRemotingObjectFactory, Channels>().AddSingleton<IDesktopApiConnector>(new DesktopApi(DesktopApiAddress))))
+                // The program's start (behind its activation check): its own channels and server keys reach the stand-in server
+                // (its WCF client finds the plain HTTP kind the server offers); the desktop API is the stand-in's.
+                using (var owner = ProgramStart.Program(services => services.AddSingleton<IDesktopApiConnector>(new DesktopApi(DesktopApiAddress))))
                 {
                     // The user's saved sessions stay untouched: a session store of the test's own.
                     ClientSessionManager.Init(true, null, new LoginClientFactory(), new ClientSessionStore(Path.GetTempFileName()));
-                    ClientSessionManager.Instance.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "s3cret"), out _);
+                    // The login dialog's settings (LoginControl): the address typed and its server key, which the session is kept under.
+                    var serverKey = MSDependencyContainer.Instance.ServiceProvider.GetRequiredService<IServerKeyProvider>().GetServerKey(url);
+                    ClientSessionManager.Instance.TryLoginAndSaveUserSession(new LoginDialogSettings(url, serverKey, LoginMode.UserName, "anna", "s3cret"), out _);
 
                     // The projects the connect-project worker lists for the user (ConnectServerProjectWorker.OnServerSelected).
                     var listed = Assert.Single(RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(url, RemotingGuiBehavior.UseWaitingDialogs)

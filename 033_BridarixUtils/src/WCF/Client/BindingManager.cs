@@ -53,7 +53,8 @@ namespace Bridarix.Utils.WCF.Client
             var receiveTimeout = new TimeSpan(0, 5, 0);
             // Reliable sessions get 2 minutes to send instead of 1, to allow for retransmission.
             TimeSpan sendTimeout = bindingInfo.UseReliableSession ? new TimeSpan(0, 2, 0) : new TimeSpan(0, 1, 0);
-            if(bindingInfo.BindingProtocol == BindingProtocol.Tcp || bindingInfo.BindingProtocol == BindingProtocol.SecureTcp)
+            // NetTcp, the security client's TCP kind, runs over TLS as SecureTcp does (its endpoints sit under "/tls").
+            if(bindingInfo.BindingProtocol == BindingProtocol.Tcp || bindingInfo.BindingProtocol == BindingProtocol.SecureTcp || bindingInfo.BindingProtocol == BindingProtocol.NetTcp)
             {
                 // Starts unsecured; SecureTcp switches to transport security below, which must
                 // match the server's TLS endpoint.
@@ -73,7 +74,7 @@ namespace Bridarix.Utils.WCF.Client
                         ReaderQuotas = readerQuotas,
                     };
 
-                if(bindingInfo.BindingProtocol == BindingProtocol.SecureTcp)
+                if(bindingInfo.BindingProtocol == BindingProtocol.SecureTcp || bindingInfo.BindingProtocol == BindingProtocol.NetTcp)
                 {
                     tcpBinding.Security.Mode = SecurityMode.Transport;
                     tcpBinding.Security.Transport.ProtectionLevel = System.Net.Security.ProtectionLevel.EncryptAndSign;
@@ -82,7 +83,7 @@ namespace Bridarix.Utils.WCF.Client
                 return tcpBinding;
             }
 
-            if(bindingInfo.BindingProtocol == BindingProtocol.Http || bindingInfo.BindingProtocol == BindingProtocol.Https)
+            if(bindingInfo.BindingProtocol == BindingProtocol.Http || bindingInfo.BindingProtocol == BindingProtocol.Https || bindingInfo.BindingProtocol == BindingProtocol.WSHttp)
             {
                 var httpBinding = new WSHttpBinding(SecurityMode.None, bindingInfo.UseReliableSession)
                     {
@@ -127,7 +128,23 @@ namespace Bridarix.Utils.WCF.Client
                 return binding;
             }
 
-            
+            if(bindingInfo.BindingProtocol == BindingProtocol.BasicHttp)
+            {
+                // Plain HTTP without security, as HttpServiceHelper publishes a service over http; it has no reliable session.
+                return new BasicHttpBinding(BasicHttpSecurityMode.None)
+                    {
+                        MaxBufferPoolSize = 200000000L,
+                        MaxBufferSize = 200000000,
+                        MaxReceivedMessageSize = 200000000L,
+                        CloseTimeout = closeTimeout,
+                        OpenTimeout = openTimeout,
+                        ReceiveTimeout = receiveTimeout,
+                        SendTimeout = sendTimeout,
+                        TransferMode = bindingInfo.TransferMode,
+                        ReaderQuotas = readerQuotas,
+                    };
+            }
+
             // Any other protocol value cannot be turned into a binding.
             throw new NotSupportedException("not yet...");
         }

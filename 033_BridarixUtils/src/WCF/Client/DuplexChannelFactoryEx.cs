@@ -18,6 +18,10 @@ public class DuplexChannelFactoryEx<T>: DuplexChannelFactory<T>
 		foreach( var operation in se.Contract.Operations)
         {
             var serializer = operation.Behaviors.Find<DataContractSerializerOperationBehavior>();
+            // Mono's contract description leaves out the serializer behavior that .NET gives each operation (its policies set it up):
+            // added as .NET adds it.
+            if (serializer == null && operation.Behaviors.Find<XmlSerializerOperationBehavior>() == null)
+                operation.Behaviors.Add(serializer = new DataContractSerializerOperationBehavior(operation));
 
             if( serializer != null)
             {

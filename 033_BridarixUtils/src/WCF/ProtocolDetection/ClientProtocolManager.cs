@@ -167,6 +167,19 @@ namespace Bridarix.Utils.WCF.ProtocolDetection
                     }
                 }
 
+                // The policy's other protocols (the security client's BasicHttp, WSHttp and NetTcp) are probed too, its TCP ones
+                // in the TCP window.
+                foreach(var protocol in supportedProtocols.Except(new[] { BindingProtocol.Tcp, BindingProtocol.SecureTcp, BindingProtocol.Https }))
+                {
+                    if(lastKnownGoodProtocol == null || lastKnownGoodProtocol.Protocol != protocol)
+                    {
+                        var task = createTestProtocolTask(serverUrl, new ProtocolInfo(protocol, useReliableSession));
+                        allRunningTasks.Add(task);
+                        if(ProtocolTypeInfo.GetProtocolTypeInfo(protocol).AddressPrefix == Uri.UriSchemeNetTcp)
+                            rapidRunningTasks.Add(task);
+                    }
+                }
+
                 // TCP probes get a shared 3 second window. If one succeeds in it, it wins even
                 // when HTTPS would also answer; HTTPS is only preferred if both TCP probes fail or
                 // time out.

@@ -21,6 +21,14 @@ namespace RentaZo.Project.Dialogs.BiLingImportExport
         }
 
         /// <summary>
+        /// HtmlControl has no escaping of its own (written from the callers below; no part holds it).
+        /// </summary>
+        private string EscapeHtml(string text)
+        {
+            return Bridarix.Utils.WebTools.HTMLEncodingHelper.EscapeHtml(text);
+        }
+
+        /// <summary>
         /// Used by the template.
         /// </summary>
         protected override string EmitSubSnippet(string subPartName)

@@ -162,13 +162,13 @@ namespace RentaZo.Project.Dialogs.Reports
 			// With weighted counts on, a cell reads "count (weighted)", such as "1200 (640)". The
 			// total row calls a dedicated helper over the whole report instead of applying one
 			// weight to TMAll, since each category has its own weight.
-			snippetVars["analysis-allWordCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceWordCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.Words, weightConfig)) : analysisRep.TMAll.SourceWordCount.ToString());
-			snippetVars["analysis-allCharCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceCharCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.Characters, weightConfig)) : analysisRep.TMAll.SourceCharCount.ToString());
+			snippetVars["analysis-allWordCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceWordCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.WordCount, weightConfig)) : analysisRep.TMAll.SourceWordCount.ToString());
+			snippetVars["analysis-allCharCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceCharCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.CharCount, weightConfig)) : analysisRep.TMAll.SourceCharCount.ToString());
 			// Tag counts are always shown raw and never weighted, in this row and in every
 			// category below.
 			snippetVars["analysis-allTagCount"] = analysisRep.TMAll.SourceTagCount;
-			snippetVars["analysis-allAsianCharCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceAsianCharCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.AsianCharacters, weightConfig)) : analysisRep.TMAll.SourceAsianCharCount.ToString());
-			snippetVars["analysis-allNonAsianWordCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceNonAsianWordCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.NonAsianWords, weightConfig)) : analysisRep.TMAll.SourceNonAsianWordCount.ToString());
+			snippetVars["analysis-allAsianCharCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceAsianCharCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.AsianCharCount, weightConfig)) : analysisRep.TMAll.SourceAsianCharCount.ToString());
+			snippetVars["analysis-allNonAsianWordCount"] = (settings.ShowWeightedCounts ? String.Format("{0} ({1})", analysisRep.TMAll.SourceNonAsianWordCount, weightedCountsHelper.GetTotalWeightedNumberForAnalysisReport(analysisRep, WeightedCountsHelper.MeasuementTypes.NonAsianWordCount, weightConfig)) : analysisRep.TMAll.SourceNonAsianWordCount.ToString());
 			snippetVars["analysis-allPerc"] = analysisRep.TMAll.GetPercent(reportCalcMode, totalForPercents);
 
 			snippetVars["analysis-xtransSegCount"] = analysisRep.XTranslated.SegmentCount;

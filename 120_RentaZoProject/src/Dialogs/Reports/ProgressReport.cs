@@ -23,7 +23,7 @@ namespace RentaZo.Project.Dialogs.Reports
     /// <summary>
     /// Report calc. settings
     /// </summary>
-    private ReportCalculationMode reportCalcMode = ReportCalculationMode.WordCount;
+    private ReportCalculationMode reportCalcMode = ReportCalculationMode.Words;
 
     /// <summary>
     /// The currently rendered progress-report item.
@@ -97,13 +97,13 @@ namespace RentaZo.Project.Dialogs.Reports
       int color_max_width = 0;
       switch (this.reportCalcMode)
       {
-        case ReportCalculationMode.SegmentCount:
+        case ReportCalculationMode.Segments:
           color_max_width = this.progressRep.All.SegmentCount;
           break;
-        case ReportCalculationMode.WordCount: 
+        case ReportCalculationMode.Words: 
           color_max_width = this.progressRep.All.SourceWordCount;
           break;
-        case ReportCalculationMode.CharCount: 
+        case ReportCalculationMode.Characters: 
           color_max_width = this.progressRep.All.SourceCharCount;
           break;
       }

@@ -115,7 +115,7 @@ namespace RentaZo.Project.Dialogs.TransPDF
 
         private void displayFilename()
         {
-            String langName = new Language( targetLangCode ).DisplayName;
+            String langName = new Bridarix.Utils.Language( targetLangCode ).DisplayName;
             String filenameTemplate = RentaZoResourceManager.Instance.GetTrickyString( "TransPDF.BuyFinalPdfWindow.PdfFor" );
             String sentence = String.Format( filenameTemplate, langName, filename );
             this.txtFilename.Text = sentence;

@@ -73,7 +73,7 @@ namespace RentaZo.Project.LogicAndData.InDesign
             // because it always gets created with default values.
             DocumentImportTelemetryAspectHelper.UpdateDocumentImportTelemetryAspect(jobInfo, (aspect) =>
             {
-                aspect.FromInDesignLanguageTerminalImport = true;
+                aspect.ImportSource = "InDesignLanguageTerminalImport";
             });
 
             jobInfo.IsLocalProjectTranslationDocImport = true;

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.LanguageTerminal;
+using RentaZo.Controls;
 
 namespace RentaZo.Project.LogicAndData.LanguageTerminal
 {
@@ -32,7 +33,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             if (credentials == null)
             {
                 MessageBox.Show(
-                    MainForm.Instance,
+                    ThreadParentFormHelper.CurrentThreadsParentForm,
                     RentaZoResourceManager.Instance.GetString("LanguageTerminal.NoAccount.Message"),
                     AppDefines.AppName,
                     MessageBoxButtons.OK,

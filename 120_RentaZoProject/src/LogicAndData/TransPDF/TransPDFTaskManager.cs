@@ -422,13 +422,13 @@ namespace RentaZo.Project.LogicAndData.TransPDF
 
 			IEnumerable<TransPDFExportPersistentWorkUnitInfo> exportWUs
 				= listWorkUnits("TransPDFExport").Cast<TransPDFExportPersistentWorkUnitInfo>()
-					.Where(w => w.RentaZoStatus >= PersistentWorkUnitInfo.EStatus.FINISHED);
+					.Where(w => w.Status >= PersistentWorkUnitMeta.Statuses.Finished);
 			foreach (TransPDFExportPersistentWorkUnitInfo exportWU in exportWUs)
 				result.Add(exportWU.WorkUnitId, exportWU.TransPDFData.TargetId);
 
 			IEnumerable<TransPDFImportPersistentWorkUnitInfo> importWUs
 				= listWorkUnits("TransPDFImport").Cast<TransPDFImportPersistentWorkUnitInfo>()
-					.Where(w => w.RentaZoStatus >= PersistentWorkUnitInfo.EStatus.FINISHED);
+					.Where(w => w.Status >= PersistentWorkUnitMeta.Statuses.Finished);
 			foreach (TransPDFImportPersistentWorkUnitInfo importWU in importWUs)
 				result.Add(importWU.WorkUnitId, importWU.TransPDFData.TargetId);
 

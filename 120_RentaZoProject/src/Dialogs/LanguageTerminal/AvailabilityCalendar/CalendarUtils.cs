@@ -66,11 +66,11 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
       {
         case UC3DefaultUnit.TotalWordCount:
           return RentaZoResourceManager.Instance.GetString("AvailabilityCalendar.DefaultUnits.TotalWordCount.Short");
-        case UC3DefaultUnit.TotalCharCount:
+        case UC3DefaultUnit.TotalCharacterCount:
           return RentaZoResourceManager.Instance.GetString("AvailabilityCalendar.DefaultUnits.TotalCharCount.Short");
         case UC3DefaultUnit.WeightedWordCount:
           return RentaZoResourceManager.Instance.GetString("AvailabilityCalendar.DefaultUnits.WeightedWordCount.Short");
-        case UC3DefaultUnit.WeightedCharCount:
+        case UC3DefaultUnit.WeightedCharacterCount:
           return RentaZoResourceManager.Instance.GetString("AvailabilityCalendar.DefaultUnits.WeightedCharCount.Short");
         default:
           throw new ArgumentOutOfRangeException();

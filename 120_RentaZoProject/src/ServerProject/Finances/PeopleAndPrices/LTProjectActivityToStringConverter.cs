@@ -14,7 +14,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var projectActivity = UC3ProjectActivities.NotSet;
+            UC3ProjectActivities projectActivity;
             if (value != null)
             {
                 // When the text does not parse, TryParse leaves the default enum value, so the key
