@@ -7,8 +7,9 @@ namespace RentaZo.DocConverterFramework
 	/// <summary>
 	/// Base of the filters written on the old converter API: the controller opens the document, reads it
 	/// character by character through GetNextChar until endOfFileChar, and hands the segments back for export.
+	/// The factory hands its filters on as IDocumentConverter (and callers test a converter for this base), so it is a ConverterBase.
 	/// </summary>
-	public abstract class DocumentConverterBase
+	public abstract class DocumentConverterBase : ConverterBase
 	{
 		protected char endOfFileChar = '\x00';
 		protected string workingDirectory;
@@ -37,9 +38,25 @@ namespace RentaZo.DocConverterFramework
 			get { return true; }
 		}
 
-		public abstract DocumentConverterConfigurationBase Configuration { get; set; }
+		public abstract override DocumentConverterConfigurationBase Configuration { get; set; }
 
 		public abstract DocumentConverterConfigurationBase GetDefaultConfiguration();
+
+		/// <summary>The framework's form of the call: a filter of the old API has one default configuration.</summary>
+		public override DocumentConverterConfigurationBase GetDefaultConfiguration(string fileName = null, string[] fileNames = null)
+		{
+			return GetDefaultConfiguration();
+		}
+
+		public override bool IsMyConfiguration(DocumentConverterConfigurationBase configuration)
+		{
+			return GetDefaultConfiguration().GetType().IsInstanceOfType(configuration);
+		}
+
+		public override bool AvailableForNewFilterConfigResourceCreation
+		{
+			get { return true; }
+		}
 
 		public abstract void OpenDocument(string filePath);
 
