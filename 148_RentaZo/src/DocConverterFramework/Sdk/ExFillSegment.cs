@@ -106,6 +106,9 @@ namespace RentaZo.DocConverterFramework.Sdk
         Reviewer1Confirmed,
 
         // 082's RowToSegmentCollectionAdapter (row states 4000, 3200, 1000)
-        Reserved, ProofreadByPM, Translated
+        Reserved, ProofreadByPM, Translated,
+        // 075's StarTransit filter: Transit states 6000 (finalized by segmentation), an empty segment,
+        // and source-side states that export as 6000
+        FinalizedBySegmentation, Empty, SourceForReference, SourceUpdatedScoured
     }
 }

@@ -17,5 +17,7 @@ namespace RentaZo.DocConverterFramework.Sdk
         Default,
         /// <summary>082's ExportController: a row's meta takes the mode of its section.</summary>
         FromTranslationSection,
+        /// <summary>075's StarTransit filter: segmented by Transit, no further segmentation.</summary>
+        FinalizedBySegmentation,
     }
 }

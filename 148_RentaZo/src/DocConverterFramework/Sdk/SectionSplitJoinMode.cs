@@ -14,6 +14,8 @@ namespace RentaZo.DocConverterFramework.Sdk
         NothingAllowed,//totally locked
         Default,//Use configuration that is applicable to all paragraph based filters               
         // 082's ExportController and ImportExportHelper
-        KeepStructure, FromTranslationSection, Segment, OneSegment
+        KeepStructure, FromTranslationSection, Segment, OneSegment,
+        // 075's StarTransit filter
+        FollowParent, LockedBySegmentation
     }
 }

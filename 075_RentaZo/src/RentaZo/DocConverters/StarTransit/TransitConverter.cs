@@ -488,7 +488,7 @@ namespace RentaZo.DocConverters.StarTransit
                         {
                             sourceLanguageFile = new TransitXmlLanguageFile(documentName, transitConverterConfig, sourceSide: true);
                         }
-                        sourceLanguageFile.ParseFromStream(streamToParse, forExport: false, progressListener, num3, zipEntry2.Size);
+                        sourceLanguageFile.ParseFromStream(streamToParse, false, progressListener, num3, zipEntry2.Size);
                     }
                     if (zipEntry3 != null)
                     {
@@ -502,7 +502,7 @@ namespace RentaZo.DocConverters.StarTransit
                             {
                                 targetLanguageFile = new TransitXmlLanguageFile(documentName, transitConverterConfig, sourceSide: false);
                             }
-                            targetLanguageFile.ParseFromStream(streamToParse2, forExport: false, progressListener, num3, zipEntry3.Size);
+                            targetLanguageFile.ParseFromStream(streamToParse2, false, progressListener, num3, zipEntry3.Size);
                         }
                     }
                     if (progressListener.IsCancelled)
@@ -640,7 +640,7 @@ namespace RentaZo.DocConverters.StarTransit
                                                 }
                                             }
                                             collection.AddRange(collection2);
-                                            sourceLanguageFile[i].Segment.AddSegment(sourceLanguageFile[k].Segment, includeLastTag: true);
+                                            sourceLanguageFile[i].Segment.AddSegment(sourceLanguageFile[k].Segment, false);
                                             ExSegmentPart part = sourceLanguageFile[i].Segment.SegmentParts[sourceLanguageFile[i].Segment.SegmentParts.Length - 1];
                                             // After each merge, only the last segment part tag is
                                             // kept, so the merged segment stays one section.
@@ -727,7 +727,7 @@ namespace RentaZo.DocConverters.StarTransit
                         List<TagDefinitionAttribute> list3 = new List<TagDefinitionAttribute>();
                         foreach (SectionAttribute attribute in item6.ITag.Attributes)
                         {
-                            list3.Add(new TagDefinitionAttribute(attribute.Name, isNameRegexp: false, isValueRegexp: false, attribute.IsTranslatable, keepItInOutputTag: true));
+                            list3.Add(new TagDefinitionAttribute(attribute.Name, false, false, attribute.IsTranslatable));
                         }
                         list2.Add(new TagDefinitionElement(item6.ITag.Name, TagDefinitionElement.RequiredType.Optional, list3));
                     }
@@ -736,7 +736,7 @@ namespace RentaZo.DocConverters.StarTransit
                         List<TagDefinitionAttribute> list4 = new List<TagDefinitionAttribute>();
                         foreach (SectionAttribute attribute2 in item7.ITag.Attributes)
                         {
-                            list4.Add(new TagDefinitionAttribute(attribute2.Name, isNameRegexp: false, isValueRegexp: false, attribute2.IsTranslatable, keepItInOutputTag: true));
+                            list4.Add(new TagDefinitionAttribute(attribute2.Name, false, false, attribute2.IsTranslatable));
                         }
                         list2.Add(new TagDefinitionElement(item7.ITag.Name, TagDefinitionElement.RequiredType.Optional, list4));
                     }
@@ -807,7 +807,7 @@ namespace RentaZo.DocConverters.StarTransit
                     {
                         segment.AddTag(exITag);
                     }
-                    segment.RemoveString(match.Index, match.Length, propagateToLastTag: true, removeFromOriginal: false);
+                    segment.RemoveString(match.Index, match.Length, false);
                 }
             }
             int tabIndex = -1;
@@ -835,7 +835,7 @@ namespace RentaZo.DocConverters.StarTransit
                 {
                     segment.AddTag(exITag2);
                 }
-                segment.RemoveString(tabIndex, 1, propagateToLastTag: true, removeFromOriginal: false);
+                segment.RemoveString(tabIndex, 1, false);
             }
             if (transitNXT)
             {
@@ -1315,7 +1315,7 @@ namespace RentaZo.DocConverters.StarTransit
             Dictionary<string, ExSegment[]> dictionary = new Dictionary<string, ExSegment[]>();
             if (base.FileSystem.File.Exists(Path.Combine(docExportInfo.SkeletonStorageDir, "origdata.bin")))
             {
-                dictionary = SerializationHelper.DeserializeBinary<Dictionary<string, ExSegment[]>>(Path.Combine(docExportInfo.SkeletonStorageDir, "origdata.bin"));
+                dictionary = (Dictionary<string, ExSegment[]>)SerializationHelper.DeserializeBinary(typeof(Dictionary<string, ExSegment[]>), Path.Combine(docExportInfo.SkeletonStorageDir, "origdata.bin"));
             }
             createExCollections(sections, out var source, out var status, out var target, dictionary);
             if (docExportInfo == null || string.IsNullOrEmpty(docExportInfo.DocumentName))
@@ -1399,7 +1399,7 @@ namespace RentaZo.DocConverters.StarTransit
                 }
                 // The skeleton written at import is parsed again here, so segment indexes and
                 // labels match those recorded then.
-                transitLanguageFile.ParseFromStream(base.FileSystem.File.OpenRead(skeletonPath), forExport: true, progressListener, progressListener.MaxProgress / 2, base.FileSystem.FileInfo.New(skeletonPath).Length);
+                transitLanguageFile.ParseFromStream(base.FileSystem.File.OpenRead(skeletonPath), true, progressListener, progressListener.MaxProgress / 2, base.FileSystem.FileInfo.New(skeletonPath).Length);
                 if (!transitNXT)
                 {
                     foreach (TransitConfigFile ffdConfigFile in ffdConfigFiles)
@@ -1588,7 +1588,7 @@ namespace RentaZo.DocConverters.StarTransit
             state.LastModifiedTime = new TimeStamp(section.MetaList[0].LastModified);
             if (section.MetaList[0].AllComments != null)
             {
-                List<CommentEntry> list = section.MetaList[0].AllComments.ToList().FindAll((CommentEntry x) => (x.AppliesTo == CommentAppliesTo.Both || x.AppliesTo == CommentAppliesTo.Source || x.AppliesTo == CommentAppliesTo.Target) && !x.IsDeleted);
+                List<CommentEntry> list = section.MetaList[0].AllComments.ToList().FindAll((CommentEntry x) => (x.AppliesTo == CommentAppliesTo.Row || x.AppliesTo == CommentAppliesTo.Source || x.AppliesTo == CommentAppliesTo.Target) && !x.IsDeleted);
                 List<string> list2 = new List<string>();
                 foreach (CommentEntry item in list)
                 {
@@ -1613,14 +1613,14 @@ namespace RentaZo.DocConverters.StarTransit
                     state.TranslationState = ExTranslationState.PartiallyEdited;
                     break;
                 case 3200:
-                    state.TranslationState = ExTranslationState.ManualPretranslated;
+                    state.TranslationState = ExTranslationState.ProofreadByPM;
                     break;
                 case 3000:
                 case 5000:
-                    state.TranslationState = ExTranslationState.WordCountSpecific;
+                    state.TranslationState = ExTranslationState.Reviewer1Confirmed;
                     break;
                 case 4000:
-                    state.TranslationState = ExTranslationState.AutoPretranslated;
+                    state.TranslationState = ExTranslationState.Reserved;
                     break;
                 case 6000:
                     state.TranslationState = ExTranslationState.FinalizedBySegmentation;
@@ -1703,7 +1703,7 @@ namespace RentaZo.DocConverters.StarTransit
                 {
                     throw new ArgumentException();
                 }
-                exSegment.InsertString2(exSegment.Text.Length, exSegment.Tags.Count - 2, @char.Char.ToString(), @char.FmtBold, @char.FmtItalic, @char.FmtUnderline, insertTagsAtPosEquallingInsertPos: false, alwaysFormatted: false);
+                exSegment.InsertString2(exSegment.Text.Length, exSegment.Tags.Count - 2, @char.Char.ToString(), @char.FmtBold, @char.FmtItalic, @char.FmtUnderline);
             }
             if (list.Count != 0)
             {
@@ -1839,7 +1839,7 @@ namespace RentaZo.DocConverters.StarTransit
                 bool fmtGrammar = false;
                 for (int k = 0; k < exSegment.Text.Length; k++)
                 {
-                    exSegment.GetFormattingAtPos(k, ref fmtBold, ref fmtItalic, ref fmtUnderline, ref fmtSpell, ref fmtGrammar);
+                    exSegment.GetFormattingAtPos(k, out fmtBold, out fmtItalic, out fmtUnderline, out fmtSpell, out fmtGrammar);
                     // The configured begin and end markup is emitted wherever bold, italic or
                     // underline changes. Runs still open at the end are closed below.
                     if (!flag3 && fmtBold)
@@ -2136,15 +2136,15 @@ namespace RentaZo.DocConverters.StarTransit
                             {
                                 languageFilePXFEntry.ControlChar = 59656 + num4;
                             }
-                            else if (exTranslationSegmentStatus.TranslationState == ExTranslationState.WordCountSpecific && !exTranslationSegmentStatus.ProofRead)
+                            else if (exTranslationSegmentStatus.TranslationState == ExTranslationState.Reviewer1Confirmed && !exTranslationSegmentStatus.ProofRead)
                             {
                                 languageFilePXFEntry.ControlChar = 59658 + num4;
                             }
-                            else if (exTranslationSegmentStatus.TranslationState == ExTranslationState.ManualPretranslated)
+                            else if (exTranslationSegmentStatus.TranslationState == ExTranslationState.ProofreadByPM)
                             {
                                 switch (config.ExportReviewer1ConfirmedTransitStatus)
                                 {
-                                    case TransitConverterConfig.TransitSegmentStatus.Checked0:
+                                    case TransitConverterConfig.TransitSegmentStatus.SpellChecked:
                                         languageFilePXFEntry.ControlChar = 59660 + num4;
                                         break;
                                     case TransitConverterConfig.TransitSegmentStatus.Checked1:
@@ -2155,11 +2155,11 @@ namespace RentaZo.DocConverters.StarTransit
                                         break;
                                 }
                             }
-                            else if (exTranslationSegmentStatus.TranslationState == ExTranslationState.WordCountSpecific && exTranslationSegmentStatus.ProofRead)
+                            else if (exTranslationSegmentStatus.TranslationState == ExTranslationState.Reviewer1Confirmed && exTranslationSegmentStatus.ProofRead)
                             {
                                 switch (config.ExportReviewer2ConfirmedTransitStatus)
                                 {
-                                    case TransitConverterConfig.TransitSegmentStatus.Checked0:
+                                    case TransitConverterConfig.TransitSegmentStatus.SpellChecked:
                                         languageFilePXFEntry.ControlChar = 59660 + num4;
                                         break;
                                     case TransitConverterConfig.TransitSegmentStatus.Checked1:
@@ -2178,15 +2178,15 @@ namespace RentaZo.DocConverters.StarTransit
                             {
                                 languageFilePXFEntry.ControlChar = 59904;
                             }
-                            else if ((exTranslationSegmentStatus.TranslationState == ExTranslationState.Translated && exTranslationSegmentStatus.MatchRate > 0) || (exTranslationSegmentStatus.TranslationState == ExTranslationState.WordCountSpecific && segmentData.EdittedByFieldPretrans))
+                            else if ((exTranslationSegmentStatus.TranslationState == ExTranslationState.Translated && exTranslationSegmentStatus.MatchRate > 0) || (exTranslationSegmentStatus.TranslationState == ExTranslationState.Reviewer1Confirmed && segmentData.EdittedByFieldPretrans))
                             {
                                 languageFilePXFEntry.ControlChar = 59905;
                             }
-                            else if (exTranslationSegmentStatus.MatchRate == 0 && exTranslationSegmentStatus.TranslationState == ExTranslationState.WordCountSpecific)
+                            else if (exTranslationSegmentStatus.MatchRate == 0 && exTranslationSegmentStatus.TranslationState == ExTranslationState.Reviewer1Confirmed)
                             {
                                 languageFilePXFEntry.ControlChar = 59906;
                             }
-                            else if (exTranslationSegmentStatus.MatchRate != 0 && exTranslationSegmentStatus.TranslationState == ExTranslationState.WordCountSpecific)
+                            else if (exTranslationSegmentStatus.MatchRate != 0 && exTranslationSegmentStatus.TranslationState == ExTranslationState.Reviewer1Confirmed)
                             {
                                 languageFilePXFEntry.ControlChar = 59907;
                             }
@@ -2277,7 +2277,7 @@ namespace RentaZo.DocConverters.StarTransit
             {
                 return false;
             }
-            if (!ExSegment.EqualWithOptions(exSegment, exSegment.original.GetFilterCompatibileForm(includeITags: true), includeITags: true, usingSourceSideRules: true, checkACLVersion: true, ignoreCodeAndRentaZoTags: true, langPair.Target.LangCode))
+            if (!ExSegment.EqualWithOptions(exSegment, exSegment.original.GetFilterCompatibileForm(false), true, true, true, true, langPair.Target.LangCode))
             {
                 return false;
             }
@@ -2299,7 +2299,7 @@ namespace RentaZo.DocConverters.StarTransit
                             {
                                 return false;
                             }
-                            if (!ExSegment.EqualWithOptions(targetColl[segmIndex + exAttr.TextHolderSegment], targetColl[segmIndex + exAttr.TextHolderSegment].original, includeITags: true, usingSourceSideRules: true, checkACLVersion: true, ignoreCodeAndRentaZoTags: true, langPair.Target.LangCode))
+                            if (!ExSegment.EqualWithOptions(targetColl[segmIndex + exAttr.TextHolderSegment], targetColl[segmIndex + exAttr.TextHolderSegment].original, true, true, true, true, langPair.Target.LangCode))
                             {
                                 return false;
                             }
@@ -2340,8 +2340,8 @@ namespace RentaZo.DocConverters.StarTransit
                 exTargets.RemoveAt(indexes[num]);
                 exStatuses.RemoveAt(indexes[num]);
             }
-            TranslatableSection translatableSection = new TranslatableSection(sourceText, targetText, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.FollowParent, isPlainText: true);
-            SectionMeta sectionMeta = translatableSection.CreateNewMeta(insertMatchSet: true, sourceText.Length, targetText.Length, SectionSegmentationMode.FinalizedBySegmentation, SectionSplitJoinMode.LockedBySegmentation);
+            TranslatableSection translatableSection = new TranslatableSection(sourceText, targetText, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.FollowParent);
+            SectionMeta sectionMeta = translatableSection.CreateNewMeta(true, sourceText.Length, targetText.Length, SectionSegmentationMode.FinalizedBySegmentation, SectionSplitJoinMode.LockedBySegmentation);
             foreach (int item in list)
             {
                 sectionMeta.PartLabels.Add(item);
@@ -2350,13 +2350,13 @@ namespace RentaZo.DocConverters.StarTransit
             string startingWSWithoutFormating = source.StartingWSWithoutFormating;
             foreach (char c in startingWSWithoutFormating)
             {
-                sectionText.Chars.Add(SectionChar.CreateChar(c, fmtBold: false, fmtItalic: false, fmtUnderline: false, spellfalse: false, grammarfalse: false));
+                sectionText.Chars.Add(SectionChar.CreateChar(c, fmtBold: false, fmtItalic: false, fmtUnderline: false));
             }
             SectionText sectionText2 = new SectionText();
             string endingWSWithoutFormating = source.EndingWSWithoutFormating;
             foreach (char c2 in endingWSWithoutFormating)
             {
-                sectionText2.Chars.Add(SectionChar.CreateChar(c2, fmtBold: false, fmtItalic: false, fmtUnderline: false, spellfalse: false, grammarfalse: false));
+                sectionText2.Chars.Add(SectionChar.CreateChar(c2, fmtBold: false, fmtItalic: false, fmtUnderline: false));
             }
             sectionMeta.StartingWs = sectionText;
             sectionMeta.EndingWs = sectionText2;
@@ -2365,13 +2365,13 @@ namespace RentaZo.DocConverters.StarTransit
             {
                 // A Transit note becomes a user comment stamped with the import time.
                 TimeStamp creationalTime = new TimeStamp(DateTime.Now.ToUniversalTime());
-                Comment newComment = new Comment(status.Note, RentaZoResourceManager.Instance.GetString("DocConverters.StarTransitFilter"), creationalTime, 0, CommentOrigin.User, CommentAppliesTo.Both);
-                sectionMeta.AddComment(newComment, isNoteComment: true);
+                Comment newComment = new Comment(status.Note, RentaZoResourceManager.Instance.GetString("DocConverters.StarTransitFilter"), creationalTime, 0, CommentOrigin.User, CommentAppliesTo.Row);
+                sectionMeta.AddComment(newComment, true);
             }
             sectionMeta.Context = source.Context;
             if (status.MatchRate > 0)
             {
-                sectionMeta.InsertedMatch = new InsertedMatch(0, null, null, null, status.MatchRate, 0, isNuance: false, isNuanceMajor: false, alternativeNuance: false);
+                sectionMeta.InsertedMatch = new InsertedMatch(0, null, null, null, status.MatchRate, 0, false, false);
             }
             sectionMeta.MaxLength = status.MaxLengthChars;
             sectionMeta.StructuralContext = status.Note;
@@ -2386,7 +2386,7 @@ namespace RentaZo.DocConverters.StarTransit
                 case ExTranslationState.PartiallyEdited:
                     sectionMeta.TranslationState = 2000;
                     break;
-                case ExTranslationState.WordCountSpecific:
+                case ExTranslationState.Reviewer1Confirmed:
                     if (status.ProofRead)
                     {
                         sectionMeta.TranslationState = 5000;
@@ -2396,10 +2396,10 @@ namespace RentaZo.DocConverters.StarTransit
                         sectionMeta.TranslationState = 3000;
                     }
                     break;
-                case ExTranslationState.ManualPretranslated:
+                case ExTranslationState.ProofreadByPM:
                     sectionMeta.TranslationState = 3200;
                     break;
-                case ExTranslationState.AutoPretranslated:
+                case ExTranslationState.Reserved:
                     sectionMeta.TranslationState = 4000;
                     break;
                 case ExTranslationState.FinalizedBySegmentation:
@@ -2463,12 +2463,12 @@ namespace RentaZo.DocConverters.StarTransit
                         continue;
                     }
                     ExITag itag = (ExITag)exTag;
-                    sectionText.Chars.Add(SectionChar.CreateITag(ConvertExITag2SecTag(isSource, itag, index, exSegColl, transAttrMap), fmtBold: false, fmtItalic: false, fmtUnderline: false, spellfalse: false, grammarfalse: false));
+                    sectionText.Chars.Add(SectionChar.CreateITag(ConvertExITag2SecTag(isSource, itag, index, exSegColl, transAttrMap), fmtBold: false, fmtItalic: false, fmtUnderline: false));
                 }
                 if (j < exSeg.Text.Length)
                 {
-                    exSeg.GetFormattingAtPos(j, ref fmtBold, ref fmtItalic, ref fmtUnderline, ref fmtSpell, ref fmtGrammar);
-                    sectionText.Chars.Add(SectionChar.CreateChar(exSeg.Text[j], fmtBold, fmtItalic, fmtUnderline, spellfalse: false, grammarfalse: false));
+                    exSeg.GetFormattingAtPos(j, out fmtBold, out fmtItalic, out fmtUnderline, out fmtSpell, out fmtGrammar);
+                    sectionText.Chars.Add(SectionChar.CreateChar(exSeg.Text[j], fmtBold, fmtItalic, fmtUnderline));
                 }
             }
             return sectionText;

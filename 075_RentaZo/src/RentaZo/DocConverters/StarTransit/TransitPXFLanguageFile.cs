@@ -134,7 +134,7 @@ namespace RentaZo.DocConverters.StarTransit
 				{
 					foreach (LanguageFilePXFEntry item in sd.Items)
 					{
-						if (item.ItemType == LanguageFilePXFEntry.ItemTypeEnum.SegmentContent)
+						if (item.ItemType == LanguageFilePXFEntry.Type.SegmentContent)
 						{
 							// A new entry is built so that appending the label does not alter the
 							// stored item, which export writes without the label.
@@ -687,7 +687,7 @@ namespace RentaZo.DocConverters.StarTransit
 				{
 					if (buffer[j] != 0xe700 && buffer[j] != 0xe701)
 					{
-						controlTags.Add(new ExITag(ExITagType.IT, segmentTextWithNoControlChars.Length)
+						controlTags.Add(new ExITag(ExITagType.OpenClose, segmentTextWithNoControlChars.Length)
 						{
 							Name = "mq:ch",
 							PlaceHolder = false,

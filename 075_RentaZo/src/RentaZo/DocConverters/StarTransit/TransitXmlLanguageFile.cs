@@ -205,7 +205,7 @@ namespace RentaZo.DocConverters.StarTransit {
 							if (childNode.Name != "SegHiB" && childNode.Name != "SegHiE") {
 								int tagCounterForVal = 0;
 								int tagCounterForTag = 0;
-								ExITagType tagType = ExITagType.srcOnly;
+								ExITagType tagType = ExITagType.OpenClose;
 								foreach (XmlAttribute attribute in childNode.Attributes) {
 									if (attribute.Name == "pos") {
 										if (attribute.Value.Equals("begin", StringComparison.OrdinalIgnoreCase)) {
