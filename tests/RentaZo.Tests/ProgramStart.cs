@@ -54,6 +54,19 @@ namespace RentaZo.Tests
         /// and the real main window with the application's command handler and window manager (InitializeApp before its
         /// activation check). Once a process: run it inside <see cref="InNewProgram"/>; the caller disposes the window.
         /// </summary>
+        /// <summary>
+        /// The TM engine and heavy-resource lifecycle as the program's start sets them up (120 RentaZoApp), with the user's TM and
+        /// project folders under a folder of the test's own.
+        /// </summary>
+        internal static void TMsAndProjectsIn(string root)
+        {
+            RentaZo.Common.DependencyCollector.SetDependency<RentaZo.CoreStructures.Lookup.IChangeTrackedLookupExecuter>("ChangeTrackedLookupExecuter", () => RentaZo.TranslationEnvironment.Common.ChangeTrackedLookupExecuter.Instance);
+            if (RentaZo.Common.ResFx.Heavy.HrLifecycleManager.Instance == null) RentaZo.Common.ResFx.Heavy.HrLifecycleManager.InitInstance(RentaZo.Common.ResFx.HeavyResourceTypes.TM);
+            RentaZo.TranslationMemory.TMEngineCollection.Init(System.IO.Path.Combine(root, "TMs"), System.IO.Path.Combine(root, "TMs"), System.Diagnostics.TraceLevel.Off);
+            RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProjectsCustomPath = System.IO.Path.Combine(root, "Projects");
+            RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath = System.IO.Path.Combine(root, "TMs");
+        }
+
         internal static RentaZo.MainWindow Program(System.Func<Microsoft.Extensions.DependencyInjection.IServiceCollection, Microsoft.Extensions.DependencyInjection.IServiceCollection> services = null)
         {
             Resources();

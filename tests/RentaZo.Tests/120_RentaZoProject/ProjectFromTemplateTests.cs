@@ -58,12 +58,7 @@ namespace RentaZo.Tests
                 // The licence check stays in force: the activator without a key (the program unactivated).
                 RentaZo.Common.Activation.ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.prgRentaZo));
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-                // The TM engine and heavy-resource lifecycle as the program's start sets them up (120 RentaZoApp).
-                DependencyCollector.SetDependency<RentaZo.CoreStructures.Lookup.IChangeTrackedLookupExecuter>("ChangeTrackedLookupExecuter", () => RentaZo.TranslationEnvironment.Common.ChangeTrackedLookupExecuter.Instance);
-                if (RentaZo.Common.ResFx.Heavy.HrLifecycleManager.Instance == null) RentaZo.Common.ResFx.Heavy.HrLifecycleManager.InitInstance(RentaZo.Common.ResFx.HeavyResourceTypes.TM);
-                RentaZo.TranslationMemory.TMEngineCollection.Init(Path.Combine(root, "TMs"), Path.Combine(root, "TMs"), System.Diagnostics.TraceLevel.Off);
-                UserApplicationData.Instance.ProjectsCustomPath = Path.Combine(root, "Projects");
-                AppPreferences.Instance.TMPath = Path.Combine(root, "TMs");
+                ProgramStart.TMsAndProjectsIn(root);
 
                 ProjectTemplateData template = ProjectTemplateData.CreateDefault();
                 // The TM registry is the user's (kept between runs) and a TM of the rule's name is reused: a name of this run.
