@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Text;
 
 namespace Bridarix.Utils
@@ -5,7 +7,7 @@ namespace Bridarix.Utils
     /// <summary>
     /// A mutable string (a StringBuilder) that the filters pass around and copy.
     /// </summary>
-    public class BridarixStringBuilder
+    public class BridarixStringBuilder : IEnumerable<char>
     {
         private readonly StringBuilder sb;
 
@@ -48,6 +50,101 @@ namespace Bridarix.Utils
         {
             sb.Append(value);
             return this;
+        }
+
+        public BridarixStringBuilder Append(BridarixStringBuilder value)
+        {
+            sb.Append(value.ToString());
+            return this;
+        }
+
+        /// <summary>
+        /// The first <paramref name="count"/> characters of <paramref name="value"/> (what a stream read filled).
+        /// </summary>
+        public BridarixStringBuilder Append(char[] value, int count)
+        {
+            sb.Append(value, 0, count);
+            return this;
+        }
+
+        public BridarixStringBuilder Clear()
+        {
+            sb.Length = 0;
+            return this;
+        }
+
+        /// <summary>
+        /// The last <paramref name="length"/> characters.
+        /// </summary>
+        public string End(int length)
+        {
+            return sb.ToString(sb.Length - length, length);
+        }
+
+        /// <summary>
+        /// Takes the last <paramref name="length"/> characters off.
+        /// </summary>
+        public BridarixStringBuilder RemoveLast(int length)
+        {
+            sb.Length -= length;
+            return this;
+        }
+
+        /// <summary>
+        /// Cuts the content at <paramref name="index"/>: this keeps the head and the tail is returned; null when the
+        /// tail would be empty.
+        /// </summary>
+        public BridarixStringBuilder Split(int index)
+        {
+            if (index >= sb.Length)
+                return null;
+            BridarixStringBuilder tail = new BridarixStringBuilder(sb.ToString(index, sb.Length - index));
+            sb.Length = index;
+            return tail;
+        }
+
+        /// <summary>
+        /// How many characters at the end the last successful endsWith(pattern, ...) matched, the skipped
+        /// characters among and after them included (what a caller takes off with RemoveLast).
+        /// </summary>
+        public int LastMatchLength { get; private set; }
+
+        /// <summary>
+        /// Whether the content ends with <paramref name="pattern"/>, compared from the end. With
+        /// <paramref name="wildcards"/>, '#' in the pattern stands for one digit and '$' for any one character.
+        /// With <paramref name="skip"/>, the characters of <paramref name="skipChars"/> (the reader's formatting
+        /// and segment markers) in the content are passed over, not compared.
+        /// </summary>
+        public bool endsWith(string pattern, bool wildcards, bool skip, char[] skipChars)
+        {
+            int i = sb.Length - 1;
+            for (int p = pattern.Length - 1; p >= 0; p--, i--)
+            {
+                while (skip && i >= 0 && System.Array.IndexOf(skipChars, sb[i]) != -1)
+                    i--;
+                if (i < 0)
+                    return false;
+                char pc = pattern[p];
+                char c = sb[i];
+                bool match = c == pc
+                    || (wildcards && pc == '#' && char.IsDigit(c))
+                    || (wildcards && pc == '$');
+                if (!match)
+                    return false;
+            }
+            LastMatchLength = sb.Length - 1 - i;
+            return true;
+        }
+
+        public IEnumerator<char> GetEnumerator()
+        {
+            for (int i = 0; i < sb.Length; i++)
+                yield return sb[i];
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         public BridarixStringBuilder Insert(int index, string value)

@@ -11,6 +11,7 @@ using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.MSWord;
 using System.Security.AccessControl;
 using System.Collections;
+using Word = Microsoft.Office.Interop.Word;
 
 
 namespace RentaZo.DocConverters.MSWord.UI
@@ -45,7 +46,7 @@ namespace RentaZo.DocConverters.MSWord.UI
 
 			// Doublecheck if we are running under a unit test 
 			// (Unit tests are not interactive through web). 
-			if (AppDefines.RunningInNonInteractiveEnvironment)
+			if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
 			{
 				// Non-interactive runs never start Word; DOCX is reported unavailable, which later
 				// forces Aspose on.
@@ -622,12 +623,12 @@ namespace RentaZo.DocConverters.MSWord.UI
 			MSWordConverterConfiguration.MSWordImportType it = sourceConverter.ImportType;
 			switch (it) 
 			{
-				case MSWordConverterConfiguration.MSWordImportType.RtfImport:
-					converter.ImportType = MSWordConverterConfiguration.MSWordImportType.RtfImport;
+				case MSWordConverterConfiguration.MSWordImportType.DOC:
+					converter.ImportType = MSWordConverterConfiguration.MSWordImportType.DOC;
 					this.rbLegacyImport.Checked = true;
 					break;
-				case MSWordConverterConfiguration.MSWordImportType.DocxImport:
-					converter.ImportType = MSWordConverterConfiguration.MSWordImportType.DocxImport;
+				case MSWordConverterConfiguration.MSWordImportType.DOCX:
+					converter.ImportType = MSWordConverterConfiguration.MSWordImportType.DOCX;
 					this.rbDocxImport.Checked = true;
 					break;
 			}
@@ -730,11 +731,11 @@ namespace RentaZo.DocConverters.MSWord.UI
 		{
 			if (this.rbLegacyImport.Checked)
 			{
-				converter.ImportType = MSWordConverterConfiguration.MSWordImportType.RtfImport;
+				converter.ImportType = MSWordConverterConfiguration.MSWordImportType.DOC;
 			}
 			else
 			{
-				converter.ImportType = MSWordConverterConfiguration.MSWordImportType.DocxImport;
+				converter.ImportType = MSWordConverterConfiguration.MSWordImportType.DOCX;
 			}
 			showSelectedControl();
 			this.OnChanged(sender, e);

@@ -167,7 +167,7 @@ namespace RentaZo.DocConverters.DOCX
 		public new int MaxProgress { get { return base.MaxProgress; } set { base.MaxProgress = value; } }
 		public new int ProgressN { get { return base.ProgressN; } set { base.ProgressN = value; } }
 
-		public bool CanEmitBreakingWS { get { return base.CanEmitBreakingWS; } }
+		public bool CanEmitBreakingWS { get { return base.CanEmitBreakingWS; } set { base.CanEmitBreakingWS = value; } }
 
 		/// <summary>
 		/// A new array is built on each read, so callers may change it without affecting later

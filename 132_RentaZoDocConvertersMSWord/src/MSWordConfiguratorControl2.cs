@@ -15,7 +15,10 @@ using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
 
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.DOCX;
+using RentaZo.DocConverters.DOCX.UI;
 using System.IO;
 
 namespace RentaZo.DocConverters.MSWord
@@ -43,7 +46,7 @@ namespace RentaZo.DocConverters.MSWord
         protected System.Windows.Forms.GroupBox gbSelectImportType;
         protected System.Windows.Forms.RadioButton rbDocxImport;
         protected System.Windows.Forms.RadioButton rbLegacyImport;
-        protected RentaZo.DocConverters.DOCX.DOCXConfiguratorControl docxConfigControl;
+        protected DOCXConfiguratorControl docxConfigControl;
         protected MSWordConverter converter;
         protected RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine1;
 
@@ -72,7 +75,7 @@ namespace RentaZo.DocConverters.MSWord
 
             // Without an interactive session Word is never started, and the answer is fixed as not
             // capable.
-            if (Bridarix.Utils.AppDefines.RunningInNonInteractiveEnvironment)
+            if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
             {
                 DOCXCapabilityDetemined = true;
                 DOCXCapable = false;

@@ -2021,7 +2021,7 @@ namespace RentaZo.DocConverters.MSWord
 			foreach (ExportPair ep in exportData)
 			{
 				export_data_dump_sw.WriteLine(string.Format("{0} ### SP_{1} FirstSourceSP_{2} LastSourceSP_{3} LastTargetSP_{4}",
-					ep.segment.DumpSegment(),
+					ep.segment.TextWithTags,
 					(ep.segmentPart == null) ? "null" : ep.segmentPart.PartID,
 					(ep.firstSourceSP == null) ? "null" : ep.firstSourceSP.PartID,
 					(ep.lastSourceSP == null) ? "null" : ep.lastSourceSP.PartID,
@@ -5469,7 +5469,7 @@ namespace RentaZo.DocConverters.MSWord
 			StringBuilder sb = new StringBuilder();
 			foreach (ExSegment seg in sc)
 			{
-				sb.AppendLine(seg.DumpSegment());
+				sb.AppendLine(seg.TextWithTags);
 			}
 			return sb.ToString();
 		}

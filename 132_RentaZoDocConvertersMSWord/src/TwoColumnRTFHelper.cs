@@ -602,7 +602,7 @@ namespace RentaZo.DocConverters.MSWord
                                 }
 
                                 // try to keep source tags intact 
-                                var xmlNetWrapper = new SegmentXml();
+                                var xmlNetWrapper = new XliffITagParser(); // (SegmentXml of 078 has no ResolveInline; 071's parser resolves the tag text)
                                 // Tag text is rebuilt as XML: [b} becomes <b>, {b] becomes </b>,
                                 // [img src="a"] becomes <img src="a"/>.
                                 InlineTag xmlTag = xmlNetWrapper.ResolveInline(postHtml);

@@ -11,7 +11,7 @@ using RentaZo.Common.Telemetry.Dependencies;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.XML.UI;
-// using RentaZo.DocConverters.MSWord.UI; // waits with AddMsWordConverterUi (below)
+using RentaZo.DocConverters.MSWord.UI;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Extensions.Logging;
 using RentaZo.Common.Dependencies;
@@ -45,8 +45,8 @@ namespace RentaZo.Dependencies
     static IServiceCollection AddDocConverters(this IServiceCollection serviceCollection)
       => serviceCollection.AddDocConverterFrameworkSdk(false)
       .AddDocumentConverterControl()
-      .AddXmlConverterUi();
-      // .AddMsWordConverterUi(): waits for 036's MsWordConverterUiExtensions, out until 132's MSWordConverter builds
+      .AddXmlConverterUi()
+      .AddMsWordConverterUi();
 
     static IServiceCollection AddRentazoDesktopApiConnectionServices(this IServiceCollection serviceCollection)
       => serviceCollection

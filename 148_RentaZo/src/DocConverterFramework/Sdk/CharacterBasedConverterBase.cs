@@ -398,7 +398,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 			Docx,
 			Xls,
 			Xlsx,
-			Html
+			Html,
+			// 132's Word filter: the HTML that it has Aspose make of any Word document; its tags are handled as Rtf/Docx ones.
+			All
 		};
 
 		/// <summary>

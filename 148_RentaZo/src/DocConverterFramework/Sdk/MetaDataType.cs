@@ -14,6 +14,10 @@ namespace RentaZo.DocConverterFramework.Sdk
         // 120's SDL package import: the default SDLXLIFF configuration with empty YAML metadata; 214's SDL package
         // controller: no metadata given for a document. Values of their own after the stored ones.
         Yaml = 4,
-        NotSpecified = 5
+        NotSpecified = 5,
+        // 132's Word filter: an RTF that it finds to be a Trados bilingual RTF, or a RentaZo bilingual RTF made from a
+        // non-bilingual document, and hands on to the matching bilingual import with that filter's default configuration.
+        NonBilingualDocumentProcessedAsTradosRtf = 6,
+        NonBilingualDocumentProcessedAsBilingualRentaZoRtf = 7
     }
 }

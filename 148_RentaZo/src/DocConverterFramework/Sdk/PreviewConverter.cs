@@ -483,7 +483,8 @@ namespace RentaZo.DocConverterFramework.Sdk
                 return handleXlsOrXlsxContent(sw, xmlr, stack, fullValue, sourceType, fileSubDirname);
             }
             else if ((sourceType == CharacterBasedConverterBase.SourceType.Rtf) ||
-                     (sourceType == CharacterBasedConverterBase.SourceType.Docx))
+                     (sourceType == CharacterBasedConverterBase.SourceType.Docx) ||
+                     (sourceType == CharacterBasedConverterBase.SourceType.All))
             {
                 handleRtfOrDocxContent(sw, xmlr, fullValue, sourceType, fileSubDirname);
             }

@@ -8,6 +8,7 @@ using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.MSWord;
+using Group = RentaZo.DocConverters.MSWord.Group;
 using RentaZo.Languages;
 using Bridarix.Utils;
 
@@ -41,7 +42,7 @@ namespace RentaZo.DocConverters.TradosBilingualRTF
         /// </summary>
         public BilingualRTFConverter()
         {
-            Type = RTFType.TradosRTF;
+            Type = RTFType.TradosBilingual;
             ExcludedStyles = new ArrayList();
             ExcludedStyles.Add("Etw4winExternal");
         }
@@ -49,8 +50,8 @@ namespace RentaZo.DocConverters.TradosBilingualRTF
         public override DocumentConverterConfigurationBase GetDefaultConfiguration(string fileName = null, string[] fileNames = null)
         {
             // The bilingual flag follows the current Type, which the constructor sets to
-            // TradosRTF.
-            return new BilingualRTFConverterConfiguration(false, Type == RTFType.TradosRTF);
+            // TradosBilingual.
+            return new BilingualRTFConverterConfiguration(false, Type == RTFType.TradosBilingual);
         }
 
         public override DocumentConverterConfigurationBase Configuration
@@ -118,7 +119,7 @@ namespace RentaZo.DocConverters.TradosBilingualRTF
             // The non-short-circuit & is harmless here because both operands are plain booleans.
             if (!hasITags & pandocXML)
             {
-                base.ExportDocument(segmentedText, targetPath, RTFType.Normal, docExportInfo);
+                base.ExportDocument(segmentedText, targetPath, RTFType.simple, docExportInfo);
                 return;
             }
 
@@ -128,7 +129,7 @@ namespace RentaZo.DocConverters.TradosBilingualRTF
             {
                 if (pandocXML) // export RTF
                 {
-                    base.ExportDocument(segmentedText, targetPath, RTFType.TradosRTF, docExportInfo);
+                    base.ExportDocument(segmentedText, targetPath, RTFType.TradosBilingual, docExportInfo);
                     return;
                 }
                 else
@@ -144,7 +145,7 @@ namespace RentaZo.DocConverters.TradosBilingualRTF
 
             // Type is set again here, because the base exports above can run with a different RTF
             // type.
-            Type = RTFType.TradosRTF;
+            Type = RTFType.TradosBilingual;
 
             initTradosRTFHelper(true);
 
@@ -200,8 +201,8 @@ namespace RentaZo.DocConverters.TradosBilingualRTF
 
                 // A null id means the language has no Word locale; its text is then marked
                 // \noproof instead of given a \lang code.
-                int? srcLangId = RentaZo.Languages.LanguageData.GetLocaleCodeFromIsoCode3Letter(docExportInfo.LanguagePair.Source.LangCode).ToMSLangId();
-                int? trgLangId = RentaZo.Languages.LanguageData.GetLocaleCodeFromIsoCode3Letter(docExportInfo.LanguagePair.Target.LangCode).ToMSLangId();
+                int? srcLangId = LanguageInfo.ToMSLangId(RentaZo.Languages.LanguageData.GetLocaleCodeFromIsoCode3Letter(docExportInfo.LanguagePair.Source.LangCode));
+                int? trgLangId = LanguageInfo.ToMSLangId(RentaZo.Languages.LanguageData.GetLocaleCodeFromIsoCode3Letter(docExportInfo.LanguagePair.Target.LangCode));
                 // Each pair becomes its own RTF group, opened here and closed after the optional
                 // \par.
                 for (int ind = 0; ind < exportData.Count; ind++)

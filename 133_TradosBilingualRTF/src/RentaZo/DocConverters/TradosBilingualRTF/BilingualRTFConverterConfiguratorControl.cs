@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using RentaZo.DocConverters.MSWord;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 namespace RentaZo.DocConverters.TradosBilingualRTF
 {

@@ -16,8 +16,9 @@ namespace Aspose.Words
 {
     /// <summary>
     /// A Word document held in memory as an Open XML package. Only Office Open XML files (DOCX,
-    /// DOCM, DOTX, DOTM) load; binary .doc, RTF and OpenDocument files are refused with
-    /// NotSupportedException.
+    /// DOCM, DOTX, DOTM) load; binary .doc and OpenDocument files are refused with
+    /// NotSupportedException. An RTF file loads only to be saved as RTF again: it is kept as read and written back
+    /// unchanged (the Word filter turns every .doc/.rtf into RTF before it reads it).
     /// </summary>
     public class Document
     {
@@ -27,6 +28,7 @@ namespace Aspose.Words
         private int lastRevisionId;
         internal string TrackAuthor;
         internal DateTime TrackDate;
+        private readonly byte[] rtf;
 
         /// <summary>A blank document: one empty paragraph on an A4 page, with a Normal style.</summary>
         public Document()
@@ -53,6 +55,11 @@ namespace Aspose.Words
                 Encoding.ASCII.GetString(bytes, 0, 5) == "{\\rtf" ? "An RTF" :
                 bytes.Length > 38 && Encoding.ASCII.GetString(bytes, 30, 8) == "mimetype" ? "An OpenDocument" :
                 bytes[0] == (byte)'P' && bytes[1] == (byte)'K' ? null : "This";
+            if (kind == "An RTF")
+            {
+                rtf = bytes;
+                return;
+            }
             if (kind != null)
                 throw new NotSupportedException(kind + " file cannot be loaded: only Office Open XML Word documents (DOCX) are supported.");
             buffer.Write(bytes, 0, bytes.Length);
@@ -150,6 +157,8 @@ namespace Aspose.Words
 
         private byte[] Write(SaveFormat format, SaveOptions options)
         {
+            if (rtf != null)
+                return format == SaveFormat.Rtf ? rtf : throw new NotSupportedException("An RTF file can only be saved as RTF again.");
             if (format == SaveFormat.Html)
                 return HtmlWriter.Write(this, options as HtmlSaveOptions);
             var type = format == SaveFormat.Docx ? WordprocessingDocumentType.Document :

@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using System.Linq;
+using RentaZo.Common;
+using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverters.MSWord;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+	public class MSWordConverterTests
+	{
+		static string Write(string dir, string name, string rtf)
+		{
+			string path = Path.Combine(dir, name);
+			File.WriteAllText(path, rtf);
+			return path;
+		}
+
+		// The Word filter reading RTF itself (import type DOC), as the program's convert controller runs it.
+		static ImportTask Import(string path)
+		{
+			ProgramStart.Resources();
+			DocumentConverterFactoryProvider.Instance = DocumentConverterFactory.DocConverterFactoryInstance;
+			var options = new ImportOptions(path, "ger");
+			options.SetImportConfigAndMetaData(new MSWordConverterConfiguration { ImportType = MSWordConverterConfiguration.MSWordImportType.DOC }, new ImportMetaData(MetaDataType.None));
+			var task = new ImportTask("eng", options);
+			new CharacterBasedConvertController(task, new NonSegmentingSegmentationHandler(), new EmptyProgressContext()).ImportDocument();
+			return task;
+		}
+
+		// The program's export worker writing the rows with the given targets.
+		static string Export(ImportTask task, string dir, RentaZo.CoreStructures.Segment[] targets)
+		{
+			var rows = task.Content.Rows.Select(r => r.TranslationRow).ToList();
+			var translated = targets.Select((t, i) => new TranslationRowImpl(rows[i].Source, t, rows[i].Meta, new RowDecorationImpl())).ToList();
+			string outPath = Path.Combine(dir, "out.rtf");
+			var info = new DocumentExportInfo("doc.rtf", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
+				new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
+					DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept));
+			var export = new ExportTask(new ReadOnlyRowCollection(translated), task.ImportOptions.ImportConfig.ConverterName,
+				outPath, task.StorageFolder, info, null, ExportUnfinishedDocumentOptions.NoChange());
+			new ExportWorker(export, new EmptyProgressContext()).Export();
+			Assert.True(export.Status == ExportTask.ExportStatus.Successful, export.ExportError?.ToString());
+			return outPath;
+		}
+
+		// A row's source: bold letters upper-cased, {|} where a segment part ends inside the row.
+		static string Show(RentaZo.CoreStructures.Segment s) =>
+			new string(s.Text.Select(c => c.IsMarker ? '|' : c.IsFmtBold ? char.ToUpper(c.CharValue) : c.CharValue).ToArray()).Replace("|", "{|}");
+
+		// Each paragraph is a row; a group ({\\b ...}) or a formatting the filter cannot carry as a character format
+		// (\\cf) starts a segment part, bold comes as bold characters. The program's export worker writes the translated
+		// rows where the parts' labels stand, bold again as \\b; the filter reads the result back.
+		[Fact]
+		public void ImportsRtfAndExportsTranslatedTargets()
+		{
+			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rtf" + Guid.NewGuid())).FullName;
+			string src = Write(dir, "doc.rtf", "{\\rtf1\\ansi\\ansicpg1252\\deff0{\\fonttbl{\\f0\\froman\\fcharset0 Times New Roman;}}{\\colortbl;\\red255\\green0\\blue0;}\r\n"
+				+ "\\pard\\plain\\f0\\fs24 Hello {\\b world} again\\par\r\nSecond {\\cf1 red} line \\'e9t\\'e9.\\par\r\n}");
+			using (var task = Import(src))
+			{
+				Assert.True(task.Status == ImportTask.ImportStatus.Successful, task.ImportError?.ToString());
+				var rows = task.Content.Rows.Select(r => r.TranslationRow).ToList();
+				Assert.Equal(new[] { "Hello {|}WORLD again", "Second {|}red line été." }, rows.Select(r => Show(r.Source)));
+
+				var first = new SegmentBuilder();
+				first.AppendString("Hallo ");
+				first.AppendStructuralTag();
+				first.AppendString("Welt", true, false, false, false, false);
+				first.AppendString(" wieder", false, false, false, false, false);
+				var second = new SegmentBuilder();
+				second.AppendString("Zweite ");
+				second.AppendStructuralTag();
+				second.AppendString("rote Zeile déjà.");
+				string outPath = Export(task, dir, new[] { first.ToSegment(), second.ToSegment() });
+
+				using (var back = Import(outPath))
+				{
+					Assert.True(back.Status == ImportTask.ImportStatus.Successful, back.ImportError?.ToString());
+					Assert.Equal(new[] { "Hallo {|}WELT wieder", "Zweite {|}rote Zeile déjà." }, back.Content.Rows.Select(r => Show(r.TranslationRow.Source)));
+				}
+			}
+		}
+
+		// The reader's rules where a segment part ends: a font of the same family (Arial, Arial Cyr) or a colour
+		// that is the auto colour's black is no change, another font or colour is. \' bytes are read in the code page of
+		// the font's \fcharset (204: 1251), a \u escape gives its character and its fallback byte is skipped.
+		[Fact]
+		public void SplitsAtRealFormattingChangesAndDecodesByFontCodePage()
+		{
+			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rtf" + Guid.NewGuid())).FullName;
+			string src = Write(dir, "doc.rtf", "{\\rtf1\\ansi\\deff0{\\fonttbl{\\f0\\fcharset0 Arial;}{\\f1\\fcharset204 Arial Cyr;}{\\f2\\fcharset0 Courier New;}}"
+				+ "{\\colortbl;\\red0\\green0\\blue0;\\red255\\green0\\blue0;}\\pard\\plain\\f0 caf\\'e9 \\f1 \\'ef\\'f0\\'e8 \\f0\\u8364\\'80 \\cf1 one \\cf2 two \\f2 three\\par}");
+			using (var task = Import(src))
+			{
+				Assert.True(task.Status == ImportTask.ImportStatus.Successful, task.ImportError?.ToString());
+				Assert.Equal("café при € one {|}two {|}three", Show(Assert.Single(task.Content.Rows).TranslationRow.Source));
+			}
+		}
+
+		// The Word filter's keyword rules (RTFDocumentHelper) on a small RTF: the document info, a bookmark (\*), the list
+		// number (\listtext) are no text; the generator group is dropped; \emdash is a character; \'hh text is decoded in
+		// its font's \fcharset; a footnote's text is a segment of its own. The export writes the translation back in the
+		// document, a character outside the document's code page as a \u escape.
+		[Fact]
+		public void KeywordRulesShapeTheSegmentsAndTheExport()
+		{
+			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rtf" + Guid.NewGuid())).FullName;
+			string src = Write(dir, "doc.rtf", "{\\rtf1\\ansi\\ansicpg1252\\uc1\\deff0{\\fonttbl{\\f0\\fswiss\\fcharset0 Arial;}{\\f1\\fswiss\\fcharset204 Arial Cyr;}}"
+				+ "{\\info{\\title T}}{\\*\\generator G;}\r\n\\pard\\f0 {\\listtext 1.\\tab}Caf\\'e9 {\\*\\bkmkstart b}\\emdash  {\\f1 \\'cf\\'f0} note"
+				+ "{\\super\\chftn{\\footnote\\pard Foot text.}}\\par}");
+			using (var task = Import(src))
+			{
+				Assert.True(task.Status == ImportTask.ImportStatus.Successful, task.ImportError?.ToString());
+				var rows = task.Content.Rows.Select(r => r.TranslationRow).ToList();
+				Assert.Equal(new[] { "Café — Пр note", "Foot text." }, rows.Select(r => r.Source.FinalView.PlainText));
+
+				// The footnote translated into Cyrillic, the first segment left as it is.
+				var b = new SegmentBuilder();
+				b.AppendString("Фут.");
+				string rtf = File.ReadAllText(Export(task, dir, new[] { rows[0].Source, b.ToSegment() }));
+				Assert.Contains("{\\info{\\title T}}", rtf);
+				Assert.DoesNotContain("generator", rtf);
+				Assert.Contains("{\\listtext 1.\\tab}Caf\\'e9 {\\*\\bkmkstart b}\\'97 ", rtf);
+				Assert.Contains("{\\footnote\\pard {\\f2\\u1060?}{\\f2\\u1091?}{\\f2\\u1090?}.}", rtf);
+			}
+		}
+
+		// A closing brace without its group is refused by the reader (its group stack runs empty); nothing is imported.
+		[Fact]
+		public void RefusesUnbalancedGroups()
+		{
+			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rtf" + Guid.NewGuid())).FullName;
+			using (var task = Import(Write(dir, "bad.rtf", "{\\rtf1 Hello}} world}")))
+			{
+				Assert.Equal(ImportTask.ImportStatus.Error, task.Status);
+				Assert.IsType<InvalidOperationException>(task.ImportError);
+				Assert.Empty(task.Content.Rows);
+			}
+		}
+	}
+}
