@@ -127,7 +127,11 @@ namespace RentaZo.Tests
 				Assert.Contains("{\\info{\\title T}}", rtf);
 				Assert.DoesNotContain("generator", rtf);
 				Assert.Contains("{\\listtext 1.\\tab}Caf\\'e9 {\\*\\bkmkstart b}\\'97 ", rtf);
-				Assert.Contains("{\\footnote\\pard {\\f2\\u1060?}{\\f2\\u1091?}{\\f2\\u1090?}.}", rtf);
+				// In the Unicode font the export appends to the font table (its number follows the highest font code read).
+				var m = System.Text.RegularExpressions.Regex.Match(rtf, "\\\\f(\\d+)\\\\fswiss\\\\fprq2\\\\fcharset128 Arial Unicode MS;");
+				Assert.True(m.Success, rtf);
+				string f = "\\f" + m.Groups[1].Value;
+				Assert.Contains("{\\footnote\\pard {" + f + "\\u1060?}{" + f + "\\u1091?}{" + f + "\\u1090?}.}", rtf);
 			}
 		}
 
