@@ -500,35 +500,7 @@ namespace RentaZo.DocConverters.MSWord
         /// </summary>
         public static string SetStringEscapedForDirectRTFStream(string s, int codepage, int uc, int unicodeFont)
         {
-            if (s == null)
-                return string.Empty;
-
-            StringBuilder sb = new StringBuilder();
-            foreach (char c in s)
-            {
-                switch (c)
-                {
-                    case '&':
-                        sb.Append("&amp;");
-                        break;
-                    case '\'':
-                        sb.Append("&apos;");
-                        break;
-                    case '"':
-                        sb.Append("&quot;");
-                        break;
-                    case '>':
-                        sb.Append("&gt;");
-                        break;
-                    case '<':
-                        sb.Append("&lt;");
-                        break;
-                    default:
-                        sb.Append(SetCharacterForDirectRTFStream(c, codepage, uc, unicodeFont));
-                        break;
-                }
-            }
-            return sb.ToString();
+            return SetStringForDirectRTFStream(System.Security.SecurityElement.Escape(s), codepage, uc, unicodeFont);
         }
     }
 }

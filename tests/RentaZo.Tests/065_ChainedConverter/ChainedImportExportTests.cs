@@ -66,13 +66,7 @@ namespace RentaZo.Tests
                     var translated = new TranslationRowImpl(row.Source, Translate(row.Source, new Dictionary<string, string> { { "Good ", "Guten " }, { "day", "Tag" }, { ".", "." } }),
                         row.Meta, new RowDecorationImpl());
                     string outPath = Path.Combine(dir, "out.xlf");
-                    var info = new DocumentExportInfo("doc.xlf", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
-                        new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
-                            DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept));
-                    var export = new ExportTask(new ReadOnlyRowCollection(new List<TranslationRowImpl> { translated }), task.ImportOptions.ImportConfig.ConverterName,
-                        outPath, task.StorageFolder, info, null, ExportUnfinishedDocumentOptions.NoChange());
-                    new ExportWorker(export, progress).Export();
-                    Assert.True(export.Status == ExportTask.ExportStatus.Successful, export.ExportError?.ToString());
+                    ExportJob.Run(task, new List<TranslationRowImpl> { translated }, outPath, "doc.xlf");
 
                     XNamespace x = "urn:oasis:names:tc:xliff:document:1.2";
                     Assert.Equal("<p>Guten <b>Tag</b>.</p>", XDocument.Load(outPath).Descendants(x + "target").Single().Value);

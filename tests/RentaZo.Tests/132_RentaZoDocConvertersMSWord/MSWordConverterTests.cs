@@ -39,13 +39,7 @@ namespace RentaZo.Tests
 			var rows = task.Content.Rows.Select(r => r.TranslationRow).ToList();
 			var translated = targets.Select((t, i) => new TranslationRowImpl(rows[i].Source, t, rows[i].Meta, new RowDecorationImpl())).ToList();
 			string outPath = Path.Combine(dir, "out.rtf");
-			var info = new DocumentExportInfo("doc.rtf", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
-				new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
-					DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept));
-			var export = new ExportTask(new ReadOnlyRowCollection(translated), task.ImportOptions.ImportConfig.ConverterName,
-				outPath, task.StorageFolder, info, null, ExportUnfinishedDocumentOptions.NoChange());
-			new ExportWorker(export, new EmptyProgressContext()).Export();
-			Assert.True(export.Status == ExportTask.ExportStatus.Successful, export.ExportError?.ToString());
+			ExportJob.Run(task, translated, outPath, "doc.rtf");
 			return outPath;
 		}
 

@@ -64,13 +64,7 @@ namespace RentaZo.Tests
 				sb.AppendString("Zweite Reihe.");
 				rows[1] = new TranslationRowImpl(rows[1].Source, sb.ToSegment(), rows[1].Meta, new RowDecorationImpl());
 				string outPath = Path.Combine(dir, "out.rtf");
-				var info = new DocumentExportInfo("doc.rtf", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
-					new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
-						DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept));
-				var export = new ExportTask(new ReadOnlyRowCollection(rows), task.ImportOptions.ImportConfig.ConverterName,
-					outPath, task.StorageFolder, info, null, ExportUnfinishedDocumentOptions.NoChange());
-				new ExportWorker(export, new EmptyProgressContext()).Export();
-				Assert.True(export.Status == ExportTask.ExportStatus.Successful, export.ExportError?.ToString());
+				ExportJob.Run(task, rows, outPath, "doc.rtf");
 
 				using (ImportTask back = Import(outPath, DocConverterNames.MSWord))
 					Assert.Equal(new[] { "Hallo Welt.", "Zweite Reihe." }, back.Content.Rows.Select(r => r.TranslationRow.Source.FinalView.PlainText));

@@ -52,13 +52,7 @@ namespace RentaZo.Tests
         static string Export(ImportTask task, List<TranslationRowImpl> rows)
         {
             string outPath = Path.Combine(task.StorageFolder, "out.xlf");
-            var info = new DocumentExportInfo("doc.xlf", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
-                new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
-                    DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept));
-            var export = new ExportTask(new ReadOnlyRowCollection(rows), task.ImportOptions.ImportConfig.ConverterName,
-                outPath, task.StorageFolder, info, null, ExportUnfinishedDocumentOptions.NoChange());
-            new ExportWorker(export, new EmptyProgressContext()).Export();
-            Assert.True(export.Status == ExportTask.ExportStatus.Successful, export.ExportError?.ToString());
+            ExportJob.Run(task, rows, outPath, "doc.xlf");
             return outPath;
         }
 

@@ -82,6 +82,8 @@ namespace RentaZo.DocConverters.XliffDoc
             var cfg = (XliffDocConverterConfig)config;
             XmlDocument doc = load(Path.Combine(docExportInfo.SkeletonStorageDir, SkeletonFile));
             List<XmlElement> units = transUnits(doc, cfg).ToList();
+            // The export mapping's row states as values, looked up once for all the units.
+            var exportStates = cfg.rentaZoXliffDocStateMapping.Select(m => new { Value = stateValue(m.RentaZoState), m.XliffDocState }).ToList();
             for (int i = 0; i < units.Count && i < sections.Count; i++)
             {
                 if (sections[i].Target == null || sections[i].Target.Length == 0)
@@ -93,8 +95,8 @@ namespace RentaZo.DocConverters.XliffDoc
                     .Concat(target.GetElementsByTagName("*").Cast<XmlElement>()).ToList();
                 writeSectionText(target, sections[i].Target, known);
                 SectionMeta meta = sections[i].MetaList.FirstOrDefault();
-                RentaZoStateXliffDocStateMapping map = meta == null || !meta.TranslationStateSet ? null
-                    : cfg.rentaZoXliffDocStateMapping.FirstOrDefault(m => stateValue(m.RentaZoState) == meta.TranslationState);
+                var map = meta == null || !meta.TranslationStateSet ? null
+                    : exportStates.FirstOrDefault(m => m.Value == meta.TranslationState);
                 if (map != null)
                     target.SetAttribute("state", map.XliffDocState);
             }
