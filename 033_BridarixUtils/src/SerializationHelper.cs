@@ -14,8 +14,9 @@ namespace Bridarix.Utils
   {
     public static void SerializeXML(object o, string filePath)
     {
+      var serializer = new XmlSerializer(o.GetType());
       using (var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
-        new XmlSerializer(o.GetType()).Serialize(stream, o);
+        serializer.Serialize(stream, o);
     }
 
     public static T DeserializeXML<T>(string filePath)

@@ -10,6 +10,16 @@ namespace RentaZo.Tests
     /// </summary>
     internal static class ProgramStart
     {
+        /// <summary>
+        /// The machine as a Windows user's: Mono's fresh user registry lacks the start-up key that every Windows user
+        /// registry holds (the backup wizard reads it).
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void WindowsUserRegistry()
+        {
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").Dispose();
+        }
+
         internal static void Resources()
         {
             RentaZo.Common.RentaZoResourceManager.InitForNonFixLangMode();
@@ -125,4 +135,10 @@ namespace RentaZo.Tests
             }
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
 }

@@ -116,7 +116,8 @@ namespace RentaZo.Backup.ArchiveLib.Extensions
                 throw new ArgumentException($"{nameof(path)}'s root is not matching with {nameof(relativeTo)}");
             }
 
-            var pathSep = useAltDirectorySeparator ? iPath.AltDirectorySeparatorChar : iPath.DirectorySeparatorChar;
+            // The alternative separator is the zip entries' '/' (Windows' own; Mono's is '\\' under MONO_IOMAP).
+            var pathSep = useAltDirectorySeparator ? '/' : iPath.DirectorySeparatorChar;
 
             string suffix = $"{relativeTo}{pathSep.ToString()}";
 
@@ -261,6 +262,6 @@ namespace RentaZo.Backup.ArchiveLib.Extensions
         /// Splits on one separator only, so mixed separators are not treated as equal.
         /// </summary>
         private static string[] SplitOnDirectorySeparator(this IPath ipath, string path, bool useAltDirectorySeparatorChar)
-            => path.Split(useAltDirectorySeparatorChar ? ipath.AltDirectorySeparatorChar : ipath.DirectorySeparatorChar);
+            => path.Split(useAltDirectorySeparatorChar ? '/' : ipath.DirectorySeparatorChar);
     }
 }

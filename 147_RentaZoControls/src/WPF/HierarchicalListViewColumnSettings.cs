@@ -18,13 +18,12 @@ namespace RentaZo.Controls.WPF
 
         /// <summary>
         /// Snapshots the column's current Width, which for a hidden or unused column is the coerced
-        /// 0, not its remembered width; GetColumnSettings keeps that remembered width.
+        /// 0, not its remembered width; GetColumnSettings keeps that remembered width. A method, not a constructor:
+        /// XmlSerializer reflects every constructor, and a WPF-typed one can't be reflected where WPF is missing.
         /// </summary>
-        public HierarchicalListViewColumnSettings(HierarchicalListViewColumn column)
+        public static HierarchicalListViewColumnSettings FromColumn(HierarchicalListViewColumn column)
         {
-            ColumnId = column.ColumnId;
-            Width = column.Width;
-            IsVisible = column.IsVisible;
+            return new HierarchicalListViewColumnSettings { ColumnId = column.ColumnId, Width = column.Width, IsVisible = column.IsVisible };
         }
 
         /// <summary>

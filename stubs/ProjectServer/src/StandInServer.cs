@@ -27,7 +27,11 @@ namespace ProjectServer
             ServerUrl = "127.0.0.1:" + port;
             // The address the client builds for a server object: {scheme}://host:port/rentazo/{instance}/{object}.
             host = new ServiceHost(new AuthenticationProvider(users));
-            host.AddServiceEndpoint(typeof(IAuthenticationProvider), new BasicHttpBinding(),
+            // Plain HTTP that closes each connection: the client probes its other kinds on the same port in parallel, and under
+            // Mono a call that reuses a connection a refused probe left open waits until it times out.
+            var plainHttp = new System.ServiceModel.Channels.CustomBinding(new BasicHttpBinding());
+            plainHttp.Elements.Find<System.ServiceModel.Channels.HttpTransportBindingElement>().KeepAliveEnabled = false;
+            host.AddServiceEndpoint(typeof(IAuthenticationProvider), plainHttp,
                 $"http://127.0.0.1:{port}/rentazo/default/AuthenticationProvider");
             host.Open();
         }

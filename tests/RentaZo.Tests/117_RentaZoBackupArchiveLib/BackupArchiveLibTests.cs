@@ -13,8 +13,8 @@ namespace RentaZo.Tests
 {
     public class BackupArchiveLibTests : IDisposable
     {
-        private readonly WindowsPathFileSystem fs = new WindowsPathFileSystem();
-        private readonly string root = WindowsPathFileSystem.NewRoot();
+        private readonly System.IO.Abstractions.FileSystem fs = new System.IO.Abstractions.FileSystem();
+        private readonly string root = Path.Combine(Path.GetTempPath(), "rz" + Guid.NewGuid().ToString("N"));
 
         public BackupArchiveLibTests()
         {

@@ -35,28 +35,14 @@ namespace RentaZo.Tests
 
         private static void run()
         {
-            ProgramStart.Resources();
-            ProgramStart.InstallDefaults();
-            // The module manager, the application object and the resource types as the program's start makes them (MainWindow's
-            // mainCore). The module manager is made once a process: one this test makes is dropped again at its end.
-            FieldInfo moduleManager = typeof(RentaZo.Common.Framework.Modules.ModuleManager).GetField("_lazyInstance", BindingFlags.Static | BindingFlags.NonPublic);
-            bool ownModuleManager = moduleManager.GetValue(null) == null;
-            if (ownModuleManager)
-                RentaZo.Common.Framework.Modules.ModuleManager.Initialize(new RentaZo.Controls.UnsignedPluginApprove(), new RentaZo.Common.Framework.Modules.ModuleEnvironmentClient());
-            try
+            // The program's start, behind its activation check (no key: the program stays unactivated).
+            using (var mainWindow = ProgramStart.Program())
             {
-                RentaZo.Application.RentaZoApp.InitGlobalSettings();
-                RentaZo.Application.RentaZoApp.InitResFx();
                 // The smart-quote languages: no part calls this yet (a step of the program's start that is missing).
                 typeof(RentaZo.TranslationEnvironment.TranslationEnvironmentManager).Assembly.GetType("RentaZo.TranslationEnvironment.AutoCorrect.AutoCorrectController")
                     .GetMethod("InitializeSupportedLangList").Invoke(null, new object[] { new[] { "eng", "ger" } });
                 // The mailbox that resource errors go to, as RentaZoApp.InitializeApp sets it.
                 RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.SetMailBox(RentaZo.Controls.MailBox.MailBox.Instance);
-                // The services of the program's AddDesktop chain (050) that the project layer reads.
-                MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddRentaZoProjectDependenciesToMSDI().AddCommonTelemetry()
-                    .AddTranslationServices().AddTranslationEnvironmentCommonServices().AddCommon());
-                // The licence check stays in force: the activator without a key (the program unactivated).
-                RentaZo.Common.Activation.ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.prgRentaZo));
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                 ProgramStart.TMsAndProjectsIn(root);
 
@@ -72,11 +58,8 @@ namespace RentaZo.Tests
 
                 var document = new ProjectDocument();
                 // The dialog's owner: the main window the program passes (the project's parent form).
-                using (var mainWindow = new System.Windows.Forms.Form())
-                {
-                    object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSource, null };
-                    Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
-                }
+                object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSource, null };
+                Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
                 document.FinalizeProjectCreation(true);
 
                 Assert.Equal(Path.Combine(root, "Projects", "From template"), document.ProjectDirectory);
@@ -89,11 +72,6 @@ namespace RentaZo.Tests
                 // Removed as the program removes a deleted project: the user's project registry (which the backup wizard
                 // lists) keeps no entry of this test.
                 ProjectRegisty.Remove(document.RefreshProjectAdminInfoBlock());
-            }
-            finally
-            {
-                if (ownModuleManager)
-                    moduleManager.SetValue(null, null);
             }
         }
     }

@@ -35,6 +35,7 @@ public static class ClientBackupAppInitializer
     /// </summary>
     public static void InitializeApp()
     {
+        InitExceptionHandler();
         InitActivation();
         InitConfigs();
         InitializeLocalization();
@@ -44,6 +45,15 @@ public static class ClientBackupAppInitializer
         InitializeMuseEngine();
         InitializeDependencyInjections();
         InitializeTelemetry();
+    }
+
+    /// <summary>
+    /// The client's handler, as the desktop program's start installs it: the client's settings classes report their
+    /// failures to it.
+    /// </summary>
+    private static void InitExceptionHandler()
+    {
+        Bridarix.Utils.Application.ExceptionHandler.InitializeInstance(new RentaZo.Controls.Application.ExceptionHandler());
     }
 
     private static void InitActivation()
