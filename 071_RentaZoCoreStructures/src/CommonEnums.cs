@@ -54,7 +54,9 @@ namespace RentaZo.CoreStructures
 		// 082's SplitSegmentHelper and RowToSegmentCollectionAdapter
 		TargetSegment, SourceSegmentRange, TargetSegmentRange, NonInlineComment, InlineComment, UploadNote,
 		// 177's XliffExportPolicy: comments written as the unit's XLIFF note
-		LocalToSegment
+		LocalToSegment,
+		// 168's XLIFF 2 filter: a note without appliesTo is the row's
+		SourceAndTarget = Row
 	}
 
 	public enum CommentCategory
@@ -79,7 +81,9 @@ namespace RentaZo.CoreStructures
 		// 022's TranslationControl: the placeholder comment it measures its comment layout with
 		ExtendedTranslationControl,
 		// 177's XliffImportPolicy: a comment stored without its origin
-		Unknown
+		Unknown,
+		// 168's XLIFF 2 filter: the notes of the file
+		Regular = SourceFile
 	}
 
 	public enum CorpusHitSources

@@ -36,6 +36,8 @@ namespace RentaZo.CoreStructures
             Yes = Optional,
             // 082's LongSegmentHandler (the mq:oversized tag)
             None = 4,
+            // 168's XLIFF 2 filter (its mq:ch and mq:xliff2 tags)
+            Unknown = Normal,
         } 
 
         private readonly string name;

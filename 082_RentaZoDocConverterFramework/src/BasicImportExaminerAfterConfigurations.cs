@@ -107,9 +107,16 @@ namespace RentaZo.DocConverterFramework
 			{
                 if (importTask.ImportOptions.ImportConfig == null)
 				{
-					// Without filter configuration we can do nothing.
-					importTask.ImportOptions.Skip = true;
-					return new List<ImportTask>();
+					// Without filter configuration we can do nothing. An embedded object is left out; a file
+					// goes on as failed, so the import worker leaves it and the import's report names it.
+					if (importTask.IsEmbeddedObjectsImportTask)
+					{
+						importTask.ImportOptions.Skip = true;
+						return new List<ImportTask>();
+					}
+					importTask.Status = ImportTask.ImportStatus.Error;
+					importTask.ImportError = new System.ApplicationException("No filter configuration for the file.");
+					return new List<ImportTask> { importTask };
 				}
                 else if (importTask.ImportOptions.ImportConfig is IChainedConfig)
 				{

@@ -43,7 +43,7 @@ namespace RentaZo.DocConverters.ScalableVectorGraphics
             Encoding enc = xmlconfiguration.SelectInputEncodingBasedOnFileAndConfig(filePath);
             using (var readStream = FileSystem.File.OpenRead(filePath))
             using (var readStreamReader = new StreamReader(readStream, enc))
-            using (RentaZoXmlReader inputReader = new RentaZoXmlReader(readStreamReader, null))
+            using (RentaZoXmlReader inputReader = new RentaZoXmlReader(readStreamReader, structuralTags: null))
             using (var writeStream = FileSystem.File.Create(cleanedFilePath))
             using (var writeStreamWriter = new StreamWriter(writeStream, enc))
             {
@@ -81,7 +81,7 @@ namespace RentaZo.DocConverters.ScalableVectorGraphics
                             inputReader.Read();
                             // A self-closing pgf has no content, so it goes to the else branch and
                             // is copied as is.
-                            if (inputReader.Tag.Name == nstag && inputReader.Tag.Type != RentaZoXmlITagType.SingleTag)
+                            if (inputReader.Tag.Name == nstag && inputReader.Tag.Type != RentaZoXmlITagType.OpenClose)
                             {
                                 // We are interested in this part.
                                 // Read it out to a variable.
@@ -92,16 +92,16 @@ namespace RentaZo.DocConverters.ScalableVectorGraphics
                                 bool allContentIsSpace = true;
 
                                 // Progress until the closing tag of the pgf element.
-                                while ((inputReader.Tag.Type != RentaZoXmlITagType.EndTag)
+                                while ((inputReader.Tag.Type != RentaZoXmlITagType.Close)
                                     && !inputReader.EOF)
                                 {
                                     inputReader.Read();
-                                    // Whitespace blocks, Unspecified states and end tags do not
-                                    // count as content. Once the flag is false it stays false.
+                                    // Whitespace-only text and end tags do not count as content
+                                    // (the reader has no state of its own for a whitespace block).
+                                    // Once the flag is false it stays false.
                                     if (allContentIsSpace
-                                        && (inputReader.State != RentaZoXmlReaderStates.SpaceBlock)
-                                        && (inputReader.State != RentaZoXmlReaderStates.Unspecified)
-                                        && (inputReader.Tag.Type != RentaZoXmlITagType.EndTag))
+                                        && !(inputReader.State == RentaZoXmlReaderStates.sbase && string.IsNullOrWhiteSpace(inputReader.FullValue))
+                                        && (inputReader.Tag.Type != RentaZoXmlITagType.Close))
                                     {
                                         allContentIsSpace = false;
                                     }

@@ -1425,10 +1425,11 @@ namespace RentaZo.DocConverters.XLIFF2
                 meta.SegmentSplitJoinMode = SectionSplitJoinMode.Default;
 
                 // Always open at MQ, when new text added. Also needed to hide WS later in rentaZo.
-                var state = (corresBl.Length == 0 || textContainsOnlyBrTag(corresBl)) ? TranslationStatusWrapper.TranslationState.NotTranslated : TranslationStatusWrapper.TranslationState.Fuzzy;
+                var state = (corresBl.Length == 0 || textContainsOnlyBrTag(corresBl)) ? TranslationStatusWrapper.TranslationState.NotStarted : TranslationStatusWrapper.TranslationState.PreTranslated;
 
                 // A single-line segment keeps the mapped XLIFF state; split segments get
-                // NotTranslated for an empty or break-only target, else Fuzzy.
+                // NotStarted for an empty or break-only target, else PreTranslated (the wrapper's names for the
+                // not-translated and fuzzy states).
                 meta.TranslationState = (srcSegmented.Count == 1) ? rentazoState : (TranslationStatusWrapper.ToCommonTranslatonState(state));
                 //Set empty and wsonly fi necessary.
                 meta.EmptySource = isEmptySource;

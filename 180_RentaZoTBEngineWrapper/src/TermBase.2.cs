@@ -234,8 +234,7 @@ namespace RentaZo.TBEngineWrapper
 
         /// <summary>
         /// Close runs before delete so the engine can finish the open termbase before its memory
-        /// goes. Nulling the pointer makes repeated calls do nothing, which matters because Dispose
-        /// and the finalizer both end up here.
+        /// goes. Nulling the pointer makes repeated calls do nothing.
         /// </summary>
         private unsafe void dispose()
         {
@@ -261,8 +260,8 @@ namespace RentaZo.TBEngineWrapper
         }
 
         /// <summary>
-        /// Runs only when Dispose was never called, and still frees the native termbase so that
-        /// native memory is not lost.
+        /// Runs only when Dispose was never called, and still frees the engine object so that its
+        /// memory is not lost.
         /// </summary>
         ~TermBase()
         {
@@ -430,9 +429,17 @@ namespace RentaZo.TBEngineWrapper
             }
             else
             {
-                dispose();
+                // From the finalizer only the engine object is freed: the term base it holds is managed and may be
+                // finalized already (closing it here ends in its connection pool's ObjectDisposedException).
+                release();
             }
             return;
+        }
+
+        private unsafe void release()
+        {
+            TBEngine.cTermBase.delete(m_TermBaseImpl);
+            m_TermBaseImpl = null;
         }
 
         /// <summary>

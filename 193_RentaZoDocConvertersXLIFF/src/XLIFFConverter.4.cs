@@ -626,9 +626,12 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 				while (!xmlReader.EOF && xmlReader.LocalName != "xliff");
 				// Reaching EOF means no xliff element was found, and the file is handled as XLIFF
 				// 1.
-				if (!xmlReader.EOF&& CheckIfXliff2(xmlReader))
+				// The XLIFF 2 filter takes the file when it stands beside the program; without it the file stays with this
+				// filter, whose reading gives its own error for it.
+				IDocumentConverter xliff2Converter = !xmlReader.EOF && CheckIfXliff2(xmlReader) ? DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.XLIFF2.XLIFF2Converter") : null;
+				if (xliff2Converter != null)
 				{
-					importTask.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactoryProvider.Instance.GetConverterByFilterName("RentaZo.DocConverters.XLIFF2.XLIFF2Converter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), true);
+					importTask.ImportOptions.SetImportConfigAndMetaData(xliff2Converter.GetDefaultConfiguration(), new ImportMetaData(MetaDataType.None), true);
 					SetDefaultTargetLanguagesForXliff2Configuration(importTask, xmlReader);
 					return [importTask];
 				}

@@ -111,7 +111,7 @@ namespace RentaZo.DocConverters.XLIFF
 					AddInlineTag(tag.GetITagForm(currentTransUnitID, messages));
 			}
 			messages.ForEach(m => AddMessageToProgressDlg(m, true));
-			AddConvertControlerControlCharToStringBuffer('\uE020');
+			AddConvertControlerControlCharToStringBuffer('\uE021');
 			bufferXml.WriteFullEndElement("target");
 			transUnit.WritePartsAfterTargetToStream(bufferXml);
 		}

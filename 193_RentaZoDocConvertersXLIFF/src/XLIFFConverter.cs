@@ -281,12 +281,13 @@ namespace RentaZo.DocConverters.XLIFF
 				isEmpty=XmlHelper.IsEmptyFile(fs);
 			}
 			// An empty file is copied straight to the .mrd output. isEmptyFile makes GetNextChar
-			// return '\0' at once.
+			// give the end of the document (the escape character, then '\0') at once.
 			if(isEmpty)
 			{
 				// redo copy, but now call it .mrd
 				FileSystem.File.Copy(filePath, Path.Combine(workingDirectory, workingFileName+".mrd"), true);
 				isEmptyFile=true;
+				AddConvertControlerControlCharToStringBuffer('\0');
 				// and do not do anything else
 				return;
 			}
@@ -393,7 +394,9 @@ namespace RentaZo.DocConverters.XLIFF
 		{
 			if(isEmptyFile)
 			{
-				return '\0';
+				char end = actStringToParse[0];
+				actStringToParse.Remove(0, 1);
+				return end;
 			}
 
 			bool readDone = false;

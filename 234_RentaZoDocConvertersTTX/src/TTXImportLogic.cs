@@ -109,7 +109,8 @@ namespace RentaZo.DocConverters.TTX
             SectionText target = tuvs.Count > 1 ? toSectionText(tuvs[1].Groups[2].Value) : null;
             var section = new TranslatableSection(toSectionText(tuvs[0].Groups[2].Value), target,
                 SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit, SectionSplitJoinMode.NothingAllowed);
-            SectionMeta meta = section.CreateNewMeta();
+            // The meta closes the section's one segment (its end points), so the controller makes it a row.
+            SectionMeta meta = section.CreateNewMeta(false, section.Source.Length, section.Target?.Length ?? 0);
             if (target != null && target.Length > 0)
                 meta.TranslationState = origin == "manual" || origin == "xtranslate" ? TranslationStates.ManuallyConfirmed : TranslationStates.PreTranslated;
             if (origin == "xtranslate")
@@ -155,7 +156,7 @@ namespace RentaZo.DocConverters.TTX
                 {
                     int unit = units.Count;
                     var section = new TranslatableSection(toSectionText(run), new SectionText());
-                    section.CreateNewMeta().PartLabels.Add(sections.Count + 1);
+                    section.CreateNewMeta(false, section.Source.Length, 0).PartLabels.Add(sections.Count + 1);
                     units.Add(unit + ":" + sections.Count + ":raw");
                     sections.Add(section);
                     skeleton.Append("#X\uFFFC" + unit + "\uFFFCX#");

@@ -20,7 +20,7 @@ namespace RentaZo.Tests
                 new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
                     DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept));
             var export = new ExportTask(new ReadOnlyRowCollection(rows), task.ImportOptions.ImportConfig.ConverterName,
-                outPath, task.StorageFolder, info, null, ExportUnfinishedDocumentOptions.NoChange());
+                outPath, task.StorageFolder, info, task.TagDefinition, ExportUnfinishedDocumentOptions.NoChange());
             new ExportWorker(export, new EmptyProgressContext()).Export();
             Assert.True(export.Status == ExportTask.ExportStatus.Successful, export.ExportError?.ToString());
         }

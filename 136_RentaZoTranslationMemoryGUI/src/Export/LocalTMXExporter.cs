@@ -17,9 +17,9 @@ namespace RentaZo.TranslationMemory.GUI.Export
 		public LocalTMXExporter(TMGlobalInfo info, string filePath, IQueryWindow qw)
 			: base(info, filePath, qw, false)
 		{
-			// A local memory exported through this path must come with a query window; without one
-			// the constructor throws.
-			if (qw == null && info.TMType == TMType.Local)
+			// Without a query window the base opens its own on the memory's engine, which only a local
+			// memory has: any other memory must come with a query window.
+			if (qw == null && !info.IsLocal())
 			{
 				throw new ApplicationException("Only a local TM can be exported this way.");
 			}
@@ -28,7 +28,7 @@ namespace RentaZo.TranslationMemory.GUI.Export
 		public LocalTMXExporter(TMGlobalInfo info, System.IO.StreamWriter streamWriter, IQueryWindow qw = null)
 			: base(info, streamWriter, qw)
 		{
-			if (qw == null && info.TMType == TMType.Local)
+			if (qw == null && !info.IsLocal())
 			{
 				throw new ApplicationException("Only a local TM can be exported this way.");
 			}

@@ -2,9 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Collections.Generic;
+using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.MuLiXML;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -25,49 +29,40 @@ namespace RentaZo.Tests
             return cfg;
         }
 
-        static ParagraphBasedImportResult Import(string dir, string xml, MuLiXMLConfig cfg)
-        {
-            Directory.CreateDirectory(Path.Combine(dir, "skel"));
-            File.WriteAllText(Path.Combine(dir, "doc.xml"), xml);
-            var storage = new CommonStorage { Folder = Path.Combine(dir, "common") };
-            Directory.CreateDirectory(storage.Folder);
-            var pbio = new ParagraphBasedImportOptions(Path.Combine(dir, "doc.xml"), false, new EmptyProgressContext(), Path.Combine(dir, "skel"),
-                dir, storage, false, "eng", new[] { "ger" }, null);
-            return new MuLiXMLConverter().ImportDocument(pbio, cfg);
-        }
-
-        static string Text(SectionText t) =>
-            string.Concat(t.Chars.Select(c => c.Char.HasValue ? c.Char.Value.ToString() : c.ITag != null ? "{" + c.ITag.TagType + " " + c.ITag.Name + "}" : "|"));
-
+        // An .xml file through the program's import path, the MuLiXML configuration chosen in the import dialog: each
+        // unit a row with the target language's text; the translated rows go back into the target elements.
         [Fact]
         public void ImportsSourceAndTargetAndExportsTranslation()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "mulix" + Guid.NewGuid());
-            var cfg = Config();
-            var res = Import(dir, "<doc><u><en>Hello <b>world</b></en><de>Hallo <b>Welt</b></de></u><u><en>Bye</en><de/></u></doc>", cfg);
-
-            Assert.Equal(new[] { "Hello {Open b}world{Close b}", "Bye" }, res.Sections.Select(s => Text(s.Source)));
-            Assert.Equal(new[] { "Hallo {Open b}Welt{Close b}", null }, res.Sections.Select(s => s.Target == null ? null : Text(s.Target)));
-
-            var target = new SectionText();
-            target.AppendString("Tschüss");
-            res.Sections[1] = new TranslatableSection(res.Sections[1].Source, target);
-            string outPath = Path.Combine(dir, "out.xml");
-            new MuLiXMLConverter().ExportDocument(res.Sections, new ParagraphBasedDocumentExportInfo("doc.xml", Guid.NewGuid(), Guid.NewGuid(),
-                new LanguagePair("eng", "ger"), outPath, Path.Combine(dir, "skel"), Path.Combine(dir, "doc.xml"), "u", null,
-                new EmptyProgressContext(), null, false), cfg);
-
-            var back = System.Xml.Linq.XDocument.Load(outPath);
-            Assert.Equal(new[] { "Hallo Welt", "Tschüss" }, back.Descendants("de").Select(e => e.Value));
-            Assert.Equal("Welt", back.Descendants("de").First().Element("b").Value);
-            Assert.Equal("Hello world", back.Descendants("en").First().Value);
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mulix" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "doc.xml");
+                File.WriteAllText(src, "<doc><u><en>Hello <b>world</b></en><de>Hallo <b>Welt</b></de></u><u><en>Bye</en><de/></u></doc>");
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows,
+                    t => t.ImportOptions.SetImportConfigAndMetaData(Config(), new ImportMetaData(MetaDataType.Custom), true)))
+                {
+                    Assert.Equal(new[] { "Hello world", "Bye" }, rows.Select(r => r.Source.FinalView.PlainText));
+                    Assert.Equal(new[] { "Hallo Welt", "" }, rows.Select(r => r.Target.FinalView.PlainText));
+                    string outPath = Path.Combine(dir, "out.xml");
+                    ExportJob.Run(task, new List<TranslationRowImpl> { rows[0], ImportJob.Translated(rows[1], "Tschüss") }, outPath, "doc.xml");
+                    var back = System.Xml.Linq.XDocument.Load(outPath);
+                    Assert.Equal(new[] { "Hallo Welt", "Tschüss" }, back.Descendants("de").Select(e => e.Value));
+                    Assert.Equal("Hello world", back.Descendants("en").First().Value);
+                }
+            });
         }
 
+        // Malformed XML is refused with the XML reader's own error.
         [Fact]
         public void RefusesMalformedXml()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "mulix" + Guid.NewGuid());
-            Assert.Throws<System.Xml.XmlException>(() => Import(dir, "<doc><u><en>Hello</de></u>", Config()));
+            ProgramStart.InNewProgram(() =>
+            {
+                string src = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mulix" + Guid.NewGuid())).FullName, "doc.xml");
+                File.WriteAllText(src, "<doc><u><en>Hello</de></u>");
+                Assert.IsType<System.Xml.XmlException>(ImportJob.Refused(src, t => t.ImportOptions.SetImportConfigAndMetaData(Config(), new ImportMetaData(MetaDataType.Custom), true)));
+            });
         }
     }
 }

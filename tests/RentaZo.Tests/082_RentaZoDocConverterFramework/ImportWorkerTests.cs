@@ -39,5 +39,20 @@ namespace RentaZo.Tests
                 Assert.Equal(MetaDataType.Default, meta.Type);
             }
         }
+
+        // A file no filter takes goes through both examinations as failed and the import worker leaves it: the import's
+        // report names it with the error.
+        [Fact]
+        public void FileNoFilterTakesIsReported()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "iw" + Guid.NewGuid())).FullName, "notes.foo");
+                File.WriteAllText(path, "Hello");
+                ImportTask task = Assert.Single(ImportJob.RunAll(path));
+                Assert.Equal(ImportTask.ImportStatus.Error, task.Status);
+                Assert.Equal("No filter configuration for the file.", task.Report.Error.Message);
+            });
+        }
     }
 }

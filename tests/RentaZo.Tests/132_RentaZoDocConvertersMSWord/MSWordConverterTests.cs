@@ -21,16 +21,23 @@ namespace RentaZo.Tests
 			return path;
 		}
 
-		// The Word filter reading RTF itself (import type DOC), as the program's convert controller runs it.
+		// A .doc/.rtf file through the program's import path, the Word filter reading RTF itself (import type DOC, as
+		// chosen in the import dialog).
 		static ImportTask Import(string path)
 		{
 			ProgramStart.Resources();
-			DocumentConverterFactoryProvider.Instance = DocumentConverterFactory.DocConverterFactoryInstance;
-			var options = new ImportOptions(path, "ger");
-			options.SetImportConfigAndMetaData(new MSWordConverterConfiguration { ImportType = MSWordConverterConfiguration.MSWordImportType.DOC }, new ImportMetaData(MetaDataType.None));
-			var task = new ImportTask("eng", options);
-			new CharacterBasedConvertController(task, new NonSegmentingSegmentationHandler(), new EmptyProgressContext()).ImportDocument();
-			return task;
+			return Assert.Single(ImportJob.RunAll(path, t => ((MSWordConverterConfiguration)t.ImportOptions.ImportConfig).ImportType = MSWordConverterConfiguration.MSWordImportType.DOC));
+		}
+
+		// The default import type has the document library resave the file as DOCX; its stand-in refuses that for RTF, and
+		// the refusal is the task's import error.
+		[Fact]
+		public void DefaultImportTypeReportsTheRefusedConversion()
+		{
+			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rtf" + Guid.NewGuid())).FullName;
+			ProgramStart.Resources();
+			Exception error = ImportJob.Refused(Write(dir, "doc.rtf", "{\\rtf1\\ansi\\deff0{\\fonttbl{\\f0 Arial;}}\\pard Hello\\par Bye\\par}"));
+			Assert.Equal("An RTF file can only be saved as RTF again.", Assert.IsType<NotSupportedException>(error).Message);
 		}
 
 		// The program's export worker writing the rows with the given targets.
@@ -129,17 +136,13 @@ namespace RentaZo.Tests
 			}
 		}
 
-		// A closing brace without its group is refused by the reader (its group stack runs empty); nothing is imported.
+		// A closing brace without its group is refused by the reader (its group stack runs empty) at the examination.
 		[Fact]
 		public void RefusesUnbalancedGroups()
 		{
 			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "rtf" + Guid.NewGuid())).FullName;
-			using (var task = Import(Write(dir, "bad.rtf", "{\\rtf1 Hello}} world}")))
-			{
-				Assert.Equal(ImportTask.ImportStatus.Error, task.Status);
-				Assert.IsType<InvalidOperationException>(task.ImportError);
-				Assert.Empty(task.Content.Rows);
-			}
+			ProgramStart.Resources();
+			Assert.IsType<InvalidOperationException>(ImportJob.Refused(Write(dir, "bad.rtf", "{\\rtf1 Hello}} world}")));
 		}
 	}
 }

@@ -8,6 +8,7 @@ using NGTM.Model.Commands;
 using NGTM.Model.Extensions;
 using NGTM.Model.Helpers;
 using RentaZo.CoreStructures;
+using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.Export;
 using RentaZo.TranslationMemory.Import;
@@ -34,23 +35,66 @@ namespace RentaZo.Tests
             return w;
         }
 
+        // The TM job from the program's start (behind its activation check): a local TM made as the TM list's New makes it
+        // (TMResourceControl.handleCommit), in the folder layout the program reads; filled and looked up (exact, fuzzy,
+        // concordance) as the project's primary TM; an entry edited in the TM editor's query (TMDirectEditDocument over the
+        // direct-edit handler); exported to TMX as the TM list's export makes its exporter (no query window) and imported
+        // into a second TM by the TM list's importer.
         [Fact]
-        public void AddedUnitsAreFoundAsExactAndFuzzyMatches()
+        public void LocalTM_FilledLookedUpEditedExportedAndImportedAgain() => ProgramStart.InNewProgram(() =>
         {
-            var w = NewTM();
-            Assert.Equal(AddEntryResultType.Ok, Add(w, "The cat sat on the mat.", "Die Katze saß auf der Matte.").Result.ResultType);
-            Add(w, "Open the file.", "Öffnen Sie die Datei.");
-            var settings = LookupHelpers.ToTMSettings(Guid.Empty, new TMQueryInfo { MatchThreshold = 50, HitLimit = 5, InlineTagStrictness = TMITagStrictness.StrictNone }, false, false, false);
-            var queries = new[] { "Open the file.", "The dog sat on the mat.", "Nothing alike here" }.Select(t => LookupHelpers.ToLookupQuery(S(t), null, null, null)).ToList();
-            var res = w.Lookup(new Command<Lookup>(new Lookup("tm", queries, settings))).Results;
-            var exact = res[0].Hits.Single().ToMemoQTMHit(Guid.Empty, false, "tm", null);
-            Assert.Equal(100, exact.MatchRate);
-            Assert.Equal("Öffnen Sie die Datei.", exact.TargetSegment.FinalPlainText);
-            var fuzzy = res[1].Hits.Single().ToMemoQTMHit(Guid.Empty, false, "tm", null);
-            Assert.InRange(fuzzy.MatchRate, 50, 99);
-            Assert.Equal("Die Katze saß auf der Matte.", fuzzy.TargetSegment.FinalPlainText);
-            Assert.Empty(res[2].Hits);
-        }
+            using (ProgramStart.Program())
+            {
+                string root = Path.Combine(Path.GetTempPath(), "tmjob" + Guid.NewGuid().ToString("N"));
+                ProgramStart.TMsAndProjectsIn(root);
+                // The TM registry is the machine's (CommonApplicationData): names of this run's own.
+                TMGlobalInfo NewTM(string name)
+                {
+                    name += " " + Path.GetFileName(root);
+                    var made = new TMGlobalInfo(TMType.Local, name, Path.Combine(root, "TMs", name), "", new RentaZo.Common.LanguagePair("eng", "ger"), "", "", "", "me", "", "", false, false, false, false,
+                        false, false, false, DateTime.UtcNow, DateTime.UtcNow, TMEngineType.NGTM, DBSchemaState.Current);
+                    TMFunctions.CreateLocal(made);
+                    return made;
+                }
+                TMGlobalInfo info = NewTM("Manual");
+                Assert.Equal(TMEngineType.NGTM, TMOperationsHelper.GetTMEngineTypeBasedOnDir(info.Directory));
+                Assert.True(TMOperationsHelper.IsNGTMDirectory(info.Directory));
+
+                var tms = ProjectTMManager.Instance;
+                tms.SetProjectParams(null, new TMEntryInfo("", "", "", "", "me", null), "eng", false);
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+                tms.AddToProject(info, "ger");
+                tms.SetPrimary(info, "ger");
+                tms.AddEntryToPrimary(S("Open the file."), S("Öffnen Sie die Datei."), null, null, null, "ger", "doc", true, Roles.Translator);
+                tms.AddEntryToPrimary(S("Always close every window first."), S("Schließen Sie zuerst alle Fenster."), null, null, null, "ger", "doc", true, Roles.Translator);
+                Assert.Equal(100, tms.Lookup(new BasicLookupParams(S("Open the file."), null, null, null), 50, "eng", "ger").Single().MatchRate);
+                Assert.InRange(tms.Lookup(new BasicLookupParams(S("Open the new file."), null, null, null), 50, "eng", "ger").Single().MatchRate, 50, 99);
+                var found = tms.Concordance(new[] { "every window" }, new ConcordanceSettings { CaseSensitive = false }, "eng", "ger", out Exception[] errors).Single();
+                Assert.Empty(errors);
+                Assert.Equal("Schließen Sie zuerst alle Fenster.", found.ResultArr.Single().NotSearchedSegment.FinalPlainText);
+
+                var editor = new RentaZo.TranslationMemory.GUI.DirectEdit.TMDirectEditDocument();
+                Assert.True(editor.Init(info, new QueryFilter(), QueryWindowSortDimension.Source, QueryWindowSortOrder.Ascending, 0x7F00000000000000UL, Roles.Translator, null, null));
+                editor.TMDirectEditHandler.CreateQueryWindow(50, editor.SortDimension, editor.SortOrder, editor.QueryFilter, editor.DuplicateRemovalOptions);
+                Assert.Equal(2, editor.TMDirectEditHandler.AllCount);
+                EditedTMEntry close = editor.GetCachedEntry(0);
+                Assert.Equal("Always close every window first.", close.Entry.SourceSegment.FinalPlainText);
+                close.Entry.TargetSegment = S("Schließen Sie immer zuerst alle Fenster.");
+                editor.ModifyEntry(close, 0, false);
+                editor.CommitOperations(false);
+                editor.UnInit();
+                Assert.Equal("Schließen Sie immer zuerst alle Fenster.", tms.Lookup(new BasicLookupParams(S("Always close every window first."), null, null, null), 50, "eng", "ger").Single().TargetSegment.FinalPlainText);
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+
+                string tmx = Path.Combine(root, "Manual.tmx");
+                new RentaZo.TranslationMemory.GUI.Export.LocalTMXExporter(info, tmx, null).DoJob();
+                TMGlobalInfo again = NewTM("Again");
+                var importer = new RentaZo.TranslationMemory.GUI.Import.LocalTMImporter(again, tmx, new TMTmxParser(again, TMFunctions.GetMetaScheme(again), tmx, false));
+                importer.DoJob();
+                Assert.Equal(2, TMFunctions.GetTMInfo(again.Guid, again.Directory).EntryNumber);
+                TMEngineCollection.UnInit();
+            }
+        });
 
         [Fact]
         public void EmptySourceSegmentIsRefused()

@@ -23,15 +23,18 @@ namespace RentaZo.Tests
             Assert.Throws<NotActivatedException>(() => conv.OpenDocument(path));
         }
 
-        // The factory finds the filter by its assembly's registration: for a .resx file, by its name, and for its configuration.
+        // The program's examination picks the filter for a .resx file and copies its default configuration.
         [Fact]
-        public void FactoryFindsTheResxFilter()
+        public void ExaminationGivesTheResxConfiguration()
         {
-            DocumentConverterFactoryProvider.Instance = DocumentConverterFactory.DocConverterFactoryInstance;
-            var factory = DocumentConverterFactoryProvider.Instance;
-            Assert.IsType<ResXConverter>(factory.GetConverter(Path.Combine("strings", "Form1.resx")));
-            Assert.IsType<ResXConverter>(factory.GetConverterByFilterName("RentaZo.DocConverters.RESX.ResXConverter"));
-            Assert.IsType<ResXConverter>(factory.GetConverterForConfiguration(new ResXFilterConfiguration()));
+            ProgramStart.InNewProgram(() =>
+            {
+                string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "resx" + System.Guid.NewGuid())).FullName, "a.resx");
+                File.WriteAllText(path, "<root><data name=\"A\"><value>Hello</value></data><data name=\"B\"><value>Bye</value></data></root>");
+                ImportTask task = Assert.Single(ImportJob.Examine(path));
+                Assert.IsType<ResXFilterConfiguration>(task.ImportOptions.ImportConfig);
+                Assert.Equal(ImportTask.ImportStatus.NotStarted, task.Status);
+            });
         }
     }
 }

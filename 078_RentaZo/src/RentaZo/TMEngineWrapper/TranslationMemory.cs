@@ -1,6 +1,7 @@
 // The memory of the old TM engine (was native): written in C# from its callers (169's OldTMEngine and LocalTM, the sessions
 // of this part). A memory is a folder holding its info, its meta scheme and its entries (compact-serialized); the entries are
-// kept in memory while the memory is open and written back on commit.
+// kept in memory while the memory is open and written back on commit. The info file is the one 169's TMOperationsHelper
+// identifies a folder of this engine by, and the entries file is the one the NGTM conversion (136) imports from.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,7 +20,7 @@ namespace RentaZo.TMEngineWrapper
 {
     public class TranslationMemory : ITryDisposable, ILifecycleManaged
     {
-        private const string InfoFile = "tm.info", SchemeFile = "tm.scheme", EntriesFile = "tm.entries";
+        private const string InfoFile = "MemoQTM.mtm", SchemeFile = "tm.scheme", EntriesFile = "Entries.mtx";
         private const ulong DefaultRoleMask = 0x7F00000000000000UL;
 
         private readonly ThreadGuard m_ThreadGuard = new ThreadGuard();
@@ -222,7 +223,7 @@ namespace RentaZo.TMEngineWrapper
             File.WriteAllBytes(Path.Combine(directory, InfoFile), ByteBuffer.CompactSaveAndGetBytes(info));
         }
 
-        private static TMEntry[] readEntries(string directory)
+        public static TMEntry[] readEntries(string directory)
         {
             string path = Path.Combine(directory, EntriesFile);
             return File.Exists(path) ? ByteBuffer.CreateAndCompactLoadArray(File.ReadAllBytes(path), false, b => new TMEntry(b)) : new TMEntry[0];

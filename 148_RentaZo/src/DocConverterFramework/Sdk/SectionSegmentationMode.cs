@@ -19,5 +19,9 @@ namespace RentaZo.DocConverterFramework.Sdk
         FromTranslationSection,
         /// <summary>075's StarTransit filter: segmented by Transit, no further segmentation.</summary>
         FinalizedBySegmentation,
+        /// <summary>168's XLIFF 2 filter: kept as the file segments it (no further segmentation).</summary>
+        Frozen = UseSegmentationMarkersExclusivelyFromUnit,
+        /// <summary>168's XLIFF 2 filter: the file's segments, further segmented by the rules while translating.</summary>
+        UpdateWhileTranslating = UseSegmentationMarkersFromUnitAndRegexBasedRules,
     }
 }

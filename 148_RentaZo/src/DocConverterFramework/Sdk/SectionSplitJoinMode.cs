@@ -16,6 +16,8 @@ namespace RentaZo.DocConverterFramework.Sdk
         // 082's ExportController and ImportExportHelper
         KeepStructure, FromTranslationSection, Segment, OneSegment,
         // 075's StarTransit filter
-        FollowParent, LockedBySegmentation
+        FollowParent, LockedBySegmentation,
+        // 168's XLIFF 2 filter: a segment's meta takes its section's mode; a segment before an ignorable is not joined to the next
+        Inherit = FromTranslationSection, SplitAlways = NoJoinNext
     }
 }

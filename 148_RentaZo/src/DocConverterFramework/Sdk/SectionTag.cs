@@ -29,7 +29,11 @@ namespace RentaZo.DocConverterFramework.Sdk
 			/// <summary>
 			/// Empty tag.
 			/// </summary>
-			Empty
+			Empty,
+			// The names the newer filters (XLIFF 2, MXLIFF, PO, JSON, SRT) use for the same three kinds.
+			Opening = Open,
+			Closing = Close,
+			Standalone = Empty
 		}
 
 		/// <summary>

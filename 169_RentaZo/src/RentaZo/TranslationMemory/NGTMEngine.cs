@@ -73,6 +73,8 @@ namespace RentaZo.TranslationMemory
 
             this.ngtmWrapper = new NGTMWrapper();
             this.ngtmWrapper.Initialize(initCommand);
+            // LegacyImport reads the old engine's entries file (078) through this reader.
+            NGTMWrapper.LegacyEntriesReader = entriesFile => TranslationMemory.readEntries(Path.GetDirectoryName(entriesFile)).Select(e => e.ToNGTMEntry(true));
 
             TempDirectory = Path.Combine(TempPathHelper.GetTempPathC(), "__NGTM");
         }

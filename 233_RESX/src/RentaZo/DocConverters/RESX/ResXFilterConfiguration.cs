@@ -251,6 +251,23 @@ namespace RentaZo.DocConverters.RESX
 			this.Decompress();
 		}
 
+		/// <summary>
+		/// Copies the settings and the stored .resx text (as it is, compressed or not); another
+		/// config type leaves this instance as it is.
+		/// </summary>
+		public override void CopyData(DocumentConverterConfigurationBase config)
+		{
+			ResXFilterConfiguration c = config as ResXFilterConfiguration;
+			if (c == null || c == this) return;
+			baseCopyData(config);
+			this.importAll = c.importAll;
+			this.incrementalExport = c.incrementalExport;
+			this.editableFields = c.editableFields == null ? null : new ArrayList(c.editableFields);
+			this.fullResxContent = c.fullResxContent;
+			this.diffResxContent = c.diffResxContent;
+			this.isCompressed = c.isCompressed;
+		}
+
 		private ResXConfigurationVersions CurrentVersion
 		{
 			get

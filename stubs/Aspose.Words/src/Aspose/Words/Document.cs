@@ -75,7 +75,8 @@ namespace Aspose.Words
 
         internal MainDocumentPart Main => Package.MainDocumentPart;
 
-        public bool HasMacros => Main.VbaProjectPart != null;
+        // An RTF kept as read holds no macro project.
+        public bool HasMacros => rtf == null && Main.VbaProjectPart != null;
 
         public bool HasRevisions => Revisions.Count > 0;
 
