@@ -33,7 +33,10 @@ namespace RentaZo.Tests
         /// </summary>
         internal static void InNewProgram(System.CrossAppDomainDelegate test)
         {
-            var domain = System.AppDomain.CreateDomain("program", null, System.AppDomain.CurrentDomain.SetupInformation);
+            // The test run's set-up, without its shadow copies (Mono leaves a copy of every assembly in the temp folder a domain).
+            var setup = System.AppDomain.CurrentDomain.SetupInformation;
+            setup.ShadowCopyFiles = "false";
+            var domain = System.AppDomain.CreateDomain("program", null, setup);
             try
             {
                 domain.DoCallBack(new InDomain(test).Run);

@@ -67,6 +67,8 @@ namespace RentaZo.Tests
                     Assert.True(page.TryInit());
                     Assert.True(((RadioButton)page.Controls.Find("rbScheduleAuto", true)[0]).Checked);
                     Assert.True(((CheckBox)page.Controls.Find("chkAutoUpdateEnable", true)[0]).Checked);
+                    // The schedule's week-day list reads as the days' names (216's string table).
+                    Assert.Equal("Monday", ((ComboBox)page.Controls.Find("chkcbWeekDays", true)[0]).Items[0]);
                 });
             }
             finally

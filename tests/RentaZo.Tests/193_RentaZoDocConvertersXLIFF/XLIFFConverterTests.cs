@@ -76,20 +76,17 @@ namespace RentaZo.Tests
             });
         }
 
-        // An XLIFF 2 file goes to the XLIFF 2 filter where the factory has it; without it the XLIFF filter's examination
-        // refuses it with its own error.
+        // A file without its source language is refused with the filter's error, which names the element, the attribute
+        // and the line (the string table's text, with the details the code passes).
         [Fact]
-        public void HandsXliff2OnOrRefusesIt()
+        public void AMissingRequiredAttributeIsNamed()
         {
             ProgramStart.InNewProgram(() =>
             {
-                string src = Write("doc.xlf", "<xliff version=\"2.0\" xmlns=\"urn:oasis:names:tc:xliff:document:2.0\" srcLang=\"en\" trgLang=\"de\"><file id=\"f1\">"
-                    + "<unit id=\"1\"><segment><source>Hello</source></segment></unit></file></xliff>");
+                string src = Write("doc.xlf", "<xliff version=\"1.2\">\n<file original=\"a.txt\" datatype=\"plaintext\"><body>"
+                    + "<trans-unit id=\"1\"><source>Hello</source></trans-unit></body></file></xliff>");
                 ImportJob.Start();
-                if (DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.XLIFF2.XLIFF2Converter") == null)
-                    Assert.Equal("XLIFFConverter.RequiredAttributeMissing.Error", ImportJob.Refused(src).Message);
-                else
-                    Assert.Equal("RentaZo.DocConverters.XLIFF2.XLIFF2Converter", Assert.Single(ImportJob.Examine(src)).ImportOptions.ImportConfig.ConverterName);
+                Assert.Equal("Required attribute missing: file, source-language, 2", ImportJob.Refused(src).Message);
             });
         }
     }
