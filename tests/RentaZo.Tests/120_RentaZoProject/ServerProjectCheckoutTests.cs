@@ -79,6 +79,9 @@ namespace RentaZo.Tests
             public void Run()
             {
                 var url = Url;
+                // Mono's HTTP client keeps a connection of a refused probe until the server drops it; more than Windows' two
+                // connections a server, so the program's calls are not queued behind it.
+                System.Net.ServicePointManager.DefaultConnectionLimit = 10;
                 // The program's start (behind its activation check): its own channels and server keys reach the stand-in server
                 // (its WCF client finds the plain HTTP kind the server offers); the desktop API is the stand-in's.
                 using (var owner = ProgramStart.Program(services => services.AddSingleton<IDesktopApiConnector>(new DesktopApi(DesktopApiAddress))))
