@@ -16,6 +16,8 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.DisableUI;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
 using RentaZo.Utils.Gui.CommonControls;
 
 namespace RentaZo
@@ -47,6 +49,18 @@ namespace RentaZo
             lblRecentTemplates = new Label();
             hlPinnedTemplates = new HorizontalLine();
             dummyTb = new TextBox { Visible = false };
+            // The application menu's recent projects (its gallery of five) and the ribbon's five recent-project buttons,
+            // which initializeRecentProjects hands to the recent project manager.
+            gcRecentProjects = new GalleryControl();
+            var recentGroup = new GalleryItemGroup();
+            for (int i = 0; i < 5; i++)
+                recentGroup.Items.Add(new GalleryItem());
+            gcRecentProjects.Gallery.Groups.Add(recentGroup);
+            r_Recent1 = new BarButtonItem();
+            r_Recent2 = new BarButtonItem();
+            r_Recent3 = new BarButtonItem();
+            r_Recent4 = new BarButtonItem();
+            r_Recent5 = new BarButtonItem();
             Controls.AddRange(new Control[] { mainTabCtrl, statusStrip, ribbonControl1, dummyTb });
             Text = RentaZo.Common.AppDefines.AppName;
             SetProgramIcon();
@@ -134,6 +148,9 @@ namespace RentaZo
                 // Replaces the splash as the main form (ThreadParentFormHelper.StartSplash) for dialogs and StopSplash.
                 ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);
                 RentaZoApp.InitializeApp(mainWindow, mainWindow.mainTabCtrl, mainWindow.statusStrip, mainWindow.ribbonControl1, null);
+                // The recent projects (no other caller): a project becomes the current one through them, once the
+                // application's commands (which they enable) are there.
+                mainWindow.initializeRecentProjects();
                 System.Windows.Forms.Application.AddMessageFilter(mainWindow);
                 DisableUIMessageFilter.RegisterCurrentThread();
                 // WPF's input method: where WPF is not installed (Mono) the method can't load; warned as an unavailable IME.

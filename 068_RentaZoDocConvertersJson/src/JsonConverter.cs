@@ -48,7 +48,7 @@ namespace RentaZo.DocConverters.Json
             ParagraphBasedImportResult ret = new ParagraphBasedImportResult();
 
             ret.ConfigAfterImport = this.config;
-            ret.PreviewSucceeded = PreviewState.Success;
+            ret.PreviewSucceeded = PreviewState.Succeeded;
             ret.PreviewCreationError = null;
 
             ret.Sections = new List<TranslatableSection>();
@@ -300,7 +300,7 @@ namespace RentaZo.DocConverters.Json
                                 // Skips the '\n' already taken into the tag.
                                 i++;
                             }
-                            var stag = new SectionTag(SectionTag.Types.Standalone, "mq:ch");
+                            var stag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                             stag.Attributes.Add(new SectionAttribute("val", JsonFileString.EscapeIllegalCharacters(tempTagContent, false)));
                             oriText.AppendITag(stag, false, false, false, false, false);
                         }
@@ -310,15 +310,18 @@ namespace RentaZo.DocConverters.Json
                         }
                     }
 
-                    TranslatableSection currentParagraph = new TranslatableSection(oriText, null, SectionSegmentationMode.Segment, SectionSplitJoinMode.Join, true);
+                    // The string is segmented, and its segments may be split and joined (148's Sdk names these modes
+                    // SegmentSource and EverythingGoes).
+                    TranslatableSection currentParagraph = new TranslatableSection(oriText, null, SectionSegmentationMode.SegmentSource, SectionSplitJoinMode.EverythingGoes, true);
 
-                    // The meta covers the whole text, from offset 0 to its length.
-                    SectionMeta currentMeta = currentParagraph.CreateNewMeta(false, oriText.Length, 0, SectionSegmentationMode.Never, SectionSplitJoinMode.Never);
+                    // The meta covers the whole text, from offset 0 to its length; it takes the section's modes (the
+                    // framework refuses other modes for a segment of a SegmentSource section).
+                    SectionMeta currentMeta = currentParagraph.CreateNewMeta(false, oriText.Length, 0, SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
                     foreach (string comment in node_s.Metadata.Comments)
                     {
                         if (! string.IsNullOrEmpty(comment))
                         {
-                            currentMeta.AddComment(new Comment(comment, "", new TimeStamp(DateTime.Now), 0, CommentOrigin.System, CommentAppliesTo.Source), true, null);
+                            currentMeta.AddComment(new Comment(comment, "", new TimeStamp(DateTime.Now), 0, CommentOrigin.SourceFile, CommentAppliesTo.Source), true, null);
                         }
                     }
                     if (! string.IsNullOrEmpty(node_s.Metadata.Context))
@@ -451,7 +454,7 @@ namespace RentaZo.DocConverters.Json
                 else
                 {
                     var itt = secTarget.Chars[i].ITag.TagType;
-                    if (itt == SectionTag.Types.Standalone)
+                    if (itt == SectionTag.Types.Empty)
                     {
                         if (secTarget.Chars[i].ITag.Name == "mq:ch")
                         {

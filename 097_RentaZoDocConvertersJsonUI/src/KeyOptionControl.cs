@@ -65,7 +65,7 @@ namespace RentaZo.DocConverters.Json.UI
                 {
                     rbNonTranslatable.Checked = true;
                 }
-                else if (this.keyOption.Translatable == true && this.keyOption.TranslateStrength == KeyOption.TranslateStrengthEnum.normal)
+                else if (this.keyOption.Translatable == true && this.keyOption.TranslateStrength == KeyOption.TranslateStrengthEnum.Weak)
                 {
                     rbTranslatable.Checked = true;
                 }
@@ -79,15 +79,15 @@ namespace RentaZo.DocConverters.Json.UI
 
                 // A condition outside these three values leaves the previous radio button checked,
                 // so no condition handler runs.
-                if (this.keyOption.TranslateCondition == KeyOption.TranslateConditionEnum.ifChildIsPresent)
+                if (this.keyOption.TranslateCondition == KeyOption.TranslateConditionEnum.IfPresent)
                 {
                     this.rbIfChildIsPresent.Checked = true;
                 }
-                else if (this.keyOption.TranslateCondition == KeyOption.TranslateConditionEnum.ifChildIsNotPresent)
+                else if (this.keyOption.TranslateCondition == KeyOption.TranslateConditionEnum.IfMissing)
                 {
                     this.rbIfChildIsNotPresent.Checked = true;
                 }
-                else if (this.keyOption.TranslateCondition == KeyOption.TranslateConditionEnum.always)
+                else if (this.keyOption.TranslateCondition == KeyOption.TranslateConditionEnum.Without)
                 {
                     this.rbAlways.Checked = true;
                 }
@@ -123,7 +123,7 @@ namespace RentaZo.DocConverters.Json.UI
             this.gbCommendContext.Enabled = isEnabled;
             // The panel shows only for the two child conditions. A null keyOption counts as not
             // always.
-            this.pKeyValue.Visible = isEnabled && (this.keyOption is null || this.keyOption.TranslateCondition != KeyOption.TranslateConditionEnum.always);
+            this.pKeyValue.Visible = isEnabled && (this.keyOption is null || this.keyOption.TranslateCondition != KeyOption.TranslateConditionEnum.Without);
         }
         #region event handlers
 
@@ -165,7 +165,7 @@ namespace RentaZo.DocConverters.Json.UI
             // This hides the panel and moves rbIfChildIsNotPresent back directly under
             // rbIfChildIsPresent.
             this.updateKeyValuePanelLocation(false, false);
-            this.keyOption.TranslateCondition = KeyOption.TranslateConditionEnum.always;
+            this.keyOption.TranslateCondition = KeyOption.TranslateConditionEnum.Without;
             this.OnChanged(sender, e);
         }
 
@@ -183,7 +183,7 @@ namespace RentaZo.DocConverters.Json.UI
             // The panel goes under rbIfChildIsPresent, and rbIfChildIsNotPresent moves below the
             // panel.
             this.updateKeyValuePanelLocation(true, true);
-            this.keyOption.TranslateCondition = KeyOption.TranslateConditionEnum.ifChildIsPresent;
+            this.keyOption.TranslateCondition = KeyOption.TranslateConditionEnum.IfPresent;
             this.OnChanged(sender, e);
         }
 
@@ -200,7 +200,7 @@ namespace RentaZo.DocConverters.Json.UI
 
             // rbIfChildIsNotPresent returns under rbIfChildIsPresent, and the panel goes under it.
             this.updateKeyValuePanelLocation(false, true);
-            this.keyOption.TranslateCondition = KeyOption.TranslateConditionEnum.ifChildIsNotPresent;
+            this.keyOption.TranslateCondition = KeyOption.TranslateConditionEnum.IfMissing;
             this.OnChanged(sender, e);
         }
 
@@ -255,17 +255,17 @@ namespace RentaZo.DocConverters.Json.UI
                 this.keyOption.Translatable = false;
                 // Not translatable is stored with strong strength, so readers must test
                 // Translatable before TranslateStrength, as ShowKeyOptions does.
-                this.keyOption.TranslateStrength = KeyOption.TranslateStrengthEnum.strong;
+                this.keyOption.TranslateStrength = KeyOption.TranslateStrengthEnum.Strong;
             }
             else if (this.rbTranslatable.Checked)
             {
                 this.keyOption.Translatable = true;
-                this.keyOption.TranslateStrength = KeyOption.TranslateStrengthEnum.normal;
+                this.keyOption.TranslateStrength = KeyOption.TranslateStrengthEnum.Weak;
             }
             else if (this.rbStrongTranslatable.Checked)
             {
                 this.keyOption.Translatable = true;
-                this.keyOption.TranslateStrength = KeyOption.TranslateStrengthEnum.strong;
+                this.keyOption.TranslateStrength = KeyOption.TranslateStrengthEnum.Strong;
             }
 
             this.OnChanged(sender, e);

@@ -11,6 +11,8 @@ using RentaZo.Addins.Common.Utils;
 using RentaZo.Common;
 using RentaZo.TMInterfaces;
 using RentaZo.TranslationMemory;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
+using SegmentBuilder = RentaZo.Addins.Common.DataStructures.SegmentBuilder;
 
 namespace RentaZo.TAUS
 {
@@ -66,7 +68,8 @@ namespace RentaZo.TAUS
 						sb.AppendChar(result.source[i]);
 					Segment plaintTAUSSegment = sb.ToSegment();
 
-					int matchRate = tmpTM.GetBestHit(RentaZo.TranslationEnvironment.Common.AddinAdapters.SegmentConverter.Convert(plaintTAUSSegment), null, null, null).Score;
+					// The temporary TM scores with the program's TM engine (the NGTM engine; GetBestHit names it).
+					int matchRate = tmpTM.GetBestHit(RentaZo.TranslationMemory.Common.TMEngineType.NGTM, RentaZo.TranslationEnvironment.Common.AddinAdapters.SegmentConverter.Convert(plaintTAUSSegment), null, null, null).Score;
 					if (matchRate >= matchThreshold)
 					{
 						bool bold = false, italic = false, underline = false;
@@ -136,7 +139,7 @@ namespace RentaZo.TAUS
 		string createQueryURL(string textToTranslate)
 		{
 			StringBuilder url = new StringBuilder();
-			url.Append("https://data-app.taus.net/api");
+			url.Append(TAUSHelper.Instance.Settings.ServiceUrl);
 			url.Append("/segment.json?");
 			url.Append("source_lang=" + srcLang);
 			url.Append("&target_lang=" + trgLang);
@@ -250,6 +253,8 @@ namespace RentaZo.TAUS
 		public string Password;
 		public bool AdjustBIU = true;
 		public bool InsertRequiredTags;
+		/// <summary>The TAUS Data API's address, which the lookup calls (a test points it at a stand-in on this machine).</summary>
+		public string ServiceUrl = "https://data-app.taus.net/api";
 	}
 
 	class TranslationResult

@@ -30,7 +30,7 @@ namespace RentaZo.RalvolorTMPlugin
         public static bool LoginCore(string userName,string clientId)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("https://api.ralvolor.com/v1/http/clientIdVerify?");
+            sb.Append(RalvolorTMSettings.Instance.ServiceUrl + "clientIdVerify?");
             sb.Append("user_name=");
             sb.Append(userName);
             sb.Append("&client_id=");
@@ -81,7 +81,7 @@ namespace RentaZo.RalvolorTMPlugin
         public static string createQueryURL(string textToTranslate)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append("https://api.ralvolor.com/v1/http/translate?");
+            sb.Append(RalvolorTMSettings.Instance.ServiceUrl + "translate?");
             sb.Append("text=");
             sb.Append(Uri.EscapeDataString(textToTranslate ?? string.Empty));
             sb.Append("&gls_num=");

@@ -25,6 +25,8 @@ namespace RentaZo.RalvolorTMPlugin
         public int GlsNum = 3;
         public bool InsertRequiredTags = false;
         public bool AdjustBIU = true;
+        /// <summary>The service's address, ahead of its calls (clientIdVerify, translate); a test points it at a stand-in on this machine.</summary>
+        public string ServiceUrl = "https://api.ralvolor.com/v1/http/";
 
         private RalvolorTMSettings() { }
         private static RalvolorTMSettings instance = null;

@@ -45,7 +45,7 @@ namespace RentaZo.Networking.BLL
 				if( Session.Current.ClientVersion.IsVersionMinimum( new RentaZoVersion( 4, 5, 64 ) ) )
 					throw new IncompatibleClientException();
 				else
-					throw new UserException( ExceptionMessageSources.Server, "Server.IncompatibleClientException", null );
+					throw new UserException( ExceptionMessageSources.Server, "Server.IncompatibleClientException", (System.Exception)null );
 			}
 		}
 	}

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using RentaZo.Networking.Common.ChatForum;
+using ForumInfo = RentaZo.Networking.Common.Forum.ForumInfo;
 
 namespace RentaZo.Networking.DAL
 {

@@ -11,7 +11,7 @@ namespace RentaZo.Networking.DAL {
 	/// edits through the events instead of keeping a copy of every loaded row.
 	/// </summary>
 	[global::System.Data.Linq.Mapping.TableAttribute(Name="dbo.ServerProject")]
-	public class ServerProject : INotifyPropertyChanging, INotifyPropertyChanged
+	public partial class ServerProject : INotifyPropertyChanging, INotifyPropertyChanged
 	{
 		
 		/// <summary>

@@ -33,9 +33,9 @@ namespace RentaZo.Tests
         /// </summary>
         internal static void InNewProgram(System.CrossAppDomainDelegate test)
         {
-            // The test run's set-up, without its shadow copies (Mono leaves a copy of every assembly in the temp folder a domain).
+            // The test run's set-up, its shadow copies in a folder of the domain's own, removed with it (Mono leaves them).
             var setup = System.AppDomain.CurrentDomain.SetupInformation;
-            setup.ShadowCopyFiles = "false";
+            setup.CachePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-" + System.Guid.NewGuid().ToString("N"));
             var domain = System.AppDomain.CreateDomain("program", null, setup);
             try
             {
@@ -44,6 +44,7 @@ namespace RentaZo.Tests
             finally
             {
                 System.AppDomain.Unload(domain);
+                try { System.IO.Directory.Delete(setup.CachePath, true); } catch (System.IO.IOException) { }
             }
         }
 
@@ -118,6 +119,8 @@ namespace RentaZo.Tests
             typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden).SetValue(app, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow,
                 Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
             typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
+            // mainCore after InitializeApp: the recent projects, through which a project becomes the current one.
+            typeof(RentaZo.MainWindow).GetMethod("initializeRecentProjects", hidden).Invoke(mainWindow, null);
             return mainWindow;
         }
 

@@ -1,6 +1,5 @@
 using System.Net.Mail;
 using RentaZo.Common;
-using RentaZo.Networking.Common.User;
 
 namespace RentaZo.Networking.BLL.EMailNotification
 {

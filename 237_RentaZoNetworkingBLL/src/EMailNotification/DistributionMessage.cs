@@ -1,4 +1,4 @@
-using rentaZo.Networking.Common;
+using RentaZo.Networking.Common;
 using RentaZo.Networking.DAL;
 using RentaZo.Common;
 

@@ -1,6 +1,6 @@
 using System;
 
-using rentaZo.Networking.Common;
+using RentaZo.Networking.Common;
 using RentaZo.Networking.DAL;
 using RentaZo.Common;
 

@@ -2,6 +2,7 @@ using System;
 
 using RentaZo.Common;
 using RentaZo.Project;
+using Bridarix.Utils;
 
 namespace RentaZo.Networking.BLL.ServerProject
 {

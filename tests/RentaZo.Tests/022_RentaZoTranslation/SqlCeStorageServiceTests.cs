@@ -13,7 +13,11 @@ namespace RentaZo.Tests
         // A document load checks its minimum program version against this build's (the activator is not set up here).
         static SqlCeStorageServiceTests()
         {
-            RentaZo.Common.MinRequiredVersionCurrentVersionHelper.Init(new RentaZo.Activator.Common.RentaZoVersion(typeof(SqlCeStorageService).Assembly.GetName().Version));
+            try { _ = RentaZo.Common.MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion; }
+            catch (System.InvalidOperationException)
+            {
+                RentaZo.Common.MinRequiredVersionCurrentVersionHelper.Init(new RentaZo.Activator.Common.RentaZoVersion(typeof(SqlCeStorageService).Assembly.GetName().Version));
+            }
         }
 
         private static Segment Text(string s)

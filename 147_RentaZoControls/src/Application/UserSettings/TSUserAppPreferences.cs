@@ -9,11 +9,11 @@ namespace RentaZo.Controls.Application.UserSettings
    public class TSUserAppPreferences
     {
         /// <summary>
-        /// Kept in the same application data folder as the other preference files.
+        /// Kept in the same application data folder as the other preference files (the user's data folder, which
+        /// PathHelper makes on first use: on a fresh profile the preferences are read before anything else makes it).
         /// </summary>
-        private static string filePathAppPreferences =
-          System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) +
-           "\\" + AppDefines.ClientAppDirName + "\\" + "AppPreferences.xml";
+        private static string filePathAppPreferences =>
+          PathHelper.UserDataDir + "\\" + "AppPreferences.xml";
 
         /// <summary>
         /// Only the four folder paths are copied to this object and written; other AppPreferences

@@ -9,7 +9,8 @@ using RentaZo.WordfastCommon;
 
 
 namespace RentaZo.WordfastTBPlugin {
-	class WordfastTBPluginDirector: PluginDirectorBase {
+	// Public, as every other director: the module manager tells a termbase plug-in (held for the unsigned-plug-in approval) by its exported types.
+	public class WordfastTBPluginDirector: PluginDirectorBase {
 		public const string PluginId = "WordfastTBPlugin";
 
 

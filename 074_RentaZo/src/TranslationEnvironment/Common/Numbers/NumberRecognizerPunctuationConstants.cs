@@ -136,6 +136,8 @@ namespace RentaZo.TranslationEnvironment.Common.Numbers
                 '.',
                 ','
             };
-        public static readonly string NonSpacingLanguageCharacters = "";
+        // The letters of the scripts written without spaces between words, as the body of a regex character class:
+        // Thai, Lao, Myanmar, Khmer, Hiragana and Katakana, CJK ideographs (extension A, unified, compatibility).
+        public static readonly string NonSpacingLanguageCharacters = "\u0E00-\u0EFF\u1000-\u109F\u1780-\u17FF\u3040-\u30FF\u3400-\u4DBF\u4E00-\u9FFF\uF900-\uFAFF";
     }
 }

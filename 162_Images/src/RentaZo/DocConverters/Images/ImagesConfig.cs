@@ -27,14 +27,7 @@ namespace RentaZo.DocConverters.Images
             {
                 // Every chaining capability is reported as unsupported, since the whole image is
                 // one locked section with no tags or segmentation.
-                return new ChainingInformation(
-                    intelligentTagPlacementWorks: false,
-                    inlineTagWhiteSpacePreservationWorks: false,
-                    exportHonorsPostEditTrackingSetting: false,
-                    sourceSegmentationWorks: false,
-                    targetBehaviorSegmentationWorks: false,
-                    exportCanBeRisky: false,
-                    needRiskyFilterWhenChained: false);
+                return new ChainingInformation(false, false, false, false, false, false, false);
             }
         }
 

@@ -28,15 +28,16 @@ namespace RentaZo.DocConverters.Images
             SectionText sectionText = new();
             sectionText.AppendString(separateWithSemicolons);
             // One locked section that must stay intact in the target, holding only the
-            // transcription-needed prompt, is the whole translatable content.
-            TranslatableSection section = new TranslatableSection(sectionText, null, SectionSegmentationMode.LockAndAlwaysIntactInTargetDocument, SectionSplitJoinMode.LockedAndPersistentIntegrityCheck, true);
-            // Meta spanning the full section text, from 0 to sectionText.Length.
-            SectionMeta metaOne = section.CreateNewMeta(false, sectionText.Length, -1,  SectionSegmentationMode.AlwaysSplitAfter, SectionSplitJoinMode.AlwaysAllowSplitJoin);
+            // transcription-needed prompt, is the whole translatable content (148's Sdk names these
+            // modes NoSegmentation and NothingAllowed).
+            TranslatableSection section = new TranslatableSection(sectionText, null, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.NothingAllowed, true);
+            // Meta spanning the full section text, from 0 to sectionText.Length; it takes the section's modes.
+            SectionMeta metaOne = section.CreateNewMeta(false, sectionText.Length, -1,  SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
             // Label 0 matches the LAB0 placeholder written into the preview.
             metaOne.PartLabels.Add(0);
             ParagraphBasedImportResult result = new ParagraphBasedImportResult();
             result.ConfigAfterImport = config;
-            result.PreviewSucceeded = PreviewState.Successful;
+            result.PreviewSucceeded = PreviewState.Succeeded;
             result.TagDefinition = TagDefinition.CreateEmpty();
 
             result.Sections = new List<TranslatableSection>();

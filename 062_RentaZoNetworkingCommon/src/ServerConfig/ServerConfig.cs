@@ -1,0 +1,21 @@
+namespace RentaZo.Networking.Common.ServerConfig
+{
+    /// <summary>
+    /// The server's configuration as its data access and business logic read it (one per process).
+    /// In no part of the first commit: written from its callers (238's and this part's
+    /// DBConnectionManager). The server program that loads it is not in the first commit; its host
+    /// sets the values.
+    /// </summary>
+    public class ServerConfig
+    {
+        private static readonly ServerConfig instance = new ServerConfig();
+
+        public static ServerConfig Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>The connection string of the server's SQL database.</summary>
+        public string SQLConnectionString { get; set; }
+    }
+}

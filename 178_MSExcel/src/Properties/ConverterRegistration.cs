@@ -1,0 +1,8 @@
+// The filter's registration, written from its callers (no part holds it): DocumentConverterFactory (082) finds filters by
+// this attribute on the RentaZo.DocConverters.*.dll files beside it, and a configuration's ConverterName reads it.
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverters.MSExcel;
+
+[assembly: Converter(MSExcelConverter.ExtensionDescriptionConst, ClassName = "RentaZo.DocConverters.MSExcel.MSExcelConverter",
+    SupportedFiles = "*.xls;*.xlt;*.xlsb", HasSpetialConfigForEmbeddedDocs = MSExcelConverter.HasSpetialConfigForEmbeddedDocsConst,
+    FilterConfigType = typeof(MSExcelFilterConfiguration))]

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RentaZo.Common;
+using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework.Sdk;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class JsonConverterTests
+    {
+        // The factory picks the JSON filter by the extension; each string value is a row (numbers and keys are not); the
+        // export writes the targets into the file, which keeps its layout and escapes.
+        [Fact]
+        public void ImportsStringValuesAndExportsTranslation()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "json" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "doc.json");
+                File.WriteAllText(src, "{\n  \"title\": \"Hello world\",\n  \"count\": 2,\n  \"menu\": { \"quit\": \"Quit \\\"now\\\"\" }\n}\n");
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                {
+                    Assert.Equal(new[] { "Hello world", "Quit \"now\"" }, rows.Select(r => r.Source.FinalView.PlainText));
+                    string outPath = Path.Combine(dir, "out.json");
+                    ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Hallo Welt"), ImportJob.Translated(rows[1], "Beenden \"jetzt\"") },
+                        outPath, "doc.json");
+                    Assert.Equal("{\n  \"title\": \"Hallo Welt\",\n  \"count\": 2,\n  \"menu\": { \"quit\": \"Beenden \\\"jetzt\\\"\" }\n}\n", File.ReadAllText(outPath));
+                }
+            });
+        }
+
+        // A file that breaks off inside an object is refused with the filter's syntax error.
+        [Fact]
+        public void RefusesBrokenJson()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "json" + Guid.NewGuid())).FullName;
+                string src = Path.Combine(dir, "bad.json");
+                File.WriteAllText(src, "{ \"title\": \"Hello\", ");
+                Assert.Contains(RentaZoResourceManager.Instance.GetString("JSONConverter.InvalidJsonSyntax"), ImportJob.Refused(src).ToString());
+            });
+        }
+    }
+}
