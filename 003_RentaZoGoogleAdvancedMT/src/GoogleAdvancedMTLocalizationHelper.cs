@@ -31,10 +31,10 @@ namespace RentaZo.GoogleAdvancedMT
 		public string GetResourceString(string key)
 		{
 			var get = environment.GetResourceString("GoogleAdvancedMT", key);
-			// The environment returns "MTPlugin.GoogleAdvancedMT." + key for a key it lacks, e.g.
-			// "MTPlugin.GoogleAdvancedMT.title", and that is replaced by the English default. A
-			// key missing from defaultTexts as well throws KeyNotFoundException.
-			if (get.Equals("MTPlugin.GoogleAdvancedMT." + key))
+			// The environment returns null (an older one "MTPlugin.GoogleAdvancedMT." + key) for a key
+			// it lacks, and that is replaced by the English default. A key missing from defaultTexts
+			// as well throws KeyNotFoundException.
+			if (get == null || get.Equals("MTPlugin.GoogleAdvancedMT." + key))
 			{
 				get = defaultTexts[key];
 			}
@@ -53,7 +53,7 @@ namespace RentaZo.GoogleAdvancedMT
 		{
 			// Uses the same missing-key fallback as GetResourceString.
 			var get = environment.GetResourceString("GoogleAdvancedMT", key);
-			if (get.Equals("MTPlugin.GoogleAdvancedMT." + key))
+			if (get == null || get.Equals("MTPlugin.GoogleAdvancedMT." + key))
 			{
 				get = defaultTexts[key];
 			}

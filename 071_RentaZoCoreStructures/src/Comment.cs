@@ -11,6 +11,10 @@ namespace RentaZo.CoreStructures
 	/// </summary>
 	public class Comment : ICompactSerializable
 	{
+		// 144's PO filter: a comment a filter reads from the document, on the row
+		public const CommentOrigin OriginConverter = CommentOrigin.SourceFile;
+		public const CommentAppliesTo RowAndGroup = CommentAppliesTo.Row;
+
 		public Guid CommentID { get; private set; }
 		public string Text { get; private set; }
 		public string CreatorUser { get; private set; }

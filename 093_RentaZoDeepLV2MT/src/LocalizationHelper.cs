@@ -111,8 +111,8 @@ namespace RentaZo.DeepLV2MT
             string localizedText = this.environment.GetResourceString(resKey, key);
 
             // Localization does not work if the plugin doesn't copy its xml file to the folder where rentaZo expects it.
-            // So, we return a hard coded default text as a workaround.
-            if (localizedText.Equals($"MTPlugin.{resKey}.{key}"))
+            // So, we return a hard coded default text as a workaround (the environment gives null, or an older one the key).
+            if (localizedText == null || localizedText.Equals($"MTPlugin.{resKey}.{key}"))
             {
                 localizedText = this.defaultTexts[key];
             }

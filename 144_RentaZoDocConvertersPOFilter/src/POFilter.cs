@@ -431,7 +431,7 @@ namespace RentaZo.DocConverters.POFilter
 
                 List<TagDefinitionAttribute> attributes = new List<TagDefinitionAttribute>();
                 attributes.Add(new TagDefinitionAttribute("val", true, true, false, true));
-                result.TagDefinition = new TagDefinition(new List<TagDefinitionElement>() { new TagDefinitionElement("v", TagDefinitionElement.RequiredType.Unimportant, attributes) },
+                result.TagDefinition = new TagDefinition(new List<TagDefinitionElement>() { new TagDefinitionElement("v", TagDefinitionElement.RequiredType.Optional, attributes) },
                     configuration.SupportsBasicFormating, configuration.SupportsSuperSubScript, configuration.SupportsXmlCommands, false, false);
                 result.ConfigAfterImport = configuration;
 
@@ -985,7 +985,7 @@ namespace RentaZo.DocConverters.POFilter
                     switch (schar.Char) {
                         case '\t':
                             SectionAttribute attribte = new SectionAttribute("val", Uri.EscapeUriString("\t"));
-                            SectionTag tag = new SectionTag(SectionTag.Types.Standalone, "mq:ch");
+                            SectionTag tag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                             tag.Attributes.Add(attribte);
                             cs.Chars[i].ITag = tag;
                             break;
@@ -998,7 +998,7 @@ namespace RentaZo.DocConverters.POFilter
                             }
                             cs.Chars.RemoveAt(i + 1);
                             attribte = new SectionAttribute("val", Uri.EscapeUriString("\r\n"));
-                            tag = new SectionTag(SectionTag.Types.Standalone, "mq:ch");
+                            tag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                             tag.Attributes.Add(attribte);
                             cs.Chars[i].ITag = tag;
                             break;

@@ -123,7 +123,7 @@ namespace RentaZo.DocConverters.RegexText
 			get { return exportEncoding != null; }
 		}
 
-		public RentaZo.DocConverterFramework.Sdk.NewLineType NewLineType {
+		public NewLineType NewLineType {
 			get { return newLineType; }
 			set { newLineType = value; }
 		}

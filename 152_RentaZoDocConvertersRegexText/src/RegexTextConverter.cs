@@ -1243,7 +1243,7 @@ namespace RentaZo.DocConverters.RegexText
 							if (inputBuffer.Length == 1)
 							{
 								//Itt is meghatároztuk a sortörést!
-								if (config.GeneralSettings.NewLineType != NewLineType.Automatic && config.GeneralSettings.NewLineType != NewLineType.CR)
+								if (config.GeneralSettings.NewLineType != NewLineType.Any && config.GeneralSettings.NewLineType != NewLineType.CR)
 								{
 									paragraphBuffer.Append(inputBuffer[0]);
 									paragraphReadFinished = true;
@@ -1252,7 +1252,7 @@ namespace RentaZo.DocConverters.RegexText
 							}
 							else if (inputBuffer[1] == '\n')
 							{
-								if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.CRLF)
+								if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.CRLF)
 								{
 									inputBuffer.Remove(0, 2);
 									decideParagraphEnd("\r\n");
@@ -1268,7 +1268,7 @@ namespace RentaZo.DocConverters.RegexText
 							}
 							else
 							{
-								if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.CR)
+								if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.CR)
 								{
 									inputBuffer.Remove(0, 1);
 									decideParagraphEnd("\r");
@@ -1282,7 +1282,7 @@ namespace RentaZo.DocConverters.RegexText
 						}
 						else if (inputBuffer[0] == '\n')
 						{
-							if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.LF)
+							if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.LF)
 							{
 								inputBuffer.Remove(0, 1);
 								decideParagraphEnd("\n");
@@ -1379,7 +1379,7 @@ namespace RentaZo.DocConverters.RegexText
 						}
 						else if (inputBuffer[1] == '\n')
 						{
-							if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.CRLF)
+							if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.CRLF)
 							{
 								lineBreakBuffer.Append("\r\n");
 								paragraphReadFinished = true;
@@ -1388,7 +1388,7 @@ namespace RentaZo.DocConverters.RegexText
 						}
 						else 
 						{
-							if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.CR)
+							if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.CR)
 							{
 								lineBreakBuffer.Append("\r");
 								paragraphReadFinished = true;
@@ -1399,7 +1399,7 @@ namespace RentaZo.DocConverters.RegexText
 					}
 					else if (inputBuffer[0] == '\n')
 					{
-						if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.LF)
+						if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.LF)
 						{
 							lineBreakBuffer.Append("\n");
 							paragraphReadFinished = true;
@@ -1437,7 +1437,7 @@ namespace RentaZo.DocConverters.RegexText
 							}
 							else if (inputBuffer[1] == '\n')
 							{
-								if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.CRLF)
+								if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.CRLF)
 								{
 									lineBreakBuffer.Append("\r\n");
 									paragraphReadFinished = true;
@@ -1450,7 +1450,7 @@ namespace RentaZo.DocConverters.RegexText
 							}
 							else 
 							{
-								if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.CR)
+								if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.CR)
 								{
 									lineBreakBuffer.Append("\r");
 									paragraphReadFinished = true;
@@ -1464,7 +1464,7 @@ namespace RentaZo.DocConverters.RegexText
 						}
 						else if (inputBuffer[0] == '\n')
 						{
-							if (config.GeneralSettings.NewLineType == NewLineType.Automatic || config.GeneralSettings.NewLineType == NewLineType.LF)
+							if (config.GeneralSettings.NewLineType == NewLineType.Any || config.GeneralSettings.NewLineType == NewLineType.LF)
 							{
 								lineBreakBuffer.Append("\n");
 								paragraphReadFinished = true;

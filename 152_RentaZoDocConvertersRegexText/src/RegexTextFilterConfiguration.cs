@@ -110,7 +110,7 @@ namespace RentaZo.DocConverters.RegexText
             get
             {
 #pragma warning disable 612, 618
-                return new ChainingInformation(canPreview: true, canPreprocess: true, producesXliff: true, xliffHandlesTags: false, requiresChainingMode: true, altTransIsTMText: false, canSpecifyThirdXliffExportMode: true);
+                return new ChainingInformation(true, true, true, false, true, false, true);
 #pragma warning restore 612, 618
             }
         }
@@ -391,7 +391,7 @@ namespace RentaZo.DocConverters.RegexText
                 var L = new List<XmlTag_v2>();
 
                 var T = new RentaZo.DocConverters.XML.XmlTag_v2("mq:ch") { Placeholder = false };
-                var A = new RentaZo.DocConverters.XML.XmlAttribute_v2("val") { Filtered = false, Required = true, Translatable = AttributeTranslatabilityType.Translatable };
+                var A = new RentaZo.DocConverters.XML.XmlAttribute_v2("val") { Filtered = false, Required = true, Translatable = AttributeTranslatabilityType.yes };
                 T.AddAttribute(A);
                 L.Add(T);
                 return L;
@@ -423,7 +423,7 @@ namespace RentaZo.DocConverters.RegexText
         {
             var L = new List<TagDefinitionElement>();
             var A = new List<TagDefinitionAttribute>();
-            A.Add(new TagDefinitionAttribute(name: "val", isFiltered: false, isRequired: true, isFixed: false, isTranslatable: true));
+            A.Add(new TagDefinitionAttribute("val", false, true, true));
             var T = new TagDefinitionElement("mq:ch", TagDefinitionElement.RequiredType.Optional, A);
             L.Add(T);
             return L;

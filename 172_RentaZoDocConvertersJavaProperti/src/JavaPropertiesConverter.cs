@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using RentaZo.DocConverterFramework.Sdk.XmlUtils;
+using EntityGroups = RentaZo.DocConverterFramework.Sdk.XmlUtils.EntityGroups;
 using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
@@ -526,7 +527,7 @@ namespace RentaZo.DocConverters.JavaProperties
                             i++;
                             String HexValue = "";
                             for (int hexCN = 0; i < s.Length &&
-                                s[i].IsHexDigit() && hexCN < 4; hexCN++, i++)
+                                Uri.IsHexDigit(s[i]) && hexCN < 4; hexCN++, i++)
                                 HexValue += "" + s[i];
                             i--;
 
@@ -663,14 +664,14 @@ namespace RentaZo.DocConverters.JavaProperties
                 do
                 {
                     xmlreader.Read();
-                    if (xmlreader.State != RentaZoXmlReaderStates.PlainText && plainTextBuffer != "")
+                    if (xmlreader.State != RentaZoXmlReaderStates.sbase && plainTextBuffer != "")
                     {
                         returnStr.Append(ProcessBasicString(plainTextBuffer));
                         plainTextBuffer = "";
                     }
                     switch (xmlreader.State)
                     {
-                        case RentaZoXmlReaderStates.Tag:
+                        case RentaZoXmlReaderStates.stag:
                             RentaZoXmlITag inlinetag = xmlreader.Tag;
                             ITagValueBuffer.Add(new ITagEntry(ITagType.htmltag, xmlreader.FullValue));
                             returnStr.Append('\uE033');
@@ -679,12 +680,12 @@ namespace RentaZo.DocConverters.JavaProperties
                             if (inlinetag.Name.ToLower(CultureInfo.InvariantCulture) == "br" || 
                                 inlinetag.Name.ToLower(CultureInfo.InvariantCulture) == "img")
                                 inlinetag.Type = RentaZoXmlITagType.Standalone;
-                            if (inlinetag.Type == RentaZoXmlITagType.Begin)
+                            if (inlinetag.Type == RentaZoXmlITagType.Open)
                             {
                                 textBuffer.Append('\uE010');
                                 returnStr.Append('\uE010');
                             }
-                            if (inlinetag.Type == RentaZoXmlITagType.End)
+                            if (inlinetag.Type == RentaZoXmlITagType.Close)
                             {
                                 textBuffer.Append('\uE011');
                                 returnStr.Append('\uE011');
@@ -696,7 +697,7 @@ namespace RentaZo.DocConverters.JavaProperties
                             }
 
                             break;
-                        case RentaZoXmlReaderStates.Entity:
+                        case RentaZoXmlReaderStates.sentity:
                             ITagValueBuffer.Add(new ITagEntry(ITagType.entity, xmlreader.FullValue));
 
                             textBuffer.Append('\uE012');
@@ -705,7 +706,7 @@ namespace RentaZo.DocConverters.JavaProperties
                             returnStr.Append('\uE033');
                             returnStr.Append('\uE012');
                             break;
-                        case RentaZoXmlReaderStates.PlainText:
+                        case RentaZoXmlReaderStates.sbase:
                             plainTextBuffer += xmlreader.FullValue;
                             break;
                         default:
@@ -858,7 +859,8 @@ namespace RentaZo.DocConverters.JavaProperties
                 }
                 else
                 {
-                    outputstr = Path.DirectorySeparatorChar + segmentPartStringID;
+                    // A backslash (as export looks for it), not the platform's directory separator, which is '/' off Windows.
+                    outputstr = "\\" + segmentPartStringID;
                     if (ContinuationLine && lastlinecharIsEOlIndicator)
                         outputstr = outputstr + "\\";
                 }

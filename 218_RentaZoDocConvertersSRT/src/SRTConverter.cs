@@ -47,7 +47,7 @@ namespace RentaZo.DocConverters.SRT
             if (config == null) { throw new ArgumentException("Wrong configuration"); }
 
             List<TranslatableSection> sections = new List<TranslatableSection>();
-            DocumentConverterConfigurationBase configAfterImport = config;
+            ParagraphBasedConverterConfigBase configAfterImport = config;
 
             string prvPath = Path.Combine(pbio.PreviewStorageDir, prvFileName);
             string sklPath = Path.Combine(pbio.SkeletonStorageDir, sklFileName);
@@ -146,7 +146,7 @@ namespace RentaZo.DocConverters.SRT
                             labelIds.Add(globalLabelId);
                             // Each end point gets a non-segmentable structural meta carrying the
                             // current label, which ties the segment to its preview span.
-                            var segMeta = tsection.CreateNewMeta(isTextHolder: false, structuralTagInsertionPosition: pos, localId: -1, SectionSegmentationMode.SegmentationIsNotAllowed, SectionSplitJoinMode.SplitJoinIsNotAllowed);
+                            var segMeta = tsection.CreateNewMeta(false, pos, -1, SectionSegmentationMode.SegmentationIsNotAllowed, SectionSplitJoinMode.SplitJoinIsNotAllowed);
                             segMeta.PartLabels.Add(globalLabelId);
 
                             // The external preview id has the form
@@ -210,17 +210,10 @@ namespace RentaZo.DocConverters.SRT
             {
                 Sections = sections,
                 ConfigAfterImport = configAfterImport,
-                TagDefinition = new TagDefinition(new List<TagDefinitionElement>() { fontITagapperance },
-                    allowNested: true, // MUST BE 'true'
-                    subsetDef: false, //MUST BE false
-                    provideTextAppearance: true, // MUST BE 'true'
-                    resourceTag: true,
-                    useOnlyAttributes: false, //MUST BE 'false'
-                    browserEncoding: Encoding.GetEncoding(config.OutputEncoding).BodyName, 
-                    characterSet: config.OutputEncoding, 
-                    requireWrappingTagForSegments: false, 
-                    tranSpec: false, 
-                    entityPreservation: null),
+                // Bold, italic and underline are character formatting; the font tag's color shows in the preview.
+                TagDefinition = new TagDefinition(new List<TagDefinitionElement>() { fontITagapperance }, supportsBasicFormatting: true,
+                    supportsSuperSubScript: false, supportsXmlCommands: false, showITagsInPreview: true,
+                    outputEncodingId: config.OutputEncoding),
                 PreviewCreationError = null,
                 PreviewSucceeded = previewState,
                 ExternalPreviewInfo = externalPreview
@@ -296,9 +289,9 @@ namespace RentaZo.DocConverters.SRT
         private TranslatableSection createTranslatableSection(SectionText source, NewlineHandlingMode newlineHandling, RegexBasedSegmentationMode regexBasedSegmentation)
         {
             SectionSegmentationMode structureSegmentationMode;
-            if (newlineHandling == NewlineHandlingMode.Ignore)
+            if (newlineHandling == NewlineHandlingMode.InlineTags)
             {
-                if (regexBasedSegmentation == RegexBasedSegmentationMode.Ignore)
+                if (regexBasedSegmentation == RegexBasedSegmentationMode.DoNotSegment)
                 {
                     structureSegmentationMode = SectionSegmentationMode.SegmentIsSplitAtStructuralTags;
                 }
@@ -309,7 +302,7 @@ namespace RentaZo.DocConverters.SRT
             }
             else
             {
-                if (regexBasedSegmentation == RegexBasedSegmentationMode.Ignore)
+                if (regexBasedSegmentation == RegexBasedSegmentationMode.DoNotSegment)
                 {
                     structureSegmentationMode = SectionSegmentationMode.StructuralTagsActAsSegmentEngine;
                 }
@@ -319,7 +312,7 @@ namespace RentaZo.DocConverters.SRT
                 }
             }
 
-            TranslatableSection tsect = new TranslatableSection(source, null, structureSegmentationMode, SectionSplitJoinMode.SplitJoinIsAllowed, allowNested: true);
+            TranslatableSection tsect = new TranslatableSection(source, null, structureSegmentationMode, SectionSplitJoinMode.SplitJoinIsAllowed, trimSpaces: true);
             return tsect;
         }
 
@@ -398,17 +391,17 @@ namespace RentaZo.DocConverters.SRT
         {
             ExSegment seg = new ExSegment();
 
-            ExITagType exType = ExITagType.End;
+            ExITagType exType = ExITagType.Close;
             switch (sectionTag.TagType)
             {
-                case SectionTag.Types.Begin:
-                    exType = ExITagType.Begin;
+                case SectionTag.Types.Open:
+                    exType = ExITagType.Open;
                     break;
-                case SectionTag.Types.End:
-                    exType = ExITagType.End;
+                case SectionTag.Types.Close:
+                    exType = ExITagType.Close;
                     break;
-                case SectionTag.Types.Standalone:
-                    exType = ExITagType.Standalone;
+                case SectionTag.Types.Empty:
+                    exType = ExITagType.OpenClose;
                     break;
             }
 
@@ -441,7 +434,7 @@ namespace RentaZo.DocConverters.SRT
                     break;
 
                 case "font":
-                    if (et.Type == ExITagType.Begin)
+                    if (et.Type == ExITagType.Open)
                     {
                         string cl = et.Attributes[0].Value; 
                         // This indexes attribute 0. A font begin tag without a color attribute
@@ -489,7 +482,7 @@ namespace RentaZo.DocConverters.SRT
                 {
                     if (!closingTag)
                     {
-                        st = new SectionTag(SectionTag.Types.Begin, "font");
+                        st = new SectionTag(SectionTag.Types.Open, "font");
                         if (m.Groups[2].Success)
                         {
                             string clrValue = m.Groups[2].Value;
@@ -498,7 +491,7 @@ namespace RentaZo.DocConverters.SRT
                     }
                     else
                     {
-                        st = new SectionTag(SectionTag.Types.End, "font");
+                        st = new SectionTag(SectionTag.Types.Close, "font");
                     }
                 }
 
@@ -521,7 +514,7 @@ namespace RentaZo.DocConverters.SRT
             // has a matching end tag in the section.
             if (formatStack.Contains("font"))
             {
-                SectionTag st = new SectionTag(SectionTag.Types.End, "font");
+                SectionTag st = new SectionTag(SectionTag.Types.Close, "font");
                 des.AppendITag(st, formatStack.Contains("b"), formatStack.Contains("i"), formatStack.Contains("u"), false, false);
                 addITagForPreview(st);
 
@@ -549,7 +542,7 @@ namespace RentaZo.DocConverters.SRT
                     {
                         case '\t':
                             SectionAttribute sa = new SectionAttribute("val", "\t");
-                            SectionTag st = new SectionTag(SectionTag.Types.Standalone, "mq:ch");
+                            SectionTag st = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                             st.Attributes.Add(sa);
                             cs.Chars[i].ITag = st; addITagForPreview(st);
                             break;
@@ -569,10 +562,10 @@ namespace RentaZo.DocConverters.SRT
                                 cs.Chars.RemoveAt(i + 1);
                             }
                             string txt = ch == '\n' ? "\n" : "\r\n";
-                            if (newlineHandling == NewlineHandlingMode.Ignore || newlineHandling == NewlineHandlingMode.InlineTagsAndBreakSegment)
+                            if (newlineHandling == NewlineHandlingMode.InlineTags || newlineHandling == NewlineHandlingMode.InlineTagsAndBreakSegment)
                             {
                                 SectionAttribute rsa = new SectionAttribute("val", txt);
-                                SectionTag rst = new SectionTag(SectionTag.Types.Standalone, "mq:ch");
+                                SectionTag rst = new SectionTag(SectionTag.Types.Empty, "mq:ch");
                                 rst.Attributes.Add(rsa);
                                 cs.Chars[i].ITag = rst;
                                 addITagForPreview(rst);
@@ -800,9 +793,9 @@ namespace RentaZo.DocConverters.SRT
                 if (tagStack.Contains("b") != current.FmtBold) { (current.FmtBold ? tagsToStart : tagsToEnd).Add("b"); }
                 if (tagStack.Contains("i") != current.FmtItalic) { (current.FmtItalic ? tagsToStart : tagsToEnd).Add("i"); }
                 if (tagStack.Contains("u") != current.FmtUnderline) { (current.FmtUnderline ? tagsToStart : tagsToEnd).Add("u"); }
-                if (current.ITag?.Name == "font" && (current.ITag.TagType == SectionTag.Types.Begin) != tagStack.Contains("font"))
+                if (current.ITag?.Name == "font" && (current.ITag.TagType == SectionTag.Types.Open) != tagStack.Contains("font"))
                 {
-                    if (current.ITag.TagType == SectionTag.Types.Begin) 
+                    if (current.ITag.TagType == SectionTag.Types.Open) 
                     {
                         tagsToStart.Add("font");
                         fontColor = current.ITag.Attributes[0].Value;
@@ -848,7 +841,7 @@ namespace RentaZo.DocConverters.SRT
                             case "b": return !r.FmtBold;
                             case "i": return !r.FmtItalic;
                             case "u": return !r.FmtUnderline;
-                            case "font": return r.ITag?.Name == "font" && r.ITag.TagType == SectionTag.Types.End;
+                            case "font": return r.ITag?.Name == "font" && r.ITag.TagType == SectionTag.Types.Close;
                             default: throw new ApplicationException("Unexpected case.");
                         }
                     });

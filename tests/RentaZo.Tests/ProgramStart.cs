@@ -12,16 +12,29 @@ namespace RentaZo.Tests
     {
         /// <summary>
         /// The machine as a Windows user's: Mono's fresh user registry lacks the start-up key that every Windows user
-        /// registry holds (the backup wizard reads it).
+        /// registry holds (the backup wizard reads it), and its file system tells names by case.
         /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void WindowsUserRegistry()
         {
             Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").Dispose();
+            // Windows' folder names are case-blind: the parts name the program's data folders "rentaZo" and "RentaZo" (the
+            // plug-ins' settings); here the second name points at the first.
+            if (System.Environment.OSVersion.Platform != System.PlatformID.Unix)
+                return;
+            foreach (var folder in new[] { System.Environment.SpecialFolder.ApplicationData, System.Environment.SpecialFolder.CommonApplicationData })
+            {
+                string data = System.Environment.GetFolderPath(folder), name = System.IO.Path.Combine(data, "RentaZo");
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(data, RentaZo.Common.AppDefines.ClientAppDirName));
+                if (!System.IO.Directory.Exists(name))
+                    System.Diagnostics.Process.Start("ln", "-s " + RentaZo.Common.AppDefines.ClientAppDirName + " \"" + name + "\"").WaitForExit();
+            }
         }
 
         internal static void Resources()
         {
+            // The user's data folder, which the program's start makes (mainCore hands it to the WCF client helper).
+            _ = RentaZo.Controls.PathHelper.UserDataDir;
             RentaZo.Common.RentaZoResourceManager.InitForNonFixLangMode();
             if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
         }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -75,7 +77,60 @@ namespace RentaZo.DocConverters.PlainText
         public Encoding CurrentEncoding
         {
             get { return Encoding.GetEncoding(importCodePage); }
-            set { importCodePage = value.CodePage; }
+            set { importCodePage = value.CodePage; encodingIsSet = true; }
+        }
+
+        // The code page list of 030's settings UI: the encodings' names and, in the same order, their code pages.
+        private static readonly EncodingInfo[] encodings = Encoding.GetEncodings().OrderBy(e => e.DisplayName).ToArray();
+        private bool encodingIsSet;
+
+        /// <summary>The names of the code page list (030's settings UI lists them).</summary>
+        public List<string> CodePageKeys
+        {
+            get { return encodings.Select(e => e.DisplayName).ToList(); }
+        }
+
+        /// <summary>The code pages of the list, as strings, in the order of <see cref="CodePageKeys"/>.</summary>
+        public List<string> CodePageValues
+        {
+            get { return encodings.Select(e => e.CodePage.ToString(CultureInfo.InvariantCulture)).ToList(); }
+        }
+
+        private static string keyOf(int codePage)
+        {
+            return encodings.Where(e => e.CodePage == codePage).Select(e => e.DisplayName).FirstOrDefault();
+        }
+
+        private static int codePageOf(string key, int current)
+        {
+            EncodingInfo info = encodings.FirstOrDefault(e => e.DisplayName == key);
+            return info == null ? current : info.CodePage;
+        }
+
+        /// <summary>Whether an input encoding was chosen (the settings UI then starts from it, else from UTF-8).</summary>
+        public bool EncodingIsSet
+        {
+            get { return encodingIsSet; }
+        }
+
+        /// <summary>The input encoding's name in the code page list; null while none was chosen.</summary>
+        public string CurrentEncodingString
+        {
+            get { return encodingIsSet ? keyOf(importCodePage) : null; }
+            set { importCodePage = codePageOf(value, importCodePage); encodingIsSet = value != null; }
+        }
+
+        public void SetCurrentEncoding(Encoding encoding)
+        {
+            importCodePage = encoding.CodePage;
+            encodingIsSet = true;
+        }
+
+        /// <summary>The output encoding's name in the code page list.</summary>
+        public string OutputEncodingString
+        {
+            get { return keyOf(outputCodePage); }
+            set { outputCodePage = codePageOf(value, outputCodePage); }
         }
 
         /// <summary>
@@ -106,6 +161,7 @@ namespace RentaZo.DocConverters.PlainText
 
             this.autoDetectImportEncoding = configuration.autoDetectImportEncoding;
             this.importCodePage = configuration.importCodePage;
+            this.encodingIsSet = configuration.encodingIsSet;
             this.outputCodePage = configuration.outputCodePage;
             this.outputEncodingSameAsInput = configuration.outputEncodingSameAsInput;
             this.writeBom = configuration.writeBom;
@@ -130,6 +186,7 @@ namespace RentaZo.DocConverters.PlainText
                 if (reader.MoveToAttribute(Att_ImportCodePage))
                 {
                     this.importCodePage = int.Parse(reader.Value, CultureInfo.InvariantCulture);
+                    this.encodingIsSet = true;
                 }
                 if (reader.MoveToAttribute(Att_OutputCodePage))
                 {

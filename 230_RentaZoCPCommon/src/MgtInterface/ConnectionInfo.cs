@@ -22,5 +22,7 @@ namespace RentaZo.CP.Common.MgtInterface
         public UpdateMethod UpdateMethod { get; set; }
         [DataMember]
         public ConnectionParam[] ConnectionParams { get; set; }
+        [DataMember]
+        public ContentRules ContentRules { get; set; }
     }
 }

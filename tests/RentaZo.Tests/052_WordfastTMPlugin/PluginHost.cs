@@ -26,34 +26,29 @@ namespace RentaZo.Tests
         private static readonly Guid ProfileId = Guid.NewGuid();
 
         /// <summary>
-        /// <see cref="ProgramStart.InNewProgram"/> in an application domain that is not shadow-copied, as the program runs:
-        /// an add-in loaded from the Addins folder must resolve its references to the program's assemblies beside it, the
-        /// ones the host's types come from.
+        /// <see cref="ProgramStart.InNewProgram"/> with the plug-ins the build landed in Plugins installed in the Addins folder
+        /// the module manager reads (beside RentaZo.Common.dll), as the installer lays them out, for this run only.
         /// </summary>
         internal static void InNewProgram(CrossAppDomainDelegate test)
         {
-            var setup = AppDomain.CurrentDomain.SetupInformation;
-            setup.ShadowCopyFiles = "false";
-            var domain = AppDomain.CreateDomain("program", null, setup);
+            string bin = AppDomain.CurrentDomain.BaseDirectory, addins = Path.Combine(bin, "Addins");
+            bool madeAddins = !Directory.Exists(addins);
+            Directory.CreateDirectory(addins);
+            var installed = new System.Collections.Generic.List<string>();
+            foreach (string f in Directory.GetFiles(Path.Combine(bin, "Plugins"), "*.dll"))
+            {
+                string to = Path.Combine(addins, Path.GetFileName(f));
+                File.Copy(f, to, true);
+                installed.Add(to);
+            }
             try
             {
-                domain.DoCallBack(new InDomain(test).Run);
+                ProgramStart.InNewProgram(test);
             }
             finally
             {
-                AppDomain.Unload(domain);
-            }
-        }
-
-        [Serializable]
-        private class InDomain
-        {
-            private readonly CrossAppDomainDelegate test;
-            public InDomain(CrossAppDomainDelegate test) { this.test = test; }
-            public void Run()
-            {
-                try { test(); }
-                catch (Exception e) { throw new Exception(e.ToString()); }
+                installed.ForEach(File.Delete);
+                if (madeAddins) Directory.Delete(addins);
             }
         }
 

@@ -1,30 +1,37 @@
-using RentaZo.CoreStructures;
-using RentaZo.MTInterfaces;
-using RentaZo.PseudoMT;
+using System;
+using System.Collections;
 using Xunit;
 
 namespace RentaZo.Tests
 {
     public class PseudoMTTranslateTests
     {
-        // The built-in config made the fallback: letters are swapped and the segment is marked # ... $.
-        [Fact]
-        public void PluginTranslatesThroughFallbackConfiguration()
+        // The plug-in's stored settings, made by its own settings classes (with the built-in configuration as the fallback).
+        static string Settings(bool fallback)
         {
-            var general = new PseudoMTSettings(new PseudoMTSettingsGeneral()).GeneralSettings;
-            general.FallbackConfigurationName = general.Configurations[0].Name;
-            var stored = new PseudoMTSettings(general).GetSerializedSettings();
-            var director = new PluginDirector();
-            Assert.True(director.IsLanguagePairSupported(new LanguagePairSupportedParams("eng", "ger", stored)));
-            var session = director.CreateEngine(new CreateEngineParams("eng", "ger", stored)).CreateLookupSession();
-            var sb = new SegmentBuilder();
-            sb.AppendString("Hello world");
-            var translate = session.GetType().GetMethod("TranslateCorrectSegment", new[] { typeof(Segment), typeof(Segment), typeof(Segment) });
-            object result = translate.Invoke(session, new object[] { sb.ToSegment(), null, null });
-            string text = result.GetType().GetField("Translation").GetValue(result).ToString();
-            Assert.StartsWith("#", text);
-            Assert.EndsWith("$", text);
-            Assert.DoesNotContain("Hello", text);
+            Type settingsType = MTPluginRun.PluginType("RentaZo.PseudoMT", "RentaZo.PseudoMT.PseudoMTSettings");
+            object general = settingsType.GetField("GeneralSettings").GetValue(System.Activator.CreateInstance(settingsType,
+                System.Activator.CreateInstance(MTPluginRun.PluginType("RentaZo.PseudoMT", "RentaZo.PseudoMT.PseudoMTSettingsGeneral"))));
+            object first = ((IList)general.GetType().GetField("Configurations").GetValue(general))[0];
+            if (fallback) general.GetType().GetProperty("FallbackConfigurationName").SetValue(general, first.GetType().GetField("Name").GetValue(first));
+            object serialized = settingsType.GetMethod("GetSerializedSettings").Invoke(System.Activator.CreateInstance(settingsType, general), null);
+            return (string)serialized.GetType().GetField("GeneralSettings").GetValue(serialized);
+        }
+
+        // Loaded from the Addins folder by the module manager and run through the program's MT manager: with the built-in
+        // configuration as the fallback, letters are swapped and each segment is marked # ... $. The mistake: settings with
+        // no fallback configuration, where the plug-in supports no pair and the host sets no engine up (no hit, no error).
+        [Fact]
+        public void PluginTranslatesThroughTheHost()
+        {
+            var run = new MTPluginRun { PluginId = "PseudoMT", GeneralSettings = Settings(true), Segments = new[] { "Hello world", "Good bye" } }.Run();
+            Assert.Empty(run.Errors);
+            Assert.All(run.Translations, t => Assert.Matches("^#.*\\$$", t));
+            Assert.DoesNotContain("Hello", run.Translations[0]);
+
+            run = new MTPluginRun { PluginId = "PseudoMT", GeneralSettings = Settings(false), Segments = new[] { "Hello world", "Good bye" } }.Run();
+            Assert.Equal(new string[2], run.Translations);
+            Assert.Empty(run.Errors);
         }
     }
 }

@@ -12,7 +12,8 @@ namespace RentaZo.Common.Framework.Modules
   /// </summary>
   public abstract class ModuleManagerBase
   {
-    public static bool IsMTAddin(Assembly assembly) => implements(assembly, "RentaZo.MTInterfaces.IPluginDirector");
+    // MT plug-ins implement 102's IPluginDirector or IPluginDirector2 (PluginDirectorBase); both derive from IPluginDirectorCommon.
+    public static bool IsMTAddin(Assembly assembly) => implements(assembly, "RentaZo.MTInterfaces.IPluginDirectorCommon");
 
     public static bool IsQAAddin(Assembly assembly) => implements(assembly, "RentaZo.QAInterfaces.IPluginDirector");
 

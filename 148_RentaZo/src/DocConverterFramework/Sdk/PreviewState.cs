@@ -18,6 +18,14 @@ namespace RentaZo.DocConverterFramework.Sdk
         /// <summary>
         /// Preview creation was successful.
         /// </summary>
-        Succeeded = 2
+        Succeeded = 2,
+        /// <summary>
+        /// The newer filters' names (YAML, JSON, PO, SRT, delimited): Success/Ok/ValidPreviewExists are a preview made
+        /// (or an import whose missing preview is no failure), Missing a preview not made.
+        /// </summary>
+        Success = Succeeded,
+        Ok = Succeeded,
+        ValidPreviewExists = Succeeded,
+        Missing = NotSupported
     }
 }

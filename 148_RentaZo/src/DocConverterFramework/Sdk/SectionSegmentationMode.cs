@@ -23,5 +23,13 @@ namespace RentaZo.DocConverterFramework.Sdk
         Frozen = UseSegmentationMarkersExclusivelyFromUnit,
         /// <summary>168's XLIFF 2 filter: the file's segments, further segmented by the rules while translating.</summary>
         UpdateWhileTranslating = UseSegmentationMarkersFromUnitAndRegexBasedRules,
+        // The newer filters' names (YAML, SRT, PO): the same modes
+        Explicit = SegmentSource,
+        NONSEGMENTABLE = NoSegmentation, SegmentationIsNotAllowed = NoSegmentation, Unspecified = NoSegmentation,
+        SegmentIsSplitAtStructuralTags = UseSegmentationMarkersExclusivelyFromUnit, StructuralTagsActAsSegmentEngine = UseSegmentationMarkersExclusivelyFromUnit,
+        // SRT's segments: the end points it gives (it gives no target end points, which the regex-based mode needs)
+        Normal = UseSegmentationMarkersExclusivelyFromUnit, UseSourceOnlySegEndPoints = UseSegmentationMarkersExclusivelyFromUnit,
+        SEG = UseSegmentationMarkersFromUnitAndRegexBasedRules, SPLIT_ONLY_IN_SEGMENT = UseSegmentationMarkersFromUnitAndRegexBasedRules,
+        SetToDefaultAndLocked = Default,
     }
 }

@@ -18,6 +18,10 @@ namespace RentaZo.DocConverterFramework.Sdk
         // 075's StarTransit filter
         FollowParent, LockedBySegmentation,
         // 168's XLIFF 2 filter: a segment's meta takes its section's mode; a segment before an ignorable is not joined to the next
-        Inherit = FromTranslationSection, SplitAlways = NoJoinNext
+        Inherit = FromTranslationSection, SplitAlways = NoJoinNext,
+        // The newer filters' names (YAML, SRT, PO): the same modes
+        InParagraphAllowed = NoJoinPrevNext, Unspecified = NoJoinPrevNext, SplitJoinIsAllowed = NoJoinPrevNext,
+        NONSPLITTABLE = NothingAllowed, SplitJoinIsNotAllowed = NothingAllowed,
+        SetToDefaultAndLocked = Default
     }
 }

@@ -75,7 +75,7 @@ namespace RentaZo.DocConverters.Yaml
                     // The stream is opened twice because each detection call reads from the start
                     // of its own stream; sharing one stream would leave the second call past the
                     // start.
-                    encodingName = RentaZoXmlReader.DetermineEncoding(strm);
+                    encodingName = RentaZoXmlReader.DetermineEncoding(strm, false);
                 }
 
                 if (encodingName == null)
@@ -129,7 +129,7 @@ namespace RentaZo.DocConverters.Yaml
 
             // No inline tags are defined, so the tag definition is always empty.
             List<TagDefinitionElement> tags = new List<TagDefinitionElement>();
-            ret.TagDefinition = new TagDefinition(tags);
+            ret.TagDefinition = new TagDefinition(tags, false, false, false);
 
             return ret;
         }

@@ -12,8 +12,11 @@ namespace RentaZo.TranslationEnvironment.MT.Managers.Local {
 
 		public void PluginAvailabilityChanged() { }
 
+		// A string no table holds comes back null (the resource manager hands back its name), so the plug-in's own text applies.
 		public string GetResourceString(string pluginName, string key) {
-			return RentaZoResourceManager.Instance.GetString(string.Format("MTPlugin.{0}.{1}", pluginName, key));
+			string name = string.Format("MTPlugin.{0}.{1}", pluginName, key);
+			string text = RentaZoResourceManager.Instance.GetString(name);
+			return text == name ? null : text;
 		}
 
 		public void ShowHelp(string helpTopicId) {

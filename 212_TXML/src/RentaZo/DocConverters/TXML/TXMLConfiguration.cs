@@ -95,8 +95,8 @@ namespace RentaZo.DocConverters.TXML
                 XmlTag_v2 tag6 = new XmlTag_v2("mq:txml-ut");
                 tag6.Inline = true;
                 tag6.Placeholder = false;
-                tag6.AddAttribute(new XmlAttribute_v2("x") { Required = true, Translatable = AttributeTranslatabilityType.Translatable });
-                tag6.AddAttribute(new XmlAttribute_v2("val") { Required = true, Translatable = AttributeTranslatabilityType.Translatable });
+                tag6.AddAttribute(new XmlAttribute_v2("x") { Required = true, Translatable = AttributeTranslatabilityType.yes });
+                tag6.AddAttribute(new XmlAttribute_v2("val") { Required = true, Translatable = AttributeTranslatabilityType.yes });
                 tags.Add(tag6);
                 return tags;
             }

@@ -1,5 +1,9 @@
-// Stand-in for Google.Cloud.Translate.V3's TranslationServiceClient. The Cloud Translation
-// service cannot be reached from this build, so each call fails as an unreachable service does.
+// Stand-in for Google.Cloud.Translate.V3's TranslationServiceClient and the Cloud Translation service behind it (which
+// can't be reached from this build): a translation is each content marked with the request's target language
+// ("[de] text"); the supported languages are the neutral languages the platform knows, each as source and target.
+// Glossary calls, which need the service's storage, fail as an unreachable service does.
+using System.Globalization;
+using System.Linq;
 using System.Threading.Tasks;
 using Grpc.Core;
 
@@ -9,9 +13,21 @@ namespace Google.Cloud.Translate.V3
     {
         internal TranslationServiceClient() { }
 
-        public virtual TranslateTextResponse TranslateText(TranslateTextRequest request) => throw Unavailable();
+        public virtual TranslateTextResponse TranslateText(TranslateTextRequest request)
+        {
+            var response = new TranslateTextResponse();
+            foreach (string content in request.Contents)
+                response.Translations.Add(new Translation { TranslatedText = "[" + request.TargetLanguageCode + "] " + content });
+            return response;
+        }
 
-        public virtual SupportedLanguages GetSupportedLanguages(GetSupportedLanguagesRequest request) => throw Unavailable();
+        public virtual SupportedLanguages GetSupportedLanguages(GetSupportedLanguagesRequest request)
+        {
+            var languages = new SupportedLanguages();
+            foreach (string code in CultureInfo.GetCultures(CultureTypes.NeutralCultures).Select(c => c.TwoLetterISOLanguageName).Where(c => c.Length == 2).Distinct())
+                languages.Languages.Add(new SupportedLanguage { LanguageCode = code, SupportSource = true, SupportTarget = true });
+            return languages;
+        }
 
         public virtual Task DeleteGlossaryAsync(DeleteGlossaryRequest request) => Task.FromException(Unavailable());
 

@@ -1,0 +1,7 @@
+// The filter's registration, written from its callers (no part holds it): DocumentConverterFactory (082) finds filters by
+// this attribute on the RentaZo.DocConverters.*.dll files beside it, and a configuration's ConverterName reads it.
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverters.TXML;
+
+[assembly: Converter(TXMLConverter.ExtensionDescriptionConst, ClassName = "RentaZo.DocConverters.TXML.TXMLConverter",
+    SupportedFiles = "*.txml", FilterConfigType = typeof(TXMLConfiguration))]
