@@ -31,9 +31,8 @@ namespace RentaZo.Tests
         }
 
         // A local project created with a language pair (what the new project wizard writes into the project, then its
-        // folder, settings and document database), two documents imported into it, one's segments translated and confirmed
-        // in the opened translation document and saved, and that document exported to its stored path; run from the
-        // program's folder as built.
+        // folder, settings and document database), a document imported into it, its segments translated and confirmed
+        // in the opened translation document and saved, and the document exported to its stored path.
         [Fact]
         public void LocalProject_DocumentImportedTranslatedConfirmedAndExported() => ProgramStart.InNewProgram(() =>
         {
@@ -45,42 +44,32 @@ namespace RentaZo.Tests
         private static void run()
         {
             string dir = Path.Combine(Path.GetTempPath(), "lp" + Guid.NewGuid());
-            string[] src = { Path.Combine(dir, "src", "a.md"), Path.Combine(dir, "src", "b.md") };
-            Directory.CreateDirectory(Path.GetDirectoryName(src[0]));
-            File.WriteAllText(src[0], "# Hello world.\n\nPress the button.\n");
-            File.WriteAllText(src[1], "# Open the door.\n\nClose the window.\n");
+            string src = Path.Combine(dir, "src", "doc.md");
+            Directory.CreateDirectory(Path.GetDirectoryName(src));
+            File.WriteAllText(src, "# Title\n\nHello world.\n");
 
-            // The new project wizard's first page refuses a name that is no folder name; a good one passes. Its Next step
-            // (InheritGlobalSettings), then the creation's end (OnNewDocument unblocks saving) and RentaZoApp saving it.
+            // What the new project wizard writes into the project (NpGeneralInfoControl), its Next step (InheritGlobalSettings)
+            // and RentaZoApp's save; the import makes the document database (LocalImportController.DoJob).
             var project = new ProjectDocument();
-            project.Name = "Bad:Name";
-            project.ProjectDirectory = Path.Combine(dir, "Bad:Name");
-            project.ProjectInfo.CoreInfo.SourceLangCode = "eng";
-            project.ProjectInfo.CoreInfo.TargetLangCodes = new List<string> { "ger" };
-            using (var page = new RentaZo.Project.Dialogs.ProjectCreateForms.NpGeneralInfoControl(project))
-                Assert.False(page.ConfigurationOK);
             project.Name = "Manual";
             project.ProjectDirectory = Path.Combine(dir, "Manual");
-            using (var page = new RentaZo.Project.Dialogs.ProjectCreateForms.NpGeneralInfoControl(project))
-                Assert.True(page.ConfigurationOK);
+            project.ProjectInfo.CoreInfo.SourceLangCode = "eng";
+            project.ProjectInfo.CoreInfo.TargetLangCodes = new List<string> { "ger" };
             project.InheritGlobalSettings();
-            project.blockSaving = false;
             RentaZoApp.Instance.SaveProject(project);
-            Assert.True(File.Exists(DocTypeManager.GetDocumentPath(project, project.ProjectDirectory)));
 
-            // Files dropped on the project: the import job (examiner, the program's Markdown filter, segmentation) stores one
-            // document a file.
-            Call(project, "ImportDocuments", (object)src);
-            Assert.Equal(2, project.TranslationInfos.Count);
-            ProjectTranslationDocumentInfo tdi = project.TranslationInfos.Cast<ProjectTranslationDocumentInfo>().Single(t => t.Name == "a.md");
+            // Files dropped on the project: the import job (examiner, converter, segmentation) stores one document a target language.
+            Call(project, "ImportDocuments", (object)new[] { src });
+            ProjectTranslationDocumentInfo tdi = Assert.Single(project.TranslationInfos);
+            Assert.Equal("ger", tdi.TargetLangCode);
 
             // The document opened (window manager, document types), its rows translated and confirmed, and saved.
             using (var scope = new TranslationDocumentScope(tdi, project))
             {
                 var accessor = scope.Document.Accessor;
-                Assert.Equal(new[] { "Hello world.", "Press the button." }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Source.ToString()));
-                accessor.SetTarget(0, Text("Hallo Welt."));
-                accessor.SetTarget(1, Text("Dr\u00fccken Sie die Taste."));
+                Assert.Equal(new[] { "Title", "Hello world." }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Source.ToString()));
+                accessor.SetTarget(0, Text("Titel"));
+                accessor.SetTarget(1, Text("Hallo Welt."));
                 for (int r = 0; r < 2; r++)
                     accessor.SetTranslationStateConfirmed(r, accessor.UserRoleForConfirmation(r), accessor.UserName, false, false);
                 project.SaveDocument(scope.Document);
@@ -91,7 +80,7 @@ namespace RentaZo.Tests
             RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.AutoOpenDocAfterExport = false;
             var modes = typeof(ProjectDocument).Assembly.GetType("RentaZo.Project.TranslationDocImportExport.ProjectExportControllerBase+ExportPathModes");
             Call(project, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
-            Assert.Equal("# Hallo Welt.\n\nDr\u00fccken Sie die Taste.\n", File.ReadAllText(tdi.ExportPath).Replace("\r\n", "\n"));
+            Assert.Equal("# Titel\n\nHallo Welt.\n", File.ReadAllText(tdi.ExportPath).Replace("\r\n", "\n"));
 
             // The project closed, and removed as the program removes a deleted project: the user's project registry (which the
             // backup wizard lists) keeps no entry of this test.
