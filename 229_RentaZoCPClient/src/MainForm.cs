@@ -5,8 +5,7 @@ using RentaZo.CP.Client.Controls;
 namespace RentaZo.CP.Client
 {
 	/// <summary>
-	/// The client's main screen: the service's connections and its event log, each on a tab, and
-	/// the installed connectors and the server settings opened from the menu.
+	/// The client's main screen: the service's connections and its event log, each on a tab.
 	/// Written from the program's screens; no part holds it.
 	/// </summary>
 	public class MainForm : Form
@@ -19,15 +18,7 @@ namespace RentaZo.CP.Client
 			ClientSize = new System.Drawing.Size(760, 520);
 			StartPosition = FormStartPosition.CenterScreen;
 
-			var menu = new MenuStrip();
-			var tools = new ToolStripMenuItem("&Tools");
-			tools.DropDownItems.Add("&Connectors...", null, (s, e) => { using (var f = new ConnectorsForm()) f.ShowDialog(this); });
-			tools.DropDownItems.Add("&Server settings...", null, (s, e) => { using (var f = new ServerSettingsForm()) if (!f.IsDisposed) f.ShowDialog(this); });
-			menu.Items.Add(tools);
-
 			Controls.Add(tabs);
-			Controls.Add(menu);
-			MainMenuStrip = menu;
 		}
 
 		/// <summary>
