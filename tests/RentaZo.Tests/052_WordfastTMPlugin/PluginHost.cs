@@ -26,10 +26,15 @@ namespace RentaZo.Tests
         private static readonly Guid ProfileId = Guid.NewGuid();
 
         /// <summary>
-        /// <see cref="ProgramStart.InNewProgram"/> with the plug-ins the build landed in Plugins installed in the Addins folder
-        /// the module manager reads (beside RentaZo.Common.dll), as the installer lays them out, for this run only.
+        /// <see cref="ProgramStart.InNewProgram"/> with the landed plug-ins installed (<see cref="WithLandedPlugins"/>).
         /// </summary>
-        internal static void InNewProgram(CrossAppDomainDelegate test)
+        internal static void InNewProgram(CrossAppDomainDelegate test) => WithLandedPlugins(() => { ProgramStart.InNewProgram(test); return 0; });
+
+        /// <summary>
+        /// The installer's step for one run: the plug-ins the build landed in Plugins go to the Addins folder the module
+        /// manager reads (beside RentaZo.Common.dll), and are removed again after <paramref name="run"/>.
+        /// </summary>
+        internal static T WithLandedPlugins<T>(Func<T> run)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory, addins = Path.Combine(bin, "Addins");
             bool madeAddins = !Directory.Exists(addins);
@@ -43,7 +48,7 @@ namespace RentaZo.Tests
             }
             try
             {
-                ProgramStart.InNewProgram(test);
+                return run();
             }
             finally
             {

@@ -28,15 +28,8 @@ namespace RentaZo.Tests
         public static Type PluginType(string assembly, string type) =>
             System.Reflection.Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins", assembly + ".dll")).GetType(type, true);
 
-        public MTPluginRun Run()
+        public MTPluginRun Run() => PluginHost.WithLandedPlugins(() =>
         {
-            // The installer's step: the plug-ins the build landed in Plugins go to the Addins folder the module manager
-            // reads (beside RentaZo.Common.dll), for this run only.
-            string bin = AppDomain.CurrentDomain.BaseDirectory, addins = System.IO.Path.Combine(bin, "Addins");
-            bool madeAddins = !System.IO.Directory.Exists(addins);
-            System.IO.Directory.CreateDirectory(addins);
-            var installed = System.IO.Directory.GetFiles(System.IO.Path.Combine(bin, "Plugins"), "*.dll")
-                .Select(f => { string to = System.IO.Path.Combine(addins, System.IO.Path.GetFileName(f)); System.IO.File.Copy(f, to, true); return to; }).ToList();
             var domain = AppDomain.CreateDomain("program", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
@@ -47,10 +40,8 @@ namespace RentaZo.Tests
             finally
             {
                 AppDomain.Unload(domain);
-                installed.ForEach(System.IO.File.Delete);
-                if (madeAddins) System.IO.Directory.Delete(addins);
             }
-        }
+        });
 
         private static void InDomain()
         {
