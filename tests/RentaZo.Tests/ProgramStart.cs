@@ -61,6 +61,48 @@ namespace RentaZo.Tests
             }
         }
 
+        /// <summary>
+        /// As <see cref="InNewProgram"/>, with the program's own folder as built (050's output, its configuration file) as the
+        /// domain's base: the program's parts, filters and defaults are only what that folder holds. The tests' own
+        /// assemblies (this one, xunit) are taken from the test folder.
+        /// </summary>
+        internal static void InProgramFolder(System.CrossAppDomainDelegate test)
+        {
+            string program = System.IO.Path.GetFullPath(System.Linq.Enumerable.Single(
+                System.Reflection.CustomAttributeExtensions.GetCustomAttributes<System.Reflection.AssemblyMetadataAttribute>(typeof(ProgramStart).Assembly),
+                a => a.Key == "ProgramFolder").Value);
+            // Shadow copies, as the test run's (without them Mono's test host stops at a later domain's window message).
+            var setup = new System.AppDomainSetup { ApplicationBase = program, ConfigurationFile = System.IO.Path.Combine(program, "RentaZo.exe.config"),
+                ShadowCopyFiles = "true", CachePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-" + System.Guid.NewGuid().ToString("N")) };
+            var domain = System.AppDomain.CreateDomain("program", null, setup);
+            try
+            {
+                var inDomain = (InProgramDomain)domain.CreateInstanceFromAndUnwrap(new System.Uri(typeof(ProgramStart).Assembly.CodeBase).LocalPath, typeof(InProgramDomain).FullName);
+                inDomain.Run(new InDomain(test));
+            }
+            finally
+            {
+                System.AppDomain.Unload(domain);
+                try { System.IO.Directory.Delete(setup.CachePath, true); } catch (System.IO.IOException) { }
+            }
+        }
+
+        private class InProgramDomain : System.MarshalByRefObject
+        {
+            public InProgramDomain()
+            {
+                string tests = System.IO.Path.GetDirectoryName(new System.Uri(typeof(InProgramDomain).Assembly.CodeBase).LocalPath);
+                System.AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+                {
+                    string name = new System.Reflection.AssemblyName(e.Name).Name, file = System.IO.Path.Combine(tests, name + ".dll");
+                    return (name == typeof(InProgramDomain).Assembly.GetName().Name || name.StartsWith("xunit")) && System.IO.File.Exists(file)
+                        ? System.Reflection.Assembly.LoadFrom(file) : null;
+                };
+            }
+
+            public void Run(InDomain test) => test.Run();
+        }
+
         [System.Serializable]
         private class InDomain
         {

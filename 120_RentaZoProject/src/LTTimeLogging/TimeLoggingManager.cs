@@ -33,11 +33,20 @@ namespace RentaZo.Project.LTTimeLogging
         {
             if (IsLoggingEnabledForProject(RentaZoApp.Instance.CurrentProject))
             {
-                var loggingDialog = ByRolesLoggingDialogFactory.CreateDialog(project);
-                // The dialog result is ignored, so this always returns true.
-                WpfWindowHelper.ShowDialogInMainWindow(loggingDialog);
+                showLoggingDialog(project);
             }
             return true;
+        }
+
+        /// <summary>
+        /// The dialog is WPF: reached through a method of its own, so that closing a project where WPF is not installed
+        /// (Mono) runs the check above.
+        /// </summary>
+        private static void showLoggingDialog(ProjectDocument project)
+        {
+            var loggingDialog = ByRolesLoggingDialogFactory.CreateDialog(project);
+            // The dialog result is ignored, so LogTimeByRoles always returns true.
+            WpfWindowHelper.ShowDialogInMainWindow(loggingDialog);
         }
 
         private static Boolean IsLoggingEnabledForProject(ProjectDocument project)

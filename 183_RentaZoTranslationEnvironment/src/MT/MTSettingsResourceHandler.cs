@@ -15,7 +15,7 @@ namespace RentaZo.TranslationEnvironment.MT
         /// </summary>
         public MTSettingsResourceHandler() : base(
     new ResourceTypeInfo("MTSettings", ResourceSharingMode.Server, LanguageMode.Independent, null, null, true,
-        ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Multiple, true, false, null,   // one a target language, as the project and the defaults page load it
+        ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Single, true, false, null,   // one a target language, as the project, the defaults page and pre-translation read it
         ResourceTypeInfo.DefaultDataVersion, 18))
         {
         }

@@ -34,12 +34,38 @@ namespace RentaZo.Tests
         // folder, settings and document database), a document imported into it, its segments translated and confirmed
         // in the opened translation document and saved, and the document exported to its stored path.
         [Fact]
-        public void LocalProject_DocumentImportedTranslatedConfirmedAndExported() => ProgramStart.InNewProgram(() =>
+        public void LocalProject_DocumentImportedTranslatedConfirmedAndExported() => ProgramStart.InProgramFolder(() =>
         {
-            // The program's start, behind its activation check.
+            // The program's start, behind its activation check; the plug-ins its folder holds are unsigned: approved by the
+            // program's development switch, as a developer sets it.
+            RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
             using (ProgramStart.Program())
                 run();
         });
+
+        // The ribbon's New project command (RentaZoApp.NewProjectWithResult) from behind its activation check. The wizard
+        // itself needs an activated edition, so its first page is filled on its own (a name it refuses first), then what its
+        // Finish does (InheritGlobalSettings), what ProjectDocument.OnNewDocument does after it, and the application's save.
+        static ProjectDocument newProject(RentaZoApp app, out bool nameRefused)
+        {
+            var project = new ProjectDocument();
+            using (var page = new RentaZo.Project.Dialogs.ProjectCreateForms.NpGeneralInfoControl(project))
+            {
+                System.Windows.Forms.Control find(string name) => page.Controls.Find(name, true).Single();
+                ((LanguageControl)find("languageControlSourceLanguage")).SelectedLanguage = new RentaZo.Languages.Language("eng");
+                ((LanguageControl)find("languageControlTargetLanguage")).SelectedLanguage = new RentaZo.Languages.Language("ger");
+                find("txtProjectName").Text = "Manual|1";
+                nameRefused = !page.ConfigurationOK;
+                find("txtProjectName").Text = "Manual";
+                Assert.True(page.ConfigurationOK);
+            }
+            project.InheritGlobalSettings();
+            project.blockSaving = false;
+            project.FinalizeProjectCreation(false);
+            // The application's save (the current project's recent-list entry is the taskbar's jump list, WPF: not here).
+            app.SaveProject(project);
+            return project;
+        }
 
         private static void run()
         {
@@ -47,16 +73,12 @@ namespace RentaZo.Tests
             string src = Path.Combine(dir, "src", "doc.md");
             Directory.CreateDirectory(Path.GetDirectoryName(src));
             File.WriteAllText(src, "# Title\n\nHello world.\n");
+            ProgramStart.TMsAndProjectsIn(dir);
 
-            // What the new project wizard writes into the project (NpGeneralInfoControl), its Next step (InheritGlobalSettings)
-            // and RentaZoApp's save; the import makes the document database (LocalImportController.DoJob).
-            var project = new ProjectDocument();
-            project.Name = "Manual";
-            project.ProjectDirectory = Path.Combine(dir, "Manual");
-            project.ProjectInfo.CoreInfo.SourceLangCode = "eng";
-            project.ProjectInfo.CoreInfo.TargetLangCodes = new List<string> { "ger" };
-            project.InheritGlobalSettings();
-            RentaZoApp.Instance.SaveProject(project);
+            var project = newProject(RentaZoApp.Instance, out bool nameRefused);
+            Assert.True(nameRefused);
+            Assert.Equal(Path.Combine(dir, "Projects", "Manual"), project.ProjectDirectory);
+            Assert.True(File.Exists(ProjectDocument.GetProjectFilePath(project.ProjectDirectory)));
 
             // Files dropped on the project: the import job (examiner, converter, segmentation) stores one document a target language.
             Call(project, "ImportDocuments", (object)new[] { src });
@@ -82,10 +104,19 @@ namespace RentaZo.Tests
             Call(project, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
             Assert.Equal("# Titel\n\nHallo Welt.\n", File.ReadAllText(tdi.ExportPath).Replace("\r\n", "\n"));
 
-            // The project closed, and removed as the program removes a deleted project: the user's project registry (which the
-            // backup wizard lists) keeps no entry of this test.
-            project.OnCloseDocument();
-            ProjectRegisty.Remove(project.RefreshProjectAdminInfoBlock());
+            // The project closed through the window manager, opened again from its file with its document and rows (as a
+            // package import opens it: the window manager's open shows the project's screen, WPF, not here).
+            var block = project.RefreshProjectAdminInfoBlock();
+            MainWindowManager.Instance.OnCloseDocument(project);
+            var reopened = new ProjectDocument { ProjectDirectory = project.ProjectDirectory };
+            reopened.OpenProjectForPackageImport();
+            tdi = Assert.Single(reopened.TranslationInfos);
+            using (var scope = new TranslationDocumentScope(tdi, reopened))
+                Assert.Equal("Hallo Welt.", scope.Document.Accessor[1].Target.ToString());
+            // Removed as the program removes a deleted project: the user's project registry (which the backup wizard lists)
+            // keeps no entry of this test.
+            MainWindowManager.Instance.OnCloseDocument(reopened);
+            ProjectRegisty.Remove(block);
         }
     }
 }
