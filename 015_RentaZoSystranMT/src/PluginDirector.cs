@@ -168,7 +168,7 @@ public class PluginDirector : PluginDirectorBase, IModule, IPluginSettingsMigrat
             // A null stored password stays null instead of being passed to the decrypt call.
             newOptions.SecureSettings.Password = oldSettings.Password == null
                 ? null
-                : DPAPIHelper.Decrypt(oldSettings.Password);
+                : DPAPIHelper.Decrypt(oldSettings.Password, DPAPIHelper.Store.Machine);
             // Missing lists are replaced with empty ones, so migrated settings never carry null
             // collections.
             newOptions.GeneralSettings.LanguagePairs = oldSettings.LanguagePairs ?? new();
@@ -185,7 +185,7 @@ public class PluginDirector : PluginDirectorBase, IModule, IPluginSettingsMigrat
             newOptions.GeneralSettings.Url = newSettings8.Version8Options.Url;
             newOptions.SecureSettings.ApiKey = newSettings8.Version8Options.ApiKey == null
                 ? null
-                : DPAPIHelper.Decrypt(newSettings8.Version8Options.ApiKey);
+                : DPAPIHelper.Decrypt(newSettings8.Version8Options.ApiKey, DPAPIHelper.Store.Machine);
             newOptions.GeneralSettings.LanguagePairs = newSettings8.Version8Options.LanguagePairs ?? new();
             newOptions.GeneralSettings.Profiles = newSettings8.Version8Options.Profiles ?? new();
             newOptions.GeneralSettings.ActiveProfile = newSettings8.Version8Options.ActiveProfile;

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using HttpUtility = System.Web.HttpUtility;
 
 namespace RentaZo.SystranMT
 {
@@ -115,7 +116,7 @@ namespace RentaZo.SystranMT
                 {
                     results[unit.OriginalIndex] = new()
                     {
-                        Exception = new(LocalizationHelper.Instance.GetResourceString("Translation.Error"), LocalizationHelper.Instance.GetEnglishString("Translation.Error"), ex)
+                        Exception = new MTException(LocalizationHelper.Instance.GetResourceString("Translation.Error"), LocalizationHelper.Instance.GetEnglishString("Translation.Error"), ex)
                     };
                 }
             }
@@ -147,7 +148,7 @@ namespace RentaZo.SystranMT
                     // aligned with segments.
                     translationResults.Add(new()
                     {
-                        Exception = new(LocalizationHelper.Instance.GetResourceString("Translation.Error"), LocalizationHelper.Instance.GetEnglishString("Translation.Error"), ex)
+                        Exception = new MTException(LocalizationHelper.Instance.GetResourceString("Translation.Error"), LocalizationHelper.Instance.GetEnglishString("Translation.Error"), ex)
                     });
                 }
             }

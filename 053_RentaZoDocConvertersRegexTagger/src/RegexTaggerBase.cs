@@ -5,6 +5,7 @@ using System.Text;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.DocConverters.RegexTagger
 {

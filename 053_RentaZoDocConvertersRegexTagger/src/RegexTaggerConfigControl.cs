@@ -9,6 +9,8 @@ using System.Text.RegularExpressions;
 
 using Bridarix.Utils;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI; // the built ConverterConfiguratorControlBase (013)
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.CoreStructures;
 

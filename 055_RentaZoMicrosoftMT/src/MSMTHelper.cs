@@ -11,8 +11,8 @@ using System.Xml.Linq;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 
-using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Extensions;
+using RentaZo.Addins.Common.DataStructures;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
 using RentaZo.Common;
 
 namespace RentaZo.MicrosoftMT

@@ -7,6 +7,7 @@ using Bridarix.Utils.GUI;
 using System.Reflection;
 using Bridarix.Utils;
 using RentaZo.Common;
+using RentaZo.Common.Localizer;
 
 namespace RentaZo.MicrosoftMT
 {

@@ -6,6 +6,7 @@ using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using Bridarix.Utils.Security;
 using RentaZo.MTInterfaces;
+using RentaZo.Common;
 
 namespace RentaZo.MicrosoftMT
 {
@@ -49,6 +50,7 @@ namespace RentaZo.MicrosoftMT
 
         public bool PluginEnabled = false;
         public string Id = "";
+        public string CategoryID;
 		private string secret; 
 		public string Token;
         public List<string> Languages = new List<string>();
@@ -141,6 +143,7 @@ namespace RentaZo.MicrosoftMT
 					// not encrypted a second time.
 					options.secret = serialOptions.Secret;
 					options.Languages = serialOptions.Languages;
+					options.CategoryID = serialOptions.CategoryId;
 				}
 			}
 			catch (Exception)
@@ -158,6 +161,7 @@ namespace RentaZo.MicrosoftMT
 			// Writes the encrypted form, never the plain secret.
 			serialOptions.Secret = this.secret;
             serialOptions.Languages = this.Languages;
+			serialOptions.CategoryId = this.CategoryID;
 
 			if (!Directory.Exists(configDir))
 				Directory.CreateDirectory(configDir);
@@ -175,6 +179,7 @@ namespace RentaZo.MicrosoftMT
 			public string Id;
 			public string Secret;
 			public List<string> Languages;
+			public string CategoryId;
 
 			internal SerialOptions()
 			{}

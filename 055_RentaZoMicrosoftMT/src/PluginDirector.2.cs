@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using RentaZo.Common;
-using RentaZo.Common.Framework.Modules;
+using RentaZo.Addins.Common.Framework;
 using System.Windows.Forms;
 
 using RentaZo.MTInterfaces;
@@ -10,7 +10,7 @@ using Bridarix.Utils;
 
 namespace RentaZo.MicrosoftMT
 {
-	public class PluginDirector : IPluginDirector
+	public class PluginDirector : IPluginDirector, IModule, IModuleEx
 	{
 		#region IPluginDirector interface implementation
 
@@ -95,7 +95,7 @@ namespace RentaZo.MicrosoftMT
 			get { return true; }
 		}
 
-		public void Initialize()
+		public void Initialize(IModuleEnvironment env)
 		{
 		}
 

@@ -2,9 +2,9 @@ using System;
 using System.ServiceModel;
 
 using Bridarix.Utils;
-using RentaZo.CoreStructures;
+using RentaZo.Addins.Common.DataStructures;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
 using RentaZo.Common;
-using RentaZo.Common.Framework.AbstractMenus;
 using RentaZo.MTInterfaces;
 
 namespace RentaZo.MicrosoftMT
@@ -35,7 +35,7 @@ namespace RentaZo.MicrosoftMT
 
         #region ISession interface implementation
 
-        public TranslationResult TranslateCorrectSegment(Segment segm, RentaZo.CoreStructures.Segment tmSource, RentaZo.CoreStructures.Segment tmTarget)
+        public TranslationResult TranslateCorrectSegment(Segment segm, Segment tmSource, Segment tmTarget)
         {
             TranslationResult result = new TranslationResult();
 
@@ -66,7 +66,7 @@ namespace RentaZo.MicrosoftMT
         /// One request covers all segments; if any part fails, every result gets the same
         /// exception, even those that were already filled in.
         /// </summary>
-        public TranslationResult[] TranslateCorrectSegment(Segment[] segs, RentaZo.CoreStructures.Segment[] tmSources, RentaZo.CoreStructures.Segment[] tmTargets)
+        public TranslationResult[] TranslateCorrectSegment(Segment[] segs, Segment[] tmSources, Segment[] tmTargets)
         {
            TranslationResult[] results = new TranslationResult[segs.Length];
             for (int i = 0; i < results.Length; i++)

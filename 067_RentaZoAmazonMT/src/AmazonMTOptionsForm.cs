@@ -369,7 +369,7 @@ namespace RentaZo.AmazonMT
 
             try
             {
-                allTerminologies = await ActiveTeminologies.GetAllTerminologiesAsync(createTempOptions(), forceRevalidate: true).ConfigureAwait(true);
+                allTerminologies = await ActiveTeminologies.GetAllTerminologiesAsync(createTempOptions(), forcedRequest: true).ConfigureAwait(true);
             }
             catch (UriFormatException)
             {

@@ -10,6 +10,9 @@ namespace RentaZo.DeepLV2MT
     /// </summary>
     internal class DeepLApiClientFactory : IDeepLApiClientFactory
     {
+        /// <summary>The service address of the settings last read (none: the client's, DeepL's).</summary>
+        public string ServiceUrl { get; set; }
+
         /// <summary>
         /// Creates a fresh client per call; the named client "DeepLPlugin" carries the base address
         /// and headers configured at module initialization, so the container must already be built.
@@ -18,7 +21,10 @@ namespace RentaZo.DeepLV2MT
         {
             var httpClientFactory = DependencyContainer.Instance.ServiceProvider
                 .GetRequiredService<System.Net.Http.IHttpClientFactory>();
-            return new DeepLApiClient(httpClientFactory.CreateClient("DeepLPlugin"), authKey);
+            var client = httpClientFactory.CreateClient("DeepLPlugin");
+            if (!string.IsNullOrEmpty(ServiceUrl))
+                client.BaseAddress = new System.Uri(ServiceUrl);
+            return new DeepLApiClient(client, authKey);
         }
     }
 }

@@ -92,6 +92,7 @@ namespace RentaZo.DeepLV2MT
             // Works on a copy of the settings; the original settings are returned unchanged when
             // the dialog is cancelled.
             DeepLMTOptions tmpMTOpts = new DeepLMTOptions(settings);
+            deeplApiClientFactory.ServiceUrl = tmpMTOpts.GeneralSettings.ServiceUrl;
 
             using (DeepLV2MTOptionsForm optionsForm = new DeepLV2MTOptionsForm(tmpMTOpts, this.environment, deeplApiClientFactory))
             {
@@ -108,6 +109,7 @@ namespace RentaZo.DeepLV2MT
         public override bool IsLanguagePairSupported(LanguagePairSupportedParams args)
         {
             DeepLMTOptions mtOpts = new DeepLMTOptions(args.PluginSettings);
+            deeplApiClientFactory.ServiceUrl = mtOpts.GeneralSettings.ServiceUrl;
             // The model type is set on the shared provider before the checks because supported
             // languages can differ per model.
             languageProvider.SetModelType(mtOpts.GeneralSettings.SelectedModel);
@@ -121,6 +123,7 @@ namespace RentaZo.DeepLV2MT
             // Falls back to default settings if the secure part cannot be deserialized, so a bad
             // key string reaches the service instead of failing here.
             DeepLMTPluginSecureSetting mtPlSetting = SerializationHelper.DeserializeFromXmlString_FallbackToDefault<DeepLMTPluginSecureSetting>(args.PluginSettings.SecureSettings);
+            deeplApiClientFactory.ServiceUrl = new DeepLMTOptions(args.PluginSettings).GeneralSettings.ServiceUrl;
             string deepLSrcLangCode = this.languageProvider.TryGetDeepLLangCodeForRentaZoCode(mtPlSetting.AuthKey, args.SourceLangCode, false);
             // The last argument distinguishes target from source, since the two language lists
             // differ.

@@ -232,7 +232,7 @@ namespace RentaZo.DeepLV2MT
         private async void importBtn_Click(object sender, EventArgs e)
         {
             GlossaryImportResult impResult = CheckGlossaryFileAndDoImport();
-            if (impResult.importResult != GlossaryImportResult.GlossaryImportResultState.Success)
+            if (impResult.importResult != GlossaryImportResult.GlossaryImportResultState.Correct)
             {
                 using (var deleteForm = new DeleteWaningForm(DeleteWaningForm.DialogType.GlossaryImportFailed, impResult.GetErrorMessageByImportResultState()))
                 {

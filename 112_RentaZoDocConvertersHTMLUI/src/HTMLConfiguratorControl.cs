@@ -76,7 +76,7 @@ namespace RentaZo.DocConverters.HTML.UI
 
 		public void LoadOptionsFromConfiguration()
 		{
-			if (this.configuration.ImportType == HTMLFilterConfiguration.HtmlImportType.XmlBased)
+			if (this.configuration.ImportType == HTMLFilterConfiguration.HtmlImportType.UseXmlFilter)
 			{
 				// Setting Checked raises CheckedChanged, which re-enters this method and raises
 				// Changed. ResetChanged at the end clears that.
@@ -137,7 +137,7 @@ namespace RentaZo.DocConverters.HTML.UI
 			// Checking one radio button unchecks the other, whose handler then returns early, so
 			// the reload and Changed happen once.
 			if (this.rbXmlBased.Checked)
-				this.configuration.ImportType = HTMLFilterConfiguration.HtmlImportType.XmlBased;
+				this.configuration.ImportType = HTMLFilterConfiguration.HtmlImportType.UseXmlFilter;
 			else
 				return;
 
@@ -148,7 +148,7 @@ namespace RentaZo.DocConverters.HTML.UI
 		private void rbLegacy_CheckedChanged(object sender, EventArgs e)
 		{
 			if (this.rbLegacy.Checked)
-				this.configuration.ImportType = HTMLFilterConfiguration.HtmlImportType.Legacy;
+				this.configuration.ImportType = HTMLFilterConfiguration.HtmlImportType.UseLegacyHtmlFilter;
 			else
 				return;
 

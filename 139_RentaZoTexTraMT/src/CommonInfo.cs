@@ -26,6 +26,21 @@ namespace RentaZo.TexTraMT
             }
         }
 
+        /// <summary>As above, handing the server's answer back (null when the call did not come back).</summary>
+        public static bool is_online(Settings settings, ref ServerAccessor.APIResponseBean res_bean)
+        {
+            res_bean = null;
+            try
+            {
+                res_bean = ServerAccessor.split_sentence("TexTra conection test", ModuleConstants.Language.ja, settings);
+                return !res_bean.is_error;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
         public static ModuleConstants.Language get_app_language(string langCode)
         {
             // A blank or whitespace code falls back to Japanese.

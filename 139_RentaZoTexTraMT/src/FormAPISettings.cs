@@ -319,7 +319,7 @@ namespace RentaZo.TexTraMT
         {
             ButtonSave.Enabled = false;
             PanelSettings.Enabled = false;
-            pictureBoxWait.Image = Resources.please_wait;
+            pictureBoxWait.Image = Properties.Resources.please_wait;
         }
 
         void unlock_after_saving(bool result)

@@ -529,7 +529,7 @@ namespace RentaZo.TexTraMT
             this.panel_Language.Enabled = false;
             this.ButtonSave.Enabled = false;
 
-            this.pictureBoxWait.Image = Resources.please_wait;
+            this.pictureBoxWait.Image = Properties.Resources.please_wait;
         }
 
         private void timerデータ取得待ち_Tick(object sender, EventArgs e)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Xml;
-using CommonInfo;
+using Settings = RentaZo.TexTraMT.CommonInfo.Settings;
 using Microsoft.VisualBasic;
 
 namespace RentaZo.TexTraMT

@@ -52,6 +52,23 @@ namespace RentaZo.DocConverters.HTML
 		}
 
 
+		/// <summary>
+		/// The page's linked files (a tag's src, href, background or data naming a relative path) noted for the preview's
+		/// copy (in no part; written from HTMLConverter's call).
+		/// </summary>
+		public void HandleLinkedResources(RentaZo.Common.RentaZoXmlITag tag)
+		{
+			foreach (RentaZo.Common.RentaZoXmlAttr attr in tag.Attributes)
+			{
+				string name = attr.Name == null ? "" : attr.Name.ToLowerInvariant();
+				if ((name == "src" || name == "href" || name == "background" || name == "data") && !string.IsNullOrEmpty(attr.Value)
+					&& !attr.Value.StartsWith("#") && !attr.Value.Contains(":"))
+				{
+					AddResourcePath(attr.Value);
+				}
+			}
+		}
+
 		public void CopyResources(string basepath, string destDirName)
 		{
 			foreach (KeyValuePair<string, ResourcePath> pair in resourcePaths)

@@ -40,7 +40,7 @@ namespace RentaZo.DocConverters.HTML
                 // "</format>".
                 return "<" + (IsClosing ? "/" : "") +
                      (Type == RentaZo.DocConverterFramework.Sdk.ExCharFormatType.Bold ? "b" :
-                     (Type == RentaZo.DocConverterFramework.Sdk.ExCharFormatType.Italic ? "i" :
+                     (Type == RentaZo.DocConverterFramework.Sdk.ExCharFormatType.Italics ? "i" :
                      (Type == RentaZo.DocConverterFramework.Sdk.ExCharFormatType.Underline ? "u" : "format"))) + ">";
             }
         }

@@ -177,7 +177,7 @@ namespace RentaZo.DocConverters.HTML
             xmlConverter.WorkingDirectory = workingDirectory;
             xmlConverter.WorkingFileName = workingFileName;
             xmlConverter.SetProgressListener(ProgressListener);
-            xmlConverter.FileType = XmlType.XHTML;
+            xmlConverter.FileType = XmlType.html;
             xmlConverter.HandleNamesCaseInsensitive = true;
             xmlConverter.TagRead += new XMLConverter.TagReadEventHandler(xmlConverter_TagRead);
             xmlConverter.ScriptMarkerCharacters = HTMLConverter.ScriptMarkerCharacters;
@@ -219,30 +219,30 @@ namespace RentaZo.DocConverters.HTML
             {
                 if (config.ImportHTMLEntitiesAsCharacters)
                 {
-                    config.AddSupportedEntityGroup(XmlEntityGroupes.LatinLiterals);
-                    config.AddSupportedEntityGroup(XmlEntityGroupes.SchlcylLiterals);
-                    config.AddSupportedEntityGroup(XmlEntityGroupes.SpecialLiterals);
+                    config.AddSupportedEntityGroup(XmlEntityGroupes.HTMLLatin1);
+                    config.AddSupportedEntityGroup(XmlEntityGroupes.HTMLSymbol);
+                    config.AddSupportedEntityGroup(XmlEntityGroupes.HTMLSpecial);
                 }
                 else
                 {
-                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.LatinLiterals);
-                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.SchlcylLiterals);
-                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.SpecialLiterals);
+                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.HTMLLatin1);
+                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.HTMLSymbol);
+                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.HTMLSpecial);
                 }
             }
             else
             {
                 if (!config.ExportHTMLEntitiesAsEntities)
                 {
-                    config.AddSupportedEntityGroup(XmlEntityGroupes.LatinLiterals);
-                    config.AddSupportedEntityGroup(XmlEntityGroupes.SchlcylLiterals);
-                    config.AddSupportedEntityGroup(XmlEntityGroupes.SpecialLiterals);
+                    config.AddSupportedEntityGroup(XmlEntityGroupes.HTMLLatin1);
+                    config.AddSupportedEntityGroup(XmlEntityGroupes.HTMLSymbol);
+                    config.AddSupportedEntityGroup(XmlEntityGroupes.HTMLSpecial);
                 }
                 else
                 {
-                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.LatinLiterals);
-                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.SchlcylLiterals);
-                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.SpecialLiterals);
+                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.HTMLLatin1);
+                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.HTMLSymbol);
+                    config.RemoveSupportedEntityGroup(XmlEntityGroupes.HTMLSpecial);
                 }
             }
 
@@ -259,7 +259,7 @@ namespace RentaZo.DocConverters.HTML
                 config.RemoveEntity("nbsp");
                 if (isimport)
                 {
-                    config.AddHandledEntity("nbsp", EntityRepresentationType.Literal, 160);
+                    config.AddHandledEntity("nbsp", EntityRepresentationType.Character, 160);
                 }
             }
 
@@ -274,7 +274,7 @@ namespace RentaZo.DocConverters.HTML
                     XmlAttribute_v2 attrib = tag.GetAttribute("accesskey");
                     if (attrib != null)
                     {
-                        attrib.Translatable = AttributeTranslatabilityType.Translatratable;
+                        attrib.Translatable = AttributeTranslatabilityType.yes;
                         attrib.Filtered = false;
                     }
                 }
@@ -1235,7 +1235,7 @@ namespace RentaZo.DocConverters.HTML
                         xmlReader.ScriptMarkerCharacters = HTMLConverter.ScriptMarkerCharacters;
                         xmlReader.TreatScriptTagsAsHtml = true;
                         xmlReader.Read();
-                        if (xmlReader.State == RentaZoXmlReaderStates.ITag)
+                        if (xmlReader.State == RentaZoXmlReaderStates.stag)
                         {
                             RentaZoXmlITag tag = xmlReader.Tag;
                             ProcessTag(tag);

@@ -49,8 +49,8 @@ namespace RentaZo.DocConverters.HTML {
                     reader.TreatScriptTagsAsHtml = true;
                     while (!reader.EOF) {
                         reader.Read();
-                        if (reader.State == RentaZoXmlReaderStates.Tag) {
-                            if (reader.Tag.Type == RentaZoXmlITagType.Start) {
+                        if (reader.State == RentaZoXmlReaderStates.stag) {
+                            if (reader.Tag.Type == RentaZoXmlITagType.Open) {
                                 // For a style element, the start tag is copied unchanged. The next
                                 // token, the element's content, is then read and rewritten. This
                                 // relies on that token being the style block's text.

@@ -540,10 +540,10 @@ namespace RentaZo.DocConverters.HTML
 				{
 					xreader.Read();
 					string txt = xreader.FullValue; // Valid both for text and tag events
-					if (xreader.State == RentaZoXmlReaderStates.Tag)
+					if (xreader.State == RentaZoXmlReaderStates.stag)
 						if (xreader.Tag.Name.ToLower(CultureInfo.InvariantCulture) == "script")
 						{
-							if (xreader.Tag.Type == RentaZoXmlITagType.OpeningTag)
+							if (xreader.Tag.Type == RentaZoXmlITagType.Opening)
 							{
 								numberOfScriptTags++;
 								#region Checking if script uses php
@@ -557,7 +557,7 @@ namespace RentaZo.DocConverters.HTML
 									}
 								#endregion
 							}
-							else if (xreader.Tag.Type == RentaZoXmlITagType.ClosingTag)
+							else if (xreader.Tag.Type == RentaZoXmlITagType.Closing)
 							{
 								numberOfScriptTags--;
 								if (numberOfScriptTags == 0 && phpScriptInThisScript)

@@ -117,29 +117,27 @@ namespace RentaZo.DocConverters.HTML
 				reader.Read();
 				switch (reader.State)
 				{
-					case RentaZoXmlReaderStates.Whitespace:
+					// 105's reader gives text and whitespace alike as sbase: whitespace at top level is allowed.
+					case RentaZoXmlReaderStates.sbase:
 						if (level == 0 && !String.IsNullOrEmpty(reader.FullValue.Trim()))
 							return false;
 						break;
-					case RentaZoXmlReaderStates.Declaration:
+					case RentaZoXmlReaderStates.sscript:
 						if (!IsRobohelpInteresting(reader.FullValue) && level == 0) return false;
 						break;
-					case RentaZoXmlReaderStates.Comment:
+					case RentaZoXmlReaderStates.scomment:
 						if (level == 0) return false;
 						break;
-					case RentaZoXmlReaderStates.Text:
-						if (level == 0) return false;
-						break;
-					case RentaZoXmlReaderStates.Tag:
+					case RentaZoXmlReaderStates.stag:
 						if (reader.Name.ToLowerInvariant() == "script")
 						{
-							if (reader.Tag.Type == RentaZoXmlITagType.OpeningTag)
+							if (reader.Tag.Type == RentaZoXmlITagType.Opening)
 							{
 								if (isInnerScript && level == 0) return false;
 								isInnerScript = true;
 								level++;
 							}
-							if (reader.Tag.Type == RentaZoXmlITagType.ClosingTag)
+							if (reader.Tag.Type == RentaZoXmlITagType.Closing)
 								level--;
 						}
 						else
@@ -148,10 +146,10 @@ namespace RentaZo.DocConverters.HTML
 								return false;
 						}
 						break;
-					case RentaZoXmlReaderStates.ImportedCode:
+					case RentaZoXmlReaderStates.scdata:
 						if (level == 0) return false;
 						break;
-					case RentaZoXmlReaderStates.Entity:
+					case RentaZoXmlReaderStates.sentity:
 						if (level == 0) return false;
 						break;
 					default:

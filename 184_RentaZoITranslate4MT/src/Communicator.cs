@@ -7,6 +7,10 @@ using Bridarix.Utils;
 using Bridarix.Utils.Net.Proxy;
 using RentaZo.Common;
 using RentaZo.MTInterfaces;
+using JSON = RentaZo.Addins.Common.Utils.JSON;
+using JSONObject = RentaZo.Addins.Common.Utils.JSONObject;
+using JSONArray = RentaZo.Addins.Common.Utils.JSONArray;
+using JSONValue = RentaZo.Addins.Common.Utils.JSONValue;
 
 namespace RentaZo.ITranslate4MT
 {
@@ -22,7 +26,7 @@ namespace RentaZo.ITranslate4MT
 
         ////
 
-        private static string url = "https://itranslate4.eu/api/";
+        private static string url => ITranslate4Settings.Instance.ServiceUrl ?? "https://itranslate4.eu/api/";
 
         /// <summary>
         /// Each function name ends in '?' so that auth=, always the first parameter, follows it

@@ -10,7 +10,7 @@ namespace RentaZo.ITranslate4MT
   /// <summary>
   /// Represents an iTranslate4 MT plugin engine.
   /// </summary>
-  public class Engine : IEngine
+  public class Engine : IEngine, IEngine2
   {
     private readonly string srcLang;
     private readonly string trgLang;
@@ -43,6 +43,11 @@ namespace RentaZo.ITranslate4MT
     {
       return new Session(srcLang, trgLang);
     }
+
+    // The newer engine contract (IEngine2) the host calls: lookups only.
+    public ISession CreateLookupSession() => CreateSession();
+    public ISessionForStoringTranslations CreateStoreTranslationSession() => throw new NotSupportedException();
+    public IRichSession CreateRichLookupSession() => throw new NotSupportedException();
 
     public void SetProperty(string name, string value)
     {

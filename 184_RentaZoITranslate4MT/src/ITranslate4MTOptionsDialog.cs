@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using Bridarix.Utils.GUI;
 using Bridarix.Utils;
+using RentaZo.Common.Localizer;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.ITranslate4MT
 {

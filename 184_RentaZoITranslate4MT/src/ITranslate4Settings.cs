@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Bridarix.Utils;
 using System.IO;
+using AppDefines = RentaZo.Common.AppDefines;
 
 namespace RentaZo.ITranslate4MT
 {
@@ -22,6 +23,9 @@ namespace RentaZo.ITranslate4MT
         public List<StringPair> ProviderNames = new List<StringPair>();
 
         public bool InsertRequiredTags = true;
+
+        /// <summary>The service's address (ending in "/"); none: the public service.</summary>
+        public string ServiceUrl;
 
         private static string settingsFilePath;
 

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.IO;
 
 using RentaZo.MTInterfaces;
-using RentaZo.Common.Framework.Modules;
+using RentaZo.Addins.Common.Framework;
 using Bridarix.Utils;
 using RentaZo.Common;
 
@@ -14,7 +14,7 @@ namespace RentaZo.ITranslate4MT
     /// <summary>
     /// Starting point for the iTranslate4.eu MT plugin.
     /// </summary>
-    public class PluginDirector : IPluginDirector, IModuleEx
+    public class PluginDirector : IPluginDirector, IPluginDirector2, IModule, IModuleEx
     {
         private string uiLang;  // user's UI language code
         /// <summary>
@@ -126,6 +126,19 @@ namespace RentaZo.ITranslate4MT
         /// Creates an engine that is ready to translate from
         /// the given source language to the given target language.
         /// </summary>
+        // The host's MT manager calls the newer director contract (IPluginDirector2); the plug-in keeps its settings in its
+        // own file, so the host's plug-in settings are not read and are handed back unchanged.
+        public bool StoringTranslationSupported => false;
+        public bool SupportFuzzyForwarding => false;
+        public bool HasCapability(string what) => false;
+        public bool IsLanguagePairSupported(LanguagePairSupportedParams args) => IsLanguagePairSupported(args.SourceLangCode, args.TargetLangCode);
+        public IEngine2 CreateEngine(CreateEngineParams args) => new Engine(args.SourceLangCode, args.TargetLangCode);
+        public PluginSettings EditOptions(IWin32Window parentForm, PluginSettings settings)
+        {
+            ShowOptionsForm(parentForm as Form);
+            return settings;
+        }
+
         public IEngine CreateEngine(string srcLangName, string trgLangName)
         {
             // Assuming that languages were converted by
@@ -144,7 +157,7 @@ namespace RentaZo.ITranslate4MT
             get { return true; }
         }
 
-        public void Initialize()
+        public void Initialize(IModuleEnvironment env)
         {
             // Do nothing.
         }

@@ -3,7 +3,9 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using GIU = Bridarix.Utils.GUI;
 using KU = Bridarix.Utils;
-using RentaZo.CoreStructures;
+using RentaZo.Addins.Common.DataStructures;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
+using SegmentBuilder = RentaZo.Addins.Common.DataStructures.SegmentBuilder;
 using RentaZo.Common;
 using RentaZo.MTInterfaces;
 using System.Collections.Generic;
@@ -42,7 +44,7 @@ namespace RentaZo.ITranslate4MT
     {
       // we handle structural tags as spaces. Inline tags shall be ignored.
       System.Text.StringBuilder sb = new System.Text.StringBuilder();
-      for (int i = 0; i < seg.Text.Length; ++i)
+      for (int i = 0; i < seg.Length; ++i)
       {
         // Every marker, structural or inline, becomes one space. This keeps word boundaries around
         // tags and one output char per segment position.
@@ -70,16 +72,16 @@ namespace RentaZo.ITranslate4MT
     private static void checkSegmentFormatting(Segment seg, out Boolean bold, out Boolean italic, out Boolean underline)
     {
       // Empty or tag-only segments report all three flags true.
-      if (seg.Text.Length == 0)
+      if (seg.Length == 0)
       {
         bold = italic = underline = true;
         return;
       }
       int iFirstText = -1;
       int i;
-      for (i = 0; i < seg.Text.Length; i++)
+      for (i = 0; i < seg.Length; i++)
       {
-        if (!seg.Text[i].IsMarker)
+        if (!seg[i].IsMarker)
         {
           iFirstText = i;
         }
@@ -91,16 +93,16 @@ namespace RentaZo.ITranslate4MT
         return;
       }
       // we initially assume that the first text has the same settings
-      bold = seg.Text[iFirstText].IsFmtBold;
-      italic = seg.Text[iFirstText].IsFmtItalic;
-      underline = seg.Text[iFirstText].IsFmtUnderline;
+      bold = seg[iFirstText].IsFmtBold;
+      italic = seg[iFirstText].IsFmtItalic;
+      underline = seg[iFirstText].IsFmtUnderline;
       // A flag stays true only if every text char matches the starting value. A single differing
       // char turns it false, so mixed formatting is dropped rather than guessed.
-      for (i = 0; i < seg.Text.Length; i++)
+      for (i = 0; i < seg.Length; i++)
       {
         // we modify the earlier assumption in the 
         // places which override it
-        if (!seg.Text[i].IsMarker)
+        if (!seg[i].IsMarker)
         {
           if (seg[i].IsFmtBold != bold)
           {
@@ -180,7 +182,7 @@ namespace RentaZo.ITranslate4MT
       if (string.IsNullOrEmpty(segm.PlainText.Trim()))
       {
         SegmentBuilder emptyTagsBuilder = new SegmentBuilder();
-        for (int i = 0; i < segm.Text.Length; ++i)
+        for (int i = 0; i < segm.Length; ++i)
         {
           if (segm[i].IsStructuralTag)
           {
@@ -188,7 +190,7 @@ namespace RentaZo.ITranslate4MT
           }
           else if (segm[i].IsInlineTag)
           {
-            emptyTagsBuilder.AppendInlineTag(segm.GetInlineTagAtPos(i), segm[i].Flags);
+            emptyTagsBuilder.AppendInlineTag(segm.GetInlineTagAtPos(i), segm[i].Formatting);
           }
         }
         res.Translation = emptyTagsBuilder.ToSegment();
@@ -222,13 +224,13 @@ namespace RentaZo.ITranslate4MT
       if (toTranslate.Trim() == translatedText.Trim())
       {
         SegmentBuilder notAchangedBuilder = new SegmentBuilder();
-        for (int i = 0; i < segm.Text.Length; ++i)
+        for (int i = 0; i < segm.Length; ++i)
         {
-          if (segm.Text[i].IsStructuralTag)
+          if (segm[i].IsStructuralTag)
           {
             notAchangedBuilder.AppendStructuralTag();
           }
-          else if (!segm.Text[i].IsInlineTag)
+          else if (!segm[i].IsInlineTag)
           {
             notAchangedBuilder.AppendFormattedChar(segm[i]);
           }
@@ -237,11 +239,11 @@ namespace RentaZo.ITranslate4MT
         // asks for them.
         if (ITranslate4Settings.Instance.InsertRequiredTags)
         {
-          for (int i = 0; i < segm.Text.Length; ++i)
+          for (int i = 0; i < segm.Length; ++i)
           {
-            if (segm.Text[i].IsInlineTag)
+            if (segm[i].IsInlineTag)
             {
-              notAchangedBuilder.AppendInlineTag(segm.GetInlineTagAtPos(i), segm[i].Flags);
+              notAchangedBuilder.AppendInlineTag(segm.GetInlineTagAtPos(i), segm[i].Formatting);
             }
           }
         }
@@ -269,11 +271,11 @@ namespace RentaZo.ITranslate4MT
       // mapped.
       if (ITranslate4Settings.Instance.InsertRequiredTags)
       {
-        for (int i = 0; i < segm.Text.Length; ++i)
+        for (int i = 0; i < segm.Length; ++i)
         {
           if (segm[i].IsInlineTag)
           {
-            resBuilder.AppendInlineTag(segm.GetInlineTagAtPos(i), segm[i].Flags);
+            resBuilder.AppendInlineTag(segm.GetInlineTagAtPos(i), segm[i].Formatting);
           }
         }
       }

@@ -20,7 +20,9 @@ namespace RentaZo.DocConverters.MIF
     {
         public enum MifVersion
         {
-            v7, v8, v9, v10, NotSupported, Book, v11, v12, v2015
+            v7, v8, v9, v10, NotSupported, Book, v11, v12, v2015,
+            // The name TagModifier tests for MIF 7 (FrameRoman "\x" codes).
+            Framemaker7_5 = v7
         }
 
         public const string ExtensionDescriptionConst = "MIF Files (*.mif)";
@@ -138,7 +140,7 @@ namespace RentaZo.DocConverters.MIF
 
                 xmlConverter.WorkingDirectory = base.workingDirectory;
                 xmlConverter.WorkingFileName = base.workingFileName;
-                xmlConverter.FileType = XmlType.XML;
+                xmlConverter.FileType = XmlType.mif;
 
                 xmlConverter.SetProgressListener(base.ProgressListener);
                 XmlFilterConfiguration_v2 xmlClientConfig = new XmlFilterConfiguration_v2();
@@ -172,7 +174,7 @@ namespace RentaZo.DocConverters.MIF
                 var attr = tag.GetAttribute("IText");
                 // Index marker text lives in the IText attribute of Marker. The ImportIndexMarkers
                 // option switches only that attribute's translatability.
-                attr.Translatable = this.config.ImportIndexMarkers ? AttributeTranslatabilityType.Translatable : AttributeTranslatabilityType.NonTranslatable;
+                attr.Translatable = this.config.ImportIndexMarkers ? AttributeTranslatabilityType.yes : AttributeTranslatabilityType.no;
 
                 xmlConverter.Configuration = this.config;
                 xmlConverter.OpenDocument(translatedXml, importTask);
@@ -197,7 +199,7 @@ namespace RentaZo.DocConverters.MIF
         {
             xmlConverter.WorkingDirectory = base.workingDirectory;
             xmlConverter.WorkingFileName = base.workingFileName;
-            xmlConverter.FileType = XmlType.XML;
+            xmlConverter.FileType = XmlType.mif;
 
             xmlConverter.SetProgressListener(base.ProgressListener);
             XmlFilterConfiguration_v2 xmlClientConfig = new XmlFilterConfiguration_v2();

@@ -5,9 +5,6 @@ using System.Globalization;
 using System.Text;
 using System.Xml;
 using System.IO;
-using Bridarix.Framework.Common;
-using Bridarix.Framework.Common.ExceptionHandling;
-using Bridarix.Framework.Common.Logging;
 using RentaZo.Common;
 
 namespace RentaZo.DocConverters.MIF {

@@ -38,8 +38,11 @@ namespace RentaZo.Termbase.TBAddin
 
 		public string GetResourceString(string pluginName, string key)
 		{
-			// Resource keys take the form TBPlugin.<plugin>.<key>.
-			return RentaZo.Common.RentaZoResourceManager.Instance.GetString( String.Format( "TBPlugin.{0}.{1}", pluginName, key ) );
+			// Resource keys take the form TBPlugin.<plugin>.<key>. A string no table holds comes back null (the resource
+			// manager hands back its name), so the plug-in's own text applies.
+			string name = String.Format( "TBPlugin.{0}.{1}", pluginName, key );
+			string text = RentaZo.Common.RentaZoResourceManager.Instance.GetString( name );
+			return text == name ? null : text;
 		}
 
 		public RentaZo.Addins.Common.DataStructures.AnalyzedSegment BuildWordsOfSegment(RentaZo.Addins.Common.DataStructures.Segment seg)

@@ -10,6 +10,24 @@ namespace RentaZo.DeepLV2MT.ApiClient.Models;
 internal record TranslateRequest
 {
     /// <summary>
+    /// The session's request: tags (when the session sends them) as HTML for the HTML option, else as XML (what the
+    /// session sends for None); sentences are also split at new lines unless that is turned off (Korean).
+    /// </summary>
+    public TranslateRequest(string[] text, string sourceLang, string targetLang, bool preserveFormatting, string formalityType, string modelType,
+        string glossaryId, RentaZo.DeepLV2MT.Settings.DeepLMTOptions.RequestFormattingOptions? tagHandling, bool addSentencesWithoutPunctuation)
+    {
+        Text = text;
+        SourceLang = sourceLang;
+        TargetLang = targetLang;
+        PreserveFormatting = preserveFormatting;
+        Formality = formalityType;
+        ModelType = modelType;
+        GlossaryId = glossaryId;
+        TagHandling = tagHandling == null ? null : tagHandling == RentaZo.DeepLV2MT.Settings.DeepLMTOptions.RequestFormattingOptions.HTML ? "html" : "xml";
+        SplitSentences = addSentencesWithoutPunctuation ? "1" : "nonewlines";
+    }
+
+    /// <summary>
     /// JSON keys follow the service's snake_case field names, so renaming a property leaves the
     /// wire format unchanged.
     /// </summary>

@@ -9,9 +9,11 @@ using RentaZo.Common;
 using RentaZo.Common.Diagnostics;
 using RentaZo.Addins.Common;
 using RentaZo.Addins.Common.DataStructures;
-using RentaZo.Addins.Common.DataStructures.TM;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
+using SegmentBuilder = RentaZo.Addins.Common.DataStructures.SegmentBuilder;
 using RentaZo.Addins.Common.Utils;
 using Bridarix.Utils;
+using HttpUtility = RentaZo.Addins.Common.Utils.HttpUtility;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -310,22 +312,27 @@ namespace RentaZo.GoogleMT
             // Set up the HTTPRequest
             text = HttpUtility.UrlEncode(text);
 
-            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(GoogleMTBaseURI_v2);
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(options.GeneralSettings.ServiceUrl ?? GoogleMTBaseURI_v2);
             req.Method = "POST";
             req.ContentType = "application/x-www-form-urlencoded; " + "charset=UTF-8";
             req.Headers.Add("X-HTTP-Method-Override", "GET");
 
-            // An undefined option value falls back to OnlyText. Every other option, whether HTML
+            // An undefined option value falls back to Plaintext. Every other option, whether HTML
             // or XML request formatting is used, sends format=html.
             GoogleMTOptionsGeneral.FormattingAndTagUsageOption fau = Enum.IsDefined(typeof(GoogleMTOptionsGeneral.FormattingAndTagUsageOption), options.GeneralSettings.FormattingAndTagUsage)
-                    ? options.GeneralSettings.FormattingAndTagUsage : GoogleMTOptionsGeneral.FormattingAndTagUsageOption.OnlyText;
-            string format_v2 = ((int)fau == (int)GoogleMTOptionsGeneral.FormattingAndTagUsageOption.OnlyText) ? "text" : "html";
+                    ? options.GeneralSettings.FormattingAndTagUsage : GoogleMTOptionsGeneral.FormattingAndTagUsageOption.Plaintext;
+            string format_v2 = ((int)fau == (int)GoogleMTOptionsGeneral.FormattingAndTagUsageOption.Plaintext) ? "text" : "html";
             string content = GoogleMTKey_v2 + options.SecureSettings.ApiKey
                     + "&" + GoogleMTSourceLang_v2 + sourceLangCode
                     + "&" + GoogleMTTargetLang_v2 + targetLangCode
                     + "&" + GoogleFormat_v2 + format_v2
                     + "&" + GoogleMTText_v2 + text;
 
+            // Workaround to avoid sending the Expect: 100-continue header
+            // https://stackoverflow.com/questions/7118259/how-can-i-disable-the-expect-100-continue-preference-for-http-post-requests-in-n
+            req.ServicePoint.Expect100Continue = false;
+            // Headers are set before the body is written (the request has started after that).
+            req.Referer = options.GeneralSettings.Referer;
             // POST request
             byte[] bytes = Encoding.UTF8.GetBytes(content);
             // The length is the UTF-8 byte count, not the character count. Accented text has more
@@ -336,10 +343,6 @@ namespace RentaZo.GoogleMT
                 stream.Write(bytes, 0, bytes.Length);
             }
 
-            // Workaround to avoid sending the Expect: 100-continue header
-            // https://stackoverflow.com/questions/7118259/how-can-i-disable-the-expect-100-continue-preference-for-http-post-requests-in-n
-            req.ServicePoint.Expect100Continue = false;
-            req.Referer = options.GeneralSettings.Referer;
             return req;
         }
 
@@ -361,7 +364,7 @@ namespace RentaZo.GoogleMT
         {
             // Only OnlyText sends plain text, with spaces standing in for tags. Both other options
             // need HTML or XML request formatting, and any other value throws.
-            if (formattingAndTagUsage != GoogleMTOptionsGeneral.FormattingAndTagUsageOption.OnlyText)
+            if (formattingAndTagUsage != GoogleMTOptionsGeneral.FormattingAndTagUsageOption.Plaintext)
             {
                 switch (requestFormatting)
                 {
@@ -531,7 +534,7 @@ namespace RentaZo.GoogleMT
             }
 
             GoogleMTOptionsGeneral.FormattingAndTagUsageOption fau = Enum.IsDefined(typeof(GoogleMTOptionsGeneral.FormattingAndTagUsageOption), options.GeneralSettings.FormattingAndTagUsage)
-                    ? options.GeneralSettings.FormattingAndTagUsage : GoogleMTOptionsGeneral.FormattingAndTagUsageOption.OnlyText;
+                    ? options.GeneralSettings.FormattingAndTagUsage : GoogleMTOptionsGeneral.FormattingAndTagUsageOption.Plaintext;
             if (fau == GoogleMTOptionsGeneral.FormattingAndTagUsageOption.BothFormattingAndTag)
             {
                 switch (options.GeneralSettings.RequestFromatting)

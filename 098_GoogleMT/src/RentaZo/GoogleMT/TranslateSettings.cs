@@ -87,6 +87,11 @@ namespace RentaZo.GoogleMT
         private string exclusionRegexPattern;
 
         /// <summary>
+        /// The translation service's address (its translate call; the languages call is beside it); none: Google's.
+        /// </summary>
+        public string ServiceUrl { get; set; }
+
+        /// <summary>
         /// Referer is set to this value at each connection.
         /// </summary>
         public string Referer

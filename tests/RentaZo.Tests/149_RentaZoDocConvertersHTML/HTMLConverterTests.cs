@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RentaZo.Common;
+using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverters.HTML;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class HTMLConverterTests
+    {
+        // The HTML filter picked by the factory for an .html file (its XML-based import): each paragraph is a row, inline
+        // markup an inline tag; the export writes the translations in place of the paragraphs' text.
+        [Fact]
+        public void ImportsParagraphsAndExportsTranslations() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("page.html", "<html><head><meta charset=\"utf-8\"></head><body>\n<p>Hello <b>world</b><br></p>\n<p>Goodbye</p>\n</body></html>\n");
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+            {
+                Assert.Equal(new[] { "Hello world", "Goodbye" }, H3Filters.Sources(rows));
+                string back = H3Filters.Export(task, rows, "Hallo Welt", "Tschüss");
+                Assert.Contains("<p>Hallo Welt<b></b><br></p>", back);
+                Assert.Contains("<p>Tschüss</p>", back);
+            }
+        });
+
+        private static void ImportPhp(ImportTask task) => ((HTMLFilterConfiguration)task.ImportOptions.ImportConfig).ImportPhp = true;
+
+        // With PHP import on, a PHP block's strings are text of the row (its code kept as tags), and the export joins the
+        // block back into PHP code.
+        [Fact]
+        public void ImportsPhpStringsAndJoinsTheCodeBack() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("page.php", "<html><body>\n<p>Hello <?php echo \"world\"; ?></p>\n</body></html>\n");
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows, ImportPhp))
+            {
+                Assert.Equal("Hello world", Assert.Single(H3Filters.Sources(rows)));
+                // The source as its own translation: the export's tags are the import's.
+                var same = rows.Select(r => new TranslationRowImpl(r.Source, r.Source, r.Meta, new RowDecorationImpl())).ToList();
+                string outPath = Path.Combine(Path.GetDirectoryName(src), "out.php");
+                var info = new DocumentExportInfo("page.php", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
+                    new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
+                        DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept));
+                var export = new ExportTask(new ReadOnlyRowCollection(same), task.ImportOptions.ImportConfig.ConverterName,
+                    outPath, task.StorageFolder, info, task.TagDefinition, ExportUnfinishedDocumentOptions.NoChange());
+                new ExportWorker(export, new EmptyProgressContext()).Export();
+                Assert.True(export.Status == ExportTask.ExportStatus.Successful, export.ExportError?.ToString());
+                Assert.Contains("<p>Hello <?php echo \"world\"; ?></p>", File.ReadAllText(outPath));
+            }
+        });
+
+        // A PHP string left without its end quote is refused with the PHP splitter's error.
+        [Fact]
+        public void RefusesPhpStringWithoutEndQuote() => ProgramStart.InNewProgram(() =>
+            Assert.Equal("End quote missing from text!", ImportJob.Refused(
+                H3Filters.Write("page.php", "<html><body><p>Hello <?php echo \"world; ?></p></body></html>"), ImportPhp).Message));
+    }
+}
