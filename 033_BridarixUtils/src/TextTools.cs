@@ -74,5 +74,18 @@ namespace Bridarix.Utils
 			while (suffix < before.Length - prefix && suffix < after.Length - prefix
 				&& before[before.Length - 1 - suffix] == after[after.Length - 1 - suffix]) suffix++;
 		}
+
+		/// <summary>
+		/// A field of a delimited text file as written: enclosed in quotes, its quotes doubled, when it holds the separator,
+		/// a quote or a line break; else as it is.
+		/// </summary>
+		public static string QuoteForCSVExportIfNecessary(string content, char separator)
+		{
+			if (string.IsNullOrEmpty(content))
+				return content ?? string.Empty;
+			if (content.IndexOf(separator) < 0 && content.IndexOfAny(new[] { '"', '\r', '\n' }) < 0)
+				return content;
+			return "\"" + content.Replace("\"", "\"\"") + "\"";
+		}
 	}
 }

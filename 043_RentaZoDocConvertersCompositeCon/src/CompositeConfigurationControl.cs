@@ -27,7 +27,7 @@ namespace RentaZo.DocConverters.CompositeConverter.UI
 		{
 			// Lazy defers building the factory until a filter control is first needed.
 			controlFactory = new Lazy<IDocumentConverterControlFactory>(() =>
-				new DocumentConverterControlFactory(this.components));
+				new DocumentConverterControlFactoryWrapper());
 			InitializeComponent();
 		}
 

@@ -53,8 +53,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                         ref next_endOfLine_placeholderId,
                         -1,
                         colId,
-                        (config.SegmentationMode != SegmentationMode.None && config.ShouldSegmentOnLineBreak && !config.IncludeInlineTagOnLineBreak),
-                        addLineBreaksIfNeeded: false);
+                        (config.SegmentationMode != MuliDelimitedSegmentationModes.Never && config.ShouldSegmentOnLineBreak && !config.IncludeInlineTagOnLineBreak));
 
                     // The text is quoted here, which is why MakeOutputFile is called with
                     // contentQuoted set to true so it is not quoted a second time.
@@ -118,8 +117,8 @@ namespace RentaZo.DocConverters.MuLiDelimited
             foreach (var file in files)
             {
                 var reader = new CsvImport();
-                var exportCodePage = config.CsvConfig.ExportCodePage ?? config.CsvConfig.ImportCodePage;
-                var importedFile = reader.ReadRowsFromFile(file.ExportPath, config.CsvConfig.Separator, exportCodePage.GetEncoding(), out encoding);
+                var fileCodePage = config.CsvConfig.ExportCodePage ?? config.CsvConfig.ImportCodePage;
+                var importedFile = reader.ReadRowsFromFile(file.ExportPath, config.CsvConfig.Separator, fileCodePage.GetEncoding(), out encoding);
                 // Add throws if two files share the same language code.
                 importedData.Add(file.LangCode, importedFile);
             }

@@ -373,7 +373,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
         /// <param name="encoding">The encoding that is used to read the CSV file. If this is null, then UTF8 is used.</param>
         /// <param name="currentEncoding">If the encoding in the encoding parameter does not point to the correct encoding in the file, this is where it will be determined.</param>
         /// <returns>The rows stored in the file.</returns>
-        public List<string[]> ReadRowsFromFile(string filePath, char separator, Encoding encoding, out Encoding currentEncoding, IProgressContext pl)
+        public List<string[]> ReadRowsFromFile(string filePath, char separator, Encoding encoding, out Encoding currentEncoding, IProgressContext pl = null)
         {
             List<string[]> rows = new List<string[]>();
             using (var stream = fileSystem.File.OpenRead(filePath))
@@ -791,7 +791,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             {
                 using (var sw = new StreamWriter(fs))
                 {
-                    sw.Write(Resources.muliPreview);
+                    sw.Write(Properties.Resources.muliPreview);
                 }
             }
         }

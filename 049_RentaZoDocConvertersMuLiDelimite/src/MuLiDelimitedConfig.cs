@@ -71,6 +71,16 @@ namespace RentaZo.DocConverters.MuLiDelimited
 
         #endregion
 
+        /// <summary>
+        /// Column meanings by their stored codes, as the reimport examination reads old configurations: an in-place
+        /// translation column, and a translation column (a second source text beside the source column).
+        /// </summary>
+        public enum MeaningEnum
+        {
+            InPlaceTranslation = ColumnMeaningValues.InPlaceTranslation,
+            SecondarySource = ColumnMeaningValues.Translation
+        }
+
         private string filePath;
 
         [DocConverterTelemetry(DocConverterTelemetryAttributeAction.RedactValueAndSave)]

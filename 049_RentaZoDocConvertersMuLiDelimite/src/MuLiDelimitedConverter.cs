@@ -9,6 +9,7 @@ using RentaZo.Languages;
 using System.Security;
 using System.Collections.ObjectModel;
 using RentaZo.CoreStructures;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.DocConverters.MuLiDelimited
 {

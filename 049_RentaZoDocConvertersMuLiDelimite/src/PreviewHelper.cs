@@ -55,7 +55,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 if (target.Value != config.SelectedTargetLanguage)
                 {
                     contentToWrite.Append("<span sourcecell=\"" + sourceCell + "\">");
-                    contentToWrite.Append(SecurityElement.Escape(CsvImport.HandleQuotes(row[targetColIndex], emitQuotes: true)));
+                    contentToWrite.Append(SecurityElement.Escape(CsvImport.HandleQuotes(row[targetColIndex], suppressExceptions: true)));
                     contentToWrite.Append("</span>");
                     contentToWrite.Append("</td></tr>");
                     continue;
@@ -67,7 +67,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                     string outputString =
                         CsvImport.HandleQuotes(
                             row[MuLiDelimitedConfig.GetNumberFromExcelColumn(infoKey)],
-                            emitQuotes: true);
+                            suppressExceptions: true);
                     string segmentedString = string.Empty;
                     for (int charIndex = 0; charIndex < outputString.Length; charIndex++)
                     {
@@ -115,7 +115,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             foreach (var c in otherSourceColumns)
             {
                 var sourceColIndex = MuLiDelimitedConfig.GetNumberFromExcelColumn(c);
-                string otherSource = CsvImport.HandleQuotes(row[sourceColIndex], emitQuotes: true);
+                string otherSource = CsvImport.HandleQuotes(row[sourceColIndex], suppressExceptions: true);
                 if (otherSource.Trim().Length == 0) continue;
                 WriteRowToTable("other",
                     SecurityElement.Escape(otherSource),
@@ -128,7 +128,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 {
                     var targetColIndex = MuLiDelimitedConfig.GetNumberFromExcelColumn(targetColumn.Key);
                     string target = SecurityElement.Escape(
-                        CsvImport.HandleQuotes(row[targetColIndex], emitQuotes: true));
+                        CsvImport.HandleQuotes(row[targetColIndex], suppressExceptions: true));
                     StringBuilder span = new StringBuilder();
                     span.Append("<span sourcecell=\"" + sourceCell + "\">");
                     // The text is escaped first, and only then are line breaks turned into br
@@ -148,7 +148,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             foreach (var column in columns)
             {
                 var columnIndex = MuLiDelimitedConfig.GetNumberFromExcelColumn(column);
-                string content = CsvImport.HandleQuotes(row[columnIndex], emitQuotes: true);
+                string content = CsvImport.HandleQuotes(row[columnIndex], suppressExceptions: true);
                 if (string.IsNullOrEmpty(content) || !colMappings[column].ShowInPreview) continue;
                
                 WriteRowToTable("other",
@@ -170,7 +170,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 // For workbooks the cached cell value is used over the raw text, and its cell type
                 // guides the length-limit parse.
                 string asString = ci?.ConditionRelevantValue ?? row[columnIndex];
-                string content = CsvImport.HandleQuotes(asString, emitQuotes: true);
+                string content = CsvImport.HandleQuotes(asString, suppressExceptions: true);
                 if (string.IsNullOrWhiteSpace(content)) { continue; }
                 uint lengthLimit;
                 // Values that do not parse as a length limit are left out of the preview.
@@ -194,7 +194,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
                 if (!string.IsNullOrEmpty(content))
                 {
                     WriteRowToTable("other",
-                        SecurityElement.Escape(CsvImport.HandleQuotes(content, emitQuotes: true)),
+                        SecurityElement.Escape(CsvImport.HandleQuotes(content, suppressExceptions: true)),
                         index, notImportedString);
                 }
             }
@@ -234,7 +234,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
             {
                 // With a header row, the header cell text of that column is put in front, for
                 // example "Name - B (Source)".
-                cellHeaderString = cellHeaderString.Insert(0, SecurityElement.Escape(CsvImport.HandleQuotes(firstRow[colIndex], emitQuotes: true)) + " - ");
+                cellHeaderString = cellHeaderString.Insert(0, SecurityElement.Escape(CsvImport.HandleQuotes(firstRow[colIndex], suppressExceptions: true)) + " - ");
             }
             return cellHeaderString;
         }

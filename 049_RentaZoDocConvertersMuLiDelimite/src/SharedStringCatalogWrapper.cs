@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using RentaZo.DocConverters.OpenXML.SpreadSheet;
 using RentaZo.DocConverters.OpenXML.Common;
 using Bridarix.Utils;
 using System.Xml.Linq;

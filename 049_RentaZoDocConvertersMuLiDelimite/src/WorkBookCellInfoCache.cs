@@ -1,6 +1,5 @@
 using RentaZo.DocConverters.OpenXML.Common;
 using RentaZo.Common.Resources;
-using RentaZo.Primitives.Bitext.Document;
 using ExcelPreprocessor;
 using System;
 using System.Collections.Generic;

@@ -16,6 +16,8 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.DisableUI;
+using RentaZo.Controls.PreviewFramework;
+using RentaZo.Controls.PreviewFramework.ExternalPreview;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using RentaZo.Utils.Gui.CommonControls;
@@ -147,10 +149,18 @@ namespace RentaZo
             {
                 // Replaces the splash as the main form (ThreadParentFormHelper.StartSplash) for dialogs and StopSplash.
                 ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);
+                // The preview tools' manager and the preview dispatcher, which every tab change tells the active document (no
+                // other caller); the main window is the dispatcher's window manager. Before the first tab.
+                PreviewToolManager.Init(PreviewToolSettings.Instance);
+                PreviewDispatcher.Init(mainWindow, PreviewToolManager.Instance, PreviewToolSettings.Instance);
                 RentaZoApp.InitializeApp(mainWindow, mainWindow.mainTabCtrl, mainWindow.statusStrip, mainWindow.ribbonControl1, null);
                 // The recent projects (no other caller): a project becomes the current one through them, once the
                 // application's commands (which they enable) are there.
                 mainWindow.initializeRecentProjects();
+                // The taskbar's jump list with the recent projects (no other caller). It is WPF's: where WPF is not installed
+                // (Mono) it can't load; warned as an unavailable jump list.
+                try { RentaZo.Project.LogicAndData.JumplistManager.Initialize(); }
+                catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException) { Bridarix.Utils.Log.WriteWarning("Jump list unavailable (no WPF)", ex); }
                 System.Windows.Forms.Application.AddMessageFilter(mainWindow);
                 DisableUIMessageFilter.RegisterCurrentThread();
                 // WPF's input method: where WPF is not installed (Mono) the method can't load; warned as an unavailable IME.

@@ -48,10 +48,10 @@ public static class UpdateCsvPreview
 	private static ListViewItem CreateItem(string[] row)
 	{
 		// Assumes the row has at least one field, because row[0] is read without a length check.
-		ListViewItem listViewItem = new ListViewItem(CsvImport.HandleQuotes(row[0], applyEscapeHandling: true));
+		ListViewItem listViewItem = new ListViewItem(CsvImport.HandleQuotes(row[0], suppressExceptions: true));
 		for (int i = 1; i < row.Length; i++)
 		{
-			listViewItem.SubItems.Add(CsvImport.HandleQuotes(row[i], applyEscapeHandling: true));
+			listViewItem.SubItems.Add(CsvImport.HandleQuotes(row[i], suppressExceptions: true));
 		}
 		return listViewItem;
 	}

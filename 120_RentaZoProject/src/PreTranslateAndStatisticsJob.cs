@@ -97,11 +97,15 @@ namespace RentaZo.Project
         private readonly List<AnalysisInfo> docAnalysisInfos = new List<AnalysisInfo>();
         private HashSet<Segment> seenSources;
 
-        /// <summary>Pre-translation (statistics only when the subclass sets statisticsOptions and isStatisticsRunning).</summary>
+        /// <summary>
+        /// Pre-translation (statistics only when the subclass sets statisticsOptions and isStatisticsRunning). The statistics
+        /// options are the defaults until then: the scope's language callback and the checks read them in every run.
+        /// </summary>
         protected PreTranslateAndStatisticsJob(ProjectInfoWithInternalID project, PreTranslateOptions pretransOptions, bool isAutomatedAction = false)
         {
             this.project = project;
             this.pretransOptions = pretransOptions ?? new PreTranslateOptions();
+            this.statisticsOptions = new StatisticsOptions();
             this.isPreTranslationRunning = true;
             this.isStartedFromAutoAction = isAutomatedAction;
             init();
@@ -199,7 +203,8 @@ namespace RentaZo.Project
             if (isPreTranslationRunning)
             {
                 sourceNumberSettings = pretransOptions.SourceDefaultNumberSettings;
-                targetNumberSettings = pretransOptions.GetNumberSettingsForLang(docInfo.TargetLangCode);
+                // A target language's number settings are given only with fragment assembly (applyTargetLanguageNumberSettings).
+                targetNumberSettings = pretransOptions.FragmentAssemblySettings != null ? pretransOptions.GetNumberSettingsForLang(docInfo.TargetLangCode) : null;
             }
         }
 

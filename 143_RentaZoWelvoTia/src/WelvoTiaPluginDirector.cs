@@ -110,7 +110,8 @@ namespace RentaZo.WelvoTia
         public override bool IsLanguagePairSupported(LanguagePairSupportedParams args)
         {
             LogMessage("----- WelvoTiaPluginDirector.IsLanguagePairSupported -----");
-            return WelvoTiaServiceHelper.IsLanguagePairSupported(args);
+            WelvoTiaPluginServiceHelper.ServiceUrl = new WelvoTiaPluginOptions(args.PluginSettings).GeneralSettings.ServiceUrl;
+            return WelvoTiaPluginServiceHelper.IsLanguagePairSupported(args);
         }
 
         public override IEngine2 CreateEngine(CreateEngineParams args)
@@ -118,7 +119,9 @@ namespace RentaZo.WelvoTia
             LogMessage("----- WelvoTiaPluginDirector.CreateEngine -----");
             // Each engine gets its own options parsed from the settings and is fixed to one source
             // and target language.
-            return new WelvoTiaEngine(args.SourceLangCode, args.TargetLangCode, new WelvoTiaOptions(args.PluginSettings));
+            var options = new WelvoTiaPluginOptions(args.PluginSettings);
+            WelvoTiaPluginServiceHelper.ServiceUrl = options.GeneralSettings.ServiceUrl;
+            return new WelvoTiaEngine(args.SourceLangCode, args.TargetLangCode, options);
         }
 
         public override PluginSettings EditOptions(IWin32Window parentForm, PluginSettings settings)
@@ -126,8 +129,10 @@ namespace RentaZo.WelvoTia
             LogMessage("----- WelvoTiaPluginDirector.EditOptions -----");
 
             // Relies on the Environment setter having run first, since the stored environment is
-            // passed to the form and used after OK.
-            using (var d = new WelvoTiaOptionsForm(new WelvoTiaOptions(settings), environment))
+            // used after OK.
+            var options = new WelvoTiaPluginOptions(settings);
+            WelvoTiaPluginServiceHelper.ServiceUrl = options.GeneralSettings.ServiceUrl;
+            using (var d = new WelvoTiaPluginOptionsForm(options))
             {
                 if (d.ShowDialog(parentForm) == DialogResult.OK)
                 {
@@ -136,7 +141,7 @@ namespace RentaZo.WelvoTia
 
                 // Serialized settings are returned whether the dialog was accepted or cancelled;
                 // only OK notifies the host that availability may have changed.
-                return d.Options.GetSerializedSettings();
+                return d.Settings.GetSerializedSettings();
             }
         }
     }

@@ -39,7 +39,7 @@ public class FenneViaEngine : EngineBase
         get
         {
             // A new Image is read from the embedded resource on every get.
-            return Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("FenneVia.Icon.bmp"));
+            return Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("RentaZo.FenneVia.Icon.bmp"));
         }
     }
 

@@ -47,6 +47,8 @@ public class FenneViaGeneralSettings
     /// Zero means confirmed translations go to the default memory instead of a specific one.
     /// </summary>
     public long UpdateMemory;
+    /// <summary>The service's address; empty: the service's own.</summary>
+    public string ServiceUrl;
 }
 
 public class FenneViaSecureSetting : ICredentialStore

@@ -70,6 +70,7 @@ public class FenneViaPluginDirector : PluginDirectorBase, IModule
         // The flag passed here is true, while CreateEngine passes false for the same lookup.
         var sourceCode = Languages.GetSupportedCode(args.SourceLangCode, true);
         var targetCode = Languages.GetSupportedCode(args.TargetLangCode, true);
+        pluginManager.Api.ServiceUrl = new FenneViaOptions(args.PluginSettings).GeneralSettings.ServiceUrl;
 
         // API failures are rethrown as MTException, the type the host expects, using the same
         // message for both texts.
@@ -89,6 +90,7 @@ public class FenneViaPluginDirector : PluginDirectorBase, IModule
         // Settings are assigned before the engine is built because the engine keeps a reference to
         // this same manager rather than a copy.
         pluginManager.Settings = options.GetProjectSettings();
+        pluginManager.Api.ServiceUrl = options.GeneralSettings.ServiceUrl;
 
         var sourceCode = Languages.GetSupportedCode(args.SourceLangCode, false);
         var targetCode = Languages.GetSupportedCode(args.TargetLangCode, false);
@@ -100,6 +102,7 @@ public class FenneViaPluginDirector : PluginDirectorBase, IModule
     {
         var options = new FenneViaOptions(settings);
         pluginManager.Settings = options.GetProjectSettings();
+        pluginManager.Api.ServiceUrl = options.GeneralSettings.ServiceUrl;
 
         FenneViaSettingsForm form;
         try

@@ -7,13 +7,14 @@ using RentaZo.FenneVia.Core.Api;
 using RentaZo.FenneVia.Core.Extensions;
 using RentaZo.MTInterfaces;
 using Bridarix.Utils;
+using TempPathHelper = Bridarix.Utils.TempPathHelper;
 
 namespace RentaZo.FenneVia;
 
 /// <summary>
 /// Serves both lookup and storing. The document ID is passed between instances through a temp file.
 /// </summary>
-public class FenneViaSession : ISessionWithMetadata
+public class FenneViaSession : ISessionWithMetadata, ISessionForStoringTranslations
 {
     private readonly string sourceLanguage;
     private readonly string targetLanguage;

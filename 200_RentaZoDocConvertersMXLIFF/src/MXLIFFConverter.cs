@@ -59,7 +59,7 @@ namespace RentaZo.DocConverters.MXLIFF
             bool isEmpty = false;
             using (var rawStream = FileSystem.File.OpenRead(pbio.FilePath))
             {
-                isEmpty = rawStream.IsEmptyFile();
+                isEmpty = XmlHelper.IsEmptyFile(rawStream);
             }
             
             if (isEmpty)
@@ -88,7 +88,7 @@ namespace RentaZo.DocConverters.MXLIFF
             bool isEmpty = false;
             using (var rawStream = FileSystem.File.OpenRead(originalPath))
             {
-                isEmpty = rawStream.IsEmptyFile();
+                isEmpty = XmlHelper.IsEmptyFile(rawStream);
             }
             
             if (isEmpty)
@@ -159,6 +159,14 @@ namespace RentaZo.DocConverters.MXLIFF
         public List<string> GetEmbeddedFilesRelativePathList(string originalPath)
         {
             return new List<string>();
+        }
+
+        /// <summary>
+        /// This is not supported by this filter, and callers get an exception.
+        /// </summary>
+        public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+        {
+            throw new NotSupportedException();
         }
     }
 }

@@ -240,32 +240,29 @@ namespace RentaZo.DocConverters.MXLIFF
 
             var tagElements = new List<TagDefinitionElement>();
             // j takes no attributes.
-            tagElements.Add(new TagDefinitionElement("j", TagDefinitionElement.RequiredType.No, new List<TagDefinitionAttribute>()));
+            tagElements.Add(new TagDefinitionElement("j", TagDefinitionElement.RequiredType.Normal, new List<TagDefinitionAttribute>()));
 
             List<TagDefinitionAttribute> attributes = new List<TagDefinitionAttribute>()
             {
-                new TagDefinitionAttribute("mid", canBeNumber: false, canBeString: true, canBeEmpty: false, caseSensitive: true ),
-                new TagDefinitionAttribute("marknr", canBeNumber: true, canBeString: true, canBeEmpty: false, caseSensitive: true ),
-                new TagDefinitionAttribute("val", canBeNumber: false, canBeString: true, canBeEmpty: false, caseSensitive: true)
+                new TagDefinitionAttribute("mid", filtered: false, required: true, translatable: false),
+                new TagDefinitionAttribute("marknr", filtered: false, required: true, translatable: false),
+                new TagDefinitionAttribute("val", filtered: false, required: true, translatable: false)
             };
-            // First mark form: mid, marknr and val. marknr may be a number or a string, and none
-            // of the three may be empty.
-            tagElements.Add(new TagDefinitionElement("mark", TagDefinitionElement.RequiredType.No, attributes));
+            // First mark form: mid, marknr and val, all three required.
+            tagElements.Add(new TagDefinitionElement("mark", TagDefinitionElement.RequiredType.Normal, attributes));
 
             attributes = new List<TagDefinitionAttribute>()
             {
-                new TagDefinitionAttribute("mid", false, true, false, true ),
-                new TagDefinitionAttribute("marknr", true, true, false, true )
+                new TagDefinitionAttribute("mid", false, true, false),
+                new TagDefinitionAttribute("marknr", false, true, false)
             };
             // Second mark form, without val. Both definitions share the name mark, so either
             // attribute set is accepted.
-            tagElements.Add(new TagDefinitionElement("mark", TagDefinitionElement.RequiredType.No, attributes));
+            tagElements.Add(new TagDefinitionElement("mark", TagDefinitionElement.RequiredType.Normal, attributes));
 
             // Formatting, super/subscript and XML command support follow the configuration.
-            var tagDefinition = new RentaZo.CoreStructures.TagDefinition(supportsFormattingTags: configuration.SupportsBasicFormating,
-                supportsSuperSubScript: configuration.SupportsSuperSubScript,
-                supportsXmlCommands: configuration.SupportsXmlCommands,
-                tagDefinitionElements: tagElements);
+            var tagDefinition = new RentaZo.CoreStructures.TagDefinition(tagElements, configuration.SupportsBasicFormating,
+                configuration.SupportsSuperSubScript, configuration.SupportsXmlCommands);
 
             result.TagDefinition = tagDefinition;
             previewCreator.ShowBilingualNotSupportedWarning(pbio.ProgressListener);

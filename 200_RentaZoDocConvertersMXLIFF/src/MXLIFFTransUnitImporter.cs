@@ -153,15 +153,15 @@ namespace RentaZo.DocConverters.MXLIFF
         /// </summary>
         private TranslatableSection CreateSection(SectionText source, SectionText target, List<int> partLabels, int maxLength, string keyNote, bool hasAltTrans)
         {
-            var section = new TranslatableSection(source, target, SectionSegmentationMode.Markup, SectionSplitJoinMode.MultipleSkeletonParts, true);
-            section.CreateNewMeta(false, section.Source.Length, section.Target.Length, SectionSegmentationMode.Markup, SectionSplitJoinMode.Markup);
+            var section = new TranslatableSection(source, target, SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit, SectionSplitJoinMode.NoJoinPrevNext, true);
+            section.CreateNewMeta(false, section.Source.Length, section.Target.Length, SectionSegmentationMode.Default, SectionSplitJoinMode.Default);
             // Labels can repeat when a unit holds several sources sharing the same counter, so
             // duplicates are removed.
             partLabels = partLabels.Distinct().ToList();
             foreach (int label in partLabels) section.MetaList[0].PartLabels.Add(label);
             // The lock flag is copied only when the configuration locks at import; otherwise the
             // meta default stays.
-            if (configuration.LockedSegments == MarkSegmentsAsLockedOptions.LockAtImport || configuration.LockedSegments == MarkSegmentsAsLockedOptions.LockAtImportDoNotLockAtExport)
+            if (configuration.LockedSegments == MarkSegmentsAsLockedOptions.LockAtImportAndExport || configuration.LockedSegments == MarkSegmentsAsLockedOptions.LockAtImportDoNotLockAtExport)
             {
                 section.MetaList[0].Locked = isLocked;
             }
@@ -171,15 +171,15 @@ namespace RentaZo.DocConverters.MXLIFF
             if ((score >= 0) && hasAltTrans)
             {
                 Segment originalTranslation = score == 0 ? source.ConvertToSegment() : null;
-                byte origin = transOrigin == "mt" || transOrigin == "machine-trans" ? (byte)TranslationOrigin.MachineTranslation : (byte)TranslationOrigin.TM;
+                byte origin = transOrigin == "mt" || transOrigin == "machine-trans" ? InsertedMatch.MatchTypeMT : InsertedMatch.MatchTypeFuzzy;
                 section.MetaList[0].InsertedMatch = new InsertedMatch(origin, originalTranslation, null, null, score, 0, false, false, true, null, null);
             }
             if (keyNote != "")
             {
-                section.MetaList[0].AddComment(new Comment(Guid.NewGuid(), keyNote, "", TimeStamp.UtcNow));
+                section.MetaList[0].AddComment(new Comment(keyNote, "", TimeStamp.UtcNow, 0, CommentOrigin.SourceFile));
             }
             // confirmed 0 takes the state from trans-origin; unknown origins leave the default
-            // state. Positive values map 1 to Half, 2 to TranslatedNeedsWork and higher to Final;
+            // state. Positive values map 1 and 2 to partially edited and higher to confirmed;
             // negatives throw.
             if (confirmed == 0)
             {
@@ -189,19 +189,19 @@ namespace RentaZo.DocConverters.MXLIFF
                         // A TM origin counts as proofread only when the target actually has text.
                         if (section.Target != null && section.Target.Length > 0)
                         {
-                            section.MetaList[0].TranslationState = (ushort)RentaZo.CoreStructures.TranslationState.ProofRead;
+                            section.MetaList[0].TranslationState = TranslationStates.Proofread;
                         }
                         else
                         {
-                            section.MetaList[0].TranslationState = (ushort)RentaZo.CoreStructures.TranslationState.NotStarted;
+                            section.MetaList[0].TranslationState = TranslationStates.NotStarted;
                         }
                         break;
                     case "mt":
                     case "machine-trans":
-                        section.MetaList[0].TranslationState = (ushort)RentaZo.CoreStructures.TranslationState.MachineTranslated;
+                        section.MetaList[0].TranslationState = TranslationStates.MachineTranslated;
                         break;
                     case "nt":
-                        section.MetaList[0].TranslationState = (ushort)RentaZo.CoreStructures.TranslationState.NotTranslated;
+                        section.MetaList[0].TranslationState = TranslationStates.NotStarted;
                         break;
                 }
             }
@@ -209,15 +209,15 @@ namespace RentaZo.DocConverters.MXLIFF
             {
                 if (confirmed == 1)
                 {
-                    section.MetaList[0].TranslationState = (ushort)RentaZo.CoreStructures.TranslationState.Half;
+                    section.MetaList[0].TranslationState = TranslationStates.PartiallyEdited;
                 }
                 else if (confirmed == 2)
                 {
-                    section.MetaList[0].TranslationState = (ushort)RentaZo.CoreStructures.TranslationState.TranslatedNeedsWork;
+                    section.MetaList[0].TranslationState = TranslationStates.PartiallyEdited;
                 }
                 else
                 {
-                    section.MetaList[0].TranslationState = (ushort)RentaZo.CoreStructures.TranslationState.Final;
+                    section.MetaList[0].TranslationState = TranslationStates.ManuallyConfirmed;
                 }
             }
             else
@@ -317,7 +317,7 @@ namespace RentaZo.DocConverters.MXLIFF
                                 }
                                 else
                                 {
-                                    sectionText.AppendITag(new SectionTag(SectionTag.Types.Replaceable, "j"));
+                                    sectionText.AppendITag(new SectionTag(SectionTag.Types.Empty, "j"));
                                 }
                             }
                             else if (startMark.All(c => Char.IsDigit(c)))
@@ -331,18 +331,18 @@ namespace RentaZo.DocConverters.MXLIFF
                                 // here because the break skips the reset at the end of the case.
                                 if (!isContains)
                                 {
-                                    var currentMarkPlaceholder = CreateMarkITagWithNoContent(SectionTag.Types.Replaceable, startMark);
+                                    var currentMarkPlaceholder = CreateMarkITagWithNoContent(SectionTag.Types.Empty, startMark);
                                     sectionText.AppendITag(currentMarkPlaceholder);
                                     tag = String.Empty;
                                     break;
                                 }
 
-                                var currentMarkITag = CreateMarkITag(SectionTag.Types.Replaceable, startMark, isSource);
+                                var currentMarkITag = CreateMarkITag(SectionTag.Types.Empty, startMark, isSource);
                                 sectionText.AppendITag(currentMarkITag);
                                 if (markOpenMetadata.ContainsKey(startMark + "_" + markNumber))
                                 {
                                     var markMeta = getMarkMetadataValue(startMark + "_" + markNumber, isSource);
-                                    previewCreator.AddMarkTagPreviewInfo(markNumber, startMark, markMeta, markOpenMetadata[startMark + "_" + markNumber], SectionTag.Types.Replaceable);
+                                    previewCreator.AddMarkTagPreviewInfo(markNumber, startMark, markMeta, markOpenMetadata[startMark + "_" + markNumber], SectionTag.Types.Empty);
                                 }
                             }
                             else
@@ -360,11 +360,11 @@ namespace RentaZo.DocConverters.MXLIFF
                                 // which check only the side being processed.
                                 if (markTunitMetadata.ContainsKey(closeMarkTag + "_" + markNumber) || markTunitTargetMetadata.ContainsKey(closeMarkTag + "_" + markNumber))
                                 {
-                                    currentMarkCloseITag = CreateMarkITag(SectionTag.Types.Standalone, closeMarkTag, isSource);
+                                    currentMarkCloseITag = CreateMarkITag(SectionTag.Types.Close, closeMarkTag, isSource);
                                 }
                                 else
                                 {
-                                    currentMarkCloseITag = CreateMarkITagWithNoContent(SectionTag.Types.Standalone, closeMarkTag);
+                                    currentMarkCloseITag = CreateMarkITagWithNoContent(SectionTag.Types.Close, closeMarkTag);
                                     sectionText.AppendITag(currentMarkCloseITag);
                                     // Same early reset as for open marks: break bypasses the tag
                                     // reset below.
@@ -375,7 +375,7 @@ namespace RentaZo.DocConverters.MXLIFF
                                 if (markCloseMetadata.ContainsKey(closeMarkTag + "_" + markNumber))
                                 {
                                     var markMeta = getMarkMetadataValue(closeMarkTag + "_" + markNumber, isSource);
-                                    previewCreator.AddMarkTagPreviewInfo(markNumber, closeMarkTag, markMeta, markCloseMetadata[closeMarkTag + "_" + markNumber], SectionTag.Types.Standalone);
+                                    previewCreator.AddMarkTagPreviewInfo(markNumber, closeMarkTag, markMeta, markCloseMetadata[closeMarkTag + "_" + markNumber], SectionTag.Types.Close);
                                 }
                             }
                             else
@@ -417,17 +417,17 @@ namespace RentaZo.DocConverters.MXLIFF
                                 {
                                     if (markTunitMetadata.ContainsKey(formatting + "_" + markNumber) || markTunitTargetMetadata.ContainsKey(formatting + "_" + markNumber))
                                     {
-                                        var markITag = CreateMarkITag(SectionTag.Types.Init, formatting, isSource);
+                                        var markITag = CreateMarkITag(SectionTag.Types.Open, formatting, isSource);
                                         sectionText.AppendITag(markITag);
                                         if (markOpenMetadata.ContainsKey(formatting + "_" + markNumber))
                                         {
                                             var markMeta = getMarkMetadataValue(formatting + "_" + markNumber, isSource);
-                                            previewCreator.AddMarkTagPreviewInfo(markNumber, formatting, markMeta, markOpenMetadata[formatting + "_" + markNumber], SectionTag.Types.Init);
+                                            previewCreator.AddMarkTagPreviewInfo(markNumber, formatting, markMeta, markOpenMetadata[formatting + "_" + markNumber], SectionTag.Types.Open);
                                         }
                                     }
                                     else
                                     {
-                                        var markITag = CreateMarkITagWithNoContent(SectionTag.Types.Init, formatting);
+                                        var markITag = CreateMarkITagWithNoContent(SectionTag.Types.Open, formatting);
                                         sectionText.AppendITag(markITag);
                                     }
                                     }
@@ -511,7 +511,7 @@ namespace RentaZo.DocConverters.MXLIFF
         private SectionTag CreateMqChSectionTag(string c)
         {
             var sa = new SectionAttribute("val", c);
-            var inlineTag = new SectionTag(SectionTag.Types.Replaceable, "mq:ch");
+            var inlineTag = new SectionTag(SectionTag.Types.Empty, "mq:ch");
             inlineTag.Attributes.Add(sa);
             return inlineTag;
         }
@@ -657,7 +657,7 @@ namespace RentaZo.DocConverters.MXLIFF
 
         /// <summary>
         /// A numeric formatting run is a custom paired mark: an Init tag with open metadata, the
-        /// recursively parsed content, then a Standalone tag with close metadata.
+        /// recursively parsed content, then a closing tag with close metadata.
         /// </summary>
         private void HandleCustomPairedTag(SectionText sectionText, string formattedText, string formatting, bool isSource, List<int> partLabels)
         {
@@ -667,14 +667,14 @@ namespace RentaZo.DocConverters.MXLIFF
             {
                 HTMLValue = markOpenMetadata[mid];
             }
-            HandleMarkITag(sectionText, mid, HTMLValue, SectionTag.Types.Init, formatting, isSource);
+            HandleMarkITag(sectionText, mid, HTMLValue, SectionTag.Types.Open, formatting, isSource);
             ProcessTranslatableTexts(sectionText, formattedText, partLabels, isSource);
             HTMLValue = string.Empty;
             if (markCloseMetadata.ContainsKey(mid))
             {
                 HTMLValue = markCloseMetadata[mid];
             }
-            HandleMarkITag(sectionText, mid, HTMLValue, SectionTag.Types.Standalone, formatting, isSource);
+            HandleMarkITag(sectionText, mid, HTMLValue, SectionTag.Types.Close, formatting, isSource);
         }
 
         private void HandleMarkITag(SectionText sectionText, string markId, string HTMLValue, SectionTag.Types type, string formatting, bool isSource)
@@ -734,7 +734,7 @@ namespace RentaZo.DocConverters.MXLIFF
         }
 
         /// <summary>
-        /// Standalone (closing) mark tags carry no val attribute; other types carry the metadata
+        /// Closing mark tags carry no val attribute; other types carry the metadata
         /// content for this side.
         /// </summary>
         private SectionTag CreateMarkITag(SectionTag.Types type, string mid, bool isSource)
@@ -742,7 +742,7 @@ namespace RentaZo.DocConverters.MXLIFF
             var markITag = new SectionTag(type, "mark");
             markITag.Attributes.Add(new SectionAttribute("mid", mid));
             markITag.Attributes.Add(new SectionAttribute("marknr", markNumber.ToString()));
-            if (type != SectionTag.Types.Standalone)
+            if (type != SectionTag.Types.Close)
             {
                 string mppid = mid + "_" + markNumber;
                 markITag.Attributes.Add(new SectionAttribute("val", getMarkMetadataValue(mppid, isSource)));
@@ -755,7 +755,7 @@ namespace RentaZo.DocConverters.MXLIFF
             var markITag = new SectionTag(type, "mark");
             markITag.Attributes.Add(new SectionAttribute("mid", mid));
             markITag.Attributes.Add(new SectionAttribute("marknr", markNumber.ToString()));
-            if (type != SectionTag.Types.Standalone)
+            if (type != SectionTag.Types.Close)
             {
                 markITag.Attributes.Add(new SectionAttribute("val", ""));
             }

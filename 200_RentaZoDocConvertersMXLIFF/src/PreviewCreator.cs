@@ -44,7 +44,7 @@ namespace RentaZo.DocConverters.MXLIFF
 			AddInlineTagPreviewInfo("j",
 				"",
 				new ExAttr[] { },
-				SectionTag.Types.InlineTagEmpty); // j tag that makes newlines visible in preview
+				SectionTag.Types.Empty); // j tag that makes newlines visible in preview
 		}
 
 		public void SaveInlineTagPreviewInfos()
@@ -169,12 +169,12 @@ namespace RentaZo.DocConverters.MXLIFF
 			// End tags carry only mid and marknr; start and empty tags also carry the metadata
 			// value as "val".
 			ExAttr[] markExAttr = new ExAttr[3];
-			if(type == SectionTag.Types.InlineTagEnd) markExAttr = new ExAttr[2];
+			if(type == SectionTag.Types.Close) markExAttr = new ExAttr[2];
 			markExAttr[0] = new ExAttr(new RentaZo.Common.RentaZoXmlAttr(){Name = "mid", Value = value});
 			markExAttr[0].TextHolderSegment = -1;
 			markExAttr[1] = new ExAttr(new RentaZo.Common.RentaZoXmlAttr(){Name = "marknr", Value = markNumber.ToString()});
 			markExAttr[1].TextHolderSegment = -1;
-			if(type != SectionTag.Types.InlineTagEnd) {
+			if(type != SectionTag.Types.Close) {
 				markExAttr[2] = new ExAttr(new RentaZo.Common.RentaZoXmlAttr(){Name = "val", Value = markMetadataValue});
 				markExAttr[2].TextHolderSegment = -1;
 			}
@@ -266,11 +266,11 @@ namespace RentaZo.DocConverters.MXLIFF
 		{
 			if (foundPreviewSkeleton)
 			{
-				result.PreviewSucceeded = previewCreationSucceeded ? PreviewState.PreviewSkeletonSuccess : PreviewState.PreviewSkeletonFail;
+				result.PreviewSucceeded = previewCreationSucceeded ? PreviewState.Succeeded : PreviewState.Failed;
 			}
 			else
 			{
-				result.PreviewSucceeded = PreviewState.PreviewNotSupported;
+				result.PreviewSucceeded = PreviewState.NotSupported;
 			}
 		}
 

@@ -100,7 +100,15 @@ namespace RentaZo.Tests
                 };
             }
 
-            public void Run(InDomain test) => test.Run();
+            /// <summary>
+            /// The program is the domain's entry assembly, as when it runs (its parts read the program's folder and name from
+            /// it): its Main, with the switch that only writes the command-line help, runs first.
+            /// </summary>
+            public void Run(InDomain test)
+            {
+                System.AppDomain.CurrentDomain.ExecuteAssembly(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "RentaZo.exe"), new[] { "/?" });
+                test.Run();
+            }
         }
 
         [System.Serializable]
@@ -162,6 +170,9 @@ namespace RentaZo.Tests
             var mainWindow = new RentaZo.MainWindow();
             mainWindow.Disposed += (sender, e) => RentaZo.ActivatorStartupController.UnInitialize();   // Main's end, once the window is gone
             RentaZo.Controls.ThreadParentFormHelper.RegisterApplicationMainForm(mainWindow);
+            RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Init(RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance);
+            RentaZo.Controls.PreviewFramework.PreviewDispatcher.Init(mainWindow, RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance,
+                RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance);
 
             // RentaZoApp.InitializeApp up to its activation check: the session manager, the command handler (with the
             // container's telemetry logger), then AppModel.Initialize (commands, window manager).
@@ -174,8 +185,10 @@ namespace RentaZo.Tests
             typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden).SetValue(app, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow,
                 Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
             typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
-            // mainCore after InitializeApp: the recent projects, through which a project becomes the current one.
+            // mainCore after InitializeApp: the recent projects, through which a project becomes the current one, and the jump list.
             typeof(RentaZo.MainWindow).GetMethod("initializeRecentProjects", hidden).Invoke(mainWindow, null);
+            try { RentaZo.Project.LogicAndData.JumplistManager.Initialize(); }
+            catch (System.Exception ex) when (ex is System.IO.FileNotFoundException || ex is System.TypeLoadException) { }
             return mainWindow;
         }
 

@@ -26,7 +26,9 @@ namespace RentaZo.DocConverters.PlainText
         public const string ExtensionDescriptionConst = "Plain text files (*.txt)";
         private static readonly Regex lineBreak = new Regex("\r\n|\n|\r");
 
-        private PlainTextFilterConfiguration config = new PlainTextFilterConfiguration();
+        // Protected: the PDF filter (025) reads its extracted text through this filter, as UTF-8 text it wrote itself.
+        protected PlainTextFilterConfiguration config = new PlainTextFilterConfiguration();
+        protected Encoding currentEncoding;
         private readonly XMLConverter xmlConverter = new XMLConverter();
 
         public override string ExtensionDescriptionRaw

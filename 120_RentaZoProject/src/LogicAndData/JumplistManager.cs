@@ -67,8 +67,13 @@ namespace RentaZo.Project.LogicAndData
         /// </summary>
         public void RefreshRecentlist()
         {
-            if (jumpList == null)
+            if (jumpListObject == null)
                 return;
+            refreshRecentlist();
+        }
+
+        private void refreshRecentlist()
+        {
 
             // on UI thread!
             if (ThreadParentFormHelper.CurrentThreadsParentForm.InvokeRequired)
@@ -114,6 +119,13 @@ namespace RentaZo.Project.LogicAndData
         /// </summary>
         public void AddRecentProject(string projectinfo)
         {
+            if (jumpListObject == null)
+                return;
+            addRecentProject(projectinfo);
+        }
+
+        private void addRecentProject(string projectinfo)
+        {
             // on UI thread!
             if (ThreadParentFormHelper.CurrentThreadsParentForm.InvokeRequired)
             {
@@ -149,6 +161,13 @@ namespace RentaZo.Project.LogicAndData
         /// other projects whose info contains this text are removed as well.
         /// </summary>
         public void RemoveRecentProject(string projectinfo)
+        {
+            if (jumpListObject == null)
+                return;
+            removeRecentProject(projectinfo);
+        }
+
+        private void removeRecentProject(string projectinfo)
         {
             // on UI thread!
             if (ThreadParentFormHelper.CurrentThreadsParentForm.InvokeRequired)
@@ -447,7 +466,12 @@ namespace RentaZo.Project.LogicAndData
         /// <summary>
         /// Jumplist
         /// </summary>
-        private JumpList jumpList;
+        private JumpList jumpList { get { return (JumpList)jumpListObject; } set { jumpListObject = value; } }
+        /// <summary>
+        /// The list as a plain object: the jump list is WPF's, so where WPF is not installed (Mono) this class still loads,
+        /// and the public methods return before the methods that use the list.
+        /// </summary>
+        private object jumpListObject;
         /// <summary>
         /// Path of the resource dll containing the icons.
         /// </summary>

@@ -26,7 +26,12 @@ namespace RentaZo.Addins.Common.DataStructures
         /// <summary>
         /// Inline tag is empty tag (a single tag such as &lt;brk&gt;).
         /// </summary>
-		Empty
+		Empty,
+
+        /// <summary>
+        /// A placeholder tag that a plug-in puts around text the engine must not translate (067's Amazon MT): a single tag.
+        /// </summary>
+		TemplateTag = Empty
         }
     #endregion
 

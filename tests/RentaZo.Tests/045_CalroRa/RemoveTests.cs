@@ -17,7 +17,18 @@ namespace RentaZo.Tests
                 + "<value name=\"MemoQSWName127\" type=\"string\">r</value><value name=\"Other\" type=\"string\">x</value></values>");
             var psi = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalroRa.exe") + " remove") { UseShellExecute = false };
             psi.EnvironmentVariables["MONO_REGISTRY_PATH"] = reg;
-            Assert.True(Process.Start(psi).WaitForExit(60000));
+            // A machine where the program's preview REST endpoint was never reserved: the program's start writes its settings
+            // (a program start of another test here), and removing the reservation is Windows' netsh.
+            string rest = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "RentaZo", "RestProtocolWrapperSettings.xml"), kept = rest + ".kept";
+            if (File.Exists(rest)) File.Move(rest, kept);
+            try
+            {
+                Assert.True(Process.Start(psi).WaitForExit(60000));
+            }
+            finally
+            {
+                if (File.Exists(kept)) File.Move(kept, rest);
+            }
             var values = File.ReadAllText(Path.Combine(key, "values.xml"));
             Assert.DoesNotContain("InstallPath", values);
             Assert.DoesNotContain("SWName", values);

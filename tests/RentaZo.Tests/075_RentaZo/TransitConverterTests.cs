@@ -2,23 +2,25 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using ICSharpCode.SharpZipLib.Zip;
-using RentaZo.Common;
-using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.DocConverters.StarTransit;
+using RentaZo.Project;
 using Xunit;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
+using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 
 namespace RentaZo.Tests
 {
     public class TransitConverterTests
     {
-        // A Transit NXT package (.ppf): the PRJ names the document and its languages (31753 English GB -> EN1,
-        // 31751 German -> DE1), each language file holds the segments.
-        static void WritePackage(string path, string target)
+        // A Transit NXT package (.ppf): the PRJ names the document and its languages by culture id (1033 English, whose
+        // language files end in .ENU; 1031 German, .DEU), each language file holds the segments.
+        static void WritePackage(string path, bool withPrj)
         {
             using (var zip = new ZipOutputStream(File.Create(path)))
             {
@@ -28,9 +30,10 @@ namespace RentaZo.Tests
                     byte[] b = Encoding.UTF8.GetBytes(text);
                     zip.Write(b, 0, b.Length);
                 }
-                Put("proj.prj", "[Languages]\r\nSourceLanguage=31753\r\nTargetLanguage=31751\r\n[Files]\r\nFile1=a|b|c|d|e|f|doc|doc.txt\r\n");
-                Put("doc.EN1", Lang("Hello world", "Bye"));
-                Put("doc.DE1", target);
+                if (withPrj)
+                    Put("proj.prj", "[Languages]\r\nSourceLanguage=1033\r\nTargetLanguage=1031\r\n[Files]\r\nFile1=a|b|c|d|e|f|doc|doc.txt\r\n");
+                Put("doc.ENU", Lang("Hello world", "Bye"));
+                Put("doc.DEU", Lang("", ""));
             }
         }
 
@@ -38,59 +41,74 @@ namespace RentaZo.Tests
             "<?xml version=\"1.0\" encoding=\"utf-8\"?><Transit><Header><FFD GUID=\"{0}\"/></Header><Body>"
             + string.Concat(segs.Select((s, i) => "<Seg SegID=\"" + (i + 1) + "\" Data=\"\">" + s + "</Seg>")) + "</Body></Transit>";
 
-        static string Text(SectionText t) => new string(t.Chars.Where(c => c.Char.HasValue).Select(c => c.Char.Value).ToArray());
-
-        [Fact]
-        public void ImportsPackageDocumentAndExportsTranslatedTargets()
+        static Segment Text(string s)
         {
-            if (RentaZo.Languages.LangResMgr.Instance == null) new RentaZo.Languages.LangResMgr(false);
-            string dir = Path.Combine(Path.GetTempPath(), "transit" + Guid.NewGuid());
-            string docs = Path.Combine(dir, "Documents"), skel = Path.Combine(docs, "doc");
-            Directory.CreateDirectory(skel);
-            string pkg = Path.Combine(dir, "pkg.ppf");
-            WritePackage(pkg, Lang("", ""));
-            // As 120's TransitPackageImportController keeps it for export.
-            File.Copy(pkg, Path.Combine(docs, "transitproject.zip"));
-
-            var conv = new TransitConverter();
-            var config = (TransitConverterConfig)conv.GetDefaultConfiguration();
-            string docPath = pkg + Path.DirectorySeparatorChar + "doc.txt";
-            var result = conv.ImportDocument(new ParagraphBasedImportOptions(docPath, false, new SilentProgressContext(), skel, null, null, false,
-                "eng", new[] { "ger" }, new List<string> { "ger" }), config);
-            Assert.Equal(new[] { "Hello world", "Bye" }, result.Sections.Select(s => Text(s.Source)));
-
-            string[] tr = { "Hallo Welt", "Tschüss" };
-            for (int i = 0; i < 2; i++)
-            {
-                result.Sections[i].Target.Chars.Clear();
-                foreach (char c in tr[i]) result.Sections[i].Target.Chars.Add(SectionChar.CreateChar(c));
-            }
-            string outPkg = Path.Combine(dir, "out", "ret.tpf");
-            conv.ExportDocument(result.Sections, new ParagraphBasedDocumentExportInfo("doc.txt", Guid.NewGuid(), Guid.NewGuid(), new LanguagePair("eng", "ger"),
-                outPkg + Path.DirectorySeparatorChar + "doc.txt", skel, docPath, "user", null, new SilentProgressContext(),
-                new DocumentExportInfo.ExportAdditionalInfo(DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
-                    DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour, new DocumentComments(), DocumentExportInfo.TrackChangesExport.Accept), false), config);
-
-            using (var zip = new ZipFile(outPkg))
-            {
-                var entry = zip.GetEntry("doc.DE1");
-                Assert.NotNull(entry);
-                var back = XDocument.Load(zip.GetInputStream(entry));
-                Assert.Equal(tr, back.Descendants("Seg").Select(s => s.Value));
-            }
+            var sb = new SegmentBuilder();
+            sb.AppendString(s);
+            return sb.ToSegment();
         }
 
+        // A package opened as the program opens it (FileOpenHandler: the package import controller reads the PRJ, the new
+        // project wizard takes the filter's default configuration from the factory and inherits the global settings, then the
+        // controller's job feeds the package's documents to the import worker and stores them in the project); the
+        // document translated and saved, and exported through the project's export, which writes the return package.
+        [Fact]
+        public void PackageImportedIntoProjectAndTranslatedTargetsExported() => ProgramStart.InNewProgram(() =>
+        {
+            using (ProgramStart.Program())
+                run();
+        });
+
+        private static void run()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "transit" + Guid.NewGuid());
+            Directory.CreateDirectory(dir);
+            string pkg = Path.Combine(dir, "pkg.ppf");
+            WritePackage(pkg, true);
+
+            var controller = new LocalTransitPackageImportController(pkg, Path.Combine(dir, "Projects"), "Pkg");
+            Assert.Equal(new[] { "doc.txt" }, controller.DocumentList);
+            ProjectDocument project = controller.ProjectDocument;
+            project.InheritGlobalSettings();
+            IDocumentConverter converter = DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.StarTransit.TransitConverter", null);
+            Assert.True(controller.ImportFiles(null, converter.GetDefaultConfiguration(), new ImportMetaData(MetaDataType.Default, null)));
+
+            ProjectTranslationDocumentInfo tdi = Assert.Single(project.TranslationInfos);
+            string[] tr = { "Hallo Welt", "Tschüss" };
+            using (var scope = new TranslationDocumentScope(tdi, project))
+            {
+                var accessor = scope.Document.Accessor;
+                Assert.Equal(new[] { "Hello world", "Bye" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Source.ToString()));
+                for (int r = 0; r < 2; r++)
+                    accessor.SetTarget(r, Text(tr[r]));
+                project.SaveDocument(scope.Document);
+            }
+
+            RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.AutoOpenDocAfterExport = false;
+            var modes = typeof(ProjectDocument).Assembly.GetType("RentaZo.Project.TranslationDocImportExport.ProjectExportControllerBase+ExportPathModes");
+            typeof(ProjectDocument).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Single(m => m.Name == "ExportDocument" && m.GetParameters().Length == 3 && m.GetParameters()[0].ParameterType.IsInstanceOfType(new[] { tdi }))
+                .Invoke(project, new object[] { new[] { tdi }, Enum.Parse(modes, "StoredPath"), null });
+            using (var zip = new ZipFile(Path.Combine(dir, "pkg.tpf")))
+            {
+                var entry = zip.GetEntry("doc.DEU");
+                Assert.NotNull(entry);
+                Assert.Equal(tr, XDocument.Load(zip.GetInputStream(entry)).Descendants("Seg").Select(s => s.Value));
+            }
+            project.OnCloseDocument();
+            ProjectRegisty.Remove(project.RefreshProjectAdminInfoBlock());
+        }
+
+        // A package without its project file: opening it is refused with the package import controller's own error.
         [Fact]
         public void RefusesPackageWithoutPrjFile()
         {
             string dir = Path.Combine(Path.GetTempPath(), "transit" + Guid.NewGuid());
             Directory.CreateDirectory(dir);
             string pkg = Path.Combine(dir, "pkg.ppf");
-            using (var zip = new ZipOutputStream(File.Create(pkg))) zip.PutNextEntry(new ZipEntry("doc.EN1"));
-            var conv = new TransitConverter();
-            var ex = Assert.Throws<Exception>(() => conv.ImportDocument(new ParagraphBasedImportOptions(pkg + Path.DirectorySeparatorChar + "doc.txt", false,
-                new SilentProgressContext(), dir, null, null, false, "eng", new[] { "ger" }, new List<string> { "ger" }), (TransitConverterConfig)conv.GetDefaultConfiguration()));
-            Assert.Equal("The Transit package is invalid, cannot find PRJ file.", Assert.IsType<TransitInvalidFileException>(ex.InnerException).Message);
+            WritePackage(pkg, false);
+            var ex = Assert.Throws<ApplicationException>(() => new LocalTransitPackageImportController(pkg, dir, "Pkg"));
+            Assert.Equal("The Transit package is invalid, it does not contain mandatory PRJ file.", ex.Message);
         }
     }
 }

@@ -39,13 +39,14 @@ namespace RentaZo.Tests
             // The program's start, behind its activation check; the plug-ins its folder holds are unsigned: approved by the
             // program's development switch, as a developer sets it.
             RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
-            using (ProgramStart.Program())
-                run();
+            using (var mainWindow = ProgramStart.Program())
+                run(mainWindow);
         });
 
         // The ribbon's New project command (RentaZoApp.NewProjectWithResult) from behind its activation check. The wizard
         // itself needs an activated edition, so its first page is filled on its own (a name it refuses first), then what its
-        // Finish does (InheritGlobalSettings), what ProjectDocument.OnNewDocument does after it, and the application's save.
+        // Finish does (InheritGlobalSettings), what ProjectDocument.OnNewDocument does after it, and the application's steps
+        // after it: the current project, its created and inherit-settings events and its save.
         static ProjectDocument newProject(RentaZoApp app, out bool nameRefused)
         {
             var project = new ProjectDocument();
@@ -62,17 +63,19 @@ namespace RentaZo.Tests
             project.InheritGlobalSettings();
             project.blockSaving = false;
             project.FinalizeProjectCreation(false);
-            // The application's save (the current project's recent-list entry is the taskbar's jump list, WPF: not here).
-            app.SaveProject(project);
+            app.CurrentProject = project;
+            foreach (string step in new[] { "onProjectCreated", "onInheritGlobalSettings", "saveCurrentProject" })
+                typeof(RentaZoApp).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(app, null);
             return project;
         }
 
-        private static void run()
+        private static void run(RentaZo.MainWindow mainWindow)
         {
             string dir = Path.Combine(Path.GetTempPath(), "lp" + Guid.NewGuid());
             string src = Path.Combine(dir, "src", "doc.md");
             Directory.CreateDirectory(Path.GetDirectoryName(src));
-            File.WriteAllText(src, "# Title\n\nHello world.\n");
+            // A title the TM has nothing for, the TM's sentence, one like it, the sentence again and a sentence with a tag and a number.
+            File.WriteAllText(src, "# Title\n\nHello world.\n\nHello world!\n\nHello world.\n\nHello **big** world 2.\n");
             ProgramStart.TMsAndProjectsIn(dir);
 
             var project = newProject(RentaZoApp.Instance, out bool nameRefused);
@@ -80,42 +83,82 @@ namespace RentaZo.Tests
             Assert.Equal(Path.Combine(dir, "Projects", "Manual"), project.ProjectDirectory);
             Assert.True(File.Exists(ProjectDocument.GetProjectFilePath(project.ProjectDirectory)));
 
+            // A TM made on the wizard's TM page (its create form's commit: TMFunctions.CreateLocal, then the project's TM list, marked primary)
+            // holding one pair of the document; the TM registry is the machine's (kept between runs): a name of this run.
+            string tmName = "Cycle TM " + Path.GetFileName(dir);
+            var tm = new RentaZo.TranslationMemory.Common.TMGlobalInfo(RentaZo.TranslationMemory.Common.TMType.Local, tmName, Path.Combine(dir, "TMs", tmName), "",
+                new RentaZo.Common.LanguagePair("eng", "ger"), "", "", "", "test", "", "", false, true, false, false, false, true, false, DateTime.UtcNow, DateTime.UtcNow,
+                RentaZo.TranslationMemory.Common.TMEngineType.NGTM);
+            RentaZo.TranslationMemory.TMFunctions.CreateLocal(tm);
+            RentaZo.TranslationMemory.ProjectTMManager.Instance.AddToProject(tm, "ger");
+            RentaZo.TranslationMemory.ProjectTMManager.Instance.SetPrimary(tm, "ger");
+            RentaZo.TranslationMemory.ProjectTMManager.Instance.AddEntryToPrimary(RentaZo.CoreStructures.SegmentBuilder.CreateFromString("Hello world."),
+                RentaZo.CoreStructures.SegmentBuilder.CreateFromString("Hallo Welt."), null, null, null, "ger", "doc", true, RentaZo.CoreStructures.Roles.Translator);
+
             // Files dropped on the project: the import job (examiner, converter, segmentation) stores one document a target language.
             Call(project, "ImportDocuments", (object)new[] { src });
             ProjectTranslationDocumentInfo tdi = Assert.Single(project.TranslationInfos);
             Assert.Equal("ger", tdi.TargetLangCode);
 
-            // The document opened (window manager, document types), its rows translated and confirmed, and saved.
+            // Pre-translated from the TM as the pre-translation wizard starts it (the user's stored options and the project's
+            // resource choice and source number settings, the whole project, no statistics) under a progress form.
+            Assembly asm = typeof(ProjectDocument).Assembly;
+            Type controller = asm.GetType("RentaZo.Project.PreTranslateAndStatisticsController");
+            var options = (PreTranslateOptions)asm.GetType("RentaZo.Project.LocalPretranslateOptions").GetMethod("LoadUserSettings").Invoke(null, null);
+            options.ResourceFilter = (RentaZo.Common.Project.PreTransFilter)controller.GetMethod("getAndValidatePreTransPreferences", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { project });
+            controller.GetMethod("applySourceNumberSettings", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { options, project });
+            var pretranslate = (RentaZo.Common.Job.JobBaseWithExecutionContext<RentaZo.Controls.Job.IGuiContextOwnerForm>)controller.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new[] { typeof(IProjectDocument), typeof(Scope), typeof(ProjectTranslationDocumentInfo[]), typeof(PreTranslateOptions), typeof(StatisticsOptions), typeof(bool) }, null)
+                .Invoke(new object[] { project, Scope.Project, null, options, null, false });
+            RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(pretranslate, mainWindow);
+            Assert.True(pretranslate.JobInfo.IsFinishedsuccessfully, pretranslate.JobInfo.Exception?.ToString());
+
+            // The document opened (window manager, document types), the rows the TM left empty translated (the last one without
+            // its tag and with another number), all confirmed, and saved.
             using (var scope = new TranslationDocumentScope(tdi, project))
             {
                 var accessor = scope.Document.Accessor;
-                Assert.Equal(new[] { "Title", "Hello world." }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Source.ToString()));
+                Assert.Equal(new[] { "Title", "Hello world.", "Hello world!", "Hello world." }, Enumerable.Range(0, 4).Select(r => accessor[r].Source.ToString()));
+                Assert.Equal(new[] { "", "Hallo Welt.", "", "Hallo Welt.", "" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Target.ToString()));
                 accessor.SetTarget(0, Text("Titel"));
-                accessor.SetTarget(1, Text("Hallo Welt."));
-                for (int r = 0; r < 2; r++)
+                accessor.SetTarget(2, Text("Hallo Welt!"));
+                accessor.SetTarget(4, Text("Hallo große Welt 3."));
+                for (int r = 0; r < accessor.RowCount; r++)
                     accessor.SetTranslationStateConfirmed(r, accessor.UserRoleForConfirmation(r), accessor.UserName, false, false);
                 project.SaveDocument(scope.Document);
             }
+
+            // The project closed as the program closes it (its before-closing step, the save, its documents), opened again from
+            // its file with its document and rows (as a package import opens it: the window manager's open shows the project's
+            // screen, WPF, not here) and made the current one, as RentaZoApp.openProject does.
+            var block = project.RefreshProjectAdminInfoBlock();
+            Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
+            Assert.Null(RentaZoApp.Instance.CurrentProject);
+            var reopened = new ProjectDocument { ProjectDirectory = project.ProjectDirectory };
+            reopened.OpenProjectForPackageImport();
+            RentaZoApp.Instance.CurrentProject = reopened;
+            tdi = Assert.Single(reopened.TranslationInfos);
+            using (var scope = new TranslationDocumentScope(tdi, reopened))
+                Assert.Equal("Hallo Welt!", scope.Document.Accessor[2].Target.ToString());
+
+            // Analysed against the TM as the statistics dialog runs it: the TM's sentence, the two near it (fuzzy), the title it
+            // has nothing for, and the repeated sentence.
+            var statistics = (RentaZo.Common.Job.JobBaseWithExecutionContext<RentaZo.Controls.Job.IGuiContextOwnerForm>)System.Activator.CreateInstance(
+                controller, reopened, Scope.Project, new StatisticsOptions { Analysis = true }, true);
+            statistics.SetGuiContext(new RentaZo.Controls.Job.GuiContextOwnerForm(mainWindow));
+            var analysis = ((StatisticsResult.StatInfo)RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(statistics, mainWindow, false, false)).SummaryInfo.AnalysisGroup.TMAnalysisInfo;
+            Assert.Equal((1, 2, 1, 1), (analysis.TMHits100.SegmentCount, analysis.TMHits50_74.SegmentCount, analysis.TMNoHits.SegmentCount, analysis.TMRepetition.SegmentCount));
 
             // Export to the stored export path (LocalExportController under the project's ExportDocument); the user's option not
             // to open the exported file in its program.
             RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.AutoOpenDocAfterExport = false;
             var modes = typeof(ProjectDocument).Assembly.GetType("RentaZo.Project.TranslationDocImportExport.ProjectExportControllerBase+ExportPathModes");
-            Call(project, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
-            Assert.Equal("# Titel\n\nHallo Welt.\n", File.ReadAllText(tdi.ExportPath).Replace("\r\n", "\n"));
+            Call(reopened, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
+            Assert.Equal("# Titel\n\nHallo Welt.\n\nHallo Welt!\n\nHallo Welt.\n\nHallo große Welt 3.\n", File.ReadAllText(tdi.ExportPath).Replace("\r\n", "\n"));
 
-            // The project closed through the window manager, opened again from its file with its document and rows (as a
-            // package import opens it: the window manager's open shows the project's screen, WPF, not here).
-            var block = project.RefreshProjectAdminInfoBlock();
-            MainWindowManager.Instance.OnCloseDocument(project);
-            var reopened = new ProjectDocument { ProjectDirectory = project.ProjectDirectory };
-            reopened.OpenProjectForPackageImport();
-            tdi = Assert.Single(reopened.TranslationInfos);
-            using (var scope = new TranslationDocumentScope(tdi, reopened))
-                Assert.Equal("Hallo Welt.", scope.Document.Accessor[1].Target.ToString());
             // Removed as the program removes a deleted project: the user's project registry (which the backup wizard lists)
             // keeps no entry of this test.
-            MainWindowManager.Instance.OnCloseDocument(reopened);
+            Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
             ProjectRegisty.Remove(block);
         }
     }

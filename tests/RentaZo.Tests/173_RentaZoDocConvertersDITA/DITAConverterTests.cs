@@ -15,6 +15,17 @@ namespace RentaZo.Tests
         [Fact]
         public void ImportsTopicAndExportsTranslation() => ProgramStart.InNewProgram(RoundTrip);
 
+        // A paragraph with a stray end tag: the XML filter under the DITA filter does not refuse it; it logs the tag, breaks the
+        // paragraph there as at a structural tag and goes on.
+        [Fact]
+        public void ToleratesStrayEndTagInTopic() => ProgramStart.InNewProgram(() =>
+        {
+            string src = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dita" + Guid.NewGuid())).FullName, "bad.dita");
+            File.WriteAllText(src, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<topic id=\"t\"><title>Hello</title><body><p>Good</x> bye</p></body></topic>");
+            using (ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                Assert.Equal(new[] { "Hello", "Good", "bye" }, rows.Select(r => r.Source.FinalView.PlainText));
+        });
+
         static void RoundTrip()
         {
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "dita" + Guid.NewGuid())).FullName;

@@ -1055,7 +1055,6 @@ namespace RentaZo.Application
 				RentaZo.Project.ProjectDocument.CreateSomeFakeControlsForFasterOpenLater();
 			}, sync );
 
-			RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Init( RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance );
 			if ( RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance.PreviewToolsEnabled ) {
 				RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance.StartAsync();
 			}

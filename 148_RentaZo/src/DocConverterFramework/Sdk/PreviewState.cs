@@ -26,6 +26,10 @@ namespace RentaZo.DocConverterFramework.Sdk
         Success = Succeeded,
         Ok = Succeeded,
         ValidPreviewExists = Succeeded,
-        Missing = NotSupported
+        Missing = NotSupported,
+        /// <summary>
+        /// The delimited filter's name for a preview whose creation failed (its error beside it).
+        /// </summary>
+        ErrorDuringPreviewCreation = Failed
     }
 }

@@ -714,7 +714,7 @@ namespace RentaZo.DocConverterFramework.Sdk
 		/// A null configuration also clears the metadata, keeping the two from getting out of step;
 		/// a given configuration is cloned by default so later edits by the caller do not leak in.
 		/// </summary>
-		public void SetImportConfigAndMetaData(DocumentConverterConfigurationBase filterConfiguration, ImportMetaData importMetaData, bool useDeepCopyForConfig = true)
+		public void SetImportConfigAndMetaData(DocumentConverterConfigurationBase filterConfiguration, ImportMetaData importMetaData, bool useDeepCopyForConfig = true, bool silent = false)
 		{
 			if (filterConfiguration == null)
 			{
@@ -724,7 +724,8 @@ namespace RentaZo.DocConverterFramework.Sdk
 			}
 			if (filterConfiguration != null)
 			{
-				if (useDeepCopyForConfig)
+				// silent: the caller hands in its own copy (a task split off by an examination), taken as it is.
+				if (useDeepCopyForConfig && !silent)
 				{
 					ImportConfig = filterConfiguration.Clone();
 				}

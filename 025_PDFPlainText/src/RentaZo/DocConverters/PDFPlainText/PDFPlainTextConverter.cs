@@ -9,13 +9,12 @@ using RentaZo.DocConverters.DOCX;
 using RentaZo.DocConverters.PlainText;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
-using RentaZo.Common.Model.Dtos;
+using Language = RentaZo.Languages.Language;
 using System.Xml;
 using System.Linq;
 using Aspose.Pdf;
 using SaveOptions = Aspose.Pdf.SaveOptions;
 using Aspose.Pdf.Facades;
-using RentaZo.Common.Job.Tasks;
 using Bridarix.Utils;
 using System.Reflection;
 
@@ -30,7 +29,9 @@ namespace RentaZo.DocConverters.PDFPlainText
 	public enum PdfImportType
 	{
 		DOCX,
-		PlainText
+		PlainText,
+		// The settings UI's (092) name for the DOCX import (the PDF laid out as a DOCX file first).
+		OpenXmlAsDocx = DOCX
 	};
 
 	/// <summary>
@@ -156,6 +157,12 @@ namespace RentaZo.DocConverters.PDFPlainText
 		public List<string> GetEmbeddedFilesRelativePathList(string originalPath)
 		{
 			return new List<string>();
+		}
+
+		// A monolingual filter, as the DOCX filter it hands on to: the bilingual language check does not apply.
+		public bool ExamineOneEmptyIntersectOfCommonLangCodesBetweenImportTasksVsIncomingLanguages(ImportTask input)
+		{
+			throw new NotSupportedException();
 		}
 
 		#endregion
@@ -376,11 +383,16 @@ namespace RentaZo.DocConverters.PDFPlainText
 			else
 			{
 				string docPath = Path.Combine(this.workingDirectory, "doc.mrd");
+				// This build's DOCX and plain-text filters keep no doc.mrd: the DOCX file the import laid the PDF out as
+				// (ConvertToDocx) is read in its place, and a plain-text import has none.
+				if (!FileSystem.File.Exists(docPath))
+					docPath = Path.Combine(this.workingDirectory, "temp.docx");
 				//read the first four bytes identifying the file type
 				int magicNumber = 0;
 				// The file type is read from the stored "doc.mrd" rather than from
 				// Config.ImportType. This lets the export follow whatever format was actually
 				// produced during import.
+				if (FileSystem.File.Exists(docPath))
 				using (Stream mrdFileStream = FileSystem.FileStream.New(docPath, FileMode.Open))
 				{
 					byte[] bytes = new byte[4];

@@ -1346,8 +1346,9 @@ namespace RentaZo.DocConverters.StarTransit
                 }
             }
             // The +5 skips the extension and the separator, leaving the document's inner path.
-            // That path is matched against Parts[7] of the PRJ file entries.
-            string text3 = docExportInfo.SourceFilePath.Substring(docExportInfo.SourceFilePath.LastIndexOf((transitNXT ? ".ppf" : ".pxf") + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) + 5);
+            // That path is matched against Parts[7] of the PRJ file entries. The separator is the one the import took (the
+            // package controller joins with a backslash, which is not the system's separator under Mono).
+            string text3 = docExportInfo.SourceFilePath.Substring(docExportInfo.SourceFilePath.LastIndexOf(transitNXT ? ".ppf" : ".pxf", StringComparison.OrdinalIgnoreCase) + 5);
             string skeletonPath = Path.Combine(docExportInfo.SkeletonStorageDir, "doc.mrd");
             string path = docExportInfo.TargetPath.Substring(0, num + 4);
             documentName = docExportInfo.DocumentName;
@@ -2340,8 +2341,10 @@ namespace RentaZo.DocConverters.StarTransit
                 exTargets.RemoveAt(indexes[num]);
                 exStatuses.RemoveAt(indexes[num]);
             }
-            TranslatableSection translatableSection = new TranslatableSection(sourceText, targetText, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.FollowParent);
-            SectionMeta sectionMeta = translatableSection.CreateNewMeta(true, sourceText.Length, targetText.Length, SectionSegmentationMode.FinalizedBySegmentation, SectionSplitJoinMode.LockedBySegmentation);
+            // A Transit segment is one locked row: the framework's controller makes one row of an unsegmented section whose
+            // segment has the section's modes, and locks it against split and join (NothingAllowed).
+            TranslatableSection translatableSection = new TranslatableSection(sourceText, targetText, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.NothingAllowed);
+            SectionMeta sectionMeta = translatableSection.CreateNewMeta(true, sourceText.Length, targetText.Length, SectionSegmentationMode.NoSegmentation, SectionSplitJoinMode.NothingAllowed);
             foreach (int item in list)
             {
                 sectionMeta.PartLabels.Add(item);

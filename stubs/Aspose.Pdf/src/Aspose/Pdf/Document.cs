@@ -55,7 +55,10 @@ namespace Aspose.Pdf
                     }
                 }
                 body.Append(new W.SectionProperties());
-                docx.AddMainDocumentPart().Document = new W.Document(body);
+                var main = docx.AddMainDocumentPart();
+                main.Document = new W.Document(body);
+                // A styles part, as every Word document has one (the DOCX filter's export writes beside its relationships).
+                main.AddNewPart<StyleDefinitionsPart>().Styles = new W.Styles();
             }
             output.WriteTo(outputStream);
         }
