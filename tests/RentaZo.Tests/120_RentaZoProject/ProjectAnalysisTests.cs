@@ -20,16 +20,18 @@ namespace RentaZo.Tests
     {
         // The analysis (statistics against the project's TMs) of a project's documents, as the statistics dialog runs it
         // (PreTranslateAndStatisticsController behind a progress form) and the report the dialog exports (StatisticsResultHandler).
-        // It runs in an application domain of its own, as a new start of the program.
+        // It runs in an application domain of its own, as a new start of the program, in the program's folder as built.
         [Fact]
         public void DocumentsAreAnalysedAgainstTheTM_AndTheReportExported()
         {
-            ProgramStart.InNewProgram(run);
+            ProgramStart.InProgramFolder(run);
         }
 
         private static void run()
         {
             // The program's start, behind its activation check (no key: the program stays unactivated).
+            // The plug-ins the program's folder holds are unsigned: approved by the program's development switch, as a developer sets it.
+            RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
             using (var mainWindow = ProgramStart.Program())
             {
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

@@ -26,16 +26,18 @@ namespace RentaZo.Tests
         // CreateProjectFromTemplateJob.CreateProject and ProjectDocument finalizes it: the template's working TM
         // is created for the target language and the template is kept in the project folder.
         // It runs in an application domain of its own, as a new start of the program (the module manager, the add-in managers
-        // and the resource types are set up once a process).
+        // and the resource types are set up once a process), in the program's folder as built.
         [Fact]
         public void ProjectIsCreatedFromTemplate()
         {
-            ProgramStart.InNewProgram(run);
+            ProgramStart.InProgramFolder(run);
         }
 
         private static void run()
         {
             // The program's start, behind its activation check (no key: the program stays unactivated).
+            // The plug-ins the program's folder holds are unsigned: approved by the program's development switch, as a developer sets it.
+            RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
             using (var mainWindow = ProgramStart.Program())
             {
                 // The smart-quote languages: no part calls this yet (a step of the program's start that is missing).
