@@ -48,6 +48,39 @@ namespace RentaZo.Tests
             Directory.Delete(dir, true);
         }
 
+        // A CSV whose header names none of the termbase's languages (its columns are French and Spanish; the handoff's
+        // settings from the header drop them): the import job (209's TBImporter) adds no entry, and what the importer reports
+        // (its error summary, then the final message, which the job logs as the file imported from) reaches the job's log,
+        // where the user reads it.
+        [Fact]
+        public void CsvWithoutTheTermbasesLanguages_ImportsNothingAndReportsToTheJobsLog()
+        {
+            ProgramStart.Resources();
+            string dir = Path.Combine(Path.GetTempPath(), "tbcsv-" + Guid.NewGuid().ToString("N"));
+            var info = new TBGlobalInfo(ResourceType.Local, "Csv", dir, null, "", "", "", "anna", "", "", false, false, false, false);
+            info.Languages.AddRange(new[] { "eng", "ger" });
+            Directory.CreateDirectory(dir);
+            string csv = Path.Combine(dir, "in.csv");
+            File.WriteAllText(csv, "fra;spa\r\néolienne;aerogenerador\r\n", Encoding.UTF8);
+            using (TermBase tb = TermBase.Create(info, null, null))
+            {
+                var parser = new TermbaseCsvImporter(csv, new TBInfo(tb.Info));
+                using (var sample = File.OpenRead(csv))
+                    parser.AutoInitConfig(sample, Encoding.UTF8, null, "anna", true);
+                var handler = new LocalTBImportHandler(tb, "anna");
+                var job = new TBImporter(null, info, csv, handler, parser);
+                job.DoJob();
+                handler.Dispose();
+                var view = tb.GetViewSession("anna", true, false, LifecycleManagedResourceTag.Plugin);
+                Assert.Equal(0, view.ItemCount);
+                view.TryDispose();
+                var log = job.JobInfo.ProgressLog.GetLines().Select(l => l.Text).ToList();
+                Assert.Contains(string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetString("TBImport.CSVErrorSummary"), 0), log);
+                Assert.Equal(string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("TaskTracker.ImportedFrom"), csv), log.Last());
+            }
+            Directory.Delete(dir, true);
+        }
+
         // CSV export as the termbase editor runs it (209's TBExporter): the cell-based export job (209's CellBasedExporter)
         // writes the header and one row per entry with its terms, read through the editor's direct-edit handler.
         [Fact]
