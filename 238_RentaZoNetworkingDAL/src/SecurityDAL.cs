@@ -598,7 +598,7 @@ namespace RentaZo.Networking.DAL
 
                 while (rs.Read())
                 {
-                    ObjectPermissionDetails permission = new ObjectPermissionDetails(new Sid(rs.GetGuid(0)), rs.GetString(1), rs.IsDBNull(2) ? null : rs.GetString(2),
+                    ObjectPermissionDetails permission = new ObjectPermissionDetails(0, new Sid(rs.GetGuid(0)), rs.GetString(1), rs.IsDBNull(2) ? null : rs.GetString(2),
                         (UserOrGroup)rs.GetInt32(3), rs.GetInt32(4), rs.IsDBNull(5) ? (DateTime?)null : rs.GetDateTime(5), pcrEnum);
                     permissions.Add(permission);
                 }
@@ -811,8 +811,8 @@ namespace RentaZo.Networking.DAL
                     if (serverProjectGuid == null)
                     {
                         // Global perm
-                        if (globalPermission == null || globalPermission.PermissionId < permId ||
-                            (globalPermission.PermissionId == permId &&
+                        if (globalPermission == null || globalPermission.Permission < permId ||
+                            (globalPermission.Permission == permId &&
                             (globalPermission.ExpirationDate != null && (expirationDate == null || globalPermission.ExpirationDate < expirationDate))))
                         {
                             globalPermission = new UserObjectPermission(permId, expirationDate);
@@ -821,8 +821,8 @@ namespace RentaZo.Networking.DAL
                     else
                     {
                         // Project perm
-                        if (projectPermission == null || projectPermission.PermissionId < permId ||
-                            (projectPermission.PermissionId == permId &&
+                        if (projectPermission == null || projectPermission.Permission < permId ||
+                            (projectPermission.Permission == permId &&
                             (projectPermission.ExpirationDate != null && (expirationDate == null || projectPermission.ExpirationDate < expirationDate))))
                         {
                             projectPermission = new UserObjectPermission(permId, expirationDate);

@@ -28,6 +28,18 @@ namespace RentaZo.Networking.Common.EMailNotification
     public bool KeepPMOnCC;
 
     /// <summary>
+    /// Whether the previous participant is told when a later one returns the work (237's WorkReturn).
+    /// </summary>
+    [OptionalField]
+    public bool NotifyNextParticipantWhenDelivered;
+
+    /// <summary>
+    /// Whether the translator is told when the first reviewer delivers (237's ReviewerFeedback).
+    /// </summary>
+    [OptionalField]
+    public bool NotifyTranslatorWhenR1Delivers;
+
+    /// <summary>
     /// The global disable switch overrides every per-type setting.
     /// </summary>
     public bool MessageIsEnabled(NotificationMessageTypes messageType)

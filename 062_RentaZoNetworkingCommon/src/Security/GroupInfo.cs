@@ -20,6 +20,19 @@ namespace RentaZo.Networking.Common.Security
             Sid = sid; this.name = name; this.description = description;
         }
 
+        /// <summary>A group as 238's SecurityDAL reads it: the columns in the order of its NewGroup/UpdateGroup parameters.</summary>
+        public GroupInfo(Sid sid, string name, string description, bool disabled, Guid? serverProjectGuid, bool isBuiltIn)
+            : this(sid, name, description)
+        {
+            Disabled = disabled; this.serverProjectGuid = serverProjectGuid; this.isBuiltIn = isBuiltIn;
+        }
+
+        /// <summary>False when the member list of the Administrators group leaves out the built-in admin user (237's Group.SetGroupUsers).</summary>
+        public static bool ValidateUserMembers(Sid groupSid, Sid[] userSids)
+        {
+            return groupSid != Sid.BuiltInSids.Administrators || Array.Exists(userSids, u => u == Sid.BuiltInSids.admin);
+        }
+
         public string Name { get => name; set => name = value; }
         public string Description { get => description; set => description = value; }
         public Guid? ServerProjectGuid { get => serverProjectGuid; set => serverProjectGuid = value; }

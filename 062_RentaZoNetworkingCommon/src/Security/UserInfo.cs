@@ -22,6 +22,15 @@ namespace RentaZo.Networking.Common.Security
         private UserStatus status;
         private bool locked;
 
+        public UserInfo() { }
+
+        /// <summary>A user as 238's SecurityDAL reads it: the columns in the order of its NewUser/UpdateUser parameters.</summary>
+        public UserInfo(Sid sid, string userName, string passwordHash, bool disabled, string fullName, string address, string emailAddress, string mobilePhoneNumber, string phoneNumber)
+        {
+            Sid = sid; this.userName = userName; this.passwordHash = passwordHash; Disabled = disabled; this.fullName = fullName;
+            this.address = address; this.emailAddress = emailAddress; this.mobilePhoneNumber = mobilePhoneNumber; this.phoneNumber = phoneNumber;
+        }
+
         public string UserName { get => userName; set => userName = value; }
         public string PasswordHash { get => passwordHash; set => passwordHash = value; }
         public string FullName { get => fullName; set => fullName = value; }
@@ -36,6 +45,12 @@ namespace RentaZo.Networking.Common.Security
         public UserPackageWorkflowType PackageWorkflowType { get; set; }
         public bool IsServer2ServerConnectionUser => UserInfoExtensions.IsServer2ServerConnectionUser_FromFlags(flags);
         public override UserOrGroup UserOrGroup => UserOrGroup.User;
+
+        /// <summary>False when the set would take the built-in admin user out of the Administrators group (237's User.SetUserGroups).</summary>
+        public static bool ValidateGroupMemberships(Sid userSid, Sid[] groupSids)
+        {
+            return userSid != Sid.BuiltInSids.admin || Array.Exists(groupSids, g => g == Sid.BuiltInSids.Administrators);
+        }
 
         /// <summary>A shallow copy: edits to the copy's own properties leave this user untouched.</summary>
         public UserInfo Clone() => (UserInfo)MemberwiseClone();

@@ -17,5 +17,8 @@ namespace RentaZo.Networking.Common.ServerConfig
 
         /// <summary>The connection string of the server's SQL database.</summary>
         public string SQLConnectionString { get; set; }
+
+        /// <summary>The address clients connect to, as applied by the server (the server URL in notification mails).</summary>
+        public string ClientConnectAddressApplied { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Bridarix.Utils;
 
 using RentaZo.Common;
 using RentaZo.Networking.Common;

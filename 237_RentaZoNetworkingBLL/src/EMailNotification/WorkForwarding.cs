@@ -7,12 +7,10 @@ using System.Data.Linq;
 using RentaZo.Common;
 using RentaZo.Networking.DAL;
 using RentaZo.Networking.Common.EMailNotification;
-using RentaZo.Networking.Common.User;
-using RentaZo.Networking.Common.Document;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Common.Helpers;
 using RentaZo.Networking.Common.ServerProject.ProjectFile;
 using RentaZo.Networking.Common;
+using Bridarix.Utils;
 
 namespace RentaZo.Networking.BLL.EMailNotification
 {
@@ -247,7 +245,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
                             if ( notificationSettings.KeepPMOnCC )
                             {
                                 // include project managers in CC
-                                msg.EMailRecipients.AddRange( dtx.ServerProjects.Where( x => x.Guid == email.ServerGuid ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )UserProjectRoles.ProjectManager ).Select( x => new EMailRecipient()
+                                msg.EMailRecipients.AddRange( dtx.ServerProjects.Where( x => x.Guid == email.ServerGuid ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )ProjectRoleTypes.ProjectManager ).Select( x => new EMailRecipient()
                                 {
                                     Guid = Guid.NewGuid(),
                                     EMailGuid = messageGuid,
