@@ -527,7 +527,7 @@ namespace RentaZo.Networking.DAL
                 while (r.Read())
                 {
                     // The column order is guid, then two flags, as returned by the procedure.
-                    tmInfo = new HeavyResourceInfo(r.GetGuid(0), r.GetBoolean(1), r.GetBoolean(2));
+                    tmInfo = new HeavyResourceInfo(r.GetGuid(0), r.GetBoolean(1), r.GetBoolean(2), null);
                     items.Add(tmInfo);
                 }
                 r.Close();
@@ -556,7 +556,7 @@ namespace RentaZo.Networking.DAL
                 HeavyResourceInfoCollection items = new HeavyResourceInfoCollection();
                 while (r.Read())
                 {
-                    tbInfo = new HeavyResourceInfo(r.GetGuid(0), r.GetBoolean(1), r.GetBoolean(2));
+                    tbInfo = new HeavyResourceInfo(r.GetGuid(0), r.GetBoolean(1), r.GetBoolean(2), null);
                     items.Add(tbInfo);
                 }
                 r.Close();

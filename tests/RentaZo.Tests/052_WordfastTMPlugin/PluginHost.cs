@@ -61,6 +61,11 @@ namespace RentaZo.Tests
         {
             RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
             var window = ProgramStart.Program();
+            // The user's plug-in lists as a new user's, none disabled: a program of an earlier test, started without a plug-in's
+            // settings, listed it as disabled by itself (the add-in managers write that to the user's settings).
+            var lookup = RentaZo.Controls.Application.UserSettings.LookupSettings.Instance;
+            lookup.TBDisabledPlugins = null;
+            lookup.TMPluginDisabledPlugins = null;
             System.GC.KeepAlive(window.Handle); // the window the program shows before its lookups (the editor options read its screen)
             return window;
         }

@@ -4,7 +4,14 @@ using System.ServiceModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml.Linq;
+using RentaZo.Common.Dependencies;
 using RentaZo.CP.Client;
+using RentaZo.CP.Client.Controls;
+using RentaZo.CP.Client.Controls.ConnectionProperties;
+using RentaZo.CP.Connectors.Interfaces.Gui;
 using RentaZo.CP.Common.MgtInterface;
 using Xunit;
 
@@ -13,16 +20,25 @@ namespace RentaZo.Tests
     public class CPClientTests
     {
         /// <summary>
-        /// The client starts in a domain of its own with its own configuration, whose endpoint the
-        /// service stand-in listens on; its main screen lists the connection the service holds, with
-        /// the name of the installed connector it uses.
+        /// The client starts in a domain of its own with its own configuration, pointed at a free
+        /// port of this machine, whose endpoint the service stand-in listens on; its main screen lists
+        /// the connection the service holds, with the name of the installed connector it uses, and its
+        /// connection dialog adds a connection and saves a change to it.
         /// </summary>
         [Fact]
-        public void ClientListsTheConnectionsTheServiceHolds()
+        public void ClientListsAddsAndSavesTheConnectionsTheServiceHolds()
         {
             var setup = AppDomain.CurrentDomain.SetupInformation;
             setup.ShadowCopyFiles = "false";
-            setup.ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RentaZo.CP.Client.exe.config");
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            XDocument config = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RentaZo.CP.Client.exe.config"));
+            XElement endpoint = config.Descendants("endpoint").Single();
+            endpoint.SetAttributeValue("address", new UriBuilder((string)endpoint.Attribute("address")) { Port = port }.Uri.ToString());
+            setup.ConfigurationFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".config");
+            config.Save(setup.ConfigurationFile);
             var domain = AppDomain.CreateDomain("cpclient", null, setup);
             try
             {
@@ -33,7 +49,8 @@ namespace RentaZo.Tests
             }
             finally
             {
-                AppDomain.Unload(domain);
+                // The domain stays loaded: Mono's unload waits for ever on a domain whose modal dialogs have run.
+                File.Delete(setup.ConfigurationFile);
             }
         }
 
@@ -54,35 +71,109 @@ namespace RentaZo.Tests
         {
             // The service stand-in as the README starts it, on the address of the client's configuration.
             string folder = AppDomain.CurrentDomain.BaseDirectory;
-            using (var service = Process.Start(new ProcessStartInfo("mono", "CPService.exe") { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true }))
+            using (var service = Process.Start(new ProcessStartInfo("mono", "CPService.exe \"" + AppDomain.CurrentDomain.SetupInformation.ConfigurationFile + "\"") { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true }))
             {
                 try
                 {
                     service.StandardOutput.ReadLine();
                     var channel = new ChannelFactory<IMgtService>("*").CreateChannel();
-                    string connectorId = channel.ListActivatedConnectorIds().Single();
-                    channel.CreateConnection(new ConnectionInfo { Name = "Docs", ConnectorId = connectorId, UpdateMethod = UpdateMethod.Poll, ConnectionParams = new ConnectionParam[0] });
+                    Assert.Equal(new[] { "RentaZo.CP.Connectors.Git", "RentaZo.CP.Connectors.SVN" }, channel.ListActivatedConnectorIds().OrderBy(id => id));
+                    channel.CreateConnection(new ConnectionInfo { Name = "Docs", ConnectorId = "RentaZo.CP.Connectors.SVN", UpdateMethod = UpdateMethod.Poll, ConnectionParams = new ConnectionParam[0] });
 
+                    // Mono's HTTP client: more than two connections a server, so the screens' calls are not queued behind the test's.
+                    System.Net.ServicePointManager.DefaultConnectionLimit = 10;
                     // Main's start, then its main screen.
                     ExceptionHandler.Initialize();
+                    RentaZo.Common.MSDependencyContainer.Instance.BuildContainer(new Microsoft.Extensions.DependencyInjection.ServiceCollection().AddCommon());
                     HelpHelper.Init();
                     using (var form = new MainForm())
                     {
                         form.Show();
                         DataGridView grid = find<DataGridView>(form);
-                        for (int i = 0; i < 200 && grid.Rows.Count == 0; i++)
+                        waitForRows(grid, 1);
+                        Assert.Equal(new object[] { "Docs", "SVN connector", "Poll" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(3).Select(c => c.Value));
+
+                        // New connection: the dialog's Git connector, its name and repository, OK.
+                        var connections = find<ConnectionsControl>(form);
+                        inDialog(dialog =>
+                        {
+                            nameBox(dialog).Text = "Git docs";
+                            ComboBox connector = all<ComboBox>(dialog).First(c => c.Items.Cast<object>().Any(i => i.ToString() == "Git connector"));
+                            connector.SelectedIndex = connector.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("Git connector");
+                            all<Control>(dialog).OfType<IConnectionPropertiesControl>().Single().InitControlsOnUpdate(new[] { new RentaZo.CP.Connectors.Interfaces.ConnectionParam("RepositoryUrl", "/srv/docs.git") });
+                        });
+                        connections.CommandBindingTable["NewConnection"].Execute();
+                        waitForRows(grid, 2);
+                        ConnectionInfo added = channel.ListConnections().Single(c => c.Name == "Git docs");
+                        Assert.Equal("RentaZo.CP.Connectors.Git", added.ConnectorId);
+                        Assert.Equal("/srv/docs.git", added.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
+
+                        // Properties of the selected row: a new name saved.
+                        DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Git docs");
+                        grid.CurrentCell = row.Cells[0];
+                        row.Selected = true;
+                        inDialog(dialog => nameBox(dialog).Text = "Git docs, saved");
+                        connections.CommandBindingTable["Properties"].Execute();
+                        for (int i = 0; i < 200 && !grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells[0].Value == "Git docs, saved"); i++)
                         {
                             System.Windows.Forms.Application.DoEvents();
                             System.Threading.Thread.Sleep(50);
                         }
-                        Assert.Equal(1, grid.Rows.Count);
-                        Assert.Equal(new object[] { "Docs", "SVN connector", "Poll" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(3).Select(c => c.Value));
+                        Assert.Equal("Git docs, saved", channel.GetConnection(added.ConnectionGuid).Name);
+                        Assert.Equal("/srv/docs.git", channel.GetConnection(added.ConnectionGuid).ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
                     }
                 }
                 finally
                 {
                     service.Kill();
                 }
+            }
+        }
+
+        private static void waitForRows(DataGridView grid, int rows)
+        {
+            for (int i = 0; i < 200 && grid.Rows.Count < rows; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            Assert.Equal(rows, grid.Rows.Count);
+        }
+
+        /// <summary>
+        /// Once the connection dialog is open (the command shows it modally), fills it and presses its OK.
+        /// </summary>
+        private static void inDialog(Action<ConnectionPropertiesForm> fill)
+        {
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                ConnectionPropertiesForm dialog = System.Windows.Forms.Application.OpenForms.OfType<ConnectionPropertiesForm>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible)
+                    return;
+                System.Windows.Forms.Application.Idle -= idle;
+                fill(dialog);
+                all<Button>(dialog).Single(b => b.Name == "bOk").PerformClick();
+            };
+            System.Windows.Forms.Application.Idle += idle;
+        }
+
+        /// <summary>
+        /// The general tab's name box: the first of its fields (the connector's panel comes before them).
+        /// </summary>
+        private static TextBox nameBox(ConnectionPropertiesForm dialog)
+        {
+            return find<TextBox>(find<GeneralConnectionPropertiesControl>(dialog).Controls.OfType<TableLayoutPanel>().Single());
+        }
+
+        private static System.Collections.Generic.IEnumerable<T> all<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T)
+                    yield return (T)c;
+                foreach (T inner in all<T>(c))
+                    yield return inner;
             }
         }
 

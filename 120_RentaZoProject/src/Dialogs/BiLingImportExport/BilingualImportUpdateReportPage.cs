@@ -6,8 +6,8 @@ namespace RentaZo.Project.Dialogs.BiLingImportExport
 {
     public class BilingualImportUpdateReportPage : HtmlPage<BilingualImportUpdateReport>
     {
-        public BilingualImportUpdateReportPage(BilingualImportUpdateReport data)
-            : base(data)
+        public BilingualImportUpdateReportPage(System.Windows.Forms.Form parentForm, BilingualImportUpdateReport data)
+            : base(parentForm, data)
         {
             Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 			Stream stream = assembly.GetManifestResourceStream("RentaZo.Project.Dialogs.BiLingImportExport.BilingImport.css");

@@ -54,7 +54,7 @@ namespace RentaZo.Project.Dialogs.ResolveErrorsWarnings
             foreach (SegmentCheckDisplayInfo info in data.ShownSegmentInfos)
             {
                 if (!numberByType.ContainsKey(info.SegmentCheckInfo.Code))
-                    numberByType.Add(info.SegmentCheckInfo.Code, new object[] { info.SegmentCheckInfo.GetLocalizedProblemName(), 0 });
+                    numberByType.Add(info.SegmentCheckInfo.Code, new object[] { LocalizationHelper.GetLocalizedProblemName(info.SegmentCheckInfo), 0 });
                 // The count is boxed in object[], so it is unboxed, incremented and boxed again.
                 numberByType[info.SegmentCheckInfo.Code][1] = (int)numberByType[info.SegmentCheckInfo.Code][1] + 1;
             }
@@ -102,13 +102,13 @@ namespace RentaZo.Project.Dialogs.ResolveErrorsWarnings
                 builder.AppendFormat("<td class='non-last' valign='top'>{0}</td>",
                     Bridarix.Utils.WebTools.HTMLEncodingHelper.EscapeHtml(item.DocumentName));
                 builder.AppendFormat("<td class='non-last' valign='top'>{0}</td>",
-                    Bridarix.Utils.WebTools.HTMLEncodingHelper.EscapeHtml(item.InfoType == SegmentCheckInfoType.Error? txError : txWarning));
+                    Bridarix.Utils.WebTools.HTMLEncodingHelper.EscapeHtml(item.InfoType == SegmentCheckDisplayInfo.SegmentCheckType.Error? txError : txWarning));
                 builder.AppendFormat("<td class='non-last' valign='top'>{0}</td>", item.DiplayedRowNumber);
                 builder.AppendFormat("<td class='non-last' valign='top'>{0}</td>", item.Code);
                 // Uses the long text, and falls back to the short text when the long one is null
                 // or empty.
                 builder.AppendFormat("<td class='non-last' valign='top'>{0}</td>",
-                    Bridarix.Utils.WebTools.HTMLEncodingHelper.EscapeHtml(string.IsNullOrEmpty(item.SegmentCheckInfo.GetLocalizedLongText()) ? item.SegmentCheckInfo.GetLocalizedShortText() : item.SegmentCheckInfo.GetLocalizedLongText()));
+                    Bridarix.Utils.WebTools.HTMLEncodingHelper.EscapeHtml(string.IsNullOrEmpty(LocalizationHelper.GetLocalizedLongText(item.SegmentCheckInfo)) ? LocalizationHelper.GetLocalizedShortText(item.SegmentCheckInfo) : LocalizationHelper.GetLocalizedLongText(item.SegmentCheckInfo)));
                 
 
 

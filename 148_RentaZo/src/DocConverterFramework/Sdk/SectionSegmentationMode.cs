@@ -17,8 +17,6 @@ namespace RentaZo.DocConverterFramework.Sdk
         Default,
         /// <summary>082's ExportController: a row's meta takes the mode of its section.</summary>
         FromTranslationSection,
-        /// <summary>075's StarTransit filter: segmented by Transit, no further segmentation.</summary>
-        FinalizedBySegmentation,
         /// <summary>168's XLIFF 2 filter: kept as the file segments it (no further segmentation).</summary>
         Frozen = UseSegmentationMarkersExclusivelyFromUnit,
         /// <summary>168's XLIFF 2 filter: the file's segments, further segmented by the rules while translating.</summary>

@@ -15,8 +15,6 @@ namespace RentaZo.DocConverterFramework.Sdk
         Default,//Use configuration that is applicable to all paragraph based filters               
         // 082's ExportController and ImportExportHelper
         KeepStructure, FromTranslationSection, Segment, OneSegment,
-        // 075's StarTransit filter
-        FollowParent, LockedBySegmentation,
         // 168's XLIFF 2 filter: a segment's meta takes its section's mode; a segment before an ignorable is not joined to the next
         Inherit = FromTranslationSection, SplitAlways = NoJoinNext,
         // The newer filters' names (YAML, SRT, PO): the same modes
