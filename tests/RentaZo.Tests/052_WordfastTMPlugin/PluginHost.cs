@@ -32,10 +32,13 @@ namespace RentaZo.Tests
 
         /// <summary>
         /// The installer's step for one run: the plug-ins the build landed in Plugins go to the Addins folder the module
-        /// manager reads (beside RentaZo.Common.dll), and are removed again after <paramref name="run"/>.
+        /// manager reads (beside RentaZo.Common.dll), and are removed again after <paramref name="run"/>, with the plug-in
+        /// settings the run saved (the user's plug-in settings folder is shared by all tests' programs).
         /// </summary>
         internal static T WithLandedPlugins<T>(Func<T> run)
         {
+            string pluginSettings = new RentaZo.Common.Framework.Modules.ModuleEnvironmentClient().PluginSettingsDirectory;
+            var settingsBefore = new System.Collections.Generic.HashSet<string>(Directory.Exists(pluginSettings) ? Directory.GetFiles(pluginSettings) : new string[0]);
             string bin = AppDomain.CurrentDomain.BaseDirectory, addins = Path.Combine(bin, "Addins");
             bool madeAddins = !Directory.Exists(addins);
             Directory.CreateDirectory(addins);
@@ -54,6 +57,10 @@ namespace RentaZo.Tests
             {
                 installed.ForEach(File.Delete);
                 if (madeAddins) Directory.Delete(addins);
+                if (Directory.Exists(pluginSettings))
+                    foreach (string f in Directory.GetFiles(pluginSettings))
+                        if (!settingsBefore.Contains(f))
+                            File.Delete(f);
             }
         }
 
