@@ -46,13 +46,21 @@ namespace RentaZo.Tests
         /// </summary>
         internal static void InNewProgram(System.CrossAppDomainDelegate test)
         {
-            // The test run's set-up, its shadow copies in a folder of the domain's own, removed with it (Mono leaves them).
-            var setup = System.AppDomain.CurrentDomain.SetupInformation;
+            // The test run's set-up.
+            InDomainOf(System.AppDomain.CurrentDomain.SetupInformation, domain => domain.DoCallBack(new InDomain(test).Run));
+        }
+
+        /// <summary>
+        /// Runs <paramref name="run"/> on a new domain of <paramref name="setup"/>, its shadow copies in a folder of the domain's
+        /// own, removed with it (Mono leaves them).
+        /// </summary>
+        private static void InDomainOf(System.AppDomainSetup setup, System.Action<System.AppDomain> run)
+        {
             setup.CachePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-" + System.Guid.NewGuid().ToString("N"));
             var domain = System.AppDomain.CreateDomain("program", null, setup);
             try
             {
-                domain.DoCallBack(new InDomain(test).Run);
+                run(domain);
             }
             finally
             {
@@ -72,19 +80,9 @@ namespace RentaZo.Tests
                 System.Reflection.CustomAttributeExtensions.GetCustomAttributes<System.Reflection.AssemblyMetadataAttribute>(typeof(ProgramStart).Assembly),
                 a => a.Key == "ProgramFolder").Value);
             // Shadow copies, as the test run's (without them Mono's test host stops at a later domain's window message).
-            var setup = new System.AppDomainSetup { ApplicationBase = program, ConfigurationFile = System.IO.Path.Combine(program, "RentaZo.exe.config"),
-                ShadowCopyFiles = "true", CachePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "program-" + System.Guid.NewGuid().ToString("N")) };
-            var domain = System.AppDomain.CreateDomain("program", null, setup);
-            try
-            {
-                var inDomain = (InProgramDomain)domain.CreateInstanceFromAndUnwrap(new System.Uri(typeof(ProgramStart).Assembly.CodeBase).LocalPath, typeof(InProgramDomain).FullName);
-                inDomain.Run(new InDomain(test));
-            }
-            finally
-            {
-                System.AppDomain.Unload(domain);
-                try { System.IO.Directory.Delete(setup.CachePath, true); } catch (System.IO.IOException) { }
-            }
+            var setup = new System.AppDomainSetup { ApplicationBase = program, ConfigurationFile = System.IO.Path.Combine(program, "RentaZo.exe.config"), ShadowCopyFiles = "true" };
+            InDomainOf(setup, domain => ((InProgramDomain)domain.CreateInstanceFromAndUnwrap(new System.Uri(typeof(ProgramStart).Assembly.CodeBase).LocalPath,
+                typeof(InProgramDomain).FullName)).Run(new InDomain(test)));
         }
 
         private class InProgramDomain : System.MarshalByRefObject
