@@ -47,10 +47,10 @@ namespace Bridarix.Utils
         }
 
         /// <summary>
-        /// Deletes the folder (with its content when recursive), trying again a few times while another
-        /// process holds a file in it.
+        /// Deletes the folder, with its content unless recursive is false (the import's preview folder is deleted
+        /// with its files by the one-argument call), trying again a few times while another process holds a file in it.
         /// </summary>
-        public static void DeleteDirectoryRetry(string directoryPath, bool recursive = false)
+        public static void DeleteDirectoryRetry(string directoryPath, bool recursive = true)
         {
             retryWhileHeld(() => BridarixUtilsFileSystem.Default.Directory.Delete(directoryPath, recursive));
         }

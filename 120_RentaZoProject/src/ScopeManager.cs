@@ -1077,6 +1077,12 @@ namespace RentaZo.Project
 
 						docsToClose.Add(infoOfUnderlyingDocument);
 					}
+					// A document this scope opened and kept open for a restarted pass (QA's batch pass) has no control and
+					// no filter of the user's.
+					else if (docsToClose.Contains(infoOfUnderlyingDocument))
+					{
+						actDoc = infoOfUnderlyingDocument.Document;
+					}
 					else
 					{
 						actDoc = infoOfUnderlyingDocument.Document;

@@ -173,7 +173,7 @@ namespace RentaZo.Tests
                 RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance);
 
             // RentaZoApp.InitializeApp up to its activation check: the session manager, the command handler (with the
-            // container's telemetry logger), then AppModel.Initialize (commands, window manager).
+            // container's telemetry logger), then AppModel.Initialize (commands, window manager) and the user's settings.
             var hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
             object Control(string name) => typeof(RentaZo.MainWindow).GetField(name, hidden).GetValue(mainWindow);
             var app = RentaZo.Application.RentaZoApp.Instance;
@@ -183,6 +183,7 @@ namespace RentaZo.Tests
             typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden).SetValue(app, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow,
                 Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
             typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
+            typeof(RentaZo.Application.RentaZoApp).GetMethod("LoadUserSettings", hidden).Invoke(app, null);
             // mainCore after InitializeApp: the recent projects, through which a project becomes the current one, and the jump list.
             typeof(RentaZo.MainWindow).GetMethod("initializeRecentProjects", hidden).Invoke(mainWindow, null);
             try { RentaZo.Project.LogicAndData.JumplistManager.Initialize(); }

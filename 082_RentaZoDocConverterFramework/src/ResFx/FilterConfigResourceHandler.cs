@@ -8,6 +8,7 @@ using Bridarix.Utils;
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.IO;
 using System.Runtime.Serialization;
@@ -181,6 +182,10 @@ namespace RentaZo.DocConverterFramework.ResFx
         }
       }
       (resourceInfo as FilterConfigResourceInfo).FilterName = filter;
+      // The configuration's own properties (an XML DTD or namespace, its root tag), which the import examination matches.
+      var config = DocumentConverterFactory.GetConverterConfigFromXmlText(File.ReadAllText(filePath));
+      (resourceInfo as FilterConfigResourceInfo).AdditionalProperty = config.AdditionalResourceInfoProperty;
+      (resourceInfo as FilterConfigResourceInfo).AdditionalPropertyExtensions = config.AdditionalResourceInfoPropertyExtensions == null ? null : config.AdditionalResourceInfoPropertyExtensions.Select(x => x.ToList()).ToList();
 
       // Generating unique GUID.
       string guid = string.Format("{0:d2}{1:x30}", 7, Bridarix.Utils.StringHasher.GetHash(resourceInfo.Name)); // 30 hex digits ~ 120 bits.

@@ -72,10 +72,12 @@ namespace RentaZo.Tests
         private static void run(RentaZo.MainWindow mainWindow)
         {
             string dir = Path.Combine(Path.GetTempPath(), "lp" + Guid.NewGuid());
-            string src = Path.Combine(dir, "src", "doc.md");
-            Directory.CreateDirectory(Path.GetDirectoryName(src));
-            // A title the TM has nothing for, the TM's sentence, one like it, the sentence again and a sentence with a tag and a number.
-            File.WriteAllText(src, "# Title\n\nHello world.\n\nHello world!\n\nHello world.\n\nHello **big** world 2.\n");
+            // Two XML documents under the root tag of the program's default XML filter configuration: a title the TM has nothing
+            // for, the TM's sentence and one like it; the sentence again and a sentence with a tag and a number.
+            string[] srcs = { Path.Combine(dir, "src", "a.xml"), Path.Combine(dir, "src", "b.xml") };
+            Directory.CreateDirectory(Path.GetDirectoryName(srcs[0]));
+            File.WriteAllText(srcs[0], "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<document>\n  <p>Title</p>\n  <p>Hello world.</p>\n  <p>Hello world!</p>\n</document>\n");
+            File.WriteAllText(srcs[1], "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<document>\n  <p>Hello world.</p>\n  <p>Hello <b>big</b> world 2.</p>\n</document>\n");
             ProgramStart.TMsAndProjectsIn(dir);
 
             var project = newProject(RentaZoApp.Instance, out bool nameRefused);
@@ -95,10 +97,11 @@ namespace RentaZo.Tests
             RentaZo.TranslationMemory.ProjectTMManager.Instance.AddEntryToPrimary(RentaZo.CoreStructures.SegmentBuilder.CreateFromString("Hello world."),
                 RentaZo.CoreStructures.SegmentBuilder.CreateFromString("Hallo Welt."), null, null, null, "ger", "doc", true, RentaZo.CoreStructures.Roles.Translator);
 
-            // Files dropped on the project: the import job (examiner, converter, segmentation) stores one document a target language.
-            Call(project, "ImportDocuments", (object)new[] { src });
-            ProjectTranslationDocumentInfo tdi = Assert.Single(project.TranslationInfos);
-            Assert.Equal("ger", tdi.TargetLangCode);
+            // Files dropped on the project: the import job (examiner, which picks the default XML configuration by the files' root
+            // tag, no configuration dialog; converter, segmentation) stores one document a file and target language.
+            Call(project, "ImportDocuments", (object)srcs);
+            ProjectTranslationDocumentInfo[] tdis = project.TranslationInfos.OrderBy(i => i.Name).ToArray();
+            Assert.Equal(new[] { "a.xml ger", "b.xml ger" }, tdis.Select(i => i.Name + " " + i.TargetLangCode));
 
             // Pre-translated from the TM as the pre-translation wizard starts it (the user's stored options and the project's
             // resource choice and source number settings, the whole project, no statistics) under a progress form.
@@ -113,20 +116,22 @@ namespace RentaZo.Tests
             RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(pretranslate, mainWindow);
             Assert.True(pretranslate.JobInfo.IsFinishedsuccessfully, pretranslate.JobInfo.Exception?.ToString());
 
-            // The document opened (window manager, document types), the rows the TM left empty translated (the last one without
+            // Each document opened (window manager, document types), the rows the TM left empty translated (the last one without
             // its tag and with another number), all confirmed, and saved.
-            using (var scope = new TranslationDocumentScope(tdi, project))
-            {
-                var accessor = scope.Document.Accessor;
-                Assert.Equal(new[] { "Title", "Hello world.", "Hello world!", "Hello world." }, Enumerable.Range(0, 4).Select(r => accessor[r].Source.ToString()));
-                Assert.Equal(new[] { "", "Hallo Welt.", "", "Hallo Welt.", "" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Target.ToString()));
-                accessor.SetTarget(0, Text("Titel"));
-                accessor.SetTarget(2, Text("Hallo Welt!"));
-                accessor.SetTarget(4, Text("Hallo große Welt 3."));
-                for (int r = 0; r < accessor.RowCount; r++)
-                    accessor.SetTranslationStateConfirmed(r, accessor.UserRoleForConfirmation(r), accessor.UserName, false, false);
-                project.SaveDocument(scope.Document);
-            }
+            var translations = new[] { new[] { "Titel", null, "Hallo Welt!" }, new[] { null, "Hallo große Welt 3." } };
+            for (int d = 0; d < 2; d++)
+                using (var scope = new TranslationDocumentScope(tdis[d], project))
+                {
+                    var accessor = scope.Document.Accessor;
+                    Assert.Equal(d == 0 ? new[] { "", "Hallo Welt.", "" } : new[] { "Hallo Welt.", "" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Target.ToString()));
+                    for (int r = 0; r < accessor.RowCount; r++)
+                    {
+                        if (translations[d][r] != null)
+                            accessor.SetTarget(r, Text(translations[d][r]));
+                        accessor.SetTranslationStateConfirmed(r, accessor.UserRoleForConfirmation(r), accessor.UserName, false, false);
+                    }
+                    project.SaveDocument(scope.Document);
+                }
 
             // The project closed as the program closes it (its before-closing step, the save, its documents), opened again from
             // its file with its document and rows (as a package import opens it: the window manager's open shows the project's
@@ -137,24 +142,41 @@ namespace RentaZo.Tests
             var reopened = new ProjectDocument { ProjectDirectory = project.ProjectDirectory };
             reopened.OpenProjectForPackageImport();
             RentaZoApp.Instance.CurrentProject = reopened;
-            tdi = Assert.Single(reopened.TranslationInfos);
-            using (var scope = new TranslationDocumentScope(tdi, reopened))
+            tdis = reopened.TranslationInfos.OrderBy(i => i.Name).ToArray();
+            using (var scope = new TranslationDocumentScope(tdis[0], reopened))
                 Assert.Equal("Hallo Welt!", scope.Document.Accessor[2].Target.ToString());
 
-            // Analysed against the TM as the statistics dialog runs it: the TM's sentence, the two near it (fuzzy), the title it
-            // has nothing for, and the repeated sentence.
+            // Analysed against the TM as the statistics dialog runs it: the TM's sentence, the one near it (fuzzy), the title and
+            // the tagged sentence it has nothing near enough for, and the repeated sentence.
             var statistics = (RentaZo.Common.Job.JobBaseWithExecutionContext<RentaZo.Controls.Job.IGuiContextOwnerForm>)System.Activator.CreateInstance(
                 controller, reopened, Scope.Project, new StatisticsOptions { Analysis = true }, true);
             statistics.SetGuiContext(new RentaZo.Controls.Job.GuiContextOwnerForm(mainWindow));
             var analysis = ((StatisticsResult.StatInfo)RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(statistics, mainWindow, false, false)).SummaryInfo.AnalysisGroup.TMAnalysisInfo;
-            Assert.Equal((1, 2, 1, 1), (analysis.TMHits100.SegmentCount, analysis.TMHits50_74.SegmentCount, analysis.TMNoHits.SegmentCount, analysis.TMRepetition.SegmentCount));
+            Assert.Equal((1, 1, 2, 1), (analysis.TMHits100.SegmentCount, analysis.TMHits50_74.SegmentCount, analysis.TMNoHits.SegmentCount, analysis.TMRepetition.SegmentCount));
 
-            // Export to the stored export path (LocalExportController under the project's ExportDocument); the user's option not
-            // to open the exported file in its program.
+            // QA on the whole project as the QA command runs it after its scope dialog (QARunController.ExecuteJob: the user's
+            // locked-rows choice, no report, a view of the rows found), with the QA add-in manager as the start sets it up once
+            // its main window is shown (RentaZoApp.InitializeAfterMainFormShownAsync): the row whose translation lost its tag
+            // and has another number is reported with both problems (its two inline tags missing, numbers differ).
+            RentaZo.QA.QAAddinManager.Init(new QAAddinManagerContext(RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.CurrentUILanguage));
+            var qa = new RentaZo.Project.LogicAndData.QARunJob(reopened, Scope.Project, RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.IncludeLockedRowsinQA, false, false) { CreateView = true };
+            RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(qa, mainWindow, false, false);
+            Assert.True(qa.FinishedSuccessfully, qa.JobInfo.Exception?.ToString());
+            for (int d = 0; d < 2; d++)
+                using (var scope = new TranslationDocumentScope(tdis[d], reopened))
+                    Assert.Equal(d == 0 ? new[] { "", "", "" } : new[] { "", "11,11,62" }, Enumerable.Range(0, scope.Document.Accessor.RowCount).Select(r =>
+                        string.Join(",", scope.Document.Accessor.GetErrors(r).Concat(scope.Document.Accessor.GetWarnings(r)).Select(c => c.Code).OrderBy(c => c))));
+
+            // Each document exported to its stored export path (LocalExportController under the project's ExportDocument; one at
+            // a time: the export of several ends in the report window, a web browser); the user's option not to open the
+            // exported file in its program.
             RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.AutoOpenDocAfterExport = false;
             var modes = typeof(ProjectDocument).Assembly.GetType("RentaZo.Project.TranslationDocImportExport.ProjectExportControllerBase+ExportPathModes");
-            Call(reopened, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
-            Assert.Equal("# Titel\n\nHallo Welt.\n\nHallo Welt!\n\nHallo Welt.\n\nHallo große Welt 3.\n", File.ReadAllText(tdi.ExportPath).Replace("\r\n", "\n"));
+            foreach (var tdi in tdis)
+                Call(reopened, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
+            string declaration = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n";
+            Assert.Equal(new[] { declaration + "<document>\n  <p>Titel</p>\n  <p>Hallo Welt.</p>\n  <p>Hallo Welt!</p>\n</document>", declaration + "<document>\n  <p>Hallo Welt.</p>\n  <p>Hallo große Welt 3.</p>\n</document>" },
+                tdis.Select(i => File.ReadAllText(i.ExportPath).Replace("\r\n", "\n").Trim()));
 
             // Removed as the program removes a deleted project: the user's project registry (which the backup wizard lists)
             // keeps no entry of this test.

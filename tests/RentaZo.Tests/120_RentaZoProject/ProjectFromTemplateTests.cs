@@ -24,7 +24,8 @@ namespace RentaZo.Tests
     {
         // A local project made from a project template, as the new-project-from-template dialog hands it to
         // CreateProjectFromTemplateJob.CreateProject and ProjectDocument finalizes it: the template's working TM
-        // is created for the target language and the template is kept in the project folder.
+        // is created for the target language, the template is kept in the project folder, and the XML file handed in is
+        // imported by the template's *.xml rule, whose configuration the examination picks.
         // It runs in an application domain of its own, as a new start of the program (the module manager, the add-in managers
         // and the resource types are set up once a process), in the program's folder as built.
         [Fact]
@@ -52,11 +53,15 @@ namespace RentaZo.Tests
                 // The TM registry is the user's (kept between runs) and a TM of the rule's name is reused: a name of this run.
                 string tmName = "Template working TM " + Path.GetFileName(root);
                 template.ProjectTMs.WorkingTMNamingRule = tmName;
+                template.ProjectLightResorces.FilterConfigurations.Add(new TemplateFilterConfigResourceInfo { PathOrFileNameRule = "*.xml",
+                    FilterConfig = new TemplateLightResourceInfo { ResourceId = TemplateFilterConfigResourceInfo.AutoPickedXmlConfigGuid } });
+                string xml = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "src")).FullName, "doc.xml");
+                File.WriteAllText(xml, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<document>\n  <p>Hello world.</p>\n  <p>Good night.</p>\n</document>\n");
                 Assembly asm = typeof(ProjectDocument).Assembly;
                 object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
                     "From template", "Client", "Project", "Subject", "Domain", "made from a template", "eng", new List<string> { "ger" },
                     new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
-                object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), null, false, null);
+                object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { xml }, false, null);
 
                 var document = new ProjectDocument();
                 // The dialog's owner: the main window the program passes (the project's parent form).
@@ -71,6 +76,7 @@ namespace RentaZo.Tests
                 var tm = Assert.Single(document.TMProjectInfos.Cast<RentaZo.TranslationMemory.Common.TMProjectInfo>()).GlobalInfo;
                 Assert.Equal((tmName, "eng", "ger"), (tm.Name, tm.LanguagePair.Source.LangCode, tm.LanguagePair.Target.LangCode));
                 Assert.Equal(Path.Combine(root, "TMs", tmName), tm.Directory);
+                Assert.Equal("doc.xml", Assert.Single(document.TranslationInfos).Name);
                 // Removed as the program removes a deleted project: the user's project registry (which the backup wizard
                 // lists) keeps no entry of this test.
                 ProjectRegisty.Remove(document.RefreshProjectAdminInfoBlock());
