@@ -31,7 +31,7 @@ namespace RentaZo.ETranslationMT
         /// Each read builds a new Image from the embedded bitmap.
         /// </summary>
         public override Image SmallIcon => Image.FromStream(Assembly.GetExecutingAssembly()
-            .GetManifestResourceStream("RentaZo.DeepLMT.deepl.bmp"));
+            .GetManifestResourceStream("RentaZo.ETranslationMT.eTranslation.png"));
 
         public override bool SupportsFuzzyCorrection => false;
 

@@ -51,7 +51,7 @@ namespace RentaZo.ETranslationMT
             Environment = env;
             LocalizeTexts();
             OriginalWebDriver = webDriver;
-            WebDriverUsedOnSettingsPage = new ETranslationWebDriver();
+            WebDriverUsedOnSettingsPage = new ETranslationWebDriver { ServiceUrl = settings.GeneralSettings.ServiceUrl };
 
             MaximizeBox = false;
             MinimizeBox = false;
@@ -235,7 +235,7 @@ namespace RentaZo.ETranslationMT
                         GlobalInitializationData.ETranslationWebDriverByUserNameAndPassword.ContainsKey(
                             GlobalInitializationData.CrateKeyFromUsernameAndPassword(OldUserName,OldPassword)))
                     {
-                        WebDriverUsedOnSettingsPage = new ETranslationWebDriver();
+                        WebDriverUsedOnSettingsPage = new ETranslationWebDriver { ServiceUrl = Settings.GeneralSettings.ServiceUrl };
                     }
                     
                 }
@@ -256,7 +256,7 @@ namespace RentaZo.ETranslationMT
                 return;
             }
             spinnerBox.Visible = false;
-            if (loginState == LoginState.Successful)
+            if (loginState == LoginState.Succeeded)
             {
                 logInBtn.Enabled = false;
                 AvailableDomains = currentWebDriver.GetAvailabeDomains();

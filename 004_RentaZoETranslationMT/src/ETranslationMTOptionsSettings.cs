@@ -16,6 +16,11 @@ namespace RentaZo.ETranslationMT
             get { return _domain;}
             set { _domain = value; }
         }
+
+        /// <summary>
+        /// The service's web page that the account's driver uses; new settings have the service's own.
+        /// </summary>
+        public string ServiceUrl = ETranslationWebDriver.DefaultServiceUrl;
     }
 
     /// <summary>

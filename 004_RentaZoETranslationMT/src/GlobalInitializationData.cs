@@ -90,7 +90,7 @@ namespace RentaZo.ETranslationMT
                                 // same account twice share one session.
                                 if (!ETranslationWebDriverByUserNameAndPassword.ContainsKey(key))
                                 {
-                                    ETranslationWebDriver webDriver = new ETranslationWebDriver();
+                                    ETranslationWebDriver webDriver = new ETranslationWebDriver { ServiceUrl = eTranslantionSetting.GeneralSettings.ServiceUrl };
                                     // The driver is registered before login starts, so callers can
                                     // find and reuse it while the background login is still
                                     // running.

@@ -189,6 +189,7 @@ namespace RentaZo.ETranslationMT
             {
                 GlobalInitializationData.ETranslationWebDriverByUserNameAndPassword.Add(key, new ETranslationWebDriver());
             }
+            GlobalInitializationData.ETranslationWebDriverByUserNameAndPassword[key].ServiceUrl = new ETranslationMTOptions(args.PluginSettings).GeneralSettings.ServiceUrl;
 
             return new ETranslationMTEngine(args.SourceLangCode, args.TargetLangCode, new ETranslationMTOptions(args.PluginSettings), GlobalInitializationData.ETranslationWebDriverByUserNameAndPassword[key]);
         }
@@ -267,6 +268,7 @@ namespace RentaZo.ETranslationMT
             {
                 GlobalInitializationData.ETranslationWebDriverByUserNameAndPassword.Add(key, new ETranslationWebDriver());
             }
+            GlobalInitializationData.ETranslationWebDriverByUserNameAndPassword[key].ServiceUrl = eTranslationMTOptions.GeneralSettings.ServiceUrl;
 
             var eTranslationMTSecureSetting = SerializationHelper.DeserializeFromXmlString_FallbackToDefault<ETranslationMTSecureSetting>(args.PluginSettings.SecureSettings);
 
@@ -280,7 +282,7 @@ namespace RentaZo.ETranslationMT
                 // The source is selected in the page before the target list is read, so the target
                 // codes checked belong to this source. This only happens when the shared login
                 // succeeded.
-                if (loginState == LoginState.Success)
+                if (loginState == LoginState.Succeeded)
                 {
                     // The page expects upper-case two-letter codes, so the three-letter code is
                     // converted first.
@@ -330,7 +332,7 @@ namespace RentaZo.ETranslationMT
 
                 // Language lists are read from the page only after a successful login. The "GEN"
                 // domain is selected first because the lists are read per domain.
-                if (loginState == LoginState.Success)
+                if (loginState == LoginState.Succeeded)
                 {
                     webDriver.SelectADomain("GEN");
                     languages = webDriver.GetSupportedLangsByDomain(selectName);

@@ -79,6 +79,8 @@ namespace RentaZo.Common.Job
 				case CommonProgressTexts.Aborted:
 				case CommonProgressTexts.UploadFile:
 				case CommonProgressTexts.FileTransferComplete:
+				case CommonProgressTexts.CanBeCancelled:
+				case CommonProgressTexts.CanNotBeCancelled:
 					resourceKey = "Common." + t;
 					break;
 				// Any enum value without a case here throws, so a new CommonProgressTexts value

@@ -618,6 +618,9 @@ namespace RentaZo.Common.Job
         // 214's content-source FileManager: a file upload (or download) started, the transfer ended.
         UploadFile,
         FileTransferComplete,
+        // 120's CreateProjectReportClientJob: a step that can be cancelled starts, one that cannot.
+        CanBeCancelled,
+        CanNotBeCancelled,
         // 209's TBImporter: a parser phase started / ended.
         PhaseStarted = PhaseStart,
         PhaseFinished = PhaseEnd,

@@ -3,6 +3,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.IO.Compression;
 using Bridarix.Utils;
+using RentaZo.Common;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
 

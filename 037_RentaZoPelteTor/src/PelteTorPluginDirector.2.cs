@@ -1,6 +1,6 @@
 namespace RentaZo.PelteTor
 {
-  using RentaZo.Common.Framework.Modules;
+  using RentaZo.Addins.Common.Framework;
   using RentaZo.MTInterfaces;
   using Bridarix.Utils;
   using System.Windows.Forms;
@@ -104,7 +104,7 @@ namespace RentaZo.PelteTor
     public void ShowOptionsForm(Form parentForm)
     {
       // Disposing after ShowDialog releases the form whatever result the dialog returns.
-      using (Form optionsForm = new PelteTorOptionsFormEx())
+      using (Form optionsForm = new PelteTorOptionsForm())
       {
         optionsForm.ShowDialog(parentForm);
       }
@@ -122,7 +122,7 @@ namespace RentaZo.PelteTor
       get { return true; }
     }
 
-    public void Initialize()
+    public void Initialize(IModuleEnvironment env)
     {
     }
 

@@ -16,8 +16,8 @@ namespace RentaZo.Common {
         private CheckBox cbEnableFilterByStatus;
 		private Label label1;
 		private Label label2;
-		private HorizontalLine horizontalLine1;
-		private HorizontalLine horizontalLine2;
+		private RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine1;
+		private RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine2;
 
         public delegate void FilterCheckedChangedDelegate(bool filterEnabled);
         public event FilterCheckedChangedDelegate FilterCheckedChanged;
@@ -209,8 +209,8 @@ namespace RentaZo.Common {
 			this.cbEnableFilterByStatus = new System.Windows.Forms.CheckBox();
 			this.label1 = new System.Windows.Forms.Label();
 			this.label2 = new System.Windows.Forms.Label();
-			this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
-			this.horizontalLine2 = new RentaZo.Common.HorizontalLine();
+			this.horizontalLine1 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
+			this.horizontalLine2 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
 			this.panel1.SuspendLayout();
 			this.SuspendLayout();
 			// 

@@ -565,7 +565,11 @@ namespace RentaZo.Common
 		// 177's SegmentExpandedFormatConverter
 		Opening = Open,
 		Closing = Close,
-		Standalone = OpenClose
+		Standalone = OpenClose,
+		// 147's preview file helper
+		StartTag = Open,
+		EndTag = Close,
+		StartMonoTag = OpenClose
 	}
 
 	public enum RentaZoXmlReaderStates
@@ -579,7 +583,11 @@ namespace RentaZo.Common
 		sentity,
 		sconditionalcomment,
 		// 177's SegmentExpandedFormatConverter: the reader stands on a tag.
-		ParagraphStarted = stag
+		ParagraphStarted = stag,
+		// 147's preview file helper: the reader stands on text, a tag, a comment.
+		Text = sbase,
+		Tag = stag,
+		Comment = scomment
 	}
 }
 

@@ -58,16 +58,16 @@ namespace RentaZo.Project
 			this.isUserChange = false;
 			this.options = options;
 
-			this.rb_ProofreadOrConfirmed.Checked = this.options.SourceType == PretranslateSourceFilter.TargetConfirmedOrProofread;
-			this.rb_ProofreadOnly.Checked = this.options.SourceType == PretranslateSourceFilter.TargetProofread;
-			this.rb_AllTranslations.Checked = this.options.SourceType == PretranslateSourceFilter.AllTargetContent;
+			this.rb_ProofreadOrConfirmed.Checked = this.options.SourceType == PretranslateSourceFilter.ProofreadOrConfirmed;
+			this.rb_ProofreadOnly.Checked = this.options.SourceType == PretranslateSourceFilter.ProofreadOnly;
+			this.rb_AllTranslations.Checked = this.options.SourceType == PretranslateSourceFilter.AllTarget;
 			this.chk_InsertEmpty.Checked = this.options.InsertEmptyTranslations;
 
 			this.rb_newStatusConfirmed.Checked = options.ExpectedStateAfterXtranslate == ExpectedFinalTranslationState.Confirmed;
 			this.rb_newStatusPretranslated.Checked = options.ExpectedStateAfterXtranslate == ExpectedFinalTranslationState.Pretranslated;
 			this.rb_newStatusProofread.Checked = options.ExpectedStateAfterXtranslate == ExpectedFinalTranslationState.Proofread;
-			this.rb_newStatusR1Confirmed.Checked = options.ExpectedStateAfterXtranslate == ExpectedFinalTranslationState.R1Confirmed;
-			this.rb_NewStatusSameAsBefore.Checked = options.ExpectedStateAfterXtranslate == ExpectedFinalTranslationState.SameAsInMajorVersion;
+			this.rb_newStatusR1Confirmed.Checked = options.ExpectedStateAfterXtranslate == ExpectedFinalTranslationState.Reviewer1Confirmed;
+			this.rb_NewStatusSameAsBefore.Checked = options.ExpectedStateAfterXtranslate == ExpectedFinalTranslationState.CopyFromSourceVersion;
 			this.chk_AutoLock.Checked = options.AutoLock;
 			// Restored only after every control holds the loaded values.
 			this.isUserChange = true;
@@ -125,20 +125,20 @@ namespace RentaZo.Project
 				return;
 			}
 			// Proofread-only is the fallback and the later checks override it, so with neither
-			// other radio checked the filter stays TargetProofread.
-			this.options.SourceType = PretranslateSourceFilter.TargetProofread;
+			// other radio checked the filter stays ProofreadOnly.
+			this.options.SourceType = PretranslateSourceFilter.ProofreadOnly;
 			if (this.rb_ProofreadOrConfirmed.Checked)
 			{
-				this.options.SourceType = PretranslateSourceFilter.TargetConfirmedOrProofread;
+				this.options.SourceType = PretranslateSourceFilter.ProofreadOrConfirmed;
 			}
 			if (this.rb_AllTranslations.Checked)
 			{
-				this.options.SourceType = PretranslateSourceFilter.AllTargetContent;
+				this.options.SourceType = PretranslateSourceFilter.AllTarget;
 			}
 			this.options.InsertEmptyTranslations = this.chk_InsertEmpty.Checked;
 
-			// Stays Unspecified if no status radio is checked.
-			this.options.ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.Unspecified;
+			// Stays NoChange if no status radio is checked.
+			this.options.ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.NoChange;
 			if (this.rb_newStatusConfirmed.Checked)
 			{
 				this.options.ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.Confirmed;
@@ -149,7 +149,7 @@ namespace RentaZo.Project
 			}
 			if (this.rb_newStatusR1Confirmed.Checked)
 			{
-				this.options.ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.R1Confirmed;
+				this.options.ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.Reviewer1Confirmed;
 			}
 			if (this.rb_newStatusProofread.Checked)
 			{
@@ -157,7 +157,7 @@ namespace RentaZo.Project
 			}
 			if (this.rb_NewStatusSameAsBefore.Checked)
 			{
-				this.options.ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.SameAsInMajorVersion;
+				this.options.ExpectedStateAfterXtranslate = ExpectedFinalTranslationState.CopyFromSourceVersion;
 			}
 			this.options.AutoLock = this.chk_AutoLock.Checked;
 		}

@@ -45,7 +45,7 @@ namespace RentaZo.Project
             // NullReferenceException.
             switch (viewModel.ItemType)
             {
-                case DocumentHistoryItemType.AssignmentChanged:
+                case DocumentHistoryItemType.AssignmentChange:
                     {
                         AssignmentChangeHistoryDetails details = viewModel.Details as AssignmentChangeHistoryDetails;
 
@@ -71,7 +71,7 @@ namespace RentaZo.Project
                         }
                         break;
                     }
-                case DocumentHistoryItemType.DeadlineChanged:
+                case DocumentHistoryItemType.DeadlineChange:
                     {
                         DeadlineChangeHistoryDetails details = viewModel.Details as DeadlineChangeHistoryDetails;
                         ret.Inlines.Add(new Run(mrm.GetTrickyString("DocHistory.Details.Role") + " ")); ret.Inlines.Add(new Bold(new Run(DocumentUserRoles.RoleToString(details.RoleId))));
@@ -81,19 +81,19 @@ namespace RentaZo.Project
                         ret.Inlines.Add(new Run(", " + mrm.GetTrickyString("DocHistory.Details.NewDeadline") + " ")); ret.Inlines.Add(new Bold(new Run(details.NewDeadline.ToLocalTime().ToString())));
                         break;
                     }
-                case DocumentHistoryItemType.DocumentDelivered:
+                case DocumentHistoryItemType.DocumentDeliver:
                     {
                         DocumentDeliverHistoryDetails details = viewModel.Details as DocumentDeliverHistoryDetails;
                         ret.Inlines.Add(new Run(mrm.GetTrickyString("DocHistory.Details.NewWorkflowStatus") + " ")); ret.Inlines.Add(new Bold(new Run(WorkflowStatusHelper.WorkflowStatusToString(details.NewWorkflowStatus))));
                         break;
                     }
-                case DocumentHistoryItemType.DocumentReturned:
+                case DocumentHistoryItemType.DocumentReturn:
                     {
                         DocumentReturnHistoryDetails details = viewModel.Details as DocumentReturnHistoryDetails;
                         ret.Inlines.Add(new Run(mrm.GetTrickyString("DocHistory.Details.NewWorkflowStatus") + " ")); ret.Inlines.Add(new Bold(new Run(WorkflowStatusHelper.WorkflowStatusToString(details.NewWorkflowStatus))));
                         break;
                     }
-                case DocumentHistoryItemType.WorkflowStatusChanged:
+                case DocumentHistoryItemType.WorkflowStatusChange:
                     {
                         WorkflowStatusChangeHistoryDetails details = viewModel.Details as WorkflowStatusChangeHistoryDetails;
                         ret.Inlines.Add(new Run(mrm.GetTrickyString("DocHistory.Details.OldWorkflowStatus") + " ")); ret.Inlines.Add(new Bold(new Run(WorkflowStatusHelper.WorkflowStatusToString(details.OldWorkflowStatus))));
@@ -170,7 +170,7 @@ namespace RentaZo.Project
                         ret.Inlines.Add(new Run(", " + mrm.GetTrickyString("DocHistory.Details.Deadline") + " ")); ret.Inlines.Add(new Bold(new Run(details.Deadline.ToLocalTime().ToString())));
                         break;
                     }
-                case DocumentHistoryItemType.SubvendorAssignDeadlineChanged:
+                case DocumentHistoryItemType.SubvendorAssignDeadlineChange:
                     {
                         SubvendorAssignDeadlineChangeHistoryDetails details = viewModel.Details as SubvendorAssignDeadlineChangeHistoryDetails;
 
@@ -183,7 +183,7 @@ namespace RentaZo.Project
                         ret.Inlines.Add(new Run(mrm.GetTrickyString("DocHistory.Details.NewDeadline") + " ")); ret.Inlines.Add(new Bold(new Run(details.Deadline.ToLocalTime().ToString())));
                         break;
                     }
-                case DocumentHistoryItemType.DocumentSliced:
+                case DocumentHistoryItemType.DocumentSlicing:
                     {
                         DocumentSlicingHistoryDetails details = viewModel.Details as DocumentSlicingHistoryDetails;
                         // NumberOfParts is put into the resource text through string.Format. The

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Common;
+using ConfigPageBase2 = RentaZo.Controls.ConfigPageBase2;
 using RentaZo.Common.Localizer;
 
 namespace RentaZo.Project

@@ -16,6 +16,7 @@ using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 using UserSettings = RentaZo.Controls.Application.UserSettings;
 using IModule = RentaZo.Addins.Common.Framework.IModule;
 using IModuleEx = RentaZo.Addins.Common.Framework.IModuleEx;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {
@@ -40,14 +41,14 @@ namespace RentaZo.Project
 			// In the designer, return before any plugin member is read.
 			if (DesignHelper.IsDesigning()) return;
 
-			((Bridarix.Utils.GUI.ControlLocalizer)RentaZo.Controls.ControlLocalizer.Instance).SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+			RentaZo.Controls.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
 			this.pluginInfo = pluginInfo;
 			this.director = pluginInfo.Director;
 			lblDescription.Text = director.FriendlyName;
 			lblCopyright.Text = director.CopyrightText;
 			cbEnabled.Checked = pluginInfo.Enabled;
-			cbPreferred.Checked = pluginInfo.Director.PluginID == MTManager.Instance.PreferredPluginID;
+			cbPreferred.Checked = pluginInfo.Director.PluginID == UserSettings.LookupSettings.Instance.MTPreferredPlugin;
 			updateRedLabels();
 			updatePreferredCheckBoxEnabled();
 			// Handlers are attached only after the initial Checked values are set, so building the
@@ -112,7 +113,7 @@ namespace RentaZo.Project
 					PreferredChecked(this, EventArgs.Empty);
 				UserSettings.LookupSettings.Instance.MTPreferredPlugin = pluginInfo.Director.PluginID;
 				UserSettings.LookupSettings.Instance.Save();
-				MTManager.Instance.ReloadSettings();
+				// No global MT manager is told (210's MTManager is built nowhere): the build's MT reads these settings.
 			}
 			else	// Clicking on the already checked checkbox will uncheck it, we have to recheck it!
 			{
@@ -128,7 +129,6 @@ namespace RentaZo.Project
 		private void cbEnabled_CheckedChanged(object sender, System.EventArgs e)
 		{
 			pluginInfo.Enabled = cbEnabled.Checked;
-			MTManager.Instance.PluginEnableStateChanged(pluginInfo);
 			if (cbEnabled.Checked)
 			{
 				UserSettings.LookupSettings.Instance.MTDisabledPlugins.Remove(pluginInfo.Director.PluginID);

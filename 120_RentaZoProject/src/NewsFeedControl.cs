@@ -5,12 +5,12 @@ using System.Web;
 using System.Windows.Forms;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
-using RentaZo.Common.Legacy;
+// using RentaZo.Common.Legacy; (no part holds this namespace; nothing here needs it)
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using Microsoft.Win32;
 using RentaZo.Project.TabDocuments.Dashboard;
-using RentaZo.Controls.Basics;
+// using RentaZo.Controls.Basics; (no part holds this namespace; nothing here needs it)
 
 namespace RentaZo.Project
 {
@@ -95,6 +95,11 @@ namespace RentaZo.Project
             htmlSize();
         }
 
+        void newsLoaded()
+        {
+            newsUpdated(NewsLoader.Instance.NewsLoaded ? NewsLoader.Instance.Items : null);
+        }
+
         void newsUpdated(List<NewsItem> items)
         {
             try
@@ -111,9 +116,11 @@ namespace RentaZo.Project
             base.OnLoad(e);
 
             arrangeControls();
-            NewsFeedManager.Instance.NewsUpdated += newsUpdated;
-            
-            NewsFeedManager.Instance.GetNews();
+            // The news comes from NewsLoader, which loads it once per run (null items: loading failed).
+            NewsLoader.Instance.NewsLoadedEvent += newsLoaded;
+            NewsLoader.Instance.NewsLoadingFailedEvent += newsLoaded;
+            if (NewsLoader.Instance.NewsLoaded || NewsLoader.Instance.NewsLoadingFailed)
+                newsLoaded();
             timer.Interval = 10;
             timer.Tick += timer_Tick;
             htmlSize();
@@ -321,7 +328,8 @@ namespace RentaZo.Project
 
         public void RemoveEventHandlers()
         {
-            NewsFeedManager.Instance.NewsUpdated -= newsUpdated;
+            NewsLoader.Instance.NewsLoadedEvent -= newsLoaded;
+            NewsLoader.Instance.NewsLoadingFailedEvent -= newsLoaded;
             timer.Tick -= timer_Tick;
         }
 

@@ -2,24 +2,24 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using RentaZo.Controls;
 using System.IO;
-using RentaZo.Controls.Application.IO;
+// using RentaZo.Controls.Application.IO; (no part holds this namespace; nothing here needs it)
 using Bridarix.Utils.GUI;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.Application.Networking;
-using RentaZo.Controls.Application.Dialogs;
+// using RentaZo.Controls.Application.Networking; (no part holds this namespace; nothing here needs it)
+// using RentaZo.Controls.Application.Dialogs; (no part holds this namespace; nothing here needs it)
 using Bridarix.Utils.WebTools;
 using RentaZo.Common;
-using RentaZo.Controls.Application.LocalSettings;
+// using RentaZo.Controls.Application.LocalSettings; (no part holds this namespace; nothing here needs it)
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Controls.Application.Controls;
+// using RentaZo.Controls.Application.Controls; (no part holds this namespace; nothing here needs it)
 using System.Net.NetworkInformation;
-using RentaZo.Controls.Application.Workspace;
-using RentaZo.Controls.Application.UserControls;
+// using RentaZo.Controls.Application.Workspace; (no part holds this namespace; nothing here needs it)
+// using RentaZo.Controls.Application.UserControls; (no part holds this namespace; nothing here needs it)
 using System.Windows.Forms.Integration;
 using System.Windows.Media.Animation;
 using System.Reflection;
 using System.Xml.Serialization;
-using RentaZo.Project.RiskAssessment;
+// using RentaZo.Project.RiskAssessment; (no part holds this namespace; nothing here needs it)
 using RentaZo.TranslationEnvironment;
 
 namespace RentaZo.Project {

@@ -37,13 +37,13 @@ namespace RentaZo.Project
                 // Document refresh events are held back while segments change. The finally block
                 // resumes them and fires a single change event, even when the dialog is cancelled
                 // or an exception escapes.
-                Controls.GUIChangeTracker.Instance.SuspendEvent(Controls.GUIRefreshCategories.GUIRefreshCategoryDocument);
+                Controls.GUIChangeTracker.Instance.SuspendEvent(Controls.GUIRefreshCategories.Document);
                 new ChangeSegmentStatusController(ownerForm, projectDoc);
             }
             finally
             {
-                Controls.GUIChangeTracker.Instance.ResumeEvent(Controls.GUIRefreshCategories.GUIRefreshCategoryDocument);
-                Controls.GUIChangeTracker.Instance.FireGUIChangedEvent(Controls.GUIRefreshCategories.GUIRefreshCategoryDocument, projectDoc.ProjectGuid, null);
+                Controls.GUIChangeTracker.Instance.ResumeEvent(Controls.GUIRefreshCategories.Document);
+                Controls.GUIChangeTracker.Instance.FireGUIChangedEvent(Controls.GUIRefreshCategories.Document, projectDoc.ProjectGuid, null);
             }
         }
 
@@ -85,7 +85,7 @@ namespace RentaZo.Project
 			})
 			{
 				string totalTitle = RentaZoResourceManager.Instance.GetString("Project.ChangeSegmentStatusController.ProgressTitle");
-                this.execInBackgroundWithProgress(new Controls.Async.AsyncProcessingBase.SimpleProcessingDelegate(this.executeChange), totalTitle);
+                this.execInBackgroundWithProgress(new SimpleProcessingDelegate(this.executeChange), totalTitle);
 			}
         }
 
@@ -129,16 +129,16 @@ namespace RentaZo.Project
                     // matches one of the ticked filter states.
                     if (!options.AllRowsInScope)
                     {
-                        if (options.Confirmed && item.Decoration.TranslationState == CoreStructures.TranslationState.Approved
-                        || options.Reviewer1Confirmed && item.Decoration.TranslationState == CoreStructures.TranslationState.ApprovedByReviewer1
-                        || options.Edited && item.Decoration.TranslationState == CoreStructures.TranslationState.EditedBeforeAssemble
-                        || options.PreTranslated && item.Decoration.TranslationState == CoreStructures.TranslationState.PretranslatedBeforeAssemble
-				        || options.Proofread && item.Decoration.TranslationState == CoreStructures.TranslationState.Proofread)
+                        if (options.Confirmed && item.Decoration.TranslationState == (ushort)TranslationState.ManuallyConfirmed
+                        || options.Reviewer1Confirmed && item.Decoration.TranslationState == (ushort)TranslationState.Reviewer1Confirmed
+                        || options.Edited && item.Decoration.TranslationState == (ushort)TranslationState.PartiallyEdited
+                        || options.PreTranslated && item.Decoration.TranslationState == (ushort)TranslationState.PreTranslated
+				        || options.Proofread && item.Decoration.TranslationState == (ushort)TranslationState.Proofread)
                         {
                             // The extra proofreader test runs only when the Proofread filter is
                             // what matched. The outer condition can also pass via another ticked
                             // state.
-                            if (options.Proofread && item.Decoration.TranslationState == CoreStructures.TranslationState.Proofread)
+                            if (options.Proofread && item.Decoration.TranslationState == (ushort)TranslationState.Proofread)
                             {
                                 if (!item.TranslationDocument.Accessor.UserIsProofreader(item.RowIndex))
                                 {
@@ -157,7 +157,7 @@ namespace RentaZo.Project
                     }
                     else //options.AllRowsInScope == true;
                     {
-                        if (item.Decoration.TranslationState == CoreStructures.TranslationState.Proofread)
+                        if (item.Decoration.TranslationState == (ushort)TranslationState.Proofread)
                         {
                             if (!item.TranslationDocument.Accessor.UserIsProofreader(item.RowIndex))
                             {
@@ -201,7 +201,7 @@ namespace RentaZo.Project
                 {
                     log.AppendLine(string.Format(RentaZoResourceManager.Instance.GetString("Project.ChangeSegmentStatusController.SkippedRowsDueProofreadStatus"), skippedRowsDueProofreadStatus));
                 }
-                this.setProgressLastLineText(log.ToString(), Common.Job.ProgressLogColor.RawText);
+                this.setProgressLastLineText(log.ToString(), RentaZo.Controls.Job.JobProgressLogHelper.GetDrawingColor(Common.Job.ProgressLogColor.Default));
             }
         }
 
@@ -209,20 +209,20 @@ namespace RentaZo.Project
         {
             // Pretranslated status is set only on rows that have a match rate above zero. Rows at
             // 0 are counted and reported instead.
-            if (options.NewTranslationState == CoreStructures.TranslationState.Pretranslated)
+            if (options.NewTranslationState == (ushort)TranslationState.PreTranslated)
             {
                 if (transDoc.Accessor[row].Decoration.MatchRate > 0)
                 {
-                    transDoc.Accessor.SetTranslationStateNotConfirmed(row, CoreStructures.TranslationState.Pretranslated);
+                    transDoc.Accessor.SetTranslationStateNotConfirmed(row, (ushort)TranslationState.PreTranslated);
                 }
                 else
                 {
                     skippedRowDueZeroPreTransMatchRate++;
                 }
             }
-            else if (options.NewTranslationState == CoreStructures.TranslationState.Approved ||
-                options.NewTranslationState == CoreStructures.TranslationState.ApprovedByReviewer1 || 
-                options.NewTranslationState == CoreStructures.TranslationState.Proofread)
+            else if (options.NewTranslationState == (ushort)TranslationState.ManuallyConfirmed ||
+                options.NewTranslationState == (ushort)TranslationState.Reviewer1Confirmed || 
+                options.NewTranslationState == (ushort)TranslationState.Proofread)
             {
                 transDoc.Accessor.SetTranslationStateConfirmed(
                     row,

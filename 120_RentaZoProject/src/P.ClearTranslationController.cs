@@ -28,7 +28,7 @@ namespace RentaZo.Project
             UnconfirmedSegments,
             /// <summary>
             /// The default level. It clears only pretranslated rows below 100% and rows in the
-            /// AssembledEdited state.
+            /// AssembledFromFragments state.
             /// </summary>
             UnconfirmedFuzzyOrAssembled
         }
@@ -47,14 +47,14 @@ namespace RentaZo.Project
             }
             try
             {
-                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.GUIRefreshCategoryDocument);
+                GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Document);
                 // The instance is not kept, because the constructor performs the whole operation.
                 var clearTranslationController = new ClearTranslationController(ownerForm, projectDocument);
             }
             finally
             {
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.GUIRefreshCategoryDocument);
-                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.GUIRefreshCategoryDocument, projectDocument.ProjectGuid, null);
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Document);
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Document, projectDocument.ProjectGuid, null);
             }
         }
 
@@ -89,11 +89,11 @@ namespace RentaZo.Project
 			this.projectDocument = projectDocument;
 			// Multi-document scopes run in the background with a progress bar. Any other scope
 			// runs synchronously on the UI thread.
-			this.useProgressBar = (this.scope == Scope.DocumentLevel) || (
+			this.useProgressBar = (this.scope == Scope.Document) || (
                 this.scope == Scope.Project || this.scope == Scope.ActiveDocument ||
-                this.scope == Scope.SelectedDocuments || this.scope == Scope.OpenDocuments
+                this.scope == Scope.SelectedDocuments || this.scope == Scope.OpennedDocuments
                 ||
-                this.scope == Scope.SpecifiedFile || this.scope == Scope.SpecifiedTranslation
+                this.scope == Scope.SpecifiedDocuments || this.scope == Scope.SpecifiedViews
             );
 
             if (useProgressBar)
@@ -154,14 +154,14 @@ namespace RentaZo.Project
 					if (!item.TranslationDocument.Accessor.IsReadonly(item.RowIndex, null, null, null))
 					{
                         ushort state = item.Decoration.TranslationState;
-                        // Rows with an empty target and Unknown state have nothing to clear. They
+                        // Rows with an empty target and NotStarted state have nothing to clear. They
                         // are skipped, including the progress step and the cancel check.
-                        if ((!item.TargetSegment.FinalView.IsEmpty) || (state != TranslationState.Unknown))
+                        if ((!item.TargetSegment.FinalView.IsEmpty) || (state != (ushort)TranslationState.NotStarted))
                         {
                             bool confirm = true;
-                            // At the UnconfirmedSegments level, Approved, ApprovedByReviewer1 and
+                            // At the UnconfirmedSegments level, ManuallyConfirmed, Reviewer1Confirmed and
                             // Proofread rows are kept.
-                            if (level == ClearTranslationLevel.UnconfirmedSegments && (state == TranslationState.Approved || state == TranslationState.Proofread || state == TranslationState.ApprovedByReviewer1))
+                            if (level == ClearTranslationLevel.UnconfirmedSegments && (state == (ushort)TranslationState.ManuallyConfirmed || state == (ushort)TranslationState.Proofread || state == (ushort)TranslationState.Reviewer1Confirmed))
                             {
                                 confirm = false;
                             }
@@ -169,12 +169,12 @@ namespace RentaZo.Project
                             {
                                 switch (state)
                                 {
-                                    case TranslationState.Pretranslated:
-                                    case TranslationState.AssembledEdited:
+                                    case (ushort)TranslationState.PreTranslated:
+                                    case (ushort)TranslationState.AssembledFromFragments:
                                         // A pretranslated row at 100% or above counts as an exact
                                         // match and is kept. For example, 99 is cleared and 100 is
                                         // kept.
-                                        if (state == TranslationState.Pretranslated && item.Decoration.MatchRate >= 100)
+                                        if (state == (ushort)TranslationState.PreTranslated && item.Decoration.MatchRate >= 100)
                                         {
                                             confirm = false;
                                         }
@@ -188,7 +188,7 @@ namespace RentaZo.Project
                             if (confirm)
                             {
                                 DocumentAccessor target = item.TranslationDocument.Accessor;
-                                target.SetTranslationStateNotConfirmed(item.RowIndex, CoreStructures.TranslationState.Unknown);
+                                target.SetTranslationStateNotConfirmed(item.RowIndex, (ushort)TranslationState.NotStarted);
                                 target.SetInsertedMatch(item.RowIndex, null);
                                 target.SetPropagated(item.RowIndex, false);
 
@@ -236,7 +236,7 @@ namespace RentaZo.Project
                                     target.PurgeUnownedRanges(item.RowIndex);
                                 }
 
-                                Segment seg = Segment.Empty;
+                                CoreStructures.Segment seg = CoreStructures.Segment.Empty;
                                 target.SetTarget(item.RowIndex, seg);
 
                                 // Update error/warning cache

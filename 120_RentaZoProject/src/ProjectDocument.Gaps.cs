@@ -198,7 +198,7 @@ namespace RentaZo.Project
 			AutoSave();
 		}
 
-		private void RemoveEventHandlers()
+		internal void RemoveEventHandlers()
 		{
 			ProjectTMManager.Instance.ProjectInfoListChanged -= TranslationMemoryManager_ProjectInfoListChanged;
 			ProjectTBManager.Instance.ProjectInfoListChanged -= TermbaseManager_ProjectInfoListChanged;

@@ -46,7 +46,7 @@ namespace RentaZo.Project
             get
             {
                 StringBuilder firstDocument = new StringBuilder();
-                if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
                 {
                     // GetDetails() is cast to the type that matches EntryType. If an entry's
                     // details do not match its type, the cast throws InvalidCastException, so each
@@ -61,7 +61,7 @@ namespace RentaZo.Project
                         appendDocDetailToStringBuilder(ref firstDocument, sourceDocs[0]);
                     }
                 }
-                else if (entry.EntryType == EventLogTypes.AutomationTMEvent)
+                else if (entry.EntryType == EventLogEntryType.AutomationTMDetails)
                 {
                     // TMs follow the same first-item split as documents, labelled with the
                     // assignment language instead of a document language.
@@ -72,7 +72,7 @@ namespace RentaZo.Project
                         firstDocument.Append(" (" + tms[0].AssignmentLanguageCode + ")");
                     }
                 }
-                else if (entry.EntryType == EventLogTypes.DocumentImportProblem)
+                else if (entry.EntryType == EventLogEntryType.DocumentImportProblem)
                 {
                     var problemDetails = (EventLogDocumentImportProblemDetails)entry.GetDetails();
                     firstDocument.Append(problemDetails.SourceFilePath);
@@ -94,7 +94,7 @@ namespace RentaZo.Project
             get
             {
                 StringBuilder sb = new StringBuilder();
-                if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
                 {
                     List<EventLogDocumentInfo> sourceDocs = ((EventLogAutomationDocumentDetails)entry.GetDetails()).Documents;
                     // The count passed to the caption excludes the first item already shown in
@@ -106,7 +106,7 @@ namespace RentaZo.Project
                         sb.Append(string.Format(RentaZoResourceManager.Instance.GetTrickyString("SPEventLogViewModel.OtherDocumentsCaption"), sourceDocs.Count() - 1));
                     }
                 }
-                else if (entry.EntryType == EventLogTypes.AutomationTMEvent)
+                else if (entry.EntryType == EventLogEntryType.AutomationTMDetails)
                 {
                     List<EventLogTMInfo> tms = ((EventLogAutomationTMDetails)entry.GetDetails()).TMs;
                     if (tms.Count() > 1)
@@ -128,14 +128,14 @@ namespace RentaZo.Project
         {
             get
             {
-                if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
                 {
                     List<EventLogDocumentInfo> sourceDocs = ((EventLogAutomationDocumentDetails) entry.GetDetails()).Documents;
                     // This must stay in step with OtherDocuments and OtherDocNames. All three use
                     // "more than one item" as the threshold.
                     return sourceDocs.Count() > 1;
                 }
-                if (entry.EntryType == EventLogTypes.AutomationTMEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationTMDetails)
                 {
                     List<EventLogTMInfo> tms = ((EventLogAutomationTMDetails)entry.GetDetails()).TMs;
                     return tms.Count() > 1;
@@ -153,7 +153,7 @@ namespace RentaZo.Project
             {
                 List<string> details = new List<string>();
 
-                if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
                 {
                     List<EventLogDocumentInfo> sourceDocs = ((EventLogAutomationDocumentDetails)entry.GetDetails()).Documents;
                     if (sourceDocs.Count() > 1)
@@ -169,7 +169,7 @@ namespace RentaZo.Project
                         }
                     }
                 }
-                else if (entry.EntryType == EventLogTypes.AutomationTMEvent)
+                else if (entry.EntryType == EventLogEntryType.AutomationTMDetails)
                 {
                     // other TMs
                     List<EventLogTMInfo> tms = ((EventLogAutomationTMDetails)entry.GetDetails()).TMs;
@@ -204,25 +204,25 @@ namespace RentaZo.Project
         {
             get { 
                 StringBuilder tasksText = new StringBuilder();
-                if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
                 {
                     EventLogAutomationDocumentDetails detail = (EventLogAutomationDocumentDetails)entry.GetDetails();
-                    // A trigger of None means the action was not started by an automated trigger,
+                    // A trigger of Unknown (0) means the action was not started by an automated trigger,
                     // so no caption is shown.
-                    if (detail.TriggerType != AutomatedActionTriggers.None)
+                    if (detail.TriggerType != (int)AutomatedActionTriggers.Unknown)
                     {
                         tasksText.Append(RentaZoResourceManager.Instance.GetTrickyString("SPEventLogsView.TaskCaption"));
                     }
                 }
-                else if (entry.EntryType == EventLogTypes.AutomationTMEvent)
+                else if (entry.EntryType == EventLogEntryType.AutomationTMDetails)
                 {
                     EventLogAutomationTMDetails detail = (EventLogAutomationTMDetails)entry.GetDetails();
-                    if (detail.TriggerType != AutomatedActionTriggers.None)
+                    if (detail.TriggerType != (int)AutomatedActionTriggers.Unknown)
                     {
                         tasksText.Append(RentaZoResourceManager.Instance.GetTrickyString("SPEventLogsView.TaskCaption"));
                     }
                 }
-                else if (entry.EntryType == EventLogTypes.DocumentImportProblem)
+                else if (entry.EntryType == EventLogEntryType.DocumentImportProblem)
                 {
                     // Import problems always get the caption, even though Trigger stays empty for
                     // them.
@@ -240,25 +240,25 @@ namespace RentaZo.Project
         {
             get { 
                 StringBuilder tasksText = new StringBuilder();
-                if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
                 {
                     EventLogAutomationDocumentDetails detail = (EventLogAutomationDocumentDetails)entry.GetDetails();
-                    if (detail.ActionType != AutomatedActionTypes.None)
+                    if (detail.ActionType != (int)AutomatedActionTypes.Unknown)
                     {
                         // The detail's enum is cast to the ProjectTemplate enum to get its
                         // localized name. This relies on the two enums sharing values.
                         tasksText.Append(((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)detail.ActionType).LocalizedName());
                     } 
                 }
-                else if (entry.EntryType == EventLogTypes.AutomationTMEvent)
+                else if (entry.EntryType == EventLogEntryType.AutomationTMDetails)
                 {
                     EventLogAutomationTMDetails detail = (EventLogAutomationTMDetails)entry.GetDetails();
-                    if (detail.ActionType != AutomatedActionTypes.None)
+                    if (detail.ActionType != (int)AutomatedActionTypes.Unknown)
                     {
                         tasksText.Append(((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTypes)detail.ActionType).LocalizedName());
                     } 
                 }
-                else if (entry.EntryType == EventLogTypes.DocumentImportProblem)
+                else if (entry.EntryType == EventLogEntryType.DocumentImportProblem)
                 {
                     var problemDetails = (EventLogDocumentImportProblemDetails)entry.GetDetails();
                     // Import actions other than the three handled below leave the task text empty.
@@ -287,18 +287,18 @@ namespace RentaZo.Project
             get 
             {
                 StringBuilder triggerText = new StringBuilder();
-                if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+                if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
                 {
                     EventLogAutomationDocumentDetails detail = (EventLogAutomationDocumentDetails)entry.GetDetails();
-                    if (detail.TriggerType != AutomatedActionTriggers.None)
+                    if (detail.TriggerType != (int)AutomatedActionTriggers.Unknown)
                     {
                         triggerText.Append(((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)detail.TriggerType).LocalizedName());
                     }
                 }
-                else if (entry.EntryType == EventLogTypes.AutomationTMEvent)
+                else if (entry.EntryType == EventLogEntryType.AutomationTMDetails)
                 {
                     EventLogAutomationTMDetails detail = (EventLogAutomationTMDetails)entry.GetDetails();
-                    if (detail.TriggerType != AutomatedActionTriggers.None)
+                    if (detail.TriggerType != (int)AutomatedActionTriggers.Unknown)
                     {
                         triggerText.Append(((RentaZo.TranslationEnvironment.ProjectTemplate.AutomatedActionTriggers)detail.TriggerType).LocalizedName());
                     }
@@ -362,7 +362,7 @@ namespace RentaZo.Project
 
             // Only automation document events add IDs. For other types an empty list is still
             // passed on to GoToDocuments.
-            if (entry.EntryType == EventLogTypes.AutomationDocumentEvent)
+            if (entry.EntryType == EventLogEntryType.AutomationDocumentDetails)
             {
                 List<EventLogDocumentInfo> sourceDocs = ((EventLogAutomationDocumentDetails)entry.GetDetails()).Documents;
                 foreach (EventLogDocumentInfo info in sourceDocs)
@@ -384,8 +384,8 @@ namespace RentaZo.Project
         /// </summary>
         private bool goToDocumentsCanExecute()
         {
-            return (entry.EntryType != EventLogTypes.AutomationDocumentEvent &&
-                    entry.EntryType != EventLogTypes.AutomationTMEvent);
+            return (entry.EntryType != EventLogEntryType.AutomationDocumentDetails &&
+                    entry.EntryType != EventLogEntryType.AutomationTMDetails);
         }
 
         /// <summary>

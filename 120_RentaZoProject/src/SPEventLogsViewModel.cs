@@ -45,11 +45,11 @@ namespace RentaZo.Project {
                     var events = document.ServerProjectDetailedInfo.EventLogEntries;
                     if (events != null)
                     {
-                        // Entries of unknown type are skipped, so they never count toward
+                        // Entries of unknown type (no details class) are skipped, so they never count toward
                         // ShowEvents.
                         for (int i = 0; i < events.Count(); i++)
                         {
-                            if (events[i].IsKnownType)
+                            if (events[i].GetDetails() != null)
                             {
                                 var eventLogViewModel = new SPEventLogViewModel(events[i]);
                                 EventLogViewModels.Add(eventLogViewModel);

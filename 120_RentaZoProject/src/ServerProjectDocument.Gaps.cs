@@ -2,11 +2,46 @@ using System;
 using System.Collections.Generic;
 using RentaZo.Common.ResFx;
 using RentaZo.Networking.Common;
+using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Common.Remoting;
+using RentaZo.Controls;
+using RentaZo.Controls.Job;
 
 namespace RentaZo.Project
 {
 	public partial class ServerProjectDocument
 	{
+		/// <summary>
+		/// Fetches the project's event log from the server once (EventLogEntryDownloadController), as the
+		/// e-mail history is fetched. Written from its callers (SPEventLogsViewModel), like the two below.
+		/// </summary>
+		public void EnsureEventLogEntriesAreSet()
+		{
+			if (ServerProjectDetailedInfo.EventLogEntries == null)
+			{
+				EventLogEntryDownloadController eventLogEntryDownloadController = new EventLogEntryDownloadController(this);
+				ClientJobExecuter.ExecuteNoProgressForm(eventLogEntryDownloadController, DocumentControl.ParentForm);
+				ServerProjectDetailedInfo.EventLogEntries = (EventLogEntryCollection)eventLogEntryDownloadController.Result;
+			}
+		}
+
+		/// <summary>
+		/// Dismisses the given event log entries of the project on the server.
+		/// </summary>
+		public void DismissEventLogEntries(List<Guid> entryGuids)
+		{
+			IServerProjectManager serverProjectManager = RemotingObjectFactory.GetServerProjectManager(ServerProjectDetailedInfo.ServerUrl, RemotingGuiBehavior.Modal);
+			serverProjectManager.DismissProjectEventLogEntries(new DismissEventLogEntryRequest(serverProjectGuid, entryGuids));
+		}
+
+		/// <summary>
+		/// Drops the fetched event log, so the next EnsureEventLogEntriesAreSet fetches it again.
+		/// </summary>
+		public void InvalidateEventLogEntries()
+		{
+			ServerProjectDetailedInfo.EventLogEntries = null;
+		}
+
 		/// <summary>
 		/// The owner the server project's progress views (SPProgressViewModel, SPProgressDocumentViewModel,
 		/// SPProgressDocumentItem) name under the alias LSO for their localizable strings. No part holds it and

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Common;
+using ConfigPageBase2 = RentaZo.Controls.ConfigPageBase2;
 
 namespace RentaZo.Project
 {
@@ -17,7 +18,7 @@ namespace RentaZo.Project
         public System.Windows.Forms.CheckBox cb02005;
         public System.Windows.Forms.CheckBox cb02006;
         public System.Windows.Forms.CheckBox cbSegmentChangeCheck;
-        private RentaZo.Common.HorizontalLine horizontalLine1;
+        private RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine1;
         public CheckBox cb02011;
 
 		public XmlSegmentInfoProviderGlobalOptioningControl()
@@ -154,7 +155,7 @@ namespace RentaZo.Project
             this.cbSegmentChangeCheck = new System.Windows.Forms.CheckBox();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.cb02011 = new System.Windows.Forms.CheckBox();
-            this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+            this.horizontalLine1 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -107,7 +107,7 @@ namespace RentaZo.Project
 
         private void btnHelp_Click(object sender, System.EventArgs e)
         {
-            HelpHelper.ShowHelp(AppDefines.HelpFileName, "en_0153_pXMLerrors.html");
+            RentaZo.Controls.HelpHelper.ShowHelp(this, "en_0153_pXMLerrors.html");
         }
 
 		/// <summary>

@@ -25,22 +25,22 @@ namespace RentaZo.DocConverters.INX.UI
             List<string> localizedActions = SpecialCharList.GetPossibleActionStrings();
 
             // This code assumes GetPossibleActionStrings returns at least three entries in the
-            // order Protect, MapToTag, MapToText; a shorter list makes the indexing throw.
+            // order ignore, itag, segbreak; a shorter list makes the indexing throw.
             BindingList<ActionEnumBindingItem> actionEnumList = new BindingList<ActionEnumBindingItem>()
             {
                 new ActionEnumBindingItem()
                 {
-                    Action = SpecialCharList.SpclCharActions.Protect,
+                    Action = SpecialCharList.SpclCharActions.ignore,
                     ActionName = localizedActions[0]
                 },
                 new ActionEnumBindingItem()
                 {
-                    Action = SpecialCharList.SpclCharActions.MapToTag,
+                    Action = SpecialCharList.SpclCharActions.itag,
                     ActionName = localizedActions[1]
                 },
                 new ActionEnumBindingItem()
                 {
-                    Action = SpecialCharList.SpclCharActions.MapToText,
+                    Action = SpecialCharList.SpclCharActions.segbreak,
                     ActionName = localizedActions[2]
                 }
             };

@@ -6,6 +6,7 @@ using RentaZo.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment.Common;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.Controls
 {
@@ -361,7 +362,7 @@ namespace RentaZo.Controls
 
 			// Glossary hits show the note on the same row that the TM flags use; line breaks were
 			// turned into spaces in UpdateInfo so the note stays on one line.
-			if (fitRows >= 5 && anyInfo && displayedHit is TBHitEx)
+			if (fitRows >= 5 && anyInfo && displayedHit is TBHit)
 			{
 				using (Graphics graf = CreateGraphics())
 				{
@@ -437,17 +438,17 @@ namespace RentaZo.Controls
 			{
 				// A match rate of -1 shows a single space rather than a percentage.
 				metaMatchRate = (tmHit.MatchRate == -1) ? " " : tmHit.MatchRate.ToString() + "%";
-				metaModifDate = tmHit.Entry.Modified.ToString();
-				metaUser = secureClone(tmHit.Entry.UserName);
+				metaModifDate = tmHit.GetEntry().Modified.ToString();
+				metaUser = secureClone(tmHit.GetEntry().UserName);
 				metaMemory = secureClone(tmHit.SourceTMName);
-				metaAligned = tmHit.Entry.FromAlignment;
-				metaCorrected = tmHit.Entry.IsCorrected;
+				metaAligned = tmHit.GetEntry().FromAlignment;
+				metaCorrected = tmHit.GetEntry().IsCorrected;
 				// Project, client, domain and subject are not reset when the hit is null; they are
 				// hidden only because anyInfo becomes false.
-				metaProj = secureClone(tmHit.Entry.ProjectID);
-				metaClient = secureClone(tmHit.Entry.ClientID);
-				metaDomain = secureClone(tmHit.Entry.Domain);
-				metaSubject = secureClone(tmHit.Entry.Subject);
+				metaProj = secureClone(tmHit.GetEntry().ProjectID);
+				metaClient = secureClone(tmHit.GetEntry().ClientID);
+				metaDomain = secureClone(tmHit.GetEntry().Domain);
+				metaSubject = secureClone(tmHit.GetEntry().Subject);
 				anyInfo = true;
 			}
 			Refresh();
@@ -488,7 +489,7 @@ namespace RentaZo.Controls
 		/// Sets this control to show info about a glossary hit
 		/// </summary>
 		/// <param name="tbHit">Information source. If null, it clears information.</param>
-		public void UpdateInfo(TBHitEx tbHit)
+		public void UpdateInfo(TBHit tbHit)
 		{
 			lblGooglePoweredBy.Visible = pbGoogleLogo.Visible = false;
 

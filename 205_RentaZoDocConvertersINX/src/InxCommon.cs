@@ -1,4 +1,4 @@
-using Bridarix.Localization;
+using ACECatalog = RentaZo.DocConverters.IDML.ACECatalog; // the catalog of special characters is 027's
 using RentaZo.DocConverters.INX.Export;
 using RentaZo.DocConverters.INX.Import;
 using RentaZo.DocConverterFramework.Sdk;

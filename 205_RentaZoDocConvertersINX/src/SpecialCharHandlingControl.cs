@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
+using RentaZo.Common.Localizer;
 
 namespace RentaZo.DocConverters.INX
 {

@@ -45,6 +45,10 @@ namespace RentaZo.Project
 		/// <summary>The segments hidden from a document's preview (120's LocalLockUnlockJob skips per-document reporting for it).</summary>
 		HidePreviewSegments,
 		/// <summary>120's AGTViewModel: the scope its interactive AGT dialog starts with (no other caller uses it).</summary>
-		AllFilesAndTargetGeneratingFilters
+		AllFilesAndTargetGeneratingFilters,
+		/// <summary>The selected rows with their subsegments (120's ChangeSegmentStatusController writes no per-document progress for it).</summary>
+		SelectionAndSubsegments,
+		/// <summary>The active segment only (120's ChangeSegmentStatusController writes no per-document progress for it).</summary>
+		ActiveSegment
 	}
 }

@@ -125,19 +125,19 @@ namespace RentaZo.DocConverters.TTX
                     switch ((string)this.attValues[i])
                     {
                         case "start" :
-                            return ITagType.Begin;
+                            return ITagType.Open;
                         case "end":
-                            return ITagType.End;
+                            return ITagType.Close;
                         default :
                             // Any other Type value is reported as a noncritical problem and
                             // treated as Empty.
                             Common.AsyncProcessingBase.ProcessingNoncriticalException.Throw(@"Unexpected tagtype.");
-                            return ITagType.Empty;
+                            return ITagType.OpenClose;
                     }
                 }
             }
 
-            return ITagType.Empty;
+            return ITagType.OpenClose;
         }
 
         private string GetName()

@@ -184,7 +184,7 @@ namespace RentaZo.DocConverters.TTX
 					bool isTagNotEmpty = false;
 					for (int i = 0; i != newTag.text.Length; ++i)
 					{
-						if (!CharType.isWhiteSpace(newTag.text[i]))
+						if (!RentaZo.CoreStructures.CharType.isWhiteSpace(newTag.text[i]))
 						{
 							isTagNotEmpty = true;
 							break;
@@ -349,16 +349,16 @@ namespace RentaZo.DocConverters.TTX
 				catch(Exception){}
                 if (matchpercent == 0)
                 {
-                    tss.TranslationState = TranslationState.Unmatched;
+                    tss.TranslationState = TranslationState.NotStarted;
                 }
                 else 
                 if (matchpercent <= 100)
                 {
-                    tss.TranslationState = TranslationState.FuzzyMatch;
+                    tss.TranslationState = TranslationState.PreTranslated;
                 }
                 else if (matchpercent == 101)
                 {                
-                    tss.TranslationState = TranslationState.ExactMatch;
+                    tss.TranslationState = TranslationState.PreTranslated;
                     tss.Locked = true;   
                  
                     // Locked exact matches must not be split or joined in the editor.
@@ -370,7 +370,7 @@ namespace RentaZo.DocConverters.TTX
             }
             else
             {
-                tss.TranslationState = TranslationState.Unmatched;
+                tss.TranslationState = TranslationState.NotStarted;
             }
 
             ImportStatusCollection.Add(tss);

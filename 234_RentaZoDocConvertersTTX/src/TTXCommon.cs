@@ -22,7 +22,7 @@ namespace RentaZo.DocConverters.TTX
                     bool isWhitespace = true;
                     for (int i = 0; i < orig.Value.Length; i++)
                     {
-                        if (!RentaZo.Common.CharType.isWhiteSpace(orig.Value[i]))
+                        if (!RentaZo.CoreStructures.CharType.isWhiteSpace(orig.Value[i]))
                         {
                             isWhitespace = false;
                             break;
@@ -51,7 +51,7 @@ namespace RentaZo.DocConverters.TTX
             bool isWhitespace = true;
             for (int i = 0; i < value.Length; i++)
             {
-                if (!RentaZo.Common.CharType.isWhiteSpace(value[i]))
+                if (!RentaZo.CoreStructures.CharType.isWhiteSpace(value[i]))
                 {
                     isWhitespace = false;
                     break;

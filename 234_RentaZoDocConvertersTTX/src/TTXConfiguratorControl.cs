@@ -8,6 +8,8 @@ using RentaZo.Common;
 using RentaZo.Common.Localizer;
 
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 
 namespace RentaZo.DocConverters.TTX
 {

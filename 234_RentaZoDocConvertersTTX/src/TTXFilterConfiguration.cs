@@ -5,10 +5,11 @@ using System.Text;
 using System.Collections.Generic;
 
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.XML;
 
-using Attr = RentaZo.Common.Attr;
-using ITag = RentaZo.Common.ITag;
+using Attr = RentaZo.DocConverterFramework.Sdk.ExAttr;
+using ITag = RentaZo.DocConverterFramework.Sdk.ExITag;
 
 namespace RentaZo.DocConverters.TTX
 {
@@ -202,15 +203,15 @@ namespace RentaZo.DocConverters.TTX
 				tag.Placeholder = false;
 				XmlAttribute_v2 attr = new XmlAttribute_v2("dt");
 				attr.Filtered = false;
-				attr.Translatable = AttributeTranslatabilityType.Auto;
+				attr.Translatable = AttributeTranslatabilityType.no;
 				tag.AddAttribute(attr);
 				attr = new XmlAttribute_v2("ft");
 				attr.Filtered = true;
-				attr.Translatable = AttributeTranslatabilityType.Auto;
+				attr.Translatable = AttributeTranslatabilityType.no;
 				tag.AddAttribute(attr);
 				attr = new XmlAttribute_v2("val");
 				attr.Filtered = true;
-				attr.Translatable = AttributeTranslatabilityType.Auto;
+				attr.Translatable = AttributeTranslatabilityType.no;
 				tag.AddAttribute(attr);
 
 				xmlTags.Add(tag);

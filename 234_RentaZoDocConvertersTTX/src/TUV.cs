@@ -152,7 +152,7 @@ namespace RentaZo.DocConverters.TTX
 			bool res = true;
 			for (int i = 0; i < s.Length; i++)
 			{
-				if (!RentaZo.Common.CharType.isWhiteSpace(s[i]))
+				if (!RentaZo.CoreStructures.CharType.isWhiteSpace(s[i]))
 				{
 					res = false;
 					break;

@@ -42,7 +42,7 @@ namespace RentaZo.DocConverters.TTX
             bool retValue = true;
             for (int i = 0; i < s.Length; i++)
             {
-                if (!CharType.isWhiteSpace(s[i]))
+                if (!RentaZo.CoreStructures.CharType.isWhiteSpace(s[i]))
                 {
                     retValue = false;
                     break;

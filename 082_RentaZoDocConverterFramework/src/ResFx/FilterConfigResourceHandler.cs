@@ -182,10 +182,11 @@ namespace RentaZo.DocConverterFramework.ResFx
         }
       }
       (resourceInfo as FilterConfigResourceInfo).FilterName = filter;
-      // The configuration's own properties (an XML DTD or namespace, its root tag), which the import examination matches.
+      // The configuration's own properties (an XML DTD or namespace, its root tag), which the import examination matches;
+      // none in a program that has not loaded the filter (the backup tool).
       var config = DocumentConverterFactory.GetConverterConfigFromXmlText(File.ReadAllText(filePath));
-      (resourceInfo as FilterConfigResourceInfo).AdditionalProperty = config.AdditionalResourceInfoProperty;
-      (resourceInfo as FilterConfigResourceInfo).AdditionalPropertyExtensions = config.AdditionalResourceInfoPropertyExtensions == null ? null : config.AdditionalResourceInfoPropertyExtensions.Select(x => x.ToList()).ToList();
+      (resourceInfo as FilterConfigResourceInfo).AdditionalProperty = config?.AdditionalResourceInfoProperty;
+      (resourceInfo as FilterConfigResourceInfo).AdditionalPropertyExtensions = config?.AdditionalResourceInfoPropertyExtensions?.Select(x => x.ToList()).ToList();
 
       // Generating unique GUID.
       string guid = string.Format("{0:d2}{1:x30}", 7, Bridarix.Utils.StringHasher.GetHash(resourceInfo.Name)); // 30 hex digits ~ 120 bits.

@@ -7,11 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using RentaZo.MTInterfaces;
-using RentaZo.MTInterfaces.SDLX;
-using RentaZo.MTLanguageResources;
 using RentaZo.Framework;
-using RentaZo.Framework.Controls;
-using RentaZo.RentaZoApi;
 
 #endregion Using Directives
 

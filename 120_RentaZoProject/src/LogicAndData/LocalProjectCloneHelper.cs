@@ -15,7 +15,6 @@ using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Security.Client;
 using RentaZo.TranslationMemory;
-using RentaZo.Termbase.BatchJobs;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;
 using RentaZo.Translation;
@@ -241,7 +240,7 @@ namespace RentaZo.Project.LogicAndData
         /// </summary>
         public void ChangeProjectInfo(ProjectInfo projectInfo, LocalProjectCloneSettings settings)
         {
-            projectInfo.CoreInfo.GenerateNewId();
+            projectInfo.CoreInfo.ID = Guid.NewGuid();
             projectInfo.CoreInfo.Name = settings.ProjectName;
             projectInfo.CoreInfo.CreatedBy = SystemInformation.UserName;
             projectInfo.CoreInfo.CreationDate = DateTime.Now;
@@ -252,7 +251,7 @@ namespace RentaZo.Project.LogicAndData
             projectInfo.CoreInfo.MasterProjectName = string.Empty;
             // Server, handoff and source-connection data are cleared, so the clone is a plain
             // local project.
-            projectInfo.CoreInfo.Type = RentaZo.TranslationEnvironment.ProjectType.Normal;
+            projectInfo.CoreInfo.Type = RentaZo.TranslationEnvironment.ProjectType.Master;
             projectInfo.CoreInfo.ServerURL = null;
             projectInfo.SourceConnectionInfo = null;
             projectInfo.ServerHandoffInfo = null;

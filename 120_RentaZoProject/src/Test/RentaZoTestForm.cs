@@ -41,12 +41,12 @@ namespace RentaZo.Project.Test
             progressForm.AppendLine("Fekete1");
             progressForm.AppendLine("Fekete2");
             progressForm.AppendLine("Fekete3");
-            progressForm.AppendLine("Kék1", ProgressLogColor.BLUE);
-            progressForm.AppendLine("Kék2", ProgressLogColor.BLUE);
-            progressForm.AppendLine("Kék3", ProgressLogColor.BLUE);
-            progressForm.AppendLine("Piros1", ProgressLogColor.RED);
-            progressForm.AppendLine("Piros2", ProgressLogColor.RED);
-            progressForm.AppendLine("Piros3", ProgressLogColor.RED);
+            progressForm.AppendLine("Kék1", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
+            progressForm.AppendLine("Kék2", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
+            progressForm.AppendLine("Kék3", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
+            progressForm.AppendLine("Piros1", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.RED));
+            progressForm.AppendLine("Piros2", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.RED));
+            progressForm.AppendLine("Piros3", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.RED));
 
             // Each line is appended and, after a pause, rewritten in place. This shows that
             // SetLastLineText changes the last line rather than adding a new one.
@@ -54,14 +54,14 @@ namespace RentaZo.Project.Test
             Thread.Sleep(1000);
             progressForm.SetLastLineText("Fekete 1");
 
-            progressForm.AppendLine("Kék", ProgressLogColor.BLUE);
+            progressForm.AppendLine("Kék", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
             Thread.Sleep(1000);
-            progressForm.SetLastLineText("Kék 1", ProgressLogColor.BLUE);
+            progressForm.SetLastLineText("Kék 1", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
 
             // Written in the default colour, then recoloured red by SetLastLineText.
             progressForm.AppendLine("Fekete, de piros lesz");
             Thread.Sleep(3000);
-            progressForm.SetLastLineText("Piros 1", ProgressLogColor.RED);
+            progressForm.SetLastLineText("Piros 1", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.RED));
 
             Thread.Sleep(3000);
 
@@ -69,20 +69,20 @@ namespace RentaZo.Project.Test
             // the bottom.
             progressForm.AppendLine("");
             progressForm.AppendLine("Fekete2");
-            progressForm.InsertLineBeforeLast("Fekete0", ProgressLogColor.BLACK);
-            progressForm.InsertLineBeforeLast("Piros1", ProgressLogColor.RED);
+            progressForm.InsertLineBeforeLast("Fekete0", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLACK));
+            progressForm.InsertLineBeforeLast("Piros1", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.RED));
 
             progressForm.AppendLine("OKLine1");
             progressForm.AppendLine("OKLine2");
-            progressForm.SafeInsertLineBeforeLast("warn1", ProgressLogColor.BLUE);
+            progressForm.SafeInsertLineBeforeLast("warn1", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
 
             Thread.Sleep(1000);
 
-            progressForm.SafeInsertLineBeforeLast("warn2", ProgressLogColor.BLUE);
+            progressForm.SafeInsertLineBeforeLast("warn2", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
             progressForm.AppendLine("_OKLine1");
             progressForm.AppendLine("_OKLine2");
-            progressForm.SafeInsertLineBeforeLast("warn1", ProgressLogColor.BLUE);
-            progressForm.SafeInsertLineBeforeLast("warn2", ProgressLogColor.BLUE);
+            progressForm.SafeInsertLineBeforeLast("warn1", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
+            progressForm.SafeInsertLineBeforeLast("warn2", JobProgressLogHelper.GetDrawingColor(ProgressLogColor.BLUE));
 
             Thread.Sleep(1000);
 

@@ -68,6 +68,8 @@ namespace RentaZo.Controls
 
         public static RentaZo.Networking.Common.ServerConfig.IServerMainConfigManager GetServerMainConfigManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => factory.GetRemoteObject<RentaZo.Networking.Common.ServerConfig.IServerMainConfigManager>(serverUrl, RentaZo.Security.Client.RemotingObjectFactory.ServerConfigManagerServerObjectName, guiBehavior);
 
+        public static RentaZo.Networking.Common.CustomerPortal.ICustomerPortalConfigManager GetCustomerPortalConfigManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.CustomerPortal.ICustomerPortalConfigManager>(serverUrl, guiBehavior);
+
         public static RentaZo.Networking.Common.Sso.ISsoManager GetSsoManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.Sso.ISsoManager>(serverUrl, guiBehavior);
 
         public static RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager GetServerResourceAuditLogManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.ServerConfig.ResourceAuditLog.IServerConfigResourceAuditLogManager>(serverUrl, guiBehavior);

@@ -44,6 +44,12 @@ namespace RentaZo.Controls.WPF
         /// A row named name (qualifiedName: the name with its folder path), of the given node type, that shows
         /// model; extension is the file extension a document row shows its icon by ("" for others).
         /// </summary>
+        /// <summary>A row named name (also its qualified name, shown without a path) (160's archiving expression test list).</summary>
+        public HierarchicalListViewItemViewModelBase(string name, NodeTypeEnum nodeType, object model, string extension)
+            : this(name, name, false, nodeType, model, extension)
+        {
+        }
+
         public HierarchicalListViewItemViewModelBase(string name, string qualifiedName, bool showFullPath, NodeTypeEnum nodeType, object model, string extension = "")
         {
             this.name = name;

@@ -46,6 +46,9 @@ namespace RentaZo.Controls.WPF
         DOC_INDIVIDUAL_FILE = DocumentNode,
         DOC_GROUPED_FILE = GroupedDocument,
         DOCGRIDROOT = InvisibleRootFolder,
-        ONLINEDOCGRIDROOT = InvisibleRootFolder
+        ONLINEDOCGRIDROOT = InvisibleRootFolder,
+        // 160's archiving expression test list: a directory row and a file row.
+        Directory = Folder,
+        File = DocumentNode
     }
 }

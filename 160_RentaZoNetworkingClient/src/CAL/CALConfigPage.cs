@@ -26,7 +26,7 @@ namespace RentaZo.Networking.Client.CAL
 		private CALGrantToUsersControl grantToUsersControl;
 		private CALRefusedRequestsControl refusedRequestsControl;
 		private TabPage tpSettings;
-		private ProjectPermissionsControl projectPermissionsControl;
+		private RentaZo.Networking.Client.ELMAdmin.ProjectPermissionsControl projectPermissionsControl;
 		private CALSettingsPageControl settingsPageControl;
 		private TabPage tpProjectSettings;
 		private ELMCALProjectSettingsControl projectSettingsControl;
@@ -115,7 +115,7 @@ namespace RentaZo.Networking.Client.CAL
 			this.tpGrantToComputers = new System.Windows.Forms.TabPage();
 			this.grantToComputersControl = new RentaZo.Controls.CAL.CALGrantToComputersControl();
 			this.tpProjectPermissions = new System.Windows.Forms.TabPage();
-			this.projectPermissionsControl = new RentaZo.Controls.CAL.ProjectPermissionsControl();
+			this.projectPermissionsControl = new RentaZo.Networking.Client.ELMAdmin.ProjectPermissionsControl();
 			this.tpRefusedRequests = new System.Windows.Forms.TabPage();
 			this.refusedRequestsControl = new RentaZo.Controls.CAL.CALRefusedRequestsControl();
 			this.tpSettings = new System.Windows.Forms.TabPage();

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 using RentaZo.Controls;
 
 namespace RentaZo.Networking.Client.CustomerPortal

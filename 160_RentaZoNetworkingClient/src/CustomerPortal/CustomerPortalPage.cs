@@ -10,6 +10,7 @@ using System.Linq;
 using System.Resources;
 using System.Threading.Tasks;
 using RentaZo.Common;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 using RentaZo.Security;
 using RentaZo.Utils.Gui;
 using CustomerPortalConfig = RentaZo.Networking.Common.CustomerPortal.CustomerPortalConfig;

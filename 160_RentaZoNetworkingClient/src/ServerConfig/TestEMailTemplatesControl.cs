@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Mail;
 using RentaZo.Common;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 using RentaZo.Common.Data;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;

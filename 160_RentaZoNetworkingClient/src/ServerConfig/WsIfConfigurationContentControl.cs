@@ -9,6 +9,7 @@ using Bridarix.Utils.Utils;
 using Bridarix.Utils;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Common;
+using IPHelper = RentaZo.Common.IPHelper;
 
 namespace RentaZo.Networking.Client.ServerConfig
 {

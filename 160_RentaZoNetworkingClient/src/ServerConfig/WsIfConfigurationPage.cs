@@ -65,7 +65,7 @@ namespace RentaZo.Networking.Client.ServerConfig
                 return false;
             }
 
-            var requiredRoleIsPresent = ClientSessionManager.Instance.ValidateRoleUI(ServerURL, false, Role.Administrators);
+            var requiredRoleIsPresent = ClientSessionManager.Instance.ValidateRoleUI(ServerURL, false, Role.Admin);
 
             // Parsed as (cloud server AND administrator) OR local server URL. The same result both
             // unlocks editing in the content control and enables Save.

@@ -98,6 +98,10 @@ namespace RentaZo.TranslationEnvironment.MT
             public override bool IsLanguagePairSupported(string srcLangCode, string trgLangCode)
                 => Director.IsLanguagePairSupported(srcLangCode, trgLangCode);
 
+            // The managers ask by the parameter object: an older director answers by its two codes.
+            public override bool IsLanguagePairSupported(LanguagePairSupportedParams args)
+                => Director.IsLanguagePairSupported(args.SourceLangCode, args.TargetLangCode);
+
             public override PluginSettings ShowOptionsForm(
                 object parentForm, PluginSettings settings,
                 Func<string, string, object> customControlFactory)

@@ -33,6 +33,10 @@ namespace RentaZo.SymeTia
         /// languages are loaded.
         /// </summary>
         public string[] SupportedLanguages = new string[0];
+        /// <summary>
+        /// The service's address; empty: the service's own.
+        /// </summary>
+        public string ServiceUrl;
     }
 
     public class MiteRenSecureSetting

@@ -22,15 +22,17 @@ namespace RentaZo.SymeTia
         private Dictionary<string, string> supportedLanguageDict;
 
         /// <summary>
-        /// The constructor calls the service, so creating the director fails or stalls if the
-        /// service is unreachable.
+        /// The code tables come from the service at the settings' address on the first language check, so a check fails
+        /// if the service is unreachable.
         /// </summary>
-        public MiteRenPluginDirector()
+        private void loadLanguageCodes(MiteRenSettings settings)
         {
-            YMTService ymtSvc = new YMTService();
+            if (supportedLanguageDict != null)
+                return;
+            YMTService ymtSvc = new YMTService(settings.GeneralSettings.ServiceUrl);
             var langCodeDicts = ymtSvc.GetRentazoLangCodes();
 
-            // Both keys must exist in the returned dictionaries or construction throws.
+            // Both keys must exist in the returned dictionaries or the check throws.
             RentaZoAlexaLanguageCodeDictionary = langCodeDicts["rentazo_alexa_lang_code_dict"];
             supportedLanguageDict = langCodeDicts["supported_languages"];
         }
@@ -123,6 +125,7 @@ namespace RentaZo.SymeTia
         public override bool IsLanguagePairSupported(LanguagePairSupportedParams args)
         {
             var settings = new MiteRenSettings(args.PluginSettings);
+            loadLanguageCodes(settings);
             var util = new MiteRenUtl(settings, RentaZoAlexaLanguageCodeDictionary);
             string srcLang = util.LanguageCodeConverter(Addins.Common.Utils.LanguageHelper.GetMainLangCodeOrFullCodeForChinese(args.SourceLangCode));
             string trgLang = util.LanguageCodeConverter(Addins.Common.Utils.LanguageHelper.GetMainLangCodeOrFullCodeForChinese(args.TargetLangCode));
@@ -154,7 +157,7 @@ namespace RentaZo.SymeTia
             string credentialKey = options.SecureSettings.Credential;
             string username = options.GeneralSettings.Username;
 
-            YMTService ymtSvc = new YMTService();
+            YMTService ymtSvc = new YMTService(options.GeneralSettings.ServiceUrl);
             bool isValidCredential = ymtSvc.CheckCredential(credentialKey, username);
             // Quota is queried even when the credential is invalid, costing a second call before
             // the error.

@@ -31,7 +31,7 @@ namespace RentaZo.SymeTia
         /// </summary>
         public static string Translate(MiteRenSettings options, string input, string srcLangCode, string trgLangCode, RentaZoSegmentMeta meta = null)
         {
-            YMTService ymtSvc = new YMTService();
+            YMTService ymtSvc = new YMTService(options.GeneralSettings.ServiceUrl);
             string res = ymtSvc.TranslatePost(options.SecureSettings.Credential, input, meta, srcLangCode, trgLangCode, options.GeneralSettings.ProjectId, options.GeneralSettings.Username);
             return res;
         }
@@ -41,7 +41,7 @@ namespace RentaZo.SymeTia
         /// </summary>
         public static List<string> BatchTranslate(MiteRenSettings options, List<string> inputList, string srcLangCode, string trgLangCode, List<RentaZoSegmentMeta> metas = null)
         {
-            YMTService ymtSvc = new YMTService();
+            YMTService ymtSvc = new YMTService(options.GeneralSettings.ServiceUrl);
             List<string> reslist = ymtSvc.TranslatesPost(options.SecureSettings.Credential, inputList, metas, srcLangCode, trgLangCode, options.GeneralSettings.ProjectId, options.GeneralSettings.Username);
             return reslist;
         }
@@ -51,7 +51,7 @@ namespace RentaZo.SymeTia
             // Without a project id, storing is silently skipped.
             if (string.IsNullOrEmpty(options.GeneralSettings.ProjectId))
                 return;
-            YMTService ymtSvc = new YMTService();
+            YMTService ymtSvc = new YMTService(options.GeneralSettings.ServiceUrl);
             string response = ymtSvc.StoreTranslation(options.SecureSettings.Credential, source, target, srcLangCode, trgLangCode, options.GeneralSettings.ProjectId, options.GeneralSettings.Username);
         }
 
@@ -68,7 +68,7 @@ namespace RentaZo.SymeTia
             // codes; other pairs store nothing.
             if(srcLangCode == "eng" || srcLangCode == "fra" || trgLangCode == "eng" || trgLangCode == "fra")
             {
-                YMTService ymtSvc = new YMTService();
+                YMTService ymtSvc = new YMTService(options.GeneralSettings.ServiceUrl);
                 var res = ymtSvc.StoreTranslation(options.SecureSettings.Credential, sources, targets, srcLangCode, trgLangCode, options.GeneralSettings.ProjectId, options.GeneralSettings.Username);
                 return res;
             }

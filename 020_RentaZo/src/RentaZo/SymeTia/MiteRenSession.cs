@@ -54,7 +54,7 @@ namespace RentaZo.SymeTia
 
             // The code table is fetched when the session is created, so a failure here surfaces
             // from the constructor and not as an MTException on a translation result.
-            YMTService ymtService = new YMTService();
+            YMTService ymtService = new YMTService(options.GeneralSettings.ServiceUrl);
             Dictionary<string, Dictionary<string, string>> langCodeDict = ymtService.GetRentazoLangCodes();
             // Throws KeyNotFoundException if the returned table has no
             // "rentazo_alexa_lang_code_dict" entry.

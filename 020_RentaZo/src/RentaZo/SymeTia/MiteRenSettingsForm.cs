@@ -180,7 +180,7 @@ namespace RentaZo.SymeTia
             // as its own name.
             try
             {
-                var apiService = new YMTService();
+                var apiService = new YMTService(Options.GeneralSettings.ServiceUrl);
                 var languageCodes = apiService.GetRentazoLangCodes();
                 apiSupportedLanguages = languageCodes["supported_languages"];
             }
@@ -458,7 +458,7 @@ namespace RentaZo.SymeTia
             CredentialVerificationResult verificationResult;
             try
             {
-                var ymtService = new YMTService();
+                var ymtService = new YMTService(Options.GeneralSettings.ServiceUrl);
                 verificationResult = ymtService.VerifyCredentials(pnlCredential.Text, pnlUsername.Text);
             }
             catch (Exception)

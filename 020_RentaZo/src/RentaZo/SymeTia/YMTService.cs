@@ -20,6 +20,17 @@ namespace RentaZo.SymeTia {
         string YmtUrlPostTesting = "https://api.mt-provider.example/";
         string ai_online = "https://api.mt-provider.example/";
 
+        public YMTService() { }
+
+        /// <summary>
+        /// The service at the settings' address (ServiceUrl) in place of its own; an empty address keeps its own.
+        /// </summary>
+        public YMTService(string serviceUrl)
+        {
+            if (!string.IsNullOrEmpty(serviceUrl))
+                YmtUrl = YmtUrlPost = YmtUrlPostTesting = ai_online = serviceUrl;
+        }
+
         static Dictionary<string, Dictionary<string, string>> _rentazoLangCodesCache;
 
         public string TranslatePost(string credential, string textInput, MiteRen.Models.RentaZoSegmentMeta meta, string langFrom, string langTo, string projectId, string username)

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Client;
+using RentaZo.Common.LanguageTerminal.Data;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal
 {

@@ -1,12 +1,11 @@
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
-using RentaZo.Project.Logic.Server;
-using RentaZo.Project.Logic.Server.CMSGateway;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using ViewBase = RentaZo.Controls.WPF.Common.ViewBase;
 
 namespace RentaZo.Project.ServerProject.CMSGateway
 {

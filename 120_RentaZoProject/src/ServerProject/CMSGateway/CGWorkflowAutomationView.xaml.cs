@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
-using RentaZo.Controls.WPF.Common.SearchableList;
+using ViewBase = RentaZo.Controls.WPF.Common.ViewBase;
 using RentaZo.Languages;
 
 namespace RentaZo.Project.ServerProject.CMSGateway

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.Common.LanguageTerminal;
+using RentaZo.Common.LanguageTerminal.Data;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationEnvironment;
 

@@ -7,6 +7,8 @@ namespace RentaZo.Project.ServerProject.Finances
 
     using RentaZo.Common.LanguageTerminal;
     using RentaZo.Common.LanguageTerminal.Client;
+    using RentaZo.Common.LanguageTerminal.Data;
+    using RentaZo.Controls.LanguageTerminal.Preferences;
     using RentaZo.Controls;
     using RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector;
 

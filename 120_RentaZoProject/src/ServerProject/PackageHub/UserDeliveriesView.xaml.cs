@@ -19,7 +19,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 	{
 		public RelayCommand CollapseExpandCommand { get; private set; }
 
-		public UserDeliveriesViewModel(string userName, IEnumerable<ServerDeliveryInfo> deliveries)
+		public UserDeliveriesViewModel(PackageOverviewViewModel parentViewModel, string userName, IEnumerable<ServerDeliveryInfo> deliveries)
 		{
 			this.UserName = userName;
 			this.Deliveries = new ObservableCollection<DeliveryViewModel>();
@@ -28,7 +28,7 @@ namespace RentaZo.Project.ServerProject.PackageHub
 			// them in.
 			foreach (ServerDeliveryInfo deliveryInfo in deliveries.OrderBy(d => d.SequenceNumber))
 			{
-				this.Deliveries.Add(new DeliveryViewModel(deliveryInfo));
+				this.Deliveries.Add(new DeliveryViewModel(parentViewModel, userName, deliveryInfo));
 			}
 			this.CollapseExpandCommand = new RelayCommand(this.collapseExpandExecute, this.collapseExpandCanExecute);
 		}

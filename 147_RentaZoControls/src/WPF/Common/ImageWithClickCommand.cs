@@ -1,5 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Xaml.Behaviors;
+using EventToCommand = Microsoft.Xaml.Behaviors.InvokeCommandAction;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

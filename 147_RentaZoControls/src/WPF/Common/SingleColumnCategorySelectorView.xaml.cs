@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Bridarix.Utils;
 using RentaZo.Common;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.Controls.WPF.Common
 {

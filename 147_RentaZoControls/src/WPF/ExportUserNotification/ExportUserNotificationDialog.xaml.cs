@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Diagnostics;
-using RentaZo.Controls.WPF.Helpers;
+using RentaZo.Controls.Helpers;
 using RentaZo.Controls.Security;
 using GalaSoft.MvvmLight;
 using System.Windows.Forms;

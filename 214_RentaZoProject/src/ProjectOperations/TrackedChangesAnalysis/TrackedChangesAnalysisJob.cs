@@ -277,8 +277,7 @@ namespace RentaZo.Project.ProjectOperations.TrackedChangesAnalysis
             catch (TMException ex)
             {
                 var mode = Bridarix.Utils.Application.ContinueMode.No;
-                var messageAction = RentaZo.Common.Application.ExceptionCriticalChecker.CreateMessageBoxAction();
-                var errorSeverity = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(ex, null, messageAction, ref mode);
+                var errorSeverity = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(ex, null, ref mode);
                 if (errorSeverity == Bridarix.Utils.Application.ErrorHandling.ErrorSeverity.Interrupt)
                     throw;
                 else
@@ -297,11 +296,10 @@ namespace RentaZo.Project.ProjectOperations.TrackedChangesAnalysis
             {
                 corpusHits = lookupLogic.LookupBestCorpusItems(items, documentAccessor.DocumentInfo.TargetLangCode);
             }
-            catch (Common.Application.CorpusCompositException ex)
+            catch (RentaZo.ReferenceDocuments.CorpusCompositException ex)
             {
                 var eContinue = Bridarix.Utils.Application.ContinueMode.No;
-                var messageAction = RentaZo.Common.Application.ExceptionCriticalChecker.CreateMessageBoxAction();
-                var errorSeverity = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(ex, null, messageAction, ref eContinue);
+                var errorSeverity = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(ex, null, ref eContinue);
 
                 if (errorSeverity == Bridarix.Utils.Application.ErrorHandling.ErrorSeverity.Interrupt)
                     throw;

@@ -24,8 +24,8 @@ namespace RentaZo.DocConverters.WPMLXLIFF {
 
 			// Empty elements take priority, so a self-closing start element becomes one EmptyTag
 			// rather than an open/close pair.
-			SectionTag.Types tagType = transUnitITag.IsEmptyElement ? SectionTag.Types.EmptyTag :
-				(transUnitITag.NodeType == XmlNodeType.EndElement ? SectionTag.Types.CloseTag : SectionTag.Types.OpenTag);
+			SectionTag.Types tagType = transUnitITag.IsEmptyElement ? SectionTag.Types.Empty :
+				(transUnitITag.NodeType == XmlNodeType.EndElement ? SectionTag.Types.Close : SectionTag.Types.Open);
 			SectionTag tag = new SectionTag(tagType, transUnitITag.TagName);
 			foreach (KeyValuePair<string, string> attr in transUnitITag.Attributes) {
 				tag.Attributes.Add(new SectionAttribute(attr.Key, attr.Value));
@@ -39,16 +39,16 @@ namespace RentaZo.DocConverters.WPMLXLIFF {
 		/// </summary>
 		public static void WriteElementFromSectionTag(XmlTextWriter writer, SectionTag sectionTag) {
 			switch (sectionTag.TagType) {
-				case SectionTag.Types.OpenTag:
+				case SectionTag.Types.Open:
 					writer.WriteStartElement(sectionTag.Name);
 					foreach (SectionAttribute attr in sectionTag.Attributes) {
 						writer.WriteAttributeString(attr.Name, attr.Value);
 					}
 					break;
-				case SectionTag.Types.CloseTag:
+				case SectionTag.Types.Close:
 					writer.WriteEndElement();
 					break;
-				case SectionTag.Types.EmptyTag:
+				case SectionTag.Types.Empty:
 					writer.WriteStartElement(sectionTag.Name);
 					foreach (SectionAttribute attr in sectionTag.Attributes) {
 						writer.WriteAttributeString(attr.Name, attr.Value);

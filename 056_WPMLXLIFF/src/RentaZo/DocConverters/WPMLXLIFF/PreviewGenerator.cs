@@ -23,10 +23,10 @@ namespace RentaZo.DocConverters.WPMLXLIFF {
             try {
                 createPreview(pbio, sections, externalFilePath, fs);
                 previewCreationError = null;
-                return PreviewState.CreationSucceeded;
+                return PreviewState.Succeeded;
             } catch (Exception ex) {
                 previewCreationError = ex;
-                return PreviewState.CreationFailed;
+                return PreviewState.Failed;
             }
         }
 

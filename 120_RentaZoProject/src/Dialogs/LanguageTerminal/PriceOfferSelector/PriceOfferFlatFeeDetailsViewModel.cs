@@ -3,6 +3,8 @@ using RentaZo.Common.LanguageTerminal.Data;
 using RentaZo.Controls.WPF.Common;
 using System.Collections.Generic;
 using System.Linq;
+using ViewModelBase = GalaSoft.MvvmLight.ViewModelBase;
+using CurrencySelectorControl = RentaZo.Controls.WPF.Common.CurrencySelectorControl;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 {

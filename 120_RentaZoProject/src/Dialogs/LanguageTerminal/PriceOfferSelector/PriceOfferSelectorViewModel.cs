@@ -392,9 +392,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
             {
                 case LTProjectActivities.Translation:
                     return LTPricingStrategy.Activities.Translation;
-                case LTProjectActivities.Review:
+                case LTProjectActivities.Review1:
                     return LTPricingStrategy.Activities.Review1;
-                case LTProjectActivities.Proofread:
+                case LTProjectActivities.Review2:
                     return LTPricingStrategy.Activities.Review2;
                 default:
                     return LTPricingStrategy.Activities.Review2;
@@ -412,7 +412,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
         {
             // Stops if the task failed or was cancelled, leaving both the cache and the displayed
             // offers unchanged.
-            if (CommunicateWithLT.CompletionFuncNeedToReturn<List<LTPricingStrategy>>(task))
+            if (CommunicateWithLT.CompletionFuncNeedToReturn(task, null))
                 return;
 
             // The downloaded strategies are saved to the local cache only after the UI has been

@@ -12,6 +12,8 @@ using RentaZo.Controls.WPF.Common;
 using RentaZo.Controls.LanguageTerminal.PersistedData;
 using System.Linq.Expressions;
 using System.Windows.Threading; 
+using ViewModelBase = GalaSoft.MvvmLight.ViewModelBase;
+using LTWeightVector = RentaZo.Networking.Common.LanguageTerminal.Data.LTWeightVector;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 {
@@ -57,11 +59,11 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
                 {
                     case PricingStrategyVendorType.Any:
                         return RentaZoResourceManager.Instance.GetTrickyString("LanguageTerminal.AnyVendor", null);
-                    case PricingStrategyVendorType.ExternalVendor:
+                    case PricingStrategyVendorType.AnyExternal:
                         return RentaZoResourceManager.Instance.GetTrickyString("LanguageTerminal.AnyExternalVendor", null);
-                    case PricingStrategyVendorType.InHouseVendor:
+                    case PricingStrategyVendorType.AnyInHouse:
                         return RentaZoResourceManager.Instance.GetTrickyString("LanguageTerminal.AnyInHouseVendor", null);
-                    case PricingStrategyVendorType.NamedVendor:
+                    case PricingStrategyVendorType.Normal:
                         return this.vendor.Name ?? String.Empty;
                     default:
                         return String.Empty;

@@ -14,6 +14,7 @@ using RentaZo.Controls.LanguageTerminal.PersistedData;
 using RentaZo.Project.Dialogs.LanguageTerminal.Communication;
 using System.Linq.Expressions;
 using System.Windows.Threading; 
+using ViewModelBase = GalaSoft.MvvmLight.ViewModelBase;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 {

@@ -124,7 +124,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 					offers.Insert(0, s);
 
 					// PriceOffers is bound to the view, so the list is replaced on the UI thread.
-					Application.Current.Dispatcher.Invoke(() =>
+					System.Windows.Application.Current.Dispatcher.Invoke(() =>
 					{
 						this.PriceOffers = offers;
 					});
@@ -344,7 +344,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 				case UC3Units.Word:
 					return RentaZoResourceManager.Instance.GetTrickyString("FincancesView.Units.Word");
 
-				case UC3Units.Hour:
+				case UC3Units.Hours:
 					return RentaZoResourceManager.Instance.GetTrickyString("FincancesView.Units.Hour");
 
 				default:
@@ -400,10 +400,10 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
 				case LTProjectActivities.Translation:
 					return 1000;
 
-				case LTProjectActivities.MTPostEditing:
+				case LTProjectActivities.Review1:
 					return 2000;
 
-				case LTProjectActivities.Review:
+				case LTProjectActivities.Review2:
 					return 3000;
 
 				default:

@@ -1,5 +1,6 @@
 using RentaZo.Common.LanguageTerminal.Data;
 using System.Windows.Forms;
+using RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
 {

@@ -11,6 +11,8 @@ using RentaZo.Controls.LanguageTerminal.Cache;
 using RentaZo.Common.LanguageTerminal.Client;
 using Bridarix.Utils;
 using RentaZo.Controls.LanguageTerminal.Preferences;
+using RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox;
+using RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
 {
@@ -438,7 +440,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
             List<LTLanguagePair> LanguagePairs, Action<Task<LTLanguagePair>> uploadLanguagePairToLTCompleted, Form form)
         {
             LanguageTerminalUserData userData = (LanguageTerminalUserData)UserDataStore.Load();
-            if (userData.Role != LTUserRoles.Project_Manager && userData.Role != LTUserRoles.Administrator)
+            if (userData.Role != LTUserRoles.ProjectManager && userData.Role != LTUserRoles.Admin)
             {
                 // With only the blank entry present there are no pairs to choose from, so the user
                 // is told the pairs are missing instead of being told they lack permission.

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Windows.Forms;
+using RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
 {

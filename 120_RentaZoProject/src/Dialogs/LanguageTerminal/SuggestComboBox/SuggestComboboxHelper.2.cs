@@ -1,5 +1,7 @@
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Client;
+using RentaZo.Common.LanguageTerminal.Data;
+using RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector;
 using Bridarix.Utils;
 using RentaZo.Project.Dialogs.LanguageTerminal.Communication;
 using System;
@@ -233,14 +235,14 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox
         }
 
         /// <summary>
-        /// Only the User and Administrator roles may request a new pair. OK starts the upload task
+        /// Only the ProjectManager and Admin roles may request a new pair. OK starts the upload task
         /// and hands its result to uploadLanguagePairToLTCompleted. Cancelling leaves no item
         /// selected.
         /// </summary>
         public static void AddNewLanguagePairSelected(SuggestComboBox<LanguagePairDisplayed> cmbLanguagePair, List<LTLanguagePair> LanguagePairs, Action<System.Threading.Tasks.Task<LTLanguagePair>> uploadLanguagePairToLTCompleted, Form form)
         {
             var preferences = LanguageTerminalPreferencesManager.LoadUserData();
-            if (preferences.Role == LanguageTerminalUserData.Roles.User || preferences.Role == LanguageTerminalUserData.Roles.Administrator)
+            if (preferences.Role == LTUserRoles.ProjectManager || preferences.Role == LTUserRoles.Admin)
             {
                 using (var newLanguagePairForm = new NewLanguagePairForm())
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using RentaZo.Project.Dialogs.LanguageTerminal.SuggestCombobox;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.SuggestComboBox
 {

@@ -133,7 +133,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
                     return RentaZoResourceManager.Instance.GetTrickyString("FincancesView.Units.Character", null);
                 case UC3Units.Word:
                     return RentaZoResourceManager.Instance.GetTrickyString("FincancesView.Units.Word", null);
-                case UC3Units.Hour:
+                case UC3Units.Hours:
                     return RentaZoResourceManager.Instance.GetTrickyString("FincancesView.Units.Hour", null);
                 default:
                     throw new System.Exception("Invalid unit");

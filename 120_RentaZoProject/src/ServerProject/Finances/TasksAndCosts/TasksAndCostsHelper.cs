@@ -45,15 +45,15 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
                 {
                     switch (unit.Value)
                     {
-                        case UC3Units.Characters:
+                        case UC3Units.Character:
                             sizeStr = string.Format(Thread.CurrentThread.CurrentUICulture, "{0:N0} {1}", size, RentaZoResourceManager.Instance.GetTrickyString("FincancesView.Units.Character", (CultureInfo)null));
                             break;
 
-                        case UC3Units.Words:
+                        case UC3Units.Word:
                             sizeStr = string.Format(Thread.CurrentThread.CurrentUICulture, "{0:N0} {1}", size, RentaZoResourceManager.Instance.GetTrickyString("FincancesView.Units.Word", (CultureInfo)null));
                             break;
 
-                        case UC3Units.Time:
+                        case UC3Units.Hours:
                             // Time sizes use their own formatter and carry no unit word.
                             sizeStr = CountFormatter.FormatTimeCount(size.Value);
                             break;

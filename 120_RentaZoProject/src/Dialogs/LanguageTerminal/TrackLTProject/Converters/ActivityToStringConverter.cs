@@ -22,9 +22,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject.Converters
 
             if (value is LTPricingStrategy)
             {
-                // If parsing fails, TryParse leaves the default value, so an unknown name looks up
-                // the key ending in "Undefined".
-                var activity = LTPricingStrategy.Activities.Undefined;
+                // If parsing fails, TryParse sets the enum's default (its first member, Any), so an
+                // unknown name looks up the key ending in "Any".
+                var activity = LTPricingStrategy.Activities.Any;
                 // Parsing by name lets the two enums share resource keys only where their member
                 // names match.
                 Enum.TryParse<LTPricingStrategy.Activities>(value.ToString(), out activity);
@@ -33,7 +33,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject.Converters
             }
             else if (value is UC3PricingStrategyActivities)
             {
-                var activity = UC3PricingStrategyActivities.Undefined;
+                var activity = UC3PricingStrategyActivities.Any;
                 Enum.TryParse<UC3PricingStrategyActivities>(value.ToString(), out activity);
 
                 return RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.Activities." + activity.ToString());

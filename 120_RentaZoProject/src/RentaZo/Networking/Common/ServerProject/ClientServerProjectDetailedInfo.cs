@@ -376,6 +376,12 @@ namespace RentaZo.Networking.Common.ServerProject
             set => alerts = value;
         }
 
+        /// <summary>
+        /// The project's event log as the server gives it; null until fetched (ServerProjectDocument's
+        /// EnsureEventLogEntriesAreSet, for SPEventLogsViewModel). Written from its callers (no part holds it).
+        /// </summary>
+        public EventLogEntryCollection EventLogEntries { get; set; }
+
         private ServerHandoffInfo serverHandoffInformation;
         public ServerHandoffInfo ServerHandoffInformation
         {

@@ -97,6 +97,14 @@ namespace RentaZo.ClientBackup.Logic.Common.Registries
             ResourceManager.Instance.SaveRegistrationFile(resourceType);
         }
 
-        public void Reload() => ResourceManager.Instance.ReloadAllRegistries(false);
+        /// <summary>
+        /// Reloaded once the client resource manager, which the start (ClientApplication.InitResFx) makes in the background,
+        /// has loaded them: a reload beside its first load added every entry twice.
+        /// </summary>
+        public void Reload()
+        {
+            global::RentaZo.Controls.ResFx.ClientResourceManager.EnsureCreatedAsync().Wait();
+            ResourceManager.Instance.ReloadAllRegistries(false);
+        }
     }
 }
