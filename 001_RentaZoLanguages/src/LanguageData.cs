@@ -538,7 +538,7 @@ namespace RentaZo.Languages
                 // accepts that prefix, so "0x0409" becomes 1033.
                 if (item.CultureID != null && item.CultureID.Contains("0x"))
                 {
-                    if (Convert.ToInt32(item.CultureID, 16) == cultureId)
+                    if (cultureIdMatches(item.CultureID, cultureId))
                     {
                         ddiList.Add(item);
                     }
@@ -1029,6 +1029,16 @@ namespace RentaZo.Languages
             }
         }
 
+        /// <summary>
+        /// An entry matches its own culture id; a neutral culture id (the primary language part alone, as Transit packages
+        /// name English 9 and German 7) matches every entry of that primary language.
+        /// </summary>
+        private static bool cultureIdMatches(string itemCultureId, int cultureId)
+        {
+            int id = Convert.ToInt32(itemCultureId, 16);
+            return id == cultureId || (cultureId > 0 && cultureId < 0x400 && (id & 0x3FF) == cultureId);
+        }
+
         private static string GetLocalCodeFromCultureID(int cultureID)
         {
             if (langCodeItems == null)
@@ -1057,7 +1067,7 @@ namespace RentaZo.Languages
             {
                 if (item.CultureID != null && item.CultureID.Contains("0x"))
                 {
-                    if (Convert.ToInt32(item.CultureID, 16) == cultureID)
+                    if (cultureIdMatches(item.CultureID, cultureID))
                     {
                         isoCodes.Add(item.IsoCode3Letter);
                     }

@@ -1,5 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Common.Job;
+using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;

@@ -9,6 +9,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 	using RentaZo.ReferenceDocuments.Common;
 	using RentaZo.Controls.Job;
 	using RentaZo.DocConverterFramework;
+	using RentaZo.DocConverterFramework.Sdk;
 	using RentaZo.TranslationEnvironment;
 	using System.IO;
 
@@ -66,7 +67,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 					this.JobInfo.LogInfo(string.Format(RentaZoResourceManager.Instance.GetString("ReferenceDocuments.PreprocessJob.PreprocessFinished"), fileNames[i]));
 					// A task that neither imported nor set ImportError adds no result and logs no
 					// warning, so the file is just skipped.
-					if (task.Status == ImportTask.ImportStatus.Imported)
+					if (task.Status == ImportTask.ImportStatus.Successful)
 					{
 						++importCount;
 						RefDocInfoWrapper refDocInfoWrapper = new RefDocInfoWrapper();

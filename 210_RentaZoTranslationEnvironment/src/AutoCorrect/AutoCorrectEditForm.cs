@@ -7,14 +7,13 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using Bridarix.Utils.GUI.CommonControls;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
 using RentaZo.TranslationEnvironment.AutoCorrect;
-using RentaZo.TranslationEnvironment.AutoCorrect.GUIHelper;
-using RentaZo.TranslationEnvironment.GUIHelper;
 
 namespace RentaZo.TranslationEnvironment.AutoCorrect
 {    

@@ -1,13 +1,10 @@
 using System;
 using RentaZo.Common;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.Corpus;
-using RentaZo.ReferenceDocuments.DataIntegration;
-using RentaZo.Terminology.DataIntegration;
-using RentaZo.Terminology;
+using static RentaZo.ReferenceDocuments.Corpus;
 using RentaZo.Common.Interfaces;
 using System.Data.Linq;
-using RentaZo.Networking.Common.Client;
+using Bridarix.Utils;
 
 namespace RentaZo.Networking.BLL.ReferenceDocuments
 {
@@ -70,7 +67,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             {
                 for (int i = 0; i < this.LookupSessions.Length; ++i)
                 {
-                    Log.WriteVerbose(String.Format("Corpus LookupSession for batch operation disposed for corpus corpus '{0}'.", this.CorpusInfos[i].Guid), "ServerCorpusManager", Security.Server.Session.CurrentUserNameForLog);
+                    Log.WriteVerbose(String.Format("Corpus LookupSession for batch operation disposed for corpus corpus '{0}'.", this.CorpusInfos[i].Guid), "ServerCorpusManager", RentaZo.Security.Server.Session.CurrentUserNameForLog);
                     this.LookupSessions[i].TryDispose();
                 }
                 // Set only after every session is handled; if a call in the loop throws, a later

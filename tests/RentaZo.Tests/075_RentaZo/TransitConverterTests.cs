@@ -18,8 +18,8 @@ namespace RentaZo.Tests
 {
     public class TransitConverterTests
     {
-        // A Transit NXT package (.ppf): the PRJ names the document and its languages by culture id (1033 English, whose
-        // language files end in .ENU; 1031 German, .DEU), each language file holds the segments.
+        // A Transit NXT package (.ppf): the PRJ names the document and its languages by Transit's own language ids (31753
+        // English, whose language files end in .EN1; 31751 German, .DE1), each language file holds the segments.
         static void WritePackage(string path, bool withPrj)
         {
             using (var zip = new ZipOutputStream(File.Create(path)))
@@ -31,9 +31,9 @@ namespace RentaZo.Tests
                     zip.Write(b, 0, b.Length);
                 }
                 if (withPrj)
-                    Put("proj.prj", "[Languages]\r\nSourceLanguage=1033\r\nTargetLanguage=1031\r\n[Files]\r\nFile1=a|b|c|d|e|f|doc|doc.txt\r\n");
-                Put("doc.ENU", Lang("Hello world", "Bye"));
-                Put("doc.DEU", Lang("", ""));
+                    Put("proj.prj", "[Languages]\r\nSourceLanguage=31753\r\nTargetLanguage=31751\r\n[Files]\r\nFile1=a|b|c|d|e|f|doc|doc.txt\r\n");
+                Put("doc.EN1", Lang("Hello world", "Bye"));
+                Put("doc.DE1", Lang("", ""));
             }
         }
 
@@ -69,6 +69,7 @@ namespace RentaZo.Tests
             var controller = new LocalTransitPackageImportController(pkg, Path.Combine(dir, "Projects"), "Pkg");
             Assert.Equal(new[] { "doc.txt" }, controller.DocumentList);
             ProjectDocument project = controller.ProjectDocument;
+            Assert.Equal(new[] { "eng", "ger" }, new[] { project.SourceLangCode, project.TargetLangCodes.Single() });
             project.InheritGlobalSettings();
             IDocumentConverter converter = DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.StarTransit.TransitConverter", null);
             Assert.True(controller.ImportFiles(null, converter.GetDefaultConfiguration(), new ImportMetaData(MetaDataType.Default, null)));
@@ -91,7 +92,7 @@ namespace RentaZo.Tests
                 .Invoke(project, new object[] { new[] { tdi }, Enum.Parse(modes, "StoredPath"), null });
             using (var zip = new ZipFile(Path.Combine(dir, "pkg.tpf")))
             {
-                var entry = zip.GetEntry("doc.DEU");
+                var entry = zip.GetEntry("doc.DE1");
                 Assert.NotNull(entry);
                 Assert.Equal(tr, XDocument.Load(zip.GetInputStream(entry)).Descendants("Seg").Select(s => s.Value));
             }

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Controls;
-using RentaZo.TranslationEnvironment.MT.GUI.Properties;
 
 namespace RentaZo.TranslationEnvironment.MT.GUI {
 	public partial class ConfigArrow : UserControl {

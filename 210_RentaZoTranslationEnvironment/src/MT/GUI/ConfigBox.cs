@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZo.Controls;
-using RentaZo.TranslationEnvironment.MT.GUI.Properties;
 
 namespace RentaZo.TranslationEnvironment.MT.GUI {
 	[NonLocalized]

@@ -6,9 +6,9 @@ using Bridarix.Utils.GUI;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
+using DesignHelper = RentaZo.Common.DesignHelper;
 using RentaZo.MTInterfaces;
 using RentaZo.Networking.Common.Plugins;
-using RentaZo.TranslationEnvironment.MT.GUI.Properties;
 using RentaZo.TranslationEnvironment.MT.Plugins;
 
 namespace RentaZo.TranslationEnvironment.MT.GUI {
@@ -215,7 +215,7 @@ namespace RentaZo.TranslationEnvironment.MT.GUI {
 			ShowGDPRWarningForMTHelper.ShowGDPRWarningForMTIfNeeded(this.ParentForm);
 			// The result replaces the stored settings. When it is null, no change is reported and
 			// the arrow appears again.
-			this.pluginSettings = this.director.ShowOptionsForm(this.ParentForm, this.pluginSettings);
+			this.pluginSettings = this.director.ShowOptionsForm(this.ParentForm, this.pluginSettings, null);
 			if (this.pluginSettings != null) {
 				this.PluginSettingsChanged?.Invoke(this.Plugin, this.pluginSettings);
 			}

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using RentaZo.Controls;
-using RentaZo.TranslationEnvironment.MT.Utils;
 
 namespace RentaZo.TranslationEnvironment.MT.GUI
 {

@@ -34,7 +34,7 @@ namespace RentaZo.TranslationEnvironment.MT.Plugins {
 			}
 
 			JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("PluginDownloading.PluginDownloaded"));
-			JobInfo.LogInfo(CommonProgressTexts.JobFinished);
+			JobInfo.LogInfo(CommonProgressTexts.Done);
 			JobInfo.CurrentGlobalProgress = 2;
 		}
 	}

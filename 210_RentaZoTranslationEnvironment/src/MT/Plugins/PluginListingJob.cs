@@ -22,7 +22,7 @@ namespace RentaZo.TranslationEnvironment.MT.Plugins {
 			Result = mainConfigManager.GetServerPlugins();
 	
 			JobInfo.LogInfo(string.Format(RentaZoResourceManager.Instance.GetString("PluginListing.ListDownloaded"), ((Plugin[])Result).Length.ToString()));
-			JobInfo.LogInfo(CommonProgressTexts.JobFinished);
+			JobInfo.LogInfo(CommonProgressTexts.Done);
 			JobInfo.CurrentGlobalProgress = 1;
 		}
 	}

@@ -12,6 +12,8 @@ using RentaZo.TranslationEnvironment.MT.Managers.Local;
 using RentaZo.TranslationEnvironment.MT;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Framework.Modules;
+using RentaZo.Common.Activation;
+using IModule = RentaZo.Addins.Common.Framework.IModule;
 
 namespace RentaZo.TranslationEnvironment.MT.Plugins {
 	[Serializable]
