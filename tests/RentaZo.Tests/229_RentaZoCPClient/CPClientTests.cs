@@ -76,12 +76,13 @@ namespace RentaZo.Tests
                 try
                 {
                     service.StandardOutput.ReadLine();
+                    // Mono's HTTP client: more than two connections a server, so the screens' calls are not queued behind the test's
+                    // (set before the first call, which makes the server's connection point with the limit of that moment).
+                    System.Net.ServicePointManager.DefaultConnectionLimit = 10;
                     var channel = new ChannelFactory<IMgtService>("*").CreateChannel();
                     Assert.Equal(new[] { "RentaZo.CP.Connectors.Git", "RentaZo.CP.Connectors.SVN" }, channel.ListActivatedConnectorIds().OrderBy(id => id));
                     channel.CreateConnection(new ConnectionInfo { Name = "Docs", ConnectorId = "RentaZo.CP.Connectors.SVN", UpdateMethod = UpdateMethod.Poll, ConnectionParams = new ConnectionParam[0] });
 
-                    // Mono's HTTP client: more than two connections a server, so the screens' calls are not queued behind the test's.
-                    System.Net.ServicePointManager.DefaultConnectionLimit = 10;
                     // Main's start, then its main screen.
                     ExceptionHandler.Initialize();
                     RentaZo.Common.MSDependencyContainer.Instance.BuildContainer(new Microsoft.Extensions.DependencyInjection.ServiceCollection().AddCommon());
