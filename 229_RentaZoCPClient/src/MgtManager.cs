@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using System.Threading;
 using RentaZo.CP.Common.MgtInterface;
 
 namespace RentaZo.CP.Client
@@ -34,6 +35,11 @@ namespace RentaZo.CP.Client
 			IMgtService channel = Factory.CreateChannel();
 			ICommunicationObject comm = (ICommunicationObject)channel;
 			bool success = false;
+			// The call blocks its thread, the screens' UI thread mostly, until the answer comes; Mono's HTTP
+			// client continues some of its awaits on the caller's synchronization context, which that blocked
+			// thread never runs: the call is made without it.
+			SynchronizationContext context = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(null);
 			try
 			{
 				T result = action(channel);
@@ -46,6 +52,7 @@ namespace RentaZo.CP.Client
 				// A channel that failed cannot be closed gracefully.
 				if (!success)
 					comm.Abort();
+				SynchronizationContext.SetSynchronizationContext(context);
 			}
 		}
 

@@ -76,9 +76,6 @@ namespace RentaZo.Tests
                 try
                 {
                     service.StandardOutput.ReadLine();
-                    // Mono's HTTP client: more than two connections a server, so the screens' calls are not queued behind the test's
-                    // (set before the first call, which makes the server's connection point with the limit of that moment).
-                    System.Net.ServicePointManager.DefaultConnectionLimit = 10;
                     var channel = new ChannelFactory<IMgtService>("*").CreateChannel();
                     Assert.Equal(new[] { "RentaZo.CP.Connectors.Git", "RentaZo.CP.Connectors.SVN" }, channel.ListActivatedConnectorIds().OrderBy(id => id));
                     channel.CreateConnection(new ConnectionInfo { Name = "Docs", ConnectorId = "RentaZo.CP.Connectors.SVN", UpdateMethod = UpdateMethod.Poll, ConnectionParams = new ConnectionParam[0] });
@@ -105,7 +102,7 @@ namespace RentaZo.Tests
                         });
                         connections.CommandBindingTable["NewConnection"].Execute();
                         waitForRows(grid, 2);
-                        ConnectionInfo added = channel.ListConnections().Single(c => c.Name == "Git docs");
+                        ConnectionInfo added = onPool(() => channel.ListConnections()).Single(c => c.Name == "Git docs");
                         Assert.Equal("RentaZo.CP.Connectors.Git", added.ConnectorId);
                         Assert.Equal("/srv/docs.git", added.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
 
@@ -120,8 +117,9 @@ namespace RentaZo.Tests
                             System.Windows.Forms.Application.DoEvents();
                             System.Threading.Thread.Sleep(50);
                         }
-                        Assert.Equal("Git docs, saved", channel.GetConnection(added.ConnectionGuid).Name);
-                        Assert.Equal("/srv/docs.git", channel.GetConnection(added.ConnectionGuid).ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
+                        ConnectionInfo saved = onPool(() => channel.GetConnection(added.ConnectionGuid));
+                        Assert.Equal("Git docs, saved", saved.Name);
+                        Assert.Equal("/srv/docs.git", saved.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
                     }
                 }
                 finally
@@ -129,6 +127,15 @@ namespace RentaZo.Tests
                     service.Kill();
                 }
             }
+        }
+
+        /// <summary>
+        /// The test's own calls once the screens run: off their UI thread, as Mono's HTTP client continues on
+        /// the caller's synchronization context (the client's calls leave it out themselves).
+        /// </summary>
+        private static T onPool<T>(Func<T> call)
+        {
+            return System.Threading.Tasks.Task.Run(call).Result;
         }
 
         private static void waitForRows(DataGridView grid, int rows)
