@@ -91,7 +91,7 @@ namespace RentaZo.Controls
 				IAsyncResult iAsyncResult = dlgt.BeginInvoke(null, null);
 				do
 				{
-					Application.DoEvents();
+					System.Windows.Forms.Application.DoEvents();
 					Thread.Sleep(300);
 				}
 				while (!iAsyncResult.IsCompleted);

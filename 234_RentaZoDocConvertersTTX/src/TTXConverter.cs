@@ -1,6 +1,8 @@
 namespace RentaZo.DocConverters.TTX
 {
     using RentaZo.DocConverterFramework;
+    using RentaZo.DocConverterFramework.Sdk;
+    using RentaZo.DocConverterFramework.Sdk.UI;
     using RentaZo.Common;
     using System;
     using System.Collections;
@@ -38,7 +40,7 @@ namespace RentaZo.DocConverters.TTX
             return "TTX Filter";
         }
 
-        public override void SetController(ConvertController controller)
+        public void SetController(ConvertController controller)
         {
             this.controller = controller;
             // TUManager calls back into this converter, so the link has to exist before any import
@@ -218,7 +220,7 @@ namespace RentaZo.DocConverters.TTX
         /// text accumulates in ImportTextList. Once text is pending it is cut into sentences, and
         /// each sentence becomes a TU that gets written and also sent to the controller.
         /// </summary>
-        public override void ImportTTXDocument(string filepath, bool source, bool align, TranslationStatusCollection statusCollection)
+        public void ImportTTXDocument(string filepath, bool source, bool align, TranslationStatusCollection statusCollection)
         {
             this.source = source;
             this.align = align;
@@ -675,8 +677,8 @@ namespace RentaZo.DocConverters.TTX
         public static TextCollection ImportTextList = new TextCollection();
         public static TextCollection ImportRemTextList = new TextCollection();
 
-        private RentaZo.DocConverterFramework.ConvertController controller;
-        private RentaZo.Common.XmlHelper xmlHelper;
+        private ConvertController controller;
+        private XmlHelper xmlHelper;
         private XmlTextReader reader;
         private XmlTextWriter writer;
 
@@ -687,7 +689,7 @@ namespace RentaZo.DocConverters.TTX
         private string segmentedFilePath = String.Empty;
         private string targetPath = String.Empty;
 
-        public override RentaZo.DocConverterFramework.DocumentConverterConfigurationBase Configuration
+        public override DocumentConverterConfigurationBase Configuration
         {
             get { return configuration; }
             set
@@ -701,7 +703,7 @@ namespace RentaZo.DocConverters.TTX
             }
         }
 
-        public override RentaZo.DocConverterFramework.DocumentConverterConfigurationBase GetDefaultConfiguration()
+        public override DocumentConverterConfigurationBase GetDefaultConfiguration()
         {
             return new TTXFilterConfiguration();
         }
@@ -719,7 +721,7 @@ namespace RentaZo.DocConverters.TTX
         /// Rebuilds the target document from the working file and the edited segments. The caller's
         /// collections are never modified, and restoration writes into fresh copies instead.
         /// </summary>
-        public override void ExportTTXDocument(SegmentCollection _segmentedTextLeft, SegmentCollection _segmentedTextRight, string targetPath, TranslationStatusCollection _statusCollection, DocumentConverterConfigurationBase configuration, DocumentExportInfo docExportInfo)
+        public void ExportTTXDocument(SegmentCollection _segmentedTextLeft, SegmentCollection _segmentedTextRight, string targetPath, TranslationStatusCollection _statusCollection, DocumentConverterConfigurationBase configuration, DocumentExportInfo docExportInfo)
         {
             if ((docExportInfo == null) || (docExportInfo.LanguagePair == null))
             {
@@ -751,7 +753,7 @@ namespace RentaZo.DocConverters.TTX
             if (segmentPartLocationMemorizer.deserializeXml(segmentedFilePath))
             {
                 segmentPartLocationMemorizer.restoreSegmentCollections(_segmentedTextLeft, _segmentedTextRight,
-                            ref segmentedTextLeft, ref segmentedTextRight, _statusCollection, out statusCollection);
+                            ref segmentedTextLeft, ref segmentedTextRight, _statusCollection, ref statusCollection);
             }
             else
             {

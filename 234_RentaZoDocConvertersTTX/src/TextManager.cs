@@ -13,7 +13,7 @@ namespace RentaZo.DocConverters.TTX
     {
 
         private UTManager utManager;
-        public RentaZo.Common.XmlHelper xmlHelper;
+        public XmlHelper xmlHelper;
         public XmlWriter writer;
         public XmlReader reader;
 

@@ -225,7 +225,7 @@ namespace RentaZo.DocConverters.TTX
                         {
                             retfc[i].isItalic = true;
                         }
-                        else if (cf.FormatType == CharFormatType.Underlined)
+                        else if (cf.FormatType == CharFormatType.Underline)
                         {
                             retfc[i].isUnderline = true;
                         }

@@ -95,7 +95,7 @@ namespace RentaZo.Controls.Diagnostics
 			{
 				// Any failure, such as missing permissions or a locked file, shows a message
 				// instead of reaching the caller.
-				MessageBox.Show(MainForm.Instance, "There was an error while writing to trace file: '" + LogName +
+				MessageBox.Show(ThreadParentFormHelper.ApplicationMainForm, "There was an error while writing to trace file: '" + LogName +
 					"' Please make sure, that you have sufficient permissions to write to access this file.",
 					AppDefines.AppName);
 			}

@@ -150,7 +150,7 @@ namespace RentaZo.Controls.Security
 
         public AddMemberDisplayedRecord(UserAndGroupBaseInfo userInfo, 
             bool subvendor, bool isIcr,
-            bool selected, bool istranlator, bool isreviewer1, bool isreviewer2,
+            bool selected, bool istranlator = false, bool isreviewer1 = false, bool isreviewer2 = false,
             bool deleted = false)
         {
             myUserInfo = userInfo;
@@ -219,16 +219,15 @@ namespace RentaZo.Controls.Security
 
             switch (ot)
             {
-                case OriginType.projecttransfer:
-                case OriginType.stsidsrv:
-                case OriginType.windowsAD:
-                case OriginType.rentazo_server:
+                case OriginType.Oidc:
+                case OriginType.AD:
+                case OriginType.Local:
                     if (isServer2ServerConnectionUser)
                     {
                         return ImageProviderProxy.GetImage(ImageName.AddUserProject_Server2ServerConnectionUser);
                     }
                     return ImageProviderProxy.GetImage(ImageName.AddUserProject_ServerUser);
-                case OriginType.icr:
+                case OriginType.Desktop:
                     return ImageProviderProxy.GetImage(ImageName.AddUserProject_DesktopUser);
                 default:
                     return ImageProviderProxy.GetImage(ImageName.ResFx_StatusError);
@@ -249,7 +248,7 @@ namespace RentaZo.Controls.Security
         {
             // Skipped in the designer, where creating graphics and reading resources for the grid
             // is not wanted.
-            if (DesignHelper.IsDesigning())
+            if (RentaZo.Common.DesignHelper.IsDesigning())
             {
                 return;
             }
@@ -422,10 +421,9 @@ namespace RentaZo.Controls.Security
 
             if (filter.ShowServerUsers)
             {
-                if (myUserInfo.OriginType == OriginType.rentazo_server ||
-                    myUserInfo.OriginType == OriginType.stsidsrv ||
-                    myUserInfo.OriginType == OriginType.windowsAD ||
-                    myUserInfo.OriginType == OriginType.projecttransfer)
+                if (myUserInfo.OriginType == OriginType.Local ||
+                    myUserInfo.OriginType == OriginType.Oidc ||
+                    myUserInfo.OriginType == OriginType.AD)
                 {
                     return true;
                 }

@@ -117,8 +117,8 @@ namespace RentaZo.Controls.Security
             get
             {
                 // Server groups always get the group icon, whatever their origin type.
-                if (myUserInfo.UserOrGroup == UserOrGroup.ServerGroup)
-                    return ImageProvider.GetImage(ImageName.AddUserProject_ServerGroup);
+                if (myUserInfo.UserOrGroup == UserOrGroup.Group)
+                    return ImageProviderProxy.GetImage(ImageName.AddUserProject_ServerGroup);
                 else
                     return GetUserOriginImage(myUserInfo.OriginType);
             }
@@ -135,15 +135,15 @@ namespace RentaZo.Controls.Security
             {
                 case RentaZo.Security.OriginType.Server:
                 case RentaZo.Security.OriginType.Cloud:
-                case RentaZo.Security.OriginType.GoogleAccount:
-                    return ImageProvider.GetImage(ImageName.AddUserProject_ServerUser);
-                case RentaZo.Security.OriginType.LanguageTerminal:
-                    return ImageProvider.GetImage(ImageName.AddUserProject_LTUser);
+                case RentaZo.Security.OriginType.Oidc:
+                    return ImageProviderProxy.GetImage(ImageName.AddUserProject_ServerUser);
+                case RentaZo.Security.OriginType.LT:
+                    return ImageProviderProxy.GetImage(ImageName.AddUserProject_LTUser);
                 case RentaZo.Security.OriginType.Desktop:
-                    return ImageProvider.GetImage(ImageName.AddUserProject_DesktopUser);
+                    return ImageProviderProxy.GetImage(ImageName.AddUserProject_DesktopUser);
             }
             // Origins not listed above get the error status icon.
-            return ImageProvider.GetImage(ImageName.ResFx_StatusError);
+            return ImageProviderProxy.GetImage(ImageName.ResFx_StatusError);
         }
         public string GetUserToolTip()
         {
@@ -258,7 +258,7 @@ namespace RentaZo.Controls.Security
         public static void AdaptGridViewColumns(DataGridView dgv)
         {
             // Does nothing at design time, leaving the columns as the designer shows them.
-            if (DesignHelper.IsDesigning())
+            if (RentaZo.Common.DesignHelper.IsDesigning())
                 return;
 
             #region General Columns Settings
@@ -374,17 +374,17 @@ namespace RentaZo.Controls.Security
                     foreach (LangCodePair pair in this.languagePairs)
                     {
                         // See if the source matches
-                        string pairsourceCode = LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(pair.SourceLangCode);
+                        string pairsourceCode = RentaZo.Languages.LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(pair.SourceLangCode);
                         // Both sides are passed through the same helper, and its results are
                         // compared rather than the raw codes. TrgLangCodes must be non-null while
                         // this filter is on.
-                        if (pairsourceCode != LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(filter.SrcLangCode))
+                        if (pairsourceCode != RentaZo.Languages.LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(filter.SrcLangCode))
                             continue;
                         // See if any of the targets matches
-                        string pairTgtCode = LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(pair.TargetLangCode);
+                        string pairTgtCode = RentaZo.Languages.LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(pair.TargetLangCode);
                         foreach (string tgtLang in filter.TrgLangCodes)
                         {
-                            if (pairTgtCode == LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(tgtLang))
+                            if (pairTgtCode == RentaZo.Languages.LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(tgtLang))
                             {
                                 // Found a matching pair!
                                 showByProjectLanguagePairs = true;
@@ -416,10 +416,10 @@ namespace RentaZo.Controls.Security
 
             // Origin filters only add records. Desktop origin has no filter of its own and shows
             // only through membership.
-            if (filter.ShowLTUsers && myUserInfo.OriginType == RentaZo.Security.OriginType.LanguageTerminal)
+            if (filter.ShowLTUsers && myUserInfo.OriginType == RentaZo.Security.OriginType.LT)
                 return true;
             if (filter.ShowServerUsers 
-                && ( myUserInfo.OriginType == RentaZo.Security.OriginType.GoogleAccount 
+                && ( myUserInfo.OriginType == RentaZo.Security.OriginType.Oidc 
                 || myUserInfo.OriginType == RentaZo.Security.OriginType.Server
                 || myUserInfo.OriginType == RentaZo.Security.OriginType.Cloud
                 ))

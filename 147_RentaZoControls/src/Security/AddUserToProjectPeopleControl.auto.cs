@@ -370,14 +370,14 @@ namespace RentaZo.Controls.Security
                         }
                     }
                 }
-                // Reached when the GUID is empty or no server user has it. Deleted template users
-                // get OriginType.Deleted, and the rest keep the template's origin type.
+                // Reached when the GUID is empty or no server user has it. Template users keep the
+                // template's origin type; deleted ones are marked through the record's deleted flag.
                 if (!found)
                 {
                     // Either a server user who has been deleted from the server, 
                     // or a project member with a local ID i.e. Desktop client user.
                     var userGuid = new Sid(templateUser.UserGuid);
-                    OriginType userType = templateUser.IsDeleted ? OriginType.Deleted : (OriginType)templateUser.UserOriginType;
+                    OriginType userType = (OriginType)templateUser.UserOriginType;
                     var uabi = new UserAndGroupBaseInfo(userGuid, templateUser.UserName, templateUser.FullName, UserStatus.Active, templateUser.LanguagePairs, null, userType, "", null, false);
                     var m = new AddMemberDisplayedRecord(uabi, false, isIcrEnabled, true, isTranslator, isReviewer1, isReviewer2, templateUser.IsDeleted);
                     projectMemberRecords.Add(m);
@@ -429,10 +429,9 @@ namespace RentaZo.Controls.Security
                     if (!found)
                     {
                         var groupSid = new Sid(templateGroup.GroupGuid);
-                        // A project group missing from the server is shown with
-                        // OriginType.Deleted.
-                        var uabi = new UserAndGroupBaseInfo(groupSid, templateGroup.GroupName, templateGroup.Description, UserStatus.Active, templateGroup.LanguagePairs, null, OriginType.Deleted, "");
-                        var m = new AddMemberDisplayedRecord(uabi, true, false, true, isTranslator, isReviewer1, isReviewer2);
+                        // A project group missing from the server is shown as deleted.
+                        var uabi = new UserAndGroupBaseInfo(groupSid, templateGroup.GroupName, templateGroup.Description, false, templateGroup.LanguagePairs, null, OriginType.Local, "");
+                        var m = new AddMemberDisplayedRecord(uabi, true, false, true, isTranslator, isReviewer1, isReviewer2, true);
                         projectMemberRecords.Add(m);
                         if (m.Matches(filter))
                         {

@@ -41,9 +41,9 @@ namespace RentaZo.DocConverters.WPMLXLIFF {
                             string text = null;
                             while (!xr.EOF) {
                                 xr.Read();
-                                if (xr.State == RentaZoXmlReaderStates.WhitespaceSignificant) {
+                                if (xr.State == RentaZoXmlReaderStates.Text) { // the built reader reads white space, significant or not, as text
                                     text = appendValue(text, xr.FullValue);
-                                } else if (xr.State != RentaZoXmlReaderStates.Text && xr.State != RentaZoXmlReaderStates.Whitespace) {
+                                } else if (xr.State != RentaZoXmlReaderStates.Text) {
                                     var locations = findWPMLTagLocationsInText(text, absoluteIndex, wpmlTagRegex);
                                     if (locations != null) {
                                         wpmlTagLocations.AddRange(locations);
