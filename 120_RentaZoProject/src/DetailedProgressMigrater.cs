@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using RentaZo.Activator.Common;
+using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Async;
 
@@ -22,7 +23,7 @@ public class DetailedProgressMigrater : AsyncProcessingBase
 	{
 		try
 		{
-			GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectStatistics);
+			GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Dashboard);
 			DetailedProgressMigrater detailedProgressMigrater = new DetailedProgressMigrater(owner, projectDocument);
 			detailedProgressMigrater.run();
 			detailedProgressMigrater.waitForClosingProgressForm();
@@ -30,7 +31,7 @@ public class DetailedProgressMigrater : AsyncProcessingBase
 		}
 		finally
 		{
-			GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectStatistics);
+			GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Dashboard);
 		}
 	}
 

@@ -7,6 +7,7 @@ using RentaZo.TranslationMemory;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Project.ProjectOperations.TrackedChangesAnalysis;
 using RentaZo.Common.Project;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project.LogicAndData.Statistics
 {
@@ -53,7 +54,7 @@ namespace RentaZo.Project.LogicAndData.Statistics
 			// The TM batch and the corpus batch are both opened here and both closed in
 			// EndBatchLookup, so every BeginBatchLookup needs a matching EndBatchLookup for the
 			// same lookup.
-			ProjectTMManager.Instance.BeginBatchLookup(this.matchTreshold, this.adjustFuzzyHitOverride, this.sourceLangCode, targetLangCode, TMBatchLookupReason.PMOrPseudotransExport, null);
+			ProjectTMManager.Instance.BeginBatchLookup(this.matchTreshold, this.adjustFuzzyHitOverride, this.sourceLangCode, targetLangCode, TMBatchLookupReason.Statistics, null);
 			CorpusLookupSettings corpusLookupSettings = buildCorpusLookupSettings(targetLangCode);
 			ProjectCorpusManager.Instance.BeginBatchLookupBest(corpusLookupSettings, null);
 		}

@@ -17,7 +17,7 @@ namespace RentaZo.Project.LogicAndData.Statistics
 			ProjectDocument projectDocument,
 			ProjectTranslationDocumentInfo[] documents,
 			TrackedChangesAnalysisOptions options)
-			: this(projectDocument, Scope.QueryingDocumentsFromResource, options)
+			: this(projectDocument, Scope.SpecifiedDocuments, options)
 		{
 			// This null check runs after the chained constructor. A null here would otherwise make
 			// initializeScopeManager take the scope-based path without any warning.

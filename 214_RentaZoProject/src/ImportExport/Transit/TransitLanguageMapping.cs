@@ -1,6 +1,7 @@
 using RentaZo.Common;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace RentaZo.Project.ImportExport.Transit
 {
@@ -85,29 +86,29 @@ namespace RentaZo.Project.ImportExport.Transit
                 // Tries the full culture name first, then a unique locale match, then the part
                 // before the '-', then the ambiguous lookup, and finally a unique match on the
                 // base language; the first hit wins.
-                var lcode = Bridarix.Utils.LanguageData.GetIsoCode3LetterFromIsoCode2Letter(name);
+                var lcode = RentaZo.Languages.LanguageData.GetIsoCode3LetterFromIsoCode2Letter(name);
                 if (lcode != null)
                     return lcode;
 
-                var allCodes = Bridarix.Utils.LanguageData.GetAllIsoCode3LetterFromLocale(name);
+                var allCodes = GetAllIsoCode3LetterFromLocale(name);
                 if (allCodes.Length == 1)
                     return allCodes[0];
 
                 if (name.Contains("-"))
                 {
-                    lcode = Bridarix.Utils.LanguageData.GetIsoCode3LetterFromIsoCode2Letter(
+                    lcode = RentaZo.Languages.LanguageData.GetIsoCode3LetterFromIsoCode2Letter(
                         name.Substring(0, name.IndexOf('-')));
                     if (lcode != null)
                         return lcode;
                 }
 
-                lcode = Bridarix.Utils.LanguageData.GetIsoCode3LetterFromLocale_DoNotUseAmbiguous(name);
+                lcode = RentaZo.Languages.LanguageData.GetIsoCode3LetterFromLocale_DoNotUseAmbiguous(name);
                 if (lcode != null)
                     return lcode;
 
                 if (name.Contains("-"))
                 {
-                    allCodes = Bridarix.Utils.LanguageData.GetAllIsoCode3LetterFromLocale(
+                    allCodes = GetAllIsoCode3LetterFromLocale(
                         name.Substring(0, name.IndexOf('-')));
                     if (allCodes.Length == 1)
                         return allCodes[0];
@@ -119,6 +120,14 @@ namespace RentaZo.Project.ImportExport.Transit
             {
                 return null; 
             }
+        }
+
+        // Every ISO 639-3 code whose locale is localeCode (LanguageData keeps its own lookup private).
+        private static string[] GetAllIsoCode3LetterFromLocale(string localeCode)
+        {
+            return RentaZo.Languages.LanguageData.Languages
+                .Where(c => String.Compare(RentaZo.Languages.LanguageData.GetCompleteLanguageData(c)?.LocaleCode, localeCode, StringComparison.OrdinalIgnoreCase) == 0)
+                .ToArray();
         }
     }
 }

@@ -14,10 +14,10 @@ namespace RentaZo.Project.ProjectOperations.AnalysisWithMT
         {
             return acceptance switch
             {
-                Common.PreTranslateAcceptance.Manual => PreTranslateAcceptanceDto.Manual,
-                Common.PreTranslateAcceptance.SemiAutomatic => PreTranslateAcceptanceDto.Semiautomatic,
-                Common.PreTranslateAcceptance.Automatic75 => PreTranslateAcceptanceDto.Automatic75,
-                Common.PreTranslateAcceptance.Automatic100 => PreTranslateAcceptanceDto.Automatic100,
+                Common.PreTranslateAcceptance.ExactMatch => PreTranslateAcceptanceDto.ExactMatch,
+                Common.PreTranslateAcceptance.GoodMatch => PreTranslateAcceptanceDto.GoodMatch,
+                Common.PreTranslateAcceptance.AnyMatch => PreTranslateAcceptanceDto.AnyMatch,
+                Common.PreTranslateAcceptance.ExactMatchWithContext => PreTranslateAcceptanceDto.ExactMatchWithContext,
                 _ => throw new ArgumentOutOfRangeException(nameof(acceptance), acceptance, null),
             };
         }
@@ -33,7 +33,7 @@ namespace RentaZo.Project.ProjectOperations.AnalysisWithMT
             }
             return new AnalysisWithMTOptions
             {
-                HitAcceptance = opt.HitAcceptance,
+                HitAcceptance = (Common.PreTranslateAcceptance)opt.HitAcceptance,
                 OnlyUnambiguousMatches = opt.OnlyUnambiguousMatches,
                 ResourceFilter = opt.ResourceFilter
             };
@@ -45,7 +45,7 @@ namespace RentaZo.Project.ProjectOperations.AnalysisWithMT
                 return null;
             return new Networking.Common.ServerProject.AnalysisWithMTOptions
             {
-                HitAcceptance = opt.HitAcceptance,
+                HitAcceptance = (PreTranslateAcceptance)opt.HitAcceptance,
                 OnlyUnambiguousMatches = opt.OnlyUnambiguousMatches,
                 ResourceFilter = opt.ResourceFilter
             };

@@ -72,7 +72,7 @@ namespace RentaZo.Project.ProjectOperations.UserTasks {
         /// None and Translation both count as not started.
         /// </summary>
         public static bool isDocStatusNotStarted(ushort workflowStatus){
-            return workflowStatus == (ushort)DocWorkflowStatus.None || workflowStatus == (ushort)DocWorkflowStatus.Translation;
+            return workflowStatus == RentaZo.MTInterfaces.MWWorkflowStatus.Undefined || workflowStatus == RentaZo.MTInterfaces.MWWorkflowStatus.ReadyForTranslation;
         }
 
         public static bool isDocStatusIsDelivered(ushort workflowStatus, ushort assignmentRole) {
