@@ -9,7 +9,6 @@ using RentaZo.Controls.EditBox;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Project.SegmentationWizard;
 using RentaZo.Translation;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;
@@ -35,12 +34,12 @@ namespace RentaZo.Project
 			try {                
 				// Edit box refresh is suspended during the run. The finally block resumes it and
 				// fires one change event for the project, even after a cancel or an exception.
-				GUIChangeTracker.Instance.SuspendEvent(RentaZo.Controls.GUIRefreshCategories.EditBoxView);
+				GUIChangeTracker.Instance.SuspendEvent(RentaZo.Controls.GUIRefreshCategories.TranslationGrid);
 				// The instance is created only for its constructor's side effects.
 				FindAbbreviationsController doCon = new FindAbbreviationsController(parentForm, pdoc);
 			} finally {
-				GUIChangeTracker.Instance.ResumeEvent(RentaZo.Controls.GUIRefreshCategories.EditBoxView);
-				GUIChangeTracker.Instance.FireGUIChangedEvent(RentaZo.Controls.GUIRefreshCategories.EditBoxView, pdoc.ProjectGuid, null);
+				GUIChangeTracker.Instance.ResumeEvent(RentaZo.Controls.GUIRefreshCategories.TranslationGrid);
+				GUIChangeTracker.Instance.FireGUIChangedEvent(RentaZo.Controls.GUIRefreshCategories.TranslationGrid, pdoc.ProjectGuid, null);
 			}
 		}
 		#endregion

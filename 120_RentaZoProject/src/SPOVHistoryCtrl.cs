@@ -514,7 +514,7 @@ namespace RentaZo.Project
                 var firstColumn = "";
                 if (historyItem.ModifierUserGuid != null)
                 {
-                    firstColumn = HTMLEncodingHelper.EscapeHtml(items.GetNameByGuid(historyItem.ModifierUserGuid.Value) ?? unknownUsername);
+                    firstColumn = HTMLEncodingHelper.EscapeHtml(items.GetNameByGuid(historyItem.ModifierUserGuid) ?? unknownUsername);
                 }
                 else
                 {
@@ -582,7 +582,7 @@ namespace RentaZo.Project
                               : (emi.SendDate.Value.Equals(TimeStamp.MaxValue.AsUtcDateTime()) ? notSentToken : emi.SendDate.Value.ToLocalTime().ToString(format)),
                     (recipient != null && !string.IsNullOrEmpty(recipient.UserName)) ? HTMLEncodingHelper.EscapeHtml(recipient.UserName + ((!string.IsNullOrEmpty(recipient.EMailAddress)) ? " (" + recipient.EMailAddress + ")" : string.Empty)) : string.Empty,
                     (recipient != null && !string.IsNullOrEmpty(recipient.Role)) ? HTMLEncodingHelper.EscapeHtml(recipient.Role) : "N/A",
-                    HTMLEncodingHelper.EscapeHtml(emi.MessageTypeString),
+                    HTMLEncodingHelper.EscapeHtml(RentaZoResourceManager.Instance.GetNotificationString($"NotificationMessageTypes.{emi.MessageType.Id}")),
                     (emi.HasAttachment) ? @"<center><div style='width: 20pt;'>
                             <a href='#' id='lnkDownloadAttachment_" + emi.EMailGuid + "_" + ((recipient != null && recipient.UserName != null) ? HTMLEncodingHelper.EscapeHtml(recipient.UserName) : string.Empty) + @"' class='paperclip'>&nbsp;</a>
                           </div></center>" : string.Empty));
@@ -671,7 +671,7 @@ namespace RentaZo.Project
 
                 if (this.documentHistoryIsExpanded && spdoc.ServerProjectDetailedInfo.ServerProjectDocumentHistoryItems == null)
                 {
-                    spdoc.EnsureDocumentHistoryIsSet();
+                    spdoc.EnsureDocumentHistoryIsSet(new DocumentHistoryItemFilter());
                 }
 
                 RefreshInPage();
@@ -722,7 +722,7 @@ namespace RentaZo.Project
             if (linkId == "lnkRefreshDocumentHistory")
             {
                 spdoc.InvalidateDocumentHistory();
-                spdoc.EnsureDocumentHistoryIsSet();
+                spdoc.EnsureDocumentHistoryIsSet(new DocumentHistoryItemFilter());
 
                 RefreshInPage();
             }
@@ -822,7 +822,7 @@ namespace RentaZo.Project
         {
             // The indexer looks the notification up by GUID in the loaded e-mail history;
             // afterwards the pane is refreshed.
-            using (var notificationDialog = new RentaZo.Project.ServerProject.NotificationViewer(spdoc.ServerProjectDetailedInfo.EMailHistoryItems[emailGuid], spdoc))
+            using (var notificationDialog = new RentaZo.Project.ServerProject.NotificationViewer(spdoc.ServerProjectDetailedInfo.EMailHistoryItems[emailGuid], spdoc.ServerProjectDetailedInfo.ServerUrl))
             {
                 notificationDialog.ShowDialog();
             }

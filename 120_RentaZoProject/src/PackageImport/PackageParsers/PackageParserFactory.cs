@@ -1,4 +1,4 @@
-using RentaZo.Project.PackageImport.PackageParsers.SDL;
+using RentaZo.Project.PackageImport.Importers.SDL;
 using System;
 using System.IO;
 

@@ -17,8 +17,10 @@ namespace RentaZo.Project.PackageImport.Importers.SDL
     /// Turns a parsed SDL package into the import model. Memories and term bases are read from a
     /// temporary extraction of the package.
     /// </summary>
-    internal class SDLPackageParser
+    internal class SDLPackageParser : RentaZo.Project.PackageImport.PackageParsers.IPackageParser
     {
+        RentaZo.Project.PackageImport.Models.Package.PackageInfo RentaZo.Project.PackageImport.PackageParsers.IPackageParser.Parse( String packagePath ) => Parse( packagePath );
+
         public SDLPackageInfo Parse( String packagePath )
         {
             ImportExport.SDLPackage.SDLPackageInfo parsedPackageInfo = SDLPackageParseHelper.Parse( packagePath );
