@@ -8,5 +8,6 @@ namespace RentaZo.Common.LanguageTerminal
         Review1 = 0,
         Review2 = 1,
         Translation = 2,
+        TRACK = 3,
     }
 }

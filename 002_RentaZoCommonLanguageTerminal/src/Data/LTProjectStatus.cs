@@ -10,5 +10,6 @@ namespace RentaZo.Common.LanguageTerminal.Data
         Delivered = 2,
         InProgress = 3,
         NotStarted = 4,
+        Prepared = 5,
     }
 }

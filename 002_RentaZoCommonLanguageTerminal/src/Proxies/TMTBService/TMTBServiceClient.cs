@@ -16,11 +16,11 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
             return new TMTBServiceClient()
             {
                 channelFactoryProvider = new CustomProxy.LTChannelFactoryProvider<TMTBService>(
-                    endpointConfigurationName: endpointConfigName, 
-                    useLtoPoolCaching: true, 
-                    msIDProvider: null, 
-                    userIDProvider: null, 
-                    clientType: LTServiceEndpoints.CLIENT_TMTB)
+                    endpointConfigName: endpointConfigName, 
+                    authenticationNeeded: true, 
+                    rentazoServerLtIdProvider: null, 
+                    ltIdProvider: null, 
+                    serviceEndpoint: LTServiceEndpoints.CLIENT_TMTB)
             };
         }
 

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework;
-using RentaZo.Project.Documents;
-using RentaZo.Project.DocumentsLocal;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.TranslationDocImportExport;
-using RentaZo.Project.TranslationDocumentsRestorePoints;
 using RentaZo.TranslationEnvironment;
 
 namespace RentaZo.Project.LogicAndData.LanguageTerminal
@@ -24,7 +22,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 
 		internal ImportTask[] PrepareForConfiguration()
 		{
-			ProjectImportExaminer subJob = new ProjectImportExaminer(this.importTasks, listDocumentsInProject(), this.projectDocument, null, null);
+			LocalProjectImportExaminer subJob = new LocalProjectImportExaminer(this.importTasks, listDocumentsInProject(), this.projectDocument, null, null);
 			ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, subJob);
 			this.importTasks = subJob.ImportTasks;
 			// Tells the caller whether to show filter configuration before calling

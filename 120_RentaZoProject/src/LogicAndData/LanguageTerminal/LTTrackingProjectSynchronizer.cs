@@ -9,6 +9,7 @@ using RentaZo.Controls.LanguageTerminal.PersistedData;
 using RentaZo.Controls.LanguageTerminal.Preferences;
 using RentaZo.Controls.LanguageTerminal.ProxyWrappers;
 using RentaZo.Controls.MailBox;
+using RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy;
 using RentaZo.Project.POVReports;
 using RentaZo.Project.TabDocuments;
 
@@ -238,8 +239,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			// The file is uploaded to the content service first; the project service then receives
 			// only the returned download link.
 			var contentService = LTContentServiceProvider.GetContentService(null, true);
-			string downloadLink = contentService.UploadFromFile(sourceFile);
-			ProjectServiceWrapper.UploadDocumentInfo(projectDocument.ProjectInfo.LTConnectedProjectInfo.ProjectId, downloadLink, ProjectServiceWrapper.Documents.Unknown);
+			string downloadLink = contentService.UploadFromFile(sourceFile, null, false);
+			ProjectServiceWrapper.UploadDocumentInfo(projectDocument.ProjectInfo.LTConnectedProjectInfo.ProjectId, downloadLink, ProjectServiceWrapper.Documents.Analysis);
 		}
 	}
 }

@@ -436,7 +436,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.PriceOfferSelector
             LTClient client,
             LTProjectActivities activity,
             LTLanguagePair languagePair,
-            RentaZo.Controls.LanguageTerminal.PersistedData.LTLocalMiscellaneousCache miscellaneous)
+            RentaZo.Controls.LanguageTerminal.PersistedData.LTLocalMiscellaneousCache miscellaneous = null)
         {
             var list = convertPriceOffers(pricingStrategies);
             // Must run before the points are calculated, since that loops over AllPriceOffers.

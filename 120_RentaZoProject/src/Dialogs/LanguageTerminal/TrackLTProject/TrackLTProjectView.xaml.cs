@@ -111,7 +111,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             // communication-error message instead of an unhandled exception.
             try
             {
-                string link = UserServiceWrapper.DownloadAuthenticatedLink(UserServiceWrapper.UserLinks.LINK_PRICING_NEW_PROJECT, param);
+                string link = UserServiceWrapper.DownloadAuthenticatedLink(UserServiceWrapper.UserLinks.PricingStrategy, param);
                 ProcessStartInfo sInfo = new ProcessStartInfo(link);
                 Process.Start(sInfo);
             }

@@ -39,9 +39,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
         {
             Role = role;
             projectDoc = pDoc;
-            // Owners and Administrators count as admins. The same two roles decide, in the Init
+            // Primary admins and admins count as admins. The same two roles decide, in the Init
             // methods, whether project-specific entries appear in the lists.
-            isAdmin = (Role == LTUserRoles.Administrator) || (Role == LTUserRoles.Owner);
+            isAdmin = (Role == LTUserRoles.Admin) || (Role == LTUserRoles.PrimaryAdmin);
 
             // Initialize data
             TrackLTProjectViewModel.ClientData clientData = InitClients(clients, clientId);
@@ -51,7 +51,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             TrackLTProjectViewModel.LanguagePairData languagePairData = InitLanguagePairs(
                 languagePairs,
                 languagePair != null
-                    ? new LanguagePairDisplayed(Guid.Empty, languagePair.Source, languagePair.Target)
+                    ? new LanguagePairDisplayed(Guid.Empty, new Bridarix.Utils.Language(languagePair.Source.LangCode), new Bridarix.Utils.Language(languagePair.Target.LangCode))
                     : null);
 
             ProjectName = projectName;
@@ -447,7 +447,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
                 // Convert LT clients to offer clients object
                 foreach (var ltClient in clients)
                 {
-                    var offerClient = new PriceOfferClient(ltClient.Id, ltClient.Name);
+                    var offerClient = new PriceOfferClient(ltClient.Id, ltClient.Name, false);
                     if (!string.IsNullOrEmpty(clientId) && clientId.Equals(ltClient.Name))
                     {
                         data.LtClient = ltClient;
@@ -459,13 +459,13 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             }
 
             // When the project names a client the service does not list, a local entry is created
-            // with IsNew set. Only Owners and Administrators see it in the list, but it is still
+            // with IsNew set. Only primary admins and admins see it in the list, but it is still
             // selected for other roles.
             if (!string.IsNullOrEmpty(clientId) && (data.ProjectClient == null))
             {
                 // Client is not found in the known clients, add project specific one
                 data.ProjectClient = new PriceOfferClient(Guid.NewGuid(), clientId, isNew: true);
-                if ((Role == LTUserRoles.Owner) || (Role == LTUserRoles.Administrator))
+                if ((Role == LTUserRoles.PrimaryAdmin) || (Role == LTUserRoles.Admin))
                 {
                     data.Clients.Add(data.ProjectClient);
                 }
@@ -492,7 +492,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
                 // Convert LT subjects to offer subjects object
                 foreach (var ltSubject in subjects)
                 {
-                    var offerSubject = new PriceOfferSubject(ltSubject.Id, ltSubject.Value);
+                    var offerSubject = new PriceOfferSubject(ltSubject.Id, ltSubject.Value, false);
                     if (!string.IsNullOrEmpty(subject) && subject.Equals(ltSubject.Value))
                     {
                         data.ProjectSubject = offerSubject;
@@ -506,7 +506,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             {
                 // Subject project is not found in the known subjects, add project specific one
                 data.ProjectSubject = new PriceOfferSubject(Guid.NewGuid(), subject, isNew: true);
-                if ((Role == LTUserRoles.Owner) || (Role == LTUserRoles.Administrator))
+                if ((Role == LTUserRoles.PrimaryAdmin) || (Role == LTUserRoles.Admin))
                 {
                     data.Subjects.Add(data.ProjectSubject);
                 }
@@ -561,7 +561,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             {
                 // Language pair project is not found in the known language pairs, add project specific one
                 data.ProjectLangPair = new LanguagePairDisplayed(Guid.NewGuid(), languagePair.SourceLanguage, languagePair.TargetLanguage, isNew: true);
-                if ((Role == LTUserRoles.Owner) || (Role == LTUserRoles.Administrator))
+                if ((Role == LTUserRoles.PrimaryAdmin) || (Role == LTUserRoles.Admin))
                 {
                     data.LanguagePairs.Add(data.ProjectLangPair);
                 }
@@ -579,11 +579,11 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             return data;
         }
 
-        private void updateFromLTCompleted(Task<CommunicateWithLT.UpdateFromLtResult> task)
+        private void updateFromLTCompleted(System.Threading.Tasks.Task<CommunicateWithLT.UpdateFromLtResult> task)
         {
             // The helper decides whether the task was cancelled, faulted or is otherwise unusable.
             // Past this check task.Result is read directly.
-            if (CommunicateWithLT.CompletionFuncNeedToReturn(task))
+            if (CommunicateWithLT.CompletionFuncNeedToReturn(task, null))
             {
                 return;
             }
@@ -621,9 +621,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             LTLocalCacheManager.SaveProjectMeta(localProjectMetaCache);
         }
 
-        private void updatePricingStrategiesFromLTCompleted(Task<List<LTPricingStrategy>> task)
+        private void updatePricingStrategiesFromLTCompleted(System.Threading.Tasks.Task<List<LTPricingStrategy>> task)
         {
-            if (CommunicateWithLT.CompletionFuncNeedToReturn(task))
+            if (CommunicateWithLT.CompletionFuncNeedToReturn(task, null))
             {
                 return;
             }
@@ -636,9 +636,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             LTLocalCacheManager.SavePricingStrategies(localPricingCache);
         }
 
-        private void updateCurrenciesFromLTCompleted(Task<List<LTCurrency>> task)
+        private void updateCurrenciesFromLTCompleted(System.Threading.Tasks.Task<List<LTCurrency>> task)
         {
-            if (CommunicateWithLT.CompletionFuncNeedToReturn(task))
+            if (CommunicateWithLT.CompletionFuncNeedToReturn(task, null))
             {
                 return;
             }
@@ -646,9 +646,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject
             PriceOfferSelectorViewModel.UpdateCurrencies(currencies);
         }
 
-        private void uploadLanguagePairToLTCompleted(Task<LTLanguagePair> task)
+        private void uploadLanguagePairToLTCompleted(System.Threading.Tasks.Task<LTLanguagePair> task)
         {
-            if (CommunicateWithLT.CompletionFuncNeedToReturn(task))
+            if (CommunicateWithLT.CompletionFuncNeedToReturn(task, null))
             {
                 return;
             }

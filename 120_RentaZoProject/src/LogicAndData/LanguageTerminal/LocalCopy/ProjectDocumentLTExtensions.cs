@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using RentaZo.Project.POVReports;
 
 namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
 {
@@ -35,6 +37,33 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.LocalCopy
             var serverProjectGuid = projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid;
             var ltData = LTLocalCopyDataManager.GetData(serverProjectGuid, projectDocument.ProjectDirectory);
             return ltData;
+        }
+
+        /// <summary>
+        /// (In no part of the first commit; written from its caller, LTTrackingProjectSynchronizer.)
+        /// Each document's item in the most recent analysis report that holds the document, with that
+        /// report; documents that no analysis report holds get no entry.
+        /// </summary>
+        public static Dictionary<AnalysisReportItem, Report> GetMostRecentDocumentAnalyses(this ProjectDocument projectDocument)
+        {
+            var result = new Dictionary<AnalysisReportItem, Report>();
+            var seenDocuments = new HashSet<Guid>();
+            foreach (var reportInfo in projectDocument.ReportController.ListAnalysisReports(null).OrderByDescending(r => r.Created))
+            {
+                var report = projectDocument.ReportController.GetReport(reportInfo) as AnalysisReports;
+                if (report == null)
+                {
+                    continue;
+                }
+                foreach (var item in report.EnumerateByDocumentResults())
+                {
+                    if (seenDocuments.Add(item.DocumentInfo.DocumentGuid))
+                    {
+                        result.Add(item, report);
+                    }
+                }
+            }
+            return result;
         }
 
         public static LTLocalCopySynchronizer GetSynchronizer(this ProjectDocument projectDocument)

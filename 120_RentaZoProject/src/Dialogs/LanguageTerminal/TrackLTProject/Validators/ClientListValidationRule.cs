@@ -19,9 +19,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject.Validators
 
             if (viewModel != null && viewModel.Client != null && viewModel.Client.IsNew)
             {
-                // Admins and vendor managers get a message naming the new client; project managers
+                // Admins and primary admins get a message naming the new client; project managers
                 // get a fixed message without it.
-                if (viewModel.Role == LTUserRoles.Admin || viewModel.Role == LTUserRoles.VendorManager)
+                if (viewModel.Role == LTUserRoles.Admin || viewModel.Role == LTUserRoles.PrimaryAdmin)
                 {
                     return new ValidationResult(false, string.Format(RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.TrackLTProject.Validators.ClientListValidationRule.Admin"), viewModel.Client.Name));
                 }

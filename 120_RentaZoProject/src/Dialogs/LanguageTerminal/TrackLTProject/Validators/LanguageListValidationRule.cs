@@ -21,7 +21,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject.Validators
             // other than the three listed always pass.
             if (viewModel != null && viewModel.LanguagePair != null && viewModel.LanguagePair.IsNew)
             {
-                if (viewModel.Role == LTUserRoles.Admin || viewModel.Role == LTUserRoles.VendorManager)
+                if (viewModel.Role == LTUserRoles.Admin || viewModel.Role == LTUserRoles.PrimaryAdmin)
                 {
                     // The admin message is formatted with the pair's DisplayName, so the resource
                     // string is expected to hold a {0} placeholder.

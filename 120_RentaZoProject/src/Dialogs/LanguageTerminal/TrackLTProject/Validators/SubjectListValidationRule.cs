@@ -7,7 +7,7 @@ using RentaZo.Common.LanguageTerminal.Data;
 namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject.Validators
 {
     /// <summary>
-    /// Fails validation for a new subject when the user is an admin, vendor manager or project
+    /// Fails validation for a new subject when the user is an admin, primary admin or project
     /// manager; otherwise passes.
     /// </summary>
     public class SubjectListValidationRule : ValidationRule
@@ -19,7 +19,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.TrackLTProject.Validators
 
             if (viewModel != null && viewModel.Subject != null && viewModel.Subject.IsNew)
             {
-                if (viewModel.Role == LTUserRoles.Admin || viewModel.Role == LTUserRoles.VendorManager)
+                if (viewModel.Role == LTUserRoles.Admin || viewModel.Role == LTUserRoles.PrimaryAdmin)
                 {
                     // The subject's Name fills the {0} placeholder in the admin resource string.
                     return new ValidationResult(false, string.Format(RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.TrackLTProject.Validators.SubjectListValidationRule.Admin"), viewModel.Subject.Name));
