@@ -151,7 +151,7 @@ namespace RentaZo.DocConverters.MSExcel
             // route is selected on construction; the Configuration setter later applies the stored
             // value.
             config.ImportType = MSExcelFilterConfiguration.MSExcelImportType.XLSX;
-            rbImportAsXLS.Checked = (config.ImportType == MSExcelFilterConfiguration.MSExcelImportType.Excel);
+            rbImportAsXLS.Checked = (config.ImportType == MSExcelFilterConfiguration.MSExcelImportType.XLS);
 			rbImportAsXLSX.Checked = !rbImportAsXLS.Checked;
 			
             if (!XlsxAvailabilityManager.XLSXCapable)
@@ -209,7 +209,7 @@ namespace RentaZo.DocConverters.MSExcel
 								Log.WriteError(string.Format("MSExcelConfiguratorControl - startExcel - error {0}", e));
 								if (!officeMissingErrorMessageAlreadyShown)
 								{
-									MessageBox.Show(this.ParentForm, RentaZo.Common.RentaZoResourceManager.Instance.GetString("DocConverters.OfficeError"), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+									MessageBox.Show(this.ParentForm, RentaZo.Common.RentaZoResourceManager.Instance.GetString("DocConverters.OfficeError"), RentaZo.Common.AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 									officeMissingErrorMessageAlreadyShown = true;
 								}
 								// Returning here leaves closed false and sourceApp null, and skips
@@ -785,9 +785,9 @@ namespace RentaZo.DocConverters.MSExcel
 				radioRLTD.Checked=config.LinearizationDir==LinearizationDirOptions.RLTD;
 				radioTDLR.Checked=config.LinearizationDir==LinearizationDirOptions.TDLR;
 				radioTDRL.Checked=config.LinearizationDir==LinearizationDirOptions.TDRL;
-				radioNoComment.Checked=config.CommentType==CommentTypes.none;
-				radioSimpleComment.Checked=config.CommentType==CommentTypes.simple;
-				radioAdvancedComment.Checked=config.CommentType==CommentTypes.advanced;
+				radioNoComment.Checked=config.CommentType==CommentTypes.No;
+				radioSimpleComment.Checked=config.CommentType==CommentTypes.Simple;
+				radioAdvancedComment.Checked=config.CommentType==CommentTypes.Advanced;
 				chk_Aspose.Checked=config.UseAsposeForConversions;
 				chk_IncludeFormulae.Checked=config.IncludeFormulae;
 				chk_IncludeSheetNames.Checked=config.IncludeSheetNames;
@@ -818,7 +818,7 @@ namespace RentaZo.DocConverters.MSExcel
 				xlsxConfigControl.Configuration = config.XLSXConfiguration;
 				// Checking rbImportAsXLS raises rbImportAsXLS_CheckedChanged, which writes
 				// ImportType back and swaps the visible panel.
-				rbImportAsXLS.Checked = (config.ImportType == MSExcelFilterConfiguration.MSExcelImportType.Excel);
+				rbImportAsXLS.Checked = (config.ImportType == MSExcelFilterConfiguration.MSExcelImportType.XLS);
 
 				ActivateControls();
 
@@ -837,9 +837,9 @@ namespace RentaZo.DocConverters.MSExcel
 			if(radioRLTD.Checked) config.LinearizationDir=LinearizationDirOptions.RLTD;
 			if(radioTDLR.Checked) config.LinearizationDir=LinearizationDirOptions.TDLR;
 			if(radioTDRL.Checked) config.LinearizationDir=LinearizationDirOptions.TDRL;
-			if(radioNoComment.Checked) config.CommentType=CommentTypes.none;
-			if(radioSimpleComment.Checked) config.CommentType=CommentTypes.simple;
-			if(radioAdvancedComment.Checked) config.CommentType=CommentTypes.advanced;
+			if(radioNoComment.Checked) config.CommentType=CommentTypes.No;
+			if(radioSimpleComment.Checked) config.CommentType=CommentTypes.Simple;
+			if(radioAdvancedComment.Checked) config.CommentType=CommentTypes.Advanced;
 			config.UseAsposeForConversions=chk_Aspose.Checked;
 			config.IncludeFormulae=chk_IncludeFormulae.Checked;
 			config.IncludeSheetNames=chk_IncludeSheetNames.Checked;
@@ -854,7 +854,7 @@ namespace RentaZo.DocConverters.MSExcel
 			CopyRanges(contextOptions.excludeRangeSelector.MyRanges,config.NoContextRanges);
 			CopyRanges(contextOptions.ruleRangeSelector.MyRanges,config.AdvContextRules);
 
-			config.ImportType = rbImportAsXLS.Checked ? MSExcelFilterConfiguration.MSExcelImportType.Excel : MSExcelFilterConfiguration.MSExcelImportType.XLSX;
+			config.ImportType = rbImportAsXLS.Checked ? MSExcelFilterConfiguration.MSExcelImportType.XLS : MSExcelFilterConfiguration.MSExcelImportType.XLSX;
 			// The child panel's settings are copied into the existing XLSX configuration object
 			// rather than replacing it, so the instance given to the child panel stays in use.
 			config.XLSXConfiguration.CopyData(xlsxConfigControl.Configuration);
@@ -864,7 +864,7 @@ namespace RentaZo.DocConverters.MSExcel
 		{
 			if (rbImportAsXLS.Checked)
 			{
-				config.ImportType = MSExcelFilterConfiguration.MSExcelImportType.Excel;
+				config.ImportType = MSExcelFilterConfiguration.MSExcelImportType.XLS;
 			}
 			else
 			{

@@ -28,7 +28,7 @@ namespace RentaZo.TexTraMT
             TextBoxSecret.Text = dec(_settings.API_SECRET);
             TextBoxServerURL.Text = dec(_settings.API_server_url);
             ComboBoxProtocol.Text = dec(_settings.API_protocol);
-            numericUpDownAPI同時接続数.Value = _settings.API_同時接続数;
+            numericUpDownAPI同時接続数.Value = _settings.API_conection_number;
             // The proxy counts as on only when the decrypted proxy URL is non-blank. Port and ID
             // do not affect this.
             bool isProxyOn = !string.IsNullOrWhiteSpace(dec(_settings.proxy));
@@ -161,7 +161,7 @@ namespace RentaZo.TexTraMT
                 || dec(_settings.API_SECRET) != TextBoxSecret.Text
                 || dec(_settings.API_server_url) != TextBoxServerURL.Text
                 || dec(_settings.API_protocol) != ComboBoxProtocol.Text
-                || _settings.API_同時接続数 != numericUpDownAPI同時接続数.Value
+                || _settings.API_conection_number != numericUpDownAPI同時接続数.Value
                 || _proxy_init[0] != TextBoxProxyURL.Text
                 || _proxy_init[1] != TextBoxProxyPort.Text
                 || _proxy_init[2] != TextBoxProxyID.Text
@@ -183,7 +183,7 @@ namespace RentaZo.TexTraMT
             _settings.API_protocol = enc(ComboBoxProtocol.Text);
             // The cast is exact because the control allows only whole numbers from 1 to 3. The
             // collection created below gets this as its bounded capacity, e.g. 2 gives capacity 2.
-            _settings.API_同時接続数 = (int) numericUpDownAPI同時接続数.Value;
+            _settings.API_conection_number = (int) numericUpDownAPI同時接続数.Value;
             if (radioButtonProxyYes.Checked)
             {
                 _settings.proxy = enc(TextBoxProxyURL.Text);
@@ -201,7 +201,7 @@ namespace RentaZo.TexTraMT
             }
 
             // コネクション数すべて返却したコレクション作成
-            ServerAccessor._que_api_connect[_settings] = new System.Collections.Concurrent.BlockingCollection<int>(_settings.API_同時接続数);
+            ServerAccessor._que_api_connect[_settings] = new System.Collections.Concurrent.BlockingCollection<int>(_settings.API_conection_number);
         }
 
         // プロキシパスワードが新規に入力された場合のみ設定する
@@ -307,7 +307,7 @@ namespace RentaZo.TexTraMT
             if (dic_p.ContainsKey(P_PPass))
                 s.proxy_password = ModuleText.decrypt(dic_p[P_PPass]);
             if (dic_p.ContainsKey(P_Param1))
-                s.API画面パスワード = ModuleText.decrypt(dic_p[P_Param1]);
+                s.API_form_password = ModuleText.decrypt(dic_p[P_Param1]);
 
             s.Save();
         }
@@ -364,7 +364,7 @@ namespace RentaZo.TexTraMT
 
         private void ButtonPassword_Click(object sender, global::System.EventArgs e)
         {
-            var f = new FormAPI設定_パス設定(false, _settings);
+            var f = new FormAPISettings_Password(false, _settings);
             f.ShowDialog();
         }
 

@@ -417,5 +417,18 @@ namespace RentaZo.TexTraMT
             var value = get_hash(str);
             return value == hash;
         }
+
+        // Missing from the first commit (no part holds them): the protection of the stored API and proxy settings that
+        // the other version of the API settings screen (FormAPISetting.cs) reads and writes, written from its calls:
+        // the user's data protection (138's DPAPIHelper).
+        public static string encrypt(string str)
+        {
+            return RentaZo.Addins.Common.Utils.DPAPIHelper.Encrypt(str, RentaZo.Addins.Common.Utils.DPAPIHelper.Store.User);
+        }
+
+        public static string decrypt(string str)
+        {
+            return RentaZo.Addins.Common.Utils.DPAPIHelper.Decrypt(str, RentaZo.Addins.Common.Utils.DPAPIHelper.Store.User);
+        }
     }
 }

@@ -82,7 +82,7 @@ namespace RentaZo.TaasClient
                 {
                     // The file content is decrypted first and then parsed as XML. Any failure in
                     // either step falls back to the defaults below.
-                    using (var strReader = new StringReader(DPAPIHelper.Decrypt(File.ReadAllText(configFile), DPAPIHelper.Store.Local)))
+                    using (var strReader = new StringReader(DPAPIHelper.Decrypt(File.ReadAllText(configFile), DPAPIHelper.Store.LOCAL_MACHINE)))
                     {
                         var serializer = new XmlSerializer(typeof(Settings));
                         Settings = (Settings)serializer.Deserialize(strReader);
@@ -131,7 +131,7 @@ namespace RentaZo.TaasClient
                     serializer.Serialize(strWriter, this.Settings);
                 }
 
-                var encrypted = DPAPIHelper.Encrypt(strBuilder.ToString(), DPAPIHelper.Store.Local);
+                var encrypted = DPAPIHelper.Encrypt(strBuilder.ToString(), DPAPIHelper.Store.LOCAL_MACHINE);
                 File.WriteAllText(this.configPath, encrypted);
             }
             catch (Exception ex)

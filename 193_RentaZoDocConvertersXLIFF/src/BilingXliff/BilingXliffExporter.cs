@@ -1,8 +1,7 @@
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 
-using RentaZo.Common.Log;
-using RentaZo.Common.ProjectInterfaces;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo; // 071's document info (the namespaces of the older copy are in no part)
 using RentaZo.Project;
 using System;
 using System.Collections.Generic;
@@ -61,7 +60,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 					{
 						progressForm.SafeSetMaxProgressForAll(items.Count);
 						progressForm.SafeSetProgressForAll(i);
-						progressForm.SafeAppendLine(String.Format(RentaZoResourceManager.Instance.GetString("TranslationDocExporter.ExportingDocTo"), item.Name, targetPath));
+						progressForm.SafeAppendLine(String.Format(RentaZoResourceManager.Instance.GetString("TranslationDocExporter.ExportingDocTo"), item.DisplayName, targetPath));
                         progressForm.SafeAppendLine(RentaZoResourceManager.Instance.GetString("TranslationDocExporter.Exporting"));
 					}
 					if (fileMaxProgresses != null)

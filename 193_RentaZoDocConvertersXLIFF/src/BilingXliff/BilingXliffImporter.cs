@@ -12,7 +12,6 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 
 	using RentaZo.Common;
 	using RentaZo.Common.Interfaces;
-	using RentaZo.Common.DocHandling;
 
 
 	public class BilingXliffImporter : IDisposable

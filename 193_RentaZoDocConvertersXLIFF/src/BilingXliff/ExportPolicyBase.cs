@@ -14,7 +14,6 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 	using RentaZo.Common.Interfaces;
 
 using RentaZo.Activator.Common;
-using RentaZo.Common.DocHandling;
 
 	public class ExportPolicyBase
 	{
@@ -31,7 +30,7 @@ using RentaZo.Common.DocHandling;
 			{
 				switch(s.ITags[i].Type)
 				{
-					case ITagType.End:
+					case ITagType.Close:
 					{
 						if (ht.ContainsKey(s.ITags[i]))
 						{
@@ -46,7 +45,7 @@ using RentaZo.Common.DocHandling;
 						}
 					}
 
-					case ITagType.Begin:
+					case ITagType.Open:
 					{
 						string tag_name = s.ITags[i].Name;
 						int depth = 0;
@@ -55,11 +54,11 @@ using RentaZo.Common.DocHandling;
 						{
 							if (s.ITags[j].Name == tag_name)
 							{
-								if (s.ITags[j].Type == ITagType.Begin)
+								if (s.ITags[j].Type == ITagType.Open)
 								{
 									++depth;
 								}
-								if (s.ITags[j].Type == ITagType.End)
+								if (s.ITags[j].Type == ITagType.Close)
 								{
 									if (depth == 0)
 									{
@@ -89,7 +88,7 @@ using RentaZo.Common.DocHandling;
 						continue;
 					}
 
-					case ITagType.Tag:
+					case ITagType.OpenClose:
 					{
 						tag_map.Add(tagid);
 						++tagid;
@@ -129,7 +128,7 @@ using RentaZo.Common.DocHandling;
 						tag_map.RemoveAt(0);
 
 						string tag_type = "";
-						if (the_tag.Type == ITagType.Tag)
+						if (the_tag.Type == ITagType.OpenClose)
 						{
 							tag_type = "ph";
 						}
@@ -137,7 +136,7 @@ using RentaZo.Common.DocHandling;
 						{
 							if (tag_id > 0)
 							{
-								tag_type = the_tag.Type == ITagType.Begin ? "bpt" : "ept";
+								tag_type = the_tag.Type == ITagType.Open ? "bpt" : "ept";
 							}
 							else
 							{
@@ -151,7 +150,7 @@ using RentaZo.Common.DocHandling;
 						xliff.WriteAttributeString("id", tag_id.ToString());
 						if (tag_type == "it")
 						{
-							xliff.WriteAttributeString("pos", the_tag.Type == RentaZo.Common.ITagType.Begin ? "open": "close");
+							xliff.WriteAttributeString("pos", the_tag.Type == RentaZo.Common.ITagType.Open ? "open": "close");
 						}
 						System.Text.StringBuilder xml_tag = new System.Text.StringBuilder();
 						writeTagText(xml_tag, the_tag);
@@ -223,7 +222,7 @@ using RentaZo.Common.DocHandling;
 			System.Text.StringBuilder sb2 = new System.Text.StringBuilder();
 
 			sb.Append("&lt;");
-			if (it.Type == RentaZo.Common.ITagType.End)
+			if (it.Type == RentaZo.Common.ITagType.Close)
 			{
 				sb.Append("/");
 			}
@@ -258,7 +257,7 @@ using RentaZo.Common.DocHandling;
 				sb.Append("&quot;");
 			}
 
-			if (it.Type == ITagType.Tag)
+			if (it.Type == ITagType.OpenClose)
 			{
 				sb.Append(" /");
 			}
@@ -288,7 +287,7 @@ using RentaZo.Common.DocHandling;
 		}
 
 		protected void WriteReferenceDocumentHeader(XmlTextWriter xliff, string previewFolder,
-			List<string> keyWords, RentaZo.DocConverterFramework.DocumentConverterConfigurationBase config)
+			List<string> keyWords, RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase config)
 		{
 			xliff.WriteStartElement("header");
 			xliff.WriteWhitespace("\r\n");
@@ -309,7 +308,7 @@ using RentaZo.Common.DocHandling;
 			xliff.WriteStartElement("tool");
 			xliff.WriteAttributeString("tool-id", "MQ");
 			xliff.WriteAttributeString("tool-name", "RentaZo"); 
-			xliff.WriteAttributeString("tool-version", RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(true).ToString());
+			xliff.WriteAttributeString("tool-version", RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion().ToString());
 			xliff.WriteAttributeString("tool-company", "Bridarix");
 			xliff.WriteEndElement();
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.Project;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo; // 071's document info (the namespaces of the older copy are in no part)
 
 namespace RentaZo.DocConverters.XLIFF.BilingXliff
 {

@@ -12,15 +12,12 @@ using RentaZo.Common;
 using RentaZo.Common.Utils;
 using RentaZo.DocConverterFramework;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using RentaZo.Common.Log;
 
-using RentaZo.Common.ProjectInterfaces;
 using System.Windows.Forms.VisualStyles;
-using Conv = RentaZo.DocConverterFramework.DocumentConverter;
 
 namespace RentaZo.DocConverters.XLIFF.BilingXliff
 {
@@ -257,7 +254,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 		/// </summary>
 		/// <param name="base64config">Base-64-encoded serialized config.</param>
 		/// <returns>The new config object, or null if param was empty.</returns>
-		protected DocumentConverterConfigurationBase CreateFilterConfig(string base64Config)
+		protected RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase CreateFilterConfig(string base64Config)
 		{
 			if (base64Config == null || base64Config.Length < 1) return null;		// no config, no filter
 
@@ -283,7 +280,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 			unzipped.Position = 0;
 
 			BinaryFormatter formatter = new BinaryFormatter();
-			return (DocumentConverterConfigurationBase)formatter.Deserialize(unzipped);
+			return (RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase)formatter.Deserialize(unzipped);
 		}
 
 		/// <summary>
@@ -294,7 +291,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 		protected string CreatePreviewFolder(string base64Preview)
 		{
 			if (String.IsNullOrEmpty(base64Preview)) return null;
-			string previewFolder = IOHelper.GetUniqueSubfolder(IOHelper.GetTempPathC(), "rdi");
+			string previewFolder = Bridarix.Utils.IOHelper.GetUniqueSubfolder(Bridarix.Utils.TempPathHelper.GetTempPathC(), "rdi");
 			Directory.CreateDirectory(previewFolder);
 
 			MemoryStream stream = new MemoryStream();

@@ -35,7 +35,7 @@ namespace RentaZo.Tests
                     PluginHost.Settings("WordfastSettings.xml", PluginHost.Wordfast(relay.Url, "ann"));
                     using (PluginHost.Start())
                     {
-                        Assert.Equal(new[] { "EuroTermBank", "WordfastTBPlugin" }, TBAddinManager.Instance.Directors.Select(d => d.Director.PluginID).OrderBy(i => i));
+                        Assert.Equal(new[] { "EuroTermBank", "TaaS", "WordfastTBPlugin" }, TBAddinManager.Instance.Directors.Select(d => d.Director.PluginID).OrderBy(i => i));
                         var errors = new List<Exception>();
                         var terms = Lookup("The red car", errors).OrderBy(t => t.StartPosInSegment.Value).ToList();
                         Assert.Equal(new[] { "rot@4", "Auto@8" }, terms.Select(t => t.TargetTerm.FinalPlainText + "@" + t.StartPosInSegment.Value));

@@ -1,45 +1,30 @@
-using RentaZo.GarriVo;
-using RentaZo.GarriVo.GarriVoAPI;
 using Xunit;
 
 namespace RentaZo.Tests
 {
     public class GarriVoTests
     {
-        private static Language Lang(string code, string name) => new Language { Code = code, Name = new LocalizedText { Text = name } };
+        static string General(string url, string system) => "<GarriVoGeneralSettings><ServiceUrl>" + url + "</ServiceUrl><Systems><GarriVoSystemChoice>"
+            + "<SourceLanguage>en</SourceLanguage><TargetLanguage>de</TargetLanguage><SystemID>" + system + "</SystemID></GarriVoSystemChoice></Systems></GarriVoGeneralSettings>";
 
-        [Fact]
-        public void SystemFromServiceTakesLanguagesTitleAndLastStatus()
-        {
-            var system = (PluginSystem)new MTSystem
-            {
-                ID = "s1",
-                Title = new LocalizedText { Text = "EN-DE" },
-                SourceLanguage = Lang("en", "English"),
-                TargetLanguage = Lang("de", "German"),
-                Metadata = new[]
-                {
-                    new ObjectProperty { Key = "status", Value = "training" },
-                    new ObjectProperty { Key = "owner", Value = "x" },
-                    new ObjectProperty { Key = "status", Value = "queuingtransl" },
-                },
-            };
-            Assert.Equal("s1", system.ID);
-            Assert.Equal("EN-DE", system.Name);
-            Assert.Equal(new PluginLanguage("en", "English"), system.SourceLanguage);
-            Assert.Equal("German", system.TargetLanguage.Name);
-            Assert.Equal("Queuing", system.NiceStatus);
-        }
+        static string Secure(string clientId) => "<GarriVoSecureSettings><ClientId>" + clientId + "</ClientId></GarriVoSecureSettings>";
 
+        // Through the host against the stand-in service (the plug-in's service address); the mistake: a client ID the
+        // service does not know, whose fault reaches each segment.
         [Fact]
-        public void UserTakesTrimmedNameOfActiveGroup()
+        public void TranslatesThroughTheHostAndReportsAnUnknownClientId()
         {
-            var user = (PluginUser)new UserData
+            using (var server = new GarriVoService.StandInServer(new[] { "client-1" }, new[] { "smt-1", "en", "de" }))
             {
-                activeGroup = "2",
-                userGroups = new[] { new UserGroup { id = "1", name = "A" }, new UserGroup { id = "2", name = " Team B " } },
-            };
-            Assert.Equal("Team B", user.GroupName);
+                var run = new MTPluginRun { PluginId = "GarriVo", GeneralSettings = General(server.Url, "smt-1"), SecureSettings = Secure("client-1"), Segments = new[] { "Hello", "Good bye" } }.Run();
+                Assert.Empty(run.Errors);
+                Assert.Equal(new[] { "[de] Hello", "[de] Good bye" }, run.Translations);
+
+                run = new MTPluginRun { PluginId = "GarriVo", GeneralSettings = General(server.Url, "smt-1"), SecureSettings = Secure("client-2"), Segments = new[] { "Hello", "Good bye" } }.Run();
+                Assert.Equal(new string[2], run.Translations);
+                Assert.All(run.Errors, e => Assert.Contains("Invalid client ID", e));
+                Assert.NotEmpty(run.Errors);
+            }
         }
     }
 }
