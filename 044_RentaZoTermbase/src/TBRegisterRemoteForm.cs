@@ -26,7 +26,7 @@ namespace RentaZo.Termbase
 		private System.Windows.Forms.Button btnOffline;
 		private TBGlobalInfoList tbGlobalInfoList;
 		private System.ComponentModel.IContainer components;
-		private RentaZo.Common.ServerConnectControl serverConnectControl;
+		private RentaZo.Controls.ServerConnectControl serverConnectControl;
 		private System.Windows.Forms.Button btnHelp;
 
 		public TBRegisterRemoteForm()
@@ -97,7 +97,7 @@ namespace RentaZo.Termbase
 			this.btnAdd = new System.Windows.Forms.Button();
 			this.btnOffline = new System.Windows.Forms.Button();
 			this.tbGlobalInfoList = new TBGlobalInfoList();
-			this.serverConnectControl=new RentaZo.Common.ServerConnectControl();
+			this.serverConnectControl=new RentaZo.Controls.ServerConnectControl();
 			this.btnHelp = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
@@ -162,7 +162,7 @@ namespace RentaZo.Termbase
 			this.serverConnectControl.Name = "serverConnectControl";
 			this.serverConnectControl.Size = new System.Drawing.Size(509, 38);
 			this.serverConnectControl.TabIndex = 0;
-			this.serverConnectControl.ServerSelected += new RentaZo.Common.ServerConnectControl.ServerSelectedDelegate(serverConnectControl_ServerSelected);
+			this.serverConnectControl.ServerSelected += new RentaZo.Controls.ServerConnectControl.ServerSelectedDelegate(serverConnectControl_ServerSelected);
 
 			// 
 			// btnHelp
@@ -291,11 +291,11 @@ namespace RentaZo.Termbase
                 // rights-filtered call is used only from that version on.
                 if (!ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(2, 3, 8), this.ServerName))
                 {
-                    folders = serverTBManager.GetProjectInfos() as TBProjectInfoCollection;
+                    folders = new RentaZo.Controls.ResFx.ServerHeavyResourceManager(serverTBManager, RentaZo.Common.ResFx.HeavyResourceTypes.TB, this.ServerName).GetProjectInfos() as TBProjectInfoCollection;
                 }
                 else
                 {
-                    folders = serverTBManager.GetProjectInfosRightFiltered() as TBProjectInfoCollection;
+                    folders = new RentaZo.Controls.ResFx.ServerHeavyResourceManager(serverTBManager, RentaZo.Common.ResFx.HeavyResourceTypes.TB, this.ServerName).GetProjectInfos() as TBProjectInfoCollection;
                 }
 
                 foreach (TBProjectInfo folder in folders)
@@ -395,7 +395,7 @@ namespace RentaZo.Termbase
 
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            HelpHelper.ShowHelp(AppDefines.HelpFileName, "en_2100_tbregisterremoteform.html");
+            RentaZo.Controls.HelpHelper.ShowHelp("en_2100_tbregisterremoteform.html");
         }
 
         private void TBRegisterRemoteForm_KeyDown(object sender, KeyEventArgs e)

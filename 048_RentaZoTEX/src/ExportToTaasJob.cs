@@ -26,7 +26,7 @@ internal class ExportToTaasJob: SimpleClientJobBase
     {
         // Materialized with ToList so Count can set the progress maximum before the loop.
         List<Candidate> candidatesToAddToTaas = texData.Data.Candidates.Where(c => c.Status == CandidateStatus.Accepted).ToList();
-        string srcLang = texData.ExtractionOptions.ExtractionSourceLanguagePair.Source.MajorLang;
+        string srcLang = texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.MajorLang;
 
         // An unsupported source language stops the whole job, since every entry sent needs its
         // source side.

@@ -1,7 +1,6 @@
 namespace RentaZo.TEX;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
@@ -57,7 +56,7 @@ internal class ExportToTermbaseJob : JobBaseWithExecutionContext<IGuiContextProg
 
 		if (tbProjectInfo.GlobalInfo.IsLocal())
 		{
-			IBuildSession buildSession = ProjectTermbaseServiceManager.TermbaseManager.GetBuildSession(tbProjectInfo.Guid, LifecycleManagedResourceTag.CreateElementAccessor);
+			IBuildSession buildSession = ProjectTermbaseServiceManager.TermbaseManager.GetBuildSession(tbProjectInfo.Guid, LifecycleManagedResourceTag.TBBatchAddOrUpdateOther);
 			// Entries are added lazily as the enumerator yields them; Commit runs only if every
 			// add succeeds, and the session is disposed either way.
 			try
@@ -114,16 +113,16 @@ internal class ExportToTermbaseJob : JobBaseWithExecutionContext<IGuiContextProg
 				tbEntry.Subject = tbMetaSubject;
 
 				LanguageSettings lngSettings = tbProjectInfo.GlobalInfo.LanguageNewDefaultOptions
-					.FirstOrDefault(ls => ls.LanguageID == texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode);
+					.FirstOrDefault(ls => ls.languageID == texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode);
 
-				// A source term containing '*' or '|' forces prefix and suffix partial matching,
+				// A source term containing '*' or '|' forces custom partial matching (the marks set it),
 				// creating default settings for the language if the termbase has none.
 				if (candidate.SourceTerms.Any(x => x.Words.Any(z => z.IndexOfAny(['*', '|']) != -1)))
 				{
-					lngSettings ??= new LanguageSettings(texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode);
+					lngSettings ??= new LanguageSettings { languageID = texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode };
 					// This modifies the settings object found in LanguageNewDefaultOptions itself
 					// when one exists, not a copy.
-					lngSettings.prefixMatching = TBPartialMatch.PrefixAndSuffix;
+					lngSettings.PrefixMatching = TBPartialMatch.Custom;
 				}
 
 				tbEntry.Languages.Add(createTBItemEx(texData.Data.ExtractionOptions.ExtractionSourceLanguagePair.Source.LangCode, candidate.SourceTerms
@@ -136,12 +135,12 @@ internal class ExportToTermbaseJob : JobBaseWithExecutionContext<IGuiContextProg
 				))
 				{
 					lngSettings = tbProjectInfo.GlobalInfo.LanguageNewDefaultOptions
-					.FirstOrDefault(ls => ls.LanguageID == lang);
+					.FirstOrDefault(ls => ls.languageID == lang);
 
 					if (candidate.GetTarget(lang).Any(x => x.Words.Any(z => z.IndexOfAny(['*', '|']) != -1)))
 					{
-						lngSettings ??= new LanguageSettings(lang);
-						lngSettings.prefixMatching = TBPartialMatch.PrefixAndSuffix;
+						lngSettings ??= new LanguageSettings { languageID = lang };
+						lngSettings.PrefixMatching = TBPartialMatch.Custom;
 					}
 
 					tbEntry.Languages.Add(createTBItemEx(lang, candidate.GetTarget(lang), lngSettings, candidate.GetTargetExampleString(lang)));

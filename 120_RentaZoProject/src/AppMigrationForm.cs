@@ -77,7 +77,7 @@ namespace RentaZo.Project
 			InitializeComponent();
 
 			ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
-			label1.Text = string.Format(RentaZoResourceManager.Instance.GetString("AppMigrationForm.WelcomeMessage2"), AppDefines.ProductName);
+			label1.Text = string.Format(RentaZoResourceManager.Instance.GetString("AppMigrationForm.WelcomeMessage2"), AppDefines.AppName);
 
 			this.need2MigrateTM = need2MigrateTM;
 			this.need2MigrateTB = need2MigrateTB;
@@ -97,7 +97,7 @@ namespace RentaZo.Project
 			String myDocsFolderName = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 			myDocsFolderName = Path.Combine(
 				myDocsFolderName,
-				AppDefines.ProductName + " Backup");
+				AppDefines.AppName + " Backup");
 
 			safeTMBackupFolderName = Path.Combine(
 				myDocsFolderName,

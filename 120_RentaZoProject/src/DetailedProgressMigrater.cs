@@ -3,6 +3,7 @@ using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.Async;
+using RentaZo.Common;
 
 namespace RentaZo.Project;
 

@@ -37,6 +37,8 @@ namespace RentaZo.Controls
     // 158's bilingual reference document: the corpus document's content changed.
     CorpusContent = CorpusDocument,
     // 134's Muse list.
-    MUSES = Muse
+    MUSES = Muse,
+    // 120's DetailedProgressMigrater: the project's statistics, held while its progress data is converted.
+    ProjectStatistics = ProjectControl
   }
 }

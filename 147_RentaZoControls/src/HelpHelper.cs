@@ -34,6 +34,26 @@ namespace RentaZo.Controls {
 		}
 
 		/// <summary>
+		/// The downloaded help file of the standard editions in the help folder (120's HelpDownloadForm
+		/// saves "AppHelp" + major + minor, "_ger" for German, ".chm" there)
+		/// </summary>
+		public static string HelpFileName {
+			get {
+				return System.IO.Path.Combine(helpFilePath ?? ".", "AppHelp" + helpMajorVersion + helpMinorVersion
+					+ (UserApplicationData.Instance.CurrentUILanguage == "de" ? "_ger" : "") + ".chm");
+			}
+		}
+
+		/// <summary>
+		/// The downloaded full help file (full edition, or asked for) beside HelpFileName: its name ends "_full.chm"
+		/// </summary>
+		public static string FullHelpFileName {
+			get {
+				return HelpFileName.Substring(0, HelpFileName.Length - ".chm".Length) + "_full.chm";
+			}
+		}
+
+		/// <summary>
 		/// Init function to configure the help object
 		/// </summary>
 		public static void Init() {

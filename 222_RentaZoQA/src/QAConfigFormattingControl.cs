@@ -9,6 +9,8 @@ using System.Text;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using Microsoft.Win32;
+using Language = RentaZo.Languages.Language;
+using RentaZo.Utils.Gui.CommonControls;
 
 namespace RentaZo.QA
 {
@@ -147,7 +149,7 @@ namespace RentaZo.QA
 
 			if (newLanguage != null)
 			{
-				oldLang = newLanguage.ShortName;
+				oldLang = newLanguage.LangCode;
 				listCorruptCharactersCodePage.Enabled = true;
 				cbCheckCorruptCharacters.Enabled = true;
 				UpdateShowValueForLang();
@@ -201,7 +203,7 @@ namespace RentaZo.QA
 			{
 				// This needs qaConfiguration to be non-null. Callers reach it only after that is
 				// set.
-				QALanguageSpecificConfiguration qalang = qaConfiguration.GetLanguageConfiguration(listCorruptCharactersLanguage.SelectedLanguage.ShortName);
+				QALanguageSpecificConfiguration qalang = qaConfiguration.GetLanguageConfiguration(listCorruptCharactersLanguage.SelectedLanguage.LangCode);
 				cbCheckCorruptCharacters.Checked = qalang.CheckForCorruptCharacter;
 				// Array.IndexOf gives -1 when the stored code page is not in the list.
 				// SelectedIndex -1 clears the selection, and ApplyLanguageSpec then writes nothing
@@ -556,7 +558,7 @@ namespace RentaZo.QA
 			this.listCorruptCharactersLanguage.Name = "listCorruptCharactersLanguage";
 			this.listCorruptCharactersLanguage.Size = new Size(189, 24);
 			this.listCorruptCharactersLanguage.TabIndex = 31;
-			this.listCorruptCharactersLanguage.SelectedLanguageChanged += new LanguageControl.SelectedLanguageChangedEventHandler(this.listCorruptCharactersLanguage_SelectedLanguageChanged);
+			this.listCorruptCharactersLanguage.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.listCorruptCharactersLanguage_SelectedLanguageChanged);
 			// 
 			// updownCheckIdenticalCapitalizationNumber
 			// 

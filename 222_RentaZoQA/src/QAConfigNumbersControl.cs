@@ -6,6 +6,7 @@ namespace RentaZo.QA
 	using System.Reflection;
 	using System.Windows.Forms;
 	using RentaZo.Common;
+	using Language = RentaZo.Languages.Language;
 
 	/// <summary>
 	/// User control for configuring the number format checks.
@@ -137,7 +138,7 @@ namespace RentaZo.QA
 
 				// Values are shown before the flag is cleared, because setting the controls raises
 				// change events that would otherwise mark the new language as edited.
-				this.selectedConf = this.qaConfiguration.GetLanguageConfiguration(newLanguage.ShortName);
+				this.selectedConf = this.qaConfiguration.GetLanguageConfiguration(newLanguage.LangCode);
 				UpdateShownValues();
 				this.actualLangConfigHasChanged = false;
 			}
@@ -158,8 +159,8 @@ namespace RentaZo.QA
 			if (this.qaConfiguration != null)
 			{
 				this.cbCheckNumberFormats.Checked = this.qaConfiguration.CheckForNumberFormats;
-				this.cbCheckSource.Checked = this.qaConfiguration.CheckForNumberFormatsOnSource;
-				this.cbCheckTarget.Checked = this.qaConfiguration.CheckForNumberFormatsOnTarget;
+				this.cbCheckSource.Checked = this.qaConfiguration.StrictNumbersSource;
+				this.cbCheckTarget.Checked = this.qaConfiguration.StrictNumbersTarget;
 				this.cbCheckForMismatched.Checked = this.qaConfiguration.CheckForMismatchedNumbers;
 			}
 
@@ -189,8 +190,8 @@ namespace RentaZo.QA
 			{
 				this.qaConfiguration.CheckForNumberFormats = this.cbCheckNumberFormats.Checked;
 				this.qaConfiguration.CheckForMismatchedNumbers = this.cbCheckForMismatched.Checked;
-				this.qaConfiguration.CheckForNumberFormatsOnSource = this.cbCheckSource.Checked;
-				this.qaConfiguration.CheckForNumberFormatsOnTarget = this.cbCheckTarget.Checked;
+				this.qaConfiguration.StrictNumbersSource = this.cbCheckSource.Checked;
+				this.qaConfiguration.StrictNumbersTarget = this.cbCheckTarget.Checked;
 			}
 
 			// Check if the configuration has changed, too, and not only the flags.
@@ -457,7 +458,7 @@ namespace RentaZo.QA
 			this.languageControl.Name = "languageControl";
 			this.languageControl.Size = new System.Drawing.Size(184, 24);
 			this.languageControl.TabIndex = 31;
-			this.languageControl.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
+			this.languageControl.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
 			// 
 			// cbCheckNumberFormats
 			// 

@@ -6,6 +6,7 @@ using System.Collections.Specialized;
 using RentaZo.Common;
 using RentaZo.TranslationMemory;
 using System.Reflection;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.QA
 {
@@ -341,7 +342,7 @@ namespace RentaZo.QA
 			this.languageControl.Name = "languageControl";
 			this.languageControl.Size = new System.Drawing.Size(184, 24);
 			this.languageControl.TabIndex = 31;
-			this.languageControl.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
+			this.languageControl.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
 			// 
 			// groupBox1
 			// 
@@ -572,7 +573,7 @@ namespace RentaZo.QA
 				cbCkeckForSpaces.Enabled = true;
 				// selectedConf must point to the new language before UpdateShownValues, which
 				// reads from it.
-				selectedConf = qaConfiguration.GetLanguageConfiguration(newLanguage.ShortName);
+				selectedConf = qaConfiguration.GetLanguageConfiguration(newLanguage.LangCode);
 				UpdateShownValues();
 				// Reset after the values are shown, because filling the checkboxes raises their
 				// handlers, which set the flag.

@@ -88,7 +88,7 @@ namespace RentaZo.QA
             this.languageList.Size = new System.Drawing.Size(248, 24);
             this.languageList.TabIndex = 1;
             this.languageList.Load += new System.EventHandler(this.languageList_Load);
-            this.languageList.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageList_SelectedLanguageChanged);
+            this.languageList.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageList_SelectedLanguageChanged);
             // 
             // rbGroupingSmallComma
             // 

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.QA
 {
@@ -16,9 +17,9 @@ namespace RentaZo.QA
 		{
 			InitializeComponent();
 
-            ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            RentaZo.Controls.ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
-			this.Languages = RentaZo.Common.Application.LangInfo.Instance.Languages;
+			this.languageList.Initialize(RentaZo.Languages.LanguageData.Languages);
 
 			this.languageList.Enabled = true;
 		}
@@ -32,11 +33,11 @@ namespace RentaZo.QA
 			InitializeComponent();
 
 		    // The list must be filled before a language can be selected in it.
-		    this.Languages = RentaZo.Common.Application.LangInfo.Instance.Languages;
+		    this.languageList.Initialize(RentaZo.Languages.LanguageData.Languages);
 			// Setting the language may raise SelectedLanguageChanged, which loads that language's
 			// defaults, so initializeSettings has to run after this line or the passed format
 			// would be overwritten.
-			this.languageList.SelectedLanguage = formatOptions.Lang;
+			this.languageList.SelectedLanguage = new Language(formatOptions.LangCode);
             this.languageList.Enabled = false;			
 		    
             initializeSettings(formatOptions);
@@ -207,7 +208,7 @@ namespace RentaZo.QA
 		{
 			// Nothing is loaded when the selection is cleared.
 			if (this.languageList.SelectedLanguage == null) return;
-			NumberFormatOptions defaultNumberFormatOptions = LanguageDefaults.Instance.GetNumberFormat(this.languageList.SelectedLanguage);
+			NumberFormatOptions defaultNumberFormatOptions = NumberFormatOptions.GetDefaultNumberFormatOptions(this.languageList.SelectedLanguage.LangCode);
 			this.initializeSettings(defaultNumberFormatOptions);
 		}
 		#endregion

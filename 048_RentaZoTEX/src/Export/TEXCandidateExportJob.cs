@@ -1,8 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Controls.Job;
-using RentaZo.MultiTerm.Searching;
 using RentaZo.TEX.Data;
-using RentaZo.TEX.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.Common.CellBased;
 using System;
@@ -129,7 +127,7 @@ namespace RentaZo.TEX.Export
 
 		private string langCodeToEnglishLangName(string langCode)
 		{
-			return RentaZoResourceManager.Instance.GetLanguageString(langCode, "en");
+			return RentaZoResourceManager.Instance.GetLanguageString(langCode, System.Globalization.CultureInfo.GetCultureInfo("en"));
 		}
 	}
 }

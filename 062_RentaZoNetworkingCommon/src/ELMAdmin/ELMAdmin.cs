@@ -166,6 +166,9 @@ namespace RentaZo.Networking.Common.ELMAdmin
         Manual = 1,
         Permission = 2,
         DynElm = 3,
-        DynPlugin = 4
+        DynPlugin = 4,
+        // The ELM page (160) names the two dynamic kinds so.
+        Dynamic = DynElm,
+        DynamicPropertySupported = DynPlugin
     }
 }

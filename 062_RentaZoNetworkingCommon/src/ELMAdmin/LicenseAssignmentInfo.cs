@@ -17,5 +17,14 @@ namespace RentaZo.Networking.Common.ELMAdmin
 		private LicenseType licenseType;
 
 		public string UserName => userName;
+		// Read and set by 160's ELM page through its licence row.
+		public Guid LicenseId => licenseId;
+		public Guid UserId => userId;
+		public Guid ProductId => productId;
+		public DateTime? Expiry { get => expiry; set => expiry = value; }
+		public DateTime? Returned => returned;
+		public DateTime Assigned => assigned;
+		public bool IsManual => isManual;
+		public LicenseType LicenseType => licenseType;
 	}
 }

@@ -40,6 +40,12 @@ namespace RentaZo.Networking.Common.EMailNotification
     public bool NotifyTranslatorWhenR1Delivers;
 
     /// <summary>
+    /// Whether the participants are told when they are assigned to or taken from a document (237's AssignmentChange).
+    /// </summary>
+    [OptionalField]
+    public bool NotifyParticipantsWhenAssign;
+
+    /// <summary>
     /// The global disable switch overrides every per-type setting.
     /// </summary>
     public bool MessageIsEnabled(NotificationMessageTypes messageType)

@@ -142,7 +142,7 @@ namespace RentaZo.Networking.Common.Security
         /// Renamed on the wire for the same overload reason as UpdateUserWithGroups.
         /// </summary>
         [OperationContract(Name = "ListUsersOfGroups")]
-        UserInfoCollection ListUsersOfGroup(Sid[] groupSids);
+        UserInfoCollection ListUsersOfGroup(params Sid[] groupSids);
 
         [OperationContract]
         AssociationsOfGroup GetAssociationsOfGroup(Sid groupSid);

@@ -1010,6 +1010,43 @@ namespace RentaZo.QA
         /// configuration.
         /// </summary>
         public object Data { get { return this; } }
+
+        /// <summary>
+        /// The per-language settings (corrupt characters and code page, spacing, quotes and brackets, number
+        /// grouping), one entry a language, as the QA option tabs of 222 edit them.
+        /// </summary>
+        [System.Runtime.Serialization.OptionalField]
+        private List<QALanguageSpecificConfiguration> languageSpecOptions = new List<QALanguageSpecificConfiguration>();
+        public List<QALanguageSpecificConfiguration> LanguageSpecOptions
+        {
+            get { return languageSpecOptions ?? (languageSpecOptions = new List<QALanguageSpecificConfiguration>()); }
+            set { languageSpecOptions = value; }
+        }
+
+        /// <summary>
+        /// The stored entry of the language; an unknown language gets a new default entry, which is kept
+        /// only when it is handed back through SetLanguageConfiguration.
+        /// </summary>
+        public QALanguageSpecificConfiguration GetLanguageConfiguration(string lang)
+        {
+            if (lang == null)
+                throw new ArgumentNullException("lang");
+            return LanguageSpecOptions.FirstOrDefault(item => item.Lang == lang) ?? new QALanguageSpecificConfiguration(lang);
+        }
+
+        /// <summary>
+        /// Replaces the entry of the same language, or adds it.
+        /// </summary>
+        public void SetLanguageConfiguration(QALanguageSpecificConfiguration conf)
+        {
+            if (conf == null)
+                throw new ArgumentNullException("conf");
+            int i = LanguageSpecOptions.FindIndex(item => item.Lang == conf.Lang);
+            if (i >= 0)
+                LanguageSpecOptions[i] = conf;
+            else
+                LanguageSpecOptions.Add(conf);
+        }
     }
 
     /// <summary>

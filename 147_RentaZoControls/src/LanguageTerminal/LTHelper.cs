@@ -26,5 +26,13 @@ namespace RentaZo.Controls.LanguageTerminal
 			string caption = RentaZoResourceManager.Instance.GetString( "LTHelper.ChangeUserWithOpenSessionsCaption" );
 			return MessageBox.Show( msg, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning ) != DialogResult.Yes;
 		}
+
+		/// <summary>
+		/// Opens a signed-in page of the user's account in the default browser: the service gives its link.
+		/// </summary>
+		public static void OpenAuthenticatedPageInBrowser( ProxyWrappers.UserServiceWrapper.UserLinks link )
+		{
+			System.Diagnostics.Process.Start( ProxyWrappers.UserServiceWrapper.DownloadAuthenticatedLink( link ) );
+		}
 	}
 }

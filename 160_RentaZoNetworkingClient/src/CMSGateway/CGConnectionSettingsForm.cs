@@ -12,6 +12,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using RentaZo.Common.Data;
 
 namespace RentaZo.Networking.Client.CMSGateway
 {

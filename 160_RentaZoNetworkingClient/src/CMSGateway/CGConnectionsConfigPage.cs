@@ -6,6 +6,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
+using RentaZo.Common.Data;
 using Bridarix.Utils;
 using Bridarix.Utils.Data;
 using RentaZo.Controls;
@@ -18,6 +19,7 @@ using System.Diagnostics;
 using RentaZo.Common.Remoting;
 using System.Threading.Tasks;
 using RentaZo.Utils.Gui;
+using DesignHelper = Bridarix.Utils.DesignHelper;
 
 namespace RentaZo.Networking.Client.CMSGateway
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using RentaZo.Common;
-using RentaZo.Common.ELMAdmin;
 using RentaZo.Controls;
 using RentaZo.Controls.Grids;
 using RentaZo.Networking.Common.ELMAdmin;
@@ -13,12 +12,13 @@ using RentaZo.Controls.Security;
 using RentaZo.Security;
 using RentaZo.Activator.Common;
 using RentaZo.Controls.CAL;
-using RentaZo.Common.ServerStatistics;
 using System.Linq;
 using System.Collections.Generic;
 using RentaZo.Networking.Client.CAL;
-using RentaZo.Utils.Gui.ExternalProcess;
 using Bridarix.Utils;
+using DataGridViewEx = RentaZo.Controls.Grids.DataGridViewEx;
+using DesignHelper = Bridarix.Utils.DesignHelper;
+using UserAndGroupSelectionForm = RentaZo.Networking.Client.Security.UserAndGroupSelectionForm;
 
 namespace RentaZo.Networking.Client.ELMAdmin
 {
@@ -370,7 +370,7 @@ namespace RentaZo.Networking.Client.ELMAdmin
 				uf.OnlyUsers = true;
 				uf.MultiSelect = false;
 				uf.BannedList = bannedList;
-				uf.DisablePermissionSelection = true;
+				uf.DisableCbPermissions = true;
 				if (uf.ShowDialog() != DialogResult.OK)
 				{
 					return;
@@ -519,7 +519,7 @@ namespace RentaZo.Networking.Client.ELMAdmin
 			{
 				form.MultiSelect = false;
 				form.BannedList = bannedList;
-				form.DisablePermissionSelection = true;
+				form.DisableCbPermissions = true;
 				if (form.ShowDialog() != DialogResult.OK)
 				{
 					return;

@@ -19,7 +19,11 @@ namespace RentaZo.Networking.Client.Security
     {
         private RentaZo.Networking.Common.Security.ISecurityManager userManager;
 
-        public UserAndGroupSelectionForm()
+        public UserAndGroupSelectionForm() : this(SAController.ServerAddress)
+        {
+        }
+
+        public UserAndGroupSelectionForm(string serverAddress)
         {
             InitializeComponent();
             // Texts are localized after InitializeComponent, so they replace the designer
@@ -27,7 +31,7 @@ namespace RentaZo.Networking.Client.Security
             ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
             this.userManager = new LocalizedSecurityManagerWrapper((RentaZo.Networking.Common.Security.ISecurityManager)RemotingClientHelper.Instance.GetObject(
-                    typeof(RentaZo.Networking.Common.Security.ISecurityManager), SAController.ServerAddress, "SecurityManager"));
+                    typeof(RentaZo.Networking.Common.Security.ISecurityManager), serverAddress, "SecurityManager"));
 
             // The list of users and global groups is loaded from the server when the form is
             // constructed, before any of the setters below run.

@@ -6,11 +6,10 @@ using System.Linq;
 using RentaZo.Common.Data;
 using RentaZo.Networking.DAL;
 using RentaZo.Common;
-using RentaZo.Common.Helpers;
+using SerializationHelper = Bridarix.Utils.SerializationHelper; // its namespace RentaZo.Common.Helpers is in no part
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerConfig;
 using RentaZo.Networking.Common.EMailNotification;
-using RentaZo.Common.Language;
 using RentaZo.Networking.Common.ServerProject.ProjectFile;
 
 namespace RentaZo.Networking.BLL.EMailNotification
@@ -218,7 +217,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 							{
 								eMailMessage.EMailRecipients.AddRange
 								(
-									dtx.ServerProjects.Where( x => x.Guid.Equals( ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == (int)RoleTypes.ProjectAdministrator ).
+									dtx.ServerProjects.Where( x => x.Guid.Equals( ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == (int)ProjectRoleTypes.ProjectManager ).
 										Select( x => new EMailRecipient()
 										{
 											Guid = Guid.NewGuid(),
@@ -300,7 +299,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 							{
 								eMailMessage.EMailRecipients.AddRange
 								(
-									dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )RoleTypes.ProjectAdministrator ).
+									dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )ProjectRoleTypes.ProjectManager ).
 										Select( x => new EMailRecipient()
 										{
 											Guid = Guid.NewGuid(),
@@ -392,7 +391,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 								{
 									eMailMessage.EMailRecipients.AddRange
 									(
-										dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )RoleTypes.ProjectAdministrator ).
+										dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )ProjectRoleTypes.ProjectManager ).
 											Select( x => new EMailRecipient()
 											{
 												Guid = Guid.NewGuid(),
@@ -485,7 +484,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 								{
 									eMailMessage.EMailRecipients.AddRange
 									(
-										dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )RoleTypes.ProjectAdministrator ).
+										dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )ProjectRoleTypes.ProjectManager ).
 											Select( x => new EMailRecipient()
 											{
 												Guid = Guid.NewGuid(),
@@ -579,7 +578,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 										{
 											eMailMessage.EMailRecipients.AddRange
 											(
-												dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )RoleTypes.ProjectAdministrator ).
+												dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )ProjectRoleTypes.ProjectManager ).
 													Select( x => new EMailRecipient()
 													{
 														Guid = Guid.NewGuid(),
@@ -652,7 +651,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 										{
 											eMailMessage.EMailRecipients.AddRange
 											(
-												dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )RoleTypes.ProjectAdministrator ).
+												dtx.ServerProjects.Where( x => x.Guid.Equals( this.ServerProjectGuid ) ).First().ServerProjectUsers.Where( x => x.ProjectRoles == ( int )ProjectRoleTypes.ProjectManager ).
 													Select( x => new EMailRecipient()
 													{
 														Guid = Guid.NewGuid(),

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using RentaZo.Common;
 using RentaZo.Networking.Common.EMailNotification;
+using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.DAL;
 
 namespace RentaZo.Networking.BLL.EMailNotification
@@ -10,7 +11,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
     /// <summary>
     /// The mail helper of the notification functions (WorkReturn, ReviewerFeedback, WorkflowStatusChanged, ...).
     /// In no part of the first commit: written from its callers, with only the members they use.
-    /// A project's settings are the XML in its NotificationSettings column (the column 238's
+    /// A user's role and deadline in a document are read as WorkReturn reads the role. A project's settings are the XML in its NotificationSettings column (the column 238's
     /// CloneServerProjectNotificationSettings copies); the queued mails are the EMailMessage rows.
     /// </summary>
     public static class NotificationUtils
@@ -40,6 +41,39 @@ namespace RentaZo.Networking.BLL.EMailNotification
         internal static string GetRoleTypeString(RoleTypes roleType)
         {
             return RentaZoResourceManager.Instance.GetNotificationString("RecipientRole." + roleType);
+        }
+
+        /// <summary>The name of the user's role in a stored document (AssignmentChange): translator, then reviewers, else Unknown.</summary>
+        internal static string GetRoleTypeString(Guid userGuid, Document document)
+        {
+            return GetRoleTypeString(GetRoleType(userGuid, document.TranslatorID, document.Reviewer1ID, document.Reviewer2ID));
+        }
+
+        /// <summary>The name of the user's role in an incoming document (AssignmentChange).</summary>
+        internal static string GetRoleTypeString(Guid userGuid, ServerProjectTranslationDocInfo document)
+        {
+            return GetRoleTypeString(GetRoleType(userGuid, document.TranslatorId, document.Reviewer1Id, document.Reviewer2Id));
+        }
+
+        /// <summary>The deadline of the user's role in the document; null for no role or no deadline.</summary>
+        internal static DateTime? GetCorrespondingDeadLine(Guid userGuid, ServerProjectTranslationDocInfo document)
+        {
+            switch (GetRoleType(userGuid, document.TranslatorId, document.Reviewer1Id, document.Reviewer2Id))
+            {
+                case RoleTypes.Translator: return document.TranslatorDeadline;
+                case RoleTypes.Reviewer1: return document.Reviewer1Deadline;
+                case RoleTypes.Reviewer2: return document.Reviewer2Deadline;
+                default: return null;
+            }
+        }
+
+        /// <summary>The first role the user holds, in the order WorkReturn checks them.</summary>
+        private static RoleTypes GetRoleType(Guid userGuid, Guid? translatorId, Guid? reviewer1Id, Guid? reviewer2Id)
+        {
+            return userGuid.Equals(translatorId) ? RoleTypes.Translator :
+                userGuid.Equals(reviewer1Id) ? RoleTypes.Reviewer1 :
+                userGuid.Equals(reviewer2Id) ? RoleTypes.Reviewer2 :
+                RoleTypes.Unknown;
         }
 
         /// <summary>Whether a mail with an attachment has already gone to the user in this project.</summary>

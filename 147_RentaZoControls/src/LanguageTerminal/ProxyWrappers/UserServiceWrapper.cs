@@ -23,7 +23,9 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
 			PricingStrategy,
 			Project,
 			Storage,
-			Vendor
+			Vendor,
+			// 120's RestSelectOnlineBackupControl: the user's online backups page (no link of its own: the index page)
+			MyRentaZoBackups
 		}
 
 		public struct LinkParamItem

@@ -22,6 +22,8 @@ using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Security;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using Language = RentaZo.Languages.Language;
 #endregion //Namespaces
 
 namespace RentaZo.ReferenceDocuments.GUI
@@ -123,20 +125,8 @@ namespace RentaZo.ReferenceDocuments.GUI
             // The items must be added in the order of the UpdateFrequency values, because
             // SelectedIndex is cast straight to and from UpdateFrequency. Inserting, removing or
             // reordering an item here shifts the stored frequency.
-            var res = UpdateFrequency.EveryDay;
-            cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString(res.ToString()));
-            res = UpdateFrequency.Each12Hours;
-            cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString("CorpusUpdateFrequency." + res.ToString()));
-            res = UpdateFrequency.Each6Hours;
-            cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString("CorpusUpdateFrequency." + res.ToString()));
-            res = UpdateFrequency.Each3Hours;
-            cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString("CorpusUpdateFrequency." + res.ToString()));
-            res = UpdateFrequency.Each1Hour;
-            cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString("CorpusUpdateFrequency." + res.ToString()));
-            res = UpdateFrequency.Each20Minutes;
-            cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString("CorpusUpdateFrequency." + res.ToString()));
-            res = UpdateFrequency.Each5Minutes;
-            cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString("CorpusUpdateFrequency." + res.ToString()));
+            foreach (UpdateFrequency res in Enum.GetValues(typeof(UpdateFrequency)))
+                cbFrequency.Items.Add(RentaZoResourceManager.Instance.GetString("CorpusUpdateFrequency." + res.ToString()));
             // Index 0 is the default for a new corpus. For an existing corpus,
             // SetDialogControlValues overwrites it.
             cbFrequency.SelectedIndex = 0;
@@ -399,7 +389,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                 // Before the user picks a folder, the default is the corpus folder from the
                 // application preferences. If it is missing it is created, and any failure is
                 // reported to the user without closing the dialog.
-                selectPathDialog.InitialFolder = GlobalSettings.AppPreferences.Instance.CorpusPath;
+                selectPathDialog.InitialFolder = RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.CorpusPath;
                 try
                 {
                     if (!Directory.Exists(selectPathDialog.SelectedPath))
@@ -569,7 +559,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                             }
                             break;
 
-                        case RefDocType.ReferenceFile:
+                        case RefDocType.Binary:
                             if (referenceFileCounts.ContainsKey(rd.SourceLangCode))
                             {
                                 referenceFileCounts[rd.SourceLangCode] = referenceFileCounts[rd.SourceLangCode] + 1;
@@ -806,7 +796,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             bool existingTm = false;
             if (this.LocalMode)
             {
-                foreach (CorpusInfo c in CorpusManager.CorpusFunctions.GetLocalList(null))
+                foreach (CorpusInfo c in RentaZo.ReferenceDocuments.CorpusManager.CorpusFunctions.GetLocalList(null))
                 {
                     if (c.FullPath != String.Empty)
                     {

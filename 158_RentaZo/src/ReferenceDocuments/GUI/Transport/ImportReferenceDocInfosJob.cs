@@ -10,12 +10,8 @@ using System.IO;
 using RentaZo.Common.Job;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.TranslationEnvironment;
-using RentaZo.TranslationEnvironment.FrameworkAbstraction.FileAbstraction;
+using RentaZo.DocConverterFramework;
 using RentaZo.Common;
-using RentaZo.Common.Framework.AspectProcess;
-using RentaZo.ReferenceDocuments.Common.Exception;
-using RentaZo.Common.Exception;
-using RentaZo.ReferenceDocuments.GUI.Common;
 
 namespace RentaZo.ReferenceDocuments.GUI.Transport
 {
@@ -65,7 +61,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
 
                     // Only these four types go on, and anything else is sent through the
                     // ApplicationException handler, which logs it as not a reference document.
-                    if( rdt != RefDocType.Alignment && rdt != RefDocType.Binary && rdt != RefDocType.Bilingual && rdt != RefDocType.Monoling )
+                    if( rdt != RefDocType.Alignment && rdt != RefDocType.Binary && rdt != RefDocType.Bilingual && rdt != RefDocType.Monolingual )
                     {
                         throw new ApplicationException( "This is not a reference dou" );
                     }
@@ -78,9 +74,9 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
 
                     JobInfo.LogInfo( String.Format( RentaZoResourceManager.Instance.GetString( "ReferenceDocuments.PreprocessJob.PreprocessFinished" ), fileNames[i] ) );
 
-                    // Only an Ok status adds a wrapper and a success result. Any other status with
+                    // Only a Successful status adds a wrapper and a success result. Any other status with
                     // no ImportError adds neither a result nor a warning for that file.
-                    if( importTask.Status == ImportTask.ImportStatus.Ok )
+                    if( importTask.Status == ImportTask.ImportStatus.Successful )
                     {
                         importedCnt++;
 
@@ -95,7 +91,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
                                 refDocInfoWrapper.RefDocInfo = ImportReferenceDocsHelper.CreateBilingualRefDocInfo( corpusInfo,
                                         importTask.ImportOptions.GetAspect<BilingualRefDocXliffImportPolicy.ImportAspect>() );
                                 break;
-                            case RefDocType.Monoling:
+                            case RefDocType.Monolingual:
                                 refDocInfoWrapper.RefDocInfo = ImportReferenceDocsHelper.CreateMonolingRefDocInfo( corpusInfo,
                                         importTask.ImportOptions.GetAspect<MonolingRefDocXliffImportPolicy.ImportAspect>() );
                                 break;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Common.Data;
 using RentaZo.Networking.Common.ServerProject;
