@@ -54,6 +54,10 @@ namespace RentaZo.Networking.Common.ServerProject
         public RentaZo.Security.OriginType OriginType { get => originType; set => originType = value; }
         public bool IsServer2ServerConnectionUser { get => isServer2ServerConnectionUser; set => isServer2ServerConnectionUser = value; }
         public ushort AutoAssignmentRole { get => autoAssignmentRole; set => autoAssignmentRole = value; }
+        /// <summary>The user's own and its groups' language pairs as a ';'-separated SOURCE#TARGET list (null: none);
+        /// written from their caller, 214's AutoAssignHelper.</summary>
+        public string UserLanguagePairs => userLanguagePairs == null ? null : string.Join(";", userLanguagePairs);
+        public string GroupLanguagePairs => groupLanguagePairs == null ? null : string.Join(";", groupLanguagePairs);
         /// <summary>The user's account is deleted on the server (its status says so).</summary>
         public bool Deleted => status == RentaZo.Security.AuthContract.UserStatus.Deleted;
 

@@ -12,6 +12,7 @@ using RentaZo.Project.LogicAndData.Statistics;
 using RentaZo.Project.ProjectOperations.TrackedChangesAnalysis;
 using RentaZo.Project.Telemetry;
 using Microsoft.Extensions.DependencyInjection;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.Dialogs
 {

@@ -68,6 +68,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// </summary>
 		[OptionalField]
 		public Boolean RepetitionPreferenceOver100;
+		/// <summary>Whether the report is uploaded to the Language Terminal (read by 214's ProjectTemplateSettingsValidator; the server copies in 062/114 hold it too).</summary>
+		[OptionalField]
+		public Boolean UploadAnalysisReportToLT;
 
 		public CreateAnalysisReportSettings() : this(AutomatedActionScopes.Documents)
 		{
@@ -106,6 +109,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 					IncludeSpacesInCharCounts = IncludeSpacesInCharCounts, // from base class
 					ShowWeightedCounts = ShowWeightedCounts,
 					RepetitionPreferenceOver100 = this.RepetitionPreferenceOver100,
+					UploadAnalysisReportToLT = this.UploadAnalysisReportToLT,
 					WordCountMode = this.WordCountMode,
 					Comment = Comment, // from base class
 					ExportToFile = this.ExportToFile,

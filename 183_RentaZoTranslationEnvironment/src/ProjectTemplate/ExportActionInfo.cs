@@ -43,6 +43,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		//Property is Null sometimes in the MultiDocumentStepDefinition class so let's add this so this would never be null.
 		[OptionalField]
 		public Boolean ExportTranslationsStoredPath;
+		/// <summary>Whether the export is delivered to the Language Terminal (read by 214's ProjectTemplateSettingsValidator; the server copies in 062/114 hold it too).</summary>
+		[OptionalField]
+		public Boolean DeliverToLT;
 
 		public ExportSettings() : this(AutomatedActionScopes.Documents)
 		{
@@ -59,7 +62,8 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		{
 			return new ExportSettings(Scope)
 			{
-				ExportTranslationsStoredPath = this.ExportTranslationsStoredPath
+				ExportTranslationsStoredPath = this.ExportTranslationsStoredPath,
+				DeliverToLT = this.DeliverToLT
 			};
 		}
 

@@ -6,6 +6,8 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Networking.Common.ServerProject;
+using Language = RentaZo.Languages.Language;
+using DocumentWorkflowInfo = RentaZo.Networking.Common.ServerProject.DocumentWorkflowInfo2;
 
 namespace RentaZo.Project.ProjectOperations
 {

@@ -134,6 +134,13 @@ namespace RentaZo.ReferenceDocuments.GUI
 			grid.FlushAllEditedData();
 		}
 
+		/// <summary>Saves the edits of the active row (the find and replace navigator calls it before a replace-all);
+		/// in no part, written from its caller: it flushes the grid's pending edits.</summary>
+		public void SaveActiveRow()
+		{
+			FlushAllEditedData();
+		}
+
 		public void ClearEditMode()
 		{
 			FlushAllEditedData();
