@@ -73,6 +73,8 @@ namespace RentaZo.TranslationMemory.Common
         AutoML = NGTMEngine,
         // 136's TM direct-edit screen: the engine whose memories take the flag commands, by its two versions' names.
         TMDatabase1H2 = NGTMEngine, Local = NGTMEngine,
+        // 136's TM row meta control: the engine whose rows show the flag button (its default), and the one whose rows never do.
+        CMEngine = NGTMEngine, TMEngineExt = OldTMEngine,
     }
 
     [DataContract(Namespace = "http://bridarix.com/rentazo/v1")]

@@ -11,5 +11,7 @@ public enum TMOptimizationPreference
     None,
     Recall,
     Mixed,
-    Fast
+    Fast,
+    // 136's repository wizard page (setTMProperties): its track bar's three notches, from faster lookup to more fuzzy hits.
+    FastestLookup = Fast, TradeOff = Mixed, MostFuzzies = Recall
 }

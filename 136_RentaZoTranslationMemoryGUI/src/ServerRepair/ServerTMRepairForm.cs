@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using RentaZo.Common;
+using RentaZo.Common.Job;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.TranslationMemory.Common;
@@ -67,7 +68,7 @@ namespace RentaZo.TranslationMemory.GUI.ServerRepair
                 // Only the dump job starts here. The rebuild waits for its successful finish in
                 // JobInfo_JobStatusChanged.
                 DumpServerTMMonitoriingJob job = new DumpServerTMMonitoriingJob(this.serverUrl, this.ginfo.Guid, this.txtTMXDumpFile.Text);
-                ClientJobExecuter.BeginExecuteNonResumable(job, MainForm.Instance);
+                ClientJobExecuter.BeginExecuteNonResumable(job, RentaZo.Framework.GlobalServiceManager.Instance.BaseServices.MainForm);
 
                 job.JobInfo.JobStatusChanged += new RentaZo.Common.Job.JobInfo.JobStatusChangedHandler(JobInfo_JobStatusChanged);
 
@@ -76,7 +77,7 @@ namespace RentaZo.TranslationMemory.GUI.ServerRepair
             else
             {
                 ServerTMRepairMonitoringJob job = new ServerTMRepairMonitoringJob(this.serverUrl, this.ginfo.Guid);
-                ClientJobExecuter.BeginExecuteNonResumable(job, MainForm.Instance);
+                ClientJobExecuter.BeginExecuteNonResumable(job, RentaZo.Framework.GlobalServiceManager.Instance.BaseServices.MainForm);
 
                 JobsListForm.ShowJobsListForm(job.JobInfo.JobId, null);
             }
@@ -101,7 +102,7 @@ namespace RentaZo.TranslationMemory.GUI.ServerRepair
                 {
                     this.reindexStarted = true;
                     ServerTMRepairMonitoringJob job = new ServerTMRepairMonitoringJob(this.serverUrl, this.ginfo.Guid);
-                    ClientJobExecuter.BeginExecuteNonResumable(job, MainForm.Instance);
+                    ClientJobExecuter.BeginExecuteNonResumable(job, RentaZo.Framework.GlobalServiceManager.Instance.BaseServices.MainForm);
 
                     JobsListForm.ShowJobsListForm(job.JobInfo.JobId, null);
                 }
