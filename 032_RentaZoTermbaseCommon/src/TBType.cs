@@ -28,5 +28,7 @@ public enum TBType
 	RemoteMaster = Remote,
 	Server = Remote,
 	TaasTerminal = Taas,
-	QTerm = LanguageTerminal
+	QTerm = LanguageTerminal,
+	// 209's DuplicatedTBEntyControl: a MultiTerm database, listed but never looked up (after FTS: values are saved).
+	MultiTerm = FTS + 1
 }

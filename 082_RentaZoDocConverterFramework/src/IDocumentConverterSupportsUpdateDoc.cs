@@ -12,7 +12,8 @@ namespace RentaZo.DocConverterFramework
 		void OpenDocumentToGetOriginalData(string docPath);
 		Guid OriginalDocumentGuid {get;}
 
-		DocumentType OriginalDocumentType {get;}
+		// One of 071's DocumentTypes values (a byte, as DocumentStaticInfo.DocumentType holds it).
+		byte OriginalDocumentType {get;}
 
 	}
 }

@@ -26,7 +26,7 @@ namespace RentaZo.QA
 		}
 
 		/// <summary>
-		/// Checks whose default is OK get no entry, so they can never be configured or saved here.
+		/// Checks whose default severity is fixed get no entry, so they can never be configured or saved here.
 		/// </summary>
 		public QASeverityConfigurationBuilder AddDefaults()
 		{
@@ -35,14 +35,13 @@ namespace RentaZo.QA
 			{
 				switch (check.DefaultSeverity)
 				{
-					case QADefaultSeverity.Illegal: 
+					case QADefaultSeverity.Error_CanChange: 
 						addItem(check, QASeverity.Error); 
 						break;
-					case QADefaultSeverity.Warning: 
+					case QADefaultSeverity.Warning_CanChange: 
 						addItem(check, QASeverity.Warning); 
 						break;
 
-					case QADefaultSeverity.OK: 
 					default: 
 						break;
 				}

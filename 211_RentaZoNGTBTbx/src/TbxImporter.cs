@@ -172,7 +172,7 @@ public static class TbxImporter
     private static bool Conflicts(MetaDefinition a, MetaDefinition b)
     {
         if (a.Kind != b.Kind) return true;
-        if (a.Kind == MetaKind.Select)
+        if (a.Kind == MetaKind.ValueSet)
         {
             if (a.AllowedValues.IsDefaultOrEmpty != b.AllowedValues.IsDefaultOrEmpty) return true;
             // Allowed values must match in order, so the same set in a different order counts as a

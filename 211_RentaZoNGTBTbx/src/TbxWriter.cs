@@ -185,7 +185,7 @@ namespace RentaZo.NGTB.Tbx
                 switch (def.Scope)
                 {
                     case MetaScope.Entry: _entryDefs[def.Name] = def; break;
-                    case MetaScope.Langset: _langDefs[def.Name] = def; break;
+                    case MetaScope.Language: _langDefs[def.Name] = def; break;
                     case MetaScope.Term: _termDefs[def.Name] = def; break;
                 }
             }
@@ -394,7 +394,7 @@ namespace RentaZo.NGTB.Tbx
 
         private static string CaseSenseToText(CaseSensitivity cs) => cs switch
         {
-            CaseSensitivity.Exact => "strict",
+            CaseSensitivity.Strict => "strict",
             CaseSensitivity.Insensitive => "insensitive",
             _ => "asymmetric",
         };
@@ -405,8 +405,8 @@ namespace RentaZo.NGTB.Tbx
         private static string PartialMatchToText(PartialMatch pm) => pm switch
         {
             PartialMatch.None => "none",
-            PartialMatch.HalfWord => "half",
-            PartialMatch.AnyWord => "any",
+            PartialMatch.Half => "half",
+            PartialMatch.Any => "any",
             PartialMatch.Custom => "custom",
             _ => "half",
         };
@@ -610,12 +610,12 @@ namespace RentaZo.NGTB.Tbx
             return def.Kind switch
             {
                 MetaKind.Integer => "xInteger_",
-                MetaKind.IntVector => "xIntegerVector_",
-                MetaKind.Real => "xFloat_",
-                MetaKind.Date => "xDate_",
+                MetaKind.IntegerVector => "xIntegerVector_",
+                MetaKind.Float => "xFloat_",
+                MetaKind.DateTime => "xDate_",
                 MetaKind.Bool => "xBool_",
                 // Picklists that are not unique get the multiple-picklist prefix; unique ones get none.
-                MetaKind.Picklist when !def.Unique => "xMultiplePicklist_",
+                MetaKind.ValueSet when !def.Unique => "xMultiplePicklist_",
                 _ => string.Empty,
             };
         }

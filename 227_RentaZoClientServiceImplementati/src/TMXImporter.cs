@@ -19,7 +19,7 @@ namespace RentaZo.ClientService.Implementation
 		private readonly RentaZo.TMEngineWrapper.TranslationMemory tmObject;
 
 		public TMXImporter(RentaZo.TMEngineWrapper.TranslationMemory tmObject, TMInfo tmInfo, string tmxFile, TMImportOptions options, string logFilePath)
-			: base(TMGlobalInfo.CreateFromTMInfo(tmInfo), tmxFile, createTMXParser(tmInfo, tmxFile, options, logFilePath))
+			: base(TMGlobalInfo.CreateFromTMInfo(tmInfo, TMType.Local, ""), tmxFile, createTMXParser(tmInfo, tmxFile, options, logFilePath))
 		{
 			// tmObject is not checked for null here; a null value fails only when a build session
 			// is created.
@@ -28,12 +28,12 @@ namespace RentaZo.ClientService.Implementation
 
 		private static MImp.ITMParser createTMXParser(TMInfo tmInfo, string tmxFile, TMImportOptions options, string logFilePath)
 		{
-			return new TMXParser(options, logFilePath, TMGlobalInfo.CreateFromTMInfo(tmInfo), tmxFile, TMOperationsHelper.GetMetaScheme(tmInfo.Directory));
+			return new TMXParser(options, logFilePath, TMGlobalInfo.CreateFromTMInfo(tmInfo, TMType.Local, ""), tmxFile, TMOperationsHelper.GetMetaScheme(tmInfo.Directory));
 		}
 
 		protected override BuildSession CreateBuildSession()
 		{
-			return tmObject.GetBuildSession(LifecycleManagedResourceTag.AdHoc);
+			return tmObject.GetBuildSession(LifecycleManagedResourceTag.TMBatchAddImport);
 		}
 
 		private class TMXParser : MImp.TMTmxParser
@@ -86,10 +86,10 @@ namespace RentaZo.ClientService.Implementation
 			{
 				switch (behavior)
 				{
-					case TMImportWrongTypeBehavior.ConvertTheValue:
-						return TMBadPropertyTypeBehavior.ConvertTheValue;
-					case TMImportWrongTypeBehavior.DeleteTheValue:
-						return TMBadPropertyTypeBehavior.DeleteTheValue;
+					case TMImportWrongTypeBehavior.IgnoreProperty:
+						return TMBadPropertyTypeBehavior.IgnoreProperty;
+					case TMImportWrongTypeBehavior.SkipTranslationUnit:
+						return TMBadPropertyTypeBehavior.SkipTU;
 					default:
 						throw new NotSupportedException();
 				}
@@ -103,12 +103,12 @@ namespace RentaZo.ClientService.Implementation
 			{
 				switch (behavior)
 				{
-					case TMImportCustomFieldBehavior.Autoextend:
-						return TMNewPickListValueBehavior.Autoextend;
-					case TMImportCustomFieldBehavior.ConvertToText:
-						return TMNewPickListValueBehavior.ConvertToText;
-					case TMImportCustomFieldBehavior.DeleteTheProperty:
-						return TMNewPickListValueBehavior.DeleteTheProperty;
+					case TMImportCustomFieldBehavior.ExpandScheme:
+						return TMNewPickListValueBehavior.ExpandDefinition;
+					case TMImportCustomFieldBehavior.SkipTranslationUnit:
+						return TMNewPickListValueBehavior.SkipTU;
+					case TMImportCustomFieldBehavior.IgnoreProperty:
+						return TMNewPickListValueBehavior.IgnoreProperty;
 					default:
 						throw new NotSupportedException();
 				}
@@ -118,12 +118,12 @@ namespace RentaZo.ClientService.Implementation
 			{
 				switch (behavior)
 				{
-					case TMImportCustomFieldBehavior.DeleteTheProperty:
-						return TMNewPropertyBehavior.DeleteTheProperty;
-					case TMImportCustomFieldBehavior.Autoextend:
-						return TMNewPropertyBehavior.Autoextend;
-					case TMImportCustomFieldBehavior.ConvertToText:
-						return TMNewPropertyBehavior.ConvertToText;
+					case TMImportCustomFieldBehavior.IgnoreProperty:
+						return TMNewPropertyBehavior.IgnoreProperty;
+					case TMImportCustomFieldBehavior.ExpandScheme:
+						return TMNewPropertyBehavior.ExpandDefinition;
+					case TMImportCustomFieldBehavior.SkipTranslationUnit:
+						return TMNewPropertyBehavior.SkipTU;
 					default:
 						throw new NotSupportedException();
 				}

@@ -39,6 +39,14 @@ namespace RentaZo.Termbase.GUI
 			AcceptButton = ok;
 		}
 
+		/// <summary>
+		/// Called by DuplicatedTBEntyControl when its duplicate search ends; this form hosts no duplicate list, so there
+		/// is nothing to refresh.
+		/// </summary>
+		public void SearchFinished()
+		{
+		}
+
 		public static CreateTBEntryForm CreateForCreateEntry(string srcText, string trgText, LanguagePair langPair, IEnumerable<Guid> selectedTBs) =>
 			new CreateTBEntryForm(srcText, trgText, langPair, selectedTBs);
 

@@ -65,9 +65,9 @@ namespace RentaZo.NGTB.Tbx.Internal
                 Image,
                 langs.ToImmutable(),
                 customs,
-                isNew: false,
-                pending: PendingState.Unchanged,
-                pendingSourceOrdinal: 0);
+                NeedsModeration: false,
+                PendingState: PendingState.None,
+                NextUniqueId: 0);
         }
     }
 

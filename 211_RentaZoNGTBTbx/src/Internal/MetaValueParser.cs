@@ -30,7 +30,7 @@ namespace RentaZo.NGTB.Tbx.Internal
 
             switch (definition.Kind)
             {
-                case MetaKind.Text:
+                case MetaKind.String:
                     return new MetaValue.Text(name, text);
 
                 case MetaKind.Integer:
@@ -68,7 +68,7 @@ namespace RentaZo.NGTB.Tbx.Internal
                         return new MetaValue.Bool(name, b);
                     }
 
-                case MetaKind.Date:
+                case MetaKind.DateTime:
                     if (TryParseDate(text, out var dateValue))
                     {
                         return new MetaValue.DateTimeUtc(name, dateValue);
@@ -80,10 +80,10 @@ namespace RentaZo.NGTB.Tbx.Internal
                         return new MetaValue.Text(name, text);
                     }
 
-                case MetaKind.IntVector:
+                case MetaKind.IntegerVector:
                     return new MetaValue.IntVector(name, ParseIntVector(text));
 
-                case MetaKind.Picklist:
+                case MetaKind.ValueSet:
                     // Empty text against a non-empty allowed list selects the first allowed value
                     // (index 0) rather than warning.
                     if (text.Length == 0 && definition.AllowedValues.IsDefaultOrEmpty == false)
@@ -212,7 +212,7 @@ namespace RentaZo.NGTB.Tbx.Internal
         }
 
         /// <summary>
-        /// Unrecognised or empty text falls back to Sensitive, the same default TermBuilder uses.
+        /// Unrecognised or empty text falls back to Asymmetric, the same default TermBuilder uses.
         /// </summary>
         public static CaseSensitivity ParseCaseSense(string text)
         {
@@ -223,12 +223,12 @@ namespace RentaZo.NGTB.Tbx.Internal
                 case "insensitive":
                     return CaseSensitivity.Insensitive;
                 default:
-                    return CaseSensitivity.Sensitive;
+                    return CaseSensitivity.Asymmetric;
             }
         }
 
         /// <summary>
-        /// Unrecognised or empty text falls back to Prefix, the same default TermBuilder uses.
+        /// Unrecognised or empty text falls back to Half, the same default TermBuilder uses.
         /// </summary>
         public static PartialMatch ParsePartialMatch(string text)
         {
@@ -241,7 +241,7 @@ namespace RentaZo.NGTB.Tbx.Internal
                 case "custom":
                     return PartialMatch.Custom;
                 default:
-                    return PartialMatch.Prefix;
+                    return PartialMatch.Half;
             }
         }
     }

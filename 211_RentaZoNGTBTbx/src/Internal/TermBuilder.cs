@@ -15,8 +15,8 @@ namespace RentaZo.NGTB.Tbx.Internal
         /// </summary>
         public string Text { get; set; }
         public bool Forbidden { get; set; }
-        public CaseSensitivity CaseSense { get; set; } = CaseSensitivity.Sensitive;
-        public PartialMatch PartialMatch { get; set; } = PartialMatch.Prefix;
+        public CaseSensitivity CaseSense { get; set; } = CaseSensitivity.Asymmetric;
+        public PartialMatch PartialMatch { get; set; } = PartialMatch.Half;
         public string Example { get; set; } = string.Empty;
         public string GrammarGender { get; set; } = string.Empty;
         public string GrammarNumber { get; set; } = string.Empty;

@@ -127,7 +127,7 @@ namespace RentaZo.NGTB.Tbx.Internal
                             // A kind fixed by a name prefix takes precedence over the declared
                             // datatype.
                             kind = MergeKind(kind, declaredDatatype);
-                            if (kind == MetaKind.MultiPicklist)
+                            if (kind == MetaKind.ValueSet)
                             {
                                 var raw = contentsEmpty ? string.Empty : reader.ReadElementContentAsString();
                                 // Picklist values are split on whitespace, so a value cannot
@@ -255,15 +255,15 @@ namespace RentaZo.NGTB.Tbx.Internal
         {
             scope = StripMmqSuffix(ref name, scope);
             return new MetaDefinition(
-                name: name,
-                scope: scope,
-                kind: kind,
-                description: description,
-                factory: false,
-                allowMultiple: kind == MetaKind.MultiPicklist && !allowed.IsDefaultOrEmpty,
-                required: required,
-                defaultValue: defaultValue,
-                allowedValues: allowed.IsDefault ? ImmutableArray<string>.Empty : allowed);
+                Name: name,
+                Scope: scope,
+                Kind: kind,
+                Description: description,
+                ReadOnly: false,
+                Unique: !(kind == MetaKind.ValueSet && !allowed.IsDefaultOrEmpty),
+                Required: required,
+                DefaultValue: defaultValue,
+                AllowedValues: allowed.IsDefault ? ImmutableArray<string>.Empty : allowed);
         }
 
         /// <summary>
@@ -294,22 +294,22 @@ namespace RentaZo.NGTB.Tbx.Internal
             }
             if (raw.StartsWith("xDate_", StringComparison.Ordinal))
             {
-                return (raw.Substring("xDate_".Length), MetaKind.Date);
+                return (raw.Substring("xDate_".Length), MetaKind.DateTime);
             }
             if (raw.StartsWith("xBool_", StringComparison.Ordinal))
             {
-                return (raw.Substring("xBool_".Length), MetaKind.Boolean);
+                return (raw.Substring("xBool_".Length), MetaKind.Bool);
             }
             if (raw.StartsWith("xMultiplePicklist_", StringComparison.Ordinal))
             {
-                return (raw.Substring("xMultiplePicklist_".Length), MetaKind.MultiPicklist);
+                return (raw.Substring("xMultiplePicklist_".Length), MetaKind.ValueSet);
             }
-            return (raw, MetaKind.Standard);
+            return (raw, MetaKind.String);
         }
 
         private static MetaKind MergeKind(MetaKind fromPrefix, string datatype)
         {
-            if (fromPrefix != MetaKind.Standard)
+            if (fromPrefix != MetaKind.String)
             {
                 return fromPrefix;
             }
@@ -319,21 +319,21 @@ namespace RentaZo.NGTB.Tbx.Internal
                 // The picklist datatype maps to the multi-select kind, and that is the only way
                 // values get split into the allowed list.
                 case "picklist":
-                    return MetaKind.MultiPicklist;
+                    return MetaKind.ValueSet;
                 case "integer":
                     return MetaKind.Integer;
                 case "decimal":
                 case "float":
                     return MetaKind.Float;
                 case "boolean":
-                    return MetaKind.Boolean;
+                    return MetaKind.Bool;
                 case "date":
                 case "xDateTime":
-                    return MetaKind.Date;
+                    return MetaKind.DateTime;
                 case "image":
                     return MetaKind.Image;
                 default:
-                    return MetaKind.Standard;
+                    return MetaKind.String;
             }
         }
 

@@ -126,7 +126,7 @@ internal static class XcsWriter
         writer.WriteAttributeString("name", PrefixFor(def) + name);
         writer.WriteAttributeString("datcatId", string.Empty);
         writer.WriteStartElement("contents");
-        if (def.Kind == MetaKind.Picklist)
+        if (def.Kind == MetaKind.ValueSet)
         {
             writer.WriteAttributeString("datatype", "picklist");
             // The picklist options go in as the text of <contents>, after its datatype attribute.
@@ -181,7 +181,7 @@ internal static class XcsWriter
     private static string DefaultValueWire(MetaDefinition def)
     {
         string raw = def.DefaultValue ?? string.Empty;
-        if (def.Kind == MetaKind.Picklist)
+        if (def.Kind == MetaKind.ValueSet)
         {
             if (!def.AllowedValues.IsDefaultOrEmpty
                 && int.TryParse(raw, System.Globalization.NumberStyles.Integer,
@@ -206,11 +206,11 @@ internal static class XcsWriter
             case MetaKind.Integer: return "xInteger_";
             case MetaKind.IntegerVector: return "xIntegerVector_";
             case MetaKind.Float: return "xFloat_";
-            case MetaKind.Date: return "xDate_";
-            case MetaKind.Boolean: return "xBool_";
+            case MetaKind.DateTime: return "xDate_";
+            case MetaKind.Bool: return "xBool_";
             // A unique picklist gets no prefix at all. Only a non-unique picklist is marked as
             // multiple-choice.
-            case MetaKind.Picklist: return def.Unique ? string.Empty : "xMultiplePicklist_";
+            case MetaKind.ValueSet: return def.Unique ? string.Empty : "xMultiplePicklist_";
             default: return string.Empty; // other kinds (Image returns above)
         }
     }
