@@ -169,7 +169,7 @@ namespace RentaZo.DocConverters.POFilter
                                         // Only the first empty-msgid entry without context is the
                                         // header; later empty msgids are not translated and are
                                         // copied as-is.
-                                        if (!firstMsgidEmpty && entry.Msgctxt == string.Empty) { // header entry
+                                        if (!firstMsgidEmpty && string.IsNullOrEmpty(entry.Msgctxt)) { // header entry
                                             firstMsgidEmpty = true; //This means the header entry was already consumed and a subsequent empty msgid is illegal.
                                             // Do not mark the header to not be parsed as an entry because it should still
                                             // be visible in the preview page with the rest of the untranslated strings.

@@ -64,11 +64,11 @@ namespace RentaZo.Tests
             return new TranslationRowImpl(row.Source, sb.ToSegment(), row.Meta, new RowDecorationImpl());
         }
 
-        /// <summary>Every task the path gives for the file (a container format gives several), imported.</summary>
-        internal static List<ImportTask> RunAll(string path, Action<ImportTask> configure = null)
+        /// <summary>Every task the path gives for the file (a container format gives several), imported (the progress dialog the import log goes to, optional).</summary>
+        internal static List<ImportTask> RunAll(string path, Action<ImportTask> configure = null, IProgressContext progress = null)
         {
             ImportTask[] tasks = Examine(path, configure);
-            var progress = new EmptyProgressContext();
+            progress = progress ?? new EmptyProgressContext();
             foreach (ImportTask task in tasks)
                 new ImportWorker(new Dictionary<string, ISegmentMatcher> { { "ger", new NonSegmentingSegmentationHandler() } }, task).DoImport(progress, true);
             return tasks.ToList();
@@ -94,6 +94,15 @@ namespace RentaZo.Tests
             Assert.True(failed != null, "The file was imported.");
             Assert.NotNull(failed.ImportError);
             return failed.ImportError;
+        }
+
+        /// <summary>The import log of the progress dialog: its warnings (a localized one as its string key and arguments).</summary>
+        internal class WarningLog : EmptyProgressContext, IProgressContext
+        {
+            internal readonly List<string> Warnings = new List<string>();
+            public new void LogWarning(string text) => Warnings.Add(text);
+            public new void LogWarningLocalized(ExceptionMessageSources messageSource, string stringID, params object[] args) =>
+                Warnings.Add(stringID + " " + string.Join(",", args));
         }
 
         /// <summary>The controller's task for the file, through both examinations.</summary>

@@ -21,6 +21,11 @@ namespace RentaZo.Tests
         [Fact]
         public void ImportsShapeTextsWithoutStencilsAndExportsTranslation() => ProgramStart.InNewProgram(RoundTrip);
 
+        // A misspelt encoding in the XML declaration is refused, the error naming it.
+        [Fact]
+        public void RefusesUnknownEncoding() => ProgramStart.InNewProgram(() => Assert.Contains("'utf-9'", ImportJob.Refused(H3Filters.Write("chart.vdx",
+            "<?xml version=\"1.0\" encoding=\"utf-9\"?>\n<VisioDocument xmlns=\"http://schemas.microsoft.com/visio/2003/core\"><Pages/></VisioDocument>")).Message));
+
         static void NoStencils(ImportTask t) => t.ImportOptions.SetImportConfigAndMetaData(
             new MicrosoftVisioChartsConfig("Visio", null) { ImportDocumentStencilData = false }, new ImportMetaData(MetaDataType.Custom), true);
 

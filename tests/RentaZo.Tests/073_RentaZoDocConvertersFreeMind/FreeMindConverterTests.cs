@@ -15,6 +15,11 @@ namespace RentaZo.Tests
         [Fact]
         public void ImportsNodeTextsAndExportsTranslatedMap() => ProgramStart.InNewProgram(RoundTrip);
 
+        // A misspelt encoding in the XML declaration is refused, the error naming it.
+        [Fact]
+        public void RefusesUnknownEncoding() => ProgramStart.InNewProgram(() => Assert.Contains("'utf-9'", ImportJob.Refused(H3Filters.Write("map.mm",
+            "<?xml version=\"1.0\" encoding=\"utf-9\"?>\n<map version=\"1.0.1\"><node TEXT=\"Plans\" ID=\"a\"/></map>")).Message));
+
         static void RoundTrip()
         {
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mm" + Guid.NewGuid())).FullName;

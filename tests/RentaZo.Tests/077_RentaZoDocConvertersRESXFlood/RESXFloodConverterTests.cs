@@ -19,6 +19,11 @@ namespace RentaZo.Tests
         [Fact]
         public void ImportsValuesAndExportsTranslatedResources() => ProgramStart.InNewProgram(RoundTrip);
 
+        // A misspelt encoding in the XML declaration is refused, the error naming it.
+        [Fact]
+        public void RefusesUnknownEncoding() => ProgramStart.InNewProgram(() => Assert.Contains("'utf-9'", ImportJob.Refused(H3Filters.Write("Strings.xml",
+            "<?xml version=\"1.0\" encoding=\"utf-9\"?>\n<root><data name=\"Open\"><value>Open file</value></data></root>"), PickFilter).Message));
+
         static void PickFilter(ImportTask t) => t.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactory
             .GetConverterByFilterName("RentaZo.DocConverters.RESXFlood.RESXConverter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.Custom), true);
 

@@ -19,6 +19,11 @@ namespace RentaZo.Tests
         [Fact]
         public void ImportsTextAndExportsTranslatedDrawing() => ProgramStart.InNewProgram(RoundTrip);
 
+        // A misspelt encoding in the XML declaration is refused, the error naming it.
+        [Fact]
+        public void RefusesUnknownEncoding() => ProgramStart.InNewProgram(() => Assert.Contains("'utf-9'", ImportJob.Refused(H3Filters.Write("doc.svg",
+            "<?xml version=\"1.0\" encoding=\"utf-9\"?>\n<svg xmlns=\"http://www.w3.org/2000/svg\"><text>Hello</text></svg>")).Message));
+
         static void RoundTrip()
         {
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "svg" + Guid.NewGuid())).FullName;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using Xunit;
@@ -19,6 +20,19 @@ namespace RentaZo.Tests
                 Assert.Contains("msgid \"Hello world\"\nmsgstr \"Hallo Welt\"\n", back);
                 Assert.Contains("msgid \"Goodbye\"\nmsgstr \"Tschüss\"", back);
             }
+        });
+
+        // A later entry with an empty msgid but a translation is kept out of the rows, the filter's warning naming its line
+        // (the header, the first empty msgid with no context, is no such entry).
+        [Fact]
+        public void WarnsOfEmptySourceWithTranslation() => ProgramStart.InNewProgram(() =>
+        {
+            var log = new ImportJob.WarningLog();
+            ImportTask task = Assert.Single(ImportJob.RunAll(H3Filters.Write("doc.po", "msgid \"\"\nmsgstr \"\"\n\"Content-Type: text/plain; charset=UTF-8\\n\"\n\n"
+                + "msgid \"Hello world\"\nmsgstr \"\"\n\nmsgid \"\"\nmsgstr \"Hallo\"\n"), null, log));
+            using (task)
+                Assert.Equal(new[] { "Hello world" }, H3Filters.Sources(ImportJob.Rows(task)));
+            Assert.Equal(new[] { "POFilter.Warning.EmptySource 8" }, log.Warnings.Where(w => w.StartsWith("POFilter.Warning.EmptySource")));
         });
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using Xunit;
@@ -17,6 +18,16 @@ namespace RentaZo.Tests
                 Assert.Equal(new[] { "Hello world", "Goodbye" }, H3Filters.Sources(rows));
                 Assert.Equal("Hallo Welt\nTschüss\n", H3Filters.Export(task, rows, "Hallo Welt", "Tschüss"));
             }
+        });
+
+        // A file of one line over 64 KB (a minified file, say) is imported, the filter warning that it will be slow.
+        [Fact]
+        public void WarnsOfOverlongParagraph() => ProgramStart.InNewProgram(() =>
+        {
+            var log = new ImportJob.WarningLog();
+            using (ImportTask task = Assert.Single(ImportJob.RunAll(H3Filters.Write("doc.ini", new string('x', 70000) + "\r\n"), null, log)))
+                Assert.Single(ImportJob.Rows(task));
+            Assert.Equal(new[] { RentaZoResourceManager.Instance.GetString("RegexTextFilter.ParagraphTooLongWarning.Text") }, log.Warnings);
         });
     }
 }

@@ -18,6 +18,11 @@ namespace RentaZo.Tests
         [Fact]
         public void ImportsCellsAndExportsTranslatedWorkbook() => ProgramStart.InNewProgram(RoundTrip);
 
+        // A misspelt encoding in the XML declaration is refused, the error naming it.
+        [Fact]
+        public void RefusesUnknownEncoding() => ProgramStart.InNewProgram(() => Assert.Contains("'utf-9'", ImportJob.Refused(H3Filters.Write("book.xml",
+            "<?xml version=\"1.0\" encoding=\"utf-9\"?>\n<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\"/>"), PickFilter).Message));
+
         static void PickFilter(ImportTask t) => t.ImportOptions.SetImportConfigAndMetaData(DocumentConverterFactory
             .GetConverterByFilterName("RentaZo.DocConverters.Excel2003Xml.Excel2003XmlConverter").GetDefaultConfiguration(), new ImportMetaData(MetaDataType.Custom), true);
 
