@@ -15,7 +15,7 @@ namespace RentaZo.TranslationEnvironment
 	/// Option page with three negation lists; an edit in any of them marks the page as changed.
 	/// </summary>
 	[RentaZoLocalized]
-	public class NegationControl : ConfigPageBase2
+	public class NegationControl : RentaZo.Controls.ConfigPageBase2
 	{
 		public NegationListControl negationListControl1;
 		public NegationListControl negationListControl2;

@@ -33,8 +33,8 @@ namespace RentaZo.TranslationEnvironment.GUI
         /// destination entries of one named list, and each pair of inner lists is also parallel by
         /// index.
         /// </summary>
-        private RentaZo.Common.ListContainer mainList1;
-        private RentaZo.Common.ListContainer mainList2;
+        private ListContainer mainList1;
+        private ListContainer mainList2;
         private int controlNumber;
         private System.Windows.Forms.Button btnPreview;
         private System.Windows.Forms.Button btnMainChange;
