@@ -510,7 +510,7 @@ namespace RentaZo.Languages
         }
 
 
-        private static string[] GetAllIsoCode3LetterFromLocale(string localeCode)
+        public static string[] GetAllIsoCode3LetterFromLocale(string localeCode)
         {
             if (langCodeItems == null)
                 return null;

@@ -1,7 +1,6 @@
 using RentaZo.Common;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace RentaZo.Project.ImportExport.Transit
 {
@@ -90,7 +89,7 @@ namespace RentaZo.Project.ImportExport.Transit
                 if (lcode != null)
                     return lcode;
 
-                var allCodes = GetAllIsoCode3LetterFromLocale(name);
+                var allCodes = RentaZo.Languages.LanguageData.GetAllIsoCode3LetterFromLocale(name);
                 if (allCodes.Length == 1)
                     return allCodes[0];
 
@@ -108,7 +107,7 @@ namespace RentaZo.Project.ImportExport.Transit
 
                 if (name.Contains("-"))
                 {
-                    allCodes = GetAllIsoCode3LetterFromLocale(
+                    allCodes = RentaZo.Languages.LanguageData.GetAllIsoCode3LetterFromLocale(
                         name.Substring(0, name.IndexOf('-')));
                     if (allCodes.Length == 1)
                         return allCodes[0];
@@ -120,14 +119,6 @@ namespace RentaZo.Project.ImportExport.Transit
             {
                 return null; 
             }
-        }
-
-        // Every ISO 639-3 code whose locale is localeCode (LanguageData keeps its own lookup private).
-        private static string[] GetAllIsoCode3LetterFromLocale(string localeCode)
-        {
-            return RentaZo.Languages.LanguageData.Languages
-                .Where(c => String.Compare(RentaZo.Languages.LanguageData.GetCompleteLanguageData(c)?.LocaleCode, localeCode, StringComparison.OrdinalIgnoreCase) == 0)
-                .ToArray();
         }
     }
 }
