@@ -86,6 +86,9 @@ namespace RentaZo.Tests
                 // (its WCF client finds the plain HTTP kind the server offers); the desktop API is the stand-in's.
                 using (var owner = ProgramStart.Program(services => services.AddSingleton<IDesktopApiConnector>(new DesktopApi(DesktopApiAddress))))
                 {
+                    // The calls below block this thread, whose forms made it the UI thread: Mono's HTTP client continues some of its
+                    // awaits on the caller's synchronization context, which the blocked thread never runs (a call timed out).
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(null);
                     // The user's saved sessions stay untouched: a session store of the test's own.
                     ClientSessionManager.Init(true, null, new LoginClientFactory(), new ClientSessionStore(Path.GetTempFileName()));
                     // The login dialog's settings (LoginControl): the address typed and its server key, which the session is kept under.
