@@ -99,6 +99,12 @@ namespace RentaZo.Security.Server {
             Log.WriteInfo($"Finished initializing {nameof(SessionManager)}.", SourceForLog);
         }
 
+        /// <summary>
+        /// For a manager that derives from this one (237's JobManager), named after itself.
+        /// </summary>
+        protected SessionManager(string name) : this((System.TimeProvider?)null) {
+        }
+
         #region SessionManager methods
 
         /// <summary>
@@ -285,7 +291,7 @@ namespace RentaZo.Security.Server {
             return session;
         } // SetSessionContext
 
-        public Session? GetSession(ISessionKey sessionKey, bool throwIfNoSessionFound) {
+        public virtual Session? GetSession(ISessionKey sessionKey, bool throwIfNoSessionFound) {
             lock (syncObject) {
                 if (!sessions.TryGetValue(sessionKey, out Session? session)) {
                     if (throwIfNoSessionFound) {

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 
 using RentaZo.Security.Server;
 using RentaZo.Common;
+using Bridarix.Utils;
 
 namespace RentaZo.Networking.BLL.JobManagement
 {
@@ -144,6 +145,11 @@ namespace RentaZo.Networking.BLL.JobManagement
         {
         }
 
+        /// <summary>
+        /// The batch job's state on its session (sessions now keep their states by key).
+        /// </summary>
+        public const string BatchSessionStateKey = "Batch";
+
         #endregion
 
         #region Public methods
@@ -158,19 +164,19 @@ namespace RentaZo.Networking.BLL.JobManagement
             {
                 // An existing batch state is logged and disposed, so a session only ever tracks
                 // one batch job at a time.
-                if(current.HasSessionState)
+                if(current.HasSessionState(BatchSessionStateKey))
                 {
-                    using(SessionStateScope bss=GetBatchSessionStateNoExpirationUpdate(current))
+                    using(SessionStateAccess bss=GetSessionState(current, BatchSessionStateKey))
                     {
                         Log.WriteWarning("There is a batch session ("+bss.SessionState.ToString()+") in progress when JobManager.StartBatchJob is called.");
                     }
-                    current.DisposeAndClearSessionState();
+                    current.DisposeAndClearSessionState(BatchSessionStateKey);
                 }
 
                 // The job is queued before its state is saved, so the worker may start running
                 // before BeginBatchSessionAndSaveState completes.
                 ThreadPool.QueueUserWorkItem(new WaitCallback(job.Execute), current);
-                BeginBatchSessionAndSaveState(current, job);
+                SetSessionState(current, BatchSessionStateKey, job);
                 return current;
             }
             catch
@@ -194,9 +200,9 @@ namespace RentaZo.Networking.BLL.JobManagement
             return SessionManager.Instance.GetSession(sessionKey, throwIfNoSessionFound);
         }
 
-        public override SessionStateScope GetBatchSessionStateAndUpdateExpiration(Session session)
+        public override SessionStateAccess GetSessionState(Session session, string sessionStateKey)
         {
-            return SessionManager.Instance.GetBatchSessionStateAndUpdateExpiration(session);
+            return SessionManager.Instance.GetSessionState(session, sessionStateKey);
         }
 
         #endregion
