@@ -68,7 +68,7 @@ namespace RentaZo.Translation
         {
             clbDicts.Items.Clear();
             // With a null result the list stays empty.
-            Dictionary<string, bool> installedDictionaries = HunspellSettingsController.Instance.GetAvailableDictionaries(language);
+            Dictionary<string, bool> installedDictionaries = HunspellSettingsController.Instance.GetAvailableDictionaries(new RentaZo.Languages.Language(language.LangCode), LanguageData.GetIsoCode2LetterFromIsoCode3Letter(language.LangCode));
             if (installedDictionaries == null)
             {
                 return;

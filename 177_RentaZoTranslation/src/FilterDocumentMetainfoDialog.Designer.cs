@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using RentaZo.Common;
+using RentaZo.Utils.Gui.CommonControls;
 namespace RentaZo.Translation
 {
     partial class FilterDocumentMetainfoDialog

@@ -12,7 +12,7 @@ namespace RentaZo.Translation
         {
             InitializeComponent();
 
-            ControlLocalizer.Instance.SetAllTexts( Assembly.GetExecutingAssembly() , this );
+            RentaZo.Controls.ControlLocalizer.Instance.SetAllTexts( Assembly.GetExecutingAssembly() , this );
 
             goToNextSettingsControl1.CheckedStatusChanged += new SegmentStatusFilterSettingsControl.CheckedStatusChangedDelegate(goToNextSettingsControl1_CheckedStatusChanged);
         }

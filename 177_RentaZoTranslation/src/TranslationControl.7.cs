@@ -13,7 +13,7 @@ using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Gui;
+using Bridarix.Utils.Serialization;
 
 
 namespace RentaZo.Translation

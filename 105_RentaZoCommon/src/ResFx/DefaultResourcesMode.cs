@@ -17,5 +17,9 @@ namespace RentaZo.Common.ResFx
         ServerDefaultResources = 1,
         Client = ClientDefaultResources,
         Server = ServerDefaultResources,
+        /// <summary>
+        /// The defaults the application settings hold (147's ConvenienceResourceManager assigns bundled resources with it): the client defaults.
+        /// </summary>
+        FromAppSettings = 2,
     }
 }

@@ -91,7 +91,7 @@ namespace RentaZo.Controls.ResFx
 
         // More than one local template with the same Guid makes SingleOrDefault throw. The outer
         // handler catches it, and the whole check ends there.
-        var projectTemplateResources = ResourceManager.Instance.ListResources("ProjectTemplate", null);
+        var projectTemplateResources = ResourceManager.Instance.ListResources("ProjectTemplate", (ResourceFilterInfo)null);
         var convenienceTemplateGuids = resourcesToSkip["ProjectTemplate"];
         var changedResources = new Dictionary<string, string>();
         foreach (Guid convenienceTemplateGuid in convenienceTemplateGuids)
