@@ -3,6 +3,7 @@ using RentaZo.Common;
 using System.Xml;
 using System.Xml.Serialization;
 using RentaZo.Alignment;
+using AlignmentDocument = RentaZo.ReferenceDocuments.GUI.AlignmentDocument;
 
 namespace RentaZo.Project
 {
@@ -64,7 +65,7 @@ namespace RentaZo.Project
         public string TargetLangCode
         {
             // Requires documentLanguagePair to be set.
-            get { return this.documentLanguagePair.Target.ShortName; }
+            get { return this.documentLanguagePair.Target.LangCode; }
         }
         [System.Xml.Serialization.XmlIgnore]
         public string SourceName
@@ -98,8 +99,9 @@ namespace RentaZo.Project
         {
             get
             {
-                // Resolved by name at run time. Returns null if the type cannot be found.
-                return Type.GetType("RentaZo.Alignment.AlignmentDocument, RentaZo.Alignment");
+                // The alignment document built in the program (158's GUI copy; the older
+                // RentaZo.Alignment one is not built).
+                return typeof(AlignmentDocument);
             }
         }
         private AlignmentDocument document;

@@ -2,8 +2,10 @@ using System;
 using System.Windows.Forms;
 using RentaZo.Common.Localizer;
 using RentaZo.Common;
+using RentaZo.Common.Activation;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using ExportModeEnum = RentaZo.Project.TranslationDocExportController.ExportModeEnum;
 namespace RentaZo.Project
 {
     /// <summary>
@@ -44,7 +46,7 @@ namespace RentaZo.Project
 
             // Without licence code 106 XLIFF cannot be chosen, so any XLIFF selection moves to the
             // rentaZo bilingual format.
-            if (ActivationHandler.Activator.GetAuthCode(107) != 1)
+            if (ActivationHandler.GetAuthCode(107) != 1)
             {
                 if (rbXLIFF.Checked)
                     rbRentaZoBilingual.Checked = true;
@@ -61,19 +63,19 @@ namespace RentaZo.Project
             {
                 if (rbBilingualRTF.Checked)
                 {
-                    return ExportModeEnum.BilingualDOC;
+                    return ExportModeEnum.BilingualRTF;
                 }
                 else if (rbRentaZoBilingual.Checked)
                 {
-                    return ExportModeEnum.RentaZoBilingualDOC;
+                    return ExportModeEnum.RentaZoBilingual;
                 }
                 else if (rbXLIFF.Checked)
                 {
-                    return ExportModeEnum.BilingualXLIFF;
+                    return ExportModeEnum.XLIFF;
                 }
                 else if (rbMultiColRTF.Checked)
                 {
-                    return ExportModeEnum.BilingualMultiColRTF;
+                    return ExportModeEnum.TwoColumnRTF;
                 }
                 else
                 {
@@ -142,7 +144,7 @@ namespace RentaZo.Project
             // format; Word-only selections keep bilingual DOC but lose simple formatting. Setting
             // Checked here raises CheckedChanged, which re-enters this method through
             // commonEventHandler.
-            if (ActivationHandler.Activator.GetAuthCode(106) != 1)
+            if (ActivationHandler.GetAuthCode(106) != 1)
             {
                 if (hasNonWordDoc)
                 {

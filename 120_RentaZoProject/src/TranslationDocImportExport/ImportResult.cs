@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using RentaZo.DocConverterFramework.ImportTask;
+using static RentaZo.DocConverterFramework.Sdk.ImportTask;
 
 namespace RentaZo.Project.TranslationDocImportExport
 {
