@@ -243,6 +243,13 @@ namespace RentaZo.Networking.Common.Security
 
         [OperationContract]
         Guid BeginExportSlaveServerPublicKey();
+
+        /// <summary>
+        /// Returns the Language Terminal user of the calling session, or null when the session's
+        /// user is no LT user (written from its caller, 147's ClientLTSecurityHelper).
+        /// </summary>
+        [OperationContract]
+        CurrentLTUser GetCurrentLTUser();
     }
 
 }

@@ -86,6 +86,7 @@ namespace RentaZo.Networking.Common.Security
 		public void DeleteCertificate(Guid userSid) => inner.DeleteCertificate(userSid);
 		public byte[] ListCertificates(Guid? userSid = null) => inner.ListCertificates(userSid);
 		public Guid BeginExportSlaveServerPublicKey() => inner.BeginExportSlaveServerPublicKey();
+		public CurrentLTUser GetCurrentLTUser() => inner.GetCurrentLTUser();
 		public bool HasGlobalPermission(Guid objectGuid, Enum requestedPermission) => inner.HasGlobalPermission(objectGuid, requestedPermission);
 		public bool HasGlobalPermissionOrAdmin(Guid objectGuid, Enum requestedPermission) => inner.HasGlobalPermissionOrAdmin(objectGuid, requestedPermission);
 		public bool HasGlobalPermissionOrInRole(Guid objectGuid, Enum requestedPermission, Role[] roles) => inner.HasGlobalPermissionOrInRole(objectGuid, requestedPermission, roles);

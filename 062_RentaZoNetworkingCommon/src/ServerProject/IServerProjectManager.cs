@@ -1260,5 +1260,57 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// </summary>
 		[OperationContract]
 		RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogDownloadResult GetDocumentTimelogs(RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogID[] ids);
+
+		/// <summary>
+		/// Starts the server job that reprices the given assignments of an LT-connected project with
+		/// their best pricing strategies (written from its caller, 120's LTRecalculateBestPricingStrategiesJob).
+		/// </summary>
+		[OperationContract]
+		Guid BeginRecalculateBestPricingStrategies(RentaZo.Networking.Common.ServerProject.LanguageTerminal.RecalculateBestPricingStrategiesRequest request);
+
+		/// <summary>
+		/// Starts the server job that downloads an LT-connected project's timelogs (caller: 120's LTTimelogDownsyncClientJob).
+		/// </summary>
+		[OperationContract]
+		Guid BeginLTTimeLogDownsync(Guid serverProjectGuid);
+
+		/// <summary>
+		/// Starts the server job that synchronizes a project with Language Terminal (caller: 120's SynchronizeLTProjectJob).
+		/// </summary>
+		[OperationContract]
+		Guid BeginSynchronizeLTProject(RentaZo.Networking.Common.ServerProject.LanguageTerminal.LTProjectSynchronizationRequest request);
+
+		/// <summary>
+		/// Starts the server job that publishes a project's assignments on Language Terminal (caller: 120's LTServerAssignmentSynchronizationJob).
+		/// </summary>
+		[OperationContract]
+		Guid BeginLTAssignmentSynchronization(Guid serverProjectGuid);
+
+		/// <summary>
+		/// Returns the price offers (pricing strategies) the server holds (caller: 120's SPPricingStrategyWindow).
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.LanguageTerminal.UC3.PricingStrategy[] ListPricingStrategies();
+
+		/// <summary>
+		/// Creates a Language Terminal customer and returns its id; a name already taken raises
+		/// RentaZo.Common.LTCustomerNameExistsException (caller: 120's AddNewCustomerForm).
+		/// </summary>
+		[OperationContract]
+		Guid AddLTCustomer(string name);
+
+		/// <summary>
+		/// Returns the Language Terminal project data a new LT project picks from (clients, domains,
+		/// subjects, language codes) (caller: 120's LTOnlineProjectDataDownloader).
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.LanguageTerminal.LTProjectMeta DownloadLTProjectMeta();
+
+		/// <summary>
+		/// Removes a server project's connection to its Language Terminal project; the policy says
+		/// what happens to the LT project (caller: 120's finance settings view).
+		/// </summary>
+		[OperationContract]
+		void DisconnectFromLT(Guid serverProjectGuid, RentaZo.Networking.Common.LanguageTerminal.LTProjectConnectionRemovalPolicy policy);
 	}
 }

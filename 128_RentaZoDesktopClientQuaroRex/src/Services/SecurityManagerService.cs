@@ -280,6 +280,10 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         {
                 return PostSync<Guid>($"{apiUrl}/begin-export-slave-server-public-key", nameof(BeginExportSlaveServerPublicKey));
         }
+        public RentaZo.Networking.Common.Security.CurrentLTUser GetCurrentLTUser()
+        {
+                return PostSync<RentaZo.Networking.Common.Security.CurrentLTUser>($"{apiUrl}/get-current-lt-user", nameof(GetCurrentLTUser));
+        }
         public RentaZo.Security.Client.Login.LoginWithCertificateResult TestS2SLogin(string masterServerUrl)
         {
                 // The master server URL goes as the request body, so this server, not the desktop

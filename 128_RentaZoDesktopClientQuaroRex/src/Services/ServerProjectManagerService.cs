@@ -1536,5 +1536,45 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         {
             return PostSyncWith<RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogID[], RentaZo.Networking.Common.ServerProject.LanguageTerminal.TimeLogging.LTTimelogDownloadResult>(apiUrl: $"{apiUrl}/get-document-timelogs", ids);
         }
+
+        public System.Guid BeginRecalculateBestPricingStrategies(RentaZo.Networking.Common.ServerProject.LanguageTerminal.RecalculateBestPricingStrategiesRequest request)
+        {
+            return PostSyncWith<RentaZo.Networking.Common.ServerProject.LanguageTerminal.RecalculateBestPricingStrategiesRequest, System.Guid>(apiUrl: $"{apiUrl}/begin-recalculate-best-pricing-strategies", request);
+        }
+
+        public System.Guid BeginLTTimeLogDownsync(System.Guid serverProjectGuid)
+        {
+            return PostSyncWith<System.Guid, System.Guid>(apiUrl: $"{apiUrl}/begin-lt-time-log-downsync", serverProjectGuid);
+        }
+
+        public System.Guid BeginSynchronizeLTProject(RentaZo.Networking.Common.ServerProject.LanguageTerminal.LTProjectSynchronizationRequest request)
+        {
+            return PostSyncWith<RentaZo.Networking.Common.ServerProject.LanguageTerminal.LTProjectSynchronizationRequest, System.Guid>(apiUrl: $"{apiUrl}/begin-synchronize-lt-project", request);
+        }
+
+        public System.Guid BeginLTAssignmentSynchronization(System.Guid serverProjectGuid)
+        {
+            return PostSyncWith<System.Guid, System.Guid>(apiUrl: $"{apiUrl}/begin-lt-assignment-synchronization", serverProjectGuid);
+        }
+
+        public RentaZo.Networking.Common.LanguageTerminal.UC3.PricingStrategy[] ListPricingStrategies()
+        {
+            return PostSync<RentaZo.Networking.Common.LanguageTerminal.UC3.PricingStrategy[]>(apiUrl: $"{apiUrl}/list-pricing-strategies");
+        }
+
+        public System.Guid AddLTCustomer(string name)
+        {
+            return PostSyncWith<string, System.Guid>(apiUrl: $"{apiUrl}/add-lt-customer", name);
+        }
+
+        public RentaZo.Networking.Common.LanguageTerminal.LTProjectMeta DownloadLTProjectMeta()
+        {
+            return PostSync<RentaZo.Networking.Common.LanguageTerminal.LTProjectMeta>(apiUrl: $"{apiUrl}/download-lt-project-meta");
+        }
+
+        public void DisconnectFromLT(System.Guid serverProjectGuid, RentaZo.Networking.Common.LanguageTerminal.LTProjectConnectionRemovalPolicy policy)
+        {
+            PostSyncWith<object>(apiUrl: $"{apiUrl}/disconnect-from-lt", new { serverProjectGuid, policy });
+        }
     }
 }

@@ -45,6 +45,12 @@ namespace RentaZo.Controls.WPF
         /// model; extension is the file extension a document row shows its icon by ("" for others).
         /// </summary>
         /// <summary>A row named name (also its qualified name, shown without a path) (160's archiving expression test list).</summary>
+        // 120's finance lists (tasks and costs) make rows with a name and a kind only.
+        public HierarchicalListViewItemViewModelBase(string name, NodeTypeEnum nodeType)
+            : this(name, nodeType, null, string.Empty)
+        {
+        }
+
         public HierarchicalListViewItemViewModelBase(string name, NodeTypeEnum nodeType, object model, string extension)
             : this(name, name, false, nodeType, model, extension)
         {
@@ -109,6 +115,10 @@ namespace RentaZo.Controls.WPF
 
         /// <summary>The row this one is a child of; the derived rows read it directly.</summary>
         protected HierarchicalListViewItemViewModelBase parent;
+
+        // Set by 120's people-and-prices rows (not focusable, a fixed height).
+        protected bool isFocusable = true;
+        protected int itemHeight;
 
         public HierarchicalListViewItemViewModelBase Parent
         {

@@ -49,6 +49,9 @@ namespace RentaZo.Controls.WPF
         ONLINEDOCGRIDROOT = InvisibleRootFolder,
         // 160's archiving expression test list: a directory row and a file row.
         Directory = Folder,
-        File = DocumentNode
+        File = DocumentNode,
+        // 120's finance lists (tasks and costs): a group row and a row under it.
+        Parent = Folder,
+        Child = DataItem
     }
 }

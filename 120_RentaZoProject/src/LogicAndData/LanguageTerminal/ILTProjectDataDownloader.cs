@@ -66,7 +66,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
     /// <summary>
     /// Defines an interface for downloading data needed to create a LT project.
     /// </summary>
-    public interface ILTProjectDataDownloader
+    public partial interface ILTProjectDataDownloader
     {
         /// <summary>
         /// Downloads the relevant data for creating an LT project.

@@ -29,16 +29,16 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			string statusKey = string.Empty; 
 			switch (status)
 			{
-				case LTProjectStatus.LocalProjectClosed:
+				case LTProjectStatus.Closed:
 					statusKey = "Closed";
 					break;
-				case LTProjectStatus.LocalProjectDelivered:
+				case LTProjectStatus.Delivered:
 					statusKey = "Delivered";
 					break;
-				case LTProjectStatus.LocalProjectInProgress:
+				case LTProjectStatus.InProgress:
 					statusKey = "InProgress";
 					break;
-				case LTProjectStatus.LocalProjectNotStarted:
+				case LTProjectStatus.NotStarted:
 					statusKey = "NotStarted";
 					break;
 				default:
@@ -92,7 +92,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 				}
 				return false;
 			}
-			else if (userInSession.Role != LTRole.ProjectAdmin && userInSession.Role != LTRole.ProjectManager)
+			else if (userInSession.Role != LTRole.Admin && userInSession.Role != LTRole.ProjectManager)
 			{
 				if (parentForm != null)
 				{
@@ -149,7 +149,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 				projectDocument,
 				documents,
 				statisticsOptions,
-				createDocumentCollections: true);
+				createReport: true);
 
 			return preTranslateJob;
 		}

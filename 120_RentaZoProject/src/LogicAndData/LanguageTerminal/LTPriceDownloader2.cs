@@ -9,9 +9,9 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
     /// Downloads project data from the marketplace; GetCachedData returns the last result without a
     /// network call.
     /// </summary>
-    public interface ILTProjectDataDownloader
+    public partial interface ILTProjectDataDownloader
     {
-        Task<LTProjectData> Download();
+        // Download() is declared in ILTProjectDataDownloader.cs.
 
         LTProjectData GetCachedData();
     }

@@ -37,14 +37,14 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 				try
 				{
 					ClientJobManager.Instance.RegisterServerJob(this.serverAddress, jobGuid, false);
-					ClientJobManager.Instance.SubsribeToJobChange(jobGuid, new JobChangedDelegate(this.JobInfo_JobStatusChanged));
+					ClientJobManager.Instance.SubsribeToJobChange(jobGuid, new ClientJobManager.JobChangedDelegate(this.JobInfo_JobStatusChanged));
 					try
 					{
 						ClientJobManager instance = ClientJobManager.Instance;
 						Guid guid = jobGuid;
 						bool multipleSubscribersExpected = true;
 						bool waitForStart = false;
-						instance.WaitForJobToFinish(guid, multipleSubscribersExpected, waitForStart, new Func<bool>(() => { return base.JobInfo.IsCancelled; }));
+						instance.WaitForJobToFinish(guid, multipleSubscribersExpected, waitForStart, new MQFunc<bool>(() => { return base.JobInfo.IsCancelled; }));
 						// A suspended job is left running on the server; only a plain cancel is
 						// forwarded there.
 						if (base.JobInfo.IsCancelled && !base.JobInfo.IsSuspended)
@@ -62,7 +62,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 						// job is not ended on the server.
 						if (!base.JobInfo.IsCancelled)
 						{
-							ClientJobManager.Instance.UnsubscribeFromJobChange(jobGuid, new JobChangedDelegate(this.JobInfo_JobStatusChanged));
+							ClientJobManager.Instance.UnsubscribeFromJobChange(jobGuid, new ClientJobManager.JobChangedDelegate(this.JobInfo_JobStatusChanged));
 							ClientJobManager.Instance.EndJob(jobGuid);
 						}
 					}

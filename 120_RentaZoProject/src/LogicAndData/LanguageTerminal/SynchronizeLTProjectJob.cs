@@ -19,7 +19,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
         private readonly bool resetProjectOnLT;
 
         public SynchronizeLTProjectJob(string serverUrl, Guid serverProjectGuid, bool resetProjectOnLT)
-            : base(serverUrl, waitForCompletionFlagNotificationInRemote: true)
+            : base(serverUrl)
         {
             // The manager is created once here, so the later start call reuses the same remote
             // connection.

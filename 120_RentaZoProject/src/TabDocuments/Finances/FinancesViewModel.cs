@@ -668,7 +668,7 @@ namespace RentaZo.Project.TabDocuments.Finances
         {
             try
             {
-                RentaZo.Project.LogicAndData.LanguageTerminal.LTClientCommon.OpenWebPage(ProjectServiceWrapper.ProjectLinks.Print, model.LTProjectGuid);
+                RentaZo.Project.LogicAndData.LanguageTerminal.LTClientCommon.OpenWebPage(ProjectServiceWrapper.ProjectLinks.PrintQuote, model.LTProjectGuid);
             }
             catch
             {
@@ -780,7 +780,7 @@ namespace RentaZo.Project.TabDocuments.Finances
         {
             try
             {
-                LTClientCommon.OpenWebPage(ProjectServiceWrapper.ProjectLinks.Filestore, model.LTProjectGuid);
+                LTClientCommon.OpenWebPage(ProjectServiceWrapper.ProjectLinks.Files, model.LTProjectGuid);
             }
             catch
             {
@@ -887,7 +887,7 @@ namespace RentaZo.Project.TabDocuments.Finances
 
         private ReportInfo getLastReport()
         {
-            ProjectReportController reportController = model.ProjectDocument.ReportController;
+            RentaZo.Project.LogicAndData.POVReports.ReportsManager reportController = model.ProjectDocument.ReportController;
             if (reportController == null)
             {
                 return null;

@@ -8,6 +8,7 @@ using RentaZo.Common.LanguageTerminal.Data;
 using RentaZo.Networking.Common.LanguageTerminal.Data;
 
 using LTNetworkingCommon = RentaZo.Networking.Common.LanguageTerminal;
+using LTClient = RentaZo.Common.LanguageTerminal.Data.LTClient;
 using LTDailyThroughput = RentaZo.Controls.LanguageTerminal.PersistedData.LTDailyThroughput;
 using LTOrganizationInfoSnapshot = RentaZo.Controls.LanguageTerminal.PersistedData.LTOrganizationInfoSnapshot;
 using LTWeightVector = RentaZo.Controls.LanguageTerminal.PersistedData.LTWeightVector;
@@ -78,7 +79,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.DataConversion
                 Status = dto.Status.ToDao(),
                 SubjectId = dto.SubjectId,
                 UpsyncErrorMessage = dto.UpsyncErrorMessage,
-                AskWhetherKeepDeletedDocDataOnLT = dto.DeleteReimportBehavior == LTServerProjectInfo.DeleteReimportBehaviors.AskForConfirmation,
+                AskWhetherKeepDeletedDocDataOnLT = dto.DeleteReimportBehavior == LTServerProjectInfo.DeleteReimportBehaviors.Ask,
                 
             };
         }
@@ -86,12 +87,12 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.DataConversion
         public static LTClientProjectInfo.CostCalculationMethods ToDao(
             this LTServerProjectInfo.CostCalculationMethods dto)
         {
-            // Any value other than Throughput, including values added later, is stored as Static.
+            // Any value other than PtaWhenAvailable, including values added later, is stored as AlwaysStatistics.
             return dto switch
             {
-                LTServerProjectInfo.CostCalculationMethods.Throughput => LTClientProjectInfo.CostCalculationMethods
-                    .Throughput,
-                _ => LTClientProjectInfo.CostCalculationMethods.Static
+                LTServerProjectInfo.CostCalculationMethods.PtaWhenAvailable => LTClientProjectInfo.CostCalculationMethods
+                    .PtaWhenAvailable,
+                _ => LTClientProjectInfo.CostCalculationMethods.AlwaysStatistics
             };
         }
 
@@ -118,12 +119,12 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.DataConversion
         public static LTClientProjectInfo.LoggingMethods ToDao(
             this LTServerProjectInfo.LoggingMethods dto)
         {
-            // Off and Total are kept as they are; any other value is stored as Itemized.
+            // AllowLoggingForAll and AllowLoggingForInHouse are kept as they are; any other value is stored as DenyLogging.
             return dto switch
             {
-                LTServerProjectInfo.LoggingMethods.Off =>LTClientProjectInfo.LoggingMethods.Off,
-                LTServerProjectInfo.LoggingMethods.Total =>  LTClientProjectInfo.LoggingMethods.Total,
-                _ =>  LTClientProjectInfo.LoggingMethods.Itemized,
+                LTServerProjectInfo.LoggingMethods.AllowLoggingForAll =>LTClientProjectInfo.LoggingMethods.AllowLoggingForAll,
+                LTServerProjectInfo.LoggingMethods.AllowLoggingForInHouse =>  LTClientProjectInfo.LoggingMethods.AllowLoggingForInHouse,
+                _ =>  LTClientProjectInfo.LoggingMethods.DenyLogging,
             };
         }
         public static LTDailyThroughput ToDao(this LTNetworkingCommon.Data.LTDailyThroughput dto)
@@ -149,11 +150,11 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.DataConversion
             // to a default. One bad throughput entry therefore fails the whole project conversion.
             return dto switch
             {
-                LTNetworkingCommon.UC3.UC3ProjectActivities.FullReview => LTDailyThroughput.ProjectActivities
-                    .FullReview,
-                LTNetworkingCommon.UC3.UC3ProjectActivities.LQA => LTDailyThroughput.ProjectActivities.LQA,
-                LTNetworkingCommon.UC3.UC3ProjectActivities.Translation => LTDailyThroughput.ProjectActivities
-                    .Translation,
+                LTNetworkingCommon.UC3.UC3ProjectActivities.Reviewer1 => LTDailyThroughput.ProjectActivities
+                    .Reviewer1,
+                LTNetworkingCommon.UC3.UC3ProjectActivities.Reviewer2 => LTDailyThroughput.ProjectActivities.Reviewer2,
+                LTNetworkingCommon.UC3.UC3ProjectActivities.Translator => LTDailyThroughput.ProjectActivities
+                    .Translator,
                 _ => throw new ApplicationException("Unexpected case.")
             };
         }
@@ -172,10 +173,10 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.DataConversion
             // uses it fail as a whole.
             return dto switch
             {
-                LTNetworkingCommon.UC3.UC3DefaultUnit.Character => LTOrganizationInfoSnapshot.DefaultUnits.Character,
-                LTNetworkingCommon.UC3.UC3DefaultUnit.Word => LTOrganizationInfoSnapshot.DefaultUnits.Word,
-                LTNetworkingCommon.UC3.UC3DefaultUnit.Chargeable  => LTOrganizationInfoSnapshot.DefaultUnits.Chargeable ,
-                LTNetworkingCommon.UC3.UC3DefaultUnit.Hours => LTOrganizationInfoSnapshot.DefaultUnits.Hours,
+                LTNetworkingCommon.UC3.UC3DefaultUnit.TotalCharacterCount => LTOrganizationInfoSnapshot.DefaultUnits.TotalCharacterCount,
+                LTNetworkingCommon.UC3.UC3DefaultUnit.TotalWordCount => LTOrganizationInfoSnapshot.DefaultUnits.TotalWordCount,
+                LTNetworkingCommon.UC3.UC3DefaultUnit.WeightedWordCount  => LTOrganizationInfoSnapshot.DefaultUnits.WeightedWordCount ,
+                LTNetworkingCommon.UC3.UC3DefaultUnit.WeightedCharacterCount => LTOrganizationInfoSnapshot.DefaultUnits.WeightedCharacterCount,
                 _ => throw new ApplicationException("Unexpected case.")
 
             };
@@ -183,13 +184,13 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal.DataConversion
         public static LTProjectStates ToDao(this LTProjectStatuses dto)
         {
             // Any status other than the three named ones, including values added later, is stored
-            // as AcceptAndOpen.
+            // as Active.
             return dto switch
             {
-                LTProjectStatuses.Invalid => LTProjectStates.Invalid,
-                LTProjectStatuses.RemindMeLater => LTProjectStates.RemindMeLater,
-                LTProjectStatuses.OpenInRentazo => LTProjectStates.OpenInRentazo,
-                _ => LTProjectStates.AcceptAndOpen
+                LTProjectStatuses.Cancelled => LTProjectStates.Cancelled,
+                LTProjectStatuses.Closed => LTProjectStates.Closed,
+                LTProjectStatuses.Deleted => LTProjectStates.Deleted,
+                _ => LTProjectStates.Active
             };
         }
 

@@ -114,7 +114,7 @@ namespace RentaZo.Project.ServerProject.Finances.Settings
                 {
                     var job = new SynchronizeLTProjectJob(document.ServerURLForServerProject, document.ServerProjectGuid,
                         resetProjectOnLT);
-                    ClientJobExecuter.ExecuteNoProgressForm(job, ThreadParentFormHelper.CurrentThreadsParentForm);
+                    ClientJobExecuter.ExecuteNoProgressForm(job, ThreadParentFormHelper.CurrentThreadsParentForm?.AsForm());
                 });
             }
             catch (Exception exception)
@@ -146,14 +146,14 @@ namespace RentaZo.Project.ServerProject.Finances.Settings
 
                 // Deleting the remote project is the default; only the two keep options pick
                 // another policy.
-                var policy = LTProjectConnectionRemovalPolicy.DeleteRemoteProject;
+                var policy = LTProjectConnectionRemovalPolicy.DeleteLTProject;
                 switch (selectedOption)
                 {
                     case DisconnectLTProjectForm.LTProjectDisconnectOptions.KeepCancelled:
-                        policy = LTProjectConnectionRemovalPolicy.MarkRemoteCancelled;
+                        policy = LTProjectConnectionRemovalPolicy.KeepLTProjectAsCancelled;
                         break;
                     case DisconnectLTProjectForm.LTProjectDisconnectOptions.KeepClosed:
-                        policy = LTProjectConnectionRemovalPolicy.MarkRemoteClosed;
+                        policy = LTProjectConnectionRemovalPolicy.KeepLTProjectAsClosed;
                         break;
                 }
 

@@ -403,6 +403,13 @@ namespace RentaZo.Networking.Common.ServerProject
 
         public ServerPackageOptions PackageHubSettings { get; set; }
 
+        /// <summary>
+        /// The Language Terminal data of an LT-connected project as the finance settings keep it
+        /// (null for a project not connected; written from its callers, the finance settings and
+        /// the availability calendar).
+        /// </summary>
+        public RentaZo.Controls.LTClientProjectInfo LTProjectInfo { get; set; }
+
         private ServerProjectContentSourceConnectionInfo contentSourceConnectionInfo;
         public ServerProjectContentSourceConnectionInfo ContentSourceConnectionInfo
         {
