@@ -18,5 +18,7 @@ public enum TBMetaScope
 	ms_Term = Term,
 	tbmsEntry = Entry,
 	tbmsLang = Language,
-	tbmsTerm = Term
+	tbmsTerm = Term,
+	// 044's QTermMultiTermExporter leaves definitions of no scope out of the export; no definition of this model has it.
+	None = -1
 }

@@ -1,5 +1,7 @@
 using System;
 using RentaZo.Common.Interfaces;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using TranslationDocInfo = RentaZo.CoreStructures.DocumentInfo; // the document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 
 namespace RentaZo.Translation
 {

@@ -2,6 +2,7 @@ using System;
 using RentaZo.Common;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.ReferenceDocuments.CorpusManager;
 
 namespace RentaZo.ReferenceDocuments.Transport
 {
@@ -47,15 +48,15 @@ namespace RentaZo.ReferenceDocuments.Transport
 		{
 			// The corpus is locked exclusively before packing so it cannot change while the zip is
 			// written; releaseLocalResource drops this lock.
-			ClientCorpusManager.Instance.GetCorpusExclusive(localResourceInfo);
-			exporter = new RentaZo.ReferenceDocuments.Transport.CorpusBinaryExporterToZip(localResourceInfo, 
+			CorpusFunctions.GetCorpusExclusive(localResourceInfo);
+			exporter = new RentaZo.ReferenceDocuments.Transport.CorpusBinaryExporterToZip(localResourceInfo.Guid, localResourceInfo.FullPath,
 				System.IO.Path.GetDirectoryName(localFilePath), System.IO.Path.GetFileName(localFilePath), this);
 		}
 
 		///<summary>Releases the exclusively locked local corpus.</summary>
 		protected override void releaseLocalResource()
 		{
-			ClientCorpusManager.Instance.ReleaseCorpusExclusive(localResourceInfo);
+			CorpusFunctions.ReleaseCorpusExclusive(localResourceInfo);
 		}
 
 		///<summary>Tells the server to import the uploaded file.</summary>
@@ -77,7 +78,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			// The local copy is deleted only when the server job succeeded and the user chose not
 			// to keep it; otherwise nothing local is removed.
 			if(shareOK && deleteAfterSuccessfullShare)
-				ClientCorpusManager.Instance.DeleteCorpus(localResourceInfo);
+				CorpusFunctions.DeleteCorpus(localResourceInfo);
 		}
 
 		///<summary>The local corpus' Guid.</summary>
@@ -85,7 +86,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 		{
 			// The local info is cast to CorpusProperties here and elsewhere, so CorpusInfo is
 			// expected to derive from it.
-			get { return ((CorpusProperties)this.localResourceInfo).Guid; }
+			get { return this.localResourceInfo.Guid; }
 		}
 
 		///<summary>Corpora have no last used time.</summary>
@@ -100,9 +101,9 @@ namespace RentaZo.ReferenceDocuments.Transport
 			// The dialog is told whether stored permissions exist for this corpus on this server,
 			// so it can offer to reapply them.
 			RentaZo.Controls.ResFx.ShareOnServerForm form = new
-				RentaZo.Controls.ResFx.ShareOnServerForm(((CorpusProperties)localResourceInfo).Name,
+				RentaZo.Controls.ResFx.ShareOnServerForm(localResourceInfo.Name,
 				RentaZo.Networking.Common.PermissionsStore.Instance.HasStoredPermissionsForObject(
-				serverUrl, ((CorpusProperties)localResourceInfo).Guid),
+				serverUrl, localResourceInfo.Guid),
 				new RentaZo.Controls.ResFx.ShareOnServerForm.OperationHandlerDelegate(formOKHandler));
 
 			if(form.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -134,8 +135,8 @@ namespace RentaZo.ReferenceDocuments.Transport
 				// A clone is changed so the locally held info keeps its own name and read-only
 				// flag.
 				CorpusInfo corpusInfoWithServerProps = localResourceInfo.Clone();
-				((CorpusProperties)corpusInfoWithServerProps).Name = newName;
-				((CorpusProperties)corpusInfoWithServerProps).ReadOnly = false; //We know, that we have a local lock.
+				corpusInfoWithServerProps.Name = newName;
+				corpusInfoWithServerProps.ReadOnly = false; //We know, that we have a local lock.
 
 				// The remoting call runs under a medium timeout that applies only inside this
 				// block.
@@ -143,10 +144,10 @@ namespace RentaZo.ReferenceDocuments.Transport
 					  RentaZo.Common.Remoting.RemotingInvocationContext(
 					  RentaZo.Common.Remoting.RemotingInvocationContext.TimeOutEnum.Medium))
 				{
-					remoteResourceGuid = (ClientCorpusManager.Instance.CreateCorpus(serverUrl,
+					remoteResourceGuid = (CorpusFunctions.CreateAndRegisterCorpus(serverUrl,
 						corpusInfoWithServerProps, reapplyPermissions ?
 						RentaZo.Networking.Common.PermissionsStore.Instance.Get(serverUrl,
-						((CorpusProperties)localResourceInfo).Guid) : null)).Guid;
+						localResourceInfo.Guid) : null)).Guid;
 				}
 
 				// Stored permissions are removed only after CreateCorpus has returned, so a failed
@@ -155,13 +156,13 @@ namespace RentaZo.ReferenceDocuments.Transport
 				{
 					//We used stored ones, so remove them.
 					RentaZo.Networking.Common.PermissionsStore.Instance.Remove(serverUrl,
-						((CorpusProperties)localResourceInfo).Guid);
+						localResourceInfo.Guid);
 				}
 			}
-			catch(RentaZo.Common.ResouceAlreadyExists raee)
+			catch(RentaZo.Common.ResouceAlreadyExistsException raee)
 			{
-				string message = RentaZo.Common.RentaZoResourceManager.Instance.GetClientSideMessage(raee);
-				RentaZo.Common.MessageBoxEx.ShowInvokeMainForm(message, RentaZo.Common.AppDefines.AppName,
+				string message = raee.Message;
+				RentaZo.Security.Client.MessageBoxExForClientSessionManager.ShowInvokeMainForm(message, RentaZo.Common.AppDefines.AppName,
 					System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 				// A name clash is shown to the user and the dialog stays open, so another name can
 				// be entered.

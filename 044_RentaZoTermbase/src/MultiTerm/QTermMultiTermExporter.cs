@@ -33,7 +33,7 @@ namespace RentaZo.Termbase.MultiTerm
 
 		protected global::RentaZo.Termbase.MultiTerm.QTermMultiTermExportConfig config;
 
-		protected global::System.Collections.Generic.Dictionary<global::RentaZo.Termbase.Common.TBMetaDefinitionKey, global::RentaZo.Termbase.Common.TBMetaDefExportDescriptor> metaDefMap;
+		protected global::System.Collections.Generic.Dictionary<global::RentaZo.Termbase.MultiTerm.TBMetaDefinitionKey, global::RentaZo.Termbase.MultiTerm.TBMetaDefExportDescriptor> metaDefMap;
 
 		protected global::System.Collections.Generic.List<global::RentaZo.Termbase.MultiTerm.MTMetaDef> mtMetaDefList;
 
@@ -50,13 +50,13 @@ namespace RentaZo.Termbase.MultiTerm
 		protected static global::System.Collections.Generic.Dictionary<global::RentaZo.Termbase.Common.TBCaseSense, string> caseSenseValueMap = new Dictionary<TBCaseSense, string>
 		{
 			{ TBCaseSense.Insensitive, "Insensitive" },
-			{ TBCaseSense.Permissive, "Near" },
-			{ TBCaseSense.Sensitive, "Strict" }
+			{ TBCaseSense.Near, "Near" },
+			{ TBCaseSense.Strict, "Strict" }
 		};
 
 		protected static global::System.Collections.Generic.Dictionary<global::RentaZo.Termbase.Common.TBPartialMatch, string> partialMatchValueMap = new Dictionary<TBPartialMatch, string>
 		{
-			{ TBPartialMatch.Fuzzy, "Any" },
+			{ TBPartialMatch.Any, "Any" },
 			{ TBPartialMatch.Custom, "Custom" },
 			{ TBPartialMatch.HalfPrefix, "Half" },
 			{ TBPartialMatch.Exact, "None" }
@@ -256,7 +256,7 @@ namespace RentaZo.Termbase.MultiTerm
 			foreach (string lang in exportedLanguages.Where(lang => LanguageData.MultiTermLanguageForExport(lang) == null))
 			{
 				Log.WriteWarning(string.Format("Language '{0}' doesn't have a MultiTerm language code.", lang), logSource, null);
-				MultitermExportResult.EventList.Add(new LanguageProblemTBExportEvent(TBExportEventType.Warning, lang));
+				MultitermExportResult.EventList.Add(new LanguageProblemTBExportEvent(TBExportEventType.CannotMapLanguageWarning, lang));
 			}
 
 			mtLangMap = exportedLanguages
@@ -316,7 +316,7 @@ namespace RentaZo.Termbase.MultiTerm
 		/// A value-set field always allows multiple values. Any other field is multiple only when
 		/// more than one definition in the same scope maps to its MT name.
 		/// </summary>
-		private bool isMultiple(global::RentaZo.Termbase.Common.TBMetaDefinitionKey metaDefKey)
+		private bool isMultiple(global::RentaZo.Termbase.MultiTerm.TBMetaDefinitionKey metaDefKey)
 		{
 			TBMetaDefExportDescriptor desc = metaDefMap[metaDefKey];
 			if (desc.TbMetaDefinition.GetType() == typeof(TBValueSetMetaDefinition))
@@ -495,7 +495,7 @@ namespace RentaZo.Termbase.MultiTerm
 				{
 					// The filter is applied before ItemCount is read, because the count and the
 					// item indices depend on it.
-					exportHandler.ChangeFilterSort(TBSortDimension.EntryID, TBSortOrder.Ascending, new TBFilter { CustomCriterion = config.FilterInfo.Criterion });
+					exportHandler.ChangeFilterSort(TBSortDimension.Internal, TBSortOrder.Ascending, new TBFilter { CustomCriterion = config.FilterInfo.Criterion });
 				}
 				for (int i = 0; i < exportHandler.ItemCount; i++)
 				{
@@ -927,7 +927,7 @@ namespace RentaZo.Termbase.MultiTerm
 				if (mtLanguage != null)
 				{
 					mtLanguage = mtLanguage.Substring(mtLanguage.IndexOf(';') + 1);
-					addLocEntry(root, mtLanguage, Language.GetLongName(lang, culture));
+					addLocEntry(root, mtLanguage, RentaZo.Languages.Language.GetLongName(lang, culture));
 				}
 			}
 			addLocEntry(root, "Term", mtStringsResMan.GetString("Termbase.Entry.Field.Term", culture));

@@ -21,5 +21,9 @@ namespace RentaZo.Networking.Common.LanguageTerminal
 		/// Keep the LT project, but set it to closed status (used for project close).
 		/// </summary>
 		KeepLTProjectAsClosed	= 3,
+		/// <summary>
+		/// Leave the LT project as it is and only drop its connection (the archiving settings' fallback).
+		/// </summary>
+		Generation0Disconnect	= 4,
 	}
 }

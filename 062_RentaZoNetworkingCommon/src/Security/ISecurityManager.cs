@@ -70,6 +70,12 @@ namespace RentaZo.Networking.Common.Security
         [OperationContract]
         Guid BeginDeleteUsers(IEnumerable<Guid> sids);
 
+        [OperationContract]
+        Guid BeginMergeUsers(List<UserPair> userPairs);
+
+        [OperationContract]
+        Guid BeginCreateLTUsersAndMerge(Dictionary<Sid, LanguageTerminal.LTUserCandidate> usersToCreateInLT, List<LanguageTerminal.MergeUsersInfo> usersToMergeInMQS);
+
         /// <summary>
         /// WCF cannot tell overloads apart, so this one gets its own operation Name; the overload
         /// below keeps the plain name UpdateUser.

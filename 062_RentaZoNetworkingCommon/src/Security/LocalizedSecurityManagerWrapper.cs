@@ -41,6 +41,8 @@ namespace RentaZo.Networking.Common.Security
 		public void DeleteUser(Sid sid, bool throwIfNotFound) => inner.DeleteUser(sid, throwIfNotFound);
 		public Guid BeginDeleteUser(Guid sid) => inner.BeginDeleteUser(sid);
 		public Guid BeginDeleteUsers(IEnumerable<Guid> sids) => inner.BeginDeleteUsers(sids);
+		public Guid BeginMergeUsers(List<UserPair> userPairs) => inner.BeginMergeUsers(userPairs);
+		public Guid BeginCreateLTUsersAndMerge(Dictionary<Sid, LanguageTerminal.LTUserCandidate> usersToCreateInLT, List<LanguageTerminal.MergeUsersInfo> usersToMergeInMQS) => inner.BeginCreateLTUsersAndMerge(usersToCreateInLT, usersToMergeInMQS);
 		public void UpdateUser(UserInfo userInfo, GroupInfoCollection groupInfos) => inner.UpdateUser(userInfo, groupInfos);
 		public void UpdateUser(UserInfo userInfo) => inner.UpdateUser(userInfo);
 		public GroupInfoCollection ListGroupsOfUser(Sid userSid, Guid? serverProjectGuid) => inner.ListGroupsOfUser(userSid, serverProjectGuid);

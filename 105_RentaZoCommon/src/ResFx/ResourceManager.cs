@@ -36,6 +36,12 @@ namespace RentaZo.Common.ResFx
             }
         }
 
+        /// <summary>
+        /// The first server version that shares and removes resources through the resource framework (the corpus share
+        /// controller checks it); the oldest version the client knows.
+        /// </summary>
+        public static readonly RentaZoVersion ResFXServerSupportedVersion = ServerMinVersions.RentaZo7050;
+
         // The instance should be accessed via the property Instance everywhere (except the server executable).
         private static IResourceManager testInstance;
         private static readonly Lazy<IResourceManager> lazyInstance = new Lazy<IResourceManager>(

@@ -28,6 +28,11 @@ namespace RentaZo.Common.ResFx
         /// </summary>
         Undefined = 5,
 
+        /// <summary>
+        /// A terminology resource: 158's CorpusDisplayedRecord shows one as remote; no resource info returns it.
+        /// </summary>
+        Terminology = 6,
+
         // Other names callers give the same locations (aliases): a resource on this computer,
         // one on a server, and a server resource's copy kept on this computer.
         LocalTM = Local,

@@ -96,6 +96,14 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         {
                 return PostSyncWith<IEnumerable<Guid>, Guid>($"{apiUrl}/begin-delete-users", sids, nameof(BeginDeleteUsers));
         }
+        public Guid BeginMergeUsers(List<UserPair> userPairs)
+        {
+                return PostSyncWith<List<UserPair>, Guid>($"{apiUrl}/begin-merge-users", userPairs, nameof(BeginMergeUsers));
+        }
+        public Guid BeginCreateLTUsersAndMerge(Dictionary<Sid, RentaZo.Networking.Common.LanguageTerminal.LTUserCandidate> usersToCreateInLT, List<RentaZo.Networking.Common.LanguageTerminal.MergeUsersInfo> usersToMergeInMQS)
+        {
+                return PostSyncWith<object, Guid>($"{apiUrl}/begin-create-lt-users-and-merge", new { usersToCreateInLT, usersToMergeInMQS }, nameof(BeginCreateLTUsersAndMerge));
+        }
         public void UpdateUser(UserInfo userInfo, GroupInfoCollection groupInfos)
         {
                 // The two UpdateUser overloads need distinct routes; the parameter types are

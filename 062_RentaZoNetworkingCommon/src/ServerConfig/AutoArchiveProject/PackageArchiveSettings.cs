@@ -78,6 +78,13 @@ namespace RentaZo.Networking.Common.ServerConfig.AutoArchiveProject {
         public string[] ProjectFilesystemContents = new string[] { "" };
 
         /// <summary>
+        /// What becomes of the Language Terminal counterpart of an archived project: a
+        /// LTProjectConnectionRemovalPolicy name (EnumFutureCompatibleSerialization), null in older data.
+        /// </summary>
+        [OptionalField]
+        public string LTProjectConnectionRemovalPolicy;
+
+        /// <summary>
         /// The array is copied so that edits to the clone's array do not show in this instance;
         /// every other member is a value or a string.
         /// </summary>
@@ -96,7 +103,8 @@ namespace RentaZo.Networking.Common.ServerConfig.AutoArchiveProject {
 				AutoArchiveStopIfRunsLonger = this.AutoArchiveStopIfRunsLonger,
 				AutoArchiveStopIfRunsLongerInHours = this.AutoArchiveStopIfRunsLongerInHours,
 				ArchiveFileNameWithPlaceholders = this.ArchiveFileNameWithPlaceholders,
-				ProjectFilesystemContents = (string[])this.ProjectFilesystemContents.Clone()
+				ProjectFilesystemContents = (string[])this.ProjectFilesystemContents.Clone(),
+				LTProjectConnectionRemovalPolicy = this.LTProjectConnectionRemovalPolicy
 			};
 		}
 
@@ -124,7 +132,8 @@ namespace RentaZo.Networking.Common.ServerConfig.AutoArchiveProject {
 				&& this.AutoArchiveStopIfRunsLonger == other.AutoArchiveStopIfRunsLonger
 				&& this.AutoArchiveStopIfRunsLongerInHours == other.AutoArchiveStopIfRunsLongerInHours
 				&& this.ArchiveFileNameWithPlaceholders == other.ArchiveFileNameWithPlaceholders
-				&& this.ProjectFilesystemContents.SequenceEqual(other.ProjectFilesystemContents);
+				&& this.ProjectFilesystemContents.SequenceEqual(other.ProjectFilesystemContents)
+				&& this.LTProjectConnectionRemovalPolicy == other.LTProjectConnectionRemovalPolicy;
 		}
 
         /// <summary>

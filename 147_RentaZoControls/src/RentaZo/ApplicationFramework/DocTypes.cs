@@ -40,6 +40,31 @@ namespace RentaZo.ApplicationFramework
 			RegisterDocTypes();
 		}
 
+		/// <summary>
+		/// Counts the bilingual documents among file names (158's reference document file dialog): the formats
+		/// FileTypeHelper takes as bilingual and the RentaZo bilingual document (.mbd). Names that are not files
+		/// (the gaps of a quoted list) do not count; with requireExisting a file must also be on disk.
+		/// </summary>
+		public static int CountBilingualTypes(string[] fileNames, bool requireExisting)
+		{
+			string[] bilingualExtensions = {
+				".mbd", RentaZo.Common.FileTypeHelper.MQXLIFF, RentaZo.Common.FileTypeHelper.MQXLZ, RentaZo.Common.FileTypeHelper.TTX,
+				RentaZo.Common.FileTypeHelper.TXLF, RentaZo.Common.FileTypeHelper.TXML, RentaZo.Common.FileTypeHelper.XLF,
+				RentaZo.Common.FileTypeHelper.XLIF, RentaZo.Common.FileTypeHelper.XLIFF, RentaZo.Common.FileTypeHelper.XLIFFDOC,
+				RentaZo.Common.FileTypeHelper.XLZ, RentaZo.Common.FileTypeHelper.WSXZ };
+			int count = 0;
+			foreach (string name in fileNames)
+			{
+				if (string.IsNullOrWhiteSpace(name))
+					continue;
+				string extension = System.IO.Path.GetExtension(name.Trim());
+				if (Array.Exists(bilingualExtensions, e => string.Equals(e, extension, StringComparison.OrdinalIgnoreCase))
+					&& (!requireExisting || System.IO.File.Exists(name.Trim())))
+					count++;
+			}
+			return count;
+		}
+
 		/// <summary>Registers a document type in the registry.</summary>
 		/// <param name="docTypeName">The name of the document type. It is the
 		/// full name of the type including the namespace and the assembly where

@@ -6,6 +6,8 @@ using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.TranslationEnvironment.Common;
+using RentaZo.Controls;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -37,12 +39,12 @@ namespace RentaZo.ReferenceDocuments.GUI
 	        }
 	        else
 	        {
-		        foreach(string lc in RentaZo.Common.Application.LangInfo.Instance.Languages)
+		        foreach(string lc in RentaZo.Languages.LanguageData.Languages)
 			    {
 				    this.languages.Add(new Language(lc));
 			    }
 
-		        this.srcLang = this.languages[0].ShortName;
+		        this.srcLang = this.languages[0].LangCode;
 	        }
 		}
 
@@ -68,7 +70,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 
 			// Source language and keywords are read after the dialog closes and apply alike to
 			// every selected file.
-			this.srcLang = dialog.SourceLanguage.ShortName;
+			this.srcLang = dialog.SourceLanguage.LangCode;
 	        this.keyWords = dialog.KeyWords;
 	        return dialog.FileNames;
         }
@@ -90,14 +92,14 @@ namespace RentaZo.ReferenceDocuments.GUI
             // files.
             this.importResult = new RefDocImportResult[fileNames.Length];
             // Every file goes through the same adder, and Finish is called once after the loop.
-            CorpusProxy.IDocumentAdder da = ClientCorpusManager.Instance.GetCorpus(ci).GetDocumentAdder();
+            IDocumentAdder da = CorpusFunctions.GetCorpus(ci).GetDocumentAdder();
 			for (int i=0; i<fileNames.Length; i++)
 			{
 				RefDocInfo refDocInfo = new RefDocInfo();
 				refDocInfo.ID = Guid.NewGuid();
 				refDocInfo.Name = System.IO.Path.GetFileNameWithoutExtension(fileNames[i]);
 				refDocInfo.KeyWords = this.keyWords;
-				refDocInfo.DocType = RefDocType.BinaryDoc;
+				refDocInfo.DocType = RefDocType.Binary;
 				refDocInfo.SourceLangCode = this.srcLang;
 				refDocInfo.OriginalExtension = System.IO.Path.GetExtension(fileNames[i]);
 				// Only IOException is caught and recorded, so the other files still get imported;

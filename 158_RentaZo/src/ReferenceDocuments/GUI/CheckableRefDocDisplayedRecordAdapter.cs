@@ -31,7 +31,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 					dgv.Rows[e.RowIndex].DefaultCellStyle.BackColor = System.Drawing.Color.LightCyan;
 				}
 			}
-			else if (rdInfo.DocType == RefDocType.Reference)
+			else if (rdInfo.DocType == RefDocType.Binary)
 			{
 				dgv.Rows[e.RowIndex].DefaultCellStyle.BackColor = System.Drawing.Color.LightGray;
 			}

@@ -33,7 +33,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		public void LinkDocuments()
 		{
 			RefDocInfo info = new RefDocInfo();
-			info.DocType = RefDocType.BilingualWebReferenceDocument;
+			info.DocType = RefDocType.Alignment;
 			info.MyCorpusInfo = corpusInfo;
 			info.Name = sourceDocInfo.Name + "-" + targetDocInfo.Name;
 

@@ -1,5 +1,6 @@
 using System;
 using RentaZo.ReferenceDocuments.Common;
+using RentaZo.Controls.ResFx;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {

@@ -6,6 +6,7 @@ using RentaZo.ApplicationFramework;
 using RentaZo.DocConverterFramework;
 using RentaZo.ReferenceDocuments.Common;
 using System.Drawing;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -174,7 +175,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			
 			MSDialog.InitialDirectory = RentaZo.Common.Application.UserApplicationData.Instance.DocumentPath;
             // This activation check decides whether several files may be selected at once.
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(27) == 202) 
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(27) == 202) 
 			{
 				(this.MSDialog as OpenFileDialog).Multiselect = false;
 			}
@@ -201,10 +202,8 @@ namespace RentaZo.ReferenceDocuments.GUI
 			}
 			else
 			{
-				DocumentConverterFactory dcf = new DocumentConverterFactory();
 				int indexOfMulti;
-				System.Collections.Generic.Dictionary<int, string> multiDictionary;
-				MSDialog.Filter = dcf.GetFileFilters(true, false, out indexOfMulti, out multiDictionary);
+				MSDialog.Filter = DocumentConverterFactory.GetFileFilters(true, false, out indexOfMulti);
 				if (importMode == RefDocImportModeEnum.EducatedGuess)
 				{
 					// EducatedGuess preselects the filter after the one at indexOfMulti; other

@@ -135,7 +135,7 @@ namespace RentaZo.ReferenceDocuments.GUI
         {
             RefDocDisplayedRecordBase refDocDisplayedRecordBase = dgv.Rows[e.RowIndex].DataBoundItem as RefDocDisplayedRecordBase;
             RefDocInfo info = refDocDisplayedRecordBase.GetInfo();
-	        if (info.DocType == RefDocType.MonolingualAligned)
+	        if (info.DocType == RefDocType.Alignment)
 	        {
 		        if (refDocDisplayedRecordBase.GetInfo().FinishedAlignment)
 		        {
@@ -146,7 +146,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			        dgv.Rows[e.RowIndex].DefaultCellStyle.BackColor = System.Drawing.Color.LightCyan;
 		        }
 	        }
-	        else if (info.DocType == RefDocType.MonolingualCorpus)
+	        else if (info.DocType == RefDocType.Monolingual)
 	        {
                 dgv.Rows[e.RowIndex].DefaultCellStyle.BackColor = Color.LightGray;
 	        }
@@ -154,7 +154,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 	        {
     		    // Any other type returns early and keeps whatever colour the row already has,
     		    // including one set earlier for a different type.
-    		    if (info.DocType != RefDocType.Reference)
+    		    if (info.DocType != RefDocType.Binary)
 	        	{
 			        return;
 		        }
