@@ -663,7 +663,7 @@ namespace RentaZo.DocConverterConfiguration
                 actualConfig = null;
                 return;
             }
-            if (importDocumentList.Any(r => ((ImportDocumentListItemViewModel)r).ItemModel.ImportTask.ImportOptions.BilingualFormat != (int)BilingualFormatAndFiltersConstants.None))
+            if (importDocumentList.Any(r => ((ImportDocumentListItemViewModel)r).ItemModel.ImportTask.ImportOptions.BilingualFormat != ImportOptions.BilingualFormats.None))
             {
                 throw new ArgumentException("Inconsistent selection: Bilingual files in selection");
             }
@@ -725,7 +725,7 @@ namespace RentaZo.DocConverterConfiguration
         {
             InitializeComponent();
             ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
-            if (DesignHelper.IsDesigning())
+            if (RentaZo.Common.DesignHelper.IsDesigning())
             {
                 return;
             }

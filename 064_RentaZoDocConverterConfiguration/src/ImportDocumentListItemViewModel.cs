@@ -49,6 +49,12 @@ namespace RentaZo.DocConverterConfiguration
 
 		public FilterAndConfigController FilterAndConfigController { get; private set; }
 
+		/// <summary>The guid of the configuration chosen for the row (DocConverterConfigFormReused's name for it).</summary>
+		public Guid ConfigurationGuid
+		{
+			get { return FilterAndConfigController != null ? FilterAndConfigController.SelectedConfigGuid : Guid.Empty; }
+		}
+
 		/// <summary>Raised when the row's errors or warnings may have changed.</summary>
 		public event Action WarningOrErrorChanged;
 

@@ -53,7 +53,7 @@ namespace RentaZo.Project
 
       // Reloads the user list before rendering, so the table reflects the latest server state
       // rather than a stale copy.
-      spdoc.ReInitServerProjectUsers();
+      spdoc.ReInitPeopleData();
 
       bool subVendorMode = spdoc.IsSubvendorMode;
       string checkboxquitedisabled = spdoc.IsSubvendorMode ? " disabled=\"disabled\" " : "";
@@ -210,7 +210,7 @@ namespace RentaZo.Project
 
     private string emitDocHref()
     {
-      return "<a href='#' id='" + WebUtility.HtmlEncode(snippetVars["hrefId"]) + "'>"
+      return "<a href='#' id='" + WebUtility.HtmlEncode((string)snippetVars["hrefId"]) + "'>"
         + HTMLEncodingHelper.EscapeHtml(RentaZoResourceManager.Instance.GetTrickyString("Project.POV.GeneralCtrl.TakeMeToThisFile.Text")) + "</a>";
     }
 
@@ -391,7 +391,7 @@ namespace RentaZo.Project
       bool askedOnce = true;
 
       // Translation Table
-      foreach (ServerProjectTranslationDocInfo translationDocInfo in spdoc.ServerProjectDetailedInfo.Documents)
+      foreach (ServerProjectTranslationDocInfo2 translationDocInfo in spdoc.ServerProjectDetailedInfo.Documents)
       {
         // Check for assignments!
         if (userIsAssignedInRole(translationDocInfo.Assignments[1000], userGuid))

@@ -12,7 +12,7 @@ namespace RentaZo.Project
     /// registered through addPage.
     /// </summary>
     [RentaZoLocalized]
-    public class TMSettingsUserInfoControl : RentaZo.Common.CompositeConfigPage
+    public class TMSettingsUserInfoControl : RentaZo.Controls.CompositeConfigPage
     {
         private System.Windows.Forms.GroupBox groupUserInfo;
         private System.ComponentModel.Container components;

@@ -93,7 +93,7 @@ namespace RentaZo.Project
                 if (count == 0)
                     rowClass += " last";
                 contents += "<tr class='" + rowClass + "'>";
-                contents += "<td class='non-last'>" + EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + EscapeHtml(docTypeStr) + "</td><td class='non-last'>" + EscapeHtml((kvp.Value[2] as Language).ShortName) + "</td><td>" + EscapeHtml(kvp.Value[3].ToString()) + "</td></tr>";
+                contents += "<td class='non-last'>" + EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + EscapeHtml(docTypeStr) + "</td><td class='non-last'>" + EscapeHtml((kvp.Value[2] as RentaZo.Languages.Language).LangCode) + "</td><td>" + EscapeHtml(kvp.Value[3].ToString()) + "</td></tr>";
                 isRowOdd = !isRowOdd;
             }
             return contents;
@@ -178,7 +178,7 @@ namespace RentaZo.Project
                 foreach (KeyValuePair<string, List<object>> kvp in fg)
                 {
                     if (radioButtonId == "update")
-                        settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as Language).ShortName, false));
+                        settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
                     else if (radioButtonId == "skipUpdate")
                         settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings(null, false));
                 }

@@ -42,19 +42,19 @@ namespace RentaZo.Project
             {
                 // New files take the language at index 2; groups 3 to 6 keep their language at
                 // index 4.
-                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false));
+                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
             }
             list = importInfo.FileGroups[3];   //bad language files to update
             foreach (var kvp in list)
             {
                 // For bad-language updates only the target half of the pair at index 4 is stored.
-                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.LanguagePair).Target.ShortName, false));
+                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.LanguagePair).Target.LangCode, false));
             }
 
             list = importInfo.FileGroups[4];   //files to update
             foreach (var kvp in list)
             {
-                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.Language).ShortName, false));
+                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Languages.Language).LangCode, false));
             }
 
             list = importInfo.FileGroups[5];   //new files without guid
@@ -62,13 +62,13 @@ namespace RentaZo.Project
             {
                 // Files without a GUID also store the GUID held in the value array, index 3 here
                 // and index 5 in group 6.
-                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false, (Guid)kvp.Value[3]));
+                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false, (Guid)kvp.Value[3]));
             }
 
             list = importInfo.FileGroups[6];   //files without guid to update
             foreach (var kvp in list)
             {
-                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.Language).ShortName, false, (Guid)kvp.Value[5]));
+                settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Languages.Language).LangCode, false, (Guid)kvp.Value[5]));
             }
         }
 
@@ -159,7 +159,7 @@ namespace RentaZo.Project
                     isOddString += " last";
                 result += "<tr class='" + isOddString + "'>";
                 // The value at index 2 is shown as source and target, for example "en - de".
-                result += "<td class='non-last'>" + this.EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td><td>" + this.EscapeHtml((kvp.Value[2] as RentaZo.Common.LanguagePair).Source.ShortName) + " - " + this.EscapeHtml((kvp.Value[2] as RentaZo.Common.LanguagePair).Target.ShortName);
+                result += "<td class='non-last'>" + this.EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td><td>" + this.EscapeHtml((kvp.Value[2] as RentaZo.Common.LanguagePair).Source.LangCode) + " - " + this.EscapeHtml((kvp.Value[2] as RentaZo.Common.LanguagePair).Target.LangCode);
                 result += "</td></tr>";
                 isOdd = !isOdd;
             }
@@ -178,7 +178,7 @@ namespace RentaZo.Project
                 if (left == 0)
                     isOddString += " last";
                 result += "<tr class='" + isOddString + "'>";
-                result += "<td class='non-last'>" + this.EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td><td>" + this.EscapeHtml((kvp.Value[2] as RentaZo.Common.Language).ShortName);
+                result += "<td class='non-last'>" + this.EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td><td>" + this.EscapeHtml((kvp.Value[2] as RentaZo.Languages.Language).LangCode);
                 result += "</td></tr>";
                 isOdd = !isOdd;
             }
@@ -198,7 +198,7 @@ namespace RentaZo.Project
                 if (left == 0)
                     isOddString += " last";
                 result += "<tr class='" + isOddString + "'>";
-                result += "<td class='non-last'>" + this.EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td><td>" + this.EscapeHtml((kvp.Value[2] as RentaZo.Common.Language).ShortName);
+                result += "<td class='non-last'>" + this.EscapeHtml(kvp.Value[0].ToString()) + "</td><td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td><td>" + this.EscapeHtml((kvp.Value[2] as RentaZo.Languages.Language).LangCode);
                 result += "</td></tr>";
                 isOdd = !isOdd;
             }
@@ -233,8 +233,8 @@ namespace RentaZo.Project
                 "<td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td>" +
                 "<td class='non-last'>" + this.EscapeHtml(output) + "</td>" +
                 "<td class='non-last'>" + this.EscapeHtml(kvp.Value[3].ToString()) + "</td>" +
-                "<td class='non-last'>" + this.EscapeHtml((kvp.Value[4] as RentaZo.Common.LanguagePair).Source.ShortName) + " - " + this.EscapeHtml((kvp.Value[4] as RentaZo.Common.LanguagePair).Target.ShortName) + "</td>" +
-                "<td>" + this.EscapeHtml((kvp.Value[5] as RentaZo.Common.LanguagePair).Source.ShortName) + " - " + this.EscapeHtml((kvp.Value[5] as RentaZo.Common.LanguagePair).Target.ShortName);
+                "<td class='non-last'>" + this.EscapeHtml((kvp.Value[4] as RentaZo.Common.LanguagePair).Source.LangCode) + " - " + this.EscapeHtml((kvp.Value[4] as RentaZo.Common.LanguagePair).Target.LangCode) + "</td>" +
+                "<td>" + this.EscapeHtml((kvp.Value[5] as RentaZo.Common.LanguagePair).Source.LangCode) + " - " + this.EscapeHtml((kvp.Value[5] as RentaZo.Common.LanguagePair).Target.LangCode);
                 result += "</td></tr>";
                 isOdd = !isOdd;
             }
@@ -267,7 +267,7 @@ namespace RentaZo.Project
                 "<td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td>" +
                 "<td class='non-last'>" + this.EscapeHtml(output) + "</td>" +
                 "<td class='non-last'>" + this.EscapeHtml(kvp.Value[3].ToString()) + "</td>" +
-                "<td>" + this.EscapeHtml((kvp.Value[4] as RentaZo.Common.Language).ShortName);
+                "<td>" + this.EscapeHtml((kvp.Value[4] as RentaZo.Languages.Language).LangCode);
                 result += "</td></tr>";
                 isOdd = !isOdd;
             }
@@ -300,7 +300,7 @@ namespace RentaZo.Project
                 "<td class='non-last'>" + this.EscapeHtml(kvp.Value[1].ToString()) + "</td>" +
                 "<td class='non-last'>" + this.EscapeHtml(output) + "</td>" +
                 "<td class='non-last'>" + this.EscapeHtml(kvp.Value[3].ToString()) + "</td>" +
-                "<td>" + this.EscapeHtml((kvp.Value[4] as RentaZo.Common.Language).ShortName);
+                "<td>" + this.EscapeHtml((kvp.Value[4] as RentaZo.Languages.Language).LangCode);
                 result += "</td></tr>";
                 isOdd = !isOdd;
             }
@@ -329,7 +329,7 @@ namespace RentaZo.Project
                     {
                         // This must match the constructor default for group 5, GUID included, so
                         // that toggling back restores the same setting.
-                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false, (Guid)kvp.Value[3]));
+                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false, (Guid)kvp.Value[3]));
                     }
                     else if (radioButtonId == "skipImportWithoutGuid")
                     {
@@ -343,7 +343,7 @@ namespace RentaZo.Project
                 {
                     if (radioButtonId == "import")
                     {
-                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false));
+                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
                     }
                     else if (radioButtonId == "skipImport")
                     {
@@ -358,7 +358,7 @@ namespace RentaZo.Project
                     if (radioButtonId == "updateBadLang")
                     {
                         // Like the constructor, only the target language of the pair is kept.
-                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.LanguagePair).Target.ShortName, false));
+                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.LanguagePair).Target.LangCode, false));
                     }
                     else if (radioButtonId == "skipUpdateBadLang")
                     {
@@ -372,7 +372,7 @@ namespace RentaZo.Project
                 {
                     if (radioButtonId == "updateWithoutGuid")
                     {
-                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.Language).ShortName, false, (Guid)kvp.Value[5]));
+                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Languages.Language).LangCode, false, (Guid)kvp.Value[5]));
                     }
                     else if (radioButtonId == "skipUpdateWithoutGuid")
                     {
@@ -386,7 +386,7 @@ namespace RentaZo.Project
                 {
                     if (radioButtonId == "update")
                     {
-                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Common.Language).ShortName, false));
+                        this.settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[4] as RentaZo.Languages.Language).LangCode, false));
                     }
                     else if (radioButtonId == "skipUpdate")
                     {

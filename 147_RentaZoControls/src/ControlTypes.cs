@@ -33,7 +33,9 @@ namespace RentaZo.Controls
     {
         None,
         Share,
-        Remove
+        Remove,
+        // 064's filter configuration wizards: neither sharing nor removal offered.
+        NeitherShare = None
     }
 
     public enum UnicodeCharType

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using RentaZo.CommonControls.DataBinding;
-using RentaZo.Controls.WPF.ListViews;
 
 namespace RentaZo.QA
 {

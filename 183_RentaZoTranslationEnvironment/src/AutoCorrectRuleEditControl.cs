@@ -10,6 +10,7 @@ namespace RentaZo.TranslationEnvironment
 	using System.Windows.Forms;
 	using RentaZo.Common.Localizer;
 	using RentaZo.Common;
+	using StringPair = Bridarix.Utils.StringPair;
 
 	/// <summary>
 	/// Panel for editing word/replacement pairs; every add, replace or delete writes the whole list

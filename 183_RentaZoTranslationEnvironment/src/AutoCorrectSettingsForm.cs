@@ -9,6 +9,8 @@ using System.Text;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
+using HorizontalLine = Bridarix.Utils.GUI.CommonControls.HorizontalLine;
+using HelpHelper = RentaZo.Controls.HelpHelper;
 
 namespace RentaZo.TranslationEnvironment
 {
@@ -499,9 +501,9 @@ namespace RentaZo.TranslationEnvironment
             this.isCheckedDataGridViewCheckBoxColumn = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.nameDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.bsRuleList = new System.Windows.Forms.BindingSource(this.components);
-            this.horizontalLine3 = new RentaZo.Common.HorizontalLine();
-            this.horizontalLine2 = new RentaZo.Common.HorizontalLine();
-            this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+            this.horizontalLine3 = new Bridarix.Utils.GUI.CommonControls.HorizontalLine();
+            this.horizontalLine2 = new Bridarix.Utils.GUI.CommonControls.HorizontalLine();
+            this.horizontalLine1 = new Bridarix.Utils.GUI.CommonControls.HorizontalLine();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.autoCorrectRuleEditControl1 = new RentaZo.TranslationEnvironment.AutoCorrectRuleEditControl();
             this.autoCorrectSettingsFormBindingSource = new System.Windows.Forms.BindingSource(this.components);

@@ -101,7 +101,7 @@ namespace RentaZo.Project
                             isLastIteration = true;
                         else
                             jobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Project.PreTranslation.PreTransPhase"));
-                        for (var scopeItem = scopeManager.NextItem; scopeItem != null; scopeItem = scopeManager.NextItem)
+                        foreach (var scopeItem in scopeManager)
                         {
                             // After a timeout the remaining rows of that document are skipped;
                             // onDocumentProcessEnd clears the flag for the next document.
@@ -154,7 +154,7 @@ namespace RentaZo.Project
                             scopeManager.InitScopeVersioning(false, true, null, v);
                         }
 
-                        for (var scopeItem = scopeManager.NextItem; scopeItem != null; scopeItem = scopeManager.NextItem)
+                        foreach (var scopeItem in scopeManager)
                         {
                             try
                             {
@@ -190,7 +190,7 @@ namespace RentaZo.Project
                             v.Comment = pretransOptions.NoteToSnapShotAfterPretranslate;
                             scopeManager.InitScopeVersioning(false, true, null, v);
                         }
-                        for (var scopeItem = scopeManager.NextItem; scopeItem != null; scopeItem = scopeManager.NextItem)
+                        foreach (var scopeItem in scopeManager)
                         {
                             try
                             {
@@ -304,7 +304,7 @@ namespace RentaZo.Project
                         break;
                     // State 2000 is only refilled when its target has no text.
                     case 2000:
-                        if (document[i].Target.IsEmptyText)
+                        if (document[i].Target.FinalView.IsEmptyText)
                             goto case 0;
                         break;
                 }
@@ -495,7 +495,7 @@ namespace RentaZo.Project
                                 var mth = mtHits[i];
                                 // An MT result with empty text is written only when the source
                                 // itself has no text.
-                                if (sourcesUsingMT[i].IsEmptyText || !mth.GetText2.IsEmpty)
+                                if (sourcesUsingMT[i].FinalView.IsEmptyText || !mth.GetText2.IsEmpty)
                                 {
                                     document.SetTarget(segmentIndexInDocument, mth.GetText2);
 
@@ -551,7 +551,7 @@ namespace RentaZo.Project
                     // Only these role values can set proofread. Any other role is confirmed
                     // instead, with a warning logged once per job.
                     if (role == 127 || role == 4 || role == 3000)
-                        document.SetTranslationStateConfirmed(segmentIndexInDocument, true, role, "", false, false);
+                        document.SetTranslationStateConfirmed(segmentIndexInDocument, role, "", false, false, TranslationStates.Proofread);
                     else
                     {
                         if (!confirmedInsteadOfProofreadWarnignShowed)
@@ -559,11 +559,11 @@ namespace RentaZo.Project
                             jobInfo.LogWarningLocalized(default(ExceptionMessageSources), "Project.PreTranslationController.PreTranslateController.ProofreadStatusNotPossible");
                             confirmedInsteadOfProofreadWarnignShowed = true;
                         }
-                        document.SetTranslationStateConfirmed(segmentIndexInDocument, false, role, "", false, false);
+                        document.SetTranslationStateConfirmed(segmentIndexInDocument, role, "", false, false);
                     }
                 }
                 else if (pretransOptions.FinalTranslationState == ExpectedFinalTranslationState.Confirmed)
-                    document.SetTranslationStateConfirmed(segmentIndexInDocument, false, role, "", false, false);
+                    document.SetTranslationStateConfirmed(segmentIndexInDocument, role, "", false, false);
                 if (pretransOptions.LockPretranslated)
                     document.SetLocked(segmentIndexInDocument, true);
             }
@@ -895,7 +895,7 @@ namespace RentaZo.Project
                     bestHit = hit2;
                     IFuzzyHit hit3 = null;
                     // now look for even better match with joining the 3rd segment as well
-                    if (pretransOptions.JoinThird && i < document.RowCount - 2 && canRowBePretranslated(i + 2) && document.CanJoinSegments(i, 3)
+                    if (pretransOptions.MaxNumberOfSegmentsToJoin >= 3 && i < document.RowCount - 2 && canRowBePretranslated(i + 2) && document.CanJoinSegments(i, 3)
                         && hit2.MatchRate >= bestSingleHitMatch + pretransOptions.MinMatchImprovement && hit2.MatchRate < 100)
                     {
                         TranslationRowImpl joinedDocRow = document.GetJoinedRows(i, 3);
@@ -986,7 +986,7 @@ namespace RentaZo.Project
                 else
                 {
                     //try to split into the split parts separately
-                    RentaZo.CoreStructures.AnalyzedSegment words = src.BuildWords();
+                    RentaZo.CoreStructures.AnalyzedSegment words = RentaZo.CoreStructures.AnalyzedSegment.BuildWords(src.FinalView);
                     // A split is only tried when the fragment covers more than the first
                     // MinSegmentLength words. For example, with 3, the fragment must end past the
                     // end of the third word.
@@ -1020,7 +1020,7 @@ namespace RentaZo.Project
                                     textPos++;
                             }
 
-                            var splittedRows = document.GetSplittedRows(i, splitPos + markerShortage);
+                            var splittedRows = document.GetSplittedRows(i, splitPos + markerShortage, true);
                             // it can be that the split doesn't happen
                             var splittedSrc = splittedRows[0].Source;
                             var splittedSrc2 = splittedRows[1].Source;
@@ -1164,7 +1164,7 @@ namespace RentaZo.Project
                 // language changes between documents.
                 if (targetLangCode != null && numberRecognizer == null)
                 {
-                    numberRecognizer = new NumberRecognizer(pretransOptions.GetNumberSettingsForLang(targetLangCode), pretransOptions.GetDefaultNumberSettingsForSource());
+                    numberRecognizer = new NumberRecognizer(pretransOptions.GetNumberSettingsForLang(targetLangCode), pretransOptions.SourceDefaultNumberSettings);
                 }
                 else if (targetLangCode != null && numberRecognizer.TargetNumberSettings.LanguageCode != targetLangCode)
                 {

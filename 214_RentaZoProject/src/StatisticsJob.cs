@@ -25,6 +25,7 @@ namespace RentaZo.Project
 
     using System.Linq;
 using Segment = RentaZo.CoreStructures.Segment;
+using ExceptionHandlerHelper = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper;
 
     #endregion
 
@@ -285,10 +286,10 @@ using Segment = RentaZo.CoreStructures.Segment;
             }
             catch (TMException ex)
             {
-                ContinueMode contMode;
+                ContinueMode contMode = new ContinueMode();
                 // Only critical errors stop the job. Any other TM lookup failure is logged and
                 // leaves tmHits null, so the batch goes on with corpus hits alone.
-                var severity = ExceptionHandlerHelper.CheckIfHasCritical(ex, null, out contMode);
+                var severity = ExceptionHandlerHelper.CheckIfHasCritical(ex, null, ref contMode);
                 if (severity == ErrorSeverity.Critical)
                     throw;
                 JobInfo.LogError(ex.Message);
@@ -303,12 +304,12 @@ using Segment = RentaZo.CoreStructures.Segment;
                     lookupItems.Select(x => x.ContextId).ToArray(),
                     options);
             }
-            catch (CorpusCompositException ex)
+            catch (RentaZo.ReferenceDocuments.CorpusCompositException ex)
             {
-                ContinueMode contMode;
+                ContinueMode contMode = new ContinueMode();
                 // Corpus lookup failures are handled like TM failures: critical ones are rethrown,
                 // the rest are logged and corpusHits stays null.
-                var severity = ExceptionHandlerHelper.CheckIfHasCritical(ex, null, out contMode);
+                var severity = ExceptionHandlerHelper.CheckIfHasCritical(ex, null, ref contMode);
                 if (severity == ErrorSeverity.Critical)
                     throw;
                 JobInfo.LogError(ex.Message);
@@ -474,7 +475,7 @@ using Segment = RentaZo.CoreStructures.Segment;
         {
 
             // setup word counting options
-            if (StatisticsOptions.WordCountMode == StatisticsOptions.WordCounting.RentaZoWordCounting)
+            if (StatisticsOptions.WordCountMode == WordCountModes.RentaZo)
             {
                 wordCountingOptions = WordCountOptions.CreateRentaZo();
             }
@@ -542,16 +543,15 @@ using Segment = RentaZo.CoreStructures.Segment;
                 try
                 {
                     // TMS done for each document
-                    LanguagePair current = sm.ActiveTargetLang;
+                    string current = sm.ActiveTargetLang;
 
-                    IScopeItem scopeItem;
-                    while ((scopeItem = sm.NextItem) != null)
+                    foreach (IScopeItem scopeItem in sm)
                     {
 
                         // This runs once, at the first scope item. It sets up the homogeneity TM
                         // and, if it does not yet exist, the by-file TM table. It relies on
                         // currentLanguagePair and docCountInfo.DocumentInfo, which onDocumentStart
-                        // fills in while NextItem advances.
+                        // fills in as the scope enumeration advances.
                         if (!isTargetLangDetermined)
                         {
                             isTargetLangDetermined = true;
@@ -781,7 +781,7 @@ using Segment = RentaZo.CoreStructures.Segment;
                 Segment followingSource = this.translationDocument.GetFollowingSource(i);
                 // The best hit is taken before the segment is added, so a segment never matches
                 // itself. Rows can then match only earlier rows.
-                TemporaryTM.TemporaryMemoryHit bestHit = homogenityTM.GetBestHit(source,translationDocument[i].Meta.ContextId, precedingSource, followingSource);
+                TemporaryTM.TemporaryMemoryHit bestHit = homogenityTM.GetBestHit(TMEngineType.OldTMEngine, source,translationDocument[i].Meta.ContextId, precedingSource, followingSource);
 
                 bestHomogeneityScore = bestHit.Score;
 
@@ -890,6 +890,7 @@ using Segment = RentaZo.CoreStructures.Segment;
                                     analysisHit.TargetSegment,
                                     false,
                                     true,
+                                    Roles.None,
                                     analysisHit.LastModified,
                                     analysisHit.UserName,
                                     "",
@@ -1009,8 +1010,11 @@ using Segment = RentaZo.CoreStructures.Segment;
             int actualSegmentTargetNonAsianWordCount = 0;
             int actualSegmentTargetAsianCharCount = 0;
 
-            WordCounter.CountSegmentWordsForStatistics(source, wordCountingOptions, this.StatisticsOptions.IncludeWhitespaceCharCounts,
-                out actualSegmentSourceWordCount, out actualSegmentSourceCharCount, out actualSegmentSourceNonAsianWordCount, out actualSegmentSourceAsianCharCount);
+            WordCounts sourceCounts = WordCounter.CountSegmentWordsForStatistics(source, wordCountingOptions, this.StatisticsOptions.IncludeWhitespaceCharCounts);
+            actualSegmentSourceWordCount = sourceCounts.WordCount;
+            actualSegmentSourceCharCount = sourceCounts.CharCount;
+            actualSegmentSourceNonAsianWordCount = sourceCounts.NonAsianWordCount;
+            actualSegmentSourceAsianCharCount = sourceCounts.AsianCharCount;
 
             int tagcount = source.NumberOfTags;
             int targetTagcount = 0;
@@ -1019,8 +1023,11 @@ using Segment = RentaZo.CoreStructures.Segment;
             // only zero for the target.
             if (StatisticsOptions.CountTarget)
             {
-                WordCounter.CountSegmentWordsForStatistics(target, wordCountingOptions, this.StatisticsOptions.IncludeWhitespaceCharCounts,
-                    out actualSegmentTargetWordCount, out actualSegmentTargetCharCount, out actualSegmentTargetNonAsianWordCount, out actualSegmentTargetAsianCharCount);
+                WordCounts targetCounts = WordCounter.CountSegmentWordsForStatistics(target, wordCountingOptions, this.StatisticsOptions.IncludeWhitespaceCharCounts);
+                actualSegmentTargetWordCount = targetCounts.WordCount;
+                actualSegmentTargetCharCount = targetCounts.CharCount;
+                actualSegmentTargetNonAsianWordCount = targetCounts.NonAsianWordCount;
+                actualSegmentTargetAsianCharCount = targetCounts.AsianCharCount;
                 targetTagcount = target.NumberOfTags;
             }
 
@@ -1333,7 +1340,8 @@ using Segment = RentaZo.CoreStructures.Segment;
                         actualSegmentTargetCharCount,
                         targetTagcount,
                         actualSegmentTargetNonAsianWordCount,
-                        actualSegmentTargetAsianCharCount);
+                        actualSegmentTargetAsianCharCount,
+                        null);
                 }
             }
 
@@ -1441,9 +1449,9 @@ using Segment = RentaZo.CoreStructures.Segment;
             // options are left unset.
             if (this.docCount != 0)
             {
-                ret.HeaderInfo.TMAnalysisOptions.ShowAsianNonAsian = wordCountingOptions.IsRentaZoOptions && currentLanguagePair.Source.IsCCJK();
-                ret.HeaderInfo.CountOptions.ShowAsianNonAsianForSource = wordCountingOptions.IsRentaZoOptions && currentLanguagePair.Source.IsCCJK();
-                ret.HeaderInfo.CountOptions.ShowAsianNonAsianForTarget = wordCountingOptions.IsRentaZoOptions && currentLanguagePair.Target.IsCCJK();
+                ret.HeaderInfo.TMAnalysisOptions.ShowAsianNonAsian = wordCountingOptions.IsRentaZoOptions && RentaZo.Languages.LanguageData.IsCCJK(currentLanguagePair.Source);
+                ret.HeaderInfo.CountOptions.ShowAsianNonAsianForSource = wordCountingOptions.IsRentaZoOptions && RentaZo.Languages.LanguageData.IsCCJK(currentLanguagePair.Source);
+                ret.HeaderInfo.CountOptions.ShowAsianNonAsianForTarget = wordCountingOptions.IsRentaZoOptions && RentaZo.Languages.LanguageData.IsCCJK(currentLanguagePair.Target);
             }
 
             if (StatisticsOptions.ShowCounts)

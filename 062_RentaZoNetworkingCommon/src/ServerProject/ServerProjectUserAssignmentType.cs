@@ -16,6 +16,9 @@ namespace RentaZo.Networking.Common.ServerProject
         Implicit = 1,
 
         // 120's project users: a user assigned to the project by hand.
-        Assigned = Normal
+        Assigned = Normal,
+
+        // 120's SPOVUsersCtrl: a user in the project for a licence only (its role cells stay blank).
+        License = 2
     }
 }

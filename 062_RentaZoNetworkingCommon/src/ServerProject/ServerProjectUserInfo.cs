@@ -34,6 +34,13 @@ namespace RentaZo.Networking.Common.ServerProject
             this.projectRoles = (ServerProjectRoles)projectRoles;
         }
 
+        /// <summary>A user added to the project (120's SPOVUsersCtrl): account, project roles and licence.</summary>
+        public ServerProjectUserInfo(Sid userSid, string userName, string userFullName, bool disabled, ServerProjectRoles projectRoles, bool permForLicense)
+        {
+            this.userSid = userSid; this.userName = userName; this.userFullName = userFullName; this.disabled = disabled;
+            this.projectRoles = projectRoles; this.permForLicense = permForLicense;
+        }
+
         /// <summary>A user added to the project (120's ServerProjectUserProvider): account, project roles, licence and origin.</summary>
         public ServerProjectUserInfo(Sid userSid, string userName, string userFullName, RentaZo.Security.AuthContract.UserStatus status, ServerProjectRoles projectRoles,
             bool permForLicense, UserPackageWorkflowType packageWorkflowType, RentaZo.Security.OriginType originType)

@@ -209,7 +209,7 @@ namespace RentaZo.DocConverterConfiguration.ResFx
                             // the listing below runs twice: once here and once when AddRange
                             // enumerates it.
                             var list = ClientResourceManager.Instance.GetServerResourceManagerForBacgroundOps(
-                                   this.ServerUrl).ListResources("FilterConfigs", null, ListingAccessLevel.GatewayListing)
+                                   this.ServerUrl).ListResources("FilterConfigs", (ResourceFilterInfo)null, ListingAccessLevel.GatewayListing)
                                    .Where(r => r.IsPublished);
                             foreach (var res in list)
                             {

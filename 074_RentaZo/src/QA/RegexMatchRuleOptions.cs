@@ -25,6 +25,9 @@ namespace RentaZo.QA {
 
       ForbiddenMatchInTarget,
 
+      // The older settings page's name for the rule with a target pattern only (no source pattern).
+      TargetPatternBadRule = ForbiddenMatchInTarget,
+
       // Names the newer RegexMatch checker uses for the same rule types.
       Forbidden_OneMatchingSourcePlainTextPattern = ForbiddenRegex,
       Required_OneMatchingSourcePlainTextPattern = MissingRegex,

@@ -8,6 +8,8 @@ namespace RentaZo.Common.ResFx
         ListOnly,
         Management,
         // 147's ClientResourceManager: the light listing, for seeing resources.
-        Light = ListOnly
+        Light = ListOnly,
+        // 064's composite filter dialog: the server's published settings, for choosing one.
+        GatewayListing = ListOnly
     }
 }

@@ -8,8 +8,8 @@ namespace RentaZo.Project.ServerProject
 	using RentaZo.Networking.Common.ServerProject;
 
 	/// <summary>
-	/// Lists documents that have no user assigned in a given role. Documents with a group
-	/// assignment are never reported.
+	/// Lists documents that have no user assigned in a given role. Documents whose role is given to a
+	/// subvendor group are never reported.
 	/// </summary>
 	public class SPCompletenessChecker
 	{
@@ -17,17 +17,17 @@ namespace RentaZo.Project.ServerProject
 		/// A null targetLang checks every language. Role 1000 checks the translator, 2000 the first
 		/// reviewer and 3000 the second reviewer; any other role returns an empty list.
 		/// </summary>
-		public static List<ServerProjectCompletenessError> CheckDocuments(ServerProjectTranslationDocInfoCollection documents, ushort documentAssignmentRole, string targetLang)
+		public static List<ServerProjectCompletenessError> CheckDocuments(ServerProjectTranslationDocInfoCollection2 documents, ushort documentAssignmentRole, string targetLang)
 		{
 			List<ServerProjectCompletenessError> errors = new List<ServerProjectCompletenessError>();
 
-			foreach (ServerProjectTranslationDocInfo document in documents)
+			foreach (ServerProjectTranslationDocInfo2 document in documents)
 			{
 				// A document whose TargetLangCode is null throws here when a language filter is
 				// given.
 				if (targetLang == null || document.TargetLangCode.Equals(targetLang))
 				{
-					if (document.GroupAssignment == null)
+					if (!document.IsAssignedToSubvendorInRole(documentAssignmentRole))
 					{
 						switch (documentAssignmentRole)
 						{

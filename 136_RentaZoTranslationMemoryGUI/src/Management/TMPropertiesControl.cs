@@ -44,7 +44,7 @@ namespace RentaZo.TranslationMemory.GUI.Management
 
 			// Return early in the designer so localization and the activation lookup never run at
 			// design time.
-			if( DesignHelper.IsDesigning() )
+			if( RentaZo.Common.DesignHelper.IsDesigning() )
 			{
 				return;
 			}

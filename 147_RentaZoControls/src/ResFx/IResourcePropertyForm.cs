@@ -26,6 +26,14 @@ namespace RentaZo.Controls.ResFx
         Import,
         // The Muse properties dialog's names (134): creating a resource, and its properties.
         Create = New,
-        Properties = Update
+        Properties = Update,
+        // The filter configuration dialogs' names (064): viewing properties, read-only properties, importing,
+        // creating in a wizard and saving a configuration as a new resource.
+        View = Update,
+        ReadOnlyView = Readonly,
+        ReadOnlyProperties = Readonly,
+        ImportNew = Import,
+        InWizard = New,
+        Save = New
     }
 }

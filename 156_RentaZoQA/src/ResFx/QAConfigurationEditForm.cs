@@ -33,7 +33,7 @@ namespace RentaZo.QA.ResFx
 			ControlLocalizer.Instance.SetAllTexts( System.Reflection.Assembly.GetExecutingAssembly(), this );
 
 			// Skipped in the designer so no configuration or server version checks run there.
-			if( !DesignHelper.IsDesigning() )
+			if( !RentaZo.Common.DesignHelper.IsDesigning() )
 			{
 				qaConfigPage.QaConfiguration = qaConfig;
 
@@ -128,7 +128,7 @@ namespace RentaZo.QA.ResFx
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.qaConfigPage = new RentaZo.QA.ResFx.QAConfigPage();
+			this.qaConfigPage = new RentaZo.QA.QAConfigPage();
 			this.SuspendLayout();
 			// 
 			// qaConfigPage

@@ -67,6 +67,14 @@ namespace RentaZo.Networking.Client.CMSGateway
 			Controls.Add(buttons);
 		}
 
+		/// <summary>Picks one of the given target language codes (120's CMS workflow automation: the connection's targets).</summary>
+		public CGLanguageSelector(string[] langCodes) : this(true)
+		{
+			lbLanguages.Items.Clear();
+			foreach (string langCode in langCodes)
+				lbLanguages.Items.Add(new LanguageListBoxItem(langCode));
+		}
+
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			if (DialogResult == DialogResult.OK)

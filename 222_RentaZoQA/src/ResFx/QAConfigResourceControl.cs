@@ -20,6 +20,14 @@ namespace RentaZo.QA.ResFx
 			SetDisplayMode(displayMode);
 		}
 
+		/// <summary>
+		/// Editing a QA settings resource of the list opens the QA settings edit form.
+		/// </summary>
+		protected override IResourceEditForm CreateEditForm(RentaZo.Common.ResFx.ResourceInfo info, object resourceData, ResourceEditSaveDelegate handleEdit)
+		{
+			return new QAConfigurationEditForm(info, (QAConfigurations)resourceData, handleEdit);
+		}
+
 		protected override void AddResourceToProject(ResourceInfoGui resourceInfoGui)
 		{
 			AddResourceToProjectWhenOnlyOneSelectionIsAllowed(resourceInfoGui);

@@ -213,18 +213,14 @@ namespace RentaZo.Project.ServerProject.ArchiveProject
 		/// </summary>
 		private static readonly List<ArchiveLocationPlaceholderType> placeholderTypes = new List<ArchiveLocationPlaceholderType>
 		{
-			ArchiveLocationPlaceholderType.Projectname,
-			ArchiveLocationPlaceholderType.ProjectUniqueID,
-			ArchiveLocationPlaceholderType.Customer,
-			ArchiveLocationPlaceholderType.ProjectCreationDate,
-			ArchiveLocationPlaceholderType.MQVersion,
-			ArchiveLocationPlaceholderType.Username,
-			ArchiveLocationPlaceholderType.Activitytype,
-			ArchiveLocationPlaceholderType.Analysis,
-			ArchiveLocationPlaceholderType.NVTs,
-			ArchiveLocationPlaceholderType.SourceLanguage,
+			// Older names pointed at 062's placeholders; ProjectCreationDate, MQVersion, Username, Activitytype,
+			// Analysis and NVTs have no counterpart there (the archive names expand none of them), so they are not offered.
+			ArchiveLocationPlaceholderType.ProjectName,
+			ArchiveLocationPlaceholderType.Project,
+			ArchiveLocationPlaceholderType.Client,
+			ArchiveLocationPlaceholderType.SrcLangIso2,
 			ArchiveLocationPlaceholderType.Subject,
-			ArchiveLocationPlaceholderType.TargetLanguage,
+			ArchiveLocationPlaceholderType.TrgLangListIso2,
 			ArchiveLocationPlaceholderType.Year,
 			ArchiveLocationPlaceholderType.Month,
 			ArchiveLocationPlaceholderType.Day
@@ -274,9 +270,9 @@ namespace RentaZo.Project.ServerProject.ArchiveProject
 			// joined by dashes, with an underscore between year and month.
 			archiveProjectSettings.ArchiveName = string.Format("{0}-{1}-{2}-{3}_{4}-{5}", new object[]
 			{
-					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.Projectname),
-					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.SourceLanguage),
-					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.TargetLanguage),
+					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.ProjectName),
+					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.SrcLangIso2),
+					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.TrgLangListIso2),
 					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.Year),
 					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.Month),
 					ArchiveLocationPlaceholderTypeHelper.GetPlaceholderString(ArchiveLocationPlaceholderType.Day)

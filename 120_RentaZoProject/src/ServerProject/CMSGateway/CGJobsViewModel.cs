@@ -156,7 +156,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
                         return false;
                     }
 					// Warn if already in project
-                    Func<CGTranslationJob, bool> jobIsInDifferentProject = job => job.Status != CGTranslationJobStatus.IncomingNotImported && job.Status != CGTranslationJobStatus.HasBeenImported;
+                    Func<CGTranslationJob, bool> jobIsInDifferentProject = job => job.Status != CGTranslationJobStatus.New && job.Status != CGTranslationJobStatus.InProgress;
                     if (selectedJobs.Any(jobIsInDifferentProject)) {
                         string caption = RentaZoResourceManager.Instance.GetString("CGTranslationJobStatusChecker.JobIsAlreadyInDifferentProject.Caption");
                         string message = RentaZoResourceManager.Instance.GetString("CGTranslationJobStatusChecker.JobIsAlreadyInDifferentProject.Message");
@@ -184,7 +184,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
                     this.refreshJobs();
                 }) {
                     // Only jobs that have been imported and are not cancelled can be delivered.
-                    JobFilterPredicate = job => job.Status != CGTranslationJobStatus.IncomingNotImported && job.Status != CGTranslationJobStatus.HasBeenImported && job.Status != CGTranslationJobStatus.Cancelled,
+                    JobFilterPredicate = job => job.Status != CGTranslationJobStatus.New && job.Status != CGTranslationJobStatus.InProgress && job.Status != CGTranslationJobStatus.Cancelled,
                     AskForConfirmation = true
             });
             cmds.FullAction().Invoke();
@@ -197,7 +197,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
                     this.refreshJobs();
                 }) {
                     // Jobs already exported to the connection cannot be cancelled.
-                    JobFilterPredicate = job => job.Status != CGTranslationJobStatus.ExportedToConnection,
+                    JobFilterPredicate = job => job.Status != CGTranslationJobStatus.Delivered,
                     AskForConfirmation = true
             });
             cmds.FullAction().Invoke();
@@ -210,7 +210,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway
                     this.refreshJobs();
                 }) {
                     // Only cancelled or already exported jobs can be deleted.
-                    JobFilterPredicate = job => job.Status == CGTranslationJobStatus.Cancelled || job.Status == CGTranslationJobStatus.ExportedToConnection,
+                    JobFilterPredicate = job => job.Status == CGTranslationJobStatus.Cancelled || job.Status == CGTranslationJobStatus.Delivered,
                     AskForConfirmation = true
             });
             cmds.FullAction().Invoke();

@@ -303,7 +303,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
                     // through getTemplateData.
                     AutoImportWorkflowTemplateData templateData = templateDataCache[workflowDetails.ProjectTemplate.Guid];
                     string htmlData = templateData.TemplateData.SaveAsStaticHTML(templateData.Name,
-                        ProjectTemplateViewModes.VM_Review, true, true, true);
+                        ProjectTemplateViewModes.None, true, true, true);
                     frm.SetContent(htmlData);
                     frm.ShowDialog();
                 }
@@ -387,7 +387,7 @@ namespace RentaZo.Project.ServerProject.CMSGateway {
             List<ResourceInfo> result = await System.Threading.Tasks.Task.Factory.StartNew(() => {
                 // Only published templates are listed, so workflows that reference unpublished
                 // templates show no template name.
-                return resourceManager.ListResources("ProjectTemplate", new BasicResourceFilterInfo())
+                return resourceManager.ListResources("ProjectTemplate", new BasicResourceFilterInfo(), ListingAccessLevel.ListOnly)
                     .Where(r => r.IsPublished)
                     .OrderBy(r => r.Name)
                     .ToList();
