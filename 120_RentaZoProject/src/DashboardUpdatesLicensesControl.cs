@@ -23,6 +23,10 @@ using RentaZo.Common.LanguageTerminal.Client;
 using RentaZo.Application;
 using LinkLabelEx = RentaZo.Utils.Gui.CommonControls.LinkLabelEx;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
+using RentaZo.Project.LogicAndData.LanguageTerminal;
+using RentaZo.Controls.LanguageTerminal.User;
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
+using WindowManager = RentaZo.ApplicationFramework.MainWindowManager;
 
 namespace RentaZo.Project
 {
@@ -171,7 +175,7 @@ namespace RentaZo.Project
             }
 
             // e may be null. The loop and the CAL check below both guard for that.
-            Edition e = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoServer));
+            Edition e = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZoServer));
             this.lblEditionVal.Text = RentaZoEditionTranslator.GetEditionString(e);
 
             // The expiry note is computed only with no multi-user deployment mode. Otherwise it
@@ -301,9 +305,9 @@ namespace RentaZo.Project
         /// </summary>
         private void displayAvailableUpgrades()
         {
-            Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoServer));
+            Edition edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZoServer));
             
-            RentaZo.Controls.Application.AutoUpdateSettings settings = RentaZo.Controls.Application.AutoUpdateSettings.ReadFromFile();
+            RentaZo.Common.Application.AutoUpdateSettings settings = RentaZo.Common.Application.AutoUpdateSettings.ReadFromFile();
 
             // Defaults are reset on each call, because the timer and the close button call this
             // again.
@@ -464,7 +468,7 @@ namespace RentaZo.Project
         /// </summary>
         private void llChangeSerial_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            CommandManager.Instance.WindowManager.DispatchCommand("ChangeSerial");
+            CommandManager.Instance.CurrentWindowCommandManager.DispatchCommand("ChangeSerial");
         }
 #endregion
 
@@ -490,7 +494,7 @@ namespace RentaZo.Project
 
         private void llOpenProfile_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            LTHelper.OpenProfilePageInBrowser();
+            LTHelper.OpenAuthenticatedPageInBrowser(RentaZo.Controls.LanguageTerminal.ProxyWrappers.UserServiceWrapper.UserLinks.Profile);
         }
 
         private void lnkUpdate_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -31,14 +31,14 @@ namespace RentaZo.Project
 			{
 				// Project content refresh events are held back during the job and fired once
 				// afterwards. The finally block resumes them even if the job throws.
-				GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectContent);
+				GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Document);
 				LockUnlockController job = new LockUnlockController(projectDoc, settings);
-				ClientJobExecuter.ExecuteWithProgressForm(job, ownerForm, displayJobLog: false);
+				ClientJobExecuter.ExecuteWithProgressForm(job, ownerForm, false, false);
 			}
 			finally
 			{
-				GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectContent);
-				GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectContent, projectDoc.ProjectGuid);
+				GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Document);
+				GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Document, projectDoc.ProjectGuid);
 			}
 		}
 
@@ -159,7 +159,7 @@ namespace RentaZo.Project
 			// For selection-based scopes, no per-document log header or indentation is written.
 			// The matching check in documentProcessEnded keeps each Indent0 paired with an
 			// Outdent0.
-			if (settings.Scope != Scope.Selection && settings.Scope != Scope.SelectionSubtrees && settings.Scope != Scope.WordsSelectedInSegments)
+			if (settings.Scope != Scope.Selection && settings.Scope != Scope.SelectionAndSubsegments)
 			{
 				if (settings.LockSegments)
 				{
@@ -179,7 +179,7 @@ namespace RentaZo.Project
 
 		private void documentProcessEnded(TranslationDocument doc, int segmCount, IDocumentInfo documentInfo)
 		{
-			if (settings.Scope != Scope.Selection && settings.Scope != Scope.SelectionSubtrees && settings.Scope != Scope.WordsSelectedInSegments)
+			if (settings.Scope != Scope.Selection && settings.Scope != Scope.SelectionAndSubsegments)
 			{
 				base.JobInfo.LogInfo(CommonProgressTexts.Outdent0);
 			}

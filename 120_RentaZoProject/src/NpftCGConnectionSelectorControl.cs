@@ -1,6 +1,6 @@
-using Bridarix.Network;
 using Bridarix.Utils;
 using Bridarix.Utils.Data;
+using RentaZo.Common.Data;
 using RentaZo.Application;
 using RentaZo.Controls;
 using RentaZo.Languages;
@@ -170,7 +170,7 @@ namespace RentaZo.Project
 					// give one choice, which is then preselected.
 					string[] array = (from p in cGConnectionViewModel.Model.LanguagePairs
 						select p.SourceLangCode).Distinct().ToArray();
-					lcSourceLanguage.Initialize(array, addFolders: false);
+					lcSourceLanguage.Initialize(array);
 					if (array.Length == 1)
 					{
 						lcSourceLanguage.SelectedLanguage = new Language(array[0]);
@@ -184,7 +184,7 @@ namespace RentaZo.Project
 				{
 					// A connection with no language pairs offers every source language, with none
 					// preselected.
-					lcSourceLanguage.Initialize(LanguageData.SourceLanguages, addFolders: false);
+					lcSourceLanguage.Initialize(LanguageData.SourceLanguages);
 					lcSourceLanguage.SelectedLanguage = null;
 				}
 				tlpSourceLanguage.Enabled = true;

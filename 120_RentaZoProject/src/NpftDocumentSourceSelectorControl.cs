@@ -9,6 +9,7 @@ using RentaZo.Networking.Common.CMSGateway;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Utils.Gui.CommonControls;
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {

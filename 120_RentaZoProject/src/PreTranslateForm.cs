@@ -15,6 +15,8 @@ using RentaZo.Project;
 using RentaZo.TranslationEnvironment.MT;
 using RentaZo.Project.Dialogs;
 using RentaZo.Translation;
+using RentaZo.TranslationEnvironment.MT.Managers.Local;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {
@@ -92,7 +94,7 @@ namespace RentaZo.Project
             else if (options.Acceptance == PreTranslateAcceptance.AnyMatch)
                 rbAnyMatch.Checked = true;
             else if (options.Acceptance == PreTranslateAcceptance.ExactMatchWithContext)
-                if (RentaZo.Common.ActivationHandler.Activator.GetAuthCode(SearchInWordContextAuthCode) == 1)
+                if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(SearchInWordContextAuthCode) == 1)
                     rbExactMatchWithContext.Checked = true;
                 else
                     rbExactMatch.Checked = true;
@@ -125,7 +127,7 @@ namespace RentaZo.Project
             // With Unchanged, none of the three status radios is checked by this code.
             rbStatusPretrans.Checked = (options.FinalTranslationState == ExpectedFinalTranslationState.PreTranslated);
             rbStatusConfirmed.Checked = (options.FinalTranslationState == ExpectedFinalTranslationState.Confirmed);
-            rbStatusProofread.Checked = (options.FinalTranslationState == ExpectedFinalTranslationState.ProofRead);
+            rbStatusProofread.Checked = (options.FinalTranslationState == ExpectedFinalTranslationState.Proofread);
 
             cbMinorVersionBefore.Checked = options.CreateSnapShotBeforePretranslate;
             cbMinorVersionAfter.Checked = options.CreateSnapShotAfterPretranslate;
@@ -152,7 +154,7 @@ namespace RentaZo.Project
 
             // search
             if (FragmentSearchCheckBox.Checked && FragmentSearchCheckBox.Enabled)
-                options.FragmentAssemblySettings = UserSettings.TheFragmentAssemblySettings.GetSettings();
+                options.FragmentAssemblySettings = RentaZo.Controls.Application.UserSettings.TheFragmentAssemblySettings.GetSettings();
             else
                 options.FragmentAssemblySettings = null;
 
@@ -170,7 +172,7 @@ namespace RentaZo.Project
             if (rbNoStatusChange.Checked)
             {
                 options.ConfirmLockPretranslated = StateToConfirmAndLock.None;
-                options.FinalTranslationState = ExpectedFinalTranslationState.Unchanged;
+                options.FinalTranslationState = ExpectedFinalTranslationState.NoChange;
             }
             if (rbChangeContext.Checked)
                 options.ConfirmLockPretranslated = StateToConfirmAndLock.ExactMatchContext;
@@ -184,7 +186,7 @@ namespace RentaZo.Project
             if (rbStatusConfirmed.Checked)
                 options.FinalTranslationState = ExpectedFinalTranslationState.Confirmed;
             if (rbStatusProofread.Checked)
-                options.FinalTranslationState = ExpectedFinalTranslationState.ProofRead;
+                options.FinalTranslationState = ExpectedFinalTranslationState.Proofread;
 
             options.CreateSnapShotBeforePretranslate = cbMinorVersionBefore.Checked;
             options.NoteToSnapShotBeforePretranslate = txtNoteBefore.Text;
@@ -214,7 +216,7 @@ namespace RentaZo.Project
             ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
             // If adv options aren't available, uncheck and reset the option
-			if (RentaZo.Common.ActivationHandler.Activator.GetAuthCode(SearchInWordContextAuthCode) != 1)
+			if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(SearchInWordContextAuthCode) != 1)
             {
                 if (rbExactMatchWithContext.Checked)
                     rbExactMatch.Checked = true;
@@ -223,7 +225,7 @@ namespace RentaZo.Project
 
             // CurrentProject is dereferenced without a null check, so a current project must exist
             // when the form is built.
-            if (!MTManager.Instance.BatchSupported
+            if (!ClientMTRegistry.Instance.GetPlugins(plugin => plugin.BatchLookupSupported).Any()
                 || RentaZoApp.Instance.CurrentProject.ProjectInfo.CoreInfo.MTPluginsDisabled)
             {
                 MTDisabled = true;
@@ -917,7 +919,7 @@ namespace RentaZo.Project
         {
             bool disableAutoJoinSplit = false;
 
-            if (scope == Scope.ActiveDocument || scope == Scope.ActiveDocumentFromCursor || scope == Scope.ActiveDocumentSelection)
+            if (scope == Scope.ActiveDocument || scope == Scope.FromCursor || scope == Scope.Selection)
             {
                 Document activeDoc = RentaZoApp.Instance.WindowManager.ActiveDocument;
                 if (activeDoc is TranslationDocument
@@ -926,9 +928,7 @@ namespace RentaZo.Project
                     disableAutoJoinSplit = true;
                 }
             }
-            if (scope == Scope.SelectedTranslationDocuments
-                || scope == Scope.SelectedDocumentsFromCursor
-                || scope == Scope.SelectedDocumentsSelection)
+            if (scope == Scope.SelectedDocuments)
             {
                 disableAutoJoinSplit = true;
             }

@@ -54,6 +54,47 @@ namespace RentaZo.Controls {
 		}
 
 		/// <summary>
+		/// The project manager edition (prmplugin product at ProjectManager) reads the full help
+		/// (120's DashboardUpdatesLicensesControl)
+		/// </summary>
+		public static bool IsPMEdition() {
+			Edition prmEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prmplugin));
+			return prmEdition != null && prmEdition.EditionType == Edition.EditionTypes.ProjectManager;
+		}
+
+		/// <summary>
+		/// The help of this version for this edition is downloaded
+		/// </summary>
+		public static bool ProperHelpExists() {
+			return System.IO.File.Exists(IsPMEdition() ? FullHelpFileName : HelpFileName);
+		}
+
+		/// <summary>
+		/// A full help of any version is in the help folder
+		/// </summary>
+		public static bool IsThereHelpForPMAnyVersion() {
+			return helpFilesOfAnyVersion(true);
+		}
+
+		/// <summary>
+		/// A standard help of any version is in the help folder
+		/// </summary>
+		public static bool IsThereHelpForTProAnyVersion() {
+			return helpFilesOfAnyVersion(false);
+		}
+
+		private static bool helpFilesOfAnyVersion(bool full) {
+			string folder = helpFilePath ?? ".";
+			if (!System.IO.Directory.Exists(folder))
+				return false;
+			foreach (string file in System.IO.Directory.GetFiles(folder, "AppHelp*.chm")) {
+				if (file.EndsWith("_full.chm") == full)
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// Init function to configure the help object
 		/// </summary>
 		public static void Init() {

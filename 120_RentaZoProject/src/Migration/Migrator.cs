@@ -15,12 +15,13 @@ using RentaZo.Controls;
 using System.IO;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Common.GUI;
-using RentaZo.Project.Model;
 using System.Diagnostics;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Termbase.Common;
 using RentaZo.Common.Telemetry;
 using RentaZo.DocConverters.ChainedConverter;
+using LanguageData = RentaZo.Languages.LanguageData;
+using Language = RentaZo.Languages.Language;
 
 
 namespace RentaZo.Project.Migration
@@ -30,7 +31,7 @@ namespace RentaZo.Project.Migration
 	/// its documents, as one progress job. Global progress uses 100 units per stage, so
 	/// MaxGlobalProgress in DoJob must match the number of stages.
 	/// </summary>
-	public class Migrator : SimpleClientJobBase
+	public class Migrator : SimpleClientJobBase, IMigraterContext
 	{
 		/// <summary>
 		/// Cleared only when DoJob catches an exception; asyncConvertStart returns it combined with
@@ -675,7 +676,7 @@ namespace RentaZo.Project.Migration
 			{
 				// A hidden main window cannot own the dialog, so a parent is made from the splash
 				// form.
-				parentForm = ParentForm.CreateParentForm(Splash.TheSplashForm);
+				parentForm = ParentForm.CreateParentForm(RentaZo.Common.GUI.Splash.TheSplashForm);
 			}
 			
 			form.ShowInTaskbar = parentForm == null ? true : false;

@@ -22,6 +22,12 @@ namespace RentaZo.Project.POVReports
         /// <summary>
         /// Unknown has no XmlEnum attribute, so it serializes as its member name.
         /// </summary>
-        Unknown
+        Unknown,
+
+        /// <summary>
+        /// 120's EditDistanceReportForDocumentCtrl: a report made for documents picked in the project's resources (one
+        /// detail row a document). After Unknown, so the values above keep their numbers.
+        /// </summary>
+        DocumentsSelectedInProjectResources
     }
 }

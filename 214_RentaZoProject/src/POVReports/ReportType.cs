@@ -78,6 +78,13 @@ namespace RentaZo.Project.POVReports
         /// <summary>
         /// Unknown has no XmlEnum attribute, so it serializes as its member name.
         /// </summary>
-        Unknown
+        Unknown,
+
+        /// <summary>
+        /// 120's DocumentReportsControl: report types of another version (a fuzzy search report is never listed, a
+        /// cross-file report shows an empty page). After Unknown, so the values above keep their numbers.
+        /// </summary>
+        FuzzySearch,
+        Crossfiles
     }
 }

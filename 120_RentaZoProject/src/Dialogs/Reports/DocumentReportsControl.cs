@@ -13,6 +13,7 @@ using RentaZo.Common;
 using RentaZo.Common.Data;
 
 using Bridarix.Utils;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 #endregion
 
@@ -167,13 +168,12 @@ namespace RentaZo.Project.Dialogs.Reports
 					PostTransAnalysisReportForDocument ptaRepForDocument = (reportForLang as PostTransAnalysisReport).ByDocument.Find((PostTransAnalysisReportForDocument rep) => { return rep.DocumentGuid == this.DocumentInfo.DocumentGuid; });
 					this.htmlPanel.HtmlPage = new PostTranReportForDocumentPage(this.ParentForm, reportInfo, report.Settings, ptaRepForDocument, this.ProjectDocument.SourceLangCode);
 					break;
-				case ReportType.TranslationCost:
-				case ReportType.ReviewCost:
-					// Cost reports get the whole per-language report and filter by the document
+				case ReportType.EditDistance:
+					// Edit distance reports get the whole per-language report and filter by the document
 					// GUID themselves.
-					this.htmlPanel.HtmlPage = new EditDistanceReportForDocumentPage(this.ParentForm, reportInfo, ((EditDistanceReports)report).Settings, (EditDistanceReport)reportForLang, DocumentInfo.DocumentGuid);
+					this.htmlPanel.HtmlPage = new EditDistanceReportForDocumentPage(this.ParentForm, reportInfo, ((EditDistanceReports)report).Settings, (POVReports.EditDistanceReport)reportForLang, DocumentInfo.DocumentGuid);
 					break;
-				case ReportType.Editing:
+				case ReportType.EditingTime:
 					EditingTimeFileResult editingTimeRepForDocument = (reportForLang as EditingTimeReport).ByDocument.Find((EditingTimeFileResult rep) => { return rep.DocumentInfo.DocumentGuid == this.DocumentInfo.DocumentGuid; });
 					this.htmlPanel.HtmlPage = new EditingTimeReportForDocumentPage(this.ParentForm, reportInfo, ((EditingTimeReports)report).Settings, editingTimeRepForDocument, this.ProjectDocument.SourceLangCode);
 					break;

@@ -20,11 +20,11 @@ namespace RentaZo.Project.Dialogs.Reports
     internal class EditDistanceReportForDocumentCtrl : HtmlControl
     {
         private readonly ReportInfo reportInfo;
-        private readonly EditDistanceReport report;
+        private readonly POVReports.EditDistanceReport report;
         private readonly Guid documentGuid;
         private readonly ReportSettings settings;
 
-        public EditDistanceReportForDocumentCtrl(ReportInfo reportInfo, EditDistanceReport report, Guid documentGuid, ReportSettings settings)
+        public EditDistanceReportForDocumentCtrl(ReportInfo reportInfo, POVReports.EditDistanceReport report, Guid documentGuid, ReportSettings settings)
             : base(string.Empty)
         {           
             this.reportInfo = reportInfo;
@@ -51,23 +51,23 @@ namespace RentaZo.Project.Dialogs.Reports
             var versionString = string.Empty;
             switch (versionToUse)
             {
-                case EditDistanceVersionsToCompare.XTransReviewer2:
+                case EditDistanceVersionsToCompare.InsertedMatchesVSCurrentText:
                     versionString = RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.InsertedMatches") + "-" +
                     RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.CurrentTranslation");
                     break;
-                case EditDistanceVersionsToCompare.LastDelivery:
+                case EditDistanceVersionsToCompare.LastDeliveryVSCurrentText:
                     versionString = RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.LastDelivery") + "-" +
                     RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.CurrentTranslation");
                     break;
-                case EditDistanceVersionsToCompare.Reviewers12:
+                case EditDistanceVersionsToCompare.Reviewer1VSReviewer2:
                     versionString = RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.Reviewer1") + "-" +
                     RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.Reviewer2"); 
                     break;
-                case EditDistanceVersionsToCompare.TransReviewer1:
+                case EditDistanceVersionsToCompare.TranslatorVSReviewer1:
                     versionString = RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.Translator") + " - " +
                     RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.Reviewer1"); 
                     break;
-                case EditDistanceVersionsToCompare.TransReviewer2:
+                case EditDistanceVersionsToCompare.TranslatorVSReviewer2:
                     versionString = RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.Translator") + " - " +
                     RentaZoResourceManager.Instance.GetString("Project.EditDistanceStatistics.Reviewer2");
                     break;

@@ -11,13 +11,13 @@ namespace RentaZo.Project.Dialogs.Reports
     /// Page that hosts the edit distance control for a single document, styled with the embedded
     /// POV stylesheet.
     /// </summary>
-    internal class EditDistanceReportForDocumentPage : HtmlPage<EditDistanceReport>
+    internal class EditDistanceReportForDocumentPage : HtmlPage<POVReports.EditDistanceReport>
     {
         private readonly ReportSettings settings;
         private readonly ReportInfo reportInfo;
         private readonly Guid documentGuid;
 
-        public EditDistanceReportForDocumentPage(Form parentForm, ReportInfo reportInfo, ReportSettings settings, EditDistanceReport data, Guid documentGuid)
+        public EditDistanceReportForDocumentPage(Form parentForm, ReportInfo reportInfo, ReportSettings settings, POVReports.EditDistanceReport data, Guid documentGuid)
             : base(parentForm, data)
         {
             this.settings = settings;

@@ -4,12 +4,14 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Networking.Client.CMSGateway;
 using RentaZo.Networking.Common.CMSGateway;
+using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ServerProject.CMSGateway;
 using RentaZo.Utils.Gui;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Reflection;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project.ProjectTemplate.NewProjectFromTemplateWizard
 {

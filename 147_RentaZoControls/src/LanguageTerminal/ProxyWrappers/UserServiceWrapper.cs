@@ -25,7 +25,9 @@ namespace RentaZo.Controls.LanguageTerminal.ProxyWrappers
 			Storage,
 			Vendor,
 			// 120's RestSelectOnlineBackupControl: the user's online backups page (no link of its own: the index page)
-			MyRentaZoBackups
+			MyRentaZoBackups,
+			// 120's LTPricingStrategyControlView: the pricing strategy's reference materials (no link of its own: the index page)
+			ReferenceMaterials
 		}
 
 		public struct LinkParamItem

@@ -126,8 +126,8 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms.WPF
             // Without stored, set user data, IsAdmin stays false.
             if (userData != null && userData.IsSet())
             {
-                // Both Admin and FinanceAdmin count as administrator.
-                this.IsAdmin = (userData.Role == LTUserRoles.Admin || userData.Role == LTUserRoles.FinanceAdmin);
+                // Both Admin and PrimaryAdmin (the finance-owning admin) count as administrator.
+                this.IsAdmin = (userData.Role == LTUserRoles.Admin || userData.Role == LTUserRoles.PrimaryAdmin);
             }
 
             //Commands
@@ -276,7 +276,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms.WPF
         private void updatePricingStrategiesFromLTCompleted(System.Threading.Tasks.Task<System.Collections.Generic.List<LTPricingStrategy>> task)
         {
             //the download is not starter
-            if (CommunicateWithLT.CompletionFuncNeedToReturn(task)) return;
+            if (CommunicateWithLT.CompletionFuncNeedToReturn(task, null)) return;
 
             //Get the chache and save the result
             var cache = LTLocalCacheManager.LoadPricingStrategies();
@@ -297,7 +297,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms.WPF
         private void updateCurrenciesFromLTCompleted(System.Threading.Tasks.Task<System.Collections.Generic.List<LTCurrency>> task)
         {
             //the download is not starter
-            if (CommunicateWithLT.CompletionFuncNeedToReturn(task)) return;
+            if (CommunicateWithLT.CompletionFuncNeedToReturn(task, null)) return;
 
             var loadResult = task.Result;
             // Currencies go only to the selector and are not written to a cache here.
