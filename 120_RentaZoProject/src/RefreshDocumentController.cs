@@ -6,7 +6,10 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Application;
 using RentaZo.Translation;
+using RentaZo.CoreStructures;
+using Bridarix.Utils;
 
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 namespace RentaZo.Project
 {
 	public class RefreshDocumentController : MultiFileAsyncProcessingBase<TranslationDocInfo>
@@ -20,7 +23,7 @@ namespace RentaZo.Project
 			{
 				// Only local translation documents are accepted; any other type fails the whole
 				// constructor before anything is stored.
-				if ( tdi.TranslationDocumentType != TranslationDocType.LocalTranslationDocument )
+				if ( tdi.TranslationDocumentType != DocumentTypes.Local )
 					throw new ArgumentException("Document is not a local document; cannot be refreshed.");
 			}
 
@@ -71,18 +74,16 @@ namespace RentaZo.Project
 
 				// The document's last-modified time is the latest among its segments; with no
 				// segments it stays TimeStamp.MinValue.
-				foreach ( TranslationSegmentStatus status in tds.Document._data._translationStatusCollection )
+				for ( int i = 0; i < tds.Document.FullRowCount; i++ )
 				{
-					if ( status.LastModifiedTime > lastModified )
-						lastModified = status.LastModifiedTime;
+					RowDecoration status = tds.Document.GetRowNoFilterSort(i).Decoration;
+					if ( status.LastModified > lastModified )
+						lastModified = status.LastModified;
 				}
 
-				tdi.LastChanged = lastModified;
-				tds.Document._data.LastModifiedInLocalDB = lastModified;
-				tdi.Document.UpdateStatusPercent();
-				// Status percentages and row status are recounted before saving so the saved
-				// document matches the new time.
-				tdi.Document.UpdateDocumentStatus();									// trigger re-counting of row status!
+				// The document's last change is its record's last saved time; the status counts
+				// are kept by the document's accessor as rows change, so nothing is recounted.
+				((IDocumentDynamicInfoStorageService)tdi.DocumentInfo.DynamicInfo).LastSaved = lastModified;
 				
 				projectDoc.SaveDocument(tdi.Document);
 			}

@@ -2,6 +2,8 @@ using System;
 using RentaZo.Common.Interfaces;
 using RentaZo.Activator.Common;
 
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 namespace RentaZo.Translation
 {
     /// <summary>

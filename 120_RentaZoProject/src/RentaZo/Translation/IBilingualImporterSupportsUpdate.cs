@@ -1,3 +1,5 @@
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 namespace RentaZo.Translation
 {
     using RentaZo.Common.Interfaces;
