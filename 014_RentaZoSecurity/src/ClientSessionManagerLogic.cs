@@ -99,6 +99,20 @@ namespace RentaZo.Security
 			return new ServerInfo(psi);
 		}
 
+        /// <summary>The server logins as a list keyed by server URL (120's user information page edits it and saves it back).</summary>
+        public ServerInfoDictionary LoadAndGetServerInfos()
+        {
+            var result = new ServerInfoDictionary();
+            foreach (ServerInfo si in this.GetServerInfos())
+                result[si.Url] = si;
+            return result;
+        }
+
+        public void SaveAndSetServerInfos(ServerInfoDictionary newServerInfos)
+        {
+            this.SaveAndSetServerInfos(newServerInfos.Values);
+        }
+
         public void SaveAndSetServerInfos(IEnumerable<ServerInfo> newServerInfos)
         {
             lock (this.syncRoot)

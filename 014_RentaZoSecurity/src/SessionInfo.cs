@@ -108,6 +108,17 @@ namespace RentaZo.Security
 			UserOriginDescription = userOrigin;
 		}
 
+		/// <summary>A login kept by its password hash (120's user information page).</summary>
+		public ServerInfo(string urlOfServer, string username, string passwordHash, SessionKey sessionKey, Guid userSid, RentaZoVersion serverVersion)
+		{
+			Url = urlOfServer;
+			Username = username;
+			Password.Hash = passwordHash;
+			SessionKey = sessionKey;
+			UserSid = userSid;
+			ServerVersion = serverVersion;
+		}
+
 		public ServerInfo(string urlOfServer, LoginResult loginResult, string password, SessionKey sessionKey, IPrincipal serverPrincipal) :
 			this(urlOfServer, loginResult.UserInfo.UserName, loginResult.UserInfo.OriginDescription, password, sessionKey,
 				loginResult.UserInfo.UserSid, loginResult.ServerVersion)

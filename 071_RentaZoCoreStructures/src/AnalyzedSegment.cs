@@ -40,6 +40,11 @@ namespace RentaZo.CoreStructures
 		private readonly string plainText;
 		private readonly string formattedText;
 
+		/// <summary>
+		/// The text with one marker character for each tag (147's old TextCompareCtrl shows it).
+		/// </summary>
+		public string FormattedText => formattedText;
+
 		private AnalyzedSegment(SegmentFinalView segment)
 		{
 			Segment = segment;

@@ -21,6 +21,13 @@ namespace RentaZo.CoreStructures {
 		public const byte caseInsensitiveCommon = 4;
 
 		/// <summary>
+		/// The colour codes by the names 147's old TextCompareCtrl switches on. A word left
+		/// unmatched (never assigned: memdelete) is an insertion on the current side and a
+		/// deletion on the memory side.
+		/// </summary>
+		public enum WordTypes : byte { DELETION = memdelete, INSERTION = memdelete, CHANGE = change, EQUAL = common, CASE = caseInsensitiveCommon }
+
+		/// <summary>
 		/// One entry per compared word (or word and tag), in the order returned by
 		/// GetWordsAsStrings or GetWordsAndTagsAsStrings.
 		/// </summary>

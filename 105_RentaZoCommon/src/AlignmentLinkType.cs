@@ -9,6 +9,8 @@ namespace RentaZo.Common
     {
         AutoOrdinary,
         AutoInsertion,
-        KeepOrderUser
+        KeepOrderUser,
+        // 147's AlignmentGrid names AutoInsertion so.
+        AutoInsert = AutoInsertion
     }
 }

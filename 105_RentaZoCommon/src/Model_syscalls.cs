@@ -54,7 +54,12 @@ namespace RentaZo.Common
 		// 214's PreTranslateOptions/PreTranslateJobBase: the default (pre-translated rows keep their state; no confirmation
 		// step names it) and AsIs (rows stay unconfirmed pre-translated even where the options confirm). Values of their own.
 		Preedited = 6,
-		AsIs = 7
+		AsIs = 7,
+		// 120's SPPreTranslateForm (RentaZo.Project): the older names of its status radios.
+		Nothing = NoChange,
+		TechnicalNotFinalState = Pretranslated,
+		ProofRead = Proofread,
+		Confirmed1 = Reviewer1Confirmed
 	}
 
 	public enum StateToConfirmAndLock
@@ -66,7 +71,12 @@ namespace RentaZo.Common
 		// 214's PreTranslateJobBase ("Full confirms matches at 100 or above, InContext only above 100") and 120's PreTranslateForm.
 		Full = ExactMatch,
 		InContext = ExactMatchWithContext,
-		ExactMatchContext = ExactMatchWithContext
+		ExactMatchContext = ExactMatchWithContext,
+		// 120's SPPreTranslateForm (RentaZo.Project): the older names of its confirm radios.
+		Noting = None,
+		Exact = ExactMatch,
+		Context = ExactMatchWithContext,
+		ExactWithIceSpice = ExactMatchWithIceSpiceContext
 	}
 
 	public enum PreTranslateAcceptance
@@ -774,7 +784,9 @@ namespace RentaZo.Common.FreeTextSearchLogic.Parse
 		// 160's UserManagementSearchConfigurator: a keyword offered in every context.
 		All = None | SearchBox | EditGrid,
 		// The newer name of All (120's ProjectSearchConfigurator and StorageViewerSearchConfigurator).
-		Anywhere = All
+		Anywhere = All,
+		// 120's StorageViewerSearchConfigurator: words offered for autocompletion in every context (Scope.AddKeywords takes them like any other).
+		Anywhere_Autocompletion = All
 	}
 
 	/// <summary>

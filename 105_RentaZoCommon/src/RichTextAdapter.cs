@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Xml.Serialization;
 using RentaZo.Common.Application;
+using RentaZo.Languages;
 
 namespace RentaZo.Common
 {

@@ -2557,6 +2557,18 @@ namespace RentaZo.Common
         #endregion
         #region Cloning
 
+        /// <summary>
+        /// This model's segment of a current segment (071's, as the concordance items and TM
+        /// entries hold them) for the older controls built on this one (147's ConcordanceGrid
+        /// and ConcordanceRow): its plain text; its tags are not carried over.
+        /// </summary>
+        public static Segment FromFinalView(RentaZo.CoreStructures.SegmentFinalView segment)
+        {
+            Segment result = new Segment();
+            result.resetText(segment == null ? string.Empty : segment.PlainText);
+            return result;
+        }
+
         public Segment Clone()
         {
             Segment result = CreateEmptySegment(this);

@@ -20,7 +20,6 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.WPF;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.Controls.WPF.ServerSelector;
-using RentaZo.Controls.WPF.TermBaseGroupCollection;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.FreeTextSearchForProjects;
 using RentaZo.Project.ProjectList;
@@ -29,6 +28,7 @@ using RentaZo.Security;
 using Bridarix.Utils;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Controls.WPF.Common.FreeTextSearchControl;
+using WindowManager = RentaZo.ApplicationFramework.MainWindowManager;
 
 namespace RentaZo.Project
 {
@@ -431,7 +431,7 @@ namespace RentaZo.Project
         if (projectListManager != null)
         {
           projectListManager.SearchModule = this.searchModule;
-          this.ProjectListView = projectListManager.ProjectListView;
+          this.ProjectListView = projectListManager.ProjectListView as IProjectListView;
           projectListManager.OnRefreshList += onProjectListChanged;
           applyFilteringPreferences();
         }
@@ -710,7 +710,7 @@ namespace RentaZo.Project
       if (projectListView != null && UserApplicationData.Instance.DashboardPreferences.ProjectListColumnSettings != null &&
         UserApplicationData.Instance.DashboardPreferences.ProjectListColumnSettings.Count() > 0)
       {
-        projectListView.ColumnSettings = UserApplicationData.Instance.DashboardPreferences.ProjectListColumnSettings;
+        projectListView.ColumnSettings = UserApplicationData.Instance.DashboardPreferences.ProjectListColumnSettings.Select(c => new ListViewColumnSetting(c.Id, c.Width, c.IsVisible)).ToList();
       }
     }
 
@@ -762,7 +762,7 @@ namespace RentaZo.Project
     {
       if (projectListView != null && projectListView.ColumnSettings != null)
       {
-        UserApplicationData.Instance.DashboardPreferences.ProjectListColumnSettings = projectListView.ColumnSettings;
+        UserApplicationData.Instance.DashboardPreferences.ProjectListColumnSettings = projectListView.ColumnSettings.Select(c => new GridViewColumnSettings(c.Id, c.Width, c.IsVisible)).ToList();
         UserApplicationData.Instance.saveUserAppData();
       }
     }
@@ -917,7 +917,7 @@ namespace RentaZo.Project
             if (versionOfServer.IsVersionMinimum(7, 8, 0))
             {
               IServerProjectManager serverProjectManager = RemotingObjectFactory.GetServerProjectManager(serverAddress);
-              KeywordInfo[] keywords = serverProjectManager.GetProjectSearchKeywords(new ListProjectsWithSearchRequest(UserApplicationData.Instance.CurrentUILanguage, "en"));
+              KeywordInfo[] keywords = serverProjectManager.GetProjectSearchKeywords(new ListProjectsWithSearchRequest(new[] { UserApplicationData.Instance.CurrentUILanguage, "en" }));
               searchGuiHelper = new SearchGuiHelper(keywords, new ProjectSearchSuggestionProvider());
             }
             else // get search keywords from local "provider"
@@ -1015,39 +1015,39 @@ namespace RentaZo.Project
       sortBoxViewModel.SortBoxItems.Clear();
       if (!isMyComputer)
       {
-        sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Alert"), "Alert"));
+        sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Alert"), "Alert"));
       }
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Type"), "Type"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Name"), "Name"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Size"), "Size"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Type"), "Type"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Name"), "Name"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Size"), "Size"));
       if (isRecycleBinModeEnabled)
       {
         if (isMyComputer)
         {
-          sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.PhysicalSize"), "PhysicalSize"));
+          sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.PhysicalSize"), "PhysicalSize"));
         }
       }
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.TotalPrice"), "TotalPrice"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Status"), "Status"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.OverallProgress"), "Progress"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.R1Progress"), "ProgressReviewer1"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.R2Progress"), "ProgressReviewer2"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.TRProgress"), "ProgressTranslator"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Deadline"), "Deadline"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Languages"), "Languages"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaProject"), "MetaProject"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaDomain"), "MetaDomain"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaClient"), "MetaClient"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaSubject"), "MetaSubject"));
-      sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Created"), "Created"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.TotalPrice"), "TotalPrice"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Status"), "Status"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.OverallProgress"), "Progress"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.R1Progress"), "ProgressReviewer1"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.R2Progress"), "ProgressReviewer2"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.TRProgress"), "ProgressTranslator"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Deadline"), "Deadline"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Languages"), "Languages"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaProject"), "MetaProject"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaDomain"), "MetaDomain"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaClient"), "MetaClient"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.MetaSubject"), "MetaSubject"));
+      sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Created"), "Created"));
       if (isMyComputer)
       {
-        sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.LastAccessed"), "LastAccessed"));
-        sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Location"), "Location"));
+        sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.LastAccessed"), "LastAccessed"));
+        sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Location"), "Location"));
       }
       if (isRecycleBinModeEnabled)
       {
-        sortBoxViewModel.SortBoxItems.Add(new SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Archived"), "Archived"));
+        sortBoxViewModel.SortBoxItems.Add(new RentaZo.Controls.WPF.SortBoxItem(manager.GetTrickyString("SortBox.SortBy.Archived"), "Archived"));
       }
       // Reapplies the saved preference, because the set of available properties has just changed.
       loadSortPreferences();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+using Grid = System.Windows.Controls.Grid; // not RentaZo.Controls.Grid (the old rich text box grid)
 using RentaZo.Activator.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.ServerSelector;

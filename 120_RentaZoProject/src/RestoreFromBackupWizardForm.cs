@@ -63,7 +63,7 @@ namespace RentaZo.Project
 			InitializeComponent();
             // In the designer the pages are never created, so the rest of the form must not rely
             // on them there.
-            if (DesignHelper.IsDesigning())
+            if (Bridarix.Utils.DesignHelper.IsDesigning())
 			{
 				return;
 			}
@@ -126,7 +126,7 @@ namespace RentaZo.Project
             //pageOnlineBackups
             pageOnlineBackups.Visible = false;
             pageOnlineBackups.Size = pnlContent.Size;
-            pageWarnings.Dock = DockStyle.Fill;
+            pageOnlineBackups.Dock = DockStyle.Fill;
             pnlContent.Controls.Add(pageOnlineBackups);
             //pageDownloadOnlineBackup
             pageDownloadOnlineBackup.Visible = false;
@@ -194,10 +194,10 @@ namespace RentaZo.Project
                             }
 
                             resetUnzipHelper(pageSelectPackage.FilePath);
-                            // ZipConstants.DefaultCodePage is a static SharpZipLib setting, so
+                            // ZipStrings.CodePage is a static SharpZipLib setting, so
                             // this changes how entry names are decoded for every zip operation in
                             // the process, not just this one.
-                            ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage;
+                            ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage;
                             unzipHelper.UnzipInBackgroundThread();
 
                             // The newer-version warning is shown before the success check, so it
@@ -350,7 +350,7 @@ namespace RentaZo.Project
                 }
 
                 resetUnzipHelper(path);
-                ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage;
+                ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage;
                 unzipHelper.UnzipInBackgroundThread();
                 string newerVersionString = String.Empty;
 

@@ -7,20 +7,16 @@ using System.Windows.Forms;
 using RentaZo.Activator.Common;
 using RentaZo.Application;
 using RentaZo.Common;
+using RentaZo.Common.Activation;
+using PreTranslateAcceptance = RentaZo.Common.PreTranslateAcceptance;
 using RentaZo.Controls;
-using RentaZo.Controls.Project;
 using RentaZo.Controls.WPF.CategorySelector;
-using RentaZo.RentaZoServices;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Networking.Common.ServerProject.DataObjects;
 using RentaZo.Project.Dialogs;
 using RentaZo.Project.ServerProject;
 using RentaZo.TranslationEnvironment.MT.GUI.MultiLanguageMTSelector;
 using RentaZo.TranslationEnvironment.MT.GUI;
-using RentaZo.TranslationEnvironment.MT.LookUp;
-using RentaZo.TranslationEnvironment.MT.LookUp.Base;
-using RentaZo.TranslationEnvironment.MT.LookUp.Remote;
 using RentaZo.TranslationEnvironment.MT.DTO;
 
 using Bridarix.Utils;
@@ -782,7 +778,7 @@ namespace RentaZo.Project
         protected override string getPreTranslationPluginId(LanguagePair languagePair)
         {
             var helper = new SPPreTranslateRemoteHelper(languagePair, ServerProjectDocument);
-            return helper.GetPreTranslationPluginId();
+            return helper.GetPreTranslationPluginIds()?.FirstOrDefault();
         }
 
         /// <summary>

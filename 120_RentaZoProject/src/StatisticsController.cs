@@ -10,14 +10,12 @@ using RentaZo.Common.ResFx;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
-using RentaZo.DocConverterFramework.Job;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.GUI.CorpusManager;
+using CorpusManager = RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Security;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory;
-using RentaZo.DocConverterFramework.Document;
 using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
@@ -42,14 +40,14 @@ namespace RentaZo.Project
 
 			// Statistics refresh events are held back while the dialog is open, then one event is
 			// fired for the project after it closes.
-			GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.DocumentStatistics);
+			GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectStatistics);
 			using (StatisticsForm frmStatistics = new StatisticsForm())
 			{
 				frmStatistics.SetLocalProjectMode(projectDocument);
 				frmStatistics.ShowDialog(ownerForm);
 			}
-			GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.DocumentStatistics);
-			GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.DocumentStatistics, projectDocument.ProjectGuid);
+			GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectStatistics);
+			GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectStatistics, projectDocument.ProjectGuid);
 		}
 
 		private StatisticsController(ProjectDocument projectDocument, StatisticsOptions opts)
@@ -70,7 +68,7 @@ namespace RentaZo.Project
 		public StatisticsController(ProjectDocument projectDocument, ProjectTranslationDocumentInfo[] scopeDocuments, StatisticsOptions opts)
 			: this(projectDocument, opts)
 		{
-			this.Scope = Scope.TDList;
+			this.Scope = Scope.SpecifiedDocuments;
 			this.scopeDocuments = scopeDocuments;
 		}
 
@@ -81,7 +79,7 @@ namespace RentaZo.Project
 			// Only the open-documents scopes can mix documents with different targets; the first
 			// translation document's target is compared with all the others, and the first
 			// mismatch stops the run.
-			if (Scope == Scope.AllOpenDocs || Scope == Scope.AllOpennedDocumentsAndLocalFilesInCurrentPrjFiles)
+			if (Scope == Scope.OpennedDocuments)
 			{
 				string targetLang = null;
 				foreach (Document doc in RentaZo.Application.RentaZoApp.Instance.WindowManager.OpennedDocuments)
@@ -110,7 +108,7 @@ namespace RentaZo.Project
 			{
 				foreach (string targetLanguageCode in projectDocument.TargetLangCodes)
 				{ // this has to be done for each target
-					tmInfos = TranslationMemoryManager.Instance.GetProjectInfos(targetLanguageCode);
+					tmInfos = ProjectTMManager.Instance.GetProjectInfos(targetLanguageCode);
 
 					// The first count recorded for a language is kept; it is changed later only
 					// when memories are removed.
@@ -120,7 +118,7 @@ namespace RentaZo.Project
 					List<TMProjectInfo> unauthorizedTms = new List<TMProjectInfo>();
 					foreach (TMProjectInfo tmInfo in tmInfos)
 					{
-						if (tmInfo.GlobalInfo.TMType == TMType.Server)
+						if (tmInfo.GlobalInfo.TMType == TMType.Remote)
 						{
 							IAuthorizationManager authManager = RemotingObjectFactory.GetAuthorizationManager(tmInfo.GlobalInfo.Url, RemotingGuiBehavior.Auto);
 							if (!authManager.HasRight(tmInfo.GlobalInfo.Guid, TranslationMemoryPCR.Permissions.Lookup))
@@ -144,12 +142,12 @@ namespace RentaZo.Project
 						{
 							foreach (TMProjectInfo tmInfo in unauthorizedTms)
 							{
-								TranslationMemoryManager.Instance.RemoveFromProject(tmInfo.GlobalInfo, tmInfo.LanguageCode);
+								ProjectTMManager.Instance.RemoveFromProject(tmInfo.GlobalInfo, tmInfo.LanguageCode);
 							}
 							// Reloads the list after removal so the stored count matches what
 							// lookups will see; with 4 memories and 1 removed, the entry for this
 							// language becomes 3.
-							tmInfos = TranslationMemoryManager.Instance.GetProjectInfos(targetLanguageCode);
+							tmInfos = ProjectTMManager.Instance.GetProjectInfos(targetLanguageCode);
 							tmCountsPerTargetLangs[targetLanguageCode] = tmInfos.Count;
 						}
 						else
@@ -160,9 +158,9 @@ namespace RentaZo.Project
 
 					// The corpus count does not depend on the language and is overwritten on each
 					// pass, so the last value is the one kept.
-					corpusCount = CorpusManager.ClientCorpusManager.Instance.ProjectCorpusList.CorpusList.Count;
+					corpusCount = CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Count;
 
-					List<CorpusInfo> unauthorizedCorpora = CorpusManager.ClientCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
+					List<CorpusInfo> unauthorizedCorpora = CorpusManager.ProjectCorpusManager.Instance.CheckPermissionsProject(CorpusPCR.Permissions.Lookup);
 					if (unauthorizedCorpora != null && unauthorizedCorpora.Count > 0)
 					{
 						string messageTemplate = RentaZoResourceManager.Instance.GetString("Project.StatisticsController.RDRightsProblem");
@@ -184,12 +182,12 @@ namespace RentaZo.Project
 		{
 			List<Guid> guidList = new List<Guid>();
 			// Memory guids come first and corpus guids follow, the same order NameList uses.
-			TMProjectInfoCollection tmInfos = TranslationMemoryManager.Instance.GetProjectInfos(currentLanguagePair.Target.LangCode);
+			TMProjectInfoCollection tmInfos = ProjectTMManager.Instance.GetProjectInfos(currentLanguagePair.Target.LangCode);
 			for (int ind = 0; ind < tmInfos.Count; ind++)
 			{
 				guidList.Add(tmInfos[ind].GlobalInfo.Guid);
 			}
-			foreach (CorpusInfo ci in CorpusManager.ClientCorpusManager.Instance.ProjectCorpusList.CorpusList)
+			foreach (CorpusInfo ci in CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList)
 			{
 				guidList.Add(ci.Guid);
 			}
@@ -204,13 +202,13 @@ namespace RentaZo.Project
 			// index only when there is one target language.
 			foreach (string targetLanguageCode in tmCountsPerTargetLangs.Keys)
 			{
-				TMProjectInfoCollection tmInfos = TranslationMemoryManager.Instance.GetProjectInfos(targetLanguageCode);
+				TMProjectInfoCollection tmInfos = ProjectTMManager.Instance.GetProjectInfos(targetLanguageCode);
 				for (int ind = 0; ind < tmInfos.Count; ind++)
 				{
 					nameList.Add(tmInfos[ind].GlobalInfo.Name);
 				}
 			}
-			foreach (CorpusInfo ci in CorpusManager.ClientCorpusManager.Instance.ProjectCorpusList.CorpusList)
+			foreach (CorpusInfo ci in CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList)
 			{
 				nameList.Add(ci.Name);
 			}
@@ -225,8 +223,8 @@ namespace RentaZo.Project
 		{
 			if (this.StatisticsOptions.Analysis)
 			{
-				TranslationMemoryManager.Instance.EndBatchLookup();
-				CorpusManager.ClientCorpusManager.Instance.EndBatchLookupBest();
+				ProjectTMManager.Instance.EndBatchLookup();
+				CorpusManager.ProjectCorpusManager.Instance.EndBatchLookupBest();
 			}
 		}
 
@@ -245,12 +243,12 @@ namespace RentaZo.Project
 				homogenityTM = TranslationMemoryMgr.CreateTemporaryTM(newLangPair.Source.LangCode, false);
 				// A running batch is ended before a new one begins, so only one batch per manager
 				// is open at a time.
-				TranslationMemoryManager.Instance.EndBatchLookup();
+				ProjectTMManager.Instance.EndBatchLookup();
 				// The threshold of 50 here matches the MatchThreshold given to the corpus lookup
 				// just below.
-				TranslationMemoryManager.Instance.BeginBatchLookup(50, false, newLangPair.Source.LangCode, newLangPair.Target.LangCode, TMBatchLookupReason.Statistics);
-				CorpusManager.ClientCorpusManager.Instance.EndBatchLookupBest();
-				CorpusManager.ClientCorpusManager.Instance.BeginBatchLookupBest(new CorpusLookupSettings()
+				ProjectTMManager.Instance.BeginBatchLookup(50, false, newLangPair.Source.LangCode, newLangPair.Target.LangCode, TMBatchLookupReason.Statistics);
+				CorpusManager.ProjectCorpusManager.Instance.EndBatchLookupBest();
+				CorpusManager.ProjectCorpusManager.Instance.BeginBatchLookupBest(new CorpusLookupSettings()
 				{
 					MatchThreshold = 50,
 					MaxHitCount = 1,
@@ -272,19 +270,19 @@ namespace RentaZo.Project
 				StatisticsOptions.IncludeLockedRows);
 			// Statistics only reads the documents, so the scope is opened read-only.
 			smo.IsReadOnlyScope = true;
-			if (Scope == Scope.TDList)
+			if (Scope == Scope.SpecifiedDocuments)
 				scopeManager = new ScopeManager(scopeDocuments, smo);
 			else
 				scopeManager = new ScopeManager(Scope, smo);
 			// Must be set before the scope manager starts, so that a lookup batch exists before
 			// the first document is processed.
-			scopeManager.TargetLanguageChangedCallback = new ScopeManager.TargetLanguageChangedDelegate(this.targetLanguageOfProcessedDocumentsChanged);
+			scopeManager.TargetLanguageChangedCallback = (transDoc, newLangPair) => this.targetLanguageOfProcessedDocumentsChanged(newLangPair);
 			scopeManager.SuppressUndo(false);
 			return scopeManager;
 		}
 
 		// actually handling the documents
-		protected void DocumentStart(TranslationDocument doc, int segmentCount)
+		protected void DocumentStart(TranslationDocument doc, int segmentCount, IDocumentInfo documentInfo)
 		{
 			TMProjectInfoCollection tmInfos;
 
@@ -292,30 +290,30 @@ namespace RentaZo.Project
 			// Analysis is off.
 			foreach (string targetLanguageCode in projectDocument.TargetLangCodes)
 			{    // for each target
-				tmInfos = TranslationMemoryManager.Instance.GetProjectInfos(targetLanguageCode);
+				tmInfos = ProjectTMManager.Instance.GetProjectInfos(targetLanguageCode);
 
 				if (!tmCountsPerTargetLangs.ContainsKey(targetLanguageCode))
 					tmCountsPerTargetLangs.Add(targetLanguageCode, tmInfos.Count);
 
-				corpusCount = CorpusManager.ClientCorpusManager.Instance.ProjectCorpusList.CorpusList.Count;
+				corpusCount = CorpusManager.ProjectCorpusManager.Instance.ProjectCorpusList.CorpusList.Count;
 			}
 
 			onDocumentStart(doc.Accessor, segmentCount, projectDocument.GetTranslationDocumentOrViewInfo(doc.DocumentInfo.DocumentGuid));
 		}
 
-		protected void DocumentEnd(TranslationDocument doc, int segmentCount)
+		protected void DocumentEnd(TranslationDocument doc, int segmentCount, IDocumentInfo documentInfo)
 		{
 			onDocumentEnd();
 		}
 
 		protected override TMHit[,][] tmGetTMHits(BatchLookupBestItem[] lookupItems, int matchRateThreshold, Common.LanguagePair languagePair)
 		{
-			return TranslationMemoryManager.Instance.BatchLookupBest(lookupItems, matchRateThreshold, false, languagePair);
+			return ProjectTMManager.Instance.BatchLookupBest(lookupItems, false, matchRateThreshold, matchRateThreshold, null, false, languagePair, projectDocument.StrictSubLangMatchingTM);
 		}
 
 		protected override CorpusHit[,][] corpusGetCorpusHits(Segment[] segments, Segment[] precedingSegments, Segment[] followingSegments, string[] contextIDs, CorpusLookupSettings options)
 		{
-			return CorpusManager.ClientCorpusManager.Instance.BatchLookupBest(segments, precedingSegments, followingSegments, contextIDs, options);
+			return CorpusManager.ProjectCorpusManager.Instance.BatchLookupBest(segments, precedingSegments, followingSegments, contextIDs, options);
 		}
 	}
 }

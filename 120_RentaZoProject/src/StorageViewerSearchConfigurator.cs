@@ -1,10 +1,10 @@
 using RentaZo.Common;
 using RentaZo.Common.FreeTextSearchLogic.Language;
 using RentaZo.Common.FreeTextSearchLogic.Parse;
+using RentaZo.Controls.WPF;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using RentaZo.Common.Format;
 
 namespace RentaZo.Project
 {
@@ -63,7 +63,7 @@ namespace RentaZo.Project
 
         }
 
-        public void ConfigureScopes(Scope scope, ElementRepository repo)
+        public void ConfigureScopes(RentaZo.Common.FreeTextSearchLogic.Parse.Scope scope, ElementRepository repo)
         {
             scope.AddKeywords(new List<string>() { "And", "Or", "Not" }, KeywordContext.Anywhere);
 

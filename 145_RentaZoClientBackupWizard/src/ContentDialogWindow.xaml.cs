@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Input;
 using System.Windows.Controls;
+using Grid = System.Windows.Controls.Grid; // not RentaZo.Controls.Grid (the old rich text box grid)
 using System.ComponentModel;
 using System.Threading.Tasks;
 using RentaZo.ClientBackup.Configuration;

@@ -954,7 +954,7 @@ namespace RentaZo.Controls
 			}
 		}
 
-		public Bridarix.EditBox.IEditBox ActiveEditBox
+		public RentaZo.Controls.EditBox.IEditBox ActiveEditBox
 		{
 			get
 			{
@@ -965,7 +965,7 @@ namespace RentaZo.Controls
 		/// <summary>
 		/// Returns the focused active edit box.
 		/// </summary>
-		public Bridarix.EditBox.IEditBox FocusedActiveEditBox
+		public RentaZo.Controls.EditBox.IEditBox FocusedActiveEditBox
 		{
 			get
 			{
@@ -977,7 +977,7 @@ namespace RentaZo.Controls
 
 		#region IXmlEditSupport
 
-		public XmlITag[] SupportedInlineTags
+		public System.Collections.ObjectModel.ReadOnlyCollection<RentaZo.CoreStructures.TagDefinitionElement> SupportedInlineTags
 		{
 			get
 			{

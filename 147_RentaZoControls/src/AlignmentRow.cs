@@ -97,10 +97,10 @@ namespace RentaZo.Controls
 		{
 			this.components = new System.ComponentModel.Container();
 			this.lblIndex1 = new System.Windows.Forms.Label();
-			this.txtText1 = new Bridarix.EditBox.RentaZoRichTextBox(true);
+			this.txtText1 = new RentaZoRichTextBox(true);
 			this.lblAlignmentArea = new System.Windows.Forms.Label();
 			this.lblIndex2 = new System.Windows.Forms.Label();
-			this.txtText2 = new Bridarix.EditBox.RentaZoRichTextBox(false);
+			this.txtText2 = new RentaZoRichTextBox(false);
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.SuspendLayout();
 			// 
@@ -133,7 +133,7 @@ namespace RentaZo.Controls
 			this.txtText1.Text = "";
 			this.txtText1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.txtText1or2_MouseDown);
 			this.txtText1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.lblIndexOrTxt_MouseUp);
-			this.txtText1.ShouldBeResized += new Bridarix.EditBox.ShouldBeResizedEventHandler(this.txtText1or2_ShouldBeResized);
+			this.txtText1.ShouldBeResized += new ShouldBeResizedEventHandler(this.txtText1or2_ShouldBeResized);
 			this.txtText1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.lblIndexOrTxt_MouseMove);
 			// 
 			// lblAlignmentArea
@@ -177,7 +177,7 @@ namespace RentaZo.Controls
 			this.txtText2.Text = "";
 			this.txtText2.MouseDown += new System.Windows.Forms.MouseEventHandler(this.txtText1or2_MouseDown);
 			this.txtText2.MouseUp += new System.Windows.Forms.MouseEventHandler(this.lblIndexOrTxt_MouseUp);
-			this.txtText2.ShouldBeResized += new Bridarix.EditBox.ShouldBeResizedEventHandler(this.txtText1or2_ShouldBeResized);
+			this.txtText2.ShouldBeResized += new ShouldBeResizedEventHandler(this.txtText1or2_ShouldBeResized);
 			this.txtText2.MouseMove += new System.Windows.Forms.MouseEventHandler(this.lblIndexOrTxt_MouseMove);
 			// 
 			// AlignmentRow

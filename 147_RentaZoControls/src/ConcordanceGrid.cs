@@ -4,6 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using RentaZo.Common;
+using ConcordanceItem = RentaZo.CoreStructures.ConcordanceItem;
+using ITMorCorpusEntry = RentaZo.CoreStructures.ITMOrCorpusEntry;
 
 namespace RentaZo.Controls
 {
@@ -130,7 +132,7 @@ namespace RentaZo.Controls
             ITMorCorpusEntry entry = source[i].Entry;
             // ReverseLookup measures the target side of the entry; otherwise the source side is
             // measured.
-            Segment seg = source[i].ReverseLookup ? entry.TargetSegment : entry.SourceSegment;
+            Segment seg = Segment.FromFinalView(source[i].ReverseLookup ? entry.TargetSegment : entry.SourceSegment);
             // The hit is rendered as RTF, then read back as plain text through the shared rich
             // text box, so the label is measured on the displayed characters and not the RTF
             // markup.

@@ -5,6 +5,9 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 
 using RentaZo.Common;
+using ConcordanceItem = RentaZo.CoreStructures.ConcordanceItem;
+using ITMorCorpusEntry = RentaZo.CoreStructures.ITMOrCorpusEntry;
+using RangeInfo = RentaZo.CoreStructures.RangeInfo;
 namespace RentaZo.Controls
 {
 	/// <summary>
@@ -177,9 +180,9 @@ namespace RentaZo.Controls
 			ITMorCorpusEntry z = this.source.Entry;
 			Segment seg;
 			if (this.source.ReverseLookup)
-				seg = z.TargetSegment;
+				seg = Segment.FromFinalView(z.TargetSegment);
 			else
-				seg = z.SourceSegment;
+				seg = Segment.FromFinalView(z.SourceSegment);
 			string segmentText = seg.Text;
 			string rtfLeft = string.Empty;
 			string rtfMiddle = string.Empty;

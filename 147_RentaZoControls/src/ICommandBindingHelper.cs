@@ -17,7 +17,7 @@ namespace RentaZo.Controls
     /// <summary>
     /// The handler's return value reports whether the command ran.
     /// </summary>
-    void AddCommand(string id, Func<bool> handler, LinkCommandDescriptor linkInfo, bool addToContextMenu = true);
+    void AddCommand(string id, Func<bool> handler, LinkCommandDescriptor linkInfo = null, bool addToContextMenu = true);
     void SetEnabled(string id, bool enabled);
     void SetVisible(string id, bool visible);
     void AddContextMenuSeparator();

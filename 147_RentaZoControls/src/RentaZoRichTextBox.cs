@@ -1767,7 +1767,7 @@ namespace RentaZo.Controls
 			// A negative Position means the tag was unknown or missing required attributes. The
 			// user sees a warning instead of the tag being accepted.
 			if (itagToInsert.Position < 0) {
-				MessageBoxEx.ShowInvokeMainForm(RentaZoResourceManager.Instance.GetString("Translation.TranslationControl.ITagBody"),
+				MessageBoxEx.ShowFromUIThread(RentaZoResourceManager.Instance.GetString("Translation.TranslationControl.ITagBody"),
 					RentaZoResourceManager.Instance.GetString("Translation.TranslationControl.ITagTitle"),
 					MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}

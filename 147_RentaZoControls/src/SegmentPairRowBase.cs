@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using Bridarix.EditBox;
 using RentaZo.Common;
 using RentaZo.Common.Doc;
+using IEditBox = RentaZo.Controls.EditBox.IEditBox;
+using IAutoCorrectEnvironment = EditBox.IAutoCorrectEnvironment;
 
 namespace RentaZo.Controls
 {
@@ -291,10 +293,12 @@ namespace RentaZo.Controls
 
 		public IEditBox FocusedActiveEditBox => null;
 
-		public XmlITag[] SupportedInlineTags => null;
+		public System.Collections.ObjectModel.ReadOnlyCollection<RentaZo.CoreStructures.TagDefinitionElement> SupportedInlineTags => null;
 
 		public IEditBox EbSource => null;
 
 		public IEditBox EbTarget => null;
+
+		SourceOrTarget ISegmentPairSourceControlEx.ActiveColumn { set => this.activeColumn = value == SourceOrTarget.Source ? 1 : 2; }
 	}
 }

@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.TranslationEnvironment.Common;
+using LSCHit = RentaZo.CoreStructures.LSCHit;
+using TextCompareData = RentaZo.CoreStructures.TextCompareData;
 
 namespace RentaZo.Controls
 {
@@ -254,7 +256,7 @@ namespace RentaZo.Controls
 			{
 				if (lp == null || lp.Source == null)
 					return false;
-				return LangInfo.Instance.CCJKLanguages.Contains(lp.Source.ShortName);
+				return RentaZo.Languages.LanguageData.IsCCJK(lp.Source.LangCode);
 			}
 		}
 
@@ -262,17 +264,17 @@ namespace RentaZo.Controls
 		{
 			// Every short name that starts with "zho" counts as Chinese, so all Chinese variants
 			// share one font.
-			get { if (lp == null || lp.Source == null) return false; else return lp.Source.ShortName.StartsWith("zho"); }
+			get { if (lp == null || lp.Source == null) return false; else return lp.Source.LangCode.StartsWith("zho"); }
 		}
 
 		private bool isSourceJapanese
 		{
-			get { if (lp == null || lp.Source == null) return false; else return lp.Source.ShortName == "jpn"; }
+			get { if (lp == null || lp.Source == null) return false; else return lp.Source.LangCode == "jpn"; }
 		}
 
 		private bool isSourceKorean
 		{
-			get { if (lp == null || lp.Source == null) return false; else return lp.Source.ShortName == "kor"; }
+			get { if (lp == null || lp.Source == null) return false; else return lp.Source.LangCode == "kor"; }
 		}
 
 		private bool isTargetCCJK
@@ -281,23 +283,23 @@ namespace RentaZo.Controls
 			{
 				if (lp == null || lp.Target == null)
 					return false;
-				return LangInfo.Instance.CCJKLanguages.Contains(lp.Target.ShortName);
+				return RentaZo.Languages.LanguageData.IsCCJK(lp.Target.LangCode);
 			}
 		}
 
 		private bool isTargetChinese
 		{
-			get { if (lp == null || lp.Target == null) return false; else return lp.Target.ShortName.StartsWith("zho"); }
+			get { if (lp == null || lp.Target == null) return false; else return lp.Target.LangCode.StartsWith("zho"); }
 		}
 
 		private bool isTargetJapanese
 		{
-			get { if (lp == null || lp.Target == null) return false; else return lp.Target.ShortName == "jpn"; }
+			get { if (lp == null || lp.Target == null) return false; else return lp.Target.LangCode == "jpn"; }
 		}
 
 		private bool isTargetKorean
 		{
-			get { if (lp == null || lp.Target == null) return false; else return lp.Target.ShortName == "kor"; }
+			get { if (lp == null || lp.Target == null) return false; else return lp.Target.LangCode == "kor"; }
 		}
 
 		private bool isSourceRTL
@@ -306,7 +308,7 @@ namespace RentaZo.Controls
 			{
 				if (lp == null || lp.Source == null)
 					return false;
-				return (LangInfo.Instance.RTLLanguages.Contains(lp.Source.ShortName));
+				return (RentaZo.Languages.LanguageData.IsRTL(lp.Source.LangCode));
 			}
 		}
 
@@ -316,7 +318,7 @@ namespace RentaZo.Controls
 			{
 				if (lp == null || lp.Target == null)
 					return false;
-				return (LangInfo.Instance.RTLLanguages.Contains(lp.Target.ShortName));
+				return (RentaZo.Languages.LanguageData.IsRTL(lp.Target.LangCode));
 			}
 		}
 
@@ -468,7 +470,7 @@ namespace RentaZo.Controls
 			int lengthInTextWithTags;
 			// The hit range refers to the source without tags. AdjustRangeForTags maps it onto
 			// TextWithTags before it is selected.
-			ls.AdjustRangeForTags(lscHit.RangeInSource.Start, lscHit.RangeInSource.Length, out startInTextWithTags, out lengthInTextWithTags);
+			ls.AdjustRangeForTags(lscHit.RangeInSource.Start.Value, lscHit.RangeInSource.Length, out startInTextWithTags, out lengthInTextWithTags);
 			this.currRichTextBox.Select(startInTextWithTags, lengthInTextWithTags);
 			this.currRichTextBox.SelectionBackColor = ao.TMHitColorLite;
 		}
@@ -477,7 +479,7 @@ namespace RentaZo.Controls
 		{
 			setTextToOutsmartRtb(this.currRichTextBox, ls.TextWithTags);
 			setTextToOutsmartRtb(this.memRichTextBox, ls.TextWithTags);
-			setTextToOutsmartRtb(this.richTextTarget, fh.GetText2.Text);
+			setTextToOutsmartRtb(this.richTextTarget, fh.GetText2.Text.ToString());
 
 			ExtendedAppearanceOptions40 ao = UserApplicationData.Instance.ExtendedAppearanceOptions40;
 
@@ -515,7 +517,7 @@ namespace RentaZo.Controls
 		/// </summary>
 		private void setSelectionStyle(RichTextBox rtb, ExtendedAppearanceOptions40.MarkupStyles40 ms)
 		{
-			if (ms == ExtendedAppearanceOptions40.MarkupStyles40.Normal)
+			if (ms == ExtendedAppearanceOptions40.MarkupStyles40.None)
 				return;
 			FontStyle fs = FontStyle.Regular;
 			switch (ms)
@@ -558,33 +560,30 @@ namespace RentaZo.Controls
 			{
 				if (td.targetSegment != null)
 				{
-					setTextToOutsmartRtb(this.richTextTarget, td.targetSegment.TextWithTags);
+					setTextToOutsmartRtb(this.richTextTarget, RentaZo.CoreStructures.AnalyzedSegment.BuildWords(td.targetSegment).FormattedText);
 				}
 				else
 					this.richTextTarget.Text = "";
 
-				td.currSegment.BuildWords();
-				td.memSegment.BuildWords();
-				setTextToOutsmartRtb(this.currRichTextBox, td.currSegment.TextWithTags);
-				setTextToOutsmartRtb(this.memRichTextBox, td.memSegment.TextWithTags);
+				setTextToOutsmartRtb(this.currRichTextBox, td.currSegment.FormattedText);
+				setTextToOutsmartRtb(this.memRichTextBox, td.memSegment.FormattedText);
 
 				ExtendedAppearanceOptions40 ao = UserApplicationData.Instance.ExtendedAppearanceOptions40;
 			
 				int i;
-				// Word ranges appear to be 1-based positions in the text without tags. Start-1
-				// makes them 0-based, and aa shifts them by the count returned from GetIndexInList
-				// for the tag positions, so they match the text with tags that is shown. For
-				// example, Start=5 with an offset of 2 selects from index 6.
+				// Word ranges are 0-based positions in the text without tags; aa shifts them by the
+				// number of tags at or before the word, so they match the text with tags that is
+				// shown. For example, Start=4 with two tags before it selects from index 6.
 				for (i = 0; i < td.currSegment.Words.Length; ++i)
 				{
 					List<int> listt = new List<int>();
-					foreach (Tag t in td.currSegment.Tags)
+					foreach (RentaZo.CoreStructures.AnalyzedSegment.Tag t in td.currSegment.Tags)
 					{
-						listt.Add(t.pos);
+						listt.Add(t.Pos);
 					}
 
-					int aa = td.currSegment.GetIndexInList(listt, td.currSegment.Words[i].Start-1);										
-					currRichTextBox.Select(td.currSegment.Words[i].Start-1 + aa, td.currSegment.Words[i].Length);
+					int aa = listt.Count(p => p <= td.currSegment.Words[i].Start);
+					currRichTextBox.Select(td.currSegment.Words[i].Start + aa, td.currSegment.Words[i].Length);
 
 					// currColors and currUnderlines are indexed by word, so they must have at
 					// least Words.Length entries for currSegment. EQUAL only resets the foreground
@@ -611,11 +610,11 @@ namespace RentaZo.Controls
 							break;
 					}
 
-					// Matches EQUAL and does nothing, so underline values have no effect on the
-					// display.
+					// Matches "not underlined" and does nothing, so underline values have no effect
+					// on the display.
 					switch (td.currUnderlines[i])
 					{
-						case (int)TextCompareData.WordTypes.EQUAL:
+						case false:
 							break;
 					}
 				}
@@ -624,13 +623,13 @@ namespace RentaZo.Controls
 				for(i=0; i<td.memSegment.Words.Length; ++i)
 				{
 					List<int> listt1 = new List<int>();
-					foreach (Tag t in td.memSegment.Tags)
+					foreach (RentaZo.CoreStructures.AnalyzedSegment.Tag t in td.memSegment.Tags)
 					{
-						listt1.Add(t.pos);
+						listt1.Add(t.Pos);
 					}
 
-					aa1 = td.memSegment.GetIndexInList(listt1, td.memSegment.Words[i].Start-1);
-					memRichTextBox.Select(td.memSegment.Words[i].Start-1 + aa1, td.memSegment.Words[i].Length);
+					aa1 = listt1.Count(p => p <= td.memSegment.Words[i].Start);
+					memRichTextBox.Select(td.memSegment.Words[i].Start + aa1, td.memSegment.Words[i].Length);
 					
 					switch(td.memColors[i])
 					{
@@ -658,7 +657,7 @@ namespace RentaZo.Controls
 
 					switch (td.memUnderlines[i])
 					{
-						case (int)TextCompareData.WordTypes.EQUAL:
+						case false:
 							break;
 					}
 				}

@@ -751,14 +751,9 @@ namespace RentaZo.Controls
 
 	#region Public delegates for status control.
 
-	/// <summary>
-	/// newLock is the lock state being requested, not the current one.
-	/// </summary>
-	public delegate void Status_LockChangedEventHandler(object sender, bool newLock);
-	public delegate void Status_ConfirmationChangedEventHandler(object sender, object dummy);
-	public delegate void Status_NoteChangedEventHandler(object sender, string newNote);
-	public delegate void Status_ErrorWarningChangedEventHandler(object sender, object dummy);
-	public delegate void Status_SegmentCheckRequestedEventHandler(object sender, object dummy);
+	// The five Status_*EventHandler delegates (lock, confirmation, note, error/warning, segment
+	// check requested) stand in StatusChergeContainer.cs (built), with EventArgs for the dummy
+	// argument; this control raises them with null there.
 
 	#endregion
 

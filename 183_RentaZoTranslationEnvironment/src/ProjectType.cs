@@ -58,6 +58,8 @@ namespace RentaZo.TranslationEnvironment
         // template flag: an own value, numbered after the last.
         TemplateBased = 27,
         // The kind 120's manage projects details panel shows no offline details for (own value, numbered after the last).
-        MSoffline = 28
+        MSoffline = 28,
+        // A meta project (a project grouping others), which 120's older dashboard functions list leaves out of its counts (own value, numbered after the last).
+        Meta = 29
     }
 }

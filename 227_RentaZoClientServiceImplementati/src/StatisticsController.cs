@@ -1,7 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.Settings;
 using RentaZo.Project;
 using RentaZo.Project.Logic;
 using RentaZo.ReferenceDocuments.Common;
@@ -11,6 +10,7 @@ using RentaZo.TranslationMemory.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
 namespace RentaZo.ClientService.Implementation
@@ -48,7 +48,7 @@ namespace RentaZo.ClientService.Implementation
 				CalculatePerUserProgress = false,
 				CalculatePostTranslation = false,
 				CountTarget = false,
-				Format = StatisticsOptions.SaveFormat.CSV,
+				Format = StatisticsOptions.SaveFormat.CSV_RentaZo,
 				Homogeneity = options.Homogeneity,
 				IncludeLockedRows = options.IncludeLockedRows,
 				IncludeWhitespaceCharCounts = options.CountSpaces,
@@ -57,7 +57,7 @@ namespace RentaZo.ClientService.Implementation
 				StatusReport = false,
 				TagCharWeight = options.TagCharacterWeight,
 				TagWordWeight = options.TagWordWeight,
-				WordCountMode = options.TradosWordCount ? StatisticsOptions.WordCountModeOption.Trados : StatisticsOptions.WordCountModeOption.Trados_with_units
+				WordCountMode = options.TradosWordCount ? WordCountModes.Trados : WordCountModes.RentaZo
 			};
 		}
 
@@ -96,7 +96,7 @@ namespace RentaZo.ClientService.Implementation
 
 			foreach (var tm in tmHandler)
 			{
-				activeBatchQuerySessions.Add(tm.TMObject.InternalTM.GetQuerySession(true, false,
+				activeBatchQuerySessions.Add(tm.TMObject.GetQuerySession(true, false,
 					tm.Settings.TMFilter.TMFilters, tm.Settings.TMFilter.SoftFiltersAddUpPenalty, 0));
 			}
 		}
@@ -128,7 +128,7 @@ namespace RentaZo.ClientService.Implementation
 				// The analysis always queries from 50%, whatever the matchRateThreshold argument
 				// says.
 				queryInfo.MatchThreshold = 50;
-				queryInfo.ReverseLookup = !Bridarix.Utils.Language.Similar(tm.Info.LangCodePair.SourceLangCode, languagePair.Source.LangCode);
+				queryInfo.ReverseLookup = !RentaZo.Languages.Language.Similar(tm.Info.LangCodePair.SourceLangCode, languagePair.Source.LangCode);
 				int gThreshold = 0;
 
 				// The summed penalty of every entry named after this TM is subtracted from each
@@ -142,7 +142,7 @@ namespace RentaZo.ClientService.Implementation
 					{
 						TMHit[] tmHits = activeBatchQuerySessions[tmCount].LookupSegmentBest(lookupItems[i].Segment,
 							queryInfo, queryInfo.ReverseLookup, lookupItems[i].ContextId,
-							lookupItems[i].PrecedingSegment, lookupItems[i].FollowingSegment);
+							lookupItems[i].PrecedingSegment, lookupItems[i].FollowingSegment, false);
 
 						if (gThreshold > 0 && tmHits != null)
 						{
@@ -154,10 +154,10 @@ namespace RentaZo.ClientService.Implementation
 
 						hits[tmCount, i] = tmHits;
 					}
-					catch (TMException ex)
+					catch (RentaZo.TMEngineWrapper.TMException ex)
 					{
-						Bridarix.Utils.Application.ContinueMode cMode;
-						Bridarix.Utils.Application.ErrorHandling.ErrorSeverity exResult = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(ex, null, out cMode);
+						Bridarix.Utils.Application.ContinueMode cMode = default(Bridarix.Utils.Application.ContinueMode);
+						Bridarix.Utils.Application.ErrorHandling.ErrorSeverity exResult = Bridarix.Utils.Application.ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(ex, null, ref cMode);
 						// Errors rated Normal severity are rethrown and abort the analysis; any
 						// other severity records no hits for this segment from this TM and carries
 						// on.
@@ -180,12 +180,12 @@ namespace RentaZo.ClientService.Implementation
 
 		public string GetStatisticsResultAsCSV()
 		{
-			var h = new StatisticsResultHandler();
+			var h = new StatisticsResultHandler(new WeightConfig(), true);
 			// The CSV separator is set before the result is loaded and written.
 			h.setSeparator(true);
-			h.SetStatInfo(Result);
+			h.SetStatInfo((StatisticsResult.StatInfo)Result);
 
-			return h.GetCSVAsString(StatisticsResultHandler.SaveFormat.CSV);
+			return h.GetCSVAsString(StatisticsResultHandler.SaveFormat.CSV_RentaZo);
 		}
 	}
 }

@@ -693,6 +693,22 @@ namespace RentaZo.Common.Application
             set { iTagTextColor = value.ToArgb(); saveUserAppData(); }
         }
 
+        // The user's name and full name (120's user information page edits them).
+        private string userName = string.Empty;
+        private string fullName = string.Empty;
+
+        public string UserName
+        {
+            get { return userName; }
+            set { userName = value; saveUserAppData(); }
+        }
+
+        public string FullName
+        {
+            get { return fullName; }
+            set { fullName = value; saveUserAppData(); }
+        }
+
         public string TextFontFamily
         {
             get { return textFontFamily; }

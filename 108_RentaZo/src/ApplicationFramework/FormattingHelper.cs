@@ -182,7 +182,7 @@ namespace RentaZo.ApplicationFramework {
 			Segment s = RichTextAdapter.RTF2Segment(rtb.Rtf);
 			int diff = 0;
 			if (rtfpos)
-				startpos = s.RTFPosiotion2PlainTextPosition(startpos, out diff);
+				startpos = s.RTFPosiotion2PlainTextPosition(startpos, ref diff);
 			s.RemoveString(startpos, length);
 			s.InsertString2(startpos, diff, newstring, false, false, false);
 			TranslationSegmentStatus st = new TranslationSegmentStatus();

@@ -102,6 +102,11 @@ namespace RentaZo.Project.ProjectList
 
         public IErrorMessageHandler ErrorMessageHandler { get; set; }
 
+        // 120's dashboard functions view model hands its search module to the list and keeps each server's filters here.
+        public RentaZo.Common.FreeTextSearchLogic.Parse.FreeTextSearchModule SearchModule { get; set; }
+
+        public FilterMemory FilterMemory { get; } = new FilterMemory();
+
         public IProjectList ProjectListView
         {
             get

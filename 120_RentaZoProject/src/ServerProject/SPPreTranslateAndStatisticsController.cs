@@ -17,10 +17,11 @@ using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.LogicAndData;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.GUI.CorpusManager;
+using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Security;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using QuantityCalc = RentaZo.Project;
 
 
 namespace RentaZo.Project.ServerProject
@@ -154,7 +155,7 @@ namespace RentaZo.Project.ServerProject
 			IServerTranslationMemoryManager tmMgr = RemotingObjectFactory.GetServerTranslationMemoryManager(this.serverProjectDocument.ServerProjectDetailedInfo.ServerUrl, RemotingGuiBehavior.Interactive);
 
 			// Get the basic details of the server TMs.
-			TMServerInfos tmInfos = TranslationMemoryManager.Instance.ListRemoteTMs(
+			TMServerInfos tmInfos = TMFunctions.ListRemoteTMs(
 				this.serverProjectDocument.ServerURLForServerProject, 
 				this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select((x) => x.Guid).ToArray());
 
@@ -166,7 +167,7 @@ namespace RentaZo.Project.ServerProject
 				{
 					// The indexer expects ListRemoteTMs to have returned info for every project
 					// TM. RunChecks instead uses FindByGuid for the same lookup.
-					tmsWithInvalidePermissions.Add(tmInfos.GlobalInfos[tm.Guid]);
+					tmsWithInvalidePermissions.Add(tmInfos.GlobalInfos.FindByGuid(tm.Guid));
 				}
 			}
 
@@ -185,10 +186,10 @@ namespace RentaZo.Project.ServerProject
 			}
 
 			// SECOND step: check RD access rights.
-			List<CorpusInfo> rdsWithInvalidePermissions = ClientCorpusManager.Instance.CheckPermissions(
+			List<CorpusInfo> rdsWithInvalidePermissions = ProjectCorpusManager.Instance.CheckPermissions(
 				this.serverProjectDocument.ServerProjectDetailedInfo.ServerUrl,
 				this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(),
-				CorpusPCR.Permissions.ConcordanceSearch);
+				CorpusPCR.Permissions.Lookup);
 
 			if ((rdsWithInvalidePermissions != null) && rdsWithInvalidePermissions.Count > 0)
 			{
@@ -503,7 +504,7 @@ namespace RentaZo.Project.ServerProject
 			// These are the same checks that Execute makes. Here a failed check returns false
 			// instead of ending the method.
 			IAuthorizationManager authMgr = RemotingObjectFactory.GetAuthorizationManager(this.serverProjectDocument.ServerURLForServerProject, RemotingGuiBehavior.Interactive);
-			TMServerInfos tmInfos = TranslationMemoryManager.Instance.ListRemoteTMs(this.serverProjectDocument.ServerURLForServerProject, this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select((x) => x.Guid).ToArray());
+			TMServerInfos tmInfos = TMFunctions.ListRemoteTMs(this.serverProjectDocument.ServerURLForServerProject, this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select((x) => x.Guid).ToArray());
 			foreach (var tm in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
 			{
 				if (!authMgr.HasRight(tm.Guid, TranslationMemoryPCR.Permissions.Read))
@@ -520,10 +521,10 @@ namespace RentaZo.Project.ServerProject
 			}
 
 			// Second let's check RD access rights.
-			List<CorpusInfo> rdsWithInvalidePermissions = ClientCorpusManager.Instance.CheckPermissions(
+			List<CorpusInfo> rdsWithInvalidePermissions = ProjectCorpusManager.Instance.CheckPermissions(
 				serverProjectDocument.ServerProjectDetailedInfo.ServerUrl,
 				serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(),
-				CorpusPCR.Permissions.ConcordanceSearch);
+				CorpusPCR.Permissions.Lookup);
 
 			if ((rdsWithInvalidePermissions != null) && rdsWithInvalidePermissions.Count > 0)
 			{
@@ -671,16 +672,16 @@ namespace RentaZo.Project.ServerProject
 			}
 		}
 
-		private StatisticsOptions createStatisticsOptionsDto(QuantityCalc.StatisticsOptions so)
+		private RentaZo.Networking.Common.ServerProject.StatisticsOptions createStatisticsOptionsDto(QuantityCalc.StatisticsOptions so)
 		{
 			if (so == null)
 			{
 				throw new ArgumentNullException("so");
 			}
 
-			return new StatisticsOptions()
+			return new RentaZo.Networking.Common.ServerProject.StatisticsOptions()
 			{
-				Algorithm = so.WordCountMode == 1 ? StatisticsAlgorithm.Classic : StatisticsAlgorithm.Precise,
+				Algorithm = so.WordCountMode == WordCountModes.RentaZo ? StatisticsAlgorithm.RentaZo : StatisticsAlgorithm.Trados,
 				Analysis_Homogenity = so.Homogeneity,
 				Analysis_ProjectTMs = so.Analysis,
 				Analysis_DetailsByTM = so.AnalysisBySource,

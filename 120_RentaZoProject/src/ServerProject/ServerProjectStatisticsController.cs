@@ -8,7 +8,6 @@ using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 
 using RentaZo.Common;
-using RentaZo.Common.Settings;
 using RentaZo.Common.Utils;
 
 using RentaZo.Controls;
@@ -22,16 +21,12 @@ using RentaZo.Networking.Common.ServerProject;
 
 using RentaZo.Project;
 
-using RentaZo.Reporting;
 
 using RentaZo.Security;
-using RentaZo.Security.Pro;
-using RentaZo.Security.TM;
 
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 
-using RentaZo.TM.Common;
 
 using RentaZo.TranslationMemory.GUI;
 
@@ -39,7 +34,7 @@ using RentaZo.ReferenceDocuments;
 
 using RentaZo.ReferenceDocuments.Common;
 
-using RentaZo.ReferenceDocuments.GUI.CorpusManager;
+using RentaZo.ReferenceDocuments.CorpusManager;
 
 namespace RentaZo.Project.ServerProject
 {
@@ -95,7 +90,7 @@ namespace RentaZo.Project.ServerProject
 
 			// Only Document and Documents scopes are accepted; any other scope is rejected here
 			// instead of when the job starts.
-			if (scope == Scope.Documents)
+			if (scope == Scope.SelectedDocuments)
 			{
 				selectedDocOrDivisionNames = projectDoc.GetSelectedDocOrDivisionNames();
 			}
@@ -126,7 +121,7 @@ namespace RentaZo.Project.ServerProject
 
 			// Lists the project memories up front so the names of the memories without rights can
 			// be shown.
-			TMServerInfos tmInfos = TranslationMemoryManager.Instance.ListRemoteTMs(serverProjectDocument.ServerURLForServerProject, serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray());
+			TMServerInfos tmInfos = TMFunctions.ListRemoteTMs(serverProjectDocument.ServerURLForServerProject, serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray());
 
 			foreach (var tmInfo in serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
 			{
@@ -148,7 +143,7 @@ namespace RentaZo.Project.ServerProject
 			}
 
 			// Corpus permission checks
-			List<CorpusInfo> offending_rds = ClientCorpusManager.Instance.CheckPermissions(
+			List<CorpusInfo> offending_rds = ProjectCorpusManager.Instance.CheckPermissions(
 				serverProjectDocument.ServerProjectDetailedInfo.ServerUrl,
 				serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(), CorpusPCR.Permissions.View);
 			// A null result is treated the same as an empty list, so the check passes.
@@ -168,7 +163,7 @@ namespace RentaZo.Project.ServerProject
 			Networking.Common.ServerProject.StatisticsOptions options = new Networking.Common.ServerProject.StatisticsOptions();
 			// A word count mode of 1 selects the OpenOffice emulation; every other value uses the
 			// latest algorithm.
-			options.Algorithm = this.statisticsOptions.WordCountMode == 1 ? StatisticsAlgorithm.OpenOfficeEmulation : StatisticsAlgorithm.Latest;
+			options.Algorithm = this.statisticsOptions.WordCountMode == WordCountModes.RentaZo ? StatisticsAlgorithm.RentaZo : StatisticsAlgorithm.Trados;
 			options.Analysis_Homogenity = this.statisticsOptions.Homogeneity;
 			options.Analysis_ProjectTMs = this.statisticsOptions.Analysis;
 			options.Analysis_DetailsByTM = this.statisticsOptions.AnalysisBySource;
@@ -182,7 +177,7 @@ namespace RentaZo.Project.ServerProject
 			options.TagWordWeight = this.statisticsOptions.TagWordWeight;
 
 			List<Guid> docOrDivisionGuids = new List<Guid>();
-			if (this.Scope == Scope.Documents)
+			if (this.Scope == Scope.SelectedDocuments)
 			{
 				foreach (Guid guid in selectedDocOrDivisionNames.Keys)
 				{
@@ -191,23 +186,23 @@ namespace RentaZo.Project.ServerProject
 			}
 			else if (this.Scope == Scope.Document)
 			{
-				List<ServerProjectTranslationDocInfo> docs = new List<ServerProjectTranslationDocInfo>();
+				List<ServerProjectTranslationDocInfo2> docs = new List<ServerProjectTranslationDocInfo2>();
 				// With no current target language, every document in the project is counted;
 				// otherwise only documents in that language are counted.
 				if (serverProjectDocument.CurrentTargetLangCode == null)
 				{
-					foreach (ServerProjectTranslationDocInfo info in serverProjectDocument.ServerProjectDetailedInfo.Documents)
+					foreach (ServerProjectTranslationDocInfo2 info in serverProjectDocument.ServerProjectDetailedInfo.Documents)
 						docs.Add(info);
 				}
 				else
 				{
-					foreach (ServerProjectTranslationDocInfo info in serverProjectDocument.ServerProjectDetailedInfo.Documents)
+					foreach (ServerProjectTranslationDocInfo2 info in serverProjectDocument.ServerProjectDetailedInfo.Documents)
 					{
 						if (info.TargetLangCode == serverProjectDocument.CurrentTargetLangCode)
 							docs.Add(info);
 					}
 				}
-				foreach (ServerProjectTranslationDocInfo info in docs)
+				foreach (ServerProjectTranslationDocInfo2 info in docs)
 				{
 					docOrDivisionGuids.Add(info.DocumentGuid);
 				}
@@ -236,12 +231,12 @@ namespace RentaZo.Project.ServerProject
 			{
 				statisticsInfo.HeaderInfo.Title = string.Format( RentaZoResourceManager.Instance.GetString("Project.StatTitleProject"), serverProjectDocument.ServerProjectDetailedInfo.Name);
 			}
-			else if (this.Scope == Scope.Documents)
+			else if (this.Scope == Scope.SelectedDocuments)
 			{
 				StringBuilder sb = new StringBuilder();
 				// Goes through the project's document list, not the selection, so the names appear
 				// in project order. For example: "[de]a.docx, [fr]b.docx".
-				foreach (ServerProjectTranslationDocInfo docInfo in serverProjectDocument.ServerProjectDetailedInfo.Documents)
+				foreach (ServerProjectTranslationDocInfo2 docInfo in serverProjectDocument.ServerProjectDetailedInfo.Documents)
 				{
 					if (selectedDocOrDivisionNames.Keys.Contains(docInfo.DocumentGuid))
 					{

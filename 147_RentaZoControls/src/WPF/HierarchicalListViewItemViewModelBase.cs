@@ -98,6 +98,9 @@ namespace RentaZo.Controls.WPF
 
         public virtual string FullPath => Name;
 
+        /// <summary>Whether the row is shown in the flat and filtered views (120's storage viewer hides some rows there); true by default.</summary>
+        public virtual bool IsVisibleInFlatOrFilterView => true;
+
         private int? rowNumber;
 
         /// <summary>The number the Row column shows (set when the flat view is sorted; null before).</summary>

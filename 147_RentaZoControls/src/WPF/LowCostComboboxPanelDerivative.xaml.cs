@@ -13,6 +13,7 @@ using RentaZo.Common;
 
 namespace RentaZo.Controls.WPF
 {
+    using Grid = System.Windows.Controls.Grid; // RentaZo.Controls.Grid (the old rich text box grid) would hide it here
     /// <summary>
     /// Interaction logic for LowCostComboboxPanelDerivative.xaml
     /// </summary>

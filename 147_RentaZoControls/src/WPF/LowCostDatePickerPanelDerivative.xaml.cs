@@ -11,6 +11,7 @@ using RentaZo.Controls.WPF.Common.Validators;
 
 namespace RentaZo.Controls.WPF
 {
+	using Grid = System.Windows.Controls.Grid; // RentaZo.Controls.Grid (the old rich text box grid) would hide it here
 	/// <summary>
 	/// Interaction logic for LowCostDatePickerPanelDerivative.xaml
 	/// </summary>

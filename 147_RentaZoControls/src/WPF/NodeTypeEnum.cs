@@ -52,6 +52,9 @@ namespace RentaZo.Controls.WPF
         File = DocumentNode,
         // 120's finance lists (tasks and costs): a group row and a row under it.
         Parent = Folder,
-        Child = DataItem
+        Child = DataItem,
+        // 120's storage viewer: a directory and a file of a server project's online filesystem.
+        DirectoryMetaData = Folder,
+        TranslationDocument = DocumentNode
     }
 }

@@ -9,6 +9,7 @@ using System.Windows.Media.Animation;
 
 namespace RentaZo.Controls.WPF
 {
+    using Grid = System.Windows.Controls.Grid; // RentaZo.Controls.Grid (the old rich text box grid) would hide it here
     /// <summary>
     /// In order for us to show each kind of progress, we need three values: they are
     /// pretty close in spirit to the model known as the Russian Doll of Progress Values.

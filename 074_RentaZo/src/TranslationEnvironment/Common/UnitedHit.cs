@@ -28,6 +28,9 @@ namespace RentaZo.TranslationEnvironment.Common
             TB = Termbase,
             Term = Termbase,
             NonTrans = NonTranslatable,
+            // 147's old TextCompareCtrl: auto-translatable hits and project termbase hits.
+            AT = VeldeViklator,
+            PTB = Termbase,
             Fragment_finder,
             FragmentFinderHit,
             Substitution,

@@ -3,6 +3,7 @@ namespace RentaZo.Application
     using RentaZo.Activator.Common;
     using RentaZo.Common;
     using RentaZo.Common.Application;
+    using Bridarix.Utils;
     using RentaZo.Common.Localizer;
     using RentaZo.Networking.Common;
     using RentaZo.Project;
@@ -19,7 +20,7 @@ namespace RentaZo.Application
     /// the list stay in memory and are written only on apply.
     /// </summary>
     [RentaZoLocalized]
-    public class UserInformationControl : ConfigPageBase2
+    public class UserInformationControl : RentaZo.Controls.ConfigPageBase2
     {
         private ColumnHeader columnHeaderURL;
         private ColumnHeader columnHeaderUser;
@@ -196,7 +197,7 @@ namespace RentaZo.Application
             instance.UserName = this.txtUsername.Text;
             if (RentaZoApp.Instance.CurrentProject != null)
             {
-                RentaZoApp.Instance.CurrentProject.TranslationEnvironment.UserName = instance.UserName;
+                RentaZoApp.Instance.CurrentProject.TranslationEnvironments.CommonData.UserName = instance.UserName;
             }
             // Logins added, edited or deleted since the page opened reach storage only here.
             ClientSessionManager.Instance.SaveAndSetServerInfos(this.serverInfos);

@@ -114,6 +114,13 @@ namespace RentaZo.Controls.WPF.Common
             menuItem.Checked -= onMenuItemChecked;
         }
 
+        /// <summary>Detaches the items of every menu (120's dashboard functions view model on clean-up).</summary>
+        public static void ClearAttached()
+        {
+            foreach (var contextMenu in contextMenuGroups.Keys.ToList())
+                ClearAttached(contextMenu);
+        }
+
         /// <summary>
         /// Detaches every item of the menu, then drops the menu's map.
         /// </summary>

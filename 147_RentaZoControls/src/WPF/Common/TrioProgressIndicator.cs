@@ -6,6 +6,7 @@ using System.Windows.Media;
 
 namespace RentaZo.Controls.WPF.Common
 {
+	using Grid = System.Windows.Controls.Grid; // RentaZo.Controls.Grid (the old rich text box grid) would hide it here
    /// <summary>
    /// A panel with one child Grid of three equal columns. Each column holds a bordered bar and a
    /// centred percentage text, for the translator, reviewer 1 and reviewer 2.

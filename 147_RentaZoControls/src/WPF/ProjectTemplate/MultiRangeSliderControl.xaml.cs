@@ -5,6 +5,7 @@ using System.Windows.Controls;
 
 namespace RentaZo.Controls.WPF.ProjectTemplate
 {
+    using Grid = System.Windows.Controls.Grid; // RentaZo.Controls.Grid (the old rich text box grid) would hide it here
     /// <summary>
     /// Interaction logic for MultiRangeSliderControl.xaml
     /// </summary>

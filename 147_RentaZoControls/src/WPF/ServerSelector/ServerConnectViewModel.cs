@@ -30,6 +30,9 @@ namespace RentaZo.Controls.WPF.ServerSelector
             this.DropdownItems = new ObservableCollection<String>();
         }
 
+        /// <summary>A server was picked in the selector (ServerAddress set to another one; 120's dashboard functions view model lists its projects then); returns whether it was taken.</summary>
+        public event Func<string, bool> ServerSelected;
+
         public String ServerAddress
         {
             get
@@ -51,7 +54,11 @@ namespace RentaZo.Controls.WPF.ServerSelector
 
                 // No change notification is raised, so code-side writes do not refresh the combo
                 // text.
+                bool changed = this.serverAddress != value;
                 this.serverAddress = value;
+                // A picked server is told to the listener (120's dashboard functions view model).
+                if (changed && !string.IsNullOrEmpty(value))
+                    this.ServerSelected?.Invoke(value);
             }
         }
 
