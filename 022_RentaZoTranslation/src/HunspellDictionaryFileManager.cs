@@ -10,6 +10,8 @@ using RentaZo.Controls;
 using Bridarix.Utils;
 using Bridarix.Utils.Net;
 using RentaZo.Common;
+// The language table is 001's.
+using LanguageData = RentaZo.Languages.LanguageData;
 
 namespace RentaZo.Translation
 {

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using RentaZo.Common;
-using RentaZo.Activator.Common.UICommon;
+// (RentaZo.Activator.Common.UICommon is in no part; nothing of it is used here)
+// TBEntryEx (TBEntryEx.cs, out: a repeat) is the entry model that is TBEntry now.
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
 
 namespace RentaZo.Termbase.Common {
     /// <summary>

@@ -10,11 +10,15 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.CoreStructures;
+using RentaZo.Muse.Common;
+using RentaZo.Utils.Zip;
+using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.Muse.Engine;
 using RentaZo.Muse.Lifecycle;
 
 namespace RentaZo.Muse
 {
+#if OLDER_MUSEHIT // (a) older copy of 207's RentaZo.Muse.Common.MuseHit (built: LocalMuse.Lookup returns the engine's hits, which are 207's); as a public RentaZo.Muse.MuseHit it would hide 207's from Muse and MuseEngine
 	/// <summary>
 	/// A single lookup suggestion: the source text that produced it, the suggested hint, and its
 	/// score and support counts.
@@ -77,6 +81,7 @@ namespace RentaZo.Muse
 				helper.SkipToEndOfSkipRegion();
 		}
 	}
+#endif
 	/// <summary>
 	/// An opened Muse that holds the folder's lock file open exclusively for its whole lifetime, so
 	/// a second instance on the same folder fails in the constructor.
@@ -145,7 +150,7 @@ namespace RentaZo.Muse
 				threadGuard = new ThreadGuard();
 
 				GlobalHrLifecycleManagerService.RegisterResourceSafe(lifecycleKey, this,
-				                                         ResourceOwnershipLevel.Local,
+				                                         ResourceOwnershipLevel.One,
 				                                         ResourceDisposalConditions.ConditionForSessions,
 				                                         HeavyResourceTypes.Muse);
 			}
@@ -643,7 +648,7 @@ namespace RentaZo.Muse
 			using (new ExclusionScope(this, true, 1000))
 			{
 				// We skip the lock file, as that is dependent on our current instance - the target system will have to create a new one, anyway.
-				IOHelper.CompressDirectory(directory, targetFilePath, null, filePath=>Path.GetFileName(filePath).ToLower()== "muse.lock", false);
+				ZipIOHelper.CompressDirectory(directory, targetFilePath, null, filePath=>Path.GetFileName(filePath).ToLower()== "muse.lock", false);
 			}
 		}
 

@@ -41,7 +41,8 @@ namespace RentaZo.Termbase
 		TBImporter TBImporter { set; }
 		ITBImportHandler TBImportHandler { set; }
 
-		void FillState(TBImporter.TBImporterJobState state);
-		void InitForResume(TBImporter.TBImporterJobState config);
+		// The import job state is RentaZo.Termbase.Import.ITBImporterJobState now (TBApi.cs).
+		void FillState(RentaZo.Termbase.Import.ITBImporterJobState state);
+		void InitForResume(RentaZo.Termbase.Import.ITBImporterJobState config);
 	}
 }

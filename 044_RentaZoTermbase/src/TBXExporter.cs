@@ -10,6 +10,11 @@ using System.Linq;
 using ICSharpCode.SharpZipLib.Core;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
+// The older entry model's names (032's TBEntryEx.cs, BridgeServiceObjects.cs: repeats, out) for the current classes.
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using TBItemEx = RentaZo.Termbase.Common.TBItem;
+using TBTermEx = RentaZo.Termbase.Common.TBTerm;
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
 
 namespace RentaZo.Termbase
 {
@@ -76,7 +81,8 @@ namespace RentaZo.Termbase
         {
             // The handler must return image data, otherwise exportImage would find pictures
             // unloaded.
-            tbExportHandler = TBDirectAccessHelper.InitLocalTBExportHandler(tbInfo.Guid, (LocalTB)tbInfo.DataObject , "");
+            // The local termbase's export handler, through the helper the termbase screens use.
+            TBDirectAccessHelper.InitTBExportHandler(tbInfo.GlobalInfo, out tbExportHandler, false);
             tbExportHandler.ReturnImages = true;
             try
             {
@@ -480,7 +486,7 @@ namespace RentaZo.Termbase
 			
 			sb.AppendLine(@"	<datCatSet>");
 
-            writeAllMetaDataDefinitionsToXCS(info.DataObject.GetMetaDefinitions(), sb);
+            writeAllMetaDataDefinitionsToXCS(TBFunctions.GetTB(info.Guid).MetaDefinitions, sb);
 
 			sb.AppendLine(@"	</datCatSet>");
 			sb.AppendLine(@"</TBXXCS>");
@@ -507,8 +513,8 @@ namespace RentaZo.Termbase
             foreach (string lang in languages)
             {
                 sb.AppendLine("\t\t<langInfo>");
-                sb.AppendLine("\t\t\t<langCode>" + RentaZo.Common.LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(lang) + "</langCode>");
-                sb.AppendLine("\t\t\t<langName>" + new RentaZo.Common.Language(lang).LongName + "</langName>");
+                sb.AppendLine("\t\t\t<langCode>" + LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(lang) + "</langCode>");
+                sb.AppendLine("\t\t\t<langName>" + new RentaZo.Languages.Language(lang).LongName + "</langName>");
                 sb.AppendLine("\t\t</langInfo>");
             }
             sb.AppendLine("\t</languages>");
@@ -529,18 +535,18 @@ namespace RentaZo.Termbase
             //Grouping the metaDefinitions by scope.
             foreach (TBMetaDefinition metaDef in metaDefs.Definitions)
             {
-                if (metaDef.Scope == TBMetaScope.Termbase)
+                if (metaDef.Scope == TBMetaScope.Global)
                     termbaseDefs.Add(metaDef);
                 else if (metaDef.Scope == TBMetaScope.Entry)
                     entryDefs.Add(metaDef);
-                else if (metaDef.Scope == TBMetaScope.LangSet)
+                else if (metaDef.Scope == TBMetaScope.Language)
                     langSetDefs.Add(metaDef);
                 else if (metaDef.Scope == TBMetaScope.Term)
                     termDefs.Add(metaDef);
             }
             //Write the entry, language and term level definitions to the xcs file.
             writeMetaDataDefinitonsToXCS(entryDefs, TBMetaScope.Entry, sb);
-            writeMetaDataDefinitonsToXCS(langSetDefs, TBMetaScope.LangSet, sb);
+            writeMetaDataDefinitonsToXCS(langSetDefs, TBMetaScope.Language, sb);
             writeMetaDataDefinitonsToXCS(termDefs, TBMetaScope.Term, sb);
         }
 
@@ -625,7 +631,7 @@ namespace RentaZo.Termbase
                     case TBMetaScope.Entry:
                         sb.AppendLine("\t\t\t<levels>termEntry</levels>");
                         break;
-                    case TBMetaScope.LangSet:
+                    case TBMetaScope.Language:
                         sb.AppendLine("\t\t\t<levels>langSet</levels>");
                         break;
                     case TBMetaScope.Term:
@@ -658,11 +664,11 @@ namespace RentaZo.Termbase
         {
             if (enumType == typeof(TBCaseSense))
             {
-                return TBCaseSense.Insensitive.ToString() + " " + TBCaseSense.Partial.ToString() + " " + TBCaseSense.Sensitive.ToString();
+                return TBCaseSense.Insensitive.ToString() + " " + TBCaseSense.Near.ToString() + " " + TBCaseSense.Strict.ToString();
             }
             if (enumType == typeof(TBPartialMatch))
             {
-                return TBPartialMatch.Off.ToString() + " " + TBPartialMatch.Fuzzy.ToString() + " " + TBPartialMatch.Prefix.ToString() + " " + TBPartialMatch.Word.ToString();
+                return TBPartialMatch.None.ToString() + " " + TBPartialMatch.Half.ToString() + " " + TBPartialMatch.Prefix.ToString() + " " + TBPartialMatch.Custom.ToString();
             }
             return "";
         }        
@@ -748,7 +754,7 @@ namespace RentaZo.Termbase
                 }
             }
 
-            TBGlobalInfo gi = new TBGlobalInfo(ResourceType.LocalTermbase, "Test TB name", tbLocation, "", "domain XYZ", "subject XYZ", "This is a test term base", "Test Author", "client XYZ", "project XYZ", false, false, false, false);
+            TBGlobalInfo gi = new TBGlobalInfo(ResourceType.Local, "Test TB name", tbLocation, "", "domain XYZ", "subject XYZ", "This is a test term base", "Test Author", "client XYZ", "project XYZ", false, false, false, false);
             gi.Languages.Add("eng");
             gi.Languages.Add("hun");
             gi.Languages.Add("ger-DE");
@@ -756,11 +762,11 @@ namespace RentaZo.Termbase
             TBMetaDefinitionData md = new TBMetaDefinitionData(TBEngineWrapper.TermBase.DefaultMetaDefinitions);
             md.Definitions.Add(new TBValueSetMetaDefinition("TermColor", TBMetaScope.Term, false, false, "The color of the phrase -- for fun.", true, true, null, new List<string>(new string[] { "Red", "Green", "Blue" })));
             md.Definitions.Add(new TBFloatingPointMetaDefinition("Importance", TBMetaScope.Entry, false, false, "Describes how important an entry is.", true, false, null));
-            md.Definitions.Add(new TBStringMetaDefinition("Credits", TBMetaScope.Termbase, false, false, "People who have contributed to this term base.", false, false, null));
+            md.Definitions.Add(new TBStringMetaDefinition("Credits", TBMetaScope.Global, false, false, "People who have contributed to this term base.", false, false, null));
 
-            TBMetaData initialCustomMetas = new TBMetaData(TBMetaScope.Termbase);
-            initialCustomMetas.MetaInfos.Add(new TBMetaInfo("Credits", TBMetaScope.Termbase, new TBStringValue("John Doe")));
-            initialCustomMetas.MetaInfos.Add(new TBMetaInfo("Credits", TBMetaScope.Termbase, new TBStringValue("Jane Doe")));
+            TBMetaData initialCustomMetas = new TBMetaData(TBMetaScope.Global);
+            initialCustomMetas.MetaInfos.Add(new TBMetaInfo("Credits", TBMetaScope.Global, new TBStringValue("John Doe")));
+            initialCustomMetas.MetaInfos.Add(new TBMetaInfo("Credits", TBMetaScope.Global, new TBStringValue("Jane Doe")));
 
             using (TBEngineWrapper.TermBase tbCreated = TBEngineWrapper.TermBase.Create(gi, md, initialCustomMetas))
             {
@@ -775,11 +781,11 @@ namespace RentaZo.Termbase
                     vsm.AllowedValues.Add("Black");
                     vsm.AllowedValues.Add("White");
                     vsm.Required = false;
-                    md.Definitions.Add(new TBStringMetaDefinition("Whatever", TBMetaScope.Termbase, false, false, "None.", false, false, null));
+                    md.Definitions.Add(new TBStringMetaDefinition("Whatever", TBMetaScope.Global, false, false, "None.", false, false, null));
                     bs.UpdateMetaDefinitions(md);
 
                     TBMetaData customMetas = bs.CustomMetas;
-                    customMetas.MetaInfos.Add(new TBMetaInfo("Credits", TBMetaScope.Termbase, new TBStringValue("Jane Doe II.")));
+                    customMetas.MetaInfos.Add(new TBMetaInfo("Credits", TBMetaScope.Global, new TBStringValue("Jane Doe II.")));
                     bs.UpdateCustomMetas(customMetas);
                 }
             }

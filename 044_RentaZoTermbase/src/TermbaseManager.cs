@@ -9,6 +9,14 @@ namespace RentaZo.Termbase
 	public class TermbaseManager
 	{
 		/// <summary>
+		/// The older name of the termbase manager (209's TBHitHtmlControl): 209's ProjectTBManager.
+		/// </summary>
+		public static ProjectTBManager Instance
+		{
+			get { return ProjectTBManager.Instance; }
+		}
+
+		/// <summary>
 		/// Makes a termbase's global info, as a server lists it, the info of a remote termbase registered on this client: a
 		/// remote termbase at the given server address.
 		/// </summary>

@@ -2,6 +2,8 @@ namespace RentaZo.DocConverterConfiguration
 {
   using System.Drawing;
   using RentaZo.Common;
+  using RentaZo.Controls;
+  using ImageProvider = RentaZo.Controls.ImageProviderProxy;
 
   /// <summary>
   /// Either side may be null; a pair with neither file reports Invalid, an empty sort key and empty

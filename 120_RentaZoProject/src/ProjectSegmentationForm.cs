@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment;
+using HelpHelper = RentaZo.Controls.HelpHelper;
 
 namespace RentaZo.Project
 {

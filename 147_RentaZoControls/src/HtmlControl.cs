@@ -123,6 +123,13 @@ namespace RentaZo.Controls {
 		}
 
 		/// <summary>
+		/// Escapes a text for the snippet (209's TBHitHtmlControl calls it on every value it shows).
+		/// </summary>
+		protected string EscapeHtml(string text) {
+			return Bridarix.Utils.WebTools.HTMLEncodingHelper.EscapeHtml(text ?? "");
+		}
+
+		/// <summary>
 		/// Lekérdezi a control HTML tartalmát
 		/// </summary>
 		/// <returns>A terület HTML tartalma</returns>
@@ -453,6 +460,12 @@ namespace RentaZo.Controls {
 			// InitControls runs inside the base constructor, before any constructor body of the
 			// derived class, so it may use only data and ParentForm.
 			this.InitControls();
+		}
+
+		/// <summary>
+		/// A page with no parent form (209's TBHitHtmlPage passes only its hit).
+		/// </summary>
+		protected HtmlPage(TData data) : this(null, data) {
 		}
 	}
 

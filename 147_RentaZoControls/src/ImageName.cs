@@ -85,5 +85,7 @@ namespace RentaZo.Controls
     inverted_Bubble_HasCommentsHasTopicsMarked, inverted_Bubble_HasCommentsMarked, inverted_Bubble_NoComments,
     inverted_Bubble_NoCommentsHasTopics, inverted_Bubble_NoCommentsHasTopicsMarked,
     inverted_Bubble_NoCommentsMarked, tbComment, tbCommentNoTopic, tbEmpty, tbTopic, viewToRound,
+    // the link states of 064's ImportableFilePair (multi-document alignment import)
+    invalid, sourceOnly, targetOnly, automaticLink, manualLink,
   }
 }

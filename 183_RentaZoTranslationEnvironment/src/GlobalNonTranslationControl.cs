@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using Localizer = RentaZo.Common.Localizer;
 using RentaZo.Common;
+using RentaZo.Controls;
 using RentaZo.Common.Interfaces;
 using RentaZo.TranslationEnvironment.NonTranslation;
 
@@ -79,7 +80,7 @@ namespace RentaZo.TranslationEnvironment
 				this.languageControl1.Name = "languageControl1";
 				this.languageControl1.Size = new System.Drawing.Size(204, 24);
 				this.languageControl1.TabIndex = 1;
-				this.languageControl1.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControl1_SelectedLanguageChanged);
+				this.languageControl1.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControl1_SelectedLanguageChanged);
 				// 
 				// label1
 				// 
@@ -149,7 +150,7 @@ namespace RentaZo.TranslationEnvironment
 			/// Pending edits are handled before the handler is replaced, so they are not lost when
 			/// the language changes.
 			/// </summary>
-			private void languageControl1_SelectedLanguageChanged(object sender, RentaZo.Common.Language newLanguage)
+			private void languageControl1_SelectedLanguageChanged(object sender, RentaZo.Languages.Language newLanguage)
 			{
 				if (newLanguage != null)
 				{

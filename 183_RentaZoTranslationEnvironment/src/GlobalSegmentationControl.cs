@@ -7,6 +7,8 @@ using System.Xml.Serialization;
 using Localizer = RentaZo.Common.Localizer;
 using RentaZo.Common;
 using RentaZo.TranslationEnvironment.SegmentationRules;
+using Language = RentaZo.Languages.Language;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 namespace RentaZo.TranslationEnvironment
 {
@@ -126,7 +128,7 @@ namespace RentaZo.TranslationEnvironment
 			this.languageControl1.Name = "languageControl1";
 			this.languageControl1.Size = new System.Drawing.Size(204, 24);
 			this.languageControl1.TabIndex = 2;
-			this.languageControl1.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
+			this.languageControl1.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
 			// 
 			// label1
 			// 
@@ -235,7 +237,7 @@ namespace RentaZo.TranslationEnvironment
 		/// <summary>
 		/// A null selection is ignored, so the lists keep their current state and handler.
 		/// </summary>
-		private void OnSelectedLanguageChanged(object sender, RentaZo.Common.Language newLanguage)
+		private void OnSelectedLanguageChanged(object sender, Language newLanguage)
 		{
 			if (newLanguage == null)
 				return;

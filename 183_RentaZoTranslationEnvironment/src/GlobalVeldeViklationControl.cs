@@ -4,9 +4,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Specialized;
 
-using RentaZo.Common.WinUI;
 using RentaZo.Common;
-using RentaZo.Common.UI;
+using Language = RentaZo.Languages.Language;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Interfaces;
 
@@ -139,7 +139,7 @@ namespace RentaZo.TranslationEnvironment
 			this.languageControlTarget.Name = "languageControlTarget";
 			this.languageControlTarget.Size = new System.Drawing.Size(204, 24);
 			this.languageControlTarget.TabIndex = 4;
-			this.languageControlTarget.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
+			this.languageControlTarget.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
 			// 
 			// languageControlSource
 			// 
@@ -147,7 +147,7 @@ namespace RentaZo.TranslationEnvironment
 			this.languageControlSource.Name = "languageControlSource";
 			this.languageControlSource.Size = new System.Drawing.Size(204, 24);
 			this.languageControlSource.TabIndex = 2;
-			this.languageControlSource.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
+			this.languageControlSource.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
 			// 
 			// labelTargetLanguage
 			// 
@@ -257,7 +257,7 @@ namespace RentaZo.TranslationEnvironment
 			{
 				// Null when either side is unselected or both sides name the same language. Each
 				// read builds a new pair.
-				if (languageControlSource.SelectedLanguage != null && languageControlTarget.SelectedLanguage != null && languageControlSource.SelectedLanguage.ShortName!=languageControlTarget.SelectedLanguage.ShortName)
+				if (languageControlSource.SelectedLanguage != null && languageControlTarget.SelectedLanguage != null && languageControlSource.SelectedLanguage.LangCode!=languageControlTarget.SelectedLanguage.LangCode)
 					return new RentaZo.Common.LanguagePair(languageControlSource.SelectedLanguage, languageControlTarget.SelectedLanguage);
 				else
 					return null;
@@ -279,7 +279,7 @@ namespace RentaZo.TranslationEnvironment
 		#endregion
 		#region Event handlers
 
-		private void OnSelectedLanguageChanged(object sender, RentaZo.Common.Language newLanguage)
+		private void OnSelectedLanguageChanged(object sender, Language newLanguage)
 		{
 			if (LanguagePair != null)
 			{

@@ -1,5 +1,9 @@
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
+using RentaZo.Controls;
+using RentaZo.TranslationEnvironment.GUI;
+using ControlLocalizer = RentaZo.Common.Localizer.ControlLocalizer;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 using RentaZo.TranslationEnvironment.SRX;
 using RentaZo.TranslationEnvironment.SegmentationRules;
 using System;

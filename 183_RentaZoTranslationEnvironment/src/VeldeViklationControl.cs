@@ -5,9 +5,10 @@ using System.Text;
 using System.Windows.Forms;
 
 using RentaZo.Common;
-using RentaZo.Common.UI;
 using RentaZo.Common.Localizer;
-using RentaZo.Common.WinUI;
+using RentaZo.TranslationEnvironment.GUI;
+using RentaZo.TranslationEnvironment.VeldeViklation;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Common.Interfaces;
 
@@ -17,7 +18,7 @@ namespace RentaZo.TranslationEnvironment
 	/// Summary description for VeldeViklationControl.
 	/// </summary>
 	[RentaZo.Common.RentaZoLocalized()]
-	public class VeldeViklationControl : RentaZo.Common.ConfigPageBase2
+	public class VeldeViklationControl : RentaZo.Controls.ConfigPageBase2
 	{
 
 		protected System.Windows.Forms.TabControl tabControl;
@@ -28,7 +29,7 @@ namespace RentaZo.TranslationEnvironment
 
 public SettingsControl veldeViklateRulesControl;
 		public SettingsControlEx lang2Control;
-		public RentaZo.TranslationEnvironment.VeldeViklation.ConvControl convControl;
+		public RentaZo.TranslationEnvironment.GUI.VeldeViklation.ConvControl convControl;
 		public SettingsControl regexExtensionControl;
 
 		protected RentaZo.TranslationEnvironment.VeldeViklation.VeldeViklationHandler veldeViklationHandler;
@@ -84,12 +85,12 @@ public SettingsControl veldeViklateRulesControl;
 			veldeViklateRulesControl.ListChanged +=new SettingsControl.ListChangedEventHandler(SubControlChanged);
 			regexExtensionControl.ListChanged +=new SettingsControl.ListChangedEventHandler(SubControlChanged);
 			lang2Control.ListChanged +=new SettingsControlEx.ListChangedEventHandler(SubControlChanged);
-			convControl.ListChanged+=new RentaZo.TranslationEnvironment.VeldeViklation.ConvControl.ListChangedEventHandler(SubControlChanged);
+			convControl.ListChanged+=new RentaZo.TranslationEnvironment.GUI.VeldeViklation.ConvControl.ListChangedEventHandler(SubControlChanged);
 
 			veldeViklateRulesControl.PreviewRequested+=new SettingsControl.EventHandler(PreviewRequested);
 			regexExtensionControl.PreviewRequested +=new SettingsControl.EventHandler(PreviewRequested);
 			lang2Control.PreviewRequested+=new SettingsControlEx.PreviewRequestHandler(PreviewRequested);
-			convControl.PreviewRequested+=new RentaZo.TranslationEnvironment.VeldeViklation.ConvControl.PreviewRequestHandler(PreviewRequested);
+			convControl.PreviewRequested+=new RentaZo.TranslationEnvironment.GUI.VeldeViklation.ConvControl.PreviewRequestHandler(PreviewRequested);
 
 			veldeViklateRulesControl.MaxChildElement= 1;
 		}
@@ -137,13 +138,13 @@ public SettingsControl veldeViklateRulesControl;
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VeldeViklationControl));
 			this.tabControl = new System.Windows.Forms.TabControl();
 			this.tabPage1 = new System.Windows.Forms.TabPage();
-			this.veldeViklateRulesControl = new RentaZo.TranslationEnvironment.SettingsControl();
+			this.veldeViklateRulesControl = new RentaZo.TranslationEnvironment.GUI.SettingsControl();
 			this.tabPage5 = new System.Windows.Forms.TabPage();
-			this.regexExtensionControl = new RentaZo.TranslationEnvironment.SettingsControl();
+			this.regexExtensionControl = new RentaZo.TranslationEnvironment.GUI.SettingsControl();
 			this.tabPage3 = new System.Windows.Forms.TabPage();
-			this.lang2Control =new RentaZo.TranslationEnvironment.SettingsControlEx();
+			this.lang2Control =new RentaZo.TranslationEnvironment.GUI.SettingsControlEx();
 			this.tabPage4 = new System.Windows.Forms.TabPage();
-			this.convControl = new RentaZo.TranslationEnvironment.VeldeViklation.ConvControl();
+			this.convControl = new RentaZo.TranslationEnvironment.GUI.VeldeViklation.ConvControl();
 			this.tabControl.SuspendLayout();
 			this.tabPage1.SuspendLayout();
 			this.tabPage5.SuspendLayout();

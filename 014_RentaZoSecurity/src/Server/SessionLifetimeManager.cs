@@ -52,7 +52,7 @@ namespace RentaZo.Security.Server
 		public readonly LT.LTRole? LTRole;
 		public readonly LT.LTUserType LTUserType;
 		public LTSessionUser( string ltUsername, string[] mqRoles, Guid mqSid, string ltUserId, LT.LTRole? ltRole, LT.LTUserType ltUserType )
-			:base( ltUsername, mqRoles, mqSid, Security.UserMergeType.IntegratedUserLTAuthOnly )
+			:base( ltUsername, mqRoles, mqSid, Security.UserMergeType.LTOnly )
 		{
 			this.LTUserId = ltUserId;
 			this.LTRole = ltRole;
@@ -66,7 +66,7 @@ namespace RentaZo.Security.Server
 		public readonly LT.LTRole? LTRole;
 		public readonly LT.LTUserType LTUserType;
 		public MergedSessionUser( string mqUsername, string[] mqRoles, Guid mqSid, string ltUserId, string ltUserName, LT.LTRole? ltRole, LT.LTUserType ltUserType )
-			: base( mqUsername, mqRoles, mqSid, Security.UserMergeType.IntegratedUserLTAndMQAuth )
+			: base( mqUsername, mqRoles, mqSid, Security.UserMergeType.Merged )
 		{
 			this.LTUserId = ltUserId;
 			this.LTUserName = ltUserName;
@@ -76,6 +76,7 @@ namespace RentaZo.Security.Server
 	}
 }
 
+#if OLDER_WCF_INSPECTOR // (a) older copies of 170's PoxErrorBodyWriter, ServerMessageInspector and WebUserException (src/Server/WCF, built; same namespace and names)
 namespace RentaZo.Security.Server.WCF
 {
     using System.ServiceModel.Dispatcher;
@@ -272,6 +273,8 @@ namespace RentaZo.Security.Server.WCF
             : base(info, context) { }
     }
 }
+
+#endif
 
 namespace RentaZo.Security.Server.Login
 {

@@ -59,6 +59,13 @@ namespace RentaZo.Security.Server {
             MQSid = mqSid;
         }
 
+        /// <summary>How the user was authenticated (the Language Terminal and merged session users set it).</summary>
+        public readonly UserMergeType MergeType;
+
+        protected MQSessionUserBase(string username, string[] roles, Guid mqSid, UserMergeType mergeType) : this(username, roles, mqSid) {
+            MergeType = mergeType;
+        }
+
         public override bool IsCustomerPortalUser() {
             return false;
         }

@@ -2,6 +2,8 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Termbase.Common;
 using RentaZo.TBEngineWrapper;
+// The older entry's name (032's TBEntryEx.cs: a repeat, out) for the current TBEntry.
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
 
 namespace RentaZo.Termbase.Common
 {

@@ -79,5 +79,29 @@ namespace RentaZo.TranslationEnvironment
         }
 
         public LTSubject Subject { get; set; }
+
+        /// <summary>Where the connection was made; 120's LTProjectCreateHandler sets it for projects created from here.</summary>
+        public LTConnectedProjectOrigin Origin { get; set; }
+
+        /// <summary>
+        /// The local status for the project service's stage, matched by name (the service's stages without a local
+        /// counterpart, quoting, completed, accepted_and_billing and billed, give Unknown).
+        /// </summary>
+        public static LTProjectStatus GetStatusFromLT(RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService.projectStatus ltStatus)
+        {
+            switch (ltStatus)
+            {
+                case RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService.projectStatus.not_started:
+                    return LTProjectStatus.NotStarted;
+                case RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService.projectStatus.in_progress:
+                    return LTProjectStatus.InProgress;
+                case RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService.projectStatus.delivered:
+                    return LTProjectStatus.Delivered;
+                case RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService.projectStatus.closed:
+                    return LTProjectStatus.Closed;
+                default:
+                    return LTProjectStatus.Unknown;
+            }
+        }
     }
 }

@@ -11,6 +11,8 @@ namespace RentaZo.Common.LanguageTerminal
 		/// </summary>
 		None,
 		AppLevel,
-		Impersonating
+		Impersonating,
+		/// <summary>The application's own session, in which 120's LanguageTerminalProjectManager and LTProjectCreateHandler call the project service.</summary>
+		Application
 	}
 }

@@ -1,6 +1,7 @@
 using System.Threading;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Activation;
 using RentaZo.Common.LTService;
 
 namespace RentaZo.Common.LanguageTerminal
@@ -44,7 +45,7 @@ namespace RentaZo.Common.LanguageTerminal
             try
             {
                 SerialNumber sn = new SerialNumber();
-                ActivationHandler.Activator.GetSerialInfo(sn);
+                ActivationHandler.GetSerialInfo(sn);
                 clientIdCode = sn.GetPartsInOne();
             }
             catch (System.Exception)
@@ -57,7 +58,7 @@ namespace RentaZo.Common.LanguageTerminal
                     userNameOrEmail,
                     password,
                     clientIdCode,
-                    ActivationHandler.Activator.GetMainProductVersion().ToString());
+                    ActivationHandler.GetMainProductVersion().ToString());
             
             // Set only after login returns; a failing login throws and leaves the flag unchanged.
             isLoggedIn = true;

@@ -4,11 +4,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.Documents;
 using RentaZo.Common.Job;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.ContentService;
@@ -57,7 +56,7 @@ namespace RentaZo.Project.LogicAndData
             if (LTCredentialProvider.GetEVCredential() == null)
             {
                 MessageBox.Show(
-                    MainForm.Instance, 
+                    RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm?.AsForm(), 
                     RentaZoResourceManager.Instance.GetString("DeliverToLT.JobInfo.NoLTAccount"), 
                     AppDefines.AppName, 
                     MessageBoxButtons.OK, 
@@ -176,7 +175,8 @@ namespace RentaZo.Project.LogicAndData
                                                 doc.Document.AsReadonlyDocument(true),
                                                 this.projectDocument.SourceLangCode,
                                                 doc.Document.DocumentInfo.GetPreviewDirectoryPath(this.projectDocument.ProjectDirectory),
-                                                doc.Document.DocumentInfo.GetDocumentStorageDirectoryPath(this.projectDocument.ProjectDirectory));
+                                                doc.Document.DocumentInfo.GetDocumentStorageDirectoryPath(this.projectDocument.ProjectDirectory),
+                                                null, this.JobInfo, this.projectDocument.ProjectGuid, null);
 
                                             using (var exporter = new BilingualXliffExporter(bilingualFileName, exprtPlcy, new BilingualXliffExportOptions()
                                             {
@@ -227,7 +227,7 @@ namespace RentaZo.Project.LogicAndData
 
                     // Uploads the finished zip from the temp path; the returned URI identifies the
                     // content for the registration call below.
-                    string contentUri = contentService.UploadFromFile(temporaryZipFile, this.JobInfo);
+                    string contentUri = contentService.UploadFromFile(temporaryZipFile, this.JobInfo, false);
 
                     MLTService.projectDocument documentOnLanguageTerminal = new MLTService.projectDocument();
 

@@ -167,7 +167,7 @@ namespace RentaZo.Project.LogicAndData
         {
             // The separator flag is set before the CSV is written so that the export uses it.
             resultHandler.setSeparator(true);
-            resultHandler.TransformAndSaveAsCSV(this.fileName, StatisticsResultHandler.SaveFormat.CSV);
+            resultHandler.TransformAndSaveAsCSV(this.fileName, StatisticsResultHandler.SaveFormat.CSV_RentaZo);
         }
 
         public void SaveStatistics(ReportInfo reportInfo)
@@ -177,7 +177,7 @@ namespace RentaZo.Project.LogicAndData
 
         private void showErrorMessage(string message)
         {
-            System.Windows.Forms.MessageBox.Show(MainForm.Instance, message,
+            System.Windows.Forms.MessageBox.Show(RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm?.AsForm(), message,
                                                                     AppDefines.AppName,
                                                                     MessageBoxButtons.OK,
                                                                     MessageBoxIcon.Exclamation);

@@ -5,8 +5,11 @@ using RentaZo.Termbase.Common;
 
 namespace RentaZo.TBEngineWrapper
 {
-    public partial class BuildSession
+    // 044's TBXExporter closes its sessions by a using block: disposing is the lifecycle's TryDispose.
+    public partial class BuildSession : IDisposable
     {
+        public void Dispose() => TryDispose();
+
         internal unsafe BuildSession(IBuildSession engine, ThreadGuard parentThreadGuard, TBSatelliteManager satellites)
         {
             m_BuildSessionImpl = TBEngine.New<TBEngine.cBuildSession>(engine);

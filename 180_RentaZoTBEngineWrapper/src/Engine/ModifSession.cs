@@ -8,8 +8,11 @@ using RentaZo.Termbase.Common;
 
 namespace RentaZo.TBEngineWrapper
 {
-    public partial class ModifSession
+    // 044's TBXExporter closes its sessions by a using block: disposing is the lifecycle's TryDispose.
+    public partial class ModifSession : IDisposable
     {
+        public void Dispose() => TryDispose();
+
         internal unsafe ModifSession(IModifSession engine, ThreadGuard parentThreadGuard, TBSatelliteManager satellites)
         {
             m_ModifSessionImpl = TBEngine.New<TBEngine.cModifSession>(engine);

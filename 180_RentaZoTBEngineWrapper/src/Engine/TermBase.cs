@@ -62,6 +62,9 @@ namespace RentaZo.TBEngineWrapper
 
         public ModifSession GetModifSession() => new ModifSession(Engine.GetModifSession(), m_ThreadGuard, m_SatelliteManager);
 
+        // 044's TBXExporter gives no tag (as 044's LocalTB: Unspecified).
+        public BuildSession GetBuildSession() => GetBuildSession(LifecycleManagedResourceTag.Unspecified);
+
         public BuildSession GetBuildSession(LifecycleManagedResourceTag tag) => new BuildSession(Engine.GetBuildSession(tag), m_ThreadGuard, m_SatelliteManager);
 
         public ViewSession GetViewSession(string user, bool userIsModerator, bool ignoreReadOnly, LifecycleManagedResourceTag tag) =>

@@ -46,6 +46,46 @@ namespace RentaZo.TranslationEnvironment.NonTranslation
 			this.ResourceId = resourceId;
 		}
 
+		private string filePath;
+
+		/// <summary>The texts of the entries not deleted (the global option page's list); setting it replaces the entries.</summary>
+		public System.Collections.ArrayList NonTranslatables
+		{
+			get
+			{
+				System.Collections.ArrayList texts = new System.Collections.ArrayList();
+				foreach (NonTranslatableDataItem item in nonTranslationData)
+					if (!((IIncrementalResourceDataItem)item).Deleted)
+						texts.Add(item.Data);
+				return texts;
+			}
+			set
+			{
+				nonTranslationData.Clear();
+				foreach (object text in value)
+					nonTranslationData.Add(new NonTranslatableDataItem((string)text));
+			}
+		}
+
+		/// <summary>
+		/// Loads the global list of a language (the global option page's language choice) from the language's
+		/// NonTranslationData configuration file, where GlobalSettingsSave writes it; no file gives an empty list.
+		/// </summary>
+		public void LoadNonTranslationData(RentaZo.Languages.Language language)
+		{
+			filePath = ConfigManager.ConfigItems["NonTranslationData"].GetFilePath(language);
+			NonTranslatables = System.IO.File.Exists(filePath)
+				? (System.Collections.ArrayList)SerializationHelper.DeserializeBinary(typeof(System.Collections.ArrayList), filePath)
+				: new System.Collections.ArrayList();
+		}
+
+		/// <summary>Saves the list to the language's file (the global option page's Apply); nothing before a load.</summary>
+		public void GlobalSettingsSave()
+		{
+			if (filePath != null)
+				SerializationHelper.SerializeBinary(NonTranslatables, filePath);
+		}
+
 		public List<NonTranslatableHit> Lookup(Segment input, ref List<Highlight> highLights, NonVeldeVikLookUpOptions nonVeldeVikLookUpOptions)
 		{
 			// The delegate searches each segment text, and the executer turns the hits into

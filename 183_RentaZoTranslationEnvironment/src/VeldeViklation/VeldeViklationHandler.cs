@@ -18,7 +18,8 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 	/// </summary>
 	public class VeldeViklationHandler
 	{
-		private readonly VeldeViklationData veldeViklationData;
+		private VeldeViklationData veldeViklationData;
+		private readonly RulePreprocesser rulePreprocesser = new RulePreprocesser();
 		private readonly List<KeyValuePair<Regex, string>> rules = new List<KeyValuePair<Regex, string>>();
 		private readonly Dictionary<string, string> wordTranslations = new Dictionary<string, string>();
 
@@ -28,7 +29,56 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 			UpdateRegexList();
 		}
 
-		public VeldeViklationData VeldeViklationData { get { return veldeViklationData; } }
+		/// <summary>A handler of empty lists (the option page's preview sets its data afterwards).</summary>
+		public VeldeViklationHandler() : this(new VeldeViklationData())
+		{
+		}
+
+		public VeldeViklationData VeldeViklationData { get { return veldeViklationData; } set { veldeViklationData = value; } }
+
+		/// <summary>Splits and joins the lists for the option page's list controls.</summary>
+		public RulePreprocesser RulePreprocesser { get { return rulePreprocesser; } }
+
+		public ListContainer VeldeViklateList { get { return veldeViklationData.VeldeViklateList; } set { veldeViklationData.VeldeViklateList = value; } }
+
+		public ListContainer RegexExtensionNames { get { return veldeViklationData.RegexExtensionNames; } set { veldeViklationData.RegexExtensionNames = value; } }
+
+		public ListContainer TranslationSource { get { return veldeViklationData.TranslationSource; } set { veldeViklationData.TranslationSource = value; } }
+
+		public ListContainer TranslationDest { get { return veldeViklationData.TranslationDest; } set { veldeViklationData.TranslationDest = value; } }
+
+		public ArrayList MetricsConverterList { get { return veldeViklationData.MetricsConverterList; } set { veldeViklationData.MetricsConverterList = value; } }
+
+		/// <summary>The file the older option page (183's VeldeViklationControl) saves the data to; its caller sets it.</summary>
+		public string FilePath { get; set; }
+
+		/// <summary>
+		/// Loads the global rules of a language pair (the global option page's language choice) from the pair's
+		/// VeldeViklationData configuration file, else the default rules; that file is where GlobalSettingsSave writes.
+		/// </summary>
+		public void LoadVeldeViklationData(RentaZo.Common.LanguagePair languagePair)
+		{
+			FilePath = RentaZo.Common.ConfigManager.ConfigItems["VeldeViklationData"].GetFilePath(languagePair);
+			VeldeViklationData data = null;
+			if (System.IO.File.Exists(FilePath))
+				data = SerializationHelper.DeserializeBinary(typeof(VeldeViklationData), FilePath) as VeldeViklationData;
+			if (data == null)
+			{
+				data = new VeldeViklationData();
+				data.CreateDefaultData(languagePair);
+			}
+			veldeViklationData = data;
+			UpdateRegexList();
+		}
+
+		/// <summary>Saves the rules to the file they were loaded from (the global option page's Apply).</summary>
+		public void GlobalSettingsSave()
+		{
+			SerializationHelper.SerializeBinary(veldeViklationData, FilePath);
+		}
+
+		/// <summary>The pattern whose check failed last (the option page names it in its message).</summary>
+		public string StringBeingValidated;
 
 		/// <summary>
 		/// Compiles the rules of the data; a rule whose pattern is not a valid regex is skipped.

@@ -5,11 +5,15 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using RentaZo.Termbase.Common;
-using RentaZo.EuroTermBank;
+// (RentaZo.EuroTermBank, 197: a plug-in above this part; nothing of it is used here)
 using System.Windows.Forms;
 using RentaZo.Common.ResFx;
 using RentaZo.ApplicationFramework;
 using RentaZo.Security;
+// The older entry model's names (032's BridgeServiceObjects.cs: repeats, out) for the current classes.
+using TBHitEx = RentaZo.Termbase.Common.TBHit;
+using TBItemEx = RentaZo.Termbase.Common.TBItem;
+using TBTermEx = RentaZo.Termbase.Common.TBTerm;
 
 namespace RentaZo.Termbase.GUI
 {
@@ -512,7 +516,7 @@ namespace RentaZo.Termbase.GUI
                 if (!this.tbHit.ProjectInfo.GlobalInfo.IsQTerm)
                 {
                     // The dialog receives the hit's two text segments and the language pair.
-                    EditTBEntryForm form = EditTBEntryForm.CreateForEdit(this.tbHit.Entry, this.tbHit.GetText1.Text, this.tbHit.GetText2.Text,
+                    EditTBEntryForm form = EditTBEntryForm.CreateForEdit(this.tbHit.Entry, this.tbHit.GetText1.Text.ToString(), this.tbHit.GetText2.Text.ToString(),
                         this.tbHit.SourceLanguage, this.tbHit.TargetLanguage, this.tbHit.ProjectInfo);
                     if (form.ShowDialog() == DialogResult.OK && this.entryEdited != null)
                     {
@@ -521,10 +525,11 @@ namespace RentaZo.Termbase.GUI
                 }
                 else
                 {
-                    if (QTermWebBrowserForm.ShowEditEntryPage(this.tbHit.QTermWebAddress, this.tbHit.ProjectInfo.Guid, this.tbHit.Entry.ID,
+                    // The web page now signs in through the server's address (as 022's TranslationControl calls it).
+                    if (QTermWebBrowserForm.ShowEditEntryPage(this.tbHit.QTermWebAddress, this.tbHit.ProjectInfo.Guid,
+                        this.tbHit.SourceTBName, this.tbHit.Entry.ID,
                         this.tbHit.SourceLanguage, this.tbHit.TargetLanguage,
-                        ClientSessionManager.Instance.GetUserName(this.tbHit.ProjectInfo.GlobalInfo.Url),
-                        ClientSessionManager.Instance.GetPasswordHash(this.tbHit.ProjectInfo.GlobalInfo.Url))
+                        this.tbHit.ProjectInfo.GlobalInfo.Url, null)
                         && this.entryEdited != null)
                     { 
                         this.entryEdited(this, null);

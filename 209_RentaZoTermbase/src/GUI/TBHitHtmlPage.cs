@@ -2,6 +2,8 @@ using RentaZo.Controls;
 using RentaZo.Termbase.Common;
 using System.Reflection;
 using System.IO;
+// The older hit's name (032's BridgeServiceObjects.cs: a repeat, out) for the current TBHit.
+using TBHitEx = RentaZo.Termbase.Common.TBHit;
 
 namespace RentaZo.Termbase.GUI
 {

@@ -395,6 +395,32 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
             set { targetSegmentationLanguage = value; }
         }
 
+        /// <summary>The files the option page saves the source and target rules to (its caller sets them).</summary>
+        public string SourceFilePath { get; set; }
+
+        public string TargetFilePath { get; set; }
+
+        /// <summary>
+        /// Loads the global rules of a language as the source rules (the options page's language choice): from the
+        /// language's SegmentationRules file, else the language's own rules, else the default ones.
+        /// </summary>
+        public void LoadSourceSegmentationRulesData(Language language)
+        {
+            SourceFilePath = ConfigManager.ConfigItems["SegmentationRules"].GetFilePath(language);
+            SegmentationRulesData data = null;
+            if (File.Exists(SourceFilePath))
+                data = SerializationHelper.DeserializeBinary(typeof(SegmentationRulesData), SourceFilePath) as SegmentationRulesData;
+            sourceSegmentationRulesData = data ?? SegmentationRulesData.CreateLang(language) ?? SegmentationRulesData.CreateDefault();
+            sourceSegmentationLanguage = language;
+            UpdateSourceRegexList();
+        }
+
+        /// <summary>Saves the source rules to the file they were loaded from (the options page's Apply).</summary>
+        public void GlobalSettingsSave()
+        {
+            SerializationHelper.SerializeBinary(sourceSegmentationRulesData, SourceFilePath);
+        }
+
         #endregion Properties
 
         #region OpenSegmentationRules

@@ -1,6 +1,6 @@
 using System.ServiceModel;
 using RentaZo.Common.LanguageTerminal.CustomProxy;
-using RentaZo.Common.LTContentService;
+using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedStorageWS;
 using System.IO;
 
 namespace RentaZo.Common.LanguageTerminal.ContentService

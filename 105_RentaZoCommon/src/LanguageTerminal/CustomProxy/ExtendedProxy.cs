@@ -34,7 +34,7 @@ namespace RentaZo.Common.LanguageTerminal.CustomProxy
             IMethodReturnMessage ret = (IMethodReturnMessage)proxy.Invoke(msg);
 
             if (ret.Exception is System.ServiceModel.FaultException<LTService.InvalidSessionException> ||
-                ret.Exception is System.ServiceModel.FaultException<LTContentService.InsufficientPrivilegesException>)
+                ret.Exception is System.ServiceModel.FaultException<Proxies.AuthenticatedStorageWS.InsufficientPrivilegesException>)
             {
                 // The retry happens only once; a second failure is returned to the caller as is.
                 loginAction();

@@ -12,6 +12,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
     using Bridarix.Utils.Application;
     using RentaZo.Common;
     using RentaZo.Common.LanguageTerminal.Proxies;
+    using AuthenticatedRentazoProjectService = RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService;
     using RentaZo.Project.Dialogs.LanguageTerminal;
     using RentaZo.TranslationEnvironment;
 
@@ -163,10 +164,10 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                     {
                         ProjectId = new Guid(res.guid),
                         ProjectName = res.projectName,
-                        Origin = LTConnectedProjectOrigin.FromRentaZo,
+                        Origin = LTConnectedProjectOrigin.RentaZo,
                         Status = LTConnectedProjectInfo.GetStatusFromLT(res.status),
-                        SyncSucceeded = true,
-                        LastSynced = DateTime.UtcNow
+                        LastSyncSucceeded = true,
+                        LastSyncTime = DateTime.UtcNow
                     };
                     return projInfo;
                 }

@@ -11,9 +11,9 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
     using Bridarix.Utils;
     using Bridarix.Utils.Application;
     using RentaZo.Common;
-    using RentaZo.Common.Legacy;
     using RentaZo.Common.LanguageTerminal;
     using RentaZo.Common.LanguageTerminal.Proxies;
+    using AuthenticatedRentazoProjectService = RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService;
     using RentaZo.Controls.MailBox;
     using RentaZo.Project.Dialogs.LanguageTerminal;
     using RentaZo.TranslationEnvironment;
@@ -60,8 +60,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                         ProjectId = new Guid(res.guid),
                         ProjectName = res.projectName,
                         Status = LTConnectedProjectInfo.GetStatusFromLT(res.status),
-                        SyncSucceeded = true,
-                        LastSynced = DateTime.UtcNow
+                        LastSyncSucceeded = true,
+                        LastSyncTime = DateTime.UtcNow
                     };
                     return projInfo;
                 }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using RentaZo.TranslationEnvironment.SegmentationRules;
-using RentaZo.TranslationEnvironment.GUI.Helper;
+using SegmentationLanguage = RentaZo.Languages.Language;
 
 using RentaZo.Common;
 using RentaZo.Controls;
@@ -38,12 +38,12 @@ namespace RentaZo.TranslationEnvironment.GUI.Segmentation
             sentenceMatchPatternControl.ListChanged += new SettingsControl.ListChangedEventHandler(SubControlChanged);
             regexExtensionControl.ListChanged += new SettingsControl.ListChangedEventHandler(SubControlChanged);
 
-            sentenceMatchPatternControl.PreviewRequested += new RentaZo.TranslationEnvironment.GUI.Segmentation.SettingsControl.EventHandler(PreviewRequested);
-            regexExtensionControl.PreviewRequested += new RentaZo.TranslationEnvironment.GUI.Segmentation.SettingsControl.EventHandler(PreviewRequested);
+            sentenceMatchPatternControl.PreviewRequested += new RentaZo.TranslationEnvironment.GUI.SettingsControl.EventHandler(PreviewRequested);
+            regexExtensionControl.PreviewRequested += new RentaZo.TranslationEnvironment.GUI.SettingsControl.EventHandler(PreviewRequested);
 
-            this.sentenceMatchPatternControl.ImportRequested += new RentaZo.TranslationEnvironment.GUI.Segmentation.SettingsControl.EventHandler(sentenceMatchPatternControl_ImportRequested);
-            this.sentenceMatchPatternControl.ExportOptimizedRequested += new RentaZo.TranslationEnvironment.GUI.Segmentation.SettingsControl.EventHandler(sentenceMatchPatternControl_ExportOptimizedRequested);
-            this.sentenceMatchPatternControl.ExportDetailedRequested += new RentaZo.TranslationEnvironment.GUI.Segmentation.SettingsControl.EventHandler(sentenceMatchPatternControl_ExportDetailedRequested);
+            this.sentenceMatchPatternControl.ImportRequested += new RentaZo.TranslationEnvironment.GUI.SettingsControl.EventHandler(sentenceMatchPatternControl_ImportRequested);
+            this.sentenceMatchPatternControl.ExportOptimizedRequested += new RentaZo.TranslationEnvironment.GUI.SettingsControl.EventHandler(sentenceMatchPatternControl_ExportOptimizedRequested);
+            this.sentenceMatchPatternControl.ExportDetailedRequested += new RentaZo.TranslationEnvironment.GUI.SettingsControl.EventHandler(sentenceMatchPatternControl_ExportDetailedRequested);
         }
 
 
@@ -83,9 +83,9 @@ namespace RentaZo.TranslationEnvironment.GUI.Segmentation
         {
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tabPage1 = new System.Windows.Forms.TabPage();
-            this.sentenceMatchPatternControl = new RentaZo.TranslationEnvironment.GUI.Segmentation.SettingsControl();
+            this.sentenceMatchPatternControl = new RentaZo.TranslationEnvironment.GUI.SettingsControl();
             this.tabPage2 = new System.Windows.Forms.TabPage();
-            this.regexExtensionControl = new RentaZo.TranslationEnvironment.GUI.Segmentation.SettingsControl();
+            this.regexExtensionControl = new RentaZo.TranslationEnvironment.GUI.SettingsControl();
             this.tabControl1.SuspendLayout();
             this.tabPage1.SuspendLayout();
             this.tabPage2.SuspendLayout();

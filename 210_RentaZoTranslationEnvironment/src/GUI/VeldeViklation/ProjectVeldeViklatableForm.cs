@@ -122,7 +122,7 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
 		/// <summary>
 		/// Change tracking is left entirely to the rule editor control.
 		/// </summary>
-		protected override bool hasChanges() 
+		protected override bool HasChanges() 
 		{
 			return this.veldeViklationControl.HasChanges;
 		}

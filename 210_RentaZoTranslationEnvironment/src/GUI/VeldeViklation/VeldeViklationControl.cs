@@ -19,7 +19,7 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
     /// ContentValidityChanged(false).
     /// </summary>
     [RentaZoLocalized]
-    public class VeldeViklationControl : RentaZo.Common.ConfigPageBase2
+    public class VeldeViklationControl : RentaZo.Controls.ConfigPageBase2
     {
         protected TabControl tabControl;
         protected TabPage tabPage1;
@@ -134,9 +134,9 @@ namespace RentaZo.TranslationEnvironment.GUI.VeldeViklation
             this.tabPage5 = new System.Windows.Forms.TabPage();
             this.tabPage3 = new System.Windows.Forms.TabPage();
             this.tabPage4 = new System.Windows.Forms.TabPage();
-            this.veldeViklateRulesControl = new RentaZo.TranslationEnvironment.GUI.VeldeViklation.SettingsControl();
-            this.regexExtensionControl = new RentaZo.TranslationEnvironment.GUI.VeldeViklation.SettingsControl();
-            this.lang2Control = new RentaZo.TranslationEnvironment.GUI.VeldeViklation.SettingsControlEx();
+            this.veldeViklateRulesControl = new RentaZo.TranslationEnvironment.GUI.SettingsControl();
+            this.regexExtensionControl = new RentaZo.TranslationEnvironment.GUI.SettingsControl();
+            this.lang2Control = new RentaZo.TranslationEnvironment.GUI.SettingsControlEx();
             this.convControl = new RentaZo.TranslationEnvironment.GUI.VeldeViklation.ConvControl();
             this.tabControl.SuspendLayout();
             this.tabPage1.SuspendLayout();

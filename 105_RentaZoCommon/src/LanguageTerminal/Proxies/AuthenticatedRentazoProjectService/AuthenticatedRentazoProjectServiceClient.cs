@@ -934,12 +934,13 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
 
         private static readonly string endpointConfigName = "AuthenticatedRentazoProjectServicePort";
 
-        private LTChannelFactorProvider<AuthenticatedRentazoProjectService> channelFactoryProvider = null;
+        private LTChannelFactoryProvider<AuthenticatedRentazoProjectService> channelFactoryProvider = null;
 
         public AuthenticatedRentazoProjectServiceClient(CasSessionType sessionType)
         {
-            this.channelFactoryProvider = new LTChannelFactorProvider<AuthenticatedRentazoProjectService>(
-              endpointConfigName, sessionType, CasServiceGroups.LanguageTerminal, null);
+            // Any session type but None calls with the session's authentication (002's current provider).
+            this.channelFactoryProvider = new LTChannelFactoryProvider<AuthenticatedRentazoProjectService>(
+              endpointConfigName, sessionType != CasSessionType.None, null, null, LTServiceEndpoints.CLIENT_PROJECT);
         }
 
         protected override AuthenticatedRentazoProjectService CreateChannel()
