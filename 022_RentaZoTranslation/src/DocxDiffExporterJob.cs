@@ -9,6 +9,7 @@ using RentaZo.CoreStructures;
 using System.Windows.Forms;
 using RentaZo.Controls;
 using RentaZo.Common;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation
 {

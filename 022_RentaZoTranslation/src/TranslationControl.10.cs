@@ -29,6 +29,7 @@ using System.Windows.Forms;
 using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 using GotoNextOptions = RentaZo.Controls.Application.UserSettings.GotoNextOptions;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation
 {

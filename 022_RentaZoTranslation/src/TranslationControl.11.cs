@@ -30,6 +30,7 @@ using RentaZo.Translation.Progress;
 using RentaZo.Translation.UserSettings;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation
 {

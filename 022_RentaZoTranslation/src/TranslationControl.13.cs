@@ -12,6 +12,7 @@ using System.Linq;
 using RentaZo.Common;
 using RentaZo.Controls.Application.UserSettings;
 using MouseSB;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation
 {

@@ -49,6 +49,7 @@ using System.Windows;
 using MouseSB;
 using LSCOptions = RentaZo.CoreStructures.LSCOptions;
 using MTRequestMetadata = RentaZo.TranslationEnvironment.MT.Common.MTRequestMetadata;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation
 {

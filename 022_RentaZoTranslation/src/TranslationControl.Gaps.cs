@@ -63,6 +63,7 @@ namespace RentaZo.Translation
 	using RentaZo.Translation.Lookup;
 	using Segment = RentaZo.CoreStructures.Segment;
 	using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+	using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 	/// <summary>
 	/// The designer half of the translation view and the handlers its other files subscribe, written from

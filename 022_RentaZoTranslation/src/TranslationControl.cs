@@ -27,6 +27,7 @@ using MouseSB;
 using Uniscribe;
 using Segment = RentaZo.CoreStructures.Segment;
 using Attr = Uniscribe.Attr;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation {
     

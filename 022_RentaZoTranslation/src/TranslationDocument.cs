@@ -44,6 +44,7 @@ using RentaZo.Controls.Application;
 using Segment = RentaZo.CoreStructures.Segment;
 using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
 using AppDefines = RentaZo.Common.AppDefines;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 // This is the document for translations.
 // It is associated with a file, but not with an opened editor.

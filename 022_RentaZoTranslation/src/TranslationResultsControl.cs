@@ -42,6 +42,7 @@ using RentaZo.TranslationMemory.Common;
 using DesignHelper = RentaZo.Common.DesignHelper;
 using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 using Language = RentaZo.Languages.Language;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation
 {

@@ -180,6 +180,17 @@ namespace RentaZo.TranslationMemory.Common
         }
 
         /// <summary>
+        /// The alignment export's form (225's AlignmentExportController): a translator's entry with no
+        /// context id; the local modification time is kept as UTC.
+        /// </summary>
+        public TMEntry(Segment sourceSeg, Segment targetSeg, bool fromAlignment, bool isCorrected, DateTime modified,
+            string documentName, TMEntryInfo tmEntryInfo, Segment precedingSegment, Segment followingSegment)
+            : this(sourceSeg, targetSeg, fromAlignment, isCorrected, Roles.Translator, modified.ToUniversalTime(), documentName,
+                tmEntryInfo, precedingSegment, followingSegment, null)
+        {
+        }
+
+        /// <summary>
         /// Builds the entry from shared entry info: the modifying user doubles as the creating
         /// user, and the modification time doubles as the creation date.
         /// </summary>

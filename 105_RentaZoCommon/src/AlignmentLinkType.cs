@@ -11,6 +11,11 @@ namespace RentaZo.Common
         AutoInsertion,
         KeepOrderUser,
         // 147's AlignmentGrid names AutoInsertion so.
-        AutoInsert = AutoInsertion
+        AutoInsert = AutoInsertion,
+        // 225's AlignmentExportController: an aligner's link not yet confirmed, a link the user made, and
+        // one the user confirmed (only the last two are exported).
+        Unconfirmed = AutoOrdinary,
+        Manual = KeepOrderUser,
+        Confirmed
     }
 }

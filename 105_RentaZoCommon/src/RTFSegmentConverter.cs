@@ -18,6 +18,14 @@ namespace RentaZo.Common
 
 		public static RTFSegmentConverter Instance => instance ?? (instance = new RTFSegmentConverter());
 
+		/// <summary>
+		/// Called after the fonts change (appearance page): drops the converter so the next use builds it afresh.
+		/// </summary>
+		public static void InitDrawingObjects()
+		{
+			instance = null;
+		}
+
 		public Segment RTF2Segment(string rtfText)
 		{
 			return RTF2Segment(rtfText, null, null, Guid.Empty);

@@ -37,6 +37,19 @@ namespace RentaZo.Common {
 		/// unparsable setting leaves the list as it is. Once added, "sq" stays for the life of the
 		/// process, even if the setting changes later.
 		/// </summary>
+		/// <summary>
+		/// The user-interface languages as three-letter ISO codes (the appearance page maps each back to a locale).
+		/// </summary>
+		public static StringCollection GetResLanguages() {
+			var result = new StringCollection();
+			foreach (string lang in GetSupportedGuiLangs()) {
+				string iso = Bridarix.Utils.LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(lang);
+				if (!string.IsNullOrEmpty(iso))
+					result.Add(iso);
+			}
+			return result;
+		}
+
 		public static StringCollection GetSupportedGuiLangs() {
 		    var pseudoLocalization = ConfigurationManager.AppSettings["PseudoTranslation"];
 		    bool doPseudoLocalization;

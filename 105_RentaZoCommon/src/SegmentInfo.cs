@@ -289,6 +289,11 @@ namespace RentaZo.Common
 			}
 		}
 
+		public int CountNotFindReplaceWarning
+		{
+			get { return this.Count - this.CountFindReplaceWarning; }
+		}
+
 		public int CountDocumentSyncMarks( int code )
 		{
 			if ( this.Count == 0 )
@@ -355,6 +360,20 @@ namespace RentaZo.Common
 				}
 			}
 			return merged;
+		}
+
+		/// <summary>
+		/// Clears all find/replace warnings.
+		/// </summary>
+		public void ClearFindReplaceWarnings()
+		{
+			for ( int i = this.Count - 1; i >= 0; i-- )
+			{
+				if ( this[i].GeneratorId == FindReplaceWarningProviderId )
+				{
+					this.RemoveAt( i );
+				}
+			}
 		}
 
 		/// <summary>

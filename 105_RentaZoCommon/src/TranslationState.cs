@@ -15,6 +15,9 @@ namespace RentaZo.Common {
         MachineTranslated,
         Rejected,
         Reviewer1Confirmed,
+        NotInvolved, // the old grid's status box (147 TranslationStatusCtrl) shows these three
+        NotTranslated,
+        PrefillZero,
         Confirmed = ManuallyConfirmed,
         Edited = PartiallyEdited,
         PreTranslation = PreTranslated,

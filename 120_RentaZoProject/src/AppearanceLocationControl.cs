@@ -3,6 +3,7 @@ using RentaZo.Application;
 using RentaZo.Common.Localizer;
 using System.Reflection;
 using RentaZo.Common;
+using CompositeConfigPage = RentaZo.Controls.CompositeConfigPage;
 
 namespace RentaZo.Project
 {

@@ -56,6 +56,7 @@ using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
 using FragAssSettings = RentaZo.TranslationEnvironment.Common.FragAssSettings;
 using PreTranslateAcceptance = RentaZo.Common.PreTranslateAcceptance;
 using HashHelper = Bridarix.Telemetry.Utils.HashHelper;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project
 {

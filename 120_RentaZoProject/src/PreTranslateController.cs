@@ -31,6 +31,7 @@ using RentaZo.Termbase;
 using RentaZo.TranslationMemory;
 using RentaZo.Application;
 using Segment = RentaZo.CoreStructures.Segment;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 
 namespace RentaZo.Project

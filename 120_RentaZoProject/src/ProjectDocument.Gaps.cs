@@ -19,6 +19,7 @@ using RentaZo.Termbase.Common;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Security;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 using static RentaZo.Activator.Common.Edition;
 
 namespace RentaZo.Project

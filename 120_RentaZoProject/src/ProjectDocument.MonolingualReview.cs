@@ -15,6 +15,7 @@ using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.TranslationEnvironment;
 using Segment = RentaZo.CoreStructures.Segment;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project
 {

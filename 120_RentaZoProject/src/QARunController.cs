@@ -18,6 +18,7 @@ using RentaZo.TranslationMemory.GUI;
 using RentaZo.Translation;
 using RentaZo.CoreStructures;
 using RentaZo.Controls.Application;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project
 {

@@ -21,5 +21,25 @@ namespace RentaZo.Project
         {
             get { return Registry.CurrentUser.CreateSubKey(@"Software\Bridarix\RentaZo"); }
         }
+
+        /// <summary>Whether the splash screen shows at start (the appearance page's check box); shown unless set to 0.</summary>
+        public static bool ShowSplashScreen
+        {
+            get
+            {
+                using (RegistryKey key = RentaZoLiteRegistryKeyReadOnly)
+                {
+                    object value = key.GetValue("ShowSplashScreen");
+                    return value == null || System.Convert.ToInt32(value) != 0;
+                }
+            }
+            set
+            {
+                using (RegistryKey key = RentaZoLiteRegistryKeyReadWrite)
+                {
+                    key.SetValue("ShowSplashScreen", value ? 1 : 0);
+                }
+            }
+        }
     }
 }

@@ -18,6 +18,7 @@ using RentaZo.Project.Logic;
 using Bridarix.Utils;
 using RentaZo.Project.LogicAndData.HandoffDelivery;
 using RentaZo.Project.Telemetry;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project
 {

@@ -18,7 +18,7 @@ namespace RentaZo.Controls
 
     public delegate void MouseOverControlEventHandler(Control control);
 
-    public delegate void RestoreRowVersionDelegate(TranslationRow tr);
+    public delegate void RestoreRowVersionDelegate(RentaZo.CoreStructures.TranslationRow tr);
 
     public static class RibbonCategoryNames
     {

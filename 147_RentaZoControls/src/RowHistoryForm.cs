@@ -14,11 +14,11 @@ namespace RentaZo.Controls
 {
 	public class RowHistoryForm : System.Windows.Forms.Form
 	{
-		private List<TranslationRow> rowHistory;
+		private List<RentaZo.CoreStructures.TranslationRow> rowHistory;
 		private List<TranslationRowHistoryElement> rowHistoryElements = new List<TranslationRowHistoryElement>();
 		private int currentMajorVersion;
 		private int currentMinorVersion;
-		private TranslationRow selectedRowHistoryElement;
+		private RentaZo.CoreStructures.TranslationRow selectedRowHistoryElement;
 		private string documentImportedBy;
 		private TimeStamp documentImportedAt;
 
@@ -36,7 +36,7 @@ namespace RentaZo.Controls
 		private DataGridViewTextBoxColumn User;
 		private Button btnRestoreVersion;
 
-		public RowHistoryForm(List<TranslationRow> RowHistory, int CurrentMajorVersion, int CurrentMinorVersion, TimeStamp DocumentImportedAt, string DocumentImportedBy)
+		public RowHistoryForm(List<RentaZo.CoreStructures.TranslationRow> RowHistory, int CurrentMajorVersion, int CurrentMinorVersion, TimeStamp DocumentImportedAt, string DocumentImportedBy)
 		{
 			InitializeComponent();
 

@@ -140,9 +140,9 @@ namespace RentaZo.Controls
 
             if (status != null)
             {
-                if (txtTarget.ReadOnly != (status.Locked || status.Readonly))
+                if (txtTarget.ReadOnly != (status.Locked || status.IsReadonly()))
                 {
-                    txtTarget.ReadOnly = status.Locked || status.Readonly;
+                    txtTarget.ReadOnly = status.Locked || status.IsReadonly();
                 }
             }
 
@@ -296,9 +296,9 @@ namespace RentaZo.Controls
                 // The first edit moves the status to TranslationStarted and reports it as a status
                 // change; later edits do not repeat this while the state is unchanged.
                 if (textChanged && ShowStatus && status != null
-                    && status.TranslationState != TranslationState.TranslationStarted)
+                    && status.TranslationState != TranslationState.PartiallyEdited)
                 {
-                    status.TranslationState = TranslationState.TranslationStarted;
+                    status.TranslationState = TranslationState.PartiallyEdited;
                     statusControl.UpdateShownValues();
                     this.statusControl_Status_StatusChanged(this, null);
                 }

@@ -6,13 +6,8 @@ using System.Windows.Forms;
 
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.Components.DocTags;
-using RentaZo.Common.Components.Highlighting;
-using RentaZo.Common.Components.TextUtilities;
 using RentaZo.Common.Interfaces;
 using RentaZo.Framework;
-using RentaZo.Framework.Collections;
-using RentaZo.Framework.Localization;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory.Common;
 
@@ -1536,7 +1531,7 @@ namespace RentaZo.Controls
 		public void SetLockStateofRow(int rowidx, bool newState)
 		{
 			// Rows marked ReadonlyWithoutLocking are never locked or unlocked here.
-			if (this.StatusCollection[rowidx].ReadonlyWithoutLocking) { return; }
+			if (this.StatusCollection[rowidx].IsReadonlyWithoutLocking()) { return; }
 
 			//It can happen that the status is changed from another thread while saving document.
 			//This way only one status change is reported to the other clients.
@@ -1545,8 +1540,8 @@ namespace RentaZo.Controls
 			// The lock also sets NoSplitJoinMQ on both segments, and the status is flagged dirty
 			// so it gets saved.
 			this.StatusCollection[rowidx].Locked = newState;
-			this.sourceSegments[rowidx].NoSplitJoinMQ = newState;
-			this.targetSegments[rowidx].NoSplitJoinMQ = newState;
+			if (newState) { this.sourceSegments[rowidx].AddNoSplitJoinReason(); this.targetSegments[rowidx].AddNoSplitJoinReason(); }
+			else { this.sourceSegments[rowidx].RemoveNoSplitJoinReason(); this.targetSegments[rowidx].RemoveNoSplitJoinReason(); }
 
 			this.StatusCollection[rowidx].dirty = true;
 

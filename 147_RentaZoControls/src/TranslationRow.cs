@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using RentaZo.Common;
-using RentaZo.Common.Support;
 using RentaZo.Common.Application;
 
 
@@ -613,8 +612,8 @@ namespace RentaZo.Controls
 
 			// ReadOnly is written only when it changes, to avoid needless updates to the text box.
 			if( status != null )
-				if( txtTarget.ReadOnly != (status.Locked || status.Readonly) )
-					txtTarget.ReadOnly = (status.Locked || status.Readonly);
+				if( txtTarget.ReadOnly != (status.Locked || status.IsReadonly()) )
+					txtTarget.ReadOnly = (status.Locked || status.IsReadonly());
 
 			// adjust cursor pos to last char
 			int origT = txtTarget.Text.Length- txtTarget.SelectionStart;
@@ -1043,7 +1042,7 @@ namespace RentaZo.Controls
 				int oldSelectedRowsCount = TranslationGrid.SelectedRows.Count;
 				// Without Ctrl or Shift, and with no drag in progress, the click starts a new
 				// selection.
-				int[] previouslySelected = TranslationGrid.PreviouslySelected; // cache the array
+				int previouslySelected = TranslationGrid.PreviouslySelected; // cache the index
 
 				if(TranslationGrid.MouseMultiSelectStart < 0 && !ctrlPressed && !shiftPressed)
 					TranslationGrid.ClearSelection();

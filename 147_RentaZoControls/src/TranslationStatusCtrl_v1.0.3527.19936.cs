@@ -134,7 +134,7 @@ namespace RentaZo.Controls
 				// States not listed here leave the label with the colour it had before.
 				switch (dataSource.TranslationState)
 				{
-					case TranslationState.Untranslated :
+					case TranslationState.NotStarted :
 					case TranslationState.NotInvolved:
 						this.lblMatchRate.BackColor = colorMatchRateNotStarted;
 						break;

@@ -27,6 +27,7 @@ using System.IO;
 using RentaZo.Common.Application;
 using RentaZo.Common.Resources;
 using Segment = RentaZo.CoreStructures.Segment;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Termbase
 {

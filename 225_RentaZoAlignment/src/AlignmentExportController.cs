@@ -6,6 +6,11 @@ using RentaZo.Common.Application;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Common.ResFx;
+// The older names this controller uses, pointed at the current classes: 169's ProjectTMManager is the
+// memory manager, 071's Segment (what TMEntry and 158's aligned rows hold) the segment.
+using TranslationMemoryManager = RentaZo.TranslationMemory.ProjectTMManager;
+using ISegment = RentaZo.CoreStructures.Segment;
+using SegmentCollection = System.Collections.Generic.IList<RentaZo.CoreStructures.Segment>;
 
 #pragma warning disable 693
 namespace RentaZo.Alignment
@@ -33,8 +38,8 @@ namespace RentaZo.Alignment
         private int exportedCount;
         private int allCount;
 
-        private ObjectBatchContainer entryBatchContainer
-            = new ObjectBatchContainer(RentaZo.Common.Application.GlobalApplicationData.BatchSize, typeof(TMEntry));
+        private ObjectBatchContainer<TMEntry> entryBatchContainer
+            = new ObjectBatchContainer<TMEntry>(RentaZo.Common.Application.GlobalApplicationData.BatchSize);
 
         AlignmentExportController(Form ownerForm, SegmentCollection source, SegmentCollection target, AlignmentLinkCollection links,
             TranslationMemoryManager translationMemoryManager, ConfirmAllUnconfirmedDelegate confirmDelegate, LanguagePair documentLanguagePair)
@@ -54,7 +59,7 @@ namespace RentaZo.Alignment
             string caption;
             string question;
 
-            ResourceProjectInfo targetLangTMInfo = translationMemoryManager.GetPrimaryInfo(documentLanguagePair.Target.ShortName);
+            ResourceProjectInfo targetLangTMInfo = translationMemoryManager.GetPrimaryInfo(documentLanguagePair.Target.LangCode);
 
             // With no primary memory for the target language there is nowhere to export, so the
             // user is warned and nothing is written.
@@ -130,7 +135,7 @@ namespace RentaZo.Alignment
         /// </summary>
         void exportDocumentInBackground()
         {
-            ResourceProjectInfo targetLangTMInfo = TranslationMemoryManager.Instance.GetPrimaryInfo(this.documentLanguagePair.Target.ShortName);
+            ResourceProjectInfo targetLangTMInfo = TranslationMemoryManager.Instance.GetPrimaryInfo(this.documentLanguagePair.Target.LangCode);
 
             TranslationMemoryManager.Instance.BeginBatchAddEntry(targetLangTMInfo.GenericGlobalInfo as TMGlobalInfo);
             try

@@ -9,6 +9,7 @@ using RentaZo.Controls.EditBox;
 using RentaZo.CoreStructures;
 using Segment = RentaZo.CoreStructures.Segment;
 using RentaZo.QA;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Translation
 {

@@ -26,6 +26,7 @@ using Bridarix.Utils.Serialization;
 using Bridarix.Utils.Utils;
 using RentaZo.Translation.Versioning.Converters;
 using RentaZo.Controls.EditBox;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.MinorStore
 {

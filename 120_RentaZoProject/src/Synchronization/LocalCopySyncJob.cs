@@ -37,6 +37,7 @@ using RentaZo.Translation.Storage;
 using RentaZo.Common.Remoting;
 using Bridarix.Utils.Serialization;
 using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.Synchronization
 {

@@ -5,6 +5,7 @@ using RentaZo.CoreStructures;
 using RentaZo.QA;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.TabDocuments.SegmentInfoListing;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.Dialogs.ResolveErrorsWarnings
 {

@@ -45,6 +45,7 @@ using RentaZo.Translation.Storage;
 using RentaZo.Activator.Common;
 using Bridarix.Utils.Legacy.ResourceAssigner;
 using System.Collections;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.LogicAndData.LocalCopyProject {
     public class LocalCopySyncJob : JobBaseWithExecutionContext<IGuiContextProgressForm> {

@@ -27,6 +27,7 @@ using RentaZo.Translation;
 using RentaZo.Translation.Data;
 using static RentaZo.Translation.DocumentAccessor;
 using RentaZo.Translation.Storage;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.LogicAndData.LocalCopyProject
 {

@@ -12,7 +12,10 @@ using RentaZo.Common;
 using RentaZo;
 using RentaZo.Project;
 using RentaZo.Common.Application;
-using RentaZo.Common.Types;
+using ConfigPageBase2 = RentaZo.Controls.ConfigPageBase2; // was using RentaZo.Common.Types (in no part)
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
+using Language = RentaZo.Languages.Language;
 using RentaZo.Common.Localizer;
 namespace RentaZo.Application
 {
@@ -624,7 +627,7 @@ namespace RentaZo.Application
 					ci = new CultureInfo(LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(resLanguages[i]));
 					// Japanese is offered only when the activation check returns 1 or Japanese is
 					// already the current UI language. All other cultures are always kept.
-					if ((ci.ToString () == "ja") && (RentaZo.Common.ActivationHandler.Activator.GetAuthCode (200) == 1 || uiLanguage =="ja"))
+					if ((ci.ToString () == "ja") && (RentaZo.Common.Activation.ActivationHandler.GetAuthCode (200) == 1 || uiLanguage =="ja"))
 					{
 						this.uiLanguagesCultureInfos.Add(ci);
 					}
@@ -666,7 +669,7 @@ namespace RentaZo.Application
 				// both places or in neither.
 				if (lng=="jpn")
                 {
-					if (RentaZo.Common.ActivationHandler.Activator.GetAuthCode (200) == 1 || uiLanguage =="ja")
+					if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode (200) == 1 || uiLanguage =="ja")
 					{
 						Language lang = new Language(lng);
 						this.cmbUILanguage.Items.Add(lang.LongName);

@@ -18,5 +18,20 @@ namespace RentaZo.Application
 			ProjectCorpusManager.EnsureCreatedAsync();
 			MuseManager.EnsureCreatedAsync();
 		}
+
+		/// <summary>
+		/// Redraws every open translation document, after appearance settings (fonts, colours) change.
+		/// </summary>
+		public void UpdateAllDocUI()
+		{
+			for (int i = 0; i < WindowManager.Documents.Count; i++)
+			{
+				RentaZo.Translation.TranslationControl transCtrl = WindowManager.Documents[i].DocumentControl as RentaZo.Translation.TranslationControl;
+				if (transCtrl != null)
+				{
+					transCtrl.UpdateView();
+				}
+			}
+		}
 	}
 }

@@ -23,6 +23,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Segment = RentaZo.CoreStructures.Segment;
 using DesignHelper = RentaZo.Common.DesignHelper;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {

@@ -28,6 +28,7 @@ using Segment = RentaZo.CoreStructures.Segment;
 using DesignHelper = RentaZo.Common.DesignHelper;
 using CommandHandler = RentaZo.ApplicationFramework.CommandBinding.CommandHandler;
 using InlineTagShowState = RentaZo.Controls.InlineTagShowState;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {

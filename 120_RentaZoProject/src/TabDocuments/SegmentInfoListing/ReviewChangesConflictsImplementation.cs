@@ -20,6 +20,7 @@ using RentaZo.Utils.Gui;
 using System.Collections.ObjectModel;
 using DesignHelper = RentaZo.Common.DesignHelper;
 using Keys = System.Windows.Forms.Keys;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 {

@@ -33,6 +33,7 @@ using Image = System.Drawing.Image;
 using DesignHelper = RentaZo.Common.DesignHelper;
 using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
 using UserApplicationData = RentaZo.Controls.Application.UserSettings.UserApplicationData;
+using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
 #endregion
 
