@@ -9,5 +9,7 @@ namespace RentaZo.Common.LanguageTerminal
         Review2 = 1,
         Translation = 2,
         TRACK = 3,
+        // 120's local finances model: the activity of a project with no Language Terminal connection.
+        None = -1,
     }
 }

@@ -19,4 +19,7 @@ public class DocumentImportTelemetryAspect
 	public string ServerUrl { get; set; }
 
 	public bool IsInternalTask { get; set; }
+
+	// 120's TransPDFDocumentImportJob marks the bilingual files of a translated PDF.
+	public bool FromPdfTransPDFImport { get; set; }
 }

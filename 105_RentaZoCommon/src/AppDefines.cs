@@ -12,6 +12,10 @@ namespace RentaZo.Common
 		public static readonly string AppName = "rentaZo";
 		/// <summary> The help file the older help callers name (HelpHelper.ShowHelp(HelpFileName, topic)). </summary>
 		public static readonly string HelpFileName = AppName + ".chm";
+		/// <summary> Help topics of the new-project wizard's pages: project data, documents, translation memories (120's TransitPackageImportForm). </summary>
+		public static readonly string WizardNewProject1 = "New-project-wizard-project-data.html";
+		public static readonly string WizardNewProject2 = "New-project-wizard-documents.html";
+		public static readonly string WizardNewProject3 = "New-project-wizard-translation-memories.html";
 		/// <summary> Folder name under the user's and the machine's application data folders. </summary>
 		public static readonly string ClientAppDirName = "rentaZo";
 		public static readonly string ServerAppDirName = "rentaZo Server";

@@ -976,6 +976,12 @@ namespace RentaZo.Common
 			this.progressDelta.AppendLine(text);
 		}
 
+		// 120's RestoreFromBackupController logs its failures in colour.
+		public void SafeAppendLine(string text, Color color)
+		{
+			this.progressDelta.AppendLine(text, color);
+		}
+
 		public void SafeInsertLineBeforeLast(string text, Color color)
 		{
 			this.Invoke(new SimpleDelegate(

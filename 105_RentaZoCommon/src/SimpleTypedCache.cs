@@ -46,6 +46,15 @@ namespace RentaZo.Common
 			lastUpdate = DateTime.UtcNow;
 		}
 
+		/// <summary>
+		/// Construct a SimpleCache class without an invalidation interval (written from its caller, 120's local
+		/// finances model): the data is recalculated by the updater whenever it is requested.
+		/// </summary>
+		public SimpleTypedCache(T data, UpdaterDelegate updater)
+			: this(data, TimeSpan.Zero, updater)
+		{
+		}
+
 
 		/// <summary>
 		/// Retrieves the cached data

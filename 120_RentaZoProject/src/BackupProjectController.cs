@@ -9,34 +9,34 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using RentaZo.Common;
-using RentaZo.MainCode;
 using RentaZo.Project;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.ManageProjects;
-using RentaZo.Application.OLAP;
 using RentaZo.Translation;
 using RentaZo.Common.Application;
 using RentaZo.Framework;
 using RentaZo.Application;
-using RentaZo.Application.Logging;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.QA;
 using RentaZo.Project.LogicAndData.ExportPath;
-using RentaZo.Project.ManageProjects.Rec;
 using RentaZo.ReferenceDocuments;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment;
-using RentaZo.TranslationEnvironment.GUI.Rec;
 using RentaZo.TranslationMemory;
-using RentaZo.Common.ActivationHandler;
 using RentaZo.TranslationMemory.Common;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Management;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.Transport;
 using RentaZo.ReferenceDocuments.CorpusManager;
+using RentaZo.Common.Activation;
+using RentaZo.Project.ExportPath;
+// The older project list row, time stamp and serializer, pointed at the current ones.
+using ProjectDislayedRecord = RentaZo.Project.ProjectList.ProjectItemViewModel;
+using TimeStamp = Bridarix.Utils.TimeStamp;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 namespace RentaZo.Project
 {
@@ -214,7 +214,7 @@ namespace RentaZo.Project
                             (!this.progressForm.IsCancelled) &&
                             (record.GetInfo().CoreInfo.MasterProjectGuid == record.GetInfo().CoreInfo.ID))
                         {
-                            backupInfo.clientVersion  = ActivationHandler.Activator.GetMainProductVersion(true);
+                            backupInfo.clientVersion  = ActivationHandler.GetMainProductVersion();
                             backupInfo.paib = record.GetInfo();
 
                             // The project folder is copied under Projects using the displayed
@@ -450,11 +450,11 @@ namespace RentaZo.Project
 
                     // The corpus is held exclusively while the export job runs and is always
                     // released in the finally block, even if the export fails or is cancelled.
-                    ClientCorpusManager.Instance.GetCorpusExclusive(corpusOneRecord);
+                    CorpusFunctions.GetCorpusExclusive(corpusOneRecord);
                     try
                     {
                         CorpusBinaryExporterToZip corpusExporter = new CorpusBinaryExporterToZip(
-                            corpusOneRecord, Path.Combine(this.temporaryPath, "Corpora"),
+                            corpusOneRecord.Guid, corpusOneRecord.FullPath, Path.Combine(this.temporaryPath, "Corpora"),
                             corpusOneRecord.Guid.ToString());
                         ClientJobManager.Instance.RegisterLocalJob(corpusExporter, false);
                         try
@@ -477,7 +477,7 @@ namespace RentaZo.Project
                     }
                     finally
                     {
-                        ClientCorpusManager.Instance.ReleaseCorpusExclusive(corpusOneRecord);
+                        CorpusFunctions.ReleaseCorpusExclusive(corpusOneRecord);
                     }
                 }
             }

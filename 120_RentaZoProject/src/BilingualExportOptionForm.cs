@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using DocumentDir = RentaZo.Common.Application.UserApplicationData;
+using LanguageData = RentaZo.Languages.LanguageData;
 
 using RentaZo.Common;
 using RentaZo.Common.Application;
@@ -22,6 +23,14 @@ using RentaZo.Translation2SQL;
 
 using RentaZo.Project;
 using Localize = RentaZo.Common.Localizer.ControlLocalizer;
+using HelpHelper = RentaZo.Controls.HelpHelper;
+using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
+using ExportModeEnum = RentaZo.Project.TranslationDocExportController.ExportModeEnum;
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older DocumentInfo is out, see 022's csproj)
+using BiLingExportLanguagesControl = RentaZo.Project.TranslationDocImportExport.BilingualExportLanguagesControl; // the built languages page of the bilingual export wizard
+using TwoColumnRTFExportConfigControl = RentaZo.Project.TranslationDocImportExport.TwoColumnRTFExportConfigControl; // the built two-column RTF page of the bilingual export wizard
+using FileAlreadyExistsForm = RentaZo.Project.TranslationDocImportExport.FileAlreadyExistsForm;
+using RelativeExportPathProblemForm = RentaZo.Project.TranslationDocImportExport.RelativeExportPathProblemForm;
 
 namespace RentaZo.Project {
 	public class BiLingualExportOptionForm : Form {
@@ -122,7 +131,7 @@ namespace RentaZo.Project {
             pnlPage.Controls.Add(exportLanguagesControl);
             exportLanguagesControl.Dock = DockStyle.Fill;
 
-            twoColumnRTFConfigControl = new RentaZo.Project.Dialogs.BiLingImportExport.TwoColumnRTFExportConfigControl();
+            twoColumnRTFConfigControl = new TwoColumnRTFExportConfigControl();
 
             twoColumnRTFConfigControl.MultipleDocsExported = multiplefiles && (!allLangMode);
             
@@ -328,11 +337,11 @@ namespace RentaZo.Project {
                 // simple formatting. It appears only when the project source or any document
                 // target is a right-to-left language. Declining leaves the wizard open on the
                 // current page.
-                if (exportFormatControl.Options.ExportMode == ExportModeEnum.OneDocPerLangRTF
+                if (exportFormatControl.Options.ExportMode == ExportModeEnum.BilingualRTF
                     && exportFormatControl.Options.BilingualRTFSimpleFormatting)
                 {
-                    if (RentaZo.Common.Application.LangInfo.Instance.RTLLanguages.Contains(sourceLangCode)
-                        || exportableDocInfos.Find(di => RentaZo.Common.Application.LangInfo.Instance.RTLLanguages.Contains(di.TargetLangCode)) != null)
+                    if (LanguageData.IsRTL(sourceLangCode)
+                        || exportableDocInfos.Find(di => LanguageData.IsRTL(di.TargetLangCode)) != null)
                     {
                         if (MessageBox.Show(this,
                             RentaZoResourceManager.Instance.GetString("Project.BilingualExport.RTFBilingRTFWarning.Text"),
@@ -564,11 +573,11 @@ namespace RentaZo.Project {
             // Known formats get a fixed filter label, and XLIFF keeps its actual extension. Any
             // other format builds a label from the ending, for example "ABC Files (*.abc)" from
             // "abc".
-            if (this.Options.ExportMode == ExportModeEnum.bilingualDocx) // Extension==.mbd
+            if (this.Options.ExportMode == ExportModeEnum.RentaZoBilingual) // Extension==.mbd
             {
                 title = RentaZoResourceManager.Instance.GetString("Project.RentaZoBilingualDocuments.FilterText") + " (*.mbd)";
             }
-            else if (this.Options.ExportMode == ExportModeEnum.OneDocPerLangRTF) // Extension==.doc
+            else if (this.Options.ExportMode == ExportModeEnum.BilingualRTF) // Extension==.doc
             {
                 title = RentaZoResourceManager.Instance.GetString("Project.BilingualRTFDocuments.FilterText") + " (*.doc)";
             }
@@ -617,7 +626,7 @@ namespace RentaZo.Project {
             this.btnVariable1 = new System.Windows.Forms.Button();
             this.btnVariable2 = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
-            this.horizontalLine = new RentaZo.Common.HorizontalLine();
+            this.horizontalLine = new HorizontalLine();
             this.wizardHeader = new RentaZo.Common.WizardHeader();
             this.btnHelp = new System.Windows.Forms.Button();
             this.btnVariable3 = new System.Windows.Forms.Button();

@@ -8,8 +8,10 @@ namespace RentaZo.Project
 
 	using Bridarix.Utils.GUI;
 
+	using RentaZo.Common;
 	using RentaZo.Common.GUI;
 	using RentaZo.Common.ResFx;
+	using RentaZoMenuStripRenderer = RentaZo.Controls.MenuStripRendererProvider;
 
 	/// <summary>
 	/// Settings panel for deleted documents. Its only command opens the history reports of one

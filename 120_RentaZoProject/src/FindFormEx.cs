@@ -23,6 +23,7 @@ using RentaZo.CoreStructures;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {
@@ -192,7 +193,7 @@ namespace RentaZo.Project
         /// <summary>
         /// Currently selected scope (user might not have confirmed this scope yet).
         /// </summary>
-        private Scope currentScope = Scope.AllTrDocs;
+        private Scope currentScope = Scope.Project;
 
         /// <summary>
         /// Position of the match that the user last confirmed.
@@ -293,7 +294,7 @@ namespace RentaZo.Project
             // The main window owns the dialog, so the dialog stays above it.
             this.Owner = RentaZoApp.Instance.MainWindow;
 
-            ctrl = new FindReplaceController();
+            ctrl = FindReplaceController.Instance;
 
             scopeSelectionControl1.SetActiveDocumentAvailableOptions(ScopeSelectionControl.ActiveDocAvailableOptions.IsISearchable);
 
@@ -314,7 +315,7 @@ namespace RentaZo.Project
                 currentScope = this.scopeSelectionControl1.Scope = Scope.FromCursor;
 				var trd = RentaZoApp.Instance.WindowManager.ActiveDocument as TranslationDocument;
                 if( trd.DocumentControl != null && ((TranslationControl)trd.DocumentControl).GetSelectedRowIndexes().Length > 0)
-                    this.scopeSelectionControl1.Scope = currentScope = Scope.SelectionOnCurrentDocument;
+                    this.scopeSelectionControl1.Scope = currentScope = Scope.Selection;
 			}
 
 			// User cannot do anything in the views panel:
@@ -726,9 +727,9 @@ namespace RentaZo.Project
                     && ((ProjectDocument)RentaZoApp.Instance.WindowManager.ActiveDocument).ViewInfos.Count > 0)
                 {
                     // In the views panel only a view scope is valid, so any other scope is
-                    // replaced by AllViews.
-                    if (currentScope != Scope.SelectedViews && currentScope != Scope.AllViews && currentScope != Scope.AllOpenedViews)
-                        currentScope = this.scopeSelectionControl1.Scope = Scope.AllViews;
+                    // replaced by ProjectViews.
+                    if (currentScope != Scope.SelectedNamedViews && currentScope != Scope.ProjectViews && currentScope != Scope.OpennedViews)
+                        currentScope = this.scopeSelectionControl1.Scope = Scope.ProjectViews;
                     this.chkScope.Enabled = true;
                     markAllEnabled = true;
                     replaceEnabled = true;
@@ -738,9 +739,9 @@ namespace RentaZo.Project
                 else
                 {
                     // Outside the views panel only a document scope is valid, so any other scope
-                    // falls back to AllTrDocs.
-                    if (currentScope != Scope.AllTrDocs && currentScope != Scope.SelectedDocs && currentScope != Scope.AllOpenedDocs)
-                        currentScope = this.scopeSelectionControl1.Scope = Scope.AllTrDocs;
+                    // falls back to Project.
+                    if (currentScope != Scope.Project && currentScope != Scope.SelectedDocuments && currentScope != Scope.OpennedDocuments)
+                        currentScope = this.scopeSelectionControl1.Scope = Scope.Project;
                     this.chkScope.Enabled = true;
                     markAllEnabled = true;
                     replaceEnabled = true;
@@ -783,7 +784,7 @@ namespace RentaZo.Project
             {
                 this.chkScope.Enabled = false;
                 this.chkScope.Checked = false;
-                currentScope = Scope.CurrentDocument;
+                currentScope = Scope.ActiveDocument;
                 markAllEnabled = false;
                 onlyTargetReplaceEnabled = false;
                 this.chkListResults.Enabled = false;
@@ -793,7 +794,7 @@ namespace RentaZo.Project
             {
                 this.chkScope.Enabled = false;
                 this.chkScope.Checked = false;
-                currentScope = Scope.CurrentDocument;
+                currentScope = Scope.ActiveDocument;
                 markAllEnabled = false;
                 onlyTargetReplaceEnabled = false;
                 this.chkListResults.Enabled = false;
@@ -843,8 +844,8 @@ namespace RentaZo.Project
 
             switch (currentScope)
             {
-                case Scope.AllTrDocs:
-                case Scope.QuickScope:
+                case Scope.Project:
+                case Scope.AllDocuments:
                     // Opened non-view translation documents are ordered starting at the active one
                     // and then wrapping around. The remaining project documents come after them.
                     // For example, with open A, B (active) and C, the order is B, C, A, then the
@@ -882,7 +883,7 @@ namespace RentaZo.Project
                         from = (RentaZoApp.Instance.WindowManager.ActiveDocument as ISearchable).SearchPosition;
                     break;
 
-                case Scope.AllViews:
+                case Scope.ProjectViews:
                     List<ProjectTranslationDocumentInfo> beforeListvs = new List<ProjectTranslationDocumentInfo>();
                     List<ProjectTranslationDocumentInfo> afterListvs = new List<ProjectTranslationDocumentInfo>();
                     bool afterCurrentvs = false;
@@ -913,15 +914,15 @@ namespace RentaZo.Project
                         from = (RentaZoApp.Instance.WindowManager.ActiveDocument as ISearchable).SearchPosition;
                     break;
 
-                case Scope.SelectedDocs:
+                case Scope.SelectedDocuments:
                     specifiedTrDocInfos = curr.SelectedTranslationDocuments;
                     break;
 
-                case Scope.SelectedViews:
+                case Scope.SelectedNamedViews:
                     specifiedTrDocInfos = curr.SelectedViews;
                     break;
 
-                case Scope.CurrentDocument:
+                case Scope.ActiveDocument:
                     specifiedDocuments = new ISearchable[1];
                     specifiedDocuments[0] = RentaZoApp.Instance.WindowManager.ActiveDocument as ISearchable;
 
@@ -931,7 +932,7 @@ namespace RentaZo.Project
                     forceWrapAround = true;
                     break;
 
-                case Scope.SelectionOnCurrentDocument:
+                case Scope.Selection:
                     specifiedDocuments = new ISearchable[1];
                     specifiedDocuments[0] = RentaZoApp.Instance.WindowManager.ActiveDocument as ISearchable;
 
@@ -951,7 +952,7 @@ namespace RentaZo.Project
 
                     break;
 
-                case Scope.AllOpenedDocs:
+                case Scope.OpennedDocuments:
                     List<ISearchable> beforeDocList = new List<ISearchable>();
                     List<ISearchable> afterDocList = new List<ISearchable>();
                     bool afterCurrentDoc = false;
@@ -977,7 +978,7 @@ namespace RentaZo.Project
 
                     break;
 
-                case Scope.AllOpenedViews:
+                case Scope.OpennedViews:
                     List<ISearchable> beforeViewList = new List<ISearchable>();
                     List<ISearchable> afterViewList = new List<ISearchable>();
                     bool afterCurrentView = false;
@@ -1020,7 +1021,7 @@ namespace RentaZo.Project
             }
             else
             {
-                chkWrapAround.Tag = chkWrapAround.Enabled = specifiedDocuments[0].CanWrapAround && currentScope != Scope.SelectionOnCurrentDocument;
+                chkWrapAround.Tag = chkWrapAround.Enabled = specifiedDocuments[0].CanWrapAround && currentScope != Scope.Selection;
             }
 
             if (specifiedDocuments != null)
@@ -1104,7 +1105,7 @@ namespace RentaZo.Project
 				if ( foundPos == null )
 				{
 					// No message is shown for a selection scope when no more matches are found.
-					if ( currentScope != Scope.SelectionOnCurrentDocument )
+					if ( currentScope != Scope.Selection )
 					{
 						string msg = RentaZoResourceManager.Instance.GetString("FindReplace.NoMoreMatches");
 						string caption = RentaZoResourceManager.Instance.GetString("FindReplace.Caption");
@@ -1165,7 +1166,7 @@ namespace RentaZo.Project
                         }
 				    }
 
-                    assureNoFocusLost(delegate { ctrl.CurrentlySearched.ShowMatch(foundPos, this.cmbFind.Text); });
+                    assureNoFocusLost(delegate { ctrl.CurrentlySearched.ShowMatch(ctrl.LastFindResult); });
                 }
 			}
 			finally

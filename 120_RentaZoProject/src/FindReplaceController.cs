@@ -15,19 +15,20 @@ using RentaZo.Termbase.GUI;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
 using RentaZo.Translation;
-using RentaZo.Translation.GUI;
 using RentaZo.Termbase;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Application;
 using RentaZo.QAInterfaces;
 using RentaZo.QA;
-using RentaZo.MonolingualReview.GUI;
 using RentaZo.QA.GUI;
-using RentaZo.TEX.GUI;
 
 using RentaZo.Common.Data;
 using Bridarix.Utils.GUI;
 using Bridarix.Utils.Delegates;
+using System.Collections.Generic;
+using RentaZo.Controls.FindReplace;
+using RentaZo.Controls.Application.UserSettings;
+using RentaZo.Project.LogicAndData.FindReplace;
 
 #endregion
 
@@ -38,7 +39,7 @@ namespace RentaZo.Project
     /// <summary>
     /// A Find and replace segment, megtalált szó, vagy replace próba lista.
     /// </summary>
-    public class FindReplaceController
+    public partial class FindReplaceController
     {
         #region Private variables
         /// <summary>
@@ -56,7 +57,7 @@ namespace RentaZo.Project
         private bool needToCloseActualTrdoc = false;
         private int actualDocumentIndex;
 
-        private FindPosition fromPosition, limitPosition;
+        private DocFindPosition fromPosition, limitPosition;
 
         private ISearchable currentlySearched;
 
@@ -96,10 +97,10 @@ namespace RentaZo.Project
             this.actualISearchableDocuments = docs;
             this.actualDocumentIndex = 0;
 
-            this.fromPosition = new FindPosition(0, fromPosition);
+            this.fromPosition = new DocFindPosition(0, fromPosition);
             // Without an explicit limit, the start position doubles as the limit, so a wrapped
             // search stops where it began.
-            this.limitPosition = new FindPosition(0, limitPosition ?? fromPosition);
+            this.limitPosition = new DocFindPosition(0, limitPosition ?? fromPosition);
             // Records whether the caller gave a limit; only then is the limit applied on the first
             // pass, before any wrap-around.
             this.alwaysForwardLimitPosition = limitPosition != null;
@@ -191,8 +192,8 @@ namespace RentaZo.Project
 
             using (new CursorChanger(Cursors.WaitCursor))
             {
-                foundPosition = currentlySearched.FindNext(
-                    text, prevMatchCase, prevSourceTarget, prevWholeWords,
+                foundPosition = findInDocument(currentlySearched,
+                    text,
                     fromPosition.DocumentIndex == this.actualDocumentIndex ? fromPosition.PositionInsideDocument : null,
                     (wrappingAround || alwaysForwardLimitPosition) && limitPosition.DocumentIndex == this.actualDocumentIndex
                     ? limitPosition.PositionInsideDocument : null);
@@ -220,9 +221,9 @@ namespace RentaZo.Project
                     int warningTypeId = srcSide ? 1 : 2;
                     string warningTypeDisplay = srcSide ? RentaZoResourceManager.Instance.GetString("FindReplace.WarningText.001") : RentaZoResourceManager.Instance.GetString("FindReplace.WarningText.002");
 
-                    Segment	sgm= currentlySearched.GetSegmentAtPosition(foundPosition);
+                    RentaZo.CoreStructures.Segment	sgm= currentlySearched.GetSegmentAtPosition(foundPosition);
                     SegmentCheckInfo warning = new SegmentCheckInfo(
-                        ErrorWarningProviderID.FindAndReplace, warningTypeId,
+                        ErrorWarningProviderID.FindAndReplace, warningTypeId, 0x1FFFFFFF,
 										warningTypeDisplay, warningTypeDisplay, "", null, true, srcSide,
                                         foundPosition.CharPos, text.Length, 
                                         sgm.GetHashCode(),
@@ -232,10 +233,10 @@ namespace RentaZo.Project
                     Guid checkId = currentlySearched.MatchAddWarning(foundPosition, warning, !markAll && !replaceAll);
 
                     SegmentCheckDisplayInfo checkDisplayInfo = new SegmentCheckDisplayInfo(warning, checkId,
-                        currentlySearched.DisplayName, currentlySearched.DocumentGuid,
-                        foundPosition.Row, SegmentCheckDisplayInfo.SegmentCheckType.FindReplace, true, false);
-                    checkDisplayInfo.SourceSide = srcSide;
-					checkDisplayInfo.SegmentTextWithTags = sgm.TextWithTags();
+                        currentlySearched.DisplayName, currentlySearched.FullPath, currentlySearched.DocumentGuid,
+                        foundPosition.Row, SegmentCheckDisplayInfo.SegmentCheckType.FindReplace, false);
+                    checkDisplayInfo.FoundIn = srcSide ? FindWhereScope.Source : FindWhereScope.Target;
+					checkDisplayInfo.SegmentText = sgm.TextWithTags();
 
                     if (currentlySearched is TranslationDocument)
                     {
@@ -307,7 +308,13 @@ namespace RentaZo.Project
             bool wasReplace = false;
             try
             {
-                wasReplace= doc.Replace(pos, lenght, newvalue, dontSpoilFormatting, matchCase, askIfFormattingProblem, saveAndUpdateUI, out formattProblem);
+                // The replace of the current documents takes the replaced length on the position
+                // and its options in one record.
+                pos.Length = lenght;
+                SegmentReplaceResult replaceResult = doc.Replace(pos, new ReplaceOptions(newvalue, matchCase, dontSpoilFormatting, false, false, false,
+                    UserApplicationData.Instance.AllowReplacementsInSourceSegments, false, "", askIfFormattingProblem, saveAndUpdateUI), null);
+                wasReplace = replaceResult.Succeeded;
+                formattProblem = replaceResult.FormattingSpoiled;
             }
             catch (ReplaceFailedException)
             { return false; }
@@ -334,19 +341,19 @@ namespace RentaZo.Project
                     warningText = RentaZoResourceManager.Instance.GetString("FindReplace.WarningText.005");
                 }
 
-                Segment	sgm= doc.GetSegmentAtPosition(pos);
+                RentaZo.CoreStructures.Segment	sgm= doc.GetSegmentAtPosition(pos);
 
                 SegmentCheckInfo warning = new SegmentCheckInfo(
-                        ErrorWarningProviderID.FindAndReplace, warningType,
+                        ErrorWarningProviderID.FindAndReplace, warningType, 0x1FFFFFFF,
                         warningText, warningText, "", null, true, pos.Side == 1,
                         pos.CharPos, lenght, 
                         sgm.GetHashCode(), null, false);
                 SegmentCheckDisplayInfo checkDisplayInfo = new SegmentCheckDisplayInfo(warning, Guid.Empty,
-                    currentlySearched.DisplayName, currentlySearched.DocumentGuid,
-                    pos.Row, SegmentCheckDisplayInfo.SegmentCheckType.Warning, true, false);
+                    currentlySearched.DisplayName, currentlySearched.FullPath, currentlySearched.DocumentGuid,
+                    pos.Row, SegmentCheckDisplayInfo.SegmentCheckType.Warning, false);
                 
-				checkDisplayInfo.SourceSide = pos.Side == 1;
-				checkDisplayInfo.SegmentTextWithTags = sgm.TextWithTags();
+				checkDisplayInfo.FoundIn = pos.Side == 1 ? FindWhereScope.Source : FindWhereScope.Target;
+				checkDisplayInfo.SegmentText = sgm.TextWithTags();
 
                 if (currentlySearched is TranslationDocument)
                 {
@@ -370,6 +377,35 @@ namespace RentaZo.Project
 
 
         #region Private Member Functions
+
+        /// <summary>
+        /// Finds the next hit in one document with the search of the current documents
+        /// (FindNextExecuter): side code 1 searches the source, 2 the target, 0 both; the hit comes
+        /// back as a grid position whose Length is the hit's length; null when there is none.
+        /// </summary>
+        private DocumentEditPosition findInDocument(ISearchable doc, string text, DocumentEditPosition from, DocumentEditPosition limit)
+        {
+            List<FindWhereScope> findWhere = new List<FindWhereScope>();
+            if (prevSourceTarget != 2)
+                findWhere.Add(FindWhereScope.Source);
+            if (prevSourceTarget != 1)
+                findWhere.Add(FindWhereScope.Target);
+            FindSettings settings = new FindSettings
+            {
+                CaseSensitive = prevMatchCase,
+                MatchType = prevWholeWords ? FindMatchType.OnlyWholeWords : FindMatchType.Anything,
+                FindWhere = findWhere,
+                StartPosition = from != null ? doc.GridPositionToFindPosition(from) : null,
+                UpperLimit = limit != null ? doc.GridPositionToFindPosition(limit) : null
+            };
+            FindResult result = new FindNextExecuter(doc).FindNext(text, settings);
+            if (result == null || result.IsNotFound)
+                return null;
+            LastFindResult = result;
+            DocumentEditPosition found = doc.FindPositionToGridPosition(result.Range.StartPosition);
+            found.Length = result.Range.CharRange.Length;
+            return found;
+        }
 
         /// <summary>
         /// Returns the document at the index, or null past the end; for all-document operations it
@@ -584,6 +620,11 @@ namespace RentaZo.Project
             }
         }
 
+        /// <summary>
+        /// The last hit FindNext found, as the documents' ShowMatch takes it.
+        /// </summary>
+        public FindResult LastFindResult { get; private set; }
+
         public SortableBindingList<SegmentCheckDisplayInfo> FindReplaceWarnings
         {
             get
@@ -612,11 +653,11 @@ namespace RentaZo.Project
         /// A position across documents: the index into the document list and the position inside
         /// that document, where null means its beginning.
         /// </summary>
-        private class FindPosition
+        private class DocFindPosition
         {
             public int DocumentIndex;
             public DocumentEditPosition PositionInsideDocument;
-            public FindPosition(int docIndex, DocumentEditPosition posInsodeDoc)
+            public DocFindPosition(int docIndex, DocumentEditPosition posInsodeDoc)
             {
                 DocumentIndex = docIndex;
                 PositionInsideDocument = posInsodeDoc;

@@ -57,7 +57,7 @@ namespace RentaZo.Project
 			{
 				if (projectDocument.ProjectInfo.LTConnectedProjectInfo == null)
 				{
-					return LTConnectedProjectOrigin.Manual;
+					return LTConnectedProjectOrigin.RentaZo;
 				}
 
 				return projectDocument.ProjectInfo.LTConnectedProjectInfo.Origin;
@@ -76,7 +76,7 @@ namespace RentaZo.Project
 
 		public void CloseProject()
 		{
-			RentaZoApp.Instance.closeCurrentlyOpenProject();
+			RentaZoApp.Instance.CloseCurrentlyOpenProjectAndShowDashboard();
 		}
 
 		public void DeleteProject()
@@ -104,13 +104,12 @@ namespace RentaZo.Project
 				return;
 			}
 
-			ProjectDislayedRecord displayedRecord = new ProjectDislayedRecord(projectAdmin, null);
-			List<ProjectDislayedRecord> displayedRecords = new List<ProjectDislayedRecord>();
-			displayedRecords.Add(displayedRecord);
+			List<ProjectAdminInfoBlock> displayedRecords = new List<ProjectAdminInfoBlock>();
+			displayedRecords.Add(projectAdmin);
 
 			// Must run first: the archived item looked up next only exists once archiving has
 			// succeeded.
-			ArchiveProjectController.Archive(displayedRecords, MainForm.Instance, false);
+			ArchiveProjectController.Archive(displayedRecords, ThreadParentFormHelper.ApplicationMainForm, false);
 			ArchivedProjectItem item = null;
 			try
 			{
@@ -128,21 +127,21 @@ namespace RentaZo.Project
 			DeleteProjectsJob job = new DeleteProjectsJob(items, projectAdmin.CoreInfo.ServerURL);
 
 			// Blocks until the progress form is closed.
-			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextOwnerForm, NotResumableContext>(job, MainForm.Instance);
+			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextProgressForm>(job, ThreadParentFormHelper.ApplicationMainForm?.AsForm());
 		}
 
 		public void PrepareQuote()
 		{
 			LTLocalPrepareQuoteController lTPrepareQuoteController = new LTLocalPrepareQuoteController(projectDocument);
 
-			lTPrepareQuoteController.UploadQuote(MainForm.Instance);
+			lTPrepareQuoteController.UploadQuote(ThreadParentFormHelper.ApplicationMainForm?.AsForm());
 		}
 
         public void PrepareQuote(ReportInfo reportInfo)
         {
             LTLocalPrepareQuoteController lTPrepareQuoteController = new LTLocalPrepareQuoteController(projectDocument);
 
-            lTPrepareQuoteController.UploadQuote(reportInfo, MainForm.Instance);
+            lTPrepareQuoteController.UploadQuote(reportInfo, ThreadParentFormHelper.ApplicationMainForm?.AsForm());
         }
 
 		#endregion

@@ -11,6 +11,9 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.TranslationMemory;
 using RentaZo.Activator.Common;
+using Bridarix.Utils;
+using Language = RentaZo.Languages.Language;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.Project
 {
@@ -18,7 +21,7 @@ namespace RentaZo.Project
 	public class NewProjectFormBase : System.Windows.Forms.Form
 	{
 		protected System.ComponentModel.IContainer components;
-		protected RentaZo.Common.TabControlEx tabControl;
+		protected RentaZo.Controls.TabControlEx tabControl;
 		protected System.Windows.Forms.TabPage tpProjectData;
 		protected System.Windows.Forms.TabPage tpAddTranslationMemory;
 		protected System.Windows.Forms.TextBox textDomain;
@@ -82,14 +85,14 @@ namespace RentaZo.Project
 
 			this.project = project;
 
-			languageControlSource.Initialize(RentaZoApp.Instance.LangInfo.SourceLanguages);
-			languageControlTarget.Initialize(RentaZoApp.Instance.LangInfo.TargetLanguages);
+			languageControlSource.Initialize(Bridarix.Utils.LanguageCodes.SourceLanguages);
+			languageControlTarget.Initialize(Bridarix.Utils.LanguageCodes.TargetLanguages);
 
 			tabControl.SelectedIndex = 0;
 			UpdateHeaderText(tabControl.SelectedIndex);
 
-			tmProjectSettingsControl.TMGlobalSettings.SourceLanguages = RentaZoApp.Instance.LangInfo.SourceLanguages;
-			tmProjectSettingsControl.TMGlobalSettings.TargetLanguages = RentaZoApp.Instance.LangInfo.TargetLanguages;
+			tmProjectSettingsControl.TMGlobalSettings.SourceLanguages = Bridarix.Utils.LanguageCodes.SourceLanguages;
+			tmProjectSettingsControl.TMGlobalSettings.TargetLanguages = Bridarix.Utils.LanguageCodes.TargetLanguages;
 			tmProjectSettingsControl.ShowDirectEdit = null;
 
 			tmProjectSettingsControl.AddOnCreate = true;
@@ -130,7 +133,7 @@ namespace RentaZo.Project
 
 		protected void InitializeComponent()
 		{
-			this.tabControl = new RentaZo.Common.TabControlEx();
+			this.tabControl = new RentaZo.Controls.TabControlEx();
 			this.tpProjectData = new System.Windows.Forms.TabPage();
 			this.btnSelectPath = new System.Windows.Forms.Button();
 			this.labelTargetLanguage = new System.Windows.Forms.Label();
@@ -254,7 +257,7 @@ namespace RentaZo.Project
 			this.languageControlTarget.Name = "languageControlTarget";
 			this.languageControlTarget.Size = new System.Drawing.Size(168, 24);
 			this.languageControlTarget.TabIndex = 5;
-			this.languageControlTarget.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
+			this.languageControlTarget.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
 			// 
 			// languageControlSource
 			// 
@@ -262,7 +265,7 @@ namespace RentaZo.Project
 			this.languageControlSource.Name = "languageControlSource";
 			this.languageControlSource.Size = new System.Drawing.Size(152, 24);
 			this.languageControlSource.TabIndex = 3;
-			this.languageControlSource.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
+			this.languageControlSource.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.OnSelectedLanguageChanged);
 			// 
 			// textDomain
 			// 
@@ -567,11 +570,11 @@ namespace RentaZo.Project
 		{
 			get 
 			{
-				// Returns null when either language is unselected or both have the same ShortName.
+				// Returns null when either language is unselected or both have the same LangCode.
 				// ValidateEnteredData treats null as invalid input.
 				if (languageControlSource.SelectedLanguage != null &&
 					languageControlTarget.SelectedLanguage != null &&
-					languageControlSource.SelectedLanguage.ShortName != languageControlTarget.SelectedLanguage.ShortName)
+					languageControlSource.SelectedLanguage.LangCode != languageControlTarget.SelectedLanguage.LangCode)
 				{
 					return new LanguagePair(languageControlSource.SelectedLanguage, languageControlTarget.SelectedLanguage);
 				}

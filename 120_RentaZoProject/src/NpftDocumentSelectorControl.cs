@@ -27,6 +27,13 @@ namespace RentaZo.Project
 		// Cleared whenever the list changes, so the next DetectLanguageIfNeeded runs the detection again.
 		private bool languagesDetected;
 
+		/// <summary>A file of the list as a grid row shows it (written from its caller, ImportLTServerSelector's binding source).</summary>
+		public class ImportableFileDisplayRecord
+		{
+			public string FileName { get; set; }
+			public string Directory { get; set; }
+		}
+
 		public NpftDocumentSelectorControl()
 		{
 			var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };

@@ -48,6 +48,9 @@ namespace RentaZo.Project
         [XmlElement(ElementName = "SourceConnectionInfo")]
         public ProjectAdminInfoBlock.ProjectRegistrySouceConnectionInfo SourceConnectionInfo;
 
+        /// <summary>The marketplace project a local project is linked to (written from its caller, ProjectItemLtViewModel); null when none.</summary>
+        public ProjectAdminInfoBlock.ProjectLTInfoBlock LTInfo;
+
         public bool AuthoritativeLocalCopy;
 
         public string ProjectFolderFullPath;
@@ -401,6 +404,11 @@ namespace RentaZo.Project
                 SegmentsPreTranslated = segmentsPreTranslated,
                 SegmentsRejected = segmentsRejected
             };
+        }
+
+        public class ProjectLTInfoBlock
+        {
+            public Guid LTProjectGuid { get; set; }
         }
 
         public class ProjectRegistryTimeStamp

@@ -319,6 +319,20 @@ namespace RentaZo.Project
 			}
 		}
 
+		/// <summary>The named views selected in the project window's view list; null unless that list is shown (120's FindReplaceDocumentCollector).</summary>
+		public ProjectTranslationDocumentInfo[] SelectedViews => DocumentControl?.GetSelectedNamedViews();
+
+		/// <summary>The project's language pair (its source and first target language); setting it makes that pair the project's languages (120's NewProjectFormBase, before the project is created).</summary>
+		public LanguagePair LanguagePair
+		{
+			get { return ProjectInfo.LanguagePair; }
+			set
+			{
+				ProjectInfo.CoreInfo.SourceLangCode = value.Source.LangCode;
+				ProjectInfo.CoreInfo.TargetLangCodes = new List<string> { value.Target.LangCode };
+			}
+		}
+
 		#endregion
 
 		#region Status panels
@@ -838,6 +852,39 @@ namespace RentaZo.Project
 				if (changed)
 					(view.DocumentControl as RentaZo.Translation.TranslationControl)?.ForceUpdateFullView();
 			});
+		}
+
+		#endregion
+
+		#region Language Terminal finances (written from the local finances model, TabDocuments/Finances/LocalFinancesModel)
+
+		/// <summary>
+		/// For each document of the project, when its most recent analysis report was created; documents with no
+		/// analysis report are left out.
+		/// </summary>
+		public Dictionary<Guid, DateTime> GetMostRecentAnalysisReportCreationTimes()
+		{
+			var result = new Dictionary<Guid, DateTime>();
+			foreach (ProjectTranslationDocumentInfo document in TranslationInfos)
+			{
+				var analyses = ReportController.ListReportsForDocument(document.DocumentGuid)
+					.Where(r => r.ReportType == RentaZo.Project.POVReports.ReportType.Analysis).ToList();
+				if (analyses.Count > 0)
+				{
+					result[document.DocumentGuid] = analyses.Max(r => r.Created);
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Delivers the given documents to the Language Terminal through the delivery job, whose dialog asks which
+		/// files (bilingual, exported, source) to send; assembleToBilingualAndExport false, the only value its caller
+		/// passes, leaves that choice to the dialog.
+		/// </summary>
+		public void DeliverToLanguageTerminal(ProjectTranslationDocumentInfo[] documents, bool assembleToBilingualAndExport)
+		{
+			new RentaZo.Project.LogicAndData.DeliverToLTJob(this, documents).DeliverToLT(ThreadParentFormHelper.ApplicationMainForm?.AsForm());
 		}
 
 		#endregion

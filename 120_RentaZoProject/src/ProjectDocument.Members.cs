@@ -16,6 +16,25 @@ namespace RentaZo.Project
     {
         public override bool HasAnyDocument => TranslationInfos.Count > 0;
 
+        /// <summary>
+        /// Restores a logically deleted document (written from DeletedDocumentsControl): the logical delete exported it to
+        /// "Deleted Documents\&lt;guid&gt;\&lt;name&gt;.mqxlz" and removed it from the database, so it is imported again from
+        /// there. False when that file is gone or the import added no document.
+        /// </summary>
+        public bool RestoreDeletedDocument(ProjectTranslationDocumentInfo deletedInfo)
+        {
+            string path = Path.Combine(ProjectDirectory, "Deleted Documents", deletedInfo.DocumentGuid.ToString(), deletedInfo.Name + ".mqxlz");
+            if (!File.Exists(path))
+                return false;
+            int before = TranslationInfos.Count;
+            ImportDocuments(new[] { path });
+            if (TranslationInfos.Count == before)
+                return false;
+            DeletedTranslationInfos.Remove(deletedInfo);
+            AutoSave();
+            return true;
+        }
+
         /// <summary>The project file in a project's folder (SaveProjectInfo always writes "project.mprx").</summary>
         public static string GetProjectFilePath(string projectDirectory) => Path.Combine(projectDirectory, "project.mprx");
 

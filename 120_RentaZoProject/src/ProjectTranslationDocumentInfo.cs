@@ -9,7 +9,7 @@ namespace RentaZo.Project
 	/// A translation document (or view) of a local project: the document's own info together with
 	/// its workflow info (assignment, deadlines, handoff states, divisions).
 	/// </summary>
-	public class ProjectTranslationDocumentInfo : IDocumentInfo, IHasDocumentAnalyzedSize
+	public class ProjectTranslationDocumentInfo : IDocumentInfo, IHasDocumentAnalyzedSize, RentaZo.Common.Interfaces.IExportableDocumentInfo
 	{
 		public const ushort ROLE_TRANSLATOR = DocumentAssignmentRoles.Translator;
 		public const ushort ROLE_REVIEWER1 = DocumentAssignmentRoles.Reviewer1;
@@ -19,6 +19,7 @@ namespace RentaZo.Project
 			new Lazy<IEqualityComparer<ProjectTranslationDocumentInfo>>(() => new GuidComparer());
 
 		public DocumentInfo DocumentInfo;
+		DocumentInfo RentaZo.Common.Interfaces.IExportableDocumentInfo.DocumentInfo { get { return DocumentInfo; } }
 		public WorkflowInfo WorkflowInfo;
 		/// <summary>The open document of this info (null while it is closed).</summary>
 		public RentaZo.Translation.TranslationDocument Document { get; set; }

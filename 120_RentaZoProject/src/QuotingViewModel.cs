@@ -528,7 +528,7 @@ namespace RentaZo.Project
 				return;
 			}
 			if ((ltPriceOfferInfo == null)                                            ||
-				(ltQuotingStatus == quotingStatus.QUOTE_REJECTED)                     ||
+				(ltQuotingStatus == quotingStatus.PriceOfferRejectedByClient)                     ||
 				(ltQuotingStatus == quotingStatus.NoVendors)                          ||
 				(model.Origin == TranslationEnvironment.LTConnectedProjectOrigin.LTWP))
 			{
@@ -557,7 +557,7 @@ namespace RentaZo.Project
 			{
 				await Task.Factory.StartNew(() => 
 									{ 
-										using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Login))
+										using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
 										{
 											// Reads the comment field as it is when the worker
 											// runs. ltPriceOfferInfo must be non-null here, which
@@ -648,7 +648,7 @@ namespace RentaZo.Project
 				{
 					await Task.Factory.StartNew(() =>  
 										{
-											using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Login))
+											using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
 											{
 												lt.rejectPriceOffer(ltPriceOfferInfo.uuid.ToString(), comment);
 											}					
@@ -680,7 +680,7 @@ namespace RentaZo.Project
 			{
 				try 
 				{ 
-					Process.Start(Controls.LanguageTerminal.LanguageTerminalAccountManager.Instance.TryGetBenefitsUrl());
+					Process.Start(Controls.LanguageTerminal.User.LanguageTerminalAccountManager.Instance.TryGetBenefitsUrl());
 				}
 				catch 
 				{ 
@@ -688,8 +688,8 @@ namespace RentaZo.Project
 
 				return;
 			}
-			if ((ltQuotingStatus == quotingStatus.PRICE_NOT_AVAILABLE)                ||
-				(ltQuotingStatus == quotingStatus.QUOTE_REJECTED)                     ||
+			if ((ltQuotingStatus == quotingStatus.QuoteRequest)                ||
+				(ltQuotingStatus == quotingStatus.PriceOfferRejectedByClient)                     ||
 				(ltQuotingStatus == quotingStatus.NoVendors)                          ||
 				((ltPriceOfferInfo == null) && (model.Origin == TranslationEnvironment.LTConnectedProjectOrigin.LTWP)))
 			{
@@ -735,7 +735,7 @@ namespace RentaZo.Project
 			{
 				return;
 			}
-			using (new AuthenticatedRentazoProjectServiceClient(CasSessionType.Login))
+			using (new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
 			{
 				ltPriceOfferInfo = LTClientCommon.GetPriceOfferInfo(model.LTProjectGuid, out ltQuotingStatus);
             }
@@ -1038,51 +1038,51 @@ namespace RentaZo.Project
 			// A status not listed here keeps only the reset state set above.
 			switch (ltQuotingStatus)
 			{
-				case quotingStatus.PRICE_OFFER_REJECTED_BY_VENDOR:
+				case quotingStatus.PriceOfferRejectedByVendor:
 					handlePriceOfferRejectedByVendor();
 					break;
 
-				case quotingStatus.AWAITING_COUNTER_OFFER:
+				case quotingStatus.CounterOfferSentToClientNegotiationRequired:
 					handleAwaitingCounterOffer();
 					break;
 
-				case quotingStatus.AWAITING_DEFAULT_PRICE:
+				case quotingStatus.DefaultPriceFromVendorAvailableNegotiationRequired:
 					handleAwaitingDefaultPrice();
 					break;
 
-				case quotingStatus.SEALED_PRICE_OFFER_DEFAULT:
+				case quotingStatus.DefaultPriceFromVendorAvailableNoNegotiation:
 					handleSealedPriceOfferDefault();
 					break;
 
-				case quotingStatus.AGREED_DEFAULT_PRICE:
+				case quotingStatus.DefaultPriceOfferFromVendorAgreed:
 					handleAgreedDefaultPrice();
 					break;
 
-				case quotingStatus.AGREED_PRICE_OFFER_FROM_CLIENT:
+				case quotingStatus.PriceOfferFromClientAgreed:
 					handleAgreedPriceOfferFromClient();
 					break;
 
-				case quotingStatus.PRICE_IMPOSED_BY_CLIENT:
+				case quotingStatus.PriceOfferFromClientAvailableNegotiationIsRequired:
 					handlePriceImposedByClient();
 					break;
 
-				case quotingStatus.SEALED_PRICE_OFFER_FROM_CLIENT:
+				case quotingStatus.PriceOfferFromClientAvailableNoNegotiation:
 					handleSealedPriceOfferFromClient();
 					break;
 
-				case quotingStatus.QUOTE_REJECTED:
+				case quotingStatus.PriceOfferRejectedByClient:
 					handleQuoteRejected();
 					break;
 
-				case quotingStatus.AGREED_QUOTED_PRICE:
+				case quotingStatus.QuotedPriceAgreed:
 					handleAgreedQuotedPrice();
 					break;
 
-				case quotingStatus.PRICE_NOT_AVAILABLE:
+				case quotingStatus.QuoteRequest:
 					handlePriceNotAvailable();
 					break;
 
-				case quotingStatus.AWAITING_QUOTED_PRICE:
+				case quotingStatus.QuoteSentToClientAwaitingResponse:
 					handleAwaitingQuotedPrice();
 					break;
 			}

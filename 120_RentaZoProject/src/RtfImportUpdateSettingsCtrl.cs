@@ -3,7 +3,7 @@
 using System;
 using System.Windows.Forms;
 using RentaZo.ReferenceDocuments;
-using RentaZo.ReferenceDocuments.Internals;
+using RentaZo.Common.ResFx;
 using System.Collections.Generic;
 using RentaZo.Common;
 
@@ -38,7 +38,7 @@ namespace RentaZo.Project
 			{
 				// A key already added from an earlier group is overwritten here, so the later
 				// group decides its setting.
-				settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false));
+				settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
 			}
 
 			// Group 2 (documents to update) also defaults to updating in its stored target
@@ -46,7 +46,7 @@ namespace RentaZo.Project
 			groundTruth = importInfo.FileGroups[2];
 			foreach (KeyValuePair<string, List<Object>> kvp in groundTruth)
 			{
-				settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false));
+				settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
 			}
 		}
 
@@ -180,7 +180,7 @@ namespace RentaZo.Project
 				// header must follow the same order.
 				retval += "<td class='non-last'>" + EscapeHtml(kvp.Value[0].ToString()) + "</td>" +
 						  "<td class='non-last'>" + EscapeHtml(documentTypeLocalized) + "</td>" +
-						  "<td class='non-last'>" + EscapeHtml((kvp.Value[2] as Language).ShortName) + "</td>" +
+						  "<td class='non-last'>" + EscapeHtml((kvp.Value[2] as RentaZo.Languages.Language).LangCode) + "</td>" +
 						  "<td>" + EscapeHtml(kvp.Value[3].ToString()) + "</td>" +
 						  "</tr>";
 
@@ -220,7 +220,7 @@ namespace RentaZo.Project
 				retval += "<tr class='" + rowClassName + "'>";
 				retval += "<td class='non-last'>" + EscapeHtml(kvp.Value[0].ToString()) + "</td>" +
 						  "<td class='non-last'>" + EscapeHtml(documentTypeLocalized) + "</td>" +
-						  "<td class='non-last'>" + EscapeHtml((kvp.Value[2] as Language).ShortName) + "</td>" +
+						  "<td class='non-last'>" + EscapeHtml((kvp.Value[2] as RentaZo.Languages.Language).LangCode) + "</td>" +
 						  "<td>" + EscapeHtml(kvp.Value[3].ToString()) + "</td>" +
 						  "</tr>";
 
@@ -251,7 +251,7 @@ namespace RentaZo.Project
 				{
 					if (radioButtonId == "smallDiffUpdate")
 					{
-						settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false));
+						settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
 					}
 					else if (radioButtonId == "smallDiffSkip")
 					{
@@ -265,7 +265,7 @@ namespace RentaZo.Project
 				{
 					if (radioButtonId == "update")
 					{
-						settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Common.Language).ShortName, false));
+						settings.AddOrUpdateSettings(kvp.Key, new BiLingualImportSettings((kvp.Value[2] as RentaZo.Languages.Language).LangCode, false));
 					}
 					else if (radioButtonId == "skip")
 					{

@@ -795,6 +795,19 @@ namespace RentaZo.Project
         }
 
         /// <summary>
+        /// Offers the machine translation option only where the server supports it (written from the older
+        /// SPPretranslateController's call): off, it is unchecked and disabled.
+        /// </summary>
+        public void EnableMashineTranslationOption(bool enable)
+        {
+            cbUseMT.Enabled = enable;
+            if (!enable)
+            {
+                cbUseMT.Checked = false;
+            }
+        }
+
+        /// <summary>
         /// Handles the state of the MT controls.
         /// </summary>
         protected override void handleMTControls()

@@ -28,6 +28,7 @@ namespace RentaZo.Project {
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.GUI.CorpusManager;
+using RentaZo.ReferenceDocuments.CorpusManager;
 
 	/// <summary>
 	/// Represents an activity where the server project document is pre-translated.
@@ -57,24 +58,24 @@ using RentaZo.ReferenceDocuments.GUI.CorpusManager;
 				langCodePairs.Add(new LangCodePair(serverProjectDoc.SourceLang.LangCode, targetLang.LangCode));
 			}
 
-			IServerProjectManager m2 = RemotingObjectFactory.GetServerProjectManager(serverProjectDoc.ServerProjectDetailedInfo.ServerUrl);
-			mashineTranslationSupported = m2.MTIsSupportedForPretranslation(langCodePairs.ToArray());
+			// The server's MT plug-ins for each pair tell it (as the current pre-translate form asks them).
+			mashineTranslationSupported = langCodePairs.All(p => new ServerProject.SPPreTranslateRemoteHelper(new LanguagePair(p.SourceLangCode, p.TargetLangCode), serverProjectDoc).GetEveryMTPluginData()?.Length > 0);
 
 			PreTranslateOptions preTranslateOptions = LocalPretranslateOptions.LoadUserSettings();
 			using (SPPreTranslateForm form = new SPPreTranslateForm())
 			{
-				form.Options = preTranslateOptions;
+				form.OptionsForPreTranslation = preTranslateOptions;
 				form.EnableMashineTranslationOption(mashineTranslationSupported);
 				if (form.ShowDialog() == DialogResult.OK)
 				{
-					preTranslateOptions = form.Options;
+					preTranslateOptions = form.OptionsForPreTranslation;
 					// The options are saved as soon as the user clicks OK, before the permission
 					// checks in Execute can stop the job.
 					LocalPretranslateOptions.SaveUserSettings(preTranslateOptions);
 
 					Networking.Common.ServerProject.PretranslateOptions options = new Networking.Common.ServerProject.PretranslateOptions();
 
-					options.Acceptance = preTranslateOptions.Acceptance;
+					options.Acceptance = (RentaZo.Networking.Common.ServerProject.PreTranslateAcceptance)preTranslateOptions.Acceptance;
 					options.OnlyUnambiguousMatches = preTranslateOptions.OnlyUnambiguousMatches;
 					options.UseMT = preTranslateOptions.UseMT;
 
@@ -107,19 +108,19 @@ using RentaZo.ReferenceDocuments.GUI.CorpusManager;
 
 
 					SPPretranslateController controller = null;
-					// The filtered scope ignores the selected ids and uses every document in the
+					// The all-documents scope ignores the selected ids and uses every document in the
 					// current target language, or every document when no language is set.
-					if (form.PreTranslateScope == PreTranslateScope.FilteredDocuments)
+					if (form.Scope == SPPreTranslateForm.Scopes.AllDocuments)
 					{
 						List<Guid> docOrDivisionGuids = new List<Guid>();
 						if (currentTargetLangIsoCode == null)
 						{
-							foreach (ServerProjectTranslationDocInfo info in serverProjectDoc.ServerProjectDetailedInfo.Documents)
+							foreach (ServerProjectTranslationDocInfo2 info in serverProjectDoc.ServerProjectDetailedInfo.Documents)
 								docOrDivisionGuids.Add(info.DocumentGuid);
 						}
 						else
 						{
-							foreach (ServerProjectTranslationDocInfo info in serverProjectDoc.ServerProjectDetailedInfo.Documents)
+							foreach (ServerProjectTranslationDocInfo2 info in serverProjectDoc.ServerProjectDetailedInfo.Documents)
 							{
 								if (info.TargetLangCode == currentTargetLangIsoCode)
 									docOrDivisionGuids.Add(info.DocumentGuid);
@@ -165,14 +166,14 @@ using RentaZo.ReferenceDocuments.GUI.CorpusManager;
 			IAuthorizationManager authMgr = RemotingObjectFactory.GetAuthorizationManager(serverProjectDoc.ServerProjectDetailedInfo.ServerUrl);
 			IServerTranslationMemoryManager tmManager = RemotingObjectFactory.GetServerTranslationMemoryManager(serverProjectDoc.ServerProjectDetailedInfo.ServerUrl);
 
-			TMServerInfos tmInfos = TranslationMemoryManager.Instance.ListRemoteTMs(serverProjectDoc.ServerURLForServerProject, serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray());
+			TMServerInfos tmInfos = TMFunctions.ListRemoteTMs(serverProjectDoc.ServerURLForServerProject, serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray());
 
 
 			List<TMGlobalInfo> offending_tms = new List<TMGlobalInfo>();
 			foreach (var tmInfo in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs)
 			{
 				if (!authMgr.HasRight(tmInfo.Guid, TranslationMemoryPCR.Permissions.View))
-					offending_tms.Add(tmInfos.GlobalInfos[tmInfo.Guid, ResourceType.TranslationMemory]);
+					offending_tms.Add(tmInfos.GlobalInfos[tmInfo.Guid, ResourceType.TM]);
 			}
 
 			// Any memory without view rights stops the job after a warning. Missing reference
@@ -188,7 +189,7 @@ using RentaZo.ReferenceDocuments.GUI.CorpusManager;
 				return;
 			}
 			// Corpus permission checks
-			List<CorpusInfo> offending_rds = ClientCorpusManager.Instance.CheckPermissions(
+			List<CorpusInfo> offending_rds = ProjectCorpusManager.Instance.CheckPermissions(
 				serverProjectDoc.ServerProjectDetailedInfo.ServerUrl,
 				serverProjectDoc.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(), CorpusPCR.Permissions.View);
 			if (offending_rds != null && offending_rds.Count > 0)

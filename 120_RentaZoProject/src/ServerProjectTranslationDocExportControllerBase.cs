@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using IOHelper = RentaZo.Common.Utils.IOHelper;
+using IOHelper = Bridarix.Utils.TempPathHelper;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Translation;
+// The older document records: a project document's record is ProjectTranslationDocumentInfo.
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
 namespace RentaZo.Project
 {
@@ -57,7 +60,7 @@ namespace RentaZo.Project
 		protected ServerProjectTranslationDocExportControllerBase(Form ownerForm, ServerProjectTranslationDocInfoCollection documents,
 			ServerProjectInfo spInfo, ServerProjectDocument serverProjectDocument, ExportModeEnum exportMode,
 			ExportPathMode exportPathMode, AskFileNameBegavior askFileNameBehvior, BiLingualExportOption bilingExportOptions)
-			: base(ownerForm, exportMode, ProjectDocument.CreateDummy(), new List<DocumentInfo>(), askFileNameBehvior, exportPathMode,
+			: base(ownerForm, exportMode, new ProjectDocument(), new List<DocumentInfo>(), askFileNameBehvior, exportPathMode,
 				bilingExportOptions ?? new BiLingualExportOption(exportMode))
 		{
 			// Fill up individual server project tranlsation docs and info
@@ -270,16 +273,15 @@ namespace RentaZo.Project
 		{
 			// Both flags must be set before all documents are merged into one file at
 			// targetFilePaths[0]; otherwise each file is processed on its own.
-			bool exportingToRTF = this.bilingExportOption.ExportMode == ExportModeEnum.TwoColumnRtf
+			bool exportingToRTF = this.bilingExportOption.ExportMode == ExportModeEnum.TwoColumnRTF
 				&& this.bilingExportOption.TwoColumnRTF_ExportAllDocToSingleRTF;
-			bool exportTO1Xliff = this.bilingExportOption.ExportMode == ExportModeEnum.BilingualXliff
+			bool exportTO1Xliff = this.bilingExportOption.ExportMode == ExportModeEnum.XLIFF
 				&& this.bilingExportOption.BilingualXLIFFIncludeMultipleDocs;
 			if (exportTO1Xliff || exportingToRTF)
 			{//Concatenating into a single file
 
 				// items[0] is read without a count check, so this path needs at least one item.
-				string ephemeralWorking = Path.Combine(projectDocument.ProjectDirectory, AppBase.Instance.DocTypeManager
-					.GetDocumentTypeMapping(items[0].GetDocType()).WorkingDirectory);
+				string ephemeralWorking = items[0].DocumentInfo.GetDocumentStorageDirectoryPath(projectDocument.ProjectDirectory);
 
 				List<DocumentInfo> convertedDocList = new List<DocumentInfo>();
 				// Every document is converted up front, so one failing conversion stops the whole
@@ -291,14 +293,13 @@ namespace RentaZo.Project
 
 				switch (bilingExportOption.ExportMode)
 				{
-					case ExportModeEnum.BilingualXliff:
+					case ExportModeEnum.XLIFF:
 						if (convertedDocList.Count > 0)
 						{
-							BiLingXliffExporter.ExportDocumentBilingualXliff(convertedDocList, targetFilePaths[0], ephemeralWorking,
-								bilingExportOption, progressForm, fileMaxProgresses);
+							this.exportDocumentBilingualXliff(convertedDocList, targetFilePaths[0]);
 						}
 						break;
-					case ExportModeEnum.TwoColumnRtf:
+					case ExportModeEnum.TwoColumnRTF:
 						this.exportDocumentTwoColumnRTF(this.targetFilePaths[0], convertedDocList);
 						break;
 					default:

@@ -50,7 +50,7 @@ namespace RentaZo.Project
 			{
 				if (projectDocument.ServerProjectDetailedInfo.LTConnectedProjectInfo == null)
 				{
-					return LTConnectedProjectOrigin.Manual;
+					return LTConnectedProjectOrigin.RentaZo;
 				}
 
 				return projectDocument.ServerProjectDetailedInfo.LTConnectedProjectInfo.Origin;
@@ -100,23 +100,24 @@ namespace RentaZo.Project
 				return;
 			}
 
-			ProjectDislayedRecord displayedRecord = new ProjectDislayedRecord(projectAdmin, null);
-			List<ProjectDislayedRecord> displayedRecords = new List<ProjectDislayedRecord>();
-			displayedRecords.Add(displayedRecord);
+			List<ProjectAdminInfoBlock> displayedRecords = new List<ProjectAdminInfoBlock>();
+			displayedRecords.Add(projectAdmin);
 
 			// Archiving must come first: the lookup below only accepts the project once the server
 			// lists it as Archived.
-			ArchiveProjectController.Archive(displayedRecords, MainForm.Instance, false);
+			ArchiveProjectController.Archive(displayedRecords, ThreadParentFormHelper.ApplicationMainForm, false);
 			ArchivedProjectItem item = null;
 			try
 			{
 				IServerProjectManager sm = RemotingObjectFactory.GetServerProjectManager(serverURL, RemotingGuiBehavior.AlwaysHide);
 
-				ServerProjectInfoCollecion list = sm.ListServerProjectForManagement(true);
+				ServerProjectForListingInfo[] list = sm.ListProjectsWithSearch(new RentaZo.Networking.Common.ServerProject.FreeTextSearchForProjects.ListProjectsWithSearchRequest(
+					null, null, new[] { RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.CurrentUILanguage, "en" }, (ushort)RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode,
+					RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.UseWeightedCounts, listOnlyArchivedProjects: true)).ServerProjectInfos;
 
 				// If archiving failed or was cancelled, no Archived entry exists, Single throws
 				// and the method returns before anything is deleted.
-				ServerProjectInfo serverProjectInfo = list.Single(spi => object.Equals(spi.Guid, projectGuid) && spi.Status == ServerProjectStatus.Archived);
+				ServerProjectForListingInfo serverProjectInfo = list.Single(spi => object.Equals(spi.Guid, projectGuid) && spi.ClosedStatus == ServerProjectStatus.Archived);
 
 				ProjectAdminInfoBlock projectAssociatedWithArchivedProject = new ProjectAdminInfoBlock(serverProjectInfo, serverURL);
 
@@ -145,7 +146,7 @@ namespace RentaZo.Project
 
 			// Blocks until the progress form is closed, so the delete has finished when this
 			// returns.
-			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextOwnerForm, NotResumableContext>(job, MainForm.Instance);
+			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextProgressForm>(job, ThreadParentFormHelper.ApplicationMainForm?.AsForm());
 		}
 
 		public void PrepareQuote()

@@ -10,6 +10,7 @@ namespace RentaZo.Project
     using RentaZo.Controls;
     using RentaZo.Controls.Job;
     using RentaZo.DocConverterFramework;
+    using RentaZo.DocConverterFramework.Sdk;
     using RentaZo.Project.Dialogs.ProjectCreateForms;
     using RentaZo.Project.ImportExport;
     using RentaZo.Project.Logic;
@@ -63,7 +64,7 @@ namespace RentaZo.Project
                 throw new ApplicationException("Transit package should have the extension 'pxf' or 'ppf'.");
             }
             transitNXT = Path.GetExtension(pxfFilePath).Equals(".ppf", StringComparison.OrdinalIgnoreCase);
-            ICSharpCode.SharpZipLib.Zip.ZipConstants.DefaultCodePage = Encoding.Default.CodePage;
+            ICSharpCode.SharpZipLib.Zip.ZipStrings.CodePage = Encoding.Default.CodePage;
             ZipFile tPacket = null;
             try
             {
@@ -305,14 +306,14 @@ namespace RentaZo.Project
 
         public static bool ImportWithGUI(string pxfFilePath, string projectName, string projectPath, out string finalProjectMprPath)
         {
-            NewProjectForm form = null;
+            TransitPackageImportForm form = null;
             finalProjectMprPath = null;
             try
             {
-                form = new NewProjectForm();
+                // The wizard of this controller is the Transit package import form.
                 var tpc = new TransitPackageImportController(pxfFilePath, projectPath, projectName);
-                form.Initialize(tpc);
-                if (form.ShowDialog(MainForm.Instance) == DialogResult.Cancel)
+                form = new TransitPackageImportForm(tpc);
+                if (form.ShowDialog(RentaZo.Application.RentaZoApp.Instance.MainWindow) == DialogResult.Cancel)
                 {
                     ProjectDocument doc = tpc.ProjectDocument;
                     if (doc.InheritGlobalSettingsCalled)
@@ -454,7 +455,7 @@ namespace RentaZo.Project
                     this.xmlMarkupError = true;
                     this.xmlMarkupException = t.ImportError;
                 }
-                if (t.Status != ImportTask.ImportStatus.Finished)
+                if (t.Status != ImportTask.ImportStatus.Successful)
                     continue;
 
                 var originalPath = t.ImportOptions.OriginalPath;
@@ -464,9 +465,9 @@ namespace RentaZo.Project
                 var docSubPath = Path.Combine(Path.ChangeExtension(txfPath, ppf ? "tpf" : ".txf"), docNameInPxf);
 
                 DocumentInfo docInfo = t.CreateDocumentInfo(
-                    WorkStatus.NotStarted,
+                    0,
                     t.ImportOptions.TargetLangCodes[0],
-                    Path.GetFileName(IOHelper.GetUniqueRandomSubFolder(docsRoot)), docSubPath);
+                    Path.GetFileName(IOHelper.GetUniqueRandomSubFolder(docsRoot, null)), docSubPath);
 
                 ProjectTranslationDocumentInfo prdi = new ProjectTranslationDocumentInfo(
                     docInfo, new WorkflowInfo());
@@ -477,12 +478,12 @@ namespace RentaZo.Project
                 // Copy fileInfo's storage folder under the document store folder
                 IOHelper.CopyContentOfFolder(t.StorageFolder, dstAbsPath, false);
                 // Copy document to a storage service.
-                var doc = new TranslationDocumentCore(docInfo, t.Content.RowsAsReadOnly())
+                var doc = new TranslationDocumentCore(docInfo, t.Content.RowsAsReadOnly(), null)
                 {
                     FullSaveNeeded = true
                 };
                 projectDoc.StorageService.SaveDocumentAndAllInfos(doc,
-                    prdi.WorkflowInfo, t.TagDefinition, LQAModel.GetDefaultEmptyModel());
+                    prdi.WorkflowInfo, t.TagDefinition, t.ExternalPreviewInfo, LQAModel.GetDefaultEmptyModel());
                 projectDoc.TranslationInfos.Add(prdi);
 
                 //Cleanut temporary folders
@@ -525,6 +526,23 @@ namespace RentaZo.Project
             {
                 return projectBaseDirectory;
             }
+        }
+
+        /// <summary>
+        /// Imports the package's reference files into the given memory (TransitPackageImportForm's memory page) with the
+        /// local reference import job, as the new-project wizard's Transit resources page does; false when the job
+        /// failed or was cancelled.
+        /// </summary>
+        public bool ImportReferenceMaterial(Form ownerForm, DocumentConverterConfigurationBase config, RentaZo.TranslationMemory.Common.TMProjectInfo tmProjectInfo)
+        {
+            var refImportCtrl = new LocalTransitReferenceDocsImportController(config, tmProjectInfo, this.PxfPath, this.RefenceFilesList,
+                new List<string>(), new List<string>(), this.projectDoc, true, false, null, false, 0);
+            ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(refImportCtrl, ownerForm);
+            if (refImportCtrl.JobInfo.HadException || refImportCtrl.JobInfo.IsCancelled)
+            {
+                refImportCtrl.CleanUp();
+            }
+            return refImportCtrl.JobInfo.IsFinishedsuccessfully;
         }
 
         public bool HasReferenceFiles

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 
@@ -153,7 +154,7 @@ namespace RentaZo.Project
 
 			// The converter is looked up by filter name; the form cannot work without it, so a
 			// missing filter aborts construction.
-			transitDocConverter = (new DocumentConverterFactory()).GetConverterByFilterName("RentaZo.DocConverters.StarTransit.TransitConverter");
+			transitDocConverter = DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.StarTransit.TransitConverter");
 			if (transitDocConverter == null)
 			{
 				throw new ApplicationException("Cannot find Star Transit filter.");
@@ -170,7 +171,10 @@ namespace RentaZo.Project
 
 			// The converter's own settings control fills the page and stretches with it; its
 			// configuration is read back when files are imported.
-			UserControl configUserControl = transitDocConverter.CreateConfigControl(null);
+			// The Star Transit settings control of the UI part edits the converter's (default)
+			// configuration in place.
+			transitDocConverter.Configuration = transitDocConverter.GetDefaultConfiguration();
+			UserControl configUserControl = RentaZo.DocConverterFramework.Sdk.UI.DocumentConverterControlFactory.GetStarTransitUserControlForConfiguration(transitDocConverter.Configuration);
 			tpTranslationDocuments.Controls.Add(configUserControl);
 			configUserControl.Location = new Point(0, 0);
 			configUserControl.Size = this.tpTranslationDocuments.Size;
@@ -263,7 +267,7 @@ namespace RentaZo.Project
 				cbImportRefExtractTMSelect.Enabled = impCrtl.HasReferenceFiles;
 				// The handler is attached each time page 2 is entered and removed once when the
 				// form closes.
-				TranslationMemoryManager.Instance.ProjectInfoListChanged += new EventHandler(TMProjectList_ProjectInfoListChanged);
+				ProjectTMManager.Instance.ProjectInfoListChanged += new EventHandler(TMProjectList_ProjectInfoListChanged);
 			}
 		}
 		
@@ -282,7 +286,7 @@ namespace RentaZo.Project
 					TMProjectInfo mrt = null;
 					// The chosen name is matched against the memory list; with duplicate names the
 					// last match wins, and with no match nothing is imported.
-					foreach (TMProjectInfo info in TranslationMemoryManager.Instance.GetProjectInfos(true))
+					foreach (TMProjectInfo info in ProjectTMManager.Instance.GetProjectInfos())
 					{
 						if ((this.cbImportRefExtractTMSelect.SelectedItem as string) == info.GlobalInfo.Name)
 						{
@@ -314,7 +318,7 @@ namespace RentaZo.Project
 			cbImportRefExtractTMSelect.Items.Clear();
 			cbImportRefExtractTMSelect.Items.Add(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Transit.PXFImport.WizardImportIntoTM.None"));
 
-			foreach (TMProjectInfo info in TranslationMemoryManager.Instance.GetProjectInfos(true))
+			foreach (TMProjectInfo info in ProjectTMManager.Instance.GetProjectInfos())
 			{
 				cbImportRefExtractTMSelect.Items.Add(info.GlobalInfo.Name);
 				if (info.IsPrimary)
@@ -345,13 +349,13 @@ namespace RentaZo.Project
 			switch(tabControl.SelectedIndex)
 			{
 				case 0:
-					HelpHelper.ShowHelp(helpLink, AppDefines.WizardNewProject1);
+					RentaZo.Controls.HelpHelper.ShowHelp(helpLink, AppDefines.WizardNewProject1);
 					break;
 				case 1:
-					HelpHelper.ShowHelp(helpLink, AppDefines.WizardNewProject2);
+					RentaZo.Controls.HelpHelper.ShowHelp(helpLink, AppDefines.WizardNewProject2);
 					break;
 				case 2:
-					HelpHelper.ShowHelp(helpLink, AppDefines.WizardNewProject3);
+					RentaZo.Controls.HelpHelper.ShowHelp(helpLink, AppDefines.WizardNewProject3);
 					break;
 			}
 		}
@@ -362,11 +366,11 @@ namespace RentaZo.Project
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
 		{
 			// Unsubscribes so the memory manager no longer calls into a closed form.
-			TranslationMemoryManager.Instance.ProjectInfoListChanged -= new EventHandler(this.TMProjectList_ProjectInfoListChanged);
+			ProjectTMManager.Instance.ProjectInfoListChanged -= new EventHandler(this.TMProjectList_ProjectInfoListChanged);
 			if (this.DialogResult == DialogResult.Cancel)
 			{
 				// On cancel the memory selection is replaced with an empty collection.
-				TranslationMemoryManager.Instance.SetProjectInfos(new TranslationMemory.Common.TMProjectInfoCollection(), true);
+				ProjectTMManager.Instance.SetProjectInfos(new TranslationMemory.Common.TMProjectInfoCollection());
 			}
 
 			base.OnClosing(e);

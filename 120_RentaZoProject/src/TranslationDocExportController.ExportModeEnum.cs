@@ -1,9 +1,9 @@
 namespace RentaZo.Project
 {
 	/// <summary>
-	/// The export modes of TranslationDocExportController (its file, src/TranslationDocExportController.cs, is
-	/// left out; the enum is in no part): the modes BiLingualExportOption and its factories name, written from
-	/// those callers. The controller's own file joins this class (marked partial) when it is built.
+	/// The export modes of TranslationDocExportController (the enum is in no part): the modes BiLingualExportOption
+	/// and its factories name, written from those callers; the controller's own file (src/TranslationDocExportController.cs,
+	/// the other half of this partial class) names its older modes by these, and adds TXT (plain text).
 	/// </summary>
 	public partial class TranslationDocExportController
 	{
@@ -13,7 +13,8 @@ namespace RentaZo.Project
 			RentaZoBilingual,
 			XLIFF,
 			BilingualRTF,
-			TwoColumnRTF
+			TwoColumnRTF,
+			TXT
 		}
 	}
 }

@@ -10,6 +10,13 @@ using System.Globalization ;
 using System.Text ;
 using RentaZo.ApplicationFramework;
 using RentaZo.Project.LogicAndData.BilingualImportExport;
+// The older document records: a project document's record is ProjectTranslationDocumentInfo (its IsView tells a view).
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using ReadOnlyDocumentCore = RentaZo.Translation.ReadOnlyDocumentCore;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.Project.TranslationDocImportExport;
+using System.Linq;
+using RentaZo.TranslationEnvironment;
 
 namespace RentaZo.Project
 {
@@ -18,7 +25,7 @@ namespace RentaZo.Project
 	/// drives the run: main-thread preparation, a per-file or batch step, then main-thread
 	/// finalization. Each per-file result goes into ExportResults at the item's index.
 	/// </summary>
-	public class TranslationDocExportController : RentaZo.Common.MultiFileAsyncProcessingBase<DocumentInfo>
+	public partial class TranslationDocExportController : RentaZo.Common.MultiFileAsyncProcessingBase<DocumentInfo>
 	{
 		public enum ExportPathMode
 		{
@@ -51,7 +58,6 @@ namespace RentaZo.Project
 		}
 
 		protected ProjectDocument projectDocument;
-		private ConvertController convertController;
 		protected AskFileNameBegavior askFileNameBegavior;
 		protected ExportModeEnum exportMode;
 		protected ExportPathMode exportPathMode;
@@ -121,7 +127,7 @@ namespace RentaZo.Project
 			{
 				progCap = "Project.Exporting.Caption.PlainText";
 			}
-			else if ( exportMode == ExportModeEnum.BilingualMbd || exportMode == ExportModeEnum.BilingualDoc || exportMode == ExportModeEnum.BilingualXliff || exportMode == ExportModeEnum.TwoColumnRtf )
+			else if ( exportMode == ExportModeEnum.RentaZoBilingual || exportMode == ExportModeEnum.BilingualRTF || exportMode == ExportModeEnum.XLIFF || exportMode == ExportModeEnum.TwoColumnRTF )
 			{
 				progCap = "Project.Exporting.Caption.Bilingual";
 			}
@@ -142,13 +148,13 @@ namespace RentaZo.Project
 			// with all documents in one file. Both write a single file at targetFilePaths[0]. For
 			// every other mode this returns false, so the base class processes the files one by
 			// one.
-			bool sucsessfullOperation = bilingExportOption.ExportMode == ExportModeEnum.BilingualXliff && bilingExportOption.BilingualXLIFFIncludeMultipleDocs
-					|| bilingExportOption.ExportMode == ExportModeEnum.TwoColumnRtf && bilingExportOption.TwoColumnRTF_ExportAllDocToSingleRTF;
+			bool sucsessfullOperation = bilingExportOption.ExportMode == ExportModeEnum.XLIFF && bilingExportOption.BilingualXLIFFIncludeMultipleDocs
+					|| bilingExportOption.ExportMode == ExportModeEnum.TwoColumnRTF && bilingExportOption.TwoColumnRTF_ExportAllDocToSingleRTF;
 			if ( sucsessfullOperation )
 			{
 				// The working directory comes from the type of the first item, so every document
 				// in the batch is taken to share that document type.
-				string workingDirectory = Path.Combine(projectDocument.ProjectDirectory, AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(items[0].GetDocType()).WorkingDirectory);
+				string workingDirectory = items[0].DocumentInfo.GetDocumentStorageDirectoryPath(projectDocument.ProjectDirectory);
 				List < TranslationDocumentScope > translationDocScopes = new List < TranslationDocumentScope > () ;
 				try
 				{
@@ -168,13 +174,13 @@ namespace RentaZo.Project
 
 					switch ( bilingExportOption.ExportMode )
 					{
-						case ExportModeEnum.BilingualXliff :
+						case ExportModeEnum.XLIFF :
 						{
 							if ( _docInfos.Count > 0 )
-								BiLingXliffExporter.ExportDocumentBilingualXliff ( _docInfos , targetFilePaths[0] , workingDirectory , bilingExportOption , this.progressForm , this.fileMaxProgresses );
+								exportDocumentBilingualXliff ( _docInfos , targetFilePaths[0] );
 							break;
 						}
-						case ExportModeEnum.TwoColumnRtf :
+						case ExportModeEnum.TwoColumnRTF :
 						{
 							exportDocumentTwoColumnRTF ( targetFilePaths [ 0 ] , _docInfos ) ;
 							break;
@@ -217,15 +223,15 @@ namespace RentaZo.Project
 				this.exportResults [ fileIndex ].Success = false ;
 				if (docInfo.Document == null)
 				{
-					if (docInfo is TranslationDocInfo)
+					if (!docInfo.IsView)
 					{
-						tdoc = projectDocument.OpenTranslationDocument ( docInfo as TranslationDocInfo ) ;
+						tdoc = projectDocument.OpenTranslationDocument ( docInfo ) ;
                         if (tdoc == null)
                             throw new ApplicationException("The document" + docInfo.Name + " could not be opened.");
 					}
-					else if (docInfo is TranslationViewInfo)
+					else if (docInfo.IsView)
 					{
-						tdoc = projectDocument.OpenViewDocument ( docInfo as TranslationViewInfo ) ;
+						tdoc = projectDocument.OpenTranslationDocument ( docInfo ) ;
 					}
 				}
 				else
@@ -241,7 +247,7 @@ namespace RentaZo.Project
 				}
 
 				string checkError = null ;
-				if ( exportMode != ExportModeEnum.BilingualMbd )
+				if ( exportMode != ExportModeEnum.RentaZoBilingual )
 				{
 					CheckDocumentConsistency ( tdoc ) ;
 				}
@@ -265,10 +271,10 @@ namespace RentaZo.Project
 			// Only non-bilingual exports restore the remembered document folder here. The restore
 			// is skipped while NoDocPathChanged is set, because the constructor then never
 			// captured the value.
-			if ( exportMode != ExportModeEnum.BilingualMbd &&
-				exportMode != ExportModeEnum.BilingualDoc &&
-				exportMode != ExportModeEnum.BilingualXliff &&
-				exportMode != ExportModeEnum.TwoColumnRtf && !NoDocPathChanged )
+			if ( exportMode != ExportModeEnum.RentaZoBilingual &&
+				exportMode != ExportModeEnum.BilingualRTF &&
+				exportMode != ExportModeEnum.XLIFF &&
+				exportMode != ExportModeEnum.TwoColumnRTF && !NoDocPathChanged )
 			{
 				RentaZo.Common.Application.UserApplicationData.Instance.DocumentPath = tempUserAppDataDocPath;
 			}
@@ -290,23 +296,23 @@ namespace RentaZo.Project
 			long fileProgress = 0 ;
 			switch ( exportMode )
 			{
-				case ExportModeEnum.BilingualMbd :
+				case ExportModeEnum.RentaZoBilingual :
 				{
 					foreach ( DocumentInfo docInfo in items )
 					{
-						// Bilingual MBD progress is estimated per file from the document's working
-						// directory rather than from its segment count.
-						fileProgress = BiLingExporter.CalculateProgress ( projectDocument.ProjectDirectory + "\\" + AppBase.Instance.DocTypeManager.GetDocumentTypeMapping ( DocumentInfo.DocumentType ).WorkingDirectory , docInfo.Name ) ;
+						// Bilingual MBD progress is estimated per file, one unit a segment (the older
+						// estimate from the working directory went with the older package writer).
+						fileProgress = docInfo.AllSegmentCount ;
 						calc += fileProgress ;
 						fileMaxProgresses [ docCounter++ ] = fileProgress;
 					}
 					break;
 				}
-				case ExportModeEnum.BilingualXliff :
+				case ExportModeEnum.XLIFF :
 				{
 					foreach ( DocumentInfo docInfo in items )
 					{
-						fileProgress = RentaZo.Translation.Exchange.TranslationDocXliffExportPolicy.CalculateMaxProgress ( bilingExportOption , docInfo , projectDocument.ProjectDirectory + "\\" + AppBase.Instance.DocTypeManager.GetDocumentTypeMapping ( DocumentInfo.DocumentType ).WorkingDirectory ) ;
+						fileProgress = docInfo.AllSegmentCount ;
 						calc += fileProgress ;
 						fileMaxProgresses [ docCounter++ ] = fileProgress;
 					}
@@ -333,9 +339,8 @@ namespace RentaZo.Project
 			ExportModeEnum[] exportModes ;
 			String errorMessageIfNotSuported ;
 			getSupportedExportFormats ( out exportModes , out errorMessageIfNotSuported ) ;
-			// Throws when a subclass narrows the supported formats and the current mode is not
-			// among them. The base list contains every ExportModeEnum value, so the base class
-			// never throws here.
+			// Throws when the current mode is not among the supported formats: the base list holds
+			// every ExportModeEnum value but the bilingual package (*.mbd), and a subclass can narrow it.
 			if ( Array.IndexOf ( exportModes , exportMode ) == -1 )
 				throw new NotSupportedException ( errorMessageIfNotSuported ) ;
 			return false;
@@ -351,7 +356,7 @@ namespace RentaZo.Project
 			}
 			// Only bilingual MBD uses the precomputed per-file maximum. Every other mode reports
 			// the segment count, matching the default in calculateMaxProgress.
-			if ( exportMode == ExportModeEnum.BilingualMbd )
+			if ( exportMode == ExportModeEnum.RentaZoBilingual )
 			{
 				return fileMaxProgresses [ fileIndex ];
 			}
@@ -376,12 +381,26 @@ namespace RentaZo.Project
 
 		protected override void handleCancel()
 		{
+			// Cancellation also reaches the export that is running: its progress context reports this
+			// controller's cancelled flag to the export worker and exporters.
 			base.handleCancel();
-			// Cancellation is also passed to the converter that is currently running. Each export
-			// method stores its converter in this field for that reason.
-			if (convertController != null)
+		}
+
+		/// <summary>
+		/// The progress context the exports run with: reports the controller's cancellation.
+		/// </summary>
+		private class ExportProgressContext : EmptyProgressContext, Bridarix.Utils.ISimpleProgressContext
+		{
+			private readonly TranslationDocExportController controller;
+
+			public ExportProgressContext ( TranslationDocExportController controller )
 			{
-				convertController.HandleCancel();
+				this.controller = controller;
+			}
+
+			bool Bridarix.Utils.ISimpleProgressContext.IsCancelled
+			{
+				get { return controller.cancelled; }
 			}
 		}
 
@@ -395,12 +414,12 @@ namespace RentaZo.Project
 			string path = targetFilePaths [ itemIndex ];
 		    try
 		    {
-                string workingDirectory = Path.Combine ( projectDocument.ProjectDirectory , AppBase.Instance.DocTypeManager.GetDocumentTypeMapping ( docInfo.GetDocType ( ) ).WorkingDirectory ) ;
+                string workingDirectory = docInfo.DocumentInfo.GetDocumentStorageDirectoryPath ( projectDocument.ProjectDirectory ) ;
                 base.appendProgressLine(string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetString("TranslationDocExporter.ExportingDocTo"), docInfo.Name, path));
                 base.appendProgressLine(RentaZo.Common.RentaZoResourceManager.Instance.GetString("TranslationDocExporter.Exporting"));
                 switch ( exportMode )
 				{
-					case ExportModeEnum.BilingualXliff :
+					case ExportModeEnum.XLIFF :
 					{
 						List < DocumentInfo > _docInfos = new List < DocumentInfo >();
 						TranslationDocumentScope scope = new TranslationDocumentScope ( docInfo , projectDocument ) ;
@@ -415,7 +434,7 @@ namespace RentaZo.Project
 								localMax = new long [ 1 ] ;
 								localMax [ 0 ] = fileMaxProgresses [ itemIndex ] ;
 							}
-							BiLingXliffExporter.ExportDocumentBilingualXliff ( _docInfos , path , workingDirectory , bilingExportOption , progressForm , localMax );
+							exportDocumentBilingualXliff ( _docInfos , path );
 						}
 						finally
 						{
@@ -424,15 +443,15 @@ namespace RentaZo.Project
 						}
 						break;
 					}
-					case ExportModeEnum.BilingualDoc :
+					case ExportModeEnum.BilingualRTF :
 						exportDocumentBilingualRTF ( path , workingDirectory , tdoc , docInfo );
 						break;
 
-					case ExportModeEnum.BilingualMbd :
+					case ExportModeEnum.RentaZoBilingual :
 						exportDocumentBilingual ( path , docInfo );
 						break;
 
-					case ExportModeEnum.TwoColumnRtf :
+					case ExportModeEnum.TwoColumnRTF :
 					{
 						TranslationDocumentScope scope = new TranslationDocumentScope ( docInfo , projectDocument ) ;
 						try
@@ -457,15 +476,15 @@ namespace RentaZo.Project
 						// both source and target segments and the row status. Every other filter
 						// exports the target only. This branch assumes docInfo is a
 						// TranslationDocInfo.
-						if ( ( docInfo as TranslationDocInfo ).FilterName == "RentaZo.DocConverters.TTX.TTXConverter" ||
-							 ( docInfo as TranslationDocInfo ).FilterName == "RentaZo.DocConverters.StarTransit.TransitConverter" ||
-							 ( docInfo as TranslationDocInfo ).FilterName == "RentaZo.DocConverters.XLIFF.XLIFFConverter" )
+						if ( docInfo.FilterName == "RentaZo.DocConverters.TTX.TTXConverter" ||
+							 docInfo.FilterName == "RentaZo.DocConverters.StarTransit.TransitConverter" ||
+							 docInfo.FilterName == "RentaZo.DocConverters.XLIFF.XLIFFConverter" )
 						{
-							exportTTXDocument ( path , workingDirectory , tdoc , ( docInfo as TranslationDocInfo ).FilterName , docInfo );
+							exportTTXDocument ( path , workingDirectory , tdoc , docInfo.FilterName , docInfo );
 						}
 						else
 						{
-							exportNormalDocument ( path , workingDirectory , tdoc , ( docInfo as TranslationDocInfo ).FilterName , docInfo );
+							exportNormalDocument ( path , workingDirectory , tdoc , docInfo.FilterName , docInfo );
 						}
 						break;
 					}
@@ -498,15 +517,15 @@ namespace RentaZo.Project
 				if ( ext.Length > 1 ) ext = ext.Substring ( 1 ) ;
 			}
 			string firstPart;
-			if ( exportMode == ExportModeEnum.BilingualMbd )
+			if ( exportMode == ExportModeEnum.RentaZoBilingual )
 			{
 				firstPart = RentaZo.Common.RentaZoResourceManager.Instance.GetString ( "Project.RentaZoBilingualDocuments.FilterText" ) + " (*.mbd)" ;
 			}
-			else if ( exportMode == ExportModeEnum.BilingualDoc )
+			else if ( exportMode == ExportModeEnum.BilingualRTF )
 			{
 				firstPart = RentaZo.Common.RentaZoResourceManager.Instance.GetString ( "Project.BilingualRTFDocuments.FilterText" ) + " (*.doc)" ;
 			}
-			else if ( exportMode == ExportModeEnum.BilingualXliff )
+			else if ( exportMode == ExportModeEnum.XLIFF )
 			{
 				firstPart = RentaZo.Common.RentaZoResourceManager.Instance.GetString ( "Project.BilingualXLIFFDocuments.FilterText" ) + " (*." + ext + ")" ;
 			}
@@ -557,61 +576,48 @@ namespace RentaZo.Project
 
 		private void exportNormalDocument(string exportFilePath,string workingDirectory,TranslationDocument tdoc,string filterName , DocumentInfo doccInfo )
 		{
-			string docName = tdoc.Name;
-			// The converter is kept in a field so that handleCancel can reach it while the export
-			// is running.
-			convertController = new ConvertController( exportFilePath , workingDirectory , docName , null /*langPair*/, null /*segmentMatcher*/, false /*forUpdating*/, this /*progressForm*/, null , filterName , null , false , false ) ;
-		    convertController.UserNameInProject = projectDocument.projectInfo.CoreInfo.CreatedBy;
-			if ( convertController.NotSupportedFile )
-			{
-				ProcessingNoncriticalException.ThrowWithResID ( "DocConverterFramework.ConvertController.ConverterNotFound.Text" );
-			}
-			if(!convertController.ExportDocument(
-				exportFilePath,
-				SegmentCollection.PreprocessBeforeExport ( tdoc.Target , false , doccInfo.documentLanguagePair ) ,
-				tdoc.FilterConfigUsedDuringImport , new RentaZo.Common.DocumentExportInfo ( tdoc.Name , doccInfo.DocumentGuid , tdoc.DocType , doccInfo.documentLanguagePair )
-				{
-					SourceFilePath = doccInfo is TranslationDocInfo ? ( doccInfo as TranslationDocInfo ).SourceFilePath : null
-				}))
-			{
-				// A false result from the converter is treated as a cancellation, not as an error.
-				throw new ProcessingCancelledException();
-			}
-			// The field is cleared once the export finishes so that a later cancel does not reach
-			// a finished converter. A full collection is then forced.
-			convertController = null;
+			// The export worker writes the document's rows (source and target, with their status) through its filter.
+			runExportWorker ( exportFilePath , tdoc , filterName , doccInfo , false ) ;
 			GC.Collect();
 		}
 
 		private void exportTTXDocument(string exportFilePath,string workingDirectory,TranslationDocument tdoc,string filterName , DocumentInfo doccInfo )
 		{
-			string docName = tdoc.Name;
-			convertController = new ConvertController( exportFilePath , workingDirectory , docName , null /*langPair*/, null /*segmentMatcher*/, false /*forUpdating*/, this /*progressForm*/, null , filterName , null , false , false ) ;
-		    convertController.UserNameInProject = projectDocument.projectInfo.CoreInfo.CreatedBy;
-			if(!convertController.ExportTTXDocument(
-				exportFilePath,
-				SegmentCollection.PreprocessBeforeExport ( tdoc.Source, true  , doccInfo.documentLanguagePair) ,
-				SegmentCollection.PreprocessBeforeExport ( tdoc.Target , false , doccInfo.documentLanguagePair) ,
-			    tdoc.status,
-				tdoc.FilterConfigUsedDuringImport , new RentaZo.Common.DocumentExportInfo ( tdoc.Name , doccInfo.DocumentGuid , tdoc.DocType , doccInfo.documentLanguagePair )
-				{
-					SourceFilePath = doccInfo is TranslationDocInfo ? ( doccInfo as TranslationDocInfo ).SourceFilePath : null
-				}))
-			{
-				throw new ProcessingCancelledException();
-			}
+			runExportWorker ( exportFilePath , tdoc , filterName , doccInfo , false ) ;
 		}
 
 		private void exportDocumentAsText( string exportFilePath , string workingDirectory , TranslationDocument tdoc , DocumentInfo doccInfo )
 		{
-			string docName = tdoc.Name ;
-			convertController = new ConvertController( exportFilePath , workingDirectory , docName , null /*langPair*/, null /*segmentMatcher*/, false /*forUpdating*/, this /*progressForm*/, null , null , null , false , false ) ;
-		    convertController.UserNameInProject = projectDocument.projectInfo.CoreInfo.CreatedBy;
-			if ( !convertController.ExportToPlainText(
-				exportFilePath ,
-				SegmentCollection.PreprocessBeforeExport ( tdoc.Target , false , doccInfo.documentLanguagePair ) ) )
+			runExportWorker ( exportFilePath , tdoc , doccInfo.FilterName , doccInfo , true ) ;
+		}
+
+		private DocumentExportInfo createExportInfo ( DocumentInfo doccInfo )
+		{
+			return new DocumentExportInfo ( doccInfo.Name , doccInfo.DocumentGuid , doccInfo.DocumentInfo.StaticInfo.BirthId ,
+				new LanguagePair ( projectDocument.SourceLangCode , doccInfo.TargetLangCode ) ,
+				new DocumentExportInfo.ExportAdditionalInfo ( RentaZo.DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData ( ) ,
+					DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour , doccInfo.DocumentComments , DocumentExportInfo.TrackChangesExport.Accept ) )
 			{
-				throw new ProcessingCancelledException() ;
+				SourceFilePath = !doccInfo.IsView ? doccInfo.SourceFilePath : null,
+				UserNameInProject = projectDocument.CreatedBy
+			} ;
+		}
+
+		private void runExportWorker ( string exportFilePath , TranslationDocument tdoc , string filterName , DocumentInfo doccInfo , bool plainText )
+		{
+			ReadOnlyDocumentCore doc = tdoc.AsReadonlyDocument ( ) ;
+			ExportTask exportTask = new ExportTask ( doc.Rows , filterName , exportFilePath , doccInfo.DocumentInfo.GetDocumentStorageDirectoryPath ( projectDocument.ProjectDirectory ) ,
+				createExportInfo ( doccInfo ) , doc.TagDefinition , ExportUnfinishedDocumentOptions.NoChange ( ) ) ;
+			ExportWorker exportWorker = new ExportWorker ( exportTask , new ExportProgressContext ( this ) ) ;
+			if ( plainText )
+				exportWorker.ExportPlainText ( Encoding.UTF8 ) ;
+			else
+				exportWorker.Export ( ) ;
+			if ( exportTask.Status != ExportTask.ExportStatus.Successful )
+			{
+				if ( exportTask.ExportError != null )
+					throw exportTask.ExportError ;
+				throw new ProcessingCancelledException ( ) ;
 			}
 		}
 
@@ -620,49 +626,31 @@ namespace RentaZo.Project
 			// A document is closed at the end only if this method was the one that opened it.
 			// Documents that were already open stay open.
 			bool mustClose = di.Document == null;
-			int[] originalSeqNums = null;
 			TranslationDocument doc = null;
 			try
 			{
-				if (di is RentaZo.Translation.TranslationDocInfo)
+				if (!di.IsView)
 				{
 					if (di.Document == null)
 					{
 						di.Document = projectDocument.OpenTranslationDocument(di);
 					}
 				}
-				else if (di is RentaZo.Translation.TranslationViewInfo)
+				else if (di.IsView)
 				{
-					di.Document = projectDocument.OpenViewDocument(di as TranslationViewInfo);
+					di.Document = projectDocument.OpenTranslationDocument(di);
 					doc = di.Document;
-					// For views, every row's sequence number is set to -1 for the duration of the
-					// export. The original numbers are saved first and written back in the finally
-					// block, even if the export fails.
-					originalSeqNums  = new int [ doc.FullRowCount ] ;
-					for ( int j = 0; j < doc.FullRowCount; j++ )
-					{
-						originalSeqNums [ j ] = doc.Source [ j ].sequenceNumber;
-						doc.Source [ j ].sequenceNumber = -1 ;
-						doc.Target [ j ].sequenceNumber = -1 ;
-					}
+					// (The older package writer numbered a view's rows itself: it set every row's sequence
+					// number to -1 for the export and wrote the saved numbers back afterwards.)
 				}
 				try
 				{
-					RentaZo.Translation.BiLingExporter bLingExporter = new RentaZo.Translation.BiLingExporter();
-					bLingExporter.Execute(exportFilePath, this.progressForm, projectDocument.ProjectDirectory, di, true);
+					// The older bilingual package writer (177's RentaZo.Translation.BiLingExporter) is left out:
+					// it writes from the older in-memory document, which the current one no longer holds.
+					throw new NotSupportedException ( BilingualPackageNotSupported ) ;
 				}
 				finally
 				{
-					if ( originalSeqNums != null )
-					{
-						for ( int j = 0; j < doc.FullRowCount; j++ )
-						{
-							doc.Source [ j ].sequenceNumber = originalSeqNums [ j ];
-							// Source and target rows get back the same saved source number, so the
-							// two sides stay paired.
-							doc.Target [ j ].sequenceNumber = originalSeqNums [ j ];
-						}
-					}
 				}
 			}
 			finally
@@ -677,31 +665,59 @@ namespace RentaZo.Project
 
         protected void exportDocumentTwoColumnRTF(string targetFilePath, IList <DocumentInfo> docInfos)
         {
-            TwoColumnRTFExporter exp = new TwoColumnRTFExporter(this.progressForm, docInfos, this.bilingExportOption, targetFilePath);
+            // The documents are open (their scopes hold them) and are read as read-only documents.
+            TwoColumnRTFExportOptions options = new TwoColumnRTFExportOptions
+            {
+                ExportAllDocToSingleRTF = bilingExportOption.TwoColumnRTF_ExportAllDocToSingleRTF,
+                ExportComment = bilingExportOption.TwoColumnRTF_ExportComment,
+                ExportSegStatus = bilingExportOption.TwoColumnRTF_ExportSegStatus,
+                ExportLockedSegments = bilingExportOption.TwoColumnRTF_ExportLockedSegments,
+                FormatTagsWithStyle = bilingExportOption.TwoColumnRTF_FormatTagsWithStyle,
+                ExportITagsFullText = bilingExportOption.TwoColumnRTF_ExportITagsFullText,
+                ExportTwoTargetColumn = bilingExportOption.TwoColumnRTF_ExportTwoTargetColumn,
+                SecondTargetColumnEmpty = bilingExportOption.TwoColumnRTF_SecondTargetColumnEmpty
+            };
+            TwoColumnRTFExporter exp = new TwoColumnRTFExporter(new ExportProgressContext(this), projectDocument.SourceLangCode,
+                docInfos.Select(d => d.Document.AsReadonlyDocument()).ToArray(), options, targetFilePath, RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion());
             exp.Execute();
+        }
+
+        /// <summary>
+        /// Writes the documents (open in their scopes) as bilingual XLIFF through the XLIFF export policy, one document a file.
+        /// </summary>
+        protected void exportDocumentBilingualXliff(IList<DocumentInfo> docInfos, string targetFilePath)
+        {
+            // The current exporter writes one document a file; the older multi-document writer (src/BilingXliffExporter.cs) is left out.
+            if (docInfos.Count != 1)
+                throw new NotSupportedException("Several documents cannot be exported into one bilingual XLIFF file.");
+            DocumentInfo docInfo = docInfos[0];
+            XliffExportPolicy exportPolicy = new XliffExportPolicy(docInfo.Document.AsReadonlyDocument(), projectDocument.SourceLangCode,
+                docInfo.DocumentInfo.GetPreviewDirectoryPath(projectDocument.ProjectDirectory),
+                docInfo.DocumentInfo.GetDocumentStorageDirectoryPath(projectDocument.ProjectDirectory),
+                null, new ExportProgressContext(this), projectDocument.ProjectGuid, RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion());
+            BilingualXliffExportOptions options = new BilingualXliffExportOptions
+            {
+                Compressed = bilingExportOption.BilingualXLIFFSaveAsCompressed,
+                IncludeSkeleton = bilingExportOption.BilingualXLIFFIncludeSkeleton,
+                IncludePreview = bilingExportOption.BilingualXLIFFIncludePreview
+            };
+            using (BilingualXliffExporter exporter = new BilingualXliffExporter(targetFilePath, exportPolicy, options, new ExportProgressContext(this)))
+            {
+                exporter.Export();
+            }
         }
 
 		private void exportDocumentBilingualRTF(string exportFilePath , string workingDirectory , TranslationDocument tdoc , DocumentInfo docInfo )
 		{
-			DocumentConverterFactory dcf = new DocumentConverterFactory();
-			IDocumentConverter bilingualConverter = dcf.GetConverterByFilterName("RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverter");
-			string docName = tdoc.Name;
-			convertController = new ConvertController( exportFilePath , workingDirectory , docName , null /*langPair*/, null /*segmentMatcher*/, false /*forUpdating*/, this /*progressForm*/, bilingualConverter , null /*filterName*/, null , false , false ) ;
-            convertController.UserNameInProject = projectDocument.projectInfo.CoreInfo.CreatedBy;
-			if (convertController.NotSupportedFile)
-			{
-				ProcessingNoncriticalException.ThrowWithResID("DocConverterFramework.ConvertController.ConverterNotFound.Text");
-			}
-
 			// Translatable attributes are written inline only for documents imported with the
 			// bilingual RTF or Word filter, and only without simple formatting. tw:it tags are
 			// kept for views and for simple formatting.
 			BilingualRTFTagHandling bilingRTFtagHandling = BilingualRTFTagHandling.None;
 
-			if ( docInfo is TranslationDocInfo )
+			if ( !docInfo.IsView )
 			{
-				if( ( docInfo as TranslationDocInfo ).FilterName == "RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverter"
-					|| ( docInfo as TranslationDocInfo ).FilterName == "RentaZo.DocConverters.MSWord.MSWordConverter" )
+				if( docInfo.FilterName == "RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverter"
+					|| docInfo.FilterName == "RentaZo.DocConverters.MSWord.MSWordConverter" )
 				{
 					if ( !bilingExportOption.BilingualRTFSimpleFormatting )
 					{
@@ -710,22 +726,18 @@ namespace RentaZo.Project
 				}
 			}
 
-			if ( docInfo is TranslationViewInfo || bilingExportOption.BilingualRTFSimpleFormatting )
+			if ( docInfo.IsView || bilingExportOption.BilingualRTFSimpleFormatting )
 				bilingRTFtagHandling |= BilingualRTFTagHandling.ExportTwItTags ;
 
-			SegmentCollection bilingSegments = PreprocessSegmentCollectionsBeforeBilingRTFExport( tdoc.Source , tdoc.Target , tdoc.status, bilingRTFtagHandling, bilingExportOption);
-
-			if (!convertController.ExportDocument(
-				exportFilePath,
-				bilingSegments,
-				tdoc.FilterConfigUsedDuringImport , new RentaZo.Common.DocumentExportInfo ( tdoc.Name , docInfo.DocumentGuid , tdoc.DocType , docInfo.documentLanguagePair )
-				{
-					SimpleFormattingForBilingualRTF = bilingExportOption.BilingualRTFSimpleFormatting
-				} ) )
-			{
-				throw new ProcessingCancelledException();
-			}
-			convertController = null;
+			// The bilingual RTF converter controller builds the bilingual segments from the document's rows
+			// (source, match rate, target); tw:it tags kept means its simple formatting.
+			ReadOnlyDocumentCore doc = tdoc.AsReadonlyDocument ( ) ;
+			RentaZo.DocConverterFramework.BilingRtfConvertController.Export ( docInfo.DocumentInfo , doc.Rows , exportFilePath ,
+				docInfo.DocumentInfo.GetDocumentStorageDirectoryPath ( projectDocument.ProjectDirectory ) , projectDocument.SourceLangCode , new ExportProgressContext ( this ) ,
+				( bilingRTFtagHandling & BilingualRTFTagHandling.ExportTwItTags ) > 0
+					? RentaZo.DocConverterFramework.BilingRtfConvertController.BilingualRTFTagHandling.SimpleFormatting
+					: RentaZo.DocConverterFramework.BilingRtfConvertController.BilingualRTFTagHandling.Simple ,
+				bilingExportOption.BilingualRTFExportEmptySegmented , bilingExportOption.BilingualRTFSupressContext , bilingExportOption.BilingualRTFSimpleFormatting ) ;
 		}
 
 		private SegmentCollection PreprocessSegmentCollectionsBeforeBilingRTFExport ( SegmentCollection source , SegmentCollection target , TranslationStatusCollection status , BilingualRTFTagHandling tagHandling, BiLingualExportOption bilingExportOption)
@@ -777,7 +789,7 @@ namespace RentaZo.Project
 			Segment bilingSegment = new Segment();
 			ITag startBilSeg = new ITag( ITagType.Start , 0 ) ;
 			startBilSeg.Name = "BilingSegment";
-			ITag endBilSeg = new ITag( ITagType.Empty , s.Text.Length ) ;
+			ITag endBilSeg = new ITag( ITagType.OpenClose , s.Text.Length ) ;
 			endBilSeg.Name = "Border";
 			endBilSeg.Attributes = new Attr [ 1 ] ;
 			Attr attrib = new Attr();
@@ -934,14 +946,13 @@ namespace RentaZo.Project
 
 			if ( ( tagHandling & BilingualRTFTagHandling.ExportTwItTags ) == 0 )
 			{
-				RentaZo.TranslationMemory.Common.SegmentXml xmlSerializer = new RentaZo.TranslationMemory.Common.SegmentXml ( ) ;
 				List < Tag > newTags = new List < Tag > ( ) ;
 				bool replaced = false ;
 				foreach( Tag t1 in bilingSegment.Tags )
 				{
 					if ( t1 is ITag && ( t1 as ITag ).Name == "tw:it" )
 					{
-						newTags.Add ( xmlSerializer.ResolveInline ( ( t1 as ITag ).Attributes [ 0 ].Value ) ) ;
+						newTags.Add ( resolveInline ( ( t1 as ITag ).Attributes [ 0 ].Value , ( t1 as ITag ).Position ) ) ;
 						// The rebuilt tag list is applied only for segmented rows. For other rows
 						// the tw:it tags remain unchanged.
 						replaced = isSourceOrTargetSegmented ;
@@ -959,6 +970,22 @@ namespace RentaZo.Project
 
 			return bilingSegment ;
 		}
+
+		/// <summary>
+		/// The inline tag that a tw:it tag's markup holds, at the tw:it tag's position: 071's tag parser reads the markup,
+		/// and the tag keeps its type, name and attributes.
+		/// </summary>
+		private static ITag resolveInline ( string markup , int position )
+		{
+			RentaZo.CoreStructures.InlineTag inlineTag = new RentaZo.CoreStructures.XliffITagParser ( ).ResolveInline ( markup ) ;
+			ITag tag = new ITag ( inlineTag.TagType == RentaZo.CoreStructures.InlineTagTypes.Open ? ITagType.Open
+				: inlineTag.TagType == RentaZo.CoreStructures.InlineTagTypes.Close ? ITagType.Close : ITagType.OpenClose , position ) ;
+			tag.Name = inlineTag.Name ;
+			tag.Attributes = inlineTag.Attributes.Select ( a => new Attr { Name = a.Name , Value = a.ValueString , TextHolderSegment = -1 } ).ToArray ( ) ;
+			return tag ;
+		}
+
+		private const string BilingualPackageNotSupported = "The bilingual package (*.mbd) export is not available.";
 
 		protected virtual bool projectIsMultiLingual()
 		{
@@ -1095,9 +1122,9 @@ namespace RentaZo.Project
 						DocumentInfo docInfo = items[i];
 						saveFileDialog.InitialDirectory = defTargetDir;
 						string fileNameBase = null;
-						if ( docInfo is TranslationDocInfo )
+						if ( !docInfo.IsView )
 						{
-							fileNameBase = Path.GetFileNameWithoutExtension ( ( ( TranslationDocInfo ) docInfo ).SourceFilePath );
+							fileNameBase = Path.GetFileNameWithoutExtension ( docInfo.SourceFilePath );
 						}
 						else
 						{
@@ -1201,26 +1228,26 @@ namespace RentaZo.Project
 			string extForBiling = GetExtensionForBilingual ( ) ;
 			// A single target file is used for one document, or for an XLIFF export that combines
 			// several documents. Otherwise the user picks a folder.
-			if ( items.Count == 1 || ( bilingExportOption != null && bilingExportOption.BilingualXLIFFIncludeMultipleDocs && bilingExportOption.ExportMode == ExportModeEnum.BilingualXliff ) )
+			if ( items.Count == 1 || ( bilingExportOption != null && bilingExportOption.BilingualXLIFFIncludeMultipleDocs && bilingExportOption.ExportMode == ExportModeEnum.XLIFF ) )
 			{
 				targetFilePaths = new string [ 1 ];
 				DocumentInfo doc = items [ 0 ];
 				string defTargetDir = RentaZo.Common.Application.UserApplicationData.Instance.DocumentPath;
 				string targetFileName = "";
-                if (doc is TranslationDocInfo)
+                if (!doc.IsView)
                 {
                     if (projectIsMultiLingual() && doc.TargetLangCode != null)
                     {
                         targetFileName =
-                            Path.GetFileNameWithoutExtension((doc as TranslationDocInfo).SourceFilePath) + 
-                            "-" + doc.TargetLangCode + Path.GetExtension((doc as TranslationDocInfo).SourceFilePath);
+                            Path.GetFileNameWithoutExtension(doc.SourceFilePath) + 
+                            "-" + doc.TargetLangCode + Path.GetExtension(doc.SourceFilePath);
                     }
                     else
                     {
-                        targetFileName = Path.GetFileName((doc as TranslationDocInfo).SourceFilePath);
+                        targetFileName = Path.GetFileName(doc.SourceFilePath);
                     }
                 }
-                else if (doc is TranslationViewInfo)
+                else if (doc.IsView)
                 {
                     targetFileName = doc.Name;
                 }
@@ -1249,14 +1276,14 @@ namespace RentaZo.Project
 					bool overwrite = false;
 					// Each form is shown on its own only when it is the only one with problems.
 					// When both have problems, both are shown, and cancelling either one aborts.
-					if (fileAlreadyEF.HasAlreadyExistsProblems && !fileAlreadyEF.HasRelativePathProblems)
+					if (fileAlreadyEF.HasAlreadyExistsProblems && !relativeProb.HasRelativePathProblems)
 					{
 						if (fileAlreadyEF.ShowDialog() != DialogResult.OK)
 							return true;
 						if (fileAlreadyEF.HasUnresolvableProblems) 
 							return true;
 					}
-					if (relativeProb.HasRelativePathProblems && !relativeProb.HasAlreadyExistsProblems)
+					if (relativeProb.HasRelativePathProblems && !fileAlreadyEF.HasAlreadyExistsProblems)
 					{
 						if ( relativeProb.ShowDialog()!= DialogResult.OK )
 							return true;
@@ -1315,17 +1342,19 @@ namespace RentaZo.Project
 			// By default every ExportModeEnum value counts as supported. Subclasses can narrow the
 			// list.
 			exportModes = ( ExportModeEnum[] ) this.exportMode.GetType ( ).GetEnumValues ( ) ;
-			errorMessageIfNotSuported = String.Empty;
+			// except the older bilingual package (.mbd): its writer is left out (see exportDocumentBilingual).
+			exportModes = Array.FindAll ( exportModes , m => m != ExportModeEnum.RentaZoBilingual ) ;
+			errorMessageIfNotSuported = BilingualPackageNotSupported;
 		}
 
 		protected bool IsExportModeBilingual
 		{
 			get
 			{
-				return exportMode == ExportModeEnum.BilingualMbd ||
-					exportMode == ExportModeEnum.BilingualDoc ||
-					exportMode == ExportModeEnum.BilingualXliff ||
-					exportMode == ExportModeEnum.TwoColumnRtf;
+				return exportMode == ExportModeEnum.RentaZoBilingual ||
+					exportMode == ExportModeEnum.BilingualRTF ||
+					exportMode == ExportModeEnum.XLIFF ||
+					exportMode == ExportModeEnum.TwoColumnRTF;
 			}
 		}
 
@@ -1338,17 +1367,17 @@ namespace RentaZo.Project
 		{
 			switch ( bilingExportOption.ExportMode )
 			{
-				case ExportModeEnum.BilingualDoc:
+				case ExportModeEnum.BilingualRTF:
 					return "doc" ;
-				case ExportModeEnum.BilingualMbd:
+				case ExportModeEnum.RentaZoBilingual:
 					return "mbd" ;
-				case ExportModeEnum.BilingualXliff:
+				case ExportModeEnum.XLIFF:
 					// XLIFF uses the compressed "xlz" extension when compression is selected, and
 					// "xlf" otherwise.
 					if ( bilingExportOption != null && bilingExportOption.BilingualXLIFFSaveAsCompressed )
 						return "xlz" ;
 					return "xlf" ;
-				case ExportModeEnum.TwoColumnRtf:
+				case ExportModeEnum.TwoColumnRTF:
 					return "rtf" ;
 				// Non-bilingual modes have no bilingual extension and get an empty string.
 				default:

@@ -1,8 +1,10 @@
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Controls;
+using RentaZo.Project.TabDocuments;
 using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
@@ -10,18 +12,33 @@ namespace RentaZo.Project
 	/// <summary>
 	/// The project's translation document list with its import command (in no part; written from the new project wizard's
 	/// documents page, NpDocumentsControl). Only what that page calls: the list, the import, and the one-document limit of
-	/// the demo mode. DeletedDocumentsControl (out) derives from it and needs more (link commands, selection, language mode).
+	/// the demo mode; and what DeletedDocumentsControl, which derives from it, calls: the link commands, the list's source,
+	/// the selection and the language mode.
 	/// </summary>
 	public class TranslationProjectSettingsControl : UserControl
 	{
+		/// <summary>The document list (in no part; written from DeletedDocumentsControl, which sets it to show deleted documents).</summary>
+		protected class DocumentListView : ListView
+		{
+			/// <summary>The list holds deleted documents: their rows are greyed.</summary>
+			public bool ShowsDeletedItems { get; set; }
+		}
+
 		public delegate void DocumentListChangedDelegate();
 
 		/// <summary>Raised after documents were imported.</summary>
 		public event DocumentListChangedDelegate DocumentListChanged;
 
 		private ProjectDocument document;
-		private readonly ListView lvDocuments = new ListView { Name = "lvDocuments", Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false };
+		private readonly DocumentListView lvDocuments = new DocumentListView { Name = "lvDocuments", Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, HideSelection = false };
 		private readonly LinkLabel llImport = new LinkLabel { Name = "llImport", Text = "Import...", Dock = DockStyle.Bottom, Height = 24, TextAlign = ContentAlignment.MiddleLeft };
+
+		protected LinkCommandControl linkCommandControl1 = new LinkCommandControl { Name = "linkCommandControl1", Dock = DockStyle.Top, Visible = false };
+
+		protected DocumentListView translationSettingsDataGrid => lvDocuments;
+
+		/// <summary>The list shows the documents of the selected target language or of all.</summary>
+		protected LanguageMode languageMode = LanguageMode.SelectedLang;
 
 		public TranslationProjectSettingsControl()
 		{
@@ -29,14 +46,45 @@ namespace RentaZo.Project
 			lvDocuments.Columns.Add("Target language", 150);
 			Controls.Add(lvDocuments);
 			Controls.Add(llImport);
+			Controls.Add(linkCommandControl1);
 			llImport.LinkClicked += llImport_LinkClicked;
+			lvDocuments.SelectedIndexChanged += (s, e) => SetTranslationControlStates();
 			ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 		}
 
 		public ProjectDocument Document
 		{
 			get { return document; }
-			set { document = value; FillTranslationList(); }
+			set
+			{
+				document = value;
+				if (document != null)
+				{
+					AddCommands(document);
+					linkCommandControl1.Visible = linkCommandControl1.Commands.Count > 0;
+				}
+				FillTranslationList();
+			}
+		}
+
+		/// <summary>The documents selected in the list, null when none is.</summary>
+		protected ProjectTranslationDocumentInfo[] SelectedTranslationDocuments =>
+			lvDocuments.SelectedItems.Count == 0 ? null : lvDocuments.SelectedItems.Cast<ListViewItem>().Select(i => (ProjectTranslationDocumentInfo)i.Tag).ToArray();
+
+		/// <summary>The commands of the link bar; the list alone has none.</summary>
+		protected virtual void AddCommands(ProjectDocument doc)
+		{
+		}
+
+		/// <summary>Enables the commands for the selection.</summary>
+		protected virtual void SetTranslationControlStates()
+		{
+		}
+
+		/// <summary>The documents the list shows.</summary>
+		protected virtual ProjectTranslationDocumentInfoCollection GetTranslationInfos()
+		{
+			return document.TranslationInfos;
 		}
 
 		/// <summary>The new project wizard sets it off: the list there offers the import only.</summary>
@@ -56,10 +104,19 @@ namespace RentaZo.Project
 			lvDocuments.Items.Clear();
 			if (document != null)
 			{
-				foreach (var info in document.TranslationInfos)
-					lvDocuments.Items.Add(new ListViewItem(new[] { info.Name, info.TargetLangCode == null ? string.Empty : new Language(info.TargetLangCode).DisplayName }));
+				foreach (var info in GetTranslationInfos())
+				{
+					var item = new ListViewItem(new[] { info.Name, info.TargetLangCode == null ? string.Empty : new Language(info.TargetLangCode).DisplayName }) { Tag = info };
+					if (lvDocuments.ShowsDeletedItems)
+						item.ForeColor = SystemColors.GrayText;
+					lvDocuments.Items.Add(item);
+				}
 			}
 			lvDocuments.EndUpdate();
+			// A list of deleted documents offers no import.
+			llImport.Visible = !lvDocuments.ShowsDeletedItems;
+			if (document != null)
+				SetTranslationControlStates();
 		}
 
 		protected void FireDocumentListChangedEvent()

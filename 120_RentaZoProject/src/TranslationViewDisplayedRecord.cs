@@ -31,9 +31,9 @@ namespace RentaZo.Project
 			name, segmentNumber,
 			statusConfirmedPercent, rev1ConfirmedPercent, rev2ConfirmedPercent,
 			deadline,
-			translator, (byte)TranslationHandoffHelpers.TranslatorHandoffStatus.TranslatorDocNotOnServer,
-			reviewer1, (byte)TranslationHandoffHelpers.ReviewerHandoffStatus.ReviewerDocNotOnServer,
-			reviewer2, (byte)TranslationHandoffHelpers.ReviewerHandoffStatus.ReviewerDocNotOnServer,
+			translator, (byte)DocHandoffStatus.NotApplicable,
+			reviewer1, (byte)DocHandoffStatus.NotApplicable,
+			reviewer2, (byte)DocHandoffStatus.NotApplicable,
 			lastChanged,
 			targetLanguage,
 			translationViewInfos)
@@ -97,8 +97,8 @@ namespace RentaZo.Project
 			int personColumnWidth;
 
 			bool localCopy = ClientApplication.Instance.CurrentProjectDocument != null &&
-							( ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.ptProject 
-							|| ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.ptRemoteLocalCopy);
+							( ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Master 
+							|| ClientApplication.Instance.CurrentProjectDocument.ProjectInfo.CoreInfo.Type == ProjectType.LocalCopy);
 
 			Edition strongestEdition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			// Only editions whose type value is above 3 show the per-role person and handoff
@@ -207,7 +207,7 @@ namespace RentaZo.Project
 					}
 				}
 			}
-			else if (mode == RentaZo.TranslationEnvironment.LanguageMode.Multilingual)
+			else if (mode == LanguageMode.AllLangs)
 			{
 				if (!onlineDocumentProject)
 				{

@@ -19,7 +19,6 @@ using System.Drawing.Design;
 using System.ComponentModel.Design;
 using RentaZo.Project.LogicAndData.Corpus;
 using RentaZo.ReferenceDocuments.GUI;
-using RentaZo.TranslationMemory.Ttx;
 using Bridarix.Utils.Serialization;
 
 
@@ -61,15 +60,15 @@ namespace RentaZo.Project {
 
 
             // Do we have edition information?
-            RentaZo.Activator.Common.Edition myEdition=RentaZo.Common.ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Client));
-            // Assigning documents requires an edition at least at the ProjectOwner level. No
+            RentaZo.Activator.Common.Edition myEdition=RentaZo.Common.Activation.ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.prRentaZo));
+            // Assigning documents requires an edition above Basic. No
             // edition means no assignment at all.
             if(myEdition==null) {
                 // No edition count at all.  No documents may be assigned.
                 linkLabelAssign.Enabled=false;
             } else {
                 // At least some license.
-                linkLabelAssign.Enabled=((int) myEdition.EditionType)>=(int) RentaZo.Activator.Common.Edition.EditionTypes.ProjectOwner;
+                linkLabelAssign.Enabled=myEdition.EditionType > RentaZo.Activator.Common.Edition.EditionTypes.Basic;
             }
             // Puts '&' before the first 's' (case-insensitive) in the label, so that letter
             // becomes the access key.
@@ -119,7 +118,7 @@ namespace RentaZo.Project {
                    translationSettingsDataGrid.GridSettingsForAllLang=projectDoc.ProjectInfo.StateInfo.TranslationViewsDataGridSettingsForAllLang;
                    translationSettingsDataGrid.GridSettingsForSpecifiedLang=projectDoc.ProjectInfo.StateInfo.TranslationViewsDataGridSettingsForSpecifiedLang;
 
-                   translationSettingsDataGrid.MaxEditableDocumentAssignmentRole=projectDoc.GetMaxDocumentAssingmentRole();
+                   translationSettingsDataGrid.MaxEditableDocumentAssignmentRole=projectDoc.GetMaxDocumentAssignmentRole();
                     UpdateDataGrid();
                 }
             }
@@ -186,7 +185,7 @@ namespace RentaZo.Project {
         private void ShowView() {
             // Opening is blocked unless feature 108 is activated. Export additionally requires
             // feature 84.
-            if ( RentaZo.Common.ActivationHandler.GetAuthCode(108) != 1)
+            if ( RentaZo.Common.Activation.ActivationHandler.GetAuthCode(108) != 1)
             {
                 NeedActivation.Show();
             }else{
@@ -202,10 +201,10 @@ namespace RentaZo.Project {
 
         private void ExportView()
         {
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(84) != 1)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(84) != 1)
             {
                 NeedActivation.Show();
-            }else if (RentaZo.Common.ActivationHandler.GetAuthCode(108) != 1)
+            }else if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(108) != 1)
             {
                 NeedActivation.Show();
             }
@@ -245,7 +244,7 @@ namespace RentaZo.Project {
                         }
 
                     }
-                    projectDoc.RemoveDocuments(viewInfos.ToArray());
+                    projectDoc.RemoveDocuments(viewInfos.ToArray(), false, false);
                 }
 
                 // The list is refilled before ViewListChanged is raised, so subscribers see the
@@ -278,7 +277,7 @@ namespace RentaZo.Project {
             // offers.
             userNames=new List<string>();
 
-            UserSettings.ProgressCalculationMode mode=UserSettings.UserApplicationData.Instance.ProgressCalculationMode;
+            RentaZo.Controls.Application.UserSettings.ProgressCalculationMode mode=RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode;
 
             // Cleared before refilling. Handlers attached to the old records are not detached
             // here.
@@ -316,21 +315,25 @@ namespace RentaZo.Project {
                     int allSegments=0;
                     double statusPercent=0;
                     double proofreadStatusPercent=0;
+                    double rev1StatusPercent=0;
                     TimeStamp deadline=pair.Value[0].Deadline;
                     TimeStamp lastChanged=pair.Value[0].LastChanged;
                     string langCode=string.Empty;
                     foreach(ProjectTranslationDocumentInfo viewInfo in pair.Value) {
                         allSegments+=viewInfo.AllSegmentCount;
                         // Any mode other than Segments or Words falls back to characters.
-                        if(mode==UserSettings.ProgressCalculationMode.Segments) {
-                            statusPercent+=viewInfo.StatusPercentSegs;
-                            proofreadStatusPercent+=viewInfo.ProofreadStatusPercentSegs;
-                        } else if(mode==UserSettings.ProgressCalculationMode.Words) {
-                            statusPercent+=viewInfo.StatusPercentWords;
-                            proofreadStatusPercent+=viewInfo.ProofreadStatusPercentWords;
+                        if(mode==RentaZo.Controls.Application.UserSettings.ProgressCalculationMode.Segments) {
+                            statusPercent+=viewInfo.DocumentInfo.StatusPercentSegs;
+                            proofreadStatusPercent+=viewInfo.DocumentInfo.ProofreadStatusPercentSegs;
+                            rev1StatusPercent+=viewInfo.DocumentInfo.Rev1ConfirmedStatusPercentSegs;
+                        } else if(mode==RentaZo.Controls.Application.UserSettings.ProgressCalculationMode.Words) {
+                            statusPercent+=viewInfo.DocumentInfo.StatusPercentWords;
+                            proofreadStatusPercent+=viewInfo.DocumentInfo.ProofreadStatusPercentWords;
+                            rev1StatusPercent+=viewInfo.DocumentInfo.Rev1ConfirmedStatusPercentWords;
                         } else {
-                            statusPercent+=viewInfo.StatusPercentChars;
-                            proofreadStatusPercent+=viewInfo.ProofreadStatusPercentChars;
+                            statusPercent+=viewInfo.DocumentInfo.StatusPercentChars;
+                            proofreadStatusPercent+=viewInfo.DocumentInfo.ProofreadStatusPercentChars;
+                            rev1StatusPercent+=viewInfo.DocumentInfo.Rev1ConfirmedStatusPercentChars;
                         }
 
                         // The earliest deadline and the latest change across all languages of the
@@ -353,10 +356,12 @@ namespace RentaZo.Project {
                     // two documents differ in size.
                     statusPercent=statusPercent/pair.Value.Count;
                     proofreadStatusPercent=proofreadStatusPercent/pair.Value.Count;
+                    rev1StatusPercent=rev1StatusPercent/pair.Value.Count;
                     TranslationViewDisplayedRecord newItemForDataGrid=new TranslationViewDisplayedRecord(
                         pair.Value[0].Name,
                         allSegments,
                         statusPercent,
+                        rev1StatusPercent,
                         proofreadStatusPercent,
                         deadline,
                         null, null, null,
@@ -377,20 +382,25 @@ namespace RentaZo.Project {
                         #region [Add the View to the dataList]
                         double statusPercent;
                         double proofreadStatusPercent;
-                        if(mode==UserSettings.ProgressCalculationMode.Segments) {
-                            statusPercent=viewInfo.StatusPercentSegs;
-                            proofreadStatusPercent=viewInfo.ProofreadStatusPercentSegs;
-                        } else if(mode==UserSettings.ProgressCalculationMode.Words) {
-                            statusPercent=viewInfo.StatusPercentWords;
-                            proofreadStatusPercent=viewInfo.ProofreadStatusPercentWords;
+                        double rev1StatusPercent;
+                        if(mode==RentaZo.Controls.Application.UserSettings.ProgressCalculationMode.Segments) {
+                            statusPercent=viewInfo.DocumentInfo.StatusPercentSegs;
+                            proofreadStatusPercent=viewInfo.DocumentInfo.ProofreadStatusPercentSegs;
+                            rev1StatusPercent=viewInfo.DocumentInfo.Rev1ConfirmedStatusPercentSegs;
+                        } else if(mode==RentaZo.Controls.Application.UserSettings.ProgressCalculationMode.Words) {
+                            statusPercent=viewInfo.DocumentInfo.StatusPercentWords;
+                            proofreadStatusPercent=viewInfo.DocumentInfo.ProofreadStatusPercentWords;
+                            rev1StatusPercent=viewInfo.DocumentInfo.Rev1ConfirmedStatusPercentWords;
                         } else {
-                            statusPercent=viewInfo.StatusPercentChars;
-                            proofreadStatusPercent=viewInfo.ProofreadStatusPercentChars;
+                            statusPercent=viewInfo.DocumentInfo.StatusPercentChars;
+                            proofreadStatusPercent=viewInfo.DocumentInfo.ProofreadStatusPercentChars;
+                            rev1StatusPercent=viewInfo.DocumentInfo.Rev1ConfirmedStatusPercentChars;
                         }
                         TranslationViewDisplayedRecord newItemForDataGrid=new TranslationViewDisplayedRecord(
                             viewInfo.Name,
                             viewInfo.AllSegmentCount,
                             statusPercent,
+                            rev1StatusPercent,
                             proofreadStatusPercent,
                             viewInfo.Deadline,
                             viewInfo.TranslatorName,
@@ -449,7 +459,7 @@ namespace RentaZo.Project {
                         // A cleared assignee keeps its previous handoff status. Only a non-empty
                         // name resets it to Offered.
                         if(TranslationViewInfo.Translator!=string.Empty) {
-                            viewDoc.TranslatorHandoffStatus=HandoffStatus.Offered;
+                            viewDoc.TranslatorHandoffStatus=(byte)DocHandoffStatus.HandoffNeeded;
                         }
 
                         viewDoc.TranslatorName=TranslationViewInfo.Translator;
@@ -460,7 +470,7 @@ namespace RentaZo.Project {
                 } else if(e.PropertyName=="Reviewer1") {
                     if(viewDoc.Reviewer1Name!=TranslationViewInfo.Reviewer1) {
                         if(TranslationViewInfo.Reviewer1!=string.Empty) {
-                            viewDoc.Reviewer1HandoffStatus=HandoffStatus.Offered;
+                            viewDoc.Reviewer1HandoffStatus=(byte)DocHandoffStatus.HandoffNeeded;
                         }
 
                         viewDoc.Reviewer1Name=TranslationViewInfo.Reviewer1;
@@ -469,7 +479,7 @@ namespace RentaZo.Project {
                 } else if(e.PropertyName=="Reviewer2") {
                     if(viewDoc.Reviewer2Name!=TranslationViewInfo.Reviewer2) {
                         if(TranslationViewInfo.Reviewer2!=string.Empty) {
-                            viewDoc.Reviewer2HandoffStatus=HandoffStatus.Offered;
+                            viewDoc.Reviewer2HandoffStatus=(byte)DocHandoffStatus.HandoffNeeded;
                         }
 
                         viewDoc.Reviewer2Name=TranslationViewInfo.Reviewer2;
@@ -509,14 +519,14 @@ namespace RentaZo.Project {
             }
 
             // Do we have edition information?
-            RentaZo.Activator.Common.Edition myEdition=RentaZo.Common.ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Client));
+            RentaZo.Activator.Common.Edition myEdition=RentaZo.Common.Activation.ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.prRentaZo));
             bool hasEdition;
             if(myEdition==null) {
                 // No edition count at all.  No documents may be assigned.
                 hasEdition=false;
             } else {
                 // At least some license.
-                hasEdition=((int) myEdition.EditionType)>=(int) RentaZo.Activator.Common.Edition.EditionTypes.ProjectOwner;
+                hasEdition=myEdition.EditionType > RentaZo.Activator.Common.Edition.EditionTypes.Basic;
             }
 
             // This only ever disables Assign. Enabling it depends on the edition check in the
@@ -628,7 +638,7 @@ namespace RentaZo.Project {
                     oldReviewer2Name=string.Empty;
                 }
             }
-            using(AssignUserForm auf=new AssignUserForm(userNames,oldTranslatorName,oldReviewer1Name,oldReviewer2Name,false,this.ProjectDocument.GetMaxDocumentAssingmentRole(),true, false)) {
+            using(AssignUserForm auf=new AssignUserForm(userNames,oldTranslatorName,null,null,userNames,oldReviewer1Name,null,null,userNames,oldReviewer2Name,null,null,false,this.ProjectDocument.GetMaxDocumentAssignmentRole(),true, false)) {
                 if(auf.ShowDialog()==DialogResult.OK) {
                     // Only the roles ticked in the dialog are overwritten. Unticked roles keep
                     // their current assignee on every selected document.
@@ -637,7 +647,7 @@ namespace RentaZo.Project {
                             if(auf.TranslatorChecked) {
                                 viewDoc.TranslatorName=auf.TranslatorName;
                                 if(viewDoc.TranslatorName!=string.Empty) {
-                                    viewDoc.TranslatorHandoffStatus=HandoffStatus.Offered;
+                                    viewDoc.TranslatorHandoffStatus=(byte)DocHandoffStatus.HandoffNeeded;
                                     viewDoc.TranslatorDeadline=TimeStamp.UtcNow;
                                 } else {
                                     // Clearing an assignee also clears that role's deadline.
@@ -648,7 +658,7 @@ namespace RentaZo.Project {
                             if(auf.Reviewer1Checked) {
                                 viewDoc.Reviewer1Name=auf.Reviewer1Name;
                                 if(viewDoc.Reviewer1Name!=string.Empty) {
-                                    viewDoc.Reviewer1HandoffStatus=HandoffStatus.Offered;
+                                    viewDoc.Reviewer1HandoffStatus=(byte)DocHandoffStatus.HandoffNeeded;
                                     viewDoc.Reviewer1Deadline=TimeStamp.UtcNow;
                                 } else {
                                     viewDoc.Reviewer1Deadline=null;
@@ -658,7 +668,7 @@ namespace RentaZo.Project {
                             if(auf.Reviewer2Checked) {
                                 viewDoc.Reviewer2Name=auf.Reviewer2Name;
                                 if(viewDoc.Reviewer2Name!=string.Empty) {
-                                    viewDoc.Reviewer2HandoffStatus=HandoffStatus.Offered;
+                                    viewDoc.Reviewer2HandoffStatus=(byte)DocHandoffStatus.HandoffNeeded;
                                     viewDoc.Reviewer2Deadline=TimeStamp.UtcNow;
                                 } else {
                                     viewDoc.Reviewer2Deadline=null;
@@ -729,7 +739,7 @@ namespace RentaZo.Project {
                         corpusForm.DisableDeleteDocument();
                     }
                     if(corpusForm.ShowDialog()==DialogResult.OK) {
-                        AddTranslationDocToCorpusController addTransCntr=new AddTranslationDocToCorpusController(ParentForm,corpusForm.SelectedCorpusGuid,ProjectDocument,SelectedNamedViews);
+                        AddTranslationDocToCorpusController addTransCntr=new AddTranslationDocToCorpusController(RentaZo.Controls.ParentForm.CreateParentForm(ParentForm),corpusForm.SelectedCorpusGuid,ProjectDocument,SelectedNamedViews);
                         addTransCntr.DefaultUser=corpusForm.DefaultUserName;
                         addTransCntr.KeyWords=corpusForm.KeyWords;
                         addTransCntr.KeepPreviewFiles=corpusForm.KeepPreviewFiles;
@@ -765,7 +775,7 @@ namespace RentaZo.Project {
             set {
                 document=value;
                 // Subscribes for complete-update events of this project. A null value throws here.
-                this.StartListening(GUIRefreshCategories.DocumentCompleteUpdateRequired,document.ProjectGuid);
+                this.StartListening(GUIRefreshCategories.TranslationDocumentList,document.ProjectGuid);
             }
         }
 
@@ -782,10 +792,10 @@ namespace RentaZo.Project {
             foreach(ProjectTranslationDocumentInfo documentInfo in SelectedNamedViews) {
                 if(Document.IsDocumentPartOfHandoff(documentInfo)) {
                     return false;
-                } else if(Document.ProjectInfo.CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Collaborative) {
+                } else if(Document.ProjectInfo.CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.OnlineLSP) {
                     return false;
                 }  else {
-                    foreach(object openDocument in ApplicationFramework.WindowManager.Instance.Documents) {
+                    foreach(object openDocument in ApplicationFramework.MainWindowManager.Instance.Documents) {
                         if(openDocument == (object)documentInfo.Document) {
                             return false;
                         }
@@ -795,7 +805,7 @@ namespace RentaZo.Project {
             return true;
         }
 
-        public override void OnHandleUpdateGUIEvent(Controls.GUIRefreshCategories cat) {
+        public override void OnHandleUpdateGUIEvent(Controls.GUIRefreshCategories cat, object eventArg) {
             // A hidden control only flags that an update is needed instead of refilling. Events
             // from other threads are marshalled to the UI thread.
             if(Visible) {
@@ -826,13 +836,13 @@ namespace RentaZo.Project {
             DocumentInfo docInfo=docInfos[0].DocumentInfo;
 
             using(Translation.MiscTools.CommentsEditForm commentsEditForm=new RentaZo.Translation.MiscTools.CommentsEditForm(RentaZo.Translation.MiscTools.CommentsEditFormInitSettings.None,Document.GetUserNamePovider().UserName,false)) {
-                commentsEditForm.SetCommentList(docInfo.DocumentComments.Comments);
+                commentsEditForm.SetCommentList(docInfo.DocumentComments.Comments, null, null, 0, 0, null);
 
                 if(commentsEditForm.ShowDialog(ParentForm)==DialogResult.OK) {
                     bool wasAnyChangeWorthSaving=false;
 
                     if(commentsEditForm.NewCommentDetails!=null) {
-                        docInfo.DocumentComments.AddComment(new Comment(commentsEditForm.NewCommentDetails.NewCommentText,Document.GetUserNamePovider().UserName,TimeStamp.UtcNow,(byte)commentsEditForm.NewCommentDetails.NewCommentCategory,commentsEditForm.NewCommentDetails.NewCommentAppliesTo));
+                        docInfo.DocumentComments.AddComment(new Comment(commentsEditForm.NewCommentDetails.NewCommentText,Document.GetUserNamePovider().UserName,TimeStamp.UtcNow,(byte)commentsEditForm.NewCommentDetails.NewCommentCategory,commentsEditForm.NewCommentDetails.NewCommentOrigin,commentsEditForm.NewCommentDetails.NewCommentAppliesTo));
                         Document.StorageService.SaveDocumentProperties(docInfo);
                         wasAnyChangeWorthSaving=true;
                     }

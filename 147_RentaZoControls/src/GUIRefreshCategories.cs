@@ -21,6 +21,8 @@ namespace RentaZo.Controls
     TranslationGrid,
     // Every category at once (120's dashboard, when the progress base changes): fired, not listened to.
     All,
+    // 120's ProjectFinancesControl: the project's finance tab listens to it while selected (a channel of its own).
+    ProjectDocument_Finances,
     // Other versions' names for the project's document list (runtime channel only, never saved).
     Documents = TranslationDocumentList,
     MainWindowUpdateDocumentsList = TranslationDocumentList,

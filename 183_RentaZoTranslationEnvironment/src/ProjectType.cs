@@ -60,6 +60,10 @@ namespace RentaZo.TranslationEnvironment
         // The kind 120's manage projects details panel shows no offline details for (own value, numbered after the last).
         MSoffline = 28,
         // A meta project (a project grouping others), which 120's older dashboard functions list leaves out of its counts (own value, numbered after the last).
-        Meta = 29
+        Meta = 29,
+        // A raw project (no documents imported yet), which 120's project list row shows with its own icon (own value, numbered after the last).
+        Raw = 30,
+        // A translation memory project, which 120's older BackupProjectController leaves out of a backup (own value, numbered after the last).
+        TranslationMemoryProject = 31
     }
 }

@@ -11,7 +11,8 @@ namespace RentaZo.DocConverters.XLIFF
     /// <summary>
     /// This enum contains the options for segmentation after conversion.
     /// </summary>
-	public enum SegmentationOptions {Default, SegmentSourceIfNoSegsource, ImportSegmentedContentInsideMrk};
+	// TBAgnostic: set by 120's TransPDFDocumentImportJob for the bilingual files of a translated PDF (segmented as Default).
+	public enum SegmentationOptions {Default, SegmentSourceIfNoSegsource, ImportSegmentedContentInsideMrk, TBAgnostic};
 	/// <summary>
 	/// This enum contains the options for native code masking.
 	/// </summary>

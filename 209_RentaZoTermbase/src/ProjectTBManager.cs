@@ -115,6 +115,40 @@ namespace RentaZo.Termbase
 			this.disposed = true;
 		}
 
+		// Termbases opened outside the project (120's BackupProjectController checks that a local termbase can be opened
+		// before it is backed up): opened by AddAsNotProject, closed by RemoveAsNotProject; a termbase that cannot be
+		// opened throws an ApplicationException.
+		private readonly Dictionary<Guid, LocalTB> openedAsNotProject = new Dictionary<Guid, LocalTB>();
+
+		public void AddAsNotProject(RentaZo.Termbase.Common.TBGlobalInfo info)
+		{
+			lock (openedAsNotProject)
+			{
+				if (openedAsNotProject.ContainsKey(info.Guid))
+					return;
+				try
+				{
+					openedAsNotProject[info.Guid] = LocalTB.Open(info.Guid, info.Directory, info.Name, true);
+				}
+				catch (Exception e) when (!(e is ApplicationException))
+				{
+					throw new ApplicationException(e.Message, e);
+				}
+			}
+		}
+
+		public void RemoveAsNotProject(RentaZo.Termbase.Common.TBGlobalInfo info)
+		{
+			lock (openedAsNotProject)
+			{
+				if (openedAsNotProject.TryGetValue(info.Guid, out var tb))
+				{
+					openedAsNotProject.Remove(info.Guid);
+					tb.Dispose();
+				}
+			}
+		}
+
 		#region Remote TB Info Handling
 
 		public void UpdateRemoteRegistrations(IEnumerable<Guid> guidsToUpdate, bool isAsync, bool noErrorMsg)

@@ -35,5 +35,16 @@ namespace RentaZo.Migration.Document
 				throw new InvalidOperationException("DB path in parameter is not the same as open connection");
 			throw new NotSupportedException("The reader of the older document database (Translation2SQLSerialiser) is in no part: document '" + docName + "' cannot be loaded.");
 		}
+
+		/// <summary>
+		/// The header of one document (a view's source documents and row origins, for the project migration's
+		/// ConverterFactory). Refused like Load: the reader of the older database is in no part.
+		/// </summary>
+		public static LegacyTranslationDocData LoadDocHeader(string dbPath, string docName, string targetLangCode)
+		{
+			if (openDBPath != dbPath)
+				throw new InvalidOperationException("DB path in parameter is not the same as open connection");
+			throw new NotSupportedException("The reader of the older document database (Translation2SQLSerialiser) is in no part: the header of document '" + docName + "' cannot be loaded.");
+		}
 	}
 }

@@ -16,6 +16,9 @@ namespace RentaZo.TranslationEnvironment
     RentaZo,
     LTIndividualDocuments,
     LTPackage,
-    Unknown
+    Unknown,
+    // 120's QuotingViewModel: an origin whose projects take the tracking quote page, like projects not connected
+    // (written from its caller; nothing in any part sets it yet).
+    LTWP
   }
 }

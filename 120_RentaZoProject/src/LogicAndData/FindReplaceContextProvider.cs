@@ -9,7 +9,6 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Translation;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Application.UserSettings;
-using RentaZo.Project.LogicAndData.ScopeList;
 using RentaZo.Application;
 
 namespace RentaZo.Project.LogicAndData
@@ -48,7 +47,7 @@ namespace RentaZo.Project.LogicAndData
             // panel or tab qualifies, the dialog can search all translations.
             if (availableScopes.Count == 0 && MainWindowManager.Instance.ProjectDocument != null)
             {
-                availableScopes.Add(UserFriendlyScopeNames.AllSegmentsInTranslations);
+                availableScopes.Add(UserFriendlyScopeNames.AllDocuments);
             }
 
             return availableScopes;
@@ -59,33 +58,33 @@ namespace RentaZo.Project.LogicAndData
             // Priority order: the narrowest scope the user is working in wins. An explicit row
             // selection beats the active tab, and the active tab beats project-wide selections and
             // lists. Reordering these checks changes which scope the dialog opens with.
-            if (availableScopes.Contains(UserFriendlyScopeNames.SelectedSegments))
+            if (availableScopes.Contains(UserFriendlyScopeNames.Selection))
             {
-                return UserFriendlyScopeNames.SelectedSegments;
+                return UserFriendlyScopeNames.Selection;
             }
-            if (availableScopes.Contains(UserFriendlyScopeNames.ActiveTranslation))
+            if (availableScopes.Contains(UserFriendlyScopeNames.ActiveDocument))
             {
-                return UserFriendlyScopeNames.ActiveTranslation;
+                return UserFriendlyScopeNames.ActiveDocument;
             }
-            if (availableScopes.Contains(UserFriendlyScopeNames.ActiveNamedView))
+            if (availableScopes.Contains(UserFriendlyScopeNames.ActiveView))
             {
-                return UserFriendlyScopeNames.ActiveNamedView;
+                return UserFriendlyScopeNames.ActiveView;
             }
-            if (availableScopes.Contains(UserFriendlyScopeNames.SelectedSegmentsInTranslations))
+            if (availableScopes.Contains(UserFriendlyScopeNames.SelectedDocuments))
             {
-                return UserFriendlyScopeNames.SelectedSegmentsInTranslations;
+                return UserFriendlyScopeNames.SelectedDocuments;
             }
-            if (availableScopes.Contains(UserFriendlyScopeNames.SelectedSegmentsInNamedViews))
+            if (availableScopes.Contains(UserFriendlyScopeNames.SelectedViews))
             {
-                return UserFriendlyScopeNames.SelectedSegmentsInNamedViews;
+                return UserFriendlyScopeNames.SelectedViews;
             }
-            if (availableScopes.Contains(UserFriendlyScopeNames.AllSegmentsInTranslations))
+            if (availableScopes.Contains(UserFriendlyScopeNames.AllDocuments))
             {
-                return UserFriendlyScopeNames.AllSegmentsInTranslations;
+                return UserFriendlyScopeNames.AllDocuments;
             }
-            if (availableScopes.Contains(UserFriendlyScopeNames.AllSegmentsInNamedViews))
+            if (availableScopes.Contains(UserFriendlyScopeNames.AllViews))
             {
-                return UserFriendlyScopeNames.AllSegmentsInNamedViews;
+                return UserFriendlyScopeNames.AllViews;
             }
             if (availableScopes.Any())
             {
@@ -93,7 +92,7 @@ namespace RentaZo.Project.LogicAndData
             }
             // Only reached when availableScopes is empty, which means no project is open and the
             // active tab supports no scope.
-            return UserFriendlyScopeNames.SelectedSegmentPair; // should not happen
+            return UserFriendlyScopeNames.None; // should not happen
         }
 
         private static bool isScopeAvailable(UserFriendlyScopeNames scope)
@@ -109,49 +108,49 @@ namespace RentaZo.Project.LogicAndData
             }
             switch (scope)
             {
-                case UserFriendlyScopeNames.AllSegmentsInTranslations:
+                case UserFriendlyScopeNames.AllDocuments:
                     return currentProj.TranslationInfos.Count > 0 && (isTranslationListActive() || isTranslationTheActiveTab());
 
-                case UserFriendlyScopeNames.AllSegmentsInNamedViews:
+                case UserFriendlyScopeNames.AllViews:
                     return currentProj.ViewInfos.Count > 0 && (isViewListActive() || isViewTheActiveTab());
                     
-                case UserFriendlyScopeNames.SelectedSegmentsInTranslations:
+                case UserFriendlyScopeNames.SelectedDocuments:
                     return isTranslationListActive() &&
                            currentProj.DocumentControl.GetSelectedDocumentsAndDivisions() != null && currentProj.DocumentControl.GetSelectedDocumentsAndDivisions().Any();
 
-                case UserFriendlyScopeNames.SelectedSegmentsInNamedViews:
+                case UserFriendlyScopeNames.SelectedViews:
                     return isViewListActive() &&
                            currentProj.DocumentControl.GetSelectedNamedViews() != null && currentProj.DocumentControl.GetSelectedNamedViews().Any();
 
-                case UserFriendlyScopeNames.OpenTranslationsContained:
+                case UserFriendlyScopeNames.OpenedDocuments:
                     // Requires at least one translation of the project to be open as a document.
                     return isProjectOrTranslationGridActive() && currentProj.TranslationInfos.Any(ti => currentProj.IsTranslationDocumentOpen(ti.DocumentGuid));
 
-                case UserFriendlyScopeNames.OpenViewsContained:
+                case UserFriendlyScopeNames.OpenedViews:
                     // A view counts as open when its document has a control.
                     return isProjectOrTranslationGridActive() && currentProj.ViewInfos.Any(ti => ti.Document?.DocumentControl != null);
 
-                case UserFriendlyScopeNames.ActiveCell:
+                case UserFriendlyScopeNames.ActiveDocumentFromCursor:
                     return isTranslationTheActiveTab() && hasActiveRow();
 
-                case UserFriendlyScopeNames.ActiveCellInNamedView:
+                case UserFriendlyScopeNames.ActiveViewFromCursor:
                     return isViewTheActiveTab() && hasActiveRow();
 
-                case UserFriendlyScopeNames.ActiveNamedView:
+                case UserFriendlyScopeNames.ActiveView:
                     return isViewTheActiveTab();
 
-                case UserFriendlyScopeNames.ActiveTranslation:
+                case UserFriendlyScopeNames.ActiveDocument:
                     return isTranslationTheActiveTab();
 
-                case UserFriendlyScopeNames.GlobalTM:
+                case UserFriendlyScopeNames.ActiveTM:
                     return (MainWindowManager.Instance.ActiveDocument is TMDirectEditDocument);
 
-                case UserFriendlyScopeNames.ReferenceDocument:
+                case UserFriendlyScopeNames.ActiveLiveDocs:
                     return (MainWindowManager.Instance.ActiveDocument is MonoLingDocument)
                            || (MainWindowManager.Instance.ActiveDocument is BiLingDocument)
                            || (MainWindowManager.Instance.ActiveDocument is AlignmentDocument);
 
-                case UserFriendlyScopeNames.SelectedSegments:
+                case UserFriendlyScopeNames.Selection:
                     return hasSelectedRows();
 
                 default:
@@ -240,15 +239,15 @@ namespace RentaZo.Project.LogicAndData
             // searched or selected by default.
             if (doc is MonoLingDocument)
             {
-                return new List<FindWhereScope> { FindWhereScope.SourceSide };
+                return new List<FindWhereScope> { FindWhereScope.Source };
             }
-            var findWhereList = new List<FindWhereScope> { FindWhereScope.TargetSide, FindWhereScope.SourceSide };
+            var findWhereList = new List<FindWhereScope> { FindWhereScope.Target, FindWhereScope.Source };
             // Comments and context IDs exist only on translation or project tabs. Both the
             // available list and the default list use this same test, so defaults never include an
             // option that is not offered.
             if (areCommantesAndContextIdAvailable())
             {
-                findWhereList.Add(FindWhereScope.Comments);
+                findWhereList.Add(FindWhereScope.Comment);
                 findWhereList.Add(FindWhereScope.ContextId);
             }
             return findWhereList;
@@ -259,9 +258,9 @@ namespace RentaZo.Project.LogicAndData
             var doc = MainWindowManager.Instance.ActiveDocument;
             if (doc is MonoLingDocument)
             {
-                return new List<FindWhereScope> { FindWhereScope.SourceSide };
+                return new List<FindWhereScope> { FindWhereScope.Source };
             }
-            var scopeList = new List<FindWhereScope> { FindWhereScope.TargetSide, FindWhereScope.SourceSide };
+            var scopeList = new List<FindWhereScope> { FindWhereScope.Target, FindWhereScope.Source };
             // With the setting on, both text sides are searched. Otherwise the side holding the
             // cursor decides.
             if (!UserApplicationData.Instance.SearchInBothSidesByDefault)
@@ -277,16 +276,16 @@ namespace RentaZo.Project.LogicAndData
                 {
                     scopeList.Add(FindWhereScope.ContextId);
                 }
-                if (FindReplaceModel.Instance.SelectedFindWhereScopes.Contains(FindWhereScope.Comments) || findContext)
+                if (FindReplaceModel.Instance.SelectedFindWhereScopes.Contains(FindWhereScope.Comment) || findContext)
                 {
-                    scopeList.Add(FindWhereScope.Comments);
+                    scopeList.Add(FindWhereScope.Comment);
                 }
             }
             // Guarantees that at least one field is searched, so the dialog never opens with
             // nothing ticked.
             if (!scopeList.Any())
             {
-                scopeList.Add(FindWhereScope.SourceSide);
+                scopeList.Add(FindWhereScope.Source);
             }
             return scopeList;
         }
@@ -299,16 +298,16 @@ namespace RentaZo.Project.LogicAndData
             // searchable document or position, searches both sides.
             if (searchable?.SearchPosition?.Side == 1)
             {
-                scopes.Add(FindWhereScope.TargetSide);
+                scopes.Add(FindWhereScope.Target);
             }
             else if (searchable?.SearchPosition?.Side == 2)
             {
-                scopes.Add(FindWhereScope.SourceSide);
+                scopes.Add(FindWhereScope.Source);
             }
             else
             {
-                scopes.Add(FindWhereScope.TargetSide);
-                scopes.Add(FindWhereScope.SourceSide);
+                scopes.Add(FindWhereScope.Target);
+                scopes.Add(FindWhereScope.Source);
             }
 
             return scopes;

@@ -211,7 +211,7 @@ private void RestoreAllProjectsFromBackup()
                 // to the global exception handler.
                 string errorMessage = RentaZoResourceManager.Instance.GetString("RestoreFromBackupWizardForm.ProgressForm.ProjectRestoreFailed");
                 progressForm.SafeAppendLine("");
-                progressForm.SafeSetLastLineText(errorMessage, ProgressLogColor.Fail);
+                progressForm.SafeSetLastLineText(errorMessage, System.Drawing.Color.Red);
                 ExceptionHandler.Instance.ProcessException(ex, true);
             }
 
@@ -703,10 +703,10 @@ private void RestoreAllProjectsFromBackup()
 
                    // Only 0 (translation memory) and 1 (bilingual reference corpus) are accepted.
                    // Any other value throws after the default has been chosen.
-                   MuseInfo.TrainingSource.SourceTypes tSType = MuseInfo.TrainingSource.SourceTypes.TranslationMemory;
+                   MuseInfo.TrainingSource.SourceTypes tSType = MuseInfo.TrainingSource.SourceTypes.TM;
                    if (m_trainingSourceType == 1)
                    {
-                       tSType = MuseInfo.TrainingSource.SourceTypes.BilingualReferenceDocumentCorpus;
+                       tSType = MuseInfo.TrainingSource.SourceTypes.LiveDocs;
                    }
 
                    if((m_trainingSourceType != 0) && (m_trainingSourceType != 1))
@@ -760,7 +760,7 @@ private void RestoreAllProjectsFromBackup()
         {
             foreach (ExtendedCorpusInfo extCoporaInfo in backupInfoFromXML.corporaInfos)
             {
-                var actualCorpora = CorpusFunctions.GetCorpusInfos("local client", null);
+                var actualCorpora = CorpusFunctions.GetCorpusInfos("local client", (CorpusListFilter)null);
 
                 var foundCorpus = actualCorpora.Find(i => i.Guid == extCoporaInfo.corpusInfo.Guid);
 
@@ -894,7 +894,7 @@ private void RestoreAllProjectsFromBackup()
             {
                 if ((!progressForm.IsCancelled) && extTMInfo.translationMemoryInfo.GlobalInfo.IsLocal())
                 {
-                    if (!TMFunctions.Registry.GetLocalInfos().Contains(extTMInfo.translationMemoryInfo.Guid, extTMInfo.translationMemoryInfo.GlobalInfo.TMType))
+                    if (!TMFunctions.Registry.GetLocalInfos().Contains(extTMInfo.translationMemoryInfo.Guid, (ResourceType)extTMInfo.translationMemoryInfo.GlobalInfo.TMType))
                     {
                         if (restoreTM(extTMInfo, projectInfo, index))
                         {
@@ -906,7 +906,7 @@ private void RestoreAllProjectsFromBackup()
                         {
                             progressForm.SafeAppendLine(
                             string.Format(RentaZoResourceManager.Instance.GetString("RestoreFromBackupWizardForm.ProgressForm.AppendLineTranslationMemoriesError"),
-                                                                                    extTMInfo.translationMemoryInfo.GlobalInfo.Name), ProgressLogColor.Fail);
+                                                                                    extTMInfo.translationMemoryInfo.GlobalInfo.Name), System.Drawing.Color.Red);
                         }
 
                     }
@@ -945,7 +945,7 @@ private void RestoreAllProjectsFromBackup()
                                     {
                                         progressForm.SafeAppendLine(
                                          string.Format(RentaZoResourceManager.Instance.GetString("RestoreFromBackupWizardForm.ProgressForm.AppendLineTranslationMemoriesError"),
-                                         extTMInfo.translationMemoryInfo.GlobalInfo.Name), ProgressLogColor.Fail);
+                                         extTMInfo.translationMemoryInfo.GlobalInfo.Name), System.Drawing.Color.Red);
                                     }
 
                                 }
@@ -969,7 +969,7 @@ private void RestoreAllProjectsFromBackup()
                                 {
                                     progressForm.SafeAppendLine(
                                      string.Format(RentaZoResourceManager.Instance.GetString("RestoreFromBackupWizardForm.ProgressForm.AppendLineTranslationMemoriesError"),
-                                     extTMInfo.translationMemoryInfo.GlobalInfo.Name), ProgressLogColor.Fail);
+                                     extTMInfo.translationMemoryInfo.GlobalInfo.Name), System.Drawing.Color.Red);
                                 }
 
 
@@ -993,7 +993,7 @@ private void RestoreAllProjectsFromBackup()
         {
             TMGlobalInfo tmInfo = extTMInfo.translationMemoryInfo.GlobalInfo;
 
-            bool isOneDbTM = (tmInfo.TMEngineType == TMEngineType.Old_HSQL_TM);
+            bool isOneDbTM = (tmInfo.TMEngineType == TMEngineType.OldTMEngine);
             if (!isOneDbTM && !RentaZoApp.Instance.AppPreferences.IsNGTMEnabled)
             {
                 problemsOccured = true;
@@ -1059,7 +1059,7 @@ private void RestoreAllProjectsFromBackup()
 
             // Every project reference to this TM (same GUID and type) is repointed at the restored
             // folder and saved at once.
-            projectInfo.TMProjectInfos.Find(tmInfo.Guid, tmInfo.TMType).ForEach(delegate(ResourceProjectInfo tmpi)
+            projectInfo.TMProjectInfos.Find(tmInfo.Guid, (ResourceType)tmInfo.TMType).ForEach(delegate(ResourceProjectInfo tmpi)
             {
                 tmpi.GenericGlobalInfo.Directory = restoreDestTMPath;
             });
@@ -1195,7 +1195,7 @@ private void RestoreAllProjectsFromBackup()
             }
             catch (ResouceAlreadyExistsException) { }
 
-            projectInfo.TBProjectInfos.Find(extTBInfo.termBaseInfo.Guid, extTBInfo.termBaseInfo.GlobalInfo.TBType).ForEach(delegate(ResourceProjectInfo rpi)
+            projectInfo.TBProjectInfos.Find(extTBInfo.termBaseInfo.Guid, (ResourceType)extTBInfo.termBaseInfo.GlobalInfo.TBType).ForEach(delegate(ResourceProjectInfo rpi)
             {
                 rpi.GenericGlobalInfo.Directory = Path.Combine(RentaZoApp.Instance.AppPreferences.TBPath, extTBInfo.termBaseInfo.GlobalInfo.Name);
             });
@@ -1329,7 +1329,7 @@ private void RestoreAllProjectsFromBackup()
             {
                 // If the registration file cannot be saved, the entry is removed again so the
                 // in-memory registry matches what is on disk.
-                ResourceManager.SaveRegistrationFile(simpleInfoOtherRes.typeOfResource);
+                ResourceManager.Instance.SaveRegistrationFile(simpleInfoOtherRes.typeOfResource);
             }
             catch (NotSupportedException)
             {
@@ -1423,7 +1423,7 @@ private void RestoreAllProjectsFromBackup()
 
             try
             {
-                ResourceManager.SaveRegistrationFile(simpleInfo.typeOfResource);
+                ResourceManager.Instance.SaveRegistrationFile(simpleInfo.typeOfResource);
             }
             catch (NotSupportedException)
             {
@@ -1503,7 +1503,7 @@ private void RestoreAllProjectsFromBackup()
                 , combineInside(LightResourcePath.Instance.GetLocalResourcePathOrDefault(), simpleExportPathInfo.typeOfResource));
 
             // Any rule type whose lower-cased name is not "file" becomes a path rule.
-            RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType realRuleType = (simpleExportPathInfo.ruleTpye.ToString().ToLower(CultureInfo.InvariantCulture) == "file") ? RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.FileRule : RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.PathRule;
+            RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType realRuleType = (simpleExportPathInfo.ruleTpye.ToString().ToLower(CultureInfo.InvariantCulture) == "file") ? RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.File : RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.Folder;
 
 
             var ExportPathResourceInfo = new RentaZo.Project.ExportPath.ExportPathResourceInfo();
@@ -1525,7 +1525,7 @@ private void RestoreAllProjectsFromBackup()
             ResourceManager.Instance.GetResourceRegistry(simpleExportPathInfo.typeOfResource).AddEntry(resItem);
             try
             {
-                ResourceManager.SaveRegistrationFile(simpleExportPathInfo.typeOfResource);
+                ResourceManager.Instance.SaveRegistrationFile(simpleExportPathInfo.typeOfResource);
             }
             catch (NotSupportedException)
             {
@@ -1598,7 +1598,7 @@ private void RestoreAllProjectsFromBackup()
             }
 
             //If the information is still in the resources registration, then we update it
-            RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType realRuleType = (simpleExportPathInfo.ruleTpye.ToString().ToLower(CultureInfo.InvariantCulture) == "filerule") ? RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.FileRule : RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.PathRule;
+            RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType realRuleType = (simpleExportPathInfo.ruleTpye.ToString().ToLower(CultureInfo.InvariantCulture) == "filerule") ? RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.File : RentaZo.Project.ExportPath.ExportPathResourceInfo.ExportPathRuleType.Folder;
 
             RentaZo.Project.ExportPath.ExportPathResourceInfo ExportPathResourceInfo = new RentaZo.Project.ExportPath.ExportPathResourceInfo(simpleExportPathInfo.guid,
                                                                                                        simpleExportPathInfo.name,
@@ -1628,7 +1628,7 @@ private void RestoreAllProjectsFromBackup()
             ResourceManager.Instance.GetResourceRegistry(simpleExportPathInfo.typeOfResource).AddEntry(resItem);
             try
             {
-                ResourceManager.SaveRegistrationFile(simpleExportPathInfo.typeOfResource);
+                ResourceManager.Instance.SaveRegistrationFile(simpleExportPathInfo.typeOfResource);
             }
             catch (NotSupportedException)
             {

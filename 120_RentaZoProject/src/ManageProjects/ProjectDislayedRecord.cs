@@ -51,20 +51,20 @@ namespace RentaZo.Project.ManageProjects
 					// proofreading complete takes precedence over confirmation complete.
 					switch( info.RemoteProjectInfo.ProjectStatus )
 					{
-					case 0: return ImageProvider.GetImage( ImageName.FlagFinishedRed );
-					case 1: return ImageProvider.GetImage( ImageName.FlagFinishedGreen );
-					case 2: return ImageProvider.GetImage( ImageName.FlagFinishedBlue );
+					case 0: return ImageProviderProxy.GetImage( ImageName.FlagFinishedRed );
+					case 1: return ImageProviderProxy.GetImage( ImageName.FlagFinishedGreen );
+					case 2: return ImageProviderProxy.GetImage( ImageName.FlagFinishedBlue );
 					default: throw new ArgumentOutOfRangeException(); // can't happen
 					}
 				}
 				else
 				{
 					if ( info.ProofreadPercent == 100 )
-						return ImageProvider.GetImage( ImageName.FlagFinishedBlue );
+						return ImageProviderProxy.GetImage( ImageName.FlagFinishedBlue );
 					else if ( info.ConfirmedPercent == 100 )
-						return ImageProvider.GetImage( ImageName.FlagFinishedGreen );
+						return ImageProviderProxy.GetImage( ImageName.FlagFinishedGreen );
 					else
-						return ImageProvider.GetImage( ImageName.FlagFinishedRed );
+						return ImageProviderProxy.GetImage( ImageName.FlagFinishedRed );
 				}
 			}
 		}
@@ -110,49 +110,49 @@ namespace RentaZo.Project.ManageProjects
 					switch (infoLT.Type)
 					{
 						case ProjectDisplayedLTRecord.LTProjectType.ForeignCounterpart:
-							return ImageProvider.GetImage(ImageName.ProjectLTRemoteRemote);
+							return ImageProviderProxy.GetImage(ImageName.ProjectLTRemoteRemote);
 						case ProjectDisplayedLTRecord.LTProjectType.LocalCounterpart:
-							return ImageProvider.GetImage(ImageName.ProjectLTLocalLocal);
+							return ImageProviderProxy.GetImage(ImageName.ProjectLTLocalLocal);
 						case ProjectDisplayedLTRecord.LTProjectType.OnlineCounterpart:
-							return ImageProvider.GetImage(ImageName.ProjectLTRemoteLocal);
+							return ImageProviderProxy.GetImage(ImageName.ProjectLTRemoteLocal);
 						default:
-							return ImageProvider.GetImage(ImageName.ProjectLTNoCounterpart);
+							return ImageProviderProxy.GetImage(ImageName.ProjectLTNoCounterpart);
 					}
 				}
 
 				if( info.CoreInfo.Type == ProjectType.Local )
-					return ImageProvider.GetImage( ImageName.ProjectLocal );
+					return ImageProviderProxy.GetImage( ImageName.ProjectLocal );
 				else if( info.CoreInfo.Type == ProjectType.Remote )
 				{					
 					// A closed remote project always shows the closed icon, no matter what its
 					// content-connected or template flags are.
 					if( info.RemoteProjectInfo.TimeClosed != null )
-						return ImageProvider.GetImage( ImageName.ProjectRemoteClosed );
+						return ImageProviderProxy.GetImage( ImageName.ProjectRemoteClosed );
 
-					if( info.RemoteProjectInfo.IsContentConnected && info.RemoteProjectInfo.TemplateBased )
-						return ImageProvider.GetImage( ImageName.ProjectRemoteTemplateCC );
+					if( info.RemoteProjectInfo.IsContentConnected && info.TemplateBased )
+						return ImageProviderProxy.GetImage( ImageName.ProjectRemoteTemplateCC );
 					else if( info.RemoteProjectInfo.IsContentConnected )
-							return ImageProvider.GetImage( ImageName.ProjectRemoteCC );
-					else if( info.RemoteProjectInfo.TemplateBased )
-						return ImageProvider.GetImage( ImageName.ProjectRemoteTemplate );
+							return ImageProviderProxy.GetImage( ImageName.ProjectRemoteCC );
+					else if( info.TemplateBased )
+						return ImageProviderProxy.GetImage( ImageName.ProjectRemoteTemplate );
 					else
-						return ImageProvider.GetImage( ImageName.ProjectRemote );
+						return ImageProviderProxy.GetImage( ImageName.ProjectRemote );
 				}
-				else if( info.CoreInfo.Type == ProjectType.ServerSideHandoff )
-					return ImageProvider.GetImage( ImageName.ServerHandoffProject );
-				else if( info.CoreInfo.Type == ProjectType.HandOff )
+				else if( info.CoreInfo.Type == ProjectType.ServerHandoff )
+					return ImageProviderProxy.GetImage( ImageName.ServerHandoffProject );
+				else if( info.CoreInfo.Type == ProjectType.Handoff )
 				{
 					if( info.LocalCopyInfo == null || info.LocalCopyInfo.ServerDocumentProject )
-						return ImageProvider.GetImage( ImageName.LocalCopyLiveDocs );
+						return ImageProviderProxy.GetImage( ImageName.LocalCopyLiveDocs );
 					else
-						return ImageProvider.GetImage( ImageName.LocalCopyDesktopDocs );
+						return ImageProviderProxy.GetImage( ImageName.LocalCopyDesktopDocs );
 				}
 				else if( info.CoreInfo.Type == ProjectType.Raw )
 				{
-					return ImageProvider.GetImage( ImageName.ProjectRaw );
+					return ImageProviderProxy.GetImage( ImageName.ProjectRaw );
 				}
 				else
-					return ImageProvider.GetImage( ImageName.ProjectLTRaw );
+					return ImageProviderProxy.GetImage( ImageName.ProjectLTRaw );
 			}
 		}
 
@@ -404,11 +404,11 @@ namespace RentaZo.Project.ManageProjects
 
 			if( e.ColumnIndex == 0 ) // StatusColumnIdx
 			{
-				if ( dgvc.Value == ImageProvider.GetImage( ImageName.FlagFinishedBlue ) ) 
+				if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.FlagFinishedBlue ) ) 
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.Status10");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.FlagFinishedGreen ) ) 
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.FlagFinishedGreen ) ) 
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.Status20");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.FlagFinishedRed ) ) 
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.FlagFinishedRed ) ) 
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.Status30");
 				return;
 			}
@@ -443,31 +443,31 @@ namespace RentaZo.Project.ManageProjects
 			// 4 is Location Idx
 			if( e.ColumnIndex == LocationColumnIdx )
 			{
-				if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectLocal ) )
+				if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectLocal ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.LocalProject");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectRaw ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectRaw ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.HandoffProject");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ServerHandoffProject ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ServerHandoffProject ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.ServerHandoffProject");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.LocalCopyLiveDocs ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.LocalCopyLiveDocs ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.LocalCopyLiveDocs");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.LocalCopyDesktopDocs ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.LocalCopyDesktopDocs ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.LocalCopyDesktopDocs");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectRemote ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectRemote ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.RemoteProject");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectRemoteCC ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectRemoteCC ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.RemoteCCProject");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectRemoteTemplate ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectRemoteTemplate ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.RemoteTemplateProject");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectRemoteTemplateCC ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectRemoteTemplateCC ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.RemoteCCTemplateProject");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectLTRemoteRemote ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectLTRemoteRemote ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.LTForeignCopy");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectLTLocalLocal ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectLTLocalLocal ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.LTLocalCopy");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectLTRemoteLocal ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectLTRemoteLocal ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.LTOnlineCopy");
-				else if ( dgvc.Value == ImageProvider.GetImage( ImageName.ProjectLTNoCounterpart ) )
+				else if ( dgvc.Value == ImageProviderProxy.GetImage( ImageName.ProjectLTNoCounterpart ) )
 					dgvc.ToolTipText = RentaZoResourceManager.Instance.GetString("ManageProjectsControl.CellToolTip.LTOnly");
 				return;
 			}
@@ -561,9 +561,9 @@ namespace RentaZo.Project.ManageProjects
 			}
 
 
-			// An archived project's colour takes precedence over the colour for its type. Other
+			// A wrapped-up project's colour takes precedence over the colour for its type. Other
 			// types keep the row's existing background.
-			if ( pdr.GetInfo().CoreInfo.ProjectState == ProjectState.Archived )
+			if ( pdr.GetInfo().CoreInfo.ProjectState == ProjectState.WrappedUp )
 				dgvr.DefaultCellStyle.BackColor = System.Drawing.Color.LightGreen;
 			else switch ( pdr.GetInfo().CoreInfo.Type )
 			{
@@ -574,7 +574,7 @@ namespace RentaZo.Project.ManageProjects
 						dgvr.DefaultCellStyle.BackColor = System.Drawing.Color.White;
 					break;
 
-				case ProjectType.HandOff: 
+				case ProjectType.Handoff: 
 					dgvr.DefaultCellStyle.BackColor = System.Drawing.Color.LightCyan;
 					break;
 

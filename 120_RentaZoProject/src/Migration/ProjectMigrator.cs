@@ -22,13 +22,18 @@ using Bridarix.Utils;
 using RentaZo.TranslationEnvironment;
 using RentaZo.ReferenceDocuments;
 using RentaZo.Translation;
+using LanguageData = RentaZo.Languages.LanguageData;
+using TBVersionException = RentaZo.TBEngineWrapper.TBVersionException; // what TermBase.AssertCompatibleVersion (TBEngineWrapper) throws
 
 namespace RentaZo.Project.Migration
 {
 	#region ProjectInfo class
 
+	// Named LegacyProjectInfo (the .mpr record of the older version, read under its element name ProjectInfo):
+	// as ProjectInfo it would hide the current RentaZo.Project.ProjectInfo from the migraters of this namespace.
 	[Serializable]
-	public class ProjectInfo
+	[System.Xml.Serialization.XmlRoot("ProjectInfo")]
+	public class LegacyProjectInfo
 	{
 		private LegacyTranslationInfoCollection translationInfos;
 		private LegacyTranslationInfoCollection deletedTranslationInfos;
@@ -53,7 +58,7 @@ namespace RentaZo.Project.Migration
 
 		#region Constructor
 
-		public ProjectInfo()
+		public LegacyProjectInfo()
 		{
 			translationInfos = new LegacyTranslationInfoCollection();
 			deletedTranslationInfos = new LegacyTranslationInfoCollection();
@@ -109,11 +114,11 @@ namespace RentaZo.Project.Migration
 
 		public bool ContainsView( Guid id, out string foundViewName, out string foundViewTargetLang ) { return ViewInfos.Contains( id, out foundViewName, out foundViewTargetLang ); }
 		public bool ContainsView( string docName ) { return ViewInfos.Contains( docName ); }
-		public bool ContainsView( string docName, string targetLangCode, out Guid foundViewGuid, out string foundViewName ) { foundViewGuid = Guid.Empty; foundViewName = null; return ViewInfos.Contains( docName, targetLangCode, ref foundViewGuid, ref foundViewName ); }
+		public bool ContainsView( string docName, string targetLangCode, out Guid foundViewGuid, out string foundViewName ) { foundViewGuid = Guid.Empty; foundViewName = null; return ViewInfos.Contains( docName, targetLangCode, out foundViewGuid, out foundViewName ); }
 
 		public bool ContainsTrDocument( Guid id, out string foundDocName, out string foundDocTargetLang ) { return TranslationInfos.Contains( id, out foundDocName, out foundDocTargetLang ); }
 		public bool ContainsTrDocument( string docName ) { return TranslationInfos.Contains( docName ); }
-		public bool ContainsTrDocument( string docName, string targetLangCode, out Guid foundDocGuid, out string foundDocName ) { foundDocGuid = Guid.Empty; foundDocName = null; return TranslationInfos.Contains( docName, targetLangCode, ref foundDocGuid, ref foundDocName ); }
+		public bool ContainsTrDocument( string docName, string targetLangCode, out Guid foundDocGuid, out string foundDocName ) { foundDocGuid = Guid.Empty; foundDocName = null; return TranslationInfos.Contains( docName, targetLangCode, out foundDocGuid, out foundDocName ); }
 
 		#endregion
 
@@ -177,7 +182,7 @@ namespace RentaZo.Project.Migration
 			// The same .mpr file is read twice, once as the current project type and once as the
 			// legacy ProjectInfo below. The current object carries the result, and the legacy one
 			// only provides the document and view collections that must be converted.
-			ProjectInfo projInfV5 = (ProjectInfo)SerializationHelper.DeserializeXML( typeof( ProjectInfo ), mprPath );
+			LegacyProjectInfo projInfV5 = (LegacyProjectInfo)SerializationHelper.DeserializeXML( typeof( LegacyProjectInfo ), mprPath );
 
 			// set new GUID
 			projInfV6.CoreInfo.ID = Guid.NewGuid();
@@ -225,7 +230,7 @@ namespace RentaZo.Project.Migration
 				// removed below.
 				if ( convertNeeded )
 				{
-					if ( projInfV6.CoreInfo.Type == ProjectType.HandOff )
+					if ( projInfV6.CoreInfo.Type == ProjectType.Handoff )
 					{
 						string caption = RentaZoResourceManager.Instance.GetString( "Project.Migration.Caption" );
 						string message = RentaZoResourceManager.Instance.GetString( "Project.MigrationProject.HandoffNoMigrate.Text" );
@@ -475,7 +480,7 @@ namespace RentaZo.Project.Migration
 							need2removefutureresources = true;
 						}
 						break;
-					case ResourceType.External:
+					case ResourceType.Remote:
 						if ( projectTMInf.GlobalInfo.Version != 5 ) tmsToRemove.Add( projectTMInf );
 						break;
 				}
@@ -552,7 +557,7 @@ namespace RentaZo.Project.Migration
 							need2removefutureresources = true;
 						}
 						break;
-					case ResourceType.External:
+					case ResourceType.Remote:
 						if ( projectTBInf.GlobalInfo.Version != TBGlobalInfo.CurrentVersion ) tbinfos2remove.Add( projectTBInf );
 						break;
 				}

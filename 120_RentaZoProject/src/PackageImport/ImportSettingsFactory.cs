@@ -30,7 +30,7 @@ namespace RentaZo.Project.PackageImport
         {
             switch (packageInfo.PackageType)
             {
-                case PackageType.Sdl:
+                case PackageType.SDL:
                     return CreateSDLPackageImportSettings(packageInfo.PackagePath, wizardState);
                 case PackageType.TransitXLIFF:
                 case PackageType.Unknown:
@@ -43,7 +43,7 @@ namespace RentaZo.Project.PackageImport
         {
             var translationMemories = new List<SDLTranslationMemoryImportSettings>();
             // Skipped translation memories are left out of the settings entirely.
-            foreach (PackageTMItemViewModel item in wizardState.TranslationMemories.Where(x => x.ImportOption != TMImportOption.Skip))
+            foreach (PackageTMItemViewModel item in wizardState.TranslationMemories.Where(x => x.ImportOption != TMImportOption.DoNotImport))
             {
                 // The cast holds only for SDL packages; other package info types throw
                 // InvalidCastException.
@@ -65,7 +65,7 @@ namespace RentaZo.Project.PackageImport
             }
 
             var termBases = new List<SDLTermBaseImportSettings>();
-            foreach (PackageTBItemViewModel item in wizardState.TermBases.Where(x => x.ImportOption != TBImportOption.Skip))
+            foreach (PackageTBItemViewModel item in wizardState.TermBases.Where(x => x.ImportOption != TBImportOption.DoNotImport))
             {
                 var sdlItem = (SDLPackageTermBase)item.OriginalInfo;
                 var sourceInfo = new SDLTermBaseImportSettings.SDLSourceInfo(sdlItem.Path);

@@ -1,4 +1,4 @@
-using RentaZo.Common.LanguageTerminal.Proxies;
+using AuthenticatedRentazoProjectService = RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService;
 using RentaZo.Security;
 using System;
 using System.ComponentModel;
@@ -117,7 +117,7 @@ namespace RentaZo.Project.ProjectList
 			// Checks run in priority order: local counterpart, then online, then foreign. If none
 			// matches, Type stays LTOnly. new Guid throws if guid is not in GUID format, which
 			// aborts construction.
-			if (ltProjectInfo.rentazoProjectConnectionType == AuthenticatedRentazoProjectService.rentazoProjectConnectionType.NoConnection
+			if (ltProjectInfo.rentazoProjectConnectionType == AuthenticatedRentazoProjectService.rentazoProjectConnectionType.local
 				&& ProjectRegisty.projectList.Any(p => p.CoreInfo.ServerURL == null && p.LTInfo != null && p.LTInfo.LTProjectGuid == new Guid(ltProjectInfo.guid)))
 			{
 				Type = LTProjectType.LocalCounterpart;
@@ -134,13 +134,13 @@ namespace RentaZo.Project.ProjectList
 			// first enum value.
 			switch (ltProjectInfo.projectSourceType)
 			{
-				case AuthenticatedRentazoProjectService.projectSourceType.Package:
+				case AuthenticatedRentazoProjectService.projectSourceType.handoffPackage:
 					SourceType = LTProjectSourceType.HandoffPackage;
 					break;
-				case AuthenticatedRentazoProjectService.projectSourceType.Document:
+				case AuthenticatedRentazoProjectService.projectSourceType.individualDocs:
 					SourceType = LTProjectSourceType.IndividualDocs;
 					break;
-				case AuthenticatedRentazoProjectService.projectSourceType.Unknown:
+				case AuthenticatedRentazoProjectService.projectSourceType.unknownPackage:
 					SourceType = LTProjectSourceType.UnknownPackage;
 					break;
 			}

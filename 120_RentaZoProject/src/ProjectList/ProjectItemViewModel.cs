@@ -261,6 +261,12 @@ namespace RentaZo.Project.ProjectList
 
 		public string MetaSubject => model.CoreInfo.Subject;
 
+		// 120's BackupProjectController reads the project's record and location by the older row's names.
+		public ProjectAdminInfoBlock GetInfo() => model;
+
+		/// <summary>An online project's server address, else its folder; never null.</summary>
+		public string PathURL => (model.CoreInfo.Type == ProjectType.Remote ? model.CoreInfo.ServerURL : model.ProjectFolderFullPath) ?? string.Empty;
+
 		public ProjectAdminInfoBlock Model
 		{
 			get

@@ -20,8 +20,8 @@ using RentaZo.Controls.ResFx;
 using RentaZo.CoreStructures;
 
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
-using RentaZo.Project.Jobs;
 using RentaZo.Project.ImportExport;
 using RentaZo.Project.TranslationDocImportExport;
 
@@ -32,7 +32,8 @@ using RentaZo.Networking.Common;
 
 namespace RentaZo.Project.ServerProject
 {
-    class ServerTemplateDocumentImportController : ServerImportController
+    // The import run on this client, on the current server import controller's client half.
+    class ServerTemplateDocumentImportController : ServerImportController.InClient
     {
         public ServerTemplateDocumentImportController(ServerProjectDocument serverProjectDocument, List<string> files)
             : base(serverProjectDocument)
@@ -54,6 +55,7 @@ namespace RentaZo.Project.ServerProject
             // If no files are left, there is nothing to examine and preparation fails.
             if (SourceFiles.Length == 0)
                 return false;
+            BasePath = getBasePath(SourceFiles[0]);
 
             // normally we use the project's target languages as examination target languages, but
             // if there's a currently active target language, it gets the priority to be recommended.
@@ -80,7 +82,7 @@ namespace RentaZo.Project.ServerProject
                         ImportEmbeddedObjects = importEmbeddedObjects,
                         ImportEmbeddedImages = importEmbeddedImages,
                     },
-                    new TranslationDocImportOptions(null));
+                    new TranslationDocImportOptions(null, targetLangsSuggested));
                 result.IsLocalProjectTranslationDocImport = isLocalProjectImport;
                 return result;
             }).ToArray();
@@ -107,7 +109,7 @@ namespace RentaZo.Project.ServerProject
 
             // Recommended actions are applied before checking whether the user still has to
             // configure anything.
-            ie.AutoChooseRecommendedAction();
+            ie.AutoChooseRecommendedAction(RestrictedToUpdate);
 
             if (ie.RequiresConfiguration)
             {
@@ -148,10 +150,10 @@ namespace RentaZo.Project.ServerProject
 
                         foreach (ImportTask importTask in importTasks)
                         {
-                            // A document marked DoNotImport never gets a preview, whatever the
-                            // user chose in the dialog.
+                            // A document imported as translatable only never gets a preview,
+                            // whatever the user chose in the dialog.
                             importTask.ImportOptions.CreatePreview = createPreview &&
-                                importTask.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.DoNotImport;
+                                importTask.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.STANDALONE_TRANSLATABLE;
 
                             // Embedded objects and images are imported only for tasks that update
                             // an existing document.
@@ -203,10 +205,11 @@ namespace RentaZo.Project.ServerProject
         }
 
         /// <summary>
-        /// Paths are treated as relative to each file's own directory, which matches the relative
-        /// paths built for the import options.
+        /// The base path of a file: its own directory, which matches the relative paths built for
+        /// the import options. The current base holds one base path for the import, the first
+        /// file's (the template's files come from one folder).
         /// </summary>
-        protected override string getBasePath(string originalPath)
+        protected string getBasePath(string originalPath)
         {
             return Path.GetDirectoryName(originalPath);
         }

@@ -30,6 +30,14 @@ namespace RentaZo.Project.TranslationDocImportExport
 		}
 
 		/// <summary>
+		/// The older wizard's (BiLingualExportOptionForm's) reading of the same choice.
+		/// </summary>
+		public bool CreateSubfolderForEachLang
+		{
+			get { return rbCreateSubfolder.Checked; }
+		}
+
+		/// <summary>
 		/// Shows the file names each policy gives with the extension of the chosen format, e.g. "Document_de-DE.rtf".
 		/// </summary>
 		public void SetExtensionInExamples(string ext)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using RentaZo.Common.Interfaces;
 using RentaZo.Controls;
 using RentaZo.DocConverterFramework.Sdk.Export;
 
@@ -39,6 +40,41 @@ namespace RentaZo.Project.TranslationDocImportExport
 			content.Controls.Add(choices);
 			DialogButtons.Add(this, content);
 			ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+		}
+
+		/// <summary>
+		/// The older export dialogs' form: each document's export path in the given folder (see
+		/// ExportableDocumentExportTarget); an empty folder keeps each document's stored export path.
+		/// </summary>
+		public FileAlreadyExistsForm(IExportableDocumentInfo[] docInfos, TranslationDocExportController.ExportModeEnum exportMode, string folder)
+			: this(ExportableDocumentExportTarget.Create(docInfos, exportMode, docInfos.Select(d => folder).ToArray()), null, exportMode != TranslationDocExportController.ExportModeEnum.Normal)
+		{
+		}
+
+		/// <summary>
+		/// As above with a folder for each document (one subfolder for each target language).
+		/// </summary>
+		public FileAlreadyExistsForm(IExportableDocumentInfo[] docInfos, TranslationDocExportController.ExportModeEnum exportMode, string[] folders, bool subfolderForEachLang)
+			: this(ExportableDocumentExportTarget.Create(docInfos, exportMode, folders), null, exportMode != TranslationDocExportController.ExportModeEnum.Normal)
+		{
+		}
+
+		public bool OverwriteChecked
+		{
+			get { return rbOverwrite.Checked; }
+		}
+
+		/// <summary>
+		/// For the older overloads: applies the chosen way out and gives the documents whose file already existed
+		/// (or clashed) and that are still exported, each with its resulting path at the same index.
+		/// </summary>
+		public IExportableDocumentInfo[] GetResultingDocInfos(out string[] filePaths)
+		{
+			List<ImportedFileForExportPathCheck> problems = checks.Where(c => (c.Problem & (ExportPathProblems.Exists | ExportPathProblems.Clash)) != 0).ToList();
+			TryFixProblems();
+			List<ExportableDocumentExportTarget> result = problems.Select(c => (ExportableDocumentExportTarget)c.DocInfo).Where(t => t.ExportPath.Length > 0).ToList();
+			filePaths = result.Select(t => t.ExportPath).ToArray();
+			return result.Select(t => t.Document).ToArray();
 		}
 
 		public bool HasAlreadyExistsProblems

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using RentaZo.Common.Interfaces;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.DocConverterFramework.Sdk.Export;
@@ -44,6 +45,41 @@ namespace RentaZo.Project.TranslationDocImportExport
 			content.Controls.Add(folderRow);
 			DialogButtons.Add(this, content);
 			ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+		}
+
+		/// <summary>
+		/// The older export dialogs' form: each document's export path in the given folder (see
+		/// ExportableDocumentExportTarget); an empty folder keeps each document's stored export path.
+		/// </summary>
+		public RelativeExportPathProblemForm(IExportableDocumentInfo[] docInfos, TranslationDocExportController.ExportModeEnum exportMode, string folder)
+			: this(ExportableDocumentExportTarget.Create(docInfos, exportMode, docInfos.Select(d => folder).ToArray()), null, exportMode != TranslationDocExportController.ExportModeEnum.Normal)
+		{
+		}
+
+		/// <summary>
+		/// As above with a folder for each document (one subfolder for each target language).
+		/// </summary>
+		public RelativeExportPathProblemForm(IExportableDocumentInfo[] docInfos, TranslationDocExportController.ExportModeEnum exportMode, string[] folders, bool subfolderForEachLang)
+			: this(ExportableDocumentExportTarget.Create(docInfos, exportMode, folders), null, exportMode != TranslationDocExportController.ExportModeEnum.Normal)
+		{
+		}
+
+		/// <summary>
+		/// For the older overloads: resolves the relative paths (when any) and gives the documents whose resulting
+		/// file neither exists nor clashes (FileAlreadyExistsForm gives those), each with its path at the same index;
+		/// with excludeErrors a document whose path is still invalid or relative is left out.
+		/// </summary>
+		public IExportableDocumentInfo[] GetResultingDocInfos(out string[] filePaths, bool excludeErrors)
+		{
+			if (HasRelativePathProblems)
+				TryFixProblems();
+			ImportedFileForExportPathCheck.CheckFiles(checks, ExportPathProblems.InvalidPath | ExportPathProblems.RelativePath | ExportPathProblems.Exists | ExportPathProblems.Clash, false);
+			List<ExportableDocumentExportTarget> result = checks
+				.Where(c => (c.Problem & (ExportPathProblems.Exists | ExportPathProblems.Clash)) == 0)
+				.Where(c => !excludeErrors || (c.Problem & (ExportPathProblems.InvalidPath | ExportPathProblems.RelativePath)) == 0)
+				.Select(c => (ExportableDocumentExportTarget)c.DocInfo).ToList();
+			filePaths = result.Select(t => t.ExportPath).ToArray();
+			return result.Select(t => t.Document).ToArray();
 		}
 
 		public bool HasRelativePathProblems
@@ -102,6 +138,33 @@ namespace RentaZo.Project.TranslationDocImportExport
 			foreach (ImportedFileForExportPathCheck p in problems)
 				lv.Items.Add(new ListViewItem(new[] { p.DocInfo.DocumentInfo.Name, p.TargetLangCode, p.ExportPathForDisplay ?? p.ExportPath, p.ProblemAsText }));
 			return lv;
+		}
+	}
+
+	/// <summary>
+	/// A document of the older export dialogs with the path it is exported to: a bilingual export goes to
+	/// "name_targetlang.ext" in the chosen folder (the name the bilingual wizard proposes for one file); an empty
+	/// folder keeps the document's stored export path.
+	/// </summary>
+	internal class ExportableDocumentExportTarget : IExportPathProvider
+	{
+		public IExportableDocumentInfo Document { get; private set; }
+		public RentaZo.CoreStructures.DocumentInfo DocumentInfo { get { return Document.DocumentInfo; } }
+		public string ExportPath { get; set; }
+		public string ExportPathForChecks { get; set; }
+
+		public static IExportPathProvider[] Create(IExportableDocumentInfo[] docInfos, TranslationDocExportController.ExportModeEnum exportMode, string[] folders)
+		{
+			string ext = TranslationDocExportController.GetExtensionForBilingual(new BiLingualExportOption(exportMode));
+			IExportPathProvider[] result = new IExportPathProvider[docInfos.Length];
+			for (int i = 0; i < docInfos.Length; i++)
+			{
+				string path = string.IsNullOrEmpty(folders[i])
+					? docInfos[i].ExportPath
+					: Path.Combine(folders[i], docInfos[i].Name + "_" + docInfos[i].TargetLangCode + (ext.Length > 0 ? "." + ext : ""));
+				result[i] = new ExportableDocumentExportTarget { Document = docInfos[i], ExportPath = path, ExportPathForChecks = path };
+			}
+			return result;
 		}
 	}
 }

@@ -45,6 +45,30 @@ namespace RentaZo.Project.TranslationDocImportExport
 		}
 
 		/// <summary>
+		/// The older wizard's (BiLingualExportOptionForm's) page: it starts from the defaults, having no settings file.
+		/// </summary>
+		public TwoColumnRTFExportConfigControl()
+			: this(string.Empty)
+		{
+		}
+
+		/// <summary>
+		/// The older wizard's way to take the settings: into its BiLingualExportOption.
+		/// </summary>
+		public void FillSettings(BiLingualExportOption options)
+		{
+			TwoColumnRTFExportOptions o = Options;
+			options.TwoColumnRTF_ExportAllDocToSingleRTF = o.ExportAllDocToSingleRTF;
+			options.TwoColumnRTF_ExportComment = o.ExportComment;
+			options.TwoColumnRTF_ExportSegStatus = o.ExportSegStatus;
+			options.TwoColumnRTF_ExportLockedSegments = o.ExportLockedSegments;
+			options.TwoColumnRTF_FormatTagsWithStyle = o.FormatTagsWithStyle;
+			options.TwoColumnRTF_ExportITagsFullText = o.ExportITagsFullText;
+			options.TwoColumnRTF_ExportTwoTargetColumn = o.ExportTwoTargetColumn;
+			options.TwoColumnRTF_SecondTargetColumnEmpty = o.SecondTargetColumnEmpty;
+		}
+
+		/// <summary>
 		/// A single output file is offered only when several documents are exported.
 		/// </summary>
 		public bool MultipleDocsExported

@@ -11,6 +11,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
 	using Bridarix.Utils.GUI;
 	using RentaZo.Activator.Common;
 	using RentaZo.Common;
+	using RentaZo.Common.Activation;
 	using RentaZo.Common.LanguageTerminal;
 	using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService;
 	using RentaZo.Controls;
@@ -19,10 +20,9 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal
 	using RentaZo.Networking.Common;
 	using RentaZo.Networking.Common.ServerConfig;
 	using RentaZo.Project.LogicAndData.LanguageTerminal;
-	using RentaZo.Project.LogicAndData.LanguageTerminal.Exceptions;
-	using RentaZo.Project.LogicAndData.LanguageTerminal.WCFService;
 	using RentaZo.Security;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
+	using DesignHelper = RentaZo.Common.DesignHelper;
 
 	[RentaZoLocalized]
 	internal class ImportLTServerSelector : UserControl
@@ -57,9 +57,9 @@ using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 			}
 			ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
-			Edition requested = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.Desktop));
+			Edition requested = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.Client));
 			// Only editions ranked above ProjectWorkgroup may import locally.
-			bool isProjectServerClient = requested != null && requested.EditionType > ActivationHandler.Edition.ProjectWorkgroup;
+			bool isProjectServerClient = requested != null && requested.EditionType > Edition.EditionTypes.Workgroup;
 			if (!isProjectServerClient)
 			{
 				rbLocalProject.Enabled = false;
@@ -152,7 +152,7 @@ using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 				string getClientConnectAddressAppliedValue = null;
 
 				// Obtain all of the servers in independent WCF call
-				using (var ltRegisteredServersServiceClient = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Client))
+				using (var ltRegisteredServersServiceClient = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
 				{
 					// This runs synchronously before the first await.
 					servers = ltRegisteredServersServiceClient.getRegisteredServers();

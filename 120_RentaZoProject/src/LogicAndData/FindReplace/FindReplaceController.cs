@@ -15,7 +15,7 @@ namespace RentaZo.Project
     /// of the application, opened in find or replace mode, closed on Escape, and find-next with the
     /// last used options.
     /// </summary>
-    public class FindReplaceController
+    public partial class FindReplaceController
     {
         public static FindReplaceController Instance { get; } = new FindReplaceController();
 

@@ -6,7 +6,6 @@ using RentaZo.Controls.FindReplace.Model;
 using RentaZo.Controls.Grids;
 using RentaZo.CoreStructures;
 using RentaZo.Project.LogicAndData;
-using RentaZo.Project.LogicAndData.ScopeList;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.Translation;
 using System.Collections.Generic;
@@ -40,44 +39,44 @@ namespace RentaZo.Project.LogicAndData.FindReplace
             // Scopes that collect document infos take the start position from the active document
             // only when its view kind matches the scope; selected documents and views always start
             // at the beginning.
-            switch (currentScope.ConvertToScope())
+            switch (currentScope)
             {
-                case Scope.DocOpenedAndInTheProject:
-                case Scope.DocOpenedOnly:
+                case UserFriendlyScopeNames.AllDocuments:
                     {
                         documentInfos = getDocuments(false, false);
                         startPosition = getStartPositionForActiveDocument(false);
                         break;
                     }
-                case Scope.ViewOpenedOnly:
+                case UserFriendlyScopeNames.AllViews:
                     {
                         documentInfos = getDocuments(false, true);
                         startPosition = getStartPositionForActiveDocument(true);
                         break;
                     }
-                case Scope.DocInMyProject:
+                case UserFriendlyScopeNames.OpenedDocuments:
                     {
                         documentInfos = getDocuments(true, false);
                         startPosition = getStartPositionForActiveDocument(false);
                         break;
                     }
-                case Scope.ViewOpenedAndInTheProject:
+                case UserFriendlyScopeNames.OpenedViews:
                     {
                         documentInfos = getDocuments(true, true);
                         startPosition = getStartPositionForActiveDocument(true);
                         break;
                     }
-                case Scope.SelectedDoc:
+                case UserFriendlyScopeNames.SelectedDocuments:
                     {
                         documentInfos = projectDocument.SelectedTranslationDocuments;
                         break;
                     }
-                case Scope.SelectedView:
+                case UserFriendlyScopeNames.SelectedViews:
                     {
                         documentInfos = projectDocument.SelectedViews;
                         break;
                     }
-                case Scope.ActiveDocAllRows:
+                case UserFriendlyScopeNames.ActiveDocument:
+                case UserFriendlyScopeNames.ActiveView:
                     {
                         searchableDocuments = new ISearchable[1];
                         searchableDocuments[0] = currentSearchableDoc;
@@ -87,7 +86,7 @@ namespace RentaZo.Project.LogicAndData.FindReplace
                         isSingleDocSearch = true;
                         break;
                     }
-                case Scope.SelectedRows:
+                case UserFriendlyScopeNames.Selection:
                     {
                         searchableDocuments = new ISearchable[1];
                         searchableDocuments[0] = currentSearchableDoc;
@@ -101,7 +100,8 @@ namespace RentaZo.Project.LogicAndData.FindReplace
                         toPosition = currentSearchableDoc.SelectionEndPosition;
                         break;
                     }
-                case Scope.ActiveDocFromCursor:
+                case UserFriendlyScopeNames.ActiveDocumentFromCursor:
+                case UserFriendlyScopeNames.ActiveViewFromCursor:
                     {
                         searchableDocuments = new ISearchable[1];
                         searchableDocuments[0] = currentSearchableDoc;
@@ -114,7 +114,7 @@ namespace RentaZo.Project.LogicAndData.FindReplace
             // selection; a document count above one or a whole-document search still turns
             // wrap-around on.
             bool wrapAroundEnabled = searchableDocuments != null && searchableDocuments[0].CanWrapAround &&
-                                     currentScope != UserFriendlyScopeNames.SelectedRows;
+                                     currentScope != UserFriendlyScopeNames.Selection;
 
             // documentInfos is assumed non-null whenever searchableDocuments is null, which holds
             // for every scope handled above.
@@ -129,8 +129,8 @@ namespace RentaZo.Project.LogicAndData.FindReplace
 
 
         /// <summary>
-        /// The openedOnly argument is true for project scopes and false for opened-only scopes, so
-        /// project documents are added when it is false.
+        /// The openedOnly argument is true for the opened-only scopes; for the all-documents and
+        /// all-views scopes it is false, and the project documents are added.
         /// </summary>
         private static ProjectTranslationDocumentInfo[] getDocuments(bool openedOnly, bool isViewScope)
         {

@@ -7,6 +7,10 @@ using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Translation;
+// The older document model's names, pointed at the current project document collections and record.
+using TranslationInfoCollection = RentaZo.Project.ProjectTranslationDocumentInfoCollection;
+using ViewInfoCollection = RentaZo.Project.ProjectTranslationDocumentInfoCollection;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
 namespace RentaZo.Project.LogicAndData.HandoffDelivery
 {

@@ -13,6 +13,7 @@ using RentaZo.Controls.WorkUnit;
 using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework;
 using RentaZo.Translation;
+using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 
 namespace RentaZo.Project.LogicAndData.InDesign
 {

@@ -7,6 +7,10 @@ using RentaZo.Security;
 using RentaZo.Security.LT;
 using RentaZo.TranslationEnvironment;
 using System;
+using System.Linq;
+using RentaZo.Common.LanguageTerminal;
+using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService;
+using RentaZo.Controls.Job;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -133,6 +137,61 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			}
 
 			return true;
+		}
+
+		/// <summary>
+		/// Opens the Language Terminal page of the given project (written from its caller, QuotingViewModel): the
+		/// project service gives its address. Nothing is opened when none is returned.
+		/// </summary>
+		public static void OpenWebPage(string projectId)
+		{
+			string url;
+			using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
+			{
+				url = lt.getProjectUrl(projectId);
+			}
+			if (!String.IsNullOrEmpty(url))
+			{
+				Process.Start(url);
+			}
+		}
+
+		/// <summary>
+		/// The current price offer of a project and its quoting status (written from its caller, QuotingViewModel):
+		/// both as the project service has them.
+		/// </summary>
+		public static priceOfferInfo GetPriceOfferInfo(Guid projectId, out quotingStatus status)
+		{
+			using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
+			{
+				status = lt.getQuotingStatus(projectId.ToString());
+				return lt.getPriceOffer(projectId.ToString());
+			}
+		}
+
+		/// <summary>
+		/// Runs an analysis of all documents of the project and stores its report, for a quote to upload (written
+		/// from its caller, QuotingViewModel, which then takes the newest report); projectTmsAndCorpora sets
+		/// whether the documents are analysed against the project's TMs and corpora. The analysis runs on the client,
+		/// so only a local project (ProjectDocument) can be given; no part holds a client analysis of a server project.
+		/// </summary>
+		public static void GenerateReportForUpload(ProjectDocumentBase projectDocumentBase, StatisticsOptions statisticsOptions, bool projectTmsAndCorpora)
+		{
+			var projectDocument = (ProjectDocument)projectDocumentBase;
+			statisticsOptions.Analysis = projectTmsAndCorpora;
+			var job = new PreTranslateAndStatisticsController(projectDocument, projectDocument.TranslationInfos.ToArray(), statisticsOptions, createReport: true);
+			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextOwnerForm>(job, RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm?.AsForm());
+		}
+
+		/// <summary>
+		/// Deletes an LT-connected server project (written from its caller, ServerFinancesModel): the server runs the
+		/// deletion as a job of its own. No service call of any part deletes the Language Terminal project the server
+		/// project is linked to (ltProjectId), so only the server project is removed; the owner window is not used.
+		/// </summary>
+		public static void DeleteProject(string serverUrl, Guid serverProjectGuid, Guid ltProjectId, IWin32Window owner)
+		{
+			var serverManager = RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(serverUrl);
+			serverManager.BeginDeleteProject(serverProjectGuid);
 		}
 
 		/// <summary>

@@ -6,7 +6,6 @@ using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService;
-using RentaZo.Common.Setup;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
 using RentaZo.Migration;

@@ -24,6 +24,21 @@ namespace RentaZo.Project.LogicAndData.RecycleBin
 
         private readonly string serverURL;
 
+        /// <summary>
+        /// What becomes of a deleted project's Language Terminal connection (written from its caller, 120's local
+        /// finances model). This job removes no connection, so KeepCancelled, the only policy its caller asks
+        /// for, is what it does.
+        /// </summary>
+        public enum ServerLTConnectionRemovalPolicy
+        {
+            KeepCancelled
+        }
+
+        public DeleteProjectsJob(List<ArchivedProjectItem> projects, string serverURL, ServerLTConnectionRemovalPolicy ltConnectionRemovalPolicy)
+            : this(projects, serverURL)
+        {
+        }
+
         public DeleteProjectsJob(List<ArchivedProjectItem> projects, string serverURL)
         {
             this.projects = projects;

@@ -84,7 +84,7 @@ namespace RentaZo.Project.LogicAndData.TransPDF
                 new[] { targetLangCode }, projectDocument.TargetLangCodes)
             {
                 // The document keeps the name of the original file, not of the bilingual file.
-                BilingualFormat = ImportOptions.BilingualFormats.UnknownBilingualFormat,
+                BilingualFormat = ImportOptions.BilingualFormats.GenericBilingualFormats,
                 DocumentName = Path.GetFileName(originFile),
                 CreatePreview = true,
                 ImportEmbeddedObjects = importEmbeddedObjects,
@@ -94,7 +94,7 @@ namespace RentaZo.Project.LogicAndData.TransPDF
 
             var importAspects = new object[]
             {
-                new SourceFilePathOverrideAspect(originFile, relative: true),
+                new SourceFilePathOverrideAspect(originFile, true),
                 new ExportExtensionChangeAspect(Path.GetExtension(originFile)),     // We need this here, otherwise the import converter will use the file extension for deciding on the export converter (which is not the Bilingual Exchange Converter)
                 new TranslationDocImportOptions(new List<DocumentMatchForReimport>() { docToReimport }, new List<string>() { targetLangCode })
                 {

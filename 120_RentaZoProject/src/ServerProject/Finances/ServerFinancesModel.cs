@@ -4,6 +4,7 @@ namespace RentaZo.Project.ServerProject.Finances
     using System.Collections.Generic;
 
     using RentaZo.Common.LanguageTerminal;
+    using RentaZo.Common.LanguageTerminal.Data;
     using RentaZo.Project.LogicAndData.LanguageTerminal;
     using RentaZo.TranslationEnvironment;
 
@@ -114,10 +115,10 @@ namespace RentaZo.Project.ServerProject.Finances
         {
             get
             {
-                // A project without connected info reports OurRentaZoServer as its origin.
+                // A project without connected info reports RentaZo (our own server) as its origin.
                 if (this.projectDocument.ServerProjectDetailedInfo.LTConnectedProjectInfo == null)
                 {
-                    return LTConnectedProjectOrigin.OurRentaZoServer;
+                    return LTConnectedProjectOrigin.RentaZo;
                 }
 
                 return this.projectDocument.ServerProjectDetailedInfo.LTConnectedProjectInfo.Origin;

@@ -483,6 +483,9 @@ namespace RentaZo.Controls.Application.GlobalSettings
 
 		public static bool NotExistingNGTMDir { get; set; }
 
+		// 120's RestoreFromBackupController: the NGTM engine is usable while its TM folder exists.
+		public bool IsNGTMEnabled => !NotExistingNGTMDir;
+
         #endregion
     }
 

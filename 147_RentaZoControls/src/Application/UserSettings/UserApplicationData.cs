@@ -114,6 +114,7 @@ namespace RentaZo.Controls.Application.UserSettings
 		private bool findFormIsRegex;
 		private bool findFormIsCaseSensitive;
 		private bool findFormExpandTagsToText;
+		private bool findFormScopeSelectorShown = true;
 		private bool findFormSearchInComments;
 		private bool findFormSearchInContextIds;
 		private bool findFormGoToNextAfterReplace;
@@ -694,6 +695,20 @@ namespace RentaZo.Controls.Application.UserSettings
 					return;
 
 				findFormExpandTagsToText = value;
+				saveUserAppData();
+			}
+		}
+
+		/// <summary>Whether 120's FindFormEx shows its scope selector (its Scope check box).</summary>
+		public bool FindFormScopeSelectorShown
+		{
+			get { return findFormScopeSelectorShown; }
+			set
+			{
+				if (findFormScopeSelectorShown == value)
+					return;
+
+				findFormScopeSelectorShown = value;
 				saveUserAppData();
 			}
 		}

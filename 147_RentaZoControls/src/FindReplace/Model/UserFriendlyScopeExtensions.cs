@@ -32,6 +32,26 @@ namespace RentaZo.Controls.FindReplace.Model
             }
 
             /// <summary>
+            /// The scopes over the project's documents and views (120's FindReplaceContextProvider
+            /// offers them only while a project is open).
+            /// </summary>
+            public static bool IsProjectLevelScope(this UserFriendlyScopeNames scope)
+            {
+                switch (scope)
+                {
+                    case UserFriendlyScopeNames.AllDocuments:
+                    case UserFriendlyScopeNames.SelectedDocuments:
+                    case UserFriendlyScopeNames.OpenedDocuments:
+                    case UserFriendlyScopeNames.AllViews:
+                    case UserFriendlyScopeNames.SelectedViews:
+                    case UserFriendlyScopeNames.OpenedViews:
+                        return true;
+                    default:
+                        return false;
+                }
+            }
+
+            /// <summary>
             /// Same rule as above, limited to TM: Selection qualifies only when ActiveTM is
             /// available.
             /// </summary>

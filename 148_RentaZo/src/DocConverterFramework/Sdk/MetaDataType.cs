@@ -18,6 +18,8 @@ namespace RentaZo.DocConverterFramework.Sdk
         // 132's Word filter: an RTF that it finds to be a Trados bilingual RTF, or a RentaZo bilingual RTF made from a
         // non-bilingual document, and hands on to the matching bilingual import with that filter's default configuration.
         NonBilingualDocumentProcessedAsTradosRtf = 6,
-        NonBilingualDocumentProcessedAsBilingualRentaZoRtf = 7
+        NonBilingualDocumentProcessedAsBilingualRentaZoRtf = 7,
+        // 120's TransPDFDocumentImportJob: the metadata of a translation document imported from a translated PDF.
+        TranslationDocument = 8
     }
 }

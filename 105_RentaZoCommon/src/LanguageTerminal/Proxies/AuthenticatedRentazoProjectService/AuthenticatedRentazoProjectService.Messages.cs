@@ -1523,12 +1523,25 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
     public partial class projectFullInfo {
     }
     
-    /// <summary>Written from its callers (no part holds it): the client hands it on; no caller reads a member.</summary>
+    /// <summary>Written from its callers (no part holds it): 120's ImportLTServerSelector lists the registered servers by their address.</summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.33440")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://v2.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public partial class registeredServerInfo {
+        
+        private string urlField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
+        public string url {
+            get {
+                return this.urlField;
+            }
+            set {
+                this.urlField = value;
+            }
+        }
     }
     
     /// <summary>Written from its callers (no part holds it): the client hands it on; no caller reads a member.</summary>
@@ -1564,6 +1577,32 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
             }
             set {
                 this.sizeField = value;
+            }
+        }
+        
+        private string uriField;
+        
+        /// <summary>Written from its caller (120's LTProjectDownloadJob): the content service address of the file.</summary>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=1)]
+        public string uri {
+            get {
+                return this.uriField;
+            }
+            set {
+                this.uriField = value;
+            }
+        }
+        
+        private string fileNameField;
+        
+        /// <summary>Written from its caller (120's LTProjectDownloadJob): the name the file was uploaded under.</summary>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=2)]
+        public string fileName {
+            get {
+                return this.fileNameField;
+            }
+            set {
+                this.fileNameField = value;
             }
         }
     }
@@ -1624,6 +1663,32 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
             }
             set {
                 this.uploadedFileUUIDField = value;
+            }
+        }
+        
+        private string languageField;
+        
+        /// <summary>Written from its callers (120's LT content sync jobs and LTProjectDownloadJob): the document's target language.</summary>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=4)]
+        public string language {
+            get {
+                return this.languageField;
+            }
+            set {
+                this.languageField = value;
+            }
+        }
+        
+        private string rentazoUUIDField;
+        
+        /// <summary>Written from its caller (120's LTProjectDownloadJob): the portal's id of the document.</summary>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=5)]
+        public string rentazoUUID {
+            get {
+                return this.rentazoUUIDField;
+            }
+            set {
+                this.rentazoUUIDField = value;
             }
         }
     }
@@ -2171,6 +2236,32 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
             }
             set {
                 this.targetLanguagesField = value;
+            }
+        }
+        
+        private string rentazoServerUrlField;
+        
+        private rentazoProjectConnectionType rentazoProjectConnectionTypeField;
+        
+        /// <summary>Written from its caller (120's ProjectItemLtViewModel): the address of the server the project is connected to.</summary>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=10)]
+        public string rentazoServerUrl {
+            get {
+                return this.rentazoServerUrlField;
+            }
+            set {
+                this.rentazoServerUrlField = value;
+            }
+        }
+        
+        /// <summary>Written from its caller (120's ProjectItemLtViewModel): how the project is connected.</summary>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=11)]
+        public rentazoProjectConnectionType rentazoProjectConnectionType {
+            get {
+                return this.rentazoProjectConnectionTypeField;
+            }
+            set {
+                this.rentazoProjectConnectionTypeField = value;
             }
         }
     }

@@ -146,6 +146,9 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
         QuoteSentToClientAwaitingResponse,
         
         Unknown,
+        
+        /// <summary>Written from its caller (120's QuotingViewModel): no vendor takes the project, so its quote page is the tracking one.</summary>
+        NoVendors,
     }
 
     [System.SerializableAttribute()]

@@ -18,5 +18,10 @@ namespace RentaZo.Project.PackageImport.Models.Package
         public string PackagePath { get; }
         public string SourceLangCode { get; }
         public IReadOnlyCollection<string> TargetLangCodes { get; }
+
+        /// <summary>
+        /// The kind of package (ImportSettingsFactory picks its settings by it); Unknown unless the package says.
+        /// </summary>
+        public virtual PackageType PackageType => PackageType.Unknown;
     }
 }

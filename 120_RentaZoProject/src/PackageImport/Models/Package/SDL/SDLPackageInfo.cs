@@ -44,5 +44,7 @@ namespace RentaZo.Project.PackageImport.Models.Package.SDL
         public List<SDLPackageTranslationMemory> TranslationMemories { get; } = new List<SDLPackageTranslationMemory>();
 
         public List<SDLPackageTermBase> TermBases { get; } = new List<SDLPackageTermBase>();
+
+        public override PackageType PackageType => PackageType.SDL;
     }
 }

@@ -410,6 +410,12 @@ namespace RentaZo.Networking.Common.ServerProject
         /// </summary>
         public RentaZo.Controls.LTClientProjectInfo LTProjectInfo { get; set; }
 
+        /// <summary>
+        /// The Language Terminal project this server project is linked to (null for a project not connected;
+        /// written from its callers, the server finance and quoting models and the LT content sync job).
+        /// </summary>
+        public RentaZo.TranslationEnvironment.LTConnectedProjectInfo LTConnectedProjectInfo { get; set; }
+
         private ServerProjectContentSourceConnectionInfo contentSourceConnectionInfo;
         public ServerProjectContentSourceConnectionInfo ContentSourceConnectionInfo
         {
