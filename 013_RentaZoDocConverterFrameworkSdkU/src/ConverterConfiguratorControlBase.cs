@@ -26,6 +26,15 @@ namespace RentaZo.DocConverterFramework.Sdk.UI
 			get { return false; }
 		}
 
+		/// <summary>
+		/// Whether the stored configuration fits the given file(s), so the settings screen (064's ConverterConfigForm)
+		/// can pick it by itself; a control that supports automatic selection tells it, the base knows none.
+		/// </summary>
+		public virtual bool TryAutoConfigure(string fileName, RentaZo.DocConverterFramework.Sdk.ResFx.FilterConfigResourceInfo resourceInfo, string[] fileNames)
+		{
+			return false;
+		}
+
 		#region IConfigurabelFilterObjectControl Members
 
 		[Browsable(false)]

@@ -6,6 +6,7 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
+using Bridarix.Utils;
 
 namespace RentaZo.ReferenceDocuments
 {
@@ -90,10 +91,10 @@ namespace RentaZo.ReferenceDocuments
                     {
                         // Idle seconds are the difference of the two TimeStamp time values, both
                         // unsigned, so the comparison works in whole seconds.
-                        uint tlastaccessed = new TimeStamp(ce.CorpusObject.LastAccessed).time;
-                        logTxt.Append("Idle for " + (now.time - tlastaccessed).ToString() + "s, action=");
+                        uint tlastaccessed = new TimeStamp(ce.CorpusObject.LastAccessed).Time;
+                        logTxt.Append("Idle for " + (now.Time - tlastaccessed).ToString() + "s, action=");
                         // Item inactive long enough: remove if possible.
-                        if (now.time - tlastaccessed >= InactiveSec)
+                        if (now.Time - tlastaccessed >= InactiveSec)
                         {
                             if (CloseCorpus(ce))
                             {
@@ -125,10 +126,10 @@ namespace RentaZo.ReferenceDocuments
                         {
                             IndexInfo info = infos[indexIter];
                             // Inactive index is loaded: check for unload.
-                            uint tindexlastaccess = new TimeStamp(info.LastAccessed).time;
+                            uint tindexlastaccess = new TimeStamp(info.LastAccessed).Time;
                             // Runs for every index returned, not just loaded ones, so the unload
                             // call and log line can repeat on each maintenance pass.
-                            if (now.time - tindexlastaccess >= Inactive30min)
+                            if (now.Time - tindexlastaccess >= Inactive30min)
                             {
                                 ce.CorpusObject.UnloadIndex(info.SrcLangMain, info.TrgLangMain);
                                 logTxt.AppendLine(string.Format("Index unloaded: {0}-{1}", info.SrcLangMain, info.TrgLangMain));
@@ -233,7 +234,7 @@ namespace RentaZo.ReferenceDocuments
                         var lastaccessed = new TimeStamp(found.CorpusObject.LastAccessed);
                         // If even the least recently used corpus was touched under 10 seconds ago,
                         // the limit is left exceeded and only a warning is logged.
-                        if (now.time - lastaccessed.time < 10)
+                        if (now.Time - lastaccessed.Time < 10)
                         {
                             Log.WriteWarning("The OpenCorpus limit was exceeded, but all open corpora are in use. Resource allocation policy should be reviewed.");
                             return;
@@ -267,7 +268,7 @@ namespace RentaZo.ReferenceDocuments
         {
             if (centry.Descriptor.FullPath == "")
             {
-                throw new ResourceCorruptException(centry.Descriptor.Guid, null, ExceptionMessageSources.TaskRequest, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.FullPathNotLoaded, "AllResources"), ResourceUI.GetResourceItemName("RD"), centry.Descriptor.Name);
+                throw new ResourceCorruptException(centry.Descriptor.Guid, null, ExceptionMessageSources.TaskRequest, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ResourceCorrupt, "AllResources"), ResourceUI.GetResourceItemName("RD"), centry.Descriptor.Name);
             }
 
             lock (mutex)

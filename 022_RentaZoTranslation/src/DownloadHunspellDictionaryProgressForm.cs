@@ -30,36 +30,36 @@ namespace RentaZo.Translation
 		/// </summary>
 		public List<string> DownloadedDictionaries { get; private set; } = new List<string>();
 
-		public void fileDownloadStartedAction(string dictionaryName)
+		public virtual void fileDownloadStartedAction(string dictionaryName)
 		{
 			lblStatus.Text = string.Format(RentaZoResourceManager.Instance.GetString("Spelling.DownloadHunspellDictionaryProgressForm.Downloading"), dictionaryName);
 			progressBar.Value = 0;
 		}
 
-		public void fileDownloadStateChangedAction(int percent)
+		public virtual void fileDownloadStateChangedAction(int percent)
 		{
 			progressBar.Value = Math.Max(0, Math.Min(100, percent));
 		}
 
-		public void downloadFinishedAction()
+		public virtual void downloadFinishedAction()
 		{
 			progressBar.Value = 100;
 			lblStatus.Text = RentaZoResourceManager.Instance.GetString("Spelling.DownloadHunspellDictionaryProgressForm.Installing");
 		}
 
-		public void connectionLostAction()
+		public virtual void connectionLostAction()
 		{
 			MessageBox.Show(this, RentaZoResourceManager.Instance.GetString("Spelling.FTPServerIsNotAvailable"), Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			DialogResult = DialogResult.Abort;
 		}
 
-		public void noDictionaryAction()
+		public virtual void noDictionaryAction()
 		{
 			MessageBox.Show(this, RentaZoResourceManager.Instance.GetString("Spelling.DownloadHunspellDictionaryProgressForm.NoDictionary"), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			DialogResult = DialogResult.Cancel;
 		}
 
-		public void finishedAction(List<string> downloadedDictionaries)
+		public virtual void finishedAction(List<string> downloadedDictionaries)
 		{
 			DownloadedDictionaries = downloadedDictionaries;
 			DialogResult = DialogResult.OK;

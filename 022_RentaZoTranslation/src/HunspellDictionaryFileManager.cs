@@ -79,10 +79,9 @@ namespace RentaZo.Translation
 			IWin32Window ownerForm)
 		{
 			List<string> list = new List<string>();
-			string currentLanguageHyphenFormat = LanguageData.GetHunspellFromIsoCode3Letter(lang.LangCode);
             // Only the first two letters of the Hunspell code are matched. For example "en_US"
-            // gives "en", and every "en…" archive is listed.
-            string currentLanguage = currentLanguageHyphenFormat.Substring(0, 2);
+            // gives "en", and every "en…" archive is listed. Without a language every archive is.
+            string currentLanguage = lang == null ? string.Empty : LanguageData.GetHunspellFromIsoCode3Letter(lang.LangCode).Substring(0, 2);
 
             try
 			{
@@ -129,6 +128,23 @@ namespace RentaZo.Translation
 			}
 
 			return list;
+		}
+
+		/// <summary>
+		/// Returns the list of the dictionaries of every language on the FTP server (the web
+		/// spelling page's download of all dictionaries).
+		/// </summary>
+		public List<string> DownloadDictionaryList(string host, string remoteDir, IWin32Window ownerForm)
+		{
+			return DownloadDictionaryList(host, remoteDir, null, ownerForm);
+		}
+
+		/// <summary>
+		/// The folder the dictionaries are installed in.
+		/// </summary>
+		public string DictionaryPath
+		{
+			get { return dictionaryPath; }
 		}
 
 		/// <summary>

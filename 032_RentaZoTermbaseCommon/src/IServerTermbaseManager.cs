@@ -441,5 +441,12 @@ namespace RentaZo.Termbase.Common
 
         [OperationContract]
         ITBExportHandler CreateExportHandler(Guid tbGuid);
+
+        /// <summary>
+        /// The data an offline copy of the termbase is built from (caller: 044's TBDownloader; the
+        /// newer offline download is BeginDownloadOfflineTB).
+        /// </summary>
+        [OperationContract]
+        System.IO.Stream BeginOfflineSession(Guid guid);
     }
 }

@@ -10,6 +10,11 @@ using RentaZo.Common.Security;
 using RentaZo.Termbase.Common;
 using RentaZo.TBEngineWrapper;
 using ICSharpCode.SharpZipLib.Zip;
+// The entry model is 032's current one (TBEntryEx and the rest are its older copies' names).
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using TBItemEx = RentaZo.Termbase.Common.TBItem;
+using TBTermEx = RentaZo.Termbase.Common.TBTerm;
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
 
 namespace RentaZo.Termbase
 {
@@ -136,7 +141,7 @@ namespace RentaZo.Termbase
 						string filePath = Path.GetFullPath(Path.Combine(extractRoot, entry.Name));
 						if (!filePath.StartsWith(extractRoot, StringComparison.OrdinalIgnoreCase))
 						{
-							throw new TBXImportFailedException(TBXImportResultType.ZipExtractFailed.ToString());
+							throw new TBXImportFailedException(TBXImportResultType.InvalidZIP.ToString());
 						}
 
 						if (!Directory.Exists(Path.GetDirectoryName(filePath)))
@@ -160,7 +165,7 @@ namespace RentaZo.Termbase
 				}
 				catch (Exception)
 				{
-					 throw new TBXImportFailedException(TBXImportResultType.ZipExtractFailed.ToString());
+					 throw new TBXImportFailedException(TBXImportResultType.InvalidZIP.ToString());
 				}
 				finally
 				{
@@ -172,7 +177,7 @@ namespace RentaZo.Termbase
 				int fileCount = Directory.GetFiles(dirPath).Length;
 				if (fileCount < 1 || fileCount > 2)
 				{
-					throw new TBXImportFailedException(TBXImportResultType.ZipExtractFailed.ToString());
+					throw new TBXImportFailedException(TBXImportResultType.InvalidZIP.ToString());
 				}
 			}
 
@@ -180,11 +185,11 @@ namespace RentaZo.Termbase
 
 			if (tbxFilesCount == 0)
 			{
-				throw new TBXImportFailedException(TBXImportResultType.NoTBXFound.ToString());
+				throw new TBXImportFailedException(TBXImportResultType.MissingTBX.ToString());
 			}
 			if (tbxFilesCount > 1)
 			{
-				throw new TBXImportFailedException(TBXImportResultType.ZipExtractFailed.ToString());
+				throw new TBXImportFailedException(TBXImportResultType.InvalidZIP.ToString());
 			}
 
 			tbxFilePath = Directory.GetFiles(dirPath, "*.tbx")[0];
@@ -296,7 +301,7 @@ namespace RentaZo.Termbase
 					}
 					catch (UriFormatException)
 					{
-						throw new TBXImportFailedException(TBXImportResultType.InvalidXCSURI.ToString());
+						throw new TBXImportFailedException(TBXImportResultType.InvalidXCSReference.ToString());
 					}
 				}
 
@@ -304,7 +309,7 @@ namespace RentaZo.Termbase
 				{
 					if (!File.Exists(uri.LocalPath))
 					{
-						throw new TBXImportFailedException(TBXImportResultType.ExternalXCSNotFound.ToString());
+						throw new TBXImportFailedException(TBXImportResultType.MissingXCS.ToString());
 					}
 					xcsFilePath = uri.LocalPath;
 				}
@@ -312,7 +317,7 @@ namespace RentaZo.Termbase
 				{
 					if (!Path.GetFileName(uri.LocalPath).ToLower().Equals(defaultXCSFileName))
 					{
-						throw new TBXImportFailedException(TBXImportResultType.InvalidXCSURI.ToString());
+						throw new TBXImportFailedException(TBXImportResultType.InvalidXCSReference.ToString());
 					}
 					xcsFilePath = Path.Combine(dirPath, defaultXCSFileName);
 					File.Copy(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "qTerm\\TBXXCSV02.xcs"), xcsFilePath);
@@ -561,7 +566,7 @@ namespace RentaZo.Termbase
 						}
 					}
 
-					XCSMetaDefinition xmd = new XCSMetaDefinition(metaName, metaDefType, metaValueType, metaLevel, metaValues);
+					XCSMetaDefinition xmd = new XCSMetaDefinition(metaName, metaDefType, metaValueType, metaLevel, metaValues, xcsMetaDefinitions.Count);
 					xcsMetaDefinitions.Add(metaName, xmd);
 
 					jobInfo.CurrentProgress += 1;
@@ -887,9 +892,7 @@ namespace RentaZo.Termbase
 			{
 				XCSMetaDefinition xcsMetaDef = xcsMetaDefinitions[contentType];
 
-				if (contentType.EndsWith("_mmq_" + TBMetaScope.Project.ToString()) ||
-					contentType.EndsWith("_mmq_" + TBMetaScope.Entry.ToString()) ||
-					contentType.EndsWith("_mmq_" + TBMetaScope.Term.ToString()))
+				if (hasScopeSuffix(contentType))
 				{
 					markSelectionSuffix = contentType.Substring(contentType.IndexOf("_mmq_"));
 					contentType = contentType.Substring(0, contentType.IndexOf("_mmq_"));
@@ -976,7 +979,7 @@ namespace RentaZo.Termbase
 										}
 										else
 										{
-											entryLevelTBMetaDefinitions.Add(extensionFieldName, new MetaDefinition(extensionFieldName, MetaValueType.String, MetaValueLevel.EntryLevel));
+											entryLevelTBMetaDefinitions.Add(extensionFieldName, new MetaDefinition(extensionFieldName, MetaValueType.String, MetaValueLevel.EntryLevel, xcsMetaDef.IndexInXCS));
 											actualMetaNames.Add(extensionFieldName);
 											itemsAreValid = true;
 										}
@@ -996,7 +999,7 @@ namespace RentaZo.Termbase
 										}
 										else
 										{
-											langLevelTBMetaDefinitions.Add(extensionFieldName, new MetaDefinition(extensionFieldName, MetaValueType.String, MetaValueLevel.LanguageLevel));
+											langLevelTBMetaDefinitions.Add(extensionFieldName, new MetaDefinition(extensionFieldName, MetaValueType.String, MetaValueLevel.LanguageLevel, xcsMetaDef.IndexInXCS));
 											actualMetaNames.Add(extensionFieldName); ;
 											itemsAreValid = true;
 										}
@@ -1016,7 +1019,7 @@ namespace RentaZo.Termbase
 										}
 										else
 										{
-											termLevelTBMetaDefinitions.Add(extensionFieldName, new MetaDefinition(extensionFieldName, MetaValueType.String, MetaValueLevel.TermLevel));
+											termLevelTBMetaDefinitions.Add(extensionFieldName, new MetaDefinition(extensionFieldName, MetaValueType.String, MetaValueLevel.TermLevel, xcsMetaDef.IndexInXCS));
 											actualMetaNames.Add(extensionFieldName);
 											itemsAreValid = true;
 										}
@@ -1050,7 +1053,7 @@ namespace RentaZo.Termbase
 					}
 					if (itemsAreValid)
 					{
-						mDef = new MetaDefinition(contentType, xcsMetaDef.ValueType, level, xcsMetaDef.Values); 
+						mDef = new MetaDefinition(contentType, xcsMetaDef.ValueType, level, xcsMetaDef.Values, xcsMetaDef.IndexInXCS); 
 					}
 					else
 					{
@@ -1075,7 +1078,7 @@ namespace RentaZo.Termbase
 						actualValueType = MetaValueType.Date;
 					}
 
-					mDef = new MetaDefinition(contentType, actualValueType, level);
+					mDef = new MetaDefinition(contentType, actualValueType, level, xcsMetaDef.IndexInXCS);
 				}
 				else if (contentType.StartsWith("xBool_"))
 				{
@@ -1095,7 +1098,7 @@ namespace RentaZo.Termbase
 						actualValueType = MetaValueType.Bool;
 					}
 
-					mDef = new MetaDefinition(contentType, actualValueType, level);
+					mDef = new MetaDefinition(contentType, actualValueType, level, xcsMetaDef.IndexInXCS);
 				}
 				else if (contentType.StartsWith("xInteger_"))
 				{
@@ -1115,7 +1118,7 @@ namespace RentaZo.Termbase
 						actualValueType = MetaValueType.Integer;
 					}
 
-					mDef = new MetaDefinition(contentType, actualValueType, level);
+					mDef = new MetaDefinition(contentType, actualValueType, level, xcsMetaDef.IndexInXCS);
 				}
 				else if (contentType.StartsWith("xIntegerVector_"))
 				{
@@ -1137,7 +1140,7 @@ namespace RentaZo.Termbase
 					}
 					MetaValueType actualValueType = valueIsNotInteger ? MetaValueType.String : MetaValueType.IntegerVector;
 					
-					mDef = new MetaDefinition(contentType, actualValueType, level);
+					mDef = new MetaDefinition(contentType, actualValueType, level, xcsMetaDef.IndexInXCS);
 				}
 				else if (contentType.StartsWith("xFloat_"))
 				{
@@ -1157,7 +1160,7 @@ namespace RentaZo.Termbase
 						actualValueType = MetaValueType.Float;
 					}
 
-					mDef = new MetaDefinition(contentType, actualValueType, level);
+					mDef = new MetaDefinition(contentType, actualValueType, level, xcsMetaDef.IndexInXCS);
 				}
 				else if (contentType.StartsWith("xImage_"))
 				{
@@ -1183,13 +1186,13 @@ namespace RentaZo.Termbase
 						}
 						else
 						{
-							mDef = new MetaDefinition(contentType, MetaValueType.Image, level);
+							mDef = new MetaDefinition(contentType, MetaValueType.Image, level, xcsMetaDef.IndexInXCS);
 						}
 					}
 				}
 				else
 				{
-					mDef = new MetaDefinition(contentType, MetaValueType.String, level);
+					mDef = new MetaDefinition(contentType, MetaValueType.String, level, xcsMetaDef.IndexInXCS);
 				}
 
 				if (mDef != null)
@@ -1227,7 +1230,7 @@ namespace RentaZo.Termbase
 									if (xcsMetaDefinitions[prevXCSMetaName].IsTheSameWithDifferentName(xcsMetaDefinitions[nextXCSMetaName]))
 									{
 										contentType = nextMetaName;
-										mDef = new MetaDefinition(nextMetaName, mDef.ValueType, mDef.MetaLevel, mDef.Values);
+										mDef = new MetaDefinition(nextMetaName, mDef.ValueType, mDef.MetaLevel, mDef.Values, mDef.IndexInXCS);
 										metaDepths.Add(nextMetaName, depth);
 										metaPositionsAndValues.Add(contentType, lineNumber.ToString() + "#" + linePosition.ToString() + "#" + contentValue);
 									}
@@ -1325,9 +1328,7 @@ namespace RentaZo.Termbase
 			string target = reader.GetAttribute("target");
 			string contentValue = unescapeXMLContent(reader.ReadInnerXml());
 
-			if (contentType.EndsWith("_mmq_" + TBMetaScope.Project.ToString()) ||
-				contentType.EndsWith("_mmq_" + TBMetaScope.Entry.ToString()) ||
-				contentType.EndsWith("_mmq_" + TBMetaScope.Term.ToString()))
+			if (hasScopeSuffix(contentType))
 			{
 				contentType = contentType.Substring(0, contentType.IndexOf("_mmq_"));
 			}
@@ -1421,38 +1422,20 @@ namespace RentaZo.Termbase
 				{
 					case "CaseSense":
 						{
-							if (contentValue == TBCaseSense.CaseSensitive.ToString())
+							TBCaseSense caseSense;
+							if (tryGetCaseSense(contentValue, out caseSense))
 							{
-								rentaZoTerm.CaseSense = TBCaseSense.CaseSensitive;
-							}
-							else if (contentValue == TBCaseSense.CaseInsensitive.ToString())
-							{
-								rentaZoTerm.CaseSense = TBCaseSense.CaseInsensitive;
-							}
-							else if (contentValue == TBCaseSense.Undefined.ToString())
-							{
-								rentaZoTerm.CaseSense = TBCaseSense.Undefined;
+								rentaZoTerm.CaseSense = caseSense;
 							}
 						}
 						break;
 					case "Forbidden":
 						rentaZoTerm.IsForbidden = Convert.ToBoolean(contentValue); break;
 					case "PartialTreshold":
-						if (contentValue == TBPartialMatch.Allowed.ToString())
+						TBPartialMatch partialMatch;
+						if (tryGetPartialMatch(contentValue, out partialMatch))
 						{
-							rentaZoTerm.PartialMatch = TBPartialMatch.Allowed;
-						}
-						else if (contentValue == TBPartialMatch.NotAllowed.ToString())
-						{
-							rentaZoTerm.PartialMatch = TBPartialMatch.NotAllowed;
-						}
-						else if (contentValue == TBPartialMatch.PrefixesOnly.ToString())
-						{
-							rentaZoTerm.PartialMatch = TBPartialMatch.PrefixesOnly;
-						}
-						else if (contentValue == TBPartialMatch.SuffixesOnly.ToString())
-						{
-							rentaZoTerm.PartialMatch = TBPartialMatch.SuffixesOnly;
+							rentaZoTerm.PartialMatch = partialMatch;
 						}
 						break;
 					case "PrefixBoundaries":
@@ -1491,11 +1474,11 @@ namespace RentaZo.Termbase
 			TBMetaScope metaScope;
 			if (metaDef.MetaLevel == MetaValueLevel.EntryLevel)
 			{
-				metaScope = TBMetaScope.Project;
+				metaScope = TBMetaScope.Entry;
 			}
 			else if (metaDef.MetaLevel == MetaValueLevel.LanguageLevel)
 			{
-				metaScope = TBMetaScope.Entry;
+				metaScope = TBMetaScope.Language;
 			}
 			else
 			{
@@ -1745,22 +1728,22 @@ namespace RentaZo.Termbase
 		protected void checkBuiltInMetas()
 		{
 			List<TBMetaDefinition> defs = TermBase.DefaultMetaDefinitions;
-			defs.Add(new TBDateTimeMetaDefinition("LastModified", TBMetaScope.Entry, true, true, string.Empty, false, false, null));
+			defs.Add(new TBDateTimeMetaDefinition("LastModified", TBMetaScope.Language, true, true, string.Empty, false, false, null));
 			for (int i = defs.Count - 1; i >= 0; i--)
 			{
 				TBMetaDefinition def = defs[i];
-				if (def.Scope == TBMetaScope.System || !def.BuiltIn || def.ReadOnly)
+				if (def.Scope == TBMetaScope.Global || !def.BuiltIn || def.ReadOnly)
 				{
 					builtInMetaDefinitions.Add(def);
-					if (def.Scope == TBMetaScope.Project)
+					if (def.Scope == TBMetaScope.Entry)
 					{
 						checkBuiltInMeta(entryLevelTBMetaDefinitions, def);
-						builtInMetaNames.Add(def.Name + "#" + TBMetaScope.Project);
+						builtInMetaNames.Add(def.Name + "#" + TBMetaScope.Entry);
 					}
-					else if (def.Scope == TBMetaScope.Entry)
+					else if (def.Scope == TBMetaScope.Language)
 					{
 						checkBuiltInMeta(langLevelTBMetaDefinitions, def);
-						builtInMetaNames.Add(def.Name + "#" + TBMetaScope.Entry);
+						builtInMetaNames.Add(def.Name + "#" + TBMetaScope.Language);
 					}
 					else if (def.Scope == TBMetaScope.Term)
 					{
@@ -1792,7 +1775,7 @@ namespace RentaZo.Termbase
 				else if (builtInMetaDef.ValueTemplate is TBCaseSenseValue)
 				{
 					if (actualMetaDef.ValueType != MetaValueType.SinglePicklist || actualMetaDef.Values == null || actualMetaDef.Values.Count != 3 ||
-						!actualMetaDef.Values.Contains(TBCaseSense.CaseInsensitive.ToString()) || !actualMetaDef.Values.Contains(TBCaseSense.CaseSensitive.ToString()) || !actualMetaDef.Values.Contains(TBCaseSense.Undefined.ToString()))
+						!actualMetaDef.Values.TrueForAll(isCaseSenseValue))
 					{
 						jobInfo.LogWarning(string.Format(RentaZoResourceManager.Instance.GetWebLogicString("TBXImporter.WarningMessage.BuiltInMetaNameCollision"), actualMetaDef.Name, actualMetaDef.Name + "_2"));
 						metaNameMappings.Add(actualMetaDef.Name, actualMetaDef.Name + "_2");
@@ -1802,7 +1785,7 @@ namespace RentaZo.Termbase
 				else if (builtInMetaDef.ValueTemplate is TBPartialMatchValue)
 				{
 					if (actualMetaDef.ValueType != MetaValueType.SinglePicklist || actualMetaDef.Values == null || actualMetaDef.Values.Count != 4 ||
-						!actualMetaDef.Values.Contains(TBPartialMatch.Allowed.ToString()) || !actualMetaDef.Values.Contains(TBPartialMatch.NotAllowed.ToString()) || !actualMetaDef.Values.Contains(TBPartialMatch.PrefixesOnly.ToString()) || !actualMetaDef.Values.Contains(TBPartialMatch.SuffixesOnly.ToString()))
+						!actualMetaDef.Values.TrueForAll(isPartialMatchValue))
 					{
 						jobInfo.LogWarning(string.Format(RentaZoResourceManager.Instance.GetWebLogicString("TBXImporter.WarningMessage.BuiltInMetaNameCollision"), actualMetaDef.Name, actualMetaDef.Name + "_2"));
 						builtInMetaNameCollisionCount++;
@@ -1841,18 +1824,18 @@ namespace RentaZo.Termbase
 			foreach( MetaDefinition emd in entryLevelTBMetaDefinitions.Values )
 			{
 				string metaName = metaNameMappings.ContainsKey(emd.Name) ? metaNameMappings[emd.Name] : emd.Name;
-				if (!builtInMetaNames.Contains(metaName + "#" + TBMetaScope.Project))
+				if (!builtInMetaNames.Contains(metaName + "#" + TBMetaScope.Entry))
 				{
-					addMetaDefinitions(mData, TBMetaScope.Project, emd);
+					addMetaDefinitions(mData, TBMetaScope.Entry, emd);
 				}
 			}
 
 			foreach (MetaDefinition lmd in langLevelTBMetaDefinitions.Values)
 			{
 				string metaName = metaNameMappings.ContainsKey(lmd.Name) ? metaNameMappings[lmd.Name] : lmd.Name;
-				if (!builtInMetaNames.Contains(metaName + "#" + TBMetaScope.Entry))
+				if (!builtInMetaNames.Contains(metaName + "#" + TBMetaScope.Language))
 				{
-					addMetaDefinitions(mData, TBMetaScope.Entry, lmd);
+					addMetaDefinitions(mData, TBMetaScope.Language, lmd);
 				}
 			}
 
@@ -1869,11 +1852,89 @@ namespace RentaZo.Termbase
 			{
 				createDelegate(globalInfo, null, mData, null);
 			}
-			catch (ResouceAlreadyExists)
+			catch (ResouceAlreadyExistsException)
 			{
-                throw new TBXImportFailedException(TBXImportResultType.TBExists.ToString());
+                throw new TBXImportFailedException(TBXImportResultType.TBAlreadyExists.ToString());
 			}
 		}
+		#region TBX values of the older termbase model
+
+		/// <summary>
+		/// The scope names a TBX meta name may end in after "_mmq_": the older model's (Project for
+		/// the entry, Entry for the language, Term) and the current ones the TBX exporter writes.
+		/// </summary>
+		private static readonly string[] scopeSuffixNames = { "Project", "Entry", "Language", "Term" };
+
+		/// <summary>
+		/// The case sense values of the older model mapped to the current member of that meaning;
+		/// Undefined has none (the term keeps its default).
+		/// </summary>
+		private static readonly Dictionary<string, TBCaseSense?> olderCaseSenseValues = new Dictionary<string, TBCaseSense?>
+		{
+			{ "CaseSensitive", TBCaseSense.Strict },
+			{ "CaseInsensitive", TBCaseSense.Insensitive },
+			{ "Undefined", null },
+		};
+
+		/// <summary>
+		/// The partial match values of the older model mapped to the current member of that meaning:
+		/// Allowed to Any, NotAllowed to None (complete matches only), PrefixesOnly to Custom (the
+		/// prefix boundaries that follow it set the prefix); SuffixesOnly has none (the current
+		/// lookup matches prefixes only, so the term keeps its default).
+		/// </summary>
+		private static readonly Dictionary<string, TBPartialMatch?> olderPartialMatchValues = new Dictionary<string, TBPartialMatch?>
+		{
+			{ "Allowed", TBPartialMatch.Any },
+			{ "NotAllowed", TBPartialMatch.None },
+			{ "PrefixesOnly", TBPartialMatch.Custom },
+			{ "SuffixesOnly", null },
+		};
+
+		private static bool hasScopeSuffix(string contentType)
+		{
+			return Array.Exists(scopeSuffixNames, scope => contentType.EndsWith("_mmq_" + scope));
+		}
+
+		private static bool isCaseSenseValue(string value)
+		{
+			TBCaseSense caseSense;
+			return olderCaseSenseValues.ContainsKey(value) || tryGetCaseSense(value, out caseSense);
+		}
+
+		private static bool isPartialMatchValue(string value)
+		{
+			TBPartialMatch partialMatch;
+			return olderPartialMatchValues.ContainsKey(value) || tryGetPartialMatch(value, out partialMatch);
+		}
+
+		/// <summary>
+		/// An older name, else a current member's name (as the TBX exporter writes it).
+		/// </summary>
+		private static bool tryGetCaseSense(string value, out TBCaseSense caseSense)
+		{
+			TBCaseSense? older;
+			if (olderCaseSenseValues.TryGetValue(value, out older))
+			{
+				caseSense = older.GetValueOrDefault();
+				return older.HasValue;
+			}
+			return Enum.TryParse(value, out caseSense) && Enum.IsDefined(typeof(TBCaseSense), caseSense);
+		}
+
+		private static bool tryGetPartialMatch(string value, out TBPartialMatch partialMatch)
+		{
+			TBPartialMatch? older;
+			if (olderPartialMatchValues.TryGetValue(value, out older))
+			{
+				partialMatch = older.GetValueOrDefault();
+				return older.HasValue;
+			}
+			return Enum.TryParse(value, out partialMatch) && Enum.IsDefined(typeof(TBPartialMatch), partialMatch);
+		}
+
+		#endregion
+
+
 		protected void addMetaDefinitions(TBMetaDefinitionData metaDefs, TBMetaScope scope, MetaDefinition def)
 		{
 			string metaName = metaNameMappings.ContainsKey(def.Name) ? metaNameMappings[def.Name] : def.Name;

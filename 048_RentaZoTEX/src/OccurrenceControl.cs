@@ -1,6 +1,6 @@
 using RentaZo.Controls;
-using RentaZo.Controls.SortedMenuControlWithUI.UIStrip;
-using RentaZo.Controls.Grid;
+// using RentaZo.Controls.SortedMenuControlWithUI.UIStrip;
+// using RentaZo.Controls.Grid;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -8,7 +8,7 @@ using System.ComponentModel;
 using RentaZo.Controls.EditBox;
 using RentaZo.Common;
 using RentaZo.ApplicationFramework;
-using RentaZo.Controls.Progress;
+// using RentaZo.Controls.Progress;
 using RentaZo.Controls.Application.UserSettings;
 using System.Drawing;
 using Bridarix.Utils;
@@ -18,31 +18,33 @@ using RentaZo.CoreStructures;
 using MouseSB;
 using System.Data.SQLite;
 using RentaZo.Utils.Gui;
-using RentaZo.ApplicationFramework.Localization;
-using RentaZo.ApplicationFramework.Localization.Settings;
-using RentaZo.Common.Model.Language;
-using RentaZo.Common.Framework.Logger;
-using RentaZo.Common.Framework.Files;
-using RentaZo.CommonControls.Dialogs;
+// using RentaZo.ApplicationFramework.Localization;
+// using RentaZo.ApplicationFramework.Localization.Settings;
+// using RentaZo.Common.Model.Language;
+// using RentaZo.Common.Framework.Logger;
+// using RentaZo.Common.Framework.Files;
+// using RentaZo.CommonControls.Dialogs;
 using System.Xaml;
-using RentaZo.TranslationMemories.TM;
+// using RentaZo.TranslationMemories.TM;
 using System.Windows.Markup;
 using System.Windows;
 using System.Windows.Documents;
-using LanguageID = RentaZo.Common.Code.LanguageID;
-using CanonicalCode;
-using RentaZo.ApplicationFramework.Factories;
-using RentaZo.Common.Framework.Types;
-using TranslationMemories.FullTextSearch;
-using RentaZo.Common.Rtf;
-using RentaZo.Core.DatabaseUtil;
-using Bridarix.Utils.Collections;
+// using LanguageID = RentaZo.Common.Code.LanguageID;
+// using CanonicalCode;
+// using RentaZo.ApplicationFramework.Factories;
+// using RentaZo.Common.Framework.Types;
+// using TranslationMemories.FullTextSearch;
+// using RentaZo.Common.Rtf;
+// using RentaZo.Core.DatabaseUtil;
+// using Bridarix.Utils.Collections;
 using RentaZo.Common.Framework;
-using RentaZo.Common.Framework.Strings;
-using RentaZo.Common.Locking;
+// using RentaZo.Common.Framework.Strings;
+// using RentaZo.Common.Locking;
 using Bridarix.Utils.Serialization;
 using System.Xml.Serialization;
 using RentaZo.TEX.Data;
+using DesignHelper = RentaZo.Common.DesignHelper;
+using InlineTagShowState = RentaZo.Controls.InlineTagShowState;
 
 namespace RentaZo.TEX
 {
@@ -184,15 +186,15 @@ namespace RentaZo.TEX
             addCommandBindingWithContextMenu(RentaZo.ApplicationFramework.AppCommands.TEXAddTargetAsExample, onAddTargetAsExample, m_AddTargetAsExample);
             addCommandBindingWithContextMenu(RentaZo.ApplicationFramework.AppCommands.TEXAddAsTarget, onAddAsTarget, m_AddAsTarget);
 
-            this.MyEditMenuVisibility = EditMenuVisibility.RentaZo;
-            this.MyViewMenuVisibility = ViewMenuVisibility.TransMemView | ViewMenuVisibility.Format;
+            this.MyEditMenuVisibility = EditMenuVisibility.TEX;
+            this.MyViewMenuVisibility = ViewMenuVisibility.Full;
 
             this.AddForceHideMenu("Translation");
 
             this.UpdateEditMenuStates();
             // Starts from row 0 so menu states are valid before any mouse-over; on an empty grid
             // everything is disabled.
-            UpdateMenu(SourceOrTargetSide.source, 0);
+            UpdateMenu(SourceOrTargetSide.Source, 0);
 
         }
 
@@ -467,22 +469,22 @@ namespace RentaZo.TEX
         public ActiveOccurrenceGridHandler ActiveOccurrenceGridChanged;
 
         /// <summary>
-        /// Only sink messages are acted on. Start records the scroll target for
-        /// OnFilteredMouseWheelEvent, Up raises ActiveOccurrenceGridChanged, and Over refreshes the
+        /// Only sink messages are acted on. Down records the scroll target for
+        /// OnFilteredMouseWheelEvent, Up raises ActiveOccurrenceGridChanged, and Move refreshes the
         /// menu for the row under the pointer. Always returns false.
         /// </summary>
         public bool OnMouseMsg(object sender, ref System.Windows.Forms.MouseEventArgs e, Msg m, bool sink)
         {
             if (sink)
             {
-                if (m == Msg.Start)
+                if (m == Msg.Down)
                     controlToScroll = sender as System.Windows.Forms.Control;
                 else if (m == Msg.Up)
                 {
                     if (ActiveOccurrenceGridChanged != null)
                         ActiveOccurrenceGridChanged(this, null);
                 }
-                else if (m == Msg.Over)
+                else if (m == Msg.Move)
                 {
                     // The event location is mapped from this control's coordinates into grid
                     // coordinates before hit-testing.
@@ -490,7 +492,7 @@ namespace RentaZo.TEX
                     int rowIX = Grid.ItemBelowIX(Grid.PointToClient(PointToScreen(e.Location))); ;
 
                     // Menu states are left unchanged when the pointer is outside any row or side.
-                    if (side != SourceOrTargetSide.none && rowIX != -1)
+                    if (side != SourceOrTargetSide.None && rowIX != -1)
                     {
                         UpdateMenu(side, rowIX);
                     }
@@ -631,7 +633,7 @@ namespace RentaZo.TEX
             get
             {
                 if (grid == null)
-                    return SourceOrTarget.source;
+                    return SourceOrTarget.Source;
                 return grid.ActiveColumn;
             }
             // Setting the column does nothing without an active row; otherwise focus moves to the

@@ -92,7 +92,7 @@ namespace RentaZo.TEX
 		private void columnChanged(SourceOrTargetSide side)
 		{
 			// A press on the side that is already active changes nothing and raises no event;
-			// Neither never switches.
+			// None never switches.
 			if (((side == SourceOrTargetSide.Source) && (activeColumn == SourceOrTarget.Target)) ||
 				((side == SourceOrTargetSide.Target) && (activeColumn == SourceOrTarget.Source)))
 			{
@@ -192,7 +192,7 @@ namespace RentaZo.TEX
 
 		public SourceOrTargetSide SideBelow(Point p)
 		{
-			var sideResult = SourceOrTargetSide.Neither;
+			var sideResult = SourceOrTargetSide.None;
 			OccurrenceRow? row = null;
 			var rowBelowIX = base.ItemBelowIX(p);
 
@@ -228,11 +228,11 @@ namespace RentaZo.TEX
 			// the clicked row on left-press.
 			if (sink)
 			{
-				if (m == MouseSB.Msg.MouseDown)
+				if (m == MouseSB.Msg.Down)
 				{
 					columnChanged(side);
 				}
-				else if (m == MouseSB.Msg.MouseUp)
+				else if (m == MouseSB.Msg.Up)
 				{
 					if ((e.Button == MouseButtons.Right) &&
 						(this.ContextMenuStrip != null))
@@ -243,7 +243,7 @@ namespace RentaZo.TEX
 			}
 			else
 			{
-				if ((m == MouseSB.Msg.MouseDown) && (e.Button == MouseButtons.Left))
+				if ((m == MouseSB.Msg.Down) && (e.Button == MouseButtons.Left))
 				{
 					ActivateRow(row.RowNumber);
 				}

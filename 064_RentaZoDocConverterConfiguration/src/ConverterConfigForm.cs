@@ -14,6 +14,10 @@ using RentaZo.Common.Localizer;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Data;
 using RentaZo.Framework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.ResFx;
+using RentaZo.DocConverterFramework.Sdk.UI;
+using ShowModeEnum = RentaZo.Controls.ResFx.ShowModeEnum;
 
 namespace RentaZo.DocConverterConfiguration
 {
@@ -69,7 +73,7 @@ namespace RentaZo.DocConverterConfiguration
 		}
 
 		private string SelectedServer {
-			get { return GlobalServiceManager.Instance.BaseServices.Application.SelectedServer; }
+			get { return GlobalServiceManager.Instance.BaseServices.Application.SelectedServerOnMainWindow; }
 		}
 
 		#region constructor and clean up
@@ -137,7 +141,7 @@ namespace RentaZo.DocConverterConfiguration
 			{
 				filterFromConfig = false;
 				// Create a converter controller.
-				DocumentConverterFactory converterController = new DocumentConverterFactory();
+				IDocumentConverterFactory converterController = DocumentConverterFactoryProvider.Instance;
 				
 				// Get the converter that can handle the file.
 				documentConverterForOnLoad = converterController.GetConverter(fileName);
@@ -155,14 +159,14 @@ namespace RentaZo.DocConverterConfiguration
 			// selected, so the filter list must hold at least five entries.
 			int converterFromConfigIndex = 4;
 			
-			foreach (IDocumentConverter filter in ConvertController.GetAllFilter())
+			foreach (IDocumentConverter filter in DocumentConverterFactoryProvider.Instance.GetAllConverters())
 			{
 				// Add the localized converter to the combo box.
 				filterBox.Items.Add(new LocalizedConverter(filter));
 
 				// Every listed filter gets the provider, not only the matched one, because the
 				// user may switch to any of them.
-				filter.ProjectNameProvider = projNameProviderForOnLoad;
+				filter.SetProjectNameProvider(projNameProviderForOnLoad);
 
 				if ((documentConverterForOnLoad != null) && filter.GetType() == documentConverterForOnLoad.GetType())
 				{
@@ -374,7 +378,7 @@ namespace RentaZo.DocConverterConfiguration
 			// The sort puts local sets first, then remote sets grouped by PathURL, and sorts by
 			// name within each group. For example, local "B", remote "a/X" and remote "a/C" order
 			// as "B", "a/C", "a/X".
-			filteredResourceList.CustomSort((info, info2) =>
+			filteredResourceList.CustomSort<ResourceInfoGui>((info, info2) =>
 												{
 													if (info.IsLocal() && !info2.IsLocal())
 														return -1;
@@ -431,7 +435,7 @@ namespace RentaZo.DocConverterConfiguration
 					// Pinned sets are never picked automatically. The first remaining set whose
 					// TryAutoConfigure succeeds wins, and no later set is tried, even if loading
 					// it fails.
-					if (filteredResourceList[i].PinState == PinState.Enabled)
+					if (filteredResourceList[i].PinState == PinState.Pinned)
 						continue;
 					if (control.TryAutoConfigure(fileName, (FilterConfigResourceInfo)filteredResourceList[i].ResourceInfo, fileNames))
 					{
@@ -570,7 +574,7 @@ namespace RentaZo.DocConverterConfiguration
 			{
 				filterResInfo = (FilterConfigResourceInfo)((ResourceInfoGuiInListbox)filterConfigResourcesCombo.SelectedItem).ResourceInfo;
 				form = new FilterConfigResourcePropertyForm(
-					filterResInfo, handleExistingConfigUpdated, ShowModeEnum.Edit, filterResInfo.Url, true);
+					filterResInfo, handleExistingConfigUpdated, ShowModeEnum.Update, filterResInfo.Url, true);
 			}
 			else
 			{
@@ -597,7 +601,7 @@ namespace RentaZo.DocConverterConfiguration
 		/// </summary>
 		/// <param name="propDlg"></param>
 		/// <returns></returns>
-		private bool handleExistingConfigUpdated(IResourcePropertyForm propDlg)
+		private bool handleExistingConfigUpdated(IResourcePropertyForm<ResourceInfo> propDlg)
 		{
 			// Properties are always written, but the configuration data only when the control has
 			// changes.
@@ -627,7 +631,7 @@ namespace RentaZo.DocConverterConfiguration
 		/// </summary>
 		/// <param name="propDlg"></param>
 		/// <returns></returns>
-		private bool handlerNewResourceCreated(IResourcePropertyForm propDlg)
+		private bool handlerNewResourceCreated(IResourcePropertyForm<ResourceInfo> propDlg)
 		{
 			// create the resource first
 			ClientResourceManager.Instance.CreateResource(propDlg.ServerUrl, "FilterConfigs", propDlg.ResourceInfo);
@@ -636,7 +640,7 @@ namespace RentaZo.DocConverterConfiguration
 			try
 			{
 				// when remote, need to get the created resource
-				if (!ResourceStorage.IsMyComputer(propDlg.ServerUrl))
+				if (!Defines.IsMyComputerUrl(propDlg.ServerUrl))
 				{
 					ClientResourceManager.Instance.GetLatestProps(propDlg.ServerUrl, "FilterConfigs", new List<Guid>() { propDlg.ResourceInfo.Guid });
 					ClientResourceManager.Instance.GetLatestSync(propDlg.ServerUrl, "FilterConfigs", propDlg.ResourceInfo.Guid, false, true);
@@ -792,7 +796,7 @@ namespace RentaZo.DocConverterConfiguration
 
 		private void btnHelp_Click(object sender, System.EventArgs e)
 		{
-			HelpHelper.ShowHelp(AppDefines.HelpFileName, "document_import_settings_dialo.html");
+			RentaZo.Controls.HelpHelper.ShowHelp("document_import_settings_dialo.html");
 		}
 
 		private void ConverterConfigForm_KeyDown(object sender, KeyEventArgs e)

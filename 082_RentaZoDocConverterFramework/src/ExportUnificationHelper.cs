@@ -6,6 +6,7 @@ using System.Threading;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using Bridarix.Utils;
+using RentaZo.DocConverterFramework.Sdk; // 148's IMultiDocConfig, EmptyProgressContext
 
 namespace RentaZo.DocConverterFramework
 {
@@ -13,7 +14,7 @@ namespace RentaZo.DocConverterFramework
     /// Gathers documents whose exports share one target file and hands them to the config's merge
     /// logic.
     /// </summary>
-    public class ExportUnificationUnit : IDisposable
+    public partial class ExportUnificationUnit : IDisposable
     {
 
         private List<FileLangPair> filePairs = new List<FileLangPair>();
@@ -89,7 +90,7 @@ namespace RentaZo.DocConverterFramework
                 }
             }
             // This runs whether or not jobInfo is null; only the logging depends on jobInfo.
-            config.UniteExports(TargetFilePath, filePairs);
+            config.UniteExports(TargetFilePath, filePairs.ConvertAll(toExportDocument), new EmptyProgressContext());
         }
 
         public class FileLangPair : IDisposable

@@ -50,6 +50,11 @@ namespace RentaZo.TranslationMemory.Common
 		[NonSerialized]
 		private bool valid = true;
 		public TMRepoInfo RepositoryInfo = null;
+		/// <summary>
+		/// Whether the memory was made from a TM repository query (it carries repository info).
+		/// </summary>
+		[XmlIgnore()]
+		public bool IsTMRepositoryTM { get { return RepositoryInfo != null; } }
 		[OptionalField]
 		public TMEngineType TMEngineType;
 		[OptionalField]

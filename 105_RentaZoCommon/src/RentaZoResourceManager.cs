@@ -206,6 +206,9 @@ namespace RentaZo.Common {
         public string GetTrickyString(string stringName, CultureInfo cultureInfo = null) {
             return getString(trickyResManager, stringName, cultureInfo);
         }
+	    public string GetWebLogicString(string stringName) {
+            return GetWebLogicString(stringName, null);
+        }
 	    public string GetWebLogicString(string stringName, CultureInfo cultureInfo) {
             return getString(webLogicResManager, stringName, cultureInfo);
         }

@@ -5,14 +5,18 @@ using RentaZo.Common.Application;
 using RentaZo.Common.Interfaces;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverters.XLIFF.BilingXliff;
-using RentaZo.Messaging.Client;
 using RentaZo.Project;
 using RentaZo.ReferenceDocuments.Common;
 using System.Xml;
 using System;
 using System.Globalization;
 using RentaZo.ReferenceDocuments.CorpusManager;
-using RentaZo.TranslationEnvironment.TranslationRules;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo; // 071's document info, as 193's policy interfaces take it
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType; // the link type the row tags hold
+using Bridarix.Utils; // LanguageCodeMapper
+using Bridarix.Utils.Serialization; // ByteBuffer
+using RentaZo.CoreStructures; // the rows' segments and their XLIFF writer
 
 namespace RentaZo.ReferenceDocuments.Exchange
 {
@@ -104,7 +108,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
             xliff.WriteAttributeString("tool-id", "MQ");
             xliff.WriteAttributeString("tool-name", "RentaZo");
             // The tool version is read from the activation handler on every header write.
-            xliff.WriteAttributeString("tool-version", ActivationHandler.Activator.GetMainProductVersion(true).ToString());
+            xliff.WriteAttributeString("tool-version", ActivationHandler.GetMainProductVersion().ToString());
             xliff.WriteAttributeString("tool-company", "Bridarix");
             xliff.WriteEndElement();//tool
             xliff.WriteWhitespace("\r\n");
@@ -176,10 +180,9 @@ namespace RentaZo.ReferenceDocuments.Exchange
             xliff.WriteStartElement("trans-unit");
             // Trans-unit ids are one-based; row index 0 gets id "1".
             xliff.WriteAttributeString("id", (i + 1).ToString());
-            AlignmentRowTag rowTag = new AlignmentRowTag();
             // The alignment data is decoded from the raw row tag bytes, so a row with a null Tag
             // fails here.
-            rowTag.CompactLoad(new ByteBuffer(row.Tag, row.Tag.Length));
+            AlignmentRowTag rowTag = new AlignmentRowTag(new ByteBuffer(row.Tag, row.Tag.Length));
             if (!string.IsNullOrEmpty(rowTag.UserName))
                 xliff.WriteAttributeString("mq:modifyingusername", row.TagModifUser);
             xliff.WriteStartAttribute("mq:lastmodificationtime");
@@ -190,7 +193,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
             Guid g = new Guid();
             // A new Guid is all zeros, so this checks that a cross GUID is set, and only user
             // links get a crosspair attribute.
-            if (g.CompareTo(rowTag.CrossGuid) != 0 && rowTag.Type == AlignmentLinkType.User)
+            if (g.CompareTo(rowTag.CrossGuid) != 0 && rowTag.Type == AlignmentLinkType.CrossLink) // the older User link: a link the user crossed
             {
                 int crosspairIdx = this.FindCrossPairIdxForGuid(rowTag.CrossGuid);
                 // Crosspair holds the one-based position of the matching row, in the same
@@ -203,7 +206,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
                 case AlignmentLinkType.Auto:
                     type = "Auto";
                     break;
-                case AlignmentLinkType.User:
+                case AlignmentLinkType.CrossLink: // the older User link
                     type = "User";
                     break;
                 case AlignmentLinkType.KeepOrderUser:
@@ -220,11 +223,11 @@ namespace RentaZo.ReferenceDocuments.Exchange
             xliff.WriteStartElement("source");
             if(row.SourceSegment != null)
             {
-                // The last tag of a segment is taken to be its SegmentPart; if it is not, sp is
-                // null and the next line throws.
-                SegmentPart sp = row.SourceSegment.Tags[row.SourceSegment.Tags.Count - 1] as SegmentPart;
-                xliff.WriteAttributeString("mq:segpart", sp.PartID);
-                AlignmentRefDocXliffExportPolicy.WriteSegmentToXLIFF(row.SourceSegment, xliff);
+                // The segment part is the side's structural label, which the row tag's meta holds
+                // now (the older segment ended with a SegmentPart tag).
+                if (rowTag.SourceMeta != null)
+                    xliff.WriteAttributeString("mq:segpart", rowTag.SourceMeta.LastStructuralTagLabel.ToString());
+                XliffExportPolicyBase.WriteToXliff(row.SourceSegment, xliff, new XliffExportIdHolder(), new List<InlineTag>(row.SourceSegment.FinalITags));
             }
             // Source and target elements are always written, and stay empty when the row has no
             // segment on that side.
@@ -233,9 +236,9 @@ namespace RentaZo.ReferenceDocuments.Exchange
             xliff.WriteStartElement("target");
             if(row.TargetSegment != null)
             {
-                SegmentPart sp2 = row.TargetSegment.Tags[row.TargetSegment.Tags.Count - 1] as SegmentPart;
-                xliff.WriteAttributeString("mq:segpart", sp2.PartID);
-                AlignmentRefDocXliffExportPolicy.WriteSegmentToXLIFF(row.TargetSegment, xliff);
+                if (rowTag.TargetMeta != null)
+                    xliff.WriteAttributeString("mq:segpart", rowTag.TargetMeta.LastStructuralTagLabel.ToString());
+                XliffExportPolicyBase.WriteToXliff(row.TargetSegment, xliff, new XliffExportIdHolder(), new List<InlineTag>(row.TargetSegment.FinalITags));
             }
             xliff.WriteFullEndElement();//target
             xliff.WriteWhitespace("\r\n");
@@ -252,9 +255,10 @@ namespace RentaZo.ReferenceDocuments.Exchange
             for (int i = 0; i < rows.Length; i++)
             {
                 // A row matches when the GUID equals the id of either its source or its target
-                // segment; the first match wins.
-                if ((rows[i].SourceSegment != null && rows[i].SourceSegment.Id.CompareTo(guid) == 0) ||
-                    (rows[i].TargetSegment != null && rows[i].TargetSegment.Id.CompareTo(guid) == 0))
+                // side (the row ids its tag's meta holds); the first match wins.
+                AlignmentRowTag tag = new AlignmentRowTag(new ByteBuffer(rows[i].Tag, rows[i].Tag.Length));
+                if ((rows[i].SourceSegment != null && tag.SourceMeta != null && tag.SourceMeta.RowID.CompareTo(guid) == 0) ||
+                    (rows[i].TargetSegment != null && tag.TargetMeta != null && tag.TargetMeta.RowID.CompareTo(guid) == 0))
                     return i;
             }
             // Although this should not happen, it has been observed.

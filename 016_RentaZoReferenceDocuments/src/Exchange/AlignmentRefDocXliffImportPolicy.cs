@@ -9,6 +9,13 @@ using RentaZo.Common.Utils;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using System.IO;
 using System.Globalization;
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType; // the link type the row tags hold
+using Bridarix.Utils; // LanguageCodeMapper
+using Bridarix.Utils.Serialization; // ByteBuffer
+using RentaZo.CoreStructures; // the rows' segments, their XLIFF reader and the row metas
+using Segment = RentaZo.CoreStructures.Segment; // the segment the document rows hold
+using System.Linq;
 
 namespace RentaZo.ReferenceDocuments.Exchange
 {
@@ -57,9 +64,9 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
 		public List<String> SkeletalFiles { get { return new List<string>(); } }
 
-		public RentaZoVersion CreatorToolVersion { get { return ActivationHandler.Activator.GetMainProductVersion(true); } }
+		public RentaZoVersion CreatorToolVersion { get { return ActivationHandler.GetMainProductVersion(); } }
 
-		public RentaZo.Common.Interfaces.IDocumentInfo DocumentInfo { get { return null; } }
+		public RentaZo.CoreStructures.IDocumentInfo DocumentInfo { get { return null; } }
 
 		public string TempWorkingDirectory { get { return null; } set { } }
 
@@ -93,6 +100,11 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			}
 		}
 
+		public void StartBodyImport()
+		{
+			// Nothing to prepare: the rows are gathered by ReadRow and stored by FinishFile.
+		}
+
 		public void ReadRow(XmlTextReader orig)
 		{
 			orig.MoveToAttribute("id");
@@ -124,10 +136,10 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			switch (orig.Value)
 			{
 				case "Auto":
-					alignmentType = AlignmentLinkType.AutomaticAligned;
+					alignmentType = AlignmentLinkType.Auto;
 					break;
 				case "User":
-					alignmentType = AlignmentLinkType.UserAligned;
+					alignmentType = AlignmentLinkType.CrossLink; // the older user link
 					break;
 				case "KeepOrderUser":
 					alignmentType = AlignmentLinkType.KeepOrderUser;
@@ -137,38 +149,31 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			}
 
 			orig.ReadToFollowing("source");
+			// A side with a segment part holds a segment; the part is its structural label, which the
+			// side's row meta keeps now (the older segment ended with a SegmentPart tag and carried
+			// the id that cross links name: the meta's row id).
 			Segment source = null;
+			RowMeta sourceMeta = null;
 			if (orig.MoveToAttribute("segpart", "MQXliff-AlignmentRefDoc"))
 			{
-				string id2 = orig.Value;
-				source = new Segment();
-				ReadSegment(orig, source, true);
-				if (source.Comment == null) source.Comment = "N/A";
-				SegmentPart segid = new SegmentPart(id2);
-				segid.HasFollowingObject = true;
-				segid.pos = source.Text.Length;
-				source.Tags.Add(segid);
-				source.ClearTagBuffers();
-				source.CheckSegmentHealth(true);
+				int id2 = -1;
+				id2 = int.TryParse(orig.Value, out int label) ? label : -1;
+				source = readSegment(orig, "source", id);
+				sourceMeta = new RowMeta(Guid.NewGuid(), null, null, FormattedString.Empty, FormattedString.Empty, id2, id2);
 			}
 			
 			orig.ReadToFollowing("target");
 			Segment target = null;
+			RowMeta targetMeta = null;
 			if (orig.MoveToAttribute("segpart", "MQXliff-AlignmentRefDoc"))
 			{
-				string id2 = orig.Value;
-				target = new Segment();
-				ReadSegment(orig, target, false);
-				if (target.Comment == null) target.Comment = "N/A";
-				SegmentPart segid = new SegmentPart(id2);
-				segid.HasFollowingObject = true;
-				segid.pos = target.Text.Length;
-				target.Tags.Add(segid);
-				target.ClearTagBuffers();
-				target.CheckSegmentHealth(true);
+				int id2 = -1;
+				id2 = int.TryParse(orig.Value, out int label) ? label : -1;
+				target = readSegment(orig, "target", id);
+				targetMeta = new RowMeta(Guid.NewGuid(), null, null, FormattedString.Empty, FormattedString.Empty, id2, id2);
 			}
 			
-			AlignmentRowTag newTag = new AlignmentRowTag();
+			AlignmentRowTag newTag = new AlignmentRowTag(sourceMeta, targetMeta, new List<int>(), new List<int>(), new List<RentaZo.CoreStructures.RowDecorations.SubSegmentLookupInfo>(), new List<RentaZo.CoreStructures.RowDecorations.SubSegmentLookupInfo>());
 			newTag.UserName = modifyingUsername;
 			newTag.LastChanged = modifyingTime;
 			newTag.Confidence = confidence;
@@ -184,9 +189,22 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			rows.Add(currRow);
 		}
 
+		/// <summary>
+		/// Reads the source or target element the reader stands on (at one of its attributes) into
+		/// the segment model the rows hold; an empty element gives an empty segment.
+		/// </summary>
+		private static Segment readSegment(XmlTextReader orig, string name, uint id)
+		{
+			orig.MoveToElement();
+			if (orig.IsEmptyElement)
+				return Segment.Empty;
+			orig.ReadStartElement(name);
+			return XliffImportPolicyBase.ReadSegmentFromXliff(orig, name, id.ToString(), null).Segment;
+		}
+
 		public void FinishFile()
 		{
-			CorpusProxy.IDocumentAdder adder = corpusProxy.GetDocumentAdder();
+			IDocumentAdder adder = corpusProxy.GetDocumentAdder();
 
             RefDocInfo refDocInfo = new RefDocInfo();
 			refDocInfo.KeyWords = new List<string>();
@@ -200,24 +218,24 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			refDocInfo.FinishedAlignment = finished;
 			refDocInfo.DocType = RefDocType.Alignment;
 
-			AlignmentDocument adoc = new AlignmentDocument(refDocInfo);
 			UpdateCrossguidsBeforeFinish();
-			adoc.BuildFromStorageData(rows.ToArray());
+			AlignmentDocumentCore adoc = new AlignmentDocumentCore(refDocInfo, rows.Select(row => new AlignmentDocumentRow(row)).ToList());
 			adder.AddDocument(adoc);
+			adder.Finish();
 		}
 
 		private void UpdateCrossguidsBeforeFinish()
 		{
 			for (int i = 0; i < rows.Count;i++)
 			{
-				AlignmentRowTag rowTag = new AlignmentRowTag();
-				rowTag.CompactLoad(new ByteBuffer(rows[i].Tag, rows[i].Tag.Length));
+				AlignmentRowTag rowTag = new AlignmentRowTag(new ByteBuffer(rows[i].Tag, rows[i].Tag.Length));
 				if (rowTag.CrossGuid.CompareTo(Guid.Empty) != 0)
 				{
 					string tmpString = rowTag.CrossGuid.ToString();
 					string crossGuid = tmpString.Substring(tmpString.LastIndexOf('-')+1);
 					int idx = int.Parse(crossGuid) - 1;
-					rowTag.CrossGuid = new Guid(rows[idx].SourceSegment != null ? rows[idx].SourceSegment.Id.ToString() : rows[idx].TargetSegment.Id.ToString());
+					AlignmentRowTag crossTag = new AlignmentRowTag(new ByteBuffer(rows[idx].Tag, rows[idx].Tag.Length));
+					rowTag.CrossGuid = rows[idx].SourceSegment != null ? crossTag.SourceMeta.RowID : crossTag.TargetMeta.RowID;
 					ByteBuffer tagData = new ByteBuffer(1);
 					rowTag.CompactSave(tagData);
 					byte[] tagArray = new byte[tagData.Position];

@@ -10,6 +10,10 @@ using RentaZo.Project;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Common.ResFx;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo; // 071's document info, as 193's policy interfaces take it
+using Bridarix.Utils; // LanguageCodeMapper
+using Bridarix.Utils.Serialization; // ByteBuffer
+using RentaZo.CoreStructures; // the rows' segments and their XLIFF writer
 
 namespace RentaZo.ReferenceDocuments.Exchange
 {
@@ -78,7 +82,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			using (IDocumentStorageService ss = corpusProxy.GetDocumentStorageService(refDocInfo))
 			{
 				string previewFolder = ss.GetPreviewFolder();
-				base.WriteReferenceDocumentHeader(xliff, previewFolder, refDocInfo.KeyWords, ss.FilterConfig);
+				base.WriteReferenceDocumentHeader(xliff, previewFolder, refDocInfo.KeyWords, null); // the storage service keeps no filter config now (its TagDefinition/ExternalPreviewInfo are the newer header's)
 			}
 		}
 
@@ -126,16 +130,15 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			int rowid = i + 1;
 			xliff.WriteAttributeString("id", rowid.ToString());
 
-			BiLingRowTag tag = new BiLingRowTag();
 			// The row tag bytes hold the status, user name, change time and comment read below.
-			tag.CompactLoad(new ByteBuffer(row.Tag, row.Tag.Length));
+			BiLingRowTag tag = new BiLingRowTag(new ByteBuffer(row.Tag, row.Tag.Length));
 			if (!string.IsNullOrEmpty(tag.UserName))
 			{
 				// The check uses the user name in the decoded tag, but the value written is the
 				// row's TagModifUser.
 				xliff.WriteAttributeString("mq:modifyingusername", row.TagModifUser);
 			}
-			TimeStamp lastChange = tag.LastChanged;
+			DateTime lastChange = tag.LastChanged;
 			xliff.WriteStartAttribute("mq:lastmodificationtime");
 			xliff.WriteValue(row.TagModifTime);
 			xliff.WriteEndAttribute();
@@ -144,13 +147,13 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			// ArgumentOutOfRangeException.
 			switch (tag.Status)
 			{
-				case BiLingRowStatusValues.Empty:
+				case BiLingRowStatusValues.NotConfirmed:
 					xliff.WriteAttributeString("mq:status", "NotConfirmed");
 					break;
-				case BiLingRowStatusValues.ToBeConfirmed:
+				case BiLingRowStatusValues.Confirmed:
 					xliff.WriteAttributeString("mq:status", "Confirmed");
 					break;
-				case BiLingRowStatusValues.SignedOff:
+				case BiLingRowStatusValues.Proofread:
 					xliff.WriteAttributeString("mq:status", "Proofread");
 					break;
 				default:
@@ -160,16 +163,16 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			xliff.WriteWhitespace("\r\n");
 			// source
 			xliff.WriteStartElement("source");
-			// The segpart attribute takes the PartID of the last tag in the segment, so each
-			// segment must hold at least one tag and that last tag must be a SegmentPart.
-			xliff.WriteAttributeString("mq:segpart", (row.SourceSegment.Tags[row.SourceSegment.Tags.Count - 1] as SegmentPart).PartID);
-			WriteSegmentToXLIFF(row.SourceSegment, xliff);
+			// The segpart attribute is the row's structural label (the row tag holds it now, where the
+			// older segment ended with a SegmentPart tag).
+			xliff.WriteAttributeString("mq:segpart", tag.LastStructuralTagLabel.ToString());
+			XliffExportPolicyBase.WriteToXliff(row.SourceSegment, xliff, new XliffExportIdHolder(), new List<InlineTag>(row.SourceSegment.FinalITags));
 			xliff.WriteEndElement();
 			xliff.WriteWhitespace("\r\n");
 			// target
 			xliff.WriteStartElement("target");
-			xliff.WriteAttributeString("mq:segpart", (row.TargetSegment.Tags[row.TargetSegment.Tags.Count - 1] as SegmentPart).PartID);
-			WriteSegmentToXLIFF(row.TargetSegment, xliff);
+			xliff.WriteAttributeString("mq:segpart", tag.LastStructuralTagLabel.ToString());
+			XliffExportPolicyBase.WriteToXliff(row.TargetSegment, xliff, new XliffExportIdHolder(), new List<InlineTag>(row.TargetSegment.FinalITags));
 			xliff.WriteEndElement();
 			xliff.WriteWhitespace("\r\n");
             // comment

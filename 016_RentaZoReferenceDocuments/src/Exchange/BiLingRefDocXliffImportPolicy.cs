@@ -6,6 +6,10 @@ using RentaZo.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.DocConverters.XLIFF.BilingXliff;
+using Bridarix.Utils; // LanguageCodeMapper
+using Bridarix.Utils.Serialization; // ByteBuffer
+using RentaZo.CoreStructures; // the rows' segments and their XLIFF reader
+using Segment = RentaZo.CoreStructures.Segment; // the segment the document rows hold
 
 namespace RentaZo.ReferenceDocuments.Exchange
 {
@@ -30,7 +34,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
         private List<string> keywords = new List<string>();
 
         private string temporaryPreviewDataFolder;
-        private DocConverterFramework.DocumentConverterConfigurationBase filterConfig;
+        private RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase filterConfig;
 
 		#endregion		
 
@@ -96,10 +100,10 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
         public RentaZo.Activator.Common.RentaZoVersion CreatorToolVersion
         {
-            get { return RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(true); }
+            get { return RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion(); }
         }
         
-        public RentaZo.Common.Interfaces.IDocumentInfo DocumentInfo
+        public RentaZo.CoreStructures.IDocumentInfo DocumentInfo
         {
             get { return null; }
         }
@@ -176,7 +180,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
         public void StartBodyImport()
         {
-            throw new NotImplementedException();
+            // Nothing to prepare: the rows are gathered by ReadRow and stored by FinishFile.
         }
 
         /// <summary>
@@ -223,38 +227,21 @@ namespace RentaZo.ReferenceDocuments.Exchange
             // The source element is read before the target, because ReadToFollowing cannot move
             // back.
             orig.ReadToFollowing("source");
-            orig.MoveToAttribute("segpart", "MQXliff-BiLingRefDoc");
-            string srcSegPart = orig.Value;
-            Segment srcSeg = new Segment();
-            ReadSegment(orig, srcSeg, true);
-            SegmentPart srcSegPartTag = new SegmentPart(srcSegPart);
-            // The segment-part tag sits at the end of the text, so for a 12-character source it
-            // gets pos 12.
-            srcSegPartTag.HasFollowingObject = true;
-            srcSegPartTag.pos = srcSeg.Text.Length;
-            srcSeg.Tags.Add(srcSegPartTag);
-            srcSeg.ClearTagBuffers();
-            // Tag buffers are cleared before the health check so the check sees the appended part
-            // tag.
-            srcSeg.CheckSegmentHealth(true);
+            // The segment part is the row's structural label: the row tag keeps it now (the older
+            // segment ended with a SegmentPart tag).
+            int srcSegPart = -1;
+            if (orig.MoveToAttribute("segpart", "MQXliff-BiLingRefDoc"))
+                srcSegPart = int.TryParse(orig.Value, out int label) ? label : -1;
+            Segment srcSeg = readSegment(orig, "source", id);
 
             orig.ReadToFollowing("target");
-            orig.MoveToAttribute("segpart", "MQXliff-BiLingRefDoc");
-            string trgSegPart = orig.Value;
-            Segment trgSeg = new Segment();
-            ReadSegment(orig, trgSeg, false);
-            SegmentPart trgSegPartTag = new SegmentPart(trgSegPart);
-            trgSegPartTag.HasFollowingObject = true;
-            trgSegPartTag.pos = trgSeg.Text.Length;
-            trgSeg.Tags.Add(trgSegPartTag);
-            trgSeg.ClearTagBuffers();
-            trgSeg.CheckSegmentHealth(true);
+            int trgSegPart = -1;
+            if (orig.MoveToAttribute("segpart", "MQXliff-BiLingRefDoc"))
+                trgSegPart = int.TryParse(orig.Value, out int label) ? label : -1;
+            Segment trgSeg = readSegment(orig, "target", id);
 
-            //The tag section
-            var tag = new BiLingRowTag();
-            tag.UserName = modifyingUserName;
-            tag.LastChanged = lastModification;
-            tag.Status = rowStatus;
+            //The tag section (the row tag keeps one label range for the row: the source's; the target's part is read past)
+            var tag = new BiLingRowTag("", null, lastModification, modifyingUserName, rowStatus, srcSegPart, srcSegPart, FormattedString.Empty, FormattedString.Empty);
 
             //Save the tag data:
             ByteBuffer buffer = new ByteBuffer(1);
@@ -269,12 +256,25 @@ namespace RentaZo.ReferenceDocuments.Exchange
         }
 
         /// <summary>
+        /// Reads the source or target element the reader stands on (at one of its attributes) into
+        /// the segment model the rows hold; an empty element gives an empty segment.
+        /// </summary>
+        private static Segment readSegment(XmlTextReader orig, string name, uint id)
+        {
+            orig.MoveToElement();
+            if (orig.IsEmptyElement)
+                return Segment.Empty;
+            orig.ReadStartElement(name);
+            return XliffImportPolicyBase.ReadSegmentFromXliff(orig, name, id.ToString(), null).Segment;
+        }
+
+        /// <summary>
         /// Rows are added only here. If this is not called, everything read from the file is
         /// dropped.
         /// </summary>
         public void FinishFile()
         {
-            CorpusProxy.IDocumentAdder documentAdder = corpusProxy.GetDocumentAdder();
+            IDocumentAdder documentAdder = corpusProxy.GetDocumentAdder();
 
             RefDocInfo refDocInfo = new RefDocInfo();
             refDocInfo.KeyWords = new List<string>();
@@ -288,16 +288,18 @@ namespace RentaZo.ReferenceDocuments.Exchange
             refDocInfo.TargetLangCode = targetLanguage;
             refDocInfo.DocType = RefDocType.Bilingual;
 
-            BiLingDocument biLingdocument = new BiLingDocument(refDocInfo);
             List<BiLingRowData> data = new List<BiLingRowData>();
 
             foreach (DocumentRow row in rows)
             {
                 data.Add(new BiLingRowData(row));
             }
-            biLingdocument.Data = data;
+            BiLingDocumentCore biLingdocument = new BiLingDocumentCore(refDocInfo, data);
 
-            documentAdder.AddDocument(biLingdocument, temporaryPreviewDataFolder, filterConfig);
+            // The older file holds a filter config but no tag definition or external preview; the
+            // adder stores the document and is finished once it is added.
+            documentAdder.AddDocument(biLingdocument, temporaryPreviewDataFolder, null, null);
+            documentAdder.Finish();
 
             // The temporary preview folder is removed after the document has been added. A failed
             // delete is ignored, so a folder may be left behind without any error.

@@ -7,6 +7,10 @@ using RentaZo.Common.Interfaces;
 using RentaZo.DocConverters.XLIFF.BilingXliff;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.TranslationMemory.Common;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo; // 071's document info, as 193's policy interfaces take it
+using Bridarix.Utils; // LanguageCodeMapper
+using Bridarix.Utils.Serialization; // ByteBuffer
+using RentaZo.CoreStructures; // the rows' segments and their XLIFF writer
 
 
 namespace RentaZo.ReferenceDocuments.Exchange
@@ -65,7 +69,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			// and filter config are read only while it is open.
 			using(IDocumentStorageService dss = this.corpusProxy.GetDocumentStorageService(this.refDocInfo)) {
 				string previewFolder = dss.GetPreviewFolder( );
-				this.WriteReferenceDocumentHeader(xliff, previewFolder, this.refDocInfo.KeyWords, dss.FilterConfig);
+				this.WriteReferenceDocumentHeader(xliff, previewFolder, this.refDocInfo.KeyWords, null); // the storage service keeps no filter config now (its TagDefinition/ExternalPreviewInfo are the newer header's)
 			}
 		}
 
@@ -110,10 +114,9 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			xliff.WriteStartElement("trans-unit");
 			// Ids are 1-based: the row at index 0 is written as id "1".
 			xliff.WriteAttributeString("id", (i + 1).ToString());
-			MonoLingRowTag monoRow = new MonoLingRowTag();
 			// The row tag is decoded only to test for a user name and a comment; the written user
 			// and time come from the row itself.
-			monoRow.CompactLoad(new ByteBuffer(row.Tag, row.Tag.Length));
+			MonoLingRowTag monoRow = new MonoLingRowTag(new ByteBuffer(row.Tag, row.Tag.Length));
 
 			if(!string.IsNullOrEmpty(monoRow.UserName))
 			{
@@ -128,10 +131,10 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
 			xliff.WriteStartElement("source");
 
-			// The source segment must end with a SegmentPart tag; its part id is written as the
-			// segment part.
-			xliff.WriteAttributeString("mq:segpart", (((Tag)row.SourceSegment.Tags[row.SourceSegment.Tags.Count - 1]) as SegmentPart).PartID);
-			ExportPolicyBase.WriteSegmentToXLIFF(row.SourceSegment, xliff);
+			// The segment part is the row's structural label (the row tag holds it now, where the older
+			// segment ended with a SegmentPart tag).
+			xliff.WriteAttributeString("mq:segpart", monoRow.LastStructuralTagLabel.ToString());
+			XliffExportPolicyBase.WriteToXliff(row.SourceSegment, xliff, new XliffExportIdHolder(), new List<InlineTag>(row.SourceSegment.FinalITags));
 			xliff.WriteEndElement(); // source
 			xliff.WriteWhitespace("\r\n");
 			// A note element is written only when the decoded tag holds a non-empty comment.

@@ -14,7 +14,12 @@ using RentaZo.Activator.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using System.Runtime.InteropServices;
 using RentaZo.DocConverterFramework;
-using RentaZo.Common.ActivationHandler;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo; // 071's document info, as 193's policy interfaces take it
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
+using Bridarix.Utils; // LanguageCodeMapper
+using Bridarix.Utils.Serialization; // ByteBuffer
+using RentaZo.CoreStructures; // the rows' segments and their XLIFF reader
+using Segment = RentaZo.CoreStructures.Segment; // the segment the document rows hold
 
 namespace RentaZo.ReferenceDocuments.Exchange
 {
@@ -37,7 +42,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
         private string temporaryPreviewDataFolder;
 
-        private DocumentConverterConfigurationBase filterConfig;
+        private RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase filterConfig;
         private List<string> keywords = new List<string>();
 
         public MonoLingRefDocXliffImportPolicy(string filename, CorpusInfo corpusInfo, CorpusProxy corpusProxy)
@@ -115,7 +120,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
         public RentaZoVersion CreatorToolVersion
         {
-            get { return ActivationHandler.Activator.GetMainProductVersion(true); }
+            get { return ActivationHandler.GetMainProductVersion(); }
         }
 
         public IDocumentInfo DocumentInfo
@@ -178,6 +183,11 @@ namespace RentaZo.ReferenceDocuments.Exchange
             sourceLanguage = LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(orig.Value);
         }
 
+        public void StartBodyImport()
+        {
+            // Nothing to prepare: the rows are gathered by ReadRow and stored by FinishFile.
+        }
+
         public void ReadRow(XmlTextReader orig)
         {
             orig.MoveToAttribute("id");
@@ -193,23 +203,20 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			DateTime lastmodified = DateTime.Parse(orig.Value);
 
             orig.ReadToFollowing("source");
-			orig.MoveToAttribute("segpart", "MQXliff-MonoLingRefDoc");
-			string segpart = orig.Value;
-            Segment currentSrc = new Segment();
-			base.ReadSegment(orig, currentSrc, true);
+			// The segment part is the row's structural label: the row tag keeps it now (the older
+			// segment ended with a SegmentPart tag), so the row keeps its link to the original segment.
+			int segpart = -1;
+			if (orig.MoveToAttribute("segpart", "MQXliff-MonoLingRefDoc"))
+				segpart = int.TryParse(orig.Value, out int label) ? label : -1;
+			orig.MoveToElement();
+			Segment currentSrc = Segment.Empty;
+			if (!orig.IsEmptyElement)
+			{
+				orig.ReadStartElement("source");
+				currentSrc = XliffImportPolicyBase.ReadSegmentFromXliff(orig, "source", id.ToString(), null).Segment;
+			}
 
-            // The segment part is stored as a tag at the end of the text so the row keeps its link
-            // to the original segment.
-            SegmentPart sp = new SegmentPart(segpart);
-            sp.HasFollowingObject = true;
-            sp.pos = currentSrc.Text.Length;
-            currentSrc.Tags.Add(sp);
-			currentSrc.ClearTagBuffers();
-            currentSrc.CheckSegmentHealth(true);
-
-			MonoLingRowTag rt = new MonoLingRowTag();
-			rt.UserName = username;
-			rt.LastChanged = lastmodified;
+			MonoLingRowTag rt = new MonoLingRowTag("", null, lastmodified, username, segpart, segpart, FormattedString.Empty, FormattedString.Empty);
 
 			// The row tag is serialised into a buffer and then cut to the bytes actually written,
 			// since the raw buffer may be longer.
@@ -228,7 +235,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
         /// </summary>
         public void FinishFile()
         {
-            CorpusProxy.IDocumentAdder adder = corpusProxy.GetDocumentAdder();
+            IDocumentAdder adder = corpusProxy.GetDocumentAdder();
 
             RefDocInfo rfi = new RefDocInfo();
             rfi.KeyWords = new List<string>();
@@ -241,14 +248,15 @@ namespace RentaZo.ReferenceDocuments.Exchange
             rfi.TargetLangCode = targetLanguage;
             rfi.DocType = RefDocType.Monolingual;
 
-            MonoLingDocument doc = new MonoLingDocument();
-            doc = new MonoLingDocument(rfi);
             List<MonoLingRowData> mlrd = new List<MonoLingRowData>();
             foreach (DocumentRow dr in rows)
                 mlrd.Add(new MonoLingRowData(dr));
-            doc.Data = mlrd;
+            MonoLingDocumentCore doc = new MonoLingDocumentCore(rfi, mlrd);
 
-            adder.AddDocument(doc, temporaryPreviewDataFolder, filterConfig);
+            // The older file holds a filter config but no tag definition or external preview; the
+            // adder stores the document and is finished once it is added.
+            adder.AddDocument(doc, temporaryPreviewDataFolder, null, null);
+            adder.Finish();
 
             // The preview folder is only temporary input for AddDocument; failures to delete it
             // are ignored so they do not fail the import.

@@ -15,7 +15,6 @@ using RentaZo.ReferenceDocuments.Exchange;
 using RentaZo.DocConverters.XLIFF;
 using RentaZo.DocConverters.XLIFF.BilingXliff;
 using RentaZo.ApplicationFramework;
-using RentaZo.ReferenceDocuments.UI;
 
 namespace RentaZo.ReferenceDocuments.Exchange
 {

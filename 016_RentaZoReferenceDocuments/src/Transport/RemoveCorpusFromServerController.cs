@@ -21,8 +21,11 @@ namespace RentaZo.ReferenceDocuments.Transport
     /// created and filled from that zip. Unless the remote copy is kept, the server collection is
     /// deleted and its permissions are stored locally.
     /// </summary>
-    public class RemoveCorpusFromServerController : RemoveResourceFromServerControllerBase<CorpusInfo>
+    // On the current (not resumable) remove base, as 136's RemoveTMFromServerController: the zip importer it runs,
+    // CorpusBinaryImporterFromZip, is a plain job with no resumable state, so the older job state is kept out (#if below).
+    public class RemoveCorpusFromServerController : RemoveResourceFromServerControllerBase<CorpusInfo, IGuiContext>
     {
+#if OLDER_RESUMABLE_REMOVE // the older resumable job state (147's RemoveResourceFromServerControllerBase<T>), kept out
         #region inner class
         
         [Serializable]
@@ -44,16 +47,17 @@ namespace RentaZo.ReferenceDocuments.Transport
             }
         }
         #endregion
+#endif
 
         public RemoveCorpusFromServerController(CorpusInfo remoteInfo)
             : base(remoteInfo, remoteInfo.ServerURL)
         {
             // Fails early on a null info, before base properties are read for the job description.
-            if (((CorpusProperties)remoteInfo) == null) throw new ArgumentNullException();
+            if (remoteInfo == null) throw new ArgumentNullException();
 
             base.JobInfo.Description = string.Format(
                 RentaZoResourceManager.Instance.GetString("JobManagement.JobDescription.RemoveCorpusFromServerController"),
-                ((CorpusProperties)remoteInfo).Name, remoteInfo.ServerURL);
+                remoteInfo.Name, remoteInfo.ServerURL);
         }
 
         #region private members
@@ -96,7 +100,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 
         public static void AssertCallerHasPermission(string urlOfServer, Guid resourceGuid)
         {
-            SecurityHelper.AssertGlobalRightOrAdminRole(urlOfServer, resourceGuid, ResourcePCR.Permissions.ManageUsageIfNotOnServer);
+            SecurityHelper.AssertGlobalRightOrAdminRole(urlOfServer, resourceGuid, ResourcePCR.Permissions.Admin);
         }
 
         #endregion
@@ -106,31 +110,30 @@ namespace RentaZo.ReferenceDocuments.Transport
         {
             // The returned server job id is saved in the job state, so a resumed download refers
             // to the same export.
-            jobIdOnServer = this.serverCorpusManager.BeginExportToZip(((CorpusProperties)remoteResourceInfo).Guid);
+            jobIdOnServer = this.serverCorpusManager.BeginExportToZip(remoteResourceInfo.Guid);
         }
 
         protected override void createImporter()
         {
             // The local collection is locked exclusively while importing. afterRemoveFinished
             // releases the lock whatever the outcome.
-            ClientCorpusManager.Instance.GetCorpusExclusive(this.localInfo);
-            importer = new CorpusBinaryImporterFromZip(localInfo, localFilePath,
-                                    importerState as CorpusBinaryImporterFromZip.CorpusBinaryImporterFromZipState, this);
+            CorpusFunctions.GetCorpusExclusive(this.localInfo);
+            importer = new CorpusBinaryImporterFromZip(localInfo.Guid, localInfo.FullPath, localFilePath, this);
         }
 
         protected override void afterRemoveFinished(bool removeFinishedOk, bool keepRemoteCopy)
         {
-            ClientCorpusManager.Instance.ReleaseCorpusExclusive(localInfo);
+            CorpusFunctions.ReleaseCorpusExclusive(localInfo);
             if (removeFinishedOk && !keepRemoteCopy)
             {
                 // Permissions are read from the server before the remote collection is deleted,
                 // because they cannot be fetched afterwards.
                 PermissionsStore.Instance.Store(
                     serverUrl, 
-                    ((CorpusProperties)localInfo).Guid,
+                    localInfo.Guid,
                     serverSecurityManager.ListObjectPermissionsDetails(
-                        ((CorpusProperties)remoteResourceInfo).Guid, PCREnum.Corpus));
-                ClientCorpusManager.Instance.DeleteCorpus(remoteResourceInfo);
+                        remoteResourceInfo.Guid, PCREnum.Corpus));
+                CorpusFunctions.DeleteCorpus(remoteResourceInfo);
             }
         }
  
@@ -140,12 +143,12 @@ namespace RentaZo.ReferenceDocuments.Transport
 
         protected override Guid LocalResourceGuid
         {
-            get { return ((CorpusProperties)localInfo).Guid; }
+            get { return localInfo.Guid; }
         }
 
         protected override Guid RemoteResourceGuid
         {
-            get { return ((CorpusProperties)remoteResourceInfo).Guid; }
+            get { return remoteResourceInfo.Guid; }
         }
 
         public override void UpdateResourceLastUsedTime()
@@ -176,12 +179,12 @@ namespace RentaZo.ReferenceDocuments.Transport
             //clone remote info
             localInfo = remoteResourceInfo.Clone();
             //but modify some most important info
-            ((CorpusProperties)localInfo).Guid = Guid.NewGuid();
+            localInfo.Guid = Guid.NewGuid();
             localInfo.ServerURL = null;
             localInfo.IsPublished = false;
 
             RemoveFromServerForm newCorpusForm = new RemoveFromServerForm(
-                ((CorpusProperties)localInfo).Name,
+                localInfo.Name,
                 AppPreferences.Instance.CorpusPath,
                 checkCanCreate);
 
@@ -190,7 +193,7 @@ namespace RentaZo.ReferenceDocuments.Transport
             if (newCorpusForm.ShowDialog() == DialogResult.OK)
             {
                 keepRemoteCopy = newCorpusForm.KeepRemoteCopy;
-                ((CorpusProperties)localInfo).Name = newCorpusForm.NameOfResource;
+                localInfo.Name = newCorpusForm.NameOfResource;
                 localInfo.FullPath = newCorpusForm.DirectoryOfResource;
                 return true;
             }
@@ -205,15 +208,15 @@ namespace RentaZo.ReferenceDocuments.Transport
 		{
             try
             {
-                ((CorpusProperties)localInfo).Name = name;
+                localInfo.Name = name;
                 localInfo.FullPath = directory;
-                ClientCorpusManager.Instance.CreateCorpus("local client", localInfo);
+                CorpusFunctions.CreateAndRegisterCorpus("local client", localInfo);
                 return true;
             }
-            catch (ResouceAlreadyExists e)
+            catch (ResouceAlreadyExistsException e)
             {
-                string str = RentaZoResourceManager.Instance.GetClientSideMessage(e);
-                MessageBoxEx.ShowInvokeMainForm(str, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                string str = e.Message;
+                MessageBoxEx.ShowFromUIThread(str, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return false;
             }
         }
@@ -225,6 +228,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 
         #endregion
 
+#if OLDER_RESUMABLE_REMOVE
         /// <summary>
         /// Every field that createJobPrototypeWithThisState restores must be saved here, or a
         /// resumed job loses that part of its state.
@@ -241,5 +245,6 @@ namespace RentaZo.ReferenceDocuments.Transport
 			ret.KeepRemoteCopy = keepRemoteCopy;
 			return ret;
 		}
+#endif
 	}
 }

@@ -7,10 +7,13 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Xml.Schema;
+using Language = RentaZo.Languages.Language;
+using LanguageData = RentaZo.Languages.LanguageData;
+using TermbaseCsvImporterBase = RentaZo.Termbase.CellBased.Import.Csv.RentaZo.TermbaseCsvImporterBase;
 
 namespace RentaZo.Termbase.Import
 {
-	public class CSVImporterWithoutUI : CSVImporterBase
+	public class CSVImporterWithoutUI : TermbaseCsvImporterBase
 	{
 		/// <summary>
 		/// The loop condition is inclusive, so a preview reads up to 256 rows, 257 lines counting a

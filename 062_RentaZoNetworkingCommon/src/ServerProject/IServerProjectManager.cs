@@ -1312,5 +1312,26 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// </summary>
 		[OperationContract]
 		void DisconnectFromLT(Guid serverProjectGuid, RentaZo.Networking.Common.LanguageTerminal.LTProjectConnectionRemovalPolicy policy);
+
+		/// <summary>
+		/// Lists the folders directly under a server project folder, each with its entries (files and
+		/// folders); an empty map if the folder does not exist (caller: 160's SPLocationManager).
+		/// </summary>
+		[OperationContract]
+		Dictionary<string, string[]> GetServerProjectFolderStructure(string path);
+
+		/// <summary>
+		/// Copies the file or folder fileName of the server folder source to destination; false if
+		/// it is not there or the copy fails (caller: 160's SPLocationManager).
+		/// </summary>
+		[OperationContract]
+		bool CopyServerProjectFile(string source, string destination, string fileName);
+
+		/// <summary>
+		/// Deletes what a server project folder holds (caller: 160's SPLocationManager, after a
+		/// cancelled copy).
+		/// </summary>
+		[OperationContract]
+		void DeleteFilesInServerProjectFolder(string path);
 	}
 }

@@ -1576,5 +1576,20 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         {
             PostSyncWith<object>(apiUrl: $"{apiUrl}/disconnect-from-lt", new { serverProjectGuid, policy });
         }
+
+        public System.Collections.Generic.Dictionary<string, string[]> GetServerProjectFolderStructure(string path)
+        {
+            return PostSyncWith<string, System.Collections.Generic.Dictionary<string, string[]>>(apiUrl: $"{apiUrl}/get-server-project-folder-structure", path, methodName: "GetServerProjectFolderStructure");
+        }
+
+        public bool CopyServerProjectFile(string source, string destination, string fileName)
+        {
+            return PostSyncWith<object, bool>(apiUrl: $"{apiUrl}/copy-server-project-file", new { source, destination, fileName }, methodName: "CopyServerProjectFile");
+        }
+
+        public void DeleteFilesInServerProjectFolder(string path)
+        {
+            PostSyncWith<string>(apiUrl: $"{apiUrl}/delete-files-in-server-project-folder", path, methodName: "DeleteFilesInServerProjectFolder");
+        }
     }
 }

@@ -549,5 +549,8 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         public Guid BeginImportFromMultiTerm(TBGlobalInfo globalInfo, BeginImportFromMultiTermParams options) =>
             PostSyncWith<BeginImportFromMultiTerm_REQUEST, Guid>($"{apiUrl}/begin-import-from-multi-term", new BeginImportFromMultiTerm_REQUEST(globalInfo, options), nameof(BeginImportFromMultiTerm));
 
+        public System.IO.Stream BeginOfflineSession(Guid guid) =>
+            new System.IO.MemoryStream(PostSyncWith<Guid, byte[]>($"{apiUrl}/begin-offline-session", guid, nameof(BeginOfflineSession)));
+
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using TMInfo = RentaZo.Common.LanguageTerminal.Proxies.TMTBService.TMInfo;
 using System.Collections.Generic;
 using System.Linq;
 using Bridarix.Utils;
@@ -8,6 +9,7 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.LanguageTerminal.Proxies.TMTBService;
 using TMHit = RentaZo.TranslationMemory.Common.TMHit;
+using Language = RentaZo.Languages.Language;
 using ConcordanceResult = RentaZo.CoreStructures.ConcordanceResult;
 using ConcordanceItem = RentaZo.CoreStructures.ConcordanceItem;
 using RangeInfo = RentaZo.CoreStructures.RangeInfo;
@@ -26,17 +28,17 @@ namespace RentaZo.TranslationMemory.GUI.LanguageTerminal
 		{
 			// Remote memories get fixed placeholder dates for both timestamps, and the only
 			// writable flag is taken from the service access level: writing is allowed only when
-			// the level is ReadWrite.
+			// the level is ReadWrite (the memory is read-only otherwise). The older optimization
+			// preference argument has no counterpart in the current info.
 			TMGlobalInfo retval = new TMGlobalInfo(TMType.Remote, info.FriendlyName, "", "Language Terminal | " + info.TMOwner,
 				new LanguagePair(new Language(info.SourceLanguageCode), new Language(info.TargetLanguageCode)), 
 				info.Domain, info.Subject, "",
 				info.TMOwner, info.Client, info.Project,
 				false, false, false, true,
-				TMOptimizationPreference.MTPerfToTPerf,
-				info.AccessLevel == ResourceAccessLevel.ReadWrite, false, false,
+				info.AccessLevel != ResourceAccessLevel.ReadWrite, false, false,
 				new DateTime(1990, 01, 01, 12, 30, 30), new DateTime(1990, 01, 01, 12, 30, 30),
-				TMEngineType.Legacy,
-				DBSchemaState.OK);
+				TMEngineType.OldTMEngine,
+				DBSchemaState.Compatible);
 			// Guid.Parse throws FormatException when TMGuid is null or not a GUID, so a malformed
 			// memory description fails the whole conversion instead of yielding an info without an
 			// identity.
@@ -56,7 +58,7 @@ namespace RentaZo.TranslationMemory.GUI.LanguageTerminal
 				targetSegment,
 				false,
 				false,
-				Roles.NA,
+				Roles.None,
 				tu.Modified,
 				tu.Modifier ?? tu.Creator,
 				tu.Created, tu.Creator,
@@ -128,7 +130,7 @@ namespace RentaZo.TranslationMemory.GUI.LanguageTerminal
         {
             // The hit carries the memory's OriginalGuid and Name, so ToGlobalInfo must have set
             // OriginalGuid on this info first, or every hit ends up tied to an empty GUID.
-            return new TMHit(tmGlobalInfo.OriginalGuid, reverseLookup, tmGlobalInfo.Name, hit.TransUnit.ToEntry(), hit.MatchRate);
+            return new TMHit(tmGlobalInfo.OriginalGuid, reverseLookup, tmGlobalInfo.Name, hit.TransUnit.ToEntry(), hit.MatchRate, 0, UnambiguityCheckResult.Undefined);
         }
 
         public static ConcordanceResult ToRentaZoConcordanceResult(this RentaZo.Common.LanguageTerminal.Proxies.TMTBService.ConcordanceResult res, TMGlobalInfo tmGlobalInfo, bool reverseLookup)
@@ -228,7 +230,8 @@ namespace RentaZo.TranslationMemory.GUI.LanguageTerminal
 		        MatchThreshold = matchThresholdOverride > -1 ? matchThresholdOverride : settings.MatchThreshold,
 		        ReverseLookup = reverseLookup,
 		        OnlyUnambiguous = false,
-		        InlineTagStrictness = settings.ITagStrictness, 
+		        // The service's three levels stand in the same order as the settings' (Exact, DifferentAttrvals, DifferentNames).
+		        InlineTagStrictness = (InlineTagStrictness)settings.ITagStrictness, 
 		        AdjustFuzzyMatches = settings.AdjustFuzzyHits
 	        };
         }

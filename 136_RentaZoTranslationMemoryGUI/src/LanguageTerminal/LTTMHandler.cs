@@ -7,6 +7,9 @@ using RentaZo.Common.Project;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
 using System;
+using TMInfo = RentaZo.Common.LanguageTerminal.Proxies.TMTBService.TMInfo;
+using TMHit = RentaZo.TranslationMemory.Common.TMHit;
+using Language = RentaZo.Languages.Language;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -557,11 +560,11 @@ namespace RentaZo.TranslationMemory.GUI.LanguageTerminal
 						{
 							for (int j = 0; j < results.Length; ++j)
 							{
-								// Unlike the single lookup, mustAdjust is not passed to ToHits
-								// here. Result j is stored under lookup item j, which relies on
+								// As in the single lookup, the hits of a memory used in reverse
+								// are adjusted. Result j is stored under lookup item j, which relies on
 								// the service returning one result per query segment in the same
 								// order.
-								var hits = LTDataConversion.ToHits(results[j], batchLookupInfos[i]).ToList();
+								var hits = LTDataConversion.ToHits(results[j], batchLookupInfos[i], mustAdjust).ToList();
 								applyPenalties(hits, batchLookupInfos[i].Name, tmSettings);
 								allHits[i, j] = hits.ToArray();
 							}

@@ -18,6 +18,8 @@ namespace RentaZo.Controls.Job
 		protected Guid serverJobId = Guid.Empty;
 		protected object serverJobResult = null;
 		protected object jobResult = null;
+		/// <summary>Set by a derived job whose progress window the user may hide while the server works.</summary>
+		protected bool canHideProgressF;
 
 		protected OldClientJobMonitoringServerJob(Form ownerForm, string serverUrl)
 		{
@@ -50,6 +52,8 @@ namespace RentaZo.Controls.Job
 		public object ExecuteWithProgressForm()
 		{
 			var executer = new JobWithProgressFormExecuter(JobInfo, ownerForm);
+			if (canHideProgressF)
+				((IGuiContextProgressForm)executer).MakeProgressFormHideable();
 			ClientJobManager.Instance.RegisterLocalJob(this, false);
 			executer.ExecuteWithProgressForm(false);
 			return jobResult;

@@ -43,6 +43,9 @@ namespace RentaZo.Controls
 
         public static IServerLTManager GetServerLTManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerLTManager>(serverUrl, guiBehavior);
 
+        /// <summary>The server's TM repository service (written from its caller, 136's AddTMToRepoClientJob).</summary>
+        public static RentaZo.Networking.Common.TMRepository.IServerTMRepoManager GetServerTMRepoManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<RentaZo.Networking.Common.TMRepository.IServerTMRepoManager>(serverUrl, guiBehavior);
+
         public static IServerTranslationMemoryManager GetServerTranslationMemoryManager(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTranslationMemoryManager>(serverUrl, guiBehavior);
 
         public static IServerTranslationMemoryDirectEditManager GetServerTranslationMemoryManagerDE(string serverUrl, RemotingGuiBehavior guiBehavior = RemotingGuiBehavior.Default) => get<IServerTranslationMemoryDirectEditManager>(serverUrl, guiBehavior);

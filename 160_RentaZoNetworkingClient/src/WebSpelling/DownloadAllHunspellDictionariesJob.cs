@@ -17,7 +17,7 @@ namespace RentaZo.Networking.Client.WebSpelling
 
         public override void DoJob()
         {
-            JobInfo.LogInfo(CommonProgressTexts.BeginString);
+            JobInfo.LogInfo(CommonProgressTexts.Begin);
             var dictionaryFileManager = InitializeDictionaryFileManager();
             // Blocks the job thread on the async call; the job runs synchronously, so the task
             // result is awaited here rather than returned.
@@ -26,7 +26,7 @@ namespace RentaZo.Networking.Client.WebSpelling
             // and the bar fills only at the end.
             JobInfo.MaxGlobalProgress = dictionaryFiles.Count + 1;
             Result = dictionaryFileManager.DownloadDictionariesAsync(dictionaryFiles).GetAwaiter().GetResult();
-            JobInfo.LogInfo(CommonProgressTexts.EndString);
+            JobInfo.LogInfo(CommonProgressTexts.Finished);
             JobInfo.CurrentGlobalProgress = JobInfo.MaxGlobalProgress;
         }
 

@@ -31,7 +31,7 @@ namespace RentaZo.Networking.Client.WebSpelling
         {
             try
             {
-                JobInfo.LogInfo(CommonProgressTexts.BeginString);
+                JobInfo.LogInfo(CommonProgressTexts.Begin);
 
                 // One global step per uploaded file plus one for the server-side copy, so 2 files
                 // give a maximum of 3.
@@ -40,7 +40,7 @@ namespace RentaZo.Networking.Client.WebSpelling
                 var uploadedFiles = UploadFilesToServer();
                 CopyFilesOnServer(uploadedFiles);
 
-                JobInfo.LogInfo(CommonProgressTexts.EndString);
+                JobInfo.LogInfo(CommonProgressTexts.Finished);
                 JobInfo.CurrentGlobalProgress = JobInfo.MaxGlobalProgress;
             }
             finally
@@ -116,7 +116,7 @@ namespace RentaZo.Networking.Client.WebSpelling
                 ClientJobManager.Instance.SubsribeToJobChange(jobId, ServerJobProgressChanged);
                 // The wait stops early when this job is cancelled, and the server job is then
                 // cancelled in the finally block.
-                ClientJobManager.Instance.WaitForJobToFinish(jobId, keepAlive: true, askIfLingering: false, () => JobInfo.IsCancelled);
+                ClientJobManager.Instance.WaitForJobToFinish(jobId, true, false, () => JobInfo.IsCancelled);
             }
             finally
             {

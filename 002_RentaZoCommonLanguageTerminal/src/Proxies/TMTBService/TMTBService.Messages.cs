@@ -627,6 +627,36 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
     [System.Runtime.Serialization.DataContractAttribute(Name="TranslationUnit", Namespace="http://tmtb.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public class TranslationUnit
     {
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string SourceSegment { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string TargetSegment { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.DateTime Modified { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Modifier { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.DateTime Created { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Creator { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Subject { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Domain { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Client { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Project { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Document { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string PrecedingSegment { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string FollowingSegment { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string ContextID { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int Key { get; set; }
     }
 
     /// <summary>Written from its callers (no part holds it).</summary>
@@ -635,6 +665,24 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
     [System.Runtime.Serialization.DataContractAttribute(Name="TBInfo", Namespace="http://tmtb.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public class TBInfo
     {
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string TBGuid { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string FriendlyName { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string TBOwner { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Domain { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Subject { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Client { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Project { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public ResourceAccessLevel AccessLevel { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string[] Languages { get; set; }
     }
 
     /// <summary>Written from its callers (no part holds it).</summary>
@@ -643,6 +691,10 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
     [System.Runtime.Serialization.DataContractAttribute(Name="LanguageEntry", Namespace="http://tmtb.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public class LanguageEntry
     {
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string Language { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public TermItem[] TermItems { get; set; }
     }
 
     /// <summary>Written from its callers (no part holds it).</summary>
@@ -651,6 +703,8 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
     [System.Runtime.Serialization.DataContractAttribute(Name="TMHitsPerSegment", Namespace="http://tmtb.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public class TMHitsPerSegment
     {
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public TMHit[] TMHits { get; set; }
     }
 
     /// <summary>Written from its callers (no part holds it).</summary>
@@ -659,6 +713,8 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
     [System.Runtime.Serialization.DataContractAttribute(Name="TBHitsPerSegment", Namespace="http://tmtb.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public class TBHitsPerSegment
     {
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public TBHit[] Hits { get; set; }
     }
 
     /// <summary>Written from its callers (no part holds it).</summary>
@@ -667,6 +723,14 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
     [System.Runtime.Serialization.DataContractAttribute(Name="ConcordanceResult", Namespace="http://tmtb.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public class ConcordanceResult
     {
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int TotalConcResult { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public ConcordanceItem[] ConcResult { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public ConcordanceError[] Errors { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public ConcTransItem[] ConcTransResult { get; set; }
     }
 
     /// <summary>Written from its callers (no part holds it).</summary>
@@ -675,6 +739,30 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.TMTBService
     [System.Runtime.Serialization.DataContractAttribute(Name="ConcordanceRequest", Namespace="http://tmtb.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public class ConcordanceRequest
     {
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int AbsScoreLimit { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool Ascending { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool CaseSensitive { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public RentaZo.CoreStructures.ConcordanceSettings.ColumnField Column { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public RentaZo.CoreStructures.ConcordanceSettings.FirstLastField FirstLast { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool IgnorePunctuation { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public RentaZo.CoreStructures.ConcordanceSettings.MetaField Meta { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool NumericEquivalence { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int RelScroreLimit { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool ReverseLookup { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public ArrayOfstring TargetFilterStrings { get; set; }
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int TopScoreCount { get; set; }
     }
 
     /// <summary>Written from its callers (no part holds it).</summary>

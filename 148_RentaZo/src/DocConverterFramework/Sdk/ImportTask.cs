@@ -165,7 +165,9 @@ namespace RentaZo.DocConverterFramework.Sdk
 			// the project's import examiner (214): skipped duplicates and non-updates, an XLIFF moved to the project's single target language
 			DuplicateFile,
 			DidNotSkipByDefault,
-			DocumentWasTransferredToThisSingleLanguageProject
+			DocumentWasTransferredToThisSingleLanguageProject,
+			// 158's reference-document import examiner (ImportExaminer)
+			MultilingualDisabled
 		}
 
 		public ImportTask.KnownIssues KnownProblem = ImportTask.KnownIssues.None;

@@ -526,6 +526,8 @@ namespace RentaZo.DocConverterFramework.Sdk
 			TableDocx,
 			// 082's import worker and LongSegmentHandler
 			GenericBilingualFormats, Import_RowStatus,
+			// 158's reference-document import examiner (ImportExaminer)
+			Multilingual,
 			// the names of another version that callers use: 064's import document list (ImportDocumentListItemModel),
 			// 120's import examiners (None, none, Xliff) and import grid (None, RTF, MQXLIFF), 158's corpus import (Monolingual)
 			None = No, none = No, Monolingual = No, Xliff = XLIFF, MQXLIFF = XLIFF,

@@ -15,6 +15,8 @@ namespace RentaZo.ReferenceDocuments.GUI
 	using System.Globalization;
     using RentaZo.TranslationEnvironment.Common;
     using RentaZo.ApplicationFramework;
+    using RentaZo.DocConverterFramework.Sdk;
+    using Language = RentaZo.Languages.Language;
 
 /// <summary>
 /// Summary description for AddAlignmentPairForm.
@@ -95,7 +97,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 	public string AlignmentPairFile;
 
 
-    public AddAlignmentPairForm(CorpusInfo ci,ProjectSettingInfos activeProjectInfos)
+    public AddAlignmentPairForm(CorpusInfo ci,RentaZo.Controls.ProjectSettingInfos activeProjectInfos)
 	{
 		//
 		// Required for Windows Form Designer support
@@ -108,17 +110,17 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
         myCorupus = ci;
 
 
-        List<RentaZo.Common.Language> srcLangs = new List<Language>();
-        List<RentaZo.Common.Language> trgLangs = new List<Language>();
+        List<Language> srcLangs = new List<Language>();
+        List<Language> trgLangs = new List<Language>();
 
         // With a project, the source language is fixed to the project's and locked, and targets
         // come from the project. Without one, both lists offer every configured language.
         if(activeProjectInfos != null)
         {
-            RentaZo.Common.Language l = new Language(activeProjectInfos.SourceLangCode);
+            Language l = new Language(activeProjectInfos.SourceLangCode);
             
             srcLangs.Add(l);
-            this.lc_source.Initialize(srcLangs,false);
+            this.lc_source.Initialize(srcLangs, false, null, false);
             this.lc_source.SelectedLanguage = l;
 
             this.lc_source.Enabled = false;
@@ -128,7 +130,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
             {
                 trgLangs.Add(new Language(code));
             }
-            this.lc_target.Initialize(trgLangs,false);
+            this.lc_target.Initialize(trgLangs, false, null, false);
 
             if (activeProjectInfos.CurrentTargetLangCode != null)
             {
@@ -137,12 +139,12 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
         }
         else    // we have no project. fill language controls from settings.
         {
-            foreach (string s in RentaZo.Common.Application.LangInfo.Instance.Languages)
+            foreach (string s in RentaZo.Languages.LanguageData.Languages)
             {
                 trgLangs.Add(new Language(s));
             }
-            this.lc_source.Initialize(trgLangs, true);
-            this.lc_target.Initialize(trgLangs, true);
+            this.lc_source.Initialize(trgLangs, true, null, false);
+            this.lc_target.Initialize(trgLangs, true, null, false);
         }
 
 		// With AcceptsReturn off, Enter in these multiline boxes activates the AcceptButton (OK)
@@ -293,7 +295,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 		this.lc_source.Name = "lc_source";
 		this.lc_source.Size = new System.Drawing.Size(196, 24);
 		this.lc_source.TabIndex = 1;
-		this.lc_source.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.lc_SelectedLanguageChanged);
+		this.lc_source.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.lc_SelectedLanguageChanged);
 		// 
 		// linkSrcConverterSettings
 		// 
@@ -341,7 +343,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 		this.lc_target.Name = "lc_target";
 		this.lc_target.Size = new System.Drawing.Size(196, 24);
 		this.lc_target.TabIndex = 1;
-		this.lc_target.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.lc_SelectedLanguageChanged);
+		this.lc_target.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.lc_SelectedLanguageChanged);
 		// 
 		// lblTarget
 		// 
@@ -498,10 +500,10 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 		fileDialog.ShowHelp = false;
 		fileDialog.DereferenceLinks = true;
 
-		DocumentConverterFactory factory = new DocumentConverterFactory();
+
 		int alignPairFilterIdx;
 		Dictionary<int,string> alignPairMapIdx;
-		fileDialog.Filter = factory.GetFileFilters( false, false, out alignPairFilterIdx, out alignPairMapIdx );
+		fileDialog.Filter = DocumentConverterFactory.GetFileFilters( false, false, out alignPairFilterIdx );
 
 		// Filter fallback order: this side's last filter, then the other side's, then the
 		// aligned-pair filter from the factory. Example: for the target (n = 2), filterIdx { 3, -1
@@ -525,7 +527,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 			UserApplicationData.Instance.AlignmentTargetPath = Path.GetDirectoryName( fileDialog.FileNames[ 0 ] );
 		filterIdx[ n - 1 ] = fileDialog.FilterIndex;
 
-		string alignExt = WindowManager.Instance.DocumentTypeMappingTable[typeof( AlignmentDocument )].FileExtension;
+		string alignExt = DocTypeManager.DocumentTypeMappingTable[typeof( AlignmentDocument )].FileExtension;
 		string ext = Path.GetExtension( fileDialog.FileName );
 
 		// add already aligned file.
@@ -717,7 +719,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 		{
 			// Languages are compared by ShortName on a LanguagePair built fresh from both
 			// controls.
-			if( this.LanguagePair.Source.ShortName == this.LanguagePair.Target.ShortName )
+			if( this.LanguagePair.Source.LangCode == this.LanguagePair.Target.LangCode )
 			{
 				string msg = RentaZoResourceManager.Instance.GetString( "Project.AddAlignmentForm.IdenticalLanguages" );
 				MessageBox.Show( this, msg, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning );
@@ -740,7 +742,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 
 	private void btnHelp_Click(object sender, System.EventArgs e)
 	{
-		RentaZo.Common.HelpHelper.ShowHelp(RentaZo.Common.AppDefines.HelpFileName, "Add_alignment_pair_dialog.html");
+		RentaZo.Controls.HelpHelper.ShowHelp("Add_alignment_pair_dialog.html");
 	}
 
 	private void AddAlignmentPairForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -764,7 +766,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 		this.CheckEnabled();
 	}
 
-	public RentaZo.Alignment.AlignmentOptions AlignmentOptions
+	public RentaZo.ReferenceDocuments.Alignment.AlignmentOptions AlignmentOptions
 	{
 		get
 		{

@@ -15,7 +15,6 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Activation;
 using RentaZo.Common.Data;
-using RentaZo.Common.Exception;
 using RentaZo.Common.Job;
 using RentaZo.Common.Model;
 using RentaZo.Common.Remoting;
@@ -42,6 +41,8 @@ using Microsoft.Extensions.DependencyInjection;
 using CorpusInfo = RentaZo.ReferenceDocuments.Common.CorpusInfo;
 using Document = RentaZo.ApplicationFramework.Document;
 using Task = System.Threading.Tasks.Task;
+using Language = RentaZo.Languages.Language;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -441,7 +442,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				var isProject = activeProjectInfos != null;
 				// For a local project, the command links are shown only if the user setting allows
 				// it.
-				linkCommandControl.Visible = commandsVisible && (!isProject || !activeProjectInfos.IsLocal || UserSettings.UserApplicationData.Instance.RibbonShowLinks);
+				linkCommandControl.Visible = commandsVisible && (!isProject || !activeProjectInfos.IsLocal || RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.RibbonShowLinks);
 			}
 		}
 
@@ -641,9 +642,9 @@ namespace RentaZo.ReferenceDocuments.GUI
 				bool anyToRemove = SelectedRecords.Any(r => r != null && r.OpState != OperationState.Processing && r.PartOfProject != ProjectState.NotMember);
 
 				commandBindingHelper.SetEnabled(ResourceCommands.Delete, noneInProject);
-				commandBindingHelper.SetRibbonTooltip(ResourceCommands.Delete, ResourceUI.GetMessageRT(ResourceUI.Msgs.DeleteMultipleTooltip, HeavyResourceTypeHelper.GetResourceTypeName(HeavyResourceTypes.Corpus)), "");
+				commandBindingHelper.SetRibbonTooltip(ResourceCommands.Delete, ResourceUI.GetMessageRT(ResourceUI.Msgs.DeleteButtonTooltip, HeavyResourceTypeHelper.GetResourceTypeName(HeavyResourceTypes.Corpus)), "");
 				commandBindingHelper.SetEnabled(ResourceCommands.Export, true);
-				commandBindingHelper.SetRibbonTooltip(ResourceCommands.Export, ResourceUI.GetMessageRT(ResourceUI.Msgs.ExportMultipleTooltip, HeavyResourceTypeHelper.GetResourceTypeName(HeavyResourceTypes.Corpus)), "");
+				commandBindingHelper.SetRibbonTooltip(ResourceCommands.Export, ResourceUI.GetMessageRT(ResourceUI.Msgs.MultiExportButtonTooltip, HeavyResourceTypeHelper.GetResourceTypeName(HeavyResourceTypes.Corpus)), "");
 				commandBindingHelper.SetEnabled(ResourceCommands.Properties, false);
 				commandBindingHelper.SetEnabled(ResourceCommands.RemoveFromServer, false);
 				commandBindingHelper.SetEnabled(ResourceCommands.ProjectUse, anyToAdd);
@@ -807,7 +808,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			// Members of the current project cannot be deleted. The user gets a message instead.
 			if (ProjectCorpusManager.Instance.IsPartOfCurrentProject(corpusInfo))
 			{
-				format = string.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs.CannotDeleteProjectResource, "RD"), corpusInfo.Name);
+				format = string.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs.CannotDeleteUsedHeavy, "RD"), corpusInfo.Name);
 				MessageBox.Show(ParentForm, format, corpusInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
@@ -816,22 +817,22 @@ namespace RentaZo.ReferenceDocuments.GUI
 			{
 				if (CorpusFunctions.IsRemoteCorpusUsedInServerProject(corpusInfo))
 				{
-					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.DeleteRemoteUsedInProject, "RD");
+					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteRemoteUsedHeavy, "RD");
 				}
 				else
 				{
-					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.DeleteRemote, "RD");
+					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteRemoteHeavy, "RD");
 				}
 				message = string.Format(format, corpusInfo.Name, corpusInfo.ServerURL);
 			}
-			if (corpusInfo.GetResourceType() == ResourceType.Pinned)
+			if (corpusInfo.GetResourceType() == ResourceType.Offline)
 			{
-				format = ResourceUI.GetMessageRT(ResourceUI.Msgs.DeletePinned, "RD");
+				format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteOfflineHeavy, "RD");
 				message = string.Format(format, corpusInfo.Name, corpusInfo.ServerURL);
 			}
 			if (corpusInfo.GetResourceType() == ResourceType.Local)
 			{
-				format = ResourceUI.GetMessageRT(ResourceUI.Msgs.DeleteLocal, "RD");
+				format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmDeleteLocalHeavy, "RD");
 				message = string.Format(format, corpusInfo.Name, corpusInfo.FullPath);
 			}
 
@@ -927,7 +928,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 
 			// Server items are reloaded only when remote corpora were involved.
 			InitList(remoteRecords.Any());
-			GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Corpora, myPreferredGuid, ServerURL);
+			GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.CorpusDocument, myPreferredGuid, ServerURL);
 		}
 
 		protected void getSelectedRecords(out Dictionary<Guid, HeavyResourceRecordInfo> localRecords, out Dictionary<Guid, HeavyResourceRecordInfo> remoteRecords)
@@ -972,7 +973,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				dialog.FileName = CurrentRecord.Name + ".zip";
 				dialog.Filter = RentaZoResourceManager.Instance.GetString("FileNameFilters.Corpora") + " (*.zip)|*.zip|" + RentaZoResourceManager.Instance.GetString("FileNameFilters.All") + " (*.*)|*.*";
 				dialog.DefaultExt = ".zip";
-				dialog.InitialDirectory = UserSettings.UserApplicationData.Instance.DocumentPath;
+				dialog.InitialDirectory = RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.DocumentPath;
 				dialog.OverwritePrompt = true;
 				if (dialog.ShowDialog(ParentForm) == DialogResult.OK)
 				{
@@ -1000,7 +1001,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		{
 			using (var dialog = new OpenFileDialog())
 			{
-				dialog.InitialDirectory = GlobalSettings.AppPreferences.Instance.CorpusPath;
+				dialog.InitialDirectory = RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.CorpusPath;
 				dialog.Multiselect = false;
 				dialog.CheckFileExists = true;
 				dialog.CheckPathExists = true;
@@ -1102,14 +1103,14 @@ namespace RentaZo.ReferenceDocuments.GUI
 				string format;
 				if (CorpusFunctions.IsRemoteCorpusUsedInServerProject(corpusInfo))
 				{
-					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnpublishUsedInProject, "AllResources");
+					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublishHeavyUsed, "AllResources");
 				}
 				else
 				{
-					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.Unpublish, "AllResources");
+					format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublishHeavy, "AllResources");
 				}
 				string message = string.Format(format, corpusInfo.Name);
-				string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnpublishCaption, "AllResources");
+				string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpublishCaption, "AllResources");
 				DialogResult result = MessageBox.Show(ParentForm, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 				if (result == DialogResult.Yes)
 				{
@@ -1315,7 +1316,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				}
 			}
 
-			var controller = new ShareCorpusOnServerController(corpusInfo, ServerURL);
+			var controller = new RentaZo.ReferenceDocuments.Transport.ShareCorpusOnServerController(corpusInfo, ServerURL);
 			if (controller.ExecuteShareOnServer())
 			{
 				ClientJobManager.Instance.SubsribeToJobFinished(controller.JobInfo.JobId, handlerForShareFinished);
@@ -1355,7 +1356,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			// The row is marked pending before the job starts, so the Processing checks in
 			// handleUpdateCommandUI can block conflicting commands.
 			current.OpState = OperationState.Pending;
-			var controller = new RemoveCorpusFromServerController(corpusInfo);
+			var controller = new RentaZo.ReferenceDocuments.Transport.RemoveCorpusFromServerController(corpusInfo);
 			if (controller.ExecuteRemoveResourceFromServer())
 			{
 				ClientJobManager.Instance.SubsribeToJobFinished(controller.JobInfo.JobId, handlerForRemoveFinished);
@@ -1428,15 +1429,15 @@ namespace RentaZo.ReferenceDocuments.GUI
 				string message;
 				if (SelectedItem.GetResourceType() == ResourceType.Remote)
 				{
-					string format = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnregisterRemote, "RD");
+					string format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpinRemote, "RD");
 					message = string.Format(format, SelectedItem.Name, SelectedItem.ServerURL);
 				}
 				else
 				{
-					string format = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnregisterLocal, "RD");
+					string format = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpinLocal, "RD");
 					message = string.Format(format, SelectedItem.Name, SelectedItem.FullPath);
 				}
-				string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.UnregisterCaption, "AllResources");
+				string caption = ResourceUI.GetMessageRT(ResourceUI.Msgs.ConfirmUnpinCaption, "AllResources");
 				DialogResult result = MessageBox.Show(ParentForm, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 				if (!askForConfirmation || result == DialogResult.Yes)
 				{
@@ -2015,7 +2016,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			return new DateFromTo(from, to);
 		}
 
-		private string getFilterString(string text, Language l)
+		private string getFilterString(string text, RentaZo.Languages.Language l)
 		{
 			// An empty combo text counts as ShowAll. The two project entries pass through as text.
 			// Anything else must be a Language item, from which the code is taken.
@@ -2591,7 +2592,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 					SelectedCorpusChanged(row);
 
 					// Subscribes to application-settings refreshes for the newly selected corpus.
-					StartListening(GUIRefreshCategories.ApplicationSettings, row.GetInfo().Guid);
+					StartListening(GUIRefreshCategories.Preferences, row.GetInfo().Guid);
 				}
 				else
 				{

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using RentaZo.Controls;
 using RentaZo.Controls.ResFx;
+using RentaZo.Common.ResFx;
 
 namespace RentaZo.ReferenceDocuments.GUI
 {
@@ -23,6 +24,36 @@ namespace RentaZo.ReferenceDocuments.GUI
 		protected override void AddResourceToProject(ResourceInfoGui resourceInfoGui)
 		{
 			AddResourceToProjectWhenOnlyOneSelectionIsAllowed(resourceInfoGui);
+		}
+
+		// Opened for one corpus (CorpusManipulatorControl's SelectCorpusSettingsForCorpusForm): the settings ticked are
+		// assigned to that corpus alone, under its guid, the object id CorpusSettingsManager reads.
+		private string corpusObjectId;
+
+		/// <summary>Lists the settings for the corpus corpusGuid of the project whose registry is given; a server project lists that server's.</summary>
+		public void SetSpecialFilteredForCorpusOperation(ProjectResourceRegistry corpusProjectResourceReg, System.Guid corpusGuid, bool serverProjectMode, string serverUrl)
+		{
+			corpusObjectId = corpusGuid.ToString();
+			if (serverProjectMode)
+			{
+				ServerURL = serverUrl;
+			}
+			SetSpecialFilteredWithProjectRegistry(null, corpusProjectResourceReg, null);
+		}
+
+		/// <summary>The corpus goes back to the project's default settings: its own assignment is removed.</summary>
+		public void OnDefaultProjectSettingsIsUsed()
+		{
+			foreach (ResourceRef resourceRef in System.Linq.Enumerable.ToList(projectRegistry.GetResources(corpusObjectId)))
+			{
+				projectRegistry.RemoveFromProject(resourceRef.Url, resourceRef.Guid, corpusObjectId);
+			}
+			InitList();
+		}
+
+		protected override string GetProjectAssignmentObjectId()
+		{
+			return corpusObjectId ?? base.GetProjectAssignmentObjectId();
 		}
 	}
 }

@@ -120,7 +120,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			{
 				// Manual and empty links are kept unchanged. Automatic links are split up and
 				// re-paired with the other candidates.
-				if (pair.LinkType == AlignmLinkType.EmptyLink || pair.LinkType == AlignmLinkType.ManualLink)
+				if (pair.LinkType == AlignmLinkType.Invalid || pair.LinkType == AlignmLinkType.ManualLink)
 				{
 					result.Add(pair);
 				}

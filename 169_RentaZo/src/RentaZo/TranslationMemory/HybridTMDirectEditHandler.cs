@@ -2,6 +2,7 @@ using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory.Common;
 using NGTM.Model.Extensions;
 using System;
+using RentaZo.TranslationMemory.GUI.OldEngine; // LocalTMDirectEditHandler (136, where this file is built)
 
 namespace RentaZo.TranslationMemory
 {
@@ -9,7 +10,7 @@ namespace RentaZo.TranslationMemory
     /// Forwards edits to both engines but serves every query-window, flag and session call from the
     /// old engine only; the new engine sees only added and committed operations.
     /// </summary>
-    public class HybridTMDirectEditHandler : ITMDirectEditHandler, IDisposable
+    public partial class HybridTMDirectEditHandler : ITMDirectEditHandler, IDisposable
     {
         private ITMDirectEditHandler oldTMEditHandler;
         private INGTMEditHandler ngtmEditHandler;
@@ -41,7 +42,6 @@ namespace RentaZo.TranslationMemory
         public ulong MaskRolesToDisplay
         {
             get { return this.oldTMEditHandler.MaskRolesToDisplay; }
-            set { this.oldTMEditHandler.MaskRolesToDisplay = value; }
         }
 
         public string UserName
@@ -66,7 +66,7 @@ namespace RentaZo.TranslationMemory
         {
             // Whole-word replace-all is rejected before either engine queues the operation, so the
             // two engines never diverge on such an edit.
-            if (operation.opType == TMOperation.OpTypes.ReplaceAll)
+            if (operation.opType == TMOperation.OpTypes.Replace)
             {
                 if (operation.SearchSettings.Value.OnlyWholeWords)
                     throw new NotImplementedException("NoOnlyWholeWordsInNGTM");
@@ -74,9 +74,8 @@ namespace RentaZo.TranslationMemory
 
             // Operations by ID are first mapped from window positions to entry keys when the old
             // handler is local, and the mapped operation is what both engines then queue.
-            if (operation.opType == TMOperation.OpTypes.DeleteById ||
-                operation.opType == TMOperation.OpTypes.SetFlagByID ||
-                operation.opType == TMOperation.OpTypes.UnsetFlagByID)
+            if (operation.opType == TMOperation.OpTypes.Delete ||
+                operation.opType == TMOperation.OpTypes.SetFlags)
             {
                 var editHandler = this.oldTMEditHandler as LocalTMDirectEditHandler;
 
@@ -103,7 +102,7 @@ namespace RentaZo.TranslationMemory
 
         public void CreateQuerySession()
         {
-            this.oldTMEditHandler.CreateQuerySession();
+            this.oldTMEditHandler.CreateQuerySession(this.MaskRolesToDisplay);
         }
 
         public void CreateQueryWindow(int windowSize, QueryWindowSortDimension sortDimension, QueryWindowSortOrder sortOrder, QueryFilter queryFilter, uint duplicateRemovalOptions)
@@ -158,12 +157,12 @@ namespace RentaZo.TranslationMemory
 
         public void SwitchToQuerySession()
         {
-            this.oldTMEditHandler.SwitchToQuerySession();
+            this.oldTMEditHandler.SwitchToQuerySession(this.MaskRolesToDisplay);
         }
 
         public void TouchWindow()
         {
-            this.oldTMEditHandler.TouchWindow();
+            this.oldTMEditHandler.Touch();
         }
 
         #region IDisposable

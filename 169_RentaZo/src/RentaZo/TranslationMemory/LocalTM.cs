@@ -10,10 +10,12 @@ using Bridarix.Utils;
 using Bridarix.Utils.Threading;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TMEngineWrapper;
+using RentaZo.Common.Activation; // ActivationHandler (202, through 105)
+using TMException = RentaZo.TranslationMemory.Common.TMException;
 
 namespace RentaZo.TranslationMemory
 {
-	public class LocalTM : ILocalTM
+	public partial class LocalTM : ILocalTM
 	{
 		private TMEngineWrapper.TranslationMemory translationMemory;
 		private NamedSystemLock namedSystemLock = null;
@@ -88,8 +90,8 @@ namespace RentaZo.TranslationMemory
 			try
 			{
 				mSession = translationMemory.GetModifSession();
-                int previewCode = ActivationHandler.Activator.GetAuthCode(109);
-                int extendedCode = ActivationHandler.Activator.GetAuthCode(2000);
+                int previewCode = ActivationHandler.GetAuthCode(109);
+                int extendedCode = ActivationHandler.GetAuthCode(2000);
                 // The context segments are stored only when one of the two auth codes equals 1.
                 // Otherwise they are cleared on the caller's entry object itself, so the caller
                 // also sees them as null after the call.
@@ -124,10 +126,10 @@ namespace RentaZo.TranslationMemory
 
 		public RentaZo.TranslationMemory.Common.TMHit[] Lookup(RentaZo.CoreStructures.Segment segment, string context, RentaZo.TranslationMemory.Common.TMQueryInfo queryInfo, bool bestOnly, RentaZo.CoreStructures.Segment precedingSegment, RentaZo.CoreStructures.Segment followingSegment, RentaZo.CoreStructures.LSCOptions lscOptions, out RentaZo.TranslationMemory.Common.LookupSourceInfo sourceInfo)
 		{
-            return Lookup(translationMemory, segment, context, queryInfo, bestOnly, precedingSegment, followingSegment, lscOptions, out sourceInfo);
+            return Lookup(translationMemory, segment, context, queryInfo, bestOnly, precedingSegment, followingSegment, lscOptions, DefaultRoleMask, out sourceInfo);
 		}
 
-        public static TMHit[] Lookup(TMEngineWrapper.TranslationMemory translationMemory, Segment segment, string context, TMQueryInfo queryInfo, bool bestOnly, Segment precedingSegment, Segment followingSegment, LSCOptions lscOptions, out LookupSourceInfo sourceInfo)
+        public static TMHit[] Lookup(TMEngineWrapper.TranslationMemory translationMemory, Segment segment, string context, TMQueryInfo queryInfo, bool bestOnly, Segment precedingSegment, Segment followingSegment, LSCOptions lscOptions, ulong roleMaskNPenalties, out LookupSourceInfo sourceInfo)
         {
             TMEngineWrapper.QuerySession qSession = null;
             try
@@ -137,7 +139,7 @@ namespace RentaZo.TranslationMemory
                 qSession = translationMemory.GetQuerySession(false,
                     true,
                     (queryInfo.TMFilter != null) ? queryInfo.TMFilter.TMFilters : null,
-                    (queryInfo.TMFilter != null) ? queryInfo.TMFilter.SoftFiltersAddUpPenalty : false);
+                    (queryInfo.TMFilter != null) ? queryInfo.TMFilter.SoftFiltersAddUpPenalty : false, roleMaskNPenalties);
 
                 TMSegmentLookupResult result;
                 if (bestOnly)
@@ -145,7 +147,7 @@ namespace RentaZo.TranslationMemory
                     // The best-only path yields no LSC hits, so result.LSCHits keeps the default
                     // value of a fresh TMSegmentLookupResult. lscOptions is used only by the full
                     // lookup.
-                    TMHit[] hits = qSession.LookupSegmentBest(segment, queryInfo, queryInfo.ReverseLookup, context, precedingSegment, followingSegment);
+                    TMHit[] hits = qSession.LookupSegmentBest(segment, queryInfo, queryInfo.ReverseLookup, context, precedingSegment, followingSegment, false);
                     result = new TMSegmentLookupResult();
                     result.TMHits = hits;
                 }
@@ -217,7 +219,7 @@ namespace RentaZo.TranslationMemory
                 // means no filters.
                 qSession = translationMemory.GetQuerySession(false, false,
                     (tmSettings != null) ? tmSettings.TMFilters : null,
-                    (tmSettings != null) ? tmSettings.SoftFiltersAddUpPenalty : false);
+                    (tmSettings != null) ? tmSettings.SoftFiltersAddUpPenalty : false, DefaultRoleMask);
 
 				ConcordanceResult result = qSession.ConcordanceEx(texts, reverseLookup, settings);
 
@@ -239,10 +241,10 @@ namespace RentaZo.TranslationMemory
 			TMEngineWrapper.QuerySession qSession = null;
 			try
 			{
-				qSession = translationMemory.GetQuerySession(false, false, null, false);
+				qSession = translationMemory.GetQuerySession(false);
 				TMEntry entry = qSession.GetEntryByKey(key);
-                int previewCode = ActivationHandler.Activator.GetAuthCode(109);
-                int extendedCode = ActivationHandler.Activator.GetAuthCode(2000);
+                int previewCode = ActivationHandler.GetAuthCode(109);
+                int extendedCode = ActivationHandler.GetAuthCode(2000);
                 // The entry is null-checked before the segments are cleared, so a missing key
                 // returns null without an exception. The same auth rule as in AddEntry applies to
                 // what is read back.
@@ -270,7 +272,7 @@ namespace RentaZo.TranslationMemory
 			TMEngineWrapper.ModifSession mSession = null;
 			try
 			{
-                qSession = translationMemory.GetQuerySession(true, false, null, false);
+                qSession = translationMemory.GetQuerySession(true);
 				
 				TMEntry entry = qSession.GetEntryByKey(key);
 				// A missing key is reported as EntryDeletedException, not as a silent no-op.
@@ -302,7 +304,7 @@ namespace RentaZo.TranslationMemory
 			TMEngineWrapper.ModifSession mSession = null;
 			try
 			{
-                qSession = translationMemory.GetQuerySession(true, false, null, false);
+                qSession = translationMemory.GetQuerySession(true);
 				
 				TMEntry foundEntry = qSession.GetEntryByKey(entry.Key);
 				if (foundEntry == null) throw new EntryDeletedException();
@@ -312,15 +314,15 @@ namespace RentaZo.TranslationMemory
 				// than overwriting their change.
 				if (!DateTimeHelper.Equals(foundEntry.Modified, entry.Modified))
                     throw
-                        new OptimisticConcurrencyException(ConflictSubject.SegmentPair, false);
+                        new OptimisticConcurrencyException(ConflictSubject.Entry);
 
 				// The new stamp is set before the change is written and stays on the caller's
 				// entry. A later update from the same object then passes the check above.
 				entry.Modified = DateTime.UtcNow;
 				mSession = translationMemory.SwitchToModif(qSession);
 
-                int previewCode = ActivationHandler.Activator.GetAuthCode(109);
-                int extendedCode = ActivationHandler.Activator.GetAuthCode(2000);
+                int previewCode = ActivationHandler.GetAuthCode(109);
+                int extendedCode = ActivationHandler.GetAuthCode(2000);
                 if (previewCode != 1 && extendedCode != 1)
                 {
                     entry.PrecedingSegment = null;
@@ -351,7 +353,7 @@ namespace RentaZo.TranslationMemory
 
 		public TMIterator CreateIterator(bool forLongQuery, LifecycleManagedResourceTag tag)
 		{
-			return new TMIterator(this.translationMemory, forLongQuery, tag);
+			return new TMIterator(TMEngineType.OldTMEngine, this.translationMemory.Info.Guid, this.translationMemory.Name, this.translationMemory, forLongQuery, tag);
 		}
 
 		public static void StoreOfflineChanges(RentaZo.TMEngineWrapper.TranslationMemory tm, List<TMEntry> newEntries, List<TMEntry> changedEntries)
@@ -361,9 +363,9 @@ namespace RentaZo.TranslationMemory
 			// Values of the wrong type are stored with the property value cleared, so one bad
 			// value does not stop the batch.
 			TMStorageBehavior behavior = TMStorageBehavior.CreateConfirm(
-				TMNewPropertyBehavior.AddToDynamicPropertyTable,
-				TMNewPickListValueBehavior.AddToDynamicPropertyTable,
-				TMBadPropertyTypeBehavior.InsertClearPropertyValue);
+				TMNewPropertyBehavior.Expand,
+				TMNewPickListValueBehavior.Expand,
+				TMBadPropertyTypeBehavior.Ignore);
 			try
 			{
 				builder = tm.GetBuildSession(LifecycleManagedResourceTag.OfflineChanges);
@@ -426,7 +428,7 @@ namespace RentaZo.TranslationMemory
 			throw new ResourceNotFoundException(
 				tmGuid,
 				ExceptionMessageSources.QueriedTM,
-				ResourceUI.GetMessageIdRT(ResourceUI.Msgs.LongOpExecutionFailedResourceNotFoundOrUnlicensed_a, "TM"),
+				ResourceUI.GetMessageIdRT(ResourceUI.Msgs.MSG_RESOURCE_NOT_EXIST_IN_TYPE, "TM"),
 				new string[] { tmGuid.ToString() }
 			);
 		}

@@ -1076,6 +1076,26 @@ namespace RentaZo.TranslationMemory
             return result.Result.Modified;
         }
 
+        /// <summary>
+        /// Commits queued edit operations outside an edit screen's scope (LocalNGTMEditHandler): a scope
+        /// over the whole memory in its internal order is opened, the operations committed and the scope
+        /// closed. The engine numbers new entries itself, so firstNewEntryID is not handed on. Returns
+        /// the number of operations not committed (0, or all of them when the memory refused the commit).
+        /// </summary>
+        public uint CommitOperations(string tmName, List<TMOperation> operations, uint firstNewEntryID)
+        {
+            var scopeHandle = Guid.NewGuid().ToString();
+            this.TMEStart(tmName, scopeHandle, QueryWindowSortDimension.Internal, QueryWindowSortOrder.Ascending, new QueryFilter(), 0);
+            try
+            {
+                return this.TMECommit(tmName, scopeHandle, operations) ? 0u : (uint)operations.Count;
+            }
+            finally
+            {
+                this.TMEEnd(tmName, scopeHandle);
+            }
+        }
+
         public void TMEEnd(string tmName, string scopeHandle)
         {
             var cmd = new Command<TMEEnd>(new TMEEnd(tmName, scopeHandle));

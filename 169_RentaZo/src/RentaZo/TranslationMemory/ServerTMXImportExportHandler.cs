@@ -12,6 +12,9 @@ using RentaZo.Common.Application;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.Common;
 using ICSharpCode.SharpZipLib.Zip;
+using Log = Bridarix.Utils.Log;
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
+using TMCorruptIndexException = RentaZo.TMEngineWrapper.TMCorruptIndexException; // what 078's engine throws
 
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;
@@ -213,7 +216,7 @@ namespace RentaZo.TranslationMemory
 
         private void ExportToLocalZipThread(object state)
         {
-            LocalTM.TMIterator iter = null;
+            TMIterator iter = null;
             ZipOutputStream zippedFileStream = null; 
             try
             {
@@ -226,7 +229,7 @@ namespace RentaZo.TranslationMemory
                 }
                 catch (TMCorruptIndexException) 
                 {
-                    serverTMManager.UnloadTMIfNotUsed(info);
+                    TMFunctions.TryToUnloadTM(info.GlobalInfo.Guid);
                     throw;
                 }
                 export_allEntryCount = localTM.Count;
@@ -245,7 +248,7 @@ namespace RentaZo.TranslationMemory
                 while (!iter.IsEof())
                 {
                     if (cancelledByClient)
-                        throw new OperationAbortedException();
+                        throw new OperationCanceledException();
 
                     tmEntryList.Add(iter.GetCurrent());
                     iter.MoveNext();
@@ -377,7 +380,7 @@ namespace RentaZo.TranslationMemory
                 }
                 catch (TMCorruptIndexException)
                 {
-                    serverTMManager.UnloadTMIfNotUsed(info);
+                    TMFunctions.TryToUnloadTM(info.GlobalInfo.Guid);
                     throw;
                 }
                 currentEntryIndex = 0;
@@ -387,7 +390,7 @@ namespace RentaZo.TranslationMemory
                 foreach (ZipEntry zippedEntry in zippedFileStream)
                 {
                     if (cancelledByClient)
-                        throw new OperationAbortedException();
+                        throw new OperationCanceledException();
 
                     info.UpdateTimeOfLastAccess();
                     
@@ -413,13 +416,13 @@ namespace RentaZo.TranslationMemory
                     foreach (TMEntry tmEntry in tmEntryList)
                     {
                         if (cancelledByClient)
-                            throw new OperationAbortedException();
+                            throw new OperationCanceledException();
 
                         ++currentEntryIndex;
 
                         try
                         {
-                            newTmSession.AddEntry(tmEntry);
+                            newTmSession.AddEntry(tmEntry, TMStorageBehavior.CreateConfirm());
                             ++importAddedToTM;
                         }
                         catch (Exception ex)
@@ -437,7 +440,7 @@ namespace RentaZo.TranslationMemory
                 if (newTmSession != null)
                 {
                     newTmSession.Commit();
-                    newTmSession.Dispose();
+                    newTmSession.TryDispose();
                 }
                 try
                 {

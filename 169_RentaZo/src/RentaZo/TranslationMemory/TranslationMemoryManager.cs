@@ -1,56 +1,100 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RentaZo.Common;
+using RentaZo.Common.ResFx;
 using RentaZo.TranslationMemory.Common;
 
 namespace RentaZo.TranslationMemory
 {
-    /// <summary>
-    /// Memories opened outside any project (in no part; written from its callers: 120's BackupProjectController checks
-    /// that a local memory can be opened before it is backed up, 169's older TM synchronizer and TMX exporter close theirs).
-    /// Only the members they call.
-    /// </summary>
-    public class TranslationMemoryManager
-    {
-        public static readonly TranslationMemoryManager Instance = new TranslationMemoryManager();
+	/// <summary>
+	/// The client's TM manager (in no part, written from its callers): as the TM mapping form
+	/// (TranslationMemoryMappingManagerForm) calls it, the local copies of server memories (offline TMs of the
+	/// registry) and whether each is exported to its server by default (the flags are kept, one TM guid a line, in
+	/// TMExportByDefault.txt in the user's application folder); as 120's BackupProjectController calls it, memories
+	/// opened outside any project (it checks that a local memory can be opened before it is backed up).
+	/// </summary>
+	public class TranslationMemoryManager
+	{
+		private static readonly TranslationMemoryManager instance = new TranslationMemoryManager();
 
-        private readonly Dictionary<Guid, TMEngineWrapper.TranslationMemory> opened = new Dictionary<Guid, TMEngineWrapper.TranslationMemory>();
+		public static TranslationMemoryManager Instance => instance;
 
-        private TranslationMemoryManager()
-        {
-        }
+		private static string flagsFile =>
+			Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), AppDefines.ClientAppDirName, "TMExportByDefault.txt");
 
-        /// <summary>
-        /// Opens a memory outside a project; one already opened so stays as it is. A memory that cannot be opened (in use
-        /// elsewhere, damaged) throws an ApplicationException.
-        /// </summary>
-        public void AddAsNotProject(TMGlobalInfo info)
-        {
-            lock (opened)
-            {
-                if (opened.ContainsKey(info.Guid))
-                    return;
-                try
-                {
-                    opened[info.Guid] = TMOperationsHelper.Open(info.TMEngineType, info.Directory);
-                }
-                catch (Exception e) when (!(e is ApplicationException))
-                {
-                    throw new ApplicationException(e.Message, e);
-                }
-            }
-        }
+		/// <summary>The registered offline TMs (local copies mapped to a server TM).</summary>
+		public TMProjectInfo[] LocalMappedTMs =>
+			TMFunctions.Registry.GetAllInfos()
+				.Where(info => info.Type == ResourceType.Offline)
+				.Select(info => new TMProjectInfo { GlobalInfo = info })
+				.ToArray();
 
-        /// <summary>Closes a memory opened by AddAsNotProject; any other is left alone.</summary>
-        public void RemoveAsNotProject(TMGlobalInfo info)
-        {
-            lock (opened)
-            {
-                if (opened.TryGetValue(info.Guid, out var tm))
-                {
-                    opened.Remove(info.Guid);
-                    tm?.TryDispose();
-                }
-            }
-        }
-    }
+		public bool IsExportByDefault(TMProjectInfo tm)
+		{
+			return readFlags().Contains(tm.GlobalInfo.Guid);
+		}
+
+		public void SetExportByDefault(TMProjectInfo tm, bool exportByDefault)
+		{
+			HashSet<Guid> flags = readFlags();
+			if (exportByDefault ? flags.Add(tm.GlobalInfo.Guid) : flags.Remove(tm.GlobalInfo.Guid))
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(flagsFile));
+				File.WriteAllLines(flagsFile, flags.Select(g => g.ToString()));
+			}
+		}
+
+		private readonly Dictionary<Guid, TMEngineWrapper.TranslationMemory> opened = new Dictionary<Guid, TMEngineWrapper.TranslationMemory>();
+
+		/// <summary>
+		/// Opens a memory outside a project; one already opened so stays as it is. A memory that cannot be opened (in use
+		/// elsewhere, damaged) throws an ApplicationException.
+		/// </summary>
+		public void AddAsNotProject(TMGlobalInfo info)
+		{
+			lock (opened)
+			{
+				if (opened.ContainsKey(info.Guid))
+					return;
+				try
+				{
+					opened[info.Guid] = TMOperationsHelper.Open(info.TMEngineType, info.Directory);
+				}
+				catch (Exception e) when (!(e is ApplicationException))
+				{
+					throw new ApplicationException(e.Message, e);
+				}
+			}
+		}
+
+		/// <summary>Closes a memory opened by AddAsNotProject; any other is left alone.</summary>
+		public void RemoveAsNotProject(TMGlobalInfo info)
+		{
+			lock (opened)
+			{
+				if (opened.TryGetValue(info.Guid, out var tm))
+				{
+					opened.Remove(info.Guid);
+					tm?.TryDispose();
+				}
+			}
+		}
+
+		private static HashSet<Guid> readFlags()
+		{
+			var flags = new HashSet<Guid>();
+			if (File.Exists(flagsFile))
+			{
+				foreach (string line in File.ReadAllLines(flagsFile))
+				{
+					Guid guid;
+					if (Guid.TryParse(line, out guid))
+						flags.Add(guid);
+				}
+			}
+			return flags;
+		}
+	}
 }

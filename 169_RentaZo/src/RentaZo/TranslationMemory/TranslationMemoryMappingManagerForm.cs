@@ -7,6 +7,7 @@ namespace RentaZo.TranslationMemory
 	using MQCO = RentaZo.Common.Localizer.ControlLocalizer;
 	using RentaZo.Common;
 	using RentaZo.TranslationMemory.Common;
+	using HelpHelper = RentaZo.Controls.HelpHelper; // 147's (this form is built in 136)
 
 	public partial class TranslationMemoryMappingManagerForm : Form
 	{

@@ -33,7 +33,7 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
                 info.TBOwner,
                 info.Client,
                 info.Project,
-                info.AccessLevel == ResourceAccessLevel.Read,
+                info.AccessLevel == ResourceAccessLevel.ReadOnly,
                 false,
                 false,
                 false);
@@ -148,7 +148,7 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
                            Id = entry.ID,
                            Example = entry.Example,
                            IsForbidden = entry.IsForbidden,
-                           Term = (entry.PartialMatch == TBPartialMatch.Wild) ? entry.WildText : entry.Text,
+                           Term = (entry.PartialMatch == TBPartialMatch.Custom) ? entry.WildText : entry.Text,
                        };
         }
 
@@ -158,7 +158,7 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
         public static RentaZo.Termbase.Common.TBHit ToRentaZoHit(this RentaZo.Common.LanguageTerminal.Proxies.TMTBService.TBHit tbHit, TBProjectInfo tbProjectInfo = null)
         {
             var tbOut = new RentaZo.Termbase.Common.TBHit(
-                input: tbHit.Entry.ToRentaZoEntry(),
+                entry: tbHit.Entry.ToRentaZoEntry(),
                 sourceLang: tbHit.SourceLang,
                 sourceTermIndex: tbHit.SourceTermIndex,
                 sourceTerm: tbHit.SourceTerm,

@@ -37,7 +37,7 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
             {
                 // Only termbases whose language pair exactly matches the lookup settings are
                 // queried; no sub-language matching is applied here.
-                if (projectInfo.SourceLanguage != settings.LangCodePair.SourceLangCode || 
+                if (!projectInfo.GlobalInfo.ContainsLanguage(settings.LangCodePair.SourceLangCode) || 
                     projectInfo.TargetLanguage != settings.LangCodePair.TargetLangCode)
                 {
                     continue;
@@ -83,7 +83,7 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
             return foundHits.ToArray();
         }
 
-        public override TBHit[] ManualLookup(string term, ManualTBLookupSettings querySettings, Guid[] tbIDs, ref ManualTBLookupStatus st)
+        public override TBHit[] ManualLookup(string term, ManualTBLookupSettings querySettings, Guid[] tbIDs, ref ManualTermbaseLookupStatus st)
         {
             throw new NotSupportedException("Language Terminal TBs do not support manual lookup");
         }
@@ -108,6 +108,15 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
             proxy.UpdateTBEntry(info.GlobalInfo.OriginalGuid.ToString(), entry.ID, entry.ToLTEntry());
         }
 
+        /// <summary>
+        /// Deletes the entry from the Language Terminal termbase (the base's abstract member, written
+        /// from the proxy's DeleteTBEntry, as AddEntry/UpdateEntry hand on to theirs).
+        /// </summary>
+        public override void DeleteEntry(TBEntry entry, TBProjectInfo tbProjectInfo)
+        {
+            proxy.DeleteTBEntry(tbProjectInfo.GlobalInfo.OriginalGuid.ToString(), entry.ID);
+        }
+
         public override void BeginBatchLookup(BatchTBLookupParams batchLookupParams)
         {
             this.cancelled = false;
@@ -126,7 +135,7 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
                 int n = 0;
                 // Termbases are filtered by target language only; the source language argument is
                 // null.
-                foreach (var info in this.GetFilteredProjectTBs(
+                foreach (var info in this.infoCollection.GetFilteredProjectTBs(
                     null,
                     batchTBLookupParams.LookupSettings.LangCodePair.TargetLangCode,
                     batchTBLookupParams.IsLookupForQA))

@@ -4,6 +4,7 @@ using System.Text;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Common;
 using Bridarix.Utils;
+using ResFx = RentaZo.Common.ResFx;
 
 namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 {
@@ -277,7 +278,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 			{
 				throw new ResourceCorruptException(centry.Descriptor.Guid, null, 
 					ExceptionMessageSources.Resource, 
-					ResFx.ResourceUI.GetMessageIdRT(ResFx.ResourceUI.Msgs.BrokenResource, "AllResources"),
+					ResFx.ResourceUI.GetMessageIdRT(ResFx.ResourceUI.Msgs.ResourceCorrupt, "AllResources"),
 					ResFx.ResourceUI.GetResourceItemName("RD"), centry.Descriptor.Name);
 			}
 
@@ -301,7 +302,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 					centry.CorpusObject = null;
 					Exception newExc = new ResourceCorruptException(centry.Descriptor.Guid, exc_I, 
 						ExceptionMessageSources.Resource, 
-						ResFx.ResourceUI.GetMessageIdRT(ResFx.ResourceUI.Msgs.BrokenResource, "AllResources"),
+						ResFx.ResourceUI.GetMessageIdRT(ResFx.ResourceUI.Msgs.ResourceCorrupt, "AllResources"),
 						ResFx.ResourceUI.GetResourceItemName("RD"),
 						centry.Descriptor.Name);
 					throw newExc;

@@ -139,7 +139,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
             // bilingual format check.
             if (selectedConfig != null && selectedConfig.IsBinary)
             {
-                ItemModel.ImportTask.ImportOptions.SetAspect(new LiveDocsImportOptions() { ImportAsBinary = true, Keywords = new List<string>(), Description = string.Empty });
+                ItemModel.ImportTask.ImportOptions.SetAspect(new RentaZo.ReferenceDocuments.Import.LiveDocsImportOptions() { ImportAsBinary = true, Keywords = new List<string>(), Description = string.Empty });
             }
             else if (ItemModel.BilingualFormat == ImportOptions.BilingualFormats.Monolingual)
             {

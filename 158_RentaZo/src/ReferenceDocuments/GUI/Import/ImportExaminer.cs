@@ -5,7 +5,6 @@ using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Controls.Job;
 using RentaZo.DocConverterConfiguration;
-using RentaZo.ReferenceDocuments.Import.Exceptions;
 using RentaZo.CoreStructures;
 using RentaZo.ReferenceDocuments.Import;
 
@@ -27,24 +26,24 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
                 // called in both branches without a check.
                 if (itask.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.Monolingual && itask.ImportOptions.ImportConfig == null)
                 {
-                    itask.ImportOptions.GetAspect<LiveDocsImportOptions>().ImportAsBinary = true;
+                    itask.ImportOptions.GetAspect<RentaZo.ReferenceDocuments.Import.LiveDocsImportOptions>().ImportAsBinary = true;
                 }
                 else
                 {
-                    itask.ImportOptions.GetAspect<LiveDocsImportOptions>().ImportAsBinary = false;
+                    itask.ImportOptions.GetAspect<RentaZo.ReferenceDocuments.Import.LiveDocsImportOptions>().ImportAsBinary = false;
                 }
             }
 
 
             //set import of multilingual task as ignored for next processing step
-            var multilingualProblemTasks = importTasks.Where(it => it.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.Multilingual && it.Status == ImportTask.ImportStatus.Problem && it.KnownProblem == ImportTask.KnownIssues.MultilingualDisabled);
+            var multilingualProblemTasks = importTasks.Where(it => it.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.Multilingual && it.Status == ImportTask.ImportStatus.Error && it.KnownProblem == ImportTask.KnownIssues.MultilingualDisabled);
             // The Where query is lazy and filters on Status and KnownProblem, which the loop
             // changes; it runs once here, so each matching task is handled once.
             foreach (var itask in multilingualProblemTasks)
             {
                 // The task is marked Skipped and its problem cleared so later steps do not report
                 // it again; ImportOptions.Skip is set to false, a separate flag from Status.
-                itask.Status = ImportTask.ImportStatus.Skipped;
+                itask.Status = ImportTask.ImportStatus.SkipThis;
                 itask.KnownProblem = ImportTask.KnownIssues.None;
                 itask.ImportOptions.Skip = false;
             }

@@ -1,8 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
 
-using RentaZo.Common.FileAccess;
-using RentaZo.Common.FileType;
 
 using RentaZo.Common.Utils;
 
@@ -10,9 +8,6 @@ using RentaZo.Controls;
 using RentaZo.Controls.Job;
 using RentaZo.DocConverterConfiguration;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Documents;
-using RentaZo.EditBox;
-using RentaZo.EditBox.Common.Output;
 using RentaZo.Languages;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.Import;
@@ -72,7 +67,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
                     {
                         CreatePreview = createPreview
                     },
-                    new LiveDocsImportOptions()))
+                    new RentaZo.ReferenceDocuments.Import.LiveDocsImportOptions()))
                 .ToArray();
 
             ImportExaminer examiner = new ImportExaminer(importTasks);

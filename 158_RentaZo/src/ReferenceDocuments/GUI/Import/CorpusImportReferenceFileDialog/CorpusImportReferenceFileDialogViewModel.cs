@@ -163,7 +163,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Import.CorpusImportReferenceFileDialog
             {
                 ImportTask modifiedItem = item.ImportTask;
 
-                modifiedItem.ImportOptions.SetAspect(new LiveDocsImportOptions()
+                modifiedItem.ImportOptions.SetAspect(new RentaZo.ReferenceDocuments.Import.LiveDocsImportOptions()
                 {
                     ImportAsBinary = true,
                     Keywords = GetKeywordsFromString(item.Keywords),
