@@ -139,7 +139,10 @@ namespace RentaZo.Activator.Common
             EnterpriseTranslator = 76,
             // 120's HelpDownloadForm: the full edition, which downloads the full help file. Its rank is not known; as a value
             // of its own, nothing grants it yet, so the standard help file is fetched.
-            Full = 77
+            Full = 77,
+            // 120's PreTranslateController: term extraction in its dialog needs an edition above this one. Its rank is not
+            // known; as a value of its own above all the others, nothing grants more, so the option stays off.
+            Embedded = 78
         };
 
         /// <summary>

@@ -9,31 +9,20 @@ using System.Data.SQLite;
 using Bridarix.Utils;
 
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.Keyboard;
-using RentaZo.ApplicationFramework.MainWindowComponents;
-using RentaZo.ApplicationFramework.RibbonUtilities.DevExtensions;
-using RentaZo.ApplicationFramework.TaskPanes;
 
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
-using RentaZo.Controls.EditBox.TM.API;
 using RentaZo.Utils.Gui;
 using RentaZo.CoreStructures;
-using RentaZo.ExtenDExchange;
 using RentaZo.LightResources.KeyboardShortcuts;
-using RentaZo.Termbase.Common.Filter;
-using RentaZo.TM;
-using RentaZo.TM.API;
 
 using RentaZo.Common;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
-using RentaZo.Common.Operation;
-using RentaZo.Common.Progress;
-using RentaZo.Termbase.API;
 using RentaZo.Activator;
-using RentaZo.TerminologyQueries;
 using RentaZo.TEX.Data;
 using RentaZo.Common.Interfaces;
+using Language = RentaZo.Languages.Language;
+using DesignHelper = RentaZo.Common.DesignHelper;
 
 namespace RentaZo.TEX
 {
@@ -198,9 +187,9 @@ namespace RentaZo.TEX
             
             // Edit and View menus stay visible but disabled on this screen, and the translation
             // area is always hidden.
-            this.MyEditMenuVisibility = MainWindowCommandControl.EditMenuVisibility.DisabledVisible;
-            this.MyViewMenuVisibility = MainWindowCommandControl.ViewMenuVisibility.MenuDisabledVisible;
-            base.AddForceHideMenu(areanNames.TRANSLATION);
+            this.MyEditMenuVisibility = MainWindowCommandControl.EditMenuVisibility.TEX;
+            this.MyViewMenuVisibility = MainWindowCommandControl.ViewMenuVisibility.NoLayout;
+            base.AddForceHideMenu("Translation");
         }
 
         protected override void OnDocumentAttached() {

@@ -1,27 +1,14 @@
 using RentaZo.ApplicationFramework;
-using RentaZo.ApplicationFramework.FilterPanels;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.Common.Model;
-using RentaZo.Common.XSLT;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.Export;
-using RentaZo.Controls.Import;
-using RentaZo.Controls.Marksets;
-using RentaZo.Controls.NormalizationPrefs;
-using RentaZo.Controls.Placeables;
-using RentaZo.Controls.PluggableOperations;
-using RentaZo.Controls.TM;
-using RentaZo.Controls.UI;
 using RentaZo.TEX.Data;
-using RentaZo.TEX.Document;
-using RentaZo.TEX.Elements;
+using RentaZo.Common.ResFx;
 using RentaZo.TEX.Gui;
-using RentaZo.TEX.Reports;
 using RentaZo.TEX.Stopwords;
-using RentaZo.TEX.Stopwords.StopwordsEditing.WinForm.Model;
 using RentaZo.Utils.Gui;
 using System;
 using System.Collections.Generic;
@@ -210,13 +197,13 @@ namespace RentaZo.TEX
 		{
 			if(sink)
 			{
-				if(m == MouseSB.Msg.MouseDown)
+				if(m == MouseSB.Msg.Down)
 				{
 					// Remembers the control that got the mouse down as the target for later
 					// scrolling.
 					controlToScroll = sender as Control;
 				}
-				else if(m == MouseSB.Msg.MouseUp)
+				else if(m == MouseSB.Msg.Up)
 				{
 					if(filterPanelControl.IsFocused && sender is TEXCandidateGrid)
 						filterPanelControl.AddCurrentToFilterHistory();
@@ -509,7 +496,7 @@ namespace RentaZo.TEX
 				lnkUnmerge.Enabled = grid != null && !grid.Empty && grid.ActiveRow.Data.HasMerged();
 			commandBindingTable["PrefixMergeHide"].IsEnabled =
 				lnkPrefixMergeHide.Enabled = grid != null && grid.ActiveRow != null && grid.SelM.Count == 1;
-			commandBindingTable["CopySelectionToTarget"].IsEnabled = grid != null && grid.ActiveColumn == SourceOrTargetOrExamples.SourceColumn
+			commandBindingTable["CopySelectionToTarget"].IsEnabled = grid != null && grid.ActiveColumn == SourceOrTargetOrExamples.Source
 				&& grid.ActiveRow != null && !grid.ActiveRow.ActiveEB.SelectedContent.Empty;
 			// The general Add as stopword command works on either the selected text or the
 			// candidate source, while the two specific commands below are disabled when the
@@ -525,7 +512,7 @@ namespace RentaZo.TEX
 
 		private bool isSelectedStopwordListReadOnly()
 		{
-			StopwordsResource res = getCurrentStopwordsResourceOrNull();
+			ResourceInfo res = getCurrentStopwordsResourceOrNull();
 			// With no current stopword resource, the list is treated as writable.
 			return res?.IsReadonly ?? false;
 		}
@@ -609,7 +596,7 @@ namespace RentaZo.TEX
 				return true;
 			EditContent selec = sourceCell.SelectedContent;
 			translationCell.ReplaceSel(selec);
-			grid.ActiveColumn = SourceOrTargetOrExamples.TargetColumn;
+			grid.ActiveColumn = SourceOrTargetOrExamples.Target;
 			grid.ActiveRow.FocusItem();
 			this.UpdateFormatMenuStates();
 			return true;

@@ -13,27 +13,19 @@ using RentaZo.Common.Interfaces;
 using RentaZo.Common.Model;
 using RentaZo.Controls;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.TermBase.Common;
 using RentaZo.Termbase.GUI;
-using RentaZo.Controls.Parsing;
 using RentaZo.CoreStructures;
-using RentaZo.CoreStructures.ClassICs;
-using RentaZo.Controls.CoreGUI.ToolTip;
 using RentaZo.Utils.Gui;
 using RentaZo.Languages;
 using RentaZo.Controls.Application;
 using RentaZo.ApplicationFramework;
-using RentaZo.Common.EditableList;
-using RentaZo.Controls.Editor;
-using RentaZo.TEX.GUI;
 using RentaZo.Termbase.Common;
 using RentaZo.Common.Job;
 using RentaZo.Activator.Common;
 using DevExpress.Utils;
 using RentaZo.TEX.CustomControls;
 using RentaZo.TEX.Data;
-using RentaZo.TEX.Layout;
-using RentaZo.Utils.Common;
+using Language = RentaZo.Languages.Language;
 #pragma warning disable
 
 namespace RentaZo.TEX

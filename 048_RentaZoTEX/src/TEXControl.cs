@@ -14,35 +14,11 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.Common.TermbaseInterfaces;
-using RentaZo.Controls.DataGrid;
 using RentaZo.Controls.EditBox;
-using RentaZo.Controls.EditBox.FormattedTextEdit;
 using RentaZo.Controls.FancyControls;
-using RentaZo.Memory.Common.TaasService;
-using RentaZo.MemoryServices.ConcordanceRenderer;
-using RentaZo.MTInterfaces.LanguageTools;
-using RentaZo.MTInterfaces.SpellChecker;
-using RentaZo.MTInterfaces.Terminology;
 using RentaZo.TEX.CustomControls;
 using RentaZo.TEX.Data;
-using RentaZo.TEX.Processing;
-using RentaZo.Controls.Application.Sessions;
-using RentaZo.Controls.EditBox.Terms;
-using RentaZo.Memory.Common;
-using RentaZo.Memory.Common.Access.Cleanup;
-using RentaZo.Memory.Common.Access.Common;
-using RentaZo.TEX.Concordance;
-using RentaZo.TheCore.Api.Interface;
-using RentaZo.Common.Api;
-using RentaZo.MTInterfaces.LanguageTools.SSTags;
 using RentaZo.Common.LightResources.KeyboardShortcuts;
-using RentaZo.Controls.Access.Common;
-using RentaZo.Memory.Common.Helpers;
-using RentaZo.Common.Model.TaasService;
-using RentaZo.TEX.TBResults;
-using RentaZo.Common.Core.Exceptions;
-using RentaZo.TEX.Launcher;
 
 namespace RentaZo.TEX
 {
@@ -406,7 +382,7 @@ namespace RentaZo.TEX
 
 			// The picker offers the project's target languages and starts on the project's current
 			// target language.
-			this.targetLangList.Initialize(MQApp.Instance.CurrentProject.TargetLangCodes, false, null, false);
+			this.targetLangList.Initialize(MQApp.Instance.CurrentProject.TargetLangCodes.ToArray(), false);
 			this.targetLangList.SelectedLanguage = MQApp.Instance.CurrentProject.CurrentTargetLang;
 			// With only one target language there is nothing to choose, so the picker is disabled.
 			if (targetLangList.SupportedLanguages.Length == 1) this.targetLangList.Enabled = false;

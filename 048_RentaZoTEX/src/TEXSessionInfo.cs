@@ -19,6 +19,17 @@ public class TEXSessionInfo
     /// check box; written from its callers, TEXCandidateGridDataBinder and TEXControl).</summary>
     public bool OnlyWithTBResults { get; set; }
 
+    /// <summary>The ID of the candidate row active when the session was last left (-1: none; written from
+    /// its caller, TEXControl).</summary>
+    public int ActiveRowID { get; set; } = -1;
+
+    /// <summary>The text of the candidate list's filter panel (written from its caller, TEXControl).</summary>
+    public string Filter { get; set; }
+
+    /// <summary>Whether the user asked not to be told again that a prefix merge needs prefix markers
+    /// (written from its caller, TEXControl).</summary>
+    public bool NoMoreNoPrefixMarkerForm { get; set; }
+
     /// <summary>The column the candidate list is sorted on (within each status group).</summary>
     public TEXCandidateRow.HeaderColumn SortColumn { get; set; }
 

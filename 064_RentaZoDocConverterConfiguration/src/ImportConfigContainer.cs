@@ -38,6 +38,29 @@ namespace RentaZo.DocConverterConfiguration
 			resourceinfo_ = stored.GetResourceInfo() ?? new FilterConfigResourceInfo();
 		}
 
+		/// <summary>A container for the configuration a document was imported with before (120's import options grid, reimport).</summary>
+		public ImportConfigContainer(DocumentConverterConfigurationBase config, ImportMetaData metaData, ImportTask importTask)
+			: this()
+		{
+			this.config = config;
+			Name = metaData != null && metaData.Name != null ? metaData.Name : config?.Name;
+			ReimportContainerMetaData = metaData;
+			SetAsReimport(importTask);
+		}
+
+		/// <summary>The stored import metadata of the configuration a reimported document was imported with.</summary>
+		public ImportMetaData ReimportContainerMetaData { get; private set; }
+
+		/// <summary>Which of the reimport's configurations this is (the stored one, the current one, the one chosen).</summary>
+		public ReimportContainerPrefix ReimportContainerPrefix { get; set; }
+
+		/// <summary>Marks the container as the reimport configuration of importTask.</summary>
+		public void SetAsReimport(ImportTask importTask)
+		{
+			IsReimportContainer = true;
+			RefCount++;
+		}
+
 		/// <summary>Same for a clone of one configuration (CloneContainer); a copy (CopyContainer) gets a new one.</summary>
 		public int ID { get; protected set; }
 

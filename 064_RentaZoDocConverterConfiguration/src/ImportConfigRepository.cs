@@ -75,7 +75,8 @@ namespace RentaZo.DocConverterConfiguration
 			Monitor.Exit(listLock);
 		}
 
-		public void RegisterConfig(string filterName, ImportConfigContainer config)
+		/// <summary>Lists config under filterName; returns the container's ID (120's import options grid keeps it).</summary>
+		public int RegisterConfig(string filterName, ImportConfigContainer config)
 		{
 			lock (listLock)
 			{
@@ -84,6 +85,33 @@ namespace RentaZo.DocConverterConfiguration
 					ConfigList.Add(filterName, list = new List<ImportConfigContainer>());
 				if (!list.Contains(config))
 					list.Add(config);
+			}
+			return config.ID;
+		}
+
+		/// <summary>The listed configuration of filterName stored under guid, or null.</summary>
+		public ImportConfigContainer GetConfigContainer(string filterName, Guid guid)
+		{
+			lock (listLock)
+			{
+				List<ImportConfigContainer> list;
+				if (!ConfigList.TryGetValue(filterName, out list))
+					return null;
+				return list.FirstOrDefault(c => c.ResourceInfo != null && c.ResourceInfo.Guid == guid);
+			}
+		}
+
+		/// <summary>The ID of the listed configuration of filterName stored under guid (on url for a server's one), or -1.</summary>
+		public int GetConfigContainerId(string filterName, Guid guid, string url)
+		{
+			lock (listLock)
+			{
+				List<ImportConfigContainer> list;
+				if (!ConfigList.TryGetValue(filterName, out list))
+					return -1;
+				var found = list.FirstOrDefault(c => c.ResourceInfo != null && c.ResourceInfo.Guid == guid
+					&& (string.IsNullOrEmpty(url) || !c.IsRemote || string.Equals(c.ResourceInfo.Url, url, StringComparison.OrdinalIgnoreCase)));
+				return found != null ? found.ID : -1;
 			}
 		}
 

@@ -7,15 +7,17 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using RentaZo.ReferenceDocuments.Common;
+using RentaZo.ReferenceDocuments.GUI;
 
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.Delegates;
+using RentaZo.Common.Activation;
 using RentaZo.Common.GUI;
 using RentaZo.Common.Data;
 using RentaZo.Common.Localizer;
 
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Controls;
 
 namespace RentaZo.DocConverterConfiguration
@@ -44,7 +46,7 @@ namespace RentaZo.DocConverterConfiguration
 			if (DesignHelper.IsDesigning())
 				return;
 
-			ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+			RentaZo.Common.Localizer.ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 			cbAutomaticRealign.Checked = UserApplicationData.Instance.AutoRealignWhenDocsAreAdded;
 
 			gridContextMenu = new ContextMenuStrip();
@@ -205,32 +207,32 @@ namespace RentaZo.DocConverterConfiguration
 
 		private void handleAddSrcDocuments()
 		{
-			AddItems(true, RefDocImportModeEnum.DefaultMode);
+			AddItems(true, RefDocImportModeEnum.Normal);
 		}
 
 		private void handleAddTrgDocuments()
 		{
-			AddItems(false, RefDocImportModeEnum.DefaultMode);
+			AddItems(false, RefDocImportModeEnum.Normal);
 		}
 
 		private void handleAddSrcDocumentsAs()
 		{
-			AddItems(true, RefDocImportModeEnum.ChosenMode);
+			AddItems(true, RefDocImportModeEnum.ImportAs);
 		}
 
 		private void handleAddTrgDocumentsAs()
 		{
-			AddItems(false, RefDocImportModeEnum.ChosenMode);
+			AddItems(false, RefDocImportModeEnum.ImportAs);
 		}
 
 		private void handleAddSrcFolderStructure()
 		{
-			AddItems(true, RefDocImportModeEnum.UseFolderStructure);
+			AddItems(true, RefDocImportModeEnum.ImportFolder);
 		}
 
 		private void handleAddTrgFolderStructure()
 		{
-			AddItems(false, RefDocImportModeEnum.UseFolderStructure);
+			AddItems(false, RefDocImportModeEnum.ImportFolder);
 		}
 
 		private void handleLinkDocuments()
@@ -504,7 +506,6 @@ namespace RentaZo.DocConverterConfiguration
 		public void LoadFiles(List<string> files, string[] converterNames, object[] filterConfigs, string rootPath, bool sourceSide)
 		{
 			this.bs.SuspendBinding();
-			DocumentConverterFactory documentConverterFactory = new DocumentConverterFactory();
 			for (int i = 0; i < files.Count; i++)
 			{
 				string converterName;
@@ -524,14 +525,14 @@ namespace RentaZo.DocConverterConfiguration
 				else
 					setting = filterConfigs[0];
 
-				ImportableFile importableFile = new ImportableFile(files[i], converterName, setting, documentConverterFactory);
+				ImportableFile importableFile = new ImportableFile(files[i], converterName, setting as IDocumentConverter ?? DocumentConverterFactory.GetConverter(files[i]));
 				importableFile.RootPath = rootPath;
 
 				// When the factory has no converter for the file, or its default filter name
 				// differs from the requested one, the passed setting is installed as the file's
 				// converter. In that case a non-null setting must be an IDocumentConverter, or the
 				// cast throws InvalidCastException.
-				if (documentConverterFactory.GetConverter(files[i]) == null || converterName != documentConverterFactory.GetConverter(files[i]).FilterName)
+				if (DocumentConverterFactory.GetConverter(files[i]) == null || converterName != DocumentConverterFactory.GetConverter(files[i]).FilterName)
 					importableFile.SetDocumentConverter = (IDocumentConverter)setting;
 
 				ImportableFilePair importableFilePair;
@@ -545,7 +546,6 @@ namespace RentaZo.DocConverterConfiguration
 				if (importableFile.Recognized == false || importableFile.HasMustConfigureConverter == true)
 					unrecognizedImportableFilePairs.Add(importableFilePair);					
 			}
-			documentConverterFactory = null;
 			this.bs.ResumeBinding();
 			SortListAndRestoreSelection();
 		}
@@ -649,7 +649,7 @@ namespace RentaZo.DocConverterConfiguration
 			
 			for (int i = 0; i < this.importableFilePairs.Count; i++)
 			{
-				if (importableFilePairs[i].LinkType == AlignmLinkType.NoLink
+				if (importableFilePairs[i].LinkType == AlignmLinkType.Invalid
 					|| (importableFilePairs[i].LinkType == AlignmLinkType.TargetOnly || importableFilePairs[i].LinkType == AlignmLinkType.SourceOnly))
 				{
 					hasCompletePairs = false;				
@@ -723,7 +723,7 @@ namespace RentaZo.DocConverterConfiguration
 			bool readyForStructuralAlignment = true;
 			for (int i = 0; i < this.importableFilePairs.Count; i++)
 			{
-				if (importableFilePairs[i].LinkType == AlignmLinkType.NoLink
+				if (importableFilePairs[i].LinkType == AlignmLinkType.Invalid
 					|| (importableFilePairs[i].LinkType == AlignmLinkType.TargetOnly || importableFilePairs[i].LinkType == AlignmLinkType.SourceOnly))
 				{
 					readyForStructuralAlignment = false;
@@ -874,7 +874,7 @@ namespace RentaZo.DocConverterConfiguration
 			// Red marks a pair with no link or a missing converter name. Yellow marks a
 			// must-configure converter whatever its SettingCount. Red wins because of the early
 			// return.
-			if (currentFile.LinkType == AlignmLinkType.NoLink)
+			if (currentFile.LinkType == AlignmLinkType.Invalid)
 			{
 				anError = true;
 			}
@@ -1024,10 +1024,8 @@ namespace RentaZo.DocConverterConfiguration
 			ofd.RestoreDirectory = true;
 			ofd.ShowHelp = false;
 			ofd.DereferenceLinks = true;
-			DocumentConverterFactory fact = new DocumentConverterFactory();
 			int filterIndex;
-			Dictionary<int, string> filterIndexDictionary;
-			ofd.Filter = fact.GetFileFilters(true, false, out filterIndex, out filterIndexDictionary);
+			ofd.Filter = DocumentConverterFactory.GetFileFilters(true, false, out filterIndex);
 			ofd.FilterIndex = filterIndex;
 				
 			// A cancelled dialog returns null, which AddItems treats as nothing to add and reports
@@ -1059,7 +1057,7 @@ namespace RentaZo.DocConverterConfiguration
 			object[] converterConfigurations = null;
 			List<string> files = null;
 
-			if (importMode == RefDocImportModeEnum.UseFolderStructure)
+			if (importMode == RefDocImportModeEnum.ImportFolder)
 			{
 				// The dialog delegate must be set through ShowImportFolderFolderStructureDialog
 				// before a folder-structure import; a null result cancels and returns false.
@@ -1097,10 +1095,10 @@ namespace RentaZo.DocConverterConfiguration
 				converterNames = new string[files.Count];
 				converterConfigurations = new object[files.Count];
 
-				MultiDocImportSettingsForm mdis = new MultiDocImportSettingsForm(files, converterNames, converterConfigurations, importMode == RefDocImportModeEnum.ChosenMode, null);
+				MultiDocImportSettingsForm mdis = new MultiDocImportSettingsForm(files, converterNames, converterConfigurations, importMode == RefDocImportModeEnum.ImportAs, null);
 
 				// has been opened only when necessary
-				if (importMode == RefDocImportModeEnum.ChosenMode && mdis.FilesWithSameFileType())
+				if (importMode == RefDocImportModeEnum.ImportAs && mdis.FilesWithSameFileType())
 				{
 					string fileToConfigure = files[0];
 					// ATTENTION last parameter does not have correspondence in non-multi import
@@ -1126,7 +1124,7 @@ namespace RentaZo.DocConverterConfiguration
 					// unrecognized or needs configuration, and never in a non-interactive
 					// environment. Otherwise both arrays keep their null entries, and LoadFiles
 					// receives them as they are.
-					if (importMode == RefDocImportModeEnum.ChosenMode || mdis.HasUnrecognizedFile || mdis.HasMustConfigureConverter)
+					if (importMode == RefDocImportModeEnum.ImportAs || mdis.HasUnrecognizedFile || mdis.HasMustConfigureConverter)
 					{
 						if ( !GlobalApplicationData.RunningInNonInteractiveEnvironment )
 						{

@@ -55,6 +55,18 @@ namespace RentaZo.TranslationMemory.Common
 		/// </summary>
 		[XmlIgnore()]
 		public bool IsTMRepositoryTM { get { return RepositoryInfo != null; } }
+		/// <summary>
+		/// The older multiple-translation setting, read by 169's TMListGlobalInfo and 241's TMDirectEdit: the current
+		/// memory holds only whether multiple translations are allowed (no use-existing choice, no preferred author).
+		/// </summary>
+		[XmlIgnore()]
+		public TMMultipleTranslationSetting MultipleTranslationSetting { get { return new TMMultipleTranslationSetting { AllowForMultipleTranslation = AllowMultipleTranslations }; } }
+		/// <summary>
+		/// The older per-memory formatting switch, read by 169's TMListGlobalInfo and 241's TMDirectEdit: the current
+		/// memory always keeps the segments' formatting (their tags are stored with the segment), so it is no setting.
+		/// </summary>
+		[XmlIgnore()]
+		public bool StoreFormatting { get { return true; } }
 		[OptionalField]
 		public TMEngineType TMEngineType;
 		[OptionalField]

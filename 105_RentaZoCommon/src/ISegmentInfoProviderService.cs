@@ -11,7 +11,7 @@ namespace RentaZo.Common
 	/// </summary>
 	public interface ISegmentInfoProviderService
 	{
-		void HandleTranslationSegmentChanged(Segment source, Segment target, TranslationSegmentStatus tss,
+		void HandleTranslationSegmentChanged(RentaZo.CoreStructures.Segment source, RentaZo.CoreStructures.Segment target, TranslationSegmentStatus tss,
 			string trDocName, Guid documentId, IInfoProviderEnvironment ie, bool onlyFastProviders, bool onlyErrors);
 	}
 

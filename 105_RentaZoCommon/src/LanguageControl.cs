@@ -68,6 +68,11 @@ namespace RentaZo.Common
 				combo.SelectedIndex = 0;
 		}
 
+		/// <summary>
+		/// The languages offered (written from its caller, 048's TEXControl).
+		/// </summary>
+		public Language[] SupportedLanguages => combo.Items.OfType<Language>().ToArray();
+
 		public Language SelectedLanguage
 		{
 			get { return combo.SelectedItem as Language; }

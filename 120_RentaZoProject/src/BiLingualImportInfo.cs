@@ -98,10 +98,34 @@ namespace RentaZo.Project
 
 		public IDictionary<string, BiLingualImportSettings> FileList => fileList;
 
+		/// <summary>How many files have a choice.</summary>
+		public int FileCount => fileList.Count;
+
 		/// <summary>A later choice for the same file replaces the earlier one.</summary>
 		public void AddOrUpdateSettings(string fileName, BiLingualImportSettings settings)
 		{
 			fileList[fileName] = settings;
+		}
+
+		/// <summary>The target language chosen for the file; null when the file is to be skipped or imported into every target language.</summary>
+		public string GetTargetLang(string fileName)
+		{
+			BiLingualImportSettings s;
+			return fileList.TryGetValue(fileName, out s) ? s.TargetLang : null;
+		}
+
+		/// <summary>Whether the file is to be imported into every target language.</summary>
+		public bool GetImportToAllLang(string fileName)
+		{
+			BiLingualImportSettings s;
+			return fileList.TryGetValue(fileName, out s) && s.ImportToAllLang;
+		}
+
+		/// <summary>The guid chosen for the document of a file without one; Guid.Empty when none was chosen.</summary>
+		public Guid GetDocumentGuidToSet(string fileName)
+		{
+			BiLingualImportSettings s;
+			return fileList.TryGetValue(fileName, out s) ? s.DocumentGuidToSet : Guid.Empty;
 		}
 	}
 }

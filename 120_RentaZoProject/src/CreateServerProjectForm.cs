@@ -78,6 +78,23 @@ namespace RentaZo.Project
 			this.createPages();
 		}
 
+		/// <summary>
+		/// Written from its caller (the older project list, ManageProjectsControl, creating a server project for a
+		/// marketplace project): the general page opens filled in with the marketplace project's name and details.
+		/// </summary>
+		public CreateServerProjectForm(string serverAddress, RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService.projectInfo ltProjectInfo)
+			: this(serverAddress)
+		{
+			if (ltProjectInfo == null || Bridarix.Utils.DesignHelper.IsDesigning())
+			{
+				return;
+			}
+			this.pGeneralInfo.ProjectName = ltProjectInfo.projectName;
+			this.pGeneralInfo.Description = ltProjectInfo.description;
+			this.pGeneralInfo.Client = ltProjectInfo.client;
+			this.pGeneralInfo.Subject = ltProjectInfo.subject;
+		}
+
 		protected override void onAfterDisplayPage()
 		{
 			base.onAfterDisplayPage();

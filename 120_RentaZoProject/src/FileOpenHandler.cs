@@ -308,7 +308,7 @@ namespace RentaZo.Project
         /// Returns true even when the edition is too weak, so callers cannot tell a refused import
         /// from a successful one.
         /// </summary>
-        private static bool openHandoffPackageWithResult(string handoffPackageFileName, string serverUrl)
+        internal static bool openHandoffPackageWithResult(string handoffPackageFileName, string serverUrl)
         {
             if (!ActivationChecker.EditionIsStrongEnough(ed => {
                 return ed != null && ed.EditionType >= EditionType.Professional;
@@ -396,7 +396,7 @@ namespace RentaZo.Project
             return false;
         }
 
-        private static bool openTransitProjectWithPath(string path, string serverAddress)
+        internal static bool openTransitProjectWithPath(string path, string serverAddress)
         {
             if (ActivationChecker.NeedsActivation(90))
             {
@@ -453,7 +453,7 @@ namespace RentaZo.Project
             }
         }
 
-        private static bool openSDLProjectWithPath(string path, string serverAddress)
+        internal static bool openSDLProjectWithPath(string path, string serverAddress)
         {
             if (ActivationChecker.NeedsActivation(90))
             {
@@ -498,7 +498,7 @@ namespace RentaZo.Project
             }
         }
 
-        private static bool openTIPPPackageWithPath(string path)
+        internal static bool openTIPPPackageWithPath(string path)
         {
             if (ActivationChecker.NeedsActivation(90))
             {
@@ -576,7 +576,7 @@ namespace RentaZo.Project
             }
         }
 
-        private static bool finishLocalPackageImport(bool importOK, string finalProjectPath)
+        internal static bool finishLocalPackageImport(bool importOK, string finalProjectPath)
         {
             return finishPackageImport(importOK, finalProjectPath, "local client", Guid.Empty);
         }

@@ -61,6 +61,24 @@ namespace RentaZo.Project
 		}
 
 		/// <summary>
+		/// Written from its caller (the older project list, ManageProjectsControl, creating a server project for a
+		/// marketplace project): the form opens filled in with the marketplace project's name, details and languages.
+		/// </summary>
+		public NewProjectFromTemplateForm(string serverAddress, RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService.projectInfo ltProjectInfo)
+			: this(serverAddress)
+		{
+			if (ltProjectInfo == null || DesignHelper.IsDesigning())
+			{
+				return;
+			}
+			tbName.Text = ltProjectInfo.projectName;
+			tbDescription.Text = ltProjectInfo.description;
+			tbClient.Text = ltProjectInfo.client;
+			tbSubject.Text = ltProjectInfo.subject;
+			setLanguages(ltProjectInfo.srcLang, ltProjectInfo.targetLanguages);
+		}
+
+		/// <summary>
 		/// The template to select when the form opens; Guid.Empty leaves the first one selected.
 		/// </summary>
 		public Guid TemplateGuid

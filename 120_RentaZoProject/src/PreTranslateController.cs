@@ -23,7 +23,6 @@ using RentaZo.Security;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationEnvironment.MT;
-using RentaZo.Project.Job;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.QA;
@@ -32,6 +31,14 @@ using RentaZo.TranslationMemory;
 using RentaZo.Application;
 using Segment = RentaZo.CoreStructures.Segment;
 using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
+using RentaZo.Common.Activation;
+using RentaZo.Controls.Application.UserSettings;
+using RentaZo.TranslationEnvironment.MT.Common;
+using PreTranslateAcceptance = RentaZo.Common.PreTranslateAcceptance;
+using ExceptionHandler = RentaZo.Controls.Application.ExceptionHandler;
+// The older names of the project's TM and corpus managers
+using TranslationMemoryManager = RentaZo.TranslationMemory.ProjectTMManager;
+using ClientCorpusManager = RentaZo.ReferenceDocuments.CorpusManager.ProjectCorpusManager;
 
 
 namespace RentaZo.Project
@@ -112,15 +119,15 @@ namespace RentaZo.Project
 			pretransOptions.GoodMatchRate = projectDocument.TMDefaultSettings.GoodMatchThreshold;
 
 			// Maps the acceptance level to one threshold shared by TM and corpus lookups. The base
-			// value is -1 when nothing else applies. Perfect gives 100, GoodFuzzy gives the
-			// project's good match rate (for example 95 with a project threshold of 95), and MT
-			// gives 101.
+			// value is -1 when nothing else applies. ExactMatch gives 100, GoodMatch gives the
+			// project's good match rate (for example 95 with a project threshold of 95), and
+			// AnyMatch gives 101.
 			pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = -1;
-			if ( pretransOptions.Acceptance == PreTranslateAcceptance.Perfect )
+			if ( pretransOptions.Acceptance == PreTranslateAcceptance.ExactMatch )
 				pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = 100;
-			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.GoodFuzzy )
+			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.GoodMatch )
 				pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = pretransOptions.GoodMatchRate;
-			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.MT )
+			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.AnyMatch )
 				pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = 101;
 
 			corpusLookupSettings.FragmentLookup = pretransOptions.FragmentAssemblySettings != null;
@@ -135,11 +142,11 @@ namespace RentaZo.Project
 			{
 				foreach ( string lc in projectDocument.TargetLangCodes )
 				{
-					ImmersiveNumberSettings ins = Controls.Application.UserSettings.ImmersiveEditorSettings.Instance.GetNumberFormatOverride( lc );
+					ImmersiveNumberSettings ins = ImmersiveEditorSettings.Instance.GetNumberFormatOverride( lc );
 					pretransOptions.SetNumberSettingsForLang( ins );
 				}
 			}
-			ImmersiveNumberSettings sourceInfoNumberSettings = Controls.Application.UserSettings.ImmersiveEditorSettings.Instance.GetDefaultNumberSettings( projectDocument.SourceLangCode );
+			ImmersiveNumberSettings sourceInfoNumberSettings = ImmersiveEditorSettings.Instance.GetDefaultNumberSettings( projectDocument.SourceLangCode );
 			pretransOptions.SetDefaultNumberSettingsForSource( sourceInfoNumberSettings );
 
 			try
@@ -149,13 +156,13 @@ namespace RentaZo.Project
 				// For document or row scopes, every open translation view in the project gets its
 				// error markers and display refreshed. Any other scope refreshes only the active
 				// document, and only when its control is a TranslationControl.
-				if ( scope == Scope.AllDocuments || scope == Scope.SelectedDocument || scope == Scope.SelectedRows_old || scope == Scope.SelectedRows || scope == Scope.SelectedRows_withScope )
+				if ( scope == Scope.AllDocuments || scope == Scope.SelectedDocuments || scope == Scope.Selection )
 				{
 					foreach ( ProjectTranslationDocumentInfo info in projectDocument.TranslationInfos )
 					{
 						if ( info.Document != null && info.Document.DocumentControl != null )
 						{
-							info.Document.RefreshAllErrorsFast( false );
+							info.Document.RefreshAllErrorsFast();
 							( ( TranslationControl )info.Document.DocumentControl ).UpdateView();
 						}
 					}
@@ -164,7 +171,7 @@ namespace RentaZo.Project
 				{
 					if ( RentaZoApp.Instance.WindowManager.ActiveDocument.DocumentControl is TranslationControl )
 					{
-						( ( TranslationDocument )RentaZoApp.Instance.WindowManager.ActiveDocument ).RefreshAllErrorsFast( false );
+						( ( TranslationDocument )RentaZoApp.Instance.WindowManager.ActiveDocument ).RefreshAllErrorsFast();
 						( ( TranslationControl )RentaZoApp.Instance.WindowManager.ActiveDocument.DocumentControl ).UpdateView();
 					}
 				}
@@ -191,22 +198,22 @@ namespace RentaZo.Project
 			Edition product = ActivationHandler.GetStrongestEdition( new Product( Product.ProductTypes.prRentaZo ) );
 			bool termExtractonAvailable = product != null && product.EditionType > Edition.EditionTypes.Embedded;
 
-			scope = Scope.ConfiguredList;
+			scope = Scope.SpecifiedDocuments;
 			pretransOptions = new PreTranslateOptions();
-			pretransOptions.Acceptance = options.Acceptance;
+			pretransOptions.Acceptance = ( PreTranslateAcceptance )options.Acceptance;
 			pretransOptions.OnlyUnambiguousMatches = options.OnlyUnambiguousMatches;
 			// Fragment settings come from the user's fragment assembly preferences, but only when
 			// the caller asked for fragment search. Number settings, for both target and source,
 			// are set only in that case.
 			if ( options.FragmentSearch )
 			{
-				pretransOptions.FragmentAssemblySettings = Controls.Application.UserSettings.TheFragmentAssemblySettings.GetSettings();
+				pretransOptions.FragmentAssemblySettings = TheFragmentAssemblySettings.GetSettings();
 				foreach ( string targetLangCode in projectDocument.TargetLangCodes )
 				{
-					ImmersiveNumberSettings targetInfoNumberSettings = Controls.Application.UserSettings.ImmersiveEditorSettings.Instance.GetNumberFormatOverride( targetLangCode );
+					ImmersiveNumberSettings targetInfoNumberSettings = ImmersiveEditorSettings.Instance.GetNumberFormatOverride( targetLangCode );
 					pretransOptions.SetNumberSettingsForLang( targetInfoNumberSettings );
 				}
-				ImmersiveNumberSettings sourceInfoNumberSettings = Controls.Application.UserSettings.ImmersiveEditorSettings.Instance.GetDefaultNumberSettings( projectDocument.SourceLangCode );
+				ImmersiveNumberSettings sourceInfoNumberSettings = ImmersiveEditorSettings.Instance.GetDefaultNumberSettings( projectDocument.SourceLangCode );
 				pretransOptions.SetDefaultNumberSettingsForSource( sourceInfoNumberSettings );
 			}
 
@@ -214,16 +221,16 @@ namespace RentaZo.Project
 			pretransOptions.AutoSplitJoin = options.AutoSplitJoin;
 			pretransOptions.MinMatchImprovement = options.MinMatchImprovement;
 			pretransOptions.MinSegmentLength = options.MinSegmentLength;
-			pretransOptions.JoinThird = options.JoinThird;
+			pretransOptions.MaxNumberOfSegmentsToJoin = options.MaxNumberOfSegmentsToJoin;
 
 			pretransOptions.GoodMatchRate = projectDocument.TMDefaultSettings.GoodMatchThreshold;
 
 			pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = -1;
-			if ( pretransOptions.Acceptance == PreTranslateAcceptance.Perfect )
+			if ( pretransOptions.Acceptance == PreTranslateAcceptance.ExactMatch )
 				pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = 100;
-			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.GoodFuzzy )
+			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.GoodMatch )
 				pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = pretransOptions.GoodMatchRate;
-			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.MT )
+			else if ( pretransOptions.Acceptance == PreTranslateAcceptance.AnyMatch )
 				pretransOptions.MatchThreshold = corpusLookupSettings.MatchThreshold = 101;
 
 			corpusLookupSettings.FragmentLookup = pretransOptions.FragmentAssemblySettings != null;
@@ -252,7 +259,7 @@ namespace RentaZo.Project
 		{
 			// Which rights are missing from TMs?
 			List<TMProjectInfo> missingTMRights = new List<TMProjectInfo>();
-			foreach ( TMProjectInfo tmProjectInfo in TranslationMemoryManager.Instance.GetProjectInfos( true ) )
+			foreach ( TMProjectInfo tmProjectInfo in TranslationMemoryManager.Instance.GetProjectInfos() )
 			{
 				// Only remote TMs are checked for the Lookup permission. Local TMs are never added
 				// to this list.
@@ -301,21 +308,23 @@ namespace RentaZo.Project
 				projectDocument, null, true, true );
 
 			// When an explicit document list is present, it takes precedence over the scope.
+			ScopeManager newScopeManager;
 			if ( documents == null )
-				scopeManager = new ScopeManager( scope, scopeOptions );
+				newScopeManager = new ScopeManager( scope, scopeOptions );
 			else
-				scopeManager = new ScopeManager( documents, scopeOptions );
+				newScopeManager = new ScopeManager( documents, scopeOptions );
+			scopeManager = newScopeManager;
 
-			this.scopeManager.TargetLanguageChangedCallback = new ScopeManager.TargetLanguageChangedDelegate( this.targetLanguageOfProcessedDocumentsChanged );
+			newScopeManager.TargetLanguageChangedCallback = new ScopeManager.TargetLanguageChangedDelegate( this.targetLanguageOfProcessedDocumentsChanged );
 
-			this.scopeManager.UndoMessage = RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.PreTranslate", null );
+			newScopeManager.UndoMessage = RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.PreTranslate", null );
 
 			MinorVersionCreateParams snapshotParameters = new MinorVersionCreateParams(
-				MinorCreationReason.Pretranslate, projectDocument.GetUserNamePovider().UserName, MinorVersionDetailsHelper.Pretranslate( pretransOptions.Acceptance, pretransOptions.OnlyUnambiguousMatches, pretransOptions.UseMT ) );
+				MinorCreationReason.BeforePreTranslate, projectDocument.GetUserNamePovider().UserName, MinorVersionDetailsHelper.Pretranslate( pretransOptions.Acceptance, pretransOptions.OnlyUnambiguousMatches, pretransOptions.UseMT ) );
 			snapshotParameters.Comment = pretransOptions.NoteToSnapShotBeforePretranslate;
 
 			MinorVersionCreateParams snapshotParameters2 = new MinorVersionCreateParams(
-				MinorCreationReason.PretranslateFinished, projectDocument.GetUserNamePovider().UserName, MinorVersionDetailsHelper.Pretranslate( pretransOptions.Acceptance, pretransOptions.OnlyUnambiguousMatches, pretransOptions.UseMT ) );
+				MinorCreationReason.AfterPreTranslate, projectDocument.GetUserNamePovider().UserName, MinorVersionDetailsHelper.Pretranslate( pretransOptions.Acceptance, pretransOptions.OnlyUnambiguousMatches, pretransOptions.UseMT ) );
 			snapshotParameters2.Comment = pretransOptions.NoteToSnapShotAfterPretranslate;
 
 			// The after-run snapshot is taken only when auto split/join and fragment assembly are
@@ -331,14 +340,14 @@ namespace RentaZo.Project
 			ClientCorpusManager.Instance.EndBatchLookupBest();
 		}
 
-		private void targetLanguageOfProcessedDocumentsChanged( LanguagePair newLanguagePair )
+		private void targetLanguageOfProcessedDocumentsChanged( TranslationDocument transDoc, LanguagePair newLanguagePair )
 		{
 			// When the target language changes, the running TM batch and corpus batch lookups are
 			// ended and restarted for the new language pair. The corpus settings are updated with
 			// the new pair before the corpus batch restarts.
 			TranslationMemoryManager.Instance.EndBatchLookup();
 
-			TranslationMemoryManager.Instance.BeginBatchLookupBest( newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode, TMBatchLookupReason.AutomaticPreTranslate );
+			TranslationMemoryManager.Instance.BeginBatchLookup( -1, null, newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode, TMBatchLookupReason.Pretranslation );
 			ClientCorpusManager.Instance.EndBatchLookupBest();
 
 			corpusLookupSettings.SrcLangCode = newLanguagePair.Source.LangCode;
@@ -349,7 +358,13 @@ namespace RentaZo.Project
 			// requested.
 			if ( pretransOptions.UseMT )
 			{
-				string pluginName = MTManager.Instance.GetPreferredPluginName( newLanguagePair );
+				string pluginName = null;
+				foreach ( string pluginId in pretransOptions.GetSelectedMTPluginIdList( newLanguagePair ) )
+				{
+					pluginName = projectDocument.MTHandler.GetPreTranslationPluginName( newLanguagePair, pluginId );
+					if ( !string.IsNullOrEmpty( pluginName ) )
+						break;
+				}
 				if ( string.IsNullOrEmpty( pluginName ) )
 				{
 					jobInfo.LogWarningLocalized( ExceptionMessageSources.ImportantUserNotification, "Project.PreTranslateController.MTRequestedButNotFound", new object[] { newLanguagePair.Source.LangCode, newLanguagePair.Target.LangCode } );
@@ -392,20 +407,20 @@ namespace RentaZo.Project
 		/// </summary>
 		protected override global::RentaZo.Termbase.Common.TBHit[] doTBLookup( Segment sourceseg )
 		{
-			return TermbaseManager.Instance.Lookup( sourceseg,
+			return ProjectTBManager.Instance.Lookup( sourceseg,
 				currentDocument.TranslationEnv.LanguagePair );
 		}
 
 		protected override List<VeldeViklatableHit> doVeldeViklationLookup( TranslationRow translationRow )
 		{
 			List<Highlight> highlights;
-			return new List<VeldeViklatableHit>( currentDocument.TranslationEnv.VeldeViklationManager.Lookup( translationRow.Source, out highlights ) );
+			return new List<VeldeViklatableHit>( currentDocument.TranslationEnv.VeldeViklationManager.Lookup( translationRow.Source, out highlights, new NonVeldeVikLookUpOptions( false, null, null ) ) );
 		}
 
 		protected override NonTranslatableHit[] doNonTranslatableLookup( TranslationRow translationRow )
 		{
 			List<Highlight> highlights;
-			return currentDocument.TranslationEnv.NonTranslatableManager.Lookup( translationRow.Source, out highlights );
+			return currentDocument.TranslationEnv.NonTranslatableManager.Lookup( translationRow.Source, out highlights, new NonVeldeVikLookUpOptions( false, null, null ) );
 		}
 
 		protected override NumberHit[] doNumberLookup( Segment sourceSegment )
@@ -415,8 +430,10 @@ namespace RentaZo.Project
 
 		protected override MachineTranslatableHit[] doMTLookup( Segment[] segm, Segment[] tmSource, Segment[] tmTarget )
 		{
-			return MTManager.Instance.Lookup( new LanguagePair( projectDocument.SourceLangCode,
-				currentDocument.DocumentInfo.TargetLangCode ), segm, tmSource, tmTarget );
+			LanguagePair languagePair = new LanguagePair( projectDocument.SourceLangCode, currentDocument.DocumentInfo.TargetLangCode );
+			Exception[] exceptions;
+			return projectDocument.MTHandler.Lookup( new MTLookupOptions( languagePair, segm, tmSource, tmTarget,
+				pretransOptions.GetSelectedMTPluginIdList( languagePair ), pretransOptions.GetSelectedAIQEForCurrentLanguagePair( languagePair ) ), out exceptions );
 		}
 
 		protected override void runQAOnRow( int segmentIndexInDocument )
@@ -426,18 +443,20 @@ namespace RentaZo.Project
 			if ( currentDocument.TranslationEnv == null || currentDocument.TranslationEnv.QAConfigurationManager == null )
 				return;
 
+			using ITermbaseForQAProvider termProvider = currentDocument.TBLookupProvider.GetLookupProviderForQA();
 			QAEnvironment qae = new QAEnvironment( currentDocument.TranslationEnv.LanguagePair,
 				currentDocument.TranslationEnv.QAConfigurationManager.Config,
 				currentDocument.TranslationEnv.NonTranslatableManager,
 				currentDocument.TranslationEnv.VeldeViklationManager,
-				currentDocument.TBLookupProvider, null );
+				termProvider, null,
+				currentDocument.TranslationEnv.QAConfigurationManager );
 
 			// We must also take care of errors/warnings here because we want them reported in projects
 			List<SegmentCheckInfo> errors = new List<SegmentCheckInfo>();
 			List<SegmentCheckInfo> warnings = new List<SegmentCheckInfo>();
 
 			QASegmentCheckService.ProcessSegment( new CheckableUnit( currentDocument.Accessor, segmentIndexInDocument,
-				currentDocument.Accessor.GetTagDefinitionForRow( segmentIndexInDocument ) ), ref errors, ref warnings, qae, true, false );
+				currentDocument.Accessor.GetTagDefinitionForRow( segmentIndexInDocument ) ), ref errors, ref warnings, qae, true );
 
 			// The QA results replace the row's stored errors and warnings, so they are reported at
 			// project level.
@@ -447,7 +466,7 @@ namespace RentaZo.Project
 
 		protected override TMHit[,][] doTMBatchLookupBest( BatchLookupBestItem[] lookupItems, int matchThreshold, LanguagePair languagePair )
 		{
-			return TranslationMemoryManager.Instance.BatchLookupBest( lookupItems, matchThreshold, null, languagePair );
+			return TranslationMemoryManager.Instance.BatchLookupBest( lookupItems, pretransOptions.OnlyUnambiguousMatches, matchThreshold, matchThreshold, null, null, languagePair, projectDocument.StrictSubLangMatchingTM );
 		}
 
 		protected override CorpusHit[,][] doCorpusBatchLookupBest( Segment[] segments, Segment[] precedingSegments, Segment[] followingSegments, string[] contextIDs, CorpusLookupSettings options )
@@ -457,8 +476,8 @@ namespace RentaZo.Project
 
 		protected override TMHit[] doTMLookup( Segment sourceseg, string context, Segment precedingseg, Segment followingseg, bool bestOnly )
 		{
-			return TranslationMemoryManager.Instance.Lookup( sourceseg, context, bestOnly, -1, project.SourceLangCode,
-				currentDocument.DocumentInfo.TargetLangCode, precedingseg, followingseg );
+			return TranslationMemoryManager.Instance.Lookup( new BasicLookupParams( sourceseg, precedingseg, followingseg, context, bestOnly ), -1, projectDocument.SourceLangCode,
+				currentDocument.DocumentInfo.TargetLangCode );
 		}
 
 		protected override CorpusHit[] doCorpusLookup( Segment sourceseg, Segment precedingseg, Segment followingseg, string contextID, CorpusLookupSettings lookupSettings )
@@ -469,16 +488,16 @@ namespace RentaZo.Project
 
 		protected override bool isLangSupportedByMT( LanguagePair lp )
 		{
-			return MTManager.Instance.IsLangPairSupported( lp, true );
+			return projectDocument.MTHandler.IsLangPairSupported( lp );
 		}
 
-		protected void DocumentProcessStarted( TranslationDocument doc, int segmCount )
+		protected void DocumentProcessStarted( TranslationDocument doc, int segmCount, IDocumentInfo documentInfo )
 		{
 			currentDocument = doc;
 			onDocumentProcessStarted( doc.Accessor, segmCount, doc.TargetLangCode );
 		}
 
-		protected void DocumentProcessEnd( TranslationDocument doc, int segmCount )
+		protected void DocumentProcessEnd( TranslationDocument doc, int segmCount, IDocumentInfo documentInfo )
 		{
 			onDocumentProcessEnd( doc.Accessor, segmCount );
 			// The current document is cleared after the base class finishes, so lookups made

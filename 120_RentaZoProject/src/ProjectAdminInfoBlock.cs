@@ -159,6 +159,38 @@ namespace RentaZo.Project
         {
         }
 
+        /// <summary>
+        /// Written from its caller (the older project list, ManageProjectsControl, which lists a server's projects by
+        /// their full records): the record is read as the listing record the constructor below takes.
+        /// </summary>
+        public ProjectAdminInfoBlock(ServerProjectInfo spinfo, string url)
+            : this(new ServerProjectForListingInfo
+            {
+                Guid = spinfo.Guid,
+                Name = spinfo.Name,
+                CreationTime = spinfo.CreationTime,
+                SourceLangCode = spinfo.SourceLangCode,
+                TargetLangCodes = spinfo.TargetLangCodes,
+                CreatorUserName = spinfo.CreatorUser,
+                Description = spinfo.Description,
+                Subject = spinfo.Subject,
+                Domain = spinfo.Domain,
+                Client = spinfo.ClientID,
+                Project = spinfo.ProjectID,
+                Deadline = spinfo.Deadline,
+                TimeClosed = spinfo.TimeClosed == DateTime.MinValue ? (DateTime?)null : spinfo.TimeClosed,
+                ProgressInfo = spinfo.ProgressInfo,
+                SourceConnectorSynchErrors = spinfo.SourceConnectorSynchErrors,
+                IsWrappedUp = spinfo.ProjectState == RentaZo.Networking.Common.ServerProject.ProjectState.WrappedUp,
+                IsDistributed = spinfo.IsDistributed,
+                SDLStudioPackageProject = spinfo.SDLStudioPackageProject,
+                CreatedFromHandoffPackage = spinfo.CreatedFromHandoffPackage,
+                TransitPackageProject = spinfo.TransitPackageProject,
+                LastChanged = spinfo.LastChanged
+            }, url)
+        {
+        }
+
         public ProjectAdminInfoBlock(ServerProjectForListingInfo spinfo, string url)
         {
             RemoteProjectInfo = new ProjectAdminInfoBlock.ProjectRegistryServerProjectInfo(spinfo, url);

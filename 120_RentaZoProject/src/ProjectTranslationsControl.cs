@@ -7,20 +7,15 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Application;
-using RentaZo.Common.AbstractionLayer;
 using RentaZo.Common.Job;
-using RentaZo.Collector;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Controls;
-using RentaZo.Collector.LanguageResources.Tables;
 using RentaZo.Controls.Job;
 using RentaZo.Project.LogicAndData.ContentSource;
 using RentaZo.Project.Reports;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
-using RentaZo.Common.Legacy;
-using RentaZo.Project.PublishingController;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.QA;
 using RentaZo.TranslationEnvironment;
@@ -28,18 +23,13 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationEnvironment.GUI;
 using RentaZo.TranslationMemory;
 using RentaZo.ActivatorGUI;
-using RentaZo.Application.InformationGateway;
-using RentaZo.ExportController;
 using RentaZo.MTInterfaces;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI;
-using RentaZo.Application.Workflow;
-using RentaZo.Common.Interop;
 using Bridarix.Utils.Delegates;
-using RentaZo.Common.Theming;
-using RentaZo.QA.GUI.QualityAssuranceControllers;
 using TranslationDocument = RentaZo.Translation.TranslationDocument;
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
 
 namespace RentaZo.Project
 {		
@@ -312,7 +302,7 @@ namespace RentaZo.Project
 			return null;
 		}
 
-    public LocalCopyDeliveryController.DeliveryItem[] GetLocalCopyDeliveryItems()
+    public LocalCopyDeliveryItem[] GetLocalCopyDeliveryItems()
     {
       if (tabControlTranslationView.SelectedIndex == 0)
       {
@@ -522,7 +512,7 @@ namespace RentaZo.Project
       // message.
       if (exportController.PreparePlainText())
       {
-        ClientJobExecuter.ExecuteWithProgressForm<IGuiContextOwnerForm>(exportController, RentaZoApp.Instance.MainWindow, false);
+        ClientJobExecuter.ExecuteWithProgressForm(exportController, RentaZoApp.Instance.MainWindow, false);
       }
     }
 

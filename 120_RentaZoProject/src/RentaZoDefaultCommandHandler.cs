@@ -240,14 +240,12 @@ namespace RentaZo.Project
 				languagePair = tmDirectControl.Document.TMGLobalInfo.LanguagePair;
 				return true;
 			}
-#if TEX_SCREEN // 048's TEXControl (the term extraction screen) is left out of the build (README): no such screen opens.
 			var texControl = mwcc as TEX.TEXControl;
 			if (texControl != null)
 			{
 				languagePair = texControl.LanguagePair;
 				return true;
 			}
-#endif
 			MonoLingDocumentControl monoLingDocControl = mwcc as MonoLingDocumentControl;
 			if (monoLingDocControl != null)
 			{

@@ -4,18 +4,19 @@ namespace RentaZo.Project
 
 	using System;
 	using System.Collections.Generic;
+	using System.Linq;
 	using System.Windows.Forms;
 
 	using RentaZo.Common;
 	using RentaZo.Controls;
 	using RentaZo.MTInterfaces;
 	using RentaZo.QA;
-	using RentaZo.TBDirectEdit;
 	using RentaZo.TBInterfaces;
 	using RentaZo.ApplicationFramework;
 	using RentaZo.Translation;
 	using RentaZo.Translation.GUI.QA;
 	using RentaZo.Translation.Termbase;
+	using RentaZo.TranslationMemory;
 	using RentaZo.TranslationMemory.Common;
 	using RentaZo.TranslationEnvironment.VeldeViklation;
     using RentaZo.TranslationEnvironment.NonTranslatable;
@@ -23,6 +24,8 @@ namespace RentaZo.Project
 	using RentaZo.TranslationEnvironment.GUI;
 	using RentaZo.TranslationEnvironment;
 	using RentaZo.Framework;
+	using RentaZo.CoreStructures;
+	using Segment = RentaZo.CoreStructures.Segment;
 
 	#endregion
 	public class SegmentInfoProviderService : AsyncProcessingBase, ISegmentInfoProviderService
@@ -43,7 +46,7 @@ namespace RentaZo.Project
         private ISegmentInfoProviderConfig[] batchProviderConfigs;
 
 		// Scope to run batch check
-		ScopeManager.Scope scope;
+		Scope scope;
 
 		// TM Direct edit instance and TM info instance for TM check
 		private bool isTMCheckRunning;				// true, if TM check is running in the background
@@ -143,7 +146,8 @@ namespace RentaZo.Project
 			SegmentInfoCollection errors = new SegmentInfoCollection();
 			SegmentInfoCollection warnings = new SegmentInfoCollection();
 
-			CheckableUnit unit = new CheckableUnit(source, target, tss.Note, tss.MaxLengthChars);
+			// The findings land in tss, the row's own status, so the unit needs no row Id here.
+			CheckableUnit unit = new CheckableUnit(source, target, tss.Note, tss.MaxLengthChars, Guid.Empty);
 
 			// Update all
 			infoProvidersRunned.Clear();
@@ -186,8 +190,6 @@ namespace RentaZo.Project
         public void CheckTMEntry(Segment source, Segment target, int idx, int key, string tmName, LanguagePair tmLangPair,
             ISegmentInfoProvider[] providers, ISegmentInfoProviderConfig[] providerConfigs, out SegmentInfoCollection errors, out SegmentInfoCollection warnings)
 		{
-			CheckableUnit unit = new CheckableUnit(source, target);
-            
             NonTranslationManager nonTranslations = null;
             VeldeViklationManager veldeViklations = null;
 
@@ -196,7 +198,7 @@ namespace RentaZo.Project
             {
                 // Only the first target language's non-translatable and auto-translation lists are
                 // used for TM checks; with no project open both stay null.
-                string firstTargetLanguageCode = currDoc.projectInfo.CoreInfo.TargetLangCodes[0];
+                string firstTargetLanguageCode = currDoc.ProjectInfo.CoreInfo.TargetLangCodes[0];
                 nonTranslations = currDoc.TranslationEnvironments[firstTargetLanguageCode].NonTranslatableManager;
                 veldeViklations = currDoc.TranslationEnvironments[firstTargetLanguageCode].VeldeViklationManager;
             }
@@ -207,8 +209,7 @@ namespace RentaZo.Project
             // 5, key 0x00020003 gives fields 5, 2, 3 with eight zero bytes.
             Guid asg = new Guid(idx, (short)(key >> 16), (short)(key & 65535), asb);
 
-			source.Id = asg;
-			target.Id = asg;
+			CheckableUnit unit = new CheckableUnit(source, target, asg);
 
 				
 			errors = new SegmentInfoCollection();
@@ -224,7 +225,7 @@ namespace RentaZo.Project
 
                 // providerConfigs is indexed in step with providers, so both arrays must have the
                 // same length and order.
-                QAEnvironment qaEnv = new QAEnvironment(tmLangPair, null, providerConfigs[i] as QAConfigurations, null, nonTranslations, veldeViklations);
+                QAEnvironment qaEnv = new QAEnvironment(tmLangPair, providerConfigs[i] as QAConfigurations, nonTranslations, veldeViklations, null, null, null);
                 provider.ProcessSegment(unit, tmName, Guid.Empty, qaEnv, errors, warnings, false, false);
 			}
 		}
@@ -236,12 +237,12 @@ namespace RentaZo.Project
 		/// <returns></returns>
 		public bool HandleBatchChecking(Enum sc, ISegmentBatchProvider[] providers, ISegmentInfoProviderConfig[] providerConfigs)
 		{
-            // The scope comes in as a general Enum, so any enum that is not a ScopeManager.Scope
+            // The scope comes in as a general Enum, so any enum that is not a Scope
             // is rejected here.
-            if (!(sc is ScopeManager.Scope))
+            if (!(sc is Scope))
                 throw new System.ArgumentException("Invalid scope.", "sc");
 
-            scope = (ScopeManager.Scope)sc;
+            scope = (Scope)sc;
 
 			batchProvidersToRun = providers;
             batchProviderConfigs = providerConfigs;
@@ -253,9 +254,9 @@ namespace RentaZo.Project
 
 			string statusText = RentaZoResourceManager.Instance.GetString("SegmentInfoProviderService.RunningBatchCheck");
 			
-			if (scope == ScopeManager.Scope.ActiveDocument
-				|| scope == ScopeManager.Scope.Selection
-				|| scope == ScopeManager.Scope.FromCursor) 
+			if (scope == Scope.ActiveDocument
+				|| scope == Scope.Selection
+				|| scope == Scope.FromCursor) 
 			{
 				if (RentaZoApp.Instance.WindowManager.ActiveDocument as TranslationDocument == null) 
 				{
@@ -264,19 +265,19 @@ namespace RentaZo.Project
 				}
 			}
 
-			if (scope != ScopeManager.Scope.TM && RentaZoApp.Instance.CurrentProject == null) 
+			if (scope != Scope.TM && RentaZoApp.Instance.CurrentProject == null) 
 			{
 				throw new ArgumentException("Checking can only be performed when project is openned!", "scope");
 			}
 
-            if (scope == ScopeManager.Scope.TM && (tmDirectEditHandler == null || tmInfo == null)) 
+            if (scope == Scope.TM && (tmDirectEditHandler == null || tmInfo == null)) 
             {
                 throw new ArgumentException("TM check can only be performed if TM edit handler and TM project infos are initialized and set up!", "scope");
             }
 
             progressForm = null;
 
-            if (scope == ScopeManager.Scope.TM)
+            if (scope == Scope.TM)
             {
                 this.execInBackgroundWithProgress(new SimpleProcessingDelegate(PerformTMCheckingInBackground), statusText);
                 // On a failed TM check the direct edit handler is released here; successful is a
@@ -313,7 +314,7 @@ namespace RentaZo.Project
 			// unsuccessful.
 			successful = false;
 
-			using (ScopeManager scopeManager = new ScopeManager(scope, new ScopeManager.TranslationDocumentProcessingDelegate(PerformBatchCheckingDocStart), null, project, null, false, true, true))
+			using (ScopeManager scopeManager = new ScopeManager(scope, new ScopeManagerOptions(new ScopeManager.TranslationDocumentProcessingDelegate(PerformBatchCheckingDocStart), null, project, null, false, true)))
 			{
 				scopeManager.SuppressUndo(false);
 				// In the first phase, we call a method which initializes the jobs, then we call it for all 
@@ -335,10 +336,9 @@ namespace RentaZo.Project
 				}
 
 				// Do the actual operation ;)
-				ScopeItem item;
-				while ((item = scopeManager.NextItem) != null)
+				foreach (ScopeManager.ScopeItem item in scopeManager)
 				{
-					CheckableUnit unit = new CheckableUnit(item.SourceSegment, item.TargetSegment, item.Comment, item.Status.MaxLengthChars);
+					CheckableUnit unit = new CheckableUnit(item.SourceSegment, item.TargetSegment, CommentOf(item), item.Decoration.MaxLengthChars, item.RowID);
 					foreach (ISegmentBatchProvider provider in batchProvidersToRun)
 					{
 						if (!provider.Enabled)
@@ -346,14 +346,12 @@ namespace RentaZo.Project
                     
 	                    QAEnvironment qaEnv = new QAEnvironment(
 	                        item.TranslationDocument.TranslationEnv.LanguagePair,
-	                        item.TranslationDocument.FilterConfigUsedDuringImport,
 	                        item.TranslationDocument.TranslationEnv.QAConfigurationManager.Config,
-	                        item.TranslationDocument.CpDetector,
 	                        item.TranslationDocument.TranslationEnv.NonTranslatableManager,
-	                        item.TranslationDocument.TranslationEnv.VeldeViklationManager);
+	                        item.TranslationDocument.TranslationEnv.VeldeViklationManager, null, null, null);
 
 	                    provider.BatchProcessSegment(unit, ((Document)item.TranslationDocument).Name, item.TranslationDocument.DocumentGuid, qaEnv, 
-	                        null, null, BatchCheckType.INIT);
+	                        null, null, BatchCheckType.InfoCollecting);
 					}
 					stepProgress(false);
 					if (cancelled)
@@ -367,9 +365,9 @@ namespace RentaZo.Project
 					// if the first phase was not cancelled.
 					scopeManager.Restart();
 					scopeManager.SuppressUndo(false);
-					while ((item = scopeManager.NextItem) != null) 
+					foreach (ScopeManager.ScopeItem item in scopeManager)
 					{
-						CheckableUnit unit = new CheckableUnit(item.SourceSegment, item.TargetSegment, item.Comment, item.Status.MaxLengthChars);
+						CheckableUnit unit = new CheckableUnit(item.SourceSegment, item.TargetSegment, CommentOf(item), item.Decoration.MaxLengthChars, item.RowID);
 						SegmentInfoCollection errors = new SegmentInfoCollection();
 						SegmentInfoCollection warnings = new SegmentInfoCollection();
 						foreach (ISegmentBatchProvider provider in batchProvidersToRun)
@@ -379,25 +377,19 @@ namespace RentaZo.Project
 							
 	                        QAEnvironment qaEnv = new QAEnvironment(
 	                            item.TranslationDocument.TranslationEnv.LanguagePair,
-	                            item.TranslationDocument.FilterConfigUsedDuringImport,
 	                            item.TranslationDocument.TranslationEnv.QAConfigurationManager.Config,
-	                            item.TranslationDocument.CpDetector,
 	                            item.TranslationDocument.TranslationEnv.NonTranslatableManager,
-	                            item.TranslationDocument.TranslationEnv.VeldeViklationManager);
+	                            item.TranslationDocument.TranslationEnv.VeldeViklationManager, null, null, null);
 
 	                        provider.BatchProcessSegment(unit, ((Document)item.TranslationDocument).Name, item.TranslationDocument.DocumentGuid, qaEnv,
-	                            errors, warnings, BatchCheckType.RUN);
+	                            errors, warnings, BatchCheckType.Processing);
 						}
 
-						// Old findings are read from the status so findings of providers that did
+						// Old findings are read from the row so findings of providers that did
 						// not run are preserved by the merge.
-						SegmentInfoCollection olds = item.Status.Errors;
-						SegmentInfoCollection oldw = item.Status.Warnings;
-
-						SegmentInfoCollection errs = MergeOldAndNewSegmentInfos(olds, errors);
-						SegmentInfoCollection warns = MergeOldAndNewSegmentInfos(oldw, warnings);
-
-	                    item.SetErrorsWarnings(errs, warns);
+						DocumentAccessor accessor = item.TranslationDocument.Accessor;
+						accessor.SetErrors(item.RowIndex, MergeOldAndNewSegmentInfos(accessor.GetErrors(item.RowIndex), errors));
+						accessor.SetWarnings(item.RowIndex, MergeOldAndNewSegmentInfos(accessor.GetWarnings(item.RowIndex), warnings));
 						stepProgress(false);
 						if (cancelled)
 							break;
@@ -417,7 +409,7 @@ namespace RentaZo.Project
 			successful = !cancelled;
 		}
 		
-		private void PerformBatchCheckingDocStart(TranslationDocument doc, int segmentCount)
+		private void PerformBatchCheckingDocStart(TranslationDocument doc, int segmentCount, IDocumentInfo documentInfo)
 		{
 			setMaxProgress(segmentCount);
 			updateProgressLabelText(((Document)doc).Name);
@@ -462,7 +454,7 @@ namespace RentaZo.Project
             ProjectDocument currDoc = RentaZoApp.Instance.CurrentProject;
             if (currDoc != null)
             {
-                string firstTargetLanguageCode = currDoc.projectInfo.CoreInfo.TargetLangCodes[0];
+                string firstTargetLanguageCode = currDoc.ProjectInfo.CoreInfo.TargetLangCodes[0];
                 nonTranslations = currDoc.TranslationEnvironments[firstTargetLanguageCode].NonTranslatableManager;
             }
 
@@ -489,19 +481,18 @@ namespace RentaZo.Project
                 {
                     // read an entry
                     IQueryWindowItem queryItem = TMDirectEditHelper.ReadTMEntry(tmDirectEditHandler, i, true);
-                    CheckableUnit unit = new CheckableUnit(queryItem.Entry.SourceSegment, queryItem.Entry.TargetSegment);
-                    // Segment Ids are rebuilt for each read entry in the same layout as
+                    // Row Ids are rebuilt for each read entry in the same layout as
                     // CheckTMEntry so findings can be traced back to the entry index.
-                    queryItem.Entry.SourceSegment.Id = new Guid(i, (short)(queryItem.Key >> 16), (short)(queryItem.Key & 65535), new byte[8]);
-                    queryItem.Entry.TargetSegment.Id = new Guid(i, (short)(queryItem.Key >> 16), (short)(queryItem.Key & 65535), new byte[8]);
+                    CheckableUnit unit = new CheckableUnit(queryItem.Entry.SourceSegment, queryItem.Entry.TargetSegment,
+                        new Guid(i, (short)(queryItem.Key >> 16), (short)(queryItem.Key & 65535), new byte[8]));
                     
                     // now call the batch jobs init function for TM check providers
                     for (int p = 0; p < batchProvidersToRun.Length; p++) 
                     {
                         if(!batchProvidersToRun[p].Enabled)
                             continue;
-                        QAEnvironment qaEnv = new QAEnvironment(tmInfo.LanguagePair, null, batchProviderConfigs[p] as QAConfigurations, null, nonTranslations, veldeViklations);
-                        batchProvidersToRun[p].BatchProcessSegment(unit, tmInfo.Name, Guid.Empty, qaEnv, null, null, BatchCheckType.INIT);
+                        QAEnvironment qaEnv = new QAEnvironment(tmInfo.LanguagePair, batchProviderConfigs[p] as QAConfigurations, nonTranslations, veldeViklations, null, null, null);
+                        batchProvidersToRun[p].BatchProcessSegment(unit, tmInfo.Name, Guid.Empty, qaEnv, null, null, BatchCheckType.InfoCollecting);
                     }
                     stepProgress(false);
                     if (cancelled)
@@ -518,9 +509,8 @@ namespace RentaZo.Project
 	                {
 		                // read an entry
 		                IQueryWindowItem queryItem = TMDirectEditHelper.ReadTMEntry(tmDirectEditHandler, i, true);
-		                CheckableUnit unit = new CheckableUnit(queryItem.Entry.SourceSegment, queryItem.Entry.TargetSegment);
-		                queryItem.Entry.SourceSegment.Id = new Guid(i, (short)(queryItem.Key >> 16), (short)(queryItem.Key & 65535), new byte[8]);
-		                queryItem.Entry.TargetSegment.Id = new Guid(i, (short)(queryItem.Key >> 16), (short)(queryItem.Key & 65535), new byte[8]);
+		                CheckableUnit unit = new CheckableUnit(queryItem.Entry.SourceSegment, queryItem.Entry.TargetSegment,
+		                    new Guid(i, (short)(queryItem.Key >> 16), (short)(queryItem.Key & 65535), new byte[8]));
 
 		                // now call the batch jobs run function for TM check providers	
 		                for (int p = 0; p < batchProvidersToRun.Length; p++) 
@@ -531,8 +521,8 @@ namespace RentaZo.Project
 			                SegmentInfoCollection errors = new SegmentInfoCollection();
                             if(!batchProvidersToRun[p].Enabled)
                                 continue;
-                            QAEnvironment qaEnv = new QAEnvironment(tmInfo.LanguagePair, null, batchProviderConfigs[p] as QAConfigurations, null, nonTranslations, veldeViklations);
-			                batchProvidersToRun[p].BatchProcessSegment(unit, tmInfo.Name, Guid.Empty, qaEnv, errors, warnings, BatchCheckType.RUN);
+                            QAEnvironment qaEnv = new QAEnvironment(tmInfo.LanguagePair, batchProviderConfigs[p] as QAConfigurations, nonTranslations, veldeViklations, null, null, null);
+			                batchProvidersToRun[p].BatchProcessSegment(unit, tmInfo.Name, Guid.Empty, qaEnv, errors, warnings, BatchCheckType.Processing);
 			                addNonDuplicates(warnings, tmWarnings);
 			                addNonDuplicates(errors, tmErrors);
 		                }
@@ -583,6 +573,36 @@ namespace RentaZo.Project
 			// disabled ones, so their old findings are replaced even when they produced nothing
 			// new.
 			return SegmentInfoCollection.Merge(olds, news, infoProvidersRunned);
+		}
+
+		/// <summary>
+		/// Merges a row's current findings (the document's SegmentCheckInfo lists) with the new
+		/// findings of the providers that ran, as the SegmentInfoCollection overload does: a
+		/// finding of a provider that ran is kept only where it was found again.
+		/// </summary>
+		private List<SegmentCheckInfo> MergeOldAndNewSegmentInfos(IEnumerable<SegmentCheckInfo> olds, SegmentInfoCollection news)
+		{
+			List<SegmentCheckInfo> merged = new List<SegmentCheckInfo>();
+			foreach (SegmentInfo ni in news)
+			{
+				if (!olds.Any(oi => (int)oi.GeneratorId == ni.GeneratorId && oi.Code == ni.Code))
+					merged.Add(new SegmentCheckInfo((ErrorWarningProviderID)ni.GeneratorId, ni.Code, 0, ni.ProblemName, ni.ProblemName));
+			}
+			foreach (SegmentCheckInfo oi in olds)
+			{
+				if (!infoProvidersRunned.Contains((int)oi.GeneratorId)
+					|| news.Cast<SegmentInfo>().Any(ni => (int)oi.GeneratorId == ni.GeneratorId && oi.Code == ni.Code))
+					merged.Add(oi);
+			}
+			return merged;
+		}
+
+		/// <summary>
+		/// The row's comments as one text (the older status held a single comment).
+		/// </summary>
+		private static string CommentOf(ScopeManager.ScopeItem item)
+		{
+			return string.Join(Environment.NewLine, item.Decoration.Comments.Where(c => !c.IsDeleted).Select(c => c.Text));
 		}
 		#endregion
         
@@ -678,8 +698,8 @@ namespace RentaZo.Project
 
             // read the TU - system won't allow reading the source of a target or vice versa
             if (source)
-                return doc.Accessor.GetSource(segmentIndex);
-            return doc.Accessor.GetTarget(segmentIndex);
+                return doc[segmentIndex].Source;
+            return doc[segmentIndex].Target;
         }
 
         #region CheckableUnit
@@ -693,6 +713,15 @@ namespace RentaZo.Project
 			Segment target;
 			string comment;
             int maxLength;
+			Guid rowId;
+
+			/// <summary>
+			/// Identifies the pair: the row's Id, or for a TM entry its index and key.
+			/// </summary>
+			public Guid RowId
+			{
+				get {return rowId;}
+			}
 
 			public Segment Source 
 			{
@@ -729,19 +758,21 @@ namespace RentaZo.Project
             /// <param name="target"></param>
             /// <param name="comment"></param>
             /// <param name="maxLength"></param>
-            public CheckableUnit(Segment source, Segment target, string comment, int maxLength) 
+            public CheckableUnit(Segment source, Segment target, string comment, int maxLength, Guid rowId) 
             {
                 this.source = source;
                 this.target = target;
+                this.rowId = rowId;
 
                 this.comment = comment;
                 this.maxLength = maxLength;
             }
 
-            public CheckableUnit(Segment source, Segment target) 
+            public CheckableUnit(Segment source, Segment target, Guid rowId) 
             {
                 this.source = source;
                 this.target = target;
+                this.rowId = rowId;
 
                 this.comment = null;
                 // -1 marks that no maximum length applies, as for TM entries which carry no

@@ -18,12 +18,22 @@ using RentaZo.Networking.Common.ServerProject.DocumentSync;
 using RentaZo.Security;
 using RentaZo.Translation;
 using RentaZo.TranslationEnvironment;
+// The older document records, as in TranslationDocImportControllerBase: a project document's record is
+// ProjectTranslationDocumentInfo (its IsView tells a view), read through 071's IDocumentInfo.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TranslationViewInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using Language = RentaZo.Languages.Language;
+using IOHelper = Bridarix.Utils.IOHelper;
+using TempPathHelper = Bridarix.Utils.TempPathHelper;
+using ByteBufferWithStream = Bridarix.Utils.Serialization.ByteBufferWithStream;
 
 namespace RentaZo.Project
 {
 	public partial class ServerProjectTranslationDocImportContoller : TranslationDocImportControllerBase
 	{
-		public static readonly string ImportDirectory = Path.Combine( IOHelper.GetTempPathC(), @"RentaZoServerProjectImports\" );
+		public static readonly string ImportDirectory = Path.Combine( TempPathHelper.GetTempPathC(), @"RentaZoServerProjectImports\" );
 
 		public enum ImportModeEnumSP
 		{
@@ -200,7 +210,7 @@ namespace RentaZo.Project
 				{
 					if( dir.Success )
 					{
-						ServerProjectTranslationDocInfo serverProjectDocInfo = projectDetailedInfo.ServerProjectTranslationDocs.FindByNameAndLang( dir.TranslationDocInfo.Name, dir.TranslationDocInfo.TargetLangCode );
+						ServerProjectTranslationDocInfo serverProjectDocInfo = projectDetailedInfo.ServerProjectTranslationDocs.FindByNameAndLang( dir.TranslationDocInfo.DisplayName, dir.TranslationDocInfo.TargetLangCode );
 						if( serverProjectDocInfo == null )
 							throw new Exception( "Could not find ServerProjectTranslationDocInfo for cloning." );
 						if( bilingualImportSettings.GetImportToAllLang( items[i] ) )
@@ -377,18 +387,18 @@ namespace RentaZo.Project
 		protected override TranslationDocument GetDocument( IDocumentInfo docinfo )
 		{
 			if( ((ServerProjectTranslationDocInfo)docinfo).InfoState == InfoState.Added )
-				return documents[ docinfo.Name + "#" + docinfo.TargetLangCode ];
-			if( documents.ContainsKey( docinfo.Name + "#" + docinfo.TargetLangCode ) )
-				return documents[ docinfo.Name + "#" + docinfo.TargetLangCode ];
+				return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
+			if( documents.ContainsKey( docinfo.DisplayName + "#" + docinfo.TargetLangCode ) )
+				return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
 
 			StringCollection sc = new StringCollection();
-			sc.Add( docinfo.Name + @".mbd" );
+			sc.Add( docinfo.DisplayName + @".mbd" );
 			// This fetches only "<Name>.mbd" into the "Source Files" subfolder of the project
 			// directory. The path read by BiLingImporter below must match this folder and file
 			// name.
 			RemoteFileDownloader.ExecuteRemoteFileDownloadNoProgressForm( projectDetailedInfo.ServerURL, projectDetailedInfo.ServerProjectInfo.Name, projectDetailedInfo.ServerProjectInfo.Guid, sc, Path.Combine( projectDetailedInfo.ServerProjectInfo.ProjectDirectory, @"Source Files" ) );
 
-			using( BiLingImporter biLingImporter = new BiLingImporter( Path.Combine( Path.Combine( projectDetailedInfo.ServerProjectInfo.ProjectDirectory, @"Source Files" ), docinfo.Name + @".mbd" ) , projectDetailedInfo.ServerProjectInfo.ProjectDirectory, null ) )
+			using( BiLingImporter biLingImporter = new BiLingImporter( Path.Combine( Path.Combine( projectDetailedInfo.ServerProjectInfo.ProjectDirectory, @"Source Files" ), docinfo.DisplayName + @".mbd" ) , projectDetailedInfo.ServerProjectInfo.ProjectDirectory, null ) )
 			{
 				biLingImporter.Import();
 				biLingImporter.FinishImport();
@@ -407,10 +417,10 @@ namespace RentaZo.Project
 			// The bilingual copy read just above only seeds the cache entry. GetDocumentFromServer
 			// receives it and its returned document replaces it, so the server state is what ends
 			// up cached.
-			documents[ docinfo.Name + "#" + docinfo.TargetLangCode ] = ServerProjectDocOperations.GetDocumentFromServer( (ServerProjectTranslationDocInfo)docinfo, projectDetailedInfo.ServerURL, projectDetailedInfo.ServerProjectInfo.Guid, documents[ docinfo.Name + "#" + docinfo.TargetLangCode ] ).Document;
-			documents[ docinfo.Name + "#" + docinfo.TargetLangCode ].TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.LiveDocument : TranslationDocumentType.ServerProjectDocument );
+			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ] = ServerProjectDocOperations.GetDocumentFromServer( (ServerProjectTranslationDocInfo)docinfo, projectDetailedInfo.ServerURL, projectDetailedInfo.ServerProjectInfo.Guid, documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ] ).Document;
+			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ].TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.LiveDocument : TranslationDocumentType.ServerProjectDocument );
 
-			return documents[ docinfo.Name + "#" + docinfo.TargetLangCode ];
+			return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
 		}
 
 		protected override TranslationEnvironment.TranslationEnvironment getTranslationEnvironment()
@@ -445,8 +455,8 @@ namespace RentaZo.Project
 
 		protected override void SaveDocument( IDocumentInfo docinfo, TranslationDocument docData )
 		{
-			documents[ docinfo.Name + "#" + docinfo.TargetLangCode ] = docData;
-			documents[ docinfo.Name + "#" + docinfo.TargetLangCode ].TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.LiveDocument : TranslationDocumentType.ServerProjectDocument );
+			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ] = docData;
+			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ].TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.LiveDocument : TranslationDocumentType.ServerProjectDocument );
 		}
 
 		/// <summary>
@@ -457,7 +467,7 @@ namespace RentaZo.Project
 			if( ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Unchanged )
 				return;
 
-			string filePath = ApplicationFramework.DocTypeManager.GetDocumentPath( DocumentInfo.DocumentType, docinfo.Name, currentWorkingDirectory );
+			string filePath = ApplicationFramework.DocTypeManager.GetDocumentPath( DocumentInfo.DocumentType, docinfo.DisplayName, currentWorkingDirectory );
 			WindowManager.Instance.OnOpenDocument( filePath );
 		}
 
@@ -597,7 +607,7 @@ namespace RentaZo.Project
 			foreach( DocumentImportResult div in importResult )
 				if( div.Success )
 					successNum++;
-			string summary = string.Format( summaryTemplate, (allItemCount+extraDocCountInMultiFileBilingFiles).ToString(), successNum.ToString(), (allItemCount+extraDocCountInMultiFileBilingFiles - successNum).ToString(), warningCount.ToString() );
+			string summary = string.Format( summaryTemplate, (items.Count+extraDocCountInMultiFileBilingFiles).ToString(), successNum.ToString(), (items.Count+extraDocCountInMultiFileBilingFiles - successNum).ToString(), warningCount.ToString() );
 
 			appendProgressLine( summary );
 		}

@@ -52,6 +52,33 @@ namespace RentaZo.Project
 
         public DocumentConverterConfigurationBase Config;
 
+        /// <summary>
+        /// The unpacked size of one document of a Transit package, named as the import controllers
+        /// name it: the package path, a separator, then the entry's name (the import progress counts it).
+        /// </summary>
+        public static long getEntrySizeInPXF(string packageItem)
+        {
+            bool sunlight = packageItem.IndexOf(".ppf", StringComparison.OrdinalIgnoreCase) != -1;
+            int end = packageItem.LastIndexOf(sunlight ? ".ppf" : ".pxf", StringComparison.OrdinalIgnoreCase) + 4;
+            string entryName = end < packageItem.Length ? packageItem.Substring(end + 1) : string.Empty;
+            ZipFile tPacket = new ZipFile(packageItem.Substring(0, end));
+            try
+            {
+                foreach (ZipEntry e in tPacket)
+                {
+                    if (e.Name.Replace('/', '\\').Equals(entryName.Replace('/', '\\'), StringComparison.OrdinalIgnoreCase))
+                    {
+                        return e.Size;
+                    }
+                }
+                return 0;
+            }
+            finally
+            {
+                tPacket.Close();
+            }
+        }
+
         public TransitPackageImportController(string pxfFilePath, string projectPath, string projectName)
         {
             this.JobInfo.Description = RentaZoResourceManager.Instance.GetString("TransitPXFImportWizard.DialogTitle");

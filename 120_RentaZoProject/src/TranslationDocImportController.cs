@@ -7,6 +7,13 @@ using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.Translation;
 using RentaZo.ReferenceDocuments;
+// The older document records, as in TranslationDocImportControllerBase: a project document's record is
+// ProjectTranslationDocumentInfo (its IsView tells a view), read through 071's IDocumentInfo.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TranslationViewInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {
@@ -45,7 +52,7 @@ namespace RentaZo.Project
                 importMode,
                 projectDocument,
                 currentTargetLang,
-                projectDocument.ProjInfo.TargetLangCodes,
+                projectDocument.TargetLangCodes,
                 fileNames,
                 new string[] { converterName },
                 filterConfigs);
@@ -81,7 +88,7 @@ namespace RentaZo.Project
                 importMode,
                 projectDocument,
                 currentTargetLang,
-                projectDocument.ProjInfo.TargetLangCodes,
+                projectDocument.TargetLangCodes,
                 fileNames,
                 new string[] { null },
                 filterConfigs);
@@ -119,7 +126,7 @@ namespace RentaZo.Project
                                                                                   importMode,
                                                                                   projectDocument,
                                                                                   currentTargetLang,
-                                                                                  projectDocument.ProjInfo.TargetLangCodes,
+                                                                                  projectDocument.TargetLangCodes,
                                                                                   fileNames,
                                                                                   converterNames,
                                                                                   filterConfigs);
@@ -178,7 +185,7 @@ namespace RentaZo.Project
                     importMode,
                     projectDocument,
                     currentTargetLang,
-                    projectDocument.ProjInfo.TargetLangCodes,
+                    projectDocument.TargetLangCodes,
                     fileNames,
                     converterNames,
                     filterConfigs)
@@ -208,7 +215,7 @@ namespace RentaZo.Project
                     importMode,
                     projectDocument,
                     projectDocument,
-                    projectDocument.ProjInfo.SourceLangCode,
+                    projectDocument.SourceLangCode,
                     targetLangCodes,
                     currentTargetLang,
                     fileNames,
@@ -274,42 +281,43 @@ namespace RentaZo.Project
                     foreach (TranslationDocInfo tddexist in projectDocument.TranslationInfos)
                     {
                         if (tddta.Name == tddexist.Name
-                            && tddta.documentLanguagePair.Target.ShortName == tddexist.documentLanguagePair.Target.ShortName)
+                            && tddta.TargetLangCode == tddexist.TargetLangCode)
                         {
                             // match.
                             tddexist.TranslatorName = tddta.TranslatorName;
-                            // Handoffs that were not yet delivered are reset to NotSent, since the
-                            // new content was never handed off; completed states are kept.
-                            if (tddta.TranslatorHoStatus == DocHandoffDeliveryStatus.InProgress
-                                || tddta.TranslatorHoStatus == DocHandoffDeliveryStatus.NotSent)
+                            // Handoffs that were not yet delivered (the current HandoffNeeded/HandedOff, the older
+                            // NotSent/InProgress) are reset to HandoffNeeded, since the new content was never
+                            // handed off; delivered states are kept.
+                            if (tddta.TranslatorHandoffStatus == (byte)DocHandoffStatus.HandedOff
+                                || tddta.TranslatorHandoffStatus == (byte)DocHandoffStatus.HandoffNeeded)
                             {
                                 // should set status to NotSent
-                                tddexist.TranslatorHoStatus = DocHandoffDeliveryStatus.NotSent;
+                                tddexist.TranslatorHandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
                             }
                             else
                             {
                                 // use new status
-                                tddexist.TranslatorHoStatus = tddta.TranslatorHoStatus;
+                                tddexist.TranslatorHandoffStatus = tddta.TranslatorHandoffStatus;
                             }
                             tddexist.Reviewer1Name = tddta.Reviewer1Name;
-                            if (tddta.Reviewer1HoStatus == DocHandoffDeliveryStatus.InProgress
-                                || tddta.Reviewer1HoStatus == DocHandoffDeliveryStatus.NotSent)
+                            if (tddta.Reviewer1HandoffStatus == (byte)DocHandoffStatus.HandedOff
+                                || tddta.Reviewer1HandoffStatus == (byte)DocHandoffStatus.HandoffNeeded)
                             {
-                                tddexist.Reviewer1HoStatus = DocHandoffDeliveryStatus.NotSent;
+                                tddexist.Reviewer1HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
                             }
                             else
                             {
-                                tddexist.Reviewer1HoStatus = tddta.Reviewer1HoStatus;
+                                tddexist.Reviewer1HandoffStatus = tddta.Reviewer1HandoffStatus;
                             }
                             tddexist.Reviewer2Name = tddta.Reviewer2Name;
-                            if (tddta.Reviewer2HoStatus == DocHandoffDeliveryStatus.InProgress
-                               || tddta.Reviewer2HoStatus == DocHandoffDeliveryStatus.NotSent)
+                            if (tddta.Reviewer2HandoffStatus == (byte)DocHandoffStatus.HandedOff
+                               || tddta.Reviewer2HandoffStatus == (byte)DocHandoffStatus.HandoffNeeded)
                             {
-                                tddexist.Reviewer2HoStatus = DocHandoffDeliveryStatus.NotSent;
+                                tddexist.Reviewer2HandoffStatus = (byte)DocHandoffStatus.HandoffNeeded;
                             }
                             else
                             {
-                                tddexist.Reviewer2HoStatus = tddta.Reviewer2HoStatus;
+                                tddexist.Reviewer2HandoffStatus = tddta.Reviewer2HandoffStatus;
                             }
                         }
                     }
@@ -401,7 +409,7 @@ namespace RentaZo.Project
             {
                 // Segmentation is prepared for the current target language and is released in
                 // finalizeOperationInBackgroundThread.
-                if (!projectDocument.TranslationEnvironments[currentLanguagePair.Target.ShortName].PrepareSegmentationHandlerForSourceOnly(ImportResourceContainer.SegmentationRuleResources))
+                if (!projectDocument.TranslationEnvironments[currentLanguagePair.Target.LangCode].PrepareSegmentationHandlerForSourceOnly(ImportResourceContainer.SegmentationRuleResources))
                 { return true; }
             }
 
@@ -426,7 +434,7 @@ namespace RentaZo.Project
             // The totals include the extra documents found inside multi-file bilingual files. For
             // example, 3 items plus 2 extra documents with 4 successes gives 5 total and 1 failed.
             string message = String.Format(summaryTemplate,
-                allItemCount + extraDocCountInMultiFileBilingFiles, successFiles, allItemCount + extraDocCountInMultiFileBilingFiles - successFiles,
+                items.Count + extraDocCountInMultiFileBilingFiles, successFiles, items.Count + extraDocCountInMultiFileBilingFiles - successFiles,
                 warningCount);
             appendProgressLine(message);
         }
@@ -439,7 +447,7 @@ namespace RentaZo.Project
 
             if (useTranslationEnvironment)
             {
-                projectDocument.TranslationEnvironments[currentLanguagePair.Target.ShortName].DisposeSegmentationHandler();
+                projectDocument.TranslationEnvironments[currentLanguagePair.Target.LangCode].DisposeSegmentationHandler();
             }
 
             base.finalizeOperationInBackgroundThread();
@@ -450,7 +458,7 @@ namespace RentaZo.Project
             {
                 appendProgressLine(String.Empty);
                 appendProgressLine(RentaZoResourceManager.Instance.GetString("Common.PostProcessing"));
-                projectDocument.RegisterRepetitionsProjectWide(currentLanguagePair.Target.ShortName);
+                projectDocument.RegisterRepetitionsProjectWide(currentLanguagePair.Target.LangCode);
                 appendProgressLine(RentaZoResourceManager.Instance.GetString("Common.Done"));
             }
         }
@@ -466,7 +474,7 @@ namespace RentaZo.Project
             {
                 throw new Exception("Can not use TranslationEnvironments if useTranslationEnvironment is false (TEs are not set properly in this case.)");
             }
-            return projectDocument.TranslationEnvironments[currentLanguagePair.Target.ShortName];
+            return projectDocument.TranslationEnvironments[currentLanguagePair.Target.LangCode];
         }
 
         protected override void RunRegularPostProcess(TranslationDocument td)
@@ -543,7 +551,7 @@ namespace RentaZo.Project
 
         protected override bool IsTranslationDocumentInlcudedInView(IDocumentInfo docinf)
         {
-            return projectDocument.IsTranslationDocumentInlcudedInView(docinf as TranslationDocInfo);
+            return projectDocument.IsTranslationDocumentIncludedInView(docinf.DocumentGuid);
         }
 
         protected override IDocumentInfo[] TranslationInfos

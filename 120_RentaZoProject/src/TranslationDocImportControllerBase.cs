@@ -13,7 +13,6 @@ using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Translation;
-using RentaZo.Translation.Post40;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.GUI;
 using RentaZo.DocConverterFramework;
@@ -22,14 +21,20 @@ using RentaZo.DocConverters.XLIFF;
 using RentaZo.DocConverters.XLIFF.BilingXliff;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Controls;
-using RentaZo.TranslationEnvironment.GUI.Dialogs;
 
-using RentaZo.Project.Actions;
 using RentaZo.Project.Dialogs;
 using RentaZo.Project.Dialogs.BiLingImportExport;
-using RentaZo.Project.Windows;
 using RentaZo.Project.LogicAndData.BilingualImportExport;
-using PredefReportTypeTM = RentaZo.TranslationMemory.Common.PredefReportType;
+// The older document records: a project document's record is ProjectTranslationDocumentInfo (its IsView tells a view),
+// read through 071's IDocumentInfo; the older RentaZo.Common.Language is 001's.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TranslationViewInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using IDocumentConverter = RentaZo.DocConverterFramework.Sdk.IDocumentConverter;
+using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase;
+using Language = RentaZo.Languages.Language;
+using ConvertController = RentaZo.DocConverterFramework.ConvertControllerBase; // 082's current controller base
+using Log = Bridarix.Utils.Log;
 
 namespace RentaZo.Project
 {
@@ -56,7 +61,7 @@ namespace RentaZo.Project
             public bool UpdateWasPerformed;
 
             public Guid OriginalDocumentGuid;
-            public DocumentType OriginalDocumentType;
+            public byte OriginalDocumentType;
             
             public IDocumentInfo TranslationDocInfo;
             
@@ -103,7 +108,7 @@ namespace RentaZo.Project
         protected bool AutoUpdateBiling;
         protected IProjectInfo projectInfo;
         protected string filterXmlConfigString;
-        protected ExportPathRule exportPathRule;
+        protected ExportPath.ExportPathRule exportPathRule;
         protected string selectedFolder;
         protected List<IDocumentInfo>[] overwrittenDocInfos;
         protected List<IDocumentInfo>[] tddsToOverwrite;
@@ -255,7 +260,7 @@ namespace RentaZo.Project
 
             // TranslationDocGUI events stay suspended for the whole import.
             // finalizeOperationInMainThread resumes them.
-            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshGCategories.TranslationDocGUI);
+            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Document);
         }
 
         #endregion Constructors
@@ -267,7 +272,7 @@ namespace RentaZo.Project
             chosenFilterClassName = null;
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.InitialDirectory = UserApplicationData.Instance.DocumentPath;
-            if ( ActivationHandler.GetAuthCode( 27 ) == 202 )
+            if ( RentaZo.Common.Activation.ActivationHandler.GetAuthCode( 27 ) == 202 )
             {
                 ofd.Multiselect = false;
             }
@@ -299,10 +304,9 @@ namespace RentaZo.Project
             }
             else
             {
-                DocumentConverterFactory factory = new DocumentConverterFactory();
-
+                // 082's factory is static and gives no filter positions: the picked files' filters are chosen by extension.
                 int filterIndex;
-                ofd.Filter = factory.GetFileFilters( true, false, out filterIndex, out filterPositions );
+                ofd.Filter = DocumentConverterFactory.GetFileFilters( true, false, out filterIndex );
                 ofd.FilterIndex = filterIndex;
             }
 
@@ -416,7 +420,7 @@ namespace RentaZo.Project
                         {
                             ProcessingNoncriticalException.ThrowWithResID( "TranslationDocImportControllerBase.XliffImportIsNotAllowedInMultilangEnvironment" );
                         }
-                        if ( projectInfo is Networking.Common.ServerProject.ServerProjectDetailedInfo && ( projectInfo as Networking.Common.ServerProject.ServerProjectDetailedInfo ).ServerProjectInfo.TargetLangCodes.Count > 1 && currentTargetLang == null )
+                        if ( projectInfo is Networking.Common.ServerProject.ServerProjectDetailedInfo && ( projectInfo as Networking.Common.ServerProject.ServerProjectDetailedInfo ).ServerProjectInfo.TargetLangCodes.Length > 1 && currentTargetLang == null )
                         {
                             ProcessingNoncriticalException.ThrowWithResID( "TranslationDocImportControllerBase.XliffImportIsNotAllowedInMultilangEnvironment" );
                         }
@@ -441,7 +445,7 @@ namespace RentaZo.Project
                     Guid createdDocGuid = Guid.NewGuid();
                     td.TranslationEnv = te;
                     // In order to get the access to Target lang code before saving
-                    td.SetKeyDataForDocument( createdDocGuid, te.LanguagePair.Target.ShortName );
+                    td.SetKeyDataForDocument( createdDocGuid, te.LanguagePair.Target.LangCode );
 
                     td.WorkingDirectory = Path.Combine( projectInfo.ProjectDirectory, AppBase.Instance.DocTypeManager.GetDocumentTypeMapping( docType ).WorkingDirectory );
                     td.OriginalDocPath = docFilePathToShow;
@@ -832,7 +836,7 @@ namespace RentaZo.Project
 
                             if (isInImportMode && setUniqueDocumentNames)
                             {
-                                docInfo.Name = docInfo.Document.Name = GetUniqueDocumentNameFromDocumentContainingProvider(DocumentInfo.DocumentType, docInfo.Name, useNextUniqueNameIfAmbiguous, importer.ImportLang);
+                                docInfo.Name = docInfo.Document.Name = GetUniqueDocumentNameFromDocumentContainingProvider(typeof( TranslationDocument ), docInfo.Name, useNextUniqueNameIfAmbiguous, importer.ImportLang);
                             }
                             #endregion
                             #region GUID checking
@@ -880,7 +884,7 @@ namespace RentaZo.Project
                                         // An existing online or other non-normal document cannot
                                         // be updated from an MBD, except in server-side import.
                                         // The whole batch is cancelled.
-                                        if ( di is TranslationDocInfo && ( di as TranslationDocInfo ).TranslationDocumentType != TranslationDocumentType.Normal && !AppBase.Instance.ServerSideImportExport )
+                                        if ( di is TranslationDocInfo && ( di as TranslationDocInfo ).TranslationDocumentType != 0 /* normal */ && !AppBase.Instance.ServerSideImportExport )
                                         {
                                             string s = RentaZoResourceManager.Instance.GetString("Project.MBDAlreadyImported.OnlineDocument");
                                             showMessageBoxFromBackgroundThread( s, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
@@ -914,7 +918,7 @@ namespace RentaZo.Project
                             {
                                 foreach ( TranslationDocInfo trDoc in ( (ProjectDocument) projectInfo ).TranslationInfos )
                                 {
-                                    if ( GetDocument(foundView).ContainsDoc( trDoc ) )
+                                    if ( GetDocument(foundView).ViewInfo.MemberDocuments.Contains( trDoc.DocumentGuid ) )
                                     {
                                         CloseDocument( trDoc );
                                     }
@@ -937,20 +941,20 @@ namespace RentaZo.Project
                             }
                             // The target language is set from the stored setting before the view
                             // is added and saved, because those calls read the current pair.
-                            currentLanguagePair.Target = new Language(bilingualImportSettings.GetTargetLang( fileName ));
+                            currentLanguagePair = new LanguagePair( currentLanguagePair.Source, new Language(bilingualImportSettings.GetTargetLang( fileName )) );
                             AddViewInfo( foundView );
                             SaveDocument( foundView, foundView.Document );
                             if ( projectInfo is ProjectDocument )
                             {
                                 foreach ( TranslationDocInfo trDoc in ( (ProjectDocument) projectInfo ).TranslationInfos )
                                 {
-                                    if ( GetDocument(foundView).ContainsDoc( trDoc ) )
+                                    if ( GetDocument(foundView).ViewInfo.MemberDocuments.Contains( trDoc.DocumentGuid ) )
                                     {
                                         // Each contained document is reloaded in its own scope, so
                                         // its errors and status reflect the updated view.
                                         using ( TranslationDocumentScope td = new TranslationDocumentScope( trDoc, (ProjectDocument) projectInfo ) )
                                         {
-                                            td.Document.RefreshAllErrorsFast(false);
+                                            td.Document.RefreshAllErrorsFast();
                                             td.Document.UpdateStatusPercent();
                                         }
                                     }
@@ -1024,7 +1028,7 @@ namespace RentaZo.Project
                                         // stored rows no longer line up with the new ones.
                                         if ( ( foundDoc as TranslationDocInfo ).AllSegmentCount != docInfo.Document.Accessor.AllRowCount )
                                         {
-                                            ( foundDoc as TranslationDocInfo ).Document._data.fullSaveNeeded = true;
+                                            ( foundDoc as TranslationDocInfo ).Document.SetFullSaveNeeded();
                                         }
 
                                         ( foundDoc as TranslationDocInfo ).RegisterDocEvents();
@@ -1038,7 +1042,7 @@ namespace RentaZo.Project
                                         ( foundDoc as TranslationDocInfo ).Document.ResetAccessor();
 
                                         GetDocument(foundDoc)._data.LastModifiedInLocalDB.SetForUtcNow();
-                                        GetDocument(foundDoc).RefreshAllErrorsFast(false);
+                                        GetDocument(foundDoc).RefreshAllErrorsFast();
                                         GetDocument(foundDoc).UpdateStatusPercent();
 
                                         importer.FinishImportAfterUpdatedDoc();
@@ -1116,7 +1120,7 @@ namespace RentaZo.Project
                                         // A document used in a view may be replaced only when its
                                         // source segments match by ID. Otherwise the views would
                                         // break.
-                                        if ( ( projectInfo as ProjectDocument ).IsTranslationDocumentInlcudedInView( foundDoc as TranslationDocInfo ) )
+                                        if ( ( projectInfo as ProjectDocument ).IsTranslationDocumentIncludedInView( foundDoc.DocumentGuid ) )
                                         {
                                             if ( !( foundDoc as TranslationDocInfo ).Document.SourceSegmentMatchById( docInfo.Document ) )
                                             {
@@ -1143,7 +1147,7 @@ namespace RentaZo.Project
 
                                 // The target language is set from the file's setting before
                                 // AddTranslationInfo, which uses the current pair.
-                                currentLanguagePair.Target = new Language(bilingualImportSettings.GetTargetLang( fileName ));
+                                currentLanguagePair = new LanguagePair( currentLanguagePair.Source, new Language(bilingualImportSettings.GetTargetLang( fileName )) );
                                 AddTranslationInfo( docInfo, fileName );
 
                                 importResult[ resultIndex ].Success = true;
@@ -1154,18 +1158,18 @@ namespace RentaZo.Project
                                 // from the document's error trace if it has one.
                                 if ( importer is BiLingImporter )
                                 {
-                                    RentaZo.Common.FunctionDumper.FunctionList.Clear();
-                                    RentaZo.Common.FunctionDumper.HasError = false;
+                                    RentaZo.Controls.Diagnostics.FunctionDumper.FunctionList.Clear();
+                                    RentaZo.Controls.Diagnostics.FunctionDumper.HasError = false;
 
                                     if ( fileName.EndsWith( ".after.mbd" ) ) // only dev, fake error
                                     {
-                                        RentaZo.Common.FunctionDumper.HasError = true;
+                                        RentaZo.Controls.Diagnostics.FunctionDumper.HasError = true;
                                     }
 
                                     if ( docInfo.Document._data.ErrorTrace != null && docInfo.Document._data.ErrorTrace.Count > 0 )
                                     {
-                                        RentaZo.Common.FunctionDumper.FunctionList = docInfo.Document._data.ErrorTrace;
-                                        RentaZo.Common.FunctionDumper.HasError = true;
+                                        RentaZo.Controls.Diagnostics.FunctionDumper.FunctionList = docInfo.Document._data.ErrorTrace;
+                                        RentaZo.Controls.Diagnostics.FunctionDumper.HasError = true;
                                     }
                                 }
 
@@ -1179,19 +1183,19 @@ namespace RentaZo.Project
                                 // a full save.
                                 if ( foundDoc == null && foundView == null )
                                 {
-                                    docInfo.Document._data.fullSaveNeeded = true;
+                                    docInfo.Document.SetFullSaveNeeded();
                                 }
 
                                 if ( projectInfo is ProjectDocument )
                                 {
                                     if ( foundDoc != null && ( foundDoc as TranslationDocInfo ).AllSegmentCount != docInfo.Document.Accessor.AllRowCount )
                                     {
-                                        docInfo.Document._data.fullSaveNeeded = true;
+                                        docInfo.Document.SetFullSaveNeeded();
                                     }
 
                                     if ( foundView != null && foundView.AllSegmentCount != docInfo.Document.Accessor.AllRowCount )
                                     {
-                                        docInfo.Document._data.fullSaveNeeded = true;
+                                        docInfo.Document.SetFullSaveNeeded();
                                     }
                                 }
 
@@ -1272,7 +1276,7 @@ namespace RentaZo.Project
             // Bilingual imports can run without it.
             if ( ImportResourceContainer != null )
             {
-                ImportResourceContainer.RefreshSourceSegmentationRules(currentLanguagePair.Source.ShortName);
+                ImportResourceContainer.RefreshSourceSegmentationRules(currentLanguagePair.Source.LangCode);
             }
             else if ( importMode != ImportModeEnum.Bilingual )
             {
@@ -1294,7 +1298,7 @@ namespace RentaZo.Project
             if ( importMode == ImportModeEnum.ImportFolder ) 
             {
                 // folder import. it has its own FileNames sequence columns, etc.
-                ExportPathRule r = ImportResourceContainer.ProjectFolderExportPathRule;
+                ExportPath.ExportPathRule r = ImportResourceContainer.ProjectFolderExportPathRule;
                 // A folder import cannot run without the project's folder export path rule.
                 // Returning true cancels it.
                 if (r == null ) 
@@ -1382,8 +1386,7 @@ namespace RentaZo.Project
                     IDocumentConverter converter = null;
                     if (converterNames != null && !String.IsNullOrEmpty(converterNames[0]))
                     {
-                        DocumentConverterFactory factory = new DocumentConverterFactory();
-                        converter = factory.GetConverterByFilterName(converterNames[0]);
+                        converter = DocumentConverterFactory.GetConverterByFilterName(converterNames[0]);
                     }
 
                     using ( ConverterConfigForm firstDialog = new ConverterConfigForm(filename, converter, projectNameProvider, items.ToArray()) )
@@ -1581,7 +1584,7 @@ namespace RentaZo.Project
             }
 
             // Resumes the GUI event that the constructor suspended.
-            GUIChangeTracker.Instance.ResumeEvent(GUIRefreshGCategories.TranslationDocGUI);
+            GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Document);
         }
 
         /// <summary>
@@ -2187,7 +2190,7 @@ namespace RentaZo.Project
                         // handlers below.
                         ImportPolicyBase.BilingXliffOrigin docType = ImportPolicyBase.VerifyOrigin( fileName, Path.GetExtension( fileName ) );
                         #region Xliff origin is not our own
-                        if ( docType != ImportPolicyBase.BilingXliffOrigin.RentaZo )
+                        if ( docType != ImportPolicyBase.BilingXliffOrigin.RentaZoBiling )
                         {
                             otherLangWithGuidXliff.Add( fileName, new List<object> { Path.GetFileName( fileName ) } );
                             if ( docType == ImportPolicyBase.BilingXliffOrigin.Unknown )
@@ -2269,10 +2272,10 @@ namespace RentaZo.Project
                                     // it cannot run without a user.
                                     if ( Common.Application.GlobalApplicationData.RunningInNonInteractiveEnvironment )
                                         throw new UnexpectedExecutionPathException();
-                                    foundDocViewToUpdate = ProjectContainsView( doc.Value, xliffLangPair.Target.ShortName, out confirmedGuidToUpdateWith, out docNameToUpdate );
+                                    foundDocViewToUpdate = ProjectContainsView( doc.Value, xliffLangPair.Target.LangCode, out confirmedGuidToUpdateWith, out docNameToUpdate );
                                     if ( !foundDocViewToUpdate )
                                     {
-                                        foundDocToUpdate = ProjectContainsTrDocument( doc.Value, xliffLangPair.Target.ShortName, out guidToUpdateDoc, out docNameOfDocViewToUpdate );
+                                        foundDocToUpdate = ProjectContainsTrDocument( doc.Value, xliffLangPair.Target.LangCode, out guidToUpdateDoc, out docNameOfDocViewToUpdate );
                                     }
                                     // Let the guid be empty
                                 }
@@ -2286,7 +2289,7 @@ namespace RentaZo.Project
                                         bool xliffTargetLangIsOk = false;
                                         foreach ( string lang in targetLangCodes )
                                         {
-                                            if ( lang == xliffLangPair.Target.ShortName )
+                                            if ( lang == xliffLangPair.Target.LangCode )
                                             {
                                                 xliffTargetLangIsOk = true;
                                             }
@@ -2295,7 +2298,7 @@ namespace RentaZo.Project
                                         // Documents are grouped as "other language" when the
                                         // source language differs from the project or the target
                                         // language is not one of the project's.
-                                        if ( currentLanguagePair.Source.ShortName != xliffLangPair.Source.ShortName ||
+                                        if ( currentLanguagePair.Source.LangCode != xliffLangPair.Source.LangCode ||
                                             !xliffTargetLangIsOk )
                                         {
                                             // The key joins the file path and the document GUID
@@ -2327,14 +2330,14 @@ namespace RentaZo.Project
                                             // view, the document goes to the group that needs no
                                             // language choice. Otherwise the dialog has to offer
                                             // the view's language pair against the XLIFF's.
-                                            if ( currentLanguagePair.Source.ShortName == xliffLangPair.Source.ShortName &&
-                                                docTargetLang == xliffLangPair.Target.ShortName )
+                                            if ( currentLanguagePair.Source.LangCode == xliffLangPair.Source.LangCode &&
+                                                docTargetLang == xliffLangPair.Target.LangCode )
                                             {
                                                 otherViewWithoutGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.View, docNameToUpdate, new Language( docTargetLang ) } );
                                             }
                                             else
                                             {
-                                                otherViewGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.View, docNameToUpdate, new LanguagePair( new Language( currentLanguagePair.Source.ShortName ), new Language( docTargetLang ) ), xliffLangPair } );
+                                                otherViewGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.View, docNameToUpdate, new LanguagePair( new Language( currentLanguagePair.Source.LangCode ), new Language( docTargetLang ) ), xliffLangPair } );
                                             }
                                         }
                                         else
@@ -2344,21 +2347,21 @@ namespace RentaZo.Project
                                             // update then goes to that view instead of creating a
                                             // new document.
                                             docGuidToUpdate = confirmedGuidToUpdateWith;
-                                            otherDocWithoutGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.View, docNameToUpdate, new Language( xliffLangPair.Target.ShortName ), docGuidToUpdate } );
+                                            otherDocWithoutGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.View, docNameToUpdate, new Language( xliffLangPair.Target.LangCode ), docGuidToUpdate } );
                                         }
                                     }
                                     else
                                     {
                                         if ( !guidLess )
                                         {
-                                            if ( currentLanguagePair.Source.ShortName == xliffLangPair.Source.ShortName &&
-                                                targetLangOfDocViewToUpdate == xliffLangPair.Target.ShortName )
+                                            if ( currentLanguagePair.Source.LangCode == xliffLangPair.Source.LangCode &&
+                                                targetLangOfDocViewToUpdate == xliffLangPair.Target.LangCode )
                                             {
                                                 otherViewWithoutGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.Document, docNameOfDocViewToUpdate, new Language( targetLangOfDocViewToUpdate ) } );
                                             }
                                             else
                                             {
-                                                otherViewGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.Document, docNameOfDocViewToUpdate, new LanguagePair( new Language( currentLanguagePair.Source.ShortName ), new Language( targetLangOfDocViewToUpdate ) ), xliffLangPair } );
+                                                otherViewGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.Document, docNameOfDocViewToUpdate, new LanguagePair( new Language( currentLanguagePair.Source.LangCode ), new Language( targetLangOfDocViewToUpdate ) ), xliffLangPair } );
                                             }
                                         }
                                         else
@@ -2366,7 +2369,7 @@ namespace RentaZo.Project
                                             // As with views, a GUID-less document matched by name
                                             // takes the GUID of the existing document.
                                             docGuidToUpdate = guidToUpdateDoc;
-                                            otherDocWithoutGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.Document, docNameOfDocViewToUpdate, new Language( xliffLangPair.Target.ShortName ), docGuidToUpdate } );
+                                            otherDocWithoutGuidXliff.Add( fileName + "#id:#" + docGuidToUpdate.ToString(), new List<object> { Path.GetFileName( fileName ), doc.Value, BilingDocType.Document, docNameOfDocViewToUpdate, new Language( xliffLangPair.Target.LangCode ), docGuidToUpdate } );
                                         }
                                     }
                                 }
@@ -2390,21 +2393,21 @@ namespace RentaZo.Project
                                             if ( Common.Application.GlobalApplicationData.RunningInNonInteractiveEnvironment )
                                                 throw new UnexpectedExecutionPathException();
                                             // XLIFF + NOT_PART (GUID/WITHOUT_GUID)
-                                            if ( currentLanguagePair.Source.ShortName == xliffLangPair.Source.ShortName ) // semi-compatible
+                                            if ( currentLanguagePair.Source.LangCode == xliffLangPair.Source.LangCode ) // semi-compatible
                                             {
-                                                if ( currentTargetLang == xliffLangPair.Target.ShortName )
+                                                if ( currentTargetLang == xliffLangPair.Target.LangCode )
                                                 {
                                                     // Import/Update to current target lang without a special check
                                                     if ( !guidLess )
                                                     {
-                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false ) );
+                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false ) );
                                                     }
                                                     else
                                                     {
                                                         // A GUID-less XLIFF document being imported as new
                                                         // gets a fresh GUID, so it cannot collide with an
                                                         // existing one.
-                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false, Guid.NewGuid() ) );
+                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false, Guid.NewGuid() ) );
                                                     }
                                                 }
                                                 else
@@ -2412,7 +2415,7 @@ namespace RentaZo.Project
                                                     bool xliffTargetLangIsOk = false;
                                                     foreach ( string lang in targetLangCodes )
                                                     {
-                                                        if ( lang == xliffLangPair.Target.ShortName )
+                                                        if ( lang == xliffLangPair.Target.LangCode )
                                                         {
                                                             xliffTargetLangIsOk = true;
                                                         }
@@ -2425,11 +2428,11 @@ namespace RentaZo.Project
                                                         {
                                                             if ( !guidLess )
                                                             {
-                                                                bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false ) );
+                                                                bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false ) );
                                                             }
                                                             else
                                                             {
-                                                                bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false, Guid.NewGuid() ) );
+                                                                bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false, Guid.NewGuid() ) );
                                                             }
                                                         }
                                                         else
@@ -2462,13 +2465,13 @@ namespace RentaZo.Project
                                             bool xliffTargetLangIsOk = false;
                                             foreach ( string lang in targetLangCodes )
                                             {
-                                                if ( lang == xliffLangPair.Target.ShortName )
+                                                if ( lang == xliffLangPair.Target.LangCode )
                                                 {
                                                     xliffTargetLangIsOk = true;
                                                 }
                                             }
 
-                                            if ( currentLanguagePair.Source.ShortName == xliffLangPair.Source.ShortName && xliffTargetLangIsOk ) // semi-compatible
+                                            if ( currentLanguagePair.Source.LangCode == xliffLangPair.Source.LangCode && xliffTargetLangIsOk ) // semi-compatible
                                             {
                                                 message = string.Format( RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.AllLang.NotPart.Match.MessageBox.Message" ), xliffLangPair.Target.LongName );
                                                 // The confirmation is bypassed when automatic import
@@ -2478,11 +2481,11 @@ namespace RentaZo.Project
                                                 {
                                                     if ( !guidLess )
                                                     {
-                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false ) );
+                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false ) );
                                                     }
                                                     else
                                                     {
-                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false, Guid.NewGuid() ) ); // "Xliff Issue"
+                                                        bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false, Guid.NewGuid() ) ); // "Xliff Issue"
                                                     }
                                                 }
                                                 else
@@ -2521,7 +2524,7 @@ namespace RentaZo.Project
                                                 // own language.
                                                 if ( currentTargetLang == docTargetLang )
                                                 {
-                                                    if ( xliffLangPair.Target.ShortName == docTargetLang )
+                                                    if ( xliffLangPair.Target.LangCode == docTargetLang )
                                                     {
                                                         message = RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.SelectedLang.View.Match.MessageBox.Message" );
                                                     }
@@ -2532,7 +2535,7 @@ namespace RentaZo.Project
                                                 }
                                                 else
                                                 {
-                                                    if ( xliffLangPair.Target.ShortName == docTargetLang )
+                                                    if ( xliffLangPair.Target.LangCode == docTargetLang )
                                                     {
                                                         message = string.Format( RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.SelectedLang.View.Different.MessageBox.Message" ), new Language( docTargetLang ).LongName );
                                                     }
@@ -2554,7 +2557,7 @@ namespace RentaZo.Project
                                             }
                                             else
                                             {
-                                                if ( currentTargetLang == xliffLangPair.Target.ShortName )
+                                                if ( currentTargetLang == xliffLangPair.Target.LangCode )
                                                 {
                                                     message = RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.SelectedLang.View.Match.WithoutGuid.MessageBox.Message" );
                                                 }
@@ -2567,7 +2570,7 @@ namespace RentaZo.Project
                                                 {
                                                     // A GUID-less XLIFF updates the view found by name,
                                                     // using that view's GUID.
-                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false, confirmedGuidToUpdateWith ) );
+                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false, confirmedGuidToUpdateWith ) );
                                                 }
                                                 else
                                                 {
@@ -2580,7 +2583,7 @@ namespace RentaZo.Project
                                         {
                                             if ( !guidLess )
                                             {
-                                                if ( docTargetLang == xliffLangPair.Target.ShortName )
+                                                if ( docTargetLang == xliffLangPair.Target.LangCode )
                                                 {
                                                     message = string.Format( RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.AllLang.View.Different.MessageBox.Message" ), new Language( docTargetLang ).LongName );
                                                 }
@@ -2604,7 +2607,7 @@ namespace RentaZo.Project
                                                 message = string.Format( RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.AllLang.View.Different.WithoutGuid.MessageBox.Message" ), new Language( docTargetLang ).LongName );
                                                 if ( showMessageBoxFromBackgroundThread( message, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1 ) == DialogResult.Yes )
                                                 {
-                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false, confirmedGuidToUpdateWith ) );
+                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false, confirmedGuidToUpdateWith ) );
                                                 }
                                                 else
                                                 {
@@ -2636,7 +2639,7 @@ namespace RentaZo.Project
                                                 // Table statement here first is the Lang check for Match
                                                 if ( currentTargetLang == targetLangOfDocViewToUpdate )
                                                 {
-                                                    if ( xliffLangPair.Target.ShortName == targetLangOfDocViewToUpdate )
+                                                    if ( xliffLangPair.Target.LangCode == targetLangOfDocViewToUpdate )
                                                     {
                                                         message = RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.SelectedLang.Doc.Match.MessageBox.Message" );
                                                     }
@@ -2647,7 +2650,7 @@ namespace RentaZo.Project
                                                 }// Second: different lang check for error message
                                                 else
                                                 {
-                                                    if ( xliffLangPair.Target.ShortName == targetLangOfDocViewToUpdate )
+                                                    if ( xliffLangPair.Target.LangCode == targetLangOfDocViewToUpdate )
                                                     {
                                                         message = string.Format( RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.SelectedLang.Doc.Different.MessageBox.Message" ), new Language( targetLangOfDocViewToUpdate ).LongName );
                                                     }
@@ -2668,7 +2671,7 @@ namespace RentaZo.Project
                                             }
                                             else
                                             {
-                                                if ( currentTargetLang == xliffLangPair.Target.ShortName )
+                                                if ( currentTargetLang == xliffLangPair.Target.LangCode )
                                                 {
                                                     message = RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.SelectedLang.Doc.Match.WithoutGuid.MessageBox.Message" );
                                                 }
@@ -2678,7 +2681,7 @@ namespace RentaZo.Project
                                                 }
                                                 if ( showMessageBoxFromBackgroundThread(message, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1 ) == DialogResult.Yes)
                                                 {                                            
-                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false, guidToUpdateDoc ) );
+                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false, guidToUpdateDoc ) );
                                                 }
                                                 else
                                                 {
@@ -2691,7 +2694,7 @@ namespace RentaZo.Project
                                         {
                                             if ( !guidLess )
                                             {
-                                                if ( targetLangOfDocViewToUpdate == xliffLangPair.Target.ShortName )
+                                                if ( targetLangOfDocViewToUpdate == xliffLangPair.Target.LangCode )
                                                 {
                                                     message = string.Format( RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.AllLang.Doc.Different.MessageBox.Message" ), new Language( targetLangOfDocViewToUpdate ).LongName );
                                                 }
@@ -2718,7 +2721,7 @@ namespace RentaZo.Project
                                                 message = string.Format( RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.AllLang.Doc.Different.WithoutGuid.MessageBox.Message" ), xliffLangPair.Target );
                                                 if ( showMessageBoxFromBackgroundThread(message, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1 ) == DialogResult.Yes)
                                                 {
-                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.ShortName, false, guidToUpdateDoc ) );
+                                                    bilingualImportSettings.AddOrUpdateSettings( fileName, new BiLingualImportSettings( xliffLangPair.Target.LangCode, false, guidToUpdateDoc ) );
                                                 }
                                                 else
                                                 {
@@ -2900,7 +2903,7 @@ namespace RentaZo.Project
                                     {
                                         foreach ( IDocumentInfo ti in TranslationInfos )
                                         {
-                                            if ( ti is TranslationDocInfo && GetDocument(foundView).ContainsDoc( ti as TranslationDocInfo ) )
+                                            if ( ti is TranslationDocInfo && GetDocument(foundView).ViewInfo.MemberDocuments.Contains( ti.DocumentGuid ) )
                                             {
                                                 CloseDocument( ti );
                                             }
@@ -2911,7 +2914,7 @@ namespace RentaZo.Project
                                         // is skipped after the message.
                                         if ( GetDocument(foundView).FullRowCount != docInfo.Document.FullRowCount )
                                         {
-                                            notValidDocRtf.Add( fileName, new List<object> { Path.GetFileName( fileName ), RtfImportProblem.DifferentSegCount, foundView.Name, foundView.TargetLangCode } );
+                                            notValidDocRtf.Add( fileName, new List<object> { Path.GetFileName( fileName ), RtfImportProblem.DifferentSegCount, foundView.DisplayName, foundView.TargetLangCode } );
                                             if ( lDocsRtf.Count == 1 )
                                             {
                                                 if ( currentTargetLang != null && currentTargetLang == foundView.TargetLangCode )
@@ -2946,7 +2949,7 @@ namespace RentaZo.Project
                                             // be imported, if the user confirms.
                                             if ( !GetDocument(foundView).SourceSegmentMatchByContent( docInfo.Document ) )
                                             {
-                                                segmentMismatchRtf.Add( fileName, new List<object> { Path.GetFileName( fileName ), foundViewForMatchGuid ? BilingDocType.View : BilingDocType.Document, new Language( foundView.TargetLangCode ), foundView.Name } );
+                                                segmentMismatchRtf.Add( fileName, new List<object> { Path.GetFileName( fileName ), foundViewForMatchGuid ? BilingDocType.View : BilingDocType.Document, new Language( foundView.TargetLangCode ), foundView.DisplayName } );
                                                 if ( lDocsRtf.Count == 1 )
                                                 {
                                                     if ( currentTargetLang != null && currentTargetLang == foundView.TargetLangCode )
@@ -2985,7 +2988,7 @@ namespace RentaZo.Project
                                             }
                                             else // View found and can be updated.
                                             {
-                                                otherViewValidRtf.Add( fileName, new List<object> { Path.GetFileName( fileName ), foundViewForMatchGuid ? BilingDocType.View : BilingDocType.Document, new Language( foundView.TargetLangCode ), foundView.Name } );
+                                                otherViewValidRtf.Add( fileName, new List<object> { Path.GetFileName( fileName ), foundViewForMatchGuid ? BilingDocType.View : BilingDocType.Document, new Language( foundView.TargetLangCode ), foundView.DisplayName } );
                                                 if ( lDocsRtf.Count == 1 )
                                                 {
                                                     if ( !isSelectedLangMode )
@@ -3182,7 +3185,7 @@ namespace RentaZo.Project
                                         }
                                         else
                                         {
-                                            otherViewTwoColumnRtf.Add( fileName + "#mq#" + doc.Key, new List<object> { Path.GetFileName( fileName ), foundDevViewToUpdate ? BilingDocType.View : BilingDocType.Document, new Language( foundDoc.TargetLangCode ), foundDoc.Name } );
+                                            otherViewTwoColumnRtf.Add( fileName + "#mq#" + doc.Key, new List<object> { Path.GetFileName( fileName ), foundDevViewToUpdate ? BilingDocType.View : BilingDocType.Document, new Language( foundDoc.TargetLangCode ), foundDoc.DisplayName } );
                                         }
                                     continue; // no need to check the rest
                                 }
@@ -3374,7 +3377,7 @@ namespace RentaZo.Project
                     List<string> ownXliffs = new List<string>();
                     foreach ( string xliffFile in bilXliffCollection )
                     {
-                        if ( ImportPolicyBase.VerifyOrigin( xliffFile, Path.GetExtension( xliffFile ) ) == ImportPolicyBase.BilingXliffOrigin.RentaZo )
+                        if ( ImportPolicyBase.VerifyOrigin( xliffFile, Path.GetExtension( xliffFile ) ) == ImportPolicyBase.BilingXliffOrigin.RentaZoBiling )
                         {
                             // Refused XLIFFs are marked as skipped and listed in one warning. The
                             // rest of the batch continues.
@@ -3600,7 +3603,7 @@ namespace RentaZo.Project
 
             // The target language is set before computing the export path, because GetExportPath
             // evaluates the rule with currentLanguagePair.
-            currentLanguagePair.Target = new Language( targetLang ); // needed for getting exportpath based on projectnames
+            currentLanguagePair = new LanguagePair( currentLanguagePair.Source, new Language( targetLang ) ); // needed for getting exportpath based on projectnames
             string exportPath = GetExportPath( docNameToShow, currentLanguagePair, documentImportTasks[ fileIndex ].ConverterName );
 
             Guid createdGuid = AddTranslationDocInfoForTargetLang( (TranslationDocInfo) impRes.TranslationDocInfo, targetLang, exportPath );
@@ -3807,7 +3810,7 @@ namespace RentaZo.Project
         {
             string noMoreErrorMessages = RentaZoResourceManager.Instance.GetString( "BilingualImport.XliffImport.SyntaxError" );
             noMoreErrorMessages = string.Format( noMoreErrorMessages, fileName, xmle.Message );
-            base.AddInfo( noMoreErrorMessages, true );
+            signalWarning( noMoreErrorMessages );
             // A syntax error is reported once as progress info, and the file is skipped.
             documentImportTasks[ items.IndexOf( fileName ) ].Skip = true;
         }

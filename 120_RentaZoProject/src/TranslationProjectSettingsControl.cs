@@ -26,6 +26,9 @@ namespace RentaZo.Project
 
 		public delegate void DocumentListChangedDelegate();
 
+		/// <summary>What ProjectTranslationsControl raises when its command states need updating (written from that caller).</summary>
+		public delegate void OnNeedUpdateCommandUI();
+
 		/// <summary>Raised after documents were imported.</summary>
 		public event DocumentListChangedDelegate DocumentListChanged;
 
@@ -39,6 +42,12 @@ namespace RentaZo.Project
 
 		/// <summary>The list shows the documents of the selected target language or of all.</summary>
 		protected LanguageMode languageMode = LanguageMode.SelectedLang;
+
+		/// <summary>Set by ProjectTranslationsControl when the language mode of the page changes (written from that caller).</summary>
+		public LanguageMode LanguageMode
+		{
+			set { languageMode = value; }
+		}
 
 		public TranslationProjectSettingsControl()
 		{
@@ -68,8 +77,33 @@ namespace RentaZo.Project
 		}
 
 		/// <summary>The documents selected in the list, null when none is.</summary>
-		protected ProjectTranslationDocumentInfo[] SelectedTranslationDocuments =>
+		public ProjectTranslationDocumentInfo[] SelectedTranslationDocuments =>
 			lvDocuments.SelectedItems.Count == 0 ? null : lvDocuments.SelectedItems.Cast<ListViewItem>().Select(i => (ProjectTranslationDocumentInfo)i.Tag).ToArray();
+
+		/// <summary>The selected documents as ProjectTranslationsControl hands them on; the list holds whole documents, no divisions.</summary>
+		public RentaZo.CoreStructures.IDocumentInfo[] SelectedDocumentsAndDivisions => SelectedTranslationDocuments;
+
+		/// <summary>The selected documents to deliver, each whole (no divisions), as LocalProjectSourceFilesControl builds them.</summary>
+		public LocalCopyDeliveryItem[] LocalCopyDeliveryItems =>
+			SelectedTranslationDocuments?.Select(d => new LocalCopyDeliveryItem { DocInfo = d, Divisions = null }).ToArray();
+
+		/// <summary>Selects the document of this name and target language (ProjectTranslationsControl.GoToDocument).</summary>
+		public void SelectDocument(string documentName, string langIsoCode)
+		{
+			foreach (ListViewItem item in lvDocuments.Items)
+			{
+				var info = (ProjectTranslationDocumentInfo)item.Tag;
+				item.Selected = info.Name == documentName && info.TargetLangCode == langIsoCode;
+				if (item.Selected)
+					item.EnsureVisible();
+			}
+		}
+
+		/// <summary>Refreshes the list when its page is shown (ProjectTranslationsControl.UpdateOnShown).</summary>
+		public void UpdateOnShown()
+		{
+			FillTranslationList();
+		}
 
 		/// <summary>The commands of the link bar; the list alone has none.</summary>
 		protected virtual void AddCommands(ProjectDocument doc)

@@ -64,6 +64,10 @@ namespace RentaZo.TranslationEnvironment
         // A raw project (no documents imported yet), which 120's project list row shows with its own icon (own value, numbered after the last).
         Raw = 30,
         // A translation memory project, which 120's older BackupProjectController leaves out of a backup (own value, numbered after the last).
-        TranslationMemoryProject = 31
+        TranslationMemoryProject = 31,
+        // 120's older project list (ManageProjectsControl): a local project made from a TM export, which may be published like
+        // a local one, and a server project from an incompatible older server, which cannot be opened (own values, numbered after the last).
+        TmJson = 32,
+        OldServerBadVersion = 33
     }
 }

@@ -8,7 +8,7 @@ namespace RentaZo.QA
 	/// Holds the language pair, configuration and services that checkers need for one QA run. Any
 	/// service may be null, so checkers must cope with a missing one.
 	/// </summary>
-	public class QAEnvironment
+	public class QAEnvironment : IInfoProviderEnvironment
 	{
 		private LanguagePair lp;
 		private QAConfigurations qaConfig;

@@ -5,7 +5,7 @@ using RentaZo.Application;
 using RentaZo.Common;
 using RentaZo.Project;
 using RentaZo.Translation;
-using Scope = RentaZo.Project.ScopeManager.Scope;
+using Scope = RentaZo.Project.Scope;
 
 namespace RentaZo.QA
 {
@@ -47,7 +47,7 @@ namespace RentaZo.QA
 			if (DialogResult.OK == scopeSelection.DialogResult)
 			{
 				scope = scopeSelection.Scope;
-				proceedToResolvingAutomatically = scopeSelection.proceedToResolvingAutomatically;
+				proceedToResolvingAutomatically = scopeSelection.ProceedToResolving;
 			}
 			else
 			{
@@ -71,13 +71,13 @@ namespace RentaZo.QA
 			{
 				// These scopes operate on the active translation document, so they cannot be used
 				// without one.
-				if (Scope.Selection == scope || Scope.Document == scope || Scope.Paragraph == scope)
+				if (Scope.Selection == scope || Scope.ActiveDocument == scope || Scope.FromCursor == scope)
 				{
 					throw new System.ArgumentException("Bad scope, no active translation document present!", "scope");
 				}
 			}
 
-			if (Scope.TM == scope && null == scopeSelection.tmDirectEditHandler)
+			if (Scope.TM == scope && null == scopeSelection.TMDirectEditHandler)
 			{
 				throw new System.ApplicationException("TM direct edit session is invalid!");
 			}
@@ -89,17 +89,17 @@ namespace RentaZo.QA
 
 			if (Scope.TM == scopeSelection.Scope)
 			{
-				SegmentInfoProviderService.Instance.tmDirectEditHandler = scopeSelection.tmDirectEditHandler;
-				SegmentInfoProviderService.Instance.tmInfo = scopeSelection.tmInfo;
+				SegmentInfoProviderService.Instance.tmDirectEditHandler = scopeSelection.TMDirectEditHandler;
+				SegmentInfoProviderService.Instance.tmInfo = scopeSelection.TMInfo;
 
 				// Without a project there are no project languages, so the source and target
 				// options come from the TM's language pair.
 				if (!isDocumentOpen)
 				{
 					QAModule.QAConfiguration.SourceLangOptions = QAModule.QAConfiguration.
-						GetLanguageConfiguration(scopeSelection.tmInfo.LanguagePair.Source.ShortName);
+						GetLanguageConfiguration(scopeSelection.TMInfo.LanguagePair.Source.LangCode);
 					QAModule.QAConfiguration.TargetLangOptions = QAModule.QAConfiguration.
-						GetLanguageConfiguration(scopeSelection.tmInfo.LanguagePair.Target.ShortName);
+						GetLanguageConfiguration(scopeSelection.TMInfo.LanguagePair.Target.LangCode);
 				}
 			}
 
@@ -112,11 +112,11 @@ namespace RentaZo.QA
 				if (scope == Scope.TM)
 				{
 					ResolveErrorsWarningsController.ExecuteResolveErrorsWarningsOnTM(
-						scopeSelection.tmDirectEditHandler, scopeSelection.tmInfo);
+						scopeSelection.TMDirectEditHandler, scopeSelection.TMInfo);
 				}
 				else
 				{
-					ResolveErrorsWarningsController.ExecuteResolveErrorsWarnings(scope);
+					ResolveErrorsWarningsController.ExecuteResolveErrorsWarnings(scope, false, RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.IncludeLockedRowsinQA);
 				}
 			}
 

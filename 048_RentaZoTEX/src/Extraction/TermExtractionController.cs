@@ -8,14 +8,10 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.Common.Job;
-using RentaZo.Common.Job.Caches;
-using RentaZo.Common.ProjectStatistics;
 using RentaZo.Common.Resources;
 using RentaZo.Controls.Job;
-using RentaZo.DocumentModel;
 using RentaZo.CoreStructures;
 using RentaZo.Common.LightResources.Stopwords;
-using RentaZo.Common.TransTips.Comprehensive;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase;
 using RentaZo.TEX;
@@ -554,7 +550,7 @@ namespace RentaZo.TEX.Extraction
                     cwords.Add(w);
                     // Matched on the normalised word; the item found decides whether the word
                     // blocks an expression at the start, the end or in between.
-                    if ((stopwords != null) && stopwords.Contains(w, false, ref foundstopwd))
+                    if ((stopwords != null) && stopwords.Contains(w, false, out foundstopwd))
                     {
                         cstopword.Add(foundstopwd);
                     }

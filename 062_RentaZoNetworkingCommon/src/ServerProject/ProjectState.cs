@@ -14,6 +14,9 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// Project is wrapped up, you can't do anything to project documents (in/without package),
 		/// project assignments, or publish project.
 		/// </summary>
-		WrappedUp = 1
+		WrappedUp = 1,
+
+		// 120's older project list (ManageProjectsControl): a server project still waiting for its resources, which cannot be wrapped up yet (an own value).
+		AssignResources = 2
 	}
 }

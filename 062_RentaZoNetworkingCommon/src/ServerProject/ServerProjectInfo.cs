@@ -43,6 +43,8 @@ namespace RentaZo.Networking.Common.ServerProject
         public string ClientID { get => client; set { client = value; setPropertyChanged(nameof(ClientID)); } }
         public string ProjectID { get => project; set { project = value; setPropertyChanged(nameof(ProjectID)); } }
         public DateTime Deadline { get => deadline; set { deadline = value; setPropertyChanged(nameof(Deadline)); } }
+        // Written from its caller (120's older project list and recycle bin): when the project was closed (moved to the recycle bin); DateTime.MinValue while open.
+        public DateTime TimeClosed { get => timeClosed; set => timeClosed = value; }
         public Guid ForumGuid { get => forumGuid; set => forumGuid = value; }
         public bool EnableComm { get => enableComm; set { enableComm = value; setPropertyChanged(nameof(EnableComm)); } }
         public bool IsDistributed { get => isDistributed; set => isDistributed = value; }

@@ -14,6 +14,44 @@ namespace RentaZo.Project.LogicAndData
     public static class BackupHelper
     {
         /// <summary>
+        /// Written from its caller (the older project list, ManageProjectsControl, before it offers a backup): whether the
+        /// selected projects' resources can be backed up, checked as the built BackupProjectController checks them.
+        /// </summary>
+        public static bool ResourcesAreReady(List<RentaZo.Project.ManageProjects.ProjectDislayedRecord> records)
+        {
+            var items = records.Select(r => new RentaZo.Project.ProjectList.ProjectItemViewModel(r.GetInfo())).ToList();
+            return new BackupProjectController(null, items).ResourcesAreReady(items);
+        }
+
+        /// <summary>
+        /// Written from its caller (the older project list, ManageProjectsControl, when a backup cannot start): the names of
+        /// the selected projects' local memories, term bases and corpora whose folders are missing, each once.
+        /// </summary>
+        public static List<string> GetProblematicResourceNames(List<RentaZo.Project.ManageProjects.ProjectDislayedRecord> records)
+        {
+            var names = new List<string>();
+            foreach (var record in records)
+            {
+                string mprFile = System.IO.Path.Combine(record.GetInfo().ProjectFolderFullPath, record.Name) + ".mpr";
+                if (!System.IO.File.Exists(mprFile))
+                    continue;
+                RentaZo.Project.ProjectInfo pi;
+                using (var reader = new System.IO.StreamReader(mprFile))
+                    pi = (RentaZo.Project.ProjectInfo)new System.Xml.Serialization.XmlSerializer(typeof(RentaZo.Project.ProjectInfo)).Deserialize(reader);
+                foreach (RentaZo.TranslationMemory.Common.TMProjectInfo tm in pi.TMProjectInfos)
+                    if (tm.GlobalInfo.IsLocal() && !System.IO.Directory.Exists(tm.GlobalInfo.Directory) && !names.Contains(tm.GlobalInfo.Name))
+                        names.Add(tm.GlobalInfo.Name);
+                foreach (RentaZo.Termbase.Common.TBProjectInfo tb in pi.TBProjectInfos)
+                    if (tb.GlobalInfo.IsLocal() && !System.IO.Directory.Exists(tb.GlobalInfo.Directory) && !names.Contains(tb.GlobalInfo.Name))
+                        names.Add(tb.GlobalInfo.Name);
+                foreach (var corpus in pi.RDProjectInfos.CorpusList)
+                    if (corpus.IsLocal() && !System.IO.Directory.Exists(corpus.FullPath) && !names.Contains(corpus.Name))
+                        names.Add(corpus.Name);
+            }
+            return names;
+        }
+
+        /// <summary>
         /// Adds the guids of the light resources of the given type that the project's options file refers to
         /// (written from its callers: BackupProjectJob; as BackupProjectController's own fillTheLightResourceGUIDs). No file adds nothing.
         /// </summary>

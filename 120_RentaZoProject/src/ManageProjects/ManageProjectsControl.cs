@@ -20,12 +20,9 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.Grids;
 using RentaZo.Migration;
-using RentaZo.Migration.ProjectPackage;
-using RentaZo.Migration.ProjectPackage.PackageManifest;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.PackageHub;
 using RentaZo.Networking.Common.ServerProject;
-using RentaZo.Networking.LanguageTerminal.Client.Client;
 using RentaZo.Project;
 using RentaZo.Project.Dialogs;
 using RentaZo.Project.Dialogs.ArchiveProject;
@@ -33,10 +30,8 @@ using RentaZo.Project.Dialogs.LanguageTerminal;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.LogicAndData.LanguageTerminal;
 using RentaZo.Project.ManageProjects;
-using RentaZo.Project.ProjectEvents.PackageHubIntegration;
 using RentaZo.Project.RestoreFromBackupWizard;
 using RentaZo.Project.ServerProject;
-using RentaZo.Project.ServerProject.CreatingProject;
 using RentaZo.Project.ServerProject.PackageHub;
 using RentaZo.Project.ServerProject.PublishProject;
 using RentaZo.Security;
@@ -45,9 +40,12 @@ using RentaZo.TranslationEnvironment;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 
-using RentaZo.Project.LogicAndData.Recently;
 using RentaZo.TranslationMemory.Common;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
+using RentaZo.Common.Activation;
+using EditionType = RentaZo.Activator.Common.Edition.EditionTypes;
+using DashboardControl = RentaZo.Project.TabDocuments.Dashboard.DashboardControl;
+using ProjectCreateFormOpenContext = RentaZo.Project.LogicAndData.LanguageTerminal.LTImportFormOpenContext;
 
 namespace RentaZo.Project.ManageProjects {
     [RentaZoLocalized]
@@ -160,7 +158,7 @@ namespace RentaZo.Project.ManageProjects {
             Edition serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
             // Editions are compared by their numeric enum order. Only editions ranked above
             // LightNetwork count as having enterprise server features.
-            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.LightNetwork;
+            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.TeamLocal;
 
             List<ProjectDislayedRecord> list = SelectedRecords;
             bool hasSelection = list.Count > 0;
@@ -201,11 +199,11 @@ namespace RentaZo.Project.ManageProjects {
             linkCommandControl1.Commands["ImportSDLPackage"].Visible = UserApplicationData.Instance.RibbonShowLinks;
             linkCommandControl1.Commands["ImportTIPPPackage"].Visible = UserApplicationData.Instance.RibbonShowLinks;
             // LT location: every link command stays disabled.
-            if (ServerURL == Defines.LanguageTerminalServerUrl)
+            if (Defines.IsLanguageTerminalUrl(ServerURL))
                 return;
             // A remote server with no active session leaves everything disabled. This is the
             // not-logged-in case.
-            if (ServerURL != Defines.LocalServerUrl && ClientSessionManager.Instance.GetActiveServerInfo(ServerURL) == null)//not logged in
+            if (ServerURL != Defines.MyComputerUrl && ClientSessionManager.Instance.GetServerInfo(ServerURL) == null)//not logged in
                 return;
 
             linkCommandControl1.Commands["CheckoutServerProject"].Enabled = true;
@@ -216,23 +214,23 @@ namespace RentaZo.Project.ManageProjects {
             linkCommandControl1.Commands["RestoreFromBackup"].Enabled = false;
 
             // A user with any sub-vendor type on a remote server cannot create remote projects.
-            bool draftOrOffline = ServerURL != Defines.LocalServerUrl && ClientSessionManager.Instance.GetActiveServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
+            bool draftOrOffline = ServerURL != Defines.MyComputerUrl && ClientSessionManager.Instance.GetServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
             // The active session is read here without a null check. For a remote URL, the return
             // above has already ruled out a missing session.
-            bool recycleDraft = selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft && 
-                ClientSessionManager.Instance.GetActiveServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
+            bool recycleDraft = selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote && 
+                ClientSessionManager.Instance.GetServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
 
             linkCommandControl1.Commands["OpenManage"].SetCaptions(
-                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft ? 
+                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote ? 
                 RentaZoResourceManager.Instance.GetString("ManageProjectsControl.Commands.Link.Manage") : RentaZoResourceManager.Instance.GetString("ManageProjectsControl.Commands.Link.Open"),
-                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft ?
+                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote ?
                 RentaZoResourceManager.Instance.GetTrickyString("Commands.Manage") : RentaZoResourceManager.Instance.GetTrickyString("Commands.Open"));
             // Hide applies only to a single selected project in the local list.
-            linkCommandControl1.Commands["Hide"].Enabled = (hasSelection && !multiselection && ServerURL == RentaZo.CoreStructures.ProjectInfo.LocalServerUrl);
-            if (hasSelection && !multiselection && ServerURL == RentaZo.CoreStructures.ProjectInfo.LocalServerUrl) {
+            linkCommandControl1.Commands["Hide"].Enabled = (hasSelection && !multiselection && ServerURL == Defines.MyComputerUrl);
+            if (hasSelection && !multiselection && ServerURL == Defines.MyComputerUrl) {
                 // A Draft whose remote info has a closed time is already hidden, so the command
                 // switches to Unhide.
-                bool unhide = selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft && list[0].GetInfo().RemoteProjectInfo.TimeClosed.HasValue;
+                bool unhide = selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote && list[0].GetInfo().RemoteProjectInfo.TimeClosed.HasValue;
                 linkCommandControl1.Commands["Hide"].SetCaptions(unhide ? RentaZoResourceManager.Instance.GetString("ManageProjectsControl.Commands.Link.UnHide") : RentaZoResourceManager.Instance.GetString("ManageProjectsControl.Commands.Link.Hide"), unhide ? RentaZoResourceManager.Instance.GetTrickyString("Commands.UnHide") : RentaZoResourceManager.Instance.GetTrickyString("Commands.Hide"));
             }
 
@@ -240,20 +238,20 @@ namespace RentaZo.Project.ManageProjects {
             linkCommandControl1.Commands["OpenManage"].Enabled = hasSelection && !multiselection;
             linkCommandControl1.Commands["NewProject"].Enabled = true;
             linkCommandControl1.Commands["NewProjectFromTemplate"].Enabled = true;
-            linkCommandControl1.Commands["CreateRemote"].Enabled = enterpriseServerAvailable && (ServerURL != Defines.LocalServerUrl) && !draftOrOffline;
-            linkCommandControl1.Commands["CreateRemoteFromTemplate"].Enabled = enterpriseServerAvailable && (ServerURL != Defines.LocalServerUrl) && !draftOrOffline;
+            linkCommandControl1.Commands["CreateRemote"].Enabled = enterpriseServerAvailable && (ServerURL != Defines.MyComputerUrl) && !draftOrOffline;
+            linkCommandControl1.Commands["CreateRemoteFromTemplate"].Enabled = enterpriseServerAvailable && (ServerURL != Defines.MyComputerUrl) && !draftOrOffline;
 
 
             // Publishing needs one selected project of a type that exists only locally: Local,
             // Transit or TmJson.
             linkCommandControl1.Commands["PublishOnServer"].Enabled = hasSelection && enterpriseServerAvailable == true && (
                 selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Local ||
-                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Transit || selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.TmJson) && !multiselection;
+                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Handoff || selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.TmJson) && !multiselection;
             linkCommandControl1.Commands["Rename"].Enabled = hasSelection && !multiselection;
 
             // Cloning is offered only for a single Draft, and only when the server is at least
             // version 4.2.0.
-            linkCommandControl1.Commands["CloneProject"].Enabled = (hasSelection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft && ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(4, 2, 0), this.serverConnectControl.ServerAddress) && !multiselection);
+            linkCommandControl1.Commands["CloneProject"].Enabled = (hasSelection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote && ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(4, 2, 0), this.serverConnectControl.ServerAddress) && !multiselection);
             // Sub-vendor users cannot move their Draft projects to the recycle bin.
             linkCommandControl1.Commands["MoveToRecycleBin"].Enabled = hasSelection && !recycleDraft;
             linkCommandControl1.Commands["ViewRecycleBin"].Enabled = true;
@@ -262,19 +260,19 @@ namespace RentaZo.Project.ManageProjects {
             // projects is allowed only there.
             bool server = (serverConnectControl.ServerAddress == "local client");
             linkCommandControl1.Commands["BackupSelected"].Enabled = hasSelection ? server : false;
-            linkCommandControl1.Commands["ImportTIPPPackage"].Enabled = ServerURL == Defines.LocalServerUrl;
-            linkCommandControl1.Commands["RestoreFromBackup"].Enabled = ServerURL == Defines.LocalServerUrl;
-            linkCommandControl1.Commands["ReadOnlyCheckOut"].Enabled = ServerURL != Defines.LocalServerUrl;
+            linkCommandControl1.Commands["ImportTIPPPackage"].Enabled = ServerURL == Defines.MyComputerUrl;
+            linkCommandControl1.Commands["RestoreFromBackup"].Enabled = ServerURL == Defines.MyComputerUrl;
+            linkCommandControl1.Commands["ReadOnlyCheckOut"].Enabled = ServerURL != Defines.MyComputerUrl;
 
 
             // Backup and restore are visible only from the Server_Standard edition upward.
-            linkCommandControl1.Commands["BackupSelected"].Visible = linkCommandControl1.Commands["RestoreFromBackup"].Visible = serverEdition != null && !((int)serverEdition.EditionType < (int)EditionType.Server_Standard);
+            linkCommandControl1.Commands["BackupSelected"].Visible = linkCommandControl1.Commands["RestoreFromBackup"].Visible = serverEdition != null && !((int)serverEdition.EditionType < (int)EditionType.Server_Single);
             linkCommandControl1.Commands["CreateRemote"].Visible = enterpriseServerAvailable;
             linkCommandControl1.Commands["CreateRemoteFromTemplate"].Visible = enterpriseServerAvailable;
             linkCommandControl1.Commands["PublishOnServer"].Visible = enterpriseServerAvailable;
             linkCommandControl1.Commands["CloneProject"].Visible = enterpriseServerAvailable;
             // Wrap-up needs a single Draft that is not still in the AssignResources state.
-            linkCommandControl1.Commands[AppCommands.WrapUp].Enabled = hasSelection && !multiselection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft &&
+            linkCommandControl1.Commands[AppCommands.WrapUp].Enabled = hasSelection && !multiselection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote &&
                 CurrentRecord.GetInfo().CoreInfo.ProjectState != RentaZo.Networking.Common.ServerProject.ProjectState.AssignResources;
         }
 
@@ -286,7 +284,7 @@ namespace RentaZo.Project.ManageProjects {
         public void UpdateCommandActiveness() {
             //need this for disabling the RestoreFromBackup Button
             Edition serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
-            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.LightNetwork;
+            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.TeamLocal;
 
             List<ProjectDislayedRecord> list = SelectedRecords;
             bool hasSelection = list.Count > 0;
@@ -318,16 +316,16 @@ namespace RentaZo.Project.ManageProjects {
             // DeliverAll is bound to a no-op and always hidden in this control.
             CommandBindingTable["DeliverAll"].IsHidden = true;
 
-            if (ServerURL == Defines.LanguageTerminalServerUrl)
+            if (Defines.IsLanguageTerminalUrl(ServerURL))
                 return;
-            if (ServerURL != Defines.LocalServerUrl && ClientSessionManager.Instance.GetActiveServerInfo(ServerURL) == null)//not logged in
+            if (ServerURL != Defines.MyComputerUrl && ClientSessionManager.Instance.GetServerInfo(ServerURL) == null)//not logged in
                 return;
 
             CommandBindingTable["RestoreFromBackup"].IsEnabled = false;
 
-            bool draftOrOffline = ServerURL != Defines.LocalServerUrl && ClientSessionManager.Instance.GetActiveServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
-            bool recycleDraft = selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft && 
-                ClientSessionManager.Instance.GetActiveServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
+            bool draftOrOffline = ServerURL != Defines.MyComputerUrl && ClientSessionManager.Instance.GetServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
+            bool recycleDraft = selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote && 
+                ClientSessionManager.Instance.GetServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
 
             // Local lists say Open, and any other location says Manage. Unlike the link captions,
             // this depends on the location and not on the project type.
@@ -347,27 +345,27 @@ namespace RentaZo.Project.ManageProjects {
             CommandBindingTable["CreateRemoteFromTemplate"].IsEnabled = enterpriseServerAvailable && !Defines.IsMyComputerUrl(ServerURL) && !draftOrOffline;
             CommandBindingTable["PublishOnServer"].IsEnabled = hasSelection && enterpriseServerAvailable == true && (
                 selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Local ||
-                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Transit || selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.TmJson) && !multiselection;
+                selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Handoff || selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.TmJson) && !multiselection;
             CommandBindingTable["Rename"].IsEnabled = hasSelection && !multiselection;
-            CommandBindingTable["CloneProject"].IsEnabled = (hasSelection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft && ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(4, 2, 0), this.serverConnectControl.ServerAddress) && !multiselection);
+            CommandBindingTable["CloneProject"].IsEnabled = (hasSelection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote && ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(4, 2, 0), this.serverConnectControl.ServerAddress) && !multiselection);
             CommandBindingTable["MoveToRecycleBin"].IsEnabled = hasSelection && !recycleDraft;
             CommandBindingTable["ViewRecycleBin"].IsEnabled = true;
 
             bool server = (serverConnectControl.ServerAddress == "local client");
             CommandBindingTable["BackupSelected"].IsEnabled = hasSelection ? server : false;
-            CommandBindingTable["RestoreFromBackup"].IsEnabled = ServerURL == Defines.LocalServerUrl;
-            CommandBindingTable["ReadOnlyCheckOut"].IsEnabled = ServerURL != Defines.LocalServerUrl;
+            CommandBindingTable["RestoreFromBackup"].IsEnabled = ServerURL == Defines.MyComputerUrl;
+            CommandBindingTable["ReadOnlyCheckOut"].IsEnabled = ServerURL != Defines.MyComputerUrl;
 
             // Backup and restore are hidden below Server_Standard and outside the local list.
             CommandBindingTable["BackupSelected"].IsHidden = CommandBindingTable["RestoreFromBackup"].IsHidden =
-                serverEdition == null || (int)serverEdition.EditionType < (int)EditionType.Server_Standard || !Defines.IsMyComputerUrl(ServerURL) ? true : false;
+                serverEdition == null || (int)serverEdition.EditionType < (int)EditionType.Server_Single || !Defines.IsMyComputerUrl(ServerURL) ? true : false;
             CommandBindingTable["CreateRemote"].IsHidden = !enterpriseServerAvailable;
             CommandBindingTable["CreateRemoteFromTemplate"].IsHidden = !enterpriseServerAvailable;
             CommandBindingTable["PublishOnServer"].IsHidden = !enterpriseServerAvailable || !Defines.IsMyComputerUrl(ServerURL);
             // Clone is hidden for the local client, for LT, without enterprise edition, and for
             // servers older than 4.2.0.
             CommandBindingTable["CloneProject"].IsHidden = !enterpriseServerAvailable || server || Defines.IsLanguageTerminalUrl(serverConnectControl.ServerAddress) || !ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(4, 2, 0), this.serverConnectControl.ServerAddress);
-            CommandBindingTable[AppCommands.WrapUp].IsEnabled = hasSelection && !multiselection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Draft &&
+            CommandBindingTable[AppCommands.WrapUp].IsEnabled = hasSelection && !multiselection && selectedProjectType == RentaZo.TranslationEnvironment.ProjectType.Remote &&
                 CurrentRecord.GetInfo().CoreInfo.ProjectState != RentaZo.Networking.Common.ServerProject.ProjectState.AssignResources;
         }
 
@@ -472,7 +470,7 @@ namespace RentaZo.Project.ManageProjects {
                 MessageBox.Show(RentaZoResourceManager.Instance.GetString("Project.Open.BadVersion.Text"), RentaZoResourceManager.Instance.GetString("Project.Open.BadVersion.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            if (rec.GetInfo().CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Draft) {
+            if (rec.GetInfo().CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Remote) {
                 // The session is validated before the version query, so the query runs with a
                 // logged-in session. In Modal mode a login dialog may appear.
                 ClientSessionManager.Instance.ValidateAndGetUserSession(this.serverConnectControl.ServerAddress, RentaZo.Common.Remoting.RemotingGuiBehavior.Modal);
@@ -519,7 +517,7 @@ namespace RentaZo.Project.ManageProjects {
                 if (name == null)
                     return;
                 // On failure outside a form, the dashboard is shown again.
-                if (RentaZo.Application.RentaZoApp.Instance.openProjectWithResult(name))
+                if (RentaZo.Application.RentaZoApp.Instance.OpenProjectWithResult(name))
                 {
                     if (this.IsDisposed == false)
                         this.ParentForm.Close();
@@ -533,7 +531,7 @@ namespace RentaZo.Project.ManageProjects {
         {
             // The whole selection is archived at once. The list is reloaded afterwards to show
             // what remains.
-            ArchiveProjectController.Archive(SelectedRecords, this.ParentForm, true);
+            ArchiveProjectController.Archive(SelectedRecords.Select(r => r.GetInfo()).ToList(), this.ParentForm, true);
             InitList();
         }
 
@@ -568,7 +566,7 @@ namespace RentaZo.Project.ManageProjects {
             foreach (ProjectDislayedRecord rec in selRecords) {
                 // Drafts are skipped. Each other project asks for its own confirmation, and
                 // answering No stops the remaining ones too.
-                if (rec.GetInfo().CoreInfo.Type != TranslationEnvironment.ProjectType.Draft) {
+                if (rec.GetInfo().CoreInfo.Type != TranslationEnvironment.ProjectType.Remote) {
                     string msg = RentaZoResourceManager.Instance.GetString("ProjectManager.HideProject.AreYouSure");
                     string caption = RentaZoResourceManager.Instance.GetString("ProjectManager.HideProject.Caption");
                     if (DialogResult.Yes != MessageBox.Show(this.ParentForm, msg,
@@ -602,9 +600,9 @@ namespace RentaZo.Project.ManageProjects {
 
         private void handleCreateProject() {
             // The active session is dereferenced for any non-local URL here.
-            bool draftOrOffline = ServerURL != Defines.LocalServerUrl && ClientSessionManager.Instance.GetActiveServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
+            bool draftOrOffline = ServerURL != Defines.MyComputerUrl && ClientSessionManager.Instance.GetServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
             var serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
-            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.LightNetwork;
+            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.TeamLocal;
             // The remote route is taken only with enterprise edition, on a real server location
             // that is not LT, and for users without a sub-vendor type. All other cases create a
             // local project.
@@ -615,9 +613,9 @@ namespace RentaZo.Project.ManageProjects {
         }
 
         private void handleCreateProjectFromTemplate() {
-            bool draftOrOffline = ServerURL != Defines.LocalServerUrl && ClientSessionManager.Instance.GetActiveServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
+            bool draftOrOffline = ServerURL != Defines.MyComputerUrl && ClientSessionManager.Instance.GetServerInfo(ServerURL).UserSubVendorType != SubVendorType.None;
             var serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
-            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.LightNetwork;
+            bool enterpriseServerAvailable = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.TeamLocal;
             if (enterpriseServerAvailable && !Defines.IsMyComputerUrl(ServerURL) && !draftOrOffline && !Defines.IsLanguageTerminalUrl(ServerURL))
                 handleCreateRemoteFromTemplate();
             else
@@ -647,13 +645,13 @@ namespace RentaZo.Project.ManageProjects {
         }
 
         private void handleImportPackage() {
-            RentaZo.Application.RentaZoApp.Instance.OnImportPackage();
+            RentaZo.Application.RentaZoApp.Instance.OnImportPackage(this.ServerURL);
         }
         private void handleImportHandoffPackage() {
             // Handoff packages import locally for the local client. Otherwise they import on the
             // selected server and return the new project's ID.
             if (ServerURL == "local client") {
-                if (RentaZo.Application.RentaZoApp.Instance.OnImportHandoffPackageWithResult() && this.IsDisposed == false)
+                if (FileOpenHandler.openHandoffPackageWithResult(null, ServerURL) && this.IsDisposed == false)
                     this.ParentForm.Close();
             }
             else
@@ -681,7 +679,7 @@ namespace RentaZo.Project.ManageProjects {
         }
 
         private void handleImportTransitProject() {
-            if (RentaZo.Application.RentaZoApp.Instance.OnImportTransitProjectWithPath(null,serverURL) && this.IsDisposed == false)
+            if (FileOpenHandler.openTransitProjectWithPath(null, serverURL) && this.IsDisposed == false)
                 this.ParentForm.Close();
         }
 
@@ -712,12 +710,12 @@ namespace RentaZo.Project.ManageProjects {
         }
 
         private void handleImportSDLPackage() {
-            if (RentaZo.Application.RentaZoApp.Instance.OnImportSDLProjectWithPath(null,serverURL) && this.IsDisposed == false)
+            if (FileOpenHandler.openSDLProjectWithPath(null, serverURL) && this.IsDisposed == false)
                 this.ParentForm.Close();
         }
 
         private void handleImportTIPPPackage() {
-            if (RentaZo.Application.RentaZoApp.Instance.OnImportTIPPPackageWithPath(null) && this.IsDisposed == false)
+            if (FileOpenHandler.openTIPPPackageWithPath(null) && this.IsDisposed == false)
                 this.ParentForm.Close();
         }
         ///<summary>
@@ -740,12 +738,12 @@ namespace RentaZo.Project.ManageProjects {
             {
                 // Backup accepts only local projects. One server, Draft or Transit project in the
                 // selection stops the whole backup with a message.
-                if (recL.GetInfo().CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Server || recL.GetInfo().CoreInfo.Type == TranslationEnvironment.ProjectType.Draft)
+                if (recL.GetInfo().CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.ServerProject || recL.GetInfo().CoreInfo.Type == TranslationEnvironment.ProjectType.Remote)
                 {
                     MessageBox.Show(this.ParentForm, RentaZoResourceManager.Instance.GetString("Project.ManageProjectsControl.Commands.LocalCopyorRemoteProblem"), RentaZoResourceManager.Instance.GetString("Project.ManageProjectsControl.Commands.LocalCopyorRemoteProblem.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                else if (recL.GetInfo().CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Transit)
+                else if (recL.GetInfo().CoreInfo.Type == RentaZo.TranslationEnvironment.ProjectType.Handoff)
                 {
                     MessageBox.Show(this.ParentForm, String.Format(RentaZoResourceManager.Instance.GetString("BackupProjectController.HandoffProject"),recL.Name), RentaZoResourceManager.Instance.GetString("Project.ManageProjectsControl.Commands.LocalCopyorRemoteProblem.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
@@ -757,7 +755,7 @@ namespace RentaZo.Project.ManageProjects {
             if (RentaZo.Application.RentaZoApp.Instance.CurrentProject != null) {
                 if (MessageBox.Show(this.ParentForm, RentaZoResourceManager.Instance.GetString("Project.ManageProjectsControl.Commands.NoBackupUntilClosing"),
                                 RentaZoResourceManager.Instance.GetString("Project.ManageProjectsControl.Commands.NoBackupUntilClosing.Caption"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
-                    RentaZo.Application.RentaZoApp.Instance.closeCurrentlyOpenProject();
+                    RentaZo.Application.RentaZoApp.Instance.TryCloseCurrentlyOpenProject();
                 else
                     return;
             }
@@ -770,16 +768,16 @@ namespace RentaZo.Project.ManageProjects {
                 // without a message from this method.
                 string projectOpenFileName = Path.Combine(projectPath, "project.mprx");
                 //check post-conversion for old projects 
-                if (!ProjectDocument.IsProjectVersionValid(projectOpenFileName)) return;
+                if (!ProjectDocument.IsProjectFoundAndVersionValid(projectOpenFileName)) return;
             }
 
             // Every resource the selected projects use must be ready before the dialog opens.
             // Otherwise the missing names are listed.
             if (BackupHelper.ResourcesAreReady(selRecords))
             {
-                using (BackupDialog dialog = new BackupDialog(selRecords)) {
+                using (BackupDialog dialog = new BackupDialog(selRecords.Select(r => r.GetInfo()).ToList())) {
                     if (dialog.ShowDialog() == DialogResult.OK) {
-                        BackupProjectJob proj = new BackupProjectJob(selRecords, dialog.SelectedPath, dialog.BackupDialogOptions, dialog.BackupFileNameForEV);
+                        BackupProjectJob proj = new BackupProjectJob(selRecords.Select(r => r.GetInfo()).ToList(), dialog.SelectedPath, dialog.BackupDialogOptions, dialog.BackupFileNameForEV);
                         
                         // The backup runs as a job behind a progress form, after the dialog has
                         // closed.
@@ -829,7 +827,7 @@ namespace RentaZo.Project.ManageProjects {
             if (this.CurrentRecord != null) {
                 // Remote and local renames go through different controller paths. The grid is
                 // repainted afterwards to show the new name.
-                if (ServerURL != Defines.LocalServerUrl) {
+                if (ServerURL != Defines.MyComputerUrl) {
                     RenameProjectsController.RenameRemoteProject(this.ParentForm, this.CurrentRecord.GetInfo());
                 }
                 else {
@@ -846,7 +844,7 @@ namespace RentaZo.Project.ManageProjects {
             if (RentaZo.Application.RentaZoApp.Instance.CurrentProject != null)
             {
                 if (MessageBox.Show(this.ParentForm, RentaZoResourceManager.Instance.GetString("Project.ManageProjectsControl.Commands.NoRestoreUntilClosing"), RentaZoResourceManager.Instance.GetString("Project.ManageProjectsControl.Commands.NoRestoreUntilClosing.Caption"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
-                    RentaZo.Application.RentaZoApp.Instance.closeCurrentlyOpenProject();
+                    RentaZo.Application.RentaZoApp.Instance.TryCloseCurrentlyOpenProject();
                 else
                     return;
             }
@@ -968,7 +966,7 @@ namespace RentaZo.Project.ManageProjects {
 
             // LT projects that come from packages cannot be imported here. The user is told so and
             // nothing more happens.
-            if (ltProjectInfo.projectSourceType == projectSourceType.Package)
+            if (ltProjectInfo.projectSourceType == projectSourceType.handoffPackage)
             {
                 MessageBox.Show(this, RentaZoResourceManager.Instance.GetString("LanguageTerminal.CannotImportPackages.Message"),
                     RentaZoResourceManager.Instance.GetString("LanguageTerminal.CannotImportPackages.Caption"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -1052,7 +1050,7 @@ namespace RentaZo.Project.ManageProjects {
             if (ltRec == null)
                 return;
 
-            LTClientCommon.OpenWebPage(ltRec.LTProjectId, authenticatedProjectLink.ProjectManagement);
+            LTClientCommon.OpenWebPage(ltRec.LTProjectId);
         }
 
         private void handleLTOpenLocalCopy(object sender, EventArgs e)
@@ -1083,9 +1081,9 @@ namespace RentaZo.Project.ManageProjects {
         {
             // The setting is written only on a real change. The check marks and the dashboard
             // refresh event follow it.
-            if( UserApplicationData.Instance.ProgressCalculationMode != ProgressCalculationMode.BaseOnSegmentCounts )
+            if( UserApplicationData.Instance.ProgressCalculationMode != ProgressCalculationMode.BaseOnSegments )
             {
-                UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.BaseOnSegmentCounts;
+                UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.BaseOnSegments;
                 this.setProgressCalculationMode();
 
                 this.progressCalculationModeChanged();
@@ -1094,9 +1092,9 @@ namespace RentaZo.Project.ManageProjects {
 
         private void baseOnWordsMenuItem_Click( object sender, EventArgs e )
         {
-            if( UserApplicationData.Instance.ProgressCalculationMode != ProgressCalculationMode.BaseOnWordCounts )
+            if( UserApplicationData.Instance.ProgressCalculationMode != ProgressCalculationMode.BasedOnWords )
             {
-                UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.BaseOnWordCounts;
+                UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.BasedOnWords;
                 this.setProgressCalculationMode();
 
                 this.progressCalculationModeChanged();
@@ -1105,9 +1103,9 @@ namespace RentaZo.Project.ManageProjects {
 
         private void baseOnCharsMenuItem_Click(object sender, EventArgs e)
         {
-            if (UserApplicationData.Instance.ProgressCalculationMode != ProgressCalculationMode.BaseOnCharCounts)
+            if (UserApplicationData.Instance.ProgressCalculationMode != ProgressCalculationMode.BasedOnChars)
             {
-                UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.BaseOnCharCounts;
+                UserApplicationData.Instance.ProgressCalculationMode = ProgressCalculationMode.BasedOnChars;
                 this.setProgressCalculationMode();
 
                 this.progressCalculationModeChanged();
@@ -1123,15 +1121,15 @@ namespace RentaZo.Project.ManageProjects {
 
             switch( UserApplicationData.Instance.ProgressCalculationMode )
             {
-            case ProgressCalculationMode.BaseOnSegmentCounts:
+            case ProgressCalculationMode.BaseOnSegments:
                 this.baseOnSegmentsMenuItem.Checked = true;
                 break;
 
-            case ProgressCalculationMode.BaseOnWordCounts:
+            case ProgressCalculationMode.BasedOnWords:
                 this.baseOnWordsMenuItem.Checked = true;
                 break;
 
-            case ProgressCalculationMode.BaseOnCharCounts:
+            case ProgressCalculationMode.BasedOnChars:
                 this.baseOnCharsMenuItem.Checked = true;
                 break;
             }
@@ -1141,7 +1139,7 @@ namespace RentaZo.Project.ManageProjects {
         {
             // A broadcast refresh makes every listening projects list redraw with the new progress
             // basis, this control included.
-            GUIChangeTracker.Instance.FireGUIChangedEvent( GUIRefreshCategories.DashboardProjectsListRefreshNeeded );
+            GUIChangeTracker.Instance.FireGUIChangedEvent( GUIRefreshCategories.Dashboard );
         }
 
         #endregion
@@ -1152,7 +1150,7 @@ namespace RentaZo.Project.ManageProjects {
         /// </summary>
         private void createOnlineProject(string serverAddress, ProjectCreateFormOpenContext ltImportFormOpenContext = null)
         {
-            if (serverAddress == Defines.LocalServerUrl || serverAddress == Defines.LanguageTerminalServerUrl)
+            if (serverAddress == Defines.MyComputerUrl || Defines.IsLanguageTerminalUrl(serverAddress))
                 return;
             RentaZoVersion serverVersion;
             RentaZoVersion clientVersion;
@@ -1180,7 +1178,7 @@ namespace RentaZo.Project.ManageProjects {
             }
             // Creation needs the online-project license on that server. Any value other than 1
             // refuses it.
-            if (ActivationHandler.GetServerAuthCode(4600, serverAddress) != 1) {
+            if (RentaZo.Common.Application.AuthCodeHandler.GetServerAuthCode(4600, serverAddress) != 1) {
                 MessageBox.Show(this.ParentForm, RentaZoResourceManager.Instance.GetString("ServerProject.NoOnlineServerProjectLicense.CanNotCreateOnlineProject"),
                     RentaZo.Common.AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -1188,7 +1186,7 @@ namespace RentaZo.Project.ManageProjects {
 
             // Missing roles raise a user-facing exception rather than returning, so the caller's
             // exception handling shows it.
-            bool hasRights = ClientSessionManager.Instance.ValidateRoleUI(serverAddress, false, Role.DocumentServiceUser, Role.AdminAndProjectServiceUser);
+            bool hasRights = ClientSessionManager.Instance.ValidateRoleUI(serverAddress, false, Role.ProjectManager, Role.Admin);
             if (!hasRights)
                 throw new UserException(ExceptionMessageSources.Resource, "Common.ExceptionHandler.NotEnoughRights");
 
@@ -1290,7 +1288,7 @@ namespace RentaZo.Project.ManageProjects {
         /// </summary>
         private void createOnlineProjectFromTemplate(string serverAddress, ProjectCreateFormOpenContext ltImportFormOpenContext = null)
         {
-            if (serverAddress == Defines.LocalServerUrl || serverAddress == Defines.LanguageTerminalServerUrl)
+            if (serverAddress == Defines.MyComputerUrl || Defines.IsLanguageTerminalUrl(serverAddress))
                 return;
             NewProjectFromTemplateForm form = null;
             try
@@ -1315,11 +1313,12 @@ namespace RentaZo.Project.ManageProjects {
                 {
                     CreateServerProjectFromTemplateParams param = new CreateServerProjectFromTemplateParams(form.CreateProjectParams.ProjectName,
                     form.CreateProjectParams.Client, form.CreateProjectParams.Project, form.CreateProjectParams.Subject, form.CreateProjectParams.Domain, form.CreateProjectParams.Description,
-                    form.CreateProjectParams.SourceLanguage, form.CreateProjectParams.TargetLanguages, form.DocSourceParams.SourceConnectionInfo,
+                    form.CreateProjectParams.SourceLanguage, form.CreateProjectParams.TargetLanguages, form.DocSourceParams.ContentSourceConnectionInfo,
                     form.CreateProjectParams.TemplateResource.Name, form.CreateProjectParams.TemplateData, TimeZoneInfo.Local, 
-                    form.CreateProjectParams.IsLTProjectAttached, form.CreateProjectParams.LTProjectId);
+                    Defines.IsMyComputerUrl(form.CreateProjectParams.TemplateResource.Url) ? null : (Guid?)form.CreateProjectParams.TemplateResource.Guid,
+                    form.CreateProjectParams.LTServerProjectModificationInfo, false);
                     Guid? projectGuid;
-                    if (RentaZo.Project.ServerProject.CreateServerProjectFromTemplateJob.Execute(this.ParentForm, serverAddress, param, form.DocSourceParams, out projectGuid))
+                    if (RentaZo.Project.ServerProject.CreateServerProjectFromTemplateJob.Execute(this.ParentForm, serverAddress, param, form.DocSourceParams, RentaZo.Networking.Common.ServerProject.ProjectCreationType.ProjectTemplate, out projectGuid))
                     {
                         this.InitList();
 
@@ -1360,7 +1359,7 @@ namespace RentaZo.Project.ManageProjects {
         private bool setServerURL(string value, bool duringInit) {
             serverURL = value;
             serverCompatibleWithClient = true;
-            if (value != Defines.LocalServerUrl && value != Defines.LanguageTerminalServerUrl) {
+            if (value != Defines.MyComputerUrl && !Defines.IsLanguageTerminalUrl(value)) {
                 bool serverLoginValid = false;
                 try {
                     // A login failure is swallowed. The list load still runs, and the
@@ -1473,17 +1472,17 @@ namespace RentaZo.Project.ManageProjects {
                 return;
 
             Edition serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
-            if (serverEdition == null || (int)serverEdition.EditionType <= (int)EditionType.LightNetwork) {
+            if (serverEdition == null || (int)serverEdition.EditionType <= (int)EditionType.TeamLocal) {
                 serverConnectControl.RemoteEnabled = false;
                 serverConnectControl.Enabled = false;
-                if (serverEdition == null || (int)serverEdition.EditionType < (int)EditionType.LightNetwork)
+                if (serverEdition == null || (int)serverEdition.EditionType < (int)EditionType.TeamLocal)
                     serverConnectControl.ShowLanguageTerminal = false;
             }            
 
             serverConnectControl.ServerSelected += new ServerConnectControl.ServerSelectedDelegate( serverConnectControl_ServerSelected );
             // The selected server is set before setServerURL reads it at the end of the
             // constructor.
-            serverConnectControl.ServerAddress = RentaZo.Application.RentaZoApp.Instance.SelectedServer;
+            serverConnectControl.ServerAddress = RentaZo.Application.RentaZoApp.Instance.SelectedServerOnMainWindow;
 
 
             this.gridContextMenu = new ContextMenuStrip();
@@ -1527,8 +1526,8 @@ namespace RentaZo.Project.ManageProjects {
             // The list stays empty here unless grid settings already exist, because InitList needs
             // mySettings.
             this.setServerURL(serverConnectControl.ServerAddress, true);
-            WindowManager.Instance.LicensesUpdated += new EventHandler( this.onLicensesUpdated );
-            StartListening(GUIRefreshCategories.DashboardProjectsListRefreshNeeded);
+            RentaZo.Application.RentaZoApp.Instance.WindowManager.LicensesUpdated += new EventHandler( this.onLicensesUpdated );
+            StartListening(GUIRefreshCategories.Dashboard, Guid.Empty);
 
             // Until this runs, gridLTContextMenu is null and updateLTContextMenu returns false.
             this.buildLTContextMenu();
@@ -1637,7 +1636,7 @@ namespace RentaZo.Project.ManageProjects {
 
         private List<DataGridViewColumnSettings> getColumnSettings() {
             List<DataGridViewColumnSettings> toSave = DataGridViewColumnSettings.GetSettings(dataGridView1);
-            if (ServerURL != Defines.LocalServerUrl) {
+            if (ServerURL != Defines.MyComputerUrl) {
                 // For server and LT lists, InitList hides these columns no matter what the user
                 // chose. The saved visibility is taken from the menu check marks instead, so that
                 // the local list's choice is not overwritten by the forced hiding.
@@ -1684,7 +1683,7 @@ namespace RentaZo.Project.ManageProjects {
         private void AddLocalItems() {
             foreach (ProjectAdminInfoBlock info in ProjectRegisty.projectList) {
                 // Drafts and entries whose server URL equals the current location are skipped.
-                if (info.CoreInfo.Type != RentaZo.TranslationEnvironment.ProjectType.Draft && info.CoreInfo.ServerURL != this.serverURL)
+                if (info.CoreInfo.Type != RentaZo.TranslationEnvironment.ProjectType.Remote && info.CoreInfo.ServerURL != this.serverURL)
                     dataList.Add(new ProjectDislayedRecord(info));
             }
         }
@@ -1705,10 +1704,10 @@ namespace RentaZo.Project.ManageProjects {
                 this.Cursor = Cursors.WaitCursor;
                 Edition serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
                 // LightNetwork or lower counts as the light server case for LT listing.
-                bool lightServer = serverEdition != null && (int)serverEdition.EditionType <= (int)EditionType.LightNetwork;
+                bool lightServer = serverEdition != null && (int)serverEdition.EditionType <= (int)EditionType.TeamLocal;
 
                 projectInfo[] projects = null;
-                using (AuthenticatedRentazoProjectServiceClient client = new AuthenticatedRentazoProjectServiceClient(CasSessionType.ProjectManagement))
+                using (AuthenticatedRentazoProjectServiceClient client = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
                 {
                     projects = client.getProjectsAndInvitations();
                 }
@@ -1798,7 +1797,7 @@ namespace RentaZo.Project.ManageProjects {
             if (!serverCompatibleWithClient)
                 return true;
             Edition serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
-            if (serverEdition == null || (int)serverEdition.EditionType <= (int)EditionType.LightNetwork)
+            if (serverEdition == null || (int)serverEdition.EditionType <= (int)EditionType.TeamLocal)
                 return true;
             ServerProjectInfoCollecion serverProjects = null;
             try {
@@ -1842,7 +1841,7 @@ namespace RentaZo.Project.ManageProjects {
             // then applied again to fill the bound list.
             this.dataList.Clear();
 
-            if (ServerURL == Defines.LocalServerUrl) {
+            if (ServerURL == Defines.MyComputerUrl) {
                 AddLocalItems();
                 // Columns 8, 6 and 2 are the ones paired with the LastAccessed, CreationDate and
                 // SegmentNumber header menu items. Only the local list lets the user choose their
@@ -1866,7 +1865,7 @@ namespace RentaZo.Project.ManageProjects {
                     this.segmentNumberContextMenuItem = this.cmHeader.Items["SegmentNumber"] as ToolStripMenuItem;
                     this.segmentNumberContextMenuItem.Visible = true;
                 }
-            } else if (ServerURL == Defines.LanguageTerminalServerUrl)
+            } else if (Defines.IsLanguageTerminalUrl(ServerURL))
             {
                 ret = AddLTItems();
                 // LT rows use their own context menu. Its items are driven by updateLTContextMenu,
@@ -1953,9 +1952,9 @@ namespace RentaZo.Project.ManageProjects {
                 this.forceLastselection = null;
             }
             this.dataList.Clear();
-            if (ServerURL == Defines.LocalServerUrl)
+            if (ServerURL == Defines.MyComputerUrl)
                 AddLocalItems();
-            else if (ServerURL == Defines.LanguageTerminalServerUrl)
+            else if (Defines.IsLanguageTerminalUrl(ServerURL))
                 AddLTItems();
             else
                 AddServerItems();
@@ -1979,7 +1978,7 @@ namespace RentaZo.Project.ManageProjects {
         }
 
         public void RefreshSelectedServer() {
-            serverConnectControl.ServerAddress = RentaZo.Application.RentaZoApp.Instance.SelectedServer;
+            serverConnectControl.ServerAddress = RentaZo.Application.RentaZoApp.Instance.SelectedServerOnMainWindow;
             setServerURL(serverConnectControl.ServerAddress, false);
         }
 
@@ -2053,7 +2052,7 @@ namespace RentaZo.Project.ManageProjects {
                     this.cbFilterSubject.Items.Add(info.CoreInfo.Subject);
                 if (info.CoreInfo.SourceLanguage.ToString() != "" && !this.cbFilterSource.Items.Contains(info.CoreInfo.SourceLanguage.ToString()))
                     this.cbFilterSource.Items.Add(info.CoreInfo.SourceLanguage.ToString());
-                foreach (Language lang in info.CoreInfo.TargetLanguages)
+                foreach (RentaZo.Languages.Language lang in info.CoreInfo.TargetLanguages)
                     if (!this.cbFilterTarget.Items.Contains(lang.ToString()))
                         this.cbFilterTarget.Items.Add(lang.ToString());
             }
@@ -2103,7 +2102,7 @@ namespace RentaZo.Project.ManageProjects {
             if(this.cbFilterTarget.Text != ShowAll)
             {
                 bool match = false;
-                foreach (Language lang in info.CoreInfo.TargetLanguages)
+                foreach (RentaZo.Languages.Language lang in info.CoreInfo.TargetLanguages)
                     if (lang.ToString() == this.cbFilterTarget.Text)
                     {
                         match = true;
@@ -2135,13 +2134,13 @@ namespace RentaZo.Project.ManageProjects {
                 // The stored SortColumnIdx does not count the Status column. Any stored index at
                 // or past Status moves up by one to get the grid column. For example, with Status
                 // at grid index k, a stored k maps to grid column k+1 and a stored k-1 stays k-1.
-                this.mySettings.SortColumnName = ProjectDislayedRecord.GetColumnName(this.mySettings.SortColumnIdx >= (int)ProjectDislayedRecord.Column.Status ? this.mySettings.SortColumnIdx + 1 : this.mySettings.SortColumnIdx);
+                this.mySettings.SortColumnName = ProjectDislayedRecord.GetColumnName(this.mySettings.SortColumnIdx >= ProjectDislayedRecord.StatusColumnIdx ? this.mySettings.SortColumnIdx + 1 : this.mySettings.SortColumnIdx);
             }
             else {
                 // This applies the same Status shift as above. If the saved column name no longer
                 // matches the column that the shifted index points at, the index wins and the name
                 // is rewritten from it. Name and index then agree before sorting.
-                int indexTest = this.mySettings.SortColumnIdx >= (int)ProjectDislayedRecord.Column.Status ? this.mySettings.SortColumnIdx + 1 : this.mySettings.SortColumnIdx;
+                int indexTest = this.mySettings.SortColumnIdx >= ProjectDislayedRecord.StatusColumnIdx ? this.mySettings.SortColumnIdx + 1 : this.mySettings.SortColumnIdx;
                 if (!ProjectDislayedRecord.GetColumnIndex(this.mySettings.SortColumnName).Equals( indexTest)) {
                     this.mySettings.SortColumnName = ProjectDislayedRecord.GetColumnName(indexTest);
                 }
@@ -2223,7 +2222,7 @@ namespace RentaZo.Project.ManageProjects {
                 // are stored one lower, so a click on grid column k+2, with Status at k, stores
                 // k+1. Keep both directions in step, or the sort column moves by one after a
                 // reload.
-                mySettings.SortColumnIdx = e.ColumnIndex > (int)ProjectDislayedRecord.Column.Status ? e.ColumnIndex - 1 : e.ColumnIndex;
+                mySettings.SortColumnIdx = e.ColumnIndex > ProjectDislayedRecord.StatusColumnIdx ? e.ColumnIndex - 1 : e.ColumnIndex;
 
                 filteredSortedDataList.CustomSort(new ProjectDisplayedRecordComparer<ProjectDislayedRecord>(ServerURL, e.ColumnIndex, order));
                 this.dataGridView1.Columns[e.ColumnIndex].HeaderCell.SortGlyphDirection = order;
@@ -2302,7 +2301,7 @@ namespace RentaZo.Project.ManageProjects {
             if (this.mySettings != null)
                 DataGridViewColumnSettings.ApplySettingsToDataGridView(this.dataGridView1, mySettings);
             else {
-                mySettings = new DataGridViewSettings(DataGridViewColumnSettings.GetSettingsFromDataGridView(this.dataGridView1),ProjectDislayedRecord.GetColumnName((int)ProjectDislayedRecord.Column.LastAccessed),SortOrder.Descending);
+                mySettings = new DataGridViewSettings(DataGridViewColumnSettings.GetSettingsFromDataGridView(this.dataGridView1),ProjectDislayedRecord.GetColumnName(ProjectDislayedRecord.LastAccessedColumnIdx),SortOrder.Descending);
                 // The default is the LastAccessed column, descending. Its stored index is the grid
                 // index minus one, which matches the Status shift applied when the settings are
                 // read back.
@@ -2396,7 +2395,7 @@ namespace RentaZo.Project.ManageProjects {
         /// <summary>
         /// Refreshes run at once while visible. Otherwise they are postponed through updateNeeded.
         /// </summary>
-        public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat) {
+        public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat, object eventArg) {
             if (this.Visible) {
                 this.InitList();
                 this.setProgressCalculationMode();
@@ -2406,15 +2405,15 @@ namespace RentaZo.Project.ManageProjects {
         }
 
         public void RemoveEventHandlers() {
-            WindowManager.Instance.LicensesUpdated -= new EventHandler(this.onLicensesUpdated);
+            RentaZo.Application.RentaZoApp.Instance.WindowManager.LicensesUpdated -= new EventHandler(this.onLicensesUpdated);
         }
 
         private void onLicensesUpdated(object sender, EventArgs e) {
             var serverEdition = ActivationHandler.GetStrongestEdition(new RentaZo.Activator.Common.Product(RentaZo.Activator.Common.Product.ProductTypes.Server));
             // Remote servers can be chosen only with an edition above LightNetwork. This is
             // checked again whenever licenses change.
-            this.serverConnectControl.RemoteEnabled = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.LightNetwork;
-            this.serverConnectControl.Enabled = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.LightNetwork;
+            this.serverConnectControl.RemoteEnabled = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.TeamLocal;
+            this.serverConnectControl.Enabled = serverEdition != null && ((int)serverEdition.EditionType) > (int)EditionType.TeamLocal;
             this.UpdateLinkButtonActiveness();
             linkCommandControl1.UpdateLayout();
             arrangeGrid();

@@ -241,10 +241,11 @@ namespace RentaZo.Project.ServerProject
 				projectLangCodePairs.Add(langCodePair);
 			}
 
-			var projectMgr = RemotingObjectFactory.GetServerProjectManager(serverProjectDoc.ServerProjectDetailedInfo.ServerUrl, RemotingGuiBehavior.Interactive);
 			// The machine translation option is offered only if the server supports it for every
-			// source and target pair of the project.
-			isMTSupported = projectMgr.MTIsSupportedForPretranslation(projectLangCodePairs.ToArray());
+			// source and target pair of the project: each pair has a pre-translation plug-in in
+			// the project's MT settings on the server.
+			isMTSupported = projectLangCodePairs.Count > 0 && projectLangCodePairs.All(pair =>
+				new SPPreTranslateRemoteHelper(new LanguagePair(pair.SourceLangCode, pair.TargetLangCode), serverProjectDoc).GetPreTranslationPluginIds()?.Count > 0);
 
 			// Get previously used options (from Documents toolbar button or from user settings).
 			PreTranslateOptions pretransOpt = LocalPretranslateOptions.LoadUserSettings();
@@ -271,7 +272,7 @@ namespace RentaZo.Project.ServerProject
 
                     // Create the options DTO.
                     PretranslateOptions pretransOptDTO = new PretranslateOptions();
-                    pretransOptDTO.Acceptance = pretransOpt.Acceptance;
+                    pretransOptDTO.Acceptance = (RentaZo.Networking.Common.ServerProject.PreTranslateAcceptance)pretransOpt.Acceptance;
                     pretransOptDTO.OnlyUnambiguousMatches = pretransOpt.OnlyUnambiguousMatches;
                     pretransOptDTO.UseMT = pretransOpt.UseMT;
                     pretransOptDTO.CreateSnapShotBeforePretranslate = pretransOpt.CreateSnapShotBeforePretranslate;
@@ -322,9 +323,8 @@ namespace RentaZo.Project.ServerProject
                     // Check if the documents are not locked.
                     bool lockedDocs = false;
                     List<Guid> docsAndDivisions = new List<Guid>();
-                    // With no type qualifier, Scope here resolves to the static type
-                    // QuantityCalc.Scope and is compared with the dialog's scope.
-                    if (dlg.Scope == Scope.Project)
+                    // The dialog's whole-project choice.
+                    if (dlg.Scope == SPPreTranslateForm.Scopes.AllDocuments)
                     {
                         // Remove the locked documents from pre-translate.
                         foreach (ServerProjectTranslationDocInfo2 doc in serverProjectDoc.ServerProjectDetailedInfo.Documents)
@@ -681,7 +681,7 @@ namespace RentaZo.Project.ServerProject
 
 			return new RentaZo.Networking.Common.ServerProject.StatisticsOptions()
 			{
-				Algorithm = so.WordCountMode == WordCountModes.RentaZo ? StatisticsAlgorithm.RentaZo : StatisticsAlgorithm.Trados,
+				Algorithm = so.WordCountMode == RentaZo.CoreStructures.WordCountModes.RentaZo ? StatisticsAlgorithm.RentaZo : StatisticsAlgorithm.Trados,
 				Analysis_Homogenity = so.Homogeneity,
 				Analysis_ProjectTMs = so.Analysis,
 				Analysis_DetailsByTM = so.AnalysisBySource,

@@ -9,7 +9,7 @@ using RentaZo.DocConverterConfiguration;
 using RentaZo.Utils.Gui;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
-using RentaZo.Utils.Gui.Multithreading;
+
 using RentaZo.Common;
 using RentaZo.Utils.Gui.Dialogs;
 
@@ -141,10 +141,10 @@ namespace RentaZo.Project.TranslationDocImportExport
                                     // container.
                                     if (!DocumentConverterConfigurationBase.CompareConfigurations(importConfigContainer.Config, tmpConfCont.Config))
                                     {
-                                        importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.Orig;
+                                        importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.old;
                                         ConfigRepository.RegisterConfig(importConfigContainer.Config.ConverterName, importConfigContainer);
 
-                                        tmpConfCont.ReimportContainerPrefix = ReimportContainerPrefix.ReimportSelected;
+                                        tmpConfCont.ReimportContainerPrefix = ReimportContainerPrefix.changed;
                                         tmpConfCont.SetAsReimport(importTask.ImportTask);
                                         contID = ConfigRepository.RegisterConfig(tmpConfCont.Config.ConverterName, tmpConfCont);
 
@@ -155,7 +155,7 @@ namespace RentaZo.Project.TranslationDocImportExport
                                         // The repository still holds the same default as before,
                                         // so the stored config itself is registered as the
                                         // selected reimport config.
-                                        importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.ReimportOrigSelected;
+                                        importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.stored;
                                         contID = ConfigRepository.RegisterConfig(importConfigContainer.Config.ConverterName, importConfigContainer);
 
                                         importTask.SetFilterConfigAndMetaData(importConfigContainer.Config, matchedDocMatch.ImportMetaData);
@@ -165,7 +165,7 @@ namespace RentaZo.Project.TranslationDocImportExport
                                 {
                                     // No container exists under the stored guid any more, so the
                                     // stored config is registered again as Orig and used as is.
-                                    importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.Orig;
+                                    importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.old;
                                     contID = ConfigRepository.RegisterConfig(importConfigContainer.Config.ConverterName, importConfigContainer);
 
                                     importTask.SetFilterConfigAndMetaData(importConfigContainer.Config, matchedDocMatch.ImportMetaData);
@@ -174,14 +174,14 @@ namespace RentaZo.Project.TranslationDocImportExport
 
                             else //for non-default config perform it in the standard way
                             {
-                                importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.ReimportOrigSelected;
+                                importConfigContainer.ReimportContainerPrefix = ReimportContainerPrefix.stored;
                                 contID = ConfigRepository.RegisterConfig(importConfigContainer.Config.ConverterName, importConfigContainer);
 
                                 importTask.SetFilterConfigAndMetaData(importConfigContainer.Config, matchedDocMatch.ImportMetaData);
                             }
 
                         }
-                        else if (tdio.ImportAction == TranslationDocImportOptions.ImportActions.Import &&
+                        else if (tdio.ImportAction == TranslationDocImportOptions.ImportActions.ImportAsNew &&
                                 importTask.ImportTask.ImportOptions.ImportConfig != null &&
                                 importTask.ImportTask.ImportOptions.ImportMetaData != null &&
                             importTask.ImportTask.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.None)
@@ -599,7 +599,7 @@ namespace RentaZo.Project.TranslationDocImportExport
                 // Skipped tasks do not.
                 return DocImportTasks.Any(t =>
                     (!t.Skip) && (t.BilingualFormat == ImportOptions.BilingualFormats.None)
-                              && ((t.Action == TranslationDocImportOptions.ImportActions.Import) || (t.Action == TranslationDocImportOptions.ImportActions.Reimport)));
+                              && ((t.Action == TranslationDocImportOptions.ImportActions.ImportAsNew) || (t.Action == TranslationDocImportOptions.ImportActions.Reimport)));
             }
         }
 

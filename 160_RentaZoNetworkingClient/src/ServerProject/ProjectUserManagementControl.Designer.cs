@@ -9,17 +9,13 @@ namespace RentaZo.Networking.Client.ServerProject
     using System.Windows.Forms;
 
     using RentaZo.Common;
-    using RentaZo.Common.Commands;
-    using RentaZo.Common.Controls;
     using RentaZo.Common.Data;
+    using RentaZo.Controls;
     using RentaZo.Common.Localizer;
     using RentaZo.Common.Interfaces;
-    using RentaZo.Common.Notifications;
-    using RentaZo.Common.MQXliff;
     using RentaZo.Networking.Common;
     using RentaZo.Networking.Common.ServerProject;
     using RentaZo.Networking.Common.Security;
-    using RentaZo.Networking.Common.ServerProject.TqaProfile;
     using RentaZo.Security;
 
     using RentaZo.Common.Remoting;

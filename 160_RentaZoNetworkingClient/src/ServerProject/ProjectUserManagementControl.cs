@@ -7,7 +7,6 @@ using RentaZo.Security;
 using RentaZo.Common.Data;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.Localizer;
-using RentaZo.Common.Notifications;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerProject;

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Data;
-using RentaZo.Common.DBAccess;
 using RentaZo.Common.Localizer;
 using RentaZo.Controls;
 using RentaZo.Security;

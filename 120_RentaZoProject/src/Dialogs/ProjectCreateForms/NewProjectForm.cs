@@ -54,6 +54,7 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 		LocalSDLPackageImportController sdlCtrlr = null;
 		TIPPPackageImportController tippCtrlr = null;
 		WorldserverPackageLocalImportController worldServerCtrlr = null;
+		RentaZo.Project.LogicAndData.LanguageTerminal.LTLocalImportController ltCtrlr = null;
 		IDocumentConverter transitDocConverter = null;
 		int pageNum;
 		Control[] pages;
@@ -78,7 +79,8 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 			TransitProject,
 			SDLProject,
 			TIPPProject,
-			WorldServerProject
+			WorldServerProject,
+			LTProject
 		}
 
 		public bool Initialize(ProjectDocument projectDoc, string[] filesToImport = null)
@@ -257,6 +259,37 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 
 			this.pTransitTMControl.FilterVisible = false;
 			this.pTransitTMControl.DisplayMode = HeavyResourceControl.DisplayModes.MainProjectTMs;
+
+			setCreateLocalVisibility();
+		}
+
+		/// <summary>
+		/// The import of a marketplace project into a new local project (written from its caller,
+		/// LTLocalImportController.BeginWizard): one page with the project's name, languages and
+		/// folder as the marketplace gives them; Finish runs the controller's import.
+		/// </summary>
+		public void Initialize(RentaZo.Project.LogicAndData.LanguageTerminal.LTLocalImportController ctrlr)
+		{
+			if (ctrlr == null || ctrlr.ProjectDocument == null)
+				throw new ArgumentNullException();
+
+			this.ltCtrlr = ctrlr;
+			this.projectDoc = ctrlr.ProjectDocument;
+			this.npType = NewProjectType.LTProject;
+
+			this.Text = RentaZoResourceManager.Instance.GetString("LanguageTerminal.Import.Wizard.Title");
+			this.pGeneralInfo = new NpGeneralInfoControl(projectDoc);
+			this.pGeneralInfo.OptionsChanged += page_OptionsChanged;
+			this.pages = new Control[] { this.pGeneralInfo };
+			this.pnlPage.Controls.Add(this.pGeneralInfo);
+			this.pGeneralInfo.Dock = DockStyle.Fill;
+			this.pGeneralInfo.Visible = false;
+
+			this.btnBack.Visible = this.btnBack.Enabled = false;
+			this.btnNext.Visible = false;
+			this.pGeneralInfo.ProjectDocument = projectDoc;
+			this.pGeneralInfo.FixSelectedLanguages();
+			this.pGeneralInfo.HideConnectToContentSource();
 
 			setCreateLocalVisibility();
 		}
@@ -595,6 +628,11 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 						this.buttonFinish.Enabled = false;
 					}
 					break;
+				case NewProjectType.LTProject:
+					// One page: the project as the marketplace gives it.
+					this.buttonFinish.Enabled = this.isGeneralInfoConfigOK(false);
+					this.btnNext.Enabled = false;
+					break;
 				case NewProjectType.SDLProject:
 					this.buttonFinish.Enabled = this.pageNum == 1;
 					this.btnNext.Enabled = this.pageNum == 0 ? this.isGeneralInfoConfigOK() : false;
@@ -886,6 +924,12 @@ namespace RentaZo.Project.Dialogs.ProjectCreateForms
 			{
 				this.tippCtrlr.ReferenceFilesPath = this.pTIPPPackageReferenceControl == null ? null : this.pTIPPPackageReferenceControl.ReferenceFilesPath;
 				this.tippCtrlr.ImportContents(this);
+			}
+			else if (npType == NewProjectType.LTProject)
+			{
+				if (!this.projectInitialized && !this.tryInitializeProject())
+					return;
+				this.ltCtrlr.ImportContents(this);
 			}
 
 

@@ -30,6 +30,9 @@ namespace RentaZo.Project.LogicAndData.ContentSource
 
         public LocalDocumentImportJob PreparedDocumentImportJob { get; set; }
 
+        /// <summary>Whether the import settings window is shown (written from its caller, LTLocalContentSyncJob).</summary>
+        public CpFilterConfigurationWindowPolicy FilterConfigurationWindowPolicy { get; set; }
+
         public LocalContentSyncImportHelper(IJob embeddingJob, ProjectDocument projectDocument)
             : base(embeddingJob)
         {
@@ -185,6 +188,7 @@ namespace RentaZo.Project.LogicAndData.ContentSource
             else
                 importJob = new LocalDocumentImportJob(projectDocument);
 
+            importJob.ShowImportConfigForm = ServerContentSyncImportHelper.ShowsConfigurationWindow(FilterConfigurationWindowPolicy, newContentInfos);
             if (!importJob.Prepare(importSettings)) return null;
 
             ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(embeddingJob, importJob, true, true, true);
@@ -215,6 +219,7 @@ namespace RentaZo.Project.LogicAndData.ContentSource
         public bool PrepareImportJob(NewContentInfo[] newContentInfos, ChangedContentInfo[] changedContentInfos) {
             var importSettings = getImportAndReimportSettingsForSupportedFiles(newContentInfos, changedContentInfos);
             PreparedDocumentImportJob = new LocalDocumentImportJob(projectDocument);
+            PreparedDocumentImportJob.ShowImportConfigForm = ServerContentSyncImportHelper.ShowsConfigurationWindow(FilterConfigurationWindowPolicy, newContentInfos);
             if (!PreparedDocumentImportJob.Prepare(importSettings)) return false;
             return true;
         }

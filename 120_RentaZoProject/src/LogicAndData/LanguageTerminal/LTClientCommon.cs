@@ -8,6 +8,7 @@ using RentaZo.Security.LT;
 using RentaZo.TranslationEnvironment;
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectService;
 using RentaZo.Controls.Job;
@@ -140,6 +141,30 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 		}
 
 		/// <summary>
+		/// The marketplace's record of a project (written from its caller, the older project list ManageProjectsControl):
+		/// fetched off the UI thread; when it cannot be had, the owner is told why and null is returned.
+		/// </summary>
+		public static projectInfo GetProjectInfoAsync(string projectId, IWin32Window owner)
+		{
+			try
+			{
+				var task = Task.Run(() =>
+				{
+					using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
+					{
+						return lt.getProject(projectId);
+					}
+				});
+				return task.GetAwaiter().GetResult();
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(owner, ex.Message, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return null;
+			}
+		}
+
+		/// <summary>
 		/// Opens the Language Terminal page of the given project (written from its caller, QuotingViewModel): the
 		/// project service gives its address. Nothing is opened when none is returned.
 		/// </summary>
@@ -153,6 +178,61 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			if (!String.IsNullOrEmpty(url))
 			{
 				Process.Start(url);
+			}
+		}
+
+		/// <summary>
+		/// The marketplace project with the given id as the project service has it (written from its caller,
+		/// LTServerImportController, which downloads its content by the guid and source type).
+		/// </summary>
+		public static projectInfo GetLTProjectInfo(AuthenticatedRentazoProjectServiceClient client, string projectId)
+		{
+			return client.getProject(projectId);
+		}
+
+		/// <summary>
+		/// Tells the project service how the downloaded documents were imported (written from its callers, the LT
+		/// content sync jobs): each portal document id of a downloaded file (its language mapping) gets the document
+		/// made for that language from the file's import result, and whether that import succeeded; a file of an
+		/// unsupported type, or one with no import result, is reported as failed.
+		/// </summary>
+		public static void ProcessImportResults(string projectId, List<ImportResultMeta> importResults, List<DownloadedLTDocument> downloadedFiles, List<string> unsupportedFiles)
+		{
+			var results = new List<importResult>();
+			foreach (DownloadedLTDocument file in downloadedFiles)
+			{
+				ImportResultMeta meta = unsupportedFiles != null && unsupportedFiles.Contains(file.Path)
+					? null
+					: importResults.FirstOrDefault(r => string.Equals(r.SourcePath, file.Path, StringComparison.OrdinalIgnoreCase));
+				foreach (KeyValuePair<string, string> languageAndId in file.LanguageIdMapping)
+				{
+					Guid? documentGuid = meta == null ? (Guid?)null
+						: meta.TargetLangGuidMapping.Where(m => m.Key == languageAndId.Key).Select(m => (Guid?)m.Value).FirstOrDefault();
+					results.Add(new importResult
+					{
+						rentazoUUID = languageAndId.Value,
+						documentGuid = documentGuid?.ToString(),
+						success = meta != null && meta.IsSuccessful && documentGuid != null
+					});
+				}
+			}
+			using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
+			{
+				lt.processImportResult(results.ToArray());
+			}
+		}
+
+		/// <summary>
+		/// Accepts the invitation to a marketplace project and returns the project as the project service has it
+		/// afterwards (written from its caller, LTLocalImportController, which goes on with the returned project's
+		/// guid).
+		/// </summary>
+		public static projectInfo AcceptInvitation(projectInfo invitation)
+		{
+			using (var lt = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
+			{
+				string projectGuid = lt.acceptInvitation(invitation.guid);
+				return lt.getProject(string.IsNullOrEmpty(projectGuid) ? invitation.guid : projectGuid);
 			}
 		}
 

@@ -270,7 +270,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
         protected List<ContentLangInfo> collectServerContentInfo()
         {
             rentazoProjectDocument2[] ltProjectDocs = null;
-            using (AuthenticatedRentazoProjectServiceClient client = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Desktop))
+            using (AuthenticatedRentazoProjectServiceClient client = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
             {
                 ltProjectDocs = client.getProjectDocuments2(this.LTProjectId);
             }
@@ -326,7 +326,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             if (contentIds.Count() <= 0)
                 return null;
 
-            using (var client = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Desktop))
+            using (var client = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
             {
                 this.downloadables = client.getSpecifiedProjectDocuments(this.LTProjectId, contentIds);
             }

@@ -43,7 +43,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			this.ContentSyncJob = new LTLocalContentSyncJob(this.ProjectDocument, ltProjectInfo.guid);
 			this.IsSuccessful = true;
 		}
-		public static Guid BeginWizard(ProjectCreateFormOpenContext context, out string finalProjectPath)
+		public static Guid BeginWizard(LTImportFormOpenContext context, out string finalProjectPath)
 		{
 			finalProjectPath = null;
 			var jobController = new LTLocalImportController(context.LTProjectInfo);
@@ -87,7 +87,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 		}
 		/// <summary>
 		/// The three progress steps are accept, connect and, for projects of source type RENTAZO
-		/// only, content sync. Exceptions are logged, not rethrown.
+		/// only, content sync (individual documents). Exceptions are logged, not rethrown.
 		/// </summary>
 		public override void DoJob()
 		{
@@ -107,7 +107,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 					this.Cleanup();
 					return;
 				}
-				if (this.ltProjectInfo.projectSourceType == projectSourceType.RENTAZO)
+				if (this.ltProjectInfo.projectSourceType == projectSourceType.individualDocs)
 				{
 					this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("LanguageTerminal.Import.JobInfo.SynchronizingContent"));
 					ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(this, this.ContentSyncJob, false, true, false, false, false);
@@ -150,10 +150,9 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			this.ProjectDocument.blockSaving = false;
 			this.ProjectDocument.AutoSave();
 
-			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextProgressForm, NotResumableContext>
-				(this, ownerForm);
+			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(this, ownerForm);
 
-			if (this.ltProjectInfo.projectSourceType == projectSourceType.RENTAZO && this.jobInfo.HadException)
+			if (this.ltProjectInfo.projectSourceType == projectSourceType.individualDocs && this.jobInfo.HadException)
 				RentaZo.Controls.Application.ExceptionHandler.Instance.ProcessException(
 					this.jobInfo.Exception, true);
 
@@ -166,7 +165,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			if (this.ProjectDocument.ProjectInfo == null) return;
 
 			using (AuthenticatedRentazoProjectServiceClient client =
-				new AuthenticatedRentazoProjectServiceClient(CasSessionType.NORMAL))
+				new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
 			{
 				// The online project's original guid is mapped to the new local project guid;
 				// afterwards the sync job uses the local guid.
@@ -181,8 +180,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			{
 				ProjectId = this.ProjectDocument.ProjectGuid,
 				ProjectName = this.ltProjectInfo.projectName,
-				Origin = LTConnectedProjectOrigin.CreatedAndUploaded,
-				LastSynced = DateTime.UtcNow
+				Origin = LTConnectedProjectOrigin.RentaZo,
+				LastSyncTime = DateTime.UtcNow
 			};
 			// The connection record is saved straight away so that a later removal can still find
 			// and undo it.
@@ -215,7 +214,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			if (this.ProjectDocument.ProjectInfo.LTConnectedProjectInfo == null) return;
 
 			using (AuthenticatedRentazoProjectServiceClient client =
-				new AuthenticatedRentazoProjectServiceClient(CasSessionType.NORMAL))
+				new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
 			{
 				client.disconnectMqProjectFromLtProject(this.ProjectDocument.ProjectGuid.ToString());
 			}
@@ -231,9 +230,9 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 				ProjectId = new Guid(this.ltProjectInfo.guid),
 				ProjectName = this.ltProjectInfo.projectName,
 				Status = LTConnectedProjectInfo.GetStatusFromLT(this.ltProjectInfo.status),
-				SyncSucceeded = true,
-				LastSynced = DateTime.UtcNow,
-				Origin = LTConnectedProjectOrigin.Imported
+				LastSyncSucceeded = true,
+				LastSyncTime = DateTime.UtcNow,
+				Origin = LTConnectedProjectOrigin.LTPackage
 			};
 			metaInfo.Subject = this.ltProjectInfo.subject;
 			// no targetLanguages in MetaInfo

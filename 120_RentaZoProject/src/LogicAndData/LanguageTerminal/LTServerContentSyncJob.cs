@@ -12,10 +12,12 @@ using RentaZo.Migration;
 using RentaZo.Networking.Common.LanguageTerminal;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.ContentSource;
+using RentaZo.Project.LogicAndData.ContentSource;
 using RentaZo.QA;
 using static RentaZo.Project.ContentSource.ContentSyncCompareHelper;
 using Bridarix.Utils;
 using RentaZo.Application;
+using UserSettings = RentaZo.Controls.Application.UserSettings;
 
 namespace RentaZo.Project.LogicAndData.LanguageTerminal
 {
@@ -143,7 +145,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
     protected List<ContentLangInfo> collectServerContentInfo()
     {
       rentazoProjectDocument2[] ltDocs = null;
-      using (var ltClient = new AuthenticatedRentazoProjectServiceClient(CasSessionType.RentaZoInteractive))
+      using (var ltClient = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
       {
         ltDocs = ltClient.getProjectDocuments2(ltProjectId);
       }
@@ -169,8 +171,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
           contentId: contentId,
           version: currDoc.lastChangedAt.ToString("yyyyMMddHHmmss"),
           name: null,
-          sizeInByte: 0,
-          langs: ltDoc.Select(d =>
+          size: 0,
+          targetLangCodes: ltDoc.Select(d =>
           {
             // This runs only when ToArray enumerates the Select, and it records every portal
             // document id under its uploaded file id. Dictionary.Add throws if the portal returns
@@ -252,7 +254,10 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                                                         contentId: nc.ContentId,
                                                         version: matchinInfo.Version,
                                                         name: matchinInfo.Name,
-                                                        path: localPath);
+                                                        localPath: localPath,
+                                                        filterConfig: null,
+                                                        importEmbeddedObjects: UserSettings.MQLayoutSettings.Instance.ImportEmbeddedObjects,
+                                                        importEmbeddedImages: UserSettings.UserApplicationData.Instance.ImportEmbeddedImages);
             return new NewContentInfo(contentInfo, nc.TargetLangCodes);
           }
         ).ToArray(),
@@ -266,7 +271,10 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                                                         contentId: cc.ContentId,
                                                         version: matchingInfo.Version,
                                                         name: matchingInfo.Name,
-                                                        path: localPath);
+                                                        localPath: localPath,
+                                                        filterConfig: null,
+                                                        importEmbeddedObjects: UserSettings.MQLayoutSettings.Instance.ImportEmbeddedObjects,
+                                                        importEmbeddedImages: UserSettings.UserApplicationData.Instance.ImportEmbeddedImages);
             return new ChangedContentInfo(contentInfo, cc.DocumentGuids, cc.TargetLangCodes);
           }).ToArray(),
           skippedDocs: docActions.SkippedDocs);
@@ -303,7 +311,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
         return null;
       }
 
-      using (var ltClient = new AuthenticatedRentazoProjectServiceClient(CasSessionType.RentaZoInteractive))
+      using (var ltClient = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
       {
         downloadables = ltClient.getSpecifiedProjectDocuments(this.ltProjectId, modifableContentIds);
       }
@@ -325,8 +333,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                                                                                  contentId: ltDoc.uploadedFileUUID,
                                                                                  version: versionAsString,
                                                                                  name: ltDoc.fileName,
-                                                                                 sizeInByte: (int)ltDoc.uploadedFile.size,
-                                                                                 langs: d.Select(i => i.language).Intersect(this.projectDocument.TargetLangCodes).ToArray());
+                                                                                 size: (int)ltDoc.uploadedFile.size,
+                                                                                 targetLangCodes: d.Select(i => i.language).Intersect(this.projectDocument.TargetLangCodes).ToArray());
                                                                              });
 
       return cliList.ToList();

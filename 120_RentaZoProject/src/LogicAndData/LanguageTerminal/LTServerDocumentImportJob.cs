@@ -1,8 +1,6 @@
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.ResFx;
-using RentaZo.Project.DocumentExtensions.Servers;
-using RentaZo.Project.ProjectCreationAndImport;
 using RentaZo.Project.TranslationDocImportExport;
 using System;
 using System.Collections.Generic;
@@ -11,9 +9,9 @@ using System.Linq;
 using Bridarix.Utils.Delegates;
 using RentaZo.Application;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Project.ImportExport;
 using RentaZo.Project.ServerProject;
-using RentaZo.Project.TranslationDocImportExport.ImportFilterConfiguration;
 using RentaZo.TranslationEnvironment;
 using Bridarix.Utils;
 using RentaZo.Controls.Job;
@@ -26,7 +24,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 	/// Imports downloaded marketplace files into the server project, with its own preparation
 	/// instead of the usual dialog flow.
 	/// </summary>
-	internal class LTServerDocumentImportJob : ServerImportController
+	internal class LTServerDocumentImportJob : ServerImportController.InClient
 	{
 		private List<DownloadedLTDocument> downloadedFiles;
 
@@ -60,13 +58,13 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 				};
 				return new ImportTask(sourceLangCode, importOptions, new object[]
 					{
-						new TranslationDocImportOptions(null)
+						new TranslationDocImportOptions(null, sourceFile.LanguageIdMapping.Keys.ToList())
 						{
-							ImportAction = TranslationDocImportOptions.ImportActions.Import
+							ImportAction = TranslationDocImportOptions.ImportActions.ImportAsNew
 						}
 					});
 			}).ToArray();
-			ProjectImportExaminer importExaminer = new ProjectImportExaminer(this.importTasks, listDocumentsInProject(), this.projectDocument, new Func<ImportTask, ImportTask, DocumentMatchForReimport>(this.getDocumentMatchForEmbeddedReimport), null);
+			var importExaminer = new LocalProjectImportExaminer(this.importTasks, listDocumentsInProject(), this.targetLangCodes, this.currentTargetLangIfAny, this.getDocumentMatchForEmbeddedReimport, TemplateFilterConfigHelper);
 			ClientJobExecuterForEmbedded.RegisterClientJobAndWaitForFinish(embeddingJob, importExaminer);
 			if (!importExaminer.JobInfo.IsFinishedsuccessfully)
 			{
@@ -77,7 +75,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 				// Returns false on cancel too, but the warning is logged only for real failures.
 				return false;
 			}
-			importExaminer.AutoChooseRecommendedAction();
+			importExaminer.AutoChooseRecommendedAction(RestrictedToUpdate);
 			if (importExaminer.RequiresConfiguration)
 			{
 				bool success = true;
@@ -112,11 +110,11 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 						this.recordVersionHistory = form.RecordVersionHistory;
 						foreach (ImportTask importTask in this.importTasks)
 						{
-							// Preview is kept for every action except NoImport; embedded objects
+							// Preview is kept for every action except a translatable-only import; embedded objects
 							// and images only for a full Import.
-							importTask.ImportOptions.CreatePreview = (this.createPreview && importTask.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.NoImport);
-							importTask.ImportOptions.ImportEmbeddedObjects = (this.importEmbeddedObjects && importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.Import);
-							importTask.ImportOptions.ImportEmbeddedImages = (this.importEmbeddedImages && importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.Import);
+							importTask.ImportOptions.CreatePreview = (this.createPreview && importTask.GetTranslationDocAspect().ImportAction != TranslationDocImportOptions.ImportActions.STANDALONE_TRANSLATABLE);
+							importTask.ImportOptions.ImportEmbeddedObjects = (this.importEmbeddedObjects && importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.ImportAsNew);
+							importTask.ImportOptions.ImportEmbeddedImages = (this.importEmbeddedImages && importTask.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.ImportAsNew);
 						}
 					}
 
@@ -146,7 +144,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			IEnumerable<ResourceRef> enumerable = this.projectDocument.SegmentationRuleResources.EasyIterator().Where((ResourceRef rr) => {
 					return !Defines.IsMyComputerUrl(rr.Url);
 				});
-			RemoteResourceUpdater.UpdateResourcesSync(enumerable.ToList<ResourceRef>(), "SegRules");
+			RemoteResourceUpdater.UpdateResourcesSync(enumerable.ToList<ResourceRef>(), "SegRules", false, false);
 			// Every target language used by any task, each once, so each gets its rules prepared.
 			IEnumerable<string> targetLangCodes = this.importTasks.SelectMany((ImportTask i) => i.ImportOptions.TargetLangCodes).Distinct<string>();
 			if (!prepareSegmentation(targetLangCodes))
@@ -157,7 +155,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			return true;
 		}
 
-		protected override string GetBasePath(string originalPath)
+		protected string GetBasePath(string originalPath)
 		{
 			return Path.GetDirectoryName(originalPath);
 		}

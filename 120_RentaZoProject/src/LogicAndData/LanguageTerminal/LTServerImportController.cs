@@ -8,15 +8,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application;
 using RentaZo.Controls.Job;
 using RentaZo.Controls.ResFx;
-using RentaZo.Project.DocumentExtensions.Servers;
-using RentaZo.Project.EditProject;
-using RentaZo.Project.LogicAndData.Documents.ServerProject;
-using RentaZo.Project.Lookups;
-using RentaZo.Project.ProjectCreationAndImport;
-using RentaZo.Project.QA;
 using RentaZo.Project.ServerProject;
-using RentaZo.Project.ServerProject.DocumentStatus;
-using RentaZo.Project.ServerProject.Ownership;
 using RentaZo.Project.Synchronization;
 using RentaZo.Project.TranslationDocImportExport;
 using System;
@@ -63,7 +55,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 					throw new System.ApplicationException("Connected project on Language Terminal could not be found.");
 				}
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("LanguageTerminal.JobInfo.ConnectingLT"));
-				using (var serviceProxy = new AuthenticatedRentazoProjectServiceClient(CasSessionType.New))
+				using (var serviceProxy = new AuthenticatedRentazoProjectServiceClient(CasSessionType.Application))
 				{
 					this.JobInfo.CurrentGlobalProgress++;
 					this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("LanguageTerminal.JobInfo.GettingProjectInformation"));

@@ -2636,6 +2636,17 @@ namespace RentaZo.Application
 			return FileOpenHandler.OpenPackage(path, serverAddress);
 		}
 
+		/// <summary>
+		/// The local import of a marketplace project (in no part; written from ManageProjectsControl's call): the LT import
+		/// wizard, then the imported project opened as a local package import's is.
+		/// </summary>
+		public bool OnImportLTProject(LTImportFormOpenContext context)
+		{
+			string finalProjectPath;
+			Guid projectGuid = LTLocalImportController.BeginWizard(context, out finalProjectPath);
+			return FileOpenHandler.finishLocalPackageImport(projectGuid != Guid.Empty, finalProjectPath);
+		}
+
 		public bool OnImportPackageIntoExistingProject(string serverUrl)
 		{
 			if (ActivationChecker.NeedsActivation((int)Block.Block090_BasicAppCommandProject))

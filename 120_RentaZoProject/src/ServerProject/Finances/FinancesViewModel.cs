@@ -87,7 +87,7 @@ namespace RentaZo.Project.ServerProject.Finances
             set
             {
                 // Set raises PropertyChanged only when the instance actually changes.
-                Set(GetPropertyName<FinancesViewModel>(p => p.PeopleAndPricesViewModel), ref peopleAndPricesViewModel, value);
+                Set(nameof(PeopleAndPricesViewModel), ref peopleAndPricesViewModel, value);
             }
         }
 
@@ -99,7 +99,7 @@ namespace RentaZo.Project.ServerProject.Finances
             get { return settingsViewModel; }
             set
             {
-                Set(GetPropertyName<FinancesViewModel>(p => p.SettingsViewModel), ref settingsViewModel, value);
+                Set(nameof(SettingsViewModel), ref settingsViewModel, value);
             }
         }
 
@@ -111,7 +111,7 @@ namespace RentaZo.Project.ServerProject.Finances
             get { return tasksAndCostsViewModel; }
             set
             {
-                Set(GetPropertyName<FinancesViewModel>(p => p.TasksAndCostsViewModel), ref tasksAndCostsViewModel, value);
+                Set(nameof(TasksAndCostsViewModel), ref tasksAndCostsViewModel, value);
             }
         }
 
@@ -210,7 +210,7 @@ namespace RentaZo.Project.ServerProject.Finances
                 // calculation reports no issue. This dereferences CostCalculationInfo directly, so
                 // a null value throws here, unlike HasCostCalculationIssue, which uses a
                 // null-conditional check.
-                if (string.IsNullOrEmpty(DownsyncErrorMessage) && CostCalculationInfo.Issue == CostCalculationIssue.NoIssue)
+                if (string.IsNullOrEmpty(DownsyncErrorMessage) && CostCalculationInfo.Issue == CostCalculationIssue.None)
                 {
                     return RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.CostCalculationStatuses.UpToDate");
                 }
@@ -224,17 +224,17 @@ namespace RentaZo.Project.ServerProject.Finances
                     statuses.Add(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.CostCalculationStatuses.LTSyncFailure"));
                 }
 
-                if (CostCalculationInfo.Issue.HasFlag(CostCalculationIssue.NotAllAnalyzed))
+                if (CostCalculationInfo.Issue.HasFlag(CostCalculationIssue.NotAllFilesAreAnalyzed))
                 {
                     statuses.Add(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.CostCalculationStatuses.NotAllFilesAreAnalyzed"));
                 }
 
-                if (CostCalculationInfo.Issue.HasFlag(CostCalculationIssue.VendorMissing))
+                if (CostCalculationInfo.Issue.HasFlag(CostCalculationIssue.VendorWithoutPricing))
                 {
                     statuses.Add(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.CostCalculationStatuses.VendorWithoutPricing"));
                 }
 
-                if (CostCalculationInfo.Issue.HasFlag(CostCalculationIssue.ExchangeRateMissing))
+                if (CostCalculationInfo.Issue.HasFlag(CostCalculationIssue.NotAllExchangeRatesAvailable))
                 {
                     statuses.Add(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.CostCalculationStatuses.NotAllExchangeRatesAvailable"));
                 }
@@ -296,7 +296,7 @@ namespace RentaZo.Project.ServerProject.Finances
         {
             // A null CostCalculationInfo makes the null-conditional comparison differ from
             // NoIssue, so it counts as an issue here.
-            get { return !string.IsNullOrEmpty(DownsyncErrorMessage) || CostCalculationInfo?.Issue != CostCalculationIssue.NoIssue; }
+            get { return !string.IsNullOrEmpty(DownsyncErrorMessage) || CostCalculationInfo?.Issue != CostCalculationIssue.None; }
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace RentaZo.Project.ServerProject.Finances
                         : item.AssignmentUserPrice.UserWithPrice.StrategyBased
                             ? ((UserWithStrategyBasedPrice)item.AssignmentUserPrice.UserWithPrice).PricingStrategy.Currency
                             : string.Empty,
-                    IsHourBased = item.AssignmentUserPrice.UserWithPrice.StrategyBased && ((UserWithStrategyBasedPrice)item.AssignmentUserPrice.UserWithPrice).PricingStrategy.Unit == UC3Units.Hour,
+                    IsHourBased = item.AssignmentUserPrice.UserWithPrice.StrategyBased && ((UserWithStrategyBasedPrice)item.AssignmentUserPrice.UserWithPrice).PricingStrategy.Unit == UC3Units.Hours,
                     ActualUnit = item.AssignmentUserPrice.UserWithPrice.FlatFeeBased
                         ? (UC3Units?)defaultUnit
                         : item.AssignmentUserPrice.UserWithPrice.StrategyBased
@@ -470,18 +470,18 @@ namespace RentaZo.Project.ServerProject.Finances
             // separately in IsDefaultWeighted. Any other value leaves DefaultUnit as it was.
             switch (ltProjectInfo.OrganizationInfoSnapshot.DefaultUnit)
             {
-                case LTOrganizationInfoSnapshot.DefaultUnits.Characters:
-                case LTOrganizationInfoSnapshot.DefaultUnits.WeightedCharacters:
+                case LTOrganizationInfoSnapshot.DefaultUnits.TotalCharacterCount:
+                case LTOrganizationInfoSnapshot.DefaultUnits.WeightedCharacterCount:
                     DefaultUnit = UC3Units.Character;
                     break;
-                case LTOrganizationInfoSnapshot.DefaultUnits.Words:
-                case LTOrganizationInfoSnapshot.DefaultUnits.WeightedWords:
+                case LTOrganizationInfoSnapshot.DefaultUnits.TotalWordCount:
+                case LTOrganizationInfoSnapshot.DefaultUnits.WeightedWordCount:
                     DefaultUnit = UC3Units.Word;
                     break;
             }
 
-            IsDefaultWeighted = ltProjectInfo.OrganizationInfoSnapshot.DefaultUnit == LTOrganizationInfoSnapshot.DefaultUnits.WeightedCharacters
-                                || ltProjectInfo.OrganizationInfoSnapshot.DefaultUnit == LTOrganizationInfoSnapshot.DefaultUnits.WeightedWords;
+            IsDefaultWeighted = ltProjectInfo.OrganizationInfoSnapshot.DefaultUnit == LTOrganizationInfoSnapshot.DefaultUnits.WeightedCharacterCount
+                                || ltProjectInfo.OrganizationInfoSnapshot.DefaultUnit == LTOrganizationInfoSnapshot.DefaultUnits.WeightedWordCount;
 
             DefaultCurrency = ltProjectInfo.Currency;
 
@@ -544,14 +544,14 @@ namespace RentaZo.Project.ServerProject.Finances
         {
             switch (status)
             {
-                case PeopleAndPricesRowStatus.LinkFoundReadyToInvoice:
+                case PeopleAndPricesRowStatus.Found:
                     return PriceAvailabilities.LanguageTerminal;
                     
-                case PeopleAndPricesRowStatus.LinkFoundNotReadyToInvoice:
+                case PeopleAndPricesRowStatus.NoPricingStrategy:
                     return PriceAvailabilities.NoLTPair;
 
-                case PeopleAndPricesRowStatus.LinkNotFound:
-                case PeopleAndPricesRowStatus.Unknown:
+                case PeopleAndPricesRowStatus.NoLtUser:
+                case PeopleAndPricesRowStatus.Unprocessed:
                     return PriceAvailabilities.NoPrice;
 
                 default:
@@ -565,11 +565,11 @@ namespace RentaZo.Project.ServerProject.Finances
         {
             switch (activity)
             {
-                case UC3ProjectActivities.Translation:
+                case UC3ProjectActivities.Translator:
                     return PersonAndPriceRawDataItem.Roles.Translator;
-                case UC3ProjectActivities.Review1:
+                case UC3ProjectActivities.Reviewer1:
                     return PersonAndPriceRawDataItem.Roles.Reviewer1;
-                case UC3ProjectActivities.Review2:
+                case UC3ProjectActivities.Reviewer2:
                     return PersonAndPriceRawDataItem.Roles.Reviewer2;
                 // Only translation and the two review activities have a People and Prices role.
                 // Any other activity throws.
@@ -582,11 +582,11 @@ namespace RentaZo.Project.ServerProject.Finances
         {
             switch (activity)
             {
-                case UC3ProjectActivities.Translation:
+                case UC3ProjectActivities.Translator:
                     return TasksAndCostsRawDataItem.UserRoles.Translator;
-                case UC3ProjectActivities.Review1:
+                case UC3ProjectActivities.Reviewer1:
                     return TasksAndCostsRawDataItem.UserRoles.Reviewer1;
-                case UC3ProjectActivities.Review2:
+                case UC3ProjectActivities.Reviewer2:
                     return TasksAndCostsRawDataItem.UserRoles.Reviewer2;
                 // This mirrors the People and Prices mapping. Any other activity throws while the
                 // task rows are being built.
@@ -644,7 +644,7 @@ namespace RentaZo.Project.ServerProject.Finances
             {
                 switch (timeCalculationBase)
                 {
-                    case TimeCalculationBase.LogInEstimation:
+                    case TimeCalculationBase.Estimation:
                         return TasksAndCostsTimeCalculationBase.Estimation;
                     case TimeCalculationBase.LoggedTime:
                         return TasksAndCostsTimeCalculationBase.LoggedTime;

@@ -304,6 +304,19 @@ namespace RentaZo.ApplicationFramework
 		public static string AddSelectionAsStopword = "AddSelectionAsStopword";
 		public static string AddCandidateAsStopword = "AddCandidateAsStopword";
 		public static string AddDroppedAsStopword = "AddDroppedAsStopword";
+		public static string AcceptAsTerm = "AcceptAsTerm";
+		public static string Drop = "Drop";
+		public static string MergeCandidates = "MergeCandidates";
+		public static string Unmerge = "Unmerge";
+		public static string PrefixMergeHide = "PrefixMergeHide";
+		public static string HideUnhideShorter = "HideUnhideShorter";
+		public static string SelectAllRows = "SelectAllRows";
+		public static string ToggleOccurrenceTBResults = "ToggleOccurrenceTBResults";
+		public static string LookupTermsNow = "LookupTermsNow";
+		public static string DynamicFilter = "DynamicFilter";
+		public static string CopySelectionToTarget = "CopySelectionToTarget";
+		public static string RevertSource = "RevertSource";
+		public static string ShowNonPrinting = "ShowNonPrinting";
 		#endregion
 
 		#region FRL

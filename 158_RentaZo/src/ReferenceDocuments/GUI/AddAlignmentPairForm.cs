@@ -688,7 +688,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 	{
 		// The current converter is passed in, so it is null until the filter settings have been
 		// confirmed once for this side.
-		ConverterConfigForm configForm = new ConverterConfigForm(this.txtSourcePath.Text, this.docConverter1, this.myCorupus);
+		ConverterConfigForm configForm = new ConverterConfigForm(this.txtSourcePath.Text, this.docConverter1, new CorpusProjectNameProvider(this.myCorupus));
 		if( configForm.ShowDialog() == DialogResult.OK )
 		{
 			this.docConverter1 = configForm.ConfiguredConverter;
@@ -701,7 +701,7 @@ public class AddAlignmentPairForm : System.Windows.Forms.Form
 
 	private void linkTrgConverterSettings_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 	{
-		ConverterConfigForm configForm = new ConverterConfigForm(this.txtTargetPath.Text, this.docConverter2, this.myCorupus);
+		ConverterConfigForm configForm = new ConverterConfigForm(this.txtTargetPath.Text, this.docConverter2, new CorpusProjectNameProvider(this.myCorupus));
 		if( configForm.ShowDialog() == DialogResult.OK )
 		{
 			this.docConverter2 = configForm.ConfiguredConverter;

@@ -313,7 +313,7 @@ namespace RentaZo.TranslationMemory
 
             // ------------------------------------------ RemoteBroken info
 
-            if (info.Status == GlobalInfo.StatusEnum.RemoteBroken)
+            if (info.Status == RentaZo.Common.ResFx.GlobalInfo.StatusEnum.NoLongerRegisteredOnServer)
             {
                 // A memory missing from the server is flagged first, ahead of the normal summary,
                 // with its location repeated under the warning.

@@ -38,7 +38,7 @@ namespace RentaZo.TranslationMemory
 
 		private TMGlobalInfoCollection tmList = new TMGlobalInfoCollection();
 		private bool canRegisterOffline = true;
-		private ServerConnectControl serverConnectControl;
+		private RentaZo.Controls.ServerConnectControl serverConnectControl;
 		private Button btnHelp;
 		public bool hasLanguageFilter;
 		public LanguagePair languageFilter;
@@ -46,7 +46,7 @@ namespace RentaZo.TranslationMemory
 		public TMRegisterRemoteForm()
 		{
 			InitializeComponent();
-			Localizer.ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+			RentaZo.Common.Localizer.ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 
 			this.btnAdd.Enabled = this.btnOfflineCopy.Enabled = false;
 			lvRemoteTMList.SelectedIndexChanged += new EventHandler(lvRemoteTMList_SelectedIndexChanged);
@@ -126,7 +126,7 @@ namespace RentaZo.TranslationMemory
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnAdd = new System.Windows.Forms.Button();
             this.btnOfflineCopy = new System.Windows.Forms.Button();
-            this.serverConnectControl = new RentaZo.Common.ServerConnectControl();
+            this.serverConnectControl = new RentaZo.Controls.ServerConnectControl();
             this.lvRemoteTMList = new RentaZo.TranslationMemory.TMGlobalInfoList();
             this.btnHelp = new System.Windows.Forms.Button();
             this.SuspendLayout();
@@ -177,7 +177,7 @@ namespace RentaZo.TranslationMemory
             this.serverConnectControl.Name = "serverConnectControl";
             this.serverConnectControl.Size = new System.Drawing.Size(503, 38);
             this.serverConnectControl.TabIndex = 0;
-            this.serverConnectControl.ServerSelected += new RentaZo.Common.ServerConnectControl.ServerSelectedDelegate(this.serverConnectControl_ServerSelected);
+            this.serverConnectControl.ServerSelected += new RentaZo.Controls.ServerConnectControl.ServerSelectedDelegate(this.serverConnectControl_ServerSelected);
             // 
             // lvRemoteTMList
             // 
@@ -272,38 +272,29 @@ namespace RentaZo.TranslationMemory
 
 			try
 			{
-				IServerTranslationMemoryManager manager = (IServerTranslationMemoryManager)RentaZo.Common.Remoting.RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager), this.ServerName, "ServerTranslationMemoryManager");
 				// Cleared before querying so a failed or empty query never leaves the previous
 				// server's memories listed.
 				tmList.Clear();
-				TMProjectInfoCollection infos = null;
-				// Servers older than version 2.3.8 only offer the unfiltered call; newer ones
-				// return the list filtered by the caller's rights.
-				if (!Security.ClientSessionManager.Instance.IsServerVersionMinimum(new Activator.Common.RentaZoVersion(2,3,8), this.ServerName))
-				{
-					infos = manager.GetProjectInfos();
-				}
-				else
-				{
-					infos = manager.GetProjectInfosRightFiltered();
-				}
+				// The server lists the memories the caller has rights to (the current listing of TMFunctions; the older
+				// servers' unfiltered and rights-filtered project lists and global list are one call now).
+				TMGlobalInfoCollection infos = TMFunctions.ListRemoteTMs(this.ServerName, new RentaZo.Common.ResFx.HeavyResourceFilterInfo()).GlobalInfos;
 
-                this.globalInfos = manager.GetGlobalInfos();
+                this.globalInfos = infos;
 
 
-				foreach (TMProjectInfo info in infos)
+				foreach (TMGlobalInfo info in infos)
 				{
-					TranslationMemoryManager.UpdateRemoteGlobalInfoForLocalRegistration(info.GlobalInfo, this.ServerName);
+					TranslationMemoryManager.UpdateRemoteGlobalInfoForLocalRegistration(info, this.ServerName);
 					// With a filter, only memories whose source and target major languages both
 					// match are kept; memories without a language pair are dropped.
 					if (!this.hasLanguageFilter)
 					{
-						tmList.Add(info.GlobalInfo);
+						tmList.Add(info);
 					}
-					else if (info.GlobalInfo.LanguagePair != null)
+					else if (info.LanguagePair != null)
 					{
-						if (info.GlobalInfo.LanguagePair.Source.MajorLang == this.languageFilter.Source.MajorLang && info.GlobalInfo.LanguagePair.Target.MajorLang == this.languageFilter.Target.MajorLang)
-                            tmList.Add(info.GlobalInfo);
+						if (info.LanguagePair.Source.MajorLang == this.languageFilter.Source.MajorLang && info.LanguagePair.Target.MajorLang == this.languageFilter.Target.MajorLang)
+                            tmList.Add(info);
 					}
 				}
 				if (tmList.Count == 0)
@@ -315,7 +306,7 @@ namespace RentaZo.TranslationMemory
                 // Only the first listed memory's version is checked; once false,
                 // canRegisterOffline stays false for the life of the dialog.
                 if(tmList.Count > 0)
-                    canRegisterOffline = canRegisterOffline && tmList[0].Version == TMGlobalInfo.CurrentVersion;
+                    canRegisterOffline = canRegisterOffline && tmList[0].Version == TMVersions.CurrentVersion;
 
 				this.btnAdd.Enabled = this.btnOfflineCopy.Enabled = tmList.Count > 0;
 				this.btnOfflineCopy.Enabled = this.btnOfflineCopy.Enabled && this.canRegisterOffline;
@@ -335,7 +326,7 @@ namespace RentaZo.TranslationMemory
 
 		private void btnHelp_Click(object sender, EventArgs e)
 		{
-			RentaZo.Common.HelpHelper.ShowHelp(AppDefines.HelpFileName,
+			RentaZo.Controls.HelpHelper.ShowHelp(AppDefines.HelpFileName,
 				"en_2800_tmregisterremoteform.html");
 		}
 

@@ -31,6 +31,16 @@ namespace RentaZo.TranslationMemory
 				.Select(info => new TMProjectInfo { GlobalInfo = info })
 				.ToArray();
 
+		/// <summary>
+		/// Makes a memory listed by a server (TMRegisterRemoteForm) a remote memory of that server, as TMFunctions.GetInfo
+		/// does for one memory, so it can be registered locally.
+		/// </summary>
+		public static void UpdateRemoteGlobalInfoForLocalRegistration(TMGlobalInfo info, string serverUrl)
+		{
+			info.TMType = TMType.Remote;
+			info.Url = serverUrl;
+		}
+
 		public bool IsExportByDefault(TMProjectInfo tm)
 		{
 			return readFlags().Contains(tm.GlobalInfo.Guid);

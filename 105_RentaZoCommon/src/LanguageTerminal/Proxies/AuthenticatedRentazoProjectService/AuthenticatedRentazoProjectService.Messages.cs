@@ -1483,12 +1483,51 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
     public partial class documentStatusUpdateInfo {
     }
     
-    /// <summary>Written from its callers (no part holds it): the client hands it on; no caller reads a member.</summary>
+    /// <summary>Written from its callers (no part holds it): 120's LTClientCommon.ProcessImportResults tells the project service, for each portal document, the document it became and whether its import succeeded.</summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.33440")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://v2.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public partial class importResult {
+        
+        private string rentazoUUIDField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
+        public string rentazoUUID {
+            get {
+                return this.rentazoUUIDField;
+            }
+            set {
+                this.rentazoUUIDField = value;
+            }
+        }
+        
+        private string documentGuidField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=1)]
+        public string documentGuid {
+            get {
+                return this.documentGuidField;
+            }
+            set {
+                this.documentGuidField = value;
+            }
+        }
+        
+        private bool successField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=2)]
+        public bool success {
+            get {
+                return this.successField;
+            }
+            set {
+                this.successField = value;
+            }
+        }
     }
     
     /// <summary>Written from its callers (no part holds it): the client hands it on; no caller reads a member.</summary>
@@ -1552,12 +1591,64 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
     public partial class rentazoProjectDocumentUpdateInfo {
     }
     
-    /// <summary>Written from its callers (no part holds it): the client hands it on; no caller reads a member.</summary>
+    /// <summary>Written from its callers (no part holds it): 120's LTServerContentSyncJob groups a project's documents by their uploaded file, keeps each document's id under it and reads its language and change time.</summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.33440")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://v2.client.services.rentazo.ws.ev.bridarix.weblib.hu/")]
     public partial class rentazoProjectDocument2 {
+        
+        private string rentazoUUIDField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
+        public string rentazoUUID {
+            get {
+                return this.rentazoUUIDField;
+            }
+            set {
+                this.rentazoUUIDField = value;
+            }
+        }
+        
+        private string uploadedFileUUIDField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=1)]
+        public string uploadedFileUUID {
+            get {
+                return this.uploadedFileUUIDField;
+            }
+            set {
+                this.uploadedFileUUIDField = value;
+            }
+        }
+        
+        private string languageCodeField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=2)]
+        public string languageCode {
+            get {
+                return this.languageCodeField;
+            }
+            set {
+                this.languageCodeField = value;
+            }
+        }
+        
+        private System.DateTime lastChangedAtField;
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=3)]
+        public System.DateTime lastChangedAt {
+            get {
+                return this.lastChangedAtField;
+            }
+            set {
+                this.lastChangedAtField = value;
+            }
+        }
     }
     
     /// <summary>Written from its callers (no part holds it): LTLocalContentSyncJob reads the size of a document's uploaded file.</summary>
@@ -2262,6 +2353,19 @@ namespace RentaZo.Common.LanguageTerminal.Proxies.AuthenticatedRentazoProjectSer
             }
             set {
                 this.rentazoProjectConnectionTypeField = value;
+            }
+        }
+        
+        private bool isInvitationField;
+        
+        /// <summary>Written from its caller (120's older project list, ManageProjectsControl): the listed project is an invitation.</summary>
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=12)]
+        public bool isInvitation {
+            get {
+                return this.isInvitationField;
+            }
+            set {
+                this.isInvitationField = value;
             }
         }
     }

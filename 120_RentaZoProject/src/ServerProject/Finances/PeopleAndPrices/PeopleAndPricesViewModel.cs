@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Input;
 using Bridarix.Utils;
 using RentaZo.Common;
-using RentaZo.Common.Finance;
 using RentaZo.Common.Job;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
@@ -16,6 +15,7 @@ using GalaSoft.MvvmLight.Command;
 using RentaZo.Project.LogicAndData.LanguageTerminal;
 using System.Windows.Forms;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 {
@@ -252,7 +252,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
                 {
                     selectedHashCodes.Add(hashCode);
                 }
-                if (item.NodeType == NodeTypeEnum.PurchaseOrderRoot && item.IsExpanded)
+                if (item.NodeType == NodeTypeEnum.Group && item.IsExpanded)
                 {
                     expandedHashCodes.Add(hashCode);
                 }
@@ -272,7 +272,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
                     item.IsSelected = true;
                 }
                 // Only purchase order roots that still have children are expanded again.
-                if (item.NodeType == NodeTypeEnum.PurchaseOrderRoot && expandedHashCodes.Contains(hashCode) && item.HasItems)
+                if (item.NodeType == NodeTypeEnum.Group && expandedHashCodes.Contains(hashCode) && item.HasItems)
                 {
 					item.IsExpanded = true;
 				}
@@ -285,11 +285,11 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 			setPriceDecimals(numberOfDecimals);
 		}
 
-		private PricingStrategy determineBestFittingStrategy(PersonAndPriceViewModel personAndPrice, UC3ProjectActivities activity, Language targetLanguage)
+		private PricingStrategy determineBestFittingStrategy(PersonAndPriceViewModel personAndPrice, UC3ProjectActivities activity, Bridarix.Utils.Language targetLanguage)
 		{
 			// Only used on the test data path; a missing vendor id is matched as Guid.Empty.
 			return PricingStrategyFitnessHelper.DetermineBestFittingPricingStrategy(
-				PricingStrategiesTestData.ToArray(), personAndPrice.VendorLTId ?? Guid.Empty, personAndPrice.VendorLTType, activity, new LanguagePair(new Language(SourceLanguageCode), targetLanguage), Keywords);
+				PricingStrategiesTestData.ToArray(), personAndPrice.VendorLTId ?? Guid.Empty, personAndPrice.VendorLTType, activity, new LanguagePair(new Language(SourceLanguageCode), new Language(targetLanguage.LangCode)), Keywords);
 		}
 
 		/// <summary>
@@ -314,7 +314,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 					{
 						if (searchForAll || peopleAndPricesIds.Contains(data.Translator.PeopleAndPricesId))
 						{
-							PricingStrategy bestFittingTranslatorStrategy = determineBestFittingStrategy(data.Translator, UC3ProjectActivities.Translation, data.Language);
+							PricingStrategy bestFittingTranslatorStrategy = determineBestFittingStrategy(data.Translator, UC3ProjectActivities.Translator, data.Language);
 							numberOfDecimals = getPriceDecimals(bestFittingTranslatorStrategy.UnitPrice);
 
 							// A new view model replaces the old one so the new strategy is shown;
@@ -333,7 +333,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 					{
 						if (searchForAll || peopleAndPricesIds.Contains(data.Reviewer1.PeopleAndPricesId))
 						{
-							PricingStrategy bestFittingEditorStrategy = determineBestFittingStrategy(data.Reviewer1, UC3ProjectActivities.Review1, data.Language);
+							PricingStrategy bestFittingEditorStrategy = determineBestFittingStrategy(data.Reviewer1, UC3ProjectActivities.Reviewer1, data.Language);
 							numberOfDecimals = getPriceDecimals(bestFittingEditorStrategy.UnitPrice);
 
 							data.Reviewer1 = new PersonAndPriceViewModel(data.Reviewer1.UserId, data.Reviewer1.Username, data.Reviewer1.PeopleAndPricesId, bestFittingEditorStrategy) 
@@ -350,7 +350,7 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 					{
 						if (searchForAll || peopleAndPricesIds.Contains(data.Reviewer2.PeopleAndPricesId))
 						{
-							PricingStrategy bestFittingReviewer2Strategy = determineBestFittingStrategy(data.Reviewer2, UC3ProjectActivities.Review2, data.Language);
+							PricingStrategy bestFittingReviewer2Strategy = determineBestFittingStrategy(data.Reviewer2, UC3ProjectActivities.Reviewer2, data.Language);
 							numberOfDecimals = getPriceDecimals(bestFittingReviewer2Strategy.UnitPrice);
 
 							data.Reviewer2 = new PersonAndPriceViewModel(data.Reviewer2.UserId, data.Reviewer2.Username, data.Reviewer2.PeopleAndPricesId, bestFittingReviewer2Strategy) 

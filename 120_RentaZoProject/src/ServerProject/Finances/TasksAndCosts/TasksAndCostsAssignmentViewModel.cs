@@ -59,6 +59,15 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
             this.isEstimation = isEstimation;
         }
 
+        /// <summary>
+        /// An assignment known by its size and price in the default unit and currency only (written from its
+        /// caller, TasksAndCostsViewModel's grouping by language); no actual unit, currency or time data.
+        /// </summary>
+        public TasksAndCostsAssignmentViewModel(HierarchicalListViewItemViewModelBase itemViewModel, Guid userId, string username, TasksAndCostsUserRoles role, int? sizeInDefaultUnit, decimal? priceInDefaultCurrency)
+            : this(itemViewModel, userId, username, role, sizeInDefaultUnit, priceInDefaultCurrency, null, null, null, null, null, false, null, false)
+        {
+        }
+
         public HierarchicalListViewItemViewModelBase ItemViewModel => itemViewModel;
         public Guid UserId => userId;
         public string Username => username;

@@ -55,7 +55,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         private int reviewer2TotalSize = 0;
         private int translatorTotalSize = 0;
         private string defaultCurrency = null;
-        private UC3Units defaultUnit = UC3Units.Chars;
+        private UC3Units defaultUnit = UC3Units.Character;
         private bool isDefaultWeighted = false;
         private ReportsManager reportsManager = null;
         private WeightConfig projectWeightConfig = null;
@@ -401,19 +401,19 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         {
             get
             {
-                if (this.DefaultUnit == UC3Units.Words && this.IsDefaultWeighted)
+                if (this.DefaultUnit == UC3Units.Word && this.IsDefaultWeighted)
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("Unit.WeightedWords");
                 }
-                else if (this.DefaultUnit == UC3Units.Words && !this.IsDefaultWeighted)
+                else if (this.DefaultUnit == UC3Units.Word && !this.IsDefaultWeighted)
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("Unit.TotalWords");
                 }
-                else if (this.DefaultUnit == UC3Units.Chars && this.IsDefaultWeighted)
+                else if (this.DefaultUnit == UC3Units.Character && this.IsDefaultWeighted)
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("Unit.WeightedChars");
                 }
-                else if (this.DefaultUnit == UC3Units.Chars && !this.IsDefaultWeighted)
+                else if (this.DefaultUnit == UC3Units.Character && !this.IsDefaultWeighted)
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("Unit.TotalChars");
                 }
@@ -434,19 +434,19 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
             {
                 string res = string.Empty;
 
-                if (this.DefaultUnit == UC3Units.Words && this.IsDefaultWeighted)
+                if (this.DefaultUnit == UC3Units.Word && this.IsDefaultWeighted)
                 {
                     res = "Wwc";
                 }
-                else if (this.DefaultUnit == UC3Units.Words && !this.IsDefaultWeighted)
+                else if (this.DefaultUnit == UC3Units.Word && !this.IsDefaultWeighted)
                 {
                     res = "Twc";
                 }
-                else if (this.DefaultUnit == UC3Units.Chars && this.IsDefaultWeighted)
+                else if (this.DefaultUnit == UC3Units.Character && this.IsDefaultWeighted)
                 {
                     res = "Wcc";
                 }
-                else if (this.DefaultUnit == UC3Units.Chars && !this.IsDefaultWeighted)
+                else if (this.DefaultUnit == UC3Units.Character && !this.IsDefaultWeighted)
                 {
                     res = "Tcc";
                 }
@@ -651,15 +651,15 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         /// </summary>
         internal void ModifyTimeEnteredByPM(TasksAndCostsDocumentChildViewModel itemViewModel, Guid documentGuid, UC3ProjectActivities activity, Guid userId, int? newAmount)
         {
-            if (activity == UC3ProjectActivities.Translate)
+            if (activity == UC3ProjectActivities.Translator)
             {
                 itemViewModel.Translator.TimeOverride = newAmount;
             }
-            else if (activity == UC3ProjectActivities.Review1)
+            else if (activity == UC3ProjectActivities.Reviewer1)
             {
                 itemViewModel.Reviewer1.TimeOverride = newAmount;
             }
-            else if (activity == UC3ProjectActivities.Review2)
+            else if (activity == UC3ProjectActivities.Reviewer2)
             {
                 itemViewModel.Reviewer2.TimeOverride = newAmount;
             }

@@ -301,7 +301,7 @@ namespace MouseSB
 		bool OnMouseLeft(object sender);
 	}
 
-	public enum Msg { Down, Up, Move, Click, WHEEL, MouseEnter }; // Click: a press and release on one control (022's TranslationGridEx: shift-click selection, context menu); WHEEL: 158's bilingual grid handles it; MouseEnter: 136's TMRowMetaControl shows its buttons on it
+	public enum Msg { Down, Up, Move, Click, WHEEL, MouseEnter, GotFocus }; // GotFocus: 048's TEXControl refreshes its commands on it; Click: a press and release on one control (022's TranslationGridEx: shift-click selection, context menu); WHEEL: 158's bilingual grid handles it; MouseEnter: 136's TMRowMetaControl shows its buttons on it
 
 	public delegate void DragDropHandler(object sender, DragEventArgs drgevent, bool sink);
 	public delegate void DragOverHandler(object sender, DragEventArgs drgevent, bool sink);
