@@ -158,7 +158,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			{
 				int id2 = -1;
 				id2 = int.TryParse(orig.Value, out int label) ? label : -1;
-				source = readSegment(orig, "source", id);
+				source = BiLingRefDocXliffImportPolicy.readSegment(orig, "source", id);
 				sourceMeta = new RowMeta(Guid.NewGuid(), null, null, FormattedString.Empty, FormattedString.Empty, id2, id2);
 			}
 			
@@ -169,7 +169,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
 			{
 				int id2 = -1;
 				id2 = int.TryParse(orig.Value, out int label) ? label : -1;
-				target = readSegment(orig, "target", id);
+				target = BiLingRefDocXliffImportPolicy.readSegment(orig, "target", id);
 				targetMeta = new RowMeta(Guid.NewGuid(), null, null, FormattedString.Empty, FormattedString.Empty, id2, id2);
 			}
 			
@@ -187,19 +187,6 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
 			DocumentRow currRow = new DocumentRow(id, source, target, tagArray, modifyingUsername, modifyingTime);
 			rows.Add(currRow);
-		}
-
-		/// <summary>
-		/// Reads the source or target element the reader stands on (at one of its attributes) into
-		/// the segment model the rows hold; an empty element gives an empty segment.
-		/// </summary>
-		private static Segment readSegment(XmlTextReader orig, string name, uint id)
-		{
-			orig.MoveToElement();
-			if (orig.IsEmptyElement)
-				return Segment.Empty;
-			orig.ReadStartElement(name);
-			return XliffImportPolicyBase.ReadSegmentFromXliff(orig, name, id.ToString(), null).Segment;
 		}
 
 		public void FinishFile()

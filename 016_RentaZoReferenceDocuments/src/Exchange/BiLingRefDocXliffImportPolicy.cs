@@ -257,9 +257,10 @@ namespace RentaZo.ReferenceDocuments.Exchange
 
         /// <summary>
         /// Reads the source or target element the reader stands on (at one of its attributes) into
-        /// the segment model the rows hold; an empty element gives an empty segment.
+        /// the segment model the rows hold; an empty element gives an empty segment. The alignment
+        /// import policy reads its elements with it too.
         /// </summary>
-        private static Segment readSegment(XmlTextReader orig, string name, uint id)
+        internal static Segment readSegment(XmlTextReader orig, string name, uint id)
         {
             orig.MoveToElement();
             if (orig.IsEmptyElement)
