@@ -11,8 +11,6 @@ using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverterFramework.Sdk.UI;
 using RentaZo.DocConverters.XML;
 using RentaZo.DocConverters.MuLiXML.ConfigPopulation;
-using RentaZo.DocConverters.MuLiXML.ConfigPopulation.UI;
-using RentaZo.DocConverters.MuLiXML.UI.Configuration;
 using RentaZo.DocConverters.MuLiXML.UI;
 using RentaZo.Utils.Gui.CommonControls;
 using RentaZo.Common;

@@ -7,6 +7,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
     using System.IO;
     using System.Linq;
     using System.Windows.Forms;
+    using RentaZo.DocConverters.XML.UI;
 
     /// <summary>
     /// Takes a string[] parameter and sets the selectedItems in the TreeView based on the data from the parameter.
@@ -172,14 +173,14 @@ namespace RentaZo.DocConverters.MuLiXML.UI
                         // ColorNodesEvent fills index 1 light green, and index 0 gets the default
                         // drawing.
                         node.StateImageIndex = 1;
-                        this.tritvDirsAndFilesXSLT.SetParentState(node);
+                        TriStateTreeView.SetParentState(node);
                     }
                     else
                     {
                         node.Checked = false;
 
                         node.StateImageIndex = 0;
-                        this.tritvDirsAndFilesXSLT.SetParentState(node);
+                        TriStateTreeView.SetParentState(node);
                     }
 
                     // The whole subtree below dirName is enumerated at once, whether or not a node
@@ -212,14 +213,14 @@ namespace RentaZo.DocConverters.MuLiXML.UI
                         node.Checked = true;
 
                         node.StateImageIndex = 1;
-                        this.tritvDirsAndFilesXSLT.SetParentState(node);
+                        TriStateTreeView.SetParentState(node);
                     }
                     else
                     {
                         node.Checked = false;
 
                         node.StateImageIndex = 0;
-                        this.tritvDirsAndFilesXSLT.SetParentState(node);
+                        TriStateTreeView.SetParentState(node);
                     }
                 }
             }
