@@ -9,6 +9,8 @@ using System.Xml;
 using System.Xml.XPath;
 using Bridarix.Utils;
 using RentaZo.Common;
+using RentaZo.Common.Application;
+using RentaZo.Controls.WPF;
 using RentaZo.CoreStructures;
 using RentaZo.Utils.Gui.CommonControls;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
@@ -240,20 +242,20 @@ namespace RentaZo.DocConverters.MuLiXML
 			this.tbContextXPath.Text = rule.ContextXPath;
 			this.tbLengthRestXPath.Text = rule.LengthRestrictionXPath;
 			this.cmbRentazoLanguages.SelectedItem = rule.RentaZoLanguage;
-			// Category values other than these four leave the current comment type selection
-			// unchanged.
+			// The combo lists the categories in their enum order (a rule stores the category's byte); values
+			// other than these four leave the current comment type selection unchanged.
 			switch ((CommentCategory)Enum.ToObject(typeof(CommentCategory), rule.CommentCategory))
 			{
-				case CommentCategory.Instruction:
+				case CommentCategory.Information:
 					this.cmbCommentType.SelectedIndex = 0;
 					break;
-				case CommentCategory.Context:
+				case CommentCategory.Warning:
 					this.cmbCommentType.SelectedIndex = 1;
 					break;
-				case CommentCategory.Description:
+				case CommentCategory.Error:
 					this.cmbCommentType.SelectedIndex = 2;
 					break;
-				case CommentCategory.InternalNote:
+				case CommentCategory.Other:
 					this.cmbCommentType.SelectedIndex = 3;
 					break;
 				default:
@@ -388,7 +390,7 @@ namespace RentaZo.DocConverters.MuLiXML
 				// The combo items were added in Enum.GetValues order, so the selected index maps
 				// straight to the enum value. Reordering the items breaks this.
 				byte commentCategoryCodeChar = (byte)commentCategoryVals[this.cmbCommentType.SelectedIndex];						
-				ImportRule importRule = new ImportRule(rentaZoLanguageCodeString, contentXPath, contextXPath, lengthXPath, commentXPath, commentCategoryCodeChar);
+				ImportRule importRule = new ImportRule(rentaZoLanguageCodeString, false, contentXPath, contextXPath, lengthXPath, commentXPath, commentCategoryCodeChar);
 				if (this.editing && this.lstRuleSet.SelectedIndex >= 0)
 				{
 					ImportRule formerRule = this.importRules[this.lstRuleSet.SelectedIndex];
@@ -448,7 +450,7 @@ namespace RentaZo.DocConverters.MuLiXML
 					var selectedNode = parser.NormalizedSelect(contentXPath);
 					// Only the first matched node is tested as importable content. A non-null but
 					// empty selection counts as valid.
-					if (selectedNode != null && selectedNode.MoveNext() && !StaticMethods.IsValidAsImportableContent(selectedNode.Current))
+					if (selectedNode != null && selectedNode.MoveNext() && !StaticMethods.IsValidAsImportableContent((XPathNavigator)selectedNode.Current))
 					{
 						return false;
 					}
@@ -753,7 +755,7 @@ namespace RentaZo.DocConverters.MuLiXML
 			{
 				return;
 			}
-			ElementHostExtensions.DisposeElementHost(this.xmlViewerHost);
+			ElementHostHelper.DisposeElementHost(this.xmlViewerHost);
 			// Set to null so a second close event does not dispose the host again.
 			this.xmlViewerHost = null;
 		}

@@ -180,26 +180,23 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 		private void InitializeEntityGroupTags()
 		{
 			// The tags are assigned by position, so they must follow the order of the items built
-			// in InitializeComponent. Items 0..15 all have to exist.
-			listEntityGroupes.Items[0].Tag = XmlEntityGroups.GrLatin1;
-			listEntityGroupes.Items[1].Tag = XmlEntityGroups.GrSpecial;
-			listEntityGroupes.Items[2].Tag = XmlEntityGroups.GrSymbol;
-			listEntityGroupes.Items[3].Tag = XmlEntityGroups.GrXmlPredefined;
-
-			listEntityGroupes.Items[4].Tag = XmlEntityGroups.GrMathMlAlias;
-			listEntityGroupes.Items[5].Tag = XmlEntityGroups.GrMathMlExtra;
-
-			listEntityGroupes.Items[6].Tag = XmlEntityGroups.GrIso8859_1;
-			listEntityGroupes.Items[7].Tag = XmlEntityGroups.GrIso8859_2;
-			listEntityGroupes.Items[8].Tag = XmlEntityGroups.GrIso8859_3;
-			listEntityGroupes.Items[9].Tag = XmlEntityGroups.GrIso8859_4;
-
-			listEntityGroupes.Items[10].Tag = XmlEntityGroups.GrIso8879_1;
-			listEntityGroupes.Items[11].Tag = XmlEntityGroups.GrIso8879_2;
-			listEntityGroupes.Items[12].Tag = XmlEntityGroups.GrIso8879_3;
-			listEntityGroupes.Items[13].Tag = XmlEntityGroups.GrIso8879_4;
-			listEntityGroupes.Items[14].Tag = XmlEntityGroups.GrIso8879_5;
-			listEntityGroupes.Items[15].Tag = XmlEntityGroups.GrIso8879_6;
+			// in InitializeComponent (the groups' enum order). Items 0..15 all have to exist.
+			listEntityGroupes.Items[0].Tag = XmlEntityGroups.XMLPredefined;
+			listEntityGroupes.Items[1].Tag = XmlEntityGroups.HTMLSymbol;
+			listEntityGroupes.Items[2].Tag = XmlEntityGroups.HTMLSpecial;
+			listEntityGroupes.Items[3].Tag = XmlEntityGroups.HTMLLatin1;
+			listEntityGroupes.Items[4].Tag = XmlEntityGroups.ISOAMSAAddedMathSymbols_Arrows;
+			listEntityGroupes.Items[5].Tag = XmlEntityGroups.ISOAMSBAddedMathSymbols_BinaryOperators;
+			listEntityGroupes.Items[6].Tag = XmlEntityGroups.ISOAMSCAddedMathSymbols_Delimiters;
+			listEntityGroupes.Items[7].Tag = XmlEntityGroups.ISOAMSNAddedMathSymbols_NegatedRelations;
+			listEntityGroupes.Items[8].Tag = XmlEntityGroups.ISOAMSOAddedMathSymbols_Ordinary;
+			listEntityGroupes.Items[9].Tag = XmlEntityGroups.ISOAMSRAddedMathSymbols_Relations;
+			listEntityGroupes.Items[10].Tag = XmlEntityGroups.ISOTECHGeneralTechnical;
+			listEntityGroupes.Items[11].Tag = XmlEntityGroups.ISOPUBPublishing;
+			listEntityGroupes.Items[12].Tag = XmlEntityGroups.ISODIADiacriticalMarcs;
+			listEntityGroupes.Items[13].Tag = XmlEntityGroups.ISONUMNumericAndLineDrawing;
+			listEntityGroupes.Items[14].Tag = XmlEntityGroups.MMLALIASMathMLAliases;
+			listEntityGroupes.Items[15].Tag = XmlEntityGroups.MMLEXTRAMathMLAdditions;
 		}
 
 		private void UpdateControlStates()
@@ -219,7 +216,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 			// Whitespace handling cannot be edited for non-translated tags, and the highlight type
 			// can be edited only while highlighting is on.
 			cmbTagWS.Enabled = lstHandledTags.SelectedItems.Count > 0 && !cachedTag.NonTranslated;
-			cmbHighlight.Enabled = lstHandledTags.SelectedItems.Count > 0 && cachedTag.Highlight != HighlightType.None;
+			cmbHighlight.Enabled = lstHandledTags.SelectedItems.Count > 0 && cachedTag.Highlight != HighlightType.NoHighlight;
 
 			btnAddAttr.Enabled = txtAttr.Text.Length > 0 && cachedTag != null;
 			btnDeleteAttr.Enabled = lstAttributes.SelectedItems.Count > 0;
@@ -700,11 +697,11 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 			// cmbTagRequired_SelectedIndexChanged applies the inverse + 1.
 			cmbTagRequired.SelectedIndex = (int)cachedTag.TagRequired - 1;
 			cbNonTrans.Checked = cachedTag.NonTranslated;
-			// Combo indices 0, 1 and 2 correspond to Default, Preserve and Normalize, matching the
+			// Combo indices 0, 1 and 2 correspond to Inherit, Preserve and Normalize, matching the
 			// order of the items added in InitializeWSHandlingCombo.
 			switch (cachedTag.WSHandling)
 			{
-				case WSHandlingType.Default:
+				case WSHandlingType.Inherit:
 					cmbTagWS.SelectedIndex = 0;
 					break;
 				case WSHandlingType.Preserve:
@@ -715,9 +712,9 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 					break;
 			}
 
-			// The combo is set only for a real highlight type. With None, the combo keeps its last
+			// The combo is set only for a real highlight type. With NoHighlight, the combo keeps its last
 			// index but is disabled.
-			if (cachedTag.Highlight != HighlightType.None)
+			if (cachedTag.Highlight != HighlightType.NoHighlight)
 			{
 				switch (cachedTag.Highlight)
 				{
@@ -857,7 +854,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 				switch (cmbTagWS.SelectedIndex)
 				{
 					case 0:
-						cachedTag.WSHandling = WSHandlingType.Default;
+						cachedTag.WSHandling = WSHandlingType.Inherit;
 						break;
 					case 1:
 						cachedTag.WSHandling = WSHandlingType.Preserve;
@@ -961,16 +958,16 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 				}
 			}
 			cachedAtt = cachedTag.GetAttribute(name);
-			cbAttrTranslatable.Checked = cachedAtt.Translatable == AttributeTranslatabilityType.Translatable;
+			cbAttrTranslatable.Checked = cachedAtt.Translatable == AttributeTranslatabilityType.yes;
 			cbAttrRequired.Checked = cachedAtt.Required;
 			cbAttrFiltered.Checked = cachedAtt.Filtered;
 		}
 
 		private void cbAttrTranslatable_CheckedChanged(object sender, EventArgs e)
 		{
-			if ((cachedAtt.Translatable == AttributeTranslatabilityType.Translatable) == cbAttrTranslatable.Checked)
+			if ((cachedAtt.Translatable == AttributeTranslatabilityType.yes) == cbAttrTranslatable.Checked)
 				return;
-			cachedAtt.Translatable = cbAttrTranslatable.Checked ? AttributeTranslatabilityType.Translatable : AttributeTranslatabilityType.NotTranslatable;
+			cachedAtt.Translatable = cbAttrTranslatable.Checked ? AttributeTranslatabilityType.yes : AttributeTranslatabilityType.no;
 			config.Dirty = true;
 			UpdateAttributeInformation();
 			OnChanged(sender, e);
@@ -1272,7 +1269,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 				textEntity.Text = cachedEntity.Name;
 				switch (cachedEntity.Type)
 				{
-					case EntityRepresentationType.Char:
+					case EntityRepresentationType.Character:
 						radioEntityChar.Checked = true;
 						break;
 					case EntityRepresentationType.InlineTag:
@@ -1467,7 +1464,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 					if (radioEntityChar.Checked)
 					{
 						entity.Character = GetCodeFromUncodeTextBox(textUnicode.Text);
-						entity.Type = EntityRepresentationType.Char;
+						entity.Type = EntityRepresentationType.Character;
 					}
 					else if (radioEntityInline.Checked)
 					{
@@ -1483,7 +1480,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 			//add
 			EntityRepresentationType entType = EntityRepresentationType.InlineTag;
 			if (radioEntityChar.Checked)
-				entType = EntityRepresentationType.Char;
+				entType = EntityRepresentationType.Character;
 			else if (radioEntityInline.Checked)
 				entType = EntityRepresentationType.InlineTag;
 
@@ -1653,7 +1650,7 @@ namespace RentaZo.DocConverters.MuLiXML.UI
 			}
 			else
 			{
-				cachedTag.Highlight = HighlightType.None;
+				cachedTag.Highlight = HighlightType.NoHighlight;
 			}
 			config.Dirty = true;
 			UpdateControlStates();
