@@ -102,6 +102,7 @@ namespace RentaZo.TexTraMT
             public string API_MT { get; set; }
             public int API_conection_number { get; set; }
             public bool Trans_ch_char { get; set; }
+            public string language_settings { get; set; }
 
             public static Settings get_settings(LanguagePairSupportedParams prms)
             {

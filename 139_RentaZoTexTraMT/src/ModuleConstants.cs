@@ -73,6 +73,12 @@ namespace RentaZo.TexTraMT
         internal static Language[] LANGUAGE_FOR_ORG = { Language.ja, Language.en, Language.cn, Language.tw };
 
         /// <summary>
+        /// The languages always offered: the language settings screen keeps them on and its reset offers only them (the
+        /// ones listed first in the combo boxes).
+        /// </summary>
+        internal static Language[] LANGUAGE_MAIN = { Language.ja, Language.en, Language.cn, Language.tw };
+
+        /// <summary>
         /// Languages written without spaces between words; every other language is treated like
         /// English.
         /// </summary>

@@ -53,6 +53,28 @@ namespace RentaZo.TexTraMT
         }
 
         /// <summary>
+        /// Opens the grid's combo cells on the first click (once, whatever set the grid up before).
+        /// </summary>
+        public static void add_combo_one_click(DataGridView grid)
+        {
+            grid.CellClick -= open_combo_in_grid;
+            grid.CellClick += open_combo_in_grid;
+        }
+
+        /// <summary>
+        /// The plug-in's dialogs' common keys: Esc closes the form.
+        /// </summary>
+        public static void add_common_key_press_event(Form form)
+        {
+            form.KeyPreview = true;
+            form.KeyDown += (sender, e) =>
+            {
+                if (e.KeyCode == Keys.Escape)
+                    form.Close();
+            };
+        }
+
+        /// <summary>
         /// TexTraMemoQでカスタムしたチェック機能の動作を記述
         /// </summary>
         /// <param name="sender"></param>

@@ -21,6 +21,8 @@ namespace RentaZo.TexTraMT
         public int API_conection_number { get; set; }
         /// <summary>Chinese translations converted to the target's characters.</summary>
         public bool Trans_ch_char { get; set; }
+        /// <summary>The languages offered (TSV of language names, the language settings screen's); empty: all.</summary>
+        public string language_settings { get; set; }
     }
 
     public class TexTraSecureSettings

@@ -279,6 +279,12 @@ namespace RentaZo.TexTraMT.Properties {
             }
         }
         
+        internal static string mes_0040 {
+            get {
+                return ResourceManager.GetString("mes_0040", resourceCulture);
+            }
+        }
+        
         internal static string mes_0051 {
             get {
                 return ResourceManager.GetString("mes_0051", resourceCulture);
