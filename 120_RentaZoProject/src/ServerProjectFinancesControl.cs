@@ -58,7 +58,7 @@ namespace RentaZo.Project
         /// </summary>
         public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat, object eventArg)
         {
-            if (cat == GUIRefreshCategories.SalesData)
+            if (cat == GUIRefreshCategories.ProjectDocument_Finances)
             {
                 ViewModel.Refresh();
             }

@@ -1333,5 +1333,41 @@ namespace RentaZo.Networking.Common.ServerProject
 		/// </summary>
 		[OperationContract]
 		void DeleteFilesInServerProjectFolder(string path);
+
+		/// <summary>
+		/// Calculates the sizes and prices of all assignments of an LT-connected project, with the
+		/// time overrides and the issues met (caller: 120's server project finances pane).
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.ServerProject.LanguageTerminal.CostCalculationInfo CalculateAssignmentCosts(Guid serverProjectGuid);
+
+		/// <summary>
+		/// Lists the users assigned to an LT-connected project, per target language and activity, with
+		/// the price (pricing strategy or flat fee) they work for (caller: 120's server project finances pane).
+		/// </summary>
+		[OperationContract]
+		RentaZo.Networking.Common.ServerProject.LanguageTerminal.UserWithPrice[] ListUsersWithPrices(Guid serverProjectGuid);
+
+		/// <summary>
+		/// Starts the server job that pins (<paramref name="pin"/> true) or unpins the analysis vectors
+		/// of all documents of a project (caller: 120's finances pane's pin jobs).
+		/// </summary>
+		[OperationContract]
+		Guid BeginPinAnalysisVectorsOfAllDocuments(Guid serverProjectGuid, bool pin);
+
+		/// <summary>
+		/// Returns the users the caller may see in the availability calendar with their tasks and daily
+		/// capacities between the two dates, and the organization's unit settings and time zone
+		/// (caller: 120's availability calendar data provider).
+		/// </summary>
+		[OperationContract]
+		GetUsersTasksResponse GetUsersTasks(DateTime fromDate, DateTime toDate);
+
+		/// <summary>
+		/// Returns the groups and users the availability calendar filters by (caller: 120's availability
+		/// calendar data provider).
+		/// </summary>
+		[OperationContract]
+		GetAvailabilityCalendarFilterDataResponse GetAvailabilityCalendarFilterData();
 	}
 }

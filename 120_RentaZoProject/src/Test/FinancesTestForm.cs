@@ -34,7 +34,7 @@ namespace RentaZo.Project.Test
         private static readonly int usersCount = 50;
 
         private static readonly string defaultCurrency = "USD";
-        private static readonly UC3Units defaultUnit = UC3Units.Words;
+        private static readonly UC3Units defaultUnit = UC3Units.Word;
         private static readonly bool isDefaultWeighted = true;
 
         private static readonly string sourceLangCode = "eng";
@@ -120,7 +120,7 @@ namespace RentaZo.Project.Test
                 DefaultCurrency = FinancesTestForm.defaultCurrency,
                 DefaultUnit = FinancesTestForm.defaultUnit,
                 IsDefaultWeighted = FinancesTestForm.isDefaultWeighted,
-                CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.NoCostCalculationIssue)
+                CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.None)
             };
 
             // The view also receives its host; each reinitialize replaces this child with a new
@@ -320,7 +320,7 @@ namespace RentaZo.Project.Test
 
                     // Only time-based units get a calculation base, drawn from all enum values.
                     // Flat fee rows use Words and so never get one.
-                    TasksAndCostsTimeCalculationBase? timeCalculationBase = unit == UC3Units.TimeBased ? getRandomItem(Enum.GetValues(typeof(TasksAndCostsTimeCalculationBase)).OfType<TasksAndCostsTimeCalculationBase>().ToList()) : (TasksAndCostsTimeCalculationBase?)null;
+                    TasksAndCostsTimeCalculationBase? timeCalculationBase = unit == UC3Units.Hours ? getRandomItem(Enum.GetValues(typeof(TasksAndCostsTimeCalculationBase)).OfType<TasksAndCostsTimeCalculationBase>().ToList()) : (TasksAndCostsTimeCalculationBase?)null;
 
                     // Only translator rows can be estimations, each with about a 50% chance.
                     tasksAndCosts.Add(new TasksAndCostsRawDataItem
@@ -336,7 +336,7 @@ namespace RentaZo.Project.Test
                         UserId = personAndPrice.UserId,
                         User = personAndPrice.Username,
                         ActualCurrency = getRandomItem(currencies),
-                        IsHourBased = unit == UC3Units.TimeBased,
+                        IsHourBased = unit == UC3Units.Hours,
                         ActualUnit = unit,
                         TimeCalculationBase = timeCalculationBase,
                         IsEstimation = userRole == TasksAndCostsRawDataItem.UserRoles.Translator ? generateBool(50) : false
@@ -369,7 +369,7 @@ namespace RentaZo.Project.Test
                 this.pricingStrategies.Add(new PricingStrategy(
                     Guid.NewGuid(), // Guid
                     new PricingStrategyVendor(
-                        isDefault ? PricingStrategyVendorType.Default : generateAnyVendorType(),
+                        isDefault ? PricingStrategyVendorType.Normal : generateAnyVendorType(),
                         isDefault ? user.LTId : null,
                         isDefault ? user.Username : string.Empty
                         ),
@@ -387,7 +387,7 @@ namespace RentaZo.Project.Test
         private static PricingStrategyVendorType generateAnyVendorType()
         {
             var vendorTypes = Enum.GetValues(typeof(PricingStrategyVendorType)).OfType<PricingStrategyVendorType>().ToList();
-            vendorTypes.Remove(PricingStrategyVendorType.Default);
+            vendorTypes.Remove(PricingStrategyVendorType.Normal);
             
             // Default is excluded because only strategies with a default vendor carry an LT user.
             // If Default were the only value, Count would be 0 and indexing would throw.
@@ -399,7 +399,7 @@ namespace RentaZo.Project.Test
             // 70% is we generate time based pricing strategy
             if (generateBool(70))
             {
-                return UC3Units.TimeBased;
+                return UC3Units.Hours;
             }
             else
             {
@@ -459,7 +459,7 @@ namespace RentaZo.Project.Test
                     UserId = Guid.NewGuid(),
                     Username = string.Format("User {0}", i),
                     LTId = hasLTPair ? Guid.NewGuid() : (Guid?)null,
-                    LTUserType = hasLTPair ? generateLTUserType() : LTUserType.Undefined
+                    LTUserType = hasLTPair ? generateLTUserType() : LTUserType.None
                 });
             }
         }
@@ -469,7 +469,7 @@ namespace RentaZo.Project.Test
             var ltUserTypes = Enum.GetValues(typeof(LTUserType)).OfType<LTUserType>().ToList();
             // Undefined marks users without an LT pair, so paired users always get a concrete
             // type.
-            ltUserTypes.Remove(LTUserType.Undefined);
+            ltUserTypes.Remove(LTUserType.None);
 
             return ltUserTypes[random.Next(ltUserTypes.Count)];
         }
@@ -648,7 +648,7 @@ namespace RentaZo.Project.Test
 
             if (index == 0) // None
             {
-                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.NoCostCalculationIssue);
+                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.None);
             }
             else if (index == 1) // Not all files have been analyzed
             {
@@ -656,15 +656,15 @@ namespace RentaZo.Project.Test
             }
             else if (index == 2) // Some vendors don't have price for this activity
             {
-                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.SomeVendorsDontHavePricingForActivity);
+                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.VendorWithoutPricing);
             }
             else if (index == 3) // Not all exchange rates are available
             {
-                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.NotAllExchangeRatesAreAvailable);
+                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.NotAllExchangeRatesAvailable);
             }
             else if (index == 4) // Detailed report can't be generated because of more than one issue
             {
-                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.All);
+                this.financesViewModel.CostCalculationInfo = new CostCalculationInfo(null, null, CostCalculationIssue.NotAllFilesAreAnalyzed | CostCalculationIssue.VendorWithoutPricing | CostCalculationIssue.NotAllExchangeRatesAvailable);
             }
 
             // The same raw rows are passed again after every issue change; they are not

@@ -1591,5 +1591,30 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
         {
             PostSyncWith<string>(apiUrl: $"{apiUrl}/delete-files-in-server-project-folder", path, methodName: "DeleteFilesInServerProjectFolder");
         }
+
+        public RentaZo.Networking.Common.ServerProject.LanguageTerminal.CostCalculationInfo CalculateAssignmentCosts(System.Guid serverProjectGuid)
+        {
+            return PostSyncWith<System.Guid, RentaZo.Networking.Common.ServerProject.LanguageTerminal.CostCalculationInfo>(apiUrl: $"{apiUrl}/calculate-assignment-costs", serverProjectGuid, methodName: "CalculateAssignmentCosts");
+        }
+
+        public RentaZo.Networking.Common.ServerProject.LanguageTerminal.UserWithPrice[] ListUsersWithPrices(System.Guid serverProjectGuid)
+        {
+            return PostSyncWith<System.Guid, RentaZo.Networking.Common.ServerProject.LanguageTerminal.UserWithPrice[]>(apiUrl: $"{apiUrl}/list-users-with-prices", serverProjectGuid, methodName: "ListUsersWithPrices");
+        }
+
+        public System.Guid BeginPinAnalysisVectorsOfAllDocuments(System.Guid serverProjectGuid, bool pin)
+        {
+            return PostSyncWith<object, System.Guid>(apiUrl: $"{apiUrl}/begin-pin-analysis-vectors-of-all-documents", new { serverProjectGuid, pin }, methodName: "BeginPinAnalysisVectorsOfAllDocuments");
+        }
+
+        public RentaZo.Networking.Common.ServerProject.GetUsersTasksResponse GetUsersTasks(System.DateTime fromDate, System.DateTime toDate)
+        {
+            return PostSyncWith<object, RentaZo.Networking.Common.ServerProject.GetUsersTasksResponse>(apiUrl: $"{apiUrl}/get-users-tasks", new { fromDate, toDate }, methodName: "GetUsersTasks");
+        }
+
+        public RentaZo.Networking.Common.ServerProject.GetAvailabilityCalendarFilterDataResponse GetAvailabilityCalendarFilterData()
+        {
+            return PostSync<RentaZo.Networking.Common.ServerProject.GetAvailabilityCalendarFilterDataResponse>(apiUrl: $"{apiUrl}/get-availability-calendar-filter-data");
+        }
     }
 }

@@ -15,15 +15,11 @@ using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.PackageHub;
-using RentaZo.Project.LogicAndData.Handoff;
 using RentaZo.Project.LogicAndData.Package;
-using RentaZo.Project.SessionData.Package;
 using RentaZo.Security;
 using RentaZo.Security.Client;
 using RentaZo.Translation;
 using RentaZo.Translation.Data;
-using RentaZo.TranslationDocInterface.Package;
-using RentaZo.TranslationDocInterface.Package.Handoff;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationMemory.Common;
 using Microsoft.Extensions.DependencyInjection;
@@ -127,7 +123,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery {
 					return;
 				}
 
-				var forwardPackagePath = IOHelper.PathCombine( projectDocument.ProjectDirectory, "Delivery packages", GetReturnPackageFileName() );
+				var forwardPackagePath = Path.Combine( projectDocument.ProjectDirectory, "Delivery packages", GetReturnPackageFileName() );
 				Directory.CreateDirectory( Path.GetDirectoryName( forwardPackagePath ) );
 				// A copy is always kept under Delivery packages; File.Copy throws if a file with
 				// the same sequence name already exists.
@@ -159,7 +155,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery {
 
 					// Server part
 					this.JobInfo.LogInfoLocalized( ExceptionMessageSources.Invariant, "DeliverDocuments.Handoff.Server.ProcessingPackage" );
-					var uploadThenProcessDeliveryJobId = RemotingObjectFactory.GetServerProjectManager(
+					var uploadThenProcessDeliveryJobId = RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(
 						this.serverUrl, RentaZo.Common.Remoting.RemotingGuiBehavior.Standard )
 						.BeginProcessDelivery( serverProjectGuid, tempFileId );
 

@@ -10,10 +10,10 @@ using RentaZo.Project.Dialogs.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Data;
 using RentaZo.Controls.Job;
 using RentaZo.Project.LogicAndData.SDLPackage;
-using RentaZo.Project.LogicAndData.ProjectPackage;
+using RentaZo.Project.LogicAndData.HandoffDelivery;
 using RentaZo.DocConverterFramework;
 using RentaZo.Project.LogicAndData.TIPPPackage;
-using RentaZo.Project.ProjectInfo;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Controls;
 using Bridarix.Utils;
 
@@ -268,7 +268,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             // first matching kind wins, in the order SDL, TIPP, Transit. In a mixed selection only
             // the documents of that one kind go into the package.
             if (projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Handoff || 
-                projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.ReceivedHandoff)
+                projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.HandoffPackageLocalCopy)
             {
                 settings.ProjectType = ProjectTypes.HandoffPackage;
                 settings.DocumentsToExportPackageFrom = selectedDocuments;

@@ -17,7 +17,9 @@ using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Export;
 using RentaZo.Project.LogicAndData.SDLPackage;
 using RentaZo.Project.LogicAndData.TIPPPackage;
-using RentaZo.Project.Settings;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.Export;
+using RentaZo.Project.LogicAndData.HandoffDelivery;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.Project.LanguageTerminal;
 using RentaZo.Translation;
@@ -144,7 +146,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 
 				using (TranslationDocumentScope docScope = new TranslationDocumentScope(document, this.projectDocument))
 				{
-					var configMetaData = ImportMetaData.LoadConfigMetaDataForContextMenu(docScope.Document.DocumentInfo.GetDocumentStorageDirectoryPath(this.projectDocument.ProjectDirectory));
+					var configMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData.LoadConfigMetaDataForContextMenu(docScope.Document.DocumentInfo.GetDocumentStorageDirectoryPath(this.projectDocument.ProjectDirectory));
 					XliffExportPolicy.ConfigMetaDataForContextMenu configMetaDataContextMenu = null;
 					if (configMetaData != null)
 					{
@@ -186,7 +188,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
                 throw new ProcessingCancelledException();
             LocalExportController exportController = new LocalExportController(
 				this.projectDocument, this.selectedDocuments,
-				this.projectDocument.CreateExportControllerOptions(default(ITextConverterDocumentEncoding), null, true)
+				this.projectDocument.CreateExportControllerOptions(null, null, true)
 			);
 			exportController.EnableAutoOpenDocAfterExport = false;
 
@@ -378,8 +380,8 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 
 		private bool isHandoffProject()
 		{
-			return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.HandoffProject ||
-				   this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.HandoffReturn;
+			return this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.Handoff ||
+				   this.projectDocument.ProjectInfo.CoreInfo.Type == ProjectType.HandoffPackageLocalCopy;
 		}
 
 		void upload()
@@ -387,11 +389,11 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
             var contentService = LTContentServiceProvider.GetContentService();
             // The zip content is uploaded first, and its returned ID is then attached to the
             // project as the Zip document.
-            var contentId = contentService.UploadFromFile(this.temporaryZipFile, this.JobInfo);
+            var contentId = contentService.UploadFromFile(this.temporaryZipFile, this.JobInfo, false);
             ProjectServiceWrapper.UploadDocumentInfo(
 				this.projectDocument.ProjectInfo.LTConnectedProjectInfo.ProjectId,
 				contentId,
-				ProjectServiceWrapper.Documents.Zip);
+				ProjectServiceWrapper.Documents.Delivery);
 		}
 	}
 }

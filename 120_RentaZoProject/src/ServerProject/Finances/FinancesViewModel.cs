@@ -404,6 +404,7 @@ namespace RentaZo.Project.ServerProject.Finances
                 return;
             }
 
+            serverProjectDocument.EnsureLTProjectInfoIsSet();
             // The server time is converted to local time, the same way DownsyncInfo does it, so
             // both sources display consistently.
             LastSuccessfulDownsyncTime = serverProjectDocument.ServerProjectDetailedInfo.LTProjectInfo.LastSuccessfulDownsync?.ToLocalTime();

@@ -8,7 +8,7 @@ using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.LanguageTerminal.Client;
 using RentaZo.Common.LanguageTerminal.ProxyWrappers;
 using RentaZo.CoreStructures;
-using RentaZo.Project.AssistedTranslation;
+using RentaZo.Common.LanguageTerminal.Data;
 using RentaZo.Project.LogicAndData;
 using RentaZo.Project.LogicAndData.LanguageTerminal;
 using RentaZo.Project.LogicAndData.RecycleBin;
@@ -16,6 +16,7 @@ using RentaZo.Project.TabDocuments;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Controls;
 using RentaZo.Controls.Job;
+using RentaZo.Controls.LanguageTerminal.ProxyWrappers;
 namespace RentaZo.Project.ServerProject.Finances
 {
 	/// <summary>
@@ -40,7 +41,7 @@ namespace RentaZo.Project.ServerProject.Finances
 			{
 				if (this.projectDocument.ProjectInfo.LTConnectedProjectInfo == null)
 				{
-					return LTProjectActivities.Unset;
+					return LTProjectActivities.None;
 				}
 				return this.projectDocument.ProjectInfo.LTConnectedProjectInfo.Activity;
 			}
@@ -183,7 +184,7 @@ namespace RentaZo.Project.ServerProject.Finances
 				if (this.projectDocument.ProjectInfo.LTConnectedProjectInfo == null)
 				{
 					// Unlinked projects report this origin as the default.
-					return LTConnectedProjectOrigin.Languageterminal;
+					return LTConnectedProjectOrigin.RentaZo;
 				}
 				return this.projectDocument.ProjectInfo.LTConnectedProjectInfo.Origin;
 			}
@@ -233,7 +234,7 @@ namespace RentaZo.Project.ServerProject.Finances
 
 		public void CloseProject()
 		{
-			RentaZoApp.Instance.closeCurrentlyOpenProject();
+			RentaZoApp.Instance.CloseCurrentlyOpenProjectAndShowDashboard();
 		}
 
 		public void DeleteProject()
@@ -269,7 +270,7 @@ namespace RentaZo.Project.ServerProject.Finances
 			ArchiveProjectController.Archive(new List<ProjectAdminInfoBlock>
 			{
 				projectAdminInfoBlock
-			}, MainForm.Instance, false);
+			}, ThreadParentFormHelper.CurrentThreadsParentForm, false);
 			ArchivedProjectItem archivedProjectItem2;
 			try
 			{
@@ -287,7 +288,7 @@ namespace RentaZo.Project.ServerProject.Finances
 				{
 					archivedProjectItem2
 				}, projectAdminInfoBlock.CoreInfo.ServerURL);
-				ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextOwnerForm, NotResumableContext>(job, MainForm.Instance);
+				ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose<IGuiContextProgressForm>(job, ThreadParentFormHelper.CurrentThreadsParentForm);
 			}
 		}
 

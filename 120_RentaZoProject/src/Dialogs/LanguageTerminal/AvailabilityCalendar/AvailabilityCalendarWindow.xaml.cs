@@ -99,7 +99,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
             }
             else if (instance != null)
             {
-                instance.Dispatcher.SyncInvokeWPF(() =>
+                Bridarix.Utils.InvokeHelper.SyncInvokeWPF(instance.Dispatcher, () =>
                 {
                     action(instance);
                 });
@@ -246,7 +246,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
 
             // The data-ready event may be raised off the UI thread, so the control updates are
             // marshalled to the dispatcher.
-            this.Dispatcher.SyncInvokeWPF(() =>
+            Bridarix.Utils.InvokeHelper.SyncInvokeWPF(this.Dispatcher, () =>
             {
                 expander.IsEnabled = true;
                 // Hidden rather than Collapsed keeps the warning's layout space reserved.
@@ -292,7 +292,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
 
         private void initFilterControl()
         {
-            userFilterControl.Dispatcher.SyncInvokeWPF(() =>
+            Bridarix.Utils.InvokeHelper.SyncInvokeWPF(userFilterControl.Dispatcher, () =>
             {
                 userFilterControl.Init(filterViewModel, filterData, availabilityControl.AvailabilityList);
             });

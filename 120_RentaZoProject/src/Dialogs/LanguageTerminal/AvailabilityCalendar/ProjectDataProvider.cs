@@ -177,7 +177,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
 	            bool wasDocAdded = false;
 	            foreach (var roleId in DocumentUserRoles.RoleIds)
 	            {
-                    AssignmentItem tentativeAssignment = null;
+                    RentaZo.Project.ProjectOperations.Assignment.AssignmentItem tentativeAssignment = null;
                     // A tentative assignment replaces the stored one only for selected documents,
                     // and only when the automatic result has an entry for this document and role.
                     if (isDocSelected && autoAssignmentResult != null)
@@ -194,7 +194,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
                         // original, and as not applied when it has been edited since.
                         wasDocAdded |= fillAssignmentsForDocOrDiv(doc.DocumentGuid, doc.Assignments[roleId], assignments, defaultTaskStart, userTaskType);
                     }
-                    else if (tentativeAssignment.AssignmentType == AutoAssignmentTypes.AssignToUser)
+                    else if (tentativeAssignment.AssignmentType == AutoAssignmentTypes.SimpleAssign)
                     {
                         // Only the first member of the tentative result is used.
                         fillTentativeAssignmentsForDocOrDiv(doc.DocumentGuid, tentativeAssignment.MemberGuids[0], tentativeAssignment.MemberNames[0], tentativeAssignment.Deadline, defaultTaskStart, roleId, assignments);
@@ -282,13 +282,13 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
         {
             switch (defaultUnit)
             {
-                case UC3DefaultUnit.Chars:
+                case UC3DefaultUnit.TotalCharacterCount:
                     return segmentCountAcc.SegmentCounts.CharsAll;
-                case UC3DefaultUnit.WeightedChars:
+                case UC3DefaultUnit.WeightedCharacterCount:
                     return segmentCountAcc.WeightedCounts.WeightedChars;
-                case UC3DefaultUnit.Words:
+                case UC3DefaultUnit.TotalWordCount:
                     return segmentCountAcc.SegmentCounts.WordsAll;
-                case UC3DefaultUnit.WeightedWords:
+                case UC3DefaultUnit.WeightedWordCount:
                     return segmentCountAcc.WeightedCounts.WeightedWords;
 
                 default: throw new NotImplementedException();
@@ -305,8 +305,8 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
         {
             switch (defaultUnit)
             {
-                case UC3DefaultUnit.Chars:
-                case UC3DefaultUnit.WeightedChars:
+                case UC3DefaultUnit.TotalCharacterCount:
+                case UC3DefaultUnit.WeightedCharacterCount:
                     int charsToTranslate = segmentCounts.CharsAll - segmentCounts.CharsLocked;
                     if (charsToTranslate == 0)
                     {
@@ -327,8 +327,8 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
 
                     return 100;
 
-                case UC3DefaultUnit.Words:
-                case UC3DefaultUnit.WeightedWords:
+                case UC3DefaultUnit.TotalWordCount:
+                case UC3DefaultUnit.WeightedWordCount:
                     int wordsToTranslate = segmentCounts.WordsAll - segmentCounts.WordsLocked;
                     if (wordsToTranslate == 0)
                     {

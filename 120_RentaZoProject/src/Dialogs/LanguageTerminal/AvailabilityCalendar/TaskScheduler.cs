@@ -48,13 +48,13 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
             // A deadline before the schedule start means the task is overdue and is not scheduled.
             if (task.Deadline.Date < scheduleStartDate)
             {
-                task.SetAsNotScheduled(isOverdue: true);
+                task.SetAsNotScheduled(deadlineInThePast: true);
                 return;
             }
             // A task starting after the calendar ends is not scheduled, but it is not overdue.
             if (task.StartTime.Date > userCapacity.EndDate)
             {
-                task.SetAsNotScheduled(isOverdue: false);
+                task.SetAsNotScheduled(deadlineInThePast: false);
                 return;
             }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RentaZo.ApplicationFramework.Controls.WPF.SmoothPanel;
 using RentaZo.Common;
-using RentaZo.DevelopmentInfrastructure;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.DataProvider;
 

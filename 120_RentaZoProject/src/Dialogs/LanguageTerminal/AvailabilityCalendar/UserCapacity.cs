@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RentaZo.DevelopmentInfrastructure;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.DataProvider;
-using RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.Greetings;
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
 {
@@ -68,14 +66,14 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
                     {
                         while (workingDayIndex > this.dailyCapacities.Count)
                         {
-                            this.addCapacity(new DailyCapacity());
+                            this.addCapacity(new DailyCapacity(null));
                         }
 
                         // A second server entry for a day already filled is ignored, so only the
                         // first of duplicate days counts.
                         if (workingDayIndex == this.dailyCapacities.Count)
                         {
-                            this.addCapacity(new DailyCapacity(hours: serverCapacity.Hours));
+                            this.addCapacity(new DailyCapacity(availableHours: serverCapacity.Hours));
                         }
                     }
                 }
@@ -84,7 +82,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
                 // further.
                 while (daysAhead > this.dailyCapacities.Count)
                 {
-                    this.addCapacity(new DailyCapacity());
+                    this.addCapacity(new DailyCapacity(null));
                 }
             }
             else
@@ -173,7 +171,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
         {
             while (this.dailyCapacities.Count < size)
             {
-                this.addCapacity(new DailyCapacity());
+                this.addCapacity(new DailyCapacity(null));
             }
         }
 
@@ -270,7 +268,7 @@ namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar
             dailyCapacities = new List<DailyCapacity>(daysAhead);
             for (int i = 0; i < daysAhead; ++i)
             {
-                addCapacity(new DailyCapacity());
+                addCapacity(new DailyCapacity(null));
             }
         }
 

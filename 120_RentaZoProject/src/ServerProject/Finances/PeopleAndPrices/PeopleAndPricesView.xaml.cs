@@ -394,19 +394,19 @@ namespace RentaZo.Project.ServerProject.Finances.PeopleAndPrices
 
 		private PersonAndPriceViewModel showPricingStrategy(PersonAndPriceViewModel personViewModel, PersonAndPriceRawDataItem.Roles role, string targetLanguage)
 		{
-			// Roles map to activities: Translator to TRANSLATION, Reviewer1 to LQA, Reviewer2 to
-			// PROOFREADING. Any other role throws before a window is created.
-			var projectActivity = UC3ProjectActivities.TRANSLATION;
+			// Roles map to activities: Translator to Translator, Reviewer1 to Reviewer1, Reviewer2 to
+			// Reviewer2. Any other role throws before a window is created.
+			var projectActivity = UC3ProjectActivities.Translator;
 			switch(role)
 			{
 				case PersonAndPriceRawDataItem.Roles.Translator:
-					projectActivity = UC3ProjectActivities.TRANSLATION;
+					projectActivity = UC3ProjectActivities.Translator;
 					break;
 				case PersonAndPriceRawDataItem.Roles.Reviewer1:
-					projectActivity = UC3ProjectActivities.LQA;
+					projectActivity = UC3ProjectActivities.Reviewer1;
 					break;
 				case PersonAndPriceRawDataItem.Roles.Reviewer2:
-					projectActivity = UC3ProjectActivities.PROOFREADING;
+					projectActivity = UC3ProjectActivities.Reviewer2;
 					break;
 				default:
 					throw new ArgumentOutOfRangeException("role");

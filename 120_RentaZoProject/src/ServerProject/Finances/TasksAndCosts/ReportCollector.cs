@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bridarix.Utils;
 using RentaZo.CoreStructures;
+using RentaZo.Languages;
 using RentaZo.Project.Dialogs.Reports.MultipleReportsForDocumentCtrl;
 using RentaZo.Project.LogicAndData.POVReports;
 using RentaZo.Project.POVReports;
@@ -177,7 +178,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
         /// The entry is passed by ref because Step must change the field stored in the summary.
         /// Acting on a copy would leave the summary unchanged.
         /// </summary>
-        private void stepEntry(ref StatisticsResult.AnalysisInfo.AnalysisInfoEntry target, ReportItem source)
+        private void stepEntry(ref AnalysisInfo.AnalysisInfoEntry target, ReportItem source)
         {
             target.Step(source.SegmentCount, source.SourceWordCount, source.SourceCharCount, source.SourceTagCount, source.SourceNonAsianWordCount, source.SourceAsianCharCount);
         }
@@ -198,7 +199,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
 
             foreach (var reportInfo in reportInfoList)
             {
-                if (reportInfo.ReportType == ReportType.PostTranslationAnalysis)
+                if (reportInfo.ReportType == ReportType.PostTransAnalysis)
                 {
                     var interestingReportInfo = interestingReportInfos.FirstOrDefault(r => r.IsPTA == true && r.Id == reportInfo.ID);
                     if (interestingReportInfo != null)

@@ -167,7 +167,7 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
 			string userName = null;
 			Guid userId = Guid.Empty;
 			int? OriginalTime = null;
-			UC3ProjectActivities modifiedUser = UC3ProjectActivities.TRANSLATION;
+			UC3ProjectActivities modifiedUser = UC3ProjectActivities.Translator;
 
 			switch (role)
 			{
@@ -177,21 +177,21 @@ namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
 					// A null TimeOverride means no override has been entered yet. The dialog
 					// receives it as the starting value.
 					OriginalTime = rowObject.Translator.TimeOverride;
-					modifiedUser = UC3ProjectActivities.TRANSLATION;
+					modifiedUser = UC3ProjectActivities.Translator;
 					break;
 
 				case "Reviewer1":
 					userName = rowObject.Reviewer1.Username;
 					userId = rowObject.Reviewer1.UserId;
 					OriginalTime = rowObject.Reviewer1.TimeOverride;
-					modifiedUser = UC3ProjectActivities.REVIEW_1;
+					modifiedUser = UC3ProjectActivities.Reviewer1;
 					break;
 
 				case "Reviewer2":
 					userName = rowObject.Reviewer2.Username;
 					userId = rowObject.Reviewer2.UserId;
 					OriginalTime = rowObject.Reviewer2.TimeOverride;
-					modifiedUser = UC3ProjectActivities.REVIEW_2;
+					modifiedUser = UC3ProjectActivities.Reviewer2;
 					break;
 			}
 

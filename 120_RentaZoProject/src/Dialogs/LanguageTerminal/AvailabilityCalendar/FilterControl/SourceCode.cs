@@ -11,12 +11,7 @@ using RentaZo.Controls.EditBox;
 using moQCtrl = RentaZo.Controls;
 using MQCtrl = RentaZo.Controls;
 using RentaZo.Controls;
-using RentaZo.Controls.XtraGrid;
 using RentaZo.Utils;
-using moQGridData = RentaZo.Controls.XtraGrid;
-using RentaZo.Project.Logic.Interface;
-using RentaZo.Project.Logic.Interface.Tasks;
-using RentaZo.Common.CommonResources;
 #endregion
 
 namespace RentaZo.Project.Dialogs.LanguageTerminal.AvailabilityCalendar.FilterControl

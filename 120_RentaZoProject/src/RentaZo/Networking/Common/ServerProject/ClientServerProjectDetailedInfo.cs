@@ -411,6 +411,19 @@ namespace RentaZo.Networking.Common.ServerProject
         public RentaZo.Controls.LTClientProjectInfo LTProjectInfo { get; set; }
 
         /// <summary>
+        /// The sizes and prices of the project's assignments as the server last calculated them (null
+        /// until calculated; written from its callers, ServerProjectDocument.UpdateCostCalculation and the
+        /// finances pane).
+        /// </summary>
+        public RentaZo.Networking.Common.ServerProject.LanguageTerminal.CostCalculationInfo CostCalculationInfo { get; set; }
+
+        /// <summary>
+        /// The project's users with their prices (null until fetched; written from its callers,
+        /// ServerProjectDocument.EnsurePeopleAndPricesAreSet and the finances pane).
+        /// </summary>
+        public RentaZo.Networking.Common.ServerProject.LanguageTerminal.UserWithPrice[] UsersWithPricingStrategies { get; set; }
+
+        /// <summary>
         /// The Language Terminal project this server project is linked to (null for a project not connected;
         /// written from its callers, the server finance and quoting models and the LT content sync job).
         /// </summary>
