@@ -77,6 +77,22 @@ namespace RentaZo.Project
 			me.Execute();
 		}
 
+		/// <summary>
+		/// 222's QA run controller opens the resolving of a TM with its direct edit session only. The findings this
+		/// screen lists carry their rows, which the service's TM check does not keep, so they are collected by the QA run
+		/// job on the TM (as 120's QA run controller does) and handed on.
+		/// </summary>
+		public static void ExecuteResolveErrorsWarningsOnTM(ITMDirectEditHandler tmDirectEditHandler, TMGlobalInfo tmGlobalInfo)
+		{
+			var job = new QARunJob(RentaZoApp.Instance.CurrentProject, Scope.TM,
+				RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.IncludeLockedRowsinQA, false, true);
+			job.TMInfo = tmGlobalInfo;
+			job.TMDirectEditHandler = tmDirectEditHandler;
+			RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(job, ThreadParentFormHelper.ApplicationMainForm, false, false);
+			if (job.FinishedSuccessfully)
+				ExecuteResolveErrorsWarningsOnTM(job.TMErrors, job.TMWarnings, tmDirectEditHandler, tmGlobalInfo);
+		}
+
 		public static void ExecuteResolveErrorsWarnings(Scope scope,bool onlyErrors,bool includeLockedRows)
 		{			
 			var me = new ResolveErrorsWarningsController(scope, null, null,onlyErrors);

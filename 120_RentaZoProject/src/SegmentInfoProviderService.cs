@@ -127,6 +127,53 @@ namespace RentaZo.Project
 		}
 
 		/// <summary>
+		/// 222's QA module registers its checker registry: it is run through one QASegmentBatchProvider per registry, so
+		/// registering it again (on every project change) adds nothing.
+		/// </summary>
+		public void RegisterSegmentChageListener(QASegmentInfoProvider listener)
+		{
+			RegisterSegmentChageListener(batchProviderOf(listener));
+		}
+
+		/// <summary>
+		/// The providers registered to check segments on export (222's QA module).
+		/// </summary>
+		public void RegisterExportListener(QASegmentInfoProvider listener)
+		{
+			if (!exportListeners.Contains(batchProviderOf(listener)))
+				exportListeners.Add(batchProviderOf(listener));
+		}
+
+		/// <summary>
+		/// The providers registered for batch checking (222's QA module).
+		/// </summary>
+		public void RegisterBatchProcessor(QASegmentInfoProvider processor)
+		{
+			if (!batchProcessors.Contains(batchProviderOf(processor)))
+				batchProcessors.Add(batchProviderOf(processor));
+		}
+
+		/// <summary>
+		/// 222's QA run controller: a batch check of the scope by the QA checker registry alone (no provider configuration:
+		/// the documents' checks read their translation environment's QA configuration).
+		/// </summary>
+		public bool HandleBatchChecking(Enum sc, QASegmentInfoProvider provider)
+		{
+			return HandleBatchChecking(sc, new ISegmentBatchProvider[] { batchProviderOf(provider) }, new ISegmentInfoProviderConfig[1]);
+		}
+
+		private ISegmentBatchProvider batchProviderOf(QASegmentInfoProvider registry)
+		{
+			if (!qaBatchProviders.TryGetValue(registry, out ISegmentBatchProvider provider))
+				qaBatchProviders[registry] = provider = new QASegmentBatchProvider(registry);
+			return provider;
+		}
+
+		private readonly Dictionary<QASegmentInfoProvider, ISegmentBatchProvider> qaBatchProviders = new Dictionary<QASegmentInfoProvider, ISegmentBatchProvider>();
+		private readonly List<ISegmentBatchProvider> exportListeners = new List<ISegmentBatchProvider>();
+		private readonly List<ISegmentBatchProvider> batchProcessors = new List<ISegmentBatchProvider>();
+
+		/// <summary>
 		/// Clears the list of segment change providers.
 		/// </summary>
 		public void Clear()

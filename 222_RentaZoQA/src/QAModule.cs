@@ -8,6 +8,8 @@ using RentaZo.Project;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.Framework;
+using RentaZo.Common.Activation;
+using RentaZo.Controls.Application;
 
 namespace RentaZo.QA
 {
@@ -26,7 +28,7 @@ namespace RentaZo.QA
         private static QASegmentInfoProvider qaSegmentInfoProvider;
 
         // QA configuration
-        private static QAConfigurations qaConfiguration;
+        private static RentaZo.Project.Migration.QAConfigurations qaConfiguration;
 
         #endregion
 
@@ -47,7 +49,7 @@ namespace RentaZo.QA
         /// <summary>
         /// Returns the QA configuration.
         /// </summary>
-        public static QAConfigurations QAConfiguration
+        public static RentaZo.Project.Migration.QAConfigurations QAConfiguration
         {
             get
             {
@@ -83,18 +85,18 @@ namespace RentaZo.QA
                                         "QAOptions.Description"
                                         ),
                                     typeof(QAConfigPage),
-                                    new ConfigPageInfo.ConfigPageCreateDelegate(
+                                    new ConfigPageInfo.ConfigPageCreatedDelegate(
                                         handleCreate_QAGlobalOptioningControl
                                         ),
                                     false)
                                     );
 
             // Add "Configuration/QAConfiguration" configuration item
-            ConfigManager.ConfigItems.Add("QAConfiguration",
-                                           new ConfigItem(@"Configuration\QAConfiguration",
+            RentaZo.ApplicationFramework.ConfigManager.ConfigItems.Add("QAConfiguration",
+                                           new RentaZo.ApplicationFramework.ConfigItem(@"Configuration\QAConfiguration",
                                                             "QAConfiguration.xml",
-                                                            ConfigItem.ConfigParam.ConfigParam_None,
-                                                            typeof(QAConfigurations))
+                                                            RentaZo.ApplicationFramework.ConfigItem.ConfigParam.None,
+                                                            typeof(RentaZo.Project.Migration.QAConfigurations))
                                                             );
 
             // Add the QA menu
@@ -178,11 +180,8 @@ namespace RentaZo.QA
             // Register handler of ProjectChanged event
             RentaZoApp.Instance.ProjectChanged += new EventHandler(handleProjectChanged);
 
-            // Create QA segment information provider
-            QASegmentInfoProvider qaProvider = new QASegmentInfoProvider(
-                                null,
-                                Common.Application.UserApplicationData.Instance.CurrentUILanguage
-                                );
+            // Create QA segment information provider (the checker registry: it takes no project folder or UI language)
+            QASegmentInfoProvider qaProvider = new QASegmentInfoProvider();
 
             // Register the QA segment information provider
             SegmentInfoProviderService.Instance.RegisterSegmentChageListener(qaProvider);
@@ -281,15 +280,16 @@ namespace RentaZo.QA
         /// The QA run is gated on an activation code of exactly 1; any other value shows the
         /// activation prompt and runs nothing.
         /// </summary>
-        private void handleRunQA()
+        private bool handleRunQA()
         {
             if (ActivationHandler.GetAuthCode((Int32)ActivationHandler.Method.RENTAZO_QA_DLL) != 1)
             {
                 NeedActivation.Show();
-                return;
+                return true;
             }
 
             QARunController.ExecuteRunQA();
+            return true;
         }
 
         /// <summary>
@@ -301,16 +301,16 @@ namespace RentaZo.QA
             if (RentaZoApp.Instance.CurrentProject != null)
             {
                 // Read the global settings
-                qaConfiguration = QAConfigurations.DeserializeGlobalConfiguration();
+                qaConfiguration = RentaZo.Project.Migration.QAConfigurations.DeserializeGlobalConfiguration();
 
                 // Convert to project configuration
                 qaConfiguration.ConvertToProjectConfiguration(
-                    RentaZoApp.Instance.CurrentProject.LanguagePair.Source.ShortName,
-                    RentaZoApp.Instance.CurrentProject.LanguagePair.Target.ShortName
+                    RentaZoApp.Instance.CurrentProject.LanguagePair.Source.LangCode,
+                    RentaZoApp.Instance.CurrentProject.LanguagePair.Target.LangCode
                     );
 
                 // Serialize project configuration
-                QAConfigurations.SerializeProjectSettings(qaConfiguration);
+                RentaZo.Project.Migration.QAConfigurations.SerializeProjectSettings(qaConfiguration);
             }
         }
 
@@ -327,7 +327,7 @@ namespace RentaZo.QA
                 try
                 {
                     // Read the project settings
-                    qaConfiguration = QAConfigurations.DeserializeProjectSettings();
+                    qaConfiguration = RentaZo.Project.Migration.QAConfigurations.DeserializeProjectSettings();
                 }
                 catch (FileNotFoundException)
                 {
@@ -354,16 +354,16 @@ namespace RentaZo.QA
                                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
                     // Read the global settings
-                    qaConfiguration = QAConfigurations.DeserializeGlobalConfiguration();
+                    qaConfiguration = RentaZo.Project.Migration.QAConfigurations.DeserializeGlobalConfiguration();
 
                     // Convert to project configuration
                     qaConfiguration.ConvertToProjectConfiguration(
-                        RentaZoApp.Instance.CurrentProject.LanguagePair.Source.ShortName,
-                        RentaZoApp.Instance.CurrentProject.LanguagePair.Target.ShortName
+                        RentaZoApp.Instance.CurrentProject.LanguagePair.Source.LangCode,
+                        RentaZoApp.Instance.CurrentProject.LanguagePair.Target.LangCode
                         );
 
                     // Serialize project configuration
-                    QAConfigurations.SerializeProjectSettings(qaConfiguration);
+                    RentaZo.Project.Migration.QAConfigurations.SerializeProjectSettings(qaConfiguration);
                 }
             }
         }

@@ -35,7 +35,7 @@ namespace RentaZo.QA
 			{
 				// Without an open project the global configuration is loaded for this run and
 				// released at the end.
-				QAModule.QAConfiguration = QAConfigurations.DeserializeGlobalConfiguration();
+				QAModule.QAConfiguration = RentaZo.Project.Migration.QAConfigurations.DeserializeGlobalConfiguration();
 			}
 
 			Scope scope;

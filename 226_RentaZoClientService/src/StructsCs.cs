@@ -56,7 +56,33 @@ namespace RentaZo.ClientService
 		/// Subject meta value to use for all segments
 		/// </summary>
 		public String Subject;
+
+		/// <summary>
+		/// The values of UserNameBehavior (ProcessingService accepts 1 to 4): the user name stored in the TM is always
+		/// UserName, or the name of the translator's, reviewer 1's or reviewer 2's commit (UserName where that is empty).
+		/// Written from ConfirmAndUpdateController, which compares UserNameBehavior with them.
+		/// </summary>
+		public static class UserNamePropagationBehavior
+		{
+			public const int AlwaysSetConfAndUpdUserName = 1;
+			public const int FromTranslator = 2;
+			public const int FromReviewer1 = 3;
+			public const int FromReviewer2 = 4;
+		}
 	};
+
+	/// <summary>
+	/// The flags of ConfirmAndUpdateOptions.SegmentsToStoreInMemory: which rows confirm and update stores in the TM
+	/// (ProcessingService refuses zero). Written from ConfirmAndUpdateController, which tests them.
+	/// </summary>
+	public static class TranslationUpdateSegments
+	{
+		public const int UpdateSegmentsTranslationState = 1;
+		public const int UpdateSegmentsProofreadState = 2;
+		public const int UpdateSegmentsConfirmedState = 4;
+		public const int UpdateSegmentsFullMatchesState = 8;
+		public const int UpdateLockedSegments = 16;
+	}
 
 	/// <summary>
 	/// TM Import Options, <seealso cref="ITMService.ImportFromTMX"/>

@@ -47,7 +47,7 @@ namespace RentaZo.ClientService.Implementation
             {
                 metaCustomProperties = TMHandler.GetCustomMetas(
                     options.CustomMetaValues,
-                    ((HrInfo)tmHandler.Single().Info).Directory.GetMetaScheme());       //if sb deletes the TM in the meantime, code will crash,
+                    TMOperationsHelper.GetMetaScheme(((HrInfo)tmHandler.Single().Info).Directory));       //if sb deletes the TM in the meantime, code will crash,
                                                                               //but since the user will be working on documents and tms
                                                                               //the doc info will be locked and nobody can delete that tm
             }
@@ -71,7 +71,7 @@ namespace RentaZo.ClientService.Implementation
             EndBatchAddEntry();
             if (tmHandler.Any())
             {
-                activeBuildSession = tmHandler.Single().TMObject.GetBuildSession(LifecycleManagedResourceTag.BeingUsed);
+                activeBuildSession = tmHandler.Single().TMObject.GetBuildSession(LifecycleManagedResourceTag.TMBatchAddConfirm);
             }
         }
 
@@ -106,16 +106,16 @@ namespace RentaZo.ClientService.Implementation
             {
                 // Reviewed rows go through the proofread flag, so they are stored whenever
                 // proofread rows are.
-                if (decoration.TranslationState == RowDecoration.State.Translated && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsTranslationState) != 0)
+                if (decoration.TranslationState == TranslationStates.PartiallyEdited && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsTranslationState) != 0)
                     return true;
-                if (decoration.TranslationState == RowDecoration.State.Proofread && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsProofreadState) != 0)
+                if (decoration.TranslationState == TranslationStates.Proofread && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsProofreadState) != 0)
                     return true;
-                if (decoration.TranslationState == RowDecoration.State.Reviewed && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsProofreadState) != 0)
+                if (decoration.TranslationState == TranslationStates.Reviewer1Confirmed && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsProofreadState) != 0)
                     return true;
-                if (decoration.TranslationState == RowDecoration.State.Confirmed && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsConfirmedState) != 0)
+                if (decoration.TranslationState == TranslationStates.ManuallyConfirmed && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsConfirmedState) != 0)
                     return true;
                 // New rows count only as full matches, rate 100 or more.
-                if (decoration.TranslationState == RowDecoration.State.New && decoration.MatchRate >= 100 && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsFullMatchesState) != 0)
+                if (decoration.TranslationState == TranslationStates.PreTranslated && decoration.MatchRate >= 100 && (this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateSegmentsFullMatchesState) != 0)
                     return true;
             }
             else if ((this.options.SegmentsToStoreInMemory & TranslationUpdateSegments.UpdateLockedSegments) != 0)
@@ -190,7 +190,7 @@ namespace RentaZo.ClientService.Implementation
                         TMStorageBehavior.CreateConfirm(
                             TMNewPropertyBehavior.Reject,
                             TMNewPickListValueBehavior.Reject,
-                            TMBadPropertyTypeBehavior.Reject)
+                            TMBadPropertyTypeBehavior.Fail)
                     );
 
                     switch (result.StorageChange)
@@ -209,7 +209,7 @@ namespace RentaZo.ClientService.Implementation
 
                 // Locked rows may be stored in the TM but their state is never changed.
                 if (!currentDocument.Document[item.RowIndex].Decoration.Locked)
-                    this.currentDocument.Accessor.SetTranslationStateConfirmed(item.RowIndex);
+                    this.currentDocument.Accessor.SetTranslationStateConfirmed(item.RowIndex, this.currentDocument.Accessor.UserRoleForConfirmation(item.RowIndex), username, false, false);
             }
             catch (Exception exc)
             {
@@ -217,8 +217,8 @@ namespace RentaZo.ClientService.Implementation
                 // not configured as ignored are passed to the exception handler.
                 this.confAndUpdResult.Failed++;
 
-                ContinueMode continueMode = ContinueMode.Unknown;
-                ErrorSeverity configuredSeverity = ExceptionHandlerHelper.CheckIfHasCritical(exc, null, out continueMode);
+                ContinueMode continueMode = new ContinueMode();
+                ErrorSeverity configuredSeverity = ExceptionHandlerHelper.CheckIfHasCritical(exc, null, ref continueMode);
                 if (configuredSeverity == ErrorSeverity.Ignore)
                 {
                     ; // ignore

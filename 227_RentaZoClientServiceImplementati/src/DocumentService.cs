@@ -24,7 +24,7 @@ namespace RentaZo.ClientService.Implementation
         internal static void ExportToMqXliff(TranslationDocument doc, string targetPath)
         {
             var policy = new RentaZo.Translation.XliffExportPolicy(doc.AsReadonly(), doc.SourceLangCode,
-                                                                  doc.PreviewStorageDir, doc.SkeletonStorageDir);
+                                                                  doc.PreviewStorageDir, doc.SkeletonStorageDir, null, null);
 
             var xliffExportOptions = new BilingualXliffExportOptions()
             {
@@ -46,18 +46,17 @@ namespace RentaZo.ClientService.Implementation
         {
             if (!File.Exists(sourceFileName))
                 throw new FileNotFoundException("Specified xliff file not found.", sourceFileName);
-            Guid birthId;
-            string targetLang;
-            string targetContentPath;
-            // VerifyOrigin also yields the birth id, target language and content path; only the
-            // language and content path are used below.
-            var origin = BilingualXliffImporter.VerifyOrigin(sourceFileName, Path.GetExtension(sourceFileName), out birthId, out targetLang, out targetContentPath);
+            BilingualXliffImporter.InformationFromDocument infoFromDoc;
+            // VerifyOrigin also yields what the file tells of the document; only its target
+            // language is used below.
+            var origin = BilingualXliffImporter.VerifyOrigin(sourceFileName, Path.GetExtension(sourceFileName), out infoFromDoc);
+            string targetLang = infoFromDoc.TargetLang;
             // Any nonzero origin is rejected, so files from other tools fail here before any
             // import work or temporary storage is created.
             if (origin != 0)   // Not a rentaZo bilingual
                 throw new ApplicationException("Specified file is not a rentaZo bilingual xliff.");
 
-            ImportOptions opts = new ImportOptions(sourceFileName, targetContentPath) { BilingualFormat = ImportOptions.BilingualFormats.rentaZoXliff };
+            var opts = new RentaZo.DocConverterFramework.Sdk.ImportOptions(sourceFileName, targetLang) { BilingualFormat = RentaZo.DocConverterFramework.Sdk.ImportOptions.BilingualFormats.XLIFF };
             ImportTask importTask = new ImportTask(targetLang, opts);
 
             var importer = new BilingualXliffImporter(importTask, null);
@@ -73,9 +72,8 @@ namespace RentaZo.ClientService.Implementation
                 throw;
             }
 
-            // The content path is passed where GetDocInfo expects a target language code, and the
-            // cross-language guid is always empty for imports.
-            var info = GetDocInfo(importTask, targetContentPath, Guid.Empty);
+            // The cross-language guid is always empty for imports.
+            var info = GetDocInfo(importTask, targetLang, Guid.Empty);
 
             var importedDocument = new TranslationDocument(
                 targetLang,
@@ -155,13 +153,14 @@ namespace RentaZo.ClientService.Implementation
             multiDocGroupId ?? Guid.NewGuid(),
             xliffImportAspect == null ? Guid.Empty : xliffImportAspect.ParentDocumentBirthId,
             xliffImportAspect == null ? null : xliffImportAspect.ParentDocumentImportPath,
-            null);
+            null,
+            Bridarix.Utils.TimeStamp.MinValue);
 
             // Segment counts start empty; comments come from the XLIFF aspect when there is one,
             // else an empty set.
             var dynamicInfo = new DocumentDynamicInfo(importTask.ImportOptions.DocumentName);
             var docComments = xliffImportAspect == null ? new DocumentComments() : new DocumentComments(xliffImportAspect.DocumentComments);
-            return new DocumentInfo(staticInfo, dynamicInfo, new SegmentCounts(), docComments, null);
+            return new DocumentInfo(staticInfo, dynamicInfo, new SegmentCounts(), docComments, null, DocumentAnalyzedSize.CreateNotAvailable());
         }
     }
 }

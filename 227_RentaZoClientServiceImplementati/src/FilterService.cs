@@ -100,7 +100,7 @@ namespace RentaZo.ClientService.Implementation
             // export reads the task's rows and storage folders.
             using (var impTask = this.importDocument(targetItems, sourceFileFullPath, importOptions))
             {
-                if (impTask.Status != ImportTask.ImportStatus.ImportOK)
+                if (impTask.Status != ImportTask.ImportStatus.Successful)
                 {
                     // Rethrows the import's own exception when there is one, so the caller sees
                     // the real cause rather than the generic message.
@@ -118,7 +118,7 @@ namespace RentaZo.ClientService.Implementation
                 {
                     DocumentInfo docInfo = DocumentService.GetDocInfo(impTask, item.TargetLangCode, docGuid);
                     TranslationDocument doc = new TranslationDocument(importOptions.SourceLangCode,
-                        new RentaZo.Translation.TranslationDocumentCore(docInfo, impTask.Content.RowsAsReadOnly()),
+                        new RentaZo.Translation.TranslationDocumentCore(docInfo, impTask.Content.RowsAsReadOnly(), null),
                         impTask.TagDefinition, impTask.DocumentLQAModel,
                         impTask.StorageFolder, impTask.PreviewStorageFolder, null);
 
@@ -137,7 +137,7 @@ namespace RentaZo.ClientService.Implementation
         {
             // set up the conversion task
             IEnumerable<string> trgtLangCodes = targetItems.Select(item => item.TargetLangCode);
-            RentaZo.DocConverterFramework.ImportOptions impOptions = new RentaZo.DocConverterFramework.ImportOptions(sourceFile,
+            RentaZo.DocConverterFramework.Sdk.ImportOptions impOptions = new RentaZo.DocConverterFramework.Sdk.ImportOptions(sourceFile,
                 Path.GetFileName(sourceFile),
                 trgtLangCodes, null);
 
@@ -159,12 +159,12 @@ namespace RentaZo.ClientService.Implementation
                 {
                     impOptions.SetImportConfigAndMetaData(
                         converter.GetDefaultConfiguration(impOptions.OriginalPath, null),
-                        new ImportMetaData(MetaDataType.ByClassDefault), true);
+                        new RentaZo.DocConverterFramework.Sdk.ImportMetaData(RentaZo.DocConverterFramework.Sdk.MetaDataType.Default), true);
                 }
                 else
                     impOptions.SetImportConfigAndMetaData(
                         converter.GetDefaultConfiguration(null, null),
-                        new ImportMetaData(MetaDataType.ByClassDefault), true);
+                        new RentaZo.DocConverterFramework.Sdk.ImportMetaData(RentaZo.DocConverterFramework.Sdk.MetaDataType.Default), true);
             }
             else
             {
@@ -172,7 +172,7 @@ namespace RentaZo.ClientService.Implementation
                 // as loaded from a package.
                 impOptions.SetImportConfigAndMetaData(
                     DocumentConverterFactory.GetConverterConfigFromXmlText(loadFilterConfigString(importOptions.FilterConfig), null),
-                    new ImportMetaData(MetaDataType.ByPackageLoad), true);
+                    new RentaZo.DocConverterFramework.Sdk.ImportMetaData(RentaZo.DocConverterFramework.Sdk.MetaDataType.Stored), true);
             }
 
             ImportTask impTask = new ImportTask(importOptions.SourceLangCode, impOptions);
@@ -202,8 +202,8 @@ namespace RentaZo.ClientService.Implementation
             foreach (var item in targetItems)
             {
                 var segHdl = new SegmentationHandler();
-                segHdl.SourceSegmentationLanguage = new Language(importOptions.SourceLangCode);
-                segHdl.TargetSegmentationLanguage = new Language(item.TargetLangCode);
+                segHdl.SourceSegmentationLanguage = new RentaZo.Languages.Language(importOptions.SourceLangCode);
+                segHdl.TargetSegmentationLanguage = new RentaZo.Languages.Language(item.TargetLangCode);
 
                 var targetRuleData = loadSegmentationRulesData(item.TargetLangCode);
                 segHdl.SetSegmentationRuleData(sourceRuleData, targetRuleData);
@@ -232,7 +232,7 @@ namespace RentaZo.ClientService.Implementation
                     m.Position = 0;
                     // The text is round-tripped through a UTF-8 stream so the resource header can
                     // be skipped before parsing.
-                    ResourceManager.SetPositionAfterHeaderInStream(m, false);
+                    ResourceManager.Instance.SetPositionAfterHeaderInStream(m, false);
 
                     return (SegmentationRulesData)hdl.LoadDataContent(m, null);
                 }
@@ -264,7 +264,7 @@ namespace RentaZo.ClientService.Implementation
                     writer.Write(fcStr);
                     writer.Flush();
                     mem.Position = 0;
-                    ResourceManager.SetPositionAfterHeaderInStream(mem, false);
+                    ResourceManager.Instance.SetPositionAfterHeaderInStream(mem, false);
                     using (StreamReader reader = new StreamReader(mem))
                         return reader.ReadToEnd();
                 }
@@ -299,10 +299,12 @@ namespace RentaZo.ClientService.Implementation
                     new DocumentExportInfo(Path.GetFileNameWithoutExtension(targetFileName),
                                             doc.Document.DocumentInfo.DocumentGuid,
                                             doc.Document.DocumentInfo.StaticInfo.BirthId,
-                                            new LanguagePair(new Language(doc.SourceLangCode),
-                                                             new Language(doc.Document.DocumentInfo.TargetLangCode)),
-                                            FontSubstitution.FontSubstitutionData.CreateEmptyData(),
-                                            DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour,
+                                            new LanguagePair(new RentaZo.Languages.Language(doc.SourceLangCode),
+                                                             new RentaZo.Languages.Language(doc.Document.DocumentInfo.TargetLangCode)),
+                                            new DocumentExportInfo.ExportAdditionalInfo(
+                                                RentaZo.DocConverterFramework.Sdk.FontSubstitution.FontSubstitutionData.CreateEmptyData(),
+                                                DocumentExportInfo.CommentExportBehaviourInfo.DefaultCommentExportBehaviour,
+                                                new DocumentComments(), DocumentExportInfo.TrackChangesExport.Export),
                                             false),
                     doc.TagDefinition, ExportUnfinishedDocumentOptions.NoChange());
 

@@ -17,6 +17,10 @@ using Bridarix.Utils.Application.ErrorHandling;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationEnvironment.Common;
+using RentaZo.Project.POVReports;
+using RentaZo.Common.Diagnostics;
+using RentaZo.Project.Logic.Telemetry;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ClientService.Implementation
 {
@@ -58,7 +62,7 @@ namespace RentaZo.ClientService.Implementation
         
         public string GetStatisticsResultAsCSV()
         {
-            var statHandler = new StatisticsResultHandler();
+            var statHandler = new StatisticsResultHandler(new WeightConfig(), true);
 
             statHandler.setSeparator(true);
 
@@ -66,14 +70,14 @@ namespace RentaZo.ClientService.Implementation
             // statistics mode, via the AnalysisOptions constructor.
             statHandler.SetStatInfo((StatisticsResult.StatInfo)(object)Result);
 
-            return statHandler.GetCSVAsString(StatisticsResultHandler.SaveFormat.XLS);
+            return statHandler.GetCSVAsString(StatisticsResultHandler.SaveFormat.CSV_RentaZo);
         }
 
         /// <summary>
         /// Row i of the result matches the i-th TM in tmHandler, which relies on sessions having
         /// been opened in the same order by onTargetLanguageOfProcessedDocumentsChanged.
         /// </summary>
-        protected override TMHit[,][] doTMBatchLookupBest(BatchLookupBestItem[] lookupItems, int matchThreshold, LanguagePair languagePair)
+        protected override TMHit[,][] doTMBatchLookupBest(BatchLookupBestItem[] lookupItems, bool unambiguityCheck, int matchThreshold, int matchRateThresholdPretranslate, LSCOptions lscOptions, LanguagePair languagePair)
         {
             int i = 0;
             var tmResults = new TMHit[activeBatchQuerySessions.Count, lookupItems.Length][];
@@ -87,7 +91,7 @@ namespace RentaZo.ClientService.Implementation
                 queryInfo.MatchThreshold = (byte)50;
                 // Reverse lookup is used when the TM's source language does not match the
                 // documents' source, so a TM stored the other way round still answers.
-                queryInfo.ReverseLookup = !Language.Similar(tm.Info.LangCodePair.SourceLangCode, languagePair.Source.LangCode);
+                queryInfo.ReverseLookup = !RentaZo.Languages.Language.Similar(tm.Info.LangCodePair.SourceLangCode, languagePair.Source.LangCode);
 
                 int languagePairPenalty = 0;
 
@@ -101,7 +105,7 @@ namespace RentaZo.ClientService.Implementation
                     TMHit[] curHits;
                     try
                     {
-                        curHits = activeBatchQuerySessions[i].LookupSegmentBest(lookupItems[j].Segment, queryInfo, queryInfo.ReverseLookup, lookupItems[j].ContextId, lookupItems[j].PrecedingSegment, lookupItems[j].FollowingSegment);
+                        curHits = activeBatchQuerySessions[i].LookupSegmentBest(lookupItems[j].Segment, queryInfo, queryInfo.ReverseLookup, lookupItems[j].ContextId, lookupItems[j].PrecedingSegment, lookupItems[j].FollowingSegment, unambiguityCheck);
                         // The penalty is subtracted from each hit, so a 95 hit with a penalty of
                         // 10 becomes 85.
                         if (languagePairPenalty > 0 && curHits != null)
@@ -111,10 +115,10 @@ namespace RentaZo.ClientService.Implementation
                         }
                         tmResults[i, j] = curHits;
                     }
-                    catch (TMException te)
+                    catch (RentaZo.TMEngineWrapper.TMException te)
                     {
-                        ContinueMode suppressMode;
-                        ErrorSeverity montrosErrorSeverity = ExceptionHandlerHelper.CheckIfHasCritical(te, null, out suppressMode);
+                        ContinueMode suppressMode = new ContinueMode();
+                        ErrorSeverity montrosErrorSeverity = ExceptionHandlerHelper.CheckIfHasCritical(te, null, ref suppressMode);
                         // Only critical TM errors stop the job; any other TMException leaves that
                         // TM with no hits for this segment.
                         if (montrosErrorSeverity == ErrorSeverity.Critical)
@@ -136,7 +140,7 @@ namespace RentaZo.ClientService.Implementation
             activeBatchQuerySessions.Clear();
         }
 
-        protected override void initializeScopeManager()
+        protected override void initializeScopeManager(bool delayDocumentClosingOfEveryDocumentToTheEndOfScope = false)
         {
             // currentDoc is set on each document start because doTMLookup reads its source
             // language.
@@ -151,8 +155,19 @@ namespace RentaZo.ClientService.Implementation
                 };
         }
         
-        protected override TMHit[] doTMLookup(Segment sourceseg, string context, Segment precedingseg, Segment followingseg, bool bestOnly)
+        /// <summary>
+        /// Documents held in memory by the service have no versions, so no snapshot is made after pre-translation
+        /// (isSnapShotEnabledAfterPretranslate) and there is nothing to walk.
+        /// </summary>
+        protected override void initializeVersioningScopeManager(bool delayDocumentClosingOfEveryDocumentToTheEndOfScope = false)
         {
+        }
+
+        protected override TMHit[] doTMLookup(BasicLookupParams lookupParams)
+        {
+            Segment sourceseg = lookupParams.Segment, precedingseg = lookupParams.PrecedingSegment, followingseg = lookupParams.FollowingSegment;
+            string context = lookupParams.ContextId;
+            bool bestOnly = lookupParams.BestOnly;
             int cnt = 0;
             var result = new List<TMHit>();
             foreach (var tm in tmHandler)
@@ -162,7 +177,7 @@ namespace RentaZo.ClientService.Implementation
                 // Unlike the batch path, single lookups use the configured pre-translation
                 // threshold.
                 queryInfo.MatchThreshold = (byte)this.pretransOptions.MatchThreshold;
-                queryInfo.ReverseLookup = !Language.Similar(tm.Info.LangCodePair.SourceLangCode, currentDoc.SourceLangCode);
+                queryInfo.ReverseLookup = !RentaZo.Languages.Language.Similar(tm.Info.LangCodePair.SourceLangCode, currentDoc.SourceLangCode);
                 int languagePairPenalty = 0;
                 if (queryInfo.TMPenalties != null)
                 {
@@ -251,7 +266,7 @@ namespace RentaZo.ClientService.Implementation
             sOptions.CalculatePerUserProgress = false;
             sOptions.CalculatePostTranslation = false;
             sOptions.CountTarget = false;
-            sOptions.Format = StatisticsOptions.SaveFormat.XLS;
+            sOptions.Format = StatisticsOptions.SaveFormat.CSV_RentaZo;
             sOptions.Homogeneity = options.Homogeneity;
             sOptions.IncludeLockedRows = options.IncludeLockedRows;
             sOptions.IncludeWhitespaceCharCounts = options.CountSpaces;
@@ -296,7 +311,7 @@ namespace RentaZo.ClientService.Implementation
         /// A hit wins only at or above the threshold; equal rates go to the more recently modified
         /// hit.
         /// </summary>
-        protected override bool checkIfHitIsBetter(IFuzzyHit bestHit, IFuzzyHit nextHit, int matchThreshold)
+        private bool checkIfHitIsBetter(IFuzzyHit bestHit, IFuzzyHit nextHit, int matchThreshold)
         {
             if (nextHit == null)
                 return false;
@@ -311,17 +326,23 @@ namespace RentaZo.ClientService.Implementation
             return false;
         }
 
-        protected override bool differentHitTypes(RentaZo.CoreStructures.IFuzzyHit hit1, RentaZo.CoreStructures.IFuzzyHit hit2)
+        /// <summary>
+        /// The base picks among hits of equal rate by this order (negative: hit1 first): as checkIfHitIsBetter, the
+        /// more recently modified one.
+        /// </summary>
+        protected override int compareFuzzyHits(IFuzzyHit hit1, IFuzzyHit hit2)
         {
-            return false;
+            if (checkIfHitIsBetter(hit2, hit1, 0))
+                return -1;
+            return checkIfHitIsBetter(hit1, hit2, 0) ? 1 : 0;
         }
 
-        protected override Dictionary<Guid, string> getResourceList()
+        protected override Dictionary<Guid, AnalysisResource> getResourceList()
         {
-            Dictionary<Guid, string> result = new Dictionary<Guid, string>();
+            Dictionary<Guid, AnalysisResource> result = new Dictionary<Guid, AnalysisResource>();
             foreach (var tm in tmHandler)
             {
-                result.Add(tm.Info.Guid, tm.Info.Name);
+                result.Add(tm.Info.Guid, new AnalysisResource(tm.Info.Guid, tm.Info.Name, AnalysisResourceType.TranslationMemory));
             }
             return result;
         }
@@ -341,9 +362,66 @@ namespace RentaZo.ClientService.Implementation
             return new CorpusHit[] { };
         }
 
-        protected override MachineTranslatableHit[] doMTLookup(Segment[] segm, Segment[] tmSource, Segment[] tmTarget)
+        protected override MachineTranslatableHit[] doMTLookup(Segment[] segm, Segment[] tmSource, Segment[] tmTarget, List<int> activeIndexes, PreTranslateDocumentDataBase documentData, out Exception[] exceptions)
         {
+            exceptions = new Exception[0];
             return new MachineTranslatableHit[0];
+        }
+
+        /// <summary>
+        /// The service looks up its TMs only: no MT or other lookup plug-in takes part.
+        /// </summary>
+        protected override bool canServiceBeUsedForBatchLookup(string lookupPluginId, PreTranslateDocumentDataBase documentData)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// No project: the good match rate is each TM's own (getGoodMatchRate) or the options'.
+        /// </summary>
+        protected override int? GetProjectDefaultTMGoodMatchRate()
+        {
+            return null;
+        }
+
+        protected override bool isSnapShotEnabledAfterPretranslate()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The result stays with the job; GetStatisticsResultAsCSV reads it.
+        /// </summary>
+        protected override void onFinishStatisticsResult(StatisticsResult.StatInfo result)
+        {
+        }
+
+        protected override TMBatchLookupDiagnosticScopeItem getTMBatchLookupScopeItem(IScopeItem scopeItem)
+        {
+            return new TMBatchLookupDiagnosticScopeItem(Guid.Empty, string.Empty, scopeItem.DocumentInfo.DocumentGuid, scopeItem.DocumentInfo.DisplayName,
+                scopeItem.DocumentInfo.TargetLangCode, scopeItem.RowIndex, scopeItem.SourceSegment.FinalView.NumberOfTags, scopeItem.SourceSegment.FinalText.ToString());
+        }
+
+        protected override CorpusBatchLookupDiagnosticScopeItem getCorpusBatchLookupScopeItem(IScopeItem scopeItem)
+        {
+            return new CorpusBatchLookupDiagnosticScopeItem(Guid.Empty, string.Empty, scopeItem.DocumentInfo.DocumentGuid, scopeItem.DocumentInfo.DisplayName,
+                scopeItem.DocumentInfo.TargetLangCode, scopeItem.RowIndex);
+        }
+
+        /// <summary>
+        /// The service sends no telemetry of its own.
+        /// </summary>
+        protected override void addCommonTelemetryDataToMeasurement(PreTranslateEvent measurement)
+        {
+        }
+
+        protected override void addMTTelemetryDataToMeasurement(PreTranslateEvent measurement, string targetLangCode)
+        {
+        }
+
+        protected override string GetSourceApplicationName()
+        {
+            return "rentaZo";
         }
 
         protected override NonTranslatableHit[] doNonTranslatableLookup(TranslationRow translationRow)
@@ -366,17 +444,6 @@ namespace RentaZo.ClientService.Implementation
             return true;
         }
 
-        protected override bool isLangSupportedByMT(LanguagePair lp)
-        {
-            return false;
-        }
-
-        protected override void runQAOnRow(int segmentIndexInDocument)
-        {
-            // won't need this
-            return;
-        }
-
         /// <summary>
         /// Called when the target language changes: old sessions are closed, then one new session
         /// is opened per TM in tmHandler order.
@@ -388,7 +455,7 @@ namespace RentaZo.ClientService.Implementation
             foreach (var tm in tmHandler)
             {
                 this.activeBatchQuerySessions.Add(tm.TMObject.GetQuerySession(true, false,tm.Settings.TMFilter.TMFilters, 
-                    tm.Settings.TMFilter.SoftFiltersAddUpPenalty,tm.Settings.AllWithPenalties, LifecycleManagedResourceTag.NoTag));
+                    tm.Settings.TMFilter.SoftFiltersAddUpPenalty,tm.Settings.AllWithPenalties, LifecycleManagedResourceTag.None));
             }
         }
     }

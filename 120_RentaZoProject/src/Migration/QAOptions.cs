@@ -477,6 +477,50 @@ namespace RentaZo.Project.Migration
         }
 
         /// <summary>
+        /// The global QA configuration of 222's QA module (its "QAConfiguration" config item); defaults when the file is
+        /// missing or reads as null. Written from that module and its run controller.
+        /// </summary>
+        public static QAConfigurations DeserializeGlobalConfiguration()
+        {
+            QAConfigurations result = null;
+            if (System.IO.File.Exists(RentaZo.ApplicationFramework.ConfigManager.ConfigItems["QAConfiguration"].GetFilePath()))
+                result = (QAConfigurations)RentaZo.ApplicationFramework.ConfigManager.LoadObjectFromXMLFile("QAConfiguration", typeof(QAConfigurations));
+            return result ?? new QAConfigurations();
+        }
+
+        /// <summary>
+        /// The open project's QA configuration (Configuration\QAConfiguration.qax in the project folder), narrowed to the
+        /// project's languages; a missing file throws FileNotFoundException, which the QA module answers by copying the
+        /// global one.
+        /// </summary>
+        public static QAConfigurations DeserializeProjectSettings()
+        {
+            ProjectDocument project = RentaZo.Application.RentaZoApp.Instance.CurrentProject;
+            if (project == null)
+                throw new InvalidOperationException("Can not deserialize project QA settings if no project is openned yet!");
+            string path = project.ProjectDirectory + @"\Configuration\QAConfiguration.qax";
+            if (!System.IO.File.Exists(path))
+                throw new System.IO.FileNotFoundException("QA project configuration not found in project directory");
+            QAConfigurations result = (QAConfigurations)Bridarix.Utils.SerializationHelper.DeserializeXML(typeof(QAConfigurations), path);
+            if (result.LanguageSpecOptions != null)
+                result.ConvertToProjectConfiguration(project.LanguagePair.Source.LangCode, project.LanguagePair.Target.LangCode);
+            return result;
+        }
+
+        /// <summary>
+        /// Saves conf as the open project's QA configuration, at the path DeserializeProjectSettings reads.
+        /// </summary>
+        public static void SerializeProjectSettings(QAConfigurations conf)
+        {
+            if (conf == null)
+                throw new ArgumentNullException("conf");
+            ProjectDocument project = RentaZo.Application.RentaZoApp.Instance.CurrentProject;
+            if (project == null)
+                throw new InvalidOperationException("No project is open, cannot save QA configuration");
+            Bridarix.Utils.SerializationHelper.SerializeXML(conf, project.ProjectDirectory + @"\Configuration\QAConfiguration.qax");
+        }
+
+        /// <summary>
         /// Does a deep clone. Caution when changing underlying implementation!!!!!
         /// </summary>
         public QAConfigurations Clone()

@@ -711,6 +711,14 @@ namespace RentaZo.Application
 				return appLevelCommandHandler;
 			}
 		}
+
+		/// <summary>
+		/// The application-level command bindings (222's QA module adds its RunQA binding here).
+		/// </summary>
+		public CommandBindingTable CommandBindingTable
+		{
+			get { return appLevelCommandHandler.CommandBindingTable; }
+		}
 		#endregion properties
 
 		#region private fields

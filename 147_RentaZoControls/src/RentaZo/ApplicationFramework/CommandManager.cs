@@ -274,6 +274,23 @@ namespace RentaZo.ApplicationFramework
         }
 
         /// <summary>
+        /// 222's QA module adds its menu item and command through the application's command manager: handed on to the
+        /// window command manager of the calling thread's form.
+        /// </summary>
+        public ToolStripMenuItem AddMenuItemAndCommand(string menuText, string menuItemTag, bool appendLimiter, string senderModule, string commandId)
+        {
+            return CurrentWindowCommandManager.AddMenuItemAndCommand(menuText, menuItemTag, appendLimiter, senderModule, commandId);
+        }
+
+        /// <summary>
+        /// 222's QA module binds a classic menu item to a command id: handed on as AddMenuItemAndCommand does.
+        /// </summary>
+        public void AddCommand(string commandId, MenuItem menuItem)
+        {
+            CurrentWindowCommandManager.AddCommand(commandId, menuItem);
+        }
+
+        /// <summary>
         /// gets the command shortcut manager
         /// </summary>
         public CommandShortcutManager CommandShortcutManager

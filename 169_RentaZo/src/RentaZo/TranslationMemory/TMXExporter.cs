@@ -14,6 +14,11 @@ using RentaZo.Activator.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.Common.Activation;
+using Bridarix.Utils; // LanguageCodeMapper
+using Bridarix.Utils.Threading; // ExclusionException
+using Segment = RentaZo.CoreStructures.Segment;
+using SegmentXml = RentaZo.CoreStructures.SegmentXml;
 
 namespace RentaZo.TranslationMemory
 {
@@ -142,14 +147,14 @@ namespace RentaZo.TranslationMemory
                     // WriteStartDocument then states.
                     sw = new StreamWriter(new FileStream(filePath, FileMode.Create, FileAccess.Write), Encoding.GetEncoding("UTF-16"));
                 }
-				sourceTMXLanguageCode = TMXLangFromShortName( info.LanguagePair.Source.ShortName);
+				sourceTMXLanguageCode = TMXLangFromShortName( info.LanguagePair.Source.LangCode);
 				// Error throws, so a language with no TMX code aborts the export before any XML is
 				// written.
 				if (sourceTMXLanguageCode == null)
 					Error(
 						String.Format(
 							RentaZoResourceManager.Instance.GetString("TM.ExportTMX.Error") + info.LanguagePair.Source.LongName));
-				targetTMXLanguageCode = TMXLangFromShortName(info.LanguagePair.Target.ShortName);
+				targetTMXLanguageCode = TMXLangFromShortName(info.LanguagePair.Target.LangCode);
 				if (targetTMXLanguageCode == null)
 					Error(
 						String.Format(
@@ -284,7 +289,7 @@ namespace RentaZo.TranslationMemory
 		
 		protected void WriteHeader()
 		{
-            RentaZoVersion version = ActivationHandler.Activator.GetMainProductVersion(true);
+            RentaZoVersion version = ActivationHandler.GetMainProductVersion();
 			StartElement("header");
 			AttributeString("creationtool", "RentaZo");
 			AttributeString("creationtoolversion", version.ToString());
@@ -317,18 +322,18 @@ namespace RentaZo.TranslationMemory
 			{
 				if (precedingSegment != null)
 				{
-					string sPre = segmentXml.Segment2Xml(precedingSegment, false);
+					string sPre = segmentXml.Segment2Xml(precedingSegment);
 					Prop("x-context-pre", sPre, 3);
 				}
 				if (followingSegment != null)
 				{
-					string sPost = segmentXml.Segment2Xml(followingSegment, false);
+					string sPost = segmentXml.Segment2Xml(followingSegment);
 					Prop("x-context-post", sPost, 3);
 				}
 			}
 
 			WhiteSpace("      ");
-			string s2 = segmentXml.Segment2Xml(s, false);
+			string s2 = segmentXml.Segment2Xml(s);
 			// Segment XML is written raw because it is already markup; escaping it would turn
 			// inline tags into text.
 			writer.WriteRaw(s2);
@@ -343,9 +348,9 @@ namespace RentaZo.TranslationMemory
 			// and also not capable to import. Just here as a safeguard
 			// against LSC database accidents jeopardizing transfering editor
 			// records...
-			if (e.SourceSegment.Text == string.Empty && e.SourceSegment.ITags.Length == 0)
+			if (e.SourceSegment.Text.Length == 0 && e.SourceSegment.ITags.Length == 0)
 				return;
-			if (e.TargetSegment.Text == string.Empty && e.TargetSegment.ITags.Length == 0)
+			if (e.TargetSegment.Text.Length == 0 && e.TargetSegment.ITags.Length == 0)
 				return;
 
 			WhiteSpace("  ");
@@ -387,13 +392,13 @@ namespace RentaZo.TranslationMemory
 					{
 						case TMPropertyTypes.String:
 						case TMPropertyTypes.Integer:
-						case TMPropertyTypes.Boolean:
+						case TMPropertyTypes.Bool:
 							Prop(String.Format("x-{0}", key), e.Metadata[key].Value.ToString(), 2);
 							break;
 						case TMPropertyTypes.DateTime:
 							Prop(String.Format("x-{0}", key), string.Format("{0:yyyy}{0:MM}{0:dd}T{0:HH}{0:mm}{0:ss}Z", ((DateTime)e.Metadata[key].Value).ToUniversalTime()), 2);
 							break;
-						case TMPropertyTypes.MetadataList:
+						case TMPropertyTypes.PickListMultiple:
 							foreach (string item in (List<string>)e.Metadata[key].Value)
 								Prop(String.Format("x-{0}", key), item, 2);
 							break;

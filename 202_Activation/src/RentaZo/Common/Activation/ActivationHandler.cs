@@ -71,6 +71,15 @@ public class ActivationHandler
 	}
 
 	/// <summary>
+	/// Function numbers that callers pass to GetAuthCode by name (222's QA module asks for its QA function).
+	/// Written from those callers; no caller shows the number, so the activator decides what it authorizes.
+	/// </summary>
+	public enum Method
+	{
+		RENTAZO_QA_DLL
+	}
+
+	/// <summary>
 	/// All forwarding members assume an activator is installed; with none, they throw
 	/// NullReferenceException.
 	/// </summary>
