@@ -23,7 +23,7 @@ using RentaZo.Controls;
 namespace RentaZo.DocConverterConfiguration
 {
 	[RentaZoLocalized]
-	public class MultiAlignDocFilterSettingsControl : UserControl
+	public partial class MultiAlignDocFilterSettingsControl : UserControl
 	{
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.DataGridView dgvFiles;
@@ -533,7 +533,7 @@ namespace RentaZo.DocConverterConfiguration
 				// converter. In that case a non-null setting must be an IDocumentConverter, or the
 				// cast throws InvalidCastException.
 				if (DocumentConverterFactory.GetConverter(files[i]) == null || converterName != DocumentConverterFactory.GetConverter(files[i]).FilterName)
-					importableFile.SetDocumentConverter = (IDocumentConverter)setting;
+					importableFile.SetDocumentConverterAndImportMetaData((IDocumentConverter)setting, importableFile.ImportMetaData);
 
 				ImportableFilePair importableFilePair;
 				if (sourceSide)
@@ -565,7 +565,7 @@ namespace RentaZo.DocConverterConfiguration
 
 					// The new filter starts unconfigured, with no converter and a setting count of
 					// zero.
-					importableFile.SetDocumentConverter = null;
+					importableFile.SetDocumentConverterAndImportMetaData(null, importableFile.ImportMetaData);
 					importableFile.SettingCount = 0;
 
 					for (int k = 0; k < this.dgvFiles.ColumnCount; k++)
@@ -590,7 +590,7 @@ namespace RentaZo.DocConverterConfiguration
 				for (int i = 0; i < selectedRows.Count; i++)
 				{
 					ImportableFile importableFile = (ImportableFile)selectedRows[i].DataBoundItem;
-					importableFile.SetDocumentConverter = importConfigForm.ConfiguredConverter;
+					importableFile.SetDocumentConverterAndImportMetaData(importConfigForm.ConfiguredConverter, importableFile.ImportMetaData);
 				}
 				dgvFiles.Refresh();
 			}
@@ -621,7 +621,7 @@ namespace RentaZo.DocConverterConfiguration
 					ConverterConfigForm importConfigForm = new ConverterConfigForm(changedFile.FullPath, changedFile.SetDocumentConverter, this.projNameProvider);
 					if (importConfigForm.ShowDialog() == DialogResult.OK)
 					{
-						changedFile.SetDocumentConverter = importConfigForm.ConfiguredConverter;
+						changedFile.SetDocumentConverterAndImportMetaData(importConfigForm.ConfiguredConverter, changedFile.ImportMetaData);
 						for (int num = 0; num < this.dgvFiles.ColumnCount; num++)
 						{
 							// Cell colours set in CellFormatting stay on the cell style until they

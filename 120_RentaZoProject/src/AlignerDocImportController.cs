@@ -10,7 +10,8 @@ using System.Windows.Forms;
 using System.Globalization;
 using RentaZo.Common;
 using RentaZo.ActivatorGUI;
-using RentaZo.Alignment;
+using RentaZo.DocConverterFramework.Sdk;
+using AlignmentDocument = RentaZo.ReferenceDocuments.GUI.AlignmentDocument;
 
 namespace RentaZo.Project
 {
@@ -153,7 +154,7 @@ namespace RentaZo.Project
 
 		private ImportModeEnum importMode;
 		private ProjectDocument projectDocument;
-		private RentaZo.DocConverterFramework.ConvertController convertController;
+		private RentaZo.ReferenceDocuments.Alignment.AlignerUnitImporter convertController;
 		private string alignmentDocName;
 
 		private string fileName1;
@@ -198,7 +199,7 @@ namespace RentaZo.Project
 					// "a-b2".
 					document += "2"; // for the target doc (it would create the same doc, otherwise)
 				}
-				this.convertController = new ConvertController(
+				this.convertController = new RentaZo.ReferenceDocuments.Alignment.AlignerUnitImporter(
 					fileName,
 					newDocument.WorkingDirectory,
 					document,
@@ -270,7 +271,7 @@ namespace RentaZo.Project
 				}
 				// The document uses the translation environment of the target language, the same
 				// one whose segmentation handler is prepared and then disposed.
-				this.newDocument.TranslationEnv = projectDocument.TranslationEnvironments[currentLanguagePair.Target.ShortName];
+				this.newDocument.TranslationEnv = projectDocument.TranslationEnvironments[currentLanguagePair.Target.LangCode];
 				this.newDocument.WorkingDirectory = Path.GetDirectoryName(DocTypeManager.GetDocumentPath(this.newDocument as Document, projectDocument.ProjectDirectory));
 
 				this.newDocument.OriginalSourceDocPath = fileName1;
@@ -286,7 +287,7 @@ namespace RentaZo.Project
 		{
 			// The form is kept because ImportFinished needs it after processing ends.
 			progressFormForAligning = progressForm;
-			projectDocument.TranslationEnvironments[currentLanguagePair.Target.ShortName].DisposeSegmentationHandler();
+			projectDocument.TranslationEnvironments[currentLanguagePair.Target.LangCode].DisposeSegmentationHandler();
 		}
 
 		protected override void finalizeOperationInMainThread()
@@ -319,7 +320,7 @@ namespace RentaZo.Project
 		protected override bool prepareOperationInMainThreadWithProgressFormShown()
 		{
 			// Loading segmentation handler here optimizes progress display
-			return !projectDocument.TranslationEnvironments[currentLanguagePair.Target.ShortName].PrepareSegmentationHandlerForSourceAndTarget(projectDocument.SegmentationRuleResources);
+			return !projectDocument.TranslationEnvironments[currentLanguagePair.Target.LangCode].PrepareSegmentationHandlerForSourceAndTarget(projectDocument.SegmentationRuleResources);
 		}
 
 		protected override void processFile(int fileIndex, string fileName)

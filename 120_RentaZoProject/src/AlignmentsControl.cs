@@ -11,6 +11,7 @@ using RentaZo.Common.GUI;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Data;
 using RentaZo.Controls;
+using RentaZo.ReferenceDocuments.GUI;
 
 namespace RentaZo.Project
 {
@@ -34,7 +35,7 @@ namespace RentaZo.Project
            // When another project is opened, the list is rebuilt from that project.
            RentaZoApp.Instance.ProjectOpened += new EventHandler(InitBindings);
 
-            ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            RentaZo.Controls.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
             // At design time there is no running application, so the renderer and the commands are
             // not set up.
@@ -101,7 +102,7 @@ namespace RentaZo.Project
         private void handleAddDocumentPair()
         {
             // The dialog starts with the project's current source and target languages.
-            AddAlignmentPairForm aapf = new AddAlignmentPairForm(RentaZoApp.Instance.CurrentProject.CurrentLanguagePair.Source.ToString(), RentaZoApp.Instance.CurrentProject.CurrentLanguagePair.Target.ToString());
+            AddAlignmentPairForm aapf = new AddAlignmentPairForm(null, RentaZoApp.Instance.CurrentProject.GetProjectInfoBlock());
 
             if (aapf.ShowDialog() != DialogResult.OK)
                 return;
@@ -116,7 +117,7 @@ namespace RentaZo.Project
             {
                 // One dialog is reused for every selected row. MultiSelect is off, so there is at
                 // most one.
-                AddAlignmentPairForm aapf = new AddAlignmentPairForm(RentaZoApp.Instance.CurrentProject.CurrentLanguagePair.Source.ToString(), RentaZoApp.Instance.CurrentProject.CurrentLanguagePair.Target.ToString());
+                AddAlignmentPairForm aapf = new AddAlignmentPairForm(null, RentaZoApp.Instance.CurrentProject.GetProjectInfoBlock());
 
                 foreach (DataGridViewRow row in dataGridView1.SelectedRows)
                 {

@@ -2,26 +2,29 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using GenuineChannels.DotNetRemotingLayer;
 using GenuineChannels.TransferSpecification;
-using RentaZo.Alignment;
 using RentaZo.Application;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using static RentaZo.Common.AsyncProcessingBase;
 using RentaZo.Common.Data;
-using RentaZo.Common.Proxies;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.ResourceManager;
 using RentaZo.Common.Utils;
+using IOHelper = Bridarix.Utils.IOHelper;
+using TempPathHelper = Bridarix.Utils.TempPathHelper;
 using RentaZo.DocConverterFramework;
-using RentaZo.DocStore.Common;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
+using RentaZo.ReferenceDocuments.Alignment;
+using RentaZo.ReferenceDocuments.GUI;
+using RentaZo.DocConverterFramework.Sdk;
+using ProjectSettingInfos = RentaZo.Controls.ProjectSettingInfos;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.Common;
 
@@ -42,7 +45,7 @@ namespace RentaZo.Project
         private CorpusInfo myCorpus;
 
 
-        ConvertController convertController;
+        RentaZo.ReferenceDocuments.Alignment.AlignerUnitImporter convertController;
 
         private string alignmentDocName;
         private string[] fileNames1;
@@ -60,7 +63,7 @@ namespace RentaZo.Project
         protected ProjectSettingInfos activeProjectSettings;
 
         // stuff needed for updating the corpus
-        private RentaZo.ReferenceDocuments.CorpusManager.CorpusProxy.IDocumentAdder docAdder;
+        private IDocumentAdder docAdder;
 
 
         /// <summary>
@@ -168,7 +171,7 @@ namespace RentaZo.Project
             this.alignmentOptions = alignOptions;
 
             this.progressCaption = RentaZoResourceManager.Instance.GetString(
-                importMode == RefDocImportModeEnum.Open ? "Project.ImportingDoc" : "Project.ImportingDocAs");
+                importMode == RefDocImportModeEnum.Normal ? "Project.ImportingDoc" : "Project.ImportingDocAs");
 
             if (alignmentDocName != null)
             {
@@ -192,7 +195,7 @@ namespace RentaZo.Project
             // run processes all items; the corpus info is refreshed afterwards so it shows the
             // newly added documents.
             base.run();
-            corpus = ClientCorpusManager.Instance.UpdateCorpusInfo(corpus, false);
+            corpus = CorpusFunctions.GetUptoDateCorpusInfo(corpus);
             // The progress window is kept open after errors, warnings or cancellation so the user
             // can read the log, unless it is set to always close automatically.
             if (this.autoProgressFormCloseOnFinish ||
@@ -234,7 +237,7 @@ namespace RentaZo.Project
             // target gets a "2" suffix to keep the two names apart.
             if (type == 1) targetName = targetName + "2";
 
-            this.convertController = new ConvertController(
+            this.convertController = new RentaZo.ReferenceDocuments.Alignment.AlignerUnitImporter(
                 fileName,
                 newDocument.WorkingDirectory,
                 targetName,
@@ -305,7 +308,7 @@ namespace RentaZo.Project
         /// </summary>
         private static string getWorkingDirectory(RefDocInfo rdi)
         {
-            string workingdir = IOHelper.GetTempPathC();
+            string workingdir = TempPathHelper.GetTempPathC();
 
             workingdir = IOHelper.GetUniqueSubfolder(workingdir, "corp");
 
@@ -317,16 +320,16 @@ namespace RentaZo.Project
         }
 
         /// <summary>
-        /// The document adder is only needed for Import; returning false means no more preparation
-        /// is needed on the main thread.
+        /// The document adder is only needed for Import; returning true lets the run go on (the base
+        /// stops it on false).
         /// </summary>
         protected override bool prepareOperationInMainThread()
         {
             if (this.openOrImport == OpenOrImportEnum.Import)
             {
-                docAdder = ClientCorpusManager.Instance.GetCorpus(myCorpus).GetDocumentAdder();
+                docAdder = CorpusFunctions.GetCorpus(myCorpus).GetDocumentAdder();
             }
-            return false;
+            return true;
         }
 
         private RefDocInfo CreateNewRefDoc(int j)
@@ -337,12 +340,13 @@ namespace RentaZo.Project
             newRefDoc.Name = Path.GetFileNameWithoutExtension(fileNames1[j]) + "-" + Path.GetFileNameWithoutExtension(fileNames2[j]);
 
             newRefDoc.ID = Guid.NewGuid();
-            newRefDoc.DocType = RefDocType.AlignmentDocument;
+            newRefDoc.DocType = RefDocType.Alignment;
             newRefDoc.MyCorpusInfo = this.myCorpus;
-            newRefDoc.SourceLangCode = this.currentLanguagePair.Source.ShortName;
-            newRefDoc.TargetLangCode = this.currentLanguagePair.Target.ShortName;
+            newRefDoc.SourceLangCode = this.currentLanguagePair.Source.LangCode;
+            newRefDoc.TargetLangCode = this.currentLanguagePair.Target.LangCode;
             newRefDoc.KeyWords = this.keyWords;
             newRefDoc.OriginalExtension = ".Alignment";
+            newRefDoc.StructuralAlignment = this.structuralAlignment;
 
             this.newDocument = new AlignmentDocument(newRefDoc);
 
@@ -351,14 +355,14 @@ namespace RentaZo.Project
             // Project segmentation rules are used only for a local project; otherwise, or when
             // there is no project, the application or default rules for the two languages are
             // loaded.
-            if (this.activeProjectSettings != null && RentaZoApp.Instance.CurrentServerProject == null)
+            if (this.activeProjectSettings != null && ManageOnlineProjectManager.Instance.OpenedOnlineProject == null)
             {
                 var project = RentaZoApp.Instance.CurrentProject;
                 if (project != null)
                     segmentationRules = project.SegmentationRuleResources;
             }
             if (segmentationRules == null)
-                segmentationRules = ProjectResourceRegistry.LoadAndOpenApplicationOrDefaultResources("SegRules", new List<string>() { currentLanguagePair.Source.ShortName, currentLanguagePair.Target.ShortName });
+                segmentationRules = ProjectResourceRegistry.LoadAndOpenApplicationOrDefaultResources("SegRules", new List<string>() { currentLanguagePair.Source.LangCode, currentLanguagePair.Target.LangCode });
 
             computedTranslationEnvironment.PrepareSegmentationHandlerForSourceAndTarget(segmentationRules);
 
@@ -402,7 +406,7 @@ namespace RentaZo.Project
                 {
                     // Progress for the pair is the combined size of its source and target files.
                     // Convert.ToInt32 throws if the total is larger than int.MaxValue.
-                    this.overallProgressForPhase = Convert.ToInt32(new FileInfo(this.items[fileIndex - 1]).Length + new FileInfo(fileName).Length);
+                    setMaxProgress(Convert.ToInt32(new FileInfo(this.items[fileIndex - 1]).Length + new FileInfo(fileName).Length));
 
                     // Cleanup and deletion happen before ImportFinished, so the alignment step
                     // must not read the converted files in the working directory.
@@ -417,7 +421,7 @@ namespace RentaZo.Project
 
                     this.progressForm.SafeAppendLine(Environment.NewLine);
 
-                    this.docAdder.AddDocument(newDocument);
+                    this.docAdder.AddDocument(new AlignmentDocumentCore(newDocument.DocInfo, newDocument.storageData().ToList()));
 
                     newDocument.OnCloseDocument();
                     newDocument = null;

@@ -256,6 +256,15 @@ public class ImportableFile
         }
     }
 
+    /// <summary>
+    /// An XML file that got its converter only by detection (none set, no settings applied) has no configuration yet
+    /// and must be configured before its import (064's MultiAlignDocFilterSettingsControl asks it).
+    /// </summary>
+    public bool HasMustConfigureConverter
+    {
+        get { return setDocumentConverter == null && settingCount == 0 && ConverterName == "RentaZo.DocConverters.XML.XMLConverter"; }
+    }
+
     public int SettingCount
     {
         get

@@ -153,6 +153,10 @@ namespace RentaZo.ReferenceDocuments.GUI
                 throw new ArgumentException("DocType is not Alignment");
             }
             docInfo.Document = this;
+            // A new document (an import) starts with an empty core of its record (no original rows yet), as an opened one gets in OnOpenDocument.
+            this.docCore = new AlignmentDocumentCore(docInfo, new List<TranslationRowImpl>(), new List<TranslationRowImpl>(), docInfo.StructuralAlignment);
+            this.docCore.OrigRowInfo = new Dictionary<Guid, SourceRowInfo>();
+            Name = docInfo.Name;
             data.source = new AlignerUnitCollection(new List<AlignerUnit>(), this.docCore.StructuralAlignment);
             data.target = new AlignerUnitCollection(new List<AlignerUnit>(), this.docCore.StructuralAlignment);
             data.links = new AlignmentLinkCollection(new List<AlignmentLink>());
@@ -1064,7 +1068,7 @@ namespace RentaZo.ReferenceDocuments.GUI
             Aligner ali = new Aligner(Source.GetEnumerator(), Target.GetEnumerator(), Links, 
 				alignOptions, docCore.StructuralAlignment, false, false);
 
-            ali.JobInfo.LogInfoLocalized(ExceptionMessageSources.InformationOptional, "Alignment.AligningDoc", DocInfo.Name);
+            ali.JobInfo.LogInfoLocalized(ExceptionMessageSources.Strings, "Alignment.AligningDoc", DocInfo.Name);
             warningCount = 0;
             
             ClientJobExecuter.ExecuteWithProgressForm<IGuiContext>(ali, base.parentForm, false, false);
