@@ -9,10 +9,12 @@ using RentaZo.Common;
 using RentaZo.Common.Remoting;
 using RentaZo.Translation;
 using RentaZo.Networking.Common;
-using RentaZo.Networking.Common.ServerDocument;
+using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Framework;
 using RentaZo.Security;
 using RentaZo.Activator.Common;
+// The older document record: a project document's record is ProjectTranslationDocumentInfo.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
 #endregion
 
@@ -37,7 +39,7 @@ public class DeliverDocumentsController : MultiFileAsyncProcessingBase<Translati
     {
         // Delivery needs at least server version 3.2.0; on an older server nothing is delivered.
         if (!ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 0),
-                projectDoc.projectInfo.ServerProjectConnectInfo.ServerName))
+                projectDoc.ProjectInfo.ServerProjectConnectInfo.ServerName))
         {
             // Message already displayed by IsServerVersionMinimum().
             return;
@@ -66,22 +68,21 @@ public class DeliverDocumentsController : MultiFileAsyncProcessingBase<Translati
 
         // The project and every document are checked before any server connection is made, so
         // invalid input fails without opening a remote object.
-        if (!projectDocument.IsServerProject || !projectDocument.projectInfo.OnlineDocumentProject)
+        // The current online project is the local copy of a server project.
+        if (!projectDocument.IsLocalCopyProject)
         {
             throw new InvalidOperationException("The project is not an online server project, the translations cannot be delivered.");
         }
 
         foreach (TranslationDocInfo tdi in documents)
         {
-            if (!tdi.IsOnlineDocument)
+            if (tdi.TranslationDocumentType == RentaZo.Common.Doc.TranslationDocumentType.Local)
             {
                 throw new InvalidOperationException("The document is not an online server document, it cannot be delivered.");
             }
         }
 
-        serverDocManager = (IServerDocumentManager) RemotingClientHelper.Instance.GetObject(typeof(IServerDocumentManager),
-            projectDocument.projectInfo.ServerProjectConnectInfo.ServerName,
-            "ServerDocumentManager");
+        serverDocManager = RentaZo.Controls.RemotingObjectFactory.GetServerDocumentManager(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, RemotingGuiBehavior.GuiIsPresent);
     }
 
     private ProjectDocument projectDocument;
@@ -148,7 +149,7 @@ public class DeliverDocumentsController : MultiFileAsyncProcessingBase<Translati
 
         // The same check runs again per file because the base class processes the copied item
         // list.
-        if (!tdi.IsOnlineDocument)
+        if (tdi.TranslationDocumentType == RentaZo.Common.Doc.TranslationDocumentType.Local)
         {
             throw new InvalidOperationException("The document is not an online document, the translation cannot be delivered.");
         }
@@ -163,7 +164,7 @@ public class DeliverDocumentsController : MultiFileAsyncProcessingBase<Translati
             {
                 appendProgressLine(string.Format(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "DeliverDocuments.UpdatingDocumentStatus"), tdi.Name));
                 appendProgressLine(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Common.InProgress"));
-                OnlineServerProjectController.ExecuteUpdateOfSingleDocument(tdi, projectDocument, progressForm, out assignmentError, out oldReimportIteration);
+                updateFromServer(tdi, out assignmentError, out oldReimportIteration);
                 setProgressLastLineText(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Common.Done"));
             }
             catch (Exception ex)
@@ -186,30 +187,18 @@ public class DeliverDocumentsController : MultiFileAsyncProcessingBase<Translati
             // The second progress step starts only after the server update has succeeded and the
             // document is known to be assigned and current.
             stage2 = true;
-            // Refresh the completion counters from the updated segments before they are compared
-            // with the segment count.
-            docScope.Document.UpdateStatusPercent();
             // Every segment must be confirmed before delivery; a single unconfirmed segment stops
             // this document with a noncritical error.
-            if (docScope.Document.SegmentsCompleted < docScope.Document.SegmentCount)
+            if (!docScope.Document.CanDeliverDocument)
             {
                 ProcessingNoncriticalException.Throw(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "DeliverDocuments.ErrorNotAllSegmentsConfirmed"));
             }
             // Proofreaders get a stricter check: a segment counts only when it is both proofread
             // and completed.
-            if (docScope.Document.DocumentStatusInfo.UserIsProofreader)
+            if (projectDocument.IsUserProofreaderForMasterProject(tdi.DocumentGuid))
             {
                 // Verify whether all segments are proofread.
-                int proofreadCount = 0;
-                for (int segIndex = 0; segIndex < docScope.Document.SegmentCount; ++segIndex)
-                {
-                    if (docScope.Document.TranslationStatusCollection[segIndex].ProofRead &&
-                            docScope.Document.TranslationStatusCollection[segIndex].TranslationState == TranslationState.Completed)
-                    {
-                        ++proofreadCount;
-                    }
-                }
-                if (proofreadCount < docScope.Document.SegmentCount)
+                if (!docScope.Document.CanDeliverDocumentWhenUserIsProofreader)
                 {
                     ProcessingNoncriticalException.Throw(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "DeliverDocuments.ErrorNotAllSegmentsProofread"));
                 }
@@ -217,9 +206,42 @@ public class DeliverDocumentsController : MultiFileAsyncProcessingBase<Translati
             appendProgressLine(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "DeliverDocuments.DeliveringDocumentStatus"));
             // Delivery happens only after all checks have passed, and the returned status replaces
             // the local document status.
-            docScope.Document.Data.DocumentStatus = serverDocManager.DeliverDocument(projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid, docScope.Document.Name);
+            tdi.WorkflowStatus = serverDocManager.DeliverDocument(new DeliveryRequest
+            {
+                ServerProjectGuid = projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+                DocumentGuid = tdi.DocumentGuid
+            }).NewWorkflowStatus;
             appendProgressLine("");
         }
+    }
+    /// <summary>
+    /// Updates the document from the server by the local copy's synchronisation (the older single-document
+    /// update of OnlineServerProjectController is gone) and tells whether it was removed or reimported there.
+    /// </summary>
+    private void updateFromServer(TranslationDocInfo tdi, out bool assignmentError, out bool oldReimportIteration)
+    {
+        var syncJob = new RentaZo.Project.Synchronization.LocalCopySyncJob(projectDocument, new[] { tdi.DocumentGuid })
+        {
+            SyncResourceList = false,
+            SyncDiscussionTopics = false,
+            AllowOfflineHeavyResourceSync = true
+        };
+        RentaZo.Common.Job.ClientJobManager.Instance.RegisterLocalJob(syncJob, false);
+        try
+        {
+            RentaZo.Common.Job.ClientJobManager.Instance.WaitForJobToFinish(syncJob.JobInfo.JobId, false, true, () => progressForm.IsCancelled);
+        }
+        finally
+        {
+            if (progressForm.IsCancelled)
+                RentaZo.Common.Job.ClientJobManager.Instance.CancelJob(syncJob.JobInfo.JobId);
+            else
+                RentaZo.Common.Job.ClientJobManager.Instance.EndJob(syncJob.JobInfo.JobId);
+        }
+        if (syncJob.JobInfo.HadException)
+            throw syncJob.JobInfo.Exception;
+        assignmentError = syncJob.GetIsDocumentRemoved(tdi) || projectDocument.GetDocumentAssignmentRole(tdi.DocumentGuid, true) == 127;
+        oldReimportIteration = syncJob.GetIsDocumentReimported(tdi);
     }
     #endregion
     }

@@ -4,15 +4,9 @@ using System.Text;
 using System.Windows.Forms;
 
 using RentaZo.Common;
-using RentaZo.Common.AsyncProcessingBase;
-using RentaZo.Common.DocConvInterface;
 using RentaZo.MTInterfaces;
-using RentaZo.MTInterfaces.MTConfig;
 using RentaZo.Networking.Common.ServerDocument;
-using RentaZo.Networking.Common.Data.Reports;
 using RentaZo.Framework;
-using RentaZo.TranslationMemoryPluginBase;
-using RentaZo.Networking.OnlineLicensing;
 using RentaZo.Networking.Common;
 
 using TranslationEnvironment = RentaZo.TranslationEnvironment.TranslationEnvironment;
@@ -20,6 +14,8 @@ using TAlign = RentaZo.Alignment;
 using RentaZo.Termbase;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Common.Remoting;
+using IServerDocumentManager = RentaZo.Networking.Common.ServerProject.IServerDocumentManager;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
 namespace RentaZo.Project
 {
@@ -27,11 +23,11 @@ namespace RentaZo.Project
     /// Delivers server-hosted documents one by one: refresh from server, check all segments
     /// confirmed and, for proofreaders, proofread, then deliver.
     /// </summary>
-    public class DeliverOnlineDocumentsController : MultiFileAsyncProcessingBase<RentaZo.Translation.TranslationDocInfo>
+    public class DeliverOnlineDocumentsController : MultiFileAsyncProcessingBase<TranslationDocInfo>
     {
         public static void ExecuteDeliverDocuments(
             Form owner,
-            IEnumerable<RentaZo.Translation.TranslationDocInfo> documents, ProjectDocument projectDoc)
+            IEnumerable<TranslationDocInfo> documents, ProjectDocument projectDoc)
         {
             DeliverOnlineDocumentsController AC = new DeliverOnlineDocumentsController(owner, documents, projectDoc);
             AC.run();
@@ -41,14 +37,15 @@ namespace RentaZo.Project
         ProjectDocument projectDocument;
         IServerDocumentManager serverDocManager;
 
-        public DeliverOnlineDocumentsController(Form owner, IEnumerable<RentaZo.Translation.TranslationDocInfo> documents, ProjectDocument projectDoc)
+        public DeliverOnlineDocumentsController(Form owner, IEnumerable<TranslationDocInfo> documents, ProjectDocument projectDoc)
             : base(owner)
         {
-            items = new List<RentaZo.Translation.TranslationDocInfo>(documents);
+            items = new List<TranslationDocInfo>(documents);
             projectDocument = projectDoc;
 
             // Checked up front so the whole batch is rejected before any progress is shown.
-            if (!projectDocument.IsLocalCopyProject || !projectDocument.projectInfo.CoreInfo.OnlineDocumentProject)
+            // The current online project is the local copy of a server project.
+            if (!projectDocument.IsLocalCopyProject)
             {
                 throw new InvalidOperationException("The project is not an online server project, the translations cannot be delivered.");
                 
@@ -58,7 +55,7 @@ namespace RentaZo.Project
 
             foreach (var ti in documents) 
             {
-                if (!ti.IsOnlineDocument)
+                if (ti.TranslationDocumentType == RentaZo.Common.Doc.TranslationDocumentType.Local)
                 {
                     throw new InvalidOperationException("The document is not an online server document, it cannot be delivered.");
                     
@@ -66,10 +63,10 @@ namespace RentaZo.Project
 
                 // Checks the locally known assignment; processFile checks it again against the
                 // server.
-                byte role = ti.GetDocumentAssignmentRoleForOnlineDoc();
+                ushort role = projectDocument.GetDocumentAssignmentRole(ti.DocumentGuid, false);
                
-                // check the user's role
-                if (role == (byte)DocumentAssignmentRole.Nobody)
+                // check the user's role: 127 is no assignment at all
+                if (role == 127)
                 {
                     var message = RentaZoResourceManager.Instance.GetString("Project.Delivery.DocIsNotAssigned");
                     throw new UserException(message, default(ExceptionMessageSources), "Project.Delivery.DocIsNotAssigned", null);
@@ -78,10 +75,7 @@ namespace RentaZo.Project
 
             // Remoting proxy to the project's server, used for the final delivery call of every
             // document.
-            serverDocManager = (IServerDocumentManager)RemotingClientHelper.Instance.GetObject(
-                typeof(IServerDocumentManager),
-                projectDocument.projectInfo.ServerProjectConnectInfo.ServerName,
-                "ServerDocumentManager");
+            serverDocManager = RentaZo.Controls.RemotingObjectFactory.GetServerDocumentManager(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, RemotingGuiBehavior.GuiIsPresent);
         }
 
         protected override string summaryTemplate
@@ -104,7 +98,7 @@ namespace RentaZo.Project
             return items.Count * 2; // minden dokumentumnal 2 progress steppel szamolunk
         }
 
-        protected override long getFileProgress(int fileIndex, RentaZo.Translation.TranslationDocInfo item)
+        protected override long getFileProgress(int fileIndex, TranslationDocInfo item)
         {
             // Document 3 reports 6 during refresh and 7 once stage2 is set.
             return fileIndex * 2 + (stage2 ? 1 : 0);
@@ -112,7 +106,7 @@ namespace RentaZo.Project
 
         private bool stage2 = false;
 
-        protected override void processFile(int fileIndex, RentaZo.Translation.TranslationDocInfo tdi)
+        protected override void processFile(int fileIndex, TranslationDocInfo tdi)
         {
             // Reset per file so a failure before the checks reports the first step of this
             // document.
@@ -120,7 +114,7 @@ namespace RentaZo.Project
 
             // Checked again here since items may be processed independently of the constructor
             // checks.
-            if (!tdi.IsOnlineDocument)
+            if (tdi.TranslationDocumentType == RentaZo.Common.Doc.TranslationDocumentType.Local)
             {
                 throw new InvalidOperationException("The document is not an online document, the translation cannot be delivered.");                
             }
@@ -136,7 +130,7 @@ namespace RentaZo.Project
                     appendProgressLine(string.Format(RentaZoResourceManager.Instance.GetString("DeliverDocuments.UpdatingDocumentStatus"), tdi.Name + " - " + tdi.TargetLangCode));
                     appendProgressLine(RentaZoResourceManager.Instance.GetString("Common.InProgress"));
 
-                    OnlineServerProjectController.ExecuteUpdateOfSingleDocument(tdi, projectDocument, progressForm, out documentNotAssigned, out documentRenewed);
+                    updateFromServer(tdi, out documentNotAssigned, out documentRenewed);
 
                     setProgressLastLineText(RentaZoResourceManager.Instance.GetString("Common.Done"));
 
@@ -165,27 +159,16 @@ namespace RentaZo.Project
                 stage2 = true;
 
                 // check the segment counts
-                docScope.Document.UpdateStatusPercent();
-                if (docScope.Document.SegmentsCompleted < docScope.Document.FullRowCount)
+                if (!docScope.Document.CanDeliverDocument)
                 {
                     ProcessingNoncriticalException.Throw(RentaZoResourceManager.Instance.GetString("DeliverDocuments.ErrorNotAllSegmentsConfirmed"));
                 }
 
-                if (docScope.Document.DocumentStatusInfo.UserIsProofreader)
+                bool userIsProofreader = projectDocument.IsUserProofreaderForMasterProject(tdi.DocumentGuid);
+                if (userIsProofreader)
                 {
-                    int proofreadCount = 0;
-                    // A row counts only when flagged proofread and in Proofread state; a confirmed
-                    // but unproofread row blocks delivery.
-                    for (int i = 0; i < docScope.Document.FullRowCount; i++)
-                    {
-                        if (docScope.Document.Accessor.GetProofRead(i) &&
-                            docScope.Document.Accessor.GetTranslationState(i) == RentaZo.Common.TranslationState.Proofread)
-                        {
-                            proofreadCount ++;
-                        }
-                    }
-
-                    if (proofreadCount < docScope.Document.FullRowCount)
+                    // A confirmed but unproofread row blocks delivery.
+                    if (!docScope.Document.CanDeliverDocumentWhenUserIsProofreader)
                     {
                         ProcessingNoncriticalException.Throw(RentaZoResourceManager.Instance.GetString("DeliverDocuments.ErrorNotAllSegmentsProofread"));
                     }
@@ -195,14 +178,45 @@ namespace RentaZo.Project
 
                 // The server returns the new status, which is stored on the document while the
                 // scope is still open.
-                docScope.Document.DocumentStatus = serverDocManager.DeliverDocument(
-                    projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
-                    tdi.DocumentGuid,
-                    GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.PreferenceOfUserIsProofreader);
+                tdi.WorkflowStatus = serverDocManager.DeliverDocument(new DeliveryRequest
+                {
+                    ServerProjectGuid = projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+                    DocumentGuid = tdi.DocumentGuid
+                }).NewWorkflowStatus;
 
                 appendProgressLine("");
             }
         }
 
+
+        /// <summary>
+        /// Updates the document from the server by the local copy's synchronisation (the older single-document
+        /// update of OnlineServerProjectController is gone) and tells whether it was removed or reimported there.
+        /// </summary>
+        private void updateFromServer(TranslationDocInfo tdi, out bool documentNotAssigned, out bool documentRenewed)
+        {
+            var syncJob = new RentaZo.Project.Synchronization.LocalCopySyncJob(projectDocument, new[] { tdi.DocumentGuid })
+            {
+                SyncResourceList = false,
+                SyncDiscussionTopics = false,
+                AllowOfflineHeavyResourceSync = true
+            };
+            RentaZo.Common.Job.ClientJobManager.Instance.RegisterLocalJob(syncJob, false);
+            try
+            {
+                RentaZo.Common.Job.ClientJobManager.Instance.WaitForJobToFinish(syncJob.JobInfo.JobId, false, true, () => progressForm.IsCancelled);
+            }
+            finally
+            {
+                if (progressForm.IsCancelled)
+                    RentaZo.Common.Job.ClientJobManager.Instance.CancelJob(syncJob.JobInfo.JobId);
+                else
+                    RentaZo.Common.Job.ClientJobManager.Instance.EndJob(syncJob.JobInfo.JobId);
+            }
+            if (syncJob.JobInfo.HadException)
+                throw syncJob.JobInfo.Exception;
+            documentNotAssigned = syncJob.GetIsDocumentRemoved(tdi) || projectDocument.GetDocumentAssignmentRole(tdi.DocumentGuid, true) == 127;
+            documentRenewed = syncJob.GetIsDocumentReimported(tdi);
+        }
     }
 }

@@ -20,6 +20,10 @@ using RentaZo.Project;
 using RentaZo.Security;
 using RentaZo.Translation;
 using RentaZo.Translation2SQL;
+using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerDocumentManager;
+// The older document record: a project document's record is ProjectTranslationDocumentInfo.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TimeStamp = Bridarix.Utils.TimeStamp;
 
 namespace RentaZo.Project
 {
@@ -506,7 +510,7 @@ namespace RentaZo.Project
 					    else
 					    {
 
-                            RentaZo.Translation.TranslationDocInfo tdi =
+                            TranslationDocInfo tdi =
                                 this.projectDocument.TranslationInfos.GetTrDocInfoByGuid(changeInfo.DocumentGuid);
                             // Every change other than a delete must match a document by guid,
                             // including documents that were just reimported. A missing match stops
@@ -814,7 +818,7 @@ namespace RentaZo.Project
 
 			if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.UpdateDocumentMetadata)
 			{
-				RentaZo.Translation.TranslationDocInfo tdi = this.projectDocument.TranslationInfos.GetTrDocInfoByGuid(
+				TranslationDocInfo tdi = this.projectDocument.TranslationInfos.GetTrDocInfoByGuid(
 					this.documentChangeLog.DocumentGuid);
 				// Saves through Invoke because this method can run on a background thread.
 				SetDocumentMeta(tdi, projectDocument, this.documentChangeLog, true, true);
@@ -918,7 +922,7 @@ namespace RentaZo.Project
 				RentaZoApp.Instance.MainWindow.Invoke(new DocumentInfoParamDelegate(projectDocument.CommitRemoveDocument), this.translationDocInfo);
 
 				// 3. Get LastModifiedInServerDB and other settings of the new document
-				foreach (RentaZo.Translation.TranslationDocInfo tdi in this.projectDocument.TranslationInfos)
+				foreach (TranslationDocInfo tdi in this.projectDocument.TranslationInfos)
 				{
 					if (tdi.DocumentGuid == this.documentChangeLog.DocumentGuid)
 					{
@@ -949,7 +953,7 @@ namespace RentaZo.Project
 					RentaZoResourceManager.Instance.GetString("ServerProject.OnlineDocumentServer.UpdatingDocuments"));
 				this.progressForm.SafeAppendLine(
 					RentaZoResourceManager.Instance.GetString("Common.InProgress"));
-                foreach (RentaZo.Translation.TranslationDocInfo tdi in this.projectDocument.TranslationInfos)
+                foreach (TranslationDocInfo tdi in this.projectDocument.TranslationInfos)
                 {
                     if (tdi.DocumentGuid == this.documentChangeLog.DocumentGuid)
                     {
@@ -1041,7 +1045,7 @@ namespace RentaZo.Project
 		/// the UI thread for callers on a background thread. The assignee names and the deadline
 		/// are always overwritten, and the deadline is stored as UTC.
 		/// </summary>
-		public static void SetDocumentMeta(RentaZo.Translation.TranslationDocInfo tdi, ProjectDocument projectDocument,
+		public static void SetDocumentMeta(TranslationDocInfo tdi, ProjectDocument projectDocument,
 			DocumentChangeInfo changeInfo, bool saveChangesToDoc, bool saveUsingIvoke)
 		{
 			if (changeInfo.DocumentStatus.HasValue &&
@@ -1322,7 +1326,7 @@ namespace RentaZo.Project
 		}
 
 		public delegate void DocumentInfoParamDelegate(RentaZo.Translation.DocumentInfo tdi);
-		public delegate void TranslationDocInfosParamDelegate(RentaZo.Translation.TranslationDocInfo[] tdis);
+		public delegate void TranslationDocInfosParamDelegate(TranslationDocInfo[] tdis);
         public delegate void DocumentParamDelegate(RentaZo.ApplicationFramework.Document doc);
 		public delegate bool DocumentInfoParamBoolRetDelegate(RentaZo.Translation.DocumentInfo tdi);
 	}

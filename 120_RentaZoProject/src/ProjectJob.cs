@@ -1,13 +1,28 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
+using Bridarix.Utils;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
-using RentaZo.SharedData;
+using RentaZo.Controls;
+using RentaZo.Controls.Job;
+using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.TranslationMemory.GUI.Import;
+using RentaZo.TranslationMemory.Import;
+using RentaZo.TranslationEnvironment;
+using RentaZo.TranslationEnvironment.SegmentationRules;
 using RentaZo.TranslationEnvironment.SRX;
+using Log = Bridarix.Utils.Log;
+// The older job's choices: the pre-translation mode of the server dialog, and the acceptance level the local pre-translation takes.
+using PreTranslateMode = RentaZo.Networking.Common.ServerProject.PreTranslateMode;
+using PreTranslateAcceptance = RentaZo.Common.PreTranslateAcceptance;
 
 namespace RentaZo.Project
 {
@@ -35,6 +50,17 @@ namespace RentaZo.Project
     private object objectToLockForSingleThreadUsage = new object();
 
 		/// <summary>
+		/// The project's segmentation handler: the translation environment of the project's target language holds it.
+		/// </summary>
+		private SegmentationHandler segmentationHandler
+		{
+			get
+			{
+				return projectDocument.TranslationEnvironments[projectDocument.LanguagePair.Target.LangCode].SegmentationHandler;
+			}
+		}
+
+		/// <summary>
 		/// The constructor.
 		/// </summary>
 		///	<param name="languagePair">The handled language pair.</param>
@@ -57,7 +83,7 @@ namespace RentaZo.Project
 				throw new ArgumentNullException("projectName", "Project name is needed.");
 			}
 
-			projectDocument = new ProjectDocument(new TranslationMemoryJob());
+			projectDocument = new ProjectDocument();
 			projectDocument.LanguagePair = languagePair;
 			projectDocument.ProjectDirectory = projectDirectory;
 			projectDocument.Name = projectName;
@@ -71,7 +97,7 @@ namespace RentaZo.Project
 		/// </summary>
 		public void Save()
 		{
-			WindowManager.Instance.OnSaveDocument(projectDocument, projectDocument.ProjectDirectory);
+			MainWindowManager.Instance.OnSaveDocument(projectDocument, projectDocument.ProjectDirectory);
 		}
 
 		/// <summary>
@@ -82,10 +108,42 @@ namespace RentaZo.Project
 		///	<param name="filterConfigs">The filter configurations filled with the file filter settings. If it is null means no filters.</param>
 		public bool[] ImportTranslationDocuments(string[] docPaths, string[] converterNames, object[] filterConfigs)
     {
-      bool[] results;
-      // Runs the import synchronously on the caller's thread; results receives one flag per
-      // document.
-      TranslationDocImportController.ExecuteInCallersThread(TranslationDocImportControllerBase.ImportModeEnum.Normal, projectDocument, docPaths, converterNames, filterConfigs, out results);
+      bool[] results = new bool[docPaths.Length];
+      // Runs the import on the caller's thread, through the local import (examiners, then the
+      // import worker); results receives one flag per document.
+      List<string> targetLangs = projectDocument.TargetLangCodes;
+      LocalImportController controller = new LocalImportController(projectDocument, null) { BasePath = docPaths.Length > 0 ? Path.GetDirectoryName(docPaths[0]) : null };
+      List<ImportTask> tasks = new List<ImportTask>();
+      for (int i = 0; i < docPaths.Length; i++)
+      {
+        ImportOptions importOptions = new ImportOptions(docPaths[i], Path.GetFileName(docPaths[i]), targetLangs, targetLangs, targetLangs);
+        // The given filter configuration, else the named converter's default one; with neither,
+        // the examiners choose the filter.
+        DocumentConverterConfigurationBase config = filterConfigs != null ? filterConfigs[i] as DocumentConverterConfigurationBase : null;
+        if (config == null && converterNames != null && converterNames[i] != null)
+        {
+          config = DocumentConverterFactory.GetConverterByFilterName(converterNames[i]).GetDefaultConfiguration(docPaths[i]);
+        }
+        if (config != null)
+        {
+          importOptions.SetImportConfigAndMetaData(config, new ImportMetaData(MetaDataType.Custom, null));
+          importOptions.FilterConfigProvidedByUser = true;
+        }
+        tasks.Add(new ImportTask(projectDocument.SourceLangCode, importOptions,
+          new TranslationDocImportOptions(new DocumentMatchForReimport[0], targetLangs),
+          new DocumentImportTelemetryAspect { ProjectGuid = projectDocument.ProjectGuid, ImportSource = "client" })
+        {
+          IsLocalProjectTranslationDocImport = true
+        });
+      }
+      if (tasks.Count > 0 && controller.Prepare(tasks, ThreadParentFormHelper.ApplicationMainForm))
+      {
+        ClientJobExecuter.ExecuteNoProgressForm(controller, null);
+        for (int i = 0; i < docPaths.Length; i++)
+        {
+          results[i] = controller.ImportResultMetas.Any(m => m.SourcePath == docPaths[i] && m.IsSuccessful);
+        }
+      }
 
       // The project is saved after every import, whatever the individual results.
       Save();
@@ -110,8 +168,8 @@ namespace RentaZo.Project
 			{
         string tmxPath = tmxPaths[i];
 
-				// The temporary file sits beside the TMX with a .tmp extension, and the log beside
-				// it with .log, so the TMX directory must be writable.
+				// The temporary file sits beside the TMX with a .tmp extension, so the TMX directory
+				// must be writable.
 				string tmpFilePath = Path.ChangeExtension(tmxPath, "tmp");
 				string allLogs = String.Empty;
 				Stream fileStream = null;
@@ -119,7 +177,7 @@ namespace RentaZo.Project
 				StreamWriter tmpFileWriter = null;
 
 				LocalTMImporter localTMImporter = null;
-				TMXImporter tmxImporter = null;
+				ITMParser tmxParser = null;
 				TMGlobalInfo globalTMInfo = null;
 				TMProjectInfo tmProjInfo = null;
 
@@ -133,30 +191,27 @@ namespace RentaZo.Project
 					Directory.CreateDirectory(projectDocument.ProjectDirectory + @"\Translation Memories");
 
           // create the translation memory
-					globalTMInfo = new TMGlobalInfo(TMType.local, projectTMName, projectTMPath, string.Empty, projectDocument.LanguagePair, 
-            string.Empty, string.Empty, string.Empty, string.Empty, false, string.Empty, string.Empty, false, false, string.Empty, false, false);
+					globalTMInfo = new TMGlobalInfo(TMType.Local, projectTMName, projectTMPath, string.Empty, projectDocument.LanguagePair, 
+            string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false, false, false, false, false, false, DateTime.Now, DateTime.Now);
 					tmProjInfo = new TMProjectInfo();
 					tmProjInfo.GlobalInfo = globalTMInfo;
-					projectDocument.TranslationEnvironment.TranslationMemoryManager.CreateLocal(globalTMInfo);
-          // The memory is registered as non-project only while the import runs and is removed from
-          // that registration in the finally block.
-          projectDocument.TranslationEnvironment.TranslationMemoryManager.AddAsNotProject(globalTMInfo);
+					// Creating the memory registers it among the local memories.
+					TMFunctions.CreateLocal(globalTMInfo);
 
           // import the TMX into it
 					fileStream = File.OpenRead(tmxPath);
-					tmpFileWriter = new StreamWriter(Path.ChangeExtension(tmxPath, "log"));
-					tmxImporter = new TMXImporter(globalTMInfo, fileStream, tmpFileWriter, tmpFilePath, false);
-					localTMImporter = new LocalTMImporter(null, true, globalTMInfo, projectDocument.TranslationEnvironment.TranslationMemoryManager, tmxImporter, tmpFileWriter);
-					localTMImporter.Run();
-					// The importer reports failure through HasError rather than throwing, so it is
-					// turned into an exception to reach the catch block.
-					if (localTMImporter.HasError)
+					tmxParser = new TMTmxParser(globalTMInfo, TMFunctions.GetMetaScheme(globalTMInfo), fileStream, true);
+					localTMImporter = new LocalTMImporter(globalTMInfo, null, tmxParser);
+					ClientJobExecuter.ExecuteNoProgressForm(localTMImporter, null);
+					// The import job reports failure through its job info rather than throwing, so it
+					// is turned into an exception to reach the catch block.
+					if (localTMImporter.JobInfo.HadException)
 					{
-						throw new Exception(localTMImporter.Message);
+						throw localTMImporter.JobInfo.Exception;
 					}
 
           // add the pair as an existing translation memory
-					projectDocument.TranslationEnvironment.TranslationMemoryManager.AddToProject(globalTMInfo);
+					ProjectTMManager.Instance.AddToProject(globalTMInfo, projectDocument.LanguagePair.Target.LangCode);
           // Only successfully imported memories are added, so TMProjectInfos holds exactly the
           // memories for which result is true.
           projectDocument.TMProjectInfos.Add(tmProjInfo);
@@ -164,10 +219,6 @@ namespace RentaZo.Project
 				}
 				catch (Exception e)
 				{           
-					if (localTMImporter != null)
-					{
-						allLogs += localTMImporter.Message;
-					}
           allLogs += e.Message + "\n";
 
 					// The exception is rethrown after its message is collected, so one failing TMX
@@ -198,22 +249,6 @@ namespace RentaZo.Project
 					{
 						tmpFileWriter.Close();
 					}
-					if (globalTMInfo != null)
-					{
-            try
-            {
-              // The memory is always removed from the non-project registration here, on success
-              // and on failure; on success it stays added to the project via AddToProject above.
-              projectDocument.TranslationEnvironment.TranslationMemoryManager.RemoveAsNotProject(globalTMInfo);
-            }
-            catch {}
-					}
-					if (localTMImporter != null)
-					{
-						// On failure the importer message is appended twice, once in the catch
-						// block and again here.
-						allLogs += localTMImporter.Message;
-					}
 					Log.WriteInfo(allLogs);
 				}
 			}
@@ -239,8 +274,8 @@ namespace RentaZo.Project
 			srxImporter.Import();
 			
       string myLanguageName = source ? 
-        this.projectDocument.TranslationEnvironment.SegmentationHandler.SourceSegmentationLanguage.LongName : 
-        this.projectDocument.TranslationEnvironment.SegmentationHandler.TargetSegmentationLanguage.LongName;
+        this.segmentationHandler.SourceSegmentationLanguage.LongName : 
+        this.segmentationHandler.TargetSegmentationLanguage.LongName;
       
       StringCollection slr = srxImporter.LanguageRuleNames;
       LanguageRule lr = srxImporter.LanguageRules.GetLanguageRuleByName(myLanguageName);
@@ -251,21 +286,21 @@ namespace RentaZo.Project
 			{
 				if (source)
 				{
-					projectDocument.TranslationEnvironment.SegmentationHandler.SourceFilePath = projectDocument.ProjectDirectory + @"\Configuration\SourceSegmentationRules.msr";
+					segmentationHandler.SourceFilePath = projectDocument.ProjectDirectory + @"\Configuration\SourceSegmentationRules.msr";
 					// Rules are stored in the detailed form only when the SRX file itself is not
 					// detailed.
-					projectDocument.TranslationEnvironment.SegmentationHandler.SourceSegmentationRulesData = RentaZo.TranslationEnvironment.SRX.LanguageRule.ToSegmentationRulesData(lr, !srxImporter.DetailedSRX);
+					segmentationHandler.SourceSegmentationRulesData = RentaZo.TranslationEnvironment.SRX.LanguageRule.ToSegmentationRulesData(lr, !srxImporter.DetailedSRX);
 					// The rules are written to the Configuration folder before the regex list is
 					// rebuilt from the in-memory data.
-					SerializationHelper.SerializeBinary(projectDocument.TranslationEnvironment.SegmentationHandler.SourceSegmentationRulesData, projectDocument.TranslationEnvironment.SegmentationHandler.SourceFilePath);
-					projectDocument.TranslationEnvironment.SegmentationHandler.UpdateSourceRegexList();
+					SerializationHelper.SerializeBinary(segmentationHandler.SourceSegmentationRulesData, segmentationHandler.SourceFilePath);
+					segmentationHandler.UpdateSourceRegexList();
 				}
 				else
 				{
-					projectDocument.TranslationEnvironment.SegmentationHandler.TargetFilePath = projectDocument.ProjectDirectory + @"\Configuration\TargetSegmentationRules.msr";
-					projectDocument.TranslationEnvironment.SegmentationHandler.TargetSegmentationRulesData = RentaZo.TranslationEnvironment.SRX.LanguageRule.ToSegmentationRulesData(lr, !srxImporter.DetailedSRX);
-					SerializationHelper.SerializeBinary(projectDocument.TranslationEnvironment.SegmentationHandler.TargetSegmentationRulesData, projectDocument.TranslationEnvironment.SegmentationHandler.TargetFilePath);
-					projectDocument.TranslationEnvironment.SegmentationHandler.UpdateTargetRegexList();
+					segmentationHandler.TargetFilePath = projectDocument.ProjectDirectory + @"\Configuration\TargetSegmentationRules.msr";
+					segmentationHandler.TargetSegmentationRulesData = RentaZo.TranslationEnvironment.SRX.LanguageRule.ToSegmentationRulesData(lr, !srxImporter.DetailedSRX);
+					SerializationHelper.SerializeBinary(segmentationHandler.TargetSegmentationRulesData, segmentationHandler.TargetFilePath);
+					segmentationHandler.UpdateTargetRegexList();
 				}
 			}
 		}
@@ -285,26 +320,23 @@ namespace RentaZo.Project
 		public StatisticsResult.StatInfo CalculateStatisticsForProject(bool analysis, bool analyzisByTM, bool homogenity, 
 			bool includeTarget, bool showCounts, bool showResultsPerFile, bool statusReport, bool useTradosWordCounting)
 		{
-			StatisticsController controller = StatisticsController.CreateStatisticsController(projectDocument.TranslationEnvironment.TranslationMemoryManager, this.projectDocument);
-			controller.Scope = ScopeManager.Scope.Project;
-			controller.Analysis = analysis;
-			controller.AnalysisByTM = analyzisByTM;
-			controller.Homogenity = homogenity;
-			controller.IncludeTarget = includeTarget;
-			controller.ShowCounts = showCounts;
-			controller.ShowResultsForEachFile = showResultsPerFile;
-			controller.StatusReport = statusReport;
-			if (useTradosWordCounting)
+			StatisticsOptions options = new StatisticsOptions();
+			options.Analysis = analysis;
+			options.AnalysisBySource = analyzisByTM;
+			options.Homogeneity = homogenity;
+			options.CountTarget = includeTarget;
+			options.ShowCounts = showCounts;
+			options.ResultsPerDocument = showResultsPerFile;
+			options.StatusReport = statusReport;
+			// The word counting style, as the statistics dialog stores it: 1 the program's own, 2 Trados.
+			options.WordCountMode = useTradosWordCounting ? (short)2 : (short)1;
+			PreTranslateAndStatisticsController controller = new PreTranslateAndStatisticsController(this.projectDocument, Scope.Project, options, true);
+			// The checks the statistics dialog runs before calculating (the rights on the memories).
+			if (!controller.RunChecks())
 			{
-				controller.wordCountingOptions.fillTRADOSSettings();
+				return null;
 			}
-			else
-			{
-				controller.wordCountingOptions.fillRentaZoSettings();
-			}
-			// The word counting options must be filled before calculating, since the two fill
-			// methods set them for the chosen counting style.
-			return controller.CalculateStatistics(true);
+			return (StatisticsResult.StatInfo)ClientJobExecuter.ExecuteNoProgressForm(controller, null);
 		}
 
 		/// <summary>
@@ -315,13 +347,24 @@ namespace RentaZo.Project
 		///	<param name="fragmensSearch">Perform fragment search.</param>
 		///	<param name="goodMathRate">Match rate for good matches.</param>
 		///	<param name="autoSplitJoin">Include split and joins.</param>
-		public void PreTranslateProject(PreTranslateController.PreTranslateMode mode, 
-			PreTranslateController.PreTranslateAcceptance acceptance, bool fragmensSearch, 
+		public void PreTranslateProject(PreTranslateMode mode, 
+			PreTranslateAcceptance acceptance, bool fragmensSearch, 
 			int goodMathRate, bool autoSplitJoin)
 		{
-			PreTranslateController controller = PreTranslateController.CreatePreTranslateController(projectDocument.TranslationEnvironment.TranslationMemoryManager, 
-				projectDocument, mode, acceptance, fragmensSearch, goodMathRate, autoSplitJoin);
-			controller.preTranslateForScope();
+			// The local pre-translation fills the rows not yet translated and those a better match
+			// improves; it has no run that overwrites every row.
+			if (mode != PreTranslateMode.Incremental)
+			{
+				throw new NotSupportedException("Only incremental pre-translation is supported for a local project.");
+			}
+			// The pre-translation takes the good match rate from the project's memory settings.
+			projectDocument.TMDefaultSettings.GoodMatchThreshold = (byte)goodMathRate;
+			PreTranslateOptions options = new PreTranslateOptions();
+			options.Acceptance = acceptance;
+			options.AutoSplitJoin = autoSplitJoin;
+			options.FragmentAssemblySettings = fragmensSearch ? RentaZo.Controls.Application.UserSettings.TheFragmentAssemblySettings.GetSettings() : null;
+			PreTranslateAndStatisticsController controller = new PreTranslateAndStatisticsController(projectDocument, projectDocument.TranslationInfos.ToArray(), options);
+			ClientJobExecuter.ExecuteNoProgressForm(controller, null);
 		}
 
 		/// <summary>
@@ -366,7 +409,7 @@ namespace RentaZo.Project
 				// still unregistered.
 				try
 				{
-					projectDocument.TranslationEnvironment.TranslationMemoryManager.UnregisterLocal(info.GlobalInfo.Guid, false);
+					TMFunctions.UnregisterAndDeleteLocal(info.GlobalInfo.Guid, false);
 				}
 				catch
 				{

@@ -9,34 +9,39 @@ using RentaZo.Common.Data;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Common.Application;
 
 namespace RentaZo.Project
 {
-	public class SPModificationController : MultiFileAsyncProcessingBase<ServerProjectTranslationDocInfo>
+	public class SPModificationController : MultiFileAsyncProcessingBase<ServerProjectTranslationDocInfo2>
 	{
-		public static bool Execute(Form ownerForm, IServerProjectManager projectManager, ServerProjectDetailedInfo projectInfo)
+		// The current server keeps no server address in the project's record: the caller names it.
+		public static bool Execute(Form ownerForm, IServerProjectManager projectManager, ClientServerProjectDetailedInfo projectInfo, string serverUrl)
 		{
 			// The constructor runs the whole operation and waits for the progress form to close,
 			// so these flags are final when read.
-			SPModificationController instance = new SPModificationController(ownerForm, projectManager, projectInfo);
+			SPModificationController instance = new SPModificationController(ownerForm, projectManager, projectInfo, serverUrl);
 			return !(instance.HasError || instance.cancelled);
 		}
 
 		IServerProjectManager projectManager;
-		ServerProjectDetailedInfo projectInfo;
+		ClientServerProjectDetailedInfo projectInfo;
+		string serverUrl;
 		
-		private SPModificationController(Form ownerForm, IServerProjectManager projectManager, ServerProjectDetailedInfo projectInfo)
+		private SPModificationController(Form ownerForm, IServerProjectManager projectManager, ClientServerProjectDetailedInfo projectInfo, string serverUrl)
 			: base(ownerForm)
 		{
+			this.serverUrl = serverUrl;
 
 			this.projectManager = projectManager;
 			this.projectInfo = projectInfo;
-			this.items = new List<ServerProjectTranslationDocInfo>();
-			foreach (ServerProjectTranslationDocInfo docInfo in this.projectInfo.ServerProjectTranslationDocs)
+			this.items = new List<ServerProjectTranslationDocInfo2>();
+			foreach (ServerProjectTranslationDocInfo2 docInfo in this.projectInfo.Documents)
 			{
-				// Only documents marked as modified are uploaded.
-				if (docInfo.InfoState == InfoState.Modified)
+				// Only documents modified since the project was loaded are uploaded: the current record keeps no
+				// state flag, the project keeps the loaded records in OriginalDocuments instead.
+				if (isModified(docInfo))
 				{
 					this.items.Add(docInfo);
 				}
@@ -44,6 +49,15 @@ namespace RentaZo.Project
 			this.progressCaption = RentaZoResourceManager.Instance.GetString("SPModificationController.ApplySPChanges");
 			this.run();
 			this.waitForClosingProgressForm();
+		}
+
+		private bool isModified(ServerProjectTranslationDocInfo2 docInfo)
+		{
+			ServerProjectTranslationDocInfo2 original;
+			if (this.projectInfo.OriginalDocuments == null || !this.projectInfo.OriginalDocuments.TryGetValue(docInfo.DocumentGuid, out original))
+				return true;
+			return original.MajorVersion != docInfo.MajorVersion || original.MinorVersion != docInfo.MinorVersion
+				|| original.ExportPath != docInfo.ExportPath;
 		}
 
 		/// <summary>
@@ -57,7 +71,7 @@ namespace RentaZo.Project
 		/// <summary>
 		/// <inheritdoc />
 		/// </summary>
-		protected override long getFileProgress(int fileIndex, ServerProjectTranslationDocInfo item)
+		protected override long getFileProgress(int fileIndex, ServerProjectTranslationDocInfo2 item)
 		{
 			return 1;
 		}
@@ -71,8 +85,15 @@ namespace RentaZo.Project
 			appendProgressLine(RentaZoResourceManager.Instance.GetString("Common.Applying"));
 
 			// doing the actual upload of documents and their settings.
-			Guid modificationJobGuid = this.projectManager.BeginSetDetailedProjectInfo(this.projectInfo);
-			ClientJobManager.Instance.RegisterServerJob(projectInfo.ServerURL, modificationJobGuid, false);
+			Guid modificationJobGuid = this.projectManager.BeginModifyServerProject(this.projectInfo.ServerProjectInfo.Guid,
+				new ServerProjectModificationRequest
+				{
+					ProjectInfo = this.projectInfo.ServerProjectInfo,
+					DocumentChanges = new List<DocumentChange>(),
+					DivisionChanges = new List<DivisionChange>(),
+					TimeZoneInfo = TimeZoneInfo.Local
+				});
+			ClientJobManager.Instance.RegisterServerJob(this.serverUrl, modificationJobGuid, false);
 			JobInfo jobInfo;
 			try
 			{
@@ -114,12 +135,11 @@ namespace RentaZo.Project
 		/// <summary>
 		/// <inheritdoc />
 		/// </summary>
-		protected override void processFile(int fileIndex, ServerProjectTranslationDocInfo docInfo)
+		protected override void processFile(int fileIndex, ServerProjectTranslationDocInfo2 docInfo)
 		{
 			appendProgressLine(String.Format(RentaZoResourceManager.Instance.GetString("SPFileUploader.UploadingDoc"), docInfo.Name));
 			appendProgressLine(RentaZoResourceManager.Instance.GetString("Common.Uploading"));
-			this.uploadFile(projectInfo.ServerProjectInfo.Guid, projectInfo.ServerProjectInfo.Name,
-				Path.GetFileName(docInfo.BilingPath), docInfo.BilingPath);
+			this.uploadFile(projectInfo.ServerProjectInfo.Guid, docInfo, docInfo.FullPath);
 			this.setProgressLastLineText(RentaZoResourceManager.Instance.GetString("Common.Done"));
 		}
 
@@ -145,11 +165,49 @@ namespace RentaZo.Project
 			}
 		}
 
+		/// <summary>
+		/// The server takes in the uploaded file as the document's new content (an added document when the project
+		/// did not hold it when loaded), and the call waits for that server job.
+		/// </summary>
+		private void endUpload(Guid serverProjectGuid, ServerProjectTranslationDocInfo2 docInfo, Guid fileId)
+		{
+			bool known = this.projectInfo.OriginalDocuments != null && this.projectInfo.OriginalDocuments.ContainsKey(docInfo.DocumentGuid);
+			ServerProjectModificationRequest request = new ServerProjectModificationRequest
+			{
+				DocumentsDataFileId = fileId,
+				DocumentChanges = new List<DocumentChange>
+				{
+					new DocumentChange
+					{
+						DocumentGuid = docInfo.DocumentGuid,
+						Task = known ? DocumentChange.ChangeOperations.UpdateFromTransport : DocumentChange.ChangeOperations.Add,
+						ImportOptions = new DocumentChange.DocumentImportOptions { BilingualFile = true, ReimportDocument = known ? docInfo.DocumentGuid : (Guid?)null }
+					}
+				},
+				DivisionChanges = new List<DivisionChange>(),
+				TimeZoneInfo = TimeZoneInfo.Local
+			};
+			Guid jobId = this.projectManager.BeginModifyServerProject(serverProjectGuid, request);
+			ClientJobManager.Instance.RegisterServerJob(this.serverUrl, jobId, false);
+			try
+			{
+				ClientJobManager.Instance.WaitForJobToFinish(jobId, true, true, () => this.cancelled);
+			}
+			finally
+			{
+				if (this.cancelled)
+					ClientJobManager.Instance.CancelJob(jobId);
+				else
+					ClientJobManager.Instance.EndJob(jobId);
+			}
+		}
+
 		FileStream fs;
 		/// <summary>
-		/// upload file to server 
+		/// upload file to server: the bytes go under a new file id through the job manager, and the server takes the
+		/// file in by a modification request naming the document (see endUpload; the older server's upload calls are gone)
 		/// </summary>
-		private void uploadFile(Guid serverProjectGuid, String projectName, String docname, string path)
+		private void uploadFile(Guid serverProjectGuid, ServerProjectTranslationDocInfo2 docInfo, string path)
 		{
 			using (RemotingInvocationContext context = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.ModerateTimeout))
 			{
@@ -164,7 +222,7 @@ namespace RentaZo.Project
 					long p = 0;
 					int numberOfRetries = 3;
 
-					Guid workingGuid = this.projectManager.UploadFileStart(serverProjectGuid, projectName, docname);
+					Guid workingGuid = Guid.NewGuid();
 
 					int cb = fs.Read(buffer, 0, buffer.Length);
 					p = 0;
@@ -173,7 +231,7 @@ namespace RentaZo.Project
 					{
 						try
 						{
-							this.projectManager.UploadFileBytes(workingGuid, buffer, cb, p);
+							ClientJobManager.Instance.SendBytes(this.serverUrl, workingGuid, buffer, cb, p);
 						}
 						catch (ServerDidNotReply)
 						{
@@ -192,7 +250,7 @@ namespace RentaZo.Project
 						
 						this.progressForm.SafeStepOnlyProgress();
 					}
-					this.projectManager.UploadFileEnd(workingGuid);
+					this.endUpload(serverProjectGuid, docInfo, workingGuid);
 					this.fs.Close();
 					// Clearing the field after Close keeps the finally block from disposing the
 					// stream a second time.

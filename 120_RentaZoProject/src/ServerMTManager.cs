@@ -5,6 +5,10 @@ using RentaZo.Common;
 using RentaZo.Framework;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.MTInterfaces;
+using RentaZo.TranslationEnvironment.MT.Helpers;
+using Log = Bridarix.Utils.Log;
+// The lookup takes the current core segments, which the plug-in sessions are handed (MTLookupHelper).
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Project
 {
@@ -109,7 +113,7 @@ namespace RentaZo.Project
 			{
 				IPluginDirector pd = this.pluginInfo.Director;
 
-				if (pd.IsLanguagePairSupported(lp.Source.ShortName, lp.Target.ShortName))
+				if (pd.IsLanguagePairSupported(lp.Source.LangCode, lp.Target.LangCode))
 				{
 					MTInfo mt = new MTInfo(this.pluginInfo);
 
@@ -117,7 +121,7 @@ namespace RentaZo.Project
 					{
 						// If engine creation fails, the entry is still stored with a null Engine
 						// and the pair still counts as supported.
-						mt.Engine = pd.CreateEngine(lp.Source.ShortName, lp.Target.ShortName);
+						mt.Engine = pd.CreateEngine(lp.Source.LangCode, lp.Target.LangCode);
 					}
 					catch (Exception)
 					{
@@ -212,7 +216,7 @@ namespace RentaZo.Project
 			{
 				try
 				{
-					result = s.TranslateCorrectSegment(segm, tmSource, tmTarget);
+					result = s.Lookup(segm, tmSource, tmTarget, null);
 				}
 				catch (MTException ex)
 				{					
@@ -249,10 +253,7 @@ namespace RentaZo.Project
 			{
 				if (result[i] != null && result[i].Exception == null)
 				{
-					machineTranslatableHits[i] = new MachineTranslatableHit(segm[i].TextWithTags);
-					machineTranslatableHits[i].TransResult = result[i];
-					machineTranslatableHits[i].PluginName = mt.PluginName;
-					machineTranslatableHits[i].PluginID = mt.PluginID;
+					machineTranslatableHits[i] = new MachineTranslatableHit(segm[i], result[i], mt.PluginName, mt.PluginID);
 				}
 				else
 				{
@@ -275,7 +276,7 @@ namespace RentaZo.Project
 		{
 			// The names are joined with no separator, so two different pairs could give the same
 			// key if their names run together the same way.
-			string ret = lp.Source.ShortName + lp.Target.ShortName;
+			string ret = lp.Source.LangCode + lp.Target.LangCode;
 			return ret;
 		}
 
@@ -290,7 +291,7 @@ namespace RentaZo.Project
 			{
 				foreach (LanguagePair lp in languagePairs)
 				{
-					if (this.pluginInfo.Director.IsLanguagePairSupported(lp.Source.ShortName, lp.Target.ShortName))
+					if (this.pluginInfo.Director.IsLanguagePairSupported(lp.Source.LangCode, lp.Target.LangCode))
 					{
 						return true;
 					}

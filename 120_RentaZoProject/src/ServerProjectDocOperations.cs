@@ -10,19 +10,18 @@ using RentaZo.Common.Data;
 using RentaZo.ApplicationFramework;
 using RentaZo.Translation;
 using RentaZo.Translation.Properties;
-using RentaZo.Translation.TranslationDocumentOperations;
 using RentaZo.Networking.Common.ServerDocument;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.DocConverterFramework;
-using RentaZo.Project.LogicAndData.Bilingual;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Common.Security;
-using RentaZo.Project.LogicAndData.ServerProjectActivation;
-using RentaZo.Common.ViewMode;
 using Belikov.GenuineChannels.GenuineTcp;
 using Belikov.GenuineChannels.GenuineExceptions;
+using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerDocumentManager;
+// The older document record: a project document's record is ProjectTranslationDocumentInfo.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
 namespace RentaZo.Project
 {

@@ -24,7 +24,6 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Client.ServerProject;
 using RentaZo.Security;
 using RentaZo.Translation;
-using RentaZo.SharedData;
 
 #endregion
 

@@ -12,6 +12,16 @@ namespace RentaZo.Project
 	public partial class ServerProjectDocument
 	{
 		/// <summary>
+		/// Whether documents with assigned users are kept out of a pre-translation (SPPreTranslateAndStatisticsController).
+		/// Written from its caller: assigned documents are handed out and locked only in a distributed project that
+		/// creates packages, the case in which PackageAssignmentHelper finds assignments in progress.
+		/// </summary>
+		public bool LockAssignedDocuments()
+		{
+			return ServerProjectInfo.AllowPackageCreation && ServerProjectInfo.IsDistributed;
+		}
+
+		/// <summary>
 		/// Fetches the project's event log from the server once (EventLogEntryDownloadController), as the
 		/// e-mail history is fetched. Written from its callers (SPEventLogsViewModel), like the two below.
 		/// </summary>

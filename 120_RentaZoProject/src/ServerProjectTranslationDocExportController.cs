@@ -4,11 +4,10 @@ using System.IO;
 using System.Collections.Specialized;
 using RentaZo.Translation;
 using RentaZo.Networking.Common.ServerDocument;
-using RentaZo.Project.LogicAndData.ServerProjectOnlineAccess;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Common.Remoting;
 using RentaZo.Common;
-using RentaZo.Translation.TranslationDocumentOperations;
+using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerDocumentManager;
 
 namespace RentaZo.Project
 {
@@ -96,11 +95,11 @@ namespace RentaZo.Project
         protected override void getSupportedExportFormats(out ExportModeEnum[] exportModes, out string errorMessageIfNotSuported)
         {
             exportModes = new ExportModeEnum[]{
-                ExportModeEnum.NotSpecified,
+                ExportModeEnum.Normal,
                 ExportModeEnum.RentaZoBilingual,
-                ExportModeEnum.Xliff,
-                ExportModeEnum.BilingualRtf,
-                ExportModeEnum.TwoColumnRtf
+                ExportModeEnum.XLIFF,
+                ExportModeEnum.BilingualRTF,
+                ExportModeEnum.TwoColumnRTF
             };
             errorMessageIfNotSuported = "Export type not supported. Only RentaZo bilingual export, Xliff export, Bilingual RTF export, Two-column RTF export, and regular export are supported for online server projects.";
         }

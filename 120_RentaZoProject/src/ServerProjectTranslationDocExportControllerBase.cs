@@ -82,14 +82,16 @@ namespace RentaZo.Project
 				// Copy the server project translation docinfo.
 				serverTranslationDocInfos.Add(serverTranslationDocInfo);
 
-				TranslationDocInfo info = TranslationDocInfo.CreateNew(serverTranslationDocInfo.DocumentGuid);
-				info.AllSegmentCount = serverTranslationDocInfo.TotalSegmentCount;
+				// The record is built from the current document info's parts: the target language from each
+				// document, the source language stays the project's (serverProjectInfo.SourceLangCode), so one
+				// export can span several target languages.
+				RentaZo.CoreStructures.SegmentCounts segmentCounts = new RentaZo.CoreStructures.SegmentCounts();
+				segmentCounts.SegmentsAll = serverTranslationDocInfo.NumOfRows;
+				TranslationDocInfo info = new TranslationDocInfo(new RentaZo.CoreStructures.DocumentInfo(
+					new RentaZo.CoreStructures.DocumentStaticInfo(serverTranslationDocInfo.DocumentGuid, serverTranslationDocInfo.TargetLangCode, 0, null,
+						Guid.NewGuid(), Guid.NewGuid(), serverTranslationDocInfo.OriginalPath, null, false, Guid.NewGuid(), Guid.Empty, null, null, Bridarix.Utils.TimeStamp.MinValue),
+					new RentaZo.CoreStructures.DocumentDynamicInfo(serverTranslationDocInfo.Name), segmentCounts, null, null, null), new WorkflowInfo());
 				info.ExportPath = serverTranslationDocInfo.ExportPath;
-				info.Name = serverTranslationDocInfo.Name;
-				info.SourceFilePath = serverTranslationDocInfo.OriginalPath;
-				// The source language always comes from the project and the target from each
-				// document, so one export can span several target languages.
-				info.documentLanguagePair = new LanguagePair(spInfo.SourceLangCode, serverTranslationDocInfo.TargetLangCode);
 
 				this.items.Add(info);
 			}
@@ -179,7 +181,7 @@ namespace RentaZo.Project
 			using (BiLingImporter importer = new BiLingImporter(Path.Combine(this.directoryOfMbdFiles,
 				this.fileNamesOfMbdFiles[fileIndex]), projectDocument.ProjectDirectory, this))
 			{
-				importer.ImportLang = docInfo.documentLanguagePair.Target.ShortName;
+				importer.ImportLang = docInfo.TargetLangCode;
 
 				importer.Import();
 
@@ -226,9 +228,9 @@ namespace RentaZo.Project
 			//Only fill where target is empty
 			for (int i = 0; i < doc.FullRowCount; i++)
 			{
-				if (doc.Accessor.IsTargetTextEmpty(i))
+				if (doc.Accessor[i].Target.IsEmpty)
 				{
-					Segment segment = doc.Accessor.GetSource(i);
+					RentaZo.CoreStructures.Segment segment = doc.Accessor[i].Source;
 					doc.Accessor.SetTarget(i, segment);
 				}
 			}
