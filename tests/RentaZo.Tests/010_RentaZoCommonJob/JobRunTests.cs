@@ -22,6 +22,8 @@ namespace RentaZo.Tests
                     JobInfo.CurrentProgress = i;
                     JobInfo.LogInfo("step " + i);
                 }
+                // A step named as 136's remote TM import names its own, by a source of its callers' (the job log refused those).
+                JobInfo.StatusNewPhaseLocalized(RentaZo.Common.ExceptionMessageSources.Server, "TM.Import.RemoteTM.Step2");
                 if (Fail)
                     throw new InvalidOperationException("disk gone");
                 Result = 42;
