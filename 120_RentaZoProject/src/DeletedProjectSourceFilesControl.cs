@@ -10,6 +10,9 @@ using RentaZo.Project.Dialogs.Versioning;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its collection are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
+using ServerProjectTranslationDocInfoCollection = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfoCollection2;
 
 namespace RentaZo.Project
 {
@@ -73,12 +76,12 @@ namespace RentaZo.Project
 			using (var saveDialog = new SaveFileDialog())
 			{
 				saveDialog.AddExtension = true;
-				saveDialog.DefaultExt = "mbd";
+				saveDialog.DefaultExt = "mqxlz"; // the server keeps a deleted document as <name>_<lang>.mqxlz (DownloadMqxlzJob); the older .mbd is no more
 				// The suggested name joins the document name and target language, such as "report"
 				// and "de" giving "report_de"; Path.GetFileName drops any folder part from the
 				// result.
 				saveDialog.FileName = Path.GetFileName(doc.Name + "_" + doc.TargetLangCode);
-				saveDialog.Filter = RentaZoResourceManager.Instance.GetString("Project.RentaZoBilingualDocuments.FilterText") + @"|*.mbd";
+				saveDialog.Filter = RentaZoResourceManager.Instance.GetString("Project.BilingualXLIFFDocuments.FilterText") + @"|*.mqxlz"; // as the built ServerProjectDeletedSourceFilesControl
 				saveDialog.OverwritePrompt = true;
 				if (saveDialog.ShowDialog() == DialogResult.OK)
 				{
@@ -86,7 +89,7 @@ namespace RentaZo.Project
 					// runs inside the using block rather than after it.
 					using (new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.normalRequestTimeOut))
 					{
-						DownloadMbdJob job = new DownloadMbdJob(
+						DownloadMqxlzJob job = new DownloadMqxlzJob( // older DownloadMbdJob: the built download of a deleted document (same arguments)
 							ParentForm,
 							projectDocument.ServerURLForServerProject,
 							projectDocument.ServerProjectGuid,

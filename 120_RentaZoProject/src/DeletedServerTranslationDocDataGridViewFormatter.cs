@@ -3,6 +3,9 @@ using RentaZo.Networking.Common.ServerProject;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its workflow/assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
+using WorkflowStatusType = RentaZo.Networking.Common.MiroNex.ManageProject.Translations.Enums.WorkflowStatus;
 
 namespace RentaZo.Project
 {
@@ -61,10 +64,10 @@ namespace RentaZo.Project
                     case (int)WorkflowStatusType.Unknown:
                         cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.Unknown.Tooltip");
                         break;
-                    case (int)WorkflowStatusType.TRNotStarted:
+                    case (int)WorkflowStatusType.TrNotStarted:
                         cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRNotStarted.Tooltip");
                         break;
-                    case (int)WorkflowStatusType.TRInProgress:
+                    case (int)WorkflowStatusType.TrInProgress:
                         cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRInProgress.Tooltip");
                         break;
                     case (int)WorkflowStatusType.R1NotStarted:

@@ -7,6 +7,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Bridarix.Utils;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its workflow/assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
 
 namespace RentaZo.Project
 {
@@ -30,7 +32,7 @@ namespace RentaZo.Project
 
             // In All mode, documents sharing a Name are merged into one record across target
             // languages. Otherwise only documents for the current target language are shown.
-            if (dataGridView.LanguageMode == TranslationDocDataGridView.LanguageModes.All)
+            if (dataGridView.LanguageMode == LanguageMode.AllLangs)
             {
                 // Iterate through documents and group them by name.
                 Dictionary<string, List<ServerProjectTranslationDocInfo>> translationDocGroups = new Dictionary<string, List<ServerProjectTranslationDocInfo>>();
@@ -68,7 +70,7 @@ namespace RentaZo.Project
             }
 
             // Rows always start sorted by Name ascending, whatever sort was in effect before.
-            dataSource.CustomSort(new ServerTranslationDocDisplayedRecordComparer(
+            dataSource.CustomSort(new DeletedServerTranslationDocDisplayedRecordComparer(
                 "Name", SortOrder.Ascending));
 
             createRowsCore();
@@ -89,7 +91,7 @@ namespace RentaZo.Project
 
         public override void Sort(string dataPropertyName, SortOrder sortOrder)
         {
-            dataSource.CustomSort(new ServerTranslationDocDisplayedRecordComparer(dataPropertyName, sortOrder));
+            dataSource.CustomSort(new DeletedServerTranslationDocDisplayedRecordComparer(dataPropertyName, sortOrder));
             createRowsCore();
         }
 

@@ -6,6 +6,9 @@ using RentaZo.CoreStructures;
 using RentaZo.Controls;
 using RentaZo.Common;
 using RentaZo.Networking.Common.ServerProject;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its workflow/assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
+using ImageProvider = RentaZo.Controls.ImageProviderProxy;
 
 namespace RentaZo.Project
 {
@@ -58,21 +61,22 @@ namespace RentaZo.Project
             // branch throws when the grid paints the cell.
             get
             {
-                if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.NewTranslationDoc)
+                // The older workflow states, in the order of this grid's tooltips (its formatter), are 071's stage codes.
+                if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.Unknown)
                     return ImageProvider.GetImage(ImageName.DocSrcOverduePlain20x20);
-                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.ToTranslate)
+                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.TrNotStarted)
                     return ImageProvider.GetImage(ImageName.DocSrcTranslate20x20);
-                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.Translating)
+                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.TrInProgress)
                     return ImageProvider.GetImage(ImageName.DocSrcTranslating20x20);
-                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.ToReview)
+                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R1NotStarted)
                     return ImageProvider.GetImage(ImageName.DocSrcReview20x20);
-                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.Reviewing)
+                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R1InProgress)
                     return ImageProvider.GetImage(ImageName.DocSrcReviewing20x20);
-                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.ReviewedByClient)
+                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2NotStarted)
                     return ImageProvider.GetImage(ImageName.DocSrcReviewed20x20);
-                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.ReviewChangesRejected)
+                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2InProgress)
                     return ImageProvider.GetImage(ImageName.DocSrcReviewRejected20x20);
-                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == TranslationDocWorkflowStatus.AllChangesAccepted)
+                else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.Completed)
                     return ImageProvider.GetImage(ImageName.DocSrcReviewComplete20x20);
                 else
                     throw new System.InvalidOperationException("Forgotten workflow status: " + this.DataBoundItem.WorkflowInfo.WorkflowStatus.ToString());

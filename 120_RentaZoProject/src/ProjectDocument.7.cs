@@ -186,6 +186,14 @@ namespace RentaZo.Project {
 		}
 
 		internal ExDocItem[] GetDocumentErrorWarningCounts(ProjectTranslationDocumentInfo[] docInfos) {
+			ExDocItem[] items;
+			int errors, warnings;
+			GetDocumentErrorWarningCounts(docInfos, out items, out errors, out warnings);
+			return items;
+		}
+
+		/// <summary>The documents' error counts with the sums of their errors and warnings (written from ProjectTranslationsControl's send to source).</summary>
+		internal void GetDocumentErrorWarningCounts(ProjectTranslationDocumentInfo[] docInfos, out ExDocItem[] items, out int errors, out int warnings) {
 			List<ProjectTranslationDocumentInfo> docInfosAndViews = new List<ProjectTranslationDocumentInfo>();
 			foreach (ProjectTranslationDocumentInfo docInfo in docInfos) {
 				docInfosAndViews.Add(docInfo);
@@ -197,16 +205,22 @@ namespace RentaZo.Project {
 
 			List<ExDocItem> docItems = new List<ExDocItem>();
 			DelayedProgressForm f = new DelayedProgressForm(ClientResx.Instance.GetString("Project.Exporting.Caption.Normal"));
+			int errorSum = 0, warningSum = 0;
 			f.Do(() => {
 				foreach (ProjectTranslationDocumentInfo docInfo in docInfos) {
 					int err = 0;
-					err = StorageService.GetErrorCountOfDocument(docInfo);
+					int warn;
+					err = StorageService.GetErrorCountOfDocument(docInfo, out warn);
+					errorSum += err;
+					warningSum += warn;
 					int empty = 0;
 					int post = 0;
 					docItems.Add(new ExDocItem(docInfo, err, post, empty));
 				}
 			});
-			return docItems.ToArray();
+			items = docItems.ToArray();
+			errors = errorSum;
+			warnings = warningSum;
 		}
 
 		public void ExportBilingualDocument(ProjectTranslationDocumentInfo[] docInfos) {

@@ -25,16 +25,27 @@ using RentaZo.Networking.Common.ServerProject.ModifyProject;
 using RentaZo.Project.Dialogs;
 using RentaZo.Project.Dialogs.Versioning;
 using RentaZo.Project.ServerProject;
-using RentaZo.Project.ServerProject.ExportDocAsHtml;
+// RentaZo.Project.ServerProject.ExportDocAsHtml: a namespace in no part (dropped)
 using RentaZo.Project.ServerProject.SDLPackage;
 using RentaZo.Project.TranslationDocImportExport;
 using RentaZo.Security;
+using RentaZo.Networking.Common.Security;
+using RentaZo.Project.ProjectOperations.Assignment;
+using RentaZo.Project.LogicAndData;
+using RentaZo.Project.ServerProject.InCountryReview;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
+using DocumentAssignmentInfoCollection = RentaZo.Networking.Common.ServerProject.DocumentAssignmentInfoCollection2;
+using ServerProjectTranslationDocInfoCollection = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfoCollection2;
+using DocumentWorkflowInfo = RentaZo.Networking.Common.ServerProject.DocumentWorkflowInfo2;
+using DelayedProgressForm = RentaZo.Controls.DelayedProgressForm;
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {
 	[RentaZoLocalized]
-	public class ProjectSourceFilesControl : UpdatableOnEvent
+	public class ProjectSourceFilesControl : RentaZo.ApplicationFramework.CommandControl // older base UpdatableOnEvent: its link bar takes this control as ICommandHandler, as the built ServerProjectSourceFilesControl (a CommandControl) does
 	{
         public delegate void DocumentListChangedDelegate();
         public event DocumentListChangedDelegate DocumentListChanged;
@@ -194,7 +205,7 @@ namespace RentaZo.Project
 				List<string> selectedGroupNames = new List<string>();
 				foreach(ServerTranslationDocDisplayedRecord displayedRecord in this.translationDocDataGridView.GetSelectedRowsDisplayedRecords())
 				{
-					if (displayedRecord.DataBoundItem.IsAbstractDoc)
+					if (!displayedRecord.DataBoundItem.HasSkeleton) // an abstract document (older IsAbstractDoc) is one without a skeleton: it cannot be exported in its original format
 					{
 						isAnyAbstractDocSelected = true;
 					}
@@ -284,14 +295,14 @@ namespace RentaZo.Project
                 this.linkCommandControl.Commands["RemoveTranslationDocument"].Visible = this.removeToolStripMenuItem.Visible =
                 this.linkCommandControl.Commands["ExportStoredPath"].Visible = exportToolStripMenuItem.Visible = 
                 this.linkCommandControl.Commands["ReimportDocument"].Visible = reimportDocumentToolStripMenuItem.Visible =
-                this.linkCommandControl.Commands["ChangeExportPath"].Visible = !projectDetailedInfo.IsSourceConnected;
+                this.linkCommandControl.Commands["ChangeExportPath"].Visible = !projectDetailedInfo.ContentSourceConnectionInfo.ProjectIsContentConnected;
 
             this.linkCommandControl.Commands["GetChangesFromSource"].Visible = this.linkCommandControl.Commands["SendTranslationToSource"].Visible = 
-                projectDetailedInfo.IsSourceConnected;
+                projectDetailedInfo.ContentSourceConnectionInfo.ProjectIsContentConnected;
 
             // The AsiaOnline command is shown only if the activation handler returns a non-zero
             // value for code 1150 on this server.
-            this.linkCommandControl.Commands["AsiaOnline"].Visible = ActivationHandler.GetServerAuthCode(1150, projectDetailedInfo.ServerUrl) != 0;
+            this.linkCommandControl.Commands["AsiaOnline"].Visible = RentaZo.Common.Application.AuthCodeHandler.GetServerAuthCode(1150, projectDetailedInfo.ServerUrl) != 0;
 
             // Reimport works on exactly one row. Selecting two rows disables it even if both rows
             // belong to the same document.
@@ -398,7 +409,7 @@ namespace RentaZo.Project
         /// </summary>
         private void handleImportDocumentFolderStructure()
         {
-            using (ImportFolderStructureForm form = new ImportFolderStructureForm(projectDocument.ProjectFolderExportPathRule))
+            using (ImportFolderStructureForm form = new ImportFolderStructureForm(projectDocument.ProjectFolderExportPathRule, new List<string>()))
             {
                 if (form.ShowDialog(this.ParentForm) != DialogResult.OK)
                 {
@@ -481,7 +492,11 @@ namespace RentaZo.Project
             // The match hint ties the chosen file to the selected document's name,
             // language-independent group and target language. This makes the import replace that
             // document instead of adding a new one.
-            ric.ReimportMatchHints.Add(fileNameToImport, new DocumentMatchForReimport(docInfo.Name, docInfo.StaticInfo.LangIndependentGroupId, new string[] { docInfo.StaticInfo.TargetLangCode }, false));
+            // (the older hint, DocumentMatchForReimport(name, group id, target langs, false), is now ReimportMatchHint: the
+            // document(s) to replace, here those of the selected document's language-independent group in its target language)
+            ric.ReimportMatchHints.Add(fileNameToImport, new ProjectImportControllerBase.ReimportMatchHint(
+                projectDetailedInfo.Documents.Where(d => d.DocumentInfo.StaticInfo.LangIndependentGroupId == docInfo.StaticInfo.LangIndependentGroupId
+                    && d.TargetLangCode == docInfo.StaticInfo.TargetLangCode).Select(d => d.DocumentGuid), new string[] { docInfo.StaticInfo.TargetLangCode }));
             if (ric.Prepare(this.ParentForm))
             {
                 ClientJobExecuter.ExecuteWithProgressForm(ric, this.ParentForm, false);
@@ -645,7 +660,7 @@ namespace RentaZo.Project
 				// looking frozen during the server call.
 				new DelayedProgressForm(this.ParentForm, "").Do(delegate
 				{
-					ClientJobManager.Instance.ExecuteRemoteJob(jobId, this.projectDocument.ServerURLForServerProject, true);
+					ServerJobExecuter.ExecuteSync(jobId, this.projectDocument.ServerURLForServerProject, true);
 				});
 			}
 		}
@@ -657,7 +672,7 @@ namespace RentaZo.Project
         private void handleExportBilingual()
         {
             ServerProjectTranslationDocInfoCollection selectedDocs = GetSelectedDocs();
-            ServerExportController exportCtrl = new ServerExportController(projectDocument, selectedDocs.ToArray());
+            ServerExportController exportCtrl = new ServerExportController(projectDocument, selectedDocs.ToArray(), projectDocument.CreateExportControllerOptions());
             
             if (exportCtrl.PrepareBilingualExport())
             {
@@ -683,7 +698,7 @@ namespace RentaZo.Project
                 normalDocs.Add(selectedDoc);
             }
 
-            ServerExportController exportCtrl = new ServerExportController(projectDocument, normalDocs.ToArray());
+            ServerExportController exportCtrl = new ServerExportController(projectDocument, normalDocs.ToArray(), projectDocument.CreateExportControllerOptions());
             if (exportCtrl.PrepareNormalExport(TranslationDocImportExport.ProjectExportControllerBase.ExportPathModes.Dialog))
             {
                 ClientJobExecuter.ExecuteWithProgressForm(exportCtrl, this.ParentForm, false);
@@ -712,14 +727,14 @@ namespace RentaZo.Project
             if (normalDocs.Any(tdi => tdi.IsSDLPackageDocument ))
             {
                 ServerSDLPackageExportController spce = new ServerSDLPackageExportController(projectDocument,
-                    normalDocs.Where(tdi => tdi.IsSDLPackageDocument).Select(tdi => tdi.DocumentGuid).ToArray());
+                    normalDocs.Where(tdi => tdi.IsSDLPackageDocument).Select(tdi => tdi.DocumentGuid).ToArray(), null);
                 ClientJobExecuter.ExecuteWithProgressForm(spce, this.ParentForm, false);
             }
 
             if (normalDocs.Any(tdi => !tdi.IsSDLPackageDocument))
             {
                 ServerExportController exportCtrl = new ServerExportController(projectDocument,
-                    normalDocs.Where(tdi => !tdi.IsSDLPackageDocument).ToArray());
+                    normalDocs.Where(tdi => !tdi.IsSDLPackageDocument).ToArray(), projectDocument.CreateExportControllerOptions());
 
                 if (exportCtrl.PrepareNormalExport(TranslationDocImportExport.ProjectExportControllerBase.ExportPathModes.StoredPath))
                 {
@@ -842,7 +857,6 @@ namespace RentaZo.Project
 		/// </summary>
 		private void handleAutoAssign()
 		{
-            List<AutoAssignDocumentsForm.AssignableItemInfo> itemInfos = new List<AutoAssignDocumentsForm.AssignableItemInfo>();
             Dictionary<Guid, List<Guid>> itemGuidToAssignedUserGuids = new Dictionary<Guid, List<Guid>>();
             Dictionary<Guid, DocumentWorkflowInfo> itemGuidToWorkFlowInfo = new Dictionary<Guid, DocumentWorkflowInfo>();
 
@@ -859,12 +873,11 @@ namespace RentaZo.Project
                 {
                     ServerProjectTranslationDocInfo parentDocInfo = record.DataBoundItem;
                     ServerTranslationDocDivisionDisplayedRecord divisionRecord = record as ServerTranslationDocDivisionDisplayedRecord;
-                    DocDivisionInfo divisionInfo = parentDocInfo.Divisions[divisionRecord.DivisionIndex];
-                    itemInfos.Add(new AutoAssignDocumentsForm.AssignableItemInfo() { Guid = divisionInfo.DivisionGuid, Name = divisionRecord.Name, TargetLangCode = record.DataBoundItem.TargetLangCode, WorkflowInfo = divisionInfo.WorkflowInfo });
+                    DocDivisionInfo2 divisionInfo = parentDocInfo.Divisions[divisionRecord.DivisionIndex];
 
                     // For a division, reviewers are gathered from every division of the parent
                     // document, not just the selected one.
-                    foreach (DocDivisionInfo div in divisionRecord.DataBoundItem.Divisions)
+                    foreach (DocDivisionInfo2 div in divisionRecord.DataBoundItem.Divisions)
 				    {
 						if (div.WorkflowInfo.Reviewer1Id != null)
 						{
@@ -893,7 +906,6 @@ namespace RentaZo.Project
 
                 foreach (ServerProjectTranslationDocInfo doc in record.DataBoundItems)
 				{
-                    itemInfos.Add(new AutoAssignDocumentsForm.AssignableItemInfo() { Guid = doc.DocumentGuid, Name = record.Name, TargetLangCode = doc.TargetLangCode, WorkflowInfo = doc.WorkflowInfo });
 					if (doc.Reviewer1Id != null)
 					{
 						if (!assignedValiatorsGuids.Contains(doc.Reviewer1Id.Value))
@@ -916,7 +928,17 @@ namespace RentaZo.Project
                 selectedNames.Add(record.Name);
 			}
 
-			using (AutoAssignDocumentsForm form = new AutoAssignDocumentsForm(this.projectDocument.ServerProjectDetailedInfo.ServerProjectInfo.SourceLangCode, this.projectDocument.ServerProjectDetailedInfo.ServerProjectUsers, itemInfos, itemGuidToAssignedUserGuids))
+            // The current form takes the auto-assignment parameters of the selected items (documents or divisions, by guid),
+            // as the built ServerProjectSourceFilesControl gives them, and returns its assignments per item and role.
+            this.projectDocument.EnsureParentTemplateIsSet();
+			using (AutoAssignDocumentsForm form = new AutoAssignDocumentsForm
+            {
+                AssignmentParams = AutoAssignExtensions.GetAutoAssignmentParams(this.projectDocument, itemGuidToWorkFlowInfo.Keys, false),
+                ServerUrl = this.projectDocument.ServerURLForServerProject,
+                ServerProjectGuid = this.projectDocument.ServerProjectGuid,
+                IcrWorkflowTemplateSettings = this.projectDocument?.ParentTemplate?.OnlineProjectSettings?.WorkflowSettings?.IcrSettings,
+                IcrUserIds = IcrGroupClientHelper.GetIcrUserIdsInProject(this.projectDocument)
+            })
 			{
                 if (form.ShowDialog() != DialogResult.OK)
                 {
@@ -925,12 +947,13 @@ namespace RentaZo.Project
 
                 foreach (var itemData in itemGuidToWorkFlowInfo)
                 {
-                    Guid translatorId;
                     // Items the user left without a translator keep their current assignments.
-                    if (!form.AssignedTranslators.TryGetValue(itemData.Key, out translatorId))
+                    AssignmentItem translatorAssignment = form.Assignments.FindAssignment(itemData.Key, DocumentAssignmentRoles.Translator);
+                    if (translatorAssignment == null || translatorAssignment.AssignmentType != AutoAssignmentTypes.SimpleAssign)
                     {
                         continue;
                     }
+                    Guid translatorId = translatorAssignment.MemberGuids.Single();
 
                     // Single throws unless exactly one project user matches the chosen GUID, so
                     // the translator must be a member of the project.
@@ -946,7 +969,7 @@ namespace RentaZo.Project
                     docAssignments[roleId] = new SingleUserRoleAssignmentDetailsInfo()
                                                  {
                                                          User = new UserHeaderInfo() { UserGuid = translatorId, UserName = assignedUserName },
-                                                         Deadline = form.TranslationDeadline,
+                                                         Deadline = translatorAssignment.Deadline,
                                                          RoleId = roleId
                                                  };
                }
@@ -968,7 +991,7 @@ namespace RentaZo.Project
             Dictionary<Guid, DocumentAssignmentInfoCollection> guidToAssignments = new Dictionary<Guid, DocumentAssignmentInfoCollection>();
             Dictionary<Guid, DocumentGroupAssignmentDetailsInfo> guidToGroupAssignment = new Dictionary<Guid, DocumentGroupAssignmentDetailsInfo>();
             List<ServerProjectTranslationDocInfo> docs = null;
-            List<DocDivisionInfo> divisions = null;
+            List<DocDivisionInfo2> divisions = null;
 
             List<string> selectedNames = new List<string>();
 
@@ -998,18 +1021,27 @@ namespace RentaZo.Project
                     selectedNames.Add(doc.Name);
                 }
 
-                form = new AssignMultiUserForm(this.projectDocument.ServerURLForServerProject, this.projectDetailedInfo.ServerProjectInfo.Guid, this.projectDetailedInfo.ServerProjectUsers.Select(u => u.UserSid.Guid).ToList(), guidToAssignments, guidToGroupAssignment, docs, this.projectDocument.IsSubvendorMode);
+                // The current form (as the built ServerProjectSourceFilesControl opens it) takes the server's users and groups,
+                // the roles open in every selected document and the auto-assignment parameters; the document's group
+                // assignment is chosen there as a subvendor assignment (see groupAssignmentOf).
+                this.projectDocument.EnsureParentTemplateIsSet();
+                form = new AssignMultiUserForm(this.projectDocument.ServerURLForServerProject, this.projectDetailedInfo.ServerProjectInfo.Guid, this.listUsersAndGroups(), this.projectDetailedInfo.ServerProjectUsers.Select(u => u.UserSid.Guid).ToList(), guidToAssignments, docs, this.projectDocument.IsSubvendorMode,
+                    this.projectDetailedInfo.ServerProjectInfo.AllowPackageCreation, this.projectDetailedInfo.ServerProjectInfo.CreatedFromHandoffPackage,
+                    DocumentAssignmentRoles.RolesForAssignment.Where(r => docs.All(d => d.IsRoleAvailableForAssignment(r))).ToList(), DocumentAssignmentRoles.Translator,
+                    this.projectDocument.GetAutoAssignmentParams(docs.Select(d => d.DocumentGuid), true),
+                    DocumentAssignmentRoles.RolesForAssignment.ToDictionary(r => r, r => new HashSet<DateTime>()), new HashSet<ushort>(DocumentAssignmentRoles.RolesForAssignment),
+                    this.projectDocument.SourceLang.LangCode, this.projectDocument?.ParentTemplate?.OnlineProjectSettings?.WorkflowSettings?.IcrSettings);
             }
             else
             {
-                divisions = new List<DocDivisionInfo>();
+                divisions = new List<DocDivisionInfo2>();
                 docs = new List<ServerProjectTranslationDocInfo>();
 
                 // The cast in this foreach throws if any selected row is not a division row.
                 foreach (ServerTranslationDocDivisionDisplayedRecord divisionRecord in this.translationDocDataGridView.GetSelectedRowsDisplayedRecords())
                 {
                     ServerProjectTranslationDocInfo doc = divisionRecord.DataBoundItem;
-                    DocDivisionInfo division = doc.Divisions[divisionRecord.DivisionIndex];
+                    DocDivisionInfo2 division = doc.Divisions[divisionRecord.DivisionIndex];
 
                     if (!docs.Contains(doc))
                     {
@@ -1028,26 +1060,31 @@ namespace RentaZo.Project
                     selectedNames.Add(divisionRecord.Name);
                 }
 
-                form = new AssignMultiUserForm(this.projectDocument.ServerURLForServerProject, this.projectDetailedInfo.ServerProjectInfo.Guid, this.projectDetailedInfo.ServerProjectUsers.Select(u => u.UserSid.Guid).ToList(), guidToAssignments, docs, this.projectDocument.IsSubvendorMode);
+                this.projectDocument.EnsureParentTemplateIsSet();
+                form = new AssignMultiUserForm(this.projectDocument.ServerURLForServerProject, this.projectDetailedInfo.ServerProjectInfo.Guid, this.listUsersAndGroups(), this.projectDetailedInfo.ServerProjectUsers.Select(u => u.UserSid.Guid).ToList(), guidToAssignments, docs, this.projectDocument.IsSubvendorMode,
+                    this.projectDocument.GetAutoAssignmentParams(divisions.Select(d => d.DivisionGuid), true), this.projectDocument?.ParentTemplate?.OnlineProjectSettings?.WorkflowSettings?.IcrSettings);
             }
 
             using (form)
             {
                 if (form.ShowDialog() == DialogResult.OK)
                 {
+                    // the older form's DocumentGroupAssignment/DocumentAssignmentChanges, read from the current form's result
+                    AutoAssignmentResult formChanges = form.GetDocumentAssignmentChanges();
                     foreach (ServerProjectTranslationDocInfo doc in docs)
                     {
+                        DocumentGroupAssignmentDetailsInfo formGroupAssignment = divisions == null ? groupAssignmentOf(formChanges, doc.DocumentGuid, doc.GroupAssignment) : doc.GroupAssignment;
                         DocumentGroupAssignmentDetailsInfo oldDocGroupAssignment = doc.GroupAssignment;
                         // The group assignment is written back only if it was added, removed or
                         // changed. An unchanged dialog does not mark the project as changed.
-                        if ((form.DocumentGroupAssignment == null && oldDocGroupAssignment != null) 
+                        if ((formGroupAssignment == null && oldDocGroupAssignment != null) 
                                 || 
-                            (oldDocGroupAssignment == null && form.DocumentGroupAssignment != null)
+                            (oldDocGroupAssignment == null && formGroupAssignment != null)
                                 ||
-                            (form.DocumentGroupAssignment != null && oldDocGroupAssignment != null && !form.DocumentGroupAssignment.AssignmentEquals(oldDocGroupAssignment)))
+                            (formGroupAssignment != null && oldDocGroupAssignment != null && !formGroupAssignment.AssignmentEquals(oldDocGroupAssignment)))
                         
                         {
-                            doc.GroupAssignment = form.DocumentGroupAssignment;
+                            doc.GroupAssignment = formGroupAssignment;
                             this.changed = true;
                         }
                     }
@@ -1058,15 +1095,15 @@ namespace RentaZo.Project
                     {
                         foreach (ServerProjectTranslationDocInfo tDoc in docs)
                         {
-                            this.applyDocumentOrDivisionAssignmentChanges(tDoc.Assignments, form.DocumentAssignmentChanges);
+                            this.applyDocumentOrDivisionAssignmentChanges(tDoc.Assignments, assignmentChangesOf(formChanges, tDoc.DocumentGuid, tDoc.Assignments));
                         }
                     }
 
                     if (divisions != null)
                     {
-                        foreach (DocDivisionInfo division in divisions)
+                        foreach (DocDivisionInfo2 division in divisions)
                         {
-                            this.applyDocumentOrDivisionAssignmentChanges(division.WorkflowInfo.Assignments, form.DocumentAssignmentChanges);
+                            this.applyDocumentOrDivisionAssignmentChanges(division.WorkflowInfo.Assignments, assignmentChangesOf(formChanges, division.DivisionGuid, division.WorkflowInfo.Assignments));
                         }
                     }
                 }
@@ -1102,7 +1139,7 @@ namespace RentaZo.Project
                     }
                 }
 
-                using (ChangeWorkflowStatusForm form = new ChangeWorkflowStatusForm(docInfos.Select(d => d.WorkflowInfo).ToList()))
+                using (ChangeWorkflowStatusForm form = new ChangeWorkflowStatusForm(docInfos.Select(d => d.WorkflowInfo).ToList(), projectDocument.IsSubvendorMode))
                 {
                     if (form.ShowDialog() == DialogResult.OK)
                     {
@@ -1120,14 +1157,14 @@ namespace RentaZo.Project
             }
             else
             {
-                List<DocDivisionInfo> docDivisions = new List<DocDivisionInfo>();
+                List<DocDivisionInfo2> docDivisions = new List<DocDivisionInfo2>();
                 // Maps each division to its parent document, because a division change has to name
                 // both GUIDs.
                 Dictionary<Guid, Guid> divisionDocumentGuids = new Dictionary<Guid, Guid>(); 
                 foreach (ServerTranslationDocDivisionDisplayedRecord divisionRecord in this.translationDocDataGridView.GetSelectedRowsDisplayedRecords())
                 {
                     ServerProjectTranslationDocInfo docInfo = divisionRecord.DataBoundItem;
-                    DocDivisionInfo infoToAdd = docInfo.Divisions[divisionRecord.DivisionIndex];
+                    DocDivisionInfo2 infoToAdd = docInfo.Divisions[divisionRecord.DivisionIndex];
                     docDivisions.Add(infoToAdd);
                     divisionDocumentGuids.Add(infoToAdd.DivisionGuid, divisionRecord.DataBoundItem.DocumentGuid);
                     if (!changeTargetNames.Contains(divisionRecord.Name))
@@ -1136,7 +1173,7 @@ namespace RentaZo.Project
                     }
                 }
 
-                using (ChangeWorkflowStatusForm form = new ChangeWorkflowStatusForm(docDivisions.Select(d => d.WorkflowInfo).ToList()))
+                using (ChangeWorkflowStatusForm form = new ChangeWorkflowStatusForm(docDivisions.Select(d => d.WorkflowInfo).ToList(), projectDocument.IsSubvendorMode))
                 {
                     if (form.ShowDialog() == DialogResult.OK)
                     {
@@ -1161,7 +1198,7 @@ namespace RentaZo.Project
                 Guid jobId = serverProjectManager.BeginModifyServerProject(this.projectDocument.ServerProjectGuid, request);
                 // Unlike removal, this job runs without a progress form, and the grid reload
                 // starts only after the job returns.
-                ClientJobManager.Instance.ExecuteRemoteJob(jobId, this.projectDocument.ServerURLForServerProject, true);
+                ServerJobExecuter.ExecuteSync(jobId, this.projectDocument.ServerURLForServerProject, true);
 
                 this.ReInitDocumentList();
                 this.selectDocsInTranslationList(changeTargetNames);
@@ -1211,15 +1248,15 @@ namespace RentaZo.Project
                     // Refresh events are suspended while the snapshots are created, so the grid
                     // does not reload once per document. One event is fired at the end, after the
                     // document list has been reloaded from the server.
-                    GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectDocAssignments);
+                    GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.TranslationDocumentList);
                     foreach (ServerProjectTranslationDocInfo document in documents)
                     {
-                        projectDocument.VersionController.CreateMinor(document.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.SnapshotCreated, ClientSessionManager.Instance.GetActiveLoginName(projectDocument.ServerURLForServerProject), null, form.Comment));
+                        projectDocument.VersionController.CreateMinor(document.DocumentInfo, new MinorVersionCreateParams(MinorCreationReason.Snapshot, ClientSessionManager.Instance.GetActiveLoginName(projectDocument.ServerURLForServerProject), null, form.Comment));
                     }
-                    GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectDocAssignments);
+                    GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.TranslationDocumentList);
 
-                    this.projectDocument.ServerProjectDetailedInfo.Documents = this.serverProjectManager.ListServerProjectTranslationDocs(this.projectDocument.ServerProjectGuid);
-                    GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectDocAssignments, this.projectDocument.ServerProjectGuid);
+                    this.projectDocument.ServerProjectDetailedInfo.Documents = this.serverProjectManager.ListServerProjectTranslationDocs2(this.projectDocument.ServerProjectGuid);
+                    GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocumentList, this.projectDocument.ServerProjectGuid);
                 });
             }
 			return true;
@@ -1231,7 +1268,7 @@ namespace RentaZo.Project
 		/// </summary>
 		private void handleGetChangesFromSource()
 		{
-			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(new ServerProjectImportFromContentSourceController(this.projectDocument.ServerURLForServerProject, this.projectDocument.ServerProjectGuid), this.ParentForm);
+			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(new ServerProjectImportFromCCController(this.projectDocument.ServerURLForServerProject, this.projectDocument.ServerProjectGuid, false) /* older ServerProjectImportFromContentSourceController: the built page's controller, not simulating */, this.ParentForm);
             this.projectDocument.ReportController.InvalidateReportsRegistry();
 
 			if (this.DocumentListChanged != null)
@@ -1302,7 +1339,7 @@ namespace RentaZo.Project
 					}
 				}
 
-				ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(new ServerProjectExportToContentSourceController(this.projectDocument.ServerURLForServerProject, this.projectDocument.ServerProjectGuid, docGuids.ToArray()), this.ParentForm);
+				ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(new ServerProjectExportToCCController( /* older ServerProjectExportToContentSourceController, as the built page sends */ this.projectDocument.ServerURLForServerProject, this.projectDocument.ServerProjectGuid, docGuids.ToArray()), this.ParentForm);
                 this.projectDocument.ReportController.InvalidateReportsRegistry();
 			}
 		}
@@ -1369,7 +1406,7 @@ namespace RentaZo.Project
                 }
             }
 
-			SPConfirmAllController.Execute(this.projectDetailedInfo, this.GetSelectedDocs(), docOrDivisionGuids.ToArray(), this.ParentForm, this.currentTargetLangIsoCode);
+			SPConfirmAllController.Execute(this.projectDocument, this.GetSelectedDocs(), docOrDivisionGuids.ToArray(), this.ParentForm, this.currentTargetLangIsoCode);
 
 			this.ReInitDocumentList();
 		}
@@ -1388,6 +1425,65 @@ namespace RentaZo.Project
         /// differs from the current one. The project is flagged as changed only when something
         /// actually changed.
         /// </summary>
+        private UserAndGroupBaseInfoContainer listUsersAndGroups()
+        {
+            LocalizedSecurityManagerWrapper securityManager = new LocalizedSecurityManagerWrapper(
+                RemotingObjectFactory.GetSecurityManager(this.projectDocument.ServerURLForServerProject, RemotingGuiBehavior.LocalizedExceptions));
+            return securityManager.ListUserAndGlobalGroupBasesEx(
+                new ListUsersAndGroupsParams(true /*include special users*/, (ListUsersAndGroupsTargetObject)null /*any*/, false, this.projectDocument.ServerProjectGuid));
+        }
+
+        /// <summary>
+        /// The whole document's group assignment the form chose: its translator role given to a subvendor group (null: none;
+        /// the current one when the form left the translator role alone).
+        /// </summary>
+        private static DocumentGroupAssignmentDetailsInfo groupAssignmentOf(AutoAssignmentResult changes, Guid documentGuid, DocumentGroupAssignmentDetailsInfo current)
+        {
+            AssignmentItem a = changes.FindAssignment(documentGuid, DocumentAssignmentRoles.Translator);
+            if (a == null)
+            {
+                return current;
+            }
+            if (a.AssignmentType != AutoAssignmentTypes.Subvendor)
+            {
+                return null;
+            }
+            return new DocumentGroupAssignmentDetailsInfo(new GroupHeaderInfo(a.MemberGuids.Single(), a.MemberNames.Single(), null), a.Deadline);
+        }
+
+        /// <summary>
+        /// The form's per-role assignments of one document or division as assignment infos (re-wrapped as the built
+        /// ServerProjectSourceFilesControl does); a role the form left alone gives null.
+        /// </summary>
+        private static DocumentAssignmentInfo[] assignmentChangesOf(AutoAssignmentResult changes, Guid itemGuid, DocumentAssignmentInfoCollection current)
+        {
+            return DocumentAssignmentRoles.RolesForAssignment.Select(role =>
+            {
+                AssignmentItem a = changes.FindAssignment(itemGuid, role);
+                if (a == null) return null;
+                switch (a.AssignmentType)
+                {
+                    case AutoAssignmentTypes.SimpleAssign:
+                        return (DocumentAssignmentInfo)new SingleUserRoleAssignmentDetailsInfo() { User = new UserHeaderInfo() { UserGuid = a.MemberGuids.Single(), UserName = a.MemberNames.Single() }, Deadline = a.Deadline, RoleId = role, IcrConfigId = a.IcrConfigId };
+                    case AutoAssignmentTypes.FirstAccept:
+                        return new BiddingDocumentAssignmentDetailsInfo()
+                        {
+                            BiddingStatus = current[role] is BiddingDocumentAssignmentDetailsInfo b ? b.BiddingStatus : default(BiddingStatus),
+                            RoleId = role, Deadline = a.Deadline, BiddingDeadline = a.BiddingDeadline, IcrConfigId = a.IcrConfigId,
+                            BiddingUsers = a.MemberGuids.Select(u => new BiddingUser() { Status = BiddingUserStatus.NotDecided, UserGuid = u }).ToArray()
+                        };
+                    case AutoAssignmentTypes.GroupSourcing:
+                        return new ChaotsourcingDocumentAssignmentDetailsInfo() { RoleId = role, Deadline = a.Deadline, UserGuids = a.MemberGuids, IcrConfigId = a.IcrConfigId };
+                    case AutoAssignmentTypes.Unassign:
+                        return new NoUserAssignmentInfo() { RoleId = role, IcrConfigId = a.IcrConfigId };
+                    case AutoAssignmentTypes.Subvendor:
+                        return new SubvendorAssignmentDetailsInfo(role, a.Deadline, new GroupHeaderInfo(a.MemberGuids.Single(), a.MemberNames.Single(), null)) { IcrConfigId = a.IcrConfigId };
+                    default:
+                        throw new ApplicationException("unexpected assign");
+                }
+            }).ToArray();
+        }
+
         private void applyDocumentOrDivisionAssignmentChanges(DocumentAssignmentInfoCollection documentAssignments, DocumentAssignmentInfo[] changeInfos)
         {
             foreach (DocumentAssignmentInfo changeInfo in changeInfos.Where(x => (x != null)))
@@ -1503,7 +1599,7 @@ namespace RentaZo.Project
             
             // From here on, ProjectDocAssignments events for this project arrive through
             // OnHandleUpdateGUIEvent.
-            StartListening(GUIRefreshCategories.ProjectDocAssignments, this.projectDetailedInfo.ServerProjectInfo.Guid);
+            StartListening(GUIRefreshCategories.TranslationDocumentList, this.projectDetailedInfo.ServerProjectInfo.Guid);
         }
 
         protected virtual void InitializeTranslationGrid()
@@ -1618,7 +1714,7 @@ namespace RentaZo.Project
 		/// the control is hidden, the reload is postponed: the updateNeeded flag is set and the
 		/// VisibleChanged handler does the work when the control is shown again.
 		/// </summary>
-		public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat)
+		public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat, object eventArg)
 		{
 			if (this.Visible)
             {
@@ -1752,13 +1848,13 @@ namespace RentaZo.Project
 		/// </summary>
 		private void progressCalculationModeChanged()
 		{
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectDocAssignments, this.projectDetailedInfo.ServerProjectInfo.Guid);
-            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectFavoriteDocs, Guid.Empty);
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocumentList, this.projectDetailedInfo.ServerProjectInfo.Guid);
+            GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.Dashboard, Guid.Empty);
 			if (GlobalServiceManager.Instance.BaseServices.Application.CurrentProject != null)
 			{
-                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ActiveProjectStatistics, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid);
-                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectDocAssignments, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid);
-                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectStatisticsOverall, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid);
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectStatistics, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid);
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.TranslationDocumentList, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid);
+                GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectStatistics, GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid);
 			}
 		}
 
@@ -2012,7 +2108,7 @@ namespace RentaZo.Project
             new DelayedProgressForm().Do(delegate
             {
                 Guid jobId = this.serverProjectManager.BeginGetDocumentStatisticsByRow(this.projectDetailedInfo.ServerProjectInfo.Guid, selectedDoc.DocumentGuid);
-                docRowByRow = (RowStatistics[])ClientJobManager.Instance.ExecuteRemoteJob(jobId, this.projectDetailedInfo.ServerUrl, false);
+                docRowByRow = (RowStatistics[])ServerJobExecuter.ExecuteSync(jobId, this.projectDetailedInfo.ServerUrl, false);
             });
 
             using (DivideDocumentForm divideDocumentForm = new DivideDocumentForm(selectedDoc.Name, docRowByRow))

@@ -364,12 +364,9 @@ namespace RentaZo.Project
 				bool notCompleteSent = false;
 				foreach(ProjectTranslationDocumentInfo info in docInfos)
 				{
-					if(info.TranslatorHandoffStatus == ProjectTranslationDocumentHandoffStatus.UnreadCompletedImported ||
-						info.TranslatorHandoffStatus == ProjectTranslationDocumentHandoffStatus.CompletedImported ||
-						info.Reviewer1HandoffStatus == ProjectTranslationDocumentHandoffStatus.UnreadCompletedImported ||
-						info.Reviewer1HandoffStatus == ProjectTranslationDocumentHandoffStatus.CompletedImported ||
-						info.Reviewer2HandoffStatus == ProjectTranslationDocumentHandoffStatus.UnreadCompletedImported ||
-						info.Reviewer2HandoffStatus == ProjectTranslationDocumentHandoffStatus.CompletedImported)
+					if(info.TranslatorHandoffStatus == (byte)DocHandoffStatus.Delivered ||
+						info.Reviewer1HandoffStatus == (byte)DocHandoffStatus.Delivered ||
+						info.Reviewer2HandoffStatus == (byte)DocHandoffStatus.Delivered)
 					{
 						notCompleteSent = true;
 						break;

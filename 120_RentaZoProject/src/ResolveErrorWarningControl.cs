@@ -20,6 +20,9 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Activator;
 using RentaZo.Activator.Common;
 using RentaZo.Networking.Client;
+// The current document of the same meaning (the older src/ResolveErrorWarningDocument.cs is out, a repeat of it)
+using ResolveErrorWarningDocument = RentaZo.Project.TabDocuments.SegmentInfoListing.ResolveErrorWarningDocument;
+using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
 
 namespace RentaZo.Project
 {
@@ -86,7 +89,7 @@ namespace RentaZo.Project
 		protected void InitializeComponent()
 		{
 			this.listControl = new RentaZo.Controls.ErrorsWarningsListControl();
-			this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+			this.horizontalLine1 = new HorizontalLine();
 			this.tbCode = new System.Windows.Forms.TextBox();
 			this.lblCode = new System.Windows.Forms.Label();
 			this.lblShortDescription = new System.Windows.Forms.Label();
@@ -125,7 +128,7 @@ namespace RentaZo.Project
 			this.listControl.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
 			this.listControl.DataSource = null;
 			this.listControl.Location = new System.Drawing.Point(12, 280);
-			this.listControl.Mode = RentaZo.Controls.ErrorsWarningsListControl.ErrorsWarningListMode.FilterExtended;
+			this.listControl.Mode = RentaZo.Controls.ErrorsWarningsListControl.ErrorsWarningListMode.ResolveErrorsWarnings; // the older FilterExtended: the list's resolve mode
 			this.listControl.Name = "listControl";
 			this.listControl.Size = new System.Drawing.Size(738, 200);
 			this.listControl.TabIndex = 0;
@@ -479,7 +482,7 @@ namespace RentaZo.Project
 			// ends up unchanged.
 			if( this.Document.IsTMResolve )
 			{
-				Document.needtToCommitTM = true;
+				Document.NeedToCommitTM = true;
 			}
 		}
 
@@ -515,7 +518,7 @@ namespace RentaZo.Project
 			addCommandBindingWithDefaultHandler(AppCommands.ToggleCase);
 			addCommandBindingWithDefaultHandler(AppCommands.Undo);
 			addCommandBindingWithDefaultHandler(AppCommands.InsertNextFormatTag);
-			addCommandBindingWithDefaultHandler(AppCommands.InsertAllFormatTag);
+			addCommandBindingWithDefaultHandler(AppCommands.InsertAllTag);
 			addCommandBindingWithDefaultHandler(AppCommands.RemoveAllTags);
 			addCommandBindingWithDefaultHandler(AppCommands.InsertNewInlineTag);
 			addCommandBindingWithDefaultHandler(AppCommands.ShortInlineTags);
@@ -526,7 +529,7 @@ namespace RentaZo.Project
 			addCommandBindingWithDefaultHandler(AppCommands.CopyNextTagSequence);
 			addCommandBindingWithDefaultHandler(AppCommands.EditInlineTag);
 									
-			CommandBinding.CommandHandler editSourceTarget = new CommandBinding.CommandHandler(OnEditSource);			
+			CommandBinding.CommandHandler editSourceTarget = new CommandBinding.CommandHandler(() => { OnEditSource(); return true; }); // the current command handler reports whether it ran			
 			commandBindingTable["EditSource"] = new CommandBinding("EditSource", editSourceTarget);
 		}
 		#endregion
@@ -537,10 +540,10 @@ namespace RentaZo.Project
 			UpdateData();
 		}
 
-		protected override void OnClose()
+		protected override bool OnClose(bool closeApp)
 		{
 			// Uncommitted TM edits are offered for commit on close; answering No discards them.
-			if( this.Document.IsTMResolve && Document.needtToCommitTM )
+			if( this.Document.IsTMResolve && Document.NeedToCommitTM )
 			{
 				string s = RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), "TMDirectEdit.CommitChanges" );
 				if( MessageBox.Show( s, Document.DisplayName, MessageBoxButtons.YesNo, 
@@ -556,7 +559,7 @@ namespace RentaZo.Project
 				}
 			}
 			
-			base.OnClose ();
+			return base.OnClose (closeApp);
 		}
 
 		protected bool disposed = false;
@@ -674,20 +677,22 @@ namespace RentaZo.Project
 			}
 
 			// scroll to the segment
+			// (the older position's row/where/charPos and TranslationControl.Position are the current Row/Side/CharPos and EditPosition)
 			DocumentEditPosition position = new DocumentEditPosition();
-			position.row = index;
+			position.Row = index;
 			// The value 2 for where is passed to TranslationControl.Position unchanged.
-			position.where = 2;
-			position.charPos = 0;
+			position.Side = DocumentEditPosition.TargetSide;
+			int charPos = 0;
 			if( i.CustomInfo != null )
 			{
 				// find the error position in the target
-				position.charPos = this.segmentPairRow.TargetSegment.Text.IndexOf( i.CustomInfo.ToString(), StringComparison.OrdinalIgnoreCase );
+				charPos = this.segmentPairRow.TargetSegment.Text.IndexOf( i.CustomInfo.ToString(), StringComparison.OrdinalIgnoreCase );
 			}
 
-			if( position.charPos == -1 ) position.charPos = 0;
+			if( charPos == -1 ) charPos = 0;
+			position.CharPos = new RentaZo.CoreStructures.CharIndex(charPos);
 
-			((TranslationControl)td.DocumentControl).Position = position;
+			((TranslationControl)td.DocumentControl).EditPosition = position;
 
 			listControl.Cursor = Cursors.Default;
 			listControl.Enabled = true;
@@ -906,7 +911,7 @@ namespace RentaZo.Project
 			}
 			else
 			{
-				Document.needtToCommitTM = true;
+				Document.NeedToCommitTM = true;
 				TMEntry entryOld = Document.GetTMEntry( editedSegmentIndex );
 				// The new entry keeps all metadata of the old one except the timestamp, which
 				// becomes the current time. entryOld is assumed to be non-null at this point.
@@ -994,7 +999,7 @@ namespace RentaZo.Project
 		{
 			if( !this.Document.IsTMResolve )
 				return;
-			if( !this.Document.needtToCommitTM )
+			if( !this.Document.NeedToCommitTM )
 				return;
 			
 			// Commit the changes
@@ -1061,7 +1066,7 @@ namespace RentaZo.Project
 
 		protected void btnRefresh_Click(object sender, System.EventArgs e)
 		{
-			ResolveErrorsWarningsController.UpdateResolveErrorsWarningsTab();
+			ResolveErrorsWarningsController.UpdateResolveErrorsWarningsTab( this.Document.ScopeForRefresh, this.Document.OnlyErrors, this.Document.IncludeLockedRows );
 		}
 		#endregion
 
@@ -1105,7 +1110,7 @@ namespace RentaZo.Project
 		{			
 			btnTMCommit.Visible = ( document != null && this.Document.IsTMResolve );			
 
-			btnTMCommit.Enabled = ( document != null && this.Document.IsTMResolve && this.Document.needtToCommitTM );
+			btnTMCommit.Enabled = ( document != null && this.Document.IsTMResolve && this.Document.NeedToCommitTM );
 			btnResolve.Enabled  = !listControl.IsSelectedInfoResolved(); 
 			// Enabled when both segments exist and a real suggestion is chosen on the source side,
 			// or when a real suggestion is chosen on the target side. By operator precedence the
@@ -1200,7 +1205,7 @@ namespace RentaZo.Project
 			}
 		}
 
-		public override IEditableControl DedicatedEditable
+		public IEditableControl DedicatedEditable
 		{
 			get
 			{
@@ -1210,10 +1215,31 @@ namespace RentaZo.Project
 			}
 		}
 
-		public override void ActiveSegmentPairChanged()
+		public void ActiveSegmentPairChanged()
 		{
 			segmentPairRow_Row_SegmentChanged(
 				this, this.activeSourceSegment, this.activeTargetSegment, this.segmentPairRow.Status);
+		}
+
+		// The rest of the current IEditableContainer and IActiveControlProvider: the segment pair row edits the segment.
+		public TextBoxBase ActiveTextBox
+		{
+			get { return segmentPairRow.ActiveTextBox; }
+		}
+
+		public Segment ActiveSegment
+		{
+			get { return segmentPairRow.ActiveColumn == 1 ? activeSourceSegment : activeTargetSegment; }
+		}
+
+		public void UpdateAllShownValues()
+		{
+			UpdateData();
+		}
+
+		public Control ActiveControlForCommands
+		{
+			get { return segmentPairRow; }
 		}
 
 		#endregion

@@ -6,6 +6,9 @@ using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Controls.Application.UserSettings;
 using System.Globalization;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its workflow/assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
+using WorkflowStatuses = RentaZo.CoreStructures.WorkflowStatuses;
 
 namespace RentaZo.Project
 {
@@ -21,7 +24,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
     /// </summary>
     public override void SaveState()
     {
-        if (dataGridView.LanguageMode == TranslationDocPaneLanguageFilter.AllLanguages)
+        if (dataGridView.LanguageMode == LanguageMode.AllLangs)
             UserApplicationData.Instance.OPMAllLangDataGridViewSettings = TranslationDocDataGridViewSettings.GetSettingsFromDataGridView(dataGridView);
         else
             UserApplicationData.Instance.OPMSelectedLangDataGridViewSettings = TranslationDocDataGridViewSettings.GetSettingsFromDataGridView(dataGridView);
@@ -79,13 +82,13 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
         {
             switch (translationDoc.ProgressInfo.TranslationStatus)
             {
-                case TranslationStatus.TranslationInProgress:
+                case TranslationDocumentStatusProvider.Translated:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.TransltionInProgress.Tooltip", null);
                     break;
-                case TranslationStatus.Confirmed:
+                case TranslationDocumentStatusProvider.Confirmed:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.Confirmed.Tooltip", null);
                     break;
-                case TranslationStatus.Proofread:
+                case TranslationDocumentStatusProvider.Proofread:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("DocumentStatus.Proofread.Tooltip", null);
                     break;
                 // Other translation statuses leave the cell tooltip unchanged.
@@ -97,28 +100,28 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
         {
             switch (workflowStatus)
             {
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_UNKNOWN:
+                case WorkflowStatuses.Unknown:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.Unknown.Tooltip", null);
                     break;
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_TR_NOT_STARTED:
+                case WorkflowStatuses.TrNotStarted:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRNotStarted.Tooltip", null);
                     break;
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_TR_IN_PROGRESS:
+                case WorkflowStatuses.TrInProgress:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.TRInProgress.Tooltip", null);
                     break;
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R1_NOT_STARTED:
+                case WorkflowStatuses.R1NotStarted:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R1NotStarted.Tooltip", null);
                     break;
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R1_IN_PROGRESS:
+                case WorkflowStatuses.R1InProgress:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R1InProgress.Tooltip", null);
                     break;
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R2_NOT_STARTED:
+                case WorkflowStatuses.R2NotStarted:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R2NotStarted.Tooltip", null);
                     break;
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R2_IN_PROGRESS:
+                case WorkflowStatuses.R2InProgress:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.R2InProgress.Tooltip", null);
                     break;
-                case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_COMPLETED:
+                case WorkflowStatuses.Completed:
                     cell.ToolTipText = RentaZoResourceManager.Instance.GetTrickyString("WorkflowStatus.Completed.Tooltip", null);
                     break;
                 default:
@@ -208,7 +211,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
     {
         // Stage and overdue colouring applies only in single-language view. In all-languages view,
         // rows keep their default style.
-        if (dataGridView.LanguageMode == TranslationDocPaneLanguageFilter.AllLanguages)
+        if (dataGridView.LanguageMode == LanguageMode.AllLangs)
             return;
 
         TranslationDocDataGridViewRow row = dataGridView.Rows[e.RowIndex] as TranslationDocDataGridViewRow;
@@ -227,7 +230,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
         ushort workflowStatus;
         if (displayedRecord is ServerTranslationDocDivisionDisplayedRecord)
         {
-            DocDivisionInfo divisionInfo = translationDoc.Divisions[((ServerTranslationDocDivisionDisplayedRecord)displayedRecord).DivisionIndex];
+            DocDivisionInfo2 divisionInfo = translationDoc.Divisions[((ServerTranslationDocDivisionDisplayedRecord)displayedRecord).DivisionIndex];
             translatorDeadline = divisionInfo.WorkflowInfo.TranslatorDeadline;
             reviewer1Deadline = divisionInfo.WorkflowInfo.Reviewer1Deadline;
             reviewer2Deadline = divisionInfo.WorkflowInfo.Reviewer2Deadline;
@@ -247,7 +250,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
         //Translator overdue
         if ((translatorDeadline != null) &&
             (translatorDeadline.Value.ToLocalTime() < DateTime.Now) &&
-            (workflowStatus < ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R1_NOT_STARTED))
+            (workflowStatus < WorkflowStatuses.R1NotStarted))
         {
             row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorOverdue;
             row.Cells["TranslatorDeadline"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorOverdue;                
@@ -256,7 +259,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
         //Review 1 overdue
         if ((reviewer1Deadline != null) &&
             (reviewer1Deadline.Value.ToLocalTime() < DateTime.Now) &&
-            (workflowStatus < ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R2_NOT_STARTED))            
+            (workflowStatus < WorkflowStatuses.R2NotStarted))            
         {
             row.Cells["Reviewer1"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorOverdue;
             row.Cells["Reviewer1Deadline"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorOverdue;
@@ -265,7 +268,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
         //Review 2 overdue
         if ((reviewer2Deadline != null) &&
             (reviewer2Deadline.Value.ToLocalTime() < DateTime.Now) &&
-            (workflowStatus < ServerProjectTranslationDocWorkflowInfo.WFSTATUS_COMPLETED))
+            (workflowStatus < WorkflowStatuses.Completed))
         {
             row.Cells["Reviewer2"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorOverdue;
             row.Cells["Reviewer2Deadline"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorOverdue;
@@ -278,7 +281,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
         // would let the overdue colour overwrite the stage colour instead.
         switch (workflowStatus)
         {
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_UNKNOWN:
+            case WorkflowStatuses.Unknown:
                 if (!overdueTranslator)
                 {
                     row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorUndef;
@@ -297,7 +300,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
                 break;
 
 
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_TR_NOT_STARTED:
+            case WorkflowStatuses.TrNotStarted:
                 if (!overdueTranslator)
                 {
                     row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorNotStarted;
@@ -315,7 +318,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
                 }
                 break;
 
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_TR_IN_PROGRESS:
+            case WorkflowStatuses.TrInProgress:
                 if (!overdueTranslator)
                 {
                     row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorProgress;
@@ -333,7 +336,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
                 }
                 break;
 
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R1_NOT_STARTED:
+            case WorkflowStatuses.R1NotStarted:
                 if (!overdueTranslator)
                 {
                     row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorReady;
@@ -351,7 +354,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
                 }
                 break;
 
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R1_IN_PROGRESS:
+            case WorkflowStatuses.R1InProgress:
                 if (!overdueTranslator)
                 {
                     row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorReady;
@@ -369,7 +372,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
                 }
                 break;
 
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R2_NOT_STARTED:
+            case WorkflowStatuses.R2NotStarted:
                 if (!overdueTranslator)
                 {
                     row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorReady;
@@ -388,7 +391,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
                 break;
 
 
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_R2_IN_PROGRESS:
+            case WorkflowStatuses.R2InProgress:
                 if (!overdueTranslator)
                 {
                     row.Cells["Translator"].Style.BackColor = ServerTranslationDocDisplayedRecord.ColorReady;
@@ -406,7 +409,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
                 }
                 break;
 
-            case ServerProjectTranslationDocWorkflowInfo.WFSTATUS_COMPLETED:
+            case WorkflowStatuses.Completed:
                 // These cells are set without checking the overdue flags. With status COMPLETED,
                 // none of the three "less than" checks above can be true, so no flag is set here
                 // anyway.
@@ -435,7 +438,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
 
         // The settings are read from the slot that matches the current language mode, the same one
         // SaveState writes.
-        TranslationDocDataGridViewSettings dgvSettings = dataGridView.LanguageMode == TranslationDocPaneLanguageFilter.AllLanguages ? UserApplicationData.Instance.OPMAllLangDataGridViewSettings : UserApplicationData.Instance.OPMSelectedLangDataGridViewSettings;
+        TranslationDocDataGridViewSettings dgvSettings = dataGridView.LanguageMode == LanguageMode.AllLangs ? UserApplicationData.Instance.OPMAllLangDataGridViewSettings : UserApplicationData.Instance.OPMSelectedLangDataGridViewSettings;
 
         if (dgvSettings != null)
         {
@@ -477,7 +480,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
     }
     protected override void SetSortGlyphDirection()
     {
-        TranslationDocDataGridViewSettings dgvSettings = dataGridView.LanguageMode == TranslationDocPaneLanguageFilter.AllLanguages ? UserApplicationData.Instance.OPMAllLangDataGridViewSettings : UserApplicationData.Instance.OPMSelectedLangDataGridViewSettings;
+        TranslationDocDataGridViewSettings dgvSettings = dataGridView.LanguageMode == LanguageMode.AllLangs ? UserApplicationData.Instance.OPMAllLangDataGridViewSettings : UserApplicationData.Instance.OPMSelectedLangDataGridViewSettings;
         // The sort glyph is restored only when a sort column was saved and that column still
         // exists in the grid.
         if (dgvSettings != null && !string.IsNullOrEmpty(dgvSettings.SortDataPropertyName))
@@ -535,7 +538,7 @@ public class ServerTranslationDocDataGridViewFormatter : TranslationDocDataGridV
     /// </summary>
     public override void HandleGridResize()
     {
-        if (dataGridView.LanguageMode == TranslationDocPaneLanguageFilter.AllLanguages)
+        if (dataGridView.LanguageMode == LanguageMode.AllLangs)
         {
             if (UserApplicationData.Instance.OPMAllLangDataGridViewSettings == null)
                 HandleResetLayoutContextMenuItemClick(null, null);

@@ -8,8 +8,11 @@ using RentaZo.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.Properties;
 using RentaZo.Controls.Application.UserSettings; 
-using RentaZo.Project.Core;
+// RentaZo.Project.Core: a namespace in no part (dropped)
 using System.Threading;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its workflow/assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
+using DocumentWorkflowInfo = RentaZo.Networking.Common.ServerProject.DocumentWorkflowInfo2;
 
 namespace RentaZo.Project
 {
@@ -39,7 +42,7 @@ namespace RentaZo.Project
             // workflows are appended after them.
             foreach (ServerProjectUserInfo serverProjectUser in serverProjectDetailedInfo.ServerProjectUsers)
             {
-                if (serverProjectUser.AssignmentType == ServerProjectUserAssignmentType.Standard)
+                if (serverProjectUser.AssignmentType == ServerProjectUserAssignmentType.Normal)
                 {
                     userNames.Add(serverProjectUser.UserName);
                 }
@@ -335,7 +338,7 @@ namespace RentaZo.Project
             if (!string.IsNullOrEmpty(userName) && this.dataSource[rowIndex] is ServerTranslationDocDivisionDisplayedRecord)
             {
                 ServerProjectTranslationDocInfo docInfo = this.dataSource[rowIndex].DataBoundItem;
-                foreach (DocDivisionInfo division in docInfo.Divisions)
+                foreach (DocDivisionInfo2 division in docInfo.Divisions)
                 {
                     if ((!dataPropertyName.Equals("Translator") && userName.Equals(division.WorkflowInfo.TranslatorName)) ||
                         (!dataPropertyName.Equals("Reviewer1") && userName.Equals(division.WorkflowInfo.Reviewer1Name)) ||
@@ -352,17 +355,17 @@ namespace RentaZo.Project
 
         private ServerTranslationDocDisplayedRecord createDisplayedRecord(ServerProjectTranslationDocInfo sptdi)
         {
-            return new ServerTranslationDocDisplayedRecord(sptdi, serverProjectDetailedInfo.SourceConnectionInfo);
+            return new ServerTranslationDocDisplayedRecord(sptdi, serverProjectDetailedInfo.ContentSourceConnectionInfo?.CCConnectionInfo);
         }
 
         private ServerTranslationDocDisplayedRecord createDisplayedRecord(List<ServerProjectTranslationDocInfo> sptdis)
         {
-            return new ServerTranslationDocDisplayedRecord(sptdis, serverProjectDetailedInfo.SourceConnectionInfo);
+            return new ServerTranslationDocDisplayedRecord(sptdis, serverProjectDetailedInfo.ContentSourceConnectionInfo?.CCConnectionInfo);
         }
 
         private ServerTranslationDocDivisionDisplayedRecord createDivisionDisplayedRecord(ServerProjectTranslationDocInfo sptdi, int divisionIndex)
         {
-            return new ServerTranslationDocDivisionDisplayedRecord(sptdi, divisionIndex, serverProjectDetailedInfo.SourceConnectionInfo);
+            return new ServerTranslationDocDivisionDisplayedRecord(sptdi, divisionIndex, serverProjectDetailedInfo.ContentSourceConnectionInfo?.CCConnectionInfo);
         }
 
         private void createRowsCore()

@@ -6,6 +6,10 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Controls;
 using System.Drawing;
 using System.Reflection;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its workflow/assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
+using DocumentAssignmentInfoCollection = RentaZo.Networking.Common.ServerProject.DocumentAssignmentInfoCollection2;
+using ImageProvider = RentaZo.Controls.ImageProviderProxy;
 
 namespace RentaZo.Project
 {
@@ -66,37 +70,40 @@ namespace RentaZo.Project
 			{
 				// Every workflow status needs its own branch. A status value without one throws
 				// here, so adding a new status requires a new branch.
-				if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.None)
+				// The current model keeps the document's workflow status as 071's stage codes (WorkflowStatuses,
+				// as for a division: see ServerTranslationDocDivisionDisplayedRecord); the older order statuses
+				// (None/Order/Shipping/Correction/Received/Postponed/Paid/Cancelled) are in no part.
+				if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.Unknown)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowNone);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentCreated);
 				}
-				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.Order)
+				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.TrNotStarted)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowOrdered);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentAssigned);
 				}
-				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.Shipping)
+				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.TrInProgress)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowShipping);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentWorkInProgress);
 				}
-				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.Correction)
+				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R1NotStarted)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowCorrection);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentWorkCommitted);
 				}
-				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.Received)
+				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R1InProgress)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowReceived);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkInProgress);
 				}
-				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.Postponed)
+				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2NotStarted)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowPostponed);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkCommitted);
 				}
-				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.Paid)
+				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2InProgress)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowPaid);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer2Assigned);
 				}
-				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == ProjectWorkflowStatus.Cancelled)
+				else if (this.DataBoundItem.WorkflowInfo.WorkflowStatus == WorkflowStatuses.Completed)
 				{
-					return ImageProvider.GetImage(ImageName.WorkflowCancelled);
+					return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkCommitted);
 				}
 				else
 				{
@@ -467,9 +474,9 @@ namespace RentaZo.Project
 				BiddingDocumentAssignmentDetailsInfo biddingAssignment = documentAssignments[roleId] as BiddingDocumentAssignmentDetailsInfo;
 				switch (biddingAssignment.BiddingStatus)
 				{
-					case BiddingStatus.Accepted: return ImageProvider.GetImage(ImageName.AssignedRole);
+					case BiddingStatus.DocTaken: return ImageProvider.GetImage(ImageName.AssignedRole);
 					case BiddingStatus.Rejected: return ImageProvider.GetImage(ImageName.BiddingRejected);
-					case BiddingStatus.Done: return ImageProvider.GetImage(ImageName.BiddingDone);
+					// (the older BiddingStatus.Done, which showed ImageName.BiddingDone, has no current bidding state of that meaning: 062's BiddingStatus)
 					// Every bidding status other than Accepted, Rejected and Done shows the
 					// checkmark image.
 					default: return ImageProvider.GetImage(ImageName.BiddingCheckmark);

@@ -4,7 +4,14 @@ using System.Windows.Forms;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Controls;
 using RentaZo.Controls.Application;
-using DocumentWorkflowStatus = RentaZo.Networking.Common.ServerProject.WorkflowStatus;
+// Older names pointed at the current ones: the images (147's proxy), the workflow stage codes and assignment roles (071),
+// the user settings namespace of the progress calculation mode
+using ImageProvider = RentaZo.Controls.ImageProviderProxy;
+using WorkflowStatuses = RentaZo.CoreStructures.WorkflowStatuses;
+using DocumentAssignmentRoles = RentaZo.CoreStructures.DocumentAssignmentRoles;
+using UserSettings = RentaZo.Controls.Application.UserSettings;
+// the current server document model (062): the older ServerProjectTranslationDocInfo and its workflow/assignment records are these
+using ServerProjectTranslationDocInfo = RentaZo.Networking.Common.ServerProject.ServerProjectTranslationDocInfo2;
 
 namespace RentaZo.Project
 {
@@ -31,15 +38,15 @@ namespace RentaZo.Project
 		{
 			get
 			{
-				if (DataBoundItem.Divisions[divisionIndex].SegmentStatistics.TranslationStatus == TranslationDocumentStatus.NotStarted)
+				if (DataBoundItem.Divisions[divisionIndex].SegmentStatistics.TranslationStatus == TranslationDocumentStatusProvider.NotStarted)
 				{
 					return ImageProvider.GetImage(ImageName.DocumentNotStarted);
 				}
-				else if (DataBoundItem.Divisions[divisionIndex].SegmentStatistics.TranslationStatus == TranslationDocumentStatus.InProgress)
+				else if (DataBoundItem.Divisions[divisionIndex].SegmentStatistics.TranslationStatus == TranslationDocumentStatusProvider.Confirmed)
 				{
 					return ImageProvider.GetImage(ImageName.DocumentInProgress);
 				}
-				else if (DataBoundItem.Divisions[divisionIndex].SegmentStatistics.TranslationStatus == TranslationDocumentStatus.Complete)
+				else if (DataBoundItem.Divisions[divisionIndex].SegmentStatistics.TranslationStatus == TranslationDocumentStatusProvider.Proofread)
 				{
 					return ImageProvider.GetImage(ImageName.DocumentComplete);
 				}
@@ -58,21 +65,21 @@ namespace RentaZo.Project
 			{
 				// Only the statuses listed here have an icon. Any other WorkflowStatus value
 				// throws when the cell is read.
-				if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.Created)
+				if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.Unknown)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentCreated); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.Assigned)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.TrNotStarted)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentAssigned); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.WorkInProgress)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.TrInProgress)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentWorkInProgress); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.WorkCommitted)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R1NotStarted)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentWorkCommitted); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.Reviewer1Assigned)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R1NotStarted)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1Assigned); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.Reviewer1WorkInProgress)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R1InProgress)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkInProgress); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.Reviewer1WorkCommitted)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2NotStarted)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer1WorkCommitted); }
-				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == DocumentWorkflowStatus.Reviewer2Assigned)
+				else if (DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus == WorkflowStatuses.R2NotStarted)
 				{ return ImageProvider.GetImage(ImageName.WorkflowDocumentReviewer2Assigned); }
 				else
 				{ throw new InvalidOperationException("Forgotten workflow status: " + DataBoundItem.Divisions[divisionIndex].WorkflowInfo.WorkflowStatus.ToString()); }
@@ -98,9 +105,9 @@ namespace RentaZo.Project
 				// The (int) casts truncate rather than round, so 99.9 is shown as "99%". Any mode
 				// other than WordCount or WordRate falls back to character percentages here
 				// instead of throwing.
-				if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.WordCount)
+				if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BaseOnSegments)
 				{ return string.Format("{0}% / {1}%", (int)DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentCompletedSegments, (int)DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentProofreadSegments); }
-				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.WordRate)
+				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BasedOnWords)
 				{ return string.Format("{0}% / {1}%", (int)DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentCompletedWords, (int)DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentProofreadWords); }
 				else
 				{ return string.Format("{0}% / {1}%", (int)DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentCompletedChars, (int)DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentProofreadChars); }
@@ -112,7 +119,7 @@ namespace RentaZo.Project
 			// Each role's assignment icon comes from the same Assignments list, keyed by that
 			// role's Assigned status: Assigned here, Reviewer1Assigned and Reviewer2Assigned for
 			// the reviewers.
-			get { return GetDocumentAssignmentStatus(DataBoundItem.Divisions[divisionIndex].WorkflowInfo.Assignments, DocumentWorkflowStatus.Assigned); }
+			get { return GetDocumentAssignmentStatus(DataBoundItem.Divisions[divisionIndex].WorkflowInfo.Assignments, DocumentAssignmentRoles.Translator); }
 		}
 
 		public override string Translator
@@ -136,7 +143,7 @@ namespace RentaZo.Project
 
 		public override Image Reviewer1AssignmentStatus
 		{
-			get { return GetDocumentAssignmentStatus(DataBoundItem.Divisions[divisionIndex].WorkflowInfo.Assignments, DocumentWorkflowStatus.Reviewer1Assigned); }
+			get { return GetDocumentAssignmentStatus(DataBoundItem.Divisions[divisionIndex].WorkflowInfo.Assignments, DocumentAssignmentRoles.Reviewer1); }
 		}
 
 		public override string Reviewer1
@@ -157,7 +164,7 @@ namespace RentaZo.Project
 
 		public override Image Reviewer2AssignmentStatus
 		{
-			get { return GetDocumentAssignmentStatus(DataBoundItem.Divisions[divisionIndex].WorkflowInfo.Assignments, DocumentWorkflowStatus.Reviewer2Assigned); }
+			get { return GetDocumentAssignmentStatus(DataBoundItem.Divisions[divisionIndex].WorkflowInfo.Assignments, DocumentAssignmentRoles.Reviewer2); }
 		}
 
 		public override string Reviewer2
@@ -202,11 +209,11 @@ namespace RentaZo.Project
 			{
 				// Unlike StatusPercent, a mode outside the three listed throws instead of falling
 				// back to characters. ProofreadPercent follows the same rule.
-				if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.WordCount)
+				if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BaseOnSegments)
 				{ return DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentCompletedSegments; }
-				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.WordRate)
+				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BasedOnWords)
 				{ return DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentCompletedWords; }
-				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.CharacterCount)
+				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BasedOnChars)
 				{ return DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentCompletedChars; }
 				else
 				{ throw new ApplicationException("Unexpected calculation mode"); }
@@ -217,11 +224,11 @@ namespace RentaZo.Project
 		{
 			get
 			{
-				if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.WordCount)
+				if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BaseOnSegments)
 				{ return DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentProofreadSegments; }
-				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.WordRate)
+				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BasedOnWords)
 				{ return DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentProofreadWords; }
-				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.CharacterCount)
+				else if (Controls.Application.UserSettings.UserApplicationData.Instance.ProgressCalculationMode == UserSettings.ProgressCalculationMode.BasedOnChars)
 				{ return DataBoundItem.Divisions[divisionIndex].SegmentStatistics.PercentProofreadChars; }
 				else
 				{ throw new ApplicationException("Unexpected calculation mode"); }

@@ -17,11 +17,19 @@ namespace RentaZo.Project
 		/// </summary>
 		public static int GetErrorCountOfDocument(this SqlCeStorageService storageService, ProjectTranslationDocumentInfo docInfo)
 		{
+			int warnings;
+			return GetErrorCountOfDocument(storageService, docInfo, out warnings);
+		}
+
+		/// <summary>The same, with the number of warnings not ignored on those rows.</summary>
+		public static int GetErrorCountOfDocument(this SqlCeStorageService storageService, ProjectTranslationDocumentInfo docInfo, out int warnings)
+		{
 			DocumentInfo info = docInfo.DocumentInfo;
 			ViewMemberDocumentContainer viewMembers = info.IsView
 				? new ViewMemberDocumentContainer(info.ViewInfo.MemberDocuments.Select(g => storageService.LoadDocumentProperties(g)).ToArray())
 				: null;
 			TranslationDocumentCore document = storageService.LoadDocument(info, viewMembers);
+			warnings = document.Rows.Sum(row => row.Decoration.CountWarningsNotIgnored());
 			return document.Rows.Sum(row => row.Decoration.ErrorCount);
 		}
 	}

@@ -99,6 +99,21 @@ namespace RentaZo.Project
 			}
 		}
 
+		/// <summary>
+		/// Whether the user may deliver every selected document of a local copy of an online project (written from
+		/// ProjectTranslationsControl): the project manager may; anyone else only documents assigned to them.
+		/// </summary>
+		public bool UserCanDeliverAllOnlineDocs()
+		{
+			return document.UserIsPMInOnlineProject || (SelectedTranslationDocuments ?? new ProjectTranslationDocumentInfo[0])
+				.All(d => document.GetDocumentAssignmentRole(d.DocumentGuid, true) != RentaZo.CoreStructures.DocumentAssignmentRoles.NotDefined);
+		}
+
+		/// <summary>The list edits no cells: nothing to commit (ProjectTranslationsControl.ForceEndEdit).</summary>
+		public void ForceEndEdit()
+		{
+		}
+
 		/// <summary>Refreshes the list when its page is shown (ProjectTranslationsControl.UpdateOnShown).</summary>
 		public void UpdateOnShown()
 		{

@@ -68,6 +68,9 @@ namespace RentaZo.TranslationEnvironment
         // 120's older project list (ManageProjectsControl): a local project made from a TM export, which may be published like
         // a local one, and a server project from an incompatible older server, which cannot be opened (own values, numbered after the last).
         TmJson = 32,
-        OldServerBadVersion = 33
+        OldServerBadVersion = 33,
+        // 120's older translations page (ProjectTranslationsControl): a freelance project, whose delivered handoff documents
+        // it asks about before sending to the content source (own value, numbered after the last).
+        Freelance = 34
     }
 }

@@ -40,6 +40,43 @@ namespace RentaZo.Networking.Common.ServerProject
         /// <summary>The delivery deadline of the handoff (null: none); like HandoffRole, the handoff package holds it (ServerProjectHandoffPackageDetails.DueDate).</summary>
         public DateTime? HandoffDeadline { get; set; }
 
+        /// <summary>
+        /// The older server document grid's in-place editing (120's ServerTranslationDocDataSourceManager): sets the
+        /// role's single user (null: unassigned), keeping its deadline; true when the assignment changed.
+        /// </summary>
+        public bool SetTranslatorAndRelatedFields(Guid? userGuid, string userName) => setUser(DocumentAssignmentRoles.Translator, userGuid, userName);
+        public bool SetReviewer1AndRelatedFields(Guid? userGuid, string userName) => setUser(DocumentAssignmentRoles.Reviewer1, userGuid, userName);
+        public bool SetReviewer2AndRelatedFields(Guid? userGuid, string userName) => setUser(DocumentAssignmentRoles.Reviewer2, userGuid, userName);
+
+        /// <summary>Sets the deadline of each role named in the flags that has an assignment; true when one changed.</summary>
+        public bool SetDeadline(DeadlinesFlags roles, DateTime deadline)
+        {
+            bool changed = false;
+            foreach (var role in new[] { (DeadlinesFlags.Translator, DocumentAssignmentRoles.Translator), (DeadlinesFlags.Reviewer1, DocumentAssignmentRoles.Reviewer1), (DeadlinesFlags.Reviewer2, DocumentAssignmentRoles.Reviewer2) })
+            {
+                DocumentAssignmentInfo assignment = (roles & role.Item1) != 0 ? Assignments[role.Item2] : null;
+                if (assignment != null && assignment.Deadline != deadline)
+                {
+                    assignment.Deadline = deadline;
+                    changed = true;
+                }
+            }
+            return changed;
+        }
+
+        private bool setUser(ushort roleId, Guid? userGuid, string userName)
+        {
+            DocumentAssignmentInfo old = Assignments[roleId];
+            if (old?.AssignedUserGuid == userGuid && (old != null || userGuid == null)) return false;
+            DocumentAssignmentInfo assignment = userGuid == null
+                ? new NoUserAssignmentInfo()
+                : (DocumentAssignmentInfo)new SingleUserRoleAssignmentDetailsInfo { User = new UserHeaderInfo { UserGuid = userGuid.Value, UserName = userName } };
+            assignment.RoleId = roleId;
+            if (old != null) assignment.Deadline = old.Deadline;
+            Assignments[roleId] = assignment;
+            return true;
+        }
+
         private string userName(ushort roleId) => (Assignments?[roleId] as SingleUserRoleAssignmentDetailsInfo)?.User?.UserName;
 
         public DocumentWorkflowInfo2(DocumentAssignmentInfoCollection2 assignments, SubvendorTaskCollection subvendorTasks)

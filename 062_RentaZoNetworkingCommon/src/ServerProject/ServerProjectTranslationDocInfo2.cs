@@ -75,6 +75,12 @@ namespace RentaZo.Networking.Common.ServerProject
         /// <summary>The package the document is shown under: the server's one, else the one the client made up.</summary>
         public Guid? PackageId => OriginalPackageId ?? ArtificialPackageId;
 
+        /// <summary>The whole document's group assignment as the older server document grid shows and sets it (null: none).</summary>
+        public DocumentGroupAssignmentDetailsInfo GroupAssignment { get; set; }
+
+        /// <summary>The name the older server model showed for a role assigned to several users (the grid skips it as a user name).</summary>
+        public static string LocalizedMultipleUserName => RentaZo.Common.RentaZoResourceManager.Instance.GetString("MultipleUserAssignment.UserName"); // read when asked: the type's other statics must not need the string tables
+
         /// <summary>The document's path relative to the project's common source folder (set by CalculateAndSetQualifiedName).</summary>
         public string QualifiedName { get; private set; }
 
