@@ -1,4 +1,6 @@
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 using System;
+using Bridarix.Utils;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;

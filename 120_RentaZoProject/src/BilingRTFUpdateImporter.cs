@@ -1,3 +1,4 @@
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -62,7 +63,7 @@ namespace RentaZo.Project
         public override void Prepare()
         {
             IDocumentConverterSupportsUpdateDoc source = 
-                new DocumentConverterFactory().GetConverterByFilterName("RentaZo.DocConverters.MSWord.MSWordConverter") as IDocumentConverterSupportsUpdateDoc;
+                DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.MSWord.MSWordConverter") as IDocumentConverterSupportsUpdateDoc;
             if (null == source)
             {
                 throw new ApplicationException("MSWord filter was not found, or has the wrong version.");
@@ -87,10 +88,10 @@ namespace RentaZo.Project
             return true;
         }
 
-        public override void FoundMatchingDocument(RentaZo.Common.Interfaces.IDocumentInfo tdi, LanguagePair currentLanguagePair)
+        public override void FoundMatchingDocument(RentaZo.CoreStructures.IDocumentInfo tdi, LanguagePair currentLanguagePair)
         {
             IMSWordConverterConfiguration getbackDocConverterConfig = 
-                new DocumentConverterFactory().GetConverterByFilterName("RentaZo.DocConverters.MSWord.MSWordConverter").GetDefaultConfiguration() as IMSWordConverterConfiguration;
+                DocumentConverterFactory.GetConverterByFilterName("RentaZo.DocConverters.MSWord.MSWordConverter").GetDefaultConfiguration() as IMSWordConverterConfiguration;
             // The Word converter is told the origin was not bilingual unless the matched document
             // came from the Trados bilingual RTF or the Word filter itself. This includes any
             // match that is not a TranslationDocInfo.
@@ -110,7 +111,7 @@ namespace RentaZo.Project
                     TranslationDocImportController aImportController = new TranslationDocImportController(null, progressForm,
                         TranslationDocImportControllerBase.ImportModeEnum.FROM_FILES,
                         projectDocument,
-                        currentLanguagePair.Target.ShortName,
+                        currentLanguagePair.Target.LangCode,
                         new string[] { fileName },
                         new string[] { "RentaZo.DocConverters.MSWord.MSWordConverter" },
                         new object[] { getbackDocConverterConfig });
@@ -125,7 +126,7 @@ namespace RentaZo.Project
                     ServerProjectTranslationDocImportContoller aServerProjectImportController = new ServerProjectTranslationDocImportContoller(null,
                         ServerProjectTranslationDocImportContoller.ImportModeEnumSP.FROM_FILES,
                         serverProjectDocument, serverProjectDetailedInfo,
-                        currentLanguagePair.Target.ShortName, progressForm,
+                        currentLanguagePair.Target.LangCode, progressForm,
                         new string[] { fileName },
                         new string[] { "RentaZo.DocConverters.MSWord.MSWordConverter" },
                         new object[] { getbackDocConverterConfig },

@@ -1,4 +1,5 @@
 using System;
+using Bridarix.Utils;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
@@ -18,6 +19,7 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Security;
 using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Checksum;
 using RentaZo.Activator.Common;
 
 namespace RentaZo.Project {
@@ -133,7 +135,7 @@ namespace RentaZo.Project {
 
                     ZipEntry xmlZE = new ZipEntry("projectfile");
                     xmlZE.DateTime = DateTime.Now;
-                    xmlZE.Comment = RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(true).Major.ToString() + "." + RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(true).Minor.ToString() + "." + RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(true).Build.ToString();
+                    xmlZE.Comment = RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion().Major.ToString() + "." + RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion().Minor.ToString() + "." + RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion().Build.ToString();
                     xmlZE.Size = data.Length;
                     ms.Close();
 
@@ -474,7 +476,7 @@ namespace RentaZo.Project {
                     zipfile.PutNextEntry(fileNamesZE);
                     zipfile.Write(data, 0, data.Length);
 
-                    RentaZoVersion version = RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(false);
+                    RentaZoVersion version = RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion();
                     ZipEntry infoFileNameZE = new ZipEntry("RentaZo." + version.Major.ToString() + "." + version.Minor.ToString() + "." + version.Build.ToString());
                     zipfile.PutNextEntry(infoFileNameZE);
                 

@@ -17,6 +17,8 @@ namespace RentaZo.Networking.Common.ServerProject
 	public class PretranslateOptions
 	{
 		public PreTranslateAcceptance Acceptance;
+		// Incremental keeps existing translations, Destructive overwrites them (160's SAPreTranslateController sets it from its form).
+		public PreTranslateMode Mode;
 		public bool OnlyUnambiguousMatches;
 		public FragAssSettings FragmentAssemblySettings;
 		public List<ImmersiveNumberSettings> NumberRecognizerSettings;

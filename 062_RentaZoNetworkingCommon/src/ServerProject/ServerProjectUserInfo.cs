@@ -55,6 +55,8 @@ namespace RentaZo.Networking.Common.ServerProject
         public string FullName { get => userFullName; set => userFullName = value; }
         public bool Disabled { get => disabled; set => disabled = value; }
         public ServerProjectRoles ProjectRoles { get => projectRoles; set { projectRoles = value; setPropertyChanged(nameof(ProjectRoles)); } }
+        /// <summary>The project roles as a number (160's ProjectUserManagementControl binds its role column to it).</summary>
+        public int ProjectRoleId { get => (int)projectRoles; set => ProjectRoles = (ServerProjectRoles)value; }
         public bool PermForLicense { get => permForLicense; set { permForLicense = value; setPropertyChanged(nameof(PermForLicense)); } }
         public ServerProjectUserAssignmentType AssignmentType { get => assignmentType; set => assignmentType = value; }
         public UserPackageWorkflowType PackageWorkflowType { get => packageWorkflowType; set => packageWorkflowType = value; }

@@ -38,6 +38,25 @@ namespace RentaZo.Controls.GUIChangeTracking
 
         public static readonly GuiEventSource<ConcordanceHitSelectionChangedEventArgs> ConcordanceHitSelectionChanged =
             new GuiEventSource<ConcordanceHitSelectionChangedEventArgs>();
+
+        // 160's LanguageTerminalConfigurationControl raises it when a server's link to Language Terminal changes.
+        public static readonly GuiEventSource<LTConnectionStateChangeEventArgs> ServerLTConnectionStateChanged =
+            new GuiEventSource<LTConnectionStateChangeEventArgs>();
+    }
+
+    /// <summary>
+    /// A server's Language Terminal link changed: whether it is now connected, and the server.
+    /// </summary>
+    public class LTConnectionStateChangeEventArgs : EventArgs
+    {
+        public readonly bool IsConnected;
+        public readonly string ServerUrl;
+
+        public LTConnectionStateChangeEventArgs(bool isConnected, string serverUrl)
+        {
+            this.IsConnected = isConnected;
+            this.ServerUrl = serverUrl;
+        }
     }
 
     public class ConcordanceFormVisibleChangedEventArgs : EventArgs

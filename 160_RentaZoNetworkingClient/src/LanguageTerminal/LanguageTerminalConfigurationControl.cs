@@ -9,6 +9,7 @@ using System.Windows.Forms.Integration;
 using Bridarix.Utils;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
+using RentaZo.Common.Job;
 using RentaZo.Common.LanguageTerminal;
 using RentaZo.Common.WCFCommunication;
 using RentaZo.Controls;
@@ -17,9 +18,8 @@ using RentaZo.Controls.Job;
 using RentaZo.Controls.LanguageTerminal;
 using RentaZo.Controls.WPF.Common.Status;
 using RentaZo.Networking.Common.LanguageTerminal;
-using RentaZo.Networking.Common.LanguageTerminal.Common;
 using RentaZo.Networking.Common.LanguageTerminal.Data;
-using RentaZo.Networking.Common.LanguageTerminal.Exceptions;
+using static RentaZo.Networking.Common.LanguageTerminal.Exceptions;
 using RentaZo.Security;
 using RentaZo.Utils.Gui;
 using RentaZo.Utils.Gui.CommonControls;
@@ -200,8 +200,8 @@ namespace RentaZo.Networking.Client.LanguageTerminal
       this.lblDefaultUnit.Text = string.Format(RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.ProjectSettings.DefaultUnit"), defaultUnitString);
       // The weights row is meaningful only for the two weighted units and is hidden for plain
       // character or word counts.
-      if (settings.DefaultUnit == Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedChars ||
-          settings.DefaultUnit == Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedWords)
+      if (settings.DefaultUnit == Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedCharacterCount ||
+          settings.DefaultUnit == Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedWordCount)
       {
         this.weightsRow.Visible = true;
         this.lblWeights.Text = this.getWeightedCountsLocalizedString(settings.WeightConfig);
@@ -217,13 +217,13 @@ namespace RentaZo.Networking.Client.LanguageTerminal
     {
       switch (defaultUnit)
       {
-        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.Char:
+        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.TotalCharacterCount:
           return RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.ProjectSettings.Units.TotalCharacters");
-        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.Word:
+        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.TotalWordCount:
           return RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.ProjectSettings.Units.TotalWords");
-        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedChars:
+        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedCharacterCount:
           return RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.ProjectSettings.Units.WeightedCharacters");
-        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedWords:
+        case Networking.Common.LanguageTerminal.UC3.UC3DefaultUnit.WeightedWordCount:
           return RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.ProjectSettings.Units.WeightedWords");
         // Any value outside the four known units throws, which also aborts
         // setDefaultUnitSettingsLabels.
@@ -259,9 +259,9 @@ namespace RentaZo.Networking.Client.LanguageTerminal
     private string getLinguistThroughputLocalizedString(LTDailyThroughput[] linguistThroughput, string defaultUnitLocalizedString)
     {
       return string.Format(RentaZoResourceManager.Instance.GetString("Project.LanguageTerminal.ProjectSettings.LinguistThroughput"),
-        linguistThroughput.Single(throughput => (int)throughput.Activity == (int)LTActivity.Translation).Amount,
-        linguistThroughput.Single(throughput => (int)throughput.Activity == (int)LTActivity.Review1).Amount,
-        linguistThroughput.Single(throughput => (int)throughput.Activity == (int)LTActivity.Review2).Amount,
+        linguistThroughput.Single(throughput => (int)throughput.Activity == (int)RentaZo.Networking.Common.LanguageTerminal.UC3.UC3ProjectActivities.Translator).Amount,
+        linguistThroughput.Single(throughput => (int)throughput.Activity == (int)RentaZo.Networking.Common.LanguageTerminal.UC3.UC3ProjectActivities.Reviewer1).Amount,
+        linguistThroughput.Single(throughput => (int)throughput.Activity == (int)RentaZo.Networking.Common.LanguageTerminal.UC3.UC3ProjectActivities.Reviewer2).Amount,
         defaultUnitLocalizedString);
     }
 
@@ -293,7 +293,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal
           this.lblBrokenHelp.Visible = false;
           this.lblConnectedHelp.Visible = false;
           break;
-        case LTConnectionState.Registered:
+        case LTConnectionState.Connected:
           this.labRegStatus.Text = connStatusRegisteredText;
           this.labRegStatus.ForeColor = SystemColors.ControlText;
           this.pnAccount.Visible = true;
@@ -315,14 +315,14 @@ namespace RentaZo.Networking.Client.LanguageTerminal
           // throws.
           switch (ltState.LastSynchUsersResult)
           {
-            case SynchLTUsersResult.NotExecuted:
+            case SynchLTUsersResult.Never:
               this.labLastSynchSuccessful.Visible = this.lnkLastSynchFailed.Visible = false;
               break;
-            case SynchLTUsersResult.Successful:
+            case SynchLTUsersResult.Success:
               this.labLastSynchSuccessful.Visible = true;
               this.lnkLastSynchFailed.Visible = false;
               break;
-            case SynchLTUsersResult.NotSuccessful:
+            case SynchLTUsersResult.Failed:
               this.labLastSynchSuccessful.Visible = false;
               this.lnkLastSynchFailed.Visible = true;
               break;
@@ -330,7 +330,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal
               throw new ArgumentOutOfRangeException("LastSynchUsersResult");
           }
           break;
-        case LTConnectionState.Broken:
+        case LTConnectionState.BrokenLost:
           this.labRegStatus.Text = connStatusBrokenText;
           this.labRegStatus.ForeColor = Color.Red;
           this.pnAccount.Visible = true;
@@ -348,14 +348,14 @@ namespace RentaZo.Networking.Client.LanguageTerminal
           this.lblBrokenHelp.Visible = true;
           switch (ltState.LastSynchUsersResult)
           {
-            case SynchLTUsersResult.NotExecuted:
+            case SynchLTUsersResult.Never:
               this.labLastSynchSuccessful.Visible = this.lnkLastSynchFailed.Visible = false;
               break;
-            case SynchLTUsersResult.Successful:
+            case SynchLTUsersResult.Success:
               this.labLastSynchSuccessful.Visible = true;
               this.lnkLastSynchFailed.Visible = false;
               break;
-            case SynchLTUsersResult.NotSuccessful:
+            case SynchLTUsersResult.Failed:
               this.labLastSynchSuccessful.Visible = false;
               this.lnkLastSynchFailed.Visible = true;
               break;
@@ -374,7 +374,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal
       {
         // The flag is true only for Registered, so listeners see Broken and NotRegistered alike as
         // not linked.
-        GuiEventSources.ServerLTConnectionStateChanged.Raise(new LTConnectionStateChangeEventArgs(ltState.ConnectionState == LTConnectionState.Registered, this.ServerURL));
+        GuiEventSources.ServerLTConnectionStateChanged.Raise(new LTConnectionStateChangeEventArgs(ltState.ConnectionState == LTConnectionState.Connected, this.ServerURL));
       }
       this.lastLTConnectionState = ltState.ConnectionState;
     }
@@ -408,7 +408,15 @@ namespace RentaZo.Networking.Client.LanguageTerminal
 
     private void lnkOpenProfileInLT_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      LTHelper.OpenLTPage(LTPageUrls.UserProfile, this.ServerURL, (Control) this);
+      this.openLTPage(AuthenticatedLink.Profile);
+    }
+
+    /// <summary>
+    /// Opens a signed-in page of the server's Language Terminal account in the browser; the server gives its link.
+    /// </summary>
+    private void openLTPage(AuthenticatedLink link)
+    {
+      System.Diagnostics.Process.Start(this.serverLTManagerClient.GetAuthenticatedLink(new GetAuthenticatedLinkRequest(link)).Url);
     }
 
     private void lnkNewAccount_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -454,7 +462,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal
       // The local state is set to Registered as soon as RestoreConnection returns without
       // throwing. An exception from it propagates to the caller.
       RemotingObjectFactory.GetServerLTManager(this.ServerURL).RestoreConnection();
-      this.stateMonitor.CurrentState.ConnectionState = LTConnectionState.Registered;
+      this.stateMonitor.CurrentState.ConnectionState = LTConnectionState.Connected;
       this.updateDefaultUnitSettings(this.stateMonitor.CurrentState.ConnectionState);
       this.updateUISafe(this.stateMonitor.CurrentState);
     }
@@ -476,9 +484,9 @@ namespace RentaZo.Networking.Client.LanguageTerminal
           RegisterQuaroRexResponse response = this.serverLTManagerClient.RegisterQuaroRex(new RegisterQuaroRexRequest(this.userName, this.getEncryptedLTPassword()));
           switch (response.Result)
           {
-            case RegisterQuaroRexResult.Successful:
+            case RegisterQuaroRexResult.Success:
               this.txtLTUserName.Text = this.userName;
-              this.stateMonitor.CurrentState.ConnectionState = LTConnectionState.Registered;
+              this.stateMonitor.CurrentState.ConnectionState = LTConnectionState.Connected;
               this.updateDefaultUnitSettings(this.stateMonitor.CurrentState.ConnectionState);
               this.updateUISafe(this.stateMonitor.CurrentState);
               // The weights warning comes after the UI has been redrawn as Registered.
@@ -489,13 +497,13 @@ namespace RentaZo.Networking.Client.LanguageTerminal
               }
 
               break;
-            case RegisterQuaroRexResult.LoginFailed:
+            case RegisterQuaroRexResult.InvalidCredential:
               MessageBox.Show((IWin32Window) this, RentaZoResourceManager.Instance.GetString("RentaZo.Networking.Client.LanguageTerminal.LTConfigPage.RegisterServerLoginFailed.Message"), RentaZoResourceManager.Instance.GetString("RentaZo.Networking.Client.LanguageTerminal.LTConfigPage.RegisterServerLoginFailed.Header"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
               break;
             case RegisterQuaroRexResult.QuaroRexAlreadyRegistered:
               MessageBox.Show((IWin32Window) this, RentaZoResourceManager.Instance.GetString("RentaZo.Networking.Client.LanguageTerminal.LTConfigPage.RegisterServerQuaroRexAlreadyRegistered.Message"), RentaZoResourceManager.Instance.GetString("RentaZo.Networking.Client.LanguageTerminal.LTConfigPage.RegisterServerQuaroRexAlreadyRegistered.Header"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
               break;
-            case RegisterQuaroRexResult.UserAlreadyRegistered:
+            case RegisterQuaroRexResult.UserAlreadyRegisteredAnOtherQuaroRex:
               MessageBox.Show((IWin32Window) this, RentaZoResourceManager.Instance.GetString("RentaZo.Networking.Client.LanguageTerminal.LTConfigPage.RegisterServerUserAlreadyRegistered.Message"), RentaZoResourceManager.Instance.GetString("RentaZo.Networking.Client.LanguageTerminal.LTConfigPage.RegisterServerUserAlreadyRegistered.Header"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
               break;
             default:
@@ -569,7 +577,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal
             // call throws.
             this.txtLTUserName.Text = this.userName;
             this.serverLTManagerClient.TryUpdateAccount(new RegisterQuaroRexRequest(this.userName, this.getEncryptedLTPassword()));
-            this.stateMonitor.CurrentState.ConnectionState = LTConnectionState.Registered;
+            this.stateMonitor.CurrentState.ConnectionState = LTConnectionState.Connected;
             this.updateDefaultUnitSettings(this.stateMonitor.CurrentState.ConnectionState);
             this.updateUISafe(this.stateMonitor.CurrentState);
             break;
@@ -633,12 +641,12 @@ namespace RentaZo.Networking.Client.LanguageTerminal
 
     private void lnkWeightsDetails_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      saForm.NavigateToConfigPage("WeightedCounts");
+      (saForm as ServerAdministratorForm)?.SelectPage("WeightedCounts");
     }
 
     private void lnkEditInLT_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      LTHelper.OpenLTPage(LTPageUrls.ProjectSettings, this.ServerURL, this.ParentForm);
+      this.openLTPage(AuthenticatedLink.Project);
     }
 
     /// <summary>
@@ -647,7 +655,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal
     /// </summary>
     private async void updateWebAddress()
     {
-      if (this.stateMonitor.CurrentState.ConnectionState != LTConnectionState.Registered)
+      if (this.stateMonitor.CurrentState.ConnectionState != LTConnectionState.Connected)
       {
         return;
       }

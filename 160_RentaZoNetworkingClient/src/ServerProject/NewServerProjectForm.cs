@@ -170,10 +170,10 @@ namespace RentaZo.Networking.Client.ServerProject {
 			// introduced it and the auth check returns 1. When locked, the box shows the stored
 			// value in edit mode and is unchecked for a new project. When unlocked, it can only be
 			// chosen at creation.
-			if ( !(RentaZo.Security.ClientSessionManager.SAInstance.IsServerVersionMinimum( SPModificationController.onlineDocumentStorageIntroducedVersion, SAController.ServerAddress )) ) {
+			if ( !(RentaZo.Security.ClientSessionManager.Instance.IsServerVersionMinimum( SPModificationController.onlineDocumentStorageIntroducedVersion, SAController.ServerAddress )) ) {
 				this.tpProject_cbStoreDocumentsOnSever.Checked = editMode && projectInfo.ServerProjectInfo.IsOnlineDocumentProject;
 				this.tpProject_cbStoreDocumentsOnSever.Enabled = false;
-			} else if ( RentaZo.Common.ActivationHandler.GetServerAuthCode( 4600, SAController.ServerAddress ) != 1 ) {
+			} else if ( RentaZo.Common.Application.AuthCodeHandler.GetServerAuthCode( 4600, SAController.ServerAddress ) != 1 ) {
 				this.tpProject_cbStoreDocumentsOnSever.Checked = editMode && projectInfo.ServerProjectInfo.IsOnlineDocumentProject;
 				this.tpProject_cbStoreDocumentsOnSever.Enabled = false;
 			} else {
@@ -197,7 +197,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 			// An existing online project on a server failing the same auth check is still opened,
 			// with an informational notice only.
 			if ( editMode && projectInfo.ServerProjectInfo.IsOnlineDocumentProject 
-				&& RentaZo.Common.ActivationHandler.GetServerAuthCode( 4600, SAController.ServerAddress ) != 1 ) {
+				&& RentaZo.Common.Application.AuthCodeHandler.GetServerAuthCode( 4600, SAController.ServerAddress ) != 1 ) {
 				MessageBox.Show( this, RentaZoResourceManager.Instance.GetString( System.Reflection.Assembly.GetExecutingAssembly(), "ServerProject.SA.NoOnlineServerProjectLicense" ), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk );
 			}
 
@@ -425,7 +425,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 			this.languageControlTarget.Name = "languageControlTarget";
 			this.languageControlTarget.Size = new System.Drawing.Size(188, 24);
 			this.languageControlTarget.TabIndex = 5;
-			this.languageControlTarget.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControlTarget_SelectedLanguageChanged);
+			this.languageControlTarget.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControlTarget_SelectedLanguageChanged);
 			// 
 			// languageControlSource
 			// 
@@ -433,7 +433,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 			this.languageControlSource.Name = "languageControlSource";
 			this.languageControlSource.Size = new System.Drawing.Size(188, 24);
 			this.languageControlSource.TabIndex = 3;
-			this.languageControlSource.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControlSource_SelectedLanguageChanged);
+			this.languageControlSource.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControlSource_SelectedLanguageChanged);
 			// 
 			// textDomain
 			// 
@@ -930,9 +930,9 @@ namespace RentaZo.Networking.Client.ServerProject {
 			// servers the user is asked once, and break stops after the first unassigned document
 			// is accepted.
 			if ( !editMode || this.projectInfo.TranslationDocsIsSet ) {
-				foreach ( ServerProjectTranslationDocInfo docInfo in projectInfo.ServerProjectTranslationDocs ) {
+				foreach ( OldServerProjectTranslationDocInfo docInfo in projectInfo.Documents ) {
 					if ( docInfo.AssignedUser == Sid.Empty ) {
-						if ( !RentaZo.Security.ClientSessionManager.SAInstance.IsServerVersionMinimum( SPModificationController.onlineDocumentStorageIntroducedVersion, SAController.ServerAddress ) ) {
+						if ( !RentaZo.Security.ClientSessionManager.Instance.IsServerVersionMinimum( SPModificationController.onlineDocumentStorageIntroducedVersion, SAController.ServerAddress ) ) {
 							MessageBox.Show( RentaZoResourceManager.Instance.GetString( System.Reflection.Assembly.GetExecutingAssembly(),
 								"ServerProject.NoDocumentAssigned" ) );
 							return;
@@ -1015,7 +1015,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 		private LanguagePair LanguagePair {
 			get {
 				if ( this.languageControlSource.SelectedLanguage != null && this.languageControlTarget.SelectedLanguage != null 
-					&& this.languageControlSource.SelectedLanguage.ShortName != this.languageControlTarget.SelectedLanguage.ShortName ) {
+					&& this.languageControlSource.SelectedLanguage.LangCode != this.languageControlTarget.SelectedLanguage.LangCode ) {
 					return new LanguagePair( this.languageControlSource.SelectedLanguage, this.languageControlTarget.SelectedLanguage );
 				} else {
 					return null;
@@ -1040,12 +1040,12 @@ namespace RentaZo.Networking.Client.ServerProject {
 			}
 		}
 
-		private void languageControlSource_SelectedLanguageChanged(object sender, RentaZo.Common.Language newLanguage) {
+		private void languageControlSource_SelectedLanguageChanged(object sender, RentaZo.Languages.Language newLanguage) {
 			validateEnteredData();
 			onChanged( this, null );
 		}
 
-		private void languageControlTarget_SelectedLanguageChanged(object sender, Language newLanguage) {
+		private void languageControlTarget_SelectedLanguageChanged(object sender, RentaZo.Languages.Language newLanguage) {
 			validateEnteredData();
 			onChanged( this, null );
 		}
@@ -1055,7 +1055,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 			// put back at its old position.
 			int selectionStart = this.textProjectName.SelectionStart;
 			if ( selectionStart >= 0 ) {
-				textProjectName.Text = RentaZo.Common.TextTools.RemoveInvalidChars( textProjectName.Text );
+				textProjectName.Text = Bridarix.Utils.TextTools.RemoveInvalidChars( textProjectName.Text );
 				textProjectName.SelectionStart = selectionStart;
 			}
 			validateEnteredData();
@@ -1106,22 +1106,22 @@ namespace RentaZo.Networking.Client.ServerProject {
 			// nothing.
 			switch ( this.tabControl.SelectedIndex ) {
 				case 0:
-					HelpHelper.ShowHelp( helpFileName ,"en_1810_newserverprojectwizard.html");
+					RentaZo.Controls.HelpHelper.ShowHelp( helpFileName ,"en_1810_newserverprojectwizard.html");
 					break;
 				case 1:
-					HelpHelper.ShowHelp( helpFileName ,"en_1811_users.html");
+					RentaZo.Controls.HelpHelper.ShowHelp( helpFileName ,"en_1811_users.html");
 					break;
 				case 2:
-					HelpHelper.ShowHelp( helpFileName ,"en_1812_servertranslationdocuments.html");
+					RentaZo.Controls.HelpHelper.ShowHelp( helpFileName ,"en_1812_servertranslationdocuments.html");
 					break;
 				case 3:
-					HelpHelper.ShowHelp( helpFileName ,"en_1813_servertranslationmemories.html");
+					RentaZo.Controls.HelpHelper.ShowHelp( helpFileName ,"en_1813_servertranslationmemories.html");
 					break;
 				case 4:
-					HelpHelper.ShowHelp( helpFileName ,"en_1814_servertermbases.html");
+					RentaZo.Controls.HelpHelper.ShowHelp( helpFileName ,"en_1814_servertermbases.html");
 					break;
 				case 5:
-					HelpHelper.ShowHelp(helpFileName, "en_1815_forum.html");
+					RentaZo.Controls.HelpHelper.ShowHelp(helpFileName, "en_1815_forum.html");
 					break;
 			}
 		}

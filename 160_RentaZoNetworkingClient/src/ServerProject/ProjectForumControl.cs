@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Collections.Generic;
 using RentaZo.Networking.Common.ChatForum;
+using RentaZo.Networking.Common.Forum;
+using IForumServer = RentaZo.Networking.Common.ChatForum.IForumServer;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Client.ChatForum;
@@ -69,7 +71,7 @@ namespace RentaZo.Networking.Client.ServerProject
             alreadyInitialized = true;
 
             // Init cbNotifyPMIfDocStatusChanges and cbNotifyPMIfProjectStatusChanges
-            if (ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZo.Activator.Common.RentaZoVersion(3, 2, 0), SAController.ServerAddress))
+            if (ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZo.Activator.Common.RentaZoVersion(3, 2, 0), SAController.ServerAddress))
             {
                 // Notification settings exist only on servers from 3.2.0 on; on older servers both
                 // boxes stay unchecked and disabled.
@@ -97,7 +99,7 @@ namespace RentaZo.Networking.Client.ServerProject
             }
            
             //Init cbEnableComm
-            if (ActivationHandler.GetServerAuthCode(4000, SAController.ServerAddress) == 0)
+            if (RentaZo.Common.Application.AuthCodeHandler.GetServerAuthCode(4000, SAController.ServerAddress) == 0)
             {
                 //'ChatForum' feature is not available, disable our option
                 cbEnableComm.Enabled = cbEnableComm.Checked = false;
@@ -138,7 +140,7 @@ namespace RentaZo.Networking.Client.ServerProject
 
         private void buttonCreateNew_Click_1(object sender, EventArgs e)
         {
-            NewForumForm dialog = new NewForumForm();
+            NewForumForm dialog = new NewForumForm(SAController.ServerAddress);
             if (dialog.ShowDialog() != DialogResult.OK)
                 return;
 

@@ -3,13 +3,18 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.ComponentModel.Design;
+using System.Linq;
 
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Application;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
+using RentaZo.Termbase.GUI;
 using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Networking.Common;
+using RentaZo.Common.ResFx;
+using RentaZo.Languages;
 
 namespace RentaZo.Networking.Client.ServerProject {
 	[RentaZoLocalized]
@@ -25,6 +30,12 @@ namespace RentaZo.Networking.Client.ServerProject {
 		private IServerProjectManager serverProjectManager = null;
 		private bool editMode;
 		private System.Windows.Forms.LinkLabel lblCreatePublishAddNew;
+
+		// The project's term bases: the current contract holds them as an array (TBs, null until set).
+		private HeavyResourceInfo[] projectTBs {
+			get { return this.projectDetailedInfo.TBs ?? new HeavyResourceInfo[0]; }
+			set { this.projectDetailedInfo.TBs = value; }
+		}
 
 		public ProjectTBManagementControl() {
 			// This call is required by the Windows.Forms Designer.
@@ -237,16 +248,16 @@ namespace RentaZo.Networking.Client.ServerProject {
 				return;
 			}
 			TBProjectInfoCollection projectTBProjectInfos = new TBProjectInfoCollection();
-			foreach (RentaZo.Networking.Common.Termbase.TBInfo info in this.projectDetailedInfo.ServerProjectTBs) {
+			foreach (HeavyResourceInfo info in this.projectTBs) {
 				// Project entries whose term base is not in the filtered server list are skipped
 				// only in the view; they stay in ServerProjectTBs and are still saved.
-				TBGlobalInfo globalInfo = registeredTBGlobalInfos[info.Guid, TBType.TB];
+				TBGlobalInfo globalInfo = registeredTBGlobalInfos[info.Guid, ResourceType.Remote];
 				if (globalInfo == null) {
 					continue;
 				}
 				// Project rows are rebuilt from the global info each time, with only the primary
 				// flag taken from the project entry.
-				TBProjectInfo projectInfo = TBProjectInfo.CreateNewBasedOnGlobalInfo(null, null, globalInfo);
+				TBProjectInfo projectInfo = TBProjectInfo.CreateNewBasedOnGlobalInfo(null, null, globalInfo, this.projectDetailedInfo.ServerProjectInfo.LanguagePair.Target.LangCode);
 				projectInfo.IsPrimary = info.IsPrimary;
 				projectTBProjectInfos.Add(projectInfo);
 			}
@@ -262,7 +273,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 			}
 
 			// A term base already in the project is refused, so one guid never appears twice.
-			foreach (RentaZo.Networking.Common.Termbase.TBInfo info in this.projectDetailedInfo.ServerProjectTBs) {
+			foreach (HeavyResourceInfo info in this.projectTBs) {
 				if (info.Guid == this.registeredTBGlobalInfoList.SelectedItem.Guid) {
 					string text = RentaZoResourceManager.Instance.GetString(System.Reflection.Assembly.GetExecutingAssembly(), "Termbase.TBAlreadyAdded.Text");
 					string captionText = RentaZoResourceManager.Instance.GetString(System.Reflection.Assembly.GetExecutingAssembly(), "Termbase.TBAlreadyAdded.Caption");
@@ -273,7 +284,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 
 			// The first term base added to an empty project becomes primary, so a project with
 			// term bases starts with exactly one primary.
-			this.projectDetailedInfo.ServerProjectTBs.Add(new RentaZo.Networking.Common.Termbase.TBInfo(this.registeredTBGlobalInfoList.SelectedItem.Guid, this.projectDetailedInfo.ServerProjectTBs.Count == 0));
+			this.projectTBs = this.projectTBs.Concat(new[] { new HeavyResourceInfo(this.registeredTBGlobalInfoList.SelectedItem.Guid, this.projectTBs.Length == 0, false, null) }).ToArray();
 			updateView();
 			onChanged();
 		}
@@ -288,10 +299,10 @@ namespace RentaZo.Networking.Client.ServerProject {
 			}
 			// Entries are removed by guid, so the project list never depends on the row order
 			// shown.
-			projectDetailedInfo.ServerProjectTBs.Remove(tb.Guid);
-			if (this.projectDetailedInfo.ServerProjectTBs.Count > 0) {
+			projectTBs = projectTBs.Where(info => info.Guid != tb.Guid).ToArray();
+			if (this.projectTBs.Length > 0) {
 				bool haveprimary = false;
-				foreach (RentaZo.Networking.Common.Termbase.TBInfo info in this.projectDetailedInfo.ServerProjectTBs) {
+				foreach (HeavyResourceInfo info in this.projectTBs) {
 					if (info.IsPrimary) {
 						haveprimary = true;
 						break;
@@ -301,7 +312,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 				if (!haveprimary) {
 					// Removing the primary would leave none, so the first remaining entry takes
 					// over; an empty list keeps no primary at all.
-					this.projectDetailedInfo.ServerProjectTBs[0].IsPrimary = true;
+					this.projectTBs[0].IsPrimary = true;
 				}
 			}
 			updateView();
@@ -397,14 +408,17 @@ namespace RentaZo.Networking.Client.ServerProject {
 
 		private void reloadTBsRegisteredOnServer() {
 			registeredTBGlobalInfos.Clear();
-			IServerTermbaseManager serverTBManager = (IServerTermbaseManager)RentaZo.Common.Remoting.RemotingClientHelper.Instance.GetObject(typeof(IServerTermbaseManager), SAController.ServerAddress, "ServerTermbaseManager");
-			TBProjectInfoCollection projectInfos = serverTBManager.GetProjectInfos();
+			// The server lists its term bases through TBFunctions (published or not, as the older
+			// per-project infos did).
+			TBServerInfos projectInfos = TBFunctions.ListRemoteTBs(SAController.ServerAddress, new HeavyResourceFilterInfo { OnlyPublished = false });
 			if (projectInfos != null) {
-				foreach (TBProjectInfo info in projectInfos) {
+				foreach (TBGlobalInfo info in projectInfos.GlobalInfos) {
 					// A term base is offered only if it covers both the source and the target
 					// major language of the project.
-					if (info.GlobalInfo.ContainsLazyLanguage(this.projectDetailedInfo.ServerProjectInfo.LanguagePair.Source.MajorLang) && info.GlobalInfo.ContainsLazyLanguage(this.projectDetailedInfo.ServerProjectInfo.LanguagePair.Target.MajorLang)) {
-						this.registeredTBGlobalInfos.Add(info.GlobalInfo);
+					if (info.ContainsLazyLanguage(this.projectDetailedInfo.ServerProjectInfo.LanguagePair.Source.MajorLang) && info.ContainsLazyLanguage(this.projectDetailedInfo.ServerProjectInfo.LanguagePair.Target.MajorLang)) {
+						// Marked as server term bases so the project list finds them by type.
+						info.Type = ResourceType.Remote;
+						this.registeredTBGlobalInfos.Add(info);
 					}
 				}
 			}
@@ -417,11 +431,8 @@ namespace RentaZo.Networking.Client.ServerProject {
             {
                 // In edit mode the project's term bases come from the server; otherwise the list
                 // supplied through Init is kept as is.
-                this.projectDetailedInfo.ServerProjectTBs = this.serverProjectManager.ListServerProjectTBs(this.projectDetailedInfo.ServerProjectInfo.Guid);
+                this.projectTBs = this.serverProjectManager.ListServerProjectTBs(this.projectDetailedInfo.ServerProjectInfo.Guid);
             }
-			// The list just loaded becomes the baseline, so only adds and removes made afterwards
-			// count as changes.
-			this.projectDetailedInfo.ServerProjectTBs.ResetChanges();
 
 			updateControlStates();
 			updateView();
@@ -433,24 +444,24 @@ namespace RentaZo.Networking.Client.ServerProject {
 
 		private void createPublishAndAddNew() {
 			IServerTermbaseManager termbaseManager = (IServerTermbaseManager)RentaZo.Common.Remoting.RemotingClientHelper.Instance.GetObject(typeof(IServerTermbaseManager), SAController.ServerAddress, "ServerTermbaseManager");
-			TBGlobalInfo tbInfo = new TBGlobalInfo(TBType.TB, "", "", "", this.projectDetailedInfo.ServerProjectInfo.Domain, this.projectDetailedInfo.ServerProjectInfo.Subject, "", RentaZo.Common.Application.UserApplicationData.Instance.UserName, this.projectDetailedInfo.ServerProjectInfo.ClientID, this.projectDetailedInfo.ServerProjectInfo.ProjectID, false, false, true, false);
+			TBGlobalInfo tbInfo = new TBGlobalInfo(ResourceType.Remote, "", "", "", this.projectDetailedInfo.ServerProjectInfo.Domain, this.projectDetailedInfo.ServerProjectInfo.Subject, "", RentaZo.Common.Application.UserApplicationData.Instance.UserName, this.projectDetailedInfo.ServerProjectInfo.ClientID, this.projectDetailedInfo.ServerProjectInfo.ProjectID, false, false, true, false);
 			TBCreateForm tbCreateForm = new TBCreateForm();
 			tbCreateForm.LocalMode = false;
 			// Cancelling the dialog returns before anything is created on the server; on OK the
 			// same tbInfo object is what gets sent to CreateAndAddNew.
 			if (DialogResult.OK != tbCreateForm.ShowDialog(
 				false, 
-				RentaZo.Common.ActivationHandler.GetServerAuthCode(4200, SAController.ServerAddress) == 1, 
-				tbInfo, LangInfo.Instance.Languages, this.projectDetailedInfo.ServerProjectInfo.LanguagePair)) {
+				AuthCodeHandler.GetServerAuthCode(4200, SAController.ServerAddress) == 1, 
+				tbInfo, LanguageData.Languages, new[] { this.projectDetailedInfo.ServerProjectInfo.LanguagePair.Source.LangCode, this.projectDetailedInfo.ServerProjectInfo.LanguagePair.Target.LangCode })) {
 				return;
 			}
 			Guid newTBGuid = Guid.Empty;
 			try {
-				newTBGuid = termbaseManager.CreateAndAddNew(tbInfo);
+				newTBGuid = termbaseManager.CreateAndAddNew(new TBCreateServerInfo(tbInfo, null, null, null));
 				// The server list is reloaded before the new guid is added, because updateView
 				// drops any project entry it cannot find in registeredTBGlobalInfos.
 				reloadTBsRegisteredOnServer();
-				projectDetailedInfo.ServerProjectTBs.Add(new RentaZo.Networking.Common.Termbase.TBInfo(newTBGuid));
+				projectTBs = projectTBs.Concat(new[] { new HeavyResourceInfo(newTBGuid) }).ToArray();
 			} catch (Exception e1) {
 				string errorText = RentaZoResourceManager.Instance.GetString(System.Reflection.Assembly.GetExecutingAssembly(), "Termbase.ErrorCreatingTBOnServer.Text");
 				RentaZo.Common.Application.ExceptionHandler.Instance.WrapAndProcess(e1, errorText);

@@ -13,6 +13,9 @@ using RentaZo.Common.Remoting;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Data;
 using System.Reflection;
+using System.Linq;
+using RentaZo.Common.ResFx;
+using RentaZo.Languages;
 using RentaZo.Networking.Common.TranslationMemory;
 using RentaZo.Networking.Common;
 
@@ -62,6 +65,13 @@ namespace RentaZo.Networking.Client.ServerProject
         }
 
         public ServerProjectDetailedInfo ProjectInfo { get { return this.projectDetailedInfo; } }
+
+        // The project's memories: the current contract holds them as an array (TMs, null until set).
+        private HeavyResourceInfo[] projectTMs
+        {
+            get { return projectDetailedInfo.TMs ?? new HeavyResourceInfo[0]; }
+            set { projectDetailedInfo.TMs = value; }
+        }
 
 		/// <summary>
 		/// Clean up any resources being used.
@@ -257,14 +267,14 @@ namespace RentaZo.Networking.Client.ServerProject
                 // The project list is built from the project's memory guids, looked up among the
                 // registered memories; a guid not registered for this language pair is left out of
                 // the view but stays in the project.
-                foreach (TMInfo tmInfo in projectDetailedInfo.ServerProjectTMs)
+                foreach (HeavyResourceInfo tmInfo in projectTMs)
                 {
                     // Only leveraging memories are looked up, so a guid of another type shows no
                     // row.
-                    TMGlobalInfo tmGlobalInfo = registeredTMGlobalInfos[tmInfo.Guid, TMType.LeveragingTM];
+                    TMGlobalInfo tmGlobalInfo = registeredTMGlobalInfos[tmInfo.Guid, ResourceType.Remote];
                     if (tmGlobalInfo != null)
                     {
-                        TMProjectInfo projInfo = TMProjectInfo.CreateNewBasedOnGlobalInfo(null, null, tmGlobalInfo);
+                        TMProjectInfo projInfo = TMProjectInfo.CreateNewBasedOnGlobalInfo(null, null, tmGlobalInfo, projectDetailedInfo.ServerProjectInfo.LanguagePair.Target.LangCode);
                         // Primary comes from the project entry, not from the global info, so the
                         // flag shown follows the project.
                         projInfo.IsPrimary = tmInfo.IsPrimary;
@@ -288,7 +298,7 @@ namespace RentaZo.Networking.Client.ServerProject
             }
 
             // A memory may be in the project only once; duplicates are refused with a message.
-            foreach (TMInfo tmInfo in projectDetailedInfo.ServerProjectTMs)
+            foreach (HeavyResourceInfo tmInfo in projectTMs)
             {
                 if (tmInfo.Guid == registeredTMGlobalInfoListControl.SelectedItem.Guid)
                 {
@@ -301,7 +311,7 @@ namespace RentaZo.Networking.Client.ServerProject
 
             // The first memory added becomes primary, so a non-empty project starts with a
             // primary.
-            projectDetailedInfo.ServerProjectTMs.Add(new TMInfo(registeredTMGlobalInfoListControl.SelectedItem.Guid, projectDetailedInfo.ServerProjectTMs.Count == 0));
+            projectTMs = projectTMs.Concat(new[] { new HeavyResourceInfo(registeredTMGlobalInfoListControl.SelectedItem.Guid, projectTMs.Length == 0, false, null) }).ToArray();
 
             this.updateView();
             this.onChanged();
@@ -320,11 +330,11 @@ namespace RentaZo.Networking.Client.ServerProject
 
             // Removing the primary would leave none, so the first remaining entry is promoted; an
             // emptied list keeps no primary.
-            projectDetailedInfo.ServerProjectTMs.Remove(tmGlobalInfo.Guid);
-            if (projectDetailedInfo.ServerProjectTMs.Count > 0)
+            projectTMs = projectTMs.Where(tmInfo => tmInfo.Guid != tmGlobalInfo.Guid).ToArray();
+            if (projectTMs.Length > 0)
             {
                 bool isPrimaryFound = false;
-                foreach (TMInfo tmInfo in projectDetailedInfo.ServerProjectTMs)
+                foreach (HeavyResourceInfo tmInfo in projectTMs)
                 {
                     if (tmInfo.IsPrimary)
                     {
@@ -334,7 +344,7 @@ namespace RentaZo.Networking.Client.ServerProject
                 }
 
                 if (!isPrimaryFound)
-                    projectDetailedInfo.ServerProjectTMs[0].IsPrimary = true;
+                    projectTMs[0].IsPrimary = true;
             }
             this.updateView();
             this.onChanged();
@@ -439,18 +449,24 @@ namespace RentaZo.Networking.Client.ServerProject
         {
             // Cleared first so memories deleted on the server disappear from the list.
             registeredTMGlobalInfos.Clear();
-            IServerTranslationMemoryManager serverTMManager = (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager), SAController.ServerAddress, "ServerTranslationMemoryManager");
-            TMProjectInfoCollection tmInfos = serverTMManager.GetProjectInfos();
+            // The server lists its memories through TMFunctions (all of them, published or not, as the
+            // older per-project infos did); each is matched below by language.
+            TMServerInfos tmInfos = TMFunctions.ListRemoteTMs(SAController.ServerAddress, new HeavyResourceFilterInfo { OnlyPublished = false });
             if (tmInfos != null)
             {
-                foreach (TMProjectInfo tmi in tmInfos)
+                foreach (TMGlobalInfo tmi in tmInfos.GlobalInfos)
                 {
                     // Matching uses major languages only, so regional variants of the same source
                     // and target still match; memories with no language pair are skipped.
-                    if (tmi.GlobalInfo.LanguagePair != null &&
-                        tmi.GlobalInfo.LanguagePair.Source.MajorLang == projectDetailedInfo.ServerProjectInfo.LanguagePair.Source.MajorLang &&
-                        tmi.GlobalInfo.LanguagePair.Target.MajorLang == projectDetailedInfo.ServerProjectInfo.LanguagePair.Target.MajorLang)
-                        registeredTMGlobalInfos.Add(tmi.GlobalInfo);
+                    if (tmi.LanguagePair != null &&
+                        tmi.LanguagePair.Source.MajorLang == projectDetailedInfo.ServerProjectInfo.LanguagePair.Source.MajorLang &&
+                        tmi.LanguagePair.Target.MajorLang == projectDetailedInfo.ServerProjectInfo.LanguagePair.Target.MajorLang)
+                    {
+                        // Marked as server memories, as TMFunctions does for a server's info, so the
+                        // project list finds them by type.
+                        tmi.TMType = TMType.Remote;
+                        registeredTMGlobalInfos.Add(tmi);
+                    }
                 }
             }
 
@@ -464,10 +480,8 @@ namespace RentaZo.Networking.Client.ServerProject
             {
                 // Only an existing project has memories stored on the server; a new one keeps the
                 // list already in projectDetailedInfo.
-                projectDetailedInfo.ServerProjectTMs = serverProjectManager.ListServerProjectTMs(projectDetailedInfo.ServerProjectInfo.Guid);
+                projectTMs = serverProjectManager.ListServerProjectTMs(projectDetailedInfo.ServerProjectInfo.Guid);
             }
-            // Marks the loaded list as unchanged, so only edits after this point count as changes.
-            projectDetailedInfo.ServerProjectTMs.ResetChanges();
 
             updateControlStates();
             updateView();
@@ -480,14 +494,13 @@ namespace RentaZo.Networking.Client.ServerProject
 
         private void createPublishAndAddNew()
         {
-            IServerTranslationMemoryManager serverTMManager = (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager), SAController.ServerAddress, "ServerTranslationMemoryManager");
-            TMCreateForm form = new TMCreateForm();
+            TMCreateForm form = new TMCreateForm(TMCreateFormType.NewBlank, false);
             form.LocalMode = false;
             // The language pair is fixed to the project's so the new memory passes the language
             // filter and shows up after reload.
             form.LanguagesFixed = true;
-            form.SourceLanguages = LangInfo.Instance.SourceLanguages;
-            form.TargetLanguages = LangInfo.Instance.TargetLanguages;
+            form.SourceLanguages = LanguageData.SourceLanguages;
+            form.TargetLanguages = LanguageData.TargetLanguages;
             form.LanguagePair = projectDetailedInfo.ServerProjectInfo.LanguagePair;
             form.DefaultDomain = projectDetailedInfo.ServerProjectInfo.Domain;
             form.DefaultSubject = projectDetailedInfo.ServerProjectInfo.Subject;
@@ -496,19 +509,20 @@ namespace RentaZo.Networking.Client.ServerProject
             form.AuthorInfo = UserApplicationData.Instance.UserName;
             if (form.ShowDialog() == DialogResult.OK)
             {
-                TMGlobalInfo tmGlobalInfo = new TMGlobalInfo(TMType.LeveragingTM, form.TMName, form.Directory, "", form.LanguagePair,
-                    form.DefaultDomain, form.DefaultSubject, form.Description, form.AuthorInfo, form.StoreFormatting, form.ClientID, form.ProjectID,
-                    form.AllowForMultipleTranslations, form.UseExisting, form.PreferredAuthor, form.ReadOnly, form.UseContext);
+                TMGlobalInfo tmGlobalInfo = new TMGlobalInfo(TMType.Remote, form.TMName, form.Directory, "", form.LanguagePair,
+                    form.DefaultDomain, form.DefaultSubject, form.Description, form.AuthorInfo, form.ClientID, form.ProjectID,
+                    form.AllowMultipleTranslations, form.UseContext, form.IceSpiceContext, form.AllowReverseLookup, form.ReadOnly,
+                    form.StoreDocumentName, form.StoreFullPath, DateTime.Now, DateTime.Now, form.TMEngineType);
                 Guid tmGuid = Guid.Empty;
                 try
                 {
-                    tmGuid = serverTMManager.CreateAndAddNew(tmGlobalInfo);
+                    tmGuid = TMFunctions.CreateRemoteAndPublish(SAController.ServerAddress, tmGlobalInfo);
                     // Reloaded before adding so the new guid can be found in the registered list
                     // and shown.
                     this.reloadTMsRegisteredOnServer();
                     // Added without the primary flag used in addSelected, so a new memory in an
                     // empty project is not primary.
-                    projectDetailedInfo.ServerProjectTMs.Add(new TMInfo(tmGuid));
+                    projectTMs = projectTMs.Concat(new[] { new HeavyResourceInfo(tmGuid) }).ToArray();
                 }
                 catch (Exception exc)
                 {

@@ -107,7 +107,7 @@ namespace RentaZo.Networking.Client.ServerProject
             // dataGridViewTextBoxColumn3
             // 
             this.dataGridViewTextBoxColumn3.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            this.dataGridViewTextBoxColumn3.DataPropertyName = "UserFullName";
+            this.dataGridViewTextBoxColumn3.DataPropertyName = "FullName";
             this.dataGridViewTextBoxColumn3.HeaderText = "Full name";
             this.dataGridViewTextBoxColumn3.Name = "dataGridViewTextBoxColumn3";
             this.dataGridViewTextBoxColumn3.ReadOnly = true;

@@ -21,16 +21,17 @@ namespace RentaZo.Networking.Client.ServerProject
         public class ServerProjectRole
         {
             /// <summary>
-            /// Index in this array equals the role id, and ids 0 to 4 are the only ones
-            /// ProjectRoleString accepts; the combo column binds to this list.
+            /// Index in this array equals the role id, which is the value of the server's project
+            /// roles (ServerProjectRoles flags: none, terminologist, project manager, both), and
+            /// ids 0 to 3 are the only ones ProjectRoleString accepts; the combo column binds to
+            /// this list.
             /// </summary>
             public static ServerProjectRole[] ServerProjectRoles = new ServerProjectRole[]
                 {
                     new ServerProjectRole(0),
                     new ServerProjectRole(1), 
                     new ServerProjectRole(2), 
-                    new ServerProjectRole(3), 
-                    new ServerProjectRole(4)
+                    new ServerProjectRole(3)
                 };
 
             int projectRoleId;
@@ -57,21 +58,18 @@ namespace RentaZo.Networking.Client.ServerProject
                     switch (projectRoleId)
                     {
                         case 0:
-                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.Translator;
+                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.None.ToString();
 
                         case 1:
-                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.Terminologist;
+                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.Terminologist.ToString();
 
                         case 2:
-                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.ProjectManager;
+                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.ProjectManager.ToString();
 
                         case 3:
-                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.Proofreader;
+                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.All.ToString();
 
-                        case 4:
-                            return RentaZo.Networking.Common.ServerProject.ServerProjectRoles.ProofreaderTerminologist;
-
-                        // Any id outside 0 to 4 throws, so a stored role id the client doesn't
+                        // Any id outside 0 to 3 throws, so a stored role id the client doesn't
                         // know fails when the cell is drawn.
                         default:
                             throw new ApplicationException("ServerProjectUser: invalid project role id");
@@ -181,7 +179,7 @@ namespace RentaZo.Networking.Client.ServerProject
         {
             get
             {
-                return this.projectDetailedInfo.ServerProjectUsers;
+                return this.projectDetailedInfo.Users;
             }
         }
 
@@ -200,7 +198,7 @@ namespace RentaZo.Networking.Client.ServerProject
             if (serverProjectUserDataGridView.SelectedRows.Count == 0)
             {
                 currentUser = (ServerProjectUserInfo)serverProjectUserBindingSource.Current;
-                foreach (ServerProjectTranslationDocInfo spTranslationDocInfo in projectDetailedInfo.ServerProjectTranslationDocs)
+                foreach (OldServerProjectTranslationDocInfo spTranslationDocInfo in projectDetailedInfo.Documents)
                 {
                     // Documents of a removed user are set to Sid.Empty so none stays assigned to
                     // someone outside the project.
@@ -216,7 +214,7 @@ namespace RentaZo.Networking.Client.ServerProject
                 {
                     currentUser = (ServerProjectUserInfo)row.DataBoundItem;
 
-                    foreach (ServerProjectTranslationDocInfo spTranslationDocInfo in projectDetailedInfo.ServerProjectTranslationDocs)
+                    foreach (OldServerProjectTranslationDocInfo spTranslationDocInfo in projectDetailedInfo.Documents)
                     {
                         if (spTranslationDocInfo.AssignedUser == currentUser.UserSid)
                         {
@@ -226,7 +224,12 @@ namespace RentaZo.Networking.Client.ServerProject
                 }
             }
 
-            SqlHelper.RemoveGridSelectedRows(this.serverProjectUserDataGridView, this.serverProjectUserBindingSource);
+            // The selected rows (or, with none selected, the current one) leave the list.
+            if (serverProjectUserDataGridView.SelectedRows.Count == 0)
+                serverProjectUserBindingSource.RemoveCurrent();
+            else
+                foreach (DataGridViewRow row in serverProjectUserDataGridView.SelectedRows)
+                    serverProjectUserBindingSource.Remove(row.DataBoundItem);
             this.onChanged();
         }
 
@@ -272,7 +275,7 @@ namespace RentaZo.Networking.Client.ServerProject
                 return true;
             }
 
-            ServerInfo serverInfo = ClientSessionManager.SAInstance.GetActiveServerInfo(SAController.ServerAddress);
+            ServerInfo serverInfo = ClientSessionManager.Instance.GetServerInfo(SAController.ServerAddress);
             if (null == serverInfo)
             {
                 // Should not happen.
@@ -283,7 +286,7 @@ namespace RentaZo.Networking.Client.ServerProject
             // Unless the caller is a server administrator under the default mode, the current user
             // must keep the project manager role, or they would lose access to the project.
             if (AppDefines.ServerProjectAdminSecurityMode == AppDefines.ServerProjectAdminSecurityModeEnum.ProjectBasedSecurity || 
-                    !ClientSessionManager.Instance.ValidateRoleUI(SAController.ServerAddress, Role.ServerAdministrator, false))
+                    !ClientSessionManager.Instance.ValidateRoleUI(SAController.ServerAddress, false, Role.Admin))
             {
                 bool isUserPmOverwritten = false;
                 foreach (ServerProjectUserInfo user in this.serverProjectUsers)
@@ -312,19 +315,19 @@ namespace RentaZo.Networking.Client.ServerProject
             this.alreadyInitialized = true;
             if (this.editMode)
             {
-                // Edit mode reloads users and documents from the server; ResetChanges makes the
-                // loaded state the baseline, so only later edits count as changes.
-                this.projectDetailedInfo.ServerProjectUsers = this.serverProjectManager.ListServerProjectUsers(this.projectDetailedInfo.ServerProjectInfo.Guid);
-                this.projectDetailedInfo.ServerProjectUsers.ResetChanges();
+                // Edit mode reloads users and documents from the server; ResetChanged makes each
+                // loaded user the baseline, so only later edits count as changes.
+                this.projectDetailedInfo.Users = this.serverProjectManager.ListServerProjectUsers(this.projectDetailedInfo.ServerProjectInfo.Guid);
+                foreach (ServerProjectUserInfo user in this.projectDetailedInfo.Users)
+                    user.ResetChanged();
 
-                this.projectDetailedInfo.ServerProjectTranslationDocs = this.serverProjectManager.ListServerProjectTranslationDocs(this.projectDetailedInfo.ServerProjectInfo.Guid);
-                this.projectDetailedInfo.ServerProjectTranslationDocs.ResetChanges();
+                this.projectDetailedInfo.Documents = this.serverProjectManager.ListServerProjectTranslationDocs(this.projectDetailedInfo.ServerProjectInfo.Guid);
             }
             else
             {
                 // A new project starts with the current user as project manager (role 2), which
                 // satisfies both Validate checks; with no server info the list starts empty.
-                ServerInfo serverInfo = ClientSessionManager.SAInstance.GetActiveServerInfo(SAController.ServerAddress);
+                ServerInfo serverInfo = ClientSessionManager.Instance.GetServerInfo(SAController.ServerAddress);
                 if (null != serverInfo)
                 {
                     UserInfo userInfo = this.securityManager.GetUser(new Sid(serverInfo.UserSid));
@@ -333,7 +336,7 @@ namespace RentaZo.Networking.Client.ServerProject
                 }
             }
             // Rebinding is needed because edit mode swaps in a new collection.
-            this.serverProjectUserBindingSource.DataSource = this.projectDetailedInfo.ServerProjectUsers;
+            this.serverProjectUserBindingSource.DataSource = this.projectDetailedInfo.Users;
         }
 
         internal void ReInit(bool editMode)

@@ -14,6 +14,10 @@ using System.Reflection;
 using RentaZo.Common.Localizer;
 using System.Threading;
 using RentaZo.Activator.Common;
+using System.Linq;
+using RentaZo.Common.Job;
+using RentaZo.Common.ResFx;
+using RentaZo.TranslationMemory;
 
 namespace RentaZo.Networking.Client.ServerProject
 {
@@ -61,15 +65,16 @@ namespace RentaZo.Networking.Client.ServerProject
                 ptOptions.OnlyUnambiguousMatches = stForm.OnlyUnambiguousMatches;
 
                 List<ServerProjectTranslationDocInfo> documents;
-                if (stForm.PreTranslateScope == SAPreTranslateScope.SelectedDocuments)
+                if (stForm.PreTranslateScope == SPPreTranslateForm.Scopes.SelectedDocuments)
                 {
                     documents = saSelectedDocs;
                 }
                 else
                 {
-                    // Whole-project scope copies the project's document list, so later changes to
-                    // that list do not alter this run.
-                    documents = new List<ServerProjectTranslationDocInfo>(projectInfo.ServerProjectTranslationDocs);
+                    // Whole-project scope: no list, the server run covers the whole project
+                    // (ProjectDocumentScope of the project), so later changes to the project's
+                    // documents do not alter this run.
+                    documents = null;
                 }
 
                 SAPreTranslateController sapc = new SAPreTranslateController(projectInfo, ownerForm, documents, ptOptions);
@@ -82,7 +87,7 @@ namespace RentaZo.Networking.Client.ServerProject
         /// </summary>
         /// <param name="projectInfo">ServerProjectDetailedInfo containing all inormation about the given server project.</param>
         /// <param name="ownerForm">The owner form of the ProgressForm.</param>
-        /// <param name="documents">Online documents on which the pre-translation will be used.</param>
+        /// <param name="documents">Online documents on which the pre-translation will be used; null for the whole project.</param>
         /// <param name="options">Pre-translate options selected by the user to apply on the documents.</param>
         public SAPreTranslateController(ServerProjectDetailedInfo projectInfo, Form ownerForm, List<ServerProjectTranslationDocInfo> documents, PretranslateOptions options)
         {
@@ -102,7 +107,7 @@ namespace RentaZo.Networking.Client.ServerProject
             }
 
             // An empty list is refused here, before the server is contacted.
-            if (documents == null || documents.Count == 0)
+            if (documents != null && documents.Count == 0)
             {
                 throw new ArgumentException("No document specified to use for pre-translation.");
             }
@@ -118,23 +123,22 @@ namespace RentaZo.Networking.Client.ServerProject
         /// </summary>
         public void Execute()
         {
-            List<TMProjectInfo> problemTMs = new List<TMProjectInfo>();
+            List<TMGlobalInfo> problemTMs = new List<TMGlobalInfo>();
 
             IAuthorizationManager securityManager =
                 (IAuthorizationManager)RemotingClientHelper.Instance.GetObject(typeof(IAuthorizationManager), SAController.ServerAddress, "SecurityManager");
-            IServerTranslationMemoryManager tmManager =
-                (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager), SAController.ServerAddress, "ServerTranslationMemoryManager");
-            TMProjectInfoCollection allTMInfos = tmManager.GetProjectInfos();
+            // The server's memories, published or not, as TMFunctions lists them.
+            TMGlobalInfoCollection allTMInfos = TMFunctions.ListRemoteTMs(SAController.ServerAddress, new HeavyResourceFilterInfo { OnlyPublished = false }).GlobalInfos;
 
-            foreach (TMInfo tmInfo in projectInfo.ServerProjectTMs)
+            foreach (RentaZo.Networking.Common.HeavyResourceInfo tmInfo in projectInfo.TMs ?? new RentaZo.Networking.Common.HeavyResourceInfo[0])
             {
                 // The right is checked for every translation memory of the project, not only those
                 // the chosen documents use, so one unreadable memory blocks the whole run.
-                if (!securityManager.HasRight(tmInfo.Guid, 1))
+                if (!securityManager.HasRight(tmInfo.Guid, TranslationMemoryPCR.Permissions.Lookup))
                 {
-                    // The indexer on allTMInfos is called for each refused memory, and the lookup
-                    // is keyed by both the GUID and the server memory type.
-                    problemTMs.Add(allTMInfos[tmInfo.Guid, TMType.ServerTM]);
+                    // Each refused memory is looked up in allTMInfos by its GUID (the listing holds
+                    // only the server's memories).
+                    problemTMs.Add(allTMInfos.Cast<TMGlobalInfo>().FirstOrDefault(info => info.Guid == tmInfo.Guid));
                 }
             }
 
@@ -144,11 +148,11 @@ namespace RentaZo.Networking.Client.ServerProject
             {
                 string message = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.PreTranslateController.SA.TMRightProblems");
                 string problems = "";
-                foreach (TMProjectInfo info in problemTMs)
+                foreach (TMGlobalInfo info in problemTMs)
                 {
                     // Each name goes on its own tab-indented line, and the combined text fills the
                     // placeholder of the localized message.
-                    problems += "\n\t" + info.GlobalInfo.Name;
+                    problems += "\n\t" + info.Name;
                 }
                 MessageBox.Show(string.Format(message, problems), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -172,15 +176,18 @@ namespace RentaZo.Networking.Client.ServerProject
                 // the project GUID, so on them the selection from the dialog is not passed on.
                 if (ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 7), SAController.ServerAddress))
                 {
-                    guid = serverProjectManager.BeginPreTranslation(
-                        projectInfo.ServerProjectInfo.Guid, documents.ToArray(), options);
+                    guid = serverProjectManager.BeginPretranslation(documents == null
+                        ? new ProjectDocumentScope(projectInfo.ServerProjectInfo.Guid)
+                        : new ProjectDocumentScope(projectInfo.ServerProjectInfo.Guid, documents.Select(doc => doc.DocumentGuid)), options);
                 }
                 else
                 {
-                    guid = serverProjectManager.BeginPreTranslation(
-                        projectInfo.ServerProjectInfo.Guid, options);
+                    guid = serverProjectManager.BeginPretranslation(
+                        new ProjectDocumentScope(projectInfo.ServerProjectInfo.Guid), options);
                 }
 
+                // The run is a server job: its progress is read through the client's job manager.
+                ClientJobManager.Instance.RegisterServerJob(SAController.ServerAddress, guid, false);
                 int current = 0;
                 int currentAll = 0;
                 int max = 0;
@@ -200,9 +207,9 @@ namespace RentaZo.Networking.Client.ServerProject
                     // cancel.
                     if (cancelled)
                     {
-                        serverProjectManager.CancelPreTranslation(guid);
+                        ClientJobManager.Instance.CancelJob(guid);
                     }
-                } while (!cancelled && !serverProjectManager.GetPretranslateProgress(
+                } while (!cancelled && !getPretranslateProgress(
                     guid, out max, out current, out maxAll, out currentAll));
             }
             finally
@@ -216,6 +223,21 @@ namespace RentaZo.Networking.Client.ServerProject
                 }
             }
         }
+
+        /// <summary>
+        /// Reads the server job's progress (document and overall); true once the job has finished.
+        /// </summary>
+        private static bool getPretranslateProgress(Guid jobId, out int max, out int current, out int maxAll, out int currentAll)
+        {
+            JobInfo jobInfo;
+            bool finished = ClientJobManager.Instance.GetIsJobFinished(jobId, out jobInfo);
+            max = jobInfo.MaxProgress;
+            current = jobInfo.CurrentProgress;
+            maxAll = jobInfo.MaxGlobalProgress;
+            currentAll = jobInfo.CurrentGlobalProgress;
+            return finished;
+        }
+
         #region Event Handlers
         private void pForm_OnCancel()
         {

@@ -14,9 +14,17 @@ using RentaZo.Controls;
 using RentaZo.Security;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
+using RentaZo.Termbase.GUI;
 using RentaZo.Activator.Common;
 using RentaZo.Common.Remoting;
 using RentaZo.Networking.Client.Security;
+using System.Linq;
+using RentaZo.Languages;
+using RentaZo.Common.ResFx;
+using RentaZo.Controls.Security;
+using RentaZo.Networking.Common.ServerProject;
+using RentaZo.Termbase.GUI.Export;
+using Bridarix.Utils.Threading;
 
 using StringCollection = System.Collections.Specialized.StringCollection;
 
@@ -57,9 +65,15 @@ namespace RentaZo.Networking.Client.Termbase
             get
             {
                 if ( m_ServerTBManager == null )
-                    m_ServerTBManager = (IServerTermbaseManager)RemotingClientHelper.Instance.GetObject( typeof( IServerTermbaseManager ), ServerAddress, "ServerTermbaseManager" );
+                    m_ServerTBManager = (IServerTermbaseManager)RemotingClientHelper.Instance.GetObject( typeof( IServerTermbaseManager ), ServerURL, "ServerTermbaseManager" );
                 return m_ServerTBManager;
             }
+        }
+
+        // The server's project manager, which tells whether a term base is used in a server project.
+        private IServerProjectManager serverProjectManager
+        {
+            get { return (IServerProjectManager)RemotingClientHelper.Instance.GetObject(typeof(IServerProjectManager), ServerURL, "ServerProjectManager"); }
         }
         #endregion
 
@@ -67,9 +81,9 @@ namespace RentaZo.Networking.Client.Termbase
 
         protected override bool onInit()
         {
-            serverVersionAllowsDelete = ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZoVersion(2, 4, 0), ServerAddress);
-            serverVersionAllowsProperties = ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZoVersion(3, 0, 25), ServerAddress);
-            serverVersionAllowsPropertiesUpdate = ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 0), ServerAddress);
+            serverVersionAllowsDelete = ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(2, 4, 0), ServerURL);
+            serverVersionAllowsProperties = ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 0, 25), ServerURL);
+            serverVersionAllowsPropertiesUpdate = ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 0), ServerURL);
 
             RefreshData();
             RefreshView();
@@ -78,9 +92,26 @@ namespace RentaZo.Networking.Client.Termbase
 
         private void RefreshData()
         {
-            globalInfos = serverTBManager.GetGlobalInfos();
-            projectInfos = serverTBManager.GetProjectInfos();
+            globalInfos = listServerTBs(false);
+            // The published term bases are the project infos of this list.
+            projectInfos = new TBProjectInfoCollection();
+            foreach (TBGlobalInfo published in listServerTBs(true))
+                projectInfos.Add(TBProjectInfo.CreateNewBasedOnGlobalInfo("", "", published, null));
             mergedList = GetMergedList();
+        }
+
+        /// <summary>
+        /// The server's term bases (all, or only the published ones), each marked as a term base on this page's server.
+        /// </summary>
+        private TBGlobalInfoCollection listServerTBs(bool onlyPublished)
+        {
+            TBGlobalInfoCollection infos = TBFunctions.ListRemoteTBs(ServerURL, new HeavyResourceFilterInfo { OnlyPublished = onlyPublished }).GlobalInfos;
+            foreach (TBGlobalInfo info in infos)
+            {
+                info.TBType = TBType.Remote;
+                info.Url = ServerURL;
+            }
+            return infos;
         }
 
         /// <summary>
@@ -386,9 +417,11 @@ namespace RentaZo.Networking.Client.Termbase
             try
             {
                 this.Cursor = Cursors.WaitCursor;
-                // The whole project info collection is sent in one call, so every publish or
-                // unpublish in memory is committed together.
-                serverTBManager.SetProjectInfos(projectInfos);
+                // The whole project info collection is sent, so every publish or unpublish in
+                // memory is committed together: the term bases with a project info are published,
+                // the others unpublished.
+                serverTBManager.PublishTBs(projectInfos.Cast<TBProjectInfo>().Select(info => info.GlobalInfo.Guid).ToArray());
+                serverTBManager.UnpublishTBs(globalInfos.Cast<TBGlobalInfo>().Where(info => projectInfos.FindTBProjectInfos(info.Guid).Count == 0).Select(info => info.Guid).ToArray());
             }
             catch (ExclusionException)
             {
@@ -432,13 +465,13 @@ namespace RentaZo.Networking.Client.Termbase
                     bool isImportant = false;
                     // The archive project check is only asked of servers at version 2.4.17 or
                     // later; older servers only get the plain project check.
-                    if (RentaZo.Security.ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZoVersion(2, 4, 17), ServerAddress) &&
-                        serverTBManager.IsTBUsedInArchiveServerProject(tbInfo.GlobalInfo.Guid))
+                    if (RentaZo.Security.ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(2, 4, 17), ServerURL) &&
+                        serverProjectManager.IsTBUsedInArchiveServerProject(tbInfo.GlobalInfo.Guid))
                     {
                         messageToDisplay = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "TMTB.Unregister.ProblemsAssignedArchiveProject");
                         isImportant = true;
                     }
-                    else if (serverTBManager.IsTBUsedInServerProject(tbInfo.GlobalInfo.Guid))
+                    else if (serverProjectManager.IsTBUsedInServerProject(tbInfo.GlobalInfo.Guid))
                     {
                         messageToDisplay = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "TMTB.Unregister.ProblemsAssigned");
                     }
@@ -495,7 +528,7 @@ namespace RentaZo.Networking.Client.Termbase
             string project = "";
             // Moderated databases can only be published when the server reports authorisation code
             // 4200 as 1; otherwise nothing is changed.
-            if (tbInfo.GlobalInfo.IsModerated && ActivationHandler.GetServerAuthCode(4200, ServerAddress) != 1)
+            if (tbInfo.GlobalInfo.IsModerated && AuthCodeHandler.GetServerAuthCode(4200, ServerURL) != 1)
             {
                 string msg = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Termbase.NoModeratedTBLicence.Text");
                 string caption = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Termbase.NoModeratedTBLicence.Caption");
@@ -503,13 +536,13 @@ namespace RentaZo.Networking.Client.Termbase
                 return;
             }
             // offline availability licence is optional
-            if (ActivationHandler.GetServerAuthCode(4400, ServerAddress) != 1)
+            if (AuthCodeHandler.GetServerAuthCode(4400, ServerURL) != 1)
             {
                 // Without authorisation code 4400 the database is published with offline
                 // availability turned off rather than refused.
                 tbInfo.GlobalInfo.AvailableOffline = false;
             }
-            TBProjectInfo newProjectInfo = TBProjectInfo.CreateNewBasedOnGlobalInfo(client, project, tbInfo.GlobalInfo);
+            TBProjectInfo newProjectInfo = TBProjectInfo.CreateNewBasedOnGlobalInfo(client, project, tbInfo.GlobalInfo, null);
 
             // The change is committed at once through Apply, so each checkbox click is a separate
             // server call.
@@ -526,7 +559,7 @@ namespace RentaZo.Networking.Client.Termbase
         private void UnpublishTB(TBInfoGUI tbInfo)
         {
             // The project info is looked up by GUID and type together.
-            TBProjectInfo pInfo = projectInfos[tbInfo.GlobalInfo.Guid, tbInfo.GlobalInfo.TBType];
+            TBProjectInfo pInfo = projectInfos.FindTBProjectInfos(tbInfo.GlobalInfo.Guid, tbInfo.GlobalInfo.Type).FirstOrDefault();
             projectInfos.Remove(pInfo);
             setChanged();
             Apply();
@@ -567,12 +600,12 @@ namespace RentaZo.Networking.Client.Termbase
                 lblExport.Enabled = isPublished;
                 // Delete needs a published database, a server of at least 2.4.0, and a status
                 // other than Invalid.
-                lblDelete.Enabled = isPublished && serverVersionAllowsDelete && (tbStatus != TBGlobalInfo.StatusEnum.Invalid);
+                lblDelete.Enabled = isPublished && serverVersionAllowsDelete && (tbStatus != TBGlobalInfo.StatusEnum.NoLongerRegisteredOnServer);
                 lblImport.Enabled = isPublished;
                 llSetPermissions.Enabled = isPublished;
                 // Properties does not require the database to be published, unlike the other
                 // links.
-                lblProperties.Enabled = serverVersionAllowsProperties && (tbStatus != TBGlobalInfo.StatusEnum.Invalid);
+                lblProperties.Enabled = serverVersionAllowsProperties && (tbStatus != TBGlobalInfo.StatusEnum.NoLongerRegisteredOnServer);
             }
         }
         #endregion
@@ -594,8 +627,8 @@ namespace RentaZo.Networking.Client.Termbase
             TBGlobalInfo global = GetSelectedGlobalInfo();
             if (global != null)
             {
-                PermissionForm dlg = new PermissionForm();
-                dlg.ShowDialog(global.Guid, PCREnum.Termbase);
+                PermissionForm dlg = new PermissionForm(ServerURL, new Dictionary<Guid, string> { { global.Guid, global.Name } }, PCREnum.Termbase, true);
+                dlg.ShowDialog();
             }
         }
 
@@ -621,7 +654,7 @@ namespace RentaZo.Networking.Client.Termbase
                 return;
             }
 
-            CSVExporter.ForceExportAsRemote(this.saForm, global, ServerAddress);
+            TBExporter.ExportTB(this.saForm, global, null, false);
         }
 
         private void lblImport_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -635,7 +668,7 @@ namespace RentaZo.Networking.Client.Termbase
                 return;
             }
 
-            TBImporter.ForceImportAsRemote(saForm, global, LangInfo.Instance.Languages, ServerAddress);
+            TBImporter.Import(saForm, global);
 
             RefreshData();
             RefreshView();
@@ -652,15 +685,15 @@ namespace RentaZo.Networking.Client.Termbase
 
         private void createAndAddNew()
         {
-            TBGlobalInfo globalInfo = TBGlobalInfo.GetNewTBGlobalInfo();
-            globalInfo.TBType = TBType.TMTB;
+            TBGlobalInfo globalInfo = new TBGlobalInfo(ResourceType.Remote, "", "", ServerURL, "", "", "", "", "", "", false, false, true, false);
+            globalInfo.TBType = TBType.Remote;
             globalInfo.Guid = Guid.NewGuid();
             TBCreateForm dlg = new TBCreateForm();
             dlg.LocalMode = false;
             dlg.HandleCommit += new TBCreateForm.CommitDelegate(handleCommit);
             // The create dialog commits through handleCommit; the moderated option is offered only
             // with authorisation code 4200.
-            dlg.ShowDialog(false ,ActivationHandler.GetServerAuthCode(4200, ServerAddress) == 1, globalInfo, LangInfo.Instance.Languages, null);
+            dlg.ShowDialog(false ,AuthCodeHandler.GetServerAuthCode(4200, ServerURL) == 1, globalInfo, LanguageData.Languages, null);
 
             // onInit reloads server versions, data and view so the new database appears.
             onInit();
@@ -673,12 +706,12 @@ namespace RentaZo.Networking.Client.Termbase
             try
             {
                 // Servers before 2.1.0 get version 2 databases.
-                if (!ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZoVersion(2, 1, 0), ServerAddress))
+                if (!ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(2, 1, 0), ServerURL))
                 {
                     dlg.Info.Version = 2;
                 }
 
-                serverTBManager.CreateAndAddNew(dlg.Info);
+                serverTBManager.CreateAndAddNew(new TBCreateServerInfo(dlg.Info, null, null, null));
             }
             catch (Exception e)
             {
@@ -687,7 +720,7 @@ namespace RentaZo.Networking.Client.Termbase
 
                 // Only a name clash highlights the name field; other failures just report the
                 // error.
-                if (e is ResouceAlreadyExists) //we want to highlight only if the resource already exists! There are more reasons why an exception might be thrown here than the resource exists.
+                if (e is ResouceAlreadyExistsException) //we want to highlight only if the resource already exists! There are more reasons why an exception might be thrown here than the resource exists.
                     dlg.HighlightName();
                 // Returning false keeps the create dialog open.
                 return false;
@@ -703,7 +736,7 @@ namespace RentaZo.Networking.Client.Termbase
 
             // The second argument is true only when the database is offline-available and the 4400
             // licence is missing.
-            OfflineAvailabilityForm dlg = new OfflineAvailabilityForm(false, (globalInfo.AvailableOffline && ActivationHandler.GetServerAuthCode(4400, ServerAddress) != 1));
+            OfflineAvailabilityForm dlg = new OfflineAvailabilityForm(false, (globalInfo.AvailableOffline && AuthCodeHandler.GetServerAuthCode(4400, ServerURL) != 1));
             dlg.AvailableOffline = globalInfo.AvailableOffline;
             if (dlg.ShowDialog() != DialogResult.OK) { return; }
             // No server call is made when the choice is unchanged.
@@ -711,7 +744,7 @@ namespace RentaZo.Networking.Client.Termbase
 
             // Turning offline access on needs authorisation code 4400; turning it off is always
             // allowed.
-            if (dlg.AvailableOffline && ActivationHandler.GetServerAuthCode(4400, ServerAddress) != 1)
+            if (dlg.AvailableOffline && AuthCodeHandler.GetServerAuthCode(4400, ServerURL) != 1)
             {
                 string msg = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Termbase.SetOfflineModeError.Text");
                 string caption = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Termbase.SetOfflineModeError.Caption");
@@ -723,7 +756,7 @@ namespace RentaZo.Networking.Client.Termbase
 
             // Only the global infos are reloaded, and the grid is bound to the full merged list,
             // bypassing the filters and sort that RefreshView applies.
-            globalInfos = serverTBManager.GetGlobalInfos();
+            globalInfos = listServerTBs(false);
             mergedList = GetMergedList();
             tBInfoGUIBindingSource.DataSource = mergedList;
         }
@@ -735,13 +768,13 @@ namespace RentaZo.Networking.Client.Termbase
             {
                 String messageToDisplay;
                 bool isImportant = false;
-                if (RentaZo.Security.ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZoVersion(2, 4, 17), ServerAddress) &&
-                    serverTBManager.IsTBUsedInArchiveServerProject(globalInfo.Guid))
+                if (RentaZo.Security.ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(2, 4, 17), ServerURL) &&
+                    serverProjectManager.IsTBUsedInArchiveServerProject(globalInfo.Guid))
                 {
                     messageToDisplay = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Server.ServerAdministratorForm.DeleteTB.TextAssignedToArchiveProject");
                     isImportant = true;
                 }
-                else if (serverTBManager.IsTBUsedInServerProject(globalInfo.Guid))
+                else if (serverProjectManager.IsTBUsedInServerProject(globalInfo.Guid))
                 {
                     messageToDisplay = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Server.ServerAdministratorForm.DeleteTB.TextAssignedToProject");
                 }
@@ -780,9 +813,9 @@ namespace RentaZo.Networking.Client.Termbase
                 TBGlobalInfo globalInfo = GetSelectedGlobalInfo();
                 // From server 3.2.10 the properties are fetched fresh; a null result means the
                 // database no longer exists on the server.
-                if (ClientSessionManager.SAInstance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 10), SAController.ServerAddress))
+                if (ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(3, 2, 10), SAController.ServerAddress))
                 {
-                    globalInfo = serverTBManager.GetInfo(globalInfo);
+                    globalInfo = globalInfo == null ? null : TBFunctions.GetInfo(SAController.ServerAddress, globalInfo.Guid);
                 }
                 // globalInfo is also null here when no row is selected.
                 if (globalInfo == null)
@@ -795,7 +828,7 @@ namespace RentaZo.Networking.Client.Termbase
                 // Servers before 3.2.0 only get a read-only properties dialog.
                 if (serverVersionAllowsPropertiesUpdate)
                 {
-                    if (dlgProps.ShowDialog(true, ActivationHandler.GetServerAuthCode(4200, ServerAddress) == 1, globalInfo, LangInfo.Instance.Languages, null) == DialogResult.OK)
+                    if (dlgProps.ShowDialog(true, AuthCodeHandler.GetServerAuthCode(4200, ServerURL) == 1, globalInfo, LanguageData.Languages, null) == DialogResult.OK)
                     {
                         // something changed -> save
                         try
@@ -824,7 +857,7 @@ namespace RentaZo.Networking.Client.Termbase
                 }
                 else
                 {
-                    dlgProps.ShowDialogReadonly(globalInfo, LangInfo.Instance.Languages, null);
+                    dlgProps.ShowDialogReadonly(globalInfo, LanguageData.Languages, null);
                 }
             }
             catch (Exception ex)

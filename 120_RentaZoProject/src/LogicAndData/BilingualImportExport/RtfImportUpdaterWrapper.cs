@@ -1,7 +1,5 @@
 using System;
 using RentaZo.Common;
-using RentaZo.Common.ResourceIdentifiers;
-using RentaZo.MainTranslationModel;
 using RentaZo.ApplicationFramework;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Translation;

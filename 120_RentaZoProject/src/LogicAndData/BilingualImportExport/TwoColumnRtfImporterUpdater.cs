@@ -1,3 +1,5 @@
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
+using IProjectInfo2 = RentaZo.Common.IProjectInfo; // the project info interface of the current model (IProjectInfo2 is in no part)
 using System;
 using System.Collections.Generic;
 using RentaZo.Common;
@@ -8,7 +10,7 @@ using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.SegmentationRules;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverters.MSWord;
-using RentaZo.DocConverters.MSWord.TwoColumnRTFHelper;
+using static RentaZo.DocConverters.MSWord.TwoColumnRTFHelper;
 using RentaZo.ApplicationFramework;
 using System.IO;
 

@@ -1,8 +1,11 @@
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older DocumentInfo is out, see 022's csproj)
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the same record (177's older TranslationDocInfo is out, see 022's csproj)
+using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase; // the SDK's filter configuration (082's copy is out)
 using System;
+using Bridarix.Utils;
 using System.IO;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.TU;
 using RentaZo.DocConverterFramework;
 using RentaZo.ApplicationFramework;
 using RentaZo.DocConverterConfiguration;
@@ -225,7 +228,7 @@ namespace RentaZo.Translation
                     return;
 
                 // finish up with version info
-                RentaZoVersion version = ActivationHandler.Activator.GetMainProductVersion(false);
+                RentaZoVersion version = RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion();
 				// An empty entry whose name encodes the product version, e.g. "RentaZo.5.2.100".
 				// It is written last, so it exists only in a package that was fully written.
 				ZipEntry zeVersion = new ZipEntry(string.Format("RentaZo.{0}.{1}.{2}", version.Major, version.Minor, version.Build));

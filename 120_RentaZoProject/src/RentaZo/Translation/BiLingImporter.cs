@@ -1,4 +1,6 @@
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 using System;
+using Bridarix.Utils;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
@@ -109,7 +111,7 @@ namespace RentaZo.Translation
         //there might be changes in the documents, so we need to use the drag-n-drop update routines
         public override bool PreferUpdateDocumentSegmentBySegment
         {
-            get { return TranslationDocInfo.Document.NoSplitJoin; }
+            get { return TranslationDocInfo.DocumentInfo.DynamicInfo.NoSplitJoin; }
         }
 
 		/// <summary>
@@ -127,7 +129,7 @@ namespace RentaZo.Translation
 			}
 
 			buffer = new byte[bufSize];
-			ZipConstants.DefaultCodePage = System.Text.Encoding.Default.CodePage;
+			ZipStrings.CodePage = System.Text.Encoding.Default.CodePage;
 			zipFile = new ZipFile(inputStream);
 			
 			foreach (ZipEntry ent in zipFile)

@@ -4,14 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Reflection;
 using System.Windows.Media.Animation;
-using RentaZo.RentaZoApi;
 using RentaZo.Networking.Client.LanguageTerminal.UserMerge;
-using RentaZo.MQAppServerApi;
-using RentaZo.Networking.Management.Users.Model;
-using RentaZo.Security.Model;
 using RentaZo.Controls;
-using RentaZo.CommonControls.ControlModel;
-using OperationResult = RentaZo.RentaZoApi.OperationResult;
 
 namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
 {

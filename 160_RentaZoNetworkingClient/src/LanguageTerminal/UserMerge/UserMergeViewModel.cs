@@ -21,6 +21,8 @@ using System.Windows.Threading;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
 using System.Windows.Forms;
+using LTRole = RentaZo.Security.LT.LTRole;
+using LTUserType = RentaZo.Networking.Common.LanguageTerminal.LTUserType;
 
 namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
 {
@@ -118,7 +120,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("UserMerge.CreateWorkersButton.ToolTip.NoUsersSelected");
                 }
-                else if (currentLTRole != LTRole.Administrator)
+                else if (currentLTRole != LTRole.Admin)
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("UserMerge.CreateWorkersButton.ToolTip.NoPermission");
                 }
@@ -143,7 +145,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("UserMerge.CreateVendorsButton.ToolTip.NoUsersSelected");
                 }
-                else if (currentLTRole != LTRole.Administrator && currentLTRole != LTRole.Maintainer)
+                else if (currentLTRole != LTRole.Admin && currentLTRole != LTRole.ProjectManager)
                 {
                     return RentaZoResourceManager.Instance.GetTrickyString("UserMerge.CreateVendorsButton.ToolTip.NoPermission");
                 }
@@ -234,8 +236,8 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
             SelectedMqUsers = new ObservableCollection<UserDetailsViewModel>();
             SelectedLtUsers = new ObservableCollection<UserDetailsViewModel>();
 
-            LTSecurityHelper ltSecurityHelper = new ClientLTSecurityHelper(serverUrl);
-            LTUserInfo currentLTUser = ltSecurityHelper.GetCurrentLTUser();
+            ClientLTSecurityHelper ltSecurityHelper = new ClientLTSecurityHelper(serverUrl);
+            LTUserInSession currentLTUser = ltSecurityHelper.GetCurrentLTUser();
             // If no current user is returned, the role is null. Both create commands then stay
             // disabled, and their tooltips report no permission unless nothing is selected.
             currentLTRole = currentLTUser?.Role;
@@ -383,12 +385,12 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
 
         private void createLTWorkers()
         {
-            createLTUsers(LTUserType.Worker);
+            createLTUsers(LTUserType.Login);
         }
 
         private void createLTImplicitVendors()
         {
-            createLTUsers(LTUserType.ImplicitVendor);
+            createLTUsers(LTUserType.Vendor);
         }
 
         private void createLTUsers(LTUserType userType)
@@ -463,7 +465,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
 
                 // A user that already exists with a different type cannot be handled by renaming.
                 // It is always skipped after a message.
-                if (conflict.Error.Reason.HasFlag(CreateUserErrorReason.ExistsWithDifferentType))
+                if (conflict.Error.Reason.HasFlag(CreateUserErrorReason.CannotCreateUserType))
                 {
                     MessageBox.Show(ownerForm, string.Format(
                         RentaZoResourceManager.Instance.GetString("Server.ServerAdmin.UserMerge.WrongUserType"), conflictingCandidate.Username));
@@ -525,7 +527,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
                 // This is compared with == rather than HasFlag. The outside-organization wording
                 // appears only when that is the sole reason. Combined reasons use the
                 // inside-organization form, which reads ConflictingLTUser.
-                if (conflict.Error.Reason == CreateUserErrorReason.EmailExistsInOtherOrganization)
+                if (conflict.Error.Reason == CreateUserErrorReason.ExistingUserWithSameEmailOutsideOrg)
                 {
                     dialog.InitializeForOutsideOrgConflict(error.UserCandidate.Username, error.UserCandidate.Email);
                 }
@@ -614,7 +616,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
 
             using (var dialog = new UsernameConflictDialog())
             {
-                if (conflict.Error.Reason == CreateUserErrorReason.UsernameExistsInOtherOrganization)
+                if (conflict.Error.Reason == CreateUserErrorReason.ExistingUserWithSameUsernameOutsideOrg)
                 {
                     dialog.InitializeForOutsideOrgConflict(error.UserCandidate.Username);
                 }
@@ -687,12 +689,12 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
         {
             // Creating workers requires Administrator. Creating vendors also allows Maintainer,
             // and the tooltips below mirror these checks.
-            return currentLTRole == LTRole.Administrator && SelectedMqUsers != null && SelectedMqUsers.Count > 0;
+            return currentLTRole == LTRole.Admin && SelectedMqUsers != null && SelectedMqUsers.Count > 0;
         }
 
         private bool createVendorsCanExecute()
         {
-            return (currentLTRole == LTRole.Administrator || currentLTRole == LTRole.Maintainer) && SelectedMqUsers != null && SelectedMqUsers.Count > 0;
+            return (currentLTRole == LTRole.Admin || currentLTRole == LTRole.ProjectManager) && SelectedMqUsers != null && SelectedMqUsers.Count > 0;
         }
 
         private void exeCreateWorkers()
@@ -867,29 +869,13 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
             // the await starts on the UI thread, the collection assignments below run back on that
             // thread.
             UserInfoCollection refreshedRentaZoUsers = await Task.Factory.StartNew(() =>
-                RemotingObjectFactory.GetSecurityManager(serverUrl).ListUsersFiltered(
-                    new UserFilterOptions(
-                        UserMergeType.UserNameOrFullName,
-                        false,
-                        UserFilterOptions_UserTypes.Administrator
-                        | UserFilterOptions_UserTypes.NormalUser
-                    ),
-                    false
-                    )
+                listUsers(false)
             );
 
-            // The second list uses e-mail or full name and passes true where the first passes
-            // false. These settings are what separate the two lists.
+            // The second list holds the Language Terminal users; the user's origin is what
+            // separates the two lists.
             UserInfoCollection refreshedLTUsers = await Task.Factory.StartNew(() =>
-                RemotingObjectFactory.GetSecurityManager(serverUrl).ListUsersFiltered(
-                   new UserFilterOptions(
-                       UserMergeType.EmailOrFullName,
-                       true,
-                       UserFilterOptions_UserTypes.Administrator
-                       | UserFilterOptions_UserTypes.NormalUser
-                   ),
-                   false
-                )
+                listUsers(true)
             );
 
             // delete user pairs from merge candidate list, if either user can no longer be found
@@ -915,6 +901,16 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
             LtUsers = new ObservableCollection<UserDetailsViewModel>(refreshedLTUsers.ToList()
             	.ConvertAll(ltUser => new UserDetailsViewModel(false, ltUser.Sid, ltUser.FullName, ltUser.EmailAddress, ltUser.UserName, ltUser.LanguagePairs))
             	.OrderBy(u => u.Username));
+        }
+
+        /// <summary>
+        /// The server's normal users (not deleted), either those that come from Language Terminal or the server's own.
+        /// </summary>
+        private UserInfoCollection listUsers(bool ltUsers)
+        {
+            UserInfoCollection users = RemotingObjectFactory.GetSecurityManager(serverUrl).ListUsersFiltered(
+                new UserFilterOptions(UserFilterOptions_UserTypes.NormalUsers_NonSubvendorNonServer2Server), false);
+            return new UserInfoCollection(users.Where(user => (user.OriginType == OriginType.LT) == ltUsers));
         }
 
         private void autoCreateCandidates()
