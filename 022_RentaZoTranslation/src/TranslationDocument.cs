@@ -815,6 +815,79 @@ namespace RentaZo.Translation
             return null;
         }
 
+        /// <summary>
+        /// True when both documents have their source segments (rows) in the same order by id.
+        /// Written from its caller, 120's older import controller (a reimport into a document used
+        /// in views); both documents must be unfiltered and unsorted, with equal row counts.
+        /// </summary>
+        public bool SourceSegmentMatchById(TranslationDocument td)
+        {
+            if (Accessor.IsFilteredSorted || td.Accessor.IsFilteredSorted)
+                throw new InvalidOperationException("Cannot use SourceSegmentMatchById when document's accessor is filtered or sorted");
+            if (Accessor.RowCount != td.Accessor.RowCount)
+                throw new InvalidOperationException("Cannot use SourceSegmentMatchById if segment number is different");
+            for (int i = 0; i < Accessor.RowCount; i++)
+            {
+                if (Accessor[i].RowID != td.Accessor[i].RowID)
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Copies target and translation state from the other document into every row whose id
+        /// appears there, then refreshes that row's QA info; rows with no match stay as they are.
+        /// Returns how many rows were updated. Written from its caller, 120's older import
+        /// controller (a bilingual update of a view or document); both documents must be unfiltered
+        /// and unsorted. The search in the other document goes on right after the last match, so
+        /// documents in the same order cost one pass.
+        /// </summary>
+        public int UpdateBySourceGuid(TranslationDocument td, RentaZo.Activator.Common.RentaZoVersion creatorToolVersion)
+        {
+            if (Accessor.IsFilteredSorted || td.Accessor.IsFilteredSorted)
+                throw new InvalidOperationException("Cannot use UpdateBySourceGuid when document's accessor is filtered or sorted");
+
+            int updatedCount = 0;
+            int otherIndex = -1;
+            for (int i = 0; i < Accessor.RowCount; i++)
+            {
+                TranslationRow own = Accessor[i];
+                for (int j = 0; j < td.Accessor.RowCount; j++)
+                {
+                    otherIndex = (otherIndex + 1) % td.Accessor.RowCount;
+                    TranslationRow other = td.Accessor[otherIndex];
+                    if (other.RowID == own.RowID)
+                    {
+                        RowDecorationImpl decoration = ((RowDecorationImpl)own.Decoration).CloneThroughByteBuffer();
+                        decoration.TranslationState = other.Decoration.TranslationState;
+                        Accessor.ReplaceRow(i, new TranslationRowImpl(own.Source, other.Target, own.Meta, decoration));
+                        RefreshErrorsForRowFast(i, false);
+                        updatedCount++;
+                        break;
+                    }
+                }
+            }
+            return updatedCount;
+        }
+
+        /// <summary>
+        /// True when both documents have equal source segments row by row. Written from its caller,
+        /// 120's older import controller (bilingual RTF update); same conditions as SourceSegmentMatchById.
+        /// </summary>
+        public bool SourceSegmentMatchByContent(TranslationDocument td)
+        {
+            if (Accessor.IsFilteredSorted || td.Accessor.IsFilteredSorted)
+                throw new InvalidOperationException("Cannot use SourceSegmentMatchByContent when document's accessor is filtered or sorted");
+            if (Accessor.RowCount != td.Accessor.RowCount)
+                throw new InvalidOperationException("Cannot use SourceSegmentMatchByContent if segment number is different");
+            for (int i = 0; i < Accessor.RowCount; i++)
+            {
+                if (!Segment.Equals(Accessor[i].Source, td.Accessor[i].Source))
+                    return false;
+            }
+            return true;
+        }
+
         public void OnBeforeExportDocument(out int errors, out int warnings, out int unconfirmed, out int empty)
         {
             // Data is flushed first, and any filter or sort is reset, because errors and counts

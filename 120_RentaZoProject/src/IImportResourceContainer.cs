@@ -12,5 +12,11 @@ namespace RentaZo.Project
 		void RefreshExportPathRules();
 		ExportPath.ExportPathRule ProjectFolderExportPathRule { get; }
 		ExportPath.ExportPathRule ProjectFileExportPathRule { get; }
+		/// <summary>The segmentation rules the import segments with (TranslationDocImportController prepares its segmenter from them).</summary>
+		RentaZo.Common.ResFx.ProjectResourceRegistry SegmentationRuleResources { get; }
+		/// <summary>The QA settings, non-translatables and the third rule set the import's translation environment is prepared with (ServerProjectTranslationDocImportContoller).</summary>
+		RentaZo.Common.ResFx.ProjectResourceRegistry QAConfigResources { get; }
+		RentaZo.Common.ResFx.ProjectResourceRegistry NonTranslatableRuleResources { get; }
+		RentaZo.Common.ResFx.ProjectResourceRegistry VeldeViklationRuleResources { get; }
 	}
 }

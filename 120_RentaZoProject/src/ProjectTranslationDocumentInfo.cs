@@ -30,9 +30,22 @@ namespace RentaZo.Project
 			WorkflowInfo = workflowInfo;
 		}
 
-		public Guid DocumentGuid { get { return DocumentInfo.DocumentGuid; } }
+		/// <summary>Set: the record takes another identity (the older import controller gives an MBD imported anew in every target language its own GUID); the other static fields stay.</summary>
+		public Guid DocumentGuid
+		{
+			get { return DocumentInfo.DocumentGuid; }
+			set
+			{
+				DocumentStaticInfo s = DocumentInfo.StaticInfo;
+				DocumentStaticInfo changed = s.ViewInfo != null
+					? new DocumentStaticInfo(value, s.TargetLangCode, s.ViewInfo, s.LangIndependentGroupId)
+					: new DocumentStaticInfo(value, s.TargetLangCode, s.DocumentType, s.StorageDirectoryName, s.LangIndependentGroupId, s.BirthId, s.OriginalFile, s.FilterName,
+						s.HasSkeleton, s.MultiDocGroupId, s.ParentDocumentBirthId, s.ParentDocumentImportPath, s.FilterConfigName, s.ImportedAt, s.ExternalToolDocumentId, s.PackageId);
+				DocumentInfo = new DocumentInfo(changed, DocumentInfo.DynamicInfo, DocumentInfo.SegmentStatistics, DocumentInfo.DocumentComments, DocumentInfo.ImageInfo, DocumentInfo.AnalyzedSize);
+			}
+		}
 		public string TargetLangCode { get { return DocumentInfo.TargetLangCode; } }
-		public string Name { get { return DocumentInfo.Name; } }
+		public string Name { get { return DocumentInfo.Name; } set { DocumentInfo.DynamicInfo.DocumentName = value; } }
 		public string DisplayName { get { return DocumentInfo.DisplayName; } }
 		public string SourceFilePath { get { return DocumentInfo.SourceFilePath; } }
 		public string FullPath { get { return DocumentInfo.FullPath; } }

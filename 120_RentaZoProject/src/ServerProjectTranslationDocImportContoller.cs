@@ -28,6 +28,8 @@ using Language = RentaZo.Languages.Language;
 using IOHelper = Bridarix.Utils.IOHelper;
 using TempPathHelper = Bridarix.Utils.TempPathHelper;
 using ByteBufferWithStream = Bridarix.Utils.Serialization.ByteBufferWithStream;
+using UploaderDownloader = RentaZo.Controls.Job.UploaderDownloader; // 147's chunked transfer
+using IServerDocumentManager = RentaZo.Networking.Common.ServerProject.IServerDocumentManager; // the server's document manager contract (062), as the built server controllers take it
 
 namespace RentaZo.Project
 {
@@ -101,10 +103,20 @@ namespace RentaZo.Project
 			}
 		}
 
+		/// <summary>
+		/// The files are asked from the user (no file names given); no GUI suppression, unique document
+		/// names, not a publish run. Written from its caller, Execute above.
+		/// </summary>
+		public ServerProjectTranslationDocImportContoller( Form ownerForm, ProgressForm progressForm, ImportModeEnumSP importMode, IImportResourceContainer importResourceContainer,
+			ServerProjectDetailedInfo projectDetailedInfo, string currentTargetLang )
+			: this( ownerForm, importMode, importResourceContainer, projectDetailedInfo, currentTargetLang, progressForm, null, null, null, false, true, false )
+		{
+		}
+
 		public ServerProjectTranslationDocImportContoller( Form ownerForm, ImportModeEnumSP importMode, IImportResourceContainer importResourceContainer,
 			ServerProjectDetailedInfo projectDetailedInfo, string currentTargetLang, ProgressForm progressForm, string[] fileNames, string[] converterNames, object[] filterConfigs,
 			bool suppressGuiInteraction, bool setUniqueDocumentNames, bool usedForPublishProject)
-			: base( ownerForm, progressForm, getImportModeFromSPEnum( importMode ), projectDetailedInfo, projectDetailedInfo.ServerProjectInfo, projectDetailedInfo.ProjInfo.SourceLangCode, projectDetailedInfo.ProjInfo.TargetLangCodes, currentTargetLang, fileNames, converterNames, filterConfigs )
+			: base( ownerForm, progressForm, getImportModeFromSPEnum( importMode ), projectDetailedInfo.ServerProjectInfo, projectDetailedInfo.ServerProjectInfo, projectDetailedInfo.ServerProjectInfo.SourceLangCode, projectDetailedInfo.ServerProjectInfo.TargetLangCodes, currentTargetLang, fileNames, converterNames, filterConfigs )
 		{
 			// Suppressing GUI interaction also skips the language handling check for bilingual
 			// files.
@@ -223,7 +235,7 @@ namespace RentaZo.Project
 								string orignalFilePath = newServerProjectDocInfo.OriginalPath;
 								// The shared currentLanguagePair is left on the last cloned
 								// language after this loop.
-								currentLanguagePair.Target = new Language( targetLangCode );
+								currentLanguagePair = new LanguagePair( currentLanguagePair.Source, new Language( targetLangCode ) ); // the current pair is made anew (its target is read-only)
 								newServerProjectDocInfo.ExportPath = serverProjectDocInfo.ExportPath;
 								projectDetailedInfo.ServerProjectTranslationDocs.Add( newServerProjectDocInfo );
 							}
@@ -324,7 +336,7 @@ namespace RentaZo.Project
 		/// </summary>
 		protected override void AddTranslationInfo( TranslationDocInfo docinfo, string orignalPathOfFile )
 		{
-			docinfo.documentLanguagePair = new LanguagePair( currentLanguagePair.Source, currentLanguagePair.Target );
+			// (the record's target language is in its static info, set when it was made: no language pair to keep)
 			docinfo.Document.NoSplitJoin = !projectDetailedInfo.ServerProjectInfo.CanSplitJoin;
 			ServerProjectTranslationDocInfo serverDocInfo = CreateServerProjectTranslationDocInfo_From_TranslationDocInfo(docinfo);
 			projectDetailedInfo.ServerProjectTranslationDocs.Add( serverDocInfo );
@@ -335,11 +347,11 @@ namespace RentaZo.Project
 			if(cancelled)
 				return;
 
-			DocumentTypeDefBase docDef = WindowManager.Instance.DocumentTypeMappingTable[ docinfo.GetDocType() ];
-			docinfo.Document.UpdateStatusPercent();
+			ApplicationFramework.DocumentTypeMapping docDef = ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[ docinfo.GetDocType() ];
+			// (the current document keeps its record's segment statistics as its rows change: no status percent to recount)
 
 			BiLingExporter biLingExporter = new BiLingExporter();
-			biLingExporter.Execute( serverDocInfo.BilingPath, progressForm, currentWorkingDirectory, docinfo, true );
+			biLingExporter.Execute( serverDocInfo.BilingualPath, progressForm, currentWorkingDirectory, docinfo, true );
 		}
 
 		private ServerProjectTranslationDocInfo CreateServerProjectTranslationDocInfo_From_TranslationDocInfo( TranslationDocInfo docinfo )
@@ -467,8 +479,8 @@ namespace RentaZo.Project
 			if( ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Unchanged )
 				return;
 
-			string filePath = ApplicationFramework.DocTypeManager.GetDocumentPath( DocumentInfo.DocumentType, docinfo.DisplayName, currentWorkingDirectory );
-			WindowManager.Instance.OnOpenDocument( filePath );
+			string filePath = ApplicationFramework.DocTypeManager.GetDocumentPath( typeof( TranslationDocument ), docinfo.DisplayName, currentWorkingDirectory ); // every translation document's type (ProjectTranslationDocumentInfo.GetDocType)
+			RentaZo.Application.RentaZoApp.Instance.WindowManager.OnOpenDocument( filePath ); // the application's window manager
 		}
 
 		/// <summary>
@@ -554,7 +566,7 @@ namespace RentaZo.Project
 		{
 			projectDetailedInfo.ServerProjectTranslationDocs.Remove( docinfo as ServerProjectTranslationDocInfo );
 
-			string workingDir = RentaZo.Application.RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[ DocumentInfo.DocumentType ].WorkingDirectory;
+			string workingDir = ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[ typeof( TranslationDocument ) ].WorkingDirectory;
 			if( docinfo is ServerProjectTranslationDocInfo && ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Added )
 				GetDocument( docinfo ).OnPrepareCleanup( projectDetailedInfo.ServerProjectInfo.ProjectDirectory + "\\" + workingDir );
 		}
@@ -567,7 +579,7 @@ namespace RentaZo.Project
 		{
 			projectDetailedInfo.ServerProjectTranslationDocs.Add( docinfo as ServerProjectTranslationDocInfo );
 
-			string workingDir = RentaZo.Application.RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[ DocumentInfo.DocumentType ].WorkingDirectory;
+			string workingDir = ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[ typeof( TranslationDocument ) ].WorkingDirectory;
 			if( docinfo is ServerProjectTranslationDocInfo && ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Added )
 				GetDocument( docinfo ).OnCancelCleanup( projectDetailedInfo.ServerProjectInfo.ProjectDirectory + "\\" + workingDir );
 		}
@@ -575,7 +587,7 @@ namespace RentaZo.Project
 		protected override void CommitRemoveDocument( IDocumentInfo docinfo )
 		{
 			ServerProjectTranslationDocInfo serverProjDocInfo = docinfo as ServerProjectTranslationDocInfo;
-			string workingDir = RentaZo.Application.RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[ DocumentInfo.DocumentType ].WorkingDirectory;
+			string workingDir = ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[ typeof( TranslationDocument ) ].WorkingDirectory;
 			if( serverProjDocInfo == null )
 				return;
 

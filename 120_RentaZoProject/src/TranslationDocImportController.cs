@@ -351,7 +351,7 @@ namespace RentaZo.Project
 
         protected override void AfterAlternativeTargetLangsAdded(string targetLangCode)
         {
-            projectDocument.RegisterRepetitionsProjectWide(targetLangCode);
+            RepetitionDetectionController.ExecuteProjectWideDetection(projectDocument, new[] { targetLangCode });
             projectDocument.HandoffInfo.OnProjectChanged();
         }
 
@@ -458,13 +458,13 @@ namespace RentaZo.Project
             {
                 appendProgressLine(String.Empty);
                 appendProgressLine(RentaZoResourceManager.Instance.GetString("Common.PostProcessing"));
-                projectDocument.RegisterRepetitionsProjectWide(currentLanguagePair.Target.LangCode);
+                RepetitionDetectionController.ExecuteProjectWideDetection(projectDocument, new[] { currentLanguagePair.Target.LangCode });
                 appendProgressLine(RentaZoResourceManager.Instance.GetString("Common.Done"));
             }
         }
 
         protected override string uniqueDocumentName(string fileName)
-        { return projectDocument.UniqueDocumentName(DocumentInfo.DocumentType,
+        { return projectDocument.UniqueDocumentName(typeof(TranslationDocument), // every translation document's type (ProjectTranslationDocumentInfo.GetDocType)
             Path.GetFileNameWithoutExtension(fileName), true);
         }
 
@@ -524,29 +524,31 @@ namespace RentaZo.Project
             projectDocument.AutoSave();
         }
 
+        // The project removes a document in one step: nothing to prepare or cancel, the overwritten
+        // document goes at the commit.
         protected override void PrepareRemoveDocument(IDocumentInfo doci)
         {
-            projectDocument.PrepareRemoveDocument(doci as DocumentInfo);
         }
 
         protected override void CancelRemoveDocument(IDocumentInfo doc)
         {
-            projectDocument.CancelRemoveDocument(doc as TranslationDocInfo);
         }
 
         protected override void CommitRemoveDocument(IDocumentInfo doc)
         {
-            projectDocument.CommitRemoveDocument(doc as TranslationDocInfo);
+            projectDocument.RemoveDocument(doc as TranslationDocInfo);
         }
 
         protected override bool CheckExistingTranslationDocument(string fileName, out List<IDocumentInfo> docinfList)
         {
-            docinfList = null;
-
-
-            bool success = projectDocument.CheckExistingTranslationDocument(fileName, out docinfList);
-
-            return success;
+            // The documents imported from the same file (as the server project's controller does).
+            docinfList = new List<IDocumentInfo>();
+            foreach (TranslationDocInfo tdi in projectDocument.TranslationInfos)
+            {
+                if (string.Equals(tdi.SourceFilePath, fileName, StringComparison.OrdinalIgnoreCase))
+                    docinfList.Add(tdi);
+            }
+            return docinfList.Count > 0;
         }
 
         protected override bool IsTranslationDocumentInlcudedInView(IDocumentInfo docinf)
@@ -589,14 +591,12 @@ namespace RentaZo.Project
         protected override void OpenDocument(IDocumentInfo docinf)
         {
             (docinf as DocumentInfo).Document = projectDocument.OpenTranslationDocument(docinf as DocumentInfo);
-            (docinf as DocumentInfo).RegisterDocEvents();
+            // (the record reads the statistics of the current document directly: no status events to listen to)
         }
 
         protected override void AddTranslationInfo(TranslationDocInfo docinfo, string fileName)
         {
-            // A new language pair is created so later changes to currentLanguagePair do not affect
-            // the stored document.
-            docinfo.documentLanguagePair = new LanguagePair(currentLanguagePair.Source, currentLanguagePair.Target);
+            // (the record's target language is in its static info, set when it was made: no language pair to keep)
             projectDocument.TranslationInfos.Add(docinfo);
             projectDocument.HandoffInfo.OnProjectChanged();
         }
@@ -618,8 +618,7 @@ namespace RentaZo.Project
 
         protected override void AddViewInfo(TranslationViewInfo docinfo)
         {
-            // This stores the shared currentLanguagePair instance itself, not a copy.
-            docinfo.documentLanguagePair = currentLanguagePair;
+            // (the record's target language is in its static info, set when it was made: no language pair to keep)
             projectDocument.ViewInfos.Add(docinfo);
             projectDocument.HandoffInfo.OnProjectChanged();
         }

@@ -420,7 +420,7 @@ namespace RentaZo.Project
                         {
                             ProcessingNoncriticalException.ThrowWithResID( "TranslationDocImportControllerBase.XliffImportIsNotAllowedInMultilangEnvironment" );
                         }
-                        if ( projectInfo is Networking.Common.ServerProject.ServerProjectDetailedInfo && ( projectInfo as Networking.Common.ServerProject.ServerProjectDetailedInfo ).ServerProjectInfo.TargetLangCodes.Length > 1 && currentTargetLang == null )
+                        if ( projectInfo is Networking.Common.ServerProject.ServerProjectInfo && ( projectInfo as Networking.Common.ServerProject.ServerProjectInfo ).TargetLangCodes.Length > 1 && currentTargetLang == null ) // a server project's IProjectInfo is its ServerProjectInfo
                         {
                             ProcessingNoncriticalException.ThrowWithResID( "TranslationDocImportControllerBase.XliffImportIsNotAllowedInMultilangEnvironment" );
                         }
@@ -955,7 +955,7 @@ namespace RentaZo.Project
                                         using ( TranslationDocumentScope td = new TranslationDocumentScope( trDoc, (ProjectDocument) projectInfo ) )
                                         {
                                             td.Document.RefreshAllErrorsFast();
-                                            td.Document.UpdateStatusPercent();
+                                            // (the current document keeps its record's segment statistics as its rows change: no status percent to recount)
                                         }
                                     }
                                 }
@@ -984,7 +984,7 @@ namespace RentaZo.Project
                                     if ( !importer.UpdateDocument( GetDocument(foundDoc) ) )
                                     {
                                         TranslationDocument td = GetDocument(foundDoc);
-                                        if ( projectInfo is Networking.Common.ServerProject.ServerProjectDetailedInfo )
+                                        if ( projectInfo is Networking.Common.ServerProject.ServerProjectInfo )
                                         {
                                             // For server projects the document needs the
                                             // translation environment before it is updated by
@@ -1007,7 +1007,7 @@ namespace RentaZo.Project
                                     }
 
                                     GetDocument(foundDoc).PostProcessAfterBilingualImport( importer.CreatorToolVersion, ( importer is BiLingXliffImporter ) );
-                                    GetDocument(foundDoc).UpdateStatusPercent();
+                                    // (the current document keeps its record's segment statistics as its rows change: no status percent to recount)
 
                                     // When the bilingual filter updates the translation status in the TranslationDoc,
                                     // we also like to update in TranslationDocInfo, so changes will be reflected in the
@@ -1031,19 +1031,12 @@ namespace RentaZo.Project
                                             ( foundDoc as TranslationDocInfo ).Document.SetFullSaveNeeded();
                                         }
 
-                                        ( foundDoc as TranslationDocInfo ).RegisterDocEvents();
-                                        ( foundDoc as TranslationDocInfo ).Document._data._source = docInfo.Document._data._source;
-                                        ( foundDoc as TranslationDocInfo ).Document._data._target = docInfo.Document._data._target;
-                                        ( foundDoc as TranslationDocInfo ).Document._data._translationStatusCollection = docInfo.Document._data._translationStatusCollection;
-
-                                        // sets GUID from the Trados export, but checks if it differs from the TDI (and thus the importing interface)
-                                        ( foundDoc as TranslationDocInfo ).Document._data.SetGuidOnFromPre40MigrationAndValidate( ( foundDoc as TranslationDocInfo ).DocumentGuid );
-
-                                        ( foundDoc as TranslationDocInfo ).Document.ResetAccessor();
-
-                                        GetDocument(foundDoc)._data.LastModifiedInLocalDB.SetForUtcNow();
+                                        // (the record reads the statistics of the current document directly: no status events to listen to)
+                                        // The found document takes the imported rows (its identity is its record's, and its
+                                        // accessor and last-saved time follow the rows and the save).
+                                        replaceRows( ( foundDoc as TranslationDocInfo ).Document, docInfo.Document );
                                         GetDocument(foundDoc).RefreshAllErrorsFast();
-                                        GetDocument(foundDoc).UpdateStatusPercent();
+                                        // (the current document keeps its record's segment statistics as its rows change: no status percent to recount)
 
                                         importer.FinishImportAfterUpdatedDoc();
 
@@ -1065,25 +1058,15 @@ namespace RentaZo.Project
                                         afterUpdatedDocumentFromBilingual( foundDoc, GetDocument(foundDoc) );
 
                                         // Unregrister the activatiion/deactiviation events.
-                                        (foundDoc as TranslationDocInfo).UnregisterDocEvents();
+                                        // (the record reads the statistics of the current document directly: no status events to drop)
                                     }
                                     else
                                     {
                                         TranslationDocument td = GetDocument(foundDoc);
-                                        td._data._source = docInfo.Document._data._source;
-                                        td._data._target = docInfo.Document._data._target;
-                                        td._data._translationStatusCollection = docInfo.Document._data._translationStatusCollection;
-
-                                        // sets GUID from the Trados export, but checks if it differs from the SDI (and thus the importing interface)
-                                        td._data.SetGuidOnFromPre40MigrationAndValidate( ( foundDoc as Networking.Common.ServerProject.ServerProjectTranslationDocInfo ).DocumentGuid );
-
-                                        td.ResetAccessor();
-                                        // Clearing the full path stops a later lookup with the
-                                        // same info from reloading the old file.
-                                        td.FullPath = null; // because the Foundation editor calls GetDocument with the same doc info, until the view is reimported or at least the view information is refreshed
-
-                                        td._data.LastModifiedInLocalDB.SetForUtcNow();
-                                        td.UpdateStatusPercent();
+                                        // The found document takes the imported rows (its identity is its record's, its
+                                        // path is read from the record, and its last-saved time follows the save).
+                                        replaceRows( td, docInfo.Document );
+                                        // (the current document keeps its record's segment statistics as its rows change: no status percent to recount)
 
                                         importer.FinishImportAfterUpdatedDoc();
 
@@ -1307,10 +1290,15 @@ namespace RentaZo.Project
                     MessageBox.Show( AppModel.Instance.MainWindow, message, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Error );
                     return true;
                 }
-                ImportFolderStructureForm dlg = new ImportFolderStructureForm(r);
+                ImportFolderStructureForm dlg = new ImportFolderStructureForm(r, null); // null: every supported file type
                 if ( dlg.ShowDialog() == DialogResult.OK) 
                 {
-                    importableFiles=dlg.ImportableFiles;
+                    // The folder dialog gives the file paths; each file gets the converter its extension points at.
+                    importableFiles = new SortableBindingList<ImportableFile>();
+                    foreach ( string path in dlg.ImportableFiles )
+                    {
+                        importableFiles.Add( new ImportableFile( path, null, DocumentConverterFactory.GetConverter( path ) ) { RootPath = dlg.SelectedFolder } );
+                    }
                     exportPathRule= dlg.SelectedExportPathRule;
                     selectedFolder=dlg.SelectedFolder;
                 }
@@ -1498,11 +1486,8 @@ namespace RentaZo.Project
         {
             base.handleCancel();
 
-            if ( convertController != null )
-            {
-                convertController.HandleCancel();
-            }
-
+            // 082's current controller has no cancel of its own (it stops through the progress
+            // context it was made with), so it is only dropped here.
             convertController = null;
         }
 
@@ -3614,6 +3599,24 @@ namespace RentaZo.Project
 
         protected virtual void AfterAlternativeTargetLangsAdded( string targetLangCode )
         {
+        }
+
+        /// <summary>
+        /// Shows the current file's status on the progress form's last line (written from its caller,
+        /// the server project's import controller).
+        /// </summary>
+        protected void setCurrentFileStatus( string text )
+        {
+            setProgressLastLineText( text );
+        }
+
+        /// <summary>
+        /// Replaces every row of the document with the imported document's rows: the current form of
+        /// the older swap of the source, target and status collections.
+        /// </summary>
+        private static void replaceRows( TranslationDocument document, TranslationDocument imported )
+        {
+            document.Accessor.ReplaceRowRange( 0, document.Accessor.AllRowCount, imported.Accessor.Rows.Cast<RentaZo.CoreStructures.TranslationRowImpl>().ToArray() );
         }
 
         protected virtual void RunRegularPostProcess( TranslationDocument td )

@@ -38,6 +38,17 @@ namespace RentaZo.Networking.Common.Security
 			this.pcrEnum = pcrEnum;
 		}
 
+		/// <summary>
+		/// An entry as the server stores it for a new object (the server's forum manager gives its initial rights so):
+		/// who, which permission, until when (null: no expiry).
+		/// </summary>
+		public ObjectPermissionDetails(Sid sid, int permissionId, DateTime? expirationDate)
+		{
+			this.sid = sid;
+			this.permissionId = permissionId;
+			this.expirationDate = expirationDate;
+		}
+
 		public int Id { get { return id; } }
 		public Sid Sid { get { return sid; } }
 		public string Name { get { return name; } set { name = value; } }

@@ -18,6 +18,9 @@ namespace RentaZo.Networking.Common.ServerConfig
         /// <summary>The connection string of the server's SQL database.</summary>
         public string SQLConnectionString { get; set; }
 
+        /// <summary>The folder of the server's project data (a server project's handoff data under its name; IServerConfig's ProjectDataPath).</summary>
+        public string ProjectDataPath { get; set; }
+
         /// <summary>The address clients connect to, as applied by the server (the server URL in notification mails).</summary>
         public string ClientConnectAddressApplied { get; set; }
     }

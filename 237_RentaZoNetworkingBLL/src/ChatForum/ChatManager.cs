@@ -7,6 +7,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Security.Cryptography;
 
+using System.Linq;
+using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Networking.Common.ChatForum;
 
@@ -41,6 +43,14 @@ namespace RentaZo.Networking.BLL.ChatForum
             System.Timers.Timer timer = new System.Timers.Timer(10000);
             timer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
             timer.AutoReset = true;
+        }
+
+        /// <summary>
+        /// The chat is usable when the licence grants its function (the same check StartSession and SendMessage make).
+        /// </summary>
+        public bool IsActivated()
+        {
+            return RentaZo.Common.Activation.ActivationHandler.GetAuthCode(4000) != 0;
         }
 
         public override object InitializeLifetimeService()
@@ -96,7 +106,7 @@ namespace RentaZo.Networking.BLL.ChatForum
             // this is to check if the activation code is OK.
             // if the code has been modified, then always return with 0 for
             // the last activation time so that the code is no more validated.
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(4000) == 0)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(4000) == 0)
                 return "n/a";
 
             // Any earlier sessions for this user are stopped first, so one user holds at most one
@@ -121,7 +131,7 @@ namespace RentaZo.Networking.BLL.ChatForum
             }
 
             // get project ID
-            if ( RentaZo.Security.Server.Session.Current.ConnectedServerProjectSessionInfo == null )
+            if ( RentaZo.Security.Server.Session.ConnectedServerProjectInfo == null )
             {
                 //not connected to project, no chat
                 try
@@ -137,7 +147,7 @@ namespace RentaZo.Networking.BLL.ChatForum
                 Log.WriteInfo("###   Starting failed for " + Username + ". Server project ID error.");
               return "none";
             }
-            Guid ProjectGuid = RentaZo.Security.Server.Session.Current.ConnectedServerProjectSessionInfo.ServerProjectGuid;
+            Guid ProjectGuid = RentaZo.Security.Server.Session.ConnectedServerProjectInfo.ServerProjectGuid;
 
             // A random nonzero 64-bit ID, so 0 stays free to mean "no session" and IDs are hard to
             // guess.
@@ -145,7 +155,9 @@ namespace RentaZo.Networking.BLL.ChatForum
 
             try
             {
-                uc.ChatRoomName = RentaZo.Networking.DAL.ServerProjectDAL.GetServerProject(ProjectGuid).Name;
+                // The project's name from the server database (238's ServerProjectDAL, out, read it by a stored procedure).
+                using (RentaZo.Networking.DAL.RentaZoServerDtx dtx = RentaZo.Networking.DAL.RentaZoServerDtx.CreateForSelect())
+                    uc.ChatRoomName = dtx.ServerProjects.First(x => x.Guid == ProjectGuid).Name;
                 // The session is added to the list only after both callbacks succeed, so a failed
                 // client never appears in the room.
                 uc.SessionID = sessionID;
@@ -229,7 +241,7 @@ namespace RentaZo.Networking.BLL.ChatForum
             // A fresh user object is sent because the client that went away may no longer be
             // reachable.
             ChatUser inactiveUser = new ChatUser(S.Username);
-            inactiveUser.State = UserState.Inactive;
+            inactiveUser.State = UserState.OffLine;
 
             AlertOthersInRoom(S.ChatRoomID, inactiveUser);
         }
@@ -274,22 +286,25 @@ namespace RentaZo.Networking.BLL.ChatForum
             }
 
             // also get users in the corresponding database server project
-            RentaZo.Networking.Common.ServerProject.ServerProjectUserInfoCollection spusers = RentaZo.Networking.DAL.ServerProjectDAL.ListServerProjectUsers(roomID);
+            // (238's ServerProjectDAL.ListServerProjectUsers, out: the names of the project's users from the server database.)
+            List<string> spusers;
+            using (RentaZo.Networking.DAL.RentaZoServerDtx dtx = RentaZo.Networking.DAL.RentaZoServerDtx.CreateForSelect())
+                spusers = dtx.ServerProjectUsers.Where(x => x.ServerProjectGuid == roomID).Select(x => x.User.UserName).ToList();
             // Project members with no live session are added with the default state; names are
             // matched case-insensitively so a connected user is not listed twice.
-            foreach (RentaZo.Networking.Common.ServerProject.ServerProjectUserInfo u in spusers)
+            foreach (string userName in spusers)
             {
                 bool b = false;
                 foreach (ChatUser us in UList)
                 {
-                    if (u.UserName.ToLower(CultureInfo.InvariantCulture) == us.Name.ToLower(CultureInfo.InvariantCulture))
+                    if (userName.ToLower(CultureInfo.InvariantCulture) == us.Name.ToLower(CultureInfo.InvariantCulture))
                     {
                         b = true;
                         break;
                     }
                 }
                 if (!b)
-                    UList.Add(new ChatUser(u.UserName));
+                    UList.Add(new ChatUser(userName));
             }
 
             return UList;
@@ -394,7 +409,7 @@ namespace RentaZo.Networking.BLL.ChatForum
             // this is to check if the activation code is OK.
             // if the code has been modified, then always return with 0 for
             // the last activation time so that the code is no more validated.
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(4000) == 0)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(4000) == 0)
                 return;
 
             ChatSession S = FindSession(SessionID);
@@ -544,7 +559,7 @@ namespace RentaZo.Networking.BLL.ChatForum
                     if (now.Subtract(S.lastActivity) > TimeOut)
                     {
                         DeleteList.Add(S);
-                        RentaZo.Common.Log.WriteInfo("###   Session " + S.SessionID + " for user " + S.Username + " expired.");
+                        Log.WriteInfo("###   Session " + S.SessionID + " for user " + S.Username + " expired.");
                     }
                 }
             }

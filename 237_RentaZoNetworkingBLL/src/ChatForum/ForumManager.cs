@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Networking.Common.ChatForum;
+// The forum record is 062's in RentaZo.Networking.Common.Forum (IForumServer of ChatForum answers with it).
+using ForumInfo = RentaZo.Networking.Common.Forum.ForumInfo;
 using RentaZo.Networking.DAL;
 
 namespace RentaZo.Networking.BLL.ChatForum
@@ -33,10 +35,10 @@ namespace RentaZo.Networking.BLL.ChatForum
         {
             // When the activation check for the forum code yields 0, the call returns quietly
             // instead of throwing.
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
                 return;
 
-            RentaZo.Security.Server.AuthorizationManager.AssertRight(forumID, RentaZo.Security.ForumPCR.Permissions.PostMsg);
+            RentaZo.Security.Server.AuthorizationManager.AssertRight(forumID, RentaZo.Security.ForumPCR.Permissions.Post);
 		    ForumDAL.NewMessage(RentaZo.Security.Server.Session.Current.UserSid, forumID, msg.Message);
 		}
 
@@ -47,28 +49,28 @@ namespace RentaZo.Networking.BLL.ChatForum
 
         public List<ForumMessage> GetForumMessages(Guid forumID, int from, int pcs)
         {
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
                 return null;
 
-            RentaZo.Security.Server.AuthorizationManager.AssertRight(forumID, RentaZo.Security.ForumPCR.Permissions.ViewMsg);
+            RentaZo.Security.Server.AuthorizationManager.AssertRight(forumID, RentaZo.Security.ForumPCR.Permissions.Read);
             return ForumDAL.GetMessages(forumID, from, pcs);
 		}
 		
         public ForumInfo AddForum(string forumName)
         {
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
                 return null;
 
             // Server administrators pass. Anyone else must hold the ResourcesAndProjectManagement
             // role.
-            if (!RentaZo.Security.RolePermissionValidator.IsInRole(RentaZo.Security.Role.ServerAdministration))
-                RentaZo.Security.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ResourcesAndProjectManagement);
+            if (!RentaZo.Security.Server.RolePermissionValidator.IsInRole(RentaZo.Security.Role.Admin))
+                RentaZo.Security.Server.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ProjectManager);
 
             // The forum row and its initial rights are written in one transaction. An exception
             // before CompleteTran leaves the transaction uncompleted.
             using (DAL.TransactionAndConnectionScope tran_con = new DAL.TransactionAndConnectionScope())
             {
-                RentaZo.Networking.Common.ChatForum.ForumInfo info = ForumDAL.NewForum(forumName);
+                ForumInfo info = ForumDAL.NewForum(forumName);
                 setRightsForNew(info.ID);
                 tran_con.CompleteTran();
                 return info;
@@ -77,20 +79,20 @@ namespace RentaZo.Networking.BLL.ChatForum
 		
         public int GetNumberOfMessages(Guid forumID)
         {
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
                 return 0;
 
-			RentaZo.Security.Server.AuthorizationManager.AssertRight(forumID, RentaZo.Security.ForumPCR.Permissions.ViewMsg);
+			RentaZo.Security.Server.AuthorizationManager.AssertRight(forumID, RentaZo.Security.ForumPCR.Permissions.Read);
 			return ForumDAL.GetNumberofMessages(forumID);
 		}
 		
 		public List<ForumInfo> ListForums()
 		{
-			if (RentaZo.Common.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
+			if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
 				return null;
 
-			if (!RentaZo.Security.RolePermissionValidator.IsInRole(RentaZo.Security.Role.ServerAdministration))
-				RentaZo.Security.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ResourcesAndProjectManagement);
+			if (!RentaZo.Security.Server.RolePermissionValidator.IsInRole(RentaZo.Security.Role.Admin))
+				RentaZo.Security.Server.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ProjectManager);
 
 			return ForumDAL.ListForums();
 		}
@@ -102,14 +104,14 @@ namespace RentaZo.Networking.BLL.ChatForum
         /// </summary>
         public List<ForumInfo> ListForumsForCaller()
         {
-            if (RentaZo.Common.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
+            if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(ForumAuthCode) == 0)
                 return null;
 
             var allForums = ForumDAL.ListForums();
             var allowedForums = new List<ForumInfo>();
             foreach (var forumInfo in allForums)
             {
-                if (RentaZo.Security.Server.AuthorizationManager.HasRight(forumInfo.ID, RentaZo.Security.ForumPCR.Permissions.ViewMsg))
+                if (RentaZo.Security.Server.AuthorizationManager.HasRight(forumInfo.ID, RentaZo.Security.ForumPCR.Permissions.Read))
                     allowedForums.Add(forumInfo);
             }
             return allowedForums;
@@ -117,22 +119,22 @@ namespace RentaZo.Networking.BLL.ChatForum
 		
         public bool ForumExists(string name)
         {
-            if (!RentaZo.Security.RolePermissionValidator.IsInRole(RentaZo.Security.Role.ServerAdministration))
-                RentaZo.Security.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ResourcesAndProjectManagement);
+            if (!RentaZo.Security.Server.RolePermissionValidator.IsInRole(RentaZo.Security.Role.Admin))
+                RentaZo.Security.Server.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ProjectManager);
             return ForumDAL.ForumExists(name);
         }
 
         public bool IsForumUsedInActiveServerProjects(Guid forumID)
         {
-            if (!RentaZo.Security.RolePermissionValidator.IsInRole(RentaZo.Security.Role.ServerAdministration))
-                RentaZo.Security.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ResourcesAndProjectManagement);
+            if (!RentaZo.Security.Server.RolePermissionValidator.IsInRole(RentaZo.Security.Role.Admin))
+                RentaZo.Security.Server.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ProjectManager);
             return ForumDAL.IsForumUsedInActiveServerProjects(forumID);
         }
 
         public bool IsForumUsedInArchivedServerProjects(Guid forumID)
         {
-            if (!RentaZo.Security.RolePermissionValidator.IsInRole(RentaZo.Security.Role.ServerAdministration))
-                RentaZo.Security.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ResourcesAndProjectManagement);
+            if (!RentaZo.Security.Server.RolePermissionValidator.IsInRole(RentaZo.Security.Role.Admin))
+                RentaZo.Security.Server.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ProjectManager);
             return ForumDAL.IsForumUsedInActiveServerProjects(forumID);
         }
 
@@ -140,8 +142,8 @@ namespace RentaZo.Networking.BLL.ChatForum
         {
             // The Delete right on the forum is enough. Without it, the caller must hold the
             // ServerAdministration role.
-            if (!RentaZo.Security.Server.AuthorizationManager.HasRight(forumID, RentaZo.Security.ForumPCR.Permissions.Delete))
-                RentaZo.Security.RolePermissionValidator.AssertRole(RentaZo.Security.Role.ServerAdministration);
+            if (!RentaZo.Security.Server.AuthorizationManager.HasRight(forumID, RentaZo.Security.ForumPCR.Permissions.Admin))
+                RentaZo.Security.Server.RolePermissionValidator.AssertRole(RentaZo.Security.Role.Admin);
             ForumDAL.DeleteForum(forumID);
         }
 
@@ -155,15 +157,15 @@ namespace RentaZo.Networking.BLL.ChatForum
             {
                 new Common.Security.ObjectPermissionDetails(
                     Common.Security.Sid.BuiltInSids.ProjectManagers, 
-                    (int)RentaZo.Security.ForumPCR.Permissions.Delete, 
+                    (int)RentaZo.Security.ForumPCR.Permissions.Admin, 
                     null),
                 new Common.Security.ObjectPermissionDetails(
                     new Common.Security.Sid(RentaZo.Security.Server.Session.Current.UserSid), 
-                    (int)RentaZo.Security.ForumPCR.Permissions.Delete,
+                    (int)RentaZo.Security.ForumPCR.Permissions.Admin,
                     null),
                 new Common.Security.ObjectPermissionDetails(
                     Common.Security.Sid.BuiltInSids.Everyone,
-                    (int)RentaZo.Security.ForumPCR.Permissions.PostMsg,
+                    (int)RentaZo.Security.ForumPCR.Permissions.Post,
                     null)
             };
             Security.SecurityManager.Instance.UpdateObjectPermissionsNoCallerPermsCheck(newForumGuid, null, objectPermDetails);

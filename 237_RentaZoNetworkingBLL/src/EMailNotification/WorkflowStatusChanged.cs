@@ -126,7 +126,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 						EMailMessage msg = new EMailMessage
 							{
 								Guid = emailGuid,
-								MessageType = (byte) EMailMessageType.RentaZo30Message,
+								MessageType = (byte) MessageTypes.WorkflowStatusChanged,
 								MessageXML = message.GetXmlFromObject(),
 								ServerProjectGuid = email.ServerGuid,
 								EMailRecipients = new System.Data.Linq.EntitySet<EMailRecipient>
@@ -157,7 +157,7 @@ namespace RentaZo.Networking.BLL.EMailNotification
 							// First() throws when the project guid has no server project row.
 							msg.EMailRecipients.AddRange(
 								from sPU in dtx.ServerProjects.Where(x => x.Guid.Equals(email.ServerGuid)).First().ServerProjectUsers
-								where (RoleTypes) sPU.ProjectRoles == RoleTypes.PM
+								where sPU.ProjectRoles == (int) ProjectRoleTypes.ProjectManager
 								select new EMailRecipient
 									{
 										Guid = Guid.NewGuid(),

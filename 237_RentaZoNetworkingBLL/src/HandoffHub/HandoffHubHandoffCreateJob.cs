@@ -24,6 +24,8 @@ using RentaZo.Termbase.Common;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+// The handoff package record is 214's (120's older copy in LogicAndData/HandoffDelivery is out as its repeat).
+using HandoffPackageInfo = RentaZo.Project.HandoffDelivery.HandoffPackageInfo;
 
 
 namespace RentaZo.Networking.BLL.HandoffHub

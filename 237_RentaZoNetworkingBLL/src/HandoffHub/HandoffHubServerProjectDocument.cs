@@ -3,15 +3,12 @@ using System.IO;
 using System.Windows.Forms;
 using System.Linq;
 using System.Collections.Generic;
+using Bridarix.Utils;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
-using RentaZo.Networking.Common.Progress;
 using RentaZo.Project.LogicAndData.HandoffDelivery;
-using RentaZo.Project.LogicAndData.HandoffDelivery.HandoffData;
-using RentaZo.Project.LogicAndData.HandoffDelivery.Network;
-using RentaZo.Project.LogicAndData.UserTransSetting;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Termbase.Common;
@@ -20,6 +17,10 @@ using RentaZo.Networking.Common.ServerConfig;
 using RentaZo.Networking.BLL.TranslationMemory;
 using RentaZo.Networking.BLL.Termbase;
 using RentaZo.Networking.Common.ServerProject;
+// The older document model's names, pointed at the current project document collections and record (as 120's ICreateHandoffDocumentProvider does).
+using TranslationInfoCollection = RentaZo.Project.ProjectTranslationDocumentInfoCollection;
+using ViewInfoCollection = RentaZo.Project.ProjectTranslationDocumentInfoCollection;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
 namespace RentaZo.Networking.BLL.HandoffHub
 {
@@ -84,7 +85,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			tmSettingsResources = new Dictionary<string, List<ResourceRef>>();
 
 			ResourceInfo ri;
-			foreach(ServerProjectResourceInfo sPRef in spdi.ServerProjectResources)
+			foreach(ServerProjectResourceInfo sPRef in spdi.Resources)
 			{
 				// Resources are grouped first by type and then by ObjectId, keeping the order in
 				// which the server lists them, so index 0 of each list is the first one listed.
@@ -167,7 +168,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			{
 				// A TM is included only when exactly one project TM entry has its Guid; zero
 				// matches or duplicate entries both leave it out.
-				if(spdi.ServerProjectTMs.Where(tmInfo => tmInfo.Guid.Equals(tmProjectInfo.Guid)).Count() == 1)
+				if(spdi.TMs.Where(tmInfo => tmInfo.Guid.Equals(tmProjectInfo.Guid)).Count() == 1)
 					tmProjectInfos.Add(tmProjectInfo);
 			}
 
@@ -176,7 +177,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			{
 				// Same rule as for TMs: a termbase needs exactly one matching project entry to be
 				// included.
-				if(spdi.ServerProjectTBs.Where(tbInfo => tbInfo.Guid.Equals(tbProjectInfo.Guid)).Count() == 1)
+				if(spdi.TBs.Where(tbInfo => tbInfo.Guid.Equals(tbProjectInfo.Guid)).Count() == 1)
 					tbProjectInfos.Add(tbProjectInfo);
 			}
 
@@ -503,7 +504,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 
 		public string SourceLangCode
 		{
-			get { return spdi.SourceLangCode; }
+			get { return spdi.ServerProjectInfo.SourceLangCode; }
 		}
 
 		public TMProjectInfoCollection TMProjectInfos
@@ -514,6 +515,15 @@ namespace RentaZo.Networking.BLL.HandoffHub
 		public TBProjectInfoCollection TBProjectInfos
 		{
 			get { return tbProjectInfos; }
+		}
+
+		/// <summary>
+		/// The server project's details (ServerProjectDetailedInfo) list TMs and termbases only, no corpora: a new empty
+		/// collection on every call, as for ViewInfos.
+		/// </summary>
+		public RentaZo.ReferenceDocuments.Common.CorpusCollection RDProjectInfos
+		{
+			get { return new RentaZo.ReferenceDocuments.Common.CorpusCollection(); }
 		}
 
 		#endregion

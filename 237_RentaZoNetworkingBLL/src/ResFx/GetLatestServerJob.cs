@@ -2,7 +2,7 @@ using System.IO;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.Networking.Common.ResFx;
+using Bridarix.Utils;
 
 namespace RentaZo.Networking.BLL.ResFx
 {

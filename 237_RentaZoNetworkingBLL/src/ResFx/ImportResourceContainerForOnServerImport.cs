@@ -2,6 +2,8 @@ using System;
 using RentaZo.Common.ResFx;
 using RentaZo.Project;
 using RentaZo.Common;
+// The export path rule IImportResourceContainer names (214's, built in 167).
+using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
 
 namespace RentaZo.Networking.BLL.ResFx
 {

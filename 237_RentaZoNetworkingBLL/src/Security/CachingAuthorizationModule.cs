@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Networking.BLL.ServerProject;
 using RentaZo.Networking.Common.Security;
@@ -57,7 +58,7 @@ namespace RentaZo.Networking.BLL.Security
         {
             Session session = Session.Current;
             Log.WriteVerbose("Checking permission", sourceForLog, SessionManager.Instance.CurrentUserName);
-            ServerProjectSessionInfo serverProjectSessionInfo = session.ConnectedServerProjectSessionInfo;
+            ServerProjectSessionInfo serverProjectSessionInfo = Session.ConnectedServerProjectInfo;
             Guid? serverProjectGuid = serverProjectSessionInfo == null ? (Guid?)null : serverProjectSessionInfo.ServerProjectGuid;
             Guid userGuid = session.UserSid;
             bool granted = hasRight(userGuid, serverProjectSessionInfo, objectGuid, pcr, requestedPermission, out permission);
@@ -94,6 +95,30 @@ namespace RentaZo.Networking.BLL.Security
         }
 
         /// <summary>
+        /// IAuthorizationModule's: drops the user's cached permissions, as a change of the user's data does.
+        /// </summary>
+        public void ClearUserPermissionCache(Guid userGuid)
+        {
+            permissionCache.RemoveUserPermissions(userGuid);
+        }
+
+        /// <summary>
+        /// IAuthorizationModule's: the global right of the given user (not the caller's).
+        /// </summary>
+        public bool HasGlobalRight(Guid objectGuid, PCREnum pcr, int requestedPermission, Guid userGuid)
+        {
+            return hasGlobalRight(userGuid, objectGuid, pcr, requestedPermission);
+        }
+
+        /// <summary>
+        /// IAuthorizationModule's: the caller's right on the object, read as GetNonCachedRight reads it.
+        /// </summary>
+        public int GetRight(Guid objectGuid, PCREnum pcr)
+        {
+            return GetNonCachedRight(objectGuid, pcr);
+        }
+
+        /// <summary>
         /// Cache keys hold only user, project and object, never a group. Entries affected by a
         /// group cannot be picked out, so the whole cache is cleared.
         /// </summary>
@@ -118,7 +143,7 @@ namespace RentaZo.Networking.BLL.Security
         public bool HasRight(Guid objectGuid, PCREnum pcr, int requestedPermission, out int permission)
         {
             Session session = Session.Current;
-            ServerProjectSessionInfo serverProjectSessionInfo = session.ConnectedServerProjectSessionInfo;
+            ServerProjectSessionInfo serverProjectSessionInfo = Session.ConnectedServerProjectInfo;
             Guid userGuid = session.UserSid;
             bool granted = hasRight(userGuid, serverProjectSessionInfo, objectGuid, pcr, requestedPermission, out permission);            
             return granted;
@@ -134,8 +159,8 @@ namespace RentaZo.Networking.BLL.Security
         {
             Session session = Session.Current;
             ServerProjectSessionInfo serverProjectSessionInfo = null;
-            if (session != null && session.ConnectedServerProjectSessionInfo != null)
-                serverProjectSessionInfo = session.ConnectedServerProjectSessionInfo;
+            if (session != null && Session.ConnectedServerProjectInfo != null)
+                serverProjectSessionInfo = Session.ConnectedServerProjectInfo;
             Guid userGuid = session.UserSid;
             int permission = getNonCachedRight(userGuid, serverProjectSessionInfo, objectGuid, pcr);
             return permission;
@@ -180,18 +205,18 @@ namespace RentaZo.Networking.BLL.Security
             SecurityDAL.ListPermissionsOfUserAndOfObject(userSid, serverProjectGuid, objectGuid, out globalPermissionOfUser, out serverProjectPermissionOfUser);
 
             int permission = 0; // No access;
-            if (globalPermissionOfUser != null && !globalPermissionOfUser.IsExpired)
+            if (globalPermissionOfUser != null && !globalPermissionOfUser.IsPermissionExpired)
             {
-                permission = globalPermissionOfUser.PermissionId;
+                permission = globalPermissionOfUser.Permission;
             }
 
             if (serverProjectSessionInfo != null)
             {
                 if (ProjectPermissionMode == ProjectPermissionMode.GetAllProjectPermsOnLogin)
                 {
-                    if (serverProjectPermissionOfUser != null && !serverProjectPermissionOfUser.IsExpired)
+                    if (serverProjectPermissionOfUser != null && !serverProjectPermissionOfUser.IsPermissionExpired)
                     {
-                        permission = Math.Max(permission, serverProjectPermissionOfUser.PermissionId);
+                        permission = Math.Max(permission, serverProjectPermissionOfUser.Permission);
                     }
                 }
                 else
@@ -219,9 +244,9 @@ namespace RentaZo.Networking.BLL.Security
             bool userRightInCache = permissionCache.TryGetValueAndUpdateAccessTimeAndRemoveIfExpired(new PermissionCache.CacheKey(userSid, null, objectGuid), out globalPermissionOfUser);
             // An entry can come back even though it has expired. It is then ignored and the
             // database is asked again.
-            if (userRightInCache && !globalPermissionOfUser.IsExpired)
+            if (userRightInCache && !globalPermissionOfUser.IsPermissionExpired)
             {
-                if (isAuthorized(globalPermissionOfUser.PermissionId, requestedPermission))
+                if (isAuthorized(globalPermissionOfUser.Permission, requestedPermission))
                     return true;
             }
 
@@ -239,9 +264,9 @@ namespace RentaZo.Networking.BLL.Security
                 }
             }
 
-            if (userRightInCache && !globalPermissionOfUser.IsExpired)
+            if (userRightInCache && !globalPermissionOfUser.IsPermissionExpired)
             {
-                if (isAuthorized(globalPermissionOfUser.PermissionId, requestedPermission))
+                if (isAuthorized(globalPermissionOfUser.Permission, requestedPermission))
                     return true;
             }
 
@@ -264,23 +289,23 @@ namespace RentaZo.Networking.BLL.Security
             SecurityDAL.ListPermissionsOfUserAndOfObject(userSid, serverProjectGuid, objectGuid, out globalPermissionOfUser2, out serverProjectPermissionOfUser);
 
             bool hasRight = false;
-            if (globalPermissionOfUser2 != null && !globalPermissionOfUser2.IsExpired)
+            if (globalPermissionOfUser2 != null && !globalPermissionOfUser2.IsPermissionExpired)
             {
                 // AddIfNotExists keeps an entry already present. A newer database value does not
                 // overwrite it until the entry is removed.
                 permissionCache.AddIfNotExists(new PermissionCache.CacheKey(userSid,null,objectGuid), globalPermissionOfUser2);
                 if (!hasRight)
                 {
-                    hasRight = isAuthorized(globalPermissionOfUser2.PermissionId, requestedPermission);
+                    hasRight = isAuthorized(globalPermissionOfUser2.Permission, requestedPermission);
                 }
             }
 
-            if (serverProjectPermissionOfUser != null && !serverProjectPermissionOfUser.IsExpired)
+            if (serverProjectPermissionOfUser != null && !serverProjectPermissionOfUser.IsPermissionExpired)
             {
                 permissionCache.AddIfNotExists(new PermissionCache.CacheKey(userSid, serverProjectGuid, objectGuid), serverProjectPermissionOfUser);
                 if (!hasRight)
                 {
-                    hasRight = isAuthorized(serverProjectPermissionOfUser.PermissionId, requestedPermission);
+                    hasRight = isAuthorized(serverProjectPermissionOfUser.Permission, requestedPermission);
                 }
             }
 
@@ -297,9 +322,9 @@ namespace RentaZo.Networking.BLL.Security
             UserObjectPermission globalPermissionOfUser;
             bool userRightInCache = permissionCache.TryGetValueAndUpdateAccessTimeAndRemoveIfExpired(new PermissionCache.CacheKey(userSid, null, objectGuid), out globalPermissionOfUser);
 
-            if (userRightInCache && !globalPermissionOfUser.IsExpired)
+            if (userRightInCache && !globalPermissionOfUser.IsPermissionExpired)
             {
-                if (isAuthorized(globalPermissionOfUser.PermissionId, requestedPermission))
+                if (isAuthorized(globalPermissionOfUser.Permission, requestedPermission))
                     return true;
             }
 
@@ -309,12 +334,12 @@ namespace RentaZo.Networking.BLL.Security
             SecurityDAL.ListPermissionsOfUserAndOfObject(userSid, null, objectGuid, out globalPermissionOfUser2, out serverProjectPermissionOfUser);
 
             bool hasRight = false;
-            if (globalPermissionOfUser2 != null && !globalPermissionOfUser2.IsExpired)
+            if (globalPermissionOfUser2 != null && !globalPermissionOfUser2.IsPermissionExpired)
             {
                 permissionCache.AddIfNotExists(new PermissionCache.CacheKey(userSid, null, objectGuid), globalPermissionOfUser2);
                 if (!hasRight)
                 {
-                    hasRight = isAuthorized(globalPermissionOfUser2.PermissionId, requestedPermission);
+                    hasRight = isAuthorized(globalPermissionOfUser2.Permission, requestedPermission);
                 }
             }
 
@@ -385,15 +410,15 @@ namespace RentaZo.Networking.BLL.Security
                 ServerProjectRoles roles = (ServerProjectRoles)serverProjectSessionInfo.ServerProjectRoles;
                 switch (pcrEnum)
                 {
-                    case PCREnum.Project:
+                    case PCREnum.ServerProject:
                         return 0; // No Access
-                    case PCREnum.TM:
+                    case PCREnum.TranslationMemory:
                         return ServerProjectPermissionProvider.GetTMPerm(roles);
-                    case PCREnum.TB:
+                    case PCREnum.Termbase:
                         return ServerProjectPermissionProvider.GetTBPerm(roles);
-                    case PCREnum.Corpora:
+                    case PCREnum.Corpus:
                         return ServerProjectPermissionProvider.GetCorpusPerm(roles);
-                    case PCREnum.RefDocs:
+                    case PCREnum.Resource:
                         return ServerProjectPermissionProvider.GetResourcePerm(roles);
                     case PCREnum.Forum:
                         return ServerProjectPermissionProvider.GetForumPerm(roles);
