@@ -158,62 +158,62 @@ namespace RentaZo.Translation
 
             //if the hit is at the start of the source segment but not at the start of the target segment,
             //its capital first letter only marks the sentence start, so it is taken as lower case.
-            if (hitInSourceIsStartInSourceSegment && !isStartInTarget && hitInSourceCaseType == CaseType.FirstLetterUpper && hitCaseType != CaseType.FirstLetterUpper)
+            if (hitInSourceIsStartInSourceSegment && !isStartInTarget && hitInSourceCaseType == CaseType.FirstCapital && hitCaseType != CaseType.FirstCapital)
             {
-                hitInSourceCaseType = CaseType.AllLowerCase;
+                hitInSourceCaseType = CaseType.AllLower;
             }
             List<String> results = new List<string>();
             // The branches are tried in order and the first one that fits wins, so moving a branch
             // changes the result for inputs that satisfy several conditions. prefix[0] and
             // hitInSource[0] assume neither is empty.
-            if (prefix.Length == 1 || prefixCaseType == CaseType.AllLowerCase)
+            if (prefix.Length == 1 || prefixCaseType == CaseType.AllLower)
             {
                 if (hitInSourceCaseType == hitCaseType && hitCaseType == hitFromDbCaseType && prefix[0] == hitInSource[0])
                 {
                     results.Add(hitText);
                 }
-                else if (hitInSourceCaseType == hitCaseType && prefixCaseType == CaseType.AllLowerCase)
+                else if (hitInSourceCaseType == hitCaseType && prefixCaseType == CaseType.AllLower)
                 {
                     results.Add(hitText);
                 }
-                else if (Char.IsUpper(prefix[0]) && hitInSourceCaseType == CaseType.AllUpperCase && hitCaseType != CaseType.AllUpperCase && hitFromDbCaseType != CaseType.AllUpperCase)
+                else if (Char.IsUpper(prefix[0]) && hitInSourceCaseType == CaseType.AllUpper && hitCaseType != CaseType.AllUpper && hitFromDbCaseType != CaseType.AllUpper)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false));
                     results.Add(appendPrefixAndHit(prefix, hitText));
                 }
                 else if (Char.IsUpper(prefix[0]))
                 {
                     results.Add(appendPrefixAndHit(prefix, hitText));
                 }
-                else if (hitFromDbCaseType == CaseType.AllUpperCase && hitInSourceCaseType == CaseType.AllLowerCase)
+                else if (hitFromDbCaseType == CaseType.AllUpper && hitInSourceCaseType == CaseType.AllLower)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false));
                 }
-                else if (hitInSourceCaseType == CaseType.AllLowerCase && hitCaseType != CaseType.AllLowerCase)
+                else if (hitInSourceCaseType == CaseType.AllLower && hitCaseType != CaseType.AllLower)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false));
                 }
-                else if (hitFromDbCaseType == CaseType.AllLowerCase && hitInSourceCaseType < hitCaseType)
+                else if (hitFromDbCaseType == CaseType.AllLower && hitInSourceCaseType < hitCaseType)
                 {
                     results.Add(hitText);
                 }
-                else if (hitInSourceCaseType == CaseType.AllUpperCase && hitCaseType != CaseType.AllUpperCase)
+                else if (hitInSourceCaseType == CaseType.AllUpper && hitCaseType != CaseType.AllUpper)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false));
                     // The stored text is offered as a second candidate only when it is not all
                     // lower case, since that form would add nothing next to the upper-case one.
-                    if (hitFromDbCaseType != CaseType.AllLowerCase)
+                    if (hitFromDbCaseType != CaseType.AllLower)
                     {
                         results.Add(hitText);
                     }
                 }
-                else if (hitFromDbCaseType == CaseType.AllUpperCase && hitInSourceCaseType < hitCaseType)
+                else if (hitFromDbCaseType == CaseType.AllUpper && hitInSourceCaseType < hitCaseType)
                 {
                         results.Add(hitText);
                 }
-                else if (hitCaseType == CaseType.AllLowerCase && hitFromDbCaseType == CaseType.AllLowerCase)
+                else if (hitCaseType == CaseType.AllLower && hitFromDbCaseType == CaseType.AllLower)
                 {
-                    results.Add(CaseTransformer.TransformCasing(hitInSourceCaseType, hitText));
+                    results.Add(CaseTransformer.TransformCasing(hitInSourceCaseType, hitText, false));
                     // When the source case differs from the stored case, both the recased and the
                     // stored form are offered.
                     if (hitInSourceCaseType != hitFromDbCaseType)
@@ -221,38 +221,38 @@ namespace RentaZo.Translation
                         results.Add(hitText);
                     }
                 }
-                else if ((hitInSourceCaseType == CaseType.FirstLetterUpper || hitInSourceCaseType == CaseType.FirstWordUpper) && hitCaseType != CaseType.FirstLetterUpper && hitCaseType != CaseType.FirstWordUpper)
+                else if ((hitInSourceCaseType == CaseType.FirstCapital || hitInSourceCaseType == CaseType.AllFirstCapital) && hitCaseType != CaseType.FirstCapital && hitCaseType != CaseType.AllFirstCapital)
                 {
                     results.Add(hitText);
                 }
-                else if (hitFromDbCaseType == CaseType.MixedCase)
+                else if (hitFromDbCaseType == CaseType.Mixed)
                 {
                     results.Add(hitText);
                 }
-                else if (prefix.Length >= 3 && hitFromDbCaseType == CaseType.AllUpperCase)
+                else if (prefix.Length >= 3 && hitFromDbCaseType == CaseType.AllUpper)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false));
                 }
                 else
                 {
                     results.Add(appendPrefixAndHit(prefix, hitText));
                 }
             }
-            else if (prefixCaseType == CaseType.AllUpperCase)
+            else if (prefixCaseType == CaseType.AllUpper)
             {
-                results.Add(CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText));
+                results.Add(CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false));
             }
             else if (string.Compare(hitText.Substring(0, prefix.Length), prefix, false) == 0)
             {
                 results.Add(hitText);
             }
-            else if (prefixCaseType == CaseType.FirstLetterUpper && hitFromDbCaseType != CaseType.MixedCase && hitFromDbCaseType != CaseType.FirstWordUpper)
+            else if (prefixCaseType == CaseType.FirstCapital && hitFromDbCaseType != CaseType.Mixed && hitFromDbCaseType != CaseType.AllFirstCapital)
             {
-                results.Add(CaseTransformer.TransformCasing(CaseType.FirstLetterUpper, hitText));
+                results.Add(CaseTransformer.TransformCasing(CaseType.FirstCapital, hitText, false));
             }
-            else if (prefixCaseType == CaseType.FirstWordUpper && hitFromDbCaseType != CaseType.MixedCase)
+            else if (prefixCaseType == CaseType.AllFirstCapital && hitFromDbCaseType != CaseType.Mixed)
             {
-                results.Add(CaseTransformer.TransformCasing(CaseType.FirstWordUpper, hitText));
+                results.Add(CaseTransformer.TransformCasing(CaseType.AllFirstCapital, hitText, false));
             }
             else
             {
@@ -310,35 +310,35 @@ namespace RentaZo.Translation
             // lastWordStart receives where the last word of the prefix starts; a value above 1 is
             // what the later branches use to treat the prefix as having earlier text before that
             // word.
-            CaseType prefixLWCaseType = CaseTransformer.GetCaseTypeForLastWord(prefix, ref prefixProblem, ref lastWordStart, 0, -1);
+            CaseType prefixLWCaseType = CaseTransformer.GetCaseTypeForLastWord(prefix, out prefixProblem, out lastWordStart, 0, -1); lastWordStart = prefix.Length - lastWordStart; // the current method gives the last word's length
             // The current word of the hit is the one under the last typed character; start and
             // length mark it so that only that word is recased below.
-            CaseType hitCWCaseType = CaseTransformer.GetCaseTypeForCurrentWord(hitText, prefix.Length - 1, ref hitProblem, ref start, ref length);
+            CaseType hitCWCaseType = CaseTransformer.GetCaseTypeForCurrentWord(hitText, prefix.Length - 1, out hitProblem, out start, out length);
             if (string.Compare(hitText.Substring(0, prefix.Length), prefix, false) == 0)
             {
                 results.Add(hitText);
             }
-            else if (prefixCaseType == CaseType.AllLowerCase && hitCaseType != CaseType.MixedCase)
+            else if (prefixCaseType == CaseType.AllLower && hitCaseType != CaseType.Mixed)
             {
-                results.Add(CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText));
+                results.Add(CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false));
             }
-            else if (hitCaseType == CaseType.MixedCase && hitCWCaseType != CaseType.MixedCase && prefixLWCaseType != CaseType.MixedCase && lastWordStart > 1)
+            else if (hitCaseType == CaseType.Mixed && hitCWCaseType != CaseType.Mixed && prefixLWCaseType != CaseType.Mixed && lastWordStart > 1)
             {
                     results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(prefixLWCaseType, hitText, false, start, length)));
             }
-            else if (hitCaseType == CaseType.MixedCase && hitCWCaseType != CaseType.MixedCase && prefixLWCaseType == CaseType.AllLowerCase)
+            else if (hitCaseType == CaseType.Mixed && hitCWCaseType != CaseType.Mixed && prefixLWCaseType == CaseType.AllLower)
             {
-                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText, false, start, length)));
+                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false, start, length)));
             }
             else if (hit.OriginalHitType == TranslationHitTypes.NonTranslatableHit || hit.OriginalHitType == TranslationHitTypes.VeldeViklatableHit)
             {
-                if (prefixCaseType == CaseType.AllUpperCase && prefix.Length > 1)
+                if (prefixCaseType == CaseType.AllUpper && prefix.Length > 1)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false));
                 }
-                else if (prefixCaseType == CaseType.AllLowerCase && hitCaseType == CaseType.AllUpperCase)
+                else if (prefixCaseType == CaseType.AllLower && hitCaseType == CaseType.AllUpper)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false));
                 }
                 else
                 {
@@ -349,42 +349,42 @@ namespace RentaZo.Translation
             {
                 results.Add(appendPrefixAndHit(prefix, hitText));
             }
-            else if (prefixProblem && hitCaseType == CaseType.AllUpperCase && prefixLWCaseType == CaseType.AllLowerCase)
+            else if (prefixProblem && hitCaseType == CaseType.AllUpper && prefixLWCaseType == CaseType.AllLower)
             {
-                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText)));
+                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false)));
             }
-            else if (prefixCaseType == CaseType.FirstLetterUpper && hitCaseType == CaseType.AllUpperCase)
+            else if (prefixCaseType == CaseType.FirstCapital && hitCaseType == CaseType.AllUpper)
             {
                 // For an all-upper hit under a first-letter-upper prefix, the problem flag chooses
                 // between capitalising every word and only the first letter.
                 if (hitProblem)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.FirstWordUpper, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllFirstCapital, hitText, false));
                 }
                 else
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.FirstLetterUpper, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.FirstCapital, hitText, false));
                 }
             }
-            else if (prefixCaseType == CaseType.FirstWordUpper && hitCaseType == CaseType.AllUpperCase)
+            else if (prefixCaseType == CaseType.AllFirstCapital && hitCaseType == CaseType.AllUpper)
             {
-                results.Add(CaseTransformer.TransformCasing(CaseType.FirstWordUpper, hitText));
+                results.Add(CaseTransformer.TransformCasing(CaseType.AllFirstCapital, hitText, false));
             }
-            else if (prefix.Length > 1 && prefixCaseType == CaseType.AllUpperCase)
+            else if (prefix.Length > 1 && prefixCaseType == CaseType.AllUpper)
             {
-                results.Add(CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText));
+                results.Add(CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false));
             }
-            else if (prefixProblem && prefixLWCaseType == CaseType.AllUpperCase && lastWordStart > 1)
+            else if (prefixProblem && prefixLWCaseType == CaseType.AllUpper && lastWordStart > 1)
             {
-                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText)));
+                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false)));
             }
-            else if (hitCaseType == CaseType.AllUpperCase && prefixProblem && prefixLWCaseType == CaseType.FirstLetterUpper && lastWordStart > 1)
+            else if (hitCaseType == CaseType.AllUpper && prefixProblem && prefixLWCaseType == CaseType.FirstCapital && lastWordStart > 1)
             {
-                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.FirstWordUpper, hitText)));
+                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllFirstCapital, hitText, false)));
             }
-            else if (hitCaseType == CaseType.AllUpperCase && prefixProblem && prefixLWCaseType == CaseType.AllLowerCase)
+            else if (hitCaseType == CaseType.AllUpper && prefixProblem && prefixLWCaseType == CaseType.AllLower)
             {
-                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText)));
+                results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false)));
             }
             else
             {
@@ -411,29 +411,29 @@ namespace RentaZo.Translation
             CaseType hitCaseType = CaseTransformer.GetCaseTypeForRange(hitText, 0, hitText.Length, out hitProblem);
             bool prefixProblem;
             CaseType prefixCaseType = CaseTransformer.GetCaseTypeForRange(prefix, 0, prefix.Length, out prefixProblem);
-            CaseType prefixLWCaseType = CaseTransformer.GetCaseTypeForLastWord(prefix, ref prefixProblem, ref lastWordStart, 0, -1);
-            CaseType hitCWCaseType = CaseTransformer.GetCaseTypeForCurrentWord(hitText, prefix.Length - 1, ref hitProblem, ref start, ref length);
+            CaseType prefixLWCaseType = CaseTransformer.GetCaseTypeForLastWord(prefix, out prefixProblem, out lastWordStart, 0, -1); lastWordStart = prefix.Length - lastWordStart; // the current method gives the last word's length
+            CaseType hitCWCaseType = CaseTransformer.GetCaseTypeForCurrentWord(hitText, prefix.Length - 1, out hitProblem, out start, out length);
             if (string.Compare(hitText.Substring(0, prefix.Length), prefix, false) == 0)
             {
                 results.Add(hitText);
             }
-            else if (prefix.Length > 5 && prefixCaseType == CaseType.AllLowerCase)
+            else if (prefix.Length > 5 && prefixCaseType == CaseType.AllLower)
             {
-                results.Add(CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText));
+                results.Add(CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false));
             }
-            else if (prefixCaseType == CaseType.AllLowerCase)
+            else if (prefixCaseType == CaseType.AllLower)
             {
                 results.Add(hitText);
             }
             else if (hit.OriginalHitType == TranslationHitTypes.NonTranslatableHit || hit.OriginalHitType == TranslationHitTypes.VeldeViklatableHit)
             {
-                if (prefixCaseType == CaseType.AllUpperCase && prefix.Length > 1)
+                if (prefixCaseType == CaseType.AllUpper && prefix.Length > 1)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false));
                 }
-                else if (prefixCaseType == CaseType.AllLowerCase && hitCaseType == CaseType.AllUpperCase)
+                else if (prefixCaseType == CaseType.AllLower && hitCaseType == CaseType.AllUpper)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false));
                 }
                 else
                 {
@@ -444,21 +444,21 @@ namespace RentaZo.Translation
             {
                 results.Add(appendPrefixAndHit(prefix, hitText));
             }
-            else if (prefix.Length > 1 && prefixCaseType == CaseType.FirstLetterUpper && hitCaseType == CaseType.AllUpperCase)
+            else if (prefix.Length > 1 && prefixCaseType == CaseType.FirstCapital && hitCaseType == CaseType.AllUpper)
             {
                 // The two problem flags decide the form here: a problem only in the hit
                 // capitalises every word, a problem in both keeps the prefix and lowers the rest.
                 if (hitProblem && !prefixProblem)
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.FirstWordUpper, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.AllFirstCapital, hitText, false));
                 }
                 else if (hitProblem)
                 {
-                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText)));
+                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false)));
                 }
                 else
                 {
-                    results.Add(CaseTransformer.TransformCasing(CaseType.FirstLetterUpper, hitText));
+                    results.Add(CaseTransformer.TransformCasing(CaseType.FirstCapital, hitText, false));
                 }
 
             }
@@ -466,19 +466,19 @@ namespace RentaZo.Translation
             {
                 // Capitals are forced when the whole prefix, or its last word after earlier text,
                 // is upper case.
-                if (prefix.Length > 1 && (prefixCaseType == CaseType.AllUpperCase || (lastWordStart > 1 && prefixLWCaseType == CaseType.AllUpperCase)))
+                if (prefix.Length > 1 && (prefixCaseType == CaseType.AllUpper || (lastWordStart > 1 && prefixLWCaseType == CaseType.AllUpper)))
                 {
-                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllUpperCase, hitText)));
+                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllUpper, hitText, false)));
                 }
-                else if (hitCWCaseType != CaseType.MixedCase && prefixLWCaseType != CaseType.MixedCase && lastWordStart > 1)
+                else if (hitCWCaseType != CaseType.Mixed && prefixLWCaseType != CaseType.Mixed && lastWordStart > 1)
                 {
                     results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(prefixLWCaseType, hitText, false, start, length)));
                 }
-                else if (hitCWCaseType != CaseType.MixedCase && prefixLWCaseType == CaseType.AllLowerCase)
+                else if (hitCWCaseType != CaseType.Mixed && prefixLWCaseType == CaseType.AllLower)
                 {
-                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLowerCase, hitText, false, start, length)));
+                    results.Add(appendPrefixAndHit(prefix, CaseTransformer.TransformCasing(CaseType.AllLower, hitText, false, start, length)));
                 }
-                else if (prefixCaseType != CaseType.AllLowerCase)
+                else if (prefixCaseType != CaseType.AllLower)
                 {
                     results.Add(appendPrefixAndHit(prefix, hitText));
                 }

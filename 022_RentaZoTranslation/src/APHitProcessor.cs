@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 using RentaZo.CoreStructures;
 using RentaZo.Common;
+using Segment = RentaZo.CoreStructures.Segment;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Termbase.Common;
@@ -228,7 +230,7 @@ namespace RentaZo.Translation
 			}
 
 			Segment targetSegment = hit.GetText2;
-			CharRange ctRange = sourceSegment.FinalRange2ChangeTrackedRange( IntRange.CreateFromStartLength( (int)( hit.StartPosInSegment ), hit.LengthInSegment ) );
+			CharRange ctRange = sourceSegment.FinalRange2ChangeTrackedRange( IntRange.CreateFromStartLength( hit.StartPosInSegment.Value, hit.LengthInSegment ) );
 
 			if( apData.FindIndex( delegate( AutoPickInformation item )
 			{
@@ -606,7 +608,7 @@ namespace RentaZo.Translation
 						for( ci = originalhit.SourceRange.Start - 1;
 							ci >= CharIndex.Zero &&
 							segText[ ci ].IsInlineTag &&
-							source.GetInlineTagAtPos( ci ).TagType == InlineTagTypes.kOpeningTag; ci-- )
+							source.GetInlineTagAtPos( ci ).TagType == InlineTagTypes.OpeningTag; ci-- )
 						{
 						}
 						#endregion
@@ -622,7 +624,7 @@ namespace RentaZo.Translation
 							for( ci = originalhit.SourceRange.End;
 								ci.Value < segText.Length &&
 								segText[ ci ].IsInlineTag &&
-								source.GetInlineTagAtPos( ci ).TagType == InlineTagTypes.kClosingTag; ci++ )
+								source.GetInlineTagAtPos( ci ).TagType == InlineTagTypes.ClosingTag; ci++ )
 							{
 							}
 							#endregion

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RentaZo.CoreStructures;
 using RentaZo.Languages;
+using RentaZo.TranslationEnvironment.Common;
 
 namespace RentaZo.Translation
 {
@@ -279,7 +280,7 @@ namespace RentaZo.Translation
                     return false;
                 if (s1[i] != null && s2[i] == null)
                     return false;
-                if (!InlineTag.Equals(s1[i], s2[i], InlineTag.AttributeComparisonLevel.AccAll))
+                if (!InlineTag.Equals(s1[i], s2[i], InlineTag.AttributeComparisonLevel.AllAttributes))
                     return false;
             }
 
@@ -573,7 +574,7 @@ namespace RentaZo.Translation
                 {
                     if (target.FinalText[i].IsInlineTag && word.FinalText[0].IsInlineTag)
                     {
-                        if (InlineTag.Equals(target.FinalITags[k], word.FinalITags[0], InlineTag.AttributeComparisonLevel.AccAll) && shouldMarkAsInserted(word, i))
+                        if (InlineTag.Equals(target.FinalITags[k], word.FinalITags[0], InlineTag.AttributeComparisonLevel.AllAttributes) && shouldMarkAsInserted(word, i))
                             return i;
                         k++;
                     }
@@ -606,7 +607,7 @@ namespace RentaZo.Translation
                    
                     if (target.FinalText[i + j].IsInlineTag && word.FinalView[j].IsInlineTag)
                     {
-                        if (!InlineTag.Equals(target.FinalITags[k], word.FinalITags[f], InlineTag.AttributeComparisonLevel.AccAll))
+                        if (!InlineTag.Equals(target.FinalITags[k], word.FinalITags[f], InlineTag.AttributeComparisonLevel.AllAttributes))
                             equal = false;
 
                         k++;
@@ -814,7 +815,7 @@ namespace RentaZo.Translation
                             InlineTag secondTag = phrase.FinalView.GetInlineTagAtPos(j);
 
                             if (!InlineTag.Equals(
-                                firstTag, secondTag, InlineTag.AttributeComparisonLevel.AccAll))
+                                firstTag, secondTag, InlineTag.AttributeComparisonLevel.AllAttributes))
                                 break;
                         }
                     }

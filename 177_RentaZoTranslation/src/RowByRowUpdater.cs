@@ -172,7 +172,7 @@ namespace RentaZo.Translation
 
 				if (isUpdated && markChanges)
 				{
-					document.AddChangeMark(docRowIX, RowDecorationImpl.RowChangeMarks.Imported, null);
+					document.AddChangeMark(docRowIX, RowDecorationImpl.RowChangeMarks.Changed, null);
 				}
 				if (isUpdated)
 				{

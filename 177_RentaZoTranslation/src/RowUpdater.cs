@@ -101,7 +101,7 @@ namespace RentaZo.Translation
 					if (!document[docRowIX].Decoration.Comments.Any(c => (c.Text.Equals(updaterComment.Text, System.StringComparison.InvariantCulture))))
 					{
 						hasCommentsChanged = true;
-						document.AddComment(docRowIX, new Comment(updaterComment.Text, updaterComment.CreatorUser, TimeStamp.UtcNow, 0, updaterComment.Origin, CommentAppliesTo.TargetTextRun));
+						document.AddComment(docRowIX, new Comment(updaterComment.Text, updaterComment.CreatorUser, TimeStamp.UtcNow, 0, updaterComment.Origin, CommentAppliesTo.Target));
 					}
 
 				}
@@ -127,11 +127,11 @@ namespace RentaZo.Translation
 			{
 				if (rowStatusBehavior == RowStatusBehavior.ChangeToEdited)
 				{
-					document.SetTranslationStateNotConfirmed(docRowIX, RentaZo.CoreStructures.RowValueConstants.TranslationState.EditedNotConfirmed);
+					document.SetTranslationStateNotConfirmed(docRowIX, RentaZo.CoreStructures.TranslationStates.PartiallyEdited);
 				}
 				else if (rowStatusBehavior == RowStatusBehavior.ChangeToMachineTranslated)
 				{
-					document.SetTranslationStateNotConfirmed(docRowIX, RentaZo.CoreStructures.RowValueConstants.TranslationState.MachineTranslated);
+					document.SetTranslationStateNotConfirmed(docRowIX, RentaZo.CoreStructures.TranslationStates.MachineTranslated);
 				}
 			}
 			return isUpdated;

@@ -90,6 +90,24 @@ namespace RentaZo.CoreStructures
             return sb.ToSegment();
         }
 
+        /// <summary>
+        /// The inline tag an encoded tag stands for (one bpt, ept or ph element holding the tag's markup, as this converter
+        /// writes it); null when the text is not one such tag (177's RowByRowUpdater, for the tags a returned file encodes).
+        /// </summary>
+        public InlineTag ResolveInline(string encodedTag)
+        {
+            try
+            {
+                Segment seg = Xml2Segment(encodedTag);
+                if (seg.ITags.Length == 1 && seg.Text.Length == 1)
+                    return seg.ITags[0];
+            }
+            catch (XmlException)
+            {
+            }
+            return null;
+        }
+
         private static InlineTag parseTag(InlineTagTypes type, string markup)
         {
             if (type == InlineTagTypes.Close)
