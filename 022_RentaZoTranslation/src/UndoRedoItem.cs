@@ -5,7 +5,7 @@ namespace RentaZo.Translation
     /// <summary>
     /// Some info undo / redo and stuff about a recorded action in the document
     /// </summary>
-    internal abstract class UndoRedoItem: IUndoRedoItem
+    internal abstract partial class UndoRedoItem: IUndoRedoItem
     {
         /// <summary>
         /// See <see cref="IUndoRedoItem.DisplayText"/>

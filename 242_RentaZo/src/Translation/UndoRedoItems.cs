@@ -6,6 +6,7 @@ using RentaZo.ApplicationFramework;
 
 namespace RentaZo.Translation
 {
+#if UNDO_REPEATS  // UndoRedoItem: repeat of 022's src/UndoRedoItem.cs (built)
     /// <summary>
     /// Base class for undo steps. The default Undo and Redo return -1 and change nothing, so only
     /// overriding items act through the collection-based calls.
@@ -29,7 +30,9 @@ namespace RentaZo.Translation
         internal virtual int Redo(SegmentCollection source, SegmentCollection target, TranslationStatusCollection stats, bool[] needsUpdateOnView, ref int rowsInNeedOfUpdate) { return -1; }
         internal virtual void FullRedo(TranslationDocData data) { }
     }
+#endif
 
+#if UNDO_REPEATS  // URFilterSort: repeat of 022's src/URFilterSort.cs (built)
     /// <summary>
     /// Records the filter or sort index arrays before and after a change; the view applies them
     /// through its own Undo and Redo with out arrays.
@@ -133,7 +136,9 @@ namespace RentaZo.Translation
                 fsiRedone = null;
         }
     }
+#endif
 
+#if UNDO_REPEATS  // URRowEditItem: repeat of 022's src/URRowEditItem.cs (built)
     internal class URRowEditItem : UndoRedoItem
     {
         private int rowNum;
@@ -174,7 +179,9 @@ namespace RentaZo.Translation
             get { return InfoProvisionType.None; }
         }
     }
+#endif
 
+#if UNDO_REPEATS  // OneRowItem: repeat of 022's src/OneRowItem.cs (built)
     /// <summary>
     /// Single-row edit. RowIX is the row as shown in the view, OrigRowIX the row in the document
     /// collections; they differ while a filter or sort is active.
@@ -203,7 +210,9 @@ namespace RentaZo.Translation
             get { return false; }
         }
     }
+#endif
 
+#if UNDO_REPEATS  // MergedURItems: repeat of 022's src/MergedURItems.cs (built)
     internal class MergedURItems : UndoRedoItem
     {
         private string displayText;
@@ -276,6 +285,7 @@ namespace RentaZo.Translation
             return rix;
         }
     }
+#endif
 
     internal class URSetTarget : OneRowItem
     {
@@ -350,6 +360,7 @@ namespace RentaZo.Translation
         }
     }
 
+#if UNDO_REPEATS  // URSetSource: repeat of 022's src/URSetSource.cs (built)
     internal class URSetSource : OneRowItem
     {
         Segment srcBefore, srcAfter;
@@ -432,6 +443,7 @@ namespace RentaZo.Translation
             return RowIX;
         }
     }
+#endif
 
     internal class URSetStatus : OneRowItem
     {

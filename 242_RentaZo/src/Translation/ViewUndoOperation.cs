@@ -387,6 +387,7 @@ namespace RentaZo.Translation
         }
     }
 
+#if UNDO_REPEATS  // URFullCopy: repeat of 022's src/URFullCopy.cs (built)
     /// <summary>
     /// Undo record for a batch change, which swaps in a whole serialized document instead of
     /// restoring single rows.
@@ -493,6 +494,7 @@ namespace RentaZo.Translation
             data.FillDocStatusInfo();
         }
     }
+#endif
 
 
     /// <summary>
@@ -588,6 +590,7 @@ namespace RentaZo.Translation
         }
     }
 
+#if UNDO_REPEATS  // CollectionInvariantException: repeat of 022's src/CollectionInvariantException.cs (built)
     /// <summary>
     /// Thrown when the undo, view and dirty bookkeeping disagree. The message includes a snapshot
     /// of that state for diagnosis.
@@ -672,7 +675,9 @@ namespace RentaZo.Translation
         {
         }
     }
+#endif
 
+#if UNDO_REPEATS  // DocumentFilteringOptions: repeat of 177's src/Document.cs's (built)
     /// <summary>
     /// Filter settings for a document view. A value type, so copies made by assignment do not share
     /// the string fields.
@@ -732,4 +737,5 @@ namespace RentaZo.Translation
                 ((object)StatusSettingsEx == null));
         }
     }
+#endif
 }
