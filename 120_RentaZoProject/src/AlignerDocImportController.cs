@@ -264,7 +264,7 @@ namespace RentaZo.Project
 			{
 				// Example: "a.docx" and "b.rtf" give "a-b", made unique within the project.
 				string name = Path.GetFileNameWithoutExtension(fileName1) + "-" + Path.GetFileNameWithoutExtension(fileName2);
-				this.newDocument = (AlignmentDocument)RentaZoApp.Instance.WindowManager.OnNewDocument(AlignmentDocInfo.DocumentType, projectDocument.UniqueDocumentName(AlignmentDocInfo.DocumentType, name, false));
+				this.newDocument = (AlignmentDocument)RentaZoApp.Instance.WindowManager.OnNewDocument(AlignmentDocInfo.DocumentType, projectDocument.UniqueAlignmentDocumentName(name));
 				if (this.newDocument == null)
 				{
 					AsyncProcessingBase.ProcessingNoncriticalException.ThrowWithResID("Aligner.DocCouldNotBeCreated");
@@ -310,7 +310,8 @@ namespace RentaZo.Project
 
 				projectDocument.AutoSave();
 
-				this.newDocument.ImportFinished(this.progressFormForAligning);
+				int warningCount;
+				this.newDocument.ImportFinished(this.progressFormForAligning, true, false, RentaZo.ReferenceDocuments.Alignment.AlignmentOptions.Load(), out warningCount);
 
 				// Saved again because ImportFinished may change the document after the first save.
 				RentaZoApp.Instance.WindowManager.OnSaveDocument(this.newDocument as Document, projectDocument.ProjectDirectory);
