@@ -13,7 +13,7 @@ namespace RentaZo.Migration.Corpus
             if (dataVersion != 1)
                 throw new ArgumentException("Data version " + dataVersion + " not supported.");
 
-            if (docType != RefDocType.BiLing && docType != RefDocType.MonoLing && docType != RefDocType.Alignment)
+            if (docType != RefDocType.Bilingual && docType != RefDocType.Monolingual && docType != RefDocType.Alignment)
                 throw new ArgumentException("Document type " + docType + " cannot be migrated.");
 
             return new CorpusDocumentMigraterV1(docType);

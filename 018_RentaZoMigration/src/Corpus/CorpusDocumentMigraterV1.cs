@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using System.Runtime.Serialization.Formatters.Binary;
 using ICSharpCode.SharpZipLib.Zip;
 using System.IO;
@@ -68,12 +69,12 @@ namespace RentaZo.Migration.Corpus
                 }
 
                 //read legacy tag
-                if (docType == RefDocType.BiLing)
+                if (docType == RefDocType.Bilingual)
                 {
                     legacyDocTags[i] = new LegacyBiLingRowTag();
                     (legacyDocTags[i] as LegacyBiLingRowTag).CompactLoad(new LegacyByteBuffer(row.BlobTag, row.BlobTag.Length));
                 }
-                else if (docType == RefDocType.MonoLing)
+                else if (docType == RefDocType.Monolingual)
                 {
                     legacyDocTags[i] = new LegacyMonoLingRowTag();
                     (legacyDocTags[i] as LegacyMonoLingRowTag).CompactLoad(new LegacyByteBuffer(row.BlobTag, row.BlobTag.Length));
@@ -96,12 +97,12 @@ namespace RentaZo.Migration.Corpus
                 }
 
                 //upgrade tags
-                if (docType == RefDocType.BiLing)
+                if (docType == RefDocType.Bilingual)
                 {
                     newDocTags[i] = upgradeLegacyBiLingRowTag(segPartConverter, legacyDocTags[i] as LegacyBiLingRowTag,
                         legacySources[i]);
                 }
-                else if (docType == RefDocType.MonoLing)
+                else if (docType == RefDocType.Monolingual)
                 {
                     newDocTags[i] = upgradeLegacyMonoLingRowTag(segPartConverter, legacyDocTags[i] as LegacyMonoLingRowTag,
                         legacySources[i]);
@@ -122,7 +123,7 @@ namespace RentaZo.Migration.Corpus
             {
                 fixTranslatableAttributes(newSources, rowGuids);
             }
-            if (docType == RefDocType.BiLing)
+            if (docType == RefDocType.Bilingual)
             {
                 fixTranslatableAttributes(newTargets, rowGuids);
             }
@@ -135,11 +136,11 @@ namespace RentaZo.Migration.Corpus
                 byte[] newTrg = newTargets[j] != null ? ByteBuffer.CompactSaveAndGetBytes(newTargets[j]) : null;
                 byte[] newTag;
 
-                if (docType == RefDocType.BiLing)
+                if (docType == RefDocType.Bilingual)
                 {
                     newTag = ByteBuffer.CompactSaveAndGetBytes(newDocTags[j] as BiLingRowTag);
                 }
-                else if (docType == RefDocType.MonoLing)
+                else if (docType == RefDocType.Monolingual)
                 {
                     newTag = ByteBuffer.CompactSaveAndGetBytes(newDocTags[j] as MonoLingRowTag);
                 }
@@ -162,7 +163,7 @@ namespace RentaZo.Migration.Corpus
                     }
 
                     IOHelper.RecursiveCopyDirectory(legacyPreviewFolder, targetPreviewFolder);
-                    PreviewConverter.ConvertPreviewFiles(targetPreviewFolder, docLabelTransformationDictionary, PreviewConverter.ConversionDirection.TransitFilesToNonTransit, 0);
+                    PreviewConverter.ConvertPreviewFiles(targetPreviewFolder, docLabelTransformationDictionary, 0);
                 }
                 catch (Exception ex)
                 {
@@ -243,11 +244,13 @@ namespace RentaZo.Migration.Corpus
         {
             for (int j = 0; j < segs.Length; ++j)
             {
+#if EXPORT_VERSION_CONVERTERS // 082's ExSegmentCollectionToRowAdapter (src/ExportVersionConverters.cs) is left out there
                 Segment newSeg = ExSegmentCollectionToRowAdapter.FixSegmentTranslatableAttributeRowIds(segs[j], j, rowGuids);
                 if (newSeg != null)
                 {
                     segs[j] = newSeg;
                 }
+#endif
             }
         }
 
@@ -259,7 +262,7 @@ namespace RentaZo.Migration.Corpus
         {
             int start, count;
             segPartConverter.ConvertSegParts(legSrc, out start, out count);
-            return new BiLingRowTag(legSrc.Id, legTag.Comment, legSrc.Context, legTag.LastChanged, legTag.UserName, legTag.Status, start, count,
+            return new BiLingRowTag(legSrc.Id, legTag.Comment, legSrc.Context, legTag.LastChanged, legTag.UserName, (BiLingRowStatusValues)legTag.Status, start, count,
                 SegmentBuilder.CreateFromString(legSrc.StartingWSWithoutFormating).FinalText,
                 SegmentBuilder.CreateFromString(legSrc.EndingWSWithoutFormating).FinalText);
         }
@@ -364,7 +367,7 @@ namespace RentaZo.Migration.Corpus
             if (legTag.Type == LegacyAlignmentLinkType.KeepOrderUser)
                 type = AlignmentLinkType.KeepOrderUser;
             else if (legTag.Type == LegacyAlignmentLinkType.User)
-                type = AlignmentLinkType.User;
+                type = AlignmentLinkType.CrossingUser;
 
             AlignmentRowTag ret = new AlignmentRowTag(srcMeta, trgMeta, splitsSrc, splitsTrg, srcSubSegLookup, trgSubSegLookup, (SourceRowInfo)null);
             ret.Type = type;
