@@ -7,26 +7,29 @@ using System.IO;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
-using RentaZo.Common.ExtensionMethods;
+using System.Linq;
 
 using Belikov.GenuineChannels.GenuineExceptions;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using ICSharpCode.SharpZipLib.Zip;
-using RentaZo.Common.Application.UserApplicationData;
+using RentaZo.Controls.Job;
+using RentaZo.Common.Application;
+using CompressionOptions = RentaZo.Common.Application.UserApplicationData.CompressionOptions;
 using RentaZo.Common.Utils;
+using Bridarix.Utils;
 
 namespace RentaZo.ReferenceDocuments.Transport
 {
     /** The class for exporting reference documents from a remote corpus.
     */
-	public class ExportRemoteReferenceDocsJob : ResumableJobWithProgressFormBase
+	public partial class ExportRemoteReferenceDocsJob : ResumableJobWithExecutionContext<IGuiContextOwnerForm>
 	{
 		Common.CorpusInfo corpusInfo;
 		List<RefDocInfo> docInfosToExport;
 		string exportDirectory;
 		string exportFileName;
-		CompressionOptions compressionOption;
+		XliffExportCompressOptions compressionOption;
 
 		string downloadedFileName;
 		Guid serverJobId;
@@ -37,8 +40,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 		/// The list is copied so later changes to the caller's list do not alter what gets exported
 		/// or persisted in the job state.
 		/// </summary>
-		public ExportRemoteReferenceDocsJob(Form ownerForm, List<RefDocInfo> docInfosToExport, Common.CorpusInfo corpusInfo, CompressionOptions compressionOption, string exportDirectory, string exportFileName)
-			: base(ownerForm)
+		public ExportRemoteReferenceDocsJob(List<RefDocInfo> docInfosToExport, Common.CorpusInfo corpusInfo, XliffExportCompressOptions compressionOption, string exportDirectory, string exportFileName)
 		{
 			this.docInfosToExport = new List<RefDocInfo>();
 			this.docInfosToExport.AddRange(docInfosToExport);
@@ -67,9 +69,9 @@ namespace RentaZo.ReferenceDocuments.Transport
 		/// Exports every document of the corpus, uncompressed, using the file name without
 		/// extension as the export name.
 		/// </summary>
-		public ExportRemoteReferenceDocsJob(Form ownerForm, Common.CorpusInfo corpusInfo, string filePath)
-			 : this(ownerForm, new List<RefDocInfo>(ClientCorpusManager.Instance.GetCorpus(corpusInfo).ListDocuments()), corpusInfo,
-				CompressionOptions.Uncompressed, Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath))
+		public ExportRemoteReferenceDocsJob(Common.CorpusInfo corpusInfo, string filePath)
+			 : this(new List<RefDocInfo>(listServerDocuments(corpusInfo)), corpusInfo,
+				XliffExportCompressOptions.ExportIndividually, Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath))
 		{ }
 
 
@@ -97,7 +99,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 					ReferenceDocumentsExportOptions options = new ReferenceDocumentsExportOptions();
                     options.CorpusGuid = corpusInfo.Guid;
 					options.DocumentGuids = docInfosToExport.Select(delegate(RefDocInfo doc) { return doc.ID; }).ToArray();
-					options.CompressionOption = compressionOption;
+					options.CompressionOption = compressionOption == XliffExportCompressOptions.CompressInSingleFile ? CompressionOptions.CompressInSingleFile : CompressionOptions.None;
 
 					serverJobId = remoteCorpusManager.BeginExportDocuments(options);
 
@@ -112,8 +114,8 @@ namespace RentaZo.ReferenceDocuments.Transport
 				//Patiently wait for the server to export the refdoc
 				if (JobPhase < 2)
 				{
-					JobInfo.StatusNewPhaseLocalized("Corpus.ExportXliff.Remote.Step1");
-					JobInfo.LogInfo(JobInfo.CommonTexts.JobStarting);
+					JobInfo.StatusNewPhaseLocalized(ExceptionMessageSources.MemoQUI, "Corpus.ExportXliff.Remote.Step1");
+					JobInfo.LogInfo(JobInfo.CommonTexts.Start);
 					try
 					{
 						ClientJobManager.Instance.RegisterServerJob(corpusInfo.ServerURL, serverJobId, false);
@@ -148,7 +150,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 					if (JobInfo.IsCancelled)
 						return;
 
-					JobInfo.LogInfo(JobInfo.CommonTexts.JobEnded);
+					JobInfo.LogInfo(JobInfo.CommonTexts.Finish);
 					JobPhase = 2;
 					onStatusChanged();
 				}
@@ -159,11 +161,11 @@ namespace RentaZo.ReferenceDocuments.Transport
 				//Step 2: Download file package to local temporary directory
 				if (JobPhase < 3)
 				{
-					JobInfo.StatusNewPhaseLocalized("Corpus.ExportXliff.Remote.Step2");
-					JobInfo.LogInfo(JobInfo.CommonTexts.JobStarting);
+					JobInfo.StatusNewPhaseLocalized(ExceptionMessageSources.MemoQUI, "Corpus.ExportXliff.Remote.Step2");
+					JobInfo.LogInfo(JobInfo.CommonTexts.Start);
 
 					if (downloadedFileName == null)
-						downloadedFileName = IOHelper.GetTempFileNameC();
+						downloadedFileName = TempPathHelper.GetTempFileNameC();
 
 					// OpenOrCreate plus the seek to downloadOffset lets a resumed download append
 					// to the bytes already written.
@@ -216,7 +218,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 						}
 					}
 
-					JobInfo.LogInfo(JobInfo.CommonTexts.JobEnded);
+					JobInfo.LogInfo(JobInfo.CommonTexts.Finish);
 					JobPhase = 3;
 					onStatusChanged();
 				}
@@ -230,7 +232,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 				// the saved phase and offset.
 				if (IsServerUnavaliableException(ex))
 				{
-					JobInfo.LogInfoLocalized("JobManagement.JobDescription.ServerUnavailable");
+					JobInfo.LogInfoLocalized(ExceptionMessageSources.MemoQUI, "JobManagement.JobDescription.ServerUnavailable");
 					JobInfo.IsSuspended = true;
 					onStatusChanged();
 					return;
@@ -242,8 +244,8 @@ namespace RentaZo.ReferenceDocuments.Transport
 			//Step 3: Unzip
 			if (JobPhase < 4)
 			{
-				JobInfo.StatusNewPhaseLocalized("Corpus.ExportXliff.Remote.Step3");
-				JobInfo.LogInfo(JobInfo.CommonTexts.JobStarting);
+				JobInfo.StatusNewPhaseLocalized(ExceptionMessageSources.MemoQUI, "Corpus.ExportXliff.Remote.Step3");
+				JobInfo.LogInfo(JobInfo.CommonTexts.Start);
 
 				using (FileStream inputFilestream = new FileStream(downloadedFileName, FileMode.Open, FileAccess.Read))
 				{
@@ -295,7 +297,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 				// int.MaxValue marks every phase as done, so a later resume skips all steps.
 				JobPhase = int.MaxValue;
 
-				JobInfo.LogInfo(JobInfo.CommonTexts.JobEnded);
+				JobInfo.LogInfo(JobInfo.CommonTexts.Finish);
 				onStatusChanged();
 
 				JobInfo.CurrentGlobalProgress++;
@@ -357,7 +359,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			public List<RefDocInfo> docInfosToExport;
 			public string exportDirectory;
 			public string exportFileName;
-			public CompressionOptions compressionOption;
+			public XliffExportCompressOptions compressionOption;
 			public string downloadedFileName;
 			public Guid serverJobId;
 			public long downloadOffset;
@@ -366,7 +368,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			{
 				// Rebuilt with no owner form since a resumed job has no UI owner at this point;
 				// the progress fields are then restored.
-				var job = new ExportRemoteReferenceDocsJob(null, docInfosToExport, corpusInfo, compressionOption, exportDirectory, exportFileName);
+				var job = new ExportRemoteReferenceDocsJob(docInfosToExport, corpusInfo, compressionOption, exportDirectory, exportFileName);
 
 				job.JobPhase = JobPhase;
 				job.downloadOffset = downloadOffset;

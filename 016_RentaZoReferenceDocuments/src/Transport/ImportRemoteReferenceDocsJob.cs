@@ -14,15 +14,15 @@ using System.Threading;
 using RentaZo.Security;
 using RentaZo.Common.Utils;
 using RentaZo.ReferenceDocuments.CorpusManager;
+using RentaZo.Controls.Job;
 
 namespace RentaZo.ReferenceDocuments.Transport
 {
-	public class ImportRemoteReferenceDocsJob : ResumableJobWithProgressFormBase
+	public class ImportRemoteReferenceDocsJob : ResumableJobWithExecutionContext<IGuiContextOwnerForm>
 	{
-		public ImportRemoteReferenceDocsJob(Form ownerForm, List<string> fileNames, CorpusInfo corpusInfo)
-			: base(ownerForm)
+		public ImportRemoteReferenceDocsJob(CorpusInfo corpusInfo, IList<string> fileNames)
 		{
-			this.fileNames = fileNames;
+			this.fileNames = new List<string>(fileNames);
 			this.corpusInfo = corpusInfo;
 			jobInfo.UnattendedJob = true;
 
@@ -43,7 +43,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 			public Guid serverJobId;
 			protected override IResumableJob createJobPrototypeWithThisState()
 			{
-				return new ImportRemoteReferenceDocsJob(null, fileNames, corpusInfo)
+				return new ImportRemoteReferenceDocsJob(corpusInfo, fileNames)
 					{
 						JobPhase = JobPhase,
 						exportedFileName = exportedFileName,
@@ -80,7 +80,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 				// Export the files to a zip archive.
 				JobInfo.MaxProgress = fileNames.Count;
 				JobInfo.CurrentProgress = 0;
-				exportedFileName = RentaZo.Common.Utils.IOHelper.GetTempFileNameC();
+				exportedFileName = Bridarix.Utils.TempPathHelper.GetTempFileNameC();
 				using (FileStream fsZip = new FileStream(exportedFileName, FileMode.Create, FileAccess.Write, FileShare.None))
 				{
 					using (ZipOutputStream outputStream = new ZipOutputStream(fsZip))
