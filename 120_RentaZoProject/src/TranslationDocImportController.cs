@@ -488,34 +488,10 @@ namespace RentaZo.Project
                 throw new InvalidOperationException("Document GUID has not been filled yet");
             }
 
-            // Registered only while its segments are processed, and removed afterwards.
-            projectDocument.AddDocumentUnderImport(td, td.DocumentGuid);
-
-            QAEnvironment qaEnv = new QAEnvironment(
-                td.TranslationEnv.LanguagePair,
-                td.FilterConfigUsedDuringImport,
-                td.TranslationEnv.QAConfigurationManager.Config,
-                td.CpDetector,
-                td.TranslationEnv.NonTranslatableManager,
-                td.TranslationEnv.VeldeViklationManager);
-
-            // Source, target and status collections are read by the same index, so they must all
-            // have the same length.
-            for (int i = 0; i < td._data._source.Count; i++)
-            {
-                // cloning important, because we're changing the languages.
-                SegmentInfoService.Instance.HandleTranslationSegmentChanged(
-                    td._data._source[i].Clone(),
-                    td._data._target[i].Clone(),
-                    td._data._translationStatusCollection[i],
-                    td.Name,
-                    td.DocumentGuid,
-                    qaEnv,
-                    true,
-                    true);
-            }
-
-            projectDocument.RemoveDocumentUnderImport(td);
+            // The imported document is opened from the project (no separate registry of documents under import): its
+            // rows' errors are found by the fast QA checks of the current document (the older per-segment
+            // registration with SegmentInfoService over the in-memory collections).
+            td.RefreshAllErrorsFast();
         }
 
         protected override void finalizeOperationInMainThread()
@@ -599,6 +575,31 @@ namespace RentaZo.Project
             // (the record's target language is in its static info, set when it was made: no language pair to keep)
             projectDocument.TranslationInfos.Add(docinfo);
             projectDocument.HandoffInfo.OnProjectChanged();
+        }
+
+        /// <summary>
+        /// Stores the converted rows as a new document of the project, in a document folder of its own (as
+        /// LocalImportController stores an imported file); the record is added to the project by AddTranslationInfo.
+        /// </summary>
+        protected override TranslationDocInfo StoreImportedDocument(RentaZo.DocConverterFramework.Sdk.ImportTask importTask, Guid documentGuid, string documentName, string sourceFilePath, string exportPath)
+        {
+            if (importTask == null || importTask.Status != RentaZo.DocConverterFramework.Sdk.ImportTask.ImportStatus.Successful)
+                return null;
+            if (projectDocument.StorageService == null)
+                projectDocument.StorageService = RentaZo.Translation.Storage.SqlCeStorageService.CreateDatabase(projectDocument.ProjectDirectory, projectDocument.ProjectGuid, projectDocument.GetTranslationDocumentProjectContext());
+            if (sourceFilePath != null && sourceFilePath != importTask.ImportOptions.OriginalPath)
+                importTask.ImportOptions.SetAspect(new RentaZo.Project.ImportExport.SourceFilePathOverrideAspect(sourceFilePath));
+
+            string documentsDir = Path.Combine(projectDocument.ProjectDirectory, "Documents");
+            string storageDir = Path.GetFileName(RentaZo.CoreStructures.DocumentInfo.GetRandomDocumentFolder(documentsDir));
+            RentaZo.CoreStructures.DocumentInfo docInfo = RentaZo.Project.ImportExport.ImportTaskExtensions.CreateDocumentInfoWithGuid(importTask, 0, currentLanguagePair.Target.LangCode, storageDir, exportPath, null, documentGuid);
+            var tdi = new TranslationDocInfo(docInfo, new WorkflowInfo());
+            string storagePath = docInfo.GetDocumentStorageDirectoryPath(projectDocument.ProjectDirectory);
+            Bridarix.Utils.IOHelper.EnsureDirExists(storagePath);
+            Bridarix.Utils.IOHelper.CopyContentOfFolder(importTask.StorageFolder, storagePath, false);
+            var core = new TranslationDocumentCore(docInfo, importTask.Content.RowsAsReadOnly(), null) { FullSaveNeeded = true };
+            projectDocument.StorageService.SaveDocumentAndAllInfos(core, tdi.WorkflowInfo, importTask.TagDefinition, importTask.ExternalPreviewInfo, RentaZo.CoreStructures.LQAModel.GetDefaultEmptyModel(), null);
+            return tdi;
         }
 
         protected override void UpdateTranslationInfo(TranslationDocInfo docInfo)

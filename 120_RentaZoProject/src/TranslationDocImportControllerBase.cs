@@ -33,7 +33,7 @@ using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
 using IDocumentConverter = RentaZo.DocConverterFramework.Sdk.IDocumentConverter;
 using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase;
 using Language = RentaZo.Languages.Language;
-using ConvertController = RentaZo.DocConverterFramework.ConvertControllerBase; // 082's current controller base
+using ConvertController = RentaZo.Project.ImportTaskConvertController; // 082's older ConvertController: one file converted on the built path (an ImportTask through the import worker)
 using Log = Bridarix.Utils.Log;
 
 namespace RentaZo.Project
@@ -429,13 +429,7 @@ namespace RentaZo.Project
 
                     string createdNewDocName = uniqueDocumentName(docFilePathToShow);
 
-                    Type docType = TranslationDocInfo.GetDocTypeForFilterName( convertController.DocumentConverter.FilterName );
-                    td = (TranslationDocument)AppBase.Instance.DocTypeManager.CreateDocument( docType, createdNewDocName );
-
-                    if ( td == null )
-                    {
-                        ProcessingNoncriticalException.ThrowWithResID( RentaZoResourceManager.Instance.GetString( "TranslationDocImporter.FailedToCreateDoc" ) );
-                    }
+                    // (the current document is made from the converted rows once they are stored: see StoreImportedDocument below)
 
                     // A new GUID is created here so that the target language is accessible before the document info is created,
                     // because the target language is needed to determine the correct Xliff implementation.
@@ -443,21 +437,8 @@ namespace RentaZo.Project
                     // The GUID and target language are set on the document before conversion. The
                     // converter can then pick the XLIFF handling that fits the target language.
                     Guid createdDocGuid = Guid.NewGuid();
-                    td.TranslationEnv = te;
-                    // In order to get the access to Target lang code before saving
-                    td.SetKeyDataForDocument( createdDocGuid, te.LanguagePair.Target.LangCode );
-
-                    td.WorkingDirectory = Path.Combine( projectInfo.ProjectDirectory, AppBase.Instance.DocTypeManager.GetDocumentTypeMapping( docType ).WorkingDirectory );
-                    td.OriginalDocPath = docFilePathToShow;
-
-                    // The working directory is created on demand, because the converter writes
-                    // into it.
-                    if ( !Directory.Exists( td.WorkingDirectory ) )
-                    {
-                        Directory.CreateDirectory( td.WorkingDirectory );
-                    }
-
-                    convertController.Configure( td.WorkingDirectory, td.Name, currentLanguagePair, getTranslationEnvironment().SegmentationHandler, this, false );
+                    // (the working directory is the import task's own storage folder on the built path)
+                    convertController.Configure( null, createdNewDocName, te.LanguagePair, (ISegmentMatcher)te.SegmentationHandler, this, false );
 
                     #region Setting config
 
@@ -503,10 +484,7 @@ namespace RentaZo.Project
 
                     // When the document is not added to the project, the converter is told not to
                     // create its extra file.
-                    if ( JustImportDontAddToProject )
-                    {
-                        convertController.DocumentConverter.DontCreateMRD = true;
-                    }
+                    // (the built import task keeps no extra file beside the document: nothing to switch off)
 
                     // TTX and Transit files are read through their own import path, which fills
                     // source, target and status collections directly.
@@ -514,34 +492,22 @@ namespace RentaZo.Project
                         convertController.DocumentConverter.FilterName == "RentaZo.DocConverters.StarTransit.TransitConverter" )
                     {
                         // Do not convert, we need the virtual structure of TTX files and its contents.
-                        if ( !convertController.ImportTTXDocument( fileName, td._data._source, td._data._target, true, false, td._data._translationStatusCollection ) )
+                        // (the built filters read the virtual structure themselves: the import worker keeps their source, target and status per row)
+                        if ( !convertController.ImportDocument( fileName, false ) )
                         {
                             throw new ProcessingCancelledException();
                         }
-
-                        // Store Configuration Here after successful run.
-                        td.FilterConfigUsedDuringImport = convertController.DocumentConverter.Configuration;
-
-                        // Source, target and status collections must all be the same length. Later
-                        // steps index them in parallel.
-                        if ( td._data._source.Count != td._data._translationStatusCollection.Count || td._data._target.Count != td._data._source.Count )
-                        {
-                            throw new ApplicationException( "Source- and target segment collection or segment status collection size mismatch." );
-                        }
-                        #region Bugfix 2429663: MQ: TTXImport: System.AccessViolationException after opening TTX and choosing View > Segment properties
-                        td.AfterImportFinished();
-                        #endregion
 
                     }
                     else
                     {
                         try
                         {
-                            if ( !convertController.ImportDocument( fileName, td._data._source, true ) )
+                            if ( !convertController.ImportDocument( fileName, true ) )
                             {
                                 throw new ProcessingCancelledException();
                             }
-                            td.StringIDContext = convertController.DocumentConverter.StringIDContext;
+                            // (the string id context travels in the imported rows' metadata)
 
                             if ( convertController.DocumentConverter is IDocumentConverterSupportsUpdateDoc )
                             {
@@ -576,51 +542,16 @@ namespace RentaZo.Project
                             }
                         }
 
-                        // Store Configuration Here after successful run.
-                        td.FilterConfigUsedDuringImport = convertController.DocumentConverter.Configuration;
-
-                        td.BeforeImportFinished();
-
-                        // Post-processing needs all three collections, so it runs after
-                        // BeforeImportFinished and before AfterImportFinished.
-                        convertController.DocumentConverter.PostProcessSegmentCollections( td._data._source, td._data._target, td._data._translationStatusCollection );
-
-                        #region Bugfix 2429663: MQ: TTXImport: System.AccessViolationException after opening TTX and choosing View > Segment properties
-                        td.AfterImportFinished();
-                        #endregion
-
-                        // because the doc was created during conversion
-                        td.FilterConfigUsedDuringImport = convertController.DocumentConverter.Configuration;
+                        // (the filter's configuration, tag definition and post-processing stay with the import task, stored with the document)
                     }
 
                     // this may have been changed during import (DOCX export/import), otherwise it is the same as docFilePathToShow
-                    td.Name = uniqueDocumentName(convertController.DocumentConverter.GetPreferredDocumentName(docFilePathToShow));
+                    // (the document's name stays the unique one made above: the import task names the document by it)
+                    // (health check and row statuses: the import worker sets them on the rows)
 
-                    td.AddHealthCheckInfoOnImport();
-
-                    td.SetDocStatusInfoForRows(); // import Status from suitable filters, e.g. TTX, TRADOS RTF, rentaZo RTF
-
-                    RunRegularPostProcess( td );
-
-                    // Saving is not done during when JustImportDontAddToProject == true.
-                    bool result = true;
-                    if ( !JustImportDontAddToProject )
-                    {
-                        result = AppBase.Instance.DocTypeManager.SaveDocument( td, projectInfo.ProjectDirectory );
-                    }
-
-                    TranslationDocInfo docInfo = TranslationDocInfo.CreateNew( createdDocGuid );
-                    docInfo.AllSegmentCount = td.FullRowCount;
-                    docInfo.Name = td.Name;
-                    docInfo.FilterName = convertController.DocumentConverter.FilterName;
-                    docInfo.SourceFilePath = docFilePathToShow;
-                    docInfo.LastChanged = td._data.LastModifiedInLocalDB;
-                    docInfo.Document = td;
-                    // Percentages are whole numbers truncated from the ratios. For example, 7 of 9
-                    // segments completed gives (int)77.7 = 77. An empty document counts as 100
-                    // percent, which also avoids dividing by zero.
-                    docInfo.OnStatusPercentChanged( td.FullRowCount == 0 ? 100 : (int) ( (double) td.SegmentsCompleted / (double) td.FullRowCount * 100 ),
-                        td.FullRowCount == 0 ? 100 : (int) ( (double) td.SegmentsProofread / (double) td.FullRowCount * 100 ), td.FullRowCount, td.SegmentsCompleted, td.SegmentsProofread, td._data.SegsLocked, td._data.LastModifiedInLocalDB );
+                    // The record's source file path and export path go into the stored document's info.
+                    string sourceFilePath = docFilePathToShow;
+                    string exportPath = null;
                     if ( !JustImportDontAddToProject )
                     {
                         if ( convertController.DocumentConverter.FilterName == "RentaZo.DocConverters.StarTransit.TransitConverter" )
@@ -630,10 +561,22 @@ namespace RentaZo.Project
                             bool sunlight = ( docFilePathToShow.IndexOf( ".ppf", StringComparison.OrdinalIgnoreCase ) == -1 ) ? false : true;
                             string directoryLocation = docFilePathToShow.Substring( 0, docFilePathToShow.LastIndexOf( ( !sunlight ? ".pxf" : ".ppf" ), StringComparison.OrdinalIgnoreCase ) + 4 );
                             string fileName2 = docFilePathToShow.Substring( docFilePathToShow.LastIndexOf( ( !sunlight ? ".pxf" : ".ppf" ), StringComparison.OrdinalIgnoreCase ) + 5 );
-                            docInfo.SourceFilePath = directoryLocation + "\\" + fileName2;
+                            sourceFilePath = directoryLocation + "\\" + fileName2;
                         }
 
-                        docInfo.ExportPath = GetExportPath( docFilePathToShow, currentLanguagePair, convertController.DocumentConverter.FilterName );
+                        exportPath = GetExportPath( docFilePathToShow, currentLanguagePair, convertController.DocumentConverter.FilterName );
+                    }
+
+                    // The current document holds its rows from the project's storage: the converted rows are stored
+                    // under the new guid (the record made from the import task, as LocalImportController does), then
+                    // the document is opened from there.
+                    TranslationDocInfo docInfo = StoreImportedDocument( convertController.ImportTask, createdDocGuid, createdNewDocName, sourceFilePath, exportPath );
+                    bool result = docInfo != null;
+                    if ( result )
+                    {
+                        OpenDocument( docInfo );
+                        td = GetDocument( docInfo );
+                        RunRegularPostProcess( td );
                     }
 
                     // The converter is released before the document is added to the project. Only
@@ -3681,6 +3624,13 @@ namespace RentaZo.Project
         }
 
         protected abstract void AddTranslationInfo( TranslationDocInfo docinfo, string fileName );
+
+        /// <summary>
+        /// Stores the rows of a file converted on the built path (<paramref name="importTask"/>) as a new document of
+        /// the project under <paramref name="documentGuid"/>, and returns its record (not yet added to the project's
+        /// list: AddTranslationInfo does that); null when it could not be stored.
+        /// </summary>
+        protected abstract TranslationDocInfo StoreImportedDocument( RentaZo.DocConverterFramework.Sdk.ImportTask importTask, Guid documentGuid, string documentName, string sourceFilePath, string exportPath );
 
 
         protected virtual void AddViewInfo( TranslationViewInfo docinfo )

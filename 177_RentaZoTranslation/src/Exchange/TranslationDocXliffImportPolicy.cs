@@ -15,6 +15,12 @@ using System.Runtime.Serialization.Formatters.Binary;
 using RentaZo.DocConverters.XLIFF.BilingXliff;
 using RentaZo.ApplicationFramework;
 using RentaZo.Translation;
+// Built in 120's project by path (193's BilingXliff policy interface and base are built there): the older record
+// TranslationDocInfo is the project's ProjectTranslationDocumentInfo, IDocumentInfo 071's, the filter
+// configuration base the SDK's.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase;
 
 namespace RentaZo.Translation.Exchange
 {

@@ -26,7 +26,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
             // The project info comes from the local project document when there is one, else from
             // serverProjectInfo, else from the server document's details; with all three null this
             // throws.
-            TwoColumnRtf = new TwoColumnRtfImporterUpdater(fileName, progressListener, projectDocument != null ? projectDocument.ProjInfo : (serverProjectInfo == null ? serverProjectDocument.ProjectDetailsInfo.ProjInfo : serverProjectInfo));
+            TwoColumnRtf = new TwoColumnRtfImporterUpdater(fileName, progressListener, projectDocument != null ? (IProjectInfo)projectDocument : (serverProjectInfo == null ? serverProjectDocument.ServerProjectInfo : serverProjectInfo)); // the project and the server project info are the current IProjectInfo (the older ProjInfo/ProjectDetailsInfo.ProjInfo)
         }
 
         /// <summary>
