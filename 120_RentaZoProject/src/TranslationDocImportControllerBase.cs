@@ -493,7 +493,7 @@ namespace RentaZo.Project
                     {
                         // Do not convert, we need the virtual structure of TTX files and its contents.
                         // (the built filters read the virtual structure themselves: the import worker keeps their source, target and status per row)
-                        if ( !convertController.ImportDocument( fileName, false ) )
+                        if ( !convertController.ImportDocument( fileName, true ) )
                         {
                             throw new ProcessingCancelledException();
                         }
