@@ -10,6 +10,14 @@ using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.DocConverters.XLIFF.BilingXliff;
 using RentaZo.Project;
+// Built in 120's project by path (193's BilingXliff export policy interface and base are built there): the older record
+// DocumentInfo is the project's ProjectTranslationDocumentInfo, IDocumentInfo 071's; Bridarix.Utils' ByteBuffer and helpers.
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TranslationViewInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using Bridarix.Utils;
+using Bridarix.Utils.Serialization;
 
 namespace RentaZo.Translation.Exchange
 {
@@ -162,7 +170,7 @@ namespace RentaZo.Translation.Exchange
             xliff.WriteAttributeString("tool-name", "RentaZo");
             // The version comes from the activation handler at export time, so two exports from
             // different builds will differ here.
-            xliff.WriteAttributeString("tool-version", ActivationHandler.Activator.GetMainProductVersion(true).ToString());
+            xliff.WriteAttributeString("tool-version", RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion().ToString() /* 202's static handler: the older Activator instance is in no part */);
             xliff.WriteAttributeString("tool-company", "Bridarix");
             xliff.WriteEndElement();
             xliff.WriteWhitespace("\r\n");

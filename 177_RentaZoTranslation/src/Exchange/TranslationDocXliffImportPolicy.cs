@@ -21,6 +21,9 @@ using RentaZo.Translation;
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
 using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase;
+// SerializationHelper, LanguageCodeMapper, TimeStamp and ByteBuffer are Bridarix.Utils' (033).
+using Bridarix.Utils;
+using Bridarix.Utils.Serialization;
 
 namespace RentaZo.Translation.Exchange
 {
