@@ -111,7 +111,9 @@ namespace RentaZo.Security
         // 136's RemoveTMFromServerController: the permissions of a translation memory.
         Permissions = TranslationMemory,
         // 209's RemoveTBFromServerController: the permissions of a termbase.
-        Empty = Termbase
+        Empty = Termbase,
+        // 237's CachingAuthorizationModule: the online translation documents of another version (no right within a project).
+        Translation2 = 14
     }
 }
 

@@ -15,6 +15,21 @@ namespace RentaZo.Security
 			this.ServerProjectGuid = serverProjectGuid;
 		}
 
+		/// <summary>
+		/// The user's roles in the connected project (a ServerProjectRoles value) and the project's resources, sorted
+		/// (237's CachingAuthorizationModule grants rights within the project on them; its ServerProjectManager.ConnectProject
+		/// gathers them). Connected by the project alone: no roles and no resources, so nothing is granted within it.
+		/// </summary>
+		public readonly int ServerProjectRoles;
+		public readonly Guid[] ProjectResources = new Guid[0];
+
+		public ServerProjectSessionInfo(Guid serverProjectGuid, int serverProjectRoles, Guid[] projectResources)
+			: this(serverProjectGuid)
+		{
+			this.ServerProjectRoles = serverProjectRoles;
+			this.ProjectResources = projectResources ?? new Guid[0];
+		}
+
 		public override bool Equals(object obj)
 		{
 			ServerProjectSessionInfo castedObject = obj as ServerProjectSessionInfo;

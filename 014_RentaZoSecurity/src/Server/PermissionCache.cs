@@ -31,6 +31,18 @@ namespace RentaZo.Security.Server
                 ObjectGuid = objectGuid;
             }
 
+            /// <summary>
+            /// The project a grant holds in (null: a global grant); 237's CachingAuthorizationModule keeps a user's
+            /// project grants apart from the global ones by it. Keys built without it are global ones.
+            /// </summary>
+            internal readonly Guid? ServerProjectGuid;
+
+            public CacheKey(Guid userSid, Guid? serverProjectGuid, Guid objectGuid)
+                : this(userSid, objectGuid)
+            {
+                ServerProjectGuid = serverProjectGuid;
+            }
+
             public override int GetHashCode()
             {
                 // The XOR of the two hashes is symmetric, so a key and its swapped pair hash
@@ -47,7 +59,7 @@ namespace RentaZo.Security.Server
 
             public bool Equals(CacheKey other)
             {
-                return other != null && UserSid == other.UserSid && ObjectGuid == other.ObjectGuid;
+                return other != null && UserSid == other.UserSid && ObjectGuid == other.ObjectGuid && ServerProjectGuid == other.ServerProjectGuid;
             }
 
             #endregion

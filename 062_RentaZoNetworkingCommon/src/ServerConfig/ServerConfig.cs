@@ -23,5 +23,10 @@ namespace RentaZo.Networking.Common.ServerConfig
 
         /// <summary>The address clients connect to, as applied by the server (the server URL in notification mails).</summary>
         public string ClientConnectAddressApplied { get; set; }
+
+        /// <summary>The permission cache's size (entries) and the percent of it dropped when it is full (237's CachingAuthorizationModule builds its PermissionCache on them).</summary>
+        public int PermissionCacheSize { get; set; }
+
+        public int PermissionCacheDecrementPercent { get; set; }
     }
 }

@@ -14,6 +14,8 @@ namespace RentaZo.Networking.BLL.Security
     public enum ProjectPermissionMode
     {
         StoreProjectPermsInDB,
-        GetConnectedProjectPermsOnDemand
+        GetConnectedProjectPermsOnDemand,
+        // CachingAuthorizationModule's older name of the stored mode (the project grants read with the user's from the database).
+        GetAllProjectPermsOnLogin = StoreProjectPermsInDB
     }
 }
