@@ -111,6 +111,8 @@ namespace RentaZo.Activator.Common
             Cloud_Multi = 65,
             // RentaZoApp.OnOpenServerProject: the least edition that opens a server project.
             Server_Single = 66,
+            // The older name of the same least edition that works on a server (108's AppMenuServerConnector: below it, the local computer only).
+            RubyProject = Server_Single,
             // The command handler's help: the project managers' dashboard page.
             PM = 67,
             // POVGeneralCtrl (Workgroup product): the handoff check and language parts.

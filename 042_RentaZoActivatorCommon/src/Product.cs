@@ -146,6 +146,8 @@ namespace RentaZo.Activator.Common
 			Client = prRentaZo,
 			// The same desktop client under the name 120's edition checks (ProjectDocument, TranslationDocDisplayedRecord, ManageProjectsForm) give it.
 			RentaZoClient = prRentaZo,
+			// The older name of the desktop product that 108's AppMenuServerConnector checks the edition of.
+			Ruby = prRentaZo,
 			Server = prRentaZoServer,
 			// 120's and 147's edition checks (NewProjectForm, UpgradeManager, WindowCommandManager, LicensesAndUpdatesViewModel): the desktop product
 			RentaZo = prRentaZo,

@@ -13,11 +13,17 @@ namespace RentaZo.Networking.Common.LanguageTerminal {
       AllowLoggingForAll = 0,
       AllowLoggingForInHouse = 1,
       DenyLogging = 2,
+      // The older wizard's choice (120's LTConversionExtensions): logging for external users only; a value of its own.
+      AllowLoggingForExternal = 3,
     }
 
     public enum CostCalculationMethods {
       PtaWhenAvailable = 0,
-      AlwaysStatistics = 1
+      AlwaysStatistics = 1,
+      // The older wizard's costing choices (120's LTConversionExtensions): flat fee only, or flat fee with the detailed
+      // costs; values of their own.
+      OnlyFlat = 2,
+      FlatAndDetailed = 3
     }
 
     public enum DeleteReimportBehaviors { Ask = 0, Keep = 1, Delete = 2 }

@@ -7,6 +7,7 @@ using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using Bridarix.Utils.GUI;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Activation;
 using DesignHelper = RentaZo.Common.DesignHelper;
 
 
@@ -157,7 +158,7 @@ namespace RentaZo.ApplicationFramework
 		/// </summary>
 		private void refreshData()
 		{
-			CommandManager.Instance.WindowManager.DispatchCommand("SelectServer", ServerAddress, true);
+			CommandManager.Instance.CurrentWindowCommandManager.DispatchCommand("SelectServer", ServerAddress, true);
 
 			if (ServerAddress != "local client")
 			{
