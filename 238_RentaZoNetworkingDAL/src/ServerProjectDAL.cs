@@ -15,6 +15,7 @@ using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Security.Server;
+using Language = RentaZo.Languages.Language;
 
 #endregion
 
@@ -33,7 +34,7 @@ namespace RentaZo.Networking.DAL
         public static void ApplyServerProjectChange(ServerProjectInfo o)
         {
             // An unchanged object issues no command.
-            if (o.InfoState == InfoState.None)
+            if (o.InfoState == InfoState.Unchanged)
                 return;
 
             SqlParameter p;

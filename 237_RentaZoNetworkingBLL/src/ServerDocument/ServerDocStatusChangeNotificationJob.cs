@@ -8,6 +8,7 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Security.Server;
 using RentaZo.Common.Job;
 using System.Collections.Generic;
+using DocumentStatus = Bridarix.Utils.CrossMachineSync.DocumentStatus;
 
 namespace RentaZo.Networking.BLL.ServerDocument
 {
@@ -128,41 +129,41 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 // zero.
                 if (translationInProgress > 0)
                 {
-                    oldProjectStatus = DocumentStatus.InTranslation;
+                    oldProjectStatus = DocumentStatus.TranslationInProgress;
                 }
                 else if (translationFinished > 0)
                 {
-                    oldProjectStatus = DocumentStatus.Translated;
+                    oldProjectStatus = DocumentStatus.TranslationFinished;
                 }
                 else
                 {
-                    oldProjectStatus = DocumentStatus.ReadyForProofreading;
+                    oldProjectStatus = DocumentStatus.ProofreadingFinished;
                 }
 
                 // calculating new, adjusted numbers
-                if (oldDocStatus == DocumentStatus.InTranslation && newDocStatus != DocumentStatus.InTranslation)
+                if (oldDocStatus == DocumentStatus.TranslationInProgress && newDocStatus != DocumentStatus.TranslationInProgress)
                 {
                     translationInProgress--;
                 }
-                if (oldDocStatus != DocumentStatus.InTranslation && newDocStatus == DocumentStatus.InTranslation)
+                if (oldDocStatus != DocumentStatus.TranslationInProgress && newDocStatus == DocumentStatus.TranslationInProgress)
                 {
                     translationInProgress++;
                 }
 
-                if (oldDocStatus == DocumentStatus.Translated && newDocStatus != DocumentStatus.Translated)
+                if (oldDocStatus == DocumentStatus.TranslationFinished && newDocStatus != DocumentStatus.TranslationFinished)
                 {
                     translationFinished--;
                 }
-                if (oldDocStatus != DocumentStatus.Translated && newDocStatus == DocumentStatus.Translated)
+                if (oldDocStatus != DocumentStatus.TranslationFinished && newDocStatus == DocumentStatus.TranslationFinished)
                 {
                     translationFinished++;
                 }
 
-                if (oldDocStatus == DocumentStatus.ReadyForProofreading && newDocStatus != DocumentStatus.ReadyForProofreading)
+                if (oldDocStatus == DocumentStatus.ProofreadingFinished && newDocStatus != DocumentStatus.ProofreadingFinished)
                 {
                     proofreadingFinished--;
                 }
-                if (oldDocStatus != DocumentStatus.ReadyForProofreading && newDocStatus == DocumentStatus.ReadyForProofreading)
+                if (oldDocStatus != DocumentStatus.ProofreadingFinished && newDocStatus == DocumentStatus.ProofreadingFinished)
                 {
                     proofreadingFinished++;
                 }
@@ -171,15 +172,15 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 DocumentStatus newProjectStatus;
                 if (translationInProgress > 0)
                 {
-                    newProjectStatus = DocumentStatus.InTranslation;
+                    newProjectStatus = DocumentStatus.TranslationInProgress;
                 }
                 else if (translationFinished > 0)
                 {
-                    newProjectStatus = DocumentStatus.Translated;
+                    newProjectStatus = DocumentStatus.TranslationFinished;
                 }
                 else
                 {
-                    newProjectStatus = DocumentStatus.ReadyForProofreading;
+                    newProjectStatus = DocumentStatus.ProofreadingFinished;
                 }
 
                 // project status changed - time to notify the PMs
