@@ -12,6 +12,7 @@ using RentaZo.Common;
 using System.Windows.Forms;
 using System.IO;
 using RentaZo.Controls.ResFx;
+using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
 
 namespace RentaZo.Termbase
 {
@@ -20,7 +21,9 @@ namespace RentaZo.Termbase
 	/// downloads and imports it into a new local termbase, and the server copy is deleted unless
 	/// the user chose to keep it.
 	/// </summary>
-	public class RemoveTBFromServerController : RemoveResourceFromServerControllerBase<TBGlobalInfo>
+	// On the current (not resumable) remove base, as 136's RemoveTMFromServerController and 016's RemoveCorpusFromServerController: the
+	// zip importer it runs, TBImporterFromZip, is a plain job with no resumable state, so the older job state is kept out (#if below).
+	public class RemoveTBFromServerController : RemoveResourceFromServerControllerBase<TBGlobalInfo, IGuiContext>
 	{
 		public RemoveTBFromServerController(TBGlobalInfo remoteTBGlobalInfo)
 			: base(remoteTBGlobalInfo, remoteTBGlobalInfo.Url)
@@ -87,10 +90,10 @@ namespace RentaZo.Termbase
 			// info.
 			TermbaseManager.Instance.AddAsNotProject(localInfo);
 
-			TBProjectInfo projectInfo = TermbaseManager.Instance.GetProjectInfo(localInfo);
+			ITermBase projectInfo = TBFunctions.GetTB(localInfo.Guid);
 			
 			// A non-null importerState lets the importer resume an interrupted import.
-			importer = new TBImporterFromZip(projectInfo, localFilePath, importerState as TBImporterFromZip.TBImporterFromZipState, this);
+			importer = new TBImporterFromZip(projectInfo, localFilePath, this, ClientSessionManager.Instance.GetServerVersion(serverUrl));
 		}
 
 		protected override void afterRemoveFinished(bool removeFinishedOk, bool keepRemoteCopy)
@@ -104,7 +107,7 @@ namespace RentaZo.Termbase
 				// Syncronize permissions first!
 				PermissionsStore.Instance.Store(
 					serverUrl, localInfo.Guid,
-					serverSecurityManager.ListObjectPermissionsDetails(remoteResourceInfo.Guid, PCREnum.BOTH));
+					serverSecurityManager.ListObjectPermissionsDetails(remoteResourceInfo.Guid, PCREnum.Empty));
 
 				// The delete gets a five-minute remoting timeout.
 				using (RemotingInvocationContext ric = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.FiveMinutes))
@@ -155,7 +158,7 @@ namespace RentaZo.Termbase
 
 				try
 				{
-					TermbaseManager.CreateLocal(localInfo);
+					localInfo = TBFunctions.CreateLocal(localInfo);
 					return true;
 				}
 				catch (Exception e)
@@ -211,11 +214,12 @@ namespace RentaZo.Termbase
 			return true;
 		}
 
+#if OLDER_RESUMABLE_REMOVE // the older resumable job state (147's RemoveResourceFromServerControllerBase<T>), kept out
 		/// <summary>
 		/// Everything saved here is restored in createJobPrototypeWithThisState, so any field added
 		/// to one must be added to the other.
 		/// </summary>
-		protected override ResumableJobStateBase createJobState()
+		protected override ResumableJobStateBaseOld createJobState()
 		{
 			RemoveTBFromServerJobStateBase state = new RemoveTBFromServerJobStateBase();
 			state.DownloadOffset = downloadOffset;
@@ -234,7 +238,7 @@ namespace RentaZo.Termbase
 		[Serializable]
 		public class RemoveTBFromServerJobStateBase : RemoveResourceFromServerJobStateBase
 		{
-			protected override IResumableJob createJobPrototypeWithThisState()
+			protected override IResumableJobOld createJobPrototypeWithThisState()
 			{
 				return new RemoveTBFromServerController(this.RemoteResourceInfo)
 				{
@@ -247,5 +251,6 @@ namespace RentaZo.Termbase
 				};
 			}
 		}
+#endif
 	}
 }

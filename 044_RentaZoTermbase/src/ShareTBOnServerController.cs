@@ -9,6 +9,8 @@ namespace RentaZo.Termbase
     using RentaZo.Networking.Common;
     using RentaZo.Security;
     using RentaZo.Termbase.Common;
+    using RentaZo.Termbase.Common.Server;
+    using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
     using System;
     using System.IO;
     using System.Windows.Forms;
@@ -38,7 +40,7 @@ namespace RentaZo.Termbase
             // to keep it.
             if (shareOK && this.deleteAfterSuccessfullShare)
             {
-                TermbaseManager.Instance.UnregisterLocal(base.localResourceInfo.Guid, true);
+                TBFunctions.UnregisterAndDeleteLocal(base.localResourceInfo.Guid, true);
             }
         }
 
@@ -70,8 +72,8 @@ namespace RentaZo.Termbase
             // The termbase is registered temporarily as a non-project resource so that project
             // info can be built for the exporter. releaseLocalResource undoes this.
             TermbaseManager.Instance.AddAsNotProject(base.localResourceInfo);
-            TBProjectInfo projectInfo = TermbaseManager.Instance.GetProjectInfo(base.localResourceInfo);
-            base.exporter = new TBExporterToZip(projectInfo, Path.GetDirectoryName(base.localFilePath), Path.GetFileName(base.localFilePath), this);
+            ITermBase projectInfo = TBFunctions.GetTB(base.localResourceInfo.Guid);
+            base.exporter = new TBExporterToZip(projectInfo, Path.GetDirectoryName(base.localFilePath), Path.GetFileName(base.localFilePath), this, ClientSessionManager.Instance.GetServerVersion(base.serverUrl));
         }
 
         protected override void releaseLocalResource()
@@ -108,7 +110,7 @@ namespace RentaZo.Termbase
                     {
                         perms = PermissionsStore.Instance.Get(base.serverUrl, base.localResourceInfo.Guid);
                     }
-                    base.remoteResourceGuid = this.serverTBManager.CreateAndAddNew(info, perms);
+                    base.remoteResourceGuid = this.serverTBManager.CreateAndPublish(info, new CreateAndPublishParams(perms));
                 }
                 if (reapplyPermissions)
                 {
@@ -117,9 +119,9 @@ namespace RentaZo.Termbase
                     PermissionsStore.Instance.Remove(base.serverUrl, base.localResourceInfo.Guid);
                 }
             }
-            catch (ResouceAlreadyExists exception)
+            catch (ResouceAlreadyExistsException exception)
             {
-                string clientSideMessage = RentaZoResourceManager.Instance.GetClientSideMessage(exception);
+                string clientSideMessage = exception.Message;
                 MessageBoxEx.ShowInvokeMainForm(clientSideMessage, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 ce.Cancel = true;
             }

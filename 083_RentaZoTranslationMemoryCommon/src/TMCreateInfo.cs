@@ -47,6 +47,26 @@ namespace RentaZo.TranslationMemory.Common
 			StoreFullPath = storeFullPath;
 			TMEngineType = tmEngineType;
 		}
+		/// <summary>
+		/// The older form (227's TMService): an optimisation preference in place of the full-path choice. The built engines keep
+		/// no optimisation preference; it is carried here only, and the full path is not stored.
+		/// </summary>
+		public TMCreateInfo(string directory, string name, string description, string authorInfo,
+			string clientId, string projectId, string defaultDomain, string defaultSubject,
+			bool isReadOnly, LangCodePair langCodePair,
+			bool useContext, bool iceSpice, bool allowReverseLookup, bool allowMultipleTranslations, bool storeDocumentName,
+			TMOptimizationPreference optimizationPreference)
+			: this(directory, name, description, authorInfo, clientId, projectId, defaultDomain, defaultSubject, isReadOnly, langCodePair,
+				useContext, iceSpice, allowReverseLookup, allowMultipleTranslations, storeDocumentName, false)
+		{
+			OptimizationPreference = optimizationPreference;
+		}
+
+		/// <summary>
+		/// The optimisation preference the older form was given (the built engines apply none).
+		/// </summary>
+		public TMOptimizationPreference OptimizationPreference { get; init; }
+
 		public TMCreateInfo(TMGlobalInfo info) : base(info.Directory, info.Name, info.Description, 
 			info.AuthorInfo, info.ClientID, info.ProjectID, info.DefaultDomain, info.DefaultSubject, info.ReadOnly)
 		{

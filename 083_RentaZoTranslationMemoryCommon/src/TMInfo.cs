@@ -88,6 +88,14 @@ namespace RentaZo.TranslationMemory.Common
             DBSchemaState = dbSchemaState;
         }
 
+        /// <summary>
+        /// The optimisation preference of the memory (227's TMService): the built engines apply none to new segments.
+        /// </summary>
+        public TMOptimizationPreference OptimizationPreference
+        {
+            get { return TMOptimizationPreference.None; }
+        }
+
         public TMInfo(TMGlobalInfo info)
             : base(info.Guid, info.Version, info.Directory, info.Name, info.Description, info.AuthorInfo,
             	   info.ClientID, info.ProjectID, info.DefaultDomain, info.DefaultSubject, info.ReadOnly, info.IsIntact)

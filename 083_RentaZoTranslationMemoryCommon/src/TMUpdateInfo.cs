@@ -52,6 +52,15 @@ namespace RentaZo.TranslationMemory.Common
         /// </summary>
         /// <param name="info">This information is used
         /// to initialize the object.</param>
+        /// <summary>
+        /// The older form (227's TMService): an optimisation preference before the document-name choice, which the built
+        /// engines do not keep; the full-path choice and the engine type follow (the TM's own, as its caller reads them).
+        /// </summary>
+        public TMUpdateInfo(string name, string description, string clientId, string projectId, string defaultDomain, string defaultSubject, bool isReadOnly, TMOptimizationPreference optimizationPreference, bool storeDocumentName, bool storeFullPath = false, TMEngineType tmEngineType = TMEngineType.OldTMEngine)
+            : this(name, description, clientId, projectId, defaultDomain, defaultSubject, isReadOnly, storeDocumentName, storeFullPath, tmEngineType)
+        {
+        }
+
         public TMUpdateInfo(TMGlobalInfo info)
             : base(
             info.Name,

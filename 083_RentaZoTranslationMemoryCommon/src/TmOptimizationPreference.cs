@@ -13,5 +13,7 @@ public enum TMOptimizationPreference
     Mixed,
     Fast,
     // 136's repository wizard page (setTMProperties): its track bar's three notches, from faster lookup to more fuzzy hits.
-    FastestLookup = Fast, TradeOff = Mixed, MostFuzzies = Recall
+    FastestLookup = Fast, TradeOff = Mixed, MostFuzzies = Recall,
+    // 227's TMService (the older engine's names): Big stores all segments, FastLookup as few as possible, Normal balances, FastEditing applies none.
+    Big = Recall, FastLookup = Fast, Normal = Mixed, FastEditing = None
 }

@@ -61,7 +61,10 @@ namespace RentaZo.ClientService
 		/// <summary>
 		/// Store as few segments it is possible
 		/// </summary>
-		Fast = 3
+		Fast = 3,
+
+		// 227's TMService (the older names): Big stores all segments, FastLookup as few as possible, Normal balances, FastEditing applies none.
+		Big = Recall, FastLookup = Fast, Normal = Mixed, FastEditing = None
 	};
 
 	/// <summary>

@@ -1,10 +1,10 @@
 using System;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TMEngineWrapper.Exceptions;
-using RentaZo.TranslationMemory.Service;
+// using RentaZo.TMEngineWrapper.Exceptions; (in no part: its TMException is 078's RentaZo.TMEngineWrapper one)
+// using RentaZo.TranslationMemory.Service; (in no part)
 using System.IO;
-using RentaZo.ClientService.Model;
+// using RentaZo.ClientService.Model; (in no part: the service interfaces and structures are 226's RentaZo.ClientService)
 
 namespace RentaZo.ClientService.Implementation
 {
@@ -111,8 +111,8 @@ namespace RentaZo.ClientService.Implementation
 			if (string.IsNullOrEmpty(tmFolder)) throw new ArgumentNullException("tmFolder");
 			// The memory's Guid is read from its info because Delete needs both the Guid and the
 			// folder.
-			TMInfo info = TMOperationsHelper.GetInfo(tmFolder, true);
-			TMOperationsHelper.Delete(info.Guid, tmFolder);
+			TMInfo info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
+			TMOperationsHelper.Delete(info.Guid, tmFolder, true);
 		}
 
 
@@ -121,7 +121,7 @@ namespace RentaZo.ClientService.Implementation
 			if (string.IsNullOrEmpty(tmFolder)) throw new ArgumentNullException("tmFolder");
 			if (string.IsNullOrEmpty(tmxFileName)) throw new ArgumentNullException("tmxFileName");
 
-			var info = TMOperationsHelper.GetInfo(tmFolder, true);
+			var info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 
 			// The handler is disposed before the info is read again below, so the intact check
 			// sees the memory after it has been closed.
@@ -130,7 +130,7 @@ namespace RentaZo.ClientService.Implementation
 				var tm = handler.Open(tmFolder, null);
 				var engTM = tm.TMObject;
 
-				using (var controller = new TMRepairController(engTM))
+				using (var controller = new TMRepairController(info.TMEngineType, info.Name, engTM))
 				{
 					controller.TmxDumpFileName = tmxFileName;
 					// The dump is written to the TMX file before reindexing, so the content is
@@ -142,7 +142,7 @@ namespace RentaZo.ClientService.Implementation
 			}
 			// The info is fetched again because the copy read before the repair reflects the
 			// damaged state.
-			info = TMOperationsHelper.GetInfo(tmFolder, true);
+			info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 			// A repair that runs without exceptions but leaves the memory not intact still counts
 			// as a failure.
 			if (!info.IsIntact) throw new Exception("Repair was unsuccessfull.");
@@ -152,7 +152,7 @@ namespace RentaZo.ClientService.Implementation
 		public TMInfoAll GetProperties(string tmFolder)
 		{
 			if (string.IsNullOrEmpty(tmFolder)) throw new ArgumentNullException("tmFolder");
-			var info = TMOperationsHelper.GetInfo(tmFolder, true);
+			var info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 
 			TMInfoMutable mutable = new TMInfoMutable()
 			{
@@ -193,10 +193,10 @@ namespace RentaZo.ClientService.Implementation
 		{
 			if (string.IsNullOrEmpty(tmFolder)) throw new ArgumentNullException("tmFolder");
 			if (newProperties == null) throw new ArgumentNullException("newProperties");
-			var info = TMOperationsHelper.GetInfo(tmFolder, true);
+			var info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 
 			TMUpdateInfo updateInfo = new TMUpdateInfo(null, newProperties.Description, newProperties.Client, newProperties.Project, newProperties.Domain,
-				newProperties.Subject, newProperties.ReadOnly, getTranslationMemoryOptimizationPreference(newProperties.OptimizationPreference), newProperties.StoreDocumentName);
+				newProperties.Subject, newProperties.ReadOnly, getTranslationMemoryOptimizationPreference(newProperties.OptimizationPreference), newProperties.StoreDocumentName, info.StoreFullPath, info.TMEngineType);
 
 			TMOperationsHelper.UpdateInfo(tmFolder, updateInfo);
 
@@ -236,7 +236,7 @@ namespace RentaZo.ClientService.Implementation
 		public string GetMetaScheme(string tmFolder)
 		{
 			if (string.IsNullOrEmpty(tmFolder)) throw new ArgumentNullException("tmFolder");
-			TMInfo info = TMOperationsHelper.GetInfo(tmFolder, true);
+			TMInfo info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 			TMMetaScheme scheme = TMOperationsHelper.GetMetaScheme(tmFolder);
 			using (StringWriter strWriter = new StringWriter())
 			{
@@ -257,7 +257,7 @@ namespace RentaZo.ClientService.Implementation
 			if (string.IsNullOrEmpty(tmFolder)) throw new ArgumentNullException("tmFolder");
 			if (string.IsNullOrEmpty(metaSchemeXml)) throw new ArgumentNullException("metaSchemeXml");
 
-			TMInfo info = TMOperationsHelper.GetInfo(tmFolder, true);
+			TMInfo info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 
 
 			// The whole XML is parsed into a fresh scheme before SetMetaScheme runs, so malformed
@@ -268,7 +268,7 @@ namespace RentaZo.ClientService.Implementation
 			{
 				scheme.ReadXml(xreader);
 			}
-			TMOperationsHelper.SetMetaScheme(tmFolder, scheme);
+			TMOperationsHelper.SetMetaScheme(info.TMEngineType, info.Name, tmFolder, scheme);
 		}
 
 
@@ -277,7 +277,7 @@ namespace RentaZo.ClientService.Implementation
 			if (string.IsNullOrEmpty(tmFolder)) throw new ArgumentNullException("tmFolder");
 			if (string.IsNullOrEmpty(tmxFileName)) throw new ArgumentNullException("tmxFileName");
 
-			TMInfo info = TMOperationsHelper.GetInfo(tmFolder, true);
+			TMInfo info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 
 			using (var handler = new TMHandler())
 			{
@@ -303,7 +303,7 @@ namespace RentaZo.ClientService.Implementation
 			if (string.IsNullOrEmpty(importOptions.TMXSourceLanguageCode)) throw new ArgumentException("TMX source language not specified.");
 			if (string.IsNullOrEmpty(importOptions.TMXTargetLanguageCode)) throw new ArgumentException("TMX target language not specified.");
 
-			TMInfo info = TMOperationsHelper.GetInfo(tmFolder, true);
+			TMInfo info = TMOperationsHelper.GetInfoFromEngineBasedOnDir(tmFolder, true);
 
 			// The default values are checked against the memory's current scheme only when
 			// defaults are given, and before the memory is opened.

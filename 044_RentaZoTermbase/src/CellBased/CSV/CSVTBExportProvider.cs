@@ -1,4 +1,5 @@
 using RentaZo.Termbase.Common.CellBased;
+using RentaZo.Termbase.CellBased.Export;
 
 namespace RentaZo.Termbase.CellBased.CSV
 {
