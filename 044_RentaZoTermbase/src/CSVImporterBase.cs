@@ -967,7 +967,7 @@ namespace RentaZo.Termbase
 							b = b.Substring(0, j + 1) + "(" + b.Substring(j + 1) + ")";
 						}
 
-						foreach (string lang in Bridarix.Utils.LanguageData.Languages)
+						foreach (string lang in RentaZo.Languages.LanguageData.Languages)
 						{
 							string s = Bridarix.Utils.Language.GetLongName(lang, "en");
 							if (s == defCompare || s == b)
@@ -993,14 +993,14 @@ namespace RentaZo.Termbase
 
 		private string detectLanguage(string lang)
 		{
-			string id2 = Bridarix.Utils.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(lang);
+			string id2 = RentaZo.Languages.LanguageData.GetIsoCode2LetterFromIsoCode3Letter(lang);
 
 			if (null != id2)
 			{
 				return lang.ToLowerInvariant();
 			}
 
-			id2 = Bridarix.Utils.LanguageData.GetIsoCode3LetterFromIsoCode2Letter(lang);
+			id2 = RentaZo.Languages.LanguageData.GetIsoCode3LetterFromIsoCode2Letter(lang);
 			if (null != id2)
 				return id2;
 
