@@ -4,6 +4,8 @@ using System.Collections.Generic;
 namespace RentaZo.TranslationMemory.Common
 {
 	using RentaZo.Common;
+	using Bridarix.Utils.Serialization;
+	using RentaZo.CoreStructures;
 
 	/// <summary>
 	/// An individual concordance request.
@@ -56,9 +58,9 @@ namespace RentaZo.TranslationMemory.Common
 
 			// The array lengths are stored in one byte, so TMGuids and Texts need to fit that
 			// width.
-			ByteBuffer.CompactSaveArray<Guid>( buf, this.TMGuids, false, ByteBuffer.StoreLenInBytes._1, 
+			ByteBuffer.CompactSaveArray<Guid>( buf, this.TMGuids, false, ByteBuffer.StoreLenInBytes.B1, 
 				delegate ( Guid item, ByteBuffer b ) { b.WriteGUID( item ); } );
-            ByteBuffer.CompactSaveArray<string>(buf, this.Texts, false, ByteBuffer.StoreLenInBytes._1,
+            ByteBuffer.CompactSaveArray<string>(buf, this.Texts, false, ByteBuffer.StoreLenInBytes.B1,
 				delegate ( string item, ByteBuffer b ) { b.WriteString( item ); } );
 
 			// ConcordanceSettings must be set before saving, or this call fails.
@@ -84,9 +86,9 @@ namespace RentaZo.TranslationMemory.Common
 			byte f = buf.ReadByte();
 			this.SearchInTarget = ( f & 1 ) > 0;
 			
-			this.TMGuids = ByteBuffer.CreateAndCompactLoadArray<Guid>( buf, false, ByteBuffer.StoreLenInBytes._1, false,
+			this.TMGuids = ByteBuffer.CreateAndCompactLoadArray<Guid>( buf, false, ByteBuffer.StoreLenInBytes.B1, false,
 				delegate ( ByteBuffer b ) { return b.ReadGUID(); } );
-			this.Texts = ByteBuffer.CreateAndCompactLoadArray<string>( buf, false, ByteBuffer.StoreLenInBytes._1, false,
+			this.Texts = ByteBuffer.CreateAndCompactLoadArray<string>( buf, false, ByteBuffer.StoreLenInBytes.B1, false,
 				delegate ( ByteBuffer b ) { return b.ReadString(); } );
 
 			this.ConcordanceSettings = new ConcordanceSettings(  );

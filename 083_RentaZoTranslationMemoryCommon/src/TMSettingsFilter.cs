@@ -4,7 +4,7 @@ using Bridarix.Utils.Serialization;
 namespace RentaZo.TranslationMemory.Common
 {
 	[System.Serializable]
-	public class TMSettingsFilter : ICompactSerializable
+	public partial class TMSettingsFilter : ICompactSerializable
 	{
 		/// <summary>
 		/// When set, the penalties of the soft filters are added together.

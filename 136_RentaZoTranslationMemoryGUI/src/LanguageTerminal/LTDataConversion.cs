@@ -16,6 +16,7 @@ using RangeInfo = RentaZo.CoreStructures.RangeInfo;
 using TranslationRangeInfo = RentaZo.CoreStructures.TranslationRangeInfo;
 using ConcordanceError = RentaZo.CoreStructures.ConcordanceError;
 using ConcTransItem = RentaZo.CoreStructures.ConcTransItem;
+using ConcordanceRequest = RentaZo.Common.LanguageTerminal.Proxies.TMTBService.ConcordanceRequest; // 083's own ConcordanceRequest (TMQuery.cs) is built too
 
 namespace RentaZo.TranslationMemory.GUI.LanguageTerminal
 {

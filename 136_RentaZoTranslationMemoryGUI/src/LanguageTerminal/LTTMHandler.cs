@@ -10,6 +10,7 @@ using System;
 using TMInfo = RentaZo.Common.LanguageTerminal.Proxies.TMTBService.TMInfo;
 using TMHit = RentaZo.TranslationMemory.Common.TMHit;
 using Language = RentaZo.Languages.Language;
+using ConcordanceRequest = RentaZo.Common.LanguageTerminal.Proxies.TMTBService.ConcordanceRequest; // 083's own ConcordanceRequest (TMQuery.cs) is built too
 using System.Collections.Generic;
 using System.Linq;
 
