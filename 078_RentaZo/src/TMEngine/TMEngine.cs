@@ -16,6 +16,8 @@ namespace TMEngine
 
     public struct cMaintenanceSession { private IntPtr m_Handle; }
 
+    public struct cNGTMConvertSession { private IntPtr m_Handle; }
+
     /// <summary>The engine objects as handles; the reference index engine (RentaZo.Indexer) uses them too.</summary>
     public static unsafe class Engine
     {

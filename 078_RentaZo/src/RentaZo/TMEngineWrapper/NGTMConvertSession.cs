@@ -31,7 +31,7 @@ public partial class NGTMConvertSession : ITryDisposable
 		m_Guid = guid;
 		// Registered last, once every field is set, because the manager may release the session
 		// when it is idle.
-		GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.OwnershipLevelRegularTryDispose, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.TMSession);
+		GlobalHrLifecycleManagerService.RegisterResourceSafe(m_Guid, this, ResourceOwnershipLevel.One, ResourceDisposalConditions.ConditionForSessions, HeavyResourceTypes.TM);
 		// Keeps this object reachable until here, so it cannot be collected while the call is
 		// still running.
 		GC.KeepAlive(this);
@@ -47,7 +47,7 @@ public partial class NGTMConvertSession : ITryDisposable
 		bool disposed = false;
 		// If the manager still holds the registration, it disposes and unregisters the session and
 		// reports the result; otherwise disposal falls back to the direct path.
-		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TMSession, ref disposed))
+		if (GlobalHrLifecycleManagerService.TryDisposeUnregisterResourceSafe(m_Guid, HeavyResourceTypes.TM, out disposed))
 		{
 			GC.KeepAlive(this);
 			return disposed;
