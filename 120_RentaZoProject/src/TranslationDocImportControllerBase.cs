@@ -43,7 +43,7 @@ namespace RentaZo.Project
     /// both when importing documents into a project and when preparing
     /// referece documents.
     /// </summary>
-    public abstract class TranslationDocImportControllerBase : MultiFileAsyncProcessingBase<string>
+    public abstract class TranslationDocImportControllerBase : MultiFileAsyncProcessingBase<string>, IProgressListener
     {
         #region Inner struct
 
@@ -3560,6 +3560,23 @@ namespace RentaZo.Project
         private static void replaceRows( TranslationDocument document, TranslationDocument imported )
         {
             document.Accessor.ReplaceRowRange( 0, document.Accessor.AllRowCount, imported.Accessor.Rows.Cast<RentaZo.CoreStructures.TranslationRowImpl>().ToArray() );
+        }
+
+        /// <summary>
+        /// The controller is the progress listener its importers report to (IProgressListener, as the
+        /// on-server subclass passes it): each reported step advances the current file's progress.
+        /// </summary>
+        public void HandleProgressChange( int taskId, int value )
+        {
+            stepProgressValue( false );
+        }
+
+        /// <summary>
+        /// An importer's status text is shown on the progress form's last line.
+        /// </summary>
+        public void HandleStatusChange( string text )
+        {
+            setProgressLastLineText( text );
         }
 
         protected virtual void RunRegularPostProcess( TranslationDocument td )

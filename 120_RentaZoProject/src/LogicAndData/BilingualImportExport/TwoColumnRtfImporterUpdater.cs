@@ -72,7 +72,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
       hasMoreFiles = true;
       MSWordConverter converter;
       try {
-        converter = (MSWordConverter)new DocumentConverterFactory().GetConverterByFilterName(
+        converter = (MSWordConverter)DocumentConverterFactory.GetConverterByFilterName(
             "RentaZo.DocConverters.MSWord.MSWordConverter");
 
         // The file is converted as two-column RTF. Melting and unifying groups are turned off, and
@@ -110,21 +110,21 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
       // Import advances to the next document in the file on every call. Calling it after
       // HasMoreFiles is false runs past the end of the list.
       DocumentDataInTwoColumnRTF document = documentData[++documentIndex];
-      if (DocumentGuidsToSkip.Contains(document.DocumentGuid)) {
+      if (DocumentGuidsToSkip.Contains(document.DocumentBirthId)) {
         this.skipCurrentDoc = true;
         this.translationDocInfo = null;
         currentReport = new TwoColumnRtfUpdateReportItem();
         currentReport.FileName = fileName;
-        currentReport.DocumentGuid = document.DocumentGuid;
+        currentReport.DocumentGuid = document.DocumentBirthId;
       } else {
-        this.translationDocInfo = TranslationDocInfo.CreateNew(document.DocumentGuid);
+        this.translationDocInfo = TranslationDocInfo.CreateNew(document.DocumentBirthId);
         translationDocInfo.Name = document.DocumentName;
         translationDocInfo.LastChanged = new TimeStamp(DateTime.Now.ToUniversalTime());
         translationDocInfo.Document = new TranslationDocument(this.ImportLang);
         this.skipCurrentDoc = false;
         currentReport = new TwoColumnRtfUpdateReportItem();
         currentReport.FileName = fileName;
-        currentReport.DocumentGuid = document.DocumentGuid;
+        currentReport.DocumentGuid = document.DocumentBirthId;
       }
       // HasMoreFiles is false once the last document has been taken.
       this.hasMoreFiles = (documentIndex + 1) < documentData.Count;
@@ -149,7 +149,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
       // UpdateDocument.
       DocumentDataInTwoColumnRTF doc = documentData[documentIndex];
       for (int i = 0; i < doc.Content.Count; i++) {
-        Guid id = doc.Content[i].SegmentGuid;
+        Guid id = doc.Content[i].Meta.RowID;
         Segment source = doc.Content[i].Source;
         Segment target = doc.Content[i].Target;
         Segment originalTarget = doc.Content[i].OriginalTarget;
@@ -272,7 +272,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
 
                   // Comments are compared with null treated as "". They are updated only if the
                   // file had a comment column, and even when the target was unchanged or locked.
-                  if (doc.HadCommentColumn)
+                  if (doc.HasCommentColumn)
                     if ((documentToUpdate.Accessor.GetComment(j) ?? "") != doc.Content[i].Comment) {
                       documentToUpdate.Accessor.SetComment(j, doc.Content[i].Comment);
                       updatedComment = true;
@@ -430,7 +430,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
       // reset all the segment ids which will be used
       DocumentDataInTwoColumnRTF document = documentData[documentIndex];
       translationDocInfo.AllSegmentCount = document.Content.Count;
-      translationDocInfo.DocumentGuid = document.DocumentGuid;
+      translationDocInfo.DocumentGuid = document.DocumentBirthId;
       translationDocInfo.IsAbstractDocument = true;
       translationDocInfo.SourceFilePath = fileName;
       translationDocInfo.IsAbstractDocument = true;
@@ -468,7 +468,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
         throw new InvalidOperationException("Must call Prepare() first.");
       List<KeyValuePair<Guid, string>> result = new List<KeyValuePair<Guid, string>>();
       foreach (DocumentDataInTwoColumnRTF data in documentData)
-        result.Add(new KeyValuePair<Guid, string>(data.DocumentGuid, data.DocumentName));
+        result.Add(new KeyValuePair<Guid, string>(data.DocumentBirthId, data.DocumentName));
       return result;
     }
 
