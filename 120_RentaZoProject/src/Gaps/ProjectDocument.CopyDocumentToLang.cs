@@ -48,7 +48,7 @@ namespace RentaZo.Project
             foreach (TranslationRowImpl row in sourceCore.Rows)
             {
                 rows.Add(copyTargetSide
-                    ? new TranslationRowImpl(row.Source, row.Target, row.Meta, row.__Decoration)
+                    ? new TranslationRowImpl(row.Source, row.Target, row.Meta, row.__Decoration.CloneThroughByteBuffer())
                     : new TranslationRowImpl(row.Source, Segment.Empty, row.Meta, new RowDecorationImpl()));
             }
 
