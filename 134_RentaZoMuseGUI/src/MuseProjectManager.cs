@@ -12,12 +12,15 @@ using RentaZo.TranslationEnvironment;
 using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZo.Muse;
+using RentaZo.Muse.Common;
+using RentaZo.Muse.Common.ResourceConsole;
+using Segment = RentaZo.CoreStructures.Segment;
 namespace RentaZo.Muse.GUI
 {
 	/// <summary>
 	/// Manages the muses of a project and handles local muse lookups.
 	/// </summary>
-	public class MuseProjectManager : IMuseLookupProvider, IHeavyResourceProjectManager, IDisposable
+	public partial class MuseProjectManager : IMuseLookupProvider, IHeavyResourceProjectManager, IDisposable
 	{
 		#region IResourceProjectManager Members
 
@@ -172,7 +175,7 @@ namespace RentaZo.Muse.GUI
 				LanguagePair lp;
 				int t;
 
-				lock (syncobject)
+				lock (syncRoot)
 				{
 					// A newly queued segment clears an earlier cancel so that it is not skipped.
 					// With nothing pending, the cancel flag stays as it is.
@@ -204,7 +207,7 @@ namespace RentaZo.Muse.GUI
 			{
 				// Only the latest request is kept. A segment not yet taken by onProcessData is
 				// replaced, and its session never runs.
-				lock (syncobject)
+				lock (syncRoot)
 				{
 					this.segmentToLookup = segment;
 					this.languagePair = languagePair;
@@ -220,7 +223,7 @@ namespace RentaZo.Muse.GUI
 			/// short operation is canceled.</param>
 			protected override void onCancel(bool longOperation)
 			{
-				lock (syncobject)
+				lock (syncRoot)
 				{
 					// Drops a queued request that has not started. A search already running stops
 					// through the cancelled flag checked in internalLookup.
@@ -250,9 +253,9 @@ namespace RentaZo.Muse.GUI
 							museInfo = MuseManager.Instance.GetInfo(museGuid, false);
 
 							if (museInfo != null 
-								&& Language.Similar(languagePair.Target.LangCode,museInfo.LangCodePair.TargetLangCode))
+								&& global::RentaZo.Languages.Language.Similar(languagePair.Target.LangCode,museInfo.LangCodePair.TargetLangCode))
 							{
-								LocalMuse muse = MuseManager.Instance.GetMuse(museGuid);
+								Muse muse = MuseManager.Instance.GetMuse(museGuid);
 								if (muse != null)
 								{
 									MuseHit[] museResult = muse.Lookup(segment, languagePair.Target.LangCode);

@@ -90,10 +90,10 @@ namespace RentaZo.SymeTia
 				throw new MTException("Language is not supported: CreateEngine", "Language is not supported: CreateEngine", null);
 			}
 			var key = aITSettings.SecureSettings.Credential;
-			var ystservice = new YMTService();
+			var ystservice = new YMTService(aITSettings.GeneralSettings.ServiceUrl);
 			// Both service checks run before either result is tested, so a bad key still costs the
 			// quota call as well.
-			bool Correct_Key = ystservice.CheckCredential(key);
+			bool Correct_Key = ystservice.CheckCredential(key, aITSettings.GeneralSettings.Username);
 			bool Qualify = ystservice.CheckUserQualification(key);
 			// An invalid key is reported ahead of an exhausted quota when both fail.
 			if (!Correct_Key)

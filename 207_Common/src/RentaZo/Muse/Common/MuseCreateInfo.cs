@@ -54,6 +54,11 @@ namespace RentaZo.Muse.Common {
 			Code = code;
 		}
 
+		// 134's MuseProjectManager wraps a local muse's lookup failure with its cause.
+		public MuseException(string message, Exception innerException) : base(message, innerException) {
+			Code = -1;
+		}
+
 		protected MuseException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) 
 			: base(info, context) {
 			Code = info.GetInt32("Code");
