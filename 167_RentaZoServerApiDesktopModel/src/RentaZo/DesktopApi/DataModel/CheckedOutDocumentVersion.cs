@@ -3,9 +3,7 @@ using System.ServiceModel;
 using System.Timers;
 
 using RentaZo.DesktopApi.DataModel;
-using T2 = RentaZo.DesktopApi.DataModel.ServerProject;
 
-using AutoMapper;
 
 namespace RentaZo.DesktopApi.DataModel
 {
