@@ -24,6 +24,7 @@ using RentaZo.TranslationEnvironment;
 using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Bridarix.Utils.WebTools;
 using EditionTypes = RentaZo.Activator.Common.Edition.EditionTypes;
+using Report = RentaZo.Project.POVReports.Report; // 120's older report store (LogicAndData.POVReports.Report) is built too
 
 namespace RentaZo.Project
 {

@@ -483,6 +483,13 @@ namespace RentaZo.Networking.Common.ServerProject
 		object GetReport(ServerProjectGetReportOptions options);
 
 		/// <summary>
+		/// The older per-language report overview the server keeps for a project (the languages in
+		/// options.LanguageCodes); called by 120's older ReportController.
+		/// </summary>
+		[OperationContract]
+		object GetCachedReport(Guid serverProjectGuid, ServerProjectGetReportOptions options);
+
+		/// <summary>
 		/// Returns the most recent analysis report matching the request.
 		/// </summary>
 		[OperationContract]

@@ -258,6 +258,7 @@ namespace RentaZo.Networking.Common.ServerProject
 	{
 		public Guid ServerProjectID;
 		public Guid ReportID;
+		public string[] LanguageCodes; // the languages of the older cached report overview (GetCachedReport)
 	}
 
 	[Serializable]

@@ -4,6 +4,7 @@ using System.Linq;
 using RentaZo.Project.POVReports.LocalCopySync;
 using RentaZo.Project.POVReports;
 using RentaZo.Project.LogicAndData.POVReports;
+using Report = RentaZo.Project.POVReports.Report; // 120's older report store (LogicAndData.POVReports.Report) is built too
 
 namespace RentaZo.Project.Synchronization
 {

@@ -1257,6 +1257,13 @@ namespace RentaZo.Desktop.Client.QuaroRex.Services
                     methodName: "GetReport");
         }
 
+        public object GetCachedReport(System.Guid serverProjectGuid, RentaZo.Networking.Common.ServerProject.ServerProjectGetReportOptions options)
+        {
+            // The older cached report overview has no route on the server's API (as the GUID-list
+            // BeginStatistics above); the reports are read with ListReports and GetReport.
+            throw new NotSupportedException("Obsolete API.");
+        }
+
         public RentaZo.Networking.Common.ServerProject.DocumentAnalysisReportInfo GetLatestDocumentAnalysisReport(RentaZo.Networking.Common.ServerProject.GetLatestAnalysisReportRequest param)
         {
             return PostSyncWith<RentaZo.Networking.Common.ServerProject.GetLatestAnalysisReportRequest, RentaZo.Networking.Common.ServerProject.DocumentAnalysisReportInfo>(

@@ -11,6 +11,7 @@ using RentaZo.Project.Synchronization;
 using RentaZo.Translation.Storage;
 
 using Bridarix.Utils;
+using Report = RentaZo.Project.POVReports.Report; // 120's older report store (LogicAndData.POVReports.Report) is built too
 
 namespace RentaZo.Project.LogicAndData.DocumentAnalyzedSize
 {

@@ -4,13 +4,13 @@ using System.IO;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Common.Remoting;
-using RentaZo.Common.Remoting.Exceptions;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.Translation;
 using RentaZo.Common;
 using RentaZo.Common.Utils;
 using RentaZo.Common.Job;
+using Bridarix.Utils;
 using RentaZo.Project.POVReports;
 
 namespace RentaZo.Project.LogicAndData.POVReports
@@ -188,20 +188,20 @@ namespace RentaZo.Project.LogicAndData.POVReports
         public void RefreshProgressReport(ProjectDocumentBase projectDoc, string langCode)
         {
             executeReportsJob(new CalculateReportsController(RentaZoApp.Instance.MainWindow, projectDoc,
-                CalculateReportJobBase.Reports.Progress, langCode));
+                RentaZo.Project.POVReports.Reports.Progress, langCode));
         }
 
         public void RefreshAnalysisReport(ProjectDocumentBase projectDoc, string langCode,
             AnalysisReportSettings settings)
         {
             executeReportsJob(new CalculateReportsController(RentaZoApp.Instance.MainWindow, 
-                projectDoc, CalculateReportJobBase.Reports.Analysis, langCode, settings));
+                projectDoc, RentaZo.Project.POVReports.Reports.Analysis, langCode, settings));
         }
 
         public void RefreshPostTransAnalysisReport(ProjectDocumentBase projectDoc, string langCode)
         {
             executeReportsJob(new CalculateReportsController(RentaZoApp.Instance.MainWindow,
-                projectDoc, CalculateReportJobBase.Reports.PostTranslation, langCode));
+                projectDoc, RentaZo.Project.POVReports.Reports.PostTranslation, langCode));
         }
 
         private void executeReportsJob(CalculateReportsController job)

@@ -155,7 +155,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 _remoteManagerImpl.AddReportToLocalCache((CalculateReportJobResult)calculateJob.Result);
         }
 
-        public void StoreReport(params Report[] reports)
+        public void StoreReport(params RentaZo.Project.POVReports.Report[] reports)
         {
             if (reports == null)
                 throw new ArgumentNullException("reprots");
@@ -308,7 +308,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 }
                 else
                 {
-                    var reps = new List<Report>();
+                    var reps = new List<RentaZo.Project.POVReports.Report>();
                     reps.Add(rep);
                     exporter = new ReportExporter(reps, ";", null);
                 }
@@ -321,7 +321,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
             return exporter;
         }
         
-        private string getChangeTrackedDocumentDefaultName(Report report, ReportExporter exporter)
+        private string getChangeTrackedDocumentDefaultName(RentaZo.Project.POVReports.Report report, ReportExporter exporter)
         {
             var settings = report.Settings.ChangeTrackReportSettings;
             string replace;
@@ -359,7 +359,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 }
                 else
                 {
-                    var reps = new List<Report>();
+                    var reps = new List<RentaZo.Project.POVReports.Report>();
                     reps.Add(rep);
                     exporter = new ReportExporter(reps, ";", null);
                 }
@@ -375,7 +375,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
             }
         }
 
-        internal Report GetReport(ReportInfo ri)
+        internal RentaZo.Project.POVReports.Report GetReport(ReportInfo ri)
         {
             if (ri == null)
                 throw new ArgumentNullException("ri");
@@ -456,7 +456,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
 
             private readonly string localStoragePath;
             private readonly ReportsManager.ReportsRegistry reportsRegistry = new ReportsRegistry();
-            private readonly DataCache<Report> cachedReports = new DataCache<Report>(10);
+            private readonly DataCache<RentaZo.Project.POVReports.Report> cachedReports = new DataCache<RentaZo.Project.POVReports.Report>(10);
 
             internal LocalReportsManager(ProjectDocument projectDoc)
             {
@@ -572,7 +572,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 }
             }
 
-            internal void StoreReport(params Report[] reports)
+            internal void StoreReport(params RentaZo.Project.POVReports.Report[] reports)
             {
                 foreach (var rep in reports)
                 {
@@ -612,7 +612,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 }
             }
 
-            internal Report GetReport(ReportInfo ri)
+            internal RentaZo.Project.POVReports.Report GetReport(ReportInfo ri)
             {
                 if (ri == null)
                     throw new ArgumentNullException("ri");
@@ -622,7 +622,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 if (rep != null)
                     return rep;
 
-                rep = (Report)SerializationHelper.DeserializeBinary(typeof(Report), Path.Combine(localStoragePath, ri.FileName));
+                rep = (RentaZo.Project.POVReports.Report)SerializationHelper.DeserializeBinary(typeof(RentaZo.Project.POVReports.Report), Path.Combine(localStoragePath, ri.FileName));
                 cachedReports.Add(rep);
 
                 return rep;
@@ -651,7 +651,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
             }
             private IServerProjectManager __spManager;
 
-            private readonly DataCache<Report> cachedReports = new DataCache<Report>(10);
+            private readonly DataCache<RentaZo.Project.POVReports.Report> cachedReports = new DataCache<RentaZo.Project.POVReports.Report>(10);
 
             internal RemoteReportsManager(ServerProjectDocument projectDoc)
             {
@@ -738,7 +738,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 }
             }
 
-            internal Report GetReport(ReportInfo ri)
+            internal RentaZo.Project.POVReports.Report GetReport(ReportInfo ri)
             {
                 if (ri == null)
                     throw new ArgumentNullException("ri");
@@ -755,7 +755,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 {
                     using (RemotingInvocationContext context = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.Normal))
                     {
-                        rep = (Report)ServerManager.GetReport(new ServerProjectGetReportOptions()
+                        rep = (RentaZo.Project.POVReports.Report)ServerManager.GetReport(new ServerProjectGetReportOptions()
                         {
                             ServerProjectID = projectDoc.ServerProjectDetailedInfo.ServerProjectInfo.Guid,
                             ReportID = ri.ID
@@ -840,13 +840,13 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 }
             }
 
-            private void addReportToLocalCache(Report reportObject)
+            private void addReportToLocalCache(RentaZo.Project.POVReports.Report reportObject)
             {
                 reportsRegistry.AddReport(reportObject.Info, reportObject.ListDocuments());
                 cachedReports.Add(reportObject);
             }
 
-            internal void StoreReport(params Report[] reports)
+            internal void StoreReport(params RentaZo.Project.POVReports.Report[] reports)
             {
                 foreach (var rep in reports)
                 {

@@ -7,6 +7,7 @@ using RentaZo.Languages;
 using RentaZo.Project.Dialogs.Reports.MultipleReportsForDocumentCtrl;
 using RentaZo.Project.LogicAndData.POVReports;
 using RentaZo.Project.POVReports;
+using Report = RentaZo.Project.POVReports.Report; // 120's older report store (LogicAndData.POVReports.Report) is built too
 
 namespace RentaZo.Project.ServerProject.Finances.TasksAndCosts
 {

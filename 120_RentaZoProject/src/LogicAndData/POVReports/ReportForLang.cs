@@ -1,0 +1,41 @@
+using System;
+
+namespace RentaZo.Project.LogicAndData.POVReports
+{
+    /// <summary>
+    /// The reports of one target language held by the older report store (ReportController, Report):
+    /// progress, analysis and post-translation analysis. A report not yet calculated is present but empty
+    /// (IsAnyCalculationPerformed false). Written from its callers (Report, ReportController,
+    /// CalculateReportsController); binary-serialized into the project's overview cache.
+    /// </summary>
+    [Serializable]
+    public class ReportForLang
+    {
+        public LangReport ProgressReport;
+        public LangReport AnalysisReport;
+        public LangReport PostTransAnalysisReport;
+
+        /// <summary>
+        /// A report entry with all three reports present and none calculated.
+        /// </summary>
+        public static ReportForLang CreateEmpty()
+        {
+            return new ReportForLang()
+            {
+                ProgressReport = new LangReport(),
+                AnalysisReport = new LangReport(),
+                PostTransAnalysisReport = new LangReport()
+            };
+        }
+
+        /// <summary>
+        /// One calculated report of one language: the language's result of the report job
+        /// (the entry of the built report's ReportsByLang), with its calculation time.
+        /// </summary>
+        [Serializable]
+        public class LangReport : ReportBase
+        {
+            public object Result;
+        }
+    }
+}
