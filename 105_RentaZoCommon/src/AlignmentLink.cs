@@ -25,6 +25,10 @@ public class AlignmentLink {
     /// Type of the aligment.
     /// </summary>
     public AlignmentLinkType Type;
+    /// <summary>One side missing (-1): an insertion (225's alignment screen).</summary>
+    public bool Lonely { get { return SourceIndex == -1 || TargetIndex == -1; } }
+    /// <summary>A one-sided link the aligner made (225's alignment screen).</summary>
+    public bool OneAuto { get { return Lonely && (Type == AlignmentLinkType.AutoOrdinary || Type == AlignmentLinkType.AutoInsertion); } }
 
     /// <summary>
     /// Builds a link with -1 marking a missing side. At least one index must be set. KeepOrderUser

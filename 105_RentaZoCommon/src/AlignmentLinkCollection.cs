@@ -11,6 +11,24 @@ namespace RentaZo.Common
 			List.Add (link);
 		}
 
+		// 225's alignment screen: removes one link; RemoveSegment undoes InsertSegmentBefore as segments are joined:
+		// the link of the segment at row on that side goes, and later indices on that side move up by one.
+		public void Remove(AlignmentLink link)
+		{
+			List.Remove (link);
+		}
+
+		public void RemoveSegment (int col, int row)
+		{
+			RemoveLinkFor (col, row);
+			foreach (AlignmentLink link in this) {
+				if (col == 1 && link.SourceIndex > row)
+					link.SourceIndex--;
+				if (col == 2 && link.TargetIndex > row)
+					link.TargetIndex--;
+			}
+		}
+
 		/// <summary>
 		/// Easy access to the alignment link at the given position.
 		/// </summary>

@@ -16,6 +16,16 @@ namespace RentaZo.Common
         // one the user confirmed (only the last two are exported).
         Unconfirmed = AutoOrdinary,
         Manual = KeepOrderUser,
-        Confirmed
+        Confirmed,
+        // 225's older alignment screen and document (AlignmentControl, AlignmentDocument, AlignmentDocumentWindow):
+        // a user's link that may cross others, or an insertion (one side -1) the user made.
+        Unsynchronized,
+        // and its other names for the kinds above.
+        Auto = AutoOrdinary,
+        AutoNotConfirmed = AutoOrdinary,
+        AutoConfirmed = Confirmed,
+        UnalignedSegment = AutoOrdinary,
+        UserDefinedLink = KeepOrderUser,
+        CrossSegmentLink = Unsynchronized
     }
 }

@@ -23,8 +23,8 @@ namespace RentaZo.Alignment
     /// numbers.
     /// </summary>
     [RentaZoLocalizedAttribute]
-    public class AlignmentControl : DocumentControl,
-    RentaZo.Common.ISearchableControl
+    public partial class AlignmentControl : DocumentControl,
+    RentaZo.Controls.ISearchableControl
     {
         private AlignmentGrid grid;
         private System.Windows.Forms.Panel panelGrid;
@@ -279,7 +279,6 @@ namespace RentaZo.Alignment
                 return;
 
             RentaZo.Common.Localizer.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
-            CommandManager.Instance.AddCommands(this);
             InitCommandTable();
 
             InitGrid();
@@ -609,25 +608,25 @@ namespace RentaZo.Alignment
         /// </summary>
         protected override void InitCommandTable()
         {
-            base.addCommandBindingWithHandler("Insertion", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnInsertion));
-            base.addCommandBindingWithHandler("RemoveLink", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnRemoveLink));
-            base.addCommandBindingWithHandler("SynchroLink", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnSynchroLink));
-            base.addCommandBindingWithHandler("CrossLink", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnCrossLink));
-            base.addCommandBindingWithHandler("RunAligner", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnRunAligner));
-            base.addCommandBindingWithHandler("SplitSegments", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnSplitSegments));
-            base.addCommandBindingWithHandler("JoinSegments", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnJoinSegments));
-            base.addCommandBindingWithHandler("Copy", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnCopy));
-            base.addCommandBindingWithHandler("Cut", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnCut));
-            base.addCommandBindingWithHandler("Paste", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnPaste));
-            base.addCommandBindingWithHandler("ExportToTM", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnExportToTM));
-            base.addCommandBindingWithHandler("SelectAllSegments", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnSelectAll));
-            base.addCommandBindingWithHandler("SelectAll", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnSelectAllText));
-            base.addCommandBindingWithHandler("RemoveAllAutoLinks", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnRemoveAllAutoLinks));
-            base.addCommandBindingWithHandler("ConfirmAllAutoLinks", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnConfirmAllAutoLinks));
-            base.addCommandBindingWithHandler("Undo", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnUndo));
-            base.addCommandBindingWithHandler("ExportActiveDocument", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnDummy));
-            base.addCommandBindingWithHandler("ExportActiveDocAsText", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnDummy));
-            base.addCommandBindingWithHandler("PinEditedSegmentToTheMiddle", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.OnDummy));
+            base.addCommandBindingWithHandler("Insertion", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnInsertion)));
+            base.addCommandBindingWithHandler("RemoveLink", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnRemoveLink)));
+            base.addCommandBindingWithHandler("SynchroLink", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnSynchroLink)));
+            base.addCommandBindingWithHandler("CrossLink", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnCrossLink)));
+            base.addCommandBindingWithHandler("RunAligner", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnRunAligner)));
+            base.addCommandBindingWithHandler("SplitSegments", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnSplitSegments)));
+            base.addCommandBindingWithHandler("JoinSegments", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnJoinSegments)));
+            base.addCommandBindingWithHandler("Copy", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnCopy)));
+            base.addCommandBindingWithHandler("Cut", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnCut)));
+            base.addCommandBindingWithHandler("Paste", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnPaste)));
+            base.addCommandBindingWithHandler("ExportToTM", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnExportToTM)));
+            base.addCommandBindingWithHandler("SelectAllSegments", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnSelectAll)));
+            base.addCommandBindingWithHandler("SelectAll", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnSelectAllText)));
+            base.addCommandBindingWithHandler("RemoveAllAutoLinks", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnRemoveAllAutoLinks)));
+            base.addCommandBindingWithHandler("ConfirmAllAutoLinks", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnConfirmAllAutoLinks)));
+            base.addCommandBindingWithHandler("Undo", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnUndo)));
+            base.addCommandBindingWithHandler("ExportActiveDocument", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnDummy)));
+            base.addCommandBindingWithHandler("ExportActiveDocAsText", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnDummy)));
+            base.addCommandBindingWithHandler("PinEditedSegmentToTheMiddle", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(handled(this.OnDummy)));
             // Undo stays off until MakeUndoCheckPoint reports that a copy exists.
             this.commandBindingTable["Undo"].IsEnabled = false;
         }
@@ -736,14 +735,14 @@ namespace RentaZo.Alignment
                 int index = SourceIndex(row);
                 if(index < 0)
                     return;
-                Document.Source[index].Text = text;
+                Document.Source[index].resetText(text);
             }
             else
             {
                 int index = TargetIndex(row);
                 if(index < 0)
                     return;
-                Document.Target[index].Text = text;
+                Document.Target[index].resetText(text);
             }
         }
 
@@ -867,7 +866,7 @@ namespace RentaZo.Alignment
             grid.UpdateLayout(true);
         }
 
-        protected override void UpdateCommandUI()
+        protected override void handleUpdateCommandUI()
         {
             commandBindingTable["ExportActiveDocument"].IsEnabled = false;
             commandBindingTable["ExportActiveDocAsText"].IsEnabled = false;
@@ -960,12 +959,12 @@ namespace RentaZo.Alignment
         /// </summary>
         public void OnExportToTM()
         {
-            if(RentaZo.Common.ActivationHandler.GetAuthCode(87) != 1)
+            if(RentaZo.Common.Activation.ActivationHandler.GetAuthCode(87) != 1)
             {
-                NeedActivation.Show();
+                RentaZo.Controls.Application.NeedActivation.Show();
                 return;
             }
-            AlignmentExportController.Execute(ParentForm, Document.Source, Document.Target, Document.Links, Document.TranslationEnv.TranslationMemoryManager, new AlignmentExportController.ConfirmAllUnconfirmedDelegate(OnConfirmAllAutoLinks));
+            AlignmentExportController.Execute(ParentForm, currentSegments(Document.Source), currentSegments(Document.Target), Document.Links, RentaZo.TranslationMemory.ProjectTMManager.Instance, new AlignmentExportController.ConfirmAllUnconfirmedDelegate(OnConfirmAllAutoLinks), Document.TranslationEnv.LanguagePair);
         }
 
         /// <summary>
@@ -1105,9 +1104,9 @@ namespace RentaZo.Alignment
             // Here we split the segment at the appropriate position
             bool sp_ok = true;
             if(col == 1)
-                sp_ok = Document.Source.SplitSegment(index, cp_org, ctp);
+                sp_ok = Document.Source.SplitSegment(index, cp_org, ctp, out _);
             else
-                sp_ok = Document.Target.SplitSegment(index, cp_org, ctp);
+                sp_ok = Document.Target.SplitSegment(index, cp_org, ctp, out _);
 
             // We have to explicitly update the indices of changed segments in the alignment links list.
 
@@ -1205,13 +1204,13 @@ namespace RentaZo.Alignment
             {
                 // SplitPosList is cleared, so RestoreOriginalSegments will not split a joined
                 // segment back.
-                Document.Source.MergeSegments(lowest, highest - lowest + 1);
+                Document.Source.MergeSegments(lowest, highest - lowest + 1, out _);
                 // maintaining additional info -- maintaining SplitPosList
                 Document.Source[lowest].SplitPosList = null;
             }
             else
             {
-                Document.Target.MergeSegments(lowest, highest - lowest + 1);
+                Document.Target.MergeSegments(lowest, highest - lowest + 1, out _);
                 // maintaining additional info -- maintaining SplitPosList
                 Document.Target[lowest].SplitPosList = null;
             }
@@ -1479,7 +1478,7 @@ namespace RentaZo.Alignment
             UpdateMenu();
         }
 
-        protected override void OnMouseWheelEvent(MouseEventArgs e)
+        protected virtual void OnMouseWheelEvent(MouseEventArgs e)
         {
             grid.OnMouseWheelEvent(e);
         }
@@ -1569,7 +1568,7 @@ namespace RentaZo.Alignment
                     do
                     {
                         pos = (int)splitPosList[splitPosList.Count - 1];
-                        Document.Source.SplitSegment(index, pos);
+                        Document.Source.SplitSegment(index, pos, out _);
                         splitPosList.RemoveAt(splitPosList.Count - 1);
                         Document.Links.InsertSegmentBefore(col, index);
                     } while(splitPosList.Count > 0);
@@ -1591,7 +1590,7 @@ namespace RentaZo.Alignment
                     do
                     {
                         pos = (int) splitPosList[splitPosList.Count - 1];
-                        Document.Target.SplitSegment(index, pos);
+                        Document.Target.SplitSegment(index, pos, out _);
                         splitPosList.RemoveAt(splitPosList.Count - 1);
                         Document.Links.InsertSegmentBefore(col, index);
                     } while(splitPosList.Count > 0);
@@ -1639,7 +1638,7 @@ namespace RentaZo.Alignment
         {
             // Lazy init.
             if(segmentSearcher == null)
-                segmentSearcher = new SegmentSearcher(Document.TranslationEnv.TermbaseManager.EntryInfo.sourceLangName, Document.TranslationEnv.TermbaseManager.EntryInfo.targetLangName);
+                segmentSearcher = new SegmentSearcher(Document.TranslationEnv.LanguagePair.Source.LangCode, Document.TranslationEnv.LanguagePair.Target.LangCode);
             // Initialize search params.
             DocumentEditPosition result = null;
             SearchResult res = null;

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Xml.Serialization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using Bridarix.Utils;
 
 using Bridarix.EditBox;
 
@@ -15,6 +16,8 @@ using RentaZo.Common.Application;
 using RentaZo.ApplicationFramework;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationEnvironment;
+using RentaZo.Controls;
+using RentaZo.Controls.Grids;
 
 namespace RentaZo.Alignment
 {
@@ -23,7 +26,7 @@ namespace RentaZo.Alignment
     public delegate void UndoRedoChangedHandler(Control sender, IRowUndoRedoItem urItem);
     #endregion
 
-    public class AlignmentDocument : RentaZo.ApplicationFramework.Document, ISearchable, IReplaceable
+    public partial class AlignmentDocument : RentaZo.ApplicationFramework.Document, ISearchable, IReplaceable
     {
         private AlignmentDocData data;
         private string filePath;
@@ -49,8 +52,8 @@ namespace RentaZo.Alignment
 
         internal ToolStripItem[] DocStatusStripItems
         {
-            get { return statusStripItems; }
-            set { statusStripItems = value; }
+            get { return System.Linq.Enumerable.ToArray(StatusStripItems); }
+            set { SetStatusStripItems(value); }
         }
 
         public string OriginalSourceDocPath
@@ -88,7 +91,7 @@ namespace RentaZo.Alignment
 
         public override string GetTargetLanguageCode()
         {
-            return translationEnvironment.LanguagePair.Target.ShortName;
+            return translationEnvironment.LanguagePair.Target.LangCode;
         }
 
         #region constructor, creates document and ctrl
@@ -204,10 +207,10 @@ namespace RentaZo.Alignment
 
         public void RunAligner()
         {
-            RunAligner(AlignmentControlEx.AlignmentScope.Document);
+            RunAligner(AlignmentControl.AlignmentScope.Document);
         }
 
-        public void RunAligner(AlignmentControlEx.AlignmentScope scope, ProgressForm progressForm)
+        public void RunAligner(AlignmentControl.AlignmentScope scope, ProgressForm progressForm)
         {
             SegmentCollection curSource = new SegmentCollection();
             SegmentCollection curTarget = new SegmentCollection();
@@ -250,7 +253,7 @@ namespace RentaZo.Alignment
             aligner.Source = this.Source;
             aligner.Target = this.Target;
             aligner.Links = this.Links;
-            bool runResult = (progressForm == null) ? aligner.Run() : aligner.RunEmbedded(progressForm, this.Name);
+            bool runResult = (progressForm == null) ? aligner.Run(DocumentControl == null ? null : DocumentControl.ParentForm, AlignmentOptions.Load()) : aligner.RunEmbedded(progressForm, this.Name, true, AlignmentOptions.Load());
             if (runResult)
             {
                 this.Source = aligner.Source;
@@ -259,7 +262,7 @@ namespace RentaZo.Alignment
             }
         }
 
-        public void RunAligner(AlignmentControlEx.AlignmentScope scope)
+        public void RunAligner(AlignmentControl.AlignmentScope scope)
         {
             RunAligner(scope, null);
         }
@@ -316,7 +319,7 @@ namespace RentaZo.Alignment
 
         public void ImportFinished(ProgressForm progressForm)
         {
-            RunAligner(AlignmentControlEx.AlignmentScope.Document, progressForm);
+            RunAligner(AlignmentControl.AlignmentScope.Document, progressForm);
         }
 
         public override string DisplayName
@@ -335,9 +338,9 @@ namespace RentaZo.Alignment
             return (Source.Count == 0);
         }
 
-        protected AlignmentControlEx DocumentControl
+        protected AlignmentControl DocumentControl
         {
-            get { return (AlignmentControlEx)documentControl; }
+            get { return (AlignmentControl)documentControl; }
         }
 
         #endregion
@@ -349,7 +352,7 @@ namespace RentaZo.Alignment
             get
             {
                 if (documentControl != null)
-                    return DocumentControl.Position;
+                    return (DocumentEditPosition)DocumentControl.Position;
                 else
                     return null;
             }

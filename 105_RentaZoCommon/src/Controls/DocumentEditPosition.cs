@@ -54,6 +54,11 @@ namespace RentaZo.Controls
 			set { ExpandedCharPos = value.Start; ExpandedLength = value.Length; }
 		}
 
+		// The older field names (225's alignment screen and document): row, side (1 source, 2 target), plain character position.
+		public int row { get { return Row; } set { Row = value; } }
+		public int where { get { return Side; } set { Side = value; } }
+		public int charPos { get { return CharPos.Value; } set { CharPos = new CharIndex(value); } }
+
 		public object Clone()
 		{
 			return MemberwiseClone();
