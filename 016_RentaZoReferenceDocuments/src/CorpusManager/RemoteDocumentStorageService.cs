@@ -6,12 +6,14 @@ using System.Runtime.Remoting.Lifetime;
 
 using RentaZo.Common.Remoting;
 using RentaZo.Common.Utils;
-using RentaZo.ReferenceDocuments.CorpusProxy;
+using RentaZo.ReferenceDocuments; // was RentaZo.ReferenceDocuments.CorpusProxy, a namespace of another version (CorpusProxy is a class now): RemoteDownloadDocument is in this namespace
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Common;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Security;
 using RentaZo.Activator.Common;
+using Bridarix.Utils;
 
 namespace RentaZo.ReferenceDocuments.CorpusManager
 {
@@ -19,7 +21,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 	/// Client view of one server-stored reference document. Edit calls need an open edit session,
 	/// and each one restarts the client timeout timer.
 	/// </summary>
-	class RemoteDocumentStorageService : IDocumentStorageService, IDisposable
+	partial class RemoteDocumentStorageService : IDocumentStorageService, IDisposable
 	{
 		RefDocInfo docInfo;
 		CorpusInfo corpusInfo;
@@ -146,7 +148,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			this.docInfo = docInfo;
 			// Edit right needs both a writable document and EditResources permission on the
 			// corpus. It is worked out once here, so later permission changes are not seen.
-			this.hasEditRight = !docInfo.ReadOnly && PermissionHelper.IsAuthorized(corpusInfo.Permission, CorpusPermissions.EditResources);
+			this.hasEditRight = !docInfo.ReadOnly && PermissionHelper.IsAuthorized(corpusInfo.Permission, RentaZo.Security.Model.ObjectPermissionType.Edit);
 			
 			editSessionTimeoutTimer = new Timer();
 			// 5 minutes is 300000 ms, which fits in an int.
@@ -185,7 +187,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			docLastModifiedUTC = DateTime.MinValue; // assume EDITED always as we cannot get the server-side timestamp
 			// The download also sets previewFolder and filterConfig. A later call first deletes
 			// the folder left by the previous download.
-			return RemoteDownloadDocument.DownloadRefDoc(serverUrl, docInfo, out previewFolder, out filterConfig);
+			return countRows(RemoteDownloadDocument.DownloadRefDoc(serverUrl, corpusInfo.Guid, docInfo, out previewFolder, out tagDefinition, out externalPreviewInfo));
 		}
 		
 		// For remote doc, don't delete it on the client.
@@ -208,7 +210,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 		/// <param name="keywords"></param>
 		public void UpdateKeywords(List<string> keywords)
 		{
-			serverCorpusManager.UpdateKeywords(corpusInfo.Guid, docInfo.ID, keywords);
+			serverCorpusManager.UpdateKeywords(corpusInfo.Guid, docInfo.ID, keywords.ToArray());
 		}
 
 		/// <summary>
@@ -251,7 +253,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 				}
 				else
 				{
-					editSession.BeginEditMode();
+					editSession.BeginEditMode(docLastModifiedUTC);
 				}
 
 				// Registering with the sponsor keeps the remote object's lease alive for as long
@@ -331,7 +333,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			// start back
 			editSessionTimeoutTimer.Start();
 
-			return (RowTagBase)editSession.SharpUpdateRow(row);
+			return editSession.SharpUpdateRow(sharpUpdateRowBytes(row, null, null, null, null, null));
 		}
 
 		public RowTagBase[] ReplaceRows(uint firstRowInDoc, uint rangeLengthInDoc, DocumentRow[] newRows)
@@ -347,7 +349,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			// start back
 			editSessionTimeoutTimer.Start();
 
-			RowTagBase[] tmp = editSession.ReplaceRows(firstRowInDoc, rangeLengthInDoc, newRows);
+			RowTagBase[] tmp = replaceRange(firstRowInDoc, rangeLengthInDoc, newRows);
 			if (tmp == null)
 			{
 				return null;
@@ -364,7 +366,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			editSessionTimeoutTimer.Stop();	// stop timer that waits for timeout
 			editSessionTimeoutTimer.Start();// and start back
 
-			RowTagBase[][] res = this.editSession.ReplaceRows(diffs);
+			RowTagBase[][] res = replaceDiffs(diffs);
 			return res;
 		}
 
@@ -381,7 +383,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			// start back
 			editSessionTimeoutTimer.Start();
 
-			editSession.ReplaceDocument(rows);
+			replaceRange(0, documentRowCount, rows);
 		}
 
 		public void ExtendEditSession()
@@ -411,7 +413,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			}
 			catch (Exception ex)
 			{
-				if (!ClientCorpusManager.IsServerUnavailableException(ex))
+				if (!RentaZo.Common.Application.ExceptionHandlerHelper.IsServerUnavailableException(ex))
 				{
 					throw;
 				}
