@@ -10,7 +10,7 @@ using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Translation
 {
-	public class FilterPredicate : IFilterPredicate
+	public partial class FilterPredicate : IFilterPredicate
 	{
 		public FilterPredicate(DocumentFilteringOptions dfo)
 		{

@@ -14,7 +14,7 @@ namespace RentaZo.Translation
     /// <remarks>This should be used when the changes are so many that the normal undo would become
     /// too expensive. This happens usually in the cases of importing whole documents not merged into
     /// the present document or translating a whole document with automatically inserted translations</remarks>
-    internal class URFullCopy: UndoRedoItem
+    internal partial class URFullCopy: UndoRedoItem
     {
         /// <summary>
         /// The message to display in the undo-redo menu

@@ -11,7 +11,7 @@ namespace RentaZo.Translation
     /// <summary>
     /// Undo/redo item for setting the source
     /// </summary>
-    internal class URSetSource: OneRowItem
+    internal partial class URSetSource: OneRowItem
     {
         bool origIsInvolved;
         RentaZo.CoreStructures.Segment before;

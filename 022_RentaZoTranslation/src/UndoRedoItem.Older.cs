@@ -17,5 +17,14 @@ namespace RentaZo.Translation
         {
             return -1;
         }
+
+        // the whole-document undo of the older model (242's CollectionAccessor hands its TranslationDocData)
+        internal virtual void FullUndo(TranslationDocData data)
+        {
+        }
+
+        internal virtual void FullRedo(TranslationDocData data)
+        {
+        }
     }
 }

@@ -5,6 +5,9 @@ namespace RentaZo.Common
     /// </summary>
     public class LookupCache
     {
+        /// <summary>The machine translation kept for the segment (242's CollectionAccessor).</summary>
+        public MTCache MTResult;
+
         public LookupCache Clone()
         {
             return (LookupCache)MemberwiseClone();

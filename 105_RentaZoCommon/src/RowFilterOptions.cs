@@ -12,7 +12,7 @@ namespace RentaZo.Common
     [Serializable]
     public class RowFilterOptions
     {
-        public enum LockedMatchingOptions { All, Locked, NotLocked, ExactTU }
+        public enum LockedMatchingOptions { All, Locked, NotLocked, ExactTU, LockedMatchingLocked = Locked, LockedMatchingNotLocked = NotLocked } // the last two: older names (242's CollectionAccessor)
 
         public LockedMatchingOptions LockedMatching { get; set; }
 

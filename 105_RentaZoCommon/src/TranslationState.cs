@@ -18,6 +18,12 @@ namespace RentaZo.Common {
         NotInvolved, // the old grid's status box (147 TranslationStatusCtrl) shows these three
         NotTranslated,
         PrefillZero,
+        SplitByRules, // the older model's states of rows split/joined by segmentation rules (242's CollectionAccessor)
+        JoinedByRules,
+        JoinedAndSplitByRules,
+        ConfirmedTranslation = ManuallyConfirmed, // older names (242's CollectionAccessor, TranslationDocData)
+        FragmentAssembled = AssembledFromFragments,
+        Empty = NotStarted,
         Confirmed = ManuallyConfirmed,
         Edited = PartiallyEdited,
         PreTranslation = PreTranslated,

@@ -4,6 +4,8 @@ using System.Collections;
 using RentaZo.Common;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common.Doc;
+using Bridarix.Utils;
+using Bridarix.Utils.Serialization;
 
 namespace RentaZo.Translation {
 	/// <summary>
@@ -807,7 +809,7 @@ namespace RentaZo.Translation {
 		/// Event invoked when the values returned by CollectionAccessor.UndoListLength and/or
 		/// CollectionAccessor.RedoListLength change.
 		/// </summary>
-		public event UndoRedoListChangedHandler UndoRedoListChanged;
+		public event Bridarix.Utils.Delegates.SimpleDelegate UndoRedoListChanged;
 
 		private bool maintainUndoRedo = false;
 		public bool MaintainUndoRedo {

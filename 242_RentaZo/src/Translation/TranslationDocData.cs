@@ -13,9 +13,11 @@ using RentaZo.Common;
 using RentaZo.Common.Doc;
 using RentaZo.Common.Utils;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.DocConverters.XML;
 using RentaZo.DocConverters.RESX;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Activation;
 using System.IO.Compression;
 
 namespace RentaZo.Translation
@@ -171,7 +173,7 @@ namespace RentaZo.Translation
         /// </summary>
         public void SetCurrentAppVersion()
         {
-            CreatorVersion = ActivationHandler.Activator.GetMainProductVersion(!IsServerSideData);
+            CreatorVersion = ActivationHandler.GetMainProductVersion();
         }
 
         #region Public properties
@@ -617,13 +619,13 @@ namespace RentaZo.Translation
                     var tagAttrs = new List<string>();
                     foreach (Attr a in tag.Attributes)
                         tagAttrs.Add(a.Name);
-                    ITag prototype = commonConfiguration.GetHandledTagPrototype(tag.Name, tagAttrs);
+                    ExITag prototype = commonConfiguration.GetHandledTagPrototype(tag.Name, tagAttrs);
                     if (prototype == null)
                         continue;
 
                     for (int j = 0; j < tag.Attributes.Length; j++)
                     {
-                        Attr prototypeAtt = null;
+                        ExAttr prototypeAtt = null;
                         for (int k = 0; k < prototype.Attributes.Length; k++)
                         {
                             if (prototype.Attributes[k].Name == tag.Attributes[j].Name)
@@ -794,7 +796,7 @@ namespace RentaZo.Translation
                 }
                 if ((flags & 0x2) != 0) {
                     LastModifiedInLocalDB = new TimeStamp();
-                    LastModifiedInLocalDB.time = (uint)formatter.Deserialize(ms);
+                    LastModifiedInLocalDB = new TimeStamp((uint)formatter.Deserialize(ms));
                 }
             }
             if ((marker & 64) > 0)
@@ -889,7 +891,7 @@ namespace RentaZo.Translation
             formatter.Serialize(ms, DocumentGuid);
 
             formatter.Serialize(ms, CreatorVersion.ToString());
-            formatter.Serialize(ms, LastModifiedInLocalDB.time);
+            formatter.Serialize(ms, LastModifiedInLocalDB.Time);
 
             ms.WriteByte((byte)this.documentStatus);
             if (this.commonConfiguration != null)
@@ -1001,7 +1003,7 @@ namespace RentaZo.Translation
             /* Migration from 3.0 legacy formats */
             if (this.commonConfiguration is XmlFilterConfiguration_v2)
             {
-                this.commonConfiguration = XmlFilterConfiguration_v2.ConvertToLegacyFormat(this.commonConfiguration as XmlFilterConfiguration_v2);
+                this.commonConfiguration = XMLFilterConfiguration.ConvertToLegacyFormat(this.commonConfiguration as XmlFilterConfiguration_v2);
             }
             if (this.commonConfiguration is RentaZo.DocConverters.RESX.ResXFilterConfiguration)
             {
@@ -1049,7 +1051,7 @@ namespace RentaZo.Translation
                     commonConfiguration = (commonConfiguration as XMLFilterConfiguration).NewTypeConfig as XmlFilterConfiguration_v2;
                 else
                 {
-                    commonConfiguration = XmlFilterConfiguration_v2.Migrate(commonConfiguration as XMLFilterConfiguration);
+                    commonConfiguration = XMLFilterConfiguration.Migrate(commonConfiguration as XMLFilterConfiguration);
                 }
             }
             if (this.commonConfiguration != null)

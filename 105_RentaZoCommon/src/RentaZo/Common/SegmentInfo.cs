@@ -13,6 +13,9 @@ namespace RentaZo.Common
         public bool Ignore;
         // The problem's short name that the importers attach for display (120's TwoColumRtfErrorWarningRecorder, 177's XLIFF policies); not saved with the notice.
         public string ProblemName;
+        // The segment and the document the notice belongs to (242's older CollectionAccessor/TranslationDocData bind them); not saved with the notice.
+        public System.Guid SegmentId;
+        public System.Guid TranslationDocId;
 
         public SegmentInfo Clone()
         {
