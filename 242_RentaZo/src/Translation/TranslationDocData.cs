@@ -31,7 +31,7 @@ namespace RentaZo.Translation
     /// <para>This class also contains metadata about the document.</para>
     /// </summary>
     [Serializable]
-    public class TranslationDocData : ICompactSerializer
+    public partial class TranslationDocData : ICompactSerializer
     {
         #region Variables
         /// <summary>

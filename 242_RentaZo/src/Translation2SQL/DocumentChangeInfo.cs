@@ -1,4 +1,6 @@
 using System;
+using Bridarix.Utils;
+using Bridarix.Utils.Serialization;
 using System.Text;
 using System.Collections.Generic;
 
@@ -270,7 +272,7 @@ namespace RentaZo.Translation2SQL
 			for (int i = 0; i < data.source.Count; i++)
 			{
 				TimeStamp lastModified = data.translationStatusCollection[i].LastModifiedTime;
-				if (lastModified.time > lowerLimit.time && lastModified.time <= UpperLimit.time)
+				if (lastModified.Time > lowerLimit.Time && lastModified.Time <= UpperLimit.Time)
 				{
 					this.Idx.Add(i);
 					this.Source.Add(data.source[i]);
@@ -325,9 +327,9 @@ namespace RentaZo.Translation2SQL
 			}
 			// Source, Target and Status are saved as separate arrays; their lengths and order must
 			// match Idx so entry i of each list refers to the same row.
-			if (this.Source != null) ByteBuffer.CompactSaveArray(buf, this.Source);
-			if (this.Target != null) ByteBuffer.CompactSaveArray(buf, this.Target);
-			if (this.Status != null) ByteBuffer.CompactSaveArray(buf, this.Status);
+			if (this.Source != null) buf.CompactSaveArray(this.Source);
+			if (this.Target != null) buf.CompactSaveArray(this.Target);
+			if (this.Status != null) buf.CompactSaveArray(this.Status);
 			if (this.DebugInfo != null) buf.WriteString(DebugInfo);
 
 			
@@ -340,8 +342,8 @@ namespace RentaZo.Translation2SQL
 			uint hasWhat = (uint)buff.ReadUint();
 			this.DocumentGuid = buff.ReadGUID();
 			this.Deadline = buff.ReadDateTime();
-			this.LastModifiedInServerDB = ByteBuffer.CreateAndCompactLoad<TimeStamp>(buff);
-			this.LastImportedTime = ByteBuffer.CreateAndCompactLoad<TimeStamp>(buff);
+			this.LastModifiedInServerDB = new TimeStamp(buff);
+			this.LastImportedTime = new TimeStamp(buff);
 			this.unsuccessfulCommits = buff.ReadInt();
 			// The byte is widened to int before the cast; any value outside ServerDocUpdateTask is
 			// accepted as is.
@@ -365,9 +367,9 @@ namespace RentaZo.Translation2SQL
 				for (int i = 0; i < n; i++) this.Idx.Add(buff.ReadInt());
 			}
 			else this.Idx = null;
-			if ((hasWhat & 256) > 0) this.Source = new List<Segment>(ByteBuffer.CreateAndCompactLoadArray<Segment>(buff)); else this.Source = null;
-			if ((hasWhat & 512) > 0) this.Target = new List<Segment>(ByteBuffer.CreateAndCompactLoadArray<Segment>(buff)); else this.Target = null;
-			if ((hasWhat & 1024) > 0) this.Status = new List<TranslationSegmentStatus>(ByteBuffer.CreateAndCompactLoadArray<TranslationSegmentStatus>(buff)); else this.Status = null;
+			if ((hasWhat & 256) > 0) this.Source = new List<Segment>(buff.CreateAndCompactLoadArray(false, b => { Segment seg = new Segment(); seg.CompactLoad(b); return seg; })); else this.Source = null;
+			if ((hasWhat & 512) > 0) this.Target = new List<Segment>(buff.CreateAndCompactLoadArray(false, b => { Segment seg = new Segment(); seg.CompactLoad(b); return seg; })); else this.Target = null;
+			if ((hasWhat & 1024) > 0) this.Status = new List<TranslationSegmentStatus>(buff.CreateAndCompactLoadArray(false, b => { TranslationSegmentStatus st = new TranslationSegmentStatus(); st.CompactLoad(b); return st; })); else this.Status = null;
 			if ((hasWhat & 2048) > 0) DebugInfo = buff.ReadString(); else DebugInfo = null;
 
 			// Bit 4096 is never set by CompactSave; it lets a newer writer append a block prefixed
