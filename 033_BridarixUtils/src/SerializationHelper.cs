@@ -12,6 +12,27 @@ namespace Bridarix.Utils
   /// </summary>
   public static class SerializationHelper
   {
+    // binary files of the older document format (177's Migrater reads one with its type binder and writes it back)
+    public static object DeserializeBinary(Type type, string filePath, SerializationBinder binder)
+    {
+      var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+      formatter.Binder = binder;
+      using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+      {
+        object o = formatter.Deserialize(stream);
+        if (o != null && !type.IsInstanceOfType(o))
+          throw new SerializationException("The file holds a " + o.GetType() + ", not a " + type + ".");
+        return o;
+      }
+    }
+
+    public static void SerializeBinary(object o, string filePath)
+    {
+      var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+      using (var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+        formatter.Serialize(stream, o);
+    }
+
     public static void SerializeXML(object o, string filePath)
     {
       var serializer = new XmlSerializer(o.GetType());

@@ -3,6 +3,7 @@ using System.Text;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using RentaZo.Common;
+using Bridarix.Utils;
 
 namespace RentaZo.Translation
 {
