@@ -22,7 +22,7 @@ using SegmentXml = RentaZo.CoreStructures.SegmentXml;
 
 namespace RentaZo.TranslationMemory
 {
-	public abstract class TMXExporter : ResumableJobWithProgressFormBase
+	public abstract partial class TMXExporter : ResumableJobWithProgressFormBase
 	{
 		// TM which we are exporting from
 		protected TMGlobalInfo info;
@@ -310,7 +310,7 @@ namespace RentaZo.TranslationMemory
 			EndElement();
 		}
 
-		protected void WriteTUV(Segment s, Segment precedingSegment, Segment followingSegment, string languageCode)
+		protected void WriteTUV(Segment s, string context, Segment precedingSegment, Segment followingSegment, string languageCode)
 		{
 			WhiteSpace("    ");
 			StartElement("tuv");
@@ -318,7 +318,7 @@ namespace RentaZo.TranslationMemory
 			NewLine();
 			// Neighbouring segments are written only when the segment has no stored context; with
 			// a context, WriteTU has already written it as x-context.
-			if (s.Context == null)
+			if (context == null)
 			{
 				if (precedingSegment != null)
 				{
@@ -378,8 +378,8 @@ namespace RentaZo.TranslationMemory
 
 			// I think the Source Segment's context is enough, even if it contains
 			// both the preceding and following segment.
-			if (e.SourceSegment.Context != null)		
-				Prop("x-context", e.SourceSegment.Context, 2);
+			if (e.ContextID != null)		
+				Prop("x-context", e.ContextID, 2);
 
 			if (e.Metadata != null)
 			{
@@ -410,10 +410,10 @@ namespace RentaZo.TranslationMemory
 				}
 			}
 
-			WriteTUV(e.SourceSegment, e.PrecedingSegment, e.FollowingSegment, sourceTMXLanguageCode);
+			WriteTUV(e.SourceSegment, e.ContextID, e.PrecedingSegment, e.FollowingSegment, sourceTMXLanguageCode);
 			// Context props are written on the source tuv only; the target always gets null
 			// neighbours.
-			WriteTUV(e.TargetSegment, null, null, targetTMXLanguageCode);
+			WriteTUV(e.TargetSegment, null, null, null, targetTMXLanguageCode);
 			WhiteSpace("  ");
 			EndElement();
 		}
