@@ -64,6 +64,8 @@ namespace RentaZo.TranslationMemory.Common
         TMEngine = 2, LocalOldTMEngine = 3, LocalNGTMEngine = 4,
         // Name the NGTM direct edit handler (169) uses for the NGTM engine.
         NGTM1 = NGTMEngine,
+        // Names 169's hybrid engine uses.
+        OldTM = OldTMEngine, HybridTM = HybridTMEngine,
         // 136's TMResourceControl: the old engine, which it calls the legacy one.
         Legacy = OldTMEngine,
         // 136's NGTM conversion and migration jobs: the old engine, and the new (NGTM) engine.

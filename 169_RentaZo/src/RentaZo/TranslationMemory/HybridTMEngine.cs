@@ -9,7 +9,8 @@ using Bridarix.Utils;
 using System.Diagnostics;
 using RentaZo.Common.Diagnostics;
 using RentaZo.TMEngineWrapper;
-using TemporaryTM;
+using static RentaZo.TranslationMemory.TemporaryTM;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationMemory
 {
@@ -17,7 +18,7 @@ namespace RentaZo.TranslationMemory
     /// Writes go to both engines, while reads, browsing and concordance come from the old engine;
     /// lookups query the new engine first and fall back to the old one.
     /// </summary>
-    public class HybridTMEngine : ITMEngine
+    public partial class HybridTMEngine : ITMEngine
     {
         bool isNGTMEnabled;
 
@@ -69,7 +70,7 @@ namespace RentaZo.TranslationMemory
                 // opens through the old engine; other exceptions propagate.
                 TMEngineCollection.GetTMEngine(TMEngineType.NGTM).Open(tmDirectory, IsRepairNeeded);
             }
-            catch (DBSchemaStateNonCompatibleException exc)
+            catch (NGTMWrapperException exc)
             {
                 Log.WriteError(exc.Message, exc);
             }
