@@ -18,9 +18,11 @@ using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
 using RentaZo.MTInterfaces;
 using RentaZo.TranslationEnvironment.Common;
+using RentaZo.TranslationEnvironment.MT.Helpers;
 using RentaZo.TranslationMemory.Common;
 
 using UserSettings = RentaZo.Controls.Application.UserSettings;
+using Segment = RentaZo.CoreStructures.Segment;
 
 #endregion
 
@@ -142,7 +144,7 @@ namespace RentaZo.TranslationEnvironment.MT
 
         public bool MTPluginsDisabledInProject { get; set; }
 
-        private SortedList<string, MTEngineCollection> ActiveEngines;
+        private SortedList<string, MTEngineInfoCollection> ActiveEngines;
         private List<MTLookupSessionCollection> AsyncLookups;
         /// <summary>
         /// Guards AsyncLookups, which the caller's thread and pool workers both change.
@@ -177,7 +179,7 @@ namespace RentaZo.TranslationEnvironment.MT
 
         private MTManager()
         {
-            this.ActiveEngines = new SortedList<String, MTEngineCollection>();
+            this.ActiveEngines = new SortedList<String, MTEngineInfoCollection>();
             this.AsyncLookups = new List<MTLookupSessionCollection>();
             WaitingLookup = new WaitingLookupInfo();
 
@@ -203,7 +205,7 @@ namespace RentaZo.TranslationEnvironment.MT
                 {
                     if (UserSettings.LookupSettings.Instance.MTDisabledPlugins != null)
                     {
-                        mtInfo.Director.Environment = new MTEnvironment(UserSettings.UserApplicationData.Instance.CurrentUILanguage);
+                        mtInfo.Director.Environment = new Managers.Local.MTEnvironment(UserSettings.UserApplicationData.Instance.CurrentUILanguage);
 
                         // Plugins the user has disabled are switched off in both the info and the
                         // module.
@@ -341,7 +343,7 @@ namespace RentaZo.TranslationEnvironment.MT
             {
                 // SortedList.Add throws on a duplicate key, so this must only run for a pair not
                 // yet in ActiveEngines, as getSuitableEngines ensures.
-                ActiveEngines.Add(lpKey, new MTEngineCollection(theActiveEngines));
+                ActiveEngines.Add(lpKey, new MTEngineInfoCollection(theActiveEngines));
                 return true;
             }
             else
@@ -355,7 +357,7 @@ namespace RentaZo.TranslationEnvironment.MT
         {
             Cancel();
 
-            foreach (KeyValuePair<string, MTEngineCollection> sortedItem in ActiveEngines)
+            foreach (KeyValuePair<string, MTEngineInfoCollection> sortedItem in ActiveEngines)
             {
                 if (sortedItem.Value != null)
                 {
@@ -382,7 +384,7 @@ namespace RentaZo.TranslationEnvironment.MT
 
         public string GetPreferredPluginName(LanguagePair lp)
         {
-            MTEngineCollection engines = getSuitableEngines(lp, true);
+            MTEngineInfoCollection engines = getSuitableEngines(lp, true);
 
             if (engines == null)
                 return null;
@@ -408,11 +410,11 @@ namespace RentaZo.TranslationEnvironment.MT
             }
         }
 
-        private MTEngineCollection getSuitableEngines(LanguagePair lp, bool batchLookup)
+        private MTEngineInfoCollection getSuitableEngines(LanguagePair lp, bool batchLookup)
         {
             string lpKey = GenerateKey(lp);
 
-            MTEngineCollection engines = null;
+            MTEngineInfoCollection engines = null;
 
             // After an enable-state change, every engine is disposed and the cache cleared, so the
             // next lookup rebuilds engines from the current plugin states.
@@ -474,12 +476,12 @@ namespace RentaZo.TranslationEnvironment.MT
             }
 
             // This is the way we're disabling MT 
-            if (UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.MachineTranslationProvider))
+            if (UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.MT))
             {
                 return false;
             }
 
-            MTEngineCollection engines = getSuitableEngines(lp, false);
+            MTEngineInfoCollection engines = getSuitableEngines(lp, false);
 
             if (engines == null)
             {
@@ -509,7 +511,7 @@ namespace RentaZo.TranslationEnvironment.MT
                         // Only the target text is taken from the cache, so replayed hits report a
                         // confidence of 0.
                         tmTransResult.Confidence = 0d;
-                        tmTransResult.Translation = mtLookupResult.Target;
+                        tmTransResult.Translation = global::RentaZo.TranslationEnvironment.Common.AddinAdapters.SegmentConverter.Convert(mtLookupResult.Target);
 
                         MachineTranslatableHit mtHit = new MachineTranslatableHit(Source);
                         mtHit.PluginID = mtLookupResult.PluginID;
@@ -533,7 +535,7 @@ namespace RentaZo.TranslationEnvironment.MT
 
         public Image GetProviderLogo(string pluginId)
         {
-            foreach (KeyValuePair<string, MTEngineCollection> sortedItem in ActiveEngines)
+            foreach (KeyValuePair<string, MTEngineInfoCollection> sortedItem in ActiveEngines)
             {
                 if (sortedItem.Value == null)
                 {
@@ -565,7 +567,7 @@ namespace RentaZo.TranslationEnvironment.MT
         /// <returns></returns>
         public MachineTranslatableHit[] Lookup(LanguagePair lp, Segment[] segm, Segment[] tmSource, Segment[] tmTarget)
         {
-            MTEngineCollection engines = getSuitableEngines(lp, true);
+            MTEngineInfoCollection engines = getSuitableEngines(lp, true);
             MTEngineInfo engine = null;
 
             TranslationResult[] results = null;
@@ -587,7 +589,7 @@ namespace RentaZo.TranslationEnvironment.MT
             {
                 try
                 {
-                    results = mtSession.TranslateCorrectSegment(segm, tmSource, tmTarget);
+                    results = mtSession.Lookup(segm, tmSource, tmTarget, null);
                 }
                 catch (MTException mtex)
                 {
@@ -764,7 +766,7 @@ namespace RentaZo.TranslationEnvironment.MT
 
             lastStartedLookupSession = LookupSessionId;
 
-            MTEngineCollection engines = getSuitableEngines(lp, false);
+            MTEngineInfoCollection engines = getSuitableEngines(lp, false);
 
             // On this path WaitingLookup is left untouched, so the TM events for this session id
             // find no waiting lookup.
@@ -859,7 +861,7 @@ namespace RentaZo.TranslationEnvironment.MT
                 lastStartedLookupSession = LookupSessionId;
             }
 
-            MTEngineCollection engines = getSuitableEngines(lp, false);
+            MTEngineInfoCollection engines = getSuitableEngines(lp, false);
 
             if (engines == null)
             {
@@ -911,7 +913,7 @@ namespace RentaZo.TranslationEnvironment.MT
             {
                 // These checks run on the worker. An early return still goes through finally, so
                 // MTLookupEnded is raised and the collection is removed from AsyncLookups.
-                if (UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.MachineTranslationProvider))
+                if (UserSettings.EditboxOptions.Instance.DisabledHitTypesList.Contains(HitOrderEnumEx.MT))
                 {
                     return;
                 }
@@ -975,7 +977,7 @@ namespace RentaZo.TranslationEnvironment.MT
 
                 try
                 {
-                    result = session.TranslateCorrectSegment(mtLookupSession.SrcSegment, mtLookupSession.TMSrcSegment, mtLookupSession.TMTrgSegment);
+                    result = session.Lookup(mtLookupSession.SrcSegment, mtLookupSession.TMSrcSegment, mtLookupSession.TMTrgSegment, null);
 
                     // A failure reported inside the result is rethrown so it takes the same error
                     // path as a thrown exception.
@@ -1151,15 +1153,15 @@ namespace RentaZo.TranslationEnvironment.MT
             // Maps the user's lookup level to a grid setting: Bad to NoGoodTMMatch, Normal to
             // NoExactTMMatch, Good to Always. Any other level leaves MTGridSetting unchanged, and
             // its field default is NoGoodTMMatch, the enum's zero value.
-            if (UserSettings.LookupSettings.Instance.MTLookupCondition == UserSettings.LookupSettings.MTLookupLevels.Bad)
+            if (UserSettings.LookupSettings.Instance.MTLookupCondition == UserSettings.LookupSettings.MTLookupLevels.OnlyIfNoGoodMatch)
             {
                 MTGridSetting = MTGridRequired.NoGoodTMMatch;
             }
-            else if (UserSettings.LookupSettings.Instance.MTLookupCondition == UserSettings.LookupSettings.MTLookupLevels.Normal)
+            else if (UserSettings.LookupSettings.Instance.MTLookupCondition == UserSettings.LookupSettings.MTLookupLevels.OnlyIfNoExactMatch)
             {
                 MTGridSetting = MTGridRequired.NoExactTMMatch;
             }
-            else if (UserSettings.LookupSettings.Instance.MTLookupCondition == UserSettings.LookupSettings.MTLookupLevels.Good)
+            else if (UserSettings.LookupSettings.Instance.MTLookupCondition == UserSettings.LookupSettings.MTLookupLevels.Always)
             {
                 MTGridSetting = MTGridRequired.Always;
             }

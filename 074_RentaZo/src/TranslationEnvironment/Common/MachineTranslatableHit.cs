@@ -112,6 +112,29 @@ namespace RentaZo.TranslationEnvironment.Common
         }
 
         /// <summary>
+        /// 210's older MTManager: a hit of the source segment whose translation result is given after (TransResult).
+        /// </summary>
+        public MachineTranslatableHit(Segment segment)
+        {
+            this.GetText1 = segment;
+        }
+
+        /// <summary>
+        /// 210's older MTManager: sets the hit's confidence, info and translation from a translation result, as the
+        /// two-argument constructor does.
+        /// </summary>
+        public TranslationResult TransResult
+        {
+            set
+            {
+                this.Confidence = value.Confidence;
+                this.Info = value.Info;
+                this.ConfidenceProviderName = value.ConfidenceProviderName;
+                this.GetText2 = value is TranslationResultWithChangeTracking tracked ? tracked.Translation : SegmentConverter.Convert(value.Translation);
+            }
+        }
+
+        /// <summary>
         /// Gives the representation of this instance.
         /// </summary>
         /// <returns>The string representation of the hit.</returns>

@@ -925,6 +925,11 @@ namespace RentaZo.Controls.Application.UserSettings
 		private List<string> mtDisabledPlugins = new List<string>();
 		public List<string> MTDisabledPlugins { get { return mtDisabledPlugins; } set { mtDisabledPlugins = value; } }
 
+		// When 210's older MTManager looks up MT beside the TM (the element and values MTLegacySettingsMigrator reads back).
+		public enum MTLookupLevels { Always, OnlyIfNoGoodMatch, OnlyIfNoExactMatch }
+		private MTLookupLevels mtLookupCondition;
+		public MTLookupLevels MTLookupCondition { get { return mtLookupCondition; } set { mtLookupCondition = value; } }
+
 		#endregion MT
 
 		#region TBAddins

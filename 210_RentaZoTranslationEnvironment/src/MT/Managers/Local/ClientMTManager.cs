@@ -6,6 +6,7 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Controls.ResFx;
 
 namespace RentaZo.TranslationEnvironment.MT.Managers.Local {
+	using MTLookupSession = RentaZo.TranslationEnvironment.MT.Handlers.MTLookupSession; // 210's older MT/MTLookupSession.cs (internal, RentaZo.TranslationEnvironment.MT) is built beside it for the older MTManager
 	public delegate void MTConcordanceHitDelegate(Segment segment, ManualMachineTranslatableHit hit, long lookupSessionId);
 
 	public class ClientMTManager : MTManagerBase, IClientMTManager {

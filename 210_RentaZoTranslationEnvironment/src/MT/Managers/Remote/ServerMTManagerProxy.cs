@@ -25,6 +25,7 @@ using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.TranslationEnvironment.MT.Managers.Remote
 {
+	using MTLookupSession = RentaZo.TranslationEnvironment.MT.Handlers.MTLookupSession; // 210's older MT/MTLookupSession.cs (internal, RentaZo.TranslationEnvironment.MT) is built beside it for the older MTManager
     /// <summary>
     /// This class is a proxy for the server's MT manager
     /// Do not rename!
