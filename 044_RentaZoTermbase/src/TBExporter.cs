@@ -7,6 +7,13 @@ using RentaZo.Common.Job;
 using RentaZo.Common.Application;
 using RentaZo.TBEngineWrapper;
 using RentaZo.Common.Localizer;
+using Bridarix.Utils.Threading;
+using RentaZo.Common.ResFx;
+using RentaZo.Controls.Job;
+using TBExclusionException = RentaZo.Termbase.Common.TBExclusionException;
+using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
+using MultiTermExporter = RentaZo.Termbase.GUI.Export.MultiTermExporter;
+using TBExportSettingsForm = RentaZo.Termbase.TBExportSettingsForm;
 
 namespace RentaZo.Termbase
 {
@@ -28,11 +35,11 @@ namespace RentaZo.Termbase
 			{
 				exporter = new CSVExporter(owner, globalInfo, handler);
 
-				TBExportSettingsForm dlg = new TBExportSettingsForm(exporter);
-				dlg.TBName = globalInfo.Name;
+				TBExportSettingsForm dlg = new TBExportSettingsForm();
+				dlg.Init(globalInfo, handler);
 				if (dlg.ShowDialog() == DialogResult.OK)
 				{
-					if (dlg.ExportCSV)
+					if (dlg.ExportFormat != TermbaseExportFormat.MultiTerm)
 					{
 						// The dialog's configuration is applied only on the CSV path; the
 						// MultiTerm path takes just the file from it.
@@ -48,14 +55,13 @@ namespace RentaZo.Termbase
 					else
 					{
 
-						MultiTermExporter exp = new MultiTermExporter(owner, globalInfo, handler, new MultiTermExportConfig(dlg.Configuration.File, RentaZoResourceManager.ResLanguage, true));
+						MultiTermExporter exp = new MultiTermExporter(globalInfo, new MultiTermExportConfig(dlg.Configuration.File, RentaZoResourceManager.Instance.ResLanguage, true), handler);
 						if (handler == null)
 						{
-							exp.BeginExecute();
-							JobsListForm.ShowJobsListForm(exp.JobInfo.JobId);
+							ClientJobExecuter.ExecuteWithHideableProgress<IGuiContextProgressForm>(exp, owner, true, true, null);
 						}
 						else
-							exp.ExecuteWithProgressForm();
+							ClientJobExecuter.ExecuteWithProgressForm<IGuiContextProgressForm>(exp, owner, false, false);
 					}
 				}
 			}
@@ -104,7 +110,7 @@ namespace RentaZo.Termbase
 			// Exactly one of the two configurations must be set; neither or both throws, because
 			// the exporter type cannot be chosen.
 			if(CSVExportConfiguration == null && MultiTermExportConfig.HasValue)
-				return new MultiTermExporter(null, TBInfo, null, MultiTermExportConfig.Value);
+				return new MultiTermExporter(TBInfo, MultiTermExportConfig.Value);
 			else if(CSVExportConfiguration != null && !MultiTermExportConfig.HasValue)
 			{
 				// The rebuilt exporter has no owner form and no handler.

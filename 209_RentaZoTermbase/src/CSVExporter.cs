@@ -12,7 +12,7 @@ namespace RentaZo.Termbase
     /// <summary>
     /// Exports termbase entries to CSV as a resumable job.
     /// </summary>
-    public class CSVExporter : CSVExporter<IGuiContextProgressForm, ResumableContext>, IResumableJob
+    public partial class CSVExporter : CSVExporter<IGuiContextProgressForm, ResumableContext>, IResumableJob
     {
         private readonly TBGlobalInfo tbInfo;
         private ITBExportHandler exportHandler;

@@ -44,6 +44,7 @@ using GlobalSettings = RentaZo.Controls.Application.GlobalSettings;
 
 namespace RentaZo.Termbase.GUI
 {
+	using TBExporter = RentaZo.Termbase.GUI.Export.TBExporter; // 044's older RentaZo.Termbase.TBExporter is built too
 	[DesignerCategory("UserControl")]
 	public class TBResourceControl : HeavyResourceControl, ISelectableCategoryTabPage
 	{	

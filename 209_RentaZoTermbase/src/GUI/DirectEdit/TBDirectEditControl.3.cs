@@ -21,6 +21,7 @@ using RentaZo.Termbase.GUI.Import;
 
 namespace RentaZo.Termbase.GUI.DirectEdit
 {
+	using TBExporter = RentaZo.Termbase.GUI.Export.TBExporter; // 044's older RentaZo.Termbase.TBExporter is built too
 	public partial class TBDirectEditControl : DocumentControl
 	{
 		private DataRow makeRow(TBEntry tbEntry)

@@ -5,7 +5,7 @@ using RentaZo.Termbase.Common;
 
 namespace RentaZo.Termbase.GUI.Export
 {
-    public class MultiTermExporter : RentaZo.Termbase.MultiTermExporter<IGuiContextProgressForm>
+    public partial class MultiTermExporter : RentaZo.Termbase.MultiTermExporter<IGuiContextProgressForm>
     {
         private readonly TBGlobalInfo tbInfo;
         private ITBExportHandler exportHandler;
