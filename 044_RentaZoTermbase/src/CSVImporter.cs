@@ -9,6 +9,8 @@ using RentaZo.Controls;
 using RentaZo.Termbase.Common;
 using System.Collections.Specialized;
 using RentaZo.Common.Application;
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using RentaZo.Termbase.Import;
 
 namespace RentaZo.Termbase
 {
@@ -91,7 +93,7 @@ namespace RentaZo.Termbase
 		/// <summary>
 		/// See <see cref="ITBImporter.Init"/>.
 		/// </summary>
-		public bool Init()
+		public override bool Init()
 		{
 			TBImportSettingsForm f = new TBImportSettingsForm();
 
@@ -118,7 +120,7 @@ namespace RentaZo.Termbase
 		/// <summary>
 		/// See <see cref="ITBImporter.InitForResume"/>.
 		/// </summary>
-		public void InitForResume(TBImporter.TBImporterJobState config)
+		public void InitForResume(ITBImporterJobState config)
 		{
 			this.configuration = config.CSVImportConfig;
 		}
@@ -126,7 +128,7 @@ namespace RentaZo.Termbase
 		/// <summary>
 		/// See <see cref="ITBImporter.FillState"/>.
 		/// </summary>
-		public void FillState(TBImporter.TBImporterJobState state)
+		public void FillState(ITBImporterJobState state)
 		{
 			state.CSVImportConfig = this.configuration;
 		}

@@ -16,6 +16,8 @@ using RentaZo.ApplicationFramework;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory;
 using RentaZo.TMEngineWrapper;
+using RentaZo.TranslationMemory.GUI.DirectEdit;
+using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
 
 namespace RentaZo.TMDirectEdit 
 {
@@ -23,12 +25,12 @@ namespace RentaZo.TMDirectEdit
   /// Represents a TM editor document.
   /// </summary>
   [RentaZoLocalized]
-	public class TMDirectEditControl : DocumentControl, ISearchableControl, IEditableContainer
+	public partial class TMDirectEditControl : DocumentControl, ISearchableControl, IEditableContainer
 	{
     #region Data
 
 		private ITMDirectEditHandler tmDirectEditHandler = null;
-    private SegmentSearcher segmentSearcher = null;
+    private TMSegmentSearcher segmentSearcher = null;
     public TranslationMemoryManager TranslationMemoryManager;
     private int preferredWindowSize;
 
@@ -144,8 +146,8 @@ namespace RentaZo.TMDirectEdit
     private void InitializeComponent()
     {
       this.grpEntry = new System.Windows.Forms.GroupBox();
-      this.horizontalLine3 = new RentaZo.Common.HorizontalLine();
-      this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+      this.horizontalLine3 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
+      this.horizontalLine1 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
       this.txtCid = new System.Windows.Forms.TextBox();
       this.txtPid = new System.Windows.Forms.TextBox();
       this.lblCid = new System.Windows.Forms.Label();
@@ -162,7 +164,7 @@ namespace RentaZo.TMDirectEdit
       this.txtID = new System.Windows.Forms.TextBox();
       this.lblID = new System.Windows.Forms.Label();
       this.chkFromAl = new System.Windows.Forms.CheckBox();
-      this.horizontalLine2 = new RentaZo.Common.HorizontalLine();
+      this.horizontalLine2 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
       this.btnSettings = new System.Windows.Forms.Button();
       this.btnNew = new System.Windows.Forms.Button();
       this.btnDelete = new System.Windows.Forms.Button();
@@ -550,12 +552,12 @@ namespace RentaZo.TMDirectEdit
         throw new ApplicationException("The direct edit handler has not been set.");
       }
 
-      segmentSearcher = new SegmentSearcher(Document.TMGLobalInfo.LanguagePair.Source.ShortName, Document.TMGLobalInfo.LanguagePair.Target.ShortName);
+      segmentSearcher = new TMSegmentSearcher(Document.TMGLobalInfo.LanguagePair.Source.ShortName, Document.TMGLobalInfo.LanguagePair.Target.ShortName);
 
       createWindow();
     }
 
-    protected override void OnClose()
+    protected override bool OnClose(bool closeApp)
     {
       try
       {
@@ -568,6 +570,7 @@ namespace RentaZo.TMDirectEdit
         ExceptionHandler.Instance.Process(TMCompositException.CreateFromTM(this.Document.Name, "Saving back to the translation memory failed.", e));
       }
       this.Dispose(true);
+      return true;
     }
 
     protected override void Dispose(bool disposing)
@@ -653,7 +656,7 @@ namespace RentaZo.TMDirectEdit
     /// <summary>
     /// Updates the state of the toolbar/menu/statusbar controls for this document type.
     /// </summary>
-    protected override void UpdateCommandUI()
+    protected override void handleUpdateCommandUI()
     {
       commandBindingTable["Copy"].IsEnabled = false;
       commandBindingTable["Cut"].IsEnabled = false;
@@ -668,7 +671,7 @@ namespace RentaZo.TMDirectEdit
       UpdateTMMenuStates();
     }
 
-    protected override void OnMouseWheelEvent(MouseEventArgs e)
+    protected void OnMouseWheelEvent(MouseEventArgs e)
     {
       tmDirectEditGrid.OnMouseWheelEvent(e);
     }
@@ -2417,7 +2420,7 @@ namespace RentaZo.TMDirectEdit
       tmDirectEditGrid.SaveData();
     }
 
-    public override RentaZo.Controls.IEditableControl DedicatedEditable
+    public RentaZo.Controls.IEditableControl DedicatedEditable
     {
       get
       {
