@@ -223,6 +223,15 @@ namespace RentaZo.Project
             document = null;
         }
 
+        /// <summary>
+        /// The same for documents that are no 022 TranslationDocument (227's in-memory documents): the ended
+        /// document itself is not read.
+        /// </summary>
+        protected void onDocumentEnd(IDocumentAccessor doc, int segmentCount, IDocumentInfo docInfo)
+        {
+            onDocumentEnd((TranslationDocument)null, segmentCount, docInfo);
+        }
+
         #endregion
 
         public override void DoJob()

@@ -7,7 +7,7 @@ namespace RentaZo.ClientService.Implementation
     /// Project info with fixed values: the name is always "project", the other strings are always
     /// empty and their setters discard input.
     /// </summary>
-    class DummyProjectInfo : IProjectInfo
+    class DummyProjectInfo : ProjectInfoWithInternalID
     {
         /// <summary>
         /// Only the source language is kept; it cannot be changed after construction.
@@ -80,5 +80,8 @@ namespace RentaZo.ClientService.Implementation
         public bool IsPackageProject => false;
         public bool StrictSubLangMatchingTM => false;
         public bool StrictSubLangMatchingLiveDocs => false;
+
+        // no project behind it: the statistics result carries no project id (120's PreTranslateAndStatisticsJob)
+        public Guid ProjectGuid => Guid.Empty;
     }
 }

@@ -48,7 +48,7 @@ namespace RentaZo.ClientService.Implementation
             this.documents = documents;
         }
 
-        public PreTranslateAndStatisticsController(TranslationDocument[] documents, TMHandler tmHandler, AnalysisOptions options) : base(new DummyProjectInfo(documents.First().SourceLangCode), getStatisticsOptions(options))
+        public PreTranslateAndStatisticsController(TranslationDocument[] documents, TMHandler tmHandler, AnalysisOptions options) : base(new DummyProjectInfo(documents.First().SourceLangCode), getStatisticsOptions(options), TMITagStrictness.Exact)
         {            
             this.documents = documents;
             this.tmHandler = tmHandler;
@@ -183,8 +183,8 @@ namespace RentaZo.ClientService.Implementation
                 {
                     languagePairPenalty = queryInfo.TMPenalties.Where(p => p.TMName == tm.Info.Name).Sum(p => p.Penalty);
                 }
-                var tmResult = TMOperationsHelper.Lookup(tm.TMObject, sourceseg, context, queryInfo, bestOnly, precedingseg, followingseg,
-                    tm.Settings.AllWithPenalties);
+                var tmResult = LocalTM.Lookup(tm.TMObject, sourceseg, context, queryInfo, bestOnly, precedingseg, followingseg,
+                    lookupParams.LscOptions, tm.Settings.AllWithPenalties, out _);
                 if (tmResult != null)
                 {
                     if (languagePairPenalty > 0)
@@ -204,7 +204,7 @@ namespace RentaZo.ClientService.Implementation
             RentaZo.Project.PreTranslateOptions preTranslateOptions = new RentaZo.Project.PreTranslateOptions();
             preTranslateOptions.MatchThreshold = options.MatchThreshold;
             preTranslateOptions.OnlyUnambiguousMatches = options.OnlyUnambiguousMatches;
-            preTranslateOptions.Acceptance = PreTranslateAcceptance.All;
+            preTranslateOptions.Acceptance = PreTranslateAcceptance.AnyMatch;
             preTranslateOptions.AutoSplitJoin = false;
 
             // Conditions 1 to 6 come in pairs: odd values also restrict confirm and lock to
@@ -215,15 +215,15 @@ namespace RentaZo.ClientService.Implementation
                 {
                     case 1:
                     case 2:
-                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.Perfect;
+                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.ExactMatchWithContext;
                         break;
                     case 3:
                     case 4:
-                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.Good;
+                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.ExactMatch;
                         break;
                     case 5:
                     case 6:
-                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.PerfectAndGood;
+                        preTranslateOptions.ConfirmLockPretranslated = StateToConfirmAndLock.ExactMatch;
                         break;
                 }
 
@@ -240,15 +240,15 @@ namespace RentaZo.ClientService.Implementation
                 }
                 else if ((options.ConfirmLockResult & 4) != 0)
                 {
-                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.Edited;
+                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.Preedited;
                 }
                 else if ((options.ConfirmLockResult & 8) != 0)
                 {
-                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.PretranslatedUnambiguous;
+                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.Pretranslated;
                 }
                 else
                 {
-                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.MachineTranslated;
+                    preTranslateOptions.FinalTranslationState = ExpectedFinalTranslationState.NoChange;
                 }
             }
             else
