@@ -9,6 +9,7 @@ using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Application;
+using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Security;
 using RentaZo.TranslationMemory.Common;
@@ -18,7 +19,7 @@ namespace RentaZo.Project
 	/// <summary>
 	/// Controls statistics gathering for server projects.
 	/// </summary>
-	public class StatisticsControllerForServerProject : StatisticsController
+	public class StatisticsControllerForServerProject : FormStatisticsController
 	{
 		/// <summary>
 		/// Creates statistics controller.
@@ -114,11 +115,11 @@ namespace RentaZo.Project
 					// Every project TM must grant Read; a single missing right stops the run
 					// before any server job starts, so the server never computes analysis against
 					// memories the user cannot see.
-					if (!authMgrServerSide.HasRight( hr.Guid, TranslationMemoryPCR.Permissions.Read ))
+					if (!authMgrServerSide.HasRight( hr.Guid, TranslationMemoryPCR.Permissions.Lookup ))
 					{
 						// The TM's info is looked up in the server's full TM collection by Guid so
 						// its display name can be listed in the warning.
-						tmInfosWithNoAccess.Add( tmInfos[ hr.Guid, ResourceType.TranslationMemory ] );
+						tmInfosWithNoAccess.Add( tmInfos[ hr.Guid, ResourceType.TM ] );
 					}
 				}
 
@@ -191,10 +192,10 @@ namespace RentaZo.Project
 				"ServerProjectManager" );
 
 			StatisticsOptions options = new StatisticsOptions();
-			options.Algorithm = this.wordCountingOptions.Type == WordCountingOptions.StatCountType.WordCount ? StatisticsAlgorithm.WordCount : StatisticsAlgorithm.CharCount;
+			options.Algorithm = this.wordCountingOptions.Type == WordCountingOptions.StatCountType.UseWordCount ? StatisticsAlgorithm.RentaZo : StatisticsAlgorithm.Trados;
 			options.Analysis_Homogenity = this.Homogenity;
 			options.Analysis_ProjectTMs = this.Analysis;
-			options.Analysis_DetailsByTM = this.AnalysisByTM;
+			options.Analysis_DetailsByTM = this.AnalysisBySource;
 			options.IncludeLockedRows = this.IncludeLockedRows;
 			options.ShowCounts_IncludeWhitespacesInCharCount = this.IncludeWhitespacesInCharCount;
 			options.ShowCounts = this.ShowCounts;
@@ -212,7 +213,7 @@ namespace RentaZo.Project
 
 			ServerProjectTranslationDocInfo[] docsForStatistics;
 			// SelectedDocuments takes the caller's list unchanged, in order.
-			if (this.Scope == ScopeManager.Scope.SelectedDocuments)
+			if (this.Scope == Scope.SelectedDocuments)
 			{
 				docsForStatistics = new ServerProjectTranslationDocInfo[this.documents.Count];
 				int j = -1;
@@ -221,7 +222,7 @@ namespace RentaZo.Project
 					docsForStatistics[++j] = d;
 				}
 			}
-			else if (this.Scope == ScopeManager.Scope.ProjectForSelectedLanguages)
+			else if (this.Scope == Scope.ProjectForSelectedLanguages)
 			{
 				List<ServerProjectTranslationDocInfo> s = new List<ServerProjectTranslationDocInfo>();
 				 foreach (ServerProjectTranslationDocInfo docInfo in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTranslationDocs)
@@ -255,13 +256,13 @@ namespace RentaZo.Project
 			ClientJobManager.Instance.RegisterServerJob(this.serverAddress, jobid, false);
 			// A null result means the job produced no statistics (for example it was cancelled);
 			// the title is then left unset and the caller sees the null statInfo.
-			statInfo = (StatisticsResult.StatInfo)waitForJobFinish( jobid, true );
+			statInfo = (StatisticsResult.StatInfo)waitForJobFinish( jobid, true, true );
 			if (statInfo == null)
 			{
 				return;
 			}
 			
-			if (this.Scope == ScopeManager.Scope.ProjectForSelectedLanguages)
+			if (this.Scope == Scope.ProjectForSelectedLanguages)
 			{
 				statInfo.HeaderInfo.Title = String.Format(
 							RentaZoResourceManager.Instance.GetString( "Project.StatTitleProject" ),
@@ -270,7 +271,7 @@ namespace RentaZo.Project
 			}
 			else
 			{
-				if (this.Scope == ScopeManager.Scope.SelectedDocuments)
+				if (this.Scope == Scope.SelectedDocuments)
 				{
 					StringBuilder filenames = new StringBuilder();
 					// Names are joined with ", ", e.g. three documents A, B, C give "A, B, C"; the

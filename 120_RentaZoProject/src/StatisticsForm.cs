@@ -21,7 +21,7 @@ namespace RentaZo.Project
 	/// <summary>
 	/// Form for calculating statistics and analysis of project documents.
 	/// </summary>
-	public class StatisticsForm : Form
+	public partial class StatisticsForm : Form
 	{
 		private bool localProject;
 		private ProjectDocument projectDoc;

@@ -1,14 +1,17 @@
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Data;
-using RentaZo.Common.ExtensionMethods;
+// using RentaZo.Common.ExtensionMethods; (in no part: System.Linq gives the Select/ToList used here)
+using System.Linq;
 using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
+using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
+using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Security;
 using RentaZo.TranslationMemory.Common;
 using System;
@@ -21,7 +24,7 @@ namespace RentaZo.Project.ServerProject
     /// <summary>
     /// Statistics controller for server project
     /// </summary>
-    public class StatisticsControllerForServerProject : StatisticsController
+    public class StatisticsControllerForServerProject : FormStatisticsController
     {
         /// <summary>
         /// Held so the background calculation can read the project's TMs, reference documents,
@@ -118,7 +121,7 @@ namespace RentaZo.Project.ServerProject
                 // rather than running with fewer TMs.
                 foreach (HeavyResourceInfo hri in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
                 {
-                    if (!serverAuthManager.HasRight(hri.Guid, TranslationMemoryPCR.Permissions.Query))
+                    if (!serverAuthManager.HasRight(hri.Guid, TranslationMemoryPCR.Permissions.Lookup))
                     {
                         // The indexer is keyed by GUID, resource type and language, so a TM listed
                         // once per language is looked up for that language.
@@ -145,10 +148,10 @@ namespace RentaZo.Project.ServerProject
                 }
 
                 //check RD rights
-                IList<CorpusInfo> noRightsForRDs = ClientCorpusManager.Instance.CheckPermissions(
-                    this.serverProjectDocument.ServerProjectDetailedInfo.ServerURL,
+                IList<CorpusInfo> noRightsForRDs = ProjectCorpusManager.Instance.CheckPermissions(
+                    this.serverProjectDocument.ServerProjectDetailedInfo.ServerUrl,
                     this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid).ToList(),
-                    CorpusPCR.Permissions.ReadGroup);
+                    CorpusPCR.Permissions.Lookup);
 
                 // Unlike the TM check, missing reference corpus rights only warn; answering Yes
                 // carries on without them, and any other answer returns null.
@@ -211,7 +214,7 @@ namespace RentaZo.Project.ServerProject
             StatisticsOptions options = new StatisticsOptions();
 
             //copy common settings
-            options.Algorithm = this.wordCountingOptions.Type == WordCountingOptions.StatCountType.UseWordCount ? StatisticsAlgorithm.RentaZoAlg : StatisticsAlgorithm.TMAlg;
+            options.Algorithm = this.wordCountingOptions.Type == WordCountingOptions.StatCountType.UseWordCount ? StatisticsAlgorithm.RentaZo : StatisticsAlgorithm.Trados;
             options.Analysis_Homogenity = this.Homogenity;
             options.Analysis_ProjectTMs = this.Analysis;
             options.Analysis_DetailsByTM = this.AnalysisBySource;
@@ -245,7 +248,7 @@ namespace RentaZo.Project.ServerProject
             ServerProjectTranslationDocInfo[] docsToAnalyze;
             // The documents passed to the constructor are used only for this scope; whole-project
             // scope reads the project's document list again.
-            if (this.Scope == ScopeManager.Scope.SelectedDocuments)
+            if (this.Scope == Scope.SelectedDocuments)
             {
                 docsToAnalyze = new ServerProjectTranslationDocInfo[this.documents.Count];
                 int actDoc = -1;
@@ -257,7 +260,7 @@ namespace RentaZo.Project.ServerProject
                     docsToAnalyze[++actDoc] = doc;
                 }
             }
-            else if (this.Scope == ScopeManager.Scope.ProjectForSelectedLanguages)
+            else if (this.Scope == Scope.ProjectForSelectedLanguages)
             {
                 List<ServerProjectTranslationDocInfo> allDocsInUILanguage = new List<ServerProjectTranslationDocInfo>();
 
@@ -298,12 +301,12 @@ namespace RentaZo.Project.ServerProject
 
             //add title
             if (this.statInfo == null) return;
-            if (this.Scope == ScopeManager.Scope.ProjectForSelectedLanguages)
+            if (this.Scope == Scope.ProjectForSelectedLanguages)
             {
                 this.statInfo.HeaderInfo.Title = string.Format(
                     RentaZoResourceManager.Instance.GetString("Project.StatTitleProject"), this.serverProjectDocument.ServerProjectDetailedInfo.Name);
             }
-            else if (this.Scope == ScopeManager.Scope.SelectedDocuments)
+            else if (this.Scope == Scope.SelectedDocuments)
             {
                 StringBuilder docNamesBuilder = new StringBuilder();
                 // Names are joined with ", "; for example, three documents A, B and C give the
