@@ -10,6 +10,9 @@ using RentaZo.Termbase.Common;
 using System.Collections.Specialized;
 using RentaZo.Common.Application;
 using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using TBItemEx = RentaZo.Termbase.Common.TBItem;
+using TBTermEx = RentaZo.Termbase.Common.TBTerm;
+using RentaZo.Languages;
 using RentaZo.Termbase.Import;
 
 namespace RentaZo.Termbase
@@ -17,7 +20,7 @@ namespace RentaZo.Termbase
 	/// <summary>
 	/// Imports CSV.
 	/// </summary>
-	public class CSVImporter : CSVImporterBase, ITBImporter
+	public partial class CSVImporter : CSVImporterBase, ITBImporter
 	{
 		#region ITBImporter Members
 
@@ -97,7 +100,7 @@ namespace RentaZo.Termbase
 		{
 			TBImportSettingsForm f = new TBImportSettingsForm();
 
-			f.Init(this, this.tbGlobalInfo, LangInfo.Instance.Languages);
+			f.Init(this.settingsImporter(), this.tbGlobalInfo, LanguageData.Languages);
 			// The configuration changes only when the dialog is confirmed with OK.
 			if (f.ShowDialog() == DialogResult.OK)
 			{
@@ -152,20 +155,20 @@ namespace RentaZo.Termbase
 			
 		}
 
-		public CSVImporter(string file, TBGlobalInfo info) : base(null)
+		public CSVImporter(string file, TBGlobalInfo info) : base(file, new TBInfo(info))
 		{
 			this.tbGlobalInfo = info;
 			this.sourceFile = file;
 		}
 
-		public CSVImporter(Stream inputStream, TBGlobalInfo info) : base(null)
+		public CSVImporter(Stream inputStream, TBGlobalInfo info) : base(inputStream, new TBInfo(info))
 		{
 			this.tbGlobalInfo = info;
 			this.sourceStream = inputStream;
 		}
 
 		public CSVImporter()
-			: base(null)
+			: base((string)null, null)
 		{
 		}
 
@@ -184,7 +187,7 @@ namespace RentaZo.Termbase
 			CSVTermInfoPartialImporter.Create("CaseSense", new Dictionary<string, object>
 			{
 				{ "CaseSense", TBCaseSense.CaseSensitive },
-				{ "CaseInsense", TBCaseSense.NotCaseSensitive },
+				{ "CaseInsense", TBCaseSense.CaseInsense },
 				{ "CasePermissive", TBCaseSense.CasePermissive },
 			}),
 			CSVTermInfoPartialImporter.Create("IsForbidden", new Dictionary<string, object>
@@ -194,9 +197,9 @@ namespace RentaZo.Termbase
 			CSVTermInfoPartialImporter.Create("PartialMatch", new Dictionary<string, object>
 			{
 				{ "Prefix", TBPartialMatch.Prefix },
-				{ "HalfPrefix", TBPartialMatch.TooShortPrefix },
-				{ "NoPrefix", TBPartialMatch.NotPrefix },
-				{ "Custom", TBPartialMatch.CustomPrefix },
+				{ "HalfPrefix", TBPartialMatch.HalfPrefix },
+				{ "NoPrefix", TBPartialMatch.NoPrefix },
+				{ "Custom", TBPartialMatch.Custom },
 			}),
 			CSVTermInfoPartialImporter.Create("GrammarPartOfSpeech", new Dictionary<string, object>
 			{
@@ -407,7 +410,7 @@ namespace RentaZo.Termbase
 		public void AutoInitConfig(Stream stream, Encoding enc, StringCollection tbLanguages)
 		{
 			if (tbLanguages == null)
-				tbLanguages = this.handler.Info.Languages;
+				tbLanguages = this.tbGlobalInfo.Languages;
 
 			// fill in the defaults
 			TBImportConfiguration config = new TBImportConfiguration();
@@ -471,7 +474,7 @@ namespace RentaZo.Termbase
 			try
 			{
 				// update language in termbase
-				TBGlobalInfo info = this.handler.Info;
+				TBGlobalInfo info = this.tbGlobalInfo;
 				bool modified = false;
 				// Every language used by a term or definition column is added to the termbase
 				// before any rows are read, so that AddEntry can accept those languages.
@@ -490,13 +493,15 @@ namespace RentaZo.Termbase
 				{
 					// Strangely the code uses this.handler for import, not the in-memory structures,
 					// so we have to set the new info back.
-					this.handler.Info = info;
+					this.handler.UpdateTb(info);
 				}
 
 				// Translation termbases always import entries as new ones, whatever the
 				// configuration says.
+#if OLDER_TRANSLATIONS_TB // no termbase kind of this name now (ResourceType and 032's TBType hold none)
 				if (info.Type == ResourceType.Translations)
 					configuration.UpdateBasedOnEntryIDs = false;
+#endif
 
 				if (ImportStarted != null)
 					ImportStarted(this);
@@ -659,7 +664,7 @@ namespace RentaZo.Termbase
 									// The custom prefix check runs after all symbols are applied,
 									// so it sees the final PartialMatch even when several symbols
 									// in the cell set it.
-									if (term.PartialMatch == TBPartialMatch.CustomPrefix)
+									if (term.PartialMatch == TBPartialMatch.Custom)
 									{
 										// When the handler has no custom prefix support, the term
 										// falls back to Prefix instead of being dropped, and the
@@ -677,14 +682,14 @@ namespace RentaZo.Termbase
 											// term text and the prefix boundaries are stored. On
 											// failure the text is kept unchanged and the match
 											// mode becomes TooShortPrefix.
-											if (CustomPrefixMatchingHelper.TryParseWildcards(term.Text, termLang, ref fixedText, ref boundaries))
+											if (CustomPrefixMatchingHelper.TryParseWildcards(term.Text, termLang, out fixedText, out boundaries))
 											{
 												term.Text = fixedText;
 												term.PrefixBoundaries = boundaries;
 											}
 											else
 											{
-												term.PartialMatch = TBPartialMatch.TooShortPrefix;
+												term.PartialMatch = TBPartialMatch.HalfPrefix;
 												ReportError(ImportError.WildcardsInvalid, linesRead - 1, type.ColumnIdx, header[type.ColumnIdx], term.Text);
 											}
 										}
@@ -983,12 +988,14 @@ namespace RentaZo.Termbase
 			bool isDefinition;
 			string lang;
 			// a Language instance to be used during analysis. 
-			Language templateLangInstance = new RentaZo.Common.Language();
-			string userUI = RentaZoResourceManager.ResLanguage;
+			// (the resource language is read-only now: the English long names are asked for directly, with
+			// Bridarix.Utils.Language.GetLongName(code, "en"), so the UI language is not switched and restored)
+			// Language templateLangInstance = new RentaZo.Common.Language();
+			// string userUI = RentaZoResourceManager.Instance.ResLanguage;
 			// Resource strings are switched to English so that LongName matches English language
 			// names in headers; the UI language is restored at the end.
-			if (RentaZoResourceManager.ResLanguage != "eng")
-				RentaZoResourceManager.ResLanguage = "eng";
+			// if (RentaZoResourceManager.Instance.ResLanguage != "eng")
+			//	RentaZoResourceManager.Instance.ResLanguage = "eng";
 			for (int idx = 0; idx < header.Length; idx++)
 			{
 				fields[idx].ColumnIdx = idx;
@@ -1061,10 +1068,10 @@ namespace RentaZo.Termbase
 						if (regionBra != -1)
 							tempName = tempName.Substring(0, regionBra + 1) + '(' + tempName.Substring(regionBra + 1) + ')';
 
-						foreach (string new_l in RentaZo.Common.Application.LangInfo.Instance.Languages)
+						foreach (string new_l in LanguageData.Languages)
 						{
-							templateLangInstance.ShortName = new_l;
-							if (templateLangInstance.LongName == h || templateLangInstance.LongName == tempName)
+							string templateLangLongName = Bridarix.Utils.Language.GetLongName(new_l, "en");
+							if (templateLangLongName == h || templateLangLongName == tempName)
 							{
 								lang = new_l;
 								break;
@@ -1085,22 +1092,22 @@ namespace RentaZo.Termbase
 				}
 			}
 
-			if (userUI != RentaZoResourceManager.ResLanguage)
-				RentaZoResourceManager.ResLanguage = userUI;
+			// if (userUI != RentaZoResourceManager.Instance.ResLanguage)
+			//	RentaZoResourceManager.Instance.ResLanguage = userUI;
 		}
 
 		private string detectLanguage(string lang)
 		{
 			// determine if lang represents either an ISO or non-ISO code.
 			// user may specify the language using the short name
-			string isoLanguage = LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(lang);
+			string isoLanguage = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(lang);
 			// A code that maps from ISO is returned unchanged, while a non-ISO code is converted
 			// to its ISO form. An empty result means the name matched neither.
 			if (isoLanguage != null)
 				return lang;
 
 			// if not, user may specify language using the non-ISO.
-			string nonIsoLanguage = LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(lang);
+			string nonIsoLanguage = LanguageData.GetIsoCode3LetterFromIsoCode2Letter(lang);
 			if (nonIsoLanguage != null)
 				return nonIsoLanguage;
 

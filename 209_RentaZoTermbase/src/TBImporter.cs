@@ -173,7 +173,7 @@ namespace RentaZo.Termbase
 				switch (getTBImportTypeFromPath(fileToImport))
 				{
 					case TermbaseImportType.CSV:
-						parser = new CSVImporter(fileToImport, info);
+						parser = new GUI.Import.CSVImporter(fileToImport, info);
 						descr = TBJobInfoDescriptionProvider.GetDescription(info.Name,
 							TBJobInfoDescriptionProvider.Actions.Import,
 							TBJobInfoDescriptionProvider.FileFormats.Csv);

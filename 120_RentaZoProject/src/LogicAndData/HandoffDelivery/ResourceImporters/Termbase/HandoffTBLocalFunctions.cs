@@ -9,6 +9,7 @@ using RentaZo.Security.Model;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI.Import;
+using CSVImporter = RentaZo.Termbase.GUI.Import.CSVImporter;
 using System;
 using System.IO;
 using System.Linq;
