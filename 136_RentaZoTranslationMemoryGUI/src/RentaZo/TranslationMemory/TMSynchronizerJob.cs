@@ -139,7 +139,7 @@ namespace RentaZo.TranslationMemory
 		/// <summary>
 		/// Writes a list of entries to an entry zip (the format of 169's TMExporterToZip).
 		/// </summary>
-		private class EntryListExporterToZip : ResourceExporterToZip<TMEntry>
+		internal class EntryListExporterToZip : ResourceExporterToZip<TMEntry>
 		{
 			private readonly List<TMEntry> entries;
 			private int next;

@@ -12,16 +12,17 @@ namespace RentaZo.TranslationMemory
 	using System.Collections.Generic;
 	using System.Windows.Forms;
 	using RentaZo.Security;
+	using Bridarix.Utils.Serialization;
 
 	/// <summary>
 	/// Uploads local new and changed entries for an offline TM, then optionally downloads server
 	/// entries added since the previous download.
 	/// </summary>
-	public class TMSynchronizer : JobWithProgressFormBase
+	public partial class TMSynchronizer : JobWithProgressFormBase
 	{
 		public TMGlobalInfo TMInfo;
 		public bool DownloadChanges = true;
-		IServerTranslationMemoryManager serverTMManager;
+		OfflineBatchServer serverTMManager;
 		Guid guid;
 		List<TMEntry> newEntries, changedEntries;
 		DateTime prevDownloadDate;
@@ -35,7 +36,7 @@ namespace RentaZo.TranslationMemory
 		public static void ExecuteSynchronize (Form owner, TMGlobalInfo tmInfo, bool downloadChanges)
 		{
 			// Only offline TMs have local history to upload.
-			if (tmInfo.Type != ResourceType.LocalTM)
+			if (tmInfo.Type != ResourceType.Offline)
 				throw new ArgumentException ("The TM is not an offline TM.");
 
 			new TMSynchronizer (owner) { TMInfo = tmInfo, DownloadChanges = downloadChanges }.ExecuteWithProgressForm ();
@@ -45,8 +46,8 @@ namespace RentaZo.TranslationMemory
 
 		public override void DoJob ()
 		{
-			serverTMManager = (IServerTranslationMemoryManager) RemotingClientHelper.Instance.GetObject
-				(typeof (IServerTranslationMemoryManager), TMInfo.Url, "ServerTranslationMemoryManager");
+			serverTMManager = new OfflineBatchServer
+				(TMInfo, this);
 
 			TMHistory thisUploadHistory = TMHistoryManager.Instance.SyncronizeHistoryBegin (TMInfo,
 				out newEntries, out changedEntries, out guid, out prevDownloadDate);
@@ -76,17 +77,17 @@ namespace RentaZo.TranslationMemory
 			{
 				bool useCompactSerialization;
 
-				useCompactSerialization = ClientSessionManager.Instance.IsServerVersionMinimum (RentaZoVersions.CompactSerializationInterfaceChangeVersion, TMInfo.Url);
+				useCompactSerialization = ClientSessionManager.Instance.IsServerVersionMinimum (ServerMinVersions.EliminateBinaryFormatterPart11_4, TMInfo.Url);
 
-				TMProjectInfo proj = TranslationMemoryManager.Instance.AddAsNotProject (TMInfo);
-				LocalTM localTM = (LocalTM)proj.DataObject;
+				TranslationMemoryManager.Instance.AddAsNotProject (TMInfo);
+				TMEngineWrapper.TranslationMemory localTM = TranslationMemoryManager.Instance.GetAsNotProject (TMInfo);
 
 				// The TM must be registered as a non-project resource so its local data object can
 				// be written to; it is removed in the finally block.
-				TranslationMemoryManager.Instance.UpdateRemoteRegistrations(new Guid[] { TMInfo.Guid }, false, false);
+				ProjectTMManager.Instance.UpdateRemoteRegistrations(new Guid[] { TMInfo.Guid }, false, false);
 
-				PickListScheme pickListScheme = TranslationMemoryManager.Instance.GetMetaSchemeOfRemote(TMInfo.Url, TMInfo.OriginalGuid);
-				TranslationMemoryManager.Instance.SetMetaScheme(TMInfo, pickListScheme);
+				TMMetaScheme pickListScheme = TMFunctions.GetMetaSchemeOfRemote(TMInfo.Url, TMInfo.OriginalGuid);
+				TMFunctions.SetMetaScheme(TMInfo, pickListScheme);
 
 				DateTime newSyncDate;
 				// The server returns how many entries follow and the date to record, which is
@@ -94,12 +95,12 @@ namespace RentaZo.TranslationMemory
 				int countToDownload = serverTMManager.BeginBatchTMDownload (guid, prevDownloadDate, out newSyncDate);
 				base.JobInfo.MaxProgress = newEntries.Count + changedEntries.Count + countToDownload;
 
-				TMStorageBehavior behavior = TMStorageBehavior.CreateConfirm (TMNewPropertyBehavior.AddNew, TMNewPickListValueBehavior.AddNew, TMBadPropertyTypeBehavior.Substitute);
+				TMStorageBehavior behavior = TMStorageBehavior.CreateConfirm (TMNewPropertyBehavior.Expand, TMNewPickListValueBehavior.Expand, TMBadPropertyTypeBehavior.Ignore);
 				BuildSession newSession = null;
 
 				try
 				{
-					newSession = localTM.InternalTM.GetBuildSession ();
+					newSession = localTM.GetBuildSession ();
 					
 					using (new RemotingInvocationContext (RemotingInvocationContext.TimeOutEnum.Normal))
 					{
@@ -121,7 +122,7 @@ namespace RentaZo.TranslationMemory
 					// download failed partway.
 					serverTMManager.EndBatchTMDownload ();
 					newSession.Commit ();
-					newSession.Dispose ();
+					newSession.TryDispose ();
 					TranslationMemoryManager.Instance.RemoveAsNotProject (TMInfo);
 				}
 
@@ -136,7 +137,7 @@ namespace RentaZo.TranslationMemory
 			if (useCompactSerialization)
 			{
 				byte[] compactLoadArray = serverTMManager.BatchTMDownloadCS();
-				return ByteBuffer.CreateAndCompactLoadArray<TMEntry>(compactLoadArray, true, ByteBuffer.StoreLenInBytes.Yes, true);
+				return ByteBuffer.CreateAndCompactLoadArray<TMEntry>(compactLoadArray, true, b => new TMEntry(b));
 			}
 			else
 			{

@@ -79,6 +79,13 @@ namespace RentaZo.TranslationMemory
 			}
 		}
 
+		/// <summary>The memory opened by AddAsNotProject (169's TMSynchronizer writes the downloaded entries into it).</summary>
+		public TMEngineWrapper.TranslationMemory GetAsNotProject(TMGlobalInfo info)
+		{
+			lock (opened)
+				return opened.TryGetValue(info.Guid, out var tm) ? tm : throw new InvalidOperationException("The TM is not opened outside a project.");
+		}
+
 		/// <summary>Closes a memory opened by AddAsNotProject; any other is left alone.</summary>
 		public void RemoveAsNotProject(TMGlobalInfo info)
 		{
