@@ -52,7 +52,7 @@ namespace RentaZo.TranslationMemory
 				{
 					var exporter = new TMSynchronizerJob.EntryListExporterToZip(newEntries.Concat(changedEntries).ToList(), folder, "upload.zip");
 					exporter.DoJob();
-					ClientUploaderDownloader.UploadFile(info.Url, guid, exporter.FilePath, job.JobInfo, false);
+					keepProgress(() => ClientUploaderDownloader.UploadFile(info.Url, guid, exporter.FilePath, job.JobInfo, false));
 					runServerJob(new BeginSynchronizeOfflineParams
 					{
 						LastDownloadDate = TMHistory.GetLastDownloadDate(new TMInfo(info)),
@@ -93,7 +93,14 @@ namespace RentaZo.TranslationMemory
 						() => job.JobInfo.IsCancelled);
 				}
 				if (!job.JobInfo.IsCancelled && new FileInfo(downloadFile).Length > 0)
-					new EntryListImporterFromZip(downloadFile, job as IJobInfoProvider, downloaded).DoJob();
+				{
+					// Disposing the reader closes and deletes the downloaded file.
+					keepProgress(() =>
+					{
+						using (var reader = new EntryListImporterFromZip(downloadFile, job as IJobInfoProvider, downloaded))
+							reader.DoJob();
+					});
+				}
 				return downloaded.Count;
 			}
 
@@ -129,8 +136,26 @@ namespace RentaZo.TranslationMemory
 			private Guid runServerJob(BeginSynchronizeOfflineParams parameters, bool keepResult)
 			{
 				Guid serverJob = server.BeginSynchronizeOffline(info.OriginalGuid, parameters);
-				ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(job, info.Url, serverJob, false, !keepResult, false);
+				keepProgress(() => ClientJobExecuterForEmbedded.RegisterServerJobAndWaitForFinish(job, info.Url, serverJob, false, !keepResult, false));
 				return serverJob;
+			}
+
+			/// <summary>
+			/// The older calls were plain server calls: the synchronizer counts its progress itself, so the progress the
+			/// upload and the server job report into the job is put back afterwards (cancelling still reaches them).
+			/// </summary>
+			private void keepProgress(Action step)
+			{
+				int max = job.JobInfo.MaxProgress, current = job.JobInfo.CurrentProgress;
+				try
+				{
+					step();
+				}
+				finally
+				{
+					job.JobInfo.MaxProgress = max;
+					job.JobInfo.CurrentProgress = current;
+				}
 			}
 		}
 
