@@ -11,7 +11,9 @@ namespace RentaZo.Activator.Common
 		prgContentProvider,
 		Collector,
 		// The desktop client's product group (050's and 150's activator).
-		Client = prgRentaZo
+		Client = prgRentaZo,
+		// 227's ServiceFactoryMeat: the API's product group, a value of its own (no licence is granted for it).
+		TranslatorUser = Collector + 1
 	}
 
 	/// <summary>

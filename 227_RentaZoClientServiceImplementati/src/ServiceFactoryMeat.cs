@@ -24,6 +24,8 @@ using RentaZo.Controls;
 using RentaZo.TranslationMemory;
 using RentaZo.Common;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Activation;
+using EditionType = RentaZo.Activator.Common.Edition.EditionTypes;
 using RentaZo.TranslationEnvironment.LQA;
 using RentaZo.DocConverterFramework.FontSubstitution;
 using RentaZo.TMEngineWrapper;
@@ -44,7 +46,7 @@ namespace RentaZo.ClientService.Implementation
 		{
 			// https://stackoverflow.com/a/8025210
 			// this inits with processor architecture mismatch checks:
-			AssemblyLoader64.InitForProduct(HardWiredProduct.DesktopVersion_v4);
+			AssemblyLoader64.InitForProduct(HardWiredProduct.RentaZo);
 		}
 
 		/// <summary>
@@ -219,7 +221,7 @@ namespace RentaZo.ClientService.Implementation
 		{
 			staticInitialize();
 
-			var edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZo_Client));
+			var edition = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.RentaZoClient));
 
 			// Throws when there is no edition or the edition ranks below Translator, so no service
 			// can be created without a sufficient licence.
