@@ -17,6 +17,10 @@ namespace RentaZo.CoreStructures
         // 177's XliffImportPolicy: NORMAL is None. Declared int, so the reflection over the byte states (the XLIFF
         // status names, KnownStateValues) does not list it twice.
         public const int NORMAL = None;
+        // 082's RowStatusConverter: older split/join states of their own (a row joined from the previous one, a row
+        // both split and joined)
+        public const byte JoinedFromPrevious = 4;
+        public const byte BothSplitAndJoin = 5;
 
         /// <summary>
         /// Built by reflection from the public static byte fields of this class, so any constant
@@ -444,6 +448,9 @@ namespace RentaZo.CoreStructures
         public const int FragmentAssembledSegmentTranslationState = AssembledFromFragments;
         public const int RejectedSegmentTranslationState = Rejected;
         public const int ProofreadSegmentTranslationState = Proofread;
+        // 082's RowStatusConverter: the older Draft and Exported row states, values of their own
+        public const ushort Draft = 9000;
+        public const ushort Exported = 9100;
 
         internal static readonly IReadOnlyCollection<ushort> KnownStateValues;
 

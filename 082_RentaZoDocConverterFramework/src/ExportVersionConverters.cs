@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
-using RentaZo.DocConverterFramework.ExcelXmlIo;
+using RentaZo.DocConverterFramework.Sdk; // the Ex* structures are 148's (ExcelXmlIo is in no part)
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.DocConverterFramework {
   /// <summary>
@@ -113,6 +114,7 @@ namespace RentaZo.DocConverterFramework {
     }
   };
 
+#if EX_REPEATS_OF_148_SDK // repeat of 148's RentaZo.DocConverterFramework.Sdk.ExChangeTrackInfo (built)
   public class ExChangeTrackInfo {
     public int Start;
     public int Length;
@@ -120,7 +122,9 @@ namespace RentaZo.DocConverterFramework {
     public string Author;
     public Bridarix.Utils.TimeStamp TimeStamp;
   }
+#endif
 
+#if EX_REPEATS_OF_148_SDK // repeat of 148's RentaZo.DocConverterFramework.Sdk.ExCharFormat (built)
   /// <summary>
   /// This is the data structure that carries the character formatting information for a specific ExSegment (TuView)
   /// Important: We do not argumentation check if this char formatting intersects with tags etc.
@@ -183,6 +187,9 @@ namespace RentaZo.DocConverterFramework {
     }
   }
 
+#endif
+
+#if EX_REPEATS_OF_148_SDK // repeat of 148's RentaZo.DocConverterFramework.Sdk.ExInsertedMatch (built)
   /// <summary>
   /// Represents matches inserted by the export process in a segment
   /// </summary>
@@ -221,4 +228,5 @@ namespace RentaZo.DocConverterFramework {
       MultipleExactMatches = multipleExactMatches;
     }
   }
+#endif
 }

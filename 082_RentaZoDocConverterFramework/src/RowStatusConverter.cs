@@ -115,27 +115,27 @@ namespace RentaZo.DocConverterFramework
                     legacyStat.Note,
                     defaultCommentCreatorUser,
                     new TimeStamp(DateTime.Now.ToUniversalTime()),
-                    (byte)CoreStructures.CommentCachedStatus.Resource,
-                    CommentOrigin.Localization,
+                    (byte)CoreStructures.CommentCategory.Other,
+                    CommentOrigin.Legacy,
                     CommentAppliesTo.Row));
             }
 
             // Determine split-join-state
             if (legacyStat.TranslationState == ExTranslationState.JoinedTranslation)
-                decor.AutoSplitJoinState = RowDecorationImpl.AutoSplitJoinStateSplitNext;
+                decor.AutoSplitJoinState = AutoSplitJoinStates.AutoJoined;
             else if (legacyStat.TranslationState == ExTranslationState.JoinedWithPrevious)
-                decor.AutoSplitJoinState = RowDecorationImpl.AutoSplitJoinStateJoinedFromPrevious;
+                decor.AutoSplitJoinState = AutoSplitJoinStates.JoinedFromPrevious;
             else if (legacyStat.TranslationState == ExTranslationState.BothSplitAndJoin)
-                decor.AutoSplitJoinState = RowDecorationImpl.AutoSplitJoinStateBothSplitJoin;
+                decor.AutoSplitJoinState = AutoSplitJoinStates.BothSplitAndJoin;
             else
-                decor.AutoSplitJoinState = RowDecorationImpl.AutoSplitJoinStateNotSplitJoin;
+                decor.AutoSplitJoinState = AutoSplitJoinStates.None;
 
             // No-split-no-join
             if (legacySourceSeg.NoSplitJoinMQ)
             {
                 // The reason text is empty and its kind is Auto, because the legacy flag carries
                 // no reason.
-                decor.AddNoSplitJoinReason(new NoSplitJoinReason("", NoSplitJoinReason.Kind.Auto));
+                decor.AddNoSplitJoinReason(new NoSplitJoinReason("", NoSplitJoinReason.Kind.SplitJoin));
             }
 
             // Last modified
@@ -151,7 +151,7 @@ namespace RentaZo.DocConverterFramework
             if (legacyStat.MatchRate > 0)
             {
                 decor.InsertedMatch = new CoreStructures.InsertedMatch(
-                    (byte)segmentcopier.SCOPY_MATCH_INSERTER_RULES.SCOPY_MIR_UNINITIALIZED,
+                    CoreStructures.InsertedMatch.MatchTypeFuzzy,
                     null,
                     null,
                     null,
@@ -174,7 +174,7 @@ namespace RentaZo.DocConverterFramework
             // Translator confirm
             if (!String.IsNullOrEmpty(legacyStat.TranslatorCommitUserName))
             {
-                decor.SetUserCommitInfo(new UserConfirmInfo(UserConfirmInfo.UserRoleType.Translator,
+                decor.SetUserCommitInfo(new UserConfirmInfo(DocumentAssignmentRoles.Translator,
                     legacyStat.TranslatorCommitUserName, 
                     new TimeStamp(legacyStat.TranslatorCommitTimestamp), 0, 0),
                     false);
@@ -182,7 +182,7 @@ namespace RentaZo.DocConverterFramework
             // Rev1 confirm
             if (!String.IsNullOrEmpty(legacyStat.Reviewer1CommitUserName))
             {
-                decor.SetUserCommitInfo(new UserConfirmInfo(UserConfirmInfo.UserRoleType.Translator,
+                decor.SetUserCommitInfo(new UserConfirmInfo(DocumentAssignmentRoles.Translator,
                     legacyStat.Reviewer1CommitUserName,
                     new TimeStamp(legacyStat.Reviewer1CommitTimestamp), 0, 0),
                     false);
@@ -190,7 +190,7 @@ namespace RentaZo.DocConverterFramework
             // Rev2 confirm
             if (!String.IsNullOrEmpty(legacyStat.Reviewer2CommitUserName))
             {
-                decor.SetUserCommitInfo(new UserConfirmInfo(UserConfirmInfo.UserRoleType.Translator,
+                decor.SetUserCommitInfo(new UserConfirmInfo(DocumentAssignmentRoles.Translator,
                     legacyStat.Reviewer2CommitUserName,
                     new TimeStamp(legacyStat.Reviewer2CommitTimestamp), 0, 0),
                     false);
@@ -199,7 +199,7 @@ namespace RentaZo.DocConverterFramework
             // Translation state - need some good guess here - the logic might change later depending on what we need in star
             if (legacyStat.ProofRead)
             {
-                decor.TranslationState = RowDecorationImpl.TranslationStateApproved;
+                decor.TranslationState = TranslationStates.Proofread;
             }
             else if (legacyStat.TranslationState == ExTranslationState.JoinedTranslation
                 || legacyStat.TranslationState == ExTranslationState.JoinedWithPrevious
@@ -207,34 +207,34 @@ namespace RentaZo.DocConverterFramework
             {
                 // Joined and split rows are always made editable, whatever finer state they had,
                 // so the switch below never sees these three values.
-                decor.TranslationState = RowDecorationImpl.TranslationStateEditable;
+                decor.TranslationState = TranslationStates.PartiallyEdited;
             }
             else
             {
                 switch (legacyStat.TranslationState)
                 {
-                    case ExTranslationState.Blank:
-                        decor.TranslationState = RowDecorationImpl.TranslationStateNotStarted;
+                    case ExTranslationState.NotStarted:
+                        decor.TranslationState = TranslationStates.NotStarted;
                         break;
-                    case ExTranslationState.ConfirmedFinal:
-                        decor.TranslationState = RowDecorationImpl.TranslationStateConfirmed;
+                    case ExTranslationState.ManuallyConfirmed:
+                        decor.TranslationState = TranslationStates.ManuallyConfirmed;
                         break;
                     case ExTranslationState.Draft:
-                        decor.TranslationState = RowDecorationImpl.TranslationStateDraft;
+                        decor.TranslationState = TranslationStates.Draft;
                         break;
                     case ExTranslationState.Exported:
-                        decor.TranslationState = RowDecorationImpl.TranslationStateExported;
+                        decor.TranslationState = TranslationStates.Exported;
                         break;
-                    case ExTranslationState.Edited:
-                        decor.TranslationState = RowDecorationImpl.TranslationStateEditable;
+                    case ExTranslationState.PartiallyEdited:
+                        decor.TranslationState = TranslationStates.PartiallyEdited;
                         break;
-                    case ExTranslationState.Reviewed:
-                        decor.TranslationState = RowDecorationImpl.TranslationStateReviewed;
+                    case ExTranslationState.Reviewer1Confirmed:
+                        decor.TranslationState = TranslationStates.Reviewer1Confirmed;
                         break;
                     default:
                         // Any other or unknown legacy state falls back to editable rather than
                         // failing.
-                        decor.TranslationState = RowDecorationImpl.TranslationStateEditable;
+                        decor.TranslationState = TranslationStates.PartiallyEdited;
                         break;
                 }
             }

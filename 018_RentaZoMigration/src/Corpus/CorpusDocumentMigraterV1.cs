@@ -244,13 +244,11 @@ namespace RentaZo.Migration.Corpus
         {
             for (int j = 0; j < segs.Length; ++j)
             {
-#if EXPORT_VERSION_CONVERTERS // 082's ExSegmentCollectionToRowAdapter (src/ExportVersionConverters.cs) is left out there
                 Segment newSeg = ExSegmentCollectionToRowAdapter.FixSegmentTranslatableAttributeRowIds(segs[j], j, rowGuids);
                 if (newSeg != null)
                 {
                     segs[j] = newSeg;
                 }
-#endif
             }
         }
 

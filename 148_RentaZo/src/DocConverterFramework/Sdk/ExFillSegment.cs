@@ -109,6 +109,9 @@ namespace RentaZo.DocConverterFramework.Sdk
         Reserved, ProofreadByPM, Translated,
         // 075's StarTransit filter: Transit states 6000 (finalized by segmentation), an empty segment,
         // and source-side states that export as 6000
-        FinalizedBySegmentation, Empty, SourceForReference, SourceUpdatedScoured
+        FinalizedBySegmentation, Empty, SourceForReference, SourceUpdatedScoured,
+        // 082's RowStatusConverter: older row states with no current value (joined with the next row, joined with the
+        // previous one, both split and joined, draft, exported)
+        JoinedTranslation, JoinedWithPrevious, BothSplitAndJoin, Draft, Exported
     }
 }
