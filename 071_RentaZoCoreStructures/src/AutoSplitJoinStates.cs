@@ -18,9 +18,9 @@ namespace RentaZo.CoreStructures
         // status names, KnownStateValues) does not list it twice.
         public const int NORMAL = None;
         // 082's RowStatusConverter: older split/join states of their own (a row joined from the previous one, a row
-        // both split and joined)
-        public const byte JoinedFromPrevious = 4;
-        public const byte BothSplitAndJoin = 5;
+        // both split and joined); declared int, as NORMAL, so the reflection over the byte states does not list them
+        public const int JoinedFromPrevious = 4;
+        public const int BothSplitAndJoin = 5;
 
         /// <summary>
         /// Built by reflection from the public static byte fields of this class, so any constant
@@ -448,9 +448,10 @@ namespace RentaZo.CoreStructures
         public const int FragmentAssembledSegmentTranslationState = AssembledFromFragments;
         public const int RejectedSegmentTranslationState = Rejected;
         public const int ProofreadSegmentTranslationState = Proofread;
-        // 082's RowStatusConverter: the older Draft and Exported row states, values of their own
-        public const ushort Draft = 9000;
-        public const ushort Exported = 9100;
+        // 082's RowStatusConverter: the older Draft and Exported row states, values of their own; declared int, so the
+        // reflection over the ushort states (state names, KnownStateValues) does not list them
+        public const int Draft = 9000;
+        public const int Exported = 9100;
 
         internal static readonly IReadOnlyCollection<ushort> KnownStateValues;
 
