@@ -72,27 +72,8 @@ namespace RentaZo.ReferenceDocuments.Alignment
 
 			string langCode = (source ? this.languagePair.Source : this.languagePair.Target).LangCode;
 			string otherLangCode = (source ? this.languagePair.Target : this.languagePair.Source).LangCode;
-			var targets = new List<string> { otherLangCode };
-			this.importTask = new ImportTask(langCode,
-				new ImportOptions(filepath, (this.workingFileName ?? Path.GetFileNameWithoutExtension(filepath)) + Path.GetExtension(filepath), targets, targets),
-				new TranslationDocImportOptions(new DocumentMatchForReimport[0], targets));
-			DocumentConverterConfigurationBase config = this.documentConverter.Configuration ?? this.documentConverter.GetDefaultConfiguration(filepath, null);
-			if (config != null)
-			{
-				this.importTask.ImportOptions.SetImportConfigAndMetaData(config, new ImportMetaData(MetaDataType.None), true);
-				this.importTask.FilterName = this.importTask.ImportOptions.ImportConfig.ConverterName;
-			}
-
-			ImportTask[] tasks;
-			using (var examiner = new BasicImportExaminer<IGuiContext>(new[] { this.importTask }))
-			{
-				examiner.DoJob();
-				using (var after = new BasicImportExaminerAfterConfigurations<IGuiContext>(examiner.ImportTasks))
-				{
-					after.DoJob();
-					tasks = after.ImportTasks;
-				}
-			}
+			this.importTask = FileImportTask.Create(this.documentConverter, filepath, this.workingFileName, langCode, otherLangCode);
+			ImportTask[] tasks = FileImportTask.Examine(this.importTask);
 			if (this.progress.Cancelled)
 			{
 				return false;
@@ -134,13 +115,6 @@ namespace RentaZo.ReferenceDocuments.Alignment
 				this.importTask = null;
 			}
 			this.documentConverter = null;
-		}
-
-		/// <summary>The progress the import worker runs with: it tells the worker when the user cancelled.</summary>
-		private class CancellableProgressContext : EmptyProgressContext, IProgressContext
-		{
-			internal volatile bool Cancelled;
-			public new bool IsCancelled => this.Cancelled;
 		}
 
 		/// <summary>The pair's segmentation with the target language's rules (the import worker asks for the source's).</summary>

@@ -6,6 +6,7 @@ using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Common.Job;
 using RentaZo.TranslationEnvironment;
+using RentaZo.ReferenceDocuments.Alignment;
 using ImportMetaData = RentaZo.DocConverterFramework.Sdk.ImportMetaData;
 using MetaDataType = RentaZo.DocConverterFramework.Sdk.MetaDataType;
 
@@ -83,27 +84,7 @@ namespace RentaZo.Project
 				throw new InvalidOperationException("The document type is not supported.");
 			}
 
-			var targets = new List<string> { this.languagePair.Target.LangCode };
-			var task = new ImportTask(this.languagePair.Source.LangCode,
-				new ImportOptions(fileName, (this.documentName ?? Path.GetFileNameWithoutExtension(fileName)) + Path.GetExtension(fileName), targets, targets),
-				new TranslationDocImportOptions(new DocumentMatchForReimport[0], targets));
-			DocumentConverterConfigurationBase config = this.documentConverter.Configuration ?? this.documentConverter.GetDefaultConfiguration(fileName, null);
-			if (config != null)
-			{
-				task.ImportOptions.SetImportConfigAndMetaData(config, new ImportMetaData(MetaDataType.None), true);
-				task.FilterName = task.ImportOptions.ImportConfig.ConverterName;
-			}
-
-			ImportTask[] tasks;
-			using (var examiner = new BasicImportExaminer<IGuiContext>(new[] { task }))
-			{
-				examiner.DoJob();
-				using (var after = new BasicImportExaminerAfterConfigurations<IGuiContext>(examiner.ImportTasks))
-				{
-					after.DoJob();
-					tasks = after.ImportTasks;
-				}
-			}
+			ImportTask[] tasks = FileImportTask.Examine(FileImportTask.Create(this.documentConverter, fileName, this.documentName, this.languagePair.Source.LangCode, this.languagePair.Target.LangCode));
 			if (this.progress.Cancelled || tasks.Length == 0)
 			{
 				return false;
@@ -139,13 +120,6 @@ namespace RentaZo.Project
 				this.ImportTask = null;
 			}
 			this.documentConverter = null;
-		}
-
-		/// <summary>The progress the import worker runs with: it tells the worker when the user cancelled.</summary>
-		private class CancellableProgressContext : EmptyProgressContext, IProgressContext
-		{
-			internal volatile bool Cancelled;
-			public new bool IsCancelled => this.Cancelled;
 		}
 	}
 }
