@@ -2,7 +2,7 @@ using System;
 using RentaZo.Activator.Common;
 using RentaZo.Activator;
 using Microsoft.Win32;
-using RentaZo.CommonResources;
+using Bridarix.Utils;
 
 namespace RentaZo.LicenseChecker
 {
@@ -107,7 +107,7 @@ namespace RentaZo.LicenseChecker
             if (version.IsPointVersionLessThan(new RentaZoVersion(7, 8, 0)))
                 return fallbackVersionName;
 
-            RegistryKey key = RegistryHelper.OpenBridarixSubKey();
+            RegistryKey key = RegistryHelper.OpenSoftwareBridarix();
 
             // The value name is built from the major and minor digits, so 8.1 reads the value
             // ending in 81. A missing value falls back to the generated name.

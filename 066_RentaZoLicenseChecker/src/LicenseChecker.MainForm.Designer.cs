@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using RentaZo.Activator;
 using RentaZo.Activator.Common;
 using Microsoft.Win32;
-using RentaZo.CommonResources;
 
 
 namespace RentaZo.LicenseChecker

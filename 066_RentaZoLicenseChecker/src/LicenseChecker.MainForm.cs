@@ -6,7 +6,6 @@ using RentaZo.Activator;
 using RentaZo.Activator.Common;
 using System.Diagnostics;
 using Microsoft.Win32;
-using RentaZo.CommonResources;
 using System.Threading.Tasks;
 
 
