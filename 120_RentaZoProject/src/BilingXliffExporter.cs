@@ -1,12 +1,15 @@
 using System.Collections.Generic;
 using RentaZo.Common.Interfaces;
-using RentaZo.Translation.Exchange;
-using RentaZo.DocConverters.XLIFF.BilingXliff;
 using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.Common;
 using RentaZo.Translation;
 using RentaZo.DocConverterFramework;
-using RentaZo.DocConverters.XLIFF;
+using RentaZo.TranslationEnvironment;
+// The older document records: a project document's record is ProjectTranslationDocumentInfo (as in TranslationDocExportController).
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+// 177's older policy (TranslationDocXliffExportPolicy, out) and 193's older multi-document exporter are pointed at the
+// current ones: 177's XliffExportPolicy over the document's rows and 183's BilingualXliffExporter, one document a file.
+using TranslationDocXliffExportPolicy = RentaZo.Translation.XliffExportPolicy;
 
 namespace RentaZo.Project
 {
@@ -23,21 +26,19 @@ namespace RentaZo.Project
         internal static void ExportDocumentBilingualXliff(List<DocumentInfo> tdocs, string targetPath, string workingDir, 
             BiLingualExportOption bilingExportOption, ProgressForm progressForm, long[] fileMaxProgresses)
         {
+            // The current exporter writes one document a file (as the built TranslationDocExportController does).
+            if (tdocs.Count != 1)
+                throw new System.NotSupportedException("Several documents cannot be exported into one bilingual XLIFF file.");
+
             TranslationDocXliffExportPolicy translationDocExportPolicy;
 
-            translationDocExportPolicy = new TranslationDocXliffExportPolicy();
+            translationDocExportPolicy = createExportPolicy(tdocs[0], workingDir);
             // A new export policy and exporter are created on every call, so no state is shared
             // between exports.
-            RentaZo.DocConverters.XLIFF.BilingXliff.BilingXliffExporter de = new RentaZo.DocConverters.XLIFF.BilingXliff.BilingXliffExporter(translationDocExportPolicy);
-
-            List<IDocumentInfo> dil = new List<IDocumentInfo>();
-            foreach (DocumentInfo doc in tdocs)
+            using (BilingualXliffExporter de = new BilingualXliffExporter(targetPath, translationDocExportPolicy, createExportOptions(bilingExportOption)))
             {
-                dil.Add(doc);
+                de.Export();
             }
-
-            de.ExportDocumentBilingualXliff(dil, targetPath, workingDir, bilingExportOption, 
-                progressForm, fileMaxProgresses);
 
         }
 
@@ -45,21 +46,47 @@ namespace RentaZo.Project
         /// Package variant: writes the bilingual XLIFF entries into the open zip stream instead of
         /// a folder. The stream stays owned by the caller and is not closed here.
         /// </summary>
-        public static void ExportDocumentBilingualXliff(ZipOutputStream packageZip, RentaZo.Translation.DocumentInfo[] documentInfo, string workingDir, 
+        public static void ExportDocumentBilingualXliff(ZipOutputStream packageZip, DocumentInfo[] documentInfo, string workingDir, 
             BiLingualExportOption biLingualExportOption)
         {
+            // The current exporter writes one document into the entry the caller opened.
+            if (documentInfo.Length != 1)
+                throw new System.NotSupportedException("Several documents cannot be exported into one bilingual XLIFF entry.");
+
             TranslationDocXliffExportPolicy translationDocExportPolicy;
 
-            translationDocExportPolicy = new TranslationDocXliffExportPolicy();
-            BilingXliffExporter exporter = new BilingXliffExporter(translationDocExportPolicy);
-
-            List<IDocumentInfo> list = new List<IDocumentInfo>();
-            foreach (DocumentInfo doc in documentInfo)
+            translationDocExportPolicy = createExportPolicy(documentInfo[0], workingDir);
+            // The package stream stays open for the caller's next entries.
+            using (BilingualXliffExporter exporter = new BilingualXliffExporter(new Bridarix.Utils.NonClosingStream(packageZip), translationDocExportPolicy,
+                createExportOptions(biLingualExportOption)))
             {
-                list.Add(doc);
+                exporter.Export();
             }
+        }
 
-            exporter.ExportDocumentBilingualXliff(packageZip, list, workingDir, biLingualExportOption);
+        /// <summary>
+        /// The policy reads the document (open in its record) and finds its preview and skeleton in the document's own
+        /// folders of its project (the older working directory held them beside the document's working files; it is
+        /// used when the document has no project environment).
+        /// </summary>
+        private static TranslationDocXliffExportPolicy createExportPolicy(DocumentInfo docInfo, string workingDir)
+        {
+            TranslationDocument document = docInfo.Document;
+            string projectDirectory = document.Environment != null ? document.Environment.ProjectDirectory : workingDir;
+            return new TranslationDocXliffExportPolicy(document.AsReadonlyDocument(), document.SourceLangCode,
+                docInfo.DocumentInfo.GetPreviewDirectoryPath(projectDirectory),
+                docInfo.DocumentInfo.GetDocumentStorageDirectoryPath(projectDirectory),
+                null, null, RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion());
+        }
+
+        private static BilingualXliffExportOptions createExportOptions(BiLingualExportOption bilingExportOption)
+        {
+            return new BilingualXliffExportOptions
+            {
+                Compressed = bilingExportOption.BilingualXLIFFSaveAsCompressed,
+                IncludeSkeleton = bilingExportOption.BilingualXLIFFIncludeSkeleton,
+                IncludePreview = bilingExportOption.BilingualXLIFFIncludePreview
+            };
         }
     }
 
