@@ -4,9 +4,9 @@ using RentaZo.TranslationMemory.Common;
 namespace RentaZo.Alignment
 {
     /// <summary>
-    /// Plain-text search in one segment for the alignment screen's find (AlignmentControl.findNext), in no part:
+    /// Plain-text search in one segment for the find of the alignment screen (225's AlignmentControl.findNext) and of the TM direct edit screen (241's TMDirectEditControl.findNext), in no part:
     /// written from its calls. It hands over to the program's segment searcher (TheSegmentSearcherFactory) for the
-    /// document's language pair on the older segments' plain text and reports a hit as the older SearchResult (character start and length).
+    /// document's language pair on a segment of the current model (the older segments by their plain text) and reports a hit as the older SearchResult (character start and length).
     /// </summary>
     public class SegmentSearcher
     {
@@ -23,7 +23,15 @@ namespace RentaZo.Alignment
             if (segment == null || segment.Text == null)
                 return null;
             // The older segment's plain text, searched as a segment of the current model.
-            SegmentSearchPlainTextResult found = searcher.FindTextInSegment(SegmentBuilder.CreateFromString(segment.Text), text, searchSettings.StartPosition,
+            return FindTextInSegment(SegmentBuilder.CreateFromString(segment.Text), text, searchSettings, searchInSource);
+        }
+
+        /// <summary>The same search in a segment of the current model (a memory entry's segment: 241's TM direct edit screen).</summary>
+        public SearchResult FindTextInSegment(Segment segment, string text, SearchSettings searchSettings, bool searchInSource)
+        {
+            if (segment == null)
+                return null;
+            SegmentSearchPlainTextResult found = searcher.FindTextInSegment(segment, text, searchSettings.StartPosition,
                 searchSettings.CaseSensitive, searchSettings.OnlyWholeWords, searchInSource);
             if (found.IsNotFound)
                 return null;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Text;
+using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Collections.Specialized;
@@ -18,6 +19,11 @@ using RentaZo.TranslationMemory;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
 using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
+using SegmentSearcher = RentaZo.Alignment.SegmentSearcher;
+using Language = RentaZo.Languages.Language;
+using TMCompositException = RentaZo.Common.Application.TMIdentifiedException;
+using TMImporter = RentaZo.TranslationMemory.GUI.Import.TMImportExecuter;
+using WindowManager = RentaZo.ApplicationFramework.MainWindowManager;
 
 namespace RentaZo.TMDirectEdit 
 {
@@ -30,7 +36,7 @@ namespace RentaZo.TMDirectEdit
     #region Data
 
 		private ITMDirectEditHandler tmDirectEditHandler = null;
-    private TMSegmentSearcher segmentSearcher = null;
+    private SegmentSearcher segmentSearcher = null;
     public TranslationMemoryManager TranslationMemoryManager;
     private int preferredWindowSize;
 
@@ -552,7 +558,7 @@ namespace RentaZo.TMDirectEdit
         throw new ApplicationException("The direct edit handler has not been set.");
       }
 
-      segmentSearcher = new TMSegmentSearcher(Document.TMGLobalInfo.LanguagePair.Source.ShortName, Document.TMGLobalInfo.LanguagePair.Target.ShortName);
+      segmentSearcher = new SegmentSearcher(Document.TMGLobalInfo.LanguagePair.Source.LangCode, Document.TMGLobalInfo.LanguagePair.Target.LangCode);
 
       createWindow();
     }
@@ -597,51 +603,51 @@ namespace RentaZo.TMDirectEdit
     {
       //File Menu
       commandBindingTable["TMNew"] = 
-        new CommandBinding("TMNew", new CommandBinding.CommandHandler(OnNew));
+        new CommandBinding("TMNew", new CommandBinding.CommandHandler(handled(OnNew)));
       commandBindingTable["TMDelete"] = 
-        new CommandBinding("TMDelete", new CommandBinding.CommandHandler(OnDelete));
+        new CommandBinding("TMDelete", new CommandBinding.CommandHandler(handled(OnDelete)));
       commandBindingTable["TMCommit"] = 
-        new CommandBinding("TMCommit", new CommandBinding.CommandHandler(OnCommit));
+        new CommandBinding("TMCommit", new CommandBinding.CommandHandler(handled(OnCommit)));
       //Edit Menu
       commandBindingTable["Cut"] = 
-        new CommandBinding("Cut", new CommandBinding.CommandHandler(OnCut));
+        new CommandBinding("Cut", new CommandBinding.CommandHandler(handled(OnCut)));
       commandBindingTable["Copy"] = 
-        new CommandBinding("Copy", new CommandBinding.CommandHandler(OnCopy));
+        new CommandBinding("Copy", new CommandBinding.CommandHandler(handled(OnCopy)));
       commandBindingTable["Paste"] = 
-        new CommandBinding("Paste", new CommandBinding.CommandHandler(OnPaste));
+        new CommandBinding("Paste", new CommandBinding.CommandHandler(handled(OnPaste)));
       //Format
       commandBindingTable["Bold"] = 
-        new CommandBinding("Bold", new CommandBinding.CommandHandler(this.OnBold));
+        new CommandBinding("Bold", new CommandBinding.CommandHandler(handled(this.OnBold)));
       commandBindingTable["Italic"] = 
-        new CommandBinding("Italic", new CommandBinding.CommandHandler(this.OnItalic));
+        new CommandBinding("Italic", new CommandBinding.CommandHandler(handled(this.OnItalic)));
       commandBindingTable["Underline"] = 
-        new CommandBinding("Underline", new CommandBinding.CommandHandler(this.OnUnderline));
+        new CommandBinding("Underline", new CommandBinding.CommandHandler(handled(this.OnUnderline)));
       commandBindingTable["InsertNextFormatTag"] =
-        new CommandBinding("InsertNextFormatTag", new CommandBinding.CommandHandler(this.OnInsertNextFormatTag));
+        new CommandBinding("InsertNextFormatTag", new CommandBinding.CommandHandler(handled(this.OnInsertNextFormatTag)));
       commandBindingTable["InsertAllFormatTag"] =
-        new CommandBinding("InsertAllFormatTag", new CommandBinding.CommandHandler(this.OnInsertAllFormatTags));
+        new CommandBinding("InsertAllFormatTag", new CommandBinding.CommandHandler(handled(this.OnInsertAllFormatTags)));
       commandBindingTable["CopySelectionToTarget"] =
-        new CommandBinding("CopySelectionToTarget", new CommandBinding.CommandHandler(this.OnCopySelectionToTarget));
+        new CommandBinding("CopySelectionToTarget", new CommandBinding.CommandHandler(handled(this.OnCopySelectionToTarget)));
       commandBindingTable["CopySourceToTarget"] =
-        new CommandBinding("CopySourceToTarget", new CommandBinding.CommandHandler(this.OnCopySourceToTarget));
+        new CommandBinding("CopySourceToTarget", new CommandBinding.CommandHandler(handled(this.OnCopySourceToTarget)));
       //Actions
       commandBindingTable["TMImport"] = 
-        new CommandBinding("TMImport", new CommandBinding.CommandHandler(OnImport));
+        new CommandBinding("TMImport", new CommandBinding.CommandHandler(handled(OnImport)));
       commandBindingTable["TMExport"] = 
-        new CommandBinding("TMExport", new CommandBinding.CommandHandler(OnExport));
+        new CommandBinding("TMExport", new CommandBinding.CommandHandler(handled(OnExport)));
       commandBindingTable["TMProperties"] = 
-        new CommandBinding("TMProperties", new CommandBinding.CommandHandler(OnProperties));
+        new CommandBinding("TMProperties", new CommandBinding.CommandHandler(handled(OnProperties)));
       //Misc: menu commands for non-editor docs that we have to handle here too...
-      addCommandBindingWithHandler("ExportActiveDocument", new CommandBinding.CommandHandler(OnDummy));
-      addCommandBindingWithHandler("ExportActiveDocAsText", new CommandBinding.CommandHandler(OnDummy));
+      addCommandBindingWithHandler("ExportActiveDocument", new CommandBinding.CommandHandler(handled(OnDummy)));
+      addCommandBindingWithHandler("ExportActiveDocAsText", new CommandBinding.CommandHandler(handled(OnDummy)));
       //Not supported menu commands
-      addCommandBindingWithHandler("PinEditedSegmentToTheMiddle", new CommandBinding.CommandHandler(OnDummy));
+      addCommandBindingWithHandler("PinEditedSegmentToTheMiddle", new CommandBinding.CommandHandler(handled(OnDummy)));
 
-      addCommandBindingWithDefaultHandler(RentaZo.Common.AppCommands.Concordance);
-      addCommandBindingWithDefaultHandler(RentaZo.Common.AppCommands.AddTerm);
-      addCommandBindingWithDefaultHandler(RentaZo.Common.AppCommands.QuickAddTerm);
+      addCommandBindingWithDefaultHandler(RentaZo.ApplicationFramework.AppCommands.Concordance);
+      addCommandBindingWithDefaultHandler(RentaZo.ApplicationFramework.AppCommands.AddTerm);
+      addCommandBindingWithDefaultHandler(RentaZo.ApplicationFramework.AppCommands.QuickAddTerm);
       // Quick add term stays disabled in this document.
-      commandBindingTable[RentaZo.Common.AppCommands.QuickAddTerm].IsEnabled = false;
+      commandBindingTable[RentaZo.ApplicationFramework.AppCommands.QuickAddTerm].IsEnabled = false;
     }
 
     /// <summary>
@@ -745,7 +751,7 @@ namespace RentaZo.TMDirectEdit
       bool turnon = !commandBindingTable["Bold"].IsChecked;
       commandBindingTable["Bold"].IsChecked = turnon;
 
-      UpdateStyleInCurrentControl(CharFormatType.BOLD, turnon);
+      UpdateStyleInCurrentControl(CharFormatType.Bold, turnon);
     }
 
     protected void OnItalic() 
@@ -758,7 +764,7 @@ namespace RentaZo.TMDirectEdit
       bool turnon = !commandBindingTable["Italic"].IsChecked;
       commandBindingTable["Italic"].IsChecked = turnon;
       
-      UpdateStyleInCurrentControl(CharFormatType.ITALIC, turnon);
+      UpdateStyleInCurrentControl(CharFormatType.Italic, turnon);
     }
 
     protected void OnUnderline() 
@@ -770,7 +776,7 @@ namespace RentaZo.TMDirectEdit
       bool turnon = !commandBindingTable["Underline"].IsChecked;
       commandBindingTable["Underline"].IsChecked = turnon;
 
-      UpdateStyleInCurrentControl(CharFormatType.UNDERLINE, turnon);
+      UpdateStyleInCurrentControl(CharFormatType.Underline, turnon);
     }
 
     protected void OnInsertNextFormatTag() 
@@ -883,9 +889,9 @@ namespace RentaZo.TMDirectEdit
       activertb.SelectionLength=origSelectionLength;
       activertb.SelectionCharOffset = origCharOffset;
       
-      UpdateStyleInCurrentControl(CharFormatType.BOLD, isOnBold);
-      UpdateStyleInCurrentControl(CharFormatType.ITALIC, isOnItalic);
-      UpdateStyleInCurrentControl(CharFormatType.UNDERLINE, isOnUnderline);
+      UpdateStyleInCurrentControl(CharFormatType.Bold, isOnBold);
+      UpdateStyleInCurrentControl(CharFormatType.Italic, isOnItalic);
+      UpdateStyleInCurrentControl(CharFormatType.Underline, isOnUnderline);
     }
 
     /// <param name="mergeFormat">merge "current" with selected format</param>
@@ -904,15 +910,15 @@ namespace RentaZo.TMDirectEdit
       if (rtbSelectionLength == 0) 
       {
         FontStyle fstyle = FontStyle.Regular;
-        if (mergeFormat == CharFormatType.BOLD) 
+        if (mergeFormat == CharFormatType.Bold) 
         {
           fstyle = FontStyle.Bold;
         } 
-        if (mergeFormat == CharFormatType.ITALIC) 
+        if (mergeFormat == CharFormatType.Italic) 
         {
           fstyle = FontStyle.Italic;
         } 
-        if (mergeFormat == CharFormatType.UNDERLINE) 
+        if (mergeFormat == CharFormatType.Underline) 
         {
           fstyle = FontStyle.Underline;
         } 
@@ -1124,8 +1130,8 @@ namespace RentaZo.TMDirectEdit
 
       TranslationSegmentStatus tss = new TranslationSegmentStatus();
       Language lang = source ? Document.TMGLobalInfo.LanguagePair.Source : Document.TMGLobalInfo.LanguagePair.Target;
-      bool isRtl = LangInfo.Instance.RTLLanguages.Contains(lang.ShortName);
-      bool isCJK = LangInfo.Instance.CCJKLanguages.Contains(lang.ShortName);
+      bool isRtl = RentaZo.Languages.LanguageData.IsRTL(lang);
+      bool isCJK = RentaZo.Languages.LanguageData.IsCCJK(lang);
       rtb.Rtf = RichTextAdapter.Segment2RTF(seg, tss, isRtl, isCJK, lang , false, true, false);
     }
     #endregion
@@ -1148,7 +1154,7 @@ namespace RentaZo.TMDirectEdit
       }
 
       TranslationMemoryManager curTranslationMemoryManager = TranslationMemoryManager;
-      TMImporter.Import(this.ParentForm, curTMGInfo, curTranslationMemoryManager, TMImporter.TMImportType.TMIMPORTTYPE_OVERWRITE); 
+      TMImporter.Import(this.ParentForm, curTMGInfo, RentaZo.TranslationMemory.Import.TMImportSourceFormat.Any, true, false); 
 
       this.connect();
 
@@ -1253,7 +1259,7 @@ namespace RentaZo.TMDirectEdit
       // passes the sort and filter so the exporter opens its own window, and then reconnects.
       if (Document.TMGLobalInfo.IsLocal())
       {
-        TMXExporter.Export(this.ParentForm, curTMGInfo, curTranslationMemoryManager, Document.TMDirectEditHandler.QueryWindow);
+        TMXExporter.ExportTMX(this.ParentForm, curTMGInfo, Document.TMDirectEditHandler.QueryWindow, true);
       }
       else
       {
@@ -1261,7 +1267,7 @@ namespace RentaZo.TMDirectEdit
         QueryWindowSortOrder QWSortOrder = Document.SortOrder;
         QueryFilter QF = Document.QueryFilter;
         release();
-        TMXExporter.Export(this.ParentForm, curTMGInfo, curTranslationMemoryManager, null, preferredWindowSize, QWSortDim, QWSortOrder, QF );
+        TMXExporter.ExportTMX(this.ParentForm, curTMGInfo, null, true, preferredWindowSize, QWSortDim, QWSortOrder, QF );
 
         connect();
         
@@ -1275,18 +1281,18 @@ namespace RentaZo.TMDirectEdit
     #region TM properties methods
     protected void OnProperties()
     {
-      TMGlobalInfo curTMGInfo = RentaZo.TMEngineWrapper.TranslationMemory.GetInfo(Document.TMGLobalInfo.Directory);
+      TMGlobalInfo curTMGInfo = TMFunctions.Registry.GetInfo(Document.TMGLobalInfo.Guid, true);
 
       // Only local memories can be edited here. Other types only get a message naming their type.
-      if(curTMGInfo.TMType == TMType.LOCAL)
+      if(curTMGInfo.TMType == TMType.Local)
       {
-        TMCreateForm TMCreateForm = new TMCreateForm();
+        TMCreateForm TMCreateForm = new TMCreateForm(TMCreateFormType.Properties, true);
         StringCollection currentLanguages = new StringCollection();
-        currentLanguages.Add(curTMGInfo.LanguagePair.Source.ShortName);
-        currentLanguages.Add(curTMGInfo.LanguagePair.Target.ShortName);
+        currentLanguages.Add(curTMGInfo.LanguagePair.Source.LangCode);
+        currentLanguages.Add(curTMGInfo.LanguagePair.Target.LangCode);
         
-        TMCreateForm.SourceLanguages = currentLanguages;
-        TMCreateForm.TargetLanguages = currentLanguages;
+        TMCreateForm.SourceLanguages = currentLanguages.Cast<string>().ToArray();
+        TMCreateForm.TargetLanguages = currentLanguages.Cast<string>().ToArray();
        
         TMCreateForm.LanguagePair = curTMGInfo.LanguagePair;
         TMCreateForm.AuthorInfo = curTMGInfo.AuthorInfo;      
@@ -1295,12 +1301,16 @@ namespace RentaZo.TMDirectEdit
         TMCreateForm.DefaultSubject = curTMGInfo.DefaultSubject;
         TMCreateForm.Description = curTMGInfo.Description;
         TMCreateForm.Directory = curTMGInfo.Directory;
-        TMCreateForm.Name = curTMGInfo.Name;
-        TMCreateForm.AllowForMultipleTranslations = curTMGInfo.MultipleTranslationSetting.AllowForMultipleTranslation;
+        TMCreateForm.TMName = curTMGInfo.Name;
+        TMCreateForm.AllowMultipleTranslations = curTMGInfo.MultipleTranslationSetting.AllowForMultipleTranslation;
+#if TMCREATEFORM_OLDER_OPTIONS // 136's TMCreateForm has no preferred-author, use-existing or store-formatting field (the memory's TMGlobalInfo keeps no preferred author and always stores formatting)
         TMCreateForm.PreferredAuthor = curTMGInfo.MultipleTranslationSetting.PreferredAuthor;
         TMCreateForm.UseExisting = curTMGInfo.MultipleTranslationSetting.UseExisting;
+#endif
         TMCreateForm.ProjectID = curTMGInfo.ProjectID;
+#if TMCREATEFORM_OLDER_OPTIONS
         TMCreateForm.StoreFormatting = curTMGInfo.StoreFormatting;
+#endif
         TMCreateForm.EntryNumber= curTMGInfo.EntryNumber;
 
         // Only these six fields are written back. Languages, name, directory and the
@@ -1313,7 +1323,7 @@ namespace RentaZo.TMDirectEdit
           curTMGInfo.DefaultDomain = TMCreateForm.DefaultDomain;
           curTMGInfo.DefaultSubject = TMCreateForm.DefaultSubject;
           curTMGInfo.Description = TMCreateForm.Description;
-          TranslationMemoryManager.UpdateLocal(curTMGInfo);
+          TMFunctions.UpdateLocal(curTMGInfo);
         }
 
         return;
@@ -1338,7 +1348,7 @@ namespace RentaZo.TMDirectEdit
       // remoting timeout.
       using (RemotingInvocationContext context = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.TMLongOperation)) // somebody opened this to view, edit
       {
-        tmDirectEditHandler.CreateQueryWindow(preferredWindowSize, Document.SortDimension, Document.SortOrder, Document.QueryFilter);
+        tmDirectEditHandler.CreateQueryWindow(preferredWindowSize, Document.SortDimension, Document.SortOrder, Document.QueryFilter, Document.DuplicateRemovalOptions);
       }
       // Determine the first visible row.
       int visibleRowNum = tmDirectEditGrid.ActiveRow >= 0 ? tmDirectEditGrid.ActiveRow : 0;
@@ -1449,15 +1459,15 @@ namespace RentaZo.TMDirectEdit
     {
       if (goForward)
       {
-        sourceSegments.Add(entry.SourceSegment);
-        targetSegments.Add(entry.TargetSegment);
+        sourceSegments.Add(TMEntrySegments.ToGridSegment(entry.SourceSegment));
+        targetSegments.Add(TMEntrySegments.ToGridSegment(entry.TargetSegment));
         indices.Add(index);
         tags.Add(key, entry);
       }
       else
       {
-        sourceSegments.Insert(0, entry.SourceSegment);
-        targetSegments.Insert(0, entry.TargetSegment);
+        sourceSegments.Insert(0, TMEntrySegments.ToGridSegment(entry.SourceSegment));
+        targetSegments.Insert(0, TMEntrySegments.ToGridSegment(entry.TargetSegment));
         indices.Insert(0, index);
         tags.Insert(0, key, entry);
       }
@@ -1585,18 +1595,18 @@ namespace RentaZo.TMDirectEdit
       HistoryItem historyItem = new HistoryItem();
 
       TMGlobalInfo curTMGInfo = Document.TMGLobalInfo;
-      historyItem.Entry = new TMEntry(new Segment(""), new Segment(""), false, true,
-        DateTime.Now, UserName, curTMGInfo.DefaultSubject, curTMGInfo.DefaultDomain,
+      historyItem.Entry = new TMEntry(TMEntrySegments.ToEntrySegment(new Segment("")), TMEntrySegments.ToEntrySegment(new Segment("")), false, true,
+        Document.Role, DateTime.UtcNow, UserName, curTMGInfo.DefaultSubject, curTMGInfo.DefaultDomain,
         curTMGInfo.ClientID, curTMGInfo.ProjectID);
 
       // A new entry gets the next position after AllCount, or after the last locally added item if
       // that is already beyond AllCount. This keeps history sorted by Index. For example, with
       // AllCount 50 and one item already added at 50, the next one gets 51.
       historyItem.Index = history.Count > 0 && history[history.Count - 1].Index >= tmDirectEditHandler.AllCount ? history[history.Count - 1].Index + 1 : tmDirectEditHandler.AllCount;
-      // Key -1 marks an entry that the memory has not stored yet. It is sent with AddEntry at
+      // Key -1 marks an entry that the memory has not stored yet. It is sent as a New operation at
       // commit.
       historyItem.Key = -1;
-      historyItem.State = HistoryItem.STATE_ADDED;
+      historyItem.State = TokenState.New;
 
       history.Add(historyItem);
 
@@ -1671,9 +1681,9 @@ namespace RentaZo.TMDirectEdit
 
       historyItem.Entry.IsCorrected = true;
       // A later time always wins, so an older timestamp never overwrites a newer one.
-      if (modified > historyItem.Entry.Modified)
+      if (modified.ToUniversalTime() > historyItem.Entry.Modified)
       {                
-        historyItem.Entry.Modified = modified;
+        historyItem.Entry.Modified = modified.ToUniversalTime();
         historyItem.Entry.UserName = UserName;
 
       }    
@@ -1692,11 +1702,11 @@ namespace RentaZo.TMDirectEdit
         virtualSize--;
         // An entry that was added and then deleted before commit never reached the memory, so its
         // history item is simply dropped.
-        if (historyItem.State == HistoryItem.STATE_ADDED)
+        if (historyItem.State == TokenState.New)
         {
           history.RemoveAt(index);
         } else {
-          historyItem.State = HistoryItem.STATE_DELETED;
+          historyItem.State = TokenState.Deleted;
         }
         // Callers must not touch the deleted row afterwards. The public overload dereferences the
         // result, so it is only used for non-deletes.
@@ -1792,7 +1802,7 @@ namespace RentaZo.TMDirectEdit
     
       // Changes are written in a modification session. The query session is restored after the
       // loop.
-      if (!TMDirectEditHelper.SwithToTMModifSession(tmDirectEditHandler, Document.Name))
+      if (!TMDirectEditHelper.SwitchToTMBuildSession(tmDirectEditHandler, Document.Name))
         return;
 
       try
@@ -1803,17 +1813,17 @@ namespace RentaZo.TMDirectEdit
         {          
           entry = historyItem.Entry;
 
-          if (historyItem.State == HistoryItem.STATE_MODIFIED)
+          if (historyItem.State == TokenState.Unchanged)
           {
-            tmDirectEditHandler.ChangeEntry(historyItem.Key, entry, historyItem.SourceChanged, Document.TMGLobalInfo.TMType == TMType.NETWORK );
-          } else if (historyItem.State == HistoryItem.STATE_ADDED)
+            tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Modify, entry, historyItem.Index));
+          } else if (historyItem.State == TokenState.New)
           {
-            tmDirectEditHandler.AddEntry(entry, Document.TMGLobalInfo.TMType == TMType.NETWORK);
-          } else if (historyItem.State == HistoryItem.STATE_DELETED)
+            tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.New, entry));
+          } else if (historyItem.State == TokenState.Deleted)
           {
-            // Deletions are collected and sent in one DeleteEntries call after all changes and
-            // additions.
-            deletedItemKeys.Add(historyItem.Key);
+            // Deletions are collected and sent in one Delete operation (of their rows) after all
+            // changes and additions.
+            deletedItemKeys.Add(historyItem.Index);
           } else
           {
             throw new Exception("TMDirectEdit: Invalid value of HistoryItem.State");
@@ -1827,15 +1837,16 @@ namespace RentaZo.TMDirectEdit
           {
             keysToDelete[i] = (int) deletedItemKeys[i];
           }
-          tmDirectEditHandler.DeleteEntries(keysToDelete);
-        }   
+          tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Delete, keysToDelete, tmDirectEditHandler.AllCount));
+        }
+        tmDirectEditHandler.CommitOperations(TMOperation.CommitDupeMode.Default);   
       }
       catch (Exception e)
       {
         ExceptionHandler.Instance.Process(TMCompositException.CreateFromTM(Document.Name, RentaZoResourceManager.Instance.GetString(System.Reflection.Assembly.GetExecutingAssembly(), "TMDirectEdit.TMDirectEditControl.ErrorSave"), e));
       }
 
-      tmDirectEditHandler.SwitchToQuerySession();
+      tmDirectEditHandler.SwitchToQuerySession(Document.RoleFilterMask);
       history.Clear();
       
       // Keys, AllCount and positions change after a commit, so the grid is rebuilt from a fresh
@@ -1890,10 +1901,10 @@ namespace RentaZo.TMDirectEdit
       commandBindingTable["TMNew"].IsEnabled = btnNew.Enabled = connected;
       commandBindingTable["TMDelete"].IsEnabled = btnDelete.Enabled = connected && !(tmDirectEditGrid.ActiveRow < 0);
       commandBindingTable["TMCommit"].IsEnabled = btnCommit.Enabled = connected && history.Count > 0;
-      commandBindingTable["TMProperties"].IsEnabled = btnProperties.Enabled = Document.TMGLobalInfo.TMType == TMType.LOCAL;
+      commandBindingTable["TMProperties"].IsEnabled = btnProperties.Enabled = Document.TMGLobalInfo.TMType == TMType.Local;
 
       // The document's modified count is the number of pending history items.
-      Document.ModifiedSegmentNum = history.Count;
+      Document.CommitNumber = history.Count;
     }
 
     private void settings()
@@ -1945,7 +1956,7 @@ namespace RentaZo.TMDirectEdit
       if (tmDirectEditHandler != null)
         return;
 
-      if (Document.Init())
+      if (Document.Init(Document.RoleFilterMask, Document.Role))
       {
         tmDirectEditHandler = Document.TMDirectEditHandler;
         createWindow();
@@ -1953,7 +1964,7 @@ namespace RentaZo.TMDirectEdit
       else
       {
         this.showNoConnectionMessageBox = false;
-        WindowManager.Instance.OnCloseDocument(this.Document);
+        WindowManager.Instance.OnCloseDocument(this.Document, false);
       }
     }
 
@@ -2088,7 +2099,7 @@ namespace RentaZo.TMDirectEdit
 
       // When starting in a target segment, the source of the first row was already passed and is
       // skipped.
-      bool checkFirstRow = (from != null ? from.where == DocumentEditPosition.SEARCH_IN_TARGET_SEGMENT : false);
+      bool checkFirstRow = (from != null ? from.where == DocumentEditPosition.TargetSide : false);
 
       // Look for modified row in history.
       int historyIndex = history.ItemsBefore(realRow);
@@ -2101,14 +2112,14 @@ namespace RentaZo.TMDirectEdit
       for (; historyCount < history.Count && searchResult == null; historyCount++)
       {
         HistoryItem historyItem = history[historyCount];
-        if (historyItem.State != HistoryItem.STATE_DELETED)
+        if (historyItem.State != TokenState.Deleted)
         {
-          if (side == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT
-            || side == DocumentEditPosition.SEARCH_IN_ALL_SEGMENTS && ! checkFirstRow)
+          if (side == DocumentEditPosition.SourceSide
+            || side == BothSides && ! checkFirstRow)
           {            
             checkFirstRow = true;
             searchResult = this.segmentSearcher.FindTextInSegment(historyItem.Entry.SourceSegment, text, searchSettings, true);          
-            if (searchResult == null && side != DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT)
+            if (searchResult == null && side != DocumentEditPosition.SourceSide)
             {
               checkFirstRow = false;
               searchSettings.StartPosition = 0;
@@ -2117,7 +2128,7 @@ namespace RentaZo.TMDirectEdit
           }
           else
           {
-            if (side != DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT)
+            if (side != DocumentEditPosition.SourceSide)
             {
               checkFirstRow = false;
               searchResult = this.segmentSearcher.FindTextInSegment(historyItem.Entry.TargetSegment, text, searchSettings, false);
@@ -2134,7 +2145,7 @@ namespace RentaZo.TMDirectEdit
       if (searchResult != null)
       {
         return new DocumentEditPosition() { row = searchResult.ListPosition, charPos = searchResult.RangeStart,
-          where=checkFirstRow ? DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT : DocumentEditPosition.SEARCH_IN_TARGET_SEGMENT};
+          where=checkFirstRow ? DocumentEditPosition.SourceSide : DocumentEditPosition.TargetSide};
       }
 
       // In replace-all mode, a search that finds nothing in history restarts once from the top.
@@ -2158,7 +2169,7 @@ namespace RentaZo.TMDirectEdit
         int[] historyList = new int[historyCount - historyIndex];
         for (int i = historyIndex; i < historyCount; i++)
         {
-          if (history[i].State != HistoryItem.STATE_ADDED)
+          if (history[i].State != TokenState.New)
           {
             historyList[i - historyIndex] = history[i].Index;
           }
@@ -2168,7 +2179,7 @@ namespace RentaZo.TMDirectEdit
 
         //this SearchSetting includes an extra unit for the beginning or
         //end of the searching interval.
-        if (side == DocumentEditPosition.SEARCH_IN_ALL_SEGMENTS || side == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT)
+        if (side == BothSides || side == DocumentEditPosition.SourceSide)
         {          
           SearchSettings newAfterSearchSettings;
           newAfterSearchSettings = new SearchSettings();
@@ -2177,8 +2188,8 @@ namespace RentaZo.TMDirectEdit
           
           // The source search starts at the next row unless the search started in a source
           // segment. The target search starts at the same row.
-          newAfterSearchSettings.StartSegment=(from.where == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT ? searchSettings.StartSegment : searchSettings.StartSegment + 1);
-          newAfterSearchSettings.StartPosition = (from.where == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT ? searchSettings.StartPosition : 0);
+          newAfterSearchSettings.StartSegment=(from.where == DocumentEditPosition.SourceSide ? searchSettings.StartSegment : searchSettings.StartSegment + 1);
+          newAfterSearchSettings.StartPosition = (from.where == DocumentEditPosition.SourceSide ? searchSettings.StartPosition : 0);
           if (newAfterSearchSettings.StartSegment >= historyReachLimit)
           {
             searchResultAfter = null;
@@ -2188,14 +2199,14 @@ namespace RentaZo.TMDirectEdit
             searchResultAfter = tmDirectEditHandler.FindNext(newAfterSearchSettings, text, true, historyReachLimit, historyList);
           }
         }
-        if (side == DocumentEditPosition.SEARCH_IN_ALL_SEGMENTS || side == DocumentEditPosition.SEARCH_IN_TARGET_SEGMENT)
+        if (side == BothSides || side == DocumentEditPosition.TargetSide)
         {
           SearchSettings newBeforeSearchSettings;
           newBeforeSearchSettings = new SearchSettings();
           newBeforeSearchSettings.CaseSensitive = searchSettings.CaseSensitive;
           newBeforeSearchSettings.OnlyWholeWords = searchSettings.OnlyWholeWords;
           newBeforeSearchSettings.StartSegment = searchSettings.StartSegment;
-          newBeforeSearchSettings.StartPosition = (from.where == DocumentEditPosition.SEARCH_IN_TARGET_SEGMENT ? searchSettings.StartPosition : 0);
+          newBeforeSearchSettings.StartPosition = (from.where == DocumentEditPosition.TargetSide ? searchSettings.StartPosition : 0);
 
           searchResultBefore = tmDirectEditHandler.FindNext(newBeforeSearchSettings, text, false, historyReachLimit, historyList);
         }
@@ -2205,7 +2216,7 @@ namespace RentaZo.TMDirectEdit
           // Hits before the start position or after the limit are discarded.
           if (searchResultAfter.ListPosition < from.row
             || searchResultAfter.ListPosition == from.row && searchResultAfter.RangeStart < from.charPos
-              && from.where == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT
+              && from.where == DocumentEditPosition.SourceSide
             || limit != null
               && (searchResultAfter.ListPosition > limit.row
                 || searchResultAfter.ListPosition == limit.row && searchResultAfter.RangeStart > limit.charPos))
@@ -2218,7 +2229,7 @@ namespace RentaZo.TMDirectEdit
         {
           if (searchResultBefore.ListPosition < from.row
             || searchResultBefore.ListPosition == from.row && searchResultBefore.RangeStart < from.charPos
-              && from.where == DocumentEditPosition.SEARCH_IN_TARGET_SEGMENT
+              && from.where == DocumentEditPosition.TargetSide
             || limit != null
               && (searchResultBefore.ListPosition > limit.row
                 || searchResultBefore.ListPosition == limit.row && searchResultBefore.RangeStart > limit.charPos))
@@ -2240,7 +2251,7 @@ namespace RentaZo.TMDirectEdit
           DocumentEditPosition result=new DocumentEditPosition();
           result.row = searchResultAfter != null ? searchResultAfter.ListPosition : searchResultBefore.ListPosition;
           result.charPos = searchResultAfter != null ? searchResultAfter.RangeStart : searchResultBefore.RangeStart;
-          result.where = (searchResultAfter != null ? DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT : DocumentEditPosition.SEARCH_IN_TARGET_SEGMENT);
+          result.where = (searchResultAfter != null ? DocumentEditPosition.SourceSide : DocumentEditPosition.TargetSide);
 
           // A hit on a position held in history is stale, so the search continues after it.
           if (Array.IndexOf(historyList, searchResultAfter != null ? ((SearchResult)searchResultAfter).ListPosition : ((SearchResult)searchResultBefore).ListPosition) != -1)
@@ -2258,7 +2269,7 @@ namespace RentaZo.TMDirectEdit
           {
             // If both hits are in the same row, the source hit comes first unless the search
             // started in the target of that row.
-            one = searchResultAfter.ListPosition != from.row || from.where == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT;
+            one = searchResultAfter.ListPosition != from.row || from.where == DocumentEditPosition.SourceSide;
             //!(something in the same row)
           } else {
             one = Math.Min(((SearchResult) searchResultBefore).ListPosition, ((SearchResult) searchResultAfter).ListPosition) 
@@ -2268,7 +2279,7 @@ namespace RentaZo.TMDirectEdit
           DocumentEditPosition result=new DocumentEditPosition();
           result.row = one ? searchResultAfter.ListPosition : searchResultBefore.ListPosition;
           result.charPos = one ? searchResultAfter.RangeStart : searchResultBefore.RangeStart;
-          result.where = (one ? DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT : DocumentEditPosition.SEARCH_IN_TARGET_SEGMENT);
+          result.where = (one ? DocumentEditPosition.SourceSide : DocumentEditPosition.TargetSide);
 
           if (Array.IndexOf(historyList, one ? searchResultAfter.ListPosition : searchResultBefore.ListPosition) != -1)
           {
@@ -2300,24 +2311,24 @@ namespace RentaZo.TMDirectEdit
       //no information duplication.
       IQueryWindowItem row = TMDirectEditHelper.ReadTMEntry(tmDirectEditHandler, pos.row, true);
 
-      bool isSource = pos.where == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT;
+      bool isSource = pos.where == DocumentEditPosition.SourceSide;
 
-      Segment newSegment = isSource ? row.Entry.SourceSegment : row.Entry.TargetSegment;
+      Segment newSegment = TMEntrySegments.ToGridSegment(isSource ? row.Entry.SourceSegment : row.Entry.TargetSegment);
       HistoryItem historyItem = history.Find(pos.row);
-      if (historyItem != null && historyItem.State != HistoryItem.STATE_DELETED)
+      if (historyItem != null && historyItem.State != TokenState.Deleted)
       {
         if (isSource)
         {
-          newSegment = historyItem.Entry.SourceSegment;
+          newSegment = TMEntrySegments.ToGridSegment(historyItem.Entry.SourceSegment);
         }
         else
         {
-          newSegment = historyItem.Entry.TargetSegment;
+          newSegment = TMEntrySegments.ToGridSegment(historyItem.Entry.TargetSegment);
         }
       }
 
       
-      bool replaceok = newSegment.ReplaceInTextWithFormattingAndCasing(newValue, pos.charPos, length, matchCase, dontSpoilFormatting, true, out formattingSpoiled);
+      bool replaceok = newSegment.ReplaceInTextWithFormattingAndCasing(newValue, pos.charPos, length, matchCase, dontSpoilFormatting, true, out formattingSpoiled, isRTL(isSource));
       
       if (!replaceok)
       {
@@ -2329,7 +2340,7 @@ namespace RentaZo.TMDirectEdit
           {
             // The retry runs only if the user agrees. It passes false as the argument that was
             // true in the first attempt.
-            replaceok = newSegment.ReplaceInTextWithFormattingAndCasing(newValue, pos.charPos, length, matchCase, dontSpoilFormatting, false, out formattingSpoiled);
+            replaceok = newSegment.ReplaceInTextWithFormattingAndCasing(newValue, pos.charPos, length, matchCase, dontSpoilFormatting, false, out formattingSpoiled, isRTL(isSource));
           }        
         }
       }
@@ -2367,11 +2378,11 @@ namespace RentaZo.TMDirectEdit
     {
       if (tmDirectEditGrid.ActiveTextBox!=null)
         tmDirectEditGrid.ActiveTextBox.SelectionLength=0;
-      tmDirectEditGrid.ActiveColumn = position.where == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT ? 1 : 2;
+      tmDirectEditGrid.ActiveColumn = position.where == DocumentEditPosition.SourceSide ? 1 : 2;
       // The match position is real, so it is converted to the grid's virtual row.
       tmDirectEditGrid.ActiveRow = history.Real2Virtual(position.row, tmDirectEditHandler.AllCount); //activerow vs real
       //Display the found item and select it.
-      Segment seg = position.where == DocumentEditPosition.SEARCH_IN_SOURCE_SEGMENT ? tmDirectEditGrid.ActiveSourceSegment : tmDirectEditGrid.ActiveTargetSegment;
+      Segment seg = position.where == DocumentEditPosition.SourceSide ? tmDirectEditGrid.ActiveSourceSegment : tmDirectEditGrid.ActiveTargetSegment;
       int selectionStart = seg.PlainTextPosition2RTFPosition(position.charPos);
       // The end position uses a separate conversion from the start.
       int selectionLength = seg.PlainTextPosition2RTFPosition2(position.charPos + text.Length) - selectionStart;
@@ -2446,7 +2457,7 @@ namespace RentaZo.TMDirectEdit
 
     private void btnHelp_Click(object sender, System.EventArgs e)
     {
-      RentaZo.Common.HelpHelper.ShowHelp(RentaZo.Common.AppDefines.HelpFileName, "en_x5.html");
+      RentaZo.Controls.HelpHelper.ShowHelp("en_x5.html");
     }
   }
 }

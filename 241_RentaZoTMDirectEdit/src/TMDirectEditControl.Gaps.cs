@@ -16,6 +16,22 @@ namespace RentaZo.TMDirectEdit
     /// </summary>
     public partial class TMDirectEditControl
     {
+        /// <summary>findNext's side code for both sides (0; 1 and 2 are DocumentEditPosition.SourceSide and TargetSide).</summary>
+        private const int BothSides = 0;
+
+        /// <summary>147's CommandBinding takes handlers that return whether they handled the command: the screen's
+        /// command methods return nothing and always handle it.</summary>
+        private static RentaZo.ApplicationFramework.CommandBinding.CommandHandler handled(System.Action command)
+        {
+            return delegate { command(); return true; };
+        }
+
+        /// <summary>Whether the memory's source (or target) language is written right to left.</summary>
+        private bool isRTL(bool source)
+        {
+            return RentaZo.Languages.LanguageData.IsRTL(source ? Document.TMGLobalInfo.LanguagePair.Source : Document.TMGLobalInfo.LanguagePair.Target);
+        }
+
         #region IEditableControlEx
 
         /// <summary>The grid edits in rich text boxes, which have no overwrite mode (as 147's AlignmentGrid of the same
