@@ -1281,7 +1281,7 @@ namespace RentaZo.TMDirectEdit
     #region TM properties methods
     protected void OnProperties()
     {
-      TMGlobalInfo curTMGInfo = TMFunctions.Registry.GetInfo(Document.TMGLobalInfo.Guid, true);
+      TMGlobalInfo curTMGInfo = TMFunctions.Registry.GetInfo(Document.TMGLobalInfo.Guid) ?? Document.TMGLobalInfo;
 
       // Only local memories can be edited here. Other types only get a message naming their type.
       if(curTMGInfo.TMType == TMType.Local)
