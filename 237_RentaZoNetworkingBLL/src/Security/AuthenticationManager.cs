@@ -9,23 +9,28 @@ using RentaZo.Security.Server;
 using RentaZo.Common.Interfaces;
 using RentaZo.Networking.DAL;
 using RentaZo.Activator.Common;
-using RentaZo.Common.ActivationHandler;
+using Bridarix.Utils; // Log and CryptoHelper are Bridarix.Utils'
+using RentaZo.Common.Activation; // the licence check is 202's RentaZo.Common.Activation.ActivationHandler (the older namespace RentaZo.Common.ActivationHandler is in no part)
 
 namespace RentaZo.Networking.BLL.Security
 {
-	public class AuthenticationManager : MarshalByRefObject, IAuthenticationProvider
+	// 062's IAuthenticationProvider is another version of the server's sign-in contract (19 members of the current one are missing:
+	// AuthTokenLogin, GetLoginTicket, the OIDC, SSPI and guest sign-ins ..., whose host is not in the first commit): this older
+	// implementation keeps its own sign-in (Login with ClientLoginInfo or ClientLoginInfo2, LogOut, GetServerPrincipal) and does
+	// not declare that interface.
+	public class AuthenticationManager : MarshalByRefObject
 	{
 		public ISessionKey Login(ClientLoginInfo clientLoginInfo, out AuthenticationResult authRes, out Guid userSid)
 		{
 			RentaZoVersion minClientVersion = new RentaZoVersion("4.0");
-			RentaZoVersion serverVersion = RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(false);
+			RentaZoVersion serverVersion = ActivationHandler.GetMainProductVersion();
 			userSid = Guid.Empty;
 			SessionKey invalidSessionKeyForLogin = SessionKey.GetInvalidSessionKeyWithServerVersion(serverVersion, minClientVersion);
 
 			if (clientLoginInfo == null)
 			{
 				Log.WriteWarning("Login requested with null clientLoginInfo.", sourceForLog, "");
-				authRes = AuthenticationResult.GeneralError;
+				authRes = AuthenticationResult.InvalidParams;
 				return invalidSessionKeyForLogin;
 			}
 
@@ -35,14 +40,14 @@ namespace RentaZo.Networking.BLL.Security
 			if (userName == null)
 			{
 				Log.WriteWarning("Login requested with null user name.", sourceForLog, "");
-				authRes = AuthenticationResult.GeneralError;
+				authRes = AuthenticationResult.InvalidParams;
 				return invalidSessionKeyForLogin;
 			}
 
 			if (clientLoginInfo.ClientRentaZoVersion == null)
 			{
 				Log.WriteWarning("Login requested with null ClientRentaZoVersion.", sourceForLog, "");
-				authRes = AuthenticationResult.GeneralError;
+				authRes = AuthenticationResult.InvalidParams;
 				return invalidSessionKeyForLogin;
 			}
 
@@ -58,20 +63,26 @@ namespace RentaZo.Networking.BLL.Security
 
 				authRes = AuthenticationResult.UnsupportedClientVersion;
 				SessionKey res = invalidSessionKeyForLogin;
+#if SESSIONKEY_CARRIES_LOGIN_EXTRA_INFO // 014's SessionKey carries no LoginExtraInfo (GetInvalidSessionKeyWithServerVersion took the versions)
 				res.LoginExtraInfo.MinClientVersionRequired = minClientVersion;
+#endif
 				return res;
 			}
 
 			string[] roles; UserInfo userInfo;
 			authRes = getSessionParams(userName, passwordHash, "rentaZo", out roles, out userInfo, !clientLoginInfo.ClientRentaZoVersion.IsVersionMinimum(new RentaZoVersion("4.5")), null);
-			if (authRes != AuthenticationResult.LoggedIn)
+			if (authRes != AuthenticationResult.Success)
 				return invalidSessionKeyForLogin;
 
-			ISessionKey key = SessionManager.Instance.CreateSession(userName, userInfo.Sid.GetGuid(), roles, "rentaZo", clientLoginInfo.ClientRentaZoVersion);
+			// The older CreateSession(user name, sid, roles, application, version) is 014's TryCreateSession with its parameters (no connection limit).
+			SessionKey key;
+			SessionManager.Instance.TryCreateSession(new CreateSessionParams(new MQSessionUser(userName, roles, userInfo.Sid.GetGuid(), userInfo.SubVendorType, null), "rentaZo", clientLoginInfo.ClientRentaZoVersion, null, 0, false), out key);
+#if SESSIONKEY_CARRIES_LOGIN_EXTRA_INFO // 014's SessionKey carries no LoginExtraInfo
 			if (clientLoginInfo.ClientRentaZoVersion != null)
 			{
 				((SessionKey)key).LoginExtraInfo.ServerVersion = serverVersion;
 			}
+#endif
 			userSid = userInfo.Sid.Guid;
 			return key;
 		}
@@ -86,19 +97,19 @@ namespace RentaZo.Networking.BLL.Security
 			if (userInfo == null)
 			{
 				Log.WriteInfo(String.Format("Login requested with an invalid user name: {0}, ({1})", username, clientAppName), sourceForLog, SessionManager.Instance.CurrentUserName);
-				return AuthenticationResult.UserNotFound;
+				return AuthenticationResult.InvalidUsername;
 			}
 
 			if (userInfo.Disabled)
 			{
 				Log.WriteInfo(String.Format("Login requested for a user that is disabled: {0}, ({1})", username, clientAppName), sourceForLog, SessionManager.Instance.CurrentUserName);
-				return AuthenticationResult.UserDisabled;
+				return AuthenticationResult.LogonDisabled;
 			}
 
 			if (!isPasswordValid(passwordHash, userInfo.PasswordHash))
 			{
 				Log.WriteInfo(String.Format("Login requested for a user with an invalid password (username: {0}), ({1})", username, clientAppName), sourceForLog, SessionManager.Instance.CurrentUserName);
-				return AuthenticationResult.WrongPassword;
+				return AuthenticationResult.InvalidPassword;
 			}
 
 			Log.WriteInfo(String.Format("Login requested for a user, credentials are valid (username: {0}), ({1})", username, clientAppName), sourceForLog, SessionManager.Instance.CurrentUserName);
@@ -108,7 +119,7 @@ namespace RentaZo.Networking.BLL.Security
 				if (!userGroups.Select(ug => ug.Key.Guid).Intersect(groupsAllowedLogIn).Any())
 				{
 					Log.WriteInfo(String.Format("Login requested for a user who is not member any of the required groups (username: {0}), ({1})", username, clientAppName), sourceForLog, SessionManager.Instance.CurrentUserName);
-					return AuthenticationResult.UserNotAuthorized;
+					return AuthenticationResult.GroupMembershipUnsatisfied;
 				}
 			}
 
@@ -118,23 +129,23 @@ namespace RentaZo.Networking.BLL.Security
 			{
 				if (userGroup.Key == Sid.BuiltInSids.Administrators)
 				{
-					roles[roleNr] = RoleHelper.RoleToString(Role.RentaZoAdmin);
+					roles[roleNr] = RoleHelper.RoleToString(Role.Admin);
 				}
 				else if (userGroup.Key == Sid.BuiltInSids.ProjectManagers)
 				{
-					roles[roleNr] = RoleHelper.RoleToString(Role.RentaZoProjectManager);
+					roles[roleNr] = RoleHelper.RoleToString(Role.ProjectManager);
 				}
 				else if (userGroup.Key == Sid.BuiltInSids.Translators)
 				{
-					roles[roleNr] = RoleHelper.RoleToString(Role.RentaZoTranslator);
+					roles[roleNr] = RoleHelper.RoleToString(Role.Translator);
 				}
 				else if (userGroup.Key == Sid.BuiltInSids.Terminologists)
 				{
-					roles[roleNr] = RoleHelper.RoleToString(Role.RentaZoTerminologist);
+					roles[roleNr] = RoleHelper.RoleToString(Role.Terminologist);
 				}
-				else if (userGroup.Key == Sid.BuiltInSids.QTermExternalUsers)
+				else if (userGroup.Key == Sid.BuiltInSids.MiroNexExternalUsers)
 				{
-					roles[roleNr] = RoleHelper.RoleToString(Role.RentaZoExternalTerminologist);
+					roles[roleNr] = RoleHelper.RoleToString(Role.MiroNexExternalUser);
 				}
 				else if (userGroup.Key == Sid.BuiltInSids.Publishers)
 				{
@@ -149,8 +160,8 @@ namespace RentaZo.Networking.BLL.Security
 
 			if (addAdminToPM)
 			{
-				string projectManager = RoleHelper.RoleToString(Role.RentaZoProjectManager);
-				string admin = RoleHelper.RoleToString(Role.RentaZoAdmin);
+				string projectManager = RoleHelper.RoleToString(Role.ProjectManager);
+				string admin = RoleHelper.RoleToString(Role.Admin);
 				if (roles.Contains(admin) && !roles.Contains(projectManager))
 				{
 					string[] tempRoles = roles;
@@ -160,7 +171,7 @@ namespace RentaZo.Networking.BLL.Security
 				}
 			}
 
-			return AuthenticationResult.LoggedIn;
+			return AuthenticationResult.Success;
 		}
 
 		public AuthenticationResult Login(ClientLoginInfo2 clientLoginInfo, out SecurityUserInfo secUserInfo, out LoginExtraInfo loginExtraInfo)
@@ -168,14 +179,16 @@ namespace RentaZo.Networking.BLL.Security
 			secUserInfo = null;
 			loginExtraInfo = null;
 			SessionKey res = SessionKey.InvalidSessionKey;
+#if SESSIONKEY_CARRIES_LOGIN_EXTRA_INFO // 014's SessionKey carries no LoginExtraInfo to clear
 			res.SetExtraLoginInfoNull();
+#endif
 
-			RentaZoVersion serverVersion = RentaZo.Common.ActivationHandler.Activator.GetMainProductVersion(false);
+			RentaZoVersion serverVersion = ActivationHandler.GetMainProductVersion();
 			if (clientLoginInfo == null || clientLoginInfo.ProductName == null)
 			{
 				Log.WriteWarning("Login requested with invalid parameters (clientLoginInfo or clientLoginInfo.ProductName)", sourceForLog, "");
 				loginExtraInfo = new LoginExtraInfo(serverVersion, null);
-				return AuthenticationResult.GeneralError;
+				return AuthenticationResult.InvalidParams;
 			}
 
 			RentaZoVersion minClientVersion = getMinClientVersionForApp(clientLoginInfo.ProductName);
@@ -183,14 +196,14 @@ namespace RentaZo.Networking.BLL.Security
 			{
 				Log.WriteWarning("Login requested with invalid parameters, unsupported product: " + clientLoginInfo.ProductName, sourceForLog, "");
 				loginExtraInfo = new LoginExtraInfo(serverVersion, minClientVersion);
-				return AuthenticationResult.ApplicationFrameworkVersionTooOld;
+				return AuthenticationResult.UnsupportedProduct;
 			}
 
 			if (clientLoginInfo.ProductVersion == null || clientLoginInfo.UserName == null || clientLoginInfo.PasswordHash == null)
 			{
 				Log.WriteWarning("Login requested with invalid parameters (ProductVersion, UserName or PasswordHash)", sourceForLog, "");
 				loginExtraInfo = new LoginExtraInfo(serverVersion, minClientVersion);
-				return AuthenticationResult.GeneralError;
+				return AuthenticationResult.InvalidParams;
 			}
 
 			Guid[] groupsAllowedLogIn = clientLoginInfo.ProductName == "qTerm"
@@ -199,19 +212,22 @@ namespace RentaZo.Networking.BLL.Security
 					Sid.BuiltInSids.Administrators.Guid,
 					Sid.BuiltInSids.ProjectManagers.Guid,
 					Sid.BuiltInSids.Terminologists.Guid,
-					Sid.BuiltInSids.QTermExternalUsers.Guid
+					Sid.BuiltInSids.MiroNexExternalUsers.Guid
 				}
 				: null;
 			string[] roles; UserInfo userInfo;
 			AuthenticationResult authRes = getSessionParams(clientLoginInfo.UserName, clientLoginInfo.PasswordHash, clientLoginInfo.ProductName, out roles, out userInfo, false, groupsAllowedLogIn);
-			if (authRes != AuthenticationResult.LoggedIn)
+			if (authRes != AuthenticationResult.Success)
 			{
 				return authRes;
 			}
 
-			SessionKey key = SessionManager.Instance.CreateSession(clientLoginInfo.UserName, userInfo.Sid.GetGuid(), roles, clientLoginInfo.ProductName, clientLoginInfo.ProductVersion);
-			secUserInfo = new SecurityUserInfo(key, userInfo.Sid.Guid, roles);
-			return AuthenticationResult.LoggedIn;
+			SessionKey key;
+			SessionManager.Instance.TryCreateSession(new CreateSessionParams(new MQSessionUser(clientLoginInfo.UserName, roles, userInfo.Sid.GetGuid(), userInfo.SubVendorType, null), clientLoginInfo.ProductName, clientLoginInfo.ProductVersion, clientLoginInfo.UILangCode, 0, false), out key);
+			// 014's SecurityUserInfo takes the user's name, full name, sub-vendor type and origin besides the key, sid and roles.
+			secUserInfo = new SecurityUserInfo(key, userInfo.Sid.Guid, clientLoginInfo.UserName, userInfo.FullName, roles, userInfo.SubVendorType, userInfo.OriginType, userInfo.OriginDescription,
+				new LightweightPmStatusDescriptor(false, false), new RentaZo.Security.AuthContract.UserDiscussionVisibility(true, true, true), false);
+			return AuthenticationResult.Success;
 		}
 
 		public void LogOut(ISessionKey sessionKey)
@@ -224,7 +240,7 @@ namespace RentaZo.Networking.BLL.Security
 				session.DisposeAndClearAllSessionState();
 			}
 
-			SessionManager.Instance.RemoveSession((SessionKey)sessionKey);
+			SessionManager.Instance.LogoutSession((SessionKey)sessionKey, "LogOut");
 		}
 
 		#region IAuthenticationProvider Members

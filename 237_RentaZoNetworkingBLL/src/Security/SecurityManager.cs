@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.DAL;
 
@@ -6,7 +8,8 @@ namespace RentaZo.Networking.BLL.Security
 {
 	/// <summary>
 	/// In no part of the first commit: the server's security manager, written from its callers that build (ForumManager;
-	/// ServerProjectModificationJob, ServerProjectManager, the corpus and termbase managers, out, call the same member).
+	/// ServerProjectModificationJob, ServerProjectManager, the corpus and termbase managers, out, call the same member;
+	/// AuthenticationManager reads a user by name with the names of its global groups).
 	/// Sets an object's permissions in the server database without checking the caller's own rights on the object
 	/// (the callers have checked a role or just created the object).
 	/// </summary>
@@ -17,6 +20,16 @@ namespace RentaZo.Networking.BLL.Security
 		public static SecurityManager Instance
 		{
 			get { return instance; }
+		}
+
+		/// <summary>The user of the given name (null when there is none) and its global groups as (sid, name) pairs.</summary>
+		public static UserInfo GetUser(string userName, out KeyValuePair<Sid, string>[] userGroups)
+		{
+			UserInfo user = SecurityDAL.GetUserByName(userName);
+			userGroups = user == null
+				? new KeyValuePair<Sid, string>[0]
+				: SecurityDAL.ListGroupsOfUser(user.Sid, null).Select(g => new KeyValuePair<Sid, string>(g.Sid, g.Name)).ToArray();
+			return user;
 		}
 
 		public GroupInfoCollection ListGroupsOfUser(Sid userSid, Guid? serverProjectGuid)
