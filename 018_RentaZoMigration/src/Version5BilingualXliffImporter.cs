@@ -71,9 +71,7 @@ namespace RentaZo.Migration
 
       PreviewConverter.ConvertPreviewFiles(
         importTask.PreviewStorageFolder,
-        labelTransMatrix,
-        PreviewConverter.ConversionDirection.DocumentToPreviewContent,
-        PreviewConverter.ConversionRawImportFlag.NormalImport);
+        labelTransMatrix);
 
       //Tagdefinitiók elmentése
       importTask.TagDefinition = LegacyMigrater.UpgradeTagDefinitions(info.Document.Data.commonConfiguration, info.FilterName);
@@ -162,7 +160,7 @@ namespace RentaZo.Migration
         {
           // A mismatch does not drop the section; it is returned flagged as an error with the
           // detected languages, so the caller can report them.
-          inputOfSection.KnownProblem = ImportTask.KnownIssues.LangMismatch;
+          inputOfSection.KnownProblem = ImportTask.KnownIssues.LangMismatchError;
           inputOfSection.ImportError = new Exception("Source language mismatch.");
           inputOfSection.Status = ImportTask.ImportStatus.Error;
 
@@ -179,7 +177,7 @@ namespace RentaZo.Migration
 
         // The examination aspect is set with true, marking the task as already examined before
         // user configuration.
-        inputOfSection.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.RentaZoXliff;
+        inputOfSection.ImportOptions.BilingualFormat = ImportOptions.BilingualFormats.XLIFF;
         inputOfSection.DetectedSourceLanguage = s.SourceLang;
         inputOfSection.DetectedTargetLanguages = new string[]{s.TargetLang};
 

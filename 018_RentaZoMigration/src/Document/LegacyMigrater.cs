@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Bridarix.Utils;
 using RentaZo.CoreStructures;
 using RentaZo.CoreStructures.RowDecorations;
@@ -100,6 +101,26 @@ namespace RentaZo.Migration.Document
 			}
 			labels = segParts.GetLabelTransformationDictionary();
 			return rows;
+		}
+
+		/// <summary>
+		/// The versions of one row (Version5BilingualXliffImporter's row histories), upgraded as the rows of a document
+		/// are; the label table of a history is not kept (the caller's previews take the document's).
+		/// </summary>
+		public static List<TranslationRow> UpgradeTranslationRowCollection(IList<LegacyTranslationRowData> rowVersions, bool sourceIsRtl, bool targetIsRtl, bool isExisting, bool isImport)
+		{
+			var data = new LegacyTranslationDocData();
+			data._source = new LegacySegmentCollection();
+			data._target = new LegacySegmentCollection();
+			data._translationStatusCollection = new LegacyTranslationStatusCollection();
+			foreach (LegacyTranslationRowData row in rowVersions)
+			{
+				data._source.Add(row.SourceSegment);
+				data._target.Add(row.TargetSegment);
+				data._translationStatusCollection.Add(row.Status);
+			}
+			LabelTransformationDictionary unusedLabels;
+			return UpgradeTranslationRowCollection(data, out unusedLabels, sourceIsRtl, targetIsRtl, isExisting, isImport).Cast<TranslationRow>().ToList();
 		}
 
 		public static TagDefinition UpgradeTagDefinitions(DocumentConverterConfigurationBase config, string filterName)
