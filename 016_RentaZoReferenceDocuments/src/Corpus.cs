@@ -69,7 +69,7 @@ namespace RentaZo.ReferenceDocuments
 	///     <item>If ObjectDisposedException is thrown, something serious is going on: the Corpus cannot manage the lifetime of an object.</item>
 	/// </list>
 	/// </summary>
-	public sealed class Corpus : MarshalByRefObject, ITryDisposable, ILifecycleManaged, ISupportResourceLifecycleLog
+	public sealed partial class Corpus : MarshalByRefObject, ITryDisposable, ILifecycleManaged, ISupportResourceLifecycleLog
 	{
 		#region Constants and fields
 
@@ -4191,7 +4191,7 @@ namespace RentaZo.ReferenceDocuments
 			/// <summary>
 			/// Provides the contexts of the rows of a monolingual document.
 			/// </summary>
-			private class MonoLingContextProvider : StorageService.IStorageContextProvider
+			internal class MonoLingContextProvider : StorageService.IStorageContextProvider
 			{
 				private readonly IList<MonoLingRowData> rows;
 
@@ -4236,7 +4236,7 @@ namespace RentaZo.ReferenceDocuments
 			/// <summary>
 			/// Provides the contexts of the rows of a bilingual document.
 			/// </summary>
-			private class BiLingContextProvider : StorageService.IStorageContextProvider
+			internal class BiLingContextProvider : StorageService.IStorageContextProvider
 			{
 				private readonly IList<BiLingRowData> rows;
 
@@ -4285,7 +4285,7 @@ namespace RentaZo.ReferenceDocuments
 			/// <summary>
 			/// Provides the contexts of the rows of an alignment document.
 			/// </summary>
-			private class AlignmentContextProvider : StorageService.IStorageContextProvider
+			internal class AlignmentContextProvider : StorageService.IStorageContextProvider
 			{
 				private readonly IList<AlignmentDocumentRow> rows;
 
