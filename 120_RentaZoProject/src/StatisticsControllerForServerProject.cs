@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
@@ -96,19 +97,18 @@ namespace RentaZo.Project
 
 			try
 			{
-				List<TMProjectInfo> tmInfosWithNoAccess = new List<TMProjectInfo>();
+				List<TMGlobalInfo> tmInfosWithNoAccess = new List<TMGlobalInfo>();
 
 				IAuthorizationManager authMgrServerSide = (IAuthorizationManager)RemotingClientHelper.Instance.GetObject(
 					typeof(IAuthorizationManager),
 					this.serverAddress,
 					"SecurityManager");
 
-				IServerTranslationMemoryManager tmMgr = (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(
-					typeof(IServerTranslationMemoryManager),
+				// The server lists the project's TMs (their global infos) in one call, as the built
+				// ServerProject/SPStatisticsController reads them.
+				TMServerInfos tmInfos = RentaZo.TranslationMemory.TMFunctions.ListRemoteTMs(
 					this.serverAddress,
-					"ServerTranslationMemoryManager");
-
-				TMProjectInfoCollection tmInfos = tmMgr.GetProjectInfos();
+					serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray());
 
 				foreach (HeavyResourceInfo hr in serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
 				{
@@ -119,7 +119,7 @@ namespace RentaZo.Project
 					{
 						// The TM's info is looked up in the server's full TM collection by Guid so
 						// its display name can be listed in the warning.
-						tmInfosWithNoAccess.Add( tmInfos[ hr.Guid, ResourceType.TM ] );
+						tmInfosWithNoAccess.Add( tmInfos.GlobalInfos[ hr.Guid, ResourceType.TM ] );
 					}
 				}
 
@@ -128,7 +128,7 @@ namespace RentaZo.Project
 					string message = RentaZoResourceManager.Instance.GetString("Project.StatisticsController.SA.TMRightProblems");
 					string tmNames = "";
 
-					foreach (TMProjectInfo ti in tmInfosWithNoAccess) tmNames += "\n\t" + ti.GlobalInfo.Name;
+					foreach (TMGlobalInfo ti in tmInfosWithNoAccess) tmNames += "\n\t" + ti.Name;
 
 					System.Windows.Forms.MessageBox.Show(string.Format(message, tmNames),
 						AppDefines.AppName,
@@ -191,7 +191,8 @@ namespace RentaZo.Project
 				this.serverAddress,
 				"ServerProjectManager" );
 
-			StatisticsOptions options = new StatisticsOptions();
+			// The options the server's statistics call takes (RentaZo.Project's own StatisticsOptions are the dialog's).
+			RentaZo.Networking.Common.ServerProject.StatisticsOptions options = new RentaZo.Networking.Common.ServerProject.StatisticsOptions();
 			options.Algorithm = this.wordCountingOptions.Type == WordCountingOptions.StatCountType.UseWordCount ? StatisticsAlgorithm.RentaZo : StatisticsAlgorithm.Trados;
 			options.Analysis_Homogenity = this.Homogenity;
 			options.Analysis_ProjectTMs = this.Analysis;
@@ -202,16 +203,11 @@ namespace RentaZo.Project
 			options.ShowCounts_IncludeTargetCount = this.IncludeTarget;
 			options.ShowCounts_StatusReport = this.StatusReport;
 			options.ShowResultsPerFile = this.ShowResultsForEachFile;
-			options.ProjectTMSettings = this.serverProjectDocument.TMSettingsManager.ProjectTMDefaultSettings;
-			// Settings are stored per project TM Guid so the server applies each memory's own
-			// settings during analysis; a repeated Guid keeps the last entry.
-			options.TMSettingsForTMs = new Dictionary<Guid,TMSettings>();
-			foreach ( HeavyResourceInfo tmInfo in serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs )
-			{
-				options.TMSettingsForTMs[ tmInfo.Guid ] = this.serverProjectDocument.TMSettingsManager[ tmInfo.Guid ];
-			}
+			// The current server reads the project's own TM settings (the contract's StatisticsOptions
+			// carries none, as with the built ServerProject/SPStatisticsController).
 
 			ServerProjectTranslationDocInfo[] docsForStatistics;
+			ProjectDocumentScope statScope;
 			// SelectedDocuments takes the caller's list unchanged, in order.
 			if (this.Scope == Scope.SelectedDocuments)
 			{
@@ -221,25 +217,14 @@ namespace RentaZo.Project
 				{
 					docsForStatistics[++j] = d;
 				}
+				statScope = new ProjectDocumentScope(serverProjectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, docsForStatistics.Select(d => d.DocumentGuid));
 			}
 			else if (this.Scope == Scope.ProjectForSelectedLanguages)
 			{
-				List<ServerProjectTranslationDocInfo> s = new List<ServerProjectTranslationDocInfo>();
-				 foreach (ServerProjectTranslationDocInfo docInfo in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTranslationDocs)
-				 {
-					 if (docInfo.TargetLangCode == this.TargetLangIsoCode)
-					 {
-						 s.Add( docInfo );
-					 }
-				 }
-
-				 docsForStatistics = new ServerProjectTranslationDocInfo[s.Count];
-				 int j = 0;
-
-				 foreach (ServerProjectTranslationDocInfo d in s)
-				 {
-					 docsForStatistics[j++] = d;
-				 }
+				// The project's documents of the current target language: the current server takes the
+				// language as the scope and lists them itself (as the built SPStatisticsController does).
+				docsForStatistics = new ServerProjectTranslationDocInfo[0];
+				statScope = new ProjectDocumentScope(serverProjectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, new string[] { this.TargetLangIsoCode });
 			}
 			else
 			{
@@ -247,8 +232,7 @@ namespace RentaZo.Project
 			}
 			
 			Guid jobid = serverProjectManager.BeginStatistics(
-				serverProjectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid,
-				docsForStatistics,
+				statScope,
 				options
 				);
 			// The job is registered with the client job manager before waiting so its progress and

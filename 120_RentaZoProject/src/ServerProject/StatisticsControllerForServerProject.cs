@@ -21,6 +21,9 @@ using System.Windows.Forms;
 
 namespace RentaZo.Project.ServerProject
 {
+    // The options the server's statistics call takes (RentaZo.Project's own StatisticsOptions is the client's dialog options).
+    using StatisticsOptions = RentaZo.Networking.Common.ServerProject.StatisticsOptions;
+
     /// <summary>
     /// Statistics controller for server project
     /// </summary>
@@ -108,13 +111,13 @@ namespace RentaZo.Project.ServerProject
 
             try
             {
-                List<TMProjectInfo> noRightsForTMs = new List<TMProjectInfo>();
+                List<TMGlobalInfo> noRightsForTMs = new List<TMGlobalInfo>();
 
                 IAuthorizationManager serverAuthManager = (IAuthorizationManager)RemotingClientHelper.Instance.GetObject(
                         typeof(IAuthorizationManager), this.serverAddress, "SecurityManager");
 
-                IServerTranslationMemoryManager serverTMmanager = (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager), this.serverAddress, "ServerTranslationMemoryManager");
-                TMProjectInfoCollection tmInfos = serverTMmanager.GetProjectInfos();
+                // The server lists the project's TMs (their global infos) in one call, as the built SPStatisticsController reads them.
+                TMServerInfos tmInfos = RentaZo.TranslationMemory.TMFunctions.ListRemoteTMs(this.serverAddress, this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray());
 
 
                 // Every project TM must allow Query; if any does not, the whole run is refused
@@ -123,9 +126,8 @@ namespace RentaZo.Project.ServerProject
                 {
                     if (!serverAuthManager.HasRight(hri.Guid, TranslationMemoryPCR.Permissions.Lookup))
                     {
-                        // The indexer is keyed by GUID, resource type and language, so a TM listed
-                        // once per language is looked up for that language.
-                        noRightsForTMs.Add(tmInfos[hri.Guid, ResourceType.TM, hri.LanguageCode]);
+                        // The server's list is keyed by GUID and resource type.
+                        noRightsForTMs.Add(tmInfos.GlobalInfos[hri.Guid, ResourceType.TM]);
                     }
                 }
 
@@ -137,9 +139,9 @@ namespace RentaZo.Project.ServerProject
 
                     System.Text.StringBuilder sb = new StringBuilder();
 
-                    foreach (TMProjectInfo tmi in noRightsForTMs)
+                    foreach (TMGlobalInfo tmi in noRightsForTMs)
                     {
-                        sb.Append("\n\t" + tmi.GlobalInfo.Name);
+                        sb.Append("\n\t" + tmi.Name);
                     }
 
                     System.Windows.Forms.MessageBox.Show(ownerForm, String.Format(message, sb.ToString()),
@@ -225,27 +227,13 @@ namespace RentaZo.Project.ServerProject
             options.ShowResultsPerFile = this.ShowResultsForEachFile;
 
 
-            //copy server project settings
-            options.ProjectTMSettings = this.serverProjectDocument.TMSettingsManager.ProjectTMDefaultSettings;
-            options.TMSettingsForTMs = new Dictionary<Guid, TMSettings>();
-
-            // Only TMs and corpora attached to the project get their own settings; the server uses
-            // the project defaults for any resource not in these maps.
-            foreach (HeavyResourceInfo tmri in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
-            {
-                options.TMSettingsForTMs[tmri.Guid] = this.serverProjectDocument.TMSettingsManager[tmri.Guid];
-            }
-
-            options.ProjectCorpusSettings = this.serverProjectDocument.CorpusSettingsManager.ProjectCorpusDefaultSettings;
-            options.CorpusSettings = new Dictionary<Guid, CorpusSettings>();
-            foreach (HeavyResourceInfo tmri in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs)
-            {
-                options.CorpusSettings[tmri.Guid] = this.serverProjectDocument.CorpusSettingsManager[tmri.Guid];
-            }
+            //server project settings: the current server reads the project's own TM and corpus settings
+            //(the contract's StatisticsOptions carries none, as with the built SPStatisticsController)
 
 
             //select the documents on which we should perform statistics
             ServerProjectTranslationDocInfo[] docsToAnalyze;
+            ProjectDocumentScope statScope;
             // The documents passed to the constructor are used only for this scope; whole-project
             // scope reads the project's document list again.
             if (this.Scope == Scope.SelectedDocuments)
@@ -259,29 +247,14 @@ namespace RentaZo.Project.ServerProject
                     // index 0.
                     docsToAnalyze[++actDoc] = doc;
                 }
+                statScope = new ProjectDocumentScope(this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, docsToAnalyze.Select(d => d.DocumentGuid));
             }
             else if (this.Scope == Scope.ProjectForSelectedLanguages)
             {
-                List<ServerProjectTranslationDocInfo> allDocsInUILanguage = new List<ServerProjectTranslationDocInfo>();
-
-                foreach (ServerProjectTranslationDocInfo doc in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTranslationDocs)
-                {
-                    // The comparison is case-sensitive and ordinal, so codes that differ only in
-                    // case are not matched.
-                    if (doc.TargetLangCode == this.TargetLangIsoCode)
-                    {
-                        allDocsInUILanguage.Add(doc);
-                    }
-                }
-
-                // If no document has the current target language, an empty array is still sent to
-                // the server.
-                docsToAnalyze = new ServerProjectTranslationDocInfo[allDocsInUILanguage.Count];
-                int actDoc = 0;
-                foreach (ServerProjectTranslationDocInfo doc in allDocsInUILanguage)
-                {
-                    docsToAnalyze[actDoc++] = doc;
-                }
+                // The project's documents of the current target language: the current server takes the
+                // language as the scope and lists them itself (as the built SPStatisticsController does).
+                docsToAnalyze = new ServerProjectTranslationDocInfo[0];
+                statScope = new ProjectDocumentScope(this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, new string[] { this.TargetLangIsoCode });
             }
             else
             {
@@ -289,7 +262,7 @@ namespace RentaZo.Project.ServerProject
             }
 
             //server call
-            Guid statJobId = serverProjectManager.BeginStatistics(this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectInfo.Guid, docsToAnalyze, options);
+            Guid statJobId = serverProjectManager.BeginStatistics(statScope, options);
             // Registering the server job before waiting lets the client job manager follow it and
             // cancel it.
             ClientJobManager.Instance.RegisterServerJob(this.serverAddress, statJobId, false);
