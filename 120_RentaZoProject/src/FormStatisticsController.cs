@@ -77,17 +77,4 @@ namespace RentaZo.Project
 			get { return this.wordCountingOptions; }
 		}
 	}
-
-	/// <summary>
-	/// In no part; written from the two StatisticsControllerForServerProject handlers: the older server call with the
-	/// documents themselves is the contract's call with their GUIDs.
-	/// </summary>
-	public static class ServerProjectManagerStatisticsExtensions
-	{
-		public static Guid BeginStatistics(this IServerProjectManager serverProjectManager, Guid serverProjectGuid,
-			ServerProjectTranslationDocInfo[] documents, RentaZo.Networking.Common.ServerProject.StatisticsOptions options)
-		{
-			return serverProjectManager.BeginStatistics(serverProjectGuid, documents.Select(d => d.DocumentGuid).ToArray(), options);
-		}
-	}
 }

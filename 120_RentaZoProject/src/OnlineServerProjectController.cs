@@ -23,6 +23,7 @@ using RentaZo.Translation2SQL;
 using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerDocumentManager;
 // The older document record: a project document's record is ProjectTranslationDocumentInfo.
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using TimeStamp = Bridarix.Utils.TimeStamp;
 
 namespace RentaZo.Project
@@ -1325,9 +1326,9 @@ namespace RentaZo.Project
             }
 		}
 
-		public delegate void DocumentInfoParamDelegate(RentaZo.Translation.DocumentInfo tdi);
+		public delegate void DocumentInfoParamDelegate(DocumentInfo tdi);
 		public delegate void TranslationDocInfosParamDelegate(TranslationDocInfo[] tdis);
         public delegate void DocumentParamDelegate(RentaZo.ApplicationFramework.Document doc);
-		public delegate bool DocumentInfoParamBoolRetDelegate(RentaZo.Translation.DocumentInfo tdi);
+		public delegate bool DocumentInfoParamBoolRetDelegate(DocumentInfo tdi);
 	}
 }

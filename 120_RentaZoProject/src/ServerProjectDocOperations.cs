@@ -22,6 +22,7 @@ using Belikov.GenuineChannels.GenuineExceptions;
 using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerDocumentManager;
 // The older document record: a project document's record is ProjectTranslationDocumentInfo.
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 namespace RentaZo.Project
 {

@@ -16,6 +16,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
+// Built in 120 by path: the older names pointed at the current ones there.
+using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerDocumentManager;
+using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 namespace RentaZo.Networking.Client.ServerProject
 {
