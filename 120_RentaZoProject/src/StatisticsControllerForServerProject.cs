@@ -203,8 +203,14 @@ namespace RentaZo.Project
 			options.ShowCounts_IncludeTargetCount = this.IncludeTarget;
 			options.ShowCounts_StatusReport = this.StatusReport;
 			options.ShowResultsPerFile = this.ShowResultsForEachFile;
-			// The current server reads the project's own TM settings (the contract's StatisticsOptions
-			// carries none, as with the built ServerProject/SPStatisticsController).
+			options.ProjectTMSettings = this.serverProjectDocument.TMSettingsManager.ProjectTMDefaultSettings;
+			// Settings are stored per project TM Guid so the server applies each memory's own
+			// settings during analysis; a repeated Guid keeps the last entry.
+			options.TMSettingsForTMs = new Dictionary<Guid,TMSettings>();
+			foreach ( HeavyResourceInfo tmInfo in serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs )
+			{
+				options.TMSettingsForTMs[ tmInfo.Guid ] = this.serverProjectDocument.TMSettingsManager[ tmInfo.Guid ];
+			}
 
 			ServerProjectTranslationDocInfo[] docsForStatistics;
 			ProjectDocumentScope statScope;

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using RentaZo.ReferenceDocuments.Common;
+using RentaZo.TranslationMemory.Common;
 
 namespace RentaZo.Networking.Common.ServerProject
 {
@@ -27,5 +30,12 @@ namespace RentaZo.Networking.Common.ServerProject
 		public bool CreateDiagnostics;
 		public bool DisableCrossFileRepetition;
 		public bool RepetitionPreferenceOver100;
+		// The TM and corpus settings the server looks up with (per resource by Guid, else the project's), as in
+		// PretranslateOptions: the server project statistics handlers (120's StatisticsControllerForServerProject) send them
+		// and the server's statistics (237's ServerStatisticsController) reads them.
+		public TMSettings ProjectTMSettings;
+		public Dictionary<Guid, TMSettings> TMSettingsForTMs;
+		public CorpusSettings ProjectCorpusSettings;
+		public Dictionary<Guid, CorpusSettings> CorpusSettings;
 	}
 }

@@ -227,8 +227,23 @@ namespace RentaZo.Project.ServerProject
             options.ShowResultsPerFile = this.ShowResultsForEachFile;
 
 
-            //server project settings: the current server reads the project's own TM and corpus settings
-            //(the contract's StatisticsOptions carries none, as with the built SPStatisticsController)
+            //copy server project settings
+            options.ProjectTMSettings = this.serverProjectDocument.TMSettingsManager.ProjectTMDefaultSettings;
+            options.TMSettingsForTMs = new Dictionary<Guid, TMSettings>();
+
+            // Only TMs and corpora attached to the project get their own settings; the server uses
+            // the project defaults for any resource not in these maps.
+            foreach (HeavyResourceInfo tmri in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectTMs)
+            {
+                options.TMSettingsForTMs[tmri.Guid] = this.serverProjectDocument.TMSettingsManager[tmri.Guid];
+            }
+
+            options.ProjectCorpusSettings = this.serverProjectDocument.CorpusSettingsManager.ProjectCorpusDefaultSettings;
+            options.CorpusSettings = new Dictionary<Guid, CorpusSettings>();
+            foreach (HeavyResourceInfo tmri in this.serverProjectDocument.ServerProjectDetailedInfo.ServerProjectRDs)
+            {
+                options.CorpusSettings[tmri.Guid] = this.serverProjectDocument.CorpusSettingsManager[tmri.Guid];
+            }
 
 
             //select the documents on which we should perform statistics
