@@ -1,5 +1,7 @@
 using Bridarix.Utils;
-using RentaZo.DocConverterFramework.Sdk.MsPackages;
+// RentaZo.DocConverterFramework.Sdk.MsPackages is in no part: its AppDefines is RentaZo.Common's (105, through 148);
+// Bridarix.Utils' own AppDefines is internal to its listed callers.
+using AppDefines = RentaZo.Common.AppDefines;
 using RentaZo.DocConverters.WordInteropWrappers;
 
 namespace RentaZo.DocConverters.WordInteropWrappers;
