@@ -8,6 +8,10 @@ using System.Windows.Forms;
 
 namespace RentaZo.TranslationEnvironment.VeldeViklation
 {
+	// The rule editor of this version is 210's GUI.VeldeViklation.VeldeViklationControl (built in 022); the alias stands
+	// inside the namespace so that 183's older RentaZo.TranslationEnvironment.VeldeViklationControl is not taken instead.
+	using VeldeViklationControl = RentaZo.TranslationEnvironment.GUI.VeldeViklation.VeldeViklationControl;
+
 	/// <summary>
 	/// Summary description for VeldeViklatableForm.
 	/// </summary>
@@ -39,7 +43,8 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 			veldeViklationControl.ContentValidityChanged += new VeldeViklationControl.ContentValidityChangedHandler(UpdateButtonStates);
 
 			// an atomatikus forditashoz hozzunk egy veldevikhandlert inicializalunk
-			this.veldevikHandler = new VeldeViklationHandler(resourceData, false, "eng");
+			// (the handler of this version takes the rule data only: no flag, no language)
+			this.veldevikHandler = new VeldeViklationHandler(resourceData);
 			// The control works on this handler's data, and ResourceData reads it back from here
 			// when the form saves.
 			veldeViklationControl.VeldeViklationHandler = veldevikHandler;
@@ -73,7 +78,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.veldeViklationControl = new RentaZo.TranslationEnvironment.VeldeViklation.VeldeViklationControl();
+			this.veldeViklationControl = new VeldeViklationControl();
 			this.SuspendLayout();
 			// 
 			// veldeViklationControl

@@ -5,7 +5,8 @@ using RentaZo.Controls.ResFx;
 using RentaZo.TranslationEnvironment.NonTranslation;
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
-using RentaZo.TranslationEnvironment.GUI.Negation;
+using RentaZo.TranslationEnvironment.NonTranslatable;
+using HelpHelper = RentaZo.Controls.HelpHelper;
 
 namespace RentaZo.Project
 {
@@ -17,8 +18,8 @@ namespace RentaZo.Project
     {
         private System.ComponentModel.Container components = null;
         private System.Windows.Forms.Button btnHelp;
-        private RentaZo.TranslationEnvironment.GUI.Negation.NonTranslatableListControl nonTranslationListControl;
-        private RentaZo.Common.HorizontalLine horizontalLine1;
+        private NonTranslatableListControl nonTranslationListControl;
+        private RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine1;
 
         public NonTranslatableEditForm(ResourceInfo info, NonTranslatableData resourceData,
             ResourceEditSaveDelegate handleCommit)
@@ -50,8 +51,8 @@ namespace RentaZo.Project
 
         private void InitializeComponent()
         {
-            this.nonTranslationListControl = new RentaZo.TranslationEnvironment.GUI.Negation.NonTranslatableListControl();
-            this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+            this.nonTranslationListControl = new NonTranslatableListControl();
+            this.horizontalLine1 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
             this.btnHelp = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
@@ -150,7 +151,7 @@ namespace RentaZo.Project
             }
         }
 
-        protected override bool hasChanges()
+        protected override bool HasChanges()
         {
             // Assumes Data is not null. The constructor sets it from resourceData.
             return this.nonTranslationListControl.Data.HasChanges;
