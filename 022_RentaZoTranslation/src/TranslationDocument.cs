@@ -55,7 +55,7 @@ using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old g
 
 namespace RentaZo.Translation
 {
-    public class TranslationDocument : Document, ISearchable, IReplaceableExt, IPreviewDataSource
+    public partial class TranslationDocument : Document, ISearchable, IReplaceableExt, IPreviewDataSource
     {
         private DocumentAccessor _accessor;
         private TranslationEnvironment.TranslationEnvironment translationEnvironment;
@@ -90,8 +90,17 @@ namespace RentaZo.Translation
         }
 
         public string SourceLangCode => GetSourceLanguageCode();
-        public string TargetLangCode => DocumentInfo.TargetLangCode;
-        public Guid DocumentGuid => DocumentInfo.DocumentGuid;
+        // Settable for the older in-memory document (177's part: no DocumentInfo, its data holds the keys).
+        public string TargetLangCode
+        {
+            get { return DocumentInfo != null ? DocumentInfo.TargetLangCode : data.TargetLangCode; }
+            set { data.TargetLangCode = value; }
+        }
+        public Guid DocumentGuid
+        {
+            get { return DocumentInfo != null ? DocumentInfo.DocumentGuid : data.DocumentGuid; }
+            set { data.DocumentGuid = value; }
+        }
         public TranslationDocumentEnvironment Environment => DocumentEnvironment as TranslationDocumentEnvironment;
 
         public byte TranslationDocumentType => DocumentInfo.TranslationDocumentType;

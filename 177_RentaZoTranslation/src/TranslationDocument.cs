@@ -8,7 +8,6 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Translation2SQL;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Gui;
 using RentaZo.TranslationEnvironment;
 using RentaZo.TMEngineWrapper;
 using RentaZo.Common.Application;
@@ -17,24 +16,34 @@ using RentaZo.Activator.Common;
 using RentaZo.DocConverterFramework;
 using RentaZo.Framework;
 using RentaZo.ApplicationFramework;
-using RentaZo.ReferenceDocuments.Common.Mediation.Translation;
 using RentaZo.DocConverters.XML;
+using Bridarix.Utils;
+using Bridarix.Utils.Delegates;
+using RentaZo.Controls.Grids;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.TranslationEnvironment.Common;
+using SegmentSearcher = RentaZo.Alignment.SegmentSearcher;
+using TranslationDocInfo = RentaZo.CoreStructures.DocumentInfo;
 
 namespace RentaZo.Translation
 {
-	public class TranslationDocument: Document, IReplaceable, ISearchable, IPreviewDataProvider
+	public partial class TranslationDocument: Document, IReplaceable, ISearchable
 	{
 		#region fields and properties
 		
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// This file's path. This should coincide with the information stored in base.path of course.
 		/// </summary>
 		private string fullPath;
+#endif
+#if TRANSLATIONDOCUMENT_REPEATS
 		public string FullPath
 		{
 			get { return fullPath; }
 			set { fullPath = value; }
 		}
+#endif
 
 		/// <summary>
 		/// path of the preview directory for the translation document. this property is currectly only used for document types other than mqxliff.
@@ -58,13 +67,14 @@ namespace RentaZo.Translation
 			{
 				// Created lazily, and only for the XML v2 filter. For all other filters this
 				// returns null.
-				if (myCpDetector == null && FilterConfigUsedDuringImport != null && FilterConfigUsedDuringImport is XmlFilterConfiguration_v2)
-					myCpDetector = CodePageDetector.GetDetector(FilterConfigUsedDuringImport.OeName);
+				if (myCpDetector == null && CommonConfiguration != null && CommonConfiguration is XmlFilterConfiguration_v2)
+					myCpDetector = CodePageDetector.GetDetector(((XmlFilterConfiguration_v2)CommonConfiguration).RealOutputEncodingKey);
 
 				return myCpDetector;
 			}
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Needed when saving a document for the first time
 		/// </summary>
@@ -73,7 +83,9 @@ namespace RentaZo.Translation
 			get { return data.TargetLangCode; }
 			set { data.TargetLangCode = value; }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         public Guid DocumentGuid
         {
             get
@@ -85,6 +97,7 @@ namespace RentaZo.Translation
                 data.DocumentGuid = value;
             }
         }
+#endif
 
 		protected RentaZo.Translation.TranslationDocData data;
 
@@ -114,13 +127,16 @@ namespace RentaZo.Translation
 
 		private CollectionAccessor accessor;
 
-		public CollectionAccessor Accessor
+		public CollectionAccessor DataAccessor
 		{
 			get { return accessor; }
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		private TranslationEnvironment.TranslationEnvironment translationEnvironment;
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public TranslationEnvironment.TranslationEnvironment TranslationEnv
 		{
 			get { return translationEnvironment; }
@@ -132,13 +148,18 @@ namespace RentaZo.Translation
 				data.TargetLangCode = translationEnvironment.LanguagePair.Target.ShortName;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		private ICorpusLookupProvider corpusLookupProvider;
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public ICorpusLookupProvider CorpusLookupProvider
 		{
 			get { return corpusLookupProvider; }
 		}
+#endif
 
 		private SegmentSearcher segmentSearcher;
 
@@ -175,6 +196,7 @@ namespace RentaZo.Translation
 
 		#region type information and dynamic views
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Currently needed XML document type.
 		/// </summary>
@@ -183,7 +205,9 @@ namespace RentaZo.Translation
 			get { return data.TranslationDocumentType; }
 			set { data.TranslationDocumentType = value; }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public override string DisplayName
 		{
 			get
@@ -209,13 +233,17 @@ namespace RentaZo.Translation
 			{
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         internal System.Windows.Forms.ToolStripItem[] DocStatusStripItems
         {
             get { return statusStripItems; }
             set { statusStripItems = value; }
         }
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// True if this document contains dynamic views.
 		/// Please use Accessor.IsFilteredSorted to determine this.
@@ -224,7 +252,9 @@ namespace RentaZo.Translation
 		{
 			get { return accessor.IsFilteredSorted; }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// True if this document is a view of documents
 		/// </summary>
@@ -232,8 +262,9 @@ namespace RentaZo.Translation
         {
 		    get { return data.IsView; }
 	    }
+#endif
 
-		public ViewSourceInfo ViewInfo
+		public ViewSourceInfo DataViewInfo
 		{
 			get
 			{
@@ -270,7 +301,7 @@ namespace RentaZo.Translation
 				return false;
 			if (TargetLangCode != lang)
 				return false;
-			return ViewInfo.documentNames.Contains(name);
+			return DataViewInfo.documentNames.Contains(name);
 		}
 
 		#endregion
@@ -312,7 +343,7 @@ namespace RentaZo.Translation
         public void SetServerDocumentProperties(byte documentType, string serverUrl, Guid serverProjectGuid, byte documentAssignmentRole)
         {
             data.SetServerDocumentProperties(documentType, serverUrl, serverProjectGuid, documentAssignmentRole);
-            DocumentStatusInfo.UserRole = documentAssignmentRole;
+            // the role is kept in data.DocumentAssignmentRole (set just above); 105's DocumentStatusInfo holds no role
         }
 
         public void ReplaceDataWithServerSideData(RentaZo.Translation.TranslationDocData serverSideData)
@@ -361,29 +392,39 @@ namespace RentaZo.Translation
 			set { data.repetitionInsideDoc = value; }
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		private ProjectResourceRegistry projectIgnoreLists = null;
+#endif
+#if TRANSLATIONDOCUMENT_REPEATS
 		public ProjectResourceRegistry ProjectIgnoreLists
 		{
 			get { return projectIgnoreLists; }
 			set { projectIgnoreLists = value; }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         private ProjectResourceRegistry autoCorrectResources = null;
+#endif
+#if TRANSLATIONDOCUMENT_REPEATS
         public ProjectResourceRegistry AutoCorrectResources
         {
             get { return autoCorrectResources; }
             set { autoCorrectResources = value; }
         }
+#endif
 		#endregion
 
 		#region CodeProperties and constructors
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public TranslationDocument()
 			: base()
 		{
 			InitTDocData();
 			data.TargetLangCode = "empty";
 		}
+#endif
 
 		public TranslationDocument(string targetLangCode)
 			: base()
@@ -399,13 +440,14 @@ namespace RentaZo.Translation
 			data.repetitionInsideDoc = new SegmentHashTable();
 			data.fullSaveNeeded = true;
 
-            data.DocumentStatusInfo.DocumentStatusInfoChanged += new EventHandler(docStatusInfo_DocumentStatusInfoChanged);
+            // 105's DocumentStatusInfo is plain fields with no change event; the view is updated by its callers
 		}
 
 		#endregion
 
 		#region other properties
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public RentaZo.DocConverterFramework.DocumentConverterConfigurationBase FilterConfigUsedDuringImport
 		{
 			get
@@ -417,7 +459,9 @@ namespace RentaZo.Translation
 				data.commonConfiguration = value;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool SupportsBasicFormatting
 		{
 			get
@@ -428,7 +472,9 @@ namespace RentaZo.Translation
 				return true;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// True if the one and only collection accessor is sorted
 		/// </summary>
@@ -439,7 +485,9 @@ namespace RentaZo.Translation
 				return accessor.IsSorted;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool IsFiltered
 		{
 			get
@@ -447,9 +495,11 @@ namespace RentaZo.Translation
 				return accessor.IsFiltered;
 			}
 		}
+#endif
 
 		#endregion
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Utility to find the current index for a document row from its segment guid.
 		/// </summary>
@@ -464,7 +514,9 @@ namespace RentaZo.Translation
 			}
 			return -1;
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public TranslationRowData GetRowBySegmentId(Guid id, out int rowIndex)
 		{
 			for (int i = 0; i != accessor.RowCount; i++)
@@ -478,6 +530,7 @@ namespace RentaZo.Translation
 			rowIndex = -1;
 			return null;
 		}
+#endif
 
 		/// <summary>
 		/// - Reverts the document view to standard view;
@@ -505,9 +558,9 @@ namespace RentaZo.Translation
 			}
 
 			//refresh info:
-			this.RefreshAllErrorsFast(true);
+			this.RefreshAllErrorsFast();
 
-			SaveDocument(false);
+			SaveDocument();
 			if (this.DocumentControl != null)
 				this.DocumentControl.UpdateView();
 
@@ -532,11 +585,14 @@ namespace RentaZo.Translation
 			return firstErrorIndex;
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public int FullRowCount
 		{
 			get { return data.FullRowCount; }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public int ViewRowCount
 		{
 			get
@@ -544,19 +600,25 @@ namespace RentaZo.Translation
 				return accessor.RowCount;
 			}
 		}
+#endif
 
 		#region IReplaceable, IFindable Members
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public int SearchSegmentCount
 		{
 			get { return ViewRowCount; }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool IsEmpty
 		{
 			get { return (accessor.RowCount == 0); }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public DocumentEditPosition SearchPosition
 		{
 			get
@@ -572,11 +634,14 @@ namespace RentaZo.Translation
 					DocumentControl.EditPosition = value;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool CanWrapAround
 		{
 			get { return true; }
 		}
+#endif
 
 		/// <summary>
 		/// Side 0 means the current side, 1 means source only, and 2 means target only. With side
@@ -670,7 +735,7 @@ namespace RentaZo.Translation
 			DocumentEditPosition limitPosition)
 		{
 			if (segmentSearcher == null)
-				segmentSearcher = new SegmentSearcher(TranslationEnv.LanguagePair.Source.ShortName, TranslationEnv.LanguagePair.Target.ShortName);
+				segmentSearcher = new SegmentSearcher(TranslationEnv.LanguagePair.Source.LangCode, TranslationEnv.LanguagePair.Target.LangCode);
 
 			SearchSettings searchSettings = new SearchSettings();
 			searchSettings.CaseSensitive = matchCase;
@@ -681,6 +746,7 @@ namespace RentaZo.Translation
 			return findNext(searchSettings, fromPosition, text, sourceOrTarget, limitPosition);
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public Segment GetSegmentAtPosition(DocumentEditPosition position)
 		{
 			// if it's in source, we return the source; if it's in target, we return the target. We do not modify the result.
@@ -689,7 +755,9 @@ namespace RentaZo.Translation
 			else
 				return accessor.GetTarget(position.row);
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public DocumentEditPosition SelectionEndPosition
 		{
 			get
@@ -704,13 +772,17 @@ namespace RentaZo.Translation
 				return endPosition;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void ShowMatch(DocumentEditPosition position, string text)
 		{
 			if (documentControl != null)
 				DocumentControl.ShowMatch(position, text);
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void StartSearch(bool replaceAll, bool markAll)
 		{
             if (replaceAll || markAll)
@@ -718,21 +790,27 @@ namespace RentaZo.Translation
                 ClearFindReplaceWarnings();
             }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void EndOfFindReplaceOperation()
 		{
 		}
+#endif
 
 		#endregion
 
 		#region new filtering and resorting
 
 		//this call updates the display name if necessary.
+#if TRANSLATIONDOCUMENT_REPEATS
 		internal void updateDisplayName()
 		{
 			FireDisplayNameChanged();
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Apply a new filtering on this document's one and only CollectionAccessor
 		/// </summary>
@@ -750,6 +828,7 @@ namespace RentaZo.Translation
 			updateDisplayName();
 			return res;
 		}
+#endif
 
 		/// <summary>
 		/// Helper method which does the proper comparisons between entries in the translation document
@@ -768,32 +847,32 @@ namespace RentaZo.Translation
 			{
 				case DocumentSortingOptions.NoSorting:
 					throw new InvalidOperationException("SortingCompare called for NoSorting mode");
-				case DocumentSortingOptions.SourceDescending:
+				case DocumentSortingOptions.AlphabeticBySource_Descending:
 					// Descending orders swap the operands. Ties on length, match rate or
 					// repetition fall back to source text, except that target-length descending
 					// also breaks ties on source text.
 					return source2.Text.CompareTo(source1.Text);
-				case DocumentSortingOptions.TargetDescending:
+				case DocumentSortingOptions.AlphabeticByTarget_Descending:
 					return target2.Text.CompareTo(target1.Text);								
-				case DocumentSortingOptions.SourceLengthDescending:
+				case DocumentSortingOptions.SourceTextLength_Descending:
 					int diff = source2.Text.Length.CompareTo(source1.Text.Length);
 					if (diff == 0)
 						return source2.Text.CompareTo(source1.Text);
 					else
 						return diff;
-				case DocumentSortingOptions.TargetLengthDescending:
+				case DocumentSortingOptions.TargetTextLength_Descending:
 					diff = target2.Text.Length.CompareTo(target1.Text.Length);
 					if (diff == 0)
 						return source2.Text.CompareTo(source1.Text);
 					else
 						return diff;								
-				case DocumentSortingOptions.MatchrateDescending:
+				case DocumentSortingOptions.MatchRate_Descending:
 					diff = status2.CompareMatchrateTo(status1);
 					if (diff == 0)
 						return source2.Text.CompareTo(source1.Text);
 					else
 						return diff;								
-				case DocumentSortingOptions.RepetitionCountDescending:
+				case DocumentSortingOptions.Frequency_Descending:
 					// A segment that is not marked as a repetition counts as occurring once.
 					int rep1 = 1, rep2 = 1;
 					if (status1.Repetition)
@@ -805,29 +884,29 @@ namespace RentaZo.Translation
 						return source2.Text.CompareTo(source1.Text);
 					else
 						return diff;								
-				case DocumentSortingOptions.SourceAscending:
+				case DocumentSortingOptions.AlphabeticBySource_Ascending:
 					return source1.Text.CompareTo(source2.Text);
-				case DocumentSortingOptions.TargetAscending:
+				case DocumentSortingOptions.AlphabeticByTarget_Ascending:
 					return target1.Text.CompareTo(target2.Text);
-				case DocumentSortingOptions.SourceLengthAscending:
+				case DocumentSortingOptions.SourceTextLength_Ascending:
 					diff = source1.Text.Length.CompareTo(source2.Text.Length);
 					if (diff == 0)
 						return source1.Text.CompareTo(source2.Text);
 					else
 						return diff;
-				case DocumentSortingOptions.TargetLengthAscending:
+				case DocumentSortingOptions.TargetTextLength_Ascending:
 					diff = target1.Text.Length.CompareTo(target2.Text.Length);
 					if (diff == 0)
 						return source1.Text.CompareTo(source2.Text);
 					else
 						return diff;								
-				case DocumentSortingOptions.MatchrateAscending:
+				case DocumentSortingOptions.MatchRate_Ascending:
 					diff = status1.CompareMatchrateTo(status2);
 					if (diff == 0)
 						return source1.Text.CompareTo(source2.Text);
 					else
 						return diff;								
-				case DocumentSortingOptions.RepetitionCountAscending:
+				case DocumentSortingOptions.Frequency_Ascending:
 					rep1 = 1; rep2 = 1;
 					if (status1.Repetition)
 						rep1 = status1.RepetitionInfo.Count;
@@ -843,6 +922,7 @@ namespace RentaZo.Translation
 			}
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// ISortPredicate implementation for TranslationDocument
 		/// </summary>
@@ -868,6 +948,7 @@ namespace RentaZo.Translation
 
 			#endregion
 		}
+#endif
 
 		/// <summary>
 		/// True if document has already been checked for repetitions for sorting by repetition
@@ -883,6 +964,7 @@ namespace RentaZo.Translation
 			this.RepdetectInfoForDynamicSortPresent = true;
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Use this to re-sort a collection. Use this after the user changes the sorting of documents.
 		/// </summary>
@@ -908,6 +990,7 @@ namespace RentaZo.Translation
 				return ix;
 			}
 		}
+#endif
 
 		#endregion
 
@@ -933,6 +1016,7 @@ namespace RentaZo.Translation
 			data.OnDeserialized();
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool SourceSegmentMatchById(TranslationDocument td)
 		{
 			if (accessor.IsFilteredSorted || td.Accessor.IsFilteredSorted)
@@ -947,7 +1031,9 @@ namespace RentaZo.Translation
 			}
 			return true;
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Copies target and status from the other document for every row whose source id appears
 		/// there, then refreshes that row's QA info. Rows with no matching id are left as they are.
@@ -987,7 +1073,9 @@ namespace RentaZo.Translation
 			}
 			return updatedCount;
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool SourceSegmentMatchByContent(TranslationDocument td)
 		{
 			if (accessor.IsFilteredSorted || td.Accessor.IsFilteredSorted)
@@ -1002,30 +1090,30 @@ namespace RentaZo.Translation
 			}
 			return true;
 		}
+#endif
 
 		public void UpdateBySourceContent(TranslationDocument td)
 		{
-			if (accessor.IsFilteredSorted || td.Accessor.IsFilteredSorted)
+			if (accessor.IsFilteredSorted || td.DataAccessor.IsFilteredSorted)
 				throw new InvalidOperationException("Cannot use UpdateBySourceContent when document's accessor is filtered or sorted");
-			if (accessor.RowCount != td.Accessor.RowCount)
+			if (accessor.RowCount != td.DataAccessor.RowCount)
 				throw new InvalidOperationException("Cannot update document by source content if the number of segments don't match");
 
 			ClearFindReplaceWarnings();
 			for (int i = 0; i < accessor.RowCount; i++)
 			{
 				Segment ownTarget = accessor.GetTarget(i);
-				Segment otherTarget = td.Accessor.GetTarget(i);
+				Segment otherTarget = td.DataAccessor.GetTarget(i);
 				if (!Segment.EqualWithOptions(ownTarget, otherTarget, true, true, true, true))
 				{
 					// Keeps this row's following-object flag, because the incoming target comes
 					// from another document.
 					otherTarget.HasFollowingObject = ownTarget.HasFollowingObject;
 					accessor.SetTarget(i, otherTarget);
-					accessor.SetTranslationStateNotConfirmed(i, TranslationState.Translated);
+					accessor.SetTranslationStateNotConfirmed(i, TranslationState.Edited);
 					// Flags each changed target with a find/replace warning, so updated rows can
 					// be found later. Previous marks are cleared beforehand.
-					SegmentInfo mark = new SegmentInfo(4, 6, "FindReplace.SegmentUpdatedText", false, accessor.GetSourceId(i), this.Name, this.DocumentGuid);
-					mark.DisplayData = new SegmentInfo.SegmentInfoDisplayData(i, SegmentInfo.SegmentInfoType.Warning);
+					SegmentInfo mark = new SegmentInfo { GeneratorId = 4, Code = 6, ProblemName = "FindReplace.SegmentUpdatedText", Ignore = false, SegmentId = accessor.GetSourceId(i), TranslationDocId = this.DocumentGuid };
 					accessor.AddFindReplaceMark(i, mark);
 				}
 			}
@@ -1073,6 +1161,7 @@ namespace RentaZo.Translation
 			}
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Marks the whole document for saving
 		/// </summary>
@@ -1080,18 +1169,23 @@ namespace RentaZo.Translation
 		{
 			data.fullSaveNeeded = true;
 		}
+#endif
 
 		#region Undo/Redo setup and maintenance
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void OpenFullUndoCopy()
 		{
 			accessor.OpenFullCopy();
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void CloseFullUndoCopyIfOpen(string undoRedoMessage)
 		{
 			if (accessor.HasFullUndoCopy)
 				accessor.CloseFullCopy(undoRedoMessage);
 		}
+#endif
 
 		#endregion
 
@@ -1137,16 +1231,20 @@ namespace RentaZo.Translation
 
 		#region IDocument Members
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public override bool OnNewDocument(string name)
 		{
 			base.Name = name;
 			return true;
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public override string GetTargetLanguageCode()
 		{
 			return TargetLangCode;
 		}
+#endif
 
 		public void SetKeyDataForDocument(Guid documentGuid, string targetLangCode)
 		{
@@ -1164,6 +1262,7 @@ namespace RentaZo.Translation
 				throw new Exception("DocumentGuid is not set.");
 		}
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public override bool OnSaveDocument(string filePath)
 		{
 			// Each of these early exits reports success without writing anything: an open
@@ -1240,7 +1339,9 @@ namespace RentaZo.Translation
 			}
 			return true;
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         void processSaveResult(SaveResult sr)
         {
 			// When the function dumper holds an error, its list is shown and processing goes on. A
@@ -1314,8 +1415,10 @@ namespace RentaZo.Translation
 				}
 			}
         }
+#endif
 		#region Open document - initializing todd from saved file
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public override void OnOpenDocument(object openParam)
 		{
 			if (openParam == null)
@@ -1359,6 +1462,7 @@ namespace RentaZo.Translation
 
 			corpusLookupProvider = tdop.CorpusLookupProvider;
 		}
+#endif
 		public void SetDocStatusInfoForRows()
 		{
 			data.FillDocStatusInfo();
@@ -1381,6 +1485,7 @@ namespace RentaZo.Translation
 			this.accessor = null;
 			this.data = null;
 		}
+#if TRANSLATIONDOCUMENT_REPEATS
 		public override void OnCloseDocument()
 		{
             // The catch returns early, and errors are reported only when the close is not an
@@ -1404,16 +1509,22 @@ namespace RentaZo.Translation
                 return;
             }
         }
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public override void OnCleanup(string workingDirectory)
 		{
 			TranslationDocument.CleanUp(workingDirectory, this.name, data.TargetLangCode, false);
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void OnCleanup(string workingDirectory, bool hasDuplicateInOtherLanguages)
 		{
 			CleanUp(workingDirectory, this.name, data.TargetLangCode, hasDuplicateInOtherLanguages);
 		}
+#endif
+#if TRANSLATIONDOCUMENT_REPEATS
 		public static void CleanUp(string workingDirectory, string name, string targetLangIsoCode, bool hasDuplicateInOtherLanguages)
 		{
 			try
@@ -1450,6 +1561,7 @@ namespace RentaZo.Translation
 				ExceptionHandler.Instance.Process(maex);
 			}
 		}
+#endif
 
 		#endregion
 
@@ -1539,6 +1651,7 @@ namespace RentaZo.Translation
 
 		#region AutoSuggests and AutoPropagations
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool AutoPropagate(int[] index, bool isInvokedFromBgThread)
 		{
             if (!UserApplicationData.Instance.AutoPropagationAllow)
@@ -1570,16 +1683,20 @@ namespace RentaZo.Translation
 			}
 			return retVal;
 		}
+#endif
 
 		#endregion
 
 		#region Quality Assurance
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void RefreshAllErrorsFast(bool onlyErrors)
 		{
 			for (int i = 0; i != accessor.RowCount; i++)
 				RefreshErrorsForRowFast(i, false, onlyErrors);
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void RefreshErrorsForRowFast(int gridRowNum, bool workFromView, bool onlyErrors)
 		{
 			TranslationRowData rd;
@@ -1604,7 +1721,9 @@ namespace RentaZo.Translation
 			accessor.SetErrors(gridRowNum, rd.Status.Errors);
 			accessor.SetWarnings(gridRowNum, rd.Status.Warnings);
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// This method does re-evaluation of error information related to a row in the case of updating one row of the view.
 		/// It triggers checking only if translation state is "<NoTranslation> or "Translated".
@@ -1620,6 +1739,7 @@ namespace RentaZo.Translation
 			accessor.SetErrors(gridRowNum, rd.Status.Errors);
 			accessor.SetWarnings(gridRowNum, rd.Status.Warnings);
 		}
+#endif
 		#endregion
 
 		public void SetInProgressWorkflowStatus()
@@ -1675,16 +1795,18 @@ namespace RentaZo.Translation
 			double percent = (allSegments == 0) ? 100 : ((double)completedSegments/(double)allSegments)*100;
 			double proofPercent = (allSegments == 0) ? 100 : ((double)proofreadSegments/(double)allSegments)*100;
 
+			// The older status byte (RentaZo.Common.DocumentStatus names only Clean) holds the document work states of
+			// Bridarix's CrossMachineSync.DocumentStatus (in progress, translated, proofread), as DocumentStatusToString reads them.
 			DocumentStatus newDocStatus;
 
 			// Proofread takes priority over confirmed, since proofread segments also count toward
 			// completion.
 			if (proofPercent == 100)
-				newDocStatus = DocumentStatus.Proofread;
+				newDocStatus = (DocumentStatus)Bridarix.Utils.CrossMachineSync.DocumentStatus.ProofreadingFinished;
 			else if (percent == 100)
-				newDocStatus = DocumentStatus.Confirmed;
+				newDocStatus = (DocumentStatus)Bridarix.Utils.CrossMachineSync.DocumentStatus.TranslationFinished;
 			else
-				newDocStatus = DocumentStatus.InProgress;
+				newDocStatus = (DocumentStatus)Bridarix.Utils.CrossMachineSync.DocumentStatus.TranslationInProgress;
 
 			DocumentStatus oldDocStatus = data.DocumentStatus;
 			data.DocumentStatus = newDocStatus;
@@ -1715,6 +1837,7 @@ namespace RentaZo.Translation
 		}
 
 		#region Copy source to target
+#if TRANSLATIONDOCUMENT_REPEATS
 		internal void CopySourceToTarget(int index)
 		{			
 			// this should be done from the translation control, because we need to check for current selection, selections, etc.
@@ -1729,7 +1852,9 @@ namespace RentaZo.Translation
             }
 			SaveDocument(true);
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		internal void CopySourceToTarget(int start, int length)
 		{			
 			// this should be done from the translation control, because we need to check for current selection, selections, etc.
@@ -1747,10 +1872,12 @@ namespace RentaZo.Translation
 			}
 			SaveDocument(true);
 		}
+#endif
 		#endregion
 
 		#region Removing tags from seleted target segments
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		internal void RemoveAllTags(int start, int length)
 		{
 			for (int index = start; index != start + length; index++)
@@ -1767,9 +1894,11 @@ namespace RentaZo.Translation
 			}
 			SaveDocument(true);
 		}
+#endif
 
 		#endregion
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// Confirms segment with given index.
 		/// </summary>
@@ -1789,12 +1918,14 @@ namespace RentaZo.Translation
 			}
 			return hasAutoPropagated;
 		}
+#endif
 
 		/// <summary>
 		/// I need the isSaving flag to prevent the multiple firing of source control events
 		/// </summary>
 		private bool isSaving = false;
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void SaveDocument(bool onlyAccessorDirtyRows)
 		{
 			// Saving is deferred while a modification transaction is open. The transaction's
@@ -1866,7 +1997,9 @@ namespace RentaZo.Translation
 					accessor.ClearDirtyBounds();
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		internal void SaveDocumentRangeWithOverwrite(int firstrow, int lastrow, int overwrittenEntries)
 		{
 			if (data.InsideModifTransaction)
@@ -1888,7 +2021,9 @@ namespace RentaZo.Translation
 			}
 			processSaveResult(sr);
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public int SegmentsCompleted
 		{
 			get
@@ -1899,7 +2034,9 @@ namespace RentaZo.Translation
 				return this.Accessor.SegsConfirmed + this.Accessor.SegsProofread;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public int SegmentsProofread
 		{
 			get
@@ -1910,7 +2047,9 @@ namespace RentaZo.Translation
 				return this.Accessor.SegsProofread;
 			}
 		}
+#endif
         
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool CanDeliverDocument
 		{
 			get
@@ -1931,7 +2070,9 @@ namespace RentaZo.Translation
 				return true;
 			}
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public bool CanDeliverDocumentWhenUserIsProofreader
 		{
 			get
@@ -1953,6 +2094,7 @@ namespace RentaZo.Translation
 				return true;
 			}
 		}
+#endif
 		
 
 		private int currentSegmentIndex = 0;
@@ -1968,11 +2110,14 @@ namespace RentaZo.Translation
 		}
 		}
 		
+#if TRANSLATIONDOCUMENT_REPEATS
 		protected TranslationControl DocumentControl
 		{
 			get { return (TranslationControl)documentControl; }
 		}
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         /// <summary>
         /// Finds the regions where the segments of the document and the given source segment guids diverge because of splitting or joining
         /// </summary>
@@ -2037,19 +2182,24 @@ namespace RentaZo.Translation
             } while (receivedOffset < guidsOfOtherSourceSegmentCollection.Count && localOffset < data.FullRowCount);
             return newSplitJoinInfo;
         }
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         [Serializable]
         public struct SplitJoinRegion
         {
             public Range LocalDocument;
             public Range ReceivedSegments;
         }
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		public void FlushControlAndSave()
 		{
 			if (DocumentControl != null)
 				this.DocumentControl.FlushAndSave();
 		}
+#endif
 
         /// <summary>
         /// Seeing if there is any segment part in the row with the given idx.
@@ -2059,19 +2209,20 @@ namespace RentaZo.Translation
         /// <returns></returns>
         public bool HasSegmentPart(int row, int segPartID)
         {
-            return this.Accessor.HasSegmentPart(row, segPartID);
+            return this.DataAccessor.HasSegmentPart(row, segPartID);
         }
 
         public List<int> GetSegmentPartIdxList(int row)
         {
-            return this.Accessor.GetSegmentPartIdxList(row);
+            return this.DataAccessor.GetSegmentPartIdxList(row);
         }
 
         public List<int> GetSegmentPartIndexesForPreview(int origRowIdx)
         {
-            return this.Accessor.GetSegmentPartIndexesForPreview(origRowIdx);
+            return this.DataAccessor.GetSegmentPartIndexesForPreview(origRowIdx);
         }
 
+#if TRANSLATIONDOCUMENT_REPEATS
         /// <summary>
         /// True if document is aligned right to left
         /// </summary>
@@ -2079,7 +2230,9 @@ namespace RentaZo.Translation
         {
             get { return LangInfo.Instance.RTLLanguages.Contains(TranslationEnv.LanguagePair.Source.ShortName); }
         }
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         /// <summary>
         /// True if document is aligned right to left
         /// </summary>
@@ -2087,6 +2240,7 @@ namespace RentaZo.Translation
         {
             get { return LangInfo.Instance.RTLLanguages.Contains(TranslationEnv.LanguagePair.Target.ShortName); }
         }
+#endif
 
 		/// <summary>
 		/// Default value for the option to align highlight to the upper part of segment. (Not yet user selectable)
@@ -2095,7 +2249,7 @@ namespace RentaZo.Translation
 		{
             get 
             {
-                return (FilterConfigUsedDuringImport == null || (!(FilterConfigUsedDuringImport is XmlFilterConfiguration_v2)));
+                return (CommonConfiguration == null || (!(CommonConfiguration is XmlFilterConfiguration_v2)));
             }
 		}
 
@@ -2103,7 +2257,7 @@ namespace RentaZo.Translation
         {
             get 
             {
-                return (FilterConfigUsedDuringImport != null) && (FilterConfigUsedDuringImport.Name == "html" || FilterConfigUsedDuringImport.Name == "html-40");
+                return (CommonConfiguration != null) && (CommonConfiguration.Name == "html" || CommonConfiguration.Name == "html-40");
             }
         }
 
@@ -2111,10 +2265,11 @@ namespace RentaZo.Translation
         {
             get 
             {
-                return FilterConfigUsedDuringImport == null || FilterConfigUsedDuringImport.ShowITagsInPreview;
+                return CommonConfiguration == null || CommonConfiguration.ShowITagsInPreview;
             }
         }
 
+#if TRANSLATIONDOCUMENT_REPEATS
         public IITagPreviewInformationProvider ITagPreviewInformationProvider(string path)
         {
             if (FilterConfigUsedDuringImport != null && FilterConfigUsedDuringImport.GetInlineTagPreviewInformationProviderFilter() != null)
@@ -2129,7 +2284,9 @@ namespace RentaZo.Translation
             else
                 return null;
         }
+#endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
         public int RowCount
         {
             get 
@@ -2137,6 +2294,7 @@ namespace RentaZo.Translation
                 return this.Accessor.RowCount;
             }
         }
+#endif
         public Segment _source(int i)
         {
             return this._data._source[i];
