@@ -40,7 +40,7 @@ namespace RentaZo.Translation
 				throw new ApplicationException("Cannot access the document data.");
             // Switched to id addressing for serialization. The finally block always switches back
             // to address addressing, even on cancel or failure.
-            docInfo.Document.ConvertTextHolderAddressing(RentaZo.Common.SegmentCollection.TextHolderAddressingType.Id);
+            docInfo.Document.ConvertTextHolderAddressing(RentaZo.Common.SegmentCollection.TextHolderAddressingType.Global); // the package's global tag-holder indexes (older name Id)
 
             bool isView = docInfo.Document.IsView;
             DocumentConverterConfigurationBase tempCommonConfig = docInfo.Document.CommonConfiguration;
@@ -64,16 +64,16 @@ namespace RentaZo.Translation
                 if (docInfo.IsTransitDocument || (!isView && !docInfo.IsAbstractDocument))
                     mrdStream = File.OpenRead(mrdFile);
 
-                ViewSourceInfo tempViewInfo = docInfo.Document.ViewInfo;
+                ViewSourceInfo tempViewInfo = docInfo.Document.DataViewInfo;
 				// View info is cleared only while serializing and then restored. If serialization
 				// throws, the restore is skipped and the view keeps a null ViewInfo.
 				if (isView) 
-                    docInfo.Document.ViewInfo = null;
+                    docInfo.Document.DataViewInfo = null;
                 // Content is serialized to memory up front so the zip copy reads a fixed snapshot,
                 // not the live document.
                 mtdStream = docInfo.Document.SerializeDataToMemory();
 				if (isView) 
-                    docInfo.Document.ViewInfo = tempViewInfo;
+                    docInfo.Document.DataViewInfo = tempViewInfo;
 
                 if (!GlobalApplicationData.RunningInNonInteractiveEnvironment)
                 {
@@ -244,7 +244,7 @@ namespace RentaZo.Translation
             }
             finally
             {
-                docInfo.Document.ConvertTextHolderAddressing(RentaZo.Common.SegmentCollection.TextHolderAddressingType.Address);
+                docInfo.Document.ConvertTextHolderAddressing(RentaZo.Common.SegmentCollection.TextHolderAddressingType.Relative); // back to the in-memory relative indexes (older name Address)
                 // Restores the configuration captured before the export in case serialization
                 // replaced it.
                 docInfo.Document.CommonConfiguration = tempCommonConfig;

@@ -178,7 +178,7 @@ namespace RentaZo.Translation
                             if (docInfo.DocumentGuid == Guid.Empty)
                                 docInfo.DocumentGuid = DocumentGuid;
                             docInfo.Document._data.SetGuidOnFromPre40MigrationAndValidate(docInfo.DocumentGuid);
-                            docInfo.Document.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.AlwaysSeg);
+                            docInfo.Document.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.Relative); // in-memory relative indexes, as 018's MbdImporter reads the same package (older name AlwaysSeg)
 
                         }
 
