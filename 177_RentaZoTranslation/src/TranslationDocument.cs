@@ -532,6 +532,7 @@ namespace RentaZo.Translation
 		}
 #endif
 
+#if TRANSLATIONDOCUMENT_REPEATS
 		/// <summary>
 		/// - Reverts the document view to standard view;
 		/// - Refreshes info;
@@ -558,9 +559,9 @@ namespace RentaZo.Translation
 			}
 
 			//refresh info:
-			this.RefreshAllErrorsFast();
+			this.RefreshAllErrorsFast(true);
 
-			SaveDocument();
+			SaveDocument(false);
 			if (this.DocumentControl != null)
 				this.DocumentControl.UpdateView();
 
@@ -584,6 +585,7 @@ namespace RentaZo.Translation
 			}
 			return firstErrorIndex;
 		}
+#endif
 
 #if TRANSLATIONDOCUMENT_REPEATS
 		public int FullRowCount
