@@ -11,5 +11,14 @@ namespace RentaZo.Networking.Common
 				? "The record has been deleted."
 				: string.Format("The {0} has been deleted.", recordName));
 		}
+
+		/// <summary>
+		/// Throws RentaZo.Common's RecordChangedException: someone else changed the record (written from 238's
+		/// ServerProjectDAL.ThrowProjectChangedException).
+		/// </summary>
+		public static void ThrowRecordChangedException()
+		{
+			throw new RentaZo.Common.RecordChangedException();
+		}
 	}
 }

@@ -8,6 +8,7 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 using RentaZo.Common;
+using RentaZo.Common.Activation;
 using RentaZo.Common.Data;
 using RentaZo.Common.Diagnostics;
 using RentaZo.Common.Doc;
@@ -753,7 +754,7 @@ namespace RentaZo.Networking.DAL
                     int htApConfirmedSegments = r.IsDBNull(19) ? 0 : r.GetInt32(19);
                     // Columns 20 to 22 are passed to the shared status calculation. The column
                     // order here must match the procedure's result set.
-                    ServerProjectStatus status = TranslationDocumentDAL.GetProjectStatus(r.GetInt32(20), r.GetInt32(21), r.GetInt32(22));
+                    DocumentStatus status = TranslationDocumentDAL.GetProjectStatus(r.GetInt32(20), r.GetInt32(21), r.GetInt32(22));
                     ServerProjectType projectType = (ServerProjectType)r.GetByte(23);
                     itemInfo = new ServerProjectInfo(guid, name, creationTime, sourceLang, targetLangs, deadline, timeClosed_, subject, domain, clientID, projectID, desc, forumGuid, enableComm, flags, creatorUser, localGuid, matecatBigSegments, matecatSmallSegments, htApConfirmedSegments, status, projectType, r.GetBoolean(24));
                     // Without an authorization code for the Communications feature, EnableComm is
@@ -827,7 +828,7 @@ namespace RentaZo.Networking.DAL
                     int matecatBigSegments = r.IsDBNull(17) ? 0 : r.GetInt32(17);
                     int matecatSmallSegments = r.IsDBNull(18) ? 0 : r.GetInt32(18);
                     int htApConfirmedSegments = r.IsDBNull(19) ? 0 : r.GetInt32(19);
-                    ServerProjectStatus status = TranslationDocumentDAL.GetProjectStatus(r.GetInt32(20), r.GetInt32(21), r.GetInt32(22));
+                    DocumentStatus status = TranslationDocumentDAL.GetProjectStatus(r.GetInt32(20), r.GetInt32(21), r.GetInt32(22));
                     ServerProjectType projectType = (ServerProjectType)r.GetByte(23);
                     itemInfo = new ServerProjectInfo(guid, name, creationTime, sourceLang, targetLangs, deadline, timeClosed, subject, domain, clientID, projectID, desc, forumGuid, enableComm, flags, creatorUser, localGuid, matecatBigSegments, matecatSmallSegments, htApConfirmedSegments, status, projectType, r.GetBoolean(24));
                     if (ActivationHandler.GetAuthCode(QAFFeatures.Communications) == 0)
@@ -899,7 +900,7 @@ namespace RentaZo.Networking.DAL
                     int matecatBigSegments = r.IsDBNull(17) ? 0 : r.GetInt32(17);
                     int matecatSmallSegments = r.IsDBNull(18) ? 0 : r.GetInt32(18);
                     int htApConfirmedSegments = r.IsDBNull(19) ? 0 : r.GetInt32(19);
-                    ServerProjectStatus status = TranslationDocumentDAL.GetProjectStatus(r.GetInt32(20), r.GetInt32(21), r.GetInt32(22));
+                    DocumentStatus status = TranslationDocumentDAL.GetProjectStatus(r.GetInt32(20), r.GetInt32(21), r.GetInt32(22));
                     ServerProjectType projectType = (ServerProjectType)r.GetByte(23);
                     itemInfo = new ServerProjectInfo(guid_, name, creationTime, sourceLang, targetLangs, deadline, timeClosed, subject, domain, clientID, projectID, desc, forumGuid, enableComm, flags, creatorUser, localGuid, matecatBigSegments, matecatSmallSegments, htApConfirmedSegments, status, projectType, r.GetBoolean(24));
                 }
@@ -1115,13 +1116,13 @@ namespace RentaZo.Networking.DAL
                             d.Reviewer2ID.Value == userGuid
                         }).Single();
                     return
-                        DocumentAssignmentRole.GetUserAssignmentRole(item.UserIsTranslator,
+                        ServerProjectRoleHelper.GetUserAssignmentRole(item.UserIsTranslator,
                                                                      item.UserIsReviewer1, item.UserIsReviewer2);
                 }
             }
             catch (InvalidOperationException)
             {
-                TranslationDocumentDAL.ThrowDocumentDeletedException(documentGuid);
+                RentaZo.Translation.Storage.StorageService.ThrowDocumentDeletedException();
                 // Rethrows if the helper returned.
                 throw;
             }

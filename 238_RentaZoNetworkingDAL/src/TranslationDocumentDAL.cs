@@ -15,7 +15,7 @@ namespace RentaZo.Networking.DAL
 	/// <summary>
 	/// Loads and saves translation documents on a rentaZo web server
 	/// </summary>
-	public static class TranslationDocumentDAL
+	public static partial class TranslationDocumentDAL
 	{
 		/// <summary>
 		/// One shared SQL Server factory is handed to every serialiser call in this class.

@@ -114,6 +114,52 @@ namespace RentaZo.Networking.Common.ServerProject
             ViewMode = viewMode;
         }
 
+        /// <summary>
+        /// A project as the server's data access reads it from its row (written from 238's ServerProjectDAL, which lists and gets
+        /// projects through it; no part holds it): the stored settings byte (the low eight of the flag bits), the creator's and the
+        /// local project's guids, the MateCat and HT counts, the status of the project's documents, the project type; a project
+        /// that was never closed (no closing time) keeps DateTime.MinValue.
+        /// </summary>
+        public ServerProjectInfo(Guid guid, string name, DateTime creationTime, string sourceLangCode, System.Collections.Generic.IEnumerable<string> targetLangCodes,
+            DateTime deadline, DateTime? timeClosed, string subject, string domain, string clientID, string projectID, string description,
+            Guid forumGuid, bool enableComm, byte flags, Guid creatorUser, Guid localProjectGuid, int mateCatBigSegments, int mateCatSmallSegments,
+            int htApConfirmedSegments, DocumentStatus status, ServerProjectType projectType, bool isDistributed)
+        {
+            Guid = guid;
+            Name = name;
+            CreationTime = creationTime;
+            SourceLangCode = sourceLangCode;
+            TargetLangCodes = targetLangCodes == null ? null : System.Linq.Enumerable.ToArray(targetLangCodes);
+            this.deadline = deadline;
+            this.timeClosed = timeClosed ?? DateTime.MinValue;
+            this.subject = subject;
+            this.domain = domain;
+            client = clientID;
+            project = projectID;
+            this.description = description;
+            this.forumGuid = forumGuid;
+            this.enableComm = enableComm;
+            this.flags = flags;
+            CreatorUser = creatorUser.ToString();
+            LocalProjectGuid = localProjectGuid;
+            MateCatBigSegments = mateCatBigSegments;
+            MateCatSmallSegments = mateCatSmallSegments;
+            HtApConfirmedSegments = htApConfirmedSegments;
+            Status = status;
+            ProjectType = projectType;
+            this.isDistributed = isDistributed;
+        }
+
+        // The server's row members (238's ServerProjectDAL stores and reads them).
+        /// <summary>The settings byte the server's project row stores: the low eight of the flag bits (StrictSubLangMatching .. TMPluginsDisabled).</summary>
+        public byte Flags { get => (byte)(flags & 0xFF); set { flags = (flags & ~0xFF) | value; setPropertyChanged(nameof(Flags)); } }
+        public ServerProjectType ProjectType { get; set; }
+        /// <summary>The status of the project's documents (in progress while any is, then translation finished, then proofreading finished).</summary>
+        public DocumentStatus Status { get; set; }
+        public int MateCatBigSegments { get; set; }
+        public int MateCatSmallSegments { get; set; }
+        public int HtApConfirmedSegments { get; set; }
+
         /// <summary>Compact form (strings read back null as ""); the loader below reads in the same order.</summary>
         public void CompactSave(Bridarix.Utils.Serialization.ByteBuffer buf)
         {

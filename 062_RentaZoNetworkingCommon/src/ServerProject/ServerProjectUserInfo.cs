@@ -34,6 +34,12 @@ namespace RentaZo.Networking.Common.ServerProject
             this.projectRoles = (ServerProjectRoles)projectRoles;
         }
 
+        /// <summary>A member as the server's data access reads it (238's ServerProjectDAL.ListServerProjectUsers): the roles as their flags.</summary>
+        public ServerProjectUserInfo(Sid userSid, string userName, string userFullName, bool disabled, ServerProjectRoles projectRoles)
+            : this(userSid, userName, userFullName, disabled, (int)projectRoles)
+        {
+        }
+
         /// <summary>A user added to the project (120's SPOVUsersCtrl): account, project roles and licence.</summary>
         public ServerProjectUserInfo(Sid userSid, string userName, string userFullName, bool disabled, ServerProjectRoles projectRoles, bool permForLicense)
         {

@@ -13,6 +13,27 @@ namespace RentaZo.Networking.Common.ServerProject
     {
         public ServerProjectUserInfoCollection() { }
 
+        // Written from the server's data access (238's ServerProjectDAL.ApplyServerProjectUserChanges), which stores the
+        // collection's changes: the members taken off since it was read (never the ones added meanwhile), the added and the changed ones.
+        private readonly List<ServerProjectUserInfo> deleteList = new List<ServerProjectUserInfo>();
+
+        /// <summary>The members taken off the project since the list was read (a member added and taken off again is not listed).</summary>
+        public IEnumerable<ServerProjectUserInfo> DeleteList => deleteList;
+
+        /// <summary>The members added to the project (InfoState New).</summary>
+        public IEnumerable<ServerProjectUserInfo> NewList => this.Where(u => u.InfoState == InfoState.New).ToList();
+
+        /// <summary>The members whose roles or settings changed (InfoState Updated).</summary>
+        public IEnumerable<ServerProjectUserInfo> UpdateList => this.Where(u => u.InfoState == InfoState.Updated).ToList();
+
+        protected override void RemoveItem(int index)
+        {
+            ServerProjectUserInfo user = this[index];
+            if (user != null && user.InfoState != InfoState.New)
+                deleteList.Add(user);
+            base.RemoveItem(index);
+        }
+
         public ServerProjectUserInfoCollection(IEnumerable<ServerProjectUserInfo> users)
         {
             foreach (var user in users)
