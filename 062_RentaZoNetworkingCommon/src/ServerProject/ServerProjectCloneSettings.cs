@@ -23,5 +23,10 @@ namespace RentaZo.Networking.Common.ServerProject
 		public bool EnableCommunication { get => enableCommunication; set => enableCommunication = value; }
 		public bool CloneEmailNotifications { get => cloneEmailNotifications; set => cloneEmailNotifications = value; }
 		public Guid ForumGuid { get => forumGuid; set => forumGuid = value; }
+		// What else the clone takes over (237's ServerProjectManager.CloneProject reads them).
+		public bool CloneUsers { get => cloneUsers; set => cloneUsers = value; }
+		public bool CloneTMsAndTBs { get => cloneTMsAndTBs; set => cloneTMsAndTBs = value; }
+		public bool CloneCorpora { get => cloneCorpora; set => cloneCorpora = value; }
+		public bool CloneLightResources { get => cloneLightResources; set => cloneLightResources = value; }
 	}
 }

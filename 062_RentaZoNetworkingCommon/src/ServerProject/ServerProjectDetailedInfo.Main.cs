@@ -23,5 +23,11 @@ namespace RentaZo.Networking.Common.ServerProject
         public OldServerProjectTranslationDocInfoCollection Documents = new OldServerProjectTranslationDocInfoCollection();
         public OldServerProjectTranslationDocInfoCollection DeletedDocuments = new OldServerProjectTranslationDocInfoCollection();
         public RentaZo.CoreStructures.ChangeTrackingDocumentSettings ChangeTrackingSettings;
+
+        // The older server's names (237's ServerProjectManager, which fills the details it sends): the same members under their
+        // current names, and the address clients connect to the server at.
+        public ServerProjectUserInfoCollection ServerProjectUsers { get => Users; set => Users = value; }
+        public TMEntryMetadata TMDefaultMetaValues { get => TMMetaDefaultValues; set => TMMetaDefaultValues = value; }
+        public string ServerURL;
     }
 }

@@ -15,10 +15,6 @@ using GenuineChannels;
 using GenuineChannels.Remoting;
 
 using RentaZo.DocConverterFramework;
-using RentaZo.DocConverterFramework.Converters.RTF;
-using RentaZo.DocConverterFramework.Converters.TTX;
-using RentaZo.DocConverterFramework.Converters.FOX;
-using RentaZo.DocConverterFramework.Converters.WebPage;
 
 using RentaZo.Common;
 using RentaZo.Common.Data;
@@ -30,18 +26,13 @@ using RentaZo.TranslationMemory;
 using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerConfig;
-using RentaZo.Networking.Common.Resources;
-using RentaZo.Networking.Common.Translation;
 using RentaZo.Networking.Common.TranslationMemory;
 using RentaZo.Networking.Common.Security;
-using RentaZo.Networking.Common.ReferenceDocuments;
 using RentaZo.Networking.Common.EMailNotification;
 
 using RentaZo.Networking.DAL;
-using RentaZo.Networking.BLL.Helpers;
 using RentaZo.Networking.BLL.Security;
 using RentaZo.Networking.BLL.JobManagement;
-using RentaZo.Networking.BLL.Translation;
 using RentaZo.Security;
 using RentaZo.Security.Server;
 using RentaZo.Networking.BLL.ServerDocument;
@@ -53,6 +44,14 @@ using RentaZo.Networking.BLL.EMailNotification;
 using RentaZo.MTInterfaces;
 using RentaZo.Project;
 using RentaZo.Common.ResFx;
+// The namespaces RentaZo.DocConverterFramework.Converters.RTF/.TTX/.FOX/.WebPage, RentaZo.Networking.Common.Resources/.Translation/
+// .ReferenceDocuments and RentaZo.Networking.BLL.Helpers/.Translation it named are in no part (what it takes from them is in no part either).
+using ServerProjectAddLanguageParams = RentaZo.Networking.Common.ServerProject.ServerProjectAddLanguagesParams; // the older name of 062's
+using StatisticsOptions = RentaZo.Networking.Common.ServerProject.StatisticsOptions; // 062's (the server's); 120's RentaZo.Project one is the client's
+using JobFailedException = RentaZo.Networking.BLL.JobManagement.JobFailedException; // the server's own (ThrowOrEncapsulateAndThrow), not 105's
+using NotificationMessageTypes = RentaZo.Networking.BLL.EMailNotification.NotificationMessageTypes; // the server's own mail types, not 105's
+using Bridarix.Utils; // Log and TextTools are Bridarix.Utils'
+using RentaZo.Generic; // Distribution (src/EMailNotification/Distribution.cs)
 
 namespace RentaZo.Networking.BLL.ServerProject
 {
@@ -60,7 +59,12 @@ namespace RentaZo.Networking.BLL.ServerProject
     /// Class for managing server projects. 
     /// This class is not remoted itself but its instance is, as it is one of the remote service.
     /// </summary>
-    public class ServerProjectManager : MarshalByRefObject, IServerProjectManager, IDisposable
+    // 062's IServerProjectManager, IServerProjectMTManager, IOnlineProjectFilesystemManager, IProjectArchiveManager and IWebPMManager are
+    // another version of the server's project service contract (196 members of the current ones are missing: WrapUpProject,
+    // ListServerProjectTranslationDocs2, ListHandoffPackages, the CG/autopilot/automation, pricing, archive, filesystem and MT calls ...,
+    // whose host is not in the first commit, and its List* calls return the older collections): this older implementation keeps its
+    // own members and does not declare that interface.
+    public class ServerProjectManager : MarshalByRefObject, IDisposable
     {
         private const string sourceForLog = "Server Project manager";
 
@@ -158,10 +162,10 @@ namespace RentaZo.Networking.BLL.ServerProject
             Guid[] resourceIds = ServerProjectDAL.GetResourcesAssignedToProject(projectGuid);
             Array.Sort(resourceIds);
 
-            Session.Current.ConnectedServerProjectSessionInfo = new ServerProjectSessionInfo(
+            Session.Current.AddProjectInfo(new ServerProjectSessionInfo(
                 projectGuid,
                 (int)GetUserRoleInServerProject(projectGuid, Session.Current.UserSid),
-                resourceIds);
+                resourceIds));
         }
 
         /// <summary>
@@ -169,7 +173,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         /// </summary>
         public void DisconnectProject()
         {
-            Session.Current.ConnectedServerProjectSessionInfo = null;
+            Session.Current.RemoveCurrentProjectInfo();
         }
 
         /// <returns>Information about server projects</returns>
@@ -191,7 +195,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         /// </summary>
         public ServerProjectInfoCollecion ListServerProjectForManagement(bool includeClosed)
         {
-            if (RolePermissionValidator.IsInRole(Role.SystemAdministrator))
+            if (RolePermissionValidator.IsInRole(Role.Admin))
             {
                 return ServerProjectDAL.ListServerProjects(includeClosed);
             }
@@ -206,7 +210,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         /// </summary>
         public void SetServerProjectClosedStatus(Guid serverProjectGuid, ServerProjectStatus status)
         {
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.EditProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
             
             ServerProjectDAL.SetServerProjectClosedStatus(serverProjectGuid, status);
         }
@@ -216,7 +220,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         /// </summary>
         public void DeleteProject(Guid serverProjectGuid)
         {
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.EditProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
 
             ServerProjectInfo spi = ServerProjectDAL.GetServerProject(serverProjectGuid);
             if (spi == null)
@@ -260,7 +264,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         /// </summary>
         public bool CloneProject(ServerProjectCloneSettings settings)
         {
-            if (string.IsNullOrEmpty(settings.ProjectName) || TextTools.HasInvalidChars(settings.ProjectName))
+            if (string.IsNullOrEmpty(settings.ProjectName) || TextTools.HasInvalidCharsOrReservedNames(settings.ProjectName))
             {
                 throw new UserException(ExceptionMessageSources.Common_Exception, "Project.InvalidName");
             }
@@ -644,7 +648,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         {
             ServerProjectInfo projectInfo = ServerProjectDAL.GetServerProject(serverProjectGuid);
             
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             string filePath = GetPathWithinFolder(this.ProjectDataPath + projectInfo.Name, fileName);
             FileInfo fi = new FileInfo(filePath);            
@@ -655,7 +659,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         {
             ServerProjectInfo projectInfo = ServerProjectDAL.GetServerProject(serverProjectGuid);
             
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             string filePath = GetPathWithinFolder(this.ProjectDataPath + projectInfo.Name, fileName);
 
@@ -683,7 +687,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         public int GetFileBytes2(Guid serverProjectGuid, string fileName, out byte[] buffer, long offset, int count)
         {
             ServerProjectInfo projectInfo = ServerProjectDAL.GetServerProject(serverProjectGuid);
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             string filePath = GetPathWithinFolder(this.ProjectDataPath + projectInfo.Name, fileName);
 
@@ -912,7 +916,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         public Guid BeginAddLanguage(Guid serverProjectGuid, ServerProjectAddLanguageParams options)
         {
             Log.WriteInfo(string.Format("{{{0}}} BeginCalculateReport called (project '{1}').", Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", serverProjectGuid), "ServerProjectManager.BeginCalculateReport", Session.Current != null ? Session.Current.UserName : "");
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             IJob sub = null;
             Guid retVal;
@@ -1118,7 +1122,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                                 // We shouldn't add a new SegRules resource.
                                 continue;
                             }
-                            MQFunc<string, Predicate<ResourceInfo>> selector = ResourceManager.Instance.GetResourceType("SegRules").InstalledDefaultSelector;
+                            Func<string, Predicate<ResourceInfo>> selector = ResourceManager.Instance.GetResourceType("SegRules").InstalledDefaultSelector;
 
                             // Find another one.
                             ResourceRef resourceRef = ResourceManager.Instance.GetDeployedDefaultResource("SegRules", selector.Invoke(sourceLangCode));
@@ -1139,7 +1143,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                                 // We shouldn't add a new TMSettings resource.
                                 continue;
                             }
-                            MQFunc<string, Predicate<ResourceInfo>> selector = ResourceManager.Instance.GetResourceType("TMSettings").InstalledDefaultSelector;
+                            Func<string, Predicate<ResourceInfo>> selector = ResourceManager.Instance.GetResourceType("TMSettings").InstalledDefaultSelector;
 
                             // Find another one.
                             ResourceRef resourceRef = ResourceManager.Instance.GetDeployedDefaultResource("TMSettings", selector.Invoke("project"));
@@ -1163,7 +1167,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                                 // We shouldn't add a new CorpusSettings resource.
                                 continue;
                             }
-                            MQFunc<string, Predicate<ResourceInfo>> selector = ResourceManager.Instance.GetResourceType("CorpusSettings").InstalledDefaultSelector;
+                            Func<string, Predicate<ResourceInfo>> selector = ResourceManager.Instance.GetResourceType("CorpusSettings").InstalledDefaultSelector;
 
                             // Find another one.
                             ResourceRef resourceRef = ResourceManager.Instance.GetDeployedDefaultResource("CorpusSettings", selector.Invoke("project"));
@@ -1185,7 +1189,7 @@ namespace RentaZo.Networking.BLL.ServerProject
 
                             string[] pathTypes = new string[] { "File", "Folder" };
 
-                            MQFunc<string, Predicate<ResourceInfo>> pathFunc = ResourceManager.Instance.GetResourceType("PathRules").InstalledDefaultSelector;
+                            Func<string, Predicate<ResourceInfo>> pathFunc = ResourceManager.Instance.GetResourceType("PathRules").InstalledDefaultSelector;
 
                             List<ServerProjectResourceInfo> newPathRules = new List<ServerProjectResourceInfo>();
                             bool addedAnyPathRules = false;
@@ -1227,7 +1231,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                         {
                             #region QASettings
 
-                            MQFunc<string, Predicate<ResourceInfo>> qaFunc = ResourceManager.Instance.GetResourceType("QASettings").InstalledDefaultSelector;
+                            Func<string, Predicate<ResourceInfo>> qaFunc = ResourceManager.Instance.GetResourceType("QASettings").InstalledDefaultSelector;
 
                             List<ServerProjectResourceInfo> newQAResources = new List<ServerProjectResourceInfo>();
 
@@ -1307,7 +1311,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         {
             // System admin is always permitted if ServerProjectAdminSecurityModel == BC2008
             if (AppDefines.ServerProjectAdminSecurityMode == AppDefines.ServerProjectAdminSecurityModeEnum.BC2008 
-                && RolePermissionValidator.IsInRole(Role.SystemAdministrator))
+                && RolePermissionValidator.IsInRole(Role.Admin))
             {
                 return;
             }
@@ -1391,7 +1395,7 @@ namespace RentaZo.Networking.BLL.ServerProject
 
             if (checkConnectRight)
             {
-                AssertRight(projectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+                AssertRight(projectGuid, ServerProjectPCR.Permissions.Connect);
             }
         }
 
@@ -1466,9 +1470,9 @@ namespace RentaZo.Networking.BLL.ServerProject
         public Guid BeginSetDetailedProjectInfo(ServerProjectDetailedInfo spdi)
         {
             Log.WriteInfo(string.Format("{{{0}}} BeginSetDetailedProjectInfo called (project '{1}').", Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", spdi.ServerProjectInfo.Guid), "ServerProjectManager.BeginSetDetailedPrjectInfo", Session.Current != null ? Session.Current.UserName : "");
-            if (spdi.ServerProjectInfo.InfoState != InfoState.Added)
+            if (spdi.ServerProjectInfo.InfoState != InfoState.New)
             {
-                AssertRight(spdi.ServerProjectInfo.Guid, ServerProjectPCR.Permissions.EditProject);
+                AssertRight(spdi.ServerProjectInfo.Guid, ServerProjectPCR.Permissions.Admin);
             }
 
             ServerProjectModificationJob sub = null;
@@ -1490,7 +1494,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         public Guid BeginStatistics(Guid serverProjectGuid, ServerProjectTranslationDocInfo[] documentInfos, StatisticsOptions options)
         {
             Log.WriteInfo(string.Format("{{{0}}} BeginStatistics called (project '{1}').", Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", serverProjectGuid), "ServerProjectManager.BeginStatistics", Session.Current != null ? Session.Current.UserName : "");
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             ServerStatisticsJob sub = null;
             Guid retVal;
@@ -1523,7 +1527,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         public Guid BeginPreTranslation(Guid serverProjectGuid, ServerProjectTranslationDocInfo[] documents, PretranslateOptions options)
         {
             Log.WriteInfo(string.Format("{{{0}}} BeginPreTranslation called (project '{1}').", Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", serverProjectGuid), "ServerProjectManager.BeginPreTranslation", Session.Current != null ? Session.Current.UserName : "");
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             ServerPretranslateJob sub = null;
             Guid retVal;
@@ -1544,7 +1548,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         public Guid BeginCalculateReport(Guid serverProjectGuid, ServerProjectCalculateReportOptions options)
         {
             Log.WriteInfo(string.Format("{{{0}}} BeginCalculateReport called (project '{1}').", Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", serverProjectGuid), "ServerProjectManager.BeginCalculateReport", Session.Current != null ? Session.Current.UserName : "");
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             IJob sub = null;
             Guid retVal;
@@ -1565,7 +1569,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         public object GetCachedReport(Guid serverProjectGuid, ServerProjectGetReportOptions options)
         {
             Log.WriteInfo(string.Format("{{{0}}} GetCachedReport called (project '{1}').", Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", serverProjectGuid), "ServerProjectManager.GetCachedReport", Session.Current != null ? Session.Current.UserName : "");
-            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.ConnectToProject);
+            AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Connect);
 
             ServerProjectInfo info = GetServerProjectInfo(serverProjectGuid);
             if (info == null)
@@ -1577,7 +1581,7 @@ namespace RentaZo.Networking.BLL.ServerProject
 
 		public void ChangeWorkflowStatus(ServerProjectTranslationDocInfo[] docInfos, Guid serverProjectGuid)
 		{
-			AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.EditProject);
+			AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
 			
 			// For all the docs, in transaction
             using (TransactionAndConnectionScope tcs = new TransactionAndConnectionScope())
