@@ -241,6 +241,26 @@ namespace RentaZo.Project
 			}
 		}
 
+		// Written from the bilingual .mbd exporter and importer (the older record's members they read and set).
+		/// <summary>
+		/// A document without skeleton files (nothing to export the target file from): the older record's flag. Set true:
+		/// the record drops its skeleton flag (as a document whose package held no skeleton); a skeleton cannot be given
+		/// back to a record that has none (its files are not in its storage).
+		/// </summary>
+		public bool IsAbstractDocument
+		{
+			get { return !IsView && !HasSkeleton; }
+			set
+			{
+				if (value == IsAbstractDocument || IsView) return;
+				if (!value) throw new NotSupportedException("The document has no skeleton files.");
+				DocumentInfo = DocumentInfo.CloneWithNoSkeletonFlag(false);
+			}
+		}
+		public int CompletedSegmentCount { get { return DocumentInfo.CompletedSegmentCount; } }
+		/// <summary>The completed share of the segments in percent (the older record's StatusPercent).</summary>
+		public double StatusPercent { get { return DocumentInfo.StatusPercentSegs; } }
+
 		private class GuidComparer : IEqualityComparer<ProjectTranslationDocumentInfo>
 		{
 			public bool Equals(ProjectTranslationDocumentInfo x, ProjectTranslationDocumentInfo y)

@@ -924,6 +924,12 @@ namespace RentaZo.Migration.Document
 			get { return this.TranslationDocumentType == (byte)LegacyTranslationDocumentType.Online; }
 			set { if (value) this.TranslationDocumentType = (byte)LegacyTranslationDocumentType.Online; }
 		}
+
+		/// <summary>
+		/// The completed share of the segments in percent, as the bilingual package's record carries it (written
+		/// from 120's BiLingExporter, which fills this record for the package).
+		/// </summary>
+		public double StatusPercent { get; set; }
 	}
 }
 

@@ -1,5 +1,6 @@
 using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older DocumentInfo is out, see 022's csproj)
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the same record (177's older TranslationDocInfo is out, see 022's csproj)
+using PackageDocInfo = RentaZo.Migration.Document.LegacyTranslationDocInfo; // the package's XML record (the older TranslationDocInfo layout, read back by 018's MbdImporter and 120's BiLingImporter)
 using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase; // the SDK's filter configuration (082's copy is out)
 using System;
 using Bridarix.Utils;
@@ -50,7 +51,7 @@ namespace RentaZo.Translation
             FileStream xmlStream = null;
             ZipOutputStream zos = null;
 
-			string documentWorkingDir = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(DocumentInfo.DocumentType).WorkingDirectory;
+			string documentWorkingDir = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(docInfo.GetDocType().ToTypeName()).WorkingDirectory;
 			string workPath = projectDir+@"\"+documentWorkingDir;
 
             bool createdProgressForm = false;
@@ -103,19 +104,17 @@ namespace RentaZo.Translation
                 string name = ConvertToANSIString(docInfo.Name);
                 
                 // create a TranslationDocInfo because the corresponding ctor is not public
-                TranslationDocInfo copyDocInfo = TranslationDocInfo.CreateNew(docInfo.DocumentGuid);
-                copyDocInfo.Version = docInfo.Version;
+                PackageDocInfo copyDocInfo = new PackageDocInfo() { DocumentGuid = docInfo.DocumentGuid }; // keeps its own record layout Version (2)
                 copyDocInfo.AllSegmentCount = docInfo.AllSegmentCount;
                 copyDocInfo.CompletedSegmentCount = docInfo.CompletedSegmentCount;
                 copyDocInfo.ProofreadSegmentCount = docInfo.ProofreadSegmentCount;
                 copyDocInfo.LockedSegmentCount = docInfo.LockedSegmentCount;
                 copyDocInfo.StatusPercent = docInfo.StatusPercent;
-                if (docInfo is TranslationDocInfo)
-                    copyDocInfo.DocumentStatus = (docInfo as TranslationDocInfo).DocumentStatus; ;
+                // the document status is not copied: the package record keeps none it writes (018's is internal, not in its XML)
                 copyDocInfo.SourceFilePath = docInfo is TranslationDocInfo ? (docInfo as TranslationDocInfo).SourceFilePath : docInfo.Name;
                 copyDocInfo.ExportPath = docInfo.ExportPath;
                 copyDocInfo.Name = docInfo.Name;
-                copyDocInfo.LastChanged = docInfo.LastChanged;
+                copyDocInfo.LastChanged = new RentaZo.Migration.Document.LegacyTimeStamp(docInfo.LastChanged.AsUtcDateTime());
                 copyDocInfo.FilterName = docInfo is TranslationDocInfo ? (docInfo as TranslationDocInfo).FilterName : "";
                 // Views, transit and abstract documents are all exported as abstract.
                 if (isView || docInfo.IsTransitDocument || docInfo.IsAbstractDocument)

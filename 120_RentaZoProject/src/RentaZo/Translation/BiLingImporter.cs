@@ -1,4 +1,5 @@
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
+using PackageDocInfo = RentaZo.Migration.Document.LegacyTranslationDocInfo; // the package's XML record (the older TranslationDocInfo layout, read by 018)
 using System;
 using Bridarix.Utils;
 using System.Collections.Generic;
@@ -33,6 +34,7 @@ namespace RentaZo.Translation
 		public bool ImportSkeleton = true;
         public bool ImportPreview = true;
         string workingDir;
+        string projectDirectory;
         string filename;
         /// <summary>
         /// Paths of the files extracted during the import
@@ -53,6 +55,7 @@ namespace RentaZo.Translation
 		{
             filename = biLingFileName;
             this.progressListener = progressListener;
+            projectDirectory = targetDirectory;
             workingDir = Path.Combine(targetDirectory, "Translation Documents");
 
 			if (!Directory.Exists(workingDir))
@@ -150,7 +153,9 @@ namespace RentaZo.Translation
                             }
 
                             outputStream.Seek(0, SeekOrigin.Begin);
-                            docInfo = (TranslationDocInfo)SerializationHelper.DeserializeXMLFromMemory(typeof(TranslationDocInfo), outputStream);
+                            // the package's XML record made the project's record, as the migration converts the older records (a document folder of its own under the project's Documents)
+                            PackageDocInfo packageDocInfo = (PackageDocInfo)SerializationHelper.DeserializeXMLFromMemory(typeof(PackageDocInfo), outputStream);
+                            docInfo = ConverterFactory.ConvertProjectTranslationInfo(packageDocInfo, Path.Combine(projectDirectory, "Documents"), workingDir);
                         }
                     }
 				}
@@ -377,7 +382,7 @@ namespace RentaZo.Translation
 		/// <returns>The TranslationDocInfo of the *.mbd file, or null if the given *.mbd file does not contain
 		/// TranslationDocInfo entries.</returns>
 		/// <remarks>Does not leave the given inputStream open.</remarks>
-		public static TranslationDocInfo ReadTranslationDocInfoFromMbd(Stream inputStream)
+		public static PackageDocInfo ReadTranslationDocInfoFromMbd(Stream inputStream)
 		{
 			try
 			{
@@ -400,8 +405,8 @@ namespace RentaZo.Translation
 								}
 
 								outputStream.Seek(0, SeekOrigin.Begin);
-								return (TranslationDocInfo)SerializationHelper.DeserializeXMLFromMemory(
-									typeof(TranslationDocInfo), outputStream);
+								return (PackageDocInfo)SerializationHelper.DeserializeXMLFromMemory(
+									typeof(PackageDocInfo), outputStream);
 							}
 						}
 					}
