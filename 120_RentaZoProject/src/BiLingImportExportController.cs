@@ -1,5 +1,7 @@
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
+using PackageDocInfo = RentaZo.Migration.Document.LegacyTranslationDocInfo; // the package's XML record (the older TranslationDocInfo layout, read by 018)
 using System;
+using System.Linq;
 using Bridarix.Utils;
 using System.IO;
 using System.Reflection;
@@ -11,6 +13,8 @@ using RentaZo.Translation;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using ICSharpCode.SharpZipLib.Zip.Compression;
+using RentaZo.ApplicationFramework;
+using RentaZo.Project.Migration;
 
 namespace RentaZo.Project
 {
@@ -72,7 +76,7 @@ namespace RentaZo.Project
                 {
                     TranslationDocInfo tdd = tdds[i];
 
-                    string workingDir = RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[DocumentInfo.DocumentType].WorkingDirectory;
+                    string workingDir = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(tdd.GetDocType().ToTypeName()).WorkingDirectory;
                     string targetDocPath = projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + tdd.Name + ".mrd";
                     sourceStream = System.IO.File.OpenRead(targetDocPath);
 
@@ -92,8 +96,7 @@ namespace RentaZo.Project
                     // we should store three files in the bilingual: the original document, the translation memento, and the document information
 
                     // we store documentinfo
-                    TranslationDocInfo xmlDocInfo = TranslationDocInfo.CreateNew();
-                    xmlDocInfo.Version = tdd.Version;
+                    PackageDocInfo xmlDocInfo = new PackageDocInfo(); // keeps its own record layout Version (2)
                     xmlDocInfo.AllSegmentCount = tdd.AllSegmentCount;
                     xmlDocInfo.CompletedSegmentCount = tdd.CompletedSegmentCount;
                     xmlDocInfo.StatusPercent = tdd.StatusPercent;
@@ -289,7 +292,7 @@ namespace RentaZo.Project
             string newName = originalName;
             int addnum = 1;
 
-            while (projectDocument.TranslationInfos.Contains(newName))
+            while (projectDocument.TranslationInfos.Any(ti => ti.Name.ToLower(System.Globalization.CultureInfo.InvariantCulture) == newName.ToLower(System.Globalization.CultureInfo.InvariantCulture)))
                 newName = String.Format("{0}{1}", originalName, addnum++);
 
             return newName;
@@ -318,7 +321,7 @@ namespace RentaZo.Project
                 {
                     resetProgress(false);
 
-                    string workingDir = RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[DocumentInfo.DocumentType].WorkingDirectory;
+                    string workingDir = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(typeof(TranslationDocument).ToTypeName()).WorkingDirectory;
                     // The working directory may not exist yet in a new project.
                     if (!System.IO.Directory.Exists(projectDocument.ProjectDirectory + "\\" + workingDir))
                         System.IO.Directory.CreateDirectory(projectDocument.ProjectDirectory + "\\" + workingDir);
@@ -354,7 +357,10 @@ namespace RentaZo.Project
                     tmpStream.Close();
 
                     // load documentinfo from file
-                    TranslationDocInfo docInfo = (TranslationDocInfo)SerializationHelper.DeserializeXML(typeof(TranslationDocInfo), projectDocument.ProjectDirectory + "\\" + workingDir + "\\BilingualImport.tmp");
+                    PackageDocInfo packageDocInfo = (PackageDocInfo)SerializationHelper.DeserializeXML(typeof(PackageDocInfo), projectDocument.ProjectDirectory + "\\" + workingDir + "\\BilingualImport.tmp");
+                    packageDocInfo.SourceFilePath = (string)packageDocInfo.Name.Clone(); // (the record's source path is its name, as set below in the older code)
+                    // the package's record made the project's record, as the migration converts the older records (a document folder of its own under the project's Documents)
+                    TranslationDocInfo docInfo = ConverterFactory.ConvertProjectTranslationInfo(packageDocInfo, Path.Combine(projectDocument.ProjectDirectory, "Documents"), projectDocument.ProjectDirectory + "\\" + workingDir);
                     stepProgressValue(false); 
 
 
@@ -431,18 +437,17 @@ namespace RentaZo.Project
 
                     // The document name is made unique within the project, while the files on disk
                     // keep the name stored in the package.
-                    TranslationDocument doc = (TranslationDocument)RentaZoApp.Instance.WindowManager.OnNewDocument(DocumentInfo.DocumentType, UniqueDocumentName(docInfo.Name));
+                    TranslationDocument doc = (TranslationDocument)RentaZoApp.Instance.WindowManager.OnNewDocument(docInfo.GetDocType(), UniqueDocumentName(docInfo.Name));
                     if (doc == null)
                         throw new Exception();
 
-                    doc.TranslationEnv = projectDocument.TranslationEnvironment;
+                    doc.TranslationEnv = projectDocument.TranslationEnvironments[docInfo.TargetLangCode];
                     doc.WorkingDirectory = projectDocument.ProjectDirectory + "\\" + workingDir;
                     doc.OriginalDocPath = (string)docInfo.Name.Clone();
                     // The document is loaded from the .mtd just unpacked under the packaged name.
                     doc.OnOpenDocument(projectDocument.ProjectDirectory + "\\" + workingDir + "\\" + docInfo.Name + ".mtd");
 
-                    docInfo.SourceFilePath = (string)docInfo.Name.Clone();
-                    docInfo.StatusChanged += new DocumentInfo.OnStatusChanged(projectDocument.OnTranslationStatusChanged);
+                    // the source path is set on the package record above; the current record reads its document's statistics (no status event to register)
                     docInfo.Document = doc;
 
                     // The document info is added to the project only after all entries were

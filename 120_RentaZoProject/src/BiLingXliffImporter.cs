@@ -1,3 +1,4 @@
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,6 +12,8 @@ using RentaZo.Common.ResFx;
 using RentaZo.Project.Dialogs.BiLingImportExport;
 using RentaZo.Translation;
 using RentaZo.Activator.Common;
+using Bridarix.Utils; // LanguageCodeMapper (033)
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Project
 {
