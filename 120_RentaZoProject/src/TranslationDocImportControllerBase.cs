@@ -1057,8 +1057,8 @@ namespace RentaZo.Project
 
                                     // The new document takes over the filter configuration and the
                                     // abstract flag of the document it replaces.
-                                    docInfo.Document.FilterConfigUsedDuringImport = ( foundDoc as TranslationDocInfo ).Document.FilterConfigUsedDuringImport; // used for filter specific post-import actions later
-                                    docInfo.IsAbstractDocument = ( foundDoc as DocumentInfo ).IsAbstractDocument;
+                                    docInfo.Document.CommonConfiguration = ( foundDoc as TranslationDocInfo ).Document.CommonConfiguration; // used for filter specific post-import actions later (the older FilterConfigUsedDuringImport: the same data.commonConfiguration)
+                                    docInfo.IsAbstractDocument = ( foundDoc as TranslationDocInfo ).IsAbstractDocument;
                                 }
 
                                 // create projectless editor document and save it
@@ -1602,7 +1602,7 @@ namespace RentaZo.Project
                         // This reads only the document info from the MBD, to classify the file
                         // before any import happens. The stream is opened here and handed to the
                         // reader.
-                        TranslationDocInfo docInfo = BiLingImporter.ReadTranslationDocInfoFromMbd( File.OpenRead( fileName ) );
+                        RentaZo.Migration.Document.LegacyTranslationDocInfo docInfo = BiLingImporter.ReadTranslationDocInfoFromMbd( File.OpenRead( fileName ) ); // the package's record
 
                         bool foundDocView = false;
                         string vName = null;

@@ -114,7 +114,7 @@ namespace RentaZo.Translation
         //there might be changes in the documents, so we need to use the drag-n-drop update routines
         public override bool PreferUpdateDocumentSegmentBySegment
         {
-            get { return TranslationDocInfo.DocumentInfo.DynamicInfo.NoSplitJoin; }
+            get { return TranslationDocInfo.Document.NoSplitJoin; } // the package's document data (177's older document, built in 022)
         }
 
 		/// <summary>
