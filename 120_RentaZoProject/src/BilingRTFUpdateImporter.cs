@@ -109,14 +109,14 @@ namespace RentaZo.Project
                     // the project, so the result only serves as update content. The server branch
                     // below does the same for server projects when projectDocument is null.
                     TranslationDocImportController aImportController = new TranslationDocImportController(null, progressForm,
-                        TranslationDocImportControllerBase.ImportModeEnum.FROM_FILES,
+                        TranslationDocImportControllerBase.ImportModeEnum.Normal, // a filter import of the given files (the older FROM_FILES)
                         projectDocument,
                         currentLanguagePair.Target.LangCode,
                         new string[] { fileName },
                         new string[] { "RentaZo.DocConverters.MSWord.MSWordConverter" },
                         new object[] { getbackDocConverterConfig });
                     aImportController.CreatePreviewAllowed = false;
-                    aImportController.ExecInCallersThread = true;
+                    // (the older ExecInCallersThread: the built controller's Execute runs the import in the caller's thread)
                     aImportController.JustImportDontAddToProject = true;
                     aImportController.Execute();
                     result = aImportController.ImportResults[0];
@@ -166,15 +166,15 @@ namespace RentaZo.Project
 
             // The filter-name lookup per view document is cached by name, so each document is
             // looked up once across all rows.
-            Dictionary<string, bool> cache = new Dictionary<string, bool>();
+            Dictionary<Guid, bool> cache = new Dictionary<Guid, bool>(); // by the row's source document (a view's rows name their documents by guid)
             for (int i = 0; i < this.docInfo.Document.FullRowCount; i++)
             {
                 bool isfromBilingRTFDoc = false;
 
-                TranslationViewInfo info = tdi as TranslationViewInfo;
-                if (null != info)
+                TranslationDocInfo info = tdi as TranslationDocInfo; // a view is a project record with view info
+                if (null != info && info.IsView)
                 {
-                    string n = info.Document.ViewInfo.documentNames[info.Document.ViewInfo.rowIndexList[i].docID];
+                    Guid n = info.ViewInfo.GetSrcDocumentGuidForRow(i);
                     if (cache.ContainsKey(n))
                     {
                         isfromBilingRTFDoc = cache[n];
@@ -183,7 +183,7 @@ namespace RentaZo.Project
                     {
                         // Reached only for view matches, which happen with local projects; this
                         // uses projectDocument and would fail if it were null.
-                        ProjectTranslationInfo trinfo = projectDocument.TranslationInfos[n,info.Document.TargetLangCode];
+                        TranslationDocInfo trinfo = projectDocument.TranslationInfos[n];
                         isfromBilingRTFDoc = (trinfo.FilterName == "RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverter");
                         cache.Add(n, isfromBilingRTFDoc);
                     }
