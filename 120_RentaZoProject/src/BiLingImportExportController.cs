@@ -359,6 +359,9 @@ namespace RentaZo.Project
                     // load documentinfo from file
                     PackageDocInfo packageDocInfo = (PackageDocInfo)SerializationHelper.DeserializeXML(typeof(PackageDocInfo), projectDocument.ProjectDirectory + "\\" + workingDir + "\\BilingualImport.tmp");
                     packageDocInfo.SourceFilePath = (string)packageDocInfo.Name.Clone(); // (the record's source path is its name, as set below in the older code)
+                    // the package holds no language pair (the export writes none): the document goes into the project's (first) target language, as the older single-language project did
+                    if (packageDocInfo.TargetLangCode == null)
+                        packageDocInfo.documentLanguagePair = new PackageDocInfo.__DocInfoLanguagePairForXmlSerialization(projectDocument.SourceLangCode, projectDocument.TargetLangCodes[0]);
                     // the package's record made the project's record, as the migration converts the older records (a document folder of its own under the project's Documents)
                     TranslationDocInfo docInfo = ConverterFactory.ConvertProjectTranslationInfo(packageDocInfo, Path.Combine(projectDocument.ProjectDirectory, "Documents"), projectDocument.ProjectDirectory + "\\" + workingDir);
                     stepProgressValue(false); 

@@ -155,6 +155,10 @@ namespace RentaZo.Translation
                             outputStream.Seek(0, SeekOrigin.Begin);
                             // the package's XML record made the project's record, as the migration converts the older records (a document folder of its own under the project's Documents)
                             PackageDocInfo packageDocInfo = (PackageDocInfo)SerializationHelper.DeserializeXMLFromMemory(typeof(PackageDocInfo), outputStream);
+                            // the record's target language is the one imported into (the document gets it below; the exporter writes no language pair)
+                            if (!string.IsNullOrEmpty(ImportLang))
+                                packageDocInfo.documentLanguagePair = new PackageDocInfo.__DocInfoLanguagePairForXmlSerialization(
+                                    packageDocInfo.documentLanguagePair == null || packageDocInfo.documentLanguagePair.Source == null ? null : packageDocInfo.documentLanguagePair.Source.ShortName, ImportLang);
                             docInfo = ConverterFactory.ConvertProjectTranslationInfo(packageDocInfo, Path.Combine(projectDirectory, "Documents"), workingDir);
                         }
                     }
