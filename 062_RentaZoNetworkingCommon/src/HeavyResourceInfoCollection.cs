@@ -11,5 +11,17 @@ namespace RentaZo.Common.Data
 	[Serializable]
 	public class HeavyResourceInfoCollection : ChangeTrackinList<HeavyResourceInfo>
 	{
+		/// <summary>
+		/// (Written from 237's ServerProjectManager, which unregisters a TM or TB from a project by its Guid.) Removes the entries of
+		/// the resource, only those for the given language when one is given (a TM stands once for each target language).
+		/// </summary>
+		public void Remove(Guid guid, string languageCode = null)
+		{
+			for (int i = Count - 1; i >= 0; i--)
+			{
+				if (this[i].Guid == guid && (languageCode == null || this[i].LanguageCode == languageCode))
+					RemoveAt(i);
+			}
+		}
 	}
 }

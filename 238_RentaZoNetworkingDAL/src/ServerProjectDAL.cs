@@ -27,7 +27,7 @@ namespace RentaZo.Networking.DAL
     /// context, and each call stands alone, so callers that chain several of them get no shared
     /// transaction from this class.
     /// </summary>
-    public static class ServerProjectDAL
+    public static partial class ServerProjectDAL
     {
         /// <summary>
         /// Creates the project when InfoState is New. Any other state besides None updates it.

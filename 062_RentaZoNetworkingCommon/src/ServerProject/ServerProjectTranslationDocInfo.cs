@@ -66,5 +66,10 @@ namespace RentaZo.Networking.Common.ServerProject
 		public string ExportPath { get; set; }
 		public int Flags { get; set; }
 		public string BilingualPath { get; set; }
+
+		// (Written from 237's ServerProjectManager.ChangeWorkflowStatus, which sets the documents' workflow step by hand.) The
+		// document's workflow step as read (the Document row's WorkFlowStatus) and the step it is to be set to.
+		public byte WorkflowStatus { get; set; }
+		public byte NewWorkflowStatus { get; set; }
 	}
 }

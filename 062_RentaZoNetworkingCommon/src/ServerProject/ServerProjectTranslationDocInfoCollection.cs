@@ -11,5 +11,18 @@ namespace RentaZo.Networking.Common.ServerProject
 	[Serializable]
 	public class ServerProjectTranslationDocInfoCollection : ChangeTrackinList<ServerProjectTranslationDocInfo>
 	{
+		/// <summary>
+		/// (Written from 237's ServerProjectManager.) The documents the user is the translator or a reviewer of.
+		/// </summary>
+		public ServerProjectTranslationDocInfoCollection GetDocsAssignedToUser(RentaZo.Networking.Common.Security.Sid userSid)
+		{
+			ServerProjectTranslationDocInfoCollection docs = new ServerProjectTranslationDocInfoCollection();
+			foreach (ServerProjectTranslationDocInfo doc in this)
+			{
+				if (doc.TranslatorId == userSid.Guid || doc.Reviewer1Id == userSid.Guid || doc.Reviewer2Id == userSid.Guid)
+					docs.Add(doc);
+			}
+			return docs;
+		}
 	}
 }

@@ -10,7 +10,7 @@ using RentaZo.Common.Data;
 using RentaZo.Common.Diagnostics;
 using RentaZo.Common.Interfaces;
 using RentaZo.Common.Job;
-using RentaZo.Common.Repository;
+// The namespace RentaZo.Common.Repository it named is in no part (it held nothing this job uses).
 using RentaZo.Common.ResFx;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Networking.Common.ServerProject;

@@ -52,6 +52,7 @@ using JobFailedException = RentaZo.Networking.BLL.JobManagement.JobFailedExcepti
 using NotificationMessageTypes = RentaZo.Networking.BLL.EMailNotification.NotificationMessageTypes; // the server's own mail types, not 105's
 using Bridarix.Utils; // Log and TextTools are Bridarix.Utils'
 using RentaZo.Generic; // Distribution (src/EMailNotification/Distribution.cs)
+using ServerProjectModificationJob = RentaZo.Networking.BLL.JobManagement.ServerProjectModificationJob; // the server's own, not 120's client job
 
 namespace RentaZo.Networking.BLL.ServerProject
 {
@@ -281,18 +282,19 @@ namespace RentaZo.Networking.BLL.ServerProject
                 projectInfo.ServerProjectInfo.TargetLangCodes,
                 projectInfo.ServerProjectInfo.Deadline,
                 projectInfo.ServerProjectInfo.TimeClosed,
-                projectInfo.ServerProjectInfo.Description,
                 projectInfo.ServerProjectInfo.Subject,
                 projectInfo.ServerProjectInfo.Domain,
                 projectInfo.ServerProjectInfo.ClientID,
                 projectInfo.ServerProjectInfo.ProjectID,
+                projectInfo.ServerProjectInfo.Description, // 062's 23-argument constructor (238's row order) takes the description after the project id
                 settings.EnableCommunication ? settings.ForumGuid : Guid.Empty,
                 settings.EnableCommunication,
                 projectInfo.ServerProjectInfo.Flags,
                 Session.Current.UserSid,
                 Guid.Empty, 
                 0, 0, 0,
-                RentaZo.Common.DocumentStatus.None,
+                RentaZo.Common.DocumentStatus.Clean, // the older None: no document status yet
+                projectInfo.ServerProjectInfo.ProjectType, // the 23-argument constructor also takes the project type: the clone's is the original's
                 projectInfo.ServerProjectInfo.IsDistributed);
 
             if (!settings.CloneEmailNotifications)
@@ -385,7 +387,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                     if (typename.Count > 0)
                     {
                         ServerProjectDAL.ApplyServerProjectLightResourceChanges(
-                            newProject.ServerProjectResources,
+                            new ServerProjectResourceInfoCollection(newProject.ServerProjectResources), // 062's older list is a List of the rows (the typed collection is 147's)
                             typename,
                             newProject.ServerProjectInfo.Guid);
                     } 
@@ -609,11 +611,11 @@ namespace RentaZo.Networking.BLL.ServerProject
             if (ServerProjectRoleHelper.IsProjectManager(userRole))
             {
                 // PM can access all docs in a project
-                return TranslationDocumentDAL.DocumentExitsWithinProject(projectGuid, documentGuid);
+                return ServerProjectDAL.DocumentExists(projectGuid, documentGuid); // TranslationDocumentDAL.DocumentExitsWithinProject (238, out there): the built DAL's check
             }
             else
             {
-                return TranslationDocumentDAL.IsDocumentAssignedToUserWithinProject(projectGuid, documentGuid, Session.Current.UserSid);
+                return IsDocumentAssignedToUser(projectGuid, documentGuid, Session.Current.UserSid); // TranslationDocumentDAL.IsDocumentAssignedToUserWithinProject (238, out there): this class's own check
             }
         }
 
@@ -923,7 +925,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             try
             {
                 sub = new ServerProjectAddLanguageJob(serverProjectGuid, options);
-                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey).JobId;
+                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey); // 105's StartJob gives the job's id
             }
             catch (Exception ex)
             {
@@ -972,7 +974,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             try
             {
                 sub = new ServerProjectDistributeProjectJob(projectGuid, ServerConfig.Instance.ClientConnectAddressApplied);
-                return ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey).JobId;
+                return ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey); // 105's StartJob gives the job's id
             }
             catch (Exception ex)
             {
@@ -1480,7 +1482,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             try
             {
                 sub = new ServerProjectModificationJob(spdi, this);
-                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey).JobId;
+                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey); // 105's StartJob gives the job's id
             }
             catch (Exception ex)
             {
@@ -1501,7 +1503,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             try
             {
                 sub = new ServerStatisticsJob(GetProjectDetailedInfo(serverProjectGuid), documentInfos, options);
-                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey).JobId;
+                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey); // 105's StartJob gives the job's id
             }
             catch (Exception ex)
             {
@@ -1534,7 +1536,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             try
             {
                 sub = new ServerPretranslateJob(GetProjectDetailedInfo(serverProjectGuid), documents, options);
-                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey).JobId;
+                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey); // 105's StartJob gives the job's id
             }
             catch (Exception ex)
             {
@@ -1555,7 +1557,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             try
             {
                 sub = new ServerProjectReportsJob(GetProjectDetailedInfo(serverProjectGuid), options);
-                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey).JobId;
+                retVal = ServerJobManager.Instance.StartJob(sub, Session.Current.SessionKey); // 105's StartJob gives the job's id
             }
             catch (Exception ex)
             {

@@ -5,7 +5,8 @@ using System.Linq;
 using RentaZo.Common;
 using RentaZo.Common.Threading;
 using RentaZo.Common.Utils;
-using RentaZo.Common.Utils.CultureSensitive;
+// The namespace RentaZo.Common.Utils.CultureSensitive it named is in no part (it held nothing this cache uses).
+using Bridarix.Utils; // SafeSaveLoadFileStream and SerializationHelper are Bridarix.Utils'
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project.LogicAndData.POVReports;
 
