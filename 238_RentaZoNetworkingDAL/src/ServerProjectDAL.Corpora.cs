@@ -8,8 +8,8 @@ namespace RentaZo.Networking.DAL
 {
     /// <summary>
     /// (Written from 237's ServerProjectManager and ServerProjectModificationJob, the older server's project service.) The corpora
-    /// (reference documents) assigned to a server project, kept as the TMs are, one ServerProjectRD row a corpus and project, and the
-    /// manual change of a document's workflow step. The SQL takes its values as parameters.
+    /// (reference documents) assigned to a server project, kept as the TMs are, one ServerProjectRD row a corpus and project, the
+    /// older callers' forms of the TM and TB assignment and the manual change of a document's workflow step. The SQL takes its values as parameters.
     /// </summary>
     public static partial class ServerProjectDAL
     {
@@ -60,6 +60,25 @@ namespace RentaZo.Networking.DAL
             {
                 dtx.ExecuteCommand("delete from ServerProjectRD where CorpusGuid = {0}", corpusGuid);
             }
+        }
+
+        /// <summary>
+        /// The older callers' form of the TM assignment: the TMs with their target language codes and the primary TM of each
+        /// language. 238's ServerProjectTM rows hold no language code (ListServerProjectTMs reads none), so the TMs and which of
+        /// them are primary are stored.
+        /// </summary>
+        public static void SetProjectTMs(Guid serverProjectGuid, IEnumerable<KeyValuePair<Guid, string>> tmGuidsWithLangCodes, IEnumerable<KeyValuePair<string, Guid>> primaryTMsByLangCode)
+        {
+            SetProjectTMs(serverProjectGuid, tmGuidsWithLangCodes.Select(tm => tm.Key).Distinct().ToList(), primaryTMsByLangCode.Select(tm => tm.Value).Distinct().ToList());
+        }
+
+        /// <summary>
+        /// The older callers' form of the TB assignment, with each TB's filter. 238's ServerProjectTB rows hold no filter, so the
+        /// TBs and which of them are primary are stored.
+        /// </summary>
+        public static void SetProjectTBs(Guid serverProjectGuid, IEnumerable<Guid> tbGuids, IDictionary<Guid, Guid> filterGuidsByTB, IEnumerable<Guid> primaryTBs)
+        {
+            SetProjectTBs(serverProjectGuid, tbGuids, primaryTBs);
         }
 
         /// <summary>

@@ -35,6 +35,16 @@ namespace RentaZo.Networking.Common.EMailNotification
 
     public EMailMessageStatus Status { get; set; }
 
+    // The older server's members (237's ServerProjectManager lists a project's mails with object initialisers): the stored message
+    // type's byte code (the server's NotificationMessageTypes) and its display name; not in the compact serialisation.
+    public byte MessageTypeCode { get; set; }
+
+    public string MessageTypeString { get; set; }
+
+    public EMailHistoryInfo()
+    {
+    }
+
     /// <summary>
     /// The parameter spelled hasAttachement sets HasAttachment.
     /// </summary>

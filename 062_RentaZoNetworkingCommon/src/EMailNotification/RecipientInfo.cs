@@ -18,6 +18,14 @@ namespace RentaZo.Networking.Common.EMailNotification
 
     public bool IsCC { get; set; }
 
+    // The older server's members (237's ServerProjectManager fills a mail's recipients with object initialisers): the recipient
+    // user's id; not in the compact serialisation.
+    public Guid UserGuid { get; set; }
+
+    public RecipientInfo()
+    {
+    }
+
     public RecipientInfo(string userName, string emailAddress, string role, bool isCC)
     {
       UserName = userName;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using RentaZo.Common;
 using RentaZo.Networking.Common.EMailNotification;
@@ -35,6 +37,127 @@ namespace RentaZo.Networking.BLL.EMailNotification
                     return (NotificationSettings)new XmlSerializer(typeof(NotificationSettings)).Deserialize(reader);
                 }
             }
+        }
+
+        /// <summary>
+        /// (Written from ServerProjectManager.) Stores the project's settings as the XML of its NotificationSettings column, which
+        /// GetNotificationSettings reads.
+        /// </summary>
+        public static void SetNotificationSettings(NotificationSettings notificationSettings, Guid serverProjectGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateTracked())
+            {
+                var serverProject = dtx.ServerProjects.Single(sp => sp.Guid.Equals(serverProjectGuid));
+                var document = new XDocument();
+                using (var writer = document.CreateWriter())
+                {
+                    new XmlSerializer(typeof(NotificationSettings)).Serialize(writer, notificationSettings);
+                }
+                serverProject.NotificationSettings = document.Root;
+                dtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>(Written from ServerProjectManager.) Whether the project has been distributed to its participants.</summary>
+        public static bool IsDistributed(Guid serverProjectGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateForSelect())
+            {
+                return dtx.ServerProjects.Single(sp => sp.Guid.Equals(serverProjectGuid)).IsDistributed;
+            }
+        }
+
+        /// <summary>(Written from ServerProjectManager.) Removes the project's mails with their recipients, attachments and queue entries.</summary>
+        public static void ClearNotificationHistory(Guid serverProjectGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateTracked())
+            {
+                var messages = dtx.EMailMessages.Where(m => m.ServerProjectGuid == serverProjectGuid).ToList();
+                foreach (var message in messages)
+                {
+                    dtx.EMailQueues.DeleteAllOnSubmit(message.EMailQueues);
+                    dtx.EMailAttachments.DeleteAllOnSubmit(message.EMailAttachments);
+                    dtx.EMailRecipients.DeleteAllOnSubmit(message.EMailRecipients);
+                }
+                dtx.EMailMessages.DeleteAllOnSubmit(messages);
+                dtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>(Written from ServerProjectManager.) Puts the mail into the send queue (unless it waits there) and asks the sender to send it.</summary>
+        public static void AddEmailToQueue(Guid emailGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateTracked())
+            {
+                if (!dtx.EMailQueues.Any(q => q.EMailGuid == emailGuid))
+                {
+                    dtx.EMailQueues.InsertOnSubmit(new EMailQueue { Guid = Guid.NewGuid(), EMailGuid = emailGuid });
+                    dtx.SubmitChanges();
+                }
+            }
+            RequestSendMessage(emailGuid);
+        }
+
+        /// <summary>(Written from ServerProjectManager.) Puts the project's mails not yet sent into the send queue and asks the sender to send the queue.</summary>
+        public static void AddProjectEmailsToQueue(Guid serverProjectGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateTracked())
+            {
+                var unsent = dtx.EMailMessages.Where(m => m.ServerProjectGuid == serverProjectGuid && m.SendDate == null && !m.EMailQueues.Any())
+                    .Select(m => m.Guid).ToList();
+                foreach (Guid emailGuid in unsent)
+                {
+                    dtx.EMailQueues.InsertOnSubmit(new EMailQueue { Guid = Guid.NewGuid(), EMailGuid = emailGuid });
+                }
+                dtx.SubmitChanges();
+            }
+            RequestSendMessage(null);
+        }
+
+        /// <summary>(Written from ServerProjectManager.) The mail type's name in the mail history ("NotificationMessageTypes.WorkReturn", ...).</summary>
+        public static string GetMessageTypeString(NotificationMessageTypes messageType)
+        {
+            return RentaZoResourceManager.Instance.GetNotificationString("NotificationMessageTypes." + messageType);
+        }
+
+        /// <summary>
+        /// (Written from ServerProjectManager.) The participants of the project's documents (translators and reviewers) who have no
+        /// e-mail address, so the distribution mails (Distribution) cannot reach them.
+        /// </summary>
+        public static List<InvalidEmail> GetUsersWithInvalidEmails(Guid serverProjectGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateForSelect())
+            {
+                List<Guid> participants = getParticipants(dtx, serverProjectGuid);
+                return dtx.Users.Where(u => participants.Contains(u.SID) && (u.Email == null || u.Email == ""))
+                    .Select(u => new InvalidEmail { UserGuid = u.SID, UserName = u.UserName, EmailAddress = u.Email }).ToList();
+            }
+        }
+
+        /// <summary>
+        /// (Written from ServerProjectManager.) What stands in the way of distributing the project: a document nobody is assigned
+        /// to (AssignmentError) and participants without an e-mail address (EmailError).
+        /// </summary>
+        public static DistributionErrors GetDistributionErrors(Guid serverProjectGuid)
+        {
+            DistributionErrors errors = DistributionErrors.NoError;
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateForSelect())
+            {
+                if (dtx.Documents.Any(d => d.ProjectGuid == serverProjectGuid && d.TranslatorID == null && d.Reviewer1ID == null && d.Reviewer2ID == null))
+                    errors |= DistributionErrors.AssignmentError;
+            }
+            if (GetUsersWithInvalidEmails(serverProjectGuid).Count > 0)
+                errors |= DistributionErrors.EmailError;
+            return errors;
+        }
+
+        /// <summary>The users assigned to a role in any document of the project.</summary>
+        private static List<Guid> getParticipants(RentaZoServerDtx dtx, Guid serverProjectGuid)
+        {
+            var documents = dtx.Documents.Where(d => d.ProjectGuid == serverProjectGuid)
+                .Select(d => new { d.TranslatorID, d.Reviewer1ID, d.Reviewer2ID }).ToList();
+            return documents.SelectMany(d => new[] { d.TranslatorID, d.Reviewer1ID, d.Reviewer2ID })
+                .Where(id => id != null).Select(id => id.Value).Distinct().ToList();
         }
 
         /// <summary>The role's name in a mail ("RecipientRole.Translator", ...).</summary>

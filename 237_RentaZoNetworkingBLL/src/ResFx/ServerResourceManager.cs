@@ -26,5 +26,14 @@ namespace RentaZo.Networking.BLL.ResFx
 				return null;
 			return data;
 		}
+
+		/// <summary>
+		/// (Written from ServerProjectManager, which reads a project's segmentation rules and TM settings.) The resource's data
+		/// to read, from the registry's cache (loaded into it when not yet there), without holding its lock.
+		/// </summary>
+		public object GetAtomicDataForRead(string resourceTypeName, Guid resourceGuid)
+		{
+			return ResourceManager.Instance.ResourceDataManager.GetCachedData_ReleaseLock(resourceTypeName, resourceGuid);
+		}
 	}
 }
