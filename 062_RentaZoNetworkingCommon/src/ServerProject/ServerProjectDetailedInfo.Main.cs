@@ -1,6 +1,7 @@
 using System;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Common.Data;
+using System.Runtime.Serialization;
 
 namespace RentaZo.Networking.Common.ServerProject
 {
@@ -28,23 +29,24 @@ namespace RentaZo.Networking.Common.ServerProject
         // The older server's names (237's ServerProjectManager, which fills the details it sends): the same members under their
         // current names, and the address clients connect to the server at.
         public ServerProjectUserInfoCollection ServerProjectUsers { get => Users; set { Users = value; ServerProjectUsersIsSet = true; } }
-        public bool ServerProjectUsersIsSet { get; private set; }
+        [field: OptionalField] public bool ServerProjectUsersIsSet { get; private set; }
         public TMEntryMetadata TMDefaultMetaValues { get => TMMetaDefaultValues; set => TMMetaDefaultValues = value; }
-        public string ServerURL;
+        [OptionalField] public string ServerURL;
 
         // The older server's change-tracking lists (237's ServerProjectManager and ServerProjectModificationJob fill and read them):
         // the project's TMs, TBs and corpora, documents and light resources as the server's data access lists them, with what changed
-        // since they were read, and the documents' recent history. A list left null was not sent (not to be changed); *IsSet tells so.
-        private HeavyResourceInfoCollection serverProjectTMs;
-        private HeavyResourceInfoCollection serverProjectTBs;
-        public HeavyResourceInfoCollection ServerProjectRDs;
-        public ServerProjectTranslationDocInfoCollection ServerProjectTranslationDocs;
-        public System.Collections.Generic.List<ServerProjectResourceInfo> ServerProjectResources;
-        public DocumentHistoryInfoCollection ServerProjectDocumentHistory;
+        // since they were read, and the documents' recent history. A list left null was not sent (not to be changed); *IsSet tells so. Optional in the
+        // serialised form, so details without them still load.
+        [OptionalField] private HeavyResourceInfoCollection serverProjectTMs;
+        [OptionalField] private HeavyResourceInfoCollection serverProjectTBs;
+        [OptionalField] public HeavyResourceInfoCollection ServerProjectRDs;
+        [OptionalField] public ServerProjectTranslationDocInfoCollection ServerProjectTranslationDocs;
+        [OptionalField] public System.Collections.Generic.List<ServerProjectResourceInfo> ServerProjectResources;
+        [OptionalField] public DocumentHistoryInfoCollection ServerProjectDocumentHistory;
 
         public HeavyResourceInfoCollection ServerProjectTMs { get => serverProjectTMs; set { serverProjectTMs = value; ServerProjectTMsIsSet = true; } }
         public HeavyResourceInfoCollection ServerProjectTBs { get => serverProjectTBs; set { serverProjectTBs = value; ServerProjectTBsIsSet = true; } }
-        public bool ServerProjectTMsIsSet { get; private set; }
-        public bool ServerProjectTBsIsSet { get; private set; }
+        [field: OptionalField] public bool ServerProjectTMsIsSet { get; private set; }
+        [field: OptionalField] public bool ServerProjectTBsIsSet { get; private set; }
     }
 }
