@@ -25,6 +25,10 @@ using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerD
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using TimeStamp = Bridarix.Utils.TimeStamp;
+// The project's record is its public ProjectInfo (the older code read the private field); the compact buffer and the
+// serializer are Bridarix's.
+using ByteBuffer = Bridarix.Utils.Serialization.ByteBuffer;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 namespace RentaZo.Project
 {
@@ -201,7 +205,7 @@ namespace RentaZo.Project
 			// Only local copies of online server projects can be connected. Any other project is
 			// rejected before a controller is created.
 			if (!projectDoc.IsLocalCopyProject || 
-				!projectDoc.projectInfo.CoreInfo.OnlineDocumentProject)
+				!projectDoc.ProjectInfo.CoreInfo.OnlineDocumentProject)
 			{
 				throw new InvalidOperationException("The project is not a server project or not an online server project.");
 			}
@@ -234,8 +238,8 @@ namespace RentaZo.Project
 			this.progressForm.SafeAppendLine(
 				RentaZoResourceManager.Instance.GetString("Common.InProgress"));
 
-			ClientSessionManager.Instance.ValidateAndGetUserSession(this.projectDocument.projectInfo.ServerProjectConnectInfo.ServerName);
-			ServerInfo si = ClientSessionManager.Instance.GetServerInfo(projectDocument.projectInfo.ServerProjectConnectInfo.ServerName);
+			ClientSessionManager.Instance.ValidateAndGetUserSession(this.projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName);
+			ServerInfo si = ClientSessionManager.Instance.GetServerInfo(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName);
 			// Without a server entry and a non-empty user SID, the role query and all later calls
 			// cannot be made, so the connect is stopped here.
 			if (si == null || si.UserSid == Guid.Empty)
@@ -247,7 +251,7 @@ namespace RentaZo.Project
 			// when it was online.
 			this.projectDocument.UpdateUserRolesInOnlineProject(
 				this.serverProjectManager.GetUserRoleInServerProject(
-				this.projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+				this.projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
 				si.UserSid));
 
 			// Calculate local changes to be uploaded
@@ -294,7 +298,7 @@ namespace RentaZo.Project
                             ByteBuffer.CompactSaveArrayAndGetBytes<RentaZo.Translation2SQL.DocumentChangeInfo>(compactBuffer, localUpdates, false);
                     System.Guid sessionId = 
                         this.serverDocManager.BeginConnectProject(
-							this.projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+							this.projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
 							localUpdates_marshalled);
 					this.progressForm.SafeSetLastLineText(
 						RentaZoResourceManager.Instance.GetString("Common.Done"));
@@ -435,8 +439,8 @@ namespace RentaZo.Project
 				    // The downloader is not called when nothing needs replacing.
 				    if (fileList.Count > 0)
 					    RemoteFileDownloader.ExecuteRemoteFileDownloadInCurrentThread(this.progressForm, RentaZoApp.Instance.MainWindow, 
-						    projectDocument.projectInfo.ServerProjectConnectInfo.ServerName, projectDocument.Name,
-						    projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+						    projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, projectDocument.Name,
+						    projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
 						    ServerProjectType.RentaZo, fileList, 
 						    System.IO.Path.Combine(projectDocument.ProjectDirectory, "Source Files"));
 			    }
@@ -470,7 +474,7 @@ namespace RentaZo.Project
                             // A target language the project does not have yet is added on the UI
                             // thread through Invoke before the import. Otherwise the import would
                             // not have that language to assign the document to.
-                            if (!projectDocument.projectInfo.CoreInfo.TargetLangCodes.Contains(changeInfo.TargetLangCode))
+                            if (!projectDocument.ProjectInfo.CoreInfo.TargetLangCodes.Contains(changeInfo.TargetLangCode))
                             {
                                 RentaZoApp.Instance.MainWindow.Invoke(new MethodInvoker(delegate
                                     {
@@ -540,8 +544,8 @@ namespace RentaZo.Project
                                                 //has its own transaction in it...
                                                 SetOnlineDocumentProperties(
                                                     tdi, changeInfo.LastModifiedInServerDB, changeInfo.LastImportedTime, tdi.Name,
-                                                    projectDocument.projectInfo.ServerProjectConnectInfo.ServerName,
-                                                    projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+                                                    projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName,
+                                                    projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
                                                     projectDocument,
                                                     false
                                                     );
@@ -681,7 +685,7 @@ namespace RentaZo.Project
             if (ClientSessionManager.Instance.IsServerVersionMinimum(RentaZoVersions.CompactSerializationInterfaceChangeVersion, serverUrl))
             {
                 RentaZo.Translation2SQL.DocumentChangeInfo []changeInfos=
-                    RentaZo.Common.ByteBuffer.CreateAndCompactLoadArray<RentaZo.Translation2SQL.DocumentChangeInfo>(retVal.GetBuffer(), (int)retVal.Length, false, ByteBuffer.StoreLenInBytes._2bytes, true);
+                    ByteBuffer.CreateAndCompactLoadArray<RentaZo.Translation2SQL.DocumentChangeInfo>(retVal.GetBuffer(), (int)retVal.Length, false, ByteBuffer.StoreLenInBytes.B2, true);
                 if (listIsExpected)
                     return changeInfos;
                 if (changeInfos == null)
@@ -719,7 +723,7 @@ namespace RentaZo.Project
 			// Same precondition as ExecuteConnect: only local copies of online server projects can
 			// be updated.
 			if (!projectDocument.IsLocalCopyProject || 
-				!projectDocument.projectInfo.CoreInfo.OnlineDocumentProject)
+				!projectDocument.ProjectInfo.CoreInfo.OnlineDocumentProject)
 			{
 				throw new InvalidOperationException("The project is not a server project or not an online server project.");
 			}
@@ -750,7 +754,7 @@ namespace RentaZo.Project
 					using (RemotingInvocationContext ric = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.InfiniteSynchronousComm))
 					{
 						System.Guid sessionId = 
-							serverDocManager.BeginUpdateDocument(projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+							serverDocManager.BeginUpdateDocument(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
                             ByteBuffer.CompactSaveAndGetBytes<RentaZo.Translation2SQL.DocumentChangeInfo>(new ByteBuffer(200000), localUpdates, false)
                         );
 
@@ -871,9 +875,9 @@ namespace RentaZo.Project
 				try
 				{
 					RemoteFileDownloader.ExecuteRemoteFileDownloadInCurrentThread(this.progressForm, RentaZoApp.Instance.MainWindow, 
-						this.projectDocument.projectInfo.ServerProjectConnectInfo.ServerName, 
+						this.projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, 
 						this.projectDocument.Name, 
-						projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+						projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
 						ServerProjectType.RentaZo, fileList, 
 						System.IO.Path.Combine(this.projectDocument.ProjectDirectory, "Source Files"));
 				}
@@ -932,8 +936,8 @@ namespace RentaZo.Project
 						using (TranslationDocumentScope scope = new TranslationDocumentScope(tdi, projectDocument))
 							SetOnlineDocumentProperties(tdi, this.documentChangeLog.LastModifiedInServerDB, 
 								this.documentChangeLog.LastImportedTime, tdi.Name, 
-                                projectDocument.projectInfo.ServerProjectConnectInfo.ServerName,
-                                projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+                                projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName,
+                                projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
                                 projectDocument,
                                 true
                                 );
@@ -1170,8 +1174,8 @@ namespace RentaZo.Project
 			{
 				throw new ArgumentNullException("ProgressForm");
 			}
-			if (projectDocument.projectInfo.ServerProjectConnectInfo == null ||
-				!projectDocument.projectInfo.CoreInfo.OnlineDocumentProject)
+			if (projectDocument.ProjectInfo.ServerProjectConnectInfo == null ||
+				!projectDocument.ProjectInfo.CoreInfo.OnlineDocumentProject)
 			{
 				throw new InvalidOperationException("This project is not an online server project.");
 			}
@@ -1185,15 +1189,15 @@ namespace RentaZo.Project
 			// as the server URL for version checks.
 			IServerProjectManager sProjectManager = (IServerProjectManager)
 				RemotingClientHelper.Instance.GetObject(typeof(IServerProjectManager), 
-				projectDocument.projectInfo.ServerProjectConnectInfo.ServerName, 
+				projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, 
 				"ServerProjectManager");
 
 			IServerDocumentManager sDocManager = (IServerDocumentManager)
 				RemotingClientHelper.Instance.GetObject(typeof(IServerDocumentManager), 
-				projectDocument.projectInfo.ServerProjectConnectInfo.ServerName, 
+				projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, 
 				"ServerDocumentManager");
 
-			string serverUrl = projectDocument.projectInfo.ServerProjectConnectInfo.ServerName;
+			string serverUrl = projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName;
 
 			documentWasRemoved = documentWasReimported = false;
 
@@ -1221,7 +1225,7 @@ namespace RentaZo.Project
             byte[] localUpdates_marshalled = 
                     ByteBuffer.CompactSaveAndGetBytes<RentaZo.Translation2SQL.DocumentChangeInfo>(compactBuffer, localUpdates, false);
             Guid sessionId = 
-					sDocManager.BeginUpdateDocument(projectDocument.projectInfo.ServerProjectConnectInfo.ServerProjectGuid,
+					sDocManager.BeginUpdateDocument(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
 						localUpdates_marshalled);
 					
 				if (progressForm != null)

@@ -23,6 +23,8 @@ using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerD
 // The older document record: a project document's record is ProjectTranslationDocumentInfo.
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using SerializationHelper = Bridarix.Utils.SerializationHelper;
+// The export modes are the export controller's (NotSpecified, the plain export, is Normal now).
+using ExportModeEnum = RentaZo.Project.TranslationDocExportController.ExportModeEnum;
 
 namespace RentaZo.Project
 {
@@ -40,10 +42,10 @@ namespace RentaZo.Project
             ExportModeEnum exportModeConverted;
             switch (exportMode)
             {
-                case ExportModeEnumSP.ClientSide:
-                    exportModeConverted = ExportModeEnum.NotSpecified;
+                case ExportModeEnumSP.Normal:
+                    exportModeConverted = ExportModeEnum.Normal;
                     break;
-                case ExportModeEnumSP.ServerSide:
+                case ExportModeEnumSP.Bilingual:
                     List<Guid> selectedDocGuids = new List<Guid>();
                     bool showColumnOption = false;
                     List<String> targetLanguages = new List<string>();
@@ -55,16 +57,17 @@ namespace RentaZo.Project
                             showColumnOption = true;
                         if (!targetLanguages.Contains(dinfo.TargetLangCode))
                             targetLanguages.Add(dinfo.TargetLangCode);
-                        docInfos.Add(dinfo);
+                        // The dialog takes the documents' records (IExportableDocumentInfo), made from the server's.
+                        docInfos.Add(ServerProjectDocumentRecord.Create(dinfo.DocumentGuid, dinfo, dinfo.NumOfRows));
                     }
 
-                    BiLingualExportOptionForm dlg = new BiLingualExportOptionForm(spdi.SourceLangCode, documents.Count > 1, false, showColumnOption, targetLanguages.Count > 1, docInfos);
+                    BiLingualExportOptionForm dlg = new BiLingualExportOptionForm(spdi.ServerProjectInfo.LanguagePair.Source.LangCode, documents.Count > 1, false, showColumnOption, targetLanguages.Count > 1, docInfos);
                     if (dlg.ShowDialog() != DialogResult.OK)
                         return;
                     exportModeConverted = dlg.Options.ExportMode;
                     bilingualExportOption = dlg.Options;
                     foreach (IExportableDocumentInfo dinfo in dlg.ExportableDocumentInfos)
-                        selectedDocGuids.Add(dinfo.DocumentGuid);
+                        selectedDocGuids.Add(dinfo.DocumentInfo.DocumentGuid);
                     for (int i = documents.Count - 1; i >= 0; i--)
                     {
                         if (!selectedDocGuids.Contains(documents[i].DocumentGuid))
@@ -78,10 +81,10 @@ namespace RentaZo.Project
                 TranslationDocExportController.ExportPathMode exportPathModeConverted;
                 switch (exportPathMode)
                 {
-                    case ExportPathModeSP.StoredServerSide:
+                    case ExportPathModeSP.StoredPath:
                         exportPathModeConverted = TranslationDocExportController.ExportPathMode.StoredPath;
                         break;
-                    case ExportPathModeSP.DialogClientSide:
+                    case ExportPathModeSP.Dialog:
                         exportPathModeConverted = TranslationDocExportController.ExportPathMode.Dialog;
                         break;
                     default:
@@ -113,27 +116,26 @@ namespace RentaZo.Project
             
             if (sptdi.InfoState == InfoState.Existing || sptdi.InfoState == InfoState.ExistingNotLoaded)
             {
-                TranslationDocInfo gotDocInfo = TranslationDocInfo.CreateNew(sptdi.DocumentGuid);
-                gotDocInfo.Name = sptdi.Name;
-                gotDocInfo.documentLanguagePair = new LanguagePair(projectSourceLanguage, sptdi.TargetLangCode);
                 TranslationDocData docData = DownloadTranslationDocData(serverDocManager, serverAddress, serverProjectGuid, sptdi.DocumentGuid, sptdi.Name, sptdi.TargetLangCode, null);
+                // The older record (CreateNew with the document's guid, then its name, language pair, paths and row count
+                // set, and Valid) is made at once from the current document info's parts, with the downloaded document's
+                // row count: it holds the target language; the source language is the project's (projectSourceLanguage).
+                TranslationDocument downloadedDocument;
 
                 if (clientVersionDocument == null)
                 {
-                    gotDocInfo.Document = new TranslationDocument(sptdi.TargetLangCode);
-                    gotDocInfo.Document.Data = docData;
+                    downloadedDocument = new TranslationDocument(sptdi.TargetLangCode);
+                    downloadedDocument.Data = docData;
                 }
                 else
                 {
-                    gotDocInfo.Document = clientVersionDocument;
+                    downloadedDocument = clientVersionDocument;
                     clientVersionDocument.ReplaceDataWithServerSideData(docData);
                 }
 
-                gotDocInfo.Document.Name = sptdi.Name;
-                gotDocInfo.ExportPath = sptdi.ExportPath;
-                gotDocInfo.SourceFilePath = sptdi.OriginalPath;
-                gotDocInfo.AllSegmentCount = gotDocInfo.Document.FullRowCount;
-                gotDocInfo.Valid = true;
+                downloadedDocument.Name = sptdi.Name;
+                TranslationDocInfo gotDocInfo = ServerProjectDocumentRecord.Create(sptdi.DocumentGuid, sptdi, downloadedDocument.SegmentCount);
+                gotDocInfo.Document = downloadedDocument;
                 return gotDocInfo;
             }
             else

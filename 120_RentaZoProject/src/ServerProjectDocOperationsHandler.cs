@@ -185,7 +185,7 @@ namespace RentaZo.Project
             }
 
             // The user is always asked for the file name, whatever path mode is chosen.
-            ServerProjectTranslationDocExportController.Export(ownerForm, documents, spdi.ServerProjectInfo, spdi.ServerName, exportModeCPP,
+            ServerProjectTranslationDocExportController.Export(ownerForm, documents, spdi.ServerProjectInfo, spdi.ServerURL, exportModeCPP,
                 exportPathModeCPP, TranslationDocExportController.AskFileNameBegavior.Always, bilingualExportOption);
         }
 

@@ -82,16 +82,11 @@ namespace RentaZo.Project
 				// Copy the server project translation docinfo.
 				serverTranslationDocInfos.Add(serverTranslationDocInfo);
 
-				// The record is built from the current document info's parts: the target language from each
-				// document, the source language stays the project's (serverProjectInfo.SourceLangCode), so one
-				// export can span several target languages.
-				RentaZo.CoreStructures.SegmentCounts segmentCounts = new RentaZo.CoreStructures.SegmentCounts();
-				segmentCounts.SegmentsAll = serverTranslationDocInfo.NumOfRows;
-				TranslationDocInfo info = new TranslationDocInfo(new RentaZo.CoreStructures.DocumentInfo(
-					new RentaZo.CoreStructures.DocumentStaticInfo(serverTranslationDocInfo.DocumentGuid, serverTranslationDocInfo.TargetLangCode, 0, null,
-						Guid.NewGuid(), Guid.NewGuid(), serverTranslationDocInfo.OriginalPath, null, false, Guid.NewGuid(), Guid.Empty, null, null, Bridarix.Utils.TimeStamp.MinValue),
-					new RentaZo.CoreStructures.DocumentDynamicInfo(serverTranslationDocInfo.Name), segmentCounts, null, null, null), new WorkflowInfo());
-				info.ExportPath = serverTranslationDocInfo.ExportPath;
+				// The record is built from the current document info's parts (ServerProjectDocumentRecord): the target
+				// language from each document, the source language stays the project's (serverProjectInfo.SourceLangCode),
+				// so one export can span several target languages.
+				TranslationDocInfo info = ServerProjectDocumentRecord.Create(serverTranslationDocInfo.DocumentGuid, serverTranslationDocInfo,
+					serverTranslationDocInfo.NumOfRows);
 
 				this.items.Add(info);
 			}
@@ -186,8 +181,8 @@ namespace RentaZo.Project
 				importer.Import();
 
 				convertedDocInfo = importer.TranslationDocInfo;
-				convertedDocInfo.documentLanguagePair = new LanguagePair(docInfo.documentLanguagePair.Source.ShortName,
-					docInfo.documentLanguagePair.Target.ShortName);
+				// The older record's language pair copied from the item is dropped: the current record holds the target
+				// language only (the importer's ImportLang, the item's), the source language is the project's.
 
 				// Both the info and its document take the server GUID and export path of the
 				// original item, not the ones the import produced.

@@ -158,7 +158,7 @@ namespace RentaZo.Networking.Client.ServerProject {
 				this.tpProject_cbStoreDocumentsOnSever.Checked = projectInfo.ServerProjectInfo.IsOnlineDocumentProject;
 			}
 
-			this.projectInfo.ServerName = SAController.ServerAddress;
+			this.projectInfo.ServerURL = SAController.ServerAddress;
 
 			if ( editMode ) {
 				// Clears the change tracking on the loaded info so that only real edits made in

@@ -106,28 +106,24 @@ namespace RentaZo.Networking.Client.ServerProject
 				ServerProjectTranslationDocInfo docInfo = documents[i];
 				if (docInfo.InfoState == InfoState.New || docInfo.InfoState == InfoState.Loaded)
 				{
-					TranslationDocInfo transDocInfo = TranslationDocInfo.CreateNew();
-					transDocInfo.Name = docInfo.Name;
 					TranslationDocData translationData = DownloadTranslationDocData(serverDocumentHandler, serverProjectGuid, docInfo.Name, serverAddress);
+					TranslationDocument document;
 					if ((clientVersionDocuments == null) || (clientVersionDocuments[i] == null))
 					{
-						transDocInfo.Document = new TranslationDocument();
-						transDocInfo.Document.Data = translationData;
+						document = new TranslationDocument();
+						document.Data = translationData;
 					}
 					else
 					{
-						transDocInfo.Document = clientVersionDocuments[i];
-						clientVersionDocuments[i].Data.source = translationData.source;
-						clientVersionDocuments[i].Data.target = translationData.target;
-						clientVersionDocuments[i].Data.translationStatusCollection = translationData.translationStatusCollection;
-						clientVersionDocuments[i].Data.LastImportedTime = translationData.LastImportedTime;
-						clientVersionDocuments[i].Data.LastModifiedInServerDB = translationData.LastModifiedInServerDB;
+						document = clientVersionDocuments[i];
+						// The server's rows, statuses and times taken over (the older Data.source/target/... assignments).
+						clientVersionDocuments[i].ReplaceDataWithServerSideData(translationData);
 					}
-					transDocInfo.Document.Name = docInfo.Name;
-					transDocInfo.ExportPath = docInfo.ExportPath;
-					transDocInfo.SourceFilePath = docInfo.OriginalPath;
-					transDocInfo.AllSegmentCount = transDocInfo.Document.Source.Count;
-					transDocInfo.Valid = true;
+					document.Name = docInfo.Name;
+					// The older record (CreateNew with a new guid, then its name, paths and row count set, and Valid) is made
+					// at once from the current document info's parts (120's ServerProjectDocumentRecord).
+					TranslationDocInfo transDocInfo = RentaZo.Project.ServerProjectDocumentRecord.Create(Guid.NewGuid(), docInfo, document.SegmentCount);
+					transDocInfo.Document = document;
 					returnValue.Add(transDocInfo);
 				}
 			}
