@@ -25,6 +25,7 @@ using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using SerializationHelper = Bridarix.Utils.SerializationHelper;
 // The export modes are the export controller's (NotSpecified, the plain export, is Normal now).
 using ExportModeEnum = RentaZo.Project.TranslationDocExportController.ExportModeEnum;
+using InfoState = RentaZo.Networking.Common.InfoState;
 
 namespace RentaZo.Project
 {
@@ -114,7 +115,9 @@ namespace RentaZo.Project
                 (IServerProjectManager)RemotingClientHelper.Instance.GetObject(typeof(IServerDocumentManager), serverAddress, "ServerProjectManager");
             string projectSourceLanguage = serverProjManager.GetServerProjectInfo(serverProjectGuid).SourceLangCode;
             
-            if (sptdi.InfoState == InfoState.Existing || sptdi.InfoState == InfoState.ExistingNotLoaded)
+            // The older states Existing and ExistingNotLoaded (a document the server holds, loaded on the client or not) are
+            // every state but New (added on the client, not uploaded yet).
+            if (sptdi.InfoState != InfoState.New)
             {
                 TranslationDocData docData = DownloadTranslationDocData(serverDocManager, serverAddress, serverProjectGuid, sptdi.DocumentGuid, sptdi.Name, sptdi.TargetLangCode, null);
                 // The older record (CreateNew with the document's guid, then its name, language pair, paths and row count

@@ -71,5 +71,9 @@ namespace RentaZo.Networking.Common.ServerProject
 		// document's workflow step as read (the Document row's WorkFlowStatus) and the step it is to be set to.
 		public byte WorkflowStatus { get; set; }
 		public byte NewWorkflowStatus { get; set; }
+		// The document's state on the client against the server (the older record's InfoState, which the server-project document
+		// handlers read): Unchanged for a document the server lists (the default), New for one the client has added and not yet
+		// uploaded, Updated for one the client has changed since.
+		public InfoState InfoState { get; set; }
 	}
 }
