@@ -24,6 +24,8 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Client.ServerProject;
 using RentaZo.Security;
 using RentaZo.Translation;
+// The older document record: a project document's record is ProjectTranslationDocumentInfo.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
 #endregion
 
@@ -89,7 +91,7 @@ namespace RentaZo.Project
 				foreach (ServerProjectTranslationDocInfo item in documents)
 					spTrDocInfos.Add(item);
 
-				List<TranslationDocInfo> docInfos = ServerProjectDocOperations.GetDocumentInfosFromSPDocs(spTrDocInfos, serverAddress, spdi.ServerProjectInfo.Guid, null);
+				List<TranslationDocInfo> docInfos = RentaZo.Networking.Client.ServerProject.ServerProjectDocOperations.GetDocumentInfosFromSPDocs(spTrDocInfos, serverAddress, spdi.ServerProjectInfo.Guid, null);
 				foreach (TranslationDocInfo item in docInfos)
 					prjdoc.TranslationInfos.Add(item);
 

@@ -21,6 +21,7 @@ using IServerDocumentManager = RentaZo.Networking.Common.ServerDocument.IServerD
 using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using SerializationHelper = Bridarix.Utils.SerializationHelper;
+using InfoState = RentaZo.Networking.Common.InfoState;
 
 namespace RentaZo.Networking.Client.ServerProject
 {
@@ -104,9 +105,13 @@ namespace RentaZo.Networking.Client.ServerProject
 			for (int i = 0; i < documents.Count; i++)
 			{
 				ServerProjectTranslationDocInfo docInfo = documents[i];
-				if (docInfo.InfoState == InfoState.New || docInfo.InfoState == InfoState.Loaded)
+				// The older states New and Loaded (a document the server holds, not loaded or loaded on the client; one the client
+				// added was Added) are every state but New now (added on the client), as in 120's newer copy.
+				if (docInfo.InfoState != InfoState.New)
 				{
-					TranslationDocData translationData = DownloadTranslationDocData(serverDocumentHandler, serverProjectGuid, docInfo.Name, serverAddress);
+					// The older download by document name is 120's newer one by document guid (the contract has no by-name calls).
+					TranslationDocData translationData = RentaZo.Project.ServerProjectDocOperations.DownloadTranslationDocData(serverDocumentHandler, serverAddress,
+						serverProjectGuid, docInfo.DocumentGuid, docInfo.Name, docInfo.TargetLangCode, null);
 					TranslationDocument document;
 					if ((clientVersionDocuments == null) || (clientVersionDocuments[i] == null))
 					{
@@ -136,6 +141,9 @@ namespace RentaZo.Networking.Client.ServerProject
 				this.ServerProjectImportDocument(ownerForm, importMode, projectDetailedInfo);
 		}
 
+#if SERVERPROJECTDOCOPERATIONS_REPEATS
+		// The older copy of 120's RentaZo.Project.ServerProjectDocOperations.DownloadTranslationDocData (the same job, by document
+		// name, for three older server versions; the current contract downloads by document guid only); the caller above uses 120's.
 		public static TranslationDocData DownloadTranslationDocData(IServerDocumentManager serverDocManager, Guid projectId, String documentName, String serverUrl)
 		{
 			TranslationDocData translationData;
@@ -210,6 +218,7 @@ namespace RentaZo.Networking.Client.ServerProject
 			}
 			return translationData;
 		}
+#endif
 
 	}
 }
