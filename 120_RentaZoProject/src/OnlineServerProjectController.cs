@@ -839,8 +839,8 @@ namespace RentaZo.Project
                 foreach (RentaZo.ApplicationFramework.Document doc in RentaZoApp.Instance.WindowManager.Documents)
                     if (doc is TranslationDocument && 
                         (doc as TranslationDocument).IsView &&
-                        (doc as TranslationDocument).IsDinamicView &&
-                        (doc as TranslationDocument).ContainsDoc(this.translationDocInfo)
+                        (doc as TranslationDocument).IsDynamicView &&
+                        (doc as TranslationDocument).ContainsDoc(this.translationDocInfo.DocumentInfo)
                         )
                     {
                         closeAndHideDocFromBg(doc);
@@ -915,8 +915,8 @@ namespace RentaZo.Project
                 foreach(RentaZo.ApplicationFramework.Document doc in RentaZoApp.Instance.WindowManager.Documents)
                     if (doc is TranslationDocument && 
                         (doc as TranslationDocument).IsView &&
-                        (doc as TranslationDocument).IsDinamicView &&
-						(doc as TranslationDocument).ContainsDoc(this.translationDocInfo)
+                        (doc as TranslationDocument).IsDynamicView &&
+						(doc as TranslationDocument).ContainsDoc(this.translationDocInfo.DocumentInfo)
                         )
                     {
                         closeAndHideDocFromBg(doc);
