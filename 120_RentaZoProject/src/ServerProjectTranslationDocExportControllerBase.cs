@@ -20,8 +20,22 @@ namespace RentaZo.Project
 	/// Subclasses should create the translated mbd files in <see cref="PrepareMbdFiles"/>
 	/// and implement the data retrieval.
 	/// </remarks>
-	public abstract class ServerProjectTranslationDocExportControllerBase : TranslationDocExportController
+	public abstract class ServerProjectTranslationDocExportControllerBase : TranslationDocExportController, RentaZo.Common.IProgressListener
 	{
+		/// <summary>
+		/// The controller is the progress listener of the .mbd importer it runs (it hands itself in): each reported step
+		/// advances the current file's progress, and a status text is shown on the progress form's last line.
+		/// </summary>
+		public void HandleProgressChange(int taskId, int value)
+		{
+			stepProgressValue(false);
+		}
+
+		public void HandleStatusChange(string text)
+		{
+			setProgressLastLineText(text);
+		}
+
 		/// <summary>
 		/// Each controller exports into its own GUID-named subfolder of this shared temp root, so
 		/// parallel exports never write into the same directory.
