@@ -300,9 +300,9 @@ namespace RentaZo.Project
 				{
 					foreach ( DocumentInfo docInfo in items )
 					{
-						// Bilingual MBD progress is estimated per file, one unit a segment (the older
-						// estimate from the working directory went with the older package writer).
-						fileProgress = docInfo.AllSegmentCount ;
+						// Bilingual MBD progress is estimated per file from the document's working
+						// directory rather than from its segment count (BiLingExporter steps in buffer units).
+						fileProgress = RentaZo.Translation.BiLingExporter.CalculateProgress ( projectDocument.ProjectDirectory + "\\" + AppBase.Instance.DocTypeManager.GetDocumentTypeMapping ( docInfo.GetDocType ( ).ToTypeName ( ) ).WorkingDirectory , docInfo.Name ) ;
 						calc += fileProgress ;
 						fileMaxProgresses [ docCounter++ ] = fileProgress;
 					}
@@ -339,8 +339,9 @@ namespace RentaZo.Project
 			ExportModeEnum[] exportModes ;
 			String errorMessageIfNotSuported ;
 			getSupportedExportFormats ( out exportModes , out errorMessageIfNotSuported ) ;
-			// Throws when the current mode is not among the supported formats: the base list holds
-			// every ExportModeEnum value but the bilingual package (*.mbd), and a subclass can narrow it.
+			// Throws when a subclass narrows the supported formats and the current mode is not
+			// among them. The base list contains every ExportModeEnum value, so the base class
+			// never throws here.
 			if ( Array.IndexOf ( exportModes , exportMode ) == -1 )
 				throw new NotSupportedException ( errorMessageIfNotSuported ) ;
 			return false;
@@ -645,9 +646,9 @@ namespace RentaZo.Project
 				}
 				try
 				{
-					// The older bilingual package writer (177's RentaZo.Translation.BiLingExporter) is left out:
-					// it writes from the older in-memory document, which the current one no longer holds.
-					throw new NotSupportedException ( BilingualPackageNotSupported ) ;
+					// The package writer is 120's BiLingExporter (the record it writes is 018's legacy one).
+					RentaZo.Translation.BiLingExporter bLingExporter = new RentaZo.Translation.BiLingExporter();
+					bLingExporter.Execute(exportFilePath, this.progressForm, projectDocument.ProjectDirectory, di, true);
 				}
 				finally
 				{
@@ -984,8 +985,6 @@ namespace RentaZo.Project
 			tag.Attributes = inlineTag.Attributes.Select ( a => new Attr { Name = a.Name , Value = a.ValueString , TextHolderSegment = -1 } ).ToArray ( ) ;
 			return tag ;
 		}
-
-		private const string BilingualPackageNotSupported = "The bilingual package (*.mbd) export is not available.";
 
 		protected virtual bool projectIsMultiLingual()
 		{
@@ -1342,9 +1341,7 @@ namespace RentaZo.Project
 			// By default every ExportModeEnum value counts as supported. Subclasses can narrow the
 			// list.
 			exportModes = ( ExportModeEnum[] ) this.exportMode.GetType ( ).GetEnumValues ( ) ;
-			// except the older bilingual package (.mbd): its writer is left out (see exportDocumentBilingual).
-			exportModes = Array.FindAll ( exportModes , m => m != ExportModeEnum.RentaZoBilingual ) ;
-			errorMessageIfNotSuported = BilingualPackageNotSupported;
+			errorMessageIfNotSuported = String.Empty;
 		}
 
 		protected bool IsExportModeBilingual
