@@ -19,6 +19,10 @@ using RentaZo.Translation;
 // TranslationDocInfo is the project's ProjectTranslationDocumentInfo, IDocumentInfo 071's, the filter
 // configuration base the SDK's.
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+// The file's XML record (and a record made new for a file without one) is 018's LegacyTranslationDocInfo (the
+// older TranslationDocInfo layout), made the project's record by the migration's ConverterFactory, as BiLingImporter does.
+using PackageDocInfo = RentaZo.Migration.Document.LegacyTranslationDocInfo;
+using RentaZo.Project.Migration;
 using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
 using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase;
 // SerializationHelper, LanguageCodeMapper, TimeStamp and ByteBuffer are Bridarix.Utils' (033).
@@ -105,7 +109,7 @@ namespace RentaZo.Translation.Exchange
 
         public string DocumentDirectory
         {
-            get { return DocTypeManager.DocumentTypeMappingTable[DocumentInfo.DocumentType].WorkingDirectory; }
+            get { return AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(typeof(TranslationDocument).ToTypeName()).WorkingDirectory; } // the translation documents' working folder (the older static DocumentType)
         }
 
         private bool skipCurrentDoc;
@@ -238,16 +242,17 @@ namespace RentaZo.Translation.Exchange
                                         }
                                     }
                                     msDoc.Seek(0, System.IO.SeekOrigin.Begin);
-                                    docInfo = (TranslationDocInfo)SerializationHelper.DeserializeXMLFromMemory(typeof(TranslationDocInfo), msDoc);
-                                    if (docInfo.DocumentGuid == Guid.Empty)
-                                        docInfo.DocumentGuid = originalId;
+                                    PackageDocInfo packageDocInfo = (PackageDocInfo)SerializationHelper.DeserializeXMLFromMemory(typeof(PackageDocInfo), msDoc);
+                                    if (packageDocInfo.DocumentGuid == Guid.Empty)
+                                        packageDocInfo.DocumentGuid = originalId;
 
                                     // ez azért kell, hogy a klasszikus xliffeket is importálni tudjuk
-                                    if (docInfo.documentLanguagePair == null)
+                                    if (packageDocInfo.documentLanguagePair == null)
                                     {
-                                        docInfo.documentLanguagePair = new LanguagePair(LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(sourceLang),
+                                        packageDocInfo.documentLanguagePair = new PackageDocInfo.__DocInfoLanguagePairForXmlSerialization(LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(sourceLang),
                                             LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(targetLang));
                                     }
+                                    docInfo = convertPackageDocInfo(packageDocInfo);
                                     
                                     docNameByImport = docInfo.Name;
                                     name = docInfo.Name;
@@ -513,15 +518,15 @@ namespace RentaZo.Translation.Exchange
                         break;
 
                     case "AutoJoined":
-                        ts.TranslationState = TranslationState.AutoJoined;
+                        ts.TranslationState = TranslationState.JoinedByRules; // the older AutoJoined
                         break;
 
                     case "AutoSplit":
-                        ts.TranslationState = TranslationState.AutoSplit;
+                        ts.TranslationState = TranslationState.SplitByRules; // the older AutoSplit
                         break;
 
                     case "AutoSplitAndEmpty":
-                        ts.TranslationState = TranslationState.AutoSplitAndEmpty;
+                        ts.TranslationState = TranslationState.SplitByRules; // the older AutoSplitAndEmpty (the row's target is empty in the file)
                         break;
 
                     case "ManuallyConfirmed":
@@ -845,24 +850,12 @@ namespace RentaZo.Translation.Exchange
                         documentName = original;
                     }
 
-                    SegmentInfo si = new SegmentInfo(category, number, shorttext, ignorable, new Guid(), documentName, documentGuid);
+                    // The current notice (105's SegmentInfo) keeps the provider (the category), the code, the ignore flag, the
+                    // problem name and the document; the older notice's short text, data-specific flag, ignore note, text range
+                    // and correction have no place in it (its provider gives them again when the document is checked).
+                    SegmentInfo si = new SegmentInfo { GeneratorId = category, Code = number, TranslationDocId = documentGuid };
                     si.ProblemName = problemName;
-                    si.DataSpecific = dataSpecific;
                     si.Ignore = ignored;
-                    si.IgnoreNote = ignoreNote;
-
-                    if (rangeInfo)
-                    {
-                        si.SetTextRangeInfo(posInSource, combinedPositionStart, combinedPositionLength, segmentHash);
-                    }
-
-                    if (correctionFound)
-                    {
-                        if (rangeInfo)
-                        {
-                            si.SetCorrection(posInSource, combinedPositionStart, combinedPositionLength, segmentHash, correction);
-                        }
-                    }
 
                     if (!isEmptyElement)
                     {
@@ -928,118 +921,121 @@ namespace RentaZo.Translation.Exchange
         {
             if (DocumentInfo == null)
             {
-                docInfo = TranslationDocInfo.CreateNew(originalId);
+                PackageDocInfo packageDocInfo = new PackageDocInfo(); // the older TranslationDocInfo.CreateNew(originalId)
+                packageDocInfo.DocumentGuid = originalId;
                 datatype = version == XLIFFVersion.mq ? datatype.Substring(2) : datatype;
 
                 switch (datatype)
                 {
                     case "xml":
-                        docInfo.FilterName = "RentaZo.DocConverters.XML.XMLConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.XML.XMLConverter";
                         break;
                     case "xliff":
-                        docInfo.FilterName = "RentaZo.DocConverters.XLIFF.XLIFFConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.XLIFF.XLIFFConverter";
                         break;
                     case "ttx":
-                        docInfo.FilterName = "RentaZo.DocConverters.TTX.TTXConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.TTX.TTXConverter";
                         break;
                     case "trados-rtf":
-                        docInfo.FilterName = "RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.TradosBilingualRTF.BilingualRTFConverter";
                         break;
                     case "resx":
-                        docInfo.FilterName = "RentaZo.DocConverters.RESX.ResXConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.RESX.ResXConverter";
                         break;
                     case "plaintext":
-                        docInfo.FilterName = "RentaZo.DocConverters.PlainText.PlainTextConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.PlainText.PlainTextConverter";
                         break;
                     case "rtf":
-                        docInfo.FilterName = "RentaZo.DocConverters.MSWord.MSWordConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.MSWord.MSWordConverter";
                         break;
                     case "ppt":
-                        docInfo.FilterName = "RentaZo.DocConverters.MSPowerPoint.MSPowerPointConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.MSPowerPoint.MSPowerPointConverter";
                         break;
                     case "mif":
-                        docInfo.FilterName = "RentaZo.DocConverters.MIF.MifConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.MIF.MifConverter";
                         break;
                     case "inx":
-                        docInfo.FilterName = "RentaZo.DocConverters.INX.InxConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.INX.InxConverter";
                         break;
                     case "xls":
-                        docInfo.FilterName = "RentaZo.DocConverters.MSExcel.MSExcelConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.MSExcel.MSExcelConverter";
                         break;
                     case "html":
-                        docInfo.FilterName = "RentaZo.DocConverters.HTML.HTMLConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.HTML.HTMLConverter";
                         break;
                     case "pptx":
-                        docInfo.FilterName = "RentaZo.DocConverters.PPTX.PPTXConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.PPTX.PPTXConverter";
                         break;
                     case "docx":
-                        docInfo.FilterName = "RentaZo.DocConverters.DOCX.DOCXConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.DOCX.DOCXConverter";
                         break;
                     case "xlsx":
-                        docInfo.FilterName = "RentaZo.DocConverters.XLSX.XLSXConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.XLSX.XLSXConverter";
                         break;
                     case "pdfptx":
-                        docInfo.FilterName = "RentaZo.DocConverters.PDFPlainText.PDFPlainTextConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.PDFPlainText.PDFPlainTextConverter";
                         break;
                     case "javaprop":
-                        docInfo.FilterName = "RentaZo.DocConverters.JavaProperties.JavaPropertiesConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.JavaProperties.JavaPropertiesConverter";
                         break;
                     case "authit":
-                        docInfo.FilterName = "RentaZo.DocConverters.AuthorIT.AuthorITConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.AuthorIT.AuthorITConverter";
                         break;
                     case "dita":
-                        docInfo.FilterName = "RentaZo.DocConverters.DITA.DITAConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.DITA.DITAConverter";
                         break;
                     case "excel2003":
-                        docInfo.FilterName = "RentaZo.DocConverters.Excel2003Xml.Excel2003XmlConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.Excel2003Xml.Excel2003XmlConverter";
                         break;
                     case "freemind":
-                        docInfo.FilterName = "RentaZo.DocConverters.FreeMind.FreeMindConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.FreeMind.FreeMindConverter";
                         break;
                     case "msvisiochart":
-                        docInfo.FilterName = "RentaZo.DocConverters.MicrosoftVisioCharts.MicrosoftVisioChartsConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.MicrosoftVisioCharts.MicrosoftVisioChartsConverter";
                         break;
                     case "mshelp":
-                        docInfo.FilterName = "RentaZo.DocConverters.MSHelpWorkshop.MSHelpWorkshopConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.MSHelpWorkshop.MSHelpWorkshopConverter";
                         break;
                     case "resxflood":
-                        docInfo.FilterName = "RentaZo.DocConverters.RESXFlood.RESXConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.RESXFlood.RESXConverter";
                         break;
                     case "svg":
-                        docInfo.FilterName = "RentaZo.DocConverters.ScalableVectorGraphics.ScalableVectorGraphicsConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.ScalableVectorGraphics.ScalableVectorGraphicsConverter";
                         break;
                     case "typo3":
-                        docInfo.FilterName = "RentaZo.DocConverters.Typo3.Typo3Converter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.Typo3.Typo3Converter";
                         break;
                     case "idml":
-                        docInfo.FilterName = "RentaZo.DocConverters.IDML.IdmlConverter";
+                        packageDocInfo.FilterName = "RentaZo.DocConverters.IDML.IdmlConverter";
                         break;
                     case "rentazo":
-                        this.docInfo.IsAbstractDocument = true;
-                        this.docInfo.FilterName = "";
+                        packageDocInfo.IsAbstractDocument = true;
+                        packageDocInfo.FilterName = "";
                         break;
                     default:
                         AsyncProcessingBase.ProcessingNoncriticalException.Throw("Unknown filtername.");
                         break;
                 }
 
-                docInfo.SourceFilePath = original;
+                packageDocInfo.SourceFilePath = original;
 
-                docInfo.documentLanguagePair = new LanguagePair(LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(sourceLang),
+                packageDocInfo.documentLanguagePair = new PackageDocInfo.__DocInfoLanguagePairForXmlSerialization(LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(sourceLang),
                     LanguageCodeMapper.GetIsoLanguageCodeFromNonIso(targetLang));
+                packageDocInfo.Name = original;
+                packageDocInfo.AllSegmentCount = source.Count;
+                docInfo = convertPackageDocInfo(packageDocInfo);
                 docInfo.Document = new TranslationDocument(docInfo.TargetLangCode);
                 docInfo.ExportPath = this.exportpath;
                 docInfo.Document.OriginalDocPath = original;
                 docInfo.Document.Name = original;
                 docInfo.Name = original;
-                docInfo.AllSegmentCount = source.Count;
                 this.docInfo.IsAbstractDocument = this.isabstract;
                 docInfo.Document.StringIDContext = stringIDContext;
 
                 docNameByImport = docInfo.Name;
                 if (filterConfig != null)
                 {
-                    docInfo.Document.FilterConfigUsedDuringImport = filterConfig;
+                    docInfo.Document.CommonConfiguration = filterConfig; // the older FilterConfigUsedDuringImport (the same data)
                 }
             }
 
@@ -1060,7 +1056,17 @@ namespace RentaZo.Translation.Exchange
 
             /***************a bugok miatt felvéve!***************/
             docInfo.Document._data.LastModifiedInLocalDB = max;
-            docInfo.LastChanged = max;
+            // (the current record's LastChanged is the time it is saved: the document data above keeps the rows' latest change)
+        }
+
+        /// <summary>
+        /// The file's record (018's LegacyTranslationDocInfo, the older TranslationDocInfo layout) made the project's
+        /// record, as BiLingImporter does: a document folder of its own under the project's Documents (the project
+        /// folder is the one above WorkingDirectory, the translation documents' working folder).
+        /// </summary>
+        private TranslationDocInfo convertPackageDocInfo(PackageDocInfo packageDocInfo)
+        {
+            return ConverterFactory.ConvertProjectTranslationInfo(packageDocInfo, Path.Combine(Path.GetDirectoryName(workingDir), "Documents"), workingDir);
         }
     }
 }
