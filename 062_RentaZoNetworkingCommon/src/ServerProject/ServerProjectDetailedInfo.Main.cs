@@ -48,5 +48,8 @@ namespace RentaZo.Networking.Common.ServerProject
         public HeavyResourceInfoCollection ServerProjectTBs { get => serverProjectTBs; set { serverProjectTBs = value; ServerProjectTBsIsSet = true; } }
         [field: OptionalField] public bool ServerProjectTMsIsSet { get; private set; }
         [field: OptionalField] public bool ServerProjectTBsIsSet { get; private set; }
+        // The older record's flag (160's NewServerProjectForm reads it): the client has set the document list it sends
+        // (ServerProjectTranslationDocs, null until then).
+        public bool TranslationDocsIsSet => ServerProjectTranslationDocs != null;
     }
 }

@@ -136,7 +136,9 @@ namespace RentaZo.Networking.Client.ServerProject {
 			// made so every later step can rely on projectInfo being non-null.
 			if ( projectInfo == null ) {
 				// new server project requested
-				this.projectInfo = new ServerProjectDetailedInfo();
+				// (062's record makes no project info of its own, as the older one did: an empty one, whose guid the server
+				// gives on the first apply, as 120's CreateServerProjectForm has it.)
+				this.projectInfo = new ServerProjectDetailedInfo { ServerProjectInfo = new ServerProjectInfo() };
 			} else {
 				// project properties requested
 				this.projectInfo = projectInfo;

@@ -12,6 +12,9 @@ using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Security;
 using RentaZo.Activator.Common;
+using RentaZo.Common.Job;
+using RentaZo.Networking.Common.ServerProject.ModifyProject;
+using System.Linq;
 
 namespace RentaZo.Networking.Client.ServerProject
 {
@@ -45,8 +48,11 @@ namespace RentaZo.Networking.Client.ServerProject
 			this.projectManager = projectManager;
 			this.projectInfo = projectInfo;
 			this.items = new List< ServerProjectTranslationDocInfo >();
+			// The document list is null until the client sets it (062's record): then there is nothing to upload. The older
+			// state Added is New now.
+			if ( this.projectInfo.ServerProjectTranslationDocs != null )
 			foreach ( ServerProjectTranslationDocInfo docInfo in this.projectInfo.ServerProjectTranslationDocs )
-				if ( docInfo.InfoState == InfoState.Added )
+				if ( docInfo.InfoState == InfoState.New )
 					items.Add( docInfo );
 
 			progressCaption = RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), "SPModificationController.ApplySPChanges" );
@@ -72,19 +78,19 @@ namespace RentaZo.Networking.Client.ServerProject
 		protected override void prepareOperationInBackgroundThread()
 		{
 			// this step was moved to finalizeOperation for the new online document storage
-			if ( !ClientSessionManager.SAInstance.IsServerVersionMinimum( onlineDocumentStorageIntroducedVersion, SAController.ServerAddress ) )
+			if ( !ClientSessionManager.Instance.IsServerVersionMinimum( onlineDocumentStorageIntroducedVersion, SAController.ServerAddress ) )
 			{
 				base.appendProgressLine( RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), 
 					"SPModificationController.ApplySPChanges" ) );
 				base.appendProgressLine( RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), "Common.Applying" ) );
-				projectManager.SetDetailedProjectInfo(projectInfo);
+				applyProjectInfo();
 				base.setProgressLastLineText( RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), "Common.Done" ) );
 			}
 		}
 
 		protected override void finalizeOperationInBackgroundThread()
 		{
-			if ( ClientSessionManager.SAInstance.IsServerVersionMinimum( onlineDocumentStorageIntroducedVersion, SAController.ServerAddress ) )
+			if ( ClientSessionManager.Instance.IsServerVersionMinimum( onlineDocumentStorageIntroducedVersion, SAController.ServerAddress ) )
 			{
 				base.appendProgressLine( RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), 
 					"SPModificationController.ApplySPChanges" ) );
@@ -93,21 +99,87 @@ namespace RentaZo.Networking.Client.ServerProject
 				// The blocking call can outlast a remote call timeout on long applies, so the
 				// operation is started and then polled every 300 ms. The loop only ends when the
 				// server reports that it has finished.
-				if ( ClientSessionManager.SAInstance.IsServerVersionMinimum( onlineDocumentStorageV2, SAController.ServerAddress ) )
+				if ( ClientSessionManager.Instance.IsServerVersionMinimum( onlineDocumentStorageV2, SAController.ServerAddress ) )
 				{
-					Guid operationGuid = projectManager.BeginSetDetailedProjectInfo( projectInfo );
-					do
-					{
-						System.Threading.Thread.Sleep(300);
-					} while( !projectManager.GetIsSetDetailedProjectInfoFinished( operationGuid ) );
+					// The current contract's apply is a server job (BeginModifyServerProject), which the client job manager
+					// follows until it has finished (the older polling of GetIsSetDetailedProjectInfoFinished).
+					applyProjectInfo();
 				}
 				else
 				{
-					projectManager.SetDetailedProjectInfo(projectInfo);
+					applyProjectInfo();
 				}
 
 				base.setProgressLastLineText( RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), "Common.Done" ) );
 			}
+			// The uploaded files are taken into the project once it holds the project info (a new project has its guid
+			// only then): see handInUploadedFiles.
+			handInUploadedFiles();
+		}
+
+		/// <summary>
+		/// Sends the project info with its TM, TB and user lists by the current contract's modification request (the
+		/// older SetDetailedProjectInfo sent the whole record) and waits for that server job. A list the client has not
+		/// set (TMs/TBs null) is sent as null, which leaves it as it is; the users are sent with the list they had when
+		/// read, so the server can tell the removed ones. A new project gets its guid from the job's result.
+		/// </summary>
+		private void applyProjectInfo()
+		{
+			ServerProjectUserInfoCollection users = this.projectInfo.Users;
+			ServerProjectModificationRequest request = new ServerProjectModificationRequest
+			{
+				ProjectInfo = this.projectInfo.ServerProjectInfo,
+				TMChanges = this.projectInfo.TMs,
+				TBChanges = this.projectInfo.TBs,
+				UserChanges = users == null ? null : users.GetAsUpdateInfoArray(),
+				OriginalUserList = users == null ? null : users.Where( u => u.InfoState != InfoState.New ).Concat( users.DeleteList )
+					.Select( u => u.UserSid.Guid ).ToArray(),
+				TMMetaChanges = this.projectInfo.TMMetaDefaultValues,
+				DocumentChanges = new List< DocumentChange >(),
+				DivisionChanges = new List< DivisionChange >(),
+				TimeZoneInfo = TimeZoneInfo.Local
+			};
+			DocumentImportResult result = runServerJob( projectManager.BeginModifyServerProject( this.projectInfo.ServerProjectInfo.Guid, request ) ) as DocumentImportResult;
+			if ( result != null )
+				this.projectInfo.ServerProjectInfo.Guid = result.ServerProjectGuid;
+		}
+
+		/// <summary>
+		/// Has the server take in each file uploaded by uploadFile as a new bilingual document of the project (the older
+		/// UploadFileEnd): a modification request naming the uploaded file, one a document; the document is Unchanged
+		/// after that (the server holds it).
+		/// </summary>
+		private void handInUploadedFiles()
+		{
+			foreach ( KeyValuePair< ServerProjectTranslationDocInfo, Guid > uploaded in this.uploadedFiles )
+			{
+				ServerProjectModificationRequest request = new ServerProjectModificationRequest
+				{
+					DocumentsDataFileId = uploaded.Value,
+					DocumentChanges = new List< DocumentChange >
+					{
+						new DocumentChange
+						{
+							DocumentGuid = uploaded.Key.DocumentGuid,
+							Task = DocumentChange.ChangeOperations.Add,
+							ImportOptions = new DocumentChange.DocumentImportOptions { BilingualFile = true }
+						}
+					},
+					DivisionChanges = new List< DivisionChange >(),
+					TimeZoneInfo = TimeZoneInfo.Local
+				};
+				runServerJob( projectManager.BeginModifyServerProject( this.projectInfo.ServerProjectInfo.Guid, request ) );
+				uploaded.Key.InfoState = InfoState.Unchanged;
+			}
+			this.uploadedFiles.Clear();
+		}
+
+		/// <summary>
+		/// Follows the server job until it has finished and gives its result (its error is thrown).
+		/// </summary>
+		private object runServerJob( Guid jobGuid )
+		{
+			return ClientJobManager.Instance.CreateTaskFromServerJob< object >( serverUrl, jobGuid ).GetAwaiter().GetResult();
 		}
 
 		protected override void processFile(
@@ -120,8 +192,8 @@ namespace RentaZo.Networking.Client.ServerProject
 			appendProgressLine( RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), "Common.Uploading" ) );
 
 			// Uploading document
-			uploadFile( projectInfo.ServerProjectInfo.Guid, projectInfo.ServerProjectInfo.Name,
-				Path.GetFileName( docInfo.BilingPath ), docInfo.BilingPath );
+			uploadFile( docInfo, projectInfo.ServerProjectInfo.Guid, projectInfo.ServerProjectInfo.Name,
+				Path.GetFileName( docInfo.BilingualPath ), docInfo.BilingualPath );
 
 			// Log finishing
 			this.setProgressLastLineText( RentaZoResourceManager.Instance.GetString( Assembly.GetExecutingAssembly(), "Common.Done" ) );
@@ -143,7 +215,7 @@ namespace RentaZo.Networking.Client.ServerProject
 			}
 		}
 
-		private void uploadFile( Guid serverProjectGuid, string projectName,
+		private void uploadFile( ServerProjectTranslationDocInfo docInfo, Guid serverProjectGuid, string projectName,
 			string docname, string path )
 		{
 			using ( RemotingInvocationContext context = new RemotingInvocationContext( RemotingInvocationContext.TimeOutEnum.Normal ) )
@@ -160,13 +232,15 @@ namespace RentaZo.Networking.Client.ServerProject
 					int bytesRead;
 					progressForm.SafeResetProgress( false );
 
-					if ( ClientSessionManager.SAInstance.IsServerVersionMinimum( new RentaZoVersion( 3, 2, 10 ), SAController.ServerAddress ) )
+					if ( ClientSessionManager.Instance.IsServerVersionMinimum( new RentaZoVersion( 3, 2, 10 ), SAController.ServerAddress ) )
 					{
 						// Each chunk gets up to three tries when the server does not reply. The
 						// counter resets after every chunk that succeeds.
 						int nAttemptsLeft = 3;
 						long filePosition = 0;
-						Guid pendingOperationGuid = projectManager.UploadFileStart2( serverProjectGuid, projectName, docname );
+						// The bytes go to the server's job manager under a new file id (the older UploadFileStart2 and its
+						// operation handle); the project takes the file in once its info is applied (handInUploadedFiles).
+						Guid pendingOperationGuid = Guid.NewGuid();
 						bytesRead = fs.Read( buffer, 0, buffer.Length );
 						while ( 0 < bytesRead )
 						{
@@ -174,7 +248,7 @@ namespace RentaZo.Networking.Client.ServerProject
 							{
 								// The file offset is sent with each chunk, so the server can place
 								// a resent chunk correctly.
-								projectManager.UploadFileBytes( pendingOperationGuid, buffer, bytesRead, filePosition );
+								ClientJobManager.Instance.SendBytes( serverUrl, pendingOperationGuid, buffer, bytesRead, filePosition );
 							}
 							catch( ServerDidNotReply )
 							{
@@ -195,9 +269,12 @@ namespace RentaZo.Networking.Client.ServerProject
 							progressForm.SafeStepOnlyProgress();
 						}
 
-						projectManager.UploadFileEnd( pendingOperationGuid );
+						uploadedFiles.Add( docInfo, pendingOperationGuid );
 					}
-					else if ( ClientSessionManager.SAInstance.IsServerVersionMinimum( new RentaZoVersion( 2, 3, 3 ), SAController.ServerAddress ) )
+#if OLDER_UPLOAD_PROTOCOL
+					// The older servers' upload calls (by project name, without offsets): the current contract (128's REST
+					// client) has none of them, and its servers are all newer.
+					else if ( ClientSessionManager.Instance.IsServerVersionMinimum( new RentaZoVersion( 2, 3, 3 ), SAController.ServerAddress ) )
 					{
 						// This handle-based protocol does not send offsets, so a failed chunk
 						// cannot be resent and the exception ends the upload.
@@ -223,6 +300,7 @@ namespace RentaZo.Networking.Client.ServerProject
 
 						projectManager.UploadFileEnd();
 					}
+#endif
 
 					fs.Close(); fs = null;
 				}
@@ -232,6 +310,10 @@ namespace RentaZo.Networking.Client.ServerProject
 
 		IServerProjectManager projectManager;
 		ServerProjectDetailedInfo projectInfo;
+		// The server the project is on (the form sets the record's ServerURL; the older code read SAController.ServerAddress).
+		string serverUrl { get { return this.projectInfo.ServerURL ?? SAController.ServerAddress; } }
+		// The files uploaded and not yet taken into the project, by document.
+		Dictionary< ServerProjectTranslationDocInfo, Guid > uploadedFiles = new Dictionary< ServerProjectTranslationDocInfo, Guid >();
 
 		private System.IO.FileStream fs;
 	}
