@@ -92,6 +92,55 @@ namespace RentaZo.Migration.Document
 		}
 
 		/// <summary>
+		/// Whether the older project document database (TranslationDocData.sdf in the given "Translation
+		/// Documents" folder) was written by a version newer than the older storage format (DBVersionInfo, 5.0.0).
+		/// For 120's older Migrater (its Translation2SQLCeSerialiser.IsFutureProject, 242's, out). The version is
+		/// read as the current project database keeps it (022's SqlCeStorageServiceHelper.GetDiskDBVersion: the
+		/// first column of the System row, "major.minor.build"); no file, a file the engine cannot open or an
+		/// empty System table is no newer database.
+		/// </summary>
+		public static bool IsFutureProject(string dbPath)
+		{
+			string dbFullPath = Path.Combine(dbPath, "TranslationDocData.sdf");
+			if (!File.Exists(dbFullPath))
+				return false;
+
+			using (System.Data.SqlServerCe.SqlCeConnection conn = new System.Data.SqlServerCe.SqlCeConnection("Data Source = " + dbFullPath + "; Mode = Exclusive"))
+			{
+				try
+				{
+					conn.Open();
+				}
+				catch (System.Data.SqlServerCe.SqlCeInvalidDatabaseFormatException)
+				{
+					return false;
+				}
+
+				string version;
+				using (System.Data.Common.DbCommand cmd = conn.CreateCommand())
+				{
+					cmd.CommandText = "SELECT * FROM System";
+					using (System.Data.Common.DbDataReader rd = cmd.ExecuteReader())
+					{
+						if (!rd.Read())
+							return false;
+						version = rd.GetString(0);
+					}
+				}
+
+				string[] parts = version.Split('.');
+				int[] disk = { Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]) };
+				int[] current = { DBVersionInfo.currentDBVersionMajor, DBVersionInfo.currentDBVersionMinor, DBVersionInfo.currentDBVersionBuild };
+				for (int i = 0; i < 3; i++)
+				{
+					if (disk[i] != current[i])
+						return disk[i] > current[i];
+				}
+				return false;
+			}
+		}
+
+		/// <summary>
 		/// A stored version of this document: the version store's record layout is known from no part (its writer
 		/// is in none), so none can be read and this gives null, which both callers take as an incomplete history
 		/// (the document is migrated without it).

@@ -18,6 +18,15 @@ using RentaZo.Project;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
 using System.Drawing;
+// The current names of what this older job names (session 24, hJ): the project's document and view records, the
+// activation check, the serialiser and the document type table
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using TranslationViewInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
+using DocTypeManager = RentaZo.ApplicationFramework.DocTypeManager;
+// the older document database's version check (242's Translation2SQLCeSerialiser.IsFutureProject, out) is 018's
+using LegacyTranslationDocData = RentaZo.Migration.Document.LegacyTranslationDocData;
 
 namespace RentaZo.Project.Migration
 {
@@ -33,13 +42,13 @@ namespace RentaZo.Project.Migration
 	///     Then if there are some TMs and TBs, request user for okay to continue and then migrate them to newest format.
 	/// 2.) When user tries to open project that is in older version, through CorrectVersionsForProject.
 	/// </summary>
-	public class Migrater : RentaZo.Common.AsyncProcessingBase
+	public class Migrater : RentaZo.Common.AsyncProcessingBase, IMigraterContext
 	{
 		// input from user:
 		private TMMigrater tmMigrater;
 		private TBMigrater tbMigrater;
 		private LightResourceMigrater lightResourceMigrater;
-		private List<RentaZo.Translation.TranslationDocInfo> tdinfos;
+		private List<TranslationDocInfo> tdinfos;
 		private RentaZo.Project.ProjectInfo projectInfo;
 		private string projectDirectory;
 		private bool convertProjectLightResources;
@@ -83,7 +92,7 @@ namespace RentaZo.Project.Migration
 			tbMigrater.AddTB(tbinfos);
 		}
 
-		private void addTD(List<RentaZo.Translation.TranslationDocInfo> tdinfos, RentaZo.Project.ProjectInfo projectInfo, string projectDirectory)
+		private void addTD(List<TranslationDocInfo> tdinfos, RentaZo.Project.ProjectInfo projectInfo, string projectDirectory)
 		{
 			this.tdinfos = tdinfos;
 			this.projectInfo = projectInfo;
@@ -208,6 +217,55 @@ namespace RentaZo.Project.Migration
 			this.setBothProgresses(progress, progressForAll, forceFlush);
 		}
 
+		#region IMigraterContext Members
+
+		// What the resource migraters call on the job running them (the built Migrator implements the same
+		// interface over its job info): here over this job's progress form, its log lines and its two bars.
+
+		public void WriteError(string text)
+		{
+			this.writeError(text);
+		}
+
+		public void WriteWarning(string text)
+		{
+			this.writeWarning(text);
+		}
+
+		public void WriteStatus(string text)
+		{
+			this.writeStatus(text);
+		}
+
+		public void StepCurrentProgress()
+		{
+			this.StepProgress();
+		}
+
+		public void StepCurrentProgressWithoutGlobal()
+		{
+			this.StepProgress();
+		}
+
+		public void SetCurrentProgressWithoutGlobal(int value)
+		{
+			this.SetProgress(value);
+		}
+
+		/// <summary>
+		/// The global bar of this job runs to 100 (see convert): the offset (0-99, trimmed) is its position.
+		/// </summary>
+		public void StepGlobalProgressInsideCurrent100Range(int offset)
+		{
+			if (offset > 99)
+			{
+				offset = 99;
+			}
+			this.setBothProgresses(this.Progress, offset, false);
+		}
+
+		#endregion
+
 		/// <summary>
 		/// Converts TB, TM, Light Resources
 		/// </summary>
@@ -256,7 +314,7 @@ namespace RentaZo.Project.Migration
 
 			if (tdinfos != null)
 			{
-				DocumentTypeMapping dtm = RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[RentaZo.Translation.DocumentInfo.DocumentType];
+				DocumentTypeMapping dtm = DocTypeManager.DocumentTypeMappingTable[typeof(RentaZo.Translation.TranslationDocument)];
 			}
 			if (this.convertProjectLightResources)
 			{
@@ -276,7 +334,7 @@ namespace RentaZo.Project.Migration
 
 			// A log is written only for application migration (projectInfo null) and only when
 			// there was something to convert.
-			if (tbMigrater.GetTBInfoCount() > 0 || tmMigrater.GetTMInfoCount() > 0 || lightResourceLog.Count > 0)
+			if (tbMigrater.GetInfoCount() > 0 || tmMigrater.GetInfoCount() > 0 || lightResourceLog.Count > 0)
 			{
 				if (projectInfo == null)
 				{
@@ -371,12 +429,12 @@ namespace RentaZo.Project.Migration
 			// for a kind with nothing to back up; tbinfos and tminfos must not be null.
 			if (tminfos.Count > 0)
 			{
-				convertObject.tmMigrater.TMBackupFolderPath = tmBackupFolderPath;
+				convertObject.tmMigrater.BackupFolderPath = tmBackupFolderPath;
 				convertObject.tmMigrater.AddTM(tminfos);
 			}
 			if (tbinfos.Count > 0)
 			{
-				convertObject.tbMigrater.TBBackupFolderPath = tbBackupFolderPath;
+				convertObject.tbMigrater.BackupFolderPath = tbBackupFolderPath;
 				convertObject.tbMigrater.AddTB(tbinfos);
 			}
 			// A null resource path leaves the light resource migrater's folder as it was.
@@ -459,7 +517,7 @@ namespace RentaZo.Project.Migration
 				return true;
 			}
 			// there are old version tms/tbs; exit if there is no license for the translation environment
-			Edition ed = ActivationHandler.Activator.GetStrongestEdition(new Product(Product.ProductTypes.TranslationEnvironment));
+			Edition ed = ActivationHandler.GetStrongestEdition(new Product(Product.ProductTypes.prRentaZo));
 			if (ed == null)
 			{
 				// Without a TranslationEnvironment edition the process ends here instead of
@@ -467,7 +525,7 @@ namespace RentaZo.Project.Migration
 				Environment.Exit(0);
 			}
 
-			form = new AppMigrationForm(parameter1, parameter2, parameter3, tmSize, tbSize);
+			form = new AppMigrationForm(parameter1, parameter2, false, parameter3, tmSize, tbSize, 0);
 
 			// If main form is not visible or set to 'ShowInTaskbar=false' then the migration form
 			// appears behind it in hidden (has title bar but no visual representation in the taskbar or alt+tab)
@@ -544,7 +602,9 @@ namespace RentaZo.Project.Migration
 			{
 				// A missing core name marks a bad deserialisation; the file is read again and
 				// passed through Convert.
-				projectInfo = ((ProjectInfo)SerializationHelper.DeserializeXML(typeof(ProjectInfo), filePath)).Convert();
+				// (the older ProjectInfo.Convert is in no part: the current ProjectInfo converts the older elements
+				// while it is read, in its backward-compatibility setters such as __TMProjectInfos)
+				projectInfo = (ProjectInfo)SerializationHelper.DeserializeXML(typeof(ProjectInfo), filePath);
 			}
 
 			// we will remove old version TBs/TMs and their relations if user accepts conversion to new version
@@ -564,7 +624,7 @@ namespace RentaZo.Project.Migration
 			{
 				switch (tbpi.GlobalInfo.Type)
 				{
-					case ResourceType.TermBase:
+					case ResourceType.Local:
 						{
 							// A lower recorded version is checked against the engine: a legacy
 							// exception or any other failure marks the TB for conversion, while a
@@ -601,7 +661,7 @@ namespace RentaZo.Project.Migration
 							}
 							break;
 						}
-					case ResourceType.LightTermBase:
+					case ResourceType.Remote:
 						{
 							// not handling TB legacy versions
 							if (tbpi.GlobalInfo.Version != TBGlobalInfo.CurrentVersion)
@@ -621,11 +681,11 @@ namespace RentaZo.Project.Migration
 			{
 				switch (tmpi.GlobalInfo.Type)
 				{
-					case ResourceType.TranslationMemory:
+					case ResourceType.Local:
 						{
-							if (tmpi.GlobalInfo.Version < TMGlobalInfo.CurrentVersion)
+							if (tmpi.GlobalInfo.Version < TMVersions.CurrentVersion)
 							{
-								TMGlobalInfo tmgi = null;
+								TMInfo tmgi = null;
 
 								try
 								{
@@ -642,7 +702,7 @@ namespace RentaZo.Project.Migration
 								// If the engine reports the current version, only the stale
 								// version in the project file is corrected and nothing is
 								// converted.
-								if (tmgi.Version != TMGlobalInfo.CurrentVersion)
+								if (tmgi.Version != TMVersions.CurrentVersion)
 									// legacy version, mark for conversion
 								{
 									oldVersionTMs.Add(tmpi.GlobalInfo);
@@ -651,20 +711,20 @@ namespace RentaZo.Project.Migration
 								else
 								{
 									// just fix the version info
-									tmpi.GlobalInfo.Version = TMGlobalInfo.CurrentVersion;
+									tmpi.GlobalInfo.Version = TMVersions.CurrentVersion;
 								}
 							}
-							else if (tmpi.GlobalInfo.Version > TMGlobalInfo.CurrentVersion)
+							else if (tmpi.GlobalInfo.Version > TMVersions.CurrentVersion)
 							{
 								tmProjectInfosToDelete2.Add(tmpi);
 								futureVersionInTbTm = true;
 							}
 							break;
 						}
-					case ResourceType.LightTranslationMemory:
+					case ResourceType.Remote:
 						{
 							// not handling TM legacy versions, can be deleted
-							if (tmpi.GlobalInfo.Version != TMGlobalInfo.CurrentVersion)
+							if (tmpi.GlobalInfo.Version != TMVersions.CurrentVersion)
 							{
 								tmProjectInfosToDelete.Add(tmpi); // delete TMs from project, we're not using light TMs anymore.
 							}
@@ -696,7 +756,7 @@ namespace RentaZo.Project.Migration
       string docDirectory = Path.Combine(Path.Combine(projectDirectory, "Translation Documents"), "TranslationDocData.sdf");
       // A translation document database from a newer format stops opening the project before any
       // prompt or change.
-      if (File.Exists(docDirectory) && Translation2SQLCeSerialiser.IsFutureProject(Path.Combine(projectDirectory, "Translation Documents")))
+      if (File.Exists(docDirectory) && LegacyTranslationDocData.IsFutureProject(Path.Combine(projectDirectory, "Translation Documents")))
 				{
 					string title = RentaZoResourceManager.Instance.GetString("Project.Migrate.TranslationDocumentBadVersion.Caption");
 					string message = RentaZoResourceManager.Instance.GetString("Project.Migrate.TranslationDocumentBadVersion.Text");
