@@ -23,6 +23,11 @@ using RentaZo.Networking.Client;
 // The current document of the same meaning (the older src/ResolveErrorWarningDocument.cs is out, a repeat of it)
 using ResolveErrorWarningDocument = RentaZo.Project.TabDocuments.SegmentInfoListing.ResolveErrorWarningDocument;
 using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
+// The current check model the list control hands on (session 24, hJ): the check info, the document's display info of it
+// (document, row, name) and the localised texts, as ResolveErrorWarningControlEx reads them
+using SegmentCheckInfo = RentaZo.CoreStructures.SegmentCheckInfo;
+using SegmentCheckDisplayInfo = RentaZo.Project.LogicAndData.SegmentCheckDisplayInfo;
+using LocalizationHelper = RentaZo.QA.LocalizationHelper;
 
 namespace RentaZo.Project
 {
@@ -79,7 +84,7 @@ namespace RentaZo.Project
 			if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
 				return;
 
-			CommandManager.Instance.AddCommands(this);
+			CommandManager.Instance.CurrentWindowCommandManager.AddCommands(this); // (the older CommandManager.AddCommands: the current window's command manager, as SegmentInfoListingControlEx registers)
 
 			InitCommandTable();
 
@@ -650,8 +655,10 @@ namespace RentaZo.Project
 			OnGoToRow( listControl.GetRowByIndex(rowIndex) );			
 		}
 
-		protected void OnGoToRow( SegmentInfo i )
+		protected void OnGoToRow( SegmentCheckInfo i )
 		{
+			// (the list hands on the current check info; its document and row are those of the document's display info for it)
+			SegmentCheckDisplayInfo shown = this.displayInfoOf( i );
 			// Jumping to a row only applies to translation documents; TM entries have no document
 			// to open.
 			if( Document.IsTMResolve )
@@ -660,7 +667,7 @@ namespace RentaZo.Project
 			// Go to this segment
 			listControl.Enabled = false;
 			listControl.Cursor = Cursors.WaitCursor;
-			TranslationDocument td = RentaZoApp.Instance.CurrentProject.GetDocumentOrViewByName( i.TranslationDocName, true, true );
+			TranslationDocument td = RentaZoApp.Instance.CurrentProject.GetDocumentOrViewById( shown.DocumentId, true, true );
 			if( td == null )
 			{
 				listControl.Cursor = Cursors.Default;
@@ -668,7 +675,7 @@ namespace RentaZo.Project
 				return;
 			}
 
-			int index = td.GetSegmentIndexBySegmentId( i.SegmentId );
+			int index = td.GetSegmentIndexBySegmentId( shown.RowId );
 			if( index == -1 )
 			{
 				listControl.Cursor = Cursors.Default;
@@ -683,10 +690,11 @@ namespace RentaZo.Project
 			// The value 2 for where is passed to TranslationControl.Position unchanged.
 			position.Side = DocumentEditPosition.TargetSide;
 			int charPos = 0;
-			if( i.CustomInfo != null )
+			if( i.Length > 0 && !i.IsSourceSideRelated )
 			{
 				// find the error position in the target
-				charPos = this.segmentPairRow.TargetSegment.Text.IndexOf( i.CustomInfo.ToString(), StringComparison.OrdinalIgnoreCase );
+				// (the older CustomInfo held the problem's text to look up; the current check info holds its range)
+				charPos = i.StartPosition.Value;
 			}
 
 			if( charPos == -1 ) charPos = 0;
@@ -698,8 +706,9 @@ namespace RentaZo.Project
 			listControl.Enabled = true;
 		}
 
-		protected virtual void OnSegmentInfoSelected(object sender, SegmentInfo i)
+		protected virtual void OnSegmentInfoSelected(object sender, SegmentCheckInfo i)
 		{
+			SegmentCheckDisplayInfo shown = this.displayInfoOf( i );
 			// Update information
 			tbCode.Text = "";
 			tbDocument.Text = "";
@@ -745,7 +754,7 @@ namespace RentaZo.Project
 					{
 						RentaZoApp.Instance.CurrentProject.CloseDocument( translationDoc );
 					}
-					translationDoc = RentaZoApp.Instance.CurrentProject.GetDocumentOrViewByName( i.TranslationDocName, false, false );
+					translationDoc = RentaZoApp.Instance.CurrentProject.GetDocumentOrViewById( shown.DocumentId, false, false );
 					if( translationDoc == null )
 						return;
 					// A document that already has its own DocumentControl is open in the editor
@@ -756,7 +765,7 @@ namespace RentaZo.Project
 					Segment sourceSegment = null;
 					Segment targetSegment = null;
 					TranslationSegmentStatus status = null;
-					int index = translationDoc.GetSegmentPairBySegmentId( i.SegmentId,
+					int index = translationDoc.GetSegmentPairBySegmentId( shown.RowId,
 						ref sourceSegment, ref targetSegment, ref status );
 					if( index > -1 && sourceSegment!=null && targetSegment!=null )
 					{
@@ -765,9 +774,9 @@ namespace RentaZo.Project
 
 						// Show the information of the selected segment
 						tbCode.Text = i.GeneratorAndCode;
-						tbDocument.Text	= i.TranslationDocName;
-						tbShortDescription.Text = i.DisplayText;
-						tbLongDescription.Text = i.LongDescription;
+						tbDocument.Text	= shown.DocumentName;
+						tbShortDescription.Text = LocalizationHelper.GetLocalizedShortText( i );
+						tbLongDescription.Text = LocalizationHelper.GetLocalizedLongText( i );
 						// Row numbers shown to the user are 1-based; the document index is
 						// 0-based.
 						tbRow.Text = (index + 1).ToString();
@@ -785,7 +794,7 @@ namespace RentaZo.Project
 				else
 				{
 					// Get the index of the segmentpair in the tmEntries list
-					byte[] ba = i.SegmentId.ToByteArray();
+					byte[] ba = shown.RowId.ToByteArray();
 					// The TM entry index is read from the first two bytes of the SegmentId, low
 					// byte first: bytes 0x05 and 0x01 give 1*256 + 5 = 261. Only indexes up to
 					// 65535 can be carried this way.
@@ -800,9 +809,9 @@ namespace RentaZo.Project
 
 						// Show the information of the selected segment
 						tbCode.Text = i.GeneratorAndCode;
-						tbDocument.Text	= i.TranslationDocName;
-						tbShortDescription.Text = i.DisplayText;
-						tbLongDescription.Text = i.LongDescription;						
+						tbDocument.Text	= shown.DocumentName;
+						tbShortDescription.Text = LocalizationHelper.GetLocalizedShortText( i );
+						tbLongDescription.Text = LocalizationHelper.GetLocalizedLongText( i );						
 						// In TM mode the shown row number is the raw entry index, while RowNumber
 						// below adds 1.
 						tbRow.Text = row.ToString();
@@ -948,8 +957,8 @@ namespace RentaZo.Project
 		#region Event handling - BUTTONS
 		protected void OnIgnoreSegmentInfo(object sender, int rowIndex)
 		{
-			SegmentInfo s = listControl.GetRowByIndex( rowIndex );
-			if( s.Ignore )
+			SegmentCheckInfo s = listControl.GetRowByIndex( rowIndex );
+			if( listControl.DataSource[rowIndex].Ignored ) // (the older SegmentInfo.Ignore: the list row's ignored flag)
 			{
 				listControl.SetStatusResolved( rowIndex );
 			}
@@ -1139,7 +1148,7 @@ namespace RentaZo.Project
 			btnRefresh.Visible = btnRefresh.Enabled = !this.Document.IsTMResolve;
 			segmentPairRow.SourceAlwaysEditable = this.Document.IsTMResolve;
 
-			listControl.DataSource = this.Document.SegmentInfoCollection;
+			listControl.DataSource = this.shownInfosForList(); // (the older SegmentInfoCollection: the document's shown check infos with their ignored flags)
 
 			if( !Document.IsTMResolve )
 				this.segmentPairRow.ContextMenu = this.contextMenu;
@@ -1167,6 +1176,35 @@ namespace RentaZo.Project
 		}
 		#endregion
 
+		/// <summary>
+		/// The document's display info of a check info the list hands on (its document, row and name), as
+		/// ResolveErrorWarningControlEx reads them; null when the document lists no such info.
+		/// </summary>
+		protected SegmentCheckDisplayInfo displayInfoOf( SegmentCheckInfo i )
+		{
+			if( i == null || this.Document == null )
+				return null;
+			foreach( SegmentCheckDisplayInfo shown in this.Document.SegmentCheckDiplayInfos )
+			{
+				if( shown.SegmentCheckInfo == i )
+					return shown;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The list's rows: the check infos the document shows, each with its ignored flag.
+		/// </summary>
+		protected List<ErrorsWarningsListControl.SCIWithIgnoredflag> shownInfosForList()
+		{
+			List<ErrorsWarningsListControl.SCIWithIgnoredflag> rows = new List<ErrorsWarningsListControl.SCIWithIgnoredflag>();
+			foreach( SegmentCheckDisplayInfo shown in this.Document.ShownSegmentInfos )
+			{
+				rows.Add( new ErrorsWarningsListControl.SCIWithIgnoredflag( shown.SegmentCheckInfo, shown.Ignore ) );
+			}
+			return rows;
+		}
+
 		#region IXmlEditable Members
 
 		public override bool SupportsBasicFormatting
@@ -1175,7 +1213,8 @@ namespace RentaZo.Project
 			{
 				// With no document loaded, basic formatting is reported as supported so the
 				// formatting commands stay available.
-				return translationDoc == null || translationDoc.SupportsBasicFormatting;
+				// (the current document tells it for a row: the edited one)
+				return translationDoc == null || editedSegmentIndex == -1 || translationDoc.SupportsBasicFormatting( editedSegmentIndex );
 			}
 		}
 
@@ -1193,7 +1232,8 @@ namespace RentaZo.Project
 					return false;
 				}
 
-				return translationDoc.FilterConfigUsedDuringImport.SupportsXmlCommands;
+				// (the older filter configuration's SupportsXmlCommands: the current document tells it for a row, the edited one)
+				return editedSegmentIndex != -1 && translationDoc.SupportsXmlCommands( editedSegmentIndex );
 			}
 		}
 
