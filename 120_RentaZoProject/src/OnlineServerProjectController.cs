@@ -29,6 +29,10 @@ using TimeStamp = Bridarix.Utils.TimeStamp;
 // serializer are Bridarix's.
 using ByteBuffer = Bridarix.Utils.Serialization.ByteBuffer;
 using SerializationHelper = Bridarix.Utils.SerializationHelper;
+// The server's update tasks carry their current names: a document replaced because of its alignment data is
+// updated in place (Update), one replaced because its target language changed is downloaded again (FullDownload),
+// DeleteDocumentFromProject is Remove and UpdateDocumentMetadata MetaOnly. The change list is sent with two-byte
+// lengths (B2), as the server's result is read; the remote file downloader takes no project type now.
 
 namespace RentaZo.Project
 {
@@ -295,7 +299,7 @@ namespace RentaZo.Project
                     // list for upload.
                     ByteBuffer compactBuffer = new ByteBuffer(200000);
                     byte[] localUpdates_marshalled = 
-                            ByteBuffer.CompactSaveArrayAndGetBytes<RentaZo.Translation2SQL.DocumentChangeInfo>(compactBuffer, localUpdates, false);
+                            ByteBuffer.CompactSaveArrayAndGetBytes<RentaZo.Translation2SQL.DocumentChangeInfo>(compactBuffer, localUpdates, false, ByteBuffer.StoreLenInBytes.B2, true);
                     System.Guid sessionId = 
                         this.serverDocManager.BeginConnectProject(
 							this.projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
@@ -390,7 +394,7 @@ namespace RentaZo.Project
 				    // A target-language change means the whole document must be downloaded again
 				    // and reimported. With suppressFullDownloadJustUpdateInstead set, such changes
 				    // are instead handled as in-place updates further down.
-				    if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseTargetLanguageHasChanged &&
+				    if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.FullDownload &&
                          !suppressFullDownloadJustUpdateInstead
                         )
 				    {
@@ -415,7 +419,7 @@ namespace RentaZo.Project
 				        }
 				    }
 
-				    if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.DeleteDocumentFromProject)
+				    if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.Remove)
 				    {
 						trDocInfo = this.projectDocument.TranslationInfos.GetTrDocInfoByGuid(changeInfo.DocumentGuid);
 						if (trDocInfo != null)
@@ -441,7 +445,7 @@ namespace RentaZo.Project
 					    RemoteFileDownloader.ExecuteRemoteFileDownloadInCurrentThread(this.progressForm, RentaZoApp.Instance.MainWindow, 
 						    projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, projectDocument.Name,
 						    projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
-						    ServerProjectType.RentaZo, fileList, 
+						    fileList, 
 						    System.IO.Path.Combine(projectDocument.ProjectDirectory, "Source Files"));
 			    }
 			    catch
@@ -508,7 +512,7 @@ namespace RentaZo.Project
 				    // Process remotely updated docs
 				    foreach (RentaZo.Translation2SQL.DocumentChangeInfo changeInfo in remoteUpdatesList)
 				    {
-				        if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.DeleteDocumentFromProject)
+				        if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.Remove)
 					    {
                             // Have been deleted already (in "tdisToRemove")
 					    }
@@ -524,7 +528,7 @@ namespace RentaZo.Project
                                 throw new Exception("TranslationDocInfo not found.");
 
 
-					        if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.UpdateDocumentMetadata)
+					        if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.MetaOnly)
 					        {
 						        SetDocumentMeta(tdi, projectDocument, changeInfo, true, false);
 					        }
@@ -537,8 +541,8 @@ namespace RentaZo.Project
                                         // Replaced documents are new local documents, so they are
                                         // marked as online again and linked to the server and
                                         // project before their segments are patched.
-                                        if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseTargetLanguageHasChanged ||
-                                            changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseOfAlignmentData
+                                        if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.FullDownload ||
+                                            changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.Update
                                             )
                                         {
                                                 //has its own transaction in it...
@@ -607,22 +611,22 @@ namespace RentaZo.Project
 			        {
 				        switch (changeInfo.ToDo)
 				        {
-					        case RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseOfAlignmentData:
+					        case RentaZo.Translation2SQL.ServerDocUpdateTask.Update:
 						        message += "\n" + 
 							        string.Format(OnlineServerProjectController.messageDocUpdated, 
 							        changeInfo.DocName, changeInfo.TargetLangCode, changeInfo.DocumentGuid);
 						        changed = true;
 						        break;
-					        case RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseTargetLanguageHasChanged:
+					        case RentaZo.Translation2SQL.ServerDocUpdateTask.FullDownload:
                                 // When full downloads are suppressed, a language change was
                                 // applied as a plain update and is reported as one.
-                                if (suppressFullDownloadJustUpdateInstead) goto case RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseOfAlignmentData;
+                                if (suppressFullDownloadJustUpdateInstead) goto case RentaZo.Translation2SQL.ServerDocUpdateTask.Update;
 						        message += "\n" + 
 							        string.Format(OnlineServerProjectController.messageNewDoc, 
 							        changeInfo.DocName, changeInfo.TargetLangCode, changeInfo.DocumentGuid);
 						        changed = true;
 						        break;
-					        case RentaZo.Translation2SQL.ServerDocUpdateTask.DeleteDocumentFromProject:
+					        case RentaZo.Translation2SQL.ServerDocUpdateTask.Remove:
 						        message += "\n" + 
 							        string.Format(OnlineServerProjectController.messageDocRemoved, 
 							        changeInfo.DocName, changeInfo.TargetLangCode, changeInfo.DocumentGuid);
@@ -778,7 +782,7 @@ namespace RentaZo.Project
 				}
 				// Metadata-only changes are applied straight away without opening a progress
 				// window.
-				if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.UpdateDocumentMetadata)
+				if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.MetaOnly)
 				{
 					SetDocumentMeta(translationDocInfo, projectDocument, changeInfo, true, false);
 					return true;
@@ -821,14 +825,14 @@ namespace RentaZo.Project
 			this.progressForm.SafeAppendLine(RentaZoResourceManager.Instance.GetString("Common.InProgress"));
 			this.progressForm.SafeSetLastLineText(RentaZoResourceManager.Instance.GetString("Common.Done"));
 
-			if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.UpdateDocumentMetadata)
+			if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.MetaOnly)
 			{
 				TranslationDocInfo tdi = this.projectDocument.TranslationInfos.GetTrDocInfoByGuid(
 					this.documentChangeLog.DocumentGuid);
 				// Saves through Invoke because this method can run on a background thread.
 				SetDocumentMeta(tdi, projectDocument, this.documentChangeLog, true, true);
 			}
-			else if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.DeleteDocumentFromProject)
+			else if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.Remove)
 			{
 				this.closeDocumentAndRelatedViewsFromBg(this.translationDocInfo);
 
@@ -850,7 +854,7 @@ namespace RentaZo.Project
                 this.removeDocumentFromBg(this.translationDocInfo);
 				this.documentWasRemoved = true;
 			}
-			else if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseTargetLanguageHasChanged &&
+			else if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.FullDownload &&
                 !suppressFullDownloadJustUpdateInstead)
 			{
                 // We need to download the doc, create a new mbd file, remove the old document,
@@ -878,7 +882,7 @@ namespace RentaZo.Project
 						this.projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName, 
 						this.projectDocument.Name, 
 						projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid,
-						ServerProjectType.RentaZo, fileList, 
+						fileList, 
 						System.IO.Path.Combine(this.projectDocument.ProjectDirectory, "Source Files"));
 				}
 				catch
@@ -948,8 +952,8 @@ namespace RentaZo.Project
 
 			// Language replacements also reach this block after the reimport above, so the
 			// server's segment edits are applied to the new document as well.
-			if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseOfAlignmentData ||
-				this.documentChangeLog.ToDo==RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseTargetLanguageHasChanged)
+			if (this.documentChangeLog.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.Update ||
+				this.documentChangeLog.ToDo==RentaZo.Translation2SQL.ServerDocUpdateTask.FullDownload)
 			{ // ...try to update it
 
 				// The document has changed, we need to update it
@@ -1008,22 +1012,22 @@ namespace RentaZo.Project
 					bool changed = false;
 					switch (this.documentChangeLog.ToDo)
 					{
-						case RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseOfAlignmentData:
+						case RentaZo.Translation2SQL.ServerDocUpdateTask.Update:
 							message += "\n" + 
 								string.Format(OnlineServerProjectController.messageDocUpdated, 
 								this.documentChangeLog.DocName, this.documentChangeLog.TargetLangCode, this.documentChangeLog.DocumentGuid);
 							changed = true;
 							break;
-						case RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseTargetLanguageHasChanged:
+						case RentaZo.Translation2SQL.ServerDocUpdateTask.FullDownload:
                             // When full downloads are suppressed, a language change is reported as
                             // an ordinary update.
-                            if (suppressFullDownloadJustUpdateInstead) goto case RentaZo.Translation2SQL.ServerDocUpdateTask.ReplaceDocumentBecauseOfAlignmentData;
+                            if (suppressFullDownloadJustUpdateInstead) goto case RentaZo.Translation2SQL.ServerDocUpdateTask.Update;
                             message += "\n" + 
 								string.Format(OnlineServerProjectController.messageNewDoc, 
 								this.documentChangeLog.DocName, this.documentChangeLog.TargetLangCode, this.documentChangeLog.DocumentGuid);
 							changed = true;
 							break;
-						case RentaZo.Translation2SQL.ServerDocUpdateTask.DeleteDocumentFromProject:
+						case RentaZo.Translation2SQL.ServerDocUpdateTask.Remove:
 							message += "\n" + 
 								string.Format(OnlineServerProjectController.messageDocRemoved, 
 								this.documentChangeLog.DocName, this.documentChangeLog.TargetLangCode, this.documentChangeLog.DocumentGuid);
@@ -1264,7 +1268,7 @@ namespace RentaZo.Project
 
 				// Metadata-only changes are saved directly and finish the update without creating
 				// a controller.
-				if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.UpdateDocumentMetadata)
+				if (changeInfo.ToDo == RentaZo.Translation2SQL.ServerDocUpdateTask.MetaOnly)
 				{
 					SetDocumentMeta(tdi, projectDocument, changeInfo, true, false);
 

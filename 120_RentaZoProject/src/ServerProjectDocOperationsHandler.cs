@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Text;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
@@ -24,6 +25,7 @@ using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Client.ServerProject;
 using RentaZo.Security;
 using RentaZo.Translation;
+using RentaZo.DocConverterFramework;
 // The older document record: a project document's record is ProjectTranslationDocumentInfo.
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 
@@ -36,7 +38,8 @@ namespace RentaZo.Project
 		public static void ServerProjectChangeExportPathHandler(BindingList<IExportableDocumentInfo> documents,
             IProjectInfo projectInfo)
 		{
-			ChangeExportPathForm frm = new ChangeExportPathForm(documents, projectInfo);
+			// The form takes the documents' records and the project (it reads neither name nor path rules from it).
+			ChangeExportPathForm frm = new ChangeExportPathForm(documents.Select(d => d.DocumentInfo).ToList(), projectInfo as ProjectDocument);
 			frm.ShowDialog();
 		}
 
@@ -46,8 +49,8 @@ namespace RentaZo.Project
 			frm.ShowDialog();
 		}
 
-        public static void ServerProjectImportFolderStructureHandler(ExportPathRule projectFolderExportPathRule, out SortableBindingList<ImportableFile> importableFiles, 
-            out ExportPathRule selectedExportPathRule, out string selectedFolder, out bool cancelled)
+        public static void ServerProjectImportFolderStructureHandler(ExportPath.ExportPathRule projectFolderExportPathRule, out SortableBindingList<ImportableFile> importableFiles, 
+            out ExportPath.ExportPathRule selectedExportPathRule, out string selectedFolder, out bool cancelled)
         {
             // The out values start as cancelled and empty, so callers get a defined result when
             // the dialog is closed without OK.
@@ -56,10 +59,13 @@ namespace RentaZo.Project
             selectedFolder = null;
             cancelled = true;
             
-            ImportFolderStructureForm frm = new ImportFolderStructureForm(projectFolderExportPathRule);
+            ImportFolderStructureForm frm = new ImportFolderStructureForm(projectFolderExportPathRule, null); // null: every supported file type
             if (frm.ShowDialog() == DialogResult.OK)
             {
-                importableFiles = frm.ImportableFiles;
+                // The folder dialog gives the file paths; each file gets the converter its extension points at.
+                importableFiles = new SortableBindingList<ImportableFile>();
+                foreach (string path in frm.ImportableFiles)
+                    importableFiles.Add(new ImportableFile(path, null, DocumentConverterFactory.GetConverter(path)) { RootPath = frm.SelectedFolder });
                 selectedExportPathRule = frm.SelectedExportPathRule;
                 selectedFolder = frm.SelectedFolder;
                 cancelled = false;
@@ -73,7 +79,11 @@ namespace RentaZo.Project
 			// code below builds a temporary local project instead.
 			if (ClientSessionManager.Instance.IsServerVersionMinimum(SPModificationController.onlineDocumentStorageV2, serverAddress))
 			{
-				StatisticsControllerForServerProject.ExecuteStatistics(ownerForm, spdi, documents, serverAddress);
+				// The controller runs on the opened online project; the target language is the documents' own
+				// when they share one (the whole project's scope compares it with each document's).
+				ServerProjectDocument projectDoc = ManageOnlineProjectManager.Instance.GetOnlineProjectWithGuid(spdi.ServerProjectInfo.Guid);
+				List<string> targetLangs = documents.Select(d => d.TargetLangCode).Distinct().ToList();
+				StatisticsControllerForServerProject.ExecuteStatistics(ownerForm, projectDoc, documents, serverAddress, targetLangs.Count == 1 ? targetLangs[0] : null);
 				return;
 			}
 			// The running project's TM settings are saved here because the temporary project
@@ -134,6 +144,10 @@ namespace RentaZo.Project
 		}
 
 
+#if SERVERPROJECTDOCOPERATIONSHANDLER_REPEATS
+        // The older copy of the built ServerProjectDocOperations.ExportDocuments (the same switch of the export modes,
+        // the same bilingual options dialog and export call), which takes the server project document the export
+        // controller needs now.
         public static void ServerProjectExportDocumentsHandler(Form ownerForm, ServerProjectTranslationDocInfoCollection documents, ServerProjectDetailedInfo spdi, ExportModeEnumSP exportMode, ExportPathModeSP exportPathMode)
         {
             BiLingualExportOption bilingualExportOption = null;
@@ -190,6 +204,7 @@ namespace RentaZo.Project
             ServerProjectTranslationDocExportController.Export(ownerForm, documents, spdi.ServerProjectInfo, spdi.ServerURL, exportModeCPP,
                 exportPathModeCPP, TranslationDocExportController.AskFileNameBegavior.Always, bilingualExportOption);
         }
+#endif
 
 
         public static void ServerProjectImportDocumentHandler(Form ownerForm, SPTranslationDocImportController.ImportModeEnumSP importMode, ServerProjectDetailedInfo projectDetailedInfo)
