@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
@@ -408,13 +409,12 @@ namespace RentaZo.Project
 				            grouped.Add(changeInfo.DocName, list);
 				        }
 				        list.Add(changeInfo);
-                        trDocInfo = this.projectDocument.TranslationInfos.GetTrDocInfoByNameAndLang(changeInfo.DocName, changeInfo.TargetLangCode);
+                        trDocInfo = this.projectDocument.TranslationInfos.FilterForTargetLang(changeInfo.TargetLangCode).FirstOrDefault(d => d.Name == changeInfo.DocName); // the older GetTrDocInfoByNameAndLang
 				        if (trDocInfo != null)
 				        {
                             // The existing local document for that name and language is prepared
                             // for removal, because the reimport creates a new one in its place.
-                            this.projectDocument.PrepareRemoveDocument2(trDocInfo, 
-                                projectDocument.HasDuplicateInOtherLanguages(trDocInfo));
+                            // (The current removal is one step, RemoveDocument at the commit below: nothing is prepared.)
                             tdisToRemove.Add(trDocInfo);
 				        }
 				    }
@@ -424,8 +424,7 @@ namespace RentaZo.Project
 						trDocInfo = this.projectDocument.TranslationInfos.GetTrDocInfoByGuid(changeInfo.DocumentGuid);
 						if (trDocInfo != null)
 						{
-						    this.projectDocument.PrepareRemoveDocument2(trDocInfo, 
-                                projectDocument.HasDuplicateInOtherLanguages(trDocInfo));
+						    // (The current removal is one step, RemoveDocument at the commit below: nothing is prepared.)
 							tdisToRemove.Add(trDocInfo);
 						}
 				    }
@@ -874,8 +873,7 @@ namespace RentaZo.Project
                 
                 // The old document is prepared for removal before the download. It is committed
                 // only after the new copy has been imported.
-                this.projectDocument.PrepareRemoveDocument2(this.translationDocInfo, 
-                    projectDocument.HasDuplicateInOtherLanguages(this.translationDocInfo));
+                // (The current removal is one step, RemoveDocument at the commit below: nothing is prepared.)
 				try
 				{
 					RemoteFileDownloader.ExecuteRemoteFileDownloadInCurrentThread(this.progressForm, RentaZoApp.Instance.MainWindow, 
