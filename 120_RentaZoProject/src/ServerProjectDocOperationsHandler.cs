@@ -91,7 +91,7 @@ namespace RentaZo.Project
 			TMProjectInfoCollection tmPrjInfosBackup = TranslationMemoryManager.Instance.GetProjectInfos(true);
 			try
 			{
-				ProjectDocument prjdoc = new ProjectDocument(TranslationMemoryManager.Instance);
+				ProjectDocument prjdoc = new ProjectDocument(); // the older one took the TM manager; a project holds its own TM list now
 				// The temporary project is never saved, so its name is only a placeholder.
 				prjdoc.Name = "dummyserverprojectstat"; // Name won't even be used because we are not writing to the project document.
 				prjdoc.InheritGlobalSettings();
@@ -133,7 +133,7 @@ namespace RentaZo.Project
 				// The false flag is used because global TMs have no field data to load.
 				TranslationMemoryManager.Instance.SetProjectInfos(prjdoc.TMProjectInfos, false); //no TM field data for global tms
 
-				StatisticsController.ExecuteStatistics(ownerForm, TranslationMemoryManager.Instance, prjdoc);
+				StatisticsController.ExecuteStatisticsOnClient(ownerForm, prjdoc); // the older one took the TM manager
 				prjdoc = null;
 			}
 			finally
