@@ -55,8 +55,16 @@ namespace RentaZo.Project
             get { return docInfo; }
         }
 
+        /// <summary>The guid of the original document embedded in the Word file (Guid.Empty when it holds none): what the match needs.</summary>
+        internal Guid OriginalDocumentGuid { get; private set; }
+
         public override void Import()
         {
+            // the record for the controller's match by guid, made now that the target language is set (the older CreateNew(Guid) in Prepare)
+            if (OriginalDocumentGuid != Guid.Empty && docInfo == null)
+            {
+                this.docInfo = TranslationDocInfo.CreateNew(OriginalDocumentGuid, ImportLang);
+            }
             hasmorefiles = false;
         }
 
@@ -71,10 +79,7 @@ namespace RentaZo.Project
             // Reads only the original document GUID embedded in the Word file. When that GUID is
             // empty, docInfo stays unset and no matching document can be identified.
             source.OpenDocumentToGetOriginalData(fileName);
-            if (source.OriginalDocumentGuid != Guid.Empty)
-            {
-                this.docInfo = TranslationDocInfo.CreateNew(source.OriginalDocumentGuid);
-            }
+            this.OriginalDocumentGuid = source.OriginalDocumentGuid; // the record is made in Import, once the target language is known
 
             hasmorefiles = true;
         }
@@ -124,7 +129,7 @@ namespace RentaZo.Project
                 else
                 {
                     ServerProjectTranslationDocImportContoller aServerProjectImportController = new ServerProjectTranslationDocImportContoller(null,
-                        ServerProjectTranslationDocImportContoller.ImportModeEnumSP.FROM_FILES,
+                        ServerProjectTranslationDocImportContoller.ImportModeEnumSP.Normal, // a filter import of the given files (the older FROM_FILES)
                         serverProjectDocument, serverProjectDetailedInfo,
                         currentLanguagePair.Target.LangCode, progressForm,
                         new string[] { fileName },
@@ -132,7 +137,7 @@ namespace RentaZo.Project
                         new object[] { getbackDocConverterConfig },
                         false, true, false);
                     aServerProjectImportController.CreatePreviewAllowed = false;
-                    aServerProjectImportController.ExecInCallersThread = true;
+                    // (the older ExecInCallersThread: the built controller's Execute runs the import in the caller's thread)
                     aServerProjectImportController.JustImportDontAddToProject = true;
                     aServerProjectImportController.Execute();
                     result = aServerProjectImportController.ImportResults[0];
@@ -220,7 +225,6 @@ namespace RentaZo.Project
                     RentaZo.Common.ITag it = t as RentaZo.Common.ITag;
                     if (((it.Name == "tw:it") && (it.Attributes.Length > 0)) && (it.Attributes[0].Name == "val"))
                     {
-                        SegmentXml xmlReader = new SegmentXml();
                         string vl = (string)it.Attributes[0].Value;
                         RentaZo.Common.ITag g = null;
 
@@ -244,7 +248,7 @@ namespace RentaZo.Project
                         }
                         else
                         {
-                            g = xmlReader.ResolveInline(vl);
+                            g = TranslationDocExportController.resolveInline(vl, it.pos); // the older SegmentXml.ResolveInline: the export controller's reading of the same markup
                         }
 
                         // This throws a noncritical processing exception that names the segment by

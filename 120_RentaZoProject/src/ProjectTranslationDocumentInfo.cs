@@ -30,6 +30,19 @@ namespace RentaZo.Project
 			WorkflowInfo = workflowInfo;
 		}
 
+		/// <summary>
+		/// (The older TranslationDocInfo.CreateNew(Guid); written from its callers, the two-column and bilingual RTF update
+		/// importers.) The record of a document read from a bilingual file and not yet in the project: it holds the document's
+		/// guid, by which the import controller matches it to a project document, and the target language it is imported into;
+		/// a local document (type 0) of no file, filter or storage folder yet, unnamed, with a new workflow info.
+		/// </summary>
+		internal static ProjectTranslationDocumentInfo CreateNew(Guid documentGuid, string targetLangCode)
+		{
+			return new ProjectTranslationDocumentInfo(new DocumentInfo(
+				new DocumentStaticInfo(documentGuid, targetLangCode, 0, null, Guid.NewGuid(), Guid.Empty, null, null, false, Guid.NewGuid(), Guid.Empty, null, null, TimeStamp.MinValue),
+				new DocumentDynamicInfo(null), new SegmentCounts(), null, null, null), new WorkflowInfo());
+		}
+
 		/// <summary>Set: the record takes another identity (the older import controller gives an MBD imported anew in every target language its own GUID); the other static fields stay.</summary>
 		public Guid DocumentGuid
 		{

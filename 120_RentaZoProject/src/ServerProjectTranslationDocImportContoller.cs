@@ -29,6 +29,7 @@ using IOHelper = Bridarix.Utils.IOHelper;
 using TempPathHelper = Bridarix.Utils.TempPathHelper;
 using ByteBufferWithStream = Bridarix.Utils.Serialization.ByteBufferWithStream;
 using UploaderDownloader = RentaZo.Controls.Job.UploaderDownloader; // 147's chunked transfer
+using InfoState = RentaZo.Networking.Common.InfoState; // 062's client-side state of a server document (the older Added is New: added on the client)
 using IServerDocumentManager = RentaZo.Networking.Common.ServerProject.IServerDocumentManager; // the server's document manager contract (062), as the built server controllers take it
 
 namespace RentaZo.Project
@@ -165,7 +166,7 @@ namespace RentaZo.Project
 		{
 			base.finalizeOperationInMainThread();
 			foreach( ServerProjectTranslationDocInfo docInfo in projectDetailedInfo.ServerProjectTranslationDocs )
-				if( docInfo.InfoState == InfoState.Added )
+				if( docInfo.InfoState == InfoState.New )
 					foreach( ServerProjectTranslationDocInfo docInfoOld in docInfosBeforeImport )
 					{
 						if( docInfoOld.Name == docInfo.Name && docInfoOld.TargetLangCode == docInfo.TargetLangCode )
@@ -398,7 +399,7 @@ namespace RentaZo.Project
 		/// </summary>
 		protected override TranslationDocument GetDocument( IDocumentInfo docinfo )
 		{
-			if( ((ServerProjectTranslationDocInfo)docinfo).InfoState == InfoState.Added )
+			if( ((ServerProjectTranslationDocInfo)docinfo).InfoState == InfoState.New )
 				return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
 			if( documents.ContainsKey( docinfo.DisplayName + "#" + docinfo.TargetLangCode ) )
 				return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
@@ -567,7 +568,7 @@ namespace RentaZo.Project
 			projectDetailedInfo.ServerProjectTranslationDocs.Remove( docinfo as ServerProjectTranslationDocInfo );
 
 			string workingDir = ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[ typeof( TranslationDocument ) ].WorkingDirectory;
-			if( docinfo is ServerProjectTranslationDocInfo && ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Added )
+			if( docinfo is ServerProjectTranslationDocInfo && ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.New )
 				GetDocument( docinfo ).OnPrepareCleanup( projectDetailedInfo.ServerProjectInfo.ProjectDirectory + "\\" + workingDir );
 		}
 
@@ -580,7 +581,7 @@ namespace RentaZo.Project
 			projectDetailedInfo.ServerProjectTranslationDocs.Add( docinfo as ServerProjectTranslationDocInfo );
 
 			string workingDir = ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[ typeof( TranslationDocument ) ].WorkingDirectory;
-			if( docinfo is ServerProjectTranslationDocInfo && ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Added )
+			if( docinfo is ServerProjectTranslationDocInfo && ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.New )
 				GetDocument( docinfo ).OnCancelCleanup( projectDetailedInfo.ServerProjectInfo.ProjectDirectory + "\\" + workingDir );
 		}
 
@@ -591,7 +592,7 @@ namespace RentaZo.Project
 			if( serverProjDocInfo == null )
 				return;
 
-			if( serverProjDocInfo.InfoState == InfoState.Added )
+			if( serverProjDocInfo.InfoState == InfoState.New )
 				GetDocument( docinfo ).OnCommitCleanup( projectDetailedInfo.ServerProjectInfo.ProjectDirectory + "\\" + workingDir );
 		}
 

@@ -976,7 +976,7 @@ namespace RentaZo.Project
 		/// The inline tag that a tw:it tag's markup holds, at the tw:it tag's position: 071's tag parser reads the markup,
 		/// and the tag keeps its type, name and attributes.
 		/// </summary>
-		private static ITag resolveInline ( string markup , int position )
+		internal static ITag resolveInline ( string markup , int position ) // internal: BilingRTFUpdateImporter reads its tw:it markup the same way
 		{
 			RentaZo.CoreStructures.InlineTag inlineTag = new RentaZo.CoreStructures.XliffITagParser ( ).ResolveInline ( markup ) ;
 			ITag tag = new ITag ( inlineTag.TagType == RentaZo.CoreStructures.InlineTagTypes.Open ? ITagType.Open

@@ -45,7 +45,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
                 // Only reached when the two-column parse flagged the RTF invalid; a null
                 // TranslationDocInfo after this means neither format matched.
                 this.BilingRtf.Prepare();
-                if (BilingRtf.TranslationDocInfo != null)
+                if (BilingRtf.OriginalDocumentGuid != Guid.Empty) // the Word file names its original document (the older record of that guid)
                 {
                     this.RtfType = RtfTypes.BilingRtf;
                 }

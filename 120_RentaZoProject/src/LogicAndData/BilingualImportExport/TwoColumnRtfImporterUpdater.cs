@@ -117,9 +117,9 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
         currentReport.FileName = fileName;
         currentReport.DocumentGuid = document.DocumentBirthId;
       } else {
-        this.translationDocInfo = TranslationDocInfo.CreateNew(document.DocumentBirthId);
+        this.translationDocInfo = TranslationDocInfo.CreateNew(document.DocumentBirthId, this.ImportLang); // the record of the file's document in the language it is imported into
         translationDocInfo.Name = document.DocumentName;
-        translationDocInfo.LastChanged = new TimeStamp(DateTime.Now.ToUniversalTime());
+        // (the record's LastChanged is not set: the current record's is its save time)
         translationDocInfo.Document = new TranslationDocument(this.ImportLang);
         this.skipCurrentDoc = false;
         currentReport = new TwoColumnRtfUpdateReportItem();
