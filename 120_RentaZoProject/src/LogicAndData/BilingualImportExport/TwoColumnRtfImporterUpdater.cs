@@ -139,7 +139,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
         throw new InvalidOperationException("The current document should be skipped.");
       // The update looks rows up by raw index, which would be wrong with a filtered or sorted
       // view.
-      if (documentToUpdate.Accessor.IsFilteredSorted)
+      if (documentToUpdate.DataAccessor.IsFilteredSorted)
         throw new InvalidOperationException(
             "Cannot use update mechanism when document's accessor is filtered or sorted");
       this.currentReport.DocumentName = documentToUpdate.Name;
@@ -169,8 +169,8 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
         bool extraTags = false;
         // Rows whose id is Guid.Empty are never matched, so each one counts as a mismatching guid.
         if (id != Guid.Empty) {
-          for (int j = 0; j < documentToUpdate.Accessor.RowCount; j++) {
-            Segment src = documentToUpdate.Accessor._GetSourceDirectly(j);
+          for (int j = 0; j < documentToUpdate.DataAccessor.RowCount; j++) {
+            Segment src = documentToUpdate.DataAccessor._GetSourceDirectly(j);
             if (src.Id == id) {
               mismatchingGuids = true;
               SegmentInfoCollection docWarnings = new SegmentInfoCollection();
@@ -182,7 +182,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
               // source, unless UpdateTargetEvenIfSourceDifferent is set. fixUpSegment on the file
               // source is called before this comparison so that its tags are resolved against src.
               if (this.UpdateTargetEvenIfSourceDifferent || Segment.EqualWithOptions(src, source, true, true, true, true)) {
-                Segment t = documentToUpdate.Accessor.GetTarget(j);
+                Segment t = documentToUpdate.DataAccessor.GetTarget(j);
                 invalidTagContent = invalidTagContent | fixUpSegment(target, src, ref extraTags);
                 if (originalTarget != null) {
                   invalidTagContent = invalidTagContent | fixUpSegment(originalTarget, src, ref extraTags);
@@ -194,7 +194,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                   bool updatedTarget = false;
                   bool updatedComment = false;
                   if (!Segment.EqualWithOptions(t, target, true, true, true, true)) {
-                    if (!documentToUpdate.Accessor.GetLocked(j)) {
+                    if (!documentToUpdate.DataAccessor.GetLocked(j)) {
                       // HasFollowingObject is saved here because resetText and the steps around it
                       // can change it. It is restored afterwards.
                       bool hasFollowingObject = t.HasFollowingObject;
@@ -207,9 +207,9 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                       t.HasFollowingObject = hasFollowingObject;
                       t.BuildWords();
                       t.UpdateHash();
-                      documentToUpdate.Accessor.SetTarget(j, t);
+                      documentToUpdate.DataAccessor.SetTarget(j, t);
                       // An imported translation is marked as confirmed by the user.
-                      documentToUpdate.Accessor.SetTranslationStateNotConfirmed(j, TranslationState.ConfirmedByUser);
+                      documentToUpdate.DataAccessor.SetTranslationStateNotConfirmed(j, TranslationState.ManuallyConfirmed);
                       updatedTarget = true;
 
                       //Update warnings
@@ -218,27 +218,15 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                       //      SuspiciousTagTextWithoutProperFormatting
                       bool hasWarnings = false;
                       if (TagsMustBeMqInternal && doc.Content[i].SuspiciousTagTextWithoutProperFormatting) {
-                        errorWarningRecorder.AddWarning(new SegmentInfo(
-                          TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
-                          (int)TwoColumnRtfWarningsTypes.SuspiciousTagTextWithoutProperFormatting,
-                          warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.SuspiciousTagTextWithoutProperFormatting),
-                          false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                        errorWarningRecorder.AddWarning(new SegmentInfo { GeneratorId = TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId, Code = (int)TwoColumnRtfWarningsTypes.SuspiciousTagTextWithoutProperFormatting, Ignore = false, SegmentId = documentToUpdate.DataAccessor.GetSourceId(j), TranslationDocId = this.DocumentGuid });
                         hasWarnings = true;
                       }
                       if (invalidTagContent) {
-                        errorWarningRecorder.AddWarning(new SegmentInfo(
-                          TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
-                          (int)TwoColumnRtfWarningsTypes.InvalidTagContent,
-                          warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.InvalidTagContent),
-                          false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                        errorWarningRecorder.AddWarning(new SegmentInfo { GeneratorId = TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId, Code = (int)TwoColumnRtfWarningsTypes.InvalidTagContent, Ignore = false, SegmentId = documentToUpdate.DataAccessor.GetSourceId(j), TranslationDocId = this.DocumentGuid });
                         hasWarnings = true;
                       }
                       if (extraTags) {
-                        errorWarningRecorder.AddWarning(new SegmentInfo(
-                          TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
-                          (int)TwoColumnRtfWarningsTypes.ExtraTag,
-                          warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.ExtraTag),
-                          false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                        errorWarningRecorder.AddWarning(new SegmentInfo { GeneratorId = TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId, Code = (int)TwoColumnRtfWarningsTypes.ExtraTag, Ignore = false, SegmentId = documentToUpdate.DataAccessor.GetSourceId(j), TranslationDocId = this.DocumentGuid });
                         hasWarnings = true;
                       }
                       // Also flags a warning when the new target has an inline tag that is not
@@ -260,11 +248,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                         currentReport.WarningTagProblems++;
                     } else {
                       //locked, no tag updated.
-                      errorWarningRecorder.AddWarning(new SegmentInfo(
-                        TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
-                        (int)TwoColumnRtfWarningsTypes.SegmentLocked,
-                        warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.SegmentLocked),
-                        false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                      errorWarningRecorder.AddWarning(new SegmentInfo { GeneratorId = TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId, Code = (int)TwoColumnRtfWarningsTypes.SegmentLocked, Ignore = false, SegmentId = documentToUpdate.DataAccessor.GetSourceId(j), TranslationDocId = this.DocumentGuid });
                       currentReport.WarningSegmentLocked += 1;
 
                     }
@@ -273,8 +257,8 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                   // Comments are compared with null treated as "". They are updated only if the
                   // file had a comment column, and even when the target was unchanged or locked.
                   if (doc.HasCommentColumn)
-                    if ((documentToUpdate.Accessor.GetComment(j) ?? "") != doc.Content[i].Comment) {
-                      documentToUpdate.Accessor.SetComment(j, doc.Content[i].Comment);
+                    if ((documentToUpdate.DataAccessor.GetComment(j) ?? "") != doc.Content[i].Comment) {
+                      documentToUpdate.DataAccessor.SetComment(j, doc.Content[i].Comment);
                       updatedComment = true;
                     }
                   // Each row counts in at most one of the three updated buckets. A row where
@@ -288,27 +272,19 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                 } else {
                   //Mismatching target
 
-                  errorWarningRecorder.AddWarning(new SegmentInfo(
-                    TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
-                    (int)TwoColumnRtfWarningsTypes.OriginalTargetMismatch,
-                    warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.OriginalTargetMismatch),
-                    false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                  errorWarningRecorder.AddWarning(new SegmentInfo { GeneratorId = TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId, Code = (int)TwoColumnRtfWarningsTypes.OriginalTargetMismatch, Ignore = false, SegmentId = documentToUpdate.DataAccessor.GetSourceId(j), TranslationDocId = this.DocumentGuid });
                   currentReport.WarningMismatchingTarget++;
                 }
               } else {
                 //mismatching source
-                errorWarningRecorder.AddWarning(new SegmentInfo(
-                    TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId,
-                    (int)TwoColumnRtfWarningsTypes.SourceMismatch,
-                    warningReg.GetProblemText((int)TwoColumnRtfWarningsTypes.SourceMismatch),
-                    false, documentToUpdate.Accessor.GetSourceId(j), documentToUpdate.Name, this.DocumentGuid));
+                errorWarningRecorder.AddWarning(new SegmentInfo { GeneratorId = TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId, Code = (int)TwoColumnRtfWarningsTypes.SourceMismatch, Ignore = false, SegmentId = documentToUpdate.DataAccessor.GetSourceId(j), TranslationDocId = this.DocumentGuid });
 
                 currentReport.WarningMismatchingSource++;
               }
               // Merges the new warnings over the existing ones, replacing only those from this
               // provider id.
-              documentToUpdate.Accessor.SetWarnings(j, SegmentInfoCollection.Merge(
-                documentToUpdate.Accessor.GetWarnings(j), newWarnings,
+              documentToUpdate.DataAccessor.SetWarnings(j, SegmentInfoCollection.Merge(
+                documentToUpdate.DataAccessor.GetWarnings(j), newWarnings,
                 new List<int>(new int[] { TwoColumnRtfWarningProviderId })));
               // Stops at the first project row whose id matches.
               break;
@@ -383,12 +359,11 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                 text += "</";
               else text += "<";
               text += tag2.Attributes[0].Value;
-              if (tag2.Type == ITagType.STag)
+              if (tag2.Type == ITagType.OpenClose) // the older STag
                 text += "/>";
               else text += ">";
 
-              RentaZo.TranslationMemory.Common.SegmentXml segXml = new RentaZo.TranslationMemory.Common.SegmentXml();
-              ITag itag = segXml.ResolveInline(text);
+              ITag itag = TranslationDocExportController.resolveInline(text, tag.pos); // the older SegmentXml.ResolveInline: the export controller's reading of the same markup
               if (itag != null) {
                 foreach (Attr a in itag.Attributes)
                   a.TextHolderSegment = -1;
@@ -454,7 +429,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
 
         TranslationSegmentStatus tranStatus = new TranslationSegmentStatus();
         tranStatus.Note = segments.Comment;
-        tranStatus.TranslationState = TranslationState.ConfirmedByUser;
+        tranStatus.TranslationState = TranslationState.ManuallyConfirmed;
         translationDocInfo.Document._data._translationStatusCollection.Add(tranStatus);
       }
       currentReport.DocumentName = translationDocInfo.Name;
