@@ -419,7 +419,7 @@ namespace RentaZo.Project
 				// of the server-side entry. Without this, later lookups by Name#TargetLangCode and
 				// the sync by DocumentGuid would not line up with the project list.
 				biLingImporter.TranslationDocInfo.DocumentGuid = ((ServerProjectTranslationDocInfo)docinfo).DocumentGuid;
-				biLingImporter.TranslationDocInfo.documentLanguagePair = new LanguagePair( projectDetailedInfo.SourceLangCode, ((ServerProjectTranslationDocInfo)docinfo).TargetLangCode );
+				// (the record's language pair dropped, as in the base: the current record holds its target language in its static info)
 				biLingImporter.TranslationDocInfo.ExportPath = ((ServerProjectTranslationDocInfo)docinfo).ExportPath;
 				biLingImporter.TranslationDocInfo.Document.TargetLangCode = ((ServerProjectTranslationDocInfo)docinfo).TargetLangCode;
 				biLingImporter.TranslationDocInfo.Document._data.DocumentGuid = ((ServerProjectTranslationDocInfo)docinfo).DocumentGuid;
