@@ -70,31 +70,26 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
       // refusing to run.
       documentData = null;
       hasMoreFiles = true;
-      MSWordConverter converter;
-      try {
-        converter = (MSWordConverter)DocumentConverterFactory.GetConverterByFilterName(
-            "RentaZo.DocConverters.MSWord.MSWordConverter");
-
-        // The file is converted as two-column RTF. Melting and unifying groups are turned off, and
-        // default source segmentation rules are used.
-        converter.Type = MSWordConverter.RTFType.TwoColumnRTF;
-        converter.DontCreateMRD = true;
-        converter.Configuration.MeltGroups = false;
-        converter.Configuration.UnifyGroups = false;
-        ConvertController ctrl = new ConvertController(fileName, converter, null, null, false, false, false);
-        SegmentationRules.SegmentationHandler segmentationHandler = new SegmentationRules.SegmentationHandler();
-        segmentationHandler.SetSourceSegmentationRuleData(SegmentationRulesData.CreateDefault());
-        ctrl.Configure(IOHelper.GetTempPathC(), Path.GetFileNameWithoutExtension(fileName),
-          new LanguagePair(projectInfo.SourceLangCode, ImportLang), segmentationHandler, progressListener,
-          false);
-        SegmentCollection workSegmentCollection = new SegmentCollection();
-        ctrl.ImportDocument(fileName, workSegmentCollection, true);
-        // Post-processing fills DocumentData and CreatorMQVersion, and these are read right after
-        // this call.
-        converter.TwoColumnRTFHelper.PostProcessDocument(workSegmentCollection);
+      MSWordConverter converter = null;
+      // The file is read as two-column RTF the way the built Word filter examines a file (MSWordConverter.ExamineFile:
+      // the converter set to two-column RTF without melting or unifying groups, the file opened and its plain text
+      // read, then validated); the older ConvertController, segmentation and PostProcessDocument are this step of the
+      // built filter. The first converter made is the two-column one.
+      List<RentaZo.DocConverterFramework.Sdk.ImportTask> tasks = ((MSWordConverter)DocumentConverterFactory.GetConverterByFilterName(
+          "RentaZo.DocConverters.MSWord.MSWordConverter")).ExamineFile(
+          new RentaZo.DocConverterFramework.Sdk.ImportTask(projectInfo.SourceLangCode, new RentaZo.DocConverterFramework.Sdk.ImportOptions(fileName, ImportLang)),
+          new RentaZo.DocConverterFramework.Sdk.EmptyProgressContext(),
+          (t, p) => {
+            var c = ConvertControllerFactory.CreateConverterThroughController(t, p);
+            if (converter == null)
+              converter = c as MSWordConverter;
+            return c;
+          });
+      if (converter != null && tasks != null && tasks.Count > 0
+          && tasks[0].ImportOptions.BilingualFormat == RentaZo.DocConverterFramework.Sdk.ImportOptions.BilingualFormats.TableRTF) {
         documentData = converter.TwoColumnRTFHelper.DocumentData;
         creatorToolVersion = converter.TwoColumnRTFHelper.CreatorMQVersion;
-      } catch (RentaZo.DocConverters.MSWord.TwoColumnRTFHelper.TwoColumnRtfInvalidFileException) {
+      } else { // not a valid two-column RTF (the older TwoColumnRtfInvalidFileException)
         this.InvalidRtf = true;
         this.translationDocInfo = null;
         currentReport = new TwoColumnRtfUpdateReportItem();
@@ -217,7 +212,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                       //      InvalidTagContent (if extratags - add extratag warning too)
                       //      SuspiciousTagTextWithoutProperFormatting
                       bool hasWarnings = false;
-                      if (TagsMustBeMqInternal && doc.Content[i].SuspiciousTagTextWithoutProperFormatting) {
+                      if (TagsMustBeMqInternal && doc.Content[i].Meta.ContextId == "#MQ-TwoColRtf-TagFormatWarning") { // the built helper marks the row so (CurrentRowData.ToRow)
                         errorWarningRecorder.AddWarning(new SegmentInfo { GeneratorId = TwoColumnRtfImporterUpdater.TwoColumnRtfWarningProviderId, Code = (int)TwoColumnRtfWarningsTypes.SuspiciousTagTextWithoutProperFormatting, Ignore = false, SegmentId = documentToUpdate.DataAccessor.GetSourceId(j), TranslationDocId = this.DocumentGuid });
                         hasWarnings = true;
                       }
