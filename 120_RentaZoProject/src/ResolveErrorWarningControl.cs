@@ -28,6 +28,10 @@ using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
 using SegmentCheckInfo = RentaZo.CoreStructures.SegmentCheckInfo;
 using SegmentCheckDisplayInfo = RentaZo.Project.LogicAndData.SegmentCheckDisplayInfo;
 using LocalizationHelper = RentaZo.QA.LocalizationHelper;
+// The row edits 105's older segment (Segment below) while the current rows, TM entries and corrections hold 071's:
+// 147's GridSegmentConverter converts between the two (session 24, hJ)
+using CoreSegment = RentaZo.CoreStructures.Segment;
+using TranslationSegmentStatus = RentaZo.Common.TranslationSegmentStatus;
 
 namespace RentaZo.Project
 {
@@ -44,6 +48,13 @@ namespace RentaZo.Project
 		protected int editedSegmentIndex = -1;
 		protected Segment undoSourceSegment;
 		protected Segment undoTargetSegment;
+
+		// The corrections offered for the edited segments (the older Segment.autoCorrection/similarTranslations): the
+		// selected check info's correction applied to the segment of its side; no part gives similar translations now.
+		protected Segment sourceAutoCorrection;
+		protected Segment targetAutoCorrection;
+		protected List<Segment> sourceSimilarTranslations;
+		protected List<Segment> targetSimilarTranslations;
 
 		protected HorizontalLine horizontalLine1;
 		protected TextBox tbCode;
@@ -522,7 +533,7 @@ namespace RentaZo.Project
 			addCommandBindingWithDefaultHandler(AppCommands.InsertSymbol);
 			addCommandBindingWithDefaultHandler(AppCommands.ToggleCase);
 			addCommandBindingWithDefaultHandler(AppCommands.Undo);
-			addCommandBindingWithDefaultHandler(AppCommands.InsertNextFormatTag);
+			addCommandBindingWithDefaultHandler(AppCommands.CopyNextTagSequence); // (the older InsertNextFormatTag: the current command copying the source's next tags, format and inline alike)
 			addCommandBindingWithDefaultHandler(AppCommands.InsertAllTag);
 			addCommandBindingWithDefaultHandler(AppCommands.RemoveAllTags);
 			addCommandBindingWithDefaultHandler(AppCommands.InsertNewInlineTag);
@@ -530,7 +541,7 @@ namespace RentaZo.Project
 			addCommandBindingWithDefaultHandler(AppCommands.MediumInlineTags);
 			addCommandBindingWithDefaultHandler(AppCommands.FilteredInlineTags);
 			addCommandBindingWithDefaultHandler(AppCommands.LongInlineTags);
-			addCommandBindingWithDefaultHandler(AppCommands.CopyNextInlineTag);
+			addCommandBindingWithDefaultHandler(AppCommands.CopyNextTagSequence); // (the older CopyNextInlineTag: the same current command)
 			addCommandBindingWithDefaultHandler(AppCommands.CopyNextTagSequence);
 			addCommandBindingWithDefaultHandler(AppCommands.EditInlineTag);
 									
@@ -589,8 +600,8 @@ namespace RentaZo.Project
 					SegmentInfoProviderService.Instance.TMErrors.Clear();
 				if( SegmentInfoProviderService.Instance.TMWarnings != null )
 					SegmentInfoProviderService.Instance.TMWarnings.Clear();
-				if( SegmentInfoProviderService.Instance.TMHistory != null )
-					SegmentInfoProviderService.Instance.TMHistory.Clear();
+				if( Document.TMHistory != null ) // (the TM history is the document's)
+					Document.TMHistory.Clear();
 			}
 		}
 
@@ -613,11 +624,11 @@ namespace RentaZo.Project
 				if (translationDoc == null || editedSegmentIndex == -1)
 					return null;
 
-				return translationDoc.Source[editedSegmentIndex];
+				return GridSegmentConverter.ToGridSegment( translationDoc.Accessor[editedSegmentIndex].Source ); // (the older Source indexer: the row's source as the grid's segment)
 			}
 			set 
 			{
-				translationDoc.Source[editedSegmentIndex] = value;
+				this.setRowSource( value );
 			}
 		}
 
@@ -628,11 +639,11 @@ namespace RentaZo.Project
 				if (translationDoc == null || editedSegmentIndex == -1)
 					return null;
 
-				return translationDoc.Target[editedSegmentIndex];
+				return GridSegmentConverter.ToGridSegment( translationDoc.Accessor[editedSegmentIndex].Target );
 			}
 			set 
 			{		
-				translationDoc.Target[editedSegmentIndex] = value;
+				translationDoc.Accessor.SetTarget( editedSegmentIndex, GridSegmentConverter.ToCoreSegment( value, translationDoc.Accessor[editedSegmentIndex].Target ) );
 			}
 		}
 		#endregion
@@ -723,6 +734,7 @@ namespace RentaZo.Project
 			translationDoc = null;			
 			undoSourceSegment = null;
 			undoTargetSegment = null;
+			this.setAutoCorrections( null, null, null );
 			editedSegmentIndex = -1;
 			autoSourceCorrections.Enabled  = false;
 			autoTargetCorrections.Enabled  = false;
@@ -764,9 +776,16 @@ namespace RentaZo.Project
 
 					Segment sourceSegment = null;
 					Segment targetSegment = null;
-					TranslationSegmentStatus status = null;
-					int index = translationDoc.GetSegmentPairBySegmentId( shown.RowId,
-						ref sourceSegment, ref targetSegment, ref status );
+					TranslationSegmentStatus status = null; // (the current rows keep no 105 status: the row shows none)
+					// (the older GetSegmentPairBySegmentId: the current row of the segment id, its segments as the grid's)
+					int index;
+					RentaZo.CoreStructures.TranslationRow trRow = translationDoc.GetRowBySegmentId( shown.RowId, out index );
+					if( trRow != null )
+					{
+						sourceSegment = GridSegmentConverter.ToGridSegment( trRow.Source );
+						targetSegment = GridSegmentConverter.ToGridSegment( trRow.Target );
+						this.setAutoCorrections( i, trRow.Source, trRow.Target );
+					}
 					if( index > -1 && sourceSegment!=null && targetSegment!=null )
 					{
 						// Save the editedSegmentIndex
@@ -800,7 +819,7 @@ namespace RentaZo.Project
 					// 65535 can be carried this way.
 					int row = Convert.ToInt32( ba[1] )*256 + Convert.ToInt32( ba[0] );
 
-					TMEntry entry = Document.GetTMEntry( row );
+					TMEntry entry = Document.GetTMEntry( row )?.Entry; // (the document hands on the edited entry)
 
 					if( entry != null )
 					{
@@ -817,8 +836,9 @@ namespace RentaZo.Project
 						tbRow.Text = row.ToString();
 
 						// Fill the segment pair
-						segmentPairRow.SourceSegment = entry.SourceSegment;
-						segmentPairRow.TargetSegment = entry.TargetSegment;							
+						segmentPairRow.SourceSegment = GridSegmentConverter.ToGridSegment( entry.SourceSegment );
+						segmentPairRow.TargetSegment = GridSegmentConverter.ToGridSegment( entry.TargetSegment );							
+						this.setAutoCorrections( i, entry.SourceSegment, entry.TargetSegment );
 						segmentPairRow.XmlITags = null;
 
 						// Select the row index
@@ -856,20 +876,20 @@ namespace RentaZo.Project
 			autoSourceCorrections.Items.Clear();
 			if( segmentPairRow.SourceSegment != null )
 			{
-				if( (segmentPairRow.SourceSegment.autoCorrection != null ) || 
-					( segmentPairRow.SourceSegment.similarTranslations != null && segmentPairRow.SourceSegment.similarTranslations.Count > 0 ) )
+				if( (this.sourceAutoCorrection != null ) || 
+					( this.sourceSimilarTranslations != null && this.sourceSimilarTranslations.Count > 0 ) )
 				{
 					autoSourceCorrections.Enabled = true;
 					// Item 0 is a placeholder meaning "no correction", so a selection above 0 is
 					// needed before Auto correct is enabled.
 					autoSourceCorrections.Items.Add( noAutoCorrectionAvailable );
-					if( segmentPairRow.SourceSegment.autoCorrection != null )
+					if( this.sourceAutoCorrection != null )
 					{
-						autoSourceCorrections.Items.Add( segmentPairRow.SourceSegment.autoCorrection.Text );
+						autoSourceCorrections.Items.Add( this.sourceAutoCorrection.Text );
 					}
-					if( segmentPairRow.SourceSegment.similarTranslations != null )
+					if( this.sourceSimilarTranslations != null )
 					{
-						foreach( Segment s in segmentPairRow.SourceSegment.similarTranslations )
+						foreach( Segment s in this.sourceSimilarTranslations )
 						{
 							autoSourceCorrections.Items.Add( s.Text );
 						}
@@ -880,18 +900,18 @@ namespace RentaZo.Project
 			autoTargetCorrections.Items.Clear();
 			if( segmentPairRow.TargetSegment != null )
 			{
-				if( (segmentPairRow.TargetSegment.autoCorrection != null ) || 
-					( segmentPairRow.TargetSegment.similarTranslations != null && segmentPairRow.TargetSegment.similarTranslations.Count > 0 ) )
+				if( (this.targetAutoCorrection != null ) || 
+					( this.targetSimilarTranslations != null && this.targetSimilarTranslations.Count > 0 ) )
 				{
 					autoTargetCorrections.Enabled = true;
 					autoTargetCorrections.Items.Add( noAutoCorrectionAvailable );
-					if( segmentPairRow.TargetSegment.autoCorrection != null )
+					if( this.targetAutoCorrection != null )
 					{
-						autoTargetCorrections.Items.Add( segmentPairRow.TargetSegment.autoCorrection.Text );
+						autoTargetCorrections.Items.Add( this.targetAutoCorrection.Text );
 					}
-					if( segmentPairRow.TargetSegment.similarTranslations != null )
+					if( this.targetSimilarTranslations != null )
 					{
-						foreach( Segment s in segmentPairRow.TargetSegment.similarTranslations )
+						foreach( Segment s in this.targetSimilarTranslations )
 						{
 							autoTargetCorrections.Items.Add( s.Text );
 						}
@@ -921,11 +941,14 @@ namespace RentaZo.Project
 			else
 			{
 				Document.NeedToCommitTM = true;
-				TMEntry entryOld = Document.GetTMEntry( editedSegmentIndex );
+				TMEntry entryOld = Document.GetTMEntry( editedSegmentIndex ).Entry;
 				// The new entry keeps all metadata of the old one except the timestamp, which
 				// becomes the current time. entryOld is assumed to be non-null at this point.
-				TMEntry entryNew = new TMEntry( source, target, entryOld.FromAlignment, entryOld.IsCorrected,
-					DateTime.Now, entryOld.UserName, entryOld.Subject, entryOld.Domain, entryOld.ClientID, entryOld.ProjectID );
+				// (the older 10-argument TMEntry: a clone of the entry with the row's segments, tags the entry held kept)
+				TMEntry entryNew = entryOld.Clone();
+				entryNew.SourceSegment = GridSegmentConverter.ToCoreSegment( source, entryOld.SourceSegment );
+				entryNew.TargetSegment = GridSegmentConverter.ToCoreSegment( target, entryOld.TargetSegment );
+				entryNew.Modified = DateTime.Now;
 
 				this.Document.TMEntryModified( entryNew, this.editedSegmentIndex );
 			}
@@ -945,9 +968,10 @@ namespace RentaZo.Project
 		protected void SaveSegmentPairToTranslationDoc(Segment source, Segment target, TranslationSegmentStatus status)
 		{
 			// save the segmentpair
-			translationDoc.Source[this.editedSegmentIndex] = source;
-			translationDoc.Target[this.editedSegmentIndex] = target;
-			translationDoc.TranslationStatusCollection[this.editedSegmentIndex] = status;
+			// (the older Source/Target indexers and TranslationStatusCollection: the current row takes the segments; its
+			// state is kept by the document, the row's 105 status is not stored)
+			this.activeSourceSegment = source;
+			this.activeTargetSegment = target;
 
 			RentaZoApp.Instance.CurrentProject.SaveDocument( translationDoc );
 		}
@@ -1026,41 +1050,41 @@ namespace RentaZo.Project
 			// similarTranslations index: with autoCorrection, index 3 maps to 3 - 2 = 1; without
 			// it, index 1 maps to 1 - 1 = 0.
 			int sourceComboAddition = -1;
-			if( segmentPairRow.SourceSegment.autoCorrection != null )
+			if( this.sourceAutoCorrection != null )
 				sourceComboAddition = -2;
-			if( segmentPairRow.SourceSegment.autoCorrection != null && sourceIndex == 1 )
+			if( this.sourceAutoCorrection != null && sourceIndex == 1 )
 			{
 				// The replacement takes over the current segment's Id so the saved pair still
 				// matches the original segment. Clearing autoCorrection afterwards keeps the same
 				// correction from being offered again.
-				segmentPairRow.SourceSegment.autoCorrection.Id = segmentPairRow.SourceSegment.Id;
-				segmentPairRow.SourceSegment = segmentPairRow.SourceSegment.autoCorrection;
-				segmentPairRow.SourceSegment.autoCorrection = null;
+				this.sourceAutoCorrection.Id = segmentPairRow.SourceSegment.Id;
+				segmentPairRow.SourceSegment = this.sourceAutoCorrection;
+				this.sourceAutoCorrection = null;
 			}
-			else if(  segmentPairRow.SourceSegment.similarTranslations != null &&
-				sourceIndex >= -sourceComboAddition && segmentPairRow.SourceSegment.similarTranslations[sourceIndex+sourceComboAddition] != null )
+			else if(  this.sourceSimilarTranslations != null &&
+				sourceIndex >= -sourceComboAddition && this.sourceSimilarTranslations[sourceIndex+sourceComboAddition] != null )
 			{
-				segmentPairRow.SourceSegment.similarTranslations[sourceIndex + sourceComboAddition].Id = segmentPairRow.SourceSegment.Id;
-				segmentPairRow.SourceSegment = segmentPairRow.SourceSegment.similarTranslations[sourceIndex + sourceComboAddition];
+				this.sourceSimilarTranslations[sourceIndex + sourceComboAddition].Id = segmentPairRow.SourceSegment.Id;
+				segmentPairRow.SourceSegment = this.sourceSimilarTranslations[sourceIndex + sourceComboAddition];
 			}
 
 			// Autocorrect target
 			int targetIndex = autoTargetCorrections.SelectedIndex;
 			// Same combo layout and offset rule as for the source side.
 			int targetComboAddition = -1;
-			if( segmentPairRow.TargetSegment.autoCorrection != null )
+			if( this.targetAutoCorrection != null )
 				targetComboAddition = -2;
-			if( segmentPairRow.TargetSegment.autoCorrection != null && targetIndex == 1 )
+			if( this.targetAutoCorrection != null && targetIndex == 1 )
 			{
-				segmentPairRow.TargetSegment.autoCorrection.Id = segmentPairRow.TargetSegment.Id;
-				segmentPairRow.TargetSegment = segmentPairRow.TargetSegment.autoCorrection;
-				segmentPairRow.TargetSegment.autoCorrection = null;
+				this.targetAutoCorrection.Id = segmentPairRow.TargetSegment.Id;
+				segmentPairRow.TargetSegment = this.targetAutoCorrection;
+				this.targetAutoCorrection = null;
 			}
-			else if(  segmentPairRow.TargetSegment.similarTranslations != null &&
-				targetIndex >= -targetComboAddition && segmentPairRow.TargetSegment.similarTranslations[targetIndex+targetComboAddition] != null )
+			else if(  this.targetSimilarTranslations != null &&
+				targetIndex >= -targetComboAddition && this.targetSimilarTranslations[targetIndex+targetComboAddition] != null )
 			{
-				segmentPairRow.TargetSegment.similarTranslations[targetIndex + targetComboAddition].Id = segmentPairRow.TargetSegment.Id;
-				segmentPairRow.TargetSegment = segmentPairRow.TargetSegment.similarTranslations[targetIndex + targetComboAddition];
+				this.targetSimilarTranslations[targetIndex + targetComboAddition].Id = segmentPairRow.TargetSegment.Id;
+				segmentPairRow.TargetSegment = this.targetSimilarTranslations[targetIndex + targetComboAddition];
 			}
 			
 			segmentPairRow.UpdateActiveGUIRow();
@@ -1125,9 +1149,9 @@ namespace RentaZo.Project
 			// or when a real suggestion is chosen on the target side. By operator precedence the
 			// null checks cover only the source clause.
 			btnAutoCorrect.Enabled = ( segmentPairRow.SourceSegment != null && segmentPairRow.TargetSegment != null &&
-				(((segmentPairRow.SourceSegment.autoCorrection != null) || (segmentPairRow.SourceSegment.similarTranslations != null))
+				(((this.sourceAutoCorrection != null) || (this.sourceSimilarTranslations != null))
 				&& autoSourceCorrections.SelectedIndex > 0) ||
-				(((segmentPairRow.TargetSegment.autoCorrection != null) || (segmentPairRow.TargetSegment.similarTranslations != null))
+				(((this.targetAutoCorrection != null) || (this.targetSimilarTranslations != null))
 				&& autoTargetCorrections.SelectedIndex > 0) );
 		}
 
@@ -1203,6 +1227,47 @@ namespace RentaZo.Project
 				rows.Add( new ErrorsWarningsListControl.SCIWithIgnoredflag( shown.SegmentCheckInfo, shown.Ignore ) );
 			}
 			return rows;
+		}
+
+		/// <summary>
+		/// The source of the edited row takes the grid's segment when it changed (the source is edited only with the
+		/// EditSource command); the document's undo keeps the change.
+		/// </summary>
+		protected void setRowSource( Segment value )
+		{
+			CoreSegment current = translationDoc.Accessor[editedSegmentIndex].Source;
+			CoreSegment changed = GridSegmentConverter.ToCoreSegment( value, current );
+			if( changed.Equals( current ) )
+				return;
+			translationDoc.Accessor.OpenFullCopy();
+			translationDoc.Accessor.SetSource( editedSegmentIndex, changed, true );
+			translationDoc.Accessor.CloseFullCopy( "" );
+		}
+
+		/// <summary>
+		/// The corrections offered for the selected check info: its correction (SegmentCheckInfo.Correction, the text
+		/// for its range) applied to the segment of its side, when the segment is still the one checked.
+		/// </summary>
+		protected void setAutoCorrections( SegmentCheckInfo i, CoreSegment source, CoreSegment target )
+		{
+			sourceAutoCorrection = null;
+			targetAutoCorrection = null;
+			sourceSimilarTranslations = null;
+			targetSimilarTranslations = null;
+			if( i == null || i.Correction == null )
+				return;
+			CoreSegment checkedSegment = i.IsSourceSideRelated ? source : target;
+			if( checkedSegment == null || i.SegmentHash != checkedSegment.GetHashCode() )
+				return;
+			RentaZo.CoreStructures.SegmentBuilder builder = new RentaZo.CoreStructures.SegmentBuilder();
+			builder.AppendSubsegment( checkedSegment, new RentaZo.CoreStructures.CharIndex( 0 ), i.StartPosition.Value );
+			builder.AppendSegment( i.Correction );
+			builder.AppendSubsegment( checkedSegment, i.StartPosition + i.Length );
+			Segment corrected = GridSegmentConverter.ToGridSegment( builder.ToSegment() );
+			if( i.IsSourceSideRelated )
+				sourceAutoCorrection = corrected;
+			else
+				targetAutoCorrection = corrected;
 		}
 
 		#region IXmlEditable Members
@@ -1305,12 +1370,23 @@ namespace RentaZo.Project
 
 				// Inline tag info is offered only for documents imported with the XML v2 filter;
 				// every other case returns null.
-				if (!(translationDoc.FilterConfigUsedDuringImport is DocConverters.XML.XmlFilterConfiguration_v2))
+				// (the current document tells whether the edited row's tag definition is an XML filter's: SupportsXmlCommands)
+				if (editedSegmentIndex == -1 || !translationDoc.SupportsXmlCommands(editedSegmentIndex))
 				{
 					return null;
 				}
 
-				return translationDoc.FilterConfigUsedDuringImport.GetInlineTagsInfo();
+				// (the older filter configuration's GetInlineTagsInfo: the document's tag definition's tags, which tell no
+				// placeholder)
+				List<XmlITag> tags = new List<XmlITag>();
+				foreach (RentaZo.CoreStructures.TagDefinitionElement e in translationDoc.FilterConfigUsedDuringImport.GetSingle().TagList)
+				{
+					List<XmlIAttribute> attributes = new List<XmlIAttribute>();
+					foreach (RentaZo.CoreStructures.TagDefinitionAttribute a in e.Attributes)
+						attributes.Add(new XmlIAttribute(a.Name, a.Required, a.Translatable));
+					tags.Add(new XmlITag(e.Name, false, attributes.ToArray()));
+				}
+				return tags.ToArray();
 			}
 		}
 

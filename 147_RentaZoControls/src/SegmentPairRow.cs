@@ -13,7 +13,7 @@ namespace RentaZo.Controls
     /// Shows one numbered source/target segment pair with an optional status panel; the source box
     /// is read-only unless SourceAlwaysEditable is set or an explicit source edit is in progress.
     /// </summary>
-    public class SegmentPairRow : SegmentPairRowBaseWithStatus, IActiveControlProvider
+    public class SegmentPairRow : SegmentPairRowBaseWithStatus, IActiveControlProvider, IEditableControl
     {
         private IContainer components; // required by designer
 
@@ -92,6 +92,12 @@ namespace RentaZo.Controls
                     return txtTarget;
             }
         }
+
+        /// <summary>
+        /// The row edits a segment pair when it holds one (IEditableControl, as the older resolve screen hands the row on
+        /// as its dedicated editable).
+        /// </summary>
+        public bool HasCurrentItem => this.SourceSegment != null || this.TargetSegment != null;
 
         public bool BlockSegmentConfirmation
         {

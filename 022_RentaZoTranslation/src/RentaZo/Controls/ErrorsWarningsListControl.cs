@@ -201,6 +201,12 @@ namespace RentaZo.Controls
         public event ResolveErrorsWarnigsList_DblClickEventHandler SegmentInfoDoubleClicked;
 
         /// <summary>
+        /// The user ticked or cleared an entry's ignore checkbox (rowIndex: its grid row, which is its index in the list's
+        /// data source); the entry's Ignored flag holds the new choice.
+        /// </summary>
+        public event ResolveErrorsWarnigsList_IgnoredOneSegmentInfo SegmentInfoIgnored;
+
+        /// <summary>
         /// Screen x of the ignore checkbox centre relative to the control, assuming the ignore
         /// column is the rightmost one. With a width of 406, border 1 and column 60 this gives 406
         /// - (1 + 30) = 375.
@@ -276,6 +282,8 @@ namespace RentaZo.Controls
             if (dgwListOfSegmentInfos.Columns[e.ColumnIndex].Name == "ignoreDataGridViewCheckBoxColumn" && e.RowIndex >= 0)
             {
                 this.dirty = true;
+                if (this.SegmentInfoIgnored != null && !this.blockChangeEvent)
+                    this.SegmentInfoIgnored(this, e.RowIndex);
             }
         }
 
@@ -691,4 +699,10 @@ namespace RentaZo.Controls
             this.ResumeLayout(false);
         }
     }
+
+    /// <summary>
+    /// An entry's ignore checkbox of the QA list changed (rowIndex: its grid row, which is its index in the list's data
+    /// source). Declared beside 147's older copy of ErrorsWarningsListControl, which stays out.
+    /// </summary>
+    public delegate void ResolveErrorsWarnigsList_IgnoredOneSegmentInfo(object sender, int rowIndex);
 }

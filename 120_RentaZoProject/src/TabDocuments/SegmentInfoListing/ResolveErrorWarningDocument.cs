@@ -48,6 +48,27 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
 
         internal ScopeManager.ManualScopeDefinition ScopeForRefresh;
 
+        /// <summary>
+        /// Raised when the infos the document shows change (a filter set, the shown list reset); the older
+        /// ResolveErrorWarningControl fills its list again on it.
+        /// </summary>
+        public event ResolveErrorWarningDocument_DataChanged ResolveDocument_DataChanged;
+
+        /// <summary>
+        /// The TM entries edited here and not committed yet (key: entry index), for the older ResolveErrorWarningControl,
+        /// which clears them when it closes.
+        /// </summary>
+        internal Dictionary<int, QARunController.TMHistoryEntry> TMHistory
+        {
+            get { return tmHistory; }
+        }
+
+        private void onDataChanged()
+        {
+            if (ResolveDocument_DataChanged != null)
+                ResolveDocument_DataChanged(this, EventArgs.Empty);
+        }
+
         public ResolveErrorWarningDocument()
         {
         }
@@ -80,6 +101,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
                 // Setting the flag clears the cached list, so the next read of ShownSegmentInfos
                 // filters again.
                 shownSegmentInfos = null;
+                onDataChanged();
             }
         }
 
@@ -87,7 +109,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
         /// There is no getter. Like ShowIgnored, setting this drops the cached list so it is
         /// rebuilt.
         /// </summary>
-        internal bool ShowWarnings { set { showWarnings = value; shownSegmentInfos = null; } }
+        internal bool ShowWarnings { set { showWarnings = value; shownSegmentInfos = null; onDataChanged(); } }
 
         internal override SortableBindingList<SegmentCheckDisplayInfo> ShownSegmentInfos
         {
@@ -218,6 +240,7 @@ namespace RentaZo.Project.TabDocuments.SegmentInfoListing
         internal void ResetShownSegmentInfos()
         {
             shownSegmentInfos = null;
+            onDataChanged();
         }
 
         public void ExportReport(string filePath)
