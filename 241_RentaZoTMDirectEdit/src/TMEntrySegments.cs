@@ -11,9 +11,8 @@ namespace RentaZo.TMDirectEdit
     /// <summary>
     /// A memory entry's segments (083's TMEntry holds 071's segments) for the TM direct edit screen's grid and history
     /// (TMDirectEditControl and 147's TMDirectEditGrid, built on 105's older segment), and back, in no part: written from
-    /// the screen's calls. The text, its bold, italic and underline formatting and its tags are carried both ways: an
-    /// inline tag as the grid segment's ITag, a structural tag as a segment part with a following object, each at the
-    /// text position it stands before; back, a tag the entry held keeps the entry's own inline tag.
+    /// the screen's calls. The conversion itself (text, formatting and tags both ways) is 147's GridSegmentConverter,
+    /// which 120's resolve screen shares; here the entry's side of it.
     /// </summary>
     public static class TMEntrySegments
     {
