@@ -1241,7 +1241,7 @@ namespace RentaZo.Project
 				return;
 			translationDoc.Accessor.OpenFullCopy();
 			translationDoc.Accessor.SetSource( editedSegmentIndex, changed, true );
-			translationDoc.Accessor.CloseFullCopy( "" );
+			translationDoc.Accessor.CloseFullCopy( RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.RowEditedInResolve" ) );
 		}
 
 		/// <summary>
