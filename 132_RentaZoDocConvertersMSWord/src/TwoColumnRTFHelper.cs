@@ -82,7 +82,7 @@ namespace RentaZo.DocConverters.MSWord
         /// <summary>
         /// datastructure of both SegmentIdOrDocHeader and Data of documents. 
         /// </summary>
-        internal class DocumentDataInTwoColumnRTF
+        public class DocumentDataInTwoColumnRTF
         {
             /// <summary>
             /// the name of the document. 
@@ -102,6 +102,11 @@ namespace RentaZo.DocConverters.MSWord
             /// rows of the document.
             /// </summary>
             public List<TranslationRowImpl> Content = new List<TranslationRowImpl>();
+            /// <summary>
+            /// the original target of each row of Content (same index; null: the file has no original-target column),
+            /// which the row does not hold: the bilingual update compares the project's target with it.
+            /// </summary>
+            public List<Segment> OriginalTargets = new List<Segment>();
 
             /// <summary>
             /// Add a row with current row data into the document which should be presented by the object. 
@@ -112,12 +117,13 @@ namespace RentaZo.DocConverters.MSWord
                 // HasCommentColumn must be set before rows are added; it is copied from the header
                 // when the document is created.
                 Content.Add(currentRowData.ToRow(HasCommentColumn));
+                OriginalTargets.Add(currentRowData.OriginalTarget);
             }
         }
         /// <summary>
         /// One entry per document header row found, in file order.
         /// </summary>
-        internal List<DocumentDataInTwoColumnRTF> DocumentData { get; private set; }
+        public List<DocumentDataInTwoColumnRTF> DocumentData { get; private set; }
         /// <summary>
         /// Row being collected; it is added to the current document when the next segment row
         /// starts, a trailing cell closes it, or the file ends.

@@ -12,6 +12,7 @@ using RentaZo.DocConverterFramework;
 using RentaZo.DocConverters.MSWord;
 using static RentaZo.DocConverters.MSWord.TwoColumnRTFHelper;
 using RentaZo.ApplicationFramework;
+using RentaZo.Controls;
 using System.IO;
 
 namespace RentaZo.Project.LogicAndData.BilingualImportExport {
@@ -145,9 +146,11 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
       DocumentDataInTwoColumnRTF doc = documentData[documentIndex];
       for (int i = 0; i < doc.Content.Count; i++) {
         Guid id = doc.Content[i].Meta.RowID;
-        Segment source = doc.Content[i].Source;
-        Segment target = doc.Content[i].Target;
-        Segment originalTarget = doc.Content[i].OriginalTarget;
+        // The helper's rows hold the current segments; the document's accessor holds the older ones: converted with their
+        // formatting and tags by 147's GridSegmentConverter. The original target is kept beside the rows (132's OriginalTargets).
+        Segment source = GridSegmentConverter.ToGridSegment(doc.Content[i].Source);
+        Segment target = GridSegmentConverter.ToGridSegment(doc.Content[i].Target);
+        Segment originalTarget = doc.OriginalTargets[i] == null ? null : GridSegmentConverter.ToGridSegment(doc.OriginalTargets[i]);
         // Normalizes all file segments before any comparison, so that equality checks are not
         // thrown off by formatting or Jamo differences.
         source.NormalizeCharFormats();
@@ -252,8 +255,8 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
                   // Comments are compared with null treated as "". They are updated only if the
                   // file had a comment column, and even when the target was unchanged or locked.
                   if (doc.HasCommentColumn)
-                    if ((documentToUpdate.DataAccessor.GetComment(j) ?? "") != doc.Content[i].Comment) {
-                      documentToUpdate.DataAccessor.SetComment(j, doc.Content[i].Comment);
+                    if ((documentToUpdate.DataAccessor.GetComment(j) ?? "") != rowComment(doc.Content[i])) {
+                      documentToUpdate.DataAccessor.SetComment(j, rowComment(doc.Content[i]));
                       updatedComment = true;
                     }
                   // Each row counts in at most one of the three updated buckets. A row where
@@ -316,7 +319,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
             part.pos = tag.pos;
             part.HasFollowingObject = true;
             seg.AddTag(part);
-          } else if (tag2.Name == "MQTwoColumnRtf#ITag") {
+          } else if (tag2.Name == "MQTwoColumnRtf#ITag" || tag2.Name == "mq:it") { // the built helper names its numbered placeholder mq:it
             if (tag2.Attributes[0].Name == "num") {
               //num="3"
               if (original != null) {
@@ -399,37 +402,48 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport {
     public override void FinishImportAfterNewDoc() {
       // reset all the segment ids which will be used
       DocumentDataInTwoColumnRTF document = documentData[documentIndex];
-      translationDocInfo.AllSegmentCount = document.Content.Count;
+      // (the older record's AllSegmentCount and SourceFilePath are not set: the current record counts its document's
+      // rows in its statistics, and its static info, made at Import, holds no file for a document read from a bilingual file)
       translationDocInfo.DocumentGuid = document.DocumentBirthId;
       translationDocInfo.IsAbstractDocument = true;
-      translationDocInfo.SourceFilePath = fileName;
       translationDocInfo.IsAbstractDocument = true;
       translationDocInfo.Document.TargetLangCode = ImportLang;
       translationDocInfo.Document._data._source = new SegmentCollection();
       translationDocInfo.Document._data._target = new SegmentCollection();
       translationDocInfo.Document._data._translationStatusCollection = new TranslationStatusCollection();
       bool tagIndexDup = false;
-      foreach (TwoColumnRTFRowContent segments in document.Content) {
-        Segment source = segments.Source;
+      foreach (RentaZo.CoreStructures.TranslationRowImpl segments in document.Content) { // the helper's rows, their segments converted as in UpdateDocument
+        Segment source = GridSegmentConverter.ToGridSegment(segments.Source);
         source.Id = Guid.NewGuid();
         // With no original segment, num tags keep their number as the tag name. The duplicate flag
         // is not used here.
         fixUpSegment(source, null, ref tagIndexDup);
         translationDocInfo.Document._data._source.Add(source);
 
-        Segment target = segments.Target;
+        Segment target = GridSegmentConverter.ToGridSegment(segments.Target);
         target.Id = Guid.NewGuid();
         fixUpSegment(target, null, ref tagIndexDup);
         translationDocInfo.Document._data._target.Add(target);
 
         TranslationSegmentStatus tranStatus = new TranslationSegmentStatus();
-        tranStatus.Note = segments.Comment;
+        tranStatus.Note = rowComment(segments);
         tranStatus.TranslationState = TranslationState.ManuallyConfirmed;
         translationDocInfo.Document._data._translationStatusCollection.Add(tranStatus);
       }
       currentReport.DocumentName = translationDocInfo.Name;
       currentReport.TargetLanguage = ImportLang;
       currentReport.FileName = fileName;
+    }
+
+    /// <summary>
+    /// The row's comment as the older one-string comment of the file's comment cell: the built helper keeps each comment of
+    /// the cell in the row decoration (the helper splits the cell at its comment separator), joined back by lines here ("" for none).
+    /// </summary>
+    private static string rowComment(RentaZo.CoreStructures.TranslationRowImpl row) {
+      List<string> texts = new List<string>();
+      foreach (RentaZo.CoreStructures.Comment comment in row.__Decoration.Comments)
+        texts.Add(comment.Text);
+      return String.Join(Environment.NewLine, texts);
     }
 
     /// <returns>List of key-value pairs: key is the document id, value is the document name.</returns>
