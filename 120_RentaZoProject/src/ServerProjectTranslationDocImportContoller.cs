@@ -117,7 +117,7 @@ namespace RentaZo.Project
 		public ServerProjectTranslationDocImportContoller( Form ownerForm, ImportModeEnumSP importMode, IImportResourceContainer importResourceContainer,
 			ServerProjectDetailedInfo projectDetailedInfo, string currentTargetLang, ProgressForm progressForm, string[] fileNames, string[] converterNames, object[] filterConfigs,
 			bool suppressGuiInteraction, bool setUniqueDocumentNames, bool usedForPublishProject)
-			: base( ownerForm, progressForm, getImportModeFromSPEnum( importMode ), projectDetailedInfo.ServerProjectInfo, projectDetailedInfo.ServerProjectInfo, projectDetailedInfo.ServerProjectInfo.SourceLangCode, projectDetailedInfo.ServerProjectInfo.TargetLangCodes, currentTargetLang, fileNames, converterNames, filterConfigs )
+			: base( ownerForm, progressForm, getImportModeFromSPEnum( importMode ), projectDetailedInfo.ServerProjectInfo, new ServerProjectNameProvider( projectDetailedInfo.ServerProjectInfo ), projectDetailedInfo.ServerProjectInfo.SourceLangCode, projectDetailedInfo.ServerProjectInfo.TargetLangCodes, currentTargetLang, fileNames, converterNames, filterConfigs )
 		{
 			// Suppressing GUI interaction also skips the language handling check for bilingual
 			// files.
@@ -150,6 +150,49 @@ namespace RentaZo.Project
 				docInfosBeforeImport.Add( new ServerProjectTranslationDocInfo(docInfo.Name, docInfo.TargetLangCode, docInfo.TranslatorId, docInfo.TranslatorName, docInfo.TranslatorDeadline,
 					docInfo.Reviewer1Id, docInfo.Reviewer1Name, docInfo.Reviewer1Deadline, docInfo.Reviewer2Id, docInfo.Reviewer2Name, docInfo.Reviewer2Deadline ) );
 		}
+
+		/// <summary>
+		/// A server project has no storage service: the converted rows are made the older in-memory document (the rows'
+		/// segments converted to the older ones with their formatting and tags by 147's GridSegmentConverter, each row's state,
+		/// lock and comments as its status), which the controller caches as it caches every document of the server project
+		/// (SaveDocument) until AddTranslationInfo exports it for the upload; its record, not yet in the project's list, keeps
+		/// the name and export path, and the file's path is kept for the server record.
+		/// </summary>
+		protected override TranslationDocInfo StoreImportedDocument( RentaZo.DocConverterFramework.Sdk.ImportTask importTask, Guid documentGuid, string documentName, string sourceFilePath, string exportPath )
+		{
+			if( importTask == null || importTask.Status != RentaZo.DocConverterFramework.Sdk.ImportTask.ImportStatus.Successful )
+				return null;
+			string targetLangCode = currentLanguagePair.Target.LangCode;
+			TranslationDocInfo docInfo = TranslationDocInfo.CreateNew( documentGuid, targetLangCode );
+			docInfo.Name = documentName;
+			docInfo.ExportPath = exportPath;
+			TranslationDocument doc = new TranslationDocument( targetLangCode );
+			doc._data._source = new SegmentCollection();
+			doc._data._target = new SegmentCollection();
+			doc._data._translationStatusCollection = new TranslationStatusCollection();
+			foreach( RentaZo.CoreStructures.TranslationRow row in importTask.Content.RowsAsReadOnly() )
+			{
+				Segment source = RentaZo.Controls.GridSegmentConverter.ToGridSegment( row.Source );
+				source.Id = row.RowID;
+				doc._data._source.Add( source );
+				doc._data._target.Add( RentaZo.Controls.GridSegmentConverter.ToGridSegment( row.Target ) );
+				TranslationSegmentStatus status = new TranslationSegmentStatus();
+				status.TranslationState = olderState( row.Decoration.TranslationState );
+				status.Locked = row.Decoration.Locked;
+				List<string> notes = new List<string>();
+				foreach( RentaZo.CoreStructures.Comment comment in row.Decoration.Comments )
+					notes.Add( comment.Text );
+				status.Note = string.Join( "\n", notes );
+				doc._data._translationStatusCollection.Add( status );
+			}
+			doc._data.DocumentGuid = documentGuid;
+			docInfo.Document = doc;
+			importedSourceFilePaths[ documentGuid ] = sourceFilePath;
+			SaveDocument( docInfo, doc );
+			return docInfo;
+		}
+
+		private readonly Dictionary<Guid, string> importedSourceFilePaths = new Dictionary<Guid, string>();
 
 		public void Execute()
 		{
@@ -366,7 +409,10 @@ namespace RentaZo.Project
 			else
 				bilingPath = Path.Combine(this.currentWorkingDirectory, docinfo.Name + ".mbd");
 
-			TranslationDocInfo newdocinfo = new ServerProjectTranslationDocInfo(docinfo.DocumentGuid, docinfo.Name, docinfo.TargetLangCode, docinfo.SourceFilePath, docinfo.ExportPath, bilingPath, docinfo.IsAbstractDocument, projectDetailedInfo.ServerProjectInfo.LiveDocsProject);
+			string sourceFilePath;
+			if( !importedSourceFilePaths.TryGetValue( docinfo.DocumentGuid, out sourceFilePath ) ) // a document this controller stored keeps its file path here (its record holds none)
+				sourceFilePath = docinfo.SourceFilePath;
+			ServerProjectTranslationDocInfo newdocinfo = new ServerProjectTranslationDocInfo(docinfo.DocumentGuid, docinfo.Name, docinfo.TargetLangCode, sourceFilePath, docinfo.ExportPath, bilingPath, docinfo.IsAbstractDocument, projectDetailedInfo.ServerProjectInfo.LiveDocsProject);
 			((ServerProjectTranslationDocInfo)newdocinfo).TotalSegmentCount = docinfo.AllSegmentCount;
 
 			return (ServerProjectTranslationDocInfo)newdocinfo;
@@ -399,7 +445,7 @@ namespace RentaZo.Project
 		/// </summary>
 		protected override TranslationDocument GetDocument( IDocumentInfo docinfo )
 		{
-			if( ((ServerProjectTranslationDocInfo)docinfo).InfoState == InfoState.New )
+			if( !( docinfo is ServerProjectTranslationDocInfo ) || ((ServerProjectTranslationDocInfo)docinfo).InfoState == InfoState.New ) // a record this controller stored (StoreImportedDocument) is cached too
 				return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
 			if( documents.ContainsKey( docinfo.DisplayName + "#" + docinfo.TargetLangCode ) )
 				return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
@@ -431,7 +477,7 @@ namespace RentaZo.Project
 			// receives it and its returned document replaces it, so the server state is what ends
 			// up cached.
 			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ] = ServerProjectDocOperations.GetDocumentFromServer( (ServerProjectTranslationDocInfo)docinfo, projectDetailedInfo.ServerURL, projectDetailedInfo.ServerProjectInfo.Guid, documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ] ).Document;
-			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ].TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.LiveDocument : TranslationDocumentType.ServerProjectDocument );
+			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ]._data.TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.OnlineLive : TranslationDocumentType.OnlineDesktop ); // the older in-memory document's type (its data's); LiveDocument/ServerProjectDocument are OnlineLive/OnlineDesktop
 
 			return documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ];
 		}
@@ -469,7 +515,7 @@ namespace RentaZo.Project
 		protected override void SaveDocument( IDocumentInfo docinfo, TranslationDocument docData )
 		{
 			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ] = docData;
-			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ].TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.LiveDocument : TranslationDocumentType.ServerProjectDocument );
+			documents[ docinfo.DisplayName + "#" + docinfo.TargetLangCode ]._data.TranslationDocumentType = ( projectDetailedInfo.ServerProjectInfo.LiveDocsProject ? TranslationDocumentType.OnlineLive : TranslationDocumentType.OnlineDesktop ); // the older in-memory document's type (its data's); LiveDocument/ServerProjectDocument are OnlineLive/OnlineDesktop
 		}
 
 		/// <summary>
@@ -477,7 +523,7 @@ namespace RentaZo.Project
 		/// </summary>
 		protected override void OpenDocument( IDocumentInfo docinfo )
 		{
-			if( ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Unchanged )
+			if( docinfo is ServerProjectTranslationDocInfo && ( (ServerProjectTranslationDocInfo)docinfo ).InfoState == InfoState.Unchanged )
 				return;
 
 			string filePath = ApplicationFramework.DocTypeManager.GetDocumentPath( typeof( TranslationDocument ), docinfo.DisplayName, currentWorkingDirectory ); // every translation document's type (ProjectTranslationDocumentInfo.GetDocType)
@@ -497,25 +543,25 @@ namespace RentaZo.Project
 			// The user's role is found by case-insensitive comparison of the session user name
 			// with the translator and reviewer names. A user named in none of them gets whatever
 			// GetUserAssignmentRole returns for three false values.
-			string currentUserName = ClientSessionManager.Instance.GetActiveServerInfo( projectDetailedInfo.ServerURL ).Username;
+			string currentUserName = ClientSessionManager.Instance.GetServerInfo( projectDetailedInfo.ServerURL ).Username;
 			string strToCompareWith = currentUserName;
-			DocumentAssignmentRole assignedUserRole;
+			ushort assignedUserRole; // the role's number (105's DocumentAssignmentRole holds the values)
 			bool isTranslatorCurrentUser = strToCompareWith.Equals( foundDocInfo.TranslatorName, StringComparison.InvariantCultureIgnoreCase );
 			bool isReviewer1CurrentUser = strToCompareWith.Equals( foundDocInfo.Reviewer1Name, StringComparison.InvariantCultureIgnoreCase );
 			bool isReviewer2CurrentUser = strToCompareWith.Equals( foundDocInfo.Reviewer2Name, StringComparison.InvariantCultureIgnoreCase );
-			assignedUserRole = DocumentAssignmentRole.GetUserAssignmentRole( isTranslatorCurrentUser, isReviewer1CurrentUser, isReviewer2CurrentUser );
+			assignedUserRole = ServerProjectRoleHelper.GetUserAssignmentRole( isTranslatorCurrentUser, isReviewer1CurrentUser, isReviewer2CurrentUser );
 
 			ClientDocumentChanges changes = new ClientDocumentChanges();
 			changes.DocumentGuid = foundDocInfo.DocumentGuid;
 			changes.TargetLang = foundDocInfo.TargetLangCode;
 			changes.ClientDocumentAssignmentRole = assignedUserRole;
+			// The current request carries the row ids (the older SourceGuids) and whole rows (the older source, target and
+			// status lists): each older row is made a current row (toChangedRow).
 			for (int i = 0; i < doc._data._source.Count; i++)
 			{
-				changes.SourceGuids.Add( doc.Accessor.GetSourceId( i ) );
+				changes.RowGuids.Add( doc.DataAccessor.GetSourceId( i ) );
 				changes.ChangesIndexes.Add( i );
-				changes.ChangesSourceSegments.Add( doc._data._source[ i ] );
-				changes.ChangesTargetSegments.Add( doc._data._target[ i ] );
-				changes.ChangesStatuses.Add( doc._data._translationStatusCollection[ i ] );
+				changes.ChangesRows.Add( toChangedRow( doc.DataAccessor.GetSourceId( i ), doc._data._source[ i ], doc._data._target[ i ], doc._data._translationStatusCollection[ i ], currentUserName ) );
 			}
 		
 			IServerDocumentManager serverDocumentManger = (IServerDocumentManager)RemotingClientHelper.Instance.GetObject( typeof( IServerDocumentManager ), projectDetailedInfo.ServerURL, "ServerDocumentManager" );
@@ -557,6 +603,50 @@ namespace RentaZo.Project
 					ClientJobManager.Instance.EndJob( jobGuid );
 				}
 			}
+		}
+
+		/// <summary>
+		/// An older row of the in-memory document as the current row the sync request carries: its segments converted with
+		/// their formatting and tags (147's GridSegmentConverter), the row id, and the status's state, lock and note (a comment of the user).
+		/// </summary>
+		private static RentaZo.CoreStructures.TranslationRowImpl toChangedRow( Guid rowId, Segment source, Segment target, TranslationSegmentStatus status, string userName )
+		{
+			RentaZo.CoreStructures.RowDecorationImpl decoration = new RentaZo.CoreStructures.RowDecorationImpl();
+			if( status != null )
+			{
+				decoration.TranslationState = currentState( status.TranslationState );
+				decoration.Locked = status.Locked;
+				if( !string.IsNullOrEmpty( status.Note ) )
+					decoration.AddComment( new RentaZo.CoreStructures.Comment( status.Note, userName, new Bridarix.Utils.TimeStamp( DateTime.Now.ToUniversalTime() ), 0, RentaZo.CoreStructures.CommentOrigin.User, RentaZo.CoreStructures.CommentAppliesTo.Target ) );
+			}
+			return new RentaZo.CoreStructures.TranslationRowImpl( RentaZo.Controls.GridSegmentConverter.ToCoreSegment( source ), RentaZo.Controls.GridSegmentConverter.ToCoreSegment( target ),
+				new RentaZo.CoreStructures.RowMeta( rowId, source == null ? null : source.Context, null, null, null, 0, 0 ), decoration );
+		}
+
+		/// <summary>The older state (105's TranslationState) as the current state number (071's TranslationStates).</summary>
+		private static ushort currentState( TranslationState state )
+		{
+			switch( state )
+			{
+				case TranslationState.PreTranslated: return RentaZo.CoreStructures.TranslationStates.PreTranslated;
+				case TranslationState.PartiallyEdited: return RentaZo.CoreStructures.TranslationStates.PartiallyEdited;
+				case TranslationState.ManuallyConfirmed: return RentaZo.CoreStructures.TranslationStates.ManuallyConfirmed;
+				case TranslationState.Reviewer1Confirmed: return RentaZo.CoreStructures.TranslationStates.Reviewer1Confirmed;
+				case TranslationState.AssembledFromFragments: return RentaZo.CoreStructures.TranslationStates.AssembledFromFragments;
+				case TranslationState.Proofread: return RentaZo.CoreStructures.TranslationStates.Proofread;
+				case TranslationState.MachineTranslated: return RentaZo.CoreStructures.TranslationStates.MachineTranslated;
+				case TranslationState.Rejected: return RentaZo.CoreStructures.TranslationStates.Rejected;
+				default: return RentaZo.CoreStructures.TranslationStates.NotStarted;
+			}
+		}
+
+		/// <summary>The current state number as the older state (the one currentState maps to it).</summary>
+		private static TranslationState olderState( ushort state )
+		{
+			foreach( TranslationState s in Enum.GetValues( typeof( TranslationState ) ) )
+				if( s != TranslationState.NotStarted && currentState( s ) == state )
+					return s;
+			return TranslationState.NotStarted;
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ namespace RentaZo.Networking.Common.ServerProject
 	/// their deadlines and handoff states. Only the members its callers use.
 	/// </summary>
 	[Serializable]
-	public class ServerProjectTranslationDocInfo
+	public class ServerProjectTranslationDocInfo : RentaZo.CoreStructures.IDocumentInfo
 	{
 		public ServerProjectTranslationDocInfo(Guid documentGuid, string name, string targetLangCode, DocumentStatus documentStatus,
 			int numOfRows, int confirmedCount, int proofreadCount,
@@ -42,6 +42,73 @@ namespace RentaZo.Networking.Common.ServerProject
 			Flags = flags;
 			BilingualPath = bilingualPath;
 		}
+
+		/// <summary>
+		/// (Written from 120's ServerProjectTranslationDocImportContoller, which keeps the documents' names, languages and
+		/// assignments before an import to give them back to the re-imported documents.) A record of the name, the target
+		/// language and the assignments only.
+		/// </summary>
+		public ServerProjectTranslationDocInfo(string name, string targetLangCode,
+			Guid? translatorId, string translatorName, DateTime? translatorDeadline,
+			Guid? reviewer1Id, string reviewer1Name, DateTime? reviewer1Deadline,
+			Guid? reviewer2Id, string reviewer2Name, DateTime? reviewer2Deadline)
+			: this(Guid.Empty, name, targetLangCode, default(DocumentStatus), 0, 0, 0,
+				translatorId, translatorName, translatorDeadline, null, reviewer1Id, reviewer1Name, reviewer1Deadline, null,
+				reviewer2Id, reviewer2Name, reviewer2Deadline, null, null, null, 0, null)
+		{
+		}
+
+		/// <summary>
+		/// (Written from 120's ServerProjectTranslationDocImportContoller.) The record of a document imported on the client
+		/// into a server project and not yet uploaded (InfoState New): its guid, name, target language, original, export and
+		/// bilingual (.mbd, the upload) paths, whether it has no skeleton files and whether the project is a live-docs one.
+		/// </summary>
+		public ServerProjectTranslationDocInfo(Guid documentGuid, string name, string targetLangCode, string originalPath, string exportPath,
+			string bilingualPath, bool isAbstractDocument, bool liveDocument)
+			: this(documentGuid, name, targetLangCode, default(DocumentStatus), 0, 0, 0, null, null, null, null, null, null, null, null,
+				null, null, null, null, originalPath, exportPath, 0, bilingualPath)
+		{
+			IsAbstractDocument = isAbstractDocument;
+			LiveDocument = liveDocument;
+			InfoState = InfoState.New;
+		}
+
+		/// <summary>
+		/// (Written from 120's server import controller, which gives an imported document to every target language.) The
+		/// record of the same document in another target language: a new document (new guid, InfoState New) of the same
+		/// name, row count and paths, with no assignments, nothing confirmed and no workflow step yet.
+		/// </summary>
+		public ServerProjectTranslationDocInfo CloneForLang(string targetLangCode)
+		{
+			ServerProjectTranslationDocInfo clone = new ServerProjectTranslationDocInfo(Guid.NewGuid(), Name, targetLangCode, OriginalPath, ExportPath,
+				BilingualPath, IsAbstractDocument, LiveDocument);
+			clone.NumOfRows = NumOfRows;
+			clone.Flags = Flags;
+			return clone;
+		}
+
+		/// <summary>(Written from 120's server import controller.) A document without skeleton files (read from a bilingual file).</summary>
+		public bool IsAbstractDocument { get; set; }
+		/// <summary>(Written from 120's server import controller.) The document is of a live-docs project.</summary>
+		public bool LiveDocument { get; set; }
+		/// <summary>(The older record's TotalSegmentCount.) The document's row count.</summary>
+		public int TotalSegmentCount { get { return NumOfRows; } set { NumOfRows = value; } }
+
+		// 071's IDocumentInfo (the older record was one; the import controllers read the server project's documents so):
+		// the whole document, its counts as the server lists them.
+		public string DisplayName { get { return Name; } }
+		public Guid IdentifyingGuid { get { return DocumentGuid; } }
+		public Guid LangIndependentGroupId { get { return Guid.Empty; } }
+		public RentaZo.CoreStructures.SegmentCounts ProgressInfo
+		{
+			get { return new RentaZo.CoreStructures.SegmentCounts(ConfirmedCount, 0, 0, ProofreadCount, 0, 0, NumOfRows, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0); }
+		}
+		public string SourceFilePath { get { return OriginalPath; } }
+		public int MajorVersion { get { return 0; } }
+		public int MinorVersion { get { return 0; } }
+		public int FirstRowIndex { get { return 0; } }
+		public int LastRowIndex { get { return NumOfRows - 1; } }
+		public bool IsThisDivision() { return false; }
 
 		public Guid DocumentGuid { get; set; }
 		public string Name { get; set; }

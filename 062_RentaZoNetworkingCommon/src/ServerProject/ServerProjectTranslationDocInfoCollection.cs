@@ -24,5 +24,19 @@ namespace RentaZo.Networking.Common.ServerProject
 			}
 			return docs;
 		}
+
+		/// <summary>
+		/// (Written from 120's ServerProjectTranslationDocImportContoller.) The document of the name in the target language;
+		/// null when there is none.
+		/// </summary>
+		public ServerProjectTranslationDocInfo FindByNameAndLang(string name, string targetLangCode)
+		{
+			foreach (ServerProjectTranslationDocInfo doc in this)
+			{
+				if (doc.Name == name && doc.TargetLangCode == targetLangCode)
+					return doc;
+			}
+			return null;
+		}
 	}
 }
