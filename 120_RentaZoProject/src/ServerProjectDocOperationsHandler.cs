@@ -77,7 +77,7 @@ namespace RentaZo.Project
 		{
 			// From this server version on, statistics are computed by a dedicated controller; the
 			// code below builds a temporary local project instead.
-			if (ClientSessionManager.Instance.IsServerVersionMinimum(SPModificationController.onlineDocumentStorageV2, serverAddress))
+			if (ClientSessionManager.Instance.IsServerVersionMinimum(RentaZo.Networking.Client.ServerProject.SPModificationController.onlineDocumentStorageV2, serverAddress))
 			{
 				// The controller runs on the opened online project; the target language is the documents' own
 				// when they share one (the whole project's scope compares it with each document's).
