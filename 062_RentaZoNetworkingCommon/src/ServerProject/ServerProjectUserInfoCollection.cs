@@ -15,10 +15,13 @@ namespace RentaZo.Networking.Common.ServerProject
 
         // Written from the server's data access (238's ServerProjectDAL.ApplyServerProjectUserChanges), which stores the
         // collection's changes: the members taken off since it was read (never the ones added meanwhile), the added and the changed ones.
-        private readonly List<ServerProjectUserInfo> deleteList = new List<ServerProjectUserInfo>();
+        // Optional in the serialised form (a collection serialised without it loads with none) and made at the first removal:
+        // a deserialised collection runs no field initialiser.
+        [System.Runtime.Serialization.OptionalField]
+        private List<ServerProjectUserInfo> deleteList;
 
         /// <summary>The members taken off the project since the list was read (a member added and taken off again is not listed).</summary>
-        public IEnumerable<ServerProjectUserInfo> DeleteList => deleteList;
+        public IEnumerable<ServerProjectUserInfo> DeleteList => deleteList ?? Enumerable.Empty<ServerProjectUserInfo>();
 
         /// <summary>The members added to the project (InfoState New).</summary>
         public IEnumerable<ServerProjectUserInfo> NewList => this.Where(u => u.InfoState == InfoState.New).ToList();
@@ -30,7 +33,7 @@ namespace RentaZo.Networking.Common.ServerProject
         {
             ServerProjectUserInfo user = this[index];
             if (user != null && user.InfoState != InfoState.New)
-                deleteList.Add(user);
+                (deleteList ?? (deleteList = new List<ServerProjectUserInfo>())).Add(user);
             base.RemoveItem(index);
         }
 
