@@ -174,6 +174,8 @@ namespace RentaZo
                     assemblyLoadEventSubscribed = false;
                     Splash.StopSplash();
                     mainWindow.isAppInitialized = true;
+                    // The grids skip their layout while the application starts (Grid.DuringInit, set by no other caller).
+                    Grid.DuringInit = false;
                     RentaZoApp.InitializeAfterMainFormShownAsync();
                     RentaZoApp.StartupOrArgs();
                     System.Threading.Tasks.Task.Run(() => auCheckBg());
