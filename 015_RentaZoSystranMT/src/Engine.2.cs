@@ -12,9 +12,11 @@ namespace RentaZo.SystranMT
 	{
 		private readonly string srcLangCode;
 		private readonly string trgLangCode;
+		private readonly Options options;
 
-		internal Engine(string srcLangCode, string trgLangCode)
+		internal Engine(string srcLangCode, string trgLangCode, Options options)
 		{
+			this.options = options;
 			this.srcLangCode = srcLangCode;
 			this.trgLangCode = trgLangCode;
 		}
@@ -37,7 +39,12 @@ namespace RentaZo.SystranMT
 		/// </summary>
 		public ISession CreateSession()
 		{
-			return new Session(srcLangCode, trgLangCode);
+			return new Session(srcLangCode, trgLangCode, options);
+		}
+
+		/// <summary>The current engine contract's properties: this engine takes none.</summary>
+		public void SetProperty(string name, string value)
+		{
 		}
 
 		#endregion

@@ -1,8 +1,10 @@
+extern alias MiCore;
 using System;
-using RentaZo.CoreStructures;
+using MiCore::RentaZo.Addins.Common.DataStructures;
 using RentaZo.MTInterfaces;
 using RentaZo.Common;
 using RentaZo.SystranMT.Systran;
+using Segment = MiCore::RentaZo.Addins.Common.DataStructures.Segment;
 
 namespace RentaZo.SystranMT
 {
@@ -13,16 +15,16 @@ namespace RentaZo.SystranMT
 	{
 		private SystranTranslationWebService ws;
 
-		internal Session(string srcLangCode, string trgLangCode)
+		internal Session(string srcLangCode, string trgLangCode, Options sessionOptions)
 		{
 			ws = new SystranTranslationWebService();
-			ws.Url = Options.Instance.Url;
+			ws.Url = sessionOptions.GeneralSettings.Url;
 			options[0] = new Option();
 			options[0].name="login.name";
-			options[0].value=Options.Instance.User;
+			options[0].value=sessionOptions.GeneralSettings.User;
 			options[1] = new Option();
 			options[1].name="login.password";
-			options[1].value=Options.Instance.Password;
+			options[1].value=sessionOptions.SecureSettings.Password;
 			options[2] = new Option();
 			options[2].name="lp";
 			// The language pair goes to the service as source and target codes joined by an
@@ -30,7 +32,7 @@ namespace RentaZo.SystranMT
 			options[2].value=srcLangCode+"_"+trgLangCode;
 			options[3] = new Option();
 			options[3].name="profile";
-			options[3].value=Options.Instance.Profiles[Options.Instance.ActiveProfile].Code.ToString();
+			options[3].value=sessionOptions.GeneralSettings.Profiles[sessionOptions.GeneralSettings.ActiveProfile].Code.ToString();
 			options[4] = new Option();
 			options[4].name="tr.altmeaning_marker";
 			options[4].value="";
