@@ -88,7 +88,9 @@ namespace RentaZo.Project
 			}
 			// The running project's TM settings are saved here because the temporary project
 			// replaces them globally; the finally block restores them even if statistics fail.
-			TMProjectInfoCollection tmPrjInfosBackup = TranslationMemoryManager.Instance.GetProjectInfos(true);
+			// (The application-wide project TM list is ProjectTMManager's now, the one statistics look up; its SetProjectInfos
+			// gives it the new list, so the one kept here stays as it is.)
+			TMProjectInfoCollection tmPrjInfosBackup = ProjectTMManager.Instance.GetProjectInfos();
 			try
 			{
 				ProjectDocument prjdoc = new ProjectDocument(); // the older one took the TM manager; a project holds its own TM list now
@@ -105,13 +107,14 @@ namespace RentaZo.Project
 				foreach (TranslationDocInfo item in docInfos)
 					prjdoc.TranslationInfos.Add(item);
 
-                IServerTranslationMemoryManager serverTMManager =
-                    (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager), 
-                        serverAddress, "ServerTranslationMemoryManager");
+				// (The server's infos of the project's TMs are read by TMFunctions.GetInfos now, which asks the server's
+				// TM manager; the older IServerTranslationMemoryManager.GetGlobalInfos told the missing ones by a flag: here
+				// the TMs the server no longer lists.)
 				bool tmMissing;
 				// Missing TMs only produce a warning, and statistics continue with the TMs that
 				// are still registered.
-				TMGlobalInfoCollection globalTMInfos = serverTMManager.GetGlobalInfos(spdi.ServerProjectTMs.GetGuids(), out tmMissing);
+				TMGlobalInfoCollection globalTMInfos = TMFunctions.GetInfos(serverAddress, spdi.ServerProjectTMs.GetGuids()) ?? new TMGlobalInfoCollection();
+				tmMissing = globalTMInfos.Count < spdi.ServerProjectTMs.GetGuids().Length;
 				if (tmMissing)
 					MessageBox.Show(RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.TMNoLongerRegisteredOnServer"));
 				foreach (TMGlobalInfo ginfo in globalTMInfos)
@@ -119,9 +122,14 @@ namespace RentaZo.Project
 					// Global TMs are pointed at the server address so that lookups go to the
 					// server.
 					ginfo.Url = serverAddress;
-					ginfo.TMType = TMType.TransMem;
-					TMProjectInfo newTMPI = TMProjectInfo.CreateNewBasedOnGlobalInfo(string.Empty, string.Empty, ginfo);
-					prjdoc.TMProjectInfos.Add(newTMPI);
+					ginfo.TMType = TMType.Remote; // the older TransMem: a memory on the server
+					// A project lists its TMs per target language now (statistics look them up by the document's): the TM
+					// is listed for each target language of the documents.
+					foreach (string targetLangCode in docInfos.Select(d => d.TargetLangCode).Distinct())
+					{
+						TMProjectInfo newTMPI = TMProjectInfo.CreateNewBasedOnGlobalInfo(string.Empty, string.Empty, ginfo, targetLangCode);
+						prjdoc.TMProjectInfos.Add(newTMPI);
+					}
 				}
 				
 				// The first TM is made primary; EnsureHasPrimary then handles a list that is still
@@ -131,7 +139,7 @@ namespace RentaZo.Project
 				TranslationMemoryManager.EnsureHasPrimary(prjdoc.TMProjectInfos);
 
 				// The false flag is used because global TMs have no field data to load.
-				TranslationMemoryManager.Instance.SetProjectInfos(prjdoc.TMProjectInfos, false); //no TM field data for global tms
+				ProjectTMManager.Instance.SetProjectInfos(prjdoc.TMProjectInfos); //no TM field data for global tms
 
 				StatisticsController.ExecuteStatisticsOnClient(ownerForm, prjdoc); // the older one took the TM manager
 				prjdoc = null;
@@ -139,7 +147,7 @@ namespace RentaZo.Project
 			finally
 			{
 				// Restore running projects
-				TranslationMemoryManager.Instance.SetProjectInfos(tmPrjInfosBackup, false);
+				ProjectTMManager.Instance.SetProjectInfos(tmPrjInfosBackup);
 			}		
 		}
 
@@ -209,7 +217,11 @@ namespace RentaZo.Project
 
         public static void ServerProjectImportDocumentHandler(Form ownerForm, SPTranslationDocImportController.ImportModeEnumSP importMode, ServerProjectDetailedInfo projectDetailedInfo)
         {
-            ServerProjectTranslationDocImportContoller.Execute(ownerForm, importMode, projectDetailedInfo);
+            // The server import controller takes the server project (the opened online project) as the place it imports into,
+            // and a target language: none, as the event carries none (every target language of the project); its import
+            // modes are 160's, value for value.
+            ServerProjectTranslationDocImportContoller.Execute(ownerForm, (ServerProjectTranslationDocImportContoller.ImportModeEnumSP)importMode,
+                ManageOnlineProjectManager.Instance.GetOnlineProjectWithGuid(projectDetailedInfo.ServerProjectInfo.Guid), projectDetailedInfo, null);
         }
 	}
 }

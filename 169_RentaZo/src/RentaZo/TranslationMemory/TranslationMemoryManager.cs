@@ -15,7 +15,7 @@ namespace RentaZo.TranslationMemory
 	/// TMExportByDefault.txt in the user's application folder); as 120's BackupProjectController calls it, memories
 	/// opened outside any project (it checks that a local memory can be opened before it is backed up).
 	/// </summary>
-	public class TranslationMemoryManager
+	public partial class TranslationMemoryManager
 	{
 		private static readonly TranslationMemoryManager instance = new TranslationMemoryManager();
 
