@@ -34,6 +34,16 @@ using SerializationHelper = Bridarix.Utils.SerializationHelper;
 // updated in place (Update), one replaced because its target language changed is downloaded again (FullDownload),
 // DeleteDocumentFromProject is Remove and UpdateDocumentMetadata MetaOnly. The change list is sent with two-byte
 // lengths (B2), as the server's result is read; the remote file downloader takes no project type now.
+// An online-document project is a local copy whose connect info says its documents are the server's
+// (ServerProjectConnectInfo.ServerDocumentProject; the older ProjectInfoCore.OnlineDocumentProject). The processing
+// failures are ProjectProcessingException's (the older ServerProjectImportController.ProcessingException; its
+// ThrowWithResID is Throw with the string of the id). The compact result is read from servers of the server document
+// manager's second interface, the class's own serverDocManagerInterfaceV2 (3.2.10), which it names nowhere else (the older
+// RentaZoVersions.CompactSerializationInterfaceChangeVersion is in no part; the change list is sent compact to any server). A document's online data is set by
+// its SetServerDocumentProperties (the older SetOnlineDocumentData: its name on the server is the document's name; the
+// data keeps the origin server and server project, the type an online document's, OnlineDesktop, and the role it holds);
+// its percent updated by UpdateStatusPercent (the older scope's UpdateDocPercent); its rows written through the older
+// data's accessor (DataAccessor; Accessor is the current rows').
 
 namespace RentaZo.Project
 {
@@ -210,7 +220,7 @@ namespace RentaZo.Project
 			// Only local copies of online server projects can be connected. Any other project is
 			// rejected before a controller is created.
 			if (!projectDoc.IsLocalCopyProject || 
-				!projectDoc.ProjectInfo.CoreInfo.OnlineDocumentProject)
+				!projectDoc.ProjectInfo.ServerProjectConnectInfo.ServerDocumentProject)
 			{
 				throw new InvalidOperationException("The project is not a server project or not an online server project.");
 			}
@@ -248,7 +258,7 @@ namespace RentaZo.Project
 			// Without a server entry and a non-empty user SID, the role query and all later calls
 			// cannot be made, so the connect is stopped here.
 			if (si == null || si.UserSid == Guid.Empty)
-                ServerProjectImportController.ProcessingException.Throw("Cannot connect to server.");
+                ProjectProcessingException.Throw("Cannot connect to server.");
 
 			// We query the role the user has on this server so that we can save this data
 			// in the local project's metadata. This way online docs can be displayed with their
@@ -451,7 +461,7 @@ namespace RentaZo.Project
 			    {
 				    // Any download failure is replaced by the generic failed-to-download error,
 				    // and the original exception is not kept.
-				    ServerProjectImportController.ProcessingException.ThrowWithResID("ServerProjectImport.FaildToDownload");
+				    ProjectProcessingException.Throw(RentaZoResourceManager.Instance.GetString("ServerProjectImport.FaildToDownload"));
 			    }
 			    if (this.cancelled)
 				    return;
@@ -578,7 +588,7 @@ namespace RentaZo.Project
 
 					                    SetDocumentMeta(tdi, projectDocument, changeInfo, false, false);
 
-                                        scope.UpdateDocPercent();
+                                        scope.Document.UpdateStatusPercent();
 
                                         try
                                         {
@@ -685,7 +695,7 @@ namespace RentaZo.Project
 
             // Servers from the compact-serialization version onward send ByteBuffer data. Older
             // servers send the result in SerializationHelper format.
-            if (ClientSessionManager.Instance.IsServerVersionMinimum(RentaZoVersions.CompactSerializationInterfaceChangeVersion, serverUrl))
+            if (ClientSessionManager.Instance.IsServerVersionMinimum(serverDocManagerInterfaceV2, serverUrl))
             {
                 RentaZo.Translation2SQL.DocumentChangeInfo []changeInfos=
                     ByteBuffer.CreateAndCompactLoadArray<RentaZo.Translation2SQL.DocumentChangeInfo>(retVal.GetBuffer(), (int)retVal.Length, false, ByteBuffer.StoreLenInBytes.B2, true);
@@ -726,7 +736,7 @@ namespace RentaZo.Project
 			// Same precondition as ExecuteConnect: only local copies of online server projects can
 			// be updated.
 			if (!projectDocument.IsLocalCopyProject || 
-				!projectDocument.ProjectInfo.CoreInfo.OnlineDocumentProject)
+				!projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerDocumentProject)
 			{
 				throw new InvalidOperationException("The project is not a server project or not an online server project.");
 			}
@@ -885,7 +895,7 @@ namespace RentaZo.Project
 				}
 				catch
 				{
-					ServerProjectImportController.ProcessingException.ThrowWithResID("ServerProjectImport.FaildToDownload");
+					ProjectProcessingException.Throw(RentaZoResourceManager.Instance.GetString("ServerProjectImport.FaildToDownload"));
 				}
 				if (this.cancelled)
 					return;
@@ -973,8 +983,8 @@ namespace RentaZo.Project
                             {
                                 int idx = this.documentChangeLog.Idx[i];
                                 scope.Document._data._source[idx] = this.documentChangeLog.Source[i];
-                                scope.Document.Accessor.SetTarget(idx, this.documentChangeLog.Target[i]);
-                                scope.Document.Accessor.SetStatus(idx, this.documentChangeLog.Status[i]);
+                                scope.Document.DataAccessor.SetTarget(idx, this.documentChangeLog.Target[i]);
+                                scope.Document.DataAccessor.SetStatus(idx, this.documentChangeLog.Status[i]);
                                 scope.Document._data._translationStatusCollection[idx].DocumentStatusInfo = scope.Document.DocumentStatusInfo;
                             }
 
@@ -1120,7 +1130,7 @@ namespace RentaZo.Project
 				+ Path.DirectorySeparatorChar;
 			string fullPath = Path.GetFullPath(Path.Combine(baseDir, docName + ".mbd"));
 			if (!fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
-				ServerProjectImportController.ProcessingException.Throw("Invalid document name: " + docName);
+				ProjectProcessingException.Throw("Invalid document name: " + docName);
 		}
 
 		private void removeDocumentFromBg(TranslationDocInfo translationDocInfo)
@@ -1177,7 +1187,7 @@ namespace RentaZo.Project
 				throw new ArgumentNullException("ProgressForm");
 			}
 			if (projectDocument.ProjectInfo.ServerProjectConnectInfo == null ||
-				!projectDocument.ProjectInfo.CoreInfo.OnlineDocumentProject)
+				!projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerDocumentProject)
 			{
 				throw new InvalidOperationException("This project is not an online server project.");
 			}
@@ -1321,10 +1331,11 @@ namespace RentaZo.Project
                 tdi.IsOnlineDocument = true;
                 scope.Document._data.LastModifiedInServerDB = lastModifiedInServerDB;
                 scope.Document._data.LastImportedTime = lastImportedTime;
-                scope.Document.SetOnlineDocumentData(
+                scope.Document.SetServerDocumentProperties(
+                    RentaZo.Common.Doc.TranslationDocumentType.OnlineDesktop, 
                     documentOriginServer, 
-                    documentNameOnServer, 
-                    docProjectIdOnServer
+                    docProjectIdOnServer,
+                    scope.Document._data.DocumentAssignmentRole
                     );
                 scope.Document.NoSplitJoin = true;
                 if (save)

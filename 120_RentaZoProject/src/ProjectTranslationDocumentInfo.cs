@@ -9,7 +9,7 @@ namespace RentaZo.Project
 	/// A translation document (or view) of a local project: the document's own info together with
 	/// its workflow info (assignment, deadlines, handoff states, divisions).
 	/// </summary>
-	public class ProjectTranslationDocumentInfo : IDocumentInfo, IHasDocumentAnalyzedSize, RentaZo.Common.Interfaces.IExportableDocumentInfo
+	public partial class ProjectTranslationDocumentInfo : IDocumentInfo, IHasDocumentAnalyzedSize, RentaZo.Common.Interfaces.IExportableDocumentInfo
 	{
 		public const ushort ROLE_TRANSLATOR = DocumentAssignmentRoles.Translator;
 		public const ushort ROLE_REVIEWER1 = DocumentAssignmentRoles.Reviewer1;

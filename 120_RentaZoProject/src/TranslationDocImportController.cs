@@ -20,7 +20,7 @@ namespace RentaZo.Project
     /// <summary>
     /// This small helper class handles all kinds of translation document import in the project.
     /// </summary>
-    public class TranslationDocImportController : TranslationDocImportControllerBase
+    public partial class TranslationDocImportController : TranslationDocImportControllerBase
     {
         bool useTranslationEnvironment;
         protected ProjectDocument projectDocument;
