@@ -152,10 +152,10 @@ namespace RentaZo.Project
 		}
 
 
-#if SERVERPROJECTDOCOPERATIONSHANDLER_REPEATS
-        // The older copy of the built ServerProjectDocOperations.ExportDocuments (the same switch of the export modes,
-        // the same bilingual options dialog and export call), which takes the server project document the export
-        // controller needs now.
+        // The handler of 160's export event (its arguments): the export controller takes the server project too now (the
+        // opened online project), and the bilingual options dialog the project's source language, whether the documents
+        // are of more than one target language, and the documents' records, of which the user may leave some out: those
+        // are not exported.
         public static void ServerProjectExportDocumentsHandler(Form ownerForm, ServerProjectTranslationDocInfoCollection documents, ServerProjectDetailedInfo spdi, ExportModeEnumSP exportMode, ExportPathModeSP exportPathMode)
         {
             BiLingualExportOption bilingualExportOption = null;
@@ -179,9 +179,11 @@ namespace RentaZo.Project
                             break;
                         }
                     }
-                    // The first argument tells the form whether more than one document is being
+                    // The second argument tells the form whether more than one document is being
                     // exported.
-                    BiLingualExportOptionForm frm = new BiLingualExportOptionForm(documents.Count > 1, false, hasNonWordTables);
+                    BiLingualExportOptionForm frm = new BiLingualExportOptionForm(spdi.ServerProjectInfo.LanguagePair.Source.LangCode, documents.Count > 1, false, hasNonWordTables,
+                        documents.Cast<ServerProjectTranslationDocInfo>().Select(d => d.TargetLangCode).Distinct().Count() > 1,
+                        documents.Cast<ServerProjectTranslationDocInfo>().Select(d => (IExportableDocumentInfo)ServerProjectDocumentRecord.Create(d.DocumentGuid, d, d.NumOfRows)).ToList());
                     { 
                         // Cancelling the options dialog ends the export before anything is
                         // written.
@@ -189,6 +191,10 @@ namespace RentaZo.Project
                             return;
                         exportModeCPP = frm.Options.ExportMode;
                         bilingualExportOption = frm.Options;
+                        HashSet<Guid> selectedDocGuids = new HashSet<Guid>(frm.ExportableDocumentInfos.Select(d => d.DocumentInfo.DocumentGuid));
+                        for (int i = documents.Count - 1; i >= 0; i--)
+                            if (!selectedDocGuids.Contains(documents[i].DocumentGuid))
+                                documents.RemoveAt(i);
                     }
                     break;
                 default:
@@ -209,10 +215,10 @@ namespace RentaZo.Project
             }
 
             // The user is always asked for the file name, whatever path mode is chosen.
-            ServerProjectTranslationDocExportController.Export(ownerForm, documents, spdi.ServerProjectInfo, spdi.ServerURL, exportModeCPP,
+            ServerProjectTranslationDocExportController.Export(ownerForm, documents, spdi.ServerProjectInfo,
+                ManageOnlineProjectManager.Instance.GetOnlineProjectWithGuid(spdi.ServerProjectInfo.Guid), spdi.ServerURL, exportModeCPP,
                 exportPathModeCPP, TranslationDocExportController.AskFileNameBegavior.Always, bilingualExportOption);
         }
-#endif
 
 
         public static void ServerProjectImportDocumentHandler(Form ownerForm, SPTranslationDocImportController.ImportModeEnumSP importMode, ServerProjectDetailedInfo projectDetailedInfo)
