@@ -7,7 +7,12 @@ namespace RentaZo.DocConverterFramework
 
     using RentaZo.Common;
     using RentaZo.Common.Application;
-    using RentaZo.ApplicationFramework;
+    using RentaZo.DocConverterFramework.Sdk;
+    using IDocumentConverter = IConvertControllerDocumentConverter;
+    using SegmentBuilder = ConvertControllerSegmentBuilder;
+    using SegmentCreatedEventHandler = ConvertControllerSegmentCreatedEventHandler;
+    using SegmentPartCreatedEventHandler = ConvertControllerSegmentPartCreatedEventHandler;
+    using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
     using RentaZo.TranslationEnvironment;
     using System.Threading;
     using System.Windows.Forms;
@@ -88,7 +93,7 @@ namespace RentaZo.DocConverterFramework
 
         private ProgressForm progressForm;
 
-        private DocumentConverterFactory dcf;
+        private ConvertControllerConverterFactory dcf;
         /// <summary>
         /// Write-only property; the stored form is not read anywhere in this class.
         /// </summary>
@@ -121,7 +126,7 @@ namespace RentaZo.DocConverterFramework
             // throws.
             if (converter == null)
             {
-                this.dcf = new DocumentConverterFactory();
+                this.dcf = new ConvertControllerConverterFactory();
                 if (filterNameUsedForImport != null && filterXmlConfigString == null)
                 {
                     this.documentConverter = this.dcf.GetConverterByFilterName(filterNameUsedForImport);
@@ -166,7 +171,7 @@ namespace RentaZo.DocConverterFramework
 
                 // In server-side import/export mode, converters that cannot run on the server are
                 // discarded, which makes the file unsupported.
-                if ((AppBase.Instance.ServerSideImportExport == true) && (!this.documentConverter.SupportsServerSideOperations))
+                if ((GlobalApplicationData.ServerSideImportExport == true) && (!this.documentConverter.SupportsServerSideOperations))
                 {
                     this.documentConverter = null;
                 }
@@ -253,7 +258,7 @@ namespace RentaZo.DocConverterFramework
         /// </summary>
         public static string GetFileFilters(bool includeAllFiles)
         {
-            DocumentConverterFactory dcF = new DocumentConverterFactory();
+            ConvertControllerConverterFactory dcF = new ConvertControllerConverterFactory();
             int defaultFilterIndex;
             Dictionary<int, string> fileFilterExtensions;
             string fileFilters = dcF.GetFileFilters(includeAllFiles, false, out defaultFilterIndex, out fileFilterExtensions);
@@ -266,7 +271,7 @@ namespace RentaZo.DocConverterFramework
         /// </summary>
         public static IDocumentConverter[] GetAllFilter()
         {
-            DocumentConverterFactory dcF = new DocumentConverterFactory();
+            ConvertControllerConverterFactory dcF = new ConvertControllerConverterFactory();
             return dcF.GetAllConverters();
         }
 

@@ -15,5 +15,11 @@ namespace RentaZo.Common.Application
 		{
 			get { return AppConfigData.BatchSize; }
 		}
+
+		/// <summary>
+		/// Whether import and export run on the server side: the application (108's AppBase) records its
+		/// ServerSideImportExport here, for the parts below it (082's older ConvertController).
+		/// </summary>
+		public static bool ServerSideImportExport { get; set; }
 	}
 }

@@ -83,6 +83,7 @@ namespace RentaZo.ApplicationFramework
             // Assigned before CreateDocTypeManager runs, so an override can already read
             // ServerSideImportExport.
             this.serverSideImportExport = serverSideImportExport;
+            GlobalApplicationData.ServerSideImportExport = serverSideImportExport;
 
             // create the doctype manager
             docTypeManager = CreateDocTypeManager();
