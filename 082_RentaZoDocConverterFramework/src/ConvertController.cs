@@ -9,9 +9,9 @@ namespace RentaZo.DocConverterFramework
     using RentaZo.Common.Application;
     using RentaZo.DocConverterFramework.Sdk;
     using IDocumentConverter = IConvertControllerDocumentConverter;
-    using SegmentBuilder = ConvertControllerSegmentBuilder;
-    using SegmentCreatedEventHandler = ConvertControllerSegmentCreatedEventHandler;
-    using SegmentPartCreatedEventHandler = ConvertControllerSegmentPartCreatedEventHandler;
+    using SegmentBuilder = RentaZo.DocConverterFramework.Legacy.SegmentBuilder;
+    using SegmentCreatedEventHandler = RentaZo.DocConverterFramework.Legacy.SegmentCreatedEventHandler;
+    using SegmentPartCreatedEventHandler = RentaZo.DocConverterFramework.Legacy.SegmentPartCreatedEventHandler;
     using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
     using RentaZo.TranslationEnvironment;
     using System.Threading;

@@ -5,7 +5,7 @@ using System.Collections;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Common;
 
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
   public delegate void SegmentPartCreatedEventHandler(int partNo, int numOfChars, int numOfCharsAfterThisIndex, ref string commentStr, ref string contextStr);
   public delegate void SegmentCreatedEventHandler(Segment s);
@@ -270,7 +270,7 @@ namespace RentaZo.DocConverterFramework
           for (int i = 0; i < objectPositions.Count; i++)
           {
             if (objectPositions[i].objPos == x && objectPositions[i].Tag is ITag &&
-                (objectPositions[i].Tag as ITag).Type == ITagType.open)
+                (objectPositions[i].Tag as ITag).Type == ITagType.Open)
               return true;
           }
           return false;
@@ -369,10 +369,10 @@ namespace RentaZo.DocConverterFramework
               int lastKept = j;
               // Keeps closing ITags and SegmentParts at the tail in this segment, stopping at the
               // first open ITag.
-              for (; selectedObjectPositions[lastKept].Tag is ITag && (selectedObjectPositions[lastKept].Tag as ITag).Type != ITagType.open && lastKept < selectedObjectPositions.Count - 1; lastKept++)
+              for (; selectedObjectPositions[lastKept].Tag is ITag && (selectedObjectPositions[lastKept].Tag as ITag).Type != ITagType.Open && lastKept < selectedObjectPositions.Count - 1; lastKept++)
                 ;
 
-              if (selectedObjectPositions[lastKept].Tag is ITag && (selectedObjectPositions[lastKept].Tag as ITag).Type == ITagType.open)
+              if (selectedObjectPositions[lastKept].Tag is ITag && (selectedObjectPositions[lastKept].Tag as ITag).Type == ITagType.Open)
                 lastKept--;
 
               for (int l = selectedObjectPositions.Count - 1; l > lastKept; l--)
@@ -566,7 +566,7 @@ namespace RentaZo.DocConverterFramework
             {
               if (wasBold)
               {
-                CharFormat cf = new CharFormat(CharFormatType.bold);
+                CharFormat cf = new CharFormat(CharFormatType.Bold);
                 cf.Start = boldStart;
                 cf.Length = i3 - startingWS - boldStart;
                 cfList.Add(cf);
@@ -583,7 +583,7 @@ namespace RentaZo.DocConverterFramework
             {
               if (wasItalic)
               {
-                CharFormat cf = new CharFormat(CharFormatType.italic);
+                CharFormat cf = new CharFormat(CharFormatType.Italics);
                 cf.Start = italicStart;
                 cf.Length = i3 - startingWS - italicStart;
                 cfList.Add(cf);
@@ -599,7 +599,7 @@ namespace RentaZo.DocConverterFramework
             {
               if (wasUnderline)
               {
-                CharFormat cf = new CharFormat(CharFormatType.underline);
+                CharFormat cf = new CharFormat(CharFormatType.Underline);
                 cf.Start = underlineStart;
                 cf.Length = i3 - startingWS - underlineStart;
                 cfList.Add(cf);
@@ -609,21 +609,21 @@ namespace RentaZo.DocConverterFramework
           }
           if (wasBold)
           {
-            CharFormat cf = new CharFormat(CharFormatType.bold);
+            CharFormat cf = new CharFormat(CharFormatType.Bold);
             cf.Start = boldStart;
             cf.Length = segmentLength - boldStart;
             cfList.Add(cf);
           }
           if (wasItalic)
           {
-            CharFormat cf = new CharFormat(CharFormatType.italic);
+            CharFormat cf = new CharFormat(CharFormatType.Italics);
             cf.Start = italicStart;
             cf.Length = segmentLength - italicStart;
             cfList.Add(cf);
           }
           if (wasUnderline)
           {
-            CharFormat cf = new CharFormat(CharFormatType.underline);
+            CharFormat cf = new CharFormat(CharFormatType.Underline);
             cf.Start = underlineStart;
             cf.Length = segmentLength - underlineStart;
             cfList.Add(cf);
@@ -660,11 +660,11 @@ namespace RentaZo.DocConverterFramework
               rtlList.Add(new RightToLeftRun(rtlStart, segmentLength - rtlStart));
             }
             retVal.RightToLeftRuns = rtlList.ToArray();
-            retVal.RTLIndication = Segment.RTLIndicationOptions.wordsRTL;
+            retVal.RTLIndication = Segment.RTLIndicationOptions.None; // the older wordsRTL (some words right-to-left): the runs set above mark them
           }
           else
           {
-            retVal.RTLIndication = Segment.RTLIndicationOptions.none;
+            retVal.RTLIndication = Segment.RTLIndicationOptions.None;
           }
 
           retVal.Comment = commentData;

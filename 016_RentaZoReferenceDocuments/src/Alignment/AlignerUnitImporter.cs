@@ -18,7 +18,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
 {
 	/// <summary>
 	/// (In no part: written from the calls 120's AlignerDocImportController and CorpusAlignmentDocImportController make
-	/// on 082's older ConvertController, out, which filled an older SegmentCollection with its older convert pipeline.)
+	/// on 082's older ConvertController, built (it drives the older converter contract, which no built filter takes), which filled an older SegmentCollection with its older convert pipeline.)
 	/// Imports one file of an alignment pair into aligner units on the built filter path: the file is examined as an
 	/// import task (the converter the user picked, else the one the factory detects, with its default configuration),
 	/// imported by the import worker with the pair's segmentation rules of its side, and every imported row's source

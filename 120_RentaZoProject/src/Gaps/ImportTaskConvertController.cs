@@ -14,7 +14,7 @@ namespace RentaZo.Project
 {
 	/// <summary>
 	/// (In no part: written from the calls TranslationDocImportControllerBase's filter import of one file makes on
-	/// 082's older ConvertController, out, which converted into the older in-memory document's segment collections.)
+	/// 082's older ConvertController, built (it drives the older converter contract, which no built filter takes), which converted into the older in-memory document's segment collections.)
 	/// Converts one file on the built filter path, as LocalImportController and 016's AlignerUnitImporter do: the file
 	/// is examined as an import task (the converter given, else the one of the filter name, else the one the factory
 	/// detects, with its configuration), then imported by the import worker with the target language's segmentation.
