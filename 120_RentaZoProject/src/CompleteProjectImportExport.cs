@@ -21,6 +21,9 @@ using RentaZo.Security;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Checksum;
 using RentaZo.Activator.Common;
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record (177's older TranslationDocInfo is out, see 022's csproj)
+using GlobalInfo = RentaZo.Common.ResFx.GlobalInfo;
+using LocalTMXExporter = RentaZo.TranslationMemory.GUI.Export.LocalTMXExporter; // the current exporter of a local TM into a writer (as the handoff package's export uses it)
 
 namespace RentaZo.Project {
     public class CompleteProjectImportExport : AsyncProcessingBase
@@ -238,13 +241,11 @@ namespace RentaZo.Project {
                         {
                             bool docWasOpen = (docInfo.Document != null);
                             TranslationDocument doc = projectDocument.OpenTranslationDocument(docInfo);
-                            doc.Source.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.AbsoluteIndex);
-                            doc.Target.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.AbsoluteIndex);
+                            doc.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.Global); // source and target (older name AbsoluteIndex)
 
                             data = doc.SerializeDataToMemory().GetBuffer();
 
-                            doc.Source.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.Explicit);
-                            doc.Target.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.Explicit);
+                            doc.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.Relative); // source and target (older name Explicit)
 
                             ZipEntry trZE = new ZipEntry("Translation Documents/trfile" + id.ToString());
                             filenames += "Translation Documents/trfile" + id.ToString() + "\nTranslation Documents/" + docInfo.Name + ".mtd\n";
@@ -330,7 +331,7 @@ namespace RentaZo.Project {
                                     tmMainDirMade = true;
                                 }
 
-                                TMXExporter exporter;
+                                LocalTMXExporter exporter;
 
                                 ms = new MemoryStream();
                                 sw = new StreamWriter(ms);
@@ -338,8 +339,8 @@ namespace RentaZo.Project {
 
                                 if (tmInfo.GlobalInfo.TMType == TMType.Local)
                                 {
-                                    exporter = new LocalTMXExporter(RentaZoApp.Instance.MainWindow, tmInfo.GlobalInfo, RentaZoApp.Instance.TranslationMemoryManager, sw, null);
-                                    exporter.ExportThread();
+                                    exporter = new LocalTMXExporter(tmInfo.GlobalInfo, sw, null);
+                                    exporter.DoJob(); // on this (background) thread, as the older ExportThread
                                 }
 
                                 sw.Flush();
@@ -360,7 +361,7 @@ namespace RentaZo.Project {
                                 zipfile.Write(data, 0, data.Length);
 
                                 TMGlobalInfo tmInfoCopy = tmInfo.GlobalInfo.Clone(); //MakeCopy of global info.
-                                if (tmInfoCopy.TMType == TMType.NuevoLocal)
+                                if (tmInfoCopy.TMType == TMType.Offline) // the local copy of a server TM (older name NuevoLocal)
                                 {
                                     tmInfoCopy.TMType = TMType.Remote;
                                 }
@@ -414,7 +415,11 @@ namespace RentaZo.Project {
                                 sw = new StreamWriter(ms, Encoding.UTF8);
 
                                 if (tbInfo.GlobalInfo.TBType == TBType.Local)
-                                    Termbase.CSVExporter.Export(tbInfo.GlobalInfo, sw);
+                                {   // the whole termbase as CSV with a header, by the current cell-based exporter (as the handoff package exports it; the older static CSVExporter.Export is in no part)
+                                    RentaZo.Controls.Job.ClientJobExecuter.ExecuteNoProgressForm(RentaZo.Termbase.CellBased.Export.CellBasedExporterFactory<RentaZo.Termbase.GUI.Export.CellBasedExporter>.CreateJob(new RentaZo.Termbase.CellBased.Export.CellBasedExporterFactoryParams { ExportFormat = TermbaseExportFormat.CSV, WriterToUse = sw, TBGlobalInfo = tbInfo.GlobalInfo,
+                                        Configuration = new CSVExportConfiguration { WriteHeader = true, Encoding = Encoding.UTF8, EntryOptions = CSVExportEntryOptions.GetSimpleDefaultOptions(tbInfo.GlobalInfo.IsQTerm, false) } }), null);
+                                    sw.Flush();
+                                }
 
                                 data = ms.GetBuffer();
 
@@ -432,7 +437,7 @@ namespace RentaZo.Project {
                                 zipfile.Write(data, 0, data.Length);
 
                                 TBGlobalInfo tbInfoCopy = tbInfo.GlobalInfo.Clone();
-                                if (tbInfoCopy.TBType == TBType.NuevoLocal)
+                                if (tbInfoCopy.TBType == TBType.Offline) // the local copy of a server termbase (older name NuevoLocal)
                                 {
                                     tbInfoCopy.TBType = TBType.Remote;
                                 }
@@ -532,6 +537,7 @@ namespace RentaZo.Project {
         {
             ZipFile file = null;
             StreamReader sr = null;
+            RentaZo.Translation.Storage.SqlCeStorageService projectDB = null; // the project's document database (the older Translation2SQLCeSerialiser's connection)
             ArrayList importedLocalTms = new ArrayList();
             ArrayList importedLocalTbs = new ArrayList();
             String transOfTmFilePathInZip = null, transOfTbFilePathInZip = null;
@@ -681,16 +687,16 @@ namespace RentaZo.Project {
                 if (File.Exists(projectDirectory + projectName + ".mpr"))
                 {
                     ProjectInfo info = (ProjectInfo)SerializationHelper.DeserializeXML(typeof(ProjectInfo), projectDirectory + projectName + ".mpr");
-                    info.Name = projectName;
+                    info.CoreInfo.Name = projectName;
 
                     string projDir = projectPath + "\\" + projectName + "\\";
 
                     String projectDir  =  Path.Combine(projectPath, projectName);
                     
                     /*Get the specific folder for translation documents, save their doctype as the original */
-                    String translationDocumentsPath = Path.Combine(projectDir, RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[(typeof(TranslationDocument))].WorkingDirectory);
+                    String translationDocumentsPath = Path.Combine(projectDir, RentaZo.ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[(typeof(TranslationDocument))].WorkingDirectory);
 
-                    Translation2SQL.Translation2SQLCeSerialiser.CreateProjectDB(translationDocumentsPath);
+                    projectDB = RentaZo.Translation.Storage.SqlCeStorageService.CreateDatabase(translationDocumentsPath, info.CoreInfo.ID, null); // the current project database (the older Translation2SQLCeSerialiser.CreateProjectDB)
                     foreach (TranslationDocInfo docInfo in info.TranslationInfos)
                     {
                         String pathToDoc = System.IO.Path.Combine(System.IO.Path.Combine(projDir, "Translation Documents\\"), docInfo.Name + ".mtd");
@@ -718,8 +724,7 @@ namespace RentaZo.Project {
 
                         memStream.Dispose();
 
-                        docInfo.Document.Source.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.Explicit);
-                        docInfo.Document.Target.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.Explicit);
+                        docInfo.Document.ConvertTextHolderAddressing(Common.SegmentCollection.TextHolderAddressingType.Relative); // source and target (older name Explicit)
 
                         docInfo.Document.OnSaveDocument(pathToDoc);
                         docInfo.Document.OnCloseDocument();
@@ -743,9 +748,9 @@ namespace RentaZo.Project {
                             tmName = tmName.Substring(0, tmName.Length - 4);        //tmName as it appears in Local TMs window without .tmx
                             int passNumb = 1;
 
-                            while (RentaZo.TranslationMemory.TranslationMemoryManager.getGlobalList().Count > 0)
+                            while (TMFunctions.Registry.AllInfoCount > 0)
                             {
-                                TMGlobalInfoCollection tms = RentaZo.TranslationMemory.TranslationMemoryManager.getGlobalList();
+                                IEnumerable<TMGlobalInfo> tms = TMFunctions.Registry.GetAllInfos();
                                 bool jump = false;
                                 foreach (TMGlobalInfo tmInfo in tms)
                                 {
@@ -795,7 +800,7 @@ namespace RentaZo.Project {
                             }
                             else //old binary deserialisation
                             {
-                                LanguagePair oldFormatLanguagePair = new LanguagePair();
+                                LanguagePair oldFormatLanguagePair = null;
                                 oldFormatLanguagePair = (LanguagePair)SerializationHelper.DeserializeBinary(typeof(LanguagePair), tmPath.Substring(0, tmPath.Length - 4) + ".lang");
                                 try
                                 {
@@ -818,14 +823,15 @@ namespace RentaZo.Project {
                                    newFileFormat ? tmInfoDeserialized.DefaultSubject : "",
                                    newFileFormat ? tmInfoDeserialized.Description : "",
                                    newFileFormat ? tmInfoDeserialized.AuthorInfo : "",
-                                   newFileFormat ? tmInfoDeserialized.StoreFormatting : false,
                                    newFileFormat ? tmInfoDeserialized.ClientID : "",
                                    newFileFormat ? tmInfoDeserialized.ProjectID : "",
                                    newFileFormat ? tmInfoDeserialized.MultipleTranslationSetting.AllowForMultipleTranslation : false,
-                                   newFileFormat ? tmInfoDeserialized.MultipleTranslationSetting.UseExisting : false,
-                                   newFileFormat ? tmInfoDeserialized.MultipleTranslationSetting.PreferredAuthor : "",
+                                   newFileFormat ? tmInfoDeserialized.UseContext : true,
+                                   newFileFormat ? tmInfoDeserialized.IceSpice : false,
+                                   newFileFormat ? tmInfoDeserialized.AllowReverseLookup : true,
                                    false,
-                                   newFileFormat ? tmInfoDeserialized.UseContext : true
+                                   newFileFormat ? tmInfoDeserialized.StoreDocumentName : true,
+                                   newFileFormat ? tmInfoDeserialized.StoreFullPath : false, DateTime.Now, DateTime.Now
                                    );
 
                             tmInfo2.OriginalGuid = newFileFormat ? tmInfoDeserialized.OriginalGuid : Guid.Empty;
@@ -835,29 +841,29 @@ namespace RentaZo.Project {
 
                             if (tmInfo2.TMType == TMType.Local)
                             {
-                                TranslationMemoryManager.Instance.CreateLocal(tmProjectInfo.GlobalInfo);
+                                TMFunctions.CreateLocal(tmProjectInfo.GlobalInfo);
                                 importedLocalTms.Add(tmProjectInfo.GlobalInfo.Guid);
-                                RentaZo.TranslationMemory.TMImporter.Import(RentaZoApp.Instance.MainWindow, tmProjectInfo.GlobalInfo, RentaZoApp.Instance.TranslationMemoryManager, TMImporter.TMImportType.TMX, tmPath, tmPath + ".temp", tmPath + ".log", false, true);                                
+                                RentaZo.Controls.Job.ClientJobExecuter.ExecuteNoProgressForm(new RentaZo.TranslationMemory.GUI.Import.LocalTMImporter(tmProjectInfo.GlobalInfo, tmPath, new RentaZo.TranslationMemory.Import.TMTmxParser(tmProjectInfo.GlobalInfo, TMFunctions.GetMetaScheme(tmProjectInfo.GlobalInfo), tmPath, true)), RentaZoApp.Instance.MainWindow); // the current TMX import (the older static TMImporter.Import is in no part)                                
                                 if (newFileFormat)
                                 {
                                     if (((GlobalInfo)tmInfoDeserialized).ReadOnly)
                                     { 
                                         tmProjectInfo.GlobalInfo.ReadOnly = true;
-                                        TranslationMemoryManager.UpdateLocal(tmProjectInfo.GlobalInfo);
+                                        TMFunctions.UpdateLocal(tmProjectInfo.GlobalInfo);
                                     }
                                 }                           
                             }
                             else if (tmInfo2.TMType == TMType.Remote)
                             {
                                 tmInfo2.Guid = (newFileFormat ? tmInfoDeserialized.OriginalGuid : Guid.NewGuid());
-                                TranslationMemoryManager.RegisterRemote(tmInfo2);
+                                TMFunctions.Registry.RegisterResource(tmInfo2);
                             }
 
                             info.TMProjectInfos.Add(tmProjectInfo);
 
                             if (transOfTmFilePathInZip == tmPath.Substring(tmPath.LastIndexOf("\\") + 1))
                             {
-                                info.TMProjectInfos[tmProjectInfo.GlobalInfo.Guid, tmType].IsPrimary = true;
+                                info.TMProjectInfos[tmProjectInfo.GlobalInfo.Guid, tmInfo2.Type, null].IsPrimary = true;
                             }
 
                             try
@@ -883,9 +889,9 @@ namespace RentaZo.Project {
                             tbName = tbName.Substring(0, tbName.Length - 4);        //tbName as it appears in Local TBs window, without .csv
                             int passNumb = 1;
 
-                            while (TermbaseManager.getGlobalList().Count > 0)
+                            while (TBFunctions.Registry.AllInfoCount > 0)
                             {
-                                TBGlobalInfoCollection tbs = TermbaseManager.getGlobalList();
+                                IEnumerable<TBGlobalInfo> tbs = TBFunctions.Registry.GetAllInfos();
                                 bool jump = false;
                                 foreach (TBGlobalInfo tbInfo in tbs)
                                 {
@@ -917,7 +923,7 @@ namespace RentaZo.Project {
                             }
 
                             TBGlobalInfo tbInfo_20 = new TBGlobalInfo(
-                                tbInfo_11.TBType,
+                                tbInfo_11.Type,
                                 tbName,
                                 tbDir,
                                 tbInfo_11.Url,
@@ -942,7 +948,7 @@ namespace RentaZo.Project {
 
                             if (tbInfo_20.TBType == TBType.Local)
                             {
-                                TermbaseManager.CreateLocal(tbProjectInfo.GlobalInfo);
+                                tbProjectInfo.GlobalInfo = TBFunctions.CreateLocal(tbProjectInfo.GlobalInfo); // the registered info, with the Guid the engine gave it
                                 TermbaseManager.Instance.AddAsNotProject(tbProjectInfo.GlobalInfo);
 
                                 importedLocalTbs.Add(tbProjectInfo.GlobalInfo.Guid);
@@ -951,8 +957,9 @@ namespace RentaZo.Project {
                                 TBDirectAccessHelper.InitTBImportHandler(tbProjectInfo.GlobalInfo, out tbImportHandler, false);
                                 try
                                 {
-                                    CSVImporter csvImp = new CSVImporter(tbInfo_20.Languages);
-                                    csvImp.Import(tbImportHandler, tbPath, Encoding.UTF8);
+                                    RentaZo.Termbase.GUI.Import.CSVImporter csvImp = new RentaZo.Termbase.GUI.Import.CSVImporter(tbPath, tbProjectInfo.GlobalInfo); // the current CSV parser and import job, as the handoff termbase import runs them
+                                    using (FileStream csvStream = File.OpenRead(tbPath)) csvImp.AutoInitConfig(csvStream, Encoding.UTF8, tbInfo_20.Languages, null, true); // settings from the file's header, in UTF-8
+                                    RentaZo.Controls.Job.ClientJobExecuter.ExecuteNoProgressForm(new TBImporter(null, tbProjectInfo.GlobalInfo, tbPath, tbImportHandler, csvImp), null);
                                 }
                                 finally
                                 {
@@ -961,7 +968,7 @@ namespace RentaZo.Project {
                                 if (tbInfo_11.ReadOnly)
                                 {
                                     tbProjectInfo.GlobalInfo.ReadOnly = true;
-                                    TermbaseManager.UpdateLocalEx(tbProjectInfo.GlobalInfo);
+                                    TBFunctions.UpdateLocal(tbProjectInfo.GlobalInfo);
                                 }
 
                                 TermbaseManager.Instance.RemoveAsNotProject(tbProjectInfo.GlobalInfo);
@@ -970,14 +977,14 @@ namespace RentaZo.Project {
                             else if (tbInfo_20.TBType == TBType.Remote)
                             {
                                 tbInfo_20.Guid = (tbInfo_11.OriginalGuid);
-                                TermbaseManager.RegisterRemote(tbInfo_20);
+                                TBFunctions.Registry.RegisterResource(tbInfo_20);
                             }
 
                             info.TBProjectInfos.Add(tbProjectInfo);
 
                             if (transOfTbFilePathInZip == tbPath.Substring(tbPath.LastIndexOf("\\") + 1))
                             {
-                                info.TBProjectInfos[tbProjectInfo.GlobalInfo.Guid, tbInfo_20.TBType].IsPrimary = true;
+                                info.TBProjectInfos.FindTBProjectInfos(tbProjectInfo.GlobalInfo.Guid, tbInfo_20.Type)[0].IsPrimary = true;
                             }
 
                             try
@@ -1034,7 +1041,7 @@ namespace RentaZo.Project {
                 if (sr != null)
                     sr.Close();
 
-                Translation2SQL.Translation2SQLCeSerialiser.CloseProjectDB();
+                if (projectDB != null) projectDB.Dispose(); // closes it (the older CloseProjectDB)
             }
 
             if (!importSucceeded)
@@ -1053,12 +1060,12 @@ namespace RentaZo.Project {
 
                     foreach (object guid in importedLocalTms)
                     {
-                        TranslationMemoryManager.Instance.UnregisterLocal((Guid)guid, false);
+                        TMFunctions.UnregisterAndDeleteLocal((Guid)guid, false);
                     }
 
                     foreach (object guid in importedLocalTbs)
                     {
-                        TermbaseManager.UnregisterLocal((Guid)guid, false);
+                        TBFunctions.UnregisterAndDeleteLocal((Guid)guid, false);
                     }
                 }
                 catch (Exception)
