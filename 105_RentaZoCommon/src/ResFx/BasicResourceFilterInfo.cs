@@ -10,6 +10,26 @@ namespace RentaZo.Common.ResFx
 	[Serializable]
 	public class BasicResourceFilterInfo : ResourceFilterInfo
 	{
+		public BasicResourceFilterInfo()
+		{
+		}
+
+		/// <summary>
+		/// A filter for the resources of the given type (the desktop API's RemoteResourceManager lists the
+		/// resources of T this way); the type goes to the server by its full name.
+		/// </summary>
+		public BasicResourceFilterInfo(Type resourceType)
+		{
+			if (resourceType == null) throw new ArgumentNullException(nameof(resourceType));
+			ResourceTypeName = resourceType.FullName;
+		}
+
+		/// <summary>
+		/// Full name of the resource type listed (set by the constructor taking the type); null when the
+		/// filter is for a type the caller names separately.
+		/// </summary>
+		public string ResourceTypeName { get; set; }
+
 		public string Name { get; set; }
 		public string LangCode { get; set; }
 		public string SourceLangCode { get; set; }

@@ -4,9 +4,7 @@ using System.Timers;
 
 using RentaZo.DesktopApi.DataModel;
 
-using AutoMapper;
 using SrvMod = RentaZo.Networking.Common.DesktopPluginApi.ProjectServer;
-using T2SrvMod = RentaZo.Networking.Common.TM2Api;
 
 namespace RentaZo.Client.Api
 {

@@ -3,7 +3,8 @@ using System.Net.Http;
 using RentaZo.DesktopApi.Client;
 using RentaZo.DesktopApi.DataModel;
 using RentaZo.Networking.Common.AsiaOnlineMT;
-using RentaZo.Common.LightResources.Language;
+using PersistentWorkUnitMeta = RentaZo.Common.AsyncWorkUnit.PersistentWorkUnitMeta;
+using ManualProcessSummaryModel = RentaZo.TranslationEnvironment.ProjectTemplate.ManualProcessSummaryModel;
 
 
 namespace RentaZo.Client.Api

@@ -7,12 +7,6 @@ using RentaZo.DesktopApi.Client;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Security;
 using RentaZo.Common.Services;
-using RemoteLRMapper = RentaZo.Common.LightResources.RemoteManagers.RemoteLightResourceManagerGeneric<
-			RentaZo.Common.ResFx.IRemoteResourceManager,
-			RentaZo.Common.Services.IRemoteResource,
-			RentaZo.Common.ResFx.BasicResourceFilterInfo,
-			RentaZo.Common.LightResources.RemoteManagers.RemoteResourceImplGeneric<RentaZo.Common.Services.IRemoteResource>
->;
 
 using ResFxNetworkModel = RentaZo.Networking.Common.ResFx;
 
