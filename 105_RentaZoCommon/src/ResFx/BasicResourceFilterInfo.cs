@@ -26,8 +26,10 @@ namespace RentaZo.Common.ResFx
 
 		/// <summary>
 		/// Full name of the resource type listed (set by the constructor taking the type); null when the
-		/// filter is for a type the caller names separately.
+		/// filter is for a type the caller names separately. Optional in the serialized form, so filters
+		/// written without it still read.
 		/// </summary>
+		[field: System.Runtime.Serialization.OptionalField]
 		public string ResourceTypeName { get; set; }
 
 		public string Name { get; set; }
