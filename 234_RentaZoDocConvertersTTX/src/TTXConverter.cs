@@ -249,7 +249,7 @@ namespace RentaZo.DocConverters.TTX
                         // splitIndexes comes back empty when no sentence boundary lies inside the
                         // block. That text is carried over in ImportRemTextList and joined with
                         // the following text.
-                        string[] segmentianStrings = controller.segmentBuilder.SegmentTextForTTX(textBlockCollections[i].FullText, out splitIndexes, source);
+                        string[] segmentianStrings = controller.segmentBuilder.SegmentTextForTTX(textBlockCollections[i].FullText, ref splitIndexes, source);
                         
                         if (splitIndexes.Length == 0)
                         {
@@ -271,7 +271,7 @@ namespace RentaZo.DocConverters.TTX
                             {
                                 int prefixingWSCount = 0;
                                 int suffixingWSCount = 0;
-                                controller.segmentBuilder.WSCountForTTX(textCollections[curTextCollection].FullTextWithWS, out prefixingWSCount, out suffixingWSCount);
+                                controller.segmentBuilder.WSCountForTTX(textCollections[curTextCollection].FullTextWithWS, ref prefixingWSCount, ref suffixingWSCount);
                                 TU tu = tuManager.GetTUFromTextCollection(prefixingWSCount, suffixingWSCount, ref textCollections[curTextCollection]);
 
                                 // Whitespace-only sentences are written back as plain Text nodes
@@ -511,7 +511,7 @@ namespace RentaZo.DocConverters.TTX
             {
                 int prefixingWSCount = 0;
                 int suffixingWSCount = 0;
-                controller.segmentBuilder.WSCountForTTX(textBlockCollections[i].FullTextWithWS, out prefixingWSCount, out suffixingWSCount);
+                controller.segmentBuilder.WSCountForTTX(textBlockCollections[i].FullTextWithWS, ref prefixingWSCount, ref suffixingWSCount);
                 TU tu = tuManager.GetTUFromTextCollection(prefixingWSCount, suffixingWSCount, ref textBlockCollections[i]);
 
                 if ((textBlockCollections[i].FullText == String.Empty) || controller.segmentBuilder.IsOnlyWS(textBlockCollections[i].FullText))
