@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
-using Common = RentaZo.Termbase.Common;
 using RentaZo.Common;
 using RentaZo.Controls;
 
 namespace RentaZo.TBDirectEdit
     {
+    using Common = RentaZo.Termbase.Common;
     public class HistoryManager
         {
         /// <summary>

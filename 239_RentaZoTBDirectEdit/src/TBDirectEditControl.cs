@@ -15,6 +15,14 @@ using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;
 using RentaZo.ApplicationFramework;
 using RentaZo.Security;
+using HelpHelper = RentaZo.Controls.HelpHelper;
+using Language = RentaZo.Languages.Language;
+using WindowManager = RentaZo.ApplicationFramework.MainWindowManager;
+// The older entry model's names (032's TBEntryEx.cs, BridgeServiceObjects.cs, TBTermEx.cs) for the current classes,
+// which the direct-edit handler, its item descriptors and 209's EditTBEntryControl hand over.
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using TBItemEx = RentaZo.Termbase.Common.TBItem;
+using TBTermEx = RentaZo.Termbase.Common.TBTerm;
 
 namespace RentaZo.TBDirectEdit
 {
@@ -96,7 +104,7 @@ namespace RentaZo.TBDirectEdit
         private System.Windows.Forms.DataGridViewTextBoxColumn modifiedByDataGridViewTextBoxColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn modifiedAtDataGridViewTextBoxColumn;
         private System.Windows.Forms.Label lblHistory;
-        private RentaZo.Common.Data.DataGridViewEx dataGridViewEx1;				
+        private RentaZo.Controls.Grids.DataGridViewEx dataGridViewEx1;				
 		public StringCollection SupportedLanguages  { 
 			set 
 			{
@@ -158,7 +166,7 @@ namespace RentaZo.TBDirectEdit
             this.editTBEntryControl.DownloadImagesCheckedChanged += new EditTBEntryControl.DownloadImagesCheckedChangedHandler(editTBEntryControl_DownloadImagesCheckedChanged);
 		}
 
-        private void editTBEntryControl_DownloadImagesCheckedChanged(bool state)
+        private void editTBEntryControl_DownloadImagesCheckedChanged(bool state, bool isImport)
         {
             if (this.Document != null && this.Document.TBDirectEditHandler != null)
             {
@@ -221,7 +229,7 @@ namespace RentaZo.TBDirectEdit
             this.UpdateGridStyle();
             if (this.Document.TBDirectEditHandler is LocalTBDirectEditHandler)
             {
-                this.editTBEntryControl.DisplayImagesCheckBoxAccessiblity = EditTBEntryControl.ControlAccessibility.ControlIsEnabled;
+                this.editTBEntryControl.DisplayImagesCheckBoxAccessiblity = EditTBEntryControl.ControlAccessibility.Enabled;
                 this.editTBEntryControl.DisplayImages = true;            
             }
 
@@ -249,7 +257,7 @@ namespace RentaZo.TBDirectEdit
             this.btnHelp = new System.Windows.Forms.Button();
             this.lblLangugae1 = new System.Windows.Forms.Label();
             this.lblLanguage2 = new System.Windows.Forms.Label();
-            this.dataGridViewEx1 = new RentaZo.Common.Data.DataGridViewEx();
+            this.dataGridViewEx1 = new RentaZo.Controls.Grids.DataGridViewEx();
             this.mDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.iDDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.lang1DataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -333,7 +341,7 @@ namespace RentaZo.TBDirectEdit
             this.languageControl2.Name = "languageControl2";
             this.languageControl2.Size = new System.Drawing.Size(160, 22);
             this.languageControl2.TabIndex = 8;
-            this.languageControl2.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
+            this.languageControl2.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
             // 
             // languageControl1
             // 
@@ -341,7 +349,7 @@ namespace RentaZo.TBDirectEdit
             this.languageControl1.Name = "languageControl1";
             this.languageControl1.Size = new System.Drawing.Size(160, 22);
             this.languageControl1.TabIndex = 7;
-            this.languageControl1.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
+            this.languageControl1.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControl_SelectedLanguageChanged);
             // 
             // dataViewEntries
             // 
@@ -356,8 +364,8 @@ namespace RentaZo.TBDirectEdit
             this.editTBEntryControl.Name = "editTBEntryControl";
             this.editTBEntryControl.Size = new System.Drawing.Size(989, 198);
             this.editTBEntryControl.TabIndex = 10;
-            this.editTBEntryControl.ViewLayout = RentaZo.Termbase.GUI.EditTBEntryControl.ViewLayoutType.TwoColumns;
-            this.editTBEntryControl.ViewSize = RentaZo.Termbase.GUI.EditTBEntryControl.ViewSizeType.WithNotes;
+            this.editTBEntryControl.ViewLayout = RentaZo.Termbase.GUI.EditTBEntryControl.ViewLayoutType.Horizontal;
+            this.editTBEntryControl.ViewSize = RentaZo.Termbase.GUI.EditTBEntryControl.ViewSizeType.Large;
             this.editTBEntryControl.TBEntriesChanged += new RentaZo.Termbase.GUI.EditTBEntryControl.TBEntriesChangedEventHandler(this.editTBEntryControl_TBEntriesChanged);
             this.editTBEntryControl.TBEntryChanged += new RentaZo.Termbase.GUI.EditTBEntryControl.TBEntryChangedEventHandler(this.editTBEntryControl_TBEntryChanged);
             // 
@@ -541,7 +549,7 @@ namespace RentaZo.TBDirectEdit
 
 		}
 
-        private void editTBEntryControl_TBEntriesChanged(object sender, KeyValuePair<string, object> property)
+        private void editTBEntryControl_TBEntriesChanged(object sender, KeyValuePair<string, object> property, object param = null)
         {
             Cursor prevCursor = this.Cursor;
             this.Cursor = Cursors.WaitCursor;
@@ -635,7 +643,7 @@ namespace RentaZo.TBDirectEdit
                     entry.LastModified = DateTime.Now;
                     entry.Modifier = this.Document.TBDirectEditHandler.UserName;
                     if (!this.Document.Reviewable || !this.Document.TBDirectEditHandler.GetItemNeedsModeration(position))
-                        this.Document.TBDirectEditHandler.UpdateItem(position, entry);
+                        this.Document.TBDirectEditHandler.UpdateItem(position, entry, true);
                     else
                         this.Document.TBDirectEditHandler.ApproveItem(position, entry);
                 }
@@ -1604,7 +1612,7 @@ namespace RentaZo.TBDirectEdit
                         this.Document.TBDirectEditHandler.ReturnImages = false;
                         newImagePath = entry.Image.Data.OriginalPath;                        
                     }
-                    this.Document.TBDirectEditHandler.UpdateItem(pos, entry);
+                    this.Document.TBDirectEditHandler.UpdateItem(pos, entry, true);
                     this.curEntry = this.Document.TBDirectEditHandler.GetItemEntry(pos);
                     if (newImagePath != null)
                     {
@@ -1626,10 +1634,10 @@ namespace RentaZo.TBDirectEdit
 
 		}
 
-		private void languageControl_SelectedLanguageChanged(object sender, RentaZo.Common.Language newLanguage)
+		private void languageControl_SelectedLanguageChanged(object sender, RentaZo.Languages.Language newLanguage)
 		{			
 			if (this.stopLangChanging) return;
-			string id = newLanguage != null ? newLanguage.ShortName : null;
+			string id = newLanguage != null ? newLanguage.LangCode : null;
 			string lngName = newLanguage != null ? newLanguage.LongName : RentaZoResourceManager.Instance.GetString("TBDirectEdit.Language");
 
 			int numColumns = this.dataTableEntries.Columns.Count;
@@ -1941,7 +1949,7 @@ namespace RentaZo.TBDirectEdit
 		private bool properties()
 		{
             // Properties are not offered for CentralizedOnly termbases.
-            if (this.Document.TBInfo.Type == RentaZo.Common.ResFx.ResourceType.CentralizedOnly)
+            if (this.Document.TBInfo.Type == RentaZo.Common.ResFx.ResourceType.Offline)
                 return true;
 
 			if (!this.editing) return true;
@@ -1960,11 +1968,11 @@ namespace RentaZo.TBDirectEdit
             try
             {
 				TBCreateForm dlg = new TBCreateForm();
-                TBGlobalInfo info = handler.Info.Clone();
+                TBGlobalInfo info = this.Document.TBInfo.Clone();
                 
-				DialogResult ph = dlg.ShowDialog(true, true, info, this.supportedLanguages, null);
+				DialogResult ph = dlg.ShowDialog(true, true, info, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<string>(this.supportedLanguages)), null);
 				if (ph == DialogResult.OK)
-                    handler.Info = info;
+                    handler.UpdateTb(info);
 			}
 			catch { }
 
@@ -2007,10 +2015,10 @@ namespace RentaZo.TBDirectEdit
             if(this.selectedPositionManager.SelectedRowCount > 1)
             {
                 SelectionExportHandler handler = new SelectionExportHandler(this.Document.TBDirectEditHandler, this.selectedPositionManager.GetSelectedPositions());
-			    TBExporter.ExportTB(this.ParentForm, this.Document.TBDirectEditHandler.Info, handler);
+			    TBExporter.ExportTB(this.ParentForm, this.Document.TBInfo, handler);
             }
             else
-			    TBExporter.ExportTB(this.ParentForm, this.Document.TBDirectEditHandler.Info, this.Document.TBDirectEditHandler);
+			    TBExporter.ExportTB(this.ParentForm, this.Document.TBInfo, this.Document.TBDirectEditHandler);
 
 			this.Document.TBDirectEditHandler.AsyncResources = true;
 			this.Document.TBDirectEditHandler.ReturnImages = this.editTBEntryControl.DisplayImages;
@@ -2032,7 +2040,7 @@ namespace RentaZo.TBDirectEdit
 
             try
             {
-                TBImporter.Import(this.ParentForm, handler.Info, handler);
+                TBImporter.Import(this.ParentForm, this.Document.TBInfo, handler);
             } 
             finally
             {
@@ -2114,14 +2122,14 @@ namespace RentaZo.TBDirectEdit
 			// leaves them unbound.
 			try
 			{
-                if (this.Document.TBInfo.Type == RentaZo.Common.ResFx.ResourceType.CentralizedOnly)
+                if (this.Document.TBInfo.Type == RentaZo.Common.ResFx.ResourceType.Offline)
                 {
 				    LocalTB.AssertOfflineRight(this.Document.TBInfo.Directory, (int)TermbasePCR.Permissions.SaveAndLoadFiles);
                 }
 				if (this.Document.TBDirectEditHandler is RemoteTBDirectEditHandler)
 				{
 					RemoteTBDirectEditHandler handler = this.Document.TBDirectEditHandler as RemoteTBDirectEditHandler;
-					RentaZo.Security.SecurityHelper.AssertGlobalRight(handler.RemoteURL, this.Document.TBInfo.Guid, TermbasePCR.Permissions.SaveAndLoadFiles);
+					RentaZo.Security.SecurityHelper.AssertGlobalRight(this.Document.TBInfo.Url, this.Document.TBInfo.Guid, TermbasePCR.Permissions.SaveAndLoadFiles);
 				}
 				base.addCommandBindingWithHandler("TBExport", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.export));
 				base.addCommandBindingWithHandler("TBImport", new RentaZo.ApplicationFramework.CommandBinding.CommandHandler(this.import));
@@ -2135,8 +2143,8 @@ namespace RentaZo.TBDirectEdit
             // only one.
             if (this.Document.TBInfo.Languages.Count > 0)
             {
-                this.languageControl1.SelectedLanguage = new RentaZo.Common.Language(this.Document.TBInfo.Languages[0]);
-                this.languageControl2.SelectedLanguage = new RentaZo.Common.Language(this.Document.TBInfo.Languages[this.Document.TBInfo.Languages.Count > 1 ? 1 : 0]);
+                this.languageControl1.SelectedLanguage = new RentaZo.Languages.Language(this.Document.TBInfo.Languages[0]);
+                this.languageControl2.SelectedLanguage = new RentaZo.Languages.Language(this.Document.TBInfo.Languages[this.Document.TBInfo.Languages.Count > 1 ? 1 : 0]);
             }
 			
 			this.update(false);
@@ -2151,8 +2159,8 @@ namespace RentaZo.TBDirectEdit
             editTBEntryControl.ImageLoaded(args.Item.Entry);
         }
 
-		protected override void OnClose()
-		{}
+		protected override bool OnClose(bool closeApp)
+		{ return true; }
 
         private bool canClose;
         public bool CanClose()
@@ -2217,7 +2225,7 @@ namespace RentaZo.TBDirectEdit
 		}
 
 		
-		protected override void UpdateCommandUI()
+		protected override void handleUpdateCommandUI()
 		{
 			this.commandBindingTable["ExportActiveDocument"].IsEnabled = false;
 			this.commandBindingTable["ExportActiveDocAsText"].IsEnabled = false;
@@ -2276,9 +2284,9 @@ namespace RentaZo.TBDirectEdit
                 // boundaries recorded. A term that fails to parse is kept as typed if it already
                 // exists, if complaints are off, or if the user accepts the message.
                 if (this.Document.TBDirectEditHandler.SupportsCustomPrefix && 
-                    !CustomPrefixMatchingHelper.TryParseWildcards(terms[i], item.Language, ref strippedTerm, ref boundaryIndex))
+                    !CustomPrefixMatchingHelper.TryParseWildcards(terms[i], item.Language, out strippedTerm, out boundaryIndex))
                 {
-                    if (item.ContainsTerm(terms[i]) || !complain || CustomPrefixMatchingHelper.ShowMsgParseFailed())
+                    if (item.ContainsTerm(terms[i]) || !complain || CustomPrefixMatchingHelperGui.ShowMsgParseFailed())
                         strippedTerms[i] = terms[i];
                     else
                     {
@@ -2684,9 +2692,9 @@ namespace RentaZo.TBDirectEdit
                 startIndex = this.selectedPositionManager.GetSelectedPosition(selectedPositionManager.SelectedRowCount - 1);
 
             TBFindForm tbFindForm = new TBFindForm(mode);
-            tbFindForm.findNext += new TBFindForm.FindNextDelegate(FindNext);
-            tbFindForm.replace += new TBFindForm.ReplaceDelegate(Replace);
-            tbFindForm.replaceAll += new TBFindForm.ReplaceAllDelegate(ReplaceAll);
+            tbFindForm.FindNext += new TBFindForm.FindNextDelegate(FindNext);
+            tbFindForm.Replace += new TBFindForm.ReplaceDelegate(Replace);
+            tbFindForm.ReplaceAll += new TBFindForm.ReplaceAllDelegate(ReplaceAll);
             tbFindForm.ShowDialog(this);
             this.dataGridViewEx1.EndEdit();
             this.Document.TBDirectEditHandler.EndSearch();
@@ -3046,76 +3054,76 @@ namespace RentaZo.TBDirectEdit
             switch (e.ColumnIndex)
             {
                 case 0:
-                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.Mod)
+                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.NeedsModeration)
                         if (this.Document.TBDirectEditHandler.SortOrder == TBSortOrder.Ascending)
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Descending;
                         else
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     else
                     {
-                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.Mod;
+                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.NeedsModeration;
                         this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     }
                     break;
                 case 1:
-                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.Id)
+                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.Internal)
                         if (this.Document.TBDirectEditHandler.SortOrder == TBSortOrder.Ascending)
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Descending;
                         else
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     else
                     {
-                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.Id;
+                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.Internal;
                         this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     }
                     break;
                 case 2:
                    this.Document.TBDirectEditHandler.SourceLanguage = this.lang1;
-                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.SourceTerm)
+                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.Source)
                         if (this.Document.TBDirectEditHandler.SortOrder == TBSortOrder.Ascending)
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Descending;
                         else
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     else
                     {
-                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.SourceTerm;
+                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.Source;
                         this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     }
                     break;
                 case 3:
                     this.Document.TBDirectEditHandler.TargetLanguage = this.lang2;
-                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.TargetTerm)
+                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.Target)
                         if (this.Document.TBDirectEditHandler.SortOrder == TBSortOrder.Ascending)
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Descending;
                         else
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     else
                     {
-                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.TargetTerm;
+                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.Target;
                         this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     }
                     break;
                 case 4:
-                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.LastModifier)
+                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.Modifier)
                         if (this.Document.TBDirectEditHandler.SortOrder == TBSortOrder.Ascending)
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Descending;
                         else
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     else
                     {
-                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.LastModifier;
+                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.Modifier;
                         this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     }
                     break;
                 case 5:
-                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.LastModificationDate)
+                    if (this.Document.TBDirectEditHandler.SortDimension == TBSortDimension.LastModified)
                         if (this.Document.TBDirectEditHandler.SortOrder == TBSortOrder.Ascending)
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Descending;
                         else
                             this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     else
                     {
-                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.LastModificationDate;
+                        this.Document.TBDirectEditHandler.SortDimension = TBSortDimension.LastModified;
                         this.Document.TBDirectEditHandler.SortOrder = TBSortOrder.Ascending;
                     }
                     break;
@@ -3220,7 +3228,7 @@ namespace RentaZo.TBDirectEdit
                     && editTBEntryControl.EntryChanged)
                 {
                     this.prevCurEntryChanged = true;
-                    this.editTBEntryControl.SaveChangesBeforeFiltering();
+                    this.editTBEntryControl.SaveEntryFieldChanges();
                     this.curEntry = this.prevCurEntry = this.editTBEntryControl.Entry;
                     this.entryChanged();
                 }

@@ -13,6 +13,7 @@ namespace RentaZo.TBDirectEdit
 	public class TBDirectEditDocument: Document
 	{
         private RentaZo.Termbase.Common.ITBDirectEditHandler tbDirectEditHandler;
+        private TBGlobalInfo tbInfo; // the info given to Init: its location (Url, Type, OriginalGuid); the handler's Info is the newer TBInfo
 
         public RentaZo.Termbase.Common.ITBDirectEditHandler TBDirectEditHandler
         {
@@ -28,7 +29,7 @@ namespace RentaZo.TBDirectEdit
             {
                 // TBInfo, Guid and UnInit cast the handler to ITBExportHandler, so they need a
                 // successful Init first and a handler that also implements that interface.
-                return ((ITBExportHandler)tbDirectEditHandler).Info;
+                return TBGlobalInfo.CreateFromTBInfo(((ITBExportHandler)tbDirectEditHandler).Info, tbInfo.Url, tbInfo.Type, tbInfo.OriginalGuid);
             }
         }
 		
@@ -86,6 +87,7 @@ namespace RentaZo.TBDirectEdit
 
         public bool Init(TBGlobalInfo tbinfo)
         {
+            this.tbInfo = tbinfo;
             return TBDirectAccessHelper.InitTBDirectEditHandler(tbinfo, out tbDirectEditHandler);
         }
 
@@ -93,7 +95,7 @@ namespace RentaZo.TBDirectEdit
         {
             // The handler's own info is passed back, so UnInit works even if the caller no longer
             // holds the TBGlobalInfo given to Init.
-            TBDirectAccessHelper.UnInitTBDirectEditHandler(((ITBExportHandler)tbDirectEditHandler).Info, ref tbDirectEditHandler);
+            TBDirectAccessHelper.UnInitTBDirectEditHandler(this.TBInfo, ref tbDirectEditHandler);
         }
 
 	}

@@ -11,6 +11,7 @@ using RentaZo.Common.Data;
 using RentaZo.Controls;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;
+using ControlLocalizer = RentaZo.Controls.ControlLocalizer;
 
 namespace RentaZo.TBDirectEdit
 {

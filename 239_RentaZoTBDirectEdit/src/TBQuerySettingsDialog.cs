@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using RentaZo.Common;
 using RentaZo.Termbase.Common;
+using HelpHelper = RentaZo.Controls.HelpHelper;
 
 namespace RentaZo.TBDirectEdit
 {
@@ -171,7 +172,7 @@ namespace RentaZo.TBDirectEdit
 		private void lnkCancel_Click(object sender, System.EventArgs e)
 		{
 			//Reset to no sorting or filtering
-			directEditHandler.ChangeFilterSort(TBSortDimension.SortDimensionNoSort, TBSortOrder.SortOrderNoSortOrder, new TBFilter());
+			directEditHandler.ChangeFilterSort(TBSortDimension.None, TBSortOrder.Ascending, new TBFilter());
 			// Set for the same reason as in Accept, so FormClosed does not call ChangeFilterSort a
 			// second time.
 			this.filterSortChanged = true;
@@ -187,7 +188,7 @@ namespace RentaZo.TBDirectEdit
 			{
 				// Reached when neither Accept nor the no-filtering button ran, so any other way of
 				// closing also turns filtering and sorting off.
-				directEditHandler.ChangeFilterSort(TBSortDimension.SortDimensionNoSort, TBSortOrder.SortOrderNoSortOrder, new TBFilter());
+				directEditHandler.ChangeFilterSort(TBSortDimension.None, TBSortOrder.Ascending, new TBFilter());
 			}
 		}
 
