@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Timers;
 using System.Threading;
+using Bridarix.Utils; // Log, SafeSaveLoadFileStream, SerializationHelper
 using Bridarix.EditBox;
 using RentaZo.Common;
 using RentaZo.Common.Application;
@@ -224,7 +225,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 					// check if it even exists
 					if (myCorpusCollection[corpusGuid] == null)
 						throw new CorpusNotRegistered(corpusGuid, ExceptionMessageSources.Text,
-							ResourceUI.GetMessageIdRT(ResourceUI.Msgs.CORPUS_NOT_REGISTERED, "RD"),
+							ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ProjectFunctions_CorpusNotRegisteredOnPath, "RD"),
 							new string[] { corpusGuid.ToString() });
 
 					infolock = infoLocks[corpusGuid];
@@ -250,7 +251,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 
 					if (ci == null)
 						throw new CorpusNotRegistered(corpusGuid, ExceptionMessageSources.Text,
-							ResourceUI.GetMessageIdRT(ResourceUI.Msgs.CORPUS_NOT_REGISTERED, "RD"),
+							ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ProjectFunctions_CorpusNotRegisteredOnPath, "RD"),
 							new string[] { corpusGuid.ToString() });
 
 					infolock = infoLocks[corpusGuid];
@@ -455,7 +456,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 							for (int i = 0; i < iiArr.Length; i++)
 							{
 								IndexInfo ii = iiArr[i];
-								if (ii.IndexStatus == IndexInfo.IndexStatuses.Disabled)
+								if (ii.IndexStatus == IndexInfo.IndexStatuses.Corrupt)
 									continue;
 
 								// Each out-of-date index gets a single DoSomeWork session per
@@ -486,7 +487,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 						{
 							// just ignore it, since lastTimeUpdateNeeded will stay true, we will update next time.
 						}
-						catch (Corpus.DisposalConcurrencyException)
+						catch (Bridarix.Utils.Threading.DisposalConcurrencyException)
 						{
 							//ignore it, it's a managed resource will be disp[osed when it should be]
 						}
@@ -547,7 +548,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 				foreach (IndexInfo ii in c.GetAllIndexInfos())
 				{
 					// do priority indexing if the Project toggle is set and there are items in the express queue
-					if (ii.IndexStatus != IndexInfo.IndexStatuses.Disabled
+					if (ii.IndexStatus != IndexInfo.IndexStatuses.Corrupt
 						&& ii.ExpressQueueSize > 0 && cinfo.EnablePriorityIndexing)
 					{
 						using (Corpus.IndexingSession session = c.GetIndexingSession(ii.SrcLangMain, ii.TrgLangMain, true))
@@ -571,7 +572,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			
 				foreach(IndexInfo ii in c.GetAllIndexInfos())
 				{
-					if(ii.IndexStatus != IndexInfo.IndexStatuses.Disabled && ii.OutOfDateEntriesEstimate > 0)
+					if(ii.IndexStatus != IndexInfo.IndexStatuses.Corrupt && ii.OutOfDateEntriesEstimate > 0)
 					{
 						if(cinfo.ScheduledIndexUpdate)
 						{
@@ -604,7 +605,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 				{
 					return false;
 				}
-				if (e is Corpus.DisposalConcurrencyException)
+				if (e is Bridarix.Utils.Threading.DisposalConcurrencyException)
 				{
 					//ignore it, it's a managed resource will be disp[osed when it should be]
 					return false;	
@@ -688,7 +689,8 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			// The server URL is cleared before Create, so the stored info carries none.
 			ci.ServerURL = null;	// this is a local object
 
-			Corpus corpus = Corpus.Create(ci.FullPath, ci);
+			Corpus corpus = Corpus.Create(new CorpusCreateInfo(ci)); // the folder is ci.FullPath
+			ci.Guid = corpus.Guid; ci.DataVersion = corpus.Properties.DataVersion; // the current Create gives the corpus its own guid
 
 			// The corpus object is only needed to write the new files and is disposed at once.
 			// Registration comes after Create, so a failed Create leaves the registry unchanged.
@@ -722,7 +724,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 					if (localCorpusLoadManager.CloseCorpus(ci))
 					{
 						// now the corpus is closed so finally it will be deleted from disk
-						Corpus.Delete(ci);
+						Corpus.Delete(ci.Guid, ci.Name, ci.FullPath);
 					}
 				}
 			}
@@ -751,7 +753,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 					// update the indexing subset
 					CorpusInfo cci = CorpusRegisty.GetCorpusInfo(ci.Guid);
 
-					ci.UpdateIndexingProperties(cci);
+					ci.UpdateIndexRelatedProperties(cci);
 				}
 				catch (ResourceCorruptException)
 				{
@@ -783,7 +785,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 				// caller's, so the saved object is the one updated. The caller's IsValid value
 				// always wins.
 				persData.UpdateMutableProperties(ci);
-				persData.UpdateIndexingProperties(ci);
+				persData.UpdateIndexRelatedProperties(ci);
 				persData.IsValid = ci.IsValid;
 
 				//only open and update the properties if valid!
@@ -793,7 +795,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 					// the changes can't have effect on the index update
 					Corpus c = GetCorpusObject(persData);
 					// Only the properties object is replaced; index data is not touched.
-					c.Properties = persData;
+					c.UpdateProperties(persData);
 				}
 
 				// update the registry			
@@ -816,7 +818,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 				throw new ArgumentException("Corpus is not local.");
 			if(!ci.IsValid)
 				throw new ResourceCorruptException(ci.Guid, null, ExceptionMessageSources.Text, 
-					ResourceUI.GetMessageIdRT(ResourceUI.Msgs.CO_NOT_FIND_RESOURCE, "AllResources"), 
+					ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ResourceCorruptCannotOpen, "AllResources"), 
 					new string[] {ResourceUI.GetResourceItemName("RD"), ci.Name});
 
 			// let's look in the opened corpora! and return that one
@@ -842,7 +844,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			if (!ci.IsLocal())
 				throw new ArgumentException("Corpus is not local.");
 
-			return CorpusProxy.CreateLocal(ci, GetCorpusObject(ci), userNameProvider);
+			return new LocalCorpusProxy(ci, GetCorpusObject(ci), userNameProvider); // was the older CorpusProxy.CreateLocal (CorpusProxy is an interface now)
 		}
 
         /// <summary>

@@ -1,0 +1,19 @@
+using RentaZo.ReferenceDocuments.Common;
+
+namespace RentaZo.ReferenceDocuments
+{
+	/// <summary>
+	/// Gap (issue 35, session 25): the older form of the properties update that CorpusManagerBase.ModifyLocal
+	/// calls with the registry's CorpusInfo (the older Corpus.Properties was settable). It hands on to
+	/// UpdateProperties(CorpusProperties), which keeps the guid, data version, engine and languages.
+	/// </summary>
+	public sealed partial class Corpus
+	{
+		public void UpdateProperties(CorpusInfo info)
+		{
+			// only the editable fields count: UpdateProperties keeps the rest from the corpus
+			UpdateProperties(new CorpusProperties { Name = info.Name, Description = info.Description, ReadOnly = info.ReadOnly,
+				Project = info.Project, Client = info.Client, Domain = info.Domain, Subject = info.Subject });
+		}
+	}
+}
