@@ -5,17 +5,16 @@ using RentaZo.CoreStructures;
 using RentaZo.Project;
 using RentaZo.Project.Logic;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.TMImplementation;
+using RentaZo.TranslationMemory; // was RentaZo.TranslationMemory.TMImplementation (in no part): LocalTM
 using RentaZo.Translation;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Termbase.Common;
-using RentaZo.CoreStructures.QA;
 using Bridarix.Utils;
-using RentaZo.CoreStructures.Settings;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Common;
 using RentaZo.TMEngineWrapper;
 using RentaZo.Common.Job;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.ClientService.Implementation
 {
@@ -49,25 +48,28 @@ namespace RentaZo.ClientService.Implementation
 			RentaZo.Project.PreTranslateOptions o = new RentaZo.Project.PreTranslateOptions();
 			o.MatchThreshold = options.MatchThreshold;
 			o.OnlyUnambiguousMatches = options.OnlyUnambiguousMatches;
-			o.Acceptance = PreTranslateAcceptance.FuzzyAndBetter;
+			o.Acceptance = PreTranslateAcceptance.AnyMatch; // the older FuzzyAndBetter
 			o.AutoSplitJoin = false;
 
+			// (issue 35) the older StateToConfirmAndLock/ExpectedFinalTranslationState values are pointed at the ones the built
+			// PreTranslateAndStatisticsController gives the same service conditions and bits (Confirmed: ExactMatchWithContext,
+			// Locked: ExactMatch; the final state of bit 4: Preedited): the current model locks through LockPretranslated.
 			// ConfirmLockCondition 0 leaves pre-translated rows untouched and skips all further
 			// confirm/lock settings; 1 and 2 confirm, anything else locks, and 1 and 3 restrict
 			// this to unambiguous matches.
 			if (options.ConfirmLockCondition == 0)
 			{
-				o.ConfirmLockPretranslated = StateToConfirmAndLock.DoNotTouch;
+				o.ConfirmLockPretranslated = StateToConfirmAndLock.None; // the older DoNotTouch
 			}
 			else
 			{
 				if (options.ConfirmLockCondition == 1 || options.ConfirmLockCondition == 2)
 				{
-					o.ConfirmLockPretranslated = StateToConfirmAndLock.Confirmed;
+					o.ConfirmLockPretranslated = StateToConfirmAndLock.ExactMatchWithContext;
 				}
 				else
 				{
-					o.ConfirmLockPretranslated = o.ConfirmLockPretranslated = StateToConfirmAndLock.Locked;
+					o.ConfirmLockPretranslated = o.ConfirmLockPretranslated = StateToConfirmAndLock.ExactMatch;
 				}
 
 				o.ConfirmLockUnambiguousMatchesOnly = options.ConfirmLockCondition == 1 || options.ConfirmLockCondition == 3;
@@ -82,7 +84,7 @@ namespace RentaZo.ClientService.Implementation
 				}
 				else if ((options.ConfirmLockResult & 4) != 0)
 				{
-					o.FinalTranslationState = ExpectedFinalTranslationState.Locked;
+					o.FinalTranslationState = ExpectedFinalTranslationState.Preedited;
 				}
 				else
 				{
@@ -135,8 +137,8 @@ namespace RentaZo.ClientService.Implementation
 
 			foreach (var tm in tmHandler)
 			{
-				activeBatchQuerySessions.Add(tm.TMObject.InternalTM.GetQuerySession(true, false,
-					tm.Settings.TMFilter.TMFilters, tm.Settings.TMFilter.SoftFiltersAddUpPenalty, 0));
+				activeBatchQuerySessions.Add(tm.TMObject.GetQuerySession(true, false,
+					tm.Settings.TMFilter.TMFilters, tm.Settings.TMFilter.SoftFiltersAddUpPenalty, tm.Settings.AllWithPenalties)); // was InternalTM's, with 0
 			}
 		}
 
@@ -160,7 +162,7 @@ namespace RentaZo.ClientService.Implementation
 				queryInfo.MatchThreshold = (byte)options.MatchThreshold;
 				// Queries the TM in reverse when its source language does not match the document's
 				// source language.
-				queryInfo.ReverseLookup = !Bridarix.Utils.Language.Similar(tm.Info.LangCodePair.SourceLangCode, currentDoc.SourceLangCode);
+				queryInfo.ReverseLookup = !RentaZo.Languages.Language.Similar(tm.Info.LangCodePair.SourceLangCode, currentDoc.SourceLangCode);
 				int gThreshold = 0;
 
 				// The penalty is the sum of all penalty entries whose TM name matches this TM. For
@@ -168,7 +170,7 @@ namespace RentaZo.ClientService.Implementation
 				if (queryInfo.TMPenalties != null)
 					gThreshold = queryInfo.TMPenalties.Where(p => p.TMName == tm.Info.Name).Sum(p => p.Penalty);
 
-				TMHit[] lookup = tm.TMObject.Lookup(sourceseg, context, queryInfo, bestOnly, precedingseg, followingseg);
+				TMHit[] lookup = LocalTM.Lookup(tm.TMObject, sourceseg, context, queryInfo, bestOnly, precedingseg, followingseg, null, tm.Settings.AllWithPenalties, out _); // was TranslationMemory.Lookup
 				// A TM that returns null adds no hits; the others are still queried.
 				if (lookup == null)
 					continue;
@@ -200,7 +202,7 @@ namespace RentaZo.ClientService.Implementation
 				TMQueryInfo queryInfo = new TMQueryInfo();
 				queryInfo.SetFromSettings(tm.Settings);
 				queryInfo.MatchThreshold = (byte)options.MatchThreshold;
-				queryInfo.ReverseLookup = !Bridarix.Utils.Language.Similar(tm.Info.LangCodePair.SourceLangCode, languagePair.Source.LangCode);
+				queryInfo.ReverseLookup = !RentaZo.Languages.Language.Similar(tm.Info.LangCodePair.SourceLangCode, languagePair.Source.LangCode);
 				int gThreshold = 0;
 
 				if (queryInfo.TMPenalties != null)
@@ -211,7 +213,7 @@ namespace RentaZo.ClientService.Implementation
 				{
 					TMHit[] tmHits = activeBatchQuerySessions[tmCount].LookupSegmentBest(lookupItems[i].Segment,
 						queryInfo, queryInfo.ReverseLookup, lookupItems[i].ContextId,
-						lookupItems[i].PrecedingSegment, lookupItems[i].FollowingSegment);
+						lookupItems[i].PrecedingSegment, lookupItems[i].FollowingSegment, false); // the older form had no unambiguity check
 
 					if (gThreshold > 0 && tmHits != null)
 					{
