@@ -10,18 +10,24 @@ namespace RentaZo.ReferenceDocuments
 	using RentaZo.Common.Application;
     using RentaZo.Common.Security;
 	using RentaZo.Common.Remoting;
-	using RentaZo.Common.ExtensionMethods;
+	using System.Linq; // was RentaZo.Common.ExtensionMethods, in no part: Where/ToList/ToArray
 	using RentaZo.Networking.Common.Security;
-    using RentaZo.Framework.Config;
 
 	using RentaZo.Security;
-	using RentaZo.Security.CorpusPCR;
+	using static RentaZo.Security.CorpusPCR;
 
 	using RentaZo.ReferenceDocuments.Common;
+	using RentaZo.CoreStructures; // CorpusHit, LSCHit, ConcordanceResult/Settings, Segment
+	using Segment = RentaZo.CoreStructures.Segment;
+	using AppStartupController = Bridarix.Utils.Application.AppStartupController;
+	using ByteBuffer = Bridarix.Utils.Serialization.ByteBuffer;
+	using RentaZo.Security.Client; // ClientPermissionHelper: the older PermissionHelper's update calls
+	using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager; // as 158's ShareCorpusOnServerController
 	using RentaZo.ReferenceDocuments.CorpusManager;
-	using RentaZo.Common.ActivationHandler;
+	using RentaZo.Common.Activation;
 
-	using Log = RentaZo.Common.Log;
+	using Log = Bridarix.Utils.Log;
+	using ActiveObjectBase = RentaZo.TranslationEnvironment.AsyncLookupHandlerBase; // the lookup handlers' base now
 	using ExclusionException = Bridarix.Utils.Threading.ExclusionException;
     using RentaZo.Activator.Common;
     using RentaZo.TranslationEnvironment;
@@ -98,16 +104,16 @@ namespace RentaZo.ReferenceDocuments
         {
             get
             {
-                if (!SetupHelper.IsRentaZoServerInstalledCached())
+                if (AppStartupController.Instance == null) // was SetupHelper.IsRentaZoServerInstalledCached() (in no part): the current controller checks the server's installation in IsServerRunning
                     return false;
 
                 // A change in the local server's running state after client startup is reported as
                 // an error that requires a restart, because the choice between local-server
                 // management and in-process management is fixed from the state at startup.
                 if (!isServerRunningAtStartup && AppStartupController.Instance.IsServerRunning())
-                    throw new ClientNeedRestartForResFx(ExceptionMessageSources.ModuleResources, "Application.Startup.ServerStartedAfterClient");
+                    throw new ClientNeedRestartForResFx(ExceptionMessageSources.ModuleResources, "Application.Startup.ServerStartedAfterClient", new string[0]);
                 if (isServerRunningAtStartup && !AppStartupController.Instance.IsServerRunning())
-                    throw new ClientNeedRestartForResFx(ExceptionMessageSources.ModuleResources, "Application.Startup.ServerStoppedWhileClientIsRunning");
+                    throw new ClientNeedRestartForResFx(ExceptionMessageSources.ModuleResources, "Application.Startup.ServerStoppedWhileClientIsRunning", new string[0]);
 
                 if (!AppStartupController.Instance.IsServerRunning())
                     return false;
@@ -153,11 +159,11 @@ namespace RentaZo.ReferenceDocuments
             if (isMyComputerUrl(url))
                 return GetLocalList(filter);
             
-            byte[] resultBytes = GetServerManager(url).GetCorpusInfos(filter);
-			ByteBuffer bb = new ByteBuffer(resultBytes, resultBytes.Length);
+            byte[] resultBytes = GetServerManager(url).GetCorpusInfos(filter.ToListFilter());
+			ByteBuffer bb = new ByteBuffer(resultBytes);
             // The server returns the corpus infos serialized in a byte array. The lengths are
             // stored in two bytes, and the array is loaded into a list.
-            List<CorpusInfo> result = new List<CorpusInfo>(ByteBuffer.CreateAndCompactLoadArray<CorpusInfo>(bb, false, ByteBuffer.StoreLenInBytes.in_two_bytes, true));
+            List<CorpusInfo> result = new List<CorpusInfo>(ByteBuffer.CreateAndCompactLoadArray<CorpusInfo>(resultBytes, false, b => new CorpusInfo(b)));
 			// Infos from the server are stamped with the requested URL, because later calls route
 			// by ServerURL.
 			foreach (CorpusInfo info in result)
@@ -175,7 +181,7 @@ namespace RentaZo.ReferenceDocuments
             else
             {
                 // Get infos from server.
-                List<CorpusInfo> result = GetServerManager(serverUrl).GetCorpusInfos(corpusGuids);
+                List<CorpusInfo> result = ByteBuffer.CreateAndCompactLoadArray<CorpusInfo>(GetServerManager(serverUrl).GetCorpusInfos(corpusGuids.ToArray()), false, b => new CorpusInfo(b)).ToList();
                 foreach (CorpusInfo info in result)
                     info.ServerURL = serverUrl;
                 return result;
@@ -227,9 +233,9 @@ namespace RentaZo.ReferenceDocuments
                 // info may come back without a ServerURL, and that would make it look local.
                 string url = ci.ServerURL; // UpdatedCorpusInfo could be with null or empty ServerURL -- keep the original.
 				if (noLoginError)
-					ci = RemotingClientHelper.Instance.GetObject<IServerCorpusManager>(ci.ServerURL, "ServerCorpusManager", RemotingGuiBehavior.Silent).GetUpdatedCorpusInfo(ci);
+					ci = ByteBuffer.CreateAndCompactLoad<CorpusInfo>(RemotingClientHelper.Instance.GetObject<IServerCorpusManager>(ci.ServerURL, "ServerCorpusManager", RemotingGuiBehavior.Silent).GetUpdatedCorpusInfo(ci.Guid), b => new CorpusInfo(b));
 				else
-					ci = this.GetServerManager(ci.ServerURL).GetUpdatedCorpusInfo(ci);
+					ci = ByteBuffer.CreateAndCompactLoad<CorpusInfo>(this.GetServerManager(ci.ServerURL).GetUpdatedCorpusInfo(ci.Guid), b => new CorpusInfo(b));
                 ci.ServerURL = url;
                 // Entries are only refreshed, never added, so updating a corpus does not register
                 // it.
@@ -274,7 +280,7 @@ namespace RentaZo.ReferenceDocuments
             else
             {
                 // create a remote corpus through the web service
-                return this.GetServerManager(url).CreateCorpus(ci, permissionsToRestore);
+                return CorpusFunctions.CreateAndRegisterCorpus(url, ci, permissionsToRestore); // was the older IServerCorpusManager.CreateCorpus: its remote branch sends the same request (CreateAndPublishCorpus)
             }
         }
 
@@ -323,7 +329,7 @@ namespace RentaZo.ReferenceDocuments
 			}
 			else
 			{
-				this.GetServerManager(ci.ServerURL).ModifyCorpus(ci);
+				this.GetServerManager(ci.ServerURL).ModifyCorpus(ByteBuffer.CompactSaveAndGetBytes(ci));
 				return true;
 			}
 		}
@@ -345,7 +351,7 @@ namespace RentaZo.ReferenceDocuments
 		{
 			if (ci.IsLocal())
 				throw new InvalidOperationException("Valid for remote corpora only.");
-			return GetServerManager(ci.ServerURL).IsUsedInServerProject(ci.Guid);
+			return GetServerManager(ci.ServerURL).GetCorporaUsedInProject().Contains(ci.Guid); // was IsUsedInServerProject
 		}
 
 		// =============================================
@@ -357,7 +363,7 @@ namespace RentaZo.ReferenceDocuments
         public CorpusProxy GetCorpus(CorpusInfo ci)
         {
             if (!ci.IsLocal())
-                return CorpusProxy.CreateRemote(ci, ci.ServerURL);
+                return new CorpusFunctions.RemoteCorpusProxy(ci, ci.ServerURL); // was the older CorpusProxy.CreateRemote
             else
             {
                 if (LocalServerManagement)
@@ -489,7 +495,7 @@ namespace RentaZo.ReferenceDocuments
 			{
 				try
 				{
-                    PermissionHelper.UpdatePermissionOfPermissionSource(ci, ci.ServerURL, CorpusManagerBase.RelatedCustomPermission);
+                    ClientPermissionHelper.UpdatePermissionOfPermissionSource(ci, ci.ServerURL, PCREnum.Corpus);
                     CorpusRegisty.AddOrModifyCorpus(ci); 
                 }
 				catch (Exception ex)
@@ -576,7 +582,7 @@ namespace RentaZo.ReferenceDocuments
 
         public void UpdateProjectRemotePermissions(bool dontThrow)
         {
-            PermissionHelper.SetPermissionDelegate setter = null;
+            Action<Guid, int> setter = null; // was PermissionHelper.SetPermissionDelegate
             foreach (RemoteHandler handler in remoteHandlers)
             {
                 try
@@ -587,7 +593,7 @@ namespace RentaZo.ReferenceDocuments
                         // Store permissions in the project-related corpora -- count on them, but a .mqproj saved on server does not have such corpus metadata.
                         setter = (id, permission) => projectCorpusInfoList[id].Permission = permission;
                
-                    PermissionHelper.UpdatePermissionsOfPermissionSources(infos, url, setter, CorpusManagerBase.RelatedCustomPermission);
+                    ClientPermissionHelper.UpdatePermissionsOfPermissionSources(infos, url, setter, PCREnum.Corpus);
                     foreach (CorpusInfo info in handler.CorpusInfoList)
                         CorpusRegisty.AddOrModifyCorpus(info);
                 }
@@ -625,7 +631,7 @@ namespace RentaZo.ReferenceDocuments
 
             Guid[] corpusGuidsA = corpusGuids.ToArray();
             List<CorpusInfo> corpusInfoList = GetCorpusInfos(serverUrl, corpusGuids); // Dear ClientManager: please list available corpora on that server.
-            int[] permissions = manager.ListPermissionOfObjects(corpusGuidsA, CorpusManagerBase.RelatedCustomPermission);
+            int[] permissions = manager.ListPermissionOfObjects(corpusGuidsA, PCREnum.Corpus);
             List<CorpusInfo> aclNotRelated = new List<CorpusInfo>();
             // The permissions array is assumed to line up index by index with the requested GUIDs.
             // Find returns null when a GUID is missing from the info list, and that null is added
@@ -648,7 +654,7 @@ namespace RentaZo.ReferenceDocuments
             List<LSCHit> lscHits = new List<LSCHit>();
             if (localHandler != null)
             {
-                lr = localHandler.Lookup(segment, precedingSegment, followingSegment, settings);
+                lr = localHandler.Lookup(segment, precedingSegment, followingSegment, null, settings, null); // no context id, no corpus filter
                 if (lr != null)
                 {
                     hits.AddRange(lr.CorpusHits);
@@ -657,10 +663,10 @@ namespace RentaZo.ReferenceDocuments
             }
             // Remote corpora take part in lookups only when authorization code 103 is 1. The same
             // check guards every remote loop in this class.
-            if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+            if (ActivationHandler.GetAuthCode(103) == 1)
             foreach (RemoteHandler handler in remoteHandlers)
             {
-                lr = handler.Lookup(segment, precedingSegment, followingSegment, settings);
+                lr = handler.Lookup(segment, precedingSegment, followingSegment, null, settings, null);
                 if (lr != null)
                 {
                     hits.AddRange(lr.CorpusHits);
@@ -681,7 +687,7 @@ namespace RentaZo.ReferenceDocuments
 
 			// All handlers receive one clone, so later edits to the caller's segment do not affect
 			// the asynchronous lookups.
-			Segment segmentForLookup = segment.Clone();
+			Segment segmentForLookup = segment; // the current Segment is not changed in place: no copy (was segment.Clone())
 
 			if (localHandler == null)
 			{
@@ -692,12 +698,12 @@ namespace RentaZo.ReferenceDocuments
 			// Fire the async lookups
 			if (localHandler != null)
 			{
-                localHandler.AsyncLookup(segmentForLookup, precedingSegment, followingSegment, lookupSessionId, settings);
+                localHandler.AsyncLookup(segmentForLookup, precedingSegment, followingSegment, null, lookupSessionId, settings);
 			}
 
-            if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+            if (ActivationHandler.GetAuthCode(103) == 1)
 			foreach (RemoteHandler handler in remoteHandlers)
-                handler.AsyncLookup(segmentForLookup, precedingSegment, followingSegment, lookupSessionId, settings);
+                handler.AsyncLookup(segmentForLookup, precedingSegment, followingSegment, null, lookupSessionId, settings);
 
 			return true;
 		}
@@ -715,11 +721,11 @@ namespace RentaZo.ReferenceDocuments
 			int count = 0;
 
 			// precise calculation
-			lock(ActiveObjectBase.SyncObjectForProcessingFlag)
+			lock(ActiveObjectBase.SyncRootForProcessingFlag)
 			{
 				if (localHandler != null && localHandler.IsProcessing())
 					count++;
-				if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+				if (ActivationHandler.GetAuthCode(103) == 1)
                 foreach (RemoteHandler handler in remoteHandlers)
 				{
 					if (handler.IsProcessing())
@@ -738,13 +744,13 @@ namespace RentaZo.ReferenceDocuments
 		private void asyncLookupHandler_ProcessingEnded(int lookupSessionId)
 		{
 			// precise calculation
-			lock(ActiveObjectBase.SyncObjectForProcessingFlag)
+			lock(ActiveObjectBase.SyncRootForProcessingFlag)
 			{
 				// LookupEnded is raised only when the last busy handler finishes. Any handler
 				// still processing suppresses it.
 				if (localHandler != null && localHandler.IsProcessing())
 					return;
-				if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+				if (ActivationHandler.GetAuthCode(103) == 1)
                 foreach (RemoteHandler handler in remoteHandlers)
 				{
 					if (handler.IsProcessing())
@@ -875,7 +881,7 @@ namespace RentaZo.ReferenceDocuments
                 results.AddRange(localHandler.Concordance(texts, settings, sourceLang, targetLang));
             }
 
-            if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+            if (ActivationHandler.GetAuthCode(103) == 1)
             foreach (RemoteHandler handler in remoteHandlers)
             {
                 results.AddRange(handler.Concordance(texts, settings, sourceLang, targetLang));
@@ -919,7 +925,7 @@ namespace RentaZo.ReferenceDocuments
             if (localHandler != null)
                 localHandler.BeginBatchLookupBest(options);
 
-            if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+            if (ActivationHandler.GetAuthCode(103) == 1)
             foreach (RemoteHandler handler in remoteHandlers)
                 handler.BeginBatchLookupBest(options);
         }
@@ -929,7 +935,7 @@ namespace RentaZo.ReferenceDocuments
             if (localHandler != null)
                 localHandler.EndBatchLookupBest();
 
-            if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+            if (ActivationHandler.GetAuthCode(103) == 1)
             foreach (RemoteHandler handler in remoteHandlers)
                 handler.EndBatchLookupBest();
         }
@@ -972,7 +978,7 @@ namespace RentaZo.ReferenceDocuments
             // collect local
             if (localHandler != null)
             {
-                enumResult = localHandler.BatchLookupBest(segments, precedingSegments, followingSegments, options);
+                enumResult = localHandler.BatchLookupBest(segments, precedingSegments, followingSegments, new string[segments.Length], options);
 
                 // Each handler returns a [corpora, segments] array whose total Length is corpora
                 // times segments, so dividing by segments.Length recovers the corpus count. For
@@ -986,13 +992,13 @@ namespace RentaZo.ReferenceDocuments
                 corporaDone += numCorpora;
 
             }
-            if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+            if (ActivationHandler.GetAuthCode(103) == 1)
             // remotes
             foreach (RemoteHandler handler in remoteHandlers)
             {
                 if (handler.CurrentBatchSessionValid)
                 {
-                    enumResult = handler.BatchLookupBest(segments, precedingSegments, followingSegments, options);
+                    enumResult = handler.BatchLookupBest(segments, precedingSegments, followingSegments, new string[segments.Length], options);
 
                     int numCorpora = segments.Length == 0 ? 0 : enumResult.Length / segments.Length;
                     for (int j = 0; j < numCorpora; j++)
@@ -1042,7 +1048,7 @@ namespace RentaZo.ReferenceDocuments
                 Cursor.Current = Cursors.WaitCursor;
                 if (localHandler != null)
                     localHandler.WaitForProcessingEnd(processWindowsMessages);
-                if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+                if (ActivationHandler.GetAuthCode(103) == 1)
                 if (remoteHandlers != null) foreach (RemoteHandler handler in remoteHandlers)
                 {
                     handler.WaitForProcessingEnd(processWindowsMessages);
@@ -1068,7 +1074,7 @@ namespace RentaZo.ReferenceDocuments
 		{
 			if (localHandler != null)
 				localHandler.Cancel(longOperation);
-			if (ActivationHandler.Activator.GetAuthCode(103) == 1)
+			if (ActivationHandler.GetAuthCode(103) == 1)
             foreach (RemoteHandler handler in remoteHandlers)
                 handler.Cancel(longOperation);
 		}

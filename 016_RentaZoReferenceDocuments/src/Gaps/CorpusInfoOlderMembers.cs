@@ -19,10 +19,21 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 		{
 			if (filter == null)
 				return true;
+			return filter.ToListFilter().Matches(info);
+		}
+
+		/// <summary>
+		/// The current list filter for a filter given as a CorpusInfo prototype (null: no filter), as the
+		/// older IServerCorpusManager.GetCorpusInfos took it (ClientCorpusManager.GetCorpusInfos).
+		/// </summary>
+		public static CorpusListFilter ToListFilter(this CorpusInfo filter)
+		{
+			if (filter == null)
+				return CorpusListFilter.NoFilter();
 			CorpusListFilter asFilter = new CorpusListFilter(filter.Project, filter.Client, filter.Domain,
 				filter.Subject, filter.Description, filter.Languages);
 			asFilter.IsPublished = filter.IsPublished;
-			return asFilter.Matches(info);
+			return asFilter;
 		}
 
 		/// <summary>
