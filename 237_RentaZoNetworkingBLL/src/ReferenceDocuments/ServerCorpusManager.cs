@@ -32,11 +32,18 @@ using RentaZo.Security.Server;
 
 using Server = RentaZo.Security.Server;
 using Application = RentaZo.Common.Application;
+using NamedSystemLock = Bridarix.Utils.Threading.NamedSystemLock;
+using Log = Bridarix.Utils.Log;
+using IOHelper = Bridarix.Utils.IOHelper;
+using ByteBuffer = Bridarix.Utils.Serialization.ByteBuffer;
+using RentaZo.CoreStructures; // CorpusHit, ConcordanceResult/Settings
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Networking.BLL.ReferenceDocuments
 {
     /// <summary>Implementation of IServerCorpusManager. This class is a singleton.</summary>
-    public class ServerCorpusManager : CorpusManagerBase, IServerCorpusManager, ITrackingHandler
+    // issue 35 (hD): the older corpus permissions are pointed at the current CorpusPCR ones: Use at Lookup, Read at View, Add and Update at Edit, Delete at Admin.
+    public class ServerCorpusManager : CorpusManagerBase, ITrackingHandler // IServerCorpusManager dropped (issue 35): it answers another version of 016's contract (the current one takes byte[] parameters and has 19 members this one lacks); the server host that would publish it is not in the first commit
     {
         private const string sourceForLog = "ServerCorpusManager";
         private Dictionary<Guid, NamedSystemLock> namedSystemLocks = new Dictionary<Guid, NamedSystemLock>();
@@ -207,14 +214,14 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             Log.WriteVerbose(string.Format("CreateCorpus called to create corpus '{0}'.", prototype.Name), sourceForLog, Session.CurrentUserNameForLog);
 
             //Check permissions
-            RolePermissionValidator.AssertAnyRole(Role.Administrator, Role.ProjectManager, Role.TMAdministrator);
+            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager, Role.TMAdministrator);
 
             //Configure new internal ID
             prototype.ServerURL = null;
             prototype.Guid = Guid.NewGuid();
 
             //Configure new corpus file path
-            prototype.FullPath = getCorpusFolderPath(Application.AppPreferences.Instance.CorpusPath, prototype.Name);
+            prototype.FullPath = getCorpusFolderPath(RentaZo.Common.Application.AppPreferences.Instance.CorpusPath, prototype.Name);
 
             CorpusInfo newInfo = CreateLocal(prototype);
             // A new corpus is published at once, under its write lock, with the given permissions
@@ -235,7 +242,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Delete);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Admin);
 
             CorpusInfo info;
             // A published corpus is unpublished (which takes it out of all projects and frees its
@@ -261,9 +268,9 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
             //Check permissions
             if (published)
-                RolePermissionValidator.AssertAnyRole(Role.Administrator, Role.ProjectManager, Role.TMAdministrator);
+                RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager, Role.TMAdministrator);
             else
-                Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Delete);
+                AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Admin);
 
             CorpusInfo info;
             using (new WriteLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuid, out info)))
@@ -280,7 +287,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(ci.Guid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(ci.Guid, CorpusPCR.Permissions.Read);
+            AuthorizationManager.AssertRight(ci.Guid, CorpusPCR.Permissions.View);
 
             //Get data from the registry
             ci = CorpusRegisty.GetCorpusInfo(ci.Guid);
@@ -300,7 +307,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(ci.Guid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(ci.Guid, CorpusPCR.Permissions.Delete);
+            AuthorizationManager.AssertRight(ci.Guid, CorpusPCR.Permissions.Admin);
 
             //Modify the DB and the registry
             base.ModifyLocal(ci);
@@ -491,7 +498,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         {
             assertIsRegisteredCorpus(corpusGuid);
 
-            RolePermissionValidator.AssertAnyRole(Role.Administrator, Role.TMAdministrator, Role.ProjectManager);
+            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.TMAdministrator, Role.ProjectManager);
 
             //This read-lock is needed so that the we can assure
             //that the corpus is not deleted concurrently by another user 
@@ -509,7 +516,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                     );
                 //return the guid of the started job
                 importer.DisposeEvent += new EventHandler(corpusExclusiveUseEnd);
-                gID = ServerJobManager.Instance.StartJob(importer, Session.Current.SessionKey).JobId;
+                gID = ServerJobManager.Instance.StartJob(importer, Session.Current.SessionKey); // StartJob gives the job id
             }
 
             return gID;
@@ -523,7 +530,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //check permissions
-            RolePermissionValidator.AssertRole(Role.Administrator);
+            RolePermissionValidator.AssertRole(Role.Admin);
 
             //This read-lock is needed so that the we can assure
             //that the corpus is not deleted concurrently by another user 
@@ -539,7 +546,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                     );
                 //return the guid of the started job
                 exporter.DisposeEvent += new EventHandler(corpusExclusiveUseEnd);
-                gID = ServerJobManager.Instance.StartJob(exporter, Session.Current.SessionKey).JobId;
+                gID = ServerJobManager.Instance.StartJob(exporter, Session.Current.SessionKey); // StartJob gives the job id
             }
 
             return gID;
@@ -571,8 +578,8 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 // Administrators and ProjectManagers see every corpus; others see only corpora on
                 // which they have Read.
                 if (checkAccessRights
-                    && !RolePermissionValidator.IsInAnyRole(Role.Administrator, Role.ProjectManager)
-                    && !Server.AuthorizationManager.HasRight(ci.Guid, CorpusPCR.Permissions.Read))
+                    && !RolePermissionValidator.IsInAnyRole(Role.Admin, Role.ProjectManager)
+                    && !AuthorizationManager.HasRight(ci.Guid, CorpusPCR.Permissions.View))
                     continue;
                 result.Add(ci.Clone());
             }
@@ -618,14 +625,14 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                         return results;
 
                     assertIsRegisteredCorpus(lsi.Guid);
-                    Server.AuthorizationManager.AssertRight(lsi.Guid, CorpusPCR.Permissions.Read);
+                    AuthorizationManager.AssertRight(lsi.Guid, CorpusPCR.Permissions.View);
 
                     CorpusInfo info;
                     using (new ReadLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(lsi.Guid, out info)))
                     {
                         Corpus corpus = GetCorpusObject(info);
                         using (Corpus.LookupSession session = corpus.GetLookupSession(lsi.Options))
-                            results[i] = session.LookupOne(segment, precedingSegment, followingSegment);
+                            results[i] = session.LookupOne(segment, precedingSegment, followingSegment, null); // no context id
                     }
                 }
                 catch (Exception ex)
@@ -650,7 +657,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 foreach (CorpusLookupServerInfo lsi in lookupServerInfos)
                 {
                     assertIsRegisteredCorpus(lsi.Guid);
-                    Server.AuthorizationManager.AssertRight(lsi.Guid, CorpusPCR.Permissions.Use);
+                    AuthorizationManager.AssertRight(lsi.Guid, CorpusPCR.Permissions.Lookup);
 
                     // A count of zero or less means one hit in a batch, not the server maximum as
                     // in LookupInternal; larger requests are capped at the server maximum.
@@ -713,7 +720,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                     {
                         using (new ReadLockScope(rwLock))
                         {
-                            CorpusSegmentLookupResult[] lookupResults = lookupInfo.LookupSessions[i].LookupMany(segments, precedingSegments, followingSegments);
+                            CorpusSegmentLookupResult[] lookupResults = lookupInfo.LookupSessions[i].LookupMany(segments, precedingSegments, followingSegments, new string[segments.Length]);
                             for (int j = 0; j < segments.Length; j++)
                             {
                                 // Per corpus and segment: no hits stays empty; if the top hit is
@@ -752,7 +759,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             for (int i = 0; i < corpusGuids.Length; i++)
             {
                 assertIsRegisteredCorpus(corpusGuids[i]);
-                Server.AuthorizationManager.AssertRight(corpusGuids[i], CorpusPCR.Permissions.Read);
+                AuthorizationManager.AssertRight(corpusGuids[i], CorpusPCR.Permissions.View);
 
                 CorpusInfo info;
                 using (new ReadLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuids[i], out info)))
@@ -816,12 +823,12 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         private void setDefaultPermissionsOnNewCorpus(Guid corpusGuid)
         {
             ObjectPermissionDetailsCollection permissions = new ObjectPermissionDetailsCollection();
-            permissions.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Administrators, CorpusPCR.Permissions.Delete, null));
-            permissions.Add(new ObjectPermissionDetails(Sid.BuiltInSids.ProjectManagers, CorpusPCR.Permissions.Delete, null));
-            permissions.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Translators, CorpusPCR.Permissions.Update, null));
+            permissions.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Administrators, (int)CorpusPCR.Permissions.Admin, null));
+            permissions.Add(new ObjectPermissionDetails(Sid.BuiltInSids.ProjectManagers, (int)CorpusPCR.Permissions.Admin, null));
+            permissions.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Translators, (int)CorpusPCR.Permissions.Edit, null));
             // Without a session, such as at startup, no creator entry is added.
             if (Session.Current != null)
-                permissions.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), CorpusPCR.Permissions.Delete, null));
+                permissions.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), (int)CorpusPCR.Permissions.Admin, null));
             SecurityManager.Instance.UpdateObjectPermissionsNoCallerPermsCheck(corpusGuid, null, permissions);
         }
 
@@ -833,7 +840,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 // The current user keeps full rights: an entry for the user with permission id
                 // 1000 is added unless one is already in the list.
                 if (!permissions.Any(existing => existing.Sid.Guid == Session.Current.UserSid && existing.PermissionId == 1000))
-                    permissions.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), CorpusPCR.Permissions.Delete, null));
+                    permissions.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), (int)CorpusPCR.Permissions.Admin, null));
             }
             SecurityManager.Instance.UpdateObjectPermissionsNoCallerPermsCheck(corpusGuid, null, permissions);
         }
@@ -854,7 +861,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         private void assertIsRegisteredCorpus(Guid guid)
         {
             if (CorpusRegisty.GetCorpusInfo(guid) == null)
-                throw new CorpusNotRegistered(guid, ExceptionMessageSources.Transport, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.REF_corpus_not_registered, "RD"), guid.ToString());
+                throw new CorpusNotRegistered(guid, ExceptionMessageSources.Transport, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.ProjectFunctions_CorpusNotRegisteredOnPath, "RD"), guid.ToString());
         }
 
         /// <summary>
@@ -929,9 +936,9 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 // A published corpus needs the Delete right; an unpublished one is open only to
                 // Administrators.
                 if (ci.IsPublished)
-                    Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Delete);
+                    AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Admin);
                 else
-                    RolePermissionValidator.AssertRole(Role.Administrator);
+                    RolePermissionValidator.AssertRole(Role.Admin);
 
                 info = GetCorpusObject(ci).GetAllIndexInfos();
             }
@@ -946,7 +953,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         {
             Log.WriteVerbose(string.Format("HasIndexForLangPair called for corpus '{0}'.", corpusGuid), sourceForLog, Session.CurrentUserNameForLog);
             assertIsRegisteredCorpus(corpusGuid);
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Read);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.View);
             return HasIndexForLangPairInternal(corpusGuid, srcLangCode, trgLangCode, monoLingAllowed);
         }
 
@@ -956,7 +963,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         public override CorpusManagerIndexingInfo GetIndexingInfoBlock()
         {
             Log.WriteVerbose("GetIndexingInfoBlock called.", sourceForLog, Session.CurrentUserNameForLog);
-            RolePermissionValidator.AssertRole(Role.Administrator);
+            RolePermissionValidator.AssertRole(Role.Admin);
             return indexingInfoBlock;
         }
 
@@ -969,8 +976,8 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            if (!(Server.AuthorizationManager.HasRight(corpusGuid, CorpusPCR.Permissions.Add) ||
-                RolePermissionValidator.IsInRole(Role.Administrator)))
+            if (!(AuthorizationManager.HasRight(corpusGuid, CorpusPCR.Permissions.Edit) ||
+                RolePermissionValidator.IsInRole(Role.Admin)))
                 return null;
 
             CorpusInfo info;
@@ -999,7 +1006,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Delete);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Admin);
 
             CorpusInfo info;
             using (new WriteLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuid, out info)))
@@ -1018,7 +1025,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Delete);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Admin);
 
             CorpusInfo info;
             RefDocInfo[] toDel;
@@ -1046,7 +1053,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Update);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Edit);
 
             CorpusInfo info;
             using (new WriteLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuid, out info)))
@@ -1073,7 +1080,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Update);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Edit);
 
             CorpusInfo info;
             using (new WriteLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuid, out info)))
@@ -1101,7 +1108,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Add);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Edit);
 
             Guid jobID;
             using (new ReadLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuid, out CorpusInfo info)))
@@ -1114,7 +1121,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
                 //Begin the export job
                 DocumentExportJob job = new DocumentExportJob(corpusGuid, rdi);
-                jobID = ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey).JobId;
+                jobID = ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey); // StartJob gives the job id
             }
 
             return jobID;
@@ -1130,11 +1137,11 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Add);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Edit);
 
             //Startup the job
             AddDocumentJob job = new AddDocumentJob(corpusGuid, uploadedDataId);
-            return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey).JobId;
+            return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey); // StartJob gives the job id
         }
 
         /// <summary>
@@ -1145,7 +1152,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(corpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Update);
+            AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Edit);
 
             Session sess = Session.Current;
             if (sess == null) 
@@ -1181,7 +1188,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(options.CorpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(options.CorpusGuid, CorpusPCR.Permissions.Add);
+            AuthorizationManager.AssertRight(options.CorpusGuid, CorpusPCR.Permissions.Edit);
             Guid gID;
             using (new ReadLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(options.CorpusGuid, out CorpusInfo info)))
             {
@@ -1191,7 +1198,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
                 ExportRefDocJob job = new ExportRefDocJob(info, filteredDocs.ToList(), options.CompressionOption);
 
-                gID = ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey).JobId;
+                gID = ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey); // StartJob gives the job id
             }
 
             return gID;
@@ -1204,10 +1211,10 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         /// </summary>
         internal class ExportRefDocJob : ExportReferenceDocsJob
         {
-            public ExportRefDocJob(CorpusInfo corpusInfo, List<RefDocInfo> documents, Application.UserApplicationData.CompressionOptions compressionOptions)
+            public ExportRefDocJob(CorpusInfo corpusInfo, List<RefDocInfo> documents, RentaZo.Common.Application.UserApplicationData.CompressionOptions compressionOptions)
                 : base(null, documents, corpusInfo, compressionOptions, null, null)
             {
-                this.exportDirectory = IOHelper.GetUniqueSubfolder(IOHelper.GetTempPathC(), "");
+                this.exportDirectory = IOHelper.GetUniqueSubfolder(Bridarix.Utils.TempPathHelper.GetTempPathC(), "");
                 if (!Directory.Exists(exportDirectory)) Directory.CreateDirectory(exportDirectory);
 
                 this.exportFileName = base.JobInfo.JobId.ToString();
@@ -1264,7 +1271,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             assertIsRegisteredCorpus(options.CorpusGuid);
 
             //Check permissions
-            Server.AuthorizationManager.AssertRight(options.CorpusGuid, CorpusPCR.Permissions.Delete);
+            AuthorizationManager.AssertRight(options.CorpusGuid, CorpusPCR.Permissions.Admin);
 
             CorpusInfo info;
             // The job is started while the write lock is held, but runs later outside it.
@@ -1272,7 +1279,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             {
                 ImportRefDocJob job = new ImportRefDocJob(info,
                     Path.Combine(ServerJobManager.JobStoragePath, options.UploadedDataGuid.ToString()));
-                return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey).JobId;
+                return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey); // StartJob gives the job id
             }
         }
 
@@ -1288,7 +1295,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
             public override void DoJob()
             {
-                exportDirectory = IOHelper.GetUniqueSubfolder(IOHelper.GetTempPathC(), "");
+                exportDirectory = IOHelper.GetUniqueSubfolder(Bridarix.Utils.TempPathHelper.GetTempPathC(), "");
                 if (!Directory.Exists(exportDirectory)) Directory.CreateDirectory(exportDirectory);
 
                 base.fileNames = new List<string>();
@@ -1563,7 +1570,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             /// </summary>
             public override void DoJob()
             {
-                string tempPath = Path.Combine(IOHelper.GetTempPathC(), Guid.NewGuid().ToString());
+                string tempPath = Path.Combine(Bridarix.Utils.TempPathHelper.GetTempPathC(), Guid.NewGuid().ToString());
                 try
                 {
                     RefDocBinaryImporter importer = new RefDocBinaryImporter();
