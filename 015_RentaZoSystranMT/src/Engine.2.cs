@@ -34,8 +34,8 @@ namespace RentaZo.SystranMT
 		}
 
 		/// <summary>
-		/// Each session reads the saved options when it is created, so it gets the settings current
-		/// at that moment.
+		/// Each session gets the options the engine was created with (the older session read the saved
+		/// options when it was created).
 		/// </summary>
 		public ISession CreateSession()
 		{
