@@ -138,7 +138,7 @@ namespace RentaZo.Project
 					prjdoc.TMProjectInfos[0].IsPrimary = true;
 				TranslationMemoryManager.EnsureHasPrimary(prjdoc.TMProjectInfos);
 
-				// The false flag is used because global TMs have no field data to load.
+				// (The older call took a false flag because global TMs have no field data to load; the current one takes none.)
 				ProjectTMManager.Instance.SetProjectInfos(prjdoc.TMProjectInfos); //no TM field data for global tms
 
 				StatisticsController.ExecuteStatisticsOnClient(ownerForm, prjdoc); // the older one took the TM manager
