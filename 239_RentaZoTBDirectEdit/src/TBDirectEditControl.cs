@@ -1948,7 +1948,7 @@ namespace RentaZo.TBDirectEdit
 
 		private bool properties()
 		{
-            // Properties are not offered for CentralizedOnly termbases.
+            // Properties are not offered for CentralizedOnly termbases (Offline now).
             if (this.Document.TBInfo.Type == RentaZo.Common.ResFx.ResourceType.Offline)
                 return true;
 
