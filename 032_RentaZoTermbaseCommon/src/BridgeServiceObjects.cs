@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using RentaZo.Common;
+using RentaZo.CoreStructures;
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using Segment = RentaZo.CoreStructures.Segment;
 
 namespace RentaZo.Termbase.Common
 {    
@@ -228,12 +231,12 @@ namespace RentaZo.Termbase.Common
         {
             // Only the definition and term texts carry over; ID, language, moderation flag and
             // custom metas are dropped.
-            TBItem item = new TBItem();
+            TBItem item = new TBItem(newItem.Language);
             item.Definition = newItem.Definition;
 
             foreach (TBTermEx term in newItem.Terms)
             {
-                item.Terms.Add(term.Text);
+                item.Terms.Add(new TBTerm(term.Text));
             }
 
             return item;
@@ -343,7 +346,7 @@ namespace RentaZo.Termbase.Common
     /// Service termhit.
     /// </summary>
     [Serializable]
-    public class TBHitEx : RentaZo.Common.HighLightCreator, RentaZo.Common.IHighLight, RentaZo.Common.ITextPairProvider
+    public class TBHitEx : RentaZo.CoreStructures.RowDecorations.IHighlightSource, ITextPairProvider
     {
         TBEntryEx entry = null;
         string sourceLang = null;
@@ -460,7 +463,7 @@ namespace RentaZo.Termbase.Common
             {
                 // SourceTerm may be null, unlike TargetTerm, which GetText2 relies on being at
                 // least empty.
-                return Segment.CreateSegmentWithText(SourceTerm);
+                return SegmentBuilder.CreateFromString(SourceTerm);
             }
         }
 
@@ -468,7 +471,7 @@ namespace RentaZo.Termbase.Common
         {
             get
             {
-                return Segment.CreateSegmentWithText(TargetTerm);
+                return SegmentBuilder.CreateFromString(TargetTerm);
             }
         }
 
@@ -654,18 +657,18 @@ namespace RentaZo.Termbase.Common
                 // The entry must be convertible to TBEntry by an explicit cast; the hit's length
                 // in segment is not passed on.
                 hit = new TBHit(
-                    newHit.SourceTBName, (TBEntry)newHit.entry,
-                    sourceText, 
+                    (TBEntry)newHit.entry, newHit.sourceLang, newHit.sourceTermIndex,
+                    sourceText, newHit.targetLang, newHit.targetTermIndex,
                     targetText,
-                    newHit.matchRate, newHit.startPosInSegment);
+                    newHit.matchRate, new CharIndex(newHit.startPosInSegment), newHit.lengthInSegment);
             }
             else
             {
                 hit = new TBHit(
-                    newHit.SourceTBName, (TBEntry)newHit.entry,
-                    newHit.sourceTerm,
+                    (TBEntry)newHit.entry, newHit.sourceLang, newHit.sourceTermIndex,
+                    newHit.sourceTerm, newHit.targetLang, newHit.targetTermIndex,
                     newHit.targetTerm,
-                    newHit.matchRate, newHit.startPosInSegment);
+                    newHit.matchRate, new CharIndex(newHit.startPosInSegment), newHit.lengthInSegment);
             }
             
             // projectInfo is copied by reference so the legacy hit points to the same termbase
@@ -698,18 +701,18 @@ namespace RentaZo.Termbase.Common
             // The fixed codes "src" and "trg" are used both here and on the hit, so the hit's
             // language plus term index 0 resolve to the single term added to each item.
             TBItemEx item = new TBItemEx("src");
-            item.Terms.Add( new TBTermEx(oldHit.GetText1.Text) );
-            entry.Languages.Add(item);
+            item.Terms.Add( new TBTermEx(oldHit.GetText1.Text.ToString()) );
+            entry.Languages.Add((TBItem)item);
 
             TBItemEx item2 = new TBItemEx("trg");
-            item2.Terms.Add( new TBTermEx(oldHit.GetText2.Text) );
-            entry.Languages.Add(item2);
+            item2.Terms.Add( new TBTermEx(oldHit.GetText2.Text.ToString()) );
+            entry.Languages.Add((TBItem)item2);
 
             var result = new TBHitEx(
                         entry,
-                        "src", 0, oldHit.GetText1.Text,
-                                "trg", 0, oldHit.GetText2.Text,
-                        oldHit.MatchRate, oldHit.StartPosInSegment, oldHit.GetText1.Text.Length,
+                        "src", 0, oldHit.GetText1.Text.ToString(),
+                                "trg", 0, oldHit.GetText2.Text.ToString(),
+                        oldHit.MatchRate, oldHit.StartPosInSegment.Value, oldHit.GetText1.Text.Length,
                         null);
             // Set after construction because no constructor takes this flag.
             result.legacyHit = true;

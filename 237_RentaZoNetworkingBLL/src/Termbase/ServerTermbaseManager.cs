@@ -27,14 +27,17 @@ using RentaZo.Networking.Common.ServerConfig;
 using RentaZo.Networking.DAL;
 using RentaZo.Security;
 using RentaZo.Security.Server;
-using RentaZo.Security.TermbasePCR;
+using static RentaZo.Security.TermbasePCR;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.TBEngineWrapper;
+using RentaZo.Common.Threading;
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using TBHitEx = RentaZo.Termbase.Common.TBHit;
 
 namespace RentaZo.Networking.BLL.Termbase
 {
-	public class ServerTermbaseManager : MarshalByRefObject, IDisposable, ITrackingHandler, IServerTermbaseManager
+	public class ServerTermbaseManager : MarshalByRefObject, IDisposable, ITrackingHandler
 	{
 		#region Server's local data
 
