@@ -20,6 +20,10 @@ namespace RentaZo.Security
 			view_tb = Lookup,
 			CanEdit = Modify,
 			ADMIN_ACCESS = Admin,
+			// 237's ServerTermbaseManager (the older server's names): adding and changing entries, and registering,
+			// changing and deleting a termbase.
+			Contribute = Modify,
+			Register = Admin,
 			// 209's TBResourceControl and 239's TBDirectEditControl; no text for them in the list below.
 			Offline = 4,
 			ExportImport = 5,

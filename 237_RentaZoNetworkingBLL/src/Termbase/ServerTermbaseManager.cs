@@ -34,6 +34,13 @@ using RentaZo.TBEngineWrapper;
 using RentaZo.Common.Threading;
 using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
 using TBHitEx = RentaZo.Termbase.Common.TBHit;
+using TBException = RentaZo.Termbase.Common.TBException;
+using TBReadOnlyException = RentaZo.Termbase.Common.TBReadOnlyException;
+using TBExclusionException = RentaZo.Termbase.Common.TBExclusionException;
+using TBCorruptIndexException = RentaZo.Termbase.Common.TBCorruptIndexException;
+using Log = Bridarix.Utils.Log;
+using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
+using JobFailedException = RentaZo.Networking.BLL.JobManagement.JobFailedException;
 
 namespace RentaZo.Networking.BLL.Termbase
 {
@@ -127,7 +134,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			TBProjectInfo info = this.validateAndGetInfo(guid);
 			this.loadIfNotLoaded(info);
 			info.UpdateTimeOfLastAccess();
-			Log.WriteVerbose(operationString + ": " + info.GetShortDescription(false), sourceForLog, SessionManager.Instance.CurrentUserName);
+			Log.WriteVerbose(operationString + ": " + info.GetShortDescription(), sourceForLog, SessionManager.Instance.CurrentUserName);
 			return info;
 		}
 
@@ -226,7 +233,7 @@ namespace RentaZo.Networking.BLL.Termbase
 						}
 						catch (Exception ex)
 						{
-							RentaZo.Common.Log.WriteError("SetProjectInfos, the TB " + info.GlobalInfo.Name + " could not be unloaded.", ex, sourceForLog, SessionManager.Instance.CurrentUserName);
+							Log.WriteError("SetProjectInfos, the TB " + info.GlobalInfo.Name + " could not be unloaded.", ex, sourceForLog, SessionManager.Instance.CurrentUserName);
 							throw;
 						}
 					}
@@ -320,7 +327,7 @@ namespace RentaZo.Networking.BLL.Termbase
 				tbxFilePath = Path.Combine(exportDirectory, info.GlobalInfo.Name + ".zip");
 				TBXExportConfig exportConfig = new TBXExportConfig(tbxFilePath, true);
 				job = new ExportTBToTBXJob(info, exportConfig);
-				return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey).JobId;
+				return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey);
 			}
 			catch (Exception ex)
 			{
@@ -340,12 +347,12 @@ namespace RentaZo.Networking.BLL.Termbase
 
 		public bool IsExportToTBXFinished(Guid sessionId)
 		{
-			return ServerJobManager.Instance.IsJobFinished(sessionId);
+			return ServerJobManager.Instance.GetJob(sessionId).IsExecutionFinished;
 		}
 
 		public void EndExportToTBX(Guid sessionId)
 		{
-			if (!ServerJobManager.Instance.IsJobFinished(sessionId))
+			if (!ServerJobManager.Instance.GetJob(sessionId).IsExecutionFinished)
 			{
 				ServerJobManager.Instance.CancelJob(sessionId);
 				return;
@@ -360,7 +367,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			try
 			{
 				job = new ImportFromTBXJob(globalInfo, filePaths, options, new TBXImporter.CreateTBDelegate(this.createAndAddNew));
-				return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey).JobId;
+				return ServerJobManager.Instance.StartJob(job, Session.Current.SessionKey);
 			}
 			catch (Exception ex)
 			{
@@ -506,7 +513,7 @@ namespace RentaZo.Networking.BLL.Termbase
 		{
 			try
 			{
-				if (!ServerJobManager.Instance.IsJobFinished(sessionId))
+				if (!ServerJobManager.Instance.GetJob(sessionId).IsExecutionFinished)
 				{
 					ServerJobManager.Instance.CancelJob(sessionId);
 				}
@@ -549,7 +556,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetMetaDefinitions", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetMetaDefinitions", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM GetMetaDefinitions"); }
@@ -568,7 +575,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, UpdateMetaDefinitions", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, UpdateMetaDefinitions", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM UpdateMetaDefinitions"); }
@@ -590,7 +597,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, UpdateAttributes", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, UpdateAttributes", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM UpdateAttributes"); }
@@ -614,7 +621,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetTBInfo", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetTBInfo", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM GetTBInfo"); }
@@ -633,7 +640,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetTermList", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetTermList", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM GetTermList"); }
@@ -652,7 +659,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, ManualLookupLite", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, ManualLookupLite", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM ManualLookupLite"); }
@@ -757,7 +764,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetEntryEx", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetEntryEx", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM GetEntryEx"); }
@@ -795,7 +802,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetSatelliteResource", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, GetSatelliteResource", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM GetSatelliteResource"); }
@@ -856,7 +863,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, AddEntryEx", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, AddEntryEx", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM AddEntryEx2"); }
@@ -906,7 +913,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, UpdateEntryEx", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, UpdateEntryEx", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM UpdateEntryEx"); }
@@ -942,7 +949,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, DeleteEntry", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, DeleteEntry", true, SessionManager.Instance.CurrentUserName);
 				throw;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM DeleteEntry"); }
@@ -1523,7 +1530,7 @@ namespace RentaZo.Networking.BLL.Termbase
 		public TBHit[][] Lookup(LookupServerInfo[] lookupServerInfos, Segment segment, out Exception[] exceptions)
 		{
 			TBHitEx[][] lookupHits = LookupEx(lookupServerInfos, segment, out exceptions);
-			return lookupHits == null ? null : TBHitEx.ConvertArray(lookupHits, false);
+			return lookupHits;
 		}
 
 		public TBHitEx[][] LookupEx(LookupServerInfo[] lookupServerInfos, Segment segment, out Exception[] exceptions)
@@ -1574,7 +1581,7 @@ namespace RentaZo.Networking.BLL.Termbase
 						this.loadIfNotLoaded(pInfo);
 						pInfo.UpdateTimeOfLastAccess();
 
-						Log.WriteVerbose("TB lookup: " + pInfo.GetShortDescription(false), sourceForLog, SessionManager.Instance.CurrentUserName);
+						Log.WriteVerbose("TB lookup: " + pInfo.GetShortDescription(), sourceForLog, SessionManager.Instance.CurrentUserName);
 
 						tbinfoLocks[info.Guid].AcquireReaderLock(waitTimeout, "STBM LookupEx");
 						try
@@ -1651,7 +1658,7 @@ namespace RentaZo.Networking.BLL.Termbase
 							myExceptions.Add(exToAdd);
 						}
 							
-						ServerExceptionHandler.Instance.Process(exToAdd, "Server TB manager, LookupEx", true, SessionManager.UserNameForThread);
+						ServerExceptionHandler.Instance.Process(exToAdd, "Server TB manager, LookupEx", true, SessionManager.Instance.CurrentUserName);
 
 					}
 					finally
@@ -1677,7 +1684,7 @@ namespace RentaZo.Networking.BLL.Termbase
 		public TBHit[][] ManualLookup(ManualLookupServerInfo[] lookupServerInfos, string term)
 		{
 			var lookupInfoEx = this.ManualLookupEx(lookupServerInfos, term);
-			return lookupInfoEx == null ? null : TBHitEx.ConvertArray(lookupInfoEx, true);
+			return lookupInfoEx;
 		}
 
 		public TBHitEx[][] ManualLookupEx(ManualLookupServerInfo[] lookupServerInfos, string term)
@@ -1725,7 +1732,7 @@ namespace RentaZo.Networking.BLL.Termbase
 						this.loadIfNotLoaded(pInfo);
 						pInfo.UpdateTimeOfLastAccess();
 
-						Log.WriteVerbose("TB ManualLookup: " + pInfo.GetShortDescription(false), sourceForLog, SessionManager.Instance.CurrentUserName);
+						Log.WriteVerbose("TB ManualLookup: " + pInfo.GetShortDescription(), sourceForLog, SessionManager.Instance.CurrentUserName);
 
 						tbinfoLocks[info.Guid].AcquireReaderLock(waitTimeout, "STBM ManualLookupEx");
 
@@ -1776,7 +1783,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception exc)
 			{
-				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, ManualLookupEx", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(exc, "Server TB manager, ManualLookupEx", true, SessionManager.Instance.CurrentUserName);
 				return null;
 			}
 		}
@@ -2168,7 +2175,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					{
 						if (guid == tmguid)
 						{
-							throw TMCompositException.CreateFromAll(ServerConfig.Instance.ClientConnectAddressApplied,
+							throw TBCompositException.CreateFromAll(ServerConfig.Instance.ClientConnectAddressApplied,
 																	"Guid: " + guid,
 																	"TB is already in exclusive use.", null);
 						}
@@ -2182,7 +2189,7 @@ namespace RentaZo.Networking.BLL.Termbase
 						exporter.DisposeEvent += handler_DisposeEvent;
 						directAccesedGuids.Add(tmguid);
 
-						return ServerJobManager.Instance.StartJob(exporter, Session.Current.SessionKey).JobId;
+						return ServerJobManager.Instance.StartJob(exporter, Session.Current.SessionKey);
 					}
 					finally
 					{
@@ -2250,7 +2257,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					{
 						if (guid == tmguid)
 						{
-							throw TMCompositException.CreateFromAll(ServerConfig.Instance.ClientConnectAddressApplied,
+							throw TBCompositException.CreateFromAll(ServerConfig.Instance.ClientConnectAddressApplied,
 																	"Guid: " + guid,
 																	"TB is already in exclusive use.", null);
 						}
@@ -2263,7 +2270,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					TBImporterFromZip importer = new TBImporterFromZip(info,
 						Path.Combine(ServerJobManager.JobStoragePath, uploadedFileGuid.ToString()), null, null);
 					info.UpdateTimeOfLastAccess();
-					return ServerJobManager.Instance.StartJob(importer, Session.Current.SessionKey).JobId;
+					return ServerJobManager.Instance.StartJob(importer, Session.Current.SessionKey);
 				}
 				finally
 				{
@@ -2892,7 +2899,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			}
 			catch (Exception ex)
 			{
-				ServerExceptionHandler.Instance.Process(ex, "Server TB manager, maintenenceTimerCallback", true, SessionManager.UserNameForThread);
+				ServerExceptionHandler.Instance.Process(ex, "Server TB manager, maintenenceTimerCallback", true, SessionManager.Instance.CurrentUserName);
 			}
 		}
 
