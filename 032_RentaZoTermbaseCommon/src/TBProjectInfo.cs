@@ -16,7 +16,7 @@ using RentaZo.Languages;
 
 namespace RentaZo.Termbase.Common
 {
-    public class TBProjectInfo : ResourceProjectInfo
+    public partial class TBProjectInfo : ResourceProjectInfo
     {
         /// <summary>
         /// Ranks from this value upward mark a termbase that is not in the project, with a separate

@@ -35,6 +35,18 @@ namespace RentaZo.Termbase.Common
 		}
 
 		/// <summary>
+		/// The first connection with this Guid and resource type, or null (237's ServerTermbaseManager looks its termbases up so).
+		/// </summary>
+		public TBProjectInfo this[ Guid tbGuid, ResourceType type ]
+		{
+			get
+			{
+				List<TBProjectInfo> found = FindTBProjectInfos( tbGuid, type );
+				return found.Count == 0 ? null : found[ 0 ];
+			}
+		}
+
+		/// <summary>
 		/// Matches on the connection's own Guid and the global info's resource type; a null
 		/// targetLang accepts every target language.
 		/// </summary>

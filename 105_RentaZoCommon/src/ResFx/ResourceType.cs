@@ -40,6 +40,8 @@ namespace RentaZo.Common.ResFx
         LocalMuse = Local,
         LocalMaster = Local,
         LocalServerProject = Local,
+        // 237's ServerTermbaseManager: the termbases the server keeps on its own disk.
+        T = Local,
         ServerTM = Remote,
         RemoteTM = Remote,
         ServerMuse = Remote,

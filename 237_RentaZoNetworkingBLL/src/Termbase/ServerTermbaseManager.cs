@@ -39,6 +39,8 @@ using TBReadOnlyException = RentaZo.Termbase.Common.TBReadOnlyException;
 using TBExclusionException = RentaZo.Termbase.Common.TBExclusionException;
 using TBCorruptIndexException = RentaZo.Termbase.Common.TBCorruptIndexException;
 using Log = Bridarix.Utils.Log;
+using Segment = RentaZo.CoreStructures.Segment;
+using NamedSystemLock = Bridarix.Utils.Threading.NamedSystemLock;
 using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
 using JobFailedException = RentaZo.Networking.BLL.JobManagement.JobFailedException;
 
@@ -191,7 +193,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					{
 						string exMsg = RentaZoResourceManager.Instance.GetResFxString("Message.Exclusion.TB-Open-Friendly");
 						exMsg = string.Format(exMsg,newTBInfo.GlobalInfo.Name);
-						NamedSystemLock newNamedSystemLock = NamedSystemLock.AcquireLock(newTBInfo.GlobalInfo.Guid.ToString(),exMsg, ExceptionMessageSources.RentazoResFx, "Message.Exclusion.TB-Open-Friendly", newTBInfo.GlobalInfo.Name);
+						NamedSystemLock newNamedSystemLock = NamedSystemLock.AcquireLock(newTBInfo.GlobalInfo.Guid.ToString(),exMsg);
 						
 						newTBInfo.NamedSystemLock = newNamedSystemLock;
 						newSystemLocks.Add(newNamedSystemLock);
@@ -755,7 +757,7 @@ namespace RentaZo.Networking.BLL.Termbase
 						                                        RentaZoResourceManager.Instance.GetString("Termbase.NotAvailableModerated"), null);
 					}
 					RentaZoVersion clientVersion = Session.Current.ClientVersion;
-					return this.ConvertToClientVersion(info.DataObject.GetEntry(id, resourcesToLoad), clientVersion);
+					return this.ConvertToClientVersion(info.DataObject.GetEntry(id, resourcesToLoad, SessionManager.Instance.CurrentUserName), clientVersion);
 				}
 				finally
 				{
