@@ -154,7 +154,7 @@ namespace RentaZo.Termbase.Common
     /// </summary>
     [Serializable]
     [JobResultType]
-    public class TBXImportResultInfo
+    public partial class TBXImportResultInfo
     {
         private TBXImportResultType result;
         private bool containsAllWarnings;

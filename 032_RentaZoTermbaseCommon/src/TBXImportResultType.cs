@@ -27,5 +27,17 @@ public enum TBXImportResultType
 	/// <summary>tb with same name already exists (no import was done)</summary>
 	TBAlreadyExists,
 	/// <summary>The export itself gone wrong, please see the HighRes log.</summary>
-	OtherError
+	OtherError,
+	// The older server's results (237's ServerTermbaseManager reads them from its TBX import job's error message): the file
+	// is missing or no TBX, its languages do not match the termbase's or are too few, the import was cancelled, the TBX did
+	// not parse or validate; appended, so the values above keep their numbers. Its other names for two of the above:
+	FileNotFound,
+	InvalidFile,
+	LanguageMismatch,
+	Cancelled,
+	ParseError,
+	ValidationError,
+	NotEnoughLanguages,
+	SuccessWithWarnings = SuccessWithWarning,
+	UnknownError = OtherError
 }

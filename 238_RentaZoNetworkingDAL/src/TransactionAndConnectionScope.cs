@@ -26,6 +26,14 @@ namespace RentaZo.Networking.DAL
       DBConnectionManager.OpenConnection();
     }
 
+    /// <summary>
+    /// A new transaction of the given isolation level (237's ServerTermbaseManager stores its registration list so).
+    /// </summary>
+    public TransactionAndConnectionScope(IsolationLevel isolationLevel)
+      : this(new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = isolationLevel }))
+    {
+    }
+
     public void Dispose()
     {
       if (disposed)

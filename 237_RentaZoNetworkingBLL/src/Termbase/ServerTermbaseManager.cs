@@ -39,6 +39,8 @@ using TBReadOnlyException = RentaZo.Termbase.Common.TBReadOnlyException;
 using TBExclusionException = RentaZo.Termbase.Common.TBExclusionException;
 using TBCorruptIndexException = RentaZo.Termbase.Common.TBCorruptIndexException;
 using Log = Bridarix.Utils.Log;
+using MemInfo = RentaZo.Common.Diagnostics.MemInfo;
+using Language = RentaZo.Languages.Language;
 using Segment = RentaZo.CoreStructures.Segment;
 using NamedSystemLock = Bridarix.Utils.Threading.NamedSystemLock;
 using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
@@ -279,7 +281,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					try
 					{
 						if (!(filter.MinPermission.HasValue) ||
-							(RolePermissionValidator.IsInRole(Role.SuperUser)) ||
+							(RolePermissionValidator.IsInRole(Role.Admin)) ||
 							AuthorizationManager.HasRight(pInfo.Guid, filter.MinPermission.Value))
 						{
 							tbInfos.Add(LocalTB.GetInfo(pInfo.GlobalInfo.Directory));
@@ -699,7 +701,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					info.GlobalInfo.IsQTerm = true;
 					TermbaseManager.UpdateInLocalList(globalInfo);
 					createDefaultFilters(new List<Guid> { globalInfo.Guid });
-					SecurityManager.Instance.AddPermissionIfDoesNotExist(globalInfo.Guid, Sid.BuiltInSids.QTermExternalUsers.Guid, (int)Permissions.Lookup);
+					SecurityManager.Instance.AddPermissionIfDoesNotExist(globalInfo.Guid, Sid.BuiltInSids.MiroNexExternalUsers.Guid, (int)Permissions.Lookup);
 				}
 				finally
 				{
@@ -1060,7 +1062,7 @@ namespace RentaZo.Networking.BLL.Termbase
 
 			#region Separate right filtering
 
-			if (!RolePermissionValidator.IsInRole(Role.SuperUser))
+			if (!RolePermissionValidator.IsInRole(Role.Admin))
 			{
 				result =
 					result.Where(
@@ -1334,7 +1336,7 @@ namespace RentaZo.Networking.BLL.Termbase
 			this.rwLock.AcquireReaderLock(waitTimeout, "STBM GetGlobalInfos");
 			try
 			{
-				return getTBInfosNoLock(new HeavyResourceFilterInfo { SourceLanguage = null, TargetLanguage = null, OnlyPublished = false, ListingAccessLevel = al }).GlobalInfos;
+				return getTBInfosNoLock(new HeavyResourceFilterInfo { SourceLangCode = null, TargetLangCode = null, OnlyPublished = false, ListingAccessLevel = al }).GlobalInfos;
 			}
 			finally { this.rwLock.ReleaseReaderLock("STBM GetGlobalInfos"); }
 		}
@@ -1464,7 +1466,7 @@ namespace RentaZo.Networking.BLL.Termbase
 		[Obsolete("This function is obsolete. Use SetPublished( List<Guid> newPublishedTMs ) instead.")]
 		public void SetProjectInfos(TBProjectInfoCollection newProjectInfos)
 		{
-			RolePermissionValidator.AssertAnyRole((Role)Role.Administrator, (Role)Role.SuperUser);
+			RolePermissionValidator.AssertRole(Role.Admin);
 
 			this.rwLock.AcquireWriterLock(waitTimeout, "STBM SetProjectInfos");
 
@@ -1477,7 +1479,7 @@ namespace RentaZo.Networking.BLL.Termbase
 
 		public void SetPublished(List<Guid> publishedTBs)
 		{
-			RolePermissionValidator.AssertAnyRole((Role)Role.Administrator, (Role)Role.SuperUser);
+			RolePermissionValidator.AssertRole(Role.Admin);
 
 			this.rwLock.AcquireWriterLock(waitTimeout, "STBM SetPublished");
 
@@ -1564,7 +1566,7 @@ namespace RentaZo.Networking.BLL.Termbase
 
 						if (pInfo.GlobalInfo.IsQTerm)
 						{
-							if (info.QueryInfo.tbFilterGuid == Guid.Empty)
+							if (info.QueryInfo.FilterGuid == Guid.Empty)
 							{
 								if (currentSession.ClientAppName == "rentaZo" && currentSession.ClientVersion.IsPointVersionLessThan(qtermSupportedVersion))
 								{
@@ -1588,9 +1590,9 @@ namespace RentaZo.Networking.BLL.Termbase
 						tbinfoLocks[info.Guid].AcquireReaderLock(waitTimeout, "STBM LookupEx");
 						try
 						{
-							if (!info.QueryInfo.tbFilterGuid.Equals(Guid.Empty))
+							if (!info.QueryInfo.FilterGuid.Equals(Guid.Empty))
 							{
-								TBFilterInfo filter = TBFilterCache.GetTBFilter(info.QueryInfo.tbFilterGuid);
+								TBFilterInfo filter = TBFilterCache.GetTBFilter(info.QueryInfo.FilterGuid);
 								if (filter == null)
 								{
 									TBCompositException tbcEx =
@@ -1601,7 +1603,7 @@ namespace RentaZo.Networking.BLL.Termbase
 									myExceptions.Add(tbcEx);
 									continue;
 								}
-								info.QueryInfo.filterCriterion = filter.Criterion;
+								info.QueryInfo.FilterCriterion = filter.Criterion;
 							}
 
 							hits[hitsIdx] = pInfo.DataObject.Lookup(segment, info.QueryInfo, SessionManager.Instance.CurrentUserName);
@@ -1715,7 +1717,7 @@ namespace RentaZo.Networking.BLL.Termbase
 
 						if (pInfo.GlobalInfo.IsQTerm)
 						{
-							if (info.querySettings.tbFilterGuid == Guid.Empty)
+							if (info.querySettings.FilterGuid == Guid.Empty)
 							{
 								if (currentSession.ClientAppName == "rentaZo" && currentSession.ClientVersion.IsPointVersionLessThan(qtermSupportedVersion))
 								{
@@ -1740,9 +1742,9 @@ namespace RentaZo.Networking.BLL.Termbase
 
 						try
 						{
-							if (!info.querySettings.tbFilterGuid.Equals(Guid.Empty))
+							if (!info.querySettings.FilterGuid.Equals(Guid.Empty))
 							{
-								info.querySettings.filterCriterion = TBFilterCache.GetTBFilter(info.querySettings.tbFilterGuid).Criterion;
+								info.querySettings.FilterCriterion = TBFilterCache.GetTBFilter(info.querySettings.FilterGuid).Criterion;
 							}
 
 							hits[hitsIdx] = pInfo.DataObject.ManualLookup(term, info.querySettings, SessionManager.Instance.CurrentUserName);
@@ -2042,9 +2044,9 @@ namespace RentaZo.Networking.BLL.Termbase
 				        permDetails = SecurityManager.Instance.ListObjectPermissionsDetails(tbinfo.Guid, PCREnum.Termbase);
 	                }
 
-					if (!permDetails.Any(x => (x.Sid.Guid == Session.Current.UserSid) && (x.PermissionId == (int) RentaZo.Security.ResourcePCR.Permissions.Manage)))
+					if (!permDetails.Any(x => (x.Sid.Guid == Session.Current.UserSid) && (x.PermissionId == (int) RentaZo.Security.ResourcePCR.Permissions.Admin)))
 					{
-						permDetails.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), RentaZo.Security.ResourcePCR.Permissions.Manage));
+						permDetails.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), (int)RentaZo.Security.ResourcePCR.Permissions.Admin, null));
 					}
 					SecurityManager.Instance.UpdateObjectPermissionsNoCallerPermsCheck(tbinfo.Guid, null, permDetails);
 				}
@@ -2664,7 +2666,7 @@ namespace RentaZo.Networking.BLL.Termbase
 				if (container == default(GeneralTBSessionInfoContainer)) throw new InvalidOperationException("EndChunkExport is called and no chunked info is found in the session. Make sure to call BeginCSVChunkExport first.");
 			}
 			SessionManager.Instance.DisposeAndClearSessionState(session, sessionStateKeyCExport);
-			SessionManager.Instance.RemoveSession(sessionKey);
+			SessionManager.Instance.RemoveNonUserSession(sessionKey);
 		}
 
 		#endregion
@@ -2792,7 +2794,7 @@ namespace RentaZo.Networking.BLL.Termbase
 				}
 			}
 			SessionManager.Instance.DisposeAndClearSessionState(session, sessionStateKeyCImport);
-			SessionManager.Instance.RemoveSession(sessionKey);
+			SessionManager.Instance.RemoveNonUserSession(sessionKey);
 		}
 
 		#endregion
@@ -2803,7 +2805,7 @@ namespace RentaZo.Networking.BLL.Termbase
 
 		private void logRegistered()
 		{
-			Log.WriteVerbose("Server registered TBs:" + infoCollection.GetShortDescriptionOfItems(false), sourceForLog, SessionManager.Instance.CurrentUserName);
+			Log.WriteVerbose("Server registered TBs:" + infoCollection.GetShortDescriptionOfItems(), sourceForLog, SessionManager.Instance.CurrentUserName);
 		}
 
 		private void loadInfoList()
@@ -2873,13 +2875,13 @@ namespace RentaZo.Networking.BLL.Termbase
 			foreach (Guid tbGuid in newlyRegisteredTBs)
 			{
 				permDetails.Clear();
-				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Administrators, Permissions.Register));
-				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.ProjectManagers, Permissions.Contribute));
-				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Terminologists, Permissions.Review));
-				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Translators, Permissions.Contribute));
+				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Administrators, (int)Permissions.Register, null));
+				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.ProjectManagers, (int)Permissions.Contribute, null));
+				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Terminologists, (int)Permissions.Review, null));
+				permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.Translators, (int)Permissions.Contribute, null));
 				if (infoCollection[tbGuid, ResourceType.T].GlobalInfo.IsQTerm)
 				{
-					permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.QTermExternalUsers, Permissions.Lookup));
+					permDetails.Add(new ObjectPermissionDetails(Sid.BuiltInSids.MiroNexExternalUsers, (int)Permissions.Lookup, null));
 				}
 				SecurityManager.Instance.UpdateObjectPermissionsNoCallerPermsCheck(tbGuid, null, permDetails);
 			}
@@ -3125,23 +3127,23 @@ namespace RentaZo.Networking.BLL.Termbase
 			{
 				return false;
 			}
-			if (filter.CheckLookupRight && filter.ListingAccessLevel != ListingAccessLevel.All &&
+			if (!filter.DoNotCheckLookupRights && filter.ListingAccessLevel != ListingAccessLevel.All &&
 				!AuthorizationManager.HasRight(tb.Guid, Permissions.Lookup))
 			{
 				return false;
 			}
 
-			bool sourceMatches = string.IsNullOrEmpty(filter.SourceLanguage)
-				|| (filter.LazyLanguageCheck && tb.ContainsLazyLanguage(Language.GetMajorLang(filter.SourceLanguage)))
-				|| (!filter.LazyLanguageCheck && tb.ContainsLanguage(filter.SourceLanguage));
+			bool sourceMatches = string.IsNullOrEmpty(filter.SourceLangCode)
+				|| (filter.LazyLanguageCheck && tb.ContainsLazyLanguage(Language.GetMajorLang(filter.SourceLangCode)))
+				|| (!filter.LazyLanguageCheck && tb.ContainsLanguage(filter.SourceLangCode));
 			if (!sourceMatches)
 			{
 				return false;
 			}
 
-			return string.IsNullOrEmpty(filter.TargetLanguage)
-				|| (filter.LazyLanguageCheck && tb.ContainsLazyLanguage(Language.GetMajorLang(filter.TargetLanguage)))
-				|| (!filter.LazyLanguageCheck && tb.ContainsLanguage(filter.TargetLanguage));
+			return string.IsNullOrEmpty(filter.TargetLangCode)
+				|| (filter.LazyLanguageCheck && tb.ContainsLazyLanguage(Language.GetMajorLang(filter.TargetLangCode)))
+				|| (!filter.LazyLanguageCheck && tb.ContainsLanguage(filter.TargetLangCode));
 		}
 
 		internal static bool ClientKnowsQTerm()
