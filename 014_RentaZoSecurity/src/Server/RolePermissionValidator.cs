@@ -23,5 +23,19 @@ namespace RentaZo.Security.Server {
 		public static bool IsInAnyRole(IPrincipal principal, params Role[] roles) {
 			return roles.Any(role => principal.IsInRole(RoleHelper.RoleToString(role)));
 		}
+
+		/// <summary>
+		/// Written from 237's ServerCorpusManager and ServerTermbaseManager (older callers): as AssertRole, but the
+		/// current principal may be in any of the roles (the union of their demands).
+		/// </summary>
+		public static void AssertAnyRole(params Role[] roles) {
+			System.Security.IPermission permission = null;
+			foreach (Role role in roles) {
+				PrincipalPermission rolePermission = new PrincipalPermission(null, RoleHelper.RoleToString(role));
+				permission = permission == null ? rolePermission : permission.Union(rolePermission);
+			}
+			if (permission != null)
+				permission.Demand();
+		}
 	}
 }

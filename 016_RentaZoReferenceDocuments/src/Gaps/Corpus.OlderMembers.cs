@@ -15,5 +15,20 @@ namespace RentaZo.ReferenceDocuments
 			UpdateProperties(new CorpusProperties { Name = info.Name, Description = info.Description, ReadOnly = info.ReadOnly,
 				Project = info.Project, Client = info.Client, Domain = info.Domain, Subject = info.Subject });
 		}
+
+		/// <summary>
+		/// Gap (issue 36, session 25), written from 237's ServerCorpusManager.RemoveDocuments (it asks before removing):
+		/// whether any of the documents is open in edit mode, the test RemoveDocuments(RefDocInfo[]) makes itself.
+		/// </summary>
+		public bool IsAnyOpenForEditing(RefDocInfo[] rdis)
+		{
+			using (this.threadGuard.GetActivityScope())
+			{
+				foreach (RefDocInfo rdi in rdis)
+					if (this.documentLockingTable.IsLocked(getStorageDocumentId(rdi.CorpusId)))
+						return true;
+				return false;
+			}
+		}
 	}
 }

@@ -28,5 +28,10 @@ namespace RentaZo.Networking.Common.ServerConfig
         public int PermissionCacheSize { get; set; }
 
         public int PermissionCacheDecrementPercent { get; set; }
+
+        /// <summary>The most hits sent back to a client for one lookup, and whether LSC lookup is on (IServerConfig's; 237's ServerCorpusManager caps its corpus lookups with them).</summary>
+        public int MaxNumberOfTMHitsReturnedToClient { get; set; }
+
+        public bool EnableLSCLookup { get; set; }
     }
 }

@@ -260,7 +260,7 @@ namespace RentaZo.Common.Job
 
 		private string getTransferFile(Guid id)
 		{
-			return Path.Combine(transferFolder, id.ToString() + ".bin");
+			return Path.Combine(transferFolder, id.ToString()); // named by the id alone, as the older server handlers name their files in JobStoragePath
 		}
 
 		private static int readChunk(Stream stream, int byteCount, out byte[] data, out long size, long offset)

@@ -122,7 +122,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 if (c.IsPublished)
                 {
                     Log.WriteVerbose(String.Format("Publishing corpus '{0}' ({1}) at server startup.", c.Name, c.Guid), sourceForLog);
-                    namedSystemLocks[c.Guid] = NamedSystemLock.AcquireLock(c.Guid.ToString(), String.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs.REF_lock_description, "RD"), c.Name), ExceptionMessageSources.Transport, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.REF_lock_description, "RD"), c.Name);
+                    namedSystemLocks[c.Guid] = NamedSystemLock.AcquireLock(c.Guid.ToString(), String.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs._20_S_is_open, "RD"), c.Name)); // the lock text: the resource lock's "{0} is open" (the older REF_lock_description), the current ExclusionException takes the text alone
                     // Matched entries are removed, so the list that remains holds only published
                     // corpora with no local data.
                     pubCorpora.Remove(c.Guid);
@@ -141,7 +141,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 ci.IsValid = false;
                 ci.Name = guid.ToString();
                 CorpusRegisty.AddOrModifyCorpus(ci);
-                namedSystemLocks[ci.Guid] = NamedSystemLock.AcquireLock(ci.Guid.ToString(), String.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs.REF_lock_description, "RD"), ci.Name), ExceptionMessageSources.Transport, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.REF_lock_description, "RD"), ci.Name);
+                namedSystemLocks[ci.Guid] = NamedSystemLock.AcquireLock(ci.Guid.ToString(), String.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs._20_S_is_open, "RD"), ci.Name)); // the lock text: the resource lock's "{0} is open" (the older REF_lock_description), the current ExclusionException takes the text alone
             }
         }
 
@@ -189,7 +189,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             foreach (CorpusInfo i in rv) { updateCorpusInfoBeforeSendingToClient(i); }
 
             ByteBuffer bb = new ByteBuffer(84987);
-            byte[] retval = ByteBuffer.CompactSaveArrayAndGetBytes(bb, rv, false, ByteBuffer.StoreLenInBytes.TwoBytes, false);
+            byte[] retval = ByteBuffer.CompactSaveArrayAndGetBytes(rv, false);
             return retval;
         }
 
@@ -214,7 +214,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             Log.WriteVerbose(string.Format("CreateCorpus called to create corpus '{0}'.", prototype.Name), sourceForLog, Session.CurrentUserNameForLog);
 
             //Check permissions
-            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager, Role.TMAdministrator);
+            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // issue 36: the older TMAdministrator dropped, 014's roles hold no TM administrator
 
             //Configure new internal ID
             prototype.ServerURL = null;
@@ -268,7 +268,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
             //Check permissions
             if (published)
-                RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager, Role.TMAdministrator);
+                RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // issue 36: the older TMAdministrator dropped, 014's roles hold no TM administrator
             else
                 AuthorizationManager.AssertRight(corpusGuid, CorpusPCR.Permissions.Admin);
 
@@ -331,13 +331,13 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             ByteBuffer bb = new ByteBuffer();
 
             bb.SetBuffer(segBytes);
-            Segment seg = ByteBuffer.CreateAndCompactLoad<Segment>(bb, true);
+            Segment seg = ByteBuffer.CreateAndCompactLoad(segBytes, b => new Segment(b));
 
             bb.SetBuffer(prevSegBytes);
-            Segment prevSeg = ByteBuffer.CreateAndCompactLoad<Segment>(bb, true);
+            Segment prevSeg = ByteBuffer.CreateAndCompactLoad(prevSegBytes, b => new Segment(b));
 
             bb.SetBuffer(followingSegBytes);
-            Segment followingSeg = ByteBuffer.CreateAndCompactLoad<Segment>(bb, true);
+            Segment followingSeg = ByteBuffer.CreateAndCompactLoad(followingSegBytes, b => new Segment(b));
 
             List<Exception> lookupExsList;
             CorpusSegmentLookupResult[] lookupResults = LookupInternal(lookupServerInfos, seg, prevSeg, followingSeg, out lookupExsList);
@@ -349,7 +349,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 bb = new ByteBuffer(84987);
             else
                 bb.Reset();
-            return ByteBuffer.CompactSaveArrayAndGetBytes(bb, lookupResults, true, ByteBuffer.StoreLenInBytes.OneByte, false);
+            return ByteBuffer.CompactSaveArrayAndGetBytes(lookupResults, true);
         }
 
         /// <summary>
@@ -400,11 +400,11 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
             //set up data
             bb.SetBuffer(segmentsBytes);
-            Segment[] segments = ByteBuffer.CreateAndCompactLoadArray<Segment>(bb, true, ByteBuffer.StoreLenInBytes.OneByte, true);
+            Segment[] segments = ByteBuffer.CreateAndCompactLoadArray(segmentsBytes, true, b => new Segment(b));
             bb.SetBuffer(precedingSegmentsBytes);
-            Segment[] precedingSegments = ByteBuffer.CreateAndCompactLoadArray<Segment>(bb, true, ByteBuffer.StoreLenInBytes.OneByte, true);
+            Segment[] precedingSegments = ByteBuffer.CreateAndCompactLoadArray(precedingSegmentsBytes, true, b => new Segment(b));
             bb.SetBuffer(followingSegmentsBytes);
-            Segment[] followingSegments = ByteBuffer.CreateAndCompactLoadArray<Segment>(bb, true, ByteBuffer.StoreLenInBytes.OneByte, true);
+            Segment[] followingSegments = ByteBuffer.CreateAndCompactLoadArray(followingSegmentsBytes, true, b => new Segment(b));
 
             //get session info
             CorpusHit[,][] allAlths;
@@ -446,7 +446,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                     else
                     {
                         bb.Write2ByteUint(allAlths[i, j].Length);
-                        ByteBuffer.CompactSaveArray(bb, allAlths[i, j], true, ByteBuffer.StoreLenInBytes.OneByte);
+                        bb.CompactSaveArray(allAlths[i, j], true);
                     }
                 }
             return bb.GetRawBufferCopy();
@@ -479,12 +479,12 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
             ByteBuffer bb = new ByteBuffer();
             bb.SetBuffer(settingsBytes);
-            ConcordanceSettings settings = ByteBuffer.CreateAndCompactLoad<ConcordanceSettings>(bb, true);
+            ConcordanceSettings settings = ByteBuffer.CreateAndCompactLoad(settingsBytes, b => new ConcordanceSettings(b));
 
             ConcordanceResult[] results = ConcordanceInternal(corpusGuids, texts, settings, sourceLang, targetLang);
 
             bb.Reset();
-            return ByteBuffer.CompactSaveArrayAndGetBytes(bb, results, true, ByteBuffer.StoreLenInBytes.OneByte, false);
+            return ByteBuffer.CompactSaveArrayAndGetBytes(results, true);
         }
 
         #endregion
@@ -498,7 +498,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         {
             assertIsRegisteredCorpus(corpusGuid);
 
-            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.TMAdministrator, Role.ProjectManager);
+            RolePermissionValidator.AssertAnyRole(Role.Admin, Role.ProjectManager); // issue 36: the older TMAdministrator dropped, 014's roles hold no TM administrator
 
             //This read-lock is needed so that the we can assure
             //that the corpus is not deleted concurrently by another user 
@@ -511,11 +511,11 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             {
                 GetCorpusExclusive(info);
                 CorpusBinaryImporterFromZip importer = new CorpusBinaryImporterFromZip(
-                    info,
-                    Path.Combine(ServerJobManager.JobStoragePath, uploadedFileGuid.ToString())
+                    info.Guid, info.FullPath, // issue 36: the current constructor takes the corpus's guid and folder (and no master job)
+                    Path.Combine(ServerJobManager.JobStoragePath, uploadedFileGuid.ToString()), null
                     );
                 //return the guid of the started job
-                importer.DisposeEvent += new EventHandler(corpusExclusiveUseEnd);
+                importer.ResourceReleased += new EventHandler(corpusExclusiveUseEnd); // the older DisposeEvent: raised when the job is disposed
                 gID = ServerJobManager.Instance.StartJob(importer, Session.Current.SessionKey); // StartJob gives the job id
             }
 
@@ -540,12 +540,12 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             {
                 GetCorpusExclusive(info);
                 CorpusBinaryExporterToZip exporter = new CorpusBinaryExporterToZip(
-                    info,
+                    info.Guid, info.FullPath, // issue 36: the current constructor takes the corpus's guid and folder
                     ServerJobManager.JobStoragePath,
                     null
                     );
                 //return the guid of the started job
-                exporter.DisposeEvent += new EventHandler(corpusExclusiveUseEnd);
+                exporter.ResourceReleased += new EventHandler(corpusExclusiveUseEnd); // the older DisposeEvent: raised when the job is disposed
                 gID = ServerJobManager.Instance.StartJob(exporter, Session.Current.SessionKey); // StartJob gives the job id
             }
 
@@ -562,9 +562,9 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         private void corpusExclusiveUseEnd(object sender, EventArgs e)
         {
             if (sender is CorpusBinaryExporterToZip)
-                ReleaseCorpusExclusive(((CorpusBinaryExporterToZip)sender).CorpusInfo);
+                ReleaseCorpusExclusive(CorpusRegisty.GetCorpusInfo(((CorpusBinaryExporterToZip)sender).ResourceGuid)); // the jobs keep the corpus guid, not its info
             else if (sender is CorpusBinaryImporterFromZip)
-                ReleaseCorpusExclusive(((CorpusBinaryImporterFromZip)sender).CorpusInfo);
+                ReleaseCorpusExclusive(CorpusRegisty.GetCorpusInfo(((CorpusBinaryImporterFromZip)sender).ResourceGuid));
             else
                 throw new ApplicationException(string.Format("ServerCorpusManager.corpusExclusiveUseEnd called, but unknown sender {0}.", sender.ToString()));
         }
@@ -578,7 +578,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 // Administrators and ProjectManagers see every corpus; others see only corpora on
                 // which they have Read.
                 if (checkAccessRights
-                    && !RolePermissionValidator.IsInAnyRole(Role.Admin, Role.ProjectManager)
+                    && !RolePermissionValidator.IsInAnyRole(System.Threading.Thread.CurrentPrincipal, Role.Admin, Role.ProjectManager)
                     && !AuthorizationManager.HasRight(ci.Guid, CorpusPCR.Permissions.View))
                     continue;
                 result.Add(ci.Clone());
@@ -781,7 +781,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
             if (published)
             {
-                namedSystemLocks[ci.Guid] = NamedSystemLock.AcquireLock(ci.Guid.ToString(), String.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs.REF_lock_description, "RD"), ci.Name), ExceptionMessageSources.Transport, ResourceUI.GetMessageIdRT(ResourceUI.Msgs.REF_lock_description, "RD"), ci.Name);
+                namedSystemLocks[ci.Guid] = NamedSystemLock.AcquireLock(ci.Guid.ToString(), String.Format(ResourceUI.GetMessageRT(ResourceUI.Msgs._20_S_is_open, "RD"), ci.Name)); // the lock text: the resource lock's "{0} is open" (the older REF_lock_description), the current ExclusionException takes the text alone
                 try
                 {
                     using (TransactionAndConnectionScope scope = new TransactionAndConnectionScope())
@@ -839,7 +839,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             {
                 // The current user keeps full rights: an entry for the user with permission id
                 // 1000 is added unless one is already in the list.
-                if (!permissions.Any(existing => existing.Sid.Guid == Session.Current.UserSid && existing.PermissionId == 1000))
+                if (!permissions.OfType<ObjectPermissionDetails>().Any(existing => existing.Sid.Guid == Session.Current.UserSid && existing.PermissionId == 1000))
                     permissions.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), (int)CorpusPCR.Permissions.Admin, null));
             }
             SecurityManager.Instance.UpdateObjectPermissionsNoCallerPermsCheck(corpusGuid, null, permissions);
@@ -992,7 +992,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 else
                     refInfo = corpus.ListDocuments(filter);
                 bb = new ByteBuffer(84987);
-                retval = ByteBuffer.CompactSaveArrayAndGetBytes(bb, refInfo, false, ByteBuffer.StoreLenInBytes.TwoBytes, false);
+                retval = ByteBuffer.CompactSaveArrayAndGetBytes(refInfo, false);
             }
             return retval;
         }
@@ -1066,7 +1066,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
 
                 using (Corpus.LocalDocumentStorageService ss = corpus.GetDocumentStorageService(doc, GetUserNameProviderForSession(Session.Current)))
                 {
-                    ss.UpdateKeywords(keywords);
+                    ss.UpdateDocumentInfo(keywords, doc.Description); // the older UpdateKeywords: the current call sets the description too, kept as it is
                 }
             }
         }
@@ -1209,15 +1209,13 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
         /// Exports into a private temp folder, then zips every file there into job storage under
         /// the job id, so the client can download it by that id.
         /// </summary>
-        internal class ExportRefDocJob : ExportReferenceDocsJob
+        internal class ExportRefDocJob : ExportReferenceDocsJobBase<INoGuiContext> // issue 36: the older non-GUI ExportReferenceDocsJob is the current base (its export folder and file name are given to its constructor)
         {
             public ExportRefDocJob(CorpusInfo corpusInfo, List<RefDocInfo> documents, RentaZo.Common.Application.UserApplicationData.CompressionOptions compressionOptions)
-                : base(null, documents, corpusInfo, compressionOptions, null, null)
+                : base(documents, corpusInfo, compressionOptions == RentaZo.Common.Application.UserApplicationData.CompressionOptions.CompressInSingleFile ? XliffExportCompressOptions.CompressInSingleFile : XliffExportCompressOptions.ExportIndividually,
+                    IOHelper.GetUniqueSubfolder(Bridarix.Utils.TempPathHelper.GetTempPathC(), ""), Guid.NewGuid().ToString()) // the file name: any unique name, the client names the downloaded file itself
             {
-                this.exportDirectory = IOHelper.GetUniqueSubfolder(Bridarix.Utils.TempPathHelper.GetTempPathC(), "");
                 if (!Directory.Exists(exportDirectory)) Directory.CreateDirectory(exportDirectory);
-
-                this.exportFileName = base.JobInfo.JobId.ToString();
             }
 
             public override void DoJob()
@@ -1283,12 +1281,12 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             }
         }
 
-        private class ImportRefDocJob : ImportReferenceDocsJob
+        private class ImportRefDocJob : ImportReferenceDocsJobBase<INoGuiContext> // issue 36: the older non-GUI ImportReferenceDocsJob is the current base
         {
             private string uploadedDataFile;
             private string exportDirectory;
             public ImportRefDocJob(CorpusInfo corpusInfo, string uploadedDataFile)
-                : base(null, corpusInfo, null)
+                : base(corpusInfo, new List<string>())
             {
                 this.uploadedDataFile = uploadedDataFile;
             }
@@ -1298,7 +1296,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                 exportDirectory = IOHelper.GetUniqueSubfolder(Bridarix.Utils.TempPathHelper.GetTempPathC(), "");
                 if (!Directory.Exists(exportDirectory)) Directory.CreateDirectory(exportDirectory);
 
-                base.fileNames = new List<string>();
+                base.fileNames.Clear();
                 using (FileStream fsInZip = new FileStream(uploadedDataFile, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     ICSharpCode.SharpZipLib.Zip.ZipFile zf = new ICSharpCode.SharpZipLib.Zip.ZipFile(fsInZip);
@@ -1342,6 +1340,11 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
             protected override CorpusProxy getCorpus(CorpusInfo coprusInfo)
             {
                 return ServerCorpusManager.Instance.GetLocalCorpus(coprusInfo, null);
+            }
+
+            protected override void updateCorpusInfo() // the current base asks for it: the corpus info from this server's registry
+            {
+                corpusInfo = ServerCorpusManager.Instance.GetLocalUpdatedInfo(corpusInfo);
             }
         }
 
@@ -1395,7 +1398,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                     }
                     else
                     {
-                        using (Corpus.LocalDocumentStorageService storage = corpus.GetDocumentStorageService(docInfo))
+                        using (Corpus.LocalDocumentStorageService storage = corpus.GetDocumentStorageService(docInfo, null)) // no user name: nothing is edited
                         {
                             DocumentRow[] segments = storage.RetrieveDocument();
                             string previewFolder = storage.GetPreviewFolder();
@@ -1404,7 +1407,7 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                                 segments,
                                 docInfo,
                                 previewFolder,
-                                storage.FilterConfig);
+                                storage.TagDefinition, storage.ExternalPreviewInfo); // the older FilterConfig: the document's tag definition and external preview
                             exporter.Export(this.FilePath);
                         }
                     }
@@ -1583,18 +1586,18 @@ namespace RentaZo.Networking.BLL.ReferenceDocuments
                         using (new ReadLockScope(CorpusRegisty.AssertExistsGetLockAndInfo(corpusGuid, out CorpusInfo info)))
                         using (Corpus.DocumentAdder adder = ServerCorpusManager.Instance.GetCorpusObject(info).GetDocumentAdder())
                         {
-                            if (importer.DocInfo.DocType == RefDocType.MonoLing)
+                            if (importer.DocInfo.DocType == RefDocType.Monolingual) // issue 36: the older MonoLing/BiLing and documents are the current RefDocType values and 016's *DocumentCore classes
                                 adder.AddDocument(
-                                    (MonoLingDocument)importer.Document,
+                                    (MonoLingDocumentCore)importer.Document,
                                     tempPath,
-                                    importer.FilterConfig);
-                            else if (importer.DocInfo.DocType == RefDocType.BiLing)
+                                    importer.TagDefinition, importer.ExternalPreviewInfo);
+                            else if (importer.DocInfo.DocType == RefDocType.Bilingual)
                                 adder.AddDocument(
-                                    (BiLingDocument)importer.Document,
+                                    (BiLingDocumentCore)importer.Document,
                                     tempPath,
-                                    importer.FilterConfig);
+                                    importer.TagDefinition, importer.ExternalPreviewInfo);
                             else if (importer.DocInfo.DocType == RefDocType.Alignment)
-                                adder.AddDocument((AlignmentDocument)importer.Document);
+                                adder.AddDocument((AlignmentDocumentCore)importer.Document);
                             else if (importer.DocInfo.DocType == RefDocType.Binary)
                                 adder.AddDocument(
                                     importer.DocInfo,

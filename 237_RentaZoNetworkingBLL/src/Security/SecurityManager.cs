@@ -41,5 +41,14 @@ namespace RentaZo.Networking.BLL.Security
 		{
 			SecurityDAL.UpdateObjectPermissions(objectGuid, serverProjectGuid, permissions);
 		}
+
+		/// <summary>
+		/// Written from 237's ServerCorpusManager (the caller's permission on a corpus, sent with its info): the current user's
+		/// right on the object, as 014's AuthorizationManager grants it (IAuthorizationManager.GetPermissionOfObject's meaning).
+		/// </summary>
+		public int GetPermissionOfObject(Guid objectGuid, RentaZo.Security.PCREnum pcrEnum)
+		{
+			return RentaZo.Security.Server.AuthorizationManager.GetRight(objectGuid, pcrEnum);
+		}
 	}
 }
