@@ -2,6 +2,8 @@ using System;
 using System.Text;
 using RentaZo.MTInterfaces;
 using RentaZo.CoreStructures;
+using RentaZo.TranslationEnvironment.Common.AddinAdapters;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
 
 namespace RentaZo.PelteTor
 {
@@ -34,13 +36,13 @@ namespace RentaZo.PelteTor
         {
             // A new converter is created per call, so no converter state carries between segments.
             SegmentXml x = new SegmentXml();
-            return x.Xml2Segment(str);
+            return SegmentConverter.Convert(x.Xml2Segment(str));
         }
 
         public string WriteTMXSeg(Segment seg)
         {
             SegmentXml x = new SegmentXml();
-            return x.Segment2Xml(seg);
+            return x.Segment2Xml((SegmentFinalView)SegmentConverter.Convert(seg));
         }
 
         public void PluginAvailabilityChanged()

@@ -605,7 +605,7 @@ namespace RentaZo.DocConverters.MuLiDelimited
 					// An inline start tag selects the rPr through the value of its first
 					// attribute. An end tag switches back to the cell style for the characters
 					// that follow.
-					if (c.ITag.TagType == SectionTag.Types.End)
+					if (c.ITag.TagType == SectionTag.Types.Close)
 					{
 						currRprId = null;
 					}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using Bridarix.Utils ;
+using AppDefines = RentaZo.Common.AppDefines;
 
 namespace RentaZo.PseudoMT
 {
@@ -84,7 +85,7 @@ namespace RentaZo.PseudoMT
                 // settings, so Settings is never null after LoadSettings returns.
                 if (this.settings == null)
                 {
-                    this.settings = new PseudoMTSettings();
+                    this.settings = new PseudoMTSettings(new PseudoMTSettingsGeneral());
                 }
             }
         }
