@@ -3,6 +3,7 @@ using System.Text;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Data.SqlClient;
 using RentaZo.Common;
+using Bridarix.Utils;
 
 namespace RentaZo.Alignment
 {
