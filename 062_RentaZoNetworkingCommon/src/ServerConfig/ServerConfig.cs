@@ -33,5 +33,8 @@ namespace RentaZo.Networking.Common.ServerConfig
         public int MaxNumberOfTMHitsReturnedToClient { get; set; }
 
         public bool EnableLSCLookup { get; set; }
+
+        /// <summary>The connect timeout (seconds) of the server's remoting channels (ServerRemotingHelper.CreateChannel).</summary>
+        public int RemotingShortTimeoutSec { get; set; }
     }
 }

@@ -86,7 +86,7 @@ namespace RentaZo.Common.ResFx
                             "JobManagement.Phase.LocalProcessingBeforeShare");
                         JobInfo.LogInfo(JobInfo.CommonTexts.InProgress);
 
-                        this.localFilePath = IOHelper.GetTempFileNameC();
+                        this.localFilePath = Bridarix.Utils.TempPathHelper.GetTempFileNameC();
                         this.uploadOffset = 0;
 
                         this.onStatusChanged();

@@ -14,6 +14,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Activator.Common;
+using RentaZo.Languages;
 using System.Collections.Generic;
 using Segment = RentaZo.CoreStructures.Segment;
 
@@ -374,8 +375,8 @@ namespace RentaZo.TranslationMemory.Export
 					TMPropertyTypes type = e.Metadata[key].PropertyType;
 					switch (type)
 					{
-						case TMPropertyTypes.Boolean:
-						case TMPropertyTypes.Numeric:
+						case TMPropertyTypes.Bool:
+						case TMPropertyTypes.Integer:
 						case TMPropertyTypes.Text:
 							Prop(String.Format("x-{0}", key), e.Metadata[key].Value.ToString(), 2);
 							break;
@@ -467,8 +468,8 @@ namespace RentaZo.TranslationMemory.Export
 			// exporting a filtered view.
 			JobInfo.MaxGlobalProgress = base.JobInfo.MaxProgress = (queryWindow == null) ? tm.Info.EntryNumber : queryWindow.AllCount;
             using (iterator = (queryWindow == null) ?
-            new TMIterator(tm, true, LifecycleManagedResourceTag.TMXExporter, 10, QueryWindowSortDimension.None, QueryWindowSortOrder.Ascending, null, 0) :
-                new TMIterator(queryWindow, LifecycleManagedResourceTag.TMXExporter))
+            new TMIterator(info.TMEngineType, info.Guid, info.Name, tm, true, LifecycleManagedResourceTag.TMBatchQueryExport, 10, QueryWindowSortDimension.Internal, QueryWindowSortOrder.Ascending, null, 0) :
+                new TMIterator(queryWindow))
             {
                 base.WriteBody();
 				// Cleared before the using block disposes it, so later calls to GetCurrent, IsEof
