@@ -1,0 +1,53 @@
+using System;
+using RentaZo.Common.ResFx;
+using RentaZo.TranslationMemory;
+using RentaZo.TranslationMemory.Common;
+
+namespace RentaZo.Networking.BLL.TranslationMemory
+{
+    /// <summary>
+    /// (In no part of the first commit; written from its caller, ServerProjectManager.GetTMsInProjectForLang.) The server's
+    /// manager of its translation memories: only what its built callers use. The server's memories stand in the registry of
+    /// 169's TMFunctions (the registration file of the machine the server runs on), as its termbases stand in TermbaseManager's.
+    /// </summary>
+    public class ServerTranslationMemoryManager
+    {
+        private static readonly ServerTranslationMemoryManager instance = new ServerTranslationMemoryManager();
+
+        public static ServerTranslationMemoryManager Instance
+        {
+            get { return instance; }
+        }
+
+        private ServerTranslationMemoryManager()
+        {
+        }
+
+        /// <summary>
+        /// The infos of the given memories, as ServerTermbaseManager.GetGlobalInfos gives those of termbases.
+        /// </summary>
+        /// <param name="tmGuids">The memories to list.</param>
+        /// <param name="hasNotFound">True when some of them are not registered on the server.</param>
+        public TMGlobalInfoCollection GetGlobalInfos(Guid[] tmGuids, out bool hasNotFound)
+        {
+            hasNotFound = false;
+            TMGlobalInfoCollection result = new TMGlobalInfoCollection();
+            foreach (Guid tmGuid in tmGuids)
+            {
+                TMGlobalInfo globalInfo = TMFunctions.Registry.GetInfo(tmGuid);
+                if (globalInfo != null)
+                {
+                    TMGlobalInfo newInfo = globalInfo.Clone();
+                    newInfo.Type = ResourceType.Undefined;
+                    result.Add(newInfo);
+                }
+                else
+                {
+                    hasNotFound = true;
+                }
+            }
+
+            return result;
+        }
+    }
+}
