@@ -104,24 +104,23 @@ namespace RentaZo.Networking.DAL
             DocumentHistoryInfoCollection result = new DocumentHistoryInfoCollection();
             foreach (DocumentHistoryRow row in rows)
             {
-                result.Add(new DocumentHistoryInfo
-                {
-                    DocumentGuid = row.DocumentGuid,
-                    DocumentNameAndLang = row.DocumentNameAndLang,
-                    TimeStamp = new TimeStamp(DateTime.SpecifyKind(row.EventTime, DateTimeKind.Utc)),
-                    ModifierUserId = row.ModifierUserId,
-                    ModifierUserName = row.ModifierUserName,
-                    EventType = (DocumentHistoryEventType)row.EventType,
-                    PreviousWorkflowStatus = (ushort?)row.PreviousWorkflowStatus,
-                    NewWorkflowStatus = (ushort?)row.NewWorkflowStatus,
-                    OldUserId = row.OldUserId,
-                    OldUserName = row.OldUserName,
-                    OldUserRole = (ushort?)row.OldUserRole,
-                    NewUserId = row.NewUserId,
-                    NewUserName = row.NewUserName,
-                    NewUserRole = (ushort?)row.NewUserRole,
-                    NewUserDeadline = row.NewUserDeadline
-                });
+                DocumentHistoryInfo info = new DocumentHistoryInfo();
+                info.DocumentGuid = row.DocumentGuid;
+                info.DocumentNameAndLang = row.DocumentNameAndLang;
+                info.TimeStamp = new TimeStamp(DateTime.SpecifyKind(row.EventTime, DateTimeKind.Utc));
+                info.ModifierUserId = row.ModifierUserId;
+                info.ModifierUserName = row.ModifierUserName;
+                info.EventType = (DocumentHistoryEventType)row.EventType;
+                info.PreviousWorkflowStatus = (ushort?)row.PreviousWorkflowStatus;
+                info.NewWorkflowStatus = (ushort?)row.NewWorkflowStatus;
+                info.OldUserId = row.OldUserId;
+                info.OldUserName = row.OldUserName;
+                info.OldUserRole = (ushort?)row.OldUserRole;
+                info.NewUserId = row.NewUserId;
+                info.NewUserName = row.NewUserName;
+                info.NewUserRole = (ushort?)row.NewUserRole;
+                info.NewUserDeadline = row.NewUserDeadline;
+                result.Add(info);
             }
 
             return result;

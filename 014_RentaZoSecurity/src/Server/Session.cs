@@ -353,6 +353,11 @@ namespace RentaZo.Security.Server
         /// </summary>
         public ServerProjectSessionInfo LatestSessionServerProjectInfo;
 
+        /// <summary>
+        /// The older name (237's ServerProjectModificationJob) of the session's latest connected project info.
+        /// </summary>
+        public ServerProjectSessionInfo ConnectedServerProjectSessionInfo => LatestSessionServerProjectInfo;
+
         public void AddProjectInfo(ServerProjectSessionInfo projectInfo, bool updateCurrent = true)
         {
             lock (syncRoot)

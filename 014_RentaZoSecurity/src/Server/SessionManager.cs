@@ -241,6 +241,20 @@ namespace RentaZo.Security.Server {
         }
 
         /// <summary>
+        /// Runs the action for each session (written from 237's ServerProjectModificationJob, which hands a saved project's new
+        /// roles and resources to the sessions connected to it): on a snapshot taken under the lock, so the action runs outside it.
+        /// </summary>
+        public void ExecuteForAllSessions(Action<Session> action) {
+            List<Session> snapshot;
+            lock (syncObject) {
+                snapshot = sessions.Values.ToList();
+            }
+            foreach (Session session in snapshot) {
+                action(session);
+            }
+        }
+
+        /// <summary>
         /// Removes the given session, mainly used in SessionsFacade.LogoutSession method after taken any necessary actions related to the session.
         /// All locking should be taken care of while using this method, otherwise the state of the system might become inconsistent.
         /// </summary>

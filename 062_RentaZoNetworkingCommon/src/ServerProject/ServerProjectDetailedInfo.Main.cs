@@ -43,6 +43,9 @@ namespace RentaZo.Networking.Common.ServerProject
         [OptionalField] public ServerProjectTranslationDocInfoCollection ServerProjectTranslationDocs;
         [OptionalField] public System.Collections.Generic.List<ServerProjectResourceInfo> ServerProjectResources;
         [OptionalField] public DocumentHistoryInfoCollection ServerProjectDocumentHistory;
+        // The older record's list of the light resource types whose assignment the client changed (237's ServerProjectModificationJob
+        // hands it to 238's ApplyServerProjectLightResourceChanges); null or empty when none changed.
+        [OptionalField] public System.Collections.Generic.List<string> ChangedResources;
 
         public HeavyResourceInfoCollection ServerProjectTMs { get => serverProjectTMs; set { serverProjectTMs = value; ServerProjectTMsIsSet = true; } }
         public HeavyResourceInfoCollection ServerProjectTBs { get => serverProjectTBs; set { serverProjectTBs = value; ServerProjectTBsIsSet = true; } }

@@ -46,6 +46,9 @@ namespace RentaZo.Networking.Common.ServerProject
         // Written from its caller (120's older project list and recycle bin): when the project was closed (moved to the recycle bin); DateTime.MinValue while open.
         public DateTime TimeClosed { get => timeClosed; set => timeClosed = value; }
         public Guid ForumGuid { get => forumGuid; set => forumGuid = value; }
+        // The older record's flag (237's ServerProjectModificationJob reads it): the client has put another forum on the project, whose
+        // permissions are to be set again. Optional in the serialised form.
+        [field: System.Runtime.Serialization.OptionalField] public bool IsForumChanged { get; set; }
         public bool EnableComm { get => enableComm; set { enableComm = value; setPropertyChanged(nameof(EnableComm)); } }
         public bool IsDistributed { get => isDistributed; set => isDistributed = value; }
         /// <summary>As ClientServerProjectDetailedInfo: a server project is never a handoff package project.</summary>

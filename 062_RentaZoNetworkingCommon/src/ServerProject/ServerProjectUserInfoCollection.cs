@@ -44,6 +44,17 @@ namespace RentaZo.Networking.Common.ServerProject
         }
 
         /// <summary>Whether the user is a member of the project.</summary>
+        // The older server's change tracking (237's ServerProjectModificationJob): whether members were added, changed or taken off
+        // since the collection was read, and the reset after a fresh read.
+        public bool IsChanged => DeleteList.Any() || this.Any(u => u.InfoState != InfoState.Unchanged);
+
+        public void ResetChanges()
+        {
+            foreach (ServerProjectUserInfo user in this)
+                user.ResetChanged();
+            deleteList = null;
+        }
+
         public bool Contains(Sid userSid) => this.Any(u => Equals(u.UserSid, userSid));
 
         /// <summary>Takes the user off the project (no change when the user is not a member).</summary>

@@ -19,6 +19,8 @@ using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Security;
 using RentaZo.Security.Server;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.Networking.Common; // InfoState and HeavyResourceInfo
+using Language = RentaZo.Languages.Language;
 
 namespace RentaZo.Networking.BLL.JobManagement
 {
@@ -58,8 +60,8 @@ namespace RentaZo.Networking.BLL.JobManagement
             // Only system or translation admins may create projects. Existing projects are checked
             // instead through SERVER_PROJECT_CHANGE below.
             if (spdi.ServerProjectInfo.InfoState == InfoState.New
-                && !RolePermissionValidator.IsInRole(Role.SystemAdmin)
-                && !RolePermissionValidator.IsInRole(Role.TranslationAdmin))
+                && !RolePermissionValidator.IsInRole(Role.Admin)
+                && !RolePermissionValidator.IsInRole(Role.ProjectManager))
             {
                 throw new UserException(RentaZoResourceManager.Instance.GetString("Common.ExceptionHandler.NotEnoughRights"));
             }
@@ -67,9 +69,9 @@ namespace RentaZo.Networking.BLL.JobManagement
 			if (spdi.ServerProjectInfo.InfoState == InfoState.New)
 			{
 				if (String.IsNullOrEmpty(spdi.ServerProjectInfo.Name) ||
-					TextTools.HasInvalidChars(spdi.ServerProjectInfo.Name))
+					Bridarix.Utils.TextTools.HasInvalidCharsOrReservedNames(spdi.ServerProjectInfo.Name))
 				{
-					throw new UserException(ExceptionMessageSources.Project, "Project.InvalidName", null);
+					throw new UserException(ExceptionMessageSources.Project, "Project.InvalidName");
 				}
 			}
 
@@ -110,11 +112,11 @@ namespace RentaZo.Networking.BLL.JobManagement
 
 			if (spdi.ServerProjectInfo.InfoState != InfoState.New)
 			{
-				ServerProject.ServerProjectManager.AssertRight(spdi.ServerProjectInfo.Guid, ServerProjectPCR.Permissions.SERVER_PROJECT_CHANGE);
+				ServerProject.ServerProjectManager.AssertRight(spdi.ServerProjectInfo.Guid, ServerProjectPCR.Permissions.Admin);
 			}
 			else
 			{
-				spdi.ServerProjectInfo.CreatorUser = session.UserSid;
+				spdi.ServerProjectInfo.CreatorUser = session.UserSid.ToString();
 			}
 
 			// Communication cannot stay enabled without a forum to attach it to.
@@ -267,13 +269,13 @@ namespace RentaZo.Networking.BLL.JobManagement
 
 								if (info != null)
 								{
-									tmInfo.LanguageCode = info.LanguagePair.Target.ShortName;
+									tmInfo.LanguageCode = info.LanguagePair.Target.LangCode;
 
 									if (!spdi.ServerProjectInfo.TargetLangCodes.Contains(tmInfo.LanguageCode))
 									{
 										foreach (string langCode in spdi.ServerProjectInfo.TargetLangCodes)
 										{
-											if (Language.GetMajorLang(langCode) == Language.GetMajorLang(info.LanguagePair.Target.ShortName))
+											if (Language.GetMajorLang(langCode) == Language.GetMajorLang(info.LanguagePair.Target.LangCode))
 											{
 												tmInfo.LanguageCode = langCode;
 												break;
@@ -393,7 +395,7 @@ namespace RentaZo.Networking.BLL.JobManagement
 
 							// Light resources are written only when some are listed as changed,
 							// whatever the project state.
-							ServerProjectDAL.ApplyServerProjectLightResourceChanges(spdi.ServerProjectResources, spdi.ChangedResources, serverProjectGuid);
+							ServerProjectDAL.ApplyServerProjectLightResourceChanges(new ServerProjectResourceInfoCollection(spdi.ServerProjectResources), spdi.ChangedResources, serverProjectGuid);
 						}
 					}
 
@@ -509,14 +511,14 @@ namespace RentaZo.Networking.BLL.JobManagement
 							// change then has the new roles applied over that.
 							if (spdi.ServerProjectUsers.DeleteList.Any(u => u.UserSid.GetGuid() == session.UserSid))
 							{
-								eventSessionInfo.ServerProjectRoles = (int) ServerProjectRoles.Nothing;
+								eventSessionInfo.ServerProjectRoles = (int) ServerProjectRoles.None;
 							}
 
 							foreach (ServerProjectUserInfo info in spdi.ServerProjectUsers)
 							{
 								// Unchanged entries are skipped so that sessions only pick up
 								// roles that were actually changed.
-								if (info.InfoState == InfoState.Nothing)
+								if (info.InfoState == InfoState.Unchanged)
 									continue;
 
 								if (info.UserSid.GetGuid() == session.UserSid)
@@ -571,7 +573,7 @@ namespace RentaZo.Networking.BLL.JobManagement
 
 				foreach (HeavyResourceInfo hri in spdi.ServerProjectTMs)
 				{
-					if ((hri.InfoState != InfoState.Nothing) || usersChanged)
+					if (spdi.ServerProjectTMs.NewList.Contains(hri) || spdi.ServerProjectTMs.UpdateList.Contains(hri) || usersChanged)
 					{
 						RentaZo.Networking.BLL.ServerProject.ServerProjectManager.Instance.UpdatePermissions_OnProjectTM(
 							spdi.ServerProjectInfo.Guid,
@@ -607,7 +609,7 @@ namespace RentaZo.Networking.BLL.JobManagement
 
 				foreach (HeavyResourceInfo hri in spdi.ServerProjectTBs)
 				{
-					if ((hri.InfoState != InfoState.Nothing) || usersChanged)
+					if (spdi.ServerProjectTBs.NewList.Contains(hri) || spdi.ServerProjectTBs.UpdateList.Contains(hri) || usersChanged)
 					{
 						RentaZo.Networking.BLL.ServerProject.ServerProjectManager.Instance.UpdatePermissions_OnProjectTB(
 							spdi.ServerProjectInfo.Guid,

@@ -1,13 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.BLL.ServerProject;
 using RentaZo.Networking.DAL;
 
 namespace RentaZo.Networking.BLL.ServerDocument
 {
     /// <summary>
-    /// (In no part of the first commit; written from its callers, ServerProjectManager and the online document jobs.) The server's
+    /// (In no part of the first commit; written from its callers, ServerProjectManager, ServerProjectModificationJob and the online document jobs.) The server's
     /// manager of the documents of its projects: only the members its built callers use, on 238's data access.
     /// </summary>
     public class ServerDocumentManager
@@ -50,6 +52,80 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
                 dtx.Documents.DeleteAllOnSubmit(documents);
                 dtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>
+        /// (Written from ServerProjectModificationJob, which deletes the documents taken off a project before the document list's
+        /// changes are written.) Removes one document of the project with its rows, within the caller's transaction; a document
+        /// already gone is no error.
+        /// </summary>
+        public void DeleteDocument(Guid serverProjectGuid, Guid documentGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateTracked())
+            {
+                List<Document> documents = dtx.Documents.Where(d => d.ProjectGuid == serverProjectGuid && d.DocumentGuid == documentGuid).ToList();
+                foreach (Document document in documents)
+                {
+                    dtx.DocSegments.DeleteAllOnSubmit(document.DocSegments);
+                }
+
+                dtx.Documents.DeleteAllOnSubmit(documents);
+                dtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>
+        /// (Written from ServerProjectModificationJob, the last step of a project save within its transaction.) Brings the
+        /// project's documents in line with the saved project: the documents of target languages the project no longer has are
+        /// removed with their rows. The project's folder and the caller's scope are the save's own (the documents' rows are
+        /// written within it).
+        /// </summary>
+        public void ApplyServerProjectChanges(ServerProjectDetailedInfo spdi, string projectDir, TransactionAndConnectionScope scope)
+        {
+            string[] targetLangCodes = spdi.ServerProjectInfo.TargetLangCodes;
+            if (targetLangCodes == null)
+            {
+                return;
+            }
+
+            Guid serverProjectGuid = spdi.ServerProjectInfo.Guid;
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateTracked())
+            {
+                List<Document> documents = dtx.Documents.Where(d => d.ProjectGuid == serverProjectGuid).ToList()
+                    .Where(d => !targetLangCodes.Contains(d.TargetLang)).ToList();
+                foreach (Document document in documents)
+                {
+                    dtx.DocSegments.DeleteAllOnSubmit(document.DocSegments);
+                }
+
+                dtx.Documents.DeleteAllOnSubmit(documents);
+                dtx.SubmitChanges();
+            }
+        }
+
+        /// <summary>
+        /// (Written from ServerProjectModificationJob, after a save's transaction.) Deletes the uploaded files (in the project's
+        /// folder, under the document's name) of the given documents that no target language of the project holds any more.
+        /// </summary>
+        public void DeleteDocFilesForWhichNoTargetLangExists(Guid serverProjectGuid, string serverProjectName, string[] docNames)
+        {
+            if (docNames == null || docNames.Length == 0)
+            {
+                return;
+            }
+
+            HashSet<string> stillThere = new HashSet<string>(ServerProjectDAL.ListDocNamesThatExistForTargetLang(serverProjectGuid, docNames));
+            string projectDir = Path.GetFullPath(ServerProjectManager.Instance.GetProjectDir(serverProjectName));
+            foreach (string docName in docNames.Distinct().Where(n => !string.IsNullOrEmpty(n) && !stillThere.Contains(n)))
+            {
+                string filePath = Path.GetFullPath(Path.Combine(projectDir, docName));
+                // Only a file within the project's folder is deleted.
+                if (filePath.StartsWith(projectDir.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)
+                    && File.Exists(filePath))
+                {
+                    File.Delete(filePath);
+                }
             }
         }
     }

@@ -80,8 +80,8 @@ namespace RentaZo.Networking.BLL.ServerProject
 					}
 					// Post-translation analysis and progress are reset to not calculated before
 					// saving, so those two parts are never kept in the cache.
-					reportForLang.PostTransAnalysisReport = new PostTransAnalysisReport() { IsAnyCalculationPerformed = false };
-					reportForLang.ProgressReport = new ProgressReport() { IsAnyCalculationPerformed = false };
+					reportForLang.PostTransAnalysisReport = new ReportForLang.LangReport() { IsAnyCalculationPerformed = false };
+					reportForLang.ProgressReport = new ReportForLang.LangReport() { IsAnyCalculationPerformed = false };
 					// The cache folder is created on the first write for a project.
 					if (!Directory.Exists(Path.GetDirectoryName(cacheFilePath)))
 					{

@@ -12,16 +12,10 @@ namespace RentaZo.Networking.BLL.TranslationMemory
     /// </summary>
     public class ServerTranslationMemoryManager
     {
-        private static readonly ServerTranslationMemoryManager instance = new ServerTranslationMemoryManager();
-
-        public static ServerTranslationMemoryManager Instance
-        {
-            get { return instance; }
-        }
-
-        private ServerTranslationMemoryManager()
-        {
-        }
+        /// <summary>
+        /// The one instance the server works with.
+        /// </summary>
+        public static ServerTranslationMemoryManager Instance { get; } = new ServerTranslationMemoryManager();
 
         /// <summary>
         /// The infos of the given memories, as ServerTermbaseManager.GetGlobalInfos gives those of termbases.

@@ -29,6 +29,22 @@ namespace RentaZo.Project.LogicAndData.POVReports
         }
 
         /// <summary>
+        /// Takes over the reports of the update that were calculated (IsAnyCalculationPerformed); the others stay as they are.
+        /// Written from 237's ServerProjectReportCache, which merges a newly calculated report into the stored one.
+        /// </summary>
+        public void UpdateWith(ReportForLang update)
+        {
+            if (update == null)
+                return;
+            if (update.ProgressReport != null && update.ProgressReport.IsAnyCalculationPerformed)
+                ProgressReport = update.ProgressReport;
+            if (update.AnalysisReport != null && update.AnalysisReport.IsAnyCalculationPerformed)
+                AnalysisReport = update.AnalysisReport;
+            if (update.PostTransAnalysisReport != null && update.PostTransAnalysisReport.IsAnyCalculationPerformed)
+                PostTransAnalysisReport = update.PostTransAnalysisReport;
+        }
+
+        /// <summary>
         /// One calculated report of one language: the language's result of the report job
         /// (the entry of the built report's ReportsByLang), with its calculation time.
         /// </summary>
