@@ -29,6 +29,9 @@ namespace RentaZo.Networking.Common.ServerConfig
 
         public int PermissionCacheDecrementPercent { get; set; }
 
+        /// <summary>The mail server and sender of the server's notification mails (237's NotificationUtils and EmailSender read them).</summary>
+        public EmailConfig EmailConfig { get; set; } = EmailConfig.CreateDefault();
+
         /// <summary>The most hits sent back to a client for one lookup, and whether LSC lookup is on (IServerConfig's; 237's ServerCorpusManager caps its corpus lookups with them).</summary>
         public int MaxNumberOfTMHitsReturnedToClient { get; set; }
 

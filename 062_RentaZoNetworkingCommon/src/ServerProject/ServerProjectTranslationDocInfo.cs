@@ -134,6 +134,29 @@ namespace RentaZo.Networking.Common.ServerProject
 		public int Flags { get; set; }
 		public string BilingualPath { get; set; }
 
+		/// <summary>
+		/// (Written from 237's ServerDocumentClientUpdateJob, which sends the user the deadline of their work on the document.) The
+		/// deadline of the user's role in the document: of the first role the user holds in workflow order (translator, reviewer 1,
+		/// reviewer 2), or with earliestOfRoles the earliest deadline of the roles the user holds; DateTime.MinValue when the user
+		/// holds none or it has no deadline.
+		/// </summary>
+		public DateTime GetDeadlineForUser(Guid userGuid, bool earliestOfRoles)
+		{
+			DateTime? result = null;
+			var roles = new[] { new { Id = TranslatorId, Deadline = TranslatorDeadline }, new { Id = Reviewer1Id, Deadline = Reviewer1Deadline },
+				new { Id = Reviewer2Id, Deadline = Reviewer2Deadline } };
+			foreach (var role in roles)
+			{
+				if (role.Id != userGuid)
+					continue;
+				if (!earliestOfRoles)
+					return role.Deadline ?? DateTime.MinValue;
+				if (role.Deadline.HasValue && (result == null || role.Deadline.Value < result.Value))
+					result = role.Deadline;
+			}
+			return result ?? DateTime.MinValue;
+		}
+
 		// (Written from 237's ServerProjectManager.ChangeWorkflowStatus, which sets the documents' workflow step by hand.) The
 		// document's workflow step as read (the Document row's WorkFlowStatus) and the step it is to be set to.
 		public byte WorkflowStatus { get; set; }

@@ -38,5 +38,18 @@ namespace RentaZo.Networking.Common.ServerProject
 			}
 			return null;
 		}
+
+		/// <summary>
+		/// (Written from 237's ServerDocumentClientUpdateJob.) The document of the guid; null when there is none.
+		/// </summary>
+		public ServerProjectTranslationDocInfo FindByGuid(Guid documentGuid)
+		{
+			foreach (ServerProjectTranslationDocInfo doc in this)
+			{
+				if (doc.DocumentGuid == documentGuid)
+					return doc;
+			}
+			return null;
+		}
 	}
 }

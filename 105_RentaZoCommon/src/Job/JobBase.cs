@@ -52,6 +52,21 @@ namespace RentaZo.Common.Job
 
         public abstract void DoJob();
 
+        /// <summary>
+        /// (Written from 237's ServerStatisticsJob and ServerPretranslateJob, which run a controller of the older asynchronous
+        /// processing within the job.) Takes over the controller's progress into the job's info when the controller reports a change.
+        /// </summary>
+        protected void handleProgressChangedFromAsyncProcessingBase(AsyncProcessingBase processing)
+        {
+            if (processing != null)
+            {
+                jobInfo.MaxProgress = processing.MaxProgress;
+                jobInfo.CurrentProgress = processing.Progress;
+                jobInfo.MaxGlobalProgress = processing.MaxGlobalProgress;
+                jobInfo.CurrentGlobalProgress = processing.GlobalProgress;
+            }
+        }
+
         public virtual void Execute(object o, IJobDiagnosticTracker jobDiagnosticTracker = null)
 		{
             if (Log.TraceLevel == TraceLevel.Verbose)

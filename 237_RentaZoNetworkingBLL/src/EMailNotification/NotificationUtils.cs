@@ -24,6 +24,14 @@ namespace RentaZo.Networking.BLL.EMailNotification
         /// </summary>
         public static event Action<Guid?> SendRequested;
 
+        /// <summary>
+        /// The sender's name and address of the server's mails (the server's mail configuration; ServerDocStatusChangeNotificationJob
+        /// writes them in its From).
+        /// </summary>
+        public static string SenderName => RentaZo.Networking.Common.ServerConfig.ServerConfig.Instance.EmailConfig?.SenderName;
+
+        public static string SenderAddress => RentaZo.Networking.Common.ServerConfig.ServerConfig.Instance.EmailConfig?.SenderAddress;
+
         /// <summary>The project's settings; the defaults where the project holds none.</summary>
         public static NotificationSettings GetNotificationSettings(Guid serverProjectGuid)
         {

@@ -15,6 +15,7 @@ using RentaZo.Networking.Common.HandoffHub;
 using RentaZo.Security;
 using RentaZo.Security.Server;
 using System.Security.Cryptography;
+using Language = RentaZo.Languages.Language; // the older RentaZo.Common.Language
 
 namespace RentaZo.Networking.BLL.HandoffHub
 {
@@ -70,7 +71,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			}
 
 			//Get languages
-			List<RentaZo.Common.Language> langs = new List<Language>();
+			List<Language> langs = new List<Language>();
 			foreach(string langCode in spdi.ServerProjectInfo.TargetLangCodes)
 				langs.Add(new Language(langCode));
 
@@ -132,7 +133,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			ServerProjectInfo projInfo = ServerProjectDAL.GetServerProject(serverProjectGuid);
 			// The project is loaded before the right is checked, and the path is checked only
 			// after that, so each file request runs in this order.
-			ServerProjectManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.EditDelivery);
+			ServerProjectManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
 			string fileFullPath = GetHandoffPackageFilePath(projInfo, fileName);
 			FileInfo fileInfo = new FileInfo(fileFullPath);
 			return fileInfo.Length;
@@ -141,7 +142,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 		public int GetFileBytes(Guid serverProjectGuid, string fileName, ref byte[] buffer, long offset, int count)
 		{
 			ServerProjectInfo projInfo = ServerProjectDAL.GetServerProject(serverProjectGuid);
-			ServerProjectManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.EditDelivery);
+			ServerProjectManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
 			string fileFullPath = GetHandoffPackageFilePath(projInfo, fileName);
 
 			FileStream fs = null;
@@ -167,7 +168,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 		public int GetFileBytes2(Guid serverProjectGuid, string fileName, out byte[] buffer, long offset, int count)
 		{
 			ServerProjectInfo projInfo = ServerProjectDAL.GetServerProject(serverProjectGuid);
-			ServerProjectManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.EditDelivery);
+			ServerProjectManager.AssertRight(serverProjectGuid, ServerProjectPCR.Permissions.Admin);
 			buffer = null;
 			string fileFullPath = GetHandoffPackageFilePath(projInfo, fileName);
 

@@ -1,4 +1,3 @@
-using RentaZo.Networking.Common.JobManagement;
 using RentaZo.Common.Job;
 using RentaZo.Common;
 using RentaZo.Networking.BLL.ServerProject;
@@ -8,7 +7,9 @@ using RentaZo.Networking.BLL.ServerDocument;
 using RentaZo.Networking.Common.Security;
 using RentaZo.Security.Server;
 
-using RentaZo.Networking.BLL.ProjectStatistics;
+// The namespaces RentaZo.Networking.Common.JobManagement and RentaZo.Networking.BLL.ProjectStatistics it named are in no part
+// (they held nothing it uses).
+using StatisticsOptions = RentaZo.Networking.Common.ServerProject.StatisticsOptions; // the server's (062's), as ServerProjectManager passes it
 
 namespace RentaZo.Networking.BLL.JobManagement
 {

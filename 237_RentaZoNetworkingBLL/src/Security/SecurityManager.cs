@@ -32,6 +32,12 @@ namespace RentaZo.Networking.BLL.Security
 			return user;
 		}
 
+		/// <summary>The user of the given sid, null when there is none (ServerDocStatusChangeNotificationJob reads the project managers' addresses).</summary>
+		public UserInfo GetUser(Sid userSid)
+		{
+			return SecurityDAL.GetUser(userSid);
+		}
+
 		public GroupInfoCollection ListGroupsOfUser(Sid userSid, Guid? serverProjectGuid)
 		{
 			return SecurityDAL.ListGroupsOfUser(userSid, serverProjectGuid);

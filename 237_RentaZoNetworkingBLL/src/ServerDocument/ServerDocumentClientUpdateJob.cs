@@ -10,6 +10,9 @@ using RentaZo.Common;
 using RentaZo.Common.Threading;
 using System.IO;
 using RentaZo.Networking.Common.ServerDocument;
+using TimeStamp = Bridarix.Utils.TimeStamp; // 033's
+using Bridarix.Utils.Serialization; // ByteBuffer
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 namespace RentaZo.Networking.BLL.ServerDocument {
 	// Update a single document or all documents to a client.
@@ -119,7 +122,7 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 			}
 
 			if(SkipSerialization == false) {
-				if(serializationMethod == SerializationMethod.BinaryFormatter) {
+				if(serializationMethod == SerializationMethod.dotNET) {
 					if(isSingleDocumentUpdate) {
 						// In single mode the bare entry is serialized rather than a list, so the
 						// client must read a single object.
@@ -132,7 +135,7 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 					ByteBuffer bb = new ByteBuffer(200000);
 					// The ByteBuffer path always writes the whole list, even in single mode.
 					resultStream = new MemoryStream(ByteBuffer.CompactSaveArrayAndGetBytes(bb, updateLogToClient,
-						/* don't write class marker */ false, ByteBuffer.StoreLenInBytes.UInt16,
+						/* don't write class marker */ false, ByteBuffer.StoreLenInBytes.B2,
 						false));
 				}
 			}
@@ -178,7 +181,7 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 			// 15 s, a LockWaitTimeoutException propagates and the job fails.
 			using(ReadLockScope rls = realDoc.AcquireReadLock(15000)) {
 				Translation.TranslationDocData docData = realDoc.Document._data;
-				bool suppliedTimeStampIsWrong = lastModifiedInServerDB.IsMinTimeStamp();
+				bool suppliedTimeStampIsWrong = lastModifiedInServerDB.IsMinTimeStamp;
 				// With no usable client timestamp, LastImportedTime is used instead, so only
 				// segments edited after the last import are sent.
 				TimeStamp effectiveClientTimeStamp = (suppliedTimeStampIsWrong ? docData.LastImportedTime : lastModifiedInServerDB);
@@ -187,7 +190,7 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 				DocumentChangeInfo dci = DocumentChangeInfo.CreateForMetaOnly(docGuid, sptdi.Name, sptdi.TargetLangCode, docData.DocumentStatus, sptdi.TranslatorName, sptdi.Reviewer1Name, sptdi.Reviewer2Name,
 					sptdi.GetDeadlineForUser(userGuid, true));
 				if(isFullDownload)
-					dci.ToDo = ServerDocUpdateTask.RecreateFileAndAddToDatabase;
+					dci.ToDo = ServerDocUpdateTask.FullDownload;
 
 				for(int i = 0; i < docData.FullRowCount; i++) {
 					TranslationSegmentStatus tss = docData._translationStatusCollection[i];
@@ -202,8 +205,8 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 						dci.Status.Add(tss);
 						dci.Idx.Add(i);
 						// A full-download request must not be downgraded to a segment update.
-						if(dci.ToDo != ServerDocUpdateTask.RecreateFileAndAddToDatabase)
-							dci.ToDo = ServerDocUpdateTask.UpdateOnlySegments;
+						if(dci.ToDo != ServerDocUpdateTask.FullDownload)
+							dci.ToDo = ServerDocUpdateTask.Update;
 					}
 				}
 
@@ -213,8 +216,8 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 				dci.LastModifiedInServerDB = docData.LastModifiedInServerDB;
 				// Without a trustworthy client timestamp, the client state is never simply
 				// deactivated; it always receives at least a segment update.
-				if(suppliedTimeStampIsWrong && dci.ToDo == ServerDocUpdateTask.DeactivateClientStateAndDoNothing) {
-					dci.ToDo = ServerDocUpdateTask.UpdateOnlySegments;
+				if(suppliedTimeStampIsWrong && dci.ToDo == ServerDocUpdateTask.MetaOnly) {
+					dci.ToDo = ServerDocUpdateTask.Update;
 				}
 
 				return dci;

@@ -12,7 +12,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
     /// (In no part of the first commit; written from its callers, ServerProjectManager, ServerProjectModificationJob and the online document jobs.) The server's
     /// manager of the documents of its projects: only the members its built callers use, on 238's data access.
     /// </summary>
-    public class ServerDocumentManager
+    public partial class ServerDocumentManager
     {
         private static readonly ServerDocumentManager instance = new ServerDocumentManager();
 
@@ -26,6 +26,15 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
         private ServerDocumentManager()
         {
+        }
+
+        /// <summary>
+        /// (Written from ServerOnlineTranslationDocument.Key.) The key of an open document in the server's document cache: the
+        /// project's and the document's guids (both non-empty, so no two documents share a key).
+        /// </summary>
+        public static string GetDocumentKey(Guid serverProjectGuid, Guid documentGuid)
+        {
+            return serverProjectGuid.ToString("N") + "/" + documentGuid.ToString("N");
         }
 
         /// <summary>
@@ -53,6 +62,24 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 dtx.Documents.DeleteAllOnSubmit(documents);
                 dtx.SubmitChanges();
             }
+        }
+
+        /// <summary>
+        /// (Written from ServerDocStatusChangeNotificationJob, which works out the project's status before and after a document's
+        /// change.) How many of the project's documents are in each work state (a row without a status byte is in progress, as
+        /// 238's ServerProjectDAL reads it).
+        /// </summary>
+        public void GetDocumentStatusesInProject(Guid serverProjectGuid, out int translationInProgress, out int translationFinished, out int proofreadingFinished)
+        {
+            List<byte?> statuses;
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateForSelect())
+            {
+                statuses = dtx.Documents.Where(d => d.ProjectGuid == serverProjectGuid).Select(d => d.DocumentStatus).ToList();
+            }
+
+            translationFinished = statuses.Count(st => st == (byte)RentaZo.Common.DocumentStatus.TranslationFinished);
+            proofreadingFinished = statuses.Count(st => st == (byte)RentaZo.Common.DocumentStatus.ProofreadingFinished);
+            translationInProgress = statuses.Count - translationFinished - proofreadingFinished;
         }
 
         /// <summary>

@@ -53,12 +53,12 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 				ReadLockScope result = new ReadLockScope(this.rwLock, milliseconds);
 				result.LogStringWhenDisposed = String.Format("{{{0}}} Read lock disposed for document '{1}'.",
 					Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", this.DocumentName);
-				RentaZo.Common.Log.WriteInfo(String.Format("{{{0}}} Read lock acquired on document '{1}'.",
+				Bridarix.Utils.Log.WriteInfo(String.Format("{{{0}}} Read lock acquired on document '{1}'.",
 					Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", this.DocumentName),
 					"ServerOnlineTranslationDocument", RentaZo.Security.Server.Session.CurrentUserNameForLog);
 				return result;
 			} catch(LockWaitTimeoutException) {
-				RentaZo.Common.Log.WriteWarning(String.Format("{{{0}}} Could not acquire read lock on document '{1}'.",
+				Bridarix.Utils.Log.WriteWarning(String.Format("{{{0}}} Could not acquire read lock on document '{1}'.",
 					Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", this.DocumentName), "ServerOnlineTranslationDocument", Session.CurrentUserNameForLog);
 				// The timeout is rethrown after logging, so callers still see the failure.
 				throw;
@@ -74,12 +74,12 @@ namespace RentaZo.Networking.BLL.ServerDocument {
 				WriteLockScope result = new WriteLockScope(this.rwLock, milliseconds);
 				result.LogStringWhenDisposed = String.Format("{{{0}}} Write lock disposed for document '{1}'.",
 					Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", this.DocumentName);
-				RentaZo.Common.Log.WriteInfo(String.Format("{{{0}}} Write lock acquired on document '{1}'.",
+				Bridarix.Utils.Log.WriteInfo(String.Format("{{{0}}} Write lock acquired on document '{1}'.",
 					Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", this.DocumentName),
 					"ServerOnlineTranslationDocument", RentaZo.Security.Server.Session.CurrentUserNameForLog);
 				return result;
 			} catch(LockWaitTimeoutException) {
-				RentaZo.Common.Log.WriteWarning(String.Format("{{{0}}} Could not acquire write lock on document '{1}'.",
+				Bridarix.Utils.Log.WriteWarning(String.Format("{{{0}}} Could not acquire write lock on document '{1}'.",
 					Session.Current != null ? Session.Current.SessionKey.GetGuid().ToString() : "0", DocumentName), "ServerOnlineTranslationDocument", Session.CurrentUserNameForLog);
 				throw;
 			}

@@ -6,13 +6,11 @@ using System.Xml.Serialization;
 using System.IO;
 using RentaZo.Common;
 using System.Windows.Forms;
-using RentaZo.Common.ExportImportFilters;
-using RentaZo.TranslationMemory.ProviderFramework;
-using RentaZo.Termbase2;
 using RentaZo.Networking.Common.ServerProject;
 using System.Collections.Specialized;
 using RentaZo.Networking.BLL.ServerDocument;
-using RentaZo.AutomatedProcessingBase;
+// The namespaces RentaZo.Common.ExportImportFilters, RentaZo.TranslationMemory.ProviderFramework, RentaZo.Termbase2 and
+// RentaZo.AutomatedProcessingBase it named are in no part (they held nothing it uses).
 using System.Security.Cryptography;
 using RentaZo.Security.Server;
 using RentaZo.Common.Job;

@@ -15,11 +15,12 @@ using RentaZo.Networking.Common;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.DocConverterFramework;
 using RentaZo.Networking.DAL;
-using RentaZo.Networking.DAL.Linq;
 using RentaZo.Networking.BLL.ServerDocument;
 using Translation = RentaZo.Translation;
 using RentaZo.Networking.BLL.ResFx;
-using RentaZo.Project.ResFx;
+// The namespaces RentaZo.Networking.DAL.Linq and RentaZo.Project.ResFx it named are in no part (they held nothing it uses).
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
+using ServerTranslationDocument = RentaZo.Networking.BLL.ServerDocument.ServerOnlineTranslationDocument; // the older name of the server's open document (ServerDocumentManager.OpenDocument)
 using System.Windows.Forms;
 
 namespace RentaZo.Networking.BLL.ServerProject
@@ -98,7 +99,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                 this.translationEnv.PrepareSegmentationHandlerForSourceOnly(ServerProjectManager.Instance.GetProjectSegmentationRulesData(this.serverProjectInfo.Guid));
         }
 
-        private void exportBilingual(Translation.TranslationDocInfo docinfo, string mbdPath)
+        private void exportBilingual(ProjectTranslationDocumentInfo docinfo, string mbdPath)
         {
             Translation.BiLingExporter bilingExporter = new Translation.BiLingExporter();
             bilingExporter.Execute(mbdPath, this.progressForm, this.workDir, docinfo, true);
@@ -115,7 +116,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             get { return ServerProjectTranslationDocImportOnServerController.importResourceContainerForInServerImport; }
         }
 
-        protected override Guid AddTranslationDocInfoForTargetLang(Translation.TranslationDocInfo sourceDocInfo, string targetLangCode, string exportPath)
+        protected override Guid AddTranslationDocInfoForTargetLang(ProjectTranslationDocumentInfo sourceDocInfo, string targetLangCode, string exportPath)
         {
             // SingleOrDefault throws if two existing entries share the source document guid; no
             // match is reported as a failure here rather than creating an orphan clone.
@@ -166,7 +167,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             return NameHelper.GetUniqueName(originalFileName, (from d in this.exitingProjectDocInfos select d.Name).ToArray());
         }
 
-        protected override void AddTranslationInfo(Translation.TranslationDocInfo docinfo, string orignalPathOfFile)
+        protected override void AddTranslationInfo(ProjectTranslationDocumentInfo docinfo, string orignalPathOfFile)
         {
             docinfo.documentLanguagePair = new LanguagePair(this.currentLanguagePair.Source, this.currentLanguagePair.Target);
 
@@ -223,9 +224,9 @@ namespace RentaZo.Networking.BLL.ServerProject
         {
             get { return this.exitingProjectDocInfos.ToArray(); }
         }
-        protected override Translation.TranslationViewInfo[] ViewInfos
+        protected override ProjectTranslationDocumentInfo[] ViewInfos
         {
-            get { return new RentaZo.Translation.TranslationViewInfo[0]; }
+            get { return new RentaZo.ProjectTranslationDocumentInfo[0]; }
         }
         protected override void SaveDocument(IDocumentInfo docinfo, Translation.TranslationDocument translationDocument)
         {
@@ -329,7 +330,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             throw new ApplicationException("A messagebox or a for was tried to be displayed.");
         }
 
-        protected override System.Windows.Forms.DialogResult showToAllTypeMessageBoxFromBackgroundThread(RentaZo.Common.ToAllTypeMessageBox box)
+        protected override System.Windows.Forms.DialogResult showToAllTypeMessageBoxFromBackgroundThread(RentaZo.Controls.ToAllTypeMessageBox box)
         {
             throw new ApplicationException("A messagebox or a for was tried to be displayed.");
         }

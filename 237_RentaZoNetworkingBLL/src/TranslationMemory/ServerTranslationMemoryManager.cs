@@ -6,7 +6,7 @@ using RentaZo.TranslationMemory.Common;
 namespace RentaZo.Networking.BLL.TranslationMemory
 {
     /// <summary>
-    /// (In no part of the first commit; written from its caller, ServerProjectManager.GetTMsInProjectForLang.) The server's
+    /// (In no part of the first commit; written from its callers, ServerProjectManager.GetTMsInProjectForLang and HandoffHubServerProjectDocument.) The server's
     /// manager of its translation memories: only what its built callers use. The server's memories stand in the registry of
     /// 169's TMFunctions (the registration file of the machine the server runs on), as its termbases stand in TermbaseManager's.
     /// </summary>
@@ -39,6 +39,21 @@ namespace RentaZo.Networking.BLL.TranslationMemory
                 {
                     hasNotFound = true;
                 }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// (Written from HandoffHubServerProjectDocument, which picks the project's memories from them.) Every memory registered
+        /// on the server, as a project memory.
+        /// </summary>
+        public TMProjectInfoCollection GetProjectInfos()
+        {
+            TMProjectInfoCollection result = new TMProjectInfoCollection();
+            foreach (TMGlobalInfo info in TMFunctions.Registry.GetAllInfos())
+            {
+                result.Add(new TMProjectInfo { GlobalInfo = info });
             }
 
             return result;
