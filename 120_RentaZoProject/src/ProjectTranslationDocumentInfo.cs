@@ -43,6 +43,24 @@ namespace RentaZo.Project
 				new DocumentDynamicInfo(null), new SegmentCounts(), null, null, null), new WorkflowInfo());
 		}
 
+		/// <summary>
+		/// (The older TranslationDocInfo's constructor; written from 237's HandoffHubServerProjectDocument, which lists a server
+		/// project's documents for a handoff.) The record of a server document by its name, languages, assignees and their handoff
+		/// statuses: a new record (as CreateNew makes one) in the target language with those set.
+		/// </summary>
+		public ProjectTranslationDocumentInfo(string name, RentaZo.Common.LanguagePair languagePair, string translatorName, RentaZo.Common.DocHandoffDeliveryStatus translatorHandoffStatus,
+			string reviewer1Name, RentaZo.Common.DocHandoffDeliveryStatus reviewer1HandoffStatus, string reviewer2Name, RentaZo.Common.DocHandoffDeliveryStatus reviewer2HandoffStatus)
+			: this(CreateNew(Guid.Empty, languagePair.Target.LangCode).DocumentInfo, new WorkflowInfo())
+		{
+			Name = name;
+			TranslatorName = translatorName;
+			Reviewer1Name = reviewer1Name;
+			Reviewer2Name = reviewer2Name;
+			TranslatorHandoffStatus = (byte)translatorHandoffStatus;
+			Reviewer1HandoffStatus = (byte)reviewer1HandoffStatus;
+			Reviewer2HandoffStatus = (byte)reviewer2HandoffStatus;
+		}
+
 		/// <summary>Set: the record takes another identity (the older import controller gives an MBD imported anew in every target language its own GUID); the other static fields stay.</summary>
 		public Guid DocumentGuid
 		{

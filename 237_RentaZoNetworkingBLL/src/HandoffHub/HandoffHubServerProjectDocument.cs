@@ -71,7 +71,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			{
 				// A null handoff status on the server record maps to status value 0 for each of
 				// the translator and the two reviewers.
-				tdi = new TranslationDocInfo(sptdi.Name, new LanguagePair(spdi.SourceLangCode, sptdi.TargetLangCode), sptdi.TranslatorName, (DocHandoffDeliveryStatus) (sptdi.TranslatorHoStatus == null ? 0 : (int) sptdi.TranslatorHoStatus), sptdi.Reviewer1Name, (DocHandoffDeliveryStatus) (sptdi.Reviewer1HoStatus == null ? 0 : (int) sptdi.Reviewer1HoStatus), sptdi.Reviewer2Name, (DocHandoffDeliveryStatus) (sptdi.Reviewer2HoStatus == null ? 0 : (int) sptdi.Reviewer2HoStatus));
+				tdi = new TranslationDocInfo(sptdi.Name, new LanguagePair(spdi.ServerProjectInfo.SourceLangCode, sptdi.TargetLangCode), sptdi.TranslatorName, (DocHandoffDeliveryStatus) (sptdi.TranslatorHoStatus == null ? 0 : (int) sptdi.TranslatorHoStatus), sptdi.Reviewer1Name, (DocHandoffDeliveryStatus) (sptdi.Reviewer1HoStatus == null ? 0 : (int) sptdi.Reviewer1HoStatus), sptdi.Reviewer2Name, (DocHandoffDeliveryStatus) (sptdi.Reviewer2HoStatus == null ? 0 : (int) sptdi.Reviewer2HoStatus));
 				tdi.DocumentGuid = sptdi.DocumentGuid;
 				translationInfos.Add(tdi);
 			}
