@@ -3,6 +3,7 @@ namespace RentaZo.Project
     using RentaZo.Common;
     using RentaZo.Common.Application;
     using RentaZo.Common.Localizer;
+    using HelpHelper = RentaZo.Controls.HelpHelper;
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -6,6 +6,8 @@ using RentaZo.Common.ResFx;
 
 namespace RentaZo.Project.LogicAndData.ExportPath
 {
+    using ExportPathResourceInfo = RentaZo.Project.ExportPath.ExportPathResourceInfo;
+    using ExportPathRule = RentaZo.Project.ExportPath.ExportPathRule;
     /// <summary>
     /// Resource handler for export path rules.
     ///   The resource type specification is
@@ -21,9 +23,9 @@ namespace RentaZo.Project.LogicAndData.ExportPath
         /// </summary>
         public ExportPathResourceHandler()
             : base(new ResourceTypeInfo("PathRules",
-            ResourceSharingMode.Deployable, LanguageMode.LanguageIndependent, null, typeof(ExportPathResourceInfo), null,
+            ResourceSharingMode.Atomic, RentaZo.Common.LanguageMode.None, typeof(ExportPathResourceInfo), null,
             true, ResourceAssociationType.Unassociated, ResourceAssociationMultiplicity.Many,
-            true, true, resKey => resInfo => ((ExportPathResourceInfo)resInfo).RuleType.ToString() == resKey))
+            true, true, resKey => resInfo => ((ExportPathResourceInfo)resInfo).RuleType.ToString() == resKey, ResourceTypeInfo.DefaultDataVersion))
         { }
 
         public override object CreateDefaultResourceObject(ResourceInfo resInfo)
@@ -152,8 +154,8 @@ namespace RentaZo.Project.LogicAndData.ExportPath
                 resourceInfo.Guid = new Guid(string.Format("{0:d2}000000000000000000000000000000", resourcetype));
                 ((ExportPathResourceInfo)resourceInfo).RuleType =
                         ExportPathResourceInfo.ExportPathRuleType.File;
-                resourceInfo.Name = ResourceUI.GetNameForDefault(ResourceType, resourceInfo);
-                resourceInfo.Description = ResourceUI.GetDescriptionForDefault(ResourceType, resourceInfo);
+                resourceInfo.Name = ResourceUI.GetNameForDefault();
+                resourceInfo.Description = ResourceUI.GetDescriptionForDefault();
             }
             else if (string.Compare(resname, "Folder#def-PathRules", StringComparison.OrdinalIgnoreCase) == 0)
             {
@@ -163,8 +165,8 @@ namespace RentaZo.Project.LogicAndData.ExportPath
                 ((ExportPathResourceInfo)resourceInfo).RuleType =
                         ExportPathResourceInfo.ExportPathRuleType.Folder;
 
-                resourceInfo.Name = ResourceUI.GetNameForDefault(ResourceType, resourceInfo);
-                resourceInfo.Description = ResourceUI.GetDescriptionForDefault(ResourceType, resourceInfo);
+                resourceInfo.Name = ResourceUI.GetNameForDefault();
+                resourceInfo.Description = ResourceUI.GetDescriptionForDefault();
             }
         }
 
