@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using ResFX = RentaZo.Common.ResFx;
 using RentaZo.Common;
-using RentaZo.Common.FormatStringFormatter;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Controls;
-using RentaZo.Controls.AppFramework;
 using RentaZo.Controls.ResFx;
 using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.ResFx;
+using RentaZo.DocConverterFramework.Sdk.ResFx;
 using RentaZo.Project.ImportExport;
 
 namespace RentaZo.Project.TranslationDocImportExport
@@ -57,12 +57,12 @@ namespace RentaZo.Project.TranslationDocImportExport
 					return true;
 
 				//If any of the documents should be reimported, let's see what the reimport options are
-				if(importTasks.Any(i => i.GetTranslationDocAspect().MatchForReimport != null))
+				if(importTasks.Any(i => i.GetTranslationDocAspect().MatchesForReimport.FirstOrDefault() != null))
 					return true;
 
 				//If any of the files may require configuration give it a setting screen
 				if(importTasks.Any(i => AmbiguousFilterExtensions.Contains(i.ImportOptions.FileExtension.ToLower()) 
-					&& !i.ImportOptions.ImportConfigDeterminedByDTD))
+					&& !i.ImportOptions.ImportConfigDeterminedByTemplate))
 				{
 					return true;
 				}
@@ -72,7 +72,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 					return true;
 
 				//Or if any of them has a problem
-				if(importTasks.Any(i => i.Status == ImportTask.ImportStatus.Failure ||
+				if(importTasks.Any(i => i.Status == ImportTask.ImportStatus.Error ||
 					i.KnownProblem != ImportTask.KnownIssues.None))
 				{
 					return true;
@@ -97,29 +97,29 @@ namespace RentaZo.Project.TranslationDocImportExport
 					&& documentsInProject.Any(x => x.DocumentBirthId ==  task.ImportOptions.ParsedDocumentBirthId.Value))
 				{
 					task.GetTranslationDocAspect().MatchForUpdate = documentsInProject.First(x => x.DocumentBirthId == task.ImportOptions.ParsedDocumentBirthId.Value);
-					task.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.JoinForReimport;
+					task.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.Update;
 					// The target language comes from the matched document, so a missing language
 					// in the bilingual file no longer counts as a failure.
 					task.ImportOptions.TargetLangCodes = new List<string>() {
 						task.GetTranslationDocAspect().MatchForUpdate.TargetLang };
 
-					if (task.KnownProblem == ImportTask.KnownIssues.BilingualTargetLangMissing)
+					if (task.KnownProblem == ImportTask.KnownIssues.LangMismatchError)
 					{
-						task.Status = ImportTask.ImportStatus.NotImported;
+						task.Status = ImportTask.ImportStatus.NotStarted;
 						task.ImportError = null;
 						task.KnownProblem = ImportTask.KnownIssues.None;
 					}
 				}
-				else if (task.GetTranslationDocAspect().MatchForReimport != null //File that can be reimported
+				else if (task.GetTranslationDocAspect().MatchesForReimport.FirstOrDefault() != null //File that can be reimported
 					&& task.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.None //We don't support updating bilingual files
-					&& !task.GetTranslationDocAspect().MatchForReimport.ReimportNotPossible)
+					&& !task.GetTranslationDocAspect().MatchesForReimport.FirstOrDefault().ReimportNotPossible)
 				{
 					task.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.Reimport;
-					task.ImportOptions.TargetLangCodes = task.GetTranslationDocAspect().MatchForReimport.TargetLangs.ToList();
+					task.ImportOptions.TargetLangCodes = task.GetTranslationDocAspect().MatchesForReimport.FirstOrDefault().TargetLangs.ToList();
 				}
 				else //nothing requests otherwise, define normal import action
 				{
-					task.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.New;
+					task.GetTranslationDocAspect().ImportAction = TranslationDocImportOptions.ImportActions.ImportAsNew;
 					if(task.ImportOptions.AdditionalFileInfo != null)
 					{
 						//Check see if we have a configuration for this specific DTD:
@@ -153,7 +153,7 @@ namespace RentaZo.Project.TranslationDocImportExport
 									task.ImportOptions.ImportConfig =
 										(DocumentConverterConfigurationBase)
 										ClientResourceManager.Instance.GetData(resource.Url, "FilterConfigs", resource.Guid);
-									task.ImportOptions.ImportConfigDeterminedByDTD = true;
+									task.ImportOptions.ImportConfigDeterminedByTemplate = true;
 								}
 								catch {/*Obviously ignored*/ }
 								finally 
@@ -177,16 +177,16 @@ namespace RentaZo.Project.TranslationDocImportExport
 				//In this case, set the target language to what we have and pass it through:
 				var bilingualTasks = importTasks.Where(it => it.ImportOptions.BilingualFormat == ImportOptions.BilingualFormats.Xliff &&
 					it.GetTranslationDocAspect() != null &&
-					it.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.New &&
-					it.Status == ImportTask.ImportStatus.Failure &&
-					it.KnownProblem == ImportTask.KnownIssues.BilingualTargetLangMissing);
+					it.GetTranslationDocAspect().ImportAction == TranslationDocImportOptions.ImportActions.ImportAsNew &&
+					it.Status == ImportTask.ImportStatus.Error &&
+					it.KnownProblem == ImportTask.KnownIssues.LangMismatchError);
 
 				foreach(var task in bilingualTasks)
 				{
 					task.ImportOptions.TargetLangCodes.Clear();
 					task.ImportOptions.TargetLangCodes.Add(projectDocument.TargetLangCodes[0]);
-					task.Status  = ImportTask.ImportStatus.NotImported;
-					task.KnownProblem = ImportTask.KnownIssues.BilingualTargetLangSetAutomatically;
+					task.Status  = ImportTask.ImportStatus.NotStarted;
+					task.KnownProblem = ImportTask.KnownIssues.DocumentWasTransferredToThisSingleLanguageProject;
 					task.ImportOptions.Skip = false;
 				}
 			}
@@ -202,8 +202,8 @@ namespace RentaZo.Project.TranslationDocImportExport
 						&& otherTask.ImportOptions.ParsedDocumentBirthId.Value == task.ImportOptions.ParsedDocumentBirthId.Value) > 1)
 					{
 						task.ImportOptions.Skip = true;
-						task.KnownProblem = ImportTask.KnownIssues.CollisionWithOtherFiles;
-						task.Status = ImportTask.ImportStatus.Failure;
+						task.KnownProblem = ImportTask.KnownIssues.DuplicateFile;
+						task.Status = ImportTask.ImportStatus.Error;
 						task.ImportError = new ApplicationException("Two or more source files share the same document identifier.");
 					}
 				}
