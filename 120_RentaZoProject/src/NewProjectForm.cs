@@ -6,25 +6,18 @@ using System.IO;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using RentaZo.DocConverterFramework;
-using RentaZo.DocConverterConfiguration.GUI;
 using RentaZo.Framework;
-using RentaZo.ProjectWindow;
-using RentaZo.Reporting;
 using RentaZo.Security;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Project;
 using RentaZo.Translation;
 using RentaZo.Termbase;
-using RentaZo.Termbase2SQL;
 using RentaZo.Translation2SQL;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TranslationMemory;
-using RentaZo.SharedData;
-using RentaZo.Acti;
-using RentaZo.ActiGui;
 using GenuineChannels.Context;
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
 	/// <summary>
 	/// Wizard that adds translation document and termbase pages to the base project wizard. In the
@@ -192,7 +185,7 @@ namespace RentaZo.Project
 			translationProjectSettingsControl1.FullFunctionality = false;
 			// Auth code 202 selects the restricted edition. It disables Finish, removes the
 			// translation memory and termbase pages and watches the document count.
-			if (ActivationHandler.GetAuthCode(27) == 202)
+			if (RentaZo.Common.Activation.ActivationHandler.GetAuthCode(27) == 202)
 			{
 				this.Text = RentaZoResourceManager.Instance.GetString(System.Reflection.Assembly.GetExecutingAssembly(),
 					"Project.NewProjectForm.NewProjectForm.Text");
@@ -210,7 +203,7 @@ namespace RentaZo.Project
 			translationProjectSettingsControl1.Document = project;
 
             //TB STUFF
-            this.tbProjectSettingsControl.TBGlobalSettings.SupportedLanguages = RentaZo.Application.RentaZoApp.Instance.LangInfo.Languages;
+            this.tbProjectSettingsControl.TBGlobalSettings.SupportedLanguages = Bridarix.Utils.LanguageCodes.Languages;
             tbProjectSettingsControl.ShowDirectEdit = null;
             this.tbProjectSettingsControl.AddOnCreate = true;
             this.tbProjectSettingsControl.ReducedView = true;
@@ -290,9 +283,9 @@ namespace RentaZo.Project
 			if (tabControl.SelectedIndex == 1)
 			{
                 string projectFileName = Path.Combine(ProjectDirectory, ProjectName);
-                string dataPath = Path.Combine(Path.GetDirectoryName(projectFileName), RentaZo.Application.RentaZoApp.Instance.WindowManager.DocumentTypeMappingTable[typeof(TranslationDocument)].WorkingDirectory);
+                string dataPath = Path.Combine(Path.GetDirectoryName(projectFileName), RentaZo.ApplicationFramework.DocTypeManager.DocumentTypeMappingTable[typeof(TranslationDocument)].WorkingDirectory);
 
-                Translation2SQLCeSerialiser.CreateProjectDB(dataPath);
+                using (RentaZo.Translation.Storage.SqlCeStorageService.CreateDatabase(dataPath, this.project.ProjectGuid, null)) { } // the current project database (the older Translation2SQLCeSerialiser.CreateProjectDB)
 			}
             
             // Project metadata is copied into the termbase defaults each time the document page is
@@ -312,7 +305,7 @@ namespace RentaZo.Project
 
         private void updateTBData()
         {
-            this.tbProjectSettingsControl.TBGlobalSettings.SupportedLanguages = RentaZo.Application.RentaZoApp.Instance.LangInfo.Languages;
+            this.tbProjectSettingsControl.TBGlobalSettings.SupportedLanguages = Bridarix.Utils.LanguageCodes.Languages;
             this.tbProjectSettingsControl.TBGlobalSettings.DefDomain = this.project.Domain;
             this.tbProjectSettingsControl.TBGlobalSettings.DefSubject = this.project.Subject;
             this.tbProjectSettingsControl.TBGlobalSettings.DefClientID = this.project.ClientID;
@@ -332,19 +325,19 @@ namespace RentaZo.Project
 			switch (tabControl.SelectedIndex)
 			{
 				case 0:
-					RentaZo.Common.HelpHelper.ShowHelp(fileName, "en_9999_NewProjectWizard.html");
+					RentaZo.Controls.HelpHelper.ShowHelp(fileName, "en_9999_NewProjectWizard.html");
 					break;
    
 				case 1:
-					RentaZo.Common.HelpHelper.ShowHelp(fileName, "en_0030_translationdocuments.html");
+					RentaZo.Controls.HelpHelper.ShowHelp(fileName, "en_0030_translationdocuments.html");
 					break;
 
 				case 2:
-					RentaZo.Common.HelpHelper.ShowHelp(fileName, "en_0040_translationmemories.html");
+					RentaZo.Controls.HelpHelper.ShowHelp(fileName, "en_0040_translationmemories.html");
 					break;
 
                 case 3:
-                    RentaZo.Common.HelpHelper.ShowHelp(fileName, "en_0050_termbases.html");
+                    RentaZo.Controls.HelpHelper.ShowHelp(fileName, "en_0050_termbases.html");
                     break;
             }
 		}

@@ -142,6 +142,12 @@ namespace RentaZo.Project
 		/// <summary>In the demo mode a project holds one document at most.</summary>
 		public bool DemoMode { get; set; }
 
+		/// <summary>The older new project wizard (RentaZo.Project.Legacy.NewProjectForm) sets it: the short form of the page there.</summary>
+		public bool ReducedView { get; set; }
+
+		/// <summary>The number of documents listed (the older new project wizard enables Finish in the demo mode at one).</summary>
+		public int DocumentNumber => document == null ? 0 : document.TranslationInfos.Count;
+
 		public void UpdateDataGrid()
 		{
 			FillTranslationList();
