@@ -21,12 +21,12 @@ namespace RentaZo.Project
   public class ConfirmAllController : AsyncProcessingBase
   {
     private LogicAndData.ConfirmTranslationSettings confirmSettings;
-    private ScopeManager.Scope scope;
+    private Scope scope;
     private ProjectDocument projectDocument;
     private TranslationDocument translationDoc;
     private List<int> rememberedConfirmationItems;
     private ScopeManager scopeManager;
-    private ObjectBatchContainer entryBatchContainer;
+    private ObjectBatchContainer<TMEntry> entryBatchContainer;
     private int allEmptyOrLockedTargetCount;
     private int allTargetEqualsSourceCount;
     private int allConfirmableTargetCount;
@@ -118,7 +118,7 @@ namespace RentaZo.Project
           }
         }
 
-        this.entryBatchContainer = new ObjectBatchContainer(GlobalApplicationData.BatchSize, typeof(TMEntry));
+        this.entryBatchContainer = new ObjectBatchContainer<TMEntry>(GlobalApplicationData.BatchSize);
         this.rememberedConfirmationItems = new List<int>();
 
         string initialText = RentaZoResourceManager.Instance.GetString("Translation.ConfirmTranslation");
@@ -126,7 +126,7 @@ namespace RentaZo.Project
 
         // The scope manager has already committed the changes here. This only refreshes error
         // marks, views and percentages for open documents.
-        if (scope == ScopeManager.Scope.ActiveDocument)
+        if (scope == Scope.ActiveDocument)
         {
           ((TranslationDocument)RentaZoApp.Instance.WindowManager.ActiveDocument).RefreshAllErrorsFast(false);
           ((TranslationControl)RentaZoApp.Instance.WindowManager.ActiveDocument.DocumentControl).UpdateView();
@@ -160,7 +160,7 @@ namespace RentaZo.Project
 
       try
       {
-        ScopeItem item;
+        ScopeManager.ScopeItem item;
         bool alwaysSkipTranslSource = false;
         bool dontAskForEqualTranslSource = false;
         bool skipRestOfDocuments = false;
@@ -358,7 +358,7 @@ namespace RentaZo.Project
     /// Matches by substring of the enum name, so a combined status value can select several states.
     /// Pretranslated means not started but with a match rate of at least 100.
     /// </summary>
-    private bool TranslationStatusIsOk(ScopeItem item)
+    private bool TranslationStatusIsOk(ScopeManager.ScopeItem item)
     {
       // Check if segments status corresponds to status selected in combo: "Edited" or "Confirmed"
       string selectedStatus = this.confirmSettings.Status.ToString();

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 
-using RentaZo.Project.GUI;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
 using RentaZo.Common.Data;
-using RentaZo.Common.ExtensionMethods;
 using RentaZo.Common.Job;
 using RentaZo.Common.ResFx;
 using RentaZo.ReferenceDocuments;

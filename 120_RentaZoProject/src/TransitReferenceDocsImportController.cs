@@ -6,6 +6,7 @@ using RentaZo.Common.Job;
 using RentaZo.Controls.Job;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.TranslationMemory.GUI;

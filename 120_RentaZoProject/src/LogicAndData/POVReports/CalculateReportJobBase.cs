@@ -6,6 +6,7 @@ using RentaZo.Project.LogicAndData.POVReports;
 
 namespace RentaZo.Project.LogicAndData.POVReports
 {
+    using AnalysisReportSettings = RentaZo.Project.POVReports.AnalysisReportSettings; // the older settings class (left out) would make built callers ambiguous; 214's holds the same three flags
     /// <summary>
     /// Base class for jobs computing the reports
     /// </summary>
