@@ -7,8 +7,9 @@ using Bridarix.Utils;
 using Aspose.Words.Drawing;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
+using RentaZo.DocConverterFramework.Sdk;
 
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
 	/// <summary>
 	/// Base for converters that read their source one character at a time through GetNextChar. It
@@ -315,7 +316,7 @@ namespace RentaZo.DocConverterFramework
             this.ProgressN = (int)(progressFrom + (progressvalue / 8));
 
             PreviewConverter.Convert2Htmlp(srcFilename, destFilename, encoding, 
-                                           sourcetype, fileSubDirname, this.ProgressListener, (int)progressTo, iTagPreviewInfos);
+                                           (Sdk.CharacterBasedConverterBase.SourceType)sourcetype, fileSubDirname, this.ProgressListener, (int)progressTo, iTagPreviewInfos);
 
 
             this.ProgressN = (int)progressTo;

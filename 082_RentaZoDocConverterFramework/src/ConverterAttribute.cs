@@ -1,7 +1,7 @@
 using System;
 
 
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
     /// <summary>
     /// One per assembly. ConverterBase reads IsBilingual, IsMultilingual and the embedded-docs flag

@@ -1,8 +1,9 @@
 using System;
 using System.IO;
 using System.Xml;
+using RentaZo.DocConverterFramework.Sdk;
 
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
     /// <summary>
     /// Common base for document converters: configuration access, recognition of settings files,

@@ -5,9 +5,10 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Bridarix.Utils;
-using RentaZo.DocConverterFramework.ResFx;
+using RentaZo.DocConverterFramework.Sdk.ResFx;
+using RentaZo.DocConverterFramework.Sdk;
 
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
 	/// <summary>
 	/// Base settings panel. Derived panels must override Configuration, which throws outside the

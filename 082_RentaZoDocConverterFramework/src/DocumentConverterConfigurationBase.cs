@@ -4,8 +4,9 @@ using System.Text;
 using System.Xml;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework.Sdk;
 
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
     /// <summary>
     /// It's purpose to be an abstract implementation for the pure DocumentConverterConfiguration.

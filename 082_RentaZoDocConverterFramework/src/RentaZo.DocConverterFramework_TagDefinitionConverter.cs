@@ -1,4 +1,4 @@
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
   using System;
   using System.Collections.Generic;
