@@ -1,18 +1,15 @@
 using System;
 using System.Windows.Forms;
-using RentaZo.DataLib;
 using RentaZo.MTInterfaces;
 using System.ComponentModel;
 using System.Drawing;
-using RentaZo.RentaZoApi;
-using RentaZo.MTInterfaces.Utils;
-using RentaZo.CompileCfg;
+using RentaZo.Controls;
 
 namespace RentaZo.Common.GUI
 {
     [RentaZoLocalized()]
     public class GenericListControl<ControlType, DataType> : UserControl
-        where ControlType : IInfoRowControl<ControlType, DataType>
+        where ControlType : RentaZo.Controls.IInfoRowControl<ControlType, DataType>
         where DataType : class
     {
         private GenericListBox<ControlType, DataType> lb;

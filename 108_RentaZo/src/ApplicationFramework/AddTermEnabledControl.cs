@@ -1,5 +1,7 @@
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
+    using WindowManager = RentaZo.ApplicationFramework.MainWindowManager;
+
     public class AddTermEnabledControl : DocumentControl, IAddTermSource
     {
         public object QTermSecureSession

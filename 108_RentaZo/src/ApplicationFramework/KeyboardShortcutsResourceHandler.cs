@@ -5,6 +5,8 @@ using System.Text;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
+using RentaZo.Common.LightResources.KeyboardShortcuts;
+using Keys = RentaZo.Common.LightResources.KeyboardShortcuts.Keys;
 
 namespace RentaZo.ApplicationFramework
 {
@@ -128,7 +130,7 @@ namespace RentaZo.ApplicationFramework
                 writer.WriteStartElement("KeyboardShortcuts");
                 writer.WriteAttributeString("version", "1.0");
 
-                foreach (CommandShortcut cmd in cmdShortcuts)
+                foreach (CommandShortcut cmd in cmdShortcuts.Items)
                 {
                     WriteNewLineWithSpace(writer, 1);
                     writer.WriteStartElement("CommandShortcut");
