@@ -7,7 +7,7 @@ using RentaZo.Common;
 using RentaZo.Common.Utils;
 using RentaZo.Common.Localizer;
 
-namespace RentaZo.Common.ResFx {
+namespace RentaZo.Common.ResFx.Legacy {
 	/// <summary>
 	/// Base for a resumable job that starts a remove on the server, waits for it, downloads the
 	/// server's result and imports it into the local resource. JobPhase 0..3 marks finished steps,
@@ -190,7 +190,7 @@ namespace RentaZo.Common.ResFx {
                         // On resume the existing temp file is reused and writing continues at
                         // downloadOffset.
                         if (this.localFilePath == null)
-                            this.localFilePath = IOHelper.GetTempFileNameC();
+                            this.localFilePath = Bridarix.Utils.TempPathHelper.GetTempFileNameC();
 
                         using (FileStream lfs = new FileStream(this.localFilePath, FileMode.OpenOrCreate, FileAccess.Write)) {
                             using (RemotingInvocationContext ric = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.Long)) {

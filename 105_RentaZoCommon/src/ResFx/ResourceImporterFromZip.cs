@@ -13,7 +13,7 @@ using Bridarix.Utils.Serialization;
 
 namespace RentaZo.Common.ResFx
 {
-    public abstract class ResourceImporterFromZip<T> : JobBase
+    public abstract partial class ResourceImporterFromZip<T> : JobBase
     {
         protected bool compactSerialize;
         protected Func<ByteBuffer, T> compactLoadFunc;
