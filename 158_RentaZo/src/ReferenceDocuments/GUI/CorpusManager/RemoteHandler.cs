@@ -2,6 +2,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 {
     using RentaZo.Common;
     using RentaZo.Common.Application;
+    using RentaZo.Common.Activation;
     using RentaZo.Common.Remoting;
     using RentaZo.Common.ResFx;
     using RentaZo.Controls.Application.UserSettings;
@@ -12,6 +13,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
     using Bridarix.Utils.Serialization;
     using System;
     using System.Collections.Generic;
+    using Segment = RentaZo.CoreStructures.Segment;
 
     /// <summary>
     /// Client-side corpus handler for one server URL; every server call goes through serverManager,
@@ -42,7 +44,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
         /// Returns null when no corpus on this server has an index for the language pair, so
         /// callers must tolerate a null result.
         /// </summary>
-        protected override CorpusSegmentLookupResult internalLookup(Segment segment, bool isAsync, Segment precedingSegment, Segment followingSegment, string contextID, CorpusLookupSettings options, int lookupSessionId)
+        protected override CorpusSegmentLookupResult internalLookup(Segment segment, bool isAsync, Segment precedingSegment, Segment followingSegment, string contextID, CorpusLookupSettings options, int lookupSessionId, RentaZo.Common.Project.CorpusFilter[] corpusFilter = null)
         {
             if (string.IsNullOrEmpty(options.SrcLangCode) || string.IsNullOrEmpty(options.TrgLangCode))
             {
@@ -60,7 +62,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
             List<HitOrderEnumEx> disabledHitTypes = EditboxOptions.Instance.DisabledHitTypesList;
 
             // if async and corpus hits are disabled, don't call the server, just return an empty result
-            if (isAsync && disabledHitTypes.Contains(HitOrderEnumEx.CorporaLookup))
+            if (isAsync && disabledHitTypes.Contains(HitOrderEnumEx.LiveDocs))
             {
                 // The empty arrays still go through onResultReady so async listeners get a result
                 // for this lookupSessionId instead of waiting.
@@ -138,7 +140,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
                                 this.onProcessingError(
                                     new CorpusCompositException(
                                         ExceptionMessageSources.RESOURCE_DOCUMENT,
-                                        ResourceUI.GetMessageIdRT(ResourceUI.Msgs.S47, "RD"), null, ex));
+                                        ResourceUI.GetMessageIdRT(ResourceUI.Msgs.CORPUS_MGR_LOOKUP_ERR, "RD"), null, ex));
                             }
                         }
                     }
@@ -146,7 +148,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
                     // Cancelled async lookups still return the result but do not notify listeners.
                     if (isAsync && !cancelled)
                     {
-                        if (disabledHitTypes.Contains(HitOrderEnumEx.Graphit))
+                        if (disabledHitTypes.Contains(HitOrderEnumEx.LSC))
                         {
                             // Only the notified copy is filtered by the Graphit setting; result
                             // itself is the same object, so the returned value loses its LSC hits
@@ -167,7 +169,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
                     throw;
                 }
                 throw new CorpusCompositException(ExceptionMessageSources.RESOURCE_DOCUMENT,
-                    ResourceUI.GetMessageIdRT(ResourceUI.Msgs.S47, "RD"), null, e);
+                    ResourceUI.GetMessageIdRT(ResourceUI.Msgs.CORPUS_MGR_LOOKUP_ERR, "RD"), null, e);
             }
         }
     
@@ -235,7 +237,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
         /// <summary>
         /// Opens a server batch session; callers must pair it with EndBatchLookupBest.
         /// </summary>
-        public override void BeginBatchLookupBest(CorpusLookupSettings options)
+        public override void BeginBatchLookupBest(CorpusLookupSettings options, RentaZo.Common.Project.CorpusFilter[] corpusFilter = null)
         {
             if (options == null)
             {
@@ -254,7 +256,7 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
             if (serverInfos.Length > 0)
             {
                 this.CurrentBatchSessionValid = true;
-                this.batchSessionId = this.serverManager.BeginBatchLookupBest(serverInfos, CorpusBatchLookupReason.ProjectStatistics);
+                this.batchSessionId = this.serverManager.BeginBatchLookupBest(serverInfos, CorpusBatchLookupReason.Statistics);
             }
             else
             {
