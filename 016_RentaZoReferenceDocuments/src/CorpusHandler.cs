@@ -6,13 +6,14 @@ using RentaZo.Common;
 using RentaZo.MTInterfaces;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Controls;
-using RentaZo.Colors;
-using RentaZo.ColorBundles;
-using RentaZo.ReferenceDocuments.CorpusProxy;
+using RentaZo.CoreStructures; // CorpusHit, ConcordanceResult/Settings
+using Segment = RentaZo.CoreStructures.Segment;
+using RentaZo.Common.Activation;
+using ActiveObjectBase = RentaZo.TranslationEnvironment.AsyncLookupHandlerBase; // the lookup handlers' base now
 using RentaZo.ReferenceDocuments;
 using ResUI = RentaZo.Common.ResFx.ResourceUI;
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	/// <summary>
 	/// A single-slot mailbox feeds the worker. AsyncLookup replaces any request that has not yet
@@ -55,7 +56,7 @@ namespace RentaZo.ReferenceDocuments
 			int langPairIndex;
 			CorpusLookupSettings settings;
 
-			lock (syncobject)
+			lock (syncRoot)
 			{
 				// A new request was queued after a cancel, so the cancel flag is cleared and the
 				// new request is allowed to run.
@@ -100,7 +101,7 @@ namespace RentaZo.ReferenceDocuments
 
 		public void AsyncLookup(Segment segment, Segment precedingSegment, Segment followingSegment, int lookupSessionId, CorpusLookupSettings options)
 		{
-			lock (syncobject)
+			lock (syncRoot)
 			{
 				segmentToLookup = segment;
 				this.lookupSessionId = lookupSessionId;
@@ -133,7 +134,7 @@ namespace RentaZo.ReferenceDocuments
 
 		protected override void onCancel(bool longOperation)
 		{
-			lock (syncobject)
+			lock (syncRoot)
 			{
 				segmentToLookup = null;
 				precedingSegmentToUseForLookup = null;
@@ -195,9 +196,9 @@ namespace RentaZo.ReferenceDocuments
 					CorpusLookupSettings lookupOptions = CorpusLookupSettings.CreateForLookup(options,
 						ClientCorpusManager.Instance.CorpusSettingsManager.GetCorpusSettingsForCorpusOrDefault(corpus.Guid));
 
-					using (Corpus.LookupSession session = ClientCorpusManager.Instance.GetCorpus(corpus).CorpusObject.GetLookupSession(lookupOptions))
+					using (Corpus.LookupSession session = RentaZo.ReferenceDocuments.CorpusManager.CorpusFunctions.GetCorpusObject(corpus).GetLookupSession(lookupOptions))
 					{
-						result = session.LookupOne(segment, precedingSegment, followingSegment);
+						result = session.LookupOne(segment, precedingSegment, followingSegment, null);
 					}
 					if (result != null)
 					{
@@ -206,7 +207,7 @@ namespace RentaZo.ReferenceDocuments
 						// Without authorization 109, context match rates are reduced. The loop
 						// covers all hits collected so far, so hits from earlier corpora are
 						// reduced again on each pass.
-						if (ActivationHandler.Activator.GetAuthCode(109) != 1)
+						if (ActivationHandler.GetAuthCode(109) != 1)
 						{
 							foreach (CorpusHit hit in corporaHits)
 							{
@@ -228,14 +229,14 @@ namespace RentaZo.ReferenceDocuments
 				// Errors already wrapped are rethrown unchanged. Others are wrapped with the name
 				// of the corpus that failed, or with the filter step's name if the failure
 				// happened before any corpus was reached.
-				if (e is RentaZo.Common.Application.CorpusCompositException)
+				if (e is CorpusCompositException)
 					throw;
 				string corpusName = "FilterCorpusInfosForLookup";
 				if (corpusInfo != null)
 					corpusName = corpusInfo.Name;
-				throw new RentaZo.Common.Application.CorpusCompositException(
+				throw new CorpusCompositException(
 					RentaZo.Common.ExceptionMessageSources.InternalError,
-					ResUI.GetMessageIdRT(ResUI.Msgs.Corpus0Lookup1Failed, "RD"),
+					ResUI.GetMessageIdRT(ResUI.Msgs.ERR_COMMON_CORPUS_ACCESS, "RD"),
 					new string[] { corpusName }, e);
 			}
 			CorpusSegmentLookupResult res = new CorpusSegmentLookupResult();
@@ -254,7 +255,7 @@ namespace RentaZo.ReferenceDocuments
 			CorpusLookupSettings options = CorpusLookupSettings.CreateForConcordance(sourceLang, targetLang);
 			foreach (CorpusInfo corpus in ClientCorpusManager.FilterCorpusInfosForLookup(CorpusInfoList, options))
 			{
-				using (Corpus.LookupSession session = ClientCorpusManager.Instance.GetCorpus(corpus).CorpusObject.GetLookupSession(options))
+				using (Corpus.LookupSession session = RentaZo.ReferenceDocuments.CorpusManager.CorpusFunctions.GetCorpusObject(corpus).GetLookupSession(options))
 				{
 					res.Add(session.ConcordanceEx(texts, settings));
 				}
@@ -276,7 +277,7 @@ namespace RentaZo.ReferenceDocuments
 			{
 				CorpusLookupSettings lookupOptions = CorpusLookupSettings.CreateForBatchLookup(options, 
 					ClientCorpusManager.Instance.CorpusSettingsManager.GetCorpusSettingsForCorpusOrDefault(corpus.Guid));
-				list.Add(ClientCorpusManager.Instance.GetCorpus(corpus).CorpusObject.GetLookupSession(lookupOptions));
+				list.Add(RentaZo.ReferenceDocuments.CorpusManager.CorpusFunctions.GetCorpusObject(corpus).GetLookupSession(lookupOptions));
 			}
 			// The sessions stay open until EndBatchLookupBest. Each one is created with options
 			// specific to its corpus.
@@ -320,9 +321,9 @@ namespace RentaZo.ReferenceDocuments
 
 					int segmentIndex = 0;
 					foreach (CorpusSegmentLookupResult lookupRes in activeBatchLookupSessions[sessionidx].LookupMany(
-						segments, precedingSegments, followingSegments))
+						segments, precedingSegments, followingSegments, null))
 					{
-						if (ActivationHandler.Activator.GetAuthCode(109) != 1)
+						if (ActivationHandler.GetAuthCode(109) != 1)
 						{
 							foreach (CorpusHit hit in lookupRes.CorpusHits)
 							{

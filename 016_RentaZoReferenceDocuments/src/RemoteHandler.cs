@@ -10,11 +10,15 @@ using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Security;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Application;
-using RentaZo.Common.Client;
+using RentaZo.CoreStructures; // CorpusHit, ConcordanceResult/Settings
+using Segment = RentaZo.CoreStructures.Segment;
+using RentaZo.Common.Activation;
+using ByteBuffer = Bridarix.Utils.Serialization.ByteBuffer;
+using IClientSideCorpus = RentaZo.ReferenceDocuments.CorpusManager.CorpusProxy;
 
 #endregion
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	/// <summary>Manages Corpora stored on a remote server.</summary>
 	/// <remarks><p>Threading is a bit confusing.</p>
@@ -61,7 +65,7 @@ namespace RentaZo.ReferenceDocuments
 
 		#region Public and protected methods
 
-		protected override CorpusSegmentLookupResult internalLookup(RentaZo.Common.Segment segment, bool async, RentaZo.Common.Segment precedingSegment, RentaZo.Common.Segment followingSegment, 
+		protected override CorpusSegmentLookupResult internalLookup(Segment segment, bool async, Segment precedingSegment, Segment followingSegment, 
 			CorpusLookupSettings options, int lookupSessionId)
 		{
 			if (String.IsNullOrEmpty(options.SrcLangCode) || String.IsNullOrEmpty(options.TrgLangCode))
@@ -80,10 +84,10 @@ namespace RentaZo.ReferenceDocuments
 				{
 					// Prepare data for the call.
 					ByteBuffer buff = new ByteBuffer(84987);
-					byte[] segmentBytes = ByteBuffer.CompactSaveAndGetBytes<RentaZo.Common.Segment>(buff, segment, true);
+					byte[] segmentBytes = ByteBuffer.CompactSaveAndGetBytes(segment);
 
-					byte[] precedingSegmentBytes = ByteBuffer.CompactSaveAndGetBytes<RentaZo.Common.Segment>(buff, precedingSegment, true);
-					byte[] followingSegmentBytes = ByteBuffer.CompactSaveAndGetBytes<RentaZo.Common.Segment>(buff, followingSegment, true);
+					byte[] precedingSegmentBytes = ByteBuffer.CompactSaveAndGetBytes(precedingSegment);
+					byte[] followingSegmentBytes = ByteBuffer.CompactSaveAndGetBytes(followingSegment);
 
 					// Perform actual server call.
 					Exception[] exceptions;
@@ -101,7 +105,7 @@ namespace RentaZo.ReferenceDocuments
 					{
 						buff = new ByteBuffer();
 						buff.SetBuffer(resultOrNull);
-						CorpusSegmentLookupResult[] lookupResult = ByteBuffer.CreateAndCompactLoadArray<CorpusSegmentLookupResult>(buff, true, ByteBuffer.StoreLenInBytes.Short, true);
+						CorpusSegmentLookupResult[] lookupResult = buff.CreateAndCompactLoadArray(true, b => new CorpusSegmentLookupResult(b));
 						// The merge below relies on one result per requested corpus, in request
 						// order; a shorter or longer array means the reply does not match the
 						// request.
@@ -124,7 +128,7 @@ namespace RentaZo.ReferenceDocuments
 						// Without this licence feature every corpus hit has its context match rate
 						// lowered, so the same lookup can score differently on different
 						// installations.
-						if (ActivationHandler.Activator.GetAuthCode(109) != 1)
+						if (ActivationHandler.GetAuthCode(109) != 1)
 						{
 							foreach (var hit in allCorpusHits)
 							{
@@ -150,7 +154,7 @@ namespace RentaZo.ReferenceDocuments
 								onProcessingError(e);
 							else
 								onProcessingError(new CorpusCompositException(ExceptionMessageSources.Client,
-									ResourceUI.GetMessageIdRT(ResourceUI.Msgs.text23816, "RD"), null, e));
+									ResourceUI.GetMessageIdRT(ResourceUI.Msgs.CORPUS_MGR_LOOKUP_ERR, "RD"), null, e));
 						}
 					}
 
@@ -171,7 +175,7 @@ namespace RentaZo.ReferenceDocuments
 				if (cce != null)
 					throw;
 				throw new CorpusCompositException(ExceptionMessageSources.Client, 
-					ResourceUI.GetMessageIdRT(ResourceUI.Msgs.text23816, "RD"), null, e);
+					ResourceUI.GetMessageIdRT(ResourceUI.Msgs.CORPUS_MGR_LOOKUP_ERR, "RD"), null, e);
 			}
 		}
 
@@ -203,7 +207,7 @@ namespace RentaZo.ReferenceDocuments
 			{
 				// Prepare data for the call
 				ByteBuffer buff = new ByteBuffer(84987);
-				byte[] settingsBytes = ByteBuffer.CompactSaveAndGetBytes<ConcordanceSettings>(buff, settings, true);
+				byte[] settingsBytes = ByteBuffer.CompactSaveAndGetBytes(settings);
 
 				// Perform actual server call
 				byte[] resultOrNull = serverManager.Concordance(compatibleCorpora.ToArray(), sourceLang, targetLang, texts, settingsBytes);
@@ -215,7 +219,7 @@ namespace RentaZo.ReferenceDocuments
 					// be used after this point.
 					buff.SetBuffer(resultOrNull);
 
-					ConcordanceResult[] concordanceResult = ByteBuffer.CreateAndCompactLoadArray<ConcordanceResult>(buff, true, ByteBuffer.StoreLenInBytes.Short, true);
+					ConcordanceResult[] concordanceResult = buff.CreateAndCompactLoadArray(true, b => new ConcordanceResult(b));
 					if (concordanceResult.Length != compatibleCorpora.Count)
 						throw new ApplicationException("The server manager did not return a concordance result for each requested Corpus.");
 
@@ -270,7 +274,7 @@ namespace RentaZo.ReferenceDocuments
 			{
 				// Batch sessions include only corpora the user may modify; plain lookups include
 				// every assigned corpus.
-				if (batchLookup == false || PermissionHelper.IsAuthorized(corpusInfo.Permission, (int)AccessLevelEnum.Modify))
+				if (batchLookup == false || PermissionHelper.IsAuthorized(corpusInfo.Permission, (int)CorpusPCR.Permissions.Edit))
 				{
 					IClientSideCorpus corpus = ClientCorpusManager.Instance.GetCorpus(corpusInfo);
 
@@ -314,9 +318,9 @@ namespace RentaZo.ReferenceDocuments
 				{
 					// Prepare data for the call
 					ByteBuffer buff = new ByteBuffer(84987);
-					byte[] segmentsBytes = ByteBuffer.CompactSaveArrayAndGetBytes<Segment>(buff, segments, true, ByteBuffer.StoreLenInBytes.Short, true);
-					byte[] precedingSegmentsBytes = ByteBuffer.CompactSaveArrayAndGetBytes<Segment>(buff, precedingSegments, true, ByteBuffer.StoreLenInBytes.Short, true);
-					byte[] followingSegmentsBytes = ByteBuffer.CompactSaveArrayAndGetBytes<Segment>(buff, followingSegments, true, ByteBuffer.StoreLenInBytes.Short, true);
+					byte[] segmentsBytes = ByteBuffer.CompactSaveArrayAndGetBytes(segments, true);
+					byte[] precedingSegmentsBytes = ByteBuffer.CompactSaveArrayAndGetBytes(precedingSegments, true);
+					byte[] followingSegmentsBytes = ByteBuffer.CompactSaveArrayAndGetBytes(followingSegments, true);
 
 					// Perform actual server call
 					byte[] resultOrNull = serverManager.BatchLookupBest(segmentsBytes, precedingSegmentsBytes, followingSegmentsBytes);
@@ -346,8 +350,8 @@ namespace RentaZo.ReferenceDocuments
 								correctResult[i, j] = null;
 							else
 							{
-								correctResult[i, j] = ByteBuffer.CreateAndCompactLoadArray<CorpusHit>(buff, true, ByteBuffer.StoreLenInBytes.Short, false);
-								if (ActivationHandler.Activator.GetAuthCode(109) != 1)
+								correctResult[i, j] = buff.CreateAndCompactLoadArray(false, b => new CorpusHit(b));
+								if (ActivationHandler.GetAuthCode(109) != 1)
 								{
 									foreach (var hit in correctResult[i, j])
 									{

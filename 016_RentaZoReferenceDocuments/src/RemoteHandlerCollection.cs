@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
     internal class RemoteHandlerCollection : List<RemoteHandler>
     {
