@@ -63,6 +63,17 @@ namespace RentaZo.Networking.DAL
         }
 
         /// <summary>
+        /// Whether a corpus is assigned to any server project (written from 237's ServerCorpusManager.IsUsedInServerProject).
+        /// </summary>
+        public static bool IsCorpusUsedInProject(Guid corpusGuid)
+        {
+            using (RentaZoServerDtx dtx = RentaZoServerDtx.CreateForSelect())
+            {
+                return dtx.ExecuteQuery<int>("select count(*) from ServerProjectRD where CorpusGuid = {0}", corpusGuid).First() > 0;
+            }
+        }
+
+        /// <summary>
         /// The older callers' form of the TM assignment: the TMs with their target language codes and the primary TM of each
         /// language. 238's ServerProjectTM rows hold no language code (ListServerProjectTMs reads none), so the TMs and which of
         /// them are primary are stored.
