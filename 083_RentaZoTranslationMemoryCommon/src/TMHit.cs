@@ -10,7 +10,7 @@ namespace RentaZo.TranslationMemory.Common
     /// <summary>
     /// A hit found in a translation memory: the matching entry, its match rate, freckle flags and fragment information.
     /// </summary>
-    public class TMHit : ITextPairProvider, IFuzzyHit, IComparable<TMHit>, ICompactSerializable, IHighlightSource
+    public partial class TMHit : ITextPairProvider, IFuzzyHit, IComparable<TMHit>, ICompactSerializable, IHighlightSource
     {
         /// <summary>
         /// Guid.Empty only for hits built through CreateTMPluginHit; the public Guid constructor

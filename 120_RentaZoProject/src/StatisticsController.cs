@@ -23,7 +23,7 @@ namespace RentaZo.Project
 	/// <summary>
 	/// Statistics controller
 	/// </summary>
-	public class StatisticsController : StatisticsJob<IGuiContextOwnerForm>
+	public partial class StatisticsController : StatisticsJob<IGuiContextOwnerForm>
 	{
 		public ProjectDocument projectDocument;
 
@@ -284,6 +284,7 @@ namespace RentaZo.Project
 		// actually handling the documents
 		protected void DocumentStart(TranslationDocument doc, int segmentCount, IDocumentInfo documentInfo)
 		{
+			if (projectDocument == null) { onServerDocumentStart(doc, segmentCount, documentInfo); return; } // no local project: the server's statistics (StatisticsController.Server.cs)
 			TMProjectInfoCollection tmInfos;
 
 			// Fills in per-language counts that RunChecks did not record, for example when
@@ -304,6 +305,7 @@ namespace RentaZo.Project
 		protected void DocumentEnd(TranslationDocument doc, int segmentCount, IDocumentInfo documentInfo)
 		{
 			onDocumentEnd();
+			if (projectDocument == null) onServerDocumentEnd(); // the server's statistics (StatisticsController.Server.cs)
 		}
 
 		protected override TMHit[,][] tmGetTMHits(BatchLookupBestItem[] lookupItems, int matchRateThreshold, Common.LanguagePair languagePair)

@@ -67,6 +67,21 @@ namespace RentaZo.Common.Job
             }
         }
 
+        /// <summary>
+        /// (Written from 237's ServerStatisticsJob, whose statistics controller is now a job run in this job's thread.) Takes over
+        /// the inner job's progress into this job's info.
+        /// </summary>
+        protected void handleProgressChangedFromAsyncProcessingBase(JobBase processing)
+        {
+            if (processing != null)
+            {
+                jobInfo.MaxProgress = processing.JobInfo.MaxProgress;
+                jobInfo.CurrentProgress = processing.JobInfo.CurrentProgress;
+                jobInfo.MaxGlobalProgress = processing.JobInfo.MaxGlobalProgress;
+                jobInfo.CurrentGlobalProgress = processing.JobInfo.CurrentGlobalProgress;
+            }
+        }
+
         public virtual void Execute(object o, IJobDiagnosticTracker jobDiagnosticTracker = null)
 		{
             if (Log.TraceLevel == TraceLevel.Verbose)

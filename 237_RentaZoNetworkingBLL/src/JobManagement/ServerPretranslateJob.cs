@@ -59,9 +59,9 @@ namespace RentaZo.Networking.BLL.JobManagement
 				try
 				{
 					JobInfo.StatusNewPhase(RentaZoResourceManager.Instance.GetString("ServerProject.PreTranslate.ProgressMessage"));
-					JobInfo.LogInfo(JobInfo.CommonTexts.Started);
+					JobInfo.LogInfo(JobInfo.CommonTexts.Start);
 					ctrl.preTranslateForScope();
-					JobInfo.LogInfo(JobInfo.CommonTexts.Finished);
+					JobInfo.LogInfo(JobInfo.CommonTexts.Finish);
 					// MT lookup warnings do not stop the job: the run finishes and
 					// JobInfo.Exception then carries them.
 					if (signalMTLookupWarning)

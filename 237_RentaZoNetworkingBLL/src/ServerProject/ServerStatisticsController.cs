@@ -8,19 +8,22 @@ using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Common.Threads;
 using RentaZo.Networking.BLL.ReferenceDocuments;
 using RentaZo.Networking.BLL.TranslationMemory;
-using RentaZo.Networking.Common.Application;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Project;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.ReferenceDocuments.Corpus;
 using RentaZo.Termbase.Common;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationEnvironment.Common.Corpora;
-using Lookup=RentaZo.TranslationMemory.TranslationMemory.Lookup;
-using SegmentMap=RentaZo.Common.SegmentMap;
+// The usings of RentaZo.Common.Threads, RentaZo.Networking.Common.Application, RentaZo.TranslationEnvironment.Common.Corpora and the
+// aliases Lookup and SegmentMap named what no part holds (and nothing it uses); RentaZo.ReferenceDocuments.Corpus is a class.
+using StatisticsOptions = RentaZo.Networking.Common.ServerProject.StatisticsOptions; // the server's (062's), as ServerStatisticsJob passes it
+using BatchLookupBestSessionInfo = RentaZo.Networking.BLL.ReferenceDocuments.BatchLookupBestSessionInfo; // the server's corpus batch session
+using Segment = RentaZo.CoreStructures.Segment; // the current engine's segments
+using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+using LookupServerInfo = RentaZo.TranslationMemory.Common.LookupServerInfo; // a TM's (Termbase.Common holds a termbase's)
+using LookupSession = RentaZo.ReferenceDocuments.Corpus.LookupSession; // the corpus's, as the server's corpus batch session takes
+using WordCountModes = RentaZo.CoreStructures.WordCountModes;
 using RentaZo.TranslationEnvironment;
 
 namespace RentaZo.Networking.BLL.ServerProject
@@ -61,11 +64,11 @@ namespace RentaZo.Networking.BLL.ServerProject
             // taken from the first document, so the array must not be empty.
             if (documentInfos == null)
             {
-                this.Scope = ScopeManager.Scope.EntireProject;
+                this.Scope = Scope.Project;
             }
             else
             {
-                this.Scope = ScopeManager.Scope.SpecifiedFiles;
+                this.Scope = Scope.SpecifiedDocuments;
                 this.WorkingLanguageCode = documentInfos[0].TargetLangCode;
             }
 
@@ -73,9 +76,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             // defaults, and per-TM or per-corpus settings fall back to defaults later.
             if (statOpt != null)
             {
-                this.wordCountingOptions = new WordCountingOptions();
-                if (statOpt.Algorithm == StatisticsAlgorithm.RentaZoStatistics) this.wordCountingOptions.fillRentaZoSettings();
-                else this.wordCountingOptions.fillTRADOSSettings();
+                this.StatisticsOptions.WordCountMode = statOpt.Algorithm == StatisticsAlgorithm.RentaZo ? WordCountModes.RentaZo : WordCountModes.Trados; // the job picks its word counting by the mode
 
                 this.Homogenity = statOpt.Analysis_Homogenity;
                 this.Analysis = statOpt.Analysis_ProjectTMs;
@@ -93,7 +94,8 @@ namespace RentaZo.Networking.BLL.ServerProject
 
         protected override IScopeManager getScopeManager()
         {
-            if (this.Scope == ScopeManager.Scope.EntireProject)
+            initTMAndCorpusManagerForAnalysis(); // the current engine has no such step: the TMs and corpora are picked as the scope is made
+            if (this.Scope == Scope.Project)
             {
                 var result = new ServerScopeManager(
                     this.Scope, 
@@ -125,7 +127,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             }
         }
 
-        protected override bool initTMAndCorpusManagerForAnalysis()
+        protected bool initTMAndCorpusManagerForAnalysis()
         {   // retrieving the valid TMs for ONLY the working language
             // Sets tmCount and corpusCount, which must match the order of NameList and GuidList:
             // TMs first, then corpora.
@@ -138,31 +140,31 @@ namespace RentaZo.Networking.BLL.ServerProject
             return true;
         }
 
-        protected override System.Collections.ArrayList NameList()
+        protected override string[] NameList()
         {
-            ArrayList result = new ArrayList();
+            List<string> result = new List<string>();
             for (int i = 0; i < this.tmsUsedInStat.Count; i++) result.Add(this.tmsUsedInStat[i].Name);
             foreach (CorpusInfo ci in corpusInfosUsedInStat)
             {
                 result.Add(ci.Name);
             }
 
-            return result;
+            return result.ToArray();
         }
 
-        protected override System.Collections.ArrayList GuidList()
+        protected override Guid[] GuidList()
         {
-            ArrayList result = new ArrayList();
+            List<Guid> result = new List<Guid>();
             for (int i = 0; i < this.tmsUsedInStat.Count; i++) result.Add(this.tmsUsedInStat[i].Guid);
             foreach (CorpusInfo ci in corpusInfosUsedInStat)
             {
                 result.Add(ci.Guid);
             }
 
-            return result;
+            return result.ToArray();
         }
 
-        protected override RentaZo.TranslationMemory.Common.TMHit[,][] tmGetTMHits(RentaZo.Common.Segment[] segments, RentaZo.Common.Segment[] precedingSegments, RentaZo.Common.Segment[] followingSegments, int matchRateThreshold, RentaZo.Common.LanguagePair languagePair)
+        protected override RentaZo.TranslationMemory.Common.TMHit[,][] tmGetTMHits(BatchLookupBestItem[] lookupItems, int matchRateThreshold, RentaZo.Common.LanguagePair languagePair)
         {
             TMHit[,][] tmHits;
 
@@ -171,9 +173,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             lock (this.tmUseScope)
             {
                 tmHits = (TMHit[,][])ServerTranslationMemoryManager.Instance.batchLookupBest(
-                    segments,
-                    precedingSegments,
-                    followingSegments,
+                    lookupItems,
                     this.tmBatchInfo);
             }
 
@@ -181,7 +181,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             // same as tmsUsedInStat for the project info to be attached to the right TM.
             for (int j = 0; j < this.tmBatchInfo.Items.Length; j++)
             {
-                for (int i = 0; i < segments.Length; i++)
+                for (int i = 0; i < lookupItems.Length; i++)
                 {
                     if (tmHits[j, i] != null)
                     {
@@ -192,7 +192,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                                     null,
                                     null,
                                     this.tmsUsedInStat[j],
-                                    languagePair.Target.ShortName);
+                                    languagePair.Target.LangCode);
                         }
                     }
                 }
@@ -201,7 +201,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             return tmHits;
         }
 
-        protected override RentaZo.Common.CorpusHit[,][] corpusGetCorpusHits(RentaZo.Common.Segment[] segments, RentaZo.Common.Segment[] precedingSegments, RentaZo.Common.Segment[] followingSegments, CorpusLookupSettings options)
+        protected override CorpusHit[,][] corpusGetCorpusHits(Segment[] segments, Segment[] precedingSegments, Segment[] followingSegments, string[] contextIDs, CorpusLookupSettings options)
         {
             return ServerCorpusManager.Instance.BatchLookupBest(
                 segments,
@@ -281,8 +281,8 @@ namespace RentaZo.Networking.BLL.ServerProject
                     // lookups are off.
                     CorpusLookupSettings clOptions = new CorpusLookupSettings()
                     {
-                        SrcLangCode = newLnagPair.Source.ShortName,
-                        TrgLangCode = newLnagPair.Target.ShortName,
+                        SrcLangCode = newLnagPair.Source.LangCode,
+                        TrgLangCode = newLnagPair.Target.LangCode,
                         MatchThreshold = minThresholdForCorpusLookup,
                         FragmentLookup = false,
                         LSCOptions = null,
@@ -328,7 +328,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             this.corpusBatchInfo = null;
         }
 
-        protected override void Dispose(bool disposing)
+        public override void Dispose(bool disposing)
         {
             // Sessions are ended after base disposal and also on every language change, so ending
             // them twice must be harmless; both fields are nulled.

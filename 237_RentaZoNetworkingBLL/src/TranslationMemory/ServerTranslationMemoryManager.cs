@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using RentaZo.Common.ResFx;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
@@ -42,6 +43,49 @@ namespace RentaZo.Networking.BLL.TranslationMemory
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// (Written from ServerStatisticsController, which opens one for the project TMs of the language it counts.) The batch
+        /// lookup sessions of the given memories, in their order: a query session on each registered memory with its query
+        /// settings. A memory that is not registered on the server is left out.
+        /// </summary>
+        public BatchLookupBestSessionInfoContainer CreateBatchLookupBestSessionInfoContainer(LookupServerInfo[] lookupServerInfos)
+        {
+            List<BatchLookupBestSessionInfo> items = new List<BatchLookupBestSessionInfo>();
+            foreach (LookupServerInfo lookupServerInfo in lookupServerInfos)
+            {
+                TMGlobalInfo globalInfo = TMFunctions.Registry.GetInfo(lookupServerInfo.Guid);
+                if (globalInfo == null) continue;
+                items.Add(new BatchLookupBestSessionInfo
+                {
+                    QuerySession = TMFunctions.GetTM(lookupServerInfo.Guid).GetQuerySession(true),
+                    QueryInfo = lookupServerInfo.QueryInfo,
+                    TMProjectInfo = new TMProjectInfo { GlobalInfo = globalInfo }
+                });
+            }
+
+            return new BatchLookupBestSessionInfoContainer { Items = items.ToArray() };
+        }
+
+        /// <summary>
+        /// (Written from ServerStatisticsController.) The best hits of each memory of the sessions (first index, in the sessions'
+        /// order) for each row of the batch (second index).
+        /// </summary>
+        public TMHit[,][] batchLookupBest(BatchLookupBestItem[] lookupItems, BatchLookupBestSessionInfoContainer sessions)
+        {
+            TMHit[,][] hits = new TMHit[sessions.Items.Length, lookupItems.Length][];
+            for (int j = 0; j < sessions.Items.Length; j++)
+            {
+                BatchLookupBestSessionInfo session = sessions.Items[j];
+                for (int i = 0; i < lookupItems.Length; i++)
+                {
+                    hits[j, i] = session.QuerySession.LookupSegmentBest(lookupItems[i].Segment, session.QueryInfo, session.QueryInfo.ReverseLookup,
+                        lookupItems[i].ContextId, lookupItems[i].PrecedingSegment, lookupItems[i].FollowingSegment, false);
+                }
+            }
+
+            return hits;
         }
 
         /// <summary>
