@@ -16,12 +16,13 @@ using RentaZo.ReferenceDocuments.GUI.CorpusManager;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.ReferenceDocuments;
 using RentaZo.Muse.Lifecycle;
+using RentaZo.Muse.Common;
 using RentaZo.ApplicationFramework;
 using RentaZo.TMEngineWrapper;
 using Bridarix.Utils.Serialization;
 using Bridarix.Utils;
 
-namespace RentaZo.Muse.GUI
+namespace RentaZo.Muse.GUI.Legacy
 {
     /// <summary>
     /// Background job that gathers sentence pairs from the selected TMs and corpora into one

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using RentaZo.Common.ResFx;
 
-namespace RentaZo.Muse.GUI
+namespace RentaZo.Muse.GUI.Legacy
 {
     /// <summary>
     /// stores information for MUSE training

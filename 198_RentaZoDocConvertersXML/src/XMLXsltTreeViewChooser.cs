@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 using RentaZo.Utils.Gui;
+using TriStateTreeView = RentaZo.DocConverters.XML.UI.TriStateTreeView;
 
 namespace RentaZo.DocConverters.XML
 {
@@ -405,7 +406,7 @@ namespace RentaZo.DocConverters.XML
             this.components = new System.ComponentModel.Container();
             this.btnUpOneDirectory = new System.Windows.Forms.Button();
             this.btnCloseTree = new System.Windows.Forms.Button();
-            this.tritvDirsAndFilesXSLT = new RentaZo.Utils.Gui.TriStateTreeView();
+            this.tritvDirsAndFilesXSLT = new TriStateTreeView();
             this.btnCancelTree = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 

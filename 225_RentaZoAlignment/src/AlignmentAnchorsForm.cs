@@ -4,6 +4,7 @@ using System.Reflection;
 
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
+using HelpHelper = RentaZo.Controls.HelpHelper;
 using System.ComponentModel;
 
 

@@ -7,7 +7,7 @@ using RentaZo.CoreStructures;
 
 namespace RentaZo.TranslationMemory.GUI.DirectEdit
 {
-    public class RemoteTMDirectEditHandler : ITMDirectEditHandler, IDisposable
+    public partial class RemoteTMDirectEditHandler : ITMDirectEditHandler, IDisposable
     {
         /// <summary>
         /// Identifies this session on every server call; a new one is obtained in the constructor
@@ -31,7 +31,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             this.serverTMManager = serverTMManager;
             // The session is opened before sponsoring starts, so the sponsor is given a valid id;
             // if BeginDirectEdit throws, nothing is sponsored.
-            this.editSessionId = serverTMManager.BeginDirectEdit(tmGuid);
+            this.editSessionId = serverTMManager.BeginDirectEdit(tmGuid); this.TMGuid = tmGuid;
             this.userName = ((ClientSessionManagerLogic)ClientSessionManager.Instance).GetActiveLoginName(urlOfServer);
             // The mask passed in replaces the field's initial value, so that initial value is
             // never used by an instance.
@@ -59,7 +59,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 
         #region ITMDirectEditHandler Members
 
-        public void CreateQuerySession()
+        public void CreateQuerySession(ulong roleMaskNPenalties)
         {
             serverTMManager.DECreateQuerySession(editSessionId, this.MaskRolesToDisplay);
         }
@@ -97,7 +97,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             return this.allCountStoredOnClient;
         }
 
-        public void TouchWindow()
+        public void Touch()
         {
         }
 
@@ -138,7 +138,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             return serverTMManager.DECommitOperations(editSessionId, dupeMode);
         }
 
-        public void SwitchToQuerySession()
+        public void SwitchToQuerySession(ulong roleMaskNPenalties)
         {
             // Sends the current mask, so a change to MaskRolesToDisplay takes effect here or in
             // CreateQuerySession, not when it is set.
@@ -168,7 +168,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             serverTMManager.DEAddOperation(editSessionId, rgbOperation);
             // Only inserts and updates refresh the cached count; other operation types leave it
             // unchanged.
-            if (operation.opType == TranslationMemory.Common.TMOperation.OpTypes.opInsert || operation.opType == TranslationMemory.Common.TMOperation.OpTypes.opUpdate)
+            if (operation.opType == TranslationMemory.Common.TMOperation.OpTypes.OpAdd || operation.opType == TranslationMemory.Common.TMOperation.OpTypes.OpUpdate)
                 this.allCountStoredOnClient = this.AllCount;
         }
 

@@ -13,6 +13,8 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using Bridarix.Utils.Application;
 using Bridarix.Utils.GUI;
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 
 namespace RentaZo.TranslationEnvironment.VeldeViklation 
 {

@@ -7,6 +7,7 @@ using RentaZo.Common.Localizer;
 using RentaZo.Common.ResFx;
 using System.Reflection;
 using RentaZo.Common;
+using StringPair = Bridarix.Utils.StringPair;
 
 namespace RentaZo.TranslationEnvironment.GUI.AutoCorrect
 {
