@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace RentaZo.Controls
 {
-	class DataHelper
+	public class DataHelper
 	{
 		public static void RemoveGridSelectedRows( DataGridView grid, BindingSource source )
 		{

@@ -11,8 +11,8 @@ using RentaZo.Common.Remoting;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Data;
 using RentaZo.Networking.Common;
-using RentaZo.Common.Licensing;
-using RentaZo.Common.MemBase;
+using HelpHelper = RentaZo.Controls.HelpHelper;
+using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
 
 namespace RentaZo.Networking.Client.Security
 {
@@ -28,7 +28,7 @@ namespace RentaZo.Networking.Client.Security
 		private System.Windows.Forms.Button buttonCancel;
 		private System.Windows.Forms.Button buttonOK;
 		private System.Windows.Forms.BindingSource objectPermissionDetailsBindingSource;
-		private RentaZo.Common.Data.DataGridViewEx objectPermissionDetailsDataGridView;
+		private RentaZo.Controls.DataGridViewEx objectPermissionDetailsDataGridView;
 		private ObjectPermissionDetailsCollection permissionDetails;
 		private BindingSource permissionBindingSource;
 		/// <summary>
@@ -106,7 +106,7 @@ namespace RentaZo.Networking.Client.Security
 
 		private void btnRemove_Click(object sender, EventArgs e)
 		{
-			SqlHelper.RemoveGridSelectedRows( objectPermissionDetailsDataGridView, objectPermissionDetailsBindingSource );
+			RentaZo.Controls.DataHelper.RemoveGridSelectedRows( objectPermissionDetailsDataGridView, objectPermissionDetailsBindingSource );
 		}
 
 		private void btnAdd_Click( object sender, EventArgs e )
@@ -135,7 +135,7 @@ namespace RentaZo.Networking.Client.Security
 			validateData();
 			// Removals, additions and edits are all sent together here. If the call throws,
 			// DialogResult is not set and the dialog stays open.
-			securityManager.UpdateObjectPermissions( objectGuid, null, permissionDetails );
+			securityManager.UpdateObjectPermissions( objectGuid, pcrEnum, null, permissionDetails );
 			this.DialogResult = DialogResult.OK;
 		}
 
@@ -174,14 +174,14 @@ namespace RentaZo.Networking.Client.Security
 			this.permissionBindingSource = new System.Windows.Forms.BindingSource(this.components);
 			this.llRemove = new System.Windows.Forms.LinkLabel();
 			this.llAdd = new System.Windows.Forms.LinkLabel();
-			this.objectPermissionDetailsDataGridView = new RentaZo.Common.Data.DataGridViewEx();
+			this.objectPermissionDetailsDataGridView = new RentaZo.Controls.DataGridViewEx();
 			this.typeColumn = new System.Windows.Forms.DataGridViewImageColumn();
 			this.dataGridViewTextBoxColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewComboBoxColumn();
 			this.dataGridViewTextBoxColumn6 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.btnHelp = new System.Windows.Forms.Button();
-			this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+			this.horizontalLine1 = new HorizontalLine();
 			( (System.ComponentModel.ISupportInitialize)( this.objectPermissionDetailsBindingSource ) ).BeginInit();
 			( (System.ComponentModel.ISupportInitialize)( this.permissionBindingSource ) ).BeginInit();
 			( (System.ComponentModel.ISupportInitialize)( this.objectPermissionDetailsDataGridView ) ).BeginInit();

@@ -1,5 +1,8 @@
 using RentaZo.Common;
 using RentaZo.Common.Data;
+using DataGridViewEx = RentaZo.Controls.DataGridViewEx;
+using HelpHelper = RentaZo.Controls.HelpHelper;
+using ServerConnectControl = RentaZo.Controls.ServerConnectControl;
 using RentaZo.Common.Localizer;
 using RentaZo.Common.Remoting;
 using RentaZo.Networking.Common.ServerProject;
@@ -125,7 +128,7 @@ namespace RentaZo.Networking.Client.ServerProject
 			}
 
 			// Current is non-null here because OK is enabled only for a non-empty list.
-			detailedInfo = projectManager__.GetProjectDetailedInfo(((ServerProjectInfo)serverProjectInfoBindingSource.Current).Guid);
+			detailedInfo = projectManager__.GetProjectDetailedInfo2(((ServerProjectInfo)serverProjectInfoBindingSource.Current).Guid);
 			
 			// buttonOK has no DialogResult of its own, so the dialog closes only here and stays
 			// open on every early return.
@@ -149,16 +152,16 @@ namespace RentaZo.Networking.Client.ServerProject
 			updateControlStates();
 
 			// The session is validated before any project-manager call to this server.
-			RentaZo.Security.ClientSessionManager.Instance.ValidateAndGetUserSession(serverAddress, true);
+			RentaZo.Security.ClientSessionManager.Instance.ValidateAndGetUserSession(serverAddress, RemotingGuiBehavior.Normal);
 			// Servers at or above the minimum version get the overload that takes a flag; older
 			// servers get the parameterless call.
 			if (RentaZo.Security.ClientSessionManager.Instance.IsServerVersionMinimum(SPModificationController.onlineDocumentStorageIntroducedVersion, serverAddress))
 			{
-				serverProjectInfos = getProjectManagerForServer().ListServerProjectOfCallingUser(true);  
+				serverProjectInfos = getProjectManagerForServer().ListServerProjectOfCallingUserForConnect();  
 			}
 			else
 			{
-				serverProjectInfos = getProjectManagerForServer().ListServerProjectOfCallingUser();
+				serverProjectInfos = getProjectManagerForServer().ListServerProjectOfCallingUserForConnect();
 			}
 
 			this.serverProjectInfoBindingSource.DataSource = serverProjectInfos;

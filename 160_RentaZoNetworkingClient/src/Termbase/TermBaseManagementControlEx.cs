@@ -27,6 +27,7 @@ using RentaZo.Termbase.GUI.Export;
 using Bridarix.Utils.Threading;
 
 using StringCollection = System.Collections.Specialized.StringCollection;
+using PermissionForm = RentaZo.Controls.Security.PermissionForm; // 160's older RentaZo.Networking.Client.Security.PermissionForm is built too
 using TBExporter = RentaZo.Termbase.GUI.Export.TBExporter; // 044's older RentaZo.Termbase.TBExporter is built too
 
 namespace RentaZo.Networking.Client.Termbase

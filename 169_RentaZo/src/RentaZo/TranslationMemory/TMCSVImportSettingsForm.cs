@@ -12,6 +12,8 @@ using System.Text;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Controls;
 using RentaZo.Common;
+using RentaZo.TranslationMemory.Import;
+using TMCSVImporter = RentaZo.TranslationMemory.GUI.Import.TMCsvParserWithImportSettingsForm;
 
 
 namespace RentaZo.TranslationMemory {
@@ -97,7 +99,7 @@ namespace RentaZo.TranslationMemory {
 			this.cmbFieldOther.Items.Add(new ImportTypeInstance(ImportType.ImportAsModified, locString));
 
 			//Encoding
-			ResourceManager	codePagesRM = new ResourceManager("RentaZo.Common.GUI.CodePages", Assembly.GetAssembly(typeof(RentaZo.Common.Language)));
+			ResourceManager	codePagesRM = new ResourceManager("RentaZo.Common.GUI.CodePages", Assembly.GetAssembly(typeof(RentaZo.Common.RentaZoResourceManager)));
 			ResourceSet	codePagesTable = codePagesRM.GetResourceSet(new CultureInfo(""), true, true);
 			IDictionaryEnumerator	encEnumerator = codePagesTable.GetEnumerator();
 			List<EncodingObject>	encodings = new List<EncodingObject>();
@@ -596,7 +598,7 @@ namespace RentaZo.TranslationMemory {
 			if (firstRow != null) {
 				string[] row = new string[firstRow.SubItems.Count];
 				for (int j = 0; j < firstRow.SubItems.Count; j++) row[j] = firstRow.SubItems[j].Text;
-				importer.AnalyzeHeader(row, configuration.Fields, tminfo.LanguagePair.Source.ShortName, tminfo.LanguagePair.Target.ShortName);
+				importer.AnalyzeHeader(row, configuration.Fields, tminfo.LanguagePair.Source.LangCode, tminfo.LanguagePair.Target.LangCode);
 			}
 
 			int	howManyDoWeKnow = 0;
@@ -698,7 +700,7 @@ namespace RentaZo.TranslationMemory {
 		}
 
 		private void btnHelp_Click(object sender, System.EventArgs e) {
-			RentaZo.Common.HelpHelper.ShowHelp(RentaZo.Common.AppDefines.HelpFileName, "Translation_memory_CSV_import_.html");
+			RentaZo.Controls.HelpHelper.ShowHelp(RentaZo.Common.AppDefines.HelpFileName, "Translation_memory_CSV_import_.html");
 		}
 
 		private void TMCSVImportSettingsForm_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {

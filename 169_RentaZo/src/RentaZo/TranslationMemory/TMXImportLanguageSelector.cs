@@ -7,6 +7,9 @@ using RentaZo.Common.Localizer;
 using RentaZo.TranslationMemory.Common;
 using System.Windows.Forms;
 using RentaZo.TranslationMemory.Import;
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
+using HelpHelper = RentaZo.Controls.HelpHelper;
+using TMCustomPropertyValuesControl = RentaZo.TranslationMemory.GUI.Import.TMCustomPropertyValuesControl;
 
 namespace RentaZo.TranslationMemory
 {
@@ -125,7 +128,7 @@ namespace RentaZo.TranslationMemory
 
 			initialImportSettings();
 
-			tmCustomPropertyValuesControl.TMScheme = TranslationMemoryManager.Instance.GetMetaScheme(tmInfo);
+			tmCustomPropertyValuesControl.TMScheme = TMFunctions.GetMetaScheme(tmInfo);
 		}
 
 		/// <summary>
@@ -896,9 +899,9 @@ namespace RentaZo.TranslationMemory
 					ImportTuAsTags = chkImportTuAsTags.Checked,
 					CustomTags = chkCustomTags.Checked,
 					TMStorageBehavior = TMStorageBehavior.CreateImport(
-						rbUndefPropExpandDef.Checked ? TMNewPropertyBehavior.ExpandAndImportAsFree : rbUndefPropIgnoreProp.Checked ? TMNewPropertyBehavior.IgnoreAndImport : TMNewPropertyBehavior.Skip,
-						rbUndefPickListExpandDef.Checked ? TMNewPickListValueBehavior.ExpandAndImportAsFree : rbUndefPickListIgnoreProp.Checked ? TMNewPickListValueBehavior.IgnoreAndImport : TMNewPickListValueBehavior.Skip,
-						rbWrongTypeIgnoreProp.Checked ? TMBadPropertyTypeBehavior.IgnoreAndImport : TMBadPropertyTypeBehavior.Skip),
+						rbUndefPropExpandDef.Checked ? TMNewPropertyBehavior.Expand : rbUndefPropIgnoreProp.Checked ? TMNewPropertyBehavior.Ignore : TMNewPropertyBehavior.Skip,
+						rbUndefPickListExpandDef.Checked ? TMNewPickListValueBehavior.Expand : rbUndefPickListIgnoreProp.Checked ? TMNewPickListValueBehavior.Ignore : TMNewPickListValueBehavior.Skip,
+						rbWrongTypeIgnoreProp.Checked ? TMBadPropertyTypeBehavior.Ignore : TMBadPropertyTypeBehavior.Skip),
 					CustomPropertyValues = tmCustomPropertyValuesControl.Values,
 					OverridePropertiesInTMX = tmCustomPropertyValuesControl.OverrideFieldNames
 				};
