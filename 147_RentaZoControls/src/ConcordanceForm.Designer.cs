@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-namespace RentaZo.Controls
+namespace RentaZo.Controls.Legacy
 {
     public partial class ConcordanceForm
     {

@@ -13,11 +13,15 @@ using RentaZo.Common.Application;
 using RentaZo.Common.Localizer;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Activator.Common;
+using ConcordanceItem = RentaZo.CoreStructures.ConcordanceItem;
+using ConcordanceResult = RentaZo.CoreStructures.ConcordanceResult;
+using ConcordanceSettings = RentaZo.CoreStructures.ConcordanceSettings;
+using ITMorCorpusEntry = RentaZo.CoreStructures.ITMOrCorpusEntry;
 
-namespace RentaZo.Controls
+namespace RentaZo.Controls.Legacy
 {
-    public delegate List<RentaZo.Common.ConcordanceResult> GetConcordaceResultListFunc(string[] concordanceString, ConcordanceSettings concordanceSettings, string shortLangCodeSrc, string shortLangCodeTrg, bool searchTarget);
-    public delegate RentaZo.Common.ConcordanceItem[] MergeConcordaceItemsFunc(IEnumerable<ConcordanceResult> diffSourceResults, ConcordanceSettings settings, string srcLang, string trgLang);
+    public delegate List<ConcordanceResult> GetConcordaceResultListFunc(string[] concordanceString, ConcordanceSettings concordanceSettings, string shortLangCodeSrc, string shortLangCodeTrg, bool searchTarget);
+    public delegate ConcordanceItem[] MergeConcordaceItemsFunc(IEnumerable<ConcordanceResult> diffSourceResults, ConcordanceSettings settings, string srcLang, string trgLang);
 
 	public partial class ConcordanceForm : System.Windows.Forms.Form, IDisposable, IMessageFilter
 	{
@@ -34,7 +38,7 @@ namespace RentaZo.Controls
 		private System.Windows.Forms.Panel panelGrid;
         private System.ComponentModel.IContainer components;
 
-		private RentaZo.Common.ConcordanceItem[] concordanceItems;
+		private ConcordanceItem[] concordanceItems;
         private ISegmentPairSourceControlEx segmentPairSourceControl;
         private ConcordanceGrid concordanceGrid1;
         private Label labelLimit;
