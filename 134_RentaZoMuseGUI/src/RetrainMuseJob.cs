@@ -17,6 +17,9 @@ using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.ReferenceDocuments;
 using RentaZo.Muse.Lifecycle;
 using RentaZo.Muse.Common;
+using SegmentPair = RentaZo.Muse.Common.Retrain.SegmentPair;
+using AlignmentLink = RentaZo.ReferenceDocuments.Common.AlignmentLink;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 using RentaZo.ApplicationFramework;
 using RentaZo.TMEngineWrapper;
 using Bridarix.Utils.Serialization;
@@ -57,7 +60,7 @@ namespace RentaZo.Muse.GUI.Legacy
                     //TMs and alignments to X steps, where X is the number of resources the user checked + number of Tms which user checked
                     this.JobInfo.MaxProgress = retrainParams.selectedCorpora.Count + retrainParams.selectedTMs.Count;
                     this.JobInfo.CurrentProgress = 0;
-                    TMGlobalInfoCollection tmresources = (TMGlobalInfoCollection)TranslationMemoryManager.Instance.GetGlobalList();
+                    TMGlobalInfoCollection tmresources = new TMGlobalInfoCollection(System.Linq.Enumerable.ToArray(TMFunctions.Registry.GetAllInfos()));
 
                     //first, let's deal with the TMs
                     foreach (ResourceRef actualTmresource in this.retrainParams.selectedTMs)
@@ -74,13 +77,13 @@ namespace RentaZo.Muse.GUI.Legacy
                             // If the TM source language does not match the engine source, each
                             // pair is swapped so every pair in the file runs in the engine's
                             // direction.
-                            bool reversed = !Language.Similar(currentTm.LanguagePair.Source.LangCode, museInfo.LangCodePair.SourceLangCode); //determinig direction!
-                            var tm = TranslationMemoryManager.Instance.GetTM(currentTm.Guid);
+                            bool reversed = !RentaZo.Languages.Language.Similar(currentTm.LanguagePair.Source.LangCode, museInfo.LangCodePair.SourceLangCode); //determinig direction!
+                            var tm = TMFunctions.GetTM(currentTm.Guid);
                             using (TMIterator tmiterator = new TMIterator( //iterating on whole TM caseInsensitively
-                               tm, true,
-                               LifecycleManagedResourceTag.Default, 10,
-                               QueryWindowSortDimension.None,
-                               QueryWindowSortOrder.None, null, 0))
+                               currentTm.TMEngineType, currentTm.Guid, currentTm.Name, tm, true,
+                               LifecycleManagedResourceTag.None, 10,
+                               QueryWindowSortDimension.Default,
+                               QueryWindowSortOrder.Default, null, 0))
                             {
                                 this.JobInfo.LogInfoLocalized(ExceptionMessageSources.Request, "Muse.Train.TMProcessed", new object[] { currentTm.Name, tmiterator.Count });
                                 tmiterator.MoveFirst();
@@ -110,9 +113,9 @@ namespace RentaZo.Muse.GUI.Legacy
                         foreach (RefDocInfo myinfo in mydocs) {
                             // Only reference and live alignment documents feed training; other
                             // document types are skipped and take no progress step.
-                            if (myinfo.DocType == RefDocType.LiveAlignmentDocument || myinfo.DocType == RefDocType.ReferenceDocument) {
+                            if (myinfo.DocType == RefDocType.Alignment || myinfo.DocType == RefDocType.Bilingual) {
                                 switch (myinfo.DocType) {
-                                    case RefDocType.ReferenceDocument: {
+                                    case RefDocType.Bilingual: {
                                             //just get the doc and iterate throug it adding sentence pairs
                                             using (IDocumentStorageService storageService = myCorpus.GetDocumentStorageService(myinfo)) {
                                                 DocumentRow[] array = storageService.RetrieveDocument();
@@ -140,7 +143,7 @@ namespace RentaZo.Muse.GUI.Legacy
                                             }
                                         }
                                         break;
-                                    case RefDocType.LiveAlignmentDocument: {
+                                    case RefDocType.Alignment: {
                                             //complicated...
                                             var isReadOnly = currentCorpus.ReadOnly; AlignmentDocument sdoc = null;
                                             try {
@@ -149,8 +152,8 @@ namespace RentaZo.Muse.GUI.Legacy
                                                 // if opening throws.
                                                 currentCorpus.ReadOnly = true;
                                                 myinfo.MyCorpusInfo = currentCorpus;
-                                                CorpusDocumentOpenParam openParam = new CorpusDocumentOpenParam(myinfo, ClientCorpusManager.Instance.GetCorpus(currentCorpus).GetDocumentStorageService(myinfo));
-                                                sdoc = (AlignmentDocument)WindowManager.Instance.OnOpenDocument(openParam);
+                                                CorpusDocumentOpenParam openParam = new CorpusDocumentOpenParam(myinfo, ClientCorpusManager.Instance.GetCorpus(currentCorpus).GetDocumentStorageService(myinfo), false);
+                                                sdoc = (AlignmentDocument)MainWindowManager.Instance.OnOpenDocument(openParam);
                                             } finally {
                                                 currentCorpus.ReadOnly = isReadOnly;
                                             }
@@ -201,7 +204,7 @@ namespace RentaZo.Muse.GUI.Legacy
                 // 20.
                 int diceTrainingPercent = (retrainParams.precision * 3) + 8;
 
-                using (LocalMuse.TrainingSession trainingSession = RentaZo.Muse.Lifecycle.MuseManager.Instance.GetMuse(this.museInfo.Guid).GetTrainingSession()) {
+                using (Muse.TrainingSession trainingSession = RentaZo.Muse.Lifecycle.MuseManager.Instance.GetMuse(this.museInfo.Guid).GetTrainingSession()) {
                     var options = new TrainingOptions();
                     options.diffFreq = 3;
                     options.freqWordVolCutPercent = 15;
