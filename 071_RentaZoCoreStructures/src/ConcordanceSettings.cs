@@ -7,7 +7,7 @@ namespace RentaZo.CoreStructures
     /// <remarks>
     /// This class is a struct container for concordance search settings data.
     /// </remarks>
-    public class ConcordanceSettings : ICompactSerializable
+    public partial class ConcordanceSettings : ICompactSerializable
     {
         public bool CaseSensitive = true;
 

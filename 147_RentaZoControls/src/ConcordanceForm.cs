@@ -17,6 +17,11 @@ using ConcordanceItem = RentaZo.CoreStructures.ConcordanceItem;
 using ConcordanceResult = RentaZo.CoreStructures.ConcordanceResult;
 using ConcordanceSettings = RentaZo.CoreStructures.ConcordanceSettings;
 using ITMorCorpusEntry = RentaZo.CoreStructures.ITMOrCorpusEntry;
+using ConcordanceError = RentaZo.CoreStructures.ConcordanceError;
+using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+using CorpusResultRow = RentaZo.CoreStructures.CorpusResultRow;
+using CharType = RentaZo.CoreStructures.CharType;
+using IEditBox = RentaZo.Controls.EditBox.IEditBox;
 
 namespace RentaZo.Controls.Legacy
 {
@@ -231,7 +236,7 @@ namespace RentaZo.Controls.Legacy
                 this.chkCaseSensitive.Enabled = false;
             }
 
-            if (RentaZo.Common.Application.LangInfo.Instance.RTLLanguages.IndexOf(trgLangCodeForLookup) >-1)
+            if (System.Linq.Enumerable.Any(RentaZo.Languages.Language.RTLLanguages, l => l.LangCode == trgLangCodeForLookup))
             {
                 this.txtTarget.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
             }
@@ -242,7 +247,7 @@ namespace RentaZo.Controls.Legacy
             RentaZoVersion lowestTMVersion, bool searchTarget)
         {
             // Must come first, so the language info is in place before the language checks below.
-            ProjectLanguageInfo.Set(shortLangCodeSrc, shortLangCodeTrg);
+            ProjectLanguageInfo.SourceLanguage = new RentaZo.Languages.Language(shortLangCodeSrc); ProjectLanguageInfo.TargetLanguage = new RentaZo.Languages.Language(shortLangCodeTrg);
             if (segmentPairSourceControl == null)
             {
                 enableInsert = false;
@@ -519,15 +524,15 @@ namespace RentaZo.Controls.Legacy
 
                 foreach (ConcordanceError err in errors)
                 {
-                    if (err.ErrorType == ConcordanceError.ErrorTypes.TOO_MUCH_WORDS)
+                    if (err.ErrorType == ConcordanceError.ErrorTypes.TooManyWords)
                     {
                         message += String.Format(RentaZoResourceManager.Instance.GetString("Concordance.TooManyResults.TooManyWords"), err.QueryPart);
                     }
-                    else if (err.ErrorType == ConcordanceError.ErrorTypes.TOO_MUCH_SEGS)
+                    else if (err.ErrorType == ConcordanceError.ErrorTypes.TooManySegments)
                     {
                         message += String.Format(RentaZoResourceManager.Instance.GetString("Concordance.TooManyResults.TooManySegs"), err.QueryPart);
                     }
-                    else if (err.ErrorType == ConcordanceError.ErrorTypes.UNKNOWN_ERROR)
+                    else if (err.ErrorType == ConcordanceError.ErrorTypes.Unknown)
                     {
                         if (!String.IsNullOrEmpty(err.QueryPart))
                         {
@@ -710,9 +715,9 @@ namespace RentaZo.Controls.Legacy
             if (firstLookup)
             {
                 System.Threading.Thread.Sleep(100);
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 System.Threading.Thread.Sleep(100);
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 // The flag is cleared before the lookup, so re-activation during the query's
                 // DoEvents cannot start a second initial lookup.
                 this.firstLookup = false;
@@ -810,7 +815,7 @@ namespace RentaZo.Controls.Legacy
 				  txtTarget.Text = "";
                   btnInsert.Enabled = false;
                   btnInsertSelected.Enabled = false;
-                  hitMeta.UpdateInfo((TMHit)null);
+                  hitMeta.UpdateInfo((TMHit)null, null);
             }
 
             if (txtSource.Text.Length == 0)
@@ -827,17 +832,17 @@ namespace RentaZo.Controls.Legacy
         {
             if (entry is TMEntry)
             {
-                TMHit tmh = new TMHit(false,
+                TMHit tmh = new TMHit(concordanceItems[concordanceGrid1.ActiveRow].SourceGuid, false,
                     concordanceItems[concordanceGrid1.ActiveRow].SourceName,
-                    entry as TMEntry, -1, -1);
-                hitMeta.UpdateInfo(tmh);
+                    entry as TMEntry, -1, -1, RentaZo.CoreStructures.UnambiguityCheckResult.Undefined);
+                hitMeta.UpdateInfo(tmh, null);
             }
-            else if (entry is RentaZo.Common.CorpusResultRow)        
+            else if (entry is CorpusResultRow)        
             {
                 CorpusHit chit = new CorpusHit(-1, -1,
                     concordanceItems[concordanceGrid1.ActiveRow].SourceName,
                     Guid.Empty,
-                    entry as RentaZo.Common.CorpusResultRow);
+                    entry as CorpusResultRow);
                 hitMeta.UpdateInfo(chit);
             }
         }
@@ -1136,8 +1141,8 @@ namespace RentaZo.Controls.Legacy
         {
             ConcordanceItem ci = concordanceItems[concordanceGrid1.ActiveRow];
             ITMorCorpusEntry e = ci.Entry;
-            Segment seg = ci.ReverseLookup ? e.SourceSegment : e.TargetSegment;
-            string s = (seg == null ? "" : seg.Text);
+            RentaZo.CoreStructures.Segment seg = ci.ReverseLookup ? e.SourceSegment : e.TargetSegment;
+            string s = (seg == null ? "" : seg.Text.ToString());
             txtTarget.Text = s;
             txtTarget.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10.0f);
             //highlight translation string in transtext
