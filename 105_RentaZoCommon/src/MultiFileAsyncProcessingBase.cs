@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace RentaZo.Common
@@ -29,6 +30,14 @@ namespace RentaZo.Common
 		/// A noncritical error of one item stops the whole run (otherwise it is logged and the next item follows).
 		/// </summary>
 		protected bool stopOnNoncriticalError;
+
+		/// <summary>
+		/// (An older member, set by 237's ServerProjectTranslationDocExportOnServerController, which exports on the server
+		/// with no user.) <see cref="run"/> processes the items in the caller's thread with no progress form: the steps of
+		/// the threaded run in the same order; a failure reaches the caller as an exception (a cancelled preparation as
+		/// ProcessingCancelledException). Off by default: the threaded run with its progress form.
+		/// </summary>
+		public bool ExecInCallersThread;
 
 		protected MultiFileAsyncProcessingBase(Bridarix.Utils.IParentForm ownerForm)
 			: base(ownerForm)
@@ -108,8 +117,32 @@ namespace RentaZo.Common
 				return;
 			successFileCount = 0;
 			successPerFiles = new bool[items.Count];
-			execInBackgroundWithProgress(processItems, progressCaption);
+			if (ExecInCallersThread)
+				execInCallersThread();
+			else
+				execInBackgroundWithProgress(processItems, progressCaption);
 			finalizeOperationInMainThread();
+		}
+
+		private void execInCallersThread()
+		{
+			cancelled = false;
+			try
+			{
+				if (prepareOperationInMainThreadWithProgressFormShown())
+					throw new ProcessingCancelledException();
+				processItems();
+			}
+			catch (Exception ex)
+			{
+				hasError = true;
+				processingException = ex;
+				throw;
+			}
+			finally
+			{
+				handleFinish();
+			}
 		}
 
 		private void processItems()

@@ -14,6 +14,7 @@ using RentaZo.Networking.BLL.ServerDocument;
 using System.Security.Cryptography;
 using RentaZo.Security.Server;
 using RentaZo.Common.Job;
+using ServerTranslationDocument = RentaZo.Networking.BLL.ServerDocument.ServerOnlineTranslationDocument; // the older name of the server's open document (ServerDocumentManager.OpenDocument)
 
 namespace RentaZo.Networking.BLL.ServerProject
 {
@@ -44,8 +45,8 @@ namespace RentaZo.Networking.BLL.ServerProject
             : base(null, // no parent needed since no error handling would take place 
                     docInfos, serverProjectInfo,
                     null,
-                    exportMode, RentaZo.Project.TranslationDocExportController.ExportPathMode.NoPath,
-                    RentaZo.Project.TranslationDocExportController.AskFileNameBegavior.CreateUniqueFileNames,
+                    exportMode, RentaZo.Project.TranslationDocExportController.ExportPathMode.None, // the older NoPath: the paths are made here (prepareTargetFilePaths)
+                    RentaZo.Project.TranslationDocExportController.AskFileNameBegavior.Never, // the older CreateUniqueFileNames: no file dialog on the server
                     biLingualExportOption
                 )
         {
@@ -138,7 +139,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                 string extension;
                 if (IsExportModeBilingual)
                 {
-                    if (exportMode == RentaZo.Common.ExportModeEnum.Rtf)
+                    if (exportMode == ExportModeEnum.TwoColumnRTF) // the older Rtf (the two-column RTF)
                     {
                         extension = "rtf";
                     }
@@ -189,10 +190,10 @@ namespace RentaZo.Networking.BLL.ServerProject
             exportModes = new ExportModeEnum[]
             {
                 ExportModeEnum.Normal,
-                ExportModeEnum.McBiLingualTable,
-                ExportModeEnum.Xliff,
-                ExportModeEnum.Rtf,
-                ExportModeEnum.XliffMtiSelfCleaning 
+                ExportModeEnum.RentaZoBilingual, // the older McBiLingualTable (.mbd)
+                ExportModeEnum.XLIFF,
+                ExportModeEnum.TwoColumnRTF, // the older Rtf
+                ExportModeEnum.XLIFF // the older XliffMtiSelfCleaning: the built modes hold one XLIFF export
             };
 
             errorMessageIfNotSuported = "Export type not supported. Only RentaZo bilingual export, Xliff export, and regular export are supported for online server projects.";
@@ -211,7 +212,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                     // Every row up to FullRowCount is checked and all faulty rows are recorded
                     // before the throw, so the result lists every tag error and not just the
                     // first.
-                    int errorCount = doc.Accessor.GetErrorCount(i);
+                    int errorCount = doc.Accessor[i].Decoration.ErrorCount;
                     if (errorCount != 0)
                     {
                         if (exportResults[fileIndex].TagErrorSegmentIndexes == null)
@@ -236,9 +237,9 @@ namespace RentaZo.Networking.BLL.ServerProject
                 {
                     // Every row that is not confirmed gets its source text copied into the target,
                     // on this cloned document only.
-                    if (doc.Accessor.GetTranslationState(i) != TranslationState.Confirmed)
+                    if (doc.Accessor[i].Decoration.TranslationState != RentaZo.CoreStructures.TranslationStates.ManuallyConfirmed)
                     {
-                        doc.Accessor.SetTarget(i, doc.Accessor.GetSource(i));
+                        doc.Accessor.SetTarget(i, doc.Accessor[i].Source);
                     }
                 }
             }
