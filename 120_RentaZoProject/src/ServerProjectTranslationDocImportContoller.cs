@@ -166,6 +166,19 @@ namespace RentaZo.Project
 			TranslationDocInfo docInfo = TranslationDocInfo.CreateNew( documentGuid, targetLangCode );
 			docInfo.Name = documentName;
 			docInfo.ExportPath = exportPath;
+			TranslationDocument doc = CreateOlderDocument( importTask, documentGuid, targetLangCode );
+			docInfo.Document = doc;
+			importedSourceFilePaths[ documentGuid ] = sourceFilePath;
+			SaveDocument( docInfo, doc );
+			return docInfo;
+		}
+
+		/// <summary>
+		/// The older in-memory document of the rows of a file converted on the built path, under the given guid and in the given
+		/// target language (StoreImportedDocument above; 237's server import controller stores it the server's way).
+		/// </summary>
+		public static TranslationDocument CreateOlderDocument( RentaZo.DocConverterFramework.Sdk.ImportTask importTask, Guid documentGuid, string targetLangCode )
+		{
 			TranslationDocument doc = new TranslationDocument( targetLangCode );
 			doc._data._source = new SegmentCollection();
 			doc._data._target = new SegmentCollection();
@@ -186,10 +199,7 @@ namespace RentaZo.Project
 				doc._data._translationStatusCollection.Add( status );
 			}
 			doc._data.DocumentGuid = documentGuid;
-			docInfo.Document = doc;
-			importedSourceFilePaths[ documentGuid ] = sourceFilePath;
-			SaveDocument( docInfo, doc );
-			return docInfo;
+			return doc;
 		}
 
 		private readonly Dictionary<Guid, string> importedSourceFilePaths = new Dictionary<Guid, string>();

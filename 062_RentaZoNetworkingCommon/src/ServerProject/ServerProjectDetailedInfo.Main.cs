@@ -54,5 +54,28 @@ namespace RentaZo.Networking.Common.ServerProject
         // The older record's flag (160's NewServerProjectForm reads it): the client has set the document list it sends
         // (ServerProjectTranslationDocs, null until then).
         public bool TranslationDocsIsSet => ServerProjectTranslationDocs != null;
+
+        /// <summary>
+        /// (The older member; written from its caller, 237's ServerProjectTranslationDocImportOnServerController, which names the
+        /// documents it imports into a server project as a local project names them: ProjectDocument.UniqueDocumentName.) The
+        /// name itself when no document of the project holds it (in the given target language unless langIndependent, or in any
+        /// when no language is given), else the first free numbered name among all the documents ("Intro1", "Intro2"). A server
+        /// project holds translation documents only: the document type is not looked at.
+        /// </summary>
+        public string UniqueDocumentName(Type documentType, string originalName, bool langIndependent, string targetLang)
+        {
+            System.Collections.Generic.List<string> clashing = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> allNames = new System.Collections.Generic.List<string>();
+            if (ServerProjectTranslationDocs != null)
+                foreach (ServerProjectTranslationDocInfo document in ServerProjectTranslationDocs)
+                {
+                    allNames.Add(document.Name);
+                    if (langIndependent || targetLang == null || document.TargetLangCode == targetLang)
+                        clashing.Add(document.Name);
+                }
+            if (RentaZo.Common.Utils.NameHelper.GetUniqueName(originalName, clashing.ToArray()) == originalName)
+                return originalName;
+            return RentaZo.Common.Utils.NameHelper.GetUniqueName(originalName, allNames.ToArray());
+        }
     }
 }

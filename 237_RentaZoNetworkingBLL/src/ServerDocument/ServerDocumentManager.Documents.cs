@@ -47,5 +47,36 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 return document;
             }
         }
+
+        /// <summary>
+        /// (In no part; written from its callers, 237's ServerProjectTranslationDocImportOnServerController, which stores an
+        /// imported document and its copies for other target languages in the transaction that adds them to the project.)
+        /// Saves the whole document data (all its rows) under the project in the caller's transaction, through 238's
+        /// TranslationDocumentDAL.
+        /// </summary>
+        public void SaveDocumentFull(Guid serverProjectGuid, string documentName, TranslationDocData data, TransactionAndConnectionScope scope)
+        {
+            TranslationDocumentDAL.Save(data, serverProjectGuid, documentName, scope);
+        }
+
+        /// <summary>
+        /// (In no part; written from its caller, 237's ServerProjectTranslationDocImportOnServerController, which saves an open
+        /// document it updated from a bilingual file while it holds the document's writer lock.) Saves the open document's data
+        /// (all its rows) through 238's TranslationDocumentDAL; when the caller does not hold the document's writer lock
+        /// (writerLockHeld false), the save takes it.
+        /// </summary>
+        internal void SaveDocument(ServerOnlineTranslationDocument document, bool writerLockHeld)
+        {
+            document.UpdateLastUsedTime();
+            if (writerLockHeld)
+            {
+                TranslationDocumentDAL.Save(document.Document._data, document.ServerProjectGuid, document.DocumentName);
+                return;
+            }
+            using (document.AcquireWriterLock(60000))
+            {
+                TranslationDocumentDAL.Save(document.Document._data, document.ServerProjectGuid, document.DocumentName);
+            }
+        }
     }
 }

@@ -22,6 +22,9 @@ using RentaZo.Networking.BLL.ResFx;
 using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
 using ServerTranslationDocument = RentaZo.Networking.BLL.ServerDocument.ServerOnlineTranslationDocument; // the older name of the server's open document (ServerDocumentManager.OpenDocument)
 using System.Windows.Forms;
+using IOHelper = Bridarix.Utils.TempPathHelper;
+using Language = RentaZo.Languages.Language;
+using ReaderWriterLockSlimReadScope = RentaZo.Common.Threading.ReadLockScope; // the older name of the document's read lock scope
 
 namespace RentaZo.Networking.BLL.ServerProject
 {
@@ -169,7 +172,7 @@ namespace RentaZo.Networking.BLL.ServerProject
 
         protected override void AddTranslationInfo(ProjectTranslationDocumentInfo docinfo, string orignalPathOfFile)
         {
-            docinfo.documentLanguagePair = new LanguagePair(this.currentLanguagePair.Source, this.currentLanguagePair.Target);
+            // (the record's language pair dropped, as in 120's base: the current record holds its target language in its static info)
 
             // The .mbd bilingual export is kept in the project directory under the document name,
             // and the directory is created if missing.
@@ -226,7 +229,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         }
         protected override ProjectTranslationDocumentInfo[] ViewInfos
         {
-            get { return new RentaZo.ProjectTranslationDocumentInfo[0]; }
+            get { return new ProjectTranslationDocumentInfo[0]; }
         }
         protected override void SaveDocument(IDocumentInfo docinfo, Translation.TranslationDocument translationDocument)
         {
@@ -240,7 +243,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             else // this is the new docinfo
             {
                 Translation.TranslationDocData data = translationDocument._data;
-                TranslationDocumentDAL.Save(data, this.serverProjectInfo.Guid, docinfo.Name);
+                TranslationDocumentDAL.Save(data, this.serverProjectInfo.Guid, (docinfo as ProjectTranslationDocumentInfo)?.Name ?? docinfo.DisplayName); // the new record's name (its display name is its file's)
             }
         }
         protected override void OpenDocument(IDocumentInfo docinfo)
@@ -280,7 +283,7 @@ namespace RentaZo.Networking.BLL.ServerProject
             if (this.importMode != ImportModeEnum.Bilingual) throw new NotImplementedException("Not implemented as reimport is not supported.");
             // Single throws unless exactly one removed entry has this name. The entry is added
             // back to the database but not to exitingProjectDocInfos.
-            ServerProjectTranslationDocInfo info = (from x in this.removedDocInfos where x.Name == docinfo.Name select x).Single();
+            ServerProjectTranslationDocInfo info = (from x in this.removedDocInfos where x.Name == docinfo.DisplayName select x).Single();
             ServerProjectDAL.AddTranslationDocsToProject(this.serverProjectInfo.Guid, new ServerProjectTranslationDocInfo[] { info });
         }
         protected override void CommitRemoveDocument(IDocumentInfo docinfo)
@@ -350,7 +353,7 @@ namespace RentaZo.Networking.BLL.ServerProject
         protected override Translation.IBilingualImporterSupportsUpdate createBilingualImporter(string filename)
         {
             
-            return  BilingualImportUpdateFactory.CreateImporter(filename,GetDocExetension(filename),this as IProgressListener, this.progressForm,serverProjectInfo , this.projectInfo.ProjectDirectory);
+            return  BilingualImportUpdateFactory.CreateImporter(filename,GetDocExetension(filename),this as IProgressListener, this.progressForm,serverProjectInfo , this.serverProjectInfo.ProjectDirectory);
             
         }
 
@@ -460,7 +463,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                     {
                         if (importRes.Success)
                         {
-                            docInfo = detInfo.ServerProjectTranslationDocs.FindByNameAndLang(importRes.TranslationDocInfo.Name, importRes.TranslationDocInfo.TargetLangCode);
+                            docInfo = detInfo.ServerProjectTranslationDocs.FindByNameAndLang(importRes.TranslationDocInfo.DisplayName, importRes.TranslationDocInfo.TargetLangCode);
                             if (docInfo == null)
                                 throw new Exception("Could not find ServerProjectTranslationDocInfo for cloning.");
 
@@ -477,7 +480,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                                     if (lang!=importRes.TranslationDocInfo.TargetLangCode)
                                     {
                                         ServerProjectTranslationDocInfo newProjectDocInfo = docInfo.CloneForLang(lang);
-                                        this.currentLanguagePair.Target = new Language(lang);
+                                        this.currentLanguagePair = new LanguagePair(this.currentLanguagePair.Source, new Language(lang)); // made anew (its target is read-only)
                                         ServerProjectDAL.AddTranslationDocsToProject(serverProjectInfo.Guid, new ServerProjectTranslationDocInfo[] { newProjectDocInfo });
                                         srcdoc = ServerDocumentManager.Instance.OpenDocument(this.serverProjectInfo.Guid, docInfo.DocumentGuid);
                                         // A read lock is held on the source while its data is
@@ -557,11 +560,11 @@ namespace RentaZo.Networking.BLL.ServerProject
         protected override bool XliffLangPairIsCorrect(LanguagePair xliffLangPair, string fileName)
         {
             string error = null;
-            if (xliffLangPair.Source.ShortName != this.serverProjectInfo.SourceLangCode)
+            if (xliffLangPair.Source.LangCode != this.serverProjectInfo.SourceLangCode)
                 error= "XLIFF's source language does not match the source language of the project.";
             else
             {
-                if( ! this.targetLangCodes.Contains(xliffLangPair.Target.ShortName))
+                if( ! this.targetLangCodes.Contains(xliffLangPair.Target.LangCode))
                 {
                     error = "Parameter targetlangcode is not null, or does not contain only the xliff's target language.";
                 }
@@ -571,15 +574,15 @@ namespace RentaZo.Networking.BLL.ServerProject
                       // request is narrowed to that one language, so later steps, including the
                       // translation environment's language pair, see only it.
                       if (this.targetLangCodes.Count != 1)
-                             this.targetLangCodes = new string[] { xliffLangPair.Target.ShortName };
+                             this.targetLangCodes = new string[] { xliffLangPair.Target.LangCode };
                      // The source language was already checked above; this also requires the XLIFF
                      // target to be one of the project's own target languages, not just a
                      // requested one.
-                     if(this.serverProjectInfo.SourceLangCode != xliffLangPair.Source.ShortName ||
-                        ! this.serverProjectInfo.TargetLangCodes.Contains (xliffLangPair.Target.ShortName))
+                     if(this.serverProjectInfo.SourceLangCode != xliffLangPair.Source.LangCode ||
+                        ! this.serverProjectInfo.TargetLangCodes.Contains (xliffLangPair.Target.LangCode))
                       {
                            error= String.Format("The XLIFF file's language pair ({0} - {1}) does not match any of the project's language pairs.",
-                               xliffLangPair.Source.ShortName, xliffLangPair.Target.ShortName);
+                               xliffLangPair.Source.LangCode, xliffLangPair.Target.LangCode);
                       }
                 }
             }
@@ -689,7 +692,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                     string fName = b.Key.Substring(0, b.Key.IndexOf("#id:#"));
                     this.bilingualImportSettings.AddOrUpdateSettings(
                         fName,
-                        new BiLingualImportSettings((b.Value[2] as Language).ShortName, false,gd));
+                        new BiLingualImportSettings((b.Value[2] as Language).LangCode, false,gd));
                 }
             }
             else
@@ -700,7 +703,7 @@ namespace RentaZo.Networking.BLL.ServerProject
                     string fName = b.Key.Substring(0, b.Key.IndexOf("#id:#"));
                     this.bilingualImportSettings.AddOrUpdateSettings(
                         fName,
-                        new BiLingualImportSettings((b.Value[4] as Language).ShortName, false,gd));
+                        new BiLingualImportSettings((b.Value[4] as Language).LangCode, false,gd));
                 }
             }
             return true;
