@@ -26,6 +26,10 @@ using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 // The handoff package record is 214's (120's older copy in LogicAndData/HandoffDelivery is out as its repeat).
 using HandoffPackageInfo = RentaZo.Project.HandoffDelivery.HandoffPackageInfo;
+// The older document records, as 120's HandoffCreateJob names them: a project document's record is ProjectTranslationDocumentInfo.
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
 
 namespace RentaZo.Networking.BLL.HandoffHub
@@ -76,7 +80,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			{
 			    ServerProjectTranslationDocInfo sptdi = spdi.ServerProjectTranslationDocs[i];
                 if (actionsPerUser[user].DocumentsAssigned.Where(doc => doc.DocumentGuid.Equals(sptdi.DocumentGuid)).Count() >0)
-			        if (sptdi.InfoState == InfoState.Added || sptdi.InfoState == InfoState.Changed)
+			        if (sptdi.InfoState == InfoState.New || sptdi.InfoState == InfoState.Updated)
 			        {
 			            TranslationDocInfo o = TranslationDocInfo.CreateNew(sptdi.DocumentGuid);
                         o.Name = sptdi.Name;
@@ -181,11 +185,11 @@ namespace RentaZo.Networking.BLL.HandoffHub
 						csvExporter.SetExportConfig(new CSVExportConfiguration() { WriteHeader = true, Encoding = System.Text.Encoding.UTF8, EntryOptions = CSVExportEntryOptions.GetSimpleDefaultOptions(), DontCloseWriter = true },
 							streamWriter);
 						csvExporter.JobIsNotResumable = true;
-						// The progress baseline and tmtbExpJobId are set while the export runs so
+						// The progress baseline and tmtbrdExpJobId are set while the export runs so
 						// progress can be tracked; the id is reset in finally.
-						baselineProgressInTMTBExp = JobInfo.CurrentProgress;
+						baselineProgressInTMTBRDExp = JobInfo.CurrentProgress;
 						ClientJobManager.Instance.RegisterLocalJob(csvExporter, false);
-						tmtbExpJobId = csvExporter.JobInfo.JobId;
+						tmtbrdExpJobId = csvExporter.JobInfo.JobId;
 						try
 						{
 							// Blocks until the CSV export completes, so the zip entry is finished
@@ -194,7 +198,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 						}
 						finally
 						{
-							tmtbExpJobId = Guid.Empty;
+							tmtbrdExpJobId = Guid.Empty;
 							ClientJobManager.Instance.EndJob(csvExporter.JobInfo.JobId);
 						}
 						streamWriter.Flush();
@@ -239,14 +243,14 @@ namespace RentaZo.Networking.BLL.HandoffHub
 					LocalTMXExporter exporter = new LocalTMXExporter(tmgi, tmpi, streamWriter, null, null);
 					exporter.JobIsNotResumable = true;
 					ClientJobManager.Instance.RegisterLocalJob(exporter, false);
-					tmtbExpJobId = exporter.JobInfo.JobId;
+					tmtbrdExpJobId = exporter.JobInfo.JobId;
 					try
 					{
 						ClientJobManager.Instance.WaitForJobToFinish(exporter.JobInfo.JobId, false, false, null);
 					}
 					finally
 					{
-						tmtbExpJobId = Guid.Empty;
+						tmtbrdExpJobId = Guid.Empty;
 						ClientJobManager.Instance.EndJob(exporter.JobInfo.JobId);
 					}
 					// Flushes instead of disposing so the zip stream stays open for the following
