@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
@@ -12,6 +13,7 @@ using RentaZo.Common.ResFx;
 using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.Security;
+using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Common.Remoting;
 
@@ -41,50 +43,50 @@ namespace RentaZo.Project
 			bool mtIsSupportedByServer = false;
 			// Servers older than 4.2.0 are never asked about MT, so the dialog then offers no
 			// machine translation.
-			if (ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(4, 2, 0), serverProjectDoc.ServerProjectDetailedInfo.ServerURL))
+			if (ClientSessionManager.Instance.IsServerVersionMinimum(new RentaZoVersion(4, 2, 0), serverProjectDoc.ServerProjectDetailedInfo.ServerUrl))
 			{
 				// One pair per target language, each with the project's single source language.
 				List<LanguagePair> languagePairs = new List<LanguagePair>();
-				foreach (Language targetLang in serverProjectDoc.TargetLangList)
+				foreach (RentaZo.Languages.Language targetLang in serverProjectDoc.TargetLangList)
 				{
 					languagePairs.Add(new LanguagePair(serverProjectDoc.SourceLang, targetLang));
 				}
 
-				IServerProjectManager manager = (IServerProjectManager)RemotingClientHelper.Instance.GetObject(typeof(IServerProjectManager), serverProjectDoc.ServerProjectDetailedInfo.ServerURL, "ServerProjectManager");
-				mtIsSupportedByServer = manager.MTIsSupportedForPreTranslation(languagePairs);
+				IServerProjectManager manager = (IServerProjectManager)RemotingClientHelper.Instance.GetObject(typeof(IServerProjectManager), serverProjectDoc.ServerProjectDetailedInfo.ServerUrl, "ServerProjectManager");
+				mtIsSupportedByServer = languagePairs.All(p => new ServerProject.SPPreTranslateRemoteHelper(p, serverProjectDoc).GetEveryMTPluginData()?.Length > 0);
 			}
 
 			// Nothing happens unless the user confirms the dialog with OK.
-			SPPreTranslateForm form = new SPPreTranslateForm(mtIsSupportedByServer);
+			SPPreTranslateForm form = new SPPreTranslateForm { ServerProjectDocument = serverProjectDoc, OptionsForPreTranslation = LocalPretranslateOptions.LoadUserSettings() }; form.EnableMashineTranslationOption(mtIsSupportedByServer);
 			if (form.ShowDialog() == DialogResult.OK)
 			{
 				PretranslateOptions options = new PretranslateOptions();
-				options.Acceptance = form.Acceptance;
-				options.Mode = form.Mode;
-				options.OnlyUnambiguousMatches = form.OnlyUnambiguousMatches;
-				options.UseMT = form.UseMachineTranslation;
+				options.Acceptance = (RentaZo.Networking.Common.ServerProject.PreTranslateAcceptance)form.OptionsForPreTranslation.Acceptance;
+				options.Mode = Common.Application.UserApplicationData.Instance.PreTransEager ? PreTranslateMode.Destructive : PreTranslateMode.Incremental;
+				options.OnlyUnambiguousMatches = form.OptionsForPreTranslation.OnlyUnambiguousMatches;
+				options.UseMT = form.OptionsForPreTranslation.UseMT;
 				options.ProjectTMSettings = serverProjectDoc.TMSettingsManager.ProjectTMDefaultSettings;
 				options.TMSettingsForTMs = new Dictionary<Guid, TMSettings>();
 				// Settings are copied for every project TM, keyed by its Guid, so the job gets a
 				// full snapshot.
-				foreach (HeavyResourceInfo res in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs)
+				foreach (Networking.Common.HeavyResourceInfo res in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs)
 					options.TMSettingsForTMs[res.Guid] = serverProjectDoc.TMSettingsManager[res.Guid];
 				options.ProjectCorpusSettings = serverProjectDoc.CorpusSettingsManager.ProjectCorpusDefaultSettings;
 				options.CorpusSettings = new Dictionary<Guid, CorpusSettings>();
-				foreach (HeavyResourceInfo res in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectRDs)
+				foreach (Networking.Common.HeavyResourceInfo res in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectRDs)
 					options.CorpusSettings[res.Guid] = serverProjectDoc.CorpusSettingsManager[res.Guid];
 
 				List<ServerProjectTranslationDocInfo> selectedDocs;
 				// For the current target language, the caller's selection is ignored and every
 				// project document whose target code matches is used. If none match, the list is
 				// empty.
-				if (form.PreTranslateScope == PreTranslateScope.CurrentTargetLang)
+				if (form.Scope == SPPreTranslateForm.Scopes.AllDocuments)
 				{
 					selectedDocs = new List<ServerProjectTranslationDocInfo>();
-					foreach (ServerProjectTranslationDocInfo docInfo in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTranslationDocs)
+					foreach (ServerProjectTranslationDocInfo2 docInfo in serverProjectDoc.ServerProjectDetailedInfo.Documents)
 					{
 						if (docInfo.TargetLangCode == currentTargetLangIsoCode)
-							selectedDocs.Add(docInfo);
+							selectedDocs.Add(new ServerProjectTranslationDocInfo(docInfo.DocumentGuid, docInfo.Name, docInfo.TargetLangCode, null, null, null, false, false));
 					}
 				}
 				else
@@ -115,19 +117,19 @@ namespace RentaZo.Project
 		{
 			//Check for TM read permissions:
 			IAuthorizationManager am = (IAuthorizationManager)RemotingClientHelper.Instance.GetObject(typeof(IAuthorizationManager), 
-				serverProjectDoc.ServerProjectDetailedInfo.ServerURL, "SecurityManager");
+				serverProjectDoc.ServerProjectDetailedInfo.ServerUrl, "SecurityManager");
 			IServerTranslationMemoryManager tmMgr = (IServerTranslationMemoryManager)RemotingClientHelper.Instance.GetObject(typeof(IServerTranslationMemoryManager),
-				serverProjectDoc.ServerProjectDetailedInfo.ServerURL, "ServerTranslationMemoryManager");
+				serverProjectDoc.ServerProjectDetailedInfo.ServerUrl, "ServerTranslationMemoryManager");
 
 			// Any TM without read right stops the whole run before any job is started.
-			List<TMProjectInfo> tmsWithProblems = new List<TMProjectInfo>();
-			TMProjectInfoCollection tmInfos = tmMgr.GetProjectInfos();
-			foreach (HeavyResourceInfo tmInfo in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs)
+			List<TMGlobalInfo> tmsWithProblems = new List<TMGlobalInfo>();
+			TMGlobalInfoCollection tmInfos = TMFunctions.ListRemoteTMs(serverProjectDoc.ServerProjectDetailedInfo.ServerUrl, serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs.Select(x => x.Guid).ToArray()).GlobalInfos;
+			foreach (Networking.Common.HeavyResourceInfo tmInfo in serverProjectDoc.ServerProjectDetailedInfo.ServerProjectTMs)
 			{
 				// The TM is looked up by Guid, server resource type and language code, so all
 				// three must match an entry in the collection.
 				if (!am.HasRight(tmInfo.Guid, TranslationMemoryPCR.Permissions.Read))
-					tmsWithProblems.Add(tmInfos[tmInfo.Guid, ResourceType.Server, tmInfo.LanguageCode]);
+					tmsWithProblems.Add(tmInfos[tmInfo.Guid, ResourceType.Server]);
 			}
 			if (tmsWithProblems.Count > 0)
 			{
@@ -135,16 +137,16 @@ namespace RentaZo.Project
 				string tms = "";
 				// Each name goes on its own indented line, which is placed into the format string
 				// as one argument.
-				foreach (TMProjectInfo tmInfo in tmsWithProblems)
-					tms += "\n\t" + tmInfo.GlobalInfo.Name;
+				foreach (TMGlobalInfo tmInfo in tmsWithProblems)
+					tms += "\n\t" + tmInfo.Name;
 				MessageBox.Show(ownerForm, string.Format(message, tms), Common.AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
 
 			//Check for RD read permission
-			List<CorpusInfo> rdsWithProblems = ClientCorpusManager.Instance.CheckPermissions(serverProjectDoc.ServerProjectDetailedInfo.ServerURL,
+			List<CorpusInfo> rdsWithProblems = ClientCorpusManager.Instance.CheckPermissions(serverProjectDoc.ServerProjectDetailedInfo.ServerUrl,
 				new List<Guid>(serverProjectDoc.ServerProjectDetailedInfo.ServerProjectRDs.Select(i => i.Guid)),
-				CorpusPCR.Permissions.Read);
+				CorpusPCR.Permissions.Lookup);
 			// Missing rights on reference material only warn. The user may go on without it, and
 			// any answer but Yes cancels.
 			if (rdsWithProblems != null && rdsWithProblems.Count > 0)
@@ -161,8 +163,8 @@ namespace RentaZo.Project
 			RemotingInvocationContext context = new RemotingInvocationContext(RemotingInvocationContext.TimeOutEnum.None);
 			try
 			{
-				PreTranslateJob job = new PreTranslateJob(ownerForm, serverProjectDoc.ServerProjectDetailedInfo.ServerURL, serverProjectDoc.ServerProjectDetailedInfo.ServerProjectInfo.Guid, options, documents);
-				job.ExecuteWithProgressForm(false, false);
+				PreTranslateJob job = new PreTranslateJob(ownerForm, serverProjectDoc.ServerProjectDetailedInfo.ServerUrl, serverProjectDoc.ServerProjectDetailedInfo.ServerProjectInfo.Guid, options, documents.Select(d => d.DocumentGuid).ToArray());
+				job.ExecuteWithProgressForm();
 			}
 			finally
 			{
