@@ -98,12 +98,12 @@ namespace RentaZo.Project
                 JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Transit.PXFImport.ImportWizard.AddingToTM"));
                 // Every BatchAddEntry call runs inside this batch. The finally block ends the
                 // batch even when adding fails part of the way through.
-                TranslationMemoryManager.Instance.BeginBatchAddEntry(this.tmProjectInfo.GlobalInfo, TMBatchAddReason.LargeImport);
+                ProjectTMManager.Instance.BeginBatchAddEntry(this.tmProjectInfo.GlobalInfo, TMBatchAddReason.Import);
                 try
                 {
                     foreach (ImportTask task in importWorker.ImportTasks)
                     {
-                        if (task.Status == ImportTask.ImportStatus.Ok)
+                        if (task.Status == ImportTask.ImportStatus.Succeeded)
                         {
                             ReadOnlyRowCollection content = task.Content.RowsAsReadOnly();
                             JobInfo.LogInfo(task.ImportOptions.DocumentName);
@@ -117,9 +117,9 @@ namespace RentaZo.Project
                             for (int i = 0; i < content.Count; i++)
                             {
                                 JobInfo.CurrentProgress += 1;
-                                if (content[i].Decoration.TranslationState == TranslationState.Approved ||
-                                    content[i].Decoration.TranslationState == TranslationState.ReviewAccepted ||
-                                    (content[i].Decoration.TranslationState == TranslationState.Untranslated && content[i].Decoration.MatchRate >= 100))
+                                if (content[i].Decoration.TranslationState == TranslationStates.ManuallyConfirmed ||
+                                    content[i].Decoration.TranslationState == TranslationStates.Reviewer1Confirmed ||
+                                    (content[i].Decoration.TranslationState == TranslationStates.PreTranslated && content[i].Decoration.MatchRate >= 100))
                                 {
                                     // Cancelling stops only the current file. Its collected
                                     // entries are still flushed below, and the other tasks keep
@@ -128,12 +128,12 @@ namespace RentaZo.Project
                                     {
                                         break;
                                     }
-                                    object timestamp = config.SendMessage(DocumentConverterConfigurationBase.ConfigMessage.GetTimestamp, i);
+                                    object timestamp = task.Content.Rows[i].CreatedTime == DateTime.MinValue ? null : (object)task.Content.Rows[i].CreatedTime;
                                     // Rows without a stored timestamp are dated now; the same time
                                     // is used as both creation and modification time, in UTC.
                                     if (timestamp == null) timestamp = DateTime.Now;
-                                    string author = config.SendMessage(DocumentConverterConfigurationBase.ConfigMessage.GetOriginalAuthorName, i) as string;
-                                    if (string.IsNullOrEmpty(author)) author = TranslationMemoryManager.Instance.EntryInfo.UserName;
+                                    string author = task.Content.Rows[i].CreatedBy;
+                                    if (string.IsNullOrEmpty(author)) author = ProjectTMManager.Instance.EntryInfo.UserName;
                                     CoreStructures.Segment precedingSegment = null;
                                     // Documents whose names start with _AEXTR get no context
                                     // segments and are stored with an empty document name.
@@ -147,9 +147,9 @@ namespace RentaZo.Project
 
                                     tmBatchContainer.Add(
                                         new TMEntry(
-                                            content[i].Source, content[i].Target, false, false, ((DateTime)timestamp).ToUniversalTime(), author, ((DateTime)timestamp).ToUniversalTime(), author,
-                                            TranslationMemoryManager.Instance.EntryInfo.Subject, TranslationMemoryManager.Instance.EntryInfo.Domain, TranslationMemoryManager.Instance.EntryInfo.ClientID, TranslationMemoryManager.Instance.EntryInfo.ProjectID,
-                                            null, precedingSegment, followingSegment, null, TranslationMemoryManager.Instance.EntryInfo.CustomFieldValues) { Document = docName.StartsWith("_AEXTR") ? string.Empty : docName });
+                                            content[i].Source, content[i].Target, false, false, Roles.None, ((DateTime)timestamp).ToUniversalTime(), author, ((DateTime)timestamp).ToUniversalTime(), author,
+                                            ProjectTMManager.Instance.EntryInfo.Subject, ProjectTMManager.Instance.EntryInfo.Domain, ProjectTMManager.Instance.EntryInfo.ClientID, ProjectTMManager.Instance.EntryInfo.ProjectID,
+                                            null, precedingSegment, followingSegment, null, ProjectTMManager.Instance.EntryInfo.CustomFieldValues) { Document = docName.StartsWith("_AEXTR") ? string.Empty : docName });
                                 }
 
                                 // Entries are written in blocks of the configured batch size to
@@ -157,13 +157,13 @@ namespace RentaZo.Project
                                 // the loop.
                                 if (tmBatchContainer.IsFull())
                                 {
-                                    TranslationMemoryManager.Instance.BatchAddEntry(tmBatchContainer.Objects);
+                                    ProjectTMManager.Instance.BatchAddEntry(tmBatchContainer.Objects);
                                     tmBatchContainer.Clear();
                                 }
                             }
                             if (tmBatchContainer.Count > 0)
                             {
-                                TranslationMemoryManager.Instance.BatchAddEntry(tmBatchContainer.Objects);
+                                ProjectTMManager.Instance.BatchAddEntry(tmBatchContainer.Objects);
                                 tmBatchContainer.Clear();
                             }
                         }
@@ -173,18 +173,18 @@ namespace RentaZo.Project
                         //delete previously created TaskStorageFolder
                         if (Directory.Exists(task.StorageFolder))
                         {
-                            IOHelper.DeleteDirectoryRetry(task.StorageFolder, true);
+                            Bridarix.Utils.IOHelper.DeleteDirectoryRetry(task.StorageFolder, true);
                         }
                         //if there is any used PreviewStorageFolder - delete it too
                         if (Directory.Exists(task.PreviewStorageFolder))
                         {
-                            IOHelper.DeleteDirectoryRetry(task.PreviewStorageFolder, true);
+                            Bridarix.Utils.IOHelper.DeleteDirectoryRetry(task.PreviewStorageFolder, true);
                         }
                     }
                 }
                 finally
                 {
-                    TranslationMemoryManager.Instance.EndBatchAddEntry();
+                    ProjectTMManager.Instance.EndBatchAddEntry();
                 }
             }
         }
