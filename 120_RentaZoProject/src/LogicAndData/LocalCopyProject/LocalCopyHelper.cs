@@ -2,6 +2,7 @@ using Bridarix.Utils;
 using Bridarix.Utils.Serialization;
 using RentaZo.Activator.Common;
 using RentaZo.Common;
+using RentaZo.Common.Job;
 using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls;
@@ -18,6 +19,7 @@ using RentaZo.ReferenceDocuments.GUI.CorpusManager;
 using RentaZo.Security;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
+using RentaZo.Termbase.GUI;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
@@ -122,7 +124,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 						bool foundLocalTM = false;
 						// An earlier local download of the same server TM is reused through
 						// OriginalGuid rather than downloaded again.
-						foreach (TMGlobalInfo tmGlobalInfo in TranslationMemoryManager.getGlobalList())
+						foreach (TMGlobalInfo tmGlobalInfo in TMFunctions.Registry.GetAllInfos())
 						{
 							if (tmGlobalInfo.TMType == TMType.Local && tmGlobalInfo.OriginalGuid == tmMetaData.Guid)
 							{
@@ -150,7 +152,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 					}
 					else
 					{
-						TranslationMemoryManager.RegisterRemote(tmMetaData);
+						TMFunctions.Registry.RegisterResource(tmMetaData);
 						projectDocument.TMProjectInfos.Add(
 							TMProjectInfo.CreateNewBasedOnGlobalInfo("", "", tmMetaData,
 								tm.LanguageCode));
@@ -167,7 +169,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 
 			// The TM manager must know the project TMs before primary or master can be set on
 			// them.
-			TranslationMemoryManager.Instance.SetProjectInfos(projectDocument.TMProjectInfos);
+			ProjectTMManager.Instance.SetProjectInfos(projectDocument.TMProjectInfos);
 
 			//setting the primary and master; can only be done after adding TMs to project
 			if (projectDocument.TMProjectInfos.Count > 0)
@@ -176,7 +178,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				{
 					TMProjectInfo existingPIfo = null;
 					// When several project TMs match, the last one wins.
-					foreach (var projTMPI in projectDocument.TMProjectInfos)
+					foreach (TMProjectInfo projTMPI in projectDocument.TMProjectInfos)
 					{
 						if (!createOfflineTMTBCopies)
 						{
@@ -194,12 +196,12 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 						}
 					}
 					if (existingPIfo != null)
-						TranslationMemoryManager.Instance.SetPrimary(existingPIfo.GlobalInfo, pair.Key);
+						ProjectTMManager.Instance.SetPrimary(existingPIfo.GlobalInfo, pair.Key);
 				}
 				foreach (var pair in serverTMList.GetMasterGuids())
 				{
 					TMProjectInfo existingPIfo = null;
-					foreach (var projTMPI in projectDocument.TMProjectInfos)
+					foreach (TMProjectInfo projTMPI in projectDocument.TMProjectInfos)
 					{
 						if (!createOfflineTMTBCopies)
 						{
@@ -214,7 +216,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 						}
 					}
 					if (existingPIfo != null)
-						TranslationMemoryManager.Instance.SetMaster(existingPIfo.GlobalInfo, pair.Key);
+						ProjectTMManager.Instance.SetMaster(existingPIfo.GlobalInfo, pair.Key);
 				}
 			}
 		}
@@ -245,9 +247,9 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				// reference even when offline copies were requested.
 				if (!createOfflineTMTBCopies || globalInfo.IsQTerm || !globalInfo.AvailableOffline)
 				{
-					TermbaseManager.RegisterRemote(globalInfo);
-					TBProjectInfo pTBI = TBProjectInfo.CreateNewBasedOnGlobalInfo("", "", globalInfo, tb.Rank, tb.IsPrimary);
-					pTBI.FilterGuid = serverTBList.FindByGuid(globalInfo.Guid).FilterGuid;
+					TBFunctions.Registry.RegisterResource(globalInfo);
+					TBProjectInfo pTBI = TBProjectInfo.CreateNewBasedOnGlobalInfo("", "", globalInfo, tb.LanguageCode, tb.Rank, tb.IsPrimary);
+					pTBI.FilterGuid = serverTBList.First(i => i.Guid == globalInfo.Guid).FilterGuid;
 					tbProjectInfos.Add(pTBI);
 					// Add throws if the list holds the same termbase GUID twice.
 					originalToNewGuids.Add(globalInfo.Guid, globalInfo.Guid);
@@ -255,14 +257,14 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				else
 				{
 					bool foundLocal = false;
-					foreach (TBGlobalInfo localGlobalInfo in TermbaseManager.getGlobalList())
+					foreach (TBGlobalInfo localGlobalInfo in TBFunctions.Registry.GetAllInfos())
 					{
 						if (localGlobalInfo.TBType == TBType.Local && localGlobalInfo.OriginalGuid == globalInfo.Guid)
 						{
 							foundLocal = true;
 							originalToNewGuids.Add(globalInfo.Guid, localGlobalInfo.Guid);
-							TBProjectInfo pTBI = TBProjectInfo.CreateNewBasedOnGlobalInfo("", "", localGlobalInfo, tb.Rank, tb.IsPrimary);
-							pTBI.FilterGuid = serverTBList.FindByGuid(globalInfo.Guid).FilterGuid;
+							TBProjectInfo pTBI = TBProjectInfo.CreateNewBasedOnGlobalInfo("", "", localGlobalInfo, tb.LanguageCode, tb.Rank, tb.IsPrimary);
+							pTBI.FilterGuid = serverTBList.First(i => i.Guid == globalInfo.Guid).FilterGuid;
 							tbProjectInfos.Add(pTBI);
 							break;
 						}
@@ -275,8 +277,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 						ClientJobManager.Instance.RegisterLocalJob(offlineTermbase, false);
 						ClientJobManager.Instance.WaitForJobToFinish(offlineTermbase.JobInfo.JobId, true, false);
 						originalToNewGuids.Add(globalInfo.Guid, offlineTermbase.OfflineTBInfo.Guid);
-						var newInfo = TBProjectInfo.CreateNewBasedOnGlobalInfo("", "", offlineTermbase.OfflineTBInfo, 0, tb.IsPrimary);
-						newInfo.FilterGuid = serverTBList.FindByGuid(globalInfo.Guid).FilterGuid;
+						var newInfo = TBProjectInfo.CreateNewBasedOnGlobalInfo("", "", offlineTermbase.OfflineTBInfo, tb.LanguageCode, 0, tb.IsPrimary);
+						newInfo.FilterGuid = serverTBList.First(i => i.Guid == globalInfo.Guid).FilterGuid;
 						tbProjectInfos.Add(newInfo);
 					}
 				}
@@ -308,8 +310,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			tbProjectInfos.Clear();
 			foreach (var pi in tmpSortedTbList)
 				tbProjectInfos.Add(pi);
-			tbProjectInfos.RecalculateRanks(); //just to be safe
-			TermbaseManager.Instance.SetProjectInfos(tbProjectInfos, false);
+			TBRankHelper.RecalculateRanks(tbProjectInfos); //just to be safe
+			ProjectTBManager.Instance.SetProjectInfos(tbProjectInfos, false);
 		}
 
 		public static void AddLiveDocsToProject(string serverUrl, HeavyResourceInfo[] serverLiveDocsList, ProjectDocument projectDocument, IProgressContext progress)
@@ -330,7 +332,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				ClientCorpusManager.Instance.RegisterCorpus(corpusInfo);
 				projectDocument.RDProjectInfos.AddOrModifyCorpus(corpusInfo);
 			}
-			ClientCorpusManager.Instance.SetProjectParams(projectDocument.ProjectGuid, projectDocument.RDProjectInfos, projectDocument.CorpusSettingsManager, projectDocument.GetUserNamePovider());
+			ClientCorpusManager.Instance.SetProjectParams(projectDocument.ProjectGuid, projectDocument.RDProjectInfos, projectDocument.CorpusSettingsManager, projectDocument.GetUserNamePovider(), false, false);
 		}
 
 		public static void AddLightResToProject(ProjectDocument projectDocument, string serverUrl, ServerProjectResourceInfo[] serverLightResourceList)
@@ -340,7 +342,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 
 			// The resource contents are synchronised from the server before any project references
 			// to them are replaced.
-			var dict = serverLightResourceList.GetGroupedByResourceTypes(serverUrl);
+			var dict = serverLightResourceList.GroupBy(i => i.ResourceTypeName).ToDictionary(g => g.Key, g => g.Select(i => new ResourceRef(serverUrl, i.ResourceGuid, i.Primary, null, false)).ToList());
 			foreach (var pair in dict)
 			{
 				RemoteResourceUpdater.UpdateResourcesSync(pair.Value, pair.Key, true, false);

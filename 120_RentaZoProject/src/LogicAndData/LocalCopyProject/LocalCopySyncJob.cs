@@ -21,29 +21,20 @@ using RentaZo.Controls.Application;
 using RentaZo.Controls.Job;
 using RentaZo.Controls.Utils;
 using RentaZo.CoreStructures;
-using RentaZo.Documents;
 using RentaZo.Muse;
 using RentaZo.Networking.Common.ServerProject;
 using RentaZo.Networking.Common.ServerProject.DocumentSync;
-using RentaZo.Project.Logic.GuiClip;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.GUI;
 using RentaZo.Security;
 using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.GUI;
-using RentaZo.Termbase.Import.Local;
-using RentaZo.Termbase.Import.Remote;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
-using RentaZo.TranslationMemory.Import.LocalATD;
-using RentaZo.TranslationMemory.Import.Remote;
-using RentaZo.TranslationMemory.LocalTMX;
 using RentaZo.Translation;
-using RentaZo.Translation.DocumentAccessor;
 using RentaZo.Translation.Storage;
 using RentaZo.Activator.Common;
-using Bridarix.Utils.Legacy.ResourceAssigner;
 using System.Collections;
 using TranslationRow = RentaZo.CoreStructures.TranslationRow; // not 147's old grid row RentaZo.Controls.TranslationRow
 
@@ -116,8 +107,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
             // Document info updates and GUI refresh events are held back while the sync runs and
             // are released in the finally block.
             projectDocument.blockTranslationDocInfoUpdate = true;
-            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.DocumentInfo);
-            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectView);
+            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.Documents);
+            GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectFiles);
             try {
                 try {
                     JobInfo.LogInfoLocalized(ExceptionMessageSources.Main, "ServerProject.OnlineDocumentServer.QueryServer");
@@ -310,13 +301,13 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                 // including cancellation and exceptions.
                 projectDocument.blockTranslationDocInfoUpdate = false;
 
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.DocumentInfo);
-                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectView);
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.Documents);
+                GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectFiles);
 
                 // UI refresh is marshalled to the main window thread because this job runs in the
                 // background.
                 RentaZoApp.Instance.MainWindow.Invoke(new SimpleDelegate(() => {
-                    GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectView, projectDocument.ProjectGuid);
+                    GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectFiles, projectDocument.ProjectGuid);
                     RentaZoApp.Instance.UpdateActiveDocUI();
                     if(SyncResourceList && projectDocument.DocumentControl != null) {
                         projectDocument.DocumentControl.OnCurrentTargetLanguageChanged();
@@ -378,7 +369,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                     }
                     // Documents still marked as synchronizing from an interrupted earlier run
                     // request all their rows.
-                    bool documentSyncSuccessful = getLocalChangesOfDocument(request, doc.AsReadonlyDocument(false), docInfo.SynchronizationInProgress);
+                    bool documentSyncSuccessful = getLocalChangesOfDocument(request, doc.AsReadonlyDocument(false), docInfo.DocumentInfo.SynchronizationInProgress);
                     if(documentSyncSuccessful) {
                         // Reset while document is open.
                         doc.ClearAllChangeMarks();
@@ -502,7 +493,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
 
                 foreach (TMProjectInfo tm in remoteTms)
                 {
-                    TranslationMemoryManager.Instance.RemoveFromProject(tm.GlobalInfo, tm.LanguageCode);
+                    ProjectTMManager.Instance.RemoveFromProject(tm.GlobalInfo, tm.LanguageCode);
                 }
 
                 LocalCopyHelper.AddTMsToProject(
@@ -543,7 +534,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                     (x) => !x.IsLocal() && x.ServerURL == projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerName).ToList();
 
                 foreach (CorpusInfo corpusInfo in oldCorpora) {
-                    CorpusManager.ClientCorpusManager.Instance.RemoveCorpusFromProject(projectDocument.ProjectGuid, corpusInfo);
+                    RentaZo.ReferenceDocuments.CorpusManager.ProjectCorpusManager.Instance.RemoveCorpusFromProject(projectDocument.ProjectGuid, corpusInfo);
                 }
 
                 LocalCopyHelper.AddLiveDocsToProject(
@@ -676,8 +667,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                                 docInfo.StaticInfo.TargetLangCode, 0, docInfo.StaticInfo.StorageDirectoryName, docInfo.StaticInfo.LangIndependentGroupId,
                                 docInfo.StaticInfo.BirthId, docInfo.StaticInfo.OriginalFile, docInfo.StaticInfo.FilterName, docInfo.StaticInfo.HasSkeleton,
                                 docInfo.StaticInfo.MultiDocGroupId, docInfo.StaticInfo.ParentDocumentBirthId, docInfo.StaticInfo.ParentDocumentImportPath,
-                                docInfo.StaticInfo.ExternalToolDocumentId), docInfo.DynamicInfo, docInfo.SegmentStatistics,
-                                docInfo.DocumentComments, docInfo.ImageInfo);
+                                docInfo.StaticInfo.FilterConfigName, docInfo.StaticInfo.ImportedAt, docInfo.StaticInfo.ExternalToolDocumentId), docInfo.DynamicInfo, docInfo.SegmentStatistics,
+                                docInfo.DocumentComments, docInfo.ImageInfo, docInfo.AnalyzedSize);
                         }
                         // The skeleton flag is cleared when the project does not keep skeletons,
                         // so the imported document does not claim a skeleton that was not
@@ -686,8 +677,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                             docInfo = new DocumentInfo(new DocumentStaticInfo(docInfo.StaticInfo.DocumentGuid,
                                 docInfo.StaticInfo.TargetLangCode, docInfo.StaticInfo.DocumentType, docInfo.StaticInfo.StorageDirectoryName, docInfo.StaticInfo.LangIndependentGroupId, docInfo.StaticInfo.BirthId, docInfo.StaticInfo.OriginalFile, docInfo.StaticInfo.FilterName,
                                 false, docInfo.StaticInfo.MultiDocGroupId, docInfo.StaticInfo.ParentDocumentBirthId, docInfo.StaticInfo.ParentDocumentImportPath,
-                                docInfo.StaticInfo.ExternalToolDocumentId), docInfo.DynamicInfo, docInfo.SegmentStatistics,
-                                docInfo.DocumentComments, docInfo.ImageInfo);
+                                docInfo.StaticInfo.FilterConfigName, docInfo.StaticInfo.ImportedAt, docInfo.StaticInfo.ExternalToolDocumentId), docInfo.DynamicInfo, docInfo.SegmentStatistics,
+                                docInfo.DocumentComments, docInfo.ImageInfo, docInfo.AnalyzedSize);
                         }
                         ProjectTranslationDocumentInfo tdi = new ProjectTranslationDocumentInfo(docInfo, new WorkflowInfo());
                         TranslationDocumentCore tmpDoc = new TranslationDocumentCore(docInfo, newdoc.Rows, null);
@@ -878,13 +869,13 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
 
             // The synchronizing flag is saved before any change is applied, so an interrupted run
             // is detected next time and requests all rows.
-            tdi.SynchronizationInProgress = true;
+            tdi.DocumentInfo.SynchronizationInProgress = true;
             projectDocument.StorageService.SaveDocumentProperties(tdi.DocumentInfo, null);
             if(tdi.Document == null) {
                 docScope.OpenDocument(tdi);
             }
 
-            DocAccessorForSynchronization doc = tdi.Document.Accessor.GetDocSyncAccessor(
+            DocumentAccessor.DocAccessorForSynchronization doc = tdi.Document.Accessor.GetDocSyncAccessor(
                 projectDocument.ProjectInfo.ServerProjectConnectInfo.AllowSplitJoin,
                 projectDocument.ViewInfos.Any(v => v.ViewInfo.MemberDocuments.Contains(tdi.DocumentGuid)));
 
@@ -950,7 +941,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                     JobInfo.LogWarning(String.Format(RentaZoResourceManager.Instance.GetString(
                         "Project.LocalCopy.DocumentSync.SplitJoin.ViewsNeedToBeRemoved"),
                        tdi.Name, String.Join(", ", projectDocument.GetViewsOfTranslationDocument(tdi.DocumentInfo.DocumentGuid).Select(d => d.Name).ToArray())));
-                    tdi.SynchronizationInProgress = false;
+                    tdi.DocumentInfo.SynchronizationInProgress = false;
                     projectDocument.StorageService.SaveDocumentProperties(tdi.DocumentInfo, null);
                     return;
                 }
@@ -970,7 +961,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                         updateChangeMarksInEachRow(doc, serverChangeLog, clientChangeLog, segmentGuidsUpdated);
                     }
                 }
-                tdi.Document.UpdateHtmlPreview(0, tdi.Document.RowCount - 1);
+                tdi.Document.UpdateHtmlPreview(0, tdi.Document.RowCount - 1, true, false);
 
                 if(UploadOfflineChanges) {
                     // A row count that differs from the server's hash count counts as a mismatch
@@ -995,11 +986,11 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
             ((IDocumentDynamicInfoServerSync)tdi.DocumentInfo.DynamicInfo).ServerLastSplitJoinTimeStamp = serverChangeLog.LastSplitJoinServerTimestamp ?? TimeStamp.MinValue;
             updateDocDivisionInfo(tdi, doc, serverChangeLog);
 
-            tdi.SynchronizationInProgress = false;
+            tdi.DocumentInfo.SynchronizationInProgress = false;
             // A hash mismatch keeps the document marked as synchronizing, so the retry pass
             // requests all of its rows.
             if(documentSyncError.Contains(tdi.DocumentGuid)) {
-                tdi.SynchronizationInProgress = true;
+                tdi.DocumentInfo.SynchronizationInProgress = true;
             }
             bool localCopySynchronizationNeeded = false;
             for(int i = 0; i < doc.RowCount; i++) {
@@ -1031,7 +1022,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
         /// assigned to the user changed. When only their details changed, it updates status and
         /// assignments in place. When the server sends no divisions, it clears them.
         /// </summary>
-        private void updateDocDivisionInfo(ProjectTranslationDocumentInfo tdi, DocAccessorForSynchronization doc, ServerDocumentChanges serverChangeLog) {
+        private void updateDocDivisionInfo(ProjectTranslationDocumentInfo tdi, DocumentAccessor.DocAccessorForSynchronization doc, ServerDocumentChanges serverChangeLog) {
             // The set is considered changed when there were no local divisions, a local division
             // is no longer assigned, or a newly assigned division is missing locally.
             if(serverChangeLog.Divisions != null && (tdi.AssignedDivisions == null || tdi.AssignedDivisions.Any(localDiv =>
@@ -1078,12 +1069,12 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                     int startI = index[div.FirstRowGuid];
                     if(!doc.GetRow(startI).Decoration.NoSplitJoinReasons.Any(nsjr => nsjr.Reason == "DivisionBoundary")) {
                         doc.AddNoSplitJoinReason(startI, new NoSplitJoinReason("DivisionBoundary",
-                             NoSplitJoinReason.Kind.System));
+                             NoSplitJoinReason.Kind.SplitJoin));
                     }
                     int endI = index[div.LastRowGuid];
                     if(!doc.GetRow(endI).Decoration.NoSplitJoinReasons.Any(nsjr => nsjr.Reason == "DivisionBoundary")) {
                         doc.AddNoSplitJoinReason(endI, new NoSplitJoinReason("DivisionBoundary",
-                            NoSplitJoinReason.Kind.System));
+                            NoSplitJoinReason.Kind.SplitJoin));
                     }
                 }
 
@@ -1120,7 +1111,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
         /// Sets a conflict, merged or changed mark on each row, in that order of priority. Each row
         /// gets at most one mark.
         /// </summary>
-        private static void updateChangeMarksInEachRow(DocAccessorForSynchronization doc, ServerDocumentChanges serverChangeLog, ClientDocumentChanges clientChangeLog, HashSet<Guid> segmentGuidsUpdated) {
+        private static void updateChangeMarksInEachRow(DocumentAccessor.DocAccessorForSynchronization doc, ServerDocumentChanges serverChangeLog, ClientDocumentChanges clientChangeLog, HashSet<Guid> segmentGuidsUpdated) {
             Dictionary<Guid, bool> mergedGuids = new Dictionary<Guid, bool>();
             for(int i = 0; i < serverChangeLog.MergedSegmentGuids.Count; i++) {
                 mergedGuids[serverChangeLog.MergedSegmentGuids[i]] = true;
@@ -1138,14 +1129,14 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                 if(isConflict) {
                     // Send change marking notification.
                     TranslationRowImpl r = clientChangeLog.ChangesRows.FirstOrDefault(x => x.RowID == sourceSegGuid);
-                    doc.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.HasConflict, r);
+                    doc.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.ConflictTranslation, r);
                 } else if(isMerged) {
                     // Send change marking notification.
                     TranslationRow r = serverChangeLog.ConflictRowsLostVersion.FirstOrDefault(x => x.RowID == sourceSegGuid);
-                    doc.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.MergedWithOtherRow, r);
+                    doc.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.ConflictMerge, r);
                 } else if(isMainChange) {
                     // Send change marking notification.
-                    doc.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.RowChanged, null);
+                    doc.AddChangeMark(i, RowDecorationImpl.RowChangeMarks.Changed, null);
                 }
             }
         }
@@ -1318,7 +1309,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                             // conflict mark stops the whole document from being uploaded. The
                             // method returns before adding any entry to the request, so the server
                             // gets nothing for this document in this round.
-                            if(doc[i].Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.HasConflict) {
+                            if(doc[i].Decoration.ChangeMark == RowDecorationImpl.RowChangeMarks.ConflictTranslation) {
                                 return false;
                             } else if(((IRowDecorationStorage)doc[i].Decoration).LocalCopyAnyChanged) {
                                 clientChanges.ChangesIndexes.Add(i);
@@ -1354,7 +1345,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                     if(useStream || stream.Length > 84987) {
                         // Talk to server streaming
                         Guid jobId = JobInfo.JobId;
-                        RentaZo.Controls.Utils.UploaderDownloader.UploadStream(projectDocument.ServerURLForServerProject, jobId, stream, null, false);
+                        ClientUploaderDownloader.UploadStream(projectDocument.ServerURLForServerProject, jobId, stream, null, false);
                         if (JobInfo.IsCancelled)
                             return null;
 
@@ -1378,8 +1369,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                         // before the download writes into it at the offsets the server reports.
                         stream.Seek(0, SeekOrigin.Begin);
                         stream.SetLength(0);
-                        Bridarix.Utils.Utils.UploaderDownloader.Download(
-                            (byte[] buffer, long fileSize, long offset) => {
+                        RentaZo.Controls.Job.UploaderDownloader.Download(
+                            (byte[] buffer, int getBytesSize, long fileSize, long offset) => {
                                 int result = ClientJobManager.Instance.GetBytes(serverJobId, out buffer, out fileSize, offset);
                                 stream.Seek(offset, SeekOrigin.Begin);
                                 stream.Write(buffer, 0, result);
@@ -1420,8 +1411,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject {
                             JobInfo.LogInfo(CommonProgressTexts.Preparing);
                             stream.Seek(0, SeekOrigin.Begin);
                             stream.SetLength(0);
-                            Bridarix.Utils.Utils.UploaderDownloader.Download(
-                                (byte[] buffer, long fileSize, long offset) => {
+                            RentaZo.Controls.Job.UploaderDownloader.Download(
+                                (byte[] buffer, int getBytesSize, long fileSize, long offset) => {
                                     int result = ClientJobManager.Instance.GetBytes(jobId, out buffer, out fileSize, offset);
                                     stream.Seek(offset, SeekOrigin.Begin);
                                     stream.Write(buffer, 0, result);

@@ -77,7 +77,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			this.importParams = importParams;
 			this.importOptions = importOptions;
 
-			RentaZoVersion serverVersion = ClientSessionManager.Instance.GetServerVersion(this.importParams.ServerURL);
+			RentaZoVersion serverVersion = ClientSessionManager.Instance.GetServerVersion(this.importParams.ServerAddress);
 			// Construction fails for servers older than 6.5.0, before any local directory or
 			// database exists, so no cleanup is needed on this path.
 			if (serverVersion.IsPointVersionLessThan(new RentaZoVersion(6, 5, 0)))
@@ -103,8 +103,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			{
 				// Each TM is detached from the project before its local registration is removed
 				// and deleted.
-				TranslationMemory.TranslationMemoryManager.Instance.RemoveFromProject(tmpi.GlobalInfo, tmpi.LanguageCode);
-				TranslationMemory.TranslationMemoryManager.Instance.UnregisterAndDeleteLocal(tmpi.Guid, false);
+				TranslationMemory.ProjectTMManager.Instance.RemoveFromProject(tmpi.GlobalInfo, tmpi.LanguageCode);
+				TranslationMemory.TMFunctions.UnregisterAndDeleteLocal(tmpi.Guid, false);
 			}
 
 			// Unregister TBs.
@@ -112,7 +112,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			{
 				// Term bases are only unregistered locally, unlike TMs, which are also deleted.
 				Termbase.TermbaseManager.Instance.RemoveFromProject(tbpi.GlobalInfo, null);
-				Termbase.TermbaseManager.Instance.UnregisterLocal(tbpi.Guid, false);
+				Termbase.TBFunctions.Registry.UnregisterResource(tbpi.Guid);
 			}
 
 			// Delete the directory.
@@ -171,7 +171,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				this.JobInfo.LogInfo("");
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("ServerProjectImport.AddingTMs"));
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.InProgress"));
-				LocalCopyHelper.AddTMsToProject(this.importParams.ServerURL, this.importParams.ServerProjectTMs, this.projectDocument, this.importParams.ServerProjectInfo.CreateOfflineTMTBCopies, this.JobInfo);
+				LocalCopyHelper.AddTMsToProject(this.importParams.ServerAddress, this.importParams.TranslationMemoryInfo, this.projectDocument, this.importParams.ServerProjectInfo.CreateOfflineTMTBCopies, this.JobInfo);
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.Done"));
 				this.JobInfo.CurrentGlobalProgress = 3;
 				if (this.JobInfo.IsCancelled)
@@ -180,7 +180,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				this.JobInfo.LogInfo("");
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("ServerProjectImport.AddingTBs"));
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.InProgress"));
-				LocalCopyHelper.AddTBsToProject(this.importParams.ServerURL, this.importParams.ServerProjectTBs, this.importParams.ServerProjectInfo.CreateOfflineTMTBCopies, this.projectDocument, this.JobInfo);
+				LocalCopyHelper.AddTBsToProject(this.importParams.ServerAddress, this.importParams.TermBaseInfo, this.importParams.ServerProjectInfo.CreateOfflineTMTBCopies, this.projectDocument, this.JobInfo);
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.Done"));
 				this.JobInfo.CurrentGlobalProgress = 4;
 				if (this.JobInfo.IsCancelled)
@@ -189,7 +189,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				this.JobInfo.LogInfo("");
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("ServerProjectImport.AddingRDs"));
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.InProgress"));
-				LocalCopyHelper.AddLiveDocsToProject(this.importParams.ServerURL, this.importParams.ServerProjectRDs, projectDocument, this.JobInfo);
+				LocalCopyHelper.AddLiveDocsToProject(this.importParams.ServerAddress, this.importParams.CorpusInfo, projectDocument, this.JobInfo);
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.Done"));
 				this.JobInfo.CurrentGlobalProgress = 5;
 				if (this.JobInfo.IsCancelled)
@@ -198,7 +198,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 				this.JobInfo.LogInfo("");
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("ServerProjectImport.AddingLightRes"));
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.InProgress"));
-				LocalCopyHelper.AddLightResToProject(projectDocument, this.importParams.ServerURL, this.importParams.ServerProjectResources);
+				LocalCopyHelper.AddLightResToProject(projectDocument, this.importParams.ServerAddress, this.importParams.LightResourceInfo);
 				this.JobInfo.LogInfo(RentaZoResourceManager.Instance.GetString("Common.Done"));
 				this.JobInfo.CurrentGlobalProgress = 6;
 				if (this.JobInfo.IsCancelled)
@@ -259,7 +259,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			// The local copy records its own creation time, not the server project's.
 			this.projectDocument.ProjectInfo.CoreInfo.CreationDate = DateTime.Now;
 
-			string user = ClientSessionManager.Instance.GetUserName(this.importParams.ServerURL);
+			string user = ClientSessionManager.Instance.GetUserName(this.importParams.ServerAddress);
 			// An explicit user name in the options overrides the session user; CreatedBy is never
 			// left null.
 			if (importOptions != null && importOptions.UserName != null)
@@ -284,9 +284,9 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 
 			this.projectDocument.ProjectInfo.CoreInfo.Description = this.importParams.ServerProjectInfo.Description;
 
-			this.projectDocument.ProjectInfo.CoreInfo.Type = ProjectType.OnlineLinked;
+			this.projectDocument.ProjectInfo.CoreInfo.Type = ProjectType.LocalCopy;
 
-			this.projectDocument.ProjectInfo.CoreInfo.ServerURL = this.importParams.ServerURL;
+			this.projectDocument.ProjectInfo.CoreInfo.ServerURL = this.importParams.ServerAddress;
 
 			// Without options the server project name is used; with options their ProjectName is
 			// used as is.
@@ -295,7 +295,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			string name = pname;
 			// ProjectPath falls back to the default projects folder when the options give none.
 			string projectsPath = importOptions != null ? importOptions.ProjectPath ?? UserApplicationData.Instance.ProjectsPath : UserApplicationData.Instance.ProjectsPath;
-			this.projectDocument.ProjectInfo.ServerProjectConnectInfo = new ProjectInfo.ServerProjectConnectInformation(this.importParams.ServerURL, this.importParams.ServerProjectInfo);
+			this.projectDocument.ProjectInfo.ServerProjectConnectInfo = new ProjectInfo.ServerProjectConnectInformation(this.importParams.ServerAddress, this.importParams.ServerProjectInfo, new RentaZo.Project.LogicAndData.LocalCopyCreator(ClientSessionManager.Instance.GetServerInfo(this.importParams.ServerAddress)));
 
 			projectDocument.ProjectInfo.CoreInfo.RecordDocumentVersionHistory = this.importParams.ServerProjectInfo.RecordDocumentVersionHistory;
 			projectDocument.ProjectInfo.CoreInfo.StrictSubLangMatching = this.importParams.ServerProjectInfo.StrictSubLangMatching;
@@ -313,9 +313,9 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			// Storage creation makes the project directory, which cleanup later deletes in full.
 			this.projectDocument.StorageService = Translation.Storage.SqlCeStorageService.CreateDatabase(projectDocument.ProjectDirectory, this.projectDocument.ProjectGuid, this.projectDocument.GetTranslationDocumentProjectContext());
 
-			ClientSessionManager.Instance.ValidateAndGetUserSession(importParams.ServerURL, RemotingGuiBehavior.WarnAndAskOnRentaZoOperationIssues, user, false);
+			ClientSessionManager.Instance.ValidateAndGetUserSession(importParams.ServerAddress, RemotingGuiBehavior.WarnAndAskOnRentaZoOperationIssues, new RentaZo.Project.LogicAndData.LocalCopyCreator(user), false);
 
-			ServerInfo serverInfo = ClientSessionManager.Instance.GetServerInfo(this.importParams.ServerURL);
+			ServerInfo serverInfo = ClientSessionManager.Instance.GetServerInfo(this.importParams.ServerAddress);
 			// Without a user SID the role query below cannot run, so the import stops here.
 			if (serverInfo == null || serverInfo.UserSid == Guid.Empty)
 				throw new ApplicationException("Project.NoInfoOnDownloadedDoc");
@@ -323,7 +323,7 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			// Saving the user sid to be used later.
 			this.userSid = serverInfo.UserSid;
 
-			serverProjectManager = RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(importParams.ServerURL, RemotingGuiBehavior.WarnAndAskOnRentaZoOperationIssues);
+			serverProjectManager = RentaZo.Controls.RemotingObjectFactory.GetServerProjectManager(importParams.ServerAddress, RemotingGuiBehavior.WarnAndAskOnRentaZoOperationIssues);
 			// Roles are fetched even for read-only copies; only the connection and admin-right
 			// check are skipped.
 			projectDocument.UpdateUserRolesInOnlineProject(serverProjectManager.GetUserRoleInServerProject(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid, userSid));
@@ -331,8 +331,8 @@ namespace RentaZo.Project.LogicAndData.LocalCopyProject
 			{
 				serverProjectManager.ConnectProject(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid);
 
-				Networking.Common.Security.ISecurityManager securityManager = RemotingObjectFactory.GetSecurityManager(importParams.ServerURL, RemotingGuiBehavior.WarnAndAskOnRentaZoOperationIssues);
-				projectDocument.ProjectInfo.ServerProjectConnectInfo.HasAdminRightOnServerProject = ((IAuthorizationManager)securityManager).HasRight(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid, ServerProjectPCR.Permissions.AdminDocument);
+				Networking.Common.Security.ISecurityManager securityManager = RemotingObjectFactory.GetSecurityManager(importParams.ServerAddress, RemotingGuiBehavior.WarnAndAskOnRentaZoOperationIssues);
+				projectDocument.ProjectInfo.ServerProjectConnectInfo.HasAdminRightOnServerProject = ((IAuthorizationManager)securityManager).HasRight(projectDocument.ProjectInfo.ServerProjectConnectInfo.ServerProjectGuid, ServerProjectPCR.Permissions.Admin);
 			}
 			if (this.projectDocument.ProjectInfo.CoreInfo.TargetLangCodes.Count == 0)
 				this.projectDocument.ProjectInfo.CoreInfo.TargetLangCodes.Add(this.importParams.ServerProjectInfo.TargetLangCodes[0]);
