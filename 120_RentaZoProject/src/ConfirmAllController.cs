@@ -7,6 +7,7 @@ using RentaZo.Common.Application;
 using RentaZo.Translation;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.CoreStructures;
 using RentaZo.Application;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TBEngineWrapper;
@@ -45,10 +46,10 @@ namespace RentaZo.Project
       {
         throw new ArgumentNullException("projectLevel");
       }
-      GUIChangeTracker.Instance.SuspendEvent(GUIRefreshGCategories.ProjectDocument);
+      GUIChangeTracker.Instance.SuspendEvent(GUIRefreshCategories.ProjectControl);
       new ConfirmAllController(ownerForm, projectDocument);
-      GUIChangeTracker.Instance.ResumeEvent(GUIRefreshGCategories.ProjectDocument);
-      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshGCategories.ProjectDocument, projectDocument.ProjectGuid);
+      GUIChangeTracker.Instance.ResumeEvent(GUIRefreshCategories.ProjectControl);
+      GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectControl, projectDocument.ProjectGuid);
     }
     #endregion
 
@@ -61,9 +62,9 @@ namespace RentaZo.Project
       : base(ownerForm)
     {
       ConfirmTranslationForm dialog = new ConfirmTranslationForm();
-      dialog.GUImode = TMCustomPropertyValuesControl.GUIModes.NoTab;
+      dialog.GUImode = RentaZo.TranslationMemory.GUI.Import.TMCustomPropertyValuesControl.GUIModes.NoTab;
       dialog.Settings = new LogicAndData.ConfirmTranslationSettings();
-      dialog.Settings.Status = (LogicAndData.ConfirmTranslationSettings.Statuses)UserApplicationData.Instance.StatusOfSegmentsToUpdate;
+      dialog.Settings.Status = (ConfirmAndUpdateEnums.Statuses)UserApplicationData.Instance.StatusOfSegmentsToUpdate;
       dialog.ShowDialog(ownerForm);
 
       if (dialog.DialogResult == System.Windows.Forms.DialogResult.Cancel)
@@ -91,11 +92,11 @@ namespace RentaZo.Project
       string targetLangName = null;
       if (projectDocument.CurrentTargetLang != null)
       {
-        targetLangName = projectDocument.CurrentTargetLang.ShortName;
+        targetLangName = projectDocument.CurrentTargetLang.LangCode;
       }
 
-      using (scopeManager = new ScopeManager(scope, new ScopeManager.TranslationDocumentProcessingDelegate(this.DocumentProcessingStart), new ScopeManager.TranslationDocumentProcessingDelegate(this.DocumentProcessingEnd),
-        projectDocument, new List<string>(new string[] { targetLangName }), false, false, true ))
+      using (scopeManager = new ScopeManager(scope, new ScopeManagerOptions(new ScopeManager.TranslationDocumentProcessingDelegate(this.DocumentProcessingStart), new ScopeManager.TranslationDocumentProcessingDelegate(this.DocumentProcessingEnd),
+        projectDocument, new List<string>(new string[] { targetLangName }), false, true )))
       {
         scopeManager.TargetLanguageChangedCallback = new ScopeManager.TargetLanguageChangedDelegate(this.targetLanguageChanged);
         scopeManager.UndoMessage = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Confirm");
@@ -109,7 +110,7 @@ namespace RentaZo.Project
         // first check whether we have a primary TM for every target language involved
         foreach (string targetLangName2 in scopeManager.TargetLanguages)
         {
-          if (TranslationMemoryManager.Instance.GetPrimaryInfo(targetLangName2) == null)
+          if (ProjectTMManager.Instance.GetPrimaryInfo(targetLangName2) == null)
           {
             System.Windows.Forms.MessageBox.Show(ownerForm,
               RentaZoResourceManager.Instance.GetString("Translation.NoPrimaryTM.Text"),
@@ -128,17 +129,17 @@ namespace RentaZo.Project
         // marks, views and percentages for open documents.
         if (scope == Scope.ActiveDocument)
         {
-          ((TranslationDocument)RentaZoApp.Instance.WindowManager.ActiveDocument).RefreshAllErrorsFast(false);
+          ((TranslationDocument)RentaZoApp.Instance.WindowManager.ActiveDocument).RefreshAllErrorsFast();
           ((TranslationControl)RentaZoApp.Instance.WindowManager.ActiveDocument.DocumentControl).UpdateView();
           ((TranslationDocument)RentaZoApp.Instance.WindowManager.ActiveDocument).UpdateStatusPercent();
         }
         else
         {
-          foreach (TranslationDocInfo dinfo in this.projectDocument.TranslationInfos)
+          foreach (ProjectTranslationDocumentInfo dinfo in this.projectDocument.TranslationInfos)
           {
             if (dinfo.Document != null && dinfo.Document.DocumentControl != null)
             {
-              dinfo.Document.RefreshAllErrorsFast(false);
+              dinfo.Document.RefreshAllErrorsFast();
               ((TranslationControl)dinfo.Document.DocumentControl).UpdateView();
             }
           }
@@ -161,13 +162,14 @@ namespace RentaZo.Project
       try
       {
         ScopeManager.ScopeItem item;
+        IEnumerator<ScopeManager.ScopeItem> items = ((IEnumerable<ScopeManager.ScopeItem>)this.scopeManager).GetEnumerator();
         bool alwaysSkipTranslSource = false;
         bool dontAskForEqualTranslSource = false;
         bool skipRestOfDocuments = false;
         // Segments are collected in entryBatchContainer together with their indices. Each full
         // batch goes to the primary TM, and the stored indices are confirmed when the document
         // ends.
-        while ((item = this.scopeManager.NextItem) != null) // until next returns null
+        while ((item = items.MoveNext() ? items.Current : null) != null) // until next returns null
         {
           // After "skip rest", items are drained until the current document ends, then the loop
           // stops. DocumentProcessingEnd sets docEndReached, so the segments already batched in
@@ -184,7 +186,7 @@ namespace RentaZo.Project
           // counted and do not advance the progress bar.
           if (this.TranslationStatusIsOk(item))
           {
-            if (item.TargetSegment.IsTextEmpty() || item.Status.Locked || item.Status.IsReadonly())
+            if (item.TargetSegment.IsEmpty || item.Decoration.Locked || item.TranslationDocument.Accessor.IsReadonly(item.RowIndex))
             {
               allEmptyOrLockedTargetCount++;
             }
@@ -192,7 +194,7 @@ namespace RentaZo.Project
             {
               // Once the user picks "always skip", source-equals-target segments are no longer
               // checked. They fall into the confirmable count and are confirmed.
-              if (!alwaysSkipTranslSource && item.TranslationDocument.Accessor.SourceEqualTargetForConfirm(item.IndexOfSegment))
+              if (!alwaysSkipTranslSource && item.TranslationDocument.Accessor.SourceEqualTargetForConfirm(item.RowIndex))
               {
                 this.allTargetEqualsSourceCount++;
                 // After "confirm all equal", matching segments are still counted but then skipped
@@ -213,13 +215,13 @@ namespace RentaZo.Project
                   {
                     // This choice breaks out of the switch only, so the current segment is still
                     // added to the batch below.
-                    case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.skipIfSourceEqTrans:
+                    case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Confirm:
                       alwaysSkipTranslSource = true;
                       break;
-                    case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.confirmIfSourceEqTrans:
+                    case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.ConfirmWhereDiffernent:
                       dontAskForEqualTranslSource = true;
                       continue;
-                    case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.skipRestIfSourceEqTrans:
+                    case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Stop:
                       skipRestOfDocuments = true;
                       this.docEndReached = false;
                       continue;
@@ -234,26 +236,26 @@ namespace RentaZo.Project
             }
             // Empty, locked or read-only targets are counted above but never written to the TM or
             // confirmed.
-            if (!(item.TargetSegment.IsTextEmpty() || item.Status.Locked || item.Status.IsReadonly()))
+            if (!(item.TargetSegment.IsEmpty || item.Decoration.Locked || item.TranslationDocument.Accessor.IsReadonly(item.RowIndex)))
             {
-              string user = TranslationMemoryManager.Instance.EntryInfo.UserName;
+              string user = ProjectTMManager.Instance.EntryInfo.UserName;
               // DocumentRoleToUse 0, 1 and 2 select the translator, reviewer 1 or reviewer 2
               // commit name. If that name is empty, DefaultUserName is used. With any other
               // behavior, the TM's configured user name applies.
-              if (this.confirmSettings.UserNameBehavior == LogicAndData.ConfirmTranslationSettings.UserNameBehaviors.UseNameStoredWithRow)
+              if (this.confirmSettings.UserNameBehavior == ConfirmAndUpdateEnums.UserNameBehaviors.UseOriginal)
               {
                 // get username stored with row
                 if (this.confirmSettings.DocumentRoleToUse == 0)
                 {
-                  user = item.Status.TranslatorCommitUserName;
+                  user = item.Decoration.GetTranslatorCommitUserName();
                 }
                 else if (this.confirmSettings.DocumentRoleToUse == 1)
                 {
-                  user = item.Status.Reviewer1CommitUserName;
+                  user = item.Decoration.GetReviewer1CommitUserName();
                 }
                 else if (this.confirmSettings.DocumentRoleToUse == 2)
                 {
-                  user = item.Status.Reviewer2CommitUserName;
+                  user = item.Decoration.GetReviewer2CommitUserName();
                 }
 
                 // default
@@ -266,19 +268,19 @@ namespace RentaZo.Project
               // source come from the document currently being processed, which
               // DocumentProcessingStart sets.
               TMEntry entry = new TMEntry(
-                item.SourceSegment, item.TargetSegment, false, false,
+                item.SourceSegment, item.TargetSegment, false, false, Roles.None,
                 DateTime.Now, user, 
                 DateTime.Now, user, 
-                TranslationMemoryManager.Instance.EntryInfo.Subject,
-                TranslationMemoryManager.Instance.EntryInfo.Domain,
-                TranslationMemoryManager.Instance.EntryInfo.ClientID,
-                TranslationMemoryManager.Instance.EntryInfo.ProjectID,
-                item.DocumentInfo.Name,
-                translationDoc.Accessor.GetPrecedingSource(item.IndexOfSegment),
-                translationDoc.Accessor.GetFollowingSource(item.IndexOfSegment),
+                ProjectTMManager.Instance.EntryInfo.Subject,
+                ProjectTMManager.Instance.EntryInfo.Domain,
+                ProjectTMManager.Instance.EntryInfo.ClientID,
+                ProjectTMManager.Instance.EntryInfo.ProjectID,
+                item.TranslationDocument.Name,
+                translationDoc.Accessor.GetPrecedingSource(item.RowIndex),
+                translationDoc.Accessor.GetFollowingSource(item.RowIndex), item.Meta.ContextId,
                 this.confirmSettings.TMCustomProperties
                 );
-              this.entryBatchContainer.Add(entry, item.IndexOfSegment);
+              this.entryBatchContainer.Add(entry, item.RowIndex);
             }
             // The batch is flushed as soon as it fills, so the container never holds more than
             // GlobalApplicationData.BatchSize entries.
@@ -297,7 +299,7 @@ namespace RentaZo.Project
         // through the break.
         this.applyBatch();
       }
-      catch (TMReadOnlyException)
+      catch (RentaZo.TranslationMemory.Common.TMReadOnlyException)
       {
         this.hasError = true;
         this.finalMessage = RentaZoResourceManager.Instance.GetString("Common.ExceptionHandler.TMReadonly");
@@ -309,7 +311,7 @@ namespace RentaZo.Project
         this.finalMessage = RentaZoResourceManager.Instance.GetString("Common.ExceptionHandler.TBReadonly");
         this.progressForm.Cancel();
       }
-      catch (TMExclusionException)
+      catch (RentaZo.TranslationMemory.Common.TMExclusionException)
       {
         this.hasError = true;
         this.finalMessage = RentaZoResourceManager.Instance.GetString("Common.ExceptionHandler.TMExclusiveOpen");
@@ -326,7 +328,7 @@ namespace RentaZo.Project
         // Any TM batch session opened by targetLanguageChanged is closed even when an exception
         // occurs.
         if (this.hasTMBatchSession)
-          TranslationMemoryManager.Instance.EndBatchAddEntry();
+          ProjectTMManager.Instance.EndBatchAddEntry();
       }
 
       if (this.progressForm.IsCancelled || this.cancelled)
@@ -345,12 +347,12 @@ namespace RentaZo.Project
     /// of the new language is opened. The flag is cleared in between, so a failing Begin is not
     /// ended twice.
     /// </summary>
-    private void targetLanguageChanged(LanguagePair newLangPair)
+    private void targetLanguageChanged(TranslationDocument transDoc, LanguagePair newLangPair)
     {
       if (this.hasTMBatchSession)
-        TranslationMemoryManager.Instance.EndBatchAddEntry();
+        ProjectTMManager.Instance.EndBatchAddEntry();
       this.hasTMBatchSession = false;
-      TranslationMemoryManager.Instance.BeginBatchAddEntry(TranslationMemoryManager.Instance.GetPrimaryInfo(newLangPair.Target.ShortName).GenericGlobalInfo as TMGlobalInfo);
+      ProjectTMManager.Instance.BeginBatchAddEntry(ProjectTMManager.Instance.GetPrimaryInfo(newLangPair.Target.LangCode).GenericGlobalInfo as TMGlobalInfo);
       this.hasTMBatchSession = true;
     }
 
@@ -362,25 +364,25 @@ namespace RentaZo.Project
     {
       // Check if segments status corresponds to status selected in combo: "Edited" or "Confirmed"
       string selectedStatus = this.confirmSettings.Status.ToString();
-      if (item.Status.TranslationState == TranslationState.Edited && selectedStatus.Contains("Edited"))
+      if (item.Decoration.TranslationState == CoreStructures.TranslationStates.PartiallyEdited && selectedStatus.Contains("Edited"))
         return true;
 
-      if (item.Status.TranslationState == TranslationState.Confirmed)
+      if (item.Decoration.TranslationState == CoreStructures.TranslationStates.ManuallyConfirmed || item.Decoration.TranslationState == CoreStructures.TranslationStates.Proofread)
       {
-        if (item.Status.ProofRead == false && selectedStatus.Contains("Confirmed"))
+        if (item.Decoration.TranslationState != CoreStructures.TranslationStates.Proofread && selectedStatus.Contains("Confirmed"))
           return true;
 
-        if (item.Status.ProofRead == true && selectedStatus.Contains("Proofread"))
+        if (item.Decoration.TranslationState == CoreStructures.TranslationStates.Proofread && selectedStatus.Contains("Proofread"))
           return true;
       }
 
-      if (item.Status.TranslationState == TranslationState.NotStarted && item.Status.MatchRate >= 100 && selectedStatus.Contains("PreTranslated"))
+      if (item.Decoration.TranslationState == CoreStructures.TranslationStates.PreTranslated && item.Decoration.MatchRate >= 100 && selectedStatus.Contains("PreTranslated"))
         return true;
 
       return false;
     }
 
-    private void DocumentProcessingStart(TranslationDocument doc, int segmCount)
+    private void DocumentProcessingStart(TranslationDocument doc, int segmCount, CoreStructures.IDocumentInfo documentInfo)
     {
       this.setMaxProgress(segmCount);
       this.resetProgress(false);
@@ -393,7 +395,7 @@ namespace RentaZo.Project
     /// remembered segments are confirmed, propagated as a group, and the list is cleared before the
     /// next document.
     /// </summary>
-    private void DocumentProcessingEnd(TranslationDocument doc, int segmCount)
+    private void DocumentProcessingEnd(TranslationDocument doc, int segmCount, CoreStructures.IDocumentInfo documentInfo)
     {
       this.docEndReached = true;
       applyBatch();
@@ -435,7 +437,7 @@ namespace RentaZo.Project
 
     private int addBatchToTM()
     {
-      return TranslationMemoryManager.Instance.BatchAddEntry((TMEntry[])this.entryBatchContainer.Objects);
+      return ProjectTMManager.Instance.BatchAddEntry((TMEntry[])this.entryBatchContainer.Objects).Length;
     }
 
     private void markBatchContainerItemsConfirmed(int itemCountAdded)
@@ -454,7 +456,7 @@ namespace RentaZo.Project
     protected override void handleCancel()
     {
       base.handleCancel();
-      TranslationMemoryManager.Instance.CancelOperation(true);
+      ProjectTMManager.Instance.CancelOperation(true);
     }
     #endregion
   }
