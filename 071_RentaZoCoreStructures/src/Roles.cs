@@ -41,6 +41,10 @@ namespace RentaZo.CoreStructures
         // Roles the resumable TMX exporter (169's TMXExporterBase.2.cs) writes as mq-role.
         Retired = 10,
         Locked = 11,
-        Reference = 12
+        Reference = 12,
+        // The older role filter of 136's TMSearchParser (the older search box's TM parser) lists a user's and an administrator's entries
+        // (its project manager is Manager, its reviewer Reviewer); own values, after the saved ones.
+        User = 13,
+        Administrator = 14
     }
 }

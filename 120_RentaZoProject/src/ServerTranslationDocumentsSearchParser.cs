@@ -1,5 +1,6 @@
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
+using RentaZo.Controls.WPF.Common.Legacy;
 using System;
 using System.Linq.Expressions;
 using System.Collections.Generic;

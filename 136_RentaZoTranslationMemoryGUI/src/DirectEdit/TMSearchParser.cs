@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RentaZo.Controls.WPF.Common;
+using RentaZo.Controls.WPF.Common.Legacy;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
@@ -22,7 +23,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             this.keywordDictionary.ResourcePrefix = "TMFiltering";
 
             // Context ID filter, matched as text with the six string operators.
-            RentaZo.Controls.WPF.Common.PropertyDefiniton contextIDP = new PropertyDefiniton("ContextIDP", typeof(string), base.typeRegistry.GetDataType(typeof(string)), new List<string>() { "ContextID" }, true, EditGridCellTypeEnum.String, ReferenceContext.CommandBar);
+            RentaZo.Controls.WPF.Common.Legacy.PropertyDefiniton contextIDP = new PropertyDefiniton("ContextIDP", typeof(string), base.typeRegistry.GetDataType(typeof(string)), new List<string>() { "ContextID" }, true, EditGridCellTypeEnum.String, ReferenceContext.CommandBar);
             contextIDP.AddElements(new List<string>() { "BeginsWith", "EndsWith", "Contains", "NotContains", "Equals", "NotEquals" }, base.operatorCollection, ReferenceContext.CommandBar);
             base.AddPropertyDefinition(contextIDP, ReferenceContext.CommandBar);
 
@@ -32,13 +33,13 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 
             // The role filter lists its values instead of taking free text, so each role below
             // must be added as an enum value before the definition is registered.
-            RentaZo.Controls.WPF.Common.PropertyDefiniton roleP = new PropertyDefiniton(roleName, type, new EnumerableType(new List<Operator>() { base.operatorCollection.GetOperator("Contains") }, "enumerable"), new List<string>() { "Role" }, true, EditGridCellTypeEnum.Singlelist, ReferenceContext.CommandBar);
+            RentaZo.Controls.WPF.Common.Legacy.PropertyDefiniton roleP = new PropertyDefiniton(roleName, type, new EnumerableType(new List<Operator>() { base.operatorCollection.GetOperator("Contains") }, "enumerable"), new List<string>() { "Role" }, true, EditGridCellTypeEnum.Singlelist, ReferenceContext.CommandBar);
             roleP.AddElements(new List<string>() { "Equals", "NotEquals" }, base.operatorCollection, ReferenceContext.CommandBar);
 
             // Display names come from TMRoleNames, so a role missing from that table fails here.
             base.AddEnumValue(RentaZo.TranslationMemory.Common.TMRoleNames.RoleNames[RentaZo.CoreStructures.Roles.User], RentaZo.CoreStructures.Roles.User, roleP);
             base.AddEnumValue(RentaZo.TranslationMemory.Common.TMRoleNames.RoleNames[RentaZo.CoreStructures.Roles.Administrator], RentaZo.CoreStructures.Roles.Administrator, roleP);
-            base.AddEnumValue(RentaZo.TranslationMemory.Common.TMRoleNames.RoleNames[RentaZo.CoreStructures.Roles.ProjectManager], RentaZo.CoreStructures.Roles.ProjectManager, roleP);
+            base.AddEnumValue(RentaZo.TranslationMemory.Common.TMRoleNames.RoleNames[RentaZo.CoreStructures.Roles.Manager], RentaZo.CoreStructures.Roles.Manager, roleP);
             base.AddEnumValue(RentaZo.TranslationMemory.Common.TMRoleNames.RoleNames[RentaZo.CoreStructures.Roles.Reviewer], RentaZo.CoreStructures.Roles.Reviewer, roleP);
             base.AddPropertyDefinition(roleP, ReferenceContext.CommandBar);
             

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using RentaZo.Controls.WPF.Common;
 using System.Linq.Expressions;
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
     /// <summary>
     /// Registry of ready-made keywords keyed by ID; each ID may be added only once, because

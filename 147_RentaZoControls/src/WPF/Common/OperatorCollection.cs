@@ -1,4 +1,4 @@
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
 	using System;
 	using System.Collections.Generic;

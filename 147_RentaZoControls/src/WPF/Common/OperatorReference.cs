@@ -1,7 +1,7 @@
 using System;
 using RentaZo.Controls.WPF.Common;
 
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
     /// <summary>
     /// Links an operator to the words that name it and the contexts where it may appear.

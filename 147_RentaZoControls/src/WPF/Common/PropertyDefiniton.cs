@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.XPath;
 using System.Linq.Expressions;
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
     /// <summary>
     /// Describes one searchable property: how it is reached from the item parameter and which words

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
     /// <summary>
     /// Word lookups over a property's references; all text-based queries need CreateKeywords to

@@ -15,12 +15,12 @@ using Bridarix.Utils.GUI;
 using RichTextBox = System.Windows.Controls.RichTextBox;
 
 
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
 	/// <summary>
 	/// Interaction logic for SearchBoxControl.xaml
 	/// </summary>
-	[RentaZoLocalized]
+	[RentaZo.Common.RentaZoLocalized]
 	public partial class SearchBoxControl : UserControl, INotifyPropertyChanged
 	{
 		public static readonly DependencyProperty StartSearchCommandProperty = DependencyProperty.Register(

@@ -8,7 +8,7 @@ using System.Collections;
 using RentaZo.Common;
 using RentaZo.Controls.Application.UserSettings;
 
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
     /// <summary>
     /// Parses the search expression written in the textbox, and also prepares the

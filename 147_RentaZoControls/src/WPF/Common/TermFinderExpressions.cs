@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RentaZo.Controls.WPF.Common
+namespace RentaZo.Controls.WPF.Common.Legacy
 {
     public abstract class DataType
     {
