@@ -49,6 +49,16 @@ namespace RentaZo.Project
 		public bool StatusReport { get { return StatisticsOptions.StatusReport; } set { StatisticsOptions.StatusReport = value; } }
 		public bool ShowResultsForEachFile { get { return StatisticsOptions.ResultsPerDocument; } set { StatisticsOptions.ResultsPerDocument = value; } }
 
+		/// <summary>The older option fields set by 120's older CalculateReportJobBase, on the job's options.</summary>
+		public bool CalculatePerUserProgress { get { return StatisticsOptions.CalculatePerUserProgress; } set { StatisticsOptions.CalculatePerUserProgress = value; } }
+		public bool CalculatePostTranslationStat { get { return StatisticsOptions.CalculatePostTranslation; } set { StatisticsOptions.CalculatePostTranslation = value; } }
+		public bool DetectRepetitions { get { return !StatisticsOptions.DisableCrossFileRepetition; } set { StatisticsOptions.DisableCrossFileRepetition = !value; } }
+		public short WordCountMode { get { return StatisticsOptions.WordCountMode; } set { StatisticsOptions.WordCountMode = value; } }
+
+		/// <summary>The progress of the run (the job's), read by the older CalculateReportJobBase on ProgressChanged.</summary>
+		public int Progress { get { return JobInfo.CurrentProgress; } }
+		public int MaxProgress { get { return JobInfo.MaxProgress; } }
+
 		/// <summary>
 		/// Runs the statistics in the caller's thread (the older controller's only mode on the server) and gives the result.
 		/// </summary>

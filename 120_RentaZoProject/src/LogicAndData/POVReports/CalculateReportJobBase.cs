@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using RentaZo.Common;
 using RentaZo.Common.Job;
 using RentaZo.Project.LogicAndData.POVReports;
+using RentaZo.Project.POVReports;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.Project.LogicAndData.POVReports
 {
@@ -139,7 +141,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 ++JobInfo.CurrentGlobalProgress;    // next
             }
 
-            jobResult = report;
+            Result = report;
         }
 
         private void doCalculateForLanguage(string langCode)
@@ -166,7 +168,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
             statCtrl.Homogenity = analysisReportSettings != null ? analysisReportSettings.Homogenity : false;
             statCtrl.IncludeLockedRows = analysisReportSettings != null ? analysisReportSettings.IncludeLockedRows : true;
             statCtrl.IncludeTarget = false;
-            statCtrl.Scope = ScopeManager.Scope.ProjectForSelectedLanguages;
+            statCtrl.Scope = Scope.ProjectForSelectedLanguages;
             statCtrl.ShowCounts = true;
             statCtrl.ShowResultsForEachFile = true;
             statCtrl.StatusReport = true;
@@ -175,7 +177,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
             // it is tied to the Analysis flag.
             statCtrl.DetectRepetitions = doReport(Reports.Analysis);
 
-            statCtrl.wordCountingOptions.fillRentaZoSettings();
+            statCtrl.WordCountMode = WordCountModes.RentaZo; // the older wordCountingOptions.fillRentaZoSettings(): the job makes its counting options from the mode
 
             // The handler is attached only for the duration of this calculation and removed right
             // after. This keeps a controller from reporting into the job after the next language
@@ -217,21 +219,20 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 foreach (StatisticsResult.UserCountInfo ui in statInfo.UserCounts)
                 {
                     reportForLang.ProgressReport.ProgressByUserReport.Items.Add(
-                        new ProgressByUserReportItem(ui.UserName, ui.DocumentAssignmentRole, ui.ConfirmedSegmentCount, ui.SegmentCount, ui.SourceCharCount, ui.SourceWordCount,
-                        ui.SourceNonAsianWordCount, ui.SourceAsianCharCount));
+                        new ProgressByUserReportItem(ui)); // 214's item takes the user's name, role and counts from the UserCountInfo
                 }
 
                 // erase previous role report if no user assignments
-                if (!reportForLang.ProgressReport.ProgressByUserReport.Items.Exists(delegate(ProgressByUserReportItem x) { return x.UserName != "#unassigned#" && x.Role == RentaZo.Common.Job.ProjectFilesJob.RFPRole.Translator; }))
-                    reportForLang.ProgressReport.ProgressByUserReport.Items.RemoveAll(delegate(ProgressByUserReportItem x) { return x.Role == RentaZo.Common.Job.ProjectFilesJob.RFPRole.Translator; });
+                if (!reportForLang.ProgressReport.ProgressByUserReport.Items.Exists(delegate(ProgressByUserReportItem x) { return x.UserName != "#unassigned#" && x.Role == 1000 /* RFPRole.Translator */; }))
+                    reportForLang.ProgressReport.ProgressByUserReport.Items.RemoveAll(delegate(ProgressByUserReportItem x) { return x.Role == 1000 /* RFPRole.Translator */; });
 
                 // The same rule as above, applied to the Translator_Confirm role.
-                if (!reportForLang.ProgressReport.ProgressByUserReport.Items.Exists(delegate(ProgressByUserReportItem x) { return x.UserName != "#unassigned#" && x.Role == RentaZo.Common.Job.ProjectFilesJob.RFPRole.Translator_Confirm; }))
-                    reportForLang.ProgressReport.ProgressByUserReport.Items.RemoveAll(delegate(ProgressByUserReportItem x) { return x.Role == RentaZo.Common.Job.ProjectFilesJob.RFPRole.Translator_Confirm; });
+                if (!reportForLang.ProgressReport.ProgressByUserReport.Items.Exists(delegate(ProgressByUserReportItem x) { return x.UserName != "#unassigned#" && x.Role == 2000 /* RFPRole.Translator_Confirm */; }))
+                    reportForLang.ProgressReport.ProgressByUserReport.Items.RemoveAll(delegate(ProgressByUserReportItem x) { return x.Role == 2000 /* RFPRole.Translator_Confirm */; });
 
                 // The same rule as above, applied to the Editor role.
-                if (!reportForLang.ProgressReport.ProgressByUserReport.Items.Exists(delegate(ProgressByUserReportItem x) { return x.UserName != "#unassigned#" && x.Role == RentaZo.Common.Job.ProjectFilesJob.RFPRole.Editor; }))
-                    reportForLang.ProgressReport.ProgressByUserReport.Items.RemoveAll(delegate(ProgressByUserReportItem x) { return x.Role == RentaZo.Common.Job.ProjectFilesJob.RFPRole.Editor; });
+                if (!reportForLang.ProgressReport.ProgressByUserReport.Items.Exists(delegate(ProgressByUserReportItem x) { return x.UserName != "#unassigned#" && x.Role == 3000 /* RFPRole.Editor */; }))
+                    reportForLang.ProgressReport.ProgressByUserReport.Items.RemoveAll(delegate(ProgressByUserReportItem x) { return x.Role == 3000 /* RFPRole.Editor */; });
 
 
 
@@ -246,17 +247,10 @@ namespace RentaZo.Project.LogicAndData.POVReports
             if (doReport(Reports.Analysis))
             {
                 tmAnalysisInfo = statInfo.SummaryInfo.AnalysisGroup.TMAnalysisInfo;
-                reportForLang.AnalysisReport = new AnalysisReport
+                reportForLang.AnalysisReport = new ReportForLang.LangReport
                 {
-                    TMAll = ReportItem.CreateFrom(tmAnalysisInfo.TMAll),
-                    TMNoHits = ReportItem.CreateFrom(tmAnalysisInfo.TMNoHits),
-                    TMHits50_74 = ReportItem.CreateFrom(tmAnalysisInfo.TMHits50_74),
-                    TMHits75_84 = ReportItem.CreateFrom(tmAnalysisInfo.TMHits75_84),
-                    TMHits85_94 = ReportItem.CreateFrom(tmAnalysisInfo.TMHits85_94),
-                    TMHits95_99 = ReportItem.CreateFrom(tmAnalysisInfo.TMHits95_99),
-                    TMHits100 = ReportItem.CreateFrom(tmAnalysisInfo.TMHits100),
-                    TMHits101 = ReportItem.CreateFrom(tmAnalysisInfo.TMHits101),
-                    TMRepetition = ReportItem.CreateFrom(tmAnalysisInfo.TMRepetition),
+                    // 214's AnalysisReportItem takes TMAll, TMNoHits, TMHits50_74 .. TMHits101 and TMRepetition from the TMAnalysisInfo
+                    Result = new AnalysisReportItem(ReportDocumentMetaInfo.CreateForSummary(), tmAnalysisInfo),
                     Settings = analysisReportSettings,
                     IsAnyCalculationPerformed = true,
                     Created = reportCreatedDatetime
@@ -266,29 +260,20 @@ namespace RentaZo.Project.LogicAndData.POVReports
             if (doReport(Reports.PostTranslation))
             {
                 // Post translation statistics
-                reportForLang.PostTransAnalysisReport = new PostTransAnalysisReport();
+                reportForLang.PostTransAnalysisReport = new ReportForLang.LangReport();
                 // The running total starts from ten empty items, one per match category passed to
                 // the constructor below, and is accumulated with +=.
                 PostTransAnalysisReportForUser sumPostTransAnalysisReportItem =
-                    new PostTransAnalysisReportForUser(new ReportItem(), new ReportItem(), new ReportItem(), new ReportItem(), new ReportItem(), new ReportItem(), new ReportItem(), new ReportItem(), new ReportItem(), new ReportItem());
+                    new PostTransAnalysisReportForUser("#summary#");
                 foreach (StatisticsResult.PostTranslationCountInfo ui in statInfo.PostTranslationCounts)
                 {
                     PostTransAnalysisReportForUser postTransAnalysisReportItem =
-                        new PostTransAnalysisReportForUser(ReportItem.CreateFrom(ui.All),
-                                                           ReportItem.CreateFrom(ui.AutoProagated),
-                                                           ReportItem.CreateFrom(ui.Match101),
-                                                           ReportItem.CreateFrom(ui.Match100),
-                                                           ReportItem.CreateFrom(ui.Match95_99),
-                                                           ReportItem.CreateFrom(ui.Match85_94),
-                                                           ReportItem.CreateFrom(ui.Match75_84),
-                                                           ReportItem.CreateFrom(ui.Match50_74),
-                                                           ReportItem.CreateFrom(ui.Fragments),
-                                                           ReportItem.CreateFrom(ui.NoMatch));
+                        new PostTransAnalysisReportForUser(ui); // 214's: All, AutoPropagated, Match101 .. Match50_74, Fragments, NoMatch of the user's summary
                     // Keyed by user name, so a duplicate user name in PostTranslationCounts makes
                     // Add throw.
                     reportForLang.PostTransAnalysisReport.ReportItems.Add(ui.UserName, postTransAnalysisReportItem);
                     if (statInfo.PostTranslationCounts.Count > 0)
-                        sumPostTransAnalysisReportItem += postTransAnalysisReportItem;
+                        sumPostTransAnalysisReportItem.Add(postTransAnalysisReportItem);
                 }
                 // The "#summary#" row is added only when at least one user row exists, so an empty
                 // result has no summary.

@@ -52,6 +52,16 @@ namespace RentaZo.Project.LogicAndData.POVReports
         public class LangReport : ReportBase
         {
             public object Result;
+
+            /// <summary>The older progress report's parts (from the calls of the older CalculateReportJobBase): the summary and the rows by user.</summary>
+            public ProgressSummaryReport ProgressSummaryReport;
+            public ProgressByUserReport ProgressByUserReport;
+
+            /// <summary>The older analysis report's settings (from the same calls).</summary>
+            public RentaZo.Project.POVReports.AnalysisReportSettings Settings;
+
+            /// <summary>The older post-translation analysis report's rows by user name (from the same calls; "#summary#" for the sum).</summary>
+            public System.Collections.Generic.Dictionary<string, RentaZo.Project.POVReports.PostTransAnalysisReportForUser> ReportItems = new System.Collections.Generic.Dictionary<string, RentaZo.Project.POVReports.PostTransAnalysisReportForUser>();
         }
     }
 }
