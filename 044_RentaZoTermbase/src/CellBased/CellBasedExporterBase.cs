@@ -167,7 +167,7 @@ namespace RentaZo.Termbase.CellBased
                 try
                 {
                     // If exportHandler is a filtered-and-sorted handler, this would throw a NotImplementedException.
-                    termCounts = FilterTermCounts(termCounts, exportHandler.Info.Languages);
+                    termCounts = FilterTermCounts(termCounts, exportHandler.Info.Languages.AsReadOnly());
                 }
                 catch (NotImplementedException)
                 {

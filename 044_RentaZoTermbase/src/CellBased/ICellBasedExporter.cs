@@ -1,5 +1,4 @@
 using RentaZo.Termbase.Common.CellBased;
-using RentaZo.Termbase.Export;
 
 namespace RentaZo.Termbase.CellBased
 {
