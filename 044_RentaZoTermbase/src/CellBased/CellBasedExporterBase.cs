@@ -11,7 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-namespace RentaZo.Termbase.CellBased
+namespace RentaZo.Termbase.CellBased.Legacy
 {
     /// <summary>
     /// Base for jobs that export termbase entries cell by cell through a provider. exportSettings

@@ -1,7 +1,7 @@
 using System;
 using RentaZo.Termbase.Common.CellBased;
 
-namespace RentaZo.Termbase.CellBased
+namespace RentaZo.Termbase.CellBased.Legacy
 {
     /// <summary>
     /// Enforces the write order Configure, header cells, EndHeaderRow, then content cells and row

@@ -1,6 +1,6 @@
 using RentaZo.Termbase.Common.CellBased;
 
-namespace RentaZo.Termbase.CellBased
+namespace RentaZo.Termbase.CellBased.Legacy
 {
 	public interface ICellBasedExporter
 	{
