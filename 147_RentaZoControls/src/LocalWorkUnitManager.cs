@@ -4,7 +4,6 @@ using RentaZo.Common.AsyncWorkUnit;
 using System.IO;
 using RentaZo.Common;
 using RentaZo.Security.Server;
-using RentaZo.Controls.WorkUnit;
 
 namespace RentaZo.Controls
 {
@@ -23,15 +22,15 @@ namespace RentaZo.Controls
 			}
 		}
 
-		private readonly AsyncJobFramework WUService;
+		private readonly WorkUnitService WUService;
 
 		private LocalWorkUnitManager()
 		{
 			WorkUnitServiceConfig cfg = WorkUnitServiceConfig.CreateDefault();
 			cfg.DiscardFinishedJobsAfter = TimeSpan.FromDays(14);
 
-			WUService = new AsyncJobFramework(new ClientWorkUnitStorage(),
-				cfg, StoragePath, new BasicWorkUnitAffinityProvider(cfg.NumberOfWorkerThreads * 2), new ThreadBasedExecuter());
+			WUService = new WorkUnitService(new ClientWorkUnitStorage(),
+				cfg, StoragePath, checkActivation, null);
 		}
 
 		~LocalWorkUnitManager()
@@ -85,12 +84,12 @@ namespace RentaZo.Controls
 
 		public List<PersistentWorkUnitInfo> ListWorkUnits()
 		{
-			return WUService.ListWorkUnits(true);
+			return WUService.ListWorkUnits();
 		}
 
 		public List<PersistentWorkUnitInfo> ListWorkUnits(IListWorkUnitsFilter filter)
 		{
-			return WUService.ListWorkUnits(true, filter);
+			return WUService.ListWorkUnits(filter);
 		}
 
 		public PersistentWorkUnitInfo QueueWorkUnit(PersistentWorkUnitInfo wuinfo)
@@ -101,8 +100,8 @@ namespace RentaZo.Controls
 			}
 			// Overwrites any owner the caller set, so queued jobs are always recorded under the
 			// current session's user; this changes the caller's object.
-			wuinfo.OwnerUser = Session.CurrentUserNameOrWSAPI;
-			return WUService.QueueWorkUnit(new WorkUnitTask(wuinfo)).WorkUnitInfo;
+			wuinfo.Properties.OwnerUser = Session.CurrentUserNameOrWSAPI;
+			return WUService.QueueWorkUnit(wuinfo);
 		}
 	}
 }

@@ -1,7 +1,7 @@
 using System;
 using RentaZo.Termbase.Common.CellBased;
 
-namespace RentaZo.Termbase.CellBased.Legacy
+namespace RentaZo.Termbase.CellBased
 {
     /// <summary>
     /// Enforces the write order Configure, header cells, EndHeaderRow, then content cells and row
@@ -13,17 +13,17 @@ namespace RentaZo.Termbase.CellBased.Legacy
 
         public void CheckConfigure()
         {
-            if (this.state != WriteStates.UnInitialized)
+            if (this.state != WriteStates.INIT)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.Header;
+            this.state = WriteStates.CONFIGURED;
         }
 
         public void CheckEndContentRow()
         {
-            if (this.state != WriteStates.Content)
+            if (this.state != WriteStates.CONTENT_ROW)
             {
                 throwIncorrectState();
             }
@@ -33,42 +33,42 @@ namespace RentaZo.Termbase.CellBased.Legacy
         {
             // EndFile is allowed only after EndHeaderRow, so a file must have its header row ended
             // even when it has no rows.
-            if (this.state != WriteStates.Content)
+            if (this.state != WriteStates.CONTENT_ROW)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.Done;
+            this.state = WriteStates.END;
         }
 
         public void CheckEndHeaderRow()
         {
-            if (this.state != WriteStates.Header)
+            if (this.state != WriteStates.CONFIGURED)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.Content;
+            this.state = WriteStates.CONTENT_ROW;
         }
 
         public void CheckWriteContentCell()
         {
-            if (this.state != WriteStates.Content)
+            if (this.state != WriteStates.CONTENT_ROW)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.Content;
+            this.state = WriteStates.CONTENT_ROW;
         }
 
         public void CheckWriteHeaderCell()
         {
-            if (this.state != WriteStates.Header)
+            if (this.state != WriteStates.CONFIGURED)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.Header;
+            this.state = WriteStates.CONFIGURED;
         }
 
         private void throwIncorrectState()

@@ -1,6 +1,7 @@
 using RentaZo.Termbase.Common.CellBased;
+using RentaZo.Termbase.Export;
 
-namespace RentaZo.Termbase.CellBased.Legacy
+namespace RentaZo.Termbase.CellBased
 {
 	public interface ICellBasedExporter
 	{

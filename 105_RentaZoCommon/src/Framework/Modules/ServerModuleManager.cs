@@ -4,7 +4,7 @@ using System.Reflection;
 using System.ServiceModel;
 using Bridarix.Utils.Application;
 
-namespace RentaZo.Framework.Legacy
+namespace RentaZo.Common.Framework.Modules
 {
 	/// <summary>
 	/// This attribute declares fields of an assembly that load a modul at server startup.

@@ -1,4 +1,4 @@
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
 {
     public interface IUserServiceProxyFactory : ITransactionalProxyFactory
     {

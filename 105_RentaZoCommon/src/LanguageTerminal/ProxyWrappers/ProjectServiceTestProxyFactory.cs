@@ -1,6 +1,6 @@
 using RentaZo.Common.LanguageTerminal.TestData;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
 {
     /// <summary>
     /// Holds at most one shared proxy, and only while UseSingleProxyInstance is true.

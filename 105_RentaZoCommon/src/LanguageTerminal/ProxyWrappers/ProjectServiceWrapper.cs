@@ -1,9 +1,8 @@
 using System;
-using RentaZo.Common.LanguageTerminal.Data;
 using System.Collections.Generic;
-using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
+using RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
 {
     /// <summary>
     /// Each call opens its own app-level proxy in a using block, so the channel is disposed after
@@ -22,7 +21,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
             }
             else
             {
-                return new global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.flatFee { price = convertPriceFromLocalFormat( flatFee.Price ), taskName = flatFee.TaskName };
+                return new global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.flatFee { price = convertPriceFromLocalFormat( flatFee.Price ), taskName = flatFee.TaskName };
             }
         }
 
@@ -30,7 +29,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
         {
             using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
             {
-                global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo createInfoForServer = new global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo
+                global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo createInfoForServer = new global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo
                 {
                     activity = convertActivityFromLocalFormat( projectCreateInfo.Activity ),
                     clientProjectId = projectCreateInfo.ClientProjectId,
@@ -201,7 +200,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
             }
             else
             {
-                return new global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.price { amount = price.Amount, currency = price.Currency };
+                return new global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.price { amount = price.Amount, currency = price.Currency };
             }
         }
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
 {
     public class ProxyFactoryProvider
     {
