@@ -10,6 +10,12 @@ namespace RentaZo.Common.LanguageTerminal
          return GetSpecificContentService(LTContentServiceConfig.Instance.ContentServiceType, serviceAddress, authenticationNeeded);
       }
 
+      // The older callers' form (105's ProxyWrappers/ProjectServiceTestProxy): any session type but None authenticates.
+      public static IContentService GetContentService(CasSessionType sessionType)
+      {
+         return GetContentService(null, sessionType != CasSessionType.None);
+      }
+
       public static IContentService GetSpecificContentService(ContentServiceType type, string serviceAddress = null, bool authenticationNeeded = true)
       {
          if (type == ContentServiceType.FileSystem)

@@ -78,7 +78,7 @@ namespace RentaZo.DocConverters.PowerPointInteropWrappers
 
                 // Without an interactive session the program is never started and the format is
                 // reported unavailable.
-                if (AppDefines.RunningInNonInteractiveEnvironment)
+                if (RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
                 {
                     PPTXCapabilityDetemined = true;
                     PPTXCapable = false;

@@ -25,6 +25,7 @@ using LinkLabelEx = RentaZo.Utils.Gui.CommonControls.LinkLabelEx;
 using RentaZoLocalized = RentaZo.Common.RentaZoLocalizedAttribute;
 using RentaZo.Project.LogicAndData.LanguageTerminal;
 using RentaZo.Controls.LanguageTerminal.User;
+using LanguageTerminalAccountManager = RentaZo.Controls.LanguageTerminal.User.LanguageTerminalAccountManager;
 using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
 using WindowManager = RentaZo.ApplicationFramework.MainWindowManager;
 

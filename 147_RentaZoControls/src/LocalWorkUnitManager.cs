@@ -4,6 +4,7 @@ using RentaZo.Common.AsyncWorkUnit;
 using System.IO;
 using RentaZo.Common;
 using RentaZo.Security.Server;
+using RentaZo.Controls.WorkUnit;
 
 namespace RentaZo.Controls
 {
@@ -22,15 +23,15 @@ namespace RentaZo.Controls
 			}
 		}
 
-		private readonly WorkUnitService WUService;
+		private readonly AsyncJobFramework WUService;
 
 		private LocalWorkUnitManager()
 		{
 			WorkUnitServiceConfig cfg = WorkUnitServiceConfig.CreateDefault();
 			cfg.DiscardFinishedJobsAfter = TimeSpan.FromDays(14);
 
-			WUService = new WorkUnitService(new ClientWorkUnitStorage(),
-				cfg, StoragePath, checkActivation, null);
+			WUService = new AsyncJobFramework(new ClientWorkUnitStorage(),
+				cfg, StoragePath, new BasicWorkUnitAffinityProvider(cfg.NumberOfWorkerThreads * 2), new ThreadBasedExecuter());
 		}
 
 		~LocalWorkUnitManager()
@@ -84,12 +85,12 @@ namespace RentaZo.Controls
 
 		public List<PersistentWorkUnitInfo> ListWorkUnits()
 		{
-			return WUService.ListWorkUnits();
+			return WUService.ListWorkUnits(true);
 		}
 
 		public List<PersistentWorkUnitInfo> ListWorkUnits(IListWorkUnitsFilter filter)
 		{
-			return WUService.ListWorkUnits(filter);
+			return WUService.ListWorkUnits(true, filter);
 		}
 
 		public PersistentWorkUnitInfo QueueWorkUnit(PersistentWorkUnitInfo wuinfo)
@@ -100,8 +101,8 @@ namespace RentaZo.Controls
 			}
 			// Overwrites any owner the caller set, so queued jobs are always recorded under the
 			// current session's user; this changes the caller's object.
-			wuinfo.Properties.OwnerUser = Session.CurrentUserNameOrWSAPI;
-			return WUService.QueueWorkUnit(wuinfo);
+			wuinfo.OwnerUser = Session.CurrentUserNameOrWSAPI;
+			return WUService.QueueWorkUnit(new WorkUnitTask(wuinfo)).WorkUnitInfo;
 		}
 	}
 }

@@ -8,6 +8,7 @@ using RentaZo.TranslationMemory.Common;
 using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.TranslationMemory.GUI;
+using RentaZo.Languages;
 
 namespace RentaZo.TMDirectEdit
 {
@@ -131,7 +132,9 @@ namespace RentaZo.TMDirectEdit
 		/// Rows only support vertical layout. Each row subscribes to grid handlers here, and
 		/// DisposeRow must remove every one of them, in step with this list.
 		/// </summary>
-		protected override TMEditRow CreateRow(bool hLayout)
+		protected override TMEditRow CreateRow() => CreateRow(false);
+
+		protected TMEditRow CreateRow(bool hLayout)
 		{
 			if (hLayout)
 				throw new InvalidOperationException("TMEditGrid does not support horizontal layout");

@@ -1,4 +1,4 @@
-namespace RentaZo.ReferenceDocuments.Transport
+namespace RentaZo.ReferenceDocuments.Transport.Legacy
 {
 	using RentaZo.Common.Job;
 	using System;
@@ -48,7 +48,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 				{
 					// GetBytes may change buffer and fileSize, so the write uses the returned
 					// count and progress uses the updated size.
-					int getBytes = ClientJobManager.Instance.GetBytes(exportJobGuid, ref buffer, ref fileSize, offset);
+					int getBytes = ClientJobManager.Instance.GetBytes(exportJobGuid, out buffer, out fileSize, offset);
 					this.streamToWriteTo.Write(buffer, 0, getBytes);
 					this.JobInfo.MaxProgressL = fileSize;
 					this.JobInfo.CurrentProgressL = offset;

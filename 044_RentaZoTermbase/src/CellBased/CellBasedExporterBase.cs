@@ -11,7 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-namespace RentaZo.Termbase.CellBased
+namespace RentaZo.Termbase.CellBased.Legacy
 {
     /// <summary>
     /// Base for jobs that export termbase entries cell by cell through a provider. exportSettings
@@ -167,7 +167,7 @@ namespace RentaZo.Termbase.CellBased
                 try
                 {
                     // If exportHandler is a filtered-and-sorted handler, this would throw a NotImplementedException.
-                    termCounts = FilterTermCounts(termCounts, exportHandler.Info.Languages);
+                    termCounts = FilterTermCounts(termCounts, exportHandler.Info.Languages.AsReadOnly());
                 }
                 catch (NotImplementedException)
                 {

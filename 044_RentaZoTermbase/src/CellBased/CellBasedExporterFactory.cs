@@ -5,7 +5,7 @@ using RentaZo.Termbase.CellBased.XLSX;
 using RentaZo.Termbase.Common;
 using RentaZo.Termbase.Common.CellBased;
 
-namespace RentaZo.Termbase.CellBased
+namespace RentaZo.Termbase.CellBased.Legacy
 {
     public class CellBasedExporterFactoryParamsBase
     {

@@ -1,7 +1,7 @@
 using System;
 using RentaZo.Termbase.Common.CellBased;
 
-namespace RentaZo.Termbase.CellBased
+namespace RentaZo.Termbase.CellBased.Legacy
 {
     /// <summary>
     /// Enforces the write order Configure, header cells, EndHeaderRow, then content cells and row
@@ -13,17 +13,17 @@ namespace RentaZo.Termbase.CellBased
 
         public void CheckConfigure()
         {
-            if (this.state != WriteStates.INIT)
+            if (this.state != WriteStates.UnInitialized)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.CONFIGURED;
+            this.state = WriteStates.Header;
         }
 
         public void CheckEndContentRow()
         {
-            if (this.state != WriteStates.CONTENT_ROW)
+            if (this.state != WriteStates.Content)
             {
                 throwIncorrectState();
             }
@@ -33,42 +33,42 @@ namespace RentaZo.Termbase.CellBased
         {
             // EndFile is allowed only after EndHeaderRow, so a file must have its header row ended
             // even when it has no rows.
-            if (this.state != WriteStates.CONTENT_ROW)
+            if (this.state != WriteStates.Content)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.END;
+            this.state = WriteStates.Done;
         }
 
         public void CheckEndHeaderRow()
         {
-            if (this.state != WriteStates.CONFIGURED)
+            if (this.state != WriteStates.Header)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.CONTENT_ROW;
+            this.state = WriteStates.Content;
         }
 
         public void CheckWriteContentCell()
         {
-            if (this.state != WriteStates.CONTENT_ROW)
+            if (this.state != WriteStates.Content)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.CONTENT_ROW;
+            this.state = WriteStates.Content;
         }
 
         public void CheckWriteHeaderCell()
         {
-            if (this.state != WriteStates.CONFIGURED)
+            if (this.state != WriteStates.Header)
             {
                 throwIncorrectState();
             }
 
-            this.state = WriteStates.CONFIGURED;
+            this.state = WriteStates.Header;
         }
 
         private void throwIncorrectState()

@@ -1,7 +1,6 @@
 using RentaZo.Termbase.Common.CellBased;
-using RentaZo.Termbase.Export;
 
-namespace RentaZo.Termbase.CellBased
+namespace RentaZo.Termbase.CellBased.Legacy
 {
 	public interface ICellBasedExporter
 	{

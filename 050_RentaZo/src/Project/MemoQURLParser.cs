@@ -111,7 +111,7 @@ namespace RentaZo.Project
 			//Checking if the command is among the supported functions/commands
 			if (!supportedFunctions.ContainsKey(currentCommansID))
 			{
-				MessageBox.Show(RentaZo.Application.RentaZoApp.Instance.MainWindow, "The requested command is not supported currently by rentaZo.", "Not supported", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm, "The requested command is not supported currently by rentaZo.", "Not supported", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
 			}
 			
@@ -144,7 +144,7 @@ namespace RentaZo.Project
 					}
 					else
 					{
-						MessageBox.Show(RentaZo.Application.RentaZoApp.Instance.MainWindow, "The syntax of the requested command contains errors.", "Syntax error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						MessageBox.Show(RentaZo.Controls.ThreadParentFormHelper.ApplicationMainForm, "The syntax of the requested command contains errors.", "Syntax error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return;
 					}
 				}

@@ -17,6 +17,8 @@ namespace RentaZo.Tests
         {
             ProgramStart.InNewProgram(() =>
             {
+                // The machine as installed: the installer has put the default light resources in place.
+                ProgramStart.InstallDefaults();
                 Exception escaped = null, unhandled = null;
                 AppDomain.CurrentDomain.UnhandledException += (s, e) => unhandled = (Exception)e.ExceptionObject;
                 var program = new Thread(() =>

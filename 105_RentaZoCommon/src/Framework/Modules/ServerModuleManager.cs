@@ -4,7 +4,7 @@ using System.Reflection;
 using System.ServiceModel;
 using Bridarix.Utils.Application;
 
-namespace RentaZo.Common.Framework.Modules
+namespace RentaZo.Framework.Legacy
 {
 	/// <summary>
 	/// This attribute declares fields of an assembly that load a modul at server startup.

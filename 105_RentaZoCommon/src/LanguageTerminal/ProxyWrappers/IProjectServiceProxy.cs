@@ -1,6 +1,6 @@
-using RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Wraps the ProjectServiceV3 operations behind plain arguments and return values. It is

@@ -1,6 +1,6 @@
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Exposes the UserServiceV3 request and response messages as plain arguments and returns. Any

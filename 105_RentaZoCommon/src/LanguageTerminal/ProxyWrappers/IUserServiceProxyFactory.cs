@@ -1,4 +1,4 @@
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     public interface IUserServiceProxyFactory : ITransactionalProxyFactory
     {

@@ -1,7 +1,7 @@
 using System;
-using RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Passes each call straight to the generated service client with the same arguments and

@@ -4,12 +4,12 @@ using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using RentaZo.Common.LanguageTerminal.ContentService;
-using RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
 using RentaZo.Common.LanguageTerminal.TestData;
-using pricingStrategy = RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy;
-using UserPricingUnit = RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingUnit;
+using pricingStrategy = RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy;
+using UserPricingUnit = RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingUnit;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// In-memory IProjectServiceProxy over TestDataManager data. Calls that open a TestCallWrapper

@@ -1,6 +1,6 @@
 using RentaZo.Common.LanguageTerminal.TestData;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Holds at most one shared proxy, and only while UseSingleProxyInstance is true.

@@ -1,8 +1,9 @@
 using System;
+using RentaZo.Common.LanguageTerminal.Data;
 using System.Collections.Generic;
-using RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Each call opens its own app-level proxy in a using block, so the channel is disposed after
@@ -21,7 +22,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
             }
             else
             {
-                return new global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.flatFee { price = convertPriceFromLocalFormat( flatFee.Price ), taskName = flatFee.TaskName };
+                return new global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.flatFee { price = convertPriceFromLocalFormat( flatFee.Price ), taskName = flatFee.TaskName };
             }
         }
 
@@ -29,7 +30,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         {
             using ( var proxy = ProxyFactoryProvider.ProjectService.FactoryMethod( CasSessionType.AppLevel ) )
             {
-                global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo createInfoForServer = new global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo
+                global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo createInfoForServer = new global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.projectCreateInfo
                 {
                     activity = convertActivityFromLocalFormat( projectCreateInfo.Activity ),
                     clientProjectId = projectCreateInfo.ClientProjectId,
@@ -200,7 +201,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
             }
             else
             {
-                return new global::RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3.price { amount = price.Amount, currency = price.Currency };
+                return new global::RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3.price { amount = price.Amount, currency = price.Currency };
             }
         }
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     public class ProxyFactoryProvider
     {

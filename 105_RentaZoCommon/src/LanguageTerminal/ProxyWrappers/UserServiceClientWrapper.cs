@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Real implementation of the service proxy,
@@ -17,7 +17,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         public UserServiceClientWrapper(CasSessionType sessionType)
         {
             // The client is bound to the session type given at construction and is never replaced.
-            proxyForLTService = new RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.UserServiceV3Client(sessionType);
+            proxyForLTService = new RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.UserServiceV3Client(sessionType);
             // Every operation on this channel times out after 10 seconds. A slower call throws
             // TimeoutException, which reaches the UserServiceWrapper callers.
             this.proxyForLTService.InnerChannel.OperationTimeout = TimeSpan.FromSeconds(10);
@@ -41,7 +41,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Returns all the subjects details of a customer.
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.subject[] getSubjects()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.subject[] getSubjects()
         {
             return this.proxyForLTService.getSubjects();
         }
@@ -51,7 +51,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// If a valid experience is given then the client is saved on experience level other wise the client is saved on usergroup
         /// level.
         /// </summary>
-        public string addClient(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.client client)
+        public string addClient(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.client client)
         {
             return this.proxyForLTService.addClient(client);
         }
@@ -60,7 +60,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// Returns the pricing strategy for a specific tenant (usergroup) identified by the given uuid,
         /// If no strategy found an @UserServiceFaultType EXCEPTION_NOT_FOUND  is thrown
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy getPricingStrategy(string uuid)
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy getPricingStrategy(string uuid)
         {
             return this.proxyForLTService.getPricingStrategy(uuid);
         }
@@ -68,7 +68,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Registers a new subject. If a uuid is given in the subject fields then update the existing subject
         /// </summary>
-        public string addSubject(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.subject subject)
+        public string addSubject(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.subject subject)
         {
             return this.proxyForLTService.addSubject(subject);
         }
@@ -109,7 +109,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Gives the roles of the user in the context of the current session
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role getRole()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role getRole()
         {
             return this.proxyForLTService.getRole();
         }
@@ -118,14 +118,14 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// Returns all clients from a specific tenant (usergroup) identified by the given uuid,
         /// if no client was found an empty list is returned. 
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.client[] getClients()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.client[] getClients()
         {
             // The service contract returns an empty list when there are no clients. The static
             // wrapper still checks for null.
             return this.proxyForLTService.getClients();
         }
 
-        public string getAuthenticatedLink(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.authenticatedLink link, RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.linkParam[] param)
+        public string getAuthenticatedLink(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.authenticatedLink link, RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.linkParam[] param)
         {
             return this.proxyForLTService.getAuthenticatedLink(link, param);
         }
@@ -134,7 +134,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// Register a new language pair. If the =name attribute is missing or empty then no new language pair is created.
         /// if the language pair is duplicate of language pair for the tenant or the experience then no new language pair is created.
         /// </summary>
-        public string addLanguagePair(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.languagePair languagePair)
+        public string addLanguagePair(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.languagePair languagePair)
         {
             return this.proxyForLTService.addLanguagePair(languagePair);
         }
@@ -150,7 +150,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Returns all language pair details of a customer.
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.languagePair[] getLanguagePairs()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.languagePair[] getLanguagePairs()
         {
             return this.proxyForLTService.getLanguagePairs();
         }
@@ -158,7 +158,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Returns all the pricing strategies of a tenant (usergroup),
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy[] getPricingStrategies()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy[] getPricingStrategies()
         {
             return this.proxyForLTService.getPricingStrategies();
         }

@@ -1,6 +1,6 @@
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     public class UserServiceRealProxyFactory : TransactionalProxy<UserServiceClientWrapper>, IUserServiceProxyFactory
     {

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 using RentaZo.Common.LanguageTerminal.TestData;
 using RentaZo.Common.LanguageTerminal.Client;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Test implementation of the service proxy.
@@ -40,12 +40,12 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Returns all the subjects details of a customer.
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.subject[] getSubjects()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.subject[] getSubjects()
         {
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.subject[] subjects;
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.subject[] subjects;
             // Each data access runs inside a call wrapper, which is disposed before the result is
             // returned.
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive:true))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
                 // ToArray copies the list, so later adds do not change this array. The elements
                 // are the same objects.
@@ -59,15 +59,15 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// If a valid experience is given then the client is saved on experience level other wise the client is saved on usergroup
         /// level.
         /// </summary>
-        public string addClient(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.client client)
+        public string addClient(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.client client)
         {
             client testClient;
             string uuid;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive:true))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
 				// A supplied uuid is kept and a null uuid gets a new Guid. Nothing checks for
 				// duplicates, so adding an existing uuid appends a second entry.
-				testClient = new RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.client() { name = client.name, uuid = client.uuid ?? Guid.NewGuid().ToString() };
+				testClient = new RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.client() { name = client.name, uuid = client.uuid ?? Guid.NewGuid().ToString() };
 				this.testData.Clients.Add(testClient);
                 uuid = testClient.uuid;
             }
@@ -78,10 +78,10 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// Returns the pricing strategy for a specific tenant (usergroup) identified by the given uuid,
         /// If no strategy found an @UserServiceFaultType EXCEPTION_NOT_FOUND  is thrown
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy getPricingStrategy(string uuid)
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy getPricingStrategy(string uuid)
         {
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy strategy;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: true))
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy strategy;
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
                 // Matching is by exact string, and the first match wins. No match returns null
                 // instead of a fault.
@@ -93,14 +93,14 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Registers a new subject. If a uuid is given in the subject fields then update the existing subject
         /// </summary>
-        public string addSubject(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.subject subject)
+        public string addSubject(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.subject subject)
         {
             subject testSubject;
             string uuid;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: true))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
 				// Like addClient, this appends even when the uuid already exists.
-				testSubject = new RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.subject() { uuid = subject.uuid ?? Guid.NewGuid().ToString(), value = subject.value };
+				testSubject = new RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.subject() { uuid = subject.uuid ?? Guid.NewGuid().ToString(), value = subject.value };
 				this.testData.Subjects.Add(testSubject);
                 uuid = testSubject.uuid;
             }
@@ -131,7 +131,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         public long getQuota()
         {
             long quota;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: false))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: false))
             {
 				quota = 20971520;
             }
@@ -144,7 +144,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         public string[] getLanguages()
         {
             string[] languages;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: true))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
                 languages = this.testData.Languages.ToArray();
             }
@@ -154,10 +154,10 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Gives the roles of the user in the context of the current session
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role getRole()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role getRole()
         {
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role role;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: false))
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role role;
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: false))
             {
                 // The role comes straight from the test data file.
                 role = this.testData.UserRole;
@@ -169,20 +169,20 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// Returns all clients from a specific tenant (usergroup) identified by the given uuid,
         /// if no client was found an empty list is returned. 
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.client[] getClients()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.client[] getClients()
         {
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.client[] clients;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: true))
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.client[] clients;
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
 				clients = this.testData.Clients.ToArray();
             }
             return clients;
         }
 
-        public string getAuthenticatedLink(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.authenticatedLink link, RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.linkParam[] param)
+        public string getAuthenticatedLink(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.authenticatedLink link, RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.linkParam[] param)
         {
             string result;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: false))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: false))
             {
 				result = @"https://www.translationportal.example/";
             }
@@ -193,15 +193,15 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// Register a new language pair. If the =name attribute is missing or empty then no new language pair is created.
         /// if the language pair is duplicate of language pair for the tenant or the experience then no new language pair is created.
         /// </summary>
-        public string addLanguagePair(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.languagePair languagePair)
+        public string addLanguagePair(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.languagePair languagePair)
         {
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.languagePair testPair;
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.languagePair testPair;
             string result;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: true))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
                 // A copy is stored, so later changes to the caller's object do not affect the test
                 // data.
-                testPair = new RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.languagePair()
+                testPair = new RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.languagePair()
                     {
                         experience = languagePair.experience,
                         nativeTarget = languagePair.nativeTarget,
@@ -226,10 +226,10 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Returns all language pair details of a customer.
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.languagePair[] getLanguagePairs()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.languagePair[] getLanguagePairs()
         {
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.languagePair[] languagePairs;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: true))
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.languagePair[] languagePairs;
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
                 languagePairs = this.testData.LanguagePairs.ToArray();
             }
@@ -239,10 +239,10 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// <summary>
         /// Returns all the pricing strategies of a tenant (usergroup),
         /// </summary>
-        public RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy[] getPricingStrategies()
+        public RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategy[] getPricingStrategies()
         {
             pricingStrategy[] strategies;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: true))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: true))
             {
                 strategies = this.testData.PricingStrategies.ToArray();
             }
@@ -256,7 +256,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         public string hello()
         {
             string helloString;
-            using (this.testCallWrapperFactory.FactoryMethod(isKeepAlive: false))
+            using (this.testCallWrapperFactory.FactoryMethod(doLocking: false))
             {
                 helloString = "hello";
             }

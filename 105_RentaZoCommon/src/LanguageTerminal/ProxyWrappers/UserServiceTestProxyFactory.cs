@@ -1,7 +1,7 @@
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 using RentaZo.Common.LanguageTerminal.TestData;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     public class UserServiceTestProxyFactory : TransactionalProxy<UserServiceTestProxy>, IUserServiceProxyFactory
     {

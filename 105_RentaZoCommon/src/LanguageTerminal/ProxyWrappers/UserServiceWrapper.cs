@@ -1,10 +1,11 @@
 using System;
+using RentaZo.Common.LanguageTerminal.Data;
 using System.Collections.Generic;
 using System.Linq;
 using RentaZo.Common.LanguageTerminal.Client;
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 
-namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
+namespace RentaZo.Common.LanguageTerminal.ProxyWrappers.Legacy
 {
     /// <summary>
     /// Provides static methods to access the language service through a proxy object.
@@ -82,11 +83,11 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// Gets the role of the current user.
         /// </summary>
         /// <returns>The role of the current user.</returns>
-        public static RentaZo.Common.LanguageTerminal.Client.LanguageTerminalUserData.Roles DownloadRole()
+        public static RentaZo.Common.LanguageTerminal.Data.LTUserRoles DownloadRole()
         {
             using (IUserServiceProxy userServiceProxy = ProxyFactoryProvider.UserService.FactoryMethod(CasSessionType.AppLevel))
             {
-                RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role ltRole = userServiceProxy.getRole();
+                RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role ltRole = userServiceProxy.getRole();
                 // Any role outside the mapped set comes back as Viewer.
                 return convertRoleToLocalRole(ltRole);
             }
@@ -142,7 +143,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         {
             // An empty Guid is sent as a null uuid so the service creates a new client. A
             // non-empty id is sent as is, and addClient's contract treats that as an update.
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.client ltClient = new client()
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.client ltClient = new client()
             {
                 name = client.Name,
                 uuid = client.Id == Guid.Empty ? (string)null : client.Id.ToString()
@@ -197,7 +198,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         public static void UploadSubject(LTSubject subject)
         {
             // An empty Guid becomes a null uuid so a new subject is created.
-            RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.subject ltSubject = new subject()
+            RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.subject ltSubject = new subject()
             {
                 uuid = subject.Id == Guid.Empty ? (string)null : subject.Id.ToString(),
                 value = subject.Value
@@ -224,21 +225,21 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// </summary>
         /// <param name="ltActivity">The Language Terminal Activity to covert to local format.</param>
         /// <returns>The specified Activity converted to local format.</returns>
-        private static LTPricingStrategy.Activities convertActivityToLocalFormat(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity ltActivity)
+        private static LTPricingStrategy.Activities convertActivityToLocalFormat(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity ltActivity)
         {
 
             // Unrecognised activity values become Any rather than throwing.
             switch (ltActivity)
             {
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.REVIEW):
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.REVIEW):
                     return LTPricingStrategy.Activities.Review;
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.REVIEW_1):
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.REVIEW_1):
                     return LTPricingStrategy.Activities.Review1;
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.REVIEW_2):
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.REVIEW_2):
                     return LTPricingStrategy.Activities.Review2;
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.TRANSLATION):
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.TRANSLATION):
                     return LTPricingStrategy.Activities.Translation;
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.TRANSLATION_AND_REVIEW):
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.pricingStrategyActivity.TRANSLATION_AND_REVIEW):
                     return LTPricingStrategy.Activities.TranslationAndReview;
                 default:
                     return LTPricingStrategy.Activities.Any;
@@ -359,7 +360,7 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
                 Id = new Guid(ltPricingStrategy.uuid),
                 LanguagePair = ltPricingStrategy.languagePair == null ? (LTLanguagePair)null : new LTLanguagePair(new Guid(ltPricingStrategy.languagePair.uuid), ltPricingStrategy.languagePair.experience, ltPricingStrategy.languagePair.sourceLanguage, ltPricingStrategy.languagePair.targetLanguage, ltPricingStrategy.languagePair.nativeTarget),
                 Unit = (ltPricingStrategy.priceUnit == pricingUnit.CHARACTER ? LTPricingStrategy.Units.Character : LTPricingStrategy.Units.Word),
-                UnitPrice = ltPricingStrategy.price == null ? 0.0 : decimal.ToDouble(ltPricingStrategy.price.amount),
+                UnitPrice = ltPricingStrategy.price == null ? 0m : ltPricingStrategy.price.amount,
                 Currency = ltPricingStrategy.price == null ? string.Empty : ltPricingStrategy.price.currency.ToString(),
                 Weights = convertAnalysisWeightsToLocalFormat(ltPricingStrategy.fuzzyband)
             };
@@ -372,19 +373,19 @@ namespace RentaZo.Common.LanguageTerminal.ProxyWrappers
         /// </summary>
         /// <param name="ltRole">The Language Terminal Role to convert to local format.</param>
         /// <returns>The specified Role converted to local format.</returns>
-        private static RentaZo.Common.LanguageTerminal.Client.LanguageTerminalUserData.Roles convertRoleToLocalRole(RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role ltRole)
+        private static RentaZo.Common.LanguageTerminal.Data.LTUserRoles convertRoleToLocalRole(RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role ltRole)
         {
             // Roles other than the three mapped ones fall back to Viewer.
             switch (ltRole)
             {
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role.ADMIN):
-                    return RentaZo.Common.LanguageTerminal.Client.LanguageTerminalUserData.Roles.Admin;
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role.PRIMARY_ADMIN):
-                    return RentaZo.Common.LanguageTerminal.Client.LanguageTerminalUserData.Roles.PrimaryAdmin;
-                case (RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3.role.PROJECT_MANAGER):
-                    return RentaZo.Common.LanguageTerminal.Client.LanguageTerminalUserData.Roles.ProjectManager;
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role.ADMIN):
+                    return RentaZo.Common.LanguageTerminal.Data.LTUserRoles.Admin;
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role.PRIMARY_ADMIN):
+                    return RentaZo.Common.LanguageTerminal.Data.LTUserRoles.PrimaryAdmin;
+                case (RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3.role.PROJECT_MANAGER):
+                    return RentaZo.Common.LanguageTerminal.Data.LTUserRoles.ProjectManager;
                 default:
-                    return RentaZo.Common.LanguageTerminal.Client.LanguageTerminalUserData.Roles.Viewer;
+                    return RentaZo.Common.LanguageTerminal.Data.LTUserRoles.Viewer;
             }
         }
 

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 using RentaZo.Common.LanguageTerminal.Client;
-using RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3;
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 
 namespace RentaZo.Common.LanguageTerminal.TestData
 {

@@ -1,9 +1,9 @@
-using RentaZo.Common.LanguageTerminal.Proxies.UserServiceV3;
+using RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using ProjectServiceV3 = RentaZo.Common.LanguageTerminal.Proxies.ProjectServiceV3;
+using ProjectServiceV3 = RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3;
 
 namespace RentaZo.Common.LanguageTerminal.TestData
 {

@@ -7,6 +7,7 @@ using RentaZo.Common.Utils;
 using RentaZo.Translation;
 using RentaZo.Activator.Common;
 using RentaZo.DocConverters.MSWord;
+using DocumentInfo = RentaZo.CoreStructures.DocumentInfo;
 
 namespace RentaZo.Project.LogicAndData.BilingualImportExport
 {
@@ -62,12 +63,12 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 			StatusFragment = 22,
 		}
 
-		IList<RentaZo.Translation.DocumentInfo> docInfo;
+		IList<RentaZo.CoreStructures.DocumentInfo> docInfo;
 		BiLingualExportOption options;
 		string targetFilePath;
 		ProgressForm progressForm;
 
-		public TwoColumnRTFExporter( ProgressForm progressForm, IList<RentaZo.Translation.DocumentInfo> docInfo, BiLingualExportOption options, string targetFilePath )
+		public TwoColumnRTFExporter( ProgressForm progressForm, IList<RentaZo.CoreStructures.DocumentInfo> docInfo, BiLingualExportOption options, string targetFilePath )
 		{
 			// The cast to object makes this a reference null check even if the option type
 			// overloads ==.

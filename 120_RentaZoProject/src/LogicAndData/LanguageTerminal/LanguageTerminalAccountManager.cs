@@ -154,7 +154,7 @@ namespace RentaZo.Project.LogicAndData.LanguageTerminal
 			LoginParams Params = e.Argument as LoginParams;
 			cancelled = false;
 			Activator.Common.SerialNumber serialNumber = new Activator.Common.SerialNumber();
-			Common.ActivationHandler.Activator.GetSerialInfo(serialNumber);
+			Common.Activation.ActivationHandler.GetSerialInfo(serialNumber);
 
 			var userInfo = RentaZo.Common.LanguageTerminal.LTLoginManager.Instance.LoginOnClient(evMemoQWSClient, Params.EMailAddress, Params.Password);
 			

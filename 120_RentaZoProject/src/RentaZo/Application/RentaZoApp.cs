@@ -57,6 +57,7 @@ using RentaZo.Controls.Ribbon;
 using RentaZo.Controls.Security;
 using RentaZo.Controls.ServerSelector;
 using RentaZo.Controls.WorkUnit;
+using LocalWorkUnitManager = RentaZo.Controls.WorkUnit.LocalWorkUnitManager;
 using RentaZo.Controls.WPF.BalloonTip;
 using RentaZo.Controls.WPF.Common;
 using RentaZo.CoreStructures;

@@ -22,7 +22,7 @@ namespace RentaZo.TranslationEnvironment.GUI.AutoCorrect
 		private System.ComponentModel.IContainer components;
         private AutoCorrectRuleEditControl autoCorrectRuleEditControl;
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
-        private RentaZo.Common.HorizontalLine horizontalLine1;
+        private Bridarix.Utils.GUI.CommonControls.HorizontalLine horizontalLine1;
 
 		protected override void Dispose( bool disposing )
 		{
@@ -43,7 +43,7 @@ namespace RentaZo.TranslationEnvironment.GUI.AutoCorrect
 		{
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.autoCorrectRuleEditControl = new AutoCorrectRuleEditControl();
-            this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+            this.horizontalLine1 = new Bridarix.Utils.GUI.CommonControls.HorizontalLine();
             this.SuspendLayout();
             // 
             // btnOK
@@ -125,7 +125,7 @@ namespace RentaZo.TranslationEnvironment.GUI.AutoCorrect
             get { return autoCorrectRuleEditControl.AutoCorrectData; }
         }
 
-        protected override bool hasChanges()
+        protected override bool HasChanges()
         {
             // Change state comes from the data object itself. It throws if AutoCorrectData is
             // null.

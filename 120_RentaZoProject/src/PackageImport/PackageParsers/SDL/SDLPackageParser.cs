@@ -21,7 +21,7 @@ namespace RentaZo.Project.PackageImport.PackageParsers.SDL
 				sourceLanguageCode: package.SourceLangCode,
 				targetLanguageCodes: package.TargetLangCodes,
 				documents: package.LanguageFiles
-					.Select(x => new SDLPackageDocument(sourcePath: x.Key, targetPath: x.Value))
+					.Select(x => new SDLPackageDocument(path: x.Key, languageCode: x.Value))
 					.ToArray(),
 				translationMemories: ParseTranslationMemories(packagePath, package.TranslationMemories),
 				termBases: ParseTermBases(packagePath, package.TermBases)
@@ -57,8 +57,8 @@ namespace RentaZo.Project.PackageImport.PackageParsers.SDL
 						Bridarix.Utils.LangCodePair tmLanguage = GetTMLanguages(tmPath);
 						translationMemories.Add(new SDLPackageTranslationMemory(
 							name: Path.GetFileNameWithoutExtension(tm).Trim(),
-							sourceLanguageCode: tmLanguage.SourceLangCode,
-							targetLanguageCode: tmLanguage.TargetLangCode,
+							sourceLanguage: tmLanguage.SourceLangCode,
+							targetLanguage: tmLanguage.TargetLangCode,
 							path: tm
 						));
 					}
@@ -95,7 +95,7 @@ namespace RentaZo.Project.PackageImport.PackageParsers.SDL
 				{
 					string tbPath = Path.IsPathRooted(tm) ? tm : Path.Combine(tempFolder, tm);
 					IReadOnlyCollection<string> tbLanguageCodes = GetTBLanguages(tbPath);
-					termBases.Add(new SDLPackageTermBase(name: Path.GetFileNameWithoutExtension(tm).Trim(), languageCodes: tbLanguageCodes, path: tm));
+					termBases.Add(new SDLPackageTermBase(name: Path.GetFileNameWithoutExtension(tm).Trim(), languages: tbLanguageCodes, path: tm));
 				}
 			}
 

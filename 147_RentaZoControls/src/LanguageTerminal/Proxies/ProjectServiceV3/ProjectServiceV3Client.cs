@@ -33,6 +33,12 @@ namespace RentaZo.Controls.LanguageTerminal.Proxies.ProjectServiceV3 {
         
         public ProjectServiceV3Client() {
         }
+
+        // The older wrappers' constructor (105's ProxyWrappers/ProjectServiceClientWrapper): any session type but None calls with the session's authentication.
+        public ProjectServiceV3Client(RentaZo.Common.LanguageTerminal.CasSessionType sessionType) {
+            this.channelFactoryProvider = new RentaZo.Common.LanguageTerminal.CustomProxy.LTChannelFactoryProvider<ProjectServiceV3>(
+                endpointConfigName, sessionType != RentaZo.Common.LanguageTerminal.CasSessionType.None, null, null, RentaZo.Common.LanguageTerminal.LTServiceEndpoints.CLIENT_PROJECT, null);
+        }
         
         public ProjectServiceV3Client(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {

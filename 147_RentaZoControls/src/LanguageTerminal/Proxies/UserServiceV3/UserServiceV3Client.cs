@@ -20,6 +20,12 @@ namespace RentaZo.Controls.LanguageTerminal.Proxies.UserServiceV3 {
     	
         public UserServiceV3Client() {
         }
+
+        // The older wrappers' constructor (105's ProxyWrappers/UserServiceClientWrapper): any session type but None calls with the session's authentication.
+        public UserServiceV3Client(RentaZo.Common.LanguageTerminal.CasSessionType sessionType) {
+            this.channelFactoryProvider = new RentaZo.Common.LanguageTerminal.CustomProxy.LTChannelFactoryProvider<UserServiceV3>(
+                endpointConfigName, sessionType != RentaZo.Common.LanguageTerminal.CasSessionType.None, null, null, RentaZo.Common.LanguageTerminal.LTServiceEndpoints.CLIENT_USER, null);
+        }
         
         public UserServiceV3Client(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {

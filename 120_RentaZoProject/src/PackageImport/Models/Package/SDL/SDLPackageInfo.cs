@@ -18,6 +18,18 @@ namespace RentaZo.Project.PackageImport.Models.Package.SDL
             PackageGuid = packageGuid;
         }
 
+        /// <summary>
+        /// The older parser's (PackageParsers.SDL) form: the lists are given at construction.
+        /// </summary>
+        public SDLPackageInfo(string sourcePath, Guid packageGuid, string sourceLanguageCode, IReadOnlyCollection<string> targetLanguageCodes,
+            IEnumerable<SDLPackageDocument> documents, IEnumerable<SDLPackageTranslationMemory> translationMemories, IEnumerable<SDLPackageTermBase> termBases) :
+            this(sourcePath, packageGuid, sourceLanguageCode, targetLanguageCodes)
+        {
+            Documents.AddRange(documents);
+            TranslationMemories.AddRange(translationMemories);
+            TermBases.AddRange(termBases);
+        }
+
         public Guid PackageGuid { get; }
 
         public string ProjectName { get; set; }
