@@ -11,6 +11,7 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Termbase.Common;
 using System.ComponentModel.Design;
+using LSCHit = RentaZo.CoreStructures.LSCHit;
 
 namespace RentaZo.Controls
 {
@@ -28,11 +29,11 @@ namespace RentaZo.Controls
 
 		#endregion
 
-		RentaZo.Common.ITextPairProvider source;
+		RentaZo.CoreStructures.ITextPairProvider source;
 
 		public event ChosenEventHandler Chosen;
 
-		public RentaZo.Common.ITextPairProvider Source
+		public RentaZo.CoreStructures.ITextPairProvider Source
 		{
 			get { return this.source; }
 			set { this.source = value; }
@@ -286,8 +287,8 @@ namespace RentaZo.Controls
 
 			this.updateToolTips();
 
-			this.txtText1.Text = this.source.GetText1;
-			this.txtText2.Text = this.source.GetText2;
+			this.txtText1.Text = this.source.GetText1?.FinalPlainText;
+			this.txtText2.Text = this.source.GetText2?.FinalPlainText;
 
 			this.blockLayout = false;
 			this.UpdateLayout();
@@ -347,7 +348,7 @@ namespace RentaZo.Controls
 					this.IsActive() ? appearanceOptions.FragHitColorLite : System.Drawing.SystemColors.Window;
 			}
 
-			if (this.source is RentaZo.TranslationMemory.Common.LSCHit)
+			if (this.source is LSCHit)
 			{
 				this.lblIndex.BackColor = appearanceOptions.LSCHitColor;
 
@@ -381,8 +382,8 @@ namespace RentaZo.Controls
 			// abbreviate text, undo previous abbreviation if any
 			if (this.textsAbbreviated)
 			{
-				this.txtText1.Text = this.source.GetText1;
-				this.txtText2.Text = this.source.GetText2;
+				this.txtText1.Text = this.source.GetText1?.FinalPlainText;
+				this.txtText2.Text = this.source.GetText2?.FinalPlainText;
 				this.textsAbbreviated = false;
 			}
 			// removing these newlines can definitelly reduce the amount of empty lines(in most cases empty phrase text),

@@ -9,8 +9,9 @@ using RentaZo.TranslationMemory;
 
 using System.Collections.Generic;
 using RentaZo.Common.Utils;
+using TranslationMemoryManager = RentaZo.TranslationMemory.ProjectTMManager;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     //====================================================================================================
     // ConfirmController
@@ -31,7 +32,7 @@ namespace RentaZo.Translation
         }
 
         // Creating a batch container 
-        private ObjectBatchContainer entryBatchContainer = new ObjectBatchContainer(GlobalApplicationData.BatchSize, typeof(TMEntry));
+        private ObjectBatchContainer<TMEntry> entryBatchContainer = new ObjectBatchContainer<TMEntry>(GlobalApplicationData.BatchSize);
 
         private TranslationControl translationControl;
         private TranslationDocument translationDocument;
@@ -81,14 +82,14 @@ namespace RentaZo.Translation
             int[] selectedRowIndexes = translationControl.GetSelectedRowIndexes();
             foreach (int selectedRowIndex in selectedRowIndexes)
             {
-                translationDocument.Accessor.CallConstPredicateOnRow(
+                translationDocument.DataAccessor.CallConstPredicateOnRow(
                     selectedRowIndex, predicate);
                 // The same predicate instance is reused; Result is overwritten on every visit, so
                 // it must be read before the next row is visited.
                 if (!predicate.Result) nEmptyRows++;
 
                 // besides system warnings also check for warnings from datahandlers etc.
-                if (translationDocument.Accessor.GetWarningsCountDocumentSync(selectedRowIndex, 1) > 0)
+                if (translationDocument.DataAccessor.GetWarningsCountDocumentSync(selectedRowIndex, 1) > 0)
                 {
                     nMultipleWarningRows++;
                 }
@@ -140,11 +141,11 @@ namespace RentaZo.Translation
 
             // Takes an undo snapshot so the whole confirmation can be undone as one step; closed
             // in finally or in the generic catch.
-            translationDocument.Accessor.OpenFullCopy();
+            translationDocument.DataAccessor.OpenFullCopy();
             try
             {
                 // Entries go to the primary TM of the document's target language.
-                TMGlobalInfo entryInfo = TranslationMemoryManager.Instance.GetPrimaryInfo(translationControl.Document.TranslationEnv.LanguagePair.Target.ShortName).GenericGlobalInfo as TMGlobalInfo;
+                TMGlobalInfo entryInfo = TranslationMemoryManager.Instance.GetPrimaryInfo(translationControl.Document.TranslationEnv.LanguagePair.Target.LangCode).GenericGlobalInfo as TMGlobalInfo;
                 TranslationMemoryManager.Instance.BeginBatchAddEntry(entryInfo);
                 wasActive = true;
 
@@ -156,17 +157,17 @@ namespace RentaZo.Translation
 
                 foreach (int index in indexes)
                 {
-                    translationDocument.Accessor.CallConstPredicateOnRow(index, predicate);
+                    translationDocument.DataAccessor.CallConstPredicateOnRow(index, predicate);
 
                     // warnings can come from syncing and document importing as well
-                    bool hasWarning = translationDocument.Accessor.GetWarningsCountDocumentSync(index, 1) > 0;
+                    bool hasWarning = translationDocument.DataAccessor.GetWarningsCountDocumentSync(index, 1) > 0;
 
                     // Rows that fail the check or carry warnings are not added, confirmed or
                     // propagated.
                     if (predicate.Result && !hasWarning)
                     {
                         // if source is identical to target, ask for confirmation
-                        if (!confirmIfSameAsSource && translationDocument.Accessor.SourceEqualTargetForConfirm(index))
+                        if (!confirmIfSameAsSource && translationDocument.DataAccessor.SourceEqualTargetForConfirm(index))
                         {
                             if (ignoreEqualSrcTargetSegments)
                                 continue;
@@ -205,14 +206,14 @@ namespace RentaZo.Translation
                         // The row index is stored beside each entry so the rows actually added can
                         // later be confirmed and propagated.
                         entryBatchContainer.Add(
-                                    new TMEntry(translationDocument.Accessor.GetSource(index),
-                                                translationDocument.Accessor.GetTarget(index),
+                                    new TMEntry(RentaZo.Controls.GridSegmentConverter.ToCoreSegment(translationDocument.DataAccessor.GetSource(index)),
+                                                RentaZo.Controls.GridSegmentConverter.ToCoreSegment(translationDocument.DataAccessor.GetTarget(index)),
                                                 false, false,
                                                 DateTime.Now,
                                                 translationDocument.Name,
                                                 TranslationMemoryManager.Instance.EntryInfo,
-                                                translationDocument.Accessor.GetPrecedingSource(index),
-                                                translationDocument.Accessor.GetFollowingSource(index)),
+                                                RentaZo.Controls.GridSegmentConverter.ToCoreSegment(translationDocument.DataAccessor.GetPrecedingSource(index)),
+                                                RentaZo.Controls.GridSegmentConverter.ToCoreSegment(translationDocument.DataAccessor.GetFollowingSource(index))),
                                                 index);
 
                         // Flushing a full batch keeps each call to BatchAddEntry at most
@@ -278,7 +279,7 @@ namespace RentaZo.Translation
             {
                 // Closes the undo snapshot under a failure message before rethrowing, so
                 // HasFullUndoCopy is false in finally and the snapshot is not closed twice.
-                translationDocument.Accessor.CloseFullCopy(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FailedOperation"));
+                translationDocument.DataAccessor.CloseFullCopy(RentaZo.Common.RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FailedOperation"));
 
                 // throw e resets the stack trace to this line.
                 throw e;
@@ -305,8 +306,8 @@ namespace RentaZo.Translation
 
                 // The undo snapshot may already be closed by the generic catch; this check
                 // prevents closing it twice.
-                if (translationDocument.Accessor.HasFullUndoCopy)
-                    translationDocument.Accessor.CloseFullCopy(message);
+                if (translationDocument.DataAccessor.HasFullUndoCopy)
+                    translationDocument.DataAccessor.CloseFullCopy(message);
      
                 // Reports the number of failed entries out of the total, for example 3 failed out
                 // of 120 sent.
@@ -339,7 +340,7 @@ namespace RentaZo.Translation
         //--------------------------------------------------------------------------------------------------
         private int addBatchToTM()
         {
-            return TranslationMemoryManager.Instance.BatchAddEntry((TMEntry[])entryBatchContainer.Objects);
+            return TranslationMemoryManager.Instance.BatchAddEntry((TMEntry[])entryBatchContainer.Objects).Length;
         }
         #endregion
 
@@ -368,7 +369,7 @@ namespace RentaZo.Translation
             // The base cancel runs first, then any TM operation in progress is cancelled.
             base.handleCancel();
 
-            RentaZo.TranslationMemory.TranslationMemoryManager.Instance.CancelOperation(true);
+            TranslationMemoryManager.Instance.CancelOperation(true);
         }
 
         //====================================================================================================

@@ -1,8 +1,9 @@
 using System;
 using System.Windows.Forms;
 using RentaZo.Common;
+using HelpHelper = RentaZo.Controls.HelpHelper;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// This form is for filtering rows.
@@ -12,7 +13,7 @@ namespace RentaZo.Translation
         private System.ComponentModel.IContainer components;
         private Button btnCancel;
         private Button btnOK;
-        private RentaZo.Common.GUI.RowFilterControl rfc;
+        private RowFilterControl rfc;
         private System.Windows.Forms.Button btnHelp;
         
         /// <summary>
@@ -21,7 +22,7 @@ namespace RentaZo.Translation
         public DynamicFilterForm()
         {
             InitializeComponent();
-            Localizer.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            RentaZo.Common.Localizer.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
         }
 
         /// <summary>
@@ -125,7 +126,7 @@ namespace RentaZo.Translation
         {
             this.btnCancel = new System.Windows.Forms.Button();
             this.btnOK = new System.Windows.Forms.Button();
-            this.rfc = new RentaZo.Common.GUI.RowFilterControl();
+            this.rfc = new RowFilterControl(false);
             this.btnHelp = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
@@ -173,7 +174,7 @@ namespace RentaZo.Translation
             o.HasRentaZoTagTarget = false;
             o.InlineTagsSource = null;
             o.InlineTagsTarget = null;
-            o.LockedMatching = RentaZo.Common.RowFilterOptions.LockedMatchingOptions.NoMatter;
+            o.LockedMatching = RentaZo.Common.RowFilterOptions.LockedMatchingOptions.All;
             o.RepetitionNo = false;
             o.RepetitionYes = false;
             o.Status100Match = false;
