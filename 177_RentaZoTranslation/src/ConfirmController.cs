@@ -212,8 +212,8 @@ namespace RentaZo.Translation.Legacy
                                                 DateTime.Now,
                                                 translationDocument.Name,
                                                 TranslationMemoryManager.Instance.EntryInfo,
-                                                RentaZo.Controls.GridSegmentConverter.ToCoreSegment(translationDocument.DataAccessor.GetPrecedingSource(index)),
-                                                RentaZo.Controls.GridSegmentConverter.ToCoreSegment(translationDocument.DataAccessor.GetFollowingSource(index))),
+                                                (translationDocument.DataAccessor.GetPrecedingSource(index) is RentaZo.Common.Segment preceding ? RentaZo.Controls.GridSegmentConverter.ToCoreSegment(preceding) : null),
+                                                (translationDocument.DataAccessor.GetFollowingSource(index) is RentaZo.Common.Segment following ? RentaZo.Controls.GridSegmentConverter.ToCoreSegment(following) : null)),
                                                 index);
 
                         // Flushing a full batch keeps each call to BatchAddEntry at most
