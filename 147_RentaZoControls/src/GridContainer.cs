@@ -1457,5 +1457,21 @@ namespace RentaZo.Controls
 		}
 
         public Guid DocumentGuid { get; set; }
+
+		/// <summary>
+		/// Older members that the older grids still read (written from their calls: 241's TMEditGrid refreshes the
+		/// horizontal row's providers and appearance when HorizontalEdit is on). The older container could edit the
+		/// active row in a row of its own laid out horizontally (made by the grid's CreateRow(true)); this container
+		/// has no horizontal editing: it is never on, and there is no such row.
+		/// </summary>
+		protected bool HorizontalEdit
+		{
+			get { return false; }
+		}
+
+		protected TRow HorizontalRow
+		{
+			get { return null; }
+		}
     }
 }

@@ -23,7 +23,7 @@ namespace RentaZo.TMDirectEdit
 		/// </summary>
 		public event InsertionShortcutPressedHandler InsertionShortcut;
 
-		public delegate bool GridNavigationKeyHandler(KeyEventArgs e);
+		public delegate bool GridNavigationKeyHandler(KeyEventArgs e, bool test);
 
 		/// <summary>
 		/// If the key is one of navigation keys (up,down,pageup,pagedown,home,end) the event receives the key event in the event args
@@ -99,15 +99,15 @@ namespace RentaZo.TMDirectEdit
 				{
 					// Source and target providers take the language pair in opposite order.
 					// InitRowFromData follows the same rule.
-					GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, false);
-					GetRow(i).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, false);
+					GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, TheGridGraphicsProvider.Targets.Source);
+					GetRow(i).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, TheGridGraphicsProvider.Targets.Source);
 				}
 			}
 
 			if (HorizontalEdit)
 			{
-				HorizontalRow.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, false);
-				HorizontalRow.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, false);
+				HorizontalRow.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, TheGridGraphicsProvider.Targets.Source);
+				HorizontalRow.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, TheGridGraphicsProvider.Targets.Source);
 			}
 
 			this._RecalcLayout();
@@ -140,9 +140,8 @@ namespace RentaZo.TMDirectEdit
 				throw new InvalidOperationException("TMEditGrid does not support horizontal layout");
 
 			TMEditRow newRow = new TMEditRow(new LanguagePair(srcLang, trgLang));
-			// Requires the data binder to be a TMEditGridDataBinder, since the cast result is used
-			// without a null check.
-			newRow.ForceSaveData += (dataBinder as TMEditGridDataBinder).ForceSaveData;
+			// The row's request that the binder save its data (the older ForceSaveData) is the current row's
+			// FlushEditedData, which GridContainer.WireUpItem hands to the data binder for every row (OnFlushEditedData).
 			newRow.AppearanceOptions = TMEditAppearance.Instance;
 
 			// New rows take the grid's shared active column, so every row opens on the same source
@@ -190,15 +189,15 @@ namespace RentaZo.TMDirectEdit
 			}
 		}
 
-		bool row_GridNavigationKey(KeyEventArgs e)
+		bool row_GridNavigationKey(KeyEventArgs e, bool test)
 		{
 			// The base grid gets the first chance at the key. Subscribers see it only if the base
 			// grid does not handle it, and with no subscriber the key counts as unhandled.
-			if (base.OnGridNavigationKey(e))
+			if (base.OnGridNavigationKey(e, test))
 			{
 				return true;
 			}
-			return GridNavigationKey != null ? GridNavigationKey(e) : false;
+			return GridNavigationKey != null ? GridNavigationKey(e, test) : false;
 		}
 
 		void row_PosFormatChanged()
@@ -234,7 +233,7 @@ namespace RentaZo.TMDirectEdit
 			row.ActiveEB.SupressCaret = true;
 			// Scrolls up one row first when this row is the top anchor or sits at the panel's top
 			// edge, so the row above is visible before it is clicked into.
-			if ((AnchorTop && rowNum == AnchorIX) || row.Top == 0)
+			if ((AnchorMode == AnchorModes.Top && rowNum == AnchorIX) || row.Top == 0)
 			{
 				UpOne(); // Make this row visible.
 			}
@@ -262,7 +261,7 @@ namespace RentaZo.TMDirectEdit
 			row.ActiveEB.SupressCaret = true;
 			// Mirrors the top case: scrolls down one row when this row is the bottom anchor or
 			// touches the panel's bottom edge, so the next row is visible before the click.
-			if ((!AnchorTop && rowNum == AnchorIX) || row.Bottom == Panel1.Height)
+			if ((AnchorMode != AnchorModes.Top && rowNum == AnchorIX) || row.Bottom == ClientRectangle.Height)
 			{
 				DownOne(); // Make this row visible.
 			}
@@ -278,7 +277,7 @@ namespace RentaZo.TMDirectEdit
 
 		protected override void DisposeRow(TMEditRow row)
 		{
-			row.ForceSaveData -= (dataBinder as TMEditGridDataBinder).ForceSaveData;
+			// FlushEditedData (the older ForceSaveData) is unwired by GridContainer.WireDownItem.
 			row.ActiveColumnChanged -= row_ActiveColumnChanged;
 			row.GetActiveColumn -= row_GetActiveColumn;
 			row.InsertionShortcut -= row_InsertionShortcut;
@@ -293,8 +292,8 @@ namespace RentaZo.TMDirectEdit
 
 		protected override void InitRowFromData(TMEditRow row)
 		{
-			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.trgLang, false);
-			row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.trgLang, this.srcLang, false);
+			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.trgLang, TheGridGraphicsProvider.Targets.Source);
+			row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.trgLang, this.srcLang, TheGridGraphicsProvider.Targets.Source);
 			row.AppearanceOptions = TranslationGridAppearance.Instance;
 
 			// Selection handling
