@@ -8,15 +8,15 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.DocConverters.XLIFF;
 using RentaZo.ReferenceDocuments.Common;
-using SearchEngine;
 using Bridarix.EditBox;
 using RentaZo.MTInterfaces;
-using RentaZo.TM;
-using RentaZo.TU;
 using RentaZo.ApplicationFramework;
-using RentaZo.TranslationEnvironment.Undo;
+using RentaZo.CoreStructures;
+using RentaZo.Controls.EditBox;
+using RentaZo.ReferenceDocuments.GUI;
+using Language = RentaZo.Languages.Language;
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	[System.ComponentModel.DesignerCategory("Component")]
 	public class BiLingGrid : GridContainer<BiLingRowData, BiLingRow>, ISel1PolicyHost<BiLingRowData, BiLingRow>, IPreviewPolicyHost
@@ -40,7 +40,7 @@ namespace RentaZo.ReferenceDocuments
 		/// When a key press is passed through a row (and wouldn't be handled by the grid itself), we can
 		/// handle it by calling this delegate (if not null).
 		/// </summary>
-		public delegate bool GridNavigationKeyHandler(KeyEventArgs e);
+		public delegate bool GridNavigationKeyHandler(KeyEventArgs e, bool test);
 
 		/// <summary>
 		/// When a key press is passed through a row (and wouldn't be handled by the grid itself), we can
@@ -150,8 +150,8 @@ namespace RentaZo.ReferenceDocuments
 				{
 					// Source text is drawn with a (srcLang, trgLang) provider and target text with
 					// the reversed pair. InitRowFromData uses the same rule.
-					this.GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.trgLang, false);
-					this.GetRow(i).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.trgLang, this.srcLang, false);
+					this.GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.trgLang, TheGridGraphicsProvider.Targets.DocumentProofing);
+					this.GetRow(i).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.trgLang, this.srcLang, TheGridGraphicsProvider.Targets.DocumentProofing);
 				}
 			}
 			this._RecalcLayout();
@@ -207,10 +207,10 @@ namespace RentaZo.ReferenceDocuments
 		/// </summary>
 		/// <param name="e">The key event parameters.</param>
 		/// <returns>True if the event is handled.</returns>
-		private bool row_GridNavigationKey(KeyEventArgs e)
+		private bool row_GridNavigationKey(KeyEventArgs e, bool test)
 		{
 			int oldActiveRow = ActiveRowNum;
-			bool res = OnGridNavigationKey(e);
+			bool res = OnGridNavigationKey(e, test);
 
 			// Capture the active row before the grid moves it, so keyboard selection can extend
 			// from the old row to the new one.
@@ -219,7 +219,7 @@ namespace RentaZo.ReferenceDocuments
 			// The GridNavigationKey event is raised only when the grid did not handle the key
 			// itself.
 			if (res) return true;
-			else return (GridNavigationKey != null && GridNavigationKey(e));
+			else return (GridNavigationKey != null && GridNavigationKey(e, test));
 		}
 
 		/// <summary>
@@ -251,7 +251,7 @@ namespace RentaZo.ReferenceDocuments
 			}
 		}
 
-        private void row_UndoRedoChanged(Control sender, IRowUndoRedoItem urItem)
+        private void row_UndoRedoChanged(Control sender, BiLingUndoEBItem urItem)
         {
             if (this.UndoRedoChanged != null)
             {
@@ -259,17 +259,17 @@ namespace RentaZo.ReferenceDocuments
             }
         }
 
-		protected override BiLingRow CreateRow(bool dummy)
+		protected override BiLingRow CreateRow()
 		{
 			// Both halves of the pair are srcLang. The row's graphics providers are set per
 			// language later, in InitRowFromData.
 			BiLingRow result = new BiLingRow(new LanguagePair(this.srcLang, this.srcLang));
             result.AppearanceOptions = TranslationGridAppearance.Instance;
-			result.TabPressed += new TabPressedHandler(row_TabPressed);
+			result.TabPressed += row_TabPressed;
 			result.GetActiveColumn += new BiLingRow.GetActiveColumnEventHandler(row_GetActiveColumn);
 			result.GridNavigationKey += new BiLingRow.GridNavigationKeyHandler(row_GridNavigationKey);
-			result.CaretRunOutAtTop += new BiLingRow.CaretRunOutAtTopHandler(OnCaretRunOutAtTop);
-			result.CaretRunOutAtBottom += new BiLingRow.CaretRunOutAtBottomHandler(OnCaretRunOutAtBottom);
+			result.CaretRunOutAtTop += OnCaretRunOutAtTop;
+			result.CaretRunOutAtBottom += OnCaretRunOutAtBottom;
 			result.PosFormatChanged += new BiLingRow.PosFormatChangedHandler(row_PosFormatChanged);
 			result.SelectionChanged += new BiLingRow.SelectionChangedHandler(row_SelectionChanged);
             result.UndoRedoChanged += new BiLingRow.UndoRedoChangedHandler(row_UndoRedoChanged);
@@ -280,8 +280,8 @@ namespace RentaZo.ReferenceDocuments
 		{
 			row.ReadOnly = readOnly;
 
-			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.trgLang, false);
-			row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.trgLang, this.srcLang, false);
+			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.trgLang, TheGridGraphicsProvider.Targets.DocumentProofing);
+			row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.trgLang, this.srcLang, TheGridGraphicsProvider.Targets.DocumentProofing);
 			row.AppearanceOptions = TranslationGridAppearance.Instance;
 
 			// Rows are rebuilt when reused, so their selected flag is re-derived from the
@@ -293,11 +293,11 @@ namespace RentaZo.ReferenceDocuments
 		{
 			// Every handler attached in CreateRow must be detached here before the row is
 			// disposed, or the grid keeps receiving events from it.
-			row.TabPressed -= new TabPressedHandler(row_TabPressed);
+			row.TabPressed -= row_TabPressed;
 			row.GetActiveColumn -= new BiLingRow.GetActiveColumnEventHandler(row_GetActiveColumn);
 			row.GridNavigationKey -= new BiLingRow.GridNavigationKeyHandler(row_GridNavigationKey);
-			row.CaretRunOutAtTop -= new BiLingRow.CaretRunOutAtTopHandler(OnCaretRunOutAtTop);
-			row.CaretRunOutAtBottom -= new BiLingRow.CaretRunOutAtBottomHandler(OnCaretRunOutAtBottom);
+			row.CaretRunOutAtTop -= OnCaretRunOutAtTop;
+			row.CaretRunOutAtBottom -= OnCaretRunOutAtBottom;
 			row.PosFormatChanged -= new BiLingRow.PosFormatChangedHandler(row_PosFormatChanged);
 			row.SelectionChanged -= new BiLingRow.SelectionChangedHandler(row_SelectionChanged);
             row.UndoRedoChanged -= this.row_UndoRedoChanged;
@@ -350,7 +350,7 @@ namespace RentaZo.ReferenceDocuments
 				return true;
 			}
 
-			if (m == MouseSB.Msg.MouseDown)
+			if (m == MouseSB.Msg.Down)
 			{
 				if (sink && bur != null)
 				{
@@ -372,13 +372,13 @@ namespace RentaZo.ReferenceDocuments
 
 			if (sink)
 			{
-				if (m == MouseSB.Msg.MouseDown)
+				if (m == MouseSB.Msg.Down)
 				{      
 					columnChanged(source);
 					_capture = bur.RowNumber;
 				}
 
-				if (m == MouseSB.Msg.MouseMove)
+				if (m == MouseSB.Msg.Move)
 				{
 					this.Cursor = (_capture != -1) ? MouseSB.Data.Instance.selCursor : Cursors.Arrow;
 
@@ -398,24 +398,24 @@ namespace RentaZo.ReferenceDocuments
 						// 3 pixels. If the panel is shorter than 50 pixels, the midpoint is used
 						// as the threshold instead. For example, with Top 0 and Bottom 40, the
 						// band is the single line Y = 20.
-						if ((p.Y >= System.Math.Min(Panel1.Top + 25, (Panel1.Top + Panel1.Bottom) / 2) && p.Y <= System.Math.Max(Panel1.Bottom - 25, (Panel1.Top + Panel1.Bottom) / 2))
-							|| (p.Y < Panel1.Top + 3 || p.Y > Panel1.Bottom - 3))
+						if ((p.Y >= System.Math.Min(ClientRectangle.Top + 25, (ClientRectangle.Top + ClientRectangle.Bottom) / 2) && p.Y <= System.Math.Max(ClientRectangle.Bottom - 25, (ClientRectangle.Top + ClientRectangle.Bottom) / 2))
+							|| (p.Y < ClientRectangle.Top + 3 || p.Y > ClientRectangle.Bottom - 3))
 						{
-							this._disableAutoScroll = false;
+							this.DisableAutoScroll = false;
 						}
 
-						if (!_disableAutoScroll)
+						if (!DisableAutoScroll)
 						{
 							// Scroll one row per mouse-move message while dragging within 10
 							// pixels of the top or bottom edge. The midpoint bound keeps the two
 							// zones from overlapping on a short panel, so one move can never
 							// scroll both ways.
-							if (p.Y < System.Math.Min(Panel1.Top + 10, (Panel1.Top + Panel1.Bottom) / 2))
+							if (p.Y < System.Math.Min(ClientRectangle.Top + 10, (ClientRectangle.Top + ClientRectangle.Bottom) / 2))
 							{
 								this.UpOne();
 							}
 
-							if (p.Y > System.Math.Max(Panel1.Bottom - 10, (Panel1.Top + Panel1.Bottom) / 2))
+							if (p.Y > System.Math.Max(ClientRectangle.Bottom - 10, (ClientRectangle.Top + ClientRectangle.Bottom) / 2))
 							{
 								this.DownOne();
 							}
@@ -449,7 +449,7 @@ namespace RentaZo.ReferenceDocuments
 					}
 				}
 
-				if (m == MouseSB.Msg.MouseUp)
+				if (m == MouseSB.Msg.Up)
 				{
 					_capture = -1;
 					_rowSelection = false;
@@ -473,7 +473,7 @@ namespace RentaZo.ReferenceDocuments
 			}
 			else
 			{
-				if ((m == MouseSB.Msg.MouseDown) && (e.Button == MouseButtons.Left))
+				if ((m == MouseSB.Msg.Down) && (e.Button == MouseButtons.Left))
 				{
 					// A click on the row label extends the selection with Shift, or else selects
 					// that row. The active row moves only when it falls outside the resulting
@@ -520,7 +520,7 @@ namespace RentaZo.ReferenceDocuments
 				oldRow.ActiveEB.SupressCaret = true;
 				// Scroll first, when the row is the top anchor or sits at the panel top, so that
 				// the previous row exists before GetRow(..., true) is called.
-				if (!PinTM && ((AnchorTop && rowIndex == AnchorIX) || oldRow.Top == 0))
+				if (AnchorMode != AnchorModes.MiddleH && ((AnchorMode == AnchorModes.Top && rowIndex == AnchorIX) || oldRow.Top == 0))
 				{
 					UpOne();
 				}
@@ -546,7 +546,7 @@ namespace RentaZo.ReferenceDocuments
 				oldRow.ActiveEB.SupressCaret = true;
 				// Scroll first, when the row is the bottom anchor or touches the panel bottom, so
 				// that the next row is materialised.
-				if (!PinTM && ((!AnchorTop && rowIndex == AnchorIX) || oldRow.Bottom == Panel1.Height))
+				if (AnchorMode != AnchorModes.MiddleH && ((AnchorMode != AnchorModes.Top && rowIndex == AnchorIX) || oldRow.Bottom == ClientRectangle.Height))
 				{
 					DownOne();
 				}
