@@ -5,9 +5,14 @@ using RentaZo.Common;
 using RentaZo.ApplicationFramework;
 using System.ComponentModel;
 using RentaZo.Controls;
-using RentaZo.Controls.GridObjects.Cells;
+using RentaZo.CoreStructures;
+using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using RentaZo.ReferenceDocuments.GUI;
+using RentaZo.Translation;
+using Language = RentaZo.Languages.Language;
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	/// <summary>
 	/// Grid for one-language documents. Rows are built with the same language on both sides of the
@@ -29,7 +34,7 @@ namespace RentaZo.ReferenceDocuments
         #region overriden events
 
         #region GridNavigationKey
-        public delegate bool GridNavigationKeyHandler(KeyEventArgs e);
+        public delegate bool GridNavigationKeyHandler(KeyEventArgs e, bool test);
 		public event GridNavigationKeyHandler GridNavigationKey;
 
 		#endregion
@@ -116,24 +121,24 @@ namespace RentaZo.ReferenceDocuments
             {
                 if (GetRow(i) != null)
                 {
-                    GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, srcLang, false);
+                    GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, srcLang, TheGridGraphicsProvider.Targets.DocumentProofing);
                 }
 			}
 
 			this._RecalcLayout();
 		}
 
-		private bool row_GridNavigationKey(KeyEventArgs e)
+		private bool row_GridNavigationKey(KeyEventArgs e, bool test)
 		{
             // The active row is captured before navigation so the selection can be extended from
             // the old row to the new one.
             int newAnchorIndex = ActiveRowNum;
-            bool ok = OnGridNavigationKey(e);
+            bool ok = OnGridNavigationKey(e, test);
             
             Sel1.HandleKeyBoardSelection(newAnchorIndex, ActiveRowNum);
             
             if (ok) return true;
-			return this.GridNavigationKey != null && this.GridNavigationKey(e);
+			return this.GridNavigationKey != null && this.GridNavigationKey(e, test);
 		}
 
 		private void row_PosFormatChanged()
@@ -151,31 +156,31 @@ namespace RentaZo.ReferenceDocuments
 			if (this.SelectionChanged != null) this.SelectionChanged();
 		}
 
-        private void row_UndoRedoChanged(Control sender, IRowUndoRedoItem urItem)
+        private void row_UndoRedoChanged(RentaZo.Controls.EditBox.IUndoRedo urItem) // the row's edit box's step: edits are made in the active row
         {
             if (this.UndoRedoChanged != null)
             {
-                this.UndoRedoChanged(sender, urItem);
+                this.UndoRedoChanged(ActiveRow, new RowEditUndoRedoItem(urItem));
             }
         }
 
-		protected override MonoLingRow CreateRow(bool dummy)
+		protected override MonoLingRow CreateRow()
 		{
-            var mnl = new MonoLingRow(new LanguagePair(this.srcLang, this.srcLang));
+            var mnl = new MonoLingRow(this.srcLang);
             mnl.AppearanceOptions = TranslationGridAppearance.Instance;
             mnl.GridNavigationKey += new MonoLingRow.GridNavigationKeyHandler(this.row_GridNavigationKey);
-            mnl.CaretRunOutAtTop += new MonoLingRow.CaretRunOutAtTopHandler(OnCaretRunOutAtTop);
-            mnl.CaretRunOutAtBottom += new MonoLingRow.CaretRunOutAtBottomHandler(OnCaretRunOutAtBottom);
+            mnl.CaretRunOutAtTop += OnCaretRunOutAtTop;
+            mnl.CaretRunOutAtBottom += OnCaretRunOutAtBottom;
             mnl.PosFormatChanged += new MonoLingRow.PosFormatChangedHandler(this.row_PosFormatChanged);
             mnl.SelectionChanged += new MonoLingRow.SelectionChangedHandler(this.row_SelectionChanged);
-            mnl.UndoRedoChanged += new MonoLingRow.UndoRedoChangedHandler(this.row_UndoRedoChanged);
+            mnl.SourceCell.UndoRedoChanged += this.row_UndoRedoChanged;
             return mnl;
 		}
 
 		protected override void InitRowFromData(MonoLingRow row)
 		{
             row.ReadOnly = this.readOnly;
-			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.srcLang, false);
+			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(this.srcLang, this.srcLang, TheGridGraphicsProvider.Targets.DocumentProofing);
 			row.AppearanceOptions = TranslationGridAppearance.Instance;
             // The row is marked selected when its number falls inside the inclusive Sel1 range.
             row.Selected = row.RowNumber >= Sel1.SelectionStart && row.RowNumber <= Sel1.SelectionEnd;
@@ -186,11 +191,11 @@ namespace RentaZo.ReferenceDocuments
 			// Each handler attached in CreateRow is detached here before disposal, so disposed
 			// rows are not kept alive by the events.
 			row.GridNavigationKey -= new MonoLingRow.GridNavigationKeyHandler(this.row_GridNavigationKey);
-			row.CaretRunOutAtTop -= new MonoLingRow.CaretRunOutAtTopHandler(OnCaretRunOutAtTop);
-			row.CaretRunOutAtBottom -= new MonoLingRow.CaretRunOutAtBottomHandler(OnCaretRunOutAtBottom);
+			row.CaretRunOutAtTop -= OnCaretRunOutAtTop;
+			row.CaretRunOutAtBottom -= OnCaretRunOutAtBottom;
 			row.PosFormatChanged -= new MonoLingRow.PosFormatChangedHandler(this.row_PosFormatChanged);
 			row.SelectionChanged -= new MonoLingRow.SelectionChangedHandler(this.row_SelectionChanged);
-			row.UndoRedoChanged -= new MonoLingRow.UndoRedoChangedHandler(this.row_UndoRedoChanged);
+			row.SourceCell.UndoRedoChanged -= this.row_UndoRedoChanged;
 			row.Dispose();
 		}
 
@@ -220,9 +225,9 @@ namespace RentaZo.ReferenceDocuments
             // Messages from anything other than a MonoLingRow are reported as handled.
             if (r == null) return true;
 
-            if (m == MouseSB.Msg.BeginMouseMove)
+            if (m == MouseSB.Msg.Down)
             {
-                if (sink && r != null) r.ActiveEB.SupressCaret = true; // no caret
+                if (sink && r != null) r.SourceCell.SupressCaret = true; // no caret
             }
 
             if (base.OnMouseMsg(sender, ref e, m, sink))// => sink
@@ -237,12 +242,12 @@ namespace RentaZo.ReferenceDocuments
 
             if (sink)
             {
-                if (m == MouseSB.Msg.BeginMouseMove)
+                if (m == MouseSB.Msg.Down)
                 {
                     this._capture = r.RowNumber;
                 }
 
-                if (m == MouseSB.Msg.MouseMove)
+                if (m == MouseSB.Msg.Move)
                 {
                     this.Cursor = _capture != -1 ? MouseSB.Data.Instance.selCursor : Cursors.Arrow;
                     // A drag that leaves the row where it started is dropped at once. Row-range
@@ -256,22 +261,22 @@ namespace RentaZo.ReferenceDocuments
                         // Autoscroll is switched back on when the pointer is in the middle band,
                         // at least 25 pixels from either edge, or within 3 pixels of an edge. The
                         // midpoint clamps keep this sensible on short panels.
-                        if (pt.Y >= Math.Min(Panel1.Top + 25, (Panel1.Top + Panel1.Bottom) / 2) &&
-                            pt.Y <= Math.Max(Panel1.Bottom - 25, (Panel1.Top + Panel1.Bottom) / 2)
+                        if (pt.Y >= Math.Min(ClientRectangle.Top + 25, (ClientRectangle.Top + ClientRectangle.Bottom) / 2) &&
+                            pt.Y <= Math.Max(ClientRectangle.Bottom - 25, (ClientRectangle.Top + ClientRectangle.Bottom) / 2)
                             ||
-                            pt.Y < Panel1.Top + 3 || pt.Y > Panel1.Bottom - 3)
+                            pt.Y < ClientRectangle.Top + 3 || pt.Y > ClientRectangle.Bottom - 3)
                         {
-                            this._disableAutoScroll = false; // restore autoscrolling
+                            this.DisableAutoScroll = false; // restore autoscrolling
                         }
 
-                        if (!_disableAutoScroll)
+                        if (!DisableAutoScroll)
                         {
                             // one step : next/prev
-                            if (pt.Y < Math.Min(Panel1.Top + 10, (Panel1.Top + Panel1.Bottom) / 2))
+                            if (pt.Y < Math.Min(ClientRectangle.Top + 10, (ClientRectangle.Top + ClientRectangle.Bottom) / 2))
                             {
                                 UpOne();
                             }
-                            if (pt.Y > Math.Max(Panel1.Bottom - 10, (Panel1.Top + Panel1.Bottom) / 2))
+                            if (pt.Y > Math.Max(ClientRectangle.Bottom - 10, (ClientRectangle.Top + ClientRectangle.Bottom) / 2))
                             {
                                 DownOne();
                             }
@@ -301,7 +306,7 @@ namespace RentaZo.ReferenceDocuments
                     }
                 }
 
-                if (m == (MouseSB.Msg.EndMouseMove))
+                if (m == (MouseSB.Msg.Up))
                 {
                     _capture = -1;
                     _rowSelection = false;
@@ -322,7 +327,7 @@ namespace RentaZo.ReferenceDocuments
             }
             else
             {
-                if (m == MouseSB.Msg.BeginMouseMove && e.Button == MouseButtons.Left)
+                if (m == MouseSB.Msg.Down && e.Button == MouseButtons.Left)
                 {
                     // A click on the row label selects rows, and Shift extends the range. The
                     // active row moves only if it falls outside the new range.
@@ -363,21 +368,21 @@ namespace RentaZo.ReferenceDocuments
             if (rowNo == 0) return;
 
             {
-                r.ActiveEB.SupressCaret = true;
+                r.SourceCell.SupressCaret = true;
 
-                if (!this.PinTM)
+                if (this.AnchorMode != AnchorModes.MiddleH)
                 {
-                    if (this.AnchorTop && rowNo == this.AnchorIX || r.Top == 0)
+                    if (this.AnchorMode == AnchorModes.Top && rowNo == this.AnchorIX || r.Top == 0)
                     {
                         this.UpOne();
                     }
                 }
 
                 MonoLingRow transRow = this.GetRow(rowNo - 1, true);
-                transRow.ActiveEB.SupressCaret = true;
+                transRow.SourceCell.SupressCaret = true;
                 // The click is simulated near the bottom of the previous row so the caret lands on
                 // its last line.
-                transRow.SimulateClick(x, transRow.Height - transRow.ActiveEB.YBorder); //end
+                transRow.SimulateClick(x, transRow.Height - transRow.SourceCell.YBorder); //end
                 this.ActiveRowNum = rowNo - 1;
                 Sel1.HandleKeyBoardSelection(rowNo, rowNo - 1);
             }
@@ -391,20 +396,20 @@ namespace RentaZo.ReferenceDocuments
             if (rowNo == this.RowCount - 1) return;
 
             {
-                r.ActiveEB.SupressCaret = true;
+                r.SourceCell.SupressCaret = true;
 
-                if (!this.PinTM)
+                if (this.AnchorMode != AnchorModes.MiddleH)
                 {
-                    if (!this.AnchorTop && rowNo == this.AnchorIX || r.Bottom == this.Panel1.Height)
+                    if (this.AnchorMode != AnchorModes.Top && rowNo == this.AnchorIX || r.Bottom == this.ClientRectangle.Height)
                     {
                         this.DownOne();
                     }
                 }
                 MonoLingRow transRow = this.GetRow(rowNo + 1, true);
-                transRow.ActiveEB.SupressCaret = true;
+                transRow.SourceCell.SupressCaret = true;
                 // The click is simulated near the top of the next row so the caret lands on its
                 // first line.
-                transRow.SimulateClick(x, transRow.ActiveEB.YBorder); //start
+                transRow.SimulateClick(x, transRow.SourceCell.YBorder); //start
                 this.ActiveRowNum = rowNo + 1;
                 Sel1.HandleKeyBoardSelection(rowNo, rowNo + 1);
             }
