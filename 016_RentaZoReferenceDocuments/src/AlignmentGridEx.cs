@@ -6,11 +6,17 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.ApplicationFramework;
 using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using RentaZo.CoreStructures;
+using RentaZo.ReferenceDocuments.GUI;
+using Language = RentaZo.Languages.Language;
+using AlignmentRow = RentaZo.ReferenceDocuments.GUI.AlignmentRow;
+using AlignmentLinkType = RentaZo.ReferenceDocuments.Common.AlignmentLinkType;
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	[System.ComponentModel.DesignerCategory("Component")]
-	public class AlignmentGridEx : GridContainer<AlignmentRowData, AlignmentRow>
+	public class AlignmentGridEx : GridContainer<AlignmentGUIRowData, AlignmentRow>
 	{
 		private int						selBaseS				= 0;
 		private int						selInsS					= 0;
@@ -36,7 +42,7 @@ namespace RentaZo.ReferenceDocuments
 
 		public delegate void PosFormatChangedHandler();
 		public delegate void SelectionChangedHandler();
-		public delegate bool GridNavigationKeyHandler(KeyEventArgs e);
+		public delegate bool GridNavigationKeyHandler(KeyEventArgs e, bool test);
 		public delegate void ColumnChangedHandler();
 		public delegate void UndoRedoChangedHandler(Control sender, IUndoRedoItem urItem);
 #endregion
@@ -105,17 +111,17 @@ namespace RentaZo.ReferenceDocuments
 		private void InitializeComponent()
 		{
 			BackColor = Color.FromArgb(240,240,240);
-			this.Panel1.BackColor = Color.Transparent;
+			// (the older rows' panel, Panel1, was made transparent here; the rows now sit on the grid itself)
 		}
 		#endregion
 
-		protected override AlignmentRow CreateRow(bool dummy) {
+		protected override AlignmentRow CreateRow() {
 			AlignmentRow row = new AlignmentRow(new LanguagePair(this.srcLang, this.trgLang));
 
-			row.TabPressed				+= new TabPressedHandler(row_TabPressed);
+			row.TabPressed				+= row_TabPressed;
 			row.GetActiveColumn			+= new AlignmentRow.GetActiveColumnEventHandler(row_GetActiveColumn);
-			row.CaretRunOutAtTop		+= new AlignmentRow.CaretRunOutAtTopHandler(OnCaretRunOutAtTop);
-			row.CaretRunOutAtBottom		+= new AlignmentRow.CaretRunOutAtBottomHandler(OnCaretRunOutAtBottom);
+			row.CaretRunOutAtTop		+= OnCaretRunOutAtTop;
+			row.CaretRunOutAtBottom		+= OnCaretRunOutAtBottom;
 			row.GridNavigationKey		+= new AlignmentRow.GridNavigationKeyHandler(row_GridNavigationKey);
 			row.PosFormatChanged		+= new AlignmentRow.PosFormatChangedHandler(row_PosFormatChanged);
 			row.SelectionChanged		+= new AlignmentRow.SelectionChangedHandler(row_SelectionChanged);
@@ -126,17 +132,17 @@ namespace RentaZo.ReferenceDocuments
 
 		protected override void InitRowFromData(AlignmentRow row) {
 			row.ReadOnly = this.ReadOnly;
-			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, false);
-			row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, false);
+			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, TheGridGraphicsProvider.Targets.NonTranslatable);
+			row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, TheGridGraphicsProvider.Targets.NonTranslatable);
 			row.AppearanceOptions = TranslationGridAppearance.Instance;
 			row.SetSelState(this.SelState);
 		}
 
 		protected override void DisposeRow(AlignmentRow row) {
-			row.TabPressed				-= new TabPressedHandler(row_TabPressed);
+			row.TabPressed				-= row_TabPressed;
 			row.GetActiveColumn		-= new AlignmentRow.GetActiveColumnEventHandler(row_GetActiveColumn);
-			row.CaretRunOutAtTop		-= new AlignmentRow.CaretRunOutAtTopHandler(OnCaretRunOutAtTop);
-			row.CaretRunOutAtBottom	-= new AlignmentRow.CaretRunOutAtBottomHandler(OnCaretRunOutAtBottom);
+			row.CaretRunOutAtTop		-= OnCaretRunOutAtTop;
+			row.CaretRunOutAtBottom	-= OnCaretRunOutAtBottom;
 			row.GridNavigationKey		-= new AlignmentRow.GridNavigationKeyHandler(row_GridNavigationKey);
 			row.PosFormatChanged		-= new AlignmentRow.PosFormatChangedHandler(row_PosFormatChanged);
 			row.SelectionChanged		-= new AlignmentRow.SelectionChangedHandler(row_SelectionChanged);
@@ -251,18 +257,18 @@ namespace RentaZo.ReferenceDocuments
 			return this.activeColumn;
 		}
 
-		private bool row_GridNavigationKey(KeyEventArgs e)
+		private bool row_GridNavigationKey(KeyEventArgs e, bool test)
 		{
 			int oldRow = ActiveRowNum;
 			// The row numbers from before and after navigation let Shift+arrow extend the
 			// selection over the rows that were passed.
-			bool res = this.OnGridNavigationKey(e);
+			bool res = this.OnGridNavigationKey(e, test);
 			handleKeyBoardSelection(oldRow, this.ActiveRowNum);
 			if (res)
 				return true;
 
 			if (GridNavigationKey != null)
-				return GridNavigationKey(e);
+				return GridNavigationKey(e, test);
 			
 			return false;
 		}
@@ -292,8 +298,8 @@ namespace RentaZo.ReferenceDocuments
 		private void onAlignmentGridGraphicsChanged() {
 			for (int i = 0; i != this.RowCount; i++) {
 				if (GetRow(i) != null) {
-					GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, false);
-					GetRow(i).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, false);
+					GetRow(i).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(srcLang, trgLang, TheGridGraphicsProvider.Targets.NonTranslatable);
+					GetRow(i).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(trgLang, srcLang, TheGridGraphicsProvider.Targets.NonTranslatable);
 				}
 			}
 			_RecalcLayout();
@@ -376,21 +382,21 @@ namespace RentaZo.ReferenceDocuments
 						// 25 pixels inside the panel, or within 3 pixels of its edge. The Min/Max
 						// with the midpoint keep the band valid when the panel is under 50 pixels
 						// high.
-						if (p.Y >= Math.Min(this.Panel1.Top + 25, (this.Panel1.Top + this.Panel1.Bottom) / 2) &&
-							p.Y <= Math.Max(this.Panel1.Bottom - 25, (this.Panel1.Top + this.Panel1.Bottom) / 2) ||
-							(p.Y < this.Panel1.Top + 3 || p.Y > this.Panel1.Bottom - 3)
+						if (p.Y >= Math.Min(this.ClientRectangle.Top + 25, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2) &&
+							p.Y <= Math.Max(this.ClientRectangle.Bottom - 25, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2) ||
+							(p.Y < this.ClientRectangle.Top + 3 || p.Y > this.ClientRectangle.Bottom - 3)
 							)
 						{
-							_disableAutoScroll = false;
+							DisableAutoScroll = false;
 						}
 
-						if (!_disableAutoScroll)
+						if (!DisableAutoScroll)
 						{
 							// Scrolling one row per move message happens in the 10 pixel strip at
 							// the top or bottom edge, again capped at the panel midpoint.
-							if (p.Y < Math.Min(this.Panel1.Top + 10, (this.Panel1.Top + this.Panel1.Bottom) / 2)) 
+							if (p.Y < Math.Min(this.ClientRectangle.Top + 10, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2)) 
 								this.UpOne();
-							if (p.Y > Math.Max(this.Panel1.Bottom - 10, (this.Panel1.Top + this.Panel1.Bottom) / 2)) 
+							if (p.Y > Math.Max(this.ClientRectangle.Bottom - 10, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2)) 
 								this.DownOne();
 						}
 
@@ -449,18 +455,18 @@ namespace RentaZo.ReferenceDocuments
 					// Selection of what is below
 					if (this.captureT != -1) {
 						Point p = e.Location;
-						if (p.Y >= Math.Min(this.Panel1.Top + 25, (this.Panel1.Top + this.Panel1.Bottom) / 2) &&
-							p.Y <= Math.Max(this.Panel1.Bottom - 25, (this.Panel1.Top + this.Panel1.Bottom) / 2) ||
-							(p.Y < this.Panel1.Top + 3 || p.Y > this.Panel1.Bottom - 3)
+						if (p.Y >= Math.Min(this.ClientRectangle.Top + 25, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2) &&
+							p.Y <= Math.Max(this.ClientRectangle.Bottom - 25, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2) ||
+							(p.Y < this.ClientRectangle.Top + 3 || p.Y > this.ClientRectangle.Bottom - 3)
 							)
 						{
-							_disableAutoScroll = false;	
+							DisableAutoScroll = false;	
 						}
-						if (!_disableAutoScroll)
+						if (!DisableAutoScroll)
 						{
-							if (p.Y < Math.Min(this.Panel1.Top + 10, (this.Panel1.Top + this.Panel1.Bottom) / 2)) 
+							if (p.Y < Math.Min(this.ClientRectangle.Top + 10, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2)) 
 								this.UpOne();
-							if (p.Y > Math.Max(this.Panel1.Bottom - 10, (this.Panel1.Top + this.Panel1.Bottom) / 2)) 
+							if (p.Y > Math.Max(this.ClientRectangle.Bottom - 10, (this.ClientRectangle.Top + this.ClientRectangle.Bottom) / 2)) 
 								this.DownOne();
 						}
 
@@ -580,22 +586,22 @@ namespace RentaZo.ReferenceDocuments
 				// link, drawn magenta toward CrossPair, or is unaligned, drawn as a short red stub
 				// ending in a circle.
 				if (row.Data.SIx == -1 || row.Data.TIx == -1) {
-					if (row.Data.Type == AlignmentLinkType.MultipleSourcesMultipleTargets) {
+					if (row.Data.Type == AlignmentLinkType.CrossLink) {
 						if (row.Data.CrossPair != -1) {
 							Point s = new Point();
 							Point t = new Point();
 							int al = row.Data.CrossPair;
 							if (row.Data.SIx != -1) {
-								s = this.Panel1.PointToClient(row.PointToScreen(row.LinkPointS));
+								s = this.PointToClient(row.PointToScreen(row.LinkPointS));
 								// When the partner row is off screen, the curve runs to the
 								// panel's top or bottom edge at mid-width, showing which direction
 								// it continues.
 								if (al >= this.FirstVisibleRow && al <= this.LastVisibleRow) {
 									AlignmentRow row2 = this.GetRow(al);
-									t = this.Panel1.PointToClient(row2.PointToScreen(row2.LinkPointT));
+									t = this.PointToClient(row2.PointToScreen(row2.LinkPointT));
 								} else {
-									t.X = this.Panel1.Left + row.Width / 2;
-									t.Y = al < this.FirstVisibleRow ? this.Panel1.Top : this.Panel1.Bottom;
+									t.X = this.ClientRectangle.Left + row.Width / 2;
+									t.Y = al < this.FirstVisibleRow ? this.ClientRectangle.Top : this.ClientRectangle.Bottom;
 								}
 							} else if (row.Data.TIx != -1) {
 								// When both ends are visible, only the row holding the source end
@@ -603,9 +609,9 @@ namespace RentaZo.ReferenceDocuments
 								if (al >= this.FirstVisibleRow && al <= this.LastVisibleRow) {
 									// line should be drawn for the source counterpart, when it is to be drawn
 								} else {
-									s.X = this.Panel1.Left + row.Width / 2;
-									s.Y = al < this.FirstVisibleRow ? this.Panel1.Top : this.Panel1.Bottom;
-									t = this.Panel1.PointToClient(row.PointToScreen(row.LinkPointT));
+									s.X = this.ClientRectangle.Left + row.Width / 2;
+									s.Y = al < this.FirstVisibleRow ? this.ClientRectangle.Top : this.ClientRectangle.Bottom;
+									t = this.PointToClient(row.PointToScreen(row.LinkPointT));
 								}
 							}
 							using (Pen p = new Pen(Color.Magenta, 2)) {
@@ -621,7 +627,7 @@ namespace RentaZo.ReferenceDocuments
 							using (Pen p = new Pen(Color.Red, 2)) {
 								int d = 3;
 								if (row.Data.SIx == -1) {
-									Point s = this.Panel1.PointToClient(row.PointToScreen(row.LinkPointT));
+									Point s = this.PointToClient(row.PointToScreen(row.LinkPointT));
 									Point sMiddle = s; 
 									// The stub is X/4 - 2d = 20 - 6 = 14 pixels long, and the 6
 									// pixel circle sits just beyond it.
@@ -630,7 +636,7 @@ namespace RentaZo.ReferenceDocuments
 									Rectangle rectangle = new Rectangle(sMiddle.X - 2 * d, sMiddle.Y - d, 2 * d, 2 * d);
 									g.DrawEllipse(p, rectangle);
 								} else {
-									Point t = this.Panel1.PointToClient(row.PointToScreen(row.LinkPointS));
+									Point t = this.PointToClient(row.PointToScreen(row.LinkPointS));
 									Point tMiddle = t;
 									tMiddle.X += (int)(X / 4) - 2 * d;
 									g.DrawLine(p, t, tMiddle);
@@ -640,21 +646,21 @@ namespace RentaZo.ReferenceDocuments
 							}
 						}
 					}
-				} else if (row.Data.Type == AlignmentLinkType.OneToOne) {
+				} else if (row.Data.Type == AlignmentLinkType.Auto) {
 					if (row.Data.LIx != -1) {
 						float lineWidth = 2.0F;
 						// Line colour for one-to-one links comes from the confidence decile.
 						using (Pen p = new Pen(this.Decile.Color(row.Data.Confidence), lineWidth)) {
 							g.DrawLine(p, 
-								this.Panel1.PointToClient(row.PointToScreen(row.LinkPointS)), 
-								this.Panel1.PointToClient(row.PointToScreen(row.LinkPointT)));
+								this.PointToClient(row.PointToScreen(row.LinkPointS)), 
+								this.PointToClient(row.PointToScreen(row.LinkPointT)));
 						}
 					}
-				} else if (row.Data.Type == AlignmentLinkType.MultipleSourcesOneTarget) {
+				} else if (row.Data.Type == AlignmentLinkType.Confirmed) {
 					using (Pen p = new Pen(Color.DarkBlue, 2)) {
 						g.DrawLine(p, 
-							this.Panel1.PointToClient(row.PointToScreen(row.LinkPointS)), 
-							this.Panel1.PointToClient(row.PointToScreen(row.LinkPointT)));
+							this.PointToClient(row.PointToScreen(row.LinkPointS)), 
+							this.PointToClient(row.PointToScreen(row.LinkPointT)));
 					}
 				}
 				if (row.Data.SectionHead) {
@@ -664,8 +670,8 @@ namespace RentaZo.ReferenceDocuments
 						Point s = new Point(row.Left, row.SectionBreakHeight / 2 - 1);
 						Point t = new Point(row.Right, row.SectionBreakHeight / 2 - 1);
 						g.DrawLine(p, 
-							this.Panel1.PointToClient(row.PointToScreen(s)), 
-							this.Panel1.PointToClient(row.PointToScreen(t)));
+							this.PointToClient(row.PointToScreen(s)), 
+							this.PointToClient(row.PointToScreen(t)));
 					}
 				}
 			}
@@ -938,9 +944,9 @@ namespace RentaZo.ReferenceDocuments
 
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public SelState SelState {
+		public GUI.SelState SelState {
 			get {
-				return new SelState(
+				return new GUI.SelState(
 					this.ActiveSIX, this.SelectionStartS, this.SelectionEndS,
 					this.ActiveTIX, this.SelectionStartT, this.SelectionEndT);
 			}
