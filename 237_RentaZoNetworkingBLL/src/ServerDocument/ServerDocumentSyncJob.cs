@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using Bridarix.Utils; // Log, TimeStamp
+using Bridarix.Utils.Serialization; // ByteBuffer, ByteBufferWithStream
 using RentaZo.Common;
+using RentaZo.Common.Doc; // TranslationDocumentType
 using RentaZo.Common.Diagnostics;
 using RentaZo.Common.Job;
 using RentaZo.Networking.BLL.JobManagement;
@@ -15,6 +18,7 @@ using RentaZo.Networking.Common.ServerProject.DocumentSync;
 using RentaZo.Networking.DAL;
 using RentaZo.Security.Server;
 using RentaZo.Translation;
+using SplitJoinRegion = RentaZo.Common.Diagnostics.DesktopDocSyncDump.SplitJoinRegion; // the older TranslationDocument.SplitJoinRegion (the same Range fields)
 
 namespace RentaZo.Networking.BLL.ServerDocument
 {
@@ -98,14 +102,14 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
                 IEnumerable<Guid> unassigned =
                     from clientDoc in request.DocumentsKnownByClient
-                    where !documentsAssignedToUser.Contains(clientDoc)
+                    where documentsAssignedToUser.FindByGuid(clientDoc) == null
                     select clientDoc;
 
                 // Union removes duplicates, so a document that is both known and sent with edits
                 // is reported as removed once.
                 IEnumerable<Guid> removed = unassigned.Union(
                     from doc in (from clientDoc in request.Documents
-                                 where !documentsAssignedToUser.Contains(clientDoc.DocumentGuid)
+                                 where documentsAssignedToUser.FindByGuid(clientDoc.DocumentGuid) == null
                                  select clientDoc)
                     select doc.DocumentGuid);
                 response.DocumentsRemoved.AddRange(removed);
@@ -181,21 +185,24 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 throw new ArgumentException("If ClientChanges is null either metaupdate or firstupdate must be true.");
             // Committing needs the shared transaction from DoJob. Reads and first or meta updates
             // may pass null.
-            if (transation == null && (clientChanges != null && clientChanges.HasChangesToCommit()))
+            if (transation == null && (clientChanges != null && clientChanges.HasRowChangesToCommit()))
                 throw new ArgumentException("If changes are to be committed there must be a transation.");
+
+            if (clientChanges != null)
+                DocumentSyncOlderRows.FillOlderLists(clientChanges); // the request carries current rows
 
             // Split/join must have source ids from client.
             if (serverProjectInfo.CanSplitJoin && 
                 docInfo.TotalSegmentCount > 0 && 
                 clientChanges != null && 
-                (clientChanges.SourceGuids == null ||
-                 clientChanges.SourceGuids.Count == 0) )
+                (clientChanges.RowGuids == null ||
+                 clientChanges.RowGuids.Count == 0) )
             {
                 throw new ApplicationException("rentaZo client should send the segment guids in the sync request since split/join is allowed.");
             }
 
             // PERF profiling
-            bool hasToLog = docInfo.LiveDocument && clientChanges != null && clientChanges.HasChangesToCommit()
+            bool hasToLog = docInfo.LiveDocument && clientChanges != null && clientChanges.HasRowChangesToCommit()
                 && PerfLogConfigHandler.Instance.MayCreateEntry("DocumentWriteThrough");
             DateTime timeAtStart = DateTime.Now;
             
@@ -206,19 +213,19 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 // A project manager is treated as PM on the document unless explicitly assigned as
                 // translator or a reviewer there. In that case the assigned role governs conflict
                 // handling.
-                if (documentAssignmentRole != WorkFlowStatus.TranslatorRole &&
-                    documentAssignmentRole != WorkFlowStatus.Reviewer1Role &&
-                    documentAssignmentRole != WorkFlowStatus.Reviewer2Role &&
+                if (documentAssignmentRole != DocumentAssignmentRole.Translator &&
+                    documentAssignmentRole != DocumentAssignmentRole.Reviewer1 &&
+                    documentAssignmentRole != DocumentAssignmentRole.Reviewer2 &&
                     ServerProjectRoleHelper.IsProjectManager(projectRolesOfUser))
-                    documentAssignmentRole = WorkFlowStatus.ProjectManagerRole;
+                    documentAssignmentRole = DocumentAssignmentRole.ProjectManager;
 
                 // Built-in administrators who are not assigned to the document get the PM role for
                 // it.
                 if(documentAssignmentRole == ServerProjectRoleHelper.NotAssignedToOfflineDocsInt &&
                     SecurityManager.Instance.ListGroupsOfUser(new RentaZo.Networking.Common.Security.Sid(userSid), null).Any(groupInfo => groupInfo.Sid == Sid.BuiltInSids.Administrators))
-                    documentAssignmentRole = WorkFlowStatus.ProjectManagerRole;
+                    documentAssignmentRole = DocumentAssignmentRole.ProjectManager;
             }
-            catch (RecordDeletedException)
+            catch (RentaZo.Networking.Common.RecordDeletedException)
             {
                 throw new ApplicationException("Document not found.");
             }
@@ -229,7 +236,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 throw new ApplicationException("User has no right to access the document.");
             bool userIsProfreader = ServerProjectRoleHelper.IsProofreaderForConfirmation(documentAssignmentRole, request.PreferenceOfUserIsProofreader);
 
-            bool mayCommitChanges = clientChanges != null && clientChanges.HasChangesToCommit();
+            bool mayCommitChanges = clientChanges != null && clientChanges.HasRowChangesToCommit();
 
             using (ServerTranslationDocumentScope doc = new ServerTranslationDocumentScope(request.ServerProjectId, docInfo.DocumentGuid, mayCommitChanges))
             {
@@ -251,11 +258,11 @@ namespace RentaZo.Networking.BLL.ServerDocument
                     TargetLang = docInfo.TargetLangCode,
                     DocumentGuid = docInfo.DocumentGuid,
                     DocumentName = docInfo.Name,
-                    LastModifiedInServerDB = TimeStamp.MinValue,
+                    ServerTimeStampForClientChanges = TimeStamp.MinValue,
                     LiveDocument = docInfo.LiveDocument,
                 };
 
-                if (clientChanges != null && clientChanges.HasChangesToCommit())
+                if (clientChanges != null && clientChanges.HasRowChangesToCommit())
                 {
                     byte statusOnServer = ServerProjectDAL.GetDocumentWorkflowStatus(request.ServerProjectId, docInfo.DocumentGuid);
                     if (docInfo.LiveDocument)
@@ -276,36 +283,36 @@ namespace RentaZo.Networking.BLL.ServerDocument
                     doc.Document.SaveLiveDocument(userIsProfreader, transation);
                     // The client receives the timestamp produced by this save, so its next sync
                     // compares against it.
-                    serverChanges.LastModifiedInServerDB = localDoc._data.LastModifiedInServerDB;
+                    serverChanges.ServerTimeStampForClientChanges = localDoc._data.LastModifiedInServerDB;
 
                     // Workflow status advances only from the in-progress state that matches the
                     // user's role. Saves in any other status or role leave the status as it is.
-                    if (statusOnServer == WorkFlowStatus.TranslationInProgressStatus &&
-                        documentAssignmentRole == WorkFlowStatus.TranslatorRole)
-                        ServerProjectDAL.ChangeDocumentWorkFlowStatus(
-                            request.ServerProjectId, docInfo.DocumentGuid, WorkFlowStatus.TranslationCompleteStatus);
+                    if (statusOnServer == WorkFlowStatus.TrNotStarted &&
+                        documentAssignmentRole == DocumentAssignmentRole.Translator)
+                        ServerProjectDAL.SetDocumentWorkflowStatus(
+                            request.ServerProjectId, docInfo.DocumentGuid, WorkFlowStatus.TrInProgress);
 
-                    if (statusOnServer == WorkFlowStatus.Reviewer1InProgressStatus &&
-                        documentAssignmentRole == WorkFlowStatus.Reviewer1Role)
-                        ServerProjectDAL.ChangeDocumentWorkFlowStatus(
-                            request.ServerProjectId, docInfo.DocumentGuid, WorkFlowStatus.Reviewer1CompleteStatus);
+                    if (statusOnServer == WorkFlowStatus.R1NotStarted &&
+                        documentAssignmentRole == DocumentAssignmentRole.Reviewer1)
+                        ServerProjectDAL.SetDocumentWorkflowStatus(
+                            request.ServerProjectId, docInfo.DocumentGuid, WorkFlowStatus.R1InProgress);
 
-                    if (statusOnServer == WorkFlowStatus.Reviewer2InProgressStatus &&
-                        documentAssignmentRole == WorkFlowStatus.Reviewer2Role)
-                        ServerProjectDAL.ChangeDocumentWorkFlowStatus(
-                            request.ServerProjectId, docInfo.DocumentGuid, WorkFlowStatus.Reviewer2CompleteStatus);
+                    if (statusOnServer == WorkFlowStatus.R2NotStarted &&
+                        documentAssignmentRole == DocumentAssignmentRole.Reviewer2)
+                        ServerProjectDAL.SetDocumentWorkflowStatus(
+                            request.ServerProjectId, docInfo.DocumentGuid, WorkFlowStatus.R2InProgress);
                 }
 
                 if (!metaUpdateOnly)
                 {
                     // Here clientChanges is non-null when not a first update, because the checks
                     // at line 153 reject null with both flags false.
-                    if (isFirstUpdateOfClient || clientChanges.LastModifiedInServerDB < localDoc._data.LastModifiedInServerDB)
+                    if (isFirstUpdateOfClient || clientChanges.LastSyncWithServer < localDoc._data.LastModifiedInServerDB)
                     {
                         // A first update has no client timestamp, so the document's last import
                         // time is the baseline.
-                        TimeStamp timeStampFromClient = isFirstUpdateOfClient ? localDoc._data.LastImportedTime : clientChanges.LastModifiedInServerDB;
-                        serverChanges.LastModifiedInServerDB = localDoc._data.LastModifiedInServerDB;
+                        TimeStamp timeStampFromClient = isFirstUpdateOfClient ? localDoc._data.LastImportedTime : clientChanges.LastSyncWithServer;
+                        serverChanges.ServerTimeStampForClientChanges = localDoc._data.LastModifiedInServerDB;
 
                         // This is true only if the SaveLiveDocument call above moved the document
                         // timestamp.
@@ -313,18 +320,18 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
                         if (serverProjectInfo.CanSplitJoin)
                         {
-                            for (int fullind = 0; fullind < localDoc.FullRowCount; fullind++)
-                                serverChanges.SourceGuids.Add(localDoc.Accessor.GetSourceId(fullind));
+                            for (int fullind = 0; fullind < localDoc._data.FullRowCount; fullind++)
+                                serverChanges.RowGuids.Add(localDoc.DataAccessor.GetSourceId(fullind));
                         }
 
-                        for (int fullind = 0; fullind < localDoc.FullRowCount; fullind++)
+                        for (int fullind = 0; fullind < localDoc._data.FullRowCount; fullind++)
                         {
                             TimeStamp t = localDoc._data._translationStatusCollection[fullind].LastModifiedTime;
                             // On the first sync after assignment in a project with target
                             // languages and a local project guid, every row is sent regardless of
                             // its timestamp.
                             bool forFirstSyncAfterAssignment = isFirstUpdateOfClient
-                                && serverProjectInfo.TargetLangCodes.Count > 0
+                                && serverProjectInfo.TargetLangCodes.Length > 0
                                 && serverProjectInfo.LocalProjectGuid != Guid.Empty;
 
                             if (t > timeStampFromClient || forFirstSyncAfterAssignment)
@@ -334,23 +341,23 @@ namespace RentaZo.Networking.BLL.ServerDocument
                                 // echoed back. Only rows strictly older than it are returned. On a
                                 // first update, a pure read, or an unchanged database, every row
                                 // newer than the client's stamp is returned.
-                                if (isFirstUpdateOfClient || clientChanges == null || !clientChanges.HasChangesToCommit() || !dbHasBeenChanged || t < localDoc._data.LastModifiedInServerDB)
+                                if (isFirstUpdateOfClient || clientChanges == null || !clientChanges.HasRowChangesToCommit() || !dbHasBeenChanged || t < localDoc._data.LastModifiedInServerDB)
                                 {
                                     // This prevents a row that was already added as a rejected
                                     // change from being listed twice.
                                     if (serverChanges == null || !serverChanges.ChangesIndexes.Contains(fullind))
                                     {
                                         serverChanges.ChangesIndexes.Add(fullind);
-                                        serverChanges.ChangesSourceSegments.Add(localDoc.Accessor.GetSource(fullind));
-                                        serverChanges.ChangesTargetSegments.Add(localDoc.Accessor.GetTarget(fullind));
-                                        serverChanges.ChangesStatuses.Add(localDoc.Accessor.GetStatus(fullind));
+                                        serverChanges.ChangesSourceSegments.Add(localDoc.DataAccessor.GetSource(fullind));
+                                        serverChanges.ChangesTargetSegments.Add(localDoc.DataAccessor.GetTarget(fullind));
+                                        serverChanges.ChangesStatuses.Add(localDoc.DataAccessor.GetStatus(fullind));
                                     }
                                 }
                             }
                         }
 
                         if (clientChanges != null)
-                            RentaZo.Common.Log.WriteVerbose("Document Sync received changes: " + clientChanges.ToString(),
+                            Log.WriteVerbose("Document Sync received changes: " + clientChanges.ToString(),
                                 "ServerDocumentSyncJob", Session.HasSession ? Session.Current.UserName : "");
                     }
                 }
@@ -365,6 +372,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
                     PerformanceLogger.WriteLogEntry(pe);
                 }
 
+                DocumentSyncOlderRows.FillRows(serverChanges); // the response carries current rows
                 return serverChanges;
             }
         }
@@ -380,7 +388,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
             byte documentAssignmentRole,
             byte workFlowStatusOnServer)
         {
-            if (doc.TranslationDocumentType != TranslationDocumentType.DesktopDoc)
+            if (doc._data.TranslationDocumentType != TranslationDocumentType.OnlineDesktop)
                 throw new InvalidOperationException(
                     "This method can only be used on offline documents.");
 
@@ -391,11 +399,11 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
             if (serverProjectInfo.CanSplitJoin)
             {
-                List<TranslationDocument.SplitJoinRegion> couldNotSaveRegions = 
-                    doc.FindSplitJoinedRegions(clientChanges.SourceGuids);
+                List<SplitJoinRegion> couldNotSaveRegions = 
+                    doc.DataAccessor.FindSplitJoinedRegions(clientChanges.RowGuids);
                 // Ascending order by local start row is required for the removedRows offset at
                 // line 426 to accumulate correctly.
-                couldNotSaveRegions.Sort(delegate(TranslationDocument.SplitJoinRegion x, TranslationDocument.SplitJoinRegion y) { return x.LocalDocument.First.CompareTo(y.LocalDocument.First); });
+                couldNotSaveRegions.Sort(delegate(SplitJoinRegion x, SplitJoinRegion y) { return x.LocalDocument.First.CompareTo(y.LocalDocument.First); });
 
                 DesktopDocSyncDump dump = null;
                 if (DiagConfig.Instance.DesktopDocSyncDumpEnabled_Effective)
@@ -404,10 +412,10 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 }
 
                 Dictionary<Guid, int> idToRowInd = new Dictionary<Guid, int>();
-                for (int fullind = 0; fullind < doc.FullRowCount; fullind++)
+                for (int fullind = 0; fullind < doc._data.FullRowCount; fullind++)
                 {
                     // If the same source id appears on several rows, the last row wins.
-                    idToRowInd[doc.Accessor.GetSourceId(fullind)] = fullind;
+                    idToRowInd[doc.DataAccessor.GetSourceId(fullind)] = fullind;
                 }
 
                 for (int clientDocIndex = 0; clientDocIndex < clientChanges.ChangesIndexes.Count; clientDocIndex++)
@@ -425,7 +433,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
                         bool changablePerLogic = false;
                         bool changedInTheDb = false;
-                        if (doc.Accessor.GetLastModifiedTime(actualRow) > clientChanges.ChangesStatuses[clientDocIndex].LastModifiedTime)
+                        if (doc.DataAccessor.GetLastModifiedTime(actualRow) > clientChanges.ChangesStatuses[clientDocIndex].LastModifiedTime)
                         {
                             // Segment was changed in the db since last sync.
                             changedInTheDb = true;
@@ -433,22 +441,22 @@ namespace RentaZo.Networking.BLL.ServerDocument
                             // This acceptance rule is repeated for regions at line 433 and for
                             // documents without split/join at line 523. Any change here should be
                             // applied to all three.
-                            if (documentAssignmentRole == WorkFlowStatus.ProjectManagerRole ||
+                            if (documentAssignmentRole == DocumentAssignmentRole.ProjectManager ||
                                 (WorkFlowStatus.IsSameAsUserRole(workFlowStatusOnServer, documentAssignmentRole)
                                  &&
-                                 doc.Accessor.GetLastModifiedRole(actualRow) !=
-                                 WorkFlowStatus.ProjectManagerRole &&
+                                 doc.DataAccessor.GetLastModifiedRole(actualRow) !=
+                                 DocumentAssignmentRole.ProjectManager &&
                                  ((documentAssignmentRole !=
-                                   WorkFlowStatus.TranslatorRole &&
+                                   DocumentAssignmentRole.Translator &&
                                    documentAssignmentRole !=
-                                   WorkFlowStatus.Reviewer1Role) ||
-                                  doc.Accessor.GetLastModifiedRole(actualRow) !=
-                                  WorkFlowStatus
-                                      .Reviewer2Role)) ||
+                                   DocumentAssignmentRole.Reviewer1) ||
+                                  doc.DataAccessor.GetLastModifiedRole(actualRow) !=
+                                  DocumentAssignmentRole
+                                      .Reviewer2)) ||
                                 (documentAssignmentRole ==
-                                 WorkFlowStatus.Reviewer2Role &&
-                                 doc.Accessor.GetLastModifiedRole(actualRow) <
-                                 WorkFlowStatus.Reviewer2Role))
+                                 DocumentAssignmentRole.Reviewer2 &&
+                                 doc.DataAccessor.GetLastModifiedRole(actualRow) <
+                                 DocumentAssignmentRole.Reviewer2))
                             {
                                 // If user is PM, reviewer2 should be able to overwrite segment modified by reviewer1
                                 // In offline docs translator and reviewer2 segments can be overwriiten ONCE by PM 
@@ -466,37 +474,37 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
                         if (changablePerLogic)
                         {
-                            doc.Accessor.SetSourceForDocumentSync(actualRow, clientChanges.ChangesSourceSegments[clientDocIndex]);
-                            doc.Accessor.SetTargetEvenIfLocked(actualRow, clientChanges.ChangesTargetSegments[clientDocIndex]);
+                            doc.DataAccessor.SetSourceForDocumentSync(actualRow, clientChanges.ChangesSourceSegments[clientDocIndex]);
+                            doc.DataAccessor.SetTargetEvenIfLocked(actualRow, clientChanges.ChangesTargetSegments[clientDocIndex]);
                             // The accepted status is stamped with the saver's role, so later
                             // conflicts can be judged by who last wrote the segment.
                             clientChanges.ChangesStatuses[clientDocIndex].LastModifiedRole = documentAssignmentRole;
                             // The server's repetition value is kept rather than the client's.
-                            clientChanges.ChangesStatuses[clientDocIndex].Repetition = doc.Accessor.GetRepetition(actualRow);
-                            doc.Accessor.SetStatusForDocumentSync(actualRow, clientChanges.ChangesStatuses[clientDocIndex]);
-                            doc.Accessor.ClearDocumentSyncMarks(actualRow);
+                            clientChanges.ChangesStatuses[clientDocIndex].Repetition = doc.DataAccessor.GetRepetition(actualRow);
+                            doc.DataAccessor.SetStatusForDocumentSync(actualRow, clientChanges.ChangesStatuses[clientDocIndex]);
+                            doc.DataAccessor.ClearDocumentSyncMarks(actualRow);
                         }
                         else
                         {
                             // reject change, and add information about modification on server side.
                             serverChanges.ChangesIndexes.Add(actualRow);
-                            serverChanges.ChangesSourceSegments.Add(doc.Accessor.GetSource(actualRow));
-                            serverChanges.ChangesTargetSegments.Add(doc.Accessor.GetTarget(actualRow));
-                            serverChanges.ChangesStatuses.Add(doc.Accessor.GetStatus(actualRow));
+                            serverChanges.ChangesSourceSegments.Add(doc.DataAccessor.GetSource(actualRow));
+                            serverChanges.ChangesTargetSegments.Add(doc.DataAccessor.GetTarget(actualRow));
+                            serverChanges.ChangesStatuses.Add(doc.DataAccessor.GetStatus(actualRow));
                         }
 
                         // A conflict is reported whether the change was accepted or rejected, so
                         // the client can flag the segment.
                         if (changedInTheDb)
-                            serverChanges.ConflictSegmentGuids.Add(segId);
+                            (changablePerLogic ? serverChanges.MergedSegmentGuids : serverChanges.RejectedSegmentGuids).Add(segId);
                     }
                 }
 
                 if (couldNotSaveRegions.Count > 0)
                 {
-                    doc.SetFullSaveNeeded();
+                    doc._data.fullSaveNeeded = true;
                     int removedRows = 0;
-                    foreach (TranslationDocument.SplitJoinRegion range in couldNotSaveRegions)
+                    foreach (SplitJoinRegion range in couldNotSaveRegions)
                     {
                         bool changeRange = false;
                         bool changedInTheDbOfRange = false;
@@ -516,20 +524,20 @@ namespace RentaZo.Networking.BLL.ServerDocument
                             // The region counts as changed on the server if its oldest segment is
                             // newer than the client's document-level timestamp. Per-segment client
                             // timestamps are not used here.
-                            TimeStamp t = localRows.Select(idx => doc.Accessor.GetLastModifiedTime(idx)).Min();
-                            if (t > clientChanges.LastModifiedInServerDB)
+                            TimeStamp t = localRows.Select(idx => doc.DataAccessor.GetLastModifiedTime(idx)).Min();
+                            if (t > clientChanges.LastSyncWithServer)
                             {
                                 // Segment was changed in the db since last sync.
                                 changedInTheDbOfRange = true;
 
-                                if (documentAssignmentRole == WorkFlowStatus.ProjectManagerRole ||
+                                if (documentAssignmentRole == DocumentAssignmentRole.ProjectManager ||
                                     (WorkFlowStatus.IsSameAsUserRole(workFlowStatusOnServer, documentAssignmentRole)
-                                     && !localRows.Any(r => doc.Accessor.GetLastModifiedRole(r) == WorkFlowStatus.ProjectManagerRole)
-                                     && ((documentAssignmentRole != WorkFlowStatus.TranslatorRole
-                                          && documentAssignmentRole != WorkFlowStatus.Reviewer1Role)
-                                         || !localRows.Any(r => doc.Accessor.GetLastModifiedRole(r) == WorkFlowStatus.Reviewer2Role)))
-                                    || (documentAssignmentRole == WorkFlowStatus.Reviewer2Role
-                                        && localRows.All(r => doc.Accessor.GetLastModifiedRole(r) < WorkFlowStatus.Reviewer2Role)))
+                                     && !localRows.Any(r => doc.DataAccessor.GetLastModifiedRole(r) == DocumentAssignmentRole.ProjectManager)
+                                     && ((documentAssignmentRole != DocumentAssignmentRole.Translator
+                                          && documentAssignmentRole != DocumentAssignmentRole.Reviewer1)
+                                         || !localRows.Any(r => doc.DataAccessor.GetLastModifiedRole(r) == DocumentAssignmentRole.Reviewer2)))
+                                    || (documentAssignmentRole == DocumentAssignmentRole.Reviewer2
+                                        && localRows.All(r => doc.DataAccessor.GetLastModifiedRole(r) < DocumentAssignmentRole.Reviewer2)))
                                 {
                                     changeRange = true;
                                 }
@@ -541,9 +549,9 @@ namespace RentaZo.Networking.BLL.ServerDocument
                         }
                         Log.WriteVerbose(string.Format("Document Sync doc {6} ({7}) split/join segments #{0}({1})-#{2}({3}), new segment count: ({4}); {5}",
                             range.LocalDocument.First - removedRows,
-                            doc.Accessor.GetSourceId(range.LocalDocument.First - removedRows),
+                            doc.DataAccessor.GetSourceId(range.LocalDocument.First - removedRows),
                             range.LocalDocument.Last - removedRows,
-                            doc.Accessor.GetSourceId(range.LocalDocument.Last - removedRows),
+                            doc.DataAccessor.GetSourceId(range.LocalDocument.Last - removedRows),
                             range.ReceivedSegments.Length,
                             changeRange ? "cansave" : "save rejected",
                             ((ApplicationFramework.Document)doc).Name,
@@ -567,13 +575,13 @@ namespace RentaZo.Networking.BLL.ServerDocument
                                 tmpStatus.Add(clientChanges.ChangesStatuses[clientDocIndex]);
                             }
 
-                            doc.Accessor.ReplaceRowRange(range.LocalDocument.First - removedRows, range.LocalDocument.Length, tmpSource, tmpTarget, tmpStatus);
+                            doc.DataAccessor.ReplaceRowRange(range.LocalDocument.First - removedRows, range.LocalDocument.Length, tmpSource, tmpTarget, tmpStatus);
 
                             if (changedInTheDbOfRange)
                             {
                                 int firstRow = range.LocalDocument.First - removedRows;
                                 for (int i = firstRow; i < firstRow + tmpSource.Count; i++)
-                                    serverChanges.ConflictSegmentGuids.Add(doc.Accessor.GetSourceId(i));
+                                    serverChanges.MergedSegmentGuids.Add(doc.DataAccessor.GetSourceId(i));
                             }
 
                             // This can go negative when the client sent more rows than the local
@@ -587,12 +595,12 @@ namespace RentaZo.Networking.BLL.ServerDocument
                             for (int row = range.LocalDocument.First - removedRows; row <= range.LocalDocument.Last - removedRows; row++)
                             {
                                 serverChanges.ChangesIndexes.Add(row);
-                                serverChanges.ChangesSourceSegments.Add(doc.Accessor.GetSource(row));
-                                serverChanges.ChangesTargetSegments.Add(doc.Accessor.GetTarget(row));
-                                serverChanges.ChangesStatuses.Add(doc.Accessor.GetStatus(row));
+                                serverChanges.ChangesSourceSegments.Add(doc.DataAccessor.GetSource(row));
+                                serverChanges.ChangesTargetSegments.Add(doc.DataAccessor.GetTarget(row));
+                                serverChanges.ChangesStatuses.Add(doc.DataAccessor.GetStatus(row));
 
                                 if (changedInTheDbOfRange)
-                                    serverChanges.ConflictSegmentGuids.Add(doc.Accessor.GetSourceId(row));
+                                    serverChanges.RejectedSegmentGuids.Add(doc.DataAccessor.GetSourceId(row));
                             }
                             
                         }
@@ -614,21 +622,21 @@ namespace RentaZo.Networking.BLL.ServerDocument
                     bool changedInTheDb = false;
                     // Without split/join the changelog index is the server row itself, and line
                     // 326 has already checked its range.
-                    if (doc.Accessor.GetLastModifiedTime(orgFullIndex) > clientChanges.ChangesStatuses[activeIndex].LastModifiedTime)
+                    if (doc.DataAccessor.GetLastModifiedTime(orgFullIndex) > clientChanges.ChangesStatuses[activeIndex].LastModifiedTime)
                     {
                         // Segment was changed in the db since last sync.
                         changedInTheDb = true;
 
-                        if (documentAssignmentRole == WorkFlowStatus.ProjectManagerRole ||
+                        if (documentAssignmentRole == DocumentAssignmentRole.ProjectManager ||
                             (WorkFlowStatus.IsSameAsUserRole(workFlowStatusOnServer, documentAssignmentRole)
                              &&
-                             doc.Accessor.GetLastModifiedRole(orgFullIndex) !=
-                             WorkFlowStatus.ProjectManagerRole &&
-                             ((documentAssignmentRole != WorkFlowStatus.TranslatorRole &&
-                               documentAssignmentRole != WorkFlowStatus.Reviewer1Role) ||
-                              doc.Accessor.GetLastModifiedRole(orgFullIndex) != WorkFlowStatus.Reviewer2Role)) ||
-                            (documentAssignmentRole == WorkFlowStatus.Reviewer2Role &&
-                             doc.Accessor.GetLastModifiedRole(orgFullIndex) < WorkFlowStatus.Reviewer2Role))
+                             doc.DataAccessor.GetLastModifiedRole(orgFullIndex) !=
+                             DocumentAssignmentRole.ProjectManager &&
+                             ((documentAssignmentRole != DocumentAssignmentRole.Translator &&
+                               documentAssignmentRole != DocumentAssignmentRole.Reviewer1) ||
+                              doc.DataAccessor.GetLastModifiedRole(orgFullIndex) != DocumentAssignmentRole.Reviewer2)) ||
+                            (documentAssignmentRole == DocumentAssignmentRole.Reviewer2 &&
+                             doc.DataAccessor.GetLastModifiedRole(orgFullIndex) < DocumentAssignmentRole.Reviewer2))
                         {
                             // If user is PM, reviewer2 should be able to overwrite segment modified by reviewer1
                             // In offline docs translator and reviewer2 segments can be overwriiten ONCE by PM 
@@ -646,24 +654,24 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
                     if (changablePerLogic)
                     {
-                        doc.Accessor.SetSourceForDocumentSync(orgFullIndex, clientChanges.ChangesSourceSegments[activeIndex]);
-                        doc.Accessor.SetTargetEvenIfLocked(orgFullIndex, clientChanges.ChangesTargetSegments[activeIndex]);
+                        doc.DataAccessor.SetSourceForDocumentSync(orgFullIndex, clientChanges.ChangesSourceSegments[activeIndex]);
+                        doc.DataAccessor.SetTargetEvenIfLocked(orgFullIndex, clientChanges.ChangesTargetSegments[activeIndex]);
                         clientChanges.ChangesStatuses[activeIndex].LastModifiedRole = documentAssignmentRole;
-                        clientChanges.ChangesStatuses[activeIndex].Repetition = doc.Accessor.GetRepetition(orgFullIndex);
-                        doc.Accessor.SetStatusForDocumentSync(orgFullIndex, clientChanges.ChangesStatuses[activeIndex]);
-                        doc.Accessor.ClearDocumentSyncMarks(orgFullIndex);
+                        clientChanges.ChangesStatuses[activeIndex].Repetition = doc.DataAccessor.GetRepetition(orgFullIndex);
+                        doc.DataAccessor.SetStatusForDocumentSync(orgFullIndex, clientChanges.ChangesStatuses[activeIndex]);
+                        doc.DataAccessor.ClearDocumentSyncMarks(orgFullIndex);
                     }
                     else
                     {
                         // reject change, and add information about modification on server side.
                         serverChanges.ChangesIndexes.Add(orgFullIndex);
-                        serverChanges.ChangesSourceSegments.Add(doc.Accessor.GetSource(orgFullIndex));
-                        serverChanges.ChangesTargetSegments.Add(doc.Accessor.GetTarget(orgFullIndex));
-                        serverChanges.ChangesStatuses.Add(doc.Accessor.GetStatus(orgFullIndex));
+                        serverChanges.ChangesSourceSegments.Add(doc.DataAccessor.GetSource(orgFullIndex));
+                        serverChanges.ChangesTargetSegments.Add(doc.DataAccessor.GetTarget(orgFullIndex));
+                        serverChanges.ChangesStatuses.Add(doc.DataAccessor.GetStatus(orgFullIndex));
                     }
 
                     if (changedInTheDb)
-                        serverChanges.ConflictSegmentGuids.Add(segId);
+                        (changablePerLogic ? serverChanges.MergedSegmentGuids : serverChanges.RejectedSegmentGuids).Add(segId);
                 }
             }
         }
@@ -674,7 +682,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
         /// </summary>
         public void commitToDocumentConditionallyLiveDoc(ClientDocumentChanges clientChanges, ServerDocumentChanges serverChanges, TranslationDocument doc, bool userIsProofreader)
         {
-            if (doc.TranslationDocumentType != TranslationDocumentType.LiveDoc)
+            if (doc._data.TranslationDocumentType != TranslationDocumentType.OnlineLive)
                 throw new InvalidOperationException("This method can only be used on online documents.");
 
             checkClientChangeLists(clientChanges, doc, true);
@@ -682,7 +690,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
             for (int activeIndex = 0; activeIndex < clientChanges.ChangesIndexes.Count; activeIndex++)
             {
                 int fullind = clientChanges.ChangesIndexes[activeIndex];
-                if (doc.IsView)
+                if (doc._data.IsView)
                 {
                     throw new Exception("Segment log merging does not work on views.");
                 }
@@ -692,7 +700,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
 
                 // Non-proofreaders may neither change a proofread segment nor mark one as
                 // proofread.
-                if (!userIsProofreader && doc.Accessor.GetProofRead(fullind))
+                if (!userIsProofreader && doc.DataAccessor.GetProofRead(fullind))
                 {
                     canChange = false;
                 }
@@ -700,15 +708,15 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 {
                     canChange = false;
                 }
-                else if (doc.Accessor.GetLocked(fullind))
+                else if (doc.DataAccessor.GetLocked(fullind))
                 {
                     // A locked segment can only be released by a client that sends it unlocked and
                     // identical in source, target text and tag count. Anything else leaves it
                     // locked and sends the server version back.
                     if (clientChanges.ChangesStatuses[activeIndex].Locked ||
-                        doc.Accessor.GetSourceText(fullind) != clientChanges.ChangesSourceSegments[activeIndex].Text ||
-                        doc.Accessor.GetTargetText(fullind) != clientChanges.ChangesTargetSegments[activeIndex].Text ||
-                        doc.Accessor.GetTargetTagCount(fullind) != clientChanges.ChangesTargetSegments[activeIndex].Tags.Count)
+                        doc.DataAccessor.GetSourceText(fullind) != clientChanges.ChangesSourceSegments[activeIndex].Text ||
+                        doc.DataAccessor.GetTargetText(fullind) != clientChanges.ChangesTargetSegments[activeIndex].Text ||
+                        doc.DataAccessor.GetTargetTagCount(fullind) != clientChanges.ChangesTargetSegments[activeIndex].Tags.Count)
                     {
                         // Ha van mar valaki aki csinalja, nem engedem a valtoztatast, es visszakuldom billentyuzetlennek.
                         canChange = false;
@@ -717,31 +725,31 @@ namespace RentaZo.Networking.BLL.ServerDocument
                     {
                         // An unlock counts as a successful save, but no text or status is written.
                         canChange = false;
-                        doc.Accessor.SetLocked(fullind, false);
+                        doc.DataAccessor.SetLocked(fullind, false);
                         successfullSave = true;
                     }
                 }
 
                 if (canChange)
                 {
-                    doc.Accessor.SetSourceForDocumentSync(fullind, clientChanges.ChangesSourceSegments[activeIndex]);
-                    doc.Accessor.SetTargetEvenIfLocked(fullind, clientChanges.ChangesTargetSegments[activeIndex]);
-                    doc.Accessor.SetStatusForDocumentSync(fullind, clientChanges.ChangesStatuses[activeIndex]);
+                    doc.DataAccessor.SetSourceForDocumentSync(fullind, clientChanges.ChangesSourceSegments[activeIndex]);
+                    doc.DataAccessor.SetTargetEvenIfLocked(fullind, clientChanges.ChangesTargetSegments[activeIndex]);
+                    doc.DataAccessor.SetStatusForDocumentSync(fullind, clientChanges.ChangesStatuses[activeIndex]);
                     successfullSave = true;
                 }
 
                 if (!successfullSave)
                 {
                     serverChanges.ChangesIndexes.Add(fullind);
-                    serverChanges.ChangesSourceSegments.Add(doc.Accessor.GetSource(fullind));
-                    serverChanges.ChangesTargetSegments.Add(doc.Accessor.GetTarget(fullind));
-                    serverChanges.ChangesStatuses.Add(doc.Accessor.GetStatus(fullind));
+                    serverChanges.ChangesSourceSegments.Add(doc.DataAccessor.GetSource(fullind));
+                    serverChanges.ChangesTargetSegments.Add(doc.DataAccessor.GetTarget(fullind));
+                    serverChanges.ChangesStatuses.Add(doc.DataAccessor.GetStatus(fullind));
                 }
             }
 
             // ChangesIndexes on this fresh response holds only rejected rows, so its count is the
             // number of rejected segments.
-            serverChanges.UnsuccessfulCommits = serverChanges.ChangesIndexes.Count;
+            serverChanges.RejectedSegmentGuids.AddRange(serverChanges.ChangesIndexes.Select(row => doc.DataAccessor.GetSourceId(row)));
         }
 
         private static void checkClientChangeLists(ClientDocumentChanges clientChanges, TranslationDocument doc, bool indexesAreDocumentRows)
@@ -755,7 +763,7 @@ namespace RentaZo.Networking.BLL.ServerDocument
                 throw new ApplicationException("Inconsistent segment changes in the sync request.");
             // With split/join, desktop indexes are client rows and are not range-checked against
             // the server document.
-            if (indexesAreDocumentRows && clientChanges.ChangesIndexes.Any(i => i < 0 || i >= doc.FullRowCount))
+            if (indexesAreDocumentRows && clientChanges.ChangesIndexes.Any(i => i < 0 || i >= doc._data.FullRowCount))
                 throw new ApplicationException("Segment index out of range in the sync request.");
         }
         

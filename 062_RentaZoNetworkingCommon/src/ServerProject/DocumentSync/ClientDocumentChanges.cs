@@ -59,6 +59,16 @@ namespace RentaZo.Networking.Common.ServerProject.DocumentSync
         public List<int> ChangesIndexes = new List<int>();
         public List<TranslationRowImpl> ChangesRows = new List<TranslationRowImpl>();
 
+        /// <summary>
+        /// The older change lists, parallel to ChangesIndexes: the rows' source and target segments and statuses in the older
+        /// in-memory document's form (105's), which the server's document sync job (237's ServerDocumentSyncJob) reads and fills.
+        /// They are not sent: that job makes them from ChangesRows when a request arrives and ChangesRows from them before its
+        /// response goes out (237's DocumentSyncOlderRows).
+        /// </summary>
+        public List<RentaZo.Common.Segment> ChangesSourceSegments = new List<RentaZo.Common.Segment>();
+        public List<RentaZo.Common.Segment> ChangesTargetSegments = new List<RentaZo.Common.Segment>();
+        public List<RentaZo.Common.TranslationSegmentStatus> ChangesStatuses = new List<RentaZo.Common.TranslationSegmentStatus>();
+
         public ClientDocumentChanges()
         { }
 

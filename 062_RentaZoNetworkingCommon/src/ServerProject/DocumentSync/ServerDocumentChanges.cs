@@ -73,6 +73,67 @@ namespace RentaZo.Networking.Common.ServerProject.DocumentSync
         public ServerDocumentChanges()
         { }
 
+        /// <summary>
+        /// Whether the document is a live (online) document, as the server's document sync job (237's ServerDocumentSyncJob)
+        /// records it; not sent (the client knows the type of its documents).
+        /// </summary>
+        public bool LiveDocument;
+
+        // The older assignment members (237's ServerDocumentSyncJob sets them): each reads and writes the user name or the
+        // deadline of the UserAssignments entry of its role (1000 translator, 2000 reviewer 1, 3000 reviewer 2), so they are sent.
+        public string AssignedTranslatorName { get { return assignedName(1000); } set { setAssignedName(1000, value); } }
+        public DateTime TranslatorDeadline { get { return assignmentDeadline(1000); } set { setAssignmentDeadline(1000, value); } }
+        public string AssignedReviewer1Name { get { return assignedName(2000); } set { setAssignedName(2000, value); } }
+        public DateTime Reviewer1Deadline { get { return assignmentDeadline(2000); } set { setAssignmentDeadline(2000, value); } }
+        public string AssignedReviewer2Name { get { return assignedName(3000); } set { setAssignedName(3000, value); } }
+        public DateTime Reviewer2Deadline { get { return assignmentDeadline(3000); } set { setAssignmentDeadline(3000, value); } }
+
+        private UserAssignmentInfo findAssignment(ushort role)
+        {
+            return UserAssignments == null ? null : Array.Find(UserAssignments, a => a != null && a.Role == role);
+        }
+
+        /// <summary>The role's entry; made (in role order) when there is none.</summary>
+        private UserAssignmentInfo assignment(ushort role)
+        {
+            UserAssignmentInfo info = findAssignment(role);
+            if (info == null)
+            {
+                List<UserAssignmentInfo> assignments = new List<UserAssignmentInfo>(UserAssignments ?? new UserAssignmentInfo[0]);
+                info = new UserAssignmentInfo { Role = role };
+                assignments.Add(info);
+                assignments.Sort((x, y) => x.Role.CompareTo(y.Role));
+                UserAssignments = assignments.ToArray();
+            }
+            return info;
+        }
+
+        private string assignedName(ushort role)
+        {
+            UserAssignmentInfo info = findAssignment(role);
+            return info == null || info.UserNames == null || info.UserNames.Length == 0 ? null : info.UserNames[0];
+        }
+
+        private void setAssignedName(ushort role, string userName)
+        {
+            if (string.IsNullOrEmpty(userName) && findAssignment(role) == null)
+                return;
+            assignment(role).UserNames = string.IsNullOrEmpty(userName) ? new string[0] : new[] { userName };
+        }
+
+        private DateTime assignmentDeadline(ushort role)
+        {
+            UserAssignmentInfo info = findAssignment(role);
+            return info == null ? DateTime.MinValue : info.Deadline;
+        }
+
+        private void setAssignmentDeadline(ushort role, DateTime deadline)
+        {
+            if (deadline == DateTime.MinValue && findAssignment(role) == null)
+                return;
+            assignment(role).Deadline = deadline;
+        }
+
         public bool HasConflicts()
         {
             return (RejectedSegmentGuids != null && RejectedSegmentGuids.Count > 0)
