@@ -52,6 +52,10 @@ namespace RentaZo.Common
 		public int inlineTagIndex;
 		public Type tagType;
 		public bool isRightToLeft;
+		// The inline tags and segment parts that stand before this letter (written from the calls of 120's older
+		// TwoColumnRTFExporter, which hangs a segment's tags on its letters before writing them).
+		public List<ITag> iTagsBefore = new List<ITag>();
+		public List<SegmentPart> segPartsBefore = new List<SegmentPart>();
 
 		public Letter2(char val,
 			int pos,

@@ -12,8 +12,9 @@ using RentaZo.ReferenceDocuments.Exchange;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.Common;
 using RentaZo.DocConverters.XLIFF;
+using IOHelper = Bridarix.Utils.IOHelper;
 
-namespace RentaZo.ReferenceDocuments.Transport
+namespace RentaZo.ReferenceDocuments.Transport.Legacy
 {
 	public class ImportReferenceDocsJob : JobWithProgressFormBase
 	{
@@ -38,12 +39,12 @@ namespace RentaZo.ReferenceDocuments.Transport
 		/// <summary>
 		/// Create an appropriate importer job based on the location of the corpus in question.
 		/// </summary>
-        public static JobWithProgressFormBase CreateImporter(Form ownerForm, CorpusInfo corpusInfo, List<string> fileNames)
+        public static JobBase CreateImporter(Form ownerForm, CorpusInfo corpusInfo, List<string> fileNames)
 		{
 			if(corpusInfo.IsLocal())
 				return new ImportReferenceDocsJob(ownerForm, corpusInfo, fileNames);
 			else
-				return new ImportRemoteReferenceDocsJob(ownerForm, fileNames, corpusInfo);
+				return new ImportRemoteReferenceDocsJob(corpusInfo, fileNames); // the built remote job (016): its owner form is the one its executer shows it with
 		}
 
 		public override void UpdateResourceLastUsedTime()
@@ -59,7 +60,7 @@ namespace RentaZo.ReferenceDocuments.Transport
             {
                 this.JobInfo.LogInfo(String.Format(RentaZoResourceManager.Instance.GetString("ReferenceDocuments.ImportJob.ImportStarted"), fileNames[i]));
                 List<string> files = new List<string>();
-                String tempFolderName = IOHelper.GetUniqueSubfolder(IOHelper.GetTempPathC(), "refxlfimp");
+                String tempFolderName = IOHelper.GetUniqueSubfolder(Bridarix.Utils.TempPathHelper.GetTempPathC(), "refxlfimp");
                 switch (Path.GetExtension(fileNames[i].ToLower()))
                 {
                     case ".xlf":

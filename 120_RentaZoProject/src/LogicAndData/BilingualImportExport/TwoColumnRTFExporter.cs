@@ -7,7 +7,11 @@ using RentaZo.Common.Utils;
 using RentaZo.Translation;
 using RentaZo.Activator.Common;
 using RentaZo.DocConverters.MSWord;
-using DocumentInfo = RentaZo.CoreStructures.DocumentInfo;
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record (as the two-column RTF importer, TwoColumnRtfImporterUpdater, names it): the older record's open Document; its documentLanguagePair in src/Gaps
+using IOHelper = Bridarix.Utils.IOHelper;
+using RentaZoStringBuilder = Bridarix.Utils.BridarixStringBuilder;
+using CodePageDetector = Bridarix.Utils.CodePageDetector;
+using Letter2 = RentaZo.Common.Letter2; // the older segment model's letter (105), not the MSWord filter's
 
 namespace RentaZo.Project.LogicAndData.BilingualImportExport
 {
@@ -63,12 +67,12 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 			StatusFragment = 22,
 		}
 
-		IList<RentaZo.CoreStructures.DocumentInfo> docInfo;
+		IList<DocumentInfo> docInfo;
 		BiLingualExportOption options;
 		string targetFilePath;
 		ProgressForm progressForm;
 
-		public TwoColumnRTFExporter( ProgressForm progressForm, IList<RentaZo.CoreStructures.DocumentInfo> docInfo, BiLingualExportOption options, string targetFilePath )
+		public TwoColumnRTFExporter( ProgressForm progressForm, IList<DocumentInfo> docInfo, BiLingualExportOption options, string targetFilePath )
 		{
 			// The cast to object makes this a reference null check even if the option type
 			// overloads ==.
@@ -161,7 +165,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 			// [11, or 12, or 10] isus/non-isus, rtl/ltr
 			// [GUID] row one cell two content - guid of the document
 
-			RentaZoVersion version = ActivationHandler.Activator.GetMainProductVersion( true );
+			RentaZoVersion version = RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion();
 			// The marker reads "MQ", then major and minor version, a two-digit build, the target
 			// column count (1 or 2), the comment flag (0 or 1), and then the document GUID. For
 			// example, version 6.2 build 5 with two targets and comments gives "MQ620521 <guid>".
@@ -202,13 +206,13 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 
 					cws.Add( columnWidthText );
 					bgcolors.Add( RTFColors.ReadonlyCellBg );
-					rtl.Add( LangInfo.Instance.RTLLanguages.Contains( documenInfo.documentLanguagePair.Source.ShortName ) );
+					rtl.Add( RentaZo.Languages.LanguageData.IsRTL( documenInfo.documentLanguagePair.Source.LangCode ) );
 					contents.Add( string.Format( @"\b {0}",
 						documenInfo.documentLanguagePair.Source.LongName ) );
 
 					cws.Add( columnWidthText );
 					bgcolors.Add( RTFColors.None );
-					rtl.Add( LangInfo.Instance.RTLLanguages.Contains( documenInfo.documentLanguagePair.Target.ShortName ) );
+					rtl.Add( RentaZo.Languages.LanguageData.IsRTL( documenInfo.documentLanguagePair.Target.LangCode ) );
 					contents.Add( string.Format( @"\b {0}",
 						documenInfo.documentLanguagePair.Target.LongName ) );
 
@@ -216,7 +220,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 					{
 						cws.Add( columnWidthText );
 						bgcolors.Add( RTFColors.None );
-						rtl.Add( LangInfo.Instance.RTLLanguages.Contains( documenInfo.documentLanguagePair.Target.ShortName ) );
+						rtl.Add( RentaZo.Languages.LanguageData.IsRTL( documenInfo.documentLanguagePair.Target.LangCode ) );
 						contents.Add( string.Format( @"\b {0}",
 							documenInfo.documentLanguagePair.Target.LongName ) );
 					}
@@ -262,7 +266,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 			// [3] - source segment content
 			columnSizes.Add( columnWidthText );
 			columnBgColors.Add( RTFColors.ReadonlyCellBg );
-			rightToLeft.Add( LangInfo.Instance.RTLLanguages.Contains( documenInfo.documentLanguagePair.Source.ShortName ) );
+			rightToLeft.Add( RentaZo.Languages.LanguageData.IsRTL( documenInfo.documentLanguagePair.Source.LangCode ) );
 			columnRtfContents.Add( this.formatSegmentAsRTF( source, source ) );
 			columnLangCodes.Add( null );
 
@@ -271,20 +275,20 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 			// Locked segments get the read-only background on the target cells as well as on the
 			// source cell.
 			columnBgColors.Add( (RTFColors)( ( stat.Locked ) ? RTFColors.ReadonlyCellBg : RTFColors.None ) );
-			rightToLeft.Add( LangInfo.Instance.RTLLanguages.Contains( documenInfo.documentLanguagePair.Target.ShortName ) );
+			rightToLeft.Add( RentaZo.Languages.LanguageData.IsRTL( documenInfo.documentLanguagePair.Target.LangCode ) );
 			string targetRTF = this.formatSegmentAsRTF( target, source );
 			columnRtfContents.Add( targetRTF ); // targetRTF added to contents here
 			// A language id is given only for the target cells. Cells with a null code are written
 			// as \noproof by writeRow.
 			columnLangCodes.Add( RentaZo.DocConverters.MSWord.LanguageInfo.ToMSLangId(
-				LanguageCodeMapper.GetLocaleCodeFromIso( documenInfo.documentLanguagePair.Target.ShortName ) ) );
+				RentaZo.Languages.LanguageData.GetLocaleCodeFromIsoCode3Letter( documenInfo.documentLanguagePair.Target.LangCode ) ) );
 
 			if( options.TwoColumnRTF_ExportTwoTargetColumn )
 			{
 				// [5] - target segment content again!
 				columnSizes.Add( columnWidthText );
 				columnBgColors.Add( (RTFColors)( ( stat.Locked ) ? RTFColors.ReadonlyCellBg : RTFColors.None ) );
-				rightToLeft.Add( LangInfo.Instance.RTLLanguages.Contains( documenInfo.documentLanguagePair.Target.ShortName ) );
+				rightToLeft.Add( RentaZo.Languages.LanguageData.IsRTL( documenInfo.documentLanguagePair.Target.LangCode ) );
 				// When the option is on, the second target column is written as an empty cell. The
 				// first target column already holds the text.
 				if( options.TwoColumnRTF_SecondTargetColumnEmpty ) // either empty cell is added
@@ -292,7 +296,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 				else // or target text as well
 					columnRtfContents.Add( targetRTF ); // targetRTF added to contents here
 				columnLangCodes.Add( RentaZo.DocConverters.MSWord.LanguageInfo.ToMSLangId(
-					LanguageCodeMapper.GetLocaleCodeFromIso( documenInfo.documentLanguagePair.Target.ShortName ) ) );
+					RentaZo.Languages.LanguageData.GetLocaleCodeFromIsoCode3Letter( documenInfo.documentLanguagePair.Target.LangCode ) ) );
 			}
 
 			if( options.TwoColumnRTF_ExportComment )
@@ -310,7 +314,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 				// [7] - Translation State
 				RTFColors stateColor = RTFColors.None;
 				string stateText = "";
-				if( stat.TranslationState == TranslationState.NonStarted )
+				if( stat.TranslationState == TranslationState.NotStarted )
 				{
 					stateColor = RTFColors.StatusNonStarted;
 					stateText = RentaZoResourceManager.Instance.GetString( "Project.TwoColumnRTF.RTF.SegmentStatusNotStarted" );
@@ -325,7 +329,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 					stateColor = RTFColors.StatusPreTrans;
 					stateText = RentaZoResourceManager.Instance.GetString( "Project.TwoColumnRTF.RTF.SegmentStatusPreTranslated" );
 				}
-				else if( stat.TranslationState == TranslationState.Fragment )
+				else if( stat.TranslationState == TranslationState.AssembledFromFragments )
 				{
 					stateColor = RTFColors.StatusFragment;
 					stateText = RentaZoResourceManager.Instance.GetString( "Project.TwoColumnRTF.RTF.SegmentStatusAssembledFragments" );
@@ -375,7 +379,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 
 			// process string
 			for( j = 0; j < segment.Text.Length; j++ )
-				letters.Add( new Letter2( segment.Text[j], j, j, false, false, false, false ) );
+				letters.Add( new Letter2( segment.Text[j], j, j, false, false, false, false, false ) );
 
 			List<Tag> tagsAtEnd = new List<Tag>();
 
@@ -431,7 +435,7 @@ namespace RentaZo.Project.LogicAndData.BilingualImportExport
 
 			// Per-letter RTL runs are used only when the segment says the RTL indication is given
 			// by runs.
-			if( segment.RightToLeftRuns != null && segment.RTLIndication == Segment.RTLIndicationOptions.Run )
+			if( segment.RightToLeftRuns != null && segment.RTLIndication != Segment.RTLIndicationOptions.AllCharactersInText ) // the older Run (runs given): the current model's two values, None or all characters
 			{
 				foreach( RightToLeftRun runToLeft in segment.RightToLeftRuns )
 				{
