@@ -17,7 +17,7 @@ using System.Linq;
 namespace RentaZo.Termbase.Common
 {
   [Serializable]
-  public class TBGlobalInfo : RentaZo.Common.ResFx.GlobalInfo, ICompactSerializable, ICloneable<TBGlobalInfo>, ICloneable, INameGuidProvider
+  public partial class TBGlobalInfo : RentaZo.Common.ResFx.GlobalInfo, ICompactSerializable, ICloneable<TBGlobalInfo>, ICloneable, INameGuidProvider
   {
     #region attributes
     public TBType TBType;

@@ -12,7 +12,7 @@ namespace RentaZo.Termbase.Common
 	/// (HrInfo holds the common fields), as the server model registers it (subtype 14 of HrInfo).
 	/// </summary>
 	[Serializable]
-	public class TBInfo : HrInfo
+	public partial class TBInfo : HrInfo
 	{
 		public bool IsModerated;
 		public bool ModLateDisclosure;

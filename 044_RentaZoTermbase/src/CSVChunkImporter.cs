@@ -9,7 +9,7 @@ namespace RentaZo.Termbase
 	/// GetImportStatistics). No part holds it. The chunks are kept in memory and imported at Finish with the
 	/// handler and configuration given through ITBImporter (TBImportHandler, InitForResume).
 	/// </summary>
-	public class CSVChunkImporter : CSVImporter
+	public partial class CSVChunkImporter : CSVImporter
 	{
 		private readonly MemoryStream chunks;
 
@@ -35,9 +35,13 @@ namespace RentaZo.Termbase
 		/// </summary>
 		public void Finish()
 		{
+			configureFromChunks(chunks);
 			chunks.Position = 0;
 			Import();
 		}
+
+		/// <summary>Lets the server's import (TBChunkTransfer.Server.cs) take its configuration from the chunks.</summary>
+		partial void configureFromChunks(MemoryStream received);
 
 		/// <summary>
 		/// The number of rows read and of entries imported.

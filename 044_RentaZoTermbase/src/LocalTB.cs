@@ -23,7 +23,7 @@ namespace RentaZo.Termbase
     /// GUID; both are held until Dispose() is called.
     /// </summary>
     [Serializable]
-    public class LocalTB : ITermbase, IDisposable
+    public partial class LocalTB : ITermbase, IDisposable
     {
         TermBase myTermbase;
 

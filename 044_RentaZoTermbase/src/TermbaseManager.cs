@@ -6,7 +6,7 @@ namespace RentaZo.Termbase
 	/// The client's termbase manager, written from its callers (TBRegisterRemoteForm; 044's older TBExporter and 120's older
 	/// LocalCopyHelper name it too): only the members they call.
 	/// </summary>
-	public class TermbaseManager
+	public partial class TermbaseManager
 	{
 		/// <summary>
 		/// The older name of the termbase manager (209's TBHitHtmlControl): 209's ProjectTBManager.

@@ -10,7 +10,7 @@ namespace RentaZo.Networking.DAL
 	/// <summary>
 	/// This static class is used to handle the dat access routines for the termbases.
 	/// </summary>
-	public static class TermbaseDAL
+	public static partial class TermbaseDAL
 	{
 		/// <summary>
 		/// Obtains the list of registered termbases.

@@ -6,7 +6,7 @@ namespace RentaZo.Networking.Common.ServerConfig
     /// DBConnectionManager). The server program that loads it is not in the first commit; its host
     /// sets the values.
     /// </summary>
-    public class ServerConfig
+    public partial class ServerConfig
     {
         private static readonly ServerConfig instance = new ServerConfig();
 

@@ -56,5 +56,29 @@ namespace RentaZo.Networking.BLL.Security
 		{
 			return RentaZo.Security.Server.AuthorizationManager.GetRight(objectGuid, pcrEnum);
 		}
+
+		/// <summary>
+		/// Written from 237's ServerTermbaseManager (a new termbase's permissions, kept when given): the permission entries of an
+		/// object, each stamped with the object's kind.
+		/// </summary>
+		public ObjectPermissionDetailsCollection ListObjectPermissionsDetails(Guid objectGuid, RentaZo.Security.PCREnum pcrEnum)
+		{
+			return SecurityDAL.ListObjectPermissionsDetails(objectGuid, pcrEnum);
+		}
+
+		/// <summary>
+		/// Written from 237's ServerTermbaseManager (a termbase made a qTerm one gives the external users lookup): adds the permission
+		/// of the user or group to the object unless it holds that permission already; the object's other entries stay.
+		/// </summary>
+		public void AddPermissionIfDoesNotExist(Guid objectGuid, Guid sidGuid, int permissionId)
+		{
+			ObjectPermissionDetailsCollection permissions = SecurityDAL.ListObjectPermissionsDetails(objectGuid, RentaZo.Security.PCREnum.Termbase);
+			if (permissions.OfType<ObjectPermissionDetails>().Any(p => p.Sid.GetGuid() == sidGuid && p.PermissionId == permissionId))
+			{
+				return;
+			}
+			permissions.Add(new ObjectPermissionDetails(new Sid(sidGuid), permissionId, null));
+			SecurityDAL.UpdateObjectPermissions(objectGuid, null, permissions);
+		}
 	}
 }

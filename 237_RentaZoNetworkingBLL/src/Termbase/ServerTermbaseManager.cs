@@ -32,6 +32,7 @@ using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.TBEngineWrapper;
 using RentaZo.Common.Threading;
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler;
 using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
 using TBHitEx = RentaZo.Termbase.Common.TBHit;
 using TBException = RentaZo.Termbase.Common.TBException;
@@ -178,7 +179,7 @@ namespace RentaZo.Networking.BLL.Termbase
 						globalInfo.Guid = publishedTBs[i];
 						globalInfo.Name = string.Format(RentaZoResourceManager.Instance.GetString("TB.NotFoundWithGuid"),
 													   publishedTBs[i]);
-						globalInfo.Status = TBGlobalInfo.StatusEnum.LException;
+						globalInfo.Status = TBGlobalInfo.StatusEnum.NoLongerRegisteredOnServer;
 					}
 
 					TBProjectInfo newTBInfo = TBProjectInfo.CreateNewBasedOnGlobalInfo("", "",
@@ -187,7 +188,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					if (oldtmInfo != null)
 					{
 						newTBInfo.DataObject = oldtmInfo.DataObject;
-						newTBInfo.TimeOfLastAccess = oldtmInfo.TimeOfLastAccess;
+						newTBInfo.UpdateTimeOfLastAccess();
 						newTBInfo.NamedSystemLock = oldtmInfo.NamedSystemLock;
 						newLocks.Add(newTBInfo.Guid, this.tbinfoLocks[newTBInfo.Guid]);
 					}
@@ -284,7 +285,7 @@ namespace RentaZo.Networking.BLL.Termbase
 							(RolePermissionValidator.IsInRole(Role.Admin)) ||
 							AuthorizationManager.HasRight(pInfo.Guid, filter.MinPermission.Value))
 						{
-							tbInfos.Add(LocalTB.GetInfo(pInfo.GlobalInfo.Directory));
+							tbInfos.Add(TermBase.GetInfo(pInfo.GlobalInfo.Directory));
 						}
 					}
 					catch (TBException) { }
@@ -1175,7 +1176,7 @@ namespace RentaZo.Networking.BLL.Termbase
 
 		public bool TryParseWildcards(string wildText, string language, ref string cleanText, ref int[] prefixBoundaries)
 		{
-			return CustomPrefixMatchingHelper.TryParseWildcards(wildText, language, ref cleanText, ref prefixBoundaries);
+			return CustomPrefixMatchingHelper.TryParseWildcards(wildText, language, out cleanText, out prefixBoundaries);
 		}
 
 		#endregion
@@ -1266,7 +1267,7 @@ namespace RentaZo.Networking.BLL.Termbase
 				{
 					continue;
 				}
-				bool bIsPublisheed = (this.infoCollection[info.Guid] != null);
+				bool bIsPublisheed = (this.infoCollection[info.Guid, ResourceType.T] != null);
 				if (filter == null || MatchFilter(filter, bIsPublisheed, info))
 				{
 					TBGlobalInfo newInfo = info.Clone();
@@ -1848,8 +1849,8 @@ namespace RentaZo.Networking.BLL.Termbase
 						tbinfoLocks[globalInfo.Guid].ReleaseReaderLock("STBM createDirectEditHandler");
 					}
 					bool reviewRight = this.CheckReviewRight(info.GlobalInfo.Guid, false);
-					var result = new LocalTBDirectEditHandler((LocalTB)info.DataObject, info.Guid, false, SessionManager.Instance.CurrentUserName, reviewRight, ignoreReadOnlyForExporting);
-					result.DisposeEvent += new EventHandler(this.handler_DisposeEvent);
+					var result = new LocalTBDirectEditHandler(((LocalTB)info.DataObject).InternalTB, info.Guid, false, SessionManager.Instance.CurrentUserName, reviewRight, ignoreReadOnlyForExporting);
+					result.ResourceReleased += new EventHandler(this.handler_DisposeEvent);
 					this.directAccesedGuids.Add(globalInfo.Guid);
 					this.resourceTracker.Register(result);
 					return result;
@@ -1915,9 +1916,9 @@ namespace RentaZo.Networking.BLL.Termbase
 					{
 						tbinfoLocks[globalInfo.Guid].ReleaseReaderLock("STBM createImportHandler");
 					}
-					LocalTBImportHandler result = new LocalTBImportHandler((LocalTB)info.DataObject,
+					LocalTBImportHandler result = new LocalTBImportHandler(((LocalTB)info.DataObject).InternalTB,
 																		   SessionManager.Instance.CurrentUserName);
-					result.DisposeEvent += new EventHandler(this.handler_DisposeEvent);
+					result.ResourceReleased += new EventHandler(this.handler_DisposeEvent);
 					this.directAccesedGuids.Add(globalInfo.Guid);
 					this.resourceTracker.Register(result);
 					return result;
@@ -2001,9 +2002,9 @@ namespace RentaZo.Networking.BLL.Termbase
 
 			try
 			{
-				if (string.IsNullOrEmpty(tbinfo.Name) || TextTools.HasInvalidChars(tbinfo.Name))
+				if (string.IsNullOrEmpty(tbinfo.Name) || Bridarix.Utils.TextTools.HasInvalidCharsOrReservedNames(tbinfo.Name))
 				{
-					throw new UserException(ExceptionMessageSources.Rentazo, "TB.InvalidName", null);
+					throw new UserException(ExceptionMessageSources.Rentazo, "TB.InvalidName", (string[])null);
 				}
 				if (tbinfo.Languages == null || tbinfo.Languages.Count < 2)
 				{
@@ -2044,7 +2045,7 @@ namespace RentaZo.Networking.BLL.Termbase
 				        permDetails = SecurityManager.Instance.ListObjectPermissionsDetails(tbinfo.Guid, PCREnum.Termbase);
 	                }
 
-					if (!permDetails.Any(x => (x.Sid.Guid == Session.Current.UserSid) && (x.PermissionId == (int) RentaZo.Security.ResourcePCR.Permissions.Admin)))
+					if (!permDetails.OfType<ObjectPermissionDetails>().Any(x => (x.Sid.Guid == Session.Current.UserSid) && (x.PermissionId == (int) RentaZo.Security.ResourcePCR.Permissions.Admin)))
 					{
 						permDetails.Add(new ObjectPermissionDetails(new Sid(Session.Current.UserSid), (int)RentaZo.Security.ResourcePCR.Permissions.Admin, null));
 					}
@@ -2188,7 +2189,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					tbinfoLocks[tmguid].AcquireReaderLock(waitTimeout, "STBM BeginExportToZip");
 					try
 					{
-						TBExporterToZip exporter = new TBExporterToZip(info, ServerJobManager.JobStoragePath, null, null);
+						TBExporterToZip exporter = new TBExporterToZip(((LocalTB)info.DataObject).InternalTB, ServerJobManager.JobStoragePath, null, null, null);
 						info.UpdateTimeOfLastAccess();
 						exporter.DisposeEvent += handler_DisposeEvent;
 						directAccesedGuids.Add(tmguid);
@@ -2271,7 +2272,7 @@ namespace RentaZo.Networking.BLL.Termbase
 				tbinfoLocks[tmguid].AcquireReaderLock(waitTimeout, "STBM BeginImportFromZip");
 				try
 				{
-					TBImporterFromZip importer = new TBImporterFromZip(info,
+					TBImporterFromZip importer = new TBImporterFromZip(((LocalTB)info.DataObject).InternalTB,
 						Path.Combine(ServerJobManager.JobStoragePath, uploadedFileGuid.ToString()), null, null);
 					info.UpdateTimeOfLastAccess();
 					return ServerJobManager.Instance.StartJob(importer, Session.Current.SessionKey);
@@ -2352,7 +2353,7 @@ namespace RentaZo.Networking.BLL.Termbase
 					this.loadIfNotLoaded(info, true);
 					info.UpdateTimeOfLastAccess();
 
-					return ((LocalTB)info.DataObject).GetOfflineConstructData(SessionManager.Instance.CurrentUserName, AuthorizationManager.GetNonCachedRight(guid, PCREnum.Termbase));
+					return ((LocalTB)info.DataObject).GetOfflineConstructData(SessionManager.Instance.CurrentUserName, AuthorizationManager.GetRight(guid, PCREnum.Termbase));
 				}
 				catch (TBCorruptIndexException)
 				{
@@ -2404,7 +2405,7 @@ namespace RentaZo.Networking.BLL.Termbase
 				{
 					MemoryStream result = ((LocalTB)info.DataObject).SynchronizeMaster(modifications, KeepAliveOfflineCopy, offlineCopyGuid,
 					                                                                   SessionManager.Instance.CurrentUserName,
-					                                                                   AuthorizationManager.GetNonCachedRight(guid,
+					                                                                   AuthorizationManager.GetRight(guid,
 					                                                                                                          PCREnum.Termbase));
 					if (!KeepAliveOfflineCopy)
 					{
@@ -3090,9 +3091,9 @@ namespace RentaZo.Networking.BLL.Termbase
 				IResourceExclusivelyLockedHandler handler = (IResourceExclusivelyLockedHandler)sender;
 				lock (directAccesedGuids.SyncRoot)
 				{
-					directAccesedGuids.Remove(handler.Guid);
+					directAccesedGuids.Remove(handler.ResourceGuid);
 				}
-				handler.DisposeEvent -= new EventHandler(handler_DisposeEvent);
+				handler.ResourceReleased -= new EventHandler(handler_DisposeEvent);
 				if (!(handler is TBExporterToZip))
 				{
 					resourceTracker.Unregister((IDisposable)handler);
