@@ -102,5 +102,15 @@ namespace RentaZo.Networking.BLL.TranslationMemory
 
             return result;
         }
+
+        /// <summary>
+        /// (Written from HandoffHubHandoffCreateJob, which exports a project memory handled locally.) A memory registered on the
+        /// server, as a project memory; null when it is not registered.
+        /// </summary>
+        public TMProjectInfo GetTMProjectInfo(Guid tmGuid)
+        {
+            TMGlobalInfo info = TMFunctions.Registry.GetInfo(tmGuid);
+            return info == null ? null : new TMProjectInfo { GlobalInfo = info };
+        }
     }
 }
