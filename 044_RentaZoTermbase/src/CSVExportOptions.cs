@@ -681,7 +681,7 @@ namespace RentaZo.Termbase
 	/// Contains data for exporting one or more TBs to CSV.
 	/// </summary>
 	[Serializable]
-	public class CSVExportConfiguration
+	public partial class CSVExportConfiguration
 	{
 		public string File;
 		[XmlIgnore]
