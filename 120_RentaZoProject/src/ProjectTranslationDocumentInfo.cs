@@ -78,7 +78,7 @@ namespace RentaZo.Project
 		public string TargetLangCode { get { return DocumentInfo.TargetLangCode; } }
 		public string Name { get { return DocumentInfo.Name; } set { DocumentInfo.DynamicInfo.DocumentName = value; } }
 		public string DisplayName { get { return DocumentInfo.DisplayName; } }
-		public string SourceFilePath { get { return DocumentInfo.SourceFilePath; } }
+		public string SourceFilePath { get { return DocumentInfo.SourceFilePath; } set { setFileAndFilter(TargetLangCode, value, FilterName); } }
 		public string FullPath { get { return DocumentInfo.FullPath; } }
 		public string ExportPath { get { return DocumentInfo.ExportPath; } set { DocumentInfo.ExportPath = value; } }
 		public bool IsView { get { return DocumentInfo.IsView; } }
@@ -92,7 +92,7 @@ namespace RentaZo.Project
 		/// <summary>The package the project makes up on load for package documents without an original one.</summary>
 		public Guid? ArtificialPackageId { get; set; }
 		public Guid? PackageId { get { return OriginalPackageId ?? ArtificialPackageId; } }
-		public string FilterName { get { return DocumentInfo.FilterName; } }
+		public string FilterName { get { return DocumentInfo.FilterName; } set { setFileAndFilter(TargetLangCode, SourceFilePath, value); } }
 		public bool IsSdlWorldserverPackageDocument { get { return DocumentInfo.StaticInfo.IsSdlWorldserverPackageDocument; } }
 		public bool IsSDLPackageDocument { get { return DocumentInfo.StaticInfo.IsSDLPackageDocument; } }
 		public bool IsTIPPPackageDocument { get { return DocumentInfo.StaticInfo.IsTIPPPackageDocument; } }
@@ -114,7 +114,7 @@ namespace RentaZo.Project
 		public int LastRowIndex { get { return DocumentInfo.AllSegmentCount - 1; } }
 		public bool IsThisDivision() { return false; }
 
-		public int AllSegmentCount { get { return DocumentInfo.AllSegmentCount; } }
+		public int AllSegmentCount { get { return DocumentInfo.AllSegmentCount; } set { DocumentInfo.SegmentStatistics.SegmentsAll = value; } }
 		public int AllWordCount { get { return DocumentInfo.AllWordCount; } }
 		public int AllCharCount { get { return DocumentInfo.AllCharCount; } }
 		public int ConfirmedSegmentCount { get { return DocumentInfo.ConfirmedSegmentCount; } }

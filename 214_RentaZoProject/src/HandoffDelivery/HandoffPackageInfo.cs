@@ -25,6 +25,30 @@ namespace RentaZo.Project.HandoffDelivery
 		/// Compared against translation states via IsHigherThanRole elsewhere.
 		/// </summary>
 		public ushort HandoffRoleEx { get; set; }
+		/// <summary>
+		/// (The older record's role, in no part; written from its caller, 237's HandoffHubHandoffCreateJob, which records
+		/// the package's role in the handoff hub's byte column.) HandoffRoleEx in the older numbering of 105's
+		/// DocumentAssignmentRole (translator 0, first reviewer 1, second reviewer 2, project manager 4, none 127);
+		/// HandoffRoleEx is in DocumentAssignmentRoles' (1000, 2000, 3000, 4, 127). A value of neither numbering below 256
+		/// (the hub's manager evaluates role 0) is given as it stands. Not written to the package's XML.
+		/// </summary>
+		[System.Xml.Serialization.XmlIgnore]
+		public byte HandoffRole
+		{
+			get
+			{
+				switch (HandoffRoleEx)
+				{
+					case RentaZo.CoreStructures.DocumentAssignmentRoles.Translator: return RentaZo.Common.DocumentAssignmentRole.Translator;
+					case RentaZo.CoreStructures.DocumentAssignmentRoles.Reviewer1: return RentaZo.Common.DocumentAssignmentRole.Reviewer1;
+					case RentaZo.CoreStructures.DocumentAssignmentRoles.Reviewer2: return RentaZo.Common.DocumentAssignmentRole.Reviewer2;
+					default:
+						if (HandoffRoleEx > byte.MaxValue)
+							throw new InvalidOperationException("Not a handoff role: " + HandoffRoleEx);
+						return (byte)HandoffRoleEx;
+				}
+			}
+		}
 		public bool ContainsSkeletons { get; set; }
 		/// <summary>
 		/// Lists stay null when the descriptor omits them.

@@ -30,6 +30,8 @@ using HandoffPackageInfo = RentaZo.Project.HandoffDelivery.HandoffPackageInfo;
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using SerializationHelper = Bridarix.Utils.SerializationHelper;
+// The older exporter of a memory into a writer: 169's older TMXExporter's (built in 136), nested there beside 136's current one.
+using LocalTMXExporter = RentaZo.TranslationMemory.TMXExporter.LocalTMXExporter;
 
 
 namespace RentaZo.Networking.BLL.HandoffHub
@@ -47,7 +49,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 		{
 			// The provider must be a HandoffHubServerProjectDocument; any other type makes the
 			// cast null and this line throws.
-			spdi = (projectDocument as HandoffHubServerProjectDocument).ServerProjectDetailedInfo;
+			spdi = (documentProvider as HandoffHubServerProjectDocument).ServerProjectDetailedInfo;
 		}
 
 		protected override HandoffPackageInfo createPackage(string user)
@@ -84,9 +86,9 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			        {
 			            TranslationDocInfo o = TranslationDocInfo.CreateNew(sptdi.DocumentGuid);
                         o.Name = sptdi.Name;
-                        o.documentLanguagePair = new LanguagePair(projectDocument.SourceLangCode, sptdi.TargetLangCode);
+                        o.documentLanguagePair = new LanguagePair(documentProvider.SourceLangCode, sptdi.TargetLangCode);
 
-			            TranslationDocData mddd = TranslationDocumentDAL.Load(projectDocument.ProjectGuid, sptdi.DocumentGuid);
+			            TranslationDocData mddd = TranslationDocumentDAL.Load(documentProvider.ProjectGuid, sptdi.DocumentGuid);
                         o.Document = new TranslationDocument(sptdi.TargetLangCode);
                         o.Document.Data = mddd;
 			            o.Document.Name = sptdi.Name;
@@ -94,7 +96,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 
 			            // The filter name is read from the document's .mbd file in the project
 			            // directory; that file must exist.
-			            string fileMbdPath = Path.Combine(projectDocument.ProjectDirectory, o.Name + ".mbd");
+			            string fileMbdPath = Path.Combine(documentProvider.ProjectDirectory, o.Name + ".mbd");
 			            o.FilterName = BiLingImporter.ReadTranslationDocInfoFromMbd(File.OpenRead(fileMbdPath)).FilterName;
 			            o.SourceFilePath = sptdi.OriginalPath;
 
@@ -104,7 +106,7 @@ namespace RentaZo.Networking.BLL.HandoffHub
 			            exportedDocument.Add(o);
 			        }
 			}
-			string tempDir = Path.Combine(projectDocument.ProjectDirectory, "Temp");
+			string tempDir = Path.Combine(documentProvider.ProjectDirectory, "Temp");
 
             // Second pass: writes one XLIFF entry per assigned document, named "{document} -
             // {language}.xlf" under "Translation Documents".
@@ -114,11 +116,11 @@ namespace RentaZo.Networking.BLL.HandoffHub
 		        DocumentInfo docInfo;
 		        if (!di.DocumentIsView)
 		        {
-		            docInfo = projectDocument.TranslationInfos[di.DocumentName, di.LanguageShortName];
+		            docInfo = documentProvider.TranslationInfos[di.DocumentGuid];
 		        }
 		        else
 		        {
-		            docInfo = projectDocument.ViewInfos[di.DocumentName, di.LanguageShortName];
+		            docInfo = documentProvider.ViewInfos[di.DocumentGuid];
 		        }
                 // Single throws if an assigned document was skipped in the first pass because it
                 // was neither Added nor Changed.

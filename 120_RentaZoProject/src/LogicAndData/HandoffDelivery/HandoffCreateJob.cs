@@ -157,6 +157,30 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
         }
 
         /// <summary>
+        /// The project's handoff data as a provider gives it (the older job's; set only by the constructor below): for
+        /// jobs that hand off a project that is no ProjectDocument, such as 237's HandoffHubHandoffCreateJob on a server
+        /// project (HandoffHubServerProjectDocument). Null for a job made on a ProjectDocument.
+        /// </summary>
+        protected readonly ICreateHandoffDocumentProvider documentProvider;
+
+        /// <summary>
+        /// (The older job's constructor; written from its caller, 237's HandoffHubHandoffCreateJob, which passes no
+        /// ProjectDocument and its server project's provider.) A job on the project that the provider gives; the
+        /// ProjectDocument, where there is one, is the first argument (null on the server). Unlike the constructor above,
+        /// it takes no ProjectDocument to check; the timestamp, progress and description are set as there.
+        /// </summary>
+        protected HandoffCreateJob(ProjectDocument projectDoc, ICreateHandoffDocumentProvider documentProvider)
+        {
+            if(documentProvider == null)
+                throw new ArgumentNullException(nameof(documentProvider));
+            this.projectDocument = projectDoc;
+            this.documentProvider = documentProvider;
+            this.packageCreationDateTime = DateTime.Now;
+            JobInfo.HasNonGradualGlobalProgress = true;
+            JobInfo.Description = RentaZoResourceManager.Instance.GetString("Project.Handoff.HandoffCreateJob.Description");
+        }
+
+        /// <summary>
         /// Works out removals and assignments for each selected user. It must run before any other
         /// public member, and it resets earlier results.
         /// </summary>

@@ -28,6 +28,17 @@ namespace RentaZo.TranslationMemory
 			{
 			}
 
+			/// <summary>
+			/// (Written from its caller, 237's HandoffHubHandoffCreateJob, which writes a memory that the project handles
+			/// locally into an open zip entry of the handoff package.) Exports the memory into the given writer, which stays
+			/// open. The memory is read by its info, as the other constructor reads it: the project memory's record
+			/// (projectInfo, the server's record of the same memory) adds nothing the export reads.
+			/// </summary>
+			public LocalTMXExporter(TMGlobalInfo info, TMProjectInfo projectInfo, StreamWriter streamWriter, IQueryWindow qw, Form ownerForm)
+				: base(info, streamWriter, qw, ownerForm)
+			{
+			}
+
 			protected override bool IsEof()
 			{
 				return entries.IsEof();
