@@ -34,5 +34,11 @@ namespace RentaZo.Common.ResFx
         /// codes, but only on group restrictions.
         /// </remarks>
         public bool LazyLanguageCheck = true;
+        /// <summary>
+        /// The listing level the server lists resources at (237's ServerTermbaseManager reads and sets it); OptionalField
+        /// lets a filter serialized without it deserialize, at ListOnly.
+        /// </summary>
+        [OptionalField]
+        public ListingAccessLevel ListingAccessLevel;
     }
 }
