@@ -5,8 +5,9 @@ using RentaZo.CoreStructures;
 using System.Collections.Generic;
 using System.Text;
 using RentaZo.Common;
+using RentaZo.DocConverterFramework.Sdk;
 
-namespace RentaZo.DocConverterFramework
+namespace RentaZo.DocConverterFramework.Legacy
 {
 
     /// <summary>
