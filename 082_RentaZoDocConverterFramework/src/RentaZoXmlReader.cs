@@ -5,9 +5,8 @@ using RentaZo.CoreStructures;
 using System.Collections.Generic;
 using System.Text;
 using RentaZo.Common;
-using RentaZo.DocConverterFramework.Sdk;
 
-namespace RentaZo.DocConverterFramework.Legacy
+namespace RentaZo.DocConverterFramework
 {
 
     /// <summary>

@@ -1,4 +1,4 @@
-namespace RentaZo.TranslationEnvironment.Common.Legacy
+namespace RentaZo.TranslationEnvironment.Common
 {
     using System;
     using System.Collections.Generic;
