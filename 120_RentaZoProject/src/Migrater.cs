@@ -13,13 +13,14 @@ using RentaZo.Termbase;
 using RentaZo.Termbase.Common;
 using RentaZo.Project;
 
-namespace RentaZo.Project
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record, as the newer Migration.Migrater names it
+namespace RentaZo.Project.Legacy
 {
     public partial class Migrater : AsyncProcessingBase
     {
         List<TBGlobalInfo> tbinfos = null;
         List<TMGlobalInfo> tminfos = null;
-        List<RentaZo.Translation.TranslationDocInfo> tdinfos = null;
+        List<TranslationDocInfo> tdinfos = null;
         List<AlignmentDocInfo> adinfos = null;
         ProjectInfo projectInfo = null;
         string projectDirectory = null;
@@ -47,7 +48,7 @@ namespace RentaZo.Project
             this.tminfos = tminfos;
         }
 
-        private void addTDAD(List<RentaZo.Translation.TranslationDocInfo> tdinfos, List<AlignmentDocInfo> adinfos, ProjectInfo projectInfo, string projectDirectory)
+        private void addTDAD(List<TranslationDocInfo> tdinfos, List<AlignmentDocInfo> adinfos, ProjectInfo projectInfo, string projectDirectory)
         {
             this.tdinfos = tdinfos;
             this.adinfos = adinfos;
@@ -171,7 +172,7 @@ namespace RentaZo.Project
             return asyncConvertStart(m, RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Migration.ProgressForm.CaptionTBTM"));
         }
 
-        private static bool asyncConvert(Form owner, List<TBGlobalInfo> tbinfos, List<TMGlobalInfo> tminfos, List<RentaZo.Translation.TranslationDocInfo> tdinfos, List<AlignmentDocInfo> adinfos, ProjectInfo projectInfo, string projectDirectory)
+        private static bool asyncConvert(Form owner, List<TBGlobalInfo> tbinfos, List<TMGlobalInfo> tminfos, List<TranslationDocInfo> tdinfos, List<AlignmentDocInfo> adinfos, ProjectInfo projectInfo, string projectDirectory)
         {
             Migrater m = new Migrater(owner);
             m.addTBTM(tbinfos, tminfos);
@@ -198,7 +199,7 @@ namespace RentaZo.Project
         {
             bool bNeedCreating = false;
             List<TBGlobalInfo> tbinfos = new List<TBGlobalInfo>();
-            TBGlobalInfoCollection tbginfos = TermbaseManager.GetLocalList();
+            TBGlobalInfoCollection tbginfos = TBFunctions.Registry.GetLocalInfos();
             foreach (TBGlobalInfo info in tbginfos)
             {
                 // Offline term bases are never upgraded here, whatever their version; only older
@@ -217,13 +218,13 @@ namespace RentaZo.Project
             }
             
             List<TMGlobalInfo> tminfos = new List<TMGlobalInfo>();
-            TMGlobalInfoCollection tmginfos = TranslationMemoryManager.GetLocalList();
+            TMGlobalInfoCollection tmginfos = TMFunctions.Registry.GetLocalInfos();
             foreach (TMGlobalInfo info in tmginfos)
             {
                 if (info.TMType == TMType.Offline) continue;
                 else
                 {
-                    if (info.Version < TMGlobalInfo.CurrentVersion)
+                    if (info.Version < TMVersions.CurrentVersion)
                     {
                         tminfos.Add(info);
                         bNeedCreating = true;
@@ -323,9 +324,9 @@ namespace RentaZo.Project
                 switch (tmprojinfo.GlobalInfo.TMType)
                 {
                     case TMType.Local:
-                        if (tmprojinfo.GlobalInfo.Version < TMGlobalInfo.CurrentVersion)
+                        if (tmprojinfo.GlobalInfo.Version < TMVersions.CurrentVersion)
                         {
-                            TMGlobalInfo tminfo = null;
+                            TMInfo tminfo = null;
                             try
                             {
                                 tminfo = RentaZo.TMEngineWrapper.TranslationMemory.GetInfo(tmprojinfo.GlobalInfo.Directory);
@@ -341,24 +342,24 @@ namespace RentaZo.Project
                             }
                             // As with term bases, a memory already current on disk just has its
                             // project entry corrected.
-                            if (tminfo.Version != TMGlobalInfo.CurrentVersion)
+                            if (tminfo.Version != TMVersions.CurrentVersion)
                             {
                                 tminfos.Add(tmprojinfo.GlobalInfo);
                                 bNeedCreatingTM = true;
                             }
                             else
                             {
-                                tmprojinfo.GlobalInfo.Version = TMGlobalInfo.CurrentVersion;
+                                tmprojinfo.GlobalInfo.Version = TMVersions.CurrentVersion;
                             }
                         }
-                        else if (tmprojinfo.GlobalInfo.Version > TMGlobalInfo.CurrentVersion)
+                        else if (tmprojinfo.GlobalInfo.Version > TMVersions.CurrentVersion)
                         {
                             tmfutureinfos.Add(tmprojinfo);
                             tmfuture = true;
                         }
                         break;
                     case TMType.Offline:
-                        if (tmprojinfo.GlobalInfo.Version != TMGlobalInfo.CurrentVersion)
+                        if (tmprojinfo.GlobalInfo.Version != TMVersions.CurrentVersion)
                         {
                             tmofflineinfos.Add(tmprojinfo);
                         }
@@ -368,10 +369,10 @@ namespace RentaZo.Project
             #endregion
             #region TranslationDocument...
             //3. TD-k
-            List<RentaZo.Translation.TranslationDocInfo> tdinfos = new List<RentaZo.Translation.TranslationDocInfo>();
-            foreach (RentaZo.Translation.TranslationDocInfo tdinfo in projectInfo.TranslationInfos)
+            List<TranslationDocInfo> tdinfos = new List<TranslationDocInfo>();
+            foreach (TranslationDocInfo tdinfo in projectInfo.TranslationInfos)
             {
-                if (tdinfo.Version != RentaZo.Translation.TranslationDocInfo.CurrentVersion)
+                if (tdinfo.Version != TranslationDocInfo.CurrentVersion)
                 {
                     tdinfos.Add(tdinfo);
                     bNeedCreatingTD = true;
@@ -383,7 +384,7 @@ namespace RentaZo.Project
             // project check before any resource is removed or converted; the user only gets an OK
             // box and the project is not opened.
             if (File.Exists(Path.Combine(Path.Combine(projectDirectory, "Translation Documents"), "TranslationDocData.sdf"))
-                && RentaZo.Translation2SQL.Translation2SQLCeSerialiser.IsFutureProject(System.IO.Path.Combine(projectDirectory, "Translation Documents")))
+                && RentaZo.Migration.Document.LegacyTranslationDocData.IsFutureProject(System.IO.Path.Combine(projectDirectory, "Translation Documents")))
             {
                 string caption = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.Migrate.TranslationDocumentBadVersion.Caption");
                 string question = RentaZoResourceManager.Instance.GetString(Assembly.GetExecutingAssembly(), "Project.Migrate.TranslationDocumentBadVersion.Text");
@@ -453,7 +454,7 @@ namespace RentaZo.Project
                 // version are dropped by Guid, and local memories that are newer or unreadable are
                 // dropped by object; no progress window is shown and the check succeeds.
                 foreach (TMProjectInfo tmi in tmofflineinfos)
-                    projectInfo.TMProjectInfos.Remove(tmi.Guid);
+                    projectInfo.TMProjectInfos.Remove(tmi);
                 foreach (TMProjectInfo tmi in tmfutureinfos)
                     projectInfo.TMProjectInfos.Remove(tmi);
                 foreach (TBProjectInfo tbi in tbnullinfos)
@@ -542,9 +543,9 @@ namespace RentaZo.Project
                 migres = MigrationResult.UntOffline;
             if (restype == ResourceType.Remote)
                 migres = MigrationResult.UntRemote;
-            if (info.Version == TMGlobalInfo.CurrentVersion)
+            if (info.Version == TMVersions.CurrentVersion)
                 migres = MigrationResult.UntCurrent;
-            if (info.Version > TMGlobalInfo.CurrentVersion)
+            if (info.Version > TMVersions.CurrentVersion)
                 migres = MigrationResult.UntHigher;
         }
 
