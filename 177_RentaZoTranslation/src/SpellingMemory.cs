@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Text;
 using System.Collections;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	public class SpellingMemory
 	{
