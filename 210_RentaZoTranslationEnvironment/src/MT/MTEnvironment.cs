@@ -9,8 +9,10 @@ using RentaZo.MTInterfaces;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.QA;
 using RentaZo.ApplicationFramework;
+using RentaZo.TranslationEnvironment.Common.AddinAdapters;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment; // IEnvironment's segment (the add-in one), converted as PluginEnvironmentBase does
 
-namespace RentaZo.TranslationEnvironment.MT
+namespace RentaZo.TranslationEnvironment.MT.Legacy
 {
   public class MTEnvironment : IEnvironment
   {
@@ -29,13 +31,13 @@ namespace RentaZo.TranslationEnvironment.MT
     public Segment ParseTMXSeg(string str)
     {
       SegmentXml xml = new SegmentXml();
-      return xml.Xml2Segment(str);
+      return SegmentConverter.Convert(xml.Xml2Segment(str));
     }
 
     public string WriteTMXSeg(Segment seg)
     {
       SegmentXml xml = new SegmentXml();
-      return xml.Segment2Xml(seg);
+      return xml.Segment2Xml((SegmentFinalView)SegmentConverter.Convert(seg));
     }
 
     public void PluginAvailabilityChanged()
