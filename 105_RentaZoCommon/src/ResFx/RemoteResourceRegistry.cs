@@ -5,10 +5,10 @@ using System.Collections;
 using System.IO;
 using System.Runtime.Remoting;
 using System.Xml.Serialization;
-using RentaZo.Common.Serialization;
 using RentaZo.Common.Utils;
+using IOHelper = Bridarix.Utils.IOHelper; // FileNameDecode is 033's
 
-namespace RentaZo.Common.ResFx
+namespace RentaZo.Common.ResFx.Legacy
 {
     /// <summary>
     /// Manage information of resource items of the given resource type.
