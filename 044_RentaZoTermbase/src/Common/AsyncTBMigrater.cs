@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using RentaZo.Common;
-namespace RentaZo.Termbase.Common
+namespace RentaZo.Termbase.Common.Legacy
 {
 
 	public class AsyncTBMigrater : AsyncProcessingBase
