@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Xml;
 using RentaZo.Common.Data;
+using DataGridViewColumnSettings = RentaZo.Controls.Application.UserSettings.DataGridViewColumnSettings; // 147's
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     /// <summary>
     /// Reads and writes the dictionary as a flat sequence of Column elements, each holding a

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace RentaZo.Project.ProjectList
+namespace RentaZo.Project.ProjectList.Legacy
 {
 	public class SelectionMemory
 	{

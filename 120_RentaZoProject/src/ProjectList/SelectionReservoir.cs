@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Project.ProjectList
+namespace RentaZo.Project.ProjectList.Legacy
 {
 	/// <summary>
 	/// Use in a using block: the constructor memorizes the view's selection and Dispose restores

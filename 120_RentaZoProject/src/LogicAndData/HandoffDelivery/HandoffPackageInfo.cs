@@ -4,8 +4,9 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Security;
+using ActivationHandler = RentaZo.Common.Activation.ActivationHandler; // its current place
 
-namespace RentaZo.Project.LogicAndData.HandoffDelivery
+namespace RentaZo.Project.LogicAndData.HandoffDelivery.Legacy
 {
 	/// <summary>
 	/// Information in the handoff metadata file.
@@ -26,7 +27,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 			// for deserialization.
 			DocumentsToRemove = new List<Guid>();
 			DocumentsJoinSplitAllowed = new List<Guid>();
-			CreatorRentaZoVersion = ActivationHandler.Activator.GetMainProductVersion().ToString();
+			CreatorRentaZoVersion = ActivationHandler.GetMainProductVersion().ToString();
 			Id = Guid.NewGuid();
 			HandoffVersion = masterProjectDocument.HandoffInfo.CurrentHandoffVersion + 1;
 			UserName = userName;
@@ -136,7 +137,7 @@ namespace RentaZo.Project.LogicAndData.HandoffDelivery
 		/// Needed for when we import the delivery and the target language is missing.
 		/// </summary>
 		public List<ResourceListForObject> TranslationMemories { get; set; }
-		public SerializableDictionary<Guid, Guid> QTermFilters { get; set; }
+		public Bridarix.Utils.SerializableDictionary<Guid, Guid> QTermFilters { get; set; }
 
 		/// <summary>The master project GUID.</summary>
 		public Guid MasterProjectGuid { get; set; }

@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Project.LogicAndData.POVReports
+namespace RentaZo.Project.LogicAndData.POVReports.Legacy
 {
 	[Serializable()]
 	public class AnalysisReport : ReportBase

@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Project.LogicAndData.POVReports
+namespace RentaZo.Project.LogicAndData.POVReports.Legacy
 {
 	/// <summary>
 	/// Options for building an analysis report. It is serializable and has no parameterless

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
+using PostTransAnalysisReportForUser = RentaZo.Project.POVReports.PostTransAnalysisReportForUser; // 214's
 
-namespace RentaZo.Project.LogicAndData.POVReports
+namespace RentaZo.Project.LogicAndData.POVReports.Legacy
 {
 	/// <summary>
 	/// Report that aggregates report items per user
@@ -36,7 +37,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
 				{
 					if(otherItem.Key == thisItem.Key)
 					{
-						thisItem.Value.MergeWith(otherItem.Value);
+						thisItem.Value.Add(otherItem.Value); // 214's name of the merge
 						containsForMostType = true;
 						break;
 					}

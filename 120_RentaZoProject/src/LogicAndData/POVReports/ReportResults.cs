@@ -1,8 +1,9 @@
 using System;
 using System.Windows.Forms;
 using RentaZo.Common;
+using ReportCalculationMode = RentaZo.Project.POVReports.ReportCalculationMode; // 214's
 
-namespace RentaZo.Project.LogicAndData.POVReports
+namespace RentaZo.Project.LogicAndData.POVReports.Legacy
 {
   /// <summary>
   /// Per-category counts for reports. Asian characters and non-Asian words are kept apart from the
@@ -83,13 +84,13 @@ namespace RentaZo.Project.LogicAndData.POVReports
       return r;
     }
 
-    public static ReportItem CreateFrom(QA.AnalysisInfo.AnalysisInfoEntry info)
+    public static ReportItem CreateFrom(RentaZo.Project.AnalysisInfo.AnalysisInfoEntry info)
     {
       return new ReportItem(info.SegmentCount, info.SourceCharCount, info.SourceWordCount,
         info.SourceNonAsianWordCount, info.SourceAsianCharCount);
     }
 
-    public static ReportItem CreateFrom(Translation2SQL.CountInfo.CountInfoEntry info)
+    public static ReportItem CreateFrom(RentaZo.Project.CountInfo.CountInfoEntry info)
     {
       return new ReportItem(info.SegmentCount, info.SourceCharCount, info.SourceWordCount,
         info.SourceNonAsianWordCount, info.SourceAsianCharCount);

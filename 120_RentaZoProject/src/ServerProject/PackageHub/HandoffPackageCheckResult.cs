@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RentaZo.Project.ServerProject.PackageHub
+namespace RentaZo.Project.ServerProject.PackageHub.Legacy
 {
     /// <summary>
     /// Results of checking a package for unsynchronized resources.
