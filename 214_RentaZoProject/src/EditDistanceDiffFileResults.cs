@@ -1,5 +1,5 @@
 using System.Xml.Linq;
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     /// <summary>
     /// Holds one document version in a diff report. Name, Minor and Major identify the version,

@@ -3,7 +3,7 @@ using System.Xml.Linq;
 using RentaZo.CoreStructures.Versioning;
 using RentaZo.Translation;
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     /// <summary>
     /// Holds the results of comparing two document versions: running edit-distance totals and

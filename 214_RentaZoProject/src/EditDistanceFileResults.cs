@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml.Linq;
 using RentaZo.Common;
 using System;
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     /// <summary>
     /// Statistics for one file, with segments grouped by match-rate category.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     /// <summary>
     /// Collects per-file results for a whole project, keyed by document Guid.

@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Xml.Linq;
 using RentaZo.Common;
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     /// <summary>
     /// One row of a report, holding summed counters for a category or for a total.

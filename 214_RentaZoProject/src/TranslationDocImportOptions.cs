@@ -3,8 +3,9 @@ using System;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk; // DocumentMatchForUpdate/ForReimport are 148's (Sdk)
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     public class TranslationDocImportOptions : ICloneable
     {
