@@ -5,7 +5,7 @@ using Bridarix.Utils.Serialization;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 
-namespace RentaZo.Muse
+namespace RentaZo.Muse.Legacy
 {
 	public class MuseInfo : HrInfo, IResourceInfo
 	{
@@ -87,7 +87,7 @@ namespace RentaZo.Muse
 			string description, string authorInfo,
 			string clientId, string projectId, string defaultDomain, string defaultSubject,
 			LangCodePair langCodePair, string serverUrl, int sensitivityValue = 0, int precisionValue = 0, TrainingSource[] trainingSources = null)
-			: base(guid, version, directory, name, description, authorInfo, clientId, projectId, defaultDomain, defaultSubject, isSharedForWrite: false, isReadOnly:true)
+			: base(guid, version, directory, name, description, authorInfo, clientId, projectId, defaultDomain, defaultSubject, false, true) // as 207's MuseInfo passes them (HrInfo's isReadOnly, isIntact)
 		{
 			if (String.IsNullOrEmpty(name))
 				throw new ArgumentNullException("name");
