@@ -8,12 +8,10 @@ using RentaZo.Common;
 using System.Xml;
 using System.Xml.Serialization;
 using System.ServiceModel;
-using RentaZo.Common.Legacy.ServiceFramework.Async;
 using RentaZo.Controls.InDesign;
 using RentaZo.DocConverterFramework.Import;
-using RentaZo.DocConverterFramework.Conversion;
 
-namespace RentaZo.Controls
+namespace RentaZo.Controls.Legacy
 {
 	/// <summary>
 	/// Storage for work units that are run on the client side.

@@ -7,8 +7,9 @@ using RentaZo.Controls.Async;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using RentaZo.Controls.Job;
+using ProgressForm = RentaZo.Common.ProgressForm; // its SendMessage (105's; 105's ProgressDelta calls it so)
 
-namespace RentaZo.Controls
+namespace RentaZo.Controls.Legacy
 {
 	/// <summary>
 	/// Keeps track of changes in the rtbProgress.
@@ -266,7 +267,7 @@ namespace RentaZo.Controls
 
 				// scroll from external callers are ignored, so we send these
 #pragma warning disable SecurityIntelliSenseCS // MS Security rules violation
-				ProgressForm.SendMessage(new HandleRef(rtb, rtb.Handle), (uint)0x115, (uint)7, (uint)0);
+				ProgressForm.SendMessage(new HandleRef(rtb, rtb.Handle), 0x115, 7, 0);
 #pragma warning restore SecurityIntelliSenseCS // MS Security rules violation
 			}
 			else if (changed)

@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Controls.LanguageTerminal
+namespace RentaZo.Controls.LanguageTerminal.Legacy
 {
     public class LoginResult
     {
