@@ -1,7 +1,8 @@
 using System;
 using Bridarix.Utils.Serialization;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     /// <summary>
     /// Export To TM dialog uses this class not to depend on the inline tag editor's ExitForList type

@@ -1,7 +1,8 @@
 using System;
 using RentaZo.CoreStructures;
 
-namespace RentaZo.DocConverterFramework {
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older {
   /// <summary>
   /// Status and ExportError are public mutable fields. They are meant to be filled in after the
   /// task runs, while the inputs stay readonly.

@@ -4,7 +4,8 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using RentaZo.CoreStructures;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     public static class ExternalPreviewInfoHelper
     {

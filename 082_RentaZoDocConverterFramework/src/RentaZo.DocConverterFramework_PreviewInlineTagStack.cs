@@ -1,4 +1,5 @@
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
   using System;
   using System.Collections.Generic;
@@ -74,11 +75,11 @@ namespace RentaZo.DocConverterFramework
     /// <param name="type">The title tag's type.</param>
     public void TitleTag(RentaZoXmlITagType type)
     {
-      if (type == RentaZoXmlITagType.Begin)
+      if (type == RentaZoXmlITagType.Open)
       {
         insideTitleTagCounter++;
       }
-      else if (type == RentaZoXmlITagType.End && insideTitleTagCounter > 0)
+      else if (type == RentaZoXmlITagType.Close && insideTitleTagCounter > 0)
       {
         insideTitleTagCounter--;
       }

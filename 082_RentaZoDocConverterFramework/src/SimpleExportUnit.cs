@@ -2,7 +2,8 @@ using RentaZo.CoreStructures;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RentaZo.DocConverterFramework {
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older {
   public class SimpleExportUnit : ExportUnitBase {
     /// <summary>
     /// A single document whose export path is the final target file, with no temp file in between.
