@@ -2,7 +2,7 @@ using RentaZo.Controls.Security;
 using RentaZo.Networking.Common.Security;
 using System.Drawing;
 
-namespace RentaZo.TranslationEnvironment.MT.GUI
+namespace RentaZo.TranslationEnvironment.MT.GUI.Legacy
 {
     // Class that represents Groups rows in  the usable multilanguage GroupSelector
     public class GroupInfoGui
