@@ -1,7 +1,7 @@
 using System.Collections;
 using RentaZo.Common.ResFx;
 
-namespace RentaZo.Muse.GUI
+namespace RentaZo.Muse.GUI.Legacy
 {
 	/// <summary>
 	/// A typesafe CollectionBase of MuseGlobalInfo. 

@@ -6,7 +6,7 @@ using RentaZo.Common.ResFx;
 
 #endregion
 
-namespace RentaZo.Muse.GUI {
+namespace RentaZo.Muse.GUI.Legacy {
     /// <summary>
     /// A typesafe CollectionBase for MuseProjectInfo objects.
     /// </summary>

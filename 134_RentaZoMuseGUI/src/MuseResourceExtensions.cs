@@ -2,8 +2,9 @@ using Bridarix.Utils;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.ResFx.Heavy;
 using RentaZo.Muse;
+using MuseInfo = RentaZo.Muse.Legacy.MuseInfo; // 038's older MuseInfo (built in RentaZo.Muse.Legacy), the one these extensions convert
 
-namespace RentaZo.Muse.GUI
+namespace RentaZo.Muse.GUI.Legacy
 {
     /// <summary>
     /// Global methods for withing with MuseInfo and its companions in MTEngineMuse.
