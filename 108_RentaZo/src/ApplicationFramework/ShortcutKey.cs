@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
     /// <summary>
     /// Contains a key code and its modifiers for a shortcut.
