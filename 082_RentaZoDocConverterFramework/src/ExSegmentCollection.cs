@@ -10,7 +10,8 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     /// <summary>
     /// One assessment category or subcategory read from XML. Subcategories are keyed by Id and nest
@@ -259,15 +260,15 @@ namespace RentaZo.DocConverterFramework
         /// insertion info, and a deletion elsewhere gets its own entry. Insertions must be
         /// processed first for this nesting to happen.
         /// </summary>
-        public static Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo> CreateTrackChangeInfos(ChangeTrackSection[] insertions,
+        public static Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo> CreateTrackChangeInfos(ChangeTrackSection[] insertions,
             ChangeTrackSection[] deletions)
         {
-            Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo> result = new Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo>();
+            Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo> result = new Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo>();
             foreach (ChangeTrackSection insertion in insertions)
             {
                 for (CharIndex i = insertion.Start; i < insertion.End; i++)
                 {
-                    result.Add(i, new SegmentBuilder.ChangeTrackInfo(insertion.Author, insertion.TimeStamp, false, null));
+                    result.Add(i, new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(insertion.Author, insertion.TimeStamp, false, null));
                 }
             }
             // Deletions run second so they can find and wrap the insertion entries already
@@ -278,13 +279,13 @@ namespace RentaZo.DocConverterFramework
                 {
                     if (result.ContainsKey(i))
                     {
-                        SegmentBuilder.ChangeTrackInfo exInfo = result[i];
-                        result[i] = new SegmentBuilder.ChangeTrackInfo(exInfo.Author, exInfo.TimeStamp, exInfo.IsDeletion,
-                            new SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
+                        RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo exInfo = result[i];
+                        result[i] = new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(exInfo.Author, exInfo.TimeStamp, exInfo.IsDeletion,
+                            new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
                     }
                     else
                     {
-                        result.Add(i, new SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
+                        result.Add(i, new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
                     }
                 }
             }
@@ -302,11 +303,11 @@ namespace RentaZo.DocConverterFramework
                 return false;
 
             // Store change track info of start position for comparison
-            SegmentBuilder.ChangeTrackInfo firstChangeTrackInfo = null;
+            RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo firstChangeTrackInfo = null;
             // Every character is compared with the track-change info found at posFrom in the first
             // segment. A null info there means "untracked", and every other character must then be
             // untracked too.
-            Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo> firstTrackChangeInfos = createTrackChangeInfos(segments[0].Insertions,
+            Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo> firstTrackChangeInfos = createTrackChangeInfos(segments[0].Insertions,
                 segments[0].Deletions);
             if (firstTrackChangeInfos.ContainsKey((CharIndex)posFrom))
             {
@@ -317,7 +318,7 @@ namespace RentaZo.DocConverterFramework
             for (int segmentIndex = 0; segmentIndex < segments.Count; segmentIndex++)
             {
                 // Create changeTrackInfo for current segment
-                Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo> trackChangeInfos = createTrackChangeInfos(
+                Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo> trackChangeInfos = createTrackChangeInfos(
                     segments[segmentIndex].Insertions, segments[segmentIndex].Deletions);
 
                 // If first position is changed but current range has no change track, return true
@@ -344,7 +345,7 @@ namespace RentaZo.DocConverterFramework
                         continue;
                     }
 
-                    SegmentBuilder.ChangeTrackInfo currentChangeTrackInfo = trackChangeInfos.ContainsKey(new CharIndex(charIndex)) ?
+                    RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo currentChangeTrackInfo = trackChangeInfos.ContainsKey(new CharIndex(charIndex)) ?
                         trackChangeInfos[new CharIndex(charIndex)] : null;
                     if (IsDifferentChangeTrackInfo(currentChangeTrackInfo, firstChangeTrackInfo))
                     {
@@ -375,16 +376,16 @@ namespace RentaZo.DocConverterFramework
         /// Same per-character mapping as CreateTrackChangeInfos, over ChangeTrackRange, with the
         /// end taken from Range.End.
         /// </summary>
-        private static Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo> createTrackChangeInfos(ChangeTrackRange[] insertions,
+        private static Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo> createTrackChangeInfos(ChangeTrackRange[] insertions,
             ChangeTrackRange[] deletions)
         {
-            Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo> result = new Dictionary<CharIndex, SegmentBuilder.ChangeTrackInfo>();
+            Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo> result = new Dictionary<CharIndex, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo>();
             foreach (ChangeTrackRange insertion in insertions)
             {
                 CharIndex i = insertion.Start;
                 while (i < insertion.Range.End)
                 {
-                    result.Add(i, new SegmentBuilder.ChangeTrackInfo(insertion.Author, insertion.TimeStamp, false, null));
+                    result.Add(i, new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(insertion.Author, insertion.TimeStamp, false, null));
                     i++;
                 }
             }
@@ -395,13 +396,13 @@ namespace RentaZo.DocConverterFramework
                 {
                     if (result.ContainsKey(i))
                     {
-                        SegmentBuilder.ChangeTrackInfo exInfo = result[i];
-                        result[i] = new SegmentBuilder.ChangeTrackInfo(exInfo.Author, exInfo.TimeStamp, exInfo.IsDeletion,
-                            new SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
+                        RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo exInfo = result[i];
+                        result[i] = new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(exInfo.Author, exInfo.TimeStamp, exInfo.IsDeletion,
+                            new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
                     }
                     else
                     {
-                        result.Add(i, new SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
+                        result.Add(i, new RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo(deletion.Author, deletion.TimeStamp, true, null));
                     }
                     i++;
                 }
@@ -413,7 +414,7 @@ namespace RentaZo.DocConverterFramework
         /// Two nulls are equal. Otherwise author, timestamp and deletion flag are compared, and the
         /// comparison then recurses through the embedded deletion chain.
         /// </summary>
-        public static bool IsDifferentChangeTrackInfo(SegmentBuilder.ChangeTrackInfo first, SegmentBuilder.ChangeTrackInfo second)
+        public static bool IsDifferentChangeTrackInfo(RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo first, RentaZo.CoreStructures.SegmentBuilder.ChangeTrackInfo second)
         {
             if (first == null && second == null)
                 return false;
@@ -444,7 +445,7 @@ namespace RentaZo.DocConverterFramework
         /// </summary>
         public static String GetExtensionFromCultureId(String cultureId)
         {
-            List<Bridarix.Utils.LanguageData.InnerLanguageDataItem> list = Bridarix.Utils.LanguageData.GetAllLanguagesFromCultureId(Int32.Parse(cultureId));
+            List<RentaZo.Languages.LanguageData.InnerLanguageDataItem> list = RentaZo.Languages.LanguageData.GetAllLanguagesFromCultureId(Int32.Parse(cultureId));
 
             if (list.Count() == 0)
                 throw new Exception("Language with " + cultureId + " culture id is not supported.");

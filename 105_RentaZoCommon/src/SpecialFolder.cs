@@ -1,4 +1,5 @@
-namespace RentaZo.Common
+using DocumentEditPosition = RentaZo.Controls.DocumentEditPosition; // 105's (src/Controls)
+namespace RentaZo.Common.Legacy
 {
    public delegate bool CommitPropertyChangesDelegate(System.Windows.Forms.Form dlg);
    
