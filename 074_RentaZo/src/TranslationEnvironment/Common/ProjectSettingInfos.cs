@@ -1,4 +1,4 @@
-namespace RentaZo.TranslationEnvironment.Common
+namespace RentaZo.TranslationEnvironment.Common.Legacy
 {
     using System;
     using System.Collections.Generic;
