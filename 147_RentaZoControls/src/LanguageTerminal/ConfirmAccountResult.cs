@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Controls.LanguageTerminal.Legacy
+namespace RentaZo.Controls.LanguageTerminal
 {
     /// <summary>
     /// Outcome of an account confirmation; success means no exception and the code was accepted.

@@ -1,4 +1,4 @@
-namespace RentaZo.Controls.LanguageTerminal.Legacy
+namespace RentaZo.Controls.LanguageTerminal
 {
     /// <summary>
     /// Sign-in inputs, kept as given; the password is held as plain text.

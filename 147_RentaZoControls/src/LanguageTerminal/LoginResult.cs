@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Controls.LanguageTerminal.Legacy
+namespace RentaZo.Controls.LanguageTerminal
 {
     public class LoginResult
     {
