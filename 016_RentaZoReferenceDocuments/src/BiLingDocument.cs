@@ -13,12 +13,18 @@ using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.DocConverters.XML;
 using RentaZo.DocConverterFramework;
+using RentaZo.ReferenceDocuments.GUI;
+using Bridarix.Utils.Delegates;
+using RentaZo.CoreStructures;
+using RentaZo.Languages;
+using Segment = RentaZo.CoreStructures.Segment;
+using Log = Bridarix.Utils.Log;
 
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	[Serializable]
-	public class BiLingDocument : CorpusDocumentBase, IPreviewDataProvider
+	public class BiLingDocument : CorpusDocumentBase // the older IPreviewDataProvider (PreviewPath, _source, ...) is in no part: its members stay public
 	{
 		private new bool readOnly;
 
@@ -281,7 +287,7 @@ namespace RentaZo.ReferenceDocuments
 							DocumentRow docRow = Data[i].CreateDocumentRow(i);
 							RowTagBase docRowTag = null;
 							try {
-								docRowTag = DocumentStorageService.SharpUpdateRow(docRow);
+								docRowTag = DocumentStorageService.SharpUpdateRow(docRow, Data[i].RowTag.ContextID, i > 0 ? Data[i-1].SourceSegment : null, i < Data.Count-1 ? Data[i+1].SourceSegment : null, i > 0 ? Data[i-1].TargetSegment : null, i < Data.Count-1 ? Data[i+1].TargetSegment : null);
 							} catch {
 								// Not silent, so the user is told the save failed and the stored
 								// version was loaded.
@@ -306,7 +312,7 @@ namespace RentaZo.ReferenceDocuments
 					}
 					RowTagBase[] docRowTags = null;
 					try {
-						docRowTags = DocumentStorageService.ReplaceRows((uint)replaceRange.pos, (uint)replaceRange.oldLen, docRows);
+						docRowTags = DocumentStorageService.ReplaceRows(new StorageDiffRange[] { new StorageDiffRange((uint)replaceRange.pos, (uint)replaceRange.oldLen, docRows) })[0];
 					} catch {
 						return reloadDocument(false);
 					}
@@ -368,7 +374,7 @@ namespace RentaZo.ReferenceDocuments
 				}
 				return true;
 			} else {
-				WindowManager.Instance.OnCloseDocument(this);
+				MainWindowManager.Instance.OnCloseDocument(this, false);
 				return false;
 			}
 		}
@@ -426,27 +432,27 @@ namespace RentaZo.ReferenceDocuments
 			get {
 				// The highlight is aligned to the top unless the filter configuration is
 				// XmlFilterConfiguration_v2.
-				return this.DocumentStorageService.FilterConfig == null || !(this.DocumentStorageService.FilterConfig is XmlFilterConfiguration_v2);
+				return this.DocumentStorageService.TagDefinition == null || this.DocumentStorageService.TagDefinition.AlignHighLightToTheTop;
 			}
 		}
 		public bool RawHTMLmode
 		{
 			get {
 				// Raw HTML mode applies only to the filters named "html" and "html-40".
-				return this.DocumentStorageService.FilterConfig != null && ((this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).Name == "html" || (this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).Name == "html-40");
+				return this.DocumentStorageService.TagDefinition != null && this.DocumentStorageService.TagDefinition.RawHTMLMode;
 			}
 		}
 		public bool ShowITagsInPreview
 		{
 			get {
 				// Without a filter configuration, inline tags are shown.
-				return this.DocumentStorageService.FilterConfig == null || (this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).ShowITagsInPreview;
+				return this.DocumentStorageService.TagDefinition == null || this.DocumentStorageService.TagDefinition.ShowITagsInPreview;
 			}
 		}
 		public bool SourceRTL
 		{
 			get {
-				return LangInfo.Instance.RTLLanguages.Contains(this.DocInfo.SourceLangCode);
+				return LanguageData.IsRTL(this.DocInfo.SourceLangCode);
 			}
 		}
 		public bool TargetRTL
@@ -459,15 +465,8 @@ namespace RentaZo.ReferenceDocuments
 		}
 		public IITagPreviewInformationProvider ITagPreviewInformationProvider(String path)
 		{
-			// Returns null when there is no filter configuration, no inline-tag preview filter, or
-			// the converter is not a DocumentConverterBase.
-			if (this.DocumentStorageService.FilterConfig != null && (this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).GetInlineTagPreviewInformationProviderFilter() != null) {
-				DocumentConverterFactory dcf = new DocumentConverterFactory();
-				IDocumentConverter dc = dcf.GetConverterByFilterName((this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).GetInlineTagPreviewInformationProviderFilter());
-				if (dc is DocumentConverterBase) {
-					return (dc as DocumentConverterBase).GetITagPreviewInfoProvider(path);
-				}
-			}
+			// Returns null: the storage keeps no filter configuration now (Corpus.Migrater turned it into the
+			// TagDefinition above), so no inline-tag preview filter or converter can be named from it.
 			return null;
 		}
 		public int RowCount
@@ -478,8 +477,7 @@ namespace RentaZo.ReferenceDocuments
 		}
 		public bool HasSegmentPart(int row, int segPartID)
 		{
-			foreach (SegmentPart sp in Data[row].SourceSegment.SegmentParts) {
-				int idx = sp.GetLabelIndex();
+			foreach (int idx in Data[row].RowTag.StructuralTagLabels) {
 				// A negative label index means the part has no label and is never matched.
 				if (idx >= 0 && idx == segPartID) {
 					return true;
@@ -489,15 +487,13 @@ namespace RentaZo.ReferenceDocuments
 		}
 		public List<int> GetSegmentPartIdxList(int row)
 		{
-			return Data[row].SourceSegment.GetSegmentPartIdxList();
+			return new List<int>(Data[row].RowTag.StructuralTagLabels);
 		}
 		/// <summary> Used to get index list of merged segment parts </summary>
 		public List<int> GetSegmentPartIndexesForPreview(int origRowIdx)
 		{
 			List<int> segmentPartIssueList = new List<int>();
-			Segment origSegment = Data[origRowIdx].SourceSegment;
-			foreach (SegmentPart sp in origSegment.SegmentParts) {
-				int find = sp.GetLabelIndex();
+			foreach (int find in Data[origRowIdx].RowTag.StructuralTagLabels) {
 				if (find >= 0) {
 					segmentPartIssueList.Add(find);
 				}
@@ -534,28 +530,22 @@ namespace RentaZo.ReferenceDocuments
 			Veri.Fy(rowToBeSplit >= 0 && rowToBeSplit < Data.Count);
 			// Only the source column can be split.
 			Veri.Fy(column == SourceOrTarget.Source);
-			SegmentCollection sourceSegmentList = new SegmentCollection();
-			sourceSegmentList.Add(Data[rowToBeSplit].SourceSegment);
-			// May move splitPos and tagNumToPos before the split.
-			sourceSegmentList[0].AdjustSplitPos(splitPos, ref tagNumToPos);
-
-			int newTagNumToPos;
-			sourceSegmentList.SplitSegment(0, splitPos, tagNumToPos, out newTagNumToPos);
+			SegmentSplitResult sourceSegmentList = Data[rowToBeSplit].SourceSegment.SplitSegment(splitPos);
 			// Any result other than exactly two pieces counts as failure, and no row is inserted.
-			if (sourceSegmentList.Count != 2) {
+			if (sourceSegmentList == null) {
 				return false;
 			}
 
 			// The new row copies the comment, time, status and user of the split row and gets an
 			// empty target. Both rows are marked dirty.
-			BiLingRowTag secondSegmentRowTag = new BiLingRowTag();
+			BiLingRowTag secondSegmentRowTag = new BiLingRowTag(Data[rowToBeSplit].RowTag.Comment, Data[rowToBeSplit].RowTag.ContextID, Data[rowToBeSplit].RowTag.LastChanged, Data[rowToBeSplit].RowTag.UserName, Data[rowToBeSplit].RowTag.Status, Data[rowToBeSplit].RowTag.FirstStructuralTagLabel, Data[rowToBeSplit].RowTag.LastStructuralTagLabel, sourceSegmentList.StartingWS2, Data[rowToBeSplit].RowTag.EndingWhitespaces);
 			secondSegmentRowTag.Comment = Data[rowToBeSplit].RowTag.Comment;
 			secondSegmentRowTag.LastChanged = Data[rowToBeSplit].RowTag.LastChanged;
 			secondSegmentRowTag.Status = Data[rowToBeSplit].RowTag.Status;
 			secondSegmentRowTag.UserName = Data[rowToBeSplit].RowTag.UserName;
-			Data[rowToBeSplit].SourceSegment = sourceSegmentList[0];
+			Data[rowToBeSplit].SourceSegment = sourceSegmentList.Part1;
 			Data[rowToBeSplit].Dirty = true;
-			Data.Insert(rowToBeSplit+1, new BiLingRowData(sourceSegmentList[1], new Segment(), secondSegmentRowTag));
+			Data.Insert(rowToBeSplit+1, new BiLingRowData(sourceSegmentList.Part2, Segment.Empty, secondSegmentRowTag));
 			Data[rowToBeSplit+1].Dirty = true;
 
 			// One stored row becomes two on the next save.
@@ -573,28 +563,15 @@ namespace RentaZo.ReferenceDocuments
 			Veri.Fy(first >= 0 && first < Data.Count-1);
 			Veri.Fy(last > 0 && last <= Data.Count-1);
 
-			SegmentCollection sourceSegmentList = new SegmentCollection();
-			SegmentCollection targetSegmentList = new SegmentCollection();
-			int origCount = last-first+1;
+			SegmentBuilder sourceSegmentList = new SegmentBuilder();
+			SegmentBuilder targetSegmentList = new SegmentBuilder();
 			for (int i=first; i<=last; ++i) {
-				sourceSegmentList.Add(Data[i].SourceSegment);
-				targetSegmentList.Add(Data[i].TargetSegment);
+				sourceSegmentList.AppendSegment(Data[i].SourceSegment);
+				targetSegmentList.AppendSegment(Data[i].TargetSegment ?? Segment.Empty);
 			}
-			int newPos;
-			int sourceSplitMerges = sourceSegmentList.MergeSegments(0, sourceSegmentList.Count, out newPos);
-			int targetSplitMerges = targetSegmentList.MergeSegments(0, targetSegmentList.Count, out newPos);
-			// All origCount-1 merges must succeed in both columns, leaving one segment each.
-			// Otherwise it returns false and no row is removed.
-			if (sourceSplitMerges != origCount-1 || targetSplitMerges != origCount-1 || sourceSegmentList.Count != 1 || targetSegmentList.Count != 1) {
-				return false;
-			}
-
-			// Remove the split pos-es left
-			sourceSegmentList[0].SplitPosList = null;
-			targetSegmentList[0].SplitPosList = null;
-
-			Data[first].SourceSegment = sourceSegmentList[0];
-			Data[first].TargetSegment = targetSegmentList[0];
+			// The merged segments carry no split positions (the current Segment keeps none).
+			Data[first].SourceSegment = sourceSegmentList.ToSegment();
+			Data[first].TargetSegment = targetSegmentList.ToSegment();
 			Data[first].Dirty = true;
 			// Removes last-first rows. Example: first 3 and last 6 remove rows 4 to 6.
 			Data.RemoveRange(first+1, last-first+1-1);
