@@ -8,25 +8,25 @@ using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.GUI;
 using RentaZo.DocConverters.XML;
-using RentaZo.DocConverters.XMLExchange;
 using RentaZo.DocConverterFramework;
-using RentaZo.Messaging.Client;
 using RentaZo.Project;
 using RentaZo.ReferenceDocuments.Common;
-using RentaZo.Exceptions;
 using RentaZo.ReferenceDocuments.CorpusManager;
-using RentaZo.Standard;
-using RentaZo.TranslationEnvironment.TranslationRules;
 using System.Collections.Generic;
+using RentaZo.ReferenceDocuments.GUI;
+using Bridarix.Utils.Delegates;
+using RentaZo.CoreStructures;
+using RentaZo.Languages;
+using Segment = RentaZo.CoreStructures.Segment;
+using Log = Bridarix.Utils.Log;
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	/// <summary>
 	/// Doc header info.
 	/// </summary>
 	[ Serializable ]
-	public class MonoLingDocument: CorpusDocumentBase,
-		IPreviewDataProvider {
+	public class MonoLingDocument: CorpusDocumentBase { // the older IPreviewDataProvider (PreviewPath, _source, ...) is in no part: its members stay public
 		#region Data members
 
 		/// <summary>
@@ -181,7 +181,7 @@ namespace RentaZo.ReferenceDocuments
 							Log.WriteError("EndEditMode() failed because server is not available.", e);
 						} else {
 						    RentazoAppException eInner = new RentazoAppException("EndEditMode() failed", e);
-						    Common.Application.ExceptionHandler.Instance.Process(eInner);
+						    RentaZo.Common.Application.ExceptionHandler.Instance.Process(eInner);
 						}
 					}
 
@@ -300,7 +300,7 @@ namespace RentaZo.ReferenceDocuments
 							DocumentRow doc = this.Data[i].CreateDocumentRow(i);
 							RowTagBase tag = null;
 							try {
-								tag = this.DocumentStorageService.SharpUpdateRow(doc);
+								tag = this.DocumentStorageService.SharpUpdateRow(doc, this.Data[i].RowTag.ContextID, i > 0 ? this.Data[i - 1].SourceSegment : null, i < this.Data.Count - 1 ? this.Data[i + 1].SourceSegment : null, null, null);
 							}
 							catch {
                                 // If a row update fails, the server copy is loaded again and local
@@ -327,7 +327,7 @@ namespace RentaZo.ReferenceDocuments
 					}
 					RowTagBase[] tags = null;
 					try {
-						tags = this.DocumentStorageService.ReplaceRows((uint)replaceRange.pos, (uint)replaceRange.oldLen, newDocumentRows);
+						tags = this.DocumentStorageService.ReplaceRows(new StorageDiffRange[] { new StorageDiffRange((uint)replaceRange.pos, (uint)replaceRange.oldLen, newDocumentRows) })[0];
 					}
 					catch {
                         return reloadDocument(false);
@@ -381,7 +381,7 @@ namespace RentaZo.ReferenceDocuments
                 {
                     String message = "RetrieveDocument() failed.";
                     RentazoAppException eInner = new RentazoAppException(message, exception);
-                    Common.Application.ExceptionHandler.Instance.Process(eInner);
+                    RentaZo.Common.Application.ExceptionHandler.Instance.Process(eInner);
                 }
             if(success){
                 if (!silent) {
@@ -396,7 +396,7 @@ namespace RentaZo.ReferenceDocuments
             }
             // A document that cannot be loaded again is closed rather than left with data that may
             // be wrong.
-            WindowManager.Instance.OnCloseDocument(this);
+            MainWindowManager.Instance.OnCloseDocument(this, false);
             return false;
 
         }
@@ -455,26 +455,26 @@ namespace RentaZo.ReferenceDocuments
             get {
                 // The highlight is aligned to the top unless the filter is the v2 XML
                 // configuration.
-                return this.DocumentStorageService.FilterConfig == null || !(this.DocumentStorageService.FilterConfig is XmlFilterConfiguration_v2);
+                return this.DocumentStorageService.TagDefinition == null || this.DocumentStorageService.TagDefinition.AlignHighLightToTheTop;
             }
         }
 
         public bool RawHTMLmode {
             get {
                 // Raw HTML mode applies only to filters named "html" or "html-40".
-                return this.DocumentStorageService.FilterConfig != null && ((this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).Name == "html" || (this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).Name == "html-40");
+                return this.DocumentStorageService.TagDefinition != null && this.DocumentStorageService.TagDefinition.RawHTMLMode;
             }
         }
 
         public bool ShowITagsInPreview {
           get {
-              return this.DocumentStorageService.FilterConfig == null || (this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).ShowITagsInPreview;
+              return this.DocumentStorageService.TagDefinition == null || this.DocumentStorageService.TagDefinition.ShowITagsInPreview;
           }
         }
 
         public bool SourceRTL {
           get {
-            return LangInfo.Instance.RTLLanguages.Contains(this.DocInfo.SourceLangCode); 
+            return LanguageData.IsRTL(this.DocInfo.SourceLangCode); 
           }
         }
 
@@ -490,16 +490,8 @@ namespace RentaZo.ReferenceDocuments
         /// <see cref="IPreviewDataProvider.ITagPreviewInformationProvider"/>
         /// </summary>
         public IITagPreviewInformationProvider ITagPreviewInformationProvider(String path) {
-            // Returns null when no filter is set or the filter names no inline tag preview
-            // provider.
-            if (this.DocumentStorageService.FilterConfig != null      &&
-                (this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).GetInlineTagPreviewInformationProviderFilter() != null) {
-                DocumentConverterFactory factory = new DocumentConverterFactory();
-                IDocumentConverter converter = factory.GetConverterByFilterName((this.DocumentStorageService.FilterConfig as DocumentConverterConfigurationBase).GetInlineTagPreviewInformationProviderFilter());
-                if (converter is DocumentConverterBase) {
-                    return (converter as DocumentConverterBase).GetITagPreviewInfoProvider(path);
-                }
-            }
+            // Returns null: the storage keeps no filter configuration now (Corpus.Migrater turned it into the
+            // TagDefinition above), so no inline-tag preview filter or converter can be named from it.
             return null;
         }
 
@@ -517,8 +509,7 @@ namespace RentaZo.ReferenceDocuments
         /// Returns true if there is a segment containing a part with the given part ID in a given row.
         /// </summary>
         public bool HasSegmentPart(int row , int segPartID) {
-            foreach(SegmentPart segPart in Data[row].SourceSegment.SegmentParts) {
-                int labelIndex = segPart.GetLabelIndex();
+            foreach(int labelIndex in Data[row].RowTag.StructuralTagLabels) {
                 // Negative label indexes mean the part has no label and never match.
                 if(labelIndex >= 0 && labelIndex == segPartID) {
                     return true;
@@ -528,14 +519,12 @@ namespace RentaZo.ReferenceDocuments
         }
 
         public List<int> GetSegmentPartIdxList(int row) {
-            return Data[row].SourceSegment.GetSegmentPartIdxList();
+            return new List<int>(Data[row].RowTag.StructuralTagLabels);
         }
 
         public List<int> GetSegmentPartIndexesForPreview(int origRowIdx) {
             List<int> l = new List<int>();
-            var seg = this.Data[origRowIdx].SourceSegment;
-            foreach(SegmentPart sp in seg.SegmentParts) {
-                int ix = sp.GetLabelIndex();
+            foreach(int ix in this.Data[origRowIdx].RowTag.StructuralTagLabels) {
                 if (ix >= 0)
                     l.Add(ix);
             }
@@ -572,21 +561,17 @@ namespace RentaZo.ReferenceDocuments
 		public bool SplitSegment(SourceOrTarget column, int rowToBeSplit, int splitPos, int tagNumToPos) {
 			Veri.Fy(rowToBeSplit >= 0 && rowToBeSplit < this.Data.Count);
 			Veri.Fy(column == SourceOrTarget.Source);
-			SegmentCollection segments = new SegmentCollection();
-			segments.Add(this.Data[rowToBeSplit].SourceSegment);
-			segments[0].AdjustSplitPos(splitPos, ref tagNumToPos);
-			int splitPerformedAt;
-			segments.SplitSegment(0, splitPos, tagNumToPos, out splitPerformedAt);
-			if(segments.Count != 2)
+			SegmentSplitResult segments = this.Data[rowToBeSplit].SourceSegment.SplitSegment(splitPos);
+			if(segments == null)
 				return false;
             // The new second row copies the comment, time and user of the row that was split.
-            MonoLingRowTag rowTag = new MonoLingRowTag();
+            MonoLingRowTag rowTag = new MonoLingRowTag(this.Data[rowToBeSplit].RowTag.Comment, this.Data[rowToBeSplit].RowTag.ContextID, this.Data[rowToBeSplit].RowTag.LastChanged, this.Data[rowToBeSplit].RowTag.UserName, this.Data[rowToBeSplit].RowTag.FirstStructuralTagLabel, this.Data[rowToBeSplit].RowTag.LastStructuralTagLabel, segments.StartingWS2, this.Data[rowToBeSplit].RowTag.EndingWhitespaces);
 			rowTag.Comment = this.Data[rowToBeSplit].RowTag.Comment;
             rowTag.LastChanged = this.Data[rowToBeSplit].RowTag.LastChanged;
             rowTag.UserName = this.Data[rowToBeSplit].RowTag.UserName;
-			this.Data[rowToBeSplit].SourceSegment = segments[0];
+			this.Data[rowToBeSplit].SourceSegment = segments.Part1;
 			this.Data[rowToBeSplit].Dirty = true;
-			this.Data.Insert(rowToBeSplit + 1, new MonoLingRowData(segments[1], rowTag));
+			this.Data.Insert(rowToBeSplit + 1, new MonoLingRowData(segments.Part2, rowTag));
 			this.Data[rowToBeSplit + 1].Dirty = true;
 			// Records the split as one server row replaced by two, to be sent on the next save.
 			this.replaceRange = new ReplaceRange(rowToBeSplit, 1, 2);
@@ -601,19 +586,11 @@ namespace RentaZo.ReferenceDocuments
 			// be after row 0.
 			Veri.Fy(first >= 0 && first < this.Data.Count - 1);
 			Veri.Fy(last > 0 && last <= this.Data.Count - 1);
-			SegmentCollection segments = new SegmentCollection();
-			int oldSegmentCount = last - first + 1;
+			SegmentBuilder segments = new SegmentBuilder();
 			for(int i = first; i <= last; i++)
-				segments.Add(this.Data[i].SourceSegment);
-			int joinPerformedAt;
-			int numberOfJoins = segments.MergeSegments(0, segments.Count, out joinPerformedAt);
-			// A merge that does not give exactly one segment out of the whole range changes
-			// nothing and returns false.
-			if(numberOfJoins != oldSegmentCount - 1 || segments.Count != 1)
-				return false;	
-			// Split positions from the merged parts do not apply to the new segment.
-			segments[0].SplitPosList = null;
-			this.Data[first].SourceSegment = segments[0];
+				segments.AppendSegment(this.Data[i].SourceSegment);
+			// Split positions from the merged parts do not apply to the new segment (the current Segment keeps none).
+			this.Data[first].SourceSegment = segments.ToSegment();
 			this.Data[first].Dirty = true;
 			// Removes rows first+1 to last; joining rows 2 to 4 removes rows 3 and 4.
 			this.Data.RemoveRange(first + 1, (last - first + 1) - 1);
