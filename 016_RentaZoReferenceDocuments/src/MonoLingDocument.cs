@@ -13,12 +13,12 @@ using RentaZo.Project;
 using RentaZo.ReferenceDocuments.Common;
 using RentaZo.ReferenceDocuments.CorpusManager;
 using System.Collections.Generic;
-using RentaZo.ReferenceDocuments.GUI;
-using Bridarix.Utils.Delegates;
-using RentaZo.CoreStructures;
+using Log = Bridarix.Utils.Log;
 using RentaZo.Languages;
 using Segment = RentaZo.CoreStructures.Segment;
-using Log = Bridarix.Utils.Log;
+using Bridarix.Utils.Delegates;
+using RentaZo.ReferenceDocuments.GUI;
+using RentaZo.CoreStructures;
 
 namespace RentaZo.ReferenceDocuments.Legacy
 {
