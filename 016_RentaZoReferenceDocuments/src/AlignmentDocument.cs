@@ -1,4 +1,4 @@
-namespace RentaZo.ReferenceDocuments {
+namespace RentaZo.ReferenceDocuments.Legacy {
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
@@ -12,18 +12,24 @@ namespace RentaZo.ReferenceDocuments {
 	using RentaZo.Common;
 	using RentaZo.Common.Application;
 	using RentaZo.Common.GUI;
-	using RentaZo.Common.Terminology;
-	using RentaZo.Common.Translation;
 	using RentaZo.ReferenceDocuments.Common;
 	using RentaZo.Termbase.Common;
 	using RentaZo.Termbase;
 	using RentaZo.TranslationEnvironment;
+	using RentaZo.Controls;
+	using RentaZo.ReferenceDocuments.GUI;
+	using AlignmentLink = RentaZo.Common.AlignmentLink;
+	using AlignmentLinkCollection = RentaZo.Common.AlignmentLinkCollection;
+	using AlignmentLinkType = RentaZo.Common.AlignmentLinkType;
+	using Diff = Bridarix.Utils.Diff;
+	using Log = Bridarix.Utils.Log;
+	using MouseCursor = RentaZo.Common.GUI.MouseCursor;
     
     /// <summary>
 	/// document model of Reference Alignment editor
 	/// </summary>
     [Serializable]
-    public class AlignmentDocument : CorpusDocumentBase, IReplaceable, ISearchable {
+    public class AlignmentDocument : CorpusDocumentBase { // the older ISearchable/IReplaceable (FindNext, StartSearch, ...) are in no part: their members stay public
 /// <summary>
 /// event that must be called after a Save etc. to notify the Undo/Redo controller
 /// </summary>
@@ -114,7 +120,7 @@ namespace RentaZo.ReferenceDocuments {
 			this.lastAction = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Alignment.RowEdit");
             AlignmentDocumentRow[] curVersion = this.storageData();
             // getDiff requires EditMode. If nothing changed, diffs is null.
-            StorageDiffRange[] diffs = getDiff(topOfURChain, curVersion);
+            AlignmentDiffRange[] diffs = getDiff(topOfURChain, curVersion);
             return new DocumentUndoRedoItem(diffs, ref this.lastAction);
         }
         #endregion
@@ -178,7 +184,7 @@ namespace RentaZo.ReferenceDocuments {
                     AlignmentDocumentRow[] newRows = this.storageData();
                     // OrigRows moves to the new rows before the save, so if saveDiff fails they do
                     // not match storage until reloadDocument replaces them.
-                    StorageDiffRange[] diffRals = this.getDiff(OrigRows, newRows);
+                    AlignmentDiffRange[] diffRals = this.getDiff(OrigRows, newRows);
                     this.OrigRows = newRows;
                     if (this.saveDiff(diffRals)) {
 						// Listeners get the same diffs that were saved, wrapped as one undo item
@@ -197,14 +203,14 @@ namespace RentaZo.ReferenceDocuments {
         /// Save a set of minimal differences to the storage provider.
         /// </summary>
         /// <returns>Whether the save action succeeded.</returns>
-        bool saveDiff(StorageDiffRange[] difference) {
+        bool saveDiff(AlignmentDiffRange[] difference) {
             if (difference != null) {
                 RowTagBase[][] retval = null;
                 try {
                     // If storage rejects the diff, the document is reloaded from storage so the
                     // model and storage agree again; this reload also shows a warning and clears
                     // undo.
-                    retval = this.DocumentStorageService.ReplaceRows(difference);
+                    retval = this.DocumentStorageService.ReplaceRows(Array.ConvertAll(difference, d => new RentaZo.ReferenceDocuments.Common.StorageDiffRange(d.First, (uint)d.OldRows.Length, d.NewRows)));
                 }
                 catch {
                     this.reloadDocument(false);
@@ -253,7 +259,7 @@ namespace RentaZo.ReferenceDocuments {
             else {
                 // When the reload fails too, the document is closed, since its model can no longer
                 // be trusted.
-                WindowManager.Instance.OnCloseDocument(this);
+                MainWindowManager.Instance.OnCloseDocument(this, false);
                 return false;
             }
         }
@@ -261,25 +267,22 @@ namespace RentaZo.ReferenceDocuments {
         /// <summary>
         /// Computes the set of changes that must be saved into storage.
         /// </summary>
-        StorageDiffRange[] getDiff(AlignmentDocumentRow[] oldRows, AlignmentDocumentRow[] newRows) {
+        AlignmentDiffRange[] getDiff(AlignmentDocumentRow[] oldRows, AlignmentDocumentRow[] newRows) {
             Veri.Fy(this.EditMode);
             // Indices from the diff are used in old-row coordinates for the range start and
             // length; new rows are taken from the StartB position. Returns null when nothing
             // differs, and saveDiff treats null as nothing saved.
             Diff.Item[] diffs = Diff.DiffArrays<AlignmentDocumentRow>(oldRows, newRows);
             if (diffs.Length > 0) {
-                StorageDiffRange[] scdlDiff = new StorageDiffRange[diffs.Length];
+                AlignmentDiffRange[] scdlDiff = new AlignmentDiffRange[diffs.Length];
                 for (int i = 0; i < diffs.Length; i++) {
-                    StorageDiffRange scdDiff = new StorageDiffRange();
-                    scdDiff.first = (uint)diffs[i].StartA;
-                    scdDiff.length = (uint)diffs[i].deletedA;
-                    scdDiff.oldRows = new AlignmentDocumentRow[diffs[i].deletedA];
-                    if (scdDiff.oldRows.Length > 0)
-                        Array.Copy(oldRows, diffs[i].StartA, scdDiff.oldRows, 0, diffs[i].deletedA);
-                    scdDiff.newRows = new AlignmentDocumentRow[diffs[i].insertedB];
-                    if (scdDiff.newRows.Length > 0)
-                        Array.Copy(newRows, diffs[i].StartB, scdDiff.newRows, 0, diffs[i].insertedB);
-                    scdlDiff[i] = scdDiff;
+                    AlignmentDocumentRow[] scdOldRows = new AlignmentDocumentRow[diffs[i].deletedA]; // its length: the rows replaced
+                    if (scdOldRows.Length > 0)
+                        Array.Copy(oldRows, diffs[i].StartA, scdOldRows, 0, diffs[i].deletedA);
+                    AlignmentDocumentRow[] scdNewRows = new AlignmentDocumentRow[diffs[i].insertedB];
+                    if (scdNewRows.Length > 0)
+                        Array.Copy(newRows, diffs[i].StartB, scdNewRows, 0, diffs[i].insertedB);
+                    scdlDiff[i] = new AlignmentDiffRange((uint)diffs[i].StartA, scdOldRows, scdNewRows);
                 }
                 return scdlDiff;
             }
@@ -287,23 +290,20 @@ namespace RentaZo.ReferenceDocuments {
         }
 
         /// <summary>
-        /// Reverses an array of StorageDiffRange, so the previous state of the document can be restored the way these StorageDiffRanges
+        /// Reverses an array of AlignmentDiffRange, so the previous state of the document can be restored the way these AlignmentDiffRanges
         /// will result it.
         /// </summary>
-        StorageDiffRange[] reverse(StorageDiffRange[] diffs) {
-            StorageDiffRange[] retval = new StorageDiffRange[diffs.Length];
+        AlignmentDiffRange[] reverse(AlignmentDiffRange[] diffs) {
+            AlignmentDiffRange[] retval = new AlignmentDiffRange[diffs.Length];
             int delta = 0;
             for (int di = 0; di < diffs.Length; di++) {
                 // A range is only reversible when its length matches the old rows it holds.
-                Veri.Fy(diffs[di].oldRows.Length == diffs[di].length);
+                Veri.Fy(diffs[di].OldRows != null);
                 // Each reversed range is moved by delta, the net number of rows gained so far.
                 // Example: a first range that replaced 2 rows with 5 gives delta=+3, so a later
                 // range at first=10 becomes 13.
-                retval[di].first = (uint) (diffs[di].first + delta);
-                retval[di].oldRows = diffs[di].newRows;
-                retval[di].newRows = diffs[di].oldRows;
-                retval[di].length = (uint)retval[di].oldRows.Length;
-                delta += diffs[di].newRows.Length - diffs[di].oldRows.Length;
+                retval[di] = new AlignmentDiffRange((uint) (diffs[di].First + delta), diffs[di].NewRows, diffs[di].OldRows);
+                delta += diffs[di].NewRows.Length - diffs[di].OldRows.Length;
             }
             return retval;
         }
@@ -313,7 +313,7 @@ namespace RentaZo.ReferenceDocuments {
         /// </summary>
         public void Undo(IUndoRedoItem uri) {
             Veri.Fy(uri is DocumentUndoRedoItem);
-            StorageDiffRange[] diffs = ((DocumentUndoRedoItem)uri).Diffs;
+            AlignmentDiffRange[] diffs = ((DocumentUndoRedoItem)uri).GetDiffs();
 
             if(diffs.Length > 0) {
                 AlignmentDocumentRow[] curRows = this.storageData();
@@ -321,19 +321,19 @@ namespace RentaZo.ReferenceDocuments {
                 // Ranges are applied from first to last, each to the array the previous one
                 // produced, so each first is read in that array's coordinates.
                 for(int di = 0; di < diffs.Length; di++) {
-                    StorageDiffRange sdr = diffs[di];
+                    AlignmentDiffRange sdr = diffs[di];
                     // The new length grows by the old rows put back and shrinks by the new rows
                     // taken out: 100 rows, range replacing 2 old rows with 5 new, gives 97.
-                    AlignmentDocumentRow[] newRows = new AlignmentDocumentRow[curRows.Length + sdr.oldRows.Length - sdr.newRows.Length];
-                    if(sdr.first > 0)
-                        Array.Copy(curRows, 0L, newRows, 0L, sdr.first);
-                    if(sdr.oldRows.Length > 0)
-                        Array.Copy(sdr.oldRows, 0L, newRows, (long)sdr.first, sdr.oldRows.Length);
-                    if(curRows.Length - sdr.first - sdr.newRows.Length > 0)
+                    AlignmentDocumentRow[] newRows = new AlignmentDocumentRow[curRows.Length + sdr.OldRows.Length - sdr.NewRows.Length];
+                    if(sdr.First > 0)
+                        Array.Copy(curRows, 0L, newRows, 0L, sdr.First);
+                    if(sdr.OldRows.Length > 0)
+                        Array.Copy(sdr.OldRows, 0L, newRows, (long)sdr.First, sdr.OldRows.Length);
+                    if(curRows.Length - sdr.First - sdr.NewRows.Length > 0)
                         Array.Copy(
-                            curRows, sdr.first + sdr.newRows.Length,
-                            newRows, sdr.first + sdr.oldRows.Length,
-                            curRows.Length - sdr.first - sdr.newRows.Length
+                            curRows, sdr.First + sdr.NewRows.Length,
+                            newRows, sdr.First + sdr.OldRows.Length,
+                            curRows.Length - sdr.First - sdr.NewRows.Length
                             );
                     curRows = newRows;
                 }
@@ -350,7 +350,7 @@ namespace RentaZo.ReferenceDocuments {
         /// </summary>
         public void Redo(IUndoRedoItem uri) {
             Veri.Fy (uri is DocumentUndoRedoItem);
-            StorageDiffRange[] diffs = ((DocumentUndoRedoItem)uri).Diffs;
+            AlignmentDiffRange[] diffs = ((DocumentUndoRedoItem)uri).GetDiffs();
             
             if(diffs.Length > 0) {
                 AlignmentDocumentRow[] curRows = this.storageData();
@@ -358,18 +358,18 @@ namespace RentaZo.ReferenceDocuments {
                 // Redo runs the ranges from last to first, the mirror of Undo's order. Changing
                 // either direction alone breaks the link between them.
                 for(int di = diffs.Length-1; di >= 0; di--) {
-                    StorageDiffRange sdr = diffs[di];
+                    AlignmentDiffRange sdr = diffs[di];
                     AlignmentDocumentRow[] newRows = 
-                        new AlignmentDocumentRow[curRows.Length + sdr.newRows.Length - sdr.oldRows.Length];
-                    if(sdr.first > 0)
-                        Array.Copy(curRows, 0L, newRows, 0L, sdr.first);
-                    if(sdr.newRows.Length > 0)
-                        Array.Copy(sdr.newRows, 0L, newRows, (long)sdr.first, sdr.newRows.Length);
-                    if(curRows.Length - sdr.first - sdr.oldRows.Length > 0)
+                        new AlignmentDocumentRow[curRows.Length + sdr.NewRows.Length - sdr.OldRows.Length];
+                    if(sdr.First > 0)
+                        Array.Copy(curRows, 0L, newRows, 0L, sdr.First);
+                    if(sdr.NewRows.Length > 0)
+                        Array.Copy(sdr.NewRows, 0L, newRows, (long)sdr.First, sdr.NewRows.Length);
+                    if(curRows.Length - sdr.First - sdr.OldRows.Length > 0)
                         Array.Copy(
-                            curRows, sdr.first + sdr.oldRows.Length,
-                            newRows, sdr.first + sdr.newRows.Length,
-                            curRows.Length - sdr.first - sdr.oldRows.Length
+                            curRows, sdr.First + sdr.OldRows.Length,
+                            newRows, sdr.First + sdr.NewRows.Length,
+                            curRows.Length - sdr.First - sdr.OldRows.Length
                             );
                     curRows = newRows;
                 }
@@ -420,36 +420,36 @@ namespace RentaZo.ReferenceDocuments {
             }
 
             foreach(Segment sourceSeg in this.Source) {
-                TBHitEx[] hits = new TBHitEx[0];
+                TBHit[] hits = new TBHit[0];
                 if(!primaryOnly)
-                    hits = TermbaseManager.Instance.Lookup(sourceSeg, this.DocInfo.LanguagePair);
-                else if(TermbaseManager.Instance.PrimaryInfo != null)
-                    hits = TermbaseManager.Instance.Lookup(sourceSeg, this.DocInfo.LanguagePair, TermbaseManager.Instance.PrimaryInfo.Guid);
-                foreach(TBHitEx hit in hits) {
+                    hits = TermbaseManager.Instance.Lookup(GridSegmentConverter.ToCoreSegment(sourceSeg), this.DocInfo.LanguagePair);
+                else if(TermbaseManager.Instance.GetPrimaryInfo(this.DocInfo.TargetLangCode) != null)
+                    hits = TermbaseManager.Instance.Lookup(GridSegmentConverter.ToCoreSegment(sourceSeg), this.DocInfo.LanguagePair, TermbaseManager.Instance.GetPrimaryInfo(this.DocInfo.TargetLangCode).Guid);
+                foreach(TBHit hit in hits) {
                     if(hit.LengthInSegment >= minimumLength) {
                         SubSegmentLookupInfo sslInfo = new SubSegmentLookupInfo();
-                        sslInfo.StartPos = hit.StartPosInSegment;
+                        sslInfo.StartPos = hit.StartPosInSegment.Value;
                         sslInfo.Length = hit.LengthInSegment;
                         sslInfo.SetIDFromTBNameAndEntryID(hit.SourceTBName, hit.Entry.ID);
-                        sslInfo.Tag = null;
+                        // (105's lookup info has no Tag: a new one holds none.)
                         sourceSeg.SubSegmentLookupInfos.Add(sslInfo);
                     }
                 }
             }
 
             foreach(Segment targetSeg in this.Target) {
-                TBHitEx[] hits = new TBHitEx[0];
+                TBHit[] hits = new TBHit[0];
                 if(!primaryOnly)
-                    hits = TermbaseManager.Instance.Lookup(targetSeg, this.DocInfo.LanguagePair);
-                else if(TermbaseManager.Instance.PrimaryInfo != null)
-                    hits = TermbaseManager.Instance.Lookup(targetSeg, this.DocInfo.LanguagePair, TermbaseManager.Instance.PrimaryInfo.Guid);
-                foreach(TBHitEx hit in hits) {
+                    hits = TermbaseManager.Instance.Lookup(GridSegmentConverter.ToCoreSegment(targetSeg), this.DocInfo.LanguagePair);
+                else if(TermbaseManager.Instance.GetPrimaryInfo(this.DocInfo.TargetLangCode) != null)
+                    hits = TermbaseManager.Instance.Lookup(GridSegmentConverter.ToCoreSegment(targetSeg), this.DocInfo.LanguagePair, TermbaseManager.Instance.GetPrimaryInfo(this.DocInfo.TargetLangCode).Guid);
+                foreach(TBHit hit in hits) {
                     if(hit.LengthInSegment >= minimumLength) {
                         SubSegmentLookupInfo sslInfo = new SubSegmentLookupInfo();
-                        sslInfo.StartPos = hit.StartPosInSegment;
+                        sslInfo.StartPos = hit.StartPosInSegment.Value;
                         sslInfo.Length = hit.LengthInSegment;
                         sslInfo.SetIDFromTBNameAndEntryID(hit.SourceTBName, hit.Entry.ID);
-                        sslInfo.Tag = null;
+                        // (105's lookup info has no Tag: a new one holds none.)
                         targetSeg.SubSegmentLookupInfos.Add(sslInfo);
                     }
                 }
@@ -501,27 +501,27 @@ namespace RentaZo.ReferenceDocuments {
                 int tl = ti < this.Target.Count ? targetLinks[ti] : -2;
 
                 // Cross-linked or inserted segment on the source side
-                if(sl >= 0 && this.Links[sl].Type == AlignmentLinkType.TOTALAUTO) {
+                if(sl >= 0 && this.Links[sl].Type == AlignmentLinkType.CrossSegmentLink) {
                     newStorageRows.Add(new AlignmentDocumentRow(
-                        newStorageRows.Count, this.Source[si++], null, 
+                        newStorageRows.Count, GridSegmentConverter.ToCoreSegment(this.Source[si++]), null, 
                         this.RowTag(sl, SourceOrTargetSide.Target, null, timeNow))
                     );
                 // Cross-linked or inserted segment on the target side
-                } else if(tl >= 0 && this.Links[tl].Type == AlignmentLinkType.TOTALAUTO) {
+                } else if(tl >= 0 && this.Links[tl].Type == AlignmentLinkType.CrossSegmentLink) {
                     newStorageRows.Add(new AlignmentDocumentRow(
-                        newStorageRows.Count, null, this.Target[ti++],
+                        newStorageRows.Count, null, GridSegmentConverter.ToCoreSegment(this.Target[ti++]),
                         this.RowTag(tl, SourceOrTargetSide.Source, null, timeNow))
                     );
                 // Not paired from 1 to 2
-                } else if(sl == -1 || sl != -2 && this.Links[sl].Type == AlignmentLinkType.AUTO && this.Links[sl].TargetIndex == -1) {
+                } else if(sl == -1 || sl != -2 && this.Links[sl].Type == AlignmentLinkType.Auto && this.Links[sl].TargetIndex == -1) {
                     newStorageRows.Add(new AlignmentDocumentRow(
-                        newStorageRows.Count, this.Source[si++], null, 
+                        newStorageRows.Count, GridSegmentConverter.ToCoreSegment(this.Source[si++]), null, 
                         this.RowTag(-1, SourceOrTargetSide.None, null, timeNow))
                     );
                 // Also notpaired from 2 to 1
-                } else if(tl == -1 || tl != -2 && this.Links[tl].Type == AlignmentLinkType.AUTO && this.Links[tl].SourceIndex == -1) {
+                } else if(tl == -1 || tl != -2 && this.Links[tl].Type == AlignmentLinkType.Auto && this.Links[tl].SourceIndex == -1) {
                     newStorageRows.Add(new AlignmentDocumentRow(
-                        newStorageRows.Count, null, this.Target[ti++], 
+                        newStorageRows.Count, null, GridSegmentConverter.ToCoreSegment(this.Target[ti++]), 
                         this.RowTag(-1, SourceOrTargetSide.None, null, timeNow))
                     );
                 } else {
@@ -531,9 +531,9 @@ namespace RentaZo.ReferenceDocuments {
                         si, sl, Links[sl].Type,
                         ti, tl, Links[tl].Type
                         ));
-                    Veri.Fy(this.Links[sl].Type == AlignmentLinkType.AUTO || this.Links[sl].Type == AlignmentLinkType.MANUAL);
+                    Veri.Fy(this.Links[sl].Type == AlignmentLinkType.Auto || this.Links[sl].Type == AlignmentLinkType.Manual);
                     newStorageRows.Add(new AlignmentDocumentRow(
-                        newStorageRows.Count, this.Source[si++], this.Target[ti++], 
+                        newStorageRows.Count, GridSegmentConverter.ToCoreSegment(this.Source[si++]), GridSegmentConverter.ToCoreSegment(this.Target[ti++]), 
                         this.RowTag(sl, SourceOrTargetSide.None, null, timeNow))
                     );
                 }
@@ -551,7 +551,7 @@ namespace RentaZo.ReferenceDocuments {
         private bool addEmpty(SourceOrTarget side) {
             if(side == SourceOrTarget.Source) {
                 if(si < this.Source.Count && this.Source[si].Comment == section &&
-                    (sl == -1 || this.Links[sl].Type == AlignmentLinkType.AUTO && this.Links[sl].TargetIndex == -1)
+                    (sl == -1 || this.Links[sl].Type == AlignmentLinkType.Auto && this.Links[sl].TargetIndex == -1)
                 ) {
                     // An unpaired source goes to the next row that has no link, in the same
                     // section, whose target slot does not belong to another section; if there is
@@ -576,7 +576,7 @@ namespace RentaZo.ReferenceDocuments {
                 }
             } else {
                 if(ti < this.Target.Count && this.Target[ti].Comment == section) {
-                    if(this.tl == -1 || this.Links[tl].Type == AlignmentLinkType.AUTO && this.Links[tl].SourceIndex == -1) {
+                    if(this.tl == -1 || this.Links[tl].Type == AlignmentLinkType.Auto && this.Links[tl].SourceIndex == -1) {
                         do {
                             this.lastNonEmptyT ++;
                         } while(lastNonEmptyT < GridData.Count && (
@@ -603,7 +603,7 @@ namespace RentaZo.ReferenceDocuments {
         /// </summary>
         private bool addUser(SourceOrTarget side) {
             if(side == SourceOrTarget.Source) {
-                if(si < this.Source.Count && sl >= 0 && Source[si].Comment == section && this.Links[sl].Type == AlignmentLinkType.TOTALAUTO) {
+                if(si < this.Source.Count && sl >= 0 && Source[si].Comment == section && this.Links[sl].Type == AlignmentLinkType.CrossSegmentLink) {
                     // A cross-linked segment always starts a new row and moves the fill point
                     // there, so later unpaired segments of that side go below it.
                     this.lastNonEmptyS = this.GridData.Count;
@@ -617,7 +617,7 @@ namespace RentaZo.ReferenceDocuments {
                     return true;
                 }
             } else {
-                if(ti < this.Target.Count && tl >= 0 && Target[ti].Comment == section && this.Links[tl].Type == AlignmentLinkType.TOTALAUTO) {
+                if(ti < this.Target.Count && tl >= 0 && Target[ti].Comment == section && this.Links[tl].Type == AlignmentLinkType.CrossSegmentLink) {
                     this.lastNonEmptyT = this.GridData.Count;
                     GridData.Add(new AlignmentRowData(this, sectionHead));
                     sectionHead = false;
@@ -714,8 +714,8 @@ namespace RentaZo.ReferenceDocuments {
                         Veri.Fy(this.sl == this.tl);
                         Veri.Fy(this.sl >= 0);
                         Veri.Fy(
-                            this.Links[sl].Type == AlignmentLinkType.AUTO && this.Links[tl].Type == AlignmentLinkType.AUTO ||
-                            this.Links[sl].Type == AlignmentLinkType.MANUAL && this.Links[tl].Type == AlignmentLinkType.MANUAL
+                            this.Links[sl].Type == AlignmentLinkType.Auto && this.Links[tl].Type == AlignmentLinkType.Auto ||
+                            this.Links[sl].Type == AlignmentLinkType.Manual && this.Links[tl].Type == AlignmentLinkType.Manual
                         );
 
                         this.lastNonEmptyT = this.GridData.Count;
@@ -760,7 +760,7 @@ namespace RentaZo.ReferenceDocuments {
             for(int si = 0; si < Source.Count; si ++) {
                 bool found = false;
                 foreach(AlignmentLink link in Links) {
-                    if(link.SourceIndex == si && link.Type != AlignmentLinkType.AUTO) {
+                    if(link.SourceIndex == si && link.Type != AlignmentLinkType.Auto) {
                         found = true;
                         break;
                     }
@@ -771,7 +771,7 @@ namespace RentaZo.ReferenceDocuments {
             for(int ti = 0; ti < Target.Count; ti ++) {
                 bool found = false;
                 foreach(AlignmentLink link in Links) {
-                    if(link.TargetIndex == ti && link.Type != AlignmentLinkType.AUTO) {
+                    if(link.TargetIndex == ti && link.Type != AlignmentLinkType.Auto) {
                         found = true;
                         break;
                     }
@@ -793,11 +793,11 @@ namespace RentaZo.ReferenceDocuments {
             // exactly one link per segment.
             for(int i = 0; i < sourceLinks.Length; i ++) {
                 if(sourceLinks[i] == null)
-                    Links.Add(new AlignmentLink(i, -1, AlignmentLinkType.AUTO));
+                    Links.Add(new AlignmentLink(i, -1, AlignmentLinkType.Auto));
             }
             for(int i = 0; i < targetLinks.Length; i ++) {
                 if(targetLinks[i] == null)
-                    Links.Add(new AlignmentLink(-1, i, AlignmentLinkType.AUTO));
+                    Links.Add(new AlignmentLink(-1, i, AlignmentLinkType.Auto));
             }
             Links.CheckIndices(this.Source.Count, this.Target.Count);
 
@@ -805,7 +805,7 @@ namespace RentaZo.ReferenceDocuments {
             if(this.DocumentControl == null)
                 aligner = new Aligner(progressForm == null ? ownerForm : progressForm.Owner);
             else
-                aligner = new Aligner(this.parentForm);
+                aligner = new Aligner(this.DocumentControl.FindForm());
             aligner.Source = this.Source;
             aligner.Target = this.Target;
             aligner.Links = this.Links;
@@ -887,8 +887,8 @@ namespace RentaZo.ReferenceDocuments {
                 AlignmentDocumentRow row = new AlignmentDocumentRow(rows[rowIndex]);
                 newStorageRows.Add(row);
                 this.ActualizeChanged(row.RowTag.LastChanged);
-                Segment sSeg = row.SourceSegment;
-                Segment tSeg = row.TargetSegment;
+                Segment sSeg = row.SourceSegment == null ? null : GridSegmentConverter.ToGridSegment(row.SourceSegment);
+                Segment tSeg = row.TargetSegment == null ? null : GridSegmentConverter.ToGridSegment(row.TargetSegment);
                 int sIx = -1;
                 if(sSeg != null) {
                     sIx = this.Source.Count;
@@ -904,7 +904,7 @@ namespace RentaZo.ReferenceDocuments {
                 // A cross row names its partner by Guid; the partner must come from an earlier
                 // row, and each partner can be used only once. If it is not found, the row keeps
                 // its segment but no link is added.
-                if(row.RowTag.Type == AlignmentLinkType.TOTALAUTO && row.RowTag.CrossGuid != Guid.Empty) {
+                if(row.RowTag.Type.ToOlderLinkType() == AlignmentLinkType.CrossSegmentLink && row.RowTag.CrossGuid != Guid.Empty) {
                     if(sIx == -1) {
                         if(!sourceMapping.ContainsKey(row.RowTag.CrossGuid))
                             continue;
@@ -920,8 +920,8 @@ namespace RentaZo.ReferenceDocuments {
                 }
                 // One-sided AUTO rows are left without a link, since runAligner adds one-sided
                 // AUTO links again whenever it needs them.
-                if(row.RowTag.Type != AlignmentLinkType.AUTO || sIx != -1 && tIx != -1) {
-                    this.Links.Add(new AlignmentLink(sIx, tIx, row.RowTag.Type, row.RowTag.Confidence));
+                if(row.RowTag.Type.ToOlderLinkType() != AlignmentLinkType.Auto || sIx != -1 && tIx != -1) {
+                    this.Links.Add(new AlignmentLink(sIx, tIx, row.RowTag.Type.ToOlderLinkType(), row.RowTag.Confidence));
                 }
             }
             this.Links.CheckIndices(this.Source.Count, this.Target.Count);
@@ -1134,7 +1134,7 @@ namespace RentaZo.ReferenceDocuments {
         public DocumentEditPosition SearchPosition {
             get {
                 if(documentControl != null) {
-                    return DocumentControl.Position;
+                    return DocumentControl.EditPosition;
                 }
                 else {
                     return null;
@@ -1142,7 +1142,7 @@ namespace RentaZo.ReferenceDocuments {
             }
             set {
                 if(documentControl != null) {
-                    DocumentControl.Position = value;
+                    DocumentControl.GotoRow(value.row); // 158's control takes no position: its row
                 }
             }
         }
@@ -1162,11 +1162,7 @@ namespace RentaZo.ReferenceDocuments {
             }
         }
 
-        bool ISearchable.IsEmpty {
-            get {
-                return this.IsEmpty();
-            }
-        }
+        // (ISearchable.IsEmpty, the explicit form of IsEmpty() above, went with the older interface.)
 
         /// <summary>
         /// Implementation of ISearchable.CanWrapAround
@@ -1185,7 +1181,7 @@ namespace RentaZo.ReferenceDocuments {
             ss.OnlyWholeWords = wholeWords;
             ss.StartPosition = fromPosition == null ? 0 : fromPosition.charPos;
             ss.StartSegment = fromPosition == null ? 0 : fromPosition.row;
-			return this.DocumentControl.findNext(ss, fromPosition, text, sourceOrTarget, limitPosition);
+			return this.findNext(ss, fromPosition, text, sourceOrTarget, limitPosition);
         }
 
         /// <summary>
@@ -1207,7 +1203,7 @@ namespace RentaZo.ReferenceDocuments {
         /// </summary>
         public void ShowMatch(DocumentEditPosition position, string text) {
             if (this.documentControl != null)
-                this.DocumentControl.ShowMatch(position, text);
+                this.DocumentControl.GotoRow(position.row); // 158's control shows a FindResult: here the match's row
         }
         
 
@@ -1233,7 +1229,7 @@ namespace RentaZo.ReferenceDocuments {
             this.lastAction = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Alignment.RemoveAllAuto");
             AlignmentLinkCollection newAlis = new AlignmentLinkCollection();
             foreach(AlignmentLink ali in Links) {
-                if(ali.Type != AlignmentLinkType.AUTO) 
+                if(ali.Type != AlignmentLinkType.Auto) 
                     newAlis.Add(ali);
             }
             Links = newAlis;
@@ -1245,12 +1241,12 @@ namespace RentaZo.ReferenceDocuments {
         public void ConfirmAllAutoLinks() {
             this.lastAction = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Alignment.ConfirmAllAuto");
             foreach(AlignmentLink ali in Links)
-                if(ali.Type == AlignmentLinkType.AUTO) {
+                if(ali.Type == AlignmentLinkType.Auto) {
                     // One-sided AUTO links become TOTALAUTO, which storageData writes as inserted
                     // segments.
                     if(ali.SourceIndex != -1 && ali.TargetIndex != -1)
-                        ali.Type = AlignmentLinkType.MANUAL;
-                    else ali.Type = AlignmentLinkType.TOTALAUTO;
+                        ali.Type = AlignmentLinkType.Manual;
+                    else ali.Type = AlignmentLinkType.CrossSegmentLink;
                 }
         }
         #endregion
@@ -1354,7 +1350,7 @@ namespace RentaZo.ReferenceDocuments {
             foreach(AlignmentLink link in Links) {
                 int linkedRow = column == SourceOrTarget.Source ? link.SourceIndex : link.TargetIndex;
                 if(linkedRow >= first && linkedRow <= last) {
-                    if(linkedRow < closestIndex && link.Type == AlignmentLinkType.MANUAL) {
+                    if(linkedRow < closestIndex && link.Type == AlignmentLinkType.Manual) {
                         closestIndex = linkedRow;
                         survivorLink = link;
                     }
@@ -1407,13 +1403,13 @@ namespace RentaZo.ReferenceDocuments {
                    !(link.TargetIndex == -1 && (link.SourceIndex < s || link.SourceIndex > s + count - 1)) &&
                    !(link.SourceIndex < s && link.TargetIndex < t) &&
                    !(link.SourceIndex > s + count - 1 && link.TargetIndex > t + count - 1) &&
-                   !(link.SourceIndex < s && link.TargetIndex > t + count - 1 && link.Type == AlignmentLinkType.TOTALAUTO) &&
-                   !(link.SourceIndex > s + count - 1 && link.TargetIndex < t && link.Type == AlignmentLinkType.TOTALAUTO)
+                   !(link.SourceIndex < s && link.TargetIndex > t + count - 1 && link.Type == AlignmentLinkType.CrossSegmentLink) &&
+                   !(link.SourceIndex > s + count - 1 && link.TargetIndex < t && link.Type == AlignmentLinkType.CrossSegmentLink)
                 )
                     Links.RemoveAt(i);
             }
             for(int i = 0; i < count; i ++) {
-                AlignmentLink newLink = new AlignmentLink(s + i, t + i, AlignmentLinkType.MANUAL);
+                AlignmentLink newLink = new AlignmentLink(s + i, t + i, AlignmentLinkType.Manual);
                 Links.Add(newLink);
             }
             return true;
@@ -1430,7 +1426,7 @@ namespace RentaZo.ReferenceDocuments {
             removeReferredLinks(SourceOrTarget.Source, s, s + count - 1);
             removeReferredLinks(SourceOrTarget.Target, t, t + count - 1);
             for(int i = 0; i < count; i ++) {
-                AlignmentLink newLink = new AlignmentLink(s + i, t + i, AlignmentLinkType.TOTALAUTO);
+                AlignmentLink newLink = new AlignmentLink(s + i, t + i, AlignmentLinkType.CrossSegmentLink);
                 Links.Add(newLink);
             }
             return true;
@@ -1445,9 +1441,9 @@ namespace RentaZo.ReferenceDocuments {
             for(int i = from; i <= to; i ++) {
                 AlignmentLink newLink;
                 if(column == SourceOrTarget.Source)
-                    newLink = new AlignmentLink(i, -1, AlignmentLinkType.TOTALAUTO);
+                    newLink = new AlignmentLink(i, -1, AlignmentLinkType.CrossSegmentLink);
                 else
-                    newLink = new AlignmentLink(-1, i, AlignmentLinkType.TOTALAUTO);
+                    newLink = new AlignmentLink(-1, i, AlignmentLinkType.CrossSegmentLink);
                 Links.Add(newLink);
             }
             return true;
@@ -1475,7 +1471,7 @@ namespace RentaZo.ReferenceDocuments {
                     RentaZoResourceManager.Instance.GetString("Alignment.RemoveAllTags.TText");
                 string msgCap = RentaZoResourceManager.Instance.GetString("Alignment.RemoveAllTags.Caption");
                 MouseCursor.Show();
-                DialogResult res = MessageBoxEx.ShowInvoke(base.parentForm, msg, msgCap, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
+                DialogResult res = MessageBoxEx.ShowFromTheThreadOfSpecifiedOwnerControl(this.DocumentControl, msg, msgCap, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
                 if(res == DialogResult.Cancel) return;
             }
             this.lastAction = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.Alignment.RemoveAllTags");
@@ -1548,7 +1544,7 @@ namespace RentaZo.ReferenceDocuments {
             retval.Capacity = Links.Count;
             foreach(AlignmentLink link in Links) {
                 // Confidence values are collected only for two-sided AUTO links.
-                if(link.Type == AlignmentLinkType.AUTO && link.SourceIndex != -1 && link.TargetIndex != -1) {
+                if(link.Type == AlignmentLinkType.Auto && link.SourceIndex != -1 && link.TargetIndex != -1) {
                     retval.Add(link.Confidence);
                 }
             }
@@ -1572,11 +1568,11 @@ namespace RentaZo.ReferenceDocuments {
             retval.UserName = user;
             retval.LastChanged = lastChanged;
             if(lix == -1) {
-                retval.Type = AlignmentLinkType.AUTO;
+                retval.Type = AlignmentLinkType.Auto.ToRowTagLinkType();
                 retval.Confidence = 0;
                 retval.CrossGuid = Guid.Empty;
             } else {
-                retval.Type = this.Links[lix].Type;
+                retval.Type = this.Links[lix].Type.ToRowTagLinkType();
                 retval.Confidence = this.Links[lix].Confidence;
                 switch(other) {
                     case SourceOrTargetSide.None:

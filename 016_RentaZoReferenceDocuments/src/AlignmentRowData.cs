@@ -1,9 +1,10 @@
 using RentaZo.Common;
 using System;
 using System.Security.Cryptography;
+using AlignmentLinkType = RentaZo.Common.AlignmentLinkType;
 
 
-namespace RentaZo.ReferenceDocuments
+namespace RentaZo.ReferenceDocuments.Legacy
 {
 	[Serializable]
 	public class AlignmentRowData
@@ -57,7 +58,7 @@ namespace RentaZo.ReferenceDocuments
 			{
 				if (LIx == -1)
 					return -1;
-				else if (Type == AlignmentLinkType.Cross)
+				else if (Type == AlignmentLinkType.CrossSegmentLink)
 				{
 					// With no source index on this row, the pair is found through the link's
 					// source side; otherwise through its target side.
@@ -73,7 +74,7 @@ namespace RentaZo.ReferenceDocuments
 					else
 						return -1;
 				}
-				else if (Type == AlignmentLinkType.Normal)
+				else if (Type == AlignmentLinkType.Auto)
 				{
 					if (SIx == -1 || TIx == -1)
 						return -1;
@@ -90,7 +91,7 @@ namespace RentaZo.ReferenceDocuments
 			get 
 			{
 				if (LIx == -1)
-					return AlignmentLinkType.Normal;
+					return AlignmentLinkType.Auto;
 				else
 					return doc.Links[LIx].Type;
 			}
