@@ -8,8 +8,9 @@ using RentaZo.TranslationEnvironment;
 using System.Windows.Forms;
 using RentaZo.Alignment;
 using RentaZo.Application;
+using FindReplaceListingControl = RentaZo.Project.TabDocuments.SegmentInfoListing.FindReplaceListingControl;
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
 	#region --- FindReplaceListingDocument ---
 

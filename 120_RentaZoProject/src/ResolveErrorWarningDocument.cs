@@ -5,16 +5,18 @@ using RentaZo.Common;
 using RentaZo.ApplicationFramework;
 using RentaZo.Application;
 using RentaZo.Translation;
-using RentaZo.Terminology;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.QA;
 using System.Windows.Forms;
 using RentaZo.Controls;
 using Bridarix.EditBox;
-using RentaZo.TranslationMemory.Gui;
+using RentaZo.TranslationMemory.GUI;
 using RentaZo.Common.Application;
+using RentaZo.TranslationMemory;
+using RentaZo.Translation.GUI.QA;
+using ResolveErrorWarningControlEx = RentaZo.Project.TabDocuments.SegmentInfoListing.ResolveErrorWarningControlEx;
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
 	public class ResolveErrorWarningDocument : Document
 	{
@@ -341,12 +343,12 @@ namespace RentaZo.Project
             EditedTMEntry e = null;
             if (this.tmHistory.ContainsKey(idx))
             {
-                e = new EditedTMEntry(this.tmHistory[idx].tmEntry);
+                e = new EditedTMEntry(this.tmHistory[idx].tmEntry, false);
                 e.NeedsCommit = true;
             }
             else
             {
-                e = new EditedTMEntry(TMDirectEditHelper.ReadTMEntry(this.tmDirectEditHandler, idx, true).Entry);
+                e = new EditedTMEntry(TMDirectEditHelper.ReadTMEntry(this.tmDirectEditHandler, idx, true).Entry, false);
             }
             return e;
         }
@@ -364,7 +366,7 @@ namespace RentaZo.Project
             
             // If the modification session cannot be opened, nothing is written and the pending
             // flag stays set.
-            if (!TMDirectEditHelper.SwithToTMModifSession(this.tmDirectEditHandler, this.tmInfo.Name))
+            if (!TMDirectEditHelper.SwitchToTMBuildSession(this.tmDirectEditHandler, this.tmInfo.Name))
             {
                 return false;
             }
@@ -375,14 +377,14 @@ namespace RentaZo.Project
                 // the next commit does not write them again.
                 if (this.tmHistory[key].modifiedForReal)
                 {
-                    this.tmDirectEditHandler.ChangeEntry(key, this.tmHistory[key].tmEntry, true, this.tmInfo.Type == RentaZo.Common.ResFx.ResourceType.ServerTM);
+                    this.tmDirectEditHandler.AddOperation(new TMOperation(TMOperation.OpTypes.Modify, this.tmHistory[key].tmEntry, key));
                     this.tmHistory[key].modifiedForReal = false;
                 }
             }
-            this.tmDirectEditHandler.SwitchToQuerySession();
+            TMDirectEditHelper.CommitOperationsSilent(this.tmDirectEditHandler);
             // After writing, the query session and window are recreated with the stored filter and
             // sort settings.
-            this.tmDirectEditHandler.CreateQueryWindow(1, this.SortDimension, this.SortOrder, this.QueryFilter);
+            this.tmDirectEditHandler.CreateQueryWindow(1, this.SortDimension, this.SortOrder, this.QueryFilter, 0);
             this.needtToCommitTM = false;
             return true;
         }
@@ -414,8 +416,8 @@ namespace RentaZo.Project
             EditedTMEntry e = this.GetTMEntry(idx);
             // The segments are cloned so the check works on copies of the source and target
             // segments.
-            RentaZo.Common.Segment src = e.Entry.SourceSegment.Clone();
-            RentaZo.Common.Segment trg = e.Entry.TargetSegment.Clone();
+            RentaZo.CoreStructures.Segment src = e.Entry.SourceSegment;
+            RentaZo.CoreStructures.Segment trg = e.Entry.TargetSegment;
             SegmentInfoCollection errors, warnings;
             SegmentInfoProviderService.Instance.CheckTMEntry(src, trg, idx, e.Entry.Key, this.tmInfo.Name, this.tmInfo.LanguagePair, providers, configs, out errors, out warnings);
 

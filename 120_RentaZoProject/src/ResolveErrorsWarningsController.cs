@@ -20,7 +20,7 @@ using RentaZo.TranslationMemory.Common;
 
 namespace RentaZo.Project
 {
-	public class ResolveErrorsWarningsController
+	public partial class ResolveErrorsWarningsController
 	{
 		private ITMDirectEditHandler tmDirectEditHandler = null;
 		private TMGlobalInfo tmInfo = null;

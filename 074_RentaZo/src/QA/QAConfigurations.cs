@@ -15,7 +15,7 @@ namespace RentaZo.QA
     /// The configuration for the project wide QA.
     /// </summary>
     [Serializable]
-    public class QAConfigurations : IDataWithTimestamp
+    public class QAConfigurations : IDataWithTimestamp, ISegmentInfoProviderConfig
     {
         public class XmlSerializableLangClass
         {

@@ -16,6 +16,26 @@ namespace RentaZo.Common
         // The segment and the document the notice belongs to (242's older CollectionAccessor/TranslationDocData bind them); not saved with the notice.
         public System.Guid SegmentId;
         public System.Guid TranslationDocId;
+        // The row and kind the older resolve list shows (120's older ResolveErrorWarningDocument, RentaZo.Project.Legacy, and
+        // ResolveErrorsWarningsController.AddToSegmentInfoCollection set and read them); not saved with the notice.
+        public SegmentInfoDisplayData DisplayData;
+
+        public int DisplayRowNumber
+        {
+            get { return DisplayData.rowNumber; }
+        }
+
+        public enum SegmentInfoType
+        {
+            Error, Warning
+        }
+
+        public class SegmentInfoDisplayData
+        {
+            public int rowNumber;
+            public SegmentInfoType type;
+            public SegmentInfoDisplayData(int row, SegmentInfoType kind) { rowNumber = row; type = kind; }
+        }
 
         public SegmentInfo Clone()
         {
