@@ -2,7 +2,8 @@ using System;
 using System.IO;
 using Bridarix.Utils;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     /// <summary>
     /// Temporary folder shared through a reference count and deleted at most once, when the count

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 using RentaZo.CoreStructures;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     /// <summary>
     /// Embedded matches keyed by row ID. A row can be registered only once; a second call throws.

@@ -8,7 +8,8 @@ using System.Text;
 
 using RentaZo.Common;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
 	/// <summary>
 	/// Provides helper methods for working with encodings

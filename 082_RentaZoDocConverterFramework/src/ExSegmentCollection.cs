@@ -656,7 +656,7 @@ namespace RentaZo.DocConverterFramework.Legacy.Older
             WorldServerAggregateSkeletonInfo aggregateSkeletonInfo = new WorldServerAggregateSkeletonInfo(
                 importTask.ImportOptions.OriginalPath);
             if (importTask.CommonStorageFolder == null)
-                importTask.CommonStorageFolder = new CommonStorage();
+                importTask.CommonStorageFolder = new Sdk.CommonStorage();
             if (!importTask.CommonStorageFolder.Created)
                 importTask.CommonStorageFolder.CreateFolder();
 

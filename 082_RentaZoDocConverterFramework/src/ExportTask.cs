@@ -22,13 +22,13 @@ namespace RentaZo.DocConverterFramework.Legacy.Older {
     public Exception ExportError;
 
     public TagDefinition TagDefinition;
-    public ExportUnfinishedDocumentOptions UnfinishedDocumentOptions;
+    public Sdk.ExportUnfinishedDocumentOptions UnfinishedDocumentOptions;
 
     /// <summary>
     /// sourceExportMode defaults to Target, so the target text is exported unless Source is asked
     /// for.
     /// </summary>
-    public ExportTask(ReadOnlyRowCollection rows, string filterName, string targetPath, string skeletonDir, DocumentExportInfo documentExportInfo, TagDefinition tagDefinition, ExportUnfinishedDocumentOptions unfinishedDocumentOptions, SourceExportModes sourceExportMode = SourceExportModes.Target) {
+    public ExportTask(ReadOnlyRowCollection rows, string filterName, string targetPath, string skeletonDir, DocumentExportInfo documentExportInfo, TagDefinition tagDefinition, Sdk.ExportUnfinishedDocumentOptions unfinishedDocumentOptions, SourceExportModes sourceExportMode = SourceExportModes.Target) {
       Rows = rows;
       TargetPath = targetPath;
       SkeletonDir = skeletonDir;

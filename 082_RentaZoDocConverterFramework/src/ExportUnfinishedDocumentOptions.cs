@@ -1,6 +1,7 @@
 using System;
 
-namespace RentaZo.DocConverterFramework {
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older {
   public class ExportUnfinishedDocumentOptions {
     public readonly bool CopySourceToEmptyTarget;
     public readonly bool FixFaultyTargetsByAddingMissingTags;

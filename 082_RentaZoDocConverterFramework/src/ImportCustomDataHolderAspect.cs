@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     /// <summary>
     /// This aspect is used for passing special configuration values to the filters, based on the document import settings.

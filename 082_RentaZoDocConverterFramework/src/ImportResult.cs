@@ -4,7 +4,8 @@ using System.Linq;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
 	/// <summary>
 	/// Holds the result of the import (parsing) for a single document. Usually the content of RentaZoImported.mqb, but contains

@@ -5,7 +5,8 @@ using System.Xml;
 using Bridarix.Utils;
 using RentaZo.Utils.Zip;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     public class LabelMappingInfo
     {

@@ -4,7 +4,8 @@ using System.Linq;
 
 using RentaZo.CoreStructures;
 
-namespace RentaZo.DocConverterFramework
+using RentaZo.DocConverterFramework.Sdk; // the framework's types this older class names are 148's (Sdk) now
+namespace RentaZo.DocConverterFramework.Legacy.Older
 {
     /// <summary>
     /// Collects attribute swaps per row, then rebuilds rows one at a time. Each rebuild consumes
@@ -80,7 +81,7 @@ namespace RentaZo.DocConverterFramework
         {            
             List<AttSwapData> currList = transAttChanges[this.FirstChangedRowIdx];
 
-            SegmentBuilder sb = new SegmentBuilder();
+            CoreStructures.SegmentBuilder sb = new CoreStructures.SegmentBuilder(); // 071's (Legacy's older SegmentBuilder would take the name here)
 
             for (int i = 0; i < rowToChange.Source.FinalText.Length; i++)
             {

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using RentaZo.TranslationEnvironment.SegmentationRules;
 
-namespace RentaZo.TranslationEnvironment
+namespace RentaZo.TranslationEnvironment.Legacy
 {
 	[ Serializable ]
 	public class RulePreprocesser

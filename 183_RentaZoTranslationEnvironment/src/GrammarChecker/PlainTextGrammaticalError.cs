@@ -1,4 +1,4 @@
-namespace RentaZo.TranslationEnvironment.GrammarChecker
+namespace RentaZo.TranslationEnvironment.GrammarChecker.Legacy
 {
 	/// <summary>
 	/// Wrapper over a GCInterfaces grammatical error; every property reads straight through to the

@@ -1,4 +1,4 @@
-namespace RentaZo.TranslationEnvironment.MT
+namespace RentaZo.TranslationEnvironment.MT.Legacy
 {
     public enum AIQEProviders
     {

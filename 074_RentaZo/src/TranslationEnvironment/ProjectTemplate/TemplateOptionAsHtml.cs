@@ -1,4 +1,4 @@
-namespace RentaZo.TranslationEnvironment.ProjectTemplate
+namespace RentaZo.TranslationEnvironment.ProjectTemplate.Legacy
 {
 	/// <summary>
 	/// One option name with its rendered value, fixed at construction.

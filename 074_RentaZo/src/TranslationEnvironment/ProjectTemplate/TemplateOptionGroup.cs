@@ -1,4 +1,4 @@
-namespace RentaZo.TranslationEnvironment.ProjectTemplate
+namespace RentaZo.TranslationEnvironment.ProjectTemplate.Legacy
 {
 	using System.Collections.Generic;
 
