@@ -15,10 +15,9 @@ namespace RentaZo.Project.Legacy
 	public class QASegmentInfoProvider : ISegmentInfoProvider
 	{
 		private readonly RentaZo.QA.QASegmentInfoProvider checker = new RentaZo.QA.QASegmentInfoProvider();
-		// The project folder and UI language the older callers give; the QA checks read their settings from the environment.
-		private readonly string projectDirectory, uiLanguage;
 
-		public QASegmentInfoProvider(string projectDirectory, string uiLanguage) { this.projectDirectory = projectDirectory; this.uiLanguage = uiLanguage; }
+		// The older caller gives the project folder and UI language; the QA checks read their settings from the environment.
+		public QASegmentInfoProvider(string projectDirectory, string uiLanguage) { }
 
 		public bool TurnedOn => true;
 		public bool FastProvider => false;

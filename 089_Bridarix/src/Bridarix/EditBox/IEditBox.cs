@@ -52,26 +52,4 @@ namespace Bridarix.EditBox
         Boolean LineEnd { get; }
         Int32 LastX { get; }
     }
-
-
-    /// <summary>
-    /// Older members of the edit box that the older grids still set (written from their calls: 016's BiLingGrid and
-    /// MonoLingGrid, 241's TMEditGrid, when the caret runs out of a row and on a mouse press in a row).
-    /// </summary>
-    public static class EditBoxOlderMembers
-    {
-        extension(IEditBox editBox)
-        {
-            /// <summary>
-            /// The older drawn edit box drew its own caret and was told not to draw it while the grid moved the
-            /// focus to another row (set on the row left and on the row clicked into). The current box
-            /// (EditBoxControl, a RichTextBox) shows the system caret, which only the focused box has and which
-            /// the box that loses the focus hides by itself: there is nothing left to suppress.
-            /// </summary>
-            public bool SupressCaret
-            {
-                set { }
-            }
-        }
-    }
 }

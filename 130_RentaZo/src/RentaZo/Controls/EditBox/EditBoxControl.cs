@@ -68,6 +68,9 @@ namespace RentaZo.Controls.EditBox
         }
         public IGraphicsProvider GraphicsProvider { get; set; }
         public bool ExternalItemSizeRequest { get; set; }
+        // This box (a RichTextBox) shows the system caret, which only the focused box has and which the box that loses
+        // the focus hides by itself: there is nothing to suppress.
+        public bool SupressCaret { set { } }
         public int MaxHeight { get; set; }
         public int YBorder { get; set; }
         public int XBorder { get; set; }

@@ -30,6 +30,11 @@ namespace RentaZo.Controls.EditBox
 
 		event ItemSizeChangedHandler ItemSizeChanged;
 		bool ExternalItemSizeRequest { set; }
+		/// <summary>
+		/// Set by the older grids (016's BiLingGrid and MonoLingGrid, 241's TMEditGrid) on the row left and the row clicked
+		/// into, so that the older drawn box did not draw its caret while the focus moved.
+		/// </summary>
+		bool SupressCaret { set; }
 		event KeyPressedHandler KeyPressed;
 		event KeySoundHandler KeySound;
 		event FirstEditHandler FirstEdit;
