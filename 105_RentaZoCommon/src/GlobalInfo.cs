@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using RentaZo.Common.Utils;
 
-namespace RentaZo.Common
+namespace RentaZo.Common.Legacy
 {
 	/// <summary>
 	/// Base description of a resource. It is binary-serializable, and Type is excluded from XML

@@ -1,6 +1,6 @@
 using Bridarix.Utils.GUI;
 
-namespace RentaZo.DocConverters.StarTransit
+namespace RentaZo.DocConverters.StarTransit.Legacy
 {
 	/// <summary>
 	/// Inclusive range of integers
