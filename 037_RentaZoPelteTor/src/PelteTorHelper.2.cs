@@ -1,4 +1,4 @@
-namespace RentaZo.PelteTor
+namespace RentaZo.PelteTor.Legacy
 {
   using System;
   using Bridarix.Utils;

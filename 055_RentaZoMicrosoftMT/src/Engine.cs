@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Text;
 using System.Drawing;
-using RentaZo.CoreStructures;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
 using Bridarix.Utils;
 using System.IO;
 using System.Security;
@@ -12,7 +12,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Xml.Linq;
 
-namespace RentaZo.MicrosoftMT
+namespace RentaZo.MicrosoftMT.Legacy
 {
     /// <summary>
     /// MS MT engine actually sends translation queries.

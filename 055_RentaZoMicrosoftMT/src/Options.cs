@@ -5,8 +5,9 @@ using System.IO;
 using Bridarix.Utils.Security;
 using Bridarix.Utils;
 using System.Security;
+using AppDefines = RentaZo.Common.AppDefines;
 
-namespace RentaZo.MicrosoftMT
+namespace RentaZo.MicrosoftMT.Legacy
 {
     /// <summary>
     /// Persistent, global options for the plugin.

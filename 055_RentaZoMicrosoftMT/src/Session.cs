@@ -1,13 +1,14 @@
 using System;
 using System.Text;
 using RentaZo.MTInterfaces;
-using RentaZo.CoreStructures;
+using RentaZo.Addins.Common.DataStructures;
+using Segment = RentaZo.Addins.Common.DataStructures.Segment;
 using System.Runtime.Serialization.Json;
 using System.Windows.Forms;
 using Bridarix.Utils;
 using RentaZo.Common;
 
-namespace RentaZo.MicrosoftMT
+namespace RentaZo.MicrosoftMT.Legacy
 {
 	public class Session : ISession, IDisposable
 	{

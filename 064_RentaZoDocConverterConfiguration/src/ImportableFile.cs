@@ -5,10 +5,11 @@ using System.IO;
 using RentaZo.Common;
 using System.Windows.Forms;
 using RentaZo.DocConverterFramework;
-using RentaZo.ReferenceDocuments.Common;
+using RentaZo.DocConverterFramework.Sdk;
+using DocumentConverterFactory = RentaZo.DocConverterFramework.DocumentConverterFactory.DocumentConverterFactoryWrapper;
 using System.Globalization;
 
-namespace RentaZo.DocConverterConfiguration
+namespace RentaZo.DocConverterConfiguration.Legacy
 {
     /// <summary>
     /// One document picked for import: a default converter found from the file or passed in, and an
@@ -46,7 +47,7 @@ namespace RentaZo.DocConverterConfiguration
             converterSettingsCustom = RentaZoResourceManager.Instance.GetString("Project.Import.DocImportSettings.ConverterSettingsCustom");
 
             converterLocalizedNames = new Dictionary<string, string>();
-            DocumentConverterFactory dcf = new DocumentConverterFactory();
+            DocumentConverterFactory dcf = DocumentConverterFactory.Instance;
             foreach (IDocumentConverter converter in dcf.GetAllConverters())
             {
                 // Keyed by FilterName; Add throws if two converters share one, which would fail

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-namespace RentaZo.BrivaLor
+namespace RentaZo.BrivaLor.Legacy
 {
     [DataContract]
     class BrivaLorResponse

@@ -2,11 +2,11 @@ using RentaZo.DocConverters.XML;
 using RentaZo.DocConverters.XmlFloodBase;
 using System;
 
-using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 
 
 
-namespace RentaZo.DocConverters.Typo3
+namespace RentaZo.DocConverters.Typo3.Legacy
 {
 
     /// <summary>

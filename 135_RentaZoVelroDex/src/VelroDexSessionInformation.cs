@@ -1,10 +1,9 @@
-using RentaZo.Addins.Common.DiagnosticsInfrastructure;
 using RentaZo.MTInterfaces;
 using RentaZo.VelroDex.Helpers;
 using System.Web;
 using System.Windows.Forms;
 
-namespace RentaZo.VelroDex
+namespace RentaZo.VelroDex.Legacy
 {
     /// <summary>
     /// All fields are readonly and set once from saved settings, so a session keeps the values it

@@ -1,4 +1,4 @@
-namespace RentaZo.ITranslate4MT {
+namespace RentaZo.ITranslate4MT.Legacy {
     using System;
     using System.Drawing;
     using RentaZo.MTInterfaces;

@@ -1,4 +1,4 @@
-namespace RentaZo.ITranslate4MT
+namespace RentaZo.ITranslate4MT.Legacy
 {
     using System;
     using System.Collections.Generic;
@@ -10,6 +10,7 @@ namespace RentaZo.ITranslate4MT
     using RentaZo.Common;
     using RentaZo.MTInterfaces;
     using RentaZo.Resources;
+    using StringPair = RentaZo.ITranslate4MT.StringPair;
 
 
     /// <summary>

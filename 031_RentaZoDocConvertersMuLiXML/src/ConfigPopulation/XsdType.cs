@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
+namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation.Legacy
 {
   class XsdType : IXsdToken
   {

@@ -1,4 +1,4 @@
-namespace RentaZo.DocConverters.PDFPlainText {
+namespace RentaZo.DocConverters.PDFPlainText.Legacy {
 	partial class PDFPlainTextConfiguratorConfig {
 		/// <summary> 
 		/// Required designer variable.

@@ -2,12 +2,16 @@ using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.DocConverters.PlainText;
 using RentaZo.DocConverters.DOCX;
+using RentaZo.DocConverters.DOCX.UI;
+using DOCXConverterConfig = RentaZo.DocConverters.DOCX.DOCXConverterConfiguration;
 using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.DocConverterFramework.Sdk.UI;
 using System;
 using System.Globalization;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
-namespace RentaZo.DocConverters.PDFPlainText {
+namespace RentaZo.DocConverters.PDFPlainText.Legacy {
 	/// <summary>
 	/// Summary description for ConfiguratorConfig.
 	/// </summary>

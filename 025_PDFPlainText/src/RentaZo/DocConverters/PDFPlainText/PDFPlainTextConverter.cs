@@ -31,7 +31,10 @@ namespace RentaZo.DocConverters.PDFPlainText
 		DOCX,
 		PlainText,
 		// The settings UI's (092) name for the DOCX import (the PDF laid out as a DOCX file first).
-		OpenXmlAsDocx = DOCX
+		OpenXmlAsDocx = DOCX,
+		// The older settings control's (025, built in 092 as RentaZo.DocConverters.PDFPlainText.Legacy) import through the
+		// TransPDF service (its radio button); nothing in the program sets it, and this converter imports only DOCX and PlainText.
+		TransPDF
 	};
 
 	/// <summary>
