@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-namespace RentaZo.DocConverters.OpenXML.Common
+namespace RentaZo.DocConverters.OpenXML.Common.Legacy
     {
     ///<summary>
     ///

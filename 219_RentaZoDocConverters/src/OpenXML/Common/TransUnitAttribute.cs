@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 
-namespace RentaZo.DocConverters.OpenXML.Common
+namespace RentaZo.DocConverters.OpenXML.Common.Legacy
     {
     public class TransUnitAttribute : IComparable
         {

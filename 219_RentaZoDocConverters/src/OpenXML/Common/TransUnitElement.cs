@@ -4,10 +4,10 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Xml.Schema;
-using RentaZo.DocConverterFramework;
+using RentaZo.DocConverterFramework.Sdk;
 using System.Globalization;
 
-namespace RentaZo.DocConverters.OpenXML.Common
+namespace RentaZo.DocConverters.OpenXML.Common.Legacy
 {
     public class TransUnitElement : ITransUnitObject, IComparable
     {
@@ -472,17 +472,17 @@ namespace RentaZo.DocConverters.OpenXML.Common
         {
             switch (type)
             {
-                case ExITagType.iTagClosed:
+                case ExITagType.Close:
                     {
                         this.AddAttribute(new TransUnitAttribute(attname, null, "close"));
                         break;
                     }
-                case ExITagType.iTagOpen:
+                case ExITagType.Open:
                     {
                         this.AddAttribute(new TransUnitAttribute(attname, null, "open"));
                         break;
                     }
-                case ExITagType.iTagOpenCloseword:
+                case ExITagType.OpenClose:
                     {
                         this.AddAttribute(new TransUnitAttribute(attname, null, "openclose"));
                         break;
@@ -1079,12 +1079,12 @@ namespace RentaZo.DocConverters.OpenXML.Common
                 {
                     case "o":
                     case "open":
-                        return ExITagType.iTagOpen;
+                        return ExITagType.Open;
                     case "c":
                     case "close":
-                        return ExITagType.iTagClosed;
+                        return ExITagType.Close;
                     case "openclose":
-                        return ExITagType.iTagOpenCloseword;
+                        return ExITagType.OpenClose;
                     default:
                         throw new Exception("Unexpected type.");
                 }
@@ -1098,17 +1098,17 @@ namespace RentaZo.DocConverters.OpenXML.Common
             {
                 default:
                     return;
-                case ExITagType.iTagClosed:
+                case ExITagType.Close:
                     this.isclose = true;
                     this.isempty = false;
                     this.isSimpleToken = true;
                     break;
-                case ExITagType.iTagOpen:
+                case ExITagType.Open:
                     this.isclose = false;
                     this.isempty = false;
                     this.isSimpleToken = true;
                     break;
-                case ExITagType.iTagOpenCloseword:
+                case ExITagType.OpenClose:
                     this.isclose = false;
                     this.isempty = true;
                     this.isSimpleToken = true;

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Globalization;
 using RentaZo.CoreStructures;
 
-namespace RentaZo.DocConverters.OpenXML.Common
+namespace RentaZo.DocConverters.OpenXML.Common.Legacy
     {
     /// <summary>
     /// Plain text run inside a translation unit; it has no name and no children, so most of the
