@@ -3,7 +3,7 @@ using RentaZo.Security.AuthContract;
 using SessionKey = RentaZo.Security.SessionKey;
 
 
-namespace RentaZo.Security
+namespace RentaZo.Security.Legacy
 {
     [Serializable]
     public class LightweightPmStatusDescriptor
@@ -77,7 +77,7 @@ namespace RentaZo.Security
         [System.Runtime.Serialization.OnDeserializing]
         private void SetOptionalDefaults(System.Runtime.Serialization.StreamingContext sc)
         {
-            this.userDiscussionVisibility = new UserDiscussionVisibility(full: true, reply: true, fullOrReply: true);
+            this.userDiscussionVisibility = new UserDiscussionVisibility(true, true, true);
         }
 
         public SecurityUserInfo(

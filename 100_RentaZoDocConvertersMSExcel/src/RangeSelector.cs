@@ -5,11 +5,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Collections;
 using Excel9.Interop;
+using Range = Excel9.Interop.Range;
 using RentaZo.Common;
 using RentaZo.Utils.Gui;
 using Bridarix.Utils;
 
-namespace RentaZo.DocConverters.MSExcel
+namespace RentaZo.DocConverters.MSExcel.Legacy
 {
 	public delegate void MyRangeChangedEventHandler(MyRange curMyRange);
 	public delegate void SimpleEventHandler();
@@ -91,7 +92,7 @@ namespace RentaZo.DocConverters.MSExcel
 			if( disposing ){
 				// In non-interactive runs the workbook reference is deliberately kept, because
 				// releasing it there can trigger a COM exception that is fatal to the run.
-				if (!Bridarix.Utils.AppDefines.RunningInNonInteractiveEnvironment)
+				if (!RentaZo.Common.AppDefines.RunningInNonInteractiveEnvironment)
 				{
 					// we don't want to release actWB when running in automatic tests. It may cause crash because of
 					//	releasing a COM object which is still referenced from a management thread somewhere...
@@ -287,10 +288,10 @@ namespace RentaZo.DocConverters.MSExcel
 
 			actWB.Application.Visible = true;
 			using(ExcelRangeSelector dlg = new ExcelRangeSelector()){
-				dlg.ConfirmSelectedRanges += new SimpleEventHandler(AddMyRanges);
+				dlg.ConfirmSelectedRanges += new MSExcel.SimpleEventHandler(AddMyRanges);
 				// Excel is hidden again when the dialog closes.
-				dlg.MyRangeDlgClose += new SimpleEventHandler(HideExcel);
-				dlg.ConfirmSheetSelected += new SimpleEventHandler(AddMySheet);
+				dlg.MyRangeDlgClose += new MSExcel.SimpleEventHandler(HideExcel);
+				dlg.ConfirmSheetSelected += new MSExcel.SimpleEventHandler(AddMySheet);
 
 				// move up to the form
 				Control c = this.Parent;

@@ -5,13 +5,13 @@ using System.Reflection;
 using System.ServiceModel;
 using Bridarix.Utils.WCF;
 
-namespace RentaZo.Security.Common
+namespace RentaZo.Security.Common.Legacy
 {
 	public class MethodAuthHelperDAL : IMethodAuthHelperDAL
 	{
 		public bool IsMultiUserDeploymentMode
 		{
-			get { return RentaZo.Activator.Common.DeploymentMode.MultiUserDeploymentMode == RentaZo.Activator.Common.MultiUserDeploymentModes.Enabled; }
+			get { return RentaZo.Activator.Common.DeploymentMode.MultiUserDeploymentMode == RentaZo.Activator.Common.MultiUserDeploymentModes.MultiUser; }
 		}
 	}
 
@@ -25,9 +25,9 @@ namespace RentaZo.Security.Common
 		{
 			// MQ clients must use GetAnonymMethodsForMqClient, which also checks the deployment
 			// mode.
-			if (clientType == AuthorizationClientType.MQClient)
+			if (clientType == AuthorizationClientType.MqClient)
 			{
-				throw new InvalidOperationException(string.Format("Call {0} for the client type {1}", nameof(GetAnonymMethodsForMqClient), AuthorizationClientType.MQClient));
+				throw new InvalidOperationException(string.Format("Call {0} for the client type {1}", nameof(GetAnonymMethodsForMqClient), AuthorizationClientType.MqClient));
 			}
 
 			var methods = getAnonymMethods(
@@ -42,7 +42,7 @@ namespace RentaZo.Security.Common
 			var isMultiUserDeploymentMode = methodAuthHelperDAL.IsMultiUserDeploymentMode;
 			// Methods marked OnlyInMultiUserDeploymentMode count as anonymous only when multi-user
 			// mode is enabled; the mode is read once per call.
-			Predicate<AnonymMethodAttribute> b = (attribute => attribute.ClientType.HasFlag(AuthorizationClientType.MQClient) && (!attribute.OnlyInMultiUserDeploymentMode || isMultiUserDeploymentMode));
+			Predicate<AnonymMethodAttribute> b = (attribute => attribute.ClientType.HasFlag(AuthorizationClientType.MqClient) && (!attribute.OnlyInMultiUserDeploymentMode || isMultiUserDeploymentMode));
 			return getAnonymMethods(type, b);
 		}
 

@@ -14,8 +14,9 @@ using RentaZo.Security.Server;
 using Bridarix.Utils.WCF.Client;
 using Bridarix.Utils;
 using RentaZo.Security.ServerConnectionClient.WCF;
+using WcfClientHelper = RentaZo.Security.Client.WCF.Legacy.WcfClientHelper;
 
-namespace RentaZo.Security.ServerConnectionClient
+namespace RentaZo.Security.ServerConnectionClient.Legacy
 {
 	/// <summary>
 	/// In server to server connection, if a server connects to another one,
@@ -122,7 +123,7 @@ namespace RentaZo.Security.ServerConnectionClient
             {
                 var serverSessionInfo = getSessionForMasterServer(masterServerUrl);
                 var sessionKey = serverSessionInfo.SessionKey;
-                return sessionKey.IsValid() ? true : Login( masterServerUrl ).AuthResult == AuthenticationResult.Ok;
+                return sessionKey.IsValid() ? true : Login( masterServerUrl ).AuthResult == AuthenticationResult.Success;
             }
             catch (Exception ex)
             {
@@ -134,7 +135,7 @@ namespace RentaZo.Security.ServerConnectionClient
         private ServerToServerSessionInfo login(string masterServerUrl)
         {
             LoginWithCertificateResult loginResult = Login( masterServerUrl );
-            if (loginResult.AuthResult != AuthenticationResult.Ok)
+            if (loginResult.AuthResult != AuthenticationResult.Success)
             {
                 throw new NotAuthenticatedSecurityException();
             }
@@ -156,11 +157,11 @@ namespace RentaZo.Security.ServerConnectionClient
 
                 var loginResult = authManager.Login(new LoginWithCertificateClientInfo(new ClientProduct("rentaZoServer", ActivationHandler.GetMainProductVersion()), uiCulture));
 
-                if (loginResult.AuthResult == AuthenticationResult.Ok)
+                if (loginResult.AuthResult == AuthenticationResult.Success)
                 {
                     Log.WriteInfo("Successfully logged in to server " + masterServerUrl + ".");
                 }
-                else if (loginResult.AuthResult == AuthenticationResult.MaxNumberOfUsersReached)
+                else if (loginResult.AuthResult == AuthenticationResult.NoUserFoundWithCertificate)
                 {
                     Log.WriteInfo("Master server is available, but there is no user assigned to the certificate.");
                 }

@@ -32,6 +32,8 @@ namespace Bridarix.Utils.WCF
 		ServerClient = Server2ServerConnection,
 		QuaroRexToServer = 4096,
 		WebServer = 8192,
+		/// <summary>The client portal's web client (014's older WcfClientHelper.InitForCP, RentaZo.Security.Client.WCF.Legacy): a value of its own.</summary>
+		CP = 16384,
 		/// <summary>Every client type.</summary>
 		Any = ~0
 	}

@@ -6,7 +6,7 @@ using System.Threading;
 using System.IO;
 using System.Reflection;
 
-namespace RentaZo.Common.GUI
+namespace RentaZo.Common.GUI.Legacy
 {
 	public class Splash : System.Windows.Forms.Form
 	{

@@ -1,7 +1,7 @@
 using System;
 
 #nullable enable
-namespace RentaZo.Common.Job
+namespace RentaZo.Common.Job.Legacy
 {
   /// <summary>
   /// A job bound to a single project.

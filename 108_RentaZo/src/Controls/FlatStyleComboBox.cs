@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 
-namespace RentaZo.Controls
+namespace RentaZo.Controls.Legacy
 {
     public class FlatStyleComboBox : ComboBox
     {

@@ -1,4 +1,4 @@
-namespace RentaZo.Controls
+namespace RentaZo.Controls.Legacy
 {
 	using System;
 	using System.ComponentModel;

@@ -7,10 +7,11 @@ using System.Windows.Forms;
 
 using RentaZo.Common.ResFx;
 using RentaZo.Common;
+using CommitPropertyChangesDelegate = RentaZo.Common.Legacy.CommitPropertyChangesDelegate;
 
 #endregion
 
-namespace RentaZo.Controls.ResFx
+namespace RentaZo.Controls.ResFx.Legacy
 {
 	/// <summary>
 	/// Base properties dialog. Subclasses override InitControlsFromData, UpdateDataFromControls and
@@ -246,7 +247,7 @@ namespace RentaZo.Controls.ResFx
 			if( !disableResourceLocationChange )
 			{
 				if( ShowMode == ShowModeEnum.Edit || ShowMode == ShowModeEnum.UserCanChangeResourceLocation )
-					this.resourceLocationControl.UserCanChangeSelection = !ResourceStorage.IsMyComputer( url );
+					this.resourceLocationControl.UserCanChangeSelection = !Defines.IsMyComputerUrl( url );
 				else
 					this.resourceLocationControl.UserCanChangeSelection = false;
 			}

@@ -2,7 +2,7 @@ using RentaZo.Activator.Common;
 using RentaZo.Common.LanguageTerminal;
 using System.Security.Cryptography;
 
-namespace RentaZo.Security.Client.Login
+namespace RentaZo.Security.Client.Login.Legacy
 {
     public class LoginResult
     {

@@ -17,7 +17,7 @@ using Bridarix.Utils.WCF.ProtocolDetection;
 using RentaZo.Security.WCF;
 using RentaZo.Utils;
 
-namespace RentaZo.Security.Client.WCF
+namespace RentaZo.Security.Client.WCF.Legacy
 {
     /// <summary>
     /// Sets the WCF-specific extensions for client applications using WCF to communicate.
@@ -88,7 +88,7 @@ namespace RentaZo.Security.Client.WCF
 		{
             Func<Type, System.ServiceModel.Description.IEndpointBehavior>[] myInserters = new[] {
                 new Func<Type, System.ServiceModel.Description.IEndpointBehavior>(type =>
-                    ClientMessageInspectorInserterFactory.Instance.GetInspectorInserter(anonymMethods => new ClientMessageInspector(anonymMethods), type, AuthorizationClientType.Application)
+                    ClientMessageInspectorInserterFactory.Instance.GetInspectorInserter(anonymMethods => new ClientMessageInspector(anonymMethods), type, AuthorizationClientType.rentaZo)
                     )
             };
 
@@ -161,7 +161,7 @@ namespace RentaZo.Security.Client.WCF
 #pragma warning disable 618
             // The benchmark client always skips certificate revocation checks, whatever the caller
             // wants.
-            WCFPolicy = new MqWCFPolicy(myInserters, proxyWrapperPolicyFormBenchmark, noCertRevocationCheckForTest: true, useReliableSessionAsDefault: false);
+            WCFPolicy = new MqWCFPolicy(myInserters, proxyWrapperPolicyFormBenchmark, noCertRevocationCheck: true, useReliableSessionAsDefault: false);
             ProtocolStore = ProtocolStoreFactory.CreateSimple();
 #pragma warning restore 618
 
@@ -208,7 +208,7 @@ namespace RentaZo.Security.Client.WCF
         {
             Func<Type, System.ServiceModel.Description.IEndpointBehavior>[] myInserters = new[] {
                 new Func<Type, System.ServiceModel.Description.IEndpointBehavior>(type =>
-                    ClientMessageInspectorInserterFactory.Instance.GetInspectorInserter(anonymMethods => new ClientMessageInspector(anonymMethods), type, AuthorizationClientType.Application)
+                    ClientMessageInspectorInserterFactory.Instance.GetInspectorInserter(anonymMethods => new ClientMessageInspector(anonymMethods), type, AuthorizationClientType.rentaZo)
                     )
             };
 
@@ -231,19 +231,19 @@ namespace RentaZo.Security.Client.WCF
 
             // Throws KeyNotFoundException only if guiBehavior is not a defined enum value.
             return ChannelManager<TContract>.Instance.GetProxy(serverUrl, serverObjectName, proxyWrapperPolicyForRentaZo, WCFPolicy,
-                remotingGuiBehaviors[guiBehavior], instanceContextIfDuplex: instanceContextIfDuplex, useReliableSessionAsDefault: true, transferMode: transferMode);
+                remotingGuiBehaviors[guiBehavior], instanceContextIfDuplex: instanceContextIfDuplex, useReliableSession: true, transferMode: transferMode);
         }
 
         public static TContract CreateChannelForWeb<TContract>(string serverUrl, string serverObjectName, InstanceContext instanceContextIfDuplex = null, TransferMode transferMode = TransferMode.Buffered)
         {
             return ChannelManager<TContract>.Instance.GetProxy(serverUrl, serverObjectName, proxyWrapperPolicyFormWeb, WCFPolicy, instanceContextIfDuplex: instanceContextIfDuplex, 
-                useReliableSessionAsDefault: true, transferMode: transferMode);
+                useReliableSession: true, transferMode: transferMode);
         }
 
 		public static TContract CreateChannelForCPWeb<TContract>(string serverUrl, string serverObjectName, InstanceContext instanceContextIfDuplex = null, TransferMode transferMode = TransferMode.Buffered)
 		{
 			return ChannelManager<TContract>.Instance.GetProxy(serverUrl, serverObjectName, proxyWrapperPolicyForCP, WCFPolicy, instanceContextIfDuplex: instanceContextIfDuplex, 
-                useReliableSessionAsDefault: true, transferMode: transferMode);
+                useReliableSession: true, transferMode: transferMode);
 		}
 
         public static ClientProxy<TContract> CreateChannelForServerConnection<TContract>(string serverUrl, string serverObjectName, 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 
-namespace Bridarix.Utils.WCF.Client
+namespace Bridarix.Utils.WCF.Client.Legacy
 {
     /// <summary>
     /// Caches one client binding per distinct connection setting, so equal settings share a single
@@ -55,12 +55,12 @@ namespace Bridarix.Utils.WCF.Client
                 sendTimeout = BindingParameters.SendTimeout_ForStreamed;
             }
 
-            if (bindingInfo.BindingProtocol == BindingProtocol.NetTcpBinding || bindingInfo.BindingProtocol == BindingProtocol.NetTcpsBinding)
+            if (bindingInfo.BindingProtocol == BindingProtocol.Tcp || bindingInfo.BindingProtocol == BindingProtocol.SecureTcp)
             {
                 return CreateTcpBinding(bindingInfo, receiveTimeout, sendTimeout);
             }
-            if (bindingInfo.BindingProtocol == BindingProtocol.WSHttpBinding ||
-                bindingInfo.BindingProtocol == BindingProtocol.WSHttpsBinding)
+            if (bindingInfo.BindingProtocol == BindingProtocol.Http ||
+                bindingInfo.BindingProtocol == BindingProtocol.Https)
             {
                 if (bindingInfo.TransferMode != TransferMode.Buffered) // Client Streamed with WsHttpBinding.Transport SecurityMode => NotSupportedException (A Transport based security mode cannot be used with a direction-agnostic stream.).
                 {
@@ -69,7 +69,7 @@ namespace Bridarix.Utils.WCF.Client
 
                 return CreateWSHttpBindingForBuffered(bindingInfo, receiveTimeout, sendTimeout);
             }
-            if (bindingInfo.BindingProtocol == BindingProtocol.NetHttpsBinding)
+            if (bindingInfo.BindingProtocol == BindingProtocol.SecureWebSocket)
             {
                 return CreateNetHttpsBindingForWebSocket(bindingInfo, receiveTimeout, sendTimeout);
             }
@@ -98,7 +98,7 @@ namespace Bridarix.Utils.WCF.Client
                 TransferMode = bindingInfo.TransferMode,
                 ReaderQuotas = BindingParameters.ReaderQuotas
             };
-            if (bindingInfo.BindingProtocol == BindingProtocol.NetTcpsBinding)
+            if (bindingInfo.BindingProtocol == BindingProtocol.SecureTcp)
             {
                 // The TLS variant encrypts and signs at transport level with no client credential;
                 // the server's certificate alone secures the connection.
@@ -126,7 +126,7 @@ namespace Bridarix.Utils.WCF.Client
                 SendTimeout = sendTimeout,
                 ReaderQuotas = BindingParameters.ReaderQuotas
             };
-            if (bindingInfo.BindingProtocol == BindingProtocol.WSHttpsBinding)
+            if (bindingInfo.BindingProtocol == BindingProtocol.Https)
             {
                 ret.Security.Mode = BasicHttpSecurityMode.Transport;
                 ret.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
@@ -147,7 +147,7 @@ namespace Bridarix.Utils.WCF.Client
                 TransactionFlow = false,
                 ReaderQuotas = BindingParameters.ReaderQuotas
             };
-            if (bindingInfo.BindingProtocol == BindingProtocol.WSHttpsBinding)
+            if (bindingInfo.BindingProtocol == BindingProtocol.Https)
             {
                 ret.Security.Mode = SecurityMode.Transport;
                 ret.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;

@@ -7,7 +7,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Threading;
 
-namespace Bridarix.Utils.WCF.Server
+namespace Bridarix.Utils.WCF.Server.Legacy
 {
     /// <summary>
     /// Builds WCF service hosts from a list of endpoint settings; each enabled endpoint yields one
@@ -137,9 +137,9 @@ namespace Bridarix.Utils.WCF.Server
             bool protocolSupportsDuplex = ProtocolTypeInfo.GetProtocolTypeInfo(protocol).SupportsDuplex;
 
             return 
-                ca.PublishCondition == EndpointPublishCondition.AnyCase ||
-                ca.PublishCondition == EndpointPublishCondition.IfServerProtocolSupportsDuplex && protocolSupportsDuplex ||
-                ca.PublishCondition == EndpointPublishCondition.IfServerProtocolDoesNotSupportDuplex && !protocolSupportsDuplex;
+                ca.PublishCondition == EndpointPublishCondition.Both ||
+                ca.PublishCondition == EndpointPublishCondition.DuplexOnly && protocolSupportsDuplex ||
+                ca.PublishCondition == EndpointPublishCondition.NonduplexOnly && !protocolSupportsDuplex;
         }
 
         /// <summary>

@@ -192,7 +192,7 @@ namespace Bridarix.Utils.WCF.Server
             host.AddServiceEndpoint(contractType, binding, endpointAddress);
         }
 
-        private static NetTcpBinding createNetTcpBinding(TcpEndpoint tcpEp, bool enablePortSharing, bool useReliableSession, 
+        internal static NetTcpBinding createNetTcpBinding(TcpEndpoint tcpEp, bool enablePortSharing, bool useReliableSession, 
         bool useMessageLevelSecurity = false)
         {
             var secMode = SecurityMode.None;
@@ -269,7 +269,7 @@ namespace Bridarix.Utils.WCF.Server
             host.AddServiceEndpoint(contractType, binding, endpointAddress);
         }
 
-        private static WSHttpBinding createWsHttpBinding(HttpEndpoint httpEp, bool useMessageLevelSecurity = false)
+        internal static WSHttpBinding createWsHttpBinding(HttpEndpoint httpEp, bool useMessageLevelSecurity = false)
         {
             var secMode = SecurityMode.None;
             if (httpEp.UseHttps)
@@ -329,7 +329,7 @@ namespace Bridarix.Utils.WCF.Server
             host.AddServiceEndpoint(contractType, binding, endpointAddress);
         }
 
-        private static NetHttpsBinding createNetHttpsBinding(SecureWebSocketEndpoint httpEp)
+        internal static NetHttpsBinding createNetHttpsBinding(SecureWebSocketEndpoint httpEp)
         {
             // The second argument turns reliable session off regardless of the address used.
             var result = new NetHttpsBinding(BasicHttpsSecurityMode.Transport, false)

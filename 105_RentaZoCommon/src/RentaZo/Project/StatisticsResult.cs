@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
 	/// <summary>
 	/// Holds the serializable shapes of a statistics run: header options, a summary group, one

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Bridarix.Utils;
 using static Bridarix.Utils.GUI.ControlLocalizerBase;
 
-namespace RentaZo.Controls.MailBox
+namespace RentaZo.Controls.MailBox.Legacy
 {
 	public class MailBoxPanel : UserControl
 	{
@@ -14,7 +14,7 @@ namespace RentaZo.Controls.MailBox
 		public MailBoxPanel()
 		{
 			this.InitializeComponent();
-			ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+			Bridarix.Utils.GUI.ControlLocalizerBase.ControlLocalizer.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 			
 			lstMails = new GenericListControl<MailBoxRowControl, MailBoxDisplayedRecord>();
 			lstMails.Name = "lstMails";
@@ -33,7 +33,7 @@ namespace RentaZo.Controls.MailBox
 		{
 			MailBoxDisplayedRecord info = lstMails.GetItemInfo(ix);
 			lstMails.RemoveAt(ix);
-			MailBox.Instance.RemoveElement(info.Guid);
+			MailBox.Instance.RemoveElement(ix);
 		}
 
 		void lstMails_SelectedIndexChanged(object sender, EventArgs e)
@@ -60,7 +60,7 @@ namespace RentaZo.Controls.MailBox
 		{
 			// If the helper has already run this method on the control's thread, nothing more is
 			// done here.
-			if (this.SyncInvokeIfRequiredAndReturnTrueIfDone(RefreshDisplayedMailList))
+			if (Bridarix.Utils.InvokeHelper.SyncInvokeIfRequiredAndReturnTrueIfDone(this, RefreshDisplayedMailList))
 			{
 				return;
 			}
@@ -71,7 +71,7 @@ namespace RentaZo.Controls.MailBox
 			lstMails.Clear();
 			foreach (MailBoxItem item in MailBox.Instance.GetMessages())
 			{
-				MailBoxDisplayedRecord info = new MailBoxDisplayedRecord(item);
+				MailBoxDisplayedRecord info = new MailBoxDisplayedRecord(item.Received, item.Text);
 				lstMails.AddItem(info);
 			}
 

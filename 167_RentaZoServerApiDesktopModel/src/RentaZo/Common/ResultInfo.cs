@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Common
+namespace RentaZo.Common.Legacy
 {
     /// <summary>
     /// Contains the main result data of an atomic operation.

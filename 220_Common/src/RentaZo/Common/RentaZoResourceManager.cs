@@ -13,8 +13,9 @@ using RentaZo.Common.Interfaces;
 using RentaZo.Common.Resources;
 using RentaZo.Common.ResFx;
 using RentaZo.Languages;
+using ResourceManager = System.Resources.ResourceManager;
 
-namespace RentaZo.Common
+namespace RentaZo.Common.Legacy
 {
     /// <summary>
     /// The RentaZo.Resources.dll resource accessor.

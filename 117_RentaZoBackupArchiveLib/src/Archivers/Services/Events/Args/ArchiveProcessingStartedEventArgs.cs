@@ -3,7 +3,7 @@ using RentaZo.Backup.ArchiveLib.Pipelines.Unarchive.Operations.Trigger.Events.Ar
 
 // ReSharper disable once CheckNamespace
 
-namespace RentaZo.Backup.ArchiveLib.Archivers.Services.Events.Args
+namespace RentaZo.Backup.ArchiveLib.Archivers.Services.Events.Args.Legacy
 {
     /// <summary>
     /// <para>Handles event arguments withdrawn when a <see cref="RentaZo.Backup.ArchiveLib.Archivers.Core.Archiver"/>

@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services.Events.Args
+namespace RentaZo.Backup.Tool.ArchiveLib.Archivers.Services.Events.Args.Legacy
 {
     /// <summary>
     /// Provides data for the archive processing started event.
