@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
 using System.Threading;
 using RentaZo.Common;
 
-namespace RentaZo.Translation
+using Log = Bridarix.Utils.Log;
+namespace RentaZo.Translation.Legacy
 {
     public class ActiveSpellingProvider : IDisposable, IEditSpellingProvider
     {
@@ -36,10 +37,10 @@ namespace RentaZo.Translation
 
         public ActiveSpellingProvider(string langCode, TranslationDocument tdoc)
         {
-            var sc = new SpellingController(langCode, tdoc);
+            var sc = new SpellingController(langCode, tdoc, null, tdoc.ProjectIgnoreLists);
             // If the engine fails to initialize, no worker is started and the controller stays
             // null, so queued items are never checked.
-            if (sc.InitResult != RentaZo.Common.Interfaces.InitResult.OK)
+            if (sc.InitResult != RentaZo.Common.Interfaces.InitResult.Success)
             {
                 spellingControllerSuccessfullyInitialized = false;
                 return;
@@ -63,7 +64,7 @@ namespace RentaZo.Translation
                 spellingController.UnInitializeEngine(true);
         }
 
-        public void Analyze(IEditSpellingSink sender, SpellingItem item)
+        public void Analyze(IEditSpellingSink sender, SpellingItem item, GrammarItem grammarItem = null)
         {
             Analyze(sender, new SpellingItem[] { item });
         }
@@ -72,7 +73,7 @@ namespace RentaZo.Translation
         /// Callable from any thread; the queue lock guards only the list, and the check itself runs
         /// on the worker.
         /// </summary>
-        public void Analyze(IEditSpellingSink sender, SpellingItem[] items)
+        public void Analyze(IEditSpellingSink sender, SpellingItem[] items, GrammarItem grammarItem = null)
         {
             var data = new DataToCheck(sender, items);
             lock (checkQueue)
@@ -82,6 +83,8 @@ namespace RentaZo.Translation
             dataEvent.Set();
         }
 
+
+        public System.Threading.Tasks.Task<bool> HasGrammar() => System.Threading.Tasks.Task.FromResult(false); // the older provider checks spelling only
 
         private void doCheck(DataToCheck dataToCheck)
         {
@@ -96,7 +99,7 @@ namespace RentaZo.Translation
             }
             // Results are delivered on the worker thread, so the sink must marshal to the UI
             // itself.
-            dataToCheck.Sender.ResultsReady(result);
+            dataToCheck.Sender.ResultsReady(result, null);
         }
 
         private void workerThread()

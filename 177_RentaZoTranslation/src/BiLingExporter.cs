@@ -11,7 +11,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using RentaZo.Activator.Common;
 using RentaZo.ApplicationFramework;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     public class BiLingExporter
     {

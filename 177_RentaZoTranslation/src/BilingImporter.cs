@@ -8,7 +8,7 @@ using RentaZo.ApplicationFramework;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Translation;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	/// <summary>
 	/// bilingual importer version 1.0

@@ -4,7 +4,7 @@ using RentaZo.Common.Interfaces;
 using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
 using TranslationDocInfo = RentaZo.CoreStructures.DocumentInfo; // the document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	/// <summary>
 	/// This base class is useful for derived classes that are only interested partly 

@@ -6,7 +6,10 @@ using ICSharpCode.SharpZipLib.Zip;
 using System.Globalization;
 using System.Windows.Forms;
 
-namespace RentaZo.Translation
+using Language = RentaZo.Languages.Language;
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
+using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager; // as 016's ClientCorpusManager
+namespace RentaZo.Translation.Legacy
 {
 	/// <summary>
 	/// Downloads, unpacks and installs Hunspell dictionary files.
@@ -16,7 +19,7 @@ namespace RentaZo.Translation
 	{
 		private static HunspellDictionaryFileManager instance = null;
 
-		private RentaZo.Common.FTP ftp;
+		private Bridarix.Utils.Net.FTP ftp;
 		/// <summary>
 		/// Both paths end with a separator because later code joins them to file names by plain
 		/// concatenation. The temp folder lies inside the dictionary folder.
@@ -28,7 +31,7 @@ namespace RentaZo.Translation
 
 		private HunspellDictionaryFileManager()
 		{
-			ftp = new RentaZo.Common.FTP();
+			ftp = new Bridarix.Utils.Net.FTP();
 			ftp.timeout = 15000; //time in miliseconds => 15 sec
 		}
 		public static HunspellDictionaryFileManager Instance
@@ -58,7 +61,7 @@ namespace RentaZo.Translation
 			
 			// Only the first two letters of the Hunspell code are kept, so a code such as "en_US"
 			// matches every archive whose name starts with "en".
-			string shortLang = LanguageCodeMapper.GetHunspellFromIso(lang.ShortName).Substring(0, 2);
+			string shortLang = LanguageCodeMapper.GetHunspellFromIsoCode3Letter(lang.LangCode).Substring(0, 2);
 
 			try
 			{
@@ -129,7 +132,7 @@ namespace RentaZo.Translation
 				foreach (string dictionary in dictionaryNames)
 				{
 					int state = 0;
-					form.Invoke(form.fileDownloadStartedDelegate, dictionary);
+					form.Invoke(new Action<string>(form.fileDownloadStartedAction), dictionary);
 
 					// An existing archive of the same name is renamed with "_" before ".zip" (for
 					// example "x.zip" becomes "x_.zip") so the new download does not overwrite it.
@@ -146,7 +149,7 @@ namespace RentaZo.Translation
 						// This is the percentage of the current file. For example, 300 of 1200
 						// bytes gives 25.
 						state = (int)(ftp.BytesTotal * 100 / ftp.FileSize);
-						form.Invoke(form.fileDownloadStateChangedDelegate, state);
+						form.Invoke(new Action<int>(form.fileDownloadStateChangedAction), state);
 
 						//Required to repaint the form. .NET framework synchronizes the method calls, so the form could not be repainted during  the method calls
 						Application.DoEvents();
@@ -158,10 +161,10 @@ namespace RentaZo.Translation
 				// Any failure during the download discards every partly fetched file, and nothing
 				// is installed.
 				DeleteTemporaryFiles();
-				form.Invoke(form.connectionLostDelegate);
+				form.Invoke(new Action(form.connectionLostAction));
 				return;
 			}
-			form.Invoke(form.downloadFinishedDelegate);
+			form.Invoke(new Action(form.downloadFinishedAction));
 			
 			UnzipAllFilesInTemp();
 
@@ -171,10 +174,10 @@ namespace RentaZo.Translation
 			// Zero means no .dic/.aff pair was found in any archive.
 			if (success == 0)
 			{
-				form.Invoke(form.noDictionaryDelegate);				
+				form.Invoke(new Action(form.noDictionaryAction));				
 				return;
 			}
-			form.Invoke(form.finishedDelegate);
+			form.Invoke(new Action<List<string>>(form.finishedAction), dictionaryNames);
 		}
 		#endregion
 

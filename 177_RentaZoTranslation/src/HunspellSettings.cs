@@ -5,8 +5,13 @@ using System.IO;
 using RentaZo.Common;
 using RentaZo.Common.Utils;
 
-namespace RentaZo.Translation
+using Language = RentaZo.Languages.Language;
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
+using SafeSaveLoadFileStream = Bridarix.Utils.SafeSaveLoadFileStream;
+namespace RentaZo.Translation.Legacy
 {
+#if HUNSPELLSETTINGSITEM_REPEATS // built as RentaZo.Translation.HunspellSettingsItem from src/HunspellSettingsItem.cs (the same class), which this controller uses
     public class HunspellSettingsItem
     {
         //used for every dictionary from the same language, regardless of its country-code
@@ -46,6 +51,7 @@ namespace RentaZo.Translation
             Dictionaries.Remove(dict);
         }
      }
+#endif
 
     /// <summary>
     /// This class implements functionality used to handle spellchecking options
@@ -116,11 +122,11 @@ namespace RentaZo.Translation
             if (!System.IO.Directory.Exists(dictionaryPath))
                 return null;
 
-            string nonIsoCode = LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(lang.ShortName);
+            string nonIsoCode = LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(lang.LangCode);
             Dictionary<string, bool> availableDictionaries = new Dictionary<string, bool>();
             List<string> foundDic = new List<string>();
             List<string> foundAff = new List<string>();
-            string hunspellPrefix = LanguageCodeMapper.GetHunspellFromIso(lang.ShortName);
+            string hunspellPrefix = LanguageCodeMapper.GetHunspellFromIsoCode3Letter(lang.LangCode);
 
             string[] dictionaries = System.IO.Directory.GetFiles(dictionaryPath);
 

@@ -3,7 +3,7 @@ using RentaZo.Common.Interfaces;
 using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
 using TranslationDocInfo = RentaZo.CoreStructures.DocumentInfo; // the document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// An importer that can update an already existing document as well as create a new one.

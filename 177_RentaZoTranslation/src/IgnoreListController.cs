@@ -8,8 +8,11 @@ using RentaZo.TranslationEnvironment;
 using RentaZo.Controls.ResFx;
 using System.Runtime.CompilerServices;
 
-namespace RentaZo.Translation
+using Language = RentaZo.Languages.Language;
+using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager; // as 016's ClientCorpusManager
+namespace RentaZo.Translation.Legacy
 {
+	#if IGNORELISTSETTINGS_REPEATS // built as RentaZo.Translation.IgnoreListSettings from src/IgnoreListSettings.cs (the same two fields and ctor)
 	public class IgnoreListSettings
 	{   public List<string> currentIgnoreLists;
 		public string defaultIgnoreList;
@@ -19,21 +22,22 @@ namespace RentaZo.Translation
 			defaultIgnoreList = string.Empty;
         }
 	}
+#endif
 	public class IgnoreListController : ResourceInProjectManager<IgnoreListData>
 	{
 		private Language language;
-		private SpellingMemory spellingMemory;
+		private RentaZo.TranslationEnvironment.SpellingMemory spellingMemory; // the one with the ignore-all list (177's older RentaZo.Translation.Legacy.SpellingMemory has none)
 		private ProjectResourceRegistry ignoreResourceRegistry;
 		private List<IgnoreListData> ignoreListData = new List<IgnoreListData>();
 		private static char[] period = new char[] { '.' };
 
-		public IgnoreListController(ProjectResourceRegistry projectIgnoreLists, Language projectTargetLang, SpellingMemory spellingMemory) : base("IgnoreLists")
+		public IgnoreListController(ProjectResourceRegistry projectIgnoreLists, Language projectTargetLang, RentaZo.TranslationEnvironment.SpellingMemory spellingMemory) : base("IgnoreLists")
 		{
 			this.language = projectTargetLang;
 			this.ignoreResourceRegistry = projectIgnoreLists;
 			this.spellingMemory = spellingMemory;
 
-			this.OpenAllResources(projectIgnoreLists, language.ShortName);
+			this.OpenAllResources(projectIgnoreLists, language.LangCode);
 
 			projectIgnoreLists.ListChanged += new RentaZo.Common.ResFx.ProjectResourceRegistry.ResourceRegistryChangedHandler(this.OnProjectResourcesChanged);
 		}
@@ -147,15 +151,15 @@ namespace RentaZo.Translation
 		/// </summary>
         public void AddWordToDefaultIgnoreList(string word)
         {
-            if (this.ignoreResourceRegistry.Count(this.language.ShortName) == 0)
+            if (this.ignoreResourceRegistry.Count(this.language.LangCode) == 0)
             {
                 throw new InvalidOperationException("There are no ignore lists assigned to this language in the project.");
             }
-            ResourceRef primaryRef = this.ignoreResourceRegistry.GetPrimaryResource(this.language.ShortName);
+            ResourceRef primaryRef = this.ignoreResourceRegistry.GetPrimaryResource(this.language.LangCode);
             // With no primary list set, the first list assigned to the language is used.
             if (primaryRef == null)
             {
-                primaryRef = this.ignoreResourceRegistry.GetListResource(this.language.ShortName)[0];
+                primaryRef = this.ignoreResourceRegistry.GetListResource(this.language.LangCode)[0];
             }
             lock (this.lockObject)
             {
@@ -169,9 +173,9 @@ namespace RentaZo.Translation
 						SaveResult result = ClientResourceManager.Instance.SaveData(primaryRef.Url, "IgnoreLists", primaryRef.Guid, ig.ResourceData);
 						// A list changed by someone else since it was opened only triggers a
 						// message box; the method does not throw.
-						if (result == SaveResult.CHANGED_SINCE)
+						if (result == SaveResult.DataChangedByOthersGetLatestNeeded)
 						{
-							string message = ResourceUI.GetMessageRT(ResourceUI.Msgs.X_CHANGED_SINCE_CLOSED, "AllResources");
+							string message = ResourceUI.GetMessageRT(ResourceUI.Msgs.ChangesSavedDataModifiedByOthers, "AllResources");
 							string caption = AppDefines.AppName;
 							MessageBoxEx.ShowInvokeMainForm(message, caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 						}
@@ -183,7 +187,7 @@ namespace RentaZo.Translation
 
 		public bool HasIgnoreLists()
 		{
-			return (this.ignoreResourceRegistry.Count(this.language.ShortName) > 0);
+			return (this.ignoreResourceRegistry.Count(this.language.LangCode) > 0);
 		}
 	}
 }

@@ -7,8 +7,9 @@ using RentaZo.Common.ResFx;
 using RentaZo.Common;
 using RentaZo.Controls.ResFx;
 using RentaZo.Common.Localizer;
+using HelpHelper = RentaZo.Controls.HelpHelper; // as in DynamicFilterForm
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// Edits one language's ignore list. Every change goes to ignoreListData through OnNewItem and
@@ -46,7 +47,7 @@ namespace RentaZo.Translation
             // The value labels are set after localizing, so the list's own name and language are
             // the last texts written to them.
             this.lblListNameVal.Text = info.Name;
-            this.lblLangVal.Text = new RentaZo.Common.Language( info.GetAsResourceInfoWithLang().LanguageCode ).LongName;
+            this.lblLangVal.Text = new RentaZo.Languages.Language( info.GetAsResourceInfoWithLang().LanguageCode ).DisplayName;
 
             // Create list of words
             listIgnoreWords.DisplayMember = "Data";
@@ -180,7 +181,7 @@ namespace RentaZo.Translation
             get { return this.ignoreListData; }
         }
 
-        protected override bool hasChanges()
+        protected override bool HasChanges()
         {
             return this.ignoreListData.HasChanges;
         }

@@ -7,7 +7,8 @@ using RentaZo.Common.ResFx;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-namespace RentaZo.Translation {
+using RentaZo.Controls;
+namespace RentaZo.Translation.Legacy {
 	[DesignerCategory("UserControl"), RentaZoLocalized]
 	public class IgnoreListResourceControl : BasicResourceControl {
 		private System.ComponentModel.IContainer components;
@@ -25,7 +26,7 @@ namespace RentaZo.Translation {
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 		}
 
-		public IgnoreListResourceControl() : this(ResourceControlDisplayMode.General) { }
+		public IgnoreListResourceControl() : this(ResourceControlDisplayMode.Global) { }
 		/// <summary>
 		/// Localization runs after InitializeComponent so the controls already exist; the display
 		/// mode is applied last.
@@ -46,20 +47,20 @@ namespace RentaZo.Translation {
 		/// target language is set. Every other mode uses the working language's short name.
 		/// </summary>
 		protected override string GetProjectAssignmentObjectId() {
-			if (DisplayMode == ResourceControlDisplayMode.ProjectTemplate) {
+			if (DisplayMode == ResourceControlDisplayMode.SimpleProjectAssignment) { // the older ProjectTemplate mode: the one 022's control keys by the target language code or "AllLang"
 				if (CurrentTargetLanguageCode == null)
 					return "AllLang";
 				return CurrentTargetLanguageCode;
 			}
-			return specialWorkingLanguage.ShortName;
+			return specialWorkingLanguage.LangCode;
 		}
 
-		protected override IResourcePropertyForm CreatePropertyForm(ResourceInfo info, CommitPropertyChangesDelegate handleCommit, RentaZo.Common.ShowModeEnum showMode, string urlOfServer, ShareRemoveModes shareRemoveMode) {
+		protected override ILightResourcePropertyForm CreatePropertyForm(ResourceInfo info, CommitPropertyChangesDelegate<ResourceInfo> handleCommit, ShowModeEnum showMode, string urlOfServer, ShareRemoveModes shareRemoveMode) {
 			// This cast assumes the base class always builds a BasicResourcePropertyForm.
 			BasicResourcePropertyForm brpf = (BasicResourcePropertyForm)base.CreatePropertyForm(info, handleCommit, showMode, urlOfServer, shareRemoveMode);
 			RentaZo.Common.IProjectDocument prj = RentaZo.Framework.GlobalServiceManager.Instance.BaseServices.Application.CurrentProject as RentaZo.Common.IProjectDocument;
 			if (prj != null) { // outside a project the value is left as it is
-				if (prj.CurrentTargetLang != null) brpf.SelectableSourceLangCode = prj.CurrentTargetLang.ShortName;
+				if (prj.CurrentTargetLang != null) brpf.SelectableSourceLangCode = prj.CurrentTargetLang.LangCode;
 			}
 			return brpf;
         }

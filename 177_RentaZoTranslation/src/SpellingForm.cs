@@ -13,8 +13,12 @@ using RentaZo.Common.Interfaces;
 using RentaZo.Common.GUI;
 using RentaZo.Common.Localizer;
 using RentaZo.Translation;
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
+using MouseCursor = RentaZo.Common.GUI.MouseCursor;
+using ControlLocalizer = RentaZo.Common.Localizer.ControlLocalizer;
+using HelpHelper = RentaZo.Controls.HelpHelper; // as in DynamicFilterForm
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	public class SpellingForm : System.Windows.Forms.Form
 	{
@@ -66,7 +70,7 @@ namespace RentaZo.Translation
 
 			this.translationControl = ctrl;
 			this.translationDocument = doc;
-			this.targetLang = translationDocument.TranslationEnv.LanguagePair.Target.ShortName;
+			this.targetLang = translationDocument.TranslationEnv.LanguagePair.Target.LangCode;
 
 			spellingOptionsControl1.SetLanguage(translationDocument.TranslationEnv.LanguagePair.Target);
 			ignoreListsControl1.Language = translationDocument.TranslationEnv.LanguagePair.Target;
@@ -76,7 +80,7 @@ namespace RentaZo.Translation
 
 			projectIgnoreLists = doc.ProjectIgnoreLists;
 
-			spellingController = new SpellingController(translationDocument.TranslationEnv.LanguagePair.Target.ShortName, translationDocument, translationControl, projectIgnoreLists);
+			spellingController = new SpellingController(translationDocument.TranslationEnv.LanguagePair.Target.LangCode, translationDocument, translationControl, projectIgnoreLists);
             // This subscription has to be repeated on every new controller.
             // InitializeSpellingController does so when it rebuilds one.
             spellingController.IgnoreListController.IgnoreListResourceError += IgnoreListController_IgnoreListResourceError;
@@ -138,7 +142,7 @@ namespace RentaZo.Translation
             this.tpSelling = new System.Windows.Forms.TabPage();
             this.spellingControl1 = new RentaZo.Translation.SpellingControl();
             this.tpOptions = new System.Windows.Forms.TabPage();
-            this.spellingOptionsControl1 = new RentaZo.Translation.SpellingOptionsControl();
+            this.spellingOptionsControl1 = new RentaZo.Translation.Legacy.SpellingOptionsControl();
             this.tpLists = new System.Windows.Forms.TabPage();
             this.ignoreListsControl1 = new RentaZo.Translation.IgnoreListsControl();
             this.btnClose = new System.Windows.Forms.Button();
@@ -317,7 +321,7 @@ namespace RentaZo.Translation
 		/// </summary>
 		public void FindNextError()
 		{
-			spellingControl1.Error = spellingController.FindNextError();
+			spellingControl1.Error = spellingController.FindNextError(System.Threading.CancellationToken.None);
 		}
 
 		public bool Functional
@@ -370,23 +374,23 @@ namespace RentaZo.Translation
 			if (restartSpelling)
 			{
 				InitResult initResult = InitializeSpellingController();
-				if (initResult == InitResult.OK)
+				if (initResult == InitResult.Success)
 				{
 					restartSpelling = false;
 					spellingOptionsControl1.settingsChanged = false;
 					functional = true;
 
-					spellingControl1.Error = spellingController.FindNextError();
+					spellingControl1.Error = spellingController.FindNextError(System.Threading.CancellationToken.None);
 				}
 			}
 			else if (spellingOptionsControl1.settingsChanged)
 			{
 				InitResult initResult = InitializeSpellingController();
-				if (initResult == InitResult.OK)
+				if (initResult == InitResult.Success)
 				{
 					spellingOptionsControl1.settingsChanged = false;
 					functional = true;
-					spellingControl1.Error = spellingController.FindNextError();
+					spellingControl1.Error = spellingController.FindNextError(System.Threading.CancellationToken.None);
 				}
 			}
 
@@ -411,14 +415,14 @@ namespace RentaZo.Translation
 			InitResult initResult = spellingController.InitializeEngine();
 			// On the first initialization a missing product is returned to the caller without any
 			// prompt.
-			if (initResult == InitResult.ProdNoWord && isFirstInit)
+			if (initResult == InitResult.HunspellEngineNotFound && isFirstInit)
 			{
                 return initResult;
 			}
 
 			switch (initResult)
 			{
-				case InitResult.WordAPIError:
+				case InitResult.WordApiError:
 					string wordErrorMessage = RentaZoResourceManager.Instance.GetString("Spelling.WordAPIError");
 					string wordErrorCaption = RentaZoResourceManager.Instance.GetString("Spelling.Caption");
 					MessageBox.Show(this, wordErrorMessage, wordErrorCaption, MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
@@ -438,7 +442,7 @@ namespace RentaZo.Translation
 					restartSpelling = true;
 					functional = false;
 					break;
-				case InitResult.ProdNoWord:
+				case InitResult.HunspellEngineNotFound:
 					ProdHunSpell prodHunSpellFormMsgBox = new ProdHunSpell();
 					if (prodHunSpellFormMsgBox.ShowDialog() == DialogResult.Yes)
 					{
@@ -466,7 +470,7 @@ namespace RentaZo.Translation
 					restartSpelling = true;
 					functional = false;
 					break;
-				case InitResult.HunspellDllNotLoaded:
+				case (InitResult)(-1): // the older HunspellDllNotLoaded: no current engine reports it (a Hunspell library that does not load gives HunspellEngineNotFound, the older ProdNoWord above)
 					string hunspellDllNotLoadedMessage = RentaZoResourceManager.Instance.GetString("Spelling.HunspellDllNotLoaded");
 					string hunspellLoadedErrorCaption = RentaZoResourceManager.Instance.GetString("Spelling.Caption");
 					MessageBox.Show(this, hunspellDllNotLoadedMessage, hunspellLoadedErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -493,7 +497,7 @@ namespace RentaZo.Translation
 						functional = true;
 					}
 					break;				
-				case InitResult.OK:
+				case InitResult.Success:
 					functional = true;
 					break;
 				default:			

@@ -3,7 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using RentaZo.Common;
 
-namespace RentaZo.Translation
+using RentaZo.Controls;
+using RentaZo.Utils.Gui.CommonControls;
+using Language = RentaZo.Languages.Language;
+using LanguageControl = RentaZo.Common.LanguageControl;
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
+namespace RentaZo.Translation.Legacy
 {
     [System.ComponentModel.DesignerCategory("UserControl")]
     [RentaZoLocalizedAttribute]
@@ -53,7 +58,7 @@ namespace RentaZo.Translation
             this.rbCheckWord = new System.Windows.Forms.RadioButton();
             this.rbCheckHunspell = new System.Windows.Forms.RadioButton();
             this.languageControl1 = new RentaZo.Common.LanguageControl();
-            this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+            this.horizontalLine1 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
             this.cbOnTheFlySpelling = new System.Windows.Forms.CheckBox();
             this.lblOnTheFlyRemark = new System.Windows.Forms.Label();
             this.gbDialogSettings = new System.Windows.Forms.GroupBox();
@@ -103,7 +108,7 @@ namespace RentaZo.Translation
             this.languageControl1.Name = "languageControl1";
             this.languageControl1.Size = new System.Drawing.Size(268, 24);
             this.languageControl1.TabIndex = 4;
-            this.languageControl1.SelectedLanguageChanged += new RentaZo.Common.LanguageControl.SelectedLanguageChangedEventHandler(this.languageControl1_SelectedLanguageChanged);
+            this.languageControl1.SelectedLanguageChanged += new RentaZo.Utils.Gui.CommonControls.SelectedLanguageChangedEventHandler(this.languageControl1_SelectedLanguageChanged);
             // 
             // horizontalLine1
             // 
@@ -198,7 +203,7 @@ namespace RentaZo.Translation
             set
             {
                 this.savePresently = value;
-                this.hunspellSettingsControl1.SavePresently = this.savePresently;
+                this.hunspellSettingsControl1.AutoSave = this.savePresently;
             }
         }
 
@@ -214,12 +219,12 @@ namespace RentaZo.Translation
         public SpellingOptionsControl()
         {
             InitializeComponent();
-            Localizer.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+            Common.Localizer.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
             this.cbOnTheFlySpelling.Checked = Common.Application.UserApplicationData.Instance.CheckSpellingAsYouType;
 
-            this.languageControl1.Initialize(Common.Application.LangInfo.Instance.TargetLanguages);
-            this.hunspellSettingsControl1.SetChangedDelegate = new SimpleDelegate(this.setChangedFromHunspell);
+            this.languageControl1.Initialize(Bridarix.Utils.LanguageCodes.TargetLanguages);
+            this.hunspellSettingsControl1.Changed += (s, e) => this.setChangedFromHunspell();
 
             // Attached only after the stored value is loaded, so filling in the check box does not
             // mark the page as changed.
@@ -250,10 +255,10 @@ namespace RentaZo.Translation
 
             // The checker choice is stored under the non-ISO code, while dictionary changes are
             // recorded under ShortName.
-            string pseudoCode = LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(newLanguage.ShortName);
+            string pseudoCode = LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(newLanguage.LangCode);
 
             SpellChecker usesSpellChecker = SpellSettingsController.Instance.GetSpellChecker(pseudoCode);
-            this.hunspellSettingsControl1.Language = newLanguage;
+            this.hunspellSettingsControl1.Language = new Bridarix.Utils.Language(newLanguage.LangCode);
 
             // Changing Checked here fires rbCheckHunspell_CheckedChanged, which writes the same
             // checker back to the controller. Any other SpellChecker value leaves both buttons as
@@ -280,10 +285,10 @@ namespace RentaZo.Translation
         {
             // This runs when the Hunspell button is checked or unchecked, so it covers both radio
             // buttons. rbCheckWord has no handler of its own.
-            string pseudoCode = LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(languageControl1.SelectedLanguage.ShortName);
+            string pseudoCode = LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(languageControl1.SelectedLanguage.LangCode);
             if (this.rbCheckHunspell.Checked)
             {
-                this.hunspellSettingsControl1.Language = this.languageControl1.SelectedLanguage;
+                this.hunspellSettingsControl1.Language = new Bridarix.Utils.Language(this.languageControl1.SelectedLanguage.LangCode);
                 SpellSettingsController.Instance.SetSpellChecker(pseudoCode, SpellChecker.Hunspell);
             }
             else
@@ -316,7 +321,7 @@ namespace RentaZo.Translation
         public void SetLanguage(Language lang)
         {
             this.languageControl1.SelectedLanguage = lang;
-            this.hunspellSettingsControl1.Language = lang;
+            this.hunspellSettingsControl1.Language = new Bridarix.Utils.Language(lang.LangCode);
         }
     
         protected override bool onApply()
@@ -370,7 +375,7 @@ namespace RentaZo.Translation
         {
             this.setChanged();
             this.settingsChanged = true;
-            this.langCodesWhereDictionarySettingsChanged.Add(this.languageControl1.SelectedLanguage.ShortName);
+            this.langCodesWhereDictionarySettingsChanged.Add(this.languageControl1.SelectedLanguage.LangCode);
         }
 
         /// <summary>

@@ -7,7 +7,9 @@ using RentaZo.Common.Application;
 
 using RentaZo.Common.Interfaces;
 
-namespace RentaZo.Translation
+using LanguageCodeMapper = Bridarix.Utils.LanguageCodeMapper;
+using CharType = RentaZo.CoreStructures.CharType;
+namespace RentaZo.Translation.Legacy
 {
    /// <summary>
    /// Checks words against every loaded dictionary, and a word passes when any one dictionary
@@ -42,10 +44,10 @@ namespace RentaZo.Translation
             }
 
             if (!HunSpellWrapper.IsLibraryLoaded())
-                return InitResult.LibraryCannotBeLoaded;
+                return InitResult.HunspellEngineNotFound;
 
             //hunspell language
-            LanguageCodeMapper.GetHunspellFromIso(lang);
+            LanguageCodeMapper.GetHunspellFromIsoCode3Letter(lang);
 
 
             //iso language
@@ -57,7 +59,7 @@ namespace RentaZo.Translation
             if (checkedDics == null || checkedDics.Count == 0)
             {
                 //no dictionaries for hunspell
-                return InitResult.NoDictionaries;
+                return InitResult.HunspellNoDictionary;
             }
 
             foreach (string oneDic in checkedDics)
@@ -79,16 +81,16 @@ namespace RentaZo.Translation
 
             if (wrappers.Count == 0)
             {
-                return InitResult.HunspellFailed;
+                return InitResult.HunspellAllDictionariesFailed;
             }
 
             // On partial success the loaded wrappers stay in use; only the result code differs.
             if (wrappers.Count != checkedDics.Count)
             {
-                return InitResult.SomeDictionariesFailed;
+                return InitResult.HunspellSomeDictionariesFailed;
             }
 
-            return InitResult.Ok;
+            return InitResult.Success;
         }
 
         
@@ -106,14 +108,14 @@ namespace RentaZo.Translation
             pre = "";
             post = "";
 
-            while ( trimmed.Length > 0 && CharType.isPrePunctuation( trimmed[ 0 ] ) )
+            while ( trimmed.Length > 0 && CharType.IsPrePunctuation( trimmed[ 0 ] ) )
             {
                 pre += trimmed[ 0 ];
                 trimmed = trimmed.Substring( 1 );
             }
 
             lastWasPeriod = false;
-            while ( trimmed.Length > 0 && CharType.isPostPunctuation( trimmed[ trimmed.Length - 1 ] ) )
+            while ( trimmed.Length > 0 && CharType.IsPostPunctuation( trimmed[ trimmed.Length - 1 ] ) )
             {
                 post = trimmed[ trimmed.Length - 1 ] + post;
 

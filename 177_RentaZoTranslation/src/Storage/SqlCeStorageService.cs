@@ -11,7 +11,7 @@ using Bridarix.Utils.Serialization;
 using RentaZo.Common.Activation;
 using RentaZo.Common.Job;
 
-namespace RentaZo.Translation.Storage
+namespace RentaZo.Translation.Storage.Legacy
 {
 	public class SqlCeStorageService : StorageServiceBase
 	{
@@ -79,7 +79,7 @@ namespace RentaZo.Translation.Storage
 			dbs.connectToDatabase();
 			using (var dbsc = dbs.GetDBWriterScope())
 			{
-				RentaZo.Translation.Storage.StorageService.UpdateDBVersion(dbsc);
+				SqlCeStorageServiceHelper.UpdateDBVersion(dbsc);
 				dbsc.CommitDBTransaction();
 			}
 			dbs.closeConnection();
@@ -124,7 +124,7 @@ namespace RentaZo.Translation.Storage
 					try
 					{
 						//if compatible with current version, nothing else to do
-						StorageService.ValidateDBSchemaAndVersion(dbsc);
+						SqlCeStorageServiceHelper.ValidateDBSchemaAndVersion(dbsc);
 					}
 					catch (DBMigrationRequiredException)
 					{
@@ -135,8 +135,8 @@ namespace RentaZo.Translation.Storage
 						{
 							// On migration the project ID is rewritten before the schema update,
 							// and both run in the same transaction.
-							StorageService.ChangeProjectID(dbsc, projectID);
-							StorageService.PerformDBSchemaUpdate(dbsc);
+							SqlCeStorageServiceHelper.ChangeProjectID(dbsc, projectID);
+							SqlCeStorageServiceHelper.PerformDBSchemaUpdate(dbsc);
 						}
 						else
 						{
@@ -159,7 +159,7 @@ namespace RentaZo.Translation.Storage
 		{
 			using (var dbsc = this.GetDBWriterScope())
 			{
-				StorageService.ChangeProjectID(dbsc, newProjectID);
+				SqlCeStorageServiceHelper.ChangeProjectID(dbsc, newProjectID);
 				dbsc.CommitDBTransaction();
 			}
 		}
@@ -405,7 +405,7 @@ namespace RentaZo.Translation.Storage
 				RentaZo.Common.MinRequiredVersion minRequiredContentRentaZoVersion = getMinRequiredContentVersionOfDoc(dbrsc, docInfo, viewsSourceDocuments);
 				// Throws when the stored content needs a newer RentaZo version than the running
 				// one, before any rows are loaded.
-				minRequiredContentRentaZoVersion.AssertIsMinimumRequirementMetBy(RentaZo.Common.MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, RentaZo.Common.MinRequiredVersion.CheckReason.LoadDocToEdit);
+				minRequiredContentRentaZoVersion.AssertIsMinimumRequirementMetBy(RentaZo.Common.MinRequiredVersionCurrentVersionHelper.CurrentRentaZoVersion, RentaZo.Common.MinRequiredVersion.CheckReason.LoadDocument);
 
 				List<TranslationRowImpl> rows = StorageService.Load(dbrsc, docInfo, viewsSourceDocuments);
 				var resultDoc = new TranslationDocumentCore(docInfo, rows, viewsSourceDocuments);
@@ -679,7 +679,7 @@ namespace RentaZo.Translation.Storage
 
 			// Legacy TMX documents cannot be updated by range, so they always take the full-save
 			// path.
-			if (document.DocumentInfo.StaticInfo.DocumentType == DocumentStaticInfoDBType.LegacyTmx)
+			if (document.DocumentInfo.StaticInfo.DocumentType == RentaZo.CoreStructures.DocumentTypes.SourceOnlyImport)
 				document.FullSaveNeeded = true;
 
 			if (document.FullSaveNeeded)
@@ -701,7 +701,7 @@ namespace RentaZo.Translation.Storage
 				trgRangeStartIdx = document.ViewInfo.RowSourceInfos[srcRangeStartIdx].RowIndex;
 
 				//legacy TMX member: replace the rows in the member document and save it in full
-				if (docInfo.StaticInfo.DocumentType == DocumentStaticInfoDBType.LegacyTmx)
+				if (docInfo.StaticInfo.DocumentType == RentaZo.CoreStructures.DocumentTypes.SourceOnlyImport)
 				{
 					// A legacy TMX member is reloaded, has its range replaced in memory, and is
 					// saved in full. It does this outside the write scope used below.
@@ -784,14 +784,14 @@ namespace RentaZo.Translation.Storage
 		public ByteBuffer LoadRepetitionForDocument(Guid documentGuid)
 		{
 			using (var dbrsc = this.GetDBReaderScope())
-				return StorageService.LoadRepetitionForDocument(dbrsc, projectGUID, documentGuid);
+				return SqlCeStorageServiceHelper.LoadRepetitionForDocument(dbrsc, projectGUID, documentGuid);
 		}
 
 		public void SaveRepetitions(IEnumerable<string> updatedLanguages, IEnumerable<IRepetitionDataSource> repData)
 		{
 			using (var dbsc = this.GetDBWriterScope())
 			{
-				StorageService.SaveRepetitions(dbsc, projectGUID, updatedLanguages, repData);
+				SqlCeStorageServiceHelper.SaveRepetitions(dbsc, projectGUID, updatedLanguages, repData);
 				dbsc.CommitDBTransaction();
 			}
 		}
@@ -892,7 +892,7 @@ namespace RentaZo.Translation.Storage
 			using (var dbsc = this.GetDBWriterScope())
 			{
 				// Deletes by DB ID, so DBDocumentID must be set on docInfo.
-				StorageService.DeleteDocument(dbsc, docInfo.DBDocumentID);
+				StorageService.DeleteDocument(dbsc, docInfo.DBDocumentID, docInfo.DocumentGuid);
 				dbsc.CommitDBTransaction();
 			}
 		}
