@@ -1,3 +1,8 @@
+using DocumentInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model, as 120's built BiLingExporter (177's older DocumentInfo is out, see 022's csproj)
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the same record (177's older TranslationDocInfo is out)
+using PackageDocInfo = RentaZo.Migration.Document.LegacyTranslationDocInfo; // the package's XML record (the older TranslationDocInfo layout), as 120's built BiLingExporter
+using DocumentConverterConfigurationBase = RentaZo.DocConverterFramework.Sdk.DocumentConverterConfigurationBase; // the SDK's filter configuration, as 120's built BiLingExporter
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 using System;
 using System.Text;
 using System.IO;
@@ -40,21 +45,21 @@ namespace RentaZo.Translation.Legacy
             }
 
             // Make sure the document is text-based 
-            docInfo.Document.Target.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.TextBased);
-            docInfo.Document.Source.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.TextBased);
+            docInfo.Document._data._target.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.Global); // global indexes in the package, as 120's built exporter
+            docInfo.Document._data._source.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.Global);
 
             // Save the view state 
             bool isView = docInfo.Document.IsView;
 
             DocumentConverterConfigurationBase originalCommonConfiguration = 
-                docInfo.Document.Data.commonConfiguration;
+                docInfo.Document.CommonConfiguration;
 
             MemoryStream mtdStream = null;
             FileStream mrdStream = null;
             FileStream xmlStream = null;
             ZipOutputStream zos = null;
 
-            string DirName = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(DocumentInfo.DocumentType).WorkingDirectory;
+            string DirName = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(typeof(TranslationDocument).ToTypeName()).WorkingDirectory;
             string workingDir = projectDir + "\\" + DirName;
 
             try
@@ -68,10 +73,10 @@ namespace RentaZo.Translation.Legacy
                 }
 
                 // Save view data 
-                ViewSourceInfo viewInfo = docInfo.Document.ViewInfo;
+                ViewSourceInfo viewInfo = docInfo.Document.DataViewInfo;
                 if (isView)
                 {
-                    docInfo.Document.ViewInfo = null;
+                    docInfo.Document.DataViewInfo = null;
                 }
 
                 // Save translation data 
@@ -80,7 +85,7 @@ namespace RentaZo.Translation.Legacy
                 // Restore view data 
                 if (isView)
                 {
-                    docInfo.Document.ViewInfo = viewInfo;
+                    docInfo.Document.DataViewInfo = viewInfo;
                 }
                 
                 // Start progress
@@ -103,15 +108,15 @@ namespace RentaZo.Translation.Legacy
 
                 string OldName = ConvertToANSIString(docInfo.Name);
 
-                TranslationDocInfo tdi = TranslationDocInfo.CreateNew();
+                PackageDocInfo tdi = new PackageDocInfo(); // the package's XML record, as 120's built exporter writes it
 
-                tdi.Version = docInfo.Version;
+                // tdi.Version = docInfo.Version: the package record keeps its own layout Version (2), as in 120's built exporter (the current record has none)
                 tdi.AllSegmentCount = docInfo.AllSegmentCount;   
                 tdi.CompletedSegmentCount = docInfo.CompletedSegmentCount;           
                 tdi.StatusPercent = docInfo.StatusPercent;
                 if (docInfo is TranslationDocInfo)
                 {
-                    tdi.DocumentStatus = ((TranslationDocInfo)docInfo).DocumentStatus;
+                    // tdi.DocumentStatus = ((TranslationDocInfo)docInfo).DocumentStatus: not copied, as in 120's built exporter (018's package record keeps it internal, not in its XML)
                 }
                 tdi.SourceFilePath = docInfo is TranslationDocInfo ? ((TranslationDocInfo)docInfo).SourceFilePath : docInfo.Name;
                 tdi.ExportPath = docInfo.ExportPath;
@@ -229,7 +234,7 @@ namespace RentaZo.Translation.Legacy
                     return;
                 }
                 // And finally the version entry
-                RentaZoVersion currentVersion = ActivationHandler.Activator.GetMainProductVersion(false);
+                RentaZoVersion currentVersion = RentaZo.Common.Activation.ActivationHandler.GetMainProductVersion(); // as 120's built exporter
                 ZipEntry entryVersion = new ZipEntry(String.Format("RentaZo.{0}.{1}.{2}",
                                                                    currentVersion.Major,
                                                                    currentVersion.Minor,
@@ -244,9 +249,9 @@ namespace RentaZo.Translation.Legacy
             }
             finally
             {
-                docInfo.Document.Target.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.TagHolderBased);
-                docInfo.Document.Source.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.TagHolderBased);
-                docInfo.Document.Data.commonConfiguration = originalCommonConfiguration;
+                docInfo.Document._data._target.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.Relative); // back to the in-memory relative indexes
+                docInfo.Document._data._source.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.Relative);
+                docInfo.Document.CommonConfiguration = originalCommonConfiguration;
 
                 CloseStreams(zos, xmlStream, mrdStream, mtdStream);
 

@@ -1,3 +1,6 @@
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model, as 120's built BiLingImporter (177's older TranslationDocInfo is out, see 022's csproj)
+using PackageDocInfo = RentaZo.Migration.Document.LegacyTranslationDocInfo; // the package's XML record (the older TranslationDocInfo layout, read by 018), as 120's built BiLingImporter
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 using System;
 using System.IO;
 using System.Text;
@@ -38,6 +41,7 @@ namespace RentaZo.Translation.Legacy
 		private int bufSize=65536;
 
 		private string filename;
+		private string projectDir; // for the project record's document folder (see StartImport)
 		private bool hasMoreFiles = true;
 
 		#endregion
@@ -72,8 +76,9 @@ namespace RentaZo.Translation.Legacy
 			filename = biLingFileName;
 			this.progressListener = progressListener;
 
-            string docTypeWD = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(DocumentInfo.DocumentType).WorkingDirectory;
+            string docTypeWD = AppBase.Instance.DocTypeManager.GetDocumentTypeMapping(typeof(TranslationDocument).ToTypeName()).WorkingDirectory;
 			workingDir = projectDir + "\\" + docTypeWD;
+			this.projectDir = projectDir;
 
 			if (!Directory.Exists(workingDir))
 				Directory.CreateDirectory(workingDir);
@@ -95,7 +100,7 @@ namespace RentaZo.Translation.Legacy
             this.progressListener = progressListener;
 
             if (progressListener != null)
-                progressListener.HandleProgressChange(ProgressChangeType.PCTImporting, 0);
+                progressListener.HandleProgressChange((int)ProgressListenerTaskId.UtilityTask, 0);
 
             buffer = new byte[bufSize];
 
@@ -119,7 +124,7 @@ namespace RentaZo.Translation.Legacy
 
 				// deserialize mws
 				mws.Seek(0, SeekOrigin.Begin);
-				docInfo = (TranslationDocInfo) SerializationHelper.DeserializeXMLFromMemory(typeof(TranslationDocInfo), mws);
+				docInfo = RentaZo.Project.Migration.ConverterFactory.ConvertProjectTranslationInfo((PackageDocInfo) SerializationHelper.DeserializeXMLFromMemory(typeof(PackageDocInfo), mws), Path.Combine(projectDir, "Documents"), workingDir); // the package's record made the project's record, as 120's built importer does
 				mws.Close();
 
 				// zis.GetNextEntry -> MTD
@@ -146,8 +151,8 @@ namespace RentaZo.Translation.Legacy
 
             // Both sides are switched to ordinal text-holder addressing, presumably so the
             // imported segments can be matched against existing documents.
-            docInfo.Document.Source.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.OrdinalForMatch);
-            docInfo.Document.Target.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.OrdinalForMatch);
+            docInfo.Document._data._source.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.Relative); // in-memory relative indexes, as 120's built importer and 018's MbdImporter read the same package
+            docInfo.Document._data._target.ConvertTextHolderAddressing(SegmentCollection.TextHolderAddressingType.Relative);
 
 			return docInfo;
 		}//end of StartImport method
@@ -171,7 +176,7 @@ namespace RentaZo.Translation.Legacy
         {
 			try
 			{
-				if (progressListener != null) progressListener.HandleProgressChange(ProgressChangeType.PCTImporting, 1);
+				if (progressListener != null) progressListener.HandleProgressChange((int)ProgressListenerTaskId.UtilityTask, 1);
 				if ((progressListener != null) && progressListener.IsCancelled)
 				{
 					return;
@@ -260,7 +265,7 @@ namespace RentaZo.Translation.Legacy
 				}
 
 
-				if (progressListener != null) progressListener.HandleProgressChange(ProgressChangeType.PCTImporting, 2);
+				if (progressListener != null) progressListener.HandleProgressChange((int)ProgressListenerTaskId.UtilityTask, 2);
 				if ((progressListener != null) && progressListener.IsCancelled)
 				{
 					return;

@@ -1,7 +1,7 @@
 using System;
 using RentaZo.Common.Interfaces;
 using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo;
-using TranslationDocInfo = RentaZo.CoreStructures.DocumentInfo; // the document record of the current model (177's older TranslationDocInfo is out, see 022's csproj)
+using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo; // the project's document record of the current model, as 120's built importer interface (177's older TranslationDocInfo is out, see 022's csproj)
 
 namespace RentaZo.Translation.Legacy
 {
