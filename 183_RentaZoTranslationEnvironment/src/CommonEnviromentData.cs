@@ -3,7 +3,7 @@ using System;
 using RentaZo.TranslationMemory;
 using RentaZo.Termbase;
 
-namespace RentaZo.TranslationEnvironment
+namespace RentaZo.TranslationEnvironment.Legacy
 {
     public class CommonEnviromentData
     {

@@ -5,13 +5,13 @@ using System.Xml.Serialization;
 using RentaZo.Common;
 using RentaZo.Common.Utils;
 using RentaZo.TranslationEnvironment;
-using RentaZo.Common.Message;
 using RentaZo.Activator.Common;
+using Language = RentaZo.Languages.Language;
 
-namespace RentaZo.TranslationEnvironment
+namespace RentaZo.TranslationEnvironment.Legacy
 {
     [Serializable]
-    public class ProjectInfoCore : IProjectInfo2
+    public class ProjectInfoCore // : IProjectInfo2 (in no part; the built ProjectInfoCore implements no interface)
     {
         /// <summary>
         /// Not serialized. It is filled only by the StringCollection constructor.

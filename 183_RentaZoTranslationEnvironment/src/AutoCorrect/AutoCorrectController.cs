@@ -13,16 +13,21 @@ using RentaZo.Common.Application;
 using RentaZo.Common.Doc;
 using RentaZo.Common.Utils;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.Resources;
+using Language = RentaZo.Languages.Language; // the older RentaZo.Common.Language (MajorLang, ShortName, GetMajorLang) is 001's
+using StringPair = Bridarix.Utils.StringPair;
+using SafeSaveLoadFileStream = Bridarix.Utils.SafeSaveLoadFileStream;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
+using CharType = RentaZo.CoreStructures.CharType;
+using ResourceManager = System.Resources.ResourceManager;
 
-namespace RentaZo.TranslationEnvironment.AutoCorrect
+namespace RentaZo.TranslationEnvironment.AutoCorrect.Legacy
 {
 	/// <summary>
 	/// Keeps autocorrect entries from every open resource in one list, plus the smart-quote rules
 	/// for one language. All reads and changes of the list go through the base class's resource
 	/// callbacks.
 	/// </summary>
-	public class AutoCorrectController : ResourceInProjectManager<AutoCorrectData>, RentaZo.Common.Doc.IAutoCorrectController
+	public class AutoCorrectController : ResourceInProjectManager<AutoCorrectData> // , RentaZo.Common.Doc.IAutoCorrectController: in no part (a RentaZo.Common.Doc one would make the IAutoCorrectController of 183's TranslationEnvironment, 130's, ambiguous)
 	{
 		private List<AutoCorrectData> autoCorrectData = new List<AutoCorrectData>();
 		private static List<string> smartQuoteLanguages = null;
@@ -48,7 +53,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
 			// Throws unless InitializeSupportedLangList has run first, so that call must come
 			// before any controller is built.
 			if ( SmartQuoteSupported( myLanguage ) )
-				ReadSmartQuoteReplaceRules( language.ShortName, ref smartquotationList );
+				ReadSmartQuoteReplaceRules( language.LangCode, ref smartquotationList );
 		}
 
 		protected override void onAllResourcesClosed() 

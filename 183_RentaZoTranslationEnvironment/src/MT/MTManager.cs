@@ -12,8 +12,13 @@ using RentaZo.TranslationEnvironment.Common;
 using System.Drawing;
 using RentaZo.Common.Application;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.TranslationEnvironment.MT.Helpers;
+using RentaZo.CoreStructures; // SegmentExtensions.TextWithTags (071) // ISession.Lookup over 071's segments (the older TranslateCorrectSegment)
+using Segment = RentaZo.CoreStructures.Segment; // as the built MTManager: the TM hits, MT sessions and hits take 071's segment
+using AddinSegmentConverter = RentaZo.TranslationEnvironment.Common.AddinAdapters.SegmentConverter;
+using ActiveObjectBase = RentaZo.TranslationEnvironment.AsyncLookupHandlerBase; // the lookup handlers' base, holding ProcessingErrorDelegate (as the built MTManager names it)
  
-namespace RentaZo.TranslationEnvironment.MT
+namespace RentaZo.TranslationEnvironment.MT.Legacy.Older // MT.Legacy's MTEnvironment (the older one, which this manager creates) binds MTManager to the built MT.MTManager
 {
     public class MTManager: IDisposable
     {
@@ -193,18 +198,18 @@ namespace RentaZo.TranslationEnvironment.MT
                 if (mt.Enabled)
                 {
                     IPluginDirector director = mt.Director;
-                    if (director.IsLanguagePairSupported(lp.Source.ShortName, lp.Target.ShortName))
+                    if (director.IsLanguagePairSupported(lp.Source.LangCode, lp.Target.LangCode))
                     {
                         MTInfo mtInfo = new MTInfo(mt);
                         try
                         {
-                            mtInfo.Engine = director.CreateEngine(lp.Source.ShortName, lp.Target.ShortName);
+                            mtInfo.Engine = director.CreateEngine(lp.Source.LangCode, lp.Target.LangCode);
                         }
                         catch (Exception e)
                         {
                             // something serious happened, userdata access
                             string message = RentaZoResourceManager.Instance.GetString("MTManager.Lookup.UnknownError");
-                            MTException mte = new MTException(message, e);
+                            MTException mte = new MTException(message, message, e);
                             RentaZo.Common.Application.ExceptionHandler.Instance.Process(mte);
                             continue;
                         }
@@ -261,7 +266,7 @@ namespace RentaZo.TranslationEnvironment.MT
         {
             if (MTResult == null) return false;
 
-            if (MTResult.Source != Source.TextWithTags) return false;
+            if (MTResult.Source != Source.TextWithTags()) return false;
 
             MTInfo engine = GetSuitableEngine(lp);
             if (engine == null) return false;
@@ -271,9 +276,9 @@ namespace RentaZo.TranslationEnvironment.MT
             TranslationResult transRes = new TranslationResult();
 
             transRes.Confidence = 0;
-            transRes.Translation = MTResult.Target;
+            transRes.Translation = AddinSegmentConverter.Convert(RentaZo.CoreStructures.SegmentBuilder.CreateFromString(MTResult.Target.TextWithTags));
 
-            MachineTranslatableHit mth = new MachineTranslatableHit(Source.TextWithTags);
+            MachineTranslatableHit mth = new MachineTranslatableHit(Source);
 
             mth.PluginID = engine.PluginID;
             mth.PluginName = engine.PluginName;
@@ -324,7 +329,7 @@ namespace RentaZo.TranslationEnvironment.MT
             {
                 try
                 {
-                    results = session.TranslateCorrectSegment(segm, tmSource, tmTarget);
+                    results = session.Lookup(segm, tmSource, tmTarget, null);
                 }
                 catch (MTException e)
                 {
@@ -339,7 +344,7 @@ namespace RentaZo.TranslationEnvironment.MT
                 {
                     // something serious happened, userdata access
                     string message = RentaZoResourceManager.Instance.GetString("MTManager.Lookup.UnknownError");
-                    MTException mte = new MTException(message, e);
+                    MTException mte = new MTException(message, message, e);
                     if (LookupError != null)
                     {
                         LookupError(mte);
@@ -370,7 +375,7 @@ namespace RentaZo.TranslationEnvironment.MT
                     {
                         // something serious happened, userdata access or corrupt l10n
                         string message = RentaZoResourceManager.Instance.GetString("MTManager.Lookup.UnknownError");
-                        MTException mte = new MTException(message, result.Exception);
+                        MTException mte = new MTException(message, message, result.Exception);
                         if (LookupError != null)
                         {
                             LookupError(mte);
@@ -388,7 +393,7 @@ namespace RentaZo.TranslationEnvironment.MT
                 }
                 else
                 {
-                    arrMTH[i] = new MachineTranslatableHit(segm[i].TextWithTags);
+                    arrMTH[i] = new MachineTranslatableHit(segm[i]);
                     arrMTH[i].TransResult = results[i];
                     arrMTH[i].PluginName = engine.PluginName;
                     arrMTH[i].PluginID = engine.PluginID;
@@ -545,15 +550,15 @@ namespace RentaZo.TranslationEnvironment.MT
                 }
                 return false;
             }
-            session.SrcSegment = segm.Clone();
+            session.SrcSegment = segm; // 071's segments are not changed in place (the built MTManager keeps them uncloned)
             
             if(tmSource != null)
             {
-                session.TMSrcSegment = tmSource.Clone();
+                session.TMSrcSegment = tmSource;
             }
             if (tmTarget != null)
             {
-                session.TMTrgSegment = tmTarget.Clone();
+                session.TMTrgSegment = tmTarget;
             }
 
             session.LookupSessionId = LookupSessionId;
@@ -579,8 +584,8 @@ namespace RentaZo.TranslationEnvironment.MT
 
                 try
                 {
-                    result = lookupSession.Session.TranslateCorrectSegment(
-                        lookupSession.SrcSegment, lookupSession.TMSrcSegment, lookupSession.TMTrgSegment);
+                    result = lookupSession.Session.Lookup(
+                        lookupSession.SrcSegment, lookupSession.TMSrcSegment, lookupSession.TMTrgSegment, null);
                 }
                 catch (ThreadInterruptedException)
                 {
@@ -599,7 +604,7 @@ namespace RentaZo.TranslationEnvironment.MT
                 {
                     // something serious happened, userdata access or corrupt l10n
                     string message = RentaZoResourceManager.Instance.GetString("MTManager.Lookup.UnknownError");
-                    MTException mte = new MTException(message, e);
+                    MTException mte = new MTException(message, message, e);
                     if (LookupError != null)
                     {
                         LookupError(mte);
@@ -613,7 +618,7 @@ namespace RentaZo.TranslationEnvironment.MT
                     return;
                 }
 
-                MachineTranslatableHit mth = new MachineTranslatableHit(lookupSession.SrcSegment.TextWithTags);
+                MachineTranslatableHit mth = new MachineTranslatableHit(lookupSession.SrcSegment);
                 mth.TransResult = result;
                 mth.PluginName = lookupSession.PluginName;
                 mth.PluginID = lookupSession.PluginID;
@@ -671,14 +676,14 @@ namespace RentaZo.TranslationEnvironment.MT
                         LookupError(e);
                     }
                     string message = RentaZoResourceManager.Instance.GetString("MTManager.Lookup.UnknownError");
-                    RentaZo.Common.Application.ExceptionHandler.Instance.Process(new MTException(message, e));
+                    RentaZo.Common.Application.ExceptionHandler.Instance.Process(new MTException(message, message, e));
                     return null;
                 }
                 catch (Exception e)
                 {
                     // something serious happened, userdata access
                     string message = RentaZoResourceManager.Instance.GetString("MTManager.Lookup.UnknownError");
-                    MTException mte = new MTException(message, e);
+                    MTException mte = new MTException(message, message, e);
                     if (LookupError != null)
                     {
                         LookupError(mte);
@@ -693,21 +698,21 @@ namespace RentaZo.TranslationEnvironment.MT
 
         private string GenerateKey(LanguagePair lp)
         {
-            string key = lp.Source.ShortName + lp.Target.ShortName;
+            string key = lp.Source.LangCode + lp.Target.LangCode;
             return key;
         }
 
         public void ReloadSettings()
         {
-            if (RentaZo.Common.Application.UserApplicationData.Instance.MTLookupCondition == RentaZo.Common.Application.UserApplicationData.MTLookupLevels.MT_GOOD_TM_NOT)
+            if (RentaZo.Common.Application.UserApplicationData.Instance.MTLookupCondition == RentaZo.Common.Application.UserApplicationData.MTLookupLevels.OnlyIfNoGoodMatch)
             {
                 this.MTGridSetting = MTGridRequired.NoGoodTMMatch;
             }
-            else if (RentaZo.Common.Application.UserApplicationData.Instance.MTLookupCondition == RentaZo.Common.Application.UserApplicationData.MTLookupLevels.MT_EXACT_TM_NOT)
+            else if (RentaZo.Common.Application.UserApplicationData.Instance.MTLookupCondition == RentaZo.Common.Application.UserApplicationData.MTLookupLevels.OnlyIfNoExactMatch)
             {
                 this.MTGridSetting = MTGridRequired.NoExactTMMatch;
             }
-            else if (RentaZo.Common.Application.UserApplicationData.Instance.MTLookupCondition == RentaZo.Common.Application.UserApplicationData.MTLookupLevels.MT_ALWAYS)
+            else if (RentaZo.Common.Application.UserApplicationData.Instance.MTLookupCondition == RentaZo.Common.Application.UserApplicationData.MTLookupLevels.Always)
             {
                 this.MTGridSetting = MTGridRequired.Always;
             }

@@ -1,4 +1,4 @@
-namespace RentaZo.TranslationEnvironment.LQA
+namespace RentaZo.TranslationEnvironment.LQA.Legacy
 {
     partial class LQAModelEditorControl
     {
@@ -32,8 +32,8 @@ namespace RentaZo.TranslationEnvironment.LQA
             this.grBoxErrorSeverity = new System.Windows.Forms.GroupBox();
             this.btnUpdateSeverity = new System.Windows.Forms.Button();
             this.txtBComment = new System.Windows.Forms.TextBox();
-            this.linkLblRemoveCat = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
-            this.linkLblAddNewCat = new Bridarix.Utils.GUI.CommonControls.LinkLabelEx();
+            this.linkLblRemoveCat = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
+            this.linkLblAddNewCat = new RentaZo.Utils.Gui.CommonControls.LinkLabelEx();
             ((System.ComponentModel.ISupportInitialize)(this.dgvCategories)).BeginInit();
             this.grBoxSettings.SuspendLayout();
             this.grBoxErrorSeverity.SuspendLayout();
@@ -293,9 +293,9 @@ namespace RentaZo.TranslationEnvironment.LQA
 
         #endregion
 
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx linkLblRemoveCat;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx linkLblRemoveCat;
         private System.Windows.Forms.DataGridView dgvCategories;
-        private Bridarix.Utils.GUI.CommonControls.LinkLabelEx linkLblAddNewCat;
+        private RentaZo.Utils.Gui.CommonControls.LinkLabelEx linkLblAddNewCat;
         private System.Windows.Forms.CheckBox cBoxUSeSeverityLevels;
         private System.Windows.Forms.CheckBox cBoxRequireCommentingOnErrors;
         private System.Windows.Forms.CheckBox cBoxUsePenaltyPoints;

@@ -14,8 +14,10 @@ using Bridarix.Utils.GUI;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
 using RentaZo.Controls;
+using RentaZo.Common.Data; // SortableBindingList (105), as LQAModelEditorControl.2.cs
+using RentaZoLocalizedAttribute = RentaZo.Common.RentaZoLocalizedAttribute;
 
-namespace RentaZo.TranslationEnvironment.LQA
+namespace RentaZo.TranslationEnvironment.LQA.Legacy
 {
 	[RentaZoLocalized]
     public partial class LQAModelEditorControl : UserControl

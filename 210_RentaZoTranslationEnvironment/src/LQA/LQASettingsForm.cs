@@ -11,8 +11,9 @@ using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.ResFx;
 using RentaZo.CoreStructures;
+using ControlLocalizer = RentaZo.Controls.ControlLocalizer;
 
-namespace RentaZo.TranslationEnvironment.LQA
+namespace RentaZo.TranslationEnvironment.LQA.Legacy
 {
 	/// <summary>
 	/// Dialog for editing an LQA model resource.
