@@ -11,12 +11,12 @@ using RentaZo.Application;
 using RentaZo.Common;
 using RentaZo.Common.Localizer;
 using RentaZo.Project;
-using RentaZo.SharedData;
-using RentaZo.TMDirectEdit;
+using RentaZo.TranslationMemory.GUI.DirectEdit; // TMQuerySettingsDialog (136)
+using RentaZo.Controls; // HelpHelper (147)
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
 
-namespace RentaZo.QA
+namespace RentaZo.QA.Legacy
 {
 	/// <summary>
 	/// Dialog for selecting the scope of the QA check.
@@ -72,7 +72,7 @@ namespace RentaZo.QA
             // to that project are offered.
             if (RentaZoApp.Instance.CurrentProject == null)
             {
-                this.tms = RentaZo.TranslationMemory.TranslationMemoryManager.getGlobalList();
+                this.tms = RentaZo.TranslationMemory.TranslationMemoryMgr.TmpGetGlobalList();
             }
             else
             {
@@ -90,7 +90,7 @@ namespace RentaZo.QA
             RentaZo.Common.Localizer.ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
 		}
 
-		public ScopeManager.Scope Scope
+		public RentaZo.Project.Scope Scope
 		{
 			get { return this.scopeSelectionControl.Scope; }
 			set { this.scopeSelectionControl.Scope = value; }
@@ -103,8 +103,8 @@ namespace RentaZo.QA
 		private void UpdateLayout()
 		{
 			// Enable or disable controls depending on other settings
-			this.groupBoxTM.Enabled = this.scopeSelectionControl.Scope == ScopeManager.Scope.TMEntry;
-			if (this.scopeSelectionControl.Scope == ScopeManager.Scope.TMEntry)
+			this.groupBoxTM.Enabled = this.scopeSelectionControl.Scope == RentaZo.Project.Scope.TM;
+			if (this.scopeSelectionControl.Scope == RentaZo.Project.Scope.TM)
 			{
 				// Checking TM entries always goes straight on to resolving, so the box is forced
 				// on and locked. Setting Checked also raises CheckedChanged, which updates the
@@ -117,7 +117,7 @@ namespace RentaZo.QA
 
 			// OK is blocked only when the TM entry scope is chosen and the last attempt to open
 			// the selected TM failed; every other scope ignores the TM state.
-			this.bOK.Enabled = (this.scopeSelectionControl.Scope != ScopeManager.Scope.TMEntry) || !this.newSelectedTM;
+			this.bOK.Enabled = (this.scopeSelectionControl.Scope != RentaZo.Project.Scope.TM) || !this.newSelectedTM;
 		}
 
 		/// <summary>
@@ -133,10 +133,10 @@ namespace RentaZo.QA
 			// The index into tms works only because the combo box items were added in the same
 			// order as tms during Load.
 			tmInfo = tms[this.cbTMs.SelectedIndex];
-			bool success = TMDirectEditHelper.InitTMDirectEditHandler(this.tmInfo, ref tmDirectEditHandler);
+			bool success = TMDirectEditHelper.InitTMDirectEditHandler(this.tmInfo, filter.RoleFilterMask, RentaZo.CoreStructures.Roles.Unknown, out tmDirectEditHandler); // roles as the built QAScopeSelectionForm (no project document)
 			if (success)
 			{
-				tmDirectEditHandler.CreateQueryWindow(0x0001, dim, ord, filter);
+				tmDirectEditHandler.CreateQueryWindow(0x0001, dim, ord, filter, 0u);
 				this.newSelectedTM = false;
 			}
 			else
@@ -166,7 +166,7 @@ namespace RentaZo.QA
 		private void cbTMs_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// A new TM was selected, so there could not be any direct editing handler for this TM
-			initSelectedTM(QueryWindowSortDimension.SourceText, QueryWindowSortOrder.Ascending, new QueryFilter());
+			initSelectedTM(QueryWindowSortDimension.Source, QueryWindowSortOrder.Ascending, new QueryFilter());
 
 			this.tbTMName.Text = tms[this.cbTMs.SelectedIndex].Name;
 			// Any type other than these three is shown as "???".
@@ -236,11 +236,11 @@ namespace RentaZo.QA
 			this.proceedToResolvingAutomatically = this.cbProceedToResolving.Checked;
 		}
 
-		private void scopeSelectionControl_ScopeChanged(ScopeManager.Scope scope)
+		private void scopeSelectionControl_ScopeChanged(RentaZo.Project.Scope scope)
 		{
 			// Opens the TM already shown in the combo box, because the selection made during Load
 			// raised no event. It is skipped when the list is empty.
-			if (scope == ScopeManager.Scope.TMEntry && this.cbTMs.SelectedIndex >= 0)
+			if (scope == RentaZo.Project.Scope.TM && this.cbTMs.SelectedIndex >= 0)
 				cbTMs_SelectedIndexChanged(null, null);
 
 			this.UpdateLayout();
@@ -427,12 +427,12 @@ namespace RentaZo.QA
             this.scopeSelectionControl.Name = "scopeSelectionControl";
             this.scopeSelectionControl.OpennedDocsIsAvailable = true;
             this.scopeSelectionControl.ProjectIsAvailable = true;
-            this.scopeSelectionControl.Scope = RentaZo.Project.ScopeManager.Scope.ActiveDocumentOnly;
+            this.scopeSelectionControl.Scope = RentaZo.Project.Scope.ActiveDocument;
             this.scopeSelectionControl.SelectedDocsIsAvailable = true;
             this.scopeSelectionControl.SelectionIsAvailable = true;
             this.scopeSelectionControl.Size = new System.Drawing.Size(488, 104);
             this.scopeSelectionControl.TabIndex = 0;
-            this.scopeSelectionControl.TmAvailable = true;
+            // this.scopeSelectionControl.TmAvailable = true; (the built ScopeSelectionControl offers no TM scope: the TM box stays off)
             this.scopeSelectionControl.TwoColumnsMode = true;
             // 
             // btnHelp

@@ -6,7 +6,7 @@ using RentaZo.Common;
 using RentaZo.Controls;
 using RentaZo.Controls.WPF.Common;
 
-namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector
+namespace RentaZo.Project.Dialogs.PreTranslateMTPluginSelector.Legacy
 {
     /// <summary>
     /// View model for choosing machine translation services to pre-translate with; closing the
