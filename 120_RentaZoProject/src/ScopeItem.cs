@@ -2,8 +2,9 @@ using System;
 using RentaZo.Translation;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
+using IDocumentInfo = RentaZo.CoreStructures.IDocumentInfo; // 071's, as ScopeManager.ScopeItem
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     /// <summary>
     /// Gives access to one segment of a translation document, which may come handy when making
@@ -54,7 +55,7 @@ namespace RentaZo.Project
                 {
                     // Read once and then kept, so changes made to the document through other paths
                     // are not seen here.
-                    sourceSegment = trdoc.Accessor.GetSource(indexOfSegment);
+                    sourceSegment = trdoc.DataAccessor.GetSource(indexOfSegment);
                 }
 
                 return sourceSegment;
@@ -71,7 +72,7 @@ namespace RentaZo.Project
             {
                 if (targetSegment == null)
                 {
-                    targetSegment = trdoc.Accessor.GetTarget(indexOfSegment);
+                    targetSegment = trdoc.DataAccessor.GetTarget(indexOfSegment);
                 }
 
                 return targetSegment;
@@ -86,7 +87,7 @@ namespace RentaZo.Project
                 }
                 // The document is written first and only then the cache, so a throwing write
                 // leaves the old cached value.
-                trdoc.Accessor.SetTarget(indexOfSegment, value);
+                trdoc.DataAccessor.SetTarget(indexOfSegment, value);
                 targetSegment = value;
             }
         }
@@ -102,7 +103,7 @@ namespace RentaZo.Project
                 // document.
                 if (status == null)
                 {
-                    status = trdoc.Accessor.GetStatus(indexOfSegment);
+                    status = trdoc.DataAccessor.GetStatus(indexOfSegment);
                 }
                 return status;
             }
@@ -112,7 +113,7 @@ namespace RentaZo.Project
                 {
                     throw new InvalidOperationException("Trying to set status but undo suppressed in scope");
                 }
-                this.trdoc.Accessor.SetStatus(indexOfSegment, value);
+                this.trdoc.DataAccessor.SetStatus(indexOfSegment, value);
                 status = value;
             }
         }
@@ -122,7 +123,7 @@ namespace RentaZo.Project
         /// </summary>
         public string Comment
         {
-            get { return trdoc.Accessor.GetComment(indexOfSegment); }
+            get { return trdoc.DataAccessor.GetComment(indexOfSegment); }
         }
         /// <summary>
         /// Sets both error and warning lists at once.
@@ -134,8 +135,8 @@ namespace RentaZo.Project
         {
             // Errors and warnings are written straight to the document, without the undo check the
             // setters use.
-            trdoc.Accessor.SetErrors(indexOfSegment, errors);
-            trdoc.Accessor.SetWarnings(indexOfSegment, warnings);
+            trdoc.DataAccessor.SetErrors(indexOfSegment, errors);
+            trdoc.DataAccessor.SetWarnings(indexOfSegment, warnings);
         }
 
         /// <summary>
@@ -153,7 +154,7 @@ namespace RentaZo.Project
             {
                 return;
             }
-            trdoc.Accessor.SetStatus(indexOfSegment, status);
+            trdoc.DataAccessor.SetStatus(indexOfSegment, status);
         }
 
         /// <summary>
@@ -161,7 +162,7 @@ namespace RentaZo.Project
         /// </summary>
         public void ClearFindReplaceMarks()
         {
-            trdoc.Accessor.ClearFindReplaceMarks(indexOfSegment);
+            trdoc.DataAccessor.ClearFindReplaceMarks(indexOfSegment);
         }
 
         /// <summary>
@@ -169,7 +170,7 @@ namespace RentaZo.Project
         /// </summary>
         public void ClearDocumentSyncMarks()
         {
-            trdoc.Accessor.ClearDocumentSyncMarks(indexOfSegment);
+            trdoc.DataAccessor.ClearDocumentSyncMarks(indexOfSegment);
         }
 
         /// <summary>
@@ -177,7 +178,7 @@ namespace RentaZo.Project
         /// </summary>
         public Boolean IsRepetition
         {
-            get { return trdoc.Accessor.GetRepetition(indexOfSegment); }
+            get { return trdoc.DataAccessor.GetRepetition(indexOfSegment); }
         }
 
         public void SetRepetition(Boolean value)
@@ -188,7 +189,7 @@ namespace RentaZo.Project
             {
                 throw new InvalidOperationException("SetRepetition called but undo lists were not cleared in scope");
             }
-            trdoc.Accessor.SetRepetition(indexOfSegment, value);
+            trdoc.DataAccessor.SetRepetition(indexOfSegment, value);
         }
 
         /// <summary>

@@ -6,8 +6,9 @@ using System.IO;
 using RentaZo.Application;
 using RentaZo.Common;
 using RentaZo.Project;
+using SerializationHelper = Bridarix.Utils.SerializationHelper;
 
-namespace RentaZo.QA
+namespace RentaZo.QA.Legacy
 {
 	/// <summary>
 	/// XML serialization goes through the public properties, so every new field needs a property,
@@ -521,7 +522,7 @@ namespace RentaZo.QA
 				// loaded.
 				if (result.LanguageSpecOptions != null)
 				{
-					result.ConvertToProjectConfiguration(RentaZoApp.Instance.CurrentProject.LanguagePair.Source.ShortName, RentaZoApp.Instance.CurrentProject.LanguagePair.Target.ShortName);
+					result.ConvertToProjectConfiguration(RentaZoApp.Instance.CurrentProject.LanguagePair.Source.LangCode, RentaZoApp.Instance.CurrentProject.LanguagePair.Target.LangCode);
 				}
 				return result;
 			}
