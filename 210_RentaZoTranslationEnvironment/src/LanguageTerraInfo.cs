@@ -1,6 +1,7 @@
 using System;
-namespace RentaZo.TranslationEnvironment
+namespace RentaZo.TranslationEnvironment.Legacy
 {
+    using Common = RentaZo.Common; // Common.LTService: here RentaZo.TranslationEnvironment.Common (074) would be found first
     /// <summary>
     /// Settings and sync state of one project linked to the online translation marketplace. Nothing
     /// here talks to the service; callers fill and read the fields.
