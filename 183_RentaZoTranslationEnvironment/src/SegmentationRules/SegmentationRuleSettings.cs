@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using RentaZo.TranslationMemory.Capabilities;
 
-namespace RentaZo.TranslationEnvironment.SegmentationRules
+namespace RentaZo.TranslationEnvironment.SegmentationRules.Legacy
 {
 	/// <summary>
 	/// Holds rules for segmenting texts into sentences during preprocessing/manual segmentation of a translation document
