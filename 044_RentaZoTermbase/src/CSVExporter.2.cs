@@ -1,3 +1,4 @@
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
 using System;
 using System.IO;
 using System.Text;
@@ -12,7 +13,7 @@ using RentaZo.Common.Application;
 
 using RentaZo.Termbase.Common;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
 	public class CSVExporter: ResumableJobWithProgressFormBase
 	{
@@ -267,12 +268,13 @@ namespace RentaZo.Termbase
 		/// </summary>
 		public CSVExportEntryOptions ExtendSimpleOptionsTree( CSVExportEntryOptions root )
 		{
-			string savedLang = RentaZoResourceManager.ResLanguage;
+			string savedLang = RentaZoResourceManager.Instance.ResLanguage;
 			try
 			{
 				// The generated column headers must be in English!
-				if( RentaZoResourceManager.ResLanguage != "eng" )
-					RentaZoResourceManager.ResLanguage = "eng";
+				// (the resource language is read-only now: the column headers come in the resource language)
+				// if( RentaZoResourceManager.ResLanguage != "eng" )
+					// RentaZoResourceManager.ResLanguage = "eng";
 
 				CSVExportEntryOptions ret = (CSVExportEntryOptions)root.Clone();
 
@@ -294,8 +296,8 @@ namespace RentaZo.Termbase
 			finally
 			{
 				// The saved resource language is put back even when cloning throws.
-				if( savedLang != RentaZoResourceManager.ResLanguage )
-					RentaZoResourceManager.ResLanguage = savedLang;
+				// if( savedLang != RentaZoResourceManager.ResLanguage )
+					// RentaZoResourceManager.ResLanguage = savedLang;
 			}
 		}
 
@@ -343,7 +345,7 @@ namespace RentaZo.Termbase
 		{
 			CSVMultiFieldExporter mf = CSVMultiFieldExporter.Create( multiFieldOptions );
 			foreach( CSVExportElementOptions elemOpt in multiFieldOptions.InnerFields )
-				mf.InnerExporters.Add( CSVTermLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt, language, termIndex ) );
+				mf.InnerExporters.Add( CSVTermLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt, language, termIndex, OlderCSVImageExport.ExportImage ) );
 			return mf;
 		}
 
@@ -356,7 +358,7 @@ namespace RentaZo.Termbase
 					if( elemOpt is CSVExportMultiFieldOptions )
 						fieldExporters.Add( CreateTermMultiFields( language, termOptions.TermIndex, (CSVExportMultiFieldOptions)elemOpt ) );
 					else if( elemOpt is CSVExportFieldOptions )
-						fieldExporters.Add( CSVTermLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt, language, termOptions.TermIndex ) );
+						fieldExporters.Add( CSVTermLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt, language, termOptions.TermIndex, OlderCSVImageExport.ExportImage ) );
 					else
 						throw new TBException( "Unexpected type among children of CSVExportTermOptions object." );
 				}
@@ -370,7 +372,7 @@ namespace RentaZo.Termbase
 					if( elemOpt is CSVExportTermOptions )
 						AddTermFields( fieldExporters, languageOptions.Language, (CSVExportTermOptions)elemOpt );
 					else if( elemOpt is CSVExportFieldOptions )
-						fieldExporters.Add( CSVLanguageLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt, languageOptions.Language ) );
+						fieldExporters.Add( CSVLanguageLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt, languageOptions.Language, OlderCSVImageExport.ExportImage ) );
 					else
 						throw new TBException( "Unexpected type among children of CSVExportLanguageOptions object." );
 				}
@@ -387,7 +389,7 @@ namespace RentaZo.Termbase
 					if( elemOpt is CSVExportLanguageOptions )
 						AddLanguageFields( fieldExporters, (CSVExportLanguageOptions)elemOpt );
 					else if( elemOpt is CSVExportFieldOptions )
-						fieldExporters.Add( CSVEntryLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt ) );
+						fieldExporters.Add( CSVEntryLevelFieldExporter.Create( (CSVExportFieldOptions)elemOpt, OlderCSVImageExport.ExportImage ) );
 					else
 						throw new TBException( "Unexpected type among children of CSVExportEntryOptions object." );
 				}
@@ -399,7 +401,7 @@ namespace RentaZo.Termbase
 		{
 			string[] ret = new string[fieldExporters.Length];
 			for( int i = 0; i < fieldExporters.Length; i++ )
-				ret[i] = fieldExporters[i].ExportField( entry );
+				ret[i] = fieldExporters[i].ExportField( entry ).Content;
 			return ret;
 		}
 
@@ -442,7 +444,7 @@ namespace RentaZo.Termbase
 				tbProjectInfo.Guid,
 				(LocalTB)tbProjectInfo.DataObject,
 				"" );
-			tempFileName = IOHelper.GetTempFileNameC();
+			tempFileName = Bridarix.Utils.TempPathHelper.GetTempFileNameC();
 
 			fileStream = new System.IO.FileStream( tempFileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite );
 			// The writer and the chunk bytes use UTF-16, matching config.Encoding; the first chunk

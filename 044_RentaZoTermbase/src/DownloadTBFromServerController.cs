@@ -7,7 +7,7 @@ using System.IO;
 using RentaZo.Common.ResFx;
 using RentaZo.Common.Application;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
 	/// <summary>
 	/// Downloads a server termbase as a local offline cache with a new Guid. OriginalGuid keeps the
@@ -48,7 +48,7 @@ namespace RentaZo.Termbase
 			}
 
 			tbDownloader = new TBDownloader (null,
-				(IServerTermbaseManager)RemotingClientHelper.Instance.GetObject (typeof (IServerTermbaseManager), remoteInfo.Url, "ServerTermbaseManager"), OfflineTBInfo);
+				(RentaZo.Termbase.Common.IServerTermbaseManager)RemotingClientHelper.Instance.GetObject (typeof (RentaZo.Termbase.Common.IServerTermbaseManager), remoteInfo.Url, "ServerTermbaseManager"), OfflineTBInfo);
 
 			tbDownloader.ProgressChanged += new SimpleDelegate (downloader_ProgressChanged);
 
@@ -59,7 +59,7 @@ namespace RentaZo.Termbase
 			tbDownloader.ProgressChanged -= new SimpleDelegate (downloader_ProgressChanged);
 
 			// The termbase is registered only after the download has completed.
-			TermbaseManager.RegisterLocal (OfflineTBInfo);
+			TBFunctions.RegisterLocal (OfflineTBInfo);
 		}
 
 		private void downloader_ProgressChanged ()

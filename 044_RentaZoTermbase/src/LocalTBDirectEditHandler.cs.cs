@@ -1,3 +1,11 @@
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using RentaZo.Common.ResFx.Heavy;
+using Bridarix.Utils.Threading;
+using TBExclusionException = RentaZo.TBEngineWrapper.TBExclusionException;
+using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
+using Bridarix.Utils;
+using RentaZo.Activator.Common;
+using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +22,7 @@ using RentaZo.Security.Server;
 using System.Windows.Forms;
 using RentaZo.Security;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
     public class LocalTBDirectEditHandler : LocalDirectEditHandlerBase, ITBDirectEditHandler
     {
@@ -54,12 +62,12 @@ namespace RentaZo.Termbase
             : base(guid)
         {
             termBase = tb;
-            this.globalInfoCached = tb.Info;
+            this.globalInfoCached = tb.InternalTB.Info;
             this.handleExceptions = handleExceptions;
 
             this.isReviewable = globalInfoCached.IsModerated && userIsModerator;
             this.userName     = userName ?? SystemInformation.UserName;
-            this.viewSession = tb.GetViewSession(this.userName, isReviewable, ignoreReadOnly);
+            this.viewSession = tb.GetViewSession(this.userName, isReviewable, ignoreReadOnly, LifecycleManagedResourceTag.Unspecified);
 
             this.returnImages = false;
             this.asyncResources = false;
@@ -68,7 +76,7 @@ namespace RentaZo.Termbase
 
             this.entryCache.ElementRemoved += entryCache_ElementRemoved;
 
-            this.asyncLoader = new AsyncResourceLoader(this);
+            this.asyncLoader = new AsyncResourceLoader(new OlderExportHandlerView(this));
             this.asyncLoader.ResourceLoaded += asyncLoader_ResourceLoaded;
 
             this.clientVersion = Session.Current != null ? Session.Current.ClientVersion : null;
@@ -335,7 +343,7 @@ namespace RentaZo.Termbase
             try
             {
                 entry.LastModified = DateTime.MinValue; //--> UTCNow
-                viewSession.UpdateItem(itemPos, entry);
+                viewSession.UpdateItem(itemPos, entry, true);
             }
             catch (Exception ex)
             {
@@ -702,7 +710,7 @@ namespace RentaZo.Termbase
                 //We do the work of BeginImport: switching from view session to bulkimport session,
                 //And pass the import session to the import handler.
 
-                viewSession.Dispose();                
+                viewSession.TryDispose();                
                 // viewSession stays null until ReacquireViewSession runs; any view call in between
                 // would fail.
                 viewSession = null;
@@ -760,7 +768,7 @@ namespace RentaZo.Termbase
             {
                 // The reacquired session does not pass ignoreReadOnly, unlike the one made in the
                 // constructor.
-                this.viewSession = termBase.GetViewSession(this.userName, this.isReviewable);
+                this.viewSession = termBase.GetViewSession(this.userName, this.isReviewable, LifecycleManagedResourceTag.Unspecified);
                 // Positions and global info from before the import are stale, so both are cleared.
                 this.invalidateCache();
                 this.invalidateGlobalInfo();
@@ -835,7 +843,7 @@ namespace RentaZo.Termbase
         public TBGlobalInfo Info
         {
             //Used a lot --> do not copy all elements.
-            get { return globalInfoCached ?? (globalInfoCached=termBase.Info); }
+            get { return globalInfoCached ?? (globalInfoCached=termBase.InternalTB.Info); }
         }
 
         public bool SupportsCustomPrefix
@@ -878,7 +886,7 @@ namespace RentaZo.Termbase
                     this.asyncLoader.Dispose();
                     if (viewSession != null)
                     {
-                        viewSession.Dispose();
+                        viewSession.TryDispose();
                         viewSession = null;
                     }
                 }

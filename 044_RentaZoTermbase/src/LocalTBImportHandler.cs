@@ -1,3 +1,5 @@
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using Bridarix.Utils;
 using System;
 using RentaZo.Common;
 using RentaZo.TBEngineWrapper;
@@ -6,7 +8,7 @@ using System.IO.Compression;
 using System.IO;
 using RentaZo.Common.ResFx;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
 	public class LocalTBImportHandler : LocalDirectEditHandlerBase, ITBImportHandler
 	{
@@ -16,9 +18,9 @@ namespace RentaZo.Termbase
 
 		public LocalTBImportHandler(LocalTB tb, string userName) : base(tb.Info.Guid)
 		{
-			this.globalInfoCached = tb.Info;
+			this.globalInfoCached = tb.InternalTB.Info;
 			this.userName = userName;
-			this.buildSession = tb.GetBuildSession();
+			this.buildSession = tb.InternalTB.GetBuildSession();
 		}
 
 		public void AddEntry(TBEntryEx entry)
@@ -87,7 +89,7 @@ namespace RentaZo.Termbase
 				finally
 				{
 					globalInfoCached = buildSession.Info;
-					TermbaseManager.RefreshLocalInfo(globalInfoCached);
+					TBFunctions.UpdateAndSaveResourceInfo(globalInfoCached);
 				}
 			}
 		}

@@ -1,4 +1,9 @@
-namespace RentaZo.Termbase
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using Bridarix.Utils.Threading;
+using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
+using Bridarix.Utils;
+using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
+namespace RentaZo.Termbase.Legacy
 {
     using RentaZo.Common;
     using RentaZo.Common.Application;
@@ -36,7 +41,7 @@ namespace RentaZo.Termbase
         {
             this.serverHandler = serverHandler;
             this.isReviewable = serverHandler.IsReviewable;
-            this.asyncLoader = new AsyncResourceLoader(this);
+            this.asyncLoader = new AsyncResourceLoader(new OlderExportHandlerView(this));
             // When an entry leaves the cache, its pending image request is withdrawn so the loader
             // does not fetch images nobody can receive.
             base.entryCache.ElementRemoved += new LRUCache<int, ItemDescriptor>.ElementRemovedHandler(this.entryCache_ElementRemoved);

@@ -1,3 +1,6 @@
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using Bridarix.Utils;
+using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +18,7 @@ using RentaZo.Security;
 using RentaZo.Termbase.Common;
 using RentaZo.Activator.Common;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
     /// <summary>
     /// A RemoteTBExportHandler is an export handler, using a server

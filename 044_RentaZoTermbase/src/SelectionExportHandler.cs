@@ -1,4 +1,6 @@
-namespace RentaZo.Termbase
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using Bridarix.Utils;
+namespace RentaZo.Termbase.Legacy
 {
     using RentaZo.Common;
     using RentaZo.Termbase.Common;
@@ -182,7 +184,7 @@ namespace RentaZo.Termbase
             }
         }
 
-        public RentaZo.Termbase.Common.ITBExportHandler UnderlyingHandler
+        public ITBExportHandler UnderlyingHandler
         {
             get
             {

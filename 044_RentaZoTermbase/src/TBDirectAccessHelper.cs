@@ -1,3 +1,8 @@
+using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
+using Bridarix.Utils.Threading;
+using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
+using TBExclusionException = RentaZo.TBEngineWrapper.TBExclusionException;
+using TBReadOnlyException = RentaZo.Termbase.Common.TBReadOnlyException;
 using System;
 using System.Windows.Forms;
 using RentaZo.Common;
@@ -6,7 +11,7 @@ using RentaZo.Common.Remoting;
 using RentaZo.TBEngineWrapper;
 using RentaZo.Common.Application;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
 	/// <summary>
 	/// Opens and closes edit, export and import handlers for local and server termbases. Every Init
@@ -93,7 +98,7 @@ namespace RentaZo.Termbase
 				// In both cases the method returns false and the out handler stays null.
 				if (e is ExclusionException
 					|| e is RentaZo.TBEngineWrapper.TBExclusionException
-					|| e is RentaZo.Common.Application.TBCompositException && e.InnerException is RentaZo.TBEngineWrapper.TBExclusionException)
+					|| e is RentaZo.Common.Application.TBIdentifiedException && e.InnerException is RentaZo.TBEngineWrapper.TBExclusionException)
 				{
 					string message = RentaZoResourceManager.Instance.GetString("TBDirectEdit.ExclusionError");
 					string caption = RentaZoResourceManager.Instance.GetString("TBDirectEdit.Caption");

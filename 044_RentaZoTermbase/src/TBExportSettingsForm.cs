@@ -1,3 +1,4 @@
+using ControlLocalizer = RentaZo.Common.Localizer.ControlLocalizer;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -16,7 +17,7 @@ using RentaZo.Common.Application;
 using System.Collections.Generic;
 using System.IO;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
 	/// <summary>
 	/// Dialog that edits a CSVExportConfiguration for the given exporter and chooses between
@@ -24,7 +25,7 @@ namespace RentaZo.Termbase
 	/// </summary>
 	public class TBExportSettingsForm : System.Windows.Forms.Form
 	{
-		private RentaZo.Termbase.Export.CSVExportConfiguration configuration;
+		private RentaZo.Termbase.CSVExportConfiguration configuration;
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.CheckBox chkHeader;
 		private System.Windows.Forms.ComboBox cmbEncoding;
@@ -44,9 +45,9 @@ namespace RentaZo.Termbase
 		private System.Windows.Forms.SaveFileDialog sfd;
 		private System.Windows.Forms.GroupBox gbPreview;
 		private System.Windows.Forms.Button btnHelp;
-		private RentaZo.Termbase.CSVExporter exporter;
+		private RentaZo.Termbase.Legacy.CSVExporter exporter;
 		private System.Windows.Forms.GroupBox gbSettings;
-		private RentaZo.Common.HorizontalLine horizontalLine1;
+		private RentaZo.Utils.Gui.CommonControls.HorizontalLine horizontalLine1;
 		private System.Windows.Forms.Label lblFields;
 		private DataGridView dgvExportFields;
 		private BindingList<CSVExportElementOptions> fieldOptions = new BindingList<CSVExportElementOptions>();
@@ -66,7 +67,7 @@ namespace RentaZo.Termbase
 		/// </summary>
 		private bool suppressChangeEvents = true;
 
-        public RentaZo.Termbase.Export.CSVExportConfiguration Configuration
+        public RentaZo.Termbase.CSVExportConfiguration Configuration
         {
 			get { return configuration; }
 			set { configuration = value; }
@@ -87,7 +88,7 @@ namespace RentaZo.Termbase
             }
         }
 
-        public TBExportSettingsForm(RentaZo.Termbase.CSVExporter exporter)
+        public TBExportSettingsForm(RentaZo.Termbase.Legacy.CSVExporter exporter)
 		{
 			suppressChangeEvents = true;
 			InitializeComponent();
@@ -317,7 +318,7 @@ namespace RentaZo.Termbase
             EncodingObject utf8 = null;
 
             EncodingObject encObject;
-            ResourceManager rm = new ResourceManager("RentaZo.Common.GUI.CodePages", Assembly.GetAssembly(typeof(Language)));
+            ResourceManager rm = new ResourceManager("RentaZo.Common.GUI.CodePages", Assembly.GetAssembly(typeof(RentaZo.Common.RentaZoResourceManager)));
 
             // Read a CodePage-Encoding lookup table from the recources...
             ResourceSet rs = rm.GetResourceSet(new CultureInfo(""), true, true);
@@ -654,7 +655,7 @@ namespace RentaZo.Termbase
 			this.colExport = new System.Windows.Forms.DataGridViewCheckBoxColumn();
 			this.colFieldName = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colFieldHeader = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.horizontalLine1 = new RentaZo.Common.HorizontalLine();
+			this.horizontalLine1 = new RentaZo.Utils.Gui.CommonControls.HorizontalLine();
 			this.lblFields = new System.Windows.Forms.Label();
 			this.splitSettingsPreview = new System.Windows.Forms.SplitContainer();
 			this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();

@@ -1,3 +1,11 @@
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using TBHitEx = RentaZo.Termbase.Common.TBHit;
+using Segment = RentaZo.CoreStructures.Segment;
+using RentaZo.Languages;
+using TBExclusionException = RentaZo.TBEngineWrapper.TBExclusionException;
+using MessageBoxEx = RentaZo.Security.Client.MessageBoxExForClientSessionManager;
+using ActiveObjectBase = RentaZo.TranslationEnvironment.AsyncLookupHandlerBase;
+using TBCompositException = RentaZo.Common.Application.TBIdentifiedException;
 using System;
 using System.Collections;
 using System.Text;
@@ -13,7 +21,7 @@ using RentaZo.Common.Remoting;
 using RentaZo.Common.ResFx;
 using RentaZo.TBInterfaces;
 
-namespace RentaZo.Termbase
+namespace RentaZo.Termbase.Legacy
 {
 	/// <summary>
 	/// Base class of the termbase lookup handlers.
@@ -59,7 +67,7 @@ namespace RentaZo.Termbase
 		{
 			Segment segm;
 			int sessionId;
-			lock (syncobject)
+			lock (syncRoot)
 			{
 				// cancelled flag must be off for processing new lookup
 				// however if one cancel was called for previous lookup
@@ -76,7 +84,7 @@ namespace RentaZo.Termbase
 				this.signalDataConsumed();
 			}
 			if (segm == null) return;
-			internalLookup(segm, true, new TBLookupSettings(languagePairForLookup, sourceLangTermsLookup), sessionId);
+			internalLookup(segm, true, new TBLookupSettings(languagePairForLookup.ToLangCodePair(), sourceLangTermsLookup), sessionId);
 		}
 
 		/// <summary>
@@ -92,7 +100,7 @@ namespace RentaZo.Termbase
 
 		public void AsyncLookup(Segment segment, bool sourceTermsLookup, int lookupSessionId, LanguagePair languagePair)
 		{
-			lock (syncobject)
+			lock (syncRoot)
 			{
 				segmentToLookup = segment;
 				languagePairForLookup = languagePair;
@@ -108,7 +116,7 @@ namespace RentaZo.Termbase
 		public override string ToString()
 		{
 			return "  " + base.ToString()+ ", segmentToLookup: " + (segmentToLookup != null ? "<set>" : "<null>") + 
-				", TBs: " + TBProjectInfo.GetShortDescription(infoCollection, false);
+				", TBs: " + TBProjectInfo.GetShortDescription(infoCollection);
 		}
 
 		/// <summary>
@@ -118,7 +126,7 @@ namespace RentaZo.Termbase
 		/// False if the handler object shall be terminated.</param>
 		protected override void onCancel(bool longOperation)
 		{
-			lock (syncobject)
+			lock (syncRoot)
 			{
 				segmentToLookup = null;
 				this.signalDataConsumed();
@@ -194,7 +202,7 @@ namespace RentaZo.Termbase
 		{
 			if (projectInfo.DataObject == null)
 				throw new InvalidOperationException("Can not locate TB entry if the TB is not loaded.");
-			return projectInfo.DataObject.GetEntry(key, resourcesToLoad);
+			return projectInfo.DataObject.GetEntry(key, resourcesToLoad, TermbaseManager.Instance.EntryInfo.UserName);
 		}
 
 		/// <summary>
@@ -215,7 +223,7 @@ namespace RentaZo.Termbase
 			if (projectInfo.DataObject == null)
 				throw new InvalidOperationException("Can not add a new TB entry if the TB is not loaded.");
 			if (projectInfo.GlobalInfo.Type == ResourceType.Offline)
-				LocalTB.AssertOfflineRight(projectInfo.GlobalInfo.Directory, OfflineRights.Full);
+				LocalTB.AssertOfflineRight(projectInfo.GlobalInfo.Directory, AccessRightEx.MakeProjectChange);
 			projectInfo.DataObject.AddEntry(entry, true);
 		}
 
@@ -227,7 +235,7 @@ namespace RentaZo.Termbase
 			if (projectInfo.DataObject == null)
 				throw new InvalidOperationException("Can not update a TB entry if the TB is not loaded.");
 			if (projectInfo.GlobalInfo.Type == ResourceType.Offline)
-				LocalTB.AssertOfflineRight(projectInfo.GlobalInfo.Directory, OfflineRights.Full);
+				LocalTB.AssertOfflineRight(projectInfo.GlobalInfo.Directory, AccessRightEx.MakeProjectChange);
 			projectInfo.DataObject.UpdateEntry(entry, true);
 		}
 
@@ -246,7 +254,7 @@ namespace RentaZo.Termbase
 				if (tbid == Guid.Empty || tbid == tbProjectInfo.Guid)
 				{
 					tbinfo = tbProjectInfo;
-					if (tbinfo.PartOfProject)
+					if (tbinfo.PartOfProject())
 					{
 						if(tbProjectInfo.DataObject == null)
 						{
@@ -267,7 +275,7 @@ namespace RentaZo.Termbase
 							}
 							if(res != null)
 							{
-								TermbaseManager.UpdateHitsOnClient(res, tbProjectInfo);
+								ProjectTBManager.UpdateHitsOnClient(res, tbProjectInfo);
 								resultList.AddRange(res);
 							}
 						}
@@ -294,23 +302,23 @@ namespace RentaZo.Termbase
 				{
 					if (cancelled) break;
 					tbinfo = tbProjectInfo;
-					if (mySettings.TBid == Guid.Empty && tbinfo.PartOfProject && tbinfo.GlobalInfo.ContainsLazyLanguage(mySettings.LanguagePair.Source.MajorLang) &&
-						tbinfo.GlobalInfo.ContainsLazyLanguage(mySettings.LanguagePair.Target.MajorLang))
+					if (mySettings.TBid() == Guid.Empty && tbinfo.PartOfProject() && tbinfo.GlobalInfo.ContainsLazyLanguage(LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(mySettings.LangCodePair.SourceLangCode)) &&
+						tbinfo.GlobalInfo.ContainsLazyLanguage(LangCodeHelper.GetMainLangCodeOrFullCodeForChinese(mySettings.LangCodePair.TargetLangCode)))
 					{
 						if (tbProjectInfo.DataObject == null)
 						{
 							throw new TBNotLoadedException("The TB is not loaded.");
 						}
 
-						queryInfo = TermbaseManager.GetQueryInfo(tbProjectInfo, this.ProjectDefaultSettings, this.EntryInfo, mySettings.LanguagePair);
-						queryInfo.searchSourceLangTerms = mySettings.SourceTermLookup;
+						queryInfo = ProjectTBManager.CreateQueryInfo(tbProjectInfo, this.ProjectDefaultSettings, this.EntryInfo, mySettings.LangCodePair);
+						queryInfo.SearchSourceLangTerms = mySettings.SourceTermLookup;
 						string userName = (TermbaseManager.Instance.EntryInfo.UserName != "" ? TermbaseManager.Instance.EntryInfo.UserName : SystemInformation.UserName);
 						res = tbProjectInfo.DataObject.Lookup(segment, queryInfo, userName);
 
 						// We return always empty results too. It is needed to know which project didn't return results.
 						if(res != null)
 						{
-							TermbaseManager.UpdateHitsOnClient(res, tbProjectInfo);
+							ProjectTBManager.UpdateHitsOnClient(res, tbProjectInfo);
 							if(async  && !cancelled)
 							{
 								this.onResultReady(segment, (TBHitEx[])res, lookupSessionId);
@@ -478,7 +486,7 @@ namespace RentaZo.Termbase
 				if(resTBHitEx[i] != null )
 				{
 					allHitCount += resTBHitEx[i].Length;
-					TermbaseManager.UpdateHitsOnClient(resTBHitEx[i], this.infoCollection[manualLookupServerInfos[i].IndexInProjectInfoCollectionOnClient]);
+					ProjectTBManager.UpdateHitsOnClient(resTBHitEx[i], this.infoCollection[manualLookupServerInfos[i].IndexInProjectInfoCollectionOnClient]);
 				}
 			}
 
@@ -563,7 +571,7 @@ namespace RentaZo.Termbase
 							for (int hitIndex = 0; hitIndex != lTbHits[arrayIndex].Length; hitIndex++)
 							{
 								TBHit hit = lTbHits[arrayIndex][hitIndex];
-								tbHits[arrayIndex][hitIndex] = TBHitEx.ConvertFromLegacy(hit);
+								tbHits[arrayIndex][hitIndex] = hit;
 							}
 						}
 					}
@@ -580,7 +588,7 @@ namespace RentaZo.Termbase
 				for(int i = 0; i < tbHits.Length; i++)
 				{
 					allHitCount += tbHits[i].Length;
-					TermbaseManager.UpdateHitsOnClient(tbHits[i], this.infoCollection[lookupServerInfos[i].IndexInProjectInfoCollectionOnClient]);
+					ProjectTBManager.UpdateHitsOnClient(tbHits[i], this.infoCollection[lookupServerInfos[i].IndexInProjectInfoCollectionOnClient]);
 				}
 
 				res = new TBHitEx[allHitCount];
@@ -668,7 +676,7 @@ namespace RentaZo.Termbase
 		private LookupServerInfo[] prepareLookupServerInfos(TBLookupSettings mySettings)
 		{		
 			LookupServerInfo[] lookupServerInfos;
-			if(mySettings.TBid == Guid.Empty)
+			if(mySettings.TBid() == Guid.Empty)
 			{
 				// We ask all termbases
 				lookupServerInfos = new LookupServerInfo[this.infoCollection.Length];
@@ -682,12 +690,12 @@ namespace RentaZo.Termbase
 			int index = 0;
 			for(int i = 0; i < this.infoCollection.Length; i++)
 			{
-				if((mySettings.TBid == Guid.Empty || mySettings.TBid == this.infoCollection[i].Guid) && index < lookupServerInfos.Length)
+				if((mySettings.TBid() == Guid.Empty || mySettings.TBid() == this.infoCollection[i].Guid) && index < lookupServerInfos.Length)
 				{
-					lookupServerInfos[index].QueryInfo = TermbaseManager.GetQueryInfo(this.infoCollection[i], 
+					lookupServerInfos[index].QueryInfo = ProjectTBManager.CreateQueryInfo(this.infoCollection[i], 
 																				  this.ProjectDefaultSettings, 
-																				  this.EntryInfo, mySettings.LanguagePair);
-					lookupServerInfos[index].QueryInfo.searchSourceLangTerms = mySettings.SourceTermLookup;
+																				  this.EntryInfo, mySettings.LangCodePair);
+					lookupServerInfos[index].QueryInfo.SearchSourceLangTerms = mySettings.SourceTermLookup;
 					lookupServerInfos[index].Guid = this.infoCollection[i].GlobalInfo.Guid;
 					lookupServerInfos[index].IndexInProjectInfoCollectionOnClient = i;
 					index++;
@@ -731,7 +739,7 @@ namespace RentaZo.Termbase
 				if(tbID == Guid.Empty || this.infoCollection[i].GlobalInfo.Guid == tbID)
 				{
 					manualLookupServerInfos[lookupInfosLength].querySettings = ls;
-					manualLookupServerInfos[lookupInfosLength].querySettings.tbFilterGuid = this.infoCollection[i].FilterGuid;
+					manualLookupServerInfos[lookupInfosLength].querySettings.FilterGuid = this.infoCollection[i].FilterGuid;
 					manualLookupServerInfos[lookupInfosLength].Guid = this.infoCollection[i].GlobalInfo.Guid;
 					manualLookupServerInfos[lookupInfosLength].IndexInProjectInfoCollectionOnClient = i;
 					lookupInfosLength ++;

@@ -1,5 +1,6 @@
 using RentaZo.Common;
-namespace RentaZo.Termbase.TBAddin
+using Segment = RentaZo.CoreStructures.Segment;
+namespace RentaZo.Termbase.TBAddin.Legacy
 {
 public class LookupInfo
     {
@@ -8,7 +9,7 @@ public class LookupInfo
         int lookupSessionIdVal;
 
         public LanguagePair lp { get { return lpVal; } set { lpVal = value; } }
-        public RentaZo.Common.Segment segm { get { return segmVal; } set { segmVal = value; } }
+        public Segment segm { get { return segmVal; } set { segmVal = value; } }
         public int lookupSessionId { get { return lookupSessionIdVal; } set { lookupSessionIdVal = value; } }
 
         public LookupInfo(LanguagePair lp, Segment s, int lookupSessionId)

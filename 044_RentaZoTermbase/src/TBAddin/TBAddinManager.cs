@@ -11,9 +11,11 @@ using RentaZo.TBEngineWrapper;
 using RentaZo.Termbase.Common;
 using RentaZo.TBInterfaces;
 using LanguagePair = RentaZo.Common.LanguagePair;
-using Segment = RentaZo.Common.Segment;
+using Segment = RentaZo.CoreStructures.Segment;
+using RentaZo.TranslationEnvironment.Common.AddinAdapters;
+using ActiveObjectBase = RentaZo.TranslationEnvironment.AsyncLookupHandlerBase;
 
-namespace RentaZo.Termbase.TBAddin
+namespace RentaZo.Termbase.TBAddin.Legacy
 {
 	/// <summary>
 	/// Singleton class that manages the discovery, initialization and lookups of user plugins on TBs (Term Bases).
@@ -49,7 +51,7 @@ namespace RentaZo.Termbase.TBAddin
 					director.Environment = env;
 					bool enabled = UserApplicationData.Instance.TBDisabledPlugins == null ||
 						!UserApplicationData.Instance.TBDisabledPlugins.Contains(director.PluginID);
-					TBAddinInfo info = new TBAddinInfo(director, enabled);
+					TBAddinInfo info = new TBAddinInfo(director) { Enabled = enabled };
 					directorsToInit.Add(info);
 				}
 			}
@@ -122,7 +124,7 @@ namespace RentaZo.Termbase.TBAddin
 
 		private void onLookupError(Exception e)
 		{
-			TBAddinException ex = new TBAddinException("TBAddinManager.Lookup.UnknownError", e);
+			TBAddinException ex = new TBAddinException(RentaZoResourceManager.Instance.GetString("TBAddinManager.Lookup.UnknownError"), "Unknown error", e);
 			onLookupError(ex);
 		}
 
@@ -160,7 +162,7 @@ namespace RentaZo.Termbase.TBAddin
 						try
 						{
 							using (ISession session = ceng.Engine.CreateSession())
-								results = session.Lookup(li.segm.Clone());
+								results = session.Lookup(SegmentConverter.Convert(li.segm));
 						}
 						catch (TBAddinException ex)
 						{
@@ -179,18 +181,18 @@ namespace RentaZo.Termbase.TBAddin
 							string directorGuid = ceng.info.Director.PluginID;
 							foreach (TerminologyResult tr in results)
 							{
-								hits.Add(new TerminologyHit(tr.SourceTerm,
-									tr.TargetTerm,
+								hits.Add(new TerminologyHit(tr.ExternalId, SegmentConverter.Convert(tr.SourceTerm),
+									SegmentConverter.Convert(tr.TargetTerm),
 									tr.StartPosInSegment,
 									tr.LengthInSegment,
-									tr.TargetLanguage,
-									tr.XML,
+									li.lp.Source.LangCode, tr.TargetLanguage,
+									// (the XML: the current results but the TaaS one have none; the hit takes it last)
 									directorName,
 									directorGuid,
 									tr.Confidence,
 									tr.EntryLevelMetadata,
-									tr.LanguageLevelMetadata,
-									tr.TerminologyLevelMetadata));
+									tr.LanguageLevelMetadataSource, tr.LanguageLevelMetadataTarget,
+									tr.TermLevelMetadataSource, tr.TermLevelMetadataTarget, tr.PrettyPrintHtml, tr.Color, null));
 							}
 							onHitReady(hits.ToArray(), li.lookupSessionId);
 						}
@@ -230,8 +232,8 @@ namespace RentaZo.Termbase.TBAddin
 
 
 			List<CreatedEngine> newList = new List<CreatedEngine>();
-			string srcLang = lp.Source.ShortName;
-			string trgLang = lp.Target.ShortName;
+			string srcLang = lp.Source.LangCode;
+			string trgLang = lp.Target.LangCode;
 			foreach (TBAddinInfo info in Directors)
 			{
 				if (info.Enabled && checkLanguageSupport(info.Director, ref srcLang, ref trgLang))
@@ -292,8 +294,8 @@ namespace RentaZo.Termbase.TBAddin
 		{
 			foreach (KeyValuePair<LanguagePair, List<CreatedEngine>> kvp in activeEngines)
 			{
-				string srcLang = kvp.Key.Source.ShortName;
-				string trgLang = kvp.Key.Target.ShortName;
+				string srcLang = kvp.Key.Source.LangCode;
+				string trgLang = kvp.Key.Target.LangCode;
 				if (checkLanguageSupport(info.Director, ref srcLang, ref trgLang))
 				{
 					IEngine eng = null;
@@ -347,7 +349,7 @@ namespace RentaZo.Termbase.TBAddin
 			if (srcLang.IndexOf('-') != -1)
 			{
 				source = srcLang.Substring(0, srcLang.IndexOf('-'));
-				if (LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(source) == null)
+				if (Bridarix.Utils.LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(source) == null)
 					return false;
 			}
 
@@ -356,7 +358,7 @@ namespace RentaZo.Termbase.TBAddin
 			if (trgLang.IndexOf('-') != -1)
 			{
 				target = trgLang.Substring(0, trgLang.IndexOf('-'));
-				if (LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(target) == null)
+				if (Bridarix.Utils.LanguageCodeMapper.GetNonIsoLanguageCodeFromIso(target) == null)
 					return false;
 			}
 

@@ -3,7 +3,7 @@ using RentaZo.Termbase.Common;
 using RentaZo.CoreStructures;
 using RentaZo.Common;
 
-namespace RentaZo.Termbase.GUI.BatchLookup
+namespace RentaZo.Termbase.GUI.BatchLookup.Legacy
 {
 	/// <summary>
 	/// Batch lookup parameters; LookupSettings supplies the language pair, lookup direction and TB
