@@ -161,7 +161,9 @@ namespace RentaZo.Activator.Common
 			TranslatorPlatformServer = 29,
 			// 120's LocalProjectSourceFilesControl: the project-manager plug-in product, whose edition (Personal, ProjectManager)
 			// shows the assignment commands; a value of its own that no edition is granted for.
-			prmplugin = 30
+			prmplugin = 30,
+			// 108's older CommandManager: the document assembler product, whose edition (above 3) shows the workflow ribbon page; a value of its own that no edition is granted for.
+			DocumentAssembler = 31
 		}
 
 		#endregion

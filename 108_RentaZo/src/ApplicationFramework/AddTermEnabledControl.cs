@@ -1,7 +1,5 @@
 namespace RentaZo.ApplicationFramework.Legacy
 {
-    using WindowManager = RentaZo.ApplicationFramework.MainWindowManager;
-
     public class AddTermEnabledControl : DocumentControl, IAddTermSource
     {
         public object QTermSecureSession

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using RentaZo.Controls;
 using Bridarix.EditBox;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Command IDs used as keys into command binding tables and for dispatch. The fields are public

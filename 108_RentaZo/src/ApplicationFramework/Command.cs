@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// A UI command identified by ID. Its state setters raise their change events on every set,

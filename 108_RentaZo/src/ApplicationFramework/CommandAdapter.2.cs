@@ -10,7 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Drawing;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Connects to a <see cref="System.Windows.Forms.ToolStripMenuItem"/>.

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Subscribes to all seven events of a command. Hidden and enabled changes must be handled; the

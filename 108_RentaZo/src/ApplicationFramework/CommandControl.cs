@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Bridarix.Utils;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Base panel that owns a table of named command bindings and, as a message filter, sees every

@@ -14,8 +14,11 @@ using RentaZo.Common.LightResources.KeyboardShortcuts;
 using RentaZo.Controls;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.CommonControls;
+using RentaZo.Common.Activation;
+using Keys = System.Windows.Forms.Keys;
+using MainForm = RentaZo.Security.Client.MainFormForClientSessionManager;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Builds the command table by scanning the main window's fields, binds each found control to a
@@ -838,11 +841,11 @@ namespace RentaZo.ApplicationFramework
 			// These three ids must exist in the table or the indexer fails. Exactly one of them is
 			// checked, matching the current active-row setting.
 			commandTable["ActiveRowAnywhere"].IsChecked =
-				MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.ANYWHERE;
+				MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.Anywhere;
 			commandTable["ActiveRowMiddleLeftRight"].IsChecked =
-				MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.MIDDLE_LEFT_RIGHT;
+				MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.MiddleLeftRight;
 			commandTable["ActiveRowHorizontal"].IsChecked =
-				MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.HORIZONTAL;
+				MQLayoutSettings.Instance.ActiveRowBehavior == ActiveRowBehaviors.MiddleHorizontal;
 		}
 		
 		/// <summary>

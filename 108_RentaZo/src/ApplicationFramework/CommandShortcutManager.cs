@@ -13,17 +13,16 @@ using RentaZo.Common.ResFx;
 using RentaZo.Controls.ResFx;
 using RentaZo.Common.Framework;
 using System.Windows.Forms;
-using RentaZo.Controls.Resources;
 using Bridarix.Utils.Application;
 
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
     /// <summary>
     /// Owns the active shortcut assignments, the reserved keys and the resource they are loaded
     /// from and saved to.
     /// </summary>
-    public class CommandShortcutManager
+    public partial class CommandShortcutManager
     {
         private ReservedShortcutList reservedShortcuts;
         private CommandShortcutList commandShortcuts;
@@ -88,7 +87,7 @@ namespace RentaZo.ApplicationFramework
         /// </summary>
         public bool HandleKeyDown(System.Windows.Forms.Keys keyData)
         {
-            ShortcutKey sk = new ShortcutKey(keyData);
+            RentaZo.Common.LightResources.KeyboardShortcuts.ShortcutKey sk = new RentaZo.Common.LightResources.KeyboardShortcuts.ShortcutKey((Common.LightResources.KeyboardShortcuts.Keys)keyData);
 
             //no need to screen everthing out.
             if (sk.Modifiers == Common.LightResources.KeyboardShortcuts.Keys.None ||
@@ -144,7 +143,7 @@ namespace RentaZo.ApplicationFramework
                         ReservedShortcut rs = reservedShortcuts.FirstOrDefault(
                             s => s.CommandId == commandName);
                         if (rs != null) {
-                            smaller.ShortcutKeyDisplayString = new ShortcutKey(rs.Keys).ToString();
+                            smaller.ShortcutKeyDisplayString = new RentaZo.Common.LightResources.KeyboardShortcuts.ShortcutKey((Common.LightResources.KeyboardShortcuts.Keys)rs.Keys).ToString();
                         }
                     }
                 }
@@ -235,7 +234,7 @@ namespace RentaZo.ApplicationFramework
                 initAfterCommandsCreated();
             }
 
-            keyboardShortcutResourceRegistry.SaveApplicationSettings(DefaultResourcesMode.IncludeInUserSettingsRegistry);
+            keyboardShortcutResourceRegistry.SaveApplicationSettings();
         }
 
         /// <summary>
@@ -256,11 +255,11 @@ namespace RentaZo.ApplicationFramework
             // Enter and Space are exempt from the reserved check, so they can be assigned even if
             // reserved.
             if (cs.ShortcutKey.Key != Common.LightResources.KeyboardShortcuts.Keys.Enter && cs.ShortcutKey.Key != RentaZo.Common.LightResources.KeyboardShortcuts.Keys.Space) {
-                rs = this.FindReservedShortcut(cs.ShortcutKey.CombinedKeys);
+                rs = this.FindReservedShortcut((System.Windows.Forms.Keys)cs.ShortcutKey.CombinedKeys);
             }
             if (rs != null)
             {
-                Log.WriteLine("Invalid keyboard shortcut assignment, reserved shortcut: " + cs.ToString());
+                Log.Write("Invalid keyboard shortcut assignment, reserved shortcut: " + cs.ToString());
                 cs.SetShortcutKeys( Common.LightResources.KeyboardShortcuts.Keys.None);
             }
             else
@@ -279,7 +278,7 @@ namespace RentaZo.ApplicationFramework
             return CommandManager.Instance.createNonMenuReservedShortcuts();
         }
 
-        private RentaZo.Common.LightResources.KeyboardShortcuts.CommandShortcut findCommandShortcut(ShortcutKey sk)
+        private RentaZo.Common.LightResources.KeyboardShortcuts.CommandShortcut findCommandShortcut(RentaZo.Common.LightResources.KeyboardShortcuts.ShortcutKey sk)
         {
             CommandShortcut cs = commandShortcuts.Find(sk.CombinedKeys);
             return cs;

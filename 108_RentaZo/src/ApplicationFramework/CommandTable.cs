@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
     /// <summary>
     /// String-keyed table of Command objects. Keys must be non-empty strings and values must be

@@ -7,12 +7,9 @@ using System.Windows.Forms;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Application;
-using RentaZo.Controls.TranslationViewer.Document;
-using RentaZo.Controls.TranslationViewer.Documentation;
-using RentaZo.Controls.DocumentWindow;
 using Bridarix.Utils.Application;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Registers all document object and control types that the application can handle,
@@ -190,7 +187,7 @@ namespace RentaZo.ApplicationFramework
 				{
 					// The document is created through the global instance rather than this one, so
 					// an override of createDocument in this object is bypassed if the two differ.
-					Document document = ClientAppBase.Instance.DocTypeManager.createDocument(documentType);
+					Document document = (Document)ClientAppBase.Instance.DocTypeManager.createDocument(documentType);
 
 					if (openParam is IDocumentOpenParam)
 					{

@@ -8,8 +8,9 @@ using Bridarix.Utils;
 using Bridarix.Utils.GUI;
 using RentaZo.Controls;
 using RentaZo.Common;
+using RentaZo.ApplicationFramework.Images;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
     /// Base class that allows to bind a Document with a window.

@@ -14,9 +14,9 @@ using System.Windows.Forms.Integration;
 using System.IO;
 using System.Net;
 using System.Reflection;
-using Bridarix.Utils.ResFx;
+using RentaZo.Utils.Gui.CommonControls;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// A shortcut editor that also handles context changes. This means that shortcuts are searched

@@ -1,4 +1,4 @@
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	public delegate void UndoRedoListChangedHandler ();
 	

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	// an EventHandler that uses a RentaZo.ApplicationFramework.Command for
 	// enabling, checked, hidden and shortcut key text state

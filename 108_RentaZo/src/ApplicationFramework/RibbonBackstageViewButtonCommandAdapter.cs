@@ -3,16 +3,15 @@ using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraSplashScreen;
-using Bridarix.Utils.GUI.Controls;
 using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using RentaZo.Controls;
-using MQ = RentaZo.Common.RentaZoResourceManager.Instance;
+using MQ = RentaZo.Common.RentaZoResourceManager;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Binds one backstage-menu button to one command: clicks run the command, and the command's
@@ -57,7 +56,7 @@ namespace RentaZo.ApplicationFramework
 			catch { }
 
 			string itemName = string.Format( "Commands.{0}", command.ID );
-			string commandText = MQ.GetTrickyString( itemName );
+			string commandText = MQ.Instance.GetTrickyString( itemName );
 			// Removes the access-key ampersands, so "&Open" is shown as "Open".
 			commandText = commandText.Replace( "&", "" );
 			button.Caption = commandText;

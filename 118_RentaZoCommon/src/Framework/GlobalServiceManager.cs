@@ -1,4 +1,4 @@
-namespace RentaZo.Common.Framework
+namespace RentaZo.Common.Framework.Legacy
 	{
 	using RentaZo.Common.Interfaces;
 	using System;
