@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using RentaZo.Controls;
 using DevExpress.XtraBars.Ribbon;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	// represents the singleton instance of the application
 	public abstract class AppModel : ClientAppBase
@@ -64,7 +64,7 @@ namespace RentaZo.ApplicationFramework
 			DefaultCommandHandler.setGlobalCommandHandler(createDefaultCommandHandler());
 		}
 
-		public RentaZo.ApplicationFramework.WindowManager WindowManager
+		public RentaZo.ApplicationFramework.Legacy.WindowManager WindowManager
 		{
 			get { return this.windowManager; }
 		}

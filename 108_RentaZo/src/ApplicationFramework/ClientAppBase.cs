@@ -1,6 +1,6 @@
 using System;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	// base class for the singleton instance of the application
 	public abstract class ClientAppBase

@@ -187,7 +187,7 @@ namespace RentaZo.ApplicationFramework.Legacy
 				{
 					// The document is created through the global instance rather than this one, so
 					// an override of createDocument in this object is bypassed if the two differ.
-					Document document = (Document)ClientAppBase.Instance.DocTypeManager.createDocument(documentType);
+					Document document = ClientAppBase.Instance.DocTypeManager.createDocument(documentType);
 
 					if (openParam is IDocumentOpenParam)
 					{

@@ -5,9 +5,10 @@ using DevExpress.XtraBars;
 using Crownwood.DotNetMagic.Docking;
 using RentaZo.Common;
 using RentaZo.Controls.Application;
+using MainForm = RentaZo.Security.Client.MainFormForClientSessionManager;
 
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>Handles the layouts of one or more <see cref="DocumentControl"/> instances.</summary>
 	public abstract class DockLayoutManager : IDisposable
@@ -453,7 +454,7 @@ namespace RentaZo.ApplicationFramework
 		{
 			// menuItemCurrentLayout is never assigned, so this branch never returns. The menu is
 			// looked up again on every call.
-			if (RentaZo.ApplicationFramework.DockLayoutManager.menuItemCurrentLayout != null) return RentaZo.ApplicationFramework.DockLayoutManager.menuItemCurrentLayout;
+			if (RentaZo.ApplicationFramework.Legacy.DockLayoutManager.menuItemCurrentLayout != null) return RentaZo.ApplicationFramework.Legacy.DockLayoutManager.menuItemCurrentLayout;
 			
 			Form mainForm = MainForm.Instance;
 			ToolStripMenuItem viewMenu = (ToolStripMenuItem)mainForm.MainMenuStrip.Items["m_View"];
@@ -477,7 +478,7 @@ namespace RentaZo.ApplicationFramework
 		/// <summary>Gets the layouts ribbon item.</summary>
 		static BarSubItem getCurrentLayoutRibbonItem()
 		{
-			if (RentaZo.ApplicationFramework.DockLayoutManager.ribbonItemCurrentLayout != null) return RentaZo.ApplicationFramework.DockLayoutManager.ribbonItemCurrentLayout;
+			if (RentaZo.ApplicationFramework.Legacy.DockLayoutManager.ribbonItemCurrentLayout != null) return RentaZo.ApplicationFramework.Legacy.DockLayoutManager.ribbonItemCurrentLayout;
 
 			BarSubItem res = null;
 			foreach (BarItem item in AppModel.Instance.RibbonControl.Items)

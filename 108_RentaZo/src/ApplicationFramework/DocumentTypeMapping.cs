@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using RentaZo.ApplicationFramework;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Describes the mapping between a document type (a Document-derived class)

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using RentaZo.Common;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
 	/// <summary>
 	/// Lists up to 20 undo or redo actions. Hovering selects a range that always starts at the top

@@ -7,22 +7,22 @@ namespace RentaZo.ApplicationFramework.Legacy
     /// (CommandBinding.CreateWithDefaultHandler) run its "handle&lt;command id&gt;" method, and the older
     /// CommandControl has it bring its edit and format menu states up to date. No part holds it (147's
     /// DefaultCommandHandler works on MainWindowCommandControl); written from the calls of the older
-    /// CommandBinding (Instance, processCommand) and CommandControl (UpdateFormatMenuStates, UpdateEditMenuStates),
-    /// this namespace. The application's handler derives from it and registers itself when made.
+    /// CommandBinding (Instance, processCommand), CommandControl (UpdateFormatMenuStates, UpdateEditMenuStates) and
+    /// AppModel (setGlobalCommandHandler with the application's handler), this namespace.
     /// </summary>
     public abstract class DefaultCommandHandler : ControllerBase
     {
         private static DefaultCommandHandler instance;
 
-        protected DefaultCommandHandler()
-        {
-            instance = this;
-        }
-
-        /// <summary>The application's handler; null until one is made.</summary>
+        /// <summary>The application's handler; null until AppModel sets it.</summary>
         public static DefaultCommandHandler Instance
         {
             get { return instance; }
+        }
+
+        internal static void setGlobalCommandHandler(DefaultCommandHandler handler)
+        {
+            instance = handler;
         }
 
         /// <summary>

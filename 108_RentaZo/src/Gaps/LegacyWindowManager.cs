@@ -1,5 +1,6 @@
 using System;
-using System.Collections.Generic;
+using System.Windows.Forms;
+using RentaZo.Controls;
 
 namespace RentaZo.ApplicationFramework.Legacy
 {
@@ -8,18 +9,32 @@ namespace RentaZo.ApplicationFramework.Legacy
     /// commands the window manager itself handles. No part holds it (147's MainWindowManager is the current one,
     /// with MainWindowCommandControl); written from the calls of the older CommandManager (Instance, DispatchCommand
     /// as the commands' action, the UpdateCommandUIStates event, HasCommandHandler, ActiveCommandControl,
-    /// Documents, ProjectDocument, ActiveDocument), CommandShortcutManager (DispatchCommand) and
-    /// AddTermEnabledControl (ProjectDocument), this namespace.
+    /// Documents, ProjectDocument, ActiveDocument), CommandShortcutManager (DispatchCommand), AppModel (Init with the
+    /// global command table, Instance) and AddTermEnabledControl (ProjectDocument), this namespace.
     /// </summary>
     public class WindowManager
     {
-        private static readonly WindowManager instance = new WindowManager();
+        private static WindowManager instance;
 
-        private readonly CommandBindingTable commandBindingTable = new CommandBindingTable();
+        private readonly CommandBindingTable commandBindingTable;
 
-        private readonly List<Document> documents = new List<Document>();
+        private readonly DocumentCollection documents = new DocumentCollection();
 
-        /// <summary>The single window manager.</summary>
+        private WindowManager(CommandBindingTable globalCommandTable)
+        {
+            commandBindingTable = globalCommandTable ?? new CommandBindingTable();
+        }
+
+        /// <summary>
+        /// Makes the window manager of the main window (its tabs, its notification bar container); the commands of the
+        /// global table are the ones the window manager itself handles.
+        /// </summary>
+        public static void Init(Form mainWindow, MainTabControl mainTabCtrl, AutoSizedPanel notificationBarContainer, CommandBindingTable globalCommandTable)
+        {
+            instance = new WindowManager(globalCommandTable);
+        }
+
+        /// <summary>The single window manager; null until Init.</summary>
         public static WindowManager Instance
         {
             get { return instance; }
@@ -32,7 +47,7 @@ namespace RentaZo.ApplicationFramework.Legacy
         public CommandControl ActiveCommandControl { get; set; }
 
         /// <summary>The open documents.</summary>
-        public List<Document> Documents
+        public DocumentCollection Documents
         {
             get { return documents; }
         }
