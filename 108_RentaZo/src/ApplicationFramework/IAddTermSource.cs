@@ -1,4 +1,4 @@
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
     /// <summary>
     /// Lets a control hand on an existing terminology session for adding terms and record whether a

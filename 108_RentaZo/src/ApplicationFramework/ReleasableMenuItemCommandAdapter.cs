@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows;
 using RentaZo.Controls.WPF.Dashboard;
 
-namespace RentaZo.ApplicationFramework
+namespace RentaZo.ApplicationFramework.Legacy
 {
     public class ReleasableMenuItemCommandAdapter : CommandAdapter
     {
