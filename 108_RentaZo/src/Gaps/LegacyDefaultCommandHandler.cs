@@ -31,7 +31,7 @@ namespace RentaZo.ApplicationFramework.Legacy
         /// </summary>
         internal bool processCommand(string commandId, object param)
         {
-            sender = WindowManager.Instance.ActiveCommandControl;
+            sender = WindowManager.Instance == null ? null : WindowManager.Instance.ActiveCommandControl;
             try
             {
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
