@@ -7,7 +7,7 @@ using System.IO;
 using RentaZo.Common;
 using System.Windows.Forms;
 
-namespace RentaZo.Project
+namespace RentaZo.Project.Legacy
 {
     public class StatisticsResultHandler
     {
@@ -346,8 +346,8 @@ namespace RentaZo.Project
         {
             // The application folder wins. The test folder path is returned without checking that
             // the file exists there, so Load fails if it is absent in both places.
-            if (File.Exists(Path.Combine(Application.StartupPath, fileName)))
-                return Path.Combine(Application.StartupPath, fileName);
+            if (File.Exists(Path.Combine(System.Windows.Forms.Application.StartupPath, fileName)))
+                return Path.Combine(System.Windows.Forms.Application.StartupPath, fileName);
             else
                 return Path.Combine(rentaZoTestDir, fileName);
         }

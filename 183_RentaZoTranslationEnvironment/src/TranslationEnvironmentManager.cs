@@ -7,7 +7,7 @@ using RentaZo.Common;
 using RentaZo.Common.Interfaces;
 using RentaZo.Common.ResFx;
 
-namespace RentaZo.TranslationEnvironment
+namespace RentaZo.TranslationEnvironment.Legacy
 {
     /// <summary>
     /// Keeps one translation environment per target language code, all sharing a single CommonData
@@ -36,7 +36,7 @@ namespace RentaZo.TranslationEnvironment
         public void Init(ProjectInfoCore core)
         {
             ProjectCoreInfo = core;
-            CommonData.termbaseManager = RentaZo.Termbase.TermbaseManager.Instance;
+            CommonData.termbaseManager = new RentaZo.Termbase.TermbaseManager(); // the older data holds a TermbaseManager: its members are static now (TermbaseManager.Instance is 209's ProjectTBManager)
             CommonData.translationMemoryManager = RentaZo.TranslationMemory.TranslationMemoryManager.Instance;
 
             // A duplicate code in TargetLangCodes makes Add throw, so the list must hold each
@@ -47,12 +47,12 @@ namespace RentaZo.TranslationEnvironment
             foreach (string targetLang in ProjectCoreInfo.TargetLangCodes)
             {
                 env = new TranslationEnvironment(new LanguagePair(ProjectCoreInfo.SourceLangCode, targetLang));
-                env.CommonData = CommonData;
+                env.CommonData = CommonData.Current();
                 translationEnvironments.Add(targetLang, env);
             }
 
             // Multilingual means more than one target language, so one language gives false.
-            CommonData.IsMultilingual = ProjectCoreInfo.TargetLangCodes.Count > 1;
+            CommonData.Current().IsMultilingual = CommonData.IsMultilingual = ProjectCoreInfo.TargetLangCodes.Count > 1;
         }
 
         public TranslationEnvironment this[string language]
@@ -75,7 +75,7 @@ namespace RentaZo.TranslationEnvironment
             Guid[] projectCorpora)
         {
             TranslationEnvironment env = new TranslationEnvironment(new LanguagePair(ProjectCoreInfo.SourceLangCode, langCode));
-            env.CommonData = CommonData;
+            env.CommonData = CommonData.Current();
             // Added before the setters run, so a failing setter leaves a partly set up environment
             // registered.
             translationEnvironments.Add(langCode, env);
@@ -87,7 +87,7 @@ namespace RentaZo.TranslationEnvironment
             env.SetQAConfiguration(qaConfigResources);            
             // Recomputed from the dictionary after each change, so adding a second language turns
             // the flag on.
-            CommonData.IsMultilingual = translationEnvironments.Count > 1;
+            CommonData.Current().IsMultilingual = CommonData.IsMultilingual = translationEnvironments.Count > 1;
         }
 
         public void RemoveLanguage(string langCode)
@@ -96,7 +96,7 @@ namespace RentaZo.TranslationEnvironment
             TranslationEnvironment oldEnv = translationEnvironments[langCode];
             translationEnvironments.Remove(langCode);
             oldEnv.Dispose();
-            CommonData.IsMultilingual = translationEnvironments.Count > 1;
+            CommonData.Current().IsMultilingual = CommonData.IsMultilingual = translationEnvironments.Count > 1;
         }
 
         public void SetVeldeViklatableRules(RentaZo.Common.ResFx.ProjectResourceRegistry veldeViklationRuleResources)

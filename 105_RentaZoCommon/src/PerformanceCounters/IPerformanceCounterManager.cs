@@ -3,7 +3,7 @@ using RentaZo.Common.ResFx.Heavy;
 using System;
 using System.Collections.Generic;
 
-namespace RentaZo.Common.PerformanceCounters
+namespace RentaZo.Common.PerformanceCounters.Legacy
 {
     /// <summary>
     /// Receives server events and keeps the performance counters; the On methods are notifications
