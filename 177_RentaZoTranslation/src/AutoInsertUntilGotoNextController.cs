@@ -13,8 +13,14 @@ using RentaZo.TranslationEnvironment.Common;
 using RentaZo.TranslationEnvironment.MT;
 using RentaZo.Termbase.Common;
 using RentaZo.ReferenceDocuments.Common;
+using RentaZo.CoreStructures;
+using AutoInsertSettings = RentaZo.Controls.Application.UserSettings.AutoInsertSettings;
+using Segment = RentaZo.CoreStructures.Segment;
+using TranslationState = RentaZo.Translation.Legacy.OlderTranslationState;
+using MTManager = RentaZo.TranslationEnvironment.MT.Legacy.Older.MTManager;
+using TranslationMemoryManager = RentaZo.TranslationMemory.ProjectTMManager;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// This controller class handles automatic insertion until goto next segment. Auto-inserts until certain segment is acceptable, and moves on to next after that.
@@ -92,7 +98,7 @@ namespace RentaZo.Translation
         /// <summary>
         /// Termbase query hits.
         /// </summary>
-        List<TBHitEx> tbHits = new List<TBHitEx>();
+        List<TBHit> tbHits = new List<TBHit>();
 
         /// <summary>
         /// Corpus query hits.
@@ -225,7 +231,7 @@ namespace RentaZo.Translation
             combinedHits.AddRange( this.tmHits );
             combinedHits.AddRange( this.corpusHits );
 
-            var tmCorpusHit = MiscTools.AutoInsertHitHelper.GetBestTMCorpusHit( combinedHits );
+            var tmCorpusHit = MiscTools.AutoInsertHitHelper.GetBestTMCorpusHit( combinedHits, false );
             if ( tmCorpusHit != null && tmCorpusHit.BestHit.MatchRate >= this.autoInsertSettings.AutoInsertTMLimit )
             {
                 // An unconfirmed auto-translated row is replaced only by a hit of equal or higher
@@ -237,7 +243,7 @@ namespace RentaZo.Translation
                     document.Accessor.SetTranslationStateNotConfirmed( index, TranslationState.VeldeViklatedNotConfirmed );
                     document.Accessor.SetMatchRate( index, tmCorpusHit.BestHit.MatchRate );
                     document.Accessor.SetMultipleExactMatches( index, tmCorpusHit.IsMultiple );
-                    document.RefreshErrorsForRowFast( index, false, false );
+                    document.RefreshErrorsForRowFast( index, false );
                     insertedExact = true;
                 }
             }
@@ -253,7 +259,7 @@ namespace RentaZo.Translation
                     foreach ( MachineTranslatableHit mt in this.mtHits )
                     {
                         // The highest confidence wins; on a tie the earlier hit is kept.
-                        if ( mtToInsert == null || mtToInsert.TransResult.Confidence < mt.TransResult.Confidence)
+                        if ( mtToInsert == null || mtToInsert.Confidence < mt.Confidence)
                             mtToInsert = mt;
                     }
                 }
@@ -263,7 +269,7 @@ namespace RentaZo.Translation
                     document.Accessor.SetTranslationStateNotConfirmed( index, TranslationState.MachineTranslatedNotConfirmed );
                     document.Accessor.SetMatchRate( index, 0 );
                     document.Accessor.SetMultipleExactMatches( index, false );
-                    document.RefreshErrorsForRowFast( index, false, false );
+                    document.RefreshErrorsForRowFast( index, false );
                     insertedMt = true;
                 }
             }
@@ -278,13 +284,13 @@ namespace RentaZo.Translation
                 activeHits.AddRange( this.tmHits );
                 activeHits.AddRange( this.corpusHits );
                 double coverage;
-                var faHitResult = FragmentAssembler.AssembleSegmentFromFragments( document.Accessor.GetSource( index ), this.veldeVikHits, activeHits, this.tbHits, faHitFragmentList, out coverage );
+                var faHitResult = FragmentAssembler.Instance.AssembleSegmentFromFragments( document.Accessor.GetSource( index ), this.veldeVikHits, activeHits, this.tbHits, new List<NumberHit>(), new List<NonTranslatableHit>(), RentaZo.Controls.Application.UserSettings.TheFragmentAssemblySettings.GetSettings(), document.GetSourceLanguageCode(), document.GetTargetLanguageCode(), out faHitFragmentList, out coverage, out _ );
                 // An empty assembly yields no hit, so nothing is inserted from it.
-                if ( faHitResult.Text.Length > 0 )
+                if ( faHitResult.FinalPlainText.Length > 0 )
                 {
                     faHit = new FragmentAssemblerHit();
                     faHit.S1 = document.Accessor.GetSourceText( index );
-                    faHit.S2 = faHitResult.Text;
+                    faHit.S2 = faHitResult.FinalPlainText;
                     faHit.AssembledSegment = faHitResult;
                     faHit.FragmentInfos = faHitFragmentList.ToArray();
                     faHit.Coverage = coverage;
@@ -297,7 +303,7 @@ namespace RentaZo.Translation
                     document.Accessor.SetTranslationStateNotConfirmed( index, TranslationState.MachineTranslatedNotConfirmed );
                     document.Accessor.SetMatchRate( index, 0 );
                     document.Accessor.SetMultipleExactMatches( index, false );
-                    document.RefreshErrorsForRowFast( index, false, false );
+                    document.RefreshErrorsForRowFast( index, false );
                     insertedFragmentId = true;
                 }
             }
@@ -309,7 +315,7 @@ namespace RentaZo.Translation
                 document.Accessor.SetTranslationStateNotConfirmed( index, TranslationState.PretranslateCopiedSource );
                 document.Accessor.SetMatchRate( index, 0 );
                 document.Accessor.SetMultipleExactMatches( index, false );
-                document.RefreshErrorsForRowFast( index, false, false );
+                document.RefreshErrorsForRowFast( index, false );
                 insertedCopyOfSource = true;
             }
 
@@ -335,28 +341,28 @@ namespace RentaZo.Translation
 
             asyncExec( 0, delegate()
                 {
-                    this.tmHits = TranslationMemoryManager.Instance.Lookup( actSeg, !UserApplicationData.Instance.AutoInsertSettings.AutoInsertFragment, UserApplicationData.Instance.AutoInsertSettings.AutoInsertTMLimit, document.TranslationEnv.LanguagePair.Source.ShortName, document.TranslationEnv.LanguagePair.Target.ShortName, prevSeg, nextSeg );
+                    this.tmHits = TranslationMemoryManager.Instance.Lookup( new BasicLookupParams( actSeg, prevSeg, nextSeg, null, !UserApplicationData.Instance.AutoInsertSettings.AutoInsertFragment ), UserApplicationData.Instance.AutoInsertSettings.AutoInsertTMLimit, document.TranslationEnv.LanguagePair.Source.LangCode, document.TranslationEnv.LanguagePair.Target.LangCode );
                 }
                 , true );
 
             asyncExec( 1, delegate()
                 {
-                    this.veldeVikHits.AddRange( document.TranslationEnv.VeldeViklationManager.Lookup( actSeg ) );
+                    this.veldeVikHits.AddRange( document.TranslationEnv.VeldeViklationManager.Lookup( actSeg, out _, new NonVeldeVikLookUpOptions( false, null, null, null ) ) );
                 }
                 , UserApplicationData.Instance.AutoInsertSettings.AutoInsertFragment );
 
             asyncExec( 2, delegate()
                 {
-                    this.tbHits.AddRange( document.TranslationEnv.CommonData.TermbaseManager.Lookup( actSeg.Clone(), document.TranslationEnv.LanguagePair ) );
+                    this.tbHits.AddRange( document.TBLookupProvider.Lookup( actSeg, document.TranslationEnv.LanguagePair ) );
                 }
                 , UserApplicationData.Instance.AutoInsertSettings.AutoInsertFragment );
 
             asyncExec( 3, delegate()
                 {
 
-                    this.corpusHits = document.CorpusLookupProvider.Lookup( actSeg.Clone(), prevSeg, nextSeg, new CorpusLookupSettings()
+                    this.corpusHits = document.CorpusLookupProvider.Lookup( actSeg, prevSeg, nextSeg, null, new CorpusLookupSettings()
                     {
-                        SrcLangCode = document.TranslationEnv.LanguagePair.Source.ShortName, TrgLangCode = document.TranslationEnv.LanguagePair.Target.ShortName,
+                        SrcLangCode = document.TranslationEnv.LanguagePair.Source.LangCode, TrgLangCode = document.TranslationEnv.LanguagePair.Target.LangCode,
                         FragmentLookup = true, LSCOptions = UserApplicationData.Instance.PerformLSCLookup ? UserApplicationData.Instance.LSCOptions : null,
                         PerformMonoLingLookup = false
                     } ).CorpusHits;
