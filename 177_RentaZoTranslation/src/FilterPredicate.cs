@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using RentaZo.Common;
 
-namespace RentaZo.Translation {
+namespace RentaZo.Translation.Legacy {
 
     public class FilterPredicate: IFilterPredicate
     {

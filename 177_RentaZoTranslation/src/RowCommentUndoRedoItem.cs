@@ -2,7 +2,7 @@ using System;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// Undo entry for a comment change in a row. It keeps the text before and after and never

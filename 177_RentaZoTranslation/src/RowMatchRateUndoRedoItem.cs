@@ -2,7 +2,7 @@ using System;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// Undo entry for a match rate change. The Multiple flags are kept beside the rates so one undo

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Common.Interfaces;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// Undo entry for a translation state change. The MT and proofread flags are kept beside the

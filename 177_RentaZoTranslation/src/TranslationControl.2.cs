@@ -9,7 +9,11 @@ using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Controls;
 
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using LSCHit = RentaZo.CoreStructures.LSCHit;
+using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+using ITextPairProvider = RentaZo.CoreStructures.ITextPairProvider;
+using IPreviewDataProvider = RentaZo.CoreStructures.IPreviewDataProvider;
 
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
@@ -17,7 +21,6 @@ using RentaZo.Common.Application;
 using RentaZo.Controls;
 using RentaZo.MTInterfaces;
 using RentaZo.TranslationMemory;
-using RentaZo.TranslationMemory.Gui;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Framework;
 using RentaZo.TranslationEnvironment;
@@ -29,7 +32,7 @@ using RentaZo.Activator.Common;
 using RentaZo.Translation2SQL;
 using RentaZo.ReferenceDocuments.Common;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	public partial class TranslationControl : DocumentControl
 		, IUndoable, IComplexSearchable, ISegmentPairSourceControlEx, IEditableControlEx, MouseSB.ISB
@@ -146,8 +149,8 @@ namespace RentaZo.Translation
 			this.tres.InitLangPair(Document.TranslationEnv.LanguagePair);
 			this.tres.TranslationHits = this.translationHits;
 
-			tgrid.SrcLang = new RentaZo.Common.Language(Document.TranslationEnv.LanguagePair.Source.ShortName);
-			tgrid.TrgLang = new RentaZo.Common.Language(Document.TranslationEnv.LanguagePair.Target.ShortName);
+			tgrid.SrcLang = new RentaZo.Languages.Language(Document.TranslationEnv.LanguagePair.Source.LangCode);
+			tgrid.TrgLang = new RentaZo.Languages.Language(Document.TranslationEnv.LanguagePair.Target.LangCode);
 
 			// The binder is built and configured before it is assigned to the grid, so the grid
 			// binds once with spelling already set.
@@ -160,13 +163,13 @@ namespace RentaZo.Translation
 			tgrid.ActiveColumn = SourceOrTarget.Target;
 
 			// fill in the status strip item list to be able to update
-			Document.DocStatusStripItems = new System.Windows.Forms.ToolStripStatusLabel [6];
-			Document.DocStatusStripItems[0] = this.statusStripItemCounts;
-			Document.DocStatusStripItems[1] = this.statusStripItemErrors;
-			Document.DocStatusStripItems[2] = this.statusStripItemReady;
-			Document.DocStatusStripItems[3] = this.statusStripItemInsOvr;
-			Document.DocStatusStripItems[4] = this.statusStripItemCharCount;
-			Document.DocStatusStripItems[5] = this.statusStripItemComment;
+			Document.DoSetStatusStripItems(
+				this.statusStripItemCounts,
+				this.statusStripItemErrors,
+				this.statusStripItemReady,
+				this.statusStripItemInsOvr,
+				this.statusStripItemCharCount,
+				this.statusStripItemComment);
 
 			// The status bars are refreshed only after the labels are registered on the document.
 			this.updateStatusBars();
@@ -180,13 +183,13 @@ namespace RentaZo.Translation
 			}
 
 			// Undo and redo tracking is switched on here and switched off again in OnClose.
-			Document.Accessor.MaintainUndoRedo = true;
+			Document.DataAccessor.MaintainUndoRedo = true;
 
 			// This subscription is paired with the unsubscribe in Dispose.
 			ActiveSpellingServices.ActiveSpellSettingsChanged += new ActiveSpellingServices.ActiveSpellSettingsChangedHandler(onActiveSpellSettingsChanged);
 		}
 
-		protected override void OnClose()
+		protected override bool OnClose(bool closeApp)
 		{
 			// The provider is released by target language code, matching how it was obtained; the
 			// field is cleared so the release happens only once.
@@ -213,7 +216,7 @@ namespace RentaZo.Translation
 				// the rest of the close, including saving the layout, still runs.
 				if (dataBinder != null && dataBinder.EditSourceMode)
 					doExitEditSourceMode();
-				Document.Accessor.MaintainUndoRedo = false;
+				Document.DataAccessor.MaintainUndoRedo = false;
 				tgrid.DataBinder = null;
 			}
 			catch { }
@@ -236,6 +239,7 @@ namespace RentaZo.Translation
 
 			// save layout variations in USerApplicationData
 			dockLayoutManager.SaveLayoutConfigs();
+			return true;
 		}
 
         public override void TabPageChanged()
@@ -423,8 +427,8 @@ namespace RentaZo.Translation
 			setUndoRedoHandlers ();
 
 			// Control's edit menu status (folders etc. visible/not visible)
-			this.MyEditMenuVisibility = CommandControl.EditMenuVisibility.AllVisible;
-			this.MyViewMenuVisibility = CommandControl.ViewMenuVisibility.AllVisible;
+			this.MyEditMenuVisibility = EditMenuVisibility.Full;
+			this.MyViewMenuVisibility = ViewMenuVisibility.Full;
 
 			UpdateEditMenuStates();
 		}
@@ -437,7 +441,7 @@ namespace RentaZo.Translation
 		    // When the grid's row count no longer matches the document's, the binder is rebuilt
 		    // from scratch rather than refreshed, because the grid's rows no longer line up with
 		    // the document's.
-		    if (tgrid.RowCount != this.Document.Accessor.RowCount)
+		    if (tgrid.RowCount != this.Document.DataAccessor.RowCount)
 		    {
                 // Saved before rebinding because both the unbind and the rebind raise row-enter
                 // events that can move the active row.
@@ -491,7 +495,7 @@ namespace RentaZo.Translation
         {
             get  
             {
-                return Document.SupportsBasicFormatting;
+                return tgrid.ActiveRowNum >= 0 && Document.SupportsBasicFormatting(tgrid.ActiveRowNum);
             }
         }
 
@@ -576,13 +580,13 @@ namespace RentaZo.Translation
 
 			// Because of short-circuiting, IsTargetEditable is queried only when there is an
 			// active row, so it never receives -1 from this method.
-			safeSetEnabledCommandBinding("Confirm", somethingActive && Document.Accessor.IsTargetEditable(this.tgrid.ActiveRowNum));
-			safeSetEnabledCommandBinding("ConfirmWithoutUpdate", somethingActive && Document.Accessor.IsTargetEditable(this.tgrid.ActiveRowNum));
-			safeSetEnabledCommandBinding("ConfirmAndOverwrite", somethingActive && Document.Accessor.IsTargetEditable(this.tgrid.ActiveRowNum));
+			safeSetEnabledCommandBinding("Confirm", somethingActive && Document.DataAccessor.IsTargetEditable(this.tgrid.ActiveRowNum));
+			safeSetEnabledCommandBinding("ConfirmWithoutUpdate", somethingActive && Document.DataAccessor.IsTargetEditable(this.tgrid.ActiveRowNum));
+			safeSetEnabledCommandBinding("ConfirmAndOverwrite", somethingActive && Document.DataAccessor.IsTargetEditable(this.tgrid.ActiveRowNum));
 			
 			// Joining and splitting are also disabled while the view is filtered or sorted, or
 			// when the document forbids them.
-			bool joinSplitEnabled = somethingActive && !Document.Accessor.IsFilteredSorted && Document.Accessor.IsTargetEditable(this.tgrid.ActiveRowNum) && !Document.NoSplitJoin;
+			bool joinSplitEnabled = somethingActive && !Document.DataAccessor.IsFilteredSorted && Document.DataAccessor.IsTargetEditable(this.tgrid.ActiveRowNum) && !Document.NoSplitJoin;
 			safeSetEnabledCommandBinding("JoinSegments", joinSplitEnabled);
 			safeSetEnabledCommandBinding("SplitSegments", joinSplitEnabled);
 
@@ -598,8 +602,8 @@ namespace RentaZo.Translation
             safeSetEnabledCommandBinding("LockSpec", canWeLockAnything);
             safeSetEnabledCommandBinding("UnlockSpec", canWeLockAnything);
 
-			safeSetEnabledCommandBinding("RevertSource", somethingActive && Document.Accessor.IsSourceEdited(this.tgrid.ActiveRowNum));
-			safeSetEnabledCommandBinding("EditSource", somethingActive && Document.Accessor.IsTargetEditable(this.tgrid.ActiveRowNum));
+			safeSetEnabledCommandBinding("RevertSource", somethingActive && Document.DataAccessor.IsSourceEdited(this.tgrid.ActiveRowNum));
+			safeSetEnabledCommandBinding("EditSource", somethingActive && Document.DataAccessor.IsTargetEditable(this.tgrid.ActiveRowNum));
         }
 
 		private void updateShowPreviewMenuState()
@@ -615,7 +619,7 @@ namespace RentaZo.Translation
 		}
 
 
-		protected override void UpdateCommandUI()
+		protected override void handleUpdateCommandUI()
 		{
 			updateShowPreviewMenuState();
 			UpdateEditMenuStates();

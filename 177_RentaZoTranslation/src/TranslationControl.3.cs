@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
-using RentaZo.Common.IOFunctions;
 using RentaZo.Common.Application;
-using RentaZo.Common.ApplicationStatistics;
 using RentaZo.Common.GUI;
 using RentaZo.Controls;
 using RentaZo.TranslationEnvironment;
@@ -23,17 +21,23 @@ using RentaZo.Termbase.TBAddin;
 using RentaZo.ApplicationFramework;
 using RentaZo.ReferenceDocuments.Common;
 
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using LSCHit = RentaZo.CoreStructures.LSCHit;
+using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+using TranslationMemoryManager = RentaZo.TranslationMemory.ProjectTMManager;
+using MouseCursor = RentaZo.Common.GUI.MouseCursor;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+using ITextPairProvider = RentaZo.CoreStructures.ITextPairProvider;
 using RentaZo.Translation2SQL;
 using RentaZo.Termbase;
 
-using QTermTB=RentaZo.Termbase.TermbaseAccessor;
-using FTSIndexManager=RentaZo.Common.FTSIndex.FTSIndexManager;
 using RentaZo.DocConverterFramework;
 using RentaZo.TranslationMemory.Import;
 using RentaZo.Security;
+using RentaZo.Common.Activation;
+using RentaZo.Controls.Application;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     public partial class TranslationControl : DocumentControl, IUndoable, IComplexSearchable, ISegmentPairSourceControlEx, IEditableControlEx, MouseSB.ISB
     {
@@ -42,9 +46,9 @@ namespace RentaZo.Translation
             if (Document == null || Document.TranslationEnv == null)
                 return;
             if (Document.TranslationEnv.NonTranslatableManager != null)
-                Document.TranslationEnv.NonTranslatableManager.LookupError -= new ActiveObjectBase.ProcessingErrorDelegate(onLookupErrorInBackground);
+                Document.TranslationEnv.NonTranslatableManager.LookupError -= new AsyncLookupHandlerBase.ProcessingErrorDelegate(onLookupErrorInBackground);
             if (Document.TranslationEnv.VeldeViklationManager != null)
-                Document.TranslationEnv.VeldeViklationManager.LookupError -= new ActiveObjectBase.ProcessingErrorDelegate(onLookupErrorInBackground);
+                Document.TranslationEnv.VeldeViklationManager.LookupError -= new AsyncLookupHandlerBase.ProcessingErrorDelegate(onLookupErrorInBackground);
         }
 
         private void unregisterMTEvents()
@@ -57,8 +61,8 @@ namespace RentaZo.Translation
             // hookups exist only when a translation environment is present.
             if (Document == null || Document.TranslationEnv == null)
                 return;
-            Document.TranslationEnv.CommonData.TranslationMemoryManager.HitReady -= MTManager.Instance.TMHitReady;
-            Document.TranslationEnv.CommonData.TranslationMemoryManager.LookupEnded -= MTManager.Instance.TMLookupEnded;
+            TranslationMemoryManager.Instance.HitReady -= MTManager.Instance.TMHitReady;
+            TranslationMemoryManager.Instance.LookupEnded -= MTManager.Instance.TMLookupEnded;
         }
 
         private void unregisterTBAddinEvents()
@@ -105,7 +109,7 @@ namespace RentaZo.Translation
             // now.
             if (lookupSessionId == this.lookupSessionId)
             {
-                MTCache cache = new MTCache(mth.source, mth.TransResult.Translation, mth.PluginID);
+                MTCache cache = new MTCache(mth.GetText1, mth.GetText2, mth.PluginID);
                 doUpdateMTCache(cache);
             }
         }
@@ -115,7 +119,7 @@ namespace RentaZo.Translation
             bool restOfTheStuffArrived = (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - millisecCountAtLookupStart > 1000;
             try
             {
-                tres.AddTMHits(text, tmhits, sourceInfos, lookupSessionId, restOfTheStuffArrived || showNewIncomingHits);
+                tres.AddTMHits(GridSegmentConverter.ToCoreSegment(text), tmhits, sourceInfos, lookupSessionId, restOfTheStuffArrived || showNewIncomingHits);
                 resultsUpdated(lookupSessionId);
             }
             catch (ObjectDisposedException)
@@ -135,7 +139,7 @@ namespace RentaZo.Translation
             bool restOfTheStuffArrived = (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond) - millisecCountAtLookupStart > 1000;
             try
             {
-                tres.AddCorpusHits(text, corphits, lschits, lookupSessionId, restOfTheStuffArrived || showNewIncomingHits);
+                tres.AddCorpusHits(GridSegmentConverter.ToCoreSegment(text), corphits, lschits, lookupSessionId, restOfTheStuffArrived || showNewIncomingHits);
                 resultsUpdated(lookupSessionId);
             }
             catch (ObjectDisposedException)
@@ -335,15 +339,15 @@ namespace RentaZo.Translation
             if ((tres.TranslationHits.Count == 0 && !settings.AutoInsertCopySource) || // no hit -> no source copy either
                 Document.IsEmpty)
                 return;
-            TranslationState state = Document.Accessor.GetTranslationState(rowToFill);
+            TranslationState state = Document.DataAccessor.GetTranslationState(rowToFill);
             // Rows that are already edited or confirmed are never overwritten. Only NotStarted,
             // Fuzzy and MachineTranslation rows qualify.
             if (state != TranslationState.NotStarted &&
-                state != TranslationState.Fuzzy &&
-                state != TranslationState.MachineTranslation)
+                state != TranslationState.PreTranslated &&
+                state != TranslationState.MachineTranslated)
                 return;
 
-            if (!Document.Accessor.IsTargetEditable(rowToFill))
+            if (!Document.DataAccessor.IsTargetEditable(rowToFill))
                 return;
             // Unsaved user edits in the row take precedence over any automatic insert.
             if (tgrid.IsRowDirtyInView(rowToFill))
@@ -360,31 +364,31 @@ namespace RentaZo.Translation
             // good as the stored match. For example, if the row holds 85% and the best hit is 80%,
             // nothing is inserted.
             if (bhi != null && bhi.BestHit.MatchRate >= settings.AutoInsertTMLimit &&
-                (state != TranslationState.Fuzzy ||
-                    Document.Accessor.GetMatchRate(rowToFill) <= bhi.BestHit.MatchRate))
+                (state != TranslationState.PreTranslated ||
+                    Document.DataAccessor.GetMatchRate(rowToFill) <= bhi.BestHit.MatchRate))
             {
                 // Pending edits are flushed and saved before overwriting. Saving can take long
                 // enough for the control to be disposed, which is why IsDisposed is checked after
                 // each save.
                 tgrid.FlushRow(tgrid.ActiveRowNum);
-                dataBinder.ForceSaveData();
+                tgrid.FlushAllEditedData();
                 if (this.IsDisposed)
                 {
                     // This seems to have happened by itself, presumably because a lengthy swift scan was running and the
                     // form got closed in the meantime
                     return;
                 }
-                doInsertHitRow(bhi.BestHit, TranslationState.Fuzzy, HitInsertModes.Overwrite, false, false);
+                doInsertHitRow(bhi.BestHit, TranslationState.PreTranslated, HitInsertModes.Overwrite, false, false);
                 // The match rate and multiple-hit flag are shown in the row view only after the
                 // insert has overwritten the row.
-                tgrid.ActiveRow.SetInfoInView(bhi.BestHit.MatchRate, bhi.IsMultiple);
+                setActiveRowInfo(bhi.BestHit.MatchRate, bhi.IsMultiple);
 
                 dataBinder.RowUndoMessages[tgrid.ActiveRowNum] = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.BestTMInserted");
 
                 tgrid.FlushRow(tgrid.ActiveRowNum);
-                Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, false, false); // This will also force-fetch the row's stuff, so no more manual forcing of row flush
+                Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, false); // This will also force-fetch the row's stuff, so no more manual forcing of row flush
 
-                dataBinder.ForceSaveData();
+                tgrid.FlushAllEditedData();
                 if (this.IsDisposed)
                     return;
                 using (new CaretSaver(tgrid.ActiveRow.SourceCell, tgrid.ActiveRow.TargetCell))
@@ -405,22 +409,22 @@ namespace RentaZo.Translation
                 if (row != null)
                 {
                     tgrid.FlushRow(tgrid.ActiveRowNum);
-                    dataBinder.ForceSaveData();
+                    tgrid.FlushAllEditedData();
                     if (this.IsDisposed)
                     {
                         // See comment above:
                         return;
                     }
                     doInsertHitRow(row.GetText2,
-                        TranslationState.MachineTranslation, HitInsertModes.Overwrite, true, false);
-                    tgrid.ActiveRow.SetInfoInView(0, false);
+                        TranslationState.MachineTranslated, HitInsertModes.Overwrite, true, false);
+                    setActiveRowInfo(0, false);
 
                     dataBinder.RowUndoMessages[tgrid.ActiveRowNum] = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.MTInserted");
 
                     tgrid.FlushRow(tgrid.ActiveRowNum);
-                    Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, false, false); // This will also force-fetch the row's stuff, so no more manual forcing of row flush
+                    Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, false); // This will also force-fetch the row's stuff, so no more manual forcing of row flush
 
-                    dataBinder.ForceSaveData();
+                    tgrid.FlushAllEditedData();
                     if (this.IsDisposed)
                         return;
                     using (new CaretSaver(tgrid.ActiveRow.SourceCell, tgrid.ActiveRow.TargetCell))
@@ -431,7 +435,7 @@ namespace RentaZo.Translation
 
             // Try for fragment assembler hit (only if hit is MT or not started)
             if (!insertDone && !mtInsertDone && settings.AutoInsertFragment &&
-                    (state == TranslationState.MachineTranslation || state == TranslationState.NotStarted))
+                    (state == TranslationState.MachineTranslated || state == TranslationState.NotStarted))
             {
                 FragmentAssemblerHit assHit = tres.AssembledHit;
                 // AutoInsertFragmentLimit is a percentage, while Coverage is compared as a
@@ -439,22 +443,22 @@ namespace RentaZo.Translation
                 if (assHit != null && assHit.Coverage >= settings.AutoInsertFragmentLimit / 100.0)
                 {
                     tgrid.FlushRow(tgrid.ActiveRowNum);
-                    dataBinder.ForceSaveData();
+                    tgrid.FlushAllEditedData();
                     if (this.IsDisposed)
                     {
                         // See comment above:
                         return;
                     }
                     doInsertHitRow(assHit.GetText2,
-                        TranslationState.MachineTranslation, HitInsertModes.Overwrite, false, false);
-                    tgrid.ActiveRow.SetInfoInView(0, false);
+                        TranslationState.MachineTranslated, HitInsertModes.Overwrite, false, false);
+                    setActiveRowInfo(0, false);
 
                     dataBinder.RowUndoMessages[tgrid.ActiveRowNum] = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FragAssInserted");
 
                     tgrid.FlushRow(tgrid.ActiveRowNum);
-                    Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, false, false); // This will also force-fetch the row's stuff, so no more manual forcing of row flush
+                    Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, false); // This will also force-fetch the row's stuff, so no more manual forcing of row flush
 
-                    dataBinder.ForceSaveData();
+                    tgrid.FlushAllEditedData();
                     if (this.IsDisposed)
                         return;
                     using (new CaretSaver(tgrid.ActiveRow.SourceCell, tgrid.ActiveRow.TargetCell))
@@ -488,7 +492,7 @@ namespace RentaZo.Translation
             if (tgrid.ActiveRowNum < 0)
                 return;
 
-            Document.Accessor.AddHilites(tgrid.ActiveRowNum, segHi);
+            Document.DataAccessor.AddHilites(tgrid.ActiveRowNum, segHi);
             tgrid.ActiveRow.RefreshHilites(segHi);
         }
 
@@ -511,7 +515,7 @@ namespace RentaZo.Translation
 
         private void doClearHighlights()
         {
-            Document.Accessor.ClearHilites(tgrid.ActiveRowNum);
+            Document.DataAccessor.ClearHilites(tgrid.ActiveRowNum);
         }
 
         // will need force scanSegment for TB updates
@@ -527,7 +531,7 @@ namespace RentaZo.Translation
             tres.TranslationHitsControl.DataBinder = null;
             tres.Refresh();
 
-            Segment segm = Document.Accessor.GetSource(tgrid.ActiveRowNum);
+            Segment segm = Document.DataAccessor.GetSource(tgrid.ActiveRowNum);
 
             // Reset UI
             tres.ShowAllHits = false;
@@ -562,15 +566,15 @@ namespace RentaZo.Translation
             doTBQuery(segm);
 
             // TM queries
-            Segment preSeg = Document.Accessor.GetPrecedingSource(tgrid.ActiveRowNum);
+            Segment preSeg = Document.DataAccessor.GetPrecedingSource(tgrid.ActiveRowNum);
             // Neighbouring source segments are passed to the lookups as context.
-            Segment postSeg = Document.Accessor.GetFollowingSource(tgrid.ActiveRowNum);
+            Segment postSeg = Document.DataAccessor.GetFollowingSource(tgrid.ActiveRowNum);
 
             doTMQuery(segm, preSeg, postSeg);
             doCorpusQuery(segm, preSeg, postSeg);
 
             // MT query
-            doMTQuery(segm, Document.Accessor.GetMTResult(tgrid.ActiveRowNum));
+            doMTQuery(segm, Document.DataAccessor.GetMTResult(tgrid.ActiveRowNum));
 
             // External TB add-in queries
             doTBAddinQuery(segm);
@@ -616,7 +620,7 @@ namespace RentaZo.Translation
             // A false return means no asynchronous lookup was started and no completion will
             // arrive. The source is therefore marked ready here, so the readiness checks can still
             // complete.
-            if (!Document.TranslationEnv.CommonData.TranslationMemoryManager.
+            if (!TranslationMemoryManager.Instance.
                 AsyncLookup(srcSeg, preSeg, postSeg, lookupSessionId, Document.TranslationEnv.LanguagePair))
             {
                 if (segmentFillInfo != null)
@@ -630,8 +634,8 @@ namespace RentaZo.Translation
             if (Document.IsEmpty)
                 return;
             CorpusLookupSettings settings = new CorpusLookupSettings();
-            settings.SrcLangCode = Document.TranslationEnv.LanguagePair.Source.ShortName;
-            settings.TrgLangCode = Document.TranslationEnv.LanguagePair.Target.ShortName;
+            settings.SrcLangCode = Document.TranslationEnv.LanguagePair.Source.LangCode;
+            settings.TrgLangCode = Document.TranslationEnv.LanguagePair.Target.LangCode;
             settings.FragmentLookup = false;
 
             if (UserApplicationData.Instance.PerformLSCLookup)
@@ -677,13 +681,13 @@ namespace RentaZo.Translation
 
             // When a TM is active, the MT lookup is chained to the TM results using the good-match
             // threshold. The matching TM event hookups are removed in unregisterMTEvents.
-            if (Document.TranslationEnv.CommonData.TranslationMemoryManager.HasActiveTM)
+            if (TranslationMemoryManager.Instance.HasActiveTM)
                 MTManager.Instance.AsyncLookupWaitForTM(Document.TranslationEnv.LanguagePair,
-                    srcSeg, lookupSessionId, (int)Document.TranslationEnv.CommonData.GoodMatchThreshold, Cache);
+                    GridSegmentConverter.ToCoreSegment(srcSeg), lookupSessionId, (int)Document.TranslationEnv.CommonData.GoodMatchThreshold, Cache);
             else                
                 MTManager.Instance.AsyncLookup(
                     Document.TranslationEnv.LanguagePair,
-                    srcSeg, null, null, lookupSessionId, Cache);
+                    GridSegmentConverter.ToCoreSegment(srcSeg), null, null, lookupSessionId, Cache);
         }
 
         public void doTBAddinQuery(Segment segm)
@@ -691,7 +695,7 @@ namespace RentaZo.Translation
             if (!UserApplicationData.Instance.TBAddinGridLookup)
                 return;
 
-            TBAddinManager.Instance.AsyncLookup(Document.TranslationEnv.LanguagePair, segm, lookupSessionId);
+            TBAddinManager.Instance.AsyncLookup(Document.TranslationEnv.LanguagePair, GridSegmentConverter.ToCoreSegment(segm), lookupSessionId);
         }
 
         public void enableCurrentHitCommands(bool enable)
@@ -702,7 +706,7 @@ namespace RentaZo.Translation
         {
             if (tgrid.ActiveRowNum < 0)
                 return;
-            Document.Accessor.SetMTResult(tgrid.ActiveRowNum, MTResult);
+            Document.DataAccessor.SetMTResult(tgrid.ActiveRowNum, MTResult);
         }
 
         private bool dummyHandler()
@@ -725,7 +729,7 @@ namespace RentaZo.Translation
             UserApplicationData.Instance.ShowHorizontalEditingControl = commandBindingTable["ShowHorizontalEditing"].IsChecked;
             // The setting is global, so it is pushed to every open translation document, not just
             // this one.
-            foreach (Document doc in WindowManager.Instance.Documents)
+            foreach (Document doc in MainWindowManager.Instance.Documents)
                 if (doc is TranslationDocument)
                     (doc.DocumentControl as TranslationControl).tgrid.HorizontalEdit = UserApplicationData.Instance.ShowHorizontalEditingControl;
             return true;
@@ -735,7 +739,7 @@ namespace RentaZo.Translation
         {
             commandBindingTable["PinEditedSegmentToTheMiddle"].SwitchChecked();
             UserApplicationData.Instance.PinEditedSegmentToTheMiddle = commandBindingTable["PinEditedSegmentToTheMiddle"].IsChecked;
-            foreach (Document doc in WindowManager.Instance.Documents)
+            foreach (Document doc in MainWindowManager.Instance.Documents)
                 if (doc is TranslationDocument)
                     (doc.DocumentControl as TranslationControl).UpdatePinTMState();
             return true;
@@ -775,7 +779,7 @@ namespace RentaZo.Translation
                 if (!tbhit.ProjectInfo.GlobalInfo.IsQTerm)
                 {
                     EditTBEntryForm entryEditor = EditTBEntryForm.CreateForEdit(tbhit.Entry,
-                        tbhit.GetText1.Text, tbhit.GetText2.Text,
+                        tbhit.GetText1.FinalPlainText, tbhit.GetText2.FinalPlainText,
                         tbhit.SourceLanguage, tbhit.TargetLanguage,
                         tbhit.ProjectInfo);
 
@@ -817,7 +821,7 @@ namespace RentaZo.Translation
             ITextPairProvider tpp = null;
             if (tgrid.RowCount == 0 || tgrid.ActiveRowNum == -1)
                 return false;
-            if (!Document.Accessor.IsTargetEditable(tgrid.ActiveRowNum))
+            if (!Document.DataAccessor.IsTargetEditable(tgrid.ActiveRowNum))
                 return false;
             if (tres.TranslationHitsControl.ActiveRow != null)
                 tpp = tres.TranslationHitsControl.ActiveRow.Data;

@@ -1,4 +1,4 @@
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	using System;
 	using System.Drawing.Imaging;
@@ -8,34 +8,33 @@ namespace RentaZo.Translation
 
 	using RentaZo.Common;
 	using RentaZo.Common.GUI;
-	using RentaZo.Common.Statistics;
 	using RentaZo.Common.Application;
 	using RentaZo.Termbase;
 	using RentaZo.Termbase.Common;
 	using RentaZo.TranslationMemory.Common;
-	using RentaZo.TranslationMemory.Gui;
 	using RentaZo.TranslationEnvironment.Common;
-	using RentaZo.TranslationEnvironment.Common.AutoCorrect;
 	using RentaZo.TranslationEnvironment.GUI.AutoCorrect;
 	using RentaZo.TranslationEnvironment.GUI;
-	using Bridarix.EditBox;
+	using RentaZo.Controls.EditBox;
+	using LSCHit = RentaZo.CoreStructures.LSCHit;
+	using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+	using MouseCursor = RentaZo.Common.GUI.MouseCursor;
+	using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+	using DocumentEditPosition = RentaZo.Controls.DocumentEditPosition;
+	using ITextPairProvider = RentaZo.CoreStructures.ITextPairProvider;
 	using RentaZo.ApplicationFramework;
 	using RentaZo.Framework;
 	using RentaZo.Termbase.GUI;
 	using RentaZo.DocConverterFramework;
 	using Uniscribe;
-	using XLIFF.Attributes;
-	using XLIFF.TransUnit;
 
 	using RentaZo.Common.ResFx;
 	using AppResourceManager = RentaZo.Common.ResFx.ResourceManager;
 
-	using RentaZo.Translation.Grid;
-	using CorpusDLN = RentaZo.DocConverterFramework.CorpusDocumentLocationName;
 	using RentaZo.DocConverters.XLIFF;
 	using RentaZo.TranslationEnvironment;
-	using RentaZo.Termbase.GUI.WebTermImport;
-	using RentaZo.Configuration;
+	using RentaZo.Common.Activation;
+	using RentaZo.Controls.Application;
 
 	/// <summary>
 	/// A TranslationControl is the main panel for displaying document segments for translation purposes. It
@@ -81,8 +80,8 @@ namespace RentaZo.Translation
 				TBEntryInfo tbInfo = TermbaseManager.Instance.EntryInfo;
 
 				string langCode = isSource ? tbHit.SourceLanguage : tbHit.TargetLanguage;
-				string replacement2 = isSource ? null : tbHit.GetText2.Text;
-				string replacement1 = isSource ? tbHit.GetText1.Text : null;
+				string replacement2 = isSource ? null : tbHit.GetText2.FinalPlainText;
+				string replacement1 = isSource ? tbHit.GetText1.FinalPlainText : null;
 
 				if ( langCode == null )
 					return;
@@ -206,7 +205,7 @@ namespace RentaZo.Translation
 		{
 			AutoCorrectSettingsForm acForm = new AutoCorrectSettingsForm();
 			string selectedText = null;
-			TranslationDocument activeTransDoc = WindowManager.Instance.ActiveDocument as TranslationDocument;
+			TranslationDocument activeTransDoc = MainWindowManager.Instance.ActiveDocument as TranslationDocument;
 			if( activeTransDoc != null )
 			{
 				// We can only override it in a translation document
@@ -286,9 +285,9 @@ namespace RentaZo.Translation
 			// The search starts next to the active row and moves toward the chosen end of the
 			// document.
 			int startseg = goUp ? tgrid.ActiveRowNum - 1 : tgrid.ActiveRowNum + 1;
-			while ( startseg >= 0 && startseg < Document.Accessor.RowCount )
+			while ( startseg >= 0 && startseg < Document.DataAccessor.RowCount )
 			{
-				if ( Document.Accessor.RowMatchesFilter( startseg, ffilt ) )
+				if ( Document.DataAccessor.RowMatchesFilter( startseg, ffilt ) )
 				{
 					hitFound = true;
 					break;
@@ -298,11 +297,11 @@ namespace RentaZo.Translation
 			if ( ! hitFound )
 			{
 				// Wrap around and see if there is a hit there.
-				startseg = goUp ? Document.Accessor.RowCount - 1 : 0;
+				startseg = goUp ? Document.DataAccessor.RowCount - 1 : 0;
 				// If the active row is -1, this loop never meets it and walks off the range.
 				while ( startseg != tgrid.ActiveRowNum )
 				{
-					if ( Document.Accessor.RowMatchesFilter( startseg, ffilt ) )
+					if ( Document.DataAccessor.RowMatchesFilter( startseg, ffilt ) )
 					{
 						hitFound = true;
 						break;
@@ -335,7 +334,7 @@ namespace RentaZo.Translation
 				 tgrid.Sel1.SelectionLength != 0 )
 
 				return true;
-			tgrid.GridActiveRow.EditNotes();
+			tgrid.ActiveRow.EditComment();
 			return true;
 		}
 
@@ -346,7 +345,7 @@ namespace RentaZo.Translation
 				 tgrid.Sel1.SelectionLength != 0 )
 
 				return true;
-			tgrid.GridActiveRow.EditWarnings();
+			tgrid.ActiveRow.EditWarnings();
 			return true;
 		}
 
@@ -380,7 +379,7 @@ namespace RentaZo.Translation
 			// the IsDisposed check.
 			tgrid.FlushAllEditedData();
 
-			dataBinder.ForceSaveData();
+			tgrid.FlushAllEditedData();
 			if ( this.IsDisposed )
 				return true;
 
@@ -395,14 +394,14 @@ namespace RentaZo.Translation
 			}
 			else
 			{
-				tfilter.ApplyTextFilter( replacement, ! isTarget );
+				tfilter.ApplyTextFilter( replacement, ! isTarget, false );
 			}
 			return true;
 		}
 
 		private bool onGoToSegmentSettings()
 		{
-			GoToSegmentForm gotoForm = new GoToSegmentForm();
+			GoToSegmentForm gotoForm = new GoToSegmentForm(Document);
 			gotoForm.ShowDialog( GlobalServiceManager.Instance.BaseServices.MainForm );
 			if ( gotoForm.DialogResult == DialogResult.OK )
 			{
@@ -431,15 +430,15 @@ namespace RentaZo.Translation
 			// Need to dataBinder.UpdateView(), because if tags are new in the
 			// a cell, the status of the segment may be changed by the tag's
 			// parent.
-			dataBinder.ForceSaveData();
+			tgrid.FlushAllEditedData();
 			dataBinder.UpdateView();
 
 			// Splitting and joining are refused while the view is filtered or sorted, because grid
 			// row numbers would then not match document row numbers.
-			if ( Document.Accessor.IsFilteredSorted )
+			if ( Document.DataAccessor.IsFilteredSorted )
 				return true;
 
-			if ( ! Document.Accessor.CanSplitSegment( activeRowNum ) )
+			if ( ! Document.DataAccessor.CanSplitSegment( activeRowNum ) )
 				return true;
 			// Now this is complex:
 			int caretInsideTag;
@@ -448,7 +447,7 @@ namespace RentaZo.Translation
 			// which tag index the caret sits at.
 			int stxtpos = (ecb as IEditBox).SegmentPos( (ecb as IEditBox).InsPos, out caretInsideTag );
 
-			Segment ts = Document.Accessor.GetSource( tgrid.ActiveRowNum );
+			Segment ts = Document.DataAccessor.GetSource( tgrid.ActiveRowNum );
 			// Tags that start exactly at the split position and have something following them are
 			// skipped, so the split index moves past them; for example, if the caret is at text
 			// position 5 and tags 2 and 3 both sit at 5 with following objects, caretInsideTag
@@ -467,7 +466,7 @@ namespace RentaZo.Translation
 
 			// CanSplitSegment is checked again here, after the split position has been worked out
 			// from the caret.
-			if ( ! Document.Accessor.CanSplitSegment( activeRowNum ) )
+			if ( ! Document.DataAccessor.CanSplitSegment( activeRowNum ) )
 				return true;
 
 
@@ -488,8 +487,8 @@ namespace RentaZo.Translation
 			// itself.
 			try
 			{
-				Document.Accessor.OpenFullCopy();
-				Document.Accessor.SplitSegment( activeRowNum, stxtpos, caretInsideTag, false );
+				Document.DataAccessor.OpenFullCopy();
+				Document.DataAccessor.SplitSegment( activeRowNum, stxtpos, caretInsideTag, false );
 				Document.clearModifTransactionFlag();
 				accAlreadyClosed = true;
 				// After splitting, the one original row has become two, so the range activeRowNum
@@ -501,11 +500,11 @@ namespace RentaZo.Translation
 				// CloseFullCopy runs whether or not the split or save threw, so the full copy
 				// opened above is always closed and recorded as one undo step.
 				string rMsg = RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.Split" );
-				Document.Accessor.CloseFullCopy( rMsg );
+				Document.DataAccessor.CloseFullCopy( rMsg );
 				if ( ! accAlreadyClosed )
 					Document.InsideModifTransaction = false;
 			}
-			Document.SaveDocument( false );
+			Document.SaveDocument();
 
 			tgrid.Sel1.ClearSelection();
 			// The grid gets one new row at the split point to mirror the extra segment in the
@@ -527,10 +526,10 @@ namespace RentaZo.Translation
 			// Need to dataBinder.UpdateView(), because if tags are new in the
 			// a cell, the status of the segment may be changed by the tag's
 			// parent.
-			dataBinder.ForceSaveData();
+			tgrid.FlushAllEditedData();
 			dataBinder.UpdateView();
 
-			if ( Document.Accessor.IsFilteredSorted )
+			if ( Document.DataAccessor.IsFilteredSorted )
 				return true;
 
 			int activeRowNum;
@@ -554,7 +553,7 @@ namespace RentaZo.Translation
 			if ( activeRowNum >= tgrid.RowCount - 1 )
 				return true;
 
-			if ( ! Document.Accessor.CanJoinSegments( activeRowNum, rowCount ) )
+			if ( ! Document.DataAccessor.CanJoinSegments( activeRowNum, rowCount ) )
 				return true;
 
 			try
@@ -569,8 +568,8 @@ namespace RentaZo.Translation
 			bool accAlreadyClosed = false;
 			try
 			{
-				Document.Accessor.OpenFullCopy();
-				Document.Accessor.JoinSegments( activeRowNum, rowCount, false );
+				Document.DataAccessor.OpenFullCopy();
+				Document.DataAccessor.JoinSegments( activeRowNum, rowCount, false );
 				Document.clearModifTransactionFlag();
 				accAlreadyClosed = true;
 				// The joined range now starts at activeRowNum and replaces rowCount rows with one;
@@ -584,11 +583,11 @@ namespace RentaZo.Translation
 				// The undo text carries the number of joined segments through a format
 				// placeholder.
 				rMsg = String.Format( rMsg, rowCount.ToString() );
-				Document.Accessor.CloseFullCopy( rMsg );
+				Document.DataAccessor.CloseFullCopy( rMsg );
 				if ( ! accAlreadyClosed )
 					Document.InsideModifTransaction = false;
 			}
-			Document.SaveDocument( false );
+			Document.SaveDocument();
 
 			tgrid.Sel1.ClearSelection();
 			// rowCount - 1 rows are removed after the surviving row, to mirror the join in the
@@ -613,7 +612,7 @@ namespace RentaZo.Translation
 
 		private bool doAddTermCheck()
 		{
-			if ( TermbaseManager.Instance.PrimaryInfo == null )
+			if ( TermbaseManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode) == null )
 			{
 				string rMsg = "Termbase.NoTB.Text";
 				string message = RentaZoResourceManager.Instance.GetString( rMsg );
@@ -628,12 +627,12 @@ namespace RentaZo.Translation
 
 			// A local primary termbase that is open for direct editing in another document cannot
 			// take new terms.
-			if ( TermbaseManager.Instance.PrimaryInfo.GenericGlobalInfo.IsLocal() )
+			if ( TermbaseManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode).GenericGlobalInfo.IsLocal() )
 			{
-				foreach ( RentaZo.ApplicationFramework.Document doc in WindowManager.Instance.Documents )
+				foreach ( RentaZo.ApplicationFramework.Document doc in MainWindowManager.Instance.Documents )
 				{
 					if ( doc is RentaZo.TBDirectEdit.TBDirectEditDocument
-						&& ( doc as RentaZo.TBDirectEdit.TBDirectEditDocument ).Guid == TermbaseManager.Instance.PrimaryInfo.Guid )
+						&& ( doc as RentaZo.TBDirectEdit.TBDirectEditDocument ).Guid == TermbaseManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode).Guid )
 					{
 						string rMsg1 = "TranslationControl.ConfirmSegment.TBExclusion";
 						string message1 = RentaZoResourceManager.Instance.GetString( rMsg1 );
@@ -656,7 +655,7 @@ namespace RentaZo.Translation
 			}
 
 			// doAddTermCheck has already made sure PrimaryInfo is not null here.
-			if ((TermbaseManager.Instance.PrimaryInfo.GenericGlobalInfo as TBGlobalInfo).IsQTerm)
+			if ((TermbaseManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode).GenericGlobalInfo as TBGlobalInfo).IsQTerm)
 			{
 				string rMsg = "Termbase.PrimatyTBIsQTerm.Text";
 				string message = RentaZoResourceManager.Instance.GetString( rMsg );
@@ -678,7 +677,7 @@ namespace RentaZo.Translation
 				return true;
 			if ( ! doAddTermCheck() )
 				return true;
-			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.AddTerm );
+			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.AddTerm, null );
 			onForceScanSegment();
 			return true;
 		}
@@ -687,7 +686,7 @@ namespace RentaZo.Translation
 		{
 			if ( tgrid.RowCount == 0 || tgrid.ActiveRow == null )
 				return true;
-			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.AddNonTrans );
+			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.AddNonTrans, null );
 			onForceScanSegment();
 			return true;
 		}
@@ -698,7 +697,7 @@ namespace RentaZo.Translation
 				return true;
 			if ( !doQuickAddTermCheck() )
 				return true;
-			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.QuickAddTerm );
+			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.QuickAddTerm, null );
 			// The flag is set by the quick-add command; it is reset so a later failed attempt does
 			// not trigger a rescan.
 			if ( QuickAddTermWasSucceful )
@@ -725,25 +724,25 @@ namespace RentaZo.Translation
 		private bool onInsertNextFormatTag()
 		{
 		if ( tgrid.RowCount == 0 || tgrid.ActiveRow == null ) return true;
-		if ( ! Document.Accessor.IsTargetEditable( tgrid.ActiveRowNum ) )
+		if ( ! Document.DataAccessor.IsTargetEditable( tgrid.ActiveRowNum ) )
 			return true;
 
 		if ( tgrid.ActiveColumn == SourceOrTarget.Source ) return true;
 
-		DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.InsertNextFormatTag );
+		DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.InsertNextFormatTag, null );
 		// After tags are inserted, format errors for the row are refreshed and shown, then the
 		// row's update flag is cleared.
-		Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true /* format */, false /* corpus */ );
-		TranslationSegmentStatus ss = Document.Accessor.GetStatus( tgrid.ActiveRowNum );
-		tgrid.ActiveRow.UpdateErrorsWarnings( ss.Errors, ss.Warnings );
-		Document.Accessor.ClearUpdateFlag( tgrid.ActiveRowNum );
+		Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true /* format */ );
+		TranslationSegmentStatus ss = Document.DataAccessor.GetStatus( tgrid.ActiveRowNum );
+		redrawActiveRowErrors( ss.Errors, ss.Warnings );
+		Document.DataAccessor.ClearUpdateFlag( tgrid.ActiveRowNum );
 		return true;
 		}
 
 		private bool onRemoveAllTags()
 		{
 		if ( tgrid.RowCount == 0 ||tgrid.ActiveRowNum == -1 ) return true;
-		if ( ! Document.Accessor.IsTargetEditable( tgrid.ActiveRowNum ) )
+		if ( ! Document.DataAccessor.IsTargetEditable( tgrid.ActiveRowNum ) )
 			return true;
 
 		if ( tgrid.ActiveColumn == SourceOrTarget.Source ) return true;
@@ -752,11 +751,11 @@ namespace RentaZo.Translation
 		// confirms and the whole selection is processed in one undoable full copy.
 		if ( tgrid.Sel1.SelectionLength == 0 )
 		{
-			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.RemoveAllTags );
-			Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true, false );
-			TranslationSegmentStatus ss = Document.Accessor.GetStatus( tgrid.ActiveRowNum );
-			tgrid.ActiveRow.UpdateErrorsWarnings( ss.Errors, ss.Warnings );
-			Document.Accessor.ClearUpdateFlag( tgrid.ActiveRowNum );
+			DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.RemoveAllTags, null );
+			Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true );
+			TranslationSegmentStatus ss = Document.DataAccessor.GetStatus( tgrid.ActiveRowNum );
+			redrawActiveRowErrors( ss.Errors, ss.Warnings );
+			Document.DataAccessor.ClearUpdateFlag( tgrid.ActiveRowNum );
 		}
 		else
 		{
@@ -769,7 +768,7 @@ namespace RentaZo.Translation
 			if ( da == DialogResult.Cancel ) return true;
 
 			tgrid.FlushRow( tgrid.ActiveRowNum );
-			Document.Accessor.OpenFullCopy();
+			Document.DataAccessor.OpenFullCopy();
 			try
 			{
 				Document.RemoveAllTags( tgrid.Sel1.SelectionStart, tgrid.Sel1.SelectionLength );
@@ -778,12 +777,12 @@ namespace RentaZo.Translation
 			{
 				// On failure the full copy is still closed with a failure undo text, then the
 				// exception is passed on.
-				Document.Accessor.CloseFullCopy( RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.FailedOperation" ) );
+				Document.DataAccessor.CloseFullCopy( RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.FailedOperation" ) );
 				throw;
 			}
 			string rUndoMsg = RentaZoResourceManager.Instance.GetTrickyString( "UndoMessage.RemoveAllTags" );
-			Document.Accessor.CloseFullCopy( rUndoMsg );
-			dataBinder.ForceSaveData();
+			Document.DataAccessor.CloseFullCopy( rUndoMsg );
+			tgrid.FlushAllEditedData();
 			if ( this.IsDisposed )
 				return true;
 		}
@@ -793,16 +792,16 @@ namespace RentaZo.Translation
 		private bool onInsertAllFormatTags()
 		{
 		if ( tgrid.RowCount == 0 || tgrid.ActiveRow == null ) return true;
-		if ( ! Document.Accessor.IsTargetEditable( tgrid.ActiveRowNum ) )
+		if ( ! Document.DataAccessor.IsTargetEditable( tgrid.ActiveRowNum ) )
 			return true;
 
 		if ( tgrid.ActiveColumn == SourceOrTarget.Source ) return true;
 
-		DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.InsertAllFormatTag );
-		Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true, false );
-		TranslationSegmentStatus ss = Document.Accessor.GetStatus( tgrid.ActiveRowNum );
-		tgrid.ActiveRow.UpdateErrorsWarnings( ss.Errors, ss.Warnings );
-		Document.Accessor.ClearUpdateFlag( tgrid.ActiveRowNum );
+		DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.InsertAllFormatTag, null );
+		Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true );
+		TranslationSegmentStatus ss = Document.DataAccessor.GetStatus( tgrid.ActiveRowNum );
+		redrawActiveRowErrors( ss.Errors, ss.Warnings );
+		Document.DataAccessor.ClearUpdateFlag( tgrid.ActiveRowNum );
 		return true;
 		}
 
@@ -814,14 +813,14 @@ namespace RentaZo.Translation
 				return true;
 
 			/////// UPDATING GLOBAL IGNORE LISTS
-			if ( Document.ProjectIgnoreLists.Count( Document.TranslationEnv.LanguagePair.Target.ShortName ) > 0 )
+			if ( Document.ProjectIgnoreLists.Count( Document.TranslationEnv.LanguagePair.Target.LangCode ) > 0 )
 			{
-				foreach ( ResourceRef r in Document.ProjectIgnoreLists.GetListResource( Document.TranslationEnv.LanguagePair.Target.ShortName ) )
+				foreach ( ResourceRef r in Document.ProjectIgnoreLists.GetListResource( Document.TranslationEnv.LanguagePair.Target.LangCode ) )
 				{
 					if ( !ResourceManager.IsMyComputerUrl( r.Url ) )
 					{
 						RentaZo.Controls.ResFx.RemoteResourceUpdater.UpdateResources(
-							Document.ProjectIgnoreLists.GetListResource( Document.TranslationEnv.LanguagePair.Target.ShortName ),
+							Document.ProjectIgnoreLists.GetListResource( Document.TranslationEnv.LanguagePair.Target.LangCode ),
 							@"IgnoreLists" );
 						break;
 					}
@@ -831,7 +830,7 @@ namespace RentaZo.Translation
 
 			tgrid.FlushAllEditedData();
 
-			dataBinder.ForceSaveData();
+			tgrid.FlushAllEditedData();
 			if ( this.IsDisposed )
 				return true;
 			DocumentEditPosition ep = EditPosition;
@@ -894,10 +893,10 @@ namespace RentaZo.Translation
 		{
 			if ( tgrid.RowCount == 0 || tgrid.ActiveRow == null || tres.TranslationHitsControl.ActiveRowNum == -1 )
 				return true;
-			if ( ! Document.Accessor.IsTargetEditable( tgrid.ActiveRowNum ) )
+			if ( ! Document.DataAccessor.IsTargetEditable( tgrid.ActiveRowNum ) )
 				return true;
 
-			TranslationHitRow    thr = tres.TranslationHitsControl.ActiveRow;
+			RentaZo.Translation.TranslationHitRow    thr = tres.TranslationHitsControl.ActiveRow;
 			// Non-auto-translatable hits are skipped; if none remains below, nothing is inserted.
 			while ( ! ( thr.Data is VeldeViklatableHit ) )
 			{
@@ -906,7 +905,7 @@ namespace RentaZo.Translation
 				tres.TranslationHitsControl.ActiveRowNum++;
 				thr = tres.TranslationHitsControl.ActiveRow;
 			}
-			insertIntoCurrentTarget( thr.Data.GetText2.Text, true );
+			insertIntoCurrentTarget( thr.Data.GetText2.FinalPlainText, true );
 			// Jump to next row
 			if ( tres.TranslationHitsControl.ActiveRowNum == tres.TranslationHitsControl.LastVisibleRow )
 			{

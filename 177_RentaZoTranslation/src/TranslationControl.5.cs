@@ -3,7 +3,17 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Drawing;
 using System.Text;
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using LSCHit = RentaZo.CoreStructures.LSCHit;
+using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+using TranslationMemoryManager = RentaZo.TranslationMemory.ProjectTMManager;
+using TMReadOnlyException = RentaZo.TranslationMemory.Common.TMReadOnlyException;
+using TMExclusionException = RentaZo.TranslationMemory.Common.TMExclusionException;
+using TBReadOnlyException = RentaZo.Termbase.Common.TBReadOnlyException;
+using TBExclusionException = RentaZo.Termbase.Common.TBExclusionException;
+using MouseCursor = RentaZo.Common.GUI.MouseCursor;
+using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
+using ITextPairProvider = RentaZo.CoreStructures.ITextPairProvider;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Doc;
@@ -20,7 +30,7 @@ using RentaZo.Common.GUI;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TBEngineWrapper;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
   /// <summary>
   /// A control hosting the translation grid, the TM/termbase/etc tabs, among others; it provides
@@ -33,20 +43,20 @@ namespace RentaZo.Translation
     private void insertLSCHit(LSCHit lscHit)
     {
       // Insert the LSC item
-      if (lscHit.GetText2 != null && lscHit.GetText2.Text != String.Empty)
+      if (lscHit.GetText2 != null && lscHit.GetText2.FinalPlainText != String.Empty)
       {
-        insertIntoCurrentTarget(lscHit.GetText2.Text, true);
+        insertIntoCurrentTarget(lscHit.GetText2.FinalPlainText, true);
         return;
       }
       ConcordanceSettings cs = new ConcordanceSettings();
       cs.InitFromUserAppData();
       ConcordanceForm cf = ConcordanceForm.GetInstance();
       cf.InitCurrentContext(
-        new string[] { lscHit.GetText1.Text },
+        new string[] { lscHit.GetText1.FinalPlainText },
         this, cs, "\"" + lscHit.GetText1.Text + "\"",
-        LangInfo.Instance.RTLLanguages.Contains(Document.TranslationEnv.LanguagePair.Target.ShortName), 
-        Document.TranslationEnv.LanguagePair.Source.ShortName, 
-        Document.TranslationEnv.LanguagePair.Target.ShortName,
+        RentaZo.Languages.LanguageData.IsRTL(Document.TranslationEnv.LanguagePair.Target.LangCode), 
+        Document.TranslationEnv.LanguagePair.Source.LangCode, 
+        Document.TranslationEnv.LanguagePair.Target.LangCode,
         TranslationMemoryManager.Instance.GetLowestTMVersion(), false);
       cf.ShowOrActivate(ParentForm);
     }
@@ -85,15 +95,17 @@ namespace RentaZo.Translation
 
       if (toInsert)
       {
-        insertIntoCurrentTarget(tbHit.GetText2.Text, true);
+        insertIntoCurrentTarget(tbHit.GetText2.FinalPlainText, true);
       }
     }
 
+#if HITINSERTMODES_REPEATS // the older form of the enum TranslationControl.6.cs holds (Append, Overwrite), which is built
     private enum HitInsertModes
     {
       Append,
       Replace
     };
+#endif
 
     private void doInsertHitRow(object arg, TranslationState newSegmentStatus, HitInsertModes him, bool newFromMT, bool newProofread)
     {
@@ -102,11 +114,11 @@ namespace RentaZo.Translation
       {
         return;
       }
-      if(Document.Accessor.GetReadonly(rowNum))
+      if(Document.DataAccessor.GetReadonly(rowNum))
       {
         return;
       }
-      bool insertWithFormatting = Document.SupportsBasicFormatting;
+      bool insertWithFormatting = tgrid.ActiveRowNum >= 0 && Document.SupportsBasicFormatting(tgrid.ActiveRowNum);
 
       // strings are not accepted any more;
       // else switch over the possible types of hit
@@ -117,7 +129,7 @@ namespace RentaZo.Translation
       else if (arg is Segment)
       {
         tgrid.ActiveRow.ReplaceTarget(arg as Segment, !insertWithFormatting, true);
-        tgrid.ActiveRow.SetInfoInView(newSegmentStatus, newFromMT, newProofread);
+        setActiveRowInfo(newSegmentStatus, newFromMT, newProofread);
         tgrid.FocusActiveRow();
       }
       else if (arg is ITextPairProvider) // deal with the type of the hits
@@ -128,13 +140,13 @@ namespace RentaZo.Translation
           ITextPairProvider tpp = arg as ITextPairProvider;
           if (him == HitInsertModes.Append)
           {
-            insertIntoCurrentTarget(tpp.GetText2, !insertWithFormatting, false);
+            insertIntoCurrentTarget(GridSegmentConverter.ToGridSegment(tpp.GetText2), !insertWithFormatting, false);
           }
           else
           {
             tgrid.ActiveRow.ReplaceTarget(tpp.GetText2, !insertWithFormatting, true);
           }
-          tgrid.ActiveRow.SetInfoInView(newSegmentStatus, newFromMT, newProofread);
+          setActiveRowInfo(newSegmentStatus, newFromMT, newProofread);
           #endregion
         }
         else if (arg is CorpusHit)
@@ -152,13 +164,13 @@ namespace RentaZo.Translation
           {
             if (him == HitInsertModes.Append)
             {
-              insertIntoCurrentTarget(ch.TargetSegment, !insertWithFormatting, false);
+              insertIntoCurrentTarget(GridSegmentConverter.ToGridSegment(ch.TargetSegment), !insertWithFormatting, false);
             }
             else
             {
               tgrid.ActiveRow.ReplaceTarget(ch.TargetSegment, !insertWithFormatting, true);
             }
-            tgrid.ActiveRow.SetInfoInView(newSegmentStatus, newFromMT, newProofread);
+            setActiveRowInfo(newSegmentStatus, newFromMT, newProofread);
           }
           #endregion
         }
@@ -173,16 +185,16 @@ namespace RentaZo.Translation
         else if (arg is MachineTranslatableHit)
         {
           // MT
-          tgrid.ActiveRow.ReplaceTarget(((MachineTranslatableHit)arg).TransResult.Translation, !insertWithFormatting, true);
+          tgrid.ActiveRow.ReplaceTarget(((MachineTranslatableHit)arg).GetText2, !insertWithFormatting, true);
         }
         else if (arg is TerminologyHit)
         {
-          insertIntoCurrentTarget(((TerminologyHit)arg).GetText2.Text, true);
+          insertIntoCurrentTarget(((TerminologyHit)arg).GetText2.FinalPlainText, true);
         }
         else
         {
-          insertIntoCurrentTarget((arg as ITextPairProvider).GetText2.Text, true);
-          tgrid.ActiveRow.SetInfoInView(newSegmentStatus, newFromMT, newProofread);
+          insertIntoCurrentTarget((arg as ITextPairProvider).GetText2.FinalPlainText, true);
+          setActiveRowInfo(newSegmentStatus, newFromMT, newProofread);
         }
       }
       else
@@ -206,7 +218,7 @@ namespace RentaZo.Translation
       {
         return;
       }
-      if (!Document.Accessor.IsTargetEditable(tgrid.ActiveRowNum))
+      if (!Document.DataAccessor.IsTargetEditable(tgrid.ActiveRowNum))
       {
         return;
       }
@@ -242,7 +254,7 @@ namespace RentaZo.Translation
       {
         return true;
       }
-      if (!Document.Accessor.IsTargetEditable(tgrid.ActiveRowNum))
+      if (!Document.DataAccessor.IsTargetEditable(tgrid.ActiveRowNum))
       {
         return true;
       }
@@ -281,7 +293,7 @@ namespace RentaZo.Translation
       UserApplicationData.Instance.ShowHighlightsInTranslationGrid = !showHighlights;
 
       GUIChangeTracker.Instance.FireGUIChangedEvent(
-        GUIRefreshGCategories.TranslationGridHighlightChange,
+        GUIRefreshCategories.TranslationGrid,
         GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectGuid);
       return true;
     }
@@ -304,7 +316,7 @@ namespace RentaZo.Translation
       // All changes made by the loop, including auto-propagation, are collected into a single undo
       // step; on failure the copy is closed with the failure message and the exception is rethrown
       // so the undo history stays consistent.
-      Document.Accessor.OpenFullCopy();
+      Document.DataAccessor.OpenFullCopy();
       bool actuallyPropagated = false;
       try
       {
@@ -315,13 +327,13 @@ namespace RentaZo.Translation
         // confirms nothing.
         for (int rowIndex = tgrid.Sel1.SelectionStart; rowIndex != selectionEnd; rowIndex++)
         {
-          if (!Document.Accessor.IsTargetEditable(rowIndex))
+          if (!Document.DataAccessor.IsTargetEditable(rowIndex))
           {
             continue;
           }
           // Once the user chooses to confirm all rows equal to their source, the check is skipped
           // for the rest of the selection and the dialog is not shown again.
-          if (!confirmAllEqual && Document.Accessor.SourceEqualTargetForConfirm(rowIndex))
+          if (!confirmAllEqual && Document.DataAccessor.SourceEqualTargetForConfirm(rowIndex))
           {
             if (confirmOnlyDifferent)
             {
@@ -352,7 +364,7 @@ namespace RentaZo.Translation
             }
           }
           Document.ConfirmEntry(rowIndex, false, true);
-          Document.RefreshErrorsForRowFast(rowIndex, false, false);
+          Document.RefreshErrorsForRowFast(rowIndex, false);
         }
 
         // Entries for rows that are not editable are left at zero, so row 0 may appear in the
@@ -361,7 +373,7 @@ namespace RentaZo.Translation
         for (int i = 0; i != tgrid.Sel1.SelectionLength; i++)
         {
           int selectedRow = tgrid.Sel1.SelectionStart + i;
-          if (Document.Accessor.IsTargetEditable(selectedRow))
+          if (Document.DataAccessor.IsTargetEditable(selectedRow))
           {
             rowsToPropagate[i] = selectedRow;
           }
@@ -370,15 +382,15 @@ namespace RentaZo.Translation
       }
       catch
       {
-        Document.Accessor.CloseFullCopy(RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FailedOperation"));
+        Document.DataAccessor.CloseFullCopy(RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FailedOperation"));
         throw;
       }
 
       string undoMessage = actuallyPropagated
         ? RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.ConfirmNoUpdateAutoProp")
         : RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.ConfirmNoUpdate");
-      Document.Accessor.CloseFullCopy(undoMessage);
-      Document.SaveDocument(false);
+      Document.DataAccessor.CloseFullCopy(undoMessage);
+      Document.SaveDocument();
       // Saving can lead to this control being disposed, so nothing else may touch the view after
       // that.
       if (IsDisposed)
@@ -403,7 +415,7 @@ namespace RentaZo.Translation
           ? RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.ConfirmNoUpdateAutoProp")
           : RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.ConfirmNoUpdate");
       }
-      Document.Accessor.MergeFromBookMark(undoMessage);
+      Document.DataAccessor.MergeFromBookMark(undoMessage);
     }
 
     /// <summary>
@@ -417,19 +429,19 @@ namespace RentaZo.Translation
         return false;
       }
       int rowNum = tgrid.ActiveRowNum;
-      if (!Document.Accessor.IsTargetEditable(rowNum))
+      if (!Document.DataAccessor.IsTargetEditable(rowNum))
       {
         return false;
       }
       // An empty target is refused only when it would be written to the translation memory;
       // confirming without update allows it.
-      if (updateTM && Document.Accessor.IsTargetTextEmpty(rowNum))
+      if (updateTM && Document.DataAccessor.IsTargetTextEmpty(rowNum))
       {
         MouseCursor.Show();
         MessageBox.Show(ParentForm, RentaZoResourceManager.Instance.GetString("Translation.EmptyTranslation.Text"), AppDefines.AppName);
         return false;
       }
-      if (ConfirmChecker.SourceEqualTarget(Document.Accessor.GetSource(rowNum), Document.Accessor.GetTarget(rowNum)))
+      if (ConfirmChecker.SourceEqualTarget(Document.DataAccessor.GetSource(rowNum), Document.DataAccessor.GetTarget(rowNum)))
       {
         MouseCursor.Show();
         DialogResult answer = MessageBox.Show(ParentForm,
@@ -447,21 +459,21 @@ namespace RentaZo.Translation
       // The TM update, confirmation and propagation are merged into one undo step. The bookmark
       // must be closed exactly once, here or in the finally block, which is why bookmarkOpen
       // tracks it.
-      Document.Accessor.OpenMergeBookMark();
+      Document.DataAccessor.OpenMergeBookMark();
       bool actuallyPropagated = false;
       bool bookmarkOpen = true;
       try
       {
         if (updateTM)
         {
-          Document.TranslationEnv.CommonData.TranslationMemoryManager.AddEntryToPrimary(
-            Document.Accessor.GetSource(rowNum), Document.Accessor.GetTarget(rowNum),
-            Document.Accessor.GetPrecedingSource(rowNum), Document.Accessor.GetFollowingSource(rowNum),
-            Document.TranslationEnv.LanguagePair.Target.ShortName, Document.Name);
+          TranslationMemoryManager.Instance.AddEntryToPrimary(
+            Document.DataAccessor.GetSource(rowNum), Document.DataAccessor.GetTarget(rowNum),
+            Document.DataAccessor.GetPrecedingSource(rowNum), Document.DataAccessor.GetFollowingSource(rowNum),
+            Document.TranslationEnv.LanguagePair.Target.LangCode, Document.Name);
         }
         actuallyPropagated = Document.ConfirmEntry(rowNum, true, true);
         Document.RefreshErrorsForRow(rowNum);
-        Document.SaveDocument(false);
+        Document.SaveDocument();
         // When saving disposed the control, the method returns before closing the bookmark, and
         // the finally block also skips it for a disposed control.
         if (IsDisposed)
@@ -546,21 +558,21 @@ namespace RentaZo.Translation
       {
         return;
       }
-      if (!Document.Accessor.IsTargetEditable(tgrid.ActiveRowNum))
+      if (!Document.DataAccessor.IsTargetEditable(tgrid.ActiveRowNum))
       {
         return;
       }
       // Pending edits in the grid are written to the document before confirming, so the text that
       // is confirmed and stored matches what is on screen.
       tgrid.FlushAllEditedData();
-      dataBinder.ForceSaveData();
+      tgrid.FlushAllEditedData();
       if (IsDisposed)
       {
         return;
       }
       // Confirmation with TM update is refused when there is no primary TM for the target
       // language, before any row is touched.
-      if (updateTM && Document.TranslationEnv.CommonData.TranslationMemoryManager.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.ShortName) == null)
+      if (updateTM && TranslationMemoryManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode) == null)
       {
         MouseCursor.Show();
         MessageBox.Show(ParentForm, RentaZoResourceManager.Instance.GetString("Translation.NoPrimaryTM.Text"),
@@ -580,9 +592,9 @@ namespace RentaZo.Translation
         int selectionEnd = tgrid.Sel1.SelectionStart + tgrid.Sel1.SelectionLength;
         for (int rowIndex = tgrid.Sel1.SelectionStart; rowIndex != selectionEnd; rowIndex++)
         {
-          Document.RefreshErrorsForRowFast(rowIndex, false, false);
+          Document.RefreshErrorsForRowFast(rowIndex, false);
         }
-        Document.SaveDocument(false);
+        Document.SaveDocument();
         if (IsDisposed)
         {
           return;
@@ -643,12 +655,12 @@ namespace RentaZo.Translation
       {
         return true;
       }
-      if (!Document.Accessor.IsTargetEditable(tgrid.ActiveRowNum))
+      if (!Document.DataAccessor.IsTargetEditable(tgrid.ActiveRowNum))
       {
         return true;
       }
       tgrid.FlushAllEditedData();
-      dataBinder.ForceSaveData();
+      tgrid.FlushAllEditedData();
       if (IsDisposed)
       {
         return true;
@@ -665,9 +677,9 @@ namespace RentaZo.Translation
         {
           if (confirmed)
           {
-            Document.TranslationEnv.CommonData.TranslationMemoryManager.DeleteEntry(
+            TranslationMemoryManager.Instance.DeleteEntry(
               activeHit.GetEntry().Key,
-              Document.TranslationEnv.CommonData.TranslationMemoryManager.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.ShortName));
+              TranslationMemoryManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode));
           }
         }
         catch (EntryDeletedException)
@@ -692,7 +704,7 @@ namespace RentaZo.Translation
       {
         return true;
       }
-      if (!Document.Accessor.IsTargetEditable(tgrid.ActiveRowNum))
+      if (!Document.DataAccessor.IsTargetEditable(tgrid.ActiveRowNum))
       {
         return true;
       }
@@ -702,19 +714,19 @@ namespace RentaZo.Translation
         // The active row is flushed first, so the bulk copy does not overwrite it with text still
         // sitting in the editor.
         tgrid.FlushRow(tgrid.ActiveRowNum);
-        Document.Accessor.OpenFullCopy();
+        Document.DataAccessor.OpenFullCopy();
         try
         {
           Document.CopySourceToTarget(tgrid.Sel1.SelectionStart, tgrid.Sel1.SelectionLength);
         }
         catch
         {
-          Document.Accessor.CloseFullCopy(RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FailedOperation"));
+          Document.DataAccessor.CloseFullCopy(RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.FailedOperation"));
           throw;
         }
         string undoMessage = RentaZoResourceManager.Instance.GetTrickyString("UndoMessage.CopySource");
-        Document.Accessor.CloseFullCopy(undoMessage);
-        dataBinder.ForceSaveData();
+        Document.DataAccessor.CloseFullCopy(undoMessage);
+        tgrid.FlushAllEditedData();
         if (IsDisposed)
         {
           return true;
@@ -727,12 +739,12 @@ namespace RentaZo.Translation
         tgrid.ActiveRow.ReplaceTarget(SegmentConverter.Content2Segment(tgrid.ActiveRow.SourceCell.Content), false);
         EditContent target = tgrid.ActiveRow.TargetCell.Content;
         tgrid.ActiveRow.TargetCell.SetCaret(target.Text.Length);
-        Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, true, false);
-        TranslationSegmentStatus status = Document.Accessor.GetStatus(tgrid.ActiveRowNum);
-        tgrid.ActiveRow.UpdateErrorsWarnings(status.Errors, status.Warnings);
+        Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, true);
+        TranslationSegmentStatus status = Document.DataAccessor.GetStatus(tgrid.ActiveRowNum);
+        redrawActiveRowErrors(status.Errors, status.Warnings);
         // The errors were already refreshed for this row just above, so its update flag is cleared
         // to avoid another refresh.
-        Document.Accessor.ClearUpdateFlag(tgrid.ActiveRowNum);
+        Document.DataAccessor.ClearUpdateFlag(tgrid.ActiveRowNum);
       }
       return true;
     }
@@ -743,7 +755,7 @@ namespace RentaZo.Translation
       {
         return true;
       }
-      if (!Document.Accessor.IsTargetEditable(tgrid.ActiveRowNum))
+      if (!Document.DataAccessor.IsTargetEditable(tgrid.ActiveRowNum))
       {
         return true;
       }
@@ -765,10 +777,10 @@ namespace RentaZo.Translation
 
       tgrid.ActiveColumn = SourceOrTarget.Target;
       tgrid.ActiveRow.FocusItem();
-      Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, true, false);
-      TranslationSegmentStatus status = Document.Accessor.GetStatus(tgrid.ActiveRowNum);
-      tgrid.ActiveRow.UpdateErrorsWarnings(status.Errors, status.Warnings);
-      Document.Accessor.ClearUpdateFlag(tgrid.ActiveRowNum);
+      Document.RefreshErrorsForRowFast(tgrid.ActiveRowNum, true);
+      TranslationSegmentStatus status = Document.DataAccessor.GetStatus(tgrid.ActiveRowNum);
+      redrawActiveRowErrors(status.Errors, status.Warnings);
+      Document.DataAccessor.ClearUpdateFlag(tgrid.ActiveRowNum);
 
       // The caret is placed right after the inserted text; the length also counts tag characters.
       targetBox.SetCaret(targetCaret + selected.Text.Length);
@@ -819,7 +831,7 @@ namespace RentaZo.Translation
             + " / " + lengthInTarget + " + " + tagCountInTarget;
         }
 
-        int targetMaxLength = Document.Accessor.GetStatus(tgrid.ActiveRowNum).MaxLengthChars;
+        int targetMaxLength = Document.DataAccessor.GetStatus(tgrid.ActiveRowNum).MaxLengthChars;
         // A value of -1 means the segment has no length limit, and then neither the bracketed
         // limit nor the colour is changed.
         if (targetMaxLength != -1)
@@ -856,8 +868,8 @@ namespace RentaZo.Translation
     /// </summary>
     private void updateStatusBars()
     {
-      int totalDone = Document.Accessor.AllSegsConfirmed + Document.Accessor.AllSegsProofread;
-      int totalRows = Document.Accessor.AllRowCount;
+      int totalDone = Document.DataAccessor.AllSegsConfirmed + Document.DataAccessor.AllSegsProofread;
+      int totalRows = Document.DataAccessor.AllRowCount;
       // Progress counts both confirmed and proofread segments as done and is capped by nothing
       // here; an empty document shows 100 rather than dividing by zero. For example, 30 confirmed
       // and 10 proofread out of 80 rows gives 50 percent, later truncated to an int.
@@ -865,9 +877,9 @@ namespace RentaZo.Translation
       int errorRows = 0;
       // Only rows currently loaded (RowCount) are checked for errors, while progress above uses
       // AllRowCount.
-      for (int i = 0; i != Document.Accessor.RowCount; i++)
+      for (int i = 0; i != Document.DataAccessor.RowCount; i++)
       {
-        if (Document.Accessor.GetErrorCount(i) > 0)
+        if (Document.DataAccessor.GetErrorCount(i) > 0)
         {
           errorRows++;
         }
@@ -889,12 +901,12 @@ namespace RentaZo.Translation
         UpdateDocumentProgressStatusBar((int) progressPercent);
       }
 
-      int proofrCount = Document.Accessor.SegsProofread;
-      int confirmCount = Document.Accessor.SegsConfirmed;
-      int editCount = Document.Accessor.SegsEdited;
-      int emptyCount = Document.Accessor.SegsEmpty;
-      int preCount = Document.Accessor.SegsPre;
-      int fragmCount = Document.Accessor.SegsFrag;
+      int proofrCount = Document.DataAccessor.SegsProofread;
+      int confirmCount = Document.DataAccessor.SegsConfirmed;
+      int editCount = Document.DataAccessor.SegsEdited;
+      int emptyCount = Document.DataAccessor.SegsEmpty;
+      int preCount = Document.DataAccessor.SegsPre;
+      int fragmCount = Document.DataAccessor.SegsFrag;
 
       //The active row may already be edited in the view while the document still holds
       //its previous state; adjust the counters so that the edit shows up immediately.
@@ -902,8 +914,8 @@ namespace RentaZo.Translation
       bool proofread;
       if (tgrid.ActiveRowNum >= 0)
       {
-        st = Document.Accessor.GetTranslationState(tgrid.ActiveRowNum);
-        proofread = Document.Accessor.GetProofRead(tgrid.ActiveRowNum);
+        st = Document.DataAccessor.GetTranslationState(tgrid.ActiveRowNum);
+        proofread = Document.DataAccessor.GetProofRead(tgrid.ActiveRowNum);
 
         // Only a row whose view is partly edited while the stored state is not yet Edited is moved
         // between counters, so the edit shows in the status bar before the document catches up.
@@ -917,11 +929,11 @@ namespace RentaZo.Translation
           bool correctionOfTranslationStatus = false;
 
           //Remove the row from the counter of its stored state
-          if ((st == TranslationState.MT) || (st == TranslationState.Empty))
+          if ((st == TranslationState.MachineTranslated) || (st == TranslationState.Empty))
           { emptyCount--; }
-          else if (st == TranslationState.Pretranslated)
+          else if (st == TranslationState.PreTranslated)
           { preCount--; }
-          else if (st == TranslationState.Fragment)
+          else if (st == TranslationState.AssembledFromFragments)
           { fragmCount--; }
           else if (st == TranslationState.Confirmed && proofread == true)
           { proofrCount--; }

@@ -7,36 +7,32 @@ using System.Collections;
 using System.Text;
 using System.ComponentModel;
 
-using XmlITag = global::XmlITag;
-using RentaZo.Filters;
 
-using RentaZo.Main;
 using RentaZo.Common;
 using RentaZo.Common.Interfaces;
-using RentaZo.TMEngine;
 using RentaZo.Termbase;
-using RentaZo.TBTasks;
-using RentaZo.TMTasks;
 using RentaZo.TranslationMemory.Export;
-using RentaZo.TranslationMemory.Exim;
 using RentaZo.TMEngineWrapper;
 using RentaZo.Controls;
+using RentaZo.ApplicationFramework.Docking;
+using DockLayout = RentaZo.ApplicationFramework.Docking.DockLayout;
 using RentaZo.Activator.Common;
 using RentaZo.Termbase.GUI;
 using RentaZo.TranslationMemory.GUI;
 using RentaZo.TranslationEnvironment.GUI;
 using RentaZo.ApplicationFramework;
 
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using LSCHit = RentaZo.CoreStructures.LSCHit;
+using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+using ITextPairProvider = RentaZo.CoreStructures.ITextPairProvider;
 
-namespace RentaZo.Translation {
+namespace RentaZo.Translation.Legacy {
     using RentaZo.DocConverterFramework;
     using RentaZo.TranslationMemory;
     using RentaZo.Framework;
-    using RentaZo.TMEngineWrapper.ExcelConv;
     using RentaZo.MTInterfaces;
     using RentaZo.TranslationEnvironment.Common;
-    using RentaZo.TranslationMemory.TMDB;
     using RentaZo.TranslationMemory.Common;
 
     public partial class TranslationControl : DocumentControl, IUndoable, IComplexSearchable, ISegmentPairSourceControlEx, IEditableControlEx, MouseSB.ISB {
@@ -52,7 +48,7 @@ namespace RentaZo.Translation {
             if ( IsDisposed || tgrid.IsDisposed )
                 return;
             if ( tgrid.ActiveRow != null )
-                text = Document.Accessor.GetComment( tgrid.ActiveRowNum );
+                text = Document.DataAccessor.GetComment( tgrid.ActiveRowNum );
 
             if ( !string.IsNullOrEmpty( text ) ) {
                 //remove new lines
@@ -142,7 +138,7 @@ namespace RentaZo.Translation {
             if ( tgrid.ActiveRowNum == -1 )
                 return;
 
-            if ( !Document.Accessor.IsTargetEditable( tgrid.ActiveRowNum ) )
+            if ( !Document.DataAccessor.IsTargetEditable( tgrid.ActiveRowNum ) )
                 return;
 
             IEditBox cell = tgrid.ActiveRow.TargetCell;
@@ -153,7 +149,7 @@ namespace RentaZo.Translation {
             // The row is flushed and saved before the view refreshes so the document already holds
             // the replacement. Saving can lead to disposal, hence the check that follows.
             tgrid.FlushRow( tgrid.ActiveRowNum );
-            dataBinder.ForceSaveData();
+            tgrid.FlushAllEditedData();
             if ( IsDisposed )
                 return;
             // CaretSaver keeps the caret in both cells across the refresh.
@@ -169,7 +165,7 @@ namespace RentaZo.Translation {
         /// </summary>
         internal ArrayList SelectCorrectableWord( int segmentPos, int fromChar, int length, out Point scstart, out Point scend ) {
             ArrayList spellingSegments = new ArrayList();
-            Segment target = Document.Accessor.GetTarget( segmentPos );
+            Segment target = Document.DataAccessor.GetTarget( segmentPos );
             // Segment positions are converted to edit-box selection positions because the two can
             // differ where inline objects sit.
             int selstartchar = SegmentConverter.SegmentPos2SelStart(target, fromChar, false );
@@ -201,7 +197,7 @@ namespace RentaZo.Translation {
                     return null;
 
                 DocumentEditPosition retval = new DocumentEditPosition();
-                retval.@where = ( tgrid.ActiveColumn == SourceOrTarget.Source ) ? DocumentEditPosition.WhereEditPosition.Source : DocumentEditPosition.WhereEditPosition.Target;
+                retval.@where = ( tgrid.ActiveColumn == SourceOrTarget.Source ) ? DocumentEditPosition.PosSide.Source : DocumentEditPosition.PosSide.Target;
                 if ( GetSelectedRowIndexes() != null && GetSelectedRowIndexes().Length > 0 ) {
                     retval.row = GetSelectedRowIndexes()[ 0 ];
                     retval.charPos = 0;
@@ -217,7 +213,7 @@ namespace RentaZo.Translation {
             set {
                 // The column is set before the row and focus so the caret lands in the intended
                 // cell; the selection is then collapsed at charPos.
-                tgrid.ActiveColumn = ( value.@where == DocumentEditPosition.WhereEditPosition.Source ) ? SourceOrTarget.Source : SourceOrTarget.Target;
+                tgrid.ActiveColumn = ( value.@where == DocumentEditPosition.PosSide.Source ) ? SourceOrTarget.Source : SourceOrTarget.Target;
                 tgrid.ActiveRowNum = value.row;
                 tgrid.Sel1.ClearSelection();
                 tgrid.FocusActiveRow();
@@ -258,8 +254,8 @@ namespace RentaZo.Translation {
             srcEb.SetSelection( srcEb.InsPos, srcEb.InsPos );
             trgEb.SetSelection( trgEb.InsPos, trgEb.InsPos );
 
-            IEditBox eb = ( position.@where == DocumentEditPosition.WhereEditPosition.Source ) ? srcEb : trgEb;
-            Segment fullText = SegmentConverter.Content2Segment( eb.Content );
+            IEditBox eb = ( position.@where == DocumentEditPosition.PosSide.Source ) ? srcEb : trgEb;
+            Segment fullText = GridSegmentConverter.ToGridSegment( SegmentConverter.Content2Segment( eb.Content ) );
             int start = SegmentConverter.SegmentPos2SelStart( fullText, position.charPos, false );
             int end = SegmentConverter.SegmentPos2SelEnd( fullText, position.charPos + text.Length, false );
             eb.SetSelection( start, end );
@@ -277,7 +273,7 @@ namespace RentaZo.Translation {
                 IEditBox eb = tgrid.ActiveRow.ActiveEB;
                 if ( eb.SelStart == eb.SelEnd )
                     return "";
-                Segment fullText = SegmentConverter.Content2Segment( eb.SelectedContent );
+                Segment fullText = GridSegmentConverter.ToGridSegment( SegmentConverter.Content2Segment( eb.SelectedContent ) );
                 return fullText.Text;
             }
         }
@@ -287,7 +283,7 @@ namespace RentaZo.Translation {
         /// </summary>
         public void SaveActiveRow() {
             tgrid.FlushRow( tgrid.ActiveRowNum );
-            dataBinder.ForceSaveData();
+            tgrid.FlushAllEditedData();
         }
 
         #region ISegmentPairSourceControlEx Members
@@ -352,11 +348,11 @@ namespace RentaZo.Translation {
                 return;
             if ( isActive )
                 return;
-            Segment spelledTarget = SegmentConverter.Content2Segment( targetCell.Content );
-            Document.Accessor.SetSpellingErrors( displayRowNumber - 1, spelledTarget );
+            Segment spelledTarget = GridSegmentConverter.ToGridSegment( SegmentConverter.Content2Segment( targetCell.Content ) );
+            Document.DataAccessor.SetSpellingErrors( displayRowNumber - 1, spelledTarget );
         }
 
-        private void onActiveSpellSettingsChanged( string langCode ) {
+        private void onActiveSpellSettingsChanged( string langCode, bool clearCache ) {
             if ( Document == null )
                 return;
             // A null langCode applies to every language. The provider is disabled and then
@@ -376,7 +372,7 @@ namespace RentaZo.Translation {
         /// Nothing happens when neither is applied.
         /// </summary>
         public void ResetFilterAndSorting() {
-            if ( Document.Accessor.IsFilteredSorted ) {
+            if ( Document.DataAccessor.IsFilteredSorted ) {
                 if ( Document.IsFiltered ) {
                     DocumentFilteringOptions noFilter = new DocumentFilteringOptions( false );
                     tfilter_FilteringSettingsChanged( noFilter );
@@ -402,12 +398,12 @@ namespace RentaZo.Translation {
         /// The active row is remembered by original index so it can be found again after the
         /// visible rows change. The index is -1 when there is no valid active row.
         /// </summary>
-        private void tfilter_FilteringSettingsChanged( DocumentFilteringOptions dfo ) {
+        private void tfilter_FilteringSettingsChanged( DocumentFilteringOptions dfo, bool silentReset = false ) {
 
             int active = tgrid.ActiveRowNum;
             int activeOrigIndex = -1;
-            if ( active >= 0 && active < Document.Accessor.RowCount )
-                activeOrigIndex = Document.Accessor.GetOriginalIndex( tgrid.ActiveRowNum );
+            if ( active >= 0 && active < Document.DataAccessor.RowCount )
+                activeOrigIndex = Document.DataAccessor.GetOriginalIndex( tgrid.ActiveRowNum );
 
             //  to avoid exceptions during the switch
             FlushAllEditedData();
@@ -438,8 +434,8 @@ namespace RentaZo.Translation {
             }
             int active = tgrid.ActiveRowNum;
             int activeOrigIndex = -1;
-            if ( active >= 0 && active < Document.Accessor.RowCount )
-                activeOrigIndex = Document.Accessor.GetOriginalIndex( tgrid.ActiveRowNum );
+            if ( active >= 0 && active < Document.DataAccessor.RowCount )
+                activeOrigIndex = Document.DataAccessor.GetOriginalIndex( tgrid.ActiveRowNum );
             //  to avoid exceptions during the switch
             FlushAllEditedData();
             dataBinder = null;
@@ -618,7 +614,7 @@ namespace RentaZo.Translation {
                 }
             }
 
-            public BasicDockLayoutManager( Crownwood.DotNetMagic.Docking.DockingManager dockingManager, DocumentControl container, CommandControl commandControl ) : base( dockingManager, container, commandControl ) {
+            public BasicDockLayoutManager( Crownwood.DotNetMagic.Docking.DockingManager dockingManager, DocumentControl container, MainWindowCommandControl commandControl ) : base( dockingManager, container, commandControl ) {
             }
 
             public void ClearContentControls() {
@@ -643,8 +639,8 @@ namespace RentaZo.Translation {
                 string resRightLayoutName = RentaZoResourceManager.Instance.GetString( "Layout.Default" );
                 string resTopLayoutName = RentaZoResourceManager.Instance.GetString( "Layout.ResultsTop" );
 
-                resrightLayout = new TranslationDockLayout_ResultsRight( "Default", resRightLayoutName, base.DockingManager, base.Container );
-                restopLayout = new TranslationDockLayout_ResultsTop( "ResultsTop", resTopLayoutName, base.DockingManager, base.Container );
+                resrightLayout = new TranslationDockLayout_ResultsRight( "Default", resRightLayoutName, base.DockingManager, base.Container as DocumentControl );
+                restopLayout = new TranslationDockLayout_ResultsTop( "ResultsTop", resTopLayoutName, base.DockingManager, base.Container as DocumentControl );
                 base.addDockLayout( resrightLayout );
                 base.addDockLayout( restopLayout );
             }

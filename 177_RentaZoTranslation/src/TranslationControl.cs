@@ -5,21 +5,23 @@ using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using LSCHit = RentaZo.CoreStructures.LSCHit;
+using CorpusHit = RentaZo.CoreStructures.CorpusHit;
+using ITextPairProvider = RentaZo.CoreStructures.ITextPairProvider;
 using RentaZo.ApplicationFramework;
 using RentaZo.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.GUI;
 using RentaZo.Common.Localizer;
-using RentaZo.Common.Spelling;
 using RentaZo.Common.StatusbarHelper;
 using RentaZo.Controls;
+using RentaZo.ApplicationFramework.Docking;
 using RentaZo.Framework;
 using RentaZo.Termbase.Common;
-using RentaZo.Termbase.LinkManager;
 using MouseSB;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     /// <summary>
     /// User control representing a Translation (rentaZo "Editor" document).
@@ -88,9 +90,9 @@ namespace RentaZo.Translation
         /// <summary>
         /// Translation model.
         /// </summary>
-        public TranslationHitCollection translationHits;
+        internal TranslationHitCollection translationHits;
         private int rowToFillWhenLookupFinished;
-        private UndoRedoListChangedHandler az = null;
+        private Bridarix.Utils.Delegates.SimpleDelegate az = null;
         bool undoListNotificationsSuppressed = false;
         bool undoUIUpdateFrozen = false;
         
@@ -111,7 +113,7 @@ namespace RentaZo.Translation
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TranslationControl));
             this.pnlFilterGrid = new System.Windows.Forms.Panel();
             this.tfilter = new RentaZo.Translation.DocumentFilterSortingControl();
-            this.tgrid = new RentaZo.Translation.TranslationGridEx();
+            this.tgrid = new TranslationGridEx();
             this.contextMenuStripTranslationGrid = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.m_JoinSegments = new System.Windows.Forms.ToolStripMenuItem();
             this.m_SplitSegments = new System.Windows.Forms.ToolStripMenuItem();
@@ -140,7 +142,7 @@ namespace RentaZo.Translation
             this.menuItem5 = new System.Windows.Forms.ToolStripSeparator();
             this.m_CustomizeAppearance = new System.Windows.Forms.ToolStripMenuItem();
             this.pnlResults = new System.Windows.Forms.Panel();
-            this.tres = new RentaZo.Translation.TranslationResultsControl();
+            this.tres = new TranslationResultsControl();
             this.tprev = new RentaZo.Controls.PreviewControl();
             this.pnlFilterGrid.SuspendLayout();
             this.tgrid.SuspendLayout();
@@ -466,7 +468,7 @@ namespace RentaZo.Translation
             // the menu items get their localized texts too. It is detached right after, and the
             // grid receives it later.
             ContextMenuStrip = contextMenuStripTranslationGrid;
-            ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
+            RentaZo.Common.Localizer.ControlLocalizer.Instance.SetAllTexts(Assembly.GetExecutingAssembly(), this);
             ContextMenuStrip = null;
 
             tgrid.BackColor = Color.FromArgb(175, 190, 205);
@@ -573,7 +575,7 @@ namespace RentaZo.Translation
             // _SBH must be assigned before this line runs.
             SBH.AddControlToSB(tgrid);
 
-            tgrid.RowEnter += new RentaZo.Controls.GridContainer<RentaZo.Common.TranslationRowData, TranslationRow>.RowEnterEventHandler(this.onRowEnter);
+            tgrid.RowEnter += new TranslationGridEx.RowEnterEventHandler(this.onRowEnter);
             tgrid.ForceSaveActiveRow += new TranslationGridEx.ForceSaveActiveRowHandler(this.onForceSaveActiveRow);
             tgrid.InsertionShortcut += new TranslationGridEx.InsertionShortcutPressedHandler(this.onInsertionShortcut);
             tgrid.GridNavigationKey += new TranslationGridEx.GridNavigationKeyHandler(this.onGridNavigationKey);
@@ -583,7 +585,7 @@ namespace RentaZo.Translation
             tgrid.StateChangedToEdited += new TranslationGridEx.StateChangedToEditedHandler(this.onRowStateChangedToEdited);
             tgrid.ColumnChanged += new TranslationGridEx.ColumnChangedHandler(this.onColumnChanged);
             tgrid.EscPressed += new TranslationGridEx.EscPressedHandler(this.onTGridEscPressed);
-            tgrid.ForceFlushFromData += new RentaZo.Controls.GridContainer<RentaZo.Common.TranslationRowData, TranslationRow>.ForceFlushFromDataHandler(this.onForceFlushFromData);
+            tgrid.ForceFlushFromData += new TranslationGridEx.ForceFlushFromDataHandler(this.onForceFlushFromData);
             tgrid.TargetSpellingComplete += new TranslationGridEx.TargetSpellingCompleteHandler(this.onTargetSpellingComplete);
             tgrid.SignalHighlightDoubleClick += new TranslationGridEx.SignalHighlightDoubleClickHandler(this.onHighlightDoubleClick);
 
@@ -622,7 +624,7 @@ namespace RentaZo.Translation
         /// hidden, the work is deferred by setting updateNeeded, and
         /// TranslationControl_VisibleChanged applies it on the next show.
         /// </summary>
-        public override void OnHandleUpdateGUIEvent()
+        public override void OnHandleUpdateGUIEvent(GUIRefreshCategories cat, object eventArg)
         {
             commandBindingTable["Highlights"].IsChecked = UserApplicationData.Instance.ShowHighlightsInTranslationGrid;
 

@@ -1,7 +1,7 @@
-using RentaZo.Common.Interfaces;
+using RentaZo.CoreStructures;
 using RentaZo.ApplicationFramework;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	/// <summary>
 	/// Adds the document info and corpus lookup provider to the file path that the base class
@@ -10,17 +10,17 @@ namespace RentaZo.Translation
 	public class TranslationDocumentOpenParam : BasicDocumentOpenParam
 	{
 		public IDocumentInfo documentInfo;
-		private RentaZo.ReferenceDocuments.Common.Mediation.Translation.ICorpusLookupProvider corpusLookupProvider;
+		private RentaZo.TranslationEnvironment.Common.ICorpusLookupProvider corpusLookupProvider;
 
         public IDocumentInfo DocumentInfo
 		{
             get { return documentInfo; }
 		}
-		public RentaZo.ReferenceDocuments.Common.Mediation.Translation.ICorpusLookupProvider CorpusLookupProvider
+		public RentaZo.TranslationEnvironment.Common.ICorpusLookupProvider CorpusLookupProvider
 		{
 			get { return corpusLookupProvider; }
 		}
-		public TranslationDocumentOpenParam(string filePath, IDocumentInfo documentInfo, RentaZo.ReferenceDocuments.Common.Mediation.Translation.ICorpusLookupProvider corpusLookupProvider)
+		public TranslationDocumentOpenParam(string filePath, IDocumentInfo documentInfo, RentaZo.TranslationEnvironment.Common.ICorpusLookupProvider corpusLookupProvider)
 			:base(filePath)
 		{
             this.documentInfo = documentInfo;

@@ -8,12 +8,16 @@ using RentaZo.Common;
 using RentaZo.ApplicationFramework;
 using RentaZo.TranslationEnvironment;
 using RentaZo.Common.Doc;
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using RentaZo.CoreStructures;
+using Language = RentaZo.Languages.Language;
+using TranslationRow = RentaZo.Translation.TranslationRowControl;
+using TranslationRowData = RentaZo.Translation.TranslationGridData;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	[DesignerCategory("Component")]
-	public class TranslationGridEx : GridContainer<TranslationRowData, TranslationRow>, ISel1PolicyHost<TranslationRowData, TranslationRow>, IPreviewPolicyHost
+	public partial class TranslationGridEx : GridContainer<TranslationRowData, TranslationRow>, ISel1PolicyHost<TranslationRowData, TranslationRow>, IPreviewPolicyHost
 	{
 		public delegate void ForceSaveActiveRowHandler();
 		public delegate void InsertionShortcutPressedHandler(int shortcutNum);
@@ -44,11 +48,11 @@ namespace RentaZo.Translation
 		public event TargetSpellingCompleteHandler TargetSpellingComplete;
 		public event SignalHighlightDoubleClickHandler SignalHighlightDoubleClick;
 
-		public RentaZo.Common.Doc.IAutoCorrectEnvironment AutoCorrectEnvironment;
+		public global::EditBox.IAutoCorrectEnvironment AutoCorrectEnvironment;
 
 		#region Control Members
 		int _capture = -1;
-		SourceOrTarget activeColumn = SourceOrTarget.TARGET;
+		SourceOrTarget activeColumn = SourceOrTarget.Target;
 		#endregion
 
 		#region Constructor & Destructor
@@ -56,7 +60,7 @@ namespace RentaZo.Translation
 		{
 			InitializeComponent ();
 			sel1 = new Sel1Policy<TranslationRowData, TranslationRow> (this);
-			activeColumn = SourceOrTarget.TARGET;
+			activeColumn = SourceOrTarget.Target;
 			// These are static events, so Dispose has to unsubscribe or the grid stays reachable
 			// from them.
 			TheGridGraphicsProvider.GridGraphicsChanged += new TheGridGraphicsProvider.GridGraphicsChangedHandler (onTranslationGridGraphicsChanged);
@@ -126,13 +130,13 @@ namespace RentaZo.Translation
 		{
 			for ( int i = 0; i != RowCount; i++ ) {
 				if ( GetRow ( i ) != null ) {
-					GetRow ( i ).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.srcLang, this.trgLang, false );
-					GetRow ( i ).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.trgLang, this.srcLang, false );
+					GetRow ( i ).SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.srcLang, this.trgLang, TheGridGraphicsProvider.Targets.Gui );
+					GetRow ( i ).TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.trgLang, this.srcLang, TheGridGraphicsProvider.Targets.Gui );
 				}
 			}
 			if ( HorizontalEdit ) {
-				HorizontalRow.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.srcLang, this.trgLang, false );
-				HorizontalRow.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.trgLang, this.srcLang, false );
+				HorizontalRow.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.srcLang, this.trgLang, TheGridGraphicsProvider.Targets.Gui );
+				HorizontalRow.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.trgLang, this.srcLang, TheGridGraphicsProvider.Targets.Gui );
 			}
 			this._RecalcLayout ();
 		}
@@ -155,12 +159,12 @@ namespace RentaZo.Translation
 			// The active column flips only when the side actually differs; NONE or a matching side
 			// changes nothing and raises no event.
 			if (
-				side == SourceOrTargetSide.SOURCE && activeColumn == SourceOrTarget.TARGET 
+				side == SourceOrTargetSide.Source && activeColumn == SourceOrTarget.Target 
 				||
-				side == SourceOrTargetSide.TARGET && activeColumn == SourceOrTarget.SOURCE
+				side == SourceOrTargetSide.Target && activeColumn == SourceOrTarget.Source
 				)
 			{
-				activeColumn = ( activeColumn == SourceOrTarget.SOURCE ? SourceOrTarget.TARGET : SourceOrTarget.SOURCE );
+				activeColumn = ( activeColumn == SourceOrTarget.Source ? SourceOrTarget.Target : SourceOrTarget.Source );
 				if ( ColumnChanged != null ) {
 					ColumnChanged ();
 				}
@@ -169,7 +173,7 @@ namespace RentaZo.Translation
 
 		private void row_TabPressed ( Control sender )
 		{
-			activeColumn = ( activeColumn == SourceOrTarget.SOURCE ? SourceOrTarget.TARGET : SourceOrTarget.SOURCE );
+			activeColumn = ( activeColumn == SourceOrTarget.Source ? SourceOrTarget.Target : SourceOrTarget.Source );
 			if ( ColumnChanged != null ) {
 				ColumnChanged ();
 			}
@@ -211,11 +215,11 @@ namespace RentaZo.Translation
 		{
 			if ( ActiveRowNum != RowCount - 1 )
 			{
-				GridActiveRow.Active = false;
+				ActiveRow.Active = false;
 				// Scroll before activating the next row when the view is pinned, when the bottom
 				// anchor sits on the active row, or when the active row already touches the
 				// panel's bottom edge, so that the new row is visible.
-				if ( PinTM || !AnchorTop && ActiveRowNum == AnchorIX || GridActiveRow.Bottom == Panel1.Height )
+				if ( PinTM || !AnchorTop && ActiveRowNum == AnchorIX || ActiveRow.Bottom == Panel1.Height )
 				{
 					DownOne ();
 				}
@@ -230,10 +234,10 @@ namespace RentaZo.Translation
 		{
 			if ( ActiveRowNum != 0 )
 			{
-				GridActiveRow.Active = false;
+				ActiveRow.Active = false;
 				// Mirror of NextSegment: scroll up first when pinned, when the top anchor sits on
 				// the active row, or when the active row is at the panel's top.
-				if ( PinTM || AnchorTop && ActiveRowNum == AnchorIX || GridActiveRow.Top == 0 )
+				if ( PinTM || AnchorTop && ActiveRowNum == AnchorIX || ActiveRow.Top == 0 )
 				{
 					UpOne ();
 				}
@@ -245,12 +249,12 @@ namespace RentaZo.Translation
 
 		#endregion
 
-		private bool row_GridNavigationKey ( KeyEventArgs e )
+		private bool row_GridNavigationKey ( KeyEventArgs e, bool test )
 		{
 			// The old row number is taken before the base handler can move the active row, so the
 			// keyboard selection can span from the old row to the new one.
 			int oldActiveRowNum = this.ActiveRowNum;
-			bool processed = this.OnGridNavigationKey ( e );
+			bool processed = this.OnGridNavigationKey ( e, test );
 			Sel1.HandleKeyBoardSelection ( oldActiveRowNum, this.ActiveRowNum );
 			// The selection is updated even when the grid handled the key. Only keys it did not
 			// handle go on to GridNavigationKey subscribers.
@@ -301,7 +305,7 @@ namespace RentaZo.Translation
 				return;
 			if ( TargetSpellingComplete != null )
 			{
-				TargetSpellingComplete ( row.DisplayNumber, row.Active, row.TargetCell );
+				TargetSpellingComplete ( row.RowNumber, row.Active, row.TargetCell );
 			}
 		}
 
@@ -318,9 +322,9 @@ namespace RentaZo.Translation
 		/// Each subscription added here has a matching removal in DisposeRow; adding a handler here
 		/// without removing it there keeps the grid reachable from disposed rows.
 		/// </summary>
-		protected override TranslationRow CreateRow ( bool hLayout )
+		protected override TranslationRow CreateRow ()
 		{
-			TranslationRow row = new TranslationRow ( hLayout, new LanguagePair ( srcLang, trgLang ) );
+			TranslationRow row = new TranslationRow ( new LanguagePair ( srcLang, trgLang ) );
 			row.AppearanceOptions = TranslationGridAppearance.Instance;
 			row.ShowHilites = showHilites;
 			row.TabPressed += new TabPressedHandler ( row_TabPressed );
@@ -347,8 +351,8 @@ namespace RentaZo.Translation
 		// and InitRowFromData does the actual binding to the data). Hence the name of the method.
 		protected override void InitRowFromData ( TranslationRow row )
         {
-			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.srcLang, this.trgLang, false );
-                        row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.trgLang, this.srcLang, false );
+			row.SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.srcLang, this.trgLang, TheGridGraphicsProvider.Targets.Gui );
+                        row.TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider ( this.trgLang, this.srcLang, TheGridGraphicsProvider.Targets.Gui );
 
 			row.AppearanceOptions = TranslationGridAppearance.Instance;
 
@@ -430,7 +434,7 @@ namespace RentaZo.Translation
 
 		public SourceOrTargetSide SideBelow ( Point p )
 		{
-			SourceOrTargetSide side = SourceOrTargetSide.NONE;
+			SourceOrTargetSide side = SourceOrTargetSide.None;
 			TranslationRow rowBelow = null;
 			int index = ItemBelowIX ( p );
 			// When no list row lies under the point, the horizontal edit row is tried if one is
@@ -463,7 +467,7 @@ namespace RentaZo.Translation
 			// If we get a MouseDown message, we should either hide the caret (if we're not ready for a mouse binding)
 			// or disable mouse selection (if we don't need the caret)
 
-			if ( m == MouseSB.Msg.MouseDown )
+			if ( m == MouseSB.Msg.Down )
 			{
 				// On a sunk MouseDown the caret of the active edit box is hidden before the base
 				// class handles the message.
@@ -487,12 +491,12 @@ namespace RentaZo.Translation
 			if ( sink )
 			{
 				// This is a MouseDown message. Let's hope it goes into the target column.
-				if ( m == MouseSB.Msg.MouseDown )
+				if ( m == MouseSB.Msg.Down )
 				{
 					columnChanged ( side );
 					_capture = row.RowNumber;
 				}
-				if ( m == MouseSB.Msg.MouseMove )
+				if ( m == MouseSB.Msg.Move )
 				{
 					// Be sure the cursor is OK, and clear the old selection
 					Cursor = ( _capture != -1 ? MouseSB.Data.Instance.selCursor : Cursors.Arrow );
@@ -515,10 +519,10 @@ namespace RentaZo.Translation
 							|| mouse.Y < Panel1.Top + 3 || 
 							mouse.Y > Panel1.Bottom - 3 )
 						{
-							_disableAutoScroll = false;
+							DisableAutoScroll = false;
 						}
 						// If autoscroll should be enabled, do it if the mouse moves far enough out of the panel.
-						if ( !_disableAutoScroll )
+						if ( !DisableAutoScroll )
 						{
 							// Scroll one row when the pointer is within 10 px of the top or bottom
 							// edge, capped at the midpoint so that a very short panel still has
@@ -561,7 +565,7 @@ namespace RentaZo.Translation
 						}
 					}
 				}
-				if ( m == MouseSB.Msg.MouseUp )
+				if ( m == MouseSB.Msg.Up )
 				{
 					_capture = -1;
 					_rowSelection = false;
@@ -579,7 +583,7 @@ namespace RentaZo.Translation
 					return false;
 				}
 			}
-			else if ( m == MouseSB.Msg.MouseDown && e.Button == MouseButtons.Left )
+			else if ( m == MouseSB.Msg.Down && e.Button == MouseButtons.Left )
 			{
 				if ( row.LblClicked )
 				{
@@ -680,15 +684,15 @@ namespace RentaZo.Translation
 			}
 		}
 
-		protected override int Horizontal
+		protected int Horizontal
 		{
 			get
 			{
-				return base.Horizontal;
+				return horizontal;
 			}
 			set
 			{
-				base.Horizontal = value;
+				horizontal = value;
 				if ( HorizontalRow != null )
 				{
 					// When the layout changes, the horizontal row takes its selection state from
@@ -791,7 +795,7 @@ namespace RentaZo.Translation
 
 		public void EnterEditSourceMode ()
 		{
-			ActiveColumn = SourceOrTarget.SOURCE;
+			ActiveColumn = SourceOrTarget.Source;
 			ActiveRow.EnterEditSourceMode ();
 		}
 
@@ -800,7 +804,7 @@ namespace RentaZo.Translation
 			// The preview position always clears the selection and switches the active column back
 			// to target.
 			Sel1.ClearSelection ();
-			ActiveColumn = SourceOrTarget.TARGET;
+			ActiveColumn = SourceOrTarget.Target;
 			ActiveRowNum = ix; 
 		}
 	}

@@ -7,18 +7,18 @@ using RentaZo.Common;
 using RentaZo.TranslationMemory.Common;
 using RentaZo.Controls;
 using Uniscribe;
-using Bridarix.EditBox;
+using RentaZo.Controls.EditBox;
+using RentaZo.CoreStructures;
 using MouseSB;
 using RentaZo.TranslationEnvironment.Common;
 using RentaZo.Termbase.Common;
-using RentaZo.TranslationEnvironment.GridView;
 
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
     // ITEMKIND=TRANSLMGRVIEW.HITROW_EDITBOX
     [RentaZoLocalized()]
-    public class TranslationHitRow : UserControl, IRow<ITextPairProvider>, ISB
+    public partial class TranslationHitRow : UserControl, IRow<ITextPairProvider>, ISB
     {
         #region Class data
         private const int SepWidth = 1;
@@ -145,7 +145,7 @@ namespace RentaZo.Translation
             // icon, raises Chosen.
             ebSource.ReadOnly = true;
             ebSource.DoubleClickEnabled = false;
-            ebSource.ItemSizeChanged += new ItemSizeChangedHandler(OnItemSizeChanged);
+            ebSource.ItemSizeChanged += new RentaZo.Controls.EditBox.ItemSizeChangedHandler(OnItemSizeChanged);
             SBH.AddControlToSB(ebSource);
             ebSource.GridNavigationKey += new GridNavigationKeyHandler(eb_GridNavigationKey);
             ebSource.SelectionChanged += new SelectionChangedHandler(eb_SelectionChanged);
@@ -154,7 +154,7 @@ namespace RentaZo.Translation
             
             ebTarget.ReadOnly = true;
             ebTarget.DoubleClickEnabled = false;
-            ebTarget.ItemSizeChanged += new ItemSizeChangedHandler(OnItemSizeChanged);
+            ebTarget.ItemSizeChanged += new RentaZo.Controls.EditBox.ItemSizeChangedHandler(OnItemSizeChanged);
             SBH.AddControlToSB(ebTarget);
             ebTarget.GridNavigationKey += new GridNavigationKeyHandler(eb_GridNavigationKey);
             ebTarget.SelectionChanged += new SelectionChangedHandler(eb_SelectionChanged);
@@ -168,15 +168,15 @@ namespace RentaZo.Translation
             pbHitType.MouseDoubleClick += new MouseEventHandler(ctrl_DoubleClick);
             // Each box gets a provider keyed with its own language first. These setters write into
             // the boxes, so they must run after initializeEditBoxes.
-            SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(lp.Source, lp.Target, true);
-            TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(lp.Target, lp.Source, true);
+            SrcGraphicsProvider = TheGridGraphicsProvider.GetProvider(lp.Source, lp.Target, TheGridGraphicsProvider.Targets.TranslationResults);
+            TrgGraphicsProvider = TheGridGraphicsProvider.GetProvider(lp.Target, lp.Source, TheGridGraphicsProvider.Targets.TranslationResults);
             this.lp = lp;
         }
 
         private void initializeEditBoxes(LanguagePair lp)
         {
-            ebSource = EditBoxFactory.Create(lp.Source);
-            ebTarget = EditBoxFactory.Create(lp.Target);
+            ebSource = EditBoxFactory.Create(lp.Source, RentaZo.IMEStateHelper.GetCurrentIMEContext);
+            ebTarget = EditBoxFactory.Create(lp.Target, RentaZo.IMEStateHelper.GetCurrentIMEContext);
 
             Control srcCtrl = ebSource as Control;
             Control trgCtrl = ebTarget as Control;
@@ -295,9 +295,9 @@ namespace RentaZo.Translation
             // Each side is lines * its own display font height, plus top and bottom borders, plus
             // 1 separator pixel. For example, with a 15-pixel font and border 1, 2 lines give 2*15
             // + 2 + 1 = 33. The taller side wins, so both columns line up.
-            int h1 = lines * TheGridGraphicsProvider.GetProvider(lp.Source, lp.Target, true).GetDisplayFont(0, false).Height
+            int h1 = lines * TheGridGraphicsProvider.GetProvider(lp.Source, lp.Target, TheGridGraphicsProvider.Targets.TranslationResults).GetDisplayFont(0, false, false).Height
                 + 2 * Math.Max(ebSource.YBorder, ebTarget.YBorder) + 1;
-            int h2 = lines * TheGridGraphicsProvider.GetProvider(lp.Target, lp.Source, true).GetDisplayFont(0, false).Height
+            int h2 = lines * TheGridGraphicsProvider.GetProvider(lp.Target, lp.Source, TheGridGraphicsProvider.Targets.TranslationResults).GetDisplayFont(0, false, false).Height
                 + 2 * Math.Max(ebTarget.YBorder, ebTarget.YBorder) + 1;
             return Math.Max(h1, h2);
         }
@@ -307,7 +307,7 @@ namespace RentaZo.Translation
             set
             {
                 _ebAppearanceOptions = value;
-                lblIndex.BackColor = value.GetColor(EditBoxColors.Highlight);
+                lblIndex.BackColor = value.GetColor(EditBoxColors.LabelBackground);
               
                 ebSource.AppearanceOptions = value;
                 ebTarget.AppearanceOptions = value;
@@ -319,8 +319,8 @@ namespace RentaZo.Translation
 
         }
 
-        private void eb_GridNavigationKey(KeyEventArgs e)
-        {
+        private bool eb_GridNavigationKey(KeyEventArgs e, bool test)
+        { return false;
         }
         #endregion
 
@@ -378,10 +378,10 @@ namespace RentaZo.Translation
         }
         private void updateBgColor()
         {
-            ebSource.BGColor = Active ? EditBoxColors.AlternateWindow : EditBoxColors.Window;
-            ebTarget.BGColor = Active ? EditBoxColors.AlternateWindow : EditBoxColors.Window;
+            ebSource.BGColor = Active ? EditBoxColors.ActiveBackground : EditBoxColors.Background;
+            ebTarget.BGColor = Active ? EditBoxColors.ActiveBackground : EditBoxColors.Background;
             // Uses the options from the AppearanceOptions setter, not the per-kind ones from Data.
-            pbHitType.BackColor = Active ? _ebAppearanceOptions.GetColor(EditBoxColors.AlternateWindow) : System.Drawing.SystemColors.Window;
+            pbHitType.BackColor = Active ? _ebAppearanceOptions.GetColor(EditBoxColors.ActiveBackground) : System.Drawing.SystemColors.Window;
         }
 
         private ITextPairProvider data;
@@ -400,12 +400,12 @@ namespace RentaZo.Translation
                 EditContent srcContent = SegmentConverter.Segment2Content(data.GetText1);
                 // The right-to-left flag comes from whether the language's short name is in the
                 // RTL list.
-                ebSource.SetContent(srcContent, RentaZo.Common.Application.LangInfo.Instance.RTLLanguages.Contains(lp.Source.ShortName));
+                ebSource.SetContent(srcContent, RentaZo.Languages.LanguageData.IsRTL(lp.Source));
 
                 ebTarget.AppearanceOptions = TranslationHitsAppearance.GetAppearanceForHit(DataTypeStr());
                 EditContent trgContent = data.GetText2 != null 
                     ? SegmentConverter.Segment2Content(data.GetText2) : new EditContent(string.Empty, null, null);
-                ebTarget.SetContent(trgContent, RentaZo.Common.Application.LangInfo.Instance.RTLLanguages.Contains(lp.Target.ShortName));
+                ebTarget.SetContent(trgContent, RentaZo.Languages.LanguageData.IsRTL(lp.Target));
 
                 updateHitTypeImage();
                 updateToolTips();
@@ -561,11 +561,11 @@ namespace RentaZo.Translation
             {
                 CorpusHit corp = data as CorpusHit;
                 // A corpus source not listed here falls back to the bilingual corpus icon.
-                if (corp.CorpusRow.HitSource == CorpusHitSources.Auto_Import)
+                if (corp.CorpusRow.HitSource == CorpusHitSources.AlignmentAuto)
                     pbHitType.Image = ilHitTypes.Images["corpus_align_auto"];
-                else if (corp.CorpusRow.HitSource == CorpusHitSources.From_alignment)
+                else if (corp.CorpusRow.HitSource == CorpusHitSources.AlignmentManual)
                     pbHitType.Image = ilHitTypes.Images["corpus_align_manual"];
-                else if (corp.CorpusRow.HitSource == CorpusHitSources.From_monolingual)
+                else if (corp.CorpusRow.HitSource == CorpusHitSources.MonoLing)
                     pbHitType.Image = ilHitTypes.Images["corpus_monoling"];
                 else
                     pbHitType.Image = ilHitTypes.Images["corpus_biling"];

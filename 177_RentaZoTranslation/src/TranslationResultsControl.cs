@@ -18,9 +18,11 @@ using RentaZo.Termbase.Common;
 using RentaZo.Common.Application;
 using RentaZo.Common.Localizer;
 using System.Reflection;
+using RentaZo.CoreStructures;
+using Segment = RentaZo.CoreStructures.Segment;
 
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
   /// <summary>
   /// SplitContainers used:
@@ -62,7 +64,7 @@ namespace RentaZo.Translation
 
     private TranslationHitCollection translationHits;
 
-    private List<Termbase.Common.TBHitEx> translationTBHits = new List<Termbase.Common.TBHitEx>();
+    private List<RentaZo.Termbase.Common.TBHitEx> translationTBHits = new List<RentaZo.Termbase.Common.TBHitEx>();
 
     private bool translationTMHitListIsFiltered = false;
     private bool translationTBHitListIsFiltered = false;
@@ -73,7 +75,7 @@ namespace RentaZo.Translation
     private List<TranslationEnvironment.Common.VeldeViklatableHit> translationVeldeViklatableHits = new List<TranslationEnvironment.Common.VeldeViklatableHit>();
     private List<TranslationEnvironment.Common.VeldeViklatableHit> translationVeldeViklatableHitsFiltered = new List<TranslationEnvironment.Common.VeldeViklatableHit>();
     private List<TranslationEnvironment.Common.MachineTranslatableHit> translationMachineTranslatableHits = new List<TranslationEnvironment.Common.MachineTranslatableHit>();
-    private List<Termbase.Common.TerminologyHit> translationTerminologyHits = new List<Termbase.Common.TerminologyHit>();
+    private List<RentaZo.Termbase.Common.TerminologyHit> translationTerminologyHits = new List<RentaZo.Termbase.Common.TerminologyHit>();
     private List<TranslationEnvironment.Common.FragmentAssemblerHit> fragmentAssemblerHits = new List<TranslationEnvironment.Common.FragmentAssemblerHit>();
     private List<LSCHit> lscHits = new List<LSCHit>();
 
@@ -99,7 +101,7 @@ namespace RentaZo.Translation
       if (DesignHelper.IsDesigning())
         return;
 
-      ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
+      RentaZo.Common.Localizer.ControlLocalizer.Instance.SetAllTexts(System.Reflection.Assembly.GetExecutingAssembly(), this);
 
       {
         // we want vertical alignment, header only above TranslationsRow control
@@ -164,7 +166,7 @@ namespace RentaZo.Translation
     }
 
     #region Changed
-    public TranslationHitCollection TranslationHits
+    internal TranslationHitCollection TranslationHits
     {
       get
       {
@@ -295,7 +297,7 @@ namespace RentaZo.Translation
       }
     }
 
-    public TranslationHitsControl TranslationHitsControl
+    internal TranslationHitsControl TranslationHitsControl
     {
       get
       {
@@ -303,7 +305,7 @@ namespace RentaZo.Translation
       }
     }
 
-    public TextCompareCtrl TextCompareControl
+    public RentaZo.Controls.TextCompareCtrl TextCompareControl
     {
       get
       {
@@ -580,7 +582,7 @@ namespace RentaZo.Translation
           if (tmfilteringEnabled) {
             // && binds tighter than ||. A hit counts as monolingual when its target is null, or
             // when the target text is empty and it has no inline tags.
-            if (hit.TargetSegment == null || string.IsNullOrEmpty(hit.TargetSegment.Text) && hit.TargetSegment.ITags.Length == 0)  // Mono-lingual rentaZo server corpus hit
+            if (hit.TargetSegment == null || string.IsNullOrEmpty(hit.TargetSegment.FinalPlainText) && hit.TargetSegment.ITags.Length == 0)  // Mono-lingual rentaZo server corpus hit
               monoLingCorpusHits.Add(hit as CorpusHit);
             else
               isHeavyweightToBepicked = true;
@@ -676,14 +678,14 @@ namespace RentaZo.Translation
       }
       #endregion
       #region TB, TERM, LSC hits
-      Segment thisRowsActiveSourceSegment = translationControl.ActiveSourceSegment;
+      Segment thisRowsActiveSourceSegment = GridSegmentConverter.ToCoreSegment(translationControl.ActiveSourceSegment);
       {
         if (tbfilteringEnabled) {
           this.translationTBHitListIsFiltered = false;
-          List<Termbase.Common.TBHitEx> tempInitialTbHits = new List<Termbase.Common.TBHitEx>();
-          List<Termbase.Common.TBHitEx> tempInitialForbidden = new List<Termbase.Common.TBHitEx>();
+          List<RentaZo.Termbase.Common.TBHitEx> tempInitialTbHits = new List<RentaZo.Termbase.Common.TBHitEx>();
+          List<RentaZo.Termbase.Common.TBHitEx> tempInitialForbidden = new List<RentaZo.Termbase.Common.TBHitEx>();
           for (int aa = 0; aa < this.translationTBHits.Count; aa++) {
-            Termbase.Common.TBHitEx tbItem = this.translationTBHits[aa];
+            RentaZo.Termbase.Common.TBHitEx tbItem = this.translationTBHits[aa];
             // Hits whose source term is forbidden never reach either list, so they do not count
             // toward translationTBHitListIsFiltered. Hits with a forbidden target term are shown
             // separately below.
@@ -697,10 +699,10 @@ namespace RentaZo.Translation
               else tempInitialTbHits.Add(tbItem);
             }
           }
-          List<Termbase.Common.TBHitEx> tempRemoveItems = new List<Termbase.Common.TBHitEx>();
-          foreach (Termbase.Common.TBHitEx itemUp in tempInitialTbHits) {
+          List<RentaZo.Termbase.Common.TBHitEx> tempRemoveItems = new List<RentaZo.Termbase.Common.TBHitEx>();
+          foreach (RentaZo.Termbase.Common.TBHitEx itemUp in tempInitialTbHits) {
             bool isInside = false;
-            foreach (Termbase.Common.TBHitEx itemDown in tempRemoveItems) {
+            foreach (RentaZo.Termbase.Common.TBHitEx itemDown in tempRemoveItems) {
               // This is a longest-match rule. A candidate is skipped when an already kept span
               // covers it and is strictly longer at one end. Example: a kept span at start 2,
               // length 8 (end 10) swallows a candidate at start 4, length 3 (end 7). Two hits with
@@ -716,8 +718,8 @@ namespace RentaZo.Translation
 
             }
             if (!isInside) {
-              List<Termbase.Common.TBHitEx> removeItems = new List<Termbase.Common.TBHitEx>();
-              foreach (Termbase.Common.TBHitEx itemDown in tempRemoveItems) {
+              List<RentaZo.Termbase.Common.TBHitEx> removeItems = new List<RentaZo.Termbase.Common.TBHitEx>();
+              foreach (RentaZo.Termbase.Common.TBHitEx itemDown in tempRemoveItems) {
                 // Kept spans that lie inside the new, longer candidate are evicted before it is
                 // added. This keeps the list free of nested spans no matter what order the input
                 // arrives in.
@@ -728,22 +730,22 @@ namespace RentaZo.Translation
                   removeItems.Add(itemDown);
                 }
               }
-              foreach (Termbase.Common.TBHitEx tbToRemove in removeItems) {
+              foreach (RentaZo.Termbase.Common.TBHitEx tbToRemove in removeItems) {
                 tempRemoveItems.Remove(tbToRemove);
               }
               tempRemoveItems.Add(itemUp);
             }
           }
           // Source highlights are created only for the spans that survive the longest-match pass.
-          foreach (Termbase.Common.TBHitEx tbItem in tempRemoveItems) {
+          foreach (RentaZo.Termbase.Common.TBHitEx tbItem in tempRemoveItems) {
             TermbaseManager.CreateHighlightsInSegment(thisRowsActiveSourceSegment, tbItem);
           }
           // The same longest-match pass runs again to build the list that is actually added to the
           // results and used for the LSC overlap check.
-          List<Termbase.Common.TBHitEx> tempRemoveItemsTarget = new List<Termbase.Common.TBHitEx>();
-          foreach (Termbase.Common.TBHitEx itemUp in tempInitialTbHits) {
+          List<RentaZo.Termbase.Common.TBHitEx> tempRemoveItemsTarget = new List<RentaZo.Termbase.Common.TBHitEx>();
+          foreach (RentaZo.Termbase.Common.TBHitEx itemUp in tempInitialTbHits) {
             bool isInside = false;
-            foreach (Termbase.Common.TBHitEx itemDown in tempRemoveItemsTarget) {
+            foreach (RentaZo.Termbase.Common.TBHitEx itemDown in tempRemoveItemsTarget) {
               if (itemDown.StartPosInSegment < itemUp.StartPosInSegment && (itemDown.StartPosInSegment + itemDown.LengthInSegment) >= (itemUp.StartPosInSegment + itemUp.LengthInSegment)) {
                 isInside = true;
                 break;
@@ -755,8 +757,8 @@ namespace RentaZo.Translation
 
             }
             if (!isInside) {
-              List<Termbase.Common.TBHitEx> removeItems = new List<Termbase.Common.TBHitEx>();
-              foreach (Termbase.Common.TBHitEx itemDown in tempRemoveItemsTarget) {
+              List<RentaZo.Termbase.Common.TBHitEx> removeItems = new List<RentaZo.Termbase.Common.TBHitEx>();
+              foreach (RentaZo.Termbase.Common.TBHitEx itemDown in tempRemoveItemsTarget) {
                 if (itemDown.StartPosInSegment > itemUp.StartPosInSegment && (itemDown.StartPosInSegment + itemDown.LengthInSegment) <= (itemUp.StartPosInSegment + itemUp.LengthInSegment)) {
                   removeItems.Add(itemDown);
                 }
@@ -764,39 +766,39 @@ namespace RentaZo.Translation
                   removeItems.Add(itemDown);
                 }
               }
-              foreach (Termbase.Common.TBHitEx tbToRemove in removeItems) {
+              foreach (RentaZo.Termbase.Common.TBHitEx tbToRemove in removeItems) {
                 tempRemoveItemsTarget.Remove(tbToRemove);
               }
               tempRemoveItemsTarget.Add(itemUp);
             }
           }
-          List<Termbase.Common.TBHitEx> forbiddenDictionaryLTItems = new List<Termbase.Common.TBHitEx>();
+          List<RentaZo.Termbase.Common.TBHitEx> forbiddenDictionaryLTItems = new List<RentaZo.Termbase.Common.TBHitEx>();
           // A later hit with the same source and target text as an earlier one is removed, so the
           // first occurrence wins.
           for (int i = 0; i != tempRemoveItemsTarget.Count; i++) {
-            Termbase.Common.TBHitEx mainItem = tempRemoveItemsTarget[i];
+            RentaZo.Termbase.Common.TBHitEx mainItem = tempRemoveItemsTarget[i];
             for (int j = 0; j != i; j++) {
-              Termbase.Common.TBHitEx subItem = tempRemoveItemsTarget[j];
+              RentaZo.Termbase.Common.TBHitEx subItem = tempRemoveItemsTarget[j];
               if (subItem.GetText1.Text == mainItem.GetText1.Text && subItem.GetText2.Text == mainItem.GetText2.Text) {
                 forbiddenDictionaryLTItems.Add(mainItem);
                 break;
               }
             }
           }
-          foreach (Termbase.Common.TBHitEx removeItem in forbiddenDictionaryLTItems) {
+          foreach (RentaZo.Termbase.Common.TBHitEx removeItem in forbiddenDictionaryLTItems) {
             tempRemoveItemsTarget.Remove(removeItem);
           }
-          foreach (Termbase.Common.TBHitEx itemUp in tempRemoveItemsTarget) {
+          foreach (RentaZo.Termbase.Common.TBHitEx itemUp in tempRemoveItemsTarget) {
             this.addTranslationHit(itemUp);
           }
-          List<Termbase.Common.TBHitEx> forbiddenHits = new List<Termbase.Common.TBHitEx>();
+          List<RentaZo.Termbase.Common.TBHitEx> forbiddenHits = new List<RentaZo.Termbase.Common.TBHitEx>();
           // Every forbidden-target hit is highlighted, but only the first of each source/target
           // text pair is added to the results.
           for (int i = 0; i != tempInitialForbidden.Count; i++) {
-            Termbase.Common.TBHitEx mainItem = tempInitialForbidden[i];
+            RentaZo.Termbase.Common.TBHitEx mainItem = tempInitialForbidden[i];
             bool hasDoubled = false;
             for (int j = 0; j < i; j++) {
-              Termbase.Common.TBHitEx subItem = tempInitialForbidden[j];
+              RentaZo.Termbase.Common.TBHitEx subItem = tempInitialForbidden[j];
               if (subItem.GetText1.Text == mainItem.GetText1.Text && subItem.GetText2.Text == mainItem.GetText2.Text) {
                 hasDoubled = true;
               }
@@ -876,7 +878,7 @@ namespace RentaZo.Translation
           foreach (LSCHit lsc in lscHits) {
             bool hitsFilterImagineChangedIt = false;
             // Check if hit is inside a TBHit and that TBHit has target (mono-lingual corpus hits are ok)
-            foreach (Termbase.Common.TBHitEx negatelsc in tempRemoveItemsTarget) {
+            foreach (RentaZo.Termbase.Common.TBHitEx negatelsc in tempRemoveItemsTarget) {
               if (negatelsc.TargetLanguage != null)
                 if (negatelsc.StartPosInSegment <= lsc.RangeInSource.Start && (negatelsc.StartPosInSegment + negatelsc.LengthInSegment) >= (lsc.RangeInSource.Start + lsc.RangeInSource.Length)) {
                   hitsFilterImagineChangedIt = true;
@@ -890,7 +892,7 @@ namespace RentaZo.Translation
               foreach (KeptLSCHit keptLsc in keptLSCHits) {
                 if (keptLsc.Kept && lsc.GetText1.Text == keptLsc.MyHit.GetText1.Text) {
                   hitsFilterImagineChangedIt = true;
-                  if (!string.IsNullOrEmpty(keptLsc.MyHit.GetText2.Text))
+                  if (!string.IsNullOrEmpty(keptLsc.MyHit.GetText2.FinalPlainText))
                     break;
                   keptLsc.MyHit.SourceTM = null;
                   keptLsc.MyHit.HitCount += lsc.HitCount;
@@ -927,7 +929,7 @@ namespace RentaZo.Translation
         #endregion
         #region TB, TERM, LSC hits without filtering
         else {
-          foreach (Termbase.Common.TBHitEx tbhit in this.translationTBHits) {
+          foreach (RentaZo.Termbase.Common.TBHitEx tbhit in this.translationTBHits) {
 			TermbaseManager.CreateHighlightsInSegment(thisRowsActiveSourceSegment,tbhit);
             this.addTranslationHit(tbhit);
           }
@@ -942,7 +944,7 @@ namespace RentaZo.Translation
         #endregion
         // Highlights are pushed to the current row before sorting, because the sort changes only
         // the order of the results list.
-        this.translationControl.ShowHighlightsInCurrentRow(thisRowsActiveSourceSegment);
+        this.translationControl.ShowHighlightsInCurrentRow(GridSegmentConverter.ToGridSegment(thisRowsActiveSourceSegment));
         this.sortTranslationHits();
 
         if (updateResultsControl)
@@ -953,7 +955,7 @@ namespace RentaZo.Translation
     #endregion
 
     #region addTranslationHit()
-    private void addTranslationHit(RentaZo.Common.ITextPairProvider item)
+    private void addTranslationHit(ITextPairProvider item)
     {
       // The first hit added to an empty list enables the current-hit commands.
       if (this.translationHits.Count == 0)
@@ -1019,7 +1021,7 @@ namespace RentaZo.Translation
           this.htmlHitDetails.Visible = false;
           TranslationEnvironment.Common.FragmentAssemblerHit tharray = hit as TranslationEnvironment.Common.FragmentAssemblerHit;
           this.txtCompareControl.UpdateFragAss(this.translationControl.ActiveSourceSegment, tharray);
-          this.hitMeta.UpdateInfo((TMHit)null);
+          this.hitMeta.UpdateInfo((TMHit)null, null);
         }
         else if (hit is LSCHit) {
           this.htmlHitDetails.Visible = false;
@@ -1031,8 +1033,8 @@ namespace RentaZo.Translation
         {
           this.htmlHitDetails.Visible = false;
           TMHit tmhit = hit as TMHit;
-          this.txtCompareControl.UpdateDisplay(tmhit.TextCompareData);
-          this.hitMeta.UpdateInfo(tmhit);
+          this.txtCompareControl.UpdateDisplay(((IFuzzyHit)tmhit).TextCompareData);
+          this.hitMeta.UpdateInfo(tmhit, null);
         }
         else if (hit is CorpusHit) {
           this.htmlHitDetails.Visible = false;
@@ -1047,17 +1049,17 @@ namespace RentaZo.Translation
             this.txtCompareControl.SimpleUpdate(string.Empty, string.Empty, string.Empty);
           }
           else {
-            var translation = mthit.TransResult.Translation;
+            var translation = mthit.GetText2;
             this.txtCompareControl.SimpleUpdate(this.translationControl.ActiveSourceSegment.TextWithTags, this.translationControl.ActiveSourceSegment.TextWithTags, translation.TextWithTags);
           }
           this.hitMeta.UpdateInfoMT(mthit, TranslationEnvironment.MT.MTManager.Instance.GetProviderLogo(mthit.PluginID));
         }
-        else if (hit is Termbase.Common.TBHitEx) {
+        else if (hit is RentaZo.Termbase.Common.TBHitEx) {
           // TB hits use the HTML overlay instead of the compare control, so it is brought to the
           // front above the splitters.
           this.htmlHitDetails.Visible = true;
           this.htmlHitDetails.BringToFront();
-          this.tbHitHtmlControl.TBHit = hit as Termbase.Common.TBHitEx;
+          this.tbHitHtmlControl.TBHit = hit as RentaZo.Termbase.Common.TBHitEx;
           this.tbHitHtmlControl.RefreshInPage();
         }
         else
@@ -1065,7 +1067,7 @@ namespace RentaZo.Translation
           this.htmlHitDetails.Visible = false;
           this.txtCompareControl.SimpleUpdate(
              (this.translationControl.ActiveSourceSegment == null ? string.Empty : this.translationControl.ActiveSourceSegment.TextWithTags),
-             hit.GetText1.Text, hit.GetText2.Text);
+             hit.GetText1.FinalPlainText, hit.GetText2.FinalPlainText);
         }
 
       }
@@ -1074,7 +1076,7 @@ namespace RentaZo.Translation
         this.txtCompareControl.SimpleUpdate(
           (this.translationControl.ActiveSourceSegment == null ? string.Empty : this.translationControl.ActiveSourceSegment.TextWithTags),
           string.Empty, string.Empty);
-        this.hitMeta.UpdateInfo((TMHit)null);
+        this.hitMeta.UpdateInfo((TMHit)null, null);
         this.htmlHitDetails.Visible = false;
         this.tbHitHtmlControl.TBHit = null;
         this.tbHitHtmlControl.RefreshInPage();
@@ -1240,7 +1242,7 @@ namespace RentaZo.Translation
 
       this.sortTranslationHits();
       if (autoHits.Length > 0 && this.translationControl.ActiveSourceSegment != null) {
-        this.updateFragmentAssemblerHits(this.translationControl.ActiveSourceSegment);
+        this.updateFragmentAssemblerHits(GridSegmentConverter.ToCoreSegment(this.translationControl.ActiveSourceSegment));
       }
 
       if (updateResultsControl)
@@ -1249,13 +1251,13 @@ namespace RentaZo.Translation
     #endregion
 
     #region AddTBHit
-    public void AddTBHits(Termbase.Common.TBHitEx[] tbhits, int lookupSessionId, bool updateResultsControl) {
+    public void AddTBHits(RentaZo.Termbase.Common.TBHitEx[] tbhits, int lookupSessionId, bool updateResultsControl) {
       if (this.lookupSessionId != lookupSessionId)
         return;
 
       this.translationTBHits.AddRange(tbhits);
       if (tbhits.Length > 0 && this.translationControl.ActiveSourceSegment != null) {
-        this.updateFragmentAssemblerHits(this.translationControl.ActiveSourceSegment);
+        this.updateFragmentAssemblerHits(GridSegmentConverter.ToCoreSegment(this.translationControl.ActiveSourceSegment));
       }
       this.filterTMTBHits(
         UserApplicationData.Instance.LimitTMHitsEnabled,
@@ -1292,7 +1294,7 @@ namespace RentaZo.Translation
 
       this.translationTerminologyHits.AddRange(TermHits);
       if (TermHits.Length > 0 && this.translationControl.ActiveSourceSegment != null) {
-        this.updateFragmentAssemblerHits(this.translationControl.ActiveSourceSegment);
+        this.updateFragmentAssemblerHits(GridSegmentConverter.ToCoreSegment(this.translationControl.ActiveSourceSegment));
       }
       this.filterTMTBHits(
         UserApplicationData.Instance.LimitTMHitsEnabled,
@@ -1390,8 +1392,8 @@ namespace RentaZo.Translation
 
       if (sh.Text.Length > 0) {
         TranslationEnvironment.Common.FragmentAssemblerHit newFaHit = new TranslationEnvironment.Common.FragmentAssemblerHit();
-        newFaHit.S1 = sourceseg.Text;
-        newFaHit.S2 = sh.Text;
+        newFaHit.S1 = sourceseg.FinalPlainText;
+        newFaHit.S2 = sh.FinalPlainText;
         newFaHit.AssembledSegment = sh;
         newFaHit.FragmentInfos = ass.ToArray();
         newFaHit.Coverage = coverage;
@@ -1487,7 +1489,7 @@ namespace RentaZo.Translation
 
     private System.ComponentModel.IContainer components;
     private TranslationHitsControl translationHitsControl;
-    private TextCompareCtrl txtCompareControl;
+    private RentaZo.Controls.TextCompareCtrl txtCompareControl;
     private HitMetaControl hitMeta;
     private System.Windows.Forms.Panel headerPanel;
     private RentaZoPictureBox pictureDisplayAllHits;
