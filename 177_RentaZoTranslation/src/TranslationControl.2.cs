@@ -96,7 +96,7 @@ namespace RentaZo.Translation.Legacy
 				tgrid.SignalHighlightDoubleClick -= new TranslationGridEx.SignalHighlightDoubleClickHandler(onHighlightDoubleClick);
 
 				tres.MouseOverControl -= new MouseOverControlEventHandler(onMouseOverControl);
-				tres.TranslationHitsControl.RowChosen -= new RowChosenEventHandler(onHitRowInsert);
+				tres.TranslationHitsControl.RowChosen -= new TranslationHitsControl.HitChosenEventHandler(onHitRowInsert);
 				tres.TranslationHitsControl.MouseOverControl -= new MouseOverControlEventHandler(onMouseOverControl);
 
 				tprev.MouseOverControl -= new MouseOverControlEventHandler(onMouseOverControl);
@@ -238,7 +238,7 @@ namespace RentaZo.Translation.Legacy
 			tres.SkipLayout = true;
 
 			// save layout variations in USerApplicationData
-			dockLayoutManager.SaveLayoutConfigs();
+			dockLayoutManager.CopyLayoutConfigsToDictionary();
 			return true;
 		}
 
@@ -322,8 +322,8 @@ namespace RentaZo.Translation.Legacy
 			commandBindingTable [ "MoveUpInHits" ] = new CommandBinding ( "MoveUpInHits", new CommandBinding.CommandHandler ( onMoveUpInHits ) );
 			commandBindingTable [ "MoveDownInHits" ] = new CommandBinding ( "MoveDownInHits", new CommandBinding.CommandHandler ( onMoveDownInHits ) );
 
-			commandBindingTable[AppCommands.InsertNextFormatTag] = new CommandBinding(AppCommands.InsertNextFormatTag, new CommandBinding.CommandHandler(onInsertNextFormatTag));
-			commandBindingTable[AppCommands.InsertAllFormatTag] = new CommandBinding(AppCommands.InsertAllFormatTag, new CommandBinding.CommandHandler(onInsertAllFormatTags));
+			commandBindingTable["InsertNextFormatTag"] = new CommandBinding("InsertNextFormatTag", new CommandBinding.CommandHandler(onInsertNextFormatTag));
+			commandBindingTable[AppCommands.InsertAllTag] = new CommandBinding(AppCommands.InsertAllTag, new CommandBinding.CommandHandler(onInsertAllFormatTags));
 			commandBindingTable[AppCommands.RemoveAllTags] = new CommandBinding(AppCommands.RemoveAllTags, new CommandBinding.CommandHandler(onRemoveAllTags));
 
 			commandBindingTable["JoinSegments"] = new CommandBinding("JoinSegments", new CommandBinding.CommandHandler(onJoinSegments));
@@ -395,7 +395,7 @@ namespace RentaZo.Translation.Legacy
 			addCommandBindingWithDefaultHandler(AppCommands.CopyNextTagSequence);
 			addCommandBindingWithDefaultHandler(AppCommands.InsertNewInlineTag);
 			addCommandBindingWithDefaultHandler(AppCommands.EditInlineTag);
-            addCommandBindingWithDefaultHandler(AppCommands.CopyNextInlineTag);
+            addCommandBindingWithDefaultHandler(AppCommands.CopyNextTagSequence);
 
 			addFormatDefaultCommandBindings();
 			addCutCopyPasteDefaultCommandBindings();
@@ -411,7 +411,7 @@ namespace RentaZo.Translation.Legacy
 			tgrid.ShowHilites = commandBindingTable["Highlights"].IsChecked;
 
 			// commands for TM and TB hits.
-			addCommandBindingWithHandler(AppCommands.ChangeCurrentHit, null);
+			addCommandBindingWithHandler(AppCommands.ChangeCurrentHit, (CommandBinding.CommandHandler)null);
 			commandBindingTable[AppCommands.ChangeCurrentHit].IsEnabled = false;
 
 			addCommandBindingWithHandler(AppCommands.HitInsertTargetIntoTranslation, new CommandBinding.CommandHandler(onHitInsertTargetIntoTranslation));
@@ -506,7 +506,7 @@ namespace RentaZo.Translation.Legacy
 				// Without a filter configuration from import, XML commands are reported as
 				// unsupported.
 				if (Document.FilterConfigUsedDuringImport == null) return false;
-				return Document.FilterConfigUsedDuringImport.SupportsXmlCommands;
+				return Document.SupportsXmlCommands(tgrid.ActiveRowNum);
 			}
 		}
 
@@ -595,7 +595,7 @@ namespace RentaZo.Translation.Legacy
             // Locking stays disabled when there is no document or no status information.
             if (Document != null && this.Document.DocumentStatusInfo != null)
             {
-                canWeLockAnything = Document.DocumentStatusInfo.CanLockDocSegments;
+                canWeLockAnything = Document.Accessor.CanLockSegments;
             }
             safeSetEnabledCommandBinding("Lock", canWeLockAnything);
             safeSetEnabledCommandBinding("LockUnlock", canWeLockAnything);

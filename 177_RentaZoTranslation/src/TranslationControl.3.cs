@@ -36,6 +36,7 @@ using RentaZo.TranslationMemory.Import;
 using RentaZo.Security;
 using RentaZo.Common.Activation;
 using RentaZo.Controls.Application;
+using AutoInsertSettings = RentaZo.Controls.Application.UserSettings.AutoInsertSettings;
 
 namespace RentaZo.Translation.Legacy
 {
@@ -109,7 +110,7 @@ namespace RentaZo.Translation.Legacy
             // now.
             if (lookupSessionId == this.lookupSessionId)
             {
-                MTCache cache = new MTCache(mth.GetText1, mth.GetText2, mth.PluginID);
+                MTCache cache = new MTCache { Source = mth.GetText1.FinalPlainText, Target = GridSegmentConverter.ToGridSegment(mth.GetText2), PluginID = mth.PluginID };
                 doUpdateMTCache(cache);
             }
         }
@@ -658,7 +659,7 @@ namespace RentaZo.Translation.Legacy
         {
             if (Document.IsEmpty)
                 return;
-            if (!Document.TranslationEnv.CommonData.TermbaseManager.AsyncLookup(srcSeg, lookupSessionId, Document.TranslationEnv.LanguagePair))
+            if (!Document.TBLookupProvider.AsyncLookup(GridSegmentConverter.ToCoreSegment(srcSeg), lookupSessionId, Document.TranslationEnv.LanguagePair))
             {
                 if (segmentFillInfo != null)
                     segmentFillInfo.TBReady = true;
@@ -791,11 +792,11 @@ namespace RentaZo.Translation.Legacy
                 else
                 {
                     if (QTermWebBrowserForm.ShowEditEntryPage(tbhit.QTermWebAddress,
-                        tbhit.ProjectInfo.Guid,
+                        tbhit.ProjectInfo.Guid, tbhit.SourceTBName,
                         tbhit.Entry.ID,
                         tbhit.SourceLanguage, tbhit.TargetLanguage,
-                        ClientSessionManager.Instance.GetUserName(tbhit.ProjectInfo.GlobalInfo.Url),
-                        ClientSessionManager.Instance.GetPasswordHash(tbhit.ProjectInfo.GlobalInfo.Url)))
+                        tbhit.ProjectInfo.GlobalInfo.Url,
+                        null))
                     {
                         onForceScanSegment();
                     }

@@ -22,6 +22,8 @@ namespace RentaZo.Translation.Legacy
 	using ExceptionHandler = RentaZo.Common.Application.ExceptionHandler;
 	using DocumentEditPosition = RentaZo.Controls.DocumentEditPosition;
 	using ITextPairProvider = RentaZo.CoreStructures.ITextPairProvider;
+	using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+	using ManualTBLookupForm = RentaZo.Translation.Legacy.LegacyManualTBLookupForm;
 	using RentaZo.ApplicationFramework;
 	using RentaZo.Framework;
 	using RentaZo.Termbase.GUI;
@@ -181,7 +183,7 @@ namespace RentaZo.Translation.Legacy
 				{
 					EditTBEntryForm    etef = EditTBEntryForm.CreateForAddTerm(
 						tbHit.Entry, replacement1, replacement2,
-						tbHit.ProjectInfo );
+						tbHit.ProjectInfo, Document.TranslationEnv.LanguagePair );
 					if ( etef.ShowDialog() == DialogResult.OK )
 					{
 						onForceScanSegment();
@@ -253,7 +255,7 @@ namespace RentaZo.Translation.Legacy
 				{
 					if ( mtf.currentEntry != null )
 					{
-						string insBeforeCronw1 = mtf.currentEntry.tbHit.GetText2.Text;
+						string insBeforeCronw1 = mtf.currentEntry.tbHit.GetText2.FinalPlainText;
 						// Text up to and including the first colon is dropped; with no colon
 						// IndexOf returns -1 and Substring(0) keeps the whole text.
 						int colonPos = insBeforeCronw1.IndexOf( ":" );
@@ -414,7 +416,7 @@ namespace RentaZo.Translation.Legacy
 		{
 			Form tform = new TranslationAppearanceForm()
 			{
-			  InvokeLocation = RentaZo.Controls.TranslationAppearanceControl.InvokeLocationValues.Translation
+			  InvokeLocation = TranslationAppearanceForm.InvokeLocationValues.Translation
 			};
 			tform.ShowDialog( this );
 			return true;
@@ -631,8 +633,8 @@ namespace RentaZo.Translation.Legacy
 			{
 				foreach ( RentaZo.ApplicationFramework.Document doc in MainWindowManager.Instance.Documents )
 				{
-					if ( doc is RentaZo.TBDirectEdit.TBDirectEditDocument
-						&& ( doc as RentaZo.TBDirectEdit.TBDirectEditDocument ).Guid == TermbaseManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode).Guid )
+					if ( doc is RentaZo.Termbase.GUI.DirectEdit.TBDirectEditDocument
+						&& ( doc as RentaZo.Termbase.GUI.DirectEdit.TBDirectEditDocument ).Guid == TermbaseManager.Instance.GetPrimaryInfo(Document.TranslationEnv.LanguagePair.Target.LangCode).Guid )
 					{
 						string rMsg1 = "TranslationControl.ConfirmSegment.TBExclusion";
 						string message1 = RentaZoResourceManager.Instance.GetString( rMsg1 );
@@ -715,7 +717,7 @@ namespace RentaZo.Translation.Legacy
 				"", null, 
 				new EbTag[ 1 ] 
 				{ 
-					new EbTag( 0 ) 
+					new EbTag( 0, null ) 
 				} 
 				);
 			ecb.Replace( ecb.SelStart, ecb.SelEnd, e );
@@ -729,7 +731,7 @@ namespace RentaZo.Translation.Legacy
 
 		if ( tgrid.ActiveColumn == SourceOrTarget.Source ) return true;
 
-		DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.InsertNextFormatTag, null );
+		DefaultCommandHandler.Instance.ExecuteCommand( this, "InsertNextFormatTag", null );
 		// After tags are inserted, format errors for the row are refreshed and shown, then the
 		// row's update flag is cleared.
 		Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true /* format */ );
@@ -797,7 +799,7 @@ namespace RentaZo.Translation.Legacy
 
 		if ( tgrid.ActiveColumn == SourceOrTarget.Source ) return true;
 
-		DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.InsertAllFormatTag, null );
+		DefaultCommandHandler.Instance.ExecuteCommand( this, AppCommands.InsertAllTag, null );
 		Document.RefreshErrorsForRowFast( tgrid.ActiveRowNum, true );
 		TranslationSegmentStatus ss = Document.DataAccessor.GetStatus( tgrid.ActiveRowNum );
 		redrawActiveRowErrors( ss.Errors, ss.Warnings );
@@ -817,11 +819,11 @@ namespace RentaZo.Translation.Legacy
 			{
 				foreach ( ResourceRef r in Document.ProjectIgnoreLists.GetListResource( Document.TranslationEnv.LanguagePair.Target.LangCode ) )
 				{
-					if ( !ResourceManager.IsMyComputerUrl( r.Url ) )
+					if ( !RentaZo.Common.Defines.IsMyComputerUrl( r.Url ) )
 					{
 						RentaZo.Controls.ResFx.RemoteResourceUpdater.UpdateResources(
 							Document.ProjectIgnoreLists.GetListResource( Document.TranslationEnv.LanguagePair.Target.LangCode ),
-							@"IgnoreLists" );
+							@"IgnoreLists", false );
 						break;
 					}
 				}

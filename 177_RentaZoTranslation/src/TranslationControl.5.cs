@@ -29,6 +29,11 @@ using RentaZo.Translation2SQL;
 using RentaZo.Common.GUI;
 using RentaZo.TMEngineWrapper;
 using RentaZo.TBEngineWrapper;
+using TBEntryEx = RentaZo.Termbase.Common.TBEntry;
+using TBItemEx = RentaZo.Termbase.Common.TBItem;
+using TBTermEx = RentaZo.Termbase.Common.TBTerm;
+using ConcordanceForm = RentaZo.Controls.Legacy.ConcordanceForm;
+using ConcordanceSettings = RentaZo.CoreStructures.ConcordanceSettings;
 
 namespace RentaZo.Translation.Legacy
 {

@@ -34,6 +34,7 @@ namespace RentaZo.Translation.Legacy {
     using RentaZo.MTInterfaces;
     using RentaZo.TranslationEnvironment.Common;
     using RentaZo.TranslationMemory.Common;
+    using SegmentConverter = RentaZo.Translation.Legacy.LegacySegmentConverter;
 
     public partial class TranslationControl : DocumentControl, IUndoable, IComplexSearchable, ISegmentPairSourceControlEx, IEditableControlEx, MouseSB.ISB {
 
@@ -101,7 +102,7 @@ namespace RentaZo.Translation.Legacy {
                        
             string progressDescr = RentaZoResourceManager.Instance.GetTrickyString("StatusBar.LookupError");
             statusReadyMessageStack.Push(
-                new StatusbarHelper.PanelStackItem(
+                new RentaZo.Common.StatusbarHelper.PanelStackItem(
                     lookupErrorIcon, progressDescr, message) );
         }
 

@@ -472,8 +472,8 @@ namespace RentaZo.Translation.Legacy
             ContextMenuStrip = null;
 
             tgrid.BackColor = Color.FromArgb(175, 190, 205);
-            tgrid.Panel1.BackColor = SystemColors.Window;
-            tgrid.Panel2.BackColor = SystemColors.Window;
+            tgrid.BackColor = SystemColors.Window;
+            tgrid.BackColor = SystemColors.Window;
 
             // In the designer the constructor stops here, so nothing below runs: no status bar
             // items, command bindings, event handlers or preview setup.
@@ -515,10 +515,10 @@ namespace RentaZo.Translation.Legacy
 
             // insert-overwriting
             string overwriteShortcut = null;
-            CommandShortcutList shortcuts = CommandManager.Instance.CommandShortcutManager.CommandShortcuts;
+            var shortcuts = CommandManager.Instance.CommandShortcutManager.CommandShortcutList.CommandItems;
             // The Ins/Ovr tooltip names the key currently bound to "ToggleInsert". If no binding
             // is found, or its text is empty, the wording without a shortcut is used.
-            foreach (CommandShortcut cs in shortcuts)
+            foreach (var cs in shortcuts)
             {
                 if (cs.CommandId == "ToggleInsert")
                 {
@@ -597,7 +597,7 @@ namespace RentaZo.Translation.Legacy
 
             tres.MouseOverControl += new MouseOverControlEventHandler(onMouseOverControl);
             tres.TranslationControl = this;
-            tres.TranslationHitsControl.RowChosen += new RowChosenEventHandler(onHitRowInsert);
+            tres.TranslationHitsControl.RowChosen += new TranslationHitsControl.HitChosenEventHandler(onHitRowInsert);
             tres.TranslationHitsControl.MouseOverControl += new MouseOverControlEventHandler(onMouseOverControl);
 
             tprev.MouseOverControl += new MouseOverControlEventHandler(onMouseOverControl);
@@ -612,7 +612,7 @@ namespace RentaZo.Translation.Legacy
 
             tprev.Init(this.tgrid, AppModel.Instance.MainWindow);
 
-            GUIChangeTracker.Instance.AddListener(GUIRefreshGCategories.FlushCaches, this);
+            GUIChangeTracker.Instance.AddListener(GUIRefreshCategories.Preferences, this);
 
             // Shortcut strings are refreshed from the command manager, so the designer-set texts
             // such as "Ctrl+Enter" can be replaced with the current bindings.

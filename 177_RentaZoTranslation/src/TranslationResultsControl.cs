@@ -20,6 +20,9 @@ using RentaZo.Common.Localizer;
 using System.Reflection;
 using RentaZo.CoreStructures;
 using Segment = RentaZo.CoreStructures.Segment;
+using TranslationMemoryManager = RentaZo.TranslationMemory.ProjectTMManager;
+using TermbaseManager = RentaZo.Translation.Legacy.LegacyTermbaseHighlights;
+using FragmentAssembler = RentaZo.Translation.Legacy.LegacyFragmentAssembler;
 
 
 namespace RentaZo.Translation.Legacy
@@ -348,7 +351,7 @@ namespace RentaZo.Translation.Legacy
     {
       get
       {
-        return MiscTools.AutoInsertHitHelper.GetBestTMCorpusHit(this.translationHits);
+        return MiscTools.AutoInsertHitHelper.GetBestTMCorpusHit(this.translationHits, false).AsLegacy();
       }
     }
 
@@ -618,7 +621,7 @@ namespace RentaZo.Translation.Legacy
               // exactly one of two fully identical hits survives. Example: targets equal at rates
               // 95 and 90, so the 95 is kept and the 90 is dropped and marks the list as filtered.
               if (targetSegHashCodes[i] == targetSegHashCodes[j] 
-                && Segment.EqualWithOptions(me.TargetSegment, you.TargetSegment, true, true, true, true)) {
+                && Segment.Equals(me.TargetSegment, you.TargetSegment)) {
                 if (me.MatchRate != you.MatchRate) {
                   isAHeavyweight = me.MatchRate > you.MatchRate;
                 }
@@ -678,7 +681,7 @@ namespace RentaZo.Translation.Legacy
       }
       #endregion
       #region TB, TERM, LSC hits
-      Segment thisRowsActiveSourceSegment = GridSegmentConverter.ToCoreSegment(translationControl.ActiveSourceSegment);
+      RentaZo.Common.Segment thisRowsActiveSourceSegment = translationControl.ActiveSourceSegment;
       {
         if (tbfilteringEnabled) {
           this.translationTBHitListIsFiltered = false;
@@ -944,7 +947,7 @@ namespace RentaZo.Translation.Legacy
         #endregion
         // Highlights are pushed to the current row before sorting, because the sort changes only
         // the order of the results list.
-        this.translationControl.ShowHighlightsInCurrentRow(GridSegmentConverter.ToGridSegment(thisRowsActiveSourceSegment));
+        this.translationControl.ShowHighlightsInCurrentRow(thisRowsActiveSourceSegment);
         this.sortTranslationHits();
 
         if (updateResultsControl)
@@ -1050,7 +1053,7 @@ namespace RentaZo.Translation.Legacy
           }
           else {
             var translation = mthit.GetText2;
-            this.txtCompareControl.SimpleUpdate(this.translationControl.ActiveSourceSegment.TextWithTags, this.translationControl.ActiveSourceSegment.TextWithTags, translation.TextWithTags);
+            this.txtCompareControl.SimpleUpdate(this.translationControl.ActiveSourceSegment.TextWithTags, this.translationControl.ActiveSourceSegment.TextWithTags, translation.TextWithTags());
           }
           this.hitMeta.UpdateInfoMT(mthit, TranslationEnvironment.MT.MTManager.Instance.GetProviderLogo(mthit.PluginID));
         }
@@ -1059,7 +1062,7 @@ namespace RentaZo.Translation.Legacy
           // front above the splitters.
           this.htmlHitDetails.Visible = true;
           this.htmlHitDetails.BringToFront();
-          this.tbHitHtmlControl.TBHit = hit as RentaZo.Termbase.Common.TBHitEx;
+          this.tbHitHtmlControl.TBHit = RentaZo.Termbase.Common.TBHitEx.ConvertToLegacy(hit as RentaZo.Termbase.Common.TBHitEx, false);
           this.tbHitHtmlControl.RefreshInPage();
         }
         else
@@ -1116,12 +1119,12 @@ namespace RentaZo.Translation.Legacy
         return;
 
       if (tmhits != null) {
-        TextComparer.Instance.Compare(text, tmhits);
+        new TextComparer().Compare(text, tmhits);
 
         Segment targetSegment;
         foreach (TMHit tmhit in tmhits) {
           // A TM target without tags gets ResetTags before it is shown or compared.
-          if (tmhit.TargetSegment.Tags.Count == 0) {
+          if (tmhit.TargetSegment.NumberOfTags == 0) {
             targetSegment = tmhit.TargetSegment;
             targetSegment.ResetTags();
           }
@@ -1165,13 +1168,13 @@ namespace RentaZo.Translation.Legacy
         return;
 
       if (corpusHits != null) {
-        TextComparer.Instance.Compare(text, corpusHits);
+        new TextComparer().Compare(text, corpusHits);
 
         Segment targetSegment;
         foreach (CorpusHit corpusHit in corpusHits) {
           // Unlike TM hits, a corpus hit may have no target segment at all, which is the
           // monolingual case.
-          if (corpusHit.TargetSegment != null && corpusHit.TargetSegment.Tags.Count == 0) {
+          if (corpusHit.TargetSegment != null && corpusHit.TargetSegment.NumberOfTags == 0) {
             targetSegment = corpusHit.TargetSegment;
             targetSegment.ResetTags();
           }
@@ -1413,7 +1416,7 @@ namespace RentaZo.Translation.Legacy
     #region onCustomizeAppearance()
     private void onCustomizeAppearance() {
       TranslationAppearanceForm frm = new TranslationAppearanceForm();
-      frm.InvokeLocation = TranslationAppearanceControl.InvokeLocationValues.TranslationGridCustomizeAppearance;
+      frm.InvokeLocation = TranslationAppearanceForm.InvokeLocationValues.TranslationGridCustomizeAppearance;
       frm.RefreshResultsAfterAppearance = refreshAfterAppearance;
       frm.ShowDialog(this);
     }
