@@ -7,7 +7,7 @@ namespace Bridarix.Utils.WCF
     /// Gap (session 27): the timeouts and reader quotas that 028's older client BindingManager
     /// (Bridarix.Utils.WCF.Client.Legacy) gives its bindings. Written from its calls; the buffered
     /// values are those of the built client BindingManager (open 45 s, close 8 s, receive 5 min,
-    /// send 2 min with a reliable session and 1 min without, the same reader quotas). No file gives
+    /// send 2 min with a reliable session and 1 min without) and its reader quotas. No file gives
     /// the streamed timeouts: they take the server bindings' 5-hour receive timeout.
     /// </summary>
     internal static class BindingParameters
@@ -20,19 +20,7 @@ namespace Bridarix.Utils.WCF
         public static readonly TimeSpan Client_SendTimeout_ForBuffered_ForNonReliable = new TimeSpan(0, 1, 0);
         public static readonly TimeSpan SendTimeout_ForStreamed = new TimeSpan(5, 0, 0);
 
-        public static XmlDictionaryReaderQuotas ReaderQuotas
-        {
-            get
-            {
-                return new XmlDictionaryReaderQuotas
-                {
-                    MaxArrayLength = 40000000,
-                    MaxBytesPerRead = 40000000,
-                    MaxDepth = 1024,
-                    MaxNameTableCharCount = 40000000,
-                    MaxStringContentLength = 100000000
-                };
-            }
-        }
+        // the built client BindingManager's reader quotas (the binding copies them)
+        public static XmlDictionaryReaderQuotas ReaderQuotas => Client.BindingManager.readerQuotas;
     }
 }

@@ -14,7 +14,7 @@ namespace Bridarix.Utils.WCF.Client
     {
         public static readonly BindingManager Instance = new BindingManager();
 
-        private static readonly XmlDictionaryReaderQuotas readerQuotas = new XmlDictionaryReaderQuotas
+        internal static readonly XmlDictionaryReaderQuotas readerQuotas = new XmlDictionaryReaderQuotas
             {
                 MaxArrayLength = 40000000,
                 MaxBytesPerRead = 40000000,
