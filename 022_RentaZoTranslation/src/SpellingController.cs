@@ -49,7 +49,7 @@ namespace RentaZo.Translation {
 		private int batchFirstSegmentPos, batchFirstWordPos;
 		private List<string> suggestions;
 
-		private TranslationControl translationControl;
+		private ISpellingHostControl translationControl;
 		private TranslationDocument translationDocument;
 		private RentaZo.Common.Interfaces.InitResult initResult;
 		private CancellationTokenSource findNextErrorTokenSource = null;
@@ -112,13 +112,15 @@ namespace RentaZo.Translation {
 			IsInWrapAroundMode = translationDocument.Accessor.ProjectContext.SpellcheckWrapAround;
 		}
 		public SpellingController(string langISOCode, TranslationDocument translationDocument,
-			TranslationControl translationControl, ProjectResourceRegistry projectIgnoreLists)
+			ISpellingHostControl translationControl, ProjectResourceRegistry projectIgnoreLists)
 		{
 			this.language = new RentaZo.Languages.Language(langISOCode);
 			this.translationControl = translationControl;
 			this.translationDocument = translationDocument;
 			__ignoreListController = new IgnoreListController(projectIgnoreLists, language, this.translationDocument.TranslationEnv.SpellingMemory);
-			this.InitializeStartPosition();
+			// 177's older on-the-fly provider (no view) checks words only: it has no start position
+			if (translationControl != null)
+				this.InitializeStartPosition();
 			this.IsInWrapAroundMode = this.translationDocument.Accessor.ProjectContext.SpellcheckWrapAround;
 		}
 
@@ -492,7 +494,7 @@ namespace RentaZo.Translation {
 			if (autoCorrectHasDone)
 			{
 				translationDocument.SaveDocument(null);
-				InvokeHelper.SyncInvoke(translationControl, new Action(() =>
+				InvokeHelper.SyncInvoke((Control)translationControl, new Action(() =>
 				{
 					translationControl.UpdateView();
 				}));

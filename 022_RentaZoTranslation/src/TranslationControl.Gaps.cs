@@ -7,9 +7,14 @@ namespace RentaZo.Translation
 	/// Members of the translation view that its other files call and none of them holds, written
 	/// from those callers.
 	/// </summary>
-	public partial class TranslationControl
+	public partial class TranslationControl : ISpellingHostControl
 	{
 		public new TranslationDocument Document => (TranslationDocument)document;
+
+		RentaZo.Controls.EditBox.IEditBox ISpellingHostControl.ActiveTargetCell => ActiveTargetCell;
+
+		void ISpellingHostControl.SelectCorrectableWord(int segmentPos, Bridarix.Utils.IntRange wordRange, out System.Drawing.Point scstart, out System.Drawing.Point scend)
+			=> SelectCorrectableWord(segmentPos, wordRange, out scstart, out scend);
 
 		/// <summary>The grid position of the active row, -1 if there is none.</summary>
 		public int ActiveRowNum => tgrid.ActiveRowNum;

@@ -67,6 +67,11 @@ namespace RentaZo.CoreStructures
 	        targetSegment = adjustedTrgSegment;
 	    }
 
+	    public void ReplaceSourceSegment(Segment adjustedSrcSegment)
+	    {
+	        sourceSegment = adjustedSrcSegment;
+	    }
+
 	    public CorpusResultRow()
 		{}
 		

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Threading;
 using RentaZo.Common;
+using Log = Bridarix.Utils.Log;
 
-namespace RentaZo.Translation
+namespace RentaZo.Translation.Legacy
 {
 	/// <summary>
 	/// Thread-safe store of ActiveSpellingProviders, shared per language and reference counted.

@@ -31,7 +31,7 @@ namespace RentaZo.Translation
 		private System.Windows.Forms.Button btnSkipAll;
 
 		private SpellingError			error;
-		public TranslationControl		translationControl;
+		public ISpellingHostControl		translationControl;
 		public TranslationDocument		translationDocument;
 		private SpellingControlState	state;
 		private SpellingController		spellingController;

@@ -104,7 +104,7 @@ namespace RentaZo.Translation.Legacy
 				pnlResults.SizeChanged -= new System.EventHandler(pnlResults_SizeChanged);
 				pnlFilterGrid.SizeChanged -= new System.EventHandler(pnlFilterGrid_SizeChanged);
 
-				ActiveSpellingServices.ActiveSpellSettingsChanged -= new ActiveSpellingServices.ActiveSpellSettingsChangedHandler(onActiveSpellSettingsChanged);
+				RentaZo.Translation.ActiveSpellingServices.ActiveSpellSettingsChanged -= new RentaZo.Translation.ActiveSpellingServices.ActiveSpellSettingsChangedHandler(onActiveSpellSettingsChanged);
 
 				statusStripItemInsOvr.Click -= new EventHandler(onStatusStripItemInsOvrClick);
 
@@ -186,7 +186,7 @@ namespace RentaZo.Translation.Legacy
 			Document.DataAccessor.MaintainUndoRedo = true;
 
 			// This subscription is paired with the unsubscribe in Dispose.
-			ActiveSpellingServices.ActiveSpellSettingsChanged += new ActiveSpellingServices.ActiveSpellSettingsChangedHandler(onActiveSpellSettingsChanged);
+			RentaZo.Translation.ActiveSpellingServices.ActiveSpellSettingsChanged += new RentaZo.Translation.ActiveSpellingServices.ActiveSpellSettingsChangedHandler(onActiveSpellSettingsChanged);
 		}
 
 		protected override bool OnClose(bool closeApp)

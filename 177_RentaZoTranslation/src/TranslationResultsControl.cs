@@ -401,8 +401,10 @@ namespace RentaZo.Translation.Legacy
     public void AddTMHit(TMHit tmHit)
     {
       if (this.disableBUICharFormats) {
-        tmHit.SourceSegment.CharFormats = null;
-        tmHit.TargetSegment.CharFormats = null;
+        // 071's segments are immutable: the hit's entry takes copies without the character formats
+        TMEntry entry = tmHit.GetEntry();
+        entry.SourceSegment = entry.SourceSegment.StripUnsupportedFormatting(false, false);
+        entry.TargetSegment = entry.TargetSegment.StripUnsupportedFormatting(false, false);
       }
       this.translationTMCorpusHits.Add(tmHit);
     }
@@ -411,8 +413,9 @@ namespace RentaZo.Translation.Legacy
     #region AddCorpusHit
     public void AddCorpusHit(CorpusHit corpusHit) {
       if (this.disableBUICharFormats) {
-        corpusHit.SourceSegment.CharFormats = null;
-        corpusHit.TargetSegment.CharFormats = null;
+        // 071's segments are immutable: the hit's row takes copies without the character formats
+        corpusHit.CorpusRow.ReplaceSourceSegment(corpusHit.SourceSegment.StripUnsupportedFormatting(false, false));
+        corpusHit.CorpusRow.ReplaceTargetSegment(corpusHit.TargetSegment.StripUnsupportedFormatting(false, false));
       }
       this.translationTMCorpusHits.Add(corpusHit);
     }

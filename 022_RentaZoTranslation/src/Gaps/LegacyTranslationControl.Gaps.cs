@@ -15,8 +15,17 @@ namespace RentaZo.Translation.Legacy
 	/// older in-memory document (177's TranslationDocument, built as a part of 022's), whose undo lists are those of its
 	/// DataAccessor (242's CollectionAccessor).
 	/// </summary>
-	public partial class TranslationControl
+	public partial class TranslationControl : ISpellingHostControl
 	{
+		/// <summary>The grid position of the active row, -1 if there is none (the spelling controller starts there).</summary>
+		public int ActiveRowNum => tgrid.ActiveRowNum;
+
+		RentaZo.Controls.EditBox.IEditBox ISpellingHostControl.ActiveTargetCell => ActiveTargetCell;
+
+		/// <summary>The spelling page selects the word found, in the segment positions this control's own selection takes.</summary>
+		void ISpellingHostControl.SelectCorrectableWord(int segmentPos, Bridarix.Utils.IntRange wordRange, out System.Drawing.Point scstart, out System.Drawing.Point scend)
+			=> SelectCorrectableWord(segmentPos, wordRange.Start, wordRange.Length, out scstart, out scend);
+
 		/// <summary>The attached document as the translation document the control works on.</summary>
 		public new TranslationDocument Document
 		{
