@@ -6,9 +6,10 @@ namespace Bridarix.Utils.WCF
     /// <summary>
     /// Gap (session 27): the timeouts and reader quotas that 028's older client BindingManager
     /// (Bridarix.Utils.WCF.Client.Legacy) gives its bindings. Written from its calls; the buffered
-    /// values are those of the built client BindingManager (open 45 s, close 8 s, receive 5 min,
-    /// send 2 min with a reliable session and 1 min without) and its reader quotas. No file gives
-    /// the streamed timeouts: they take the server bindings' 5-hour receive timeout.
+    /// timeouts are the ones the built client BindingManager takes from here (open 45 s, close 8 s,
+    /// receive 5 min, send 2 min with a reliable session and 1 min without), the reader quotas are
+    /// that manager's. No file gives the streamed timeouts: they take the server bindings' 5-hour
+    /// receive timeout.
     /// </summary>
     internal static class BindingParameters
     {

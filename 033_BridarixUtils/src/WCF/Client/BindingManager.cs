@@ -48,11 +48,11 @@ namespace Bridarix.Utils.WCF.Client
 
         private Binding createBinding(ConnectionBindingInfo bindingInfo)
         {
-            var openTimeout = new TimeSpan(0, 0, 45);
-            var closeTimeout = new TimeSpan(0, 0, 8);
-            var receiveTimeout = new TimeSpan(0, 5, 0);
+            var openTimeout = BindingParameters.Client_OpenTimeout;
+            var closeTimeout = BindingParameters.Client_CloseTimeout;
+            var receiveTimeout = BindingParameters.Client_ReceiveTimeout_ForBuffered;
             // Reliable sessions get 2 minutes to send instead of 1, to allow for retransmission.
-            TimeSpan sendTimeout = bindingInfo.UseReliableSession ? new TimeSpan(0, 2, 0) : new TimeSpan(0, 1, 0);
+            TimeSpan sendTimeout = bindingInfo.UseReliableSession ? BindingParameters.Client_SendTimeout_ForBuffered_ForReliable : BindingParameters.Client_SendTimeout_ForBuffered_ForNonReliable;
             // NetTcp, the security client's TCP kind, runs over TLS as SecureTcp does (its endpoints sit under "/tls").
             if(bindingInfo.BindingProtocol == BindingProtocol.Tcp || bindingInfo.BindingProtocol == BindingProtocol.SecureTcp || bindingInfo.BindingProtocol == BindingProtocol.NetTcp)
             {
