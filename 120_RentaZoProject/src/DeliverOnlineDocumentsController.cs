@@ -191,7 +191,7 @@ namespace RentaZo.Project
 
         /// <summary>
         /// Updates the document from the server by the local copy's synchronisation (the older single-document
-        /// update, OnlineServerProjectController.ExecuteUpdateOfSingleDocument, is built again (session 25) but on the older online-document model) and tells whether it was removed or reimported there.
+        /// update, OnlineServerProjectController.ExecuteUpdateOfSingleDocument, is built again but on the older online-document model) and tells whether it was removed or reimported there.
         /// </summary>
         private void updateFromServer(TranslationDocInfo tdi, out bool documentNotAssigned, out bool documentRenewed)
         {

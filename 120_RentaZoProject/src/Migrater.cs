@@ -397,7 +397,7 @@ namespace RentaZo.Project.Legacy
             #region AlignmentDocumentCheck...
             //4. AD-k
             List<AlignmentDocInfo> adinfos = new List<AlignmentDocInfo>();
-            foreach (AlignmentDocInfo adinfo in projectInfo.AlignmentInfos)
+            foreach (AlignmentDocInfo adinfo in LegacyProjectRecord.AlignmentInfos(projectInfo))
             {
                 if (adinfo.Version != AlignmentDocInfo.CurrentVersion)
                 {

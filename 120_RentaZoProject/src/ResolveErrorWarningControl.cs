@@ -23,13 +23,13 @@ using RentaZo.Networking.Client;
 // The current document of the same meaning (the older src/ResolveErrorWarningDocument.cs is out, a repeat of it)
 using ResolveErrorWarningDocument = RentaZo.Project.TabDocuments.SegmentInfoListing.ResolveErrorWarningDocument;
 using HorizontalLine = RentaZo.Utils.Gui.CommonControls.HorizontalLine;
-// The current check model the list control hands on (session 24, hJ): the check info, the document's display info of it
+// The current check model the list control hands on: the check info, the document's display info of it
 // (document, row, name) and the localised texts, as ResolveErrorWarningControlEx reads them
 using SegmentCheckInfo = RentaZo.CoreStructures.SegmentCheckInfo;
 using SegmentCheckDisplayInfo = RentaZo.Project.LogicAndData.SegmentCheckDisplayInfo;
 using LocalizationHelper = RentaZo.QA.LocalizationHelper;
 // The row edits 105's older segment (Segment below) while the current rows, TM entries and corrections hold 071's:
-// 147's GridSegmentConverter converts between the two (session 24, hJ)
+// 147's GridSegmentConverter converts between the two
 using CoreSegment = RentaZo.CoreStructures.Segment;
 using TranslationSegmentStatus = RentaZo.Common.TranslationSegmentStatus;
 

@@ -320,7 +320,7 @@ namespace RentaZo.Controls.Legacy
 			// A null Finished is stored as a placeholder date so the element is always present.
 			writer.WriteElementString("Finished", (wuinfo.Finished ?? new DateTime().ToUniversalTime()).ToString());
 			writer.WriteElementString("ConnectedObjectId", wuinfo.ConnectedObjectId.ToString());
-			writer.WriteElementString("StorageDirectory", wuinfo.StorageDirectory ?? String.Empty);
+			writer.WriteElementString("StorageDirectory", LegacyPersistentWorkUnitInfo.StorageDirectory(wuinfo) ?? String.Empty);
 			writer.WriteStartElement("ObjectData");
 			// The fragment is inserted unescaped, so it must be well-formed XML with no
 			// declaration.

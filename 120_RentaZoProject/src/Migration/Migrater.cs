@@ -18,7 +18,7 @@ using RentaZo.Project;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
 using System.Drawing;
-// The current names of what this older job names (session 24, hJ): the project's document and view records, the
+// The current names of what this older job names: the project's document and view records, the
 // activation check, the serialiser and the document type table
 using TranslationDocInfo = RentaZo.Project.ProjectTranslationDocumentInfo;
 using TranslationViewInfo = RentaZo.Project.ProjectTranslationDocumentInfo;

@@ -2,14 +2,14 @@ using RentaZo.Common.AsyncWorkUnit;
 
 namespace RentaZo.Controls.Legacy
 {
-	// Written (issue 3x, session 26, hE) from the older ClientWorkUnitStorage's call (src/ClientWorkUnitStorage.cs, which writes
+	// Written (issue 3x) from the older ClientWorkUnitStorage's call (src/ClientWorkUnitStorage.cs, which writes
 	// each work unit's StorageDirectory element): the current PersistentWorkUnitInfo (105) carries no storage directory, so the
 	// element is written empty, as the older code writes it for a work unit without one.
-	internal static class LegacyPersistentWorkUnitInfoExtensions
+	internal static class LegacyPersistentWorkUnitInfo
 	{
-		extension(PersistentWorkUnitInfo info)
+		public static string StorageDirectory(PersistentWorkUnitInfo info)
 		{
-			public string StorageDirectory => null;
+			return null;
 		}
 	}
 }

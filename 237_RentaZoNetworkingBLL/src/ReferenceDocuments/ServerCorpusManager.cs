@@ -42,7 +42,7 @@ using Segment = RentaZo.CoreStructures.Segment;
 namespace RentaZo.Networking.BLL.ReferenceDocuments
 {
     /// <summary>Implementation of IServerCorpusManager. This class is a singleton.</summary>
-    // issue 35 (hD): the older corpus permissions are pointed at the current CorpusPCR ones: Use at Lookup, Read at View, Add and Update at Edit, Delete at Admin.
+    // issue 35: the older corpus permissions are pointed at the current CorpusPCR ones: Use at Lookup, Read at View, Add and Update at Edit, Delete at Admin.
     public class ServerCorpusManager : CorpusManagerBase, ITrackingHandler // IServerCorpusManager dropped (issue 35): it answers another version of 016's contract (the current one takes byte[] parameters and has 19 members this one lacks); the server host that would publish it is not in the first commit
     {
         private const string sourceForLog = "ServerCorpusManager";

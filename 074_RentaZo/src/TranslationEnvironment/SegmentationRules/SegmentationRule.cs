@@ -18,7 +18,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
         /// </summary>
         /// <param name="input"></param>
         /// <returns></returns>
-        public static bool IsValidExpression(string input) // public (was internal) for 183's older RulePreprocesser (session 26)
+        public static bool IsValidExpression(string input) // public (was internal) for 183's older RulePreprocesser
         {
             // Only checks that the separator occurs; it does not check that either side is
             // non-empty or a valid regex.
