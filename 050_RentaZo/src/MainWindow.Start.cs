@@ -18,6 +18,8 @@ using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Controls.DisableUI;
 using RentaZo.Controls.PreviewFramework;
 using RentaZo.Controls.PreviewFramework.ExternalPreview;
+using RentaZo.Project.ProjectTemplate;
+using RentaZo.Project.RibbonLayout;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using RentaZo.Utils.Gui.CommonControls;
@@ -58,12 +60,10 @@ namespace RentaZo
             for (int i = 0; i < 5; i++)
                 recentGroup.Items.Add(new GalleryItem());
             gcRecentProjects.Gallery.Groups.Add(recentGroup);
-            r_Recent1 = new BarButtonItem();
-            r_Recent2 = new BarButtonItem();
-            r_Recent3 = new BarButtonItem();
-            r_Recent4 = new BarButtonItem();
-            r_Recent5 = new BarButtonItem();
             Controls.AddRange(new Control[] { mainTabCtrl, statusStrip, ribbonControl1, dummyTb });
+            // The form's ribbon (key tips, the ribbon registry), as ManageProjectsForm sets its own.
+            Ribbon = ribbonControl1;
+            initCommandTable();
             Text = RentaZo.Common.AppDefines.AppName;
             SetProgramIcon();
 
@@ -81,6 +81,32 @@ namespace RentaZo
             rlbPinnedTemplates.OnFilled += rlbTemplates_OnEmptiedFilled;
             Activated += MainWindow_Activated;
             Load += MainWindow_Load;
+        }
+
+        /// <summary>
+        /// The window's own commands (new project, close project, import package, logins, Escape...) go into the window's
+        /// command table through the window-level handler.
+        /// </summary>
+        protected override void initCommandTable()
+        {
+            mainWindowLevelCommandHandler = new RentaZo.Project.MainWindowLevelCommandHandler(commandBindingTable);
+        }
+
+        /// <summary>
+        /// The window's ribbon, started as ManageProjectsForm starts its own, once RentaZoApp.InitializeApp has made the
+        /// application's command manager (the buttons take their shortcut texts from it) and taken the ribbon (its layout is
+        /// the original one that customization keeps). The ribbon's five Recent buttons are the ones the recent projects fill.
+        /// </summary>
+        private void buildRibbon()
+        {
+            ribbonControl1.BuildRibbon(this);
+            var recent = ribbonControl1.RecentMenuList;
+            r_Recent1 = recent[0];
+            r_Recent2 = recent[1];
+            r_Recent3 = recent[2];
+            r_Recent4 = recent[3];
+            r_Recent5 = recent[4];
+            rgPinnedTemplates = ribbonControl1.PinnedTemplatesGallery;
         }
 
         private void rlbPinnedTemplates_OnWholeItemClicked(RecentListBoxItem item)
@@ -154,6 +180,16 @@ namespace RentaZo
                 PreviewToolManager.Init(PreviewToolSettings.Instance);
                 PreviewDispatcher.Init(mainWindow, PreviewToolManager.Instance, PreviewToolSettings.Instance);
                 RentaZoApp.InitializeApp(mainWindow, mainWindow.mainTabCtrl, mainWindow.statusStrip, mainWindow.ribbonControl1, null);
+                mainWindow.buildRibbon();
+                // The pinned templates (no other caller), before the templates are listed; the ribbon's gallery shows them.
+                PinnedTemplateManager.Initialize();
+                PinnedTemplateManager.Instance.RegisterGallery(mainWindow, mainWindow.rgPinnedTemplates);
+                // Customize ribbon (the ribbon's context menu, the CustomizeRibbon command): no other part sets it.
+                UIThreadInvokeService.ShowRibbonCustomizationFormDelegate = () =>
+                {
+                    using (var form = new RibbonCustomizationForm(mainWindow.ribbonControl1))
+                        form.ShowDialog(mainWindow);
+                };
                 // The recent projects (no other caller): a project becomes the current one through them, once the
                 // application's commands (which they enable) are there.
                 mainWindow.initializeRecentProjects();

@@ -184,7 +184,11 @@ namespace RentaZo.Tests
                 Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
             typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
             typeof(RentaZo.Application.RentaZoApp).GetMethod("LoadUserSettings", hidden).Invoke(app, null);
-            // mainCore after InitializeApp: the recent projects, through which a project becomes the current one, and the jump list.
+            // mainCore after InitializeApp: the window's ribbon, the pinned templates, the recent projects, through which a project
+            // becomes the current one, and the jump list.
+            typeof(RentaZo.MainWindow).GetMethod("buildRibbon", hidden).Invoke(mainWindow, null);
+            RentaZo.Project.ProjectTemplate.PinnedTemplateManager.Initialize();
+            RentaZo.Project.ProjectTemplate.PinnedTemplateManager.Instance.RegisterGallery(mainWindow, (DevExpress.XtraBars.RibbonGalleryBarItem)Control("rgPinnedTemplates"));
             typeof(RentaZo.MainWindow).GetMethod("initializeRecentProjects", hidden).Invoke(mainWindow, null);
             try { RentaZo.Project.LogicAndData.JumplistManager.Initialize(); }
             catch (System.Exception ex) when (ex is System.IO.FileNotFoundException || ex is System.TypeLoadException) { }

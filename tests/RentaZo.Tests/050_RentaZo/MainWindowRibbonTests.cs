@@ -1,0 +1,39 @@
+using System.Linq;
+using System.Reflection;
+using DevExpress.XtraBars.Ribbon;
+using RentaZo.ApplicationFramework;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    // The main window as the program's start makes it: its ribbon has the window's pages, and the window's own commands
+    // (new project, close project, import package, logins) are buttons of the ribbon, commands of the window and bound to
+    // the window-level handler.
+    public class MainWindowRibbonTests
+    {
+        [Fact]
+        public void Start_BuildsTheRibbon_WithTheWindowsCommandsBoundToTheirHandlers()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                using (var mainWindow = ProgramStart.Program())
+                {
+                    var ribbon = (RibbonControl)typeof(MainWindow).GetField("ribbonControl1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mainWindow);
+                    var pages = ribbon.Pages.Select(p => p.Name).ToList();
+                    foreach (var page in new[] { "rpProject", "rpDocuments", "rpPreparation", "rpTranslation", "rpReview", "rpEdit", "rpView", "rpWorkflow" })
+                        Assert.Contains(page, pages);
+                    Assert.Same(ribbon, mainWindow.Ribbon);
+
+                    var items = ribbon.Items.Cast<DevExpress.XtraBars.BarItem>().Select(i => i.Name).ToList();
+                    foreach (var id in new[] { AppCommands.NewProject, AppCommands.CloseProject, AppCommands.ImportPackageIntoExistingProject, AppCommands.ManageLogins })
+                    {
+                        Assert.Contains("r_" + id, items);
+                        Assert.NotNull(mainWindow.WindowCommandManager.GetCommand(id));
+                        Assert.True(mainWindow.CommandBindingTable.Contains(id), id);
+                    }
+                    Assert.True(mainWindow.CommandBindingTable.Contains(AppCommands.EscapePressed));
+                }
+            });
+        }
+    }
+}
