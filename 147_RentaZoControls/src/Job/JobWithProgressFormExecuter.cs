@@ -101,9 +101,18 @@ namespace RentaZo.Controls.Job
             // Closing an unfinished job's dialog means it was hidden, so the task list is opened
             // on that job unless the caller turned this off.
             if (!this.JobInfo.IsExecutionFinished && this.showJobsListFormWhenHidden)
-                TaskTrackerView.ShowTaskTrackerWindow(this.JobInfo.JobId);
+                showTaskTrackerWindow();
             // Later invokes block again until the dialog is shown once more.
             this.progressFormShowedSignal.Reset();
+        }
+
+        /// <summary>
+        /// The task list is WPF's: a method of its own, so that closing the progress form compiles where WPF is not
+        /// (Mono's JIT loads the types a method names when it compiles it).
+        /// </summary>
+        private void showTaskTrackerWindow()
+        {
+            TaskTrackerView.ShowTaskTrackerWindow(this.JobInfo.JobId);
         }
 
         private void progressForm_OnCancel()

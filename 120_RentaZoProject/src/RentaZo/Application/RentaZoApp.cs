@@ -1755,11 +1755,20 @@ namespace RentaZo.Application
 				{
 					if (doc is DashboardDocument)
 					{
-						return ((doc as DashboardDocument).DocumentControl as DashboardControl).ServerURL;
+						return dashboardServerURL(doc as DashboardDocument);
 					}
 				}
 				return this.ServerSelectorRibbon.ServerAddress;
 			}
+		}
+
+		/// <summary>
+		/// The dashboard hosts WPF: a method of its own, so that the getter compiles where WPF is not (Mono's JIT loads
+		/// the types a method names when it compiles it) and the WPF type is loaded only when a dashboard is open.
+		/// </summary>
+		private static string dashboardServerURL(DashboardDocument doc)
+		{
+			return (doc.DocumentControl as DashboardControl).ServerURL;
 		}
 
 		public void UpdateSelectedServer()

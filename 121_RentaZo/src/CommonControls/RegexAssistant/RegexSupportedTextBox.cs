@@ -59,7 +59,7 @@ namespace RentaZo.CommonControls.RegexAssistant
                 else if (isRegexActive && !value && btn != null)
                 {
                     Controls.Remove(btn);
-                    RegexAssistantDialogService.Instance.ClearInsertLocation(LocationKey);
+                    clearInsertLocation();
                 }
                 isRegexActive = value;
             }
@@ -176,7 +176,22 @@ namespace RentaZo.CommonControls.RegexAssistant
             {
                 Location = LocationKey
             });
+            setInsertLocation();
+        }
+
+        /// <summary>
+        /// The regex assistant is WPF's: its calls are methods of their own, run only while the box is regex-active (the
+        /// only boxes that hand it an insert location), so that the box compiles and runs where WPF is not (Mono's JIT
+        /// loads the types a method names when it compiles it).
+        /// </summary>
+        private void setInsertLocation()
+        {
             RegexAssistantDialogService.Instance.SetInsertLocation(LocationKey, InsertAction ?? OnRegexAssistantInsertAction, ActivatedAction ?? OnRegexAssistantActivatedAction);
+        }
+
+        private void clearInsertLocation()
+        {
+            RegexAssistantDialogService.Instance.ClearInsertLocation(LocationKey);
         }
         
         private void OnRegexAssistantInsertAction(string[] texts)
@@ -216,13 +231,14 @@ namespace RentaZo.CommonControls.RegexAssistant
             base.OnGotFocus(e);
             if (IsRegexActive)
             {
-                RegexAssistantDialogService.Instance.SetInsertLocation(LocationKey, InsertAction ?? OnRegexAssistantInsertAction, ActivatedAction ?? OnRegexAssistantActivatedAction);
+                setInsertLocation();
             }
         }
 
         protected override void Dispose(bool disposing)
         {
-            RegexAssistantDialogService.Instance.ClearInsertLocation(LocationKey);
+            if (isRegexActive)
+                clearInsertLocation();
             base.Dispose(disposing);
         }
 
@@ -235,8 +251,8 @@ namespace RentaZo.CommonControls.RegexAssistant
         protected override void OnEnabledChanged(EventArgs e)
         {
             base.OnEnabledChanged(e);
-            if (!Enabled)
-                RegexAssistantDialogService.Instance.ClearInsertLocation(LocationKey);
+            if (!Enabled && isRegexActive)
+                clearInsertLocation();
         }
     }
 }
