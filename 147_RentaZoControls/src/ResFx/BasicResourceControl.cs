@@ -214,9 +214,10 @@ namespace RentaZo.Controls.ResFx
 			selectionStateDataGridViewCheckBoxColumn.ValueType = typeof(SelectionState);
 			selectionStateDataGridViewCheckBoxColumn.ReadOnly = false;
 
-			SetDefaultSort();
-
+			// The data source before its sort: .NET keeps a sort set on an empty binding source, Mono throws.
 			resourceInfoBindingSource.DataSource = filteredList;
+
+			SetDefaultSort();
 
 			#region Image column DPI dependent resizing
 

@@ -1042,6 +1042,8 @@ namespace RentaZo.ApplicationFramework
 		/// </summary>
 		private string cleanMenuText(string menuText)
 		{
+			// A new menu item's text: empty on .NET, null on Mono.
+			menuText = menuText ?? string.Empty;
 			int tabPos = menuText.IndexOf('\t');
 			if (tabPos != -1)
 				menuText = menuText.Substring(0, tabPos);
