@@ -1,5 +1,9 @@
 using System;
+using System.Configuration;
+using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Configuration;
 using System.Threading;
 using RentaZo.CP.Common.MgtInterface;
 
@@ -7,7 +11,8 @@ namespace RentaZo.CP.Client
 {
 	/// <summary>
 	/// Calls the management service of the content connector service. Each call opens a channel
-	/// to the endpoint the application's configuration file gives for IMgtService, and closes it
+	/// to the endpoint the application's configuration file gives for IMgtService (its address and
+	/// binding, with the binding's configuration if it names one), and closes it
 	/// afterwards; faults and connection errors reach the caller, whose ExceptionHandler shows them.
 	/// Written from its callers (controls and connector interface); no part holds it.
 	/// </summary>
@@ -24,10 +29,27 @@ namespace RentaZo.CP.Client
 				{
 					// A faulted factory is replaced, so a later call can connect again.
 					if (factory == null || factory.State == CommunicationState.Faulted)
-						factory = new ChannelFactory<IMgtService>("*");
+						factory = create();
 					return factory;
 				}
 			}
+		}
+
+		/// <summary>
+		/// The factory of the configured endpoint, its binding and address given explicitly: Mono's factory made from an
+		/// endpoint's name looks the configured contract up in the types of every loaded assembly, and fails on one whose
+		/// types don't all load (the WPF controls' assembly).
+		/// </summary>
+		private static ChannelFactory<IMgtService> create()
+		{
+			var client = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+			ChannelEndpointElement endpoint = client.Endpoints.Cast<ChannelEndpointElement>().First(e => e.Contract == typeof(IMgtService).FullName);
+			BindingCollectionElement bindings = ((BindingsSection)ConfigurationManager.GetSection("system.serviceModel/bindings"))[endpoint.Binding];
+			var binding = (Binding)System.Activator.CreateInstance(bindings.BindingType);
+			foreach (IBindingConfigurationElement configured in bindings.ConfiguredBindings)
+				if (configured.Name == endpoint.BindingConfiguration)
+					configured.ApplyConfiguration(binding);
+			return new ChannelFactory<IMgtService>(binding, new EndpointAddress(endpoint.Address));
 		}
 
 		private static T call<T>(Func<IMgtService, T> action)

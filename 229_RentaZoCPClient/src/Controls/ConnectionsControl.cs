@@ -51,6 +51,8 @@ namespace RentaZo.CP.Client.Controls
             commandControl.Commands.AddCommand( Commands.Properties, "&Properties", "&Properties", LinkCommandControl.CommandColumn.Left, true );
             commandControl.Commands.AddCommand( Commands.Delete, "&Delete", "&Delete", LinkCommandControl.CommandColumn.Middle, true );
             commandControl.Commands.AddCommand( Commands.CloneConnection, "&Clone connection", "&Clone connection", LinkCommandControl.CommandColumn.Left, true );
+            // The panel is sized to its links once they are all in.
+            commandControl.UpdateLayout();
 
             SetLinkCommandStates();
         }

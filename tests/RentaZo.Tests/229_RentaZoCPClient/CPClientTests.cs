@@ -21,9 +21,10 @@ namespace RentaZo.Tests
     {
         /// <summary>
         /// The client starts in a domain of its own with its own configuration, pointed at a free
-        /// port of this machine, whose endpoint the service stand-in listens on; its main screen lists
-        /// the connection the service holds, with the name of the installed connector it uses, and its
-        /// connection dialog adds a connection and saves a change to it.
+        /// port of this machine, whose endpoint the service stand-in listens on, through its Main as
+        /// its README command starts it; its main screen lists the connection the service holds, with
+        /// the name of the installed connector it uses, and its links panel's "New connection" adds a
+        /// connection through the connection dialog, its "Properties" saves a change to it.
         /// </summary>
         [Fact]
         public void ClientListsAddsAndSavesTheConnectionsTheServiceHolds()
@@ -42,9 +43,6 @@ namespace RentaZo.Tests
             var domain = AppDomain.CreateDomain("cpclient", null, setup);
             try
             {
-                // The contract's assembly is loaded first, as in the client's process: Mono looks a configured
-                // contract up in the loaded assemblies in turn, and the test assembly's types don't all load.
-                domain.Load(typeof(IMgtService).Assembly.FullName);
                 domain.DoCallBack(listInClient);
             }
             finally
@@ -76,57 +74,89 @@ namespace RentaZo.Tests
                 try
                 {
                     service.StandardOutput.ReadLine();
-                    var channel = new ChannelFactory<IMgtService>("*").CreateChannel();
+                    // The test's own channel to the configured address (the way the client makes its own).
+                    string address = (string)XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Descendants("endpoint").Single().Attribute("address");
+                    var channel = new ChannelFactory<IMgtService>(new BasicHttpBinding(), address).CreateChannel();
                     Assert.Equal(new[] { "RentaZo.CP.Connectors.Git", "RentaZo.CP.Connectors.SVN" }, channel.ListActivatedConnectorIds().OrderBy(id => id));
                     channel.CreateConnection(new ConnectionInfo { Name = "Docs", ConnectorId = "RentaZo.CP.Connectors.SVN", UpdateMethod = UpdateMethod.Poll, ConnectionParams = new ConnectionParam[0] });
 
-                    // Main's start, then its main screen.
-                    ExceptionHandler.Initialize();
-                    RentaZo.Common.MSDependencyContainer.Instance.BuildContainer(new Microsoft.Extensions.DependencyInjection.ServiceCollection().AddCommon());
-                    HelpHelper.Init();
-                    using (var form = new MainForm())
+                    // The client's Main, as its README command starts it; its main screen is gone through once it is open,
+                    // then closed, which ends Main.
+                    Exception failed = null;
+                    EventHandler opened = null;
+                    opened = (s, e) =>
                     {
-                        form.Show();
-                        DataGridView grid = find<DataGridView>(form);
-                        waitForRows(grid, 1);
-                        Assert.Equal(new object[] { "Docs", "SVN connector", "Poll" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(3).Select(c => c.Value));
-
-                        // New connection: the dialog's Git connector, its name and repository, OK.
-                        var connections = find<ConnectionsControl>(form);
-                        inDialog(dialog =>
+                        MainForm main = System.Windows.Forms.Application.OpenForms.OfType<MainForm>().FirstOrDefault();
+                        if (main == null || !main.Visible)
+                            return;
+                        System.Windows.Forms.Application.Idle -= opened;
+                        try
                         {
-                            nameBox(dialog).Text = "Git docs";
-                            ComboBox connector = all<ComboBox>(dialog).First(c => c.Items.Cast<object>().Any(i => i.ToString() == "Git connector"));
-                            connector.SelectedIndex = connector.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("Git connector");
-                            all<Control>(dialog).OfType<IConnectionPropertiesControl>().Single().InitControlsOnUpdate(new[] { new RentaZo.CP.Connectors.Interfaces.ConnectionParam("RepositoryUrl", "/srv/docs.git") });
-                        });
-                        connections.CommandBindingTable["NewConnection"].Execute();
-                        waitForRows(grid, 2);
-                        ConnectionInfo added = onPool(() => channel.ListConnections()).Single(c => c.Name == "Git docs");
-                        Assert.Equal("RentaZo.CP.Connectors.Git", added.ConnectorId);
-                        Assert.Equal("/srv/docs.git", added.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
-
-                        // Properties of the selected row: a new name saved.
-                        DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Git docs");
-                        grid.CurrentCell = row.Cells[0];
-                        row.Selected = true;
-                        inDialog(dialog => nameBox(dialog).Text = "Git docs, saved");
-                        connections.CommandBindingTable["Properties"].Execute();
-                        for (int i = 0; i < 200 && !grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells[0].Value == "Git docs, saved"); i++)
-                        {
-                            System.Windows.Forms.Application.DoEvents();
-                            System.Threading.Thread.Sleep(50);
+                            onMainScreen(main, channel);
                         }
-                        ConnectionInfo saved = onPool(() => channel.GetConnection(added.ConnectionGuid));
-                        Assert.Equal("Git docs, saved", saved.Name);
-                        Assert.Equal("/srv/docs.git", saved.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
-                    }
+                        catch (Exception ex)
+                        {
+                            failed = ex;
+                        }
+                        main.Close();
+                    };
+                    System.Windows.Forms.Application.Idle += opened;
+                    AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(folder, "RentaZo.CP.Client.exe"));
+                    if (failed != null)
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failed).Throw();
                 }
                 finally
                 {
                     service.Kill();
                 }
             }
+        }
+
+        private static void onMainScreen(MainForm form, IMgtService channel)
+        {
+            DataGridView grid = find<DataGridView>(form);
+            waitForRows(grid, 1);
+            Assert.Equal(new object[] { "Docs", "SVN connector", "Poll" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(3).Select(c => c.Value));
+
+            // New connection: the dialog's Git connector, its name and repository, OK.
+            inDialog(dialog =>
+            {
+                nameBox(dialog).Text = "Git docs";
+                ComboBox connector = all<ComboBox>(dialog).First(c => c.Items.Cast<object>().Any(i => i.ToString() == "Git connector"));
+                connector.SelectedIndex = connector.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("Git connector");
+                all<Control>(dialog).OfType<IConnectionPropertiesControl>().Single().InitControlsOnUpdate(new[] { new RentaZo.CP.Connectors.Interfaces.ConnectionParam("RepositoryUrl", "/srv/docs.git") });
+            });
+            click(form, "NewConnection");
+            waitForRows(grid, 2);
+            ConnectionInfo added = onPool(() => channel.ListConnections()).Single(c => c.Name == "Git docs");
+            Assert.Equal("RentaZo.CP.Connectors.Git", added.ConnectorId);
+            Assert.Equal("/srv/docs.git", added.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
+
+            // Properties of the selected row: a new name saved.
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Git docs");
+            grid.CurrentCell = row.Cells[0];
+            row.Selected = true;
+            inDialog(dialog => nameBox(dialog).Text = "Git docs, saved");
+            click(form, "Properties");
+            for (int i = 0; i < 200 && !grid.Rows.Cast<DataGridViewRow>().Any(r => (string)r.Cells[0].Value == "Git docs, saved"); i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            ConnectionInfo saved = onPool(() => channel.GetConnection(added.ConnectionGuid));
+            Assert.Equal("Git docs, saved", saved.Name);
+            Assert.Equal("/srv/docs.git", saved.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
+        }
+
+        /// <summary>
+        /// Clicks a command's link in the links panel, which shows it within its height.
+        /// </summary>
+        private static void click(Control form, string command)
+        {
+            LinkLabel link = all<LinkLabel>(form).Single(l => l.Name == command);
+            Assert.True(link.Visible && link.Height > 0 && link.Bottom <= link.Parent.ClientSize.Height, command + " is outside its panel");
+            typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
         }
 
         /// <summary>
