@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Controls.Application.GlobalSettings;
@@ -27,6 +28,50 @@ namespace RentaZo.Tests
             Assert.False(page.TryApply());
             var errors = (ErrorProvider)typeof(TSAutoUpdateConfigPage).GetField("errorProvider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
             Assert.Equal(find("lblNotifEmailAddress").Text, errors.GetError(address));
+        }
+
+        // Closing the program's window with mailing on updates and no SMTP server: the page's apply refuses it and the
+        // start asks to drop the changes (the page's leave check); answered No, the window stays open with nothing saved,
+        // answered Yes, it closes. The program as its README command starts it: its Main in a new program.
+        [Fact]
+        public void Closing_with_incomplete_mail_settings_asks_and_stays_open()
+        {
+            var config = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + AppDefines.ClientAppDirName + @"\TSAutoUpdateConfig.xml";
+            var saved = File.Exists(config) ? File.ReadAllText(config) : null;
+            ProgramStart.InNewProgram(() =>
+            {
+                Form window = null;
+                var asked = new System.Collections.Generic.List<DialogResult>();
+                bool openAfterNo = false, handlerInstalled = false;
+                EventHandler idle = (s, e) =>
+                {
+                    Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                    if (box != null)
+                    {
+                        // The first time No (stay), then Yes (drop the changes).
+                        box.DialogResult = asked.Count == 0 ? DialogResult.No : DialogResult.Yes;
+                        asked.Add(box.DialogResult);
+                        return;
+                    }
+                    if (window == null && (window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.OfType<TSAutoUpdateConfigPage>().Any() && f.Visible)) != null)
+                    {
+                        handlerInstalled = Bridarix.Utils.Application.ExceptionHandler.IsInitialized;
+                        Control find(string name) => window.Controls.Find(name, true)[0];
+                        ((CheckBox)find("chkAutoUpdateEnable")).Checked = true;
+                        ((RadioButton)find("rbSendEmail")).Checked = true;
+                        window.Close();
+                        openAfterNo = window.Visible && asked.Count == 1;
+                        window.Close();
+                    }
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RentaZo.TSConfiguration.exe"));
+                System.Windows.Forms.Application.Idle -= idle;
+                Assert.Equal(new[] { DialogResult.No, DialogResult.Yes }, asked.ToArray());
+                Assert.True(openAfterNo);
+                Assert.True(handlerInstalled);
+            });
+            Assert.Equal(saved, File.Exists(config) ? File.ReadAllText(config) : null);
         }
 
         // Saving a schedule made on the page registers the update task (the scheduler's store under the user's data) and
