@@ -77,6 +77,16 @@ namespace RentaZo.Tests
                 // The exported report: the document's row under the 100% segments column.
                 string[] rows = File.ReadAllLines(csv);
                 Assert.Equal("1", rows[2].Split('\t')[Array.IndexOf(rows[0].Split('\t'), "100%")]);
+                // The analysis report the job stored in the project, as HTML (AnalysisReportsHandler): a table of its figures,
+                // the 100% row holding the one segment.
+                var reportInfo = document.ReportController.ListAnalysisReports(null).Single();
+                var reports = (RentaZo.Project.POVReports.AnalysisReports)document.ReportController.GetReport(reportInfo);
+                var documentGuids = reports.ReportsByLang.Values.Cast<RentaZo.Project.POVReports.AnalysisReport>()
+                    .SelectMany(r => r.ByDocument).Select(d => d.DocumentInfo.DocumentGuid).ToList();
+                string reportHtml = System.Text.Encoding.UTF8.GetString(new RentaZo.Project.POVReports.AnalysisReportsHandler(reports, documentGuids,
+                    RentaZo.Project.POVReports.ReportCalculationMode.Segments, document.ProjectWeightConfig).GetHTMLBytes());
+                Assert.Contains("<table", reportHtml);
+                Assert.Matches(@"<td>100%</td>\s*<td>1</td>", reportHtml);
                 // Removed as the program removes a deleted project: the user's project registry keeps no entry of this test.
                 ProjectRegisty.Remove(document.RefreshProjectAdminInfoBlock());
             }
