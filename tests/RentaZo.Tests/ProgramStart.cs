@@ -125,18 +125,17 @@ namespace RentaZo.Tests
         /// The program's start as 050's Main and mainCore make it, up to RentaZoApp.InitializeApp's activation check, which
         /// a test stays behind (no key: the program is unactivated): the activator (ActivatorStartupController), the container
         /// of the program's AddDesktop chain (with the telemetry logger) and <paramref name="services"/> of the test after it,
-        /// the module manager, the global settings, the development switches, the resource types, the client's WCF store,
-        /// and the real main window with the application's command handler and window manager (InitializeApp before its
-        /// activation check). Once a process: run it inside <see cref="InNewProgram"/>; the caller disposes the window.
+        /// the module manager, the global settings (with the heavy-resource lifecycle manager), the development switches, the
+        /// resource types, the client's WCF store, and the real main window with the application's command handler and window
+        /// manager (InitializeApp before its activation check). Once a process: run it inside <see cref="InNewProgram"/>; the caller disposes the window.
         /// </summary>
         /// <summary>
-        /// The TM engine and heavy-resource lifecycle as the program's start sets them up (120 RentaZoApp), with the user's TM and
-        /// project folders under a folder of the test's own.
+        /// The TM engine as the program's start sets it up (120 RentaZoApp), with the user's TM and project folders under a folder
+        /// of the test's own.
         /// </summary>
         internal static void TMsAndProjectsIn(string root)
         {
             RentaZo.Common.DependencyCollector.SetDependency<RentaZo.CoreStructures.Lookup.IChangeTrackedLookupExecuter>("ChangeTrackedLookupExecuter", () => RentaZo.TranslationEnvironment.Common.ChangeTrackedLookupExecuter.Instance);
-            if (RentaZo.Common.ResFx.Heavy.HrLifecycleManager.Instance == null) RentaZo.Common.ResFx.Heavy.HrLifecycleManager.InitInstance(RentaZo.Common.ResFx.HeavyResourceTypes.TM);
             RentaZo.TranslationMemory.TMEngineCollection.Init(System.IO.Path.Combine(root, "TMs"), System.IO.Path.Combine(root, "TMs"), System.Diagnostics.TraceLevel.Off);
             RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProjectsCustomPath = System.IO.Path.Combine(root, "Projects");
             RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath = System.IO.Path.Combine(root, "TMs");

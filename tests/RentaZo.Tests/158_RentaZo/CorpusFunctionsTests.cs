@@ -24,28 +24,29 @@ namespace RentaZo.Tests
 
         private static void run()
         {
-            ProgramStart.Resources();
-            if (HrLifecycleManager.Instance == null) HrLifecycleManager.InitInstance(HeavyResourceTypes.Corpus); // as the program's start
-            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", root);
-            Directory.CreateDirectory(Path.Combine(root, AppDefines.ClientAppDirName)); // as the program's start makes it
-            try
+            using (ProgramStart.Program())
             {
-                var ci = CorpusFunctions.CreateAndRegisterCorpus(Defines.MyComputerUrl, new CorpusInfo { Name = "Refs", FullPath = Path.Combine(root, "Refs") });
-                Assert.NotEqual(Guid.Empty, ci.Guid);
-                Assert.True(Directory.EnumerateFileSystemEntries(ci.FullPath).Any());
-                Assert.Contains("Refs", File.ReadAllText(Path.Combine(root, AppDefines.ClientAppDirName, "Corpora.xml")));
-                CorpusFunctions.ReloadRegistry();
-                Assert.Equal(ci.FullPath, CorpusFunctions.GetLocalList(null).Single(c => c.Guid == ci.Guid).FullPath);
-                CorpusFunctions.DeleteCorpus(ci);
-                Assert.DoesNotContain(CorpusFunctions.GetLocalList(null), c => c.Guid == ci.Guid);
-                Assert.False(Directory.Exists(ci.FullPath));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
-                if (Directory.Exists(root)) Directory.Delete(root, true);
+                string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                string config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", root);
+                Directory.CreateDirectory(Path.Combine(root, AppDefines.ClientAppDirName)); // as the program's start makes it
+                try
+                {
+                    var ci = CorpusFunctions.CreateAndRegisterCorpus(Defines.MyComputerUrl, new CorpusInfo { Name = "Refs", FullPath = Path.Combine(root, "Refs") });
+                    Assert.NotEqual(Guid.Empty, ci.Guid);
+                    Assert.True(Directory.EnumerateFileSystemEntries(ci.FullPath).Any());
+                    Assert.Contains("Refs", File.ReadAllText(Path.Combine(root, AppDefines.ClientAppDirName, "Corpora.xml")));
+                    CorpusFunctions.ReloadRegistry();
+                    Assert.Equal(ci.FullPath, CorpusFunctions.GetLocalList(null).Single(c => c.Guid == ci.Guid).FullPath);
+                    CorpusFunctions.DeleteCorpus(ci);
+                    Assert.DoesNotContain(CorpusFunctions.GetLocalList(null), c => c.Guid == ci.Guid);
+                    Assert.False(Directory.Exists(ci.FullPath));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+                    if (Directory.Exists(root)) Directory.Delete(root, true);
+                }
             }
         }
     }

@@ -35,32 +35,31 @@ namespace RentaZo.Tests
         }
 
         [Fact]
-        public void TmxImportedIntoAClassicTMIsExportedBack()
+        public void TmxImportedIntoAClassicTMIsExportedBack() => ProgramStart.InNewProgram(() =>
         {
-            ProgramStart.Resources();
-            MSDependencyContainer.Instance.BuildContainer(new Microsoft.Extensions.DependencyInjection.ServiceCollection().AddCommon());
-            ConfigBase<CustomConfig>.Instance.EnableClassicTM = true;
-            if (HrLifecycleManager.Instance == null) HrLifecycleManager.InitInstance(HeavyResourceTypes.TM);
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), tmx = dir + ".tmx", back = dir + ".out.tmx";
-            TMEngineCollection.Init(dir, dir, TraceLevel.Off);
-            Guid guid = TranslationMemoryMgr.CreateTM(new TMCreateInfo(dir, "old", "", "me", "", "", "", "", false, new LangCodePair("eng", "ger"), false, false, true, false, true, false));
-            var tm = (OldTM)HrLifecycleManager.Instance.GetLoadedResource_RegisterIfNotRegistered(guid, g => TMOperationsHelper.Open(TMEngineType.OldTMEngine, dir),
-                ResourceOwnershipLevel.None, ResourceDisposalConditions.ConditionForHeavyResources, HeavyResourceTypes.TM);
-            var info = TMGlobalInfo.CreateFromTMInfo(tm.Info, TMType.Local, "");
-            File.WriteAllText(tmx, "<?xml version=\"1.0\"?><tmx version=\"1.4\"><header srclang=\"en-US\" creationtool=\"t\"/><body>"
-                + "<tu><tuv xml:lang=\"en-US\"><seg>Open the file.</seg></tuv><tuv xml:lang=\"de-DE\"><seg>Öffnen Sie die Datei.</seg></tuv></tu>"
-                + "<tu><tuv xml:lang=\"en-US\"><seg>Only French</seg></tuv><tuv xml:lang=\"fr-FR\"><seg>Seulement</seg></tuv></tu></body></tmx>");
-            var importer = new Importer(tm, info, tmx);
-            importer.DoJob();
-            Assert.Equal(1, importer.ImportResult.TMNewEntries);
-            Assert.Equal(1, TMOperationsHelper.GetInfoFromEngine(guid, dir).EntryNumber);
+            using (ProgramStart.Program())
+            {
+                ConfigBase<CustomConfig>.Instance.EnableClassicTM = true;
+                string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), tmx = dir + ".tmx", back = dir + ".out.tmx";
+                TMEngineCollection.Init(dir, dir, TraceLevel.Off);
+                Guid guid = TranslationMemoryMgr.CreateTM(new TMCreateInfo(dir, "old", "", "me", "", "", "", "", false, new LangCodePair("eng", "ger"), false, false, true, false, true, false));
+                var tm = (OldTM)HrLifecycleManager.Instance.GetLoadedResource_RegisterIfNotRegistered(guid, g => TMOperationsHelper.Open(TMEngineType.OldTMEngine, dir),
+                    ResourceOwnershipLevel.None, ResourceDisposalConditions.ConditionForHeavyResources, HeavyResourceTypes.TM);
+                var info = TMGlobalInfo.CreateFromTMInfo(tm.Info, TMType.Local, "");
+                File.WriteAllText(tmx, "<?xml version=\"1.0\"?><tmx version=\"1.4\"><header srclang=\"en-US\" creationtool=\"t\"/><body>"
+                    + "<tu><tuv xml:lang=\"en-US\"><seg>Open the file.</seg></tuv><tuv xml:lang=\"de-DE\"><seg>Öffnen Sie die Datei.</seg></tuv></tu>"
+                    + "<tu><tuv xml:lang=\"en-US\"><seg>Only French</seg></tuv><tuv xml:lang=\"fr-FR\"><seg>Seulement</seg></tuv></tu></body></tmx>");
+                var importer = new Importer(tm, info, tmx);
+                importer.DoJob();
+                Assert.Equal(1, importer.ImportResult.TMNewEntries);
+                Assert.Equal(1, TMOperationsHelper.GetInfoFromEngine(guid, dir).EntryNumber);
 
-            RentaZo.Common.Activation.ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.prgRentaZo));
-            new Exporter(info, back).DoJob();
-            string text = File.ReadAllText(back);
-            Assert.Contains("Öffnen Sie die Datei.</seg>", text);
-            Assert.DoesNotContain("Seulement", text);
-            TMEngineCollection.UnInit();
-        }
+                new Exporter(info, back).DoJob();
+                string text = File.ReadAllText(back);
+                Assert.Contains("Öffnen Sie die Datei.</seg>", text);
+                Assert.DoesNotContain("Seulement", text);
+                TMEngineCollection.UnInit();
+            }
+        });
     }
 }

@@ -21,36 +21,35 @@ namespace RentaZo.Tests
         static Segment S(string text) => SegmentBuilder.CreateFromString(text);
 
         [Fact]
-        public void SegmentAddedToThePrimaryTMIsFoundAsExactAndFuzzyMatch()
+        public void SegmentAddedToThePrimaryTMIsFoundAsExactAndFuzzyMatch() => ProgramStart.InNewProgram(() =>
         {
-            ProgramStart.Resources();
-            MSDependencyContainer.Instance.BuildContainer(new Microsoft.Extensions.DependencyInjection.ServiceCollection().AddCommon());
-            ConfigBase<CustomConfig>.Instance.EnableClassicTM = true;
-            RentaZo.Common.Activation.ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(RentaZo.Activator.Common.ProductGroups.prgRentaZo));
-            // As the program's start registers it (120 RentaZoApp).
-            DependencyCollector.SetDependency<RentaZo.CoreStructures.Lookup.IChangeTrackedLookupExecuter>("ChangeTrackedLookupExecuter", () => RentaZo.TranslationEnvironment.Common.ChangeTrackedLookupExecuter.Instance);
-            if (HrLifecycleManager.Instance == null) HrLifecycleManager.InitInstance(HeavyResourceTypes.TM);
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            TMEngineCollection.Init(dir, dir, TraceLevel.Off);
-            Guid guid = TranslationMemoryMgr.CreateTM(new TMCreateInfo(dir, "project tm", "", "me", "", "", "", "", false, new LangCodePair("eng", "ger"), false, false, true, false, true, false));
-            var info = new TMGlobalInfo { Guid = guid, Name = "project tm", Directory = dir, LangCodePair = new LangCodePair("eng", "ger"), TMType = TMType.Local, TMEngineType = TMEngineType.OldTMEngine };
+            using (ProgramStart.Program())
+            {
+                ConfigBase<CustomConfig>.Instance.EnableClassicTM = true;
+                // As the program's start registers it (120 RentaZoApp).
+                DependencyCollector.SetDependency<RentaZo.CoreStructures.Lookup.IChangeTrackedLookupExecuter>("ChangeTrackedLookupExecuter", () => RentaZo.TranslationEnvironment.Common.ChangeTrackedLookupExecuter.Instance);
+                string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                TMEngineCollection.Init(dir, dir, TraceLevel.Off);
+                Guid guid = TranslationMemoryMgr.CreateTM(new TMCreateInfo(dir, "project tm", "", "me", "", "", "", "", false, new LangCodePair("eng", "ger"), false, false, true, false, true, false));
+                var info = new TMGlobalInfo { Guid = guid, Name = "project tm", Directory = dir, LangCodePair = new LangCodePair("eng", "ger"), TMType = TMType.Local, TMEngineType = TMEngineType.OldTMEngine };
 
-            var tms = ProjectTMManager.Instance;
-            tms.SetProjectParams(null, new TMEntryInfo("", "", "", "", "me", null), "eng", false);
-            tms.SetProjectInfos(new TMProjectInfoCollection());
-            tms.AddToProject(info, "ger");
-            tms.SetPrimary(info, "ger");
-            tms.AddEntryToPrimary(S("Open the file."), S("Öffnen Sie die Datei."), null, null, null, "ger", "doc", true, Roles.Translator);
+                var tms = ProjectTMManager.Instance;
+                tms.SetProjectParams(null, new TMEntryInfo("", "", "", "", "me", null), "eng", false);
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+                tms.AddToProject(info, "ger");
+                tms.SetPrimary(info, "ger");
+                tms.AddEntryToPrimary(S("Open the file."), S("Öffnen Sie die Datei."), null, null, null, "ger", "doc", true, Roles.Translator);
 
-            TMHit[] exact = tms.Lookup(new BasicLookupParams(S("Open the file."), null, null, null), 50, "eng", "ger");
-            Assert.Equal(100, exact[0].MatchRate);
-            Assert.Equal(guid, ((TMHitClient)exact[0]).ProjectInfo.Guid);
-            TMHit[] fuzzy = tms.Lookup(new BasicLookupParams(S("Open the new file."), null, null, null), 50, "eng", "ger");
-            Assert.InRange(fuzzy[0].MatchRate, 50, 99);
-            // The project has no TM for French: nothing is looked up.
-            Assert.Empty(tms.Lookup(new BasicLookupParams(S("Open the file."), null, null, null), 50, "eng", "fre"));
-            tms.SetProjectInfos(new TMProjectInfoCollection());
-            TMEngineCollection.UnInit();
-        }
+                TMHit[] exact = tms.Lookup(new BasicLookupParams(S("Open the file."), null, null, null), 50, "eng", "ger");
+                Assert.Equal(100, exact[0].MatchRate);
+                Assert.Equal(guid, ((TMHitClient)exact[0]).ProjectInfo.Guid);
+                TMHit[] fuzzy = tms.Lookup(new BasicLookupParams(S("Open the new file."), null, null, null), 50, "eng", "ger");
+                Assert.InRange(fuzzy[0].MatchRate, 50, 99);
+                // The project has no TM for French: nothing is looked up.
+                Assert.Empty(tms.Lookup(new BasicLookupParams(S("Open the file."), null, null, null), 50, "eng", "fre"));
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+                TMEngineCollection.UnInit();
+            }
+        });
     }
 }

@@ -56,7 +56,6 @@ namespace RentaZo.Tests
             string root = Path.Combine(Path.GetTempPath(), "tbjob" + Guid.NewGuid().ToString("N"));
             using (ProgramStart.Program())
             {
-                RentaZo.Common.ResFx.Heavy.HrLifecycleManager.InitInstance(HeavyResourceTypes.TB);   // as the program's start, behind the check
                 // The termbase registry is the machine's (CommonApplicationData): a name of this run's own.
                 string name = "Wind " + Path.GetFileName(root);
                 var info = new TBGlobalInfo(ResourceType.Local, name, Path.Combine(root, name), null, "", "", "", "anna", "", "", false, false, false, false);

@@ -1325,6 +1325,9 @@ namespace RentaZo.Application
 				System.Array.ConvertAll(RentaZo.Languages.Language.Languages, language => language.LangCode));
 			// The converters' factory and import-export helper that the SDK's callers read ("once at startup"); no other caller sets them.
 			DocConverterFramework.DocConverterFrameworkSDKInitializer.Initialize();
+			// The heavy resources' lifecycle manager, for the types whose handlers load and keep their resources through it
+			// (the TM and termbase lists, editors and jobs, corpora, Muses); no other caller in the program sets it up.
+			RentaZo.Common.ResFx.Heavy.HrLifecycleManager.InitInstance(HeavyResourceTypes.TM, HeavyResourceTypes.TB, HeavyResourceTypes.Corpus, HeavyResourceTypes.Muse);
 		}
 
 		#endregion
