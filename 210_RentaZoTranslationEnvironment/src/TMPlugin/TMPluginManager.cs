@@ -279,7 +279,9 @@ namespace RentaZo.TranslationEnvironment.TMPlugin
         private static TMEntry toTMEntry(TMInterfaces.TMPluginEntry e, bool flipped)
         {
             Segment src = SegmentConverter.Convert(e.SourceSegment), trg = SegmentConverter.Convert(e.TargetSegment);
-            return new TMEntry(flipped ? trg : src, flipped ? src : trg, false, false, Roles.Translator, e.Modified,
+            // Plug-ins give local or unmarked dates (Wordfast's as parsed); an entry takes UTC, MinValue standing for none.
+            return new TMEntry(flipped ? trg : src, flipped ? src : trg, false, false, Roles.Translator,
+                e.Modified == DateTime.MinValue ? e.Modified : e.Modified.ToUniversalTime(),
                 e.Modifier ?? string.Empty, e.Subject, e.Domain, e.Client, e.Project);
         }
 

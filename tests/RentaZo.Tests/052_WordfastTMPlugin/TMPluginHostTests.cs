@@ -62,6 +62,26 @@ namespace RentaZo.Tests
             });
         }
 
+        // The concordance search goes to the plug-ins that offer it (Wordfast): its units come back as the program's entries.
+        [Fact]
+        public void ConcordanceFindsTheUnitsOfTheWordfastRelay()
+        {
+            PluginHost.InNewProgram(() =>
+            {
+                using (var relay = Relay())
+                using (var ralvolor = Ralvolor())
+                {
+                    Settings(relay.Url, "ann", "http://127.0.0.1:1/api", "", ralvolor.Url, "c1");
+                    using (PluginHost.Start())
+                    {
+                        var found = TMPluginManager.Instance.Concordance(EnZh, new[] { "red car" }, new RentaZo.CoreStructures.ConcordanceSettings(), out Exception[] errors);
+                        Assert.Empty(errors);
+                        Assert.Equal("红色的车很快", found.Single().ResultArr.Single().NotSearchedSegment.FinalPlainText);
+                    }
+                }
+            });
+        }
+
         // A wrong account at the relay and a wrong client id are refused by the services, and the manager reports the
         // plug-ins' errors with the services' words; an empty password leaves TAUS unconfigured, so it is not asked.
         [Fact]
