@@ -100,7 +100,7 @@ namespace RentaZo.Tests
                         Assert.Empty(TMPluginManager.Instance.Lookup(EnZh, PluginHost.Segment("Good morning"), null, null, 60));
                         Assert.Equal(2, errors.Count);
                         Assert.Contains(errors, e => e.ToString().Contains("Login refused for bob"));
-                        Assert.Contains(errors, e => e.Message.Contains("Lookup error"));
+                        Assert.Contains(errors, e => e.Message.Contains("unauthorized user ann"));
                     }
                 }
             });
