@@ -33,6 +33,7 @@ namespace RentaZo.Tests
                 run = new MTPluginRun { PluginId = "ITranslate4MT", Segments = new[] { "Hello", "Good bye" } }.Run();
                 Assert.Equal(new string[2], run.Translations);
                 Assert.Equal(2, run.Errors.Length);
+                Assert.StartsWith("[iTranslate4.eu] Communication error: The service refused the request", run.Errors[0]);
             }
             finally
             {
