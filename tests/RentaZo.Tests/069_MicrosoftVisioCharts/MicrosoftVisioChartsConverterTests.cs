@@ -29,7 +29,8 @@ namespace RentaZo.Tests
         static void NoStencils(ImportTask t) => t.ImportOptions.SetImportConfigAndMetaData(
             new MicrosoftVisioChartsConfig("Visio", null) { ImportDocumentStencilData = false }, new ImportMetaData(MetaDataType.Custom), true);
 
-        static string Shape(int id, string text) => "<Shape ID=\"" + id + "\"><XForm><PinX>1.5</PinX></XForm><Text>" + text + "</Text></Shape>";
+        // A shape's text as Visio writes it: its character and paragraph formats referred to by index.
+        static string Shape(int id, string text) => "<Shape ID=\"" + id + "\"><XForm><PinX>1.5</PinX></XForm><Text><cp IX=\"0\"/><pp IX=\"0\"/>" + text + "</Text></Shape>";
 
         static void RoundTrip()
         {
@@ -45,6 +46,7 @@ namespace RentaZo.Tests
                 string outPath = Path.Combine(dir, "out.vdx");
                 ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Hallo"), ImportJob.Translated(rows[1], "Welt") }, outPath, "chart.vdx");
                 Assert.Equal(new[] { "Stencil", "Hallo", "Welt" }, XDocument.Load(outPath).Descendants(V + "Text").Select(t => t.Value));
+                Assert.Equal(new[] { "0", "0", "0" }, XDocument.Load(outPath).Descendants(V + "cp").Select(c => c.Attribute("IX").Value));
             }
         }
     }

@@ -13,7 +13,7 @@ namespace RentaZo.Tests
     {
         static readonly XNamespace S = "http://www.w3.org/2000/svg";
 
-        // A drawing's text elements are rows (tspan inline, the style sheet not translated); an Illustrator file's empty
+        // A drawing's text elements are rows (tspan inline with its position and style, the style sheet not translated); an Illustrator file's empty
         // private data block (the pgf element of its &ns_ai; namespace, only whitespace inside) is dropped before the import,
         // so the translated file has none.
         [Fact]
@@ -30,7 +30,7 @@ namespace RentaZo.Tests
             string src = Path.Combine(dir, "doc.svg");
             File.WriteAllText(src, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<!DOCTYPE svg [<!ENTITY ns_ai \"http://ns.adobe.com/AdobeIllustrator/10.0/\">]>\n"
                 + "<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:i=\"&ns_ai;\"><style>text { fill: red }</style>"
-                + "<text x=\"1\">Hello</text><text y=\"2\">Good <tspan>night</tspan></text><i:pgf id=\"adobe\">\n  </i:pgf></svg>");
+                + "<text x=\"1\">Hello</text><text y=\"2\">Good <tspan x=\"10\" dy=\"1.2em\" style=\"font-weight:bold\">night</tspan></text><i:pgf id=\"adobe\">\n  </i:pgf></svg>");
             using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
             {
                 Assert.Equal("RentaZo.DocConverters.ScalableVectorGraphics.ScalableVectorGraphicsConverter", task.ImportOptions.ImportConfig.ConverterName);
@@ -40,6 +40,7 @@ namespace RentaZo.Tests
                 string back = File.ReadAllText(outPath);
                 Assert.Contains(">Hallo</text>", back);
                 Assert.Contains("Gute Nacht", back);
+                Assert.Contains("<tspan x=\"10\" dy=\"1.2em\" style=\"font-weight:bold\"", back);
                 Assert.Contains("text { fill: red }", back);
                 Assert.DoesNotContain("pgf", back);
             }
