@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using RentaZo.CoreStructures;
@@ -27,7 +28,7 @@ namespace RentaZo.Tests
 
         // The PDF filter picked by the factory for a .pdf file, with its default settings (the PDF laid out as a DOCX file,
         // on the Aspose.Pdf stand-in, and read by the DOCX filter): each paragraph is a row; the export writes a DOCX file
-        // with the translations.
+        // with the translations, the package's parts only (not the laid-out DOCX file the import kept beside them).
         [Fact]
         public void ImportsParagraphsAndExportsTranslatedDocx() => ProgramStart.InNewProgram(() =>
         {
@@ -41,6 +42,8 @@ namespace RentaZo.Tests
                 using (var docx = WordprocessingDocument.Open(outPath, false))
                     Assert.Equal(new[] { "Hallo Welt", "Tschüss" },
                         docx.MainDocumentPart.Document.Body.Elements<DocumentFormat.OpenXml.Wordprocessing.Paragraph>().Select(p => p.InnerText).Where(t => t.Length > 0).ToArray());
+                using (ZipArchive zip = ZipFile.OpenRead(outPath))
+                    Assert.DoesNotContain(zip.Entries, e => e.FullName.EndsWith(".docx"));
             }
         });
 

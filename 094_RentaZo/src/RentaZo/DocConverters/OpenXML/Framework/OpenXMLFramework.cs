@@ -71,10 +71,12 @@ namespace RentaZo.DocConverters.OpenXML.Framework
         public string[] OpenDocument(ReadOnlyCollection<ImportTask> embeddedTasks, string storageFolder, IProgressContext listener)
         {
             TemporaryFolder = storageFolder;
+            // What the storage folder holds before (a filter that hands on to this one keeps its own files there) is no part.
+            string[] before = FileSystem.Directory.Exists(storageFolder) ? FileSystem.Directory.GetFiles(storageFolder, "*", SearchOption.AllDirectories) : new string[0];
             if (!ZipIOHelper.ExtractFile(filePath, storageFolder))
                 throw new Exception(RentaZoResourceManager.Instance.GetString("OpenXmlFramework.CouldNotExtractFile"));
             // The package's own files, so that the export packs these and not the import's other files.
-            string[] packageFiles = FileSystem.Directory.GetFiles(storageFolder, "*", SearchOption.AllDirectories).Select(Rel).ToArray();
+            string[] packageFiles = FileSystem.Directory.GetFiles(storageFolder, "*", SearchOption.AllDirectories).Except(before).Select(Rel).ToArray();
             FileSystem.Directory.CreateDirectory(Full("rentazo-trans"));
             FileSystem.File.WriteAllLines(Full(PackageList), packageFiles);
             transFiles = converter.TranslatableDirectories
