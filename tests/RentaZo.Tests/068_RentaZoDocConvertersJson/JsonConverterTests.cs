@@ -32,7 +32,7 @@ namespace RentaZo.Tests
             });
         }
 
-        // A file that breaks off inside an object is refused with the filter's syntax error.
+        // A file that breaks off inside an object is refused with the filter's syntax error, in words.
         [Fact]
         public void RefusesBrokenJson()
         {
@@ -41,7 +41,7 @@ namespace RentaZo.Tests
                 string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "json" + Guid.NewGuid())).FullName;
                 string src = Path.Combine(dir, "bad.json");
                 File.WriteAllText(src, "{ \"title\": \"Hello\", ");
-                Assert.Contains(RentaZoResourceManager.Instance.GetString("JSONConverter.InvalidJsonSyntax"), ImportJob.Refused(src).ToString());
+                Assert.Contains("The file is not valid JSON; the error is at: ", ImportJob.Refused(src).Message);
             });
         }
     }
