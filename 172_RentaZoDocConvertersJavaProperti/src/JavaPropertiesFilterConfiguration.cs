@@ -129,6 +129,24 @@ namespace RentaZo.DocConverters.JavaProperties
                 PlaceHolders.Add(placeHolderNumber);
         }
 
+        /// <summary>
+        /// The inline tags the filter makes (its FillTag), for the document's tag definition: the placeholders met (ph{n}),
+        /// characters and entities (mq:ch) and HTML tags (mq:it). The export drops a tag the definition lacks.
+        /// </summary>
+        public override List<RentaZo.CoreStructures.TagDefinitionElement> GetInlineTagsInfo()
+        {
+            var result = PlaceHolders.Select(p => Tag("ph" + p, "val-str")).ToList();
+            result.Add(Tag("mq:ch", "val", "orig"));
+            result.Add(Tag("mq:it", "val-xml"));
+            return result;
+        }
+
+        private static RentaZo.CoreStructures.TagDefinitionElement Tag(string name, params string[] attributes)
+        {
+            return new RentaZo.CoreStructures.TagDefinitionElement(name, RentaZo.CoreStructures.TagDefinitionElement.RequiredType.Normal,
+                attributes.Select(a => new RentaZo.CoreStructures.TagDefinitionAttribute(a, true, false, false)).ToList());
+        }
+
         public override void CopyData(DocumentConverterConfigurationBase config)
         {
             JavaPropertiesFilterConfiguration other = config as JavaPropertiesFilterConfiguration;

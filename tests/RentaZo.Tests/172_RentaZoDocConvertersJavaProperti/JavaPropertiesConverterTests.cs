@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
 using Xunit;
@@ -8,15 +9,23 @@ namespace RentaZo.Tests
     public class JavaPropertiesConverterTests
     {
         // The Java properties filter picked by the factory for a .properties file: each value is a row (the {0} placeholder an
-        // inline tag); the export writes the targets after the keys, non-ASCII characters escaped as Java reads them.
+        // inline tag); the export writes the targets after the keys, the placeholder where the translator put it, non-ASCII
+        // characters escaped as Java reads them.
         [Fact]
         public void ImportsValuesAndExportsTranslation() => ProgramStart.InNewProgram(() =>
         {
-            using (ImportTask task = ImportJob.Run(H3Filters.Write("doc.properties", "# greetings\ngreeting=Hello world\nfarewell = Goodbye\n"), out List<TranslationRowImpl> rows))
+            using (ImportTask task = ImportJob.Run(H3Filters.Write("doc.properties", "# greetings\ngreeting=Hello {0} world\nfarewell = Goodbye\n"), out List<TranslationRowImpl> rows))
             {
-                Assert.Equal(new[] { "Hello world", "Goodbye" }, H3Filters.Sources(rows));
-                string back = H3Filters.Export(task, rows, "Hallo Welt", "Tschüss");
-                Assert.Contains("greeting=Hallo Welt\n", back);
+                Assert.Equal(new[] { "Hello  world", "Goodbye" }, H3Filters.Sources(rows));
+                var sb = new SegmentBuilder();
+                sb.AppendString("Hallo ");
+                sb.AppendInlineTag(Assert.Single(rows[0].Source.ITags));
+                sb.AppendString(" Welt");
+                string outPath = Path.Combine(Path.GetDirectoryName(task.ImportOptions.OriginalPath), "out.properties");
+                ExportJob.Run(task, new List<TranslationRowImpl> { new TranslationRowImpl(rows[0].Source, sb.ToSegment(), rows[0].Meta, new RowDecorationImpl()),
+                    ImportJob.Translated(rows[1], "Tschüss") }, outPath, "doc.properties");
+                string back = File.ReadAllText(outPath);
+                Assert.Contains("greeting=Hallo {0} Welt\n", back);
                 Assert.Contains("farewell = Tsch", back);
             }
         });
