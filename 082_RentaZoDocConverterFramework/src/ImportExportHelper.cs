@@ -167,7 +167,8 @@ namespace RentaZo.DocConverterFramework
                     ts.TransAttrMap = tam;
 
 
-                    SectionMeta sectionMeta = ts.CreateNewMeta(false, ts.Source.Length, 0, SectionSegmentationMode.UseSegmentationMarkersExclusivelyFromUnit, SectionSplitJoinMode.OneSegment);
+                    // The row's meta in the section's own modes (the caller's), which the controller requires of a section's segments.
+                    SectionMeta sectionMeta = ts.CreateNewMeta(false, ts.Source.Length, 0);
 
                     if (sectionRegex != null)
                     {
