@@ -25,18 +25,21 @@ namespace RentaZo.Tests
         static void MifFilter(ImportTask t) =>
             t.ImportOptions.SetImportConfigAndMetaData(new MifConverterConfiguration(), new ImportMetaData(MetaDataType.Custom), true);
 
-        // The MIF filter: each paragraph of the body pages' text flows is a row; the export writes each translation into the
-        // paragraph's String, the rest of the MIF file as it was.
+        // The MIF filter: each paragraph of the body pages' text flows is a row (a font change in it an inline tag); the export
+        // writes each translation into the paragraph's String, the rest of the MIF file as it was.
         [Fact]
         public void ImportsParagraphsAndExportsTranslations() => ProgramStart.InNewProgram(() =>
         {
-            string src = H3Filters.Write("doc.mif", Mif);
+            // The second paragraph changes its font midway, the font's properties given as MIF writes them.
+            string src = H3Filters.Write("doc.mif", Mif.Replace("   <String `Goodbye.'>\n",
+                "   <String `Good'>\n   <Font\n    <FTag `Emphasis'>\n    <FAngle `Italic'>\n   > # end of Font\n   <String `bye.'>\n"));
             using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows, MifFilter))
             {
                 Assert.Equal(new[] { "Hello world.", "Goodbye." }, H3Filters.Sources(rows));
                 string back = H3Filters.Export(task, rows, "Hallo Welt.", "Tschüss.");
                 Assert.Contains("<String `Hallo Welt.'>", back);
                 Assert.Contains("<String `Tschüss.'>", back);
+                Assert.Contains("<FTag `Emphasis'>", back.Substring(back.IndexOf("<TextFlow")));
                 Assert.Contains("<MIFFile 8.00>", back);
                 Assert.Contains("<PageType BodyPage>", back);
                 Assert.Contains("<FAngle `Italic'>", back);
