@@ -193,7 +193,7 @@ namespace RentaZo.Tests
 
         /// <summary>
         /// The installer's step: the deployed default light resources (050's Resources/Defaults, copied to the output) go
-        /// where ClientResourceManager reads them, the path joined as the program joins it.
+        /// where ClientResourceManager reads them, the path joined as the program joins it; the files at its top beside them.
         /// </summary>
         internal static void InstallDefaults()
         {
@@ -206,6 +206,10 @@ namespace RentaZo.Tests
                 foreach (string file in System.IO.Directory.GetFiles(typeDir))
                     System.IO.File.Copy(file, System.IO.Path.Combine(installed, System.IO.Path.GetFileName(file)), true);
             }
+            // The files at the top of Defaults (the auto-update settings, the Unicode character data) go to the program's folder there.
+            string common = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), RentaZo.Common.AppDefines.ClientAppDirName);
+            foreach (string file in System.IO.Directory.GetFiles(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "Defaults")))
+                System.IO.File.Copy(file, System.IO.Path.Combine(common, System.IO.Path.GetFileName(file)), true);
         }
     }
 }
