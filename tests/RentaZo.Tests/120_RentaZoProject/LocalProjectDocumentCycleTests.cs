@@ -122,6 +122,10 @@ namespace RentaZo.Tests
             for (int d = 0; d < 2; d++)
                 using (var scope = new TranslationDocumentScope(tdis[d], project))
                 {
+                    // The translation editor's filter bar, made as its InitializeComponent makes it (the editor itself and its
+                    // results pane hold WPF panes, which do not run here): its screen, with its designer resources.
+                    using (var filterBar = new RentaZo.Translation.DocumentFilterSortingControl())
+                        Assert.NotEmpty(filterBar.Controls);
                     var accessor = scope.Document.Accessor;
                     Assert.Equal(d == 0 ? new[] { "", "Hallo Welt.", "" } : new[] { "Hallo Welt.", "" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Target.ToString()));
                     for (int r = 0; r < accessor.RowCount; r++)
