@@ -40,12 +40,26 @@ namespace RentaZo.Controls.ResFx
 		public static int LocationColumnIdx = 6;
 		public static int PublishedColumnIdx = 7;
 
+		/// <summary>
+		/// The caption the grid gives a generated column: the property's text in the string table
+		/// ("HeavyResourceControl.Column.<property>"; AdaptGridViewColumns then sets each list's own).
+		/// </summary>
+		[AttributeUsage(AttributeTargets.Property)]
+		private sealed class ColumnCaptionAttribute : DisplayNameAttribute
+		{
+			public ColumnCaptionAttribute(string property) : base(property) { }
+
+			public override string DisplayName => RentaZoResourceManager.Instance.GetString("HeavyResourceControl.Column." + DisplayNameValue);
+		}
+
 		private static Image blankImage;
 		private static Font boldFont;
 
+		[ColumnCaption("Selected")]
 		public bool Selected { get => selected; set => selected = value; }
 
 		/// <summary>The project column: Checked in the project, Unchecked not, Indeterminate partly (some languages).</summary>
+		[ColumnCaption("ProjectStateImage")]
 		public CheckState ProjectStateImage
 		{
 			get
@@ -59,12 +73,16 @@ namespace RentaZo.Controls.ResFx
 			}
 		}
 
+		[ColumnCaption("IsPrimaryStr")]
 		public virtual string IsPrimaryStr => isPrimary ? "1" : "";
 
+		[ColumnCaption("UsedForQA")]
 		public CheckState UsedForQA { get => usedForQA; set => usedForQA = value; }
 
+		[ColumnCaption("PinStateImage")]
 		public Image PinStateImage => pinned == PinState.Pinned ? ImageProviderProxy.GetImage(ImageName.ResFx_Pinned) : BlankImage;
 
+		[ColumnCaption("OpStateImage")]
 		public Image OpStateImage
 		{
 			get
@@ -98,6 +116,7 @@ namespace RentaZo.Controls.ResFx
 			}
 		}
 
+		[ColumnCaption("LocationImage")]
 		public virtual Image LocationImage
 		{
 			get
@@ -111,6 +130,7 @@ namespace RentaZo.Controls.ResFx
 			}
 		}
 
+		[ColumnCaption("PubStateImage")]
 		public Image PubStateImage
 		{
 			get
@@ -124,19 +144,26 @@ namespace RentaZo.Controls.ResFx
 			}
 		}
 
+		[ColumnCaption("Name")]
 		public abstract string Name { get; }
 
+		[ColumnCaption("Custom1")]
 		public string Custom1 => GetCustom1String();
 
+		[ColumnCaption("Custom2")]
 		public string Custom2 => GetCustom2String();
 
 		/// <summary>The resource's file path when it is local, its server URL otherwise.</summary>
+		[ColumnCaption("PathURL")]
 		public abstract string PathURL { get; }
 
+		[ColumnCaption("Entries")]
 		public virtual IntOrNan Entries => new IntOrNan(-1);
 
+		[ColumnCaption("LastModified")]
 		public virtual DateOrNan LastModified => new DateOrNan(DateTime.MinValue);
 
+		[ColumnCaption("LastUsed")]
 		public virtual DateOrNan LastUsed => new DateOrNan(DateTime.MinValue);
 
 		[Browsable(false)]
