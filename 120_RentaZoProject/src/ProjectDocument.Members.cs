@@ -68,8 +68,8 @@ namespace RentaZo.Project
 
         public override IProjectDiscussionContext ProjectDiscussionContext => this;
 
-        /// <summary>No first-commit code creates the project's resource manager (its field stays unset).</summary>
-        IProjectResourceManager IRentaZoProject.ProjectResourceManager => null;
+        /// <summary>The project's resource manager, made when first asked for (term extraction reads the project's resources through it).</summary>
+        IProjectResourceManager IRentaZoProject.ProjectResourceManager => localProjectResourceManager ?? (localProjectResourceManager = new LocalProjectResourceManager(this));
 
         #region IProjectDiscussionContext
 
