@@ -361,7 +361,7 @@ namespace RentaZo.Project
         FontSubstitution = this.FontSubstitutionData,
         CurrentVersion = ActivationHandler.GetMainProductVersion(),
         XmlLeverage = xmlLeverageExportOptions,
-        UnfinishedOptions = unfinished,
+        UnfinishedOptions = unfinished ?? ExportUnfinishedDocumentOptions.DefaultFix(),
         IncludeTranslatedEmbeddedObjects = includeTranslatedEmbeddedObjects
       };
     }

@@ -638,6 +638,9 @@ namespace RentaZo.Controls {
 				string scriptStr = sr2.ReadToEnd();
 				sr2.Close();
 
+				// A WebBrowser without a browser engine (Mono's) holds no document to write the page into.
+				if (WB.Document == null)
+					return;
 				HtmlDocument doc = WB.Document.OpenNew(false);
 				// The handler is removed before it is added again, so repeated SetContent calls
 				// never attach it twice.

@@ -103,11 +103,13 @@ namespace RentaZo.Tests
             ProjectTranslationDocumentInfo[] tdis = project.TranslationInfos.OrderBy(i => i.Name).ToArray();
             Assert.Equal(new[] { "a.xml ger", "b.xml ger" }, tdis.Select(i => i.Name + " " + i.TargetLangCode));
 
-            // Pre-translated from the TM as the pre-translation wizard starts it (the user's stored options and the project's
-            // resource choice and source number settings, the whole project, no statistics) under a progress form.
+            // Pre-translated from the TM as the pre-translation wizard starts it (the user's stored options with the dialog's
+            // "any match" choice, so fuzzy hits go in too, and the project's resource choice and source number settings, the whole
+            // project, no statistics) under a progress form.
             Assembly asm = typeof(ProjectDocument).Assembly;
             Type controller = asm.GetType("RentaZo.Project.PreTranslateAndStatisticsController");
             var options = (PreTranslateOptions)asm.GetType("RentaZo.Project.LocalPretranslateOptions").GetMethod("LoadUserSettings").Invoke(null, null);
+            options.Acceptance = RentaZo.Common.PreTranslateAcceptance.AnyMatch;
             options.ResourceFilter = (RentaZo.Common.Project.PreTransFilter)controller.GetMethod("getAndValidatePreTransPreferences", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { project });
             controller.GetMethod("applySourceNumberSettings", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { options, project });
             var pretranslate = (RentaZo.Common.Job.JobBaseWithExecutionContext<RentaZo.Controls.Job.IGuiContextOwnerForm>)controller.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null,
@@ -116,14 +118,15 @@ namespace RentaZo.Tests
             RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(pretranslate, mainWindow);
             Assert.True(pretranslate.JobInfo.IsFinishedsuccessfully, pretranslate.JobInfo.Exception?.ToString());
 
-            // Each document opened (window manager, document types), the rows the TM left empty translated (the last one without
-            // its tag and with another number), all confirmed, and saved.
-            var translations = new[] { new[] { "Titel", null, "Hallo Welt!" }, new[] { null, "Hallo große Welt 3." } };
+            // Each document opened (window manager, document types): the TM's sentence and the fuzzy hit of the one like it put in.
+            // The fuzzy hit and the tagged sentence translated (the latter without its tag and with another number), the title
+            // left empty, all confirmed, and saved.
+            var translations = new[] { new[] { null, null, "Hallo Welt!" }, new[] { null, "Hallo große Welt 3." } };
             for (int d = 0; d < 2; d++)
                 using (var scope = new TranslationDocumentScope(tdis[d], project))
                 {
                     var accessor = scope.Document.Accessor;
-                    Assert.Equal(d == 0 ? new[] { "", "Hallo Welt.", "" } : new[] { "Hallo Welt.", "" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Target.ToString()));
+                    Assert.Equal(d == 0 ? new[] { "", "Hallo Welt.", "Hallo Welt." } : new[] { "Hallo Welt.", "" }, Enumerable.Range(0, accessor.RowCount).Select(r => accessor[r].Target.ToString()));
                     for (int r = 0; r < accessor.RowCount; r++)
                     {
                         if (translations[d][r] != null)
@@ -135,7 +138,7 @@ namespace RentaZo.Tests
 
             // The project closed as the program closes it (its before-closing step, the save, its documents), opened again from
             // its file with its document and rows (as a package import opens it: the window manager's open shows the project's
-            // screen, WPF, not here) and made the current one, as RentaZoApp.openProject does.
+            // screen, which asks the main ribbon's server selector) and made the current one, as RentaZoApp.openProject does.
             var block = project.RefreshProjectAdminInfoBlock();
             Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
             Assert.Null(RentaZoApp.Instance.CurrentProject);
@@ -167,16 +170,35 @@ namespace RentaZo.Tests
                     Assert.Equal(d == 0 ? new[] { "", "", "" } : new[] { "", "11,11,62" }, Enumerable.Range(0, scope.Document.Accessor.RowCount).Select(r =>
                         string.Join(",", scope.Document.Accessor.GetErrors(r).Concat(scope.Document.Accessor.GetWarnings(r)).Select(c => c.Code).OrderBy(c => c))));
 
-            // Each document exported to its stored export path (LocalExportController under the project's ExportDocument; one at
-            // a time: the export of several ends in the report window, a web browser); the user's option not to open the
-            // exported file in its program.
+            // Both documents exported to their stored export paths (LocalExportController under the project's ExportDocument),
+            // the user's option not to open the exported file in its program; no row has an error, so no unfinished-document
+            // dialog: the export's default options copy the source into the empty title. The report window then lists both
+            // documents as exported (its page as the window shows it; Mono's WebBrowser has no engine to draw it) and is closed.
             RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.AutoOpenDocAfterExport = false;
             var modes = typeof(ProjectDocument).Assembly.GetType("RentaZo.Project.TranslationDocImportExport.ProjectExportControllerBase+ExportPathModes");
-            foreach (var tdi in tdis)
-                Call(reopened, "ExportDocument", new[] { tdi }, Enum.Parse(modes, "StoredPath"), null);
+            string report = null;
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                var form = System.Windows.Forms.Application.OpenForms.OfType<RentaZo.Project.TranslationDocImportExport.ExportReportForm>().FirstOrDefault();
+                if (form == null || !form.Visible)
+                    return;
+                System.Windows.Forms.Application.Idle -= idle;
+                using (var stream = new MemoryStream())
+                {
+                    HtmlFormatter.RenderHtmlPage(stream, (HtmlPageBase)form.GetType().GetField("page", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+                    report = System.Text.Encoding.UTF8.GetString(stream.ToArray());
+                }
+                form.Close();
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            Call(reopened, "ExportDocument", tdis, Enum.Parse(modes, "StoredPath"), null);
             string declaration = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n";
-            Assert.Equal(new[] { declaration + "<document>\n  <p>Titel</p>\n  <p>Hallo Welt.</p>\n  <p>Hallo Welt!</p>\n</document>", declaration + "<document>\n  <p>Hallo Welt.</p>\n  <p>Hallo große Welt 3.</p>\n</document>" },
+            Assert.Equal(new[] { declaration + "<document>\n  <p>Title</p>\n  <p>Hallo Welt.</p>\n  <p>Hallo Welt!</p>\n</document>", declaration + "<document>\n  <p>Hallo Welt.</p>\n  <p>Hallo große Welt 3.</p>\n</document>" },
                 tdis.Select(i => File.ReadAllText(i.ExportPath).Replace("\r\n", "\n").Trim()));
+            Assert.NotNull(report);
+            Assert.Contains("<td valign='top'>a.xml</td>", report);
+            Assert.Contains("<td valign='top'>b.xml</td>", report);
 
             // Removed as the program removes a deleted project: the user's project registry (which the backup wizard lists)
             // keeps no entry of this test.

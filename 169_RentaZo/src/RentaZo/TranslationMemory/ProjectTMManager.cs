@@ -321,7 +321,8 @@ namespace RentaZo.TranslationMemory
 				TMQueryInfo query = tms[t].Query;
 				if (matchThresholdOverride >= 0)
 					query.MatchThreshold = (byte)matchThresholdOverride;
-				query.MatchThresholdPretranslate = (byte)matchThresholdPretranslate;
+				if (matchThresholdPretranslate >= 0)
+					query.MatchThresholdPretranslate = (byte)matchThresholdPretranslate;
 				TMOperationsHelper.BatchLookup(allHits, lookupItems, tms[t].Session, bestOnly, unambiguityCheck, query, lscOptions, tms[t].Info.Guid, tms[t].Info.GlobalInfo.Name, t);
 				for (int i = 0; i < lookupItems.Length; i++)
 					allHits[t, i] = allHits[t, i]?.Select(h => (TMHit)new TMHitClient(h, tms[t].Info)).ToArray();
