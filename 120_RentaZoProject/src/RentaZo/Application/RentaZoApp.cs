@@ -1755,11 +1755,20 @@ namespace RentaZo.Application
 				{
 					if (doc is DashboardDocument)
 					{
-						return ((doc as DashboardDocument).DocumentControl as DashboardControl).ServerURL;
+						return dashboardServerURL(doc as DashboardDocument);
 					}
 				}
 				return this.ServerSelectorRibbon.ServerAddress;
 			}
+		}
+
+		/// <summary>
+		/// The dashboard's control hosts WPF: read in a method of its own, so that the getter above (the project screen
+		/// asks it when a project opens) runs where WPF is not installed (Mono) and no dashboard is open.
+		/// </summary>
+		private static string dashboardServerURL(DashboardDocument doc)
+		{
+			return (doc.DocumentControl as DashboardControl).ServerURL;
 		}
 
 		public void UpdateSelectedServer()
