@@ -79,7 +79,10 @@ namespace RentaZo.Tests
                 var listed = candidates.Cast<RentaZo.TEX.Data.Candidate>().ToDictionary(c => string.Join(" ", c.OriginalSourceTerm.Words), c => c.CountWithoutChildren);
                 Assert.Equal(3, listed["oil pump"]);
 
+                // Removed as the program removes a deleted project: the user's project registry keeps no entry of this test.
+                var block = project.RefreshProjectAdminInfoBlock();
                 Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
+                ProjectRegisty.Remove(block);
             }
         });
     }
