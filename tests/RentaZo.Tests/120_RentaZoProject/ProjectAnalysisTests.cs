@@ -89,6 +89,10 @@ namespace RentaZo.Tests
                     RentaZo.Project.POVReports.ReportCalculationMode.Segments, document.ProjectWeightConfig).GetHTMLBytes());
                 Assert.Contains("<table", reportHtml);
                 Assert.Matches(@"<td>100%</td>\s*<td>1</td>", reportHtml);
+                // The table the project home's Reports tab shows for that report (POVReportsCtrl hands it to HtmlReportBuilder).
+                string tabHtml = new RentaZo.Project.POVReports.HtmlReportBuilder().EmitAnalysisReport(reports.Info, (RentaZo.Project.POVReports.AnalysisReportSettings)reports.Settings,
+                    ((RentaZo.Project.POVReports.AnalysisReport)reports.ReportsByLang["ger"]).Summary, RentaZo.Project.POVReports.ReportCalculationMode.Segments, false, document.ProjectWeightConfig);
+                Assert.Matches(@"<td>100%</td><td><span>1</span></td>", tabHtml);
                 // Removed as the program removes a deleted project: the user's project registry keeps no entry of this test.
                 ProjectRegisty.Remove(document.RefreshProjectAdminInfoBlock());
             }
