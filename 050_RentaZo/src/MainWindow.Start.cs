@@ -107,6 +107,11 @@ namespace RentaZo
             r_Recent4 = recent[3];
             r_Recent5 = recent[4];
             rgPinnedTemplates = ribbonControl1.PinnedTemplatesGallery;
+            // The application's server selector (the dashboard's server takes precedence over it) works on the ribbon's.
+            rb_ServerSelector = ribbonControl1.ServerSelector;
+            cmbSelectedServer = (DevExpress.XtraEditors.Repository.RepositoryItemComboBox)rb_ServerSelector.Edit;
+            RentaZoApp.Instance.ServerSelectorRibbon = new RentaZo.ApplicationFramework.ServerSelectorRibbonLogic(rb_ServerSelector, ribbonControl1,
+                RentaZo.Controls.ServerSelector.ServerSelectorConfig.Default());
         }
 
         private void rlbPinnedTemplates_OnWholeItemClicked(RecentListBoxItem item)

@@ -21,6 +21,11 @@ namespace RentaZo
 
         public List<BarButtonItem> RecentMenuList => recentMenuList;
 
+        /// <summary>
+        /// The server selector beside Manage logins, whose editor lists the recent servers.
+        /// </summary>
+        public BarEditItem ServerSelector { get; private set; }
+
         protected override void handleBuildRibbon()
         {
             createProjectTab();
@@ -91,6 +96,7 @@ namespace RentaZo
             RibbonPageGroup server = ribbonBuilder.AddRibbonPageGroup(page, "rpgProjectRentaZoServer");
             ribbonBuilder.AddButton(server, AppCommands.ServerAdministrator, false);
             ribbonBuilder.AddButton(server, AppCommands.ManageLogins, false);
+            ServerSelector = ribbonBuilder.AddComboBox(server, "rb_ServerSelector", 200, true);
             ribbonBuilder.AddButton(server, AppCommands.ReplaceUser, false);
             RibbonPageGroup archive = ribbonBuilder.AddRibbonPageGroup(page, "rpgProjectArchive");
             ribbonBuilder.AddToggleButton(archive, AppCommands.ViewRecycleBin);

@@ -8,7 +8,7 @@ namespace RentaZo.Tests
 {
     // The main window as the program's start makes it: its ribbon has the window's pages, and the window's own commands
     // (new project, close project, import package, logins) are buttons of the ribbon, commands of the window and bound to
-    // the window-level handler.
+    // the window-level handler; its server selector is the application's.
     public class MainWindowRibbonTests
     {
         [Fact]
@@ -32,6 +32,9 @@ namespace RentaZo.Tests
                         Assert.True(mainWindow.CommandBindingTable.Contains(id), id);
                     }
                     Assert.True(mainWindow.CommandBindingTable.Contains(AppCommands.EscapePressed));
+                    // The server selector beside Manage logins is the application's, which the project screen asks when a project opens.
+                    Assert.Contains("rb_ServerSelector", items);
+                    Assert.NotNull(RentaZo.Application.RentaZoApp.Instance.SelectedServerOnMainWindow);
                 }
             });
         }
