@@ -1,4 +1,7 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
+using RentaZo.CoreStructures;
 using RentaZo.Common;
 
 namespace RentaZo.Project
@@ -35,6 +38,56 @@ namespace RentaZo.Project
         internal void ShowViews(bool views)
         {
             tabs.SelectedIndex = views ? 1 : 0;
+        }
+
+        // What ProjectControl asks of the two lists. ProjectControl calls only these, so that its methods compile where the
+        // lists' WPF host does not load (Mono's JIT loads the classes that a method calls into when it compiles it).
+
+        internal IDocumentInfo[] GetSelectedDocumentsAndDivisions() => Documents.GetSelectedDocumentsAndDivisions();
+
+        internal ProjectTranslationDocumentInfo[] GetSelectedNamedViews() => Views.GetSelectedDocuments().ToArray();
+
+        internal string CurrentTargetLangIsoCode
+        {
+            set
+            {
+                Documents.CurrentTargetLangIsoCode = value;
+                Views.CurrentTargetLangIsoCode = value;
+            }
+        }
+
+        internal void ReInitDocumentLists()
+        {
+            Documents.ReInitDocumentList();
+            Views.ReInitDocumentList();
+        }
+
+        internal void ReInitViewList() => Views.ReInitDocumentList();
+
+        internal void RefreshAllDocuments()
+        {
+            Documents.RefreshAllDocuments();
+            Views.RefreshAllDocuments();
+        }
+
+        internal void OnProjectUsersChanged()
+        {
+            Documents.OnProjectUsersChanged();
+            Views.OnProjectUsersChanged();
+        }
+
+        internal void GoToDocument(Guid documentGuid)
+        {
+            ShowViews(false);
+            Documents.GoToDocument(documentGuid);
+        }
+
+        internal bool OpenDocumentOrViewByGuid(Guid documentGuid) => Documents.OpenDocumentOrViewByGuid(documentGuid);
+
+        internal void UnInit()
+        {
+            Documents.UnInit();
+            Views.UnInit();
         }
 
         public void BeforeSelected()

@@ -21,12 +21,19 @@ namespace RentaZo.Project
     /// </summary>
     public class ProjectControl : ProjectControlBase
     {
-        private static readonly MainCatSelectorCategories[] categories =
+        /// <summary>
+        /// The Translations page lists the documents and views, and the People page the users, in WPF grids hosted by
+        /// ElementHost; where that host does not load (Mono has no WPF), the project home opens without those two pages, on
+        /// its Overview.
+        /// </summary>
+        private static readonly bool wpfHostLoads = Type.GetType("System.Windows.Forms.Integration.ElementHost, WindowsFormsIntegration, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
+
+        private static readonly MainCatSelectorCategories[] categories = new[]
         {
             MainCatSelectorCategories.Overview, MainCatSelectorCategories.Translations, MainCatSelectorCategories.Translation,
             MainCatSelectorCategories.Terminology, MainCatSelectorCategories.ReferenceDocuments, MainCatSelectorCategories.Muses,
             MainCatSelectorCategories.People, MainCatSelectorCategories.Settings
-        };
+        }.Where(c => wpfHostLoads || (c != MainCatSelectorCategories.Translations && c != MainCatSelectorCategories.People)).ToArray();
 
         private readonly Label lblTargetLang = new Label { AutoSize = true, Dock = DockStyle.Left };
         private readonly ComboBox cmbTargetLang = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Left, Width = 200 };
@@ -68,7 +75,7 @@ namespace RentaZo.Project
 
         protected override Label LabelTargetLang => lblTargetLang;
 
-        private LocalProjectDocumentsControl translations => pages.ProjectTranslationsControl;
+        private LocalProjectDocumentsControl translations => wpfHostLoads ? pages.ProjectTranslationsControl : null;
 
         protected override void OnDocumentAttached()
         {
@@ -77,10 +84,10 @@ namespace RentaZo.Project
                 return;
             ServerAddress = ClientApplication.Instance.SelectedServerOnMainWindow;
             pages = new CategoryPageHandler(this, pnlMainCategory);
-            translations.Initialize(Document);
+            translations?.Initialize(Document);
             UpdateCurrentLanguageSelector();
             SelectLangInLanguageSelector(Document.CurrentTargetLangCode);
-            showCategory(MainCatSelectorCategories.Translations);
+            showCategory(wpfHostLoads ? MainCatSelectorCategories.Translations : MainCatSelectorCategories.Overview);
         }
 
         /// <summary>
@@ -101,14 +108,15 @@ namespace RentaZo.Project
             if (pages != null)
             {
                 pages.OnClose();
-                translations.Documents.UnInit();
-                translations.Views.UnInit();
+                translations?.UnInit();
             }
             return base.OnClose(closeApp);
         }
 
         private void showCategory(MainCatSelectorCategories category)
         {
+            if (!categories.Contains(category))
+                return;
             tabCategories.SelectedIndex = Array.IndexOf(categories, category);
             selectCategory(category);
         }
@@ -152,13 +160,13 @@ namespace RentaZo.Project
         /// <summary>Null unless the document list is shown and has a selection.</summary>
         public IDocumentInfo[] GetSelectedDocumentsAndDivisions()
         {
-            return IsTranslationPanelActive() ? translations.Documents.GetSelectedDocumentsAndDivisions() : null;
+            return IsTranslationPanelActive() ? translations.GetSelectedDocumentsAndDivisions() : null;
         }
 
         /// <summary>Null unless the view list is shown.</summary>
         public ProjectTranslationDocumentInfo[] GetSelectedNamedViews()
         {
-            return IsViewPanelActive() ? translations.Views.GetSelectedDocuments().ToArray() : null;
+            return IsViewPanelActive() ? translations.GetSelectedNamedViews() : null;
         }
 
         public void UpdateCommandUIPublic()
@@ -174,14 +182,12 @@ namespace RentaZo.Project
 
         public void ReInitTranslationLists()
         {
-            translations.Documents.ReInitDocumentList();
-            translations.Views.ReInitDocumentList();
+            translations?.ReInitDocumentLists();
         }
 
         public void RefreshTranslationLists()
         {
-            translations.Documents.RefreshAllDocuments();
-            translations.Views.RefreshAllDocuments();
+            translations?.RefreshAllDocuments();
         }
 
         public void UpdateTranslationList()
@@ -222,8 +228,8 @@ namespace RentaZo.Project
         public void OnCurrentTargetLanguageChanged()
         {
             SelectLangInLanguageSelector(Document.CurrentTargetLangCode);
-            translations.Documents.CurrentTargetLangIsoCode = Document.CurrentTargetLangCode;
-            translations.Views.CurrentTargetLangIsoCode = Document.CurrentTargetLangCode;
+            if (translations != null)
+                translations.CurrentTargetLangIsoCode = Document.CurrentTargetLangCode;
         }
 
         /// <summary>
@@ -232,8 +238,7 @@ namespace RentaZo.Project
         /// </summary>
         public void OnProjectUsersChanged(bool raiseDomainEvent)
         {
-            translations.Documents.OnProjectUsersChanged();
-            translations.Views.OnProjectUsersChanged();
+            translations?.OnProjectUsersChanged();
             if (raiseDomainEvent)
                 GUIChangeTracker.Instance.FireGUIChangedEvent(GUIRefreshCategories.ProjectControl, Document.ProjectGuid);
         }
@@ -247,9 +252,9 @@ namespace RentaZo.Project
         {
             if (Document.CreateView(documentGuids))
             {
-                translations.Views.ReInitDocumentList();
+                translations?.ReInitViewList();
                 showCategory(MainCatSelectorCategories.Translations);
-                translations.ShowViews(true);
+                translations?.ShowViews(true);
             }
         }
 
@@ -260,13 +265,12 @@ namespace RentaZo.Project
             if (info == null)
                 return;
             showCategory(MainCatSelectorCategories.Translations);
-            translations.ShowViews(false);
-            translations.Documents.GoToDocument(info.DocumentGuid);
+            translations?.GoToDocument(info.DocumentGuid);
         }
 
         public bool OpenDocumentOrViewByGuid(Guid documentGuid)
         {
-            return translations.Documents.OpenDocumentOrViewByGuid(documentGuid);
+            return translations?.OpenDocumentOrViewByGuid(documentGuid) == true;
         }
 
         public void OnSelectServer(string serverUrl)

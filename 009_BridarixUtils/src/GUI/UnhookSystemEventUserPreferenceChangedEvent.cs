@@ -44,8 +44,8 @@ namespace Bridarix.Utils.GUI
         private static void getUserPreferenceChangedList()
         {
             // _handlers and _delegate are non-public fields of SystemEvents and of its invoke info
-            // entries, read by name through reflection. A runtime with other field names would not
-            // find them.
+            // entries, read by name through reflection. A runtime with other field names (Mono's
+            // SystemEvents has no _handlers) leaves the list null: nothing is unhooked there.
             const string fieldToGetString = "_handlers";
 
             var fInfo = typeof(SystemEvents)
@@ -55,6 +55,8 @@ namespace Bridarix.Utils.GUI
                     BindingFlags.NonPublic | BindingFlags.Static |
                     BindingFlags.FlattenHierarchy | BindingFlags.GetField
                 );
+            if (fInfo == null)
+                return;
 
             // The dictionary keys are not public, so the list is recognised by the type of its
             // first delegate. An empty list cannot be recognised and is skipped.

@@ -233,7 +233,16 @@ namespace RentaZo.Project.TabDocuments
 			if (this.projectSettingsControl != null)
 				this.projectSettingsControl.OnClose();
 			if (this.peopleControl != null)
-				this.peopleControl.UnInit();
+				this.unInitPeopleControl();
+		}
+
+		/// <summary>
+		/// The people page hosts WPF: a method of its own, so that OnClose compiles where WPF is not (Mono's JIT loads the
+		/// classes a method calls into when it compiles it) and the page's class is loaded only when the page was made.
+		/// </summary>
+		private void unInitPeopleControl()
+		{
+			this.peopleControl.UnInit();
 		}
 
 		/// <summary>The settings page, if built, shows the project's MT settings again.</summary>

@@ -141,14 +141,21 @@ namespace RentaZo.Tests
                 }
 
             // The project closed as the program closes it (its before-closing step, the save, its documents), opened again from
-            // its file with its document and rows (as a package import opens it: the window manager's open shows the project's
-            // screen, which asks the main ribbon's server selector) and made the current one, as RentaZoApp.openProject does.
+            // its file with its document and rows as the recent-project list and File > Open open it (RentaZoApp.openProject:
+            // the project's screen, which asks the main ribbon's server selector).
             var block = project.RefreshProjectAdminInfoBlock();
             Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
             Assert.Null(RentaZoApp.Instance.CurrentProject);
-            var reopened = new ProjectDocument { ProjectDirectory = project.ProjectDirectory };
-            reopened.OpenProjectForPackageImport();
-            RentaZoApp.Instance.CurrentProject = reopened;
+            Assert.True(RentaZoApp.Instance.openProject(ProjectDocument.GetProjectFilePath(project.ProjectDirectory)));
+            var reopened = RentaZoApp.Instance.CurrentProject;
+            // Its project home in the shown main window, with its WinForms pages (Translations and People hold WPF grids, which do
+            // not run here): Settings, Muses, Terminology, Translation and Overview each show their page (the corpora page's list
+            // has no corpus manager yet, see the README).
+            mainWindow.Show();
+            var tabs = reopened.DocumentControl.Controls.OfType<System.Windows.Forms.TabControl>().Single();
+            foreach (int i in new[] { 5, 4, 2, 1, 0 })
+                tabs.SelectedIndex = i;
+            Assert.Equal(5, reopened.DocumentControl.Controls.OfType<System.Windows.Forms.Panel>().Single(p => p.Dock == System.Windows.Forms.DockStyle.Fill).Controls.Count);
             tdis = reopened.TranslationInfos.OrderBy(i => i.Name).ToArray();
             using (var scope = new TranslationDocumentScope(tdis[0], reopened))
                 Assert.Equal("Hallo Welt!", scope.Document.Accessor[2].Target.ToString());
