@@ -21,9 +21,9 @@ namespace RentaZo.DocConverters.XLSX
     /// the converted form the configuration's XML filter settings describe (sheetname and cell elements with their
     /// visibility attributes), which the XML filter imports; so the settings decide what is translated (sheet names,
     /// hidden rows, columns and sheets). The export has the XML filter write the translated converted form and puts each
-    /// changed text back into its cell (as an inline string, keeping the cell's style) or sheet name, correcting formulas
-    /// and defined names that name a renamed sheet when the settings say so. Cells only: comments, headers and footers,
-    /// charts and drawings stay as they are.
+    /// changed text back into its cell (into its shared string when no other cell shares it, else as an inline string, keeping
+    /// the cell's style) or sheet name, correcting formulas and defined names that name a renamed sheet when the settings say
+    /// so. Cells only: comments, headers and footers, charts and drawings stay as they are.
     /// </summary>
     public class XLSXConverter : CharacterBasedConverterBase
     {
@@ -286,6 +286,17 @@ namespace RentaZo.DocConverters.XLSX
                     {
                         continue;
                     }
+                    // A shared string that no other cell uses takes the translation in the table, where readers of the
+                    // exported workbook look for it (214's image localization pack reads the table's first item).
+                    var table = workbookPart.SharedStringTablePart?.SharedStringTable;
+                    if (table != null && cell.DataType.Value == CellValues.SharedString && workbookPart.WorksheetParts
+                        .SelectMany(p => p.Worksheet.Descendants<Cell>()).Count(c => c.DataType?.Value == CellValues.SharedString && c.CellValue?.Text == cell.CellValue.Text) == 1)
+                    {
+                        SharedStringItem item = table.Elements<SharedStringItem>().ElementAt(int.Parse(cell.CellValue.Text));
+                        item.RemoveAllChildren();
+                        item.AppendChild(new Text(text) { Space = SpaceProcessingModeValues.Preserve });
+                        continue;
+                    }
                     cell.CellValue = null;
                     cell.DataType = CellValues.InlineString;
                     cell.InlineString = new InlineString(new Text(text) { Space = SpaceProcessingModeValues.Preserve });
@@ -299,6 +310,7 @@ namespace RentaZo.DocConverters.XLSX
                 {
                     part.Worksheet.Save();
                 }
+                workbookPart.SharedStringTablePart?.SharedStringTable?.Save();
                 workbookPart.Workbook.Save();
             }
         }

@@ -54,7 +54,8 @@ namespace RentaZo.Tests
                     {
                         Assert.Equal("Daten", doc.WorkbookPart.Workbook.Descendants<Sheet>().Single().Name.Value);
                         var cells = doc.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<Cell>().ToDictionary(c => c.CellReference.Value);
-                        Assert.Equal("Hallo Welt", cells["A1"].InlineString.InnerText);
+                        // A1 alone uses its shared string: the translation goes into the table.
+                        Assert.Equal("Hallo Welt", doc.WorkbookPart.SharedStringTablePart.SharedStringTable.ElementAt(int.Parse(cells["A1"].CellValue.Text)).InnerText);
                         Assert.Equal("Tschüss", cells["B1"].InlineString.InnerText);
                         Assert.Equal("Daten!A2*2", cells["C1"].CellFormula.Text);
                         Assert.Equal("5", cells["A2"].CellValue.Text);
