@@ -107,6 +107,10 @@ namespace RentaZo
             r_Recent4 = recent[3];
             r_Recent5 = recent[4];
             rgPinnedTemplates = ribbonControl1.PinnedTemplatesGallery;
+            // The undo and redo buttons' drop-down lists, which follow the active document (no other caller).
+            r_Undo = ribbonControl1.UndoButton;
+            r_Redo = ribbonControl1.RedoButton;
+            UndoRedoManager.Instance.SetToolbarControls(r_Undo, r_Redo);
             // The application's server selector (the dashboard's server takes precedence over it) works on the ribbon's.
             rb_ServerSelector = ribbonControl1.ServerSelector;
             cmbSelectedServer = (DevExpress.XtraEditors.Repository.RepositoryItemComboBox)rb_ServerSelector.Edit;
@@ -172,6 +176,8 @@ namespace RentaZo
             // news feed address...): no other caller in the program gives them.
             RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.SetClientDevConfig(RentaZo.Project.Services.ClientDevConfig.Instance);
             RentaZoApp.InitResFx();
+            // The segment searcher of the TM editor's and the documents' find (no other caller).
+            RentaZo.CoreStructures.TheSegmentSearcherFactory.SetFactory(new RentaZo.CoreStructures.SegmentSearcherFactory());
             // The client's WCF policy and protocol store (no other caller in the program; 185's client makes the same call):
             // InitializeAfterMainFormShownAsync starts its init awaiter, channels wait on it.
             RentaZo.Security.Client.WCF.WcfClientHelper.InitForRentaZo(false, RentaZo.Common.Async.DelayedTaskAwaiter.Ready(),

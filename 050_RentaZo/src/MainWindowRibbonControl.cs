@@ -26,6 +26,12 @@ namespace RentaZo
         /// </summary>
         public BarEditItem ServerSelector { get; private set; }
 
+        /// <summary>
+        /// The Edit page's Undo and Redo buttons, whose drop-downs list the active document's steps (UndoRedoManager).
+        /// </summary>
+        public BarButtonItem UndoButton { get; private set; }
+        public BarButtonItem RedoButton { get; private set; }
+
         protected override void handleBuildRibbon()
         {
             createProjectTab();
@@ -258,8 +264,8 @@ namespace RentaZo
         {
             RibbonPage page = ribbonBuilder.AddRibbonPage("rpEdit");
             RibbonPageGroup undo = ribbonBuilder.AddRibbonPageGroup(page, "rpgEditUndo");
-            ribbonBuilder.AddButton(undo, "Undo");
-            ribbonBuilder.AddButton(undo, "Redo");
+            UndoButton = (BarButtonItem)ribbonBuilder.AddButton(undo, "Undo");
+            RedoButton = (BarButtonItem)ribbonBuilder.AddButton(undo, "Redo");
             RibbonPageGroup clipboard = ribbonBuilder.AddRibbonPageGroup(page, "rpgEditClipboard");
             ribbonBuilder.AddButton(clipboard, AppCommands.Paste);
             ribbonBuilder.AddButton(clipboard, AppCommands.Cut, false);

@@ -126,7 +126,7 @@ namespace RentaZo.Tests
         /// a test stays behind (no key: the program is unactivated): the activator (ActivatorStartupController), the container
         /// of the program's AddDesktop chain (with the telemetry logger) and <paramref name="services"/> of the test after it,
         /// the module manager, the global settings (with the heavy-resource lifecycle manager), the development switches, the
-        /// resource types, the client's WCF store, and the real main window with the application's command handler and window
+        /// resource types, the segment searcher, the client's WCF store, and the real main window with the application's command handler and window
         /// manager (InitializeApp before its activation check). Once a process: run it inside <see cref="InNewProgram"/>; the caller disposes the window.
         /// </summary>
         /// <summary>
@@ -161,6 +161,7 @@ namespace RentaZo.Tests
             RentaZo.Application.RentaZoApp.InitGlobalSettings();
             RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.SetClientDevConfig(RentaZo.Project.Services.ClientDevConfig.Instance);
             RentaZo.Application.RentaZoApp.InitResFx();
+            RentaZo.CoreStructures.TheSegmentSearcherFactory.SetFactory(new RentaZo.CoreStructures.SegmentSearcherFactory());
             var user = RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance;
             RentaZo.Security.Client.WCF.WcfClientHelper.InitForRentaZo(false, RentaZo.Common.Async.DelayedTaskAwaiter.Ready(),
                 user.WcfUseReliableSessionAsDefault, user.WcfChannelInactivityTimeout, RentaZo.Controls.PathHelper.UserDataDir);
@@ -172,7 +173,7 @@ namespace RentaZo.Tests
                 RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance);
 
             // RentaZoApp.InitializeApp up to its activation check: the session manager, the command handler (with the
-            // container's telemetry logger), then AppModel.Initialize (commands, window manager) and the user's settings.
+            // container's telemetry logger), then AppModel.Initialize (commands, window manager, its status strip) and the user's settings.
             var hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
             object Control(string name) => typeof(RentaZo.MainWindow).GetField(name, hidden).GetValue(mainWindow);
             var app = RentaZo.Application.RentaZoApp.Instance;
@@ -182,6 +183,7 @@ namespace RentaZo.Tests
             typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden).SetValue(app, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow,
                 Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
             typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
+            app.WindowManager.AppStatusStrip = (System.Windows.Forms.StatusStrip)Control("statusStrip");
             typeof(RentaZo.Application.RentaZoApp).GetMethod("LoadUserSettings", hidden).Invoke(app, null);
             // mainCore after InitializeApp: the window's ribbon, the pinned templates, the recent projects, through which a project
             // becomes the current one, and the jump list.

@@ -55,6 +55,9 @@ namespace Bridarix.Utils.GUI
                     BindingFlags.NonPublic | BindingFlags.Static |
                     BindingFlags.FlattenHierarchy | BindingFlags.GetField
                 );
+            // Mono's SystemEvents keeps no handler table (it raises no UserPreferenceChanged): nothing to unhook.
+            if (fInfo == null)
+                return;
 
             // The dictionary keys are not public, so the list is recognised by the type of its
             // first delegate. An empty list cannot be recognised and is skipped.

@@ -454,7 +454,8 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
             bool filterActive = false;
 
             TMFilter uiFilter = null;
-            if (filter != null)
+            // 083's converter takes a filter: a query without a custom filter (a new TM's, a cleared one) has none to show.
+            if (filter != null && filter.CustomFilter != null)
                 uiFilter = TMFilterProjectMetaConverter.ConvertFilterForUI(filter.CustomFilter, null, null);
 
             this.btnFlag.TooltipText = RentaZoResourceManager.Instance.GetString("TranslationMemory.OnlyFlagged");

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using RentaZo.Application;
+using RentaZo.CoreStructures;
+using RentaZo.TranslationMemory;
+using RentaZo.TranslationMemory.Common;
+using RentaZo.TranslationMemory.GUI.DirectEdit;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class TMEditorTests
+    {
+        // The TM editor opened as the TM list's Edit opens it (RentaZoApp.ShowTMDirectEditDocument, through the program's start,
+        // behind its activation check) on a local TM with one entry: its query settings dialog confirmed, the editor's tab
+        // shown in the main window with its filter bar, the entry in its grid.
+        [Fact]
+        public void EditorOpensOnALocalTMWithItsFilterBar() => ProgramStart.InNewProgram(() =>
+        {
+            using (ProgramStart.Program())
+            {
+                string root = Path.Combine(Path.GetTempPath(), "tmedit" + Guid.NewGuid().ToString("N"));
+                ProgramStart.TMsAndProjectsIn(root);
+                string name = "Edited " + Path.GetFileName(root);
+                var info = new TMGlobalInfo(TMType.Local, name, Path.Combine(root, "TMs", name), "", new RentaZo.Common.LanguagePair("eng", "ger"), "", "", "", "me", "", "", false, false, false, false,
+                    false, false, false, DateTime.UtcNow, DateTime.UtcNow, TMEngineType.NGTM, DBSchemaState.Current);
+                TMFunctions.CreateLocal(info);
+                var tms = ProjectTMManager.Instance;
+                tms.SetProjectParams(null, new TMEntryInfo("", "", "", "", "me", null), "eng", false);
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+                tms.AddToProject(info, "ger");
+                tms.SetPrimary(info, "ger");
+                tms.AddEntryToPrimary(SegmentBuilder.CreateFromString("Open the file."), SegmentBuilder.CreateFromString("Öffnen Sie die Datei."), null, null, null, "ger", "doc", true, Roles.Translator);
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    TMQuerySettingsDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<TMQuerySettingsDialog>().FirstOrDefault(f => f.Visible);
+                    if (dialog == null)
+                        return;
+                    System.Windows.Forms.Application.Idle -= idle;
+                    ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                ((IClientApplication)ClientApplication.Instance).ShowTMDirectEditDocument(new DirectEditOpenParam(info, 0, Roles.Nothing, null));
+                System.Windows.Forms.Application.Idle -= idle;
+
+                TMDirectEditDocument doc = null;
+                for (int i = 0; i < 200 && (doc == null || doc.DocumentControl == null || !doc.DocumentControl.Visible); i++)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    doc = RentaZoApp.Instance.WindowManager.Documents.OfType<TMDirectEditDocument>().FirstOrDefault(d => d.Guid == info.Guid);
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.NotNull(doc);
+                var editor = (TMDirectEditControlEx)doc.DocumentControl;
+                Assert.True(editor.Controls.Find("tmEditorFilterSortingControl1", true).OfType<TMEditorFilterSortingControl>().Single().Visible);
+                Assert.Equal(1, doc.TMDirectEditHandler.AllCount);
+                RentaZoApp.Instance.WindowManager.OnCloseDocument(doc);
+                TMEngineCollection.UnInit();
+            }
+        });
+    }
+}
