@@ -1096,11 +1096,13 @@ namespace NGTM
             var ranges = new List<object>();
             foreach (string part in parts.Where(p => !string.IsNullOrEmpty(p)))
             {
-                for (int at = (text ?? "").IndexOf(part, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase); at >= 0;
-                    at = text.IndexOf(part, at + part.Length, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
+                // A * of the expression (the wildcards the concordance form adds to its words) stands for the rest of a word.
+                var pattern = new Regex(Regex.Escape(part).Replace(@"\*", @"\w*"), caseSensitive ? RegexOptions.CultureInvariant : RegexOptions.CultureInvariant | RegexOptions.IgnoreCase);
+                foreach (Match found in pattern.Matches(text ?? ""))
                 {
                     // Ranges are UTF-8 byte offsets of the segment's text.
-                    ranges.Add(new RangeInfo(System.Text.Encoding.UTF8.GetByteCount(text.Substring(0, at)), System.Text.Encoding.UTF8.GetByteCount(part)));
+                    if (found.Length > 0)
+                        ranges.Add(new RangeInfo(System.Text.Encoding.UTF8.GetByteCount(text.Substring(0, found.Index)), System.Text.Encoding.UTF8.GetByteCount(found.Value)));
                 }
             }
             return ranges;

@@ -240,10 +240,8 @@ namespace RentaZo.Project
 				languagePair = tmDirectControl.Document.TMGLobalInfo.LanguagePair;
 				return true;
 			}
-			var texControl = mwcc as TEX.TEXControl;
-			if (texControl != null)
+			if (texLanguagePair(mwcc, out languagePair))
 			{
-				languagePair = texControl.LanguagePair;
 				return true;
 			}
 			MonoLingDocumentControl monoLingDocControl = mwcc as MonoLingDocumentControl;
@@ -270,6 +268,22 @@ namespace RentaZo.Project
 			// Any command control type not listed here is a programming error, so it throws rather
 			// than picking a pair at random.
 			throw new ArgumentOutOfRangeException("sender", sender.GetType().ToString(), "Unknown control type");
+		}
+
+		/// <summary>
+		/// The term extraction screen hosts WPF: a method of its own, so that the language pair's lookup compiles where WPF
+		/// is not (Mono's JIT loads the types a method names when it compiles it) for the screens before it.
+		/// </summary>
+		private static bool texLanguagePair(MainWindowCommandControl mwcc, out LanguagePair languagePair)
+		{
+			var texControl = mwcc as TEX.TEXControl;
+			if (texControl != null)
+			{
+				languagePair = texControl.LanguagePair;
+				return true;
+			}
+			languagePair = null;
+			return false;
 		}
 
 		#endregion
