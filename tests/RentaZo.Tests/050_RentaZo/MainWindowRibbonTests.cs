@@ -38,5 +38,20 @@ namespace RentaZo.Tests
                 }
             });
         }
+
+        // New project from the ribbon as an unactivated copy runs it: the command stops at its licence check (no key: no
+        // wizard, no project) and goes back to the dashboard, which hosts WPF and is not there where WPF is not installed.
+        [Fact]
+        public void NewProject_StopsAtTheLicenceCheck()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                using (var mainWindow = ProgramStart.Program())
+                {
+                    Assert.True(mainWindow.WindowCommandManager.GetCommand(AppCommands.NewProject).Execute());
+                    Assert.Null(RentaZo.Application.RentaZoApp.Instance.CurrentProject);
+                }
+            });
+        }
     }
 }

@@ -1863,7 +1863,10 @@ namespace RentaZo.Application
 					dd = new PMDashboardDocument(ReservedLoginRegistry.Instance);
 				}
 				dd.DashbordResultCallback = OnDashboardAction;
-				Instance.WindowManager.OnShowDocument(dd);
+				// The dashboard's control hosts WPF: where WPF is not installed (Mono) its type can't load; warned as an
+				// unavailable dashboard, so the command that returns to it (a refused or cancelled new project) still ends.
+				try { Instance.WindowManager.OnShowDocument(dd); }
+				catch (TypeLoadException ex) { Log.WriteWarning("Dashboard unavailable (no WPF)", ex); }
 			}
 			else
 			{
