@@ -60,6 +60,25 @@ namespace RentaZo
             for (int i = 0; i < 5; i++)
                 recentGroup.Items.Add(new GalleryItem());
             gcRecentProjects.Gallery.Groups.Add(recentGroup);
+            // The application menu's buttons, which the command manager binds by their rm_<command id> names and captions
+            // from the string table.
+            rm_SaveAll = new BackstageViewButtonItem();
+            rm_ShowJobsForm = new BackstageViewButtonItem();
+            rm_Logs = new BackstageViewButtonItem();
+            rm_Communication = new BackstageViewButtonItem();
+            rm_RestoreConnectionToServer = new BackstageViewButtonItem();
+            rm_CloseProject = new BackstageViewButtonItem();
+            rm_ResetGui = new BackstageViewButtonItem();
+            rm_Exit = new BackstageViewButtonItem();
+            // The application menu's server selectors of its new-project and new-from-template pages: the window-level
+            // handler reads them (new online project) whenever the window's commands are updated.
+            serverSelectorAppMenu = new ServerConnectControl();
+            serverSelectorAppMenuTemplate = new ServerConnectControl();
+            RentaZoApp.Instance.ServerConnectAppMenu = serverSelectorAppMenu;
+            RentaZoApp.Instance.ServerConnectAppMenuFromTemplate = serverSelectorAppMenuTemplate;
+            foreach (Component item in new Component[] { rm_SaveAll, rm_ShowJobsForm, rm_Logs, rm_Communication, rm_RestoreConnectionToServer,
+                rm_CloseProject, rm_ResetGui, rm_Exit, serverSelectorAppMenu, serverSelectorAppMenuTemplate })
+                components.Add(item);
             Controls.AddRange(new Control[] { mainTabCtrl, statusStrip, ribbonControl1, dummyTb });
             // The form's ribbon (key tips, the ribbon registry), as ManageProjectsForm sets its own.
             Ribbon = ribbonControl1;
@@ -90,6 +109,12 @@ namespace RentaZo
         protected override void initCommandTable()
         {
             mainWindowLevelCommandHandler = new RentaZo.Project.MainWindowLevelCommandHandler(commandBindingTable);
+        }
+
+        /// <summary>The window's own commands (new online project, close project) follow the window's command updates.</summary>
+        protected override void handleUpdateCommandUI()
+        {
+            mainWindowLevelCommandHandler.UpdateCommandUI();
         }
 
         /// <summary>

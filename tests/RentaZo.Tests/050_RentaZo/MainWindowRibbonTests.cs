@@ -35,6 +35,13 @@ namespace RentaZo.Tests
                     // The server selector beside Manage logins is the application's, which the project screen asks when a project opens.
                     Assert.Contains("rb_ServerSelector", items);
                     Assert.NotNull(RentaZo.Application.RentaZoApp.Instance.SelectedServerOnMainWindow);
+                    // The application menu's buttons are bound to their commands, with the string table's captions; the window's
+                    // own commands follow its command updates (its handler reads the application menu's server selectors): no
+                    // project is open, so Close project is disabled.
+                    var close = (BackstageViewButtonItem)typeof(MainWindow).GetField("rm_CloseProject", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mainWindow);
+                    Assert.Equal("Close project", close.Caption);
+                    mainWindow.UpdateCommandUI();
+                    Assert.False(mainWindow.CommandBindingTable[AppCommands.CloseProject].IsEnabled);
                 }
             });
         }
