@@ -183,6 +183,9 @@ namespace RentaZo.Tests
                 Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
             typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
             typeof(RentaZo.Application.RentaZoApp).GetMethod("LoadUserSettings", hidden).Invoke(app, null);
+            // InitializeApp after its activation check, which an unactivated copy passes once its activation wizard is closed:
+            // the application's services (the application object that the resource lists ask which resources projects use).
+            typeof(RentaZo.Application.RentaZoApp).GetMethod("registerApplicationServices", hidden).Invoke(app, null);
             // mainCore after InitializeApp: the window's ribbon, the pinned templates, the recent projects, through which a project
             // becomes the current one, and the jump list.
             typeof(RentaZo.MainWindow).GetMethod("buildRibbon", hidden).Invoke(mainWindow, null);
