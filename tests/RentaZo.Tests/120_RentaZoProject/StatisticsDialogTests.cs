@@ -42,22 +42,25 @@ namespace RentaZo.Tests
                 typeof(ProjectDocument).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
                     .Single(m => m.Name == "ImportDocuments" && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(string[])).Invoke(project, new object[] { new[] { src } });
 
-                // Analyze is pressed once the dialog shows; any other window (the error box) is noted and closed.
+                // Analyze is pressed once the dialog shows; any window but the dialog and the run's progress form (the error box)
+                // is noted and closed.
                 var others = new List<string>();
+                bool analyzed = false;
                 object result = null;
                 EventHandler idle = (s, e) =>
                 {
                     foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != mainWindow && f.Visible).ToList())
                     {
-                        if (!(form is StatisticsForm))
+                        if (form is StatisticsForm && !analyzed)
                         {
-                            others.Add(form.GetType().Name + ": " + form.Text);
+                            analyzed = true;
+                            ((Button)form.Controls.Find("bAnalyze", true).Single()).PerformClick();
+                            result = typeof(StatisticsForm).GetField("result", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
                             form.Close();
                         }
-                        else if (result == null)
+                        else if (!(form is StatisticsForm) && !(form is RentaZo.Common.ProgressForm))
                         {
-                            ((Button)form.Controls.Find("bAnalyze", true).Single()).PerformClick();
-                            result = typeof(StatisticsForm).GetField("result", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form) ?? "none";
+                            others.Add(form.GetType().Name + ": " + form.Text);
                             form.Close();
                         }
                     }
