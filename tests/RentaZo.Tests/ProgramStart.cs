@@ -185,6 +185,9 @@ namespace RentaZo.Tests
             typeof(RentaZo.ApplicationFramework.AppModel).GetMethod("Initialize", hidden).Invoke(app, new[] { mainWindow, Control("mainTabCtrl"), Control("ribbonControl1") });
             app.WindowManager.AppStatusStrip = (System.Windows.Forms.StatusStrip)Control("statusStrip");
             typeof(RentaZo.Application.RentaZoApp).GetMethod("LoadUserSettings", hidden).Invoke(app, null);
+            // InitializeApp after its activation check, which an unactivated copy passes once its activation wizard is closed:
+            // the application's services (the application object that the resource lists ask which resources projects use).
+            typeof(RentaZo.Application.RentaZoApp).GetMethod("registerApplicationServices", hidden).Invoke(app, null);
             // mainCore after InitializeApp: the window's ribbon, the pinned templates, the recent projects, through which a project
             // becomes the current one, and the jump list.
             typeof(RentaZo.MainWindow).GetMethod("buildRibbon", hidden).Invoke(mainWindow, null);
