@@ -15,8 +15,8 @@ namespace RentaZo.DocConverterFramework.Sdk.UI
 
 		static DocumentConverterControlFactory()
 		{
-			// CodeBase is a file URI; removing its first six characters leaves a plain local path.
-			var path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase).Remove(0, 6);
+			// CodeBase is a file URI; its local path is the folder.
+			var path = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 			var commonDir = Path.Combine(path, "..", "..", "Common", "bin");
 			var converterDir = Path.Combine(path, "..", "..", "DocumentConverters", "bin");
 
@@ -85,9 +85,11 @@ namespace RentaZo.DocConverterFramework.Sdk.UI
 			foreach (var assemblyFile in assemblyFiles)
 			{
 				var assembly = Assembly.LoadFrom(assemblyFile);
-				// Single throws if an assembly has no class marked with ControlAttribute, or more
-				// than one.
-				var controlType = assembly.GetTypes().Single(t => t.IsDefined(typeof(ControlAttribute)));
+				// Single throws if an assembly has more than one class marked with ControlAttribute.
+				// The XML and delimited-text filters' UI assemblies hold none (their settings
+				// controls are in no part): they are passed over.
+				var controlType = assembly.GetTypes().SingleOrDefault(t => t.IsDefined(typeof(ControlAttribute)));
+				if (controlType == null) continue;
 				var controlAttribute = (ControlAttribute) controlType.GetCustomAttribute(typeof(ControlAttribute));
 				// A control bound to XmlFloodConfigBase accepts any configuration, so it has to
 				// come last to avoid taking configurations meant for more specific controls.

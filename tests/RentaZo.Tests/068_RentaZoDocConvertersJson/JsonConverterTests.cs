@@ -44,5 +44,39 @@ namespace RentaZo.Tests
                 Assert.Contains("The file is not valid JSON; the error is at: ", ImportJob.Refused(src).Message);
             });
         }
+
+        // The filter settings page as the import's "change settings" opens it (ConverterConfigForm) on a .json file, through the
+        // program's start: the JSON filter chosen, and once the saved settings are listed, its page with the input encoding box
+        // listing the code pages; closed with Cancel.
+        [Fact]
+        public void SettingsPageListsEncodings() => ProgramStart.InProgramFolder(() =>
+        {
+            using (var mainWindow = ProgramStart.Program())
+            {
+                // InitializeApp's step after its activation check: the application's services (the main window's server, whose
+                // saved settings the page lists).
+                typeof(RentaZo.Application.RentaZoApp).GetMethod("registerApplicationServices", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(RentaZo.Application.RentaZoApp.Instance, null);
+                string src = H3Filters.Write("doc.json", "{ \"title\": \"Hello\" }");
+                using (var form = new RentaZo.DocConverterConfiguration.ConverterConfigForm(src, null, null))
+                {
+                    System.Windows.Forms.ListBox encodings = null;
+                    EventHandler idle = null;
+                    idle = (s, e) =>
+                    {
+                        System.Windows.Forms.Control[] found = form.Controls.Find("lbInputEncoding", true);
+                        if (found.Length == 0)
+                            return;
+                        System.Windows.Forms.Application.Idle -= idle;
+                        encodings = (System.Windows.Forms.ListBox)found.Single();
+                        ((System.Windows.Forms.Button)form.CancelButton).PerformClick();
+                    };
+                    System.Windows.Forms.Application.Idle += idle;
+                    Assert.Equal(System.Windows.Forms.DialogResult.Cancel, form.ShowDialog(mainWindow));
+                    Assert.IsType<RentaZo.DocConverters.Json.JsonConverter>(form.ConfiguredConverter);
+                    Assert.Contains("UTF-8", encodings.Items.Cast<string>());
+                }
+            }
+        });
     }
 }

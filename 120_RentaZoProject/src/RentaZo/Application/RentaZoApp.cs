@@ -2702,6 +2702,9 @@ namespace RentaZo.Application
 			GlobalServiceManager.Instance.BaseServices.SetGlobalConfiguration(GlobalConfiguration.Instance);
 			GlobalServiceManager.Instance.BaseServices.SetServerAdministration(ServerAdministration.Instance);
 			GlobalServiceManager.Instance.BaseServices.SetServerAuthCodeProvider(ServerAuthCodeProvider.Instance);
+			// The parts written against the older framework's service manager (RentaZo.Framework: the filter settings
+			// forms, the translation editor) ask it for the application too.
+			RentaZo.Framework.GlobalServiceManager.Instance.BaseServices.SetApplication(this);
 		}
 
 		private void disposeAddinModules()
