@@ -93,8 +93,29 @@ namespace RentaZo.Tests
                 string tabHtml = new RentaZo.Project.POVReports.HtmlReportBuilder().EmitAnalysisReport(reports.Info, (RentaZo.Project.POVReports.AnalysisReportSettings)reports.Settings,
                     ((RentaZo.Project.POVReports.AnalysisReport)reports.ReportsByLang["ger"]).Summary, RentaZo.Project.POVReports.ReportCalculationMode.Segments, false, document.ProjectWeightConfig);
                 Assert.Matches(@"<td>100%</td><td><span>1</span></td>", tabHtml);
-                // Removed as the program removes a deleted project: the user's project registry keeps no entry of this test.
-                ProjectRegisty.Remove(document.RefreshProjectAdminInfoBlock());
+                // The statistics dialog as the Statistics command opens it on the current project, the analysis ticked and Calculate
+                // pressed: the page it shows (the result's HTML it navigates to) holds the figures, the 100% row with its one segment.
+                string page = null;
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    var form = System.Windows.Forms.Application.OpenForms.OfType<StatisticsForm>().FirstOrDefault();
+                    if (form == null || !form.Visible)
+                        return;
+                    System.Windows.Forms.Application.Idle -= idle;
+                    ((System.Windows.Forms.CheckBox)form.Controls.Find("chkProjectTMsAndCorpora", true).Single()).Checked = true;
+                    ((System.Windows.Forms.Button)form.Controls.Find("bAnalyze", true).Single()).PerformClick();
+                    page = File.ReadAllText(((StatisticsResultHandler)typeof(StatisticsForm).GetField("resultHandler", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).ResultHTMLFilePath);
+                    form.Close();
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                RentaZo.Application.RentaZoApp.Instance.CurrentProject = document;
+                asm.GetType("RentaZo.Project.PreTranslateAndStatisticsController").GetMethod("ExecuteStatisticsOnClient").Invoke(null, new object[] { mainWindow, document });
+                Assert.Matches(@"<td>100%</td>\s*<td>1</td>", page);
+                // Closed, then removed as the program removes a deleted project: the user's project registry keeps no entry of this test.
+                var block = document.RefreshProjectAdminInfoBlock();
+                Assert.True(RentaZo.Application.RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
+                ProjectRegisty.Remove(block);
             }
         }
     }
