@@ -94,15 +94,21 @@ namespace RentaZo.Tests
                     ((RentaZo.Project.POVReports.AnalysisReport)reports.ReportsByLang["ger"]).Summary, RentaZo.Project.POVReports.ReportCalculationMode.Segments, false, document.ProjectWeightConfig);
                 Assert.Matches(@"<td>100%</td><td><span>1</span></td>", tabHtml);
                 // The statistics dialog as the Statistics command opens it on the current project, the analysis ticked and Calculate
-                // pressed: the page it shows (the result's HTML it navigates to) holds the figures, the 100% row with its one segment.
+                // pressed: the run under its progress form ends without the general error box (any other window is noted and
+                // closed), and the page it shows (the result's HTML it navigates to) holds the figures, the 100% row with its one segment.
                 string page = null;
-                EventHandler idle = null;
-                idle = (s, e) =>
+                var others = new List<string>();
+                EventHandler idle = (s, e) =>
                 {
+                    foreach (var other in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                        .Where(f => f != mainWindow && f.Visible && !(f is StatisticsForm) && !(f is RentaZo.Common.ProgressForm)).ToList())
+                    {
+                        others.Add(other.GetType().Name + ": " + other.Text);
+                        other.Close();
+                    }
                     var form = System.Windows.Forms.Application.OpenForms.OfType<StatisticsForm>().FirstOrDefault();
-                    if (form == null || !form.Visible)
+                    if (form == null || !form.Visible || page != null)
                         return;
-                    System.Windows.Forms.Application.Idle -= idle;
                     ((System.Windows.Forms.CheckBox)form.Controls.Find("chkProjectTMsAndCorpora", true).Single()).Checked = true;
                     ((System.Windows.Forms.Button)form.Controls.Find("bAnalyze", true).Single()).PerformClick();
                     page = File.ReadAllText(((StatisticsResultHandler)typeof(StatisticsForm).GetField("resultHandler", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).ResultHTMLFilePath);
@@ -110,7 +116,9 @@ namespace RentaZo.Tests
                 };
                 System.Windows.Forms.Application.Idle += idle;
                 RentaZo.Application.RentaZoApp.Instance.CurrentProject = document;
-                asm.GetType("RentaZo.Project.PreTranslateAndStatisticsController").GetMethod("ExecuteStatisticsOnClient").Invoke(null, new object[] { mainWindow, document });
+                try { asm.GetType("RentaZo.Project.PreTranslateAndStatisticsController").GetMethod("ExecuteStatisticsOnClient").Invoke(null, new object[] { mainWindow, document }); }
+                finally { System.Windows.Forms.Application.Idle -= idle; }
+                Assert.Empty(others);
                 Assert.Matches(@"<td>100%</td>\s*<td>1</td>", page);
                 // Closed, then removed as the program removes a deleted project: the user's project registry keeps no entry of this test.
                 var block = document.RefreshProjectAdminInfoBlock();
