@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using RentaZo.Common;
+using RentaZo.Common.ResFx;
+using RentaZo.Project;
+using RentaZo.Project.Dialogs;
+using RentaZo.Project.ProjectOperations.TrackedChangesAnalysis;
+using RentaZo.TranslationEnvironment.ProjectTemplate;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class TrackedChangesAnalysisTests
+    {
+        // The tracked changes analysis of a project's documents as its dialog runs it (Calculate: the job behind a progress
+        // form, then the report page built from the embedded template) and the page it exports.
+        // It runs in an application domain of its own, as a new start of the program, in the program's folder as built.
+        [Fact]
+        public void ProjectIsAnalysed_AndTheReportPageExported()
+        {
+            ProgramStart.InProgramFolder(run);
+        }
+
+        private static void run()
+        {
+            // The program's start, behind its activation check (no key: the program stays unactivated).
+            RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
+            using (var mainWindow = ProgramStart.Program())
+            {
+                string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                ProgramStart.TMsAndProjectsIn(root);
+
+                ProjectTemplateData template = ProjectTemplateData.CreateDefault();
+                template.ProjectTMs.WorkingTMNamingRule = "Template working TM " + Path.GetFileName(root);
+                Assembly asm = typeof(ProjectDocument).Assembly;
+                object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
+                    "Tracked changes", "Client", "Project", "Subject", "Domain", "made from a template", "eng", new List<string> { "ger" },
+                    new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
+
+                string doc = Path.Combine(root, "src", "doc.md");
+                Directory.CreateDirectory(Path.GetDirectoryName(doc));
+                File.WriteAllText(doc, "# Title\n\nHello world.\n\nHello world.\n");
+                object docSourceWithFile = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
+
+                var document = new ProjectDocument();
+                object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSourceWithFile, null };
+                Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
+                document.FinalizeProjectCreation(true);
+                RentaZo.Application.RentaZoApp.Instance.CurrentProject = document;
+
+                // The dialog on the project, Calculate pressed: the page it shows is the template filled, every placeholder
+                // replaced, the document named and the total row's segments counted.
+                string page;
+                using (var form = new TrackedChangesAnalysisReportForm())
+                {
+                    form.ConfigureForLocalProject(document);
+                    form.Show();
+                    ((System.Windows.Forms.Button)form.Controls.Find("btnCalculate", true).Single()).PerformClick();
+                    var handler = (TrackedChangesAnalysisResultHandler)typeof(TrackedChangesAnalysisReportForm)
+                        .GetField("resultHandler", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                    Assert.NotNull(handler);
+                    string exported = Path.Combine(root, "analysis.html");
+                    handler.ExportHtml(exported);
+                    page = File.ReadAllText(exported);
+                    form.Close();
+                }
+                Assert.DoesNotContain("*PH", page);
+                Assert.Contains("\"doc.md\",", page);
+                // The title and the two paragraphs are the document's three segments.
+                Assert.Contains("<th class=\"l-Total\"></th><td>3</td>", page);
+
+                var block = document.RefreshProjectAdminInfoBlock();
+                Assert.True(RentaZo.Application.RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
+                ProjectRegisty.Remove(block);
+            }
+        }
+    }
+}
