@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using RentaZo.Common;
+using RentaZo.Common.ResFx;
+using RentaZo.CoreStructures;
+using RentaZo.Project;
+using RentaZo.Project.ProjectOperations;
+using RentaZo.TranslationEnvironment.ProjectTemplate;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class LQAStatisticsTests
+    {
+        // The LQA statistics of a project whose document has an LQA model, as the LQA statistics dialog runs it
+        // (LQAStatisticsJobClient behind a progress form) and shows and exports it (LQAStatisticsResultHandler: the HTML page
+        // and the CSV made by 214's stylesheets). It runs in an application domain of its own, as a new start of the program.
+        [Fact]
+        public void The_statistics_of_a_document_with_an_LQA_model_are_shown_and_exported()
+        {
+            ProgramStart.InProgramFolder(run);
+        }
+
+        private static void run()
+        {
+            RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
+            using (var mainWindow = ProgramStart.Program())
+            {
+                string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                ProgramStart.TMsAndProjectsIn(root);
+
+                ProjectTemplateData template = ProjectTemplateData.CreateDefault();
+                template.ProjectTMs.WorkingTMNamingRule = "Template working TM " + Path.GetFileName(root);
+                Assembly asm = typeof(ProjectDocument).Assembly;
+                object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
+                    "LQA", "Client", "Project", "Subject", "Domain", "made from a template", "eng", new List<string> { "ger" },
+                    new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
+                string doc = Path.Combine(root, "src", "doc.md");
+                Directory.CreateDirectory(Path.GetDirectoryName(doc));
+                File.WriteAllText(doc, "# Title\n\nHello world.\n");
+                object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
+                var document = new ProjectDocument();
+                object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSource, null };
+                Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
+                document.FinalizeProjectCreation(true);
+
+                // The document's LQA model, stored as the project stores a model it gives its documents.
+                var model = new LQAModel("Review model", Guid.NewGuid(), true, false, new[] { "Minor", "Major" }, false);
+                Assert.True(model.AddModelEnrty("Accuracy", "Mistranslation", "", 0));
+                object storage = typeof(ProjectDocument).GetField("StorageService", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(document);
+                storage.GetType().GetMethod("SaveDocumentPropertiesAndExtraInfos").Invoke(storage, new object[] { document.TranslationInfos.Single().DocumentInfo, null, null, null, model });
+
+                var options = new LQAStatisticsOptions { ResultsPerDocument = true, ActualScope = Scope.Project };
+                var job = (LQAStatisticsJobBase<RentaZo.Controls.Job.IGuiContextOwnerForm>)System.Activator.CreateInstance(
+                    asm.GetType("RentaZo.Project.LogicAndData.LQAStatisticsJobClient"), Scope.Project, document, options);
+                job.SetGuiContext(new RentaZo.Controls.Job.GuiContextOwnerForm(mainWindow));
+                RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(job, mainWindow, false, false);
+
+                var handler = new LQAStatisticsResultHandler(options, root);
+                handler.SetLQAStatisticsResultAndSave(job.LQACountInfos);
+                // The page the dialog shows: the project's figures and the document's table, a row for the subcategory.
+                string page = File.ReadAllText(handler.ResultHTMLFilePath);
+                Assert.Matches(@"<td>LQA</td>", page);
+                Assert.Matches(@"<th>Minor</th>\s*<th>Major</th>", page);
+                Assert.Matches(@"<td>Mistranslation</td>\s*<td>0</td>\s*<td>0</td>", page);
+                // The CSV export: the same figures, the cells joined by the chosen separator.
+                string csv = Path.Combine(root, "lqa.csv");
+                handler.SaveAsCSV(csv, "\t");
+                Assert.Contains("\tMistranslation\t0\t0\t-", File.ReadAllLines(csv));
+
+                var block = document.RefreshProjectAdminInfoBlock();
+                RentaZo.Application.RentaZoApp.Instance.CurrentProject = document;
+                Assert.True(RentaZo.Application.RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
+                ProjectRegisty.Remove(block);
+            }
+        }
+    }
+}
