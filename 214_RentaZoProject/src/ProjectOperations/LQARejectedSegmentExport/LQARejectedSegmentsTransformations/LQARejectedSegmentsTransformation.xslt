@@ -31,7 +31,6 @@
   <xsl:template match="/GlobalLQADocInfos">
     <html>
       <head>
-        <meta http-equiv="Content-Type" content="text/html; charset=utf-8"/>
         <title><xsl:value-of select="Toplevelheader"/></title>
       </head>
       <body>
