@@ -264,6 +264,13 @@ namespace RentaZo.DocConverters.XLSX
                 var sharedStrings = workbookPart.SharedStringTablePart?.SharedStringTable?.Elements<SharedStringItem>().Select(itemText).ToList()
                     ?? new List<string>();
                 var renamed = new List<KeyValuePair<string, string>>();
+                // How many cells use each shared string, counted once: a string that one cell uses takes that cell's
+                // translation in the table, where readers of the exported workbook look for it (214's image localization
+                // pack reads the table's first item).
+                var table = workbookPart.SharedStringTablePart?.SharedStringTable;
+                var sharedStringUses = workbookPart.WorksheetParts.SelectMany(p => p.Worksheet.Descendants<Cell>())
+                    .Where(c => c.DataType?.Value == CellValues.SharedString && c.CellValue != null)
+                    .GroupBy(c => c.CellValue.Text).ToDictionary(g => g.Key, g => g.Count());
 
                 for (int i = 0; i < map.Count; i++)
                 {
@@ -286,17 +293,17 @@ namespace RentaZo.DocConverters.XLSX
                     {
                         continue;
                     }
-                    // A shared string that no other cell uses takes the translation in the table, where readers of the
-                    // exported workbook look for it (214's image localization pack reads the table's first item).
-                    var table = workbookPart.SharedStringTablePart?.SharedStringTable;
-                    if (table != null && cell.DataType.Value == CellValues.SharedString && workbookPart.WorksheetParts
-                        .SelectMany(p => p.Worksheet.Descendants<Cell>()).Count(c => c.DataType?.Value == CellValues.SharedString && c.CellValue?.Text == cell.CellValue.Text) == 1)
+                    bool shared = cell.DataType?.Value == CellValues.SharedString;
+                    if (table != null && shared && sharedStringUses[cell.CellValue.Text] == 1)
                     {
                         SharedStringItem item = table.Elements<SharedStringItem>().ElementAt(int.Parse(cell.CellValue.Text));
                         item.RemoveAllChildren();
                         item.AppendChild(new Text(text) { Space = SpaceProcessingModeValues.Preserve });
                         continue;
                     }
+                    // The cell leaves its shared string, which the other cells still use.
+                    if (shared)
+                        sharedStringUses[cell.CellValue.Text]--;
                     cell.CellValue = null;
                     cell.DataType = CellValues.InlineString;
                     cell.InlineString = new InlineString(new Text(text) { Space = SpaceProcessingModeValues.Preserve });
