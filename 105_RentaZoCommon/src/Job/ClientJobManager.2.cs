@@ -569,6 +569,9 @@ namespace RentaZo.Common.Job
 		{
 			object ret = null;
 			if (serverInfo.IsLocalJobs)
+				// The same order as the local job timer, jobs and then localJobs: the change handlers
+				// called below take the jobs lock (a progress form closed on finish unsubscribes).
+				lock (this.jobs.SyncRoot)
 				lock (((ICollection)this.localJobs).SyncRoot)
 				{
 					// A local job must be finished before it can be ended. Otherwise
