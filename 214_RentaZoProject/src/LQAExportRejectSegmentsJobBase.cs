@@ -206,8 +206,8 @@ namespace RentaZo.Project
 				currentIntIdx = globalDocInfo.AddNewElement(docInfo, doc.DocumentGuid, currentModel);
 			}
 
-			// This logs the error-free message only when the document has errors.
-			if (!isErrorFree(doc))
+			// A document without LQA errors is logged as error-free.
+			if (isErrorFree(doc))
 			{
 				jobInfo.LogInfoLocalized(ExceptionMessageSources.Import, "Project.LQAExportRejectedSegments.ErrorFreeLog", docName);
 			}

@@ -72,11 +72,12 @@ namespace RentaZo.Tests
                 Assert.Contains("\tMistranslation\t0\t0\t-", File.ReadAllLines(csv));
 
                 // The dialog's rejected segments export (its preview: LQAExportRejectedSegmentClientJob behind a progress form,
-                // the page made by 214's stylesheet): the document is listed under its model as free of errors.
+                // the page made by 214's stylesheet): the document is logged and listed under its model as free of errors.
                 var rejOptions = new LQAExportRejectedSegmentsOptions { ActualScope = Scope.Project, SerializeResult = false };
                 var rejJob = new RentaZo.Project.LogicAndData.LQAExportRejectedSegmentClientJob(Scope.Project, document, rejOptions);
                 rejJob.SetGuiContext(new RentaZo.Controls.Job.GuiContextOwnerForm(mainWindow));
                 RentaZo.Controls.Job.ClientJobExecuter.ExecuteWithProgressForm(rejJob, mainWindow, false, false);
+                Assert.Contains(rejJob.JobInfo.ProgressLog.GetLines(), l => l.Text == "doc.md has no LQA errors.");
                 var rejHandler = new LQAExportRejectedSegmentsResultHandler(rejOptions, root);
                 rejHandler.SetLQAStatisticsResultAndSave((RentaZo.Project.ProjectOperations.LQARejectedSegmentExport.GlobalLQADocInfo)rejJob.Result);
                 string rejPage = File.ReadAllText(rejHandler.ResultHTMLFilePath);
