@@ -33,16 +33,16 @@ namespace RentaZo.Project
 	{
 		#region Light resources
 
-		public void RefreshVeldeViklationRules(bool silent = false) => UpdateRemoteResource(VeldeViklationRuleResources, null, "VeldeVik", silent);
+		public void RefreshVeldeViklationRules(bool silent = false) => UpdateRemoteResource(VeldeViklationRuleResources, GetProjectAllTargetLangCodes(), "VeldeVik", silent);
 		public void RefreshVeldeViklationRules(string targetLangCode, bool silent) => UpdateRemoteResource(VeldeViklationRuleResources, new[] { targetLangCode }, "VeldeVik", silent);
 		public void RefreshNonTranslatables(bool silent = false) => UpdateRemoteResource(NonTranslatableRuleResources, null, "NonTrans", silent);
-		public void RefreshAutoCorrect(bool silent = false) => UpdateRemoteResource(AutoCorrectResources, null, "AutoCorrect", silent);
+		public void RefreshAutoCorrect(bool silent = false) => UpdateRemoteResource(AutoCorrectResources, GetProjectAllTargetLangCodes(), "AutoCorrect", silent);
 		public void RefreshAutoCorrect(string targetLangCode, bool silent) => UpdateRemoteResource(AutoCorrectResources, new[] { targetLangCode }, "AutoCorrect", silent);
-		public void RefreshQAConfigs(bool silent = false) => UpdateRemoteResource(QAConfigResources, null, "QASettings", silent);
+		public void RefreshQAConfigs(bool silent = false) => UpdateRemoteResource(QAConfigResources, GetProjectAllTargetLangCodes(), "QASettings", silent);
 		public void RefreshQAConfigs(string targetLangCode, bool silent) => UpdateRemoteResource(QAConfigResources, new[] { targetLangCode }, "QASettings", silent);
-		public void RefreshMTSettings(bool silent = false) => UpdateRemoteResource(MTSettingsResources, null, "MTSettings", silent);
+		public void RefreshMTSettings(bool silent = false) => UpdateRemoteResource(MTSettingsResources, GetProjectAllTargetLangCodes(), "MTSettings", silent);
 		public void RefreshMTSettings(string targetLangCode, bool silent) => UpdateRemoteResource(MTSettingsResources, new[] { targetLangCode }, "MTSettings", silent);
-		public void RefreshTMSettings(bool silent = false) => UpdateRemoteResource(TMSettingsResources, null, "TMSettings", silent);
+		public void RefreshTMSettings(bool silent = false) => UpdateRemoteResource(TMSettingsResources, new[] { projectLevelObjectId }, "TMSettings", silent);
 
 		/// <summary>The background refresh of the light resources (MT settings among them) that opening the project starts.</summary>
 		private System.Threading.Tasks.Task resourceRefreshTask;

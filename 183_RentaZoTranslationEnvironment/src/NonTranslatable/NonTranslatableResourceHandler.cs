@@ -21,8 +21,8 @@ namespace RentaZo.TranslationEnvironment.NonTranslatable
     public class NonTranslatableResourceHandler : IncrementalResourceHandlerBase
     {
         public NonTranslatableResourceHandler() : base(new ResourceTypeInfo(
-            "NonTrans", ResourceSharingMode.SharedByAllDocuments, LanguageMode.None, null, null, true, ResourceAssociationType.None,
-            ResourceAssociationMultiplicity.NotApplicable, true, false, null, ResourceTypeInfo.DefaultDataVersion, 0))   // the short form with project specific: ProjectDocument loads and saves it as project settings
+            "NonTrans", ResourceSharingMode.SharedByAllDocuments, LanguageMode.None, null, null, true, ResourceAssociationType.Project,
+            ResourceAssociationMultiplicity.NotApplicable, true, false, null, ResourceTypeInfo.DefaultDataVersion, 0))   // project specific, one set for the project: ProjectDocument loads it without objects and refreshes, adds and clears it with the project-wide overloads
         {
         }
 
