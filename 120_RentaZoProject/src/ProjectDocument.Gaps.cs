@@ -137,6 +137,7 @@ namespace RentaZo.Project
 			System.IO.Directory.CreateDirectory(ProjectDirectory);
 			translationEnvironments.Init(ProjectInfo.CoreInfo, MTHandler);
 			VersionController = RentaZo.Project.MinorStore.DocumentVersionController.CreateLocal(this);   // as the project's open sets it up (the export's minor versions)
+			ReportController = RentaZo.Project.LogicAndData.POVReports.ReportsManager.CreateForLocalProject(this);   // its report store, as the project's open makes it (the home's reports, the statistics' reports)
 			inheritGlobalSettingsCalled = true;
 			return initProjectResourcesOnOpenProject(ProjectDirectory);
 		}

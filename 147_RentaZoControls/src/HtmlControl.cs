@@ -666,6 +666,9 @@ namespace RentaZo.Controls {
 			}
 
 			public void RefreshElement(string id, string content) {
+				// A WebBrowser without a browser engine (Mono's) holds no document whose element to refresh.
+				if (WB.Document == null)
+					return;
 				HtmlElementCollection divs = WB.Document.GetElementsByTagName("div");
 
 				// Only div elements are searched, which matches the wrapper divs that

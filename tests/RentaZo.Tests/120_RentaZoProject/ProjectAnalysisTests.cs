@@ -77,9 +77,8 @@ namespace RentaZo.Tests
                 // The exported report: the document's row under the 100% segments column.
                 string[] rows = File.ReadAllLines(csv);
                 Assert.Equal("1", rows[2].Split('\t')[Array.IndexOf(rows[0].Split('\t'), "100%")]);
-                // The analysis report made from the result as the job makes it when it finishes (the project made here is not
-                // reopened, so it has no report store), as HTML (AnalysisReportsHandler): a table of its figures, the 100% row
-                // holding the one segment.
+                // The analysis report made from the result as the job makes it when it finishes, as HTML (AnalysisReportsHandler):
+                // a table of its figures, the 100% row holding the one segment.
                 RentaZo.Project.POVReports.AnalysisReports reports = null;
                 PreTranslateAndStatisticsCommon.GenerateReportFromStatisticsResult(result, options, document.CreatedBy, RentaZo.Project.POVReports.ReportCreationMethod.Manual,
                     (report, linked) => reports = reports ?? report as RentaZo.Project.POVReports.AnalysisReports);

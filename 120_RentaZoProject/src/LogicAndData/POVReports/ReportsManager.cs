@@ -107,7 +107,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
         internal IEnumerable<ReportInfo> ListEditDistanceReports(string lang)
         {
             foreach (var rep in ListReports(false))
-                if ((rep.ReportType == ReportType.EditDistance || rep.ReportType == ReportType.FuzzyEditDistance)
+                if ((rep.ReportType == ReportType.EditDistance || rep.ReportType == ReportType.LevenshteinEditDistance || rep.ReportType == ReportType.FuzzyEditDistance)
                     && (lang == null || rep.ContainsLanguage(lang)))
                 yield return rep;
         }
@@ -232,6 +232,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.EditingTime");
                         break;
                     case ReportType.EditDistance:
+                    case ReportType.LevenshteinEditDistance:
                     case ReportType.FuzzyEditDistance:
                         reportTypeName = RentaZoResourceManager.Instance.GetString("Project.POV.Reports.Export.FileName.ReportType.EditDistance");
                         break;
@@ -277,7 +278,7 @@ namespace RentaZo.Project.LogicAndData.POVReports
                 using (StreamWriter wr = new StreamWriter(dlg.FileName, false, Encoding.UTF8))
                 {
 
-                    if (ri.ReportType == ReportType.EditDistance || ri.ReportType == ReportType.FuzzyEditDistance)
+                    if (ri.ReportType == ReportType.EditDistance || ri.ReportType == ReportType.LevenshteinEditDistance || ri.ReportType == ReportType.FuzzyEditDistance)
                     {
                         var reportLogic = (EditDistanceReports)GetReport(ri);
 
