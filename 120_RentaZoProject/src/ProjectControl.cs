@@ -85,6 +85,7 @@ namespace RentaZo.Project
             ServerAddress = ClientApplication.Instance.SelectedServerOnMainWindow;
             pages = new CategoryPageHandler(this, pnlMainCategory);
             translations?.Initialize(Document);
+            InitCommandTable();
             UpdateCurrentLanguageSelector();
             SelectLangInLanguageSelector(Document.CurrentTargetLangCode);
             showCategory(wpfHostLoads ? MainCatSelectorCategories.Translations : MainCatSelectorCategories.Overview);
@@ -101,6 +102,22 @@ namespace RentaZo.Project
             UpdateCurrentLanguageSelector();
             SelectLangInLanguageSelector(currentTargetLangCode);
             OnProjectLanguagesChanged();
+        }
+
+        /// <summary>
+        /// The project's statistics command that this window handles: the tracked changes analysis opens its dialog on the
+        /// project.
+        /// </summary>
+        protected override void InitCommandTable()
+        {
+            addCommandBindingWithAction(AppCommands.TrackedChangesAnalysis, () =>
+            {
+                using (var form = new RentaZo.Project.Dialogs.TrackedChangesAnalysisReportForm())
+                {
+                    form.ConfigureForLocalProject(Document);
+                    form.ShowDialog(ParentForm);
+                }
+            });
         }
 
         protected override bool OnClose(bool closeApp)
