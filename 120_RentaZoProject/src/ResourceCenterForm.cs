@@ -88,7 +88,7 @@ namespace RentaZo.Project
 		{
 			categories.Add(new CategoryEntry("TM", () => new RentaZo.TranslationMemory.GUI.TMResourceControl(true)));
 			categories.Add(new CategoryEntry("TB", () => new RentaZo.Termbase.GUI.TBResourceControl(true)));
-			categories.Add(new CategoryEntry("Corpus", () => new RentaZo.ReferenceDocuments.GUI.ReferenceDocumentResourceControl(true)));
+			categories.Add(new CategoryEntry("Corpus", () => new CorpusPage()));
 			categories.Add(new CategoryEntry("Muse", () => new RentaZo.Muse.GUI.MuseResourceControl(true)));
 			categories.Add(new CategoryEntry("ProjectTemplate", () => new ProjectTemplateResourceControl()));
 			categories.Add(new CategoryEntry("SegRules", () => new RentaZo.TranslationEnvironment.GUI.Segmentation.SegmentationRulesResourceControl(ResourceControlDisplayMode.Global)));
@@ -106,6 +106,25 @@ namespace RentaZo.Project
 				lbCategories.Items.Add(ResourceUI.GetResourceCategoryName(category.Id));
 			}
 			lbCategories.EndUpdate();
+		}
+
+		/// <summary>
+		/// The LiveDocs page: the corpus list (a command control of its own, not a console page) filling a page that
+		/// hands it the chosen server and the page's activation.
+		/// </summary>
+		private sealed class CorpusPage : ResourceCenterPageBase
+		{
+			private readonly RentaZo.ReferenceDocuments.GUI.ReferenceDocumentResourceControl list =
+				new RentaZo.ReferenceDocuments.GUI.ReferenceDocumentResourceControl(true) { Dock = DockStyle.Fill, ShownFrom = "ResourceCenter" };
+
+			public CorpusPage()
+			{
+				Controls.Add(list);
+			}
+
+			protected override void OnServerUrlChanged() => list.ServerURL = ServerURL;
+
+			public override void OnActivated() => list.OnActivated();
 		}
 
 		private void selectCategory(string categoryId)

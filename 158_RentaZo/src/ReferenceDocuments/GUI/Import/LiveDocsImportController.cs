@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RentaZo.Controls.Job;
+using RentaZo.DocConverterFramework.Sdk;
+using RentaZo.Languages;
+using RentaZo.ReferenceDocuments.Common;
+using RentaZo.ReferenceDocuments.CorpusManager;
+using RentaZo.ReferenceDocuments.Import;
+using RentaZo.TranslationEnvironment;
+
+namespace RentaZo.ReferenceDocuments.GUI.Import
+{
+	/// <summary>
+	/// The client's import of documents into a corpus (the corpus list's import commands): the tasks that
+	/// LiveDocsImportControllerHelper.ImportFiles makes for the picked files are examined after configuration and
+	/// imported by the base job; their documents go into the corpus through CorpusFunctions' corpus proxy, the
+	/// reference files as binary documents, the others as monolingual or bilingual documents of their rows.
+	/// </summary>
+	public class LiveDocsImportController : LiveDocsImportControllerBase<IGuiContextProgressForm>
+	{
+		private LiveDocsImportController(CorpusInfo corpusInfo, ImportTask[] importTasks, bool createPreview)
+		{
+			this.corpusInfo = corpusInfo;
+			this.importTasks = importTasks;
+			this.createPreview = createPreview;
+		}
+
+		/// <summary>
+		/// Lets the user pick files (or takes the given ones, named relative to basePath) and imports them into the
+		/// corpus: reference files after the reference file dialog, documents in the corpus's languages. Returns the
+		/// job run, or null when the user picked nothing or cancelled.
+		/// </summary>
+		public static LiveDocsImportController ImportIntoCorpus(Form ownerForm, CorpusInfo corpusInfo, bool referenceFiles,
+			string[] sourceFiles = null, string basePath = null)
+		{
+			ImportTask[] tasks = LiveDocsImportControllerHelper.ImportFiles(ownerForm, !referenceFiles, sourceFiles, basePath);
+			if (tasks == null)
+				return null;
+			if (referenceFiles)
+			{
+				tasks = chooseReferenceFiles(ownerForm, corpusInfo, tasks);
+				if (tasks == null)
+					return null;
+			}
+			// A document is in the corpus's first language unless its language was detected; the
+			// target side (bilingual documents, and the segmenter's key) is the corpus's next language.
+			string source = corpusInfo.Languages.FirstOrDefault();
+			string target = corpusInfo.Languages.Skip(1).FirstOrDefault() ?? source;
+			foreach (ImportTask task in tasks)
+			{
+				if (task.SourceLangCode == null)
+					task.SourceLangCode = task.DetectedSourceLanguage ?? source;
+				if (task.ImportOptions.TargetLangCodes == null || task.ImportOptions.TargetLangCodes.Count == 0)
+					task.ImportOptions.SetTargetLanguages(new[] { target }, new[] { target });
+				// Documents get no keywords (only the reference file dialog asks for them).
+				var options = task.ImportOptions.GetAspect<RentaZo.ReferenceDocuments.Import.LiveDocsImportOptions>();
+				if (options.Keywords == null)
+					options.Keywords = new List<string>();
+			}
+			var examiner = new ImportExaminerAfterConfiguration(tasks);
+			if (!ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(examiner, ownerForm))
+				return null;
+			var job = new LiveDocsImportController(corpusInfo, examiner.ImportTasks, !referenceFiles);
+			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(job, ownerForm);
+			return job;
+		}
+
+		/// <summary>
+		/// The reference file dialog (WPF), in a method of its own so that the import of documents loads no WPF:
+		/// the user gives each file its language, keywords and description; null when cancelled.
+		/// </summary>
+		private static ImportTask[] chooseReferenceFiles(Form ownerForm, CorpusInfo corpusInfo, ImportTask[] tasks)
+		{
+			List<Language> languages = corpusInfo.Languages.Count > 0
+				? corpusInfo.Languages.Select(code => new Language(code)).ToList()
+				: Language.Languages.ToList();
+			var viewModel = new CorpusImportReferenceFileDialog.CorpusImportReferenceFileDialogViewModel(tasks, languages, null);
+			var view = new CorpusImportReferenceFileDialogView();
+			view.SetViewModel(viewModel);
+			if (ownerForm != null)
+				new System.Windows.Interop.WindowInteropHelper(view).Owner = ownerForm.Handle;
+			if (view.ShowDialog() != true)
+				return null;
+			return viewModel.GetFinalizedImportTasks().ToArray();
+		}
+
+		protected override string getUserNameForRow()
+		{
+			return ProjectCorpusManager.Instance.GetUserNameProvider().UserName;
+		}
+
+		protected override IDocumentAdder getDocumentAdder()
+		{
+			return CorpusFunctions.GetCorpus(corpusInfo).GetDocumentAdder();
+		}
+
+		/// <summary>Each row of a document is one corpus row: the documents are not segmented again.</summary>
+		protected override Dictionary<string, ISegmentMatcher> prepareSegmentation(IEnumerable<string> segmentationLangCodes)
+		{
+			return segmentationLangCodes.ToDictionary(code => code, code => (ISegmentMatcher)new RentaZo.DocConverterFramework.NonSegmentingSegmentationHandler());
+		}
+	}
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RentaZo.Common;
+using RentaZo.Common.ResFx;
+using RentaZo.Controls.ResFx;
+using RentaZo.ReferenceDocuments.Common;
+using RentaZo.ReferenceDocuments.CorpusManager;
+using Xunit;
+
+namespace RentaZo.Tests
+{
+    public class CorpusListTests
+    {
+        // The resource console as its command makes it, on the program's start: its LiveDocs page lists a local corpus made as
+        // the page's New makes it (CorpusFunctions.CreateAndRegisterCorpus after the new-corpus dialog); the console then closes.
+        [Fact]
+        public void ConsoleLiveDocsPage_ListsTheLocalCorpus() => ProgramStart.InNewProgram(() =>
+        {
+            using (ProgramStart.Program())
+            {
+                CorpusInfo corpus = NewCorpus("Console");
+                Type type = typeof(RentaZo.Project.ResourceCenterForm);
+                using (var form = (Form)System.Activator.CreateInstance(type, true))
+                {
+                    type.GetMethod("ConstructForm", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null,
+                        new object[] { form, RentaZo.Controls.ServerSelector.ReservedLoginRegistry.Instance, "Corpus" });
+                    form.Show();
+                    var page = form.Controls.Find("pnlPage", true).Single().Controls.OfType<ResourceCenterPageBase>().Single(p => p.Visible);
+                    Assert.Contains(corpus.Name, Names(page));
+                    form.Close();
+                }
+            }
+        });
+
+        // The files of a folder (one in a subfolder) imported into a corpus as the corpus list's folder import runs the job (in
+        // the corpus's first language); the corpus then holds a document of each, by its file name.
+        [Fact]
+        public void ImportJob_PutsTheFilesIntoTheCorpus() => ProgramStart.InNewProgram(() =>
+        {
+            using (var mainWindow = ProgramStart.Program())
+            {
+                CorpusInfo corpus = NewCorpus("Import");
+                string dir = Path.Combine(Path.GetTempPath(), "docs" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path.Combine(dir, "sub"));
+                File.WriteAllText(Path.Combine(dir, "first.txt"), "The house is red.\nThe car is old.\n");
+                File.WriteAllText(Path.Combine(dir, "sub", "second.txt"), "The boat is new.\n");
+                try
+                {
+                    mainWindow.Show();
+                    var job = RentaZo.ReferenceDocuments.GUI.Import.LiveDocsImportController.ImportIntoCorpus(mainWindow, corpus, false,
+                        Directory.GetFiles(dir, "*", SearchOption.AllDirectories), dir);
+                    Assert.NotNull(job);
+                    Assert.True(job.ImportResults.All(r => r.Successful), string.Join("; ", job.ImportResults.Select(r => r.Error?.ToString())));
+                    List<RefDocInfo> documents = CorpusFunctions.GetCorpus(corpus).ListDocuments();
+                    Assert.Equal(new[] { "first.txt", "second.txt" }, documents.Select(d => d.Name).OrderBy(n => n));
+                    Assert.All(documents, d => Assert.Equal("eng", d.SourceLangCode));
+                }
+                finally
+                {
+                    Directory.Delete(dir, true);
+                }
+            }
+        });
+
+        /// <summary>A local English-German corpus of a name of this run, under a folder of the test's own.</summary>
+        internal static CorpusInfo NewCorpus(string name)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "corpora" + Guid.NewGuid().ToString("N"));
+            name += " " + Path.GetFileName(root);
+            return CorpusFunctions.CreateAndRegisterCorpus(Defines.MyComputerUrl,
+                new CorpusInfo { Name = name, FullPath = Path.Combine(root, name), Languages = new List<string> { "eng", "ger" } });
+        }
+
+        /// <summary>The names the page's corpus list shows, once its worker has read them.</summary>
+        internal static List<string> Names(Control page)
+        {
+            var grid = (DataGridView)page.Controls.Find("dataGridView", true).Single();
+            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && grid.Rows.Count == 0; System.Threading.Thread.Sleep(20))
+                System.Windows.Forms.Application.DoEvents();
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => ((DisplayedRecordBase)r.DataBoundItem).Name).ToList();
+        }
+    }
+}
