@@ -76,10 +76,33 @@ namespace RentaZo
             serverSelectorAppMenuTemplate = new ServerConnectControl();
             RentaZoApp.Instance.ServerConnectAppMenu = serverSelectorAppMenu;
             RentaZoApp.Instance.ServerConnectAppMenuFromTemplate = serverSelectorAppMenuTemplate;
+            // The application menu that the ribbon's application button shows: the buttons above, between separators its
+            // Resources and Options pages (their galleries bound to the resource console and the options by their tags).
+            applicationMenu = new BackstageViewControl { Ribbon = ribbonControl1 };
+            backstageViewItemSeparator1 = new BackstageViewItemSeparator();
+            backstageViewItemSeparator3 = new BackstageViewItemSeparator();
+            gcResources = new GalleryControl { Dock = DockStyle.Fill };
+            gcRentaZoOptions = new GalleryControl { Dock = DockStyle.Fill };
+            foreach (var (gallery, command) in new[] { (gcResources, AppCommands.ShowResourceCenter), (gcRentaZoOptions, AppCommands.Options) })
+            {
+                var group = new GalleryItemGroup();
+                group.Items.Add(new GalleryItem { Tag = command });
+                gallery.Gallery.Groups.Add(group);
+            }
+            bvcResources = new BackstageViewClientControl();
+            bvcResources.Controls.Add(gcResources);
+            bvcOptions = new BackstageViewClientControl();
+            bvcOptions.Controls.Add(gcRentaZoOptions);
+            bvtResources = new BackstageViewTabItem { Caption = "Resources", ContentControl = bvcResources };
+            bvtOptions = new BackstageViewTabItem { Caption = "Options", ContentControl = bvcOptions };
+            applicationMenu.Items.AddRange(new BackstageViewItemBase[] { rm_SaveAll, rm_CloseProject, backstageViewItemSeparator1, bvtResources, bvtOptions,
+                backstageViewItemSeparator3, rm_ShowJobsForm, rm_Logs, rm_Communication, rm_RestoreConnectionToServer, rm_ResetGui, rm_Exit });
+            ribbonControl1.ApplicationButtonDropDownControl = applicationMenu;
             foreach (Component item in new Component[] { rm_SaveAll, rm_ShowJobsForm, rm_Logs, rm_Communication, rm_RestoreConnectionToServer,
-                rm_CloseProject, rm_ResetGui, rm_Exit, serverSelectorAppMenu, serverSelectorAppMenuTemplate })
+                rm_CloseProject, rm_ResetGui, rm_Exit, serverSelectorAppMenu, serverSelectorAppMenuTemplate, backstageViewItemSeparator1,
+                backstageViewItemSeparator3, bvtResources, bvtOptions })
                 components.Add(item);
-            Controls.AddRange(new Control[] { mainTabCtrl, statusStrip, ribbonControl1, dummyTb });
+            Controls.AddRange(new Control[] { mainTabCtrl, statusStrip, ribbonControl1, dummyTb, applicationMenu });
             // The form's ribbon (key tips, the ribbon registry), as ManageProjectsForm sets its own.
             Ribbon = ribbonControl1;
             initCommandTable();
@@ -109,6 +132,22 @@ namespace RentaZo
         protected override void initCommandTable()
         {
             mainWindowLevelCommandHandler = new RentaZo.Project.MainWindowLevelCommandHandler(commandBindingTable);
+            // The application menu's Logs and Reset user interface.
+            commandBindingTable[AppCommands.Logs] = new CommandBinding(AppCommands.Logs, onLogs);
+            commandBindingTable["ResetGui"] = new CommandBinding("ResetGui", onResetGui);
+        }
+
+        /// <summary>The program's log files (the client's Log folder of the user's data), listed to save.</summary>
+        private bool onLogs()
+        {
+            string logDirectory = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), AppDefines.ClientAppDirName, "Log");
+            return RentaZo.Controls.WPF.WpfWindowHelper.ShowDialogInMainWindow(new RentaZo.Logs.LogsWindow(logDirectory));
+        }
+
+        /// <summary>The user interface back to its defaults: the active document's dock layout (its Reset current layout).</summary>
+        private bool onResetGui()
+        {
+            return WindowCommandManager.DispatchCommand(AppCommands.ResetCurrentLayout, null, false);
         }
 
         /// <summary>The window's own commands (new online project, close project) follow the window's command updates.</summary>
@@ -229,6 +268,8 @@ namespace RentaZo
                 // The recent projects (no other caller): a project becomes the current one through them, once the
                 // application's commands (which they enable) are there.
                 mainWindow.initializeRecentProjects();
+                // The ribbon's pages and buttons follow the commands that have handlers, as after every document change.
+                CommandManager.Instance.UpdateCommandUIStates();
                 // The taskbar's jump list with the recent projects (no other caller). It is WPF's: where WPF is not installed
                 // (Mono) it can't load; warned as an unavailable jump list.
                 try { RentaZo.Project.LogicAndData.JumplistManager.Initialize(); }

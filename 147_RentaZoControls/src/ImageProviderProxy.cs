@@ -329,6 +329,9 @@ namespace RentaZo.Controls
 
         addToImageListNoTransparent(ImageName.MissingIcon, "RibbonCustomization", @"MissingIcon.png");
         addToImageListNoTransparent(ImageName.PageAndGroupTreeIcon, "RibbonCustomization", @"PageAndGroupTreeIcon.png");
+        // The customization trees' image for items without one (first in their list) and for the user's own groups.
+        addToImageListNoTransparent(ImageName.Empty, "RibbonCustomization", @"Empty.png");
+        addToImageListNoTransparent(ImageName.CustomizeRibbonGroup, "RibbonCustomization", @"CustomizeRibbonGroup.png");
 
         // Grid Filtering
 

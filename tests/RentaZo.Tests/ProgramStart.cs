@@ -127,7 +127,7 @@ namespace RentaZo.Tests
         /// of the program's AddDesktop chain (with the telemetry logger) and <paramref name="services"/> of the test after it,
         /// the module manager, the global settings (with the heavy-resource lifecycle manager), the development switches, the
         /// resource types, the segment searcher, the client's WCF store, and the real main window with the application's command handler and window
-        /// manager (InitializeApp before its activation check). Once a process: run it inside <see cref="InNewProgram"/>; the caller disposes the window.
+        /// manager (InitializeApp before its activation check, with its LanguageTerminal credential provider). Once a process: run it inside <see cref="InNewProgram"/>; the caller disposes the window.
         /// </summary>
         /// <summary>
         /// The TM engine as the program's start sets it up (120 RentaZoApp), with the user's TM and project folders under a folder
@@ -179,6 +179,7 @@ namespace RentaZo.Tests
             var app = RentaZo.Application.RentaZoApp.Instance;
             RentaZo.Security.ClientSessionManager.Init(user.UseWcf, new RentaZo.Controls.Security.UIHandlerForClientSessionManager(),
                 new RentaZo.Security.Client.Login.LoginClientFactory { LanguageTerminalUserDataProvider = new RentaZo.Controls.LanguageTerminal.User.LanguageTerminalUserDataProvider() });
+            RentaZo.Common.LanguageTerminal.LTCredentialProvider.Init(new RentaZo.Project.LogicAndData.LanguageTerminal.LTCredentialProvider());
             RentaZo.Common.AsyncProcessingBase.MainWindow = mainWindow;
             typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden).SetValue(app, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow,
                 Microsoft.Extensions.DependencyInjection.ServiceProviderServiceExtensions.GetService<RentaZo.Common.Telemetry.AppInsights.IRentazoTelemetryLogger>(RentaZo.Common.MSDependencyContainer.Instance.ServiceProvider)));
@@ -188,12 +189,18 @@ namespace RentaZo.Tests
             // InitializeApp after its activation check, which an unactivated copy passes once its activation wizard is closed:
             // the application's services (the application object that the resource lists ask which resources projects use).
             typeof(RentaZo.Application.RentaZoApp).GetMethod("registerApplicationServices", hidden).Invoke(app, null);
-            // mainCore after InitializeApp: the window's ribbon, the pinned templates, the recent projects, through which a project
-            // becomes the current one, and the jump list.
+            // mainCore after InitializeApp: the window's ribbon, the pinned templates, the ribbon's customization, the recent projects,
+            // through which a project becomes the current one, the ribbon's update to the commands that have handlers, and the jump list.
             typeof(RentaZo.MainWindow).GetMethod("buildRibbon", hidden).Invoke(mainWindow, null);
             RentaZo.Project.ProjectTemplate.PinnedTemplateManager.Initialize();
             RentaZo.Project.ProjectTemplate.PinnedTemplateManager.Instance.RegisterGallery(mainWindow, (DevExpress.XtraBars.RibbonGalleryBarItem)Control("rgPinnedTemplates"));
+            RentaZo.Controls.UIThreadInvokeService.ShowRibbonCustomizationFormDelegate = () =>
+            {
+                using (var form = new RentaZo.Project.RibbonLayout.RibbonCustomizationForm((DevExpress.XtraBars.Ribbon.RibbonControl)Control("ribbonControl1")))
+                    form.ShowDialog(mainWindow);
+            };
             typeof(RentaZo.MainWindow).GetMethod("initializeRecentProjects", hidden).Invoke(mainWindow, null);
+            RentaZo.ApplicationFramework.CommandManager.Instance.UpdateCommandUIStates();
             try { RentaZo.Project.LogicAndData.JumplistManager.Initialize(); }
             catch (System.Exception ex) when (ex is System.IO.FileNotFoundException || ex is System.TypeLoadException) { }
             return mainWindow;

@@ -764,6 +764,8 @@ namespace RentaZo.Application
 
 			TheDataContractSurrogate.Instance.AddHandler(new ClientKeyboardShortcutDataSerializationHandler());
 			LTManager.Initialize();
+			// The stored LanguageTerminal account, which the start-up wizard and automatic relogins ask for.
+			RentaZo.Common.LanguageTerminal.LTCredentialProvider.Init(new RentaZo.Project.LogicAndData.LanguageTerminal.LTCredentialProvider());
 			Bridarix.Utils.Net.Proxy.ProxySettingsProvider.Source = new RentaZo.Controls.Application.GlobalSettings.RentazoClientProxySettingsSource();
 
 			// InitGlobalSettings may already have created and stored the instance, so it is reused

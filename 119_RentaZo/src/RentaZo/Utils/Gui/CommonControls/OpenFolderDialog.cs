@@ -10,7 +10,10 @@ namespace RentaZo.Utils.Gui.CommonControls
 	{
 		public string InitialFolder { get; set; }
 
-		public string SelectedPath { get; private set; }
+		private string selectedPath;
+
+		/// <summary>The initial folder until a folder is chosen.</summary>
+		public string SelectedPath { get => selectedPath ?? InitialFolder; private set => selectedPath = value; }
 
 		public DialogResult ShowDialog()
 		{

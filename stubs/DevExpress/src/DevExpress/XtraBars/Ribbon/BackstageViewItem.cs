@@ -6,9 +6,14 @@ namespace DevExpress.XtraBars.Ribbon;
 
 public class BackstageViewItem : BackstageViewItemBase
 {
+	private string caption;
+
 	public event BackstageViewItemEventHandler ItemClick;
 
-	public string Caption { get; set; }
+	public string Caption { get => caption; set { caption = value; Control?.ItemChanged(); } }
 	public Image Glyph { get; set; }
 	public SuperToolTip SuperTip { get; set; }
+
+	/// <summary>The item is pressed in its application menu.</summary>
+	internal void RaiseItemClick() => ItemClick?.Invoke(this, new BackstageViewItemEventArgs());
 }

@@ -6,8 +6,11 @@ namespace DevExpress.XtraBars.Ribbon;
 
 public class BackstageViewItemBase : Component
 {
-	public bool Visible { get; set; } = true;
-	public bool Enabled { get; set; } = true;
+	private bool visible = true;
+	private bool enabled = true;
+
+	public bool Visible { get => visible; set { visible = value; Control?.ItemChanged(); } }
+	public bool Enabled { get => enabled; set { enabled = value; Control?.ItemChanged(); } }
 	/// <summary>The backstage view that shows the item.</summary>
 	public BackstageViewControl Control { get; internal set; }
 }

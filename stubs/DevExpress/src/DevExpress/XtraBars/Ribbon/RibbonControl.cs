@@ -1,6 +1,7 @@
 // Stand-in for DevExpress XtraBars Ribbon (not served by any registry): only the members the program's files call.
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -23,6 +24,7 @@ public class RibbonControl : Control, ISupportInitialize
 	private int initCount;
 	private bool layoutPending;
 	private BarAndDockingController controller;
+	private object applicationMenu;
 
 	public RibbonControl()
 	{
@@ -50,6 +52,9 @@ public class RibbonControl : Control, ISupportInitialize
 	public bool ShowToolbarCustomizeItem { get; set; } = true;
 	public DefaultBoolean ShowApplicationButton { get; set; }
 	public DefaultBoolean ShowExpandCollapseButton { get; set; }
+	/// <summary>The application menu that the application button (first in the tab row) shows.</summary>
+	public object ApplicationButtonDropDownControl { get => applicationMenu; set { applicationMenu = value; LayoutChanged(); } }
+	public string ApplicationButtonText { get; set; } = "File";
 
 	/// <summary>All pages: the ribbon's own and those of its categories.</summary>
 	public RibbonPageCategory TotalPageCategory
@@ -144,6 +149,12 @@ public class RibbonControl : Control, ISupportInitialize
 		SuspendLayout();
 		foreach (Control c in tabs.Controls.Cast<Control>().Concat(content.Controls.Cast<Control>()).ToList()) c.Dispose();
 		var selected = SelectedPage;
+		if (ApplicationButtonDropDownControl is BackstageViewControl menu && ShowApplicationButton != DefaultBoolean.False)
+		{
+			var button = new Button { AutoSize = true, Text = ApplicationButtonText };
+			button.Click += (s, e) => menu.ShowMenu();
+			tabs.Controls.Add(button);
+		}
 		foreach (var link in Toolbar.ItemLinks) tabs.Controls.Add(link.Item.CreateControl(link));
 		foreach (var page in TotalPageCategory.Pages.Where(p => p.Visible))
 		{
@@ -156,8 +167,8 @@ public class RibbonControl : Control, ISupportInitialize
 		{
 			foreach (var group in selected.Groups.Where(g => g.Visible))
 			{
-				var box = new GroupBox { Text = group.Text, AutoSize = true, Tag = group };
-				var items = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, WrapContents = false };
+				var box = new GroupBox { Text = group.Text, Tag = group };
+				var items = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
 				foreach (var link in group.ItemLinks)
 				{
 					Register(link.Item);
@@ -167,10 +178,35 @@ public class RibbonControl : Control, ISupportInitialize
 					items.Controls.Add(c);
 				}
 				box.Controls.Add(items);
+				SizeGroup(box, items);
 				content.Controls.Add(box);
 			}
 		}
 		ResumeLayout(true);
 		if (minimized) Height = tabs.Height;
+	}
+
+	/// <summary>
+	/// A group as wide as its buttons need: they stand in columns as high as the ribbon's group row leaves (the panel wraps
+	/// them so), each column as wide as its widest button.
+	/// </summary>
+	private void SizeGroup(GroupBox box, FlowLayoutPanel items)
+	{
+		var frame = box.Size - box.DisplayRectangle.Size;
+		int room = Math.Max((minimized ? expandedHeight : Height) - tabs.GetPreferredSize(Size.Empty).Height - SystemInformation.HorizontalScrollBarHeight - box.Margin.Vertical - frame.Height, 1);
+		int width = 0, column = 0, used = 0;
+		foreach (Control c in items.Controls)
+		{
+			var size = c.GetPreferredSize(Size.Empty) + new Size(c.Margin.Horizontal, c.Margin.Vertical);
+			if (used > 0 && used + size.Height > room)
+			{
+				width += column;
+				column = used = 0;
+			}
+			used += size.Height;
+			column = Math.Max(column, size.Width);
+		}
+		width = Math.Max(width + column, TextRenderer.MeasureText(box.Text ?? "", box.Font).Width + 16);
+		box.Size = new Size(width, room) + frame;
 	}
 }
