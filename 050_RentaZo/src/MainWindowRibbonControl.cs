@@ -47,6 +47,8 @@ namespace RentaZo
             // After the Project page: it links to the buttons made there.
             createWorkflowTab();
             createHiddenTab();
+            // After the Hidden page: it links to the buttons made there.
+            createRentaZoTab();
             ribbonBuilder.InitializePageGroupIcons();
         }
 
@@ -479,6 +481,19 @@ namespace RentaZo
         {
             RibbonPage hidden = ribbonBuilder.AddRibbonPage("rpHidden");
             addButtons(ribbonBuilder.AddRibbonPageGroup(hidden, "rpgHiddenQuickAccess"), "SaveAll", "ShowJobsForm", "CheckForUpdates", "HelpPressed", "HelpCustomizeRibbon", "Exit");
+        }
+
+        /// <summary>
+        /// The program's page (always hidden, the first one ribbon customization lists): opening, the general commands,
+        /// activation and updates.
+        /// </summary>
+        private void createRentaZoTab()
+        {
+            RibbonPage page = ribbonBuilder.AddRibbonPage("rpRentaZo");
+            addLinks(ribbonBuilder.AddRibbonPageGroup(page, "rpgMQOpen"), AppCommands.OpenProject);
+            addLinks(ribbonBuilder.AddRibbonPageGroup(page, "rpgMQGeneralCommands"), "SaveAll", "ShowJobsForm", "Exit");
+            addButtons(ribbonBuilder.AddRibbonPageGroup(page, "rpgMQActivation"), AppCommands.Activation);
+            addLinks(ribbonBuilder.AddRibbonPageGroup(page, "rpgMQUpdates"), AppCommands.CheckForUpdates);
         }
     }
 }

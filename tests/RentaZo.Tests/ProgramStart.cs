@@ -172,13 +172,14 @@ namespace RentaZo.Tests
             RentaZo.Controls.PreviewFramework.PreviewDispatcher.Init(mainWindow, RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance,
                 RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance);
 
-            // RentaZoApp.InitializeApp up to its activation check: the session manager, the command handler (with the
-            // container's telemetry logger), then AppModel.Initialize (commands, window manager, its status strip) and the user's settings.
+            // RentaZoApp.InitializeApp up to its activation check: the session manager, LanguageTerminal (its JWT manager, the
+            // stored account's provider), the command handler (with the container's telemetry logger), then AppModel.Initialize (commands, window manager, its status strip) and the user's settings.
             var hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
             object Control(string name) => typeof(RentaZo.MainWindow).GetField(name, hidden).GetValue(mainWindow);
             var app = RentaZo.Application.RentaZoApp.Instance;
             RentaZo.Security.ClientSessionManager.Init(user.UseWcf, new RentaZo.Controls.Security.UIHandlerForClientSessionManager(),
                 new RentaZo.Security.Client.Login.LoginClientFactory { LanguageTerminalUserDataProvider = new RentaZo.Controls.LanguageTerminal.User.LanguageTerminalUserDataProvider() });
+            RentaZo.Project.LogicAndData.LanguageTerminal.LTManager.Initialize();
             RentaZo.Common.LanguageTerminal.LTCredentialProvider.Init(new RentaZo.Project.LogicAndData.LanguageTerminal.LTCredentialProvider());
             RentaZo.Common.AsyncProcessingBase.MainWindow = mainWindow;
             typeof(RentaZo.Application.RentaZoApp).GetField("appLevelCommandHandler", hidden).SetValue(app, new RentaZo.Project.RentaZoAppLevelCommandHandler(mainWindow,

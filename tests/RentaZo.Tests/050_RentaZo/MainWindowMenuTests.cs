@@ -24,8 +24,8 @@ namespace RentaZo.Tests
             }
         }
 
-        // After the start no document is open: the Hidden page is hidden, the Project page shows; the application menu's
-        // Logs and Reset user interface have handlers, Restore connection to server has none and is disabled.
+        // After the start no document is open: the Hidden page is hidden, the Project page shows, and a page's command without
+        // a handler is disabled; the application menu's Logs and Reset user interface have the window's handlers.
         [Fact]
         public void Start_HidesTheHiddenPage_AndDisablesCommandsWithoutHandler()
         {
@@ -34,11 +34,12 @@ namespace RentaZo.Tests
                 using (var mainWindow = ProgramStart.Program())
                 {
                     var ribbon = Field<RibbonControl>(mainWindow, "ribbonControl1");
-                    Assert.False(ribbon.Pages.GetPageByName("rpHidden").Visible);
-                    Assert.True(ribbon.Pages.GetPageByName("rpProject").Visible);
-                    Assert.True(Field<BackstageViewButtonItem>(mainWindow, "rm_Logs").Enabled);
-                    Assert.True(Field<BackstageViewButtonItem>(mainWindow, "rm_ResetGui").Enabled);
-                    Assert.False(Field<BackstageViewButtonItem>(mainWindow, "rm_RestoreConnectionToServer").Enabled);
+                    Assert.False(ribbon.Pages.GetPageByName("rpHidden").Visible, "rpHidden");
+                    Assert.False(ribbon.Pages.GetPageByName("rpRentaZo").Visible, "rpRentaZo");
+                    Assert.True(ribbon.Pages.GetPageByName("rpProject").Visible, "rpProject");
+                    Assert.False(mainWindow.WindowCommandManager.GetCommand(AppCommands.Paste).IsEnabled, "Paste");
+                    Assert.True(mainWindow.CommandDispatcher.HasCommandHandler(AppCommands.Logs), "Logs");
+                    Assert.True(mainWindow.CommandDispatcher.HasCommandHandler("ResetGui"), "ResetGui");
                 }
             });
         }
@@ -106,6 +107,9 @@ namespace RentaZo.Tests
             {
                 using (var mainWindow = ProgramStart.Program())
                 {
+                    // The shown window, as when the command runs: the wizard's appearance page reads the editor options, which
+                    // the window's thread makes.
+                    mainWindow.Show();
                     Assert.True(ShowsAndCloses<RentaZo.Project.Dialogs.StartupWizardForm>(() =>
                         CommandManager.Instance.GetCommand(AppCommands.StartupWizard).Execute()));
                 }
