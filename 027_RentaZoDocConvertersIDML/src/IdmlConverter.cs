@@ -149,7 +149,7 @@ namespace RentaZo.DocConverters.IDML
 
         public override string ToString()
         {
-            return "IDML Converter";
+            return "Idml Converter";
         }
 
         public override DocumentConverterConfigurationBase Configuration

@@ -52,9 +52,9 @@ namespace RentaZo.DocConverters.CompositeConverter
     [Serializable]
     public class CompositeConfiguration : ParagraphBasedConverterConfigBase, ICompositeConfig
     {
-        private const string Val_FilterName = "Composite Filter";
+        private const string Val_FilterName = "Composite filter";
         private const string Att_Version = "version";
-        private const string Tag_Configuration = "RentaZoCompositeFilterConfiguration";
+        private const string Tag_Configuration = "RentaZoFilterConfiguration";
         private const string Tag_Element = "CompositeFilterConfigurationElement";
         private const string Tag_ImportedObjects = "ImportedObjects";
 

@@ -61,7 +61,7 @@ namespace RentaZo.DocConverters.XLSX
 
         public override string ToString()
         {
-            return "XLSX filter";
+            return "XLSX Filter";
         }
 
         private void setUpXmlConverter()

@@ -18,7 +18,7 @@ namespace RentaZo.DocConverters.XLIFF2
 
         public enum Xliff2SegmentationMode { Never, IfThereIsNoTarget, WheneverSameNumberOfSegments }
 
-        private const string FilterNameValue = "XLIFF2 filter";
+        private const string FilterNameValue = "XLIFF2 Filter";
         private const string Tag_ImportStatusMappings = "ImportStatusMappings";
         private const string Tag_ExportStatusMappings = "ExportStatusMappings";
 

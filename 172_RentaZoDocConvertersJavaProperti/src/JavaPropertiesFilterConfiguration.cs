@@ -20,7 +20,7 @@ namespace RentaZo.DocConverters.JavaProperties
     [Serializable]
     public class JavaPropertiesFilterConfiguration : DocumentConverterConfigurationBase
     {
-        private const string FilterName = "Java properties filter";
+        private const string FilterName = "Java Property Filter";
         private const string Att_Version = "version";
         private const string Att_InputCodePage = "inputCodePage";
         private const string Att_OutputCodePage = "outputCodePage";

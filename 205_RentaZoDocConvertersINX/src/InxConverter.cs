@@ -148,7 +148,7 @@ namespace RentaZo.DocConverters.INX
 
 		public override string ToString()
 		{
-			return "INX Converter";
+			return "Inx Converter";
 		}
 
 		public override DocumentConverterConfigurationBase Configuration

@@ -54,7 +54,7 @@ namespace RentaZo.DocConverters.PlainText
 
         public override string ToString()
         {
-            return "Plain Text Converter";
+            return "Plain Text Filter";
         }
 
         // The copy of the original text (in UTF-8, its encoding and BOM noted in the first line) and the intermediate XML.

@@ -32,7 +32,7 @@ namespace RentaZo.DocConverters.PlainText
     [Serializable]
     public class PlainTextFilterConfiguration : DocumentConverterConfigurationBase
     {
-        private const string FilterName = "Plain text filter";
+        private const string FilterName = "Plain Text Filter";
         private const string Att_Version = "version";
         private const string Att_AutoDetectImportEncoding = "autoDetectImportEncoding";
         private const string Att_ImportCodePage = "importCodePage";

@@ -60,7 +60,7 @@ namespace RentaZo.DocConverters.PPTX
 
         public override string ToString()
         {
-            return "PPTX filter";
+            return "PPTX Filter";
         }
 
         /// <summary>The XML filter's settings for the converted form: every paragraph a block of text.</summary>

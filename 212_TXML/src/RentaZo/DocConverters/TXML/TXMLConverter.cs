@@ -51,7 +51,7 @@ namespace RentaZo.DocConverters.TXML
 
         public override string ToString()
         {
-            return "TXML Converter";
+            return "Txml Converter";
         }
 
         // The intermediate XML and the copy of the original TXML that the export fills, in the working folder.
