@@ -66,7 +66,7 @@ namespace Aspose.Email
                     email.Recipients.AddBcc(address.Address, address.DisplayName);
                 if (mail.IsBodyHtml)
                     email.BodyHtml = mail.HtmlBody;
-                else
+                if (mail.Body != null)
                     email.BodyText = mail.Body;
                 email.SentOn = preserveDates && mail.date != null ? mail.date : DateTime.UtcNow;
                 foreach (var attachment in mail.Attachments)
