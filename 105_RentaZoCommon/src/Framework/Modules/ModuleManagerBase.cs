@@ -8,7 +8,8 @@ namespace RentaZo.Common.Framework.Modules
 {
   /// <summary>
   /// What ModuleManager and ServerModuleManager share: which kind of add-in an assembly holds (by the plug-in director
-  /// interface one of its public types implements), the signature check and the creation of a module.
+  /// interface one of its types implements, public or not: the hosts find directors among all types), the signature check
+  /// and the creation of a module.
   /// </summary>
   public abstract class ModuleManagerBase
   {
@@ -23,7 +24,7 @@ namespace RentaZo.Common.Framework.Modules
 
     private static bool implements(Assembly assembly, string interfaceName)
     {
-      return assembly.GetExportedTypes().Any(t => t.GetInterface(interfaceName) != null);
+      return assembly.GetTypes().Any(t => t.GetInterface(interfaceName) != null);
     }
 
     /// <summary>
