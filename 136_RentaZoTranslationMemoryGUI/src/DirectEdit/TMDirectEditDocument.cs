@@ -58,8 +58,11 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 		/// <summary>The number of changes not yet committed (the grid's binder and the control count them).</summary>
 		public int CommitNumber { get; set; }
 
-		/// <summary>Whether edited, new or deleted entries wait for a commit.</summary>
-		public bool CommitNeeded => commitBuffer != null && commitBuffer.CommitNeeded;
+		/// <summary>
+		/// Whether edited, new or deleted entries wait for a commit: changes counted since the last commit (their operations are
+		/// with the handler; reading rows again drops the buffer's copies, not them) or copies the buffer still holds.
+		/// </summary>
+		public bool CommitNeeded => CommitNumber > 0 || commitBuffer != null && commitBuffer.CommitNeeded;
 
 		private CommitBuffer buffer => commitBuffer ?? (commitBuffer = new CommitBuffer(tmDirectEditHandler));
 

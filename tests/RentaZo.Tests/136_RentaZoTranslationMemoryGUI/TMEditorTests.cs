@@ -6,6 +6,7 @@ using RentaZo.Application;
 using RentaZo.CoreStructures;
 using RentaZo.TranslationMemory;
 using RentaZo.TranslationMemory.Common;
+using RentaZo.TranslationMemory.GUI;
 using RentaZo.TranslationMemory.GUI.DirectEdit;
 using Xunit;
 
@@ -21,41 +22,8 @@ namespace RentaZo.Tests
         {
             using (ProgramStart.Program())
             {
-                string root = Path.Combine(Path.GetTempPath(), "tmedit" + Guid.NewGuid().ToString("N"));
-                ProgramStart.TMsAndProjectsIn(root);
-                string name = "Edited " + Path.GetFileName(root);
-                var info = new TMGlobalInfo(TMType.Local, name, Path.Combine(root, "TMs", name), "", new RentaZo.Common.LanguagePair("eng", "ger"), "", "", "", "me", "", "", false, false, false, false,
-                    false, false, false, DateTime.UtcNow, DateTime.UtcNow, TMEngineType.NGTM, DBSchemaState.Current);
-                TMFunctions.CreateLocal(info);
-                var tms = ProjectTMManager.Instance;
-                tms.SetProjectParams(null, new TMEntryInfo("", "", "", "", "me", null), "eng", false);
-                tms.SetProjectInfos(new TMProjectInfoCollection());
-                tms.AddToProject(info, "ger");
-                tms.SetPrimary(info, "ger");
-                tms.AddEntryToPrimary(SegmentBuilder.CreateFromString("Open the file."), SegmentBuilder.CreateFromString("Öffnen Sie die Datei."), null, null, null, "ger", "doc", true, Roles.Translator);
-                tms.SetProjectInfos(new TMProjectInfoCollection());
-
-                EventHandler idle = null;
-                idle = (s, e) =>
-                {
-                    TMQuerySettingsDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<TMQuerySettingsDialog>().FirstOrDefault(f => f.Visible);
-                    if (dialog == null)
-                        return;
-                    System.Windows.Forms.Application.Idle -= idle;
-                    ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
-                };
-                System.Windows.Forms.Application.Idle += idle;
-                ((IClientApplication)ClientApplication.Instance).ShowTMDirectEditDocument(new DirectEditOpenParam(info, 0, Roles.Nothing, null));
-                System.Windows.Forms.Application.Idle -= idle;
-
-                TMDirectEditDocument doc = null;
-                for (int i = 0; i < 200 && (doc == null || doc.DocumentControl == null || !doc.DocumentControl.Visible); i++)
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                    doc = RentaZoApp.Instance.WindowManager.Documents.OfType<TMDirectEditDocument>().FirstOrDefault(d => d.Guid == info.Guid);
-                    System.Threading.Thread.Sleep(20);
-                }
-                Assert.NotNull(doc);
+                TMGlobalInfo info = LocalTMWithOneEntry("tmedit");
+                TMDirectEditDocument doc = OpenEditor(info);
                 var editor = (TMDirectEditControlEx)doc.DocumentControl;
                 Assert.True(editor.Controls.Find("tmEditorFilterSortingControl1", true).OfType<TMEditorFilterSortingControl>().Single().Visible);
                 Assert.Equal(1, doc.TMDirectEditHandler.AllCount);
@@ -63,5 +31,73 @@ namespace RentaZo.Tests
                 TMEngineCollection.UnInit();
             }
         });
+
+        // An entry edited in the editor's grid (its target typed into) and saved with the editor's Commit (the ribbon's button,
+        // through the window's command manager) is in the TM: the editor opened again on the TM shows the edited target.
+        [Fact]
+        public void EditedEntrySavedIsInTheTM() => ProgramStart.InNewProgram(() =>
+        {
+            using (var mainWindow = ProgramStart.Program())
+            {
+                TMGlobalInfo info = LocalTMWithOneEntry("tmsave");
+                TMDirectEditDocument doc = OpenEditor(info);
+                TMEditRow row = doc.DocumentControl.Controls.Find("TMEditRow", true).OfType<TMEditRow>().Single(r => r.Data != null);
+                ((Control)row.TargetCell).Text += " (neu)";
+                Assert.True(mainWindow.WindowCommandManager.DispatchCommand("TMCommit"));
+                RentaZoApp.Instance.WindowManager.OnCloseDocument(doc);
+
+                doc = OpenEditor(info);
+                Assert.Equal(1, doc.TMDirectEditHandler.AllCount);
+                Assert.Equal("Öffnen Sie die Datei. (neu)", doc.GetCachedEntry(0).Entry.TargetSegment.FinalPlainText);
+                RentaZoApp.Instance.WindowManager.OnCloseDocument(doc);
+                TMEngineCollection.UnInit();
+            }
+        });
+
+        // A TM with one entry, made as the TM list's New makes a local TM, in a new TMs folder.
+        private static TMGlobalInfo LocalTMWithOneEntry(string prefix)
+        {
+            string root = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N"));
+            ProgramStart.TMsAndProjectsIn(root);
+            string name = "Edited " + Path.GetFileName(root);
+            var info = new TMGlobalInfo(TMType.Local, name, Path.Combine(root, "TMs", name), "", new RentaZo.Common.LanguagePair("eng", "ger"), "", "", "", "me", "", "", false, false, false, false,
+                false, false, false, DateTime.UtcNow, DateTime.UtcNow, TMEngineType.NGTM, DBSchemaState.Current);
+            TMFunctions.CreateLocal(info);
+            var tms = ProjectTMManager.Instance;
+            tms.SetProjectParams(null, new TMEntryInfo("", "", "", "", "me", null), "eng", false);
+            tms.SetProjectInfos(new TMProjectInfoCollection());
+            tms.AddToProject(info, "ger");
+            tms.SetPrimary(info, "ger");
+            tms.AddEntryToPrimary(SegmentBuilder.CreateFromString("Open the file."), SegmentBuilder.CreateFromString("Öffnen Sie die Datei."), null, null, null, "ger", "doc", true, Roles.Translator);
+            tms.SetProjectInfos(new TMProjectInfoCollection());
+            return info;
+        }
+
+        // The TM list's Edit (RentaZoApp.ShowTMDirectEditDocument): its query settings dialog confirmed, the editor's tab shown.
+        private static TMDirectEditDocument OpenEditor(TMGlobalInfo info)
+        {
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                TMQuerySettingsDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<TMQuerySettingsDialog>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                System.Windows.Forms.Application.Idle -= idle;
+                ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            ((IClientApplication)ClientApplication.Instance).ShowTMDirectEditDocument(new DirectEditOpenParam(info, 0, Roles.Nothing, null));
+            System.Windows.Forms.Application.Idle -= idle;
+
+            TMDirectEditDocument doc = null;
+            for (int i = 0; i < 200 && (doc == null || doc.DocumentControl == null || !doc.DocumentControl.Visible); i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                doc = RentaZoApp.Instance.WindowManager.Documents.OfType<TMDirectEditDocument>().FirstOrDefault(d => d.Guid == info.Guid);
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.NotNull(doc);
+            return doc;
+        }
     }
 }
