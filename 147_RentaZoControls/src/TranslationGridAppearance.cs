@@ -49,6 +49,9 @@ namespace RentaZo.Controls
 			ap[EditBox.EditBoxColors.FgColor] = SystemColors.Window;
 			ap[EditBox.EditBoxColors.Fixed] = ebo.AlternatingRowsFixedColor;
 			ap[EditBox.EditBoxColors.PassiveSelection] = SystemColors.Control;
+			// The read-only rows' boxes (concordance hits): their label and active-row backgrounds.
+			ap[EditBox.EditBoxColors.LabelBackground] = SystemColors.Control;
+			ap[EditBox.EditBoxColors.ActiveBackground] = SystemColors.Info;
 			ap[EditBox.EditBoxColors.Text] = ebo.TextColorArgb;
 			ap[EditBox.EditBoxColors.analysisHitColorTM] = ebo.ExtendedAppearanceOptions40.TMHitColorLite;
 			ap[EditBox.EditBoxColors.analysisHitColorTB] = ebo.ExtendedAppearanceOptions40.TBHitColorLite;

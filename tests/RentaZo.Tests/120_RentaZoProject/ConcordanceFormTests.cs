@@ -20,7 +20,7 @@ namespace RentaZo.Tests
     {
         // The concordance command (RentaZoDefaultCommandHandler, through the program's start behind its activation check) given
         // a word from the TM editor of the current project's working TM: the concordance form opens and its grid lists the TM's
-        // entry that holds the word.
+        // entry that holds the word, a row the form shows in its three columns (before the word, the word, after it).
         [Fact]
         public void ConcordanceFromTheTMEditorListsTheHitOfAWord() => ProgramStart.InProgramFolder(() =>
         {
@@ -73,6 +73,10 @@ namespace RentaZo.Tests
                 Assert.Equal("1", hits.Text);
                 var listed = (ConcordanceGridDataBinder)typeof(ConcordanceForm).GetField("dataBinder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
                 Assert.Equal("Always close every window first.", listed[0].Entry.SourceSegment.FinalPlainText);
+                var grid = (ConcordanceGrid)form.Controls.Find("grid", true).Single();
+                ConcordanceRowControl row = grid.Controls.OfType<ConcordanceRowControl>().Single(r => r.Visible);
+                Assert.Equal(new[] { "Always close every ", "window", " first." },
+                    new[] { "ebPrefix", "ebMiddle", "ebSuffix" }.Select(name => row.Controls[name]).Where(c => c.Visible && c.Width > 0).Select(c => c.Text));
                 ConcordanceForm.CloseConcordance();
                 RentaZoApp.Instance.WindowManager.OnCloseDocument(doc);
 

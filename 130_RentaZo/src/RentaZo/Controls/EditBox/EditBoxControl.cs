@@ -755,11 +755,12 @@ namespace RentaZo.Controls.EditBox
         }
 
         /// <summary>
-        /// Adds the highlights of value to those the characters have.
+        /// Adds the highlights of value to those the characters have (none: null, as the concordance's other side gives
+        /// without a target filter).
         /// </summary>
         public void AppendHLList(HLObject[] value)
         {
-            for (int i = 0; i < Math.Min(hls.Count, value.Length); i++)
+            for (int i = 0; i < Math.Min(hls.Count, value?.Length ?? 0); i++)
                 if (value[i] != null)
                     hls[i] = highlights(hls[i]?.Items.Concat(value[i].Items) ?? value[i].Items);
             render();
