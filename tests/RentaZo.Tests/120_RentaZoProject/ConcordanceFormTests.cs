@@ -20,7 +20,8 @@ namespace RentaZo.Tests
     {
         // The concordance command (RentaZoDefaultCommandHandler, through the program's start behind its activation check) given
         // a word from the TM editor of the current project's working TM: the concordance form opens and its grid lists the TM's
-        // entry that holds the word, a row the form shows in its three columns (before the word, the word, after it).
+        // entry that holds the word, a row the form shows in its three columns (before the word, the word, after it), with the
+        // entry's translation below.
         [Fact]
         public void ConcordanceFromTheTMEditorListsTheHitOfAWord() => ProgramStart.InProgramFolder(() =>
         {
@@ -77,6 +78,7 @@ namespace RentaZo.Tests
                 ConcordanceRowControl row = grid.Controls.OfType<ConcordanceRowControl>().Single(r => r.Visible);
                 Assert.Equal(new[] { "Always close every ", "window", " first." },
                     new[] { "ebPrefix", "ebMiddle", "ebSuffix" }.Select(name => row.Controls[name]).Where(c => c.Visible && c.Width > 0).Select(c => c.Text));
+                Assert.Equal("Schließen Sie zuerst alle Fenster.", form.Controls.Find("formOtherSide", true).Single().Text);
                 ConcordanceForm.CloseConcordance();
                 RentaZoApp.Instance.WindowManager.OnCloseDocument(doc);
 

@@ -87,10 +87,14 @@ namespace RentaZo.Controls.EditBox
         public IEditSpellingProvider SpellingProvider { get; set; }
         public SBH SBH => sbh;
 
+        /// <summary>
+        /// The background's colour slot; a transparent one (UseBackColor, or a slot the appearance lacks) keeps the box's own
+        /// BackColor, which a text box can't make transparent.
+        /// </summary>
         public EditBoxColors BGColor
         {
             get { return bgColor; }
-            set { bgColor = value; BackColor = color(value); }
+            set { bgColor = value; if (color(value) != Color.Transparent) BackColor = color(value); }
         }
 
         /// <summary>
