@@ -87,10 +87,14 @@ namespace RentaZo.Controls.EditBox
         public IEditSpellingProvider SpellingProvider { get; set; }
         public SBH SBH => sbh;
 
+        /// <summary>
+        /// The background's colour slot; a transparent one (UseBackColor, or a slot the appearance lacks) keeps the box's own
+        /// BackColor, which a text box can't make transparent.
+        /// </summary>
         public EditBoxColors BGColor
         {
             get { return bgColor; }
-            set { bgColor = value; BackColor = color(value); }
+            set { bgColor = value; if (color(value) != Color.Transparent) BackColor = color(value); }
         }
 
         /// <summary>
@@ -755,11 +759,12 @@ namespace RentaZo.Controls.EditBox
         }
 
         /// <summary>
-        /// Adds the highlights of value to those the characters have.
+        /// Adds the highlights of value to those the characters have (none: null, as the concordance's other side gives
+        /// without a target filter).
         /// </summary>
         public void AppendHLList(HLObject[] value)
         {
-            for (int i = 0; i < Math.Min(hls.Count, value.Length); i++)
+            for (int i = 0; i < Math.Min(hls.Count, value?.Length ?? 0); i++)
                 if (value[i] != null)
                     hls[i] = highlights(hls[i]?.Items.Concat(value[i].Items) ?? value[i].Items);
             render();
