@@ -18,9 +18,11 @@ namespace RentaZo.TranslationMemory
 		// 9: a numeric id that no other resource type here uses (it seeds the Guids of installed defaults).
 		public TMSettingsResourceHandler() : base(
 			new ResourceTypeInfo("TMSettings", ResourceSharingMode.Server, LanguageMode.Independent, null, null, true,
-				ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Multiple, true, false, null,   // project specific: ProjectDocument loads and saves it as project settings
+				ResourceAssociationType.PerLanguageOrOtherObject, ResourceAssociationMultiplicity.Single, true, true, null,   // project specific: ProjectDocument loads and saves it as project settings; one an object, as the Default resources page and the handoff job read it, with an installed default
 				ResourceTypeInfo.DefaultDataVersion, 9))
 		{
+			// Only the project's own settings must always have a default object.
+			ResourceType.MustHaveDefaultForObject = resId => resId == "project";
 		}
 
 		public override object CreateDefaultResourceObject(ResourceInfo resInfo) => TMSettings.CreateNewWithDefaults();
