@@ -51,6 +51,7 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
                     throw new DirectoryNotFoundException("Schema folder not found: " + txtFolder.Text);
                 }
 
+                SchemataCreator.StartNew();
                 foreach (var fi in new DirectoryInfo(txtFolder.Text).GetFiles("*.xsd").OrderBy(f => f.Name, StringComparer.Ordinal))
                 {
                     file = fi.Name + ": ";

@@ -13,9 +13,14 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
     /// </summary>
     internal class SchemataCreator
     {
-        private static readonly SchemataCreator instance = new SchemataCreator();
+        private static SchemataCreator instance = new SchemataCreator();
 
         public static SchemataCreator Instance => instance;
+
+        /// <summary>
+        /// Starts a new run: the schemata read by an earlier run are not written again.
+        /// </summary>
+        internal static void StartNew() => instance = new SchemataCreator();
 
         private string targetNamespace;
 

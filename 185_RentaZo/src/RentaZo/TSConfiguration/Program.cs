@@ -13,6 +13,8 @@ namespace RentaZo.TSConfiguration
         static void Main()
         {
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            // The handler's message boxes find their owner through this proxy, as the desktop program's start sets it.
+            Bridarix.Utils.UIThreadInvokeServiceProxy.Instance = new RentaZo.Controls.UIThreadInvokeServiceWrapper();
             Bridarix.Utils.Application.ExceptionHandler.InitializeInstance(new RentaZo.Controls.Application.ExceptionHandler());
             Application.ThreadException += (s, e) => Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(e.Exception, true);
             var page = new TSAutoUpdateConfigPage { Dock = DockStyle.Fill };

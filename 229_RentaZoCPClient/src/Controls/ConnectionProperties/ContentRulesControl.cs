@@ -13,8 +13,8 @@ namespace RentaZo.CP.Client.Controls.ConnectionProperties
 	public class ContentRulesControl : UserControl, IConnectionPropertiesTab
 	{
 		private readonly ConnectionInfo connectionInfo;
-		private readonly TextBox tbInclude = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
-		private readonly TextBox tbExclude = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
+		private readonly TextBox tbInclude = new TextBox { Multiline = true, AcceptsReturn = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
+		private readonly TextBox tbExclude = new TextBox { Multiline = true, AcceptsReturn = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill };
 
 		public ContentRulesControl(ConnectionInfo connectionInfo, IGetConnectorParams connectorParams, Func<bool> validateData)
 		{

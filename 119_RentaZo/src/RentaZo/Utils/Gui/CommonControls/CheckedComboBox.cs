@@ -86,9 +86,23 @@ namespace RentaZo.Utils.Gui.CommonControls
 				checkedIndices.Add(e.Index);
 			checkedIndices.Sort();
 			if (checkedIndices.Contains(ShowAllItemIndex))
-				Text = GetItemText(Items[ShowAllItemIndex]);
+				shown = GetItemText(Items[ShowAllItemIndex]);
 			else
-				Text = checkedIndices.Count == 0 ? EmptyText : string.Join(ValueSeparator, checkedIndices.Select(i => GetItemText(Items[i])));
+				shown = checkedIndices.Count == 0 ? EmptyText : string.Join(ValueSeparator, checkedIndices.Select(i => GetItemText(Items[i])));
+			Text = shown;
+			Invalidate();
+		}
+
+		// What the box shows; an owner-drawn box draws it in its edit part itself, as a drop-down list box keeps no text
+		// beside its items.
+		private string shown;
+
+		protected override void OnDrawItem(DrawItemEventArgs e)
+		{
+			e.DrawBackground();
+			string text = e.Index < 0 || (e.State & DrawItemState.ComboBoxEdit) != 0 ? shown ?? EmptyText : GetItemText(Items[e.Index]);
+			TextRenderer.DrawText(e.Graphics, text, e.Font, e.Bounds, e.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+			base.OnDrawItem(e);
 		}
 
 		protected override void Dispose(bool disposing)
