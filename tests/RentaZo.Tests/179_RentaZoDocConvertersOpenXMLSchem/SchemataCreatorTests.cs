@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using RentaZo.DocConverters.OpenXML.SchemataCreator;
 using Xunit;
 
@@ -33,6 +34,38 @@ namespace RentaZo.Tests
             Assert.Equal(W + ":CT_R", schemata.FindTypeNameForTag(W, "r", W, "CT_P").Result);
             Assert.True(schemata.ValidateTag(W, "CT_P", W, "r"));
             Assert.False(schemata.ValidateTag(W, "CT_P", W, "p"));
+        }
+
+        // The window, as the program opens it with no folder given (its Main in a process of its own, whose command line
+        // holds no folder: Mono's csharp reading the driver from its input): Create on one folder, then on another; the
+        // second file written holds the second folder's schemata only.
+        [Fact]
+        public void SecondCreate_WritesOnlyItsOwnFolder()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            const string X = "urn:second";
+            foreach (var (folder, ns, name) in new[] { ("first", W, "p"), ("second", X, "q") })
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(dir, folder)).FullName, "s.xsd"),
+                    "<xsd:schema xmlns:xsd='http://www.w3.org/2001/XMLSchema' xmlns:t='" + ns + "' targetNamespace='" + ns
+                    + "' elementFormDefault='qualified'><xsd:complexType name='CT'/><xsd:element name='" + name + "' type='t:CT'/></xsd:schema>");
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RentaZo.DocConverters.OpenXML.SchemataCreator.exe");
+            var start = new System.Diagnostics.ProcessStartInfo("csharp") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+            using (var driver = System.Diagnostics.Process.Start(start))
+            {
+                driver.StandardInput.Write("LoadAssembly(\"System.Windows.Forms\");\nusing System.Linq; using System.Windows.Forms;\n"
+                    + "var folders = new[] { \"first\", \"second\" }; int next = 0;\n"
+                    + "Application.Idle += (s, e) => { var w = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible); if (w == null) return; "
+                    + "if (next == folders.Length) { w.Close(); return; } w.Controls.OfType<TextBox>().Single().Text = folders[next++]; w.Controls.OfType<Button>().Single().PerformClick(); };\n"
+                    + "AppDomain.CurrentDomain.ExecuteAssembly(\"" + exe + "\");\n");
+                driver.StandardInput.Close();
+                var output = driver.StandardOutput.ReadToEnd();
+                Assert.True(driver.WaitForExit(60000), output);
+                Assert.Equal(2, output.Split('\n').Count(l => l.StartsWith("Written: ")));
+            }
+
+            var schemata = Schemata.GetSchemata(Path.Combine(dir, "OpenXMLSchemata.bin"));
+            Assert.Equal(X + ":CT", schemata.FindTypeNameForTag(X, "q", null, null).Result);
+            Assert.Null(schemata.FindTypeNameForTag(W, "p", null, null).Result);
         }
     }
 }

@@ -74,6 +74,99 @@ namespace RentaZo.Tests
             Assert.Equal(saved, File.Exists(config) ? File.ReadAllText(config) : null);
         }
 
+        // The weekly schedule's day box shows the days ticked in its list (their names drawn in the box, which shows
+        // nothing before). The program's window as its Main opens it, left without saving (disposed, no closing).
+        [Fact]
+        public void Weekly_days_ticked_show_in_the_day_box()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                int before = -1, after = -1;
+                EventHandler idle = null;
+                idle = (s, e) =>
+                {
+                    Form window = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.OfType<TSAutoUpdateConfigPage>().Any() && f.Visible);
+                    if (window == null)
+                        return;
+                    System.Windows.Forms.Application.Idle -= idle;
+                    Control find(string name) => window.Controls.Find(name, true)[0];
+                    ((CheckBox)find("chkAutoUpdateEnable")).Checked = true;
+                    ((RadioButton)find("rbScheduleAuto")).Checked = true;
+                    ((RadioButton)find("rbWeekly")).Checked = true;
+                    var days = (RentaZo.Utils.Gui.CommonControls.CheckedComboBox)find("chkcbWeekDays");
+                    // Dark pixels in the box's text part (left of its button).
+                    int text()
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        using (var bitmap = new System.Drawing.Bitmap(days.Width, days.Height))
+                        {
+                            days.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, days.Width, days.Height));
+                            int n = 0;
+                            for (int x = 3; x < days.Width - days.Height; x++)
+                                for (int y = 3; y < days.Height - 3; y++)
+                                    if (bitmap.GetPixel(x, y).GetBrightness() < 0.5) n++;
+                            return n;
+                        }
+                    }
+                    before = text();
+                    days.SetItemChecked(0, true);
+                    days.SetItemChecked(4, true);
+                    after = text();
+                    window.Dispose();
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RentaZo.TSConfiguration.exe"));
+                Assert.Equal(0, before);
+                Assert.True(after > 0);
+            });
+        }
+
+        // A user without administrator rights, whose program-data folder (CommonApplicationData/rentaZo, made by root) he may
+        // not write: closing with automatic updates switched on (installing them) tries to save that, which fails; the user sees the error in the box of the exception
+        // handler the start installs, then the page's leave check, answered Yes (drop the changes), closes the window and the
+        // program ends normally with nothing saved. The program's Main runs in a process of its own under the unprivileged
+        // account (nobody), with a home of its own, on this test's X display (Mono's csharp reading the driver from its input).
+        [Fact]
+        public void Closing_without_rights_to_save_shows_the_error_and_closes()
+        {
+            var config = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\" + AppDefines.ClientAppDirName + @"\TSAutoUpdateConfig.xml";
+            var saved = File.Exists(config) ? File.ReadAllText(config) : null;
+            var home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            var env = $"HOME={home} XDG_CONFIG_HOME={home}/.config MONO_REGISTRY_PATH={home}/registry MONO_IOMAP=all";
+            var xauthority = Environment.GetEnvironmentVariable("XAUTHORITY");
+            if (!string.IsNullOrEmpty(xauthority))
+            {
+                File.Copy(xauthority, Path.Combine(home, "Xauthority"));
+                env += $" XAUTHORITY={home}/Xauthority";
+            }
+            System.Diagnostics.Process.Start("chown", "-R nobody " + home).WaitForExit();
+            var start = new System.Diagnostics.ProcessStartInfo("runuser", "-u nobody -- env " + env + " csharp")
+                { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+            using (var driver = System.Diagnostics.Process.Start(start))
+            {
+                driver.StandardInput.Write("LoadAssembly(\"System.Windows.Forms\");\nusing System.Linq; using System.Windows.Forms;\n"
+                    + "var boxes = new System.Collections.Generic.List<string>(); Form window = null;\n"
+                    + "Application.Idle += (s, e) => { var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == \"MessageBoxForm\" && f.Visible); "
+                    + "if (box != null) { boxes.Add((string)box.GetType().GetField(\"msgbox_text\", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box)); box.DialogResult = DialogResult.Yes; return; } "
+                    + "if (window == null && (window = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible)) != null) { ((CheckBox)window.Controls.Find(\"chkAutoUpdateEnable\", true)[0]).Checked = true; "
+                    + "((RadioButton)window.Controls.Find(\"rbAutoInstall\", true)[0]).Checked = true; window.Close(); } };\n"
+                    + "var code = AppDomain.CurrentDomain.ExecuteAssembly(\"RentaZo.TSConfiguration.exe\");\n"
+                    + "foreach (var b in boxes) Console.WriteLine(\"box: \" + b.Replace(\"\\r\", \"\").Replace(\"\\n\", \" \"));\n"
+                    + "Console.WriteLine(\"closed: \" + window.IsDisposed);\n");
+                driver.StandardInput.Close();
+                var output = driver.StandardOutput.ReadToEnd();
+                Assert.True(driver.WaitForExit(60000), output);
+                Assert.Equal(0, driver.ExitCode);
+                var boxes = output.Split('\n').Where(l => l.StartsWith("box: ")).ToArray();
+                Assert.True(boxes.Length == 2, output);
+                Assert.StartsWith("box: Could not save the settings on the page Terminal Server auto-update.", boxes[0]);
+                Assert.Contains("UnauthorizedAccessException: Access to the path \"" + config.Replace('\\', '/') + "\" is denied.", boxes[0]);
+                Assert.Equal("box: You have changed the settings on this page. Do you want to discard the changes?", boxes[1].TrimEnd());
+                Assert.Contains("closed: True", output);
+            }
+            Assert.Equal(saved, File.Exists(config) ? File.ReadAllText(config) : null);
+        }
+
         // Saving a schedule made on the page registers the update task (the scheduler's store under the user's data) and
         // saves the settings; opened again, the page finds the task and shows the schedule as its own. The install path the
         // task starts from is the installed client's registry value (Mono's registry in a temp folder), the user's data

@@ -29,6 +29,31 @@ namespace RentaZo.Tests
         [Fact]
         public void ClientListsAddsAndSavesTheConnectionsTheServiceHolds()
         {
+            inClient(listInClient);
+        }
+
+        /// <summary>
+        /// The Name/Description filter typed while the second of two connections is selected: the list shows the one
+        /// connection that matches, and no error box comes up.
+        /// </summary>
+        [Fact]
+        public void FilterNarrowsTwoConnectionsToOne()
+        {
+            inClient(filterInClient);
+        }
+
+        /// <summary>
+        /// The content rules tab of a new connection takes its masks one a line: Enter in the include box starts a new
+        /// line (not the dialog's OK), and the connection is saved with both masks.
+        /// </summary>
+        [Fact]
+        public void ContentRulesTakeOneMaskALine()
+        {
+            inClient(contentRulesInClient);
+        }
+
+        private static void inClient(CrossAppDomainDelegate run)
+        {
             var setup = AppDomain.CurrentDomain.SetupInformation;
             setup.ShadowCopyFiles = "false";
             var free = new TcpListener(IPAddress.Loopback, 0);
@@ -43,7 +68,7 @@ namespace RentaZo.Tests
             var domain = AppDomain.CreateDomain("cpclient", null, setup);
             try
             {
-                domain.DoCallBack(listInClient);
+                domain.DoCallBack(run);
             }
             finally
             {
@@ -54,10 +79,25 @@ namespace RentaZo.Tests
 
         private static void listInClient()
         {
+            inService(onMainScreen);
+        }
+
+        private static void filterInClient()
+        {
+            inService(filter);
+        }
+
+        private static void contentRulesInClient()
+        {
+            inService(contentRules);
+        }
+
+        private static void inService(Action<MainForm, IMgtService> onScreen)
+        {
             // xunit's exceptions do not cross application domains: the failure comes back as its text.
             try
             {
-                list();
+                list(onScreen);
             }
             catch (Exception e)
             {
@@ -65,7 +105,7 @@ namespace RentaZo.Tests
             }
         }
 
-        private static void list()
+        private static void list(Action<MainForm, IMgtService> onScreen)
         {
             // The service stand-in as the README starts it, on the address of the client's configuration.
             string folder = AppDomain.CurrentDomain.BaseDirectory;
@@ -92,7 +132,7 @@ namespace RentaZo.Tests
                         System.Windows.Forms.Application.Idle -= opened;
                         try
                         {
-                            onMainScreen(main, channel);
+                            onScreen(main, channel);
                         }
                         catch (Exception ex)
                         {
@@ -146,6 +186,71 @@ namespace RentaZo.Tests
             ConnectionInfo saved = onPool(() => channel.GetConnection(added.ConnectionGuid));
             Assert.Equal("Git docs, saved", saved.Name);
             Assert.Equal("/srv/docs.git", saved.ConnectionParams.Single(p => p.Key == "RepositoryUrl").Value);
+        }
+
+        private static void filter(MainForm form, IMgtService channel)
+        {
+            onPool(() => channel.CreateConnection(new ConnectionInfo { Name = "Manuals", Description = "Printed", ConnectorId = "RentaZo.CP.Connectors.SVN", UpdateMethod = UpdateMethod.Poll, ConnectionParams = new ConnectionParam[0] }));
+            DataGridView grid = find<DataGridView>(form);
+            all<Button>(form).Single(b => b.Name == "bRefresh").PerformClick();
+            waitForRows(grid, 2);
+            var boxes = new System.Collections.Generic.List<string>();
+            EventHandler idle = (s, e) =>
+            {
+                Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Visible);
+                if (box != null)
+                {
+                    boxes.Add(box.Text);
+                    box.Close();
+                }
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            try
+            {
+                DataGridViewRow second = grid.Rows[1];
+                grid.CurrentCell = second.Cells[0];
+                second.Selected = true;
+                string name = (string)grid.Rows[0].Cells[0].Value;
+                TextBox filterBox = all<TextBox>(form).Single(t => t.Name == "tbFilter");
+                foreach (char c in name)
+                {
+                    filterBox.Text += c;
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                Assert.Empty(boxes);
+                Assert.Equal(new[] { name }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= idle;
+            }
+        }
+
+        private static void contentRules(MainForm form, IMgtService channel)
+        {
+            DataGridView grid = find<DataGridView>(form);
+            waitForRows(grid, 1);
+            bool openAfterEnter = false;
+            inDialog(dialog =>
+            {
+                nameBox(dialog).Text = "Rules";
+                ComboBox connector = all<ComboBox>(dialog).First(c => c.Items.Cast<object>().Any(i => i.ToString() == "Git connector"));
+                connector.SelectedIndex = connector.Items.Cast<object>().Select(i => i.ToString()).ToList().IndexOf("Git connector");
+                all<Control>(dialog).OfType<IConnectionPropertiesControl>().Single().InitControlsOnUpdate(new[] { new RentaZo.CP.Connectors.Interfaces.ConnectionParam("RepositoryUrl", "/srv/rules.git") });
+                TabControl tabs = find<TabControl>(dialog);
+                tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Name == "tabContentRules");
+                TextBox include = all<TextBox>(find<ContentRulesControl>(dialog)).First();
+                include.Focus();
+                include.Text = "";
+                SendKeys.SendWait("*.xml{ENTER}*.txt");
+                openAfterEnter = dialog.Visible;
+                tabs.SelectedIndex = 0;
+            });
+            click(form, "NewConnection");
+            waitForRows(grid, 2);
+            Assert.True(openAfterEnter);
+            ConnectionInfo added = onPool(() => channel.ListConnections()).Single(c => c.Name == "Rules");
+            Assert.Equal(new[] { "*.xml", "*.txt" }, added.ContentRules.IncludeMasks);
         }
 
         /// <summary>

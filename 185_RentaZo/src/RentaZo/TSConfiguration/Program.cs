@@ -17,7 +17,7 @@ namespace RentaZo.TSConfiguration
             Bridarix.Utils.UIThreadInvokeServiceProxy.Instance = new RentaZo.Controls.UIThreadInvokeServiceWrapper();
             Bridarix.Utils.Application.ExceptionHandler.InitializeInstance(new RentaZo.Controls.Application.ExceptionHandler());
             Application.ThreadException += (s, e) => Bridarix.Utils.Application.ExceptionHandler.Instance.ProcessException(e.Exception, true);
-            var page = new TSAutoUpdateConfigPage { Dock = DockStyle.Fill };
+            var page = new TSAutoUpdateConfigPage { Dock = DockStyle.Fill, Text = "Terminal Server auto-update" };
             var form = new Form { Text = "Terminal Server configuration", ClientSize = page.Size };
             form.Controls.Add(page);
             form.Load += (s, e) => page.Init();
