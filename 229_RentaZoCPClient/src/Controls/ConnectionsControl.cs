@@ -216,6 +216,8 @@ namespace RentaZo.CP.Client.Controls
 
         private void refreshDisplayedConnectionList()
         {
+            // Mono's grid moves to the old position when the list is swapped, which a shorter list may not have.
+            connectionInfoBindingSource.Position = 0;
             if ( string.IsNullOrEmpty( tbFilter.Text ) )
             {
                 // Use direct reference to the connections, so that the datasource is not copied (which would be unnecessary)

@@ -192,7 +192,8 @@ namespace RentaZo.Tests
         {
             onPool(() => channel.CreateConnection(new ConnectionInfo { Name = "Manuals", Description = "Printed", ConnectorId = "RentaZo.CP.Connectors.SVN", UpdateMethod = UpdateMethod.Poll, ConnectionParams = new ConnectionParam[0] }));
             DataGridView grid = find<DataGridView>(form);
-            all<Button>(form).Single(b => b.Name == "bRefresh").PerformClick();
+            ConnectionsControl connections = find<ConnectionsControl>(form);
+            all<Button>(connections).Single(b => b.Name == "bRefresh").PerformClick();
             waitForRows(grid, 2);
             var boxes = new System.Collections.Generic.List<string>();
             EventHandler idle = (s, e) =>
@@ -211,7 +212,7 @@ namespace RentaZo.Tests
                 grid.CurrentCell = second.Cells[0];
                 second.Selected = true;
                 string name = (string)grid.Rows[0].Cells[0].Value;
-                TextBox filterBox = all<TextBox>(form).Single(t => t.Name == "tbFilter");
+                TextBox filterBox = all<TextBox>(connections).Single(t => t.Name == "tbFilter");
                 foreach (char c in name)
                 {
                     filterBox.Text += c;
@@ -219,6 +220,11 @@ namespace RentaZo.Tests
                 }
                 Assert.Empty(boxes);
                 Assert.Equal(new[] { name }, grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
+                // A filter that matches none leaves the list empty.
+                filterBox.Text += "#";
+                System.Windows.Forms.Application.DoEvents();
+                Assert.Empty(boxes);
+                Assert.Equal(0, grid.Rows.Count);
             }
             finally
             {
