@@ -246,17 +246,38 @@ namespace RentaZo.Tests
                 TabControl tabs = find<TabControl>(dialog);
                 tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(p => p.Name == "tabContentRules");
                 TextBox include = all<TextBox>(find<ContentRulesControl>(dialog)).First();
-                include.Focus();
                 include.Text = "";
-                SendKeys.SendWait("*.xml{ENTER}*.txt");
-                openAfterEnter = dialog.Visible;
-                tabs.SelectedIndex = 0;
+                type(include, "*.xml\r*.txt");
+                openAfterEnter = dialog.DialogResult == DialogResult.None;
             });
             click(form, "NewConnection");
             waitForRows(grid, 2);
             Assert.True(openAfterEnter);
             ConnectionInfo added = onPool(() => channel.ListConnections()).Single(c => c.Name == "Rules");
             Assert.Equal(new[] { "*.xml", "*.txt" }, added.ContentRules.IncludeMasks);
+        }
+
+        /// <summary>
+        /// Types into a box as the message loop hands it the keys (X's focus does not follow a test's window, so
+        /// SendKeys reaches none): each key is first offered to the form as a dialog key (Enter: its OK), then to the box.
+        /// </summary>
+        private static void type(TextBox box, string text)
+        {
+            void send(int message, int key)
+            {
+                Message m = Message.Create(box.Handle, message, (IntPtr)key, IntPtr.Zero);
+                if (!box.PreProcessMessage(ref m))
+                    typeof(TextBox).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box, new object[] { m });
+            }
+            const int keyDown = 0x100, keyUp = 0x101, character = 0x102;
+            foreach (char c in text)
+            {
+                if (c == '\r')
+                    send(keyDown, (int)Keys.Enter);
+                send(character, c);
+                if (c == '\r')
+                    send(keyUp, (int)Keys.Enter);
+            }
         }
 
         /// <summary>
