@@ -1307,6 +1307,9 @@ namespace RentaZo.Application
 		/// </summary>
 		public static void InitGlobalSettings()
 		{
+			// The local Muses' folder, where the Muse manager keeps its registry and makes new Muses: set before the
+			// application object starts making the heavy-resource managers.
+			RentaZo.Muse.Lifecycle.MuseManager.InitInstance(AppPreferences.Instance.MusePath);
 			RentaZoApp app;
 			if (ClientAppBase.IsInstanceSet())
 			{
@@ -1328,8 +1331,6 @@ namespace RentaZo.Application
 			// The heavy resources' lifecycle manager, for the types whose handlers load and keep their resources through it
 			// (the TM and termbase lists, editors and jobs, corpora, Muses); no other caller in the program sets it up.
 			RentaZo.Common.ResFx.Heavy.HrLifecycleManager.InitInstance(HeavyResourceTypes.TM, HeavyResourceTypes.TB, HeavyResourceTypes.Corpus, HeavyResourceTypes.Muse);
-			// The local Muses' folder, where the Muse manager keeps its registry and makes new Muses; set before its first use.
-			RentaZo.Muse.Lifecycle.MuseManager.InitInstance(AppPreferences.Instance.MusePath);
 		}
 
 		#endregion
