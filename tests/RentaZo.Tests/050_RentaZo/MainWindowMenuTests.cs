@@ -116,17 +116,34 @@ namespace RentaZo.Tests
             });
         }
 
+        // Reset user interface resets the active document's layout (its Reset current layout); with no document open there is
+        // none to reset and the command reports it not done.
+        [Fact]
+        public void ResetGui_WithNoDocument_ResetsNothing()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                using (var mainWindow = ProgramStart.Program())
+                    Assert.False(mainWindow.WindowCommandManager.GetCommand("ResetGui").Execute());
+            });
+        }
+
         /// <summary>Runs <paramref name="run"/>, closing the form of <typeparamref name="TForm"/> once it shows; true when it showed.</summary>
         private static bool ShowsAndCloses<TForm>(Func<bool> run) where TForm : Form
         {
             bool shown = false;
+            string other = null;
             EventHandler idle = (s, e) =>
             {
-                var form = System.Windows.Forms.Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
-                if (form == null)
-                    return;
-                shown = true;
-                form.Close();
+                // A box or form the command shows before its own is closed and named.
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                {
+                    if (form is TForm)
+                        shown = true;
+                    else
+                        other = form.GetType().Name + ": " + form.Text;
+                    form.Close();
+                }
             };
             System.Windows.Forms.Application.Idle += idle;
             try
@@ -137,6 +154,7 @@ namespace RentaZo.Tests
             {
                 System.Windows.Forms.Application.Idle -= idle;
             }
+            Assert.Null(other);
             return shown;
         }
     }
