@@ -122,9 +122,9 @@ namespace RentaZo.Tests
         }
 
         // A user without administrator rights, whose program-data folder (CommonApplicationData/rentaZo, made by root) he may
-        // not write: closing with automatic updates switched on (installing them) tries to save that, which fails; the user sees the error in the box of the exception
-        // handler the start installs, then the page's leave check, answered Yes (drop the changes), closes the window and the
-        // program ends normally with nothing saved. The program's Main runs in a process of its own under the unprivileged
+        // not write: closing with automatic updates switched on (installing them) tries to save that, which fails; the user
+        // sees the error in the box of the exception handler the start installs, then the page's leave check, answered Yes
+        // (drop the changes), closes the window and the program ends normally with nothing saved. The program's Main runs in a process of its own under the unprivileged
         // account (nobody), with a home of its own, on this test's X display (Mono's csharp reading the driver from its input).
         [Fact]
         public void Closing_without_rights_to_save_shows_the_error_and_closes()
@@ -164,6 +164,7 @@ namespace RentaZo.Tests
                 Assert.Equal("box: You have changed the settings on this page. Do you want to discard the changes?", boxes[1].TrimEnd());
                 Assert.Contains("closed: True", output);
             }
+            Directory.Delete(home, true);
             Assert.Equal(saved, File.Exists(config) ? File.ReadAllText(config) : null);
         }
 
