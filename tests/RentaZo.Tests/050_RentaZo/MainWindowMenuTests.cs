@@ -110,6 +110,9 @@ namespace RentaZo.Tests
                     // The shown window, as when the command runs: the wizard's appearance page reads the editor options, which
                     // the window's thread makes.
                     mainWindow.Show();
+                    // A new user's projects folder (earlier tests of the run keep theirs in the user's settings): closing the
+                    // wizard then undoes no custom folder, whose check asks about a path without a drive letter.
+                    RentaZo.Controls.Application.UserSettings.UserApplicationData.Instance.ProjectsCustomPath = null;
                     Assert.True(ShowsAndCloses<RentaZo.Project.Dialogs.StartupWizardForm>(() =>
                         CommandManager.Instance.GetCommand(AppCommands.StartupWizard).Execute()));
                 }

@@ -24,7 +24,17 @@ namespace RentaZo.Common.Framework.Modules
 
     private static bool implements(Assembly assembly, string interfaceName)
     {
-      return assembly.GetTypes().Any(t => t.GetInterface(interfaceName) != null);
+      Type[] types;
+      try
+      {
+        types = assembly.GetTypes();
+      }
+      catch (ReflectionTypeLoadException e)
+      {
+        // The types that load: where WPF is missing (Mono), a plug-in's settings windows do not, its director does.
+        types = e.Types.Where(t => t != null).ToArray();
+      }
+      return types.Any(t => t.GetInterface(interfaceName) != null);
     }
 
     /// <summary>
