@@ -29,7 +29,7 @@ namespace RentaZo.Common.ResFx
 		public readonly string PropertyFormHelpId;
 
 		/// <summary>
-		/// A language-independent type that no project association covers (the "VeldeVik" and "NonTrans" handlers).
+		/// A language-independent type that no project association covers.
 		/// </summary>
 		public ResourceTypeInfo(string name, ResourceSharingMode resourceSharingMode = ResourceSharingMode.Atomic)
 			: this(name, resourceSharingMode, LanguageMode.None, null, null, true, ResourceAssociationType.None,
