@@ -18,8 +18,8 @@ namespace RentaZo.Tests
     {
         // On the program's start, the Muse list's New command: the new-Muse dialog (English to German) makes the Muse in the
         // user's Muse folder, then the retrain dialog it opens lists the local corpora; the corpus holding a bilingual document
-        // (imported by the corpus import job) is checked and the Muse trained on it with every link, at the lowest sensitivity.
-        // The Muse then has the corpus as its training source and a word store, and is looked up.
+        // (an XLIFF:doc file with its translations, imported by the corpus import job) is checked and the Muse trained on it
+        // with every link, at the lowest sensitivity. The Muse then has the corpus as its training source and suggests a word.
         [Fact]
         public void NewMuseFromTheList_IsTrainedOnACheckedCorpus() => ProgramStart.InNewProgram(() =>
         {
@@ -34,7 +34,7 @@ namespace RentaZo.Tests
                 CorpusInfo corpus = CorpusListTests.NewCorpus("Muse");
                 string[] src = Enumerable.Range(0, 16).Select(i => "colour" + i).ToArray(), trg = Enumerable.Range(0, 16).Select(i => "farbe" + i).ToArray();
                 string[] srcN = { "house", "car", "boat", "garden", "tree" }, trgN = { "haus", "auto", "boot", "garten", "baum" };
-                var xliff = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\">\n" +
+                var xliff = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\" xmlns:doc=\"http://schema.interoperability-now.org\">\n" +
                     "<file original=\"pairs\" source-language=\"en\" target-language=\"de\" datatype=\"plaintext\"><body>\n");
                 int id = 0;
                 for (int i = 0; i < src.Length; i++)
@@ -92,7 +92,10 @@ namespace RentaZo.Tests
                 Assert.StartsWith(Path.Combine(dir, "Muses"), info.Directory);
                 // Trained: the Muse's word store holds what the training extracted (an untrained one is a few bytes).
                 Assert.True(new FileInfo(Path.Combine(info.Directory, "wordstore.mmd")).Length > 100);
-                Assert.NotNull(MuseManager.Instance.GetMuse(info.Guid).Lookup(SegmentBuilder.CreateFromString("My garden is"), "ger"));
+                // Looked up as the program looks a segment up (through the lookups' change-tracked executer), the trained
+                // Muse suggests the word's translation.
+                var hits = MuseManager.Instance.GetMuse(info.Guid).Lookup(SegmentBuilder.CreateFromString("My garden is"), "ger");
+                Assert.Contains(hits, h => h.GeneratingText == "garden" && h.TranslationHint == "garten");
                 Directory.Delete(dir, true);
             }
         });
