@@ -93,8 +93,8 @@ namespace RentaZo
             bvcResources.Controls.Add(gcResources);
             bvcOptions = new BackstageViewClientControl();
             bvcOptions.Controls.Add(gcRentaZoOptions);
-            bvtResources = new BackstageViewTabItem { Caption = "Resources", ContentControl = bvcResources };
-            bvtOptions = new BackstageViewTabItem { Caption = "Options", ContentControl = bvcOptions };
+            bvtResources = new BackstageViewTabItem { Caption = RentaZoResourceManager.Instance.GetString("MainWindow.ApplicationMenu.Resources"), ContentControl = bvcResources };
+            bvtOptions = new BackstageViewTabItem { Caption = RentaZoResourceManager.Instance.GetString("MainWindow.ApplicationMenu.Options"), ContentControl = bvcOptions };
             applicationMenu.Items.AddRange(new BackstageViewItemBase[] { rm_SaveAll, rm_CloseProject, backstageViewItemSeparator1, bvtResources, bvtOptions,
                 backstageViewItemSeparator3, rm_ShowJobsForm, rm_Logs, rm_Communication, rm_RestoreConnectionToServer, rm_ResetGui, rm_Exit });
             ribbonControl1.ApplicationButtonDropDownControl = applicationMenu;
