@@ -7,6 +7,8 @@ using System.Security;
 using System.Text;
 using System.Xml;
 using RentaZo.Common;
+using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
 
@@ -90,7 +92,9 @@ namespace RentaZo.DocConverters.XLIFF
 
 		/// <summary>
 		/// Writes the trans-unit into the skeleton: what stands before the target as it is, then a target that takes
-		/// the source's text and inline tags (these go to the parser as one section), then what follows the target.
+		/// the labels of the rows, then what follows the target. The rows go to the parser as sections laid out the
+		/// way HandleSegment reads them: segstart, the source's text and inline tags, segbord (carrying the unit's
+		/// state), the target's text and inline tags, segend.
 		/// </summary>
 		void ProcessTransUnit(TransUnit transUnit, bool importedAsNoTranslate, int matchRate)
 		{
@@ -101,19 +105,82 @@ namespace RentaZo.DocConverters.XLIFF
 			transUnit.WritePartsBeforeTargetToStream(bufferXml);
 			bufferXml.SetDefaultNameSpaceListValues();
 			bufferXml.WriteStartElement("target");
-			foreach (XLIFFElement e in transUnit.Source.Parts)
+			AddSegDelimiter(segstart);
+			AddParts(transUnit.Source.Parts, XLIFFBufferUnit.SourceTypes.Source, messages, ref translatableContentFound);
+			AddSegDelimiter(GetSegBorder(transUnit, importedAsNoTranslate, matchRate));
+			if (transUnit.Target != null)
+				AddParts(transUnit.Target.Parts, XLIFFBufferUnit.SourceTypes.Target, messages, ref translatableContentFound);
+			AddSegDelimiter(segend);
+			messages.ForEach(m => AddMessageToProgressDlg(m, true));
+			bufferXml.WriteFullEndElement("target");
+			transUnit.WritePartsAfterTargetToStream(bufferXml);
+		}
+
+		// The text and inline tags of a source or target, closed as a section of its own.
+		void AddParts(List<XLIFFElement> parts, XLIFFBufferUnit.SourceTypes sourceType, List<string> messages, ref bool translatableContentFound)
+		{
+			foreach (XLIFFElement e in parts)
 			{
 				if (e is XLIFFText text)
-					AddTransData(text.Value, XLIFFBufferUnit.SourceTypes.Source, ref translatableContentFound);
+					AddTransData(text.Value, sourceType, ref translatableContentFound);
 				else if (e is XLIFFCompositeMarkup composite)
 					composite.GetITagListForm(currentTransUnitID, messages).ForEach(AddInlineTag);
 				else if (e is XLIFFTag tag)
 					AddInlineTag(tag.GetITagForm(currentTransUnitID, messages));
 			}
-			messages.ForEach(m => AddMessageToProgressDlg(m, true));
 			AddConvertControlerControlCharToStringBuffer('\uE021');
-			bufferXml.WriteFullEndElement("target");
-			transUnit.WritePartsAfterTargetToStream(bufferXml);
+		}
+
+		// A delimiter is a row of its own (one tag in a section of its own); it keeps its name unprefixed.
+		void AddSegDelimiter(ExITag tag)
+		{
+			EmptyStructuralContentIntoBuffer();
+			buffer.AddTransData(new StringBuilder("\uE033"), XLIFFBufferUnit.SourceTypes.Control);
+			inlineTags.Add(tag);
+			AddConvertControlerControlCharToStringBuffer(tag.Type == ExITagType.Open ? '\uE010' : tag.Type == ExITagType.Close ? '\uE011' : '\uE012');
+			AddConvertControlerControlCharToStringBuffer('\uE021');
+		}
+
+		// The segbord tag carries the attributes that HandleSegment reads the unit's state from.
+		ExITag GetSegBorder(TransUnit transUnit, bool importedAsNoTranslate, int matchRate)
+		{
+			var atts = new List<ExAttr>();
+			void add(string name, string value) => atts.Add(new ExAttr { Name = name, Value = value, TextHolderSegment = -1 });
+			foreach (string name in new[] { "state", "state-qualifier" })
+				if (transUnit.Target != null && transUnit.Target.HasAttribute(name))
+					add(name, transUnit.Target.GetAttributeValue(name));
+			add("matchrate", matchRate.ToString());
+			add("maxLengthChar", currentMaxLengthChars.ToString());
+			add("importAsLocked", importedAsNoTranslate.ToString());
+			if (info.XliffFlavor == XLIFFFlavors.SdlXliff)
+				add("sdloptions", SDLXliffSegmentMeta.SerializeSegmentMetaXML(SDLXliffSegmentMeta.ReadDataFromTransUnit(transUnit), currentTransUnitID, currentSegLengthLimit));
+			else if (info.XliffFlavor == XLIFFFlavors.WorldServer)
+			{
+				WorldServerBorderInformation.ProcessTransUnitImport(transUnit, out WorldServerBorderInformation wsbi, info.NamespaceAbbreviation, progressListener,
+					transUnit.Target == null ? 0 : transUnit.Target.GetHashCode(), currentTransUnitID, configuration.NativeCodeImportOption, configuration.PrefixInlineTags);
+				atts.AddRange(wsbi.GetBorderAttributes());
+			}
+			return new ExITag { Name = segbord.Name, Type = segbord.Type, Attributes = atts.ToArray() };
+		}
+
+		/// <summary>
+		/// Each trans-unit's rows (segstart, source rows, segbord, target rows, segend) become its source rows with the
+		/// target's text as their translations; the delimiters and the target rows go.
+		/// </summary>
+		public override bool PostProcessSegmentCollections(List<TranslationRowImpl> rows, EmbeddedMatchCollection embeddedMatches,
+			LabelTransformationDictionary labelTransformationDictionary, ExternalPreviewInfo externalPreviewInfo = null)
+		{
+			for (int i = 0; i < rows.Count; i++)
+			{
+				if (!IsSegDelimiterSegment(rows[i], segstart.Name))
+					continue;
+				int bord = rows.FindIndex(i, r => IsSegDelimiterSegment(r, segbord.Name));
+				int end = rows.FindIndex(bord, r => IsSegDelimiterSegment(r, segend.Name));
+				i = HandleSegment(i, bord, end, rows, embeddedMatches) - 1;
+			}
+			HandleEmptyAndWsOnlySource(rows);
+			HandleSubElements(rows);
+			return true;
 		}
 
 		// An inline tag takes one place in the text; FillTag hands it to the framework.

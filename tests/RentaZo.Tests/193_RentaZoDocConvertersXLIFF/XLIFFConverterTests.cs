@@ -48,6 +48,23 @@ namespace RentaZo.Tests
             });
         }
 
+        // A bilingual file: the unit's target becomes its row's translation, the source stays the row's source.
+        [Fact]
+        public void ImportsTheTargetAsTheRowsTranslation()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string src = Write("doc.xlf", Xliff("<file original=\"a.txt\" source-language=\"en\" target-language=\"de\" datatype=\"plaintext\"><body>"
+                    + "<trans-unit id=\"1\"><source>Hello world</source><target state=\"translated\">Hallo Welt</target></trans-unit></body></file>"));
+                using (ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                {
+                    TranslationRowImpl row = Assert.Single(rows);
+                    Assert.Equal("Hello world", row.Source.FinalView.PlainText);
+                    Assert.Equal("Hallo Welt", row.Target.FinalView.PlainText);
+                }
+            });
+        }
+
         // A file element without its original attribute is refused with the filter's own error.
         [Fact]
         public void RefusesFileWithoutOriginal()
