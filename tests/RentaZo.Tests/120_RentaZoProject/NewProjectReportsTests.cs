@@ -109,7 +109,8 @@ namespace RentaZo.Tests
         });
 
         // The edit distance report made from the Reports tab with its dialog's defaults (character-based: typed
-        // LevenshteinEditDistance) is listed there, and its Show link shows it (no "Cannot show" box).
+        // LevenshteinEditDistance) is listed there, and its Show link shows it (no "Cannot show" box); the document's
+        // reports page shows it too.
         [Fact]
         public void EditDistanceReport_IsListedAndShown() => ProgramStart.InProgramFolder(editDistanceReport);
 
@@ -141,6 +142,21 @@ namespace RentaZo.Tests
             }
             finally { System.Windows.Forms.Application.Idle -= idle; }
             Assert.Empty(others);
+
+            // The document's reports page lists the report with data for the document and displays it when its row is selected.
+            var document = project.TranslationInfos.Single().DocumentInfo;
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var page = new RentaZo.Project.Dialogs.Reports.DocumentReportsControl { ProjectDocument = project, DocumentInfo = document, Dock = System.Windows.Forms.DockStyle.Fill };
+                page.Reports = (IEnumerable<ReportInfo>)typeof(ReportsManager).GetMethod("ListReportsForDocument", Hidden).Invoke(project.ReportController, new object[] { document.DocumentGuid });
+                form.Controls.Add(page);
+                form.Show(mainWindow);
+                System.Windows.Forms.Application.DoEvents();
+                var grid = (System.Windows.Forms.DataGridView)Field(page, "dgwReports");
+                Assert.Equal(1, grid.RowCount);
+                grid.CurrentCell = grid.Rows[0].Cells[1];
+                Assert.Equal("EditDistanceReportForDocumentPage", Field(Field(page, "htmlPanel"), "page").GetType().Name);
+            }
         });
     }
 }

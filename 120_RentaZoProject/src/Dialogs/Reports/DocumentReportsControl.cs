@@ -169,6 +169,9 @@ namespace RentaZo.Project.Dialogs.Reports
 					this.htmlPanel.HtmlPage = new PostTranReportForDocumentPage(this.ParentForm, reportInfo, report.Settings, ptaRepForDocument, this.ProjectDocument.SourceLangCode);
 					break;
 				case ReportType.EditDistance:
+				// Stored edit distance reports carry their measurement's type (EditDistanceReports).
+				case ReportType.LevenshteinEditDistance:
+				case ReportType.FuzzyEditDistance:
 					// Edit distance reports get the whole per-language report and filter by the document
 					// GUID themselves.
 					this.htmlPanel.HtmlPage = new EditDistanceReportForDocumentPage(this.ParentForm, reportInfo, ((EditDistanceReports)report).Settings, (POVReports.EditDistanceReport)reportForLang, DocumentInfo.DocumentGuid);
