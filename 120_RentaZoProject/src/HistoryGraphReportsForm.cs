@@ -50,28 +50,21 @@ namespace RentaZo.Project
 		/// <summary>True once the document was reverted to an earlier minor version.</summary>
 		public bool VersionReverted { get; private set; }
 
-		private System.Collections.Generic.IEnumerable<RentaZo.Project.POVReports.ReportInfo> reports;
-
 		/// <summary>
-		/// The reports behind a cost (the finance panes' history): set, the list shows them in
-		/// place of the versions, and nothing can be reverted.
+		/// The reports behind a cost (the finance panes' history): set, the document's reports page lists them in
+		/// place of the versions and displays the selected one, and nothing can be reverted.
 		/// </summary>
 		public System.Collections.Generic.IEnumerable<RentaZo.Project.POVReports.ReportInfo> Reports
 		{
-			get { return reports; }
 			set
 			{
-				reports = value;
 				versionInfo = null;
-				lvVersions.Items.Clear();
-				foreach (RentaZo.Project.POVReports.ReportInfo ri in value ?? new RentaZo.Project.POVReports.ReportInfo[0])
-				{
-					ListViewItem item = new ListViewItem(ri.ReportTypeAsString);
-					item.SubItems.Add(ri.Created.ToLocalTime().ToString());
-					item.SubItems.Add(ri.CreatedBy ?? string.Empty);
-					item.SubItems.Add(ri.Note ?? string.Empty);
-					lvVersions.Items.Add(item);
-				}
+				lvVersions.Visible = false;
+				// DocumentInfo is set before Reports, as the page reads it for each report.
+				var page = new RentaZo.Project.Dialogs.Reports.DocumentReportsControl { ProjectDocument = projectDocument, DocumentInfo = documentInfo, Reports = value, Location = lvVersions.Location, Anchor = lvVersions.Anchor };
+				// The form grows by what the page needs beyond the versions list.
+				ClientSize += page.Size - lvVersions.Size;
+				Controls.Add(page);
 				updateRevertButton();
 			}
 		}

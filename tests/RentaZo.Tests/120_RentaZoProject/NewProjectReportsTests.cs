@@ -143,15 +143,14 @@ namespace RentaZo.Tests
             finally { System.Windows.Forms.Application.Idle -= idle; }
             Assert.Empty(others);
 
-            // The document's reports page lists the report with data for the document and displays it when its row is selected.
+            // The document's reports, opened as the finance pane's history opens them (LocalCopyFinancesView.ShowHistory), list the
+            // report and display it when its row is selected.
             var document = project.TranslationInfos.Single().DocumentInfo;
-            using (var form = new System.Windows.Forms.Form())
+            using (var form = new HistoryGraphReportsForm(project, document, false) { Reports = project.ReportController.ListReportsForDocument(document.DocumentGuid) })
             {
-                var page = new RentaZo.Project.Dialogs.Reports.DocumentReportsControl { ProjectDocument = project, DocumentInfo = document, Dock = System.Windows.Forms.DockStyle.Fill };
-                page.Reports = (IEnumerable<ReportInfo>)typeof(ReportsManager).GetMethod("ListReportsForDocument", Hidden).Invoke(project.ReportController, new object[] { document.DocumentGuid });
-                form.Controls.Add(page);
                 form.Show(mainWindow);
                 System.Windows.Forms.Application.DoEvents();
+                var page = form.Controls.OfType<RentaZo.Project.Dialogs.Reports.DocumentReportsControl>().Single();
                 var grid = (System.Windows.Forms.DataGridView)Field(page, "dgwReports");
                 Assert.Equal(1, grid.RowCount);
                 grid.CurrentCell = grid.Rows[0].Cells[1];
