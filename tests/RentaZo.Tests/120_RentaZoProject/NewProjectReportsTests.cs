@@ -109,7 +109,8 @@ namespace RentaZo.Tests
         });
 
         // The edit distance report made from the Reports tab with its dialog's defaults (character-based: typed
-        // LevenshteinEditDistance) is listed there, and its Show link shows it (no "Cannot show" box).
+        // LevenshteinEditDistance) is listed there, and its Show link shows it (no "Cannot show" box); the document's
+        // reports page shows it too.
         [Fact]
         public void EditDistanceReport_IsListedAndShown() => ProgramStart.InProgramFolder(editDistanceReport);
 
@@ -141,6 +142,20 @@ namespace RentaZo.Tests
             }
             finally { System.Windows.Forms.Application.Idle -= idle; }
             Assert.Empty(others);
+
+            // The document's reports, opened as the finance pane's history opens them (LocalCopyFinancesView.ShowHistory), list the
+            // report and display it when its row is selected.
+            var document = project.TranslationInfos.Single().DocumentInfo;
+            using (var form = new HistoryGraphReportsForm(project, document, false) { Reports = project.ReportController.ListReportsForDocument(document.DocumentGuid) })
+            {
+                form.Show(mainWindow);
+                System.Windows.Forms.Application.DoEvents();
+                var page = form.Controls.OfType<RentaZo.Project.Dialogs.Reports.DocumentReportsControl>().Single();
+                var grid = (System.Windows.Forms.DataGridView)Field(page, "dgwReports");
+                Assert.Equal(1, grid.RowCount);
+                grid.CurrentCell = grid.Rows[0].Cells[1];
+                Assert.Equal("EditDistanceReportForDocumentPage", Field(Field(page, "htmlPanel"), "page").GetType().Name);
+            }
         });
     }
 }
