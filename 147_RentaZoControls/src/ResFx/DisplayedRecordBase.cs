@@ -214,6 +214,7 @@ namespace RentaZo.Controls.ResFx
 		/// </summary>
 		public static void UpdateCoulumnIndices(DataGridView dgv)
 		{
+			ownColumns(dgv);
 			string[] properties = new string[dgv.Columns.Count];
 			foreach (DataGridViewColumn column in dgv.Columns)
 			{
@@ -241,6 +242,33 @@ namespace RentaZo.Controls.ResFx
 		}
 
 		/// <summary>
+		/// The grid's generated columns become the list's own, of the kind their property takes (a three-state check box for
+		/// a CheckState, an image column for an Image, as the .NET grid makes them), and the grid generates none again: Mono's
+		/// grid makes text columns of both, and makes its generated columns anew when its handle is made, dropping the
+		/// visibility, order and cells the lists set on them. Own columns stay bound by their property names.
+		/// </summary>
+		private static void ownColumns(DataGridView dgv)
+		{
+			if (!dgv.AutoGenerateColumns || dgv.DataSource == null)
+				return;
+			for (int i = 0; i < dgv.Columns.Count; i++)
+			{
+				DataGridViewColumn generated = dgv.Columns[i];
+				Type type = generated.ValueType;
+				DataGridViewColumn own = type == typeof(bool) || type == typeof(CheckState) ? new DataGridViewCheckBoxColumn(type == typeof(CheckState))
+					: type != null && typeof(Image).IsAssignableFrom(type) ? new DataGridViewImageColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
+				own.Name = generated.Name;
+				own.DataPropertyName = generated.DataPropertyName;
+				own.HeaderText = generated.HeaderText;
+				own.ReadOnly = generated.ReadOnly;
+				own.ValueType = type;
+				dgv.Columns.RemoveAt(i);
+				dgv.Columns.Insert(i, own);
+			}
+			dgv.AutoGenerateColumns = false;
+		}
+
+		/// <summary>
 		/// Shows the columns that the list's resource type ("TM", "TB", "Muse", "RD") and mode use: the project
 		/// columns in a project, the QA column for termbases, the selection column to choose resources for
 		/// retraining, the pin column outside a project.
@@ -264,11 +292,16 @@ namespace RentaZo.Controls.ResFx
 					case "Custom2": visible = resourceType == "TM" || resourceType == "Muse"; break;
 				}
 				column.Visible = visible;
-				string header = RentaZoResourceManager.Instance.GetString("HeavyResourceControl.Column." + resourceType + "." + name);
+				// A list type without a text of its own for the column (GetString then gives the key back) keeps the
+				// column's common caption, the image and check box columns none.
+				string key = "HeavyResourceControl.Column." + resourceType + "." + name;
+				string header = RentaZoResourceManager.Instance.GetString(key);
+				if (header == key)
+					header = null;
 				if (column is DataGridViewImageColumn || column.Index == ProjectColumnIdx || column.Index == UsedForQAColumnIdx || column.Index == SelectedResourceColumnIdx)
 					column.HeaderText = header ?? "";
 				else
-					column.HeaderText = header ?? name;
+					column.HeaderText = header ?? RentaZoResourceManager.Instance.GetString("HeavyResourceControl.Column." + name);
 			}
 		}
 

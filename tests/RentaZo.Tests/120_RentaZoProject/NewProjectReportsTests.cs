@@ -24,7 +24,7 @@ namespace RentaZo.Tests
         // page filled (the wizard itself needs an activated edition), what its Finish does (InheritGlobalSettings), what
         // ProjectDocument.OnNewDocument does after it, the application's steps after it, and its home shown, on its Overview
         // page (Translations and People hold WPF grids, which do not run here). A document is then dropped on it.
-        static ProjectDocument newProject(RentaZo.MainWindow mainWindow, string root)
+        internal static ProjectDocument newProject(RentaZo.MainWindow mainWindow, string root)
         {
             var app = RentaZoApp.Instance;
             var project = new ProjectDocument();
@@ -70,7 +70,7 @@ namespace RentaZo.Tests
             ((IEnumerable<ReportInfo>)typeof(ReportsManager).GetMethod("ListReports", Hidden).Invoke(project.ReportController, new object[] { false })).ToList();
 
         // Runs in the application domain of the program's start (ProgramStart.InProgramFolder).
-        static void inProgram(Action<RentaZo.MainWindow, ProjectDocument> test)
+        internal static void inProgram(Action<RentaZo.MainWindow, ProjectDocument> test)
         {
             // The program's start, behind its activation check; the plug-ins its folder holds are unsigned: approved by the
             // program's development switch, as a developer sets it.

@@ -150,6 +150,9 @@ namespace RentaZo.ReferenceDocuments.GUI
 			dataGridView.Columns[DisplayedRecordBase.ProjectColumnIdx].CellTemplate = checkBoxCell;
 			var checkBoxHeaderCell = new DatagridViewCheckBoxHeaderCell();
 			dataGridView.Columns[DisplayedRecordBase.ProjectColumnIdx].HeaderCell = checkBoxHeaderCell;
+			// The columns of the list outside a project, as the TM, termbase and Muse lists start; a project or the Muse
+			// retraining sets its own.
+			DisplayedRecordBase.AdaptGridViewColumns(dataGridView, false, false, "RD");
 
 			dataGridView.CellMouseDown += dataGridView1_CellMouseDown;
 			dataGridView.CellClick += dataGridView1_CellClick;
