@@ -86,6 +86,9 @@ namespace RentaZo.Common {
 			if (DesignHelper.IsDesigning()) return;
 			if (resourceAssembly == null) resourceAssembly = Assembly.Load("RentaZo.Resources");
 			mainResManager = new System.Resources.ResourceManager("RentaZo.Resources.ManualDialogTexts", resourceAssembly);
+			// Keys that differ only by case ("Common.Ok" and "Common.OK", "Common.COMPLETED" and "Common.Completed") are one
+			// entry in the table, whose build takes names case-blind: a key not found as written is matched ignoring case.
+			mainResManager.IgnoreCase = true;
 			resFxResManager = new System.Resources.ResourceManager("RentaZo.Resources.ResFx", resourceAssembly);
 			qaResManager = new System.Resources.ResourceManager("RentaZo.Resources.QA", resourceAssembly);
 			trickyResManager = new System.Resources.ResourceManager("RentaZo.Resources.Tricky", resourceAssembly);

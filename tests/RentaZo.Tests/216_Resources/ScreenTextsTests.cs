@@ -25,8 +25,8 @@ namespace RentaZo.Tests
         }
 
         // The main window's ribbon (every page, with the resource pages), the Options pages up to Locations (Default resources,
-        // keyboard shortcuts' list), the resource console's lists and the filters the filter settings list offers, as the
-        // program shows them after they open: no text is a key.
+        // keyboard shortcuts' list), the resource console's lists, the filters the filter settings list offers and the job log's
+        // common lines, as the program shows them: no text is a key.
         [Fact]
         public void Screens_ShowNoKeys() => ProgramStart.InProgramFolder(() =>
         {
@@ -78,6 +78,9 @@ namespace RentaZo.Tests
 
                 ImportJob.Start();
                 texts.AddRange(DocumentConverterFactoryProvider.Instance.GetAllConverters().Select(c => new LocalizedConverter(c).LocalizedName));
+                // The job log's lines for every common progress text.
+                texts.AddRange(Enum.GetValues(typeof(RentaZo.Common.Job.CommonProgressTexts)).Cast<RentaZo.Common.Job.CommonProgressTexts>()
+                    .Select(RentaZo.Common.Job.CommonProgressTextProvider.GetText));
             }
             Assert.Empty(texts.Where(t => t != null && key.IsMatch(t)).Distinct());
         });

@@ -238,7 +238,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			this.lblEntriesPendingIndexing.Name = "lblEntriesPendingIndexing";
 			this.lblEntriesPendingIndexing.Size = new System.Drawing.Size(64, 20);
 			this.lblEntriesPendingIndexing.TabIndex = 7;
-			this.lblEntriesPendingIndexing.Text = "lblEntriesPendingIndexing";
+			this.lblEntriesPendingIndexing.Text = "0";
 			//
 			// lblEntriesInExpressQueue
 			//
@@ -248,7 +248,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			this.lblEntriesInExpressQueue.Name = "lblEntriesInExpressQueue";
 			this.lblEntriesInExpressQueue.Size = new System.Drawing.Size(64, 20);
 			this.lblEntriesInExpressQueue.TabIndex = 8;
-			this.lblEntriesInExpressQueue.Text = "lblEntriesInExpressQueue";
+			this.lblEntriesInExpressQueue.Text = "0";
 			//
 			// pbIndexState
 			//
