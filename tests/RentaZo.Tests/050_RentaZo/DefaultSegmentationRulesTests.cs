@@ -23,8 +23,9 @@ namespace RentaZo.Tests
                 ImportJob.Start();
                 var rules = ProjectResourceRegistry.LoadDefaultResourcesConfigForAllLang("SegRules", DefaultResourcesMode.Client);
                 // The user's defaults, as the Default resources page leaves them: the deployed rules where none is chosen.
-                if (rules.GetSingleResource("eng") == null)
-                    rules.AddToProject(ResourceManager.Instance.GetDeployedDefaultResource("SegRules", r => r.GetAsResourceInfoWithLang().LanguageCode == "eng"), "eng");
+                foreach (string language in new[] { "eng", "ger" })
+                    if (rules.GetSingleResource(language) == null)
+                        rules.AddToProject(ResourceManager.Instance.GetDeployedDefaultResource("SegRules", r => r.GetAsResourceInfoWithLang().LanguageCode == language), language);
                 var environment = new RentaZo.TranslationEnvironment.TranslationEnvironment(new LanguagePair("eng", "ger"), false);
                 Assert.True(environment.PrepareSegmentationHandlerForSourceAndTarget(rules));
 
