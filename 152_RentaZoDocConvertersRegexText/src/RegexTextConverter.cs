@@ -1261,7 +1261,7 @@ namespace RentaZo.DocConverters.RegexText
 								{
 									// A line break that does not match the configured NewLineType
 									// stays inside the paragraph as text.
-									paragraphBuffer.Append(inputBuffer[0] + inputBuffer[1]);
+									paragraphBuffer.Append(inputBuffer[0]).Append(inputBuffer[1]);
 									inputBuffer.Remove(0, 2);
 								}
 
@@ -1444,7 +1444,7 @@ namespace RentaZo.DocConverters.RegexText
 								}
 								else
 								{
-									temp.Append(inputBuffer[0] + inputBuffer[1]);
+									temp.Append(inputBuffer[0]).Append(inputBuffer[1]);
 								}
 								inputBuffer.Remove(0, 2);
 							}

@@ -39,9 +39,23 @@ namespace RentaZo.DocConverters.XLIFF2
         /// <summary>rentaZo state -> XLIFF 2 state, used on export when StatusAtExport is set.</summary>
         public BindingList<Xliff2RentazoStateMapping> RentaZoXliff2StateMapping { get; } = new BindingList<Xliff2RentazoStateMapping>();
 
+        /// <summary>
+        /// The state mappings hold a row for each state they map (the settings' grids show these rows): on import the four
+        /// XLIFF 2 states, on export each rentaZo state, the confirmed ones as translated, reviewed and final, the others as
+        /// initial.
+        /// </summary>
         public XLIFF2Configuration()
             : base(true, false, false)
         {
+            var import = new[] { ("initial", TranslationStatusWrapper.TranslationState.NotStarted), ("translated", TranslationStatusWrapper.TranslationState.ManuallyConfirmed),
+                ("reviewed", TranslationStatusWrapper.TranslationState.Reviewer1Confirmed), ("final", TranslationStatusWrapper.TranslationState.Proofread) };
+            foreach (var (xliffState, state) in import)
+                Xliff2RentaZoStateMapping.Add(new Xliff2RentazoStateMapping { XliffState = xliffState, RentaZoStateEnum = state });
+            foreach (TranslationStatusWrapper.TranslationState state in Enum.GetValues(typeof(TranslationStatusWrapper.TranslationState)))
+                RentaZoXliff2StateMapping.Add(new Xliff2RentazoStateMapping { RentaZoStateEnum = state,
+                    XliffState = state == TranslationStatusWrapper.TranslationState.ManuallyConfirmed ? "translated"
+                        : state == TranslationStatusWrapper.TranslationState.Reviewer1Confirmed ? "reviewed"
+                        : state == TranslationStatusWrapper.TranslationState.Proofread ? "final" : "initial" });
         }
 
         public override ChainingInformation ChainingInformation => new ChainingInformation(true, false, false, false, true, false, true);

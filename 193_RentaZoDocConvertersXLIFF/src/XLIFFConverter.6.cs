@@ -41,7 +41,8 @@ namespace RentaZo.DocConverters.XLIFF
 
 		/// <summary>
 		/// Copies the start tag the reader (the source on import, the skeleton on export) stands on; an empty element
-		/// is closed at once. It never reads ahead, so the caller need not reread.
+		/// is closed at once. On export, a target (not one of an alt-trans) gets the state of its rows. It never reads
+		/// ahead, so the caller need not reread.
 		/// </summary>
 		bool WriteOpenTagToBuffer(bool import, ExSegmentCollection segments = null, ExTranslationStatusCollection status = null, bool insideAltTrans = false, LanguagePair languagePair = null)
 		{
@@ -51,9 +52,46 @@ namespace RentaZo.DocConverters.XLIFF
 			bufferXml.WriteStartElement(r.Prefix, r.LocalName, r.NamespaceURI);
 			bufferXml.WriteAttributes(r, false);
 			r.MoveToElement();
+			if (!import && !insideAltTrans && GetProcessingSpecificName(r) == "target")
+				WriteTargetState(segments, status);
 			if (r.IsEmptyElement)
 				bufferXml.WriteEndElement(r.LocalName);
 			return false;
+		}
+
+		// A target that takes rows (a plain XLIFF file's) gets the state, and the state-qualifier, that the export mapping
+		// gives for the status of its first segment, as the configuration fills them.
+		void WriteTargetState(ExSegmentCollection segments, ExTranslationStatusCollection status)
+		{
+			GetFirstSegmentStatusOfTarget(segments, status, out ExTranslationSegmentStatus first, out bool locked, out string comment, false);
+			if (first == null || info.XliffFlavor != XLIFFFlavors.Vanilla)
+				return;
+			string state = null, qualifier = null;
+			TranslationStatusWrapper.SetExportableXliffValues(AsRowState(first), ref state, ref qualifier, configuration.rentaZoXliffStateMapping,
+				configuration.ContextOptions != ContextOptions.NoContext, progressListener);
+			if (configuration.FillStateAtExport)
+				bufferXml.WriteAttributeString("state", state);
+			if (configuration.FillStateQualifierAtExport && qualifier != null)
+				bufferXml.WriteAttributeString("state-qualifier", qualifier);
+		}
+
+		// The framework's row adapter (082's RowToSegmentCollectionAdapter) gives the row states by members of its own: 1000
+		// as Translated, 2000 (6000 and 7000 with their flags) as ManuallyConfirmed, 3000 and 5000 (flagged proofread) as
+		// Reviewer1Confirmed, 3200 as ProofreadByPM, 4000 as Reserved; the wrapper reads them by the row states' names.
+		static ExTranslationSegmentStatus AsRowState(ExTranslationSegmentStatus status)
+		{
+			ExTranslationState state;
+			switch (status.TranslationState)
+			{
+				case ExTranslationState.Translated: state = ExTranslationState.PreTranslated; break;
+				case ExTranslationState.ManuallyConfirmed: state = ExTranslationState.PartiallyEdited; break;
+				case ExTranslationState.Reviewer1Confirmed: state = ExTranslationState.ManuallyConfirmed; break;
+				case ExTranslationState.ProofreadByPM: state = ExTranslationState.Reviewer1Confirmed; break;
+				case ExTranslationState.Reserved: state = ExTranslationState.AssembledFromFragments; break;
+				default: state = status.TranslationState; break;
+			}
+			return new ExTranslationSegmentStatus { TranslationState = state, ProofRead = status.ProofRead, MachineTranslated = status.MachineTranslated,
+				IsRejected = status.IsRejected, MatchRate = status.MatchRate };
 		}
 
 		// The rest of an element whose start tag is written (a trans-unit that is not imported) goes into the skeleton
@@ -297,7 +335,8 @@ namespace RentaZo.DocConverters.XLIFF
 			}
 		}
 
-		// The status of the segment that the current target's first label belongs to.
+		// The status of the first segment that a label of the current target belongs to (the unit's delimiters, the first
+		// labels, are no segment's).
 		void GetFirstSegmentStatusOfTarget(ExSegmentCollection segments, ExTranslationStatusCollection status, out ExTranslationSegmentStatus statusOfSegment, out bool locked, out string comment, bool moveOn)
 		{
 			statusOfSegment = null;
@@ -305,10 +344,10 @@ namespace RentaZo.DocConverters.XLIFF
 			comment = null;
 			if (status == null || labelsOfCurrentlyExportingTarget == null || labelsOfCurrentlyExportingTarget.Count == 0)
 				return;
-			string label = clearLabel(labelsOfCurrentlyExportingTarget[0]);
+			var labels = new HashSet<string>(labelsOfCurrentlyExportingTarget.Select(clearLabel));
 			for (int s = lastUsedSegmentForStateInformationIdx; s < segments.Count; s++)
 			{
-				if (segments[s].SegmentParts.Any(p => clearLabel(p.PartID) == label))
+				if (segments[s].SegmentParts.Any(p => labels.Contains(clearLabel(p.PartID))))
 				{
 					statusOfSegment = status[s];
 					locked = statusOfSegment.Locked;

@@ -139,8 +139,8 @@ namespace RentaZo.DocConverters.TTX
             skeleton.Append("</Tu>");
         }
 
-        // Text outside Tu: kept in the skeleton, or (ImportUnsegmentedContent) each run of text between tags that holds more
-        // than whitespace becomes a section without target.
+        // Text outside Tu: kept in the skeleton, or (ImportUnsegmentedContent) each run of text between tags (a ut element,
+        // markup and all, one tag) that holds more than whitespace becomes a section without target.
         private void appendRaw(string raw)
         {
             if (!config.ImportUnsegmentedContent)
@@ -149,13 +149,13 @@ namespace RentaZo.DocConverters.TTX
                 return;
             }
             int pos = 0;
-            foreach (Match tag in Regex.Matches(raw + "<>", "<[^>]*>"))
+            foreach (Match tag in Regex.Matches(raw + "<>", @"<ut\b[^>]*?(/>|>.*?</ut>)|<[^>]*>", RegexOptions.Singleline))
             {
                 string run = raw.Substring(pos, Math.Min(tag.Index, raw.Length) - pos);
                 if (run.Trim().Length > 0)
                 {
                     int unit = units.Count;
-                    var section = new TranslatableSection(toSectionText(run), new SectionText());
+                    var section = new TranslatableSection(toSectionText(run), null);
                     section.CreateNewMeta(false, section.Source.Length, 0).PartLabels.Add(sections.Count + 1);
                     units.Add(unit + ":" + sections.Count + ":raw");
                     sections.Add(section);

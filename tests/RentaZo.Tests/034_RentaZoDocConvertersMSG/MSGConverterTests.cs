@@ -9,8 +9,8 @@ namespace RentaZo.Tests
     public class MSGConverterTests
     {
         // An Outlook message with a subject and an HTML body of two paragraphs: the MSG filter picked by the factory makes the
-        // subject and each paragraph a row; the export writes a message with the translations, and keeps the message's
-        // plain-text body beside its HTML body.
+        // subject and each paragraph a row; the export writes a message with the translations, its plain-text body the text
+        // of the translated HTML body.
         [Fact]
         public void ImportsMessageAndExportsTranslation() => ProgramStart.InNewProgram(() =>
         {
@@ -37,9 +37,10 @@ namespace RentaZo.Tests
                     Assert.Equal("Grüße", back.Subject);
                     Assert.Contains("Hallo Welt.", back.BodyHtml);
                     Assert.Contains("Tschüss.", back.BodyHtml);
-                    Assert.Equal("Hello world.\r\n\r\nGoodbye.\r\n", back.BodyText, ignoreLineEndingDifferences: true);
+                    Assert.Equal("Hallo Welt.\r\n\r\nTschüss.", back.BodyText.TrimEnd(), ignoreLineEndingDifferences: true);
                 }
             }
         });
+
     }
 }

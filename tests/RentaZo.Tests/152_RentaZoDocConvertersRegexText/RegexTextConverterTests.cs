@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using RentaZo.Common;
 using RentaZo.CoreStructures;
 using RentaZo.DocConverterFramework.Sdk;
@@ -17,6 +18,23 @@ namespace RentaZo.Tests
             {
                 Assert.Equal(new[] { "Hello world", "Goodbye" }, H3Filters.Sources(rows));
                 Assert.Equal("Hallo Welt\nTschüss\n", H3Filters.Export(task, rows, "Hallo Welt", "Tschüss"));
+            }
+        });
+
+        // With LF as the line end, a CRLF is no line end: within a line it stays in the row (as a line break, not as text),
+        // after a line end in the text kept between rows; the export writes it back as the two characters it is.
+        [Fact]
+        public void KeepsCrLfAsTextWhereLfEndsLines() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("doc.ini", "Hello\r\nworld\n\r\nBye\n");
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows,
+                t => ((RentaZo.DocConverters.RegexText.RegexTextFilterConfiguration)t.ImportOptions.ImportConfig).GeneralSettings.NewLineType = RentaZo.DocConverters.RegexText.NewLineType.LF))
+            {
+                Assert.Equal(new[] { "Helloworld", "Bye" }, H3Filters.Sources(rows));
+                string outPath = Path.Combine(Path.GetDirectoryName(src), "out.ini");
+                ExportJob.Run(task, new List<TranslationRowImpl> { new TranslationRowImpl(rows[0].Source, rows[0].Source, rows[0].Meta, new RowDecorationImpl()),
+                    ImportJob.Translated(rows[1], "Tschüss") }, outPath, "doc.ini");
+                Assert.Equal("Hello\r\nworld\n\r\nTschüss\n", File.ReadAllText(outPath));
             }
         });
 

@@ -65,6 +65,42 @@ namespace RentaZo.Tests
             });
         }
 
+        // Each exported target carries the state that the filter's export mapping gives for its row's status: XLIFF 1.2
+        // (translated and needs-review-translation imported as confirmed, final as proofread, exported as imported; a row
+        // pre-translated from an exact match gets its state-qualifier), XLIFF:doc (which the XLIFF filter hands on) and
+        // XLIFF 2 (also handed on; with "status at export" on).
+        [Fact]
+        public void ExportsEachTargetsStateFromItsRow() => ProgramStart.InNewProgram(() =>
+        {
+            string[] Exported(string xliff, XNamespace ns, string unit, Action<ImportTask> configure = null)
+            {
+                string src = Write("doc.xlf", xliff);
+                using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows, configure))
+                {
+                    TranslationRowImpl last = rows[rows.Count - 1];
+                    if (last.Decoration.MatchRate == 100)
+                        rows[rows.Count - 1] = new TranslationRowImpl(last.Source, last.Target, last.Meta,
+                            new RowDecorationImpl { TranslationState = TranslationStates.PreTranslated, InsertedMatch = last.Decoration.InsertedMatch });
+                    string outPath = Path.Combine(Path.GetDirectoryName(src), "out.xlf");
+                    ExportJob.Run(task, rows, outPath, "doc.xlf");
+                    return XDocument.Load(outPath).Descendants(ns + unit).Select(u => (string)u.Attribute("state") + " " + (string)u.Attribute("state-qualifier")).ToArray();
+                }
+            }
+            string Unit(string state, string qualifier = "") => "<trans-unit id=\"" + state + "\"><source>Hello</source><target state=\"" + state + "\"" + qualifier + ">Hallo</target></trans-unit>";
+
+            Assert.Equal(new[] { "translated ", "translated ", "signed-off ", "needs-translation exact-match" }, Exported(Xliff("<file original=\"a.txt\" source-language=\"en\" target-language=\"de\" datatype=\"plaintext\"><body>"
+                + Unit("translated") + Unit("needs-review-translation") + Unit("final") + Unit("new", " state-qualifier=\"exact-match\"") + "</body></file>"), X, "target"));
+
+            Assert.Equal(new[] { "translated ", "final " }, Exported("<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\" xmlns:in=\"http://schema.interoperability-now.org\">"
+                + "<file original=\"a.txt\" source-language=\"en-US\" target-language=\"de-DE\" datatype=\"plaintext\"><body>" + Unit("translated") + Unit("final") + "</body></file></xliff>", X, "target"));
+
+            XNamespace x2 = "urn:oasis:names:tc:xliff:document:2.0";
+            string Segment(string state) => "<unit id=\"" + state + "\"><segment state=\"" + state + "\"><source>Hello</source><target>Hallo</target></segment></unit>";
+            Assert.Equal(new[] { "translated ", "reviewed ", "final " }, Exported("<xliff xmlns=\"urn:oasis:names:tc:xliff:document:2.0\" version=\"2.0\" srcLang=\"en\" trgLang=\"de\"><file id=\"f1\">"
+                + Segment("translated") + Segment("reviewed") + Segment("final") + "</file></xliff>", x2, "segment",
+                t => ((RentaZo.DocConverters.XLIFF2.XLIFF2Configuration)t.ImportOptions.ImportConfig).StatusAtExport = true));
+        });
+
         // A file element without its original attribute is refused with the filter's own error.
         [Fact]
         public void RefusesFileWithoutOriginal()

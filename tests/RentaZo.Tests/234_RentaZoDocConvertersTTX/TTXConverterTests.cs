@@ -49,6 +49,25 @@ namespace RentaZo.Tests
             }
         }
 
+        // With "import unsegmented content" on, the text outside the Tu elements (between ut tags) is a row too; the export
+        // writes it as a Tu of its own, with its translation, in its place.
+        [Fact]
+        public void ImportsUnsegmentedContent() => ProgramStart.InNewProgram(() =>
+        {
+            string src = Write("<ut Type=\"start\" DisplayText=\"p\">&lt;p&gt;</ut>Read me first.<ut Type=\"end\" DisplayText=\"p\">&lt;/p&gt;</ut>"
+                + "<Tu MatchPercent=\"0\"><Tuv Lang=\"EN-US\">Hello</Tuv></Tu>");
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows,
+                t => ((RentaZo.DocConverters.TTX.TTXConverterConfig)t.ImportOptions.ImportConfig).ImportUnsegmentedContent = true))
+            {
+                Assert.Equal(new[] { "Read me first.", "Hello" }, rows.Select(r => r.Source.FinalView.PlainText));
+                string outPath = Path.Combine(Path.GetDirectoryName(src), "out.ttx");
+                ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Lies mich zuerst."), ImportJob.Translated(rows[1], "Hallo") }, outPath, "doc.ttx");
+                string back = File.ReadAllText(outPath);
+                Assert.Contains("&lt;p&gt;</ut><Tu MatchPercent=\"0\"><Tuv Lang=\"EN-US\">Read me first.</Tuv><Tuv Lang=\"DE-DE\">Lies mich zuerst.</Tuv></Tu><ut Type=\"end\"", back);
+                Assert.Contains("<Tuv Lang=\"DE-DE\">Hallo</Tuv>", back);
+            }
+        });
+
         // A .ttx that is no TagEditor file: the import stops with the filter's own error.
         [Fact]
         public void RefusesFileWithoutTradosTag() => ProgramStart.InNewProgram(NotTtx);

@@ -2,7 +2,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using Aspose.Email.Mapi;
 
 namespace Aspose.Email
@@ -27,7 +29,7 @@ namespace Aspose.Email
         /// <summary>The plain-text body.</summary>
         public string Body { get; set; }
 
-        /// <summary>The HTML body; setting it makes the message an HTML one.</summary>
+        /// <summary>The HTML body; setting it makes the message an HTML one, its plain-text body the HTML's text.</summary>
         public string HtmlBody
         {
             get => htmlBody;
@@ -35,6 +37,7 @@ namespace Aspose.Email
             {
                 htmlBody = value;
                 IsBodyHtml = true;
+                Body = TextOf(value);
             }
         }
 
@@ -73,6 +76,22 @@ namespace Aspose.Email
             if (!(options is MsgSaveOptions msgOptions))
                 throw new NotSupportedException("A mail message is saved only as an Outlook .msg file.");
             MsgFile.Write(this, stream, msgOptions.PreserveOriginalDates);
+        }
+
+        // The text of an HTML body: head, scripts and styles left out, white space as one space, a blank line after each
+        // paragraph and heading, a line break for br and after each div, list item and table row, the other tags left out
+        // and the entities decoded.
+        private static string TextOf(string html)
+        {
+            if (html == null)
+                return null;
+            string text = Regex.Replace(html, @"<(head|script|style)\b.*?</\1\s*>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, @"\s+", " ");
+            text = Regex.Replace(text, @"</(p|h[1-6])\s*>", "\n\n", RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, @"<br\b[^>]*>|</(div|li|tr)\s*>", "\n", RegexOptions.IgnoreCase);
+            text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", ""));
+            text = Regex.Replace(Regex.Replace(text, @" *\n *", "\n"), @"\n{3,}", "\n\n").Trim(' ', '\n');
+            return text.Replace("\n", "\r\n");
         }
 
         private static MailAddressCollection Copy(MailAddressCollection addresses)

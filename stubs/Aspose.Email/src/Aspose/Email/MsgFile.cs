@@ -1,6 +1,7 @@
 // Stand-in for Aspose.Email (not used: its package needs a paid licence key): only the members the program's files call.
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Aspose.Email.Mapi;
 using MsgReader.Outlook;
 
@@ -25,7 +26,6 @@ namespace Aspose.Email
                     list.Add(new MailAddress(recipient.Email, recipient.DisplayName));
                 }
                 mail.Subject = message.Subject ?? "";
-                mail.Body = message.BodyText;
                 mail.date = message.SentOn?.UtcDateTime;
                 string html = message.BodyHtml;
                 string rtf = message.BodyRtf;
@@ -38,6 +38,9 @@ namespace Aspose.Email
                 mail.bodyType = kind == 3 ? BodyContentType.Html : kind == 2 ? BodyContentType.Rtf : BodyContentType.PlainText;
                 if (mail.bodyType != BodyContentType.PlainText)
                     mail.HtmlBody = !string.IsNullOrEmpty(html) ? html : RtfPipe.Rtf.ToHtml(rtf ?? "");
+                // The plain body the message was written with, not the one the HTML body gives; its line ends CRLF, as the
+                // message stores them (MsgReader gives them as LF).
+                mail.Body = message.BodyText == null ? null : Regex.Replace(message.BodyText, "\r?\n", "\r\n");
                 foreach (var item in message.Attachments)
                 {
                     if (item is Storage.Attachment attachment)
