@@ -284,6 +284,8 @@ namespace RentaZo.DocConverters.MSG
                 // check compares against the last line written.
                 this.actualLineIndexInSource = thisNode.LineIndexInSource + k;
               }
+              // The group's nodes are done: the next group starts after its last node.
+              i = j;
             }
           }
         }

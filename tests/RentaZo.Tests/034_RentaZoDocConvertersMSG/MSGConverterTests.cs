@@ -42,5 +42,29 @@ namespace RentaZo.Tests
             }
         });
 
+        // A message with only a plain-text body: a row for the subject and each paragraph, the translations exported into
+        // the plain-text body.
+        [Fact]
+        public void ImportsAndExportsPlainTextMessage() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("mail.msg", "");
+            File.Delete(src);
+            using (var email = new MsgKit.Email(new MsgKit.Sender("ann@localhost", "Ann"), "Greetings"))
+            {
+                email.Recipients.AddTo("bob@localhost", "Bob");
+                email.BodyText = "Hello world.\r\n\r\nGoodbye.";
+                email.Save(src);
+            }
+            RentaZo.DocConverterFramework.DocConverterFrameworkSDKInitializer.Initialize();
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows))
+            {
+                Assert.Equal(new[] { "Greetings", "Hello world.", "Goodbye." }, H3Filters.Sources(rows));
+                string outPath = Path.Combine(Path.GetDirectoryName(src), "out.msg");
+                ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Grüße"), ImportJob.Translated(rows[1], "Hallo Welt."),
+                    ImportJob.Translated(rows[2], "Tschüss.") }, outPath, "mail.msg");
+                using (var back = new MsgReader.Outlook.Storage.Message(outPath))
+                    Assert.Equal("Hallo Welt.\r\n\r\nTschüss.", back.BodyText.TrimEnd(), ignoreLineEndingDifferences: true);
+            }
+        });
     }
 }
