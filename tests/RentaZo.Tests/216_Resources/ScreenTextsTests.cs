@@ -5,6 +5,8 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DevExpress.XtraBars.Ribbon;
+using RentaZo.ApplicationFramework;
+using RentaZo.Common;
 using RentaZo.DocConverterFramework.Sdk;
 using Xunit;
 
@@ -24,15 +26,43 @@ namespace RentaZo.Tests
                 Texts(child, texts);
         }
 
+        private static void Texts(TreeNodeCollection nodes, List<string> texts)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                texts.Add(node.Text);
+                Texts(node.Nodes, texts);
+            }
+        }
+
         // The main window's ribbon (every page, with the resource pages), the Options pages up to Locations (Default resources,
-        // keyboard shortcuts' list), the resource console's lists, the filters the filter settings list offers and the job log's
-        // common lines, as the program shows them: no text is a key.
+        // keyboard shortcuts' list), the resource console's lists, the filters the filter settings list offers, the job log's
+        // common lines and Customize ribbon's trees (both ribbons' tabs, groups and commands, the quick access toolbar), as
+        // the program shows them: no text is a key, no tab, group or command of Customize ribbon is nameless.
         [Fact]
         public void Screens_ShowNoKeys() => ProgramStart.InProgramFolder(() =>
         {
             var texts = new List<string>();
             using (var mainWindow = ProgramStart.Program())
             {
+                // Customize ribbon first, as its command opens it from the new window.
+                var customizing = new List<string>();
+                EventHandler idle = (s, e) =>
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<RentaZo.Project.RibbonLayout.RibbonCustomizationForm>().Where(f => f.Visible).ToList())
+                    {
+                        Texts(((TreeView)form.Controls.Find("tvLeftTree", true).Single()).Nodes, customizing);
+                        Texts(((TreeView)form.Controls.Find("tvRightTree", true).Single()).Nodes, customizing);
+                        form.Close();
+                    }
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                try { Assert.True(CommandManager.Instance.GetCommand(AppCommands.CustomizeRibbon).Execute()); }
+                finally { System.Windows.Forms.Application.Idle -= idle; }
+                Assert.NotEmpty(customizing);
+                Assert.DoesNotContain(customizing, string.IsNullOrWhiteSpace);
+                texts.AddRange(customizing);
+
                 var ribbon = (RibbonControl)typeof(MainWindow).GetField("ribbonControl1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mainWindow);
                 foreach (RibbonPage page in ribbon.TotalPageCategory.Pages)
                 {
@@ -83,6 +113,49 @@ namespace RentaZo.Tests
                     .Select(RentaZo.Common.Job.CommonProgressTextProvider.GetText));
             }
             Assert.Empty(texts.Where(t => t != null && key.IsMatch(t)).Distinct());
+        });
+
+        // The string tables as the program reads them: no text is its key, its key's words ending in what the text is
+        // ("Progress title", "Msg box caption") or a word of its key torn apart ("XT ranslated"), save those that rightly name
+        // what they show; a new termbase and every resource type's property form (new, imported, cloned) have their own
+        // names, and Open or manage is not Open project.
+        [Fact]
+        public void Texts_AreNotTheirKeys() => ProgramStart.InProgramFolder(() =>
+        {
+            var kinds = new[] { "title", "caption", "message", "question", "text", "label", "tooltip", "header", "info", "line", "description", "feedback", "summary", "msg" };
+            var named = new[] { "Plain text", "Source text", "Selected source text", "Selected target text", "Mark selected text", "Tooltips for marked text" };
+            var texts = RentaZoResourceManager.Instance;
+            var bad = new List<string>();
+            foreach (string table in new[] { "mainResManager", "resFxResManager", "trickyResManager" })
+            {
+                var strings = (System.Resources.ResourceManager)typeof(RentaZoResourceManager).GetField(table, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(texts);
+                foreach (System.Collections.DictionaryEntry entry in strings.GetResourceSet(System.Globalization.CultureInfo.InvariantCulture, true, true))
+                {
+                    string k = (string)entry.Key, v = ((string)entry.Value).Trim();
+                    string last = k.Substring(k.LastIndexOf('.') + 1);
+                    string[] words = Regex.Replace(Regex.Replace(last, "([A-Z]+)([A-Z][a-z])", "$1 $2"), "([a-z0-9])([A-Z])", "$1 $2").ToLower()
+                        .Split(new[] { ' ', '_', '-' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] said = v.TrimEnd('.', ':').ToLower().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] parts = v.Split(' ');
+                    bool torn = parts.Zip(parts.Skip(1), (a, b) => a.Length > 1 && a.All(char.IsUpper) && b.Length > 0 && char.IsLower(b[0]) && k.Contains(a + b)).Any(t => t);
+                    if (k.IndexOf('.') >= 0 && !named.Contains(v) && (v == k || torn || words.Length > 1 && said.SequenceEqual(words) && kinds.Contains(said.Last())))
+                        bad.Add(k + " = " + v);
+                }
+            }
+            // The resource types the program registers as it starts.
+            using (ProgramStart.Program())
+            {
+                var types = (System.Collections.IDictionary)typeof(RentaZo.Common.ResFx.ResourceManager).GetField("resTypes", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .GetValue(RentaZo.Common.ResFx.ResourceManager.Instance);
+                Assert.NotEmpty(types);
+                foreach (string type in types.Keys)
+                    foreach (string title in new[] { "DialogTitle-New", "DialogTitle-ImportNew", "DialogTitle-Clone" })
+                        if (RentaZo.Common.ResFx.ResourceUI.GetUIString("BasicResourcePropertyForm", title, type).StartsWith("BasicResourcePropertyForm."))
+                            bad.Add(title + " " + type);
+            }
+            Assert.Empty(bad);
+            Assert.NotEqual("Default name", texts.GetString("Termbase.TBCreateForm.DefaultName"));
+            Assert.NotEqual(texts.GetTrickyString("Commands.OpenProject"), texts.GetTrickyString("Commands.OpenManage"));
         });
     }
 }
