@@ -117,8 +117,8 @@ namespace RentaZo.Tests
 
         // The string tables as the program reads them: no text is its key, its key's words ending in what the text is
         // ("Progress title", "Msg box caption") or a word of its key torn apart ("XT ranslated"), save those that rightly name
-        // what they show; a new termbase and every resource type's property form (new, imported, cloned) have their own
-        // names, and Open or manage is not Open project.
+        // what they show; a new termbase and every resource type's property form (new, imported, cloned; its labels) have
+        // their own names, and Open or manage is not Open project.
         [Fact]
         public void Texts_AreNotTheirKeys() => ProgramStart.InProgramFolder(() =>
         {
@@ -148,10 +148,10 @@ namespace RentaZo.Tests
                 var types = (System.Collections.IDictionary)typeof(RentaZo.Common.ResFx.ResourceManager).GetField("resTypes", BindingFlags.Instance | BindingFlags.NonPublic)
                     .GetValue(RentaZo.Common.ResFx.ResourceManager.Instance);
                 Assert.NotEmpty(types);
-                foreach (string type in types.Keys)
-                    foreach (string title in new[] { "DialogTitle-New", "DialogTitle-ImportNew", "DialogTitle-Clone" })
-                        if (RentaZo.Common.ResFx.ResourceUI.GetUIString("BasicResourcePropertyForm", title, type).StartsWith("BasicResourcePropertyForm."))
-                            bad.Add(title + " " + type);
+                foreach (string text in types.Keys.Cast<string>().SelectMany(t => new[] { "DialogTitle-New." + t, "DialogTitle-ImportNew." + t, "DialogTitle-Clone." + t })
+                    .Concat(new[] { "DialogTitle-Properties", "DialogTitle-Remove", "DialogTitle-Share", "lblLanguage", "lblSourceLanguage", "lblTargetLanguage" }.Select(t => t + ".AllResources")))
+                    if (texts.GetResFxString("BasicResourcePropertyForm." + text) == "BasicResourcePropertyForm." + text)
+                        bad.Add(text);
             }
             Assert.Empty(bad);
             Assert.NotEqual("Default name", texts.GetString("Termbase.TBCreateForm.DefaultName"));
