@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Common;
 using RentaZo.Common.ResFx;
 using RentaZo.Controls.ResFx;
+using RentaZo.CoreStructures;
 using RentaZo.Project;
+using RentaZo.ReferenceDocuments;
 using RentaZo.ReferenceDocuments.Common;
+using RentaZo.ReferenceDocuments.CorpusManager;
 using RentaZo.ReferenceDocuments.GUI;
 using Xunit;
 
@@ -23,12 +27,7 @@ namespace RentaZo.Tests
         static void run() => NewProjectReportsTests.inProgram((mainWindow, project) =>
         {
             CorpusInfo corpus = CorpusListTests.NewCorpus("Project");
-            // The window at a working size: the list shows its rows (Mono's grid fails to scroll to a row when it shows none).
-            mainWindow.Bounds = new System.Drawing.Rectangle(0, 0, 1300, 850);
-            var home = (Control)project.DocumentControl;
-            var tabs = home.Controls.OfType<TabControl>().Single();
-            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(t => t.Text == RentaZoResourceManager.Instance.GetString("Project.Category.ReferenceDocuments"));
-            var page = home.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<ReferenceDocumentResourceControl>()).Single(p => p.Visible);
+            var page = Page<ReferenceDocumentResourceControl>(mainWindow, project, "Project.Category.ReferenceDocuments");
             var grid = (DataGridView)page.Controls.Find("dataGridView", true).Single();
             var others = new List<string>();
             EventHandler idle = (s, e) =>
@@ -68,6 +67,69 @@ namespace RentaZo.Tests
             }
             finally { System.Windows.Forms.Application.Idle -= idle; }
             Assert.Empty(others);
+        });
+
+        /// <summary>The project home's page of the tab of the given caption, picked as a click picks it.</summary>
+        internal static T Page<T>(RentaZo.MainWindow mainWindow, ProjectDocument project, string category) where T : Control
+        {
+            // The window at a working size: the list shows its rows (Mono's grid fails to scroll to a row when it shows none).
+            mainWindow.Bounds = new System.Drawing.Rectangle(0, 0, 1300, 850);
+            var home = (Control)project.DocumentControl;
+            var tabs = home.Controls.OfType<TabControl>().Single();
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(t => t.Text == RentaZoResourceManager.Instance.GetString(category));
+            return home.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<T>()).Single(p => p.Visible);
+        }
+
+        // In a new project (English to German), a corpus made as the corpus list's New makes it (no languages: they follow its
+        // documents) takes, through the corpus import job, a bilingual XLIFF file (German to English, as the file names them)
+        // and a monolingual text file (in the project's English). Put in the project by the page's Use in project command,
+        // the corpus is indexed by the indexer that the program's start starts; the project's LiveDocs lookup then finds a
+        // row of each, and the corpus counts its entries.
+        [Fact]
+        public void NewCorpus_TakesABilingualAndAMonolingualFile_FoundOnceIndexed() => ProgramStart.InProgramFolder(imported);
+
+        static void imported() => NewProjectReportsTests.inProgram((mainWindow, project) =>
+        {
+            CorpusInfo corpus = CorpusListTests.NewCorpus("New", new List<string>());
+            string dir = Path.Combine(Path.GetTempPath(), "docs" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "pairs.xlf"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\" xmlns:doc=\"http://schema.interoperability-now.org\">\n" +
+                "<file original=\"pairs\" source-language=\"de\" target-language=\"en\" datatype=\"plaintext\"><body>\n" +
+                "<trans-unit id=\"1\"><source>Das Haus ist rot und alt.</source><target>The house is red and old.</target></trans-unit>\n</body></file></xliff>\n");
+            File.WriteAllText(Path.Combine(dir, "notes.txt"), "The garden behind the school is green.\n");
+            var job = RentaZo.ReferenceDocuments.GUI.Import.LiveDocsImportController.ImportIntoCorpus(mainWindow, corpus, false, Directory.GetFiles(dir), dir);
+            Assert.Equal(2, job.ImportResults.Count(r => r.Successful));
+            var documents = CorpusFunctions.GetCorpus(corpus).ListDocuments().OrderBy(d => d.Name).Select(d => (d.Name, d.DocType, d.SourceLangCode, d.TargetLangCode));
+            Assert.Equal(new[] { ("notes.txt", RefDocType.Monolingual, "eng", (string)null), ("pairs.xlf", RefDocType.Bilingual, "ger", "eng") }, documents);
+
+            var page = Page<ReferenceDocumentResourceControl>(mainWindow, project, "Project.Category.ReferenceDocuments");
+            var grid = (DataGridView)page.Controls.Find("dataGridView", true).Single();
+            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !grid.Rows.Cast<DataGridViewRow>().Any(r => ((DisplayedRecordBase)r.DataBoundItem).Name == corpus.Name); System.Threading.Thread.Sleep(20))
+                System.Windows.Forms.Application.DoEvents();
+            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DisplayedRecordBase)r.DataBoundItem).Name == corpus.Name).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+            Assert.True(page.CommandBindingTable[ResourceCommands.ProjectUse].Execute());
+
+            // The indexer as the program's start starts it once its window is shown; the program's end stops it.
+            CorpusFunctions.StartIndexerThread();
+            try
+            {
+                string hit(string text, string source, string target)
+                {
+                    var settings = new CorpusLookupSettings { SrcLangCode = source, TrgLangCode = target, MatchThreshold = 50, Penalties = new CorpusPenaltyBag(), PerformMonoLingLookup = true };
+                    return ProjectCorpusManager.Instance.Lookup(SegmentBuilder.CreateFromString(text), null, null, null, settings).CorpusHits
+                        .Select(h => h.CorpusRow.DocumentName + ": " + h.TargetSegment?.ToString()).FirstOrDefault();
+                }
+                int entries() => CorpusFunctions.GetCorpusObject(corpus).GetAllIndexInfos().Sum(i => i.IndexedEntryCount);
+                for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && entries() < 2; System.Threading.Thread.Sleep(200)) { }
+                Assert.Equal(2, entries());
+                Assert.Equal("pairs.xlf: The house is red and old.", hit("Das Haus ist rot und neu.", "ger", "eng"));
+                Assert.StartsWith("notes.txt", hit("The garden behind the school is blue.", "eng", "ger"));
+            }
+            finally
+            {
+                CorpusFunctions.StopIndexing();
+            }
+            Directory.Delete(dir, true);
         });
     }
 }

@@ -66,13 +66,16 @@ namespace RentaZo.Tests
             }
         });
 
-        /// <summary>A local English-German corpus of a name of this run, under a folder of the test's own.</summary>
-        internal static CorpusInfo NewCorpus(string name)
+        /// <summary>
+        /// A local corpus of a name of this run, under a folder of the test's own: English-German, or of the given languages (none:
+        /// as the corpus list's New makes it).
+        /// </summary>
+        internal static CorpusInfo NewCorpus(string name, List<string> languages = null)
         {
             string root = Path.Combine(Path.GetTempPath(), "corpora" + Guid.NewGuid().ToString("N"));
             name += " " + Path.GetFileName(root);
             return CorpusFunctions.CreateAndRegisterCorpus(Defines.MyComputerUrl,
-                new CorpusInfo { Name = name, FullPath = Path.Combine(root, name), Languages = new List<string> { "eng", "ger" } });
+                new CorpusInfo { Name = name, FullPath = Path.Combine(root, name), Languages = languages ?? new List<string> { "eng", "ger" } });
         }
 
         /// <summary>The names the page's corpus list shows, once its worker has read them.</summary>

@@ -1069,6 +1069,10 @@ namespace RentaZo.Application
 			if ( RentaZo.Controls.Application.UserSettings.PreviewToolSettings.Instance.PreviewToolsEnabled ) {
 				RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance.StartAsync();
 			}
+
+			// The local corpora's indexer: it indexes the documents imported into them (LiveDocs lookups and concordance find
+			// only indexed rows); UnInitializeApp stops it (ProjectCorpusManager's Dispose).
+			CorpusFunctions.StartIndexerThread();
 		}
 		/// <summary>
 		/// Runs on the main window thread. It shows nothing once telemetry is enabled and the

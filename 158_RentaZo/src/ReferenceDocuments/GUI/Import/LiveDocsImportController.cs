@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using RentaZo.Common;
 using RentaZo.Controls.Job;
 using RentaZo.DocConverterFramework.Sdk;
 using RentaZo.Languages;
@@ -28,8 +29,8 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
 
 		/// <summary>
 		/// Lets the user pick files (or takes the given ones, named relative to basePath) and imports them into the
-		/// corpus: reference files after the reference file dialog, documents in the corpus's languages. Returns the
-		/// job run, or null when the user picked nothing or cancelled.
+		/// corpus: reference files after the reference file dialog, documents in their detected languages, else the
+		/// project's or the corpus's. Returns the job run, or null when the user picked nothing or cancelled.
 		/// </summary>
 		public static LiveDocsImportController ImportIntoCorpus(Form ownerForm, CorpusInfo corpusInfo, bool referenceFiles,
 			string[] sourceFiles = null, string basePath = null)
@@ -43,16 +44,22 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
 				if (tasks == null)
 					return null;
 			}
-			// A document is in the corpus's first language unless its language was detected; the
-			// target side (bilingual documents, and the segmenter's key) is the corpus's next language.
-			string source = corpusInfo.Languages.FirstOrDefault();
-			string target = corpusInfo.Languages.Skip(1).FirstOrDefault() ?? source;
+			// A document is in the languages the examination detected in it (a bilingual file names them); else in the open
+			// project's languages; else in the corpus's (a new corpus has none: its languages follow its documents). The target
+			// side (bilingual documents, and the segmenter's key) of a document with none is its own language.
+			IRentaZoProject project = MQApp.Instance?.CurrentProject;
+			string source = project?.SourceLangCode ?? corpusInfo.Languages.FirstOrDefault();
+			string target = project != null ? project.CurrentTargetLang?.LangCode ?? project.TargetLangCodes?.FirstOrDefault()
+				: corpusInfo.Languages.Skip(1).FirstOrDefault();
 			foreach (ImportTask task in tasks)
 			{
 				if (task.SourceLangCode == null)
 					task.SourceLangCode = task.DetectedSourceLanguage ?? source;
 				if (task.ImportOptions.TargetLangCodes == null || task.ImportOptions.TargetLangCodes.Count == 0)
-					task.ImportOptions.SetTargetLanguages(new[] { target }, new[] { target });
+				{
+					string taskTarget = task.DetectedTargetLanguages?.FirstOrDefault(code => !string.IsNullOrEmpty(code)) ?? target ?? task.SourceLangCode;
+					task.ImportOptions.SetTargetLanguages(new[] { taskTarget }, new[] { taskTarget });
+				}
 				// Documents get no keywords (only the reference file dialog asks for them).
 				var options = task.ImportOptions.GetAspect<RentaZo.ReferenceDocuments.Import.LiveDocsImportOptions>();
 				if (options.Keywords == null)
