@@ -58,7 +58,10 @@ namespace RentaZo.Controls.ResFx
 		[ColumnCaption("Selected")]
 		public bool Selected { get => selected; set => selected = value; }
 
-		/// <summary>The project column: Checked in the project, Unchecked not, Indeterminate partly (some languages).</summary>
+		/// <summary>
+		/// The project column: Checked in the project, Unchecked not, Indeterminate partly (some languages). A click on its check
+		/// box sets it (Checked: added, Unchecked: not added) before the list adds or removes the resource by it.
+		/// </summary>
 		[ColumnCaption("ProjectStateImage")]
 		public CheckState ProjectStateImage
 		{
@@ -69,6 +72,15 @@ namespace RentaZo.Controls.ResFx
 					case ProjectState.Added: return CheckState.Checked;
 					case ProjectState.Indeterminate: return CheckState.Indeterminate;
 					default: return CheckState.Unchecked;
+				}
+			}
+			set
+			{
+				switch (value)
+				{
+					case CheckState.Checked: projectstate = ProjectState.Added; break;
+					case CheckState.Indeterminate: projectstate = ProjectState.Indeterminate; break;
+					default: projectstate = ProjectState.NotAdded; break;
 				}
 			}
 		}

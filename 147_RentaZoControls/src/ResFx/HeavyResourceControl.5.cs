@@ -377,6 +377,10 @@ namespace RentaZo.Controls.ResFx
 			else if (e.ColumnIndex == DisplayedRecordBase.ProjectColumnIdx && !activeProjectInfos.IsSubvendorMode)
 			{
 				DisplayedRecordBaseTMTB clickedRow = (dataGridView1.Rows[e.RowIndex].DataBoundItem as DisplayedRecordBaseTMTB);
+				// The column is read-only to the grid, whose check box does not toggle it: the click sets the row's value (Checked:
+				// added, Unchecked: not added), which the branches below act on; a disabled check box does not toggle.
+				if (!(dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex] is DataGridViewDisableCheckBoxCell box) || box.Enabled)
+					clickedRow.ProjectStateImage = clickedRow.ProjectStateImage == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked;
 				// With several rows selected, the clicked row's new state is applied to all
 				// selected rows in the same state.
 				if (selectedRowsIndexes.Count > 1)

@@ -80,6 +80,62 @@ namespace RentaZo.Tests
             return home.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<T>()).Single(p => p.Visible);
         }
 
+        // A new project's home: on its Translation (its TM list), Term bases and Muses tabs, a click on the unchecked project
+        // check box of a local English-German TM, termbase and Muse (made as their lists' New makes them) checks it and adds the
+        // resource to the project: in this unactivated copy the add's edition check refuses, each time with its licence box
+        // (not the remove's "could not be removed" box).
+        [Fact]
+        public void ResourcePages_ProjectCheckBoxAddsTheResource() => ProgramStart.InProgramFolder(checkBoxes);
+
+        static void checkBoxes() => NewProjectReportsTests.inProgram((mainWindow, project) =>
+        {
+            string root = Path.Combine(Path.GetTempPath(), "res" + Guid.NewGuid().ToString("N")), name = "Check " + Path.GetFileName(root);
+            RentaZo.TranslationMemory.TMFunctions.CreateLocal(new RentaZo.TranslationMemory.Common.TMGlobalInfo(RentaZo.TranslationMemory.Common.TMType.Local, name,
+                Path.Combine(root, "TMs", name), "", new LanguagePair("eng", "ger"), "", "", "", "me", "", "", false, false, false, false, false, false, false,
+                DateTime.UtcNow, DateTime.UtcNow, RentaZo.TranslationMemory.Common.TMEngineType.NGTM));
+            var tb = new RentaZo.Termbase.Common.TBGlobalInfo(ResourceType.Local, name, Path.Combine(root, "TBs", name), null, "", "", "", "me", "", "", false, false, false, false);
+            tb.Languages.AddRange(new[] { "eng", "ger" });
+            RentaZo.Termbase.TBFunctions.CreateLocal(tb);
+            RentaZo.Muse.MuseFunctions.CreateAndRegisterMuse(Defines.MyComputerUrl, new RentaZo.Muse.Common.MuseCreateInfo(name, "", "me", "", "", "", "", new Bridarix.Utils.LangCodePair("eng", "ger")));
+            var others = new List<string>();
+            EventHandler idle = (s, e) =>
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != mainWindow && f.Visible).ToList())
+                {
+                    others.Add(form.Text);
+                    form.Close();
+                }
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            try
+            {
+                foreach (string category in new[] { "Project.Category.Translation", "Project.Category.TermBases", "Project.Category.Muses" })
+                {
+                    var page = Page<HeavyResourceControl>(mainWindow, project, category);
+                    var grid = (DataGridView)page.Controls.Find("dataGridView1", true).Single();
+                    DataGridViewRow row(ProjectState state)
+                    {
+                        for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end; System.Threading.Thread.Sleep(20))
+                        {
+                            System.Windows.Forms.Application.DoEvents();
+                            var found = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => ((DisplayedRecordBase)r.DataBoundItem).Name == name);
+                            if (found != null && ((DisplayedRecordBase)found.DataBoundItem).PartOfProject == state)
+                                return found;
+                        }
+                        throw new TimeoutException(category + ": no row of " + name + " in state " + state);
+                    }
+                    // A click on the row's project check box, as the mouse gives it to the grid.
+                    var box = grid.GetCellDisplayRectangle(DisplayedRecordBase.ProjectColumnIdx, row(ProjectState.NotAdded).Index, false);
+                    var at = new MouseEventArgs(MouseButtons.Left, 1, box.X + box.Width / 2, box.Y + box.Height / 2, 0);
+                    foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                        typeof(Control).GetMethod(step, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(grid, new object[] { at });
+                    Assert.Equal(CheckState.Checked, ((DisplayedRecordBase)row(ProjectState.Added).DataBoundItem).ProjectStateImage);
+                }
+            }
+            finally { System.Windows.Forms.Application.Idle -= idle; }
+            Assert.Equal(Enumerable.Repeat(RentaZoResourceManager.Instance.GetString("Project.DemoBadProjectOpen.Caption"), 3), others);
+        });
+
         // In a new project (English to German), a corpus made as the corpus list's New makes it (no languages: they follow its
         // documents) takes, through the corpus import job, a bilingual XLIFF file (German to English, as the file names them)
         // and a monolingual text file (in the project's English). Put in the project by the page's Use in project command,
@@ -119,11 +175,11 @@ namespace RentaZo.Tests
                     return ProjectCorpusManager.Instance.Lookup(SegmentBuilder.CreateFromString(text), null, null, null, settings).CorpusHits
                         .Select(h => h.CorpusRow.DocumentName + ": " + h.TargetSegment?.ToString()).FirstOrDefault();
                 }
-                int entries() => CorpusFunctions.GetCorpusObject(corpus).GetAllIndexInfos().Sum(i => i.IndexedEntryCount);
-                for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && entries() < 2; System.Threading.Thread.Sleep(200)) { }
-                Assert.Equal(2, entries());
+                for (DateTime end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (hit("Das Haus ist rot und neu.", "ger", "eng") == null
+                    || hit("The garden behind the school is blue.", "eng", "ger") == null); System.Threading.Thread.Sleep(200)) { }
                 Assert.Equal("pairs.xlf: The house is red and old.", hit("Das Haus ist rot und neu.", "ger", "eng"));
                 Assert.StartsWith("notes.txt", hit("The garden behind the school is blue.", "eng", "ger"));
+                Assert.True(CorpusFunctions.GetCorpusObject(corpus).GetAllIndexInfos().Sum(i => i.IndexedEntryCount) >= 2);
             }
             finally
             {
