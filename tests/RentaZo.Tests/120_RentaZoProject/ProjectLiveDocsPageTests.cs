@@ -160,9 +160,22 @@ namespace RentaZo.Tests
 
             var page = Page<ReferenceDocumentResourceControl>(mainWindow, project, "Project.Category.ReferenceDocuments");
             var grid = (DataGridView)page.Controls.Find("dataGridView", true).Single();
-            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !grid.Rows.Cast<DataGridViewRow>().Any(r => ((DisplayedRecordBase)r.DataBoundItem).Name == corpus.Name); System.Threading.Thread.Sleep(20))
+            // The corpus's row made the current one, as a click does, once the page's list shows it (Mono's grid refuses the
+            // current cell while its worker still fills the list).
+            bool current = false;
+            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !current; System.Threading.Thread.Sleep(20))
+            {
                 System.Windows.Forms.Application.DoEvents();
-            grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DisplayedRecordBase)r.DataBoundItem).Name == corpus.Name).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                var found = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => ((DisplayedRecordBase)r.DataBoundItem).Name == corpus.Name);
+                try
+                {
+                    if (found != null)
+                        grid.CurrentCell = found.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                    current = found != null;
+                }
+                catch (ArgumentOutOfRangeException) { }
+            }
+            Assert.True(current);
             Assert.True(page.CommandBindingTable[ResourceCommands.ProjectUse].Execute());
 
             // The indexer as the program's start starts it once its window is shown; the program's end stops it.
