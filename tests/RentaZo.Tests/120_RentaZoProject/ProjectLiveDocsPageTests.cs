@@ -47,7 +47,9 @@ namespace RentaZo.Tests
                     var found = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => ((DisplayedRecordBase)r.DataBoundItem).Name == corpus.Name);
                     if (found != null && ((DisplayedRecordBase)found.DataBoundItem).PartOfProject == state)
                     {
-                        grid.CurrentCell = found.Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                        // Mono's grid refuses the current cell while the page's worker still fills the list: tried again.
+                        try { grid.CurrentCell = found.Cells.Cast<DataGridViewCell>().First(c => c.Visible); }
+                        catch (ArgumentOutOfRangeException) { continue; }
                         return found;
                     }
                 }
