@@ -19,10 +19,11 @@ internal sealed class SqliteDialect : IDialect
     public DbConnection OpenConnection(string dbPath)
     {
         // Private cache keeps each connection's page cache to itself; ReadWriteCreate creates the
-        // file on first open instead of failing.
+        // file on first open instead of failing. Native SQLite takes the path as it is written, so
+        // it gets the full path, in which the runtime has mapped a folder joined with '\'.
         var csb = new SqliteConnectionStringBuilder
         {
-            DataSource = dbPath,
+            DataSource = Path.GetFullPath(dbPath),
             Mode = SqliteOpenMode.ReadWriteCreate,
             Cache = SqliteCacheMode.Private
         };
