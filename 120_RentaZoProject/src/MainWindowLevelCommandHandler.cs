@@ -70,6 +70,7 @@ namespace RentaZo.Project {
          this.addCommand(AppCommands.NewOnlineProjectFromTemplate, new CommandBinding.CommandHandler(this.OnNewOnlineProjectFromTemplate));
          this.addCommand(AppCommands.ImportPackageIntoNewProject, new CommandBinding.CommandHandler(this.OnImportPackageIntoNewProject));
          this.addCommand(AppCommands.ImportPackageIntoExistingProject, new CommandBinding.CommandHandler(this.OnImportPackageIntoExistingProject));
+         this.addCommandWithoutHandler(AppCommands.ImportPackage);
          this.addCommand(AppCommands.ManageLogins, new CommandBinding.CommandHandler(this.OnManageLogins));
          this.addCommand(AppCommands.CloseProject, new CommandBinding.CommandHandler(this.OnCloseProject));
          this.addCommand(AppCommands.EscapePressed, new CommandBinding.CommandHandler(this.OnEscapePressed));

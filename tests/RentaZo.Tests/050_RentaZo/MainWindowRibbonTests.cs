@@ -25,13 +25,16 @@ namespace RentaZo.Tests
                     Assert.Same(ribbon, mainWindow.Ribbon);
 
                     var items = ribbon.Items.Cast<DevExpress.XtraBars.BarItem>().Select(i => i.Name).ToList();
-                    foreach (var id in new[] { AppCommands.NewProject, AppCommands.CloseProject, AppCommands.ImportPackageIntoExistingProject, AppCommands.ManageLogins })
+                    foreach (var id in new[] { AppCommands.NewProject, AppCommands.CloseProject, AppCommands.ImportPackage, AppCommands.ImportPackageIntoExistingProject, AppCommands.ManageLogins })
                     {
                         Assert.Contains("r_" + id, items);
                         Assert.NotNull(mainWindow.WindowCommandManager.GetCommand(id));
                         Assert.True(mainWindow.CommandBindingTable.Contains(id), id);
                     }
                     Assert.True(mainWindow.CommandBindingTable.Contains(AppCommands.EscapePressed));
+                    // The start's update leaves enabled the commands that are bound: Import package's drop-down opens to its two items.
+                    var importPackage = ribbon.Items.Cast<DevExpress.XtraBars.BarItem>().Single(i => i.Name == "r_" + AppCommands.ImportPackage);
+                    Assert.True(importPackage.Enabled && mainWindow.WindowCommandManager.GetCommand(AppCommands.ImportPackage).IsEnabled);
                     // The server selector beside Manage logins is the application's, which the project screen asks when a project opens.
                     Assert.Contains("rb_ServerSelector", items);
                     Assert.NotNull(RentaZo.Application.RentaZoApp.Instance.SelectedServerOnMainWindow);
