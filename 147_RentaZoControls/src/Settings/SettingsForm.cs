@@ -148,7 +148,9 @@ namespace RentaZo.Controls.Settings
 			// btnOK
 			// 
 			this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+			// OK sets the form's result in its Click handler, after the pages are applied: a button's
+			// DialogResult can close the form (and raise FormClosing) before its Click handler runs.
+			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None;
 			this.btnOK.ImeMode = System.Windows.Forms.ImeMode.On;
 			this.btnOK.Location = new System.Drawing.Point(372, 402);
 			this.btnOK.Name = "btnOK";
@@ -348,6 +350,7 @@ namespace RentaZo.Controls.Settings
 
 		private void btnOK_Click(object sender, System.EventArgs e) {
 			this.apply();
+			this.DialogResult = DialogResult.OK;
 		}
 
 		protected void apply() {
