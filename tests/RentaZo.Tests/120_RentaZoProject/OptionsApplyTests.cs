@@ -20,11 +20,14 @@ namespace RentaZo.Tests
         {
             using (var mainWindow = ProgramStart.Program())
             {
+                // The QA add-in manager, which the Options pages ask for their plug-ins, as the start sets it up once its main window
+                // is shown (RentaZoApp.InitializeAfterMainFormShownAsync).
+                RentaZo.QA.QAAddinManager.Init(new RentaZo.Application.QAAddinManagerContext(UserApplicationData.Instance.CurrentUILanguage));
                 bool lookup = LookupSettings.Instance.PerformLSCLookup;
                 Assert.True(CommandManager.Instance.GetCommand(AppCommands.Options).Execute());
                 Form options = null, box = null;
                 for (DateTime end = DateTime.Now.AddSeconds(60); options == null && DateTime.Now < end; Thread.Sleep(100))
-                    options = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RentaZo.Project.GlobalSettingsForm && f.Visible);
+                    options = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RentaZo.Project.GlobalSettingsForm && f.Visible && f.IsHandleCreated);
                 Assert.NotNull(options);
                 var hidden = BindingFlags.Instance | BindingFlags.NonPublic;
                 options.Invoke(new Action(() =>
