@@ -125,7 +125,9 @@ namespace RentaZo.Project.Dialogs
 			// the DPI = DotPerInch often helps to determine it...
 			float dpiX;
 			float dpiY;
-			using ( var graphics = CreateGraphics() )
+			// The screen's DPI: the page's own graphics would make its window before the wizard takes the page in, and
+			// under Mono a window made without its parent never draws once shown.
+			using ( var graphics = Graphics.FromHwnd( IntPtr.Zero ) )
 			{
 				dpiX = graphics.DpiX;
 				dpiY = graphics.DpiY;
@@ -205,6 +207,8 @@ namespace RentaZo.Project.Dialogs
 			String footer = "</html>";
 			String html = htmlheader + body + footer;
 			browserPanel.DocumentText = html;
+			// Mono's WebBrowser has no engine and shows nothing: there the page's own controls take the help pane's room.
+			splitContainer.Panel2Collapsed = Type.GetType( "Mono.Runtime" ) != null;
 
 		}
 

@@ -452,7 +452,8 @@ namespace RentaZo.Project.Dialogs
 
             // A path without a drive letter, such as "\\server\share", goes straight to the
             // warning.
-            if (!Char.IsLetter(txt.Text[0]) && txt.Text[1] != ':')
+            // A path from the root of a system without drive letters ("/home/...") is on this machine; "//server" is not.
+            if (!Char.IsLetter(txt.Text[0]) && txt.Text[1] != ':' && !(Path.DirectorySeparatorChar == '/' && txt.Text[0] == '/' && !txt.Text.StartsWith("//")))
                 driveIsValid = false;
 
             if (driveIsValid)

@@ -17,7 +17,7 @@ namespace RentaZo.Project.GlobalSettings
 	public class TMAddinSettingsControl : ConfigPageBase2
 	{
 		private readonly CheckBox cbUseTMPlugins = new CheckBox { AutoSize = true, Dock = DockStyle.Top, Text = "Perform TM plugin lookups while working in the translation grid" };
-		private readonly CheckedListBox lbPlugins = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+		private readonly CheckedListBox lbPlugins = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, FormattingEnabled = true };
 		private readonly Button btnOptions = new Button { Dock = DockStyle.Bottom, Text = "Plugin options..." };
 
 		public TMAddinSettingsControl()

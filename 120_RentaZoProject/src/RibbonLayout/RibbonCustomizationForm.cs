@@ -852,6 +852,8 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     parent.Nodes.RemoveAt(num2);
                     parent.Nodes.Insert(num2 - 1, selectedNode);
+                    // Taking the node out moves the selection (to its group under Mono); the moved node stays selected.
+                    this.tvRightTree.SelectedNode = selectedNode;
                     // Under the toolbar page, the sibling index is the index in
                     // QuickAccessToolBar.Items.
                     if (this.tvRightTree.SelectedNode.Parent.Name.Equals(this.layoutStore.QuickAccessToolBar.Name))
@@ -938,6 +940,8 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     parent.Nodes.RemoveAt(num2);
                     parent.Nodes.Insert(num2 + 1, selectedNode);
+                    // Taking the node out moves the selection (to its group under Mono); the moved node stays selected.
+                    this.tvRightTree.SelectedNode = selectedNode;
                     if (this.tvRightTree.SelectedNode.Parent.Name.Equals(this.layoutStore.QuickAccessToolBar.Name))
                     {
                         string value2 = this.layoutStore.QuickAccessToolBar.Items[num2];

@@ -766,6 +766,8 @@ namespace RentaZo.Application
                 this.txtTempFolder.Enabled = false;
                 this.buttonBrowseTempFolder.Enabled = false;
             }
+            // Filling the boxes is no edit of a resource path.
+            this.txtPathChanged = false;
             return true;
         }
 
@@ -816,7 +818,8 @@ namespace RentaZo.Application
             }
             // Empty text passes here so that checkPath, which runs first in onApply, is the one
             // that reports it.
-            if (!Char.IsLetter(txt.Text[0]) && (txt.Text.Length < 2 || txt.Text[1] != ':'))
+            // A path from the root of a system without drive letters ("/home/...") is on this machine; "//server" is not.
+            if (!Char.IsLetter(txt.Text[0]) && (txt.Text.Length < 2 || txt.Text[1] != ':') && !(Path.DirectorySeparatorChar == '/' && txt.Text[0] == '/' && !txt.Text.StartsWith("//")))
             {
                 isDrive = false;
             }
