@@ -837,9 +837,10 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     this.tvRightTree.Nodes.RemoveAt(num);
                     this.tvRightTree.Nodes.Insert(num - 1, selectedNode);
-                    string value = this.layoutStore.QuickAccessToolBar.Items[this.tvRightTree.SelectedNode.Index];
-                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(this.tvRightTree.SelectedNode.Index);
-                    this.layoutStore.QuickAccessToolBar.Items.Insert(this.tvRightTree.SelectedNode.Index - 1, value);
+                    // The entry at the selected node's old index moves with it (the selection has moved off the node).
+                    string value = this.layoutStore.QuickAccessToolBar.Items[num];
+                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(num);
+                    this.layoutStore.QuickAccessToolBar.Items.Insert(num - 1, value);
                     this.tvRightTree.SelectedNode = this.tvRightTree.Nodes[num - 1];
                     return;
                 }
@@ -925,9 +926,10 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     this.tvRightTree.Nodes.RemoveAt(num);
                     this.tvRightTree.Nodes.Insert(num + 1, selectedNode);
-                    string value = this.layoutStore.QuickAccessToolBar.Items[this.tvRightTree.SelectedNode.Index];
-                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(this.tvRightTree.SelectedNode.Index);
-                    this.layoutStore.QuickAccessToolBar.Items.Insert(this.tvRightTree.SelectedNode.Index + 1, value);
+                    // The entry at the selected node's old index moves with it (the selection has moved off the node).
+                    string value = this.layoutStore.QuickAccessToolBar.Items[num];
+                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(num);
+                    this.layoutStore.QuickAccessToolBar.Items.Insert(num + 1, value);
                     this.tvRightTree.SelectedNode = this.tvRightTree.Nodes[num + 1];
                     return;
                 }

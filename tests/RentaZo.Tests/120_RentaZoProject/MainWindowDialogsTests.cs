@@ -109,7 +109,8 @@ namespace RentaZo.Tests
             }
         });
 
-        // Customize ribbon: a command moved up in its group and OK move that command in the layout; the page's groups stay.
+        // Customize ribbon: a command moved up in its group, and an entry moved up in the Quick Access toolbar's own view, are
+        // moved in the layout that OK applies; the page's groups stay.
         [Fact]
         public void CustomizeRibbon_MoveUp_MovesTheSelectedCommand() => ProgramStart.InNewProgram(() =>
         {
@@ -121,7 +122,7 @@ namespace RentaZo.Tests
                 {
                     string page = null;
                     int group = -1;
-                    List<string> groups = null, commands = null;
+                    List<string> groups = null, commands = null, toolbar = null;
                     Assert.Empty(Boxes<RentaZo.Project.RibbonLayout.RibbonCustomizationForm>(() => Assert.True(CommandManager.Instance.GetCommand(AppCommands.CustomizeRibbon).Execute()), form =>
                     {
                         var tree = Field<TreeView>(form, form.GetType(), "tvRightTree");
@@ -132,12 +133,27 @@ namespace RentaZo.Tests
                         commands = groupNode.Nodes.Cast<TreeNode>().Select(c => c.Name).ToList();
                         tree.SelectedNode = groupNode.Nodes[1];
                         Field<Button>(form, form.GetType(), "bGroupMoveUp").PerformClick();
+                        var left = Field<TreeView>(form, form.GetType(), "tvLeftTree");
+                        tree.SelectedNode = tree.Nodes[0];
+                        foreach (var command in left.Nodes.Cast<TreeNode>().SelectMany(p => p.Nodes.Cast<TreeNode>()).SelectMany(g => g.Nodes.Cast<TreeNode>()).Take(2).ToList())
+                        {
+                            left.SelectedNode = command;
+                            Field<Button>(form, form.GetType(), "bAddCommand").PerformClick();
+                        }
+                        // Two commands added to the Quick Access toolbar; then the toolbar alone, as the user chooses it: its second entry moved up.
+                        var view = Field<ComboBox>(form, form.GetType(), "cbRibbonPages");
+                        view.SelectedIndex = 1;
+                        form.GetType().GetMethod("cbRibbonPages_SelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { view, EventArgs.Empty });
+                        toolbar = tree.Nodes.Cast<TreeNode>().Select(c => c.Name).ToList();
+                        tree.SelectedNode = tree.Nodes[1];
+                        Field<Button>(form, form.GetType(), "bGroupMoveUp").PerformClick();
                         Field<Button>(form, form.GetType(), "bOk").PerformClick();
                     }));
                     var layout = RibbonLayoutStoreHandler.CurrentCustomLayout;
                     var stored = new[] { layout.WorkFlowPage, layout.QuickAccessPage, layout.OnlineProjectWorkflowPage }.Single(p => p.Name == page);
                     Assert.Equal(groups, stored.Groups.Select(g => g.Text));
                     Assert.Equal(new[] { commands[1], commands[0] }.Concat(commands.Skip(2)), stored.Groups[group].Items);
+                    Assert.Equal(new[] { toolbar[1], toolbar[0] }.Concat(toolbar.Skip(2)), layout.QuickAccessToolBar.Items);
                 }
             }
             finally
