@@ -837,9 +837,10 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     this.tvRightTree.Nodes.RemoveAt(num);
                     this.tvRightTree.Nodes.Insert(num - 1, selectedNode);
-                    string value = this.layoutStore.QuickAccessToolBar.Items[this.tvRightTree.SelectedNode.Index];
-                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(this.tvRightTree.SelectedNode.Index);
-                    this.layoutStore.QuickAccessToolBar.Items.Insert(this.tvRightTree.SelectedNode.Index - 1, value);
+                    // The entry at the selected node's old index moves with it (the selection has moved off the node).
+                    string value = this.layoutStore.QuickAccessToolBar.Items[num];
+                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(num);
+                    this.layoutStore.QuickAccessToolBar.Items.Insert(num - 1, value);
                     this.tvRightTree.SelectedNode = this.tvRightTree.Nodes[num - 1];
                     return;
                 }
@@ -852,6 +853,8 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     parent.Nodes.RemoveAt(num2);
                     parent.Nodes.Insert(num2 - 1, selectedNode);
+                    // Taking the node out moves the selection (to its group under Mono); the moved node stays selected.
+                    this.tvRightTree.SelectedNode = selectedNode;
                     // Under the toolbar page, the sibling index is the index in
                     // QuickAccessToolBar.Items.
                     if (this.tvRightTree.SelectedNode.Parent.Name.Equals(this.layoutStore.QuickAccessToolBar.Name))
@@ -923,9 +926,10 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     this.tvRightTree.Nodes.RemoveAt(num);
                     this.tvRightTree.Nodes.Insert(num + 1, selectedNode);
-                    string value = this.layoutStore.QuickAccessToolBar.Items[this.tvRightTree.SelectedNode.Index];
-                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(this.tvRightTree.SelectedNode.Index);
-                    this.layoutStore.QuickAccessToolBar.Items.Insert(this.tvRightTree.SelectedNode.Index + 1, value);
+                    // The entry at the selected node's old index moves with it (the selection has moved off the node).
+                    string value = this.layoutStore.QuickAccessToolBar.Items[num];
+                    this.layoutStore.QuickAccessToolBar.Items.RemoveAt(num);
+                    this.layoutStore.QuickAccessToolBar.Items.Insert(num + 1, value);
                     this.tvRightTree.SelectedNode = this.tvRightTree.Nodes[num + 1];
                     return;
                 }
@@ -938,6 +942,8 @@ namespace RentaZo.Project.RibbonLayout
                 {
                     parent.Nodes.RemoveAt(num2);
                     parent.Nodes.Insert(num2 + 1, selectedNode);
+                    // Taking the node out moves the selection (to its group under Mono); the moved node stays selected.
+                    this.tvRightTree.SelectedNode = selectedNode;
                     if (this.tvRightTree.SelectedNode.Parent.Name.Equals(this.layoutStore.QuickAccessToolBar.Name))
                     {
                         string value2 = this.layoutStore.QuickAccessToolBar.Items[num2];
