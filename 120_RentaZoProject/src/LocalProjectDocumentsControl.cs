@@ -84,6 +84,30 @@ namespace RentaZo.Project
 
         internal bool OpenDocumentOrViewByGuid(Guid documentGuid) => Documents.OpenDocumentOrViewByGuid(documentGuid);
 
+        // The document list's handlers of the commands that ProjectControl binds for this page.
+
+        internal void ImportDocument() => Documents.ImportDocument();
+
+        internal void ImportDocumentWithOptions() => Documents.ImportDocumentWithOptions();
+
+        internal void ImportDocumentFolderStructure() => Documents.ImportDocumentFolderStructure();
+
+        internal void ExportStoredPath() => Documents.ExportSelectedTranslationDocuments(TranslationDocImportExport.ProjectExportControllerBase.ExportPathModes.StoredPath);
+
+        internal void ExportDialog() => Documents.ExportSelectedTranslationDocuments(TranslationDocImportExport.ProjectExportControllerBase.ExportPathModes.Dialog);
+
+        internal void ExportBilingual() => Documents.handleExportBilingual();
+
+        internal void DeliverProject() => Documents.handleDeliverProject();
+
+        internal void HistoryReports() => Documents.OnHistoryReports();
+
+        internal void TranscribeImages() => Documents.handleTranscribeImages();
+
+        internal void ExportImageLocalizationPack() => Documents.handleExportImageLocalizationPack();
+
+        internal void ImportImageLocalizationPack() => Documents.handleImportImageLocalizationPack();
+
         internal void UnInit()
         {
             Documents.UnInit();

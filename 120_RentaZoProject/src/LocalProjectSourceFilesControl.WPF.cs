@@ -1085,7 +1085,7 @@ namespace RentaZo.Project
             }
         }
         
-        private void handleExportBilingual()
+        internal void handleExportBilingual()
         {
             if (ActivationChecker.NeedsActivation(Edition.Functionalities.MODULE_EXPORT_BILINGUAL))
                 return;
@@ -1386,7 +1386,7 @@ namespace RentaZo.Project
             projectDocument.OnSynchronizeProjectButtonPressed(ProjectDocument.SyncProjectOrActiveDoc.WholeProject);
         }
 
-        private void handleDeliverProject()
+        internal void handleDeliverProject()
         {
             this.projectDocument.DeliverSelectedDocuments();
         }

@@ -105,8 +105,11 @@ namespace RentaZo.Project
         }
 
         /// <summary>
-        /// The project's statistics command that this window handles: the tracked changes analysis opens its dialog on the
-        /// project.
+        /// The project-level commands that this window handles: the tracked changes analysis, LQA and edit distance
+        /// statistics open their dialogs on the project; statistics and pre-translation run their controllers on it; Run QA
+        /// goes through the QA module's licence check. The commands whose work the Translations page does (import, export,
+        /// delivery, history, images) go to its document list's handlers, where that page loads. Export with leverage,
+        /// snapshots, the Images menu and generative AI translation have no handler for a local project in any part.
         /// </summary>
         protected override void InitCommandTable()
         {
@@ -118,6 +121,35 @@ namespace RentaZo.Project
                     form.ShowDialog(ParentForm);
                 }
             });
+            addCommandBindingWithAction(AppCommands.Statistics, () => PreTranslateAndStatisticsController.ExecuteStatisticsOnClient(ParentForm, Document));
+            addCommandBindingWithAction(AppCommands.PreTranslateAll, () => PreTranslateAndStatisticsController.ExecutePreTranslationAndStatistics(ParentForm, Document));
+            addCommandBindingWithHandler(AppCommands.RunQA, new RentaZo.QA.QAModule().handleRunQA);
+            addCommandBindingWithAction(AppCommands.LQAStatistics, () =>
+            {
+                using (var form = new RentaZo.Project.Dialogs.LQAStatisticsForm())
+                {
+                    form.SetLocalProjectDocument(Document);
+                    form.ShowDialog(ParentForm);
+                }
+            });
+            addCommandBindingWithAction(AppCommands.EditDistanceStatistics, () =>
+            {
+                using (var form = new RentaZo.Project.Dialogs.EditDistanceStatisticsForm(Document))
+                    form.ShowDialog(ParentForm);
+            });
+            if (translations == null)
+                return;
+            addCommandBindingWithAction(AppCommands.ImportDocument, () => translations.ImportDocument());
+            addCommandBindingWithAction(AppCommands.ImportDocumentWithOptions, () => translations.ImportDocumentWithOptions());
+            addCommandBindingWithAction(AppCommands.ImportDocumentFolderStructure, () => translations.ImportDocumentFolderStructure());
+            addCommandBindingWithAction(AppCommands.ExportStoredPath, () => translations.ExportStoredPath());
+            addCommandBindingWithAction(AppCommands.ExportDialog, () => translations.ExportDialog());
+            addCommandBindingWithAction(AppCommands.ExportBilingual, () => translations.ExportBilingual());
+            addCommandBindingWithAction(AppCommands.DeliverProject, () => translations.DeliverProject());
+            addCommandBindingWithAction(AppCommands.HistoryReports, () => translations.HistoryReports());
+            addCommandBindingWithAction(AppCommands.TranscribeImages, () => translations.TranscribeImages());
+            addCommandBindingWithAction(AppCommands.ExportImageLocalizationPack, () => translations.ExportImageLocalizationPack());
+            addCommandBindingWithAction(AppCommands.ImportImageLocalizationPack, () => translations.ImportImageLocalizationPack());
         }
 
         protected override bool OnClose(bool closeApp)

@@ -278,9 +278,9 @@ namespace RentaZo.QA
 
         /// <summary>
         /// The QA run is gated on an activation code of exactly 1; any other value shows the
-        /// activation prompt and runs nothing.
+        /// activation prompt and runs nothing. The local project's window binds Run QA to it.
         /// </summary>
-        private bool handleRunQA()
+        internal bool handleRunQA()
         {
             if (ActivationHandler.GetAuthCode((Int32)ActivationHandler.Method.RENTAZO_QA_DLL) != 1)
             {
