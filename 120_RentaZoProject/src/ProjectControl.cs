@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RentaZo.Application;
@@ -162,6 +163,14 @@ namespace RentaZo.Project
             ((Control)page).Visible = true;
             page.AfterSelected();
             updateCategoryRelatedCommandUI();
+        }
+
+        /// <summary>Commands go to the page shown (its ribbon tab and grid commands) besides this control.</summary>
+        public override IEnumerable<CommandControl> GetActiveChildren()
+        {
+            if (currentPage is CommandControl commandPage)
+                return new[] { commandPage };
+            return new CommandControl[0];
         }
 
         public bool IsTranslationPanelActive()

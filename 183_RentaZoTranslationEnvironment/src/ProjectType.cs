@@ -27,8 +27,10 @@ namespace RentaZo.TranslationEnvironment
         Local = Master,
         Imported = Handoff,
         LocalCopyOfTeamProject = LocalCopy,
-        // Kinds that 120 ProjectDocument.6 tests for (saved by name: own values, numbered after HandoffPackageLocalCopy).
-        Standalone = 12,
+        // The main chain's name of a local project, the same kind as Master: a read-only checkout becomes Standalone in one
+        // copy of 120's checkout job (Synchronization) and Local in the other (LogicAndData/LocalCopyProject).
+        Standalone = Master,
+        // A kind that 120 ProjectDocument.6 tests for (saved by name: an own value, numbered after HandoffPackageLocalCopy).
         OnlineFreelance = 13,
         // A monolingual review project (120's project overview); a registry entry that is never a local copy (120's
         // server project checkout) and a server project's handoff (120's project list).

@@ -14,9 +14,10 @@ namespace RentaZo.Tests
 {
     public class ProjectLiveDocsPageTests
     {
-        // A new project's home as the program shows it: its Reference documents tab picked, the page's Use in project command
-        // adds the selected local corpus to the project (the project's corpus list holds it, the page shows it checked as the
-        // project's), its Remove from project command takes it out again; the project then closes. No other window opens.
+        // A new project's home as the program shows it: its Reference documents tab picked, the ribbon's Use in project command
+        // (the window's command, which the project's window routes to the page shown) adds the selected local corpus to the
+        // project (the project's corpus list holds it, the page shows it checked as the project's), its Remove from project
+        // command takes it out again; the project then closes. No other window opens.
         [Fact]
         public void ReferenceDocumentsPage_AddsAndRemovesACorpus() => ProgramStart.InProgramFolder(run);
 
@@ -58,11 +59,11 @@ namespace RentaZo.Tests
             try
             {
                 row(ProjectState.NotMember);
-                Assert.True(page.CommandBindingTable[ResourceCommands.ProjectUse].Execute());
+                Assert.True(mainWindow.WindowCommandManager.GetCommand(ResourceCommands.ProjectUse).Execute());
                 Assert.Equal(CheckState.Checked, ((DisplayedRecordBase)row(ProjectState.Member).DataBoundItem).ProjectStateImage);
                 Assert.Contains(corpus.Guid, project.ProjectInfo.RDProjectInfos.GetGuids());
 
-                Assert.True(page.CommandBindingTable[ResourceCommands.ProjectRemove].Execute());
+                Assert.True(mainWindow.WindowCommandManager.GetCommand(ResourceCommands.ProjectRemove).Execute());
                 row(ProjectState.NotMember);
                 Assert.DoesNotContain(corpus.Guid, project.ProjectInfo.RDProjectInfos.GetGuids());
             }

@@ -23,27 +23,59 @@ namespace RentaZo.Tests
             ProgramStart.InProgramFolder(run);
         }
 
-        private static void run()
+        private static void run() => inReopenedProject("doc.md", "# Title\n\nHello world.\n\nHello world.\n", (mainWindow, reopened) =>
         {
-            // The program's start, behind its activation check (no key: the program stays unactivated); the plug-ins its
-            // folder holds are unsigned: approved by the program's development switch, as a developer sets it.
+            string page = withDialogs(mainWindow, () =>
+            {
+                command("ExecuteStatisticsOnClient", mainWindow, reopened);
+                command("ExecutePreTranslationAndStatistics", mainWindow, reopened);
+            });
+            // "Hello world." is a 100% match of the project's TM.
+            Assert.Matches(@"<td>100%</td>\s*<td>1</td>", page);
+            Assert.Equal(new[] { "", "Hallo Welt.", "Hallo Welt." }, targets(reopened));
+        });
+
+        // A proofread row (an XLIFF 1.2 document's final unit) in a local project: pre-translation asks whether the user may
+        // change it, as a proofreader of a local project, and puts the TM's match in the other rows; the proofread row keeps
+        // its translation.
+        [Fact]
+        public void ReopenedProject_WithAProofreadRow_IsPreTranslated()
+        {
+            ProgramStart.InProgramFolder(proofread);
+        }
+
+        private static void proofread() => inReopenedProject("doc.xlf", "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+            "<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\"><file original=\"doc.txt\" source-language=\"en\" target-language=\"de\" datatype=\"plaintext\"><body>\n" +
+            "<trans-unit id=\"1\"><source>Hello world.</source></trans-unit>\n" +
+            "<trans-unit id=\"2\"><source>Hello world.</source><target state=\"final\">Hallo, Welt!</target></trans-unit>\n" +
+            "</body></file></xliff>\n", (mainWindow, reopened) =>
+        {
+            withDialogs(mainWindow, () => command("ExecutePreTranslationAndStatistics", mainWindow, reopened));
+            Assert.Equal(new[] { "Hallo Welt.", "Hallo, Welt!" }, targets(reopened));
+        });
+
+        // The program's start, behind its activation check (no key: the program stays unactivated); the plug-ins its folder
+        // holds are unsigned: approved by the program's development switch, as a developer sets it. A project made from the
+        // default template (en->de, its working TM a name of this run) with one document of this name and text, the TM
+        // holding "Hello world." -> "Hallo Welt.", saved as the program saves a new project, closed and opened again from its
+        // file, as the recent-project list and File > Open open it; the test runs on it, and it is then removed.
+        private static void inReopenedProject(string name, string text, Action<RentaZo.MainWindow, ProjectDocument> test)
+        {
             RentaZo.Project.Services.ClientDevConfig.Instance.LoadUnsignedPlugins = true;
             using (var mainWindow = ProgramStart.Program())
             {
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                 ProgramStart.TMsAndProjectsIn(root);
 
-                // A project made from the default template (en->de, its working TM a name of this run) with one document, the
-                // TM holding a pair of it, saved as the program saves a new project.
                 ProjectTemplateData template = ProjectTemplateData.CreateDefault();
                 template.ProjectTMs.WorkingTMNamingRule = "Reopened TM " + Path.GetFileName(root);
                 Assembly asm = typeof(ProjectDocument).Assembly;
                 object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
                     "Reopened", "Client", "Project", "Subject", "Domain", "opened again", "eng", new List<string> { "ger" },
                     new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
-                string doc = Path.Combine(root, "src", "doc.md");
+                string doc = Path.Combine(root, "src", name);
                 Directory.CreateDirectory(Path.GetDirectoryName(doc));
-                File.WriteAllText(doc, "# Title\n\nHello world.\n\nHello world.\n");
+                File.WriteAllText(doc, text);
                 object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
                 var document = new ProjectDocument();
                 Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null,
@@ -55,62 +87,67 @@ namespace RentaZo.Tests
                 RentaZo.TranslationMemory.ProjectTMManager.Instance.AddEntryToPrimary(RentaZo.CoreStructures.SegmentBuilder.CreateFromString("Hello world."),
                     RentaZo.CoreStructures.SegmentBuilder.CreateFromString("Hallo Welt."), null, null, null, "ger", "doc", true, RentaZo.CoreStructures.Roles.Translator);
 
-                // Closed and opened again from its file, as the recent-project list and File > Open open it.
                 var block = document.RefreshProjectAdminInfoBlock();
                 string projectFile = ProjectDocument.GetProjectFilePath(document.ProjectDirectory);
                 Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
                 Assert.True(RentaZoApp.Instance.openProject(projectFile));
-                var reopened = RentaZoApp.Instance.CurrentProject;
-
-                // The dialogs as their commands open them on the current project: statistics (the analysis ticked, Analyze
-                // pressed, its page read) and pre-translation (its defaults, OK pressed, the job under its progress form). Any
-                // other window (an error box) is noted and closed.
-                string page = null;
-                bool preTranslateConfirmed = false;
-                var others = new List<string>();
-                EventHandler idle = (s, e) =>
-                {
-                    foreach (var other in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
-                        .Where(f => f != mainWindow && f.Visible && !(f is StatisticsForm) && !(f is RentaZo.Project.Dialogs.PreTranslateAndStatisticsNewForm) && !(f is RentaZo.Common.ProgressForm)).ToList())
-                    {
-                        others.Add(other.GetType().Name + ": " + other.Text);
-                        other.Close();
-                    }
-                    var statistics = System.Windows.Forms.Application.OpenForms.OfType<StatisticsForm>().FirstOrDefault();
-                    if (statistics != null && statistics.Visible && page == null)
-                    {
-                        ((System.Windows.Forms.CheckBox)statistics.Controls.Find("chkProjectTMsAndCorpora", true).Single()).Checked = true;
-                        ((System.Windows.Forms.Button)statistics.Controls.Find("bAnalyze", true).Single()).PerformClick();
-                        page = File.ReadAllText(((StatisticsResultHandler)typeof(StatisticsForm).GetField("resultHandler", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(statistics)).ResultHTMLFilePath);
-                        statistics.Close();
-                    }
-                    var preTranslate = System.Windows.Forms.Application.OpenForms.OfType<RentaZo.Project.Dialogs.PreTranslateAndStatisticsNewForm>().FirstOrDefault();
-                    if (preTranslate != null && preTranslate.Visible && !preTranslateConfirmed)
-                    {
-                        preTranslateConfirmed = true;
-                        ((System.Windows.Forms.Button)preTranslate.Controls.Find("btnOk", true).Single()).PerformClick();
-                    }
-                };
-                System.Windows.Forms.Application.Idle += idle;
-                Type controller = asm.GetType("RentaZo.Project.PreTranslateAndStatisticsController");
-                try
-                {
-                    controller.GetMethod("ExecuteStatisticsOnClient", new[] { typeof(System.Windows.Forms.Form), typeof(ProjectDocument) }).Invoke(null, new object[] { mainWindow, reopened });
-                    controller.GetMethod("ExecutePreTranslationAndStatistics", new[] { typeof(System.Windows.Forms.Form), typeof(ProjectDocument) }).Invoke(null, new object[] { mainWindow, reopened });
-                }
-                finally { System.Windows.Forms.Application.Idle -= idle; }
-                Assert.Empty(others);
-                // "Hello world." is a 100% match of the project's TM.
-                Assert.Matches(@"<td>100%</td>\s*<td>1</td>", page);
-                Assert.True(preTranslateConfirmed);
-                ProjectTranslationDocumentInfo info = reopened.TranslationInfos.Single();
-                using (var scope = new TranslationDocumentScope(info, reopened))
-                    Assert.Equal(new[] { "", "Hallo Welt.", "Hallo Welt." }, Enumerable.Range(0, scope.Document.Accessor.RowCount).Select(r => scope.Document.Accessor[r].Target.ToString()));
+                test(mainWindow, RentaZoApp.Instance.CurrentProject);
 
                 // Removed as the program removes a deleted project: the user's project registry keeps no entry of this test.
                 Assert.True(RentaZoApp.Instance.TryCloseCurrentlyOpenProject());
                 ProjectRegisty.Remove(block);
             }
+        }
+
+        // The code a project command runs on the current project (PreTranslateAndStatisticsController).
+        private static void command(string method, System.Windows.Forms.Form mainWindow, ProjectDocument project) =>
+            typeof(ProjectDocument).Assembly.GetType("RentaZo.Project.PreTranslateAndStatisticsController")
+                .GetMethod(method, new[] { typeof(System.Windows.Forms.Form), typeof(ProjectDocument) }).Invoke(null, new object[] { mainWindow, project });
+
+        // Runs the commands with their dialogs answered as a user does: statistics (the analysis ticked, Analyze pressed, its
+        // page read and returned) and pre-translation (its defaults, OK pressed, the job under its progress form). Any other
+        // window (an error box) is noted and closed, and fails the test.
+        private static string withDialogs(RentaZo.MainWindow mainWindow, Action commands)
+        {
+            string page = null;
+            bool preTranslateConfirmed = false;
+            var others = new List<string>();
+            EventHandler idle = (s, e) =>
+            {
+                foreach (var other in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                    .Where(f => f != mainWindow && f.Visible && !(f is StatisticsForm) && !(f is RentaZo.Project.Dialogs.PreTranslateAndStatisticsNewForm) && !(f is RentaZo.Common.ProgressForm)).ToList())
+                {
+                    others.Add(other.GetType().Name + ": " + other.Text);
+                    other.Close();
+                }
+                var statistics = System.Windows.Forms.Application.OpenForms.OfType<StatisticsForm>().FirstOrDefault();
+                if (statistics != null && statistics.Visible && page == null)
+                {
+                    ((System.Windows.Forms.CheckBox)statistics.Controls.Find("chkProjectTMsAndCorpora", true).Single()).Checked = true;
+                    ((System.Windows.Forms.Button)statistics.Controls.Find("bAnalyze", true).Single()).PerformClick();
+                    page = File.ReadAllText(((StatisticsResultHandler)typeof(StatisticsForm).GetField("resultHandler", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(statistics)).ResultHTMLFilePath);
+                    statistics.Close();
+                }
+                var preTranslate = System.Windows.Forms.Application.OpenForms.OfType<RentaZo.Project.Dialogs.PreTranslateAndStatisticsNewForm>().FirstOrDefault();
+                if (preTranslate != null && preTranslate.Visible && !preTranslateConfirmed)
+                {
+                    preTranslateConfirmed = true;
+                    ((System.Windows.Forms.Button)preTranslate.Controls.Find("btnOk", true).Single()).PerformClick();
+                }
+            };
+            System.Windows.Forms.Application.Idle += idle;
+            try { commands(); }
+            finally { System.Windows.Forms.Application.Idle -= idle; }
+            Assert.Empty(others);
+            Assert.True(preTranslateConfirmed);
+            return page;
+        }
+
+        // The targets of the project's one document, row by row.
+        private static string[] targets(ProjectDocument project)
+        {
+            using (var scope = new TranslationDocumentScope(project.TranslationInfos.Single(), project))
+                return Enumerable.Range(0, scope.Document.Accessor.RowCount).Select(r => scope.Document.Accessor[r].Target.ToString()).ToArray();
         }
     }
 }
