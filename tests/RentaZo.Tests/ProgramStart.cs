@@ -141,6 +141,30 @@ namespace RentaZo.Tests
             RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath = System.IO.Path.Combine(root, "TMs");
         }
 
+        /// <summary>
+        /// A project made as the new-project wizard's template path makes it (120 CreateProjectFromTemplateJob): the default
+        /// template, en->de, its working TM named "<paramref name="name"/> TM" and the run's folder, with the one document
+        /// <paramref name="docName"/> of <paramref name="text"/> under <paramref name="root"/>; not yet finalized.
+        /// </summary>
+        internal static RentaZo.Project.ProjectDocument ProjectFromTemplate(RentaZo.MainWindow mainWindow, string root, string name, string docName, string text)
+        {
+            var template = RentaZo.TranslationEnvironment.ProjectTemplate.ProjectTemplateData.CreateDefault();
+            template.ProjectTMs.WorkingTMNamingRule = name + " TM " + System.IO.Path.GetFileName(root);
+            var asm = typeof(RentaZo.Project.ProjectDocument).Assembly;
+            object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
+                name, "Client", "Project", "Subject", "Domain", "made from a template", "eng", new System.Collections.Generic.List<string> { "ger" },
+                new RentaZo.Common.ResFx.ResourceInfo(System.Guid.NewGuid(), "Template", "", false, false), template, null, null);
+            string doc = System.IO.Path.Combine(root, "src", docName);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(doc));
+            System.IO.File.WriteAllText(doc, text);
+            object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"),
+                new System.Collections.Generic.List<string> { doc }, false, System.IO.Path.GetDirectoryName(doc));
+            var project = new RentaZo.Project.ProjectDocument();
+            Xunit.Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null,
+                new object[] { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), project, createParams, docSource, null }));
+            return project;
+        }
+
         internal static RentaZo.MainWindow Program(System.Func<Microsoft.Extensions.DependencyInjection.IServiceCollection, Microsoft.Extensions.DependencyInjection.IServiceCollection> services = null)
         {
             Resources();

@@ -166,19 +166,7 @@ namespace RentaZo.Tests
             {
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                 ProgramStart.TMsAndProjectsIn(root);
-                ProjectTemplateData template = ProjectTemplateData.CreateDefault();
-                template.ProjectTMs.WorkingTMNamingRule = "Commands TM " + Path.GetFileName(root);
-                Assembly asm = typeof(ProjectDocument).Assembly;
-                object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
-                    "Commands", "Client", "Project", "Subject", "Domain", "its commands run", "eng", new List<string> { "ger" },
-                    new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
-                string doc = Path.Combine(root, "src", "doc.md");
-                Directory.CreateDirectory(Path.GetDirectoryName(doc));
-                File.WriteAllText(doc, "# Title\n\nHello world.\n\nHello world.\n");
-                object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
-                var project = new ProjectDocument();
-                Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null,
-                    new object[] { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), project, createParams, docSource, null }));
+                var project = ProgramStart.ProjectFromTemplate(mainWindow, root, "Commands", "doc.md", "# Title\n\nHello world.\n\nHello world.\n");
                 project.FinalizeProjectCreation(true);
                 RentaZo.TranslationMemory.ProjectTMManager.Instance.AddEntryToPrimary(SegmentBuilder.CreateFromString("Hello world."),
                     SegmentBuilder.CreateFromString("Hallo Welt."), null, null, null, "ger", "doc", true, Roles.Translator);

@@ -67,19 +67,7 @@ namespace RentaZo.Tests
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                 ProgramStart.TMsAndProjectsIn(root);
 
-                ProjectTemplateData template = ProjectTemplateData.CreateDefault();
-                template.ProjectTMs.WorkingTMNamingRule = "Reopened TM " + Path.GetFileName(root);
-                Assembly asm = typeof(ProjectDocument).Assembly;
-                object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
-                    "Reopened", "Client", "Project", "Subject", "Domain", "opened again", "eng", new List<string> { "ger" },
-                    new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
-                string doc = Path.Combine(root, "src", name);
-                Directory.CreateDirectory(Path.GetDirectoryName(doc));
-                File.WriteAllText(doc, text);
-                object docSource = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
-                var document = new ProjectDocument();
-                Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null,
-                    new object[] { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSource, null }));
+                var document = ProgramStart.ProjectFromTemplate(mainWindow, root, "Reopened", name, text);
                 document.blockSaving = false;
                 document.FinalizeProjectCreation(true);
                 RentaZoApp.Instance.CurrentProject = document;
