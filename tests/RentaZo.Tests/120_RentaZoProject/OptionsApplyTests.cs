@@ -15,9 +15,7 @@ namespace RentaZo.Tests
     {
         // Options from the program's command (its window on a thread of its own): a setting changed on a page and OK apply
         // the setting and close the window, without asking whether to discard the changes.
-        // Skipped: in about one run of three the window closes after OK without asking and without applying the page, for a
-        // reason not yet found; the issue on Options OK stays open for it.
-        [Fact(Skip = "The Options window sometimes closes after OK without applying its pages (cause not yet found)")]
+        [Fact]
         public void OK_AppliesThePages_AndClosesWithoutAsking() => ProgramStart.InNewProgram(() =>
         {
             using (var mainWindow = ProgramStart.Program())
@@ -28,8 +26,10 @@ namespace RentaZo.Tests
                 bool lookup = LookupSettings.Instance.PerformLSCLookup;
                 Assert.True(CommandManager.Instance.GetCommand(AppCommands.Options).Execute());
                 Form options = null, box = null;
+                // Mono loads a form while it makes its handle, and binds the handle to the form's thread only after that: until
+                // InvokeRequired is true, Invoke would run on this thread, beside the window's load.
                 for (DateTime end = DateTime.Now.AddSeconds(60); options == null && DateTime.Now < end; Thread.Sleep(100))
-                    options = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RentaZo.Project.GlobalSettingsForm && f.Visible && f.IsHandleCreated);
+                    options = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is RentaZo.Project.GlobalSettingsForm && f.Visible && f.InvokeRequired);
                 Assert.NotNull(options);
                 var hidden = BindingFlags.Instance | BindingFlags.NonPublic;
                 options.Invoke(new Action(() =>
