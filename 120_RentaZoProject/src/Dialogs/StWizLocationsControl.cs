@@ -452,8 +452,7 @@ namespace RentaZo.Project.Dialogs
 
             // A path without a drive letter, such as "\\server\share", goes straight to the
             // warning.
-            // A path from the root of a system without drive letters ("/home/...") is on this machine; "//server" is not.
-            if (!Char.IsLetter(txt.Text[0]) && txt.Text[1] != ':' && !(Path.DirectorySeparatorChar == '/' && txt.Text[0] == '/' && !txt.Text.StartsWith("//")))
+            if (!Char.IsLetter(txt.Text[0]) && txt.Text[1] != ':' && !RentaZo.Application.LocationControl.IsFromThisMachinesRoot(txt.Text))
                 driveIsValid = false;
 
             if (driveIsValid)

@@ -7,11 +7,9 @@ using Bridarix.Utils;
 using RentaZo.Common;
 using RentaZo.Translation;
 using RentaZo.TranslationEnvironment.Common;
-using RentaZo.Common.ResFx;
 using RentaZo.Controls.Application.GlobalSettings;
 using RentaZo.Controls.Application.UserSettings;
 using RentaZo.Project;
-using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -37,23 +35,9 @@ namespace RentaZo.Tests
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                 ProgramStart.TMsAndProjectsIn(root);
 
-                ProjectTemplateData template = ProjectTemplateData.CreateDefault();
-                // The TM registry is the user's (kept between runs) and a TM of the rule's name is reused: a name of this run.
-                string tmName = "Template working TM " + Path.GetFileName(root);
-                template.ProjectTMs.WorkingTMNamingRule = tmName;
+                // The TM registry is the user's (kept between runs) and a TM of the rule's name is reused: the helper names it after the run.
+                var document = ProgramStart.ProjectFromTemplate(mainWindow, root, "From template", "doc.md", "# Title\n\nHello world.\n\nHello world.\n");
                 Assembly asm = typeof(ProjectDocument).Assembly;
-                object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
-                    "From template", "Client", "Project", "Subject", "Domain", "made from a template", "eng", new List<string> { "ger" },
-                    new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
-
-                string doc = Path.Combine(root, "src", "doc.md");
-                Directory.CreateDirectory(Path.GetDirectoryName(doc));
-                File.WriteAllText(doc, "# Title\n\nHello world.\n\nHello world.\n");
-                object docSourceWithFile = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
-
-                var document = new ProjectDocument();
-                object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSourceWithFile, null };
-                Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
                 document.FinalizeProjectCreation(true);
                 Assert.Single(document.TranslationInfos);
                 RentaZo.TranslationMemory.ProjectTMManager.Instance.AddEntryToPrimary(RentaZo.CoreStructures.SegmentBuilder.CreateFromString("Hello world."),

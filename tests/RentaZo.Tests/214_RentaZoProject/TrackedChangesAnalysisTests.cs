@@ -4,11 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using RentaZo.Common;
-using RentaZo.Common.ResFx;
 using RentaZo.Project;
 using RentaZo.Project.Dialogs;
 using RentaZo.Project.ProjectOperations.TrackedChangesAnalysis;
-using RentaZo.TranslationEnvironment.ProjectTemplate;
 using Xunit;
 
 namespace RentaZo.Tests
@@ -34,21 +32,7 @@ namespace RentaZo.Tests
                 string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
                 ProgramStart.TMsAndProjectsIn(root);
 
-                ProjectTemplateData template = ProjectTemplateData.CreateDefault();
-                template.ProjectTMs.WorkingTMNamingRule = "Template working TM " + Path.GetFileName(root);
-                Assembly asm = typeof(ProjectDocument).Assembly;
-                object createParams = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateParams"),
-                    "Tracked changes", "Client", "Project", "Subject", "Domain", "made from a template", "eng", new List<string> { "ger" },
-                    new ResourceInfo(Guid.NewGuid(), "Template", "", false, false), template, null, null);
-
-                string doc = Path.Combine(root, "src", "doc.md");
-                Directory.CreateDirectory(Path.GetDirectoryName(doc));
-                File.WriteAllText(doc, "# Title\n\nHello world.\n\nHello world.\n");
-                object docSourceWithFile = System.Activator.CreateInstance(asm.GetType("RentaZo.Project.CreateProjectFromTemplateDocSourceParams"), new List<string> { doc }, false, Path.GetDirectoryName(doc));
-
-                var document = new ProjectDocument();
-                object[] args = { RentaZo.Controls.ParentForm.CreateParentForm(mainWindow), document, createParams, docSourceWithFile, null };
-                Assert.True((bool)asm.GetType("RentaZo.Project.CreateProjectFromTemplateJob").GetMethod("CreateProject").Invoke(null, args));
+                var document = ProgramStart.ProjectFromTemplate(mainWindow, root, "Tracked changes", "doc.md", "# Title\n\nHello world.\n\nHello world.\n");
                 document.FinalizeProjectCreation(true);
                 RentaZo.Application.RentaZoApp.Instance.CurrentProject = document;
                 mainWindow.Show();

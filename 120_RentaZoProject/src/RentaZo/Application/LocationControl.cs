@@ -808,6 +808,12 @@ namespace RentaZo.Application
 
 
 
+        /// <summary>A path from the root of a system without drive letters ("/home/...") is on this machine; "//server" is not.</summary>
+        internal static bool IsFromThisMachinesRoot(string path)
+        {
+            return Path.DirectorySeparatorChar == '/' && path[0] == '/' && !path.StartsWith("//");
+        }
+
         private bool checkNetworkDrive(TextBox txt)
         {
             bool isDrive = true;
@@ -818,8 +824,7 @@ namespace RentaZo.Application
             }
             // Empty text passes here so that checkPath, which runs first in onApply, is the one
             // that reports it.
-            // A path from the root of a system without drive letters ("/home/...") is on this machine; "//server" is not.
-            if (!Char.IsLetter(txt.Text[0]) && (txt.Text.Length < 2 || txt.Text[1] != ':') && !(Path.DirectorySeparatorChar == '/' && txt.Text[0] == '/' && !txt.Text.StartsWith("//")))
+            if (!Char.IsLetter(txt.Text[0]) && (txt.Text.Length < 2 || txt.Text[1] != ':') && !IsFromThisMachinesRoot(txt.Text))
             {
                 isDrive = false;
             }
