@@ -116,14 +116,19 @@ namespace RentaZo.Tests
         });
 
         // The string tables as the program reads them: no text is its key, its key's words ending in what the text is
-        // ("Progress title", "Msg box caption") or a word of its key torn apart ("XT ranslated"), save those that rightly name
-        // what they show; a new termbase and every resource type's property form (new, imported, cloned; its labels) have
-        // their own names, and Open or manage is not Open project.
+        // ("Progress title", "Msg box caption", "Arabic script name") or beginning with it ("Stat label r 1 confirmed", "Text no
+        // project") or a word of its key torn apart ("XT ranslated"), save those that rightly name what they show; a new
+        // termbase and every resource type's property form (new, imported, cloned; its labels) have their own names, and Open
+        // or manage is not Open project.
         [Fact]
         public void Texts_AreNotTheirKeys() => ProgramStart.InProgramFolder(() =>
         {
-            var kinds = new[] { "title", "caption", "message", "question", "text", "label", "tooltip", "header", "info", "line", "description", "feedback", "summary", "msg" };
-            var named = new[] { "Plain text", "Source text", "Selected source text", "Selected target text", "Mark selected text", "Tooltips for marked text" };
+            var kinds = new[] { "title", "caption", "message", "question", "text", "label", "tooltip", "header", "info", "line", "description", "feedback", "summary", "msg", "name" };
+            var leads = new[] { "stat", "label", "lbl", "text", "txt", "msg", "caption", "title", "tooltip", "btn" };
+            var named = new[] { "Plain text", "Source text", "Selected source text", "Selected target text", "Mark selected text", "Tooltips for marked text",
+                "User name", "Empty user name", "File name", "File name:", "Document name", "Template name", "Job name", "Export file name",
+                "Filter by document name", "Invalid name", "Empty name", "Reserved name", "Non unique name", "Invalid project name",
+                "Invalid characters in name", "Text rect id invalid" };
             var texts = RentaZoResourceManager.Instance;
             var bad = new List<string>();
             foreach (string table in new[] { "mainResManager", "resFxResManager", "trickyResManager" })
@@ -133,12 +138,12 @@ namespace RentaZo.Tests
                 {
                     string k = (string)entry.Key, v = ((string)entry.Value).Trim();
                     string last = k.Substring(k.LastIndexOf('.') + 1);
-                    string[] words = Regex.Replace(Regex.Replace(last, "([A-Z]+)([A-Z][a-z])", "$1 $2"), "([a-z0-9])([A-Z])", "$1 $2").ToLower()
+                    string[] words = Regex.Replace(Regex.Replace(Regex.Replace(last, "([A-Z]+)([A-Z][a-z])", "$1 $2"), "([a-z0-9])([A-Z])", "$1 $2"), "([A-Za-z])([0-9])", "$1 $2").ToLower()
                         .Split(new[] { ' ', '_', '-' }, StringSplitOptions.RemoveEmptyEntries);
                     string[] said = v.TrimEnd('.', ':').ToLower().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     string[] parts = v.Split(' ');
                     bool torn = parts.Zip(parts.Skip(1), (a, b) => a.Length > 1 && a.All(char.IsUpper) && b.Length > 0 && char.IsLower(b[0]) && k.Contains(a + b)).Any(t => t);
-                    if (k.IndexOf('.') >= 0 && !named.Contains(v) && (v == k || torn || words.Length > 1 && said.SequenceEqual(words) && kinds.Contains(said.Last())))
+                    if (k.IndexOf('.') >= 0 && !named.Contains(v) && (v == k || torn || words.Length > 1 && said.SequenceEqual(words) && (kinds.Contains(said.Last()) || said.Length > 2 && leads.Contains(said[0]))))
                         bad.Add(k + " = " + v);
                 }
             }
