@@ -220,6 +220,10 @@ namespace RentaZo.Application
 					WindowManager.OnCloseDocument(WindowManager.Documents[0], true);
 				}
 			}
+			// The preview tools' manager that InitializeAfterMainFormShownAsync started: its pipe loop runs on a foreground
+			// thread, which would keep the process after the end.
+			RentaZo.Controls.PreviewFramework.ExternalPreview.PreviewToolManager.Instance.Stop();
+
 			// Closing the named mutex lets a new client instance pass the single-instance check.
 			clientRunningMutex.Close();
 
@@ -241,7 +245,9 @@ namespace RentaZo.Application
 			WcfClientHelper.Uninitialize();
 
 			TelemetryCollector.Shutdown();
-			WpfAppManager.Instance.UnloadApplicationResources();
+			// The shared WPF resources: where WPF is not installed (Mono) their type can't load; warned, and the end goes on.
+			try { WpfAppManager.Instance.UnloadApplicationResources(); }
+			catch (Exception ex) when (ex is FileNotFoundException || ex is TypeLoadException) { Log.WriteWarning("WPF resources unavailable (no WPF)", ex); }
 
 			#region WindowManager
 

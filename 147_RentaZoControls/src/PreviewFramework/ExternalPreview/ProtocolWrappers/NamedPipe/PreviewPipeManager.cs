@@ -127,6 +127,12 @@ namespace RentaZo.Controls.PreviewFramework.ExternalPreview.ProtocolWrappers.Nam
         var readerThread = new Thread(pipe.ProcessClientThread);
         readerThread.Start();
       }
+      catch (PlatformNotSupportedException ex)
+      {
+        // No message-mode pipe on this platform (Mono): no tool can ever connect, so the loop ends rather than spin.
+        Bridarix.Utils.Log.WriteWarning("Preview pipe unavailable on this platform", ex);
+        this.running = false;
+      }
       catch
       {
       }
