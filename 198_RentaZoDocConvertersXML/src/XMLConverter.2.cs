@@ -34,10 +34,10 @@ namespace RentaZo.DocConverters.XML
 					StringBuilder structStartingChars = new StringBuilder();
 					StringBuilder structEndingChars = new StringBuilder();
 					// Leading whitespace is split off only when the previous node is not an inline
-					// tag's character data or a document boundary or DTD part. Inline neighbours
-					// keep their whitespace as text.
+					// tag, an entity or a DTD part. Inline neighbours and entities keep their
+					// whitespace as text.
 					if ((origFile.LastState != RentaZoXmlReaderStates.stag || !filterconfig.IsInlineTag(origFile.LastTagName, this.HandleNamesCaseInsensitive))
-						&& origFile.LastState != RentaZoXmlReaderStates.sdtd
+						&& origFile.LastState != RentaZoXmlReaderStates.sentity
 						&& origFile.LastState != RentaZoXmlReaderStates.sdtd
 						&& origFile.LastState != RentaZoXmlReaderStates.sdtd
 						&& origFile.LastState != RentaZoXmlReaderStates.sdtd)
@@ -61,7 +61,7 @@ namespace RentaZo.DocConverters.XML
 						}
 					}
 					if ((origFile.NextState != RentaZoXmlReaderStates.stag || !filterconfig.IsInlineTag(origFile.NextTagName, this.HandleNamesCaseInsensitive))
-						&& origFile.NextState != RentaZoXmlReaderStates.sdtd
+						&& origFile.NextState != RentaZoXmlReaderStates.sentity
 						&& origFile.NextState != RentaZoXmlReaderStates.sdtd
 						&& origFile.NextState != RentaZoXmlReaderStates.sdtd
 						&& origFile.NextState != RentaZoXmlReaderStates.sdtd

@@ -31,5 +31,25 @@ namespace RentaZo.Tests
                 }
             });
         }
+
+        // A space beside an entity is text of the paragraph, as beside an inline tag: the XML and the HTML filter keep each
+        // paragraph in one row, and the export (the sources as their translations) writes the input back, the numeric
+        // reference as its character (the filters import it as the character, the file is UTF-8).
+        [Fact]
+        public void KeepsSpaceBesideEntityInRow() => ProgramStart.InNewProgram(() =>
+        {
+            foreach (var (name, head, tail) in new[] { ("doc.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<doc>\n", "</doc>\n"),
+                ("page.html", "<html><head><meta charset=\"utf-8\"></head><body>\n", "</body></html>\n") })
+            {
+                string text = head + "<p>Tom &amp; Jerry</p>\n<p>Caf&#233; and &lt;tea&gt;</p>\n" + tail;
+                using (ImportTask task = ImportJob.Run(H3Filters.Write(name, text), out List<TranslationRowImpl> rows))
+                {
+                    Assert.Equal(new[] { "Tom & Jerry", "Café and <tea>" }, H3Filters.Sources(rows));
+                    string outPath = Path.Combine(Path.GetDirectoryName(task.ImportOptions.OriginalPath), "out_" + name);
+                    ExportJob.Run(task, rows.Select(r => new TranslationRowImpl(r.Source, r.Source, r.Meta, new RowDecorationImpl())).ToList(), outPath, name);
+                    Assert.Equal(text.Replace("&#233;", "é"), File.ReadAllText(outPath));
+                }
+            }
+        });
     }
 }
