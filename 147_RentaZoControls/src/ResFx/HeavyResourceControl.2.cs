@@ -127,6 +127,8 @@ namespace RentaZo.Controls.ResFx {
 
 		protected void addToProject(IList<DisplayedRecordBaseTMTB> recordsToAdd) {
 			if (!checkAddProjectPermissions()) {
+				// The list shows again what the project holds: the click's tick goes.
+				InitList(false);
 				return;
 			}
 

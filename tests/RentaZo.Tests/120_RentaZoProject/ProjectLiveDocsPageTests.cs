@@ -84,11 +84,11 @@ namespace RentaZo.Tests
         }
 
         // A new project's home: on its Translation (its TM list), Term bases and Muses tabs, a click on the unchecked project
-        // check box of a local English-German TM, termbase and Muse (made as their lists' New makes them) checks it and adds the
-        // resource to the project: in this unactivated copy the add's edition check refuses, each time with its licence box
-        // (not the remove's "could not be removed" box).
+        // check box of a local English-German TM, termbase and Muse (made as their lists' New makes them) asks to add the resource
+        // to the project: in this unactivated copy the add's edition check refuses, each time with its licence box (not the
+        // remove's "could not be removed" box), and the row shows again what the project holds, unchecked.
         [Fact]
-        public void ResourcePages_ProjectCheckBoxAddsTheResource() => ProgramStart.InProgramFolder(checkBoxes);
+        public void ResourcePages_ProjectCheckBoxAdd_RefusedLeavesTheRowUnchecked() => ProgramStart.InProgramFolder(checkBoxes);
 
         static void checkBoxes() => NewProjectReportsTests.inProgram((mainWindow, project) =>
         {
@@ -132,7 +132,7 @@ namespace RentaZo.Tests
                     var at = new MouseEventArgs(MouseButtons.Left, 1, box.X + box.Width / 2, box.Y + box.Height / 2, 0);
                     foreach (string step in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
                         typeof(Control).GetMethod(step, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(grid, new object[] { at });
-                    Assert.Equal(CheckState.Checked, ((DisplayedRecordBase)row(ProjectState.Added).DataBoundItem).ProjectStateImage);
+                    Assert.Equal(CheckState.Unchecked, ((DisplayedRecordBase)row(ProjectState.NotAdded).DataBoundItem).ProjectStateImage);
                 }
             }
             finally { System.Windows.Forms.Application.Idle -= idle; }
@@ -143,7 +143,7 @@ namespace RentaZo.Tests
         // documents) takes, through the corpus import job, a bilingual XLIFF file (German to English, as the file names them)
         // and a monolingual text file (in the project's English). Put in the project by the page's Use in project command,
         // the corpus is indexed by the indexer that the program's start starts; the project's LiveDocs lookup then finds a
-        // row of each, and the corpus counts its entries.
+        // row of each, the corpus counts its entries, and the concordance finds the row with the searched words.
         [Fact]
         public void NewCorpus_TakesABilingualAndAMonolingualFile_FoundOnceIndexed() => ProgramStart.InProgramFolder(imported);
 
@@ -196,6 +196,10 @@ namespace RentaZo.Tests
                 Assert.Equal("pairs.xlf: The house is red and old.", hit("Das Haus ist rot und neu.", "ger", "eng"));
                 Assert.StartsWith("notes.txt", hit("The garden behind the school is blue.", "eng", "ger"));
                 Assert.True(CorpusFunctions.GetCorpusObject(corpus).GetAllIndexInfos().Sum(i => i.IndexedEntryCount) >= 2);
+                // The concordance form's corpus search (its getConcordanceResultList) lists the row that holds the words.
+                var found = ProjectCorpusManager.Instance.Concordance(new[] { "behind the school" }, new ConcordanceSettings { CaseSensitive = false }, "eng", "ger", out Exception[] errors);
+                Assert.Empty(errors);
+                Assert.Equal(new[] { "The garden behind the school is green." }, found.SelectMany(r => r.ResultArr).Select(i => i.SearchedSegment.FinalPlainText.Trim()));
             }
             finally
             {

@@ -54,6 +54,38 @@ namespace RentaZo.Tests
             }
         });
 
+        // The TM list's Import on a local TM (TMImportExecuter.Import as the list calls it once past its activation check, which
+        // this unactivated copy refuses): its file dialog opens and lists the file types by name, each with its pattern.
+        [Fact]
+        public void ImportDialogListsTheFileTypesByName() => ProgramStart.InNewProgram(() =>
+        {
+            using (var mainWindow = ProgramStart.Program())
+            {
+                TMGlobalInfo info = LocalTMWithOneEntry("tmimport");
+                var types = new System.Collections.Generic.List<string>();
+                EventHandler idle = (s, e) =>
+                {
+                    foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != mainWindow && f.Visible).ToList())
+                    {
+                        types.AddRange(all(form).OfType<ComboBox>().SelectMany(c => c.Items.Cast<object>().Select(i => i.ToString())));
+                        form.Close();
+                    }
+                };
+                System.Windows.Forms.Application.Idle += idle;
+                try
+                {
+                    RentaZo.TranslationMemory.GUI.Import.TMImportExecuter.Import(mainWindow, info, RentaZo.TranslationMemory.Import.TMImportSourceFormat.Any, false, true);
+                }
+                finally { System.Windows.Forms.Application.Idle -= idle; }
+                Assert.Contains("CSV files (*.csv)", types);
+                Assert.Contains("TMX (*.tmx)", types);
+                TMEngineCollection.UnInit();
+            }
+        });
+
+        private static System.Collections.Generic.IEnumerable<Control> all(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
+
         // A TM with one entry, made as the TM list's New makes a local TM, in a new TMs folder.
         private static TMGlobalInfo LocalTMWithOneEntry(string prefix)
         {

@@ -66,6 +66,58 @@ namespace RentaZo.Tests
             }
         });
 
+        // With no project open, a corpus made as the corpus list's New makes it (no languages) takes a bilingual XLIFF file
+        // (English to German, as the file names them) as bilingual, then a plain-text file in the corpus's source language.
+        [Fact]
+        public void ImportJob_WithNoProjectOpen_TakesTheLanguagesTheFilesName() => ProgramStart.InNewProgram(() =>
+        {
+            using (var mainWindow = ProgramStart.Program())
+            {
+                CorpusInfo corpus = NewCorpus("NoProject", new List<string>());
+                string dir = Path.Combine(Path.GetTempPath(), "docs" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(Path.Combine(dir, "pairs.xlf"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\">\n" +
+                    "<file original=\"pairs\" source-language=\"en\" target-language=\"de\" datatype=\"plaintext\"><body>\n" +
+                    "<trans-unit id=\"1\"><source>The house is red.</source><target>Das Haus ist rot.</target></trans-unit>\n</body></file></xliff>\n");
+                File.WriteAllText(Path.Combine(dir, "notes.txt"), "The garden is green.\n");
+                // A box the import shows, and its progress form left open on an error (the import waits on its own thread), are noted
+                // and closed, so that the test ends.
+                var boxes = new List<string>();
+                IEnumerable<Control> all(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
+                var watch = new System.Threading.Timer(_ =>
+                {
+                    foreach (Form box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated).ToList())
+                        box.BeginInvoke(new Action(() =>
+                        {
+                            if (box != mainWindow && box.Visible && (!box.GetType().Name.Contains("Progress") || all(box).Any(c => c.Visible && c.Text.Contains("could not be completed"))))
+                            {
+                                boxes.Add(box.Text);
+                                box.Close();
+                            }
+                        }));
+                }, null, 500, 500);
+                try
+                {
+                    mainWindow.Show();
+                    Assert.Null(RentaZo.Application.RentaZoApp.Instance.CurrentProject);
+                    foreach (string file in new[] { "pairs.xlf", "notes.txt" })
+                    {
+                        var job = RentaZo.ReferenceDocuments.GUI.Import.LiveDocsImportController.ImportIntoCorpus(mainWindow,
+                            CorpusFunctions.GetUptoDateCorpusInfo(corpus), false, new[] { Path.Combine(dir, file) }, dir);
+                        Assert.True(job.ImportResults.Count() == 1 && job.ImportResults.First().Successful, string.Join("; ", job.ImportResults.Select(r => r.Error?.ToString())));
+                    }
+                    var documents = CorpusFunctions.GetCorpus(corpus).ListDocuments().OrderBy(d => d.Name).Select(d => (d.Name, d.DocType, d.SourceLangCode, d.TargetLangCode));
+                    Assert.Equal(new[] { ("notes.txt", RefDocType.Monolingual, "eng", (string)null), ("pairs.xlf", RefDocType.Bilingual, "eng", "ger") }, documents);
+                    Assert.Empty(boxes);
+                }
+                finally
+                {
+                    watch.Dispose();
+                    Directory.Delete(dir, true);
+                }
+            }
+        });
+
         /// <summary>
         /// A local corpus of a name of this run, under a folder of the test's own: English-German, or of the given languages (none:
         /// as the corpus list's New makes it).

@@ -236,7 +236,8 @@ namespace RentaZo.Indexing
                     var set = Store.Postings.TryGetValue(w, out var s) ? s : new HashSet<uint>();
                     ids = ids == null ? set.ToList() : ids.Intersect(set).ToList();
                 }
-                foreach (uint id in ids ?? new uint[0]) infos.Add(new RetrievalInfo(id, 100));
+                // No match rate: the corpus adds no document penalties, which a concordance's settings do not hold.
+                foreach (uint id in ids ?? new uint[0]) infos.Add(new RetrievalInfo(id, 0));
             }
             var items = new List<ConcordanceItem>();
             if (infos.Count > 0)

@@ -68,6 +68,15 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
 			var examiner = new ImportExaminerAfterConfiguration(tasks);
 			if (!ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(examiner, ownerForm))
 				return null;
+			// A bilingual file's own languages, where only this examination finds them (XLIFF does), are the document's.
+			foreach (ImportTask task in examiner.ImportTasks)
+			{
+				if (!string.IsNullOrEmpty(task.DetectedSourceLanguage))
+					task.SourceLangCode = task.DetectedSourceLanguage;
+				string detectedTarget = task.DetectedTargetLanguages?.FirstOrDefault(code => !string.IsNullOrEmpty(code));
+				if (detectedTarget != null)
+					task.ImportOptions.SetTargetLanguages(new[] { detectedTarget }, new[] { detectedTarget });
+			}
 			var job = new LiveDocsImportController(corpusInfo, examiner.ImportTasks, !referenceFiles);
 			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(job, ownerForm);
 			return job;
