@@ -150,12 +150,7 @@ namespace RentaZo.Tests
         static void imported() => NewProjectReportsTests.inProgram((mainWindow, project) =>
         {
             CorpusInfo corpus = CorpusListTests.NewCorpus("New", new List<string>());
-            string dir = Path.Combine(Path.GetTempPath(), "docs" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "pairs.xlf"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\" xmlns:doc=\"http://schema.interoperability-now.org\">\n" +
-                "<file original=\"pairs\" source-language=\"de\" target-language=\"en\" datatype=\"plaintext\"><body>\n" +
-                "<trans-unit id=\"1\"><source>Das Haus ist rot und alt.</source><target>The house is red and old.</target></trans-unit>\n</body></file></xliff>\n");
-            File.WriteAllText(Path.Combine(dir, "notes.txt"), "The garden behind the school is green.\n");
+            string dir = CorpusListTests.Documents("de", "en", "Das Haus ist rot und alt.", "The house is red and old.", "The garden behind the school is green.");
             var job = RentaZo.ReferenceDocuments.GUI.Import.LiveDocsImportController.ImportIntoCorpus(mainWindow, corpus, false, Directory.GetFiles(dir), dir);
             Assert.Equal(2, job.ImportResults.Count(r => r.Successful));
             var documents = CorpusFunctions.GetCorpus(corpus).ListDocuments().OrderBy(d => d.Name).Select(d => (d.Name, d.DocType, d.SourceLangCode, d.TargetLangCode));

@@ -74,12 +74,7 @@ namespace RentaZo.Tests
             using (var mainWindow = ProgramStart.Program())
             {
                 CorpusInfo corpus = NewCorpus("NoProject", new List<string>());
-                string dir = Path.Combine(Path.GetTempPath(), "docs" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dir);
-                File.WriteAllText(Path.Combine(dir, "pairs.xlf"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\">\n" +
-                    "<file original=\"pairs\" source-language=\"en\" target-language=\"de\" datatype=\"plaintext\"><body>\n" +
-                    "<trans-unit id=\"1\"><source>The house is red.</source><target>Das Haus ist rot.</target></trans-unit>\n</body></file></xliff>\n");
-                File.WriteAllText(Path.Combine(dir, "notes.txt"), "The garden is green.\n");
+                string dir = Documents("en", "de", "The house is red.", "Das Haus ist rot.", "The garden is green.");
                 // A box the import shows, and its progress form left open on an error (the import waits on its own thread), are noted
                 // and closed, so that the test ends.
                 var boxes = new List<string>();
@@ -128,6 +123,20 @@ namespace RentaZo.Tests
             name += " " + Path.GetFileName(root);
             return CorpusFunctions.CreateAndRegisterCorpus(Defines.MyComputerUrl,
                 new CorpusInfo { Name = name, FullPath = Path.Combine(root, name), Languages = languages ?? new List<string> { "eng", "ger" } });
+        }
+
+        /// <summary>
+        /// A new folder that holds pairs.xlf, a bilingual XLIFF file of one unit in the languages it names, and notes.txt, a text.
+        /// </summary>
+        internal static string Documents(string sourceLanguage, string targetLanguage, string source, string target, string notes)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "docs" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "pairs.xlf"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xliff version=\"1.2\" xmlns=\"urn:oasis:names:tc:xliff:document:1.2\">\n" +
+                $"<file original=\"pairs\" source-language=\"{sourceLanguage}\" target-language=\"{targetLanguage}\" datatype=\"plaintext\"><body>\n" +
+                $"<trans-unit id=\"1\"><source>{source}</source><target>{target}</target></trans-unit>\n</body></file></xliff>\n");
+            File.WriteAllText(Path.Combine(dir, "notes.txt"), notes + "\n");
+            return dir;
         }
 
         /// <summary>The names the page's corpus list shows, once its worker has read them.</summary>
