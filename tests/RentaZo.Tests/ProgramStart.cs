@@ -165,6 +165,11 @@ namespace RentaZo.Tests
             return project;
         }
 
+        /// <summary>Every control below the given one, at any depth.</summary>
+        internal static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Descendants(System.Windows.Forms.Control c) =>
+            System.Linq.Enumerable.SelectMany(System.Linq.Enumerable.Cast<System.Windows.Forms.Control>(c.Controls),
+                x => System.Linq.Enumerable.Concat(new[] { x }, Descendants(x)));
+
         internal static RentaZo.MainWindow Program(System.Func<Microsoft.Extensions.DependencyInjection.IServiceCollection, Microsoft.Extensions.DependencyInjection.IServiceCollection> services = null)
         {
             Resources();

@@ -30,12 +30,9 @@ namespace RentaZo.Tests
                 RibbonBarItemCommandAdapter.Connect(item, command, page, "");
                 form.Show();
 
-                Descendants(ribbon).OfType<Button>().Single(b => b.Tag is BarItemLink l && l.Item == item).PerformClick();
+                ProgramStart.Descendants(ribbon).OfType<Button>().Single(b => b.Tag is BarItemLink l && l.Item == item).PerformClick();
                 Assert.Equal("Save", ran);
             }
         }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control c) =>
-            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
     }
 }

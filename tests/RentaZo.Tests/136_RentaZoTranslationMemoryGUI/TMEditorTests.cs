@@ -67,7 +67,7 @@ namespace RentaZo.Tests
                 {
                     foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f != mainWindow && f.Visible).ToList())
                     {
-                        types.AddRange(all(form).OfType<ComboBox>().SelectMany(c => c.Items.Cast<object>().Select(i => i.ToString())));
+                        types.AddRange(ProgramStart.Descendants(form).OfType<ComboBox>().SelectMany(c => c.Items.Cast<object>().Select(i => i.ToString())));
                         form.Close();
                     }
                 };
@@ -82,9 +82,6 @@ namespace RentaZo.Tests
                 TMEngineCollection.UnInit();
             }
         });
-
-        private static System.Collections.Generic.IEnumerable<Control> all(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
 
         // A TM with one entry, made as the TM list's New makes a local TM, in a new TMs folder.
         private static TMGlobalInfo LocalTMWithOneEntry(string prefix)

@@ -78,13 +78,12 @@ namespace RentaZo.Tests
                 // A box the import shows, and its progress form left open on an error (the import waits on its own thread), are noted
                 // and closed, so that the test ends.
                 var boxes = new List<string>();
-                IEnumerable<Control> all(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
                 var watch = new System.Threading.Timer(_ =>
                 {
                     foreach (Form box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated).ToList())
                         box.BeginInvoke(new Action(() =>
                         {
-                            if (box != mainWindow && box.Visible && (!box.GetType().Name.Contains("Progress") || all(box).Any(c => c.Visible && c.Text.Contains("could not be completed"))))
+                            if (box != mainWindow && box.Visible && (!box.GetType().Name.Contains("Progress") || ProgramStart.Descendants(box).Any(c => c.Visible && c.Text.Contains("could not be completed"))))
                             {
                                 boxes.Add(box.Text);
                                 box.Close();

@@ -26,7 +26,7 @@ namespace RentaZo.Tests
                 form.Ribbon = ribbon;
                 form.Show();
 
-                var button = Descendants(ribbon).OfType<Button>().Single(b => b.Text == "Paste");
+                var button = ProgramStart.Descendants(ribbon).OfType<Button>().Single(b => b.Text == "Paste");
                 button.PerformClick();
 
                 Assert.Same(paste, clicked.Item);
@@ -34,8 +34,5 @@ namespace RentaZo.Tests
                 Assert.Same(ribbon, paste.Manager.Form);
             }
         }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control c) =>
-            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
     }
 }
