@@ -128,7 +128,7 @@ namespace TMEngine
             File.Move(file + ".tmp", file);
         }
 
-        /// <summary>The words of a text, lower-cased in the text's culture.</summary>
+        /// <summary>The words of a text, lower-cased in the text's culture (as written where none is given).</summary>
         public static string[] Words(string text, CultureInfo culture)
         {
             var words = new List<string>();
@@ -137,7 +137,7 @@ namespace TMEngine
             {
                 bool inWord = i < text.Length && char.IsLetterOrDigit(text[i]);
                 if (inWord && start < 0) start = i;
-                else if (!inWord && start >= 0) { words.Add(text.Substring(start, i - start).ToLower(culture)); start = -1; }
+                else if (!inWord && start >= 0) { words.Add(culture == null ? text.Substring(start, i - start) : text.Substring(start, i - start).ToLower(culture)); start = -1; }
             }
             return words.ToArray();
         }

@@ -143,7 +143,9 @@ namespace RentaZo.Tests
         // documents) takes, through the corpus import job, a bilingual XLIFF file (German to English, as the file names them)
         // and a monolingual text file (in the project's English). Put in the project by the page's Use in project command,
         // the corpus is indexed by the indexer that the program's start starts; the project's LiveDocs lookup then finds a
-        // row of each, the corpus counts its entries, and the concordance finds the row with the searched words.
+        // row of each, the corpus counts its entries, and the Concordance command on words selected in an editor (a TM's, as
+        // the translation editor loads WPF; quotes and wildcards added, as ticked by default), on a second selection, and a
+        // search typed afterwards each list the row with the hit marked.
         [Fact]
         public void NewCorpus_TakesABilingualAndAMonolingualFile_FoundOnceIndexed() => ProgramStart.InProgramFolder(imported);
 
@@ -191,10 +193,36 @@ namespace RentaZo.Tests
                 Assert.Equal("pairs.xlf: The house is red and old.", hit("Das Haus ist rot und neu.", "ger", "eng"));
                 Assert.StartsWith("notes.txt", hit("The garden behind the school is blue.", "eng", "ger"));
                 Assert.True(CorpusFunctions.GetCorpusObject(corpus).GetAllIndexInfos().Sum(i => i.IndexedEntryCount) >= 2);
-                // The concordance form's corpus search (its getConcordanceResultList) lists the row that holds the words.
-                var found = ProjectCorpusManager.Instance.Concordance(new[] { "behind the school" }, new ConcordanceSettings { CaseSensitive = false }, "eng", "ger", out Exception[] errors);
-                Assert.Empty(errors);
-                Assert.Equal(new[] { "The garden behind the school is green." }, found.SelectMany(r => r.ResultArr).Select(i => i.SearchedSegment.FinalPlainText.Trim()));
+                // InitializeApp's step after its activation check: the dictation service, whose phrases the concordance form takes.
+                typeof(RentaZo.Application.RentaZoApp).GetMethod("initializeHeyRentaZoService", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
+                string tmName = "Concordance " + Path.GetFileName(dir);
+                var tm = new RentaZo.TranslationMemory.Common.TMGlobalInfo(RentaZo.TranslationMemory.Common.TMType.Local, tmName,
+                    Path.Combine(RentaZo.Controls.Application.GlobalSettings.AppPreferences.Instance.TMPath, tmName), "", new LanguagePair("eng", "ger"), "", "", "", "me", "",
+                    "", false, false, false, false, false, false, false, DateTime.UtcNow, DateTime.UtcNow, RentaZo.TranslationMemory.Common.TMEngineType.NGTM);
+                RentaZo.TranslationMemory.TMFunctions.CreateLocal(tm);
+                var doc = TMEditorTests.OpenEditor(tm);
+                RentaZo.Project.ConcordanceUI.ConcordanceForm form = null;
+                string listed(Action search)
+                {
+                    search();
+                    form = System.Windows.Forms.Application.OpenForms.OfType<RentaZo.Project.ConcordanceUI.ConcordanceForm>().Single();
+                    Control button = form.Controls.Find("btnGetConc", true).Single();
+                    for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !button.Enabled; System.Threading.Thread.Sleep(20))
+                        System.Windows.Forms.Application.DoEvents();
+                    var row = form.Controls.Find("grid", true).Single().Controls.OfType<RentaZo.Project.ConcordanceUI.ConcordanceRowControl>().Single(r => r.Visible);
+                    return string.Format("{0}[{1}]{2}", new[] { "ebPrefix", "ebMiddle", "ebSuffix" }.Select(name => row.Controls[name].Text).ToArray()).Trim();
+                }
+                void command(string selected) => RentaZo.ApplicationFramework.DefaultCommandHandler.Instance.ExecuteCommand(
+                    (RentaZo.ApplicationFramework.MainWindowCommandControl)doc.DocumentControl, RentaZo.ApplicationFramework.AppCommands.Concordance, selected);
+                Assert.Equal("The garden [behind] the school is green.", listed(() => command("behind school")));
+                Assert.Equal("The [garden] behind the school is green.", listed(() => command("garden")));
+                Assert.Equal("The garden behind the school is [green].", listed(() =>
+                {
+                    form.Controls.Find("txtSource", true).Single().Text = "green";
+                    ((Button)form.Controls.Find("btnGetConc", true).Single()).PerformClick();
+                }));
+                RentaZo.Project.ConcordanceUI.ConcordanceForm.CloseConcordance();
+                RentaZo.Application.RentaZoApp.Instance.WindowManager.OnCloseDocument(doc);
             }
             finally
             {

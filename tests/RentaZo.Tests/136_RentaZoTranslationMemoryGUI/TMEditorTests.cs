@@ -103,7 +103,7 @@ namespace RentaZo.Tests
         }
 
         // The TM list's Edit (RentaZoApp.ShowTMDirectEditDocument): its query settings dialog confirmed, the editor's tab shown.
-        private static TMDirectEditDocument OpenEditor(TMGlobalInfo info)
+        internal static TMDirectEditDocument OpenEditor(TMGlobalInfo info)
         {
             EventHandler idle = null;
             idle = (s, e) =>

@@ -67,7 +67,8 @@ namespace RentaZo.Tests
         });
 
         // With no project open, a corpus made as the corpus list's New makes it (no languages) takes a bilingual XLIFF file
-        // (English to German, as the file names them) as bilingual, then a plain-text file in the corpus's source language.
+        // (English to German, as the file names them) as bilingual; a plain-text file picked with it, whose language nothing
+        // names yet, is named among the job's failed documents, and picked alone afterwards takes the corpus's source language.
         [Fact]
         public void ImportJob_WithNoProjectOpen_TakesTheLanguagesTheFilesName() => ProgramStart.InNewProgram(() =>
         {
@@ -75,17 +76,19 @@ namespace RentaZo.Tests
             {
                 CorpusInfo corpus = NewCorpus("NoProject", new List<string>());
                 string dir = Documents("en", "de", "The house is red.", "Das Haus ist rot.", "The garden is green.");
-                // A box the import shows, and its progress form left open on an error (the import waits on its own thread), are noted
-                // and closed, so that the test ends.
+                // A box the import shows, and its progress form left open on an error or warnings (the import waits on its own thread),
+                // are noted with their texts and closed on a second look (once the job's executer waits for them), so that the test ends.
                 var boxes = new List<string>();
+                var seen = new HashSet<Form>();
                 var watch = new System.Threading.Timer(_ =>
                 {
                     foreach (Form box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated).ToList())
                         box.BeginInvoke(new Action(() =>
                         {
-                            if (box != mainWindow && box.Visible && (!box.GetType().Name.Contains("Progress") || ProgramStart.Descendants(box).Any(c => c.Visible && c.Text.Contains("could not be completed"))))
+                            if (box != mainWindow && box.Visible && (!box.GetType().Name.Contains("Progress") || ProgramStart.Descendants(box).Any(c => c.Visible
+                                && (c.Text.Contains("could not be completed") || c.Text.Contains("there were warnings")))) && !seen.Add(box))
                             {
-                                boxes.Add(box.Text);
+                                boxes.Add(string.Join(" ", new[] { box }.Concat(ProgramStart.Descendants(box)).Select(c => c.Text)));
                                 box.Close();
                             }
                         }));
@@ -94,15 +97,15 @@ namespace RentaZo.Tests
                 {
                     mainWindow.Show();
                     Assert.Null(RentaZo.Application.RentaZoApp.Instance.CurrentProject);
-                    foreach (string file in new[] { "pairs.xlf", "notes.txt" })
+                    foreach (string[] files in new[] { new[] { "pairs.xlf", "notes.txt" }, new[] { "notes.txt" } })
                     {
                         var job = RentaZo.ReferenceDocuments.GUI.Import.LiveDocsImportController.ImportIntoCorpus(mainWindow,
-                            CorpusFunctions.GetUptoDateCorpusInfo(corpus), false, new[] { Path.Combine(dir, file) }, dir);
-                        Assert.True(job.ImportResults.Count() == 1 && job.ImportResults.First().Successful, string.Join("; ", job.ImportResults.Select(r => r.Error?.ToString())));
+                            CorpusFunctions.GetUptoDateCorpusInfo(corpus), false, files.Select(file => Path.Combine(dir, file)).ToArray(), dir);
+                        Assert.True(job.ImportResults.Length == files.Length && job.ImportResults.Count(r => r.Successful) == 1, string.Join("; ", job.ImportResults.Select(r => r.Error?.ToString())));
                     }
                     var documents = CorpusFunctions.GetCorpus(corpus).ListDocuments().OrderBy(d => d.Name).Select(d => (d.Name, d.DocType, d.SourceLangCode, d.TargetLangCode));
                     Assert.Equal(new[] { ("notes.txt", RefDocType.Monolingual, "eng", (string)null), ("pairs.xlf", RefDocType.Bilingual, "eng", "ger") }, documents);
-                    Assert.Empty(boxes);
+                    Assert.Collection(boxes, box => Assert.Matches("notes.txt.*" + RentaZoResourceManager.Instance.GetString("RefDoc.AddFolderStructure.DocumentLanguageNotSetProblem"), box.Replace("\n", " ")));
                 }
                 finally
                 {

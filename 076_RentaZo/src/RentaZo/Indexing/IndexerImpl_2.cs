@@ -223,10 +223,11 @@ namespace RentaZo.Indexing
             return results;
         }
 
-        /// <summary>The rows holding every word of the searched texts, with the place of the first text in each.</summary>
+        /// <summary>The rows holding every word of the searched texts, with the place of each word in each.</summary>
         public ConcordanceResult ConcordanceEx(string[] texts, ConcordanceSettings settings)
         {
             string[] words = texts.SelectMany(t => IndexStore.Words(t, m_SrcCulture)).Distinct().ToArray();
+            string[] searched = texts.SelectMany(t => IndexStore.Words(t, null)).Distinct().ToArray();
             var infos = new List<RetrievalInfo>();
             using (new ReadLockScope(m_IndexLock, -1))
             {
@@ -243,10 +244,15 @@ namespace RentaZo.Indexing
             if (infos.Count > 0)
                 foreach (IndexedRow row in m_ContentRetriever.RetrieveIndexedRows(infos.ToArray(), 0))
                 {
-                    int pos = row.SourceSeg.FinalPlainText.IndexOf(texts[0], settings.CaseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase);
+                    // The hit is marked on each searched word (a query's quotes and wildcards are not in the row); a row that
+                    // does not hold them in the searched case is no hit.
+                    string plain = row.SourceSeg.FinalPlainText;
+                    List<RangeInfo> ranges = searched.Select(w => new RangeInfo(plain.IndexOf(w, settings.CaseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase), w.Length)).OrderBy(r => r.Start).ToList();
+                    if (ranges.Count == 0 || ranges[0].Start < 0)
+                        continue;
                     LookupSourceInfoBase si = row.SourceInfo;
                     var entry = new CorpusResultRow(row.SourceSeg, row.TargetSeg, si.DocumentGuid, si.DocumentName, si.DocRowIdx, si.AlignmentFinished, si.HitSource, si.LastModified, si.UserName, new List<string>(si.Keywords ?? new string[0]), si.Description);
-                    items.Add(new ConcordanceItem(false, entry, m_ContentRetriever.CorpusName, m_ContentRetriever.CorpusGuid, new List<RangeInfo> { new RangeInfo(Math.Max(pos, 0), pos < 0 ? 0 : texts[0].Length) }, null));
+                    items.Add(new ConcordanceItem(false, entry, m_ContentRetriever.CorpusName, m_ContentRetriever.CorpusGuid, ranges, null));
                 }
             return new ConcordanceResult { ResultArr = items.Take(settings.Limit).ToArray(), TotalResultsNum = items.Count };
         }

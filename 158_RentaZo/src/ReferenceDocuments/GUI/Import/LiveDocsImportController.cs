@@ -76,6 +76,12 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
 				string detectedTarget = task.DetectedTargetLanguages?.FirstOrDefault(code => !string.IsNullOrEmpty(code));
 				if (detectedTarget != null)
 					task.ImportOptions.SetTargetLanguages(new[] { detectedTarget }, new[] { detectedTarget });
+				// A document whose language nothing names is not imported: the job names it among its failed documents.
+				if (task.SourceLangCode == null)
+				{
+					task.Status = ImportTask.ImportStatus.Error;
+					task.ImportError = new System.InvalidOperationException(RentaZoResourceManager.Instance.GetString("RefDoc.AddFolderStructure.DocumentLanguageNotSetProblem"));
+				}
 			}
 			var job = new LiveDocsImportController(corpusInfo, examiner.ImportTasks, !referenceFiles);
 			ClientJobExecuter.ExecuteWithProgressForm_WaitForProgressFormClose(job, ownerForm);
@@ -114,7 +120,7 @@ namespace RentaZo.ReferenceDocuments.GUI.Import
 		/// <summary>Each row of a document is one corpus row: the documents are not segmented again.</summary>
 		protected override Dictionary<string, ISegmentMatcher> prepareSegmentation(IEnumerable<string> segmentationLangCodes)
 		{
-			return segmentationLangCodes.ToDictionary(code => code, code => (ISegmentMatcher)new RentaZo.DocConverterFramework.NonSegmentingSegmentationHandler());
+			return segmentationLangCodes.Where(code => code != null).ToDictionary(code => code, code => (ISegmentMatcher)new RentaZo.DocConverterFramework.NonSegmentingSegmentationHandler());
 		}
 	}
 }
