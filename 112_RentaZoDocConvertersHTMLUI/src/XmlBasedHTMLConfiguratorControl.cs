@@ -73,8 +73,9 @@ namespace RentaZo.DocConverters.HTML.UI
 
 		internal void LoadOptionsFromConfiguration()
 		{
-			// Assigning a different value raises CheckedChanged and so Changed. The parent calls
-			// ResetChanged after loading.
+			// Assigning a different value raises CheckedChanged and so Changed, with nothing written back while the boxes load.
+			// The parent calls ResetChanged after loading.
+			loading = true;
 			cbImportEntitiesAsCharacters.Checked = configuration.ImportHTMLEntitiesAsCharacters;
 			cbExportEntitiesAsEntities.Checked = configuration.ExportHTMLEntitiesAsEntities;
 			cbIgnoreDropDownContent.Checked = configuration.IgnoreDropDownContentXml;
@@ -85,10 +86,18 @@ namespace RentaZo.DocConverters.HTML.UI
 			cbImportPhp.Checked = configuration.ImportPhp;
 			cbPhpTextAsHtml.Checked = configuration.InterpretPhpTextAsHtml;
 			cbPhpTextAsHtml.Enabled = configuration.ImportPhp;
+			loading = false;
 		}
+
+		private bool loading;
 
 		private void checkBox_CheckedChanged(object sender, EventArgs e)
 		{
+			if (loading)
+			{
+				onChanged();
+				return;
+			}
 			configuration.ImportHTMLEntitiesAsCharacters = cbImportEntitiesAsCharacters.Checked;
 			configuration.ExportHTMLEntitiesAsEntities = cbExportEntitiesAsEntities.Checked;
 			configuration.IgnoreDropDownContentXml = cbIgnoreDropDownContent.Checked;

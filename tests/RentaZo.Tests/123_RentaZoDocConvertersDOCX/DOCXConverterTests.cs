@@ -24,8 +24,8 @@ namespace RentaZo.Tests
             using (var w = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false))) w.Write(text);
         }
 
-        // A document of one paragraph: "Hello " and a bold run "world".
-        static string MakeDocx(string dir)
+        // A document of the given paragraphs, by default one: "Hello " and a bold run "world".
+        static string MakeDocx(string dir, string paragraphs = "<w:p><w:r><w:t xml:space=\"preserve\">Hello </w:t></w:r><w:r><w:rPr><w:b/></w:rPr><w:t>world</w:t></w:r></w:p>")
         {
             string path = Path.Combine(dir, "doc.docx");
             using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
@@ -36,8 +36,8 @@ namespace RentaZo.Tests
                 Entry(zip, "_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">"
                     + "<Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>");
                 Entry(zip, "word/_rels/document.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"/>");
-                Entry(zip, "word/document.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><w:document xmlns:w=\"" + W.NamespaceName + "\"><w:body><w:p>"
-                    + "<w:r><w:t xml:space=\"preserve\">Hello </w:t></w:r><w:r><w:rPr><w:b/></w:rPr><w:t>world</w:t></w:r></w:p></w:body></w:document>");
+                Entry(zip, "word/document.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><w:document xmlns:w=\"" + W.NamespaceName + "\"><w:body>"
+                    + paragraphs + "</w:body></w:document>");
             }
             return path;
         }
@@ -95,6 +95,25 @@ namespace RentaZo.Tests
                 }
             }
         }
+
+        // With line breaks as inline tags (a choice of the filter's settings page), the break in a paragraph is an inline tag of
+        // its row, through the program's import path; the export writes it back where it was.
+        [Fact]
+        public void LineBreakAsInlineTag_ImportsAndExportsTheBreak() => ProgramStart.InNewProgram(() =>
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docx" + Guid.NewGuid())).FullName;
+            string path = MakeDocx(dir, "<w:p><w:r><w:t>One</w:t><w:br/><w:t>two</w:t></w:r></w:p><w:p><w:r><w:t>Three</w:t></w:r></w:p>");
+            using (ImportTask task = ImportJob.Run(path, out var rows, t => ((DOCXConverterConfiguration)t.ImportOptions.ImportConfig).LineBreakHandling = DOCXTagImportType.InlineTag))
+            {
+                Assert.Equal(new[] { "Onetwo", "Three" }, H3Filters.Sources(rows));
+                Assert.Equal(new[] { 1, 0 }, rows.Select(r => r.Source.ITags.Count()));
+                // The sources as their translations.
+                H3Filters.Export(task, rows.Select(r => new TranslationRowImpl(r.Source, r.Source, r.Meta, new RowDecorationImpl())).ToList());
+                using (var zip = ZipFile.OpenRead(Path.Combine(dir, "out.docx")))
+                    Assert.Equal(new[] { "One|two", "Three" }, XDocument.Load(zip.GetEntry("word/document.xml").Open()).Descendants(W + "p")
+                        .Select(p => string.Concat(p.Descendants().Select(e => e.Name == W + "t" ? e.Value : e.Name == W + "br" ? "|" : ""))));
+            }
+        });
 
         // A file that is not a zip package is refused with the OpenXML framework's own message.
         [Fact]

@@ -28,6 +28,33 @@ namespace RentaZo.Tests
             }
         });
 
+        // The filter's settings page, as the filter configuration dialogs get it from the control factory, opened on the
+        // configuration the factory picked: its boxes show the options (four of them on by default) and opening it changes none;
+        // a box the user ticks changes its own option only, and the import keeps the <br> inside its paragraph, as by default.
+        [Fact]
+        public void SettingsPageChangesOnlyTheOptionTicked() => ProgramStart.InNewProgram(() =>
+        {
+            string src = H3Filters.Write("page.html", "<html><body>\n<p>Hello <br>world</p>\n<p>Goodbye</p>\n</body></html>\n");
+            using (ImportTask task = ImportJob.Run(src, out List<TranslationRowImpl> rows, t =>
+            {
+                var config = (HTMLFilterConfiguration)t.ImportOptions.ImportConfig;
+                string saved()
+                {
+                    var stream = new MemoryStream();
+                    config.SaveDataContent(stream);
+                    return System.Text.Encoding.UTF8.GetString(stream.ToArray());
+                }
+                string before = saved();
+                var page = (System.Windows.Forms.Control)new DocConverterFramework.Sdk.UI.DocumentConverterControlFactoryWrapper().GetControlForConfiguration(config);
+                System.Windows.Forms.CheckBox box(string name) => (System.Windows.Forms.CheckBox)page.Controls.Find(name, true).Single();
+                Assert.Equal(before, saved());
+                Assert.All(new[] { "cbNbspAsEntity", "cbBrAsInline", "cbImportAccessKeys", "cbNewLinesAsSegmentBreak" }, name => Assert.True(box(name).Checked, name));
+                box("cbExportEntitiesAsEntities").Checked = true;
+                Assert.Equal(before.Replace("enforcehtmlentitiesinexport=\"no\"", "enforcehtmlentitiesinexport=\"yes\""), saved());
+            }))
+                Assert.Equal(new[] { "Hello world", "Goodbye" }, H3Filters.Sources(rows));
+        });
+
         private static void ImportPhp(ImportTask task) => ((HTMLFilterConfiguration)task.ImportOptions.ImportConfig).ImportPhp = true;
 
         // With PHP import on, a PHP block's strings are text of the row (its code kept as tags), and the export joins the

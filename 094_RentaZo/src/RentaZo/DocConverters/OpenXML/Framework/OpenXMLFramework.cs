@@ -34,6 +34,7 @@ namespace RentaZo.DocConverters.OpenXML.Framework
 
         private const string TransFile = "rentazo-trans/trans.xml";
         private const string PackageList = "rentazo-trans/package.lst";
+        private const string NamespacesFile = "rentazo-trans/namespaces.xml";
         private const string PlaceholderName = "mmq-tu";
         private readonly IOpenXMLConverter converter;
         private readonly string filePath;
@@ -346,6 +347,9 @@ namespace RentaZo.DocConverters.OpenXML.Framework
         /// <summary>Returns the length (progress units) of the trans file.</summary>
         public int StartXmlImport()
         {
+            // The namespaces the converter took off the converted form's elements stay with the document: its export puts them back.
+            using (XmlTextWriter w = GetXmlWriter(NamespacesFile))
+                converter.RemovedNamespaces.Save(w);
             xmlConverter.OpenDocument(Full(TransFile), null);
             return (int)(FileSystem.FileInfo.New(Full(TransFile)).Length);
         }
@@ -381,6 +385,12 @@ namespace RentaZo.DocConverters.OpenXML.Framework
             List<string> skipFiles, IProgressContext listener)
         {
             var warnings = new List<ErrorWarningDescription>();
+            if (TempFolderContains(NamespacesFile))
+                using (XmlTextReader r = GetXmlReader(NamespacesFile))
+                {
+                    r.MoveToContent();
+                    converter.RemovedNamespaces = RemovedNamespaceBag.Load(r);
+                }
             InitializeXMLConverter(listener);
             string exportedTrans = Full(TransFile) + ".exported";
             xmlConverter.ExportDocument(segmentedText, null, exportedTrans, docExportInfo);
