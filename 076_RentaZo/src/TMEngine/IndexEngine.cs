@@ -137,7 +137,12 @@ namespace TMEngine
             {
                 bool inWord = i < text.Length && char.IsLetterOrDigit(text[i]);
                 if (inWord && start < 0) start = i;
-                else if (!inWord && start >= 0) { words.Add(culture == null ? text.Substring(start, i - start) : text.Substring(start, i - start).ToLower(culture)); start = -1; }
+                else if (!inWord && start >= 0)
+                {
+                    string word = text.Substring(start, i - start);
+                    words.Add(culture == null ? word : word.ToLower(culture));
+                    start = -1;
+                }
             }
             return words.ToArray();
         }

@@ -226,8 +226,9 @@ namespace RentaZo.Indexing
         /// <summary>The rows holding every word of the searched texts, with the place of each word in each.</summary>
         public ConcordanceResult ConcordanceEx(string[] texts, ConcordanceSettings settings)
         {
-            string[] words = texts.SelectMany(t => IndexStore.Words(t, m_SrcCulture)).Distinct().ToArray();
             string[] searched = texts.SelectMany(t => IndexStore.Words(t, null)).Distinct().ToArray();
+            string[] words = searched.Select(w => w.ToLower(m_SrcCulture)).Distinct().ToArray();
+            StringComparison comparison = settings.CaseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
             var infos = new List<RetrievalInfo>();
             using (new ReadLockScope(m_IndexLock, -1))
             {
@@ -247,7 +248,7 @@ namespace RentaZo.Indexing
                     // The hit is marked on each searched word (a query's quotes and wildcards are not in the row); a row that
                     // does not hold them in the searched case is no hit.
                     string plain = row.SourceSeg.FinalPlainText;
-                    List<RangeInfo> ranges = searched.Select(w => new RangeInfo(plain.IndexOf(w, settings.CaseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase), w.Length)).OrderBy(r => r.Start).ToList();
+                    List<RangeInfo> ranges = searched.Select(w => new RangeInfo(plain.IndexOf(w, comparison), w.Length)).OrderBy(r => r.Start).ToList();
                     if (ranges.Count == 0 || ranges[0].Start < 0)
                         continue;
                     LookupSourceInfoBase si = row.SourceInfo;
