@@ -467,6 +467,7 @@ namespace RentaZo.DocConverters.DOCX
 					list.RemoveAt(rPrIdx);
 					list.Insert(rPrIdx, scRPrCatalog.GetReplacementTagForStructure(rPr));
 					string attributeValue = (list[rPrIdx] as TransUnitElement).GetAttributeValue("id");
+					(list[rPrIdx] as TransUnitElement).AddAttribute(new TransUnitAttribute("transform", null, "open"));
 					(list[rangeEndIdx] as TransUnitElement).AddAttribute(new TransUnitAttribute("id", null, attributeValue));
 					(list[rangeEndIdx] as TransUnitElement).AddAttribute(new TransUnitAttribute("transform", null, "close"));
 				}

@@ -271,10 +271,12 @@ namespace RentaZo.DocConverters.DOCX
                             else
                             {
                                 // A break with no type is treated as a text-wrapping break, so the
-                                // check below treats both the same way.
+                                // check below treats both the same way. The attribute is added as
+                                // the read ones are (no namespace URI), so that the namespaces taken
+                                // off the unit list "type" once for "br".
                                 tueCurrent.AddAttribute(
                                     new TransUnitAttribute(
-                                    @"w:type", WordProcessingMLNSURI,
+                                    @"w:type", null,
                                     @"textWrapping"));
                             }
 

@@ -102,7 +102,7 @@ namespace RentaZo.Tests
         public void LineBreakAsInlineTag_ImportsAndExportsTheBreak() => ProgramStart.InNewProgram(() =>
         {
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docx" + Guid.NewGuid())).FullName;
-            string path = MakeDocx(dir, "<w:p><w:r><w:t>One</w:t><w:br/><w:t>two</w:t></w:r></w:p><w:p><w:r><w:t>Three</w:t></w:r></w:p>");
+            string path = MakeDocx(dir, "<w:p><w:r><w:t>One</w:t><w:br w:clear=\"all\"/><w:t>two</w:t></w:r></w:p><w:p><w:r><w:t>Three</w:t></w:r></w:p>");
             using (ImportTask task = ImportJob.Run(path, out var rows, t => ((DOCXConverterConfiguration)t.ImportOptions.ImportConfig).LineBreakHandling = DOCXTagImportType.InlineTag))
             {
                 Assert.Equal(new[] { "Onetwo", "Three" }, H3Filters.Sources(rows));
@@ -110,8 +110,77 @@ namespace RentaZo.Tests
                 // The sources as their translations.
                 H3Filters.Export(task, rows.Select(r => new TranslationRowImpl(r.Source, r.Source, r.Meta, new RowDecorationImpl())).ToList());
                 using (var zip = ZipFile.OpenRead(Path.Combine(dir, "out.docx")))
-                    Assert.Equal(new[] { "One|two", "Three" }, XDocument.Load(zip.GetEntry("word/document.xml").Open()).Descendants(W + "p")
-                        .Select(p => string.Concat(p.Descendants().Select(e => e.Name == W + "t" ? e.Value : e.Name == W + "br" ? "|" : ""))));
+                    Assert.Equal(new[] { "One|two", "Three" }, XDocument.Load(zip.GetEntry("word/document.xml").Open()).Descendants(W + "p").Select(Paragraph));
+            }
+        });
+
+        // The row as the translator types it: the source in capitals, each tag and formatting where it was.
+        static TranslationRowImpl InCapitals(TranslationRowImpl row)
+        {
+            var sb = new SegmentBuilder();
+            for (CharIndex i = CharIndex.Zero; i.Value < row.Source.Text.Length; i++)
+                if (row.Source.Text[i].IsInlineTag)
+                    sb.AppendInlineTag(row.Source.GetInlineTagAtPos(i), row.Source.Text[i].Flags);
+                else
+                    sb.AppendChar(char.ToUpperInvariant(row.Source.Text[i].CharValue), row.Source.Text[i].Flags);
+            return new TranslationRowImpl(row.Source, sb.ToSegment(), row.Meta, new RowDecorationImpl());
+        }
+
+        static string Paragraph(XElement p) =>
+            string.Concat(p.Descendants().Select(e => e.Name == W + "t" ? e.Value : e.Name == W + "br" ? "|" : ""));
+
+        // A document a word processor wrote (heading, bold, italic, coloured run, link, list, table, line break) imports
+        // with the default settings, a row a paragraph, list item and table cell; its translation exports in place.
+        [Fact]
+        public void WordProcessorDocument_ImportsAndExportsInPlace() => ProgramStart.InNewProgram(() =>
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docx" + Guid.NewGuid())).FullName;
+            string path = Path.Combine(dir, "manual.docx");
+            using (Stream data = typeof(DOCXConverterTests).Assembly.GetManifestResourceStream("RentaZo.Tests.manual.docx"))
+            using (FileStream file = File.Create(path))
+                data.CopyTo(file);
+            using (ImportTask task = ImportJob.Run(path, out var rows))
+            {
+                Assert.Equal(new[] { "Pump manual", "Check the oil level every week.", "Open the red door, then close the window.",
+                    "Read the online manual before use.", "Store the spare gaskets in a dry room.", "The gearbox needs synthetic oil.",
+                    "Part", "Interval", "Filter", "Every month", "Water boils at 100\u00A0°Cat sea level." }, H3Filters.Sources(rows));
+                Assert.Equal(new[] { 0, 0, 2, 4, 0, 0, 0, 0, 0, 0, 1 }, rows.Select(r => r.Source.ITags.Count()));
+                H3Filters.Export(task, rows.Select(InCapitals).ToList());
+                using (var zip = ZipFile.OpenRead(Path.Combine(dir, "out.docx")))
+                {
+                    var body = XDocument.Load(zip.GetEntry("word/document.xml").Open()).Root.Element(W + "body");
+                    Assert.Equal(new[] { "PUMP MANUAL", "CHECK THE OIL LEVEL EVERY WEEK.", "OPEN THE RED DOOR, THEN CLOSE THE WINDOW.",
+                        "READ THE ONLINE MANUAL BEFORE USE.", "STORE THE SPARE GASKETS IN A DRY ROOM.", "THE GEARBOX NEEDS SYNTHETIC OIL.",
+                        "WATER BOILS AT 100\u00A0°C|AT SEA LEVEL." }, body.Elements(W + "p").Select(Paragraph));
+                    Assert.Equal(new[] { "PART", "INTERVAL", "FILTER", "EVERY MONTH" }, body.Element(W + "tbl").Descendants(W + "tc").Select(c => Paragraph(c.Element(W + "p"))));
+                    var runs = body.Descendants(W + "r").ToList();
+                    string On(string property) => string.Concat(runs.Where(r => (string)r.Element(W + "rPr")?.Element(W + property)?.Attribute(W + "val") is string v && v != "0" && v != "none").Select(r => r.Value));
+                    Assert.Equal("PUMP MANUALOIL LEVEL", On("b"));
+                    Assert.Equal("RED", On("i"));
+                    Assert.Equal("WINDOW", On("color"));
+                    Assert.Equal("ONLINE MANUAL", body.Descendants(W + "hyperlink").Single().Value);
+                    Assert.Equal(2, body.Elements(W + "p").Count(p => p.Element(W + "pPr")?.Element(W + "numPr") != null));
+                }
+            }
+        });
+
+        // With the default settings a break is a tag of its row, a line break (typed or not) and a page break alike; the export
+        // writes each back where it was.
+        [Fact]
+        public void Breaks_WithTheDefaultSettings_ExportWhereTheyWere() => ProgramStart.InNewProgram(() =>
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "docx" + Guid.NewGuid())).FullName;
+            string path = MakeDocx(dir, "<w:p><w:r><w:t>One</w:t><w:br/><w:t>two</w:t><w:br w:type=\"textWrapping\"/><w:t>three</w:t><w:br w:type=\"page\"/><w:t>four</w:t></w:r></w:p>");
+            using (ImportTask task = ImportJob.Run(path, out var rows))
+            {
+                Assert.Equal(3, rows.Single().Source.ITags.Count());
+                H3Filters.Export(task, rows.Select(InCapitals).ToList());
+                using (var zip = ZipFile.OpenRead(Path.Combine(dir, "out.docx")))
+                {
+                    var p = XDocument.Load(zip.GetEntry("word/document.xml").Open()).Descendants(W + "p").Single();
+                    Assert.Equal("ONE|TWO|THREE|FOUR", Paragraph(p));
+                    Assert.Equal(new[] { "textWrapping", "textWrapping", "page" }, p.Descendants(W + "br").Select(b => (string)b.Attribute(W + "type")));
+                }
             }
         });
 

@@ -58,7 +58,8 @@ namespace RentaZo.DocConverters.OpenXML.Common
         RemovedAttribuites,
         /// <summary>The element is copied with its children, which reach no callback.</summary>
         IgnoredWithChildren,
-        /// <summary>The tag is dropped; its children are kept.</summary>
+        /// <summary>The tag is taken out of the pass: copied with its children, which reach no callback (the comments
+        /// wrapper when comments are not imported: not offered for translation, kept for the export).</summary>
         RemovedTag
 
     }

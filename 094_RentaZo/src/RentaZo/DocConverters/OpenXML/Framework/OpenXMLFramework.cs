@@ -36,6 +36,7 @@ namespace RentaZo.DocConverters.OpenXML.Framework
         private const string PackageList = "rentazo-trans/package.lst";
         private const string NamespacesFile = "rentazo-trans/namespaces.xml";
         private const string PlaceholderName = "mmq-tu";
+        private const string MqNamespace = "rentazo-mq";
         private readonly IOpenXMLConverter converter;
         private readonly string filePath;
         private XmlTextReader reader;
@@ -139,11 +140,12 @@ namespace RentaZo.DocConverters.OpenXML.Framework
                 {
                     if (reader.NodeType == XmlNodeType.Element || reader.NodeType == XmlNodeType.EndElement)
                         stack.ProcessXmlToken(reader);
+                    // Taken before the converter reacts: one that reads the whole element leaves the reader on its end tag.
+                    bool isOpen = reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement;
                     XmlResponse response = converter.ReactOnXmlToken(reader, stack);
                     // A converter that looked at an attribute may leave the reader on it.
                     if (reader.NodeType == XmlNodeType.Attribute)
                         reader.MoveToElement();
-                    bool isOpen = reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement;
                     switch (response)
                     {
                         case XmlResponse.Interesting_CallMeBack:
@@ -161,6 +163,7 @@ namespace RentaZo.DocConverters.OpenXML.Framework
                             break;
                         case XmlResponse.UnInteresting_SkipWholeTag:
                         case XmlResponse.IgnoredWithChildren:
+                        case XmlResponse.RemovedTag:
                             CopySubtree(true);
                             break;
                         case XmlResponse.RemoveElement:
@@ -171,7 +174,6 @@ namespace RentaZo.DocConverters.OpenXML.Framework
                             PopIfConsumed(isOpen);
                             break;
                         case XmlResponse.UnInteresting_RemoveToken:
-                        case XmlResponse.RemovedTag:
                             break;
                         default:
                             CopyToken(reader, writer, false);
@@ -285,6 +287,8 @@ namespace RentaZo.DocConverters.OpenXML.Framework
             {
                 transWriter = GetXmlWriter(TransFile);
                 transWriter.WriteStartElement("rentazo-trans");
+                // The converted form names the converter's own tags with the "mq" prefix (a tab is "mq:ch").
+                transWriter.WriteAttributeString("xmlns", "mq", null, MqNamespace);
             }
             long id = ++transUnitIdCounter;
             converter.SaveTransUnitConvertedForm(tu, transWriter, id);
@@ -314,10 +318,11 @@ namespace RentaZo.DocConverters.OpenXML.Framework
             if (!TempFolderContains(TransFile))
                 using (XmlTextWriter w = GetXmlWriter(TransFile)) { w.WriteStartElement("rentazo-trans"); w.WriteEndElement(); }
             // The converter's own XML configuration (IOpenXMLConverterConfiguration) with every other element
-            // name of the converted form added as an inline tag.
+            // name of the converted form added as an inline tag ("struct-" ones as structural tags).
             var config = new XmlFilterConfiguration_v2();
-            if (converter.Configuration is IOpenXMLConverterConfiguration openXmlConfig && openXmlConfig.XMLConfiguration != null)
-                config.CopyData(openXmlConfig.XMLConfiguration);
+            XmlFilterConfiguration_v2 own = (converter.Configuration as IOpenXMLConverterConfiguration)?.XMLConfiguration;
+            if (own != null)
+                config.CopyData(own);
             var known = new HashSet<string>(((List<XmlTag_v2>)config.TagList).Select(t => t.Name));
             var found = new Dictionary<string, HashSet<string>>();
             using (XmlTextReader r = GetXmlReader(TransFile))
@@ -330,11 +335,13 @@ namespace RentaZo.DocConverters.OpenXML.Framework
                             atts.Add(r.Name);
                     }
             foreach (var f in found)
-            {
-                var tag = new XmlTag_v2(f.Key) { Inline = true };
-                tag.AddAttributes(f.Value.ToArray());
-                config.AddHandledTag(tag);
-            }
+                foreach (XmlFilterConfiguration_v2 c in new[] { config, own }.Where(c => c != null))
+                {
+                    // The converter's configuration lists them too: the document's tag definition and its export read it.
+                    var tag = new XmlTag_v2(f.Key) { Inline = !f.Key.StartsWith("struct-") };
+                    tag.AddAttributes(f.Value.ToArray());
+                    c.AddHandledTag(tag);
+                }
             // The file type (docx) tells the XML filter how formatting tags are read and written back.
             xmlConverter = new XMLConverter { Configuration = config, ProgressListener = listener, FileType = config.XmlType };
             xmlConverter.OnProgressChanged += (max, progress) => XmlProgress = progress;
