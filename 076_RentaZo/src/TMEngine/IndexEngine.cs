@@ -128,8 +128,8 @@ namespace TMEngine
             File.Move(file + ".tmp", file);
         }
 
-        /// <summary>The words of a text, lower-cased in the text's culture (as written where none is given).</summary>
-        public static string[] Words(string text, CultureInfo culture)
+        /// <summary>The words of a text, lower-cased in the text's culture (as written where none is given); with wildcards, a word keeps a * after it.</summary>
+        public static string[] Words(string text, CultureInfo culture, bool wildcards = false)
         {
             var words = new List<string>();
             int start = -1;
@@ -139,7 +139,7 @@ namespace TMEngine
                 if (inWord && start < 0) start = i;
                 else if (!inWord && start >= 0)
                 {
-                    string word = text.Substring(start, i - start);
+                    string word = text.Substring(start, i - start) + (wildcards && i < text.Length && text[i] == '*' ? "*" : "");
                     words.Add(culture == null ? word : word.ToLower(culture));
                     start = -1;
                 }

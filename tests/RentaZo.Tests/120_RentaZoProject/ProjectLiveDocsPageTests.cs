@@ -144,8 +144,8 @@ namespace RentaZo.Tests
         // and a monolingual text file (in the project's English). Put in the project by the page's Use in project command,
         // the corpus is indexed by the indexer that the program's start starts; the project's LiveDocs lookup then finds a
         // row of each, the corpus counts its entries, and the Concordance command on words selected in an editor (a TM's, as
-        // the translation editor loads WPF; quotes and wildcards added, as ticked by default), on a second selection, and a
-        // search typed afterwards each list the row with the hit marked.
+        // the translation editor loads WPF; quotes and wildcards added, as ticked by default), on a second selection, on a part
+        // of a word, and a search typed afterwards each list the row with the hit marked.
         [Fact]
         public void NewCorpus_TakesABilingualAndAMonolingualFile_FoundOnceIndexed() => ProgramStart.InProgramFolder(imported);
 
@@ -216,6 +216,7 @@ namespace RentaZo.Tests
                     (RentaZo.ApplicationFramework.MainWindowCommandControl)doc.DocumentControl, RentaZo.ApplicationFramework.AppCommands.Concordance, selected);
                 Assert.Equal("The garden [behind] the school is green.", listed(() => command("behind school")));
                 Assert.Equal("The [garden] behind the school is green.", listed(() => command("garden")));
+                Assert.Equal("The [garden] behind the school is green.", listed(() => command("gard")));
                 Assert.Equal("The garden behind the school is [green].", listed(() =>
                 {
                     form.Controls.Find("txtSource", true).Single().Text = "green";

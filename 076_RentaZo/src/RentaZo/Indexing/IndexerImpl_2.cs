@@ -226,7 +226,7 @@ namespace RentaZo.Indexing
         /// <summary>The rows holding every word of the searched texts, with the place of each word in each.</summary>
         public ConcordanceResult ConcordanceEx(string[] texts, ConcordanceSettings settings)
         {
-            string[] searched = texts.SelectMany(t => IndexStore.Words(t, null)).Distinct().ToArray();
+            string[] searched = texts.SelectMany(t => IndexStore.Words(t, null, true)).Distinct().ToArray();
             string[] words = searched.Select(w => w.ToLower(m_SrcCulture)).Distinct().ToArray();
             StringComparison comparison = settings.CaseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
             var infos = new List<RetrievalInfo>();
@@ -235,7 +235,9 @@ namespace RentaZo.Indexing
                 IEnumerable<uint> ids = null;
                 foreach (string w in words)
                 {
-                    var set = Store.Postings.TryGetValue(w, out var s) ? s : new HashSet<uint>();
+                    // A word ending in * stands for every indexed word that begins with it.
+                    var set = w.EndsWith("*") ? Store.Postings.Where(p => p.Key.StartsWith(w.TrimEnd('*'), StringComparison.Ordinal)).SelectMany(p => p.Value).Distinct()
+                        : Store.Postings.TryGetValue(w, out var s) ? s : new HashSet<uint>();
                     ids = ids == null ? set.ToList() : ids.Intersect(set).ToList();
                 }
                 // No match rate: the corpus adds no document penalties, which a concordance's settings do not hold.
@@ -245,10 +247,11 @@ namespace RentaZo.Indexing
             if (infos.Count > 0)
                 foreach (IndexedRow row in m_ContentRetriever.RetrieveIndexedRows(infos.ToArray(), 0))
                 {
-                    // The hit is marked on each searched word (a query's quotes and wildcards are not in the row); a row that
-                    // does not hold them in the searched case is no hit.
+                    // The hit is marked on each searched word (a query's quotes are not in the row), one ending in * on the whole
+                    // word it begins; a row that does not hold them in the searched case is no hit.
                     string plain = row.SourceSeg.FinalPlainText;
-                    List<RangeInfo> ranges = searched.Select(w => new RangeInfo(plain.IndexOf(w, comparison), w.Length)).OrderBy(r => r.Start).ToList();
+                    List<RangeInfo> ranges = searched.Select(w => (w, start: plain.IndexOf(w.TrimEnd('*'), comparison))).Select(h => new RangeInfo(h.start,
+                        h.start >= 0 && h.w.EndsWith("*") ? IndexStore.Words(plain.Substring(h.start), null)[0].Length : h.w.Length)).OrderBy(r => r.Start).ToList();
                     if (ranges.Count == 0 || ranges[0].Start < 0)
                         continue;
                     LookupSourceInfoBase si = row.SourceInfo;
