@@ -25,7 +25,7 @@ namespace RentaZo.Tests
         }
 
         // A document of the given paragraphs, by default one: "Hello " and a bold run "world".
-        static string MakeDocx(string dir, string paragraphs = "<w:p><w:r><w:t xml:space=\"preserve\">Hello </w:t></w:r><w:r><w:rPr><w:b/></w:rPr><w:t>world</w:t></w:r></w:p>")
+        internal static string MakeDocx(string dir, string paragraphs = "<w:p><w:r><w:t xml:space=\"preserve\">Hello </w:t></w:r><w:r><w:rPr><w:b/></w:rPr><w:t>world</w:t></w:r></w:p>")
         {
             string path = Path.Combine(dir, "doc.docx");
             using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
