@@ -236,7 +236,8 @@ namespace RentaZo.Indexing
                 foreach (string w in words)
                 {
                     // A word ending in * stands for every indexed word that begins with it.
-                    var set = w.EndsWith("*") ? Store.Postings.Where(p => p.Key.StartsWith(w.TrimEnd('*'), StringComparison.Ordinal)).SelectMany(p => p.Value).Distinct()
+                    string prefix = w.TrimEnd('*');
+                    var set = w.EndsWith("*") ? Store.Postings.Where(p => p.Key.StartsWith(prefix, StringComparison.Ordinal)).SelectMany(p => p.Value).Distinct()
                         : Store.Postings.TryGetValue(w, out var s) ? s : new HashSet<uint>();
                     ids = ids == null ? set.ToList() : ids.Intersect(set).ToList();
                 }
