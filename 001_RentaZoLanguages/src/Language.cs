@@ -442,9 +442,9 @@ namespace RentaZo.Languages {
 
 		private static CachedLangs getCachedLangsForCurrentCulture()
 		{
-			// The cache key is the three-letter language of CurrentCulture, so cultures sharing a
-			// language share one set of sorted lists.
-			string currentCultureString=Thread.CurrentThread.CurrentCulture.ThreeLetterISOLanguageName;
+			// The cache key combines the UI culture with the three-letter language of CurrentCulture,
+			// so cultures sharing both share one set of sorted lists.
+			string currentCultureString=Thread.CurrentThread.CurrentUICulture.Name + "|" + Thread.CurrentThread.CurrentCulture.ThreeLetterISOLanguageName;
 			CachedLangs list=null;
 			lock (syncObject)
 			{
