@@ -947,9 +947,8 @@ namespace RentaZo.Languages
 
             foreach (var item in langCodeItemsDict.Values)
             {
-                // Unlike the other culture-id scans, this one does not check CultureID for null
-                // first.
-                if (item.CultureID.Contains("0x"))
+                // Like the other culture-id scans, this one checks CultureID for null first.
+                if (item.CultureID != null && item.CultureID.Contains("0x"))
                 {
                     if (Convert.ToInt32(item.CultureID, 16) == cultureID)
                     {
