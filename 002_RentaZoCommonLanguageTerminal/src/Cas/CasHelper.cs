@@ -44,6 +44,7 @@ namespace RentaZo.Common.LanguageTerminal.Cas
 
             request.Method = "POST";
             request.AllowAutoRedirect = false;
+            request.ContentType = "application/x-www-form-urlencoded";
             // The body is UTF-8, and ContentLength must be set before the request stream is
             // opened.
             byte[] postData = Encoding.UTF8.GetBytes(body);
@@ -109,7 +110,7 @@ namespace RentaZo.Common.LanguageTerminal.Cas
                 string tgtLocation = String.Format("{0}/{1}", casUrl, tgt);
                 string post = String.Format(
                     "service={0}",
-                    serviceUrl);
+                    HttpUtility.UrlEncode(serviceUrl));
 
                 using (HttpWebResponse resp = (HttpWebResponse)createPostRequest(tgtLocation, post).GetResponse())
                 {
@@ -176,9 +177,10 @@ namespace RentaZo.Common.LanguageTerminal.Cas
                         if (idx != -1)
                         {
                             // Takes the text from the first '=' after "JWT" up to the character
-                            // before the next ';', e.g. "JWT=abc; Path=/" gives "abc".
+                            // before the next ';' or the end of the cookie, e.g. "JWT=abc; Path=/" gives "abc".
                             int start = cookie.IndexOf("=", idx) + 1;
-                            int end = cookie.IndexOf(";", idx) - 1;
+                            int semi = cookie.IndexOf(";", idx);
+                            int end = (semi == -1 ? cookie.Length : semi) - 1;
                             return cookie.Substring(start, end - start + 1);
                         }
                     }
@@ -212,7 +214,7 @@ namespace RentaZo.Common.LanguageTerminal.Cas
 
         public string ValidateST(string casValidateUrl, string st, string serviceUrl)
         {
-            string validateUrl = String.Format("{0}?ticket={1}&service={2}", casValidateUrl, st, serviceUrl);
+            string validateUrl = String.Format("{0}?ticket={1}&service={2}", casValidateUrl, st, HttpUtility.UrlEncode(serviceUrl));
 
             using (HttpWebResponse resp = (HttpWebResponse)createGetRequest(validateUrl).GetResponse())
             {
