@@ -21,9 +21,9 @@ namespace RentaZo.Common.LanguageTerminal.CustomProxy
         }
 
         /// <summary>
-        /// remoteAddress is passed to EndpointAddress, so a null value goes into that constructor.
+        /// remoteAddress is passed to EndpointAddress when set; a null value keeps the configured address.
         /// </summary>
-        public LTChannelFactory(string endpointConfigurationName, Action<object> inputResetHandler = null, string remoteAddress = null) : base(endpointConfigurationName, new EndpointAddress(remoteAddress))
+        public LTChannelFactory(string endpointConfigurationName, Action<object> inputResetHandler = null, string remoteAddress = null) : base(endpointConfigurationName, remoteAddress == null ? null : new EndpointAddress(remoteAddress))
         {
             this.inputResetHandler = inputResetHandler;
         }
