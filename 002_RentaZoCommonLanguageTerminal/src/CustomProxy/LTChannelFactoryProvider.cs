@@ -68,6 +68,7 @@ namespace RentaZo.Common.LanguageTerminal.CustomProxy
                         if (channelFactory == null)
                         {
                             LTCallMessageInspector interceptor = new LTCallMessageInspector(authenticationNeeded, ltUserAgentProvider, rentazoServerLtIdProvider, ltIdProvider);
+                            LTChannelFactory<T> factory;
                             if (serviceEndpoint.HasValue)
                             {
                                 // The looked-up address is cached in the field and reused later.
@@ -77,16 +78,17 @@ namespace RentaZo.Common.LanguageTerminal.CustomProxy
                                 }
                                 // No input reset handler is passed on either path, so the retry
                                 // never resets arguments.
-                                channelFactory = new LTChannelFactory<T>(endpointConfigName, remoteAddress: remoteAddress);
+                                factory = new LTChannelFactory<T>(endpointConfigName, remoteAddress: remoteAddress);
                             }
                             else
                             {
-                                channelFactory = new LTChannelFactory<T>(endpointConfigName, null);
+                                factory = new LTChannelFactory<T>(endpointConfigName, null);
                             }
 
                             // The inspector must be added before any channel is created so it
                             // applies to every call.
-                            channelFactory.Endpoint.Behaviors.Add(interceptor);
+                            factory.Endpoint.Behaviors.Add(interceptor);
+                            channelFactory = factory;
                         }
                     }
                 }
