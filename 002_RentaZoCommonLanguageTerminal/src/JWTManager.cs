@@ -56,6 +56,14 @@ namespace RentaZo.Common.LanguageTerminal
          catch (Exception ex)
          {
             Log.WriteWarning("Failed to refresh JWT token", ex);
+            lock (syncRoot)
+            {
+               // A failed refresh is retried like a missing token, and stops like it after a long inactivity.
+               if (DateTime.UtcNow - ((IJWTContainer)appLevelJWTContainer).LastUsed <= TimeSpan.FromMinutes(20))
+               {
+                  syncTimer.Change(defaultRefreshInterval, Timeout.InfiniteTimeSpan);
+               }
+            }
          }
       }
 
@@ -75,6 +83,10 @@ namespace RentaZo.Common.LanguageTerminal
          {
             TimeSpan nextRefresh = jwtStore.ExpirationDate.Value - DateTime.UtcNow;
             nextRefresh -= TimeSpan.FromSeconds(20); // Change this value depending on the load caused by refreshing JWTs.
+            if (nextRefresh < TimeSpan.Zero)
+            {
+               nextRefresh = TimeSpan.Zero;
+            }
             syncTimer.Change(dueTime: nextRefresh, period: TimeSpan.FromMinutes(0));      // Call only once, at the specified time. New timers are setup as the old one fires.
          }
          else
