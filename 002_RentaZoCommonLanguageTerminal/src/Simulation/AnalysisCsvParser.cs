@@ -161,7 +161,7 @@ namespace RentaZo.Common.LanguageTerminal.Simulation
 
 		private decimal stringToDecimal(string str)
 		{
-			return Convert.ToDecimal(str.Replace('.', ','));
+			return Convert.ToDecimal(str.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 		}//stringToDecimal
 	}//class AnalysisCsvParser
 }//namespace RentaZo.Common.LanguageTerminal.Simulation

@@ -188,9 +188,7 @@ namespace RentaZo.Common.LanguageTerminal.TestData
 
         private decimal stringToDecimal(string str)
         {
-            // Convert.ToDecimal parses with the current thread culture, so the result depends on
-            // that culture's number format.
-            return Convert.ToDecimal(str.Replace('.', ','));
+            return Convert.ToDecimal(str.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
         }
         #endregion
     }
