@@ -52,16 +52,19 @@ namespace RentaZo.Common.LanguageTerminal.Simulation
 					if (frame.GetMethod().Name != callException.MethodToThrowIn)
 						doThrow = false;
 				}
-				if (callException.ThrowCount != 0)
+				lock (callException)
 				{
-					if (callException.ThrownCount >= callException.ThrowCount)
-						doThrow = false;
-				}
+					if (callException.ThrowCount != 0)
+					{
+						if (callException.ThrownCount >= callException.ThrowCount)
+							doThrow = false;
+					}
 
-				if (doThrow)
-				{
-					callException.ThrownCount++;
-					throw callException.ExceptionToThrow;
+					if (doThrow)
+					{
+						callException.ThrownCount++;
+						throw callException.ExceptionToThrow;
+					}
 				}
 			}
       }

@@ -38,14 +38,17 @@ namespace RentaZo.Common.LanguageTerminal.TestData
                     if (invoker.GetMethod().Name != this.parameters.CallException.MethodToThrowIn)
                         doThrow = false;
                 }
-                // A ThrowCount of 0 means the exception is thrown on every matching call.
-                if (this.parameters.CallException.ThrowCount != 0
-                  && this.parameters.CallException.ThrownCount >= this.parameters.CallException.ThrowCount)
-                    doThrow = false;
-                if (doThrow)
+                lock (this.parameters.CallException)
                 {
-                    this.parameters.CallException.ThrownCount++;
-                    throw this.parameters.CallException.ExceptionToThrow;
+                    // A ThrowCount of 0 means the exception is thrown on every matching call.
+                    if (this.parameters.CallException.ThrowCount != 0
+                      && this.parameters.CallException.ThrownCount >= this.parameters.CallException.ThrowCount)
+                        doThrow = false;
+                    if (doThrow)
+                    {
+                        this.parameters.CallException.ThrownCount++;
+                        throw this.parameters.CallException.ExceptionToThrow;
+                    }
                 }
             }
         }
