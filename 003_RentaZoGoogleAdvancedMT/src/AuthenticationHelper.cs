@@ -21,8 +21,9 @@ namespace RentaZo.GoogleAdvancedMT
             List<string> assemblyRelativePaths = Assembly.GetExecutingAssembly().GetManifestResourceNames().Where(a => a.StartsWith("RentaZo.GoogleAdvancedMT.FixedAssemblies")).ToList();
 
             int i = 0;
-            // Failed loads are retried in turn until every resource has loaded, so the final load
-            // order follows whichever loads succeed.
+            int failures = 0;
+            // Failed loads are retried in turn until every resource has loaded or a full pass loads
+            // none, so the final load order follows whichever loads succeed.
             while (assemblyRelativePaths.Count > 0)
             {
                 // A removal can shrink the list past the current index, so wrap back to the start.
@@ -60,10 +61,17 @@ namespace RentaZo.GoogleAdvancedMT
                         // Removal shifts later entries down, so the same index now points at the
                         // next resource.
                         assemblyRelativePaths.Remove(assemblyRelativePath);
+                        failures = 0;
                         continue;
                     }
                     catch
                     {
+                        failures++;
+                        if (failures >= assemblyRelativePaths.Count)
+                        {
+                            break;
+                        }
+
                         if (i < assemblyRelativePaths.Count - 1)
                         {
                             i++;
