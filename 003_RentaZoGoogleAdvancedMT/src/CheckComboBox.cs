@@ -45,6 +45,10 @@ namespace RentaZo.GoogleAdvancedMT
 			{
 				this.components.Dispose();
 			}
+			if (disposing && this.dropdown != null)
+			{
+				this.dropdown.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -318,6 +322,10 @@ namespace RentaZo.GoogleAdvancedMT
 				base.OnDeactivate(e);
 				// Clicking anywhere outside the popup closes it.
 				this.CloseDropdown();
+				if (!this.ccbParent.RectangleToScreen(this.ccbParent.ClientRectangle).Contains(Cursor.Position))
+				{
+					this.ccbParent.isDropdownClosed = true;
+				}
 			}
 
             private void cclb_ItemCheck(object sender, ItemCheckEventArgs e)

@@ -81,6 +81,8 @@ namespace RentaZo.TranslationEnvironment.MT.GUI
 			if (disposing)
 				if (components != null)
 					components.Dispose();
+			if (disposing && dropdown != null)
+				dropdown.Dispose();
 			base.Dispose(disposing);
 		}
 		#endregion
