@@ -297,7 +297,16 @@ namespace RentaZo.GoogleAdvancedMT
               };
               try
               {
-                CurrentTranslationClient.DeleteGlossaryAsync(glossaryDeleteRequest);
+                CurrentTranslationClient.DeleteGlossaryAsync(glossaryDeleteRequest).Wait();
+                glossaries.Remove(selecteGlossaryuItem);
+                // A new BindingList is assigned so the combobox rebinds to the shortened list.
+                glossary_cbx.DataSource = new BindingList<GlossaryItem>(glossaries);
+                GetActiveResources.DeleteGlossary(credential.Project_id, selectedGlossary.Id);
+                if (OldSelectedItem == selecteGlossaryuItem)
+                {
+                  OldSelectedItem = glossaries[0];
+                  currentGlossary = null;
+                }
               }
               catch
               {
@@ -306,10 +315,6 @@ namespace RentaZo.GoogleAdvancedMT
                   errorForm.ShowDialog();
                 }
               }
-              glossaries.Remove(selecteGlossaryuItem);
-              // A new BindingList is assigned so the combobox rebinds to the shortened list.
-              glossary_cbx.DataSource = new BindingList<GlossaryItem>(glossaries);
-              GetActiveResources.DeleteGlossary(credential.Project_id, selectedGlossary.Id);
             }
           }
           // The previous selection is restored whether or not the delete was confirmed, so a click
@@ -353,7 +358,7 @@ namespace RentaZo.GoogleAdvancedMT
         var regex = new System.Text.RegularExpressions.Regex(txtExclusionRegex.Text);
         GoogleAdvancedMTOptions.GeneralSettings.ExclusionRegexPattern = txtExclusionRegex.Text;
         txtExclusionRegex.BackColor = SystemColors.Window;
-        ok_btn.Enabled = true;
+        ok_btn.Enabled = currentStatus == AuthenticationStatus.Success;
       }
       catch (System.ArgumentException)
       {
@@ -573,6 +578,10 @@ namespace RentaZo.GoogleAdvancedMT
 
           listedGlossaries.Remove(it.Id);
           glossaries.Remove(it);
+          if (i < glossaryIndex)
+          {
+            glossaryIndex--;
+          }
         }
         else
         {
@@ -580,9 +589,9 @@ namespace RentaZo.GoogleAdvancedMT
         }
       }
 
-      // With no current selection, the placeholder at index 0 is chosen and the glossary is
+      // With no current selection, or when the placeholder at index 0 is chosen, the glossary is
       // cleared.
-      if (glossary_cbx.SelectedIndex == -1)
+      if (glossary_cbx.SelectedIndex == -1 || glossaryIndex == 0)
       {
         glossaryIndex = 0;
         currentGlossary = null;
@@ -715,8 +724,9 @@ namespace RentaZo.GoogleAdvancedMT
         {
           SolidBrush backgroundBrush = new SolidBrush(Color.FromArgb(255, 0, 120, 215));
           e.Graphics.FillRectangle(backgroundBrush, e.Bounds);
-          brushId = new SolidBrush(Color.White);
-          brushLanguage = new SolidBrush(Color.White);
+          backgroundBrush.Dispose();
+          brushId.Color = Color.White;
+          brushLanguage.Color = Color.White;
           currentDeleteIcon = lightDeleteIcon;
           colorOfDeleteIconLine = Color.White;
           selectedState = true;
@@ -751,7 +761,10 @@ namespace RentaZo.GoogleAdvancedMT
               // The icon's left edge, Width-32, must match the hit-test range in
               // glossary_cbx_SelectedIndexChanged. The separator line sits at Width-40.
               g.DrawImage(currentDeleteIcon, new PointF(glossary_cbx.Width - DPIHelper.ScaleToHDPI(32, currentDPI), rect.Top));
-              g.DrawLine(new Pen(colorOfDeleteIconLine, 1), topPointOfDeleteIconLine, bottomPointOfDeleteIconLine);
+              using (Pen deleteIconLinePen = new Pen(colorOfDeleteIconLine, 1))
+              {
+                g.DrawLine(deleteIconLinePen, topPointOfDeleteIconLine, bottomPointOfDeleteIconLine);
+              }
             }
             else
             {
@@ -768,6 +781,7 @@ namespace RentaZo.GoogleAdvancedMT
           // The language text is right-aligned before the icon area. Example: width 435, text 60
           // wide and offset 50 gives x = rect.X + 325.
           g.DrawString(glossaryItem.Language, fontLanguagePair, brushLanguage, rect.X + glossary_cbx.Width - textLenght.Width - iconAreaoffset, rect.Top);
+          fontLanguagePair.Dispose();
 
         }
         else
@@ -778,10 +792,16 @@ namespace RentaZo.GoogleAdvancedMT
           {
             if (!OldSelectedItem.Id.Equals(glossaryItem.Id) || rect.Width > 412)
             {
-              g.DrawLine(new Pen(colorOfDeleteIconLine, 1), topPointOfDeleteIconLine, bottomPointOfDeleteIconLine);
+              using (Pen deleteIconLinePen = new Pen(colorOfDeleteIconLine, 1))
+              {
+                g.DrawLine(deleteIconLinePen, topPointOfDeleteIconLine, bottomPointOfDeleteIconLine);
+              }
             }
           }
         }
+        fontId.Dispose();
+        brushId.Dispose();
+        brushLanguage.Dispose();
       }
     }
 
@@ -819,8 +839,8 @@ namespace RentaZo.GoogleAdvancedMT
       {
         certificate = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(GoogleAdvancedMTOptions.SecureSettings.Certificate));
       }
-      // Setting the text raises TextChanged. That validates the pattern, stores it in
-      // ExclusionRegexPattern and may enable OK.
+      // Setting the text raises TextChanged. That validates the pattern and stores it in
+      // ExclusionRegexPattern.
       txtExclusionRegex.Text = GoogleAdvancedMTOptions.GeneralSettings.ExclusionRegex == null ? string.Empty : GoogleAdvancedMTOptions.GeneralSettings.ExclusionRegex.ToString();
       if (GoogleAdvancedMTOptions.GeneralSettings.RequestFromatting == GoogleAdvancedMTOptionsGeneral.RequestFormattingOption.HTML)
       {
@@ -839,8 +859,7 @@ namespace RentaZo.GoogleAdvancedMT
       glossary_cbx.DataSource = glossaries;
       glossary_cbx.SelectedIndex = 0;
       OldSelectedItem = glossary_cbx.SelectedItem as GlossaryItem;
-      // OK is disabled after the regex step, because that step can enable it. It stays off until a
-      // login succeeds.
+      // OK is disabled here. It stays off until a login succeeds.
       ok_btn.Enabled = false;
       tagUsageCbx.Items.Clear();
       tagUsageCbx.Items.Add(GoogleAdvancedMTLocalizationHelper.Instance.GetResourceString("tagUsageCbx1"));
