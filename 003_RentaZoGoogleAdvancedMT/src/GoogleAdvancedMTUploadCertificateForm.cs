@@ -147,6 +147,7 @@ namespace RentaZo.GoogleAdvancedMT
                 {
                     var fileName = openfiledialog.FileName;
                     System.IO.Stream fileStream = openfiledialog.OpenFile();
+                    fileStream.Dispose();
                     // The path is shown in black so it differs from the dimmed placeholder.
                     this.certificate_tb.ForeColor = Color.Black;
                     this.certificate_tb.Text = fileName;
@@ -163,12 +164,18 @@ namespace RentaZo.GoogleAdvancedMT
                         remove_btn.Enabled = false;
                         ok_btn.Enabled = false;
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         // On a read failure nothing is left to import, and the status labels are
                         // refreshed for the current Certificate.
                         fileContent = null;
+                        import_btn.Enabled = false;
+                        remove_btn.Enabled = !string.IsNullOrEmpty(this.Certificate);
+                        ok_btn.Enabled = true;
+                        certificate_tb.Text = GoogleAdvancedMTLocalizationHelper.Instance.GetResourceString("certificate_tb");
+                        certificate_tb.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
                         modifyCertificateStatusText();
+                        MessageBox.Show(this, ex.Message);
                     }
                 }
             }
