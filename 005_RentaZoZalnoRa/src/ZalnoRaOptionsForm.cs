@@ -14,6 +14,10 @@ namespace RentaZo.ZalnoRa
         /// fills in and handleLoginFinished reads.
         /// </summary>
         private IAsyncResult asyncResult;
+        /// <summary>
+        /// The LoginResult of the running test, set before BeginInvoke so the worker can fill it in.
+        /// </summary>
+        private LoginResult pendingLoginResult;
         private RentaZo.MTInterfaces.IEnvironment environment;
         /// <summary>
         /// The constructor never assigns this field, so the caller sets it after construction
@@ -98,16 +102,16 @@ namespace RentaZo.ZalnoRa
             {
                 if(ZalnoRaServiceHelper.Login(userName, clientId,proxyIP,proxyPort))
                 {
-                    (asyncResult.AsyncState as LoginResult).LoginSuccessful = true;
+                    pendingLoginResult.LoginSuccessful = true;
                 }
                 else
                 {
-                    (asyncResult.AsyncState as LoginResult).LoginSuccessful = false;
+                    pendingLoginResult.LoginSuccessful = false;
                 }
             }
             catch(Exception exc)
             {
-                (asyncResult.AsyncState as LoginResult).Exception = exc;
+                pendingLoginResult.Exception = exc;
             }
         }
 
@@ -172,15 +176,16 @@ namespace RentaZo.ZalnoRa
             this.setControlsEnabledState(false);
             // OK stays off until this test succeeds, so unverified values cannot be saved.
             this.btnOK.Enabled = false;
-            this.asyncResult = (new LoginDelegate(this.loginCore)).BeginInvoke(this.tbUserName.Text, this.tbClientID.Text,this.tbProxyIP.Text,this.tbProxyPort.Text,
-                    new AsyncCallback(this.handleLoginFinished),
-                    new LoginResult()
+            this.pendingLoginResult = new LoginResult()
                         {
                             UserName = this.tbUserName.Text,
                             ClientId = this.tbClientID.Text,
                             ProxyIP = this.tbProxyIP.Text,
                             ProxyPort = this.tbProxyPort.Text
-                        });
+                        };
+            this.asyncResult = (new LoginDelegate(this.loginCore)).BeginInvoke(this.tbUserName.Text, this.tbClientID.Text,this.tbProxyIP.Text,this.tbProxyPort.Text,
+                    new AsyncCallback(this.handleLoginFinished),
+                    this.pendingLoginResult);
 
         }
 
@@ -240,14 +245,14 @@ namespace RentaZo.ZalnoRa
         /// </summary>
         private void tbProxyIP_BindingContextChanged(object sender, EventArgs e)
         {
-            this.lnkTestLogin.Enabled = true;
+            this.lnkTestLogin.Enabled = !string.IsNullOrEmpty(this.tbUserName.Text) && !string.IsNullOrEmpty(this.tbClientID.Text);
             this.btnOK.Enabled = false;
         }
 
         private void tbProxyPort_BindingContextChanged(object sender, EventArgs e)
         {
-            // A port alone cannot be tested; the link is enabled only when a proxy IP is present.
-            this.lnkTestLogin.Enabled = !string.IsNullOrEmpty(this.tbProxyIP.Text);
+            // The link follows the credentials rule; a port edit only requires a new test before OK.
+            this.lnkTestLogin.Enabled = !string.IsNullOrEmpty(this.tbUserName.Text) && !string.IsNullOrEmpty(this.tbClientID.Text);
             this.btnOK.Enabled = false;
         }
 

@@ -9,6 +9,8 @@ namespace RentaZo.RalvolorTMPlugin
         private delegate void LoginDelegate(string userName, string clientId);
 
         IAsyncResult asyncResult = null;
+        // The LoginResult of the running test, set before BeginInvoke so the worker can fill it in.
+        LoginResult pendingLoginResult = null;
 
         public RalvolorTMOptionsForm()
         {
@@ -66,16 +68,16 @@ namespace RentaZo.RalvolorTMPlugin
             {
                 if (RalvolorTMServiceHelper.LoginCore(userName, clientId))
                 {
-                    (asyncResult.AsyncState as LoginResult).LoginSuccessful = true;
+                    pendingLoginResult.LoginSuccessful = true;
                 }
                 else
                 {
-                    (asyncResult.AsyncState as LoginResult).LoginSuccessful = false;
+                    pendingLoginResult.LoginSuccessful = false;
                 }
             }
             catch (Exception ex)
             {
-                (asyncResult.AsyncState as LoginResult).Exception = ex;
+                pendingLoginResult.Exception = ex;
             }
         }
 
@@ -162,7 +164,8 @@ namespace RentaZo.RalvolorTMPlugin
             LoginDelegate login = this.loginCore;
             // The LoginResult passed here becomes AsyncState. Both the worker and the UI callback
             // read the outcome from it.
-            asyncResult = login.BeginInvoke(tbUserName.Text, tbClientID.Text, this.handleLoginFinished, new LoginResult { UserName = tbUserName.Text, ClientId = tbClientID.Text });
+            pendingLoginResult = new LoginResult { UserName = tbUserName.Text, ClientId = tbClientID.Text };
+            asyncResult = login.BeginInvoke(tbUserName.Text, tbClientID.Text, this.handleLoginFinished, pendingLoginResult);
         }
 
         private void btnOK_Click(object sender, EventArgs e)
