@@ -75,7 +75,7 @@ namespace RentaZo.DocConverters.Visio
             this.Font = font;
             this.Del = del;
             this.DblUnderline = dblUnderline;
-            this.LangID = int.MinValue;
+            this.LangID = langID;
             this.NormalPosition = normalPosition;
             this.SmallCaps = smallCaps;
         }
