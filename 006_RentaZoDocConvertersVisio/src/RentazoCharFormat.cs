@@ -21,7 +21,7 @@ namespace RentaZo.DocConverters.Visio
     {
 
       Interpreted = getInterpreted(asposeCharFormat);
-      bool normalPositionValue = ((int)asposeCharFormat.Pos.Value & 0b0000) != 0 ? true : false;
+      bool normalPositionValue = asposeCharFormat.Pos.Value == PosValue.Normal ? true : false;
       bool smallCaps = ((int)asposeCharFormat.Style.Value & 0b1000) != 0 ? true : false;
       NonInterpreted = new NonInterpretedFormatting(
         asposeCharFormat.ComplexScriptSize.Value,
@@ -89,8 +89,8 @@ namespace RentaZo.DocConverters.Visio
       newAsposeFormat.Size.Value = nonInterpreted.Size;
       newAsposeFormat.Locale.Value = nonInterpreted.Locale;
       newAsposeFormat.FontScale.Value = nonInterpreted.FontScale;
-      // When NormalPosition is false, Pos keeps the value the interpreted step wrote.
-      if (nonInterpreted.NormalPosition)
+      // Pos keeps a sub or super position the interpreted step wrote.
+      if (nonInterpreted.NormalPosition && newAsposeFormat.Pos.Value == PosValue.Undef)
       {
         newAsposeFormat.Pos.Value = PosValue.Normal;
       }
@@ -129,11 +129,11 @@ namespace RentaZo.DocConverters.Visio
       int multiplierByte = 0;
       if (interpreted.Bold == true)
       {
-        multiplierByte += 17;
+        multiplierByte += 1;
       }
       if (interpreted.Italic == true)
       {
-        multiplierByte += 34;
+        multiplierByte += 2;
       }
       if (interpreted.Underline == true)
       {
