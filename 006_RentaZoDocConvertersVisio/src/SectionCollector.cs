@@ -75,9 +75,9 @@ namespace RentaZo.DocConverters.Visio
                             {
                                 collectedSections.Add(stm.ImportSection);
                             }
-                            // Recorded even when no section was added, in which case the number
-                            // points to the previous section, or is -1 when the list is empty.
-                            shape.TextSectionNumber = collectedSections.Count - 1;
+                            // Set to -1 when no section was added, so nothing is written back
+                            // for this text.
+                            shape.TextSectionNumber = stm.ImportSection != null ? collectedSections.Count - 1 : -1;
                             shape.RawText = stm.BackgroundRawText;
                         }
 
