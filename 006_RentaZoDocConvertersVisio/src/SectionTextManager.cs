@@ -311,7 +311,7 @@ namespace RentaZo.DocConverters.Visio
             {
                 // Whitespace at the very start that leads straight into a paragraph break is kept
                 // as background.
-                if (nonwsCharBefore == null && afterIsPb.Value)
+                if (nonwsCharBefore == null && afterIsPb == true)
                 {
                     BackgroundRawText.AppendString(ws.Char.Value, ws.FmtBold, ws.FmtItalic, ws.FmtUnderline, ws.FmtSuper, ws.FmtSub);
                 }
@@ -362,7 +362,7 @@ namespace RentaZo.DocConverters.Visio
             SectionChar nonwsCharBefore = null;
             // Walks backwards and returns the nearest paragraph break or non-whitespace character.
             // Returns null when none is found.
-            for (int i = indexOfWs - 1; i > 0; i--)
+            for (int i = indexOfWs - 1; i >= 0; i--)
             {
                 SectionChar charBefore = normalizedText.Chars[i];
                 if (isParagraphBreakCharacter(charBefore) == true || (charBefore.Char != null && !char.IsWhiteSpace(charBefore.Char.Value)))
@@ -385,9 +385,9 @@ namespace RentaZo.DocConverters.Visio
             for (int i = indexOfWs + 1; i < normalizedText.Chars.Count; i++)
             {
                 SectionChar charAfter = normalizedText.Chars[i];
-                // The final char of the text is never returned. Reaching it counts as having
+                // A tag that ends the text is never returned. Reaching it counts as having
                 // nothing after the whitespace.
-                if (i == (normalizedText.Chars.Count - 1))
+                if (i == (normalizedText.Chars.Count - 1) && charAfter.Char == null)
                 {
                     return null;
                 }
@@ -553,7 +553,7 @@ namespace RentaZo.DocConverters.Visio
             {
                 // A pp directly followed by a break character adds no marker here, so that only
                 // one marker is written for that break.
-                if (nextC?.ITag.Name != "mq:ch" || c.ITag.Name != "pp")
+                if (nextC?.ITag?.Name != "mq:ch" || c.ITag.Name != "pp")
                 {
                     //add structural tag with label id to Import Text and also add the corresponding SegmentPartMarker to background
                     BackgroundRawText.AppendString(string.Format(SegmentPartMarkerTextPattern, firstAvailabelLabelId), false, false, false, false, false);
