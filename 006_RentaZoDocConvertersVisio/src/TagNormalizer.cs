@@ -151,7 +151,7 @@ namespace RentaZo.DocConverters.Visio
                             {
                                 break;
                             }
-                            tag.Attributes.RemoveAll(x => x.Name == "cp-ID");
+                            nextTag.Attributes.RemoveAll(x => x.Name == "cp-ID");
                             finalOpenCurrentCpPosition = i;
                         }
 
@@ -200,7 +200,7 @@ namespace RentaZo.DocConverters.Visio
                                                                      // shifting!
                         toNormalize.Chars.RemoveAt(i); // remove opening cp
                         // Steps back so ranges shifted by the two removals are checked again.
-                        i = Math.Max(0, i - 2); // -2 because later i++
+                        i = Math.Max(-1, i - 2); // -2 because later i++
                     }
                 }
             }
