@@ -143,8 +143,8 @@ namespace RentaZo.DocConverters.PowerPointInteropWrappers
 
                 try
                 {
-                    // Presence of this key alone counts as capable; the key handle is not closed
-                    // here.
+                    // Presence of this key alone counts as capable; the key handle is closed once
+                    // checked.
                     RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
                         @"SOFTWARE\Microsoft\Office\12.0\MOC",
                         RegistryKeyPermissionCheck.ReadSubTree,
@@ -152,6 +152,7 @@ namespace RentaZo.DocConverters.PowerPointInteropWrappers
                     );
                     if (regKey != null)
                     {
+                        regKey.Close();
                         PPTXCapable = true;
                         PPTXCapabilityDetemined = true;
                     }
@@ -182,6 +183,7 @@ namespace RentaZo.DocConverters.PowerPointInteropWrappers
                     );
                     if (regKey != null)
                     {
+                        regKey.Close();
                         PPTXCapable = true;
                         PPTXCapabilityDetemined = true;
                     }

@@ -144,6 +144,7 @@ namespace RentaZo.DocConverters.PPTX
 						Microsoft.Win32.RegistryKeyPermissionCheck.ReadSubTree, System.Security.AccessControl.RegistryRights.ReadPermissions);
 					if (moc != null)
 					{
+						moc.Close();
 						PPTXCapable = true;
 						PPTXCapabilityDetemined = true;
 					}
@@ -173,6 +174,7 @@ namespace RentaZo.DocConverters.PPTX
 						System.Security.AccessControl.RegistryRights.ReadPermissions);
 					if (moc != null)
 					{
+						moc.Close();
 						PPTXCapable = true;
 						PPTXCapabilityDetemined = true;
 					}
