@@ -21,7 +21,7 @@ namespace RentaZo.Security
 
 		protected override PermissionWithStringList getPermissionWithStringList()
 		{
-			permissionList = new PermissionWithStringList();
+			PermissionWithStringList permissionList = new PermissionWithStringList();
 			
 			// Unlike the other categories, these texts come through GetTrickyString, and Admin has
 			// its own Perm.RD.Admin key instead of Perm.Common.Admin.

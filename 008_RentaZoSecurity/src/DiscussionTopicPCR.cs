@@ -20,7 +20,7 @@ namespace RentaZo.Security
 
 		protected override PermissionWithStringList getPermissionWithStringList()
 		{
-			permissionList = new PermissionWithStringList();
+			PermissionWithStringList permissionList = new PermissionWithStringList();
 			permissionList.Add(new PermissionWithString((int)Permissions.Guest,
 				RentaZoResourceManager.Instance.GetString("Perm.DiscussionTopic.Guest")));
 			permissionList.Add(new PermissionWithString((int)Permissions.Update,

@@ -26,7 +26,7 @@ namespace RentaZo.Security
 
 		protected override PermissionWithStringList getPermissionWithStringList()
 		{
-			permissionList = new PermissionWithStringList();
+			PermissionWithStringList permissionList = new PermissionWithStringList();
 			permissionList.Add(new PermissionWithString((int)Permissions.Read,
 				RentaZoResourceManager.Instance.GetString("Perm.Forum.Read")));
 			permissionList.Add(new PermissionWithString((int)Permissions.Post,

@@ -21,14 +21,15 @@ namespace RentaZo.Security
 
 		protected override PermissionWithStringList getPermissionWithStringList()
 		{
-			permissionList = new PermissionWithStringList();
-			permissionList.Add(new PermissionWithString((int)Permissions.Lookup,
+			PermissionWithStringList list = new PermissionWithStringList();
+			list.Add(new PermissionWithString((int)Permissions.Lookup,
 				RentaZoResourceManager.Instance.GetString("Perm.Muse.Lookup")));
-			permissionList.Add(new PermissionWithString((int)Permissions.Update,
+			list.Add(new PermissionWithString((int)Permissions.Update,
 				RentaZoResourceManager.Instance.GetString("Perm.Muse.Update")));
-			permissionList.Add(new PermissionWithString((int)Permissions.Admin,
+			list.Add(new PermissionWithString((int)Permissions.Admin,
 				RentaZoResourceManager.Instance.GetString("Perm.Common.Admin")));
 			
+			permissionList = list;
 			return permissionList;
 		}
 	}

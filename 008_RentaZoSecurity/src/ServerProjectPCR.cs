@@ -19,7 +19,7 @@ namespace RentaZo.Security
 
 		protected override PermissionWithStringList getPermissionWithStringList()
 		{
-			permissionList = new PermissionWithStringList();
+			PermissionWithStringList permissionList = new PermissionWithStringList();
 			permissionList.Add(new PermissionWithString((int)Permissions.Connect,
 				RentaZoResourceManager.Instance.GetString("Perm.SP.Connect")));
 			permissionList.Add(new PermissionWithString((int)Permissions.Admin,

@@ -17,7 +17,7 @@ namespace RentaZo.Security
 
 		protected override PermissionWithStringList getPermissionWithStringList()
 		{
-			permissionList = new PermissionWithStringList();
+			PermissionWithStringList permissionList = new PermissionWithStringList();
 			permissionList.Add(new PermissionWithString((int)Permissions.Use,
 				RentaZoResourceManager.Instance.GetString("Perm.ServerToServerConnection.Use")));
 			permissionList.Add(new PermissionWithString((int)Permissions.Change,

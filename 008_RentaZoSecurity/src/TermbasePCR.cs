@@ -33,7 +33,7 @@ namespace RentaZo.Security
 
 		protected override PermissionWithStringList getPermissionWithStringList()
 		{
-			permissionList = new PermissionWithStringList();
+			PermissionWithStringList permissionList = new PermissionWithStringList();
 			permissionList.Add(new PermissionWithString((int)Permissions.Lookup,
 				RentaZoResourceManager.Instance.GetString("Perm.TB.Lookup")));
 			permissionList.Add(new PermissionWithString((int)Permissions.Modify,
