@@ -14,6 +14,7 @@ namespace RentaZo.Security
         private const string Publishers = "Publushers";
         private const string GroupPMs = "GroupPMs";
         private const string InCountryReviewers = "InCountryReviewers";
+        private const string CheckOutCrew = "CheckOutCrew";
 
         /// <summary>
         /// Position in this array is the numeric Role value. Reordering or inserting entries
@@ -29,6 +30,7 @@ namespace RentaZo.Security
             Publishers,
             GroupPMs,
             InCountryReviewers,
+            CheckOutCrew,
         };
 
         /// <summary>
