@@ -26,6 +26,14 @@ namespace Bridarix.Utils.GUI.CommonControls
         if (components != null) {
           components.Dispose();
         }
+        if (penDark != null) {
+          penDark.Dispose();
+          penDark = null;
+        }
+        if (penLight != null) {
+          penLight.Dispose();
+          penLight = null;
+        }
       }
       base.Dispose( disposing );
     }
