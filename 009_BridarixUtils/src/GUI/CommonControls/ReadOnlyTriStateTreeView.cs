@@ -34,7 +34,7 @@ namespace Bridarix.Utils.GUI.CommonControls
             break;
         }
         CheckBoxRenderer.DrawCheckBox(graphics, new Point(2, 2), state);
-        graphics.Save();
+        graphics.Dispose();
         imageList.Images.Add(bitmap);
       }
       // The state images draw the boxes in place of the built-in check boxes.
@@ -89,8 +89,11 @@ namespace Bridarix.Utils.GUI.CommonControls
 
     protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
     {
-      // Cancelling here stops users from toggling nodes.
-      e.Cancel = true;
+      // Cancelling user actions here stops users from toggling nodes.
+      if (e.Action != TreeViewAction.Unknown)
+      {
+        e.Cancel = true;
+      }
     }
   }
 
