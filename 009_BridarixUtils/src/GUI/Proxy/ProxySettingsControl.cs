@@ -109,7 +109,11 @@ namespace Bridarix.Utils.GUI.Proxy
                         // 65535.
                         nPort.Value = value.Port;
                         gbAuthSettings.Enabled = true;
+                        break;
+                }
 
+                if (value.SettingType != ProxySettingType.NoProxy)
+                {
                         // Setting the checkbox before the radio buttons makes its handler enable
                         // them, so the auth type chosen next is shown as active.
                         cbRequiresAuth.Checked = value.AuthSettings.AuthenticationType != ProxyAuthenticationType.NoAuth;
@@ -125,7 +129,6 @@ namespace Bridarix.Utils.GUI.Proxy
                                 tbPassword.Text = fakePwd;
                             }
                         }
-                        break;
                 }
 
                 this.ResumeLayout( );
