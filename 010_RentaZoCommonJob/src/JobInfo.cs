@@ -367,10 +367,10 @@ namespace RentaZo.Common.Job
 				else
 				{
 					// Either that, or both have a max of 0 and the current is also 0, or both are 0.
-					if (MaxGlobalProgress == 0 && CurrentProgress == 0)
+					if (MaxGlobalProgress == 0 && CurrentProgress == 0 && (MaxProgress == 0 || this.isExecutionFinished))
 					{
-						// With no global maximum and no current progress the job is treated as
-						// done: 100.
+						// With no global maximum and no current progress, a finished job or one
+						// without any maximum is treated as done: 100.
 						progressPercent = 100;
 					}
 					else if (MaxGlobalProgress == 0)
@@ -550,6 +550,7 @@ namespace RentaZo.Common.Job
 				statusMessage = this.StatusMessage,
 				Description = this.Description,
 				UnattendedJob = this.UnattendedJob,
+				HasNonGradualGlobalProgress = this.HasNonGradualGlobalProgress,
 				HasWarning = this.HasWarning,
 				HasExpectedError = this.HasExpectedError,
 				progressLog = this.ProgressLog.Clone(),
