@@ -902,10 +902,9 @@ namespace RentaZo.Common.Async
         {
             if (tasks == null)
                 throw new ArgumentNullException(nameof(tasks));
-            // WaitAll with a zero timeout returns true only if every task has already finished. It
-            // throws AggregateException if any of them has faulted or been cancelled, and it
-            // throws on an empty array.
-            if (Task.WaitAll(tasks, 0))
+            // The object is ready at once only if every task has already finished, in any state,
+            // including faulted or cancelled.
+            if (tasks.All(t => t != null && t.IsCompleted))
             {
                 ready = true;
             }

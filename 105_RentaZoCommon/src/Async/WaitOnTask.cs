@@ -63,10 +63,9 @@ namespace RentaZo.Common.Async
             if (tasks == null)
                 throw new ArgumentNullException("task");
 
-            // A timeout of zero only checks whether everything is done. If any task has already
-            // faulted or been cancelled, WaitAll throws here instead. An empty array counts as
-            // finished.
-            if (Task.WaitAll(tasks, 0))
+            // Ready at once only if every task has already finished, in any state, including
+            // faulted or cancelled. An empty array counts as finished.
+            if (Array.TrueForAll(tasks, t => t != null && t.IsCompleted))
             {
                 // we don't need to wait for it
                 ready = true;
