@@ -280,7 +280,7 @@ namespace RentaZo.Security.Client
 
 		private void textPassword_Enter(object sender, System.EventArgs e)
 		{
-			textName.SelectAll();
+			textPassword.SelectAll();
 		}
 
 		private void textPassword_TextChanged(object sender, System.EventArgs e)
