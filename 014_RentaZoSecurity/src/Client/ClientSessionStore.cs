@@ -122,7 +122,7 @@ namespace RentaZo.Security.Client
 					deserialize();
 				}
 
-				return persistedServerInfos.Select(s => s.Value.Clone());
+				return persistedServerInfos.Select(s => s.Value.Clone()).ToList();
 			}
 		}
 
@@ -130,6 +130,8 @@ namespace RentaZo.Security.Client
 		{
 			lock (syncRoot)
 			{
+				if (persistedServerInfos == null)
+					deserialize();
 				if (setOrUpdateElmServer(url, credentialUrl))
 					serialize(persistedServerInfos);
 			}
@@ -139,6 +141,8 @@ namespace RentaZo.Security.Client
 		{
 			lock (syncRoot)
 			{
+				if (persistedServerInfos == null)
+					deserialize();
 				if (removeElmServer(url))
 					serialize(persistedServerInfos);
 			}
@@ -152,13 +156,15 @@ namespace RentaZo.Security.Client
 		{
 			lock (syncRoot)
 			{
+				if (persistedServerInfos == null)
+					deserialize();
 				var changed = false;
 				foreach (var elmServer in elmServers)
 				{
 					changed |= setOrUpdateElmServer(elmServer.ServerUrl, elmServer.CredentialUrl);
 				}
 
-				// Assumes the cache is already loaded; a null cache throws here.
+				// The cache was loaded above if it was still empty.
 				foreach (var elmServerUrl in persistedServerInfos)
 				{
 					PersistedServerInfo server = elmServerUrl.Value;
