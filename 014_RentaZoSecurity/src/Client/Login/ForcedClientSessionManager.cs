@@ -16,7 +16,7 @@ namespace RentaZo.Security.Client.Login
 		{
 			if (!sessionKey.IsValid())
 			{
-				throw new ArgumentNullException("sessionKey is invalid", "sessionKey");
+				throw new ArgumentException("sessionKey is invalid", "sessionKey");
 			}
 
 			if (ForcedClientSessionManager.sessionKey.HasValue)
