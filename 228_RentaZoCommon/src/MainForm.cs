@@ -73,8 +73,8 @@ namespace RentaZo.Common
 	}
 
 	/// <summary>
-	/// One process-wide mutex guards the main and splash window fields and the dialogs shown over
-	/// them; the owning thread may enter it again.
+	/// One process-wide mutex guards the main and splash window fields; the owning thread may enter
+	/// it again.
 	/// </summary>
 	public class MainFormLocker : IDisposable
 	{
@@ -155,26 +155,23 @@ namespace RentaZo.Common
 		public static DialogResult ShowInvokeMainForm(string message, string caption, MessageBoxButtons buttons, 
 			MessageBoxIcon icon, MessageBoxDefaultButton defButton)
 		{
-			DialogResult res;
-			// The lock is held while the box is open, so the splash calls and the main window
-			// setter wait on other threads until the user answers.
+			IWin32Window owner;
+			// The lock is held only while the main window is read, not while the box is open.
 			using (MainFormLocker locker = new MainFormLocker())
 			{
-				IWin32Window owner=RentaZo.Common.MainForm.Instance;
-				res=MessageBoxEx.ShowInvoke(owner, message, caption, buttons, icon, defButton);
+				owner=RentaZo.Common.MainForm.Instance;
 			}
-			return res;
+			return MessageBoxEx.ShowInvoke(owner, message, caption, buttons, icon, defButton);
 		}
 		public static DialogResult ShowInvokeMainForm(string message, string caption, MessageBoxButtons buttons, 
 			MessageBoxIcon icon)
 		{
-			DialogResult res;
+			IWin32Window owner;
 			using(MainFormLocker locker = new MainFormLocker())
 			{
-				IWin32Window owner=RentaZo.Common.MainForm.Instance;
-				res=MessageBoxEx.ShowInvoke(owner, message, caption, buttons, icon);
+				owner=RentaZo.Common.MainForm.Instance;
 			}
-			return res;
+			return MessageBoxEx.ShowInvoke(owner, message, caption, buttons, icon);
 		}
 
 		public static DialogResult ShowInvokeMainForm(string message, string caption, 

@@ -50,21 +50,22 @@ namespace RentaZo.Security.Client
 		}
 		public static DialogResult ShowInvokeMainForm(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defButton)
 		{
-			// The lock stays held while the box is open, so setting the main form or starting or
-			// ending the splash on other threads waits until it closes.
+			// The lock is held only while the main form is read, not while the box is open.
+			IWin32Window mainForm;
 			using (new MainFormLocker())
 			{
-				IWin32Window mainForm = MainFormForClientSessionManager.Instance;
-				return ShowInvoke(mainForm, message, caption, buttons, icon, defButton);
+				mainForm = MainFormForClientSessionManager.Instance;
 			}
+			return ShowInvoke(mainForm, message, caption, buttons, icon, defButton);
 		}
 		public static DialogResult ShowInvokeMainForm(string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
 		{
+			IWin32Window mainForm;
 			using (new MainFormLocker())
 			{
-				IWin32Window mainForm = MainFormForClientSessionManager.Instance;
-				return ShowInvoke(mainForm, message, caption, buttons, icon);
+				mainForm = MainFormForClientSessionManager.Instance;
 			}
+			return ShowInvoke(mainForm, message, caption, buttons, icon);
 		}
 		public static DialogResult ShowInvokeMainForm(string message, string caption, MessageBoxButtons buttons)
 		{
