@@ -169,7 +169,14 @@ namespace RentaZo.Security.Client.WCF
             }
             finally
             {
-                maintenanceTimer.Change(maintenanceTimerInterval, Timeout.Infinite);
+                try
+                {
+                    maintenanceTimer.Change(maintenanceTimerInterval, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+                    // Cleanup has disposed the timer; it is not re-armed.
+                }
             }
         }
     }
