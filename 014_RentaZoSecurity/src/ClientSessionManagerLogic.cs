@@ -144,9 +144,10 @@ namespace RentaZo.Security
 					this.logoutServer(serverInfo);
 			}
 
-			// The raw URL is removed, not the key from the key provider, so an entry stored under
-			// a different key form stays in place.
-			this.serverInfos.Remove(urlOfServer);
+			// Removed by the key the lookup tries first, else by the raw URL it falls back to
+			// (entries set from a list are stored under their URL).
+			if (!this.serverInfos.Remove(this.serverKeyProvider.GetServerKey(urlOfServer)))
+				this.serverInfos.Remove(urlOfServer);
 			this.saveServerInfosToUserProfile();
 		}
 
@@ -444,7 +445,7 @@ namespace RentaZo.Security
 			var fixedUserName = forcedLoginUser.Username;
 			if (loginMode == LoginMode.Windows && string.IsNullOrEmpty(username))
 			{
-				var current = Identity.GetCurrent();
+				using var current = Identity.GetCurrent();
 				username = current?.Name ?? string.Empty;
 			}
 			var username2 = username;
