@@ -252,14 +252,18 @@ namespace RentaZo.Security.Server
 			userModificationHandlers.Add(handler);
 		}
 
-        private static IAuthorizationModule authorizationModule = null;
+        private static volatile IAuthorizationModule authorizationModule = null;
+
+		private static readonly object initLock = new object();
 
 		/// <summary>
-		/// The check and assignment are not locked, so two first callers may each build a module
-		/// and register the session-removed handler twice.
+		/// The check and assignment are locked, so only the first caller builds a module
+		/// and registers the session-removed handler.
 		/// </summary>
 		private static void init()
 		{
+			if (authorizationModule == null)
+			lock (initLock)
 			if (authorizationModule == null)
 			{
 
