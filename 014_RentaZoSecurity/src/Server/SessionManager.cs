@@ -414,12 +414,17 @@ namespace RentaZo.Security.Server {
         public void SetDelayedLogout(SessionKey sessionKey, TimeSpan delay) {
             // A period of -1 ms makes this a one-shot timer. When it fires it logs out the CP
             // session and removes its own entry.
-            var timer = new Timer(state => {
+            Timer? timer = null;
+            timer = new Timer(state => {
                 LogoutCPSession(sessionKey);
-                delayedLogoutTimers.TryRemove(sessionKey, out var _);
-            }, state: null, delay, TimeSpan.FromMilliseconds(-1));
-            // A second call for the same key replaces the stored entry.
+                ((ICollection<KeyValuePair<SessionKey, Timer>>)delayedLogoutTimers).Remove(new KeyValuePair<SessionKey, Timer>(sessionKey, timer!));
+            }, state: null, Timeout.InfiniteTimeSpan, TimeSpan.FromMilliseconds(-1));
+            // A second call for the same key stops the earlier timer and replaces the stored entry.
+            if (delayedLogoutTimers.TryRemove(sessionKey, out var previousTimer)) {
+                previousTimer.Dispose();
+            }
             delayedLogoutTimers[sessionKey] = timer;
+            timer.Change(delay, TimeSpan.FromMilliseconds(-1));
         }
 
         public void CancelDelayedLogout(SessionKey sessionKey) {
