@@ -45,11 +45,13 @@ namespace RentaZo.Security.Server {
             if (sessionStateContainer != null) {
                 // A state can be held by only one access object at a time; a second access throws
                 // until the first is disposed.
-                if (sessionStateContainer.SessionStateBusy) {
-                    throw new InvalidOperationException("The SessionState is already being used; or the SessionStateScope has not been properly disposed the last time the SessionState was accessed.");
-                }
+                lock (sessionStateContainer) {
+                    if (sessionStateContainer.SessionStateBusy) {
+                        throw new InvalidOperationException("The SessionState is already being used; or the SessionStateScope has not been properly disposed the last time the SessionState was accessed.");
+                    }
 
-                sessionStateContainer.SessionStateBusy = true;
+                    sessionStateContainer.SessionStateBusy = true;
+                }
                 sessionStateContainer.SessionState.UpdateResourceLastUsedTime();
             }
         }
