@@ -24,17 +24,21 @@ namespace RentaZo.Security.Server {
 			this.sessionState = session.SessionState;
 			// A scope that was never disposed leaves the flag set, so every later scope on this
 			// session throws here.
-			if (session.SessionStateBusy)
-				throw new InvalidOperationException(
-					"The SessionState is already being used; " + 
-					"or the SessionStateScope has not been properly disposed the last time the SessionState was accessed."
-				);
-			// Held until Dispose clears it; use the scope in a using block.
-			session.SessionStateBusy = true;
+			lock (session) {
+				if (session.SessionStateBusy)
+					throw new InvalidOperationException(
+						"The SessionState is already being used; " + 
+						"or the SessionStateScope has not been properly disposed the last time the SessionState was accessed."
+					);
+				// Held until Dispose clears it; use the scope in a using block.
+				session.SessionStateBusy = true;
+			}
 		}
 
 		public void Dispose() {
-			this.session.SessionStateBusy = false;
+			lock (this.session) {
+				this.session.SessionStateBusy = false;
+			}
 			// After Dispose, HasSessionState can no longer be read.
 			this.session = null;
 			this.sessionState = null;
