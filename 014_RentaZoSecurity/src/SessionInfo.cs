@@ -155,6 +155,11 @@ namespace RentaZo.Security
 		{
 		}
 
+		private ServerInfo(OriginType? userOriginTypeBeforeOidcMigration)
+		{
+			UserOriginTypeBeforeOidcMigration = userOriginTypeBeforeOidcMigration;
+		}
+
 		private LoginMode getLoginMode(OriginType userOriginType, bool isSso)
 		{
 			switch (userOriginType)
@@ -234,7 +239,7 @@ namespace RentaZo.Security
 		/// <returns>a ServerInfo object with clone property values</returns>
 		internal ServerInfo CloneSimple()
 		{
-			ServerInfo serverInfo = new ServerInfo();
+			ServerInfo serverInfo = new ServerInfo(UserOriginTypeBeforeOidcMigration);
 
 			serverInfo.Url = Url;
 			serverInfo.Username = Username;
