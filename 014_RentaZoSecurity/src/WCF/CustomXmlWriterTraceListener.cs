@@ -36,7 +36,7 @@ namespace RentaZo.Security.WCF
 		{
 			if ( !enabled || logPath==null )
 				return new MemoryStream(2);
-			return new FileStream(logPath, FileMode.OpenOrCreate, FileAccess.Write );
+			return new FileStream(logPath, FileMode.Append, FileAccess.Write );
 		}
 
         [DebuggerStepThrough]

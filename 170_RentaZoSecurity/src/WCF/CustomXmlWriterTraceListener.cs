@@ -39,7 +39,7 @@ namespace RentaZo.Security.WCF
 				return new MemoryStream(2);
 			}
 
-			return new FileStream(logPath, FileMode.OpenOrCreate, FileAccess.Write);
+			return new FileStream(logPath, FileMode.Append, FileAccess.Write);
 		}
 
 		[DebuggerStepThrough]
