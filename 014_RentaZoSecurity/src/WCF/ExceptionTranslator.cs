@@ -21,7 +21,7 @@ namespace RentaZo.Security.WCF
                 return e;
             if (sqlEx.Number == 2627 || sqlEx.Number == 2601)
             {
-                throw new Exception("Untranslated SqlException");
+                return new ApplicationException("A database unique key violation occured: " + e.ToString());
             }
             return new ApplicationException("A database related error occured: " + e.ToString());
         }
