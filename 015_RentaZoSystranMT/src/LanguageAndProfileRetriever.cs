@@ -59,7 +59,7 @@ namespace RentaZo.SystranMT
 				{
 					// A later "lps" option overwrites an earlier one. If none is present, the list
 					// stays empty. Entries look like "en_fr", which gives the pair en to fr.
-					lpsArr = opt.value.Split(',');
+					lpsArr = opt.value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				}
 			}
 
@@ -77,7 +77,7 @@ namespace RentaZo.SystranMT
 			{
 				if (opt.name == "profiles")
 				{
-					profilesStr = opt.value.Split('|');
+					profilesStr = opt.value.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
 				}
 			}
 
