@@ -132,6 +132,8 @@ namespace RentaZo.SystranMT
                     // to two letters the way version 7 codes are.
                     src2LetterLangCode = LanguageCodeHelper_v8.ConvertToSystranCompatible2LetterISOCode(srcLangCode, "");
                     trg2LetterLangCode = LanguageCodeHelper_v8.ConvertToSystranCompatible2LetterISOCode(trgLangCode, "");
+                    if (src2LetterLangCode == null || trg2LetterLangCode == null)
+                        return false;
 
                     //if srcLangCode or trgLangCode is 'zh-TW or smt' it becomes 'zh' after converting
                     //also in LanguagePairs 'zh' is the language code
@@ -146,14 +148,30 @@ namespace RentaZo.SystranMT
                         // look up. A 'zh' code alone stands for every Chinese variant, while
                         // 'zh-TW' or 'zh-CN' entries narrow it down.
                         var src_lang_codes_in_xml = GeneralSettings.LanguagePairs.Select(x => x.SrcLangCode).ToList();
-                        src2LetterLangCode = LanguageCodeHelper_v8.GetSytranCorrespondentOfChinese(src2LetterLangCode, src_lang_codes_in_xml);
+                        try
+                        {
+                            src2LetterLangCode = LanguageCodeHelper_v8.GetSytranCorrespondentOfChinese(src2LetterLangCode, src_lang_codes_in_xml);
+                        }
+                        catch (Exception)
+                        {
+                            // None of the stored codes is a Chinese variant this one maps to.
+                            return false;
+                        }
                     }
                     if (trg2LetterLangCode.StartsWith("zh"))
                     {
                         // The target side is resolved on its own against the stored target codes,
                         // so source and target may map to different Chinese variants.
                         var trg_lang_codes_in_xml = GeneralSettings.LanguagePairs.Select(x => x.TrgLangCode).ToList();
-                        trg2LetterLangCode = LanguageCodeHelper_v8.GetSytranCorrespondentOfChinese(trg2LetterLangCode, trg_lang_codes_in_xml);
+                        try
+                        {
+                            trg2LetterLangCode = LanguageCodeHelper_v8.GetSytranCorrespondentOfChinese(trg2LetterLangCode, trg_lang_codes_in_xml);
+                        }
+                        catch (Exception)
+                        {
+                            // None of the stored codes is a Chinese variant this one maps to.
+                            return false;
+                        }
                     }
 
                     break;
