@@ -331,6 +331,7 @@ namespace RentaZo.SystranMT
             // IsAssigmentComplete returns false.
             if (profiles == null || profiles.Count < 1)
             {
+                this.assignBtn.Enabled = this.IsAssigmentComplete();
                 return;
             }
             this.profilCbx.Items.Insert(0, "- choose profile - ");
