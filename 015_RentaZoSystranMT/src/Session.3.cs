@@ -118,7 +118,7 @@ namespace RentaZo.SystranMT
 			}
 			string[] segm = new string[segs.Length];
 			for (int i=0;i<segs.Length;i++) {
-				segm[i]=segs[i].PlainText;
+				segm[i]=segs[i].PlainText.Replace("\r\n", " ").Replace('\n', ' ').Replace('\r', ' ');
 			}
 			Request r;
 			r = new Request();

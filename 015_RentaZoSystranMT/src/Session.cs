@@ -115,6 +115,8 @@ namespace RentaZo.SystranMT
 
         public override TranslationResult[] TranslateCorrectSegment(Segment[] segs, Segment[] tmSources, Segment[] tmTargets)
         {
+            ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+
             TranslationResult[] result = new TranslationResult[segs.Length];
             for (int tLoop = 0; tLoop < result.Length; tLoop++)
             {
@@ -123,7 +125,7 @@ namespace RentaZo.SystranMT
             string[] inputPlainText = new string[segs.Length];
             for (int tLoop = 0; tLoop < segs.Length; tLoop++)
             {
-                inputPlainText[tLoop] = segs[tLoop].PlainText;
+                inputPlainText[tLoop] = segs[tLoop].PlainText.Replace("\r\n", " ").Replace('\n', ' ').Replace('\r', ' ');
             }
             Request request = new Request();
             request.option = this.options;
