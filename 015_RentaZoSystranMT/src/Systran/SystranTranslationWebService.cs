@@ -394,7 +394,7 @@ namespace RentaZo.SystranMT.Systran {
         }
         
         /// <remarks/>
-        [System.Web.Services.Protocols.SoapRpcMethodAttribute("http://www.systransoft.com/FilterToXliff", RequestNamespace="http://www.systransoft.com/soap/api/5.2", ResponseNamespace="http://www.systransoft.com/soap/api/5.2")]
+        [System.Web.Services.Protocols.SoapRpcMethodAttribute("http://www.systransoft.com/GetFilters", RequestNamespace="http://www.systransoft.com/soap/api/5.2", ResponseNamespace="http://www.systransoft.com/soap/api/5.2")]
         [return: System.Xml.Serialization.SoapElementAttribute("response")]
         public Response GetFilters(Request request) {
             object[] results = this.Invoke("GetFilters", new object[] {
