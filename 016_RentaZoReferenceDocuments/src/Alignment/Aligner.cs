@@ -130,8 +130,8 @@ namespace RentaZo.ReferenceDocuments.Alignment
 		/// <param name="monolingual"></param>
 		public Aligner(IEnumerator<AlignerUnit> sourceAUs, IEnumerator<AlignerUnit> targetAUs, AlignmentLinkCollection newLinks, AlignmentOptions alignmentOptions, bool structural, bool isInitAlignment, bool monolingual)
 		{
-			source = new AlignerUnitCollection(sourceAUs, forStructuralAlignment);
-			target = new AlignerUnitCollection(targetAUs, forStructuralAlignment);
+			source = new AlignerUnitCollection(sourceAUs, structural);
+			target = new AlignerUnitCollection(targetAUs, structural);
 			links = newLinks;
 			this.alignOptions = alignmentOptions;
 			this.forStructuralAlignment = structural;
@@ -1153,7 +1153,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
 							// what NoPrevUnit guards. They are also refused when the user split or
 							// joined either source unit, so user edits are never merged again
 							// automatically.
-							if (s > 1 && t > 0 && !sUnits[s - 1].NoPrevUnit && !source[s - 2].SplitJoinByUser && !source[s - 1].SplitJoinByUser)
+							if (s > 1 && t > 0 && !sUnits[s - 1].NoPrevUnit && !source[sUnits[s - 2].Index].SplitJoinByUser && !source[sUnits[s - 1].Index].SplitJoinByUser)
 							{
 								double cost = dpm[s - 2, t - 1].Cost;
 								cost += CurrentCost(CorrespondenceType.C2_1, s, t, sUnits, tUnits);
@@ -1163,7 +1163,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
 									bestType = CorrespondenceType.C2_1;
 								}
 							}
-							if (s > 0 && t > 1 && !tUnits[t - 1].NoPrevUnit && !target[t - 2].SplitJoinByUser && !target[t - 1].SplitJoinByUser)
+							if (s > 0 && t > 1 && !tUnits[t - 1].NoPrevUnit && !target[tUnits[t - 2].Index].SplitJoinByUser && !target[tUnits[t - 1].Index].SplitJoinByUser)
 							{
 								double cost = dpm[s - 1, t - 2].Cost;
 								cost += CurrentCost(CorrespondenceType.C1_2, s, t, sUnits, tUnits);
@@ -1173,7 +1173,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
 									bestType = CorrespondenceType.C1_2;
 								}
 							}
-							if (s > 1 && t > 1 && !sUnits[s - 1].NoPrevUnit && !tUnits[t - 1].NoPrevUnit && !source[s - 2].SplitJoinByUser && !source[s - 1].SplitJoinByUser && !target[t - 2].SplitJoinByUser && !target[t - 1].SplitJoinByUser)
+							if (s > 1 && t > 1 && !sUnits[s - 1].NoPrevUnit && !tUnits[t - 1].NoPrevUnit && !source[sUnits[s - 2].Index].SplitJoinByUser && !source[sUnits[s - 1].Index].SplitJoinByUser && !target[tUnits[t - 2].Index].SplitJoinByUser && !target[tUnits[t - 1].Index].SplitJoinByUser)
 							{
 								double cost = dpm[s - 2, t - 2].Cost;
 								cost += CurrentCost(CorrespondenceType.C2_2, s, t, sUnits, tUnits);
@@ -1416,6 +1416,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
 							var sourceTagDict = new Dictionary<string, TagStatistics>();
 							var targetTagDict = new Dictionary<string, TagStatistics>();
 							var sourceAUs = new AlignerUnitCollection(new List<AlignerUnit>(), forStructuralAlignment);
+							sourceAUs.Add(source[sIdx - 1]);
 							sourceAUs.Add(source[sIdx]);
 							TagStatisticsVector sourceTags = new TagStatisticsVector(FillInlineTagStatistics(sourceAUs, sourceTagDict, config.NumberOfInlineTags), config.NumberOfInlineTags);
 							var targetAUs = new AlignerUnitCollection(new List<AlignerUnit>(), forStructuralAlignment);
@@ -1505,9 +1506,11 @@ namespace RentaZo.ReferenceDocuments.Alignment
 							var sourceTagDict = new Dictionary<string, TagStatistics>();
 							var targetTagDict = new Dictionary<string, TagStatistics>();
 							var sourceAUs = new AlignerUnitCollection(new List<AlignerUnit>(), forStructuralAlignment);
+							sourceAUs.Add(source[sIdx - 1]);
 							sourceAUs.Add(source[sIdx]);
 							TagStatisticsVector sourceTags = new TagStatisticsVector(FillInlineTagStatistics(sourceAUs, sourceTagDict, config.NumberOfInlineTags), config.NumberOfInlineTags);
 							var targetAUs = new AlignerUnitCollection(new List<AlignerUnit>(), forStructuralAlignment);
+							targetAUs.Add(target[tIdx - 1]);
 							targetAUs.Add(target[tIdx]);
 							TagStatisticsVector targetTags = new TagStatisticsVector(FillInlineTagStatistics(targetAUs, targetTagDict, config.NumberOfInlineTags), config.NumberOfInlineTags);
 							float tagDist = sourceTags.differeceBasedDistance(targetTags, config.InlineTagWeight);
@@ -2292,7 +2295,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
 			// KeepOrderUser.
 			for (int i = 0; i < source.Count; i++)
 			{
-				int hasHashCode = source[i].Segment.GetHashCode();
+				int hasHashCode = source[i].Segment.GetHashForMonolingualReview(TagDefinition);
 				if (translateSegmentIndecesFromHashcode.ContainsKey(hasHashCode)) //signing the hard links' indeces (new links only)
 				{
 					if(translateSegmentIndecesFromHashcode[hasHashCode] != -1 && reviewSegmentIndecesFromHashcode.ContainsKey(hasHashCode) 
@@ -2587,6 +2590,9 @@ namespace RentaZo.ReferenceDocuments.Alignment
 					var alignUnitTestCollection = new AlignerUnitCollection(auCollectionToMerge, false);
 					if (!alignUnitTestCollection.MergeAlignerUnits(new List<int> { 0, 1 }, false))
 					{
+						updateMatchedSegmentsFromIsles(threshold, alreadyFoundIndices, pairsFromIsles, minIdx1, minIdx2, trAusJoined, minDist, actSrcIdx1, actSrcIdx2, revAusJoined, hasProgressedOneStep);
+						stepCounter++;
+						setCurrentProgress((int)Math.Floor((double)(stepCounter * 100) / allSteps));
 						continue;
 					}
 					coreAUtoCompare = alignUnitTestCollection[0];
