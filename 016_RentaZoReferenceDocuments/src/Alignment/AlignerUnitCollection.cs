@@ -130,6 +130,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
         {
             if (positions == null || positions.Count == 0)
                 return null;
+            positions = positions.OrderBy(p => p).ToList();
 
             SegmentBuilder sb = new SegmentBuilder(); // the SegmentBuilder
 
@@ -137,8 +138,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
             /// Setting the StartingWS and EndingWS of the merged AlignerUnit ///
             /////////////////////////////////////////////////////////////////////
             int begin = positions[0];
-            // The loop below works with any order of positions, but the text is appended in the
-            // order given, not in index order.
+            // The positions were sorted above, so the text below is appended in index order.
             int bottom = positions[0];
             //firstly, find the smallest and biggest index
             for (int i = 1; i < positions.Count; i++)
@@ -149,7 +149,7 @@ namespace RentaZo.ReferenceDocuments.Alignment
                     bottom = positions[i];
             }
 
-            foreach (int i in positions) // the series is not in ascending order
+            foreach (int i in positions) // the series is in ascending order
             {
                 //Add Starting Ws from all AlignerUnit except the first one, which will be added
                 //when createing the RowMeta. Important is to have the correct order
@@ -222,9 +222,9 @@ namespace RentaZo.ReferenceDocuments.Alignment
             {
                 firstStructuralTagLabel++;
             }
-            // If the scan ran past the end of the list, it steps back to the last unit so the
+            // If the scan ran past the end of the range, it steps back to the last unit so the
             // index stays valid.
-            if (firstStructuralTagLabel == this.alignerUnits.Count && this.alignerUnits[firstStructuralTagLabel - 1].Meta.FirstStructuralTagLabel == -1)
+            if (firstStructuralTagLabel > bottom)
             {
                 firstStructuralTagLabel--;
             }
