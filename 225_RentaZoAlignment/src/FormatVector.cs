@@ -263,7 +263,7 @@ namespace RentaZo.Alignment
                         retVal += (v1[i] * v2[i]);
 
                     // Calc arccos of the value.
-                    retVal = Math.Acos(retVal);
+                    retVal = Math.Acos(Math.Min(1.0, retVal));
                 }
             }
 

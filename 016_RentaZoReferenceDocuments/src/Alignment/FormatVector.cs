@@ -260,7 +260,7 @@ namespace RentaZo.ReferenceDocuments.Alignment {
 						dist += vector1[i]*vector2[i];
 					}
 					
-					dist = Math.Acos(dist);
+					dist = Math.Acos(Math.Min(1.0, dist));
 				}
 			}
 
