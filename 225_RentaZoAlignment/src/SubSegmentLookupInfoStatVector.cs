@@ -96,8 +96,9 @@ namespace RentaZo.Alignment
         {
             if (segm.SubSegmentLookupInfos != null)
             {
-                // Rebuilds ids from statVector so that IDs.IndexOf stays aligned with statVector
-                // indexes while the loop counts terms.
+                // Rebuilds ids from statVector, which sorting may have reordered, so that IDs.IndexOf
+                // stays aligned with statVector indexes while the loop counts terms.
+                ids.Clear();
                 extractNames();
                 foreach (SubSegmentLookupInfo lInfo in segm.SubSegmentLookupInfos)
                 {

@@ -246,6 +246,8 @@ namespace RentaZo.ReferenceDocuments.Alignment
 		public void sortTheList()
 		{
 			this.statVector.Sort();
+			this.ids.Clear();
+			this.extractNames();
 		}
 
 		public bool existsSameTBID(List<String> actualIDs, List<String> theOthers)
@@ -303,10 +305,14 @@ namespace RentaZo.ReferenceDocuments.Alignment
 			this.calculateRelativeFreqs();
 			theOther.calculateRelativeFreqs();
 
-			// Sorting reorders statVector but not ids, so later IndexOf lookups can point at the
-			// wrong entry.
+			// Sorting reorders statVector, so ids is rebuilt in the new order to keep later IndexOf
+			// lookups pointing at the right entry.
 			this.statVector.Sort();
 			theOther.statVector.Sort();
+			this.ids.Clear();
+			this.extractNames();
+			theOther.ids.Clear();
+			theOther.extractNames();
 
 			List<String> actualIDs = new List<String>();
 			List<String> others = new List<String>();
