@@ -339,9 +339,9 @@ namespace RentaZo.ReferenceDocuments.Legacy {
                 }
 
                 // Storage gets the reversed ranges so it follows the same move back; the model is
-                // then rebuilt from the local array, not reloaded from storage.
-                this.saveDiff(this.reverse(diffs));
-                this.BuildFromStorageData(curRows);
+                // then rebuilt from the local array when the save succeeds.
+                if (this.saveDiff(this.reverse(diffs)))
+                    this.BuildFromStorageData(curRows);
             }
         }
 
@@ -375,8 +375,8 @@ namespace RentaZo.ReferenceDocuments.Legacy {
                 }
                 // The saved diffs are sent again unchanged, because they already describe the
                 // forward change.
-                this.saveDiff(diffs);
-                this.BuildFromStorageData(curRows);
+                if (this.saveDiff(diffs))
+                    this.BuildFromStorageData(curRows);
             }
         }
 
@@ -865,8 +865,7 @@ namespace RentaZo.ReferenceDocuments.Legacy {
             // Edit mode is only asked for on local documents that are writable at both the corpus
             // and the document level.
             if (!this.DocInfo.MyCorpusInfo.ReadOnly && !this.DocInfo.ReadOnly && this.DocumentStorageService.IsLocalDocument) {
-                this.DocumentStorageService.BeginEditMode(this.LastChanged);
-                this.editMode = true;
+                this.editMode = this.DocumentStorageService.BeginEditMode(this.LastChanged);
             }
         }
 

@@ -222,8 +222,7 @@ namespace RentaZo.ReferenceDocuments.Legacy
 			// Edit mode starts automatically only for a local document when neither it nor its
 			// corpus is read-only.
 			if (!this.DocInfo.MyCorpusInfo.ReadOnly && !this.DocInfo.ReadOnly && this.DocumentStorageService.IsLocalDocument) {
-				this.DocumentStorageService.BeginEditMode(LastChanged);
-				editMode = true;
+				editMode = this.DocumentStorageService.BeginEditMode(LastChanged);
 			}
 		}
 

@@ -470,7 +470,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 					rows = newRows;
 				}
 
-				saveDiff(this.reverse(diffs), rows);
+				if (!saveDiff(this.reverse(diffs), rows)) return;
                 DocumentRow[] dr = rows;
                 this.BuildFromStorageData(dr);              
 			}
@@ -507,7 +507,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 					rows = newRows;
 				}
 
-				saveDiff(diffs, rows);
+				if (!saveDiff(diffs, rows)) return;
                 DocumentRow[] dr = rows;
                 this.BuildFromStorageData(dr);
             }
@@ -1146,8 +1146,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			editMode = false;
 			if (!this.docCore.DocInfo.MyCorpusInfo.ReadOnly && !this.docCore.DocInfo.ReadOnly && this.storageService.IsLocalDocument)
 			{
-				this.storageService.BeginEditMode(this.docCore.LastChanged);
-				editMode = true;
+				editMode = this.storageService.BeginEditMode(this.docCore.LastChanged);
 			}
 		}
 

@@ -171,8 +171,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			// Edit mode starts automatically only for a local document when neither it nor its corpus is read-only.
 			if (!this.docInfo.MyCorpusInfo.ReadOnly && !this.docInfo.ReadOnly && this.storageService.IsLocalDocument)
 			{
-				this.storageService.BeginEditMode(docCore.LastChanged);
-				editMode = true;
+				editMode = this.storageService.BeginEditMode(docCore.LastChanged);
 			}
 		}
 
