@@ -314,9 +314,9 @@ namespace RentaZo.ReferenceDocuments
                     }
 
                     srcCol.Add(new AlignerUnit(row.SourceSegment, row.RowTag.SourceMeta, row.RowTag.SourceMeta.RowID, row.RowTag.SplitJoinByUser, row.RowTag.SourceSplitPositions, row.RowTag.SourceSideSubSegmentLookupInfos));
-                    // The target unit also receives the source-side split positions and lookup
+                    // The target unit receives the target-side split positions and lookup
                     // infos taken from the same tag.
-                    trgCol.Add(new AlignerUnit(row.TargetSegment, row.RowTag.TargetMeta, row.RowTag.TargetMeta.RowID, row.RowTag.SplitJoinByUser, row.RowTag.SourceSplitPositions, row.RowTag.SourceSideSubSegmentLookupInfos));
+                    trgCol.Add(new AlignerUnit(row.TargetSegment, row.RowTag.TargetMeta, row.RowTag.TargetMeta.RowID, row.RowTag.SplitJoinByUser, row.RowTag.TargetSplitPositions, row.RowTag.TargetSideSugSegmLookupInfos));
                     linkCol.Add(new AlignmentLink(srcCol.Count - 1, trgCol.Count - 1, row.RowTag.Type, row.RowTag.Confidence));
                 }
                 else if (row.SourceSegment != null && row.TargetSegment == null)
@@ -330,7 +330,9 @@ namespace RentaZo.ReferenceDocuments
                 }
                 else if (row.SourceSegment == null && row.TargetSegment != null)
                 {
-                    trgCol.Add(new AlignerUnit(row.TargetSegment, row.RowTag.TargetMeta, row.RowTag.TargetMeta.RowID, row.RowTag.SplitJoinByUser, row.RowTag.SourceSplitPositions, row.RowTag.SourceSideSubSegmentLookupInfos));
+                    trgCol.Add(new AlignerUnit(row.TargetSegment, row.RowTag.TargetMeta, row.RowTag.TargetMeta.RowID, row.RowTag.SplitJoinByUser,
+                        row.RowTag.CrossGuid != Guid.Empty ? row.RowTag.TargetSplitPositions : row.RowTag.SourceSplitPositions,
+                        row.RowTag.CrossGuid != Guid.Empty ? row.RowTag.TargetSideSugSegmLookupInfos : row.RowTag.SourceSideSubSegmentLookupInfos));
                     linkCol.Add(new AlignmentLink(-1, trgCol.Count - 1, row.RowTag.Type, row.RowTag.Confidence));
                 }
                 else
