@@ -30,6 +30,10 @@ namespace RentaZo.ReferenceDocuments
         /// </summary>
         public bool Equals(AlignmentDocumentRow other)
         {
+            if (other == null)
+            {
+                return false;
+            }
             if (!Object.Equals(this.SourceSegment, other.SourceSegment))
             {
                 return false;
