@@ -91,10 +91,20 @@ namespace RentaZo.ReferenceDocuments
         {
             get
             {
-                // Entries are not trimmed, so spaces around commas are kept. An empty field gives
-                // one empty entry.
+                // Entries are trimmed, so spaces around commas are dropped. Empty entries are
+                // skipped, so an empty field gives an empty list.
                 string[] xx = this.txtKeywords.Text.Split(new char[] { ',' });
-                return new List<string>(xx);
+                List<string> keywords = new List<string>();
+                foreach (string s in xx)
+                {
+                    string t = s.Trim();
+                    if (t.Length > 0)
+                    {
+                        keywords.Add(t);
+                    }
+                }
+
+                return keywords;
             }
 
             set
