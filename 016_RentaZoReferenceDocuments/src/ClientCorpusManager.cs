@@ -422,6 +422,7 @@ namespace RentaZo.ReferenceDocuments
                             // A corpus that is no longer registered is dropped from the project.
                             // With noThrow the user is told, otherwise the exception is rethrown.
                             projectCorpusInfoList.Remove(info);
+                            i--;
                             if (noThrow)
                             {
                                 MessageBoxEx.ShowInvokeMainForm(string.Format(RentaZoResourceManager.Instance.GetString("Project.Open.FailedToLoadCorpus"), info.Name, ex.Message), AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -634,14 +635,16 @@ namespace RentaZo.ReferenceDocuments
             int[] permissions = manager.ListPermissionOfObjects(corpusGuidsA, PCREnum.Corpus);
             List<CorpusInfo> aclNotRelated = new List<CorpusInfo>();
             // The permissions array is assumed to line up index by index with the requested GUIDs.
-            // Find returns null when a GUID is missing from the info list, and that null is added
-            // as it is.
+            // Find returns null when a GUID is missing from the info list, and such entries are
+            // skipped.
             for (int i = 0; i < permissions.Length; i++)
             {
                 if (!PermissionHelper.IsAuthorized(permissions[i], (int)requiredPermission))
-                    aclNotRelated.Add(
-                        corpusInfoList.Find(ci => ci.Guid == corpusGuidsA[i])
-                    );
+                {
+                    CorpusInfo found = corpusInfoList.Find(ci => ci.Guid == corpusGuidsA[i]);
+                    if (found != null)
+                        aclNotRelated.Add(found);
+                }
             }
             return aclNotRelated;
         }

@@ -313,11 +313,13 @@ namespace RentaZo.ReferenceDocuments.CorpusManager {
          var permissions = authManager.ListPermissionOfObjects(guidArr, PCREnum.Corpus);
 
          var result = new List<CorpusInfo>();
-         // Permissions are read by position, so entry i belongs to guidArr[i]. A result entry is
-         // null when the server's corpus infos do not include that GUID.
+         // Permissions are read by position, so entry i belongs to guidArr[i]. A GUID that the
+         // server's corpus infos do not include is skipped.
          for (int i = 0; i < permissions.Length; ++i) {
             if (!PermissionHelper.IsAuthorized(permissions[i], (int)requiredPermission)) {
-               result.Add(cis.Find(ci => ci.Guid == guidArr[i]));
+               var found = cis.Find(ci => ci.Guid == guidArr[i]);
+               if (found != null)
+                  result.Add(found);
             }
          }
          return result;
