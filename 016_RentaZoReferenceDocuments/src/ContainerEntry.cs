@@ -13,13 +13,13 @@ namespace RentaZo.ReferenceDocuments
         public Corpus CorpusObject;
 
         /// <summary>
-        /// Invalid whenever either field is null, so Unloaded below is never returned; IndexLoaded
+        /// Invalid when Descriptor is null, Unloaded when no corpus object is loaded; IndexLoaded
         /// needs a corpus with at least one index loaded, otherwise StoreLoaded.
         /// </summary>
         public CorpusState State
         {
             get {
-                if (Descriptor == null || CorpusObject == null) {
+                if (Descriptor == null) {
                     return CorpusState.Invalid;
                 } else if (CorpusObject == null) {
                     return CorpusState.Unloaded;
