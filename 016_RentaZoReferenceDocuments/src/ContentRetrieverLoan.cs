@@ -19,6 +19,7 @@ namespace RentaZo.ReferenceDocuments
 		private readonly CorpusLookupSettings settings;
 		private IContentRetriever retriever;
 		private int handleCount;
+		private bool loanDisposed;
 
 		public ContentRetrieverLoan(
 			object owner,
@@ -59,9 +60,9 @@ namespace RentaZo.ReferenceDocuments
 
 		private void GiveBack()
 		{
-			// The last returned handle disposes the retriever when the loan has not already done
-			// so.
-			if (Interlocked.Decrement(ref handleCount) == 0)
+			// The last returned handle disposes the retriever once the loan itself has been
+			// disposed.
+			if (Interlocked.Decrement(ref handleCount) == 0 && loanDisposed)
 			{
 				ReleaseRetriever();
 			}
@@ -80,6 +81,7 @@ namespace RentaZo.ReferenceDocuments
 		public void Dispose()
 		{
 			current = previous;
+			loanDisposed = true;
 			// With handles still out, disposal of the retriever is left to the last GiveBack.
 			if (handleCount == 0)
 			{
