@@ -452,6 +452,7 @@ namespace RentaZo.ReferenceDocuments
 			while ((bytesRead = newDocDataStream.Read(ba, 0, 1024)) != 0)
 				for (int idx = 0; idx != bytesRead; idx++)
 					lb.Add(ba[idx]);
+			newDocDataStream.Dispose();
 
 			// CreateNew makes this throw if the file appeared since the existence check above.
 			using (BinaryWriter bw = new BinaryWriter(new FileStream(fullDBFileName, FileMode.CreateNew)))
@@ -659,7 +660,15 @@ namespace RentaZo.ReferenceDocuments
 			// corpus is opened, which needs the xml and db files written by doCreate.
 			doCreate( createInfo );
 			storageService = StorageFactory.CreateStorage( path );
-			doOpen( false );
+			try
+			{
+				doOpen( false );
+			}
+			catch
+			{
+				storageService.Dispose();
+				throw;
+			}
 		}
 
 		/// <summary>
@@ -680,7 +689,15 @@ namespace RentaZo.ReferenceDocuments
 			fullXMLFileName = GetFullXMLFileName( path );
 
 			storageService = StorageFactory.OpenStorage( path );
-			doOpen( forMigration );
+			try
+			{
+				doOpen( forMigration );
+			}
+			catch
+			{
+				storageService.Dispose();
+				throw;
+			}
 		}
 
 
@@ -774,8 +791,9 @@ namespace RentaZo.ReferenceDocuments
 				Subject = updateInfo.Subject
 			};
 
-			using (new ReadLockScope(cachedInfoLock))
+			using (new WriteLockScope(cachedInfoLock))
 			{
+				newProps.Languages = this.properties.Languages;
 				this.properties = newProps;
 				saveProperties();
 			}
@@ -2591,6 +2609,8 @@ namespace RentaZo.ReferenceDocuments
 			using (this.threadGuard.GetActivityScope())
 			{
 				IndexInfo indexInfo = this.indexManager.GetIndexInfo(srcLangCode, trgLangCode);
+				if (indexInfo == null)
+					return null;
 				IndexQueueInfo queueInfo = this.storageService.GetIndexQueueInfo(srcLangCode, trgLangCode);
 				indexInfo.OutOfDateEntriesEstimate = queueInfo.QueueSize;
 				indexInfo.ExpressQueueSize = queueInfo.ExpressQueueSize;
@@ -3151,7 +3171,12 @@ namespace RentaZo.ReferenceDocuments
 					indexInfo.SrcLangMain = srcLangMain;
 					indexInfo.TrgLangMain = trgLangMain;
 					indexInfo.IndexStatus = it.IndexerStatus;
-					indexInfo.IndexedEntryCount = it.Engine.IndexedEntryCount;
+					if ( it.IndexerStatus == IndexInfo.IndexStatuses.Loaded )
+						indexInfo.IndexedEntryCount = it.Engine.IndexedEntryCount;
+					else if ( it.IndexerStatus == IndexInfo.IndexStatuses.NotLoaded || it.IndexerStatus == IndexInfo.IndexStatuses.Corrupt )
+						indexInfo.IndexedEntryCount = this.engineFactory.GetIndexedEntryCount( Path.Combine( this.corpus.basePath, indexSubFolderName ), combinedCode );
+					else
+						indexInfo.IndexedEntryCount = -1;
 					indexInfo.LookupSessionCount = it.LookupSessions.Count;
 					indexInfo.IndexingSessionExists = it.IndexingSession != null;
 					// When both lookup and indexing sessions are active, the index counts as in
@@ -3948,12 +3973,14 @@ namespace RentaZo.ReferenceDocuments
 					else
 					{
 						trans.Rollback();
+						this.corpus.doInitCache();
 						throw;
 					}
 				}
 				catch
 				{
 					trans.Rollback();
+					this.corpus.doInitCache();
 					throw;
 				}
 				finally
@@ -5824,7 +5851,7 @@ namespace RentaZo.ReferenceDocuments
 							(row.SourceInfo as LookupSourceInfoBiLing).RowStatus = LookupSourceInfoBiLing.RowStatuses.Proofread;
 							break;
 					}
-					if (matchRateUpperEstimate != 0)
+					if (matchRateUpperEstimate != 0 && stgs.Penalties != null)
 					{
 						DocumentTypePenalty dtp =
 							stgs.Penalties.GetDocumentTypePenalty(rowInfoToken);
@@ -5917,7 +5944,7 @@ namespace RentaZo.ReferenceDocuments
 					}
 
 					// Penalty for document info
-					if (matchRateUpperEstimate != 0)
+					if (matchRateUpperEstimate != 0 && stgs.Penalties != null)
 					{
 						DocumentTypePenalty dtp =
 							stgs.Penalties.GetDocumentTypePenalty(rowInfoToken);
@@ -5952,7 +5979,7 @@ namespace RentaZo.ReferenceDocuments
 							alreadyEmptyPair = ( rowInfo.SourceMeta != null && rowInfo.SourceMeta.RowID == rowInfo.CrossGuid )
 								|| ( rowInfo.TargetMeta != null && rowInfo.TargetMeta.RowID == rowInfo.CrossGuid );
 							// Cross
-							uint stid = corpus.getStorageDocumentId(row.SourceInfo.CorpusDocumentId);
+							uint stid = sourceSegBlobData.DocumentId;
 							otherBlob = storageContentRetriever.GetBlobByGuid(stid, rowInfo.CrossGuid);
 							if ( otherBlob == null )
 								return null; // The target row has disappeared, but it can still happen
@@ -5993,6 +6020,9 @@ namespace RentaZo.ReferenceDocuments
 			/// <returns></returns>
 			private bool addDocumentPenalties(RefDocInfo rdi, IndexedRow row, int matchRateUpperEstimate, int matchThreshold, StorageService.RawBlobData sourceSegBlobData)
 			{
+				if (stgs.Penalties == null)
+					return true;
+
 				// Contained keyword penalty
 				foreach (string kw in rdi.KeyWords)
 				{
