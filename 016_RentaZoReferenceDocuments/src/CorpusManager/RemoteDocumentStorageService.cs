@@ -233,7 +233,7 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 				throw new InvalidOperationException("Edit session has been started already.");
 			}
 
-			// If the lines below throw, this session is dropped without EndEditMode or Dispose,
+			// If the lines below throw, this session is disposed and dropped,
 			// and the exception goes on to the caller.
 			editSession = serverCorpusManager.BeginDocumentEditMode(corpusInfo.Guid, docInfo.ID);
 			try
@@ -270,6 +270,12 @@ namespace RentaZo.ReferenceDocuments.CorpusManager
 			}
 			catch (Exception)
 			{
+				UnregisterAtSponsor(editSession);
+				try
+				{
+					editSession.Dispose();
+				}
+				catch { }
 				editSession = null;
 				throw;
 			}
