@@ -24,7 +24,7 @@ namespace RentaZo.ReferenceDocuments.Exchange
         /// </summary>
         internal static void ExportDocument(RefDocInfo refDocInfo, string pathOfBinaryFile, Stream stream, StepGlobalProgressDelegate stepGlobalProgressDelegate, CorpusProxy corpusProxy)
         {
-            using (BinaryReader data = new BinaryReader(System.IO.File.Open(pathOfBinaryFile, FileMode.Open)))
+            using (BinaryReader data = new BinaryReader(System.IO.File.Open(pathOfBinaryFile, FileMode.Open, FileAccess.Read, FileShare.Read)))
             {
                 int bufferSize = 65536;
                 byte[] buffer;
