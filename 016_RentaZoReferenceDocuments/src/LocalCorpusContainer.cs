@@ -239,9 +239,13 @@ namespace RentaZo.ReferenceDocuments
                             Log.WriteWarning("The OpenCorpus limit was exceeded, but all open corpora are in use. Resource allocation policy should be reviewed.");
                             return;
                         }
-                        // The result is not checked; if the close fails the same entry is chosen
-                        // again on the next pass.
-                        CloseCorpus(found);
+                        // If the close fails the same entry would be chosen again on the next pass,
+                        // so the limit is left exceeded and only a warning is logged.
+                        if (!CloseCorpus(found))
+                        {
+                            Log.WriteWarning("The OpenCorpus limit was exceeded, but all open corpora are in use. Resource allocation policy should be reviewed.");
+                            return;
+                        }
                     }
                 } while (open > max);
             }
@@ -315,25 +319,25 @@ namespace RentaZo.ReferenceDocuments
                         break;
                     }
                 }
-            }
 
-            // The lock is released between lookup and add, so two threads asking for the same new
-            // Guid can each add an entry.
-            if (foundEntry == null)
-            {
-                foundEntry = AddNewEntry(ci);
-            }
+                // The lock is held from lookup through add, so two threads asking for the same new
+                // Guid cannot each add an entry.
+                if (foundEntry == null)
+                {
+                    foundEntry = AddNewEntry(ci);
+                }
 
-            // An entry found in the list may have been closed by limit enforcement, so it is
-            // reopened here.
-            if (foundEntry.CorpusObject == null)
-            {
-                OpenCorpus(foundEntry);
+                // An entry found in the list may have been closed by limit enforcement, so it is
+                // reopened here.
+                if (foundEntry.CorpusObject == null)
+                {
+                    OpenCorpus(foundEntry);
+                }
+                // Touch refreshes LastAccessed, which keeps this corpus from being picked first by
+                // idle removal and limit enforcement.
+                foundEntry.CorpusObject.Touch();
+                return foundEntry.CorpusObject;
             }
-            // Touch refreshes LastAccessed, which keeps this corpus from being picked first by
-            // idle removal and limit enforcement.
-            foundEntry.CorpusObject.Touch();
-            return foundEntry.CorpusObject;
         }
 
         internal void GetCorpusExclusive(CorpusInfo corpusInfo)
@@ -342,9 +346,15 @@ namespace RentaZo.ReferenceDocuments
             int attemptsLeft = 50; // 5 sec
             while (true)
             {
-                if (CloseCorpus(corpusInfo))
+                lock (mutex)
                 {
-                    break;
+                    if (CloseCorpus(corpusInfo))
+                    {
+                        // Added under the same lock as the close, so the corpus can no longer be
+                        // reopened by GetCorpus until released.
+                        exclusiveCorpora.Add(corpusInfo.Guid);
+                        break;
+                    }
                 }
 
                 attemptsLeft--;
@@ -353,12 +363,6 @@ namespace RentaZo.ReferenceDocuments
                     throw new CorpusExclusionException(corpusInfo.Guid, ExceptionMessageSources.Client, "Corpus.CorpusExclusionException", corpusInfo.Name);
                 }
                 Thread.Sleep(100);
-            }
-            lock (mutex)
-            {
-                // Added after the close succeeds, so the corpus can no longer be reopened by
-                // GetCorpus until released.
-                exclusiveCorpora.Add(corpusInfo.Guid);
             }
         }
 

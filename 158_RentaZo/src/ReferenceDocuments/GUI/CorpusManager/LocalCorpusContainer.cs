@@ -249,7 +249,13 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 							Bridarix.Utils.Log.WriteWarning("The OpenCorpus limit was exceeded, but all open corpora are in use. Resource allocation policy should be reviewed.");
 							return;
 						}
-						this.CloseCorpus(ceWithMinLastAccessed);
+						// A corpus that refuses to close would be picked again on every pass, so
+						// the limit stays exceeded and only a warning is logged.
+						if (!this.CloseCorpus(ceWithMinLastAccessed))
+						{
+							Bridarix.Utils.Log.WriteWarning("The OpenCorpus limit was exceeded, but all open corpora are in use. Resource allocation policy should be reviewed.");
+							return;
+						}
 					}
 				} while (openCorporaCount > max);
 			}
@@ -316,8 +322,8 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 		public Corpus GetCorpus(CorpusInfo ci)
 		{
 			ContainerEntry tce = null;
-			// Only the lookup is locked. Two threads asking for the same new corpus can both reach
-			// AddNewEntry.
+			// The lock is held from lookup through add, open and touch, so two threads asking for
+			// the same new corpus cannot both reach AddNewEntry.
 			lock (this.mutex)
 			{
 				foreach (ContainerEntry ce in this.corpusList)
@@ -328,19 +334,19 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 						break;
 					}
 				}
-			}
-			if (tce == null)
-			{
-				tce = this.AddNewEntry(ci);
-			}
-			if (tce.CorpusObject == null)
-			{
-				this.OpenCorpus(tce);
-			}
-			// Touch refreshes the access time read by the idle and limit checks.
-			tce.CorpusObject.Touch();
+				if (tce == null)
+				{
+					tce = this.AddNewEntry(ci);
+				}
+				if (tce.CorpusObject == null)
+				{
+					this.OpenCorpus(tce);
+				}
+				// Touch refreshes the access time read by the idle and limit checks.
+				tce.CorpusObject.Touch();
 
-			return tce.CorpusObject;
+				return tce.CorpusObject;
+			}
 		}
 
 
@@ -349,19 +355,23 @@ namespace RentaZo.ReferenceDocuments.GUI.CorpusManager
 			int retries = 50;
 			// CloseCorpus returns true when the corpus is not open or not listed. It is retried
 			// every 100 ms, 50 times in all, which is roughly 5 seconds before giving up.
-			while (!this.CloseCorpus(corpusInfo))
+			while (true)
 			{
+				lock (this.mutex)
+				{
+					if (this.CloseCorpus(corpusInfo))
+					{
+						// The Guid is added under the same lock as the close, so OpenCorpus will
+						// then refuse it. Adding it twice needs two releases, since Remove takes
+						// out one entry at a time.
+						this.exclusiveCorpora.Add(corpusInfo.Guid);
+						return;
+					}
+				}
 				retries--;
 				if(retries==0)
 					throw new CorpusExclusionException(corpusInfo.Guid, ExceptionMessageSources.Unknown, "Corpus.CorpusExclusionException", corpusInfo.Name);
 				System.Threading.Thread.Sleep(100);
-			}
-			lock (this.mutex)
-			{
-				// The Guid is added only after the corpus is closed, so OpenCorpus will then
-				// refuse it. Adding it twice needs two releases, since Remove takes out one entry
-				// at a time.
-				this.exclusiveCorpora.Add(corpusInfo.Guid);
 			}
 		}
 
