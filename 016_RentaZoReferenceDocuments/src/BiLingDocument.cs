@@ -219,6 +219,7 @@ namespace RentaZo.ReferenceDocuments.Legacy
 			}
 
 			editMode = false;
+			readOnly = this.DocInfo.MyCorpusInfo.ReadOnly || this.DocInfo.ReadOnly;
 			// Edit mode starts automatically only for a local document when neither it nor its
 			// corpus is read-only.
 			if (!this.DocInfo.MyCorpusInfo.ReadOnly && !this.DocInfo.ReadOnly && this.DocumentStorageService.IsLocalDocument) {
@@ -410,6 +411,8 @@ namespace RentaZo.ReferenceDocuments.Legacy
 		/// </summary>
 		public void UpdatePreviewSegment(int ix)
 		{
+			if (this.DocumentControl == null || this.DocumentControl.IsDisposed || !this.DocumentControl.IsHandleCreated)
+				return;
 			this.DocumentControl.BeginInvoke(this.fillPreviewSegmentRangeDelegate, new object[] 
 													{ix, 1});
 		}

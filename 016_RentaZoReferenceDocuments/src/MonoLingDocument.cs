@@ -30,8 +30,8 @@ namespace RentaZo.ReferenceDocuments.Legacy
 		#region Data members
 
 		/// <summary>
-		/// Never set in this class, so OnSaveDocument's read-only check stays false unless another
-		/// part of the class sets it.
+		/// Set in OnOpenDocument from the document and corpus info; OnSaveDocument skips saving
+		/// when it is true.
 		/// </summary>
 		bool readOnly;
         private List<MonoLingRowData> data;
@@ -238,13 +238,13 @@ namespace RentaZo.ReferenceDocuments.Legacy
 				throw;
 			}
 
-			// Edit mode starts off and is taken only for writable local documents; the result of
-			// BeginEditMode is not checked here.
+			// Edit mode starts off and is taken only for writable local documents, when BeginEditMode
+			// grants it.
 			this.editMode = false;
+			this.readOnly = this.DocInfo.MyCorpusInfo.ReadOnly || this.DocInfo.ReadOnly;
 
 			if(!this.DocInfo.MyCorpusInfo.ReadOnly && !this.DocInfo.ReadOnly && this.DocumentStorageService.IsLocalDocument) {
-				this.DocumentStorageService.BeginEditMode(LastChanged);
-				this.editMode = true;
+				this.editMode = this.DocumentStorageService.BeginEditMode(LastChanged);
 			}
 		}
 
@@ -312,8 +312,8 @@ namespace RentaZo.ReferenceDocuments.Legacy
 							this.Data[i].RowTag.UserName = tag.UserName;
 							this.Data [i].Updated = true;
 
-                            // The preview is refreshed through BeginInvoke, so the control must
-                            // already have a window handle.
+                            // The preview is refreshed through BeginInvoke when the control
+                            // has a window handle.
                             this.UpdatePreviewSegment(i); 
 						}						
 					}
@@ -434,6 +434,8 @@ namespace RentaZo.ReferenceDocuments.Legacy
 		}
 
         public void UpdatePreviewSegment(int ix) {
+            if (this.DocumentControl == null || this.DocumentControl.IsDisposed || !this.DocumentControl.IsHandleCreated)
+                return;
             this.DocumentControl.BeginInvoke(this.fillPreviewSegmentRangeDelegate, ix, 1);
         }
 
