@@ -55,10 +55,12 @@ namespace RentaZo.ReferenceDocuments
         /// </summary>
         private ByteBuffer GetByteBufferFromZipFile(ZipFile zipFile, ZipEntry zipEntry)
         {
-            Stream zipByteStream = zipFile.GetInputStream(zipEntry);
-            var res = new ByteBuffer(StreamToByteArray(zipByteStream));
+            using (Stream zipByteStream = zipFile.GetInputStream(zipEntry))
+            {
+                var res = new ByteBuffer(StreamToByteArray(zipByteStream));
 
-            return res;
+                return res;
+            }
         }
 
         /// <summary>
@@ -88,7 +90,10 @@ namespace RentaZo.ReferenceDocuments
                         {
                             // An existing file at BinaryDocumentPath is overwritten.
                             if (String.IsNullOrEmpty(BinaryDocumentPath))
+                            {
                                 BinaryDocumentPath = TempPathHelper.GetTempFileNameC(null);
+                                tempFiles.Add(BinaryDocumentPath);
+                            }
 
                             using (FileStream binOut = new FileStream(BinaryDocumentPath, FileMode.Create,
                                     FileAccess.Write, FileShare.None))
@@ -176,12 +181,16 @@ namespace RentaZo.ReferenceDocuments
                             int suffparts = ".preview".Length;
                             if (entry.Name.EndsWith("@.preview"))
                             {
-                                // Example: "a.png@x@y@.preview" gives endindex at the final "@".
-                                // startindex finds the "@" after "a.png", subdir "@x@y" becomes
-                                // "x/y", and suffparts strips everything from that "@" on, leaving
-                                // "a.png".
-                                int endindex = entry.Name.Length - "@.preview".Length;
-                                int startindex = entry.Name.LastIndexOf('@', endindex - 1);
+                                // Example: "a.png@x@.preview" gives endindex at the final "@".
+                                // startindex finds the "@" after "a.png", subdir "@x" becomes
+                                // "x", and suffparts strips everything from that "@" on, leaving
+                                // "a.png". Deeper folders repeat their parents after "@@" (see
+                                // RefDocBinaryExporter): "a.png@x@y@@x@.preview" ends the subdir
+                                // "@x@y" at the first "@@".
+                                int startindex = entry.Name.IndexOf('@');
+                                int endindex = entry.Name.IndexOf("@@", startindex);
+                                if (endindex < 0)
+                                    endindex = entry.Name.Length - "@.preview".Length;
                                 string subdir = entry.Name.Substring(startindex, endindex - startindex);
                                 suffparts = entry.Name.Length - startindex;
                                 subdir = subdir.Replace('@', '/');

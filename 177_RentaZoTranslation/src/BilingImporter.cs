@@ -237,7 +237,7 @@ namespace RentaZo.Translation.Legacy
 					if (theEntry.Name.EndsWith("@.preview"))
 					{
 						int posOfEndingAt = theEntry.Name.Length - "@.preview".Length;
-						int posOfStartingAt = theEntry.Name.LastIndexOf('@', posOfEndingAt - 1);
+						int posOfStartingAt = theEntry.Name.IndexOf('@');
 						string pathPart = theEntry.Name.Substring(posOfStartingAt, posOfEndingAt - posOfStartingAt);
 						previewSuffixLength = theEntry.Name.Length - posOfStartingAt;
 						// replace @ character
