@@ -2056,6 +2056,10 @@ namespace RentaZo.ReferenceDocuments.Storage
                 }
                 if (cmdUpdateDocRows != null)
                     cmdUpdateDocRows.Dispose();
+                if (cmdUpdateBlobModifInfos != null)
+                    cmdUpdateBlobModifInfos.Dispose();
+                if (cmdUpdateBlob != null)
+                    cmdUpdateBlob.Dispose();
                 if (cmdUpdatePartnerIds != null)
                     cmdUpdatePartnerIds.Dispose();
                 if (cmdSelectDocument != null)
@@ -3257,6 +3261,7 @@ namespace RentaZo.ReferenceDocuments.Storage
                 ((DbCommand)this.cmdDeleteIndex).ExecuteNonQuery();
 
                 tr.Commit();
+                blobIDsToDelete.Clear();
                 tr.Dispose();
                 tr = null;
             }
@@ -3294,6 +3299,8 @@ namespace RentaZo.ReferenceDocuments.Storage
                 cmdSelectBlobData.Dispose();
             if (cmdDeleteIndex != null)
                 cmdDeleteIndex.Dispose();
+            if (cmdDeleteBlob != null)
+                cmdDeleteBlob.Dispose();
             if (conn != null)
             {
                 if (conn.State == ConnectionState.Open)
