@@ -261,7 +261,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 
 			// The optional children may come in any order. Reading stops at the next trans-unit
 			// node, which is this unit's end tag.
-			while (xliff.LocalName != "trans-unit")
+			while (!xliff.EOF && xliff.LocalName != "trans-unit")
 			{
 				if (xliff.LocalName == "note")
 				{

@@ -176,9 +176,10 @@ public class MonolingRefDocXliffImportPolicy : XliffImportPolicyBase, IXliffImpo
 		string context = null;
 		FormattedString startingWs = FormattedString.Empty;
 		FormattedString endingWs = FormattedString.Empty;
-		// Scans the children after source and stops only on a trans-unit node, the closing tag of
-		// this unit or the start of the next, so the caller's loop picks up from there.
-		while (true) {
+		// Scans the children after source and stops on a trans-unit node, the closing tag of
+		// this unit or the start of the next, so the caller's loop picks up from there, or at the
+		// end of input.
+		while (!xliff.EOF) {
 			if (xliff.LocalName == "note") {
 				if (!xliff.IsEmptyElement)
 					note = xliff.ReadElementContentAsString();

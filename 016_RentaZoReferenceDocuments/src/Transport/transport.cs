@@ -505,7 +505,7 @@ namespace RentaZo.ReferenceDocuments.Transport
             // Skips whitespace and the closing source/target nodes until the next meta element or
             // the start of the next trans-unit. A missing sourcemeta therefore stops at trans-unit
             // and leaves the meta null.
-            while (xliff.LocalName != "trans-unit" && xliff.LocalName != "sourcemeta" && xliff.LocalName != "targetmeta")
+            while (!xliff.EOF && xliff.LocalName != "trans-unit" && xliff.LocalName != "sourcemeta" && xliff.LocalName != "targetmeta")
                 xliff.Read();
 
             RowMeta sourceMeta = null;
@@ -513,9 +513,8 @@ namespace RentaZo.ReferenceDocuments.Transport
             if (xliff.LocalName == "sourcemeta")
                 ReadMetaAndSplitpos(xliff, ref sourceMeta, ref sourceSplitPositions, "sourcemeta");
 
-            // Stops at targetmeta or the next trans-unit. If the file ends without another
-            // trans-unit or targetmeta, this loop has no EOF check.
-            while (xliff.LocalName != "trans-unit" && xliff.LocalName != "targetmeta")
+            // Stops at targetmeta, the next trans-unit or the end of input.
+            while (!xliff.EOF && xliff.LocalName != "trans-unit" && xliff.LocalName != "targetmeta")
                 xliff.Read();
 
             RowMeta targetMeta = null;
