@@ -86,6 +86,10 @@ namespace RentaZo.ReferenceDocuments.Transport
 					while (currentLength > 0)
 					{
 						xliff.WriteBase64(buffer, 0, currentLength);
+						if (progressContext != null)
+						{
+							this.progressContext.CurrentProgress = (int)reader.BaseStream.Position;
+						}
 						currentLength = reader.Read(buffer, 0, buffer.Length);
 					}
 				}
