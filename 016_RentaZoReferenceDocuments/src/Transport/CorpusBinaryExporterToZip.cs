@@ -146,6 +146,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 				if (this.masterJobInfo != null) this.masterJobInfo.JobInfo.MaxProgress = maxProgress;
 
 				addToZip(new DirectoryInfo(corpusDirectory), null, exportStream);
+				if (JobInfo.IsCancelled || (masterJobInfo != null && masterJobInfo.JobInfo.IsCancelled)) return;
 
 				exportStream.Flush();
 				exportStream.Finish();
@@ -154,8 +155,8 @@ namespace RentaZo.ReferenceDocuments.Transport
 					ExportFinished(this, corpusGuid);
 				}
 
-				// A cancelled addToZip returns normally, so Finish runs and this flag is set even
-				// when only part of the folder was written.
+				// A cancelled addToZip returns normally, so cancellation is checked again above and
+				// this flag stays false when only part of the folder was written.
 				finishedExport = true;
 			}
 			finally
