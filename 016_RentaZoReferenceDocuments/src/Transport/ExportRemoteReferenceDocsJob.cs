@@ -94,7 +94,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 				bool newJobStartedSeriously = false;
 				// A new server export is started on first run, or when a resume finds the partial
 				// download file gone, since the saved offset no longer matches anything on disk.
-				if (JobPhase < 1 || (downloadedFileName != null && !File.Exists(downloadedFileName)))
+				if (JobPhase < 1 || (JobPhase < 4 && downloadedFileName != null && !File.Exists(downloadedFileName)))
 				{
 					ReferenceDocumentsExportOptions options = new ReferenceDocumentsExportOptions();
                     options.CorpusGuid = corpusInfo.Guid;
