@@ -173,6 +173,8 @@ namespace RentaZo.ReferenceDocuments.Transport
 					}
 
 					JobPhase = 2;
+					File.Delete(exportedFileName);
+					exportedFileName = null;
 					JobInfo.LogInfo(JobInfo.CommonTexts.Finish);
 					onStatusChanged();
 				}
@@ -235,6 +237,11 @@ namespace RentaZo.ReferenceDocuments.Transport
 							throw;
 						}
 						// So jobStarted was false. We'll try again from the start, we handle this situation normally.
+						JobPhase = 0;
+						JobInfo.CurrentGlobalProgress = 0;
+						onStatusChanged();
+						DoJob();
+						return;
 					}
 
 					if (JobInfo.IsCancelled)
