@@ -70,7 +70,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 				string previewFolder = storageService.GetPreviewFolder();
 				// A preview counts as present only if the folder holds at least one file or
 				// subdirectory. An empty preview folder is reported as having no preview.
-				bool hasPreviewNow = previewFolder != null && (Directory.GetFiles(previewFolder).Length + Directory.GetDirectories(previewFolder).Length) != 0;
+				bool hasPreviewNow = previewFolder != null && Directory.Exists(previewFolder) && (Directory.GetFiles(previewFolder).Length + Directory.GetDirectories(previewFolder).Length) != 0;
 
 				WriteReferenceDocumentHeader(xliff, storageService.TagDefinition, storageService.ExternalPreviewInfo, this.refDocInfo.KeyWords, hasPreviewNow, ActivationHandler.GetMainProductVersion().ToString(), false, refDocInfo.Description);
 			}

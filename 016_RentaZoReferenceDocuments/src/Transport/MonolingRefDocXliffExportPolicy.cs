@@ -90,7 +90,7 @@ namespace RentaZo.ReferenceDocuments.Transport
 					service.TagDefinition, 
 					service.ExternalPreviewInfo, 
 					refDocInfo.KeyWords, 
-					(previewfolder != null) && ((Directory.GetFiles(previewfolder).Length + Directory.GetDirectories(previewfolder).Length) > 0),
+					(previewfolder != null) && Directory.Exists(previewfolder) && ((Directory.GetFiles(previewfolder).Length + Directory.GetDirectories(previewfolder).Length) > 0),
 					ActivationHandler.GetMainProductVersion().ToString(),
 					false,
 					refDocInfo.Description);
