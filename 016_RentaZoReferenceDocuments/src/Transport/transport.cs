@@ -83,8 +83,8 @@ namespace RentaZo.ReferenceDocuments.Transport
             {
                 string previewDir = ds.GetPreviewFolder();
                 // Only true when the preview folder exists and holds at least one file or
-                // subfolder. Directory.GetFiles throws if a non-null path is missing.
-                bool dirHasAnyFile = previewDir != null && (Directory.GetFiles(previewDir).Length + Directory.GetDirectories(previewDir).Length) > 0;
+                // subfolder. A missing folder counts as having no preview.
+                bool dirHasAnyFile = previewDir != null && Directory.Exists(previewDir) && (Directory.GetFiles(previewDir).Length + Directory.GetDirectories(previewDir).Length) > 0;
                 base.WriteReferenceDocumentHeader(
                         xliff, ds.TagDefinition, ds.ExternalPreviewInfo, refDocInfo.KeyWords,
                         dirHasAnyFile,
@@ -596,10 +596,10 @@ namespace RentaZo.ReferenceDocuments.Transport
                 splitPosList = new List<int>();
                 xliff.ReadStartElement();
                 // Reads until the closing splitposlist node. Each sp element without a pos
-                // attribute in the mq namespace is skipped.
+                // attribute is skipped.
                 while (xliff.LocalName != "splitposlist")
                 {
-                    if (xliff.LocalName == "sp" && xliff.MoveToAttribute("pos", NamespaceURI))
+                    if (xliff.LocalName == "sp" && (xliff.MoveToAttribute("pos", NamespaceURI) || xliff.MoveToAttribute("pos")))
                         splitPosList.Add(int.Parse(xliff.Value));
                     xliff.Read();
                 }
