@@ -17,7 +17,7 @@ namespace RentaZo.Migration.Corpus
         private static SimpleDelegateStringParam _setProgressText;
         private static SimpleDelegateIntParam _setProgress;
 
-        private static bool finished = false;
+        private static volatile bool finished = false;
 
         public static CorpusMigrationReport Convert(CorpusInfo cinfo, SimpleDelegateIntParam setProgress, SimpleDelegateStringParam setProgressText)
         {
@@ -75,7 +75,9 @@ namespace RentaZo.Migration.Corpus
         {
             do
             {
-                if (_setProgress != null) _setProgress(_migrator.CurrentProgress);
+                SimpleDelegateIntParam setProgress = _setProgress;
+                ICorpusMigrater migrator = _migrator;
+                if (setProgress != null && migrator != null) setProgress(migrator.CurrentProgress);
                 Thread.Sleep(250);
             }
             while (!finished);
