@@ -60,9 +60,9 @@ namespace RentaZo.Migration.Document
 				// We save the doc version and cont extension data of the lab tags (AKA tableToFill)
 				// and the old config file, and the previews.
 				tableToFill.Save(newDocDir, "LabConversionTable.dat");
-				// OpenOrCreate does not truncate, so a longer existing doc.config would keep its
-				// trailing bytes after the new content.
-				using (Stream s = new FileStream(Path.Combine(newDocDir, "doc.config"), FileMode.OpenOrCreate))
+				// Create truncates any existing doc.config, so no trailing bytes of an older,
+				// longer file remain after the new content.
+				using (Stream s = new FileStream(Path.Combine(newDocDir, "doc.config"), FileMode.Create))
 				{
 					legacyData.commonConfiguration.SaveDataContent(s);
 				}
@@ -71,10 +71,9 @@ namespace RentaZo.Migration.Document
 				// Older ETX docs (up to 8.0): source.mrd, and no old bitmap folder.
 				// We need to rename them for the migration, because otherwise the NextUniquePreviewFileName() function screws up the
 				// naming of the new bitmaps.
-				string targetMrdFilePath = Directory.GetFiles(newDocDir, "*.mrd").FirstOrDefault();
-				// Only the first file of each extension is renamed. If the directory holds both
-				// target.mrd and reference.mrd, whichever Directory.GetFiles lists first becomes
-				// doc.mrd.
+				string targetMrdFilePath = Directory.GetFiles(newDocDir, "*.mrd").FirstOrDefault(f => !string.Equals(Path.GetFileName(f), "reference.mrd", StringComparison.OrdinalIgnoreCase));
+				// Only the first file of each extension is renamed. The reference store keeps its
+				// name, since it is reference.mrd in both layouts.
 				if (targetMrdFilePath != null) IOHelper.MoveFileRetry(targetMrdFilePath, Path.Combine(Path.GetDirectoryName(targetMrdFilePath), "doc.mrd"));
 				string targetMedFilePath = Directory.GetFiles(newDocDir, "*.med").FirstOrDefault();
 				if (targetMedFilePath != null) IOHelper.MoveFileRetry(targetMedFilePath, Path.Combine(Path.GetDirectoryName(targetMedFilePath), "doc.med"));
