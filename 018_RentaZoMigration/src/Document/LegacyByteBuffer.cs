@@ -47,12 +47,11 @@ namespace RentaZo.Migration.Document
             }
         }
         /// <summary>
-        /// Grows by doubling only once, so a write larger than the doubled size still overruns;
-        /// Write(byte[]) sizes exactly instead.
+        /// Grows by doubling until the write fits; Write(byte[]) sizes exactly instead.
         /// </summary>
         protected virtual void write(params byte[] bytes)
         {
-            if (current + bytes.Length > this.puf.Length)
+            while (current + bytes.Length > this.puf.Length)
                 reallocBuf();
             foreach (byte b in bytes)
                 puf[current++] = b;
