@@ -395,7 +395,7 @@ namespace RentaZo.Migration.Document
 
                         if (attrs != null)
                             for (int k = 0; k < attrs.Length; k++)
-                                if (holders.Contains(finStart + attrs[k].TextHolderSegment))
+                                if ((attrs[k].TextHolderSegment > -1) && holders.Contains(finStart + attrs[k].TextHolderSegment))
                                     holders.Remove(finStart + attrs[k].TextHolderSegment);
                     }
                 finStart = finStart - 1;
@@ -748,7 +748,7 @@ namespace RentaZo.Migration.Document
             foreach (KeyValuePair<int, List<int>> kvp in this)
                 for (int n = 0; n < kvp.Value.Count; n++)
                     if (((List<int>)kvp.Value)[n] > firstIndex + oldhashes.Length - 1)
-                        ((List<int>)kvp.Value)[n] -= oldhashes.Length - 1;
+                        ((List<int>)kvp.Value)[n] -= oldhashes.Length - newhashes.Length;
 
             for (int n = 0; n < newhashes.Length; n++)
                 this.AddNewIndex(newhashes[n], firstIndex + n);
