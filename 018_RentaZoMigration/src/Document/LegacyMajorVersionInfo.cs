@@ -70,7 +70,7 @@ namespace RentaZo.Migration.Document
 	[Serializable]
 	internal abstract class LegacyMinorVersionDetailsBase
 	{
-		public abstract string ToString();
+		public abstract override string ToString();
 	}
 
 	[Serializable]
