@@ -2180,6 +2180,8 @@ namespace RentaZo.Migration.Document
                             SplitPosList.Insert(i, 0);
                         }
                     }
+                    else
+                        SplitPosList[i] = (int)SplitPosList[i] - GetLengthWithoutFormattingChars(startingws);
                 }
             }
 
@@ -2209,7 +2211,6 @@ namespace RentaZo.Migration.Document
                     if (i != tags.Count - 1 && string.IsNullOrEmpty(text.Substring(tags[i].pos, tags[i + 1].pos - tags[i].pos).Trim()))
                     {
                         tags.Remove((tags[i]));
-                        i++;
                         continue;
                     }
                     startOfEndingWs = (tags[i]).pos;
