@@ -233,7 +233,13 @@ namespace RentaZo.Migration.Document
 		{
 			int start = 0;
 			for (int i = 0; i < levelIdx - 1; ++i)		// Search the nth '#' char
+			{
 				start = label.IndexOf('#', start) + 1;
+				if (start == 0)
+					return -1;
+			}
+			if (start >= label.Length)
+				return -1;
 
 			int end = label.IndexOf('#', start) - 1;
 			if (end < 0)
