@@ -91,7 +91,7 @@ namespace RentaZo.Migration.Document
 			// dt's Kind is not converted, so the caller must pass a universal time.
 			long timeSince = (long)dt.Ticks / TicksInASecond;
 			if (timeSince < SecondsAtMinSupportedValue)
-                if (dt.ToUniversalTime() == new DateTime(1601, 1, 1, 0, 0, 0) || dt == RentaZo.Common.TimeStampHelper.MinTimeStamp || (DateTime.MinValue - dt).TotalDays < 1)
+                if (dt.ToUniversalTime() == new DateTime(1601, 1, 1, 0, 0, 0) || dt == RentaZo.Common.TimeStampHelper.MinTimeStamp || (dt - DateTime.MinValue).TotalDays < 1)
                 {
 					this.time = 0;
 					return;
@@ -138,7 +138,7 @@ namespace RentaZo.Migration.Document
 		{
 			DateTime dt = AsUtcDateTime();
 			StringBuilder res = new StringBuilder();
-			return dt.ToShortDateString() + " " + dt.ToLocalTime().ToShortTimeString();
+			return dt.ToShortDateString() + " " + dt.ToShortTimeString();
 		}
 
 		public DateTime AsUtcDateTime()
@@ -190,7 +190,7 @@ namespace RentaZo.Migration.Document
 
 		public override bool Equals(object obj)
 		{
-			return this == (LegacyTimeStamp)obj;
+			return obj is LegacyTimeStamp && this == (LegacyTimeStamp)obj;
 		}
 
 		public override int GetHashCode()
