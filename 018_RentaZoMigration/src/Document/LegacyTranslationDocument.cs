@@ -673,7 +673,7 @@ namespace RentaZo.Migration.Document
             int count = 0;
             foreach (LegacyTranslationDocInfo docI in this)
             {
-                if (langCode == null || docI.TargetLangCode.Equals(langCode))
+                if (langCode == null || docI.TargetLangCode == langCode)
                     count++;
             }
             return count;
