@@ -192,6 +192,7 @@ namespace RentaZo.Migration.Document
                     while (((int[,])sourceoccurences[i])[j, 0] != 0)
                     {
                         sourcereader.BaseStream.Position = 0;
+                        sourcereader.DiscardBufferedData();
                         int begline = ((int[,])sourceoccurences[i])[j, 0];
                         int endline = ((int[,])sourceoccurences[i])[j, 1];
                         for (int k = 1; k < begline; k++)
