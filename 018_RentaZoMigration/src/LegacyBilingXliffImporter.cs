@@ -79,19 +79,21 @@ namespace RentaZo.Migration
 
       if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
       {
-        ZipInputStream s = new ZipInputStream(File.OpenRead(filePath));
-        ZipEntry ze = s.GetNextEntry();
-
-        MemoryStream ms = new MemoryStream();
-        byte[] buffer = new byte[65536];
-        while (true)
+        using (ZipInputStream s = new ZipInputStream(File.OpenRead(filePath)))
         {
-          int len = s.Read(buffer, 0, buffer.Length);
-          if (len <= 0) break;
-          ms.Write(buffer, 0, len);
+          ZipEntry ze = s.GetNextEntry();
+
+          MemoryStream ms = new MemoryStream();
+          byte[] buffer = new byte[65536];
+          while (true)
+          {
+            int len = s.Read(buffer, 0, buffer.Length);
+            if (len <= 0) break;
+            ms.Write(buffer, 0, len);
+          }
+          ms.Position = 0;
+          xliff = new XmlTextReader(ms);
         }
-        ms.Position = 0;
-        xliff = new XmlTextReader(ms);
       }
       else
         xliff = new XmlTextReader(filePath);
