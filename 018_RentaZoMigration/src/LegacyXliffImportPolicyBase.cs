@@ -215,8 +215,11 @@ namespace RentaZo.Migration
 		protected static List<string> ReadKeyWords(XmlTextReader orig)
 		{
 			List<string> keyWords = new List<string>();
+			bool emptyKeyWords = orig.IsEmptyElement;
 			orig.Read();
-			while (orig.LocalName != "keywords")
+			if (emptyKeyWords)
+				return keyWords;
+			while (!orig.EOF && orig.LocalName != "keywords")
 			{
 				if (orig.NodeType == XmlNodeType.Text)
 					keyWords.Add(orig.Value);
@@ -281,7 +284,9 @@ namespace RentaZo.Migration
 					if (!dirInfo.Exists)
 						dirInfo.Create();
 
-					string newFile = dirInfo.FullName + "\\" + ConvertToUTF8String(theEntry.Name);
+					string newFile = Path.GetFullPath(dirInfo.FullName + "\\" + ConvertToUTF8String(theEntry.Name));
+					if (theEntry.IsDirectory || !newFile.StartsWith(dirInfo.FullName.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
+						continue;
 					string dir = Path.GetDirectoryName(newFile);
 					if (!Directory.Exists(dir)) 
 						Directory.CreateDirectory(dir);
