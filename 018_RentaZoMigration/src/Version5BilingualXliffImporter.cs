@@ -213,13 +213,14 @@ namespace RentaZo.Migration
       FileSection inputOfSection = null;
 
       XmlTextReader xliff = null;
+      ZipInputStream zip = null;
 
       try
       {
         if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
         {
           //Zip kitömörítés
-          ZipInputStream zip = new ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read));
+          zip = new ZipInputStream(new FileStream(filepath, FileMode.Open, FileAccess.Read));
           // Skips zip entries until one has an XLIFF extension; if none exists, GetNextEntry
           // returns null and the resulting exception makes the method return null.
           ZipEntry ze = zip.GetNextEntry();
@@ -357,6 +358,8 @@ namespace RentaZo.Migration
       {
         if (xliff != null)
           xliff.Close();
+        if (zip != null)
+          zip.Close();
       }
       return inputOfSections;
     }
