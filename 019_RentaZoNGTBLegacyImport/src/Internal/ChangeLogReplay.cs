@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace RentaZo.NGTB.LegacyImport.Internal;
 
@@ -9,7 +10,9 @@ internal static class ChangeLogReplay
     {
         // Replay needs chronological order; the list is sorted in place, so the caller then
         // iterates it in that order too.
-        history.Sort(static (a, b) => a.ModifTime.CompareTo(b.ModifTime));
+        LegacyChangeLogEntry[] ordered = history.OrderBy(static e => e.ModifTime).ToArray();
+        history.Clear();
+        history.AddRange(ordered);
         // Keys are (language, term); values track each term's text over time to recover old
         // values.
         Dictionary<(int, int), string>? termValues = null;         // term add/delete/edit
