@@ -33,8 +33,8 @@ namespace RentaZo.NGTB.LegacyImport.Internal
         {
             using var stream = new FileStream(Path.Combine(tbDirectoryPath, "EntryIdx.mtx"), FileMode.Open, FileAccess.Read, FileShare.Read);
             using var reader = new BinaryReader(stream);
-            // Uses the header's second value as the next entry id.
-            return ReadIdxHeader(reader, globalInfo.Guid).Item2;
+            // Uses the header's first value as the next entry id.
+            return ReadIdxHeader(reader, globalInfo.Guid).NextUniqueId;
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace RentaZo.NGTB.LegacyImport.Internal
             using (var idxStream = new FileStream(idxPath, FileMode.Open, FileAccess.Read, FileShare.Read))
             using (var idx = new BinaryReader(idxStream))
             {
-                (declaredCount, slotCount) = ReadIdxHeader(idx, expectedGuid);
+                (slotCount, declaredCount) = ReadIdxHeader(idx, expectedGuid);
                 // Each slot is one uint position; the check is done in long so a corrupt count
                 // cannot overflow or allocate past the file.
                 if ((long)slotCount * sizeof(uint) > idxStream.Length - idxStream.Position)
