@@ -413,7 +413,7 @@ public static class LegacyTermBaseImporter
                 break;
             case LegacyChangeType.TermAdded:
                 action = ChangeAction.Add;
-                target = new ChangeTarget.Term(lang ?? string.Empty, termId, legacy.Value ?? string.Empty, string.Empty);
+                target = new ChangeTarget.Term(lang ?? string.Empty, termId, string.Empty, legacy.Value ?? string.Empty);
                 break;
             case LegacyChangeType.TermDeleted:
                 action = ChangeAction.Delete;
