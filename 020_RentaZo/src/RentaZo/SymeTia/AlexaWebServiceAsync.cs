@@ -40,8 +40,7 @@ namespace RentaZo.SymeTia
         }
 
         /// <summary>
-        /// Unlike the synchronous class, the body is encoded and sized but never written to the
-        /// request stream.
+        /// The body is encoded, sized and written to the request stream.
         /// </summary>
         public AlexaWebServiceAsync(string url, string method, string data)
             : this(url, method)
@@ -55,6 +54,12 @@ namespace RentaZo.SymeTia
 
             // Set the content length of the string being posted.
             this.request.ContentLength = buffer.Length;
+
+            // Write the data to the request stream.
+            using (Stream requestStream = this.request.GetRequestStream())
+            {
+                requestStream.Write(buffer, 0, buffer.Length);
+            }
         }
 
         /// <summary>
