@@ -229,10 +229,17 @@ namespace RentaZo.SymeTia
             List<bool> lstKept = set.KeptList;
             List<bool> lstIsHtmlEncoded = set.IsHtmlEncodedList;
 
-            // Sized from the non-empty texts, not from segs. If some segments were empty, the
-            // array is shorter than the input, and the results from that point on are paired with
-            // the wrong original segment.
-            TranslationResult[] results = new TranslationResult[textListToTranslate.Count];
+            // Positions in segs of the non-empty segments, in the same order as the texts sent.
+            List<int> sentIndexes = Enumerable.Range(0, segs.Length).Where(i => !segs[i].IsEmpty && segs[i].Length != 0).ToList();
+
+            // Sized from segs; each translation is placed at the position of its original segment,
+            // and an empty segment is returned as it is.
+            TranslationResult[] results = new TranslationResult[segs.Length];
+            foreach (int i in Enumerable.Range(0, segs.Length).Except(sentIndexes))
+            {
+                results[i] = new TranslationResult();
+                results[i].Translation = segs[i];
+            }
 
             try
             {
@@ -240,9 +247,9 @@ namespace RentaZo.SymeTia
 
                 IEnumerable<string> retVal = new List<string>();
 
-                // Metadata is built for all segs, including empty ones, so its entries line up
-                // with segs and not with the texts sent.
-                List<RentaZoSegmentMeta> reqMetaData = metaData == null ? null : BuildRentaZoMetadata(segs, metaData);
+                // Metadata is built for all segs, then only the entries of the segments sent are
+                // kept, so they line up with the texts sent.
+                List<RentaZoSegmentMeta> reqMetaData = metaData == null ? null : BuildRentaZoMetadata(segs, metaData).Where((m, i) => sentIndexes.Contains(i)).ToList();
                 retVal = MiteRenServiceHelper.BatchTranslate(this.options, textListToTranslate, utl.LanguageCodeConverter(LanguageHelper.GetMainLangCodeOrFullCodeForChinese(this.srcLangCode)), utl.LanguageCodeConverter(LanguageHelper.GetMainLangCodeOrFullCodeForChinese(this.trgLangCode)), reqMetaData);
                 // The code assumes the service returns results in the same order as the texts and
                 // with no more of them than were sent; an extra result would index past lstKept
@@ -258,8 +265,9 @@ namespace RentaZo.SymeTia
                     {
                         translatedText = str;
                     }
-                    results[count] = new TranslationResult();
-                    results[count].Translation = createSegmentFromResult(segs[count], translatedText, options.GeneralSettings.FormattingAndTagUsage, lstIsHtmlEncoded[count]);
+                    int segIndex = sentIndexes[count];
+                    results[segIndex] = new TranslationResult();
+                    results[segIndex].Translation = createSegmentFromResult(segs[segIndex], translatedText, options.GeneralSettings.FormattingAndTagUsage, lstIsHtmlEncoded[count]);
                     count++;
                 }
             }
