@@ -93,10 +93,10 @@ namespace RentaZo.SymeTia {
             {
                 string webUrl = YmtUrl +
                             "v2/?source_type=RENTAZO" +
-                            "&credential=" + credential +
+                            "&credential=" + Uri.EscapeDataString(credential ?? "") +
                             sep + "from=" + langfrom +
                             sep + "to=" + langto +
-                            sep + "username=" + username +
+                            sep + "username=" + Uri.EscapeDataString(username ?? "") +
                             sep + "input=" + HttpUtility.UrlEncode(System.Net.WebUtility.HtmlDecode(text));
                 AlexaWebService webService = new AlexaWebService(webUrl, "GET");
                 content = webService.GetResponse();
@@ -151,8 +151,8 @@ namespace RentaZo.SymeTia {
                 }
 
                 // The body is form-encoded with every value escaped, so text containing '&' or '='
-                // cannot split into extra fields; the GET variants put credential, languages and
-                // username into the URL unescaped.
+                // cannot split into extra fields; the GET variants escape credential and username
+                // but put languages into the URL unescaped.
                 string post_parameter = "source_type=RENTAZO" + sep
                           + "credential=" + Uri.EscapeDataString(credential ?? "") + sep
                           + "project_id=" + Uri.EscapeDataString(projectId ?? "") + sep
@@ -220,10 +220,10 @@ namespace RentaZo.SymeTia {
                 }
                 string webUrl = YmtUrl +
                             "v2/?source_type=RENTAZO" +
-                            "&credential=" + credential +
+                            "&credential=" + Uri.EscapeDataString(credential ?? "") +
                             sep + "from=" + langfrom +
                             sep + "to=" + langto +
-                            sep + "username=" + username +
+                            sep + "username=" + Uri.EscapeDataString(username ?? "") +
                             sep + text;
                 webService = new AlexaWebService(webUrl, "GET");
                 target = new List<string>();
@@ -241,7 +241,7 @@ namespace RentaZo.SymeTia {
                 }
                 else
                 {
-                    target.Add(translate);
+                    target.Add((string)translate);
                 }
             }
             catch (Exception e)
@@ -259,7 +259,7 @@ namespace RentaZo.SymeTia {
             List<SupportedLanguagesModel> SupportedLang = new List<SupportedLanguagesModel>();
             try
             {
-                string webUrl = YmtUrl + "v2/languages/?credential=" + credential;
+                string webUrl = YmtUrl + "v2/languages/?credential=" + Uri.EscapeDataString(credential ?? "");
                 webService = new AlexaWebService(webUrl, "GET");
                 content = webService.GetResponse();
                 var res = JsonConvert.DeserializeObject<dynamic>(content);
@@ -322,12 +322,12 @@ namespace RentaZo.SymeTia {
             try
             {
                 string web_url = YmtUrl + "v2/verify_credentials/?";
-                string post_parameter = "credential=" + credential + "&username=" + username;
+                string post_parameter = "credential=" + Uri.EscapeDataString(credential ?? "") + "&username=" + Uri.EscapeDataString(username ?? "");
                 // An empty username drops the username field entirely; a null username throws here
                 // and is reported as an MTException.
                 if (username.Length == 0)
                 {
-                    post_parameter = "credential=" + credential;
+                    post_parameter = "credential=" + Uri.EscapeDataString(credential ?? "");
                 }
 
                 webService = new AlexaWebService(web_url, "POST", post_parameter);
@@ -562,9 +562,14 @@ namespace RentaZo.SymeTia {
                         string responseData = response.Content.ReadAsStringAsync().Result;
 
                         dynamic responseJson = serializer.Deserialize<dynamic>(responseData);
-                        // The reply value replaces the prefilled indexes, so the shape returned
-                        // depends entirely on the service's "stored_segments_count".
-                        _addedIds = responseJson["stored_segments_count"];
+                        // An id array in the service's "stored_segments_count" replaces the
+                        // prefilled indexes; a plain count keeps them.
+                        object storedSegments = responseJson["stored_segments_count"];
+                        object[] storedIds = storedSegments as object[];
+                        if (storedIds != null)
+                        {
+                            _addedIds = Array.ConvertAll(storedIds, id => Convert.ToInt32(id));
+                        }
                     }
                     else
                     {
