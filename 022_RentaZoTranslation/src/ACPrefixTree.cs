@@ -89,7 +89,7 @@ namespace RentaZo.Translation
 		private void addMatchToNode(ref Node node, string str, TranslationHitData newHit, Segment source)
 		{
 			bool add;
-			if (node.TextItemCount == 0)
+			if (!node.TextItems.Any(t => string.Compare(t.Text, newHit.GetText2.FinalView.PlainText, false) == 0))
 			{
 				TextItem myTI = new TextItem(str, 0);
 				myTI.AddHit(newHit);
