@@ -137,9 +137,9 @@ namespace RentaZo.Translation
 				return null; // Empty symbol entry -- skip it.
 			}
 
-			// Example: start 3, length 4 gives End 7, which passes for a source of length 6
-			// because of the minus one.
-			if( ctRange.End.Value - 1 > sourceSegment.Length )
+			// Example: start 3, length 4 gives End 7, which is rejected for a source of length 6
+			// because it runs past the end.
+			if( ctRange.End.Value > sourceSegment.Length )
 			{
 				return null;
 			}
@@ -224,7 +224,7 @@ namespace RentaZo.Translation
 
 			// Terminology positions are in the final view, so the range is converted to a
 			// change-tracked range after this check.
-			if( hit.StartPosInSegment + hit.LengthInSegment - 1 > sourceSegment.FinalView.PlainText.Length )
+			if( hit.StartPosInSegment + hit.LengthInSegment > sourceSegment.FinalView.PlainText.Length )
 			{
 				return null;
 			}
@@ -303,7 +303,7 @@ namespace RentaZo.Translation
 				return null; // Empty symbol entry -- skip it.
 			}
 
-			if( hit.StartPosInSegment.Value + hit.LengthInSegment - 1 > sourceSegment.Length )
+			if( hit.StartPosInSegment.Value + hit.LengthInSegment > sourceSegment.Length )
 			{
 				return null;
 			}
@@ -340,7 +340,7 @@ namespace RentaZo.Translation
 				return null; // Empty symbol entry -- skip it.
 			}
 
-			if( hit.StartPosInSegment + hit.LengthInSegment - 1 > sourceSegment.FinalText.Length )
+			if( hit.StartPosInSegment + hit.LengthInSegment > sourceSegment.FinalText.Length )
 			{
 				return null;
 			}
