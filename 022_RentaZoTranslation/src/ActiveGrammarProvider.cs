@@ -149,9 +149,18 @@ namespace RentaZo.Translation
 
         private bool wasTheActualErrorAlreadyIgnored(GrammaticalError actualGrammarError)
         {
-            // Looks the row up by raw index, even when the search itself walks the filtered or
-            // sorted order.
-            GrammarErrorWithIgnoreOnce[] ignosreOncesArray = this.TranslationDocument.Accessor.Rows[activeIndex].Decoration.GrammarErrors;
+            // Looks the row up the same way as the search, by filtered and sorted position when a
+            // filter or sort is applied.
+            RentaZo.CoreStructures.TranslationRow row = null;
+            if (this.TranslationDocument.Accessor.IsFilteredSorted)
+            {
+                row = this.TranslationDocument.Accessor.GetRowByFilterSortIndex(activeIndex);
+            }
+            else
+            {
+                row = this.TranslationDocument.Accessor.Rows[activeIndex];
+            }
+            GrammarErrorWithIgnoreOnce[] ignosreOncesArray = row.Decoration.GrammarErrors;
             if (ignosreOncesArray == null)
             {
                 return false;
