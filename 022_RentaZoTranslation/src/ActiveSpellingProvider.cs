@@ -22,6 +22,8 @@ namespace RentaZo.Translation
         private string langCode;
         private bool spellingControllerInitializeError;
         private SpellingGrammarCache spellingGrammarCache;
+        private readonly object disposeLock = new object();
+        private bool disposed;
 
         public bool Initialized
         {
@@ -53,8 +55,16 @@ namespace RentaZo.Translation
                 // The controller is published before the cache is created, so Initialized can
                 // already read true while the cache is still null. The null-conditional cache
                 // calls below skip work in that window.
-                this.spellingController = sc;
-                this.spellingGrammarCache = new SpellingGrammarCache(this.langCode, this.spellingController);
+                lock (this.disposeLock)
+                {
+                    if (this.disposed)
+                    {
+                        sc.UnInitializeEngine(true, false);
+                        return;
+                    }
+                    this.spellingController = sc;
+                    this.spellingGrammarCache = new SpellingGrammarCache(this.langCode, this.spellingController);
+                }
             });
         }
 
@@ -115,6 +125,10 @@ namespace RentaZo.Translation
         {
             // The cache is marked disposed and the event is set before the engine is shut down, so
             // anything waiting on the event is released.
+            lock (this.disposeLock)
+            {
+                this.disposed = true;
+            }
             this.spellingGrammarCache?.SetDisposed();
             this.dataEvent.Set();
             if (this.spellingController != null)
