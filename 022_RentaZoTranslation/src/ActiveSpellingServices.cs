@@ -54,7 +54,7 @@ namespace RentaZo.Translation
                     // taken by getOrCreateLangProvider; a null provider is not decremented here.
                     bool ret = callback(provider);
                     if (ret == false && provider != null)
-                        this.langProviders[control.Document.TargetLangCode].RefCount--;
+                        this.ReleaseActiveSpellingProvider(control.Document.TargetLangCode);
                 }
                 catch (Exception ex)
                 {
@@ -121,8 +121,18 @@ namespace RentaZo.Translation
                                 Bridarix.Utils.Log.WriteWarning("SpellingController could not be initialized.");
                             }
 
-                            // The entry stays registered with RefCount 1, and this caller gets
-                            // null.
+                            // A failed provider, or one for a closed document, is removed and
+                            // disposed; one still initializing stays for later callers without this
+                            // caller's count. This caller gets null.
+                            if (provider.InitializeFailed || translationControl.Document == null)
+                            {
+                                this.langProviders.Remove(langCode);
+                                psb.Provider.Dispose();
+                            }
+                            else
+                            {
+                                psb.RefCount--;
+                            }
                             provider = null;
                         }
                     }
@@ -136,6 +146,8 @@ namespace RentaZo.Translation
             // The document may have closed during the wait; in that case null is returned.
             if (translationControl.Document == null)
             {
+                if (provider != null)
+                    this.ReleaseActiveSpellingProvider(langCode);
                 return null;
             }
 
