@@ -89,20 +89,22 @@ namespace RentaZo.Translation.Antidote
 
 		static void fillAntidoteInstallationPathAndApiVersion()
 		{
-			RegistryKey rk = Registry.LocalMachine.OpenSubKey(Constants.AntidoteRegistryPath);
-			if (rk == null)
-				return;
+			using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(Constants.AntidoteRegistryPath))
+			{
+				if (rk == null)
+					return;
 
-			// "Invalid" stands for a missing value and leaves the field unset.
-			string value = rk.GetValue(Constants.AntidoteInstallPathRegKeyName, "Invalid").ToString();
-			if (value != "Invalid")
-				antidoteInstallationPath = value;
+				// "Invalid" stands for a missing value and leaves the field unset.
+				string value = rk.GetValue(Constants.AntidoteInstallPathRegKeyName, "Invalid").ToString();
+				if (value != "Invalid")
+					antidoteInstallationPath = value;
 
-			value = rk.GetValue(Constants.AntidoteVersionRegKeyName, "Invalid").ToString();
-			// Parsed with en-US so that "2.0" reads as 2 in any user locale. A non-numeric value
-			// throws.
-			if (value != "Invalid")
-				antidoteApiVersionIsOK = double.Parse(value, new CultureInfo("en-US")) >= Constants.MinRequiredAPIVersion;
+				value = rk.GetValue(Constants.AntidoteVersionRegKeyName, "Invalid").ToString();
+				// Parsed with en-US so that "2.0" reads as 2 in any user locale. A non-numeric value
+				// throws.
+				if (value != "Invalid")
+					antidoteApiVersionIsOK = double.Parse(value, new CultureInfo("en-US")) >= Constants.MinRequiredAPIVersion;
+			}
 		}
 
 		static bool antidoteIsInstalled()
