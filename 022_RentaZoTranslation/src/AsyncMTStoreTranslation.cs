@@ -26,7 +26,7 @@ internal static class AsyncMTStoreTranslation
     {
         // When the limit is exceeded, the store is dropped rather than queued and the user only
         // gets a warning.
-        if (activePluginCalls > MaxConcurrentPluginCalls)
+        if (activePluginCalls >= MaxConcurrentPluginCalls)
         {
             var title = RentaZoResourceManager.Instance.GetString("Translation.TranslationControl.AsyncMTStore.TooSlow");
             MessageBoxEx.ShowFromUIThread(title, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
