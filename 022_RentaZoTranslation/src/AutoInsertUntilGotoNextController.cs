@@ -341,13 +341,15 @@ namespace RentaZo.Translation
 
 			// Results from the previous row are cleared before the new lookups start, so a
 			// disabled or failed lookup leaves no stale hits behind.
-			this.tmHits = null;
+			this.tmHits = new TMHit[0];
 			this.matchPatchHits = new RentaZo.TranslationMemory.Common.TMHit[0];
 			this.veldeVikHits.Clear();
 			this.nonTransHits.Clear();
 			this.numHits.Clear();
 			this.tbHits.Clear();
-			this.corpusHits = null;
+			this.urlHits.Clear();
+			this.acronymHits.Clear();
+			this.corpusHits = new CorpusHit[0];
 			this.mtHits = null;
 			this.tmPluginHits = null;
 			var disabledHitTypes = EditboxOptions.Instance.DisabledHitTypesList;
