@@ -237,7 +237,7 @@ namespace RentaZo.Translation
                 return res;
 
             int tagIndex = -1;
-            for (int i = 0; i <= targetPos; ++i)
+            for (int i = 0; i < targetPos; ++i)
             {
                 if (targetSegment.FinalText[i].IsInlineTag)
                     tagIndex++;
@@ -828,7 +828,7 @@ namespace RentaZo.Translation
 
                 // on failure, we continue searching
                 i = segment.FinalTextWithTags().IndexOf(
-                    phrase.FinalTextWithTags(), start = start + 1, StringComparison.Ordinal);
+                    phrase.FinalTextWithTags(), i + 1, comparison);
             }
             return i;
         }
