@@ -30,8 +30,8 @@ namespace RentaZo.Translation
 			timer = new Timer();
 			// 50 ms ticks at 18 degrees each give one full spinner turn per second.
 			timer.Interval = 50;
-			// System.Timers raises Elapsed on a pool thread; the handler only updates the angle
-			// and calls Invalidate.
+			// Activate makes the container the synchronizing object, so Elapsed is raised on its UI
+			// thread; the handler only updates the angle and calls Invalidate.
 			timer.Elapsed += onTimerTick;
 		}
 
@@ -44,6 +44,7 @@ namespace RentaZo.Translation
 		public void Activate(Control container)
 		{
 			this.container = container;
+			timer.SynchronizingObject = container;
 			timer.Start();
 		}
 
@@ -73,7 +74,7 @@ namespace RentaZo.Translation
 			// caret.
 			int x = caretBoundingRectangle.X + radius/4;
 			// Pulls the marker back left when it would pass the right edge of the client area.
-			if (x + radius > ebControl.Location.X + ebControl.ClientRectangle.Width)
+			if (x + radius > ebControl.ClientRectangle.Width)
 				x -= x + radius - ebControl.ClientRectangle.Width;
 
 			switch (state)
