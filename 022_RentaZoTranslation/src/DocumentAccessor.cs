@@ -433,6 +433,8 @@ namespace RentaZo.Translation {
             }
 
             if (fsi == null) {
+                // A filter tag left without its index map (DropFilterSort) is cleared here.
+                this.filterTag = null;
                 return GetCurrentIndex(currentRowOriginalIX);
             }
 
@@ -730,7 +732,7 @@ namespace RentaZo.Translation {
 
             if (rfo.HasModifyingTranslator) {
                 foreach (UserConfirmInfo u in row.Decoration.CommitInfo) {
-                    if (u.IsConfirmed && u.Role == 1000 && rfo.ModifyingTranslators.Any(translatorName => translatorName.Equals(u.UserName, StringComparison.InvariantCulture))) {
+                    if (u.IsConfirmed && u.Role == 1000 && rfo.ModifyingTranslators.Any(translatorName => translatorName.Equals(u.UserName, StringComparison.InvariantCultureIgnoreCase))) {
                         return true;
                     }
                 }
@@ -2503,10 +2505,9 @@ namespace RentaZo.Translation {
                 indexInCurrentView = GetCurrentIndex(rowIdx);
             }
             if (indexInCurrentView >= 0) {
-                needsUpdateOnView[indexInCurrentView] = true;
-                // This sets the counter to the array length and not just one more than before, so
-                // it no longer counts only the set flags; callers see the whole view as pending.
-                rowsInNeedOfUpdate = needsUpdateOnView.Length;
+                // The counter is raised only when the flag was not already set, so it keeps
+                // counting only the set flags.
+                setUIUpdateNeeded(indexInCurrentView);
             }
         }
         #endregion
@@ -3322,9 +3323,8 @@ namespace RentaZo.Translation {
 
             if (deleteComments.Any()) {
                 this.MergeComments(rowIdx, deleteComments);
-                // This sets the flag without raising rowsInNeedOfUpdate, so the counter can fall
-                // behind the flags.
-                this.needsUpdateOnView[rowIdx] = true;
+                // The flag and rowsInNeedOfUpdate are raised together.
+                this.setUIUpdateNeeded(rowIdx);
             }
         }
         #region Embedded segment match functions
@@ -4018,7 +4018,7 @@ namespace RentaZo.Translation {
 
             /// <summary>
             /// Clears filter and sort without recording an undo item. filterTag is left set, so
-            /// IsFiltered may still report true afterwards.
+            /// IsFiltered reports true until DropFilter clears it (the callers' filter reset).
             /// </summary>
             public void DropFilterSort() {
                 this.accessor.fsi = null;
