@@ -56,6 +56,7 @@ namespace RentaZo.Translation
                     if (progressForm.Cancelled)
                     {
                         ClientJobManager.Instance.CancelJob(jobId);
+                        return;
                     }
                 }
                 finally
