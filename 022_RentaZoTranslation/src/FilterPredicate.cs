@@ -278,11 +278,14 @@ namespace RentaZo.Translation
 				bool isMatchWholeText = false;
 				foreach (var ch in content)
 				{
-					if (char.IsWhiteSpace(ch) && !isMatchWholeText && currentCheck.Length > 0)
+					if (char.IsWhiteSpace(ch) && !isMatchWholeText)
 					{
 						// end of the "word": we check it and start the next
-						checks.Add(currentCheck.ToString());
-						currentCheck.Length = 0;
+						if (currentCheck.Length > 0)
+						{
+							checks.Add(currentCheck.ToString());
+							currentCheck.Length = 0;
+						}
 					}
 					else if (ch == '\"')
 					{
