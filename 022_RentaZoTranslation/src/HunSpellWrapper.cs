@@ -223,6 +223,9 @@ namespace RentaZo.Translation
             // Create a string list in managed memory from the unmanaged string list
             List<string> stem = Utf8Marshaller.MarshalFromUtf8Array(lstPtr, count, Encoding);
 
+            // Free the unmanaged string list 
+            relay_hunspell_suggest_free(_hunspellSession, lstPtr, count);
+
             return stem;
         }
 
@@ -244,11 +247,15 @@ namespace RentaZo.Translation
             // Create a string list in managed memory from the unmanaged string list
             List<string> stem = Utf8Marshaller.MarshalFromUtf8Array(lstPtr, count, Encoding);
 
+            // Free the unmanaged string list 
+            relay_hunspell_suggest_free(_hunspellSession, lstPtr, count);
+
             return stem;
         }
 
         public void PutWord(string word)
         {
+            Utf8Marshaller.Encoding = Encoding;
             relay_hunspell_add(_hunspellSession, word);
         }
         #endregion

@@ -236,6 +236,7 @@ namespace RentaZo.Translation
             Marshal.FreeHGlobal(slst);
 
             List<string> ret = Utf8Marshaller.MarshalFromUtf8Array(plst, len, Encoding);
+            hunspell_free_list(_hunspellSession, plst, len);
             return ret;
         }
 
@@ -255,6 +256,7 @@ namespace RentaZo.Translation
             Marshal.FreeHGlobal(slst);
 
             List<string> ret = Utf8Marshaller.MarshalFromUtf8Array(plst, len, Encoding);
+            hunspell_free_list(_hunspellSession, plst, len);
             return ret;
         }
 

@@ -166,6 +166,7 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
 			int len = relay_hunspell_stem(this._hunspellSession, word, slst);
 			IntPtr retlist = Marshal.ReadIntPtr(slst); Marshal.FreeHGlobal(slst);
 			List<string> retval = Utf8Marshaller.MarshalFromUtf8Array(retlist, len, Encoding);
+			relay_hunspell_suggest_free(_hunspellSession, retlist, len);
 			return retval;
 		}
 
@@ -177,6 +178,7 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
 			int len = relay_hunspell_analyze(_hunspellSession, word, slst);
 			IntPtr retlist = Marshal.ReadIntPtr(slst); Marshal.FreeHGlobal(slst);
 			List<string> retval = Utf8Marshaller.MarshalFromUtf8Array(retlist, len, Encoding);
+			relay_hunspell_suggest_free(_hunspellSession, retlist, len);
 			return retval;
 		}
 
