@@ -125,8 +125,8 @@ namespace RentaZo.Translation.IgnoreLists.IgnoreListFromWord
 						ClientResourceManager.Instance.CloseResource(serverUrl, ((ResourceInfo)crtResourceinfo).Guid);
 				}
 
-				// Uses i, not i + 1. With 3 dictionaries, global progress ends at 2.
-				JobInfo.CurrentGlobalProgress = i;
+				// Uses i + 1. With 3 dictionaries, global progress ends at 3.
+				JobInfo.CurrentGlobalProgress = i + 1;
 			}
 
 			if (!importFailed)
