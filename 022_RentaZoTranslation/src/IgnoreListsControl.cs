@@ -77,6 +77,11 @@ namespace RentaZo.Translation
 			GlobalServiceManager.Instance.BaseServices.Application.SelectedServerChanged += Application_SelectedServerChanged;
 
 			this.ignoreListResourceControl.SelectedResourceChanged += IgnoreListResourceControl1_SelectedResourceChanged;
+			if (this.projectIgnoreLists != null)
+			{
+				this.ignoreListResourceControl.ListChanged -= IgnoreListResourceControl_ListChanged;
+				this.ignoreListResourceControl.ListChanged += IgnoreListResourceControl_ListChanged;
+			}
 			this.ignoreListResourceControl.OnActivated();
 
 			Activated?.Invoke();
@@ -90,6 +95,7 @@ namespace RentaZo.Translation
 			GlobalServiceManager.Instance.BaseServices.Application.SelectedServerChanged -= Application_SelectedServerChanged;
 			this.ignoreListResourceControl.SelectedResourceChanged -= IgnoreListResourceControl1_SelectedResourceChanged;
 			this.ignoreListResourceControl.ListChanged -= IgnoreListResourceControl_ListChanged;
+			cbIgnoreNonTranslatables.CheckedChanged -= cbIgnoreNonTranslatables_CheckedChanged;
 		}
 
 
