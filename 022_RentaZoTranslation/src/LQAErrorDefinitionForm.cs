@@ -165,7 +165,7 @@ namespace RentaZo.Translation
     private void InitializeAndLocalizeComponent()
     {
       // Read before InitializeComponent, so the flag is set before any control exists.
-      modelRequiresCommenting = tdoc.Accessor.DocumentLQAModel.RequiresReviewerCommenting;
+      modelRequiresCommenting = tdoc.Accessor.DocumentLQAModel != null && tdoc.Accessor.DocumentLQAModel.RequiresReviewerCommenting;
       LQALangHelper.LangPair = tdoc.TranslationEnv.LanguagePair;
 
       InitializeComponent();
@@ -592,7 +592,7 @@ namespace RentaZo.Translation
         this.lqaErrorDescription.HighlightedText,
         this.lqaErrorDescription.CorrectText,
         this.lqaErrorDescription.CommentItems,
-        this.currentUserName,
+        this.creatorUserName,
         this.isReviewCorrected,
         this.lqaErrorDescription.IsDuplicate);
 
