@@ -139,7 +139,9 @@ namespace RentaZo.Translation
 
             // Works on a copy of the current clip so the edit box areas can be cut out without
             // touching e.Graphics until the result is assigned.
-            Region region = new Region(e.Graphics.Clip.GetRegionData());
+            Region clip = e.Graphics.Clip;
+            Region region = new Region(clip.GetRegionData());
+            clip.Dispose();
             // Keeps the background fill from painting over the edit boxes, which draw their own
             // surface.
             excludeControl(region, this.correctedSegmentEditBox as Control);
@@ -147,6 +149,7 @@ namespace RentaZo.Translation
 
             e.Graphics.Clip = region;
             base.OnPaintBackground(e);
+            region.Dispose();
         }
 
         /// <summary>
@@ -204,7 +207,7 @@ namespace RentaZo.Translation
             {
                 attr.underline = true;
             }
-            if (e.Control && e.KeyCode == Keys.Oemplus)
+            if (e.Control && !e.Shift && e.KeyCode == Keys.Oemplus)
             {
                 attr.super = true;
             }
