@@ -41,7 +41,7 @@ namespace RentaZo.Translation {
 			if (!rbCondition.Checked) {
 				btnOk.Enabled = true;
 			} else {
-				bool contitionchecked = check_allconfirmed.Checked || check_allpretranslated.Checked || check_allproofread.Checked || check_nonreps.Checked || check_reps.Checked;
+				bool contitionchecked = check_allconfirmed.Checked || check_allpretranslated.Checked || check_allproofread.Checked || check_nonreps.Checked || check_reps.Checked || check_differentlanguage.Checked;
 				btnOk.Enabled = contitionchecked;
 			}
 		}
