@@ -41,7 +41,7 @@ namespace RentaZo.Translation.Lookup
                 onLookupStarted(this, null);
                 try
                 {
-                    if (rowIdx > document.RowCount) return;
+                    if (rowIdx >= document.RowCount) return;
 
                     var matches = document.GetEmbeddedSegmentMatches(rowIdx);
 
