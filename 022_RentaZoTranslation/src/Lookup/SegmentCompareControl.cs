@@ -679,6 +679,7 @@ namespace RentaZo.Translation.Lookup
             if (this.customizeCompareBoxNotificationTimer != null)
 			{
 				this.customizeCompareBoxNotificationTimer.Tick -= new EventHandler(this.customizeCompareBoxNotificationTimer_Tick);
+				this.customizeCompareBoxNotificationTimer.Dispose();
 				this.customizeCompareBoxNotificationTimer = null;
 				// This detaches the parent-form handlers that showCustomizationWarning attached,
 				// using the thread's current parent form.
@@ -803,6 +804,7 @@ namespace RentaZo.Translation.Lookup
         /// <param name="lp"></param>
         private void initializeEditBoxes(LanguagePair lp)
         {
+            this.disposeEditBoxes();
             this.ebCurrentSource = EditBoxFactory.Create(lp.Source, IMEStateHelper.GetCurrentIMEContext);
             this.ebHitSource = EditBoxFactory.Create(lp.Source, IMEStateHelper.GetCurrentIMEContext);
             this.ebHitTarget = EditBoxFactory.Create(lp.Target, IMEStateHelper.GetCurrentIMEContext);
@@ -817,7 +819,10 @@ namespace RentaZo.Translation.Lookup
             this.ebCurrentSource.GraphicsProvider = TheGridGraphicsProvider.GetProvider(lp.Source, lp.Target, TheGridGraphicsProvider.Targets.SegmentCompareForm);
             this.ebHitSource.GraphicsProvider = TheGridGraphicsProvider.GetProvider(lp.Source, lp.Target, TheGridGraphicsProvider.Targets.SegmentCompareForm);
             this.ebHitTarget.GraphicsProvider = TheGridGraphicsProvider.GetProvider(lp.Target, lp.Source, TheGridGraphicsProvider.Targets.SegmentCompareForm);
-            // Initialize subscribes again on each call, while Dispose unsubscribes once.
+            // Any earlier subscription is removed first, so Dispose only has to unsubscribe once.
+            TranslationHitsAppearance.TranslationHitsAppearanceChanged -= new TranslationHitsAppearance.TranslationHitsAppearanceChangedHandler(this.updateAppearance);
+            TheGridGraphicsProvider.GridGraphicsChanged -= new TheGridGraphicsProvider.GridGraphicsChangedHandler(this.updateAppearance);
+            SegmentCompareControlAppearance.TranslationGridAppearanceChanged -= new SegmentCompareControlAppearance.SegmentCompareControlAppearanceChangedHandler(this.updateAppearance);
             TranslationHitsAppearance.TranslationHitsAppearanceChanged += new TranslationHitsAppearance.TranslationHitsAppearanceChangedHandler(this.updateAppearance);
             TheGridGraphicsProvider.GridGraphicsChanged += new TheGridGraphicsProvider.GridGraphicsChangedHandler(this.updateAppearance);
             SegmentCompareControlAppearance.TranslationGridAppearanceChanged += new SegmentCompareControlAppearance.SegmentCompareControlAppearanceChangedHandler(this.updateAppearance);
@@ -1150,9 +1155,12 @@ namespace RentaZo.Translation.Lookup
             this.isBalloonVisible = true;
 
             Form parentForm = ThreadParentFormHelper.CurrentThreadsParentForm.AsForm();
-            // These parent-form handlers are attached each time the tip is shown, and Dispose
-            // detaches them only once. Each attachment adds another subscription to the thread's
-            // parent form.
+            // These parent-form handlers are detached before they are attached, so each is
+            // subscribed once on the thread's parent form and Dispose detaches them once.
+            parentForm.Activated -= new EventHandler(this.onWindowActivated);
+            parentForm.Deactivate -= new EventHandler(this.onWindowDeactivated);
+            parentForm.LocationChanged -= new EventHandler(this.onWindowLocationChange);
+            parentForm.Resize -= new EventHandler(this.onWindowResize);
             parentForm.Activated += new EventHandler(this.onWindowActivated);
             parentForm.Deactivate += new EventHandler(this.onWindowDeactivated);
             parentForm.LocationChanged += new EventHandler(this.onWindowLocationChange);
