@@ -73,8 +73,8 @@ namespace RentaZo.Translation
         internal override int Redo(TranslationDocumentCore docData, bool[] needsUpdateOnView, ref int rowsInNeedOfUpdate)
         {
             int retval = -1;
-            //Starting with the last one
-            for (int i = this.items.Count - 1; i >= 0; --i)
+            //Starting with the first one
+            for (int i = 0; i < this.items.Count; ++i)
             {
                 int rowIX = this.items[i].Redo(docData, needsUpdateOnView, ref rowsInNeedOfUpdate);
                 //Save the first one as a return value - this will be the location where

@@ -262,7 +262,7 @@ namespace RentaZo.Translation
         internal override int Undo(SegmentCollection source, SegmentCollection target, TranslationStatusCollection stats, bool[] needsUpdateOnView, ref int rowsInNeedOfUpdate)
         {
             int rix = -1;
-            // Items are applied last to first for Undo and Redo alike, and the row of item 0 is
+            // Items are undone last to first and redone first to last, and the row of item 0 is
             // the one returned.
             for (int i = this.items.Count - 1; i >= 0; i--)
             {
@@ -276,7 +276,7 @@ namespace RentaZo.Translation
         internal override int Redo(SegmentCollection source, SegmentCollection target, TranslationStatusCollection stats, bool[] needsUpdateOnView, ref int rowsInNeedOfUpdate)
         {
             int rix = -1;
-            for (int i = this.items.Count - 1; i >= 0; i--)
+            for (int i = 0; i < this.items.Count; i++)
             {
                 int redoneRix = this.items[i].Redo(source, target, stats, needsUpdateOnView, ref rowsInNeedOfUpdate);
                 if (i == 0)
