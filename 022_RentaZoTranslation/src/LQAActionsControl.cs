@@ -116,7 +116,7 @@ public class LQAActionsControl : UserControl
         if (!myParentForm.tdoc.DeleteLQAError(myParentForm.rowIx, myParentForm.myErrorGuid))
         {
             String mess = RentaZoResourceManager.Instance.GetString("TranslationControl.LQA.RangeNotValid");
-            mess = String.Format(mess, myParentForm.myErrorInfo.OriginalText.FinalView.PlainText, myParentForm.myErrorInfo.CorrectedText.FinalView.PlainText);
+            mess = String.Format(mess, myParentForm.myErrorInfo.OriginalText != null ? myParentForm.myErrorInfo.OriginalText.FinalView.PlainText : "", myParentForm.myErrorInfo.CorrectedText != null ? myParentForm.myErrorInfo.CorrectedText.FinalView.PlainText : "");
             MessageBoxEx.ShowFromTheThreadOfSpecifiedOwnerControl(myParentForm, mess, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
     }
@@ -131,7 +131,7 @@ public class LQAActionsControl : UserControl
         if (!valid)
         {
             String mess = RentaZoResourceManager.Instance.GetString("TranslationControl.LQA.RangeNotValid");
-            mess = String.Format(mess, myParentForm.myErrorInfo.OriginalText.FinalView.PlainText, myParentForm.myErrorInfo.CorrectedText.FinalView.PlainText);
+            mess = String.Format(mess, myParentForm.myErrorInfo.OriginalText != null ? myParentForm.myErrorInfo.OriginalText.FinalView.PlainText : "", myParentForm.myErrorInfo.CorrectedText != null ? myParentForm.myErrorInfo.CorrectedText.FinalView.PlainText : "");
             MessageBoxEx.ShowFromTheThreadOfSpecifiedOwnerControl(myParentForm, mess, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             // An invalid range shows only the warning, with no jump.
             return;

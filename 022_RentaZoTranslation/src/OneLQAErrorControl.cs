@@ -202,7 +202,9 @@ namespace RentaZo.Translation
 			{
 				this.Controls.Remove(lblDel);
 				this.commentLabels.Remove(lblDel);
+				Font fntDel = lblDel.Font;
 				lblDel.Dispose();
+				fntDel.Dispose();
 			}
 
 			this.doLayout();
@@ -360,7 +362,7 @@ namespace RentaZo.Translation
 			if (!isApplicable)
 			{
 				string errMsg = RentaZoResourceManager.Instance.GetString("TranslationControl.LQA.RangeNotValid");
-				errMsg = string.Format(errMsg, this.ei.OriginalText.FinalView.PlainText, this.ei.CorrectedText.FinalView.PlainText);
+				errMsg = string.Format(errMsg, this.ei.OriginalText != null ? this.ei.OriginalText.FinalView.PlainText : "", this.ei.CorrectedText != null ? this.ei.CorrectedText.FinalView.PlainText : "");
 				MessageBoxEx.ShowFromTheThreadOfSpecifiedOwnerControl(ThreadParentFormHelper.CurrentThreadsParentForm,
 					errMsg, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
@@ -408,7 +410,7 @@ namespace RentaZo.Translation
 			if (!this.tdoc.DeleteLQAError(this.rowIX, this.ei.ErrorID))
 			{
 				string errMsg = RentaZoResourceManager.Instance.GetString("TranslationControl.LQA.RangeNotValid");
-				errMsg = string.Format(errMsg, this.ei.OriginalText.FinalView.PlainText, this.ei.CorrectedText.FinalView.PlainText);
+				errMsg = string.Format(errMsg, this.ei.OriginalText != null ? this.ei.OriginalText.FinalView.PlainText : "", this.ei.CorrectedText != null ? this.ei.CorrectedText.FinalView.PlainText : "");
 				MessageBoxEx.ShowFromTheThreadOfSpecifiedOwnerControl(ThreadParentFormHelper.CurrentThreadsParentForm,
 					errMsg, AppDefines.AppName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
