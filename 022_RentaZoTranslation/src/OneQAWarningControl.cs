@@ -167,7 +167,7 @@ namespace RentaZo.Translation
 			this.btnConvertToLQA.Top = (base.Height - this.btnConvertToLQA.Height) / 2;
 			this.pbErrorWarning.Left = 0;
 			this.lblDescription.Left = this.pbErrorWarning.Right + (int)(4.0 * this.multiplierX);
-			this.lblDescription.Width = this.btnConvertToLQA.Left - (int)(4.0 * this.multiplierX);
+			this.lblDescription.Width = this.btnConvertToLQA.Left - (int)(4.0 * this.multiplierX) - this.lblDescription.Left;
 		}
 
 		private void onMouseEnter(object sender, EventArgs e)
@@ -284,6 +284,7 @@ namespace RentaZo.Translation
 			// Once converted, the warning is marked ignored under the current user with an empty
 			// comment.
 			this.tdoc.Accessor.SetWarningIgnored(this.rowIX, this.sci, new IgnoreInfo(this.tdoc.Accessor.UserName, ""));
+			this.ignored = true;
 			this.tdoc.SaveSyncAndUpdateView();
 			this.doSetDisplayData();
 			// Passing this as sender clears the hover state unless the cursor is still over the
