@@ -561,6 +561,10 @@ namespace RentaZo.Controls
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                timer.Dispose();
+            }
             base.Dispose(disposing);
         }
 
