@@ -22,6 +22,8 @@ namespace RentaZo.Translation
         private Label lblLQATitle;
         private Label lblQATitle;
         private InsertedMatchViewPanelControl insertedMatchCtrl;
+        private double dpiScaleX = 1;
+        private double dpiScaleY = 1;
         #endregion
 
         [Browsable(false)]
@@ -92,8 +94,8 @@ namespace RentaZo.Translation
         #region private methods
         private void initControlStubs()
         {
-            double dpiScaleX = 1;
-            double dpiScaleY = 1;
+            dpiScaleX = 1;
+            dpiScaleY = 1;
             // The DPI factor scales the 96-DPI margins and heights below; at 144 DPI the factor is
             // 1.5, so an 8-pixel margin becomes 12.
             using (Graphics g = this.CreateGraphics())
@@ -276,11 +278,11 @@ namespace RentaZo.Translation
 			// separate the groups.
 			if (this.pnlScroll.IndexOfControl(lblQATitle) != 0)
 			{
-				lblQATitle.Margin = new Padding((int)(8), 16, (int)(8), 0);
+				lblQATitle.Margin = new Padding((int)(8 * dpiScaleX), (int)(16 * dpiScaleY), (int)(8 * dpiScaleX), 0);
 			}
 			else
 			{
-				lblQATitle.Margin = new Padding((int)(8), 8, (int)(8), 0);
+				lblQATitle.Margin = new Padding((int)(8 * dpiScaleX), (int)(8 * dpiScaleY), (int)(8 * dpiScaleX), 0);
 			}
 
             // i1 walks the slots after the header: errors first, then warnings, each reusing a
