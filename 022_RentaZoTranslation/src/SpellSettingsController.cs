@@ -219,10 +219,13 @@ namespace RentaZo.Translation
             if (SafeSaveLoadFileStream.FileExists(settingsPath))
             {
                 settings = SerializationHelper.DeserializeXMLFallbackToDefaultOnError<List<HunspellSettingsItem>>(settingsPath, true);
-                updateStoredSettings();//remove not installed dictionaries or dictionaries with wrong iso codes
-                // Pruning happens on every load and is written straight back, so the file on disk
-                // never keeps pruned entries.
-                SaveChanges();
+                if (WordProofingLanguageChecker.Instance != null && WordProofingLanguageChecker.Instance.LanguagesWithProofingInstalled != null)
+                {
+                    updateStoredSettings();//remove not installed dictionaries or dictionaries with wrong iso codes
+                    // Pruning happens on every load with an available checker and is written straight
+                    // back, so the file on disk never keeps pruned entries.
+                    SaveChanges();
+                }
             }
             else
             {
@@ -236,9 +239,9 @@ namespace RentaZo.Translation
             foreach (HunspellSettingsItem si in settings)
             {
                 si.Dictionaries = this.removeNotInstalledDictionariesAndWrongLangCodes(new HashSet<string>(si.Dictionaries)).ToList();
-                // Entries left with no dictionary or with several are dropped; only
-                // single-dictionary entries survive.
-                if (si.Dictionaries.Count == 1)
+                // Entries left with no dictionary are dropped; entries with at least one
+                // dictionary survive.
+                if (si.Dictionaries.Count >= 1)
                     newSettings.Add(si);
             }
             settings = newSettings;
@@ -255,8 +258,8 @@ namespace RentaZo.Translation
                     replaced_str = replaced_str.Substring(0, replaced_str.IndexOf("_")) + "-" + replaced_str.Substring(replaced_str.IndexOf("_") + 1).ToUpper();
 
                 // Without a checker instance every dictionary is dropped.
-                if (WordProofingLanguageChecker.Instance != null && WordProofingLanguageChecker.Instance.LanguagesWithProofingInstalled.ContainsKey
-                    (replaced_str))
+                if (WordProofingLanguageChecker.Instance != null && (WordProofingLanguageChecker.Instance.LanguagesWithProofingInstalled.ContainsKey
+                    (replaced_str) || WordProofingLanguageChecker.Instance.LanguagesWithProofingInstalled.Keys.Any(k => k.Replace("-", "_").ToLowerInvariant() == str.ToLowerInvariant())))
                 {
                     newHunspellSettings.Add(str);
                 }
