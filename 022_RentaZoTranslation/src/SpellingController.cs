@@ -461,7 +461,7 @@ namespace RentaZo.Translation {
 
 		private void adjustSpellingErrorRangesInGrammarMode(List<CachedSpellingError> correctedSpellingErrorsList, CachedSpellingError error, IntRange wordRange, String correction, int lengthDiff) {
 			if (error.IsGrammar && error.Start != wordRange.Start) {
-				correctedSpellingErrorsList.Add(new CachedSpellingError(error.Start - lengthDiff, error.Length, error.IsGrammar));
+				correctedSpellingErrorsList.Add(new CachedSpellingError(error.Start > wordRange.Start ? error.Start - lengthDiff : error.Start, error.Length, error.IsGrammar));
 			} else {
 				// A grammar error longer than the replaced word is kept, starting after the
 				// correction, with its length changed by lengthDiff.
@@ -478,7 +478,7 @@ namespace RentaZo.Translation {
 				if (error.IsGrammar && error.Start <= wordRange.Start && error.Start + error.Length > wordRange.End) {//if grammar error,such as an+vowel becomes a+vowel, grammar gap is 2(an==>a), grammar error is from start to end of vowel.
 					correctedSpellingErrorsList.Add(new CachedSpellingError(error.Start, error.Length - lengthDiff, error.IsGrammar));
 				} else {
-					correctedSpellingErrorsList.Add(new CachedSpellingError(error.Start - lengthDiff, error.Length, error.IsGrammar));
+					correctedSpellingErrorsList.Add(new CachedSpellingError(error.Start > wordRange.Start ? error.Start - lengthDiff : error.Start, error.Length, error.IsGrammar));
 				}
 			} else {
 				// The highlight on the replaced word itself stays only if the new text is still
