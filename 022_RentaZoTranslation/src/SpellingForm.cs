@@ -384,7 +384,7 @@ namespace RentaZo.Translation
 
             ignoreListSettingsChanged = false;
 
-            if (previousTabControlPage == 2)
+            if (previousTabControlPage == tabControl1.TabPages.IndexOf(tpLists))
                 ignoreListsControl1.OnDeactivated();
 
             ignoreListsControl1.OnClosed();
@@ -525,7 +525,8 @@ namespace RentaZo.Translation
                         string errorMsg = RentaZoResourceManager.Instance.GetString("Spelling.WordAPIError");
                         string errorCaption = RentaZoResourceManager.Instance.GetString("Spelling.Caption");
                         MessageBox.Show(this, errorMsg, errorCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        this.tabControl1.SelectedIndex = 1;
+                        if (this.tabControl1.TabPages.Contains(this.tpOptions))
+                            this.tabControl1.SelectedTab = this.tpOptions;
                         this.restartSpelling = true;
                         this.functional = false;
                         break;
@@ -536,7 +537,8 @@ namespace RentaZo.Translation
                         string errorCaption = RentaZoResourceManager.Instance.GetString("Spelling.Caption");
                         string languageName = RentaZoResourceManager.Instance.GetLanguageString(targetLang);
                         MessageBox.Show(this, string.Format(errorText, languageName), errorCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        this.tabControl1.SelectedIndex = 1;
+                        if (this.tabControl1.TabPages.Contains(this.tpOptions))
+                            this.tabControl1.SelectedTab = this.tpOptions;
                         this.restartSpelling = true;
                         this.functional = false;
                         break;
@@ -547,7 +549,8 @@ namespace RentaZo.Translation
                         {
                             if (prodHunSpell.ShowDialog() == DialogResult.Yes)
                             {
-                                this.tabControl1.SelectedIndex = 1;
+                                if (this.tabControl1.TabPages.Contains(this.tpOptions))
+                                    this.tabControl1.SelectedTab = this.tpOptions;
                                 this.functional = false;
                                 this.restartSpelling = true;
                                 break;
@@ -565,7 +568,8 @@ namespace RentaZo.Translation
                         string errorText = RentaZoResourceManager.Instance.GetString("Spelling.HunspellNoDictionariesLoaded");
                         string errorCaption = RentaZoResourceManager.Instance.GetString("Spelling.Caption");
                         MessageBox.Show(this, errorText, errorCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        this.tabControl1.SelectedIndex = 1;
+                        if (this.tabControl1.TabPages.Contains(this.tpOptions))
+                            this.tabControl1.SelectedTab = this.tpOptions;
                         this.restartSpelling = true;
                         this.functional = false;
                         break;
@@ -577,7 +581,8 @@ namespace RentaZo.Translation
                         DialogResult dr = MessageBox.Show(this, errorText, errorCaption, MessageBoxButtons.YesNo);
                         if (dr == DialogResult.No)
                         {
-                            this.tabControl1.SelectedIndex = 1;
+                            if (this.tabControl1.TabPages.Contains(this.tpOptions))
+                                this.tabControl1.SelectedTab = this.tpOptions;
                             this.restartSpelling = true;
                             this.functional = false;
                         }
@@ -618,10 +623,10 @@ namespace RentaZo.Translation
         int previousTabControlPage = 0;
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (tabControl1.SelectedIndex == 2) // tpLists page added
+            if (tabControl1.SelectedTab == tpLists) // tpLists page added
                 ignoreListsControl1.OnActivated();
 
-            if (previousTabControlPage == 2)
+            if (previousTabControlPage == tabControl1.TabPages.IndexOf(tpLists))
                 ignoreListsControl1.OnDeactivated();
 
             this.previousTabControlPage = this.tabControl1.SelectedIndex;
