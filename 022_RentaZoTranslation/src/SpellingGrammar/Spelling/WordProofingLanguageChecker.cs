@@ -175,7 +175,7 @@ namespace RentaZo.Translation.SpellingGrammar.Spelling
                     // grammar dictionary for it. ID 1024 never counts.
                     if (wordLang.ActiveGrammarDictionary != null || wordLang.ActiveSpellingDictionary != null)
                     {
-                        if (id != 1024)
+                        if (id != 1024 && allWordLanguages.ContainsKey(id))
                         {
                             languagesWithProofingInstalled.Add(allWordLanguages[id].CultureName,
                                 new WordProofingLanguages(id, wordLang.NameLocal,
@@ -197,6 +197,7 @@ namespace RentaZo.Translation.SpellingGrammar.Spelling
                 object originalFormat = null;
                 object routeDocument = null;
                 wordApp.Quit(ref saveChanges, ref originalFormat, ref routeDocument);
+                ReleaseObject(wordApp);
                 // Cleared so that finally does not quit Word a second time.
                 wordApp = null;
             }
