@@ -93,10 +93,16 @@ namespace RentaZo.Translation.SpellingGrammar
         }
 
         public void RemoveWordFromSpellingCache(string word)
-            => spellingDictionary.Remove(word);
+        {
+            lock (availableChecks)
+                spellingDictionary.Remove(word);
+        }
 
         public void ClearSpellingCache()
-            => spellingDictionary.Clear();
+        {
+            lock (availableChecks)
+                spellingDictionary.Clear();
+        }
 
         /// <summary>
         /// disposed is tested only between passes, so a pass that has already started drains the
@@ -135,10 +141,16 @@ namespace RentaZo.Translation.SpellingGrammar
         /// </summary>
         private void doChecking()
         {
-            while (availableChecks.Count > 0)
+            while (true)
             {
-                DataToCheck item = availableChecks[0];
-                availableChecks.RemoveAt(0);
+                DataToCheck item;
+                lock (availableChecks)
+                {
+                    if (availableChecks.Count == 0)
+                        break;
+                    item = availableChecks[0];
+                    availableChecks.RemoveAt(0);
+                }
                 GrammarResult grammarResult = getGrammarResult(item.GrammarItem);
                 SpellingResult[] spellingResult = getSpellingResult(item.Items);
                 // Runs on the worker thread, not on the thread that queued the request.
@@ -157,20 +169,23 @@ namespace RentaZo.Translation.SpellingGrammar
             for (int i = 0; i < spellingItems.Length; ++i)
             {
                 SpellingItem sItem = spellingItems[i];
-                if (spellingDictionary.ContainsKey(sItem.ItemText))
+                lock (availableChecks)
                 {
-                    // Only the first request for a text calls the spell checker. Later requests
-                    // reuse the stored result.
-                    if (spellingDictionary[sItem.ItemText].Result == null)
-                        spellingDictionary[sItem.ItemText].Result = doSpellCheckingOfItem(sItem);
+                    if (spellingDictionary.ContainsKey(sItem.ItemText))
+                    {
+                        // Only the first request for a text calls the spell checker. Later requests
+                        // reuse the stored result.
+                        if (spellingDictionary[sItem.ItemText].Result == null)
+                            spellingDictionary[sItem.ItemText].Result = doSpellCheckingOfItem(sItem);
 
-                    results[i] = new SpellingResult(sItem.ItemID, spellingDictionary[sItem.ItemText].Result.SpellingError);
-                    spellingDictionary[sItem.ItemText].RemoveItem(sItem.ItemID);
-                    // A misspelled word's entry is kept after its last request.
-                    // RemoveWordFromSpellingCache and ClearSpellingCache are the only ways to drop
-                    // it.
-                    if (!spellingDictionary[sItem.ItemText].HasItems && !spellingDictionary[sItem.ItemText].Result.SpellingError)
-                        spellingDictionary.Remove(sItem.ItemText);
+                        results[i] = new SpellingResult(sItem.ItemID, spellingDictionary[sItem.ItemText].Result.SpellingError);
+                        spellingDictionary[sItem.ItemText].RemoveItem(sItem.ItemID);
+                        // A misspelled word's entry is kept after its last request.
+                        // RemoveWordFromSpellingCache and ClearSpellingCache are the only ways to drop
+                        // it.
+                        if (!spellingDictionary[sItem.ItemText].HasItems && !spellingDictionary[sItem.ItemText].Result.SpellingError)
+                            spellingDictionary.Remove(sItem.ItemText);
+                    }
                 }
             }
             return results;
@@ -183,14 +198,20 @@ namespace RentaZo.Translation.SpellingGrammar
             {
                 // Uses the indexer directly, which relies on AddDataToCache having added this
                 // text.
-                if (grammarDictionary[grammarItem.ItemText].Result == null)
-                    grammarDictionary[grammarItem.ItemText].Result = doGrammarCheckOfItem(grammarItem);
+                GrammarQueueOfSame grammarQueue;
+                lock (availableChecks)
+                    grammarQueue = grammarDictionary[grammarItem.ItemText];
+                if (grammarQueue.Result == null)
+                    grammarQueue.Result = doGrammarCheckOfItem(grammarItem);
 
-                result = new GrammarResult(grammarItem.ItemID, grammarDictionary[grammarItem.ItemText].Result.CheckedContent, grammarDictionary[grammarItem.ItemText].Result.Errors);
-                grammarDictionary[grammarItem.ItemText].RemoveItem(grammarItem.ItemID);
-                // Same rule as for spelling: an entry with grammar errors is kept for reuse.
-                if (!grammarDictionary[grammarItem.ItemText].HasItems && grammarDictionary[grammarItem.ItemText].Result.Errors.Length == 0)
-                    grammarDictionary.Remove(grammarItem.ItemText);
+                lock (availableChecks)
+                {
+                    result = new GrammarResult(grammarItem.ItemID, grammarDictionary[grammarItem.ItemText].Result.CheckedContent, grammarDictionary[grammarItem.ItemText].Result.Errors);
+                    grammarDictionary[grammarItem.ItemText].RemoveItem(grammarItem.ItemID);
+                    // Same rule as for spelling: an entry with grammar errors is kept for reuse.
+                    if (!grammarDictionary[grammarItem.ItemText].HasItems && grammarDictionary[grammarItem.ItemText].Result.Errors.Length == 0)
+                        grammarDictionary.Remove(grammarItem.ItemText);
+                }
             }
             return result;
         }
