@@ -70,6 +70,7 @@ namespace RentaZo.Translation.Termbase
             // parsed text.
             if (firstRun != null)
             {
+                (firstRun.Parent as Paragraph)?.Inlines.Remove(firstRun);
                 paragraph.Inlines.Add(firstRun);
                 paragraph.Inlines.Add(" ");
             }
