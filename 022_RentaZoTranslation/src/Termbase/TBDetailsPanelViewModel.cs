@@ -28,6 +28,7 @@ namespace RentaZo.Translation.Termbase
         private readonly ITBEditHelper tbEditHelper;
         private readonly ITBTermExpandedContainer tbTermExpandedContainer;
         private TranslationDocument translationDocument;
+        private TBLanguageDetailsControlViewModel[] languageViewModels;
 
         /// <summary>
         /// Most properties read through TBHit, so after SetTBHit they change only when their change
@@ -60,13 +61,20 @@ namespace RentaZo.Translation.Termbase
             }.Where(m => !string.IsNullOrEmpty(m.Value)).ToArray();
 
         /// <summary>
-        /// Each read builds new language view models that are not cached; they are sorted so that
-        /// the hit's source and then target language come first.
+        /// Each read builds new language view models and disposes those of the previous read; they
+        /// are sorted so that the hit's source and then target language come first.
         /// </summary>
         public TBLanguageDetailsControlViewModel[] Languages
         {
             get
             {
+                if (languageViewModels != null)
+                {
+                    foreach (TBLanguageDetailsControlViewModel vm in languageViewModels)
+                    {
+                        vm.Dispose();
+                    }
+                }
                 List<TBLanguageDetailsControlViewModel> vms = new List<TBLanguageDetailsControlViewModel>();
                 foreach (TBItem item in TBEntry.Languages)
                 {
@@ -74,7 +82,8 @@ namespace RentaZo.Translation.Termbase
                 }
 
                 vms.Sort(new TBLanguageComparer(this.TBHit));
-                return vms.ToArray();
+                languageViewModels = vms.ToArray();
+                return languageViewModels;
             }
         }
 
@@ -158,11 +167,13 @@ namespace RentaZo.Translation.Termbase
 
         public void Dispose()
         {
-            // Reading Languages here builds new view models, so the ones disposed are those
-            // copies.
-            foreach (TBLanguageDetailsControlViewModel vm in Languages)
+            // The view models disposed are the last set that Languages returned to the view.
+            if (languageViewModels != null)
             {
-                vm.Dispose();
+                foreach (TBLanguageDetailsControlViewModel vm in languageViewModels)
+                {
+                    vm.Dispose();
+                }
             }
 
             // Unregistering stops the messenger from holding and calling this instance.
