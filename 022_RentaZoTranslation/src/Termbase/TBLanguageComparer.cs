@@ -14,16 +14,16 @@ namespace RentaZo.Translation.Termbase
 
         /// <summary>
         /// Source beats everything, then target, then the display name in alphabetical order. If
-        /// both sides share the source code, x still counts as smaller.
+        /// both sides share the source code, they count as equal.
         /// </summary>
         public int Compare(TBLanguageDetailsControlViewModel x, TBLanguageDetailsControlViewModel y)
         {
             if (x.LanguageCode == this.tbHit.SourceLanguage)
-                return -1;
+                return y.LanguageCode == this.tbHit.SourceLanguage ? 0 : -1;
             if (y.LanguageCode == this.tbHit.SourceLanguage)
                 return 1;
             if (x.LanguageCode == this.tbHit.TargetLanguage)
-                return -1;
+                return y.LanguageCode == this.tbHit.TargetLanguage ? 0 : -1;
             if (y.LanguageCode == this.tbHit.TargetLanguage)
                 return 1;
             return string.Compare(x.LanguageString, y.LanguageString);
