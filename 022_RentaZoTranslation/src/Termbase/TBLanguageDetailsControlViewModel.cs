@@ -50,8 +50,15 @@ namespace RentaZo.Translation.Termbase
         {
             get
             {
-                // Each read replaces the cached list, so Dispose reaches only the term view models
-                // from the latest read.
+                // Each read replaces the cached list; the term view models from the previous read
+                // are disposed before they are replaced.
+                if (vms != null)
+                {
+                    foreach (var previousViewModel in vms)
+                    {
+                        previousViewModel.Dispose();
+                    }
+                }
                 vms = new List<TBTermDetailsControlViewModel>();
                 foreach (TBTerm tbTerm in TBItem.Terms)
                 {
