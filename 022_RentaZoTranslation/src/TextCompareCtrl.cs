@@ -35,6 +35,11 @@ namespace RentaZo.Translation {
     private float trgFontSize;
     private Orientation statusControlOrientation = Orientation.Vertical;
     private HitMetaControl hitMeta;
+    private Action lastUpdate;
+    // The regular fonts of the boxes, built once per font settings and not disposed while shown:
+    // a box may keep the very font it is given (Mono's RichTextBox does).
+    private Font srcFont;
+    private Font trgFont;
 
     /// <summary>
     /// Whether the source language is CCJK.
@@ -168,6 +173,8 @@ namespace RentaZo.Translation {
     /// </summary>
     private void getFontParameters() {
       EditboxOptions options = EditboxOptions.Instance;
+      this.srcFont = null;
+      this.trgFont = null;
 
       // Source font family:
       this.srcFontFamily = options.EditorFontFamilyAlfa;
@@ -222,6 +229,7 @@ namespace RentaZo.Translation {
     }
 
     public void SimpleUpdate(string curr, string mem, string target) {
+      this.lastUpdate = () => this.SimpleUpdate(curr, mem, target);
       cleanRichTextBoxes();
       setTextToOutsmartRtb(this.memRichTextBox, mem);
       setTextToOutsmartRtb(this.currRichTextBox, curr);
@@ -233,18 +241,21 @@ namespace RentaZo.Translation {
     /// <param name="ls">The LSC segment being saved.</param>
     /// <param name="lscHit">The LSC hit.</param>
     public void UpdateLSC(Segment ls, LSCHit lscHit) {
+      this.lastUpdate = () => this.UpdateLSC(ls, lscHit);
       this.cleanRichTextBoxes();
       this.printLSCHighlights(ls, lscHit);
     }
 
     public void UpdateFragAss(Segment ls, FragmentAssemblerHit fh)
     {
+      this.lastUpdate = () => this.UpdateFragAss(ls, fh);
       this.cleanRichTextBoxes();
       this.printFragHighlights(ls, fh);
     }
 
     public void UpdatePatchedMatch(Segment ls, PatchedHit ph)
     {
+      this.lastUpdate = () => this.UpdatePatchedMatch(ls, ph);
       this.td = ph.TextCompareData;
       this.cleanRichTextBoxes();
       this.printPatchedMatchHighlights(ls, ph);
@@ -255,6 +266,7 @@ namespace RentaZo.Translation {
     /// </summary>
     /// <param name="td"></param>
     public void UpdateDisplay(TextCompareData td, bool clean = true) {
+      this.lastUpdate = null;
       this.td = td;
       if (clean) {
         this.cleanRichTextBoxes();
@@ -500,8 +512,8 @@ namespace RentaZo.Translation {
       // Every box is reset on the UI thread. A box that is already disposed is skipped, so a late
       // call during teardown leaves it untouched instead of failing.
       InvokeHelper.SyncInvoke(this, new Action(() => {
-        Font fnt0 = new Font(new FontFamily(this.srcFontFamily), this.srcFontSize, FontStyle.Regular);
-        Font fnt1 = new Font(new FontFamily(this.trgFontFamily), this.trgFontSize, FontStyle.Regular);
+        Font fnt0 = this.srcFont ??= new Font(new FontFamily(this.srcFontFamily), this.srcFontSize, FontStyle.Regular);
+        Font fnt1 = this.trgFont ??= new Font(new FontFamily(this.trgFontFamily), this.trgFontSize, FontStyle.Regular);
 
         if (!this.currRichTextBox.IsDisposed) {
           // "$" is the placeholder that setTextToOutsmartRtb replaces. It is styled here so that
@@ -534,8 +546,8 @@ namespace RentaZo.Translation {
 
     private void cleanTargetRichTextBox() {
       InvokeHelper.SyncInvoke(this, new Action(() => {
-        Font fnt0 = new Font(new FontFamily(this.srcFontFamily), this.srcFontSize, FontStyle.Regular);
-        Font fnt1 = new Font(new FontFamily(this.trgFontFamily), this.trgFontSize, FontStyle.Regular);
+        Font fnt0 = this.srcFont ??= new Font(new FontFamily(this.srcFontFamily), this.srcFontSize, FontStyle.Regular);
+        Font fnt1 = this.trgFont ??= new Font(new FontFamily(this.trgFontFamily), this.trgFontSize, FontStyle.Regular);
 
         if (!this.richTextTarget.IsDisposed) {
           this.richTextTarget.Text = "$";
@@ -867,9 +879,13 @@ namespace RentaZo.Translation {
 
     private void UpdateFontSizes() {
       // A change in appearance reloads the font settings and repaints the boxes from the last
-      // stored td.
+      // shown hit, or from the last stored td.
       InvokeHelper.SyncInvoke(this, new Action(() => {
         this.getFontParameters();
+        if (this.lastUpdate != null) {
+          this.lastUpdate();
+          return;
+        }
         this.cleanRichTextBoxes();
         this.printColoredText();
       }));
