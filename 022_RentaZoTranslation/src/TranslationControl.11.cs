@@ -591,9 +591,9 @@ namespace RentaZo.Translation
             string insert;
             // The source selection takes precedence over the target selection; with neither, an
             // empty string is sent.
-            if (tgrid.ActiveRow.SourceCell.HasSelection)
+            if (tgrid.ActiveRow != null && tgrid.ActiveRow.SourceCell.HasSelection)
                 insert = tgrid.ActiveRow.SourceCell.SelectedContent.Text.Trim();
-            else if (tgrid.ActiveRow.TargetCell.HasSelection)
+            else if (tgrid.ActiveRow != null && tgrid.ActiveRow.TargetCell.HasSelection)
                 insert = tgrid.ActiveRow.TargetCell.SelectedContent.Text.Trim();
             else
                 insert = "";
