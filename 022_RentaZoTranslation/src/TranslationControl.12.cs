@@ -1091,7 +1091,7 @@ namespace RentaZo.Translation
             // provider back for disposal.
             if (this.IsDisposed)
             {
-                spellingProvider = null;
+                this.spellingProvider = null;
                 return false; // This will let the ActiveSpellingDictionaryFactory know that the team is not using this spelling provider anymore, so that it can throw it away.
             }
 
