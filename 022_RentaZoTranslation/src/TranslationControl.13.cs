@@ -220,7 +220,7 @@ namespace RentaZo.Translation
 
         public bool SetPreviewRowActive(int activeRowIndex)
         {
-            if (tgrid.ActiveRowNum == activeRowIndex)
+            if (tgrid.ActiveRowNum == Document.Accessor.GetFilterSortRowIndex(activeRowIndex))
             {
                 return false;
             }
