@@ -272,6 +272,7 @@ namespace RentaZo.Translation
           job.ExportToDocx(ThreadParentFormHelper.CurrentThreadsParentForm);
         }
       }
+      dlg.Dispose();
       return true;
     }
 
@@ -469,6 +470,7 @@ namespace RentaZo.Translation
       // the next item.
       bool isSplitJoinUndoRedoOperation = Document.Accessor.IsRowCountChangedByLastUndoOperation();
 
+      wasFilteredSortedBeforeUndoRedo = Document.Accessor.IsFilteredSorted;
       DocumentAccessor.UndoRedoResult undoResult = Document.Accessor.UndoLast();
 
       cleanupAfterUndoRedoOperation(undoResult, isSplitJoinUndoRedoOperation);
@@ -490,6 +492,7 @@ namespace RentaZo.Translation
 
       bool isSplitJoinRedoOperation = Document.Accessor.IsRowCountChangedByLastRedoOperation();
 
+      wasFilteredSortedBeforeUndoRedo = Document.Accessor.IsFilteredSorted;
       DocumentAccessor.UndoRedoResult redoResult = Document.Accessor.RedoLast();
 
       cleanupAfterUndoRedoOperation(redoResult, isSplitJoinRedoOperation);
@@ -532,9 +535,11 @@ namespace RentaZo.Translation
       }
     }
 
+    private bool wasFilteredSortedBeforeUndoRedo;
+
     private void handleFilterSortChanged(int rowToShow, object undoTag)
     {
-      bool wasSorted = Document.Accessor.IsFilteredSorted;
+      bool wasSorted = wasFilteredSortedBeforeUndoRedo;
       if (wasSorted && !Document.Accessor.IsFilteredSorted)
         Document.updateDisplayName();
       else if (!wasSorted && Document.Accessor.IsFilteredSorted)
