@@ -235,6 +235,7 @@ namespace RentaZo.Translation
 				return;
 
 			Document.MTHandler.HitReady -= onMTHitReadyInBackground;
+			Document.MTHandler.ConcordanceHitReady -= onMTConcordanceHitReadyInBackground;
 			Document.MTHandler.LookupStarted -= onMTLookupStartedInBackground;
 			Document.MTHandler.LookupEnded -= onMTLookupEndedInBackground;
 			Document.MTHandler.LookupError -= onLookupErrorInBackground;
