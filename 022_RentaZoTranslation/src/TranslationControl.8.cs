@@ -401,8 +401,10 @@ namespace RentaZo.Translation
 
         private bool onPredictiveTypingConfig()
         {
-            PredictiveTypingSettingsForm f = new PredictiveTypingSettingsForm(document.GetTargetLanguageCode());
-            f.ShowDialog();
+            using (PredictiveTypingSettingsForm f = new PredictiveTypingSettingsForm(document.GetTargetLanguageCode()))
+            {
+                f.ShowDialog();
+            }
             return true;
         }
 
@@ -469,9 +471,8 @@ namespace RentaZo.Translation
                 destRowNum = goUp ? Document.Accessor.RowCount - 1 : 0;
                 // This second pass wraps around from the far end back toward the active row. The
                 // active row itself is never tested. On a downward search, destRowNum starts at 0
-                // and counts up. If the active row is -1, this loop only ends when a match is
-                // found.
-                while (destRowNum != tgrid.ActiveRowNum)
+                // and counts up. If the active row is -1, this loop ends at the last row.
+                while (destRowNum != tgrid.ActiveRowNum && destRowNum < Document.Accessor.RowCount)
                 {
                     if (Document.Accessor.RowMatchesFilter(destRowNum, options, null))
                     {
@@ -585,8 +586,8 @@ namespace RentaZo.Translation
             if (ActiveEditBox != null)
                 ActiveEditBox.ACKill();
 
-            // ActiveEditBox is dereferenced here even when the earlier check found it null.
-            string currentText = ActiveEditBox.SelectedContent.TagSplitText.Trim();
+            // With no active edit box, the selection is treated as empty.
+            string currentText = ActiveEditBox != null ? ActiveEditBox.SelectedContent.TagSplitText.Trim() : string.Empty;
             bool isSource = tgrid.ActiveColumn == SourceOrTarget.Source;
 
             //Else, either apply the current selection as filter or 
