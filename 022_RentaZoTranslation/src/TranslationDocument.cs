@@ -987,7 +987,7 @@ namespace RentaZo.Translation
 
             // Only comments that are not deleted take part. Comments are grouped as general first,
             // then source, then target, so every search returns them in the same order.
-            foreach (Comment comm in row.Decoration.Comments.Where(c => !c.IsDeleted && c.AppliesTo != CommentAppliesTo.Target))
+            foreach (Comment comm in row.Decoration.Comments.Where(c => !c.IsDeleted))
             {
                 switch (comm.AppliesTo)
                 {
