@@ -35,6 +35,7 @@ namespace RentaZo.Translation
         private IServerDiscussionManager discussionManager;
         private UpdateTopicsDelegate updateTopicsDelegate;
         private IAsyncResult asyncResult;
+        private UpdateResult pendingResult;
         private UpdateState state = UpdateState.NotStarted;
 
         public TranslationDocumentRowTopicUpdater(TranslationDocument translationDocument)
@@ -79,20 +80,22 @@ namespace RentaZo.Translation
             // BeginInvoke runs updateTopicsCore asynchronously. The UpdateResult passed as async
             // state is where the worker and the callback exchange the result list or the
             // exception.
-            updateTopicsDelegate = new UpdateTopicsDelegate(updateTopicsCore);
-            asyncResult = updateTopicsDelegate.BeginInvoke(handleUpdateFinished, new UpdateResult());
+            updateTopicsDelegate = updateTopicsDelegate ?? new UpdateTopicsDelegate(updateTopicsCore);
+            pendingResult = new UpdateResult();
+            asyncResult = updateTopicsDelegate.BeginInvoke(handleUpdateFinished, pendingResult);
         }
 
         /// <summary>
-        /// Runs on a worker thread and reads asyncResult, which is assigned only after BeginInvoke
-        /// returns. An empty list is returned instead of calling the server when the project is not
+        /// Runs on a worker thread and writes into the UpdateResult passed to BeginInvoke.
+        /// An empty list is returned instead of calling the server when the project is not
         /// a local copy, the server lacks the licence, or discussions are disabled.
         /// </summary>
         private void updateTopicsCore()
         {
+            UpdateResult updateResult = pendingResult;
             try
             {
-                (asyncResult.AsyncState as UpdateResult).Result = !RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.IsLocalCopyProject
+                updateResult.Result = !RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.IsLocalCopyProject
                     || !RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectDiscussionContext.ServerHasWebTransLicence
                     || RentaZo.Common.Framework.GlobalServiceManager.Instance.BaseServices.Application.CurrentProject.ProjectDiscussionContext.ProjectAndDocDiscussionsAreDisabled()
                     ? new List<TopicEntryWithNotes>()
@@ -101,7 +104,7 @@ namespace RentaZo.Translation
             }
             catch (Exception ex)
             {
-                (asyncResult.AsyncState as UpdateResult).Exception = ex;
+                updateResult.Exception = ex;
                 Log.WriteWarning("TranslationDocumentRowTopicUpdater update failed", ex);
 
                 // Logs which link in the document, accessor, and project-context chain was null,
@@ -130,7 +133,7 @@ namespace RentaZo.Translation
             try
             {
                 updateTopicsDelegate.EndInvoke(result);
-                UpdateResult updateResult = this.asyncResult?.AsyncState as UpdateResult;
+                UpdateResult updateResult = result?.AsyncState as UpdateResult;
                 if (updateResult?.Result != null && updateResult.Exception == null && translationDocument.DocumentControl != null)
                 {
                     // Convert the list of TopicEntryWithNotes to a dictionary of
@@ -170,7 +173,7 @@ namespace RentaZo.Translation
             }
             catch (Exception ex)
             {
-                (asyncResult.AsyncState as UpdateResult).Exception = ex;
+                (result.AsyncState as UpdateResult).Exception = ex;
                 Log.WriteWarning("TranslationDocumentRowTopicUpdater update failed", ex);
                 state = UpdateState.Error;
             }
