@@ -298,7 +298,7 @@ namespace RentaZo.Translation
 		}
 		private void row_NotifyToggleLocked()
 		{
-			NotifyToggleLocked();
+			if (NotifyToggleLocked != null) NotifyToggleLocked();
 		}
 		private void row_StateChangedToEdited(Control sender)
 		{
@@ -469,6 +469,11 @@ namespace RentaZo.Translation
 				trgLang, srcLang, TheGridGraphicsProvider.Targets.Gui);
 			row.AppearanceOptions = TranslationGridAppearance.Instance;
 			row.TargetCell.SpellingProvider = spellingProvider;
+			// A recycled row may have lost this handler while the provider was null (see
+			// SpellingProvider), so it is attached again whenever there is a provider.
+			row.TargetSpellingComplete -= new TranslationRowControl.TargetSpellingCompleteHandler(row_TargetSpellingComplete);
+			if (spellingProvider != null)
+				row.TargetSpellingComplete += new TranslationRowControl.TargetSpellingCompleteHandler(row_TargetSpellingComplete);
 			// The selection bounds are inclusive, so a row exactly on SelectionStart or
 			// SelectionEnd is drawn as selected.
 			row.Selected = row.RowNumber >= Sel1.SelectionStart && row.RowNumber <= Sel1.SelectionEnd;
@@ -893,7 +898,11 @@ namespace RentaZo.Translation
 							row.TargetSpellingComplete -= new TranslationRowControl.TargetSpellingCompleteHandler(row_TargetSpellingComplete);
 						} 
 						else
+						{
 							row.TargetCell.SpellingProvider = value;
+							row.TargetSpellingComplete -= new TranslationRowControl.TargetSpellingCompleteHandler(row_TargetSpellingComplete);
+							row.TargetSpellingComplete += new TranslationRowControl.TargetSpellingCompleteHandler(row_TargetSpellingComplete);
+						}
 					}
 
 				}
