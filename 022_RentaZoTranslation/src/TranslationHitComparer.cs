@@ -162,6 +162,9 @@ namespace RentaZo.Translation {
 					if (veldeViklatableHit.StartPosInSegment < veldeViklatableHit2.StartPosInSegment) {
 						return -1;
 					}
+					if (veldeViklatableHit.StartPosInSegment == veldeViklatableHit2.StartPosInSegment) {
+						return 0;
+					}
 					return 1;
 				}
 				// Other hits of one kind compare equal. List.Sort is unstable, so their input
