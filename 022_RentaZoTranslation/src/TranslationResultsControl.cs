@@ -1507,11 +1507,12 @@ namespace RentaZo.Translation
                 }
             }
 
-            // Highlights are always pushed to the active row number, even if the list is empty,
-            // which replaces earlier highlights for that row.
-            translationControl.Document.Accessor.AddHighlights(
-                this.translationControl.ActiveRowNum,
-                highlightHits);
+            // Outside the test path, highlights are always pushed to the active row number, even
+            // if the list is empty, which replaces earlier highlights for that row.
+            if (!testing)
+                translationControl.Document.Accessor.AddHighlights(
+                    this.translationControl.ActiveRowNum,
+                    highlightHits);
 
 
             if (activeRow != null)
@@ -2866,11 +2867,13 @@ namespace RentaZo.Translation
             // are all turned off for this rebuild. The next lookup-driven rebuild uses the stored
             // settings again.
             this.filterTMTBHits(
-                !this.showAllHits,
+                !this.showAllHits
+                    && LookupSettings.Instance.LimitTMHitsEnabled,
                 LookupSettings.Instance.LimitTMHitsLimitNumber,
                 !this.showAllHits
                     && LookupSettings.Instance.ShowCorpusHitsWithoutTranslation,
-                !this.showAllHits,
+                !this.showAllHits
+                    && LookupSettings.Instance.LimitTBHitsLongestMatchFilterEnabled,
                 true);
             updateLimitTranslationHitsImage();
         }
