@@ -272,9 +272,10 @@ namespace RentaZo.Translation
                         
                         foreach (Comment cm in rdi.Comments)
                         {
-                            // The first comment equal on creation time, creator, text, category
-                            // and AppliesTo is deleted; if none matches, nothing is deleted.
-                            if (cm.CreationTime == cmt.CreationTime
+                            // The first not yet deleted comment equal on creation time, creator,
+                            // text, category and AppliesTo is deleted; if none matches, nothing is deleted.
+                            if (!cm.IsDeleted
+                                && cm.CreationTime == cmt.CreationTime
                                 && cm.CreatorUser == cmt.CreatorUser
                                 && cm.Text == cmt.Text
                                 && cm.Category == cmt.Category
