@@ -35,9 +35,10 @@ namespace RentaZo.DocConverters.TTX.UI
         {
             get
             {
-                // Each read builds a new configuration from the checkbox alone, so the result
-                // reflects the view and not the stored config.
+                // Each read builds a new configuration from the stored config with the checkbox
+                // applied, so the result reflects the view without sharing the stored object.
                 TTXConverterConfig state = new TTXConverterConfig();
+                state.CopyData( config );
                 state.ImportUnsegmentedContent = cbImportUnsegmentedContent.Checked;
                 return state;
             }
