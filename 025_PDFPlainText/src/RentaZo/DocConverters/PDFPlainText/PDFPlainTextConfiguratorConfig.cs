@@ -100,7 +100,7 @@ namespace RentaZo.DocConverters.PDFPlainText.Legacy {
 
 			this.cbSetProximity.Checked = this.converter.ProximityIsSet;
 			this.tbProximity.Enabled = this.converter.ProximityIsSet;
-			this.tbProximity.Text = this.converter.RelativeHorizontalProximity.ToString();
+			this.tbProximity.Text = this.converter.RelativeHorizontalProximity.ToString(NumberFormatInfo.InvariantInfo);
 			
 			this.cbBulletSigns.Checked = this.converter.RecognizeBullets;
 
