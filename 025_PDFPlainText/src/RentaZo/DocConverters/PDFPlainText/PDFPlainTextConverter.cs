@@ -872,9 +872,11 @@ namespace RentaZo.DocConverters.PDFPlainText
 			process.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
 
 			PdfToTextExitCode exitCode;
+			bool started = false;
 			try
 			{
 				process.Start();
+				started = true;
 				// Standard error is read to the end before WaitForExit. Waiting first could block
 				// if the tool filled the error pipe.
 				errorMessage = process.StandardError.ReadToEnd();
@@ -885,7 +887,7 @@ namespace RentaZo.DocConverters.PDFPlainText
 			{
 				// If the start or the wait throws, a process that is still running is killed, and
 				// any failure while killing it is ignored.
-				if (!process.HasExited)
+				if (started && !process.HasExited)
 				{
 					try
 					{
@@ -894,6 +896,7 @@ namespace RentaZo.DocConverters.PDFPlainText
 					catch
 					{ }
 				}
+				process.Dispose();
 			}
 			return exitCode;
 		}
