@@ -280,13 +280,13 @@ namespace RentaZo.DocConverters.IDML
 			if (orig.Encoding.EncodingName == Encoding.UTF8.EncodingName)
 				return new UTF8Encoding(false);
 
-			if (orig.Encoding.EncodingName == Encoding.UTF32.BodyName)
+			if (orig.Encoding.EncodingName == Encoding.UTF32.EncodingName)
 				return new UTF32Encoding(false, false);
 
-			if (orig.Encoding.EncodingName == Encoding.Unicode.BodyName)
+			if (orig.Encoding.EncodingName == Encoding.Unicode.EncodingName)
 				return new UnicodeEncoding(false, false);
 
-			if (orig.Encoding.EncodingName == Encoding.BigEndianUnicode.BodyName)
+			if (orig.Encoding.EncodingName == Encoding.BigEndianUnicode.EncodingName)
 				return new UnicodeEncoding(true, false);
 
 			return Encoding.GetEncoding(orig.Encoding.CodePage);

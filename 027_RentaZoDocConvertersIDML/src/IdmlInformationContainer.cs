@@ -1045,15 +1045,15 @@ namespace RentaZo.DocConverters.IDML
 			{
 				encoding = new UTF8Encoding(false);
 			}
-			else if (reader.Encoding.EncodingName == Encoding.UTF32.BodyName)
+			else if (reader.Encoding.EncodingName == Encoding.UTF32.EncodingName)
 			{
 				encoding = new UTF32Encoding(false, false);
 			}
-			else if ( reader.Encoding.EncodingName == Encoding.Unicode.BodyName )
+			else if ( reader.Encoding.EncodingName == Encoding.Unicode.EncodingName )
 			{
 				encoding = new UnicodeEncoding(false, false);
 			}
-			else if (reader.Encoding.EncodingName == Encoding.BigEndianUnicode.BodyName)
+			else if (reader.Encoding.EncodingName == Encoding.BigEndianUnicode.EncodingName)
 			{
 				encoding = new UnicodeEncoding(true, false);
 			}
