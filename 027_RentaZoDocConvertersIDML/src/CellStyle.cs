@@ -38,9 +38,8 @@ class CellStyle : InterpretedFormating
 
         CellStyle result = new CellStyle(self, name);
 
-        // The attribute name is matched with a lowercase "p", so an attribute spelled
-        // "AppliedParagraphStyle" is not picked up here.
-        if (orig.MoveToAttribute("AppliedparagraphStyle"))
+        // The attribute name is matched exactly as "AppliedParagraphStyle".
+        if (orig.MoveToAttribute("AppliedParagraphStyle"))
         {
             result.AppliedParagraphStyle = orig.Value;
         }
