@@ -393,9 +393,9 @@ namespace RentaZo.DocConverters.IDML
                         .SelectSingleNode("/Document", skeletonXmlNamespaceManager)
                         .ChildNodes.Cast<XmlNode>();
                     // These link elements only point at part files whose contents were already
-                    // merged above, so they are left out. Comparing Name against unprefixed values
-                    // relies on how the elements are named after loading.
-                    var storyPkgNodes = sourceNodes.Where(n => n.Name != "Fonts" && n.Name != "Graphic" && n.Name != "Preferences" && n.Name != "Styles" && n.Name != "Spread");
+                    // merged above, so they are left out. LocalName is compared so that the
+                    // prefix the link elements carry after loading is ignored.
+                    var storyPkgNodes = sourceNodes.Where(n => n.LocalName != "Fonts" && n.LocalName != "Graphic" && n.LocalName != "Preferences" && n.LocalName != "Styles" && n.LocalName != "Spread");
                     appendChildren(icml, rootNode, storyPkgNodes);
                 }
 
