@@ -33,7 +33,7 @@ namespace RentaZo.DocConverters.IDML
 
 		public IIdmlNode Clone()
 		{
-			var clone = new IdmlText(Value);
+			var clone = new IdmlCDATA(Value);
 			return clone;
 		}
 
