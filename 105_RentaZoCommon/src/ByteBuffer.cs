@@ -585,9 +585,8 @@ namespace Bridarix.Utils.Serialization
         #region virtual methods for serialization to memory or stream
         virtual protected void write(params byte[] bytes)
         {
-            // Doubling happens only once per call. That is enough here because the params arrays
-            // passed to write are at most 16 bytes and the smallest grown size is 100.
-            if (current + bytes.Length > puf.Length)
+            // Grows by doubling until the write fits.
+            while (current + bytes.Length > puf.Length)
             {
                 reallocBuf();
             }
