@@ -284,7 +284,7 @@ namespace RentaZo.CoreStructures.Versioning
 		/// <summary>
 		/// Every subclass must supply its own display text.
 		/// </summary>
-		public abstract string ToString();
+		public abstract override string ToString();
 	}
 
 	[Serializable]
