@@ -437,7 +437,7 @@ namespace RentaZo.Common
                             {
                                 for (int k = 0; k < attrs.Length; k++)
                                 {
-                                    if (actualTagSegmentsInScope.Contains(finStart + (int)attrs[k].TextHolderSegment))
+                                    if (attrs[k].TextHolderSegment > -1 && actualTagSegmentsInScope.Contains(finStart + (int)attrs[k].TextHolderSegment))
                                     {
                                         actualTagSegmentsInScope.Remove(finStart + (int)attrs[k].TextHolderSegment);
                                     }
