@@ -666,6 +666,8 @@ namespace RentaZo.Common
                             this.SplitPosList.Insert(i, 0);
                         }
                     }
+                    else
+                        this.SplitPosList[i] = (int)this.SplitPosList[i] - GetLengthWithoutFormattingChars(startingws);
                 }
             }
 
@@ -702,9 +704,6 @@ namespace RentaZo.Common
                             if (string.IsNullOrEmpty(st.Trim()))
                             {
                                 tags.Remove(tags[idx]);
-                                // Scanning goes backwards, so after a removal idx++ followed by
-                                // the loop's idx-- lands on the same index again.
-                                idx++;//because one segpart was deleted and the preceding ones ara moved one later. need to check this index again
                                 continue;
                             }
 
