@@ -105,7 +105,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 			{
 				//if xlz convert it back to xliff temporarily
 			
-				ZipInputStream zis = new ZipInputStream(File.OpenRead(filePath));
+				using ZipInputStream zis = new ZipInputStream(File.OpenRead(filePath));
 				zis.GetNextEntry();
 				MemoryStream ms = new MemoryStream();
 				byte[] buffer = new byte[65536];

@@ -344,7 +344,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 				// xlz files are handled differently
 				if (fileExt.ToUpper(CultureInfo.InvariantCulture) == ".XLZ")
 				{
-					ZipInputStream stream = new ZipInputStream(File.OpenRead(filepath));
+					using ZipInputStream stream = new ZipInputStream(File.OpenRead(filepath));
 					// we should enter the proper xlif entry...
 					ZipEntry file = stream.GetNextEntry();
 					string ext = Path.GetExtension(file.Name).ToLower(CultureInfo.InvariantCulture);
