@@ -240,8 +240,10 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 		protected static List<string> ReadKeyWords(XmlTextReader orig)
 		{
 			List<string> keywords = new List<string>();
+			bool emptyKeywords = orig.IsEmptyElement;
 			orig.Read();
-			while (orig.LocalName != "keywords")
+			if (emptyKeywords) return keywords;
+			while (!orig.EOF && orig.LocalName != "keywords")
 			{
 				if (orig.NodeType == XmlNodeType.Text) keywords.Add(orig.Value);
 				orig.Read();
@@ -307,7 +309,8 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 					DirectoryInfo fi = new DirectoryInfo(previewFolder);
 					if (!fi.Exists) fi.Create();
 
-					string destPath = fi.FullName + "\\" + ConvertToUTF8String(theEntry.Name);
+					string destPath = Path.GetFullPath(fi.FullName + "\\" + ConvertToUTF8String(theEntry.Name));
+					if (theEntry.IsDirectory || !destPath.StartsWith(fi.FullName.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase)) continue;
 					if (!Directory.Exists(Path.GetDirectoryName(destPath)))
 					{
 						Directory.CreateDirectory(Path.GetDirectoryName(destPath));
