@@ -24,6 +24,12 @@ namespace RentaZo.Tests
                     Segments = new[] { "Hello", "Good bye" } }.Run();
                 Assert.Equal(new string[2], run.Translations);
                 Assert.Equal(new[] { "Hello", "Good bye" }, server.Translated);
+
+                // An empty segment between two others: each translation lands on its own segment.
+                run = new MTPluginRun { PluginId = "MiteRen", GeneralSettings = General(server.Url), SecureSettings = Secure("key-1"),
+                    Segments = new[] { "Hello", "", "Good bye" } }.Run();
+                Assert.Empty(run.Errors);
+                Assert.Equal(new[] { "[de] Hello", "", "[de] Good bye" }, run.Translations);
             }
         }
     }
