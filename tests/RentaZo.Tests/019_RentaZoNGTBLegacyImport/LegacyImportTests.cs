@@ -98,6 +98,47 @@ namespace RentaZo.Tests
             }
         }
 
+        // The index header's first value is the slot count (the next id); a free slot before the entry
+        // leaves it at id 1, and its change log's term add keeps the added text as the new value.
+        [Fact]
+        public void LegacyEntryAfterFreeSlotKeepsItsIdAndTermAddHistory()
+        {
+            WriteLegacy(Guid1);
+            File.WriteAllBytes(Path.Combine(Legacy, "EntryIdx.mtx"), Bytes(w =>
+            {
+                w.Write(GuidField(Guid1)); w.Write(new byte[3]);
+                w.Write(2u); w.Write(1u); w.Write(uint.MaxValue); w.Write(45u); // two slots, one entry, the first slot free
+            }));
+            File.WriteAllBytes(Path.Combine(Legacy, "ChangeLogIdx.mtx"), Bytes(w =>
+            {
+                w.Write(GuidField(Guid1)); w.Write(new byte[3]);
+                w.Write(2u); w.Write(0u);
+                w.Write(0L); w.Write(0u); w.Write(uint.MaxValue); w.Write(0u); // slot 0: no history
+                w.Write(0L); w.Write(0u); w.Write(45u); w.Write(0u);            // slot 1: the entry's history
+            }));
+            var history = Bytes(w =>
+            {
+                w.Write(1u); // one modification: ger term 1 "Festplatte" added
+                w.Write(4u); Str(w, "alice", true); w.Write(0L); w.Write(1u); w.Write(1u); w.Write((byte)0); Str(w, "Festplatte", true);
+            });
+            File.WriteAllBytes(Path.Combine(Legacy, "ChangeLogDat.mtx"), Bytes(w =>
+            {
+                w.Write(GuidField(Guid1)); w.Write((uint)history.Length); w.Write(history);
+            }));
+
+            LegacyTermBaseImporter.Convert(Legacy, Target);
+
+            using (var tb = TermBase.Open(Target))
+            using (var read = tb.ReadSession())
+            {
+                var entry = read.GetEntry(new EntryId(1));
+                Assert.NotNull(entry);
+                Assert.Equal("Festplatte", entry.FindLang("ger").Terms.Single().Text);
+                var added = read.GetEntryHistory(new EntryId(1)).Select(r => r.Target).OfType<ChangeTarget.Term>().Single();
+                Assert.Equal("Festplatte", added.NewText);
+            }
+        }
+
         [Fact]
         public void IndexOfAnotherTermBaseIsRefused()
         {
