@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using RentaZo.CoreStructures;
+using RentaZo.DocConverterFramework.Sdk;
+using ResXFilterConfiguration = RentaZo.DocConverters.RESX.ResXFilterConfiguration;
 using RentaZo.Migration.Document;
 using RentaZo.Translation;
 using Xunit;
@@ -49,6 +51,38 @@ namespace RentaZo.Tests
                 Assert.Equal("", doc[1].Target.ToString());
                 Assert.Equal(TranslationStates.NotStarted, doc[1].Decoration.TranslationState);
                 Assert.True(Directory.Exists(info.GetDocumentStorageDirectoryPath(dir)));
+            }
+            finally
+            {
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
+        }
+
+        // A document with a filter configuration is migrated in place: its storage folder's older doc.config (binary, and
+        // longer) is replaced by the configuration alone, which reads back, and the reference store keeps its name.
+        [Fact]
+        public void StoredLegacyDocumentWithConfigurationMigratesInItsStorageFolder()
+        {
+            var data = new LegacyTranslationDocData { TargetLangCode = "ger", DocumentGuid = Guid.NewGuid(), commonConfiguration = new ResXFilterConfiguration() };
+            data._source = new LegacySegmentCollection();
+            data._target = new LegacySegmentCollection();
+            data._translationStatusCollection = new LegacyTranslationStatusCollection();
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            var info = new DocumentInfo(new DocumentStaticInfo(data.DocumentGuid, "ger", 0, "doc", Guid.Empty, Guid.Empty, "a.resx", "RentaZo.DocConverters.RESX.ResXConverter", true, Guid.Empty, Guid.Empty, null, null, Bridarix.Utils.TimeStamp.MinValue),
+                new DocumentDynamicInfo("doc"), new SegmentCounts(), new DocumentComments(), null, null);
+            string storage = info.GetDocumentStorageDirectoryPath(dir);
+            Directory.CreateDirectory(storage);
+            BinarySerializationHelper.SerializeBinary(new ResXFilterConfiguration(), Path.Combine(storage, "doc.config"));
+            File.WriteAllText(Path.Combine(storage, "target.mrd"), "");
+            File.WriteAllText(Path.Combine(storage, "reference.mrd"), "");
+            try
+            {
+                DocumentMigrator.MigrateDocument(data, info, dir, dir, out TagDefinition tagDef, null, false, false);
+
+                using (var config = File.OpenRead(Path.Combine(storage, "doc.config")))
+                    new ResXFilterConfiguration().LoadDataContent(config);
+                Assert.True(File.Exists(Path.Combine(storage, "doc.mrd")));
+                Assert.True(File.Exists(Path.Combine(storage, "reference.mrd")));
             }
             finally
             {
