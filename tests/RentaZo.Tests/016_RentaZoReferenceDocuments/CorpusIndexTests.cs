@@ -56,6 +56,7 @@ namespace RentaZo.Tests
 
         // A bilingual document added to a new corpus (storage rows, document record, index queue: the corpus's SQL), the queue
         // indexed as the corpus manager does, then searched: the hit carries the row's translation and the document's name.
+        // Settings without penalties (a corpus settings file with none) find the same hit.
         [Fact]
         public void CorpusMadeFromADocumentIsSearched()
         {
@@ -78,6 +79,8 @@ namespace RentaZo.Tests
                 Assert.Equal("Das Haus ist rot.", hit.TargetSegment.ToString());
                 Assert.Equal("doc.docx", hit.CorpusRow.DocumentName);
             }
+            using (var ls = corpus.GetLookupSession(new CorpusLookupSettings { SrcLangCode = "eng", TrgLangCode = "ger", MatchThreshold = 50, Penalties = null }))
+                Assert.Equal("Das Haus ist rot.", Assert.Single(ls.LookupOne(SegmentBuilder.CreateFromString("The house is blue."), null, null, null).CorpusHits).TargetSegment.ToString());
             Assert.Equal(new[] { "house" }, corpus.ListDocuments().Single().KeyWords);
             corpus.TryDisposeDirect();
             Directory.Delete(dir, true);
