@@ -25,6 +25,13 @@ namespace RentaZo.Tests
             public bool ServerSupportsDuplex(string serverUrl) => false;
         }
 
+        // The program's own server key: host and port without the protocol, a local address as "localhost".
+        private class HostKeys : IServerKeyProvider
+        {
+            public string GetServerKey(string serverUrl) => ClientAddressHelper.GetServerKey(serverUrl);
+            public bool ServerSupportsDuplex(string serverUrl) => false;
+        }
+
         // The server objects over plain HTTP (the stand-in's binding), at the address the client builds from the server address.
         private class Channels : IRemotingObjectFactory
         {
@@ -61,6 +68,34 @@ namespace RentaZo.Tests
                 Assert.True(key.IsValid());
                 Assert.True(sessions.HasValidActiveSession(url));
                 Assert.Equal("anna", sessions.GetUserName(url));
+            }
+        }
+
+        // A saved login is deleted by its server's URL when its key ("localhost:port" for "127.0.0.1:port") differs from it:
+        // read back from the store (kept under the key), and as saved from a list (kept under the URL); a reload finds it gone.
+        [Fact]
+        public void ClientSessionManager_DeletesSavedLogin_WhoseKeyDiffersFromItsUrl()
+        {
+            MSDependencyContainer.Instance.BuildContainer(new ServiceCollection().AddSingleton<IServerKeyProvider, HostKeys>()
+                .AddSingleton<IRemotingObjectFactory, Channels>());
+            ActivationHandler.ReInitialize(new RentaZo.Activator.Activator(ProductGroups.prgRentaZo));
+
+            using (var server = new StandInServer(new Dictionary<string, string> { { "anna", "s3cret" } }))
+            {
+                string store = Path.GetTempFileName(), url = server.ServerUrl;
+                var sessions = new ClientSessionManagerLogic(true, null, new LoginClientFactory(), new ClientSessionStore(store));
+                Assert.True(sessions.TryLoginAndSaveUserSession(new LoginDialogSettings(url, url, LoginMode.UserName, "anna", "s3cret"), out _).IsValid());
+
+                var reloaded = new ClientSessionManagerLogic(true, null, new LoginClientFactory(), new ClientSessionStore(store));
+                Assert.NotNull(reloaded.GetServerInfo(url));
+                reloaded.DeleteServerInfo(url);
+                Assert.Null(reloaded.GetServerInfo(url));
+                Assert.Null(new ClientSessionManagerLogic(true, null, new LoginClientFactory(), new ClientSessionStore(store)).GetServerInfo(url));
+
+                sessions.SaveAndSetServerInfos(sessions.LoadAndGetServerInfos());
+                sessions.DeleteServerInfo(url);
+                Assert.Null(sessions.GetServerInfo(url));
+                Assert.Null(new ClientSessionManagerLogic(true, null, new LoginClientFactory(), new ClientSessionStore(store)).GetServerInfo(url));
             }
         }
     }
