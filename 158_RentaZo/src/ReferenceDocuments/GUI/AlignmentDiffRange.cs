@@ -63,7 +63,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		private static DocumentRow[] compactLoadArray( ByteBuffer buf )
 		{
 			int length = buf.ReadInt();
-			DocumentRow[] rows = new DocumentRow[ length ];
+			DocumentRow[] rows = new AlignmentDocumentRow[ length ];
 			for( int i = 0; i < length; i++ )
 			{
 				rows[ i ] = new AlignmentDocumentRow( buf );
