@@ -614,6 +614,7 @@ namespace RentaZo.ReferenceDocuments.Legacy
 									t = this.PointToClient(row.PointToScreen(row.LinkPointT));
 								}
 							}
+							if (row.Data.SIx != -1 || (row.Data.TIx != -1 && !(al >= this.FirstVisibleRow && al <= this.LastVisibleRow)))
 							using (Pen p = new Pen(Color.Magenta, 2)) {
 								Point sCont = s;
 								// Both Bezier control points sit 40% of X (32 pixels) toward the

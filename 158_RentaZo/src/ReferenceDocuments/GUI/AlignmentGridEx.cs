@@ -737,6 +737,7 @@ namespace RentaZo.ReferenceDocuments.GUI
                                 }
 
 
+                                if (row.Data.SIx != -1 || (row.Data.TIx != -1 && !(cix >= FirstVisibleRow && cix <= LastVisibleRow)))
                                 using (Pen pen = new Pen(Color.Magenta, 2))
                                 {
 
