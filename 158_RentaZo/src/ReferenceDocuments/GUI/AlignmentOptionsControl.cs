@@ -57,6 +57,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			// pass.
 			SizeChanged += new System.EventHandler(arrangeControls);
 			arrangeControls(null, null);
+			base.OnLoad(e);
 		}
 
 		private void arrangeControls(object sender, System.EventArgs e) {
