@@ -47,7 +47,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			}
 			// This is twice the shared bigrams over the total. For example, "abc" against "abd"
 			// gives 2*1/(2+2) = 0.5.
-			return (found * 2.0f) / (bigrams.Count + other.bigrams.Count);
+			return (bigrams.Count + other.bigrams.Count) == 0 ? 0f : (found * 2.0f) / (bigrams.Count + other.bigrams.Count);
 		}
 
 		private List<uint> bigrams;
