@@ -138,9 +138,9 @@ namespace RentaZo.ReferenceDocuments.GUI
 		{
 			if (disposing)
 			{
-				if (components != null)
+				if (components != null && _SBH != null)
 				{
-					// Handlers are removed only when the designer container exists, as the
+					// Handlers are removed only when the scroll helper exists, as the
 					// constructor returns early in design mode without adding them.
 					statusStripItemInsOvr.Click -= new System.EventHandler(this.onStatusStripItemInsOvrClick);
 					CreatedOnTabPage -= new EventHandler(this.createdOnTabPage);
@@ -712,7 +712,8 @@ namespace RentaZo.ReferenceDocuments.GUI
 					((dockingManager.Contents[i].Control == null) ||
 					 (dockingManager.Contents[i].Control.Name != "viewpane")))
 				i++;
-			// If no content matches, i equals Count here and the indexer is read past the end.
+			// If no content matches, i equals Count here and nothing is cached.
+			if (i == dockingManager.Contents.Count) return null;
 			cachePreviewContent = dockingManager.Contents[i];
 			return cachePreviewContent;
 		}
@@ -816,6 +817,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 		protected override void OnEnter(System.EventArgs e)
 		{
 			base.OnEnter(e);
+			((BiLingDocument)document).UndoRedoListChanged -= new Bridarix.Utils.Delegates.SimpleDelegate(this.onDocUndoRedoChanged);
 			((BiLingDocument)document).UndoRedoListChanged += new Bridarix.Utils.Delegates.SimpleDelegate(this.onDocUndoRedoChanged);
 		}
 		public override void TabPageChanged()
