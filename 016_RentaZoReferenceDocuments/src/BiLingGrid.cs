@@ -125,10 +125,14 @@ namespace RentaZo.ReferenceDocuments.Legacy
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
-			// The static GridGraphicsChanged handler is removed only when components is non-null.
+			// The static GridGraphicsChanged handler is removed whenever disposing, so the static
+			// provider does not keep a reference to this grid.
 			if( disposing && components != null )
 			{
 				components.Dispose();
+			}
+			if( disposing )
+			{
 				TheGridGraphicsProvider.GridGraphicsChanged -= new TheGridGraphicsProvider.GridGraphicsChangedHandler(onGridGraphicsChanged);
 			}
 			base.Dispose( disposing );
@@ -261,9 +265,8 @@ namespace RentaZo.ReferenceDocuments.Legacy
 
 		protected override BiLingRow CreateRow()
 		{
-			// Both halves of the pair are srcLang. The row's graphics providers are set per
-			// language later, in InitRowFromData.
-			BiLingRow result = new BiLingRow(new LanguagePair(this.srcLang, this.srcLang));
+			// The row's graphics providers are set per language later, in InitRowFromData.
+			BiLingRow result = new BiLingRow(new LanguagePair(this.srcLang, this.trgLang));
             result.AppearanceOptions = TranslationGridAppearance.Instance;
 			result.TabPressed += row_TabPressed;
 			result.GetActiveColumn += new BiLingRow.GetActiveColumnEventHandler(row_GetActiveColumn);

@@ -68,8 +68,8 @@ namespace RentaZo.ReferenceDocuments.Legacy
         {
             InitializeComponent();
             sel1 = new Sel1Policy<MonoLingRowData, MonoLingRow>(this);
-            // This handler is detached in Dispose only when components is non-null. Otherwise the
-            // static event keeps a reference to this grid.
+            // This handler is detached in Dispose, so the static event does not keep a reference
+            // to this grid.
             TheGridGraphicsProvider.GridGraphicsChanged += new TheGridGraphicsProvider.GridGraphicsChangedHandler(onGridGraphicsChanged);
         }
 
@@ -105,7 +105,9 @@ namespace RentaZo.ReferenceDocuments.Legacy
 			if( disposing && components != null )
 			{
 				components.Dispose();
-
+			}
+			if( disposing )
+			{
                 TheGridGraphicsProvider.GridGraphicsChanged -= new TheGridGraphicsProvider.GridGraphicsChangedHandler(onGridGraphicsChanged);
 
 			}

@@ -86,8 +86,11 @@ namespace RentaZo.ReferenceDocuments.GUI
             {
 
                 components.Dispose();
-                // The handler is removed only when disposing with a components container;
-                // otherwise the static provider keeps a reference to this grid.
+            }
+            // The handler is removed whenever disposing, so the static provider does not keep
+            // a reference to this grid.
+            if (disposing)
+            {
                 TheGridGraphicsProvider.GridGraphicsChanged -= onGridGraphicsChanged;
             }
             base.Dispose(disposing);
@@ -238,7 +241,7 @@ namespace RentaZo.ReferenceDocuments.GUI
         /// </summary>
         protected override BiLingRow CreateRow()
         {
-            BiLingRow row = new BiLingRow(new LanguagePair(srcLang, srcLang));
+            BiLingRow row = new BiLingRow(new LanguagePair(srcLang, trgLang));
                 row.AppearanceOptions = TranslationGridAppearance.Instance;
                 row.TabPressed += row_TabPressed;
                 row.GetActiveColumn += row_GetActiveColumn;
