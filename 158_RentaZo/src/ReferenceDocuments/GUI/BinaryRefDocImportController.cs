@@ -93,6 +93,8 @@ namespace RentaZo.ReferenceDocuments.GUI
             this.importResult = new RefDocImportResult[fileNames.Length];
             // Every file goes through the same adder, and Finish is called once after the loop.
             IDocumentAdder da = CorpusFunctions.GetCorpus(ci).GetDocumentAdder();
+			try
+			{
 			for (int i=0; i<fileNames.Length; i++)
 			{
 				RefDocInfo refDocInfo = new RefDocInfo();
@@ -103,7 +105,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				refDocInfo.SourceLangCode = this.srcLang;
 				refDocInfo.OriginalExtension = System.IO.Path.GetExtension(fileNames[i]);
 				// Only IOException is caught and recorded, so the other files still get imported;
-				// any other exception leaves the loop before Finish.
+				// any other exception leaves the loop, and Finish still runs.
 				try 
 				{
 					da.AddDocument(refDocInfo, fileNames[i]);
@@ -116,8 +118,12 @@ namespace RentaZo.ReferenceDocuments.GUI
                     this.importResult[i].Success = false;
 				}                
 			}
-			// Reached even when every file failed, so the method still returns true.
-			da.Finish();
+			}
+			finally
+			{
+				// Reached even when every file failed, so the method still returns true.
+				da.Finish();
+			}
 			return true;
 		}
 		
