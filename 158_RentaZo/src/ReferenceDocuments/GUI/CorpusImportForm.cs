@@ -50,9 +50,10 @@ public class CorpusImportForm : Form
         corpusManipulatorControl.UpdateBindingSource();
         corpusManipulatorControl.Enabled = true;
         corpusManipulatorControl.AddRefDocInfos(refDocInfos);
-        // The handler is attached after the rows are added, so the button text and enabled state
-        // change only on the next change of the checked count.
+        // The handler is attached after the rows are added, so it is run once here to set the
+        // initial button text and enabled state.
         corpusManipulatorControl.CheckedItemsCountChanged += CorpusManipulatorControl_CheckedItemsCountChanged;
+        CorpusManipulatorControl_CheckedItemsCountChanged(this, EventArgs.Empty);
         btnImport.Click += BtnImport_Click;
         btnCancel.Click += BtnCancel_Click;
         btnHelp.Click += BtnHelp_Click;
@@ -121,6 +122,7 @@ public class CorpusImportForm : Form
 
     protected override void OnActivated(EventArgs e)
     {
+        base.OnActivated(e);
         corpusManipulatorControl.OnActivated();
     }
 
