@@ -94,18 +94,18 @@ namespace RentaZo.ReferenceDocuments.GUI
 
 				// The form owns these images and the button only references them. They are
 				// disposed only on the disposing path.
-				imgPlayBase.Dispose();
+				if (imgPlayBase != null) imgPlayBase.Dispose();
 				imgPlayBase = null;
-				imgPlayHover.Dispose();
+				if (imgPlayHover != null) imgPlayHover.Dispose();
 				imgPlayHover = null;
-				imgPlayPress.Dispose();
+				if (imgPlayPress != null) imgPlayPress.Dispose();
 				imgPlayPress = null;
 
-				imgPauseBase.Dispose();
+				if (imgPauseBase != null) imgPauseBase.Dispose();
 				imgPauseBase = null;
-				imgPauseHover.Dispose();
+				if (imgPauseHover != null) imgPauseHover.Dispose();
 				imgPauseHover = null;
-				imgPausePress.Dispose();
+				if (imgPausePress != null) imgPausePress.Dispose();
 				imgPausePress = null;
 			}
 			base.Dispose( disposing );
