@@ -368,10 +368,10 @@ namespace RentaZo.ReferenceDocuments.GUI
 			set
 			{
 				activeProjectInfos = value;
-				ServerURL = value.ServerURL;
-				currentTargetLanguageCode = activeProjectInfos.CurrentTargetLangCode;
+				ServerURL = value?.ServerURL;
+				currentTargetLanguageCode = activeProjectInfos?.CurrentTargetLangCode;
 
-				if (activeProjectInfos.IsLocal)
+				if (activeProjectInfos == null || activeProjectInfos.IsLocal)
 				{
 					serverProjectResourceCollection = null;
 				}
@@ -386,10 +386,10 @@ namespace RentaZo.ReferenceDocuments.GUI
 				// With a project open, the source language filter is fixed by the project.
 				cbFilterSource.Enabled = !activeProjectIsOpen;
 
-				DisplayedRecordBase.AdaptGridViewColumns(dataGridView, activeProjectIsOpen, activeProjectInfos.IsSubvendorMode, "RD", false, false);
+				DisplayedRecordBase.AdaptGridViewColumns(dataGridView, activeProjectIsOpen, activeProjectIsOpen && activeProjectInfos.IsSubvendorMode, "RD", false, false);
 				SetCommandVisibility(activeProjectIsOpen ? CommandVisibility.ProjectReferenceDocuments : CommandVisibility.StandAlone);
 
-				linkCommandControl.Enabled = !activeProjectInfos.IsSubvendorMode;
+				linkCommandControl.Enabled = !activeProjectIsOpen || !activeProjectInfos.IsSubvendorMode;
 
 				InitList(true);
 			}
@@ -1789,6 +1789,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 			// updateNeeded.
 			if (listRefreshSuspended)
 			{
+				updateNeeded |= reloadServerItems;
 				return;
 			}
 			anyPendingRefreshDuringInvisibility = false;
@@ -2141,8 +2142,8 @@ namespace RentaZo.ReferenceDocuments.GUI
 						cbFilterTarget.Items.Add(ShowProjectTargetLangs);
 						// In all-languages mode the saved target is overridden. The current
 						// project target language is preselected when it is in the list; otherwise
-						// the fallback is the "all project languages" text.
-						oldSel[5] = ShowAllProjectLangs;
+						// the fallback is the "project target languages" text.
+						oldSel[5] = ShowProjectTargetLangs;
 
 						foreach (var item in activeProjectInfos.TargetLangCodes)
 						{
