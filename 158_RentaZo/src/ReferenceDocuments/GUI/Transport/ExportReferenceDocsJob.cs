@@ -55,8 +55,14 @@ namespace RentaZo.ReferenceDocuments.GUI.Transport
 			string tempDocFile = CorpusFunctions.GetCorpus(corpusInfo).RetrieveBinaryDocument(docInfo);
 			// The target name is the given file name plus the document's original extension, so
 			// exportFileName is expected to have no extension.
-			File.Copy(tempDocFile, Path.Combine(exportDirectory, exportFileName + docInfo.OriginalExtension), true);
-			IOHelper.DeleteFileRetry(tempDocFile);
+			try
+			{
+				File.Copy(tempDocFile, Path.Combine(exportDirectory, exportFileName + docInfo.OriginalExtension), true);
+			}
+			finally
+			{
+				IOHelper.DeleteFileRetry(tempDocFile);
+			}
 		}
 
 		/// <summary>
