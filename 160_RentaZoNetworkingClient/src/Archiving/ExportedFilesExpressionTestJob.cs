@@ -115,10 +115,10 @@ namespace RentaZo.Networking.Client.Archiving
 
 				try
 				{
-					// Names are made relative to the base path by dropping its length plus one
-					// separator, e.g. "C:\Exp" and "C:\Exp\a\b.txt" give "a\b.txt"; patterns are
-					// matched against this relative name.
-					var files = dir.EnumerateFiles("*", SearchOption.TopDirectoryOnly).Select(fileInfo => new ExpressionTestResultItemModel(fileInfo.FullName.Substring(basePath.FullName.Length + 1), fileInfo.Length));
+					// Names are made relative to the base path by dropping its length (without any
+					// trailing separator) plus one separator, e.g. "C:\Exp" and "C:\Exp\a\b.txt" give
+					// "a\b.txt"; patterns are matched against this relative name.
+					var files = dir.EnumerateFiles("*", SearchOption.TopDirectoryOnly).Select(fileInfo => new ExpressionTestResultItemModel(fileInfo.FullName.Substring(basePath.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1), fileInfo.Length));
 					foreach (var file in files)
 					{
 						// Only the first matching expression is recorded, so the order of the
