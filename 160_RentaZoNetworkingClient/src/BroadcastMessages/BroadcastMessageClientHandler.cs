@@ -91,7 +91,7 @@ namespace RentaZo.Networking.Client.BroadcastMessages
 					{
 						var messageKey = getMessageKey(serverAddress, broadcastMessageId);
 						// TryAdd marks each server and id pair as requested, so the same id is
-						// asked for at most once; ids already shown are skipped as well.
+						// asked for only once unless a download fails; ids already shown are skipped as well.
 						if (messagesToBeDownloaded.TryAdd(messageKey, true) && !handledMessages.ContainsKey(messageKey))
 						{
 							messagesToDownload.Add(broadcastMessageId);
@@ -109,12 +109,21 @@ namespace RentaZo.Networking.Client.BroadcastMessages
 						catch
 						{
 							// if we cannot connect now, we are unable to download the broadcast messages
+							releaseRequestedMessages(serverAddress, messagesToDownload);
 							return;
 						}
 
-						var messages = RemotingObjectFactory.GetServerMainConfigManager(serverAddress).GetBroadcastMessages(messagesToDownload.ToArray());
+						try
+						{
+							var messages = RemotingObjectFactory.GetServerMainConfigManager(serverAddress).GetBroadcastMessages(messagesToDownload.ToArray());
 
-						((IBroadcastMessagesClientHelper)this).OnNewPushMessages(messages);
+							((IBroadcastMessagesClientHelper)this).OnNewPushMessages(messages);
+						}
+						catch (Exception ex)
+						{
+							releaseRequestedMessages(serverAddress, messagesToDownload);
+							Log.WriteWarning("BroadcastMessageClientHandler, error downloading broadcast messages: " + ex);
+						}
 					}
 				});
 		}
@@ -156,6 +165,10 @@ namespace RentaZo.Networking.Client.BroadcastMessages
 				if (SuppressMessages)
 				{
 					suppressedMessages.Add(message);
+					if (!SuppressMessages)
+					{
+						displaySuppressedMessages();
+					}
 				}
 				else
 				{
@@ -190,6 +203,15 @@ namespace RentaZo.Networking.Client.BroadcastMessages
 			// Keys include the server, so equal ids from different servers stay apart; "srv" and
 			// 42 give "srv#42".
 			return string.Format("{0}#{1}", serverAddress, messageId);
+		}
+
+		private void releaseRequestedMessages(string serverAddress, IEnumerable<int> messageIds)
+		{
+			bool unused;
+			foreach (var messageId in messageIds)
+			{
+				messagesToBeDownloaded.TryRemove(getMessageKey(serverAddress, messageId), out unused);
+			}
 		}
 
 		private void timerCallback(object state)
