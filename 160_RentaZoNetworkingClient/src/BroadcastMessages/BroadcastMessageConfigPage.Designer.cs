@@ -430,6 +430,7 @@ namespace RentaZo.Networking.Client.BroadcastMessages
             // 
             noPicker.Location = new System.Drawing.Point(285, 52);
             noPicker.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
+            noPicker.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             noPicker.Name = "noPicker";
             noPicker.Size = new System.Drawing.Size(48, 20);
             noPicker.TabIndex = 3;

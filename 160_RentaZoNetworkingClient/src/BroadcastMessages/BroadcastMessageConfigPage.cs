@@ -276,7 +276,7 @@ namespace RentaZo.Networking.Client.BroadcastMessages
             }
             else if (rbAuto.Checked)
             {
-                // The picker allows 0 to 1000; a 0 here saves the same setting as Immediately.
+                // The picker allows 1 to 1000 days.
                 settings = new BroadcastSettings(Convert.ToInt32(noPicker.Value));
             }
             else if (rbNever.Checked)
