@@ -179,6 +179,7 @@ namespace RentaZo.Networking.Client.BroadcastMessages
             // null, and any selection change resets it, so selectedMessage is set whenever this
             // reads it.
             int? editedMessageId = isEditing ? selectedMessage.MessageId : (int?)null;
+            var editedMessage = isEditing ? selectedMessage : null;
 
             var job = new SendInstantBroadcastMessageClientJob(ServerURL, message, editedMessageId);
             if (rbInstant.Checked)
@@ -202,9 +203,9 @@ namespace RentaZo.Networking.Client.BroadcastMessages
             }
             // When editing, the new row is added first and the old row removed afterwards, so the
             // edited message shows up as a replacement row.
-            if (isEditing)
+            if (editedMessage != null)
             {
-                messages.Remove(selectedMessage);
+                messages.Remove(editedMessage);
             }
         }
 
