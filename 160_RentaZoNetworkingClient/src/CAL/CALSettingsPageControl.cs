@@ -51,9 +51,17 @@ namespace RentaZo.Networking.Client.CAL
 
         void updateUI(CALConfiguration config)
         {
-            // NumericUpDown accepts only 7 to 1000 days. Setting Value raises ValueChanged, which
-            // schedules a save.
-            numKeepHistory.Value = config.KeepHistoryForDays;
+            // NumericUpDown accepts only 7 to 1000 days. ValueChanged is detached while the loaded
+            // value is set, so loading does not schedule a save.
+            numKeepHistory.ValueChanged -= settingsChanged;
+            try
+            {
+                numKeepHistory.Value = config.KeepHistoryForDays;
+            }
+            finally
+            {
+                numKeepHistory.ValueChanged += settingsChanged;
+            }
         }
 
         CALConfiguration getConfiguration()

@@ -48,9 +48,17 @@ namespace RentaZo.CALLicenseManager
 
         private void updateUI(CALConfiguration config)
         {
-            // Assigning Value raises ValueChanged, which schedules a save; values outside 7 to
-            // 1000 throw.
-            this.numKeepHistory.Value = config.KeepHistoryForDays;
+            // Values outside 7 to 1000 throw. ValueChanged is detached while the loaded value is
+            // set, so loading does not schedule a save.
+            this.numKeepHistory.ValueChanged -= numKeepHistory_ValueChanged;
+            try
+            {
+                this.numKeepHistory.Value = config.KeepHistoryForDays;
+            }
+            finally
+            {
+                this.numKeepHistory.ValueChanged += numKeepHistory_ValueChanged;
+            }
         }
 
         private CALConfiguration getConfiguration()
