@@ -53,6 +53,9 @@ namespace RentaZo.Networking.Client.CAL
         // Saving each changed setting at once is too slow, so saving waits until changes stop for a while
         private readonly System.Windows.Forms.Timer timerSave = new System.Windows.Forms.Timer();
 
+        // True while loaded settings are applied to the controls, so their change events do not save
+        private bool applyingLoadedSettings;
+
         public ELMCALProjectSettingsControl()
         {
             InitializeComponent();
@@ -90,7 +93,18 @@ namespace RentaZo.Networking.Client.CAL
             // The result is applied on the UI thread through the continuation, unless the token
             // has been cancelled.
             AsyncHelper.ExecuteAsyncWithUIUpdate(() => elmServer.GetProjectLicensingConfiguration(),
-                t => { updateUI(t.Result); }, cancellationToken.Token);
+                t =>
+                {
+                    applyingLoadedSettings = true;
+                    try
+                    {
+                        updateUI(t.Result);
+                    }
+                    finally
+                    {
+                        applyingLoadedSettings = false;
+                    }
+                }, cancellationToken.Token);
         }
 
         private void updateUI(ELMCALProjectSettings result)
@@ -164,6 +178,9 @@ namespace RentaZo.Networking.Client.CAL
         /// </summary>
         private void settingsChanged(object sender, EventArgs e)
         {
+            if (applyingLoadedSettings)
+                return;
+
             timerSave.Stop();
             timerSave.Interval = 750;
             timerSave.Start();
