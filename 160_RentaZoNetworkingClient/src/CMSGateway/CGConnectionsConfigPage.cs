@@ -39,6 +39,7 @@ namespace RentaZo.Networking.Client.CMSGateway
 
 		private CGConnectionViewModel lastSelectedConnection;
 		private string cmsGatewayAddress;
+		private int clientReloadCount;
 
 		public CGConnectionsConfigPage () : base()
 		{
@@ -150,9 +151,14 @@ namespace RentaZo.Networking.Client.CMSGateway
 
 		private async Task<CGClientInfo[]> refreshClients ()
 		{
+			int reload = ++clientReloadCount;
 			var clientInfos = await Task.Factory.StartNew (() => {
 				return serverConfigManager.ListCGClients ();
 			});
+
+			// A reload started later replaces the list, so this older result is dropped.
+			if (reload != clientReloadCount)
+				return null;
 
 			cbClient.DataSource = new SortableBindingList<CGClientViewModel> (clientInfos.Select (c => new CGClientViewModel (c)).ToList ());
 
@@ -303,7 +309,7 @@ namespace RentaZo.Networking.Client.CMSGateway
 		{
 			// The server is asked whether a project uses this connection, to pick the warning text
 			// for an assigned connection.
-			bool isConnectionAssignedToProject = serverConfigManager.IsCGConnectionAssignedToMQProject (lastSelectedConnection.Id);
+			bool isConnectionAssignedToProject = serverConfigManager.IsCGConnectionAssignedToMQProject ((dgvConnections.SelectedRows [0].DataBoundItem as CGConnectionViewModel).Id);
 			var deleteBoxTitle = RentaZoResourceManager.Instance.GetString("Server.ServerAdmin.Tabs.CMSConnections.DeleteConnectionTitle");
 			string deleteBoxText;
 			if (isConnectionAssignedToProject) {
@@ -400,7 +406,7 @@ namespace RentaZo.Networking.Client.CMSGateway
 			clipboardHtml.AppendLine ("<p>&nbsp;</p>");
 			clipboardHtml.AppendLine ("<table border=\"0\" style=\"font-family: Tahoma, Geneva, sans-serif\">");
 			foreach (var entry in tableEntries) {
-				var value = entry.Value;
+				var value = System.Net.WebUtility.HtmlEncode (entry.Value);
 				// Only the HTML version shows the connection key in a monospace font.
 				if (entry.ResourceName == "ConnectionKey") {
 					value = "<tt>" + value + "</tt>";
@@ -454,9 +460,9 @@ namespace RentaZo.Networking.Client.CMSGateway
 		{
 			using (CGClientSettingsForm dlg = new CGClientSettingsForm (ServerURL, null)) {
 				if (dlg.ShowDialog (this.ParentForm) == DialogResult.OK) {
-					// Keeps the current connection selected and selects the client whose int Id
+					// Keeps the edits in the form and selects the client whose int Id
 					// the dialog returned in Tag.
-					this.refreshConnections(lastSelectedConnection.Id, dlg.Tag as int?);
+					reloadClients (dlg.Tag as int?);
 				}
 			}
 		}
@@ -466,7 +472,7 @@ namespace RentaZo.Networking.Client.CMSGateway
 			CGClientViewModel selectedClient = cbClient.SelectedItem as CGClientViewModel;
 			using (CGClientSettingsForm dlg = new CGClientSettingsForm (ServerURL, selectedClient)) {
 				if (dlg.ShowDialog (this.ParentForm) == DialogResult.OK) {
-					this.refreshConnections(lastSelectedConnection.Id, dlg.Tag as int?);
+					reloadClients (dlg.Tag as int?);
 				}
 			}
 		}
@@ -514,10 +520,11 @@ namespace RentaZo.Networking.Client.CMSGateway
 			tbCallbackSecret.Text = connection.CallbackSecret;
 			cgMultiLanguageSelector.AddLangCodePairs (connection.LanguagePairs);
 
-			await refreshClients ();
+			var clientInfos = await refreshClients ();
 			// Single throws unless the connection's client appears in the list exactly once.
-			int index = cbClient.Items.IndexOf (cbClient.Items.Cast<CGClientViewModel> ().Single (c => c.Id == connection.ClientId));
-			cbClient.SelectedIndex = index;
+			// No list comes back when a later reload replaces this one; that reload selects the client.
+			if (clientInfos != null)
+				cbClient.SelectedIndex = cbClient.Items.IndexOf (cbClient.Items.Cast<CGClientViewModel> ().Single (c => c.Id == connection.ClientId));
 
 			// Start from the dummy entry so that a connection without a manager, or whose manager
 			// isn't among the listed users, shows no manager instead of the previous one.
@@ -551,6 +558,25 @@ namespace RentaZo.Networking.Client.CMSGateway
 			cgMultiLanguageSelector.ClearLangCodes ();
 			cbClient.DataSource = new SortableBindingList<CGClientViewModel> ();
 			cbConnectionManager.SelectedItem = null;
+		}
+
+		private async void reloadClients (int? clientIdToSelect)
+		{
+			var previousClient = getSelectedClient ();
+			if (clientIdToSelect == null && previousClient != null)
+				clientIdToSelect = previousClient.Id;
+
+			if (await refreshClients () == null || clientIdToSelect == null)
+				return;
+
+			foreach (CGClientViewModel c in cbClient.Items)
+			{
+				if (c.Id == clientIdToSelect.Value)
+				{
+					cbClient.SelectedItem = c;
+					break;
+				}
+			}
 		}
 
 		private CGClientViewModel getSelectedClient ()
