@@ -35,7 +35,7 @@ namespace RentaZo.Networking.Client.ChatForum
         string htmlPrologue;
         string htmlEpilogue;
         /// <summary>
-        /// The static timer callback always refreshes the most recently constructed instance.
+        /// Holds the most recently constructed instance; the timer callback refreshes the instance that owns the timer.
         /// </summary>
         private static ForumControl tempForumControl;
         private IContainer components;
@@ -105,6 +105,7 @@ namespace RentaZo.Networking.Client.ChatForum
                     timer = new System.Timers.Timer(60000); // 60 seconds
                     timer.Elapsed += new ElapsedEventHandler(OnTimedEvent);
                     timer.AutoReset = true;
+                    timer.SynchronizingObject = this;
                     timer.Enabled = true;
                 }
 
@@ -113,7 +114,11 @@ namespace RentaZo.Networking.Client.ChatForum
 
         private static void OnTimedEvent(object source, ElapsedEventArgs e)
         {
-            tempForumControl.TimedRefesh();
+            ForumControl ctl = ((System.Timers.Timer)source).SynchronizingObject as ForumControl;
+            if (ctl != null)
+            {
+                ctl.TimedRefesh();
+            }
         }
 
         private void TimedRefesh()
@@ -470,6 +475,15 @@ namespace RentaZo.Networking.Client.ChatForum
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing && timer != null)
+            {
+                timer.Dispose();
+                timer = null;
+            }
+            if (disposing && tempForumControl == this)
+            {
+                tempForumControl = null;
             }
             base.Dispose(disposing);
         }
