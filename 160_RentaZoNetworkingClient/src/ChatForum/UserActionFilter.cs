@@ -17,7 +17,7 @@ internal class UserActionFilter : IMessageFilter {
       case WinMsg.WM_MOUSEMOVE:
         // LParam packs the cursor position, so an unchanged value means the pointer did not really
         // move.
-        int num = (int) msg.LParam;
+        int num = unchecked((int) msg.LParam.ToInt64());
         if (this.LastMousePos != num) {
           this.LastMousePos = num;
           UserActionFilter.UserEventRecieved = true;
