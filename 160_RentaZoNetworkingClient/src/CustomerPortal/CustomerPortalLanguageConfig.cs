@@ -78,7 +78,7 @@ namespace RentaZo.Networking.Client.CustomerPortal
 				{
 					foreach (var langPair in supportedLanguagePairs)
 					{
-						langPair.Value?.AddRange(newTargetLanguages);
+						langPair.Value?.AddRange(newTargetLanguages.Where(language => language != langPair.Key));
 					}
 				}))
 				{
