@@ -122,12 +122,22 @@ namespace RentaZo.Networking.Client.CustomerPortal
             
             // Runs the remote call off the UI thread. The await resumes on the UI thread, where
             // the buttons may be touched.
-            await Task.Factory.StartNew(() =>
+            try
             {
-                cpConfigManager.SetConfig(config.ToDto());
-            });
-            
-            setSaveButtonsEnabled(true);
+                await Task.Factory.StartNew(() =>
+                {
+                    cpConfigManager.SetConfig(config.ToDto());
+                });
+            }
+            catch (Exception ex)
+            {
+                setChanged();
+                MessageBox.Show(this, ex.Message);
+            }
+            finally
+            {
+                setSaveButtonsEnabled(true);
+            }
         }
 
         private void setSaveButtonsEnabled(bool enabled)
@@ -143,18 +153,26 @@ namespace RentaZo.Networking.Client.CustomerPortal
         /// </summary>
         private async void loadCurrentConfig()
         {
-            config = await Task.Factory.StartNew(() =>
+            try
             {
-                serverConfigManager.GetLanguages(
-                    out string[] sourceLanguageCodes,
-                    out string[] targetLanguageCodes);
+                config = await Task.Factory.StartNew(() =>
+                {
+                    serverConfigManager.GetLanguages(
+                        out string[] sourceLanguageCodes,
+                        out string[] targetLanguageCodes);
 
-                var cpConfig = cpConfigManager.GetConfig();
-                
-                return new CustomerPortalConfigViewModel(ServerURL, 
-                    sourceLanguageCodes.ToList(), targetLanguageCodes.ToList(),
-                    cpConfig);
-            });
+                    var cpConfig = cpConfigManager.GetConfig();
+                    
+                    return new CustomerPortalConfigViewModel(ServerURL, 
+                        sourceLanguageCodes.ToList(), targetLanguageCodes.ToList(),
+                        cpConfig);
+                });
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message);
+                return;
+            }
 
             // Only direct children of each tab page that derive from CustomerPortalTabBase are
             // found. The Save buttons are skipped.
