@@ -504,6 +504,10 @@ namespace RentaZo.Networking.Client.ELMAdmin
 
 		private void llAssignPermission_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
+			if (cbProduct2.SelectedValue == null)
+			{
+				return;
+			}
 			List<Guid> bannedList = new List<Guid>();
 			// Permission holders with an unexpired assignment cannot be selected again. Both users
 			// and groups are allowed here, unlike for licenses.
