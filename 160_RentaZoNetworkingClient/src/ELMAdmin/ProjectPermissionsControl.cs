@@ -34,6 +34,7 @@ namespace RentaZo.Networking.Client.ELMAdmin
 		private System.Windows.Forms.PictureBox pbLoading;
 		private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
 		private CancellationTokenSource cancellationToken = new CancellationTokenSource();
+		private int refreshVersion;
 
 		#endregion
 
@@ -80,9 +81,11 @@ namespace RentaZo.Networking.Client.ELMAdmin
 		{
 			// The "latest deadline only" flag goes to the server in the request, so toggling the
 			// checkbox always triggers a new query.
+			int version = ++refreshVersion;
+			bool showOnlyLatest = cbShowOnlyLatestDeadline.Checked;
 			AsyncHelper.ExecuteAsyncWithUIUpdate(
-				() => elmServer.ListProjectPermissionAssignmentsEx(new ListProjectPermissionAssignmentsRequest(cbShowOnlyLatestDeadline.Checked)),
-				t => updateUI(t.Result),
+				() => elmServer.ListProjectPermissionAssignmentsEx(new ListProjectPermissionAssignmentsRequest(showOnlyLatest)),
+				t => { if (version == refreshVersion) updateUI(t.Result); },
 				cancellationToken.Token,
 				pbLoading,
 				true
