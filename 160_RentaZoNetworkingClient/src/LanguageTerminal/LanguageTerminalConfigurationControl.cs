@@ -402,8 +402,8 @@ namespace RentaZo.Networking.Client.LanguageTerminal
     private void lnkLastSynchFailed_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
       // A missing error message is shown as an empty text.
-      LastErrorMessageForm lastErrorMessageForm = new LastErrorMessageForm(labelForLastSyncError, this.stateMonitor.CurrentState.LastSynchUsersErrorMessage ?? "");
-      lastErrorMessageForm.ShowDialog((IWin32Window) this);
+      using (LastErrorMessageForm lastErrorMessageForm = new LastErrorMessageForm(labelForLastSyncError, this.stateMonitor.CurrentState.LastSynchUsersErrorMessage ?? ""))
+        lastErrorMessageForm.ShowDialog((IWin32Window) this);
     }
 
     private void lnkOpenProfileInLT_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -631,10 +631,11 @@ namespace RentaZo.Networking.Client.LanguageTerminal
         return;
       }
 
-      // The field is flipped before the server call. The button and label texts change only after
+      // The field and the button and label texts change only after
       // SetLTUserSynchronization returns.
-      this.userSync = !this.userSync;
-      this.serverLTManagerClient.SetLTUserSynchronization(new LTUserSynchronization(this.userSync));
+      bool newUserSync = !this.userSync;
+      this.serverLTManagerClient.SetLTUserSynchronization(new LTUserSynchronization(newUserSync));
+      this.userSync = newUserSync;
       this.btnToggleSync.Text = this.userSync ? btnTextForUserSyncOn : btnTextForUserSyncOff;
       this.lblSynchLTStatus.Text = this.userSync ? labelForUserSyncTurnedOn : labelForUserSyncTurnedOff;
     }
