@@ -84,7 +84,7 @@ namespace RentaZo.Networking.Client.LanguageTerminal.UserMerge
             // 
             // EmailAddressConflictDialog
             // 
-            this.AcceptButton = this.btnMerge;
+            this.AcceptButton = this.btnUseThis;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.btnSkip;
