@@ -224,27 +224,29 @@ namespace RentaZo.Networking.Client.ResourceAuditLog
 
 		private void btnExport_Click(object sender, System.EventArgs e)
 		{
-			var saveFileDialog = new System.Windows.Forms.SaveFileDialog();
-			saveFileDialog.AddExtension = true;
-			saveFileDialog.DefaultExt = "csv";
-			saveFileDialog.Filter = RentaZoResourceManager.Instance.GetString("Server.ServerAdmin.ResourceAuditLog.Export.FileFilter") + "|*.csv";
-			saveFileDialog.OverwritePrompt = true;
-
-			// Cancelling the dialog returns before any request is made.
-			if (saveFileDialog.ShowDialog(this.ParentForm) != System.Windows.Forms.DialogResult.OK)
-				return;
-
-			// Both ends of the range go to UTC, the same way as for delete.
-			DateTime exportFrom = dtpExportFrom.Value.ToUniversalTime();
-			DateTime exportUntil = dtpExportUntil.Value.ToUniversalTime();
-
-			ResourceAuditLogExportRequest request = new ResourceAuditLogExportRequest()
+			using (var saveFileDialog = new System.Windows.Forms.SaveFileDialog())
 			{
-				StartDate = exportFrom,
-				EndDate = exportUntil
-			};
+				saveFileDialog.AddExtension = true;
+				saveFileDialog.DefaultExt = "csv";
+				saveFileDialog.Filter = RentaZoResourceManager.Instance.GetString("Server.ServerAdmin.ResourceAuditLog.Export.FileFilter") + "|*.csv";
+				saveFileDialog.OverwritePrompt = true;
 
-			ClientJobExecuter.ExecuteWithProgressForm(new ExportResourceAuditLogClientJob(ServerURL, saveFileDialog.FileName, request), this.ParentForm, false, false);
+				// Cancelling the dialog returns before any request is made.
+				if (saveFileDialog.ShowDialog(this.ParentForm) != System.Windows.Forms.DialogResult.OK)
+					return;
+
+				// Both ends of the range go to UTC, the same way as for delete.
+				DateTime exportFrom = dtpExportFrom.Value.ToUniversalTime();
+				DateTime exportUntil = dtpExportUntil.Value.ToUniversalTime();
+
+				ResourceAuditLogExportRequest request = new ResourceAuditLogExportRequest()
+				{
+					StartDate = exportFrom,
+					EndDate = exportUntil
+				};
+
+				ClientJobExecuter.ExecuteWithProgressForm(new ExportResourceAuditLogClientJob(ServerURL, saveFileDialog.FileName, request), this.ParentForm, false, false);
+			}
 		}
 
 		protected override void Dispose(bool disposing)
