@@ -68,7 +68,7 @@ namespace RentaZo.Networking.Client.Security
                 throw new ArgumentNullException("cellStyle");
             }
             // Selection decides both the background brush and the text color, so it is read once.
-            bool selected = Selected;
+            bool selected = (cellState & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected;
             using (Pen pen = new Pen(DataGridView.GridColor))
             {
                 using (Brush brush = selected ? new SolidBrush(cellStyle.SelectionBackColor) : new SolidBrush(cellStyle.BackColor))
