@@ -71,10 +71,16 @@ namespace RentaZo.Networking.Client.Security
 			}
 			DataGridViewColumn[] array = new DataGridViewColumn[dataGridView.Columns.Count];
 			dataGridView.Columns.CopyTo(array, 0);
+			List<DataGridViewColumn> columns = array.ToList();
+			// Every saved name is matched before the grid is cleared, so a missing column throws
+			// while the grid still holds all of its columns.
+			foreach (Column column in obj.Columns)
+			{
+				columns.First((DataGridViewColumn c) => c.Name.Equals(column.Name));
+			}
 			// The grid is rebuilt only from saved columns. Any current column not named in the
 			// file is left out.
 			dataGridView.Columns.Clear();
-			List<DataGridViewColumn> columns = array.ToList();
 			int num = 0;
 			foreach (Column column in obj.Columns)
 			{
