@@ -57,7 +57,7 @@ namespace RentaZo.Networking.Client.ServerConfig
                 {
                     // Strips the source path to leave the file's relative part under the
                     // destination. Replace removes every occurrence, not just the leading one.
-                    string destFileName = s.Replace(source, "");
+                    string destFileName = s.Replace(source, "").TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
                     if (projectManager.CopyServerProjectFile(Path.GetDirectoryName(s), Path.Combine(destination, destFileName), Path.GetFileName(s)))
                     {
