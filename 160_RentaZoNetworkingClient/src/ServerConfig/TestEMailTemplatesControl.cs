@@ -100,6 +100,7 @@ namespace RentaZo.Networking.Client.ServerConfig
       if (changedTemplates.Count > 0)
       {
         var dummy = new List<EditableEmailTemplate>();
+        var reverted = new List<EditableEmailTemplate>();
         foreach (var template in changedTemplates.Values)
         {
           // A template edited back to exactly its defaults is sent with null subject and body
@@ -111,6 +112,7 @@ namespace RentaZo.Networking.Client.ServerConfig
             // of the old one we saved earlier
             template.Subject = null;
             template.Body = null;
+            reverted.Add(template);
           }
 
           dummy.Add(template);
@@ -118,7 +120,21 @@ namespace RentaZo.Networking.Client.ServerConfig
 
         // All pending templates go to the server in one call. The dictionary is cleared only after
         // that call returns, so a throwing call keeps the edits pending.
-        serverConfigManager.UpdateEditableEmailTemplates(dummy.ToArray());
+        try
+        {
+          serverConfigManager.UpdateEditableEmailTemplates(dummy.ToArray());
+        }
+        catch
+        {
+          // Pending templates keep their default text while they stay unsaved.
+          foreach (var template in reverted)
+          {
+            template.Subject = template.DefaultSubject;
+            template.Body = template.DefaultBody;
+          }
+
+          throw;
+        }
         MessageBox.Show(this, RentaZoResourceManager.Instance.GetString("TestEMailTemplatesControl.CSSSaved.Message"));
 
         changedTemplates.Clear();
