@@ -304,7 +304,7 @@ namespace RentaZo.Networking.Client.ServerConfig
             // 
             this.tableLayoutPanel.ColumnCount = 1;
             this.tableLayoutPanel.ColumnStyles.Add( new System.Windows.Forms.ColumnStyle( System.Windows.Forms.SizeType.Percent, 100F ) );
-            this.tableLayoutPanel.Controls.Add( this.gbApiKey, 0, 4 );
+            this.tableLayoutPanel.Controls.Add( this.gbApiKey, 0, 3 );
             this.tableLayoutPanel.Controls.Add( this.gbFaultHandling, 0, 4 );
             this.tableLayoutPanel.Controls.Add( this.gbBaseAddress, 0, 1 );
             this.tableLayoutPanel.Controls.Add( this.gbIpFilter, 0, 2 );
