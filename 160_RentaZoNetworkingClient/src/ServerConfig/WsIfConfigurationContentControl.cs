@@ -255,8 +255,8 @@ namespace RentaZo.Networking.Client.ServerConfig
             if ( this.lbIpAddress.Items.Count == 0 )
                 return;
 
-            foreach ( int index in this.lbIpAddress.SelectedIndices )
-                this.lbIpAddress.Items.RemoveAt( index );
+            for ( int i = this.lbIpAddress.SelectedIndices.Count - 1; i >= 0; i-- )
+                this.lbIpAddress.Items.RemoveAt( this.lbIpAddress.SelectedIndices[i] );
 
             if ( StateChanged != null )
                 this.StateChanged();
@@ -295,7 +295,7 @@ namespace RentaZo.Networking.Client.ServerConfig
 
         private void lnkGenerateNewApiKey_LinkClicked( object sender, LinkLabelLinkClickedEventArgs e )
         {
-            ApiKeyChangeConfirmForm apiKeyChangeConfirmForm = new ApiKeyChangeConfirmForm();
+            using ( ApiKeyChangeConfirmForm apiKeyChangeConfirmForm = new ApiKeyChangeConfirmForm() )
             // Only OK applies the key and raises StateChanged. Cancel leaves the key unchanged.
             if ( apiKeyChangeConfirmForm.ShowDialog() == DialogResult.OK )
             {
@@ -308,7 +308,7 @@ namespace RentaZo.Networking.Client.ServerConfig
 
         private void lnkPasteApiKey_LinkClicked( object sender, LinkLabelLinkClickedEventArgs e )
         {
-            PasteApiKeyConfirmForm pasteApiKeyConfirmForm = new PasteApiKeyConfirmForm();
+            using ( PasteApiKeyConfirmForm pasteApiKeyConfirmForm = new PasteApiKeyConfirmForm() )
             if ( pasteApiKeyConfirmForm.ShowDialog() == DialogResult.OK )
             {
                 tbApiKey.Text = pasteApiKeyConfirmForm.ApiKey;
