@@ -97,10 +97,11 @@ namespace RentaZo.Networking.Client.ServerProject
 
 		private void updateControlStates()
 		{
-			// OK needs a loaded, non-empty list and path-safe text. The name may not contain a
-			// backslash, so it stays a single folder directly under the path.
+			// OK needs a loaded, non-empty list and path-safe text. The name must be a valid file
+			// name other than "." or "..", so it stays a single folder directly under the path.
 			buttonOK.Enabled = serverProjectInfos != null && serverProjectInfos.Count != 0 
-				&& this.txtProjectName.Text.IndexOfAny(System.IO.Path.GetInvalidPathChars()) == -1
+				&& this.txtProjectName.Text.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) == -1
+				&& this.txtProjectName.Text != "." && this.txtProjectName.Text != ".."
 				&& this.txtProjectPath.Text.IndexOfAny(System.IO.Path.GetInvalidPathChars()) == -1
 				&& this.txtProjectName.Text.IndexOf('\\') == -1;
 		}
@@ -185,12 +186,14 @@ namespace RentaZo.Networking.Client.ServerProject
 
 		private void btnBrowse_Click(object sender, EventArgs e)
 		{
-			FolderBrowserDialog dlg = new FolderBrowserDialog();
-			dlg.SelectedPath = this.txtProjectPath.Text;
-			dlg.ShowNewFolderButton = true;
-			if (dlg.ShowDialog() == DialogResult.OK)
+			using (FolderBrowserDialog dlg = new FolderBrowserDialog())
 			{
-				this.txtProjectPath.Text = dlg.SelectedPath;
+				dlg.SelectedPath = this.txtProjectPath.Text;
+				dlg.ShowNewFolderButton = true;
+				if (dlg.ShowDialog() == DialogResult.OK)
+				{
+					this.txtProjectPath.Text = dlg.SelectedPath;
+				}
 			}
 		}
 
