@@ -149,6 +149,7 @@ namespace RentaZo.Networking.Client.ServerProject
             // The list is rebound from null so the combo box picks up the added forum; changing
             // the bound list alone does not refresh it.
             cbForums.DataSource = null;
+            cbForums.Sorted = false;
             cbForums.DisplayMember = "Name";
             cbForums.ValueMember = "ID";
             cbForums.DataSource = forums;
