@@ -56,7 +56,7 @@ namespace RentaZo.Networking.Client.ServerProject
                 throw new InvalidOperationException("Cannot pretranslate non-online server project.");
             }
 
-            SPPreTranslateForm stForm = new SPPreTranslateForm();
+            using (SPPreTranslateForm stForm = new SPPreTranslateForm())
             if (stForm.ShowDialog() == DialogResult.OK)
             {
                 PretranslateOptions ptOptions = new PretranslateOptions();
