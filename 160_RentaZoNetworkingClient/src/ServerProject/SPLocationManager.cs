@@ -62,9 +62,11 @@ namespace RentaZo.Networking.Client.ServerProject
                 {
                     // Removes the source prefix to get the path below the project folder; the
                     // source string is removed wherever it occurs in the path.
-                    string relativePath = file.Replace(source, "");
-                    // The destination argument is the new folder for the file: destination joined
-                    // with its relative path.
+                    // The leading separator is trimmed, so Path.Combine does not treat the relative
+                    // path as rooted.
+                    string relativePath = file.Replace(source, "").TrimStart(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                    // The destination argument is the file's new path: destination joined with its
+                    // relative path.
                     if (projectManager.CopyServerProjectFile(Path.GetDirectoryName(file), Path.Combine(destination, relativePath), Path.GetFileName(file)))
                     {
                         stepProgress(false);
