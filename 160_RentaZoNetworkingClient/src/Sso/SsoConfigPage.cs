@@ -395,7 +395,8 @@ namespace RentaZo.Networking.Client.Sso
 
 		private void txbSyncErrorNotifEmail_TextChanged(object sender, EventArgs e)
 		{
-			setChanged();
+			if (!initializing)
+				setChanged();
 			if (isEmailValid(this.txbSyncErrorNotifEmail.Text))
 				this.txbSyncErrorNotifEmail.BackColor = Color.White;
 			else
