@@ -106,7 +106,7 @@ namespace RentaZo.Networking.Client.StorageSpaceStatistics
 
         public string TotalSizeGbText => IsDataAvailable ? TotalSizeGb.ToString() : NoDataAvailable;
 
-        public double TotalSizePercentage => TotalSize.ConvertToGbs();
+        public double TotalSizePercentage => TotalSize.CalculatePercentage(TotalSize);
 
         public string TotalSizePercentageText => IsDataAvailable ? TotalSizePercentage.ToString() : NoDataAvailable;
 
