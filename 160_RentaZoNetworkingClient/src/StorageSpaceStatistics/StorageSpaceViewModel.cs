@@ -109,7 +109,18 @@ namespace RentaZo.Networking.Client.StorageSpaceStatistics
         public bool IsDataAvailable
         {
             get => this.isDataAvailable;
-            set => this.Set(() => this.IsDataAvailable, ref this.isDataAvailable, value);
+            set
+            {
+                this.Set(() => this.IsDataAvailable, ref this.isDataAvailable, value);
+
+                RaisePropertyChanged(() => this.TotalDiskUsageGbText);
+                RaisePropertyChanged(() => this.TotalDiskUsagePercentageText);
+                RaisePropertyChanged(() => this.TotalOtherSizeGbText);
+                RaisePropertyChanged(() => this.TotalOtherSizePercentageText);
+                RaisePropertyChanged(() => this.TotalServerSizeGbText);
+                RaisePropertyChanged(() => this.TotalServerSizePercentageText);
+                RaisePropertyChanged(() => this.LastRefreshText);
+            }
         }
 
         /// <summary>
@@ -158,7 +169,15 @@ namespace RentaZo.Networking.Client.StorageSpaceStatistics
                 this.Set(() => this.TotalFreeSpace, ref this.totalFreeSpace, value);
 
                 // Raise calcualted properties
+                RaisePropertyChanged(() => this.IsDiskMoreThan79PercentFull);
                 RaisePropertyChanged(() => this.IsDiskMoreThan89PercentFull);
+                RaisePropertyChanged(() => this.IsDiskMoreThan99PercentFull);
+                RaisePropertyChanged(() => this.TotalOtherSizeGbText);
+                RaisePropertyChanged(() => this.TotalOtherSizePercentageText);
+                RaisePropertyChanged(() => this.TotalDiskUsageGbText);
+                RaisePropertyChanged(() => this.TotalDiskUsagePercentageText);
+                RaisePropertyChanged(() => this.ProgressTotalDiskSpaceText);
+                RaisePropertyChanged(() => this.ProgressTotalDiskUsageText);
                 RaisePropertyChanged(() => this.TotalFreeSpacePercentage);
                 RaisePropertyChanged(() => this.TotalOtherSize);
                 RaisePropertyChanged(() => this.TotalOtherSizeGb);
@@ -299,8 +318,8 @@ namespace RentaZo.Networking.Client.StorageSpaceStatistics
             this.TotalFreeSpace = result.AvailableFreeSpace;
             // The timestamp is converted to local time for display.
             this.LastRefreshTime = result.CreatedAt.ToLocalTime();
-            // Set last because the text properties check it; note that changing it does not itself
-            // raise the "-" text properties.
+            // Set last because the text properties check it; changing it raises the "-" text
+            // properties.
             this.IsDataAvailable = true;
         }
 
