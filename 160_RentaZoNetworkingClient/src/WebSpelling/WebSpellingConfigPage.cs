@@ -66,7 +66,10 @@ namespace RentaZo.Networking.Client.WebSpelling
             try
             {
                 // Any exception from saving is turned into a false result instead of propagating.
-                ApplySettings();
+                if (!ApplySettings())
+                {
+                    return false;
+                }
             }
             catch
             {
@@ -191,6 +194,7 @@ namespace RentaZo.Networking.Client.WebSpelling
             // Each dictionary key maps to several files; all of them are uploaded in one job.
             fileNames.AddRange(files.Values.SelectMany(f => f));
             UploadFilesToServer(new ReadOnlyCollection<string>(fileNames));
+            SaveSelectedDictionaries();
             UpdateListForLanguage(selectedLanguage);
         }
 
@@ -296,6 +300,15 @@ namespace RentaZo.Networking.Client.WebSpelling
 
                 // A dictionary counts as active if any language uses it.
                 activeDictionaryList = hunspellConfig.HunspellLanguages.SelectMany(h => h.Dictionaries).Select(d => d.Name).ToList();
+            }
+            else
+            {
+                // Without a per-language list, the ticks decide the global flag; dictionaries of
+                // languages not shown keep their current flag.
+                activeDictionaryList = selectedDictionaries.Values.SelectMany(v => v).ToList();
+                activeDictionaryList.AddRange(hunspellConfig.DictionaryInfoList
+                    .Where(d => d.IsActive && !selectedDictionaries.Keys.Any(k => HunspellConfigHelper.HasSameMajorLang(d.HunspellCode, LanguageData.GetHunspellFromIsoCode3Letter(k))))
+                    .Select(d => d.HunspellCode));
             }
 
             foreach (var dictionaryInfo in hunspellConfig.DictionaryInfoList)
