@@ -201,7 +201,13 @@ internal sealed class BuildSessionAdapter :
         // The edit is committed and closed before the sync manager touches the file, and reopened
         // even if the sync call throws.
         CommitAndDropEdit();   // save the current build state into the file first
-        try { _sync.GetOfflineConstructData(fileName, userName, userRights); }
+        try
+        {
+            FlushPendingMetaDefs();
+            FlushPendingGlobalMetas();
+            _metaSchemaLoaded = false;
+            _sync.GetOfflineConstructData(fileName, userName, userRights);
+        }
         finally { ReopenEdit(); }
     }
 
