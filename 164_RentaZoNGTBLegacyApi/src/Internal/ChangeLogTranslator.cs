@@ -46,8 +46,9 @@ internal static class ChangeLogTranslator
     {
         var result = new Dictionary<int, string?>(records.Count);
 
-        // Seeded first from Add records, then from the entry's current terms; an Add record's text
-        // wins because current terms only fill ids not yet present.
+        // Seeded first from Add records and from the old text of each term's first rename, then
+        // from the entry's current terms; an Add record's text wins because the other sources only
+        // fill ids not yet present.
         var birthByGuid = new Dictionary<Model.TermId, string>();
         for (int i = 0; i < records.Count; i++)
         {
@@ -55,7 +56,14 @@ internal static class ChangeLogTranslator
                 records[i].Action == Model.ChangeAction.Add)
             {
                 if (!birth.TermId.IsNone)
-                    birthByGuid[birth.TermId] = birth.OldText ?? string.Empty;
+                    birthByGuid[birth.TermId] = birth.NewText ?? string.Empty;
+            }
+            else if (records[i].Target is Model.ChangeTarget.Term renamed &&
+                records[i].Action == Model.ChangeAction.Update &&
+                !renamed.TermId.IsNone && !birthByGuid.ContainsKey(renamed.TermId) &&
+                !string.IsNullOrEmpty(renamed.OldText))
+            {
+                birthByGuid[renamed.TermId] = renamed.OldText!;
             }
         }
         // A default (uninitialised) immutable array is treated as empty here, so no enumeration of
