@@ -213,6 +213,14 @@ namespace RentaZo.TSAutoUpdate
                     return -1;
                 }
 
+                if (proc.ExitCode != 0)
+                {
+                    EventLog eventLog = new EventLog();
+                    eventLog.Source = "rentaZo";
+                    eventLog.WriteEntry(String.Format("rentaZo auto-update failed; update process exited with code {0}.", proc.ExitCode), EventLogEntryType.Error);
+                    return -1;
+                }
+
                 EventLog eventLog2 = new EventLog();
                 eventLog2.Source = "rentaZo";
                 eventLog2.WriteEntry("rentaZo auto-update completed succesfully and installed a new version.", EventLogEntryType.Information);
