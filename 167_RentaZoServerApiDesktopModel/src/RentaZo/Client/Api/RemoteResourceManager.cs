@@ -90,9 +90,9 @@ namespace RentaZo.Client.Api
 			}
 			catch (Exception ex)
 			{
-				// If mapping or the cast to T fails, the method returns without ever invoking the
-				// continuation, so callers get no callback at all.
-				return;
+				// If mapping or the cast to T fails, the exception propagates to the caller and
+				// the continuation is not invoked.
+				throw;
 			}
 
 			continuation(result);
@@ -136,9 +136,8 @@ namespace RentaZo.Client.Api
 			}
 			catch (Exception ex)
 			{
-				// A mapping or cast failure gives null, not an empty array, so callers need to
-				// check for null.
-				return null;
+				// A mapping or cast failure propagates to the caller.
+				throw;
 			}
 
 			return result;
