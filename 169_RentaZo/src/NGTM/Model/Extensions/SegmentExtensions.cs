@@ -68,9 +68,9 @@ namespace NGTM.Model.Extensions
                             InlineTag iTag = inlineTags[rentaZoSegmentText.GetInlineTagIndex(i)];
                             tags.Add(iTag.ToNGTMTag());
                             formatRangeAccumulator.CloseFormatRanges(3);
-                            // Only inline tags are replaced in place. Structural markers keep
-                            // their stored character, which is why the count of tags and
-                            // placeholders must stay aligned.
+                            // Only inline tags are replaced in place. A structural marker is
+                            // stored as '\uFFFC', which is Tag.Placeholder itself, so the count
+                            // of tags and placeholders stays aligned.
                             sbSegmentText[i.Value] = Tag.Placeholder;
                         }
                         break;
@@ -204,7 +204,7 @@ namespace NGTM.Model.Extensions
                     char c = segment.Text[ai++];
                     // Byte count per UTF-16 unit. Example: "é" adds two entries with the same
                     // index, so bytes 3 and 4 both map to one character.
-                    int bbc = Encoding.UTF8.GetByteCount(new char[] { c });
+                    int bbc = char.IsSurrogate(c) ? 2 : Encoding.UTF8.GetByteCount(new char[] { c });
                     if (bbc == 1)
                     {
                         textIndexList.Add(ti);
@@ -228,7 +228,7 @@ namespace NGTM.Model.Extensions
                 }
                 else if (start < textIndexList.Count)
                 {
-                    rentazoRanges.Add(new RentaZo.CoreStructures.RangeInfo(textIndexList[start], ii - textIndexList[start]));
+                    rentazoRanges.Add(new RentaZo.CoreStructures.RangeInfo(textIndexList[start], ti - textIndexList[start]));
                 }
                 else
                 {
@@ -271,7 +271,7 @@ namespace NGTM.Model.Extensions
                 while (textIndexList.Count <= lastInRange && ai < ii)
                 {
                     char c = segment.Text[ai++];
-                    int bbc = Encoding.UTF8.GetByteCount(new char[] { c });
+                    int bbc = char.IsSurrogate(c) ? 2 : Encoding.UTF8.GetByteCount(new char[] { c });
                     if (bbc == 1)
                     {
                         textIndexList.Add(ti);
@@ -293,7 +293,7 @@ namespace NGTM.Model.Extensions
                 }
                 else if (start < textIndexList.Count)
                 {
-                    rentazoTransRanges.Add(new TranslationRangeInfo(textIndexList[start], ii - textIndexList[start], ranges[ri].Score));
+                    rentazoTransRanges.Add(new TranslationRangeInfo(textIndexList[start], ti - textIndexList[start], ranges[ri].Score));
                 }
                 else
                 {
