@@ -738,6 +738,8 @@ namespace NGTM
                     bool any = values.Any(v => pick.Value.Contains(v, StringComparer.OrdinalIgnoreCase));
                     return pick.Operator == SinglePickListFilterCondition.SinglePickListOperatorType.IsNot ? !any : any;
                 case MultiPickListFilterCondition multi:
+                    if (multi.Operator == MultiPickListFilterCondition.MultiPickListOperatorType.IncludesAny)
+                        return multi.Value.Any(v => values.Contains(v, StringComparer.OrdinalIgnoreCase));
                     return multi.Operator == MultiPickListFilterCondition.MultiPickListOperatorType.IncludesAll
                         ? multi.Value.All(v => values.Contains(v, StringComparer.OrdinalIgnoreCase))
                         : !multi.Value.Any(v => values.Contains(v, StringComparer.OrdinalIgnoreCase));

@@ -18,7 +18,7 @@ namespace NGTM.Model
 
         public enum MultiPickListOperatorType
         {
-            IncludesAll, IncludesNone, DoesNotInclude
+            IncludesAll, IncludesNone, DoesNotInclude, IncludesAny
         }
     }
 }

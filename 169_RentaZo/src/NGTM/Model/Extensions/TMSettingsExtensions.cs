@@ -301,8 +301,7 @@ namespace NGTM.Model.Extensions
 
 
         /// <summary>
-        /// IncludesAny maps to IncludesAll here, so both operators produce the same engine
-        /// condition.
+        /// Each operator maps to the engine operator of the same name.
         /// </summary>
         public static MultiPickListFilterCondition.MultiPickListOperatorType ToNGTMMultiPickListOperatorType(this TMFilterOperators tmFilterOperators)
         {
@@ -312,7 +311,7 @@ namespace NGTM.Model.Extensions
 
                 case TMFilterOperators.IncludesNone: return MultiPickListFilterCondition.MultiPickListOperatorType.IncludesNone;
 
-                case TMFilterOperators.IncludesAny: return MultiPickListFilterCondition.MultiPickListOperatorType.IncludesAll;
+                case TMFilterOperators.IncludesAny: return MultiPickListFilterCondition.MultiPickListOperatorType.IncludesAny;
 
                 case TMFilterOperators.DoesNotInclude: return MultiPickListFilterCondition.MultiPickListOperatorType.DoesNotInclude;
 
