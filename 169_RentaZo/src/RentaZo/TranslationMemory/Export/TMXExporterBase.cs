@@ -128,7 +128,8 @@ namespace RentaZo.TranslationMemory.Export
                 NewLine();
 
                 writer.WriteEndDocument();
-                onSuccess();
+                if (!this.JobInfo.IsCancelled)
+                    onSuccess();
             }
             catch (Exception e)
             {
