@@ -161,9 +161,9 @@ namespace RentaZo.TranslationMemory
                     hits = new TMHit[ngtmHits.Length + oldHits.Length];
                     ngtmHits.CopyTo(hits, 0);
                     oldHits.CopyTo(hits, ngtmHits.Length);
-                    // Sorted ascending by match rate, so the weakest hit comes first in the merged
+                    // Sorted descending by match rate, so the best hit comes first in the merged
                     // list.
-                    hits = hits.OrderBy(h => h.MatchRate).ToArray();
+                    hits = hits.OrderByDescending(h => h.MatchRate).ToArray();
                 }
             }
             else
@@ -259,6 +259,7 @@ namespace RentaZo.TranslationMemory
 
             var queryHitLimit = queryInfo.HitLimit;
             var queryMatchThreshold = queryInfo.MatchThreshold;
+            var queryEntryIDsToIgnore = queryInfo.EntryIDsToIgnore;
             var baseEngine = TMEngineCollection.GetTMEngine(TMEngineType.OldTM) as OldTMEngine;
 
             for (int i = 0; i < lookupItemsLength; i++)
@@ -288,10 +289,10 @@ namespace RentaZo.TranslationMemory
 
                 //restore query info
                 queryInfo.HitLimit = queryHitLimit;
-                // OverrideQueryInfoForOldTM changes the shared queryInfo, so the limit and
-                // threshold are restored before the next item; the ignore list is overwritten per
-                // item only when the new engine had hits.
+                // OverrideQueryInfoForOldTM changes the shared queryInfo, so the limit,
+                // threshold and ignore list are restored before the next item.
                 queryInfo.MatchThreshold = queryMatchThreshold;
+                queryInfo.EntryIDsToIgnore = queryEntryIDsToIgnore;
 
                 //measurement result for one batch lookup item
                 if (registerMeasurement)
