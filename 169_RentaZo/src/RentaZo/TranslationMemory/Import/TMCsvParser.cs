@@ -485,7 +485,7 @@ namespace RentaZo.TranslationMemory.Import
                 // row.
                 prev.Fields = new List<ImportTypeInstance>(longestRow);
                 // The first sampled row is always taken as the header and removed from the rows.
-                List<string> header = prev.Rows.First();
+                List<string> header = prev.Rows.FirstOrDefault() ?? new List<string>();
                 prev.Rows = prev.Rows.Skip(1).ToList();
 
                 // Despite their names, these hold language codes. getImportType works out the long
