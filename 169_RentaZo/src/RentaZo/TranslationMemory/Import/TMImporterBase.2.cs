@@ -146,9 +146,8 @@ namespace RentaZo.TranslationMemory.Import
 				String log = tmParser.GetFinalMessage(false, e);
 				JobInfo.LogInfo(log);
 
-				// Only null is checked here, unlike the success path, so an empty path would reach
-				// the StreamWriter constructor.
-				if (null != tmParser.LogFilePath)
+				// As on the success path, a null or empty path skips writing the log file.
+				if (!String.IsNullOrEmpty(tmParser.LogFilePath))
 				{
 					using (StreamWriter logWriter = new StreamWriter(tmParser.LogFilePath, false))
 					{
