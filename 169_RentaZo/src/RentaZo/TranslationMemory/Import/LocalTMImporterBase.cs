@@ -96,14 +96,16 @@ namespace RentaZo.TranslationMemory.Import
                         Exception = new UserException(ExceptionMessageSources.JobFrontend, "TM.Import.Error.UndefinedCustomFieldOrValue")
                     }); ;
                 }
-
-                ImportResult.FailedTMError++;
-                ImportResult.ErrorsWarnings.Add(new TMImportLogProblem()
+                else
                 {
-                    LineNumber = positionInSourceFile, 
-                    Problem = TMImportLogProblem.ProblemType.Failed, 
-                    Exception = e
-                });
+                    ImportResult.FailedTMError++;
+                    ImportResult.ErrorsWarnings.Add(new TMImportLogProblem()
+                    {
+                        LineNumber = positionInSourceFile, 
+                        Problem = TMImportLogProblem.ProblemType.Failed, 
+                        Exception = e
+                    });
+                }
 
                 ContinueMode continueMode = default(ContinueMode);
                 // Only a critical severity ends the import. Any other TMException is logged

@@ -235,8 +235,8 @@ namespace RentaZo.TranslationMemory.Import
             }
             catch (TMException tmEx)
             {
-                // Codes 143, 142 and 141 also add a Skipped entry, but every TMException is also
-                // counted as failed below, so those entries are logged twice.
+                // Codes 143, 142 and 141 add a Skipped entry only; any other TMException is
+                // counted as failed.
                 if (tmEx.Code == 143)
                 {
                     ImportResult.SkippedBadCustomValue++;
@@ -257,14 +257,16 @@ namespace RentaZo.TranslationMemory.Import
                         Exception = new UserException(ExceptionMessageSources.IDMessageTables, "TM.Import.Error.UndefinedCustomFieldOrValue")
                     });
                 }
-
-                ImportResult.FailedTMError++;
-                ImportResult.ErrorsWarnings.Add(new TMImportLogProblem()
+                else
                 {
-                    LineNumber = positionInSourceFile,
-                    Problem = TMImportLogProblem.ProblemType.Failed,
-                    Exception = tmEx
-                });
+                    ImportResult.FailedTMError++;
+                    ImportResult.ErrorsWarnings.Add(new TMImportLogProblem()
+                    {
+                        LineNumber = positionInSourceFile,
+                        Problem = TMImportLogProblem.ProblemType.Failed,
+                        Exception = tmEx
+                    });
+                }
 
                 ContinueMode cont = new ContinueMode();
                 ErrorSeverity errSev = ExceptionHandlerHelper.CheckIfHasCritical(tmEx, null, ref cont);

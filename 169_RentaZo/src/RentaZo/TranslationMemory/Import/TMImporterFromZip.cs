@@ -152,8 +152,8 @@ namespace RentaZo.TranslationMemory.Import
 			}
 			catch (TMException e)
 			{
-				// A bad custom value is counted as skipped and also, below, as a TM failure, so
-				// one entry adds two log problems.
+				// A bad custom value is counted as skipped only, so one entry adds one log
+				// problem.
 				if (e.Code == TMException.ERROR_UNDEFINED_BAD_CUSTOM_PROP_VALUE)
 				{
 					importResult.SkippedBadCustomValue++;
@@ -176,15 +176,18 @@ namespace RentaZo.TranslationMemory.Import
 					});
 				}
 
-				// Every TMException is counted here, including the two skipped kinds handled
-				// above.
-				importResult.FailedTMError++;
-				importResult.ErrorsWarnings.Add(new TMImportLogProblem
+				else
 				{
-					LineNumber = posInSrcFile,
-					Problem = TMImportLogProblem.ProblemType.Failed,
-					Exception = e
-				});
+					// Every other TMException is counted here, excluding the two skipped kinds
+					// handled above.
+					importResult.FailedTMError++;
+					importResult.ErrorsWarnings.Add(new TMImportLogProblem
+					{
+						LineNumber = posInSrcFile,
+						Problem = TMImportLogProblem.ProblemType.Failed,
+						Exception = e
+					});
+				}
 
 				var mode = new ContinueMode();
 				var sev = ErrorHandling.ExceptionHandlerHelper.CheckIfHasCritical(e, null, ref mode, null);
