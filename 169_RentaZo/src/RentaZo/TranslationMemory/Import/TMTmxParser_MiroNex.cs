@@ -56,11 +56,11 @@ namespace RentaZo.TranslationMemory.Import
         protected override bool prepareImportSettings(string tmSourceLang, string tmTargetLang, string[] parsedLanguagesFromTMX)
         {
             // reusing SourceLang, as StringCollection has higher-level CopyTo operation that what string[] has
-            base.prepareImportSettings(tmSourceLang, tmTargetLang, parsedLanguagesFromTMX);
+            bool baseResult = base.prepareImportSettings(tmSourceLang, tmTargetLang, parsedLanguagesFromTMX);
 
-            // With no configuration the base result stands and the import proceeds.
+            // With no configuration the base result stands.
             if (importConfiguration == null)
-                return true;
+                return baseResult;
 
             // Both collections are rebuilt, so languages found by the base parser are replaced,
             // not merged; a null code array would make AddRange throw.
