@@ -384,6 +384,7 @@ namespace RentaZo.TranslationMemory
             {
                 if (!started)
                 {
+                    started = true;
                     result = false;
                     thread = new System.Threading.Thread(() => { started = true; result = ((NGTMEngine)TMEngineCollection.GetTMEngine(TMEngineType.NGTM1)).TMECommit(this.tmName, this.scopeHandle, this.operations); });
                     thread.Start();
