@@ -44,13 +44,13 @@ namespace RentaZo.Termbase
             if (!disposed)
                 if (disposing)
                 {
-                    if (namedSystemLock != null) namedSystemLock.FreeLock();
-
                     if (myTermbase != null)
                     {
                         myTermbase.Dispose();
                         myTermbase = null;
                     }
+
+                    if (namedSystemLock != null) namedSystemLock.FreeLock();
 
                     Log.WriteVerbose("TB is actually disposed.");
                 }
@@ -419,7 +419,7 @@ namespace RentaZo.Termbase
 
                 namedSystemLock = NamedSystemLock.AcquireLock(
                     guid.ToString(),
-                    string.Format(exclusionMessage, guid.ToString(), directory));
+                    exclusionMessage);
             }
 
             // If opening fails, the lock is released and cleared, so a failed construction leaves
@@ -533,7 +533,7 @@ namespace RentaZo.Termbase
 
                 namedSystemLock = NamedSystemLock.AcquireLock(
                     guid.ToString(),
-                    string.Format(exclusionMessage, guid.ToString(), path));
+                    exclusionMessage);
 
                 TermBase.Delete(path);
             }

@@ -36,10 +36,10 @@ namespace RentaZo.TranslationMemory
 			// object released only once.
 			if (!this.disposed)
 			{
-                // The lock is freed before the engine object is released.
-                if (namedSystemLock != null) namedSystemLock.FreeLock();
+                // The lock is freed after the engine object is released.
 				Log.WriteVerbose("Calling TryDispose on TM engine object.");
 				this.InternalTM.TryDispose();
+                if (namedSystemLock != null) namedSystemLock.FreeLock();
 				this.disposed = true;
 			}
 		}
@@ -53,7 +53,7 @@ namespace RentaZo.TranslationMemory
                 // The lock is taken before the TM is opened, and it stays held until Dispose frees
                 // it.
                 this.namedSystemLock = NamedSystemLock.AcquireLock(guid.ToString(),
-                    string.Format(lockNameFormat, guid.ToString(),directory)
+                    lockNameFormat
                 );
             }
 
@@ -444,7 +444,7 @@ namespace RentaZo.TranslationMemory
                 string lockNameFormat = RentaZoResourceManager.Instance.GetResFxString("Message.Exclusion.TM-Delete", null);
                 lockNameFormat = String.Format(lockNameFormat, guid.ToString(), directory);
                 namedSystemLock = NamedSystemLock.AcquireLock(guid.ToString(),
-                    string.Format(lockNameFormat, guid.ToString(), directory));
+                    lockNameFormat);
 
                 TMEngineWrapper.TranslationMemory.Delete(directory);
             }
