@@ -342,6 +342,7 @@ namespace RentaZo.TranslationMemory
                 // -1 means this lookup tag has no matching tag in the destination.
                 if (luToDestTags[i] == -1)
                 {
+                    ++currentI;
                     continue;
                 }
 
