@@ -800,7 +800,7 @@ namespace RentaZo.TranslationMemory
             var tm = (TMEngineWrapper.TranslationMemory)HrLifecycleManager.Instance.GetLoadedResource_RegisterIfNotRegistered(info.Guid, (guid) => Open(info.Directory, false),
                 default(ResourceOwnershipLevel), ResourceDisposalConditions.ConditionForHeavyResources, default(HeavyResourceTypes),
                 LifecycleManagedResourceTag.TranslationMemory, info.Name);
-            var qsess = tm.GetQuerySession(true, false, null, false, 0x7F00000000000000UL, LifecycleManagedResourceTag.TermBase);
+            var qsess = tm.GetQuerySession(true, false, null, false, 0x7F00000000000000UL, LifecycleManagedResourceTag.TranslationMemory);
             // A window size of 0 means the default of 10 entries.
             var qwin = qsess.GetWindow((int)(windowSize == 0 ? 10 : windowSize), sortDimension, sortOrder, filter, duplicateRemovalOptions);
 
