@@ -387,6 +387,7 @@ namespace RentaZo.TranslationMemory
                 importAddedToTM = 0;
                 zippedStream = new FileStream(this.zippedFilePath, FileMode.Open, FileAccess.Read) as FileStream;
                 zippedFileStream = new ZipFile(zippedStream);
+                bool stopBatch = false;
                 foreach (ZipEntry zippedEntry in zippedFileStream)
                 {
                     if (cancelledByClient)
@@ -428,12 +429,20 @@ namespace RentaZo.TranslationMemory
                         catch (Exception ex)
                         {
                             if (!ServerExceptionHandler.Instance.Process(ex, this.ToString(), true, "").ContinueBatch)
+                            {
+                                stopBatch = true;
                                 break;
+                            }
                         }
                     }
+                    if (stopBatch)
+                        break;
                 }
 
                 successfulServerSideProcessing = true;
+            }
+            catch
+            {
             }
             finally
             {
