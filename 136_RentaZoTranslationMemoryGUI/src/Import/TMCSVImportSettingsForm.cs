@@ -585,7 +585,7 @@ namespace RentaZo.TranslationMemory.GUI.Import
                     }
                 }
             } else {
-                cmbFieldOther.SelectedItem = -1;
+                cmbFieldOther.SelectedIndex = -1;
                 cmbFieldOther.Enabled = false;
             }
         }

@@ -805,7 +805,9 @@ namespace RentaZo.TranslationMemory {
 				}
 			}
 			else {
-				cmbFieldOther.SelectedItem = -1;
+				initializing = true;
+				cmbFieldOther.SelectedIndex = -1;
+				initializing = false;
 				cmbFieldOther.Enabled = false;
 			}
 		}
