@@ -208,10 +208,12 @@ namespace RentaZo.TranslationMemory
                 SegmentBuilder.TryReplaceSubstring(segment, operation.Replacement,
                     foundPositions[i], operation.WhatToReplace.Length, settings.CaseSensitive, false,
                     out succeeded, out s);
-                // Modified is set even when TryReplaceSubstring reports failure, and s is used
-                // regardless of succeeded.
-                Modified = true;
-                segment = s;
+                // Modified is set and s is used only when TryReplaceSubstring reports success.
+                if (succeeded)
+                {
+                    Modified = true;
+                    segment = s;
+                }
             }
 
             return segment;
@@ -232,7 +234,7 @@ namespace RentaZo.TranslationMemory
                 switch (operation.opType)
                 {
                     case TMOperation.OpTypes.MODIFYENTRY:
-                        entry = operation.Entry;
+                        entry = operation.Entry.Clone();
                         this.Modified = true;
                         break;
 
