@@ -405,10 +405,10 @@ namespace RentaZo.TranslationMemory
 		private void btnAddListItem_Click(object sender, System.EventArgs e)
 		{
 			// Empty text is ignored; the duplicate check is an exact, case-sensitive match.
-			if (txtValue2.Text == "")
+			if (txtValue2.Text.Trim() == "")
 				return;
 			
-			if (! listValues.Items.Contains(txtValue2.Text))
+			if (! listValues.Items.Contains(txtValue2.Text.Trim()))
 				listValues.Items.Add(txtValue2.Text.Trim());
 		}
 
@@ -472,6 +472,9 @@ namespace RentaZo.TranslationMemory
                         catch (FormatException)
                         {
                         }
+                        catch (OverflowException)
+                        {
+                        }
 
                         newCondition = new TMFilterCondition((TMPropertyTypes)this.cmbType.SelectedIndex, this.txtFieldName.Text.Trim(), (cmbCondition.SelectedItem as TMEditFilterForm.OperatorObject).op, intValue1);
                     }
@@ -527,11 +530,17 @@ namespace RentaZo.TranslationMemory
                         catch (FormatException)
                         {
                         }
+                        catch (OverflowException)
+                        {
+                        }
                         try
                         {
                             intValue2 = Convert.ToInt32(txtValue2.Text);
                         }
                         catch (FormatException)
+                        {
+                        }
+                        catch (OverflowException)
                         {
                         }
 
