@@ -198,6 +198,7 @@ namespace RentaZo.TranslationMemory
 				// Add appends, so the last row is the new field.
 				this.dgvPropertyDefs.Rows[this.dgvPropertyDefs.RowCount - 1].Selected = true;
 			}
+			frm.Dispose();
 		}
 
 		private void lnkEditField_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -225,9 +226,10 @@ namespace RentaZo.TranslationMemory
 						items[i] = new MetaDataItem(frm.myProperty);
 						this.bindingSource.ResetItem(i);
 						onChanged();
-						return;
+						break;
 					}				
 			}
+			frm.Dispose();
 		}
 
 		private void lnkRemoveField_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
