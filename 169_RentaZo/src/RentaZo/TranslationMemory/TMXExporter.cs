@@ -434,9 +434,8 @@ namespace RentaZo.TranslationMemory
 		IEnumerable<TMEntry> entries;
 		IEnumerator<TMEntry> enumerator;
 		/// <summary>
-		/// Set only by MoveNext; the constructor has already advanced to the first entry, so an
-		/// empty sequence still reads as not at end on the first IsEof and GetCurrent then returns
-		/// the enumerator's default.
+		/// Set by the constructor and by MoveNext; the constructor has already advanced to the
+		/// first entry, so an empty sequence reads as at end on the first IsEof.
 		/// </summary>
 		bool eof;
 
@@ -445,8 +444,8 @@ namespace RentaZo.TranslationMemory
 			this.entries = entries;
 			this.enumerator = entries.GetEnumerator();
 			// Positions the enumerator on the first entry so GetCurrent is valid before the first
-			// MoveNext; the return value is ignored, so emptiness is not recorded here.
-			enumerator.MoveNext();
+			// MoveNext; an empty sequence is recorded as at end.
+			eof = !enumerator.MoveNext();
 		}
 
 		protected override bool IsEof()
