@@ -27,9 +27,9 @@ namespace RentaZo.Security.Client.WCF
                     if (serverDomain == fromCertificate)
                         return true;
 
-                    if (fromCertificate.StartsWith("*") && fromCertificate.Length > 2)
+                    if (fromCertificate.StartsWith("*.") && fromCertificate.Length > 2)
                     {
-                        string withouthAsterix = fromCertificate.Substring(2);
+                        string withouthAsterix = fromCertificate.Substring(1);
                         if (serverDomain.EndsWith(withouthAsterix, StringComparison.InvariantCultureIgnoreCase))
                             return true;
                     }
