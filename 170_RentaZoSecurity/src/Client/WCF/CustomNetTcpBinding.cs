@@ -12,7 +12,7 @@ namespace RentaZo.Security.Client.WCF
         {
             BindingElementCollection bindingElements = base.CreateBindingElements();
 
-            var sec = (SymmetricSecurityBindingElement)bindingElements.Find<SecurityBindingElement>();
+            var sec = bindingElements.Find<SecurityBindingElement>() as SymmetricSecurityBindingElement;
             if (sec != null)
             {
                 sec.LocalClientSettings.IdentityVerifier = new CustomIdentityVerifier();
