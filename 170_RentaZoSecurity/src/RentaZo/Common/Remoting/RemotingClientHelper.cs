@@ -16,7 +16,7 @@ namespace RentaZo.Common.Remoting
 
 		private static RemotingClientHelper instance = new RemotingClientHelper();
 
-		private readonly string localHostName;
+		private string localHostName;
 		private IRemotingConfigProvider configProvider;
 
 		private RemotingClientHelper()
@@ -28,6 +28,7 @@ namespace RentaZo.Common.Remoting
 		public static void Init(IRemotingConfigProvider configProvider)
 		{
 			instance.configProvider = configProvider;
+			instance.localHostName = (instance.GetIPAddressFromConfigFile() ?? "localhost");
 		}
 
 		public string LocalHostName
