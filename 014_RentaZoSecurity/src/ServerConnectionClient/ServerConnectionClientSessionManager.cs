@@ -104,7 +104,7 @@ namespace RentaZo.Security.ServerConnectionClient.Legacy
             if (!sessions.TryGetValue(masterServerUrl, out existingSessionInfo) || !existingSessionInfo.SessionKey.IsValid())
             {
                 ServerToServerSessionInfo newSessionInfo = login(masterServerUrl);
-                ServerToServerSessionInfo result = sessions.GetOrAdd(masterServerUrl, newSessionInfo);
+                ServerToServerSessionInfo result = sessions.AddOrUpdate(masterServerUrl, newSessionInfo, (key, old) => old.SessionKey.IsValid() ? old : newSessionInfo);
                 if (!result.SessionKey.Equals(newSessionInfo.SessionKey))
                 {
                     // someone else connected to the server meanwhile, log off the session that we just opened
@@ -123,7 +123,14 @@ namespace RentaZo.Security.ServerConnectionClient.Legacy
             {
                 var serverSessionInfo = getSessionForMasterServer(masterServerUrl);
                 var sessionKey = serverSessionInfo.SessionKey;
-                return sessionKey.IsValid() ? true : Login( masterServerUrl ).AuthResult == AuthenticationResult.Success;
+                if (sessionKey.IsValid())
+                    return true;
+                var loginResult = Login( masterServerUrl );
+                if (loginResult.AuthResult != AuthenticationResult.Success)
+                    return false;
+                if (!sessions.TryUpdate(masterServerUrl, new ServerToServerSessionInfo(loginResult.SessionKey, loginResult.ServerVersion ?? ServerMinVersions.Server2ServerChildServerConnection), serverSessionInfo))
+                    logoutSession(masterServerUrl, loginResult.SessionKey);
+                return true;
             }
             catch (Exception ex)
             {
@@ -183,7 +190,7 @@ namespace RentaZo.Security.ServerConnectionClient.Legacy
             try
             {
                 ServerToServerSessionInfo existingSessionInfo;
-                if (sessions.TryGetValue(masterServerUrl, out existingSessionInfo))
+                if (sessions.TryRemove(masterServerUrl, out existingSessionInfo))
                 {
                     logoutSession(masterServerUrl, existingSessionInfo.SessionKey);
                 }

@@ -103,10 +103,9 @@ namespace RentaZo.Security.ServerConnectionClient
 
             // If we come here, the session should've been invalid, so we should retry login
             var currentSession = login(masterServerUrl);
-            // GetOrAdd does not replace a stale entry already stored under the URL, so an invalid
-            // existing session is returned again. This method only refreshes an entry after
-            // InvalidateSession has removed it.
-            var mergedSession = sessions.GetOrAdd(masterServerUrl, currentSession);
+            // AddOrUpdate replaces a stale entry stored under the URL, but keeps a valid one that
+            // another thread has stored meanwhile.
+            var mergedSession = sessions.AddOrUpdate(masterServerUrl, currentSession, (key, old) => old.SessionKey.IsValid() ? old : currentSession);
 
             var mergedSessionKey = mergedSession.SessionKey;
             // When two threads log in concurrently, the loser's new remote session is logged out
@@ -136,6 +135,10 @@ namespace RentaZo.Security.ServerConnectionClient
                     // Force relogin then
                     var result = Login(masterServerUrl);
                     success = result.AuthResult == AuthenticationResult.Success;
+                    if (success && !sessions.TryUpdate(masterServerUrl, new ServerToServerSessionInfo(result.SessionKey, result.ServerVersion ?? ServerMinVersions.Server2ServerChildServerConnection), session))
+                    {
+                        logoutSession(masterServerUrl, result.SessionKey);
+                    }
                 }
             }
             catch (Exception exc)
@@ -210,9 +213,9 @@ namespace RentaZo.Security.ServerConnectionClient
         {
             try
             {
-                if (sessions.TryGetValue(masterServerUrl, out var session))
+                if (sessions.TryRemove(masterServerUrl, out var session))
                 {
-                    // The entry stays in the dictionary after the remote logout.
+                    // The entry is removed from the dictionary before the remote logout.
                     logoutSession(masterServerUrl, session.SessionKey);
                 }
             }
