@@ -154,12 +154,13 @@ namespace RentaZo.DocConverters.JavaProperties
                 else
                 {
                     // With no input encoding configured, the first read lets the reader pick up a
-                    // byte order mark. The detected encoding is stored and this reader is closed,
-                    // so later code must open the file again.
+                    // byte order mark. The detected encoding is stored, this reader is closed,
+                    // and the file is opened again with that encoding.
                     this.inputStream = new StreamReader(FileSystem.File.OpenRead(filePath), System.Text.Encoding.UTF8, detectEncodingFromByteOrderMarks:true);
                     this.inputStream.Read();
                     this.Config.InputEncoding = inputStream.CurrentEncoding;
                     inputStream.Close();
+                    this.inputStream = new StreamReader(FileSystem.File.OpenRead(filePath), this.Config.InputEncoding, detectEncodingFromByteOrderMarks: true);
                 }
 
                 Boolean bom;
@@ -179,9 +180,9 @@ namespace RentaZo.DocConverters.JavaProperties
                     else if (Config.InputEncoding.BodyName == System.Text.Encoding.UTF8.BodyName)
                         Config.OutputEncoding = new UTF8Encoding(false);
                     else if (Config.InputEncoding.BodyName == System.Text.Encoding.BigEndianUnicode.BodyName)
-                        Config.OutputEncoding = new UnicodeEncoding(false, false);
-                    else if (Config.InputEncoding.BodyName == System.Text.Encoding.Unicode.BodyName)
                         Config.OutputEncoding = new UnicodeEncoding(true, false);
+                    else if (Config.InputEncoding.BodyName == System.Text.Encoding.Unicode.BodyName)
+                        Config.OutputEncoding = new UnicodeEncoding(false, false);
                     Config.HasBom = false;
                 }
                 // The intermediate file is always UTF-8, whatever the source encoding. Export
@@ -280,7 +281,7 @@ namespace RentaZo.DocConverters.JavaProperties
             bool endStar = filter[filter.Length -1] == '*';
             if (startStar)
                 filter = filter.Substring(1);
-            if (endStar)
+            if (endStar && filter.Length > 0)
                 filter = filter.Substring(0, filter.Length - 1);
             pname = pname.ToLower(CultureInfo.InvariantCulture);
             filter = filter.ToLower(CultureInfo.InvariantCulture);
@@ -364,7 +365,7 @@ namespace RentaZo.DocConverters.JavaProperties
                         ch = line[propNameLength++];
                     } while (Char.IsWhiteSpace(ch));
 
-                    if (propNameLength == line.Length)
+                    if (propNameLength == line.Length && (line.Length == 0 || Char.IsWhiteSpace(ch)))
                     {
                         WriteLineToStream(line, true);
                         ContinuationLine = false;
@@ -387,7 +388,7 @@ namespace RentaZo.DocConverters.JavaProperties
                         // the last one escapes the line break, so the line continues. An even
                         // count is only escaped backslashes. For example "a\\" ends in two and
                         // does not continue, while "a\\\" ends in three and does.
-                        while (line[--numAdjSlashes] == '\\')
+                        while (numAdjSlashes > 0 && line[--numAdjSlashes] == '\\')
                             pairedSlashes = !pairedSlashes;
 
                         if (pairedSlashes)
@@ -423,7 +424,7 @@ namespace RentaZo.DocConverters.JavaProperties
                         // whitespace after it. When no separator is found, the whole line is taken
                         // as the name.
                         currentProperyNameContext = GetPropertyName(line, out startpos);
-                        if (!IsPropertyValidForCurrentConfig(currentProperyNameContext))
+                        if (currentProperyNameContext == null || !IsPropertyValidForCurrentConfig(currentProperyNameContext))
                         {
                             currentProperyNameContext = null;
                         }
