@@ -255,8 +255,9 @@ namespace RentaZo.DocConverters.MSWord
             _cultureLookup.Add(WdLanguageIDWrapper.wdLanguageCroatian, "hr");
             _languageLookup.Add("et", WdLanguageIDWrapper.wdLanguageEstonian);
             _cultureLookup.Add(WdLanguageIDWrapper.wdLanguageEstonian, "et");
-            _languageLookup.Add("en", WdLanguageIDWrapper.wdLanguageScottishGaelic);
-            _cultureLookup.Add(WdLanguageIDWrapper.wdLanguageScottishGaelic, "en");
+            _languageLookup.Add("en", WdLanguageIDWrapper.wdLanguageEnglishUS);
+            _languageLookup.Add("gd", WdLanguageIDWrapper.wdLanguageScottishGaelic);
+            _cultureLookup.Add(WdLanguageIDWrapper.wdLanguageScottishGaelic, "gd");
             _languageLookup.Add("ga-IE", WdLanguageIDWrapper.wdLanguageIrishGaelic);
             _cultureLookup.Add(WdLanguageIDWrapper.wdLanguageIrishGaelic, "ga-IE");
             _languageLookup.Add("is", WdLanguageIDWrapper.wdLanguageIcelandic);
