@@ -28,7 +28,7 @@ namespace RentaZo.MSWordGC
             {
                 // An empty or inverted window yields an empty string, which the session treats as
                 // having no error.
-                if (EndingWordIndex <= StartingWordIndex) return textToCheck = "";
+                if (EndingWordIndex < StartingWordIndex) return textToCheck = "";
                 // Word offsets are document positions, not positions in wholeRangeText, so they
                 // are shifted by the second word's start before slicing.
                 if (GetWordStart(1) > 0)
