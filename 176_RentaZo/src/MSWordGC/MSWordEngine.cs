@@ -84,6 +84,7 @@ namespace RentaZo.MSWordGC
                 try
                 {
                     Marshal.ReleaseComObject(document);
+                    Marshal.ReleaseComObject(grammarCheckerDocument);
                 }
                 catch (Exception ) { }
                 finally
