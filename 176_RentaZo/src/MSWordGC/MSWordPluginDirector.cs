@@ -62,11 +62,11 @@ namespace RentaZo.MSWordGC
                         MessageBox.Show(RentaZoResourceManager.Instance.GetString("MSWordGC.UnAvailable.Message"), RentaZoResourceManager.Instance.GetString("MSWordGC.UnAvailable.Caption"));
                         return false;
                     }
+                    throw;
                 }
             }
 
-            // If a different COM error was swallowed above, Instance is still null here and this
-            // call throws.
+            // Any other COM error is rethrown above, so Instance is set when this line is reached.
             var val = GrammarDictionaryCollection.Instance.GetLanguageID(langCode);
             return val != Word.WdLanguageID.wdLanguageNone;
         }
