@@ -57,11 +57,16 @@ namespace RentaZo.Translation.Legacy
         public void Dispose()
         {
             // Setting the flag and then the event lets the worker wake, see the flag and exit; the
-            // worker can be mid-check when the engine is uninitialized.
-            disposed = true;
-            dataEvent.Set();
-            if (spellingController != null)
-                spellingController.UnInitializeEngine(true);
+            // worker uninitializes the engine itself once it has stopped checking.
+            lock (checkQueue)
+            {
+                if (disposed)
+                    return;
+                disposed = true;
+                dataEvent.Set();
+                if (spellingController == null)
+                    dataEvent.Close();
+            }
         }
 
         public void Analyze(IEditSpellingSink sender, SpellingItem item, GrammarItem grammarItem = null)
@@ -78,9 +83,12 @@ namespace RentaZo.Translation.Legacy
             var data = new DataToCheck(sender, items);
             lock (checkQueue)
             {
+                // The worker closes the event once disposed, so nothing is queued after that.
+                if (disposed)
+                    return;
                 checkQueue.Add(data);
+                dataEvent.Set();
             }
-            dataEvent.Set();
         }
 
 
@@ -122,7 +130,12 @@ namespace RentaZo.Translation.Legacy
 
                 // Items drained in the same pass as disposal are discarded.
                 if (disposed)
+                {
+                    spellingController.UnInitializeEngine(true);
+                    lock (checkQueue)
+                        dataEvent.Close();
                     return;
+                }
 
                 try
                 {
