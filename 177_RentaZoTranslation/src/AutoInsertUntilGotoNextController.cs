@@ -121,7 +121,24 @@ namespace RentaZo.Translation.Legacy
         public void Execute()
         {
             pForm = new DelayedProgressForm( GlobalServiceManager.Instance.BaseServices.MainForm, RentaZoResourceManager.Instance.GetString( "Translation.AutoInsertUntilGotoNextController.Title" ) );
-            pForm.Do( new SimpleDelegate( execFunc ) );
+            pForm.Do( new SimpleDelegate( execFuncAndRelease ) );
+        }
+
+        /// <summary>
+        /// Runs the main function and closes the query wait handles afterwards.
+        /// </summary>
+        void execFuncAndRelease()
+        {
+            try
+            {
+                execFunc();
+            }
+            finally
+            {
+                foreach ( ManualResetEvent handle in queryWaitHandles )
+                    if ( handle != null )
+                        handle.Close();
+            }
         }
 
         /// <summary>
