@@ -214,9 +214,9 @@ namespace RentaZo.Translation.AutoPropagate
             for (int tagidx = 0; tagidx < sourceTarget.ITags.Length; ++tagidx)
             {
                 tagmap[tagidx] = -1;
-                for (int sourcetagidx = 0; sourcetagidx < sourceSource.ITags.Length; sourcetagidx++)
+                for (int sourcetagidx = 0; sourcetagidx < sourceSource.FinalITags.Length; sourcetagidx++)
                 {
-                    if (sourceSource.ITags[sourcetagidx].Equals(sourceTarget.ITags[tagidx]))
+                    if (sourceSource.FinalITags[sourcetagidx].Equals(sourceTarget.ITags[tagidx]))
                     {
                         tagmap[tagidx] = sourcetagidx;
                         break;
