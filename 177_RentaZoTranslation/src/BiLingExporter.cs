@@ -196,7 +196,7 @@ namespace RentaZo.Translation.Legacy
 
                 // Then the other files and the preview directory
                 DirectoryInfo Dir = new DirectoryInfo(workingDir);
-                FileInfo[]    fi  = Dir.GetFiles(OldName+ ".*");
+                FileInfo[]    fi  = Dir.GetFiles(docInfo.Name + ".*");
                 for (int i = 0; i < fi.Length; ++i)
                 {
                     if ((fi[i].Extension != ".mrd") && (fi[i].Extension != ".mtd") && (fi[i].Extension != ".xml") )
@@ -205,6 +205,8 @@ namespace RentaZo.Translation.Legacy
 
                         zos.PutNextEntry(newEntry);
                         FileStream fileStream = new FileStream(fi[i].FullName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                        try
+                        {
 
                         while (!IsCancelled)
                         {
@@ -221,7 +223,11 @@ namespace RentaZo.Translation.Legacy
                                 this.progressForm.SafeStepProgress(true);
                             }
                         }
-                        fileStream.Close();
+                        }
+                        finally
+                        {
+                            fileStream.Close();
+                        }
                     }
                 }
                 DirectoryInfo[] diall = Dir.GetDirectories(docInfo.Name + ".preview");
@@ -240,6 +246,8 @@ namespace RentaZo.Translation.Legacy
                                                                    currentVersion.Minor,
                                                                    currentVersion.Build));
                 zos.PutNextEntry(entryVersion);
+                zos.Finish();
+                zos.Close();
             }
             catch
             {
@@ -277,6 +285,8 @@ namespace RentaZo.Translation.Legacy
 
                 zos.PutNextEntry(newEntry);
                 FileStream fileStream = new FileStream(fi[i].FullName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                try
+                {
 
                 while (!IsCancelled)
                 {
@@ -293,7 +303,11 @@ namespace RentaZo.Translation.Legacy
                         this.progressForm.SafeStepProgress(true);
                     }
                 }
-                fileStream.Close();
+                }
+                finally
+                {
+                    fileStream.Close();
+                }
             }
             foreach (DirectoryInfo subdir in dirinf.GetDirectories())
             {

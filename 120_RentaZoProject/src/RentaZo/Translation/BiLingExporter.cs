@@ -199,9 +199,7 @@ namespace RentaZo.Translation
 						{
                             ze1 = new ZipEntry(ConvertToANSIString(fi.Name));
 							zos.PutNextEntry(ze1);
-                            // Closed only after the loop. An exception here leaves this file
-                            // handle open.
-                            FileStream additionalInfoStream = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read);
+                            using (FileStream additionalInfoStream = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read))
 							while (!IsCancelled)
 							{
 								read = additionalInfoStream.Read(buffer,0,buffer.Length);
@@ -213,7 +211,6 @@ namespace RentaZo.Translation
                                 if (progressForm != null)
                                     progressForm.SafeStepProgress(true);
 							}					
-							additionalInfoStream.Close();
 						}
 					}
 				}
@@ -232,6 +229,8 @@ namespace RentaZo.Translation
 				// It is written last, so it exists only in a package that was fully written.
 				ZipEntry zeVersion = new ZipEntry(string.Format("RentaZo.{0}.{1}.{2}", version.Major, version.Minor, version.Build));
 				zos.PutNextEntry(zeVersion);
+				zos.Finish();
+				zos.Close();
 			}
             catch
             {
@@ -271,7 +270,7 @@ namespace RentaZo.Translation
 
                 ZipEntry zeDir = new ZipEntry(ConvertToANSIString(fi.Name + extdir));
 				zos.PutNextEntry(zeDir);
-                FileStream extraPv = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read);
+                using (FileStream extraPv = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read))
                 while (!IsCancelled)
 				{
 					int read = extraPv.Read(buffer,0,buffer.Length);
@@ -283,8 +282,6 @@ namespace RentaZo.Translation
                     if (progressForm != null)
                         progressForm.SafeStepProgress(true);
 				}
-
-				extraPv.Close();
 			}
 
             DirectoryInfo[] dirs = dirinf.GetDirectories();
