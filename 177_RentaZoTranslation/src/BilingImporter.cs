@@ -137,12 +137,13 @@ namespace RentaZo.Translation.Legacy
 
 			mtdStream = new MemoryStream();
 
-			// Cancelling stops the copy part way, and the truncated data is still passed on to
-			// deserialize.
+			// Cancelling stops the copy part way, and the truncated data is then not deserialized.
 			while (((progressListener == null) || !progressListener.IsCancelled) && (readBytes = zis.Read(buffer, 0, buffer.Length)) > 0)
 			{
 				mtdStream.Write(buffer, 0, readBytes);
 			}
+			if ((progressListener != null) && progressListener.IsCancelled)
+				return docInfo;
 
 			mtdStream.Seek(0, SeekOrigin.Begin);
 			docInfo.Document = new TranslationDocument();
@@ -201,9 +202,9 @@ namespace RentaZo.Translation.Legacy
 				}
 
 				FileInfo mrdFileInfo = new FileInfo(mrdFileName);
-				// An empty resource file marks the document as abstract, meaning it is shown from
+				// A missing or empty resource file marks the document as abstract, meaning it is shown from
 				// its previews only.
-				if (mrdFileInfo.Length == 0)
+				if (!mrdFileInfo.Exists || mrdFileInfo.Length == 0)
 				{
 					// can suppose, there should be a preview file as well!
 					docInfo.IsAbstractDocument = true;
