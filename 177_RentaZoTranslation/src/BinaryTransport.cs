@@ -340,10 +340,10 @@ namespace RentaZo.Translation
 			DirectoryInfo[] directories = directoryInfo.GetDirectories();
 			foreach (DirectoryInfo directoryInfo2 in directories)
 			{
-				// The skip predicate is passed only at the top level, so files in subfolders are
-				// never filtered. Subfolder separators are backslashes, which CleanName normalizes
+				// The skip predicate is passed down, so files in subfolders are filtered as well.
+				// Subfolder separators are backslashes, which CleanName normalizes
 				// to forward slashes.
-				zipFolderContents(directoryInfo2.FullName, directoryPrefix + directoryInfo2.Name + "\\", null, filesToConvert, changeFileName);
+				zipFolderContents(directoryInfo2.FullName, directoryPrefix + directoryInfo2.Name + "\\", skipFilePredicate, filesToConvert, changeFileName);
 			}
 			FileInfo[] files = directoryInfo.GetFiles();
 			foreach (FileInfo fileInfo in files)
