@@ -152,8 +152,12 @@ namespace RentaZo.Translation {
                     if( isConfirmable && !confirmedAlready ) {
                         // confirm dialog if src==trg
                         if( !confirmEqWarningDontShow && translationDocument.Accessor.SourceEqualTargetForConfirm( rowIndex ) ) {
-                            if( confirmEqWarningShowOnlyIfDifferent )
+                            if( confirmEqWarningShowOnlyIfDifferent ) {
+                                base.stepProgress( false );
+                                if( cancelled )
+                                    return;
                                 continue;
+                            }
 
                             bool cancel = false;
                             using( SourceEqTargetConfirmForm confirmDialog = new SourceEqTargetConfirmForm() ) {
@@ -166,9 +170,9 @@ namespace RentaZo.Translation {
                                         break;
                                     case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.ConfirmWhereDiffernent:
                                         confirmEqWarningShowOnlyIfDifferent = true;
-                                        // This continue goes to the next row of the foreach, and
-                                        // the using block still disposes the dialog.
-                                        continue;
+                                        // The current row is skipped after the using block, with
+                                        // progress stepped and the cancel check run.
+                                        break;
                                     case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Stop:
                                         cancel = true;
                                         break;
@@ -177,8 +181,12 @@ namespace RentaZo.Translation {
                             if( cancel )
                                 break;
 
-                            if( confirmEqWarningShowOnlyIfDifferent )
+                            if( confirmEqWarningShowOnlyIfDifferent ) {
+                                base.stepProgress( false );
+                                if( cancelled )
+                                    return;
                                 continue;
+                            }
                         }
 
                         // The row index is stored with the entry so that accepted batch positions
@@ -203,8 +211,7 @@ namespace RentaZo.Translation {
                         }
                     }
 
-                    // Rows skipped by continue above do not step progress and do not check for
-                    // cancel. A cancel returns before the pending partial batch is applied.
+                    // A cancel returns before the pending partial batch is applied.
                     base.stepProgress( false );
                     if( cancelled )
                         return;

@@ -106,7 +106,7 @@ namespace RentaZo.Translation.Legacy
             if (nMultipleWarningRows != 0)
             {
                 // showing a more generic message
-                string message = string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Translation.ConfirmSyncConflicts"), nEmptyRows);
+                string message = string.Format(RentaZo.Common.RentaZoResourceManager.Instance.GetString("Translation.ConfirmSyncConflicts"), nMultipleWarningRows);
 
                 // Anything other than OK, including closing the dialog, aborts.
                 if (MessageBox.Show(ownerForm, message, AppDefines.AppName, MessageBoxButtons.OKCancel) != DialogResult.OK) return false;
@@ -170,7 +170,11 @@ namespace RentaZo.Translation.Legacy
                         if (!confirmIfSameAsSource && translationDocument.DataAccessor.SourceEqualTargetForConfirm(index))
                         {
                             if (ignoreEqualSrcTargetSegments)
+                            {
+                                stepProgress(false);
+                                if (cancelled) return;
                                 continue;
+                            }
 
                             bool bStop = false;
 
@@ -188,9 +192,9 @@ namespace RentaZo.Translation.Legacy
                                     break;
                                 case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.ConfirmWhereDiffernent:
                                     ignoreEqualSrcTargetSegments = true;
-                                    // This continue skips stepProgress and the cancel check for
-                                    // the current row.
-                                    continue;
+                                    // The current row is skipped after the switch, with progress
+                                    // stepped and the cancel check run.
+                                    break;
                                 case SourceEqTargetConfirmForm.ConfirmEqSourceBehavior.Stop:
                                     bStop = true;
                                     break;
@@ -200,7 +204,11 @@ namespace RentaZo.Translation.Legacy
                                 break;
 
                             if (ignoreEqualSrcTargetSegments)
+                            {
+                                stepProgress(false);
+                                if (cancelled) return;
                                 continue;
+                            }
                         }
 
                         // The row index is stored beside each entry so the rows actually added can
