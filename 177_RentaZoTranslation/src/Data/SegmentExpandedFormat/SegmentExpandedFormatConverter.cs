@@ -487,7 +487,7 @@ namespace RentaZo.Translation.Data.SegmentExpandedFormat
                 // ignore masked <, >
                 if (expandedFormat.Length > i + 1 && c == '\\')
                 {
-                    if (expandedFormat[i + 1] == '<' || expandedFormat[i + 1] == '>')
+                    if (expandedFormat[i + 1] == '<' || expandedFormat[i + 1] == '>' || expandedFormat[i + 1] == '\\')
                     {
                         i++;
                         continue;
