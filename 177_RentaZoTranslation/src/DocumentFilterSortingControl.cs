@@ -458,6 +458,7 @@ namespace RentaZo.Translation
                 // filtering.
                 btnApply_Click(this, null);
             }
+            form.Dispose();
         }
 
         /// <summary>
