@@ -505,7 +505,10 @@ namespace RentaZo.Translation
                 {
                     // For the inserted match base only the first entry of the history is used.
                     List<TranslationRow> rowVersionHistory = exportVars.docToExport.GetRowVersionHistory(item.RowID);
-                    neededRowVersions.Add(rowVersionHistory.First());
+                    if (rowVersionHistory.Count != 0)
+                    {
+                        neededRowVersions.Add(rowVersionHistory.First());
+                    }
                 }
 
                   
@@ -970,18 +973,9 @@ namespace RentaZo.Translation
                 + "." + minorVersionOfOldestDeleted.ToString() + ")");
             writer.WriteAttributeString("w", "date", DocxDiffExporter.DefNS, ConvertDate(minorVersionOlder.CreationTime));
 
-            writer.WriteStartElement("w", "r", defNS);
-            writer.WriteAttributeString("w", "rsidR", DocxDiffExporter.DefNS, exportVars.Rsids[minorVersionOfOldestDeleted]);
-
-            // group.WriteDeleted writes its own runs with delText, so these runs end up inside
-            // this run and delText element.
-            writer.WriteStartElement("w", "delText", defNS);
-            writer.WriteAttributeString("space", DocxDiffExporter.XMLNS, "preserve");
-
+            // group.WriteDeleted writes its own runs with delText inside this del element.
             group.WriteDeleted(writer, exportVars, exportVars.Rsids[minorVersionOfOldestDeleted]);
-            writer.WriteEndElement();
 
-            writer.WriteEndElement();  //End of run
             writer.WriteEndElement();  //End of deleted
             writer.WriteEndElement();  //End of inserted
             exportVars._changeId++;
@@ -1087,10 +1081,10 @@ namespace RentaZo.Translation
             writer.WriteStartElement("w", "rStyle", DefNS);
             writer.WriteAttributeString("w", "val", DefNS, "Jegyzethivatkozs");
             writer.WriteEndElement();
+            writer.WriteEndElement();
 
             writer.WriteStartElement("w", "commentReference", DefNS);
             writer.WriteAttributeString("w", "id", DefNS,CommentId.ToString());
-            writer.WriteEndElement();
             writer.WriteEndElement();
 
             writer.WriteEndElement();
@@ -1348,9 +1342,8 @@ namespace RentaZo.Translation
 
         /// <summary>
         /// Rsids count up from a random start and wrap to 0 after FFFFFF, so within one export they
-        /// do not repeat until more than 16777216 have been handed out. The "00" prefix pads the
-        /// hex value to the 8 digits Word expects only when the value has 6 hex digits; smaller
-        /// values give shorter strings.
+        /// do not repeat until more than 16777216 have been handed out. The hex value is padded
+        /// with leading zeros to the 8 digits Word expects.
         /// </summary>
         private static String GetRandomRsid(DocxDiffExporterProcess exportVars)
         {
@@ -1362,7 +1355,7 @@ namespace RentaZo.Translation
             {
                 exportVars._lastRsid++;
             }
-            return "00" + exportVars._lastRsid.ToString("X");
+            return exportVars._lastRsid.ToString("X8");
         }
 
         private static String ConvertDate(TimeStamp ts)
@@ -1782,15 +1775,15 @@ namespace RentaZo.Translation
             }
 
             /// <summary>
-            /// Picks the newest version saved at or before minorVersion, starting from the first
-            /// entry, which is kept if nothing later qualifies.
+            /// Picks the newest version saved at or before minorVersion; the first entry is kept
+            /// if none qualifies.
             /// </summary>
             private TranslationRow getNeededVersion(List<TranslationRow> rows, int minorVersion)
             {
                 TranslationRow result = rows.First();
-                int min = (result.Decoration as IRowDecorationVersionEdit).LastSavedMinorVersionNumber;
+                int min = int.MinValue;
 
-                for (int i = 1; i < rows.Count; i++)
+                for (int i = 0; i < rows.Count; i++)
                 {
                     int minorVersion2 = (rows[i].Decoration as IRowDecorationVersionEdit).LastSavedMinorVersionNumber;
                     if (minorVersion2 <= minorVersion && minorVersion2 > min)
