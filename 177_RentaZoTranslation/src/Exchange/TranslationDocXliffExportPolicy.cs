@@ -731,7 +731,8 @@ namespace RentaZo.Translation.Exchange
                             ZipEntry entry3 = new ZipEntry(fileName);
                             s.PutNextEntry(entry3);
 
-                            FileStream currentFile = new FileStream(tmpFileArray[j].FullName, FileMode.Open, FileAccess.Read);
+                            using (FileStream currentFile = new FileStream(tmpFileArray[j].FullName, FileMode.Open, FileAccess.Read))
+                            {
                             while (!isCancelled(progressForm))
                             {
                                 size = currentFile.Read(data, 0, data.Length);
@@ -750,6 +751,7 @@ namespace RentaZo.Translation.Exchange
                             }
 
                             currentFile.Close();
+                            }
                         }
                     }
                 }
@@ -773,7 +775,8 @@ namespace RentaZo.Translation.Exchange
                             ZipEntry entry4 = new ZipEntry(fileName);
                             s.PutNextEntry(entry4);
 
-                            FileStream currentFile = new FileStream(previewFiles[i].FullName, FileMode.Open, FileAccess.Read);
+                            using (FileStream currentFile = new FileStream(previewFiles[i].FullName, FileMode.Open, FileAccess.Read))
+                            {
                             while (!isCancelled(progressForm))
                             {
                                 size = currentFile.Read(data, 0, data.Length);
@@ -792,6 +795,7 @@ namespace RentaZo.Translation.Exchange
                             }
 
                             currentFile.Close();
+                            }
                         }
                     }
                 }
