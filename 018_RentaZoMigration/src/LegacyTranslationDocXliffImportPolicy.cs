@@ -300,10 +300,10 @@ namespace RentaZo.Migration
 					else if (ext == ".preview")
 					{
 						if (PreviewFolder != null)
-							writeEntry(zip, Path.Combine(PreviewFolder, name.Substring(0, name.Length - ".preview".Length)));
+							writeEntry(zip, PreviewFolder, name.Substring(0, name.Length - ".preview".Length));
 					}
 					else if (SkeletonsFolder != null)
-						writeEntry(zip, Path.Combine(SkeletonsFolder, name));
+						writeEntry(zip, SkeletonsFolder, name);
 				}
 			}
 		}
@@ -316,8 +316,12 @@ namespace RentaZo.Migration
 			return ms;
 		}
 
-		private static void writeEntry(ZipInputStream zip, string path)
+		private static void writeEntry(ZipInputStream zip, string folder, string name)
 		{
+			// An entry whose name leads outside the folder is skipped.
+			string path = Path.GetFullPath(Path.Combine(folder, name));
+			if (!path.StartsWith(Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+				return;
 			string dir = Path.GetDirectoryName(path);
 			if (!Directory.Exists(dir))
 				Directory.CreateDirectory(dir);

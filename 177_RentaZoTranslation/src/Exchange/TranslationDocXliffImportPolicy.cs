@@ -211,14 +211,15 @@ namespace RentaZo.Translation.Exchange
                             Directory.CreateDirectory(tempWorkingDir);
                         }
 
-                        progressListener.HandleProgressChange(2, 1);
+                        if (progressListener != null)
+                            progressListener.HandleProgressChange(2, 1);
 
                         string name = original;
                         ZipEntry entry;
 
                         while ((entry = zis.GetNextEntry()) != null)
                         {
-                            if (progressListener.IsCancelled)
+                            if (progressListener != null && progressListener.IsCancelled)
                             {
                                 return;
                             }
@@ -304,7 +305,7 @@ namespace RentaZo.Translation.Exchange
                                 using (FileStream writer = File.Open(tempWorkingDir + "\\" + name + ".mrd", FileMode.Create, FileAccess.Write))
                                 {
                                     skeletalFiles.Add(tempWorkingDir + "\\" + docInfo.Name + ".mrd");
-                                    while (progressListener.IsCancelled == false)
+                                    while (progressListener == null || progressListener.IsCancelled == false)
                                     {
                                         int bytesread = zis.Read(decodedMWF, 0, decodedMWF.Length);
 
@@ -323,6 +324,8 @@ namespace RentaZo.Translation.Exchange
                             {
                                 DirectoryInfo dr = new DirectoryInfo(tempWorkingDir + "\\" + name + ".preview");
                                 string fileName = dr.FullName + "\\" + ConvertToUTF8String(entry.Name.Remove(entry.Name.Length - 8));
+                                if (!IsUnderDirectory(dr.FullName, tempWorkingDir) || !IsUnderDirectory(fileName, dr.FullName))
+                                    continue;
                                 if (Directory.Exists(Path.GetDirectoryName(fileName)) == false)
                                 {
                                     Directory.CreateDirectory(Path.GetDirectoryName(fileName));
@@ -330,7 +333,7 @@ namespace RentaZo.Translation.Exchange
                                 using (FileStream writer = File.Open(fileName, FileMode.Create, FileAccess.Write))
                                 {
                                     skeletalFiles.Add(dr.FullName + "\\" + ConvertToUTF8String(entry.Name.Remove(entry.Name.Length - 8)));
-                                    while (progressListener.IsCancelled == false)
+                                    while (progressListener == null || progressListener.IsCancelled == false)
                                     {
                                         int bytesread = zis.Read(decodedMWF, 0, decodedMWF.Length);
 
@@ -347,10 +350,12 @@ namespace RentaZo.Translation.Exchange
                             }
                             else
                             {
+                                if (!IsUnderDirectory(tempWorkingDir + "\\" + ConvertToUTF8String(entry.Name), tempWorkingDir))
+                                    continue;
                                 using (FileStream writer = File.Open(tempWorkingDir + "\\" + ConvertToUTF8String(entry.Name), FileMode.Create, FileAccess.Write))
                                 {
                                     skeletalFiles.Add(tempWorkingDir + "\\" + ConvertToUTF8String(entry.Name));
-                                    while (progressListener.IsCancelled == false)
+                                    while (progressListener == null || progressListener.IsCancelled == false)
                                     {
                                         int bytesread = zis.Read(decodedMWF, 0, decodedMWF.Length);
 
@@ -372,7 +377,8 @@ namespace RentaZo.Translation.Exchange
                 else
                     headerExceptionFound = true;
 
-                progressListener.HandleProgressChange(2, 2);
+                if (progressListener != null)
+                    progressListener.HandleProgressChange(2, 2);
             }
             else
                 headerExceptionFound = true;
@@ -884,6 +890,12 @@ namespace RentaZo.Translation.Exchange
             xliff.ReadEndElement();
         }
 
+        private static bool IsUnderDirectory(string path, string directory)
+        {
+            string root = Path.GetFullPath(directory).TrimEnd('\\') + "\\";
+            return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+        }
+
         private void ReadNote(XmlTextReader xliff, TranslationSegmentStatus ts)
         {
             xliff.Read();
@@ -1029,7 +1041,7 @@ namespace RentaZo.Translation.Exchange
                 docInfo.Document.OriginalDocPath = original;
                 docInfo.Document.Name = original;
                 docInfo.Name = original;
-                this.docInfo.IsAbstractDocument = this.isabstract;
+                this.docInfo.IsAbstractDocument = this.docInfo.IsAbstractDocument || this.isabstract;
                 docInfo.Document.StringIDContext = stringIDContext;
 
                 docNameByImport = docInfo.Name;
