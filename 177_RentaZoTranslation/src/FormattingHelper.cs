@@ -257,11 +257,14 @@ namespace RentaZo.Translation
 			insSegment.RemoveString(startpos, length);
 			insSegment.InsertString2(startpos, startpliabspos, newstring, false, false, false);
 			TranslationSegmentStatus stats2 = new TranslationSegmentStatus();
-			// The casts throw InvalidCastException for a plain RichTextBox, so the untweak step
-			// after this is reached only for a RentaZoRichTextBox, where its check is false.
-			rtb.Rtf = RichTextAdapter.Segment2RTF(insSegment, stats2, rtb.RightToLeft, ((RentaZoRichTextBox)rtb).IsCCJK,
-				((RentaZoRichTextBox)rtb).SourceSide ? ProjectLanguageInfo.SourceLanguage : ProjectLanguageInfo.TargetLanguage, 
-				inTransDoc,((RentaZoRichTextBox)rtb).SourceSide,true
+			// A plain RichTextBox is treated as non-CCJK and not source side, and its special
+			// characters are untweaked after the RTF is set.
+			RentaZoRichTextBox rentazoRTB = rtb as RentaZoRichTextBox;
+			bool isCCJK = rentazoRTB != null && rentazoRTB.IsCCJK;
+			bool sourceSide = rentazoRTB != null && rentazoRTB.SourceSide;
+			rtb.Rtf = RichTextAdapter.Segment2RTF(insSegment, stats2, rtb.RightToLeft, isCCJK,
+				sourceSide ? ProjectLanguageInfo.SourceLanguage : ProjectLanguageInfo.TargetLanguage, 
+				inTransDoc,sourceSide,true
 				);
 			if (!(rtb is RentaZoRichTextBox))
 			{

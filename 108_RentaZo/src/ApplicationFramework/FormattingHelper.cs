@@ -186,8 +186,10 @@ namespace RentaZo.ApplicationFramework {
 			s.RemoveString(startpos, length);
 			s.InsertString2(startpos, diff, newstring, false, false, false);
 			TranslationSegmentStatus st = new TranslationSegmentStatus();
-			// The cast throws unless rtb is a RentaZoRichTextBox.
-			rtb.Rtf = RichTextAdapter.Segment2RTF(s, st, rtb.RightToLeft, ((RentaZoRichTextBox)rtb).IsCCJK, ((RentaZoRichTextBox)rtb).SourceSide ? ProjectLanguageInfo.SourceLanguage : ProjectLanguageInfo.TargetLanguage, false, ((RentaZoRichTextBox)rtb).SourceSide, true);
+			// A plain RichTextBox is treated as non-CCJK and not source side.
+			RentaZoRichTextBox rzrtb = rtb as RentaZoRichTextBox;
+			bool sourceSide = rzrtb != null && rzrtb.SourceSide;
+			rtb.Rtf = RichTextAdapter.Segment2RTF(s, st, rtb.RightToLeft, rzrtb != null && rzrtb.IsCCJK, sourceSide ? ProjectLanguageInfo.SourceLanguage : ProjectLanguageInfo.TargetLanguage, false, sourceSide, true);
 			if (!(rtb is RentaZoRichTextBox)) RtbTweaker.UnTweakSpecialChars(rtb);
 		}
 	}
