@@ -205,19 +205,26 @@ namespace RentaZo.Translation.Legacy
 					// Entries that resolve outside the temp folder are skipped.
 					if (!entryPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
 						continue;
+					if (theEntry.IsDirectory)
+					{
+						Directory.CreateDirectory(entryPath);
+						continue;
+					}
+					Directory.CreateDirectory(Path.GetDirectoryName(entryPath));
 
 					int size = 0;
-					FileStream streamWriter = new FileStream(entryPath, FileMode.Create, FileAccess.Write);
-
-					byte[] data = new byte[64 * 1024];
-					do
+					using (FileStream streamWriter = new FileStream(entryPath, FileMode.Create, FileAccess.Write))
 					{
-						// Read returns 0 at the end of the entry. Writing 0 bytes does nothing,
-						// and the loop then stops.
-						size = s.Read(data, 0, data.Length);
-						streamWriter.Write(data, 0, size);
-					} while (size > 0);
-					streamWriter.Close();
+						byte[] data = new byte[64 * 1024];
+						do
+						{
+							// Read returns 0 at the end of the entry. Writing 0 bytes does nothing,
+							// and the loop then stops.
+							size = s.Read(data, 0, data.Length);
+							streamWriter.Write(data, 0, size);
+						} while (size > 0);
+						streamWriter.Close();
+					}
 				}
 			}
 			catch (Exception)
@@ -375,7 +382,7 @@ namespace RentaZo.Translation.Legacy
 				{
 					archivePaths[i] = archivePaths[i].Substring(archivePaths[i].LastIndexOf('\\') + 1);
 					UnzipFile(archivePaths[i]);
-					File.Delete(archivePaths[i]);
+					File.Delete(tempPath + archivePaths[i]);
 				}
 			}
 			
@@ -387,7 +394,7 @@ namespace RentaZo.Translation.Legacy
 				{
 					archivePaths[i] = archivePaths[i].Substring(archivePaths[i].LastIndexOf('\\') + 1);
 					UnzipFile(archivePaths[i]);
-					File.Delete(archivePaths[i]);
+					File.Delete(tempPath + archivePaths[i]);
 				}
 			}
 		}
