@@ -260,9 +260,9 @@ namespace RentaZo.Translation.Legacy
                 {
                     if (state)
                     {
-                        // Adding does not check for duplicates, so the same dictionary can be
-                        // listed twice.
-                        item.AddDictionary(dict);
+                        // A dictionary that is already listed is not added again.
+                        if (!item.ContainsDictionary(dict))
+                            item.AddDictionary(dict);
                     }
                     else
                     {
