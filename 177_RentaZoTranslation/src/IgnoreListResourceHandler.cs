@@ -120,7 +120,7 @@ namespace RentaZo.Translation
                 bool determined = false;
 
                 string line;
-                //the fallback timestamp old entries get
+                //the timestamp entries without one get: the previous line's, or a fallback for old leading entries
                 DateTime fallbackTimestamp = TimeStampHelper.NewTimeStamp();
                 while( (line = sr.ReadLine()) != null )
                 {
@@ -150,6 +150,7 @@ namespace RentaZo.Translation
                             item = new IgnoreListDataItem(parts[1]);
 
                             ((IIncrementalResourceDataItem)item).Timestamp = (parts[0].Length == 0) ? fallbackTimestamp : TimeStampHelper.Parse(parts[0]);
+                            fallbackTimestamp = ((IIncrementalResourceDataItem)item).Timestamp;
 
                             if (parts.Length > 2 && parts[2].ToLower(CultureInfo.InvariantCulture) == "deleted")
                                 ((IIncrementalResourceDataItem)item).Deleted = true;
