@@ -132,10 +132,12 @@ namespace RentaZo.Translation
 				if (itagCopyBehavior == ITagCopyBehaviors.ExtractFromTwIt)
 				{
 					bool hasTagWarning = false;
-					// Both calls write the same out variable, so hasTagWarning reflects only the
-					// target extraction; a warning raised on the source alone is overwritten.
+					// The source and target warnings are combined, so a warning raised on either
+					// extraction is kept in hasTagWarning.
 					Segment inputSourceExtracted = extractInlineTagsTwIt(inputRow.Source, out hasTagWarning);
-					Segment inputTargetExtracted = extractInlineTagsTwIt(inputTarget, out hasTagWarning);
+					bool hasTargetTagWarning;
+					Segment inputTargetExtracted = extractInlineTagsTwIt(inputTarget, out hasTargetTagWarning);
+					hasTagWarning |= hasTargetTagWarning;
 					inputRow = new TranslationRowImpl(inputSourceExtracted, inputTargetExtracted, inputRow.Meta, inputRow.__Decoration);
 					if (hasTagWarning)
 					{
@@ -534,7 +536,7 @@ namespace RentaZo.Translation
 						SegmentXml parser = new SegmentXml();
 						string encodedTag = orig.Attributes.First().ValueString;
 						// Only these three entities are undone before parsing the encoded tag.
-						encodedTag = encodedTag.Replace("&amp;", "&").Replace("&#10;", "\n").Replace("&#13;", "\r");
+						encodedTag = encodedTag.Replace("&#10;", "\n").Replace("&#13;", "\r").Replace("&amp;", "&");
 						InlineTag fin = parser.ResolveInline(encodedTag);
 
 						if (fin != null)
