@@ -444,7 +444,9 @@ namespace RentaZo.Translation.Legacy
 					break;
 				case InitResult.HunspellEngineNotFound:
 					ProdHunSpell prodHunSpellFormMsgBox = new ProdHunSpell();
-					if (prodHunSpellFormMsgBox.ShowDialog() == DialogResult.Yes)
+					DialogResult prodHunSpellResult = prodHunSpellFormMsgBox.ShowDialog();
+					prodHunSpellFormMsgBox.Dispose();
+					if (prodHunSpellResult == DialogResult.Yes)
 					{
 						tabControl1.SelectedIndex = 1;
 						functional = false;
@@ -491,10 +493,11 @@ namespace RentaZo.Translation.Legacy
 					}
 					else
 					{
-						// Continuing keeps the dialog functional but leaves restartSpelling set,
-						// so the next entry to the spelling page reinitializes.
-						restartSpelling = true;
+						// Continuing keeps the dialog functional and treats the loaded
+						// dictionaries as a successful initialization.
+						restartSpelling = false;
 						functional = true;
+						initResult = InitResult.Success;
 					}
 					break;				
 				case InitResult.Success:
