@@ -106,6 +106,15 @@ namespace RentaZo.Translation
 						updatedDecoration = this.updateDecorationForRow(document, docRowIX, updaterRow.__Decoration,
 								/*onlyUpdateComments*/true, false, documentChangeChecker);
 						commentsChanged = true;
+						if (this.markChanges)
+						{
+							document.AddChangeMark(docRowIX, RentaZo.CoreStructures.RowDecorationImpl.RowChangeMarks.Changed);
+						}
+						report.UpdatedRowCount++;
+						if (this.lastModifUserBehavior == LastModifierUserBehaviors.FromBilingualFile)
+						{
+							((IRowDecorationStorage)document[docRowIX].Decoration).SetLastModified(updaterRow.Decoration.LastModified, updaterRow.Decoration.LastModifyingUser);
+						}
 					}
 					continue;
 				}
@@ -208,9 +217,9 @@ namespace RentaZo.Translation
 						// One local row means a split. Several local rows mean a join.
 						if (reg.LocalDocument.Length == 1)
 						{
-							// This split check uses the index without subtracting the drift, while
-							// the join check and the replacement below do subtract it.
-							canSplitJoin = document.CanSplitSegment(reg.LocalDocument.Start, documentChangeChecker);
+							// The split check, the join check and the replacement below all
+							// subtract the drift.
+							canSplitJoin = document.CanSplitSegment(reg.LocalDocument.Start - rowCountDrift, documentChangeChecker);
 						}
 						else
 						{
