@@ -26,6 +26,11 @@ namespace RentaZo.Translation.Storage
         private DbConnection myConnection;
         private DbTransaction myTransaction;
 
+        /// <summary>
+        /// The scope that was current on this thread when this one was created
+        /// </summary>
+        private DBStorageScope previousCurrent;
+
         // We fire this instead of calling any dbTransaction.Commit() method. The caller of this Storage is responsible for
         // either calling dbTransaction.Commit(), or firing this action. This allows us to apply "extra" work to be done on the
         // same transaction as Storage changes. An example for this would be search providers that need to be in sync with the DB.
@@ -115,8 +120,9 @@ namespace RentaZo.Translation.Storage
             SavePreferences = savePref ?? new SavePreferences();
             ProjectContext = projectContext;
 
-            // Replaces the thread's current scope; disposing any scope on the thread clears it,
-            // even when another scope was set as current later.
+            // Replaces the thread's current scope; disposing this scope while it is current
+            // restores the most recent earlier scope that is still open.
+            previousCurrent = Current;
             Current = this;
 
             this.commitTransaction = commitTransaction;
@@ -194,7 +200,13 @@ namespace RentaZo.Translation.Storage
 
             myFactory = null;
             myConnection = null;
-            Current = null;
+            if (Current == this)
+            {
+                var previous = previousCurrent;
+                while (previous != null && previous.disposed)
+                    previous = previous.previousCurrent;
+                Current = previous;
+            }
         }
 
         public bool IsTransactionValid
