@@ -38,9 +38,9 @@ namespace RentaZo.Translation.Storage
         public void Combine(SaveResult other)
         {
             this.HasChangesForServerSync |= other.HasChangesForServerSync;
-            // A -1 in other counts as the lowest first row, so merging an empty result sets
-            // FirstModifiedRow to -1.
-            if (this.FirstModifiedRow > other.FirstModifiedRow)
+            // A -1 first row means no modified row, so it never replaces a set first row
+            // and is replaced by any set first row.
+            if (other.FirstModifiedRow != -1 && (this.FirstModifiedRow == -1 || this.FirstModifiedRow > other.FirstModifiedRow))
             {
                 this.FirstModifiedRow = other.FirstModifiedRow;
             }
