@@ -389,13 +389,14 @@ namespace RentaZo.Translation.Storage
 							myDBScope.HasChangesForServerSync = true;
 							continue;
 						}
-						// This branch enters the next region. It does not set
+						// This branch enters the next region. It also sets
 						// HasChangesForServerSync; the branch above does that for the region's
 						// later rows.
 						if ( currentSplitJoinedRegion + 1 < splitJoinedRegions.Count && rowIdx >= splitJoinedRegions[ currentSplitJoinedRegion + 1 ].LocalDocument.Start && rowIdx < splitJoinedRegions[ currentSplitJoinedRegion + 1 ].LocalDocument.End )
 						{
 							currentSplitJoinedRegion++;
 							( (IRowDecorationStorage) tDoc[ rowIdx ].Decoration ).SetAllLocalCopyChangedFlags( true );
+							myDBScope.HasChangesForServerSync = true;
 							continue;
 						}
 
@@ -889,6 +890,7 @@ namespace RentaZo.Translation.Storage
 				using ( var r = q.ExecuteReader() )
 				{
 					bool foundOne = r.Read();
+					if ( !foundOne || r.IsDBNull( 0 ) ) ThrowDocumentDeletedException();
 					ByteBuffer serialized = new ByteBuffer( StorageService.SERIALIZER_BUFFERSIZE );
 					serialized.SetFromDbDataReader( r, 0 );
 
@@ -1139,8 +1141,8 @@ namespace RentaZo.Translation.Storage
 							}
 						}
 						int? translationJobId = null;
-						if ( readTranslationJobId && !r.IsDBNull( 13 ) )
-							translationJobId = r.GetInt32( 13 );
+						if ( readTranslationJobId && !r.IsDBNull( readWorkflowStatus ? 13 : 11 ) )
+							translationJobId = r.GetInt32( readWorkflowStatus ? 13 : 11 );
 
 						infoList.Add( new DocumentHeaderFromDB
 						{
