@@ -169,9 +169,9 @@ namespace RentaZo.Translation.Legacy
 			TBHitEx tbHit = org as TBHitEx;
 			if ( tbHit != null )
 			{
-				// Both sides of the new term are taken from the source cell selection.
+				// Each side of the new term is taken from the selection in its own cell.
 				EditContent editContent1 = tgrid.ActiveRow.SourceCell.SelectedContent;
-				EditContent editContent2 = tgrid.ActiveRow.SourceCell.SelectedContent;
+				EditContent editContent2 = tgrid.ActiveRow.TargetCell.SelectedContent;
 				string replacement1 = editContent1.TagSplitText.Trim();
 				string replacement2 = editContent2.TagSplitText.Trim();
 
@@ -300,8 +300,8 @@ namespace RentaZo.Translation.Legacy
 			{
 				// Wrap around and see if there is a hit there.
 				startseg = goUp ? Document.DataAccessor.RowCount - 1 : 0;
-				// If the active row is -1, this loop never meets it and walks off the range.
-				while ( startseg != tgrid.ActiveRowNum )
+				// The loop also stops at either end of the range, so it ends when no row is active.
+				while ( startseg != tgrid.ActiveRowNum && startseg >= 0 && startseg < Document.DataAccessor.RowCount )
 				{
 					if ( Document.DataAccessor.RowMatchesFilter( startseg, ffilt ) )
 					{
