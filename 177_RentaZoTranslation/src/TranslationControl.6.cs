@@ -323,7 +323,7 @@ namespace RentaZo.Translation.Legacy {
             }
 
             if ( IsDisposed ) {
-                spellingProvider = null;
+                this.spellingProvider = null;
                 return false;
             }
 
