@@ -1189,7 +1189,7 @@ namespace RentaZo.Translation {
             if (r == null) {
                 throw new ArgumentNullException("r");
             }
-            if (r.Source.GetHashCode() != this[rowIndex].GetHashCode() ) {
+            if (r.Source.GetHashCode() != this[rowIndex].Source.GetHashCode() ) {
                 this.ReplaceSource(rowIndex, r.Source, documentChangeChecker);
             }
             this.ReplaceTarget(rowIndex, r.Target);
@@ -1336,9 +1336,10 @@ namespace RentaZo.Translation {
             if (IsSliced) {
                 if (!DocumentInfo.DynamicInfo.NoSplitJoin) {
                     this.SlicesOfDocument.Rebuild(rows.Rows);
-                }
-                for (int i = 0; i < this.rows.Count; i++) {
-                    this.SlicesOfDocument.AddRowInfo(this.rows[i]);
+                } else {
+                    for (int i = 0; i < this.rows.Count; i++) {
+                        this.SlicesOfDocument.AddRowInfo(this.rows[i]);
+                    }
                 }
             }
         }
@@ -1500,9 +1501,9 @@ namespace RentaZo.Translation {
 
             internal void AfterReplaceRow(int removeFrom, IList<TranslationRowImpl> removedRows, IList<TranslationRow> newRows, ReadOnlyRowCollection allRows)
             {
-                // Finds the one slice holding the replaced block. A block that sits on a slice's
-                // last row is not matched, because the comparison uses <=.
-                IDocumentSliceInfo sliceOfOrigRowBlock = SliceInfos.SingleOrDefault(x => removeFrom >= x.FirstRowIndex && (removeFrom + removedRows.Count <= x.LastRowIndex));
+                // Finds the one slice holding the replaced block, including a block that ends on
+                // the slice's last row.
+                IDocumentSliceInfo sliceOfOrigRowBlock = SliceInfos.SingleOrDefault(x => removeFrom >= x.FirstRowIndex && (removeFrom + removedRows.Count - 1 <= x.LastRowIndex));
                 if (sliceOfOrigRowBlock == null && MayBePartial) {
                     return;
                 }
@@ -1514,10 +1515,11 @@ namespace RentaZo.Translation {
                     rowsToSlice.Remove(row.RowID);
                 }
                 // Indices at or after removeFrom are first shifted back by the removed count, then
-                // forward by the new count, so the net change is new minus removed.
+                // forward by the new count, so the net change is new minus removed. The slice
+                // holding the block keeps its first index.
                 if (removedRows.Count != newRows.Count) { // adjust indices
                     foreach (IDocumentSliceInfo si in SliceInfos) {
-                        if (si.FirstRowIndex >= removeFrom) {
+                        if (si != sliceOfOrigRowBlock && si.FirstRowIndex >= removeFrom) {
                             si.FirstRowIndex -= removedRows.Count;
                         }
                         if (si.LastRowIndex >= removeFrom) {
@@ -1531,10 +1533,10 @@ namespace RentaZo.Translation {
                 }
                 if (removedRows.Count != newRows.Count) { // adjust indices
                     foreach (IDocumentSliceInfo si in SliceInfos) {
-                        if (si.FirstRowIndex >= removeFrom) {
+                        if (si != sliceOfOrigRowBlock && si.FirstRowIndex >= removeFrom) {
                             si.FirstRowIndex += newRows.Count;
                         }
-                        if (si.LastRowIndex >= removeFrom) {
+                        if (si == sliceOfOrigRowBlock || si.LastRowIndex >= removeFrom) {
                             si.LastRowIndex += newRows.Count;
                         }
                     }
