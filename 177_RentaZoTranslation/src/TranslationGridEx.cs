@@ -769,6 +769,8 @@ namespace RentaZo.Translation.Legacy
 						else
 						{
 							( (IEditSpellingSink)row.TargetCell ).SpellingProvider = value;
+							row.TargetSpellingComplete -= new TranslationRow.TargetSpellingCompleteHandler ( row_TargetSpellingComplete );
+							row.TargetSpellingComplete += new TranslationRow.TargetSpellingCompleteHandler ( row_TargetSpellingComplete );
 						}
 					}
 				}
