@@ -9,6 +9,7 @@ using System.ComponentModel;
 using RentaZo.Controls;
 using System.Drawing;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace RentaZo.Translation
 {
@@ -289,17 +290,17 @@ namespace RentaZo.Translation
 						if( sourceLangRightToLeft && !targetLangRightToLeft )
 						{
 							htmlcode = SetDirForHTMLElement( htmlcode , "ltr" );
-							// Plain case-sensitive substring replacement over the whole file, text
+							// Case-sensitive whole-word replacement over the whole file, text
 							// included, not only attributes.
-							htmlcode = htmlcode.Replace( "rtl" , "ltr" );
-							htmlcode = htmlcode.Replace( "RTL" , "ltr" );
+							htmlcode = Regex.Replace( htmlcode , @"\brtl\b" , "ltr" );
+							htmlcode = Regex.Replace( htmlcode , @"\bRTL\b" , "ltr" );
 							htmlcode = htmlcode.Replace( "text-align:right" , "text-align:left" );
 						}
 						else if( !sourceLangRightToLeft && targetLangRightToLeft )
 						{
 							htmlcode = SetDirForHTMLElement( htmlcode , "rtl" );
-							htmlcode = htmlcode.Replace( "ltr" , "rtl" );
-							htmlcode = htmlcode.Replace( "LTR" , "rtl" );
+							htmlcode = Regex.Replace( htmlcode , @"\bltr\b" , "rtl" );
+							htmlcode = Regex.Replace( htmlcode , @"\bLTR\b" , "rtl" );
 							htmlcode = htmlcode.Replace( "text-align:left" , "text-align:right" );
 						}
 						
