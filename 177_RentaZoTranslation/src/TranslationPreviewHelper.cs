@@ -122,7 +122,7 @@ namespace RentaZo.Translation
 			if (!tprev.hasValidContent)
 				return;
 			bool showItags;
-			bool rawHTMLmode = doc.FilterConfigUsedDuringImport != null && doc.FilterConfigUsedDuringImport.Name == "html";
+			bool rawHTMLmode = doc.FilterConfigUsedDuringImport != null && (doc.FilterConfigUsedDuringImport.Name == "html" || doc.FilterConfigUsedDuringImport.Name == "html-40");
 			if (doc.IsDinamicView)
 			{
 				FillPreviewSegments();
@@ -563,6 +563,8 @@ namespace RentaZo.Translation
 					return "&gt;";
 				case '&':
 					return "&amp;";
+				case '"':
+					return "&quot;";
 				default:
 					return inp.ToString();
 			}
