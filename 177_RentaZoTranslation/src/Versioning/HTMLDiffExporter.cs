@@ -1014,9 +1014,9 @@ namespace RentaZo.Translation.Versioning
             strWr.AppendLine("<tr>");
             renderTDElement(strWr, "title", RentaZoResourceManager.Instance.GetTrickyString("Versioning.DiffExported.HTMLCreationDateLabel"));
             strWr.AppendLine("<td class='data' colspan='3'>");
-            // The creation time uses the local clock and current culture, with no separator
+            // The creation time uses the local clock and current culture, with a space
             // between the date and the time.
-            strWr.AppendLine(DateTime.Now.ToLongDateString() + DateTime.Now.ToLongTimeString());
+            strWr.AppendLine(DateTime.Now.ToLongDateString() + " " + DateTime.Now.ToLongTimeString());
 
             if (emitRentaZoVersion)
             {
