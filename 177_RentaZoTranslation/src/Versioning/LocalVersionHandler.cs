@@ -63,7 +63,7 @@ public class LocalVersionHandler
 		{
 			int num = int.Parse(directoryInfo2.Name.Substring(3));
 			ExtendedDocumentInfo extendedDocumentInfo = loadMajorVersionInfo(projectDir, documentGuid, num);
-			array[num - 1] = extendedDocumentInfo.DocVersion;
+			array[num - 1] = extendedDocumentInfo?.DocVersion;
 		}
 		return new List<MajorVersionInfo>(array);
 	}
