@@ -230,7 +230,7 @@ namespace RentaZo.Translation.Versioning
             int? rangeMovedPosition = r.RowIdxInFinalIfMoved;
             // The destination must fit fully inside [from, to). A range only partly inside does
             // not split this block.
-            if (rangeMovedPosition >= from && rangeMovedPosition + r.NewRows.Length <= to)
+            if (rangeMovedPosition >= from && rangeMovedPosition + r.OldRows.Length <= to)
             {
               return r; //the splitter
             }
