@@ -9,6 +9,8 @@ namespace RentaZo.Translation.Versioning
         {
             // Indexes s2 by s1's length; reached only after the texts compared equal, so both
             // lengths agree.
+            if (s1.Text == null)
+                return true;
             for (int i = 0; i < s1.Text.Length; ++i)
             {
                 if (s1[i].Flags != s2[i].Flags)
