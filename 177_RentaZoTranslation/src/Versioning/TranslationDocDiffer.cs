@@ -270,17 +270,12 @@ namespace RentaZo.Translation.Versioning
                     curNewTrg = newData[newRowIdx].Target;
                 }
 
-                // With no deleted rows, a range is opened at the current old row on every pass
-                // that has none open, so such documents always report a range starting there.
-                if (deletedGuids.Count == 0 && oldGuids.Count != 0 && diffRangeStart == -1)
+                // A row with a new RowID and no range open opens an empty range at the current
+                // old row, so inserted rows always fall inside a range.
+                if (diffRangeStart == -1 && curNewSrc != null && newGuids.ContainsKey(newData[newRowIdx].RowID))
                 {
                     diffRangeStart = oldRowIdx;
                     diffOldRows = new List<TranslationRow>();
-                    if (oldRowIdx < oldData.Rows.Count)
-                    {
-                        diffOldRows.Add(oldData[oldRowIdx]);
-                    }
-
                     diffNewRows = new List<TranslationRow>();
                 }
 
