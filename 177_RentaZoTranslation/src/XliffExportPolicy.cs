@@ -440,7 +440,8 @@ namespace RentaZo.Translation
           // A broken history must not stop the export. The row is still written with the
           // document's current minor version. Its start is 0, or -1 when there is no current
           // version.
-          progressContext.LogWarningLocalized(ExceptionMessageSources.MainProduct, "XliffExportPolicy.RowHistoryDemaged", i + 1);
+          if (progressContext != null)
+            progressContext.LogWarningLocalized(ExceptionMessageSources.MainProduct, "XliffExportPolicy.RowHistoryDemaged", i + 1);
         // must not fail! It has worked until now.
         curVersion = doc.DocVersion.CurrentMinorVersion >= 0 ? doc.DocVersion.CurrentMinorVersion : -1;
           minVer = curVersion >= 0 ? 0 : -1;
