@@ -697,6 +697,10 @@ namespace RentaZo.Translation
                 // According to bug 455 this should be exchanged with 2008-01-01
                 return new TimeStamp(new DateTime(2008, 01, 01));
             }
+            catch (System.FormatException)
+            {
+                return new TimeStamp(new DateTime(2008, 01, 01));
+            }
         }
 		
 		/// <summary>
@@ -892,19 +896,19 @@ namespace RentaZo.Translation
                     xliff.Read();
 			}
 
-			if (xliffImportWarningLists.DuplicationWarningsList.Count > 0)
+			if (progressContext != null && xliffImportWarningLists.DuplicationWarningsList.Count > 0)
 			{
 				string missingIdDuplication = createStringFromList(xliffImportWarningLists.DuplicationWarningsList);
 				progressContext.LogWarningLocalized(ExceptionMessageSources.RentazoIssueAssist, "BiLingXliffImporter.BptTagWarningDuplication", missingIdDuplication);
 			}
 
-			if (xliffImportWarningLists.CollisionWarningsList.Count > 0)
+			if (progressContext != null && xliffImportWarningLists.CollisionWarningsList.Count > 0)
 			{
 				string missingIdCollision = createStringFromList(xliffImportWarningLists.CollisionWarningsList);
 				progressContext.LogWarningLocalized(ExceptionMessageSources.RentazoIssueAssist, "BiLingXliffImporter.BptTagWarningCollision", missingIdCollision);
 			}
 
-			if (xliffImportWarningLists.PhTagTabCorrectionWarningsList.Count > 0)
+			if (progressContext != null && xliffImportWarningLists.PhTagTabCorrectionWarningsList.Count > 0)
 			{
 				string missingIdCollision = createStringFromList(xliffImportWarningLists.PhTagTabCorrectionWarningsList);
 				progressContext.LogWarningLocalized(ExceptionMessageSources.RentazoIssueAssist, "BiLingXliffImporter.SDLStudioRelatedPhTagTabCorrectionWarning", missingIdCollision);
@@ -1217,7 +1221,10 @@ namespace RentaZo.Translation
                         break;
                     case "invalidranges":
                         if (xliff.IsEmptyElement)
+                        {
+                            xliff.Read();
                             break;
+                        }
 
                         invalidRanges = this.ReadInvalidRanges(xliff, tagDefinition);
                         
@@ -1287,19 +1294,19 @@ namespace RentaZo.Translation
             if (bptEptParseLog.HasErrors)
             {
 				
-				if (xliffImportWarningLists.DuplicationWarningsList.Count > 0)
+				if (progressContext != null && xliffImportWarningLists.DuplicationWarningsList.Count > 0)
                 {
 					string missingIdDuplication = createStringFromList(xliffImportWarningLists.DuplicationWarningsList);
                     progressContext.LogWarningLocalized(ExceptionMessageSources.RentazoIssueAssist, "BiLingXliffImporter.BptTagWarningDuplication", missingIdDuplication);
                 }
 
-                if (xliffImportWarningLists.CollisionWarningsList.Count > 0)
+                if (progressContext != null && xliffImportWarningLists.CollisionWarningsList.Count > 0)
                 {
 					string missingIdCollision = createStringFromList(xliffImportWarningLists.CollisionWarningsList);
                     progressContext.LogWarningLocalized(ExceptionMessageSources.RentazoIssueAssist, "BiLingXliffImporter.BptTagWarningCollision", missingIdCollision);
                 }				
 
-				if (xliffImportWarningLists.PhTagTabCorrectionWarningsList.Count > 0)
+				if (this.progressContext != null && xliffImportWarningLists.PhTagTabCorrectionWarningsList.Count > 0)
 				{
 					string missingIdCollision = createStringFromList(xliffImportWarningLists.PhTagTabCorrectionWarningsList);
 					this.progressContext.LogWarningLocalized(ExceptionMessageSources.RentazoIssueAssist, "BiLingXliffImporter.SDLStudioRelatedPhTagTabCorrectionWarning", missingIdCollision);
@@ -1849,8 +1856,9 @@ namespace RentaZo.Translation
         internal void ReadErrorWarnings(XmlTextReader xliff, RowDecorationImpl decor, bool errors)
         {
             var partialResults = new List<CheckedSegmentCheckInfo>();
+            bool isEmptyList = xliff.IsEmptyElement;
             xliff.Read();
-            while (xliff.LocalName != (errors?"errors40":"warnings40"))
+            while (!isEmptyList && xliff.LocalName != (errors?"errors40":"warnings40"))
             {
                 XliffImportPolicyBase.ReadWhiteSpace(xliff);
                 if (xliff.LocalName == "errorwarning" && xliff.NamespaceURI == XliffExportPolicy.NamespaceURIStatic)
@@ -1982,8 +1990,11 @@ namespace RentaZo.Translation
 
                     partialResults.Add(new CheckedSegmentCheckInfo(info, isIgnored, origIgnoreInfo));
                 }
+                else if (xliff.LocalName != (errors?"errors40":"warnings40"))
+                    xliff.Read();
             }
-            xliff.ReadEndElement();
+            if (!isEmptyList)
+                xliff.ReadEndElement();
 
             var segments = partialResults.Select(si => si.SegmentInfo).ToList();
             if (errors)

@@ -731,9 +731,10 @@ namespace RentaZo.Translation.Exchange
 
         private void ReadErrorWarnings(XmlTextReader xliff, SegmentInfoCollection sis, bool errors, XLIFFVersion version)
         {
+            bool isEmptyList = xliff.IsEmptyElement;
             xliff.Read();
 
-            while (xliff.LocalName != (errors ? "errors40" : "warnings40"))
+            while (!isEmptyList && xliff.LocalName != (errors ? "errors40" : "warnings40"))
             {
                 ReadWhiteSpace(xliff);
 
@@ -885,9 +886,12 @@ namespace RentaZo.Translation.Exchange
 
                     ReadWhiteSpace(xliff);
                 }
+                else if (xliff.LocalName != (errors ? "errors40" : "warnings40"))
+                    xliff.Read();
             }
 
-            xliff.ReadEndElement();
+            if (!isEmptyList)
+                xliff.ReadEndElement();
         }
 
         private static bool IsUnderDirectory(string path, string directory)
