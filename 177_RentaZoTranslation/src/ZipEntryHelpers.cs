@@ -95,12 +95,13 @@ namespace RentaZo.Translation
 
         /// <summary>
         /// Keeps the prefix plus the first path segment after it, e.g. "ver/abc/1.xml" gives
-        /// "ver/abc". With no further slash IndexOf returns -1, so "ver/abc" yields "ver/ab",
-        /// dropping the last character.
+        /// "ver/abc". With no further slash the whole entry name is the key, so "ver/abc" yields
+        /// "ver/abc".
         /// </summary>
         private static string GetKeyForDocumentRelatedEntry(string entryName, string prefix)
         {
-            return entryName.Substring(0, prefix.Length + entryName.Substring(prefix.Length).IndexOf("/"));
+            int slashIndex = entryName.IndexOf('/', prefix.Length);
+            return slashIndex < 0 ? entryName : entryName.Substring(0, slashIndex);
         }
     }
 
