@@ -62,6 +62,7 @@ namespace RentaZo.Translation.Legacy
                 return InitResult.HunspellNoDictionary;
             }
 
+            int startCount = wrappers.Count;
             foreach (string oneDic in checkedDics)
             {
                 //affixfile
@@ -85,7 +86,7 @@ namespace RentaZo.Translation.Legacy
             }
 
             // On partial success the loaded wrappers stay in use; only the result code differs.
-            if (wrappers.Count != checkedDics.Count)
+            if (wrappers.Count - startCount != checkedDics.Count)
             {
                 return InitResult.HunspellSomeDictionariesFailed;
             }
