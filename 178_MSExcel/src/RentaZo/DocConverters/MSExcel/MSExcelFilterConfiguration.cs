@@ -504,6 +504,11 @@ public class MSExcelFilterConfiguration : DocumentConverterConfigurationBase
         using (MemoryStream memoryStream = new MemoryStream())
         {
             mSExcelFilterConfiguration.SaveDataContent(memoryStream);
+            rangeList = new ArrayList();
+            advComOptions1 = new ArrayList();
+            advComOptions2 = new ArrayList();
+            contextOptions1 = new ArrayList();
+            contextOptions2 = new ArrayList();
             // GetBuffer can return a buffer longer than the written data. The XML reader stops at
             // the root end element, so the trailing zero bytes go unread.
             using (MemoryStream stream = new MemoryStream(memoryStream.GetBuffer()))
