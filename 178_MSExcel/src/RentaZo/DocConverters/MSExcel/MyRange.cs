@@ -578,7 +578,7 @@ namespace RentaZo.DocConverters.MSExcel
 
         #region serialize/deserialize methods
         /// <summary>
-        /// Writes at most one attribute. When both cells are set, only Context is stored.
+        /// Writes a Context attribute and a Comment attribute for whichever cells are set.
         /// </summary>
         public void SaveToXml(XmlTextWriter config)
         {
@@ -587,7 +587,7 @@ namespace RentaZo.DocConverters.MSExcel
             {
                 config.WriteAttributeString(Att_Context, this.GetContextCell());
             }
-            else if (this.hasComment)
+            if (this.hasComment)
             {
                 config.WriteAttributeString(Att_Comment, this.GetCommentCell());
             }
