@@ -79,6 +79,7 @@ internal class Attribute {
         var localName = schema.LocalName;
         if (localName == "annotation") {
           schema.Skip();
+          continue;
         } else {
           throw new NotHandledSchemaPartException();
         }
