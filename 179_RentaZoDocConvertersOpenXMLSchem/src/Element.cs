@@ -56,7 +56,7 @@ internal class Element {
             // Identity constraints and annotations are skipped, not modelled.
             if (localName == "unique" || localName == "annotation") {
               schema.Skip();
-              break;
+              continue;
             }
             throw new NotHandledSchemaPartException();
           case XmlNodeType.Whitespace:
@@ -96,7 +96,7 @@ internal class Element {
           if (!(schema.LocalName == "annotation"))
             throw new NotHandledSchemaPartException();
           schema.Skip();
-          break;
+          continue;
         case XmlNodeType.Whitespace:
         case XmlNodeType.SignificantWhitespace:
           break;
@@ -118,10 +118,11 @@ internal class Element {
     // here.
     dest.WriteAttributeString("typename", this.typeName.Substring(this.typeName.LastIndexOf(':') + 1));
     dest.WriteAttributeString("namespace", this.namespaceUri);
-    dest.WriteAttributeString("typenamespace", this.typeName.Substring(0, this.typeName.LastIndexOf(':')));
+    dest.WriteAttributeString("typenamespace", this.typeName.Substring(0, Math.Max(0, this.typeName.LastIndexOf(':'))));
     // Recurses into the type's content, so the output nests each element's full type tree inside
-    // it.
-    schemata.DumpType(this.typeName, dest);
+    // it. An element declared without a type has no content to write.
+    if (this.typeName.Length > 0)
+      schemata.DumpType(this.typeName, dest);
     dest.WriteEndElement();
   }
 

@@ -252,13 +252,13 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
 							case "restriction":
 								// not handled for now
 								schema.Skip();
-								break;
+								continue;
 							case "any":
 								result.anyAllowed = true;
 								break;
 							case "annotation":
 								schema.Skip();
-								break;
+								continue;
 							case "union":
 							case "complexContent":
 							case "simpleType":
