@@ -104,7 +104,7 @@ internal class Group {
           // The content of a ref is skipped, so only its name and namespace are kept.
           if (localName == "choice" || localName == "annotation") {
             schema.Skip();
-            break;
+            continue;
           }
           throw new NotHandledSchemaPartException();
         case XmlNodeType.Whitespace:

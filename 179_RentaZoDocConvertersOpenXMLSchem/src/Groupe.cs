@@ -103,7 +103,7 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
 								case "choice":
 								case "annotation":
 									schema.Skip();
-									break;
+									continue;
 								default:
 									throw new NotHandledSchemaPartException();
 							}
