@@ -251,7 +251,7 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
 			{
 				Groupe g = de.Value as Groupe;
 
-				schemata.DumpGroup(this.namespaceuri, this.name, dest);
+				schemata.DumpGroup(g.Namespace, g.Name, dest);
 			}
 			// The key is removed after the contents are written, so the same group met elsewhere
 			// is dumped in full again.
