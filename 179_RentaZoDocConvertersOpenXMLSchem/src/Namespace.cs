@@ -281,6 +281,12 @@ internal class Namespace {
       Valid = false
     };
 
+    if (this.elements.ContainsKey(ename)) {
+      returnStruct.Valid = true;
+      returnStruct.Result = (this.elements[ename] as Element).TypeName;
+      return returnStruct;
+    }
+
     foreach (Element element in this.elements.Values) {
       if (element.Name == ename) {
         returnStruct.Valid = true;
@@ -288,8 +294,10 @@ internal class Namespace {
         return returnStruct;
       }
 
-      // A ref element has a null TypeName, so this line throws for refs. The type's namespace is
-      // everything before the last colon.
+      // A ref element has a null TypeName and an element without a type attribute an empty one;
+      // both are skipped. The type's namespace is everything before the last colon.
+      if (string.IsNullOrEmpty(element.TypeName))
+        continue;
       var key = element.TypeName.Substring(0, element.TypeName.LastIndexOf(':'));
       ValidatorReturnStruct tagWithExtensiveSearch;
       if (key != this.namespaceUri) {
