@@ -155,11 +155,13 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
                 throw new Exception("Schemata file is not accessable at " + schematapath);
             }
 
-            var sf = File.OpenRead(schematapath);
-            var dto = ProtoBuf.Serializer.Deserialize<SchemataDto>(sf);
-            var schemata = dto.ToSchemata();
-            sf.Close();
-            return schemata;
+            using (var sf = File.OpenRead(schematapath))
+            {
+                var dto = ProtoBuf.Serializer.Deserialize<SchemataDto>(sf);
+                var schemata = dto.ToSchemata();
+                sf.Close();
+                return schemata;
+            }
         }
 
 
