@@ -154,7 +154,7 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
 			bool isSimpleType = schema.LocalName == "simpleType";
 			// A simpleType without a name attribute is still read, and its name comes from
 			// whatever node the reader is on.
-			if(!isSimpleType && !schema.MoveToAttribute("name"))
+			if(!schema.MoveToAttribute("name") && !isSimpleType)
 			{
 				return null;
 			}
@@ -496,7 +496,7 @@ namespace RentaZo.DocConverters.OpenXML.SchemataCreator
 			}
 			if(baseTypeName != null)
 			{
-				var rt = schemata.FindTypeNameForTag(nsname, ename, nsname, baseTypeName);
+				var rt = schemata.FindTypeNameForTag(nsname, ename, baseTypeNamespaceIfDifferent ?? parentNamespaceURI, baseTypeName);
 				if (rt.Valid) {
 					vrs.Valid = true;
 					vrs.Result = rt.Result;
