@@ -18,11 +18,11 @@ namespace RentaZo.Common.Telemetry
             }
             
             /// <summary>
-            /// Client keys. Edition shares the string "serial" with Common.Serial.
+            /// Client keys.
             /// </summary>
             public static class Client
             {
-                public static string Edition = "serial";
+                public static string Edition = "edition";
                 public static string RentazoClient = "RentazoClient";
             }
 
