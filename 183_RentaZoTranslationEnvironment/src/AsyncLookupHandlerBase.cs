@@ -155,7 +155,7 @@ namespace RentaZo.TranslationEnvironment
         public override string ToString()
         {
             return string.Format(
-                "Source: {0}, running: {2}, exiting: {1}, processing: {3}, cancelled: {4}",
+                "Source: {0}, running: {1}, exiting: {2}, processing: {3}, cancelled: {4}",
                 sourceForLog, IsRunning(), exiting, IsProcessing(), cancelled);
         }
         #endregion
