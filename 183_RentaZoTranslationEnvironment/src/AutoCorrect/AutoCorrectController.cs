@@ -277,7 +277,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect.Legacy
 						break;
 				}
 				else if ( aposCount == -1 )
-					hasSpacesOrPunct = true;
+					hasSpacesOrPunct = char.IsPunctuation( c );
 			}
 			if ( result )
 				return aposCount;
@@ -337,8 +337,8 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect.Legacy
 
 		public static void InitializeSupportedLangList( System.Collections.Specialized.StringCollection languages )
 		{
-			// Languages whose major code has a resource entry get smart quotes. The full code is
-			// stored, but SmartQuoteSupported looks up MajorLang.
+			// Languages whose major code has a resource entry get smart quotes. The major code is
+			// stored, as SmartQuoteSupported looks up MajorLang.
 			Assembly execAssem = Assembly.Load( "RentaZo.Resources" );
 			ResourceManager resMan = new ResourceManager( "RentaZo.Resources.AutoCorrectLanguages", execAssem );
 			smartQuoteLanguages = new List<string>();
@@ -348,7 +348,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect.Legacy
 				string majorLang = Language.GetMajorLang( language );
 				string hasSmartQuote = resMan.GetString( majorLang );
 				if ( hasSmartQuote != null )
-					smartQuoteLanguages.Add( language );
+					smartQuoteLanguages.Add( majorLang );
 			}
 		}
 	}

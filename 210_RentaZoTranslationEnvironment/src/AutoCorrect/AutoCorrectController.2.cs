@@ -146,11 +146,11 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
             {
                 string majorLang = Language.GetMajorLang(lang);
                 // A language counts as supported only if its major language has an entry in the
-                // resource table, but the full code is what gets stored.
+                // resource table; the major code is stored, as SmartQuoteSupported looks it up.
                 string record = rm.GetString(majorLang);
                 if(record != null)
                 {
-                    smartQuoteLanguages.Add(lang);
+                    smartQuoteLanguages.Add(majorLang);
                 }
             }
         }

@@ -75,7 +75,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
 
                 if (smartquote != null)
                 {
-                    smartQuoteLanguages.Add(lang);
+                    smartQuoteLanguages.Add(majorLang);
                 }
             }
         }
