@@ -100,13 +100,12 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
                         if (newItem.Data == currentItem.Data)
                         {
                             found = true;
-                            // When the matching current item is deleted, the flag and timestamp
-                            // are changed on the incoming item, not on the stored one, so the
-                            // stored tombstone stays as it is.
+                            // When the matching current item is deleted, the stored item is
+                            // restored: its flag is cleared and it gets the apply time.
                             if (((IIncrementalResourceDataItem)currentItem).Deleted)
                             {
-                                ((IIncrementalResourceDataItem)newItem).Timestamp = applyTime;
-                                ((IIncrementalResourceDataItem)newItem).Deleted = false;
+                                ((IIncrementalResourceDataItem)currentItem).Timestamp = applyTime;
+                                ((IIncrementalResourceDataItem)currentItem).Deleted = false;
                                 break;
                             }
                             break;
@@ -213,7 +212,9 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
                     else
                     {
                         dataItem = new AutoCorrectDataItem(new StringPair(tabbedStrings[1], tabbedStrings[2]));
-                        ((IIncrementalResourceDataItem)dataItem).Timestamp = tabbedStrings[0].Length == 0 ? timeStamp : TimeStampHelper.Parse(tabbedStrings[0]);
+                        if (tabbedStrings[0].Length != 0)
+                        { timeStamp = TimeStampHelper.Parse(tabbedStrings[0]); }
+                        ((IIncrementalResourceDataItem)dataItem).Timestamp = timeStamp;
                         // The deleted marker is compared case-insensitively.
                         if (tabbedStrings.Length > 3 && tabbedStrings[3].ToLower(CultureInfo.InvariantCulture) == "deleted")
                         { ((IIncrementalResourceDataItem)dataItem).Deleted = true; }

@@ -194,6 +194,7 @@ namespace RentaZo.Common.LightResources.Stopwords
 						item = new StopwordsDataItem(pieces[2]);
 
 						((IIncrementalResourceDataItem)item).Timestamp = pieces[0].Length == 0 ? now : TimeStampHelper.Parse(pieces[0]);
+						now = ((IIncrementalResourceDataItem)item).Timestamp;
 						if (pieces[1].Length > 0 && pieces[1].ToLower(System.Globalization.CultureInfo.InvariantCulture) == "deleted")
 							((IIncrementalResourceDataItem)item).Deleted = true;
 						item.SerializedValue = pieces[3];
