@@ -104,9 +104,9 @@ namespace RentaZo.TranslationEnvironment
                     {
                         n2 = "";
                     }
-                    // The operands are swapped on purpose (this.NameLang against other's) to get
-                    // the descending order.
-                    return n2.CompareTo(n1);
+                    // The operands are swapped on purpose (other's NameLang against this one's) to
+                    // get the descending order.
+                    return n1.CompareTo(n2);
                 }
                 else
                 {
@@ -399,6 +399,7 @@ namespace RentaZo.TranslationEnvironment
                 f.Close();
                 this.updateOptions();
             }
+            form.Dispose();
         }
 
         void lnkDeleteList_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
