@@ -60,9 +60,10 @@ namespace RentaZo.TranslationEnvironment
 					throw new ArgumentException("Compression needed for these settings.");
 			}
 
-			// This throws when targetFilePath has no directory part, because GetDirectoryName then
-			// returns null or empty.
-			Directory.CreateDirectory(Path.GetDirectoryName(targetFilePath));
+			// GetDirectoryName returns null or empty when targetFilePath has no directory part.
+			string targetDirectory = Path.GetDirectoryName(targetFilePath);
+			if (!string.IsNullOrEmpty(targetDirectory))
+				Directory.CreateDirectory(targetDirectory);
 
 			this.exportStream = File.Open(targetFilePath, FileMode.Create, FileAccess.Write);
 			if (blxeo.Compressed)
