@@ -35,7 +35,7 @@ namespace RentaZo.TranslationEnvironment
             }
 
 			// a character that is neither alphabetic, whitespace nor punctuation makes the text mixed
-			if (text.Any(c => { return !CharType.IsAlphabetic(c) && !CharType.IsWhiteSpace(c) && !CharType.IsPunctuation(c); }))
+			if (text.Skip(start).Take(length).Any(c => { return !CharType.IsAlphabetic(c) && !CharType.IsWhiteSpace(c) && !CharType.IsPunctuation(c); }))
 			{
 				return CaseType.Mixed;
 			}
@@ -200,6 +200,11 @@ namespace RentaZo.TranslationEnvironment
             if (start < 0 || start + length > text.Length)
             {
                 throw new ArgumentException("The length has to be within the length of the text.");
+            }
+
+            if (length == 0)
+            {
+                return text;
             }
 
             StringBuilder result = new StringBuilder();
@@ -488,7 +493,7 @@ namespace RentaZo.TranslationEnvironment
             int i;
 
             // find the beginning of the current word
-            for (i = position; i >= 0 && !CharType.IsWhitespaceOrPrePunctuation(phrase[i]); i--)
+            for (i = Math.Min(position, phrase.Length - 1); i >= 0 && !CharType.IsWhitespaceOrPrePunctuation(phrase[i]); i--)
             {
             }
             wordStart = i += 1;

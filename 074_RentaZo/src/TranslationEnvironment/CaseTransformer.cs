@@ -172,6 +172,11 @@ namespace RentaZo.TranslationEnvironment
 				throw new System.ArgumentException("The length has to be within the length of the text.");
 			}
 
+			if (length == 0)
+			{
+				return text;
+			}
+
 			var sb = new System.Text.StringBuilder();
 
 			// Appending the text before start
@@ -181,8 +186,7 @@ namespace RentaZo.TranslationEnvironment
 			}
 
 			// Every branch except AllFirstCapital and AllUpper reads text[start] and
-			// Substring(start + 1, length - 1), so a zero length with start inside the text throws
-			// there.
+			// Substring(start + 1, length - 1), so a zero length is returned unchanged above.
 			switch (toType)
 			{
 				case CaseType.AllFirstCapital:
@@ -442,6 +446,8 @@ namespace RentaZo.TranslationEnvironment
 		{
 			multiWord = true;
 
+			// A caret at the end of the phrase stands on its last character.
+			position = System.Math.Min(position, phrase.Length - 1);
 			wordStart = GetWordStart(phrase, position);
 			int wordEnd = GetWordEnd(phrase, position);
 
