@@ -609,7 +609,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
 
         /// <summary>
         /// Walks back from the final ")" to its matching "(" and cuts the group off only if it
-        /// starts with "?=" or "?!=".
+        /// starts with "?=" or "?!".
         /// </summary>
         private static string removeLookaheadFromEnd(string modifiedInput)
         {
@@ -635,7 +635,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
                 if (nesting == 0)
                 {
                     var potentialLookahead = modifiedCopy.Substring(i).Replace("(", "").Replace(")", "");
-                    if (!potentialLookahead.StartsWith("?=") && !potentialLookahead.StartsWith("?!="))
+                    if (!potentialLookahead.StartsWith("?=") && !potentialLookahead.StartsWith("?!"))
                     {
                         break;
                     }
@@ -672,9 +672,8 @@ namespace RentaZo.TranslationEnvironment.FindReplace
 
                 if (nesting == 0)
                 {
-                    // The group is kept when nothing, or only one character, would be left after
-                    // it.
-                    if (i + 1 >= modifiedCopy.Length - 1)
+                    // The group is kept when nothing would be left after it.
+                    if (i + 1 >= modifiedCopy.Length)
                     {
                         break;
                     }
