@@ -157,7 +157,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
 
       int searchStartPosition = segment.ChangeTrackedPos2FinalPos(sfp.StartPosition);
 
-      IntRange finalPlainTextRange = MatchRegexInTextFromPosition(segment.FinalTextWithTags(), sfp.Text, searchStartPosition);
+      IntRange finalPlainTextRange = MatchRegexInTextFromPosition(segment.FinalTextWithTags(), RegexPatternFor(sfp), searchStartPosition);
       if (finalPlainTextRange == IntRange.Invalid)
       {
         return SegmentSearchResult.NotFound;
@@ -193,7 +193,7 @@ namespace RentaZo.TranslationEnvironment.FindReplace
         }
       }
 
-      IntRange expandedFoundRange = MatchRegexInTextFromPosition(expFormat.ExpandedText, sfp.Text, expandedStartPosition);
+      IntRange expandedFoundRange = MatchRegexInTextFromPosition(expFormat.ExpandedText, RegexPatternFor(sfp), expandedStartPosition);
       if (expandedFoundRange == IntRange.Invalid)
       {
         return SegmentSearchResult.NotFound;
@@ -209,10 +209,15 @@ namespace RentaZo.TranslationEnvironment.FindReplace
 
     private static bool HasCompleteRegexMatch(string segmentText, SegmentFindParams sfp)
     {
-      IntRange range = MatchRegexInTextFromPosition(segmentText, sfp.Text, 0);
+      IntRange range = MatchRegexInTextFromPosition(segmentText, RegexPatternFor(sfp), 0);
       // Only a match that starts at 0 and spans the whole text counts. A shorter first match fails
       // even if a full match would have been possible.
       return range != IntRange.Invalid && range.Start == 0 && range.Length == segmentText.Length;
+    }
+
+    private static string RegexPatternFor(SegmentFindParams sfp)
+    {
+      return sfp.CaseSensitive ? sfp.Text : "(?i)" + sfp.Text;
     }
 
     /// <summary>

@@ -20,6 +20,9 @@ namespace RentaZo.TranslationEnvironment.FindReplace
     {
       if (findRegexPattern == null && !srp.ExpandedTags)
         return ReplaceTextInFinalText(srp);
+      // The regex matches as the find did: case-insensitively unless MatchCase is set.
+      if (findRegexPattern != null && !srp.MatchCase)
+        findRegexPattern = "(?i)" + findRegexPattern;
 
       SegmentReplaceResult replaceResult;
 
