@@ -194,10 +194,9 @@ namespace RentaZo.TranslationEnvironment
 				} 
 				catch( System.ArgumentException )	// error in regex string
 				{
-					// The failing string is read from localSegmentationHandler, not from
-					// segmentationHandler, so the message shows whatever that handler last
-					// validated.
-					string msg = String.Format( RentaZoResourceManager.Instance.GetString( System.Reflection.Assembly.GetExecutingAssembly(), "TranslationEnvironment.InvalidRegularExpression.Text" ), localSegmentationHandler.StringBeingValidated );
+					// The failing string is read from segmentationHandler, the handler that
+					// rebuilt the regex list, so the message shows the expression that failed.
+					string msg = String.Format( RentaZoResourceManager.Instance.GetString( System.Reflection.Assembly.GetExecutingAssembly(), "TranslationEnvironment.InvalidRegularExpression.Text" ), segmentationHandler.StringBeingValidated );
 					String title = AppDefines.AppName;
 					System.Windows.Forms.MessageBox.Show( msg, title, MessageBoxButtons.OK, MessageBoxIcon.Hand );
 					return false;
@@ -392,7 +391,7 @@ namespace RentaZo.TranslationEnvironment
 					// resolved produces a rule.
 					if (srd == null)
 					{
-						srd = SegmentationRulesData.CreateLang(new Language(selectedLanguageRules[i]));
+						srd = SegmentationRulesData.CreateLang(l);
 						if (srd ==null)
 							srd = SegmentationRulesData.CreateDefault();
 					}
