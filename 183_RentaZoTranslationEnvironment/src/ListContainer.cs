@@ -56,6 +56,7 @@ namespace RentaZo.TranslationEnvironment
 				if ( list[ i ] == element )
 				{
 					list.RemoveAt( i );
+					names.RemoveAt( i );
 					return i;
 				}
 			}
@@ -75,7 +76,7 @@ namespace RentaZo.TranslationEnvironment
 				if ( ( ( ListContainer ) list[ i ] ).Name == name )
 				{
 					list.RemoveAt( i );
-					names.Remove( name );
+					names.RemoveAt( i );
 					return i;
 				}
 			}
@@ -157,6 +158,7 @@ namespace RentaZo.TranslationEnvironment
 				if ( !((  Regex ) ((ListContainer)list[i]).Name).ToString().Contains( divPattern ))
 				{
 					list.RemoveAt( i );
+					names.RemoveAt( i );
 				}
 			}
 		}

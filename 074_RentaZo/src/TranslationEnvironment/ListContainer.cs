@@ -66,9 +66,10 @@ namespace RentaZo.TranslationEnvironment
 				// not found.
 				if (list[i] == element)
 				{
-					// Only the element is removed here, not its name, so after this call list and
-					// names no longer line up by index.
+					// The element and its name are removed together, so list and names stay
+					// aligned by index.
 					list.RemoveAt(i);
+					names.RemoveAt(i);
 					return i;
 				}
 			}
@@ -99,9 +100,7 @@ namespace RentaZo.TranslationEnvironment
 				if (((ListContainer)(list[i])).Name == name)
 				{
 					list.RemoveAt(i);
-					// names.Remove drops the first equal name, which need not be at index i when
-					// names repeat.
-					names.Remove(name);
+					names.RemoveAt(i);
 					return i;
 				}
 			}
@@ -195,6 +194,7 @@ namespace RentaZo.TranslationEnvironment
 				if (!((Regex)((ListContainer)list[i]).Name).ToString().Contains(divPattern))
 				{
 					list.RemoveAt(i);
+					names.RemoveAt(i);
 				}
 			}
 			return;

@@ -73,6 +73,7 @@ namespace RentaZo.Project.Migration
 				if ( list[i] == element )
 				{
 					list.RemoveAt(i);
+					names.RemoveAt(i);
 					return i;
 				}
 			}
@@ -101,7 +102,7 @@ namespace RentaZo.Project.Migration
 				if ( ((ListContainer)list[i]).Name == name )
 				{
 					list.RemoveAt(i);
-					names.Remove(name);
+					names.RemoveAt(i);
 					return i;
 				}
 			}
@@ -195,6 +196,7 @@ namespace RentaZo.Project.Migration
 				if (!((System.Text.RegularExpressions.Regex)((ListContainer)list[i]).Name).ToString().Contains(divPattern))
 				{
 					list.RemoveAt(i);
+					names.RemoveAt(i);
 				}
 			}
 		}
