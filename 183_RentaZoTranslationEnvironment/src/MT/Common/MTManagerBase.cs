@@ -195,7 +195,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
                 }
             }
             // Another approach would be to extend TranslationResult with a TranslationAlgorithm property, where we could select the best translation is more detail.
-            bestTranslationIndex = translations.Select((translation, idx) => (translation.Confidence, idx)).Aggregate((a, b) => a.Confidence > b.Confidence ? a : b).idx;
+            bestTranslationIndex = translations.Select((translation, idx) => (Confidence: translation?.Confidence ?? double.MinValue, idx)).Aggregate((a, b) => a.Confidence > b.Confidence ? a : b).idx;
             return (bestTranslationIndex, exs);
         }
 
@@ -697,7 +697,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
                                   (translationWithChangeTracking?.Translation != null);
 
             // If the top-scored entry has no text, fall back to the first entry that has any
-            // translation. In that case the hit is still attributed to the engine at bestIndex.
+            // translation. In that case the hit is attributed to the engine of that entry.
             if (!hasTranslations)
             {
                 (TranslationResult firstTranslation, bool isNotValid) = this.GetFirstValidTranslation(translations);
@@ -707,6 +707,7 @@ namespace RentaZo.TranslationEnvironment.MT.Common
 
                 }
                 bestTranslation = firstTranslation;
+                engineOfBestTranslation = selectedEngineList.ElementAt(Array.IndexOf(translations, firstTranslation));
                 hasTranslations = true;
             }
 
