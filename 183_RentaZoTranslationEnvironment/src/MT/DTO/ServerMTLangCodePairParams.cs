@@ -52,9 +52,9 @@ namespace RentaZo.TranslationEnvironment.MT.DTO
             ServerProjectGuid = buf.ReadGUID();
             MTSettingsResourceGuid = buf.ReadGUID();
 
-            // The loading side passes true where the saving side passes false; the two calls must
+            // The loading side passes the same value as the saving side; the two calls must
             // agree on array format for the data to round-trip.
-            LangCodePairs = buf.CreateAndCompactLoadArray(true, (ByteBuffer b) =>
+            LangCodePairs = buf.CreateAndCompactLoadArray(false, (ByteBuffer b) =>
             {
                 string langCodeSource = buf.ReadString();
                 string langCodeTarget = buf.ReadString();
