@@ -186,6 +186,11 @@ namespace RentaZo.TranslationEnvironment.MT.Legacy.Older // MT.Legacy's MTEnviro
 
             foreach(string engine in invalidatedEngines)
             {
+                MTInfo info = ActiveEngines[engine];
+                if (info != null)
+                {
+                    ((IDisposable)info.Engine).Dispose();
+                }
                 ActiveEngines.Remove(engine);
             }
         }
@@ -653,7 +658,7 @@ namespace RentaZo.TranslationEnvironment.MT.Legacy.Older // MT.Legacy's MTEnviro
 
             lock (AsyncLookupLock)
             {
-                if (AsyncLookups.Count > MaxNoAsyncLookup)
+                if (AsyncLookups.Count >= MaxNoAsyncLookup)
                 {
                     return null;
                 }

@@ -1060,9 +1060,8 @@ namespace RentaZo.TranslationEnvironment.MT
 
             lock (AsyncLookupLock)
             {
-                // Count > 5 refuses only when six or more collections are registered. With five
-                // running, one more is accepted.
-                if (AsyncLookups.Count > MaxNoAsyncLookup)
+                // At most MaxNoAsyncLookup collections run at once.
+                if (AsyncLookups.Count >= MaxNoAsyncLookup)
                 {
                     return null;
                 }
