@@ -53,8 +53,7 @@ namespace RentaZo.TranslationEnvironment.MT
         private AIQEProviderSettings aiqeProviderSettings;
         private AdaptiveMTPermissions adaptiveMTPermission = AdaptiveMTPermissions.AnyReviewer;
         /// <summary>
-        /// No initializer, so this stays null until set, and Clone shares the same list instance
-        /// with the copy.
+        /// No initializer, so this stays null until set; Clone gives the copy its own list.
         /// </summary>
         private List<Guid> adaptiveMTGroups;
         private bool checkAdaptiveGroups;
@@ -89,18 +88,18 @@ namespace RentaZo.TranslationEnvironment.MT
         }
 
         /// <summary>
-        /// Deep-copies the settings lists and their entries, but adaptiveMTGroups is shared by
-        /// reference, so changing that list changes it in both copies.
+        /// Deep-copies the settings lists and their entries; adaptiveMTGroups is copied into a new
+        /// list, and null lists stay null in the copy.
         /// </summary>
         public MTSettingsData Clone()
         {
             return new MTSettingsData
             {
                 mtSettings = mtSettings.Select(s => s.Clone()).ToList(),
-                disabledMTSettings = disabledMTSettings.Select(s => s.Clone()).ToList(),
+                disabledMTSettings = disabledMTSettings?.Select(s => s.Clone()).ToList(),
                 preTranslationPluginId = preTranslationPluginId,
                 preTranslationPluginName = preTranslationPluginName,
-                preTranslationPluginIds = preTranslationPluginIds.Select(p => p.Clone()).ToList(),
+                preTranslationPluginIds = preTranslationPluginIds?.Select(p => p.Clone()).ToList(),
                 lookupMode = lookupMode,
                 matchPatchPluginId = matchPatchPluginId,
                 matchPatchPluginName = matchPatchPluginName,
@@ -111,7 +110,7 @@ namespace RentaZo.TranslationEnvironment.MT
                 aiqeProviderURL = aiqeProviderURL,
                 aiqeProviderSettings = aiqeProviderSettings?.Clone(),
                 adaptiveMTPermission = adaptiveMTPermission,
-                adaptiveMTGroups = adaptiveMTGroups,
+                adaptiveMTGroups = adaptiveMTGroups?.ToList(),
                 checkAdaptiveGroups = checkAdaptiveGroups,
                 FuzzyForwardMTPluginId = FuzzyForwardMTPluginId,
                 FuzzyForwardMTPluginName = FuzzyForwardMTPluginName,
@@ -283,7 +282,7 @@ namespace RentaZo.TranslationEnvironment.MT
             }
 
             /// <summary>
-            /// Throws NullReferenceException when pluginSettings is null.
+            /// A null pluginSettings stays null in the copy.
             /// </summary>
             public MTSetting Clone() => new MTSetting
             {
@@ -291,7 +290,7 @@ namespace RentaZo.TranslationEnvironment.MT
                 friendlyName = friendlyName,
                 copyrightText = copyrightText,
                 maxDegreeOfParllelism = maxDegreeOfParllelism,
-                pluginSettings = pluginSettings.Clone()
+                pluginSettings = pluginSettings?.Clone()
             };
         }
 
