@@ -137,9 +137,8 @@ namespace RentaZo.TranslationEnvironment.NonTranslation
 				return ret;
 			}
 
-			// An ordinal, culture-aware IndexOf is not guaranteed here; string.IndexOf(string)
-			// uses the current culture.
-			int pos = text.IndexOf(pattern);
+			// Ordinal search, so match positions and lengths line up with the pattern length.
+			int pos = text.IndexOf(pattern, StringComparison.Ordinal);
 
 			while (pos != -1)
 			{
@@ -183,7 +182,7 @@ namespace RentaZo.TranslationEnvironment.NonTranslation
 
 				// The search resumes after the current match, so overlapping occurrences are not
 				// reported.
-				pos = text.IndexOf(pattern, Math.Min(pos + pattern.Length, text.Length));
+				pos = text.IndexOf(pattern, Math.Min(pos + pattern.Length, text.Length), StringComparison.Ordinal);
 			}
 
 			return ret;
