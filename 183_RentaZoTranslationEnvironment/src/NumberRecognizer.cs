@@ -92,9 +92,9 @@ namespace RentaZo.TranslationEnvironment
                 prepunStr.Append(prepun);
             }
 
-            // Allows at most one currency symbol and then at most one sign. For example "$-12.5%"
-            // matches, with the symbol before the sign.
-            string preUnitRegex = prepunStr.ToString() + "]{0,1}[-–" + plusMinus + "\\+]{0,1}";
+            // Allows at most one sign and then at most one currency symbol. For example "-$12.5%"
+            // matches, with the sign before the symbol.
+            string preUnitRegex = "[-–" + plusMinus + "\\+]{0,1}" + prepunStr.ToString() + "]{0,1}";
 
             string regex = preUnitRegex + regexNormal + unitRegex;
             string regexDotted = preUnitRegex + regexDoubleDotted + unitRegex;
@@ -266,12 +266,8 @@ namespace RentaZo.TranslationEnvironment
                 }
 
 
-                // When a currency symbol was found, the trailing text is dropped from the
-                // structure.
-                if (currency == '\0')
-                {
-                    after = value.Substring(endOfNumberPos + 1);
-                }
+                // The trailing text after the last digit is kept in the structure.
+                after = value.Substring(endOfNumberPos + 1);
 
                 int backupDigitEnd = endOfNumberPos;
 
