@@ -52,6 +52,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 				UserNameBehavior = this.UserNameBehavior,
 				DocumentRoleToUse = this.DocumentRoleToUse,
 				DefaultUserName = this.DefaultUserName,
+				UpdateTMRepository = this.UpdateTMRepository,
 				UpdateTMBehavior = this.UpdateTMBehavior,
 				RoleForConfirmation = this.RoleForConfirmation
 			};
@@ -72,6 +73,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
                 && this.UserNameBehavior == originalSettings.UserNameBehavior
                 && this.DocumentRoleToUse == originalSettings.DocumentRoleToUse
                 && this.DefaultUserName == originalSettings.DefaultUserName
+                && this.UpdateTMRepository == originalSettings.UpdateTMRepository
                 && this.UpdateTMBehavior == originalSettings.UpdateTMBehavior
                 && (int?)this.RoleForConfirmation == (int?)originalSettings.RoleForConfirmation;
         }
