@@ -203,12 +203,13 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
                     // match regardless of case.
                     string fileName = Path.GetFileName(f).ToLower();
                     // Throws partway through if a duplicate is found. Files copied before it stay
-                    // added, and changed remains unset.
+                    // added, and changed is already set for them.
                     if (data.FileNames.Contains(fileName, StringComparer.InvariantCultureIgnoreCase))
                         throw new ArgumentException("File with the same name has already been added.");
 
                     File.Copy(f, Path.Combine(tempDir, Path.GetFileName(f)));
                     data.FileNames.Add(fileName);
+                    changed = true;
                 }
                 changed = true;
 
