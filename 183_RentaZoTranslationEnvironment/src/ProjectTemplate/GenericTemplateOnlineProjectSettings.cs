@@ -69,8 +69,8 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 			templateOnlineProjectCommunicationSettings.allowCommunication = allowCommunication;
 			templateOnlineProjectCommunicationSettings.keepPMsOnCC = keepPMsOnCC;
 			// Copies the list so later edits to the clone's notifications do not affect this
-			// instance. Throws if disabledNotifications is null.
-			templateOnlineProjectCommunicationSettings.disabledNotifications = new List<byte>(disabledNotifications);
+			// instance. A null disabledNotifications stays null in the clone.
+			templateOnlineProjectCommunicationSettings.disabledNotifications = disabledNotifications == null ? null : new List<byte>(disabledNotifications);
 			return templateOnlineProjectCommunicationSettings;
 		}
 
