@@ -43,7 +43,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.HeavyResources.Html
 			{
 				options.Add(TemplateOptionAsHtml.WithTrickyLocalizationFallbackValueNotSet(
 					additionalResourcesTrickyString,
-					string.Join(" • ", settings.Resources.OrderBy(r => ((object)r as TemplateTBResourceInfo).Rank).Select(tm => $"{settings.Resources.IndexOf(tm) + 1}. {tm.ResourceName}"))));
+					string.Join(" • ", settings.Resources.OrderBy(r => ((object)r as TemplateTBResourceInfo).Rank).Select((tm, i) => $"{i + 1}. {tm.ResourceName}"))));
 			}
 			else
 			{
