@@ -87,15 +87,15 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.Html
 				{
 					new TemplateOptionAsHtml(HttpUtility.HtmlEncode(optionNameTr), dictTransForLang[langKey].Count == 0 
 					? fallbackNotSet
-					: string.Join(" • ", dictTransForLang[langKey])),
+					: string.Join(" • ", dictTransForLang[langKey].Select(n => HttpUtility.HtmlEncode(n)))),
 
 					new TemplateOptionAsHtml(HttpUtility.HtmlEncode(optionNameR1), dictR1ForLang[langKey].Count == 0
 					? fallbackNotSet
-					: string.Join(" • ", dictR1ForLang[langKey])),
+					: string.Join(" • ", dictR1ForLang[langKey].Select(n => HttpUtility.HtmlEncode(n)))),
 
 					new TemplateOptionAsHtml(HttpUtility.HtmlEncode(optionNameR2), dictR2ForLang[langKey].Count == 0
 					? fallbackNotSet
-					: string.Join(" • ", dictR2ForLang[langKey]))
+					: string.Join(" • ", dictR2ForLang[langKey].Select(n => HttpUtility.HtmlEncode(n))))
 				};
 				ret.Add(TemplateOptionGroup.WithLanguage(new Language(langKey), options));
 			}
@@ -108,8 +108,8 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate.Html
 		/// </summary>
 		private static string GetAbbreviation(IReadOnlyList<TemplateUserAutoAssignInfoForRoleAndLang> autoAssignInfos, RentaZoResourceManager mrm, string langKey, ushort roleId)
 		{
-			string autoAssignSelfDescLabel = HttpUtility.HtmlEncode(mrm.GetTrickyString("UserAssignment.FirstAccept"));
-			string autoAssignGroupLabel = HttpUtility.HtmlEncode(mrm.GetTrickyString("UserAssignment.GroupSourcing"));
+			string autoAssignSelfDescLabel = mrm.GetTrickyString("UserAssignment.FirstAccept");
+			string autoAssignGroupLabel = mrm.GetTrickyString("UserAssignment.GroupSourcing");
 
 			// Only the first entry matching both language and role counts.
 			TemplateUserAutoAssignInfoForRoleAndLang foundInfo = autoAssignInfos.FirstOrDefault(u => u.LanguageCode == langKey && u.RoleId == roleId);
