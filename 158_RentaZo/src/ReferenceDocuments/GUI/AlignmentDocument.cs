@@ -329,7 +329,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				}
 			}
 
-			docCore.ResetData(origRows);
+			docCore.ResetData(currentRows);
             return true;
         }
 
@@ -1927,7 +1927,7 @@ namespace RentaZo.ReferenceDocuments.GUI
 				}
 			}
 
-            int minLK = this.Source.Count;
+            int minLK = int.MaxValue;
             AlignmentLink alLK = null;
 
             foreach (AlignmentLink al in this.Links)
