@@ -96,6 +96,34 @@ namespace RentaZo.Tests
             }
         });
 
+        // A concordance search as the project's TM manager runs it: the found word is marked where it stands in the
+        // segment, also after a character outside the basic plane (the engine counts its ranges in UTF-8 bytes).
+        [Fact]
+        public void ConcordanceMarksTheFoundWordAfterAnEmoji() => ProgramStart.InNewProgram(() =>
+        {
+            using (ProgramStart.Program())
+            {
+                string root = Path.Combine(Path.GetTempPath(), "tmjob" + Guid.NewGuid().ToString("N"));
+                ProgramStart.TMsAndProjectsIn(root);
+                string name = "Emoji " + Path.GetFileName(root);
+                var info = new TMGlobalInfo(TMType.Local, name, Path.Combine(root, "TMs", name), "", new RentaZo.Common.LanguagePair("eng", "ger"), "", "", "", "me", "", "", false, false, false, false,
+                    false, false, false, DateTime.UtcNow, DateTime.UtcNow, TMEngineType.NGTM, DBSchemaState.Current);
+                TMFunctions.CreateLocal(info);
+                var tms = ProjectTMManager.Instance;
+                tms.SetProjectParams(null, new TMEntryInfo("", "", "", "", "me", null), "eng", false);
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+                tms.AddToProject(info, "ger");
+                tms.SetPrimary(info, "ger");
+                tms.AddEntryToPrimary(S("Smile \U0001F600 and save the file."), S("Lächeln \U0001F600 und die Datei speichern."), null, null, null, "ger", "doc", true, Roles.Translator);
+                var item = tms.Concordance(new[] { "file" }, new ConcordanceSettings { CaseSensitive = false }, "eng", "ger", out Exception[] errors).Single().ResultArr.Single();
+                Assert.Empty(errors);
+                var range = item.ConcordanceTextRanges.Single();
+                Assert.Equal("file", item.SearchedSegment.FinalPlainText.Substring(range.Start, range.Length));
+                tms.SetProjectInfos(new TMProjectInfoCollection());
+                TMEngineCollection.UnInit();
+            }
+        });
+
         [Fact]
         public void EmptySourceSegmentIsRefused()
         {
