@@ -124,6 +124,31 @@ namespace RentaZo.Tests
             }
         });
 
+        // The TM editor's custom filter on a multiple-choice field, through the program's conversion of its query filter
+        // into the engine's editing scope: "includes any" keeps the entries holding one of the values, "includes all"
+        // those holding every one.
+        [Fact]
+        public void MultiPickListFilterKeepsTheEntriesItsOperatorNames()
+        {
+            var w = NewTM();
+            void AddWith(string src, params string[] areas)
+            {
+                var e = new TMEntry(S(src), S(src), false, false, Roles.Translator, DateTime.UtcNow, "me", "", "", "", "");
+                e.Metadata.Add(new TMCustomProperty(TMPropertyTypes.MultiPickList, "Area", areas.ToList()));
+                Assert.False(w.AddEntry(new Command<AddEntry>(new AddEntry("tm", e.ToNGTMEntry(true), false))).IsError);
+            }
+            AddWith("One", "a");
+            AddWith("Two", "a", "b");
+            AddWith("Three", "c");
+            uint InScope(TMFilterOperators op) => w.TMEStart(new Command<TMEStart>(new TMEStart("tm", Guid.NewGuid().ToString(),
+                TMEOperationExtensions.ToTMEScope(QueryWindowSortDimension.Source, QueryWindowSortOrder.Ascending, new QueryFilter
+                {
+                    CustomFilter = new TMFilter(new System.Collections.Generic.List<TMFilterCondition> { new TMFilterCondition(TMPropertyTypes.MultiPickList, "Area", op, new System.Collections.Generic.List<string> { "b", "c" }) })
+                }, 0)))).Result.Size;
+            Assert.Equal(2u, InScope(TMFilterOperators.IncludesAny));
+            Assert.Equal(0u, InScope(TMFilterOperators.IncludesAll));
+        }
+
         [Fact]
         public void EmptySourceSegmentIsRefused()
         {
