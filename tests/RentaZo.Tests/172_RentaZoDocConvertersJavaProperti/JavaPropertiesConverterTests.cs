@@ -30,6 +30,35 @@ namespace RentaZo.Tests
             }
         });
 
+        // The user's settings on the configuration dialog: no input encoding (taken from the file), a UTF-16 big-endian file
+        // without a BOM (written back big-endian), and a property list of one star (every property).
+        [Fact]
+        public void ImportsAndExportsWithEncodingAndPropertySettings() => ProgramStart.InNewProgram(() =>
+        {
+            using (ImportJob.Run(H3Filters.Write("doc.properties", "greeting=Hello\n"), out List<TranslationRowImpl> rows,
+                t => ((RentaZo.DocConverters.JavaProperties.JavaPropertiesFilterConfiguration)t.ImportOptions.ImportConfig).InputEncoding = null))
+                Assert.Equal(new[] { "Hello" }, H3Filters.Sources(rows));
+
+            string path = H3Filters.Write("doc.properties", "");
+            File.WriteAllBytes(path, System.Text.Encoding.BigEndianUnicode.GetBytes("greeting=Hello\n"));
+            using (ImportTask task = ImportJob.Run(path, out List<TranslationRowImpl> rows,
+                t => ((RentaZo.DocConverters.JavaProperties.JavaPropertiesFilterConfiguration)t.ImportOptions.ImportConfig).InputEncoding = System.Text.Encoding.BigEndianUnicode))
+            {
+                Assert.Equal(new[] { "Hello" }, H3Filters.Sources(rows));
+                string outPath = Path.Combine(Path.GetDirectoryName(path), "out.properties");
+                ExportJob.Run(task, new List<TranslationRowImpl> { ImportJob.Translated(rows[0], "Hallo") }, outPath, "doc.properties");
+                Assert.StartsWith("greeting=Hallo", System.Text.Encoding.BigEndianUnicode.GetString(File.ReadAllBytes(outPath)));
+            }
+
+            using (ImportJob.Run(H3Filters.Write("doc.properties", "greeting=Hello\nfarewell=Goodbye\n"), out List<TranslationRowImpl> rows, t =>
+            {
+                var config = (RentaZo.DocConverters.JavaProperties.JavaPropertiesFilterConfiguration)t.ImportOptions.ImportConfig;
+                config.ExcludePropNamesInList = false;
+                config.PropertyNameList.Add("*");
+            }))
+                Assert.Equal(new[] { "Hello", "Goodbye" }, H3Filters.Sources(rows));
+        });
+
         // A line over 32000 characters is the filter's own error.
         [Fact]
         public void RefusesExtremelyLongLine() => ProgramStart.InNewProgram(() =>
