@@ -13,6 +13,8 @@ namespace RentaZo.Tests
             Assert.Equal("de-CH", LanguageInfo.ToCultureName(LanguageInfo.ToLanguageID("de-CH")));
             Assert.Equal("cs", LanguageInfo.ToCultureName(LanguageInfo.ToLanguageID("cs-CZ")));
             Assert.Null(LanguageInfo.ToMSLangId("xx"));
+            Assert.Equal(1033, LanguageInfo.ToMSLangId("en"));
+            Assert.Equal("gd", LanguageInfo.ToCultureName(LanguageInfo.ToLanguageID("gd")));
             Assert.Equal(new[] { "nb-no", "nn-no" }, LanguageInfo.GetAllLanguagesOfTheMajorLanguage("no"));
         }
     }
