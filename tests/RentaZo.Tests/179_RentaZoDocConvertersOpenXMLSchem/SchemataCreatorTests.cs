@@ -36,6 +36,40 @@ namespace RentaZo.Tests
             Assert.False(schemata.ValidateTag(W, "CT_P", W, "p"));
         }
 
+        // A schema written without whitespace between tags: an annotation directly before the next child or the end tag of
+        // a type, an element, an attribute and a group reference; and a named simple type.
+        [Fact]
+        public void CompactSchemaFile_IsReadWhole()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            var xsd = Path.Combine(dir, "wml.xsd");
+            const string A = "<xsd:annotation><xsd:documentation>d</xsd:documentation></xsd:annotation>";
+            File.WriteAllText(xsd, "<xsd:schema xmlns:xsd='http://www.w3.org/2001/XMLSchema' xmlns:w='" + W + "' targetNamespace='" + W
+                + "' elementFormDefault='qualified'><xsd:complexType name='CT_P'>" + A + "<xsd:sequence>" + A
+                + "<xsd:element name='r' type='w:CT_R'>" + A + "</xsd:element><xsd:group ref='w:EG_G'>" + A + "</xsd:group>"
+                + "<xsd:element name='v' type='w:ST_V'/></xsd:sequence><xsd:attribute name='a' type='xsd:string'>" + A + "</xsd:attribute>"
+                + "</xsd:complexType><xsd:group name='EG_G'><xsd:sequence><xsd:element name='t' type='w:CT_R'/></xsd:sequence></xsd:group>"
+                + "<xsd:simpleType name='ST_V'><xsd:restriction base='xsd:string'/></xsd:simpleType><xsd:complexType name='CT_R'>" + A
+                + "</xsd:complexType><xsd:element name='p' type='w:CT_P'/></xsd:schema>");
+            var cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                SchemataCreator.StartNew();
+                SchemataCreator.Instance.ProcessFile(new FileInfo(xsd));
+                SchemataCreator.Instance.SerializeSchemata();
+            }
+            finally { Environment.CurrentDirectory = cwd; SchemataCreator.StartNew(); }
+
+            var schemata = Schemata.GetSchemata(Path.Combine(dir, "OpenXMLSchemata.bin"));
+            Assert.Equal(W + ":CT_P", schemata.FindTypeNameForTag(W, "p", null, null).Result);
+            Assert.Equal(W + ":CT_R", schemata.FindTypeNameForTag(W, "r", W, "CT_P").Result);
+            Assert.Equal(W + ":CT_R", schemata.FindTypeNameForTag(W, "t", W, "CT_P").Result);
+            Assert.Equal(W + ":ST_V", schemata.FindTypeNameForTag(W, "v", W, "CT_P").Result);
+            Assert.False(schemata.ValidateTag(W, "ST_V", W, "r"));
+            Assert.False(schemata.ValidateTag(W, "CT_R", W, "p"));
+        }
+
         // The window, as the program opens it with no folder given (its Main in a process of its own, whose command line
         // holds no folder: Mono's csharp reading the driver from its input): Create on one folder, then on another; the
         // second file written holds the second folder's schemata only.
