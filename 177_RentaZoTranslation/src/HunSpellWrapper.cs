@@ -65,7 +65,7 @@ namespace RentaZo.Translation
 
         //add call: adds a word temporarily into the current dictionary (until the application exists)
         [DllImport(libHunSpellPath)]
-        private static extern int hunspell_add(IntPtr hunspellSession, [MarshalAs(UnmanagedType.LPStr)] string word);
+        private static extern int hunspell_add(IntPtr hunspellSession, [MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "RentaZo.Translation.MarshalPtr")] string word);
 
         //get_dic_encoding call: returns the encoding of the dictionary
         [DllImport(libHunSpellPath)]
@@ -93,6 +93,7 @@ namespace RentaZo.Translation
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -266,8 +267,9 @@ namespace RentaZo.Translation
         /// <param name="word"></param>
         public void PutWord(string word)
         {
-            // The word is marshalled as ANSI (LPStr), not through the dictionary encoding. The
-            // native return value is not used.
+            // The word is marshalled through the dictionary encoding. The native return value is
+            // not used.
+            Utf8Marshaller.Encoding = Encoding;
             hunspell_add(_hunspellSession, word);
         }
 

@@ -184,6 +184,7 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
 
 		public void PutWord(string word)
 		{
+			Utf8Marshaller.Encoding = Encoding;
 			relay_hunspell_add(_hunspellSession, word);
 		}
 		#endregion

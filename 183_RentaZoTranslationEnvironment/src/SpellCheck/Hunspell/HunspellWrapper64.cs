@@ -101,7 +101,7 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
         /// <returns>1</returns>
         [DllImport("x64-libhunspell.dll", CallingConvention = CallingConvention.Cdecl)]
         [SecuritySafeCritical]
-        private static extern int hunspell_add(IntPtr hunspellSession, [MarshalAs(UnmanagedType.LPStr)] string word);
+        private static extern int hunspell_add(IntPtr hunspellSession, [MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "RentaZo.TranslationEnvironment.SpellCheck.Hunspell.MarshalPtr")] string word);
 
         /// <summary>
         /// Gets the encoding of the loaded dictionary.
@@ -200,8 +200,8 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
         /// <param name="word">the word to add</param>
         protected override int relay_hunspell_add(IntPtr hunspellSession, string word)
         {
-            // Unlike the other word parameters, this one is marshalled as LPStr, which uses the
-            // system ANSI code page rather than MarshalPtr and the dictionary encoding.
+            // Like the other word parameters, this one is marshalled through MarshalPtr in the
+            // dictionary encoding.
             return hunspell_add(hunspellSession, word);
         }
 
@@ -241,6 +241,7 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
