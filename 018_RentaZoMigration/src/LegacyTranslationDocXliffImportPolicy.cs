@@ -320,7 +320,7 @@ namespace RentaZo.Migration
 		{
 			// An entry whose name leads outside the folder is skipped.
 			string path = Path.GetFullPath(Path.Combine(folder, name));
-			if (!path.StartsWith(Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+			if (!Document.MbdImporter.IsInsideFolder(folder, path))
 				return;
 			string dir = Path.GetDirectoryName(path);
 			if (!Directory.Exists(dir))

@@ -788,7 +788,7 @@ namespace RentaZo.Migration.Document
                 return sDocInfo;
             }
         }
-        private static bool IsInsideFolder(string baseFolder, string path)
+        internal static bool IsInsideFolder(string baseFolder, string path)
         {
             // An empty or null base folder means the current directory.
             string baseFull = Path.GetFullPath(string.IsNullOrEmpty(baseFolder) ? "." : baseFolder)
