@@ -132,21 +132,10 @@ namespace RentaZo.Networking.Client.CMSGateway
 				}
 			}
 
+			// The client list is reloaded first so a client just added in the dialog is there
+			// to select.
 			if (clientIdToSelect != null)
-			{
-				// The client list is reloaded first so a client just added in the dialog is there
-				// to select.
-				await refreshClients ();
-
-				foreach (CGClientViewModel c in cbClient.Items)
-				{
-					if (c.Id == clientIdToSelect.Value)
-					{
-						cbClient.SelectedItem = c;
-						break;
-					}
-				}
-			}
+				reloadClients (clientIdToSelect);
 		}
 
 		private async Task<CGClientInfo[]> refreshClients ()
