@@ -102,8 +102,8 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 
         public void AddOrUpdateTBLangPlaceholders(IEnumerable<string> langCodes)
         {
-            replacementDictionary[ProjectTemplatePlaceholderType.TBLangListIso2] = LanguageData.GetIsoCode2LetterFromIsoCode3Letter(langCodes.First());
-            replacementDictionary[ProjectTemplatePlaceholderType.TBLangListIso3] = langCodes.First();
+            replacementDictionary[ProjectTemplatePlaceholderType.TBLangListIso2] = string.Join("-", langCodes.Select(l => LanguageData.GetIsoCode2LetterFromIsoCode3Letter(l)).ToArray());
+            replacementDictionary[ProjectTemplatePlaceholderType.TBLangListIso3] = string.Join("-", langCodes.ToArray());
         }
 
         /// <summary>
