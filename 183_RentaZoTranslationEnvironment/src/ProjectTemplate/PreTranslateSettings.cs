@@ -194,6 +194,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
                 && this.UseLiveDocsCorpora == original.UseLiveDocsCorpora
                 && this.OnlyUnambiguousMatches == original.OnlyUnambiguousMatches
                 && this.UseMT == original.UseMT
+                && this.UseAIQE == original.UseAIQE
                 && this.PerformFragmentAssembling == original.PerformFragmentAssembling
                 && this.FragmentAssemblySettingsIsSame(original.FragmentAssemblySettings)
                 && this.AutoSplitJoin == original.AutoSplitJoin
