@@ -157,6 +157,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// </summary>
 		public ProjectSpecificValueContainer()
 		{
+			TargetLanguageCodes = new List<string>();
 			TranslationMemories = new List<ProjectTMInfo>();
 			TermBases = new List<string>();
 			LiveDocs = new List<string>();
