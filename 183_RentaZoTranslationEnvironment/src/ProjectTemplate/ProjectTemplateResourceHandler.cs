@@ -148,6 +148,10 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 
 		public override void AssertSaveAllowed(IDataWithTimestamp newData, IDataWithTimestamp oldData, RentaZoVersion clientVersion, bool currentUserIsAdminRole)
 		{
+			// Older clients may leave the custom code settings out (null); the permission checks
+			// below enumerate them, so they get empty defaults first.
+			if ((newData.Data as ProjectTemplateData).AutomatedActions.CustomCodeExecutionSettings == null)
+				(newData.Data as ProjectTemplateData).AutomatedActions.CustomCodeExecutionSettings = new Bridarix.Utils.SerializableDictionary<int, System.Collections.Generic.List<CustomCodeExecutionSettings>> { { 0, new System.Collections.Generic.List<CustomCodeExecutionSettings>() }, { 1, new System.Collections.Generic.List<CustomCodeExecutionSettings>() } };
 			// On creation a non-administrator may not include any custom code, whether as an
 			// action or as execution settings.
 			if (oldData == null) // create
@@ -300,8 +304,6 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 			// checks and serialization can enumerate them. This runs only after every check has
 			// passed.
 			var data = newData.Data as ProjectTemplateData;
-			if (data.AutomatedActions.CustomCodeExecutionSettings == null)
-				data.AutomatedActions.CustomCodeExecutionSettings = new Bridarix.Utils.SerializableDictionary<int, System.Collections.Generic.List<CustomCodeExecutionSettings>> { { 0, new System.Collections.Generic.List<CustomCodeExecutionSettings>() }, { 1, new System.Collections.Generic.List<CustomCodeExecutionSettings>() } };
 			if (data.OnlineProjectSettings.WorkflowSettings.ChangeTrackingSettings == null)
 				data.OnlineProjectSettings.WorkflowSettings.ChangeTrackingSettings = new TemplateChangeTrackingProjectSettings(ChangeTrackingDocumentSettings.Default);
 			if (data.ProjectLightResorces.IgnoreLists == null)
