@@ -57,13 +57,14 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		{
 			SendToAOSettings originalSettings = originalData as SendToAOSettings;
 
-			// Equal counts plus "every pair here has an equal pair there" make the order
+			// Equal counts plus "every pair in either list has an equal pair in the other" make the order
 			// irrelevant. Duplicates are not matched one to one: a list holding A twice and a list
 			// holding A and B compare unequal only because B has no match in the first list, while
 			// A,A against A,A is equal.
 			return originalSettings != null &&
 				   SettingsForLanguagePairs.Count == originalSettings.SettingsForLanguagePairs.Count &&
-				   !SettingsForLanguagePairs.Any(s => !originalSettings.SettingsForLanguagePairs.Any(os => s.IsTheSame(os)));
+				   !SettingsForLanguagePairs.Any(s => !originalSettings.SettingsForLanguagePairs.Any(os => s.IsTheSame(os))) &&
+				   !originalSettings.SettingsForLanguagePairs.Any(os => !SettingsForLanguagePairs.Any(s => s.IsTheSame(os)));
 		}
 
 		/// <inheritdoc/>
