@@ -26,7 +26,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ServerExportChangeTrackedReportSettings"/> class.
 		/// </summary>
-		public ServerExportChangeTrackedReportSettings() : base(AutomatedActionScopes.Documents)
+		public ServerExportChangeTrackedReportSettings() : this(AutomatedActionScopes.Documents)
 		{
 		}
 
