@@ -116,7 +116,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
                 SendReportToReviewer1Users = this.SendReportToReviewer1Users,
                 SendReportToReviewer2Users = this.SendReportToReviewer2Users,
                 SendReportToProjectManagers = this.SendReportToProjectManagers,
-                AdditionalAddresses = this.AdditionalAddresses.Select(a => a).ToList(),
+                AdditionalAddresses = (this.AdditionalAddresses ?? new List<string>()).Select(a => a).ToList(),
                 SendSeparateReportsPerTranslator = this.SendSeparateReportsPerTranslator,
                 SaveReportsOnServer = this.SaveReportsOnServer,
                 SaveSeparateReportsPerTranslator = this.SaveSeparateReportsPerTranslator
@@ -146,8 +146,8 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
                 SendReportToReviewer1Users == originalSettings.SendReportToReviewer1Users &&
                 SendReportToReviewer2Users == originalSettings.SendReportToReviewer2Users &&
                 SendReportToProjectManagers == originalSettings.SendReportToProjectManagers &&
-                (AdditionalAddresses.Count == originalSettings.AdditionalAddresses.Count &&
-                    AdditionalAddresses.All(a => originalSettings.AdditionalAddresses.Contains(a))) &&
+                ((AdditionalAddresses ?? new List<string>()).Count == (originalSettings.AdditionalAddresses ?? new List<string>()).Count &&
+                    (AdditionalAddresses ?? new List<string>()).All(a => (originalSettings.AdditionalAddresses ?? new List<string>()).Contains(a))) &&
                 SendSeparateReportsPerTranslator == originalSettings.SendSeparateReportsPerTranslator &&
                 SaveReportsOnServer == originalSettings.SaveReportsOnServer &&
                 SaveSeparateReportsPerTranslator == originalSettings.SaveSeparateReportsPerTranslator;
