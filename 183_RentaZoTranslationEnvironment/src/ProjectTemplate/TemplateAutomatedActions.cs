@@ -29,10 +29,23 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
 
         /// <summary>
         /// Marked optional so binary data written before this field existed can still be
-        /// deserialized; the field is then left null.
+        /// deserialized; the field is then filled with the default empty lists.
         /// </summary>
         [OptionalField]
         private SerializableDictionary<int, List<CustomCodeExecutionSettings>> customCodeExecutionSettings;
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (this.customCodeExecutionSettings == null)
+            {
+                this.customCodeExecutionSettings = new SerializableDictionary<int, List<CustomCodeExecutionSettings>>
+                {
+                    { (int)CustomCodeExecutionTriggers.BeforeImport, new List<CustomCodeExecutionSettings>() },
+                    { (int)CustomCodeExecutionTriggers.AfterExport, new List<CustomCodeExecutionSettings>() },
+                };
+            }
+        }
 
         /// <summary>
         /// Actions to perform, for all triggers that are supported by the addin.
@@ -105,8 +118,7 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             }
 
             clone.customCodeExecutionSettings = new SerializableDictionary<int, List<CustomCodeExecutionSettings>>();
-            // Throws if customCodeExecutionSettings is null, for example after reading old data
-            // that did not contain it.
+            // Throws if customCodeExecutionSettings is null.
             foreach (var item in this.customCodeExecutionSettings)
             {
                 clone.customCodeExecutionSettings.Add(item.Key, item.Value.Select(a => a.Clone()).ToList());
