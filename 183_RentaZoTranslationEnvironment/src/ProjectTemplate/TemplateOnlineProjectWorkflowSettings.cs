@@ -43,6 +43,10 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             {
                 icrSettings = new TemplateOnlineProjectIcrSettings();
             }
+            if (changeTrackingSettings == null)
+            {
+                changeTrackingSettings = new TemplateChangeTrackingProjectSettings(ChangeTrackingDocumentSettings.Default);
+            }
         }
 
         /// <summary>
