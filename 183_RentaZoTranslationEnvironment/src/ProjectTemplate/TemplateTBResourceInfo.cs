@@ -39,9 +39,9 @@ namespace RentaZo.TranslationEnvironment.ProjectTemplate
             clone.resourceId = this.resourceId;
             clone.resourceName = this.resourceName;
             clone.rank = this.rank;
-            // The languages list is shared between original and clone, so changing the list
-            // through either one shows in both.
-            clone.languages = this.languages; // elements are not mutable
+            // The clone gets its own copy of the languages list, so changing the list
+            // through one does not show in the other.
+            clone.languages = this.languages == null ? null : new List<string>(this.languages); // elements are not mutable
             clone.excludeFromQA = excludeFromQA;
             return clone;
         }
