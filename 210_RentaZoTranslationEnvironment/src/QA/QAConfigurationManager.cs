@@ -24,11 +24,12 @@ namespace RentaZo.TranslationEnvironment.QA
         }
 
         /// <summary>
-        /// Unlike the removal of a single resource, closing all resources leaves Config null.
+        /// As with the removal of a single resource, closing all resources falls back to the default.
         /// </summary>
         protected override void onAllResourcesClosed()
         {
             config = null;
+            whenQAConfigNotAvailable();
         }
 
         protected override void onNewResourceAvailable(string objectId, QAConfigurations data)

@@ -26,9 +26,10 @@ namespace RentaZo.QA
 
         protected override void onAllResourcesClosed()
         {
-            // After all resources close, Config becomes null rather than falling back to the
+            // After all resources close, Config falls back to the
             // default.
             config = null;
+            whenQAConfigNotAvailable();
         }
 
         protected override void onNewResourceAvailable(string objectId, QAConfigurations data)
