@@ -225,7 +225,7 @@ namespace RentaZo.TranslationEnvironment.Legacy
 						}
 						else
 						{
-							clcInMLC.Add( tmpLCElement );
+							clcInMLC.Add( DeescapePipes( tmpLCElement ) );
 						}
 					}
 					else
@@ -298,7 +298,7 @@ namespace RentaZo.TranslationEnvironment.Legacy
 
 		/// <summary>
 		/// Same join for each child container; every child yields an entry, even when empty. Here
-		/// only the unbracketed form escapes pipes in items.
+		/// too, pipes in items are escaped in both forms.
 		/// </summary>
 		public ListContainer ConcatTransform( ListContainer mainList, bool brackets )
 		{
@@ -313,7 +313,7 @@ namespace RentaZo.TranslationEnvironment.Legacy
 				for ( int j = 0; j < tmpList.List.Count; j++ )
 				{
 					string originalItem = tmpList.List[j].ToString();
-					if ( tmpList.List.Count >= 2 & brackets ) { brokenUp = brokenUp + "(" + originalItem + ")|"; }
+					if ( tmpList.List.Count >= 2 & brackets ) { brokenUp = brokenUp + "(" + EscapePipes(originalItem) + ")|"; }
 					else { brokenUp = brokenUp + EscapePipes(originalItem) + "|"; }
 				}
 				if ( brokenUp.Length != 0 )
@@ -419,21 +419,21 @@ namespace RentaZo.TranslationEnvironment.Legacy
 		}
 
 		/// <summary>
-		/// Matches unescaped parentheses with a stack. Scanning starts at index 1 so the preceding
-		/// character can be checked for a backslash. A ')' with no open '(' is ignored.
+		/// Matches unescaped parentheses with a stack. Scanning starts at index 0; the preceding
+		/// character, if any, is checked for a backslash. A ')' with no open '(' is ignored.
 		/// </summary>
 		private void findPairs( string input, ArrayList pairs )
 		{
 			ArrayList starters = new ArrayList();
-			for( int i = 1; i < input.Length; i++ )
+			for( int i = 0; i < input.Length; i++ )
 			{
 				if ( input[i] == '(' )
 				{
-					if ( input[ i - 1 ].ToString() != "\\" ) { starters.Add( i ); }
+					if ( i == 0 || input[ i - 1 ].ToString() != "\\" ) { starters.Add( i ); }
 				}
 				if ( input[i] == ')' )
 				{
-					if ( input[ i - 1 ].ToString() != "\\" )
+					if ( i == 0 || input[ i - 1 ].ToString() != "\\" )
 					{
 						int ind = starters.Count - 1;
 						pair tmpPair = new pair();
