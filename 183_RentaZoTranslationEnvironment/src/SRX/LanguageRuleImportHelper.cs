@@ -156,7 +156,7 @@ namespace RentaZo.TranslationEnvironment.SRX
 
         /// <summary>
         /// If a rule for the language already exists, only rules it lacks are added; otherwise the
-        /// new entry shares the same RuleCollection instance as the file rule rather than a copy.
+        /// new entry gets its own RuleCollection holding a copy of the file rule's rules.
         /// </summary>
         private void collectLanguageRulesForLanguage(string langName, LanguageRule lrReadFromFile)
         {
@@ -175,7 +175,9 @@ namespace RentaZo.TranslationEnvironment.SRX
                 LanguageRule temprule = new LanguageRule();
                 temprule.LanguageRulename = langName;
                 temprule.NameVerified = true;
-                temprule.Rules = lrReadFromFile.Rules;
+                temprule.Rules = new RuleCollection();
+                foreach (Rule r in lrReadFromFile.Rules)
+                    temprule.Rules.Add(r);
                 LanguageRules.Add(temprule);
             }
         }
