@@ -120,6 +120,7 @@ namespace RentaZo.TranslationEnvironment.SRX
 			{
 				if(writer != null)
 					writer.Close();
+				throw;
 			}
 		}
         
