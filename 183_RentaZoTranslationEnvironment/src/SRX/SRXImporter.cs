@@ -128,6 +128,8 @@ namespace RentaZo.TranslationEnvironment.SRX
 		public void Import()
 		{
 			Reset();
+			try
+			{
 			while (reader.Read())
 			{
 				string name = reader.Name;
@@ -197,11 +199,11 @@ namespace RentaZo.TranslationEnvironment.SRX
 						{
 							// An end tag of the same name sets the flag back to false, so text
 							// read after it is not assigned.
-							inBeforeBreak = reader.NodeType == XmlNodeType.Element;
+							inBeforeBreak = reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement;
 						}
 						else if (reader.Name == "afterbreak")
 						{
-							inAfterBreak = reader.NodeType == XmlNodeType.Element;
+							inAfterBreak = reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement;
 						}
 						else if (reader.NodeType == XmlNodeType.Text)
 						{
@@ -277,6 +279,9 @@ namespace RentaZo.TranslationEnvironment.SRX
 					detailedSRX = reader.Value == "SRXTYPE:DETAILED";
 				}
 			}
+			}
+			finally
+			{
 			if (reader != null)
 			{
 				reader.Close();
@@ -284,6 +289,7 @@ namespace RentaZo.TranslationEnvironment.SRX
 			if (fs != null)
 			{
 				fs.Close();
+			}
 			}
 			// Runs after the reader is closed, once every rule has been collected.
 			languageRuleImportHelper.SetRuleNames();

@@ -31,5 +31,22 @@ namespace RentaZo.Tests
             var splits = handler.GetSplitPositions("Dr. Smith came. He left.", true);
             Assert.Equal(new[] { 15 }, splits);
         }
+
+        // A rule that breaks before a new line whatever precedes it, written with an empty beforebreak element:
+        // the import keeps its afterbreak pattern as the afterbreak.
+        [Fact]
+        public void EmptyBeforeBreakKeepsTheAfterBreakPattern()
+        {
+            string srx = Path.GetTempFileName();
+            File.WriteAllText(srx, "<srx version=\"2.0\"><header segmentsubflows=\"yes\"/><body><languagerules>" +
+                "<languagerule languagerulename=\"Default\">" +
+                "<rule break=\"yes\"><beforebreak/><afterbreak>\\n</afterbreak></rule>" +
+                "</languagerule></languagerules></body></srx>");
+            SRXImporter.Instance.OpenSRXFile(srx);
+            SRXImporter.Instance.Import();
+            File.Delete(srx);
+            Rule rule = SRXImporter.Instance.LanguageRules.GetLanguageRuleByName("Default").Rules[0];
+            Assert.Equal(("", "\\n"), (rule.BeforeBreak, rule.AfterBreak));
+        }
     }
 }
