@@ -159,7 +159,7 @@ namespace RentaZo.TranslationEnvironment
 			for (int j = 1; j < rowMaxes.Length; j++)
 				if (rowMaxes[j] != -1)
 				{
-					for (int i = 0; i < cols; i++)
+					for (int i = 0; i <= cols; i++)
 						matrix[j, i] = 0;
 					matrix[j, rowMaxes[j]] = 1;
 				}
@@ -184,7 +184,7 @@ namespace RentaZo.TranslationEnvironment
 			for (int i = 1; i < columnMaxes.Length; i++)
 				if (columnMaxes[i] != -1)
 				{
-					for (int j = 0; j < rows; j++)
+					for (int j = 0; j <= rows; j++)
 						matrix[j, i] = 0;
 					matrix[columnMaxes[i], i] = 1;
 				}
