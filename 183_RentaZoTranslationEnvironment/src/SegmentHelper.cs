@@ -56,10 +56,10 @@ namespace RentaZo.TranslationEnvironment
 					// these cases just can't be legal matches. the tags may match on the wire but
 					// they're not in the same logical places.
 					if (phrase.FinalView[p1].IsInlineTag != segment.FinalView[p].IsInlineTag)
-						return -1;
+						break;
 
 					if (phrase.FinalView[p1].IsStructuralTag != segment.FinalView[p].IsStructuralTag)
-						return -1;
+						break;
 
 					// I'm going do a simpler comparison for now. if all the text matches, AND
 					// the tags match too, then test if the tag params are equal.
