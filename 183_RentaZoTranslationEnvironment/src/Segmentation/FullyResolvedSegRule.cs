@@ -35,11 +35,11 @@ namespace RentaZo.TranslationEnvironment.Segmentation
                 {
                     List<int> patCopy = new List<int>();
                     string pat = ((Regex)l2.List[j]).ToString();
-                    for (int k = 1; k < pat.Length; ++k)
+                    for (int k = 1; k + 1 < pat.Length; ++k)
                     {
                         // Each ")|(" boundary marks where one exception group ends and the next
-                        // begins. Because the loop reads pat[k+1], a pattern whose last character
-                        // is '|' after ')' reads past the end.
+                        // begins. Because the loop reads pat[k+1], it stops one character before
+                        // the end.
                         if (pat[k-1] == ')' && pat[k] == '|' && pat[k+1] == '(')
                         {
                             patCopy.Add(k); 

@@ -45,9 +45,8 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
                     string reg = ((Regex)listContainer.List[j]).ToString();
 
                     // Looks for ")|(" joints between bracketed exceptions; the check reads
-                    // reg[divIndex + 1] without a bound, so the pattern is expected not to end in
-                    // ")|".
-                    for (int divIndex = 1; divIndex < reg.Length; ++divIndex)
+                    // reg[divIndex + 1], so the loop stops one character before the end.
+                    for (int divIndex = 1; divIndex + 1 < reg.Length; ++divIndex)
                     {
                         if (reg[divIndex - 1] == ')' && reg[divIndex] == '|' && reg[divIndex + 1] == '(')
                             indexlist.Add(divIndex);
