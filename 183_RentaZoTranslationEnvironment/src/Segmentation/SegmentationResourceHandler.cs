@@ -74,6 +74,7 @@ namespace RentaZo.TranslationEnvironment.Segmentation
                     // Reads to the closing segRule tag; elements other than "rules" and
                     // "customLists" are skipped, and each section found replaces the one read
                     // before it.
+                    if (!reader.IsEmptyElement)
                     do
                     {
                         reader.Read();
@@ -110,6 +111,7 @@ namespace RentaZo.TranslationEnvironment.Segmentation
         private void ReadRules(XmlTextReader reader, ref SegmentationRulesData srd)
         {
             ListContainer rules = new ListContainer();
+            if (!reader.IsEmptyElement)
             do
             {
                 reader.Read();
@@ -125,6 +127,7 @@ namespace RentaZo.TranslationEnvironment.Segmentation
         {
             string strRule = string.Empty;
             string strEx = string.Empty;
+            if (!reader.IsEmptyElement)
             do
             {
                 reader.Read();
@@ -140,6 +143,7 @@ namespace RentaZo.TranslationEnvironment.Segmentation
                     }
                     else if (reader.Name.Equals("exceptions"))
                     {
+                        if (!reader.IsEmptyElement)
                         do
                         {
                             reader.Read();
@@ -181,6 +185,7 @@ namespace RentaZo.TranslationEnvironment.Segmentation
         private void ReadCustomLists(XmlTextReader reader, ref SegmentationRulesData srd)
         {
             ListContainer customLists = new ListContainer();
+            if (!reader.IsEmptyElement)
             do
             {
                 reader.Read();
@@ -197,6 +202,7 @@ namespace RentaZo.TranslationEnvironment.Segmentation
         {
             string strName = string.Empty;
             string strItems = string.Empty;
+            if (!reader.IsEmptyElement)
             do
             {
                 reader.Read();
@@ -212,6 +218,7 @@ namespace RentaZo.TranslationEnvironment.Segmentation
                     }
                     else if (reader.Name.Equals("items"))
                     {
+                        if (!reader.IsEmptyElement)
                         do
                         {
                             reader.Read();

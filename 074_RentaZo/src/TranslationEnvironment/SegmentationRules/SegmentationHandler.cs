@@ -585,6 +585,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 			{
 				if (ReadElement(reader) && reader.Name.Equals("segRule"))
 				{
+					if (!reader.IsEmptyElement)
 					do
 					{
 						reader.Read();
@@ -651,6 +652,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 		{
 			ListContainer container = new ListContainer();
 
+			if (!reader.IsEmptyElement)
 			do
 			{
 				reader.Read();
@@ -676,6 +678,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 			string expression = string.Empty;
 			string exceptions = string.Empty;
 
+			if (!reader.IsEmptyElement)
 			do
 			{
 				reader.Read();
@@ -691,6 +694,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 					}
 					else if (reader.Name.Equals("exceptions"))
 					{
+						if (!reader.IsEmptyElement)
 						do
 						{
 							reader.Read();
@@ -731,6 +735,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 		{
 			ListContainer container = new ListContainer();
 
+			if (!reader.IsEmptyElement)
 			do
 			{
 				reader.Read();
@@ -752,6 +757,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 			string items = string.Empty;
 			StringBuilder itemBuilder = new StringBuilder();
 
+			if (!reader.IsEmptyElement)
 			do
 			{
 				reader.Read();
@@ -767,6 +773,7 @@ namespace RentaZo.TranslationEnvironment.SegmentationRules
 					}
 					else if (reader.Name.Equals("items"))
 					{
+						if (!reader.IsEmptyElement)
 						do
 						{
 							reader.Read();
