@@ -287,11 +287,19 @@ namespace RentaZo.TranslationEnvironment
 				segmentationPreviewForm.TopMost = true;
 			}
 			segmentationPreviewForm.ShowDialog();
+			segmentationPreviewForm.Dispose();
 		}
 
 		protected override bool onApply()
 		{
-			SerializationHelper.SerializeBinary(this.SegmentationHandler.SourceSegmentationRulesData, this.SegmentationHandler.SourceFilePath);
+			if (this.source)
+			{
+				SerializationHelper.SerializeBinary(this.SegmentationHandler.SourceSegmentationRulesData, this.SegmentationHandler.SourceFilePath);
+			}
+			else
+			{
+				SerializationHelper.SerializeBinary(this.SegmentationHandler.TargetSegmentationRulesData, this.SegmentationHandler.TargetFilePath);
+			}
 			return true;
 		}
 
