@@ -35,12 +35,39 @@ namespace RentaZo.TranslationEnvironment.SpellCheck.Hunspell
                 strPtr = Marshal.ReadIntPtr(listAddress, i * IntPtr.Size);
 
                 // A null element becomes a null entry in the list.
-                string decodedValue = (string)m.MarshalNativeToManaged(strPtr);
+                string decodedValue = DecodeNative(m, strPtr, encoding ?? Encoding);
 
                 values.Add(decodedValue);
             }
 
             return values;
+        }
+
+        // Decodes one native zero-terminated string with the given dictionary encoding name.
+        private static string DecodeNative(MarshalPtr m, IntPtr ptr, string encoding)
+        {
+            if (ptr == IntPtr.Zero)
+                return null;
+
+            byte[] data = new byte[m.GetNativeDataSize(ptr)];
+            Marshal.Copy(ptr, data, 0, data.Length);
+
+            System.Text.Encoding e = System.Text.Encoding.Default;
+            try
+            {
+                string s = encoding;
+                if (s.ToLower(CultureInfo.InvariantCulture).StartsWith("iso") == true && s[3] != '-')
+                {
+                    s = s.Insert(3, "-");
+                }
+
+                e = System.Text.Encoding.GetEncoding(s);
+            }
+            catch (Exception)
+            {
+            }
+
+            return e.GetString(data);
         }
 
         #region IDisposable Members
