@@ -19,6 +19,7 @@ namespace RentaZo.TranslationEnvironment
 		private readonly CultureInfo cultureInfo;
 		private Dictionary<string, string> autoCorrect = new Dictionary<string, string>();
 		private List<string> ignoreList = new List<string>();
+		private HashSet<string> autoCapitalized = new HashSet<string>();
 		private readonly object syncRoot = new object();
 		private Language language;
 
@@ -58,6 +59,7 @@ namespace RentaZo.TranslationEnvironment
 			{
 				// An existing mapping for the exact word is overwritten.
 				autoCorrect[word] = correction;
+				autoCapitalized.Remove(word);
 
 				char capitalFirst = char.ToUpper(word[0], cultureInfo);
 				if (capitalFirst != word[0])
@@ -69,12 +71,13 @@ namespace RentaZo.TranslationEnvironment
 
 					// The capitalized form is added automatically for sentence-initial words, but
 					// it never replaces a mapping that was set explicitly.
-					if (!autoCorrect.ContainsKey(capitalWord))
+					if (!autoCorrect.ContainsKey(capitalWord) || autoCapitalized.Contains(capitalWord))
 					{
 						char capitalFirstCorrection = char.ToUpper(correction[0], cultureInfo);
 						StringBuilder sb2 = new StringBuilder(correction);
 						sb2[0] = capitalFirstCorrection;
-						autoCorrect.Add(capitalWord, sb2.ToString());
+						autoCorrect[capitalWord] = sb2.ToString();
+						autoCapitalized.Add(capitalWord);
 					}
 				}
 			}
