@@ -191,8 +191,9 @@ namespace RentaZo.TranslationEnvironment
 		public bool PrepareSegmentationHandlerForSourceOnly(
 			SegmentationRulesData sourceSegRulesData)
 		{
-			// Unlike the registry overload, an existing handler is replaced without being
-			// disposed.
+			// Like the registry overload, an existing handler is disposed before it is
+			// replaced.
+			this.DisposeSegmentationHandler();
 			this.segmentationHandler = new SegmentationHandler();
 			this.segmentationHandler.SourceSegmentationLanguage = this.LanguagePair.Source;
 			this.segmentationHandler.TargetSegmentationLanguage = null;
@@ -234,7 +235,8 @@ namespace RentaZo.TranslationEnvironment
 
 		public void PrepareNonTranslatableHandler( ProjectResourceRegistry nonTranslationResources )
 		{
-			// Replaces any existing manager without disposing it.
+			// Disposes any existing manager before replacing it.
+			this.DisposeNonTranslatableManager();
 			this.nonTranslatableManager = new NonTranslationManager( nonTranslationResources );
 		}
 		
