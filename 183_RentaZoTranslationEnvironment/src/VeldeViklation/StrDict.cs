@@ -175,9 +175,9 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 			for (int i = 0; i < temp.Length; i++)
 			{
 				string step = Regex.Escape(temp[i]);
-				// An empty first element is indistinguishable from "nothing yet", so a leading
-				// empty entry loses its separator.
-				if (escaped == "")
+				// The first element is written without a leading separator, even when it is
+				// empty.
+				if (i == 0)
 				{
 					escaped = step;
 				}
@@ -213,7 +213,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 			for (int i = 0; i < temp.Length; i++)
 			{
 				string step = Regex.Unescape(temp[i]);
-				if (unescaped == "")
+				if (i == 0)
 				{
 					unescaped = step;
 				}
@@ -320,7 +320,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 
 
 			string valuestep = "";
-			string restep = "";
+			string restep = null;
 
 			foreach (string s in value)
 			{
@@ -337,7 +337,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 			foreach (string s in tiedvarray)
 			{
 
-				if (restep == "")
+				if (restep == null)
 				{
 					restep = s;
 				}
