@@ -46,8 +46,8 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation {
 			// gives 212×0.555555−17.777778 ≈ 100°C.
 			mc = new MetricConverter("°F", "°C",0.555555,-17.777778, false, false );
 			this.metricsConverterList.Add(mc);
-			// With 1.81, 100°C gives 213°F instead of the exact 212°F.
-			mc = new MetricConverter("°C", "°F",1.81,32, false, false );
+			// With 1.8, 100°C gives the exact 212°F.
+			mc = new MetricConverter("°C", "°F",1.8,32, false, false );
 			this.metricsConverterList.Add(mc);			
 		}
 
