@@ -294,6 +294,9 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 		{
 			ListContainer lc = new ListContainer();
 
+			if(reader.IsEmptyElement)
+				return;
+
 			reader.Read();
 
 			while(!(reader.Name.Equals("veldeVikRules") && reader.NodeType == XmlNodeType.EndElement))
@@ -367,6 +370,9 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 		{
 			ListContainer lc = new ListContainer();
 
+			if(reader.IsEmptyElement)
+				return;
+
 			reader.Read();
 
 			while(!(reader.Name.Equals("customLists") && reader.NodeType == XmlNodeType.EndElement))
@@ -402,7 +408,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 							listName = reader.Value;
 						}
 					}
-					else if(reader.Name.Equals("items"))
+					else if(reader.Name.Equals("items") && !reader.IsEmptyElement)
 					{
 						reader.Read();
 
@@ -456,6 +462,9 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 			ListContainer lc1 = new ListContainer();
 			ListContainer lc2 = new ListContainer();
 
+			if(reader.IsEmptyElement)
+				return;
+
 			reader.Read();
 
 			while(!(reader.Name.Equals("translationPairs") && reader.NodeType == XmlNodeType.EndElement))
@@ -493,7 +502,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 							name = reader.Value;
 						}
 					}
-					else if(reader.Name.Equals("pairs"))
+					else if(reader.Name.Equals("pairs") && !reader.IsEmptyElement)
 					{
 						reader.Read();
 
@@ -517,8 +526,8 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 							reader.Read();
 						}
 
-						sourceTranslations = sourceTranslations.Trim('|');
-						destTranslations = destTranslations.Trim('|');
+						sourceTranslations = sourceTranslations.Length > 0 ? sourceTranslations.Substring(1) : sourceTranslations;
+						destTranslations = destTranslations.Length > 0 ? destTranslations.Substring(1) : destTranslations;
 					}
 				}
 
@@ -532,7 +541,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 			{
 				ListContainer list = new ListContainer();
 
-				if(!sourceTranslations.Equals(string.Empty))
+				if(!sourceTranslations.Equals(string.Empty) || !destTranslations.Equals(string.Empty))
 				{
 					list.Add(sourceTranslations);
 				}
@@ -544,7 +553,7 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 
 				list = new ListContainer();
 
-				if(!destTranslations.Equals(string.Empty))
+				if(!sourceTranslations.Equals(string.Empty) || !destTranslations.Equals(string.Empty))
 				{
 					list.Add(destTranslations);
 				}
@@ -559,6 +568,9 @@ namespace RentaZo.TranslationEnvironment.VeldeViklation
 		private void ReadConversions(XmlTextReader reader, ref VeldeViklationData atd)
 		{
 			atd.MetricsConverterList = new ArrayList();
+
+			if(reader.IsEmptyElement)
+				return;
 
 			reader.Read();
 
