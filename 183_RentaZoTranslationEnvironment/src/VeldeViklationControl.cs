@@ -431,6 +431,7 @@ public SettingsControl veldeViklateRulesControl;
 			// window.
 			dlg.TopMost=ParentForm.TopMost;
 			dlg.ShowDialog();
+			dlg.Dispose();
 		}
 
 		#endregion
