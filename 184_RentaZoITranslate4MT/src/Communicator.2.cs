@@ -235,6 +235,7 @@ namespace RentaZo.ITranslate4MT {
                 // Timeouts and DNS failures carry no HttpWebResponse, so they fall through to -1.
                 if (wex.Response is System.Net.HttpWebResponse) {
                     System.Net.HttpStatusCode httpStatus = ((System.Net.HttpWebResponse)wex.Response).StatusCode;
+                    wex.Response.Close();
                     return (int)httpStatus;
                 }
                 return -1;
