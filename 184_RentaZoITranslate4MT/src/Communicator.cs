@@ -288,6 +288,7 @@ namespace RentaZo.ITranslate4MT
                 if(webEx.Response is HttpWebResponse)
                 {
                     HttpStatusCode httpStatusCode = ((HttpWebResponse)webEx.Response).StatusCode;
+                    webEx.Response.Close();
                     return (int)httpStatusCode;
                 }
 
