@@ -64,7 +64,7 @@ namespace RentaZo.ITranslate4MT
         {
             // A changed key that was never checked needs explicit confirmation. Choosing Cancel in
             // that box keeps the dialog open.
-            if(txtKey.Text.Trim() != ITranslate4Settings.Instance.APIKey &&
+            if(txtKey.Text.Trim() != (ITranslate4Settings.Instance.APIKey ?? "").Trim() &&
                 queriedSrcLangs == null)
             {
                 string captionStr = RentaZoResourceManager.Instance.GetTrickyString("ITranslate4MT.Options.ConnectionNotTested.Caption");
@@ -76,7 +76,7 @@ namespace RentaZo.ITranslate4MT
 
             // Stored languages change only when the key changed or a check succeeded; otherwise
             // they are left as they are.
-            if(txtKey.Text.Trim() != ITranslate4Settings.Instance.APIKey ||
+            if(txtKey.Text.Trim() != (ITranslate4Settings.Instance.APIKey ?? "").Trim() ||
                 queriedSrcLangs != null)
             {
                 ITranslate4Settings.Instance.APIKey = txtKey.Text;
@@ -120,6 +120,8 @@ namespace RentaZo.ITranslate4MT
             DialogResult result = MessageBox.Show(this, msgStr, captionStr, MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
             if(result == DialogResult.OK)
                 Close();
+            else
+                this.DialogResult = System.Windows.Forms.DialogResult.None;
         }
 
         private void txtKey_TextChanged(object sender, EventArgs e)
