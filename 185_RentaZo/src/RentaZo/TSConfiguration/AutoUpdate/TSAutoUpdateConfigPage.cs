@@ -302,9 +302,9 @@ namespace RentaZo.TSConfiguration.AutoUpdate
 				bool supportsMultipleTasks = true;
 				using (TaskService ts = new TaskService())
 				{
-					// Engines below 1.1 get automatic scheduling disabled and manual scheduling
+					// Engines below 1.2 get automatic scheduling disabled and manual scheduling
 					// forced.
-					if (ts.HighestSupportedVersion < new System.Version(1, 1))
+					if (ts.HighestSupportedVersion < new System.Version(1, 2))
 						supportsMultipleTasks = false;
 
 					TaskCollection taskCollection =
