@@ -99,8 +99,8 @@ namespace RentaZo.HttpApiClient.Abstractions
 
         public async Task PostAsync(string apiUrl, object postObject, object pathVariables, object queryParams, Action<HttpRequestMessage> perRequestAction)
         {
-            // The response is not disposed in this void overload.
-            await PostInternalAsync(apiUrl, postObject, pathVariables, queryParams, perRequestAction);
+            // The response is disposed once the call completes in this void overload.
+            using var response = await PostInternalAsync(apiUrl, postObject, pathVariables, queryParams, perRequestAction);
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace RentaZo.HttpApiClient.Abstractions
 
         public async Task PutAsync(string apiUrl, object putObject, object pathVariables, object queryParams)
         {
-            await PutInternalAsync(apiUrl, putObject, pathVariables, queryParams);
+            using var response = await PutInternalAsync(apiUrl, putObject, pathVariables, queryParams);
         }
 
         private async Task<HttpResponseMessage> PutInternalAsync(string apiUrl, object putObject, object pathVariables, object queryParams)
@@ -170,8 +170,8 @@ namespace RentaZo.HttpApiClient.Abstractions
             var url = apiUrl.AddUrlParams(pathVariables, queryParams);
             logger.LogTrace("DeleteAsync - Request path: {ApiUrl}", url);
 
-            // The response to DELETE is discarded without being disposed.
-            await SendAsync(url, HttpMethod.Delete);
+            // The response to DELETE is discarded and disposed.
+            using var response = await SendAsync(url, HttpMethod.Delete);
         }
 
         /// <summary>
@@ -254,9 +254,9 @@ namespace RentaZo.HttpApiClient.Abstractions
                                             completionOption: HttpCompletionOption.ResponseHeadersRead)
                                             .ConfigureAwait(false);
 
-            // Throws NullReferenceException when the response has no Content-Disposition header.
-            // The filename may still include quotes.
-            var filename = response.Content.Headers.ContentDisposition.FileName;
+            // The filename is null when the response has no Content-Disposition header.
+            // Surrounding quotes are removed from the filename.
+            var filename = response.Content.Headers.ContentDisposition?.FileName?.Trim('"');
             var stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
 
             return new FileDownloadResult
@@ -296,7 +296,7 @@ namespace RentaZo.HttpApiClient.Abstractions
                     }
                 }
             };
-            await SendAsync(apiUrl, HttpMethod.Post, content).ConfigureAwait(false);
+            using var response = await SendAsync(apiUrl, HttpMethod.Post, content).ConfigureAwait(false);
         }
 
         /// <summary>
