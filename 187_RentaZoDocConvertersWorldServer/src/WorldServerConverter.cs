@@ -378,7 +378,7 @@ namespace RentaZo.DocConverters.WorldServer
                         // PB config in first place, so the input's chain is left as it was.
                         if (input.ImportOptions.ImportConfig is IChainedConfig)
                         {
-                            newImportTask.ImportOptions.SetImportConfigAndMetaData(createNewChaninedConfigWithWorldServerPbConfig(worldServerPbConfig, (IChainedConfig)input.ImportOptions.ImportConfig),
+                            newImportTask.ImportOptions.SetImportConfigAndMetaData(createNewChaninedConfigWithWorldServerPbConfig((WorldServerPBConverterConfiguration)worldServerPbConfig.Clone(), (IChainedConfig)input.ImportOptions.ImportConfig),
                                 input.ImportOptions.ImportMetaData);
 
                             ((WorldServerPBConverterConfiguration)((IChainedConfig)newImportTask.ImportOptions.ImportConfig).GetFirstFilterConfiguration()).commonConfig.FileInfo = fileInfo;
