@@ -220,12 +220,18 @@ namespace RentaZo.AGTPlugin
             }
             catch (UnauthorizedException ex)
             {
-                SetState(UiState.KeyRejected);
+                if (!this.IsDisposed && !this.Disposing)
+                {
+                    SetState(UiState.KeyRejected);
+                }
                 Log.WriteError("AGT plugin could not authenticate", ex);
             }
             catch (Exception ex)
             {
-                SetState(UiState.UnexpectedError);
+                if (!this.IsDisposed && !this.Disposing)
+                {
+                    SetState(UiState.UnexpectedError);
+                }
                 Log.WriteError("An error occurred in AGT plugin", ex);
             }
         }
