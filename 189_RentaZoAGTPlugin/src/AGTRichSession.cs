@@ -133,6 +133,7 @@ namespace RentaZo.AGTPlugin
             {
                 // Discards any results added before the failure, so the list holds only error
                 // entries and stays aligned.
+                translatedResults.Clear();
                 for (int i = 0; i < bundleSplitter.BundlesToTranslate.Count; i++)
                 {
                     var translationResult = new TranslationResult();
