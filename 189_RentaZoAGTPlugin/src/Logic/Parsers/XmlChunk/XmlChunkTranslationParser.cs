@@ -71,6 +71,8 @@ namespace RentaZo.AGTPlugin.Logic.Parsers.XmlChunk
             currentTagAttributeNameBuilder.Clear();
             currentTagAttributeValueBuilder.Clear();
 
+            currentTag = null;
+
             TranslationResult result = ParseXmlChunk(translation);
             return result;
         }
