@@ -373,9 +373,10 @@ namespace RentaZo.DocConverters.MIF
 
                         // Linearised output goes to medPath. tempFile1 can then be overwritten by
                         // the Paginator.
-                        using (FileSystemStream fs = FileSystem.File.Create(medPath))
-                            using (StreamWriter sw = new StreamWriter(fs))
-                                new Linearizer(new StreamReader(FileSystem.File.OpenRead(tempFile1)), sw);
+                        using (StreamReader linSr = new StreamReader(FileSystem.File.OpenRead(tempFile1)))
+                            using (FileSystemStream fs = FileSystem.File.Create(medPath))
+                                using (StreamWriter sw = new StreamWriter(fs))
+                                    new Linearizer(linSr, sw);
 
                         FormatCatalog fontCatalogX = new FormatCatalog();
                         using (FileSystemStream fgh = FileSystem.File.OpenRead(medPath))
