@@ -59,6 +59,9 @@ namespace RentaZo.DocConverters.MIF
 			List<string> textFlowPathsToRemove = new List<string>();
 
 			string mPageValue, rPageValue, bPageValue;
+			TextFlow pendingTextFlow = null;
+			try
+			{
 			using (TempPathHelper.GetTempFileForScope(out mPageValue))
 			{
 				using (TempPathHelper.GetTempFileForScope(out rPageValue))
@@ -281,7 +284,7 @@ namespace RentaZo.DocConverters.MIF
 												// *** Read the intermediate part between Pages and TextFlows
 												// *** Re-Save it  into the output file
 												// ****************************************************
-												while (orig.Name != "TextFlow")
+												while (orig.Name != "TextFlow" && !orig.EOF)
 												{
 													string strVal = orig.ReadOuterXml();
 													paginated.Write(strVal);
@@ -296,6 +299,7 @@ namespace RentaZo.DocConverters.MIF
 													// Each flow is buffered to its own temp file; the
 													// path list collects files to delete at the end.
 													TextFlow textFlow = new TextFlow(textFlowPathsToRemove);
+													pendingTextFlow = textFlow;
 
 													textFlow.Append("<TextFlow>");
 													orig.Read();
@@ -374,6 +378,7 @@ namespace RentaZo.DocConverters.MIF
 														orig.Read();
 													}
 													textFlow.Close();
+													pendingTextFlow = null;
 												}
 
 												// ****************************************************
@@ -556,6 +561,11 @@ namespace RentaZo.DocConverters.MIF
 			orig.Close(); //Finished
 
 			paginated.Flush();
+			}
+			finally
+			{
+			if (pendingTextFlow != null)
+				pendingTextFlow.Close();
 
 			#region delete the temporary files created
 
@@ -564,6 +574,7 @@ namespace RentaZo.DocConverters.MIF
 			foreach (string filePath in textFlowPathsToRemove)
 				IOHelper.DeleteFileRetry(filePath);
 			#endregion
+			}
 		}
 
 		/// <summary>
