@@ -25,11 +25,12 @@ namespace RentaZo.DocConverters.MIF
 		}
 		internal void CopyData(StructureCatalog structureCatalog)
 		{
-			// Copying from null leaves an empty catalog; the counter is not copied, so new keys
-			// can collide with copied ones.
+			// Copying from null leaves an empty catalog; the counter is copied too, so new keys
+			// do not collide with copied ones.
 			this.Clear();
 			if (structureCatalog == null)
 				return;
+			this.structureCounter = structureCatalog.structureCounter;
 			Dictionary<string, string>.Enumerator e = structureCatalog.catalog.GetEnumerator();
 			while (e.MoveNext())
 			{
