@@ -387,7 +387,7 @@ namespace RentaZo.DocConverters.MIF {
 										//Use Dagger Fonttags to mark structures
 										tmp = fin.IndexOf("<Font");
 										int end = fin.LastIndexOf("<Font tagtype=\"c\"/>");
-										fin = fin.Insert(end + 2, "struct-");
+										fin = fin.Insert(end + 1, "struct-");
 										fin = fin.Insert(tmp + 1, "struct-");
 									}
 									anyParaWriter[0].Write(fin);
@@ -427,7 +427,7 @@ namespace RentaZo.DocConverters.MIF {
 					ret = "&#x00a2;";
 					break;
 				case "Pound":
-					ret = "&#x20a4;";
+					ret = "&#x00a3;";
 					break;
 				case "Yen":
 					ret = "&#x00a5;";
@@ -441,7 +441,7 @@ namespace RentaZo.DocConverters.MIF {
 				case "Dagger":
 					ret = "&#x2020;";
 					break;
-				case "DubleDagger":
+				case "DoubleDagger":
 					ret = "&#x2021;";
 					break;
 				case "Bullet":

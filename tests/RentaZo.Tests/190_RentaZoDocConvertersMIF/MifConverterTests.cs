@@ -69,6 +69,15 @@ namespace RentaZo.Tests
             }
         });
 
+        // Named characters in a paragraph's text are imported as the characters they name.
+        [Fact]
+        public void ImportsNamedCharacters() => ProgramStart.InNewProgram(() =>
+        {
+            string mif = Mif.Replace("   <String `Hello world.'>\n", "   <String `Price: '>\n   <Char Pound>\n   <String `5'>\n   <Char DoubleDagger>\n");
+            using (ImportJob.Run(H3Filters.Write("doc.mif", mif), out List<TranslationRowImpl> rows, MifFilter))
+                Assert.Equal("Price: \u00a35\u2021", H3Filters.Sources(rows).First());
+        });
+
         // A FrameMaker book is refused with the filter's own message.
         [Fact]
         public void RefusesBooks() => ProgramStart.InNewProgram(() =>
