@@ -180,8 +180,8 @@ namespace RentaZo.DocConverters.MIF
 								dest.Write("<Char val=\"" + xr.Value + "\"/>");
 								break;
 							case "DiscHyphen":
-								// This case does not open a Para-Line group, unlike the other
-								// inline characters.
+								//open Para-Line group if needed
+								dest.Write(openParaLineIfNecessary());
 								dest.Write("<Char val=\"DiscHyphen\"/>");
 								break;
 							case "HardRet":
@@ -286,9 +286,8 @@ namespace RentaZo.DocConverters.MIF
 									pgf = pgf.Remove(0, 1);
 									pgf = pgf.Remove(pgf.Length - 1);
 									dest.Write(ptg);
-									// The stripped FEncoding value is looked up in the paragraph
-									// font catalog, the same way as a paragraph tag name.
-									actPgfEncoding = pgfFontCatalog.getEncoding(pgf);
+									// The stripped FEncoding value is the encoding name itself.
+									actPgfEncoding = pgf;
 									actEncoding = actPgfEncoding;
 
 								}
