@@ -36,6 +36,8 @@ namespace RentaZo.DocConverters.MIF
         {
 			StreamWriter sout = new StreamWriter(outputStream);
             XmlTextReader r = new XmlTextReader(sin);
+            try
+            {
             // With no resolver, external DTDs and entities are not fetched while reading.
             r.XmlResolver = null;
             // Positions the reader on the first node. Only the node types in the switch are
@@ -106,8 +108,12 @@ namespace RentaZo.DocConverters.MIF
                 r.Read();
             }
 
-            sin.Close();
-            sout.Close();
+            }
+            finally
+            {
+                sin.Close();
+                sout.Close();
+            }
         }
 
         /// <summary>
@@ -127,6 +133,11 @@ namespace RentaZo.DocConverters.MIF
                     // A fresh copy is made on every call, so the shared static array is never
                     // modified.
                     ArrayList paraSpecificTagsArray = new ArrayList(ParaLineSpecificTags);
+
+                    if (orig.IsEmptyElement)
+                    {
+                        return "<Para/>";
+                    }
 
                     orig.Read();
 
