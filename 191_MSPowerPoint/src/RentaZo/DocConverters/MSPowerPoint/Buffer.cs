@@ -51,7 +51,7 @@ namespace RentaZo.DocConverters.MSPowerPoint
 
             // A tab run becomes a single marker: a repeat of the same marker as the latest entry
             // is dropped.
-            if (c == '\uE020' && this.Count > 0 && ((LetterItem) this.list[this.Count - 1]).Char == c)
+            if (c == '\uE020' && this.list.Count > 0 && ((LetterItem) this.list[this.list.Count - 1]).Char == c)
 				return;
 			// Every control character, and a literal marker character, is preceded by a marker
 			// item flagged as control.
