@@ -75,6 +75,15 @@ public class MSPowerPointConverter : CharacterBasedConverterBase
 	protected virtual void ResaveExportedToTarget(string exportedPptxPath, string targetPath)
 	{
 		SaveFormat format = SaveFormat.Ppt;
+		string extension = (Path.GetExtension(targetPath) ?? string.Empty).ToLowerInvariant();
+		if (extension == ".pps")
+		{
+			format = SaveFormat.Pps;
+		}
+		else if (extension == ".pot")
+		{
+			format = SaveFormat.Pot;
+		}
 		SlidesAsposeSingleThreadSaver.Save(exportedPptxPath, targetPath, format, null);
 	}
 
@@ -204,12 +213,12 @@ public class MSPowerPointConverter : CharacterBasedConverterBase
 			{
 				base.FileSystem.Directory.CreateDirectory(newValue);
 			}
+			configuration.FinalizeBasicCommandOptions();
 			ConfigurePPTXConverter(workingDirectory, workingFileName);
 			pptxconverter.ExportDocument(segmentedText, status, newValue + Path.DirectorySeparatorChar + "exported.pptx", docExportInfo, rows);
 			// The .pptx must be fully written before it is converted to the legacy format at
 			// targetPath.
 			ResaveExportedToTarget(newValue + Path.DirectorySeparatorChar + "exported.pptx", targetPath);
-			configuration.FinalizeBasicCommandOptions();
 		}
 	}
 }

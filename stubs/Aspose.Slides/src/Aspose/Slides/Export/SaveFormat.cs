@@ -5,5 +5,7 @@ namespace Aspose.Slides.Export
     {
         Ppt,
         Pptx,
+        Pps,
+        Pot,
     }
 }
