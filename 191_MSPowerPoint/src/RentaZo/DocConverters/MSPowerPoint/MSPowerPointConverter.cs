@@ -148,9 +148,7 @@ public class MSPowerPointConverter : CharacterBasedConverterBase
 		pptxconverter.WorkingDirectory = workingDir;
 		pptxconverter.WorkingFileName = workingFile;
 		pptxconverter.SetProgressListener(base.ProgressListener);
-		// The cast assumes PPTXConfiguration is non-null. Loading settings without a pptxconfig
-		// attribute leaves it null unless a later CopyData or PPTX ImportType assignment recreates
-		// it.
+		// The cast assumes PPTXConfiguration is non-null, which holds for the PPTX import type.
 		pptxconverter.Configuration = (PPTXConverterConfiguration)configuration.PPTXConfiguration;
 		pptxconverter.ProgressListener = progressListener;
 		((CharacterBasedConverterBase)pptxconverter).OnProgressChanged += pptxconverter_OnProgressChanged;

@@ -169,19 +169,19 @@ public class MSPowerPointConverterConfiguration : DocumentConverterConfiguration
 		// the opposite of the PPTX constructor default.
 		if (!xmlTextReader.MoveToAttribute("importtype"))
 		{
-			// This assigns the field directly, so supportsXmlCommands and supportsSuperSubScript
-			// keep their previous values.
-			importtype = MSPowerPointImportType.PPT;
+			// This goes through the property, so supportsXmlCommands and supportsSuperSubScript
+			// follow the loaded import type.
+			ImportType = MSPowerPointImportType.PPT;
 		}
 		else
 		{
 			switch (xmlTextReader.Value)
 			{
 			case "PPT":
-				importtype = MSPowerPointImportType.PPT;
+				ImportType = MSPowerPointImportType.PPT;
 				break;
 			case "PPTX":
-				importtype = MSPowerPointImportType.PPTX;
+				ImportType = MSPowerPointImportType.PPTX;
 				break;
 			default:
 				throw new Exception();
@@ -189,9 +189,8 @@ public class MSPowerPointConverterConfiguration : DocumentConverterConfiguration
 		}
 		if (!xmlTextReader.MoveToAttribute("pptxconfig"))
 		{
-			// Missing pptxconfig leaves nested settings null. Any PPTX use after this fails until
-			// CopyData or a PPTX ImportType assignment restores them.
-			pptxconfiguration = null;
+			// Missing pptxconfig leaves nested settings null for PPT and at defaults for PPTX.
+			pptxconfiguration = (importtype == MSPowerPointImportType.PPTX) ? new PPTXConverterConfiguration() : null;
 			return;
 		}
 		pptxconfiguration = new PPTXConverterConfiguration();
