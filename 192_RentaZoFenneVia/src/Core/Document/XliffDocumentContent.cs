@@ -47,7 +47,7 @@ namespace RentaZo.FenneVia.Core.Document
                             {
                                 state = 0;
                             }
-                            else if (reader.NodeType == XmlNodeType.Element && reader.Name == "source")
+                            else if (reader.NodeType == XmlNodeType.Element && reader.Name == "source" && !reader.IsEmptyElement)
                             {
                                 state = 2;
                             }
