@@ -16,8 +16,11 @@ namespace RentaZo.FenneVia.Core.Extensions
             if (!string.IsNullOrEmpty(str))
             {
                 var bytes = Encoding.Unicode.GetBytes(str);
-                var hash = new SHA256CryptoServiceProvider();
-                var result = hash.ComputeHash(bytes);
+                byte[] result;
+                using (var hash = new SHA256CryptoServiceProvider())
+                {
+                    result = hash.ComputeHash(bytes);
+                }
                 var hashCode1 = BitConverter.ToInt64(result, 0);
                 var hashCode2 = BitConverter.ToInt64(result, 8);
                 // Combines bytes 0-7, 8-15 and 24-31 of the digest by XOR; bytes 16-23 are not
