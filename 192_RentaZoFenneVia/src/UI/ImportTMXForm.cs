@@ -41,7 +41,15 @@ namespace RentaZo.FenneVia.UI;
     {
         // Only an ApiException recorded in DoWork produces Abort; callers read ThrownException in
         // that case.
-        DialogResult = ThrownException == null ? DialogResult.OK : DialogResult.Abort;
+        if (e.Error != null)
+        {
+            Logger.Write("Import failed, Memory=" + Memory.Id + ", Error=" + e.Error, null);
+            DialogResult = DialogResult.Cancel;
+        }
+        else
+        {
+            DialogResult = ThrownException == null ? DialogResult.OK : DialogResult.Abort;
+        }
         Close();
     }
 
