@@ -359,7 +359,7 @@ namespace RentaZo.FenneVia.UI.Views
                 {
                     settings.UpdateMemory = Memory.Id;
                 }
-                else
+                else if (settings.UpdateMemory == Memory.Id)
                 {
                     settings.UpdateMemory = 0;
                 }
