@@ -126,7 +126,8 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 				    string entryExt = ".xlf";					
 				    targetPath = Path.ChangeExtension(targetPath, ".xlz");
 				    string fileName = Path.GetFileNameWithoutExtension(targetPath);
-				    ZipOutputStream stream = new ZipOutputStream(File.Create(targetPath));
+				    using (ZipOutputStream stream = new ZipOutputStream(File.Create(targetPath)))
+				    {
 
                     filesToCleanUpIfNeeded.Add(targetPath);
 
@@ -148,10 +149,12 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 				    }
 				    stream.Write(data, 0, data.Length);
 				    stream.Close();
+				    }
 			    }
 			    else
 			    {
-				    StreamWriter sw = new StreamWriter(targetPath, false, Encoding.UTF8);
+				    using (StreamWriter sw = new StreamWriter(targetPath, false, Encoding.UTF8))
+				    {
                     filesToCleanUpIfNeeded.Add(targetPath);
 				    XliffMemStream.Position = 0;
 				    StreamReader sr = new StreamReader(XliffMemStream, Encoding.UTF8);
@@ -166,6 +169,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 					    sw.Write(buffer, 0, charCount);
 				    }
 				    sw.Close();
+				    }
 			    }
             }
             catch
