@@ -216,6 +216,7 @@ namespace RentaZo.DocConverters.XLIFF.BilingXliff
 			else
 			{
 				policy.SkipCurrentDoc = true;
+				xliff.Read();
 			}
 
 			while (!xliff.EOF && xliff.Name != "file")
