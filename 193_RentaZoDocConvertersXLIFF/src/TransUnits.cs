@@ -411,6 +411,7 @@ namespace RentaZo.DocConverters.XLIFF
                 case XmlNodeType.Comment:
                     xe = null;
                     spaceStack.Read();
+                    mustNotRead = true;
                     break;
                 default:
                     xe = null;
@@ -676,11 +677,11 @@ namespace RentaZo.DocConverters.XLIFF
                 {
                     int targetpos;                      // position of target opening tag
                     // The loop runs up to rest.Count inclusive so that targetpos == rest.Count
-                    // means no target was found. The search is not limited to this alt-trans, so
-                    // it can pick up a target from a later one.
+                    // means no target was found. The search is limited to this alt-trans, so
+                    // it cannot pick up a target from a later one.
                     for (targetpos = firstMatchBegin; targetpos <= rest.Count; targetpos++)
                     {
-                        if (targetpos < rest.Count)
+                        if (targetpos < firstMatchEnd)
                             if (rest[targetpos] is XLIFFTag)
                                 if ((rest[targetpos] as XLIFFTag).LocalName == "target")
                                     if ((rest[targetpos] as XLIFFTag).Type == ExITagType.Open)	// - opening one
@@ -696,12 +697,14 @@ namespace RentaZo.DocConverters.XLIFF
                         if ((rest[targetpos] as XLIFFTag).HasAttribute("xml:lang"))
                             xmlLang = (rest[targetpos] as XLIFFTag).GetAttributeValue("xml:lang");
 
-                        // The result looks like: proposal (de): "text". Without xml:lang, the
-                        // opening quote is never added, but the closing quote still is.
+                        // The result looks like: proposal (de): "text". Without xml:lang, only
+                        // the quoted text follows the reference type.
                         string act = matchPrefix + " ";	        // add reference type to empty string
 
                         if (!string.IsNullOrEmpty(xmlLang))     // if xml:lang attribute is found
                             act += "(" + xmlLang + "): \"";		// output it, next to the reference type
+                        else
+                            act += "\"";
 
                         while (targetpos < rest.Count)			// browse the tag ...
                         {

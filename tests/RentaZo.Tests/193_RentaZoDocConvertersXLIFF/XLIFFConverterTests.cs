@@ -65,6 +65,19 @@ namespace RentaZo.Tests
             });
         }
 
+        // A comment in a unit before its target: the target still becomes the row's translation.
+        [Fact]
+        public void ImportsTheTargetAfterAComment()
+        {
+            ProgramStart.InNewProgram(() =>
+            {
+                string src = Write("doc.xlf", Xliff("<file original=\"a.txt\" source-language=\"en\" target-language=\"de\" datatype=\"plaintext\"><body>"
+                    + "<trans-unit id=\"1\"><source>Hello world</source><!-- checked --><target state=\"translated\">Hallo Welt</target></trans-unit></body></file>"));
+                using (ImportJob.Run(src, out List<TranslationRowImpl> rows))
+                    Assert.Equal("Hallo Welt", Assert.Single(rows).Target.FinalView.PlainText);
+            });
+        }
+
         // Each exported target carries the state that the filter's export mapping gives for its row's status: XLIFF 1.2
         // (translated and needs-review-translation imported as confirmed, final as proofread, exported as imported; a row
         // pre-translated from an exact match gets its state-qualifier), XLIFF:doc (which the XLIFF filter hands on) and
