@@ -207,8 +207,11 @@ namespace RentaZo.DocConverters.XLIFF
                     else
                         rentaZoState = 0;
                     break;
-                // MachineTranslated, Rejected and NotSpecified are not handled here, so a mapping
-                // to any of them throws on import.
+                // NotSpecified is not handled here, so a mapping to it throws on import.
+                case TranslationState.MachineTranslated:
+                case TranslationState.Rejected:
+                    rentaZoState = ToCommonTranslatonState(mapping.RentaZoStateEnum);
+                    break;
                 case TranslationState.PreTranslated:
                     rentaZoState = 1000;
                     break;
