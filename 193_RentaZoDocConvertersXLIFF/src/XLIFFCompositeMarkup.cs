@@ -134,7 +134,7 @@ namespace RentaZo.DocConverters.XLIFF
                     hasId = true;
             }
 
-            if (!hasId && this.Type != ExITagType.Close)
+            if (!hasId && tag.Type != ExITagType.Close)
             {
                 progressbarMessages.Add(HandleMissingIdAttributeWarning(currentTransUnitID));
             }
