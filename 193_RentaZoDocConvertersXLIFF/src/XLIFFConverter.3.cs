@@ -715,8 +715,12 @@ namespace RentaZo.DocConverters.XLIFF
 
 						newSegments.Add( segmentToExport );
 					}
+					else
+					{
+						newSegments.Add( segmentToDid );
+					}
 				}
-				return segments;
+				return newSegments;
 			}
 			else if ( normalizationDirection == NormalizationDirection.FromJC2NonJC  )
 			{
