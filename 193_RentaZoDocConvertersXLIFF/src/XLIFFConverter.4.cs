@@ -255,7 +255,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 					lastpos = subStartIdx2;
 					continue;
 				}
-				if (singleSubMatch.Success)
+				if (singleSubMatch.Success && (!translatableSubMatch.Success || singleSubMatch.Index <= translatableSubMatch.Index))
 				{
 					string subContent3 = singleSubMatch.Value;
 					mrkSubContent = mrkSubContent.Remove(singleSubMatch.Index, singleSubMatch.Length);
@@ -271,7 +271,7 @@ public partial class XLIFFConverter : CharacterBasedConverterBase, IDocumentExam
 					childrenList.Add(singleSubMatch.Index);
 					lastpos = singleSubMatch.Index;
 				}
-				if (translatableSubMatch.Success)
+				else if (translatableSubMatch.Success)
 				{
 					string subContent4 = translatableSubMatch.Value;
 					mrkSubContent = mrkSubContent.Remove(translatableSubMatch.Index, translatableSubMatch.Length);
