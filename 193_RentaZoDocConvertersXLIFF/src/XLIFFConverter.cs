@@ -622,6 +622,7 @@ namespace RentaZo.DocConverters.XLIFF
 														string s = message;
 														string[] parameters = errorLocation;
 														message = String.Format(s, parameters);
+														AddMessageToProgressDlg(message, true);
 
 														// Without an id, a substitute id is built from the
 														// line and position. It starts with
