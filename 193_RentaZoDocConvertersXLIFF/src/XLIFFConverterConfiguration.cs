@@ -1142,6 +1142,7 @@ namespace RentaZo.DocConverters.XLIFF
             this.fillStateQualifierAtExport = c.fillStateQualifierAtExport;
             this.importAltTransAsComment = c.importAltTransAsComment;
             this.importContextIdAsComment = c.importContextIdAsComment;
+            this.importNotesAsComment = c.importNotesAsComment;
             this.importNoTranslateTransunits = c.importNoTranslateTransunits;
             this.importMatchRate = c.importMatchRate;
             this.importEmptySource = c.importEmptySource;
