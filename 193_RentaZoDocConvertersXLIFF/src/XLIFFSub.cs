@@ -91,6 +91,8 @@ namespace RentaZo.DocConverters.XLIFF
 										val.Append(sw.ToString());
 									}							
 									break;
+								default:
+									throw new Exception("Unexpected tag!");
 							}
 							break;
 						default:
