@@ -130,7 +130,7 @@ namespace RentaZo.ReferenceDocuments.Common
 				return "{}";
 			}
 			// Trims the trailing ",\n [" from the last entry, so two links give "{[a],\n [b]}".
-			return "{[" + text.Substring(0, text.Length - 3) + "}";
+			return "{[" + text.Substring(0, text.Length - 4) + "}";
 		}
 
 		public IEnumerator<AlignmentLink> GetEnumerator()
