@@ -105,9 +105,8 @@ namespace RentaZo.ReferenceDocuments.Common
 		{
 			get
 			{
-				// A record counts as valid only at data version 3, so the default DataVersion of 1
-				// makes a fresh instance invalid until the version is set.
-				return isValid && DataVersion == 3;
+				// Validity is taken from the isValid field alone, whatever the data version.
+				return isValid;
 			}
 			set
 			{
@@ -379,7 +378,7 @@ namespace RentaZo.ReferenceDocuments.Common
 			ScheduledIndexUpdate = csh.IsFlagSet(5);
 			SuspendIndexingUntilNextScheduleEvent = csh.IsFlagSet(6);
 			IsPublished = csh.IsFlagSet(7);
-			// Flag 8 restores the private isValid field. IsValid still also needs DataVersion 3.
+			// Flag 8 restores the private isValid field.
 			isValid = csh.IsFlagSet(8);
 			DataVersion = buf.ReadCompactNumber();
 			Guid = buf.ReadGUID();
