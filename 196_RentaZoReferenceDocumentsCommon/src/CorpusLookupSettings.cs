@@ -113,7 +113,7 @@ namespace RentaZo.ReferenceDocuments.Common
 				FragmentLookup = true,
 				LSCOptions = null,
 				MatchThreshold = 50,
-				MaxHitCount = 1,
+				MaxHitCount = 16,
 				Penalties = null,
 				PerformMonoLingLookup = true,
 				SrcLangCode = sourceLang,
