@@ -56,14 +56,14 @@ namespace RentaZo.ReferenceDocuments.Common
 		[XmlElement("StartDate")]
 		public XmlSerializableTimeStamp XmlSerializableStartDate
 		{
-			get { return new XmlSerializableTimeStamp{time = StartDate.Time}; }
+			get { return (StartDate == null) ? null : new XmlSerializableTimeStamp{time = StartDate.Time}; }
 			set { StartDate = (value == null) ? null : new TimeStamp(value.time); }
 		}
 
 		[XmlElement("EndDate")]
 		public XmlSerializableTimeStamp XmlSerializableEndDate
 		{
-			get { return new XmlSerializableTimeStamp {time = EndDate.Time}; }
+			get { return (EndDate == null) ? null : new XmlSerializableTimeStamp {time = EndDate.Time}; }
 			set { EndDate = (value == null) ? null : new TimeStamp(value.time); }
 		}
 	}
