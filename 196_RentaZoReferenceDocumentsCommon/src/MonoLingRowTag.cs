@@ -48,10 +48,9 @@ namespace RentaZo.ReferenceDocuments.Common
     public FormattedString EndingWhitespaces;
 
     /// <summary>
-    /// With both labels at -1 this range is -1 to -1, which yields one element of -1 rather than an
-    /// empty sequence.
+    /// With both labels at -1 this yields an empty sequence.
     /// </summary>
-    public IEnumerable<Int32> StructuralTagLabels => Enumerable.Range(FirstStructuralTagLabel, LastStructuralTagLabel - FirstStructuralTagLabel + 1);
+    public IEnumerable<Int32> StructuralTagLabels => FirstStructuralTagLabel == -1 ? Enumerable.Empty<Int32>() : Enumerable.Range(FirstStructuralTagLabel, LastStructuralTagLabel - FirstStructuralTagLabel + 1);
 
     public MonoLingRowTag(
       Guid rowID, string comment, string contextID, 
