@@ -279,7 +279,7 @@ namespace RentaZo.EuroTermBank
                 return;
             }
             // An empty answer can mean an expired login. A login is attempted, and processing
-            // stops only if it returns zero or less.
+            // stops only if it returns zero or less. Otherwise the search is sent again.
             if (result == null || result == "")
             {
                 if (service.login(Settings.UserName, Settings.PasswordHash) <= 0)
@@ -287,6 +287,17 @@ namespace RentaZo.EuroTermBank
                     TBAddinException ex2 = new TBAddinException(RentaZoResourceManager.Instance.GetString("EuroTermBank.Service.LoginUnsuccessfull"), "Failed to log in to the EuroTermBank service at http://api.eurotermbank.com. Please contact EuroTermBank support.", null);
                     ExceptionHandler.Instance.ProcessException(ex2, true);
                     signalHTMLControl(ManualLookupState.MSG_LOGINUNSUCC);
+                    return;
+                }
+                try
+                {
+                    result = service.search(Settings.UserName, Settings.PasswordHash, searchtext, true, searchInMeaning: false, searchInDefinition: false, searchInExact: true, srcLang, subject, "", "", trgLang, 0, rankOnly: false);
+                }
+                catch (Exception arg4)
+                {
+                    TBAddinException ex5 = new TBAddinException(RentaZoResourceManager.Instance.GetTrickyString("EuroTermBank.ManualLookup.ErrorOccured", null), "Unexpected error occurred.", arg4);
+                    ExceptionHandler.Instance.ProcessException(ex5, true);
+                    signalHTMLControl(ManualLookupState.MSG_ERROR);
                     return;
                 }
             }
