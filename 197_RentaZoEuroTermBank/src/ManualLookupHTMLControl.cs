@@ -151,13 +151,12 @@ namespace RentaZo.EuroTermBank
 					// Only the first two characters of a subject ID are used as the lookup key. A
 					// subject ID shorter than two characters makes Substring throw.
 					if( this.subjects.TryGetValue( sub.Substring(0, 2), out subName ) )
-						subjectString += HTMLEncodingHelper.EscapeHtml( subName );
+						subjectString += subName;
 					else
-						subjectString += HTMLEncodingHelper.EscapeHtml( RentaZoResourceManager.Instance.GetString( "EuroTermBank.ManualLookup.Subject.Unknown" ) );
+						subjectString += RentaZoResourceManager.Instance.GetString( "EuroTermBank.ManualLookup.Subject.Unknown" );
 				}
-				// Each subject name is already escaped as it is appended, so this escapes the
-				// joined string a second time.
-				this.snippetVars[ "subjects" ] = HTMLEncodingHelper.EscapeHtml( subjectString );
+				// The subject names are joined unescaped; the snippet escapes the value once.
+				this.snippetVars[ "subjects" ] = subjectString;
 
                 // Must be set before GetSnippet, because the "langsets" placeholder inside the
                 // entry snippet renders this entry's languages.
@@ -181,6 +180,7 @@ namespace RentaZo.EuroTermBank
 			{
 				this.snippetVars[ "lang" ] = HTMLEncodingHelper.EscapeHtml( lang.Language.ToUpper(System.Globalization.CultureInfo.InvariantCulture) );
 				string terms = "";
+				string termNotes = "";
 				foreach( Term term in lang.Terms )
 				{
 					if( terms != "" )
@@ -199,14 +199,15 @@ namespace RentaZo.EuroTermBank
 						tnSnippet += HTMLEncodingHelper.EscapeHtml( tn );
 					}
 					tnSnippet += "</span>";
-					// The "termnotes" variable is overwritten for each term, so after the loop it
-					// holds only the last term's notes. DirectHtml inserts the span unescaped, and
-					// its contents were escaped above.
+					// The notes of every term are collected, so none are lost. DirectHtml inserts
+					// the spans unescaped, and their contents were escaped above.
 					if( !firstTN )
-						this.snippetVars[ "termnotes" ] =new HtmlSnippetBuilder.DirectHtml( tnSnippet );
-					else
-						this.snippetVars[ "termnotes" ] = "";
+						termNotes += tnSnippet;
 				}
+				if( termNotes != "" )
+					this.snippetVars[ "termnotes" ] =new HtmlSnippetBuilder.DirectHtml( termNotes );
+				else
+					this.snippetVars[ "termnotes" ] = "";
 				// The term texts were escaped one by one, and the comma separators are plain text.
 				this.snippetVars[ "terms" ] = terms;
 				results += this.GetSnippet( "etbmanual_lang" );
