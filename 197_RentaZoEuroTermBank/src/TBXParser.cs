@@ -224,7 +224,7 @@ namespace RentaZo.EuroTermBank
 						k--;
 						int StartPos = SourceSegmentWords.Words[i].Start;
 						newTerm.StartPosInSegment.Add(StartPos);
-						newTerm.LengthInSegment.Add(SourceSegmentWords.Words[k].Start + SourceSegmentWords.Words[k].Length - StartPos - 1);
+						newTerm.LengthInSegment.Add(SourceSegmentWords.Words[k].Start + SourceSegmentWords.Words[k].Length - StartPos);
 					}
 				}
 				if(newTerm.StartPosInSegment.Count != 0)
