@@ -47,9 +47,9 @@ namespace RentaZo.DocConverters.XML
 						}
 						else
 						{
-							res.Append( "<span class=\"entityReference\">&quot;" );
+							res.Append( "<span class=\"entityReference\">&amp;" );
 							res.Append( subRes );
-							res.AppendLine( ";</span>" );
+							res.AppendLine( "</span>" );
 						}
 						inEntity = true;
 						subRes.Remove( 0, subRes.Length );
@@ -136,7 +136,7 @@ namespace RentaZo.DocConverters.XML
 
 			// Text that ends inside a reference: put the '&' and the collected name back
 			// unchanged.
-			if ( subRes.Length != 0 )
+			if ( inEntity )
 			{
 				// if it's not finished, put back (this is not entity, or not finished till the end of the text)
 				if ( !insertHtmlPreviewDecoration )
@@ -146,9 +146,9 @@ namespace RentaZo.DocConverters.XML
 				}
 				else
 				{
-					res.Append( "<span class=\"entityReference\">&quot;" );
+					res.Append( "<span class=\"entityReference\">&amp;" );
 					res.Append( subRes );
-					res.AppendLine( ";</span>" );
+					res.AppendLine( "</span>" );
 				}
 			}
 
