@@ -184,9 +184,9 @@ namespace RentaZo.DocConverters.XML
             int start = trans.IndexOf(this.StartDelimiter);
             int end = trans.IndexOf(this.EndDelimiter);
 
-            // Only a start marker found after position 0 and before the end marker yields a value;
+            // Only a start marker found before the end marker yields a value;
             // the fragment and both markers are removed from the text.
-            if (start > 0 && start < end) 
+            if (start >= 0 && start < end) 
             {
                 this.value = trans.Substring(start + this.StartDelimiter.Length, end -  (start + this.StartDelimiter.Length));
                 trans = trans.Remove(start, end - start + this.EndDelimiter.Length);
