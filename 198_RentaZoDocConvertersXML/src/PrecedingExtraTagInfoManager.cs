@@ -157,7 +157,7 @@ namespace RentaZo.DocConverters.XML
                             PositionInFile contextDefPosition = precedingExtraInfo.PositionInFile;
                             // Positions already listed in ContextRedefinitionPositions are not
                             // reported again.
-                            if (!ContextRedefinitionPositions.Contains(contextDefPosition))
+                            if (!ContextRedefinitionPositions.Contains(contextDefPosition) && !contextRedefinitions.Contains(contextDefPosition))
                             {
                                 contextRedefinitions.Add(precedingExtraInfo.PositionInFile);
                             }
@@ -261,8 +261,8 @@ namespace RentaZo.DocConverters.XML
             {
                 return "";
             }
-            // Drops the '/' and also the character before it, so "a/b/c" yields "a" plus "/" minus
-            // one char, that is "a/" trimmed to "a/b" minus one: "a/" for "a/b".
+            // Drops the last " / " separator and everything after it, so "doc / p#2 / b#1"
+            // yields "doc / p#2".
             return structuralPosition.Substring(0, pos - 1);
         }
 
