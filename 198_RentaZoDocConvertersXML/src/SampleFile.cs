@@ -128,6 +128,11 @@ namespace RentaZo.DocConverters.XML
             if (!tupfController.IsCancelling())
             {
                 ReadCachedLines();
+                if (cachedLines.Count == 0)
+                {
+                    tags = new XmlTagList_v2();
+                    return false;
+                }
                 if (taglist != null)
                 {
                     tags = taglist;
@@ -146,9 +151,9 @@ namespace RentaZo.DocConverters.XML
         {
             try
             {
-                // Read with default encoding detection rather than encodingKey; any failure leaves
-                // cachedLines as it was or partly filled.
-                StreamReader sr = new StreamReader(fileSystem.File.OpenRead(path));
+                // Read with encodingKey, honouring a byte order mark; any failure leaves
+                // cachedLines empty.
+                StreamReader sr = new StreamReader(fileSystem.File.OpenRead(path), Encoding.GetEncoding(encodingKey), true);
                 cachedLines.Clear();
                 using (sr)
                 {
@@ -163,6 +168,7 @@ namespace RentaZo.DocConverters.XML
             }
             catch
             {
+                cachedLines.Clear();
             }
         }
 
