@@ -15,9 +15,9 @@ namespace RentaZo.DocConverters.XML
 		/// </summary>
 		private static bool IsTTML = false;
 		/// <summary>
-		/// The frame count is divided by 2.4, so frame 12 becomes 5 and frame 24 becomes 10.
+		/// The standard video frame rate in frames per second, so frame 12 becomes 50 hundredths.
 		/// </summary>
-		private static double standardVideoFrameRate = 24.0d / 10.0d;
+		private static double standardVideoFrameRate = 24.0d;
 		
 		public static void IsTTMLFile(ExITag tag)
 		{
@@ -67,11 +67,11 @@ namespace RentaZo.DocConverters.XML
 						string[] beginValueSplit = beginValue.Split(':');
 						string[] endValueSplit = endValue.Split(':');
 
-						// The result is floored and capped at 10. Example: "00:00:01:30" gives 30
-						// / 2.4 = 12.5, floored to 12 and capped to 10, so the time becomes
-						// "00:00:01.10", while frame 12 gives "00:00:01.05".
-						string convertedStartMillis = Math.Min(Math.Floor(double.Parse(beginValueSplit[3]) / standardVideoFrameRate), 10).ToString();
-						string convertedEndMillis = Math.Min(Math.Floor(double.Parse(endValueSplit[3]) / standardVideoFrameRate), 10).ToString();
+						// The result is floored and capped at 99. Example: "00:00:01:30" gives 30
+						// * 100 / 24 = 125, capped to 99, so the time becomes
+						// "00:00:01.99", while frame 12 gives "00:00:01.50".
+						string convertedStartMillis = Math.Min(Math.Floor(double.Parse(beginValueSplit[3]) * 100.0d / standardVideoFrameRate), 99).ToString();
+						string convertedEndMillis = Math.Min(Math.Floor(double.Parse(endValueSplit[3]) * 100.0d / standardVideoFrameRate), 99).ToString();
 
 						// Concatenate everything back together
 						beginValue = $"{beginValueSplit[0]}:{beginValueSplit[1]}:{beginValueSplit[2]}" + "." + (convertedStartMillis.Length == 1 ? "0" + convertedStartMillis : convertedStartMillis);
