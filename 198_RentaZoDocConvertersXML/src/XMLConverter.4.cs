@@ -823,6 +823,11 @@ namespace RentaZo.DocConverters.XML
         /// <param name="transformType">the art of transform we do Tag open/close or openclose</param>
         private void PreprocessWordProcessingMLTag(ExITag tag, ExAttr tra, string transformType)
         {
+            // remove the transform attrib
+            if (tra != null)
+            {
+                tag.Attributes = tag.Attributes.Where(a => a.Name != "transform").ToArray();
+            }
             if (transformType != null)
             {
                 // For docx, only non-struct tags plus struct-rpr and struct-idx are transformed.
