@@ -939,11 +939,12 @@ namespace RentaZo.DocConverters.XML
             }
             catch (Exception) { }
 
+            Exception segmentedFileCloseError = null;
             try
             {
                 segmentedFile.Close();
             }
-            catch (Exception) { }
+            catch (Exception ex) { segmentedFileCloseError = ex; }
 
             try
             {
@@ -955,6 +956,9 @@ namespace RentaZo.DocConverters.XML
                 // A preview failure is recorded only when the import was not cancelled.
                 if (!Cancelled) previewCreationFailed = ex;
             }
+
+            if (segmentedFileCloseError != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(segmentedFileCloseError).Throw();
         }
 
         private void WriteExportValuesAndCharacter(char c, StreamWriter output, ExSegmentCollection segmentedText, ExTranslationStatusCollection status, ExportSegmentIndices indices, CodePageDetector cpdetector, FormattingFlags formatting, TrackChangesTagAndAttrNames tcRelatedNames, Dictionary<int, XmlConverterStates> groupOfLabels)
