@@ -482,7 +482,7 @@ namespace RentaZo.DocConverters.XML
                 else
                 {
                     ChangeTrackTagInfo nextCTTagInfo = XMLTrackChangesHelper.GetNextChangeTrackTagInfo(
-                        segmentedText[indices.SegmentedTextIdx], vchar, changeTrackTagList);
+                        segmentedText[indices.SegmentedTextIdx], vchar + stp, changeTrackTagList);
                     indices.SegmentedTextIdx++;
                     indices.SegmentPartListIdx = 0;
                     indices.LastCharIdx = 0;
@@ -981,11 +981,12 @@ namespace RentaZo.DocConverters.XML
                     }
 
                     Encoding encoding = GetExportEncoding();
-                    StreamWriter sw = new StreamWriter(base.FileSystem.File.Create(targetPath), encoding);
-
-                    ExportDocument(segmentedText, status, targetPath, sw, sr, cpdetector, documentExportInfo);
-                    sr.Close();
-                    sw.Close();
+                    using (StreamWriter sw = new StreamWriter(base.FileSystem.File.Create(targetPath), encoding))
+                    {
+                        ExportDocument(segmentedText, status, targetPath, sw, sr, cpdetector, documentExportInfo);
+                        sr.Close();
+                        sw.Close();
+                    }
                 }
             }
             catch (Exception)
