@@ -178,10 +178,10 @@ namespace RentaZo.DocConverters.XML
                 // detection.
                 var encodingToRead = this.filterconfig.SelectInputEncodingBasedOnFileAndConfig(filePath);
                 // A value of -1 means no output encoding is configured. The input encoding's code
-                // page is then used, so the export matches the source.
+                // page, or the one detected from the file, is then used, so the export matches the source.
                 if (this.filterconfig.OutputEncodingKey == -1)
                 {
-                    this.filterconfig.OutputEncodingKey = encodingToRead.CodePage;
+                    this.filterconfig.OutputEncodingKey = (encodingToRead ?? this.DetectEncodingFromByteOrderMarks(filePath)).CodePage;
                 }
                 // This streamwriter reads the original file
                 origStreamReaderForRentaZoXmlReader = this.FileSystem.File.OpenRead(filePath);
@@ -230,7 +230,7 @@ namespace RentaZo.DocConverters.XML
             }
             catch (Exception e)
             {
-                // Only the readers and writer created so far are closed. The exception is rethrown
+                // Only the readers, streams and writers created so far are closed. The exception is rethrown
                 // as a plain Exception carrying just the message.
                 if (origFile != null)
                 {
@@ -241,6 +241,10 @@ namespace RentaZo.DocConverters.XML
                 {
                     segmentedFile.Close();
                 }
+
+                swHtmlPreviewStream?.Close();
+                origStreamReaderForRentaZoXmlReader?.Close();
+                nextStateStreamReaderForRentaZoXmlReader?.Close();
 
                 throw (new Exception(e.Message));
             }
@@ -270,6 +274,15 @@ namespace RentaZo.DocConverters.XML
             // Uses the same ratio as SetMaxProgress, so current and maximum progress stay on one
             // scale.
             base.ProgressN = (int)(val / (double)ratio);
+        }
+
+        private Encoding DetectEncodingFromByteOrderMarks(string filePath)
+        {
+            using (var sr = new StreamReader(this.FileSystem.File.OpenRead(filePath), true))
+            {
+                sr.Peek();
+                return sr.CurrentEncoding;
+            }
         }
 
         private bool bigPreviewWarningDisplayed;
@@ -533,9 +546,9 @@ namespace RentaZo.DocConverters.XML
         private void WriteExportedFileToTransformToFinalPath(string expPath2, string expPath, Encoding usedExportEncoding, bool readAndParseDtdForEntities)
         {
             XmlReaderSettings xmlset = new XmlReaderSettings();
-            // DTDs are parsed, but with no resolver, so only internal-subset entities can be
+            // When requested, DTDs are parsed, but with no resolver, so only internal-subset entities can be
             // expanded.
-            xmlset.DtdProcessing = DtdProcessing.Parse;
+            xmlset.DtdProcessing = readAndParseDtdForEntities ? DtdProcessing.Parse : DtdProcessing.Ignore;
             xmlset.XmlResolver = null;
 
             using (var exportedInternalFile = this.FileSystem.File.OpenRead(expPath2))
