@@ -211,9 +211,9 @@ namespace RentaZo.DocConverters.XML
 				curiterator--;
 				len += ((ColorText)(colortexts[curiterator])).Text.Length;
 			}
-			while(((ColorText)(colortexts[curiterator])).Color == 1)
+			while((curiterator > 0) && ((ColorText)(colortexts[curiterator])).Color == 1)
 			{
-				last_iterator_ending++;
+				curiterator--;
 			}
 
 			len = 0;
