@@ -298,8 +298,9 @@ namespace RentaZo.DocConverters.XML
                 // docx gets self-closing markers with tagtype "o" or "c" in place of paired
                 // elements.
                 string tagEnding = fileType == XmlType.docx ? " tagtype=\"o\"/>" : ">";
-                // The author value goes into the attribute as it is, without escaping.
-                return "<" + tcNames.TagName + " " + tcNames.AuthorAttrName + "=\"" + tcTagInfo.ChangeTrackRange.Author + "\"" + timestampAttribute + tagEnding;
+                // The author value is the attribute text as read, entity references included, so
+                // only the double quote that delimits it here is escaped.
+                return "<" + tcNames.TagName + " " + tcNames.AuthorAttrName + "=\"" + tcTagInfo.ChangeTrackRange.Author?.Replace("\"", "&quot;") + "\"" + timestampAttribute + tagEnding;
             }
             else
             {
@@ -443,8 +444,9 @@ namespace RentaZo.DocConverters.XML
                     deletions[deleteStartIndex] = new ChangeTrackRange(insertRange.Start, deleteRange.Length - rangeDifference, deleteRange.Author, deleteRange.TimeStamp);
                     deletions.Insert(deleteStartIndex, newDeleteRange);
                     ++deleteStartIndex;
+                    deleteRange = deletions[deleteStartIndex];
                 }
-                // Uses the deletion as it was before the split above; the part after the insertion
+                // Uses the deletion as left by the split above; the part after the insertion
                 // end becomes its own range.
                 if (deleteRange.Range.End > insertRange.Range.End)
                 {
