@@ -185,11 +185,12 @@ public class XMLXsltTreeViewChooser : Form
 			GetDirsAndFilesList(tritvDirsAndFilesXSLT.Nodes, dirName);
 			// The old directory is found by its full-path key among the new parent's children. Its
 			// freshly listed children are replaced by the saved nodes.
-			tritvDirsAndFilesXSLT.Nodes[index].Nodes.Clear();
+			TreeNode oldRoot = getNodeChild(tritvDirsAndFilesXSLT.Nodes, index);
+			oldRoot.Nodes.Clear();
 			TreeNode[] array2 = array;
 			foreach (TreeNode treeNode in array2)
 			{
-				tritvDirsAndFilesXSLT.Nodes[index].Nodes.Add(treeNode);
+				oldRoot.Nodes.Add(treeNode);
 				setNodeState(treeNode);
 			}
 			tritvDirsAndFilesXSLT.CollapseAll();

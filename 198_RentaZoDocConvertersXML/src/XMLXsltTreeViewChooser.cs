@@ -182,10 +182,11 @@ namespace RentaZo.DocConverters.XML
                 GetDirsAndFilesList(tritvDirsAndFilesXSLT.Nodes, dirName);
                 // The old root now appears as a child keyed by its path. Its freshly loaded
                 // children are swapped for the earlier nodes so their deeper state is kept.
-                tritvDirsAndFilesXSLT.Nodes[oldDirName].Nodes.Clear();
+                TreeNode oldRoot = getNodeChild(tritvDirsAndFilesXSLT.Nodes, oldDirName);
+                oldRoot.Nodes.Clear();
                 foreach (TreeNode node in oldNodes)
                 {
-                    tritvDirsAndFilesXSLT.Nodes[oldDirName].Nodes.Add(node);
+                    oldRoot.Nodes.Add(node);
                     // Reapplied after reparenting so the parent states are recalculated.
                     setNodeState(node);
                 }
@@ -289,24 +290,28 @@ namespace RentaZo.DocConverters.XML
                     {
                         while (Directory.GetParent(deepestParent) != null)
                         {
-                            deepestParent = Directory.GetParent(deepestParent).ToString();
-
                             string fakegrandparent = potDeepestParent;
                             // Climbing stops once the candidate is shorter than deepestParent,
                             // since the two can no longer match.
-                            while ((Directory.GetParent(fakegrandparent) != null) && (deepestParent.Length <= fakegrandparent.Length))
+                            while (deepestParent.Length <= fakegrandparent.Length)
                             {
-                                fakegrandparent = Directory.GetParent(fakegrandparent).ToString();
                                 if (deepestParent.Equals(fakegrandparent))
                                 {
                                     commonDirFound = true;
                                     break;
                                 }
+                                if (Directory.GetParent(fakegrandparent) == null)
+                                {
+                                    break;
+                                }
+                                fakegrandparent = Directory.GetParent(fakegrandparent).ToString();
                             }
                             if (commonDirFound)
                             {
                                 break;
                             }
+
+                            deepestParent = Directory.GetParent(deepestParent).ToString();
                         }
                     }
                 }
