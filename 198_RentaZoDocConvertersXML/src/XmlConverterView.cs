@@ -115,7 +115,8 @@ namespace RentaZo.DocConverters.XML
 					exceptionText = String.Format(exceptionText, line, column);
 					break;
 				case Type.StructContext:
-					exceptionText = "XmlConverter.TagStructContextError";
+					exceptionText = RentaZoResourceManager.Instance.GetString("XmlConverter.TagStructContextError");
+					exceptionText = String.Format(exceptionText, line, column);
 					break;
 				case Type.Comment:
 					exceptionText = RentaZoResourceManager.Instance.GetString("XmlConverter.TagCommentError");
