@@ -314,6 +314,7 @@ namespace RentaZo.DocConverters.XML
 		private readonly List<XsdPreprocessor> referencedFiles = new List<XsdPreprocessor>();
 		private readonly string[] referencesNotToImport;
 		private readonly string xsdPath;
+		private readonly Stack<bool> typeIsPushed = new Stack<bool>();
 
 		/// <summary>
 		/// Element names from this file and all referenced files, without duplicates, in first-seen
@@ -553,6 +554,11 @@ namespace RentaZo.DocConverters.XML
 									types.Add(ty.Name, ty);
 								}
 
+								if (!xsd.IsEmptyElement)
+								{
+									typeIsPushed.Push(!String.IsNullOrEmpty(ty.Name));
+								}
+
 								// Anonymous or self-closing types are not pushed, because no end
 								// tag or children would pop or fill them.
 								if (String.IsNullOrEmpty(ty.Name) || xsd.IsEmptyElement)
@@ -584,7 +590,7 @@ namespace RentaZo.DocConverters.XML
 								}
 								else
 								{
-									if (xsd.MoveToAttribute("name"))
+									if (xsd.MoveToAttribute("ref"))
 									{
 										buildingTokenStack[0].AddAttributeGroup(xsd.Value);
 									}
@@ -650,6 +656,17 @@ namespace RentaZo.DocConverters.XML
 								}
 								break;
 
+							case "extension":
+							case "restriction":
+								if (typeIsPushed.Count > 0 && typeIsPushed.Peek()
+									&& buildingTokenStack.Count > 0 && buildingTokenStack[0] is XsdType
+									&& xsd.MoveToAttribute("base"))
+								{
+									((XsdType)buildingTokenStack[0]).BaseType = xsd.Value;
+								}
+								xsd.MoveToElement();
+								break;
+
 							case "import":
 							case "include":
 
@@ -694,7 +711,7 @@ namespace RentaZo.DocConverters.XML
 							case "simpleType":
 							case "complexType":
 								// Only a pushed type is popped; anonymous types were never pushed.
-								if (buildingTokenStack[0] is XsdType)
+								if (typeIsPushed.Pop())
 								{
 									buildingTokenStack.RemoveAt(0);
 								}
@@ -771,7 +788,7 @@ namespace RentaZo.DocConverters.XML
 		{
 			if (!ret.ContainsKey(targetNamespace))
 			{
-				ret.Add(defaultNamespace, new List<string>());
+				ret.Add(targetNamespace, new List<string>());
 			}
 
 			foreach (var kvp in namespaceUri2Abrev)
@@ -933,7 +950,7 @@ namespace RentaZo.DocConverters.XML
 				foreach (XsdPreprocessor provider in nameProviders)
 				{
 					bt = provider.GetXsdType(BaseType);
-					if (bt != null)
+					if (bt != null && bt != this)
 					{
 						bt.UpdateAttributeList(nameProviders);
 						break;

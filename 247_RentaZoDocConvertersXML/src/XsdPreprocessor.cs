@@ -23,6 +23,7 @@ namespace RentaZo.DocConverters.XML
         private Dictionary<string, string> namespaceUri2Abrev = new Dictionary<string, string>();
         private List<XsdPreprocessor> referencedFiles = new List<XsdPreprocessor>();
         private string xsdPath;
+        private readonly Stack<bool> typeIsPushed = new Stack<bool>();
 
         public string[] FoundTagNames
         {
@@ -243,6 +244,8 @@ namespace RentaZo.DocConverters.XML
                                 // attributes attach to the enclosing element.
                                 if (!string.IsNullOrEmpty(type.Name) && !types.ContainsKey(type.Name))
                                     types.Add(type.Name, type);
+                                if (!xsd.IsEmptyElement)
+                                    typeIsPushed.Push(!string.IsNullOrEmpty(type.Name));
                                 // Named empty types are not pushed because no end tag will pop
                                 // them.
                                 if (!string.IsNullOrEmpty(type.Name) && !xsd.IsEmptyElement)
@@ -269,7 +272,7 @@ namespace RentaZo.DocConverters.XML
                                 }
                                 else
                                 {
-                                    if (xsd.MoveToAttribute("name"))
+                                    if (xsd.MoveToAttribute("ref"))
                                         buildingTokenStack[0].AddAttributeGroup(xsd.Value);
                                 }
                                 break;
@@ -312,6 +315,14 @@ namespace RentaZo.DocConverters.XML
                                     }
                                     else
                                         throw new ApplicationException("No name for attribute");
+                                break;
+                            case "extension":
+                            case "restriction":
+                                if (typeIsPushed.Count > 0 && typeIsPushed.Peek()
+                                    && buildingTokenStack.Count > 0 && buildingTokenStack[0] is XsdType
+                                    && xsd.MoveToAttribute("base"))
+                                    ((XsdType)buildingTokenStack[0]).BaseType = xsd.Value;
+                                xsd.MoveToElement();
                                 break;
                             case "import":
                             case "include":
@@ -356,7 +367,7 @@ namespace RentaZo.DocConverters.XML
                             case "complexType":
                                 // This pops only when a type is on top, since anonymous types were
                                 // never pushed.
-                                if (buildingTokenStack[0] is XsdType)
+                                if (typeIsPushed.Pop())
                                     buildingTokenStack.RemoveAt(0);
                                 break;
                             // attributeGroup and element pop unconditionally, so their push rules
@@ -437,10 +448,8 @@ namespace RentaZo.DocConverters.XML
         /// </summary>
         internal void FillNamespaceAbbrevs(Dictionary<string, List<string>> ret)
         {
-            // The check uses targetNamespace but the add uses defaultNamespace, and Add throws if
-            // that key already exists.
             if (!ret.ContainsKey(targetNamespace))
-                ret.Add(defaultNamespace, new List<string>());
+                ret.Add(targetNamespace, new List<string>());
 
             foreach (KeyValuePair<string, string> pair in namespaceUri2Abrev)
             {

@@ -40,6 +40,7 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
         /// </summary>
         private string[] referencesNotToImport;
         private string xsdPath;
+        private readonly Stack<bool> typeIsPushed = new Stack<bool>();
 
         public XsdPreprocessor(string xsdPath, string[] referencesNotToImport)
         {
@@ -228,6 +229,8 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                                 // inside them go to the enclosing element on the stack.
                                 if (!string.IsNullOrEmpty(type.Name) && !types.ContainsKey(type.Name))
                                     types.Add(type.Name, type);
+                                if (!xsd.IsEmptyElement)
+                                    typeIsPushed.Push(!string.IsNullOrEmpty(type.Name));
                                 // Empty elements produce no EndElement node, so pushing them would
                                 // leave the stack unbalanced.
                                 if (!string.IsNullOrEmpty(type.Name) && !xsd.IsEmptyElement)
@@ -251,7 +254,7 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                                 }
                                 else
                                 {
-                                    if (xsd.MoveToAttribute("name"))
+                                    if (xsd.MoveToAttribute("ref"))
                                         buildingTokenStack[0].AddAttributeGroup(xsd.Value);
                                 }
                                 break;
@@ -294,6 +297,15 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                                 }
                                 else
                                     throw new ApplicationException("No name for attribute");
+                                break;
+
+                            case "extension":
+                            case "restriction":
+                                if (typeIsPushed.Count > 0 && typeIsPushed.Peek()
+                                    && buildingTokenStack.Count > 0 && buildingTokenStack[0] is XsdType
+                                    && xsd.MoveToAttribute("base"))
+                                    ((XsdType)buildingTokenStack[0]).BaseType = xsd.Value;
+                                xsd.MoveToElement();
                                 break;
 
                             case "import":
@@ -344,10 +356,8 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                         {
                             case "simpleType":
                             case "complexType":
-                                // Only popped when the top is a type, because anonymous types were
-                                // never pushed.
-                                if ((xsd.LocalName == "simpleType" || xsd.LocalName == "complexType") &&
-                                (buildingTokenStack[0] as XsdType) != null)
+                                // Only a pushed type is popped; anonymous types were never pushed.
+                                if (typeIsPushed.Pop())
                                     buildingTokenStack.RemoveAt(0);
                                 break;
 
@@ -466,10 +476,8 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
         /// </summary>
         internal void FillNamespaceAbbrevs(Dictionary<string, List<string>> ret)
         {
-            // The check uses the target namespace but the entry added is the default namespace, so
-            // a repeated default namespace across files makes Add throw.
             if (!ret.ContainsKey(this.targetNamespace))
-                ret.Add(this.defaultNamespace, new List<string>());
+                ret.Add(this.targetNamespace, new List<string>());
             foreach (var kvp in namespaceUri2Abrev)
             {
                 if (!ret.ContainsKey(kvp.Key))
@@ -582,7 +590,7 @@ namespace RentaZo.DocConverters.MuLiXML.ConfigPopulation
                 foreach (XsdPreprocessor nameProvider in nameProviders)
                 {
                     baseType = nameProvider.GetXsdType(BaseType);
-                    if (baseType != null)
+                    if (baseType != null && baseType != this)
                     {
                         baseType.UpdateAttributeList(nameProviders);
                         break;
