@@ -65,7 +65,7 @@ namespace RentaZo.DocConverters.MuLiXML
 								if (!Uri.TryCreate(XmlR.Value, UriKind.Absolute, out Uri isURL))
 								{
 									string CurrentRef = Path.Combine(Path.GetDirectoryName(filepath), XmlR.Value);
-									if (!foundReferences.Contains(CurrentRef))
+									if (!foundReferences.Contains(fileSystem.FileInfo.New(CurrentRef).FullName))
                                     {   
                                         var currentRefFileInfo = fileSystem.FileInfo.New(CurrentRef);
                                         // The check adds "\\" so that a sibling folder sharing the

@@ -59,12 +59,12 @@ namespace RentaZo.DocConverters.XML
                         {
                             // Hrefs are resolved against the folder of the file that holds them.
                             string foundFilePath = Path.Combine(Path.GetDirectoryName(filepath), xmlreader.Value);
-                            if (!foundReferences.Contains(foundFilePath))
+                            IFileInfo foundFile = fileSystem.FileInfo.New(foundFilePath);
+                            if (!foundReferences.Contains(foundFile.FullName))
                             {
-                                IFileInfo foundFile = fileSystem.FileInfo.New(foundFilePath);
                                 // A path outside the base folder clears the whole list, which
                                 // stops every scan.
-                                if (foundFile.FullName.Contains(compulsoryBasePath) && foundFile.FullName.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                                if (foundFile.FullName.Contains(compulsoryBasePath + Path.DirectorySeparatorChar))
                                 {
                                     foundReferences.Add(foundFile.FullName);
                                 }
