@@ -112,6 +112,11 @@ namespace RentaZo.DocConverters.MXLIFF
                             {
                                 bufferedString += currentChar.ToString();
                             }
+                            else if (bufferedString.Last() == '\\')
+                            {
+                                resultString += bufferedString.Substring(0, bufferedString.Length - 1);
+                                bufferedString = "\\" + currentChar.ToString();
+                            }
                             else
                             {
                                 resultString += bufferedString;
