@@ -47,6 +47,7 @@ namespace RentaZo.DocConverters.MXLIFF
                         switch (reader.NodeType)
                         {
                             case XmlNodeType.CDATA:
+                                noRead = false;
                                 skeletonWriter.WriteCData(reader.Value);
                                 // CDATA goes both to the skeleton and to the preview creator,
                                 // which accumulates it for the in-context preview.
@@ -79,6 +80,7 @@ namespace RentaZo.DocConverters.MXLIFF
                                         break;
 
                                     case "in-ctx-preview-skel":
+                                        noRead = false;
                                         //save the original tag
                                         MXLIFFConverterHelper.WriteOpenElement(reader, skeletonWriter, true, null);
                                         previewCreator.OpenInCtxPreviewSkelEncountered();
