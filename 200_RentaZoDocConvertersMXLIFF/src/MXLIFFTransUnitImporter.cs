@@ -96,6 +96,12 @@ namespace RentaZo.DocConverters.MXLIFF
                             // The current label is recorded before parsing so join markers inside
                             // the source add the following labels in order.
                             partLabels.Add(partLabel);
+                            // In structural mode each source opens its own preview span; in other
+                            // modes a single span was written for the whole unit.
+                            if (isStructural)
+                            {
+                                previewCreator.WriteReplaceableSpan(labelNumber, groupId);
+                            }
                             ProcessTranslatableTexts(source, e.InnerText, partLabels, true);
                             partLabel++;
                             e.WriteTo(writer);
@@ -234,12 +240,6 @@ namespace RentaZo.DocConverters.MXLIFF
         /// </summary>
         private void ProcessTranslatableTexts(SectionText sectionText, string text, List<int> partLabels, bool isSource)
         {
-            // In structural mode each source opens its own preview span here; in other modes a
-            // single span was written for the whole unit.
-            if (isStructural & isSource)
-            {
-                previewCreator.WriteReplaceableSpan(labelNumber, groupId);
-            }
             string tag = String.Empty;
             string formatting = String.Empty;
             string closeMark = string.Empty;
