@@ -36,12 +36,12 @@ namespace RentaZo.DocConverters.IDML
 
         public void LoadFromList(List<CharAction> chars)
         {
-            this.chars = new List<CharAction>(chars);
+            this.chars = chars.Select(c => new CharAction(c.Name, c.Action, c.UniVal)).ToList();
         }
 
         public List<CharAction> CloneCharActions()
         {
-            return new List<CharAction>(chars);
+            return chars.Select(c => new CharAction(c.Name, c.Action, c.UniVal)).ToList();
         }
 
         public string GetReplacementForChar(char c)

@@ -31,11 +31,18 @@ namespace RentaZo.DocConverters.INX
 		public void LoadFromList( List<CharAction> chars )
 		{
 			// Copies the list so later edits by the caller don't change this instance.
-			this.chars = new List<CharAction>( chars );
+			this.chars = CopyCharActions( chars );
 		}
 		public List<CharAction> CloneCharActions()
 		{
-			return new List<CharAction>( chars );
+			return CopyCharActions( chars );
+		}
+		private static List<CharAction> CopyCharActions( List<CharAction> source )
+		{
+			List<CharAction> res = new List<CharAction>();
+			foreach ( CharAction ca in source )
+				res.Add( new CharAction( ca.Name, ca.Action, ca.UniVal ) );
+			return res;
 		}
 		/// <summary>
 		/// Returns "" for ignore, an inline tag for itag, a SegBreakSpecialChar tag carrying the
