@@ -46,11 +46,13 @@ namespace RentaZo.DocConverters.INX
 			// are reused on every pass.
 			XmlTextReader orig = new XmlTextReader(input);
 			FillTables(iterCtr, orig, new StreamWriter(output));
+			output.SetLength(output.Position);
 
 			input.Position = 0;
 			output.Position = 0;
 
 			bool tableInline = ReplaceTblReferencesWithData(new XmlTextReader(output), new StreamWriter(input));
+			input.SetLength(input.Position);
 
 			output.Position = 0;
 			input.Position = 0;
