@@ -146,9 +146,9 @@ namespace RentaZo.DocConverters.PPTX
                 // find the shape in the layout 
                 Shape currentShapeOnLayout = null;
                 // A slide placeholder with no idx has reached this point because its type is not
-                // Other, so the idx value is used as the layout key as it stands.
-                if (layoutSlides[layoutId].Shapes.ContainsKey(actPlaceholderIdx))
-                    currentShapeOnLayout = layoutSlides[layoutId].Shapes[actPlaceholderIdx];
+                // Other, so it is looked up under "0", the key layouts use for placeholders without idx.
+                if (layoutSlides[layoutId].Shapes.ContainsKey(actPlaceholderIdx ?? "0"))
+                    currentShapeOnLayout = layoutSlides[layoutId].Shapes[actPlaceholderIdx ?? "0"];
 
                 // find the shape in the master
                 TextListStyle masterBaseStyle = null;
@@ -594,8 +594,8 @@ namespace RentaZo.DocConverters.PPTX
             if (lastRow) ret.Add("lastRow");
             if (lastCol) ret.Add("lastCol");
             if (firstCol && firstRow && (currentColumnNumber == 1) && (currentRowNumber == 1)) ret.Add("nwCell");
-            // swCell and neCell test only row 1 and do not check the column.
-            if (firstCol && lastRow && (currentRowNumber == 1)) ret.Add("swCell");
+            // swCell tests only column 1 and neCell tests only row 1.
+            if (firstCol && lastRow && (currentColumnNumber == 1)) ret.Add("swCell");
             if (lastCol && firstRow && (currentRowNumber == 1)) ret.Add("neCell");
             if (lastCol && lastRow) ret.Add("seCell");
             return ret;

@@ -958,7 +958,7 @@ namespace RentaZo.DocConverters.OpenXML.Common
         }
 
         //swCell
-        if (this.firstCol && this.lastRow && this.currentRowNumber == 1) {
+        if (this.firstCol && this.lastRow && this.currentColumnNumber == 1) {
           styles.Add("swCell");
         }
 
