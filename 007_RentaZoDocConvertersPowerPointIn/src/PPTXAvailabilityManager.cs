@@ -25,7 +25,7 @@ namespace RentaZo.DocConverters.PowerPointInteropWrappers
             {
                 // HTML saving needs a version below 15 plus format capability; reading
                 // OfficeVersion may start the program.
-                return OfficeVersion < 15 && (PPTXCapable || PPTXCapabilityReachedThroughCompatibilityPack);
+                return (PPTXCapable || PPTXCapabilityReachedThroughCompatibilityPack) && OfficeVersion < 15;
             }
         }
 

@@ -26,7 +26,7 @@ namespace RentaZo.DocConverters.PPTX
 			{
 				// Needs both a major version below 15 and format capability, whether from
 				// PowerPoint itself or through the compatibility pack.
-				return OfficeVersion < 15 && (PPTXCapable || PPTXCapabilityReachedThroughCompatibilityPack);
+				return (PPTXCapable || PPTXCapabilityReachedThroughCompatibilityPack) && OfficeVersion < 15;
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace RentaZo.DocConverters.PPTX
 				if (officeVersion == -1)
 				{
 					MsPPT9.Interop.ApplicationClass applicationclass = (MsPPT9.Interop.ApplicationClass)RentaZo.DocConverters.MSPowerPoint.PowerPointApplicationPool.Instance.GetOfficeApplicationClass(); ;
-					officeVersion = Convert.ToDouble(applicationclass.Version.Replace('.', ','));
+					officeVersion = Convert.ToDouble(applicationclass.Version, System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				return officeVersion;
@@ -112,7 +112,6 @@ namespace RentaZo.DocConverters.PPTX
 
 					PPTXCapabilityDetemined = true;
 					PPTXCapable = false;
-					return;
 				}
 
 				//Shut down PowerPoint application, if needed
@@ -120,7 +119,7 @@ namespace RentaZo.DocConverters.PPTX
 				{
 					while (pptApplication.Presentations.Count > 0)
 					{
-						((MsPPT9.Interop._Presentation)pptApplication.Presentations.Item((object)0)).Close();
+						((MsPPT9.Interop._Presentation)pptApplication.Presentations.Item((object)1)).Close();
 					}
 
 					// Errors while closing PowerPoint are swallowed so they cannot change the
