@@ -33,9 +33,9 @@ namespace RentaZo.Muse.Common.Retrain
 
 		public override void DoJob()
 		{
-			// Global progress counts one step per selected TM and one per selected corpus, e.g. 3
-			// TMs and 2 corpora give a maximum of 5.
-			JobInfo.MaxGlobalProgress = retrainParams.SelectedCorpora.Length + retrainParams.SelectedTMs.Length;
+			// Global progress counts one step per selected TM and one per selected corpus, plus
+			// the final packing step, e.g. 3 TMs and 2 corpora give a maximum of 6.
+			JobInfo.MaxGlobalProgress = retrainParams.SelectedCorpora.Length + retrainParams.SelectedTMs.Length + 1;
 
 			// FileMode.Create truncates an existing file, so each run writes the pairs from
 			// scratch.
@@ -53,8 +53,8 @@ namespace RentaZo.Muse.Common.Retrain
 				collectFromCorpora(buf);
 			}
 
-			// This step runs after every TM and corpus step has been counted, so it can take
-			// global progress one past the maximum.
+			// This step runs after every TM and corpus step has been counted, so it takes
+			// global progress to the maximum.
 			JobInfo.CurrentGlobalProgress++;
 		}
 
@@ -124,7 +124,7 @@ namespace RentaZo.Muse.Common.Retrain
 				}
 
 				List<RefDocRetrainData> refDocList = getAlignmentAndBilingualDocuments(corpus.Guid).ToList();
-				jobInfo.MaxProgress = refDocList.Count;
+				jobInfo.MaxProgress = refDocList.Count * 2;
 				jobInfo.CurrentProgress = 0;
 
 				foreach (RefDocRetrainData doc in refDocList)
