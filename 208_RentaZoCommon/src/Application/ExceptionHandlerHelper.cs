@@ -520,8 +520,7 @@ namespace RentaZo.Common.Application
 		public static bool IsServerCommunicationError(Exception? ex, bool includeNotAuthenticated, bool includeNotAuthorized = false)
 		{
 			// A single exception is treated as a one-item list so the same loop covers both cases;
-			// a null ex yields one null cause, which fails every check but then faults at GetType
-			// below.
+			// a null ex yields one null cause, which fails every check.
 			IEnumerable<Exception?> causes = new[] { ex };
 			if (ex is AggregateException aggregate)
 			{
@@ -546,7 +545,7 @@ namespace RentaZo.Common.Application
 
 				// Reached only when the earlier checks did not return, so the auth names are
 				// checked last.
-				string sExcTye = cause.GetType().ToString();
+				string? sExcTye = cause?.GetType().ToString();
 				if (includeNotAuthenticated && sExcTye == "RentaZo.Security.NotAuthenticatedSecurityException")
 				{
 					return true;
