@@ -32,7 +32,15 @@ namespace RentaZo.Common
 
     protected ProjectRenameException(SerializationInfo info, StreamingContext context)
       : base(info, context)
-    { }
+    {
+      IsFatal = info.GetBoolean("IsFatal");
+    }
+
+    public override void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+      base.GetObjectData(info, context);
+      info.AddValue("IsFatal", IsFatal);
+    }
 
     /// <summary>
     /// This defaults to false. A caller that catches the exception cannot tell "not fatal" apart
