@@ -173,6 +173,11 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                 List<ulong> toremove = new List<ulong>();
                 foreach (var candidateID in matchingGroupIDSection)
                 {
+                    if (!TBEntryGroupDictionary.ContainsKey(candidateID))
+                    {
+                        toremove.Add(candidateID);
+                        continue;
+                    }
                     // With AllTermsSame, a candidate must lack exactly the same languages as the
                     // entry and hold the same number of keys in each indexed language. For
                     // example, an entry with keys {a,b} does not join a group that holds {a,b,c}.
