@@ -101,11 +101,12 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                 throw new System.ArgumentException("Group entry count zero");
             }
 
+            EntryWrappers.First().Action = filterOptions.DefaultAction;
             MasterEntry = EntryWrappers.First();
 
             for (int i = 1; i < EntryWrappers.Count; i++)
             {
-                // Entry 0 is never reset here; if it loses, its old action stays.
+                // Entry 0 is reset before the loop.
                 EntryWrappers[i].Action = filterOptions.DefaultAction;
                 MasterEntry = CompareEntries(filterOptions,MasterEntry, EntryWrappers[i]);
             }
