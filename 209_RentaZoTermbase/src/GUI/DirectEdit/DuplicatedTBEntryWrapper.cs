@@ -58,7 +58,9 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                     {
                         // Writes the field directly to avoid running the setter again on the old
                         // master.
-                        lastMaster.action = defaultAction;
+                        lastMaster.action = lastMaster.defaultAction == DuplicatedTBEntryAction.Master
+                            ? DuplicatedTBEntryAction.Skip
+                            : lastMaster.defaultAction;
                     }
                 } 
                 else if (action == DuplicatedTBEntryAction.Merge && Group != null
