@@ -64,10 +64,12 @@ namespace RentaZo.Termbase.GUI.DirectEdit
             using (Graphics graphic = Graphics.FromImage(bitmap))
             {
                 graphic.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                graphic.DrawImage(SystemIcons.Warning.ToBitmap(), new System.Drawing.Rectangle(System.Drawing.Point.Empty, blCase));
+                using (Bitmap warningBitmap = SystemIcons.Warning.ToBitmap())
+                {
+                    graphic.DrawImage(warningBitmap, new System.Drawing.Rectangle(System.Drawing.Point.Empty, blCase));
+                }
             }
-            Icon icon = Icon.FromHandle(bitmap.GetHicon());
-			this.pbWarning.Image = icon.ToBitmap();
+			this.pbWarning.Image = bitmap;
 		}
 
 		private void TBBatchToggleCaseDialog_Shown(object sender, EventArgs e)
