@@ -736,7 +736,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 								DataGridViewCell modAtCell = tbRow.Cells[2];
 								entryIDCell.ToolTipText = modAtCell.ToolTipText = tbRow.Cells[3].ToolTipText =
 									RentaZoResourceManager.Instance.GetString(
-										"TBDirectEdit." + duplicatedEntryList[row.Index].Action + "MarkedEntryHelp");
+										"TBDirectEdit." + entryWrapper.Action + "MarkedEntryHelp");
 
 							}
 						}
