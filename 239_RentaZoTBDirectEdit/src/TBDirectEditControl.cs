@@ -1603,8 +1603,7 @@ namespace RentaZo.TBDirectEdit
                     entry.Modifier = this.Document.TBDirectEditHandler.UserName;
 
                     // A newly set image is reloaded from its original file after the update,
-                    // because image return is turned off while updating. ReturnImages is put back
-                    // only on that path.
+                    // because image return is turned off while updating.
                     bool wasReturnImages = this.Document.TBDirectEditHandler.ReturnImages;
                     string newImagePath = null;
                     if (entry.Image != null && entry.Image.Data != null)
@@ -1617,8 +1616,8 @@ namespace RentaZo.TBDirectEdit
                     if (newImagePath != null)
                     {
                         this.curEntry.Image.LoadResource(TBImage.FromFile(newImagePath));
-                        this.Document.TBDirectEditHandler.ReturnImages = wasReturnImages;
                     }
+                    this.Document.TBDirectEditHandler.ReturnImages = wasReturnImages;
                 }
                 else
                 {
@@ -2011,17 +2010,21 @@ namespace RentaZo.TBDirectEdit
 
             this.editTBEntryControl.SaveChangesIfWasModification();
 			this.Document.TBDirectEditHandler.AsyncResources = false;
-
-            if(this.selectedPositionManager.SelectedRowCount > 1)
+            try
             {
-                SelectionExportHandler handler = new SelectionExportHandler(this.Document.TBDirectEditHandler, this.selectedPositionManager.GetSelectedPositions());
-			    TBExporter.ExportTB(this.ParentForm, this.Document.TBInfo, handler);
+                if(this.selectedPositionManager.SelectedRowCount > 1)
+                {
+                    SelectionExportHandler handler = new SelectionExportHandler(this.Document.TBDirectEditHandler, this.selectedPositionManager.GetSelectedPositions());
+                    TBExporter.ExportTB(this.ParentForm, this.Document.TBInfo, handler);
+                }
+                else
+                    TBExporter.ExportTB(this.ParentForm, this.Document.TBInfo, this.Document.TBDirectEditHandler);
             }
-            else
-			    TBExporter.ExportTB(this.ParentForm, this.Document.TBInfo, this.Document.TBDirectEditHandler);
-
-			this.Document.TBDirectEditHandler.AsyncResources = true;
-			this.Document.TBDirectEditHandler.ReturnImages = this.editTBEntryControl.DisplayImages;
+            finally
+            {
+                this.Document.TBDirectEditHandler.AsyncResources = true;
+                this.Document.TBDirectEditHandler.ReturnImages = this.editTBEntryControl.DisplayImages;
+            }
 			return true;
 		}
 

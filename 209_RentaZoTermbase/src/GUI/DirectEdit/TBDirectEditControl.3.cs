@@ -322,9 +322,9 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 					if (imgPath != null)
 					{
 						curEntry.Image.LoadResource(TBImage.FromFile(imgPath));
-						// ReturnImages is restored only on this branch, where it was turned off.
-						Document.TBDirectEditHandler.ReturnImages = returnImages;
 					}
+					// ReturnImages is restored whether or not it was turned off.
+					Document.TBDirectEditHandler.ReturnImages = returnImages;
 				}
 
 				else
@@ -732,6 +732,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 			}
 
 			disableCellFormatting = true;
+			bool importEnded = true;
 			try
 			{
 				using (TBCreateForm createForm = TBCreateForm.CreateExclusiveReadOnly())
@@ -758,11 +759,15 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 			finally
 			{
 				disableCellFormatting = false;
+				importEnded = Document.TBDirectEditHandler.EndImport(ref importHandler);
+				if (!importEnded)
+				{
+					MainWindowManager.Instance.OnCloseDocument(this.Document, false);
+				}
 			}
 
-			if (!Document.TBDirectEditHandler.EndImport(ref importHandler))
+			if (!importEnded)
 			{
-				MainWindowManager.Instance.OnCloseDocument(this.Document, false);
 				return true;
 			}
 
@@ -844,9 +849,9 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 			finally
 			{
 				this.disableCellFormatting = false;
+				Document.TBDirectEditHandler.AsyncResources = true;
+				Document.TBDirectEditHandler.ReturnImages = editTBEntryControl.DisplayImages;
 			}
-			Document.TBDirectEditHandler.AsyncResources = true;
-			Document.TBDirectEditHandler.ReturnImages = editTBEntryControl.DisplayImages;
 
 			return true;
 		}
