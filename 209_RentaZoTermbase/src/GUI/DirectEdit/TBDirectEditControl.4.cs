@@ -257,7 +257,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit {
             // mode, while editing, filtering, import and export work only in normal mode.
             bool isNormalMode = TBEditMode == TBEditControlMode.NormalMode;
             commandBindingTable["TBNew"].IsEnabled = isNormalMode;
-            commandBindingTable["TBDelete"].IsEnabled = isNormalMode;
+            commandBindingTable["TBDelete"].IsEnabled = isNormalMode && commandBindingTable["TBDelete"].IsEnabled;
             commandBindingTable["TBFilter"].IsEnabled = isNormalMode;
             if (commandBindingTable.Contains("TBImport"))
                 commandBindingTable["TBImport"].IsEnabled = isNormalMode;
@@ -815,7 +815,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit {
 
                     // Once the search comes back to the first result it returned, no listed entry
                     // matches, so the loop stops and null is returned.
-                    if (firstRes.ItemPosition == secondRes.ItemPosition
+                    if (secondRes != null && firstRes.ItemPosition == secondRes.ItemPosition
                         && firstRes.Language == secondRes.Language
                         && firstRes.Length == secondRes.Length
                         && firstRes.StartPos == secondRes.StartPos
