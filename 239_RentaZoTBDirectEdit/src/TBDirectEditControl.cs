@@ -3011,6 +3011,7 @@ namespace RentaZo.TBDirectEdit
             
             this.vScrollBar.SuspendLayout();
             this.SetSelectedRowsInGrid();
+            this.vScrollBar.ResumeLayout();
 
             return true;
         }
@@ -3193,7 +3194,7 @@ namespace RentaZo.TBDirectEdit
                     this.dataGridViewEx1.FirstDisplayedScrollingRowIndex = rowIndex;
 
                 else if (rowIndex > this.dataGridViewEx1.FirstDisplayedScrollingRowIndex + this.dataGridViewEx1.DisplayedRowCount(false))
-                    this.dataGridViewEx1.FirstDisplayedScrollingRowIndex = rowIndex - this.dataGridViewEx1.DisplayedRowCount(false) - 1;
+                    this.dataGridViewEx1.FirstDisplayedScrollingRowIndex = rowIndex - this.dataGridViewEx1.DisplayedRowCount(false) + 1;
 
 
             }
@@ -3257,7 +3258,7 @@ namespace RentaZo.TBDirectEdit
                     this.filtering = false;
                     return true;
                 }
-                this.curEntry = this.prevCurEntry = this.Document.TBDirectEditHandler.GetItemEntry(this.dataGridViewEx1.SelectedRows[0].Index - this.offset);
+                this.curEntry = this.prevCurEntry = this.Document.TBDirectEditHandler.GetItemEntry(this.dataGridViewEx1.SelectedRows[0].Index + this.offset);
                 this.editTBEntryControl.Entry = this.curEntry;
             }
             this.filtering = false;

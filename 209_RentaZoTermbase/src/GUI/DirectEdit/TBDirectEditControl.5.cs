@@ -504,6 +504,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
             wasScroll = false;
             vScrollBar.SuspendLayout();
             SetSelectedRowsInGrid();
+            vScrollBar.ResumeLayout();
             return false;
         }
 
@@ -748,7 +749,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                 }
                 else if (num2 > this.dataGridViewEx1.FirstDisplayedScrollingRowIndex + this.dataGridViewEx1.DisplayedRowCount(false))
                 {
-                    this.dataGridViewEx1.FirstDisplayedScrollingRowIndex = num2 - this.dataGridViewEx1.DisplayedRowCount(false) - 1;
+                    this.dataGridViewEx1.FirstDisplayedScrollingRowIndex = num2 - this.dataGridViewEx1.DisplayedRowCount(false) + 1;
                 }
             }
             else
@@ -814,7 +815,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                         this.filtering = false;
                         return true;
                     }
-                    this.curEntry = (this.prevCurEntry = this.getEntryByPosition(this.dataGridViewEx1.SelectedRows[0].Index - this.offset));
+                    this.curEntry = (this.prevCurEntry = this.getEntryByPosition(this.dataGridViewEx1.SelectedRows[0].Index + this.offset));
                     this.editTBEntryControl.Entry = this.curEntry;
                 }
             }
