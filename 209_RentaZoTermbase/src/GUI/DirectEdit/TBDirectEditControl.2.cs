@@ -693,7 +693,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 							if (pendingDeletionEntryIds.ContainsValue(entryId))
 							{
 								// pending deleted (deleted only before approved)
-								Font valueFont = new Font(dataGridViewEx1.Font, FontStyle.Bold | FontStyle.Italic);
+								Font valueFont = pendingDeletionFont ?? (pendingDeletionFont = new Font(dataGridViewEx1.Font, FontStyle.Bold | FontStyle.Italic));
 								row.Cells[1].Style.ForeColor = Color.Red;
 								row.Cells[1].Style.Font = valueFont;
 								row.Cells[2].Style.ForeColor = Color.Red;
@@ -708,7 +708,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 							else if (deletedEntryIds.ContainsValue(entryId))
 							{
 								//deleted (approved)
-								Font valueFont = new Font(dataGridViewEx1.Font, FontStyle.Italic);
+								Font valueFont = deletedFont ?? (deletedFont = new Font(dataGridViewEx1.Font, FontStyle.Italic));
 								row.Cells[1].Style.ForeColor = Color.LightGray;
 								row.Cells[1].Style.Font = valueFont;
 								row.Cells[2].Style.ForeColor = Color.LightGray;

@@ -21,6 +21,9 @@ namespace RentaZo.Termbase.GUI.DirectEdit
     /// </summary>
     public partial class TBDirectEditControl : DocumentControl
     {
+        private Font pendingDeletionFont;
+        private Font deletedFont;
+
         /// <summary>
         /// Shows the rows of entries pending deletion in red, and the rows of deleted entries in light gray.
         /// </summary>
@@ -36,8 +39,8 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 
                 if (pendingDeletionEntryIds.ContainsValue(entryID))
                 {
-                    var newFont = new Font(dataGridViewEx1.Font,
-                                           FontStyle.Bold | FontStyle.Italic);
+                    var newFont = pendingDeletionFont ?? (pendingDeletionFont = new Font(dataGridViewEx1.Font,
+                                           FontStyle.Bold | FontStyle.Italic));
                     row.Cells[1].Style.ForeColor = Color.Red;
                     row.Cells[1].Style.Font = newFont;
 
@@ -55,7 +58,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                 }
                 else if (deletedEntryIds.ContainsValue(entryID))
                 {
-                    var newFont = new Font(dataGridViewEx1.Font, FontStyle.Italic);
+                    var newFont = deletedFont ?? (deletedFont = new Font(dataGridViewEx1.Font, FontStyle.Italic));
                     row.Cells[1].Style.ForeColor = Color.LightGray;
                     row.Cells[1].Style.Font = newFont;
 
@@ -451,11 +454,17 @@ namespace RentaZo.Termbase.GUI.DirectEdit
                     RentaZoResourceManager.Instance.GetString("TBDirectEdit.SelectTwoLanguagesCaption"));
                 return true;
             }
-            var filterDialog = new TBFilterForDuplicatesForm(lang1, lang2);
-            var result = filterDialog.ShowDialog();
+            DialogResult result;
+            using (var filterDialog = new TBFilterForDuplicatesForm(lang1, lang2))
+            {
+                result = filterDialog.ShowDialog();
+                if (result == DialogResult.OK)
+                {
+                    duplicateFilterOptions = filterDialog.DuplicateFilterOptions;
+                }
+            }
             if (result == DialogResult.OK)
             {
-                duplicateFilterOptions = filterDialog.DuplicateFilterOptions;
                 // Cell formatting is turned off while the search runs and is always turned back
                 // on, even if the search fails or throws.
                 disableCellFormatting = true;
@@ -526,6 +535,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
             lblShortcutMarkDelete.Text = "[" + (m_TBContextMenu.Items["m_TBMarkForMerge"] as ToolStripMenuItem).ShortcutKeyDisplayString + "]";
             lblShortcutMarkMerge.Text = "[" + (m_TBContextMenu.Items["m_TBMarkForDelete"] as ToolStripMenuItem).ShortcutKeyDisplayString + "]";
             lblShortcutMarkSkip.Text = "[" + (m_TBContextMenu.Items["m_TBMarkToSkip"] as ToolStripMenuItem).ShortcutKeyDisplayString + "]";
+            m_TBContextMenu.Dispose();
 
             #region Fill the width of the Command Panel
             // Fill the width of the Command Panel
@@ -680,7 +690,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
             var mergedEntry = masterEntry.Clone();
             if (!keepLastModifyingInfo)
             {
-                mergedEntry.LastModified = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Utc);
+                mergedEntry.LastModified = DateTime.UtcNow;
                 mergedEntry.Modifier = Document.TBDirectEditHandler.UserName;
             }
 
