@@ -500,6 +500,7 @@ namespace RentaZo.TranslationMemory.GUI.DirectEdit
 					}
 				}
 			}
+			apf.Dispose();
 		}
 
 		private void linkDelete_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

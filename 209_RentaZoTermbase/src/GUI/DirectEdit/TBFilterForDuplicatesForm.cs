@@ -254,7 +254,7 @@ namespace RentaZo.Termbase.GUI.DirectEdit
 
         private void linkAdd_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            AddPreferredUserForm addPreferredUserForm = new AddPreferredUserForm();
+            using (AddPreferredUserForm addPreferredUserForm = new AddPreferredUserForm())
             if (addPreferredUserForm.ShowDialog() == DialogResult.OK)
             {
                 // A trailing "*" is stored as part of the name, so "anna" and "anna*" are separate
