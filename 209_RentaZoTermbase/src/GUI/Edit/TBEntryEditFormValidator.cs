@@ -296,6 +296,7 @@ namespace RentaZo.Termbase.GUI.Edit
                         }
                         catch (Exception)
                         {
+                            formClosed = true;
                             if (ownerForm != null)
                             {
                                 ownerForm.Close();
