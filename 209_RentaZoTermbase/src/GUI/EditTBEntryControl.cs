@@ -1104,8 +1104,10 @@ namespace RentaZo.Termbase.GUI
 
 		private void btnShowFullSizeImage_Click(object sender, EventArgs e)
 		{
-			ShowImageForm showImageForm = new ShowImageForm(pictureBox.Image);
-			showImageForm.ShowDialog();
+			using (ShowImageForm showImageForm = new ShowImageForm(pictureBox.Image))
+			{
+				showImageForm.ShowDialog();
+			}
 		}
 
 		#endregion
@@ -1175,9 +1177,9 @@ namespace RentaZo.Termbase.GUI
 	
 		/// <summary>
 		/// Small view writes exactly one source and one target term, replacing all existing terms
-		/// in both languages. A lemma left empty still adds a default TBTerm with no text. The
-		/// larger views only copy the entry-level fields, because their terms are already held in
-		/// the entry.
+		/// in both languages. A lemma left empty still adds a default TBTerm with no text, unless
+		/// the entry lacks that language, which then stays out. The larger views only copy the
+		/// entry-level fields, because their terms are already held in the entry.
 		/// </summary>
 		public bool CommitChanges()
 		{
@@ -1219,10 +1221,10 @@ namespace RentaZo.Termbase.GUI
                         return false;
                     }
 				}
-				entry.Languages[editTBEntryAlternativesControl1.Language].Terms.Clear();
-				entry.Languages[editTBEntryAlternativesControl2.Language].Terms.Clear();
-				entry.Languages[editTBEntryAlternativesControl1.Language].Terms.Add(sourceTerm);
-				entry.Languages[editTBEntryAlternativesControl2.Language].Terms.Add(targetTerm);
+				if(entry.Languages.ContainsStrict(editTBEntryAlternativesControl1.Language)) entry.Languages[editTBEntryAlternativesControl1.Language].Terms.Clear();
+				if(entry.Languages.ContainsStrict(editTBEntryAlternativesControl2.Language)) entry.Languages[editTBEntryAlternativesControl2.Language].Terms.Clear();
+				if(entry.Languages.ContainsStrict(editTBEntryAlternativesControl1.Language)) entry.Languages[editTBEntryAlternativesControl1.Language].Terms.Add(sourceTerm);
+				if(entry.Languages.ContainsStrict(editTBEntryAlternativesControl2.Language)) entry.Languages[editTBEntryAlternativesControl2.Language].Terms.Add(targetTerm);
 			}
 			else
 			{

@@ -498,8 +498,10 @@ namespace RentaZo.Termbase.GUI
                     // Image data is read only after the load step, because ImageBytes is used
                     // directly.
                     System.Drawing.Image img = System.Drawing.Image.FromStream(this.tbHit.Entry.Image.Data.ImageBytes);
-                    ShowImageForm imageForm = new ShowImageForm(img);
-                    imageForm.ShowDialog();
+                    using (ShowImageForm imageForm = new ShowImageForm(img))
+                    {
+                        imageForm.ShowDialog();
+                    }
                 }
 
                 return true;
