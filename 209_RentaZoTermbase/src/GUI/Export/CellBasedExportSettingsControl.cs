@@ -76,13 +76,19 @@ namespace RentaZo.Termbase.GUI.Export
         {
             // Scales a 96-DPI pixel value to the current vertical DPI. For example, 10 at 144 DPI
             // gives 15.
-            return Convert.ToInt32(x * CreateGraphics().DpiY / 96);
+            using (var graphics = CreateGraphics())
+            {
+                return Convert.ToInt32(x * graphics.DpiY / 96);
+            }
         }
 
         private bool isHighDPI()
         {
             // Above 96 DPI, the vertical margin offset in fixHighDPI flips sign.
-            return CreateGraphics().DpiX > 96;
+            using (var graphics = CreateGraphics())
+            {
+                return graphics.DpiX > 96;
+            }
         }
 
         public event ExportFieldsRowsAddedHandler ExportFieldsRowsAdded;
