@@ -95,10 +95,9 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
                     tbItem.Definition = tbTermInput.Definition;
                     foreach (var term in tbTermInput.TermEntries)
                     {
-                        // Terms take the id of their parent term item, not their own term id, so
-                        // terms from the same item share one id.
+                        // Terms keep their own term id.
                         tbItem.Terms.Add(new RentaZo.Termbase.Common.TBTerm(
-                            tbTermInput.Id,
+                            term.Id,
                             term.Term,
                             term.Example,
                             "",
@@ -153,7 +152,7 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
         }
 
         /// <summary>
-        /// Despite the null default, a null project info throws, because Rank is read from it.
+        /// A null project info leaves Rank at its default value.
         /// </summary>
         public static RentaZo.Termbase.Common.TBHit ToRentaZoHit(this RentaZo.Common.LanguageTerminal.Proxies.TMTBService.TBHit tbHit, TBProjectInfo tbProjectInfo = null)
         {
@@ -170,8 +169,9 @@ namespace RentaZo.Termbase.GUI.LanguageTerminal
                 lengthInSegment: tbHit.LengthInSegment)
                             {
                                 ProjectInfo = tbProjectInfo,
-                                Rank = tbProjectInfo.Rank,
                             };
+            if (tbProjectInfo != null)
+                tbOut.Rank = tbProjectInfo.Rank;
             return tbOut;
         }
 
