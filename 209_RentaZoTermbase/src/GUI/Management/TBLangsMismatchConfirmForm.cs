@@ -156,10 +156,11 @@ namespace RentaZo.Termbase.GUI.Management
             IEnumerable<string> lazyMatchedLangs, IEnumerable<string> notMatchedLangs,
             bool qTermTB, bool allLanguageMode, bool alreadyAddedForSomeLanguages)
         {
-            // A QTerm term base with missing languages and no lazy matches gets an error box and
-            // no dialog, and is reported as not confirmed. If any lazy match exists, the normal
-            // dialog is shown instead.
-            if (qTermTB && notMatchedLangs.Any() && !lazyMatchedLangs.Any())
+            // A QTerm term base with missing languages gets an error box and no dialog, and is
+            // reported as not confirmed, unless a lazy match exists and the term base can be added
+            // as it is without adding languages; then the normal dialog is shown instead.
+            if (qTermTB && notMatchedLangs.Any()
+                && (!lazyMatchedLangs.Any() || !tbCanAlreadyBeAdded || (allLanguageMode && alreadyAddedForSomeLanguages)))
             {
                 string  messageKey = allLanguageMode ? "TB.QTerm.MissingProjectLanguage" : "TB.QTerm.MissingProjectLanguage.TargetLanguageChosen";
                 MessageBox.Show(
