@@ -213,8 +213,8 @@ namespace RentaZo.Termbase.GUI
         private static byte[] CreatePostData(string rentaZoServerUrl)
         {
             string postData = string.Format(@"userName={0}&passwordHash={1}",
-                ClientSessionManager.Instance.GetUserName(rentaZoServerUrl),
-                ClientSessionManager.Instance.GetPasswordHash(rentaZoServerUrl));
+                HttpUtility.UrlEncode(ClientSessionManager.Instance.GetUserName(rentaZoServerUrl)),
+                HttpUtility.UrlEncode(ClientSessionManager.Instance.GetPasswordHash(rentaZoServerUrl)));
             byte[] postDataBytes = Encoding.UTF8.GetBytes(postData);
             return postDataBytes;
         }
