@@ -1071,24 +1071,26 @@ namespace RentaZo.Termbase.GUI
 				MessageBox.Show(RentaZoResourceManager.Instance.GetString("Termbase.TBCreateForm.Cleanup.NothingToRemove"));
 				return;
 			}
-			TBSublanguagesCleanupForm tbsublanguagesCleanupForm = new TBSublanguagesCleanupForm(dictionary);
-			if (tbsublanguagesCleanupForm.ShowDialog() == DialogResult.OK)
+			using (TBSublanguagesCleanupForm tbsublanguagesCleanupForm = new TBSublanguagesCleanupForm(dictionary))
 			{
-				string @string = RentaZoResourceManager.Instance.GetString("Termbase.TBCreateForm.Cleanup.ConfirmCaption");
-				string text2 = string.Format(RentaZoResourceManager.Instance.GetString("Termbase.TBCreateForm.Cleanup.ConfirmText"), tbsublanguagesCleanupForm.LangToDelete.DisplayName, tbsublanguagesCleanupForm.LangToMergeInto.DisplayName);
-				if (MessageBox.Show(this, text2, @string, MessageBoxButtons.YesNo) == DialogResult.Yes)
+				if (tbsublanguagesCleanupForm.ShowDialog() == DialogResult.OK)
 				{
-					string langCode = tbsublanguagesCleanupForm.LangToDelete.LangCode;
-					string langCode2 = tbsublanguagesCleanupForm.LangToMergeInto.LangCode;
-					TBSublanguageCleanupJob tbsublanguageCleanupJob = new TBSublanguageCleanupJob(langCode, langCode2, this.tbinfo);
-					// The merge runs right away, not when OK is pressed. Afterwards the deleted
-					// variant is removed from the info and unchecked in the list.
-					tbsublanguageCleanupJob.CleanUp(this);
-					this.tbinfo.Languages.Remove(langCode);
-					int index = this.supportedLanguages.IndexOf(langCode);
-					this.chklstLanguages.SetItemChecked(index, false);
-					// The same more-than-two rule as at load.
-					this.linkCleanSublanguages.Enabled = (this.tbinfo.Languages.Count > 2);
+					string @string = RentaZoResourceManager.Instance.GetString("Termbase.TBCreateForm.Cleanup.ConfirmCaption");
+					string text2 = string.Format(RentaZoResourceManager.Instance.GetString("Termbase.TBCreateForm.Cleanup.ConfirmText"), tbsublanguagesCleanupForm.LangToDelete.DisplayName, tbsublanguagesCleanupForm.LangToMergeInto.DisplayName);
+					if (MessageBox.Show(this, text2, @string, MessageBoxButtons.YesNo) == DialogResult.Yes)
+					{
+						string langCode = tbsublanguagesCleanupForm.LangToDelete.LangCode;
+						string langCode2 = tbsublanguagesCleanupForm.LangToMergeInto.LangCode;
+						TBSublanguageCleanupJob tbsublanguageCleanupJob = new TBSublanguageCleanupJob(langCode, langCode2, this.tbinfo);
+						// The merge runs right away, not when OK is pressed. Afterwards the deleted
+						// variant is removed from the info and unchecked in the list.
+						tbsublanguageCleanupJob.CleanUp(this);
+						this.tbinfo.Languages.Remove(langCode);
+						int index = this.supportedLanguages.IndexOf(langCode);
+						this.chklstLanguages.SetItemChecked(index, false);
+						// The same more-than-two rule as at load.
+						this.linkCleanSublanguages.Enabled = (this.tbinfo.Languages.Count > 2);
+					}
 				}
 			}
 		}
