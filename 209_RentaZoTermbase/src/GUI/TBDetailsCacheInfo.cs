@@ -37,9 +37,9 @@ internal class TBDetailsCacheInfo {
     ProjectID = tbGlobalInfo.ProjectID;
     DefaultDomain = tbGlobalInfo.DefaultDomain;
     DefaultSubject = tbGlobalInfo.DefaultSubject;
-    // The collection reference is stored as returned, so any later change to that collection
-    // object also shows in this snapshot.
-    Languages = tbGlobalInfo.Languages;
+    // The collection is copied, so any later change to the returned collection object does not
+    // show in this snapshot.
+    Languages = CopyLanguages(tbGlobalInfo.Languages);
     FilterName = filterName;
   }
 
@@ -60,9 +60,35 @@ internal class TBDetailsCacheInfo {
        lastTBGlobalInfo.ClientID != newTBGlobalInfo.ClientID ||
        lastTBGlobalInfo.DefaultDomain != newTBGlobalInfo.DefaultDomain ||
        lastTBGlobalInfo.DefaultSubject != newTBGlobalInfo.DefaultSubject ||
-       lastTBGlobalInfo.Languages != newTBGlobalInfo.Languages ||
+       !SameLanguages(lastTBGlobalInfo.Languages, newTBGlobalInfo.Languages) ||
        lastTBGlobalInfo.FilterName != newTBGlobalInfo.FilterName) {
       return false;
+    }
+    return true;
+  }
+
+  private static StringCollection CopyLanguages(StringCollection source) {
+    if(source == null) {
+      return null;
+    }
+    StringCollection copy = new StringCollection();
+    foreach(string language in source) {
+      copy.Add(language);
+    }
+    return copy;
+  }
+
+  private static bool SameLanguages(StringCollection a, StringCollection b) {
+    if(ReferenceEquals(a, b)) {
+      return true;
+    }
+    if(a == null || b == null || a.Count != b.Count) {
+      return false;
+    }
+    for(int i = 0; i < a.Count; i++) {
+      if(a[i] != b[i]) {
+        return false;
+      }
     }
     return true;
   }
