@@ -88,7 +88,7 @@ public class TBRankHelper
 
 	private static void moveUpOrDownRankingForAllLang(TBProjectInfoCollection tbProjectList, Guid guid, bool direction)
 	{
-		IEnumerable<IGrouping<string, TBProjectInfo>> groupedByTargetlang = tbProjectList.Cast<TBProjectInfo>().GroupBy(t => t.TargetLanguage);
+		IEnumerable<IGrouping<string, TBProjectInfo>> groupedByTargetlang = tbProjectList.Cast<TBProjectInfo>().GroupBy(t => string.IsNullOrEmpty(t.TargetLanguage) ? string.Empty : t.TargetLanguage);
 
 		foreach (IGrouping<string, TBProjectInfo> group in groupedByTargetlang)
 		{
@@ -99,7 +99,7 @@ public class TBRankHelper
 	private static void moveUpOrDownRankingForLang(TBProjectInfoCollection tbProjectList, Guid guid, bool direction, string targetLanguage)
 	{
 		List<TBProjectInfo> tbProjectListForTargetlang = tbProjectList.Cast<TBProjectInfo>()
-		                                                              .Where(t => t.TargetLanguage == targetLanguage)
+		                                                              .Where(t => t.TargetLanguage == targetLanguage || (string.IsNullOrEmpty(t.TargetLanguage) && string.IsNullOrEmpty(targetLanguage)))
 		                                                              .ToList();
 		// Single throws if the guid is missing from this language group or appears twice.
 		TBProjectInfo pi = tbProjectListForTargetlang.Single(t => t.Guid == guid);
