@@ -949,7 +949,8 @@ namespace RentaZo.Termbase.GUI
 			TBGlobalInfo tbInfo = oldTbInfo.Clone();
 			if (rec.Location == LocationState.OnDesktop || rec.Location == LocationState.RegisteredOffline)
 			{
-				TBCreateForm dlg = new TBCreateForm();
+				using (TBCreateForm dlg = new TBCreateForm())
+				{
 				dlg.LocalMode = true;
 				dlg.ServerUrl = oldTbInfo.Url;
 				if (languagesToAdd != null)
@@ -962,6 +963,7 @@ namespace RentaZo.Termbase.GUI
 				{
 					dlg.HandleUpdate = handlePropertyEditCommit_ForLocalTB;
 					dlg.ShowDialog(true, true, oldTbInfo, LanguageData.Languages, null);
+				}
 				}
 			}
 			else if (rec.Location == LocationState.OnRemoteServer)
