@@ -831,6 +831,10 @@ namespace RentaZo.Termbase
 			}
 			catch ( Exception e )
 			{
+				if ( viewSession == null )
+				{
+					ReacquireViewSession();
+				}
 				// When handled, exclusion failures, including those wrapped in
 				// TBIdentifiedException, show a session-switch message instead of the generic
 				// error path.
