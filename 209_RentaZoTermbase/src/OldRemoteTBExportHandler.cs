@@ -354,6 +354,7 @@ namespace RentaZo.Termbase
         public virtual void ChangeFilterSort(TBSortDimension sortDimension, TBSortOrder sortOrder, TBFilter filter)
         {
             serverHandler.ChangeFilterSort(sortDimension, sortOrder, filter);
+            this.invalidateAllCaches();
         }
 
         #endregion
