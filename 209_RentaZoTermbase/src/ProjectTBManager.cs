@@ -347,7 +347,7 @@ namespace RentaZo.Termbase
 				{
 					List<Guid> guids;
 					if (infosByServer.TryGetValue(info.Url, out guids))
-						guids.Add(info.Guid);
+						guids.Add(info.TBType == TBType.Remote ? info.Guid : info.OriginalGuid);
 					else
 					{
 						guids = new List<Guid>();
@@ -488,7 +488,7 @@ namespace RentaZo.Termbase
 			var result = new List<RentaZo.Termbase.Common.TBGlobalInfo>();
 			var alreadyAddedGuids = new HashSet<Guid>();
 			// The lowest Rank value is the highest ranking. The loop collects each distinct guid
-			// at that rank and stops at the first repeated guid with the same rank. For example,
+			// at that rank and stops at the first entry with a different rank. For example,
 			// ranks 1, 1, 2 for different guids return two infos.
 			var tbInfos = (from RentaZo.Termbase.Common.TBProjectInfo t in this.infoCollection orderby t.Rank select t).ToList();
 			if (tbInfos.Any())
@@ -501,7 +501,7 @@ namespace RentaZo.Termbase
 						result.Add(tbInfos[i].GlobalInfo.Clone());
 						alreadyAddedGuids.Add(tbInfos[i].Guid);
 					}
-					else if (tbInfos[i].Rank == rank) break;
+					else if (tbInfos[i].Rank != rank) break;
 				}
 			}
 			return result;
@@ -735,7 +735,7 @@ namespace RentaZo.Termbase
 				if (globalInfo.IsLocal())
 				{
 					//If no longer referenced, this handler be unloaded as well.
-					if (!relevantProjectInfos.Any())
+					if (!relevantProjectInfos.Any(tb => !(string.IsNullOrEmpty(langcode) || tb.TargetLanguage == langcode)))
 						TBFunctions.TryToUnloadTB(globalInfo.Guid);
 				}
 			}
