@@ -162,7 +162,7 @@ namespace RentaZo.Termbase
         }
 
         /// <summary>
-        /// Only itemPos is invalidated, even though the rows after it shift.
+        /// Only itemPos is invalidated; the rows after it keep their positions.
         /// </summary>
         public void DeleteItem(int itemPos, String user) // Parameter user is ignored
         {
@@ -396,7 +396,7 @@ namespace RentaZo.Termbase
         {
             handler = null;
             // The direct edit session is ended before the import manager is created; if creation
-            // fails, there is no session until EndImport opens one again.
+            // fails, a new edit session is opened again here.
             EndSessionOnServer();
             try
             {
@@ -407,6 +407,19 @@ namespace RentaZo.Termbase
             }
             catch (Exception e)
             {
+                try
+                {
+                    BeginDirectEditResult sessionData = serverTBEditManager.BeginDirectEdit(tbGuid);
+                    InitSession(sessionData.EditSessionId);
+                    this.sortDimension = sessionData.InitialSortDimension;
+                    this.sortOrder = sessionData.InitialSortOrder;
+                    invalidateAllCaches();
+                    invalidateGlobalInfo();
+                }
+                catch (Exception)
+                {
+                    // The failure to create the import manager is the one reported.
+                }
                 WrapAndProcess(e);
                 return false;
             }
