@@ -462,12 +462,13 @@ namespace RentaZo.Termbase
         }
 
         /// <summary>
-        /// Server-side sort and filter changes shift positions, so cached entries and the count may
-        /// no longer match them.
+        /// Server-side sort and filter changes shift positions, so cached entries and the count are
+        /// dropped.
         /// </summary>
         public virtual void ChangeFilterSort( TBSortDimension sortDimension, TBSortOrder sortOrder, TBFilter filter )
         {
             serverTBExportManager.ExportChangeFilterSort( sessionIdOnServer, sortDimension, sortOrder, filter );
+            invalidateAllCaches();
         }
 
         public virtual string UserName
