@@ -276,13 +276,14 @@ namespace RentaZo.Termbase.TBAddin {
         }
 
         private List<CreatedEngine> getEnginesForLanguages(RentaZo.Common.LanguagePair lp) {
+            lock (activeEngines) {
             // After availability changes, every cached engine is disposed and dropped so the next
             // lookup rebuilds them using the current enabled flags.
             if (pluginAvailabilityChanged) {
                 foreach (KeyValuePair<RentaZo.Common.LanguagePair, List<CreatedEngine>> list in activeEngines) {
                     if (list.Value != null) {
                         foreach (CreatedEngine ce in list.Value) {
-                            ce.Engine.Dispose();
+                            ce.Engine?.Dispose();
                         }
                     }                    
                 }
@@ -298,6 +299,8 @@ namespace RentaZo.Termbase.TBAddin {
                 src = lp.Source.LangCode;
                 trg = lp.Target.LangCode;
                 foreach (TBAddinInfo info in this.directors) {
+                    src = lp.Source.LangCode;
+                    trg = lp.Target.LangCode;
                     if (
 						info.Enabled && 
 						((IModule)info.Director).IsActivated && 
@@ -329,6 +332,7 @@ namespace RentaZo.Termbase.TBAddin {
                 return new List<CreatedEngine>(retVal);
             } else {
                 return new List<CreatedEngine>(retVal);
+            }
             }
         }
 
