@@ -39,8 +39,8 @@ namespace RentaZo.Termbase
                 try { handler.Dispose(); }
                 catch {}
 
-                // Balances the ReportResourceUse(..., true) made when the export or import handler
-                // was created.
+                // Balances the ReportResourceUse(..., true) made when the edit, export or import
+                // handler was created.
                 HeavyResourceUsageStatus.Instance.ReportResourceUse(tbInfo.Guid, false);
             }
         }
@@ -113,8 +113,9 @@ namespace RentaZo.Termbase
                 return false;
             }
 
-            // Unlike the export and import paths, no resource use is reported for an edit handler,
-            // yet UnInitTBDirectEditHandler still reports a release through uninitHandler.
+            // As with the export and import paths, resource use is reported for an edit handler,
+            // and UnInitTBDirectEditHandler reports the release through uninitHandler.
+            HeavyResourceUsageStatus.Instance.ReportResourceUse(tbInfo.Guid, true);
             return true;
         }
 
