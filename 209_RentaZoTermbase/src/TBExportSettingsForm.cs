@@ -467,6 +467,7 @@ namespace RentaZo.Termbase {
 			// In batch mode the path is a folder, so only lowExt and Zipped change and the text
 			// box is left alone.
 			if (isBatchExport) {
+				setDefaultDelimiterForExtension();
 				if (this.chkIncludeImages.Checked) {
 					lowExt = ".zip";
 					configuration.Zipped = true;
@@ -492,9 +493,8 @@ namespace RentaZo.Termbase {
 				}
 				updateFileGroup();
 				refreshFile(configuration.File);
+				setDefaultDelimiterForExtension();
 			}
-
-			setDefaultDelimiterForExtension();
 		}
 	}
 }
