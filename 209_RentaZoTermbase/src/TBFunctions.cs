@@ -343,7 +343,8 @@ namespace RentaZo.Termbase
 				{
 					bool isPublished;
 					TBGlobalInfo newInfo2 = refreshLocalInfo(info as TBGlobalInfo, out isPublished);
-					resultInfos.Add(newInfo2);
+					if (newInfo2 != null)
+						resultInfos.Add(newInfo2);
 				}
 				else if (info.Guid == TaasProjectLevelManager.TaasTbGuid)
 				{
@@ -439,9 +440,9 @@ namespace RentaZo.Termbase
 				{
 					resultInfo.LanguageNewDefaultOptions = info.LanguageNewDefaultOptions;
 				}
-				List<LanguageSettings> languageNewDefaultOptions = resultInfo.LanguageNewDefaultOptions;
-				// The second count compares the list with itself, so this condition can only be
-				// true if the two reads of the list differ.
+				List<LanguageSettings> languageNewDefaultOptions = info.LanguageNewDefaultOptions;
+				// The previous options are kept when they match the language list and the
+				// engine's options do not.
 				if (resultInfo.Languages.Count != resultInfo.LanguageNewDefaultOptions.Count && resultInfo.Languages.Count == languageNewDefaultOptions.Count)
 				{
 					//Keep the Recognition and Lookup flags in case new languages are added to the TB!
@@ -451,11 +452,12 @@ namespace RentaZo.Termbase
 				isPublished = true;
 				return resultInfo;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Log.WriteWarning("Failed to refresh local TB info", ex);
 			}
-			// Any exception ends up here and yields null, which callers add to their results as
-			// is.
+			// Any exception ends up here and yields null, which RefreshInfo returns as is and
+			// RefreshInfos leaves out of its results.
 			return null;
 		}
 

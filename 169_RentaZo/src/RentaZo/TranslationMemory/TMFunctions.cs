@@ -457,7 +457,9 @@ namespace RentaZo.TranslationMemory
 				if (info.IsLocal())
 				{
 					bool isPublished;
-					resultInfos.Add(refreshLocalInfo(info as TMGlobalInfo, out isPublished));
+					TMGlobalInfo newInfo = refreshLocalInfo(info as TMGlobalInfo, out isPublished);
+					if (newInfo != null)
+						resultInfos.Add(newInfo);
 				}
 				else if (info.IsRemote())
 				{
