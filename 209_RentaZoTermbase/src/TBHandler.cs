@@ -80,6 +80,8 @@ namespace RentaZo.Termbase
 		protected override void onProcessData( out int lookupSessionId )
 		{
 			Segment segment;
+			LanguagePair languagePair;
+			bool sourceTermsLookup;
 			lock( syncRoot )
 			{
 				// Only a newly queued segment resets the cancel flag. A cancel with nothing
@@ -88,6 +90,8 @@ namespace RentaZo.Termbase
 					cancelled = false;
 				lookupSessionId = this.lookupSessionId;
 				segment = this.segmentToLookup;
+				languagePair = this.languagePairForLookup;
+				sourceTermsLookup = this.sourceLangTermsLookup;
 				this.segmentToLookup = null;
 				this.lookupSessionId = -1;
 
@@ -100,7 +104,7 @@ namespace RentaZo.Termbase
 
 			// Async lookups always build their settings from the fields stored by AsyncLookup, so
 			// no TB ID filter is passed here.
-			internalLookup( segment, true, new TBLookupSettings( languagePairForLookup.ToLangCodePair(), sourceLangTermsLookup, true ), lookupSessionId, false );
+			internalLookup( segment, true, new TBLookupSettings( languagePair.ToLangCodePair(), sourceTermsLookup, true ), lookupSessionId, false );
 		}
 
 		/// <summary>
