@@ -104,7 +104,10 @@ namespace RentaZo.Termbase
 			ofd.FilterIndex = 8;
 
 			if( DialogResult.OK != ofd.ShowDialog( owner ) )
+			{
+				ofd.Dispose();
 				return;
+			}
 
 			UserApplicationData.Instance.DocumentPath = Path.GetDirectoryName( ofd.FileNames[ 0 ] );
 
@@ -152,12 +155,15 @@ namespace RentaZo.Termbase
 						throw new UserException(ExceptionMessageSources.DevelopmentError, "TBImport.MultipleCSV");
 					else if(xmls.Count > 1)
 						throw new UserException(ExceptionMessageSources.DevelopmentError, "TBImport.MultipleXML");
+					else
+						throw new UserException(ExceptionMessageSources.DevelopmentError, "TBImport.InvalidZIP");
 				}
 				catch
 				{
 					// Releases the temp folder on any failure before rethrowing, because no job
 					// exists yet to clean it up.
 					tempFolder?.Dispose();
+					ofd.Dispose();
 
 					throw;
 				}
@@ -282,7 +288,10 @@ namespace RentaZo.Termbase
 					// A false result from Init ends the import quietly, for example when the user
 					// cancels a settings form.
 					if (!parser.Init())
+					{
+						tempFolder?.Dispose();
 						return;
+					}
 
 					importer = new TBImporter(owner, info, fileToImport, externalImportHandler, parser);
 
@@ -385,15 +394,17 @@ namespace RentaZo.Termbase
 						// Entries ending in '/' are directories; only their folder is created.
 						if (!zipEntry.Name.EndsWith("/")) //if a file ends with '/' it's a directory
 						{
-							FileStream streamWriter = new FileStream(fileName, FileMode.Create, FileAccess.Write);
-							int size;
-							byte[] data = new byte[1024 * 64];
-							do
+							using (FileStream streamWriter = new FileStream(fileName, FileMode.Create, FileAccess.Write))
 							{
-								size = zipInputStream.Read(data, 0, data.Length);
-								streamWriter.Write(data, 0, size);
-							} while (size > 0);
-							streamWriter.Close();
+								int size;
+								byte[] data = new byte[1024 * 64];
+								do
+								{
+									size = zipInputStream.Read(data, 0, data.Length);
+									streamWriter.Write(data, 0, size);
+								} while (size > 0);
+								streamWriter.Close();
+							}
 						}
 					}
 				}
