@@ -79,6 +79,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
 				if (autoCorrectData == null)
 				{
 					lvPairs.Enabled = tbOriginal.Enabled = tbReplacer.Enabled = false;
+					btnAddReplace.Enabled = btnDelete.Enabled = false;
 					return;
 				}
 
@@ -212,6 +213,10 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
 			else 
 			{
 				btnAddReplace.Text = txtBtnAdd;
+				btnAddReplace.Enabled = autoCorrectData != null &&
+					tbReplacer.Text.Length > 0 &&
+					tbOriginal.Text.Length > 0 &&
+					!autoCorrectData.Contains(tbOriginal.Text, true);
 				btnDelete.Enabled = false;
 			}
 		}

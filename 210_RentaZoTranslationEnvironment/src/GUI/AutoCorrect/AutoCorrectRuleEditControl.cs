@@ -315,6 +315,7 @@ namespace RentaZo.TranslationEnvironment.GUI.AutoCorrect
 			}
 			else {
 				btnAddReplace.Text = txtBtnAdd;
+				btnAddReplace.Enabled = ( autoCorrectData != null && tbReplacer.Text.Length > 0 && tbOriginal.Text.Length > 0 && !autoCorrectData.Contains( tbOriginal.Text, true ) );
 				btnDelete.Enabled = false;
 			}
 		}
