@@ -286,6 +286,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes
             smartQuoteLibrary.AddSmartQuoteToLibrary(newSmartQuoteLanguage, true);
             ForceReloadSmartQuoteLanguageList();
             // After saving, the saved item becomes the baseline, so IsEditing turns false.
+            selectedLanguage = ConvertSmartQuoteLanguageModelToUI(newSmartQuoteLanguage, true, selectedLanguage.HasBuiltIn, true);
             previousSelectedLanguage = selectedLanguage;
             RaisePropertyChanged("IsEditing");
         }
@@ -305,7 +306,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes
             smartQuoteLibrary.AddSmartQuoteToLibrary(selectedSmartQuote, true);
 
             //Convert to UI
-            selectedLanguage = ConvertSmartQuoteLanguageModelToUI(selectedSmartQuote, true, true);
+            selectedLanguage = ConvertSmartQuoteLanguageModelToUI(selectedSmartQuote, true, smartQuoteLibrary.BuiltInSmartQuoteLibrary?.ContainsKey(selectedSmartQuote.LangCode) ?? false);
             // The new, empty entry is set as the baseline before the boxes are loaded, so null
             // fields do not count as an edit.
             previousSelectedLanguage = selectedLanguage;
@@ -377,8 +378,8 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes
             EditLangTitleText = string.Format(RentaZoResourceManager.Instance.GetTrickyString(
                 "CustomizeSmartQuotesDialog.EditSmartQuote.Tite", (CultureInfo)null), selectedLanguage.Language.DisplayName);
             // The link text depends on whether a built-in entry exists: "restore" for an entry
-            // without one, "remove" for an entry with one.
-            ResetSmartQuoteText = !selectedLanguage.HasBuiltIn ?
+            // with one, "remove" for an entry without one.
+            ResetSmartQuoteText = selectedLanguage.HasBuiltIn ?
                 RentaZoResourceManager.Instance.GetTrickyString("CustomizeSmartQuotesDialog.EditSmartQuote.RestoreSmartQuoteLink", (CultureInfo)null) :
                 RentaZoResourceManager.Instance.GetTrickyString("CustomizeSmartQuotesDialog.EditSmartQuote.RemoveSmartQuoteLink", (CultureInfo)null);
 
