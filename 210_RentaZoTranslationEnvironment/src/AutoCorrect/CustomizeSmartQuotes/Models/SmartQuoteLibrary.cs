@@ -89,6 +89,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect.CustomizeSmartQuotes.Models
                 return;
             }
 
+            __forwardCompatibleElements = smartQuoteLibrary.__forwardCompatibleElements;
             foreach (var smartQuote in smartQuoteLibrary.Items)
             {
                 AddSmartQuoteToLibrary(smartQuote, true);
