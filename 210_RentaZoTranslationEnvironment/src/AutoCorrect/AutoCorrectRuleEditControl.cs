@@ -294,6 +294,7 @@ namespace RentaZo.TranslationEnvironment.AutoCorrect
 
 			btnAddReplace.Text = exactSearch ? txtBtnReplace : txtBtnAdd;
 			btnAddReplace.Enabled = tbOriginal.Text.Length > 0 && tbReplacer.Text.Length > 0;
+			btnDelete.Enabled = exactSearch;
 		}
 
 		private void tbReplacer_TextChanged(object sender, EventArgs e)

@@ -56,6 +56,8 @@ namespace RentaZo.TranslationEnvironment.GUI.AutoCorrect
 																						 autoCorrectData = value;
 																						 if ( autoCorrectData == null ) {
 																							 lvPairs.Enabled = tbOriginal.Enabled = tbReplacer.Enabled = false;
+																							 lvPairs.Items.Clear();
+																							 btnAddReplace.Enabled = btnDelete.Enabled = false;
 																						 }
 																						 else {
 																							 lvPairs.Enabled = tbOriginal.Enabled = tbReplacer.Enabled = true;																							
@@ -383,6 +385,7 @@ namespace RentaZo.TranslationEnvironment.GUI.AutoCorrect
 
 			btnAddReplace.Text = exact ? txtBtnReplace : txtBtnAdd;
 			btnAddReplace.Enabled = ( tbOriginal.Text.Length > 0 && tbReplacer.Text.Length > 0 );
+			btnDelete.Enabled = exact;
 		}
 
 		private void tbReplacer_TextChanged(object sender, System.EventArgs e)
