@@ -366,6 +366,7 @@ namespace RentaZo.TranslationEnvironment.GUI.Segmentation
                 previewForm.TopMost = true;
 
             previewForm.ShowDialog();
+            previewForm.Dispose();
         }
 
 
